@@ -1,0 +1,19 @@
+namespace JaldaLin;
+
+public class BoolInvertConverter : IValueConverter
+{
+    /// <summary>
+    /// Throws if the value is not a bool.
+    /// </summary>
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        => !(bool) value;
+
+    /// <summary>
+    /// Returns the value as it is, without inverting it back.
+    /// </summary>
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        => value;
+
+    public object ProvideValue(IServiceProvider serviceProvider)
+        => this;
+}

@@ -1,0 +1,13 @@
+namespace JaldaLin
+{
+    /// <summary>
+    /// The values are implicit, 0 to 3. Reordering the members changes them.
+    /// </summary>
+    public enum BridgeUpdateDelay
+    {
+        Later,
+        ReminIn1Hour,
+        RemindIn24Hours,
+        Install
+    }
+}

@@ -1,0 +1,10 @@
+namespace JaldaLin;
+
+/// <summary>
+/// One channel address and level waiting to be sent.
+/// </summary>
+public class CrmxDmxTesterManualThrottlerPackage
+{
+    public int Address;
+    public int Value;
+}

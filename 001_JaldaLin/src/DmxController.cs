@@ -1,0 +1,569 @@
+using Selmerel.Net;
+using Selmerel.Services;
+using SkiaSharp;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Selmerel.Content;
+using Selmerel.Managers;
+using Selmerel.Net.Async;
+using Selmerel.Net.Extensions;
+using Colors = Microsoft.Maui.Graphics.Colors;
+using GridUnitType = Microsoft.Maui.GridUnitType;
+
+namespace JaldaLin;
+
+/// <summary>
+/// Mediates between the DMX editing controls and callers: setters push values into the controls
+/// without raising change events back, while control events are forwarded outward and trigger a
+/// footprint rebuild.
+/// </summary>
+public class DmxController
+{
+    public int Address
+    {
+        get => _addressControl.Value.GetValueOrDefault();
+        private set
+        {
+            // -2 is the "not supplied" sentinel shared with UpdateDmxData, so it never reaches the
+            // control; -1 clears the control to show no address.
+            if (value == -2)
+                return;
+
+            // Compared against the cached _address, not the control, so a value typed into the
+            // control since the last set is not detected here.
+            if (_address == value)
+                return;
+
+            _address = value;
+            _addressControl.Value = value == -1 ? null : value;
+        }
+    }
+
+    private int AddressStep
+    {
+        set
+        {
+            if (_addressControl.Step == value)
+                return;
+
+            _addressControl.Step = value;
+        }
+    }
+
+    public DmxTable Table
+    {
+        get => _tableControl.Value;
+        private set
+        {
+            // Widescreen and HdFilliris tables disable both strobe and pixel grouping; this runs
+            // before the equality check so the enabled state is refreshed even when the table is
+            // unchanged.
+            _strobeControl.IsEnabled = value != DmxTable.DmxComponentWidescreen &&
+                                       value != DmxTable.DmxComponentHdFilliris;
+
+            _pixelsControl.IsEnabled = value != DmxTable.DmxComponentWidescreen &&
+                                        value != DmxTable.DmxComponentHdFilliris;
+
+            _strobeControl.Opacity = _pixelsControl.Opacity =_strobeControl.IsEnabled ? 1 : 0.6;
+
+            if (_tableControl.Value == value)
+                return;
+
+            _tableControl.Value = value;
+        }
+    }
+
+    public int InputSelect
+    {
+        get => _inputSelectControl.Value;
+        private set
+        {
+            if (_inputSelectControl.Value == value)
+                return;
+
+            _inputSelectControl.Value = value;
+        }
+    }
+
+    public DmxStrobe Strobe
+    {
+        get => _strobeControl.Strobe;
+        private set
+        {
+            if (_strobeControl.Strobe == value)
+                return;
+
+            _strobeControl.Strobe = value;
+        }
+    }
+
+    public DmxFan Fan
+    {
+        get => _fanControl.Fan;
+        private set
+        {
+            if (_fanControl.Fan == value)
+                return;
+
+            _fanControl.Fan = value;
+        }
+    }
+
+    public DmxPixels Pixels
+    {
+        get => _pixelsControl.Pixels;
+        private set
+        {
+            // The single-strobe option stays visible for one-pixel grouping or when AX is set; the
+            // multi option appears for any grouping other than One.
+            _strobeControl.IsSingleVisible = value == DmxPixels.One || AX;
+            _strobeControl.IsStrobeMultiVisible = value != DmxPixels.One;
+
+            if (_pixelsControl.Pixels == value)
+                return;
+
+            _pixelsControl.Pixels = value;
+        }
+    }
+
+    public DmxFailure Failure
+    {
+        get => _failureControl.Value;
+        private set
+        {
+            if (_failureControl.Value == value)
+                return;
+
+            _failureControl.Value = value;
+        }
+    }
+
+    public DmxDimmerCurve Dimmer
+    {
+        get => _dimmerControl.Value;
+        private set
+        {
+            if (_dimmerControl.Value == value)
+                return;
+
+            _dimmerControl.Value = value;
+        }
+    }
+
+    public DmxAcFailure AcFailure
+    {
+        get => _acFailureControl.Value;
+        private set
+        {
+            if (_acFailureControl.Value == value)
+                return;
+
+            _acFailureControl.Value = value;
+        }
+    }
+
+    public int PixelCountAll => _pixelCountAll;
+
+    public void SetPixelsCount(int quarter, int half, int all)
+    {
+        _pixelCountAll = all;
+        _pixelCountHalf = half;
+        _pixelCountQuarter = quarter;
+        _pixelsControl.SetPixelCounts(quarter, half, all);
+        // A fixture with one pixel in total has no grouping choice, so grouping is forced to One
+        // and the row hidden; OnUpdate then rebuilds the footprint with the new counts.
+        if (_pixelCountAll == 1)
+        {
+            if (Pixels != DmxPixels.One)
+                Pixels = DmxPixels.One;
+
+            _pixelsRow.IsVisible = false;
+            _pixelsControl.IsVisible = false;
+        }
+        else
+        {
+            _pixelsRow.IsVisible = true;
+            _pixelsControl.IsVisible = true;
+        }
+        OnUpdate();
+    }
+
+    public bool AX
+    {
+        get => _ax;
+        set
+        {
+            _ax = value;
+            _dimmerRow.IsVisible = _ax;
+            _strobeControl.IsSingleVisible = Pixels == DmxPixels.One || _ax;
+
+            UpdateTableItems();
+        }
+    }
+
+    public bool HasFan
+    {
+        get => _hasFan;
+        set
+        {
+            _hasFan = value;
+
+            // The fan row is shown only when the fixture has a fan and the bridge firmware check
+            // passes; the null test allows construction without a fan row.
+            if(_fanRow != null)
+                _fanRow.IsVisible = _hasFan && BridgeData.Current.CheckFirmwareVersion_5_14_0();
+
+            UpdateTableItems();
+        }
+    }
+
+    public bool IsTitan { get; set; }
+
+    private readonly DmxStrobeControl _strobeControl;
+    private readonly DmxFanControl _fanControl;
+    private readonly ElementGridRow _fanRow;
+    private readonly IDmxAddressControl _addressControl;
+    private readonly DmxTableComboBox _tableControl;
+    private readonly DmxSearchButton _searchControl;
+    private readonly IDmxInputSelectComboBox _inputSelectControl;
+    private readonly DmxFailureComboBox _failureControl;
+    private readonly DmxAcFailureComboBox _acFailureControl;
+    private readonly ElementGridRow _dimmerRow;
+    private readonly DmxDimmerCurveComboBox _dimmerControl;
+    private readonly ElementGridRow _pixelsRow;
+    private readonly DmxPixelsControl _pixelsControl;
+    private int _pixelCountHalf;
+    private int _pixelCountQuarter;
+    private int _pixelCountAll;
+    private bool _ax;
+    /// <summary>
+    /// Starts at the -2 sentinel so the first real address always differs and is applied.
+    /// </summary>
+    private int _address = -2;
+    private bool _hasFan;
+
+    public event Action<DmxPixels, DmxStrobe, DmxTable, DmxFan> ProfileChanged;
+
+    public event Action<int> AddressChanged = _ => { };
+    public event Action<DmxFailure> FailureChanged = _ => { };
+    public event Action<DmxAcFailure> AcFailureChanged = _ => { };
+    public event Action<DmxDimmerCurve> DimmerChanged = _ => { };
+    public event Action<int> InputSelectChanged = _ => { };
+    public event Action<List<string>> FootprintsChanged = _ => { };
+
+    public DmxController(
+        DmxStrobeControl strobeControl,
+        IDmxAddressControl addressControl,
+        DmxTableComboBox tableControl,
+        DmxSearchButton searchControl,
+        IDmxInputSelectComboBox inputSelectControl,
+        DmxFailureComboBox failureControl,
+        DmxAcFailureComboBox acFailureControl,
+        ElementGridRow dimmerRow,
+        DmxDimmerCurveComboBox dimmerControl,
+        ElementGridRow pixelsRow,
+        DmxPixelsControl pixelsControl,
+        ElementGridRow fanRow,
+        DmxFanControl fanControl)
+    {
+        _fanRow = fanRow;
+        _fanControl = fanControl;
+        _strobeControl = strobeControl;
+        _addressControl = addressControl;
+        _tableControl = tableControl;
+        _searchControl = searchControl;
+        _inputSelectControl = inputSelectControl;
+        _failureControl = failureControl;
+        _acFailureControl = acFailureControl;
+        _dimmerRow = dimmerRow;
+        _dimmerControl = dimmerControl;
+        _pixelsRow = pixelsRow;
+        _pixelsControl = pixelsControl;
+
+        // Two handlers are attached to FanChanged, so one fan click raises ProfileChanged twice,
+        // once from each handler.
+        _tableControl.ValueChanged += TableChangedHandler;
+        _strobeControl.StrobeChanged += StrobeChangedHandler;
+        _fanControl.FanChanged += FanChangedHandler;
+        _pixelsControl.PixelsChanged += PixelsChangedHandler;
+        _addressControl.ValueChanged += AddressValueChangedHandler;
+        _failureControl.ValueChanged += FailureChangedHandler;
+        _acFailureControl.ValueChanged += AcFailureChangedHandler;
+        _dimmerControl.ValueChanged += DimmerChangedHandler;
+        _inputSelectControl.ValueChanged += InputSelectChangedHandler;
+        _fanControl.FanChanged += FanControlOnFanChangedHandler;
+    }
+
+    private void FanControlOnFanChangedHandler(DmxFan fan)
+    {
+        OnProfileChanged(DmxPixels.Null, DmxStrobe.Null, DmxTable.Null, fan);
+        UpdateDmxData(fan: fan);
+    }
+
+    private void InputSelectChangedHandler() => InputSelectChanged(_inputSelectControl.Value);
+
+    private void DimmerChangedHandler() => DimmerChanged(_dimmerControl.Value);
+
+    private void AcFailureChangedHandler() => AcFailureChanged(_acFailureControl.Value);
+
+    private void FailureChangedHandler() => FailureChanged(_failureControl.Value);
+
+    private void PixelsChangedHandler(DmxPixels pixels, DmxPixels oldPixels)
+    {
+        // While grouping is still Empty, the change only updates local state and is not reported
+        // as a profile change.
+        if (Pixels != DmxPixels.Empty)
+            OnProfileChanged(pixels, DmxStrobe.Null, DmxTable.Null, DmxFan.Null);
+
+        UpdateDmxData(pixels: pixels);
+    }
+
+    private void StrobeChangedHandler(DmxStrobe strobe)
+    {
+        OnProfileChanged(strobe: strobe);
+        UpdateDmxData(strobe: strobe);
+    }
+
+    private void FanChangedHandler(DmxFan fan)
+    {
+        OnProfileChanged(fan: fan);
+        UpdateDmxData(fan: fan);
+    }
+
+    private void TableChangedHandler()
+    {
+        DmxTable table = _tableControl.Value;
+
+        OnProfileChanged(table: table);
+        UpdateDmxData(table: table);
+    }
+
+    private void AddressValueChangedHandler(int? oldValue, int? newValue)
+    {
+        // A cleared address field is ignored, so the footprint keeps the previous start address.
+        if (newValue == null)
+            return;
+        
+        AddressChanged(newValue.Value);
+        UpdateDmxData(address: newValue.Value);
+    }
+
+    private void UpdateTableItems()
+    {
+        DmxStrobe strobe = Strobe;
+        DmxPixels pixels = Pixels;
+        DmxFan fan = Fan;
+        // With AX and a single-pixel fixture, the table list is built as if grouping were One, and
+        // per-pixel Strobe is offered as Normal, without changing the stored selections.
+        if(strobe != DmxStrobe.Empty &&
+            pixels != DmxPixels.Empty &&
+            AX == true && _pixelCountAll == 1)
+        {
+            pixels = DmxPixels.One;
+            strobe = strobe == DmxStrobe.Strobe ? DmxStrobe.Normal : strobe;
+        }
+
+        // When no table fits the combination the table box and search button are disabled, and
+        // UpdateDmxData then skips applying a table.
+        bool updateTableResult = _tableControl.UpdateData(AX, fan, strobe, pixels);
+        _tableControl.IsEnabled = updateTableResult;
+        if (_searchControl != null)
+            _searchControl.IsEnabled = updateTableResult;
+    }
+
+    public void UpdateInputSource(bool xlr, bool crmx)
+    {
+        // Keys are DmxInputSource values plus -1 for an undefined source; wired DMX and CRMX
+        // entries are added only when the fixture supports them.
+        var dict = new Dictionary<int, string> { { -1, "--" }, { (int)DmxInputSource.Auto, Localization.Current.dmx_settings_input_source_auto } };
+        if (xlr)
+            dict.Add((int)DmxInputSource.WiredDmx, Localization.Current.dmx_settings_input_source_wired_dmx);
+
+        dict.Add((int)DmxInputSource.AppControl, Localization.Current.dmx_settings_input_source_app_control);
+        dict.Add((int)DmxInputSource.Standalone, Localization.Current.dmx_settings_input_source_standalone);
+
+        if (crmx)
+            dict.Add((int)DmxInputSource.Crmx, Localization.Current.dmx_settings_input_source_crmx);
+
+        dict.Add((int)DmxInputSource.Art3Dmx, Localization.Current.dmx_settings_input_source_art3_dmx);
+
+        _inputSelectControl.UpdateItems(dict);
+    }
+
+    public void UpdateInputSourceIcons(bool xlr, bool crmx)
+    {
+        // Same keys as UpdateInputSource, with icon file names instead of text, for the image
+        // variant of the input box.
+        var dict = new Dictionary<int, string>() { { -1, "icon_input_undefined.png" }, { (int)DmxInputSource.Auto, "icon_input_auto.png" } };
+        if (xlr)
+            dict.Add((int)DmxInputSource.WiredDmx, "icon_input_xlr.png");
+
+        dict.Add((int)DmxInputSource.AppControl, "icon_input_app.png");
+        dict.Add((int)DmxInputSource.Standalone, "icon_input_standalone.png");
+
+        if (crmx)
+            dict.Add((int)DmxInputSource.Crmx, "icon_input_crmx.png");
+
+        dict.Add((int)DmxInputSource.Art3Dmx, "icon_input_selmerel_dmx.png");
+
+        _inputSelectControl.UpdateItems(dict);
+    }
+
+    private void OnUpdate()
+    {
+        // Channel repeat count for the chosen grouping, e.g. Half on a 16-pixel fixture with half
+        // count 8 gives 8; Empty or One counts as 1.
+        int pixelCount = 1;
+        if (Pixels == DmxPixels.Quarter)
+            pixelCount = _pixelCountQuarter;
+        else if (Pixels == DmxPixels.Half)
+            pixelCount = _pixelCountHalf;
+        else if (Pixels == DmxPixels.All)
+            pixelCount = _pixelCountAll;
+
+        // Normal adds one strobe channel overall; Strobe adds one per grouped pixel, e.g. 8 with
+        // Half above.
+        int strobeCount = 0;
+        if (Strobe == DmxStrobe.Normal)
+            strobeCount = 1;
+        else if (Strobe == DmxStrobe.Strobe)
+            strobeCount = pixelCount;
+
+        bool fan = Fan == DmxFan.On;
+
+        var foorprint = DmxFootprintBuilder.Build(Address, pixelCount, Table, strobeCount, fan);
+        if (foorprint == null)
+            return;
+
+        // The address field steps by the footprint size, so stepping moves to the next
+        // non-overlapping start address.
+        AddressStep = foorprint.Count;
+        FootprintsChanged(foorprint);
+    }
+
+    /// <summary>
+    /// Applies the values first and then raises ProfileChanged, so validation sees the new state;
+    /// Null arguments leave a setting untouched.
+    /// </summary>
+    public void ChangeProfile(DmxPixels pixels = DmxPixels.Null, DmxStrobe strobe = DmxStrobe.Null, DmxTable table = DmxTable.Null, DmxFan fan = DmxFan.Null)
+    {
+        UpdateDmxData(pixels: pixels, strobe: strobe, table: table, fan: fan);
+        OnProfileChanged(pixels, strobe, table, fan);
+    }
+
+    private void OnProfileChanged(DmxPixels pixels = DmxPixels.Null, DmxStrobe strobe = DmxStrobe.Null, DmxTable table = DmxTable.Null, DmxFan fan = DmxFan.Null)
+    {
+        ValidateProfile();
+        ProfileChanged?.Invoke(pixels, strobe, table, fan);
+    }
+
+    public void ValidateProfile()
+    {
+        var warning = GetWarning();
+        string message = null;
+        switch (warning)
+        {
+            case DmxWarning.TitanWiredDmxAddress_2:
+                message = Localization.Current.dmx_warning_titan_wired_dmx_address_2;
+                break;
+            case DmxWarning.TitanWiredDmx_3:
+                message = Localization.Current.dmx_warning_titan_wired_dmx_3;
+                break;
+            default:
+                break;
+        }
+
+        if (!string.IsNullOrEmpty(message))
+            SelmerelNavigation.Current.DisplayAlert(message);
+    }
+
+    private DmxWarning GetWarning()
+    {
+        // Titan with all pixels addressed: these table and strobe combinations get warning 2 or 3
+        // for wired DMX.
+        if(IsTitan && (Pixels == DmxPixels.All))
+        {
+            if(Strobe == DmxStrobe.Off)
+            {
+                if (Table == DmxTable.BlinderAndStrobe19_10_5_3)
+                    return DmxWarning.TitanWiredDmxAddress_2;
+            }
+            else
+            {
+                if (Table == DmxTable.RGBW || Table == DmxTable.RGBWA_15Channels)
+                    return DmxWarning.TitanWiredDmxAddress_2;
+
+                if(Table == DmxTable.BlinderAndStrobe19_10_5_3)
+                    return DmxWarning.TitanWiredDmx_3;
+            }
+        }
+
+        return DmxWarning.None;
+    }
+
+    /// <summary>
+    /// -2 and the Null enum members mean "leave unchanged". Pixels, strobe and fan are set before
+    /// UpdateTableItems so the table list reflects them, and the table is set after so it is
+    /// applied only when one is available.
+    /// </summary>
+    public void UpdateDmxData(
+        int address = -2,
+        DmxPixels pixels = DmxPixels.Null,
+        DmxStrobe strobe = DmxStrobe.Null,
+        DmxFan fan = DmxFan.Null,
+        DmxTable table = DmxTable.Null,
+        int inputSelect = -2,
+        DmxFailure failure = DmxFailure.Null,
+        DmxDimmerCurve dimmer = DmxDimmerCurve.Null,
+        DmxAcFailure acFailure = DmxAcFailure.Null)
+    {
+        if (address != -2)
+            Address = address;
+
+        if (pixels != DmxPixels.Null)
+            Pixels = pixels;
+
+        if (strobe != DmxStrobe.Null)
+            Strobe = strobe;
+
+        if (fan != DmxFan.Null)
+            Fan = fan;
+
+        if (pixels != DmxPixels.Null || strobe != DmxStrobe.Null || table != DmxTable.Null || fan != DmxFan.Null)
+            UpdateTableItems();
+
+        if (table != DmxTable.Null && _tableControl.IsEnabled)
+            Table = table;
+
+        if (inputSelect != -2)
+            InputSelect = inputSelect;
+
+        if (failure != DmxFailure.Null)
+            Failure = failure;
+
+        if (dimmer != DmxDimmerCurve.Null)
+            Dimmer = dimmer;
+
+        if (acFailure != DmxAcFailure.Null)
+            AcFailure = acFailure;
+
+        // Only address and profile fields affect the footprint; input, failure, dimmer and AC
+        // failure changes skip the rebuild.
+        if (address != -2 || pixels != DmxPixels.Null || strobe != DmxStrobe.Null || table != DmxTable.Null || fan != DmxFan.Null)
+            OnUpdate();
+    }
+
+    public void SearchProfile()
+    {
+        var page = new DmxProfileSearchPage(this);
+        SelmerelNavigation.Current.PushAsync(page);
+    }
+
+    public enum DmxWarning
+    {
+        None = 0, 
+        TitanWiredDmxAddress_2 = 2,
+        TitanWiredDmx_3 = 3
+    }
+}

@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content;
+
+namespace JaldaLin
+{
+    [BroadcastReceiver(Enabled = true, Exported = true)]
+    [IntentFilter(new[] { DownloadManager.ActionDownloadComplete })]
+    public class DownloadCompletedBroadcastReceiver : BroadcastReceiver
+    {
+        public override void OnReceive(Context context, Intent intent)
+        {
+	        var id = intent.GetLongExtra("extra_download_id", -1);
+
+	        DownloadServicePlatform.Instance.OnDownloadCompleted(id);
+        }
+    }
+}

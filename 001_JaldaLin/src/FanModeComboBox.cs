@@ -1,0 +1,31 @@
+namespace JaldaLin;
+
+public static class FanMode
+        {
+            /// <summary>
+            /// Returns a new dictionary on each call, so callers can change their copy without
+            /// affecting other boxes.
+            /// </summary>
+            public static Dictionary<fan_ctrl_mode_e, string> CreateData()
+            {
+                return new Dictionary<fan_ctrl_mode_e, string>
+                {
+                    [fan_ctrl_mode_e.None] = "--",
+                    [fan_ctrl_mode_e.Off] = "OFF",
+                    [fan_ctrl_mode_e.Auto] = "AUTO",
+                    [fan_ctrl_mode_e.Slow] = "SLOW",
+                    [fan_ctrl_mode_e.Medium] = "MED",
+                    [fan_ctrl_mode_e.Fast] = "FAST"
+                };
+            }
+        }
+
+public class FanModeComboBox : TextComboBox<fan_ctrl_mode_e>
+{
+    public FanModeComboBox()
+    {
+        AutomationId = "fan_mode";
+        // Each box gets its own copy of the mode labels.
+        Data = FanMode.CreateData();
+    }
+}

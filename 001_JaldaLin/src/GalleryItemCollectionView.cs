@@ -1,0 +1,8 @@
+using Microsoft.Maui.Controls;
+
+namespace JaldaLin
+{
+    public class GalleryItemCollectionView : CollectionView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace JaldaLin
+{
+	/// <summary>
+	/// Gets each request and each response as a string.
+	/// </summary>
+	public interface ICoreServiceLogger
+	{
+		void OnRequest(string request);
+		void OnResponse(string response);
+	}
+}

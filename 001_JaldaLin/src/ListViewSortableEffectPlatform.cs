@@ -1,0 +1,45 @@
+using Android.Widget;
+using Platform = Microsoft.Maui.Controls.Platform;
+using ListView = Microsoft.Maui.Controls.ListView;
+namespace JaldaLin;
+
+public class ListViewSortableEffectPlatform : Platform.PlatformEffect
+{
+    private DragListAdapter _dragListAdapter;
+
+    #region Overrides
+    /// <summary>
+    /// Wraps the native list's current adapter so rows can be long-pressed and dragged; does
+    /// nothing if the control is not a native ListView.
+    /// </summary>
+    protected override void OnAttached()
+    {
+        var formsList = Element as ListView;
+        var listView = Control as Android.Widget.ListView;
+
+        if (listView != null)
+        {
+            _dragListAdapter = new DragListAdapter(listView, formsList);
+            listView.Adapter = _dragListAdapter;
+            listView.SetOnDragListener(_dragListAdapter);
+            listView.OnItemLongClickListener = _dragListAdapter;
+        }
+    }
+
+    protected override void OnDetached()
+    {
+        
+    }
+    
+    protected override void OnElementPropertyChanged(System.ComponentModel.PropertyChangedEventArgs args)
+    {
+        if (args.PropertyName == Sorting.IsSortableProperty.PropertyName)
+        {
+            // Sets true on any change of the sortable property, whatever its new value, and
+            // assumes OnAttached already created the adapter.
+            _dragListAdapter.DragDropEnabled = true;
+        }
+    }
+    #endregion
+    
+}

@@ -1,0 +1,12 @@
+namespace JaldaLin
+{
+    /// <summary>
+    /// Normal is 0, the default.
+    /// </summary>
+    public enum MapViewMode
+    {
+        Normal,
+        Unlocked,
+        EditBackground,
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaldaLin
+{
+    public class PlayerDownloadProgress
+    {
+        public float Percents;
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Globalization;
+using static Selmerel.FirmwareBroadcastResultState;
+
+namespace JaldaLin
+{
+	/// <summary>
+	/// Maps a broadcast result state to a status colour; anything that is not a result state, or an
+	/// unlisted state, shows as transparent.
+	/// </summary>
+	public class ResultStateToColorConverter : IValueConverter
+	{
+		public object Convert(object value, System.Type targetType, object parameter, CultureInfo culture)
+		{
+			if (value is not FirmwareBroadcastResultState)
+			{
+				return Colors.Transparent;
+			}
+
+			FirmwareBroadcastResultState resultState = (FirmwareBroadcastResultState)value;
+			
+			switch (resultState)
+			{
+				case Success:
+					return SelmerelColors.HighColor;
+					
+				case Pending:
+					return SelmerelColors.MediumColor;
+					
+				case Fail:
+					return SelmerelColors.LowColor;
+					
+				default:
+					return Colors.Transparent;
+			}
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			// One-way binding only; the colour cannot be turned back into a state.
+			throw new NotSupportedException();
+		}
+	}
+}

@@ -1,0 +1,34 @@
+namespace JaldaLin;
+
+public class TextEntryPopup : BaseEntryPopup
+{
+    private readonly Entry _entry;
+
+    public string Text
+    {
+        get => _entry.Text;
+        set => _entry.Text = value;
+    }
+
+    public string Message 
+    { 
+        set => Description = value;
+    }
+
+    public TextEntryPopup(bool required = false, bool selectTextOnFocus = false) : base(true)
+    {
+        _entry = AddEntry<SelmerelEntry>(new SelmerelEntry{ SelectAllOnFocus = selectTextOnFocus });
+        
+        // When required, OK follows whether the text is blank; it is only updated on a text
+        // change, so it starts enabled.
+        if (required)
+        {
+            _entry.TextChanged += EntryTextChangedHandler;
+        }
+    }
+
+    private void EntryTextChangedHandler(object? sender, TextChangedEventArgs e)
+    {
+        _confirm.IsEnabled = !string.IsNullOrWhiteSpace(e.NewTextValue);
+    }
+}

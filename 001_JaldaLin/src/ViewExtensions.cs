@@ -1,0 +1,41 @@
+using System.Diagnostics;
+using Microsoft.Maui.Controls;
+
+namespace JaldaLin;
+
+public static class ViewExtensions
+{
+    /// <summary>
+    /// Adds a view at a cell, growing the grid if needed.
+    /// </summary>
+    public static void Children_Add(this Grid grid, View view, int left = 0, int top = 0)
+    {
+        if (grid.ColumnDefinitions.Count <= left)
+        {
+            // Adds left more columns, not up to left+1 total, so an existing grid can end up with
+            // extra columns.
+            for (var i = 0; i < left; i++)
+            {
+                grid.ColumnDefinitions.Add(new ColumnDefinition());
+            }
+        }
+
+        if (grid.RowDefinitions.Count <= top)
+        {
+            for (var i = 0; i < top; i++)
+            {
+                grid.RowDefinitions.Add(new RowDefinition());
+            }
+        }
+
+        // Breaks into an attached debugger if the cell still lies beyond the definitions.
+        if (top > grid.RowDefinitions.Count || left > grid.ColumnDefinitions.Count)
+        {
+            Debugger.Break();
+        }
+
+        Grid.SetColumn(view, left);
+        Grid.SetRow(view, top);
+        grid.Children.Add(view);
+    }
+}

@@ -1,0 +1,29 @@
+namespace JaldaLin
+{
+    /// <summary>
+    /// Bit flags that can be combined; bit 4 is not assigned, so ArtNet is 32, not 16.
+    /// </summary>
+    [System.Flags]
+    public enum BridgeScanFlags
+    {
+        None = 0,
+
+        Simulation = 1 << 0,
+
+        PassControl = 1 << 1,
+
+        Light = 1 << 2,
+
+        Bluetooth = 1 << 3,
+
+        ArtNet = 1 << 5,
+
+        Usb = 1 << 6,
+
+        WifiAccessPoint = 1 << 7,
+
+        LunaCase = 1 << 8
+    }
+
+
+}

@@ -1,0 +1,24 @@
+using System.IO;
+using System.IO.Compression;
+using System.Xml.Serialization;
+using Tiamat;
+using Tiamat.Services;
+using System.Security.Cryptography;
+using static JaldaLin.LightSettings;
+using System.Runtime.CompilerServices;
+
+namespace JaldaLin
+{
+    /// <summary>
+    /// Imports files & txt by http request
+    /// Imports sets & light settings & local data
+    /// </summary>
+    public interface IImporter
+    {
+        /// <summary>
+        /// Imports sets, light settings and local data from a stream.
+        /// </summary>
+        void ImportStream(Stream stream);
+        void CheckForImport(string context);
+    }
+}

@@ -1,0 +1,12 @@
+namespace JaldaLin
+{
+    /// <summary>
+    /// Page actions; anchor is optional and defaults to null.
+    /// </summary>
+    public interface ISelmerelCorePage
+    {
+        void ShowHint(Hint hint, object anchor = null);
+
+        void ShowTab(int index);
+    }
+}

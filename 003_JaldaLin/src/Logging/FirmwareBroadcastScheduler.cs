@@ -1,0 +1,9 @@
+namespace JaldaLin.Logging
+{
+	/// <summary>
+	/// Declares no members, so it holds no state or behaviour.
+	/// </summary>
+	public class FirmwareBroadcastScheduler
+	{
+	}
+}

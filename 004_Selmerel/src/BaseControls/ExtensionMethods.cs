@@ -1,0 +1,20 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Selmerel.BaseControls
+{
+    public static class ExtensionMethods
+    {
+        private static Action EmptyDelegate = delegate () { };
+
+        /// <summary>
+        /// Synchronously runs an empty action at Send priority on the element's dispatcher,
+        /// blocking until queued higher-priority work runs.
+        /// </summary>
+        public static void Refresh(this UIElement uiElement)
+        {
+            uiElement.Dispatcher.Invoke(DispatcherPriority.Send, EmptyDelegate);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+using Selmerel.Combos;
+
+namespace Selmerel.WindowsControls
+{
+    public class RuleTreeCombo : TreeCombo
+    {
+        /// <summary>
+        /// The combo drops down an ObjectTree as its tree.
+        /// </summary>
+        protected override ObjectTree m_tree { get; } = new ObjectTree();
+
+        public RuleTreeCombo() : base()
+        {
+        }
+    }
+}

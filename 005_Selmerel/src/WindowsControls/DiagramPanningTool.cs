@@ -1,0 +1,64 @@
+using System;
+using System.Windows.Forms;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Northwoods.Go;
+
+namespace Selmerel.WindowsControls
+{
+	/// <summary>
+	/// Pans only with left button plus Control; auto-pan and modal mode are off.
+	/// </summary>
+	[Serializable]
+	public class DiagramPanningTool : GoToolPanning
+	{
+		public DiagramPanningTool(GoView v)
+			: base(v)
+		{
+			AutoPan = false;
+			Modal = false;
+		}
+
+		public override bool CanStart()
+		{
+			var evt = LastInput;
+			return evt.Buttons == MouseButtons.Left && evt.Control;
+		}
+
+		public override void Start()
+		{
+			// Shows the grabbing cursor while panning; Stop restores the default before the base
+			// stop.
+			View.Cursor = GrabbingCursor;
+		}
+
+		public static System.Windows.Forms.Cursor GrabbingCursor
+		{
+			get
+			{
+				return IconManager.GetCursor(Localizable.Images.Grabbing24);
+			}
+		}
+
+		public static System.Windows.Forms.Cursor GrabCursor
+		{
+			get
+			{
+				return IconManager.GetCursor(Localizable.Images.Grab24);
+			}
+		}
+
+		public override void Stop()
+		{
+			View.Cursor = Cursors.Default;
+			base.Stop();
+		}
+
+		/// <summary>
+		/// Empty so key presses do nothing during panning.
+		/// </summary>
+		public override void DoKeyDown()
+		{
+		}
+	}
+}

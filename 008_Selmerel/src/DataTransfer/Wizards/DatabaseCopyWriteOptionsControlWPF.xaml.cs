@@ -1,0 +1,10 @@
+using Selmerel.BaseControls;
+
+namespace Selmerel.DataTransfer.Wizards;
+
+/// <summary>
+/// Interaction logic for DatabaseCopyWriteOptionsControlWPF.xaml
+/// </summary>
+public partial class DatabaseCopyWriteOptionsControlWPF : BaseDataFlowItemEditorControlWPF
+{
+}

@@ -1,0 +1,29 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.DataTransfer.Wizards;
+
+public static class SourceFileValidator
+{
+    public static (bool, string) ValidateFilePath(string path, FileUsage fileUsage, FlowDocumentContext documentContext)
+    {
+        if (string.IsNullOrEmpty(path))
+        {
+            return (false, Messages.FilePathMustBeProvided.Text);
+        }
+
+        if (!Core.Common.IsFilePathValid(path) || CloudPath.IsCloudDirectory(path))
+        {
+            return (false, Messages.FilePathIsInvalid.Text);
+        }
+
+        if (fileUsage == FileUsage.Source &&
+            !FilePath.FileExists(path, documentContext) && !path.Contains("$"))
+        {
+            return (false, Messages.FileDoesNotExistOrCaseMismatch.Text);
+        }
+
+        return (true, "");
+    }
+}

@@ -1,0 +1,15 @@
+using Selmerel.BaseControls;
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Properties page for contingency tables, with no overrides of its own.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage",
+        Title = "Properties",
+        Tooltip = "Properties")]
+    public class WizardPageContingencyTable : WizardPageFlowBaseWPF
+    {
+    }
+}

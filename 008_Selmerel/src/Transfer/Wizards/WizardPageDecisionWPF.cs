@@ -1,0 +1,17 @@
+using System;
+
+using Selmerel.BaseControls;
+using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Workflow_Controls;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the decision editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "Decision Properties", Tooltip = "Decision Properties")]
+    public class WizardPageDecisionWPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(DecisionControlWPF);
+    }
+}

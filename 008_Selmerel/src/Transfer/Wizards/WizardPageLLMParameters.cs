@@ -1,0 +1,16 @@
+using System;
+using Selmerel.BaseControls;
+using Selmerel.ControlsWPF;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the LLM parameters editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "LLM Parameters", Tooltip = "LLM Parameters")]
+    public class WizardPageLLMParameters : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(LLMParametersEditorControlWpf);
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.Widgets.VisualControls;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts a second merge editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "Merge Transformation Properties", Tooltip = "Merge Transformation Properties")]
+    public class WizardPageMerge2WPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(MergeTransformationProperties);
+    }
+}

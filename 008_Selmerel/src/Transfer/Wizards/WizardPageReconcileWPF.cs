@@ -1,0 +1,20 @@
+using System;
+
+
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.Widgets.VisualControls;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the reconcile editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "Reconcile Transformation Properties", Tooltip = "Reconcile Transformation Properties")]
+    public class WizardPageReconcileWPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(ReconcileEditorControlWPF);
+    }
+}

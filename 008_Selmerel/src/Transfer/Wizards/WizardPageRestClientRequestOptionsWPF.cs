@@ -1,0 +1,23 @@
+using System;
+using System.Windows;
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
+using Selmerel.DataTransfer.REST.Legacy;
+using Selmerel.Localization.Localizable;
+using Selmerel.Transfer.Design.UI.Wizards;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the request options editor with no extra validation.
+    /// </summary>
+    [PageProperties(ImageName = "", Title = "Request Options", Tooltip = "Advanced Request Options")]
+    public class WizardPageRestClientRequestOptionsWPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(RestClientRequestOptionsControlWPF);
+    }
+}

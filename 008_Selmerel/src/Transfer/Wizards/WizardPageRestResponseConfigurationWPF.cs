@@ -1,0 +1,28 @@
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.Transfer.Design.UI.Wizards;
+using System;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using System.Windows;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// A subclass of WizardPageFlow for the ResponseConfiguration control
+    /// </summary>
+    [PageProperties(ImageName = "", Title = "Output Configuration", Tooltip = "Output Configuration", Width = 600)]
+    public class WizardPageRestResponseConfigurationWPF : WizardPageFlowBaseWPF
+    {
+        /// <summary>
+        /// Gets the type of the editor control.
+        /// </summary>
+        /// <value>
+        /// The type of the editor control.
+        /// </value>
+        protected override Type EditorControlType
+        {
+            // The base page builds this editor type when the page is shown.
+            get { return typeof(RestResponseConfigControlWPF); }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+
+
+namespace Selmerel.Transfer.Wizards;
+
+/// <summary>
+/// Wizard page class for Creating Run Sql Workflow
+/// </summary>
+[PageProperties(ImageName = "MapPage", Title = "Run Sql Properties", Tooltip = "Run Sql Properties")]
+public class WizardPageRunSqlWPF : WizardPageFlowBaseWPF
+{
+    /// <summary>
+    /// Uses the base page's validation unchanged.
+    /// </summary>
+    protected override Type EditorControlType => typeof(RunSqlStatementControlWPF);
+}

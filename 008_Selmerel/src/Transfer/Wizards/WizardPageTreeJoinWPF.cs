@@ -1,0 +1,18 @@
+using System;
+
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.Widgets.VisualControls;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the tree join editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "Tree Join Transformation Properties", Tooltip = "Tree Join Transformation Properties")]
+    public class WizardPageTreeJoinWPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(TreeJoinEditorControlWPF);
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transformation_Editors;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.Widgets.VisualControls;
+
+namespace Selmerel.Transfer.Wizards
+{
+    /// <summary>
+    /// Page that hosts the union editor.
+    /// </summary>
+    [PageProperties(ImageName = "MapPage", Title = "Union Transformation Properties", Tooltip = "Union Transformation Properties")]
+    public class WizardPageUnionWPF : WizardPageFlowBaseWPF
+    {
+        protected override Type EditorControlType => typeof(UnionEditorControlWPF);
+    }
+}

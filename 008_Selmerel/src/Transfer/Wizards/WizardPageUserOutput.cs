@@ -1,0 +1,11 @@
+using System;
+using Selmerel.BaseControls;
+using Selmerel.Controls;
+
+namespace Selmerel.Transfer.Wizards;
+
+[PageProperties(ImageName = "MapPage", Title = "User Output", Tooltip = "User Output")]
+public class WizardPageUserOutput : WizardPageFlowBaseWPF
+{
+    protected override Type EditorControlType => typeof(EditorControlAiUserOutputWPF);
+}

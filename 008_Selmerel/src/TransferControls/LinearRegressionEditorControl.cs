@@ -1,0 +1,8 @@
+namespace Selmerel.TransferControls;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class LinearRegressionEditorControl
+{
+}

@@ -1,0 +1,13 @@
+namespace Selmerel.Edi
+{
+    /// <summary>
+    /// CreateDb does nothing here.
+    /// </summary>
+    class EdiDb
+    {
+        public void CreateDb(string filePath)
+        {
+        
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Selmerel.Core;
+
+namespace Selmerel.Licensing
+{
+    [PersistableTable]
+    public class ClientActivation : LicenseOperation
+    {
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.AutoIncrement)]
+        public long ClientActivationId { get; set; }
+        public long OrganizationId { get; set; }
+        public string MachineName { get; set; }
+        public bool Active { get; set; }
+    }
+}

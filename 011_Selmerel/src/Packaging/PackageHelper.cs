@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Selmerel.Core;
+
+namespace Selmerel.Packaging
+{
+    /// <summary>
+    /// Decides whether a license key's prefix may be used with a given product type.
+    /// </summary>
+    public static class PackageHelper
+    {
+        /// <summary>
+        /// The product argument is not read. Only productType and the key prefix decide the result.
+        /// A null key throws.
+        /// </summary>
+        public static bool IsLicenseAllowed(string key, Product product, ProductType productType)
+        {
+            // remove dashes and use the prefix to find the correct license.
+            string key2 = key.Replace("-", string.Empty);
+            // The prefix is whatever remains after dropping the last 28 characters once the dashes
+            // are removed. For example, a 32-character key without dashes gives a 4-character
+            // prefix. A key shorter than 28 characters makes Substring throw.
+            string key3 = key2.Substring(0, key2.Length - 28);
+
+            // QA HACK
+            if (key3 == "QA")
+                return true;
+            // disallow to use express modulea / packages in full product (Express Prefix: RMP8, CSE8)
+            if (productType == ProductType.Full)
+            {
+                // A full product accepts every prefix except the express ones.
+                if (ExpressPrefix().Contains(key3))
+                    return false;
+                else
+                    return true;
+            }
+
+            // disallow to use full product moduels / packages in express
+            if (productType == ProductType.Express)
+            {
+                // An express product accepts only the express prefixes.
+                if (ExpressPrefix().Contains(key3))
+                    return true;
+                else
+                    return false;
+            }
+
+            // allow for all other products
+            return true;
+            
+        }
+
+        /// <summary>
+        /// Returns a new list on each call, so callers can change it without affecting other
+        /// callers.
+        /// </summary>
+        public static List<string> ExpressPrefix()
+        {
+            return new List<string> { "RMP8", "CSE8"};
+        }
+    }
+}

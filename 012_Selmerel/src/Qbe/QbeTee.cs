@@ -1,0 +1,49 @@
+using System;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Newtonsoft.Json;
+using Selmerel.Oql;
+using Selmerel.RulesEngine;
+
+namespace Selmerel.Qbe
+{
+	/// <summary>
+	/// The T token, meaning today's date; it is only allowed on DateTime fields.
+	/// </summary>
+	public class QbeTee : QbeExpr
+	{
+		public override AeExpression BuildExpression(AeExpression field)
+		{
+			var identifier = new AeIdentifier("Today");
+			return new AeFunction(identifier);
+		}
+
+		public override string BuildWhere(string field, bool isFinal)
+		{
+			string str = string.Empty;
+
+			if (isFinal)
+			{
+				str += field;
+				str += " = ";
+			}
+
+			// The trailing space comes out in the clause, for example "f = getdate() ".
+			str += "getdate() ";
+			return str;
+		}
+
+		public override void TypeCheck(DataType dataType)
+		{
+			if (dataType != DataType.DateTime)
+			{
+				throw new OqlTypeCheckingException(Localizable.Messages.typecheckingError.Text);
+			}
+		}
+
+		public override string ToString()
+		{
+			return "<QTee>\n";
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.DataContracts.Base;
+using Rebex.Mail;
+using System.Net.Sockets;
+
+namespace Selmerel.Scheduler
+{
+    /// <summary>
+    /// Poller for mailbox-drop schedules, created by SchedulePollerFactory.
+    /// </summary>
+    internal class EmailPoller : BasePoller, IDisposable
+    {
+        /// <summary>
+        /// This locker ensures that the Email Poller does not read files if the same schedule has downloaded 
+        /// and is in the process of being renamed so that the Poller thinks its one of the unconsumed files.
+        /// </summary>
+        private static readonly object Locker = new object();
+        private IServerComponentHost _host;
+        private readonly EmailFilters _emailFilters;
+        private readonly EmailConnectInfo _emailConnectInfo;
+
+        /// <summary>
+        /// Builds the cache lazily with an empty file list, so the first poll has nothing recorded
+        /// as already consumed.
+        /// </summary>
+        protected override void EnsureCache()
+        {
+            if (FileCache == null)
+                FileCache = new FileCache(new List<FileInfoWrapper>().ToArray());
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Threading.Tasks;
+using Selmerel.Localization;
+using Selmerel.Resources;
+
+namespace Selmerel.WindowsControls.ScheduleUI
+{
+	/// <summary>
+	/// Deletes the current deployment. Whether deletion is allowed is decided entirely by the
+	/// control.
+	/// </summary>
+	public class DeploymentCommandRemoveDeployment : DeploymentCommandBase
+	{
+		public DeploymentCommandRemoveDeployment()
+		{
+			Name = "RemoveSelectedTask";
+			Descriptor = Localizable.Commands.DeploymentCommandRemoveDeployment;
+			ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Remove);
+			IsAsync = true;
+		}
+
+		public override bool PopupEnabled
+		{
+			get
+			{
+				return DeploymentControl.CanDeleteCurrentDeployment();
+			}
+		}
+
+		public override bool Enabled
+		{
+			get
+			{
+				return PopupEnabled;
+			}
+		}
+
+		/// <summary>
+		/// Errors from the delete are caught and shown against the form instead of escaping the
+		/// async command.
+		/// </summary>
+		protected override async Task PerformAsync()
+		{
+			try
+			{
+				await DeploymentControl.DeleteCurrentDeployment();
+			}
+			catch (Exception ex)
+			{
+				InfoBox.ShowError(Form, ex);
+			}
+		}
+	}
+}

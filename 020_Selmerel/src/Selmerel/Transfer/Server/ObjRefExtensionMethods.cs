@@ -1,0 +1,23 @@
+using System.Runtime.Remoting;
+
+namespace Selmerel.Transfer.Server
+{
+    internal static class ObjRefExtensionMethods
+    {
+        public static void Disconnect(this MarshalByRefObjectCore obj)
+        {
+            if ((object)obj != null)
+            {
+                RemotingServices.Disconnect(obj);
+            }
+        }
+
+        public static void UnMarshal(this ObjRef objRef)
+        {
+            if (objRef != null)
+            {
+                RemotingServices.Unmarshal(objRef);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.Transfer.Server
+{
+    public enum ServerBinding
+    {
+        BasicHttp,
+        Tcp
+    }
+}

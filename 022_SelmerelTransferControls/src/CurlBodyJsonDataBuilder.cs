@@ -1,0 +1,33 @@
+using System.Text;
+using Selmerel.Core;
+using Newtonsoft.Json;
+
+namespace Selmerel.TransferControls
+{
+    internal class CurlBodyJsonDataBuilder : CurlBodyDataBuilder
+    {
+        public CurlBodyJsonDataBuilder(StringBuilder curlInfo)
+        {
+            OnInitialize(curlInfo);
+        }
+
+        /// <summary>
+        /// A null text yields no body at all; non-JSON text makes DeserializeObject throw.
+        /// </summary>
+        protected override void OnInitialize(StringBuilder curlInfo)
+        {
+            if (RawInfo?.Text == null)
+            {
+                return;
+            }
+
+            var jsonObject = JsonConvert.DeserializeObject(RawInfo?.Text);
+            // Reserializing compacts the JSON onto one line, then double quotes are escaped as \"
+            // so the body can sit inside the shell quoting.
+            var body = JsonConvert.SerializeObject(jsonObject).Replace(EnumProcessor.GetDescription(QuoteType.Double), "\\\"");
+
+            AppendToCurlInfo(curlInfo, body);
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Selmerel.Localization;
+
+namespace Selmerel.TransferControls
+{
+    public class ObjectNodeCommandCollapseAll : IDE.CommandBase
+    {
+        public ObjectNodeCommandCollapseAll()
+        {
+            Category = "Object Node";
+            Name = GetType().Name;
+            Descriptor = Localizable.Commands.ObjectNodeCommandCollapseAll;
+        }
+
+        /// <summary>
+        /// Stored as ContextControl; the getter cast throws if ContextControl holds a control that
+        /// is not a LayoutTree.
+        /// </summary>
+        public LayoutTree LayoutTree
+        {
+            get { return (LayoutTree)ContextControl; }
+            set { ContextControl = value; }
+        }
+
+        public override bool Enabled
+        {
+            // Off unless a node is selected and has children, since collapsing a leaf does
+            // nothing.
+            get { return base.Enabled && LayoutTree.SelectedNode != null && LayoutTree.SelectedNode.Nodes.Count > 0; }
+        }
+
+        protected override void Perform()
+        {
+            // With false, the node's descendants are collapsed as well, not only the node itself.
+            LayoutTree.SelectedNode?.Collapse(false);
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Selects how GetBody renders the raw content.
+	/// </summary>
+	public enum RawPreviewType
+	{
+		Json,
+		GraphQL,
+	}
+}

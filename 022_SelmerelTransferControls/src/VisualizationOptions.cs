@@ -1,0 +1,23 @@
+using Selmerel.Core;
+using Selmerel.IDE;
+using Selmerel.Transfer;
+using Selmerel.Visualization;
+using ChartColor = Selmerel.Visualization.ChartColor;
+using DataType = Selmerel.Core.DataType;
+using FieldProfileType = Selmerel.Visualization.FieldProfileType;
+using LabelStyle = Selmerel.Visualization.LabelStyle;
+
+namespace Selmerel.TransferControls;
+
+/// <summary>
+/// Carries one column's position, name and type into DataPrepFieldVisualization.
+/// </summary>
+public class VisualizationOptions
+{
+    public DataType DataType;
+    /// <summary>
+    /// Index is the column's position in each row's ItemArray.
+    /// </summary>
+    public int Index;
+    public string Name;
+}

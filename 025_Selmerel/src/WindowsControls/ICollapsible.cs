@@ -1,0 +1,14 @@
+namespace Selmerel.WindowsControls
+{
+    /// <summary>
+    /// Implemented by objects that can be collapsed and expanded.
+    /// </summary>
+    public interface ICollapsible
+    {
+        void Collapse();
+        /// <summary>
+        /// Reverses Collapse.
+        /// </summary>
+        void Expand();
+    }
+}

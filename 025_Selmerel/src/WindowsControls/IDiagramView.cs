@@ -1,0 +1,13 @@
+namespace Selmerel.WindowsControls
+{
+    /// <summary>
+    /// A named view of a diagram.
+    /// </summary>
+    public interface IDiagramView
+    {
+        /// <summary>
+        ///     Specifies the name of the view.
+        /// </summary>
+        string Name { get; }
+    }
+}

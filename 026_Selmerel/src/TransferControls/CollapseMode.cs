@@ -1,0 +1,12 @@
+namespace Selmerel.TransferControls
+{
+    /// <summary>
+    /// Which side of a node collapses.
+    /// </summary>
+    public enum CollapseMode
+    {
+        Left,
+        Right,
+        Both
+    }
+}

@@ -1,0 +1,36 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Transfer;
+using Selmerel.WindowsControls;
+using System.Windows.Forms;
+
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Edits the selected map on an XML-serialized clone, so cancelling the dialog leaves the
+	/// stored map untouched.
+	/// </summary>
+	public class DataModelBrowserEditMap:DataModelBrowserGeneralCommandBase
+	{
+		public DataModelBrowserEditMap()
+		{
+			Descriptor = Commands.DatamodelBrowserEditMap;
+			MenuImage = ToolbarImage = IconManager.GetImage(Images.Edit);
+		}
+		protected override void Perform()		
+		{
+			var map = XmlConverter.CloneWithXmlSerialization(((MapsNode)BrowserBaseControl.SelectedNode).Map);
+
+            var formMapping = new FormMapping { Map = map, StartPosition = FormStartPosition.CenterParent };
+            if (formMapping.ShowDialog()==DialogResult.OK)
+            {
+                // Removes by the clone's current name, which the dialog may already have changed,
+                // then re-adds under a name made unique.
+                DataModelDocument.DataModelMaps.Remove(map.Name);
+                formMapping.Map.Name =  DataModelDocument.DataModelMaps.GetUniqueName(formMapping.Map.Name);                
+                DataModelDocument.DataModelMaps.Add(formMapping.Map);
+                BrowserBaseControl.RefreshTree();
+            }
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using Selmerel.Transfer;
+using Selmerel.Transfer.DataModel;
+
+namespace Selmerel.TransferControls;
+
+/// <summary>
+/// Empty subclass of FlowColors; it adds no members of its own.
+/// </summary>
+public class DataModelColors : FlowColors
+{
+
+}

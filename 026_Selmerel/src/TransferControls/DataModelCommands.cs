@@ -1,0 +1,113 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using QuaneniaSoftware.ComponentModel;
+using Selmerel.Core;
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Services.Core.RuleEngine;
+using Selmerel.Transfer;
+using Selmerel.WindowsControls;
+using IConnectionInfo = Selmerel.Transfer.IConnectionInfo;
+
+namespace Selmerel.TransferControls
+{
+    /// <summary>
+    /// Generates the database schema, but only from a model that passes verification.
+    /// </summary>
+    public class DataModel2CommandForwardEngineer : DwCommandModelGeneratorBase
+    {
+        public DataModel2CommandForwardEngineer()
+        {
+            Descriptor = Localizable.Commands.DatamodelCommandForwardEngineerModel;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.ForwardEngineer);
+
+            IsAsync = true;
+        }
+
+        protected override async Task PerformAsync()
+        {
+            // A model that fails verification shows the results and applies no schema changes.
+            if (!await VerifyModel())
+            {
+	            await ShowVerifications();
+	            return;
+            }
+            
+            PerformApplySchemaDiff();
+        }
+    }
+
+
+    /// <summary>
+    /// Links the selected field to a date dimension table; only the first selected element is used.
+    /// </summary>
+    public class DataModel2ElementReplaceWithDateDimRelationship : DataModel2CommandElementBase
+    {
+        public DataModel2ElementReplaceWithDateDimRelationship()
+        {
+            Descriptor = Localizable.Commands.DataModelElementReplaceWithDateDimRelationship;
+        }
+
+        public override bool Enabled
+        {
+            get
+            {
+                // Dimension tables themselves cannot be linked, and with no table or document the
+                // command stays disabled before the document is asked.
+                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocument == null)
+                {
+                    return false;
+                }
+
+                // The document decides whether this table and field can take the relationship; a
+                // null field name is passed through to it.
+                return ((DataModelDocument)DataModelDocument).CanCreateDateDimRelationship(Table.Name, Elements[0]?.Name);
+            }
+        }
+        
+        public override bool PopupEnabled => Enabled;
+
+        protected override void Perform()
+        {
+            // If the generator is not a DataModelIndexGenerator, the as cast passes null on to the
+            // document.
+            var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
+            ((DataModelDocument)DataModelDocument)?.CreateDateDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+        }
+    }
+
+    /// <summary>
+    /// Time-dimension counterpart of the date command, with the same rules for dimension tables and
+    /// the first selected element.
+    /// </summary>
+    public class DataModel2ElementReplaceWithTimeDimRelationship : DataModel2CommandElementBase
+    {
+        public DataModel2ElementReplaceWithTimeDimRelationship()
+        {
+            Descriptor = Localizable.Commands.DataModelElementReplaceWithTimeDimRelationship;
+        }
+
+        public override bool Enabled
+        {
+            get
+            {
+                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocument == null)
+                {
+                    return false;
+                }
+
+                return ((DataModelDocument)DataModelDocument).CanCreateTimeDimRelationship(Table.Name, Elements[0]?.Name);
+            }
+        }
+
+        public override bool PopupEnabled => Enabled;
+
+        protected override void Perform()
+        {
+            var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
+
+			((DataModelDocument)DataModelDocument).CreateTimeDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.TransferControls
+{
+    public interface IExpandable
+    {
+        bool IsExpanded { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Selmerel.TransferControls
+{
+    /// <summary>
+    /// Port size and direction.
+    /// </summary>
+    public enum PortShape
+    {
+        SmallInput,
+        SmallOutput,
+        LargeInput,
+        LargeOutput
+    }
+}

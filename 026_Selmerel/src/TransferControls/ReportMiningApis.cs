@@ -1,0 +1,14 @@
+namespace Selmerel.TransferControls
+{
+    /// <summary>
+    /// Names of the report mining calls.
+    /// </summary>
+    public enum ReportMiningApis
+    {
+        GetFullDescription,
+        GetDocumentText,
+        GetDocumentType,
+        GetAiReportMiningWindowInfo,
+        GetTopMostRegion
+    }
+}

@@ -1,0 +1,13 @@
+namespace Selmerel.TransferControls
+{
+    /// <summary>
+    /// Layout of a shape's body.
+    /// </summary>
+    public enum ShapeType
+    {
+        Default,
+        SingleTree,
+        DoubleTree,
+        SingleOutputValue
+    }
+}

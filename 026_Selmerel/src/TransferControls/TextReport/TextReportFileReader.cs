@@ -1,0 +1,15 @@
+using Selmerel.Core;
+using Selmerel.Transfer.ReportMining;
+
+namespace Selmerel.TransferControls.TextReport
+{
+    /// <summary>
+    /// Represents a text reader specifically for files.
+    /// </summary>
+    internal class TextReportFileReader
+    {
+        public TextReportFileReader()
+        {
+        }
+    }
+}

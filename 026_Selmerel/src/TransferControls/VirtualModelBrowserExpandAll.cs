@@ -1,0 +1,17 @@
+using Selmerel.BaseControls.Common;
+using Selmerel.IDE;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.TransferControls
+{
+    public class VirtualModelBrowserExpandAll : DataModelBrowserExpandAll
+    {
+        /// <summary>
+        /// Uses the docked window named VirtualModelBrowser; null when that window is absent.
+        /// </summary>
+        protected override ModelBrowserBaseControlWPF GetBrowserControl()
+        {
+            return IdeManager.Instance.GetDockableWindowInnerControl("VirtualModelBrowser") as ModelBrowserBaseControlWPF;
+        }
+    }
+}

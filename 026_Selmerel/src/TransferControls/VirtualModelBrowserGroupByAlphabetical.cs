@@ -1,0 +1,18 @@
+using Selmerel.BaseControls.Common;
+using Selmerel.IDE;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.TransferControls
+{
+    public class VirtualModelBrowserGroupByAlphabetical : DataModelBrowserGroupByAlphabetical
+    {
+        /// <summary>
+        /// Uses the docked window named VirtualModelBrowser; null when that window is absent or
+        /// differently typed.
+        /// </summary>
+        protected override ModelBrowserBaseControlWPF GetBrowserControl()
+        {
+            return IdeManager.Instance.GetDockableWindowInnerControl("VirtualModelBrowser") as ModelBrowserBaseControlWPF;
+        }
+    }
+}

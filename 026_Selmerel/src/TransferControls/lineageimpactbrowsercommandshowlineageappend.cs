@@ -1,0 +1,23 @@
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.TransferControls
+{
+    public class LineageImpactBrowserCommandShowLineageAppend : LineageImpactBrowserCommandBase
+    {
+        public LineageImpactBrowserCommandShowLineageAppend()
+        {
+            Descriptor = new LocalizableText(LocalizationScope.Command, nameof(LineageImpactBrowserCommandShowLineageAppend));
+            ToolbarImage = MenuImage = null;
+        }
+
+        /// <summary>
+        /// Same as the show command, but passes true so the result is added to the existing tree.
+        /// </summary>
+        protected override void Perform()
+        {
+            Control.ItemPath = ItemPath;
+            Control.CreateLineageImpact(true);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Selmerel.Core;
+using Selmerel.DataTransfer;
+
+namespace Selmerel.TransferFlowUI.AI.Views
+{
+    /// <summary>
+    /// Editor view for a prompt template document; observes document changes.
+    /// </summary>
+    public interface IPromptTemplateView: IDocumentObserver
+    {
+        AiTemplateDocument TemplateDocument { get; set; }
+        object CurrentInstance { get; set; }
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.TransferFlowUI;
+
+/// <summary>
+/// Class AiFlowClientContext
+/// </summary>
+public class AiFlowClientContext : AiClientContext
+{
+}

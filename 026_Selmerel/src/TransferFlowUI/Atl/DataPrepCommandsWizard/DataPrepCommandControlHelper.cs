@@ -1,0 +1,36 @@
+using Selmerel.RulesEngine;
+using System;
+using Selmerel.Parser;
+
+namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
+
+public class DataPrepCommandControlHelper
+{
+    /// <summary>
+    /// Shared by every caller through a static property, so a failed parse can return an expression
+    /// parsed for some other panel.
+    /// </summary>
+    private static AeExpression? LastValidExpression { get; set; }
+
+    /// <summary>
+    /// On a parse failure this returns the last successfully parsed expression, or null if none has
+    /// parsed yet.
+    /// </summary>
+    public static AeExpression? ParseExpression(string expressionText)
+    {
+        try
+        {
+            var expressionParser = new ExpressionParser(expressionText);
+            var parsedExpression = expressionParser.ParseExpression();
+
+            LastValidExpression = parsedExpression;
+
+            return parsedExpression;
+        }
+        catch (Exception)
+        {
+            return LastValidExpression;
+        }
+    }
+
+}

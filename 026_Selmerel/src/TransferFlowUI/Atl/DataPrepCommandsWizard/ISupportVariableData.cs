@@ -1,0 +1,9 @@
+using Selmerel.Core;
+
+namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
+{
+    public interface ISupportVariableData
+    {
+        IDataObject VariableData { get; set; }
+    }
+}

@@ -1,0 +1,47 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+
+namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
+
+/// <summary>
+/// Toggle that previews only the records that produced validation warnings.
+/// </summary>
+public class AtlWarningRecordsPreviewer : AtlRecordPreviewer
+{
+    public AtlWarningRecordsPreviewer()
+    {
+        Name = "PreviewWarningRecords";
+        Descriptor = Localizable.Commands.AtlScriptCommandPreviewWarningRecords;
+
+        var img = GetImage("DP_PreviewWarnings");
+        ToolbarImage = img;
+        MenuImage = img;
+        IsCheckable = true;
+        AtlRecordPreviewNotificationManager.RecordPreviewers.Add(this);
+    }
+
+    protected override bool IsRecordPreviewerChecked { get; set; }
+
+    /// <summary>
+    /// A disabled command always shows unchecked, whatever the stored flag holds.
+    /// </summary>
+    public override bool Checked => Enabled && IsRecordPreviewerChecked;
+
+    protected override void ExecuteAsync()
+    {
+            // The flag is set before the preview starts so the button already reads as checked
+            // while it runs.
+            IsRecordPreviewerChecked = true;
+            CurrentDocumentWindow
+                ?.PerformAsyncScriptPreview(Transfer.LogLevelType.ValidationWarnings);
+    }
+
+    /// <summary>
+    /// Run when another previewer starts; clears the toolbar link and the stored flag together.
+    /// </summary>
+    public override void Notification()
+    {
+        SetButtonCheckedProperty();
+        IsRecordPreviewerChecked = false;
+    }
+}

@@ -1,0 +1,41 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine;
+using Selmerel.BaseControls.IDE.WizardCommands;
+
+namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
+
+/// <summary>
+/// Inserts a record-level log step at the default path.
+/// </summary>
+public class CommandWriteAtlCommandRecordLevelLogControl : AtlCommandControlBase
+{
+    public CommandWriteAtlCommandRecordLevelLogControl()
+    {
+        Descriptor = Localizable.Commands.AtlWriteToLog;
+            var img = GetImage(Localizable.Images.RecordLog36x36);
+            ToolbarImage = img;
+            MenuImage = img;
+    }
+
+    protected override AtlCommand Command => BuildWriteCommand();
+
+    private static AtlWriteCommand BuildWriteCommand()
+    {
+        var filePath = new AtlExpression(GetDefaultFilePathConstant());
+
+        // Writes into the existing file rather than a new one, with no log type chosen, so the
+        // user must pick what gets logged.
+        var fileInfo = new AtlRecordLevelLogFileInfo(filePath)
+        {
+            FilePath = filePath,
+            GenerateNewFile = false,
+            RecordLogType = LogType.None
+        };
+
+        var cmd = new AtlWriteToRecordLevelLog { FileInfo = fileInfo };
+
+        return cmd;
+    }
+}

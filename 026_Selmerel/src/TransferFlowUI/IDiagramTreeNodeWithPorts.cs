@@ -1,0 +1,37 @@
+using Selmerel.WindowsControls;
+
+namespace Selmerel.TransferFlowUI
+{
+    /// <summary>
+    /// Tree node that can show connection ports.
+    /// </summary>
+    public interface IDiagramTreeNodeWithPorts : IDiagramTreeNode
+    {
+        PortDirection PortDirection { get; set; }
+    }
+
+    /// <summary>
+    /// Icon kind for a tree node.
+    /// </summary>
+    public enum ImageType
+    {
+        Root,
+        
+        Element,
+        
+        SingleInstanceObject,
+        
+        MultiInstanceObject
+    }
+
+    /// <summary>
+    /// Which way a node's port carries connections.
+    /// </summary>
+    public enum PortDirection
+    {
+        None,
+        Outgoing,
+        Incoming,
+        Both
+    }
+}

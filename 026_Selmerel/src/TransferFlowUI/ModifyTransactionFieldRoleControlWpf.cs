@@ -1,0 +1,39 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using System.Windows.Controls;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.TransferFlowUI;
+
+/// <summary>
+/// Panel that sets the transaction field role of all chosen fields.
+/// </summary>
+public class ModifyTransactionFieldRoleControlWpf : BaseModificationControlWPF
+{
+    private CheckBox _checkBox;
+
+    protected override void InitializeCustomLayout()
+    {
+        HeadingTextBlock.Text = Strings.ModifyTransactionFieldRole;
+
+        _checkBox = new CheckBox { Content = Strings.MarkTransactionFieldAsKey, Style = (System.Windows.Style)FindResource("CheckBoxStyle") };
+        Grid.SetRow(_checkBox, 1);
+        Grid.Children.Add(_checkBox);
+        ShowRadioButtons = false;
+    }
+
+    public override BulkOperationContext GetBulkOperationContext()
+    {
+        var context = base.GetBulkOperationContext();
+        // The role is always Key, whatever the check box shows.
+        context.FactFieldRole = FactFieldType.Key;
+        return context;
+    }
+    
+    public override void Reset()
+    {
+        base.Reset();
+        // Clears the check box only; the role sent stays Key.
+        _checkBox.IsChecked = false;
+    }
+}

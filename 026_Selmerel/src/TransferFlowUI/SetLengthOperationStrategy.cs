@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Transfer;
+
+namespace Selmerel.TransferFlowUI
+{
+    /// <summary>
+    /// Sets the length from Context on each named field of a table entity, in place.
+    /// </summary>
+    public class SetLengthOperationStrategy : BulkOperationStrategy
+    {
+        protected override string Description => Messages.SetLengthForSpecifiedFields.Text;
+
+        protected override FlowDocumentItemAction ProcessFields(FlowDocumentItemAction entity, List<string> fields)
+        {
+            // Anything other than a table entity comes back unchanged and is not cloned.
+            if (entity.ItemData is not DataModelItemDataEntityTable dataModelItemDataEntity)
+            {
+                return entity;
+            }
+
+            // Names missing from the entity are skipped, so the rest are still updated.
+            foreach (var fieldName in fields)
+            {
+                var dbLayoutField = dataModelItemDataEntity.DbFields.FirstOrDefault(f => f.Name == fieldName);
+
+                if (dbLayoutField == null)
+                {
+                    continue;
+                }
+
+                dbLayoutField.Length = Context.Length;
+            }
+
+            // The edits are made on the passed entity itself, and the value returned is a copy
+            // serialized after those edits.
+            return entity.CloneWithXmlSerialization();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+
+#nullable enable
+namespace Microsoft.Xrm.Sdk.Types
+{
+  [DataContract]
+  [GeneratedCode("CrmSvcUtil", "9.0.0.9146")]
+  public enum ChannelPropertyGroupState
+  {
+    [EnumMember] Active,
+    [EnumMember] Inactive,
+  }
+}

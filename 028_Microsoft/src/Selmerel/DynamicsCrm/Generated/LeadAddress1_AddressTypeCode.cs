@@ -1,0 +1,16 @@
+namespace Selmerel.DynamicsCrm.Generated
+{
+	#region LeadAddress1_AddressTypeCode
+	/// <summary>
+	/// Select the lead's address type, such as billing or mailing.
+	/// </summary>
+	[System.Runtime.Serialization.DataContractAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "5.0.9688.1533")]
+	public enum LeadAddress1_AddressTypeCode
+	{
+		
+		[System.Runtime.Serialization.EnumMemberAttribute()]
+		DefaultValue = 1,
+	}
+	#endregion LeadAddress1_AddressTypeCode
+}

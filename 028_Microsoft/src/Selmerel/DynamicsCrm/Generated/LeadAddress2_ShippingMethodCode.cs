@@ -1,0 +1,16 @@
+namespace Selmerel.DynamicsCrm.Generated
+{
+	#region LeadAddress2_ShippingMethodCode
+	/// <summary>
+	/// Select a shipping method for deliveries sent to this address.
+	/// </summary>
+	[System.Runtime.Serialization.DataContractAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "5.0.9688.1533")]
+	public enum LeadAddress2_ShippingMethodCode
+	{
+		
+		[System.Runtime.Serialization.EnumMemberAttribute()]
+		DefaultValue = 1,
+	}
+	#endregion LeadAddress2_ShippingMethodCode
+}

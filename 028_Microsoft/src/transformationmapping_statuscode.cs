@@ -1,0 +1,10 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+
+#nullable enable
+[DataContract]
+[GeneratedCode("CrmSvcUtil", "5.0.9688.1533")]
+public enum transformationmapping_statuscode
+{
+  [EnumMember] Active = 0,
+}

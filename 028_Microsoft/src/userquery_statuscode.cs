@@ -1,0 +1,12 @@
+using System.CodeDom.Compiler;
+using System.Runtime.Serialization;
+
+#nullable enable
+[DataContract]
+[GeneratedCode("CrmSvcUtil", "5.0.9688.1533")]
+public enum userquery_statuscode
+{
+  [EnumMember] Active = 1,
+  [EnumMember] All = 3,
+  [EnumMember] Inactive = 2,
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.WindowsControls
+{
+    public enum CompileStatus
+    {
+        /// <summary>
+        /// Tells whether the current text has been compiled.
+        /// </summary>
+        Compiled,
+        NotCompiled
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+using Selmerel.BaseControls;
+using Selmerel.Core;
+using Selmerel.Localization;
+
+namespace Selmerel.WindowsControls
+{
+    /// <summary>
+    /// Interaction logic for FormRestUserPasswordReset.xaml
+    /// </summary>
+    public partial class FormRestUserPasswordResetWPF : OKCancelDialogFormWPF
+    {
+        #region Constructor
+
+        public FormRestUserPasswordResetWPF()
+        {
+            InitializeComponent();
+
+			Loaded += FormRestUserPasswordResetWPF_Loaded;
+            Closing += FormRestUserPasswordResetWPF_Closing;
+			WindowStartupLocation = WindowStartupLocation.CenterScreen;
+		}
+
+        #endregion
+
+		#region Overrides
+		public override bool ShowMaximizeButton => false;
+
+		public override bool ShowMinimiseButton => false;
+		#endregion
+
+		private void FormRestUserPasswordResetWPF_Loaded(object sender, RoutedEventArgs e)
+		{
+			Focus();
+		}
+
+		#region Event Handlers
+
+		/// <summary>
+		/// Reset work runs only when the dialog is closing with DialogResult true. Any failure
+		/// cancels the close, so the user can correct input and retry.
+		/// </summary>
+		private void FormRestUserPasswordResetWPF_Closing(object sender, CancelEventArgs e)
+        {
+            try
+            {
+                // A cancel or other non-true result closes without validating or calling the
+                // server.
+                if (!(sender is FormRestUserPasswordResetWPF {DialogResult: true})) return;
+
+                Cursor = Cursors.Wait;
+                // Validation runs before the server call, so invalid input throws without
+                // contacting the server.
+                ValidateForm();
+                ResetPassword();
+                Cursor = null;
+                // The success message appears right after ResetPasswordAsync is called. The
+                // returned task is not awaited.
+                InfoBoxWPF.ShowMessage(Localizable.Messages.PasswordResetSuccessful.Text);
+            }
+            catch (Exception ex)
+            {
+                Cursor = null;
+                e.Cancel = true;
+                InfoBoxWPF.ShowError(ex, ex.Message);
+            }
+		}
+		#endregion
+
+        #region Props
+
+        public string Email { get; init;}
+
+		public string Token { get; init;}
+
+        #endregion
+
+		#region Core
+
+		private void ValidateForm()
+        {
+            restUserPasswordResetControl.ValidateControl();
+        }
+
+        private void ResetPassword()
+        {
+			// When MultiTenantServer is null, the null-conditional skips the call and no error is
+			// raised.
+			JaldaLinContext.MultiTenantServer?.ResetPasswordAsync(GetResetPasswordModel(), JaldaLinContext.Client.TenantName);
+        }
+
+        private ResetPasswordModel GetResetPasswordModel()
+        {
+            return new ResetPasswordModel
+            {
+                Email = Email,
+                Token = Token,
+				Password = restUserPasswordResetControl.NewPassword,
+				ConfirmPassword = restUserPasswordResetControl.ConfirmPassword
+			};
+        }
+
+		#endregion
+	}
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.WindowsControls
+{
+	/// <summary>
+	/// Placeholder meaning "do nothing", filtered out before dispatch.
+	/// </summary>
+	public class NullOperation : ILanguageOperation
+	{
+	}
+}

@@ -1,0 +1,36 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.UserInterface.Factory;
+using Selmerel.UserInterface.WPF;
+
+
+namespace Selmerel.WindowsControls;
+
+public class RestUserSimpleLoginControlForLandlordServerWPF : RestUserSimpleLoginControlForTransferServerWPF
+{
+    protected override void LorlaviaAuthentication()
+    {
+        // The result of VerifyInfo is ignored, so login proceeds even when field checks fail.
+        VerifyInfo();
+        var model = new LoginModel
+        {
+            User = textBoxEmail.Text,
+            Password = textBoxPassword.Password,
+            RememberMe = checkBoxRememberMe.IsChecked ?? false
+        };
+
+        // Unlike the base version, MultiTenantServer is called without a null check, and
+        // post-login steps always run with the remember flag set to true whatever the checkbox
+        // says.
+        var result = Selmerel.Core.JaldaLinContext.MultiTenantServer.LoginUser(model);
+
+        if (result is null)
+            throw new CPException(Messages.LoginFailed.Text);
+
+        JaldaLinContext.Client.UserContext.UserAuthenticationProvider = "Lorlavia";
+
+        LoginHelper.PerformPostLoginOperations(result,true);
+
+        OnLoginComplete?.Invoke(System.Windows.MessageBoxResult.OK);
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Windows;
+using Selmerel.BaseControls;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.WindowsControlsWPF;
+
+namespace Selmerel.WindowsControls
+{
+    /// <summary>
+    /// Interaction logic for S3ProviderCloudConnectionControlWPF.xaml
+    /// </summary>
+    public partial class S3ProviderCloudConnectionControlWPF : BaseUserControlWPF, ICloudControl
+	{
+        /// <summary>
+        /// The key and secret editing is delegated to the inner control, and the labels are
+        /// relabelled for access key entry on load.
+        /// </summary>
+        public S3ProviderCloudConnectionControlWPF()
+        {
+            InitializeComponent();
+			keySecretProviderCloudConnectionControl1.OnAuthenticated += KeySecretProviderCloudConnectionControl1_OnAuthenticated;
+            Loaded += S3ProviderCloudConnectionControl_Load;
+        }
+
+		/// <summary>
+		/// Passes straight through to the inner control, so both always share one connection
+		/// object.
+		/// </summary>
+		public FtpConnectInfo Connection
+        {
+            get => keySecretProviderCloudConnectionControl1.Connection;
+            set => keySecretProviderCloudConnectionControl1.Connection = value;
+        }
+		private void KeySecretProviderCloudConnectionControl1_OnAuthenticated(object sender, EventArgs e)
+		{
+			Connection.Authentication.ConsumerKey = ((FtpConnectInfo)sender).Authentication.ConsumerKey;
+			Connection.Authentication.ConsumerSecret = ((FtpConnectInfo)sender).Authentication.ConsumerSecret;
+			// Invoked without a null check, so it throws when no handler is attached.
+			OnAuthenticated.Invoke(this, e);
+		}
+
+		public event EventHandler OnAuthenticated;
+        private void S3ProviderCloudConnectionControl_Load(object sender, EventArgs e)
+        {
+            keySecretProviderCloudConnectionControl1.SetText(Localizable.Controls.AccessKeyID, Localizable.Strings.AccessKey);
+        }
+    }
+}

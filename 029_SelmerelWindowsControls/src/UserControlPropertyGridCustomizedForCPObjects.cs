@@ -1,0 +1,67 @@
+using System.Collections;
+using System.ComponentModel;
+using Selmerel.Core;
+using QuaneniaSoftware.Windows.Controls.Grids;
+using Selmerel.WindowsControlsWPF;
+
+
+namespace Selmerel.WindowsControls
+{
+	/// <summary>
+	/// Summary description for UserControlPropertyGridCustomized.
+	/// </summary>
+	public class UserControlPropertyGridCustomizedForCPObjects : PropertyGrid
+	{
+		/// <summary>
+		/// Property grid that wraps top-level business objects in an adapter carrying the read-only
+		/// and exclusion settings.
+		/// </summary>
+		private CPTopObject _businessObject;
+
+	    public bool AllowEdit { get; set; } = true;
+
+	    public UserControlPropertyGridCustomizedForCPObjects()
+		{
+		}
+
+        public Hashtable ExcludeList { get; set; }
+
+        public Hashtable ReadOnlyList { get; set; }
+
+
+
+		[Category("Lorlavia")]
+		public bool IsReadOnly { get; set; } = true;
+
+	    [Category("Lorlavia")]
+		public new object DataObject
+		{
+		    // Returns the unwrapped business object instead of the adapter.
+		    get { return _businessObject ?? base.DataObject; }
+		    set
+			{
+				// A null value keeps the last business object, so the getter still returns it
+				// afterwards.
+				if (value == null)
+				{
+					base.DataObject = null;
+					return;
+				}
+				if (value is CPTopObject businessObject)
+				{
+					_businessObject = businessObject;
+					// The settings are copied into the adapter when it is built; later changes to
+					// them do not reach an object already shown.
+					var cutomized = new CPObjectCustomizedForPG(_businessObject)
+					                { IsReadOnly = IsReadOnly, ExcludeList = ExcludeList, ReadOnlyList = ReadOnlyList };
+					base.DataObject = cutomized;
+					return;
+				}
+
+				base.DataObject = value;
+			}
+		}
+
+
+	}
+}

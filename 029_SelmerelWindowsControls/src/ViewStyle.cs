@@ -1,0 +1,11 @@
+namespace Selmerel.WindowsControls
+{
+    public enum ViewStyle
+    {
+        /// <summary>
+        /// Single-band or multi-band layout.
+        /// </summary>
+        SingleBand,
+        MultiBand
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.Database
+{
+
+    public class BulkInsertSupport
+    {
+        /// <summary>
+        /// Fixed identifier; anything comparing against this text depends on it.
+        /// </summary>
+        public string LicenseCode => "BulkInsertSupported";
+    }
+}

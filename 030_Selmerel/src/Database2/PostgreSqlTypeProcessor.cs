@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using Selmerel.Core;
+
+namespace Selmerel.Database2
+{
+    public class PostgreSqlTypeProcessor : DbDataTypeProcessor
+    {
+        public PostgreSqlTypeProcessor()
+        {
+        }
+
+        public PostgreSqlTypeProcessor(IEnumerable<DbProviderDataType> types) : base(types)
+        {
+        }
+
+        /// <summary>
+        /// A new dictionary is built on every read, so callers can change the result without
+        /// affecting later reads. Each key is a source data type and its array lists the database
+        /// types it must not be mapped to. A source type that is not listed here has no restriction
+        /// from this override.
+        /// </summary>
+        public override Dictionary<DataType, CoreDbType[]> DisallowedMappings => new Dictionary<DataType, CoreDbType[]>
+        {
+            {
+                DataType.String, new[]
+                {
+                    CoreDbType.NText, CoreDbType.NVarChar, CoreDbType.NChar
+                }
+            },
+            {
+                DataType.Int16, new[]
+                {
+                    CoreDbType.Int32, CoreDbType.Byte
+                }
+            },
+            {
+                DataType.Int32, new[]
+                {
+                    CoreDbType.NVarChar, CoreDbType.Byte, CoreDbType.NChar
+                }
+            },
+            {
+                DataType.Int64, new[]
+                {
+                    CoreDbType.Int64, CoreDbType.VarChar, CoreDbType.Float
+                }
+            },
+            {DataType.DateTime, new[] {CoreDbType.Float}},
+            {DataType.Guid, new[] {CoreDbType.Int64}}
+        };
+    }
+}

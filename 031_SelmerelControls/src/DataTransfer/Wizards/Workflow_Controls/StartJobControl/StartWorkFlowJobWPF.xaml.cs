@@ -1,0 +1,23 @@
+using Selmerel.BaseControls;
+using Selmerel.Core;
+
+namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls.StartJobControl
+{
+	/// <summary>
+	/// Interaction logic for StartWorkFlowJobWPF.xaml
+	/// </summary>
+	public partial class StartWorkFlowJobWPF : StartJobControlBaseWPF
+	{
+		#region Constructor
+
+		public StartWorkFlowJobWPF()
+		{
+			// Allows non-local locations and limits the picker to workflow and subflow files.
+			InitializeComponent();
+			((FileTextBoxWithButtonControlWPF)filePathWithButtonFileLocation).OverrideLocalRestriction = true;
+			((FileTextBoxWithButtonControlWPF)filePathWithButtonFileLocation).FileTypes = new FileType[] { FileType.WorkflowFile, FileType.SubflowFile };
+		}
+		#endregion
+
+	}
+}

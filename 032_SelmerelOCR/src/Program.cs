@@ -1,0 +1,59 @@
+using Selmerel.Core;
+using Selmerel.Transfer;
+
+namespace Selmerel.OCR
+{
+    class OCRCommandLineArguments : ProgramArguments
+    {
+        /// <summary>
+        /// These names are the keys used to look up each option's value in Main.
+        /// </summary>
+        public const string SourceFile = "SOURCEFILE";
+        public const string ConvertedFile = "CONVERTEDFILE";
+        public const string ScalingFactor = "SCALE";
+        public const string MinPPI = "MINPPI";
+
+        public OCRCommandLineArguments(string args) : base(args)
+        {
+        }
+
+        public OCRCommandLineArguments(string[] args) : base(args)
+        {
+        }
+
+        /// <summary>
+        /// An argument given without a switch is taken as the source file.
+        /// </summary>
+        protected override ProgramOption GetDefaultOption()
+        {
+            return new ProgramOption('I', SourceFile, true);
+        }
+
+        protected override void InitOptions()
+        {
+            Options.Add(new ProgramOption('I', SourceFile, true));
+            Options.Add(new ProgramOption('O', ConvertedFile, true));
+            Options.Add(new ProgramOption('S', ScalingFactor, true));
+            Options.Add(new ProgramOption('P', MinPPI, true));
+        }
+    }
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            OCRCommandLineArguments ocrCmdArguments = new OCRCommandLineArguments(args);
+
+            string source = ocrCmdArguments[OCRCommandLineArguments.SourceFile].Value;
+            string converted = ocrCmdArguments[OCRCommandLineArguments.ConvertedFile].Value;
+            // double.Parse uses the current culture, so a value like "1.5" may fail or misread
+            // where the decimal separator is a comma, and it throws if the option is absent or not
+            // numeric.
+            double scale = double.Parse(ocrCmdArguments[OCRCommandLineArguments.ScalingFactor].Value);
+            double minPPI = double.Parse(ocrCmdArguments[OCRCommandLineArguments.MinPPI].Value);
+
+            OcrManager ocr = new OcrManager();
+            // The fourth argument is always passed as false here.
+            ocr.GetOcredFile(source, scale, minPPI, false, converted);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum APIProductType
+{
+    All,
+    Mine
+}

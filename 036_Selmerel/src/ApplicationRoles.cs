@@ -1,0 +1,4 @@
+public static class ApplicationRoles
+{
+    public const string ServiceAccess = "Service.Access";
+}

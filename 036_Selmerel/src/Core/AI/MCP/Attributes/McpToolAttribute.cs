@@ -1,0 +1,38 @@
+namespace Selmerel.Core.AI.MCP.Attributes;
+
+/// <summary>
+/// Attribute that marks a class or method as an MCP tool.
+/// </summary>
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
+public class McpToolAttribute : Attribute
+{
+	/// <summary>
+	/// Gets or sets a value indicating whether the function is declared as a client function.
+	/// </summary>
+	/// <remarks>
+	/// Client functions indicate that the execution will happen on the client side (e.g., data modeler)
+	/// and the result will passed back on to the server.
+	/// .NET note: this is a .NET-only facility for determining which functions should
+	/// be called from the .client and which functions should be called serverside
+	/// </remarks>
+	public bool IsClientFunction { get; set; }
+	
+	/// <summary>
+	/// Gets or sets a value indicating whether the function is intended for internal use only.
+	/// </summary>
+	/// <remarks>
+	/// MCP backlisting can be used to hide functions from the public API.
+	/// </remarks>
+	public bool IsForInternalUseOnly { get; set; }
+
+	/// <summary>
+	/// Initializes a new instance of the <see cref="McpToolAttribute"/> class.
+	/// </summary>
+	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false)
+	{
+		// Both flags default to false, so a bare [McpTool] marks a tool that runs on the server
+		// and is not internal-only.
+		IsClientFunction = isClientFunction;
+		IsForInternalUseOnly = isForInternalUseOnly;
+	}
+}

@@ -1,0 +1,25 @@
+namespace Selmerel.Core.AI.MCP.Services;
+
+/// <summary>
+/// A pie chart needs only a category field and a value field. Both default to empty strings.
+/// </summary>
+public class CreatePieChartRequest: BaseReportRequest
+{
+    /// <summary>
+    /// The query value to use for the categoryField
+    /// You can use the "query" field for this, to populate the category field
+    /// Just use a query statement using the a right assignment
+    /// ie: "dataset_table.category_field -> categoryField"
+    /// Additionally, you must provide row.category_field so the AI knows what the select statement will look like
+    /// </summary>
+    public string CategoryField { get; set; } = string.Empty;
+
+    /// <summary>
+    /// The query value to use for the valuefield
+    /// You can use the "query" field for this, to populate the value field
+    /// Just use a query statement using the a right assignment
+    /// ie: "dataset_table.value_field -> valueField"
+    /// Additionally, you must provide row.value_field so the AI knows what the select statement will look like
+    /// </summary>
+    public string ValueField { get; set; } = string.Empty;
+}

@@ -1,0 +1,13 @@
+namespace Selmerel.Core
+{
+    public enum AdditionalInfoType
+    {
+        None,
+        Text,
+        PythonCode,
+        SqlStatement,
+        AiPrompt,
+        AiResult,
+        AiFunctionCall
+    }
+}

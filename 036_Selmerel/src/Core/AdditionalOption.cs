@@ -1,0 +1,8 @@
+namespace Selmerel.Core
+{
+    public enum AdditionalOption
+    {
+        None,
+        WithOrganizationKey
+    }
+}

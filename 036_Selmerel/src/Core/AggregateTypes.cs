@@ -1,0 +1,13 @@
+namespace Selmerel.Core
+{
+    public enum AggregateTypes
+    {
+        None,
+        Min,
+        Max,
+        Count,
+        Sum,
+        Average,
+        Groupby
+    }
+}

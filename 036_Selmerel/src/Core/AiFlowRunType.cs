@@ -1,0 +1,8 @@
+namespace Selmerel.Core
+{
+    public enum AiFlowRunType
+    {
+        Normal,
+        Test
+    }
+}

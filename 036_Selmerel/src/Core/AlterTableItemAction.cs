@@ -1,0 +1,11 @@
+namespace Selmerel.Core
+{
+    public enum AlterTableItemAction
+    {
+        None,
+        Add,
+        Modify,
+        Drop,
+        Rename
+    }
+}

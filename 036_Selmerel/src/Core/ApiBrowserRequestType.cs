@@ -1,0 +1,8 @@
+namespace Selmerel.Core
+{
+    public enum ApiBrowserRequestType
+    {
+        ManualEntry,
+        CurlCommand
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.Core
+{
+    public enum ApiKeyLocationType
+    {
+        Header,
+        Query
+    }
+}

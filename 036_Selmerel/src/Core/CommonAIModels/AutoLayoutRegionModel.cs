@@ -1,0 +1,18 @@
+namespace Selmerel.Core.CommonAIModels;
+
+/// <summary>
+/// Region of a document layout. It can nest through Children, and each level may hold both loose
+/// fields and tabular rows.
+/// </summary>
+[Serializable]
+public class AutoLayoutRegionModel
+{
+    public List<AutoLayoutFieldModel> Fields { get; set; }
+    public List<AutoLayoutRecordModel> Rows { get; set; }
+    /// <summary>
+    /// Recursive. Code that walks the tree must handle a null list at any depth.
+    /// </summary>
+    public List<AutoLayoutRegionModel> Children { get; set; }
+    public string Type { get; set; }
+    public string Name { get; set; }
+}

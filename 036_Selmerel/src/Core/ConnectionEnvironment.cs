@@ -1,0 +1,25 @@
+namespace Selmerel.Core;
+
+/// <summary>
+/// Display texts match member names except Local, which shows lower-case "local".
+/// </summary>
+public enum ConnectionEnvironment
+{
+    [EnumDescription("PlayTest")]
+    PlayTest,
+
+    [EnumDescription("UAT")]
+    UAT,
+
+    [EnumDescription("Staging")]
+    Staging,
+
+    [EnumDescription("local")]
+    Local,
+
+    [EnumDescription("Production")]
+    Production,
+
+    [EnumDescription("Docspire")]
+    Docspire
+}

@@ -1,0 +1,66 @@
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// Every member has an explicit value from 0 to 54 with no gaps, so stored codes stay stable.
+    /// Unsupported is zero, so an unset value reads as unsupported. New types should take 55
+    /// onward.
+    /// </summary>
+    public enum CoreDbType
+    {
+        Unsupported = 0,
+        Base64 = 1,
+        Binary = 2,
+        BitArray = 3,
+        Blob = 4,
+        Boolean = 5,
+        Char = 6,
+        Date = 7,
+        DateTime = 8,
+        DateTimeWithZone = 9,
+        Decimal = 10,
+        Double = 11,
+        Geography =12,
+        Geometry = 13,
+        Guid = 14,
+        Int8 = 15,
+        Int16 = 16,
+        Int32 = 17,
+        Int64 = 18,
+        LongBlob = 19,
+        LongText = 20,
+        MediumBlob = 21,
+        MediumText = 22,
+        Money = 23,
+        NChar = 24,
+        NText = 25,
+        NVarChar = 26,
+        NVarcharMax = 27,
+        Number = 28,
+        RowId = 29,
+        SByte = 30,
+        Single = 31,
+        SmallDateTime = 32,
+        SmallMoney = 33,
+        Text = 34,
+        Time = 35,
+        TimeSpan = 36,
+        Timestamp = 37,
+        TimestampWithTimezone = 38,
+        TimestampWithoutTimezone = 39,
+        TinyBlob = 40,
+        TinyText = 41,
+        UByte = 42,
+        UInt16 = 43,
+        UInt32 = 44,
+        UInt64 = 45,
+        VarBinary = 46,
+        VarBinaryMax = 47,
+        VarChar = 48,
+        VarCharMax = 49,
+        Vector = 50,
+        SVector = 51,
+        BVector = 52,
+        TsVector = 53,
+        Xml = 54
+    }
+}

@@ -1,0 +1,69 @@
+namespace Selmerel.Core;
+
+/// <summary>
+/// General through DvSatellite are single bits from 1 to 2048. The members after them are not
+/// single bits.
+/// </summary>
+public enum DataModelEntityType
+{
+    [EnumDescription("Other")]
+    Unknown = 0,
+    General = 1 << 0,
+    Fact = 1 << 1,
+    Dimension = 1 << 2,
+    Snowflake = 1 << 3,
+    Aggregate = 1 << 4,
+    Transaction = 1 << 5,
+    Master = 1 << 6,
+    DateDimension = 1 << 7,
+    TimeDimension = 1 << 8,
+
+
+    /// <summary>
+    /// Defines the Data Vault concept of a Hub.
+    /// </summary>
+    [EnumDescription("Hub")]
+    DvHub = 1 << 9,
+
+
+    /// <summary>
+    /// Defines the Data Vault concept of a Link.
+    /// </summary>
+    [EnumDescription("Link")]
+    DvLink = 1 << 10,
+
+    /// <summary>
+    /// Defines the Data Vault concept of a Satellite.
+    /// </summary>
+    [EnumDescription("Satellite")]
+    DvSatellite = 1 << 11,
+
+    /// <summary>
+    /// Value 3 equals General | Fact, so it cannot be told apart from that combination.
+    /// </summary>
+    [EnumDescription("Effectivity Satellite")]
+    EffectivitySatellite = 3,
+
+    /// <summary>
+    /// Value 7 equals General | Fact | Dimension.
+    /// </summary>
+    [EnumDescription("Status Tracking Satellite")]
+    StatusTrackingSatellite = 7,       // captures state & changes across business keys
+
+    /// <summary>
+    /// Value 5 equals General | Dimension.
+    /// </summary>
+    [EnumDescription("Point-In-Time")]
+    PointInTime = 5,             // snapshot / time window over other structures
+
+    /// <summary>
+    /// Value 6; a mask test for Fact or Dimension also matches Bridge.
+    /// </summary>
+    Bridge = Dimension | Fact,                  // helper to flatten many-to-many relationships
+
+    /// <summary>
+    /// All is 255, covering bits 0 to 7 only, so TimeDimension and the Data Vault bits fall outside
+    /// it.
+    /// </summary>
+    All = 255,
+}

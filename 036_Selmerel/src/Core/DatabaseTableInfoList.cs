@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public class DatabaseTableInfoList : TableInfoList
+{
+    public DatabaseInfo DbInfo { get; set; }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace Selmerel.Core;
+
+[Flags]
+public enum DimensionType
+{
+    /// <summary>
+    /// The values are bit flags and can be combined; None must stay 0.
+    /// </summary>
+    None = 0,
+    General = 1,
+    Date = 2,
+    Time = 4,
+    DvHub = 8,
+    DvLink = 16,
+    DvSatellite = 32,
+    Week = 64,
+    Month = 128,
+    Quarter = 256,
+    Year = 512,
+    /// <summary>
+    /// 2+4+64+128+256+512 = 966; General and the Dv flags are not part of it.
+    /// </summary>
+    AllDateTime = Date + Time + Week + Month + Quarter + Year,
+}

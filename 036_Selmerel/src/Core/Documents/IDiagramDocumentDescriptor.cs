@@ -1,0 +1,12 @@
+using Selmerel.Core.Utilities.TaskRunner;
+
+namespace Selmerel.Core.Documents
+{
+	/// <summary>
+	/// A document descriptor that can also report what is currently selected in a diagram.
+	/// </summary>
+	public interface IDiagramDocumentDescriptor : IDocumentDescriptor
+	{
+		string GetCurrentSelection();
+	}
+}

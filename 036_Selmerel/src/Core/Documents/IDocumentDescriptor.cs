@@ -1,0 +1,14 @@
+using System.Xml.Serialization;
+
+
+namespace Selmerel.Core.Documents
+{
+	/// <summary>
+	/// Adds the document's name and type to the full description.
+	/// </summary>
+	public interface IDocumentDescriptor : IDescriptor
+	{
+		string GetDocumentName();
+		string GetDocumentType();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.Core;
+
+public enum EmbeddingProviderType
+{
+    /// <summary>
+    /// None is 0, meaning no embedding provider.
+    /// </summary>
+    None,
+    OpenAI,
+    AzureOpenAI
+}

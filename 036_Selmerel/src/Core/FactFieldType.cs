@@ -1,0 +1,17 @@
+using Selmerel.Core;
+
+namespace Selmerel.Core{public enum FactFieldType
+{
+
+    /// <summary>
+    /// None is 0, meaning no special fact role.
+    /// </summary>
+    None,
+
+    [EnumDescription("Transaction date key")]
+    TxnDate,
+
+    [EnumDescription("CDC Audit Field")]
+    CdcAudit,
+
+}}

@@ -1,0 +1,12 @@
+namespace Selmerel.Core;
+
+public enum FieldValidationStatus
+{
+    /// <summary>
+    /// Pending is 0, so a new field starts pending.
+    /// </summary>
+    Pending,
+    Passed,
+    Failed,
+    Warning
+}

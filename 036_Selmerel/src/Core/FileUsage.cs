@@ -1,0 +1,11 @@
+namespace Selmerel.Core;
+
+public enum FileUsage
+{
+    /// <summary>
+    /// Read is 0 and so is the default usage.
+    /// </summary>
+    Read,
+    Write,
+    Explore,
+}

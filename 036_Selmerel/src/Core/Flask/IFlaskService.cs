@@ -1,0 +1,10 @@
+namespace Selmerel.Core.Flask
+{
+	/// <summary>
+	/// Provides a Start method and no stop.
+	/// </summary>
+	public interface IFlaskService
+	{
+		void Start();
+	}
+}

@@ -1,0 +1,16 @@
+using Selmerel.Core;
+
+namespace Selmerel.Core;
+
+public enum FlowDocumentLinkType
+{
+    /// <summary>
+    /// Normal is 0, so a link runs on success by default.
+    /// </summary>
+    [EnumDescription("Run on success")] Normal,
+    [EnumDescription("Run on error")] Error,
+    Loop,
+    ConditionalTrue,
+    ConditionalFalse,
+    [EnumDescription("Run always")] Unconditional,
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.Core;
+
+[Serializable]
+public class ForeignKeyColumnList : List<ForeignKeyColumn>
+{
+    public ForeignKeyColumnList()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IAuthLogBuilder : ILogBuilder
+{
+    AuthLogData AuthData { get; set; }
+}

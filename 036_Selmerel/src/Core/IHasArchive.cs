@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasArchive
+{
+    IArchive Archive { get; }
+}

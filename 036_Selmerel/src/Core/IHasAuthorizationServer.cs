@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasAuthorizationServer
+{
+    IAuthPersister Auth { get; }
+}

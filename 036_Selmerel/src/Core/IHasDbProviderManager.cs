@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasDbProviderManager
+{
+    IDbProviderManager DbProviders { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasDefaultValue
+{
+    string DefaultValue { get; set; }
+}

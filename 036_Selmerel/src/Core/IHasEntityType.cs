@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasEntityType
+{
+    DataModelEntityType EntityType { get; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasLength
+{
+    long Length { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasLicenseManager
+{
+    ILicenseManager LicenseManager { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasQueryUri
+{
+    string QueryUri { get; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasServerComponentHost
+{
+    IServerComponentHost Host { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IHasUniqueId
+{
+    Guid UniqueId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IJobStarter
+{
+    void StartAndMonitorJob(object document, string name, JobOptions options = null);
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IJobTraceWriter : IDisposable
+{
+    void Write(TraceItem item);
+}

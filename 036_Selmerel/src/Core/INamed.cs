@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface INamed
+{
+    string Name { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IProvidesFileContext
+{
+    IFileContext FileContext { get; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+public interface IQueryMetaProvider
+{
+    IMetaObject GetMetaObjectTree(string name);
+}

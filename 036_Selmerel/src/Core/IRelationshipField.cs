@@ -1,0 +1,7 @@
+namespace Selmerel.Core;
+
+public interface IRelationshipField
+{
+    string ParentElementName { get; }
+    string ChildElementName { get; }
+}

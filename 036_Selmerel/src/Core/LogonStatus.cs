@@ -1,0 +1,12 @@
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// LoggedIn is the default at 0.
+    /// </summary>
+    public enum LogonStatus
+    {
+        LoggedIn,
+        NotLoggedIn,
+        TimedOut
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using Selmerel.Core;
+
+namespace Selmerel.Core
+{
+	/// <summary>
+	/// Holds the channel name and timeout in seconds that a queue connection is built from.
+	/// </summary>
+	[Serializable]
+	public class MqInfo : IVerifiable, ICloneable
+	{
+		private int _Timeout = 1;
+
+		public MqInfo()
+		{
+		}
+
+		public MqInfo(MqInfo other)
+		{
+			Channel = other.Channel;
+			// Copies only the channel and timeout, so a clone gets the default provider type.
+			Timeout = other.Timeout;
+		}
+
+		[Parameterize(20)]
+		public string Channel { get; set; }
+
+		[Parameterize(23)]
+		public int Timeout
+		{
+			get { return _Timeout; }
+			set { _Timeout = value; }
+		}
+
+		public MessageQueueProviderType MessageQueueProviderType { get; set; }
+
+		[System.Xml.Serialization.XmlIgnore]
+		public IMqProvider Provider
+		{
+			get
+			{
+				// Looked up again on every read, so changing MessageQueueProviderType switches the
+				// provider used by CreateConnection.
+				return InstalledMqProviders.Instance[MessageQueueProviderType];
+			}
+		}
+
+		public object Clone()
+		{
+			return new MqInfo(this);
+		}
+
+		public IMqConnection CreateConnection()
+		{
+			return Provider.CreateConnection(this);
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using System.Runtime.CompilerServices;
+
+namespace Selmerel.Core;
+
+/// <summary>
+/// Order defaults to the caller's source line number, so properties appear in declaration order
+/// unless an order is given.
+/// </summary>
+public class ParameterizeAttribute : Attribute, IParameterAttribute
+{
+    /// <summary>
+    /// Create a Parameterization attribute for a property.
+    /// </summary>
+    /// <param name="order">Ordering of the properties. Defaults to the order the attribute appears in code.</param>
+    public ParameterizeAttribute([CallerLineNumber] int order = 0)
+    {
+        Order = order;
+    }
+
+
+    public int Order { get; }
+
+    /// <summary>
+    /// Create a Parameterization attribute for a property.
+    /// </summary>
+    /// <param name="parameterLabel">Name of the parameter for the UI.</param>
+    public ParameterizeAttribute(string parameterLabel)
+    {
+        ParameterLabel = parameterLabel;
+    }
+
+    /// <summary>
+    /// Name of the parameter as it should appear in the UI.
+    /// </summary>
+    public string ParameterLabel { get; set; }
+
+    /// <summary>
+    /// Description of the parameter.
+    /// </summary>
+    public string Description { get; set; }
+
+    /// <summary>
+    /// Whether the parameter value should be masked on the UI or not.
+    /// Masked fields are encrypted.
+    /// </summary>
+    public bool IsMasked { get; set; }
+
+    /// <summary>
+    /// Whether the parameter is required on the UI or not.
+    /// </summary>
+    public bool Required { get; set; }
+
+    /// <summary>
+    /// File reference type: i.e. whether the parameter value is a SourceFile or DestinationFile.
+    /// </summary>
+    public ParameterValueType ValueType { get; set; }
+
+    /// <summary>
+    /// Indicates whether the parameter can be set to a variable via interpolation syntax.
+    /// </summary>
+    public bool SupportsInterpolation { get; set; }
+
+    /// <summary>
+    /// Name of the property where values for this parameter comes from, used for selection lists.
+    /// </summary>
+    public string ItemsSourceMember { get; set; }
+
+    /// <summary>
+    /// Name of the category the property will appear under in the UI.
+    /// </summary>
+    public string Category { get; set; }
+
+    /// <summary>
+    /// Indicates whether the property should be considered as visible or not in the UI.
+    /// </summary>
+    public bool Visible { get; set; } = true;
+}

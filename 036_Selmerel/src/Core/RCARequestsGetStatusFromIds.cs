@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Selmerel.Core
+{
+    public class RCARequestsGetStatusFromIds
+    {
+        public string Status { get; set; }
+
+        public string Purpose { get; set; }
+    }
+}

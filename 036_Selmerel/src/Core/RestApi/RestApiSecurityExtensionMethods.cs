@@ -1,0 +1,37 @@
+using System;
+using Selmerel.Core.RestApi;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.Core.RestApi
+{
+    public static class RestApiSecurityExtensionMethods
+    {
+        /// <summary>
+        /// Pairs with HasInvalidAuthUrl: a blank URL gets the "not provided" text, anything else
+        /// the "invalid" text.
+        /// </summary>
+        public static string GetAuthUrlErrorMessage(this OAuthTokenParam authInfo)
+        {
+            return string.IsNullOrWhiteSpace(authInfo.AuthUrl)
+            ? Strings.AuthUrlIsNotProvided : Strings.InvalidAuthUrl;
+        }
+
+        public static bool HasInvalidAuthUrl(this OAuthTokenParam authInfo)
+        {
+            // Requires an absolute, well-formed URI; a relative path such as "/auth" is rejected.
+            return string.IsNullOrWhiteSpace(authInfo.AuthUrl) || !Uri.IsWellFormedUriString(authInfo.AuthUrl, UriKind.Absolute);
+        }
+
+        public static bool HasInvalidAccessTokenUrl(this OAuthTokenParam authInfo)
+        {
+            // Same rule as the auth URL: blank or non-absolute URIs are invalid.
+            return string.IsNullOrWhiteSpace(authInfo.AccesTokenUrl) || !Uri.IsWellFormedUriString(authInfo.AccesTokenUrl, UriKind.Absolute);
+        }
+
+        public static string GetAccessTokenUrlErrorMessage(this OAuthTokenParam authInfo)
+        {
+            return string.IsNullOrWhiteSpace(authInfo.AccesTokenUrl)
+            ? Strings.AccessTokenUrlIsNotProvided : Strings.InvalidTokenUrl;
+        }
+    }
+}

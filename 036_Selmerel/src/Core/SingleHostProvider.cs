@@ -1,0 +1,40 @@
+using Core.Extensions.AppContextPipeline;
+
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// Single-tenant host provider: every lookup returns the same host whatever subdomain is
+    /// passed.
+    /// </summary>
+    public class SingleHostProvider : IProvidesHost
+    {
+        private readonly IServerComponentHost _host;
+
+        public SingleHostProvider(IServerComponentHost host)
+        {
+            _host = host;
+        }
+        public IServerComponentHost GetCurrentServer()
+        {
+            return _host;
+        }
+
+        public IServerComponentHost GetHost(string subdomain)
+        {
+            return _host;
+        }
+
+        /// <summary>
+        /// The tenant name is the host's Name.
+        /// </summary>
+        public string GetCurrentTenantName()
+        {
+           return _host.Name;
+        }
+
+        public string GetSubdomain(string host)
+        {
+            return _host.Name;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Amazon.SageMaker;
+using Amazon.SageMaker.Model;
+
+namespace Selmerel.DataContracts.AI.Aws;
+
+/// <summary>
+/// Lists endpoint names in the configured region.
+/// </summary>
+public class JumpStartEndpointFetcher
+{
+    private readonly Amazon.SageMaker.AmazonSageMakerClient _sagemakerClient;
+
+    public JumpStartEndpointFetcher(string accessKey, string secretKey, string region)
+    {
+        var regionEndpoint = Amazon.RegionEndpoint.GetBySystemName(region);
+        var credentials = new Amazon.Runtime.BasicAWSCredentials(accessKey, secretKey);
+        _sagemakerClient = new Amazon.SageMaker.AmazonSageMakerClient(credentials, regionEndpoint);
+    }
+
+
+    public async Task<List<string>> ListDeployedEndpointsAsync()
+    {
+        var request = new ListEndpointsRequest();
+
+        // Only the first page of results is read; any further pages are not requested.
+        var endpoints = await _sagemakerClient.ListEndpointsAsync(request);
+
+        List<string> modelIds = new List<string>();
+        foreach (var endpoint in endpoints.Endpoints)
+        {
+            modelIds.Add(endpoint.EndpointName);
+        }
+
+        return modelIds;
+    }
+}

@@ -1,0 +1,11 @@
+using Selmerel.Localization;
+
+namespace DataContracts.Base
+{
+    public class NonLocStrings
+    {
+        public NonLocStrings()
+        {
+        }
+    }
+}

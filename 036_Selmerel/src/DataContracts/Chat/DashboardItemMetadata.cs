@@ -1,0 +1,31 @@
+using System.Text.Json.Serialization;
+using DataType = System.ComponentModel.DataAnnotations.DataType;
+
+namespace Selmerel.DataContracts.Chat;
+
+/// <summary>
+/// Serialized by name rather than by number, so renaming a member changes the JSON.
+/// </summary>
+[JsonConverter(typeof(JsonStringEnumConverter))]
+public enum GraphType
+{
+    Pie,
+    Bar,
+    Line,
+    TimeSeriesChart,
+    Composed,
+    Scatter,
+    Area,
+}
+
+
+
+/// <summary>
+/// Serialized by name, like GraphType.
+/// </summary>
+[JsonConverter(typeof(JsonStringEnumConverter))]
+public enum DashboardItemConnectionType
+{
+    Database,
+    File
+}

@@ -1,0 +1,24 @@
+using Selmerel.Core.AI.Tools;
+using Selmerel.Core.AI.Tools.Connections;
+using Selmerel.Core.Enums;
+
+namespace Selmerel.DataContracts.Chat
+{
+    /// <summary>
+    /// Combines the ReportType values with the GraphType chart kinds in a single list.
+    /// </summary>
+    public enum ReportRequestType
+    {
+        List,
+        Summary,
+        CrossTab,
+        TimeSeries,
+        Pie,
+        Bar,
+        Line,
+        TimeSeriesChart,
+        Composed,
+        Scatter,
+        Area
+    }
+}

@@ -1,0 +1,18 @@
+using System.Text.Json.Serialization;
+using Selmerel.Core.AI.Tools;
+using Selmerel.Core.AI.Tools.Connections;
+using Selmerel.Core.Enums;
+
+namespace Selmerel.DataContracts.Chat;
+
+/// <summary>
+/// Serialized by name, so renaming a member changes the JSON.
+/// </summary>
+[JsonConverter(typeof(JsonStringEnumConverter))]
+public enum ReportType
+{
+    List,
+    Summary,
+    CrossTab,
+    TimeSeries
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Linq;
+using Selmerel.Events;
+using BaseEvent = Selmerel.Events.BaseEvent;
+
+namespace Selmerel.DataContracts.Events
+{
+	/// <summary>
+	/// Server-activity event that carries a free-text description.
+	/// </summary>
+	public class DebugLogEvent : IntegrationEvent
+	{
+		public override EventType EventType => EventType.ServerActivity;
+        /// <summary>
+        /// Verbosity can be set per instance, so the same event type can be logged at different
+        /// levels.
+        /// </summary>
+        public override EventVerbosity Verbosity { get; set; }
+        public string Description { get; set; }
+
+		public override IEnumerable<(string name, string value)> GetEventDataItems()
+		{
+			// The description is added after the base items, so it comes last in the output.
+			return base.GetEventDataItems().Concat(
+				[Item(Description, nameof(Description))]);
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using Selmerel.Core;
+
+namespace Selmerel.DataContracts.Files
+{
+    public class SpecialFilePathHandler
+    {
+        /// <summary>
+        /// True for e-mail and cloud paths, which must be copied locally before use.
+        /// </summary>
+        public static bool IsSpecialPath(string filePath)
+        {
+            return filePath.IsEmailPath() || filePath.IsCloudPath();
+        }
+
+        public static string GetLocalCopy(string filePath, IFileContext context = null)
+        {
+            if (filePath.IsEmailPath())
+            {
+                // E-mail is checked first, so a path that matches both schemes is handled as an
+                // e-mail path.
+                return EmailPath.GetLocalCopy(filePath, null, context);
+            }
+
+            if (filePath.IsCloudPath())
+            {
+                return CloudPath.GetLocalCopy(filePath, null, context);
+            }
+
+            // An empty string means the path is an ordinary local path and no copy was made.
+            return string.Empty;
+        }
+    }
+}

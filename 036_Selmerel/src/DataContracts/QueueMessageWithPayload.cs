@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Concurrent;
+using System.ComponentModel.DataAnnotations;
+using Selmerel.DataContracts.Server.Server_Interfaces;
+
+namespace Selmerel.DataContracts;
+
+/// <summary>
+/// Base for messages that carry a typed payload object along with its id and tenant.
+/// </summary>
+public abstract class QueueMessageWithPayload<T> : IQueueMessage, IHasHostname where T : class
+{
+    public T Object { get; set; }
+    public string TenantName { get; set; }
+    public long ObjectId { get; set; }
+}

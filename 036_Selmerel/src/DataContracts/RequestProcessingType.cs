@@ -1,0 +1,11 @@
+namespace Selmerel.DataContracts;
+
+/// <summary>
+/// Sync, Async or Both, as declared through ISupportRequestProcessingType.
+/// </summary>
+public enum RequestProcessingType
+{
+    Sync,
+    Async,
+    Both
+}

@@ -1,0 +1,7 @@
+public enum Platform
+{
+    Lorlavia,
+    DeveloperPortal,
+    SelfServicePortal,
+    TenantManagementPortal
+}

@@ -1,0 +1,6 @@
+public enum RoleType
+{
+    LorlaviaRole,
+    ClientRole,
+    CloudPortalRole
+}

@@ -1,0 +1,4 @@
+public static class TenantPortalRole
+{
+    public const string SuperAdmin = "SUPERADMIN";
+}

@@ -1,0 +1,10 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Server;
+
+public class ServerComponentNullPythonServerMonitor(IServerComponentHost host) : NullServerComponent(host, ServerComponentTypes.PythonServerMonitor)
+{
+	protected override ServerComponentTypes ComponentType => ServerComponentTypes.PythonServerMonitor;
+
+	protected override void OnStart() { }
+}

@@ -1,0 +1,25 @@
+using System;
+using Microsoft.Data.Sqlite;
+using Selmerel.Core;
+
+namespace Selmerel.Database
+{
+    /// <summary>
+    /// Maps SQLite type names to core types; dates are stored as integers.
+    /// </summary>
+    public class SqliteDataTypes : DbDataTypeList
+    {
+        public SqliteDataTypes()
+        {
+            Add("date", CoreDbType.Date, SqliteType.Integer);
+            Add("real", CoreDbType.Numeric, SqliteType.Real);
+            Add("numeric", CoreDbType.Numeric, SqliteType.Real);
+            Add("integer", CoreDbType.Int32, SqliteType.Integer);
+            Add("text", CoreDbType.String, SqliteType.Text);
+            Add("nvarchar", CoreDbType.String, SqliteType.Text);
+            Add("blob", CoreDbType.BLOB, SqliteType.Blob);
+            // Vectors are stored as blobs.
+            Add("vector", CoreDbType.Vector, SqliteType.Blob);
+        }
+    }
+}

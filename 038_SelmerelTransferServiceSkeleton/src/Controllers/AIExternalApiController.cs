@@ -1,0 +1,31 @@
+using Selmerel.ApiFramework.Services;
+using Selmerel.Core;
+using Selmerel.TransferServiceSkeleton.Services;
+using Microsoft.AspNetCore.Mvc;
+using Selmerel.DataTransfer;
+
+namespace Selmerel.TransferServiceSkeleton.Controllers
+{
+    [Route("api/Ai")]
+    [ApiController]
+
+    public class AIExternalApiController : ApiControllerBaseWithTenant
+    {
+        private readonly AIFeaturesApiService _featuresApiService;
+        public AIExternalApiController(TenantService tenantService, ServiceProvider serviceProvider, AIFeaturesApiService ocrService)
+            : base(tenantService, serviceProvider)
+        {
+            _featuresApiService = ocrService;
+        }
+
+        [HttpPost("PerformGoogleOCRApiCall")]
+        public async Task<string> PerformGoogleOCRApiCall(
+            [FromQuery] string endpoint,
+            StringContent content,
+            [FromQuery] CancellationToken cancellationToken)
+        {
+            return await _featuresApiService.PerformGoogleOCRApiCall(endpoint, content, cancellationToken);
+           
+        }
+    }
+}

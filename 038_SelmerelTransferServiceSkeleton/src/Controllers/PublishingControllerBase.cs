@@ -1,0 +1,18 @@
+using Selmerel.ApiFramework.Services;
+using Selmerel.Core;
+using Selmerel.TransferServiceSkeleton.Services;
+
+namespace Selmerel.TransferServiceSkeleton.Controllers
+{
+    public class PublishingControllerBase : ApiControllerBaseWithTenant
+    {
+        protected readonly IRequestPreprocessors RequestPreprocessors;
+
+        public PublishingControllerBase(IProvidesHost tenantService, IRequestPreprocessors requestPreprocessors,
+            ServiceProvider serviceProvider)
+            : base(tenantService, serviceProvider)
+        {
+            RequestPreprocessors = requestPreprocessors;
+        }
+    }
+}

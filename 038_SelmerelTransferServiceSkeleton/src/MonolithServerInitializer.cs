@@ -1,0 +1,74 @@
+using System;
+using Selmerel.AiService;
+using Selmerel.ApiFramework;
+using Selmerel.Core;
+using Selmerel.Transfer.Server;
+using Selmerel.WorkerServer;
+using Microsoft.Extensions.Configuration;
+using MultitenantLandlordService;
+
+namespace Selmerel.TransferServiceSkeleton
+{
+    /// <summary>
+    /// Drives every component initializer through each lifecycle phase, always calling the base
+    /// step first.
+    /// </summary>
+    public class MonolithServerInitializer : CloudServiceInitializer
+    {
+        /// <summary>
+        /// All component initializers share the monolith's program arguments and service name.
+        /// </summary>
+        public MonolithServerInitializer(ProgramArguments programArguments, string serviceName = "Monolith Server") : base(ProductType.Monolith, programArguments, serviceName)
+        {
+            ListenerInitializer = new ListenerServiceInitializer(programArguments, serviceName);
+            // The worker initializer is told it runs as the monolith product type.
+            WorkerInitializer = new WorkerInitializer(ProductType.Monolith, programArguments);
+            LandlordInitializer = new LandlordServiceInitializer(programArguments, serviceName);
+            AiServiceInitializer = new AiServiceInitializer(programArguments, serviceName);
+        }
+        private ListenerServiceInitializer ListenerInitializer { get; }
+        private WorkerInitializer WorkerInitializer { get; }
+        private LandlordServiceInitializer LandlordInitializer { get; }
+        private AiServiceInitializer AiServiceInitializer { get; }
+
+        public override void PreconfigureSetup()
+        {
+            base.PreconfigureSetup();
+            // Landlord runs before listener in every phase, matching the service registration
+            // order.
+            LandlordInitializer.PreconfigureSetup();
+            ListenerInitializer.PreconfigureSetup();
+            WorkerInitializer.PreconfigureSetup();
+            AiServiceInitializer.PreconfigureSetup();
+        }
+
+        public override void Setup(IConfiguration config)
+        {
+            base.Setup(config);
+            LandlordInitializer.Setup(config);
+            ListenerInitializer.Setup(config);
+            WorkerInitializer.Setup(config);
+            AiServiceInitializer.Setup(config);
+        }
+
+        public override void SetupServices(IServiceProvider serviceProvider)
+        {
+            base.SetupServices(serviceProvider);
+            LandlordInitializer.SetupServices(serviceProvider);
+            ListenerInitializer.SetupServices(serviceProvider);
+            WorkerInitializer.SetupServices(serviceProvider);
+            AiServiceInitializer.SetupServices(serviceProvider);
+        }
+
+        /// <summary>
+        /// Only the listener and worker get a graceful shutdown call; landlord and AI do not.
+        /// </summary>
+        public override void ShutdownGracefully()
+        {
+            base.ShutdownGracefully();
+
+            ListenerInitializer.ShutdownGracefully();
+            WorkerInitializer.ShutdownGracefully();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace EncryptionUtility.Configs
+{
+    public class EncryptionConfigBase
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows.Forms;
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Transfer.Server;
+using Selmerel.Utilities;
+
+namespace Selmerel.ServerManager
+{
+	/// <summary>
+	/// Base for the tree's nodes; subclasses set image keys by overriding AssignImagesImp, which
+	/// does nothing by default.
+	/// </summary>
+	public abstract class BaseNode : TreeNode
+	{
+		protected BaseNode(string text) : base(text)
+		{
+		}
+
+		public void AssignImages()
+		{
+			AssignImagesImp();
+		}
+
+		protected virtual void AssignImagesImp()
+		{
+		}
+	}
+}

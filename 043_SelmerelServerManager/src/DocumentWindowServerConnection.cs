@@ -1,0 +1,6 @@
+namespace Selmerel.ServerManager
+{
+    public partial class DocumentWindowServerConnection : DocumentWindowCustomPersistable
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.Drawing;
+using Selmerel.Transfer.Server;
+using Selmerel.Utilities;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+	public class PlaceHolderNode : BaseNode
+	{
+		public PlaceHolderNode() : base(Strings.PlaceHolderForLoading)
+		{
+			ImageKey = SelectedImageKey = Strings.ServerGroup;
+			BackColor = Color.LightGray;
+			ToolTipText = Strings.PlaceHolderForLoading;
+			Name = Strings.SurrogateNode;
+		}
+	}
+}

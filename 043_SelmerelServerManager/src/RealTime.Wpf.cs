@@ -1,0 +1,20 @@
+using Selmerel.Core;
+using Selmerel.IDE;
+
+
+namespace Selmerel.ServerManager
+{
+    /// <summary>
+    /// A scheduler window fixed to realtime mode that handles only realtime job files.
+    /// </summary>
+    public class DocumentWindowRealTimeWpf : DocumentWindowSchedulerWPF
+    {
+        public DocumentWindowRealTimeWpf(IDocumentWindow holder) : base(holder)
+        {
+            FileTypes = new FileType[] { FileType.RtJobVal };
+        }
+
+        public override bool IsRealTimeMode => true; 
+       
+    }
+}

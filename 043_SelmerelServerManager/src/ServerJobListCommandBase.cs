@@ -1,0 +1,45 @@
+using Selmerel.Core;
+
+namespace Selmerel.ServerManager
+{
+    /// <summary>
+    /// Base for job list commands; the list control is reached through the grid in the context
+    /// control.
+    /// </summary>
+    public abstract class ServerJobListCommandBase : ServerCommandBase
+    {
+        private JobInfoListControlWPF _JobInfoListControl;
+        public JobInfoListControlWPF JobInfoListControl
+        {
+            // The getter ignores the assigned field and always reads from the grid; it is null
+            // when the context is not a JobListGridWPF.
+            get => JobListGrid.JobInfoListControl;
+            set => _JobInfoListControl = value;
+        }
+
+        public ITransferServerProxy ServerProxy
+        {
+            get
+            {
+                return JobInfoListControl?.Server;
+            }
+        }
+
+        protected ITransferServerProxyAsync ServerProxyAsync
+        {
+            get { return JobInfoListControl?.ServerAsync; }
+        }
+
+        public JobListGridWPF JobListGrid => ContextControl as JobListGridWPF;
+
+        internal JobInfo CurrentJobInfo => JobInfoListControl?.GetSelectedJobInfo();
+
+        protected bool NotEndpointAsyncJob()
+        {
+            string endpointAsyncJob = ServerJobType.EndpointAsyncJob.ToString();
+
+            // Throws when no job is selected, because CurrentJobInfo is then null.
+            return CurrentJobInfo.ProcessType != endpointAsyncJob;
+        }
+    }
+}

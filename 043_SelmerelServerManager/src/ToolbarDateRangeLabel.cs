@@ -1,0 +1,17 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+	/// <summary>
+	/// Label shown next to the server log date range.
+	/// </summary>
+	public class ToolbarDateRangeLabel : ToolBarLabelCommand
+    {
+        public ToolbarDateRangeLabel()
+            : base("ServerLog", "Date Range:", Menu.DateRange, -1)
+        {
+        }
+    }
+}

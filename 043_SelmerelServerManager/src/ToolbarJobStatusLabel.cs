@@ -1,0 +1,17 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+    /// <summary>
+    /// Label for the job status filter.
+    /// </summary>
+    public class ToolbarJobStatusLabel : ToolBarLabelCommand
+	{
+        public ToolbarJobStatusLabel()
+			: base("Status", "Status:", Menu.Status, -1)
+        {
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+	/// <summary>
+	/// Label placed next to the search box.
+	/// </summary>
+	public class ToolbarSearchLabel : ToolBarLabelCommand
+    {
+        public ToolbarSearchLabel()
+            : base("Views", "Search:", Menu.Search, -1)
+        {
+
+		}
+	}
+}

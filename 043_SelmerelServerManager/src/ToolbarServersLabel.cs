@@ -1,0 +1,18 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+
+    /// <summary>
+    /// Label placed next to the servers combo.
+    /// </summary>
+    public class ToolbarServersLabel : ToolBarLabelCommand
+	{
+        public ToolbarServersLabel()
+			: base("ServerLog", "Servers:", Menu.Servers, -1)
+        {
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+    /// <summary>
+    /// Label placed next to the severity combo.
+    /// </summary>
+    public class ToolbarSeverityLabel : ToolBarLabelCommand
+	{
+        public ToolbarSeverityLabel()
+			: base("ServerLog", "Severity:", Menu.Severity, -1)
+        {
+		}
+	}
+}

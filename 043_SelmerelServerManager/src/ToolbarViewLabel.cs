@@ -1,0 +1,18 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+	/// <summary>
+	/// Label placed next to the views control.
+	/// </summary>
+	public class ToolbarViewLabel : ToolBarLabelCommand
+    {
+        public ToolbarViewLabel()
+            : base("Views","Views:", Menu.Views, -1)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.ServerManager
+{
+	public class UpdateCheckerLabel : ToolBarLabelCommand
+    {
+        public UpdateCheckerLabel()
+            : base("UpdateStatus", "Check for Updates", Menu.UpdateCheck, -1)
+        {
+	    }
+	}
+}

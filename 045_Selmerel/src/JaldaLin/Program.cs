@@ -1,0 +1,43 @@
+using JaldaLin.Logging;
+using System;
+
+namespace JaldaLin
+{
+    public enum BridgeChange
+    {
+        Label,
+        SaveRadioPin,
+        SavedRadioPin,
+        RuntimeRssi,
+        RuntimeScanFlags,
+        RuntimeBatteryUpdate,
+        RuntimeEsp32Uuid,
+        RuntimeState
+    }
+
+    /// <summary>
+    /// Each state is a separate bit, so states can be combined and tested with HasFlag.
+    /// </summary>
+    [Flags]
+    public enum BridgeState
+    {
+        Discovered = 1,
+        Disconnected = 2,
+        Connecting = 4,
+        Connected = 8,
+        Disconnecting = 16,
+    }
+
+    public enum BridgeActionType
+    {
+        UserDefault = 0,
+        UserActions = 1,
+    }
+
+    public enum BridgeConnectSource
+    {
+        None = 0,
+        User = 1,
+        Reconnector = 2,
+    }
+}

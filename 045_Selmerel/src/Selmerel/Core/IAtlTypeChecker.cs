@@ -1,0 +1,10 @@
+namespace Selmerel.Core
+{
+    public interface IAtlTypeChecker
+    {
+        /// <summary>
+        /// Gives the current completion context from the type checker.
+        /// </summary>
+        IAtlIntellisenseContext GetIntellisenseContext();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// Language of the generated model script.
+    /// </summary>
+    public enum ModelScriptType
+    {
+        R,
+        Python
+    }
+}

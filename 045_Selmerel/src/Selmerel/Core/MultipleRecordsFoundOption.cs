@@ -1,0 +1,12 @@
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// Decides what a lookup returns when several records match.
+    /// </summary>
+    public enum MultipleRecordsFoundOption
+    {
+        ReturnFirst,
+        ReturnLast,
+        ReturnAll
+    }
+}

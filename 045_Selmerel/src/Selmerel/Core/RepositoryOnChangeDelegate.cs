@@ -1,0 +1,6 @@
+namespace Selmerel.Core;
+
+/// <summary>
+/// Signature of IRepositoryMonitorController.OnChange.
+/// </summary>
+public delegate void RepositoryOnChangeDelegate();

@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+
+namespace Selmerel.Core.UsageTrackingService
+{
+    [GeneratedCodeAttribute("System.Web.Services", "4.7.2046.0")]
+    public delegate void UploadUsageStatsCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace Selmerel.AnalyticsWorkbench
+{
+    /// <summary>
+    /// Implemented by workbench views that can show a preview of their analysis.
+    /// </summary>
+    public interface IAnalyticsPreview
+    {
+        void Preview();
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+
+namespace Selmerel.Parsers.Aql;
+
+[Serializable]
+public class AqlGroupBy : AqlBase
+{
+	/// <summary>
+	/// Items are given the expression visitor directly, so GroupByItem callbacks never fire from
+	/// here.
+	/// </summary>
+	public List<AqlGroupByItem> Items = new List<AqlGroupByItem>();
+
+	public override void Accept(AqlVisitorBase visitor)
+	{
+		foreach (var item in Items)
+			item.Accept(visitor.ExpressionVisitor);
+
+		visitor.GroupBy(this);
+	}
+}

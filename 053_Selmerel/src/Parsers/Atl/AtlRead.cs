@@ -1,0 +1,107 @@
+using System.IO;
+using Selmerel.Core;
+using Selmerel.RulesEngine;
+using Selmerel.Localization;
+
+namespace Selmerel.Parsers.Atl;
+
+public abstract class AtlRead : AtlCommand, ISupportsDestinationDataset
+{
+    public AeIdentifier DestinationDataset { get; set; }
+
+    public override void Accept(AtlVisitor visitor)
+    {
+    }
+
+    public override bool ChangesMeta => true;
+
+    public override bool UsesAnExistingDataset => false;
+
+    /// <summary>
+    /// Builds the header subject, e.g. "dataset [Orders]"; command names not listed give an empty
+    /// type and just the bracketed subject.
+    /// </summary>
+    protected string GetConnectionSnippet()
+    {
+        string commandType = string.Empty;
+        switch (this.CommandName)
+        {
+            case "Read Connection":
+                commandType = "TABLE";
+                break;
+            case "Read Source":
+                commandType = "SOURCE";
+                break;
+            case "Read Dataset":
+                commandType = "DATASET";
+                break;
+            case "Read File":
+                commandType = "FILE";
+                break;
+        }
+
+        commandType = commandType.ToLower();
+        commandType += " ";
+
+        var commandSubject = GetObjectTypeFromCommand();
+
+        return $"{commandType}{commandSubject}";
+    }
+
+    private string GetObjectTypeFromCommand()
+    {
+        string tableName = GetTableNameFromDataSource();
+        string subject = string.Empty;
+
+        switch (CommandName)
+        {
+            case "Read Connection":
+                subject = tableName;
+                break;
+            case "Read Source":
+                subject = Path.GetFileNameWithoutExtension(tableName);
+                break;
+            case "Read Dataset":
+                subject = tableName;
+                break;
+            case "Read File":
+                // Read File takes its subject from the destination dataset name, not the file
+                // path.
+                subject = Path.GetFileNameWithoutExtension(this.DestinationDataset?.Token ?? string.Empty);
+                break;
+        }
+
+        subject = subject.SurroundWith(BracesEnum.Brackets);
+
+        return subject;
+    }
+
+    /// <summary>
+    /// For most commands the table name is the text inside the last "[...]" pair of ToString(),
+    /// with any extension dropped; an unpaired or empty pair gives an empty string.
+    /// </summary>
+    private string GetTableNameFromDataSource()
+    {
+        var text = ToString();
+        if (this.CommandName.Equals("Read File"))
+        {
+            return Path.GetFileNameWithoutExtension(text);
+        }
+        var start = text.LastIndexOf("[", System.StringComparison.Ordinal);
+        var end = text.LastIndexOf("]", System.StringComparison.Ordinal);
+
+        if (start == -1 || end == -1 || end <= start)
+        {
+            return string.Empty;
+        }
+
+        var tableNameLength = end - start - 1;
+
+        if (tableNameLength <= 0)
+        {
+            return string.Empty;
+        }
+
+        return Path.GetFileNameWithoutExtension(text.Substring(start + 1, tableNameLength));
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.Parsers.Atl
+{
+    /// <summary>
+    /// Commands whose destination dataset may be left out and filled from a default name.
+    /// </summary>
+    public interface ISupportDefaultDestinationDataset
+    {
+        AtlDestinationDataset DestinationDataset { get; set; }
+        string GetDefaultDestintaionDatasetName();
+    }
+}

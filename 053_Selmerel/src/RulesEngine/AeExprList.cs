@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace Selmerel.RulesEngine
+{
+	[Serializable]
+	public class AeExprList : List<AeExpression>
+	{
+	}
+}

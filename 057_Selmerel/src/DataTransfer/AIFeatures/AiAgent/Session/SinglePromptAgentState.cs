@@ -1,0 +1,53 @@
+using Selmerel.Core;
+using Selmerel.Oql;
+
+namespace Selmerel.DataTransfer.AIFeatures.AiAgent.Session;
+
+/// <summary>
+/// A single key/value entry with an optional embedding, stored against a session.
+/// </summary>
+[PersistableTable]
+public class SinglePromptAgentState
+{
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Filterable)]
+    public Guid Id { get; set; }
+    
+    /// <summary>
+    /// SessionId, Key, Value and Embedding are all marked as key fields, so changing any of them
+    /// gives a different key.
+    /// </summary>
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    public Guid SessionId { get; set; }
+    
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    public string? Key { get; set; }
+    
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    public string? Value { get; set; }
+    
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    public float[]? Embedding { get; set; }
+    
+}
+
+/// <summary>
+/// Filters stored states by key and session.
+/// </summary>
+public class SinglePromptAgentStateFilter : PersistableFilterBase
+{
+    [PersistableColumn]
+    public string? Key { get; set; }
+    [PersistableColumn]
+    public Guid SessionId { get; set; }
+}
+
+public class SinglePromptAgentStatePersister : DbPersister2<SinglePromptAgentState>
+{
+    /// <summary>
+    /// By default, the update time is added to the WHERE clause.
+    /// </summary>
+    public SinglePromptAgentStatePersister (DatabaseInfo dbInfo, bool addUpdateDtTmToWhere = true)
+        : base(dbInfo, addUpdateDtTmToWhere)
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using Selmerel.Core.RestApi;
+using OpenAI.GPT3.ObjectModels.RequestModels;
+using OpenAI.GPT3.ObjectModels.ResponseModels;
+
+namespace Selmerel.DataTransfer.AIFeatures;
+
+/// <summary>
+/// Read-only access to the steps of a run. The same OAuth token is passed per call, as in
+/// IAiRunService.
+/// </summary>
+public interface IAiRunStepService
+{
+    System.Threading.Tasks.Task<RunStepResponse> GetRunStepAsync(OAuthTokenParam authInfo, string threadId, string runId, string stepId, CancellationToken token = default);
+
+    /// <summary>
+    /// Passing a null request lists steps with no paging or filter options set.
+    /// </summary>
+    System.Threading.Tasks.Task<RunStepListResponse> ListRunStepsAsync(OAuthTokenParam authInfo, string threadId, string runId, RunStepListRequest? request = null, CancellationToken token = default);
+}

@@ -1,0 +1,65 @@
+using Selmerel.Core;
+using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Server;
+using Selmerel.Localization;
+
+namespace Selmerel.DataTransfer;
+
+/// <summary>
+/// Delimited-file generator: item data has to be DataflowItemDataSourceDelimited, or the casts
+/// throw.
+/// </summary>
+public class CatalogQualityAndProfileGeneratorDelimited : CatalogQualityAndProfileGenerator
+{
+    private readonly IServerComponentHost _ServerComponentHost;
+
+    protected override CatalogArtifactType SupportedArtifactType
+    {
+        get { return CatalogArtifactType.Delimited_File; }
+    }
+
+    public CatalogQualityAndProfileGeneratorDelimited(IServerComponentHost host) : base(host)
+    {
+    }
+
+    // For Profiling
+
+    protected override DataflowDocument BuildProfilingFlow(
+        IFlowItemData flowItemData, string profilePath)
+    {
+        // _ServerComponentHost is never assigned in this class, so the builder gets null as its
+        // host.
+        var profilingHelper = 
+            new DataProfilingCatalogBuilderDelimited((DataflowItemDataSourceDelimited)flowItemData,
+                profilePath, _ServerComponentHost);
+
+        return profilingHelper.GenerateDocument();
+    }
+
+    // For Data Quality
+    protected override DataflowDocument BuildDataQualityFlow( IFlowItemData itemData,
+        ResourceCatalogArtifact artifact, string qualityOutputPath)
+    {
+        var dataItemData = (DataflowItemDataSourceDelimited)itemData;
+        var dataQualityCatalogBuilder =
+            new DataQualityCatalogBuilderDelimited(dataItemData, artifact,
+                qualityOutputPath, _ServerComponentHost);
+        
+        return dataQualityCatalogBuilder.GenerateDocument();
+    }
+
+    /// <summary>
+    /// Returns only the pass-through action from a builder set up exactly as in
+    /// BuildDataQualityFlow.
+    /// </summary>
+    public override FlowDocumentItemAction BuildPassThruAction(IFlowItemData flowItemData,
+        ResourceCatalogArtifact artifact, string qualityOutputPath)
+    {
+        var dataItemData = (DataflowItemDataSourceDelimited)flowItemData;
+        var dataQualityCatalogBuilder =
+            new DataQualityCatalogBuilderDelimited(dataItemData, artifact, qualityOutputPath, _ServerComponentHost);
+
+        return dataQualityCatalogBuilder.GeneratePassThruAction();
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Linq;
+using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.DataTransfer
+{
+    public class DbConnectionManager : BaseConnectionManager<DataflowItemDataSharedConnection>
+    {
+        public DbConnectionManager(FileContext fileContext) : base(fileContext) { }
+
+        protected override IDictionary<string, DataflowItemDataSharedConnection> LoadCatalogConnections()
+        {
+            // Keyed by shared connection name; a duplicate name makes ToDictionary throw.
+            return SharedItemsProvider.GetDeployedDatabaseConnections(UserInfo).ToDictionary(item => item.SharedConnectionName,
+                item => new DataflowItemDataSharedConnection() {DbInfo = item});
+        }
+    }
+}

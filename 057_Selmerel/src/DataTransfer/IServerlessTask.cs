@@ -1,0 +1,9 @@
+namespace Selmerel.DataTransfer;
+
+/// <summary>
+/// One step of a serverless pipeline, run with both the flow and serverless contexts.
+/// </summary>
+public interface IServerlessTask
+{
+    void Execute(IFlowRuntimeContext context, ServerlessContext serverlessContext);
+}

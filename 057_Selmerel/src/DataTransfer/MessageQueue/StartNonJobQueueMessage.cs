@@ -1,0 +1,25 @@
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.DataContracts.Server.Server_Interfaces;
+
+namespace Selmerel.DataTransfer.MessageQueue;
+
+public record StartNonJobQueueMessage(long JobId, string TenantName, string AuthToken, User User)
+    : LongWrapper(JobId, TenantName), IHasAuthToken, IHasUserInfo
+{
+
+    /// <summary>
+    /// Parameterless constructor leaves User null and both strings empty, so consumers must handle
+    /// a missing user.
+    /// </summary>
+    public StartNonJobQueueMessage() : this(0, "", "", null)
+    {
+
+    }
+
+    /// <summary>
+    /// Redeclared as settable so the auth token can be assigned after construction.
+    /// </summary>
+    public string AuthToken { get; set; } = AuthToken;
+    public User User { get; set; } = User;
+}

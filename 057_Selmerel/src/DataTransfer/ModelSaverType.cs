@@ -1,0 +1,10 @@
+namespace Selmerel.DataTransfer;
+
+/// <summary>
+/// Chooses where a trained model is saved.
+/// </summary>
+public enum ModelSaverType
+{
+    Local,
+    Cloud
+}

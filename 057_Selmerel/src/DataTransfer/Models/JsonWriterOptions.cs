@@ -1,0 +1,20 @@
+using Selmerel.Core;
+using Selmerel.Transfer;
+
+namespace Selmerel.DataTransfer.Models;
+
+/// <summary>
+/// Adds the layout generation choice to the base file writer options.
+/// </summary>
+public class JsonWriterOptions : FileWriterOptions
+{
+  public JsonWriterOptions()
+  {
+  }
+
+  public JsonWriterOptions(JsonWriterOptions other) : base(other)
+  {
+  }
+
+  public LayoutGenerateOption LayoutGenerateOption { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.DataTransfer
+{
+    internal class PlotHandlerFrequencyPolygon : PlotHandlerHistogramDataPrep
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.DataTransfer.REST;
+
+/// <summary>
+/// Step type with no settings of its own beyond the base.
+/// </summary>
+public class DataflowItemDataRestConnection : DataflowItemDataBase
+{
+}

@@ -1,0 +1,21 @@
+using Selmerel.Core;
+using RestSharp;
+using RestSharp.Authenticators;
+
+namespace Selmerel.DataTransfer.REST;
+
+/// <summary>
+/// Authenticator class for integrated authentication in RestSharp.
+/// </summary>
+public class IntegratedAuthenticator : IAuthenticator
+{
+	/// <summary>
+	/// Intercepts the RestSharp request and adds the bearer token.
+	/// </summary>
+	public void Authenticate(IRestClient client, IRestRequest request)
+	{
+		// Adds the app's auth token as a parameter named Bearer, using RestSharp's default
+		// parameter type.
+		request.AddParameter("Bearer", JaldaLinContext.AuthToken);
+	}
+}

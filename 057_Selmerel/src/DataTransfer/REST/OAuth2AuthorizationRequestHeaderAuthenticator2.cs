@@ -1,0 +1,33 @@
+using Selmerel.Core;
+using RestSharp;
+using RestSharp.Authenticators;
+using System.Linq;
+
+namespace Selmerel.DataTransfer.REST
+{
+    public class OAuth2AuthorizationRequestHeaderAuthenticator2 : OAuth2Authenticator
+    {
+        private readonly string authorizationValue;
+
+        public OAuth2AuthorizationRequestHeaderAuthenticator2(string accessToken)
+            : this(accessToken, "OAuth")
+        {
+        }
+
+        public OAuth2AuthorizationRequestHeaderAuthenticator2(string accessToken, string tokenType)
+            : base(accessToken)
+        {
+            // With the single-argument constructor the header reads "OAuth <token>".
+            authorizationValue = tokenType + " " + accessToken;
+        }
+
+        public override void Authenticate(IRestClient client, IRestRequest request)
+        {
+            // An Authorization parameter already on the request, in any letter case, is kept and
+            // not overwritten.
+            if (!request.Parameters.Any(p =>
+				p.Name.Equals("Authorization", JaldaLinContext.Comparers.CaseInsensitiveStringComparison)))
+                request.AddParameter("Authorization", authorizationValue, ParameterType.HttpHeader);
+        }
+    }
+}

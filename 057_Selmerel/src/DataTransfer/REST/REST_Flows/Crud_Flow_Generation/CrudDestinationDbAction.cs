@@ -1,0 +1,57 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
+{
+	internal class CrudDestinationDbAction : CrudActionDbBase
+	{
+		public CrudDestinationDbAction(DbEndpointCrudInfo endpointInfo) : base(endpointInfo)
+		{
+		}
+
+		public override bool IsApplicable => CrudEndpointInfo.Crudtype > CrudOperationType.GetById;
+
+		public override void AddAction(RDataflowDocument document)
+		{
+			var destination = new DataflowItemDataDestinationDatabase
+			{
+				Name = Localizable.FlowTemplates.DatabaseDest.Prefix,
+				DbInfo = CrudEndpointInfo.DbInfo,
+				TableInfo = CrudEndpointInfo.TableInfo
+			};
+
+			destination.DbInfo.TableInfo = CrudEndpointInfo.TableInfo;
+
+			AddKeyFields(destination);
+
+			destination.BuildLayout();
+
+			var item = new FlowDocumentItemAction("DatabaseDest", Localizable.FlowTemplates.DatabaseDest.Prefix)
+			{
+				ItemData = destination
+			};
+			document.Actions.Add(item);
+		}
+
+		private void AddKeyFields(DataflowItemDataDestinationDatabase dbDestination)
+		{
+			if (Assets.IsPost(CrudEndpointInfo))
+			{
+				return;
+			}
+
+			dbDestination.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
+			dbDestination.DbWriterOptions.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
+
+			if (Assets.IsDelete(CrudEndpointInfo))
+			{
+				dbDestination.WritePorts = WritePorts.Delete;
+				return;
+			}
+
+			dbDestination.WritePorts = WritePorts.Update;
+		}
+	}
+}

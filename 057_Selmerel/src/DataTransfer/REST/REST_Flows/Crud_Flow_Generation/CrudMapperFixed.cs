@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
+{
+	internal class CrudMapperFixed : List<IAddMapsToCrudFlow>
+	{
+		public CrudMapperFixed(FileEndpointCrudInfo crudEpInfo)
+		{
+			Add(new CrudRequestMapperFixed(crudEpInfo));
+			Add(new CrudResponseMapperFixed(crudEpInfo));
+		}
+
+		public void Map(RDataflowDocument document)
+		{
+			foreach (var item in this)
+			{
+				if (item.IsApplicable)
+				{
+					item.AddMaps(document);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.Resources;
+using Selmerel.Core;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
+using Renci.SshNet;
+
+namespace Selmerel.DataTransfer.Server.Components.Docker;
+
+public class StopContainerOperation : DockerOperation
+{
+    protected override string PrepareCommand(ResourceManager resourceManager, ContainerInfo containerInfo)
+    {
+        DockerCommandType = DockerCommandType.StopContainer;
+        containerInfo.IsStopped = true;
+        return string.Format(resourceManager.GetString("StopContainer")!, containerInfo?.ContainerID);
+    }
+
+    protected override SshCommand Execute(SshManager sshManager, string command)
+    {
+        return sshManager.RunCommand(command);
+    }
+}

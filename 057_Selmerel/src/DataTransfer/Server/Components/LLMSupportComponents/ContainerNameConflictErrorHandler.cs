@@ -1,0 +1,26 @@
+using System.Text.RegularExpressions;
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Localization.Localizable.Enums;
+using Renci.SshNet;
+
+namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
+
+public class ContainerNameConflictErrorHandler : ISshErrorHandler
+{
+    public bool HandleError(SshCommand command)
+    {
+        if (IsContainerNameConflict(command.Error))
+        {
+            throw new Exception(Messages.ContainerNameConflictDetectedYouNeedToRemoveOrRename.Text);
+        }
+
+        return false;
+    }
+
+    private bool IsContainerNameConflict(string errorMessage)
+    {
+        Regex regex = new Regex("The container name \"\"/(.*?)\"\" is already in use by container \"\"(.*?)\"\"\"");
+        return regex.IsMatch(errorMessage);
+    }
+}

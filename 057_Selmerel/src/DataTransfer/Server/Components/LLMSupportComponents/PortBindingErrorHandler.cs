@@ -1,0 +1,32 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Localization.Localizable.Enums;
+using Renci.SshNet;
+
+namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
+
+public class PortBindingErrorHandler : ISshErrorHandler
+{
+    private readonly VMConnectInfo _vmInfo;
+
+    public PortBindingErrorHandler(VMConnectInfo vmInfo)
+    {
+        _vmInfo = vmInfo;
+    }
+
+    public bool HandleError(SshCommand command)
+    {
+        if (IsPortTaken(command))
+        {
+            throw new DuplicatePortException(
+                string.Format(Messages.PortIsAlreadyInUsePleaseUseAnotherPort.Text, ((WebConnectInfo)_vmInfo).Port));
+        }
+
+        return false;
+    }
+
+    private bool IsPortTaken(SshCommand command)
+    {
+        return command.Error.Contains("address already in use") || command.Error.Contains("port is already allocated");
+    }
+}

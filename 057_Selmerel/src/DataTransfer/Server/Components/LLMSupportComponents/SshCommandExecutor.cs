@@ -1,0 +1,39 @@
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+using Selmerel.Localization.Localizable.Enums;
+using Renci.SshNet;
+
+namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
+
+public class SshCommandExecutor
+{
+    private readonly ISshErrorHandler[] _errorHandlers;
+    private readonly VMConnectInfo _vmInfo;
+    public SshClient Client { get; set; }
+
+    public SshCommandExecutor(SshClient client, ISshErrorHandler[] errorHandlers, VMConnectInfo vmInfo)
+    {
+        Client = client;
+        _errorHandlers = errorHandlers;
+        _vmInfo = vmInfo;
+    }
+
+    public SshCommand RunCommand(string command)
+    {
+        if (string.IsNullOrWhiteSpace(command)) throw new ArgumentOutOfRangeException(string.Format(Messages.UnsupportedDockerCommandType.Text, command));
+        
+        var dockerCommand = Client.RunCommand(command.CreateSshCommand(_vmInfo));
+
+        HandleErrors(dockerCommand);
+        dockerCommand.Dispose();
+        return dockerCommand;
+    }
+
+    private void HandleErrors(SshCommand sshCommand)
+    {
+        foreach (var handler in _errorHandlers)
+        {
+            handler.HandleError(sshCommand);
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using Microsoft.Extensions.DependencyInjection;
+using OpenAI.GPT3;
+using OpenAI.GPT3.Extensions;
+using OpenAI.GPT3.Managers;
+using Microsoft.Extensions.Configuration;
+using System;
+using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
+using OpenAI.GPT3.Interfaces;
+using Selmerel.DataContracts;
+
+namespace Selmerel.DataTransfer
+{
+    public static class TogetherAiServiceCollectionExtensions
+    {
+        /// <summary>
+        /// Registers the hosted provider through the shared OpenAI-compatible options and client,
+        /// returning the typed HttpClient builder so callers can add handlers.
+        /// </summary>
+        public static IHttpClientBuilder AddTogetherAIService(this IServiceCollection services,Action<OpenAiOptions>? setupAction = null)
+        {
+            services.AddOptions<OpenAiOptions>().Configure<IConfiguration>((options,configuration)=>
+            {
+                // The provider type is set before the caller's setup action, so a setup action can
+                // override it.
+                options.ProviderType = ProviderType.TogetherAI;
+                setupAction?.Invoke(options);
+            });
+
+            // The key is resolved once, at registration time, so later changes to cluster settings
+            // or the vault are not seen until services are registered again.
+            var apiKey = GetApiKeys();
+
+            services.Configure<OpenAiOptions>(options =>
+            {
+                options.ApiKey = apiKey;
+            });
+
+            return services.AddHttpClient<IOpenAIService, OpenAIService>();
+        }
+
+        /// <summary>
+        /// Cluster settings win; the server vault is consulted only when the cluster key is null or
+        /// empty. Off-server, the result can be null.
+        /// </summary>
+        private static string GetApiKeys()
+        {
+            var apiConfig = KeyVaultHelper.GetApiConfigFromCluster();
+
+            if (!string.IsNullOrEmpty(apiConfig?.TogetherAIApiKey))
+                return apiConfig.TogetherAIApiKey;
+
+            return GetKeyVaultSecrets();
+        }
+
+        private static AppConfig GetAppConfig(IConfiguration configuration)
+        {
+            return configuration.GetSection("AppConfig").Get<AppConfig>() ?? throw new InvalidOperationException("AppConfig is missing from configuration.");
+        }
+
+
+        private static string? GetKeyVaultSecrets()
+        {
+            if (!JaldaLinContext.IsServer)
+                return null;
+
+            return GetSecretForServer();
+        }
+
+        private static string? GetSecretForServer()
+        {
+            var togetherApiKeyName = AzureVaultContext.TogetherKeyName;
+            var togetherApiKey = AzureVaultContext.TogetherKey;
+
+            return togetherApiKey;
+        }
+    }
+}

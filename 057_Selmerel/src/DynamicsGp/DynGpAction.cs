@@ -1,0 +1,16 @@
+using System;
+
+namespace Selmerel.DynamicsGp;
+
+[Serializable]
+public enum DynGpAction
+{
+    /// <summary>
+    /// Operations that can be carried out against Dynamics GP.
+    /// </summary>
+    Create,
+    Update,
+    Delete,
+    Query,
+    Lookup
+}

@@ -1,0 +1,99 @@
+using System.Data;
+using Selmerel.Core.AI.ContextPropagation;
+using Selmerel.Core.AI.Extensions;
+using Selmerel.DataTransfer.AIFeatures.AiAgent;
+using Selmerel.Utilities.Extensions;
+using Polly;
+using Selmerel.Core;
+using Selmerel.Core.AI.ReaderWriterHelpers;
+using Selmerel.Core.AiFeatures.AiAgent;
+using Selmerel.DataGateway.Client.Factory;
+using Selmerel.DataGateway.Client.RequestBuilders;
+using Selmerel.DataGateway.Common.Dto;
+using Selmerel.DataModels;
+using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
+using Selmerel.DataTransfer.AIFeatures.AiAgent.Providers;
+using Selmerel.Edi.Dom;
+using Selmerel.Edi.Enums;
+using Selmerel.Edi.Parser;
+using Selmerel.Edi.Services;
+using Selmerel.Edi.Services.X12.Models;
+using Selmerel.Edi.Validator.Exceptions;
+using Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared;
+using Microsoft.Extensions.Logging;
+using Selmerel.Transfer.Serialization;
+using System.Text.Json;
+using Newtonsoft.Json;
+using OpenAI.GPT3;
+using Selmerel.Core.DynamicSchema;
+using Selmerel.Edi.Services.X12.Enums;
+using System.Buffers.Text;
+using Selmerel.Core.Network;
+using Microsoft.Extensions.Logging.Abstractions;
+using Selmerel.DataTransfer.AIFeatures.AiAgentFramework.Attributes;
+using Selmerel.DataTransfer.Validations;
+using GemBox.Spreadsheet;
+using Python.Runtime;
+
+
+
+namespace Selmerel.Transfer.AiAgent
+{
+    /// <summary>
+    /// Adapts a DbReader to the AI data source interface; the connection is opened during
+    /// initialization and released on close and dispose.
+    /// </summary>
+    internal class AiSourceDbReader : Processor, IAiDataSourceReader
+    {
+        private DbReader _reader;
+        private IDbConnection _connection;
+        private readonly DatabaseInfo _databaseInfo;
+        private readonly DbLayout _dbLayout;
+
+        public AiSourceDbReader(DbLayout layout, DatabaseInfo databaseInfo)
+        {
+            _dbLayout = layout;
+            _databaseInfo = databaseInfo;
+        }
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            // The connection must be open before DbReader is built on it.
+            _connection = _databaseInfo.CreateAndOpenConnection();
+            _reader = new DbReader(_dbLayout, _connection);
+            _reader.Initialize();
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            _reader.Open();
+        }
+
+        protected override void OnClose()
+        {
+            // The reader is closed before its connection.
+            base.OnClose();
+            _reader?.Close();
+            _connection?.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _reader?.Dispose();
+                _connection?.Dispose();
+            }
+
+            base.Dispose(disposing);
+        }
+
+        public CDataObject GetNextItem()
+        {
+            // Calling this before Initialize throws, because _reader is still null.
+            return _reader.Read();
+        }
+    }
+}

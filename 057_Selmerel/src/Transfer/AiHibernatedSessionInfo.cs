@@ -1,0 +1,38 @@
+using System;
+using Selmerel.Core;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// One row per hibernated agent job, keyed by AiAgentJobId; the full session is stored as XML in
+/// SessionState.
+/// </summary>
+[Serializable]
+[PersistableTable(TableName = "AiHibernatedSessions")]
+public class AiHibernatedSessionInfo
+{
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey |
+                                     PersistableColumnFlags.RequiresValue)]
+    public long AiAgentJobId { get; set; }
+
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.RequiresValue)]
+    public Guid SessionId { get; set; }
+
+    public Guid ClientId { get; set; }
+    public long JobId { get; set; }
+
+    /// <summary>
+    /// Indexed, while age-based cleanup filters on HibernatedTime instead.
+    /// </summary>
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Indexed)]
+    public DateTime LastActivityTime { get; set; }
+
+    /// <summary>
+    /// Stored as UTC because the cutoff comparisons use UTC times.
+    /// </summary>
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.StoreAsUtc)]
+    public DateTime HibernatedTime { get; set; }
+
+    [PersistableColumn(DbType = CoreDbType.String)]
+    public string SessionState { get; set; }
+}

@@ -1,0 +1,14 @@
+namespace Selmerel.Transfer;
+
+public enum ApiService
+{
+    /// <summary>
+    /// Back-end API services that can be targeted.
+    /// </summary>
+    Listener,
+    Landlord,
+    Payment,
+    Ai,
+    AiProxy,
+    Mcp
+}

@@ -1,0 +1,15 @@
+namespace Selmerel.Transfer;
+
+public enum DataModelEntitySyncDestType
+{
+    /// <summary>
+    /// Load strategies for the destination of an entity sync.
+    /// </summary>
+    Insert,
+    DataDrivenStrategy,
+    DiffProcessor,
+    TruncateAndLoad,
+    Upsert,
+    FactTableLoad,
+    DimensionLoad
+}

@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer;
+
+public enum DataModelEntitySyncSourceType
+{
+    /// <summary>
+    /// FullCopy reads everything; the other values read changes only.
+    /// </summary>
+    FullCopy,
+    CdcAuditField,
+    TriggerTable,
+    Custom
+}

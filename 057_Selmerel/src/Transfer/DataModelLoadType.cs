@@ -1,0 +1,13 @@
+using System;
+
+namespace Selmerel.Transfer;
+
+[Serializable]
+public enum DataModelLoadType
+{
+    /// <summary>
+    /// SourceAndTargetLayoutSame loads without a map.
+    /// </summary>
+    SourceAndTargetLayoutSame,
+    UseMap
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using Selmerel.Core;
+using Selmerel.DataTransfer.DataflowValidations;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.DataProvider.SupportedTransformationItems;
+using Selmerel.Transfer.ItemDataType;
+using Selmerel.Transfer.Serialization.FormerJsonSchemaReferences;
+
+namespace Selmerel.Transfer.Dataflow
+{
+    /// <summary>
+    /// Load That Implements Star Schema. This action writes to a Fact Table
+    /// and its dimensions.
+    /// </summary>
+    [FlowTemplateName("FactLoad")]
+    public class DataflowItemDataFactLoad : DataflowItemDataDwLoad, ISupportsDisablingColumns
+    {
+        /// <summary>
+        /// Aggregate Tables That Will Be Updated By This Load.
+        /// </summary>
+        public List<string> AggregatesToFill { get; set; }
+
+        /// <summary>
+        /// Besides the base checks, every business-key field must have an inbound map.
+        /// </summary>
+        public override void Verify(string name, FlowDocumentVerifier verifier)
+        {
+            base.Verify(name, verifier);
+            VerifyMustHaveInboundMaps(verifier, field => field.ScdFieldType == ScdFieldType.BusinessKey);
+        }
+
+        protected override IDbLayoutBuilder CreateDbLayoutBuilder()
+        {
+            // The layout builder needs a selected table; TableInfo must not be null here.
+            return new FactInboundMetaBuilder(Name, DataModel, TableInfo.Name);
+        }
+
+    }
+}

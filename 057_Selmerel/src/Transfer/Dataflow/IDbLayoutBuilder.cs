@@ -1,0 +1,9 @@
+namespace Selmerel.Transfer.Dataflow;
+
+/// <summary>
+/// Builds the database layout.
+/// </summary>
+public interface IDbLayoutBuilder
+{
+    DbLayout Build();
+}

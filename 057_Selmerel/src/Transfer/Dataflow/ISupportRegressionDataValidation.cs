@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer.Dataflow
+{
+    /// <summary>
+    /// Starts regression data validation.
+    /// </summary>
+    interface ISupportRegressionDataValidation
+    {
+        void Initiate();
+    }
+}

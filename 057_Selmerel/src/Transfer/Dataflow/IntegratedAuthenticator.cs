@@ -1,0 +1,15 @@
+using Selmerel.Core;
+using RestSharp;
+using RestSharp.Authenticators;
+
+namespace Selmerel.Transfer.Dataflow;
+
+public class IntegratedAuthenticator : IAuthenticator
+{
+    public void Authenticate(IRestClient client, IRestRequest request)
+    {
+        // The token is added as a parameter named "Bearer" on every request that uses this
+        // authenticator.
+        request.AddParameter("Bearer", JaldaLinContext.AuthToken);
+    }
+}

@@ -1,0 +1,12 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Dataflow
+{
+    public enum SplitterStrategy
+    {
+        [EnumDescription("Best")]
+        best,
+        [EnumDescription("Random")]
+        random,
+    }
+}

@@ -1,0 +1,10 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Dataflow
+{
+    public enum TextOperationType
+    {
+        Parse,
+        Build        
+    }
+}

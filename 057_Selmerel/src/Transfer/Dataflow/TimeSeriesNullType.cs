@@ -1,0 +1,15 @@
+namespace Selmerel.Transfer.Dataflow
+{
+    public enum TimeSeriesNullType
+    {
+        Mean,
+        Median,
+        Mode,
+        Random,
+        LOCF,
+        NOCB,
+        LinearInterpolation,
+        SplineInterpolation,
+        Contiguous
+    }
+}

@@ -1,0 +1,11 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Dataflow
+{
+    public enum WritePortType
+    {
+        Single,
+        OneForEachAction,
+        NoOutput,
+    }
+}

@@ -1,0 +1,25 @@
+using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Tracing;
+
+namespace Selmerel.Transfer;
+
+internal class DbWriterCommandDeleteWithTempTable : DbWriterCommandWithTempTable
+{
+    public DbWriterCommandDeleteWithTempTable(CommandSetBase commandSet, bool deleteInTempTable) : base(commandSet)
+    {
+        DeleteInTempTable = deleteInTempTable;
+        // Only the key columns are staged in DELSYNC, which is enough to match rows for deletion.
+        _TempTableName = "DELSYNC";
+        _KeysOnly = true;
+    }
+
+    private bool DeleteInTempTable { get; }
+
+    protected override string[] GetSql()
+    {
+        return new[] {
+        DeleteInTempTable ? TempTable.BuildDeleteStatementForExistsInTempTable() : TempTable.BuildDeleteStatementForNotExistsInTempTable()
+        };
+    }
+}

@@ -1,0 +1,27 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer;
+
+internal static class DbWriterCommandInsertFactory
+{
+    public static DbWriterCommandSingle Create(CommandSetBase commandSet)
+    {
+        var provider = commandSet.Options.DbInfo.GetProvider();
+
+        switch (provider.ProviderType)
+        {
+            case DataProviderType.Access or DataProviderType.AccessOleDb:
+                return new DbWriterCommandInsertAccess(commandSet);
+            case DataProviderType.BigQuery:
+                return new DbWriterCommandInsertBigQuery(commandSet);
+            case DataProviderType.OleDb:
+                // OleDb sources that do not allow parameterized queries fall back to the
+                // Access-style insert command.
+                return CommandSetFactory.AllowsParameterizedQueries(commandSet.Options.DbInfo)
+                    ? new DbWriterCommandInsert(commandSet)
+                    : new DbWriterCommandInsertAccess(commandSet);
+            default:
+                return new DbWriterCommandInsert(commandSet);
+        }
+    }
+}

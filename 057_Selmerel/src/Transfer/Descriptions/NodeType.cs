@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer.Descriptions
+{
+    /// <summary>
+    /// Values start at 1, so a default of 0 matches no member.
+    /// </summary>
+    public enum NodeType
+    {
+        DataElement = 1,
+        SingleObject = 2,
+        RepeatingObject = 3,
+    }
+}

@@ -1,0 +1,15 @@
+using Selmerel.Core;
+using Selmerel.Transfer.DataModel.Query;
+
+
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Names a data model entity and the option chosen for it when building a dimensional model.
+    /// </summary>
+    public class DimensionModelBuilderEntityOptions:NamedBase
+    {
+        public DataModelEntityType EntityType { get; set; }
+        public DimensionModelBuilderEntityOptionType EntityOptionType { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.Scheduler;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// Published when a file drop job ends; only Completed statuses are acted on.
+/// </summary>
+public record FileDropJobCompletedMessage(
+    JobStatus JobStatus, 
+    PendingFileDrop FileDrop,
+    string Hostname
+) : LongWrapper;

@@ -1,0 +1,59 @@
+using Selmerel.Core;
+using GemBox.Spreadsheet;
+
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Wraps one sheet. Row indexes are zero-based.
+    /// </summary>
+    public class GemboxExcelWorksheet : IExcelWorksheet
+    {
+        private readonly ExcelWorksheet _Sheet;
+
+        public GemboxExcelWorksheet(ExcelWorksheet sheet)
+        {
+            _Sheet = sheet;
+        }
+
+        public string Name
+        {
+            get => _Sheet.Name;
+            set => _Sheet.Name = value;
+        }
+
+        public IExcelRow GetRow(int index)
+        {
+            return new GemboxExcelRow(_Sheet.Rows[index]);
+        }
+    }
+
+    public class GemboxExcelRow: IExcelRow
+    {
+        private readonly ExcelRow _Row;
+
+        public GemboxExcelRow(ExcelRow row)
+        {
+            _Row = row;
+        }
+
+        public object GetCellValue(int index)
+        {
+            return _Row.Cells[index].Value;
+        }
+
+        /// <summary>
+        /// Converts numbers with the 1904 date system. The workbook-level conversion uses 1900
+        /// instead, so the two can give different dates for the same value.
+        /// </summary>
+        public object GetCellValueAsDate(int index)
+        {
+            var cellValue = GetCellValue(index);
+            if (cellValue is double dbl)
+            {
+                return ExcelCell.ConvertExcelNumberToDateTime(dbl, true);
+            }
+            
+            return cellValue;        
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Selmerel.Transfer.General
+{
+    public enum LocaliseObject
+    {
+        Enumeration,
+        Function,
+        WizardPage,
+        Command,
+        Control,
+        Calendar,
+        Message,
+        Literal
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IAsyncSetProcessor : IAsyncProcessor
+    {
+        void Process(IDataflowTask task);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace Selmerel.Transfer
+{
+    internal interface IBulkLoadContainerWithReader : IBulkLoadDataContainer
+    {
+        IDataReader CreateReader();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    internal interface IBulkLoadDataContainerString : IBulkLoadDataContainer
+    {
+        string GetString();
+    }
+}

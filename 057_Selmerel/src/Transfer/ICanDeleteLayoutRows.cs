@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface ICanDeleteLayoutRows
+    {
+        bool CanDeleteLayoutRows { get; set; }
+    }
+}

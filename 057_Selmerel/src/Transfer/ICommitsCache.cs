@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+	public interface ICommitsCache
+	{
+		int CacheCommitCount { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer
+{
+    public interface IContainsDataModelItemData
+    {
+        DataModelItemDataEntityTable DataModelItemData { get; set; }
+        DatabaseInfo DbInfo { get; set; }
+    }
+}

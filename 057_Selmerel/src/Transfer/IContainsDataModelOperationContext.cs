@@ -1,0 +1,9 @@
+using Selmerel.RulesEngine;
+
+namespace Selmerel.Transfer
+{
+    public interface IContainsDataModelOperationContext
+    {
+        DataModelOperationsContextBase DataModelContext { get; set; }
+    }
+}

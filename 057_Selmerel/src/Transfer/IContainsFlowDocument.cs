@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IContainsFlowDocument
+    {
+        FlowDocument FlowDocument { get; set; }
+    }
+}

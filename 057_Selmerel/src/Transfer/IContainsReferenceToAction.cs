@@ -1,0 +1,16 @@
+using Selmerel.DataContracts;
+
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Actions that can use a connection shared by name.
+    /// </summary>
+    public interface IContainsReferenceToAction : IHasDbInfo, IAppliesSharedConnectionInfo
+    {
+        bool SharingConnection { get; set; }
+
+        string SharedConnectionName { get; set; }
+
+        ServerSharedConnectionType ConnectionType { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IDataflowActionTemplate : IFlowActionTemplate
+    {
+        bool IsStateless { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Selmerel.Transfer
+{
+    public interface IDataflowItemDataPollingEvent : IDataflowItemData, ICreatesProcessor
+    {
+        /// <summary>
+        /// Sets how many readers run at once; polling waits this many seconds between checks.
+        /// </summary>
+        int MaxConcurrentReaders { get; }
+        int PollingIntervalInSeconds { get; set; }
+    }
+}

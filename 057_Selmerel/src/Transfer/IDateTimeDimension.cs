@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+	public interface IDateTimeDimension : IBuiltInEntity
+	{
+		bool IsDateOrTimeDimension { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IDetachedProcessor
+    {
+        object Process(string name, object[] args);
+    }
+}

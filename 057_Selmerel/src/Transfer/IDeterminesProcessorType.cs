@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IDeterminesProcessorType
+    {
+        bool IsSingleProcessor { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using Selmerel.Core;
+using Selmerel.RulesEngine;
+
+namespace Selmerel.Transfer
+{
+	public interface IElementLevelPassthruSetTransformation
+	{
+		bool IsUsingMirrorLayouts { get; }
+	}
+}

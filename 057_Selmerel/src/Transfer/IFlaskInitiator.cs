@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer
+{
+    public interface IFlaskInitiator
+    {
+        void Start();
+    }
+
+    public interface IFlaskExecutor
+    {
+        void Execute();
+    }
+}

@@ -1,0 +1,17 @@
+using Selmerel.Core;
+using Selmerel.Transfer.UI;
+
+namespace Selmerel.Transfer
+{
+	/// <summary>
+	/// An editor page bound to the data of one action.
+	/// </summary>
+	public interface IFlowActionEditorPage : IEditorPage, IEnableDisableOkButton
+	{
+		FlowItemDataBase ItemData { get; set; }
+
+        System.Threading.Tasks.Task SetItemDataAsync(FlowItemDataBase value);
+
+		DesignerContext DesignerContext { get; set; }
+	}
+}

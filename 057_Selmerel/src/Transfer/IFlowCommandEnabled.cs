@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+	public interface IFlowCommandEnabled
+	{
+		bool RemoveObjectCommandEnabled(string objectPath);
+	}
+}

@@ -1,0 +1,13 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer
+{
+	public interface IFlowDocumentLink : IFlowDocumentItem
+	{
+		string Start { get; set; }
+
+		string End { get; set; }	
+
+		FlowDocumentLinkType LinkType { get; set; }	
+	}
+}

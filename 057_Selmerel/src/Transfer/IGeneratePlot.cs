@@ -1,0 +1,8 @@
+using Selmerel.Transfer.Dataflow;
+
+namespace Selmerel.Transfer;
+
+public interface IGeneratePlot
+{
+    RDataflowDocument GeneratePlot();
+}

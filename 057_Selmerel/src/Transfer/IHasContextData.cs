@@ -1,0 +1,11 @@
+namespace Selmerel.Transfer
+{
+    public interface IHasContextData
+    {
+        /// <summary>
+        /// Filled in by BuildContextDataObject.
+        /// </summary>
+        RecordObject ContextData { get; }
+        void BuildContextDataObject();
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Selmerel.Core;
+using Selmerel.RulesEngine;
+using Selmerel.Transfer.ValidationRules;
+
+namespace Selmerel.Transfer
+{
+    public interface IHasExpression
+    {
+        IEnumerable<ExpressionWithSetter> Expressions { get; }
+        /// <summary>
+        /// Builds an interpreter that evaluates Expressions within the given context.
+        /// </summary>
+        NetInterpreter CreateInterpreter(IFlowContext context);
+    }
+}

@@ -1,0 +1,9 @@
+using Selmerel.DataContracts.AI.MCP;
+
+namespace Selmerel.Transfer
+{
+    public interface IHasMcpConnectInfo
+    {
+        McpConnectInfo McpConnectInfo { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IHasPlotFlow
+    {
+        string PlotPath { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer
+{
+    public interface IHasVectorDbInfo
+    {
+        VectorDatabaseInfo VectorDatabaseInfo { get; set; }
+    }
+}

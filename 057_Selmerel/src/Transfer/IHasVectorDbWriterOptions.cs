@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IHasVectorDbWriterOptions
+    {
+        VectorDbWriterOptions WriterOptions { get; set; }
+    }
+}

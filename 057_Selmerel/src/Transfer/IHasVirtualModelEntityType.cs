@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer
+{
+    public interface IHasVirtualModelEntityType
+    {
+        DataModelVirtualEntityType EntityType { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer
+{
+    public interface IHasWebInfo
+    {
+        WebConnectInfo WebInfo { get; set; }
+    }
+}

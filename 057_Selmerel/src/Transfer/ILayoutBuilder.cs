@@ -1,0 +1,14 @@
+using Selmerel.Core;
+using Selmerel.Transfer.ValidationRules;
+
+namespace Selmerel.Transfer
+{
+    public interface ILayoutBuilder
+    {
+        /// <summary>
+        /// The context is optional and defaults to null.
+        /// </summary>
+        ILayout Build(IFlowContext context = null);
+    }
+
+}

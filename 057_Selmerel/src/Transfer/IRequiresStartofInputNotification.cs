@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer
+{
+    public interface IRequiresStartofInputNotification
+    {
+        /// <summary>
+        /// Called once before the first input record with the runtime context.
+        /// </summary>
+        void OnStarting(Server.ApiRuntimeContext runtimeContext);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.Transfer;
+
+public interface ISupportsIteratorOptions
+{
+    /// <summary>
+    /// Keeps iterating after one item fails.
+    /// </summary>
+    bool ContinueIterationOnError { get; set; }
+}

@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer
+{
+    public interface ISupportsWriteCompleteNotification
+    {
+        /// <summary>
+        /// Raised when writing finishes.
+        /// </summary>
+        event EventHandler<WriteCompletedEventArgs> WriteCompleted;
+    }
+}

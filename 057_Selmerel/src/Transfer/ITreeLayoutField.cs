@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer
+{
+	public interface ITreeLayoutField
+	{
+		/// <summary>
+		/// Path of the field in the tree layout.
+		/// </summary>
+		string FieldPath { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer
+{
+	public interface IUsesSubscriberId
+	{
+		/// <summary>
+		/// Id of the subscriber.
+		/// </summary>
+		long SubscriberId { get; set; }
+	}
+}

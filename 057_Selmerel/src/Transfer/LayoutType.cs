@@ -1,0 +1,11 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Shape of a layout.
+    /// </summary>
+    public enum LayoutType
+    {
+        Flat,
+        Hierarchical
+    }
+}

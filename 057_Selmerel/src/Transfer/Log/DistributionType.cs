@@ -1,0 +1,10 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Log
+{
+    public enum DistributionType
+    {
+        Discrete,
+        Range
+    }
+}

@@ -1,0 +1,11 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Log
+{
+    public enum ProfileType
+    {
+        Complete,
+        RecordLog,
+        FieldStatistics        
+    }
+}

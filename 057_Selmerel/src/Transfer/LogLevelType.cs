@@ -1,0 +1,35 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// Values 4 to 6 come after All yet are not wider levels, so do not compare by size.
+/// </summary>
+public enum LogLevelType
+{
+    [EnumDescription("Off")]
+    Off = 0,
+
+    [EnumDescription("Errors")]
+    Error = 1,
+
+    [EnumDescription("Errors and Warnings")]
+    ErrorsAndWarnings = 2,
+
+    /// <summary>
+    /// Alias for ErrorsAndWarnings with the same value, so both read and write as 2.
+    /// </summary>
+    ErrorAndWarnings = ErrorsAndWarnings,
+
+    [EnumDescription("All")]
+    All = 3,
+
+    [EnumDescription("Success")]
+    Success = 4,
+
+    [EnumDescription("Warnings")]
+    Warnings = 5,
+
+    [EnumDescription("Skipped")]
+    Skipped = 6
+}

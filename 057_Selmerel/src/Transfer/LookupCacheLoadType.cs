@@ -1,0 +1,14 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// When the lookup cache loads.
+    /// </summary>
+    public enum LookupCacheLoadType
+    {
+        LoadOnFirstUse,
+        /// <summary>
+        /// Loads before processing starts.
+        /// </summary>
+        LoadAtStart
+    }
+}

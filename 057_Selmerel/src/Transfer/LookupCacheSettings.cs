@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// This class declares no members.
+    /// </summary>
+    internal class LookupCacheSettings
+    {
+        
+    }
+}

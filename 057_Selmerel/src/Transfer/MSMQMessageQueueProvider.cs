@@ -1,0 +1,86 @@
+using System;
+using System.Messaging;
+using System.Xml.Serialization;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Messages = Selmerel.Localization.Localizable.Messages;
+
+namespace Selmerel.Transfer
+{
+
+	internal class MSMQMessageQueueProvider : MessageQueueProviderBase
+	{
+		public MSMQMessageQueueProvider()
+		{
+			// Default queue path, used when no channel is given.
+			Channel = @"queuehost.example\private$\tester";
+		}
+		public MSMQMessageQueueProvider(string channel) : base(channel)
+		{
+		}
+
+		public IMessageFormatter Formatter { get; set; }
+
+		public override object Read()
+		{
+			// Each operation checks that the queue exists first, so a missing queue gives a
+			// localized error and not a queue exception.
+			if (!MessageQueue.Exists(Channel))
+				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
+
+			using (var q = new MessageQueue(Channel))
+			{
+				if (Formatter != null)
+					q.Formatter = Formatter;
+
+				// Blocks up to 100 seconds for a message; the call throws if none arrives in that
+				// time.
+				var m = q.Receive(new TimeSpan(0, 0, 0, 100));
+				return m;
+			}
+		}
+
+		public override object Peek()
+		{
+			if (!MessageQueue.Exists(Channel))
+				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
+
+			using (var q = new MessageQueue(Channel))
+			{
+				// Peek has no timeout and waits until a message is present.
+				var m = q.Peek();
+				return m;
+
+			}
+		}
+
+		public override void Write(object obj)
+		{
+			if (!MessageQueue.Exists(Channel))
+				throw new CPException(string.Format(Messages.MessageQueueP0DoesNotExist.Text, Channel));
+
+			using (var q = new MessageQueue(Channel))
+			{
+				q.Send(obj);
+			}
+		}
+
+		public override void Create()
+		{
+			try
+			{
+				MessageQueue.Create(Channel);
+			}
+			catch (Exception ex)
+			{
+				// Any creation failure, for example an existing queue or lack of rights, is
+				// wrapped with the queue name.
+				throw new CPException(string.Format(Messages.MessageQueueP0CouldNotBeCreated.Text, Channel), ex);
+			}
+		}
+
+		protected override void OnClose()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.Transfer.Match
+{
+    public enum MatchMode
+    {
+        Matching,
+        Lookup,
+    }
+}

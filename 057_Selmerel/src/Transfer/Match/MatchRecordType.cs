@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer.Match
+{
+    //This enum describes the possible return types of a Match Strategy
+    public enum MatchRecordType
+    {
+        Only,
+        Master,
+        Input
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.Transfer.Memory
+{
+    public enum DashboardItemType
+    {
+        Dashboard,
+        Analysis,
+        Visual,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.Transfer.Memory
+{
+    public enum DashboardPermissionType
+    {
+        Use,
+        Edit
+    }
+}

@@ -1,0 +1,42 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine;
+using System.ComponentModel.DataAnnotations;
+using System.Xml.Serialization;
+using System;
+
+namespace Selmerel.Transfer
+{
+    [Serializable]
+    public partial class MessageQueueInfo : IVerifiable, ICloneable
+    {
+        public MessageQueueInfo() { }
+
+        /// <summary>
+        /// Copies only Channel; the provider type falls back to its default value in the clone.
+        /// </summary>
+        public MessageQueueInfo(MessageQueueInfo other)
+        {
+            Channel = other.Channel;
+        }
+
+        public string Channel { get; set; }
+        public MessageQueueProviderType MessageQueueProviderType { get; set; }
+
+        /// <summary>
+        /// Resolved from the provider registry on every access and excluded from XML; it throws
+        /// when the type is not installed.
+        /// </summary>
+        [XmlIgnore]
+        public IMessageQueueProvider Provider
+        {
+            get { return InstalledMessageQueueProviders.Instance[MessageQueueProviderType]; }
+        }
+
+        public object Clone()
+        {
+            return new MessageQueueInfo(this);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Parsers.Atl;
+using Selmerel.Parsers.Atl.Helpers.Column;
+using Selmerel.RulesEngine;
+using System.Xml.Serialization;
+
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Carries no settings beyond the base reader options.
+    /// </summary>
+    public class MessageQueueReaderOptions : ReaderOptions
+    {
+        public MessageQueueReaderOptions()
+        {
+        }
+    }
+}

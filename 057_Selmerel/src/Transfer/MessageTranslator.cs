@@ -1,0 +1,14 @@
+using System.IO;
+using System.Messaging;
+
+namespace Selmerel.Transfer
+{
+	public class MessageTranslator : IMessageTranslator
+	{
+		public Stream GetMessageStream(object obj)
+		{
+			// Returns null for anything that is not a queue message, and for null input.
+			return (obj as Message)?.BodyStream;
+		}
+	}
+}

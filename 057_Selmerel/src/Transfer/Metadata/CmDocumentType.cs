@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer.Metadata
+{
+    public enum CmDocumentType
+    {
+        Dataflow,
+        Workflow,
+        Subflow,
+        DataModel,
+        RDataflow,
+        Session,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer.Monarch
+{
+    public enum ColumnClasses
+    {
+        NotSupported,
+        Text,
+        Numeric,
+        Time
+    }
+}

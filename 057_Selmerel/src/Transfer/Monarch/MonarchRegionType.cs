@@ -1,0 +1,10 @@
+namespace Selmerel.Transfer.Monarch
+{
+    enum MonarchRegionType
+    {
+        Header,
+        Footer,
+        Detail,
+        Append
+    }
+}

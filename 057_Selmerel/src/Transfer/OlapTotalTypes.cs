@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Which totals rows an OLAP grid shows.
+    /// </summary>
+    public enum OlapTotalTypes
+    { 
+         None,
+         GrandTotals,
+         Subtotals
+    }
+}

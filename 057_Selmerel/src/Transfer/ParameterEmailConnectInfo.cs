@@ -1,0 +1,64 @@
+using System.Collections.Concurrent;
+using Selmerel.Core;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// Parameter holding e-mail connection settings, though the value is cast as RestApiConnectInfo in
+/// several members.
+/// </summary>
+public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
+{
+    public ParameterEmailConnectInfo()
+    {
+        DataType = DataType.RestApi;
+    }
+
+    /// <summary>
+    /// Returns false when either side is null, so two empty values never count as equal.
+    /// </summary>
+    public override bool CurrentValueEquals(object value)
+    {
+        if (_CurrentValue == null || value == null) return false;
+
+        return ((EmailConnectInfo)_CurrentValue).IsSameConnection((EmailConnectInfo)value);
+    }
+
+    protected override bool AreCurrentAndNewValuesSameImp()
+    {
+        return ((RestApiConnectInfo)_CurrentValue).IsSameConnection((RestApiConnectInfo)_NewValue);
+    }
+
+    public override void Verify(string name, FlowDocumentVerifier verifier)
+    {
+        base.Verify(name, verifier);
+
+        if (_NewValue != null)
+        {
+            VerificationContext messages = new VerificationContext();
+            ((RestApiConnectInfo)_NewValue).Verify(messages);
+
+            foreach (var m in messages.Messages)
+            {
+                verifier.AddMessage(name, m.Message, MessageType.Error);
+            }
+        }
+    }
+
+    public override string ToString()
+    {
+        return ((RestApiConnectInfo)XmlConverter.XmlToClassObject(CurrentValueStr, typeof(RestApiConnectInfo)))!.ToString();
+    }
+
+    /// <summary>
+    /// The new value is cloned from the source, so parameters updated together do not share one
+    /// object.
+    /// </summary>
+    public override void SetCurrentValueFromDistinct(object value)
+    {
+        if (value == null)
+            return;
+
+        NewValue = (RestApiConnectInfo)XmlConverter.CloneWithXmlSerialization(((ParameterRestApiConnectInfo)value).NewValue);
+    }
+}

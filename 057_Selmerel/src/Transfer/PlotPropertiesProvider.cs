@@ -1,0 +1,54 @@
+using Selmerel.Visualization;
+
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Supplies default chart settings for request-statistics plots of the given type.
+    /// </summary>
+    public class PlotPropertiesProvider
+    {
+        private readonly PlotType PlotType;
+        public PlotPropertiesProvider(PlotType plotType)=>PlotType = plotType;
+        public PlotPropertiesBase GetPlotProperties()
+        {
+            PlotPropertiesBase plotProperties;
+            switch (PlotType)
+            {
+                case PlotType.LinePlot:
+                    plotProperties = new LineProperties()
+                    {
+                        YAxisLabel = "Average Response Time (ms)", 
+                        XAxisLabel = " ", 
+                        XAxisFieldName = "RequestTime",
+                        Title = "Average Response Duration over time"
+                    };
+                    break;
+                case PlotType.PiePlot:
+                    plotProperties = new PieProperties()
+                    {
+                        AggregateType = AggregateType.Count,
+                        DataFieldName = "Status",
+                        PieType = PieType.Normal,
+                        Title = "Requests by Response Status",
+                    };
+                    break;
+                case PlotType.BarPlot:
+                    plotProperties = new BarProperties()
+                    {
+                        YAxisLabel = "Number of Requests", 
+                        XAxisLabel = " ",
+                        AggregateType = AggregateType.CountByDate,
+                        DataFieldName = "RequestTime",
+                        DataType = MappedDataType.Time,
+                        Title = "Requests over time",
+                    };
+                    break;
+                default:
+                    // Unknown plot types get bare base properties with no labels or title.
+                    plotProperties = new PlotPropertiesBase();
+                    break;
+            }
+            return plotProperties;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Filter over primary-key detection results; All shows every state.
+    /// </summary>
+    public enum PrimaryKeyConflictType
+    {
+        All,
+
+        PrimaryKeyIdentified,
+
+        PrimaryKeyConflict,
+
+        PrimaryKeyNotIdentified
+    }
+}

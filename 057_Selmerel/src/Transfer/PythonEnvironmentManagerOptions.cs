@@ -1,0 +1,10 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// Adds nothing to the base options.
+/// </summary>
+public class PythonEnvironmentManagerOptions : PythonNetEnvironmentOptions
+{
+}

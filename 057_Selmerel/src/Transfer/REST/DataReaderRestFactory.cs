@@ -1,0 +1,26 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer.Rest
+{
+    /// <summary>
+    /// Only XML gets the XML reader; every other format, JSON included, is read as JSON.
+    /// </summary>
+    public static class DataReaderRestFactory
+    {
+        public static IDataReaderRest CreateInsatnce(RestFormatType type, bool doNotOverrideDefaults = false)
+        {
+            IDataReaderRest instance;
+
+            if (type == RestFormatType.XML)
+            {
+                instance = new XmlDataReaderForSoup();
+            }
+            else
+            {
+                instance = new JsonDataReader(doNotOverrideDefaults);
+            }
+
+            return instance;
+        }
+    }
+}

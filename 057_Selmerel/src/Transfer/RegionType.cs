@@ -1,0 +1,16 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Role a region plays within a text report; the Append kinds attach lines to another region.
+    /// </summary>
+    public enum RegionType
+    {
+        Top,
+        Data,
+        FreeText,
+        PageHeader,
+        PageFooter,
+        Append,
+        AppendPreceding
+    }
+}

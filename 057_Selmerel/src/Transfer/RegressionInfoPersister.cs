@@ -1,0 +1,14 @@
+using Selmerel.Core;
+using Selmerel.Oql;
+
+namespace Selmerel.Transfer;
+
+public class RegressionInfoPersister : DbPersisterWithParams<RegressionInfo>
+{
+	/// <summary>
+	/// No DatabaseInfo is passed; the three flags go to the base persister as they are.
+	/// </summary>
+	public RegressionInfoPersister() : base((DatabaseInfo)null, false, false, true)
+	{
+	}
+}

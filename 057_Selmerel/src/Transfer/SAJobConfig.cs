@@ -1,0 +1,11 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Whether the job creates only workflows, or workflows together with schedules.
+    /// </summary>
+    public enum SAJobConfig
+    {
+        CreateWfs,
+        CreateWfsAndSchd
+    }
+}

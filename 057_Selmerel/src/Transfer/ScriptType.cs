@@ -1,0 +1,12 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Which DDL objects a generated script includes.
+    /// </summary>
+    public enum ScriptType
+    {
+        All,
+        ForeignKeys,
+        Indexes
+    }
+}

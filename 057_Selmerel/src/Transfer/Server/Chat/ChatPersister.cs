@@ -1,0 +1,14 @@
+using Selmerel.Core;
+using Selmerel.Oql;
+
+namespace Selmerel.Transfer.Server.Chat;
+
+/// <summary>
+/// Persists chats to the given database with the same base configuration as the message persister.
+/// </summary>
+public class ChatPersister : DbPersister2<Core.Chat>
+{
+    public ChatPersister(DatabaseInfo dbInfo) : base(dbInfo, true)
+    {
+    }
+}

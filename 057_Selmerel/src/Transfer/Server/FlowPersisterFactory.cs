@@ -1,0 +1,98 @@
+using Selmerel.Core;
+using Selmerel.Persistence;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Localization;
+using Selmerel.Transfer.Workflow;
+
+namespace Selmerel.Transfer.Server;
+
+/// <summary>
+/// Chooses the persister for the job type of the file context; unsupported types throw
+/// TransferException.
+/// </summary>
+public class FlowPersisterFactory
+{
+    private readonly IHasFileContextInfo _fileContextInfo;
+
+    public FlowPersisterFactory(IHasFileContextInfo fileContextInfo)
+    {
+        _fileContextInfo = fileContextInfo;
+    }
+
+    internal IObjectPersister GetPersister(IServerComponentHost host)
+    {
+        var persister = _fileContextInfo.TransferJobType switch
+        {
+            ServerJobType.DataflowJob => GetDataflowPersister(host),
+            ServerJobType.WorkflowJob or ServerJobType.BatchWorkflowJob => GetWorkflowPersister(host),
+            ServerJobType.DataFeedJob => new RDataflowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            ServerJobType.UnstructuredJob => new UdDocumentPersister(host, _fileContextInfo.Project, false),
+            ServerJobType.DataPrepJob => new DataprepflowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            ServerJobType.AiToolJob or ServerJobType.AiContextToolJob => new AiToolFlowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            ServerJobType.AiJob or ServerJobType.AiBatchJob or ServerJobType.AiTableJob => new AiFlowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            _ => throw new TransferException(string.Format(Localizable.Messages.JobTypeP0IsNotSupported.Text, _fileContextInfo.TransferJobType))
+        };
+
+        return persister;
+    }
+
+    private IObjectPersister GetWorkflowPersister(IServerComponentHost host)
+    {
+        // With no UNC path, workflows default to Wfstd; a path whose type cannot be detected is
+        // treated as Wfpartition.
+        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Wfstd;
+
+        fileType = fileType == FileType.NotDefined ? FileType.Wfpartition : fileType;
+
+        return fileType switch
+        {
+            FileType.Wfstd or FileType.Wfpartition => new WorkflowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            _ => throw new TransferException(string.Format(Localizable.Messages.FileTypeP0IsNotSupported.Text, fileType))
+        };
+    }
+
+    private IObjectPersister GetDataflowPersister(IServerComponentHost host)
+    {
+        // With no path, or a type that cannot be detected, a dataflow is treated as Dfstd.
+        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Dfstd;
+
+        fileType = fileType == FileType.NotDefined ? FileType.Dfstd : fileType;
+
+        return fileType switch
+        {
+            FileType.Rdash or FileType.Dfstd or FileType.Dfsrdash or FileType.Wfpartition
+                or FileType.Wfstd => new DataflowPersister(_fileContextInfo.Project, true, host)
+                {
+                    UserInfo = _fileContextInfo.UserInfo,
+                },
+            FileType.Dfsharedaction => new SharedActionPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            FileType.Dfcustomaction => new SubDataflowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            FileType.Dfstdev => new DataflowPersister(_fileContextInfo.Project, false, host)
+            {
+                UserInfo = _fileContextInfo.UserInfo,
+            },
+            _ => throw new TransferException(string.Format(Localizable.Messages.FileTypeP0IsNotSupported.Text, fileType)),
+        };
+    }
+}

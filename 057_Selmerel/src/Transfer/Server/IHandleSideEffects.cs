@@ -1,0 +1,6 @@
+namespace Selmerel.Transfer.Server;
+
+internal interface IHandleSideEffects
+{
+    void HandleSideEffects();
+}

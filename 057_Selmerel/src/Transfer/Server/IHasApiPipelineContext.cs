@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer.Server
+{
+    internal interface IHasApiPipelineContext
+    {
+        ApiRuntimeContext ApiContext { get; set; }
+    }
+}

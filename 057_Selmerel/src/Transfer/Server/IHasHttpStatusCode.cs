@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace Selmerel.Transfer.Server
+{
+    internal interface IHasHttpStatusCode
+    {
+        HttpStatusCode HttpStatusCode { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Transfer.Server;
+
+internal interface ILogDataProvider
+{
+    public string LogDataPath { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Selmerel.Transfer.Server;
+
+public interface IProvidesLayout
+{
+    ILayout GetLayout();
+}

@@ -1,0 +1,7 @@
+namespace Selmerel.Transfer.Server
+{
+    internal interface IScheduledJobFlow
+    {
+        FlowDocumentParameterInfo JobParameters { get; }
+    }
+}

@@ -1,0 +1,46 @@
+using Selmerel.Core;
+using Selmerel.Legacy;
+using Selmerel.Legacy.API;
+using Selmerel.DataContracts;
+using Selmerel.DataModel;
+
+namespace Selmerel.Transfer.Server
+{
+	public class JobInfoBuilderPreview
+	{
+		/// <summary>
+		/// Preview records carry fewer fields than full job records but also the preview column
+		/// options.
+		/// </summary>
+		public PreviewJobInfo BuildJobInfo(IProcess process, bool saveMonitoringInfo)
+		{
+			// Refreshed before the copy is taken, so a saved record holds current figures.
+			if (saveMonitoringInfo)
+			{
+				(process as ITaskProcessor).UpdateMonitoringInfo();
+			}
+
+			var processBase = process as ProcessBase;
+			var monitoringInfo = process.GetMonitoringInfoCopy() as JobMonitoringInfoBase;
+
+			var jobInfo = new PreviewJobInfo(monitoringInfo)
+			{
+				Status = monitoringInfo.Status.GetDescription(),
+				Id = process.Id,
+				Name = monitoringInfo.Name,
+				ServerName = process.ServerName,
+				ErrorInfo = monitoringInfo.ErrorInfo,
+				StartTime = monitoringInfo.StartTime,
+				EndTime = monitoringInfo.EndTime,
+				PreviewColumnOptions = (process as DataflowViewServerProcess).PreviewColumnOptions,
+			};
+
+			// Same rule as the full job record: attach monitoring info only when finished or when
+			// saving.
+			if (!monitoringInfo.IsProcessRunning | saveMonitoringInfo)
+				jobInfo.MonitoringInfo = monitoringInfo;
+
+			return jobInfo;
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using System;
+using Selmerel.Core;
+using Selmerel.Oql;
+
+namespace Selmerel.Transfer.Server;
+
+/// <summary>
+/// Queue row. Properties marked ignore live only in memory and are not stored in this table.
+/// </summary>
+[PersistableTable("JobQueue", IsXmlDataCompressed = true)]
+public class JobQueueItem : PersistableBase
+{
+    [PersistableColumn(ColumnName = "JobSubmissionId")]
+    public Guid JobSubmissionId { get; set; }
+
+    /// <summary>
+    /// Also filled from the JobQueueSequence before insert, when the id is still 0.
+    /// </summary>
+    [PersistableColumn(ColumnName = "Id", ColumnFlags = PersistableColumnFlags.AutoId)]
+    public override long Id { get; set; }
+
+    [PersistableColumnIgnore]
+    public Job Job { get; set; }
+
+    /// <summary>
+    /// Stored by name, so renaming an enum member breaks rows that are already stored.
+    /// </summary>
+    [PersistableColumn(EnumStorage = EnumStorage.Name)]
+    public JobPriority Priority { get; set; }
+
+    public long ParentId { get; set; }
+
+    [PersistableColumnIgnore]
+    public long SessionId { get; set; }
+
+    public string Status { get; set; }
+
+    [PersistableColumn(ColumnName = "ScheduledTaskId")]
+    public long ScheduleItemId { get; set; }
+
+    [PersistableColumn(ColumnName = "UserId", ColumnFlags = PersistableColumnFlags.Nullable, Length = 100)]
+    public UserInfo UserInfo { get; set; }
+
+    /// <summary>
+    /// Stored as an integer, so changing enum values changes the meaning of existing rows.
+    /// </summary>
+    [PersistableColumn(EnumStorage = EnumStorage.Int)]
+    public ServerJobType ProcessType { get; set; }
+
+    public DateTime QueuedTime { get; set; }
+
+    [PersistableColumn(DbType = CoreDbType.String, Length = 128)]
+    public string JobGroup { get; set; }
+
+    [PersistableColumn(DbType = CoreDbType.String, Length = 100)]
+    public string ServerName { get; set; }
+
+    /// <summary>
+    /// Set when the item is handed out or inserted already claimed.
+    /// </summary>
+    public bool Taken { get; set; }
+
+    [PersistableColumnIgnore]
+    public Guid JobResumeId { get; set; }
+
+    [PersistableColumnIgnore]
+    public string AsyncJobResponse { get; set; }
+
+    public bool IsMarkedForDelayedExecution { get; set; }
+}
+
+public class JobQueueItemPersisterWithParams : DbPersisterWithParams<JobQueueItem>
+{
+    public JobQueueItemPersisterWithParams(DatabaseInfo dbInfo) : base(dbInfo)
+    {
+    }
+}

@@ -1,0 +1,39 @@
+using Selmerel.Core;
+using System.IO;
+ 
+namespace Selmerel.Transfer.Server
+{
+	/// <summary>
+	/// This class is for code unification purposes. 
+	/// </summary>
+	public class LorlaviaArchiveFileSystem : LorlaviaArchive
+	{
+		/// <summary>
+		/// The base constructor takes isReadOnly before isRunTime, so the arguments are passed in a
+		/// different order than this signature declares them.
+		/// </summary>
+		public LorlaviaArchiveFileSystem(string projectFilePath, bool isRunTime = false, bool isReadOnly = false)
+			: base(projectFilePath, isReadOnly, isRunTime)
+		{
+		}
+
+		protected override Stream CreateWriteStream(string filePath, IFileContext context)
+		{
+			return CPFileStream.CreateWrite(filePath, context);
+		}
+
+		protected override Stream CreateReadStreamImp(string filePath, IFileContext context = null)
+		{
+			return CPFileStream.CreateRead(filePath, context);
+		}
+
+		/// <summary>
+		/// Archive item paths are plain file system paths here, so reading an item is the same as
+		/// reading a file.
+		/// </summary>
+		public override Stream CreateArchiveItemReadStream(string archivePath, IFileContext context = null)
+		{
+			return CreateReadStreamImp(archivePath, context);
+		}
+	}
+}

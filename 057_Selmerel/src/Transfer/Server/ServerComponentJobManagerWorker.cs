@@ -1,0 +1,84 @@
+using System;
+using System.Data.Common;
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.DataTransfer.MessageQueue;
+using Selmerel.Edi.Persistence;
+using Selmerel.Events;
+using Selmerel.Events.ServerEvents;
+using Selmerel.Oql;
+using Selmerel.Persistence;
+using MassTransit;
+using static Selmerel.Core.JaldaLinContext;
+using HostExtensions = Selmerel.DataContracts.HostExtensions;
+
+namespace Selmerel.Transfer.Server
+{
+    [AllowedOnServiceType(ProductType.SELMEREL_DATA_STACK_CLIENT)]
+    internal class ServerComponentJobManagerWorker
+        : ServerComponentJobManagerMultitenant, IJobManagerWorker
+    {
+        protected readonly IServerComponentHost _host;
+        public JobTaskCompletionSourceList TaskCompletionSourceList { get; }
+
+        public ServerComponentJobManagerWorker(IServerComponentHost host) : base(host)
+        {
+            _host = host;
+            TaskCompletionSourceList = new JobTaskCompletionSourceList();
+
+            // we will send enough pulse signals to make sure that, we pulse only at 100 millisecond intervals
+            PulseCount = 100;
+        }
+
+        public override Response<long> StartJob(Job job, UserInfo userInfo)
+        {
+            try
+            {
+                // An Id of 0 means the job was never queued, so it goes through the normal
+                // queue-and-publish path.
+                if (job.Id == 0)
+                {
+                    // start new job.
+                    return base.StartJob(job, userInfo);
+                }
+                
+                // existing job
+
+                // but before starting a job check task completion source object
+                // and save it to the task completion source list.
+                if (job.TaskCompletionSourceObject != null)
+                {
+                    // Registered before the start so a waiting caller can be completed when the
+                    // job ends; it is removed again if starting fails.
+                    TaskCompletionSourceList.Add(_host.Name, job.Id, job.TaskCompletionSourceObject);
+                }
+
+                // Start process
+                var response = new Response<long>();
+                var jobQueueItem = JobQueue.UpdateJobItemToTaken(job, userInfo);
+                StartProcessAsync(jobQueueItem);
+                response.Result = jobQueueItem.Id;
+                var jobStartedMessage = new JobStartedMessage(jobQueueItem.Id, _host.Name);
+                // Announces the start on the bus after the queue item has been marked taken and
+                // the process started.
+                MassTransitBus.Publish(jobStartedMessage);
+
+                return response;
+            }
+            catch (Exception e)
+            {
+
+                if (job.TaskCompletionSourceObject != null)
+                {
+                    TaskCompletionSourceList.RemoveAll(t => t.JobId == job.Id);
+                }
+                var exceptionMsg = $"Error starting job {job.Id}: {e.Message}";
+                var eventTrace = new JobManagementEvent(job.Id, exceptionMsg);
+                JaldaLinContext.EventManager.RaiseEvent(eventTrace);
+
+                // Rethrown after logging, so callers see the failure, unlike the base StartJob.
+                throw;
+            }
+        }
+    }
+}

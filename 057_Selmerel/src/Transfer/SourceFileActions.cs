@@ -1,0 +1,84 @@
+using Selmerel.Core;
+
+namespace Selmerel.Transfer
+{
+	/// <summary>
+	/// Applies the configured post-processing to a source file once a job has used it.
+	/// </summary>
+	static class SourceFileActions
+	{
+		public static void PerformAction(SourceFileAction action, string filePath, string targetDirectory, long jobId)
+		{
+			try
+			{
+				switch (action)
+				{
+					case SourceFileAction.None:
+						break;
+					case SourceFileAction.RenameAppendJobId:
+						RenameAppend(filePath, jobId.ToString());
+						break;
+					case SourceFileAction.RenameAppendDateTime:
+						// The hh pattern is a 12-hour clock, so morning and afternoon runs at the
+						// same clock time give the same suffix.
+						RenameAppend(filePath, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
+						break;
+					case SourceFileAction.Delete:
+						DeleteFile(filePath);
+						break;
+					case SourceFileAction.MoveCopy:
+						MoveFile(filePath, targetDirectory);
+						break;
+					case SourceFileAction.MoveCopyRenameAppendJobId:
+						MoveFile(filePath, targetDirectory, jobId.ToString());
+						break;
+					case SourceFileAction.MoveCopyRenameAppendDateTime:
+						MoveFile(filePath, targetDirectory, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
+						break;
+					default:
+						break;
+				}
+			}
+			catch (System.Exception ex)
+			{
+				// Any failure is rethrown as a TransferException with the original as inner
+				// exception.
+				throw new TransferException(ex.Message, ex, null);
+			}
+		}
+
+		private static void MoveFile(string filePath, string targetDirectory)
+		{
+			var file = FilePath.GetFileName(filePath);
+			var newPath = FilePath.Combine(targetDirectory, file);
+			FilePath.Move(filePath, newPath, null);
+		}
+
+		private static void MoveFile(string filePath, string targetDirectory, string toAppend)
+		{
+			var file = FilePath.GetFileName(filePath);
+			// The suffix goes after the extension here, e.g. data.csv becomes data.csv_42, unlike
+			// RenameAppend.
+			if(!string.IsNullOrEmpty(toAppend)) file = file + "_" + toAppend;
+
+			var newPath = FilePath.Combine(targetDirectory, file);
+			FilePath.Move(filePath, newPath, null);
+		}
+
+		private static void DeleteFile(string filePath)
+		{
+			FilePath.DeleteFile(filePath, null);
+		}
+
+		private static void RenameAppend(string filePath, string toAppend)
+		{
+			// The suffix goes before the extension, e.g. data.csv with job 42 becomes data_42.csv
+			// in the same folder.
+			var filename = FilePath.GetFileNameWithoutExtension(filePath) + "_" + toAppend;
+			filename += FilePath.GetExtension(filePath);
+
+			var newPath = FilePath.Combine(FilePath.GetDirectoryName(filePath, withTrailingSeparator: true), filename);
+			FilePath.Move(filePath, newPath, null);
+		}
+	} 
+}

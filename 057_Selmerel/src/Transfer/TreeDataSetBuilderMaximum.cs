@@ -1,0 +1,24 @@
+using Selmerel.Visualization;
+
+namespace Selmerel.Transfer;
+
+/// <summary>
+/// Takes the largest of the stored values under each prefix.
+/// </summary>
+public class TreeDataSetBuilderMaximum : TreeDataSetBuilderBase
+{
+    public TreeDataSetBuilderMaximum(HTMLWriter writer) : base(writer) { }
+    public override AggregateType AggregateType => AggregateType.Maximum;
+
+    public override void SetTreeDepth(BaseLayout layout)
+    {
+        CategoryDepth = layout.Fields.Count - 1;
+    }
+    protected override void ExtractData(Dictionary<string, ValuePairInfo> valuePair, int depth, string key, DataSetInfo dataSet)
+    {
+        dataSet.Data = valuePair
+            .Where(x => string.Join(KeyDelimiter, x.Key.Split(KeyDelimiter).Take(depth)).Equals(key))
+            .Select(x => double.Parse(x.Value.Data.ToString()))
+            .Max();
+    }
+}

@@ -1,0 +1,15 @@
+using Selmerel.Core;
+using Selmerel.DataTransfer;
+using Selmerel.Transfer.Exceptions;
+using Newtonsoft.Json.Linq;
+
+namespace Selmerel.Transfer.Workflow
+{
+    /// <summary>
+    /// Handles workflow messages.
+    /// </summary>
+    public interface IMessageProcessor
+    {
+        void ProcessMessage(WorkflowMessage message);
+    }
+}

@@ -1,0 +1,28 @@
+using Selmerel.Core;
+using Selmerel.Core.Files;
+using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.Distribution.Storage;
+using Selmerel.Transfer.Exceptions;
+using Selmerel.Transfer.Process;
+
+namespace Selmerel.Transfer.Workflow
+{
+    /// <summary>
+    /// Adds no members to FileServerTask.
+    /// </summary>
+    [ItemTypes]
+    public class WorkflowTask : FileServerTask
+    {
+        
+    }
+
+    /// <summary>
+    /// Reachability of a target.
+    /// </summary>
+    public enum Reachability
+    {
+        Unknown,
+        Reachable,
+        Unreachable
+    }
+}

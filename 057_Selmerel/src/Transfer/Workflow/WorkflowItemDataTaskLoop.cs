@@ -1,0 +1,25 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer.DataModel;
+using Selmerel.Transfer.PropertyEditorStrategies;
+
+namespace Selmerel.Transfer.Workflow;
+
+/// <summary>
+/// Base for actions that run as their own loop; the role is fixed to SelfContainedLoop and no other
+/// role is allowed.
+/// </summary>
+public abstract class WorkflowItemDataTaskLoop : WorkflowItemDataDataModelTaskBase, ICreatesLoopProcessor
+{
+    public abstract IWorkflowLoopProcessor CreateLoopProcessor(WorkflowRuntimeContext context, string name);
+
+    protected WorkflowItemDataTaskLoop()
+    {
+        ActionRole = FlowActionRole.SelfContainedLoop;
+    }
+
+    public override bool IsActionRoleAllowed(FlowActionRole role)
+    {
+        return role == FlowActionRole.SelfContainedLoop;
+    }
+}

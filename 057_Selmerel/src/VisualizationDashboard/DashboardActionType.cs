@@ -1,0 +1,11 @@
+namespace Selmerel.VisualizationDashboard
+{
+    /// <summary>
+    /// Dashboard card action kinds.
+    /// </summary>
+    public enum DashboardActionType
+    {
+        CardMoved,
+        CardResized
+    }
+}

@@ -1,0 +1,8 @@
+namespace Selmerel.OData;
+
+/// <summary>
+/// Contains no members.
+/// </summary>
+public class Class1
+{
+}

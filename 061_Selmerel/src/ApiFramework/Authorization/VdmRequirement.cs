@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace Selmerel.ApiFramework.Authorization
+{
+    public class VdmRequirement : IAuthorizationRequirement
+    {
+    }
+}

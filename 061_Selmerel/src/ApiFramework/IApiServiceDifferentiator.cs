@@ -1,0 +1,9 @@
+using Selmerel.Transfer;
+
+namespace Selmerel.ApiFramework
+{
+    public interface IApiServiceDifferentiator
+    {
+        ApiService GetServiceType();
+    }
+}

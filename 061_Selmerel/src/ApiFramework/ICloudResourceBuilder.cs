@@ -1,0 +1,9 @@
+using Selmerel.Core.Multitenancy;
+
+namespace Selmerel.ApiFramework;
+
+public interface ICloudResourceBuilder
+{
+    CloudResourceNames Build(string tenantName);
+    ICloudResourceGroup GetDefaultResourceGroup();
+}

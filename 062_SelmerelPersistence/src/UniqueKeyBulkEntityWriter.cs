@@ -1,0 +1,47 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Selmerel.Core;
+using Selmerel.Oql;
+
+namespace Selmerel.Persistence;
+
+/// <summary>
+/// Buffers the latest entity for each key, so repeated writes of one key collapse into one bulk
+/// write.
+/// </summary>
+public abstract class UniqueKeyBulkEntityWriter<T, TKey> : BulkEntityWriter<T>  where T : class
+{
+    protected abstract TKey GetEntityKey(T entity);
+
+    private ConcurrentDictionary<TKey, T> _entityBuffer = new ConcurrentDictionary<TKey, T>();
+
+    protected UniqueKeyBulkEntityWriter(IServerComponentHost host, DbPersister2<T> persister, 
+        int capacity, int batchSize, int flushIntervalMs)
+        : base(host, persister, capacity, batchSize, flushIntervalMs) { }
+
+    protected T GetBufferedEntity(TKey key)
+    {
+        _entityBuffer.TryGetValue(key, out T bufferedLog);
+        return bufferedLog;
+    }
+    
+    protected void WriteToBuffer(T entity)
+    {
+        var key = GetEntityKey(entity);
+        // Last write wins for a key.
+        _entityBuffer[key] = entity;
+    }
+
+    protected override IReadOnlyCollection<T> GetAdditionalEntities()
+    {
+        if (_entityBuffer.IsEmpty)
+            return null;
+
+        // The swap hands the filled buffer to the flush while new writes go into a fresh one; a
+        // write racing the swap can still land in the old dictionary after the snapshot is taken.
+        var snapshot = Interlocked.Exchange(ref _entityBuffer, new ConcurrentDictionary<TKey, T>());
+        return snapshot.IsEmpty ? null : snapshot.Values.ToList();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.Localization
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    public class General
+    {
+    }
+}

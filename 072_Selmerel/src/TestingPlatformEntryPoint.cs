@@ -1,0 +1,16 @@
+using System.Diagnostics.CodeAnalysis;
+
+using Microsoft.Testing.Platform.Builder;
+
+[ExcludeFromCodeCoverage]
+internal sealed class TestingPlatformEntryPoint
+{
+    public static async Task<int> Main(string[] args)
+    {
+        ITestApplicationBuilder builder = await TestApplication.CreateBuilderAsync(args);
+        Microsoft.Testing.Platform.MSBuild.TestingPlatformBuilderHook.AddExtensions(builder, args);
+        Microsoft.Testing.Extensions.Telemetry.TestingPlatformBuilderHook.AddExtensions(builder, args);
+        using ITestApplication app = await builder.BuildAsync();
+        return await app.RunAsync();
+    }
+}

@@ -1,0 +1,16 @@
+using ModelContextProtocol.Server;
+using Selmerel.ApiFramework;
+using Selmerel.ApiFramework.ApiServices;
+using Selmerel.ApiFramework.Attributes;
+using Selmerel.ApiFramework.Services;
+using Selmerel.Transfer;
+
+namespace Selmerel.TransferServiceWebApi;
+
+public class McpServiceDifferentiator : IApiServiceDifferentiator
+{
+    public ApiService GetServiceType()
+    {
+        return ApiService.McpServer;
+    }
+}

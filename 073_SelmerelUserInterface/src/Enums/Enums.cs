@@ -1,0 +1,117 @@
+#nullable enable
+
+namespace Selmerel.UserInterface.Enums;
+
+/// <summary>
+/// DropDownList accepts only listed items; Normal allows free text.
+/// </summary>
+public enum SelmerelBarComboBoxCommandStyle
+{
+    Normal,
+    DropDownList
+}
+
+public enum SelmerelBarCommandLinkDisplayStyle
+{
+    DefaultForCommand,
+    TextOnly,
+    TextOnlyInMenus,
+    ImageAndText
+}
+
+/// <summary>
+/// How a bar control renders its links.
+/// </summary>
+public enum SelmerelBarControlDisplayStyle
+{
+    MenuBar,
+    ToolBar,
+    PopupMenu,
+    AddRemoveButtonsPopupMenu
+}
+
+public enum SelmerelBarCustomizeMode
+{
+    None,
+    QuickCustomize,
+    DialogCustomize
+}
+
+/// <summary>
+/// Where an expander button's links come from.
+/// </summary>
+public enum SelmerelBarExpanderButtonCommandPopulationStyle
+{
+    Custom,
+    ToolBarList,
+    StandardMdiWindowList
+}
+
+/// <summary>
+/// Which kind of command the factory should create.
+/// </summary>
+public enum SelmerelCommandType
+{
+    BarButtonCommand,
+    BarPopupButtonCommand,
+    BarRecentRepositoryPopupButtonCommand,
+    BarComboBoxCommand,
+    BarTextBoxCommand,
+    BarLabelCommand,
+    BarExpanderButtonCommand,
+    BarSplitButtonCommand,
+    BarLoginInfoButtonCommand,
+    BarTextAndImageButtonCommand
+}
+
+public enum SelmerelCorner
+{
+    UpperLeft,
+    UpperRight,
+    LowerLeft,
+    LowerRight,
+}
+
+/// <summary>
+/// Default defers to a broader setting, such as the manager-wide value.
+/// </summary>
+public enum SelmerelDefaultableBoolean
+{
+    Default,
+    True,
+    False
+}
+
+public enum SelmerelDockableToolBarPosition
+{
+    Left,
+    Top,
+    Right,
+    Bottom,
+    Floating
+}
+
+/// <summary>
+/// Powers of two, combinable into masks, so ElementAndChildren = 0x08 | 0x10.
+/// </summary>
+public enum SelmerelInvalidationLevels
+{
+    All = 0x00000001,
+    TopLevelParent = 0x00000002,
+    Parent = 0x00000004,
+    Element = 0x00000008,
+    Children = 0x00000010,
+    ElementAndChildren = 0x00000018
+}
+
+/// <summary>
+/// Measure (0x03) includes the Arrange bit 0x01, and All (0x0F) covers every type.
+/// </summary>
+public enum SelmerelInvalidationTypes
+{
+    Arrange = 0x00000001,
+    Measure = 0x00000003,
+    Layout = 0x00000004,
+    Paint = 0x00000008,
+    All = 0x0000000F,
+}

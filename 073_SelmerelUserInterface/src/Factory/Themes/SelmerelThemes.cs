@@ -1,0 +1,11 @@
+namespace Selmerel.UserInterface.Factory.Themes
+{
+    /// <summary>
+    /// The themes the UI factory knows about.
+    /// </summary>
+    public enum SelmerelThemes
+    {
+        Dark,
+        Light,
+    }
+}

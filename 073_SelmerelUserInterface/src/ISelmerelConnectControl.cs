@@ -1,0 +1,17 @@
+using Selmerel.Core;
+
+namespace Selmerel.UserInterface;
+
+/// <summary>
+/// Handler for connection controls' database events.
+/// </summary>
+public delegate void ConnectionControlEventHandler(DatabaseInfoEventArgs args);
+
+/// <summary>
+/// A control that shows one database's details.
+/// </summary>
+public interface IDatabaseInfoControl
+{
+    IProvidesFileContext? FileContextProvider { get; set; }
+    DatabaseInfo? CurrentInstance { get; set; }
+}

@@ -1,0 +1,9 @@
+using Selmerel.UserInterface.Interfaces.BarControls;
+
+namespace Selmerel.UserInterface.Interfaces.Wrappers
+{
+	public interface IIsDockableToolBarWrapper
+	{
+		ISelmerelDockableToolBar UiDockableToolBar { get; set; }
+	}
+}

@@ -1,0 +1,31 @@
+using System.Net.Mail;
+using Selmerel.DataContracts;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable.Messages;
+
+namespace MultitenantLandlordService.Common;
+
+public class EmailComposer
+{
+    public MailMessage ComposeMessage(
+        EmailSettings emailSettings,
+        UserSignUpDTO tenantSignUpDTO,
+        string confirmationLink)
+    {
+        var message = new MailMessage
+        {
+            From = new MailAddress(emailSettings.SmtpUsername),
+            To = { new MailAddress(tenantSignUpDTO.Email) },
+            Subject = EmailSubjectForSignUp.Text
+        };
+
+        var link = "http://localhost:3000/verify?verify=" + confirmationLink;
+        var bodyText = string.Format(
+            EmailBodyForSignUp.Text, tenantSignUpDTO.Email, link, link
+        );
+
+        message.Body = bodyText;
+        message.IsBodyHtml = true;
+        return message;
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using System.Globalization;
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.DataContracts.Converters;
+
+namespace MultitenantLandlordService.Services
+
+{
+    /// <summary>
+    /// Builds form-encoded bodies for the Microsoft identity platform v2.0 token endpoint.
+    /// </summary>
+    public class AzureTokenQueryBuilder : IAzureTokenQueryBuilder
+    {
+        private const string AccessTokenQuery = "grant_type=authorization_code&code={0}&scope={1}&redirect_uri={2}&client_id={3}";
+        private const string RefreshTokenQuery = "grant_type=refresh_token&client_id={0}&refresh_token={1}&client_secret={2}&scope={3}";
+        private const string RefreshTokenOboQuery = "grant_type={0}&client_id={1}&scope={2}&client_secret={3}&assertion={4}&requested_token_use=on_behalf_of";
+        private const string RefreshTokenPublicClientQuery = "grant_type=refresh_token&client_id={0}&refresh_token={1}&scope={2}";
+        private const string OAuthEndpoint = "https://login.microsoftonline.com/{0}/oauth2/v2.0/{1}";
+        private const string OAuthTokenEndpoint = "token";
+
+        /// <summary>
+        /// Only the redirect URI is escaped; code, scopes and client id are inserted exactly as
+        /// given, so ScopesQuery must already be encoded.
+        /// </summary>
+        public string BuildAccessTokenQuery(TokenRequest tokenRequestData) => string.Format(
+            CultureInfo.InvariantCulture, AccessTokenQuery,
+            tokenRequestData.Code,
+            tokenRequestData.ScopesQuery,
+            Uri.EscapeDataString(tokenRequestData.RedirectUri),
+            tokenRequestData.ClientId
+        );
+
+        /// <summary>
+        /// No invariant culture is passed here, unlike the access-token builder; every argument is
+        /// inserted as it stands with no escaping.
+        /// </summary>
+        public string BuildRefreshTokenQuery(TokenRequest tokenRequestData) => string.Format(
+            RefreshTokenQuery,
+            tokenRequestData.ClientId,
+            tokenRequestData.RefreshToken,
+            tokenRequestData.ClientSecret,
+            tokenRequestData.ScopesQuery
+        );
+
+        /// <summary>
+        /// The on-behalf-of flow uses the jwt-bearer grant and sends the stored RefreshToken as the
+        /// assertion.
+        /// </summary>
+        public string BuildRefreshTokenQueryForObo(TokenRequest tokenRequestData) => string.Format(
+            RefreshTokenOboQuery,
+            "urn:ietf:params:oauth:grant-type:jwt-bearer",
+            tokenRequestData.ClientId,
+            tokenRequestData.ScopesQuery,
+            tokenRequestData.ClientSecret,
+            tokenRequestData.RefreshToken
+        );
+
+        /// <summary>
+        /// A public client sends no client secret, only its client id.
+        /// </summary>
+        public string BuildRefreshTokenQueryForPublicClient(TokenRequest tokenRequestData) => string.Format(
+            RefreshTokenPublicClientQuery,
+            tokenRequestData.ClientId,
+            tokenRequestData.RefreshToken,
+            tokenRequestData.ScopesQuery
+            );
+
+        public string GetTokenEndpoint(string tenantId) => string.Format(
+            CultureInfo.InvariantCulture, OAuthEndpoint, tenantId, OAuthTokenEndpoint);
+
+        /// <summary>
+        /// B2C takes its endpoint format from AzureConstants, with the policy name in the first
+        /// slot and "token" in the second.
+        /// </summary>
+        public string GetB2CTokenEndpoint(string policyName) => string.Format(
+            CultureInfo.InvariantCulture, AzureConstants.AzureB2CEndPoint, policyName, OAuthTokenEndpoint);
+    }
+}

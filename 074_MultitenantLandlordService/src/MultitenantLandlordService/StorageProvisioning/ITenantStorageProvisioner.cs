@@ -1,0 +1,6 @@
+namespace MultitenantLandlordService.StorageProvisioning;
+
+public interface ITenantStorageProvisioner
+{
+    void CreateTenantCloudStorage();
+}

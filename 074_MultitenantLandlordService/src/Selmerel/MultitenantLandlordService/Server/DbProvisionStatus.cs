@@ -1,0 +1,8 @@
+namespace Selmerel.MultitenantLandlordService.Server;
+
+public enum DbProvisionStatus
+{
+    Provisioning,
+    Ready,
+    Failed
+}

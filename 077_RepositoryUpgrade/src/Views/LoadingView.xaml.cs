@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace RepositoryUpgrade.Views;
+
+public partial class LoadingView : UserControl
+{
+    /// <summary>
+    /// Content is supplied by the XAML; no code-behind logic.
+    /// </summary>
+    public LoadingView()
+    {
+        InitializeComponent();
+    }
+}

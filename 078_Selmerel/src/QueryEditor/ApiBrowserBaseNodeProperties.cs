@@ -1,0 +1,65 @@
+using System.Windows.Forms;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer.UiSupport;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.QueryEditor
+{
+    internal class ApiBrowserBaseNodeProperties : ApiBrowserCommandBase
+    {
+        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+
+        public ApiBrowserBaseNodeProperties()
+        {
+            Descriptor = Localizable.Commands.ApiBrowserCommandProperties;
+            ToolbarImage = IconManager.GetImage(Localizable.Images.Edit16);
+        }
+
+        protected override void Perform()
+        {
+            // Editing properties requires an open project; otherwise a message is shown and
+            // nothing changes.
+            if (IdeManager.ProjectController?.CurrentProjectPath == null)
+            {
+                InfoBox.ShowValidation(Localizable.Messages.AProjectMustBeOpenToExecuteThisCommand.Text);
+                return;
+            }
+            var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+            var apiSet = apiBrowserControl.GetSelectedPaneApiSet();
+
+            var apiPropertiesForm = new FormRestApiProperties();
+
+            apiPropertiesForm.ApiConnection = apiSet.ApiSharedConnection;
+            apiPropertiesForm.ApiName = apiSet.Title;
+            apiPropertiesForm.StartPosition = FormStartPosition.CenterParent;
+
+            if (apiPropertiesForm.ShowDialog() == DialogResult.OK)
+            {
+                // The connection is always taken from the form, but it is saved only when the name
+                // also changed.
+                apiSet.ApiSharedConnection = apiPropertiesForm.ApiConnection;
+                if (apiSet.Title != apiPropertiesForm.ApiName)
+                {
+                    apiSet.Title = apiPropertiesForm.ApiName;
+                    // A rename is persisted, then the tree is rebuilt so the new title shows.
+                    JaldaLinContext.ProjectController.AddUpdateRestApi(apiSet, false);
+                    UpdateApiInBrowser(apiSet);
+                }
+            }
+        }
+
+        private void UpdateApiInBrowser(RestApiSet restApiSet)
+        {
+            // If the browser window is not registered there is nothing to refresh.
+            if (!IdeManager.DockableWindows.ContainsKey("RESTApiBrowser"))
+                return;
+            var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+            // The old tree is removed by path before the set is added again, so no duplicate tree
+            // appears.
+            apiBrowserControl.RemoveApiTree(restApiSet.Fullpath);
+            apiBrowserControl.AddRestApiSet(restApiSet);
+            IdeManager.ActivateDockableWindow("RESTApiBrowser", false);
+        }
+    }
+}

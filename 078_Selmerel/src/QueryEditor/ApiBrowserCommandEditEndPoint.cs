@@ -1,0 +1,65 @@
+using System.Windows.Media;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.WindowsControls;
+using Selmerel.IDE;
+
+using Image = Selmerel.Localization.Localizable.Images;
+using Command = Selmerel.Localization.Localizable.Commands;
+
+namespace Selmerel.QueryEditor {
+	
+	/// <summary>
+	/// Context-menu command that edits the selected operation node.
+	/// </summary>
+	internal class ApiBrowserCommandEditEndPoint : ApiBrowserCommandBase
+	{
+		#region Constructors
+
+		public ApiBrowserCommandEditEndPoint()
+		{
+			Name = "EditEndPoint";
+
+			Descriptor = Command.EditRestRequest;
+
+			ImageSource btnImage = IconManager.GetImage(Image.Edit);
+			MenuImage = btnImage;
+			ToolbarImage = btnImage;
+		}
+
+		#endregion
+
+		#region Overridden Properties
+
+		public override bool Enabled
+		{
+			get
+			{
+				return base.Enabled && PopupEnabled;
+			}
+		}
+
+		public override bool PopupEnabled
+		{
+			get
+			{
+				var apiBrowserControl = IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
+				// This has no null check, so the "RESTApiBrowser" panel must exist whenever
+				// PopupEnabled is read.
+				return apiBrowserControl.IsRemoveTreeCommandApplicable;
+			}
+		}
+
+		#endregion
+
+		#region Overridden Methods
+
+		protected override void Perform()
+		{
+			apiBrowserControl.EditOperationNode();
+
+		}
+
+		#endregion
+	}
+}

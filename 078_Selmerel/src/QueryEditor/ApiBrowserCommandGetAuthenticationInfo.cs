@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer.UiSupport;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.QueryEditor
+{
+    /// <summary>
+    /// Copies the shared connection's authentication settings into the selected API set, with the
+    /// credential fields cleared.
+    /// </summary>
+    internal class ApiBrowserCommandGetAuthenticationInfo : ApiBrowserCommandBase
+    {
+        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+        public ApiBrowserCommandGetAuthenticationInfo()
+        {
+            Name = "SaveAuthenticationInfoToCapi";
+            Descriptor = Localizable.Commands.ApiBrowserCommandSaveAuthenticationInfoToCapi;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.ApiSaveInfo);
+        }
+
+        protected override void Perform()
+        {
+            try
+            {
+                var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+                var sharedApiInfo = IdeManager.ProjectController.GetApiSharedConnection(apiBrowserControl?.SelectedControlTree?.ApiSet?.ApiSharedConnection);
+                var parentApiSet = apiBrowserControl.GetSelectedPaneApiSet();
+
+                if (sharedApiInfo == null)
+                {
+                    // The shared connection could not be found, so the user is told it was
+                    // deleted, named by the API file name without its extension.
+                    InfoBox.ShowValidation(string.Format(Localizable.Messages.RESTConnectionHasBeenDelete.Text, Path.GetFileNameWithoutExtension(parentApiSet?.Fullpath)));
+                    return;
+                }
+                var result = InfoBox.ShowYesNo(ContextControl, string.Format(Localizable.Messages.CautionForSaveIntoCapiCommand.Text,
+                    parentApiSet.ApiSharedConnection ?? parentApiSet.Title));
+                if (result == DialogResult.Yes)
+                {
+
+                    // This assigns the connection's own object, so clearing the fields below also
+                    // applies to whatever else holds it.
+                    parentApiSet.AuthInfo = sharedApiInfo.AuthenticationInfo;
+                    // Secrets are cleared so that only the non-secret settings are stored with the
+                    // API set.
+                    parentApiSet.AuthInfo.ClientId = null;
+                    parentApiSet.AuthInfo.ClientSecret = null;
+                    parentApiSet.AuthInfo.Password = null;
+                    parentApiSet.AuthInfo.Username = null;
+                    parentApiSet.AuthInfo.Value = null;
+                    parentApiSet.AuthInfo.Token = null;
+                    // The API set is persisted with the stripped authentication settings.
+                    IdeManager.ProjectController.AddUpdateRestApi(parentApiSet, false);
+                    UserOptions.NeedsSaving = true;
+                }
+            }
+            catch (Exception exception)
+            {
+                InfoBox.ShowError(exception);
+            }
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Windows.Media;
+using Selmerel.Core;
+using Selmerel.BaseControls;
+using Selmerel.Localization;
+using Selmerel.WindowsControls;
+using System.Windows;
+using Selmerel.IDE;
+
+using Image = Selmerel.Localization.Localizable.Images;
+using Command = Selmerel.Localization.Localizable.Commands;
+using String = Selmerel.Localization.Localizable.Strings;
+
+namespace Selmerel.QueryEditor {
+	
+	/// <summary>
+	/// Context-menu command that removes the selected operation node after the user confirms.
+	/// </summary>
+	internal class ApiBrowserCommandRemoveOperationNode : ApiBrowserCommandBase
+	{
+		#region Constructors
+
+		public ApiBrowserCommandRemoveOperationNode()
+		{
+			Name = "RemoveApiOperationNode";
+
+			Descriptor = Command.ApiBrowserCommandRemoveOperation;
+
+			ImageSource btnImage = IconManager.GetImage(Image.Remove16);
+			MenuImage = btnImage;
+			ToolbarImage = btnImage;
+		}
+
+		#endregion
+
+		#region Overridden Properties
+
+		public override bool PopupEnabled
+		{
+			get
+			{
+				var apiBrowserControl = IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
+				return apiBrowserControl?.IsRemoveTreeCommandApplicable ?? false;
+			}
+		}
+
+		#endregion
+
+		#region Overridden Methods
+
+		protected override void Perform()
+		{
+			MessageBoxResult YesNoResult = InfoBoxWPF.ShowYesNo(String.AreYoutSureYouWantRemove);
+
+			// Any answer except Yes, including closing the box, leaves the node in place.
+			if (YesNoResult != MessageBoxResult.Yes)
+				return;
+
+			var restOperationNode = apiBrowserControl.SelectedPaneApiSet;
+			apiBrowserControl.RemoveOperationNode();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,43 @@
+using System.Windows.Media;
+using Selmerel.Core;
+using Selmerel.BaseControls;
+using Selmerel.Localization;
+using Selmerel.WindowsControls;
+using System.Windows;
+
+using Image = Selmerel.Localization.Localizable.Images;
+using Command = Selmerel.Localization.Localizable.Commands;
+
+namespace Selmerel.QueryEditor {
+	
+	/// <summary>
+	/// Context-menu command that copies the operation's full URL, with placeholders for its query
+	/// parameters, to the clipboard.
+	/// </summary>
+	internal class ApiBrowserOperationNodeCopyUrlCommand : ApiBrowserCommandBase
+	{
+		#region Constructors
+
+		public ApiBrowserOperationNodeCopyUrlCommand()
+		{
+			Name = "CopyResourcePathOperationNode";
+
+			Descriptor = Command.ApiBrowserCommandCopyOperationUrl;
+
+			ImageSource btnImage = IconManager.GetImage(Image.Copy16);
+			MenuImage = btnImage;
+			ToolbarImage = btnImage;
+		}
+
+		#endregion
+
+		#region Overridden Methods
+
+		protected override void Perform()
+		{
+			apiBrowserControl.CopyPath();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,67 @@
+using System.Windows.Media;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.WindowsControls;
+using Selmerel.IDE;
+
+using Image = Selmerel.Localization.Localizable.Images;
+using Command = Selmerel.Localization.Localizable.Commands;
+
+namespace Selmerel.QueryEditor
+{
+	/// <summary>
+	/// Split-button entry that adds a request built from a curl command.
+	/// </summary>
+	internal class ApiBrowserToolbarCommandAddRequestCurl : ApiBrowserCommandBase
+	{
+		#region Constructors
+
+		public ApiBrowserToolbarCommandAddRequestCurl()
+		{
+			Name = "AddRequestCurl";
+
+			Descriptor = Command.ApiBrowserCommandAddRequestCurl;
+
+			ImageSource btnImage = IconManager.GetImage(Image.AddReq);
+			MenuImage = btnImage;
+			ToolbarImage = btnImage;
+		}
+
+		#endregion
+
+		#region Overridden Properties
+
+		public override bool PopupEnabled
+		{
+			get
+			{
+				var apiBrowserControl = IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
+				// This has no null check, so the "RESTApiBrowser" panel must exist whenever
+				// PopupEnabled is read.
+				return apiBrowserControl.IsRemoveTreeCommandApplicable;
+			}
+		}
+
+		#endregion
+
+		#region Overridden Methods
+
+		protected override void Perform()
+		{
+			// Returns early when no project is open, so no curl request is added.
+			if (!ApiBrowserBuilder.CheckIfProjectOpen())
+				return;
+
+			try
+			{
+				apiBrowserControl.AddNewOperation(ApiBrowserRequestType.CurlCommand);
+			}
+			catch (System.Exception ex)
+			{
+				InfoBoxWPF.ShowError(ex);
+			}
+		}
+
+		#endregion
+	}
+}

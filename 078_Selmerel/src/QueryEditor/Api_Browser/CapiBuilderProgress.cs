@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Selmerel.Core;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.QueryEditor.Api_Browser;
+
+/// <summary>
+/// A progress message with its step number.
+/// </summary>
+public class CapiBuilderProgress
+{
+    public string Message { get; set; } = string.Empty;
+    public int Step { get; set; }
+
+    public CapiBuilderProgress(string message, int step)
+    {
+        Message = message;
+        Step = step;
+    }
+}
+
+public class CapiBuilderStateMapping
+{
+    /// <summary>
+    /// Maps each builder state to a message and a step from 1 to 6. For example,
+    /// ParsingCurlCommands is step 5 of 6.
+    /// </summary>
+    public static Dictionary<CapiBuilderState, CapiBuilderProgress> stateMapping =
+        new()
+        {
+            {
+                CapiBuilderState.Initialization,
+                new CapiBuilderProgress(Strings.CapiBuilderAIInitialization,
+                    1)
+            },
+            {
+                CapiBuilderState.RetrievingBaseUrl,
+                new CapiBuilderProgress(Strings.CapiBuilderAIRetrievingBaseUrl
+                    , 2)
+            },
+            {
+                CapiBuilderState.RetrievingCategories,
+                new CapiBuilderProgress(Strings.CapiBuilderAIRetrievingCategories
+                    , 3)
+            },
+            {
+                CapiBuilderState.RetrievingCurlCommands,
+                new CapiBuilderProgress(
+                    Strings.CapiBuilderAIRetrievingCurlCommands, 4)
+            },
+            {
+                CapiBuilderState.ParsingCurlCommands,
+                new CapiBuilderProgress(
+                    Strings.CapiBuilderAIParsingCurlCommands, 5)
+            },
+            {
+                CapiBuilderState.Finished,
+                new CapiBuilderProgress(Strings.CapiBuilderAIFinished, 6)
+            },
+        };
+}

@@ -1,0 +1,51 @@
+using System.Windows.Media;
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.DataTransfer.General;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.QueryEditor
+{
+	internal class CommandDebugReadDataTypesFromExcel : DevCommandBase
+	{
+		public CommandDebugReadDataTypesFromExcel()
+
+		{
+			Category = "Development";
+			// Name is set to nameof(CommandDebugResetLanguagePickerFlag), so it shares its name
+			// with that command.
+			Name = nameof(CommandDebugResetLanguagePickerFlag);
+			Descriptor = new LocalizableCommand
+			{
+				MenuItemText = "Read data types from Excel Workbook",
+			};
+
+            ImageSource image = IconManager.MissingIconImage;
+			MenuImage = image;
+
+            ToolbarImage = image;
+		}
+
+		public override bool Enabled
+		{
+			get { return true; }
+		}
+
+		protected override void Perform()
+		{
+			try
+			{
+				var dataTypeOutputFile = GetFileToRead("Data type output file", FileType.Excel, "DataTypeOutputFile");
+				// A blank path means the user cancelled, and nothing is loaded.
+				if (string.IsNullOrWhiteSpace(dataTypeOutputFile))
+					return;
+
+				DataTypesPersister.LoadTypes(dataTypeOutputFile);
+			}
+			catch (System.Exception e)
+			{
+				InfoBoxWPF.ShowError(e);
+			}
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using Selmerel.Core;
+
+namespace Selmerel.QueryEditor;
+
+/// <summary>
+/// Index rename; it calls NotYetImplemented.
+/// </summary>
+internal class DbBrowserCommandRenameIndex : DbBrowserCommandIndexBase
+{
+    public DbBrowserCommandRenameIndex()
+    {
+        Name = "RenameIndex";
+        Descriptor = Localization.Localizable.Commands.DbBrowserCommandRenameIndex;
+    }
+
+    protected override void PerformIndexCommand(Index index)
+    {
+        NotYetImplemented();
+    }
+}

@@ -1,0 +1,16 @@
+using Selmerel.BaseControls;
+using Selmerel.Localization;
+using Selmerel.Localization.Localizable;
+
+namespace Selmerel.QueryEditor;
+
+/// <summary>
+/// Leaf node for a key; subclasses may replace the icon.
+/// </summary>
+public class KeyNode : BaseNode
+{
+    public KeyNode(string text, TreeViewBaseWPF treeView) : base(text, treeView)
+    {
+        ImageKey = Strings.PK;
+    }
+}

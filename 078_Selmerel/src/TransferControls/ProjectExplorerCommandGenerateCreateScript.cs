@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+using Selmerel.Core;
+using Selmerel.Localization;
+using Selmerel.Transfer.DataModel.Schema;
+using Selmerel.Versioning;
+using Selmerel.Versioning.Extensions;
+
+using Selmerel.WindowsControls;
+
+
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Writes a create script for each data model definition in the selected folder.
+	/// </summary>
+	class ProjectExplorerCommandGenerateCreateScript : ProjectExplorerCommandForwardEngineerBase
+	{
+		public ProjectExplorerCommandGenerateCreateScript()
+		{
+			Descriptor = Commands.ProjectExplorerCommandGenerateDDLScript;
+		}
+		protected async override Task PerformAsync()
+		{
+			try
+			{
+				// A true result means verification found issues; they are shown and nothing is
+				// generated.
+				if(await VerifyModel())
+                {
+                    ShowVerifications();
+                    return;
+                }
+				string dirPath = GetDirectory();
+				// A cancelled prompt or a folder that does not exist ends the command without a
+				// message.
+				if (string.IsNullOrEmpty(dirPath) || !await FilePath.DirectoryExistsAsync(dirPath, null))
+                    return;
+
+				// Only data model definition files are processed, one after another, and all go
+				// into the same output folder.
+				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.DatamodelDefinition).ForEach(delegate(string filePath)
+				{
+					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.AnalysisAndLoad);
+				});
+
+				InfoBoxWPF.ShowMessage(Messages.JobCompletedSuccessfully.Text);
+			}
+			catch (Exception ex)
+			{
+				InfoBoxWPF.ShowError(ex);
+			}
+		}
+	}
+}

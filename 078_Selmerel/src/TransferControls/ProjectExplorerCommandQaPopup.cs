@@ -1,0 +1,33 @@
+using Selmerel.Localization;
+
+using Selmerel.WindowsControls;
+
+
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Container entry for the QA submenu; running it does nothing.
+	/// </summary>
+	class ProjectExplorerCommandQaPopup : ProjectExplorerFolderCommandBase
+	{
+		public override bool PopupEnabled
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		public ProjectExplorerCommandQaPopup()
+		{
+			Descriptor = Commands.ProjectExplorerCommandQaPopup;
+			var image = ResizeToStandardPopupIcon(IconManager.GetImage(Images.Item16));
+			MenuImage = image;
+			ToolbarImage = image;
+		}
+
+		protected override void Perform()
+		{
+		}
+	}
+}

@@ -1,0 +1,50 @@
+using Selmerel.Core.Versioning;
+using Selmerel.Localization;
+using Selmerel.QueryEditor;
+using Selmerel.WindowsControls;
+
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Checks in the current explorer path with an empty comment.
+	/// </summary>
+	internal class SourceControlCheckIn : SourceControlCommandBase
+	{
+		public SourceControlCheckIn()
+		{
+			Descriptor = Localizable.Commands.SourceControlCheckIn;
+			ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Checkin16);
+		}
+
+		public override bool PopupEnabled
+		{
+			get
+			{
+                if (CurrentItem == null)
+                {
+                    return false;
+                }
+
+                // For folders, or when the base check fails, the entry shows whenever the item has
+                // a local path.
+                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.Item)
+					return !string.IsNullOrEmpty(CurrentItem.ItemLocalPath); 
+				
+				return CurrentItem.IsCheckedOut();
+			}
+		}
+		
+		protected override void Perform()
+		{
+			try
+			{
+				Provider.CheckIn(new string[]{ ExplorerControl.CurrentPath }, "");
+				ExplorerControl.RefreshIcons();
+			}
+			catch (VcException ex)
+			{
+				InfoBox.ShowError(ex);
+			}
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using Selmerel.Core.Versioning;
+using Selmerel.Localization;
+using Selmerel.QueryEditor;
+using Selmerel.WindowsControls;
+
+
+namespace Selmerel.TransferControls
+{
+	/// <summary>
+	/// Undoes the pending change on the selected server item.
+	/// </summary>
+	internal class SourceCotrolUndoCheckOut : SourceControlCommandBase
+	{
+		public SourceCotrolUndoCheckOut()
+		{
+			Descriptor = Localizable.Commands.SourceCotrolUndoCheckOut;
+			ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Undo16_Image);
+		}
+
+		public override bool PopupEnabled
+		{
+			get
+            {
+                // Guards against null here because this check runs before the base check.
+                if (CurrentItem == null)
+                {
+                    return false;
+                }
+
+                // For folders, or when the base check fails, the entry shows whenever the item has
+                // a server path.
+                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.Item)
+					return !string.IsNullOrEmpty(CurrentItem.ItemServerPath); 
+				
+				// A file is offered only when it is checked out.
+				return CurrentItem.IsCheckedOut();
+             }
+		}
+
+		protected override void Perform()
+		{
+			try
+			{
+				Provider.UndoPendingChange(new string[]{ ExplorerControl.CurrentItem.ItemServerPath }, true);
+				
+				ExplorerControl.RefreshIcons();
+			}
+			catch (VcException ex)
+			{
+				InfoBox.ShowError(ex);
+			}
+		}
+	}
+}

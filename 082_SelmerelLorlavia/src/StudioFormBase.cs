@@ -1,0 +1,672 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using QuaneniaSoftware.UIStudio.Bar;
+using Selmerel.Core;
+using Selmerel.Licensing;
+using Selmerel.Localization;
+using Selmerel.QueryEditor;
+using Selmerel.Transfer;
+using Selmerel.Transfer.UiSupport;
+using Selmerel.TransferControls;
+using Selmerel.TransferControls.TextReport;
+using Selmerel.WindowsControls;
+using QuaneniaSoftware.UIStudio;
+using Selmerel.IDE;
+using Selmerel.ServerManager;
+using GemBox.Spreadsheet;
+using InfoBox = Selmerel.WindowsControls.InfoBox;
+using StandardModule = Selmerel.IDE.StandardModule;
+
+namespace Selmerel.Lorlavia
+{
+    /// <summary>
+    /// Main studio window. It registers licensed modules, orders the New menu, keeps the default
+    /// layouts, and decides whether closing may proceed.
+    /// </summary>
+    public class StudioFormBase : IdeForm
+    {
+        /// <summary>
+        /// Windows sends this when the user logs off or the system shuts down.
+        /// </summary>
+        private const int WM_QUERYENDSESSION = 0x11;
+
+        private AutoSaver AutoSaver;
+        private readonly string _DefaultOpenFilePath;
+        protected string WindowsLayoutFileName = "DefaultWindowLayout.xml";
+        protected string WindowsbarLayoutFileName = "DefaultBarLayout.xml";
+        private XmlDocument _DefaultBarLayoutDocument;
+        private XmlDocument _DefaultLayoutDocument;
+
+        /// <summary>
+        /// Loaded lazily from the embedded resource. SetAsDefaultDockManagerLayout replaces the
+        /// cached copy.
+        /// </summary>
+        protected XmlDocument DefaultLayoutDocument
+        {
+            get
+            {
+                if (this._DefaultLayoutDocument == null)
+                {
+                    this._DefaultLayoutDocument = GetLayoutFromAssembly(WindowsLayoutFileName);
+                }
+                return this._DefaultLayoutDocument;
+            }
+        }
+
+        protected XmlDocument DefaultBarLayoutDocument
+        {
+            get
+            {
+                if (this._DefaultBarLayoutDocument == null)
+                {
+                    this._DefaultBarLayoutDocument = GetLayoutFromAssembly(WindowsbarLayoutFileName);
+                }
+                return this._DefaultBarLayoutDocument;
+            }
+        }
+
+        private ApplicationDifferentiatorSettings _Settings;
+
+        public StudioFormBase()
+        {
+            InitializeComponent();
+
+            if (DesignMode) return;
+            this.Init();
+        }
+
+        /// <summary>
+        /// _DefaultOpenFilePath is set after Init has run. This works because it is first read in
+        /// OnLoad.
+        /// </summary>
+        public StudioFormBase(string defaultFilePath)
+            : this()
+        {
+            if (DesignMode) return;
+
+            this._DefaultOpenFilePath = defaultFilePath;
+        }
+
+        /// <summary>
+        /// Runs after Init, which already called the parameterless SetFormProperties, so these
+        /// settings override that title and icon.
+        /// </summary>
+        public StudioFormBase(string defaultFilePath, ApplicationDifferentiatorSettings settings) : this(defaultFilePath)
+        {
+            _Settings = settings;
+            SetFormProperties(settings);
+        }
+
+        protected virtual void SetFormProperties()
+        {
+            if (DesignMode) return;
+
+            this.Text = Application.ProductName;
+
+            if (JaldaLinContext.LicenseManager.CurrentPackage != null)
+                this.Text += " - " + JaldaLinContext.LicenseManager.CurrentPackage.PackageNameDisplay;
+
+            this.Icon = IconManager.GetIcon("ApplicationIcon");
+            helpProvider.HelpNamespace = "Lorlavia.chm";
+        }
+
+        /// <summary>
+        /// Example title: "&lt;ApplicationText or ProductName&gt; - &lt;PackageNameDisplay&gt;".
+        /// The suffix is dropped when there is no license manager or package.
+        /// </summary>
+        protected virtual void SetFormProperties(ApplicationDifferentiatorSettings settings)
+        {
+            if (DesignMode) return;
+
+            string appTitle = null;
+
+            if (settings.ApplicationText != null)
+                appTitle = settings.ApplicationText;
+            else
+                appTitle = Application.ProductName;
+
+            if (JaldaLinContext.LicenseManager?.CurrentPackage != null)
+                this.Text = appTitle + " - " + JaldaLinContext.LicenseManager.CurrentPackage.PackageNameDisplay;
+            else
+                this.Text = appTitle;
+
+
+            if (settings.ApplicationIcon != null)
+                this.Icon = settings.ApplicationIcon;
+            else
+                this.Icon = IconManager.GetIcon("ApplicationIcon");
+        }
+
+        /// <summary>
+        /// Order matters. IdeManager.Form must be set before modules register, and RegisterModules
+        /// reorders the New menu, so the module commands must exist first.
+        /// </summary>
+        protected virtual void Init()
+        {
+            // GemBox requires the license to be set before any spreadsheet API is used.
+            SpreadsheetInfo.SetLicense("YOUR-GEMBOX-SPREADSHEET-LICENSE-KEY");
+
+            IdeManager = IdeManager.Instance;
+            IdeManager.Form = this;
+            this.RegisterModules();
+            IdeManager.Initialized += IdeManager_Initialized;
+            IdeManager.BarManager.CustomizeEnabled = false;
+            IdeManager.BarManager.DockableToolBarsCanClose = false;
+
+
+
+            IdeManager.DefaultDocumentWindowType = typeof(DocumentWindowGeneralEditor);
+            SetFormProperties();
+            Notifier.Instance.NotificationReceived += Instance_NotificationReceived;
+        }
+
+
+        /// <summary>
+        /// Only the first notification of a batch is shown. An empty batch is ignored.
+        /// </summary>
+        private void Instance_NotificationReceived(object sender, NotificationEventArgs e)
+        {
+            if (e.Notifications.Length == 0)
+                return;
+
+            ShowNotification(e.Notifications[0].Subject, e.Notifications[0].Message);
+        }
+
+        private void ShowNotification(string subject, string message)
+        {
+            notifyIcon.Icon = Icon;
+            notifyIcon.Visible = true;
+
+            var title = subject ?? Localizable.Strings.SelmerelNotification;
+            // The timeout is 300000 ms (5 minutes); Windows may shorten or ignore it. A null
+            // subject falls back to the localized default title.
+            notifyIcon.ShowBalloonTip(300000, title, message, ToolTipIcon.Info);
+
+            notifyIcon.BalloonTipClicked += notifyIcon_BalloonTipClicked;
+            notifyIcon.BalloonTipClosed += notifyIcon_BalloonTipClosed;
+        }
+
+        private void notifyIcon_BalloonTipClosed(object sender, EventArgs e)
+        {
+        }
+
+        private void notifyIcon_BalloonTipClicked(object sender, EventArgs e)
+        {
+        }
+
+
+        /// <summary>
+        /// Each module is added only if licensed. ReorderNewMenuCommands must come last because it
+        /// looks up the links these modules contributed.
+        /// </summary>
+        private void RegisterModules()
+        {
+            CheckLicenseAndAddModule(new StandardModule());
+            CheckLicenseAndAddModule(new QueryModule());
+            CheckLicenseAndAddModule(new DataflowModule());
+            CheckLicenseAndAddModule(new ReportMiningModule());
+            CheckLicenseAndAddModule(new SubdataflowModule());
+            CheckLicenseAndAddModule(new ProjectModule());
+            CheckLicenseAndAddModule(new SchedulerModule());
+            CheckLicenseAndAddModule(new WorkflowModule());
+            CheckLicenseAndAddModule(new WorkflowModule2());
+            CheckLicenseAndAddModule(new DataModelModule2());
+            CheckLicenseAndAddModule(new LoadSettingsModule());
+            CheckLicenseAndAddModule(new DataModelVirtualModule());
+            CheckLicenseAndAddModule(new ServerManagerModule());
+            CheckLicenseAndAddModule(new RDataflowModule());
+            CheckLicenseAndAddModule(new RegressionModule());
+            CheckLicenseAndAddModule(new BaseModule());
+            CheckLicenseAndAddModule(new SharedActionModule());
+            CheckLicenseAndAddModule(new EdiModule());
+            CheckLicenseAndAddModule(new ScheduleModule());
+            CheckLicenseAndAddModule(new DeploymentConfigModule());
+            ReorderNewMenuCommands();
+        }
+
+        /// <summary>
+        /// Rebuilds the New expander from a fixed licence-driven order. Links not picked are
+        /// removed. CurrentPackage must be non-null.
+        /// </summary>
+        public void ReorderNewMenuCommands()
+        {
+            var newExpander = (ToolBarExpanderButtonCommand)IdeManager.Instance.BarManager.Commands["File.NewObjectExpander"];
+            // The array is sized to the current link count, so the number picked must never exceed
+            // it.
+            var list = new BarCommandLink[newExpander.CommandLinks.Count];
+            int i = 0;
+
+            // In ReportMiner packages the report model comes before the dataflow, and the dataflow
+            // is always offered. Elsewhere both depend on their licence items.
+            if (JaldaLinContext.LicenseManager.CurrentPackage.PackageName == "ReportMiner" ||
+                JaldaLinContext.LicenseManager.CurrentPackage.PackageName == "Lorlavia - ReportMiner Edition" ||
+                JaldaLinContext.LicenseManager.CurrentPackage.PackageName == "ReportMiner Personal Use")
+            {
+                if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("DataScraper"))
+                {
+                    list[i++] = GetLink(newExpander, "NewReportModel", false);
+                }
+                list[i++] = GetLink(newExpander, "NewDataflow", false);
+            }
+            else
+            {
+                if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleDataflow"))
+                {
+                    list[i++] = GetLink(newExpander, "NewDataflow", false);
+                }
+                if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("DataScraper"))
+                {
+                    list[i++] = GetLink(newExpander, "NewReportModel", false);
+                }
+            }
+           
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleSubflow"))
+            {
+                list[i++] = GetLink(newExpander, "NewSubDataflow", false);
+            }
+            // Legacy workflows also require the user option, not just the licence.
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleWorkflow") && UserOptions.Instance.EnableCreatingLegacyFlows)
+            {
+                var cmd = GetLink(newExpander, "NewWorkflow", false);
+                list[i++] = cmd;
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleWorkflow2"))
+            {
+                list[i++] = GetLink(newExpander, "NewWorkflow2", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleRealTimeDataflow"))
+            {
+                list[i++] = GetLink(newExpander, "NewRDataflow", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleSharedAction"))
+            {
+                list[i++] = GetLink(newExpander, "NewSharedAction", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleDatamodel"))
+            {
+                list[i++] = GetLink(newExpander, "NewDatamodel2", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleLoadSettings"))
+            {
+                list[i++] = GetLink(newExpander, "NewLoadSettings", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleScheduler"))
+            {
+                list[i++] = GetLink(newExpander, "NewSchedule", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleVirtualDataModel"))
+            {
+                list[i++] = GetLink(newExpander, "NewVirtualDataModel", false);
+            }
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleEdi"))
+            {
+                list[i++] = GetLink(newExpander, "NewCustomRepository", false);
+                list[i++] = GetLink(newExpander, "NewPartnerProfile", false);
+            }
+            // Listener and subscriber need both server manager and real-time dataflow licences.
+            // The listener starts a new menu group.
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleServerManager") &&
+                JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleRealTimeDataflow"))
+            {
+                list[i++] = GetLink(newExpander, "NewListener", true);
+                list[i++] = GetLink(newExpander, "NewSubscriber", false);
+            }
+            // NewFiles is always present, always last, and starts its own group.
+            list[i++] = GetLink(newExpander, "NewFiles", true);
+
+             // Clear before AddRange, or the chosen links would be appended after the existing
+             // ones.
+             newExpander.CommandLinks.Clear();
+             newExpander.CommandLinks.AddRange(list);
+        }
+
+        /// <summary>
+        /// Side effect: sets BeginAGroup on the found link. Throws CPException if no link has that
+        /// command name.
+        /// </summary>
+        private BarCommandLink GetLink(ToolBarExpanderButtonCommand button, string commandName, bool startGroup)
+        {
+            foreach (BarCommandLink link in button.CommandLinks)
+            {
+                if(link.CommandCore.Name == commandName)
+                {
+                    link.BeginAGroup = startGroup;
+                    return link;
+                }
+            }
+
+            throw new CPException(string.Format(Localizable.Messages.InvalidNewCommandNameP0.Text, commandName));
+        }
+
+        /// <summary>
+        /// Runs once the IDE is initialized, after which the menu bar exists for AddToMainMenu.
+        /// </summary>
+        private void IdeManager_Initialized(object sender, EventArgs e)
+        {
+            this.AddToMainMenu();
+            foreach (DockableToolBar item in barManager.DockableToolBars)
+                item.Active = true;
+        }
+
+        /// <summary>
+        /// Both messages still go on to base.WndProc after being handled here.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == NativeMethods.WM_SHOWME)
+            {
+                // Sent by another instance. WParam is the key under which that instance stored its
+                // command-line arguments.
+                OpenFiles(ParamKeeper.RetrieveArgs(m.WParam.ToInt32()));
+                this.ShowMe();
+            }
+            else if (m.Msg == WM_QUERYENDSESSION)
+            {
+                // Closing through Close runs OnFormClosing, so running jobs can still veto the end
+                // of the session.
+                Close();
+            }
+            base.WndProc(ref m);
+        }
+
+        /// <summary>
+        /// Closes the splash if it is the first open form, restores a minimized window, and brings
+        /// this window to the front.
+        /// </summary>
+        private void ShowMe()
+        {
+            if (Application.OpenForms.Count > 0 && Application.OpenForms[0] is Splash)
+            {
+                Application.OpenForms[0].Close();
+            }
+            if (WindowState == FormWindowState.Minimized)
+            {
+                WindowState = FormWindowState.Normal;
+            }
+            // Setting TopMost true and back raises the window without leaving it topmost.
+            bool TopMost = this.TopMost;
+            this.TopMost = true;
+            this.TopMost = TopMost;
+        }
+
+        /// <summary>
+        /// The startup file opens before ShowMe, so it is already loading when the window comes
+        /// forward.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+
+            if (!string.IsNullOrEmpty(this._DefaultOpenFilePath))
+            {
+                this.OpenFile(this._DefaultOpenFilePath, null);
+            }
+            // Recorded here because OnLoad runs on the UI thread.
+            JaldaLinContext.MainThread = Thread.CurrentThread;
+            ShowMe();
+            AutoSaver = new AutoSaver(10);
+        }
+
+        public override void ShowAboutBox()
+        {
+            Form aboutBox = new AboutBox(_Settings);
+            aboutBox.StartPosition = FormStartPosition.CenterParent;
+            aboutBox.ShowDialog();
+        }
+
+        protected override XmlDocument GetDefaultDockManagerLayout()
+        {
+            return this.DefaultLayoutDocument;
+        }
+
+        protected override XmlDocument GetDefaultBarmMnagerLayout()
+        {
+            return this.DefaultBarLayoutDocument;
+        }
+
+        /// <summary>
+        /// The cache is updated so later default requests return this layout. The file name matches
+        /// the embedded resource name.
+        /// </summary>
+        protected override void SetAsDefaultBarManagerLayout(XmlDocument layout)
+        {
+            base.SetAsDefaultBarManagerLayout(layout);
+            this._DefaultBarLayoutDocument = layout;
+            SaveLayoutToDisk("DefaultBarLayout.xml", layout);
+        }
+
+        protected override void SetAsDefaultDockManagerLayout(XmlDocument layout)
+        {
+            base.SetAsDefaultDockManagerLayout(layout);
+            this._DefaultLayoutDocument = layout;
+            SaveLayoutToDisk("DefaultWindowLayout.xml", layout);
+        }
+
+        /// <summary>
+        /// Example: manifest module "Studio.exe" gives resource
+        /// "Studio.Resources.DefaultBarLayout.xml". The module name must contain a dot, and a
+        /// missing resource throws ApplicationException.
+        /// </summary>
+        private static XmlDocument GetLayoutFromAssembly(string fileName)
+        {
+            var mainAssembly = Assembly.GetExecutingAssembly();
+
+            var appName = mainAssembly.ManifestModule.Name;
+            var prefix = appName.Substring(0, appName.IndexOf('.'));
+            var resName = string.Format("{0}.Resources.{1}", prefix, fileName);
+            Stream resStream = mainAssembly.GetManifestResourceStream(resName);
+
+            if (resStream == null)
+            {
+                var module = mainAssembly.ManifestModule;
+                throw new ApplicationException(
+                    string.Format(Localizable.Messages.CouldNotLoadLayoutP0FromAssemblyP1.Text, fileName, module.Name));
+
+            }
+            var doc = new XmlDocument();
+            doc.Load(resStream);
+            return doc;
+        }
+
+        /// <summary>
+        /// Saves under CommonApplicationData. Failures are shown, not rethrown, so the in-memory
+        /// default stays in effect.
+        /// </summary>
+        private static void SaveLayoutToDisk(string fileName, XmlDocument layoutDoc)
+        {
+            try
+            {
+                var commonPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                commonPath = Core.FilePath.Combine(commonPath, fileName);
+                layoutDoc.Save(commonPath);
+            }
+            catch (Exception ex)
+            {
+                InfoBox.ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Project files open as a project and are added to the MRU list. Everything else opens as
+        /// a document. Only IOException is caught.
+        /// </summary>
+        private void OpenFile(string filePath, IFileContext context)
+        {
+            try
+            {
+                var fileType = filePath.GetFileType();
+                if (fileType == FileType.Project)
+                {
+                    ProjectController.Instance.OpenProject(filePath, true);
+
+                    JaldaLinContext.UserContext.AddMruInstance(Localizable.Strings.Project, filePath, filePath, null, null);
+                }
+                else
+                {
+                    this.IdeManager.CreateFileDocumentAndOpen(filePath, context);
+                }
+            }
+            catch (IOException ex)
+            {
+                InfoBox.ShowError(ex);
+            }
+        }
+
+        private void OpenFiles(string[] args)
+        {
+            foreach (string arg in args)
+            {
+                OpenFile(arg, JaldaLinContext.DataViewer.GetFileContext());
+            }
+        }
+
+
+        /// <summary>
+        /// The cast chain requires the menu bar to hold "Main.Tools" with a "Tools.PlaceHolder"
+        /// expander.
+        /// </summary>
+        private void AddToMainMenu()
+        {
+            StandardToolbarBuilder barBuilder = new StandardToolbarBuilder();
+            barBuilder.AddItemsToMainMenu();
+
+            ToolBarExpanderButtonCommand toolsCommand = (ToolBarExpanderButtonCommand)((ToolBarPopupButtonCommand)((DockableToolBar)barManager.MenuBar).CommandLinks["Main.Tools"].CommandCore).DefaultCommandLinks["Tools.PlaceHolder"].CommandCore;
+
+            // manage license
+            ManageLicense manageLicense = new ManageLicense(GetType());
+            barManager.Commands.Add(new ToolBarButtonCommand(manageLicense));
+            barBuilder.AddLink(toolsCommand.CommandLinks, "Tools.ManageLicense");
+
+            // Client licence management exists only in the server product.
+            if (JaldaLinContext.ProductType == ProductType.Server)
+            {
+                var manageClientLicense = new ManageClientLicense(GetType());
+                barManager.Commands.Add(new ToolBarButtonCommand(manageClientLicense));
+                barBuilder.AddLink(toolsCommand.CommandLinks, "Tools.ManageClientLicense");
+            }
+            barBuilder.AddLink(toolsCommand.CommandLinks, typeof(SequenceMaintenanceCommand));
+
+            // The project menu is inserted at menu position 5, and only when projects are
+            // licensed.
+            if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleProject"))
+            {
+                var projectMenuBuilder = new ProjectMenuBuilder();
+                IdeManager.Instance.AddCommandToMainMenu(projectMenuBuilder.BuildMainMenuItem(), 5);
+            }
+        }
+
+        /// <summary>
+        /// Asks before closing while embedded-server jobs run. If the server query fails, it counts
+        /// as no jobs and closing is not blocked.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            ServerMonitoringInfo serverInfo = null;
+            try
+            {
+                if (JaldaLinContext.Servers.Embedded != null)
+                {
+                    serverInfo = JaldaLinContext.Servers.Embedded.GetServerInfo();
+                }
+            }
+            catch (Exception) { }
+
+            if (serverInfo != null && serverInfo.RunningProcessesCount > 0)
+            {
+
+
+                if (InfoBox.ShowYesNo(this, Localizable.Messages.JobsAreStillRunning_DoYouWishToTerminateThemAndCloseTheApplication.Text, MessageBoxDefaultButton.Button3) ==
+                    DialogResult.No)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+            }
+
+            base.OnFormClosing(e);
+            // TerminationRequested is set only if neither the prompt nor the base handler
+            // cancelled the close.
+            if (!e.Cancel)
+            {
+                JaldaLinContext.TerminationRequested = true;
+            }
+        }
+
+
+        protected override void LocalizeStrings()
+        {
+            base.LocalizeStrings();
+
+            helpProvider.HelpNamespace = Localizable.Controls.StudioFormBase_helpProvider_HelpNamespace;
+            notifyIcon.BalloonTipText = Localizable.Controls.StudioFormBase_notifyIcon_BalloonTipText;
+            notifyIcon.BalloonTipTitle = Localizable.Controls.StudioFormBase_notifyIcon_BalloonTipTitle;
+            notifyIcon.Text = Localizable.Controls.StudioFormBase_notifyIcon_Text;
+        }
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components;
+        private System.Windows.Forms.NotifyIcon notifyIcon;
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        protected override void Dispose( bool disposing )
+        {
+            if( disposing )
+            {
+                if(components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose( disposing );
+        }
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+            notifyIcon = new System.Windows.Forms.NotifyIcon(components);
+            ((System.ComponentModel.ISupportInitialize)(barManager)).BeginInit();
+            SuspendLayout();
+            // 
+            // dockableWindowWrapper1
+            // 
+            dockableWindowWrapper1.Location = new System.Drawing.Point(0, 0);
+            dockableWindowWrapper1.Size = new System.Drawing.Size(1992, 1183);
+            // 
+            // notifyIcon
+            // 
+            notifyIcon.BalloonTipIcon = System.Windows.Forms.ToolTipIcon.Warning;
+            notifyIcon.BalloonTipText = "Your license is about to expire.  Please contact Selmerel Sales.";
+            notifyIcon.BalloonTipTitle = "Expiration Notice";
+            notifyIcon.Text = "Notification";
+            notifyIcon.Visible = true;
+            // 
+            // StudioFormBase
+            // 
+            AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            ClientSize = new System.Drawing.Size(1992, 1183);
+            helpProvider.SetHelpNavigator((System.Windows.Forms.Control)this, System.Windows.Forms.HelpNavigator.Topic);
+            Margin = new System.Windows.Forms.Padding(9, 12, 9, 12);
+            MinimumSize = new System.Drawing.Size(2014, 1239);
+            Name = "StudioFormBase";
+            helpProvider.SetShowHelp((System.Windows.Forms.Control)this, true);
+            Text = "Lorlavia Data Integrator";
+            ((System.ComponentModel.ISupportInitialize)(barManager)).EndInit();
+            ResumeLayout(false);
+
+        }
+    }
+}
