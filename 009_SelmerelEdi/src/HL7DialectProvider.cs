@@ -1,7 +1,7 @@
 using System.Collections;
 using System.IO;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Edi;
 

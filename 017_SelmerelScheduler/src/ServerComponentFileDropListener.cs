@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Scheduler
 {

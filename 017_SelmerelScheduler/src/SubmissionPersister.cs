@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Persistence;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Scheduler
 {

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;

@@ -12,7 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 

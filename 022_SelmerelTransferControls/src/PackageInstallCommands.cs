@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System.Diagnostics;
 

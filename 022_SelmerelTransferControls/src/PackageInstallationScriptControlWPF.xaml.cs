@@ -2,7 +2,7 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 namespace Selmerel.TransferControls

@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Messages = Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.TransferControls

@@ -1,7 +1,7 @@
 #region Using directives
 
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Query;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.UIStudio.Bar;

@@ -3,7 +3,7 @@ using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls.Sql_Editor;
 

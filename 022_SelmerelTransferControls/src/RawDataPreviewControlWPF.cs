@@ -17,7 +17,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.TransferControls

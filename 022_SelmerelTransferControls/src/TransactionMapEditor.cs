@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;
 using System.Drawing;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Log;
 using Selmerel.WindowsControls;
 

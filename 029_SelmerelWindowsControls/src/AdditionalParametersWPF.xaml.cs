@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.BaseControls.InfoIconWPF;
 using Selmerel.BaseControls;
 

@@ -1,6 +1,6 @@
 using Selmerel.Core.RestApi;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;

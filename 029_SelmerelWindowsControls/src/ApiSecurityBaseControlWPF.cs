@@ -2,7 +2,7 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
 {

@@ -8,7 +8,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.WindowsControlsWPF;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 /// <summary>
 /// Interaction logic for AzureProviderCloudConnectionControl.xaml

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.WindowsControls;

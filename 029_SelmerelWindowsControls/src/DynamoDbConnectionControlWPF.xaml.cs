@@ -2,7 +2,7 @@ using Amazon;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.NoSql;
 using Selmerel.UserInterface;
 using System;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.Query;
 using System.Windows.Forms;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 // ReSharper disable StringLiteralTypo
 

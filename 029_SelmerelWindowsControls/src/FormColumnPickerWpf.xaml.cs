@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.WindowsControls

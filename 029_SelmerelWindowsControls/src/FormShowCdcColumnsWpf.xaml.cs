@@ -5,7 +5,7 @@ using System.Windows;
 using Selmerel.AI.Tools.Collections;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.WindowsControls

@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.WindowsControlsWPF;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls;
 

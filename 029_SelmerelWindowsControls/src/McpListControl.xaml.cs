@@ -11,7 +11,7 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent.Utils;
 using QuaneniaSoftware.Windows.Controls.Grids;

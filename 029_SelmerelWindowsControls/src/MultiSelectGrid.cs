@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
 {

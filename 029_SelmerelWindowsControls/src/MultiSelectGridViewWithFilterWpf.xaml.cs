@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.WindowsControls

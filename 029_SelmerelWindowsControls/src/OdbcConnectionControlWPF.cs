@@ -3,7 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Database;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using System;

@@ -12,7 +12,7 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Parser_Files;

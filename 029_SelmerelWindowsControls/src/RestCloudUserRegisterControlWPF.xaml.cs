@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPF;
 
 namespace Selmerel.WindowsControls

@@ -1,6 +1,6 @@
 using System;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.BaseControls;
 
 namespace Selmerel.WindowsControls

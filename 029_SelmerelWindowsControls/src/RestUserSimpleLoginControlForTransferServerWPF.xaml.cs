@@ -1,7 +1,7 @@
 using System;
 using System.Security.Principal;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.UserInterface.WPF;
 

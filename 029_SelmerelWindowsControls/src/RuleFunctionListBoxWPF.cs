@@ -6,7 +6,7 @@ using System.Linq;
 using System.ComponentModel.Design;
 using System.Data;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 using Selmerel.BaseControls;
 using System.Windows.Controls;

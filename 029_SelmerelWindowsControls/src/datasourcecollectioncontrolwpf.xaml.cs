@@ -9,7 +9,7 @@ using Selmerel.Persistence;
 using Selmerel.Core;
 using System.ComponentModel;
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 
 namespace Selmerel.WindowsControls

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 
 namespace Selmerel.WindowsControls

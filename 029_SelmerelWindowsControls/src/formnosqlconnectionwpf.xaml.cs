@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using MessageBoxButton = Selmerel.Core.MessageBoxButton;
 

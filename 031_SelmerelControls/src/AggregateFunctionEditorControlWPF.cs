@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Wizards;

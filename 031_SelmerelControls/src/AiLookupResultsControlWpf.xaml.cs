@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

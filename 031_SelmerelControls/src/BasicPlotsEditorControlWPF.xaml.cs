@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.BaseControls.UIHelper;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.DataVault;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

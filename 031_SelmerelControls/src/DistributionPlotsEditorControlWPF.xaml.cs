@@ -4,7 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Generic;
 using System.Windows;

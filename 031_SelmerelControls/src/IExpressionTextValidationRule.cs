@@ -3,7 +3,7 @@ using System.Collections;
 using System.Globalization;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;

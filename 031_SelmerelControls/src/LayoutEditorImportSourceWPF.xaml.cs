@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer.Wizards;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

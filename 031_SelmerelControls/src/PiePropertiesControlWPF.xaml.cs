@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Controls
 {

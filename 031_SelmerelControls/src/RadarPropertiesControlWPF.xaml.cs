@@ -1,7 +1,7 @@
 using System;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 

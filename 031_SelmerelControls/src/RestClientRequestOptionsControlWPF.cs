@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Controls;
 

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 
 namespace Selmerel.Controls;

@@ -5,7 +5,7 @@ using Selmerel.Controls.DataTransfer.ControlLibrary.Rest;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPF.Controls.BaseControls;
 using Selmerel.Controls.BaseControls;
 

@@ -3,7 +3,7 @@ using Selmerel.Controls.DataTransfer.Wizards;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.Interfaces.BarControls;

@@ -10,7 +10,7 @@ using System.Windows;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls.Treeview;
 
 namespace Selmerel.Controls

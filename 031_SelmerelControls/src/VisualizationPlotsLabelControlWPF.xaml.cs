@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Selmerel.UserInterface.WPF.Controls.BaseControls;
 using Selmerel.Visualization;
 using Selmerel.VisualizationDashboard;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Text.RegularExpressions;
 
 namespace Selmerel.Controls

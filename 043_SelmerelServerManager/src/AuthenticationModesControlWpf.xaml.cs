@@ -8,7 +8,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager;

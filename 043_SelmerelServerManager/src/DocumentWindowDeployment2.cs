@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

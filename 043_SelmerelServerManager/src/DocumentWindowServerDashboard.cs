@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

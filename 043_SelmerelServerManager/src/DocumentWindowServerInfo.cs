@@ -1,7 +1,7 @@
 using QuaneniaSoftware.UI.WinForms.Controls.Docking;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager.Controls;
 using Selmerel.WindowsControls;
 using SharpCifs.Util.Sharpen;

@@ -7,7 +7,7 @@ using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Core.Interactivity;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using System;

@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core.Configuration;
 using Selmerel.ServerManager.Controls;
 using Selmerel.ServerManager.Helpers;

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Navigation;
 using Selmerel.Core;
 using Selmerel.LicensingUI;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 

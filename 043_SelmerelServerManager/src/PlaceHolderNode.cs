@@ -1,7 +1,7 @@
 using System.Drawing;
 using Selmerel.Transfer.Server;
 using Selmerel.Utilities;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

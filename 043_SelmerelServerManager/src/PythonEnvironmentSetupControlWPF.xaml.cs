@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager;

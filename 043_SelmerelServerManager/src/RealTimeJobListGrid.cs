@@ -2,7 +2,7 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Schedule.Enums;
 using Selmerel.Scheduler.Core;
 using Selmerel.UserInterface.Interfaces.BarControls;

@@ -4,7 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 

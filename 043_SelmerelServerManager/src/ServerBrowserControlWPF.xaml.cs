@@ -2,7 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.BarControls;

@@ -2,7 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

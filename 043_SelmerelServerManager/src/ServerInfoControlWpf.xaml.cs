@@ -5,7 +5,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 

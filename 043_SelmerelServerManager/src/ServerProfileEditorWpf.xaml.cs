@@ -4,7 +4,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

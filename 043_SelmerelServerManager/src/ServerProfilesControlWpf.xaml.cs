@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;

@@ -3,7 +3,7 @@ using System.Linq;
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.Commands;

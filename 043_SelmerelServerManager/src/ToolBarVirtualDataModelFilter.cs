@@ -1,7 +1,7 @@
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.Core;

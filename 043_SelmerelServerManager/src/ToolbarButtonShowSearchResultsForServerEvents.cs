@@ -1,6 +1,6 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.Core;
 using System;

@@ -1,6 +1,6 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

@@ -1,5 +1,5 @@
 using Selmerel.Transfer.Server;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

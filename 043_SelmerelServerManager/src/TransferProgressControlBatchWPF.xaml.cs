@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using MonitorContainer = Selmerel.Transfer.Server.MonitorContainer;
 

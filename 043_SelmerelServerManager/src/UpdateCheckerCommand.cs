@@ -9,7 +9,7 @@ using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using System;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.Enums;
 
 namespace Selmerel.ServerManager

@@ -2,7 +2,7 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.ServerManager.Controls;
 using Selmerel.ServerManager.Controls.Windows_Authentication;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

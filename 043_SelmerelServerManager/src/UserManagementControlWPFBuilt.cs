@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.WPFWrappers.DataStore;

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Visualization
 {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Persistence
 {

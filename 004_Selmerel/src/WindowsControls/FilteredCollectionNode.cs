@@ -3,7 +3,7 @@ using Selmerel.Core.Interfaces.TreeNodes;
 using Selmerel.Core.Utilities;
 using System;
 using System.Windows.Forms;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Newtonsoft.Json.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
 {

@@ -8,7 +8,7 @@ using Selmerel.Communication.Logging;
 using Selmerel.Visualization.Framework.DataModels;
 using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 

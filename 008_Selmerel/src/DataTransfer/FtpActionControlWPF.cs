@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataTransfer.Properties;
 using Selmerel.DataTransfer.Wizards;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.UserInterface.BaseTypes;

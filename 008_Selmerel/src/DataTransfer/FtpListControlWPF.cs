@@ -5,7 +5,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Properties;
 using Selmerel.DataTransfer.Wizards;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using BaseControlsWPF = Selmerel.BaseControls.BaseControlWPF;

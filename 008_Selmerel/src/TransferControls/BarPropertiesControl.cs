@@ -4,7 +4,7 @@ using Selmerel.Visualization;
 using Selmerel.Controls;
 using Selmerel.Visualization;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface.Resources;

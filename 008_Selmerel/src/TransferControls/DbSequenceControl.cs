@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Persistence;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -2,7 +2,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 using Selmerel.Transfer.Wizards;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.EnumComboBox;
 using System;

@@ -4,7 +4,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.AssistantModels;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

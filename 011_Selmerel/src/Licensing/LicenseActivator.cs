@@ -4,7 +4,7 @@ using Selmerel.Core;
 
 using Selmerel.DataContracts.Licensing;
 using Selmerel.Licensing.Client;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Licensing
 {

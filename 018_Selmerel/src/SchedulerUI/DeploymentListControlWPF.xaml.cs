@@ -10,7 +10,7 @@ using System.Windows.Navigation;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

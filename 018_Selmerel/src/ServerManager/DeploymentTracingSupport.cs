@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 
 namespace Selmerel.ServerManager

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Edi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
 

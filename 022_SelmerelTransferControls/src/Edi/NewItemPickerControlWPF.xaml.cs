@@ -1,7 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Edi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Windows;
 using System.Windows.Controls;

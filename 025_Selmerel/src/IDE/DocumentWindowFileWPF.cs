@@ -11,7 +11,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
 

@@ -6,7 +6,7 @@ using System.Windows;
 using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.WPF;

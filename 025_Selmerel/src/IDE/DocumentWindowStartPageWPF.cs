@@ -4,7 +4,7 @@ using QuaneniaSoftware.Windows.Themes;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Licensing;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 using Strings = Selmerel.Localization.Localizable.Strings;
 using Selmerel.UserInterface.WPF;

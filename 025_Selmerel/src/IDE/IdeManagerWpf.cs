@@ -18,7 +18,7 @@ using Selmerel.IDE.WPF;
 using Selmerel.IDE.WPF.ToolWindows.ProjectManager;
 using Selmerel.Integrations.Dwh.SDK.Definitions;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.UserInterface;

@@ -5,7 +5,7 @@ using Selmerel.IDE;
 using Selmerel.TransferControls;
 using Selmerel.UserInterface;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager;
 

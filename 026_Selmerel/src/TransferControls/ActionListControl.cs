@@ -9,7 +9,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.DataModel;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

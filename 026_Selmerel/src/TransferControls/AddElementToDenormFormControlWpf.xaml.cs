@@ -1,7 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Search_TextBox;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using SharpCifs.Util.Sharpen;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Net;
 using Selmerel.ServerManager;
 using Newtonsoft.Json;

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Resources;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

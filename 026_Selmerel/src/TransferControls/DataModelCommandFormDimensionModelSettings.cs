@@ -1,4 +1,4 @@
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using QuaneniaSoftware.UIStudio.NavigationBar;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

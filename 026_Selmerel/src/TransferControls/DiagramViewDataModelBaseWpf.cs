@@ -11,7 +11,7 @@ using System.Windows.Media;
 using Selmerel.BaseControls.Progress;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataModel;

@@ -1,7 +1,7 @@
 using Selmerel.IDE;
 using Selmerel.Core;
 using Selmerel.Persistence;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 

@@ -9,7 +9,7 @@ using QuaneniaSoftware.WinUICore;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Northwoods.Go;

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Dataflow.Diagram.Model;

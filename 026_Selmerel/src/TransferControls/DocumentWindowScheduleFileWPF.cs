@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 
 namespace Selmerel.TransferControls

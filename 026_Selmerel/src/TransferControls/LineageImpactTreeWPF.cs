@@ -9,7 +9,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.ImageList;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

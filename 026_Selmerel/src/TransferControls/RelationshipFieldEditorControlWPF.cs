@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using static System.ComponentModel.DesignerSerializationVisibility;

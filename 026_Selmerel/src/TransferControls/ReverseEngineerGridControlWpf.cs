@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls.Search_TextBox;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -2,7 +2,7 @@ using System;
 using Selmerel.Core;
 using Selmerel.Packaging;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControls;

@@ -1,7 +1,7 @@
 using System.Linq;
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

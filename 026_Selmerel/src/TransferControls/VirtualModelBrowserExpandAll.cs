@@ -1,6 +1,6 @@
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;

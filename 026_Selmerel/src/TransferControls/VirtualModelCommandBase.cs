@@ -3,7 +3,7 @@ using Selmerel.BaseControls.FileSelectionControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Serialization.Json;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer.Dependencies;

@@ -7,7 +7,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;

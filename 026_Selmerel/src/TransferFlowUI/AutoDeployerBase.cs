@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using System;

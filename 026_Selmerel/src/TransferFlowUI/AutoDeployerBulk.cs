@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferControls;
 
 namespace Selmerel.TransferFlowUI

@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;

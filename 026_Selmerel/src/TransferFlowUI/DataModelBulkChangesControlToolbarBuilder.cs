@@ -3,7 +3,7 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using IDE = Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using System;
 

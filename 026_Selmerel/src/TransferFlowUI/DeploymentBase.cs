@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer.Server;
 using Path = System.IO.Path;

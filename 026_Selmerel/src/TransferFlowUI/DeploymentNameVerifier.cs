@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Selmerel.UserInterface;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -6,7 +6,7 @@ using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.TransferFlowUI

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.DataTransfer;
 using Selmerel.Persistence;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Resources;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;

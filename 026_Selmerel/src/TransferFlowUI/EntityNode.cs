@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Resources;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;

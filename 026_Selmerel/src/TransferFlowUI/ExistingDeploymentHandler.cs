@@ -1,6 +1,6 @@
 using System;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Threading.Tasks;
 using Selmerel.Transfer;
 using System.Linq;

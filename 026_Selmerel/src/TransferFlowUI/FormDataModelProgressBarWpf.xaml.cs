@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

@@ -1,7 +1,7 @@
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface;
 using System;

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI;

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;

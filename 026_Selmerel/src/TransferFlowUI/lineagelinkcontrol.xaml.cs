@@ -1,4 +1,4 @@
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Northwoods.GoXam;
 using System.Windows;
 using System.Windows.Controls;

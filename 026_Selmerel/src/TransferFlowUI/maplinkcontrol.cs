@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Northwoods.GoXam;
 using Selmerel;
 using Selmerel.Core;

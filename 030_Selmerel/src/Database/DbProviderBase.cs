@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Events.DatabaseEvents;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql;
 using Newtonsoft.Json;
 using Index = Selmerel.Core.Index;

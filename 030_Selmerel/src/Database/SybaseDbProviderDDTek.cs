@@ -6,7 +6,7 @@ namespace Selmerel.Database{
 	using System.Text;
 
 	using Selmerel.Core;
-	using Selmerel.Localization.Localizable;
+	using static Selmerel.Localization.Localizable;
 
 
 	/// <summary>

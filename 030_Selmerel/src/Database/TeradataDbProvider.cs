@@ -8,7 +8,7 @@ namespace Selmerel.Database
 	using System.Text;
 
 	using Selmerel.Core;
-	using Selmerel.Localization.Localizable;
+	using static Selmerel.Localization.Localizable;
 
 	using Index = Selmerel.Core.Index;
 

@@ -7,7 +7,7 @@ using System.Text;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Database2

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

@@ -3,7 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System;
 using System.IO;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

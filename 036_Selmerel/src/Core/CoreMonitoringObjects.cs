@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using MethodDecorator.Fody.Interfaces;
 using Newtonsoft.Json;
 

@@ -21,7 +21,7 @@ using Microsoft.Extensions.Caching.Memory;
 using SelmerelModels = Selmerel.Core.Messaging.Models;
 using Newtonsoft.Json;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Web.ApiOperations;
 
 namespace Selmerel.Core

@@ -9,7 +9,7 @@ using Selmerel.Core.Security;
 using Selmerel.Core.Security.CredentialHelper;
 using Selmerel.DataContracts.Base;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

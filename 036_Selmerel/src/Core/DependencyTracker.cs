@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

@@ -6,7 +6,7 @@ using Selmerel.DataContracts;
 
 namespace Selmerel.Core
 {
-	using Selmerel.Localization.Localizable;
+	using static Selmerel.Localization.Localizable;
 
 	[Serializable]
 	public class EmailConnectInfo : WebConnectInfo

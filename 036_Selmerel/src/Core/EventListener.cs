@@ -1,5 +1,5 @@
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Data;
 
 namespace Selmerel.Core

@@ -9,7 +9,7 @@ using Selmerel.Core.Files;
 using Selmerel.DataContracts.Files;
 using Selmerel.Events;
 using Selmerel.Events.FileEvents;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

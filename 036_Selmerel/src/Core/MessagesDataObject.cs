@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

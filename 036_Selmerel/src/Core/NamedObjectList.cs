@@ -1,6 +1,6 @@
 using System.Collections;
 using Selmerel.Core.Extensions;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

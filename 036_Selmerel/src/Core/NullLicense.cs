@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selmerel.DataContracts.EventHandling;
 using Selmerel.DataContracts.Licensing;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 
 namespace Selmerel.Core;

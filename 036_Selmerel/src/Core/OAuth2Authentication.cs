@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Selmerel.DataContracts.Exceptions;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

@@ -1,5 +1,5 @@
 using System;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

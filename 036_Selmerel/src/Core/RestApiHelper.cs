@@ -1,6 +1,6 @@
 using System.Net;
 using System.Text;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using RestSharp;
 
 namespace Selmerel.Core;

@@ -1,6 +1,6 @@
 using RestSharp;
 using System;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

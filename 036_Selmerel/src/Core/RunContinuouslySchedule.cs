@@ -2,7 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.Text.Json.Serialization;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

@@ -1,7 +1,7 @@
 using System;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Base;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using Selmerel.Core.Files;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

@@ -1,7 +1,7 @@
 using Selmerel.Core.Files;
 using Amazon.EC2.Model;
 using Selmerel.Core.Json;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
 {

@@ -2,7 +2,7 @@ using System.Runtime.Serialization;
 using System.Text.Json;
 using System.Xml.Serialization;
 using Selmerel.Core.Security;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

@@ -4,7 +4,7 @@ using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
 

@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Net;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataContracts;
 

@@ -1,7 +1,7 @@
 using System.Text;
 using Selmerel.Core;
 using Selmerel.Events.ApiEvents;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using System.Net;

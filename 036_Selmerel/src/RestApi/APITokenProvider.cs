@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;

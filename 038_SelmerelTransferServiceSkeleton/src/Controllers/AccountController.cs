@@ -2,7 +2,7 @@ using System.Security.Claims;
 using Selmerel.ApiFramework.Services;
 using Selmerel.TransferServiceSkeleton.Error_Handling;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;

@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Authorization;
 using Selmerel.AiService;

@@ -1,7 +1,7 @@
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;

@@ -14,7 +14,7 @@ using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Rest_Api;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.MultitenantLandlordService;
 using Selmerel.Oql;
 using Selmerel.Parsers.Atl;

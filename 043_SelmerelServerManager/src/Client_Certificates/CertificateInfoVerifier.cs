@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager.Client_Certificates;
 

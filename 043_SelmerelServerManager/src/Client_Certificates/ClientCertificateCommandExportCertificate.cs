@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager.Client_Certificates_Control;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Helpers;

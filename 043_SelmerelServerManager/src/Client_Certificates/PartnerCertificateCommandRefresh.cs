@@ -5,7 +5,7 @@ using Selmerel.SchedulerUI;
 using Selmerel.Sdk;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Helpers;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager.Client_Certificates;
 

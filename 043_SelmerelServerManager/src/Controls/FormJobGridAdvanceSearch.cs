@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 using LocalizedMenu = Selmerel.Localization.Localizable.Menu;

@@ -6,7 +6,7 @@ using System.Net;
 using System.Windows.Forms;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.TransferControls;

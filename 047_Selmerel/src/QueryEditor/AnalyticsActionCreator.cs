@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.IDE.Analytics_Workbench;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;

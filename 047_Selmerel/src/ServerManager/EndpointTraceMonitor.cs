@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Client;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager;
 

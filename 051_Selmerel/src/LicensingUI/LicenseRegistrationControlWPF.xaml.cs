@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.LicensingUI.Registration;
 using Selmerel.Licensing;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;

@@ -4,7 +4,7 @@ using QuaneniaSoftware.Windows.Extensions;
 using QuaneniaSoftware.Windows.Themes;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 namespace Selmerel.Packaging;
 
 public partial class FormPackagePickerWPF:

@@ -2,7 +2,7 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Database.SqlStatementProviders;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using System;
 using System.Data;

@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.Common;
 using Selmerel.Core;
 using Selmerel.Packaging;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using IBM.Data.DB2.Core;
 namespace Selmerel.Database
 {

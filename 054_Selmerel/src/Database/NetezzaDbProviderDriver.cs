@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql;
 using Selmerel.Packaging;
 using System;

@@ -1,5 +1,5 @@
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DtExpressionEvaluator;
 

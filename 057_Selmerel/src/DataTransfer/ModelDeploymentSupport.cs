@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.FileManagement;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;

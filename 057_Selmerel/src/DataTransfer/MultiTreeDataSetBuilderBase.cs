@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Text.Encodings.Web;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;

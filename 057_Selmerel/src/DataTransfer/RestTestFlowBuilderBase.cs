@@ -7,7 +7,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Dataflow.Actions;
 using System.Drawing;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Model;
 using Selmerel.Transfer.UiSupport;
 

@@ -3,7 +3,7 @@ using Amazon.SageMaker;
 using Amazon.SageMaker.Model;
 using Selmerel.Core;
 using Selmerel.DataContracts.AI.Aws;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.OpenAi;
 using Amazon.Transfer.SageMaker.Monitoring;

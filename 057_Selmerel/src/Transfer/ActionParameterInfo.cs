@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,7 +4,7 @@ namespace Selmerel.Transfer
     using System.Diagnostics;
     using System.Linq;
     using Selmerel.Core;
-    using Selmerel.Localization.Localizable;
+    using static Selmerel.Localization.Localizable;
     using Selmerel.Parsers.Aql;
     using Selmerel.RulesEngine;
     using Selmerel.Transfer.Dataflow;

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.FileProcessing;
 using Selmerel.Edi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Visualization;
 using MetaObjectBuilder = Selmerel.Core.MetaObjectBuilder;
 using Selmerel.Oql;

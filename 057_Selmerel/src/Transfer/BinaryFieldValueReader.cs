@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using FileStream = System.IO.FileStream;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 

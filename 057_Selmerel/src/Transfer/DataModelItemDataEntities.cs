@@ -5,7 +5,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Utility.Wizards.DateDimensionWizard;
 using Selmerel.Transfer.FormatExtension;
 using Selmerel.Persistence.Entities.PersistenceEntities;

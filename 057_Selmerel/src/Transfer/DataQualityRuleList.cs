@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 

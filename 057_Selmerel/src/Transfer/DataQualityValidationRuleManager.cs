@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Xml.Serialization;
 using System.IO;
 using System;

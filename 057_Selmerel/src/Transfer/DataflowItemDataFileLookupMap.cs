@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Microsoft.Extensions.Logging;

@@ -9,7 +9,7 @@ using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Database.Parsing;
 using Selmerel.Licensing;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 

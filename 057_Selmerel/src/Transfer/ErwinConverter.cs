@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel.Erwin;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Entity = Selmerel.DataModel.Erwin.Entity;
 using Attribute = Selmerel.DataModel.Erwin.Attribute;
 using Index = Selmerel.Core.Index;

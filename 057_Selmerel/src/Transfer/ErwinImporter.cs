@@ -3,7 +3,7 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 using Selmerel.DataModel.Erwin;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

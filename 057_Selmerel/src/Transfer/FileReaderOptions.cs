@@ -7,7 +7,7 @@ using Selmerel.Core.Files;
 using Selmerel.Core.Files.CloudConnectors;
 using Selmerel.Core.Files.CloudConnectors.AWSS3Client;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

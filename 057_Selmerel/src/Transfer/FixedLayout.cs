@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Record;
 using Selmerel.Transfer.Source.Cobol;
 using Selmerel.Transfer.Source.Cobol.Tree;

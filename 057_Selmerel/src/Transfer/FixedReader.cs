@@ -7,7 +7,7 @@ using System.Linq;
 using System.Threading;
 using Selmerel.Core.BuiltIn;
 using Selmerel.Core.XmlConvertors;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -12,7 +12,7 @@ using Selmerel.DataContracts.Events.ModuleLoadEvents;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Edi;
 using Selmerel.Functions;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.RulesEngine;

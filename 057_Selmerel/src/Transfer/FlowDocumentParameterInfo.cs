@@ -5,7 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer

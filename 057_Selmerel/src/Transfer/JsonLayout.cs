@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 using Selmerel.Core;
 using Selmerel.Core.Helpers;
 using Selmerel.Language;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Record;
 using Selmerel.Transfer.Reporting;
 using Selmerel.Transfer.Source.Cobol.Tree;

@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Text.RegularExpressions;
 
 namespace Selmerel.Transfer;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Xml.Serialization;
 using System.Linq;
 using System.Runtime.ExceptionServices;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Parquet;
 using FilePath = Selmerel.Core.FilePath;
 using ParquetWriter = Parquet.ParquetWriter;

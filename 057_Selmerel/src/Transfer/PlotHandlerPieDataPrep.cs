@@ -1,5 +1,5 @@
 using System.Text.Encodings.Web;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 

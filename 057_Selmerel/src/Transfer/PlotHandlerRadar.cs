@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Utilities;
 
 namespace Selmerel.Transfer;

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Extensions;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

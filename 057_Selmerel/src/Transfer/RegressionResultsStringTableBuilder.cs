@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using ConsoleTables;
 using static Selmerel.Core.ArrayExtensionMethods;

@@ -6,7 +6,7 @@ using StringExtensionMethods = Selmerel.Core.StringExtensionMethods;
 using TraceEventType = Selmerel.Core.TraceEventType;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

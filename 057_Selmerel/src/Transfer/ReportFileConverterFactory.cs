@@ -2,7 +2,7 @@ using System.Linq;
 using GemBox.Spreadsheet;
 using Selmerel.Core;
 using StringExtensionMethods = Selmerel.Core.StringExtensionMethods;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

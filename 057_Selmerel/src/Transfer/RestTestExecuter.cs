@@ -9,7 +9,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 namespace Selmerel.Transfer

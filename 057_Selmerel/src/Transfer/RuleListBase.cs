@@ -4,7 +4,7 @@ using System.Linq;
 using System.ComponentModel;
 
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 

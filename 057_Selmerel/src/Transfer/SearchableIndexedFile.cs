@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using IDbCommand = System.Data.IDbCommand;
 

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql;
 
 namespace Selmerel.Transfer

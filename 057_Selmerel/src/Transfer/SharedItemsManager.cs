@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Base;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Dataflow;
 

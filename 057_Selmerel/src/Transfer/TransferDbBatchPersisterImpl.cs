@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow.Database.Cdc.DataStructures;
 using Selmerel.Transfer.Dataflow.Database.Cdc;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using System.Data;
 

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Persistence;
 using Selmerel.RulesEngine;

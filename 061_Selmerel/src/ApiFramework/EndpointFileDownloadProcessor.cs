@@ -4,7 +4,7 @@ using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.OData.Services;
 using System.Net;
 using Selmerel.ApiFramework.Services;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ApiFramework
 {

@@ -2,7 +2,7 @@ using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Microsoft.AspNetCore.Http;
 
 namespace Selmerel.ApiFramework

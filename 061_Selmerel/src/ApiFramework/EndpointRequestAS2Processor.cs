@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.ApiFramework.Services;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ApiFramework
 {

@@ -3,7 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.DataTransfer.REST.REST_Flows;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.DataContracts;
 using Selmerel.Oql.MessageQueue;
 using Selmerel.Transfer.Server;

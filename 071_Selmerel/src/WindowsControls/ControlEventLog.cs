@@ -2,7 +2,7 @@ using System.IO;
 using System.Windows.Controls;
 using System.Xml;
 using System.Xml.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UIRegression;
 using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 

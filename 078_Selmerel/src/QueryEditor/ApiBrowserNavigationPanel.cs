@@ -4,7 +4,7 @@ using QuaneniaSoftware.Windows.Controls.Navigation;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;

@@ -3,7 +3,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.QueryEditor.Api_Browser;
 using Selmerel.WindowsControls;

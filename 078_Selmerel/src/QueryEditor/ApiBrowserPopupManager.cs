@@ -8,7 +8,7 @@ using Selmerel.Core;
 
 
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 using Selmerel.WindowsControls;

@@ -2,7 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer.Rest;
 using Selmerel.TransferFlowUI;

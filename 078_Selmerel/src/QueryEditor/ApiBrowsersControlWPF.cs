@@ -12,7 +12,7 @@ using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor.Api_Browser;
 using Selmerel.ServerManager;
 using Selmerel.Transfer.Rest;

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor.Api_Browser;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;

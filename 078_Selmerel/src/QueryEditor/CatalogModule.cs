@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.WindowsControls;
 using PackageSectionMru = Selmerel.IDE.FileMruInfo;

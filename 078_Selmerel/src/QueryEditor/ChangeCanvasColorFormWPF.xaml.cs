@@ -7,7 +7,7 @@ using Selmerel.BaseControls.IDE.Diagram;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

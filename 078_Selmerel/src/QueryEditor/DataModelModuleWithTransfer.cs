@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.DataModel.Diagram;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.Packaging;
 

@@ -6,7 +6,7 @@ using Selmerel.BaseControls.ImageList;
 using Selmerel.Core;
 using Selmerel.Dataprep;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using System;

@@ -2,7 +2,7 @@ using System;
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
 

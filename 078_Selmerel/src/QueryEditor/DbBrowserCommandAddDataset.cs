@@ -1,5 +1,5 @@
 using Selmerel.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor;

@@ -1,7 +1,7 @@
 using System;
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
 

@@ -1,7 +1,7 @@
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 

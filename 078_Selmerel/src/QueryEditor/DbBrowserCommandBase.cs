@@ -3,7 +3,7 @@ using Selmerel.IDE;
 using Selmerel.Core;
 using Selmerel.Dataprep;
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface.Windows.Forms;

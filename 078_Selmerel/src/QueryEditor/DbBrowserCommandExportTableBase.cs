@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.BaseControls.Common;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor;
 

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Dataprep;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 

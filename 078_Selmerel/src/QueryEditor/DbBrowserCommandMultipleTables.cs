@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;

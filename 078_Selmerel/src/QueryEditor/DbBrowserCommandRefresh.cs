@@ -1,6 +1,6 @@
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.Controls;
 using Selmerel.WindowsControls;
 using Table = Selmerel.Core.Table;

@@ -1,6 +1,6 @@
 using Selmerel.Dataprep;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 using System.Windows;

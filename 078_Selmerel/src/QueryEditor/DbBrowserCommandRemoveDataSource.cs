@@ -1,6 +1,6 @@
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.Transfer;

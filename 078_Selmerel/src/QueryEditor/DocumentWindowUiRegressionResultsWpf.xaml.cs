@@ -11,7 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using UIRegression = Selmerel.UIRegression;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 

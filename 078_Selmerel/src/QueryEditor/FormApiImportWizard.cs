@@ -2,7 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor
 {

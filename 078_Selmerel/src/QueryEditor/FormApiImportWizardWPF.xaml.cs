@@ -6,7 +6,7 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor.Api_Browser;
 using Selmerel.WindowsControls;
 using Strings = Selmerel.Localization.Localizable.Controls;

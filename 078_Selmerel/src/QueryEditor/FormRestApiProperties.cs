@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

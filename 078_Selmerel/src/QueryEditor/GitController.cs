@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.QueryEditor.Git.Managers;
 using Selmerel.Git;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Generic;
 using System.IO;

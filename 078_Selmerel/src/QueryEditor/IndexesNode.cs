@@ -2,7 +2,7 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor;

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 

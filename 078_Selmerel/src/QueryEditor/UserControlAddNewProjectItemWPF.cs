@@ -10,7 +10,7 @@ using Selmerel.BaseControls.Search_TextBox;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;

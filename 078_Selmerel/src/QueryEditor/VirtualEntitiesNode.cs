@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Table=Selmerel.Core.Table;
 

@@ -6,7 +6,7 @@ using Selmerel.BaseControls.Progress;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 using Selmerel.Versioning;

@@ -4,7 +4,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 

@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using Selmerel.DataContracts;

@@ -3,7 +3,7 @@ using System.Threading;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;

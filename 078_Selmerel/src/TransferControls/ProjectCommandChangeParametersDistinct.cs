@@ -1,6 +1,6 @@
 using System.Windows;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.SchedulerUI;
 using Selmerel.Transfer;
 using Selmerel.Versioning;

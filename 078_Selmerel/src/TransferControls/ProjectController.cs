@@ -20,7 +20,7 @@ using Selmerel.FullTextSearch;
 using Selmerel.IDE;
 using Selmerel.IDE.Docking;
 using Selmerel.IDE.Notifications;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor;
 using Selmerel.Scheduler;
 using Selmerel.TextReport;

@@ -1,7 +1,7 @@
 using Adm.Ado.Net;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Specialized;
 using System.Data;

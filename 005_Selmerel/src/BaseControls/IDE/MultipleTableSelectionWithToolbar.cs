@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.BaseControls.IDE
 {

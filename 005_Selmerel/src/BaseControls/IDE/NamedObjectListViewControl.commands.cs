@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 using Selmerel.WindowsControls.Display;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.BaseControls.IDE
 {

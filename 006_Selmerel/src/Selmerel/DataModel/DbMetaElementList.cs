@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 #pragma warning disable 1591
 

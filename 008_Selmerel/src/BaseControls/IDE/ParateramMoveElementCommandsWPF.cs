@@ -1,7 +1,7 @@
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.BaseControls.IDE

@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.UserInterface;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;

@@ -15,7 +15,7 @@ using Selmerel.DataTransfer.Controls.Data_Sources;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.IDE.UserInterface;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.ActionSupport.Extensions;
 using Selmerel.Transfer.Dataflow;

@@ -3,7 +3,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Controls;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

@@ -4,7 +4,7 @@ namespace Selmerel.Transfer.Wizards
     using Selmerel.Core.Utilities;
     using Selmerel.DataTransfer.Wizards;
     using Selmerel.Lib.Facades;
-    using Selmerel.Localization.Localizable;
+    using static Selmerel.Localization.Localizable;
     using Selmerel.Transfer.Dataflow;
     using Selmerel.TransferControls;    
     using Selmerel.UserInterface;

@@ -5,7 +5,7 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;

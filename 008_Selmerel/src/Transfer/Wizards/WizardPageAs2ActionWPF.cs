@@ -3,7 +3,7 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Workflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.Widgets.VisualControls;

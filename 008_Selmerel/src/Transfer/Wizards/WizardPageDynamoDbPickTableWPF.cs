@@ -1,7 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.NoSql;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

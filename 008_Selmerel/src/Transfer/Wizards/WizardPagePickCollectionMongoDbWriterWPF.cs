@@ -2,7 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System;

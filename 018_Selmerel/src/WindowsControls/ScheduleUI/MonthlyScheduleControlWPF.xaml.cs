@@ -8,7 +8,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.UserInterface;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using QuaneniaSoftware.Windows.Controls.Editors;
 
 #endregion

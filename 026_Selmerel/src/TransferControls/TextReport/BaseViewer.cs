@@ -8,7 +8,7 @@ using Selmerel.WindowsControls;
 using TD = Selmerel.Transfer;
 using Selmerel.Localization;
 using Selmerel.Localization.Enums;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls.TextReport
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
 using Selmerel.IDE.UIManagers.Bars;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Docking;

@@ -18,7 +18,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.Progress;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AutoLayout;
 using Selmerel.Transfer.UiSupport;

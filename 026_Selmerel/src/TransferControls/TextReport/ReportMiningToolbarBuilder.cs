@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataModel.Connections;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces;

@@ -15,7 +15,7 @@ using Selmerel.BaseControls.InputControls.TextBox;
 using Selmerel.BaseControls.InfoIconWPF;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer.UiSupport;

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.AtlEditor;

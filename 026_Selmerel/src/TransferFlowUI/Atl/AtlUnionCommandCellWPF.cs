@@ -1,5 +1,5 @@
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Parser;
 using System.Windows.Controls;

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.AggregateWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;

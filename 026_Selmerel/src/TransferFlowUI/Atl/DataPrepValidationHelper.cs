@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Metadata;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;

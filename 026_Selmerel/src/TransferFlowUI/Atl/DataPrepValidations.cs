@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;

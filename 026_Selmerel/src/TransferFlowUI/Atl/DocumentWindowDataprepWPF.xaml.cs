@@ -12,7 +12,7 @@ using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Atl;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Persistence;
 using Selmerel.Transfer;

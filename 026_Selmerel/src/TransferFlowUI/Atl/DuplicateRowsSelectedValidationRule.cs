@@ -1,4 +1,4 @@
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using DataTransferGeneration;
 using System.Globalization;
 using System.Windows.Controls;

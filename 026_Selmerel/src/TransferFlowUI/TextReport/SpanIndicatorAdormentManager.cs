@@ -8,7 +8,7 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Adornments;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Adornments.Implementation;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
 

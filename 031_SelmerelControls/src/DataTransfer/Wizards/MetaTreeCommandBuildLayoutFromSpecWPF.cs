@@ -1,6 +1,6 @@
 using Selmerel.Controls.TransferControls;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

@@ -8,7 +8,7 @@ using System.Windows.Data;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;

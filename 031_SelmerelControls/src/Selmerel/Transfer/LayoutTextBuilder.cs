@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Rest;
 using Selmerel.WindowsControls;
 

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using System.ComponentModel;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Rest;
 using Selmerel.WindowsControls;
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Strings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.Core.Files

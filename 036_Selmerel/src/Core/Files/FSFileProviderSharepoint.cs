@@ -12,7 +12,7 @@ using Selmerel.Core.Network;
 using Selmerel.Core.Files.FSUtilities;
 using Selmerel.Logging;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RestApi.APIToken;
 using Selmerel.Lib.IO;
 using Microsoft.SharePoint.Client;

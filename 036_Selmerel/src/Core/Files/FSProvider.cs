@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core.Logging;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 using CoreIO = Selmerel.Core.Files.CPFileStream;
 

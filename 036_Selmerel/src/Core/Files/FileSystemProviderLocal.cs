@@ -1,5 +1,5 @@
 using Selmerel.Lib.IO;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core.Files;
 

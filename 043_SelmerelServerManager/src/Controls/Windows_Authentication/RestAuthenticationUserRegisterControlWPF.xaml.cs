@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager.Helpers;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;

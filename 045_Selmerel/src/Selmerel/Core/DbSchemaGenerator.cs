@@ -1,5 +1,5 @@
 using System.IO;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using DbProvider = Selmerel.Core.DataProviderType;
 
 namespace Selmerel.Core

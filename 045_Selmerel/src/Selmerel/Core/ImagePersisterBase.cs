@@ -1,7 +1,7 @@
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.Core

@@ -2,7 +2,7 @@ using System.Data;
 using Selmerel.Core.Extensions.TypeExtensions;
 using Selmerel.DataContracts.Extensions;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Collections;
 
 namespace Selmerel.Core

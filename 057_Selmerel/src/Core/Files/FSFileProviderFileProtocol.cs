@@ -6,7 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Rebex.Net;
 using Selmerel.CommonModules;
 

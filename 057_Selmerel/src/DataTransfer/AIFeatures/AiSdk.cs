@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using OpenAI.GPT3.ObjectModels.RequestModels;

@@ -7,7 +7,7 @@ using Selmerel.Transfer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Microsoft.Extensions.Logging;
 

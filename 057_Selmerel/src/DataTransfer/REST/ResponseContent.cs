@@ -3,7 +3,7 @@ using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Xml;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Rest;
 using RestSharp;

@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.DataTransfer.REST.REST_Flows;
 
 namespace Selmerel.DataTransfer.REST

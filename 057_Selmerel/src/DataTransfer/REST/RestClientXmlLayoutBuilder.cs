@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using System.Threading.Tasks;

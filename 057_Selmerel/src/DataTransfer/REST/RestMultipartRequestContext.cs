@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST.REST_Flows;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Newtonsoft.Json;
 using RestSharp;

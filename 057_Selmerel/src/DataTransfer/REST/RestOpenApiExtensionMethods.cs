@@ -1,7 +1,7 @@
 using System.Net;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataTransfer.REST
 {

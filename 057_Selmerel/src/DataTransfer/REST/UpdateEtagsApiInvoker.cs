@@ -2,7 +2,7 @@ using System;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Server;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataTransfer.REST;
 

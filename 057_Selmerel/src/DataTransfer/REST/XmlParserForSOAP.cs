@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Text.RegularExpressions;
 using System.Xml;
 

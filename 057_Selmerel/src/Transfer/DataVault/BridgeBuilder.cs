@@ -4,7 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Core.Extensions;
 using Selmerel.Core.Logging;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.DataVault.Extensions;
 using Selmerel.Transfer.EntityExtensions;
 

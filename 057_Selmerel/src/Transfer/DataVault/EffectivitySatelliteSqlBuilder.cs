@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.DataVault;
 

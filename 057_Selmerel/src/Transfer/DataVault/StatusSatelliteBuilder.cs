@@ -3,7 +3,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.DataModel.Models.Vault;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Model.DataVault.Helpers;
 
 namespace Selmerel.Transfer.DataVault

@@ -2,7 +2,7 @@ using System.Diagnostics;
 using System.Xml;
 using Selmerel.Core;
 using Selmerel.Core.Validation;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Project.Legacy;
 using Selmerel.Transfer.Server;

@@ -3,7 +3,7 @@ using System.Linq;
 using Selmerel.Common.Mapping;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer.Dataflow

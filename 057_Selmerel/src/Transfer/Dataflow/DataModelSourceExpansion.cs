@@ -9,7 +9,7 @@ using Selmerel.Extensions;
 using Selmerel.Interaction;
 using Selmerel.Interaction.Models.Explorer.Classes;
 using Selmerel.Interaction.Models.Explorer.Enums;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Logging;
 using Selmerel.Transfer.Administration;
 using Selmerel.Transfer.DataModelManagement;

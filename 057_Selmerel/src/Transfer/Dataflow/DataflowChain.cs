@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -6,7 +6,7 @@ using Selmerel.Core.Validation;
 using Selmerel.DataTransfer.DataProfile;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Interop;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Project.Legacy;
 using Newtonsoft.Json;

@@ -3,7 +3,7 @@ using Selmerel.Core;
 using Selmerel.Visualization;
 using Selmerel.Transfer.Serializers;
 using RecordField = Selmerel.Transfer.RecordField;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow;
 

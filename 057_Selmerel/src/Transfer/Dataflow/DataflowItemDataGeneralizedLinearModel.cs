@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using Selmerel.Core;
 using Selmerel.Visualization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Serializers;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Rest;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

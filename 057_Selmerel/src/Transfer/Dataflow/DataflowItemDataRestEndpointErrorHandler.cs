@@ -1,7 +1,7 @@
 using System.Net;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using FlowTemplateNameAttribute = Selmerel.Transfer.FlowTemplateNameAttribute;
 
 namespace Selmerel.Transfer.Dataflow

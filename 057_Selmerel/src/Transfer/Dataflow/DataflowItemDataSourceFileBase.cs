@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Newtonsoft.Json;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 using NJsonSchema;
 

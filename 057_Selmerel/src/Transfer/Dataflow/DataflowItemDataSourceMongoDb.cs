@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.NoSql;
 using Selmerel.RulesEngine;
 using MongoDB.Bson;

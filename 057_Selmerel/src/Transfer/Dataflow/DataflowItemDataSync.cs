@@ -4,7 +4,7 @@ using System.Text.Json.Serialization;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Transfer.UI.Framework.Shared;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.WpfUI.Workspace;
 using Selmerel.Transfer.Server;
 

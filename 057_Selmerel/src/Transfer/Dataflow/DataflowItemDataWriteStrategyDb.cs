@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.Json.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UI.Framework.Shared;
 using Selmerel.Transfer.Utilities;

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Workflow;
 

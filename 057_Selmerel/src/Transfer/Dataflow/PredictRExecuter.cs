@@ -1,7 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow;
 

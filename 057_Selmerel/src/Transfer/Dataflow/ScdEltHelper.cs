@@ -4,7 +4,7 @@ using System.Linq;
 
 using Selmerel.Core;
 using Selmerel.EltHelper;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 using SqlQuery = Selmerel.Core.SqlQuery;
 

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.IO;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Localization.Localizable.LocalizedStrings;
 using Selmerel.Script;
 using Selmerel.Script.DiagnosticsStatistics;

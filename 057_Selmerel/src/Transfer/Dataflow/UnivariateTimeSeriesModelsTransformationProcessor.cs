@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Language;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Script;
 using Debug = System.Diagnostics.Debug;
 

@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Parser;

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.OData.Ado;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;

@@ -4,7 +4,7 @@ using Selmerel.Core;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core.Files;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

@@ -1,7 +1,7 @@
 using System.Net;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using IEndpointRequestValidator = Selmerel.DataTransfer.REST.IEndpointRequestValidator;
 using EndpointRequest = Selmerel.DataTransfer.REST.EndpointRequest;
 

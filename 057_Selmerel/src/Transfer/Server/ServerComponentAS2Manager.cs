@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Scheduler;
 using WebTestPlugins.AS2Helpers;
 using Selmerel.DataTransfer.REST;

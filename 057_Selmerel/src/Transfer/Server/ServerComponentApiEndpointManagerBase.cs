@@ -5,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts.Rest_Api;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

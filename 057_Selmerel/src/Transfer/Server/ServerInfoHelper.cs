@@ -2,7 +2,7 @@ using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Database.Ext;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server;
 

@@ -1,6 +1,6 @@
 using System.Net;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using EndpointRequest = Selmerel.DataTransfer.REST.EndpointRequest;
 

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Net;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using EndpointRequest = Selmerel.DataTransfer.REST.EndpointRequest;
 

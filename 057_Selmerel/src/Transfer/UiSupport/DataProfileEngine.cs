@@ -1,6 +1,6 @@
 namespace Selmerel.Transfer.UiSupport
 {
-    using Selmerel.Localization.Localizable;
+    using static Selmerel.Localization.Localizable;
 
     /// <summary>
     /// Quick profile view; it defaults to SourceProfile unless the stored setting names another

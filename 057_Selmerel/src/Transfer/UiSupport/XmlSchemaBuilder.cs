@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using System.Xml.Schema;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using SchemaElement = System.Xml.Schema.XmlSchemaElement;
 
 

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Schema;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.UiSupport
 {

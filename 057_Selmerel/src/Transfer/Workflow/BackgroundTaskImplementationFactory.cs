@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.DataModel.Schema;
 using Selmerel.Transfer.Dataflow;
 

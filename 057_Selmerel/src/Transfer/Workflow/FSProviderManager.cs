@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using System.Diagnostics.CodeAnalysis;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using System;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {

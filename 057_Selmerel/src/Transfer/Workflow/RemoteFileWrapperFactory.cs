@@ -1,7 +1,7 @@
 using System.Collections.Concurrent;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {

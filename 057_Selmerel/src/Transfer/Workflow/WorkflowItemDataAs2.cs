@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using Selmerel.DataContracts;
 using Selmerel.Kernel.Extensions;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Kernel;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System;
 
 using System.Xml.Serialization;

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Rest_Api;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,4 +1,4 @@
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.Tokens;
 using System;

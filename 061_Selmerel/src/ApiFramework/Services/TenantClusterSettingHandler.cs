@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ApiFramework.Services;
 

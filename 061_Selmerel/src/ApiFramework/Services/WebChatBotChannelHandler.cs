@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.AiAgent.Utils;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Bot.Builder;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using Selmerel.BaseControls;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 

@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor.Api_Browser;
 

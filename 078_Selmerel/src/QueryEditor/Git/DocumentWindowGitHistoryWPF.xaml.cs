@@ -4,7 +4,7 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor.Git.Managers;
 using Selmerel.WindowsControls;
 

@@ -9,7 +9,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 
 namespace Selmerel.QueryEditor.Git

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferFlowUI.AI;
 
 namespace Selmerel.QueryEditor.IDE;

@@ -4,7 +4,7 @@ using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;
 using WpfColor = System.Windows.Media.Color;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json.Linq;
 
 namespace Salesforce.Ado.Net;

@@ -7,7 +7,7 @@ using Selmerel.NLogger;
 using System.Windows.Threading;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using System;
 using Selmerel.Persistence;

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AutoLayout;
 using Selmerel.TransferControls.TextReport;

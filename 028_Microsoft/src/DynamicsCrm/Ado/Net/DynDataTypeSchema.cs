@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql.Ado;
 
 namespace DynamicsCrm.Ado.Net

@@ -7,7 +7,7 @@ using Microsoft.Xrm.Sdk.Metadata;
 using Microsoft.Xrm.Sdk.Messages;
 using System.Collections;
 using Selmerel.Oql.Ado;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using System.Collections.Generic;
 using Microsoft.PowerPlatform.Dataverse.Client;
 

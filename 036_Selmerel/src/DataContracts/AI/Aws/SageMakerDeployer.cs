@@ -6,7 +6,7 @@ using Amazon.SageMaker.Model;
 using Selmerel.Core;
 using Selmerel.DataContracts.AI.Aws;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataContracts.AI.Aws;
 

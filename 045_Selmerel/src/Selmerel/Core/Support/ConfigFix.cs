@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.Web.Configuration;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core.Support
 {

@@ -1,7 +1,7 @@
 using System.Buffers.Text;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Shared.Subscriptions;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;

@@ -7,7 +7,7 @@ using Selmerel.DataContracts.AI.MCP;
 using Selmerel.Core;
 using Selmerel.DataContracts.AI.Models;
 using Selmerel.DataTransfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.CommonModules;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DtExpressionEvaluator;

@@ -14,7 +14,7 @@ using Selmerel.DataContracts.Server;
 using Selmerel.DataContracts.Server.Multitenancy;
 using Selmerel.DataTransfer;
 using Selmerel.Events;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.MultitenantLandlordService.Server;
 using Selmerel.Oql;
 using Selmerel.Sdk;

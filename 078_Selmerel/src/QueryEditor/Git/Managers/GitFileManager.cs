@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor.Git.Managers

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Extensions.EnumExtensions;

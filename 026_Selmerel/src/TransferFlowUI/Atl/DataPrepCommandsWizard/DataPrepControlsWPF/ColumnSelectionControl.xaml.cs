@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF

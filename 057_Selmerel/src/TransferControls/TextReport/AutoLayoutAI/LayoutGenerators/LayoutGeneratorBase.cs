@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls.TextReport.AutoLayoutAI.TokenFinders;

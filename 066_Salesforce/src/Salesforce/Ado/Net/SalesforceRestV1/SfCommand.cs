@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Salesforce.Ado.Net.SalesforceRestV1
 {

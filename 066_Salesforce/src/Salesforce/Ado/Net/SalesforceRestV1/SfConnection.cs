@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json.Linq;
 
 namespace Salesforce.Ado.Net.SalesforceRestV1

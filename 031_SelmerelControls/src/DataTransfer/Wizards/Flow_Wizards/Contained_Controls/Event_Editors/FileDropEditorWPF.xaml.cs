@@ -4,7 +4,7 @@ using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Event_Editors;
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 /// <summary>
 ///     Interaction logic for FileDropEditor.xaml

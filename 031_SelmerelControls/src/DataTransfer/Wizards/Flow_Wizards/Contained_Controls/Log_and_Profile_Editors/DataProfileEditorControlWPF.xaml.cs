@@ -5,7 +5,7 @@ using DesignerContext = Selmerel.Transfer.DesignerContext;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Log_and_Profile_Editors;
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 /// <summary>
 ///     Interaction logic for DataProfileEditorControl.xaml

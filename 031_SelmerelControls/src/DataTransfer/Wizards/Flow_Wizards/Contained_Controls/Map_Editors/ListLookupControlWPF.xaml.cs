@@ -5,7 +5,7 @@ using Selmerel.Transfer;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Map_Editors;
 
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 /// <summary>
 ///     Interaction logic for ListLookupControl.xaml

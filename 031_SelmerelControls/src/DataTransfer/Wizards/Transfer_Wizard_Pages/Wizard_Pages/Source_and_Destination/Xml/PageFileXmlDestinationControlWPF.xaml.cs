@@ -12,7 +12,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using Selmerel.Controls.DataTransfer.UserInterface.Common;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Transfer_Wizard_Pages.Wizard_Pages.Xml;
-using Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 using BaseDataFlowItemFileEditorControlWPF = Selmerel.BaseControls.BaseDataFlowItemFileEditorControlWPF;
 
