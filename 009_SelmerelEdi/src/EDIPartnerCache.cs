@@ -16,7 +16,7 @@ namespace Selmerel.Edi
 			MaximumCapacity = 10;
 		}
 
-		protected override void ReloadIfStale(CacheEventArgs<string, EdiPartner> args)
+		protected override void ReloadIfStale(CacheEventArgs<string, EdiPartner> args, IArchive archive, IFileContext context)
 		{
 			var fileInfo = FilePath.GetFileInfo(args.Key);
 			var part = args.Value;

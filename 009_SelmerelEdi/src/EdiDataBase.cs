@@ -4,13 +4,13 @@ namespace Selmerel.Edi;
 [Serializable]
 public class EdiDataBase
 {
-	[PersistableColumn(ColumnFlags = PersistableColumnFlags.AutoID | PersistableColumnFlags.Key | PersistableColumnFlags.NotNull)]
+	[PersistableColumn(ColumnFlags = PersistableColumnFlags.SystemGenerated | PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.NotNull)]
 	public long Id { get; set; }
 
-	[PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDateTime)]
+	[PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDtTm)]
 	public DateTime CreateDtTm { get; set; }
 
-	[PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDateTime)]
+	[PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDtTm)]
 	public DateTime UpdateDtTm { get; set; }
 
 	[PersistableColumn(ColumnFlags = PersistableColumnFlags.CreatedBy, Length = 100)]

@@ -77,7 +77,7 @@ namespace Selmerel.Edi
 
 
             var tableInfo = PersisterSqlCodeDomBuilder.GetTableInfo(type, DbInfo);
-            var index = new Index
+            var index = new Selmerel.Core.Index
             {
                 Name = "IDX" + tableInfo.Name,
                 TableName = tableInfo.Name,

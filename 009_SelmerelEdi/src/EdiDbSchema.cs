@@ -9,10 +9,10 @@ namespace Selmerel.Edi
     /// </summary>
     public class EdiDbBase
     {
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.InsertTimestamp)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDtTm)]
         public DateTime CreateDtTm { get; set; }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateTimestamp)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDtTm)]
         public DateTime UpdateDtTm { get; set; }
     }
 
@@ -44,15 +44,15 @@ namespace Selmerel.Edi
         [XmlIgnore]
         public EdiBase EdiItem;
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PartOfKey, Length = 50)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 50)]
         public string Dialect { get; set; }
         
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PartOfKey, Length = 50)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 50)]
         public string Version { get; set; }
         
         public string ItemID { get; set; }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PartOfKey, Length = 128)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 128)]
         public string Name { get; set; }
 
         [PersistableColumn(Length = 256)]

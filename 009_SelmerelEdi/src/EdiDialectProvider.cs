@@ -123,7 +123,7 @@ public abstract class EdiDialectProvider : IEdiDialectProvider
         return (EdiTypeContainer)XmlConverter.XmlToClassObject(resourceStream, typeof(EdiTypeContainer));
     }
 
-    public virtual string GetSeparators(string filePath, System.Text.Encoding encoding)
+    public virtual string GetSeparators(string filePath, System.Text.Encoding encoding, IFileContext context = null)
     {
         throw new NotImplementedException();
     }
@@ -251,7 +251,7 @@ public abstract class EdiDialectProvider : IEdiDialectProvider
 
     public EdiReaderWriterOptions Options { get; }
 
-    public EdiFileMeta GetFileLayout(EdiPersister persister, string name = "EdiFile")
+    public EdiFileMeta GetFileLayout(EdiPersister persister, string name = "EdiFile", string version = null)
     {
         var file = new EdiFileMeta { Name = name };
         // Both branches give System, so a custom repository path does not change where envelope
@@ -263,7 +263,7 @@ public abstract class EdiDialectProvider : IEdiDialectProvider
         // group, end group and end interchange, following EnvelopeSegments.
         var segments = persister.LoadSegments(
                 EnvelopeSegments,
-                Options.Version,
+                version ?? Options.Version,
                 repositoryType);
 
         file.StartInterchange = new EdiSegmentRef(segments[0], 1) { MaxOccurs = 1 };

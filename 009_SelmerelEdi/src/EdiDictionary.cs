@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 using Selmerel.Core;
@@ -15,6 +16,13 @@ namespace Selmerel.Edi
 	[Serializable]
 	public class EdiCompositeElementList : NamedObjectList<EdiCompositeElement>
 	{
+		/// <summary>
+		/// The composite whose ID is the given one, else the one of that name, else null.
+		/// </summary>
+		public EdiCompositeElement GetForID(string id)
+		{
+			return this.FirstOrDefault(item => item.ID == id) ?? GetValueOrDefault(id);
+		}
 	}
 
 	[Serializable]

@@ -23,6 +23,19 @@ public class EdiDocumentOptions
 
 	public string TestIndicator { get; set; }
 
+	public string Message { get; set; }
+
+	public string MessageVersion { get; set; }
+
+	public EdiRepositoryType RepositoryType { get; set; }
+
+	/// <summary>
+	/// When set, the message version is the partner's; otherwise MessageVersion is used.
+	/// </summary>
+	public bool UsePartnerProfile { get; set; }
+
+	public EdiDialects EdiDialectType { get; set; }
+
 	public bool PrettyPrint { get; set; }
 
 	public bool OmitBOM { get; set; }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using Selmerel.Core;
@@ -194,6 +195,14 @@ namespace Selmerel.Edi
 		public bool GetForType(string typeName, out EdiElement result)
 		{
 			return _TypeHash.TryGetValue(typeName, out result);
+		}
+
+		/// <summary>
+		/// The element whose ID is the given one, else the one of that name, else null.
+		/// </summary>
+		public EdiElement GetForID(string id)
+		{
+			return this.FirstOrDefault(item => item.ID == id) ?? GetValueOrDefault(id);
 		}
 	}
 }

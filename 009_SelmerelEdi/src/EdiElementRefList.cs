@@ -18,7 +18,7 @@ namespace Selmerel.Edi
 
 		bool IList.Contains(object value)
 		{
-			return Contains(value);
+			return InnerList.Contains(value);
 		}
 	}
 }

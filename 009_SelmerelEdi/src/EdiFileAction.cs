@@ -10,13 +10,13 @@ namespace Selmerel.Edi
     [PersistableTable("EdiFileAction")]
     public class EdiFileAction : EdiDataBase
     {
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PartOfKey)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public long EdiFileId { get; set; }
 
         /// <summary>
         /// The action is stored in a column of length 32.
         /// </summary>
-        [PersistableColumn(32, ColumnFlags = PersistableColumnFlags.PartOfKey)]
+        [PersistableColumn(32, ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public EdiFileActionType FileAction { get; set; }
 
     }

@@ -30,7 +30,7 @@ namespace Selmerel.Edi
 
 		bool IList.Contains(object value)
 		{
-			return base.Contains(value);
+			return InnerList.Contains(value);
 		}
 	}
 

@@ -20,7 +20,7 @@ public class EdiPartnerInfo : EdiDataBase
 
 	public string SenderQualifier { get; set; }
 
-	[PersistableColumn(ColumnFlags = PersistableColumnFlags.Nullable, DbType = CoreDbType.Binary)]
+	[PersistableColumn(ColumnFlags = PersistableColumnFlags.None, DbType = CoreDbType.Binary)]
 	public EdiPartner Partner { get; set; }
 
 }

@@ -155,7 +155,7 @@ namespace Selmerel.Edi
 			return segments;
 		}
 
-		public EdiSegment LoadSegment(string name, string version, EdiRepositoryType repositoryType,
+		public EdiSegment LoadSegment(string name, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System,
 									  bool shallowLoad = false)
 		{
 			EdiItemLocation location = GetLocation(Dialect, version, name, EdiItemType.Segment, repositoryType);
@@ -175,7 +175,7 @@ namespace Selmerel.Edi
 			return (EdiElement) LoadItem(location);
 		}
 
-		public EdiMessage LoadMessage(string name, string version, EdiRepositoryType repositoryType,
+		public EdiMessage LoadMessage(string name, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System,
 									  bool shallowLoad = false)
 		{
 			EdiItemLocation location = GetLocation(Dialect, version, name, EdiItemType.Message, repositoryType);

@@ -53,13 +53,13 @@ namespace Selmerel.Edi
 		public EdiDialects EdiDialectType { get; set; }
 
 		/// <summary>
-		/// Looks in the system repository first; the custom repository is tried only when a custom
-		/// path is set.
+		/// Looks in the given repository, the system one by default, first; the custom repository is
+		/// tried only when a custom path is set.
 		/// </summary>
-		public EdiMessage GetInboundMessageForLocalId(string txnId, string version)
+		public EdiMessage GetInboundMessageForLocalId(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
 		{
-			if (Persister.MessageExists(txnId, version, EdiRepositoryType.System))
-				return Persister.LoadMessage(txnId, version, EdiRepositoryType.System, false);
+			if (Persister.MessageExists(txnId, version, repositoryType))
+				return Persister.LoadMessage(txnId, version, repositoryType, false);
 
 			if (!string.IsNullOrEmpty(CustomRepositoryPath))
 				return Persister.LoadMessage(txnId, version, EdiRepositoryType.Custom, false);
@@ -67,9 +67,9 @@ namespace Selmerel.Edi
 			return null;
 		}
 
-		public EdiMessage GetOutboundMessageForExternalId(string txnId, string version)
+		public EdiMessage GetOutboundMessageForExternalId(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
 		{
-			return Persister.LoadMessage(txnId, version, EdiRepositoryType.System, false);
+			return Persister.LoadMessage(txnId, version, repositoryType, false);
 		}
 
 		public TransactionMap GetInboundMap(string txnId, string version)
@@ -92,29 +92,29 @@ namespace Selmerel.Edi
 			                                                                                transactionMap.ExtTxnVersion == version));
 		}
 
-		public EdiMessage GetInboundMessageForIncomingId(string txnId, string version)
+		public EdiMessage GetInboundMessageForIncomingId(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
 		{
-			// With no inbound map, the incoming id is loaded directly from the system repository.
+			// With no inbound map, the incoming id is loaded directly from the given repository.
 			var map = GetInboundMap(txnId, version);
 
 			if (map == null)
 			{
-				return GetInboundMessage(txnId, version);
+				return GetInboundMessage(txnId, version, repositoryType);
 			}
 
 			return map != null ? Persister.LoadMessage(map.GetLocalTxnId(), map.GetLocalVersion(), map.LocalEdiRepositoryType, false) : null;
 		}
 
-		public EdiMessage GetOutboundMessage(string txnId, string version)
+		public EdiMessage GetOutboundMessage(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
 		{
-			return Persister.LoadMessage(txnId, version, EdiRepositoryType.System, false);
+			return Persister.LoadMessage(txnId, version, repositoryType, false);
 		}
 
-		public EdiMessage GetInboundMessage(string txnId, string version)
+		public EdiMessage GetInboundMessage(string txnId, string version, EdiRepositoryType repositoryType = EdiRepositoryType.System)
 		{
 			// A null version falls back to the dialect's version, but an empty string is passed on
 			// as is.
-			return Persister.LoadMessage(txnId, version ?? DialectSetting.Version, EdiRepositoryType.System, false);
+			return Persister.LoadMessage(txnId, version ?? DialectSetting.Version, repositoryType, false);
 		}
 
 		/// <summary>
@@ -208,6 +208,8 @@ namespace Selmerel.Edi
 
         public string CustomDateFormat { get; set; }
         public string CustomTimeFormat { get; set; }
+
+        public bool PreserveDateTime { get; set; }
 
 		public void SetOptions(EdiReaderWriterOptions options)
 		{

@@ -43,6 +43,8 @@ public class EdiReaderWriterOptions : EdiSeparators
 
 	public bool SingleTransactionPerFunctionalGroup { get; set; }
 
+	public bool IsParseFully;
+
 	/// <summary>
 	/// The copy shares Validation, Partner and DialectProvider with the source rather than
 	/// duplicating them. Dialect and DocumentOptions are not copied.
@@ -61,6 +63,7 @@ public class EdiReaderWriterOptions : EdiSeparators
 		Version = source.Version;
 		OmitBOM = source.OmitBOM;
 		SingleTransactionPerFunctionalGroup = source.SingleTransactionPerFunctionalGroup;
+		IsParseFully = source.IsParseFully;
 	}
 
 	/// <summary>
@@ -76,6 +79,7 @@ public class EdiReaderWriterOptions : EdiSeparators
 		PrettyPrint = options.PrettyPrint;
 		OmitBOM = options.OmitBOM;
 		SingleTransactionPerFunctionalGroup = options.SingleTransactionPerFunctionalGroup;
+		IsParseFully = (options as EdiTransactionOptions)?.IsParseFully ?? false;
 		DialectProvider = EdiDialectProvider.Create(this);
 		DocumentOptions = options;
 		Version = options.Version;

@@ -63,14 +63,14 @@ namespace Selmerel.Edi
 				CustomDbInfo = new DatabaseInfo()
 									 {
 										 Database = customFilePath,
-										 DataProvider = DataProviderType.OleDB
+										 DataProvider = DataProviderType.Sqlite
 									 };
 			}
 			Dialect = dialect;
 			SystemDbInfo = new DatabaseInfo()
 							   {
 								   Database = systemFilePath,
-								   DataProvider = DataProviderType.OleDB
+								   DataProvider = DataProviderType.Sqlite
 							   };
 			DialectProvider = EdiDialectProvider.Create(dialect);
             Provider = SystemDbInfo.GetProvider();

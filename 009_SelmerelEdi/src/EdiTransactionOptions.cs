@@ -1,17 +1,25 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
 namespace Selmerel.Edi;
 /// <summary>
-/// Options for one transaction set, adding the message identity used to look up partner maps.
+/// Options for one transaction set, adding parse settings and the partner maps of its message.
 /// </summary>
 public class EdiTransactionOptions : EdiDocumentOptions
 {
-	public string Message { get; set; }
+	public bool IsParseFully { get; set; }
 
-	public string MessageVersion { get; set; }
+	public bool ShowErrorCollection { get; set; }
 
-	public EdiRepositoryType RepositoryType { get; set; }
+	/// <summary>
+	/// Set when the message and version were read from the source file itself.
+	/// </summary>
+	[XmlIgnore]
+	public bool SourceFileInfoSet { get; set; }
+
+	[XmlIgnore]
+	public IFileContext FileContext { get; set; }
 
 	/// <summary>
 	/// Maps are looked up only when dialect, message version and message are all present. The

@@ -128,7 +128,7 @@ namespace Selmerel.Edi
 
 			// References into the Composite repository are not loaded or checked further; only
 			// dictionary-backed items are resolved.
-			if (segmentRef.Repository == EdiRepository.Composite)
+			if (segmentRef.Repository == EdiRepositoryType.Composite)
 			{
 				return;
 			}
@@ -227,7 +227,7 @@ namespace Selmerel.Edi
 				return;
 			}
 
-			if (compositeElementRef.Repository == EdiRepository.Composite)
+			if (compositeElementRef.Repository == EdiRepositoryType.Composite)
 			{
 				return;
 			}
@@ -272,7 +272,7 @@ namespace Selmerel.Edi
 				return;
 			}
 
-			if (elementRef.Repository == EdiRepository.Composite)
+			if (elementRef.Repository == EdiRepositoryType.Composite)
 			{
 				return;
 			}

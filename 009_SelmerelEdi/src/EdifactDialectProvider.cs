@@ -14,7 +14,7 @@ public class EdifactDialectProvider : EdiDialectProvider, IEdiDialectProvider
     }
 
     private EdiRepository Repository => EdiRepositoryManager.Get(
-        EdiDialects.Edifact.ToString());
+        EdiDialects.Edifact.ToString(), null);
 
     protected override string FuncGroupName => "FuncGroup";
 
@@ -118,9 +118,9 @@ public class EdifactDialectProvider : EdiDialectProvider, IEdiDialectProvider
 
     public override bool SkipLastNullElements => true;
 
-    public override string GetSeparators(string filePath, System.Text.Encoding encoding)
+    public override string GetSeparators(string filePath, System.Text.Encoding encoding, IFileContext context = null)
     {
-        var header = CPStreamReader.ReadFirstLine(filePath);
+        var header = CPStreamReader.ReadFirstLine(filePath, context: context);
 
         // Parses the line twice; a null result means there is no usable UNA line.
         if (GetSeparators(header) == null) return null;

@@ -36,9 +36,9 @@ public class HL7DialectProvider : EdiDialectProvider, IEdiDialectProvider
 
     protected override string FuncGroupName => "Batch";
 
-    public override string GetSeparators(string filePath, System.Text.Encoding encoding)
+    public override string GetSeparators(string filePath, System.Text.Encoding encoding, IFileContext context = null)
     {
-        using (var inStream = CPStreamReader.Create(filePath, encoding))
+        using (var inStream = CPStreamReader.Create(filePath, encoding, context))
         {
             char[] buf = new char[transInfoLengh];
             if (inStream.ReadBlock(buf, 0, transInfoLengh) != transInfoLengh)

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Core.SMDiagramUtils;
 
 namespace Selmerel.Edi
 {
@@ -86,13 +85,13 @@ namespace Selmerel.Edi
         /// The file overload reads separators from the file itself; the line overload parses them
         /// from one envelope line.
         /// </summary>
-        string GetSeparators(string filePath, Encoding encoding);
+        string GetSeparators(string filePath, Encoding encoding, IFileContext context = null);
         EdiSeparators GetSeparators(string line);
 
         EdiReaderWriterOptions Options { get; }
         string[] EnvelopeSegments { get; }
 
-        EdiFileMeta GetFileLayout(EdiPersister persister, string name = "EdiFile");
+        EdiFileMeta GetFileLayout(EdiPersister persister, string name = "EdiFile", string version = null);
 
         AcknowledgementTransactionSet[] GetAcknowledgementTransactionSets(string version);
 

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.SMDiagramUtils;
-using Selmerel.Edi.Converters;
 
 namespace Selmerel.Edi
 {

@@ -33,10 +33,10 @@ public class X12DialectProvider : EdiDialectProvider, IEdiDialectProvider
     public override bool SkipLastNullElements => true;
     public override string[] EnvelopeSegments => new[] { "ISA", "GS", "GE", "IEA" };
 
-    public override string GetSeparators(string filePath, System.Text.Encoding encoding)
+    public override string GetSeparators(string filePath, System.Text.Encoding encoding, IFileContext context = null)
     {
         // ISA
-        using (var inStream = CPStreamReader.Create(filePath, encoding))
+        using (var inStream = CPStreamReader.Create(filePath, encoding, context))
         {
             // 106 chars cover the fixed-length ISA (105 chars, with the segment terminator at 105)
             // plus one char after it.

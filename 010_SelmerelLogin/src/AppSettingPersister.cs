@@ -44,7 +44,7 @@ namespace Selmerel.Login
 
 		private void SaveToDatabase(long id, string filePath, string columnName, IDbConnection connection, IDbTransaction transaction)
 		{
-			ImagePersister imagePersister = new ImagePersister(connection, transaction);
+			ImagePersister imagePersister = new ImagePersister(DbInfo, connection, transaction);
 			string where = GetIdWhere(id);
 			System.IO.BinaryReader reader = GetReader(filePath);
 			imagePersister.WriteImage(where, "AppSettings", reader, columnName);
@@ -81,7 +81,7 @@ namespace Selmerel.Login
 
 		public void GetFromDatabase(long id, string filePath, string columnName, IDbConnection connection, IDbTransaction transaction)
 		{
-			ImagePersister imagePersister = new ImagePersister(connection, transaction);
+			ImagePersister imagePersister = new ImagePersister(DbInfo, connection, transaction);
 			string where = GetIdWhere(id);
 			System.IO.BinaryWriter writer = GetWriter(filePath);
 			imagePersister.ReadImage(where, "AppSettings", writer, columnName);

@@ -12,6 +12,7 @@ namespace Selmerel.Login
 		public AppUserPersister()
 			: base("User", "AppUser", "UserLogin", "Name")
 		{
+			DbInfo = CPMetaModel.Instance.DbInfo;
 		}
 
 		protected override AppUser CreateObject(CPTopObject cpo)

@@ -48,6 +48,7 @@ namespace Selmerel.Login
 				{
 					appUser.IsLocked = true;
 					instance.LogonStatus = LogonStatus.LockedOut;
+					SaveUser(appUser, connection);
 				}
 				return flag;
 			}
@@ -62,7 +63,7 @@ namespace Selmerel.Login
 			userContext.UserLogin = appUser.UserLogin;
 			userContext.LoginTime = (appUser.LastLogin = DateTime.Now);
 			appUser.NumLogins++;
-			userContext.LogonStatus = LogonStatus.Ok;
+			userContext.LogonStatus = LogonStatus.LoggedIn;
 			userContext.Personalizer = appUser.Personalizer;
 			userContext.IsAdminUser = appUser.IsAdministrator;
 			JaldaLinContext.Client.UserContext = userContext;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Collections;
 using Selmerel.Core.Files;
 using Selmerel.Core.Versioning;
 using Selmerel.Persistence;

@@ -17,7 +17,7 @@ namespace Selmerel.Versioning
         /// <summary>
         /// Any one of these flags marks the item as checked out.
         /// </summary>
-        private const VcActionType CheckedOuActions = VcActionType.CheckedOut | VcActionType.Added | VcActionType.Renamed | VcActionType.Deleted | VcActionType.Moved;
+        private const VcActionType CheckedOuActions = VcActionType.Edit | VcActionType.Add | VcActionType.Rename | VcActionType.Delete | VcActionType.Move;
 
         public abstract bool IsThisOrDescendentCheckedOut { get;  }
         
@@ -58,7 +58,7 @@ namespace Selmerel.Versioning
         {
             get
             {
-                return Name.GetFileType() == FileType.VcProject;
+                return Name.GetFileType() == FileType.Cprj;
             }            
         }
 

@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Core.Versioning;
-using Selmerel.Persistence.Enums;
 
 namespace Selmerel.Versioning
 {

@@ -2,7 +2,6 @@ using System.Data;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Persistence;
-using Selmerel.Persistence.Enums;
 
 namespace Selmerel.Versioning
 {

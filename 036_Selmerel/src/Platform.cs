@@ -3,5 +3,13 @@ public enum Platform
     Lorlavia,
     DeveloperPortal,
     SelfServicePortal,
-    TenantManagementPortal
+    TenantManagementPortal,
+    CloudPortal,
+    SysAdmin,
+    LandlordAdmin,
+    SelmerelServerConsole,
+    Web,
+
+    // Another name under which callers refer to the platform above.
+    TenantPortal = TenantManagementPortal
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Selmerel.Core;
+using Selmerel.Core.Files;
 
 
 namespace Selmerel.Persistence

@@ -89,7 +89,7 @@ public class AutoPersister
         var relationship = element.Relationship;
         if (relationship == null) return;
 
-        if (relationship.RelationshipType != RelationshipType.OneToMany) return;
+        if (relationship.RelationshipType != RelationshipType.Referenced) return;
 
         // ParentAlias is expected to hold a dot; the part after it names the referenced slot.
         var recSplits = element.Relationship.ParentAlias.Split('.');

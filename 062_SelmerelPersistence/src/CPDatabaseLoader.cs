@@ -202,7 +202,7 @@ namespace Selmerel.Persistence
 
             try
             {
-                using var command = Provider.CreateCommand(query, connection, null);
+                using var command = Provider.CreateCommand(query, connection, (IDbTransaction)null);
 
                 // A null scalar means the query found no matching row, and that is reported as
                 // stale. The query text decides which rows match.
@@ -270,14 +270,14 @@ namespace Selmerel.Persistence
                 if (element.IsLogical || element.IsSystemDefined) continue;
                 // This call reads zero bytes from column 0 with a null buffer, whatever column the
                 // binary element sits in, and stores nothing.
-                if (element.DataType == DataType.Binary)
+                if (element.DataType == DataType.ByteArray)
                     reader.GetBytes(0, 0, null, 0, 0);
 
                 object temp;
 
-                // If the type is DateTimetz, use the appropriate utility method to read the value
+                // If the type is DateTimeWithOffset, use the appropriate utility method to read the value
                 // in the DB
-                if (element.DataType == DataType.DateTimeTz)
+                if (element.DataType == DataType.DateTimeWithOffset)
                 {
                     // IMPORTANT: This type is available only in the Npgsql implementation (using
                     // PostgreSQL) and NOT for SQL Server and Oracle.
@@ -316,7 +316,7 @@ namespace Selmerel.Persistence
                         // stored in the database never reaches the object.
                         var tempString = ((string) temp).Trim();
 
-                        if (Provider.ProviderType is (DataProviderType.MYSQL8 or DataProviderType.HiveOdbc or DataProviderType.DatabricksOdbc))
+                        if (Provider.ProviderType is (DataProviderType.MySql or DataProviderType.HiveOdbc or DataProviderType.DatabricksOdbc))
                             tempString = tempString.Replace(@"\""", @"""").Replace(@"\\", @"\");
 
                         obj.Elements[i].DBValue = tempString;

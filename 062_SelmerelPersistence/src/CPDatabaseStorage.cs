@@ -69,7 +69,7 @@ namespace Selmerel.Persistence
                   .Where(item => item != null);
               foreach (var childStatement in childWriteStatements)
               {
-                  foreach (var liststatement in childStatement.Statements)
+                  foreach (DMLStatement liststatement in childStatement.Statements)
                   {
                       ExecuteSave(liststatement, transaction);
                   }

@@ -184,7 +184,7 @@ namespace Selmerel.Persistence
                         string.Format(Messages.NoValueProvidedForPrimaryKeyFieldP0.Text, element.Name));
 
                 where.AddBinaryExpression(new SqlColumn(element.ColumnName, obj.Meta.TableName),
-                                          obj.Elements[element.Name].Value, SqlBinaryOperatorType.Eq);
+                                          obj.Elements[element.Name].Value, SqlBinaryOperatorType.Equal);
             }
 
             return where;
@@ -219,7 +219,7 @@ namespace Selmerel.Persistence
 
                 where.AddBinaryExpression(metaElement.ColumnName,
                                           metaElement.IsLastUpdateDate ? (DateTime)element.DBValue : element.DBValue,
-                                          SqlBinaryOperatorType.Eq,
+                                          SqlBinaryOperatorType.Equal,
                                           "");
             }
 
@@ -236,7 +236,7 @@ namespace Selmerel.Persistence
                     throw new CPPersistenceException(
                         string.Format(Messages.NoValueProvidedForPrimaryKeyFieldP0.Text, element.Name));
 
-                where.AddBinaryExpression(element.ColumnName, pk.GetValue(element.Name), SqlBinaryOperatorType.Eq, "");
+                where.AddBinaryExpression(element.ColumnName, pk.GetValue(element.Name), SqlBinaryOperatorType.Equal, "");
             }
 
             return where;

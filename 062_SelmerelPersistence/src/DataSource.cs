@@ -54,7 +54,7 @@ namespace Selmerel.Persistence
 			{
                 if (string.IsNullOrEmpty(DatabaseInfo.DataSource))
                 {
-                    return DatabaseInfo.GetDetailWithTableName(includeProvider: true);
+                    return DatabaseInfo.GetDetailWithTableName();
                 }
                 return DatabaseInfo.DataSource;
 			}

@@ -34,7 +34,7 @@ namespace Selmerel.Persistence
 			{
 				return CPDatabaseLoader.Load(pk, Connection, Transaction);
 			}
-		    return CPDatabaseLoader.Load(pk, Connection);
+		    return _OwnsConnection ? CPDatabaseLoader.Load(pk, Provider) : CPDatabaseLoader.Load(pk, Connection);
 		}
 
 		public AutoPersistObject Load(string dequeueQuery, CPMetaObject meta, IDbConnection connection, IDbTransaction transaction)

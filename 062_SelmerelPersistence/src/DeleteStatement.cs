@@ -32,7 +32,7 @@ namespace Selmerel.Persistence
 		public StringCollection CascadeStatements = new StringCollection();
 
 		/// <summary>
-		/// Collects delete statements for child rows whose relationship has no child action on
+		/// Collects delete statements for child rows whose relationship deletes the child on
 		/// parent delete, walking down through grandchildren.
 		/// </summary>
 		private StringCollection BuildCascade(CPObject obj, IDbTransaction transaction)
@@ -44,7 +44,7 @@ namespace Selmerel.Persistence
 			foreach (CPRelationship relationship in Selmerel.Core.CPMetaModel.Instance.Relationships)
 			{
 				if (relationship.ParentObjectName == obj.Meta.Name
-				    && relationship.ChildActionOnParentDelete == ChildActionOnParentDelete.None)
+				    && relationship.ChildActionOnParentDelete == ChildActionOnParentDelete.DeleteChild)
 				{
 					GetCascade(startObjectWhere, "", cascade, relationship, transaction);
 				}
@@ -121,7 +121,7 @@ namespace Selmerel.Persistence
 			foreach (CPRelationship rel in Selmerel.Core.CPMetaModel.Instance.Relationships)
 			{
 				if (rel.ParentObjectName == relationship.ChildObjectName
-					&& rel.ChildActionOnParentDelete == ChildActionOnParentDelete.None)
+					&& rel.ChildActionOnParentDelete == ChildActionOnParentDelete.DeleteChild)
 				{
 					// NOTE: Self joins are OK since we are removing one record on each pass
 					GetCascade(startObjectWhere, nextWhereJoin, cascadeList, rel, transaction);

@@ -161,7 +161,7 @@ namespace Selmerel.Persistence
 
             // Byte streams are inserted as a placeholder and never written by this statement;
             // updates skip them too.
-            if (metaElement.DataType == DataType.ByteStream)
+            if (metaElement.DataType == DataType.Stream)
                 return new SqlConstant("0x0");
 
             if (metaElement.IsSystemGenerated && !string.IsNullOrEmpty(metaElement.SequenceObjectName))

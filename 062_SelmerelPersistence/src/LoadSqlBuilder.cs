@@ -22,7 +22,7 @@ public class LoadSqlBuilder : BaseSqlBuilder
     static SqlSelect GetSelectDom(CPMetaObject meta)
     {
         var dom = new SqlSelect();
-        foreach (var wbElement in meta.Elements)
+        foreach (CPMetaElement wbElement in meta.Elements)
         {
             // Logical, system-defined and placeholder elements have no column, so a NULL keeps the
             // column count and positions aligned with the element list.
@@ -173,7 +173,7 @@ public class LoadSqlBuilder : BaseSqlBuilder
     public static SqlSelectItemList GetOutputColumns(CPMetaObject meta, string prefix = null)
     {
         var list = new SqlSelectItemList();
-        foreach (var wbElement in meta.Elements)
+        foreach (CPMetaElement wbElement in meta.Elements)
         {
             if (wbElement.IsLogical || wbElement.IsSystemDefined)
             {
@@ -222,7 +222,7 @@ public class LoadSqlBuilder : BaseSqlBuilder
             throw new CPPersistenceException(string.Format(Localization.Localizable.Messages.LastUpdateDateElementNotFoundInObjectP0.Text, pk.Meta.Name));
         }
 
-        dom.Where.AddBinaryExpression(pk.Meta.Elements[pk.Meta.LastUpdateDateIndex].ColumnName, lastUpdateDateTime, SqlBinaryOperatorType.Greater);
+        dom.Where.AddBinaryExpression(pk.Meta.Elements[pk.Meta.LastUpdateDateIndex].ColumnName, lastUpdateDateTime, SqlBinaryOperatorType.GreaterThan);
 
         return dom;
     }

@@ -194,7 +194,7 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
 
         if (!string.IsNullOrWhiteSpace(whereClause))
         {
-            sql.Where.AddSnippet(whereClause, SqlBinaryOperatorType.None);
+            sql.Where.AddSnippet(whereClause, SqlBinaryOperatorType.And);
         }
 
         return sql;
@@ -266,8 +266,8 @@ public abstract class ObjectPersister<T> : IObjectPersister where T : class, IPe
         var pca = (PersistableColumnAttribute)attribs[0];
         var dbType = pca.DbType;
 
-        if (dbType == CoreDbType.Byte
-            || dbType == CoreDbType.ImageBlob)
+        if (dbType == CoreDbType.UByte
+            || dbType == CoreDbType.Blob)
         {
             return;
         }

@@ -238,9 +238,9 @@ public sealed class PersistableCache<TClass, TPersister>
         var sql = new SqlQuery(TableName);
         sql.Select.AddColumns("Id", "UpdateDtTm");
         // All cached ids go into a single IN list, so the statement grows with the cache size.
-        var sqlInList = new SqlInList(CachedObjects.Keys.Cast<object>(), DataType.Int64);
+        var sqlInList = new SqlInList(CachedObjects.Keys.Cast<object>(), DataType.Integer);
         sql.Where.AddBinaryExpression("Id", sqlInList, SqlBinaryOperatorType.In);
-        using var cnn = CreateAndOpenConnection(HostConnectionUsage.Cache);
+        using var cnn = CreateAndOpenConnection(HostConnectionUsage.ReadNoWait);
         using var cmd = Provider.CreateCommand(sql.Generate(_dbInfo), cnn);
         using var reader = Provider.ExecuteReader(cmd);
 
@@ -293,7 +293,7 @@ public sealed class PersistableCache<TClass, TPersister>
         }
     }
 
-    private System.Data.IDbConnection CreateAndOpenConnection(Selmerel.Core.HostConnectionUsage usage = Selmerel.Core.HostConnectionUsage.Generic)
+    private System.Data.IDbConnection CreateAndOpenConnection(Selmerel.Core.HostConnectionUsage usage = Selmerel.Core.HostConnectionUsage.None)
     {
         return _host?.CreateAndOpenConnection(usage) ?? _dbInfo.CreateAndOpenConnection(usage);
     }

@@ -56,7 +56,7 @@ public static class PersistableExtensionMethods
 
             // An explicit DbType wins; otherwise the provider's default type spec fills the type
             // name and any length or decimal length not already set.
-            if (att.DbType != CoreDbType.Unknown)
+            if (att.DbType != CoreDbType.Unsupported)
             {
                 column.CoreDbType = att.DbType;
             }

@@ -73,14 +73,14 @@ public class PersistableObjectMetaBuilder
 
     CPMetaElement BuildCreatedDate()
     {
-        var element = BuildElement("CreateDtTm", DataType.DateTime);
+        var element = BuildElement("CreateDtTm", DataType.Date);
         element.IsCreateDate = true;
         return element;
     }
 
     CPMetaElement BuildLastUpdatedDate()
     {
-        var element = BuildElement("UpdateDtTm", DataType.DateTime);
+        var element = BuildElement("UpdateDtTm", DataType.Date);
         element.IsLastUpdateDate = true;
         return element;
     }
@@ -97,7 +97,7 @@ public class PersistableObjectMetaBuilder
 
     public static CPMetaElement BuildId(string tableName)
     {
-        var element = BuildElement("Id", DataType.Int64, false);
+        var element = BuildElement("Id", DataType.Integer, false);
         element.SequenceObjectName = tableName + "_" + element.Name + "_seq";
         element.IsPrimaryKey = true;
         element.IsSystemGenerated = true;

@@ -74,7 +74,7 @@ namespace Selmerel.Persistence
                 metaElement.IsPrimaryKey ||
                 !metaElement.IsUpdateAllowed ||
                 metaElement.IsCreateDate ||
-                metaElement.DataType == DataType.ByteStream;
+                metaElement.DataType == DataType.Stream;
         }
 
         /// <summary>

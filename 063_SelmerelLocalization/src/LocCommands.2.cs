@@ -1,7 +1,4 @@
 using Selmerel.Core.Localization;
-using Selmerel.Core.Localization.Annotations;
-using Selmerel.Localization.Messages;
-using Selmerel.Localization.Attributes;
 
 namespace Selmerel.Localization
 {

@@ -9,7 +9,7 @@ namespace Selmerel.Localization
     /// <summary>
     /// Menu text and tooltip for one command.
     /// </summary>
-    public class LocalizableCommand
+    public class LocalizableCommand : LocNamedBase
     {
         public LocalizableCommand()
         {

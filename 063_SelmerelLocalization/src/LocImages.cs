@@ -10,7 +10,7 @@ namespace Selmerel.Localization
     /// fields, so reading them needs a LocImages instance, and any holder of that instance can
     /// reassign them at run time.
     /// </summary>
-    public class LocImages
+    public partial class LocImages
     {
         /// <summary>
         /// The const keys below can be read without an instance. C# copies const values into each

@@ -37,5 +37,16 @@ namespace Selmerel.Localization
         public string Text { get; set; }
         public string Number { get; set; }
         public string HelpLink { get; set; }
+
+        /// <summary>
+        /// Text with {0}, {1}... replaced by args.
+        /// </summary>
+        public string WithParams(params object[] args) => string.Format(Text, args);
+        public string FormatWith(params object[] args) => WithParams(args);
+        public string FormatText(params object[] args) => WithParams(args);
+
+        public override string ToString() => Text;
+
+        public static implicit operator string(LocalizableMessage message) => message?.Text;
     }
 }

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 
 namespace Selmerel.Localization
 {
-    public static class Localizable
+    public static partial class Localizable
     {
         // Callers of this application can change this.
         private static string _localizedStringFile;

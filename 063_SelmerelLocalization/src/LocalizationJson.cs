@@ -23,5 +23,12 @@ public enum TagGroup
     LookupTransformations,
     Resources,
     DataWarehouse,
-    AI
+    AI,
+    DatabaseSource,
+    DatawarehouseDestination,
+    DBS_ODS_Loads,
+    Dimension,
+    Fact,
+    HiddenFromPackagesOtherThanDataModel,
+    VectorDb
 }

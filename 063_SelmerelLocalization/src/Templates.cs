@@ -481,6 +481,8 @@ namespace Selmerel.Localization
             new("VMConnection", "Cloud VM Connection");
         public FlowTemplateDesc SharedRestApiConnection =
             new("APIConnection", "API Connection");
+        public FlowTemplateDesc SharedRestEndPointConnection =
+            new("SharedRestEndPointConnection", "REST Endpoint Connection");
         public FlowTemplateDesc SharedMcpConnection =
             new("MCPConnection", "MCP Connection");
         public FlowTemplateDesc SharedSapConnection =

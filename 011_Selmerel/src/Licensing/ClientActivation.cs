@@ -5,7 +5,7 @@ namespace Selmerel.Licensing
     [PersistableTable]
     public class ClientActivation : LicenseOperation
     {
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.AutoIncrement)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated)]
         public long ClientActivationId { get; set; }
         public long OrganizationId { get; set; }
         public string MachineName { get; set; }

@@ -4,7 +4,7 @@ using Selmerel.Localization;
 using Selmerel.Oql;
 
 
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Licensing
 {

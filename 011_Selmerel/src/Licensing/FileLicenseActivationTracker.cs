@@ -6,7 +6,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Licensing
 {

@@ -11,7 +11,7 @@ namespace Selmerel.Licensing
 
         }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.Identity)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated)]
         public long OrganizationId { get; set; }
 
         public string OrganizationName { get; set; }
@@ -36,7 +36,7 @@ namespace Selmerel.Licensing
         {
         }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public string SerialNumber { get; set; }
 
         public long OrganizationId { get; set; }
@@ -58,7 +58,7 @@ namespace Selmerel.Licensing
 
         }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.Identity)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated)]
         public long ClientLicenseActivityId { get; set; }
 
         public long OrganizationId { get; set; }
@@ -112,7 +112,7 @@ namespace Selmerel.Licensing
 
         public DateTime ActivityDate { get; set; } = DateTime.Now;
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public override String SerialNumber
         {
             get
@@ -125,7 +125,7 @@ namespace Selmerel.Licensing
             }
         }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Lob)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Xml)]
         public License License { get; set; }
 
         public override VerificationMessageList Verify()

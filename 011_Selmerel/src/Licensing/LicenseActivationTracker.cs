@@ -10,7 +10,7 @@ using Selmerel.Localization;
 
 namespace Selmerel.Licensing
 {
-    public class LicenseActivationTracker
+    public class LicenseActivationTracker : ILicenseActivationTracker
     {
         private string path;
 
@@ -50,7 +50,7 @@ namespace Selmerel.Licensing
                 return DateTime.MaxValue;
         }
 
-        public void Save()
+        public virtual void Save()
         {
             var writer = new System.IO.StringWriter();
             var serializer = new XmlSerializer(typeof(LicenseTracker));
@@ -66,6 +66,14 @@ namespace Selmerel.Licensing
 
             EncryptedString es = new EncryptedString() { Value = writer.ToString() };
             File.WriteAllText(path, es.E);
+        }
+
+        /// <summary>
+        /// Reads the tracker again from the path of the last Load(path).
+        /// </summary>
+        public virtual void Load()
+        {
+            Load(path);
         }
 
         public void Load(string path)

@@ -42,7 +42,7 @@ namespace Selmerel.Licensing
                     // Runs after saving; if it throws, the license stays activated and saved but
                     // the method reports an activation error.
                     CreateOrganizationOnCloud();
-                    return LicenseStatus.Activated;
+                    return LicenseStatus.Unrestricted;
                 }
 
                 // A rejected key is cleared before throwing so it is not reused; the callback may

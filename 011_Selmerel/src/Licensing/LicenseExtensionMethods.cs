@@ -21,7 +21,7 @@ namespace Selmerel.Licensing
 	        license.BuildDictionary(licenseKey);
 	        // A timed key runs for ExpirationTimedDays from startDate, e.g. a start of 1 March
 	        // plus 30 days gives 31 March; DateTime.MaxValue means start from now.
-	        if (license.IsSettingsEnabled(LicenseFileSetting.Timed))
+	        if (license.IsSettingsEnabled(LicenseFileSetting.IsTimeLimit))
 	        {
 		        if (startDate == DateTime.MaxValue)
 			        license.ExpirationDate = DateTime.Now.AddDays(licenseKey.ExpirationTimedDays);

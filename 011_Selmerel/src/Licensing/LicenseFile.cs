@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.DataContracts.Licensing;
 using System;
 using System.IO;
 using System.Linq;
@@ -64,8 +65,20 @@ namespace Selmerel.Licensing
             License.Tier = 5;
         }
 
+        /// <summary>
+        /// When set, Save stores the licence through it instead of writing License.Path.
+        /// </summary>
+        public ILicensePersister Persister { get; set; }
+
         public void Save()
         {
+            if (Persister != null)
+            {
+                Persister.License = License;
+                Persister.Save();
+                return;
+            }
+
             var writer = new System.IO.StringWriter();
             var serializer = new XmlSerializer(typeof(License));
             using (writer)
@@ -92,7 +105,7 @@ namespace Selmerel.Licensing
                 License.Tier = licenseKey.Tier;
                 BuildDictionary(licenseKey);
 
-                if (IsSettingsEnabled(LicenseFileSetting.Timed))
+                if (IsSettingsEnabled(LicenseFileSetting.IsTimeLimit))
                 {
                     if (startDate == DateTime.MaxValue)
                         License.ExpirationDate = DateTime.Now.AddDays(licenseKey.ExpirationTimedDays);
@@ -119,7 +132,7 @@ namespace Selmerel.Licensing
             string restOfKey = keyNoDash.Substring(keyNoDash.Length - LicenseKeyNetCore.KEY_LENGTH);
 
             // verify prefix
-            if (JaldaLinContext.LicenseManager.GetPackageList().Where(p => p.PackagePrefix == prefixOfKey).FirstOrDefault() == null)
+            if (JaldaLinContext.Client.LicenseManager.GetPackageList().Where(p => p.PackagePrefix == prefixOfKey).FirstOrDefault() == null)
                 return false;
 
             // Verify valid characters, Part 2

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.DataContracts.Licensing;
 using Selmerel.Packaging;
+using Selmerel.Packaging.PriceMatrixPackages;
 
 namespace Selmerel.Licensing
 {
@@ -13,7 +15,18 @@ namespace Selmerel.Licensing
     /// </summary>
     public class LicenseManagerBeta : ILicenseManager 
     {
+        public bool IsLicenseManagerSet => true;
+
         public string SerialNumber => "";
+
+        public bool AllowClientPreview { get; set; }
+
+        public bool SingleJobServer => false;
+
+        /// <summary>
+        /// No AI token limit: 0 means unlimited.
+        /// </summary>
+        public long AiTokenLimitPerMonth => 0;
 
         public bool AllowBetaFeatures => true;
 
@@ -62,7 +75,7 @@ namespace Selmerel.Licensing
         {
             ExpirationDate = ExpirationDate, 
             LicenseFileVersion = LicenseFileVersion,
-            PackageName = JaldaLinContext.LicenseManager.CurrentPackage.PackageName,
+            PackageName = JaldaLinContext.Client.LicenseManager.CurrentPackage.PackageName,
             IsActivated = IsActivated, 
             CPULimit = int.MaxValue
         };
@@ -152,7 +165,7 @@ namespace Selmerel.Licensing
 
         public bool StateChanged => false;
 
-        private LicenseStatus _Status = LicenseStatus.Active;
+        private LicenseStatus _Status = LicenseStatus.Unrestricted;
         public LicenseStatus Status => _Status;
 
         /// <summary>
@@ -184,7 +197,7 @@ namespace Selmerel.Licensing
 
         private IPackage GetPackage()
         {
-            return new PackageFactory(JaldaLinContext.LicenseManager).GetPackage();
+            return new PackageFactory(JaldaLinContext.Client.LicenseManager).GetPackage();
         }
 
         private bool _IsInitialized;
@@ -237,6 +250,15 @@ namespace Selmerel.Licensing
             _IsInitialized = true;
         }
 
+        /// <summary>
+        /// The persister is not used. The state depends only on the clock and ExpirationDate.
+        /// </summary>
+        public void Initialize(string productName, string version, ILicensePersister licensePersister)
+        {
+            ValidateLicense();
+            _IsInitialized = true;
+        }
+
         public void InitializeClientLicense(License license, string licenseActivationTrackerFileClientPath = null)
         {
             _IsInitialized = true;
@@ -249,6 +271,16 @@ namespace Selmerel.Licensing
             // Case-insensitive lookup. Beta.Features starts empty, so this returns false unless
             // something adds entries to it.
             return Beta.Features.Contains(featureName, JaldaLinContext.CaseInsensitiveComparer);
+        }
+
+        public bool HasCustomFeatures()
+        {
+            return Beta.Features.Count > 0;
+        }
+
+        public bool IsSoftExpired()
+        {
+            return false;
         }
 
         public bool ReShowRegistration()
@@ -269,7 +301,7 @@ namespace Selmerel.Licensing
         {
             PackageName = packageName;
             CurrentPackage = new PackageFactory(this).GetPackageByName(packageName);
-            JaldaLinContext.LicenseManager.PackageName = CurrentPackage.PackageName;
+            JaldaLinContext.Client.LicenseManager.PackageName = CurrentPackage.PackageName;
         }
 
         public bool SetKey(string key)
@@ -307,7 +339,7 @@ namespace Selmerel.Licensing
         {
             _IsTrial = true;
             _IsActivated = false;
-            _Status = LicenseStatus.Trial;
+            _Status = LicenseStatus.RestrictedTrial;
             PackageName = "Standard";
         }
 
@@ -315,7 +347,7 @@ namespace Selmerel.Licensing
         {
             _IsTrial = false;
             _IsActivated = true;
-            _Status = LicenseStatus.Active;
+            _Status = LicenseStatus.Unrestricted;
             PackageName = "Enterprise Beta";
         }
 

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.DataContracts.Licensing;
+using Selmerel.Licensing.NetCore;
 using Selmerel.Packaging;
+using Selmerel.Packaging.PriceMatrixPackages;
 using Selmerel.Sdk;
 
 namespace Selmerel.Licensing
@@ -24,10 +27,35 @@ namespace Selmerel.Licensing
 
         private bool _AllowLicensePicker;
         private bool _OverrideSystemTime;
+        private readonly string _Name;
+
+        public LicenseManagerNetCore()
+        {
+        }
+
+        /// <summary>
+        /// A manager for the named server; when its licence is kept in the tenant database, the
+        /// activation tracker is kept on the tenant row of that name.
+        /// </summary>
+        public LicenseManagerNetCore(string name)
+        {
+            _Name = name;
+        }
+
+        public bool IsLicenseManagerSet => true;
+
+        public bool AllowClientPreview { get; set; }
+
+        public bool SingleJobServer { get; set; }
+
+        /// <summary>
+        /// The licence carries no AI token limit, so this is 0, which means unlimited.
+        /// </summary>
+        public long AiTokenLimitPerMonth => 0;
 
         public string SerialNumber => _LicenseFile.License.Key;
 
-        public bool AllowBetaFeatures => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.Beta);
+        public bool AllowBetaFeatures => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.AllowBetaFeatures);
 
         /// <summary>
         /// The package picker default decides only when picking is allowed; otherwise embedded
@@ -84,7 +112,7 @@ namespace Selmerel.Licensing
 
                 // Expired, expiring, trial and production flags are set independently, so an
                 // expired license can still be reported as a trial or as production.
-                if (Status == LicenseStatus.SoftwareIsExpired)
+                if (Status == LicenseStatus.Expired)
                 {
                     result.IsExpired = true;
                 }
@@ -96,11 +124,11 @@ namespace Selmerel.Licensing
                 else if (IsTrial)
                 {
                     result.IsTrial = true;
-                    if (Status == LicenseStatus.Storage)
+                    if (Status == LicenseStatus.UnrestrictedTrial)
                     {
                         result.IsFullTrial = true;
                     }
-                    else if (Status == LicenseStatus.ProductTrial)
+                    else if (Status == LicenseStatus.RestrictedTrial)
                     {
                         // A product trial caps both records and transfers at 300.
                         result.RecordCountLimit = MaxNumberOfRecordsAllowed;
@@ -159,19 +187,19 @@ namespace Selmerel.Licensing
 
         public bool IsActivated => _LicenseFile.License.IsActivated;
 
-        public bool IsDevModeEnabled => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.DevMode);
+        public bool IsDevModeEnabled => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsDevModeEnabled);
 
         public bool IsLegacyLicense => false;
 
-        public bool IsNonProduction => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.NonProduction);
+        public bool IsNonProduction => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsNonProduction);
 
-        public bool IsOem => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.Oem);
+        public bool IsOem => _LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsOem);
 
         /// <summary>
-        /// Storage status counts as a full trial; it is set for licenses with the standard package
+        /// The unrestricted trial status counts as a full trial; it is set for licenses with the standard package
         /// setting.
         /// </summary>
-        public bool IsTrial => Status == LicenseStatus.ProductTrial || Status == LicenseStatus.Storage;
+        public bool IsTrial => Status == LicenseStatus.RestrictedTrial || Status == LicenseStatus.UnrestrictedTrial;
 
         public int LicenseFileVersion => 0;
 
@@ -181,7 +209,7 @@ namespace Selmerel.Licensing
         {
             get
             {
-                if (Status == LicenseStatus.ProductTrial)
+                if (Status == LicenseStatus.RestrictedTrial)
                 {
                     return 300;
                 }
@@ -209,19 +237,19 @@ namespace Selmerel.Licensing
                 string result;
                 switch (_LicenseFile.License.Tier)
                 {
-                    case LicenseTier.Student:
+                    case LicConstants.CStudent:
                         result = "Student";
                         break;
-                    case LicenseTier.Starter:
+                    case LicConstants.CStarter:
                         result = "Starter";
                         break;
-                    case LicenseTier.Standard:
+                    case LicConstants.CStandard:
                         result = "Standard";
                         break;
-                    case LicenseTier.Premium:
+                    case LicConstants.CPremium:
                         result = "Premium";
                         break;
-                    case LicenseTier.Enterprise:
+                    case LicConstants.LorlaVia:
                         result = "Enterprise";
                         break;
                     // Any tier value not listed is treated as Enterprise, which gets the unlimited
@@ -305,7 +333,7 @@ namespace Selmerel.Licensing
 
         public bool StateChanged => false;
 
-        public LicenseStatus Status { get; private set; } = LicenseStatus.Unknown;
+        public LicenseStatus Status { get; private set; } = LicenseStatus.NotChecked;
 
         public bool OverrideSystemTime
         {
@@ -382,7 +410,7 @@ namespace Selmerel.Licensing
             }
             else
             {
-                var packageResult = new PackageFactory(JaldaLinContext.LicenseManager).GetPackage();
+                var packageResult = new PackageFactory(JaldaLinContext.Client.LicenseManager).GetPackage();
                 return packageResult;
             }
         }
@@ -411,7 +439,7 @@ namespace Selmerel.Licensing
 
                 // Licenses activated by offline code, or with a read-only serial, were never
                 // activated online, so they are released locally.
-                if (!string.IsNullOrEmpty(_LicenseFile.License.ActivationCode) || (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.LicenseSerialNumberReadOnly)) )
+                if (!string.IsNullOrEmpty(_LicenseFile.License.ActivationCode) || (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsOfflineKey)) )
                 {
                     _LicenseFile.ClearKey();
                     return true;
@@ -453,7 +481,7 @@ namespace Selmerel.Licensing
         public bool ActivateLicense(string activationCode)
         {
             // if serial number is read only, simply activate the license
-            if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.LicenseSerialNumberReadOnly))
+            if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsOfflineKey))
             {
                 _LicenseFile.ActivateKey();
                 _LicenseFile.Save();
@@ -481,7 +509,7 @@ namespace Selmerel.Licensing
                     // The file is saved before the status is set to activated, so a failed save
                     // leaves the status unchanged.
                     _LicenseFile.Save();
-                    Status = LicenseStatus.Activated;
+                    Status = LicenseStatus.Unrestricted;
                 }
                 else
                 {
@@ -525,7 +553,7 @@ namespace Selmerel.Licensing
         {
             // Offline-activated and read-only licenses are not checked against the server and
             // always count as extended.
-            if (!string.IsNullOrEmpty(_LicenseFile.License.ActivationCode) || (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.LicenseSerialNumberReadOnly)))
+            if (!string.IsNullOrEmpty(_LicenseFile.License.ActivationCode) || (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsOfflineKey)))
                 return true;
 
             try
@@ -604,18 +632,7 @@ namespace Selmerel.Licensing
                 _LicenseFile.Load(licenseFilePath);
                 _LicenseActivationTracker.Load(licenseActivationTrackerFilePath);
 
-                // import the serial.txt only if there is no license
-                if (string.IsNullOrEmpty(SerialNumber))
-                {
-                    // A serial in serial.txt is registered and activated online only when the
-                    // loaded license has no key.
-                    StoreSerialNumberFromFile();
-                    if (!string.IsNullOrEmpty(SerialNumberFromFile))
-                    {
-                        Register(new LicenseKeyRegistrationModel { Key = SerialNumberFromFile, Organization = "", User = "" });
-                        ActivateLicense(string.Empty);
-                    }
-                }
+                ImportSerialNumberFromFile();
             }
             catch (Exception)
             {
@@ -624,6 +641,49 @@ namespace Selmerel.Licensing
 
             // Runs even if the load failed, so a status and package are always set.
             ValidateLicense();
+        }
+
+        /// <summary>
+        /// Loads the licence through the persister, which creates and saves a trial licence when it
+        /// holds none; later saves of the licence go back through the same persister.
+        /// </summary>
+        public void Initialize(string productName, string version, ILicensePersister licensePersister)
+        {
+            _LicenseFile = new LicenseFile { Persister = licensePersister };
+            _LicenseActivationTracker = licensePersister is LicensePersisterDatabase
+                ? new DbLicenseActivationTracker(_Name)
+                : new FileLicenseActivationTracker();
+            try
+            {
+                licensePersister.Load();
+                _LicenseFile.License = licensePersister.License;
+                _LicenseActivationTracker.Load();
+                ImportSerialNumberFromFile();
+            }
+            catch (Exception)
+            {
+
+            }
+
+            // Runs even if the load failed, so a status and package are always set.
+            ValidateLicense();
+            IsInitialized = true;
+        }
+
+        private void ImportSerialNumberFromFile()
+        {
+            // import the serial.txt only if there is no license
+            if (string.IsNullOrEmpty(SerialNumber))
+            {
+                // A serial in serial.txt is registered and activated online only when the
+                // loaded license has no key.
+                StoreSerialNumberFromFile();
+                if (!string.IsNullOrEmpty(SerialNumberFromFile))
+                {
+                    Register(new LicenseKeyRegistrationModel { Key = SerialNumberFromFile, Organization = "", User = "" });
+                    ActivateLicense(string.Empty);
+                }
+            }
         }
 
         private void StoreSerialNumberFromFile()
@@ -817,6 +877,23 @@ namespace Selmerel.Licensing
             return _LicenseFile.IsFeatureEnabled(featureName);
         }
 
+        /// <summary>
+        /// True when the licence holds a feature list, which only a key sets.
+        /// </summary>
+        public bool HasCustomFeatures()
+        {
+            return _LicenseFile.License.Features.Count > 0;
+        }
+
+        /// <summary>
+        /// This licence has no period after its expiration date: once that date passes it is
+        /// expired outright (see IsExpired), never soft-expired.
+        /// </summary>
+        public bool IsSoftExpired()
+        {
+            return false;
+        }
+
         public void SetNewUsageId(string newUsageId)
         {
             // do nothing
@@ -836,42 +913,42 @@ namespace Selmerel.Licensing
             // or the time override is in use.
             if (JaldaLinContext.IsDebug && !JaldaLinContext.IsTestLicense && !OverrideSystemTime)
             {
-                Status = LicenseStatus.Activated;
+                Status = LicenseStatus.Unrestricted;
                 PackageName = "Experimental";
             }
-            else if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.PackageStandard) && !IsExpired())  // package standard
+            else if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsTrial) && !IsExpired())  // package standard
             {
-                Status = LicenseStatus.Storage;
+                Status = LicenseStatus.UnrestrictedTrial;
                 var packageList = GetPackageList().ToList();
                 // PackageIndex selects from the fixed list in GetPackageList, so that list's order
                 // must not change; an index outside it throws.
                 PackageName = packageList[_LicenseFile.License.PackageIndex].PackageName;
             }
-            else if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.PackagePremium) && !IsExpired())  // package premium
+            else if (_LicenseFile.IsSettingsEnabled(LicenseFileSetting.IsRestrictedTrial) && !IsExpired())  // package premium
             {
-                Status = LicenseStatus.ProductTrial;
+                Status = LicenseStatus.RestrictedTrial;
                 var packageList = GetPackageList().ToList();
                 PackageName = packageList[_LicenseFile.License.PackageIndex].PackageName;
             }
             else if (_LicenseFile.License.TrialPeriod != DateTime.MinValue && _LicenseFile.License.TrialPeriod >= Now)
             {
-                Status = LicenseStatus.ProductTrial;
+                Status = LicenseStatus.RestrictedTrial;
                 PackageName = "Trial";
             }
 
             else if (string.IsNullOrEmpty(SerialNumber))
             {
-                Status = LicenseStatus.Unlicensed;
+                Status = LicenseStatus.Unregistered;
                 PackageName = "Unlicensed";
             }
             else if (IsExpired())
             {
-                Status = LicenseStatus.SoftwareIsExpired;
+                Status = LicenseStatus.Expired;
                 PackageName = "Unlicensed";
             }
             else
             {
-                Status = LicenseStatus.Activated;
+                Status = LicenseStatus.Unrestricted;
                 var packageList = GetPackageList().ToList();
                 PackageName = packageList[_LicenseFile.License.PackageIndex].PackageName;
             }
@@ -936,7 +1013,7 @@ namespace Selmerel.Licensing
                 _LicenseFile.License.TrialPeriod = DateTime.MinValue;
                 _LicenseFile.Save();
                 // This overrides the status ValidateLicense just set.
-                Status = LicenseStatus.Valid;
+                Status = LicenseStatus.Unrestricted;
 
                 _LicenseActivationTracker.AddKey(registration.Key, DateTime.Now);
                 _LicenseActivationTracker.Save();
@@ -958,7 +1035,7 @@ namespace Selmerel.Licensing
                 else
                 {
                     // When an old license is restored, its status is left as it was.
-                    Status = LicenseStatus.InvalidKey;
+                    Status = LicenseStatus.InvalidLicense;
                 }
 
                 throw new LicensingException(Localization.Localizable.Strings.InvalidKey);

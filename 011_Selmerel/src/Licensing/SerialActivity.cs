@@ -6,7 +6,7 @@ namespace Selmerel.Licensing
 	[PersistableTable]
 	public class SerialActivity : LicenseActivityBase
 	{
-		[PersistableColumn(ColumnFlags = PersistableColumnFlags.ReadOnly | PersistableColumnFlags.Identity)]
+		[PersistableColumn(ColumnFlags = PersistableColumnFlags.SystemGenerated)]
 		public long ActivityId { get; set; }
 
 		public string ActivityType { get; set; }

@@ -73,11 +73,11 @@ namespace Selmerel.Packaging
             if (licensedObj != null)
             {
                 // Check whether the connectors are licensed (ILicensedObject has source and dest connectors in one place)
-                if (!LicensedItems.AreConnectorsLicensed(licensedObj.GetSourceConnectors()))
+                if (!LicensedItems.AreConnectorsLicensed(licensedObj.SourceConnectors))
                 {
                     return false;
                 }
-                if (!LicensedItems.AreConnectorsLicensed(licensedObj.GetDestinationConnectors()))
+                if (!LicensedItems.AreConnectorsLicensed(licensedObj.DestinationConnectors))
                 {
                     return false;
                 }
@@ -438,7 +438,7 @@ namespace Selmerel.Packaging
         {
             // Every code is accepted except "WonkyServer", which is accepted only when the license
             // manager enables that feature.
-            return licenseCode != "WonkyServer" || JaldaLinContext.LicenseManager.IsFeatureEnabled("WonkyServer");
+            return licenseCode != "WonkyServer" || JaldaLinContext.Client.LicenseManager.IsFeatureEnabled("WonkyServer");
         }
 
         #endregion
@@ -564,8 +564,8 @@ namespace Selmerel.Packaging
             if (dObj != null)
             {
                 // Reads element 0 of each connector list. An empty list throws here.
-                if (dObj.GetSourceConnectors()[0].LicenseCode == "EdiLayout" ||
-                    dObj.GetDestinationConnectors()[0].LicenseCode == "EdiLayout")
+                if (dObj.SourceConnectors.ToList()[0].LicenseCode == "EdiLayout" ||
+                    dObj.DestinationConnectors.ToList()[0].LicenseCode == "EdiLayout")
                 {
                     return true;
                 }
@@ -652,8 +652,8 @@ namespace Selmerel.Packaging
             var dObj = obj as ILicensedObject;
             if (dObj != null)
             {
-                if (dObj.GetSourceConnectors()[0].LicenseCode == "CobolLayout" ||
-                    dObj.GetDestinationConnectors()[0].LicenseCode == "CobolLayout")
+                if (dObj.SourceConnectors.ToList()[0].LicenseCode == "CobolLayout" ||
+                    dObj.DestinationConnectors.ToList()[0].LicenseCode == "CobolLayout")
                 {
                     return true;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.Packaging.PriceMatrixPackages;
 
 namespace Selmerel.Packaging
 {

@@ -52,6 +52,38 @@ namespace Selmerel.Packaging
         }
 
         /// <summary>
+        /// The same check for a key entered under a licence manager; the manager is not needed to
+        /// find the prefix.
+        /// </summary>
+        public static bool IsLicenseAllowed(ILicenseManager licenseManager, string key, Product product, ProductType productType)
+        {
+            return IsLicenseAllowed(key, product, productType);
+        }
+
+        /// <summary>
+        /// The package of the manager's list whose prefix is what stands before the last 28
+        /// characters of the key (given without dashes); null when the key is shorter or no
+        /// package has that prefix.
+        /// </summary>
+        public static IPackage GetPackageFromKey(ILicenseManager licenseManager, string key)
+        {
+            if (key.Length < Selmerel.Licensing.LicenseKeyNetCore.KEY_LENGTH)
+                return null;
+
+            string prefix = key.Substring(0, key.Length - Selmerel.Licensing.LicenseKeyNetCore.KEY_LENGTH);
+            return licenseManager.GetPackageList().FirstOrDefault(p => p.PackagePrefix == prefix);
+        }
+
+        /// <summary>
+        /// True when the licence lets the client run its own embedded server; no licence manager
+        /// means not embedded.
+        /// </summary>
+        public static bool IsEmbeddedServer(this ILicenseManager licenseManager)
+        {
+            return licenseManager?.AllowEmbeddedServer == true;
+        }
+
+        /// <summary>
         /// Returns a new list on each call, so callers can change it without affecting other
         /// callers.
         /// </summary>

@@ -21,7 +21,7 @@ public class AiSessionInfoPersister(DatabaseInfo dbInfo) : DbPersisterWithParams
     public IEnumerable<AiSessionInfo> GetSessionsByAgent(string agentName)
     {
         var persister = new AiSessionInfoPersister(DbInfo);
-        using var connection = DbInfo.CreateAndOpenConnection(HostConnectionUsage.Separate);
+        using var connection = DbInfo.CreateAndOpenConnection(HostConnectionUsage.Other);
         var filter = new AiSessionInfoFilter { AgentName = agentName };
 
         return persister.Query(filter, connection);

@@ -27,7 +27,7 @@ namespace Selmerel.Oql
             foreach (ObjectPath path in pathList)
                 path.Validate(context, false);
 
-            foreach (var element in context.Filter.Elements)
+            foreach (FilterElement element in context.Filter.Elements)
             {
                 // The filter is written against the caller's alias. It is rewritten to the base
                 // object name so that it can be validated as an object path.
@@ -393,7 +393,7 @@ namespace Selmerel.Oql
 
         private ObjectPathNode ObjectNode
         {
-            get { return new ObjectPathNode(BaseObject.Name) { MemberType = MemberType.Object, Meta = BaseObject }; }
+            get { return new ObjectPathNode(BaseObject.Name) { MemberType = MemberType.Context, Meta = BaseObject }; }
         }
 
         /// <summary>
@@ -546,10 +546,10 @@ namespace Selmerel.Oql
                 for (int i = 0; i < e.Path.Nodes.Count; i++)
                 {
                     ObjectPathNode node = e.Path.Nodes[i];
-                    if (node.MemberType == MemberType.Relationship)
+                    if (node.MemberType == MemberType.Referenced)
                         e.Path.Nodes.SetName(i, node.Meta.Name);
                 }
-                e.Path.Validate(Context);
+                e.Path.Validate(Context, false);
                 e.PathString = e.Path.ToString();
             }
             return newFilter;
@@ -602,7 +602,7 @@ namespace Selmerel.Oql
         {
             for (int i = startAt; i < path.Count; i++)
             {
-                if (path[i].MemberType == MemberType.Collection)
+                if (path[i].MemberType == MemberType.Child)
                     return true;
             }
             return false;
@@ -626,7 +626,7 @@ namespace Selmerel.Oql
                         for (int i = 0; i < newPath.Nodes.Count; i++)
                         {
                             ObjectPathNode node = newPath.Nodes[i];
-                            if (node.MemberType == MemberType.Relationship)
+                            if (node.MemberType == MemberType.Referenced)
                                 newPath.Nodes.SetName(i, node.Meta.Name);
                         }
 
@@ -673,7 +673,7 @@ namespace Selmerel.Oql
                         orderBy.Nodes.AddRange(NodesToAdd);
                         ObjectPathNode node = new ObjectPathNode(element.Name)
                                                   {
-                                                      MemberType = MemberType.Field,
+                                                      MemberType = MemberType.Element,
                                                       Meta = BaseObject
                                                   };
                         orderBy.Nodes.Add(node);
@@ -741,7 +741,7 @@ namespace Selmerel.Oql
                         key.Nodes.AddRange(NodesToAdd);
                         ObjectPathNode element1 = new ObjectPathNode(element.Name)
                                                       {
-                                                          MemberType = MemberType.Field,
+                                                          MemberType = MemberType.Element,
                                                           Meta = baseObject
                                                       };
                         key.Nodes.Add(element1);

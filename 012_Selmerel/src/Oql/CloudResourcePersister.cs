@@ -20,7 +20,7 @@ public class CloudResourcePersister(DatabaseInfo dbInfo) : DbPersisterWithParams
     /// </summary>
     public int DeleteOrganizationResources(Guid orgId)
     {
-        using var connection = DbInfo.CreateAndOpenConnection(HostConnectionUsage.Separate);
+        using var connection = DbInfo.CreateAndOpenConnection(HostConnectionUsage.Other);
         var column = new SqlColumn("OrganizationId");
         var constant = new SqlConstant(orgId);
         var equalBinaryExp = new SqlBinaryOperator(column, constant);

@@ -14,9 +14,11 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
 {
     /// <summary>
     /// Builds SQL for T; when dbInfo is null the provider comes from the host's database info,
-    /// which must then be set or the provider stays null.
+    /// which must then be set or the provider stays null. allowIdentityKeyInsertion makes bulk
+    /// inserts keep the values of the system-generated column set on the objects.
     /// </summary>
-    public DbPersister2(DatabaseInfo dbInfo = null, bool addUpdateDtTmToWhere = true)
+    public DbPersister2(DatabaseInfo dbInfo = null, bool addUpdateDtTmToWhere = true,
+        bool allowIdentityKeyInsertion = false)
     {
         Provider = dbInfo == null ? JaldaLinContext.Host?.DbInfo.GetProvider() : dbInfo.GetProvider();
 
@@ -27,9 +29,12 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
             AddUpdateDtTmToWhereClause = addUpdateDtTmToWhere
         };
         DbInfo = dbInfo;
+        AllowIdentityKeyInsertion = allowIdentityKeyInsertion;
     }
 
     public DatabaseInfo DbInfo { get; set; }
+
+    public bool AllowIdentityKeyInsertion { get; set; }
 
     /// <summary>
     /// Falls back to the host's database info when none was given to the constructor.
@@ -40,7 +45,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
 
     #region IPersister members
 
-    protected IDbConnection CreateAndOpenConnection(HostConnectionUsage usage = HostConnectionUsage.Read)
+    protected virtual IDbConnection CreateAndOpenConnection(HostConnectionUsage usage = HostConnectionUsage.RepositoryRead)
     {
         // Repository persisters open through the host with the given usage; others use DbInfo,
         // which must be non-null here.
@@ -64,6 +69,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     /// </summary>
     public virtual int Save(T obj, IDbConnection connection, IDbTransaction transaction = null)
     {
+        PreprocessEntity(obj, connection, transaction);
         int result = RunSqlNonQuery(SqlDomBuilder.BuildInsertCodeDom, obj,
             connection,
             transaction);
@@ -80,6 +86,15 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     void IDbPersister2<T>.Insert(IEnumerable objs, IDbConnection connection, IDbTransaction transaction)
         => Insert((IEnumerable<T>)objs, connection, transaction);
 
+    /// <summary>
+    /// Saves each object in turn on the given connection and transaction.
+    /// </summary>
+    public void Insert(IEnumerable<T> objs, IDbConnection connection, IDbTransaction transaction = null)
+    {
+        foreach (var obj in objs)
+            Save(obj, connection, transaction);
+    }
+
     int IDbPersister2<T>.Update(object obj, IDbConnection connection, IDbTransaction transaction)
         => Update((T)obj, connection, transaction);
 
@@ -88,6 +103,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     /// </summary>
     public int Update(T obj, IDbConnection connection, IDbTransaction transaction = null)
     {
+        PreprocessEntity(obj, connection, transaction);
         int result = RunSqlNonQuery(SqlDomBuilder.BuildUpdateCodeDomWithKey, obj, connection, transaction);
 
         return result;
@@ -95,6 +111,15 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
 
     void IDbPersister2<T>.Update(IEnumerable objs, IDbConnection connection, IDbTransaction transaction)
         => Update((IEnumerable<T>)objs, connection, transaction);
+
+    /// <summary>
+    /// Updates each object in turn, by its key, on the given connection and transaction.
+    /// </summary>
+    public void Update(IEnumerable<T> objs, IDbConnection connection, IDbTransaction transaction = null)
+    {
+        foreach (var obj in objs)
+            Update(obj, connection, transaction);
+    }
 
     int IDbPersister2<T>.Update(object obj, IDbConnection connection, IDbTransaction transaction,
         SqlExpression whereClause) => Update((T)obj, connection, transaction, whereClause);
@@ -122,6 +147,16 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     public int Delete(string name, IDbConnection connection, IDbTransaction transaction = null)
         => RunSqlNonQuery(SqlDomBuilder.BuildDeleteCodeDomWithName(typeof(T), name), connection, transaction);
 
+    /// <summary>
+    /// Deletes every row that matches the where clause; returns the affected row count.
+    /// </summary>
+    public int Delete(SqlWhere whereClause, IDbConnection connection, IDbTransaction transaction = null)
+    {
+        var delete = SqlDomBuilder.BuildDeleteCodeDom(typeof(T));
+        delete.Where = whereClause;
+        return RunSqlNonQuery(delete, connection, transaction);
+    }
+
     public int DeleteWithKey(object keyValue, IDbConnection connection, IDbTransaction transaction = null)
     {
         var codeDom = SqlDomBuilder.BuildDeleteWithPrimryKeyValue(typeof(T), keyValue);
@@ -138,6 +173,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     public int Upsert(T obj, IDbConnection connection, IDbTransaction transaction = null)
 
     {
+        PreprocessEntity(obj, connection, transaction);
         int result = RunSqlNonQuery(SqlDomBuilder.BuildUpsertCodeDom, obj,
             connection,
             transaction);
@@ -214,7 +250,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     T IDbPersister2<T>.InsertAndLoad(object obj, IDbConnection connection, IDbTransaction transaction)
         => InsertAndLoad((T)obj, connection, transaction);
 
-    public T InsertAndLoad(T obj, IDbConnection connection, IDbTransaction transaction)
+    public T InsertAndLoad(T obj, IDbConnection connection, IDbTransaction transaction = null)
     {
         var dom = SqlDomBuilder.BuildInsertAndOutputCodeDom(obj);
         return LoadFirst(dom, connection, transaction);
@@ -309,7 +345,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     /// Materialises the lazy query into a list so the reader and command are disposed before
     /// returning.
     /// </summary>
-    private IEnumerable<T> RunQuery(SqlQuery queryDom, IDbConnection connection, IDbTransaction transaction,
+    protected IEnumerable<T> RunQuery(SqlQuery queryDom, IDbConnection connection, IDbTransaction transaction = null,
         int startAt = 0, int maxItems = 0)
     {
         var returnVal = new List<T>();
@@ -334,6 +370,66 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         return RunQuery(queryDom, connection, transaction);
     }
 
+    /// <summary>
+    /// Every row of the table.
+    /// </summary>
+    public virtual IEnumerable<T> FetchAll(IDbConnection connection, IDbTransaction transaction = null)
+        => Query((SqlExpression)null, connection, transaction);
+
+    /// <summary>
+    /// Rows whose last-update column is at or after the given time and, when T has an IsActive
+    /// column, whose IsActive equals shouldBeActive. A type without a last-update column gives all
+    /// its rows of that activity.
+    /// </summary>
+    public virtual IEnumerable<T> GetNewItems(DateTime after, IDbConnection connection, bool shouldBeActive = true,
+        IDbTransaction transaction = null)
+    {
+        using var command = Provider.CreateCommand();
+        var query = SqlDomBuilder.BuildNewItemsQueryWithParams(typeof(T), command);
+        command.CommandText = SqlDomBuilder.GenerateSqlText(query);
+        command.Connection = connection;
+        command.Transaction = transaction;
+
+        var index = 0;
+        if (SqlDomBuilder.GetUpdateDtTm(typeof(T)) != null)
+            Provider.SetParameterValue(command, index++, after);
+        if (SqlDomBuilder.GetIsActive(typeof(T)) != null)
+            Provider.SetParameterValue(command, index, shouldBeActive);
+
+        return RunSqlQuery(command).ToList();
+    }
+
+    /// <summary>
+    /// The ids, of those given, that have no row in the table (in the given schema, when one is
+    /// named). With includeDeactivated an id whose row has IsActive false counts as deleted too.
+    /// </summary>
+    public virtual IEnumerable<long> GetDeletedItems(IEnumerable<long> ids, IDbConnection connection,
+        bool includeDeactivated = true, string schema = null, IDbTransaction transaction = null)
+    {
+        var type = typeof(T);
+        var key = SqlDomBuilder.GetColumns(type).First(SqlDomBuilder.IsPrimaryKey);
+        var isActive = includeDeactivated ? SqlDomBuilder.GetIsActive(type) : null;
+
+        var query = SqlDomBuilder.BuildQueryCodeDom(type, false, schema);
+        query.Select.SelectItems.Clear();
+        query.Select.SelectItems.Add(new SqlSelectItemColumn { Column = SqlDomBuilder.GetColumn(key) });
+        if (isActive != null)
+            query.Select.SelectItems.Add(new SqlSelectItemColumn { Column = SqlDomBuilder.GetColumn(isActive) });
+
+        var present = new HashSet<long>();
+        using (var command = Provider.CreateCommand(SqlDomBuilder.GenerateSqlText(query), connection, transaction))
+        using (var reader = Provider.ExecuteReader(command))
+        {
+            while (reader.Read())
+            {
+                if (isActive == null || Convert.ToBoolean(reader[1]))
+                    present.Add(Convert.ToInt64(reader[0]));
+            }
+        }
+
+        return ids.Where(id => !present.Contains(id)).ToList();
+    }
+
     public void LoadFileToDb(object primaryKeyValue, string columnName, string filePath, IDbConnection connection,
         IDbTransaction transaction = null)
     {
@@ -349,7 +445,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         var primaryKeyCondition = SqlDomBuilder.BuildPrimaryKeyConditionCodeDom(typeof(T), primaryKeyValue);
         string query = ActiveDbInfo.CreateSqlCodeGenerator(primaryKeyCondition).GenerateSql();
 
-        var imgPersister = new ImagePersisterBase(connection, transaction);
+        var imgPersister = new ImagePersisterBase(ActiveDbInfo, connection, transaction);
         imgPersister.WriteImage(query, table.FullName, reader, columnName);
     }
 
@@ -367,7 +463,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         var table = SqlDomBuilder.GetTableInfo(typeof(T));
 
         string query = GetPrimaryKeyWhere(primaryKeyValue);
-        var imgPersister = new ImagePersisterBase(connection, transaction);
+        var imgPersister = new ImagePersisterBase(ActiveDbInfo, connection, transaction);
         imgPersister.ReadImage(query, table.FullName, writer, columnName);
     }
 
@@ -397,30 +493,33 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         return RunSqlNonQuery(queryDom, connection, transaction);
     }
 
-    protected int RunSqlNonQuery(SqlBase codeDom, IDbConnection connection, IDbTransaction transaction)
+    public int RunSqlNonQuery(SqlBase codeDom, IDbConnection connection, IDbTransaction transaction = null)
     {
         string code = SqlDomBuilder.GenerateSqlText(codeDom);
         return RunSqlNonQuery(code, connection, transaction);
     }
 
-    public int RunSqlNonQuery(string sql, IDbConnection connection, IDbTransaction transaction)
+    public int RunSqlNonQuery(string sql, IDbConnection connection, IDbTransaction transaction = null)
         => Provider.ExecuteNonQuery(sql, connection, transaction);
+
+    public object RunSqlScalar(string sql, IDbConnection connection, IDbTransaction transaction)
+        => Provider.ExecuteScalar(sql, connection, transaction);
 
     /// <summary>
     /// Only types with a system-generated field are updated. The key is read back as long on the
     /// same connection and transaction, so this must run right after the insert.
     /// </summary>
-    private void SetSystemGeneratedKey(T obj, IDbConnection connection, IDbTransaction transaction)
+    protected void SetSystemGeneratedKey(T obj, IDbConnection connection, IDbTransaction transaction)
     {
         var sysGeneratedField = SqlDomBuilder.GetSystemGeneratedField(obj.GetType());
         if (sysGeneratedField == null)
             return;
 
-        long systemGeneratedKey = Provider.GetSystemGeneratedKey(connection, transaction);
+        long? systemGeneratedKey = Provider.GetSystemGeneratedKey(connection, transaction);
         sysGeneratedField.SetValue(obj, systemGeneratedKey, null);
     }
 
-    private IEnumerable<T> RunSqlQuery(SqlBase queryDom, IDbConnection connection, IDbTransaction transaction,
+    public IEnumerable<T> RunSqlQuery(SqlBase queryDom, IDbConnection connection, IDbTransaction transaction,
         bool forList = false, int startAt = 0, int maxCount = 0)
     {
         string queryText = SqlDomBuilder.GenerateSqlText(queryDom);
@@ -433,11 +532,29 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     }
 
     /// <summary>
+    /// Called with each object before it is inserted, updated or upserted, e.g. to fill computed
+    /// columns.
+    /// </summary>
+    protected virtual void PreprocessEntity(T entity, IDbConnection connection, IDbTransaction transaction)
+    {
+    }
+
+    /// <summary>
+    /// Called with each batch before a bulk insert writes it.
+    /// </summary>
+    protected virtual void PreprocessEntities(IReadOnlyList<T> entities, IDbConnection connection,
+        IDbTransaction transaction)
+    {
+    }
+
+    public Type GetTableType() => typeof(T);
+
+    /// <summary>
     /// An iterator: the command is created only when enumeration starts and disposed when it ends
     /// or is abandoned.
     /// </summary>
-    private IEnumerable<T> RunSqlQuery(string query, IDbConnection connection, IDbTransaction transaction,
-        bool forList, int startAt = 0, int maxCount = 0)
+    protected IEnumerable<T> RunSqlQuery(string query, IDbConnection connection, IDbTransaction transaction,
+        bool forList = false, int startAt = 0, int maxCount = 0)
     {
         using var command = Provider.CreateCommand(query, connection, transaction);
 
@@ -472,11 +589,17 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     private T BuildObject(IDataReader reader, bool forList)
     {
         var objType = typeof(T);
-        var obj = (T)Activator.CreateInstance(objType);
+        return GetObject(reader, objType, SqlDomBuilder.GetColumns(objType, forList).ToList());
+    }
 
-        var columns = SqlDomBuilder.GetColumns(objType, forList);
+    /// <summary>
+    /// Makes one object of the type from the current row, setting each of the given columns.
+    /// </summary>
+    protected virtual T GetObject(IDataReader reader, Type type, List<PropertyInfo> columnInfos)
+    {
+        var obj = (T)Activator.CreateInstance(type);
 
-        foreach (var column in columns)
+        foreach (var column in columnInfos)
         {
             SetValue(obj, reader, column);
         }

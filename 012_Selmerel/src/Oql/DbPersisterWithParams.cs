@@ -123,7 +123,7 @@ namespace Selmerel.Oql
             }
         }
 
-        private  long GetSystemGeneratedId(IDbConnection connection, IDbTransaction transaction)
+        private  long? GetSystemGeneratedId(IDbConnection connection, IDbTransaction transaction)
         {
             // Providers without generated-key support fall back to reading the sequence named by
             // the mapping.

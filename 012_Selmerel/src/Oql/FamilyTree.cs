@@ -89,7 +89,7 @@ namespace Selmerel.Oql
 			int max = 0;
 			foreach (FamilyTree ft in Relatives)
 			{
-				if (ft.MemberType == MemberType.ParentObject)
+				if (ft.MemberType == MemberType.Referenced)
 				{
 					max = Math.Max(ft.GetLevels(), max);
 				}
@@ -105,7 +105,7 @@ namespace Selmerel.Oql
 		{
 			if (this.MemberType == MemberType.Element)
 				return Previous.GetTableInfo(level);
-			else if (this.MemberType == MemberType.Root || this.MemberType == MemberType.ChildObject)
+			else if (this.MemberType == MemberType.Context || this.MemberType == MemberType.Child)
 				return new TableInfo(TableName, this.Schema);
 			if (this.Previous != null)
 				return new TableInfo(this.Relationship.ParentTableName, this.Relationship.ParentSchema ?? this.Schema);
@@ -116,7 +116,7 @@ namespace Selmerel.Oql
 		{
 			if (this.MemberType == MemberType.Element)
 				return Previous.GetTable(level);
-			else if (this.MemberType == MemberType.Root || this.MemberType == MemberType.ChildObject)
+			else if (this.MemberType == MemberType.Context || this.MemberType == MemberType.Child)
 				return TableName;
 			if (this.Previous != null)
 				return this.Relationship.ParentTableName;
@@ -158,42 +158,42 @@ namespace Selmerel.Oql
 		}
 		public string GetChildTable(int level)
 		{
-			if (this.MemberType == MemberType.ChildObject)
+			if (this.MemberType == MemberType.Child)
 				return GetTable(level);
 			else
 				return Previous.GetTable(level);
 		}
 		public TableInfo GetChildTableInfo(int level)
 		{
-			if (this.MemberType == MemberType.ChildObject)
+			if (this.MemberType == MemberType.Child)
 				return GetTableInfo(level);
 			else
 				return Previous.GetTableInfo(level);
 		}
 		public string GetChildAlias(int level)
 		{
-			if (this.MemberType == MemberType.ChildObject)
+			if (this.MemberType == MemberType.Child)
 				return GetTableAlias(level);
 			else
 				return Previous.GetTableAlias(level);
 		}
 		public string GetParentTable(int level)
 		{
-			if (this.MemberType == MemberType.ParentObject)
+			if (this.MemberType == MemberType.Referenced)
 				return GetTable(level);
 			else
 				return Previous.GetTable(level);
 		}
 		public TableInfo GetParentTableInfo(int level)
 		{
-			if (this.MemberType == MemberType.ParentObject)
+			if (this.MemberType == MemberType.Referenced)
 				return GetTableInfo(level);
 			else
 				return Previous.GetTableInfo(level);
 		}
 		public string GetParentAlias(int level)
 		{
-			if (this.MemberType == MemberType.ParentObject)
+			if (this.MemberType == MemberType.Referenced)
 				return GetTableAlias(level);
 			else
 				return Previous.GetTableAlias(level);
@@ -342,7 +342,7 @@ namespace Selmerel.Oql
 			// relationship must be an element of the owning node so the join can be built. Any
 			// that are missing are added with OutputSequence -1, which keeps them out of the
 			// output.
-			if (this.MemberType == MemberType.ParentObject && this.Level >= 2)
+			if (this.MemberType == MemberType.Referenced && this.Level >= 2)
 			{
 				foreach (IDbRelationshipField f in this.Relationship.Fields)
 				{
@@ -456,7 +456,7 @@ namespace Selmerel.Oql
 		public string GetChildColumn(int level, int index)
 		{
 			FamilyTree relations = null;
-			if (this.MemberType == MemberType.ChildObject)
+			if (this.MemberType == MemberType.Child)
 				relations = this;
 			else
 				relations = this.Previous;
@@ -470,7 +470,7 @@ namespace Selmerel.Oql
 		public string GetParentColumn(int level, int index)
 		{
 			FamilyTree relations = null;
-			if (this.MemberType == MemberType.ParentObject)
+			if (this.MemberType == MemberType.Referenced)
 				relations = this;
 			else
 				relations = this.Previous;
@@ -485,7 +485,7 @@ namespace Selmerel.Oql
 		{
 			if (this.MemberType == MemberType.Element)
 				return Previous.GetObjectName();
-			if (this.MemberType == MemberType.ParentObject)
+			if (this.MemberType == MemberType.Referenced)
 				return this.Relationship.ParentObjectName;
 			else
 				return this.Name;

@@ -94,5 +94,23 @@ namespace Selmerel.Oql
         /// Reports whether the record has changed after the given timestamp.
         /// </summary>
         bool IsModifiedSince(object primaryKey, DateTime updateDtTm, IDbConnection connection, IDbTransaction transaction = null);
+
+        /// <summary>
+        /// Records changed at or after the given time whose active flag equals shouldBeActive.
+        /// </summary>
+        IEnumerable<T> GetNewItems(DateTime after, IDbConnection connection, bool shouldBeActive = true,
+            IDbTransaction transaction = null);
+
+        /// <summary>
+        /// The ids, of those given, whose records no longer exist; with includeDeactivated, ids of
+        /// deactivated records as well.
+        /// </summary>
+        IEnumerable<long> GetDeletedItems(IEnumerable<long> ids, IDbConnection connection,
+            bool includeDeactivated = true, string schema = null, IDbTransaction transaction = null);
+
+        /// <summary>
+        /// The record type this persister stores.
+        /// </summary>
+        Type GetTableType();
     }
 }

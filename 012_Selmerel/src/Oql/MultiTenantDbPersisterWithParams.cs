@@ -2,7 +2,7 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.Core.Helpers;
 using Selmerel.Core.Multitenancy;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Oql;
 
@@ -92,7 +92,7 @@ public class MultiTenantDbPersisterWithParams<T> : XmlDataAppliedBaseObjectDbPer
         lock (_locker)
         {
             using var command = SqlDomBuilder.BuildInsertCommandWithParams(typeof(T));
-            SqlDomBuilder.SetParameterValues(command, obj);
+            SqlDomBuilder.SetParameterValues(command, obj, true);
             command.Connection = connection;
             command.Transaction = transaction;
             var result = Provider.ExecuteNonQuery(command);
@@ -188,7 +188,7 @@ public class MultiTenantDbPersisterWithParams<T> : XmlDataAppliedBaseObjectDbPer
             }
             else
             {
-                sqlBuilder.ReplacePlaceholderWithTenantSubdomain(queryDom, DbInfos[0]);
+                sqlBuilder.ReplacePlaceholderWithTenantSubdomain(queryDom, DbInfos[0], null);
                 sql = Provider.CreateSqlCodeGenerator(queryDom, DbInfos[0]).GenerateSql();
             }
             return RunSqlNonQuery(sql, connection, transaction);
@@ -209,7 +209,7 @@ public class MultiTenantDbPersisterWithParams<T> : XmlDataAppliedBaseObjectDbPer
             }
             else
             {
-                sqlBuilder.ReplacePlaceholderWithTenantSubdomain(queryDom, DbInfos[0]);
+                sqlBuilder.ReplacePlaceholderWithTenantSubdomain(queryDom, DbInfos[0], null);
                 sql = Provider.CreateSqlCodeGenerator(queryDom, DbInfos[0]).GenerateSql();
             }
             return RunSqlNonQuery(sql, connection, transaction);

@@ -102,7 +102,7 @@ namespace Selmerel.Oql
             // Excel and Jet get the expression unchanged. Every other provider casts it through
             // style 101 (mm/dd/yyyy), which keeps only the date part, so a value with a time of
             // day compares as its midnight.
-            return oql.DatabaseType == DataProviderType.Excel || oql.DatabaseType == DataProviderType.Jet
+            return oql.DatabaseType == DataProviderType.Excel || oql.DatabaseType == DataProviderType.MSAccess
                 ? expression
                 : ""
                 + "CAST(CONVERT(char(10), "

@@ -246,11 +246,11 @@ namespace Selmerel.Oql
                 case "<":
                     return SqlBinaryOperatorType.LessThan;
                 case "<=":
-                    return SqlBinaryOperatorType.LessEqual;
+                    return SqlBinaryOperatorType.LessThanOrEqual;
                 case ">":
                     return SqlBinaryOperatorType.GreaterThan;
                 case ">=":
-                    return SqlBinaryOperatorType.GreaterEqual;
+                    return SqlBinaryOperatorType.GreaterThanEqual;
                 case "<>":
                 case "!=":
                     return SqlBinaryOperatorType.NotEqual;

@@ -27,7 +27,7 @@ namespace Selmerel.Oql
 
         public override OqlIdentifier Table { get; }
 
-        public IDbMetaObject Meta => Table.Path.Meta;
+        public IDbMetaObject Meta => (IDbMetaObject)Table.Path.Meta;
         public OqlValueList Values;
 
         /// <summary>

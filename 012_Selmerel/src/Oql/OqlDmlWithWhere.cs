@@ -68,7 +68,7 @@ namespace Selmerel.Oql
 
         public IEnumerable<IDataObject> GetRecords(DbConnection connection)
         {
-            var path = Table.Path.Meta;
+            var path = Meta;
             var elementsUpdated = ElementsUpdated;
             var keyIndexes = path.GetKeyFieldIndexes();
             // This writes into the cached ElementsUpdated array, so the key flags persist for

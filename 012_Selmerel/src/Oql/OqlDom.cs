@@ -149,7 +149,7 @@ namespace Selmerel.Oql
             Tree.Oql = this;
 
             Tree.Name = ObjectName;
-            Tree.MemberType = MemberType.Table;
+            Tree.MemberType = MemberType.Context;
             Tree.SetDBName();
         }
 

@@ -226,7 +226,7 @@ namespace Selmerel.Oql
                 // joins, where the FROM text presumably carries the WHERE. Otherwise it starts its
                 // own WHERE.
                 if (whereClause != string.Empty ||
-                    (oql.SQL.Joins.Count > 0 && oql.DatabaseType == DataProviderType.Access))
+                    (oql.SQL.Joins.Count > 0 && oql.DatabaseType == DataProviderType.MSAccess))
                 {
                     whereClause += "\nAND ";
                 }

@@ -159,8 +159,8 @@ namespace Selmerel.Oql
         {
             var timePeriod = new TimePeriodSql();
             var range = timePeriod.GetDateRange(TimePeriod, StartPeriod, NumberOfPeriods, IsFiscal);
-            var start = new SqlConstant {Value = range.Start, DataType = DataType.DateTime};
-            var end = new SqlConstant {Value = range.End, DataType = DataType.DateTime};
+            var start = new SqlConstant {Value = range.Start, DataType = Selmerel.Core.DataType.Date};
+            var end = new SqlConstant {Value = range.End, DataType = Selmerel.Core.DataType.Date};
             // Returns [start, end]. OqlDuring relies on this order.
             return new SqlConstant[] {start, end};
         }

@@ -81,10 +81,10 @@ namespace Selmerel.Oql
         public override object GetSqlDom(OqlDom oql)
         {
             // Every operator other than NOT is mapped to unary plus.
-            var operatorType = SqlUnaryOperatorType.sUPlus;
+            var operatorType = SqlUnaryOperatorType.Plus;
             if (this.Operator == OqlConstants.NOT)
             {
-                operatorType = SqlUnaryOperatorType.sUNot;
+                operatorType = SqlUnaryOperatorType.Not;
             }
 
             return new SqlUnaryOperator()

@@ -60,7 +60,7 @@ namespace Selmerel.Oql
 			var conditionPrefix = true;
 
 			// For Access with joins, the condition is prefixed with " AND " instead of "WHERE ".
-			if (oql.DatabaseType == DataProviderType.Access)
+			if (oql.DatabaseType == DataProviderType.MSAccess)
 			{
 				if (oql.SQL.Joins.Count > 0)
 				{

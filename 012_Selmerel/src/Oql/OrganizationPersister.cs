@@ -115,7 +115,7 @@ namespace Selmerel.Oql
         {
             using var connection = DbInfo.CreateAndOpenConnection();
             var persister = new CloudResourcePersister(DbInfo);
-            var filter = new CloudResourceFilter { OrganizationId = organizationId, ResourceType = CloudResourceType.Storage };
+            var filter = new CloudResourceFilter { OrganizationId = organizationId, ResourceType = CloudResourceType.CloudFileConnection };
 
             return persister.Query(filter, connection).FirstOrDefault();
         }

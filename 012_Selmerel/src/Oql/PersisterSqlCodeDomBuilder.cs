@@ -56,11 +56,11 @@ namespace Selmerel.Oql
         /// Builds the insert code DOM.
         /// </summary>
         /// <param name="obj">The obj.</param>
-        /// <param name="tableName">Name of the table.</param>
+        /// <param name="schema">Schema of the table; null keeps the schema of the database info.</param>
         /// <returns>SqlInsert.</returns>
-        public SqlInsert BuildInsertCodeDom(object obj, string tableName)
+        public SqlInsert BuildInsertCodeDom(object obj, string schema)
         {
-            var insert = new SqlInsert {Table = GetTable(obj.GetType(), tableName)};
+            var insert = new SqlInsert {Table = GetTable(obj.GetType(), schema: schema)};
 
             BuildDmlColumns(obj, insert.ColumnValues, true);
             return insert;
@@ -136,6 +136,28 @@ namespace Selmerel.Oql
             return command;
         }
 
+        /// <summary>
+        /// As <see cref="BuildInsertCommandWithParams(Type)"/>; with keepSystemGenerated the
+        /// system-generated column takes its value from one more parameter, the last of the
+        /// command, instead of from the database.
+        /// </summary>
+        public IDbCommand BuildInsertCommandWithParams(Type type, bool keepSystemGenerated)
+        {
+            var command = Provider.CreateCommand();
+            var insert = BuildInsertWithParams(type, command);
+            if (keepSystemGenerated && SystemGeneratedColumn != null)
+            {
+                var column = GetColumn(SystemGeneratedColumn);
+                // Providers without generated keys have a sequence value for this column already.
+                insert.ColumnValues.RemoveAll(item => item.Column?.Name == column.Name);
+                var parameter = new SqlCommandParameter(SystemGeneratedColumn);
+                AddParameterToCommand(command, parameter);
+                insert.ColumnValues.Add(new SqlColumnValue {Column = column, Value = parameter});
+            }
+            command.CommandText = GenerateSqlText(insert);
+            return command;
+        }
+
         public string GenerateSqlText(SqlBase query)
         {
             return DbInfo.CreateSqlCodeGenerator(query).GenerateSql();
@@ -152,6 +174,17 @@ namespace Selmerel.Oql
 
             BuildKeyWhere(update.Where, obj);
 
+            return update;
+        }
+
+        /// <summary>
+        /// Builds the update code DOM with key for the table in the given schema; a null schema
+        /// keeps the schema of the database info.
+        /// </summary>
+        public SqlUpdate BuildUpdateCodeDomWithKeyAndSchema(object obj, string schema)
+        {
+            var update = BuildUpdateCodeDomWithKey(obj);
+            SetSchema(update.Table, schema);
             return update;
         }
 
@@ -186,6 +219,17 @@ namespace Selmerel.Oql
 
             BuildKeyWhere(delete.Where, obj);
 
+            return delete;
+        }
+
+        /// <summary>
+        /// Builds the delete code DOM by the object's key for the table in the given schema; a
+        /// null schema keeps the schema of the database info.
+        /// </summary>
+        public SqlDelete BuildDeleteCodeDomWithSchema(object obj, string schema)
+        {
+            var delete = BuildDeleteCodeDom(obj);
+            SetSchema(delete.Table, schema);
             return delete;
         }
 
@@ -230,8 +274,17 @@ namespace Selmerel.Oql
         /// <returns>SqlBase.</returns>
         public SqlBase BuildUpsertCodeDom(object obj)
         {
-            var insert = BuildInsertCodeDom(obj);
-            var update = BuildUpdateCodeDomWithKey(obj);
+            return BuildUpsertCodeDom(obj, null);
+        }
+
+        /// <summary>
+        /// As <see cref="BuildUpsertCodeDom(object)"/>, for the table in the given schema; a null
+        /// schema keeps the schema of the database info.
+        /// </summary>
+        public SqlBase BuildUpsertCodeDom(object obj, string schema)
+        {
+            var insert = BuildInsertCodeDom(obj, schema);
+            var update = BuildUpdateCodeDomWithKeyAndSchema(obj, schema);
 
             var exists = new SqlExists()
             {
@@ -246,7 +299,7 @@ namespace Selmerel.Oql
                    },
                    From = new SqlFrom
                    {
-                       Table = GetTable(obj.GetType())
+                       Table = GetTable(obj.GetType(), schema: schema)
                    },
                    Where = new SqlWhere()
                }
@@ -457,6 +510,39 @@ namespace Selmerel.Oql
             return query;
         }
 
+        /// <summary>
+        /// As <see cref="BuildQueryCodeDom(Type, bool)"/>, for the table in the given schema; a
+        /// null schema keeps the schema of the database info.
+        /// </summary>
+        public SqlQuery BuildQueryCodeDom(Type type, bool forList, string schema)
+        {
+            var query = BuildQueryCodeDom(type, forList);
+            SetSchema(query.From.Table, schema);
+            return query;
+        }
+
+        /// <summary>
+        /// A select of the type's columns, less those whose column names are excluded, from the
+        /// named table under the given alias; the columns are qualified by the alias.
+        /// </summary>
+        public SqlQuery BuildSelectQueryDomWithTable(Type type, bool forList, string tableName,
+            IEnumerable<string> excludedColumns, string alias)
+        {
+            var table = GetTable(type, tableName);
+            table.Alias = alias;
+            var query = new SqlQuery
+            {
+                From = new SqlFrom {Table = table}
+            };
+
+            foreach (var info in GetColumns(type, forList).Where(info => !excludedColumns.Contains(GetColumn(info).Name)))
+            {
+                AddColumn(query.Select.SelectItems, info, alias);
+            }
+
+            return query;
+        }
+
         public SqlQuery BuildQueryCodeDomWithParams(Type type, IDbCommand command = null, bool forList = false)
         {
             SqlQuery query = BuildQueryCodeDom(type, forList);
@@ -498,7 +584,8 @@ namespace Selmerel.Oql
             AddCondition(where, command, info);
         }
 
-        private void AddCondition(SqlWhere where, IDbCommand command, PropertyInfo field)
+        private void AddCondition(SqlWhere where, IDbCommand command, PropertyInfo field,
+            SqlBinaryOperatorType oper = SqlBinaryOperatorType.Equal)
         {
             if (field == null)
                 return;
@@ -507,7 +594,8 @@ namespace Selmerel.Oql
             var condition = new SqlBinaryOperator
             {
                 Left = GetColumn(field),
-                Right = param
+                Right = param,
+                Operator = oper
             };
             where.AddExpression(condition);
 
@@ -515,6 +603,24 @@ namespace Selmerel.Oql
             {
                 AddParameterToCommand(command, param);
             }
+        }
+
+        /// <summary>
+        /// Query for the rows of the type changed at or after a time. The command gets one
+        /// parameter for the last-update column and, when the type has an IsActive column, a second
+        /// one for it; a type without a last-update column gets only the IsActive parameter.
+        /// </summary>
+        public SqlQuery BuildNewItemsQueryWithParams(Type type, IDbCommand command)
+        {
+            var query = BuildQueryCodeDom(type);
+            AddCondition(query.Where, command, GetUpdateDtTm(type), SqlBinaryOperatorType.GreaterThanEqual);
+            AddCondition(query.Where, command, GetIsActive(type));
+            return query;
+        }
+
+        public PropertyInfo GetIsActive(Type type)
+        {
+            return GetColumns(type).FirstOrDefault(info => info.Name == nameof(PersistableTableBase.IsActive));
         }
 
         public void BuildLastUpatedCheckWithParams(Type dataObjType, SqlWhere where, IDbCommand command)
@@ -572,6 +678,13 @@ namespace Selmerel.Oql
             return query;
         }
 
+        public SqlQuery BuildQueryDomWithPrimaryKeyValue(Type dataObjType, object pkValue, string schema)
+        {
+            var query = BuildQueryDomWithPrimaryKeyValue(dataObjType, pkValue);
+            SetSchema(query.From.Table, schema);
+            return query;
+        }
+
         public SqlQuery BuildQueryDomWithNameValue(Type dataObjType, string name, object value)
         {
             var condition = new SqlBinaryOperator
@@ -605,7 +718,7 @@ namespace Selmerel.Oql
             return GetColumns(type).FirstOrDefault(info => GetColumnAttribute(info).IsLastUpdateDtTm);
         }
 
-        public SqlQuery BuildQueryDomForCount(Type type, IPersistableFilter filter)
+        public SqlQuery BuildQueryDomForCount(Type type)
         {
             var query = new SqlQuery
             {
@@ -613,6 +726,12 @@ namespace Selmerel.Oql
             };
             var countFunction = new SqlFunction("Count", new SqlSnippetExpression("*"));
             query.Select.AddColumn(countFunction);
+            return query;
+        }
+
+        public SqlQuery BuildQueryDomForCount(Type type, IPersistableFilter filter)
+        {
+            var query = BuildQueryDomForCount(type);
 
             // add filter conditions for the fields in the filterObj
             foreach (var info in GetFilterColumns(filter.GetType()))
@@ -645,6 +764,17 @@ namespace Selmerel.Oql
             GetWhereClause(query, filterObj);
 
             AddOrderBy(query.From.Table as SqlTable, query.OrderBy, filterObj.OrderByList.ToArray());
+            return query;
+        }
+
+        /// <summary>
+        /// As <see cref="BuildQueryDomForFilter(Type, IPersistableFilter)"/>, for the table in the
+        /// given schema; a null schema keeps the schema of the database info.
+        /// </summary>
+        public SqlQuery BuildQueryDomForFilter(Type dataObjType, IPersistableFilter filterObj, string schema)
+        {
+            var query = BuildQueryDomForFilter(dataObjType, filterObj);
+            SetSchema(query.From.Table, schema);
             return query;
         }
 
@@ -744,13 +874,13 @@ namespace Selmerel.Oql
 
         private void AddDuringFilter(SqlQuery query, PropertyInfo info, DateRangeType rangeType, object filterObject)
         {
-            if (rangeType == DateRangeType.None)
+            if (rangeType == DateRangeType.All)
                 return;
 
             var csFilter = filterObject as ServerEventFilter;
 
             var dateRange = rangeType.GetDateFromTo();
-            if (rangeType == DateRangeType.Custom)
+            if (rangeType == DateRangeType.CustomRange)
             {
                 dateRange.From = (DateTime)csFilter?.FromDate;
                 dateRange.To = (DateTime)csFilter?.ToDate;
@@ -759,8 +889,8 @@ namespace Selmerel.Oql
             var between = new SqlBetween
             {
                 Expression = GetFilterColumn(info),
-                From = new SqlConstant { Value = dateRange.From, DataType = DataType.DateTime},
-                To = new SqlConstant { Value = dateRange.To, DataType = DataType.DateTime},
+                From = new SqlConstant { Value = dateRange.From, DataType = DataType.Date},
+                To = new SqlConstant { Value = dateRange.To, DataType = DataType.Date},
             };
             query.Where.AddExpression(between);
         }
@@ -875,7 +1005,7 @@ namespace Selmerel.Oql
                     binaryOperator = SqlBinaryOperatorType.LessThan;
                     break;
                 case FilterOperator.LessThanOrEqual:
-                    binaryOperator = SqlBinaryOperatorType.LessThanEqual;
+                    binaryOperator = SqlBinaryOperatorType.LessThanOrEqual;
                     break;
                 case FilterOperator.During:
                     binaryOperator = SqlBinaryOperatorType.Between;
@@ -1114,7 +1244,7 @@ namespace Selmerel.Oql
             return index + 1;
         }
 
-        public int SetWhereClauseParameters(IDbCommand command, object obj, int startIndex)
+        public int SetWhereClauseParameters(IDbCommand command, object obj, int startIndex = 0)
         {
             var index = startIndex;
 
@@ -1151,17 +1281,17 @@ namespace Selmerel.Oql
             if (type.IsEnum)
             {
                 // the storage type determines the datatype of the param used to store the value
-                dbType = colAttributes.EnumStorage == EnumStorage.String
-                               ? CoreDbType.String
+                dbType = colAttributes.EnumStorage == EnumStorage.Name
+                               ? CoreDbType.NVarChar
                                : CoreDbType.Int32;
             }
-            else if (colAttributes.DbType != CoreDbType.NotMapped)
+            else if (colAttributes.DbType != CoreDbType.Unsupported)
             {
                 dbType = colAttributes.DbType;
             }
             else if (colAttributes.ColumnFlags.HasFlag(PersistableColumnFlags.ToString))
             {
-                dbType = CoreDbType.String;
+                dbType = CoreDbType.NVarChar;
             }
             else
             {
@@ -1178,11 +1308,11 @@ namespace Selmerel.Oql
             {
                 if (Provider.ProviderType == DataProviderType.SqlServer)
                 {
-                    dbType = CoreDbType.DateTimeOffset;
+                    dbType = CoreDbType.DateTimeWithZone;
                 }
             }
 
-            if (dbType == CoreDbType.NotMapped)
+            if (dbType == CoreDbType.Unsupported)
             {
                 throw new CPException(string.Format(Localizable.Messages.TypeP0ForPropertyP1InObjectP2IsNotSupported.Text, type.FullName, sqlParam.Property.Name, sqlParam.Property.DeclaringType));
             }
@@ -1349,12 +1479,12 @@ namespace Selmerel.Oql
             if (colAtt == null)
                 return false;
 
-            return colAtt.EnumStorage == EnumStorage.Int;
+            return colAtt.EnumStorage == EnumStorage.Value;
         }
 
         private static bool IsSkipInList(PropertyInfo info)
         {
-            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.SkipInList);
+            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.SkipInQueries);
         }
 
         private static bool IsInsertOnly(PropertyInfo info)
@@ -1364,12 +1494,22 @@ namespace Selmerel.Oql
 
         private static bool IsSaveInitValue(PropertyInfo info)
         {
-            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.SaveInitValue);
+            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.SaveInitValuesForValueType);
         }
 
         internal static bool IsXml(PropertyInfo info)
         {
             return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.Xml);
+        }
+
+        internal static bool IsJson(PropertyInfo info)
+        {
+            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.Json);
+        }
+
+        internal static bool IsCompressedXml(PropertyInfo info)
+        {
+            return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.CompressedXml);
         }
 
         internal static bool IsToString(PropertyInfo info)
@@ -1387,7 +1527,7 @@ namespace Selmerel.Oql
             return GetColumnAttribute(info).ColumnFlags.HasFlag(PersistableColumnFlags.PrimaryKey);
         }
 
-        private SqlTable GetTable(Type type, string tableName = null)
+        private SqlTable GetTable(Type type, string tableName = null, string schema = null)
         {
 
             var tableAttribute = type.GetCustomAttributes(typeof(PersistableTableAttribute), false).FirstOrDefault() as PersistableTableAttribute;
@@ -1397,10 +1537,21 @@ namespace Selmerel.Oql
             var table = new SqlTable
             {
                 Name = tableName ?? tableAttribute.TableName ?? type.Name,
-                Schema = DbInfo.TableSchema
+                Schema = schema ?? DbInfo.TableSchema
             };
             return table;
         }
+
+        private static void SetSchema(SqlBase table, string schema)
+        {
+            if (schema != null && table is SqlTable sqlTable)
+                sqlTable.Schema = schema;
+        }
+
+        /// <summary>
+        /// The XML data field of the type this builder was made for.
+        /// </summary>
+        public string GetXmlDataField() => GetXmlDataField(Type);
 
         private string GetXmlDataField(Type type)
         {
@@ -1427,12 +1578,12 @@ namespace Selmerel.Oql
             };
         }
 
-        public Table BuildTable(Type type, string tableName, string schema = null)
+        public Selmerel.Core.Table BuildTable(Type type, string tableName, string schema = null)
         {
             var tableInfo = GetTableInfo(type, tableName);
             if (schema != null)
                 tableInfo.Schema = schema;
-            var table = new Table
+            var table = new Selmerel.Core.Table
             {
                 Name = tableInfo.Name,
                 Schema = tableInfo.Schema
@@ -1449,10 +1600,10 @@ namespace Selmerel.Oql
         {
             PersistableColumnAttribute columnAttribute = GetColumnAttribute(propInfo);
             Type type = propInfo.PropertyType;
-            CoreDbType dbtype = columnAttribute.DbType == CoreDbType.NotMapped
+            CoreDbType dbtype = columnAttribute.DbType == CoreDbType.Unsupported
                                     ? type.GetCoreDbType()
                                     : columnAttribute.DbType;
-            string typeName = DbInfo.GetProvider().DataTypes.GetDbDataType(dbtype, DbInfo).Name;
+            string typeName = DbInfo.GetProvider().DbTypeProcessor.GetDbDataType(dbtype, DbInfo).Name;
             var column = new TableColumn
             {
                 Name = columnAttribute.ColumnName ?? propInfo.Name,
@@ -1511,7 +1662,7 @@ namespace Selmerel.Oql
         {
             return new SqlCreateColumnType
             {
-                TypeName = attribute.DbType == CoreDbType.NotMapped ? column.PropertyType.GetCoreDbType().ToString() : attribute.DbType.ToString(),
+                TypeName = attribute.DbType == CoreDbType.Unsupported ? column.PropertyType.GetCoreDbType().ToString() : attribute.DbType.ToString(),
                 Length = attribute.Length,
                 Precision = attribute.Precision
             };
@@ -1527,7 +1678,7 @@ namespace Selmerel.Oql
                 Operator = SqlBinaryOperatorType.GreaterThan,
                 Right = new SqlConstant()
                 {
-                    DataType = DataType.DateTime,
+                    DataType = DataType.Date,
                     Value = updateDtTm
                 }
             });
@@ -1546,7 +1697,7 @@ namespace Selmerel.Oql
                     {
                         new SqlSelectItemExpression(new SqlConstant
                         {
-                            DataType = DataType.Int32,
+                            DataType = DataType.Integer,
                             Value = "x"
                         })
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 
 namespace Selmerel.Oql
@@ -35,7 +34,7 @@ namespace Selmerel.Oql
                 Name = name;
                 _DataObject = ruleObject;
                 // The connection is opened here and closed by Close, because this reader owns it.
-                _Connection = dbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.Continuous);
+                _Connection = dbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.Other);
                 _OwnsConnection = true;
                 CreateReader(sql, _Connection, dbProvider, dbInfo, writer);
             }
@@ -71,11 +70,11 @@ namespace Selmerel.Oql
             {
                 TraceWriter = writer;
 
-                TraceWriter.WriteActionTraceSql(Events.DataSource.OqlQueryStart, Name, sql);
+                TraceWriter.WriteActionTraceSql(TraceEvent.DbQueryStarting, Name, sql);
                 var command = _Command = provider.CreateCommand(sql, connection);
                 command.CommandTimeout = dbInfo.CommandTimeOut;
                 _Reader = provider.ExecuteReader(command);
-                TraceWriter.WriteActionTrace(Events.DataSource.OqlQueryResults, Name, sql);
+                TraceWriter.WriteActionTrace(TraceEvent.DbQueryResultReturned, Name, sql);
             }
             catch (OdbcDbProviderException ex)
             {

@@ -69,24 +69,24 @@ namespace Selmerel.Oql
 		{
 			this.AddTable(tree);
 
-			if (tree.MemberType != MemberType.PARAMETER)
+			if (tree.MemberType != MemberType.Context)
 				this.AddJoin(tree);
 
-			foreach (var aRelative in tree.Relatives)
+			foreach (FamilyTree aRelative in tree.Relatives)
 			{
 				switch (aRelative.MemberType)
 				{
-					case MemberType.FILTER:
+					case MemberType.Element:
 						if (aRelative.IsFilterElement)
 							AddFilterElement(aRelative);
 						break;
 
-					case MemberType.CHILD:
+					case MemberType.Child:
 						if (aRelative.HasFilterElements)
 							AddChild(aRelative);
 						break;
 
-					case MemberType.PARENT:
+					case MemberType.Referenced:
 						if (aRelative.HasFilterElements)
 							AddParent(aRelative);
 						break;
@@ -117,7 +117,7 @@ namespace Selmerel.Oql
 		{
 			// A relative that carries filter elements must match, so it is joined with an equi
 			// join; otherwise an outer join keeps rows that have no match.
-			JoinType joinType = tree.HasFilterElements ? JoinType.Equi : JoinType.Outer;
+			JoinType joinType = tree.HasFilterElements ? JoinType.Equi : JoinType.ParentOuter;
 			Join anOqlJoin = new Join(tree, joinType);
 			Joins.AddIfNotInList(anOqlJoin);
 		}
@@ -171,7 +171,7 @@ namespace Selmerel.Oql
 		/// </summary>
 		private void GetElements(FamilyTree tree)
 		{
-			foreach (var aRelative in tree.Relatives)
+			foreach (FamilyTree aRelative in tree.Relatives)
 			{
 				if (aRelative.IsElement && aRelative.IsResultElement)
 				{
@@ -180,7 +180,7 @@ namespace Selmerel.Oql
 					Table aTable = new Table(tree);
 					Tables.AddIfNotInList(aTable);
 				}
-				else if (aRelative.MemberType == MemberType.PARENT)
+				else if (aRelative.MemberType == MemberType.Referenced)
 					GetElements(aRelative);
 			}
 		}
@@ -191,7 +191,7 @@ namespace Selmerel.Oql
 		/// </summary>
 		private void GetJoins(FamilyTree tree)
 		{
-			foreach (var aRelative in tree.Relatives)
+			foreach (FamilyTree aRelative in tree.Relatives)
 			{
 				if (aRelative.Relationship != null)
 				{
@@ -203,7 +203,7 @@ namespace Selmerel.Oql
 					{
 						aJoin = new Join(aRelative, JoinType.ChildOuter);
 					}
-					else if (aRelative.MemberType == MemberType.PARENT) //i.e this is a Join to the parent table - from the Many table
+					else if (aRelative.MemberType == MemberType.Referenced) //i.e this is a Join to the parent table - from the Many table
 					{
 						aJoin = new Join(aRelative, JoinType.ParentOuter);
 					}
@@ -399,7 +399,7 @@ namespace Selmerel.Oql
 				{
 					// The first join opens the FROM with the table already present: the parent
 					// table for a child join, otherwise the child table.
-					if(aJoin.Tree.MemberType == MemberType.CHILD)
+					if(aJoin.Tree.MemberType == MemberType.Child)
 					{
 						strJoin+=(BuildTableName(aJoin.GetParentTableInfo(nLevel)));
 						strJoin+=(" ");
@@ -433,14 +433,14 @@ namespace Selmerel.Oql
 
 				// Child joins are always inner joins, even when their join type is outer.
 				strJoin +=
-					(aJoin.GetJoinType() == JoinType.Equi || aJoin.Tree.MemberType==MemberType.CHILD)
+					(aJoin.GetJoinType() == JoinType.Equi || aJoin.Tree.MemberType==MemberType.Child)
 					? " INNER JOIN "
 					: " LEFT OUTER JOIN ";
 
 
 				// The child table is the new side when the parent alias is already in FROM or the
 				// relation is one-to-many; otherwise the parent table is added.
-				if (aJoin.Tree.MemberType == MemberType.CHILD && (existingParentAlias.ContainsKey(aJoin.GetParentAlias(nLevel)) || aJoin.GetRelation().Cardinality==RelationshipCardinality.OneToMany))
+				if (aJoin.Tree.MemberType == MemberType.Child && (existingParentAlias.ContainsKey(aJoin.GetParentAlias(nLevel)) || aJoin.GetRelation().Cardinality==RelationshipCardinality.OneToMany))
 				{
 					strJoin+=(BuildTableName(aJoin.GetChildTableInfo(nLevel)));
 					strJoin+=(" ");
@@ -591,7 +591,7 @@ namespace Selmerel.Oql
 
 						// Outer joins in the WHERE-clause form are marked with " (+) " after the
 						// condition; equi and child joins are not.
-						if (aJoin.GetJoinType() != JoinType.Equi && aJoin.Tree.MemberType!=MemberType.CHILD)
+						if (aJoin.GetJoinType() != JoinType.Equi && aJoin.Tree.MemberType!=MemberType.Child)
 							strWhere += " (+) ";
 
 						strWhere += "\n";
@@ -763,8 +763,8 @@ namespace Selmerel.Oql
 					{
 						// As in GetFromClauseWithJoins, the first join carries the starting table,
 						// the parent for a child join, otherwise the child.
-						TableInfo tableInfo = aJoin.Tree.MemberType==MemberType.CHILD? aJoin.GetParentTableInfo(level): aJoin.GetChildTableInfo(level);
-						string tableAlias = aJoin.Tree.MemberType==MemberType.CHILD? aJoin.GetParentAlias(level): aJoin.GetChildAlias(level);
+						TableInfo tableInfo = aJoin.Tree.MemberType==MemberType.Child? aJoin.GetParentTableInfo(level): aJoin.GetChildTableInfo(level);
+						string tableAlias = aJoin.Tree.MemberType==MemberType.Child? aJoin.GetParentAlias(level): aJoin.GetChildAlias(level);
 						codeDomJoin.Table.Name = tableInfo.Name;
 						codeDomJoin.Table.Schema = tableInfo.Schema;
 						codeDomJoin.Table.Alias = tableAlias;
@@ -772,7 +772,7 @@ namespace Selmerel.Oql
 						firstTime = false;
 					}
 
-					if (aJoin.GetJoinType() == JoinType.Equi || aJoin.Tree.MemberType==MemberType.CHILD)
+					if (aJoin.GetJoinType() == JoinType.Equi || aJoin.Tree.MemberType==MemberType.Child)
 					{
 						codeDomJoin.JoinType = SqlJoinType.Inner;
 					}
@@ -784,7 +784,7 @@ namespace Selmerel.Oql
 					// leftParent records that the parent alias was already present, so the join
 					// keys list the parent column on the left.
 					bool leftParent = false;
-					if (aJoin.Tree.MemberType == MemberType.CHILD && (existingParentAlias.ContainsKey(aJoin.GetParentAlias(level)) || aJoin.GetRelation().Cardinality==RelationshipCardinality.OneToMany))
+					if (aJoin.Tree.MemberType == MemberType.Child && (existingParentAlias.ContainsKey(aJoin.GetParentAlias(level)) || aJoin.GetRelation().Cardinality==RelationshipCardinality.OneToMany))
 					{
 						codeDomJoin.JoinTable.Alias = aJoin.GetChildAlias(level);
 						codeDomJoin.JoinTable.Name = aJoin.GetChildTableInfo(level).Name;
@@ -827,7 +827,7 @@ namespace Selmerel.Oql
 				}
 				else
 				{
-					currentItem = new SqlBinaryOperator() {Left = currentItem, Operator = SqlBinaryOperatorType.AND, Right = new SqlExists() {ExistsQuery = aQuery.BuildCodeDomQuery(1)}};
+					currentItem = new SqlBinaryOperator() {Left = currentItem, Operator = SqlBinaryOperatorType.And, Right = new SqlExists() {ExistsQuery = aQuery.BuildCodeDomQuery(1)}};
 				}
 			}
 			codeDomWhere.Expression = currentItem;

@@ -22,10 +22,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
     public ServiceInfoPersister(
         DatabaseInfo dbInfo
     ) : base(
-        dbInfo: null,
-        insertPrimaryKey: false,
-        alwaysOverrideDbInfo: false,
-        allowServerPersist: true)
+        dbInfo: null)
     {
         // The base class is given null; setting the database info here overrides that.
         DbInfo = dbInfo;
@@ -94,7 +91,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         // If no row with this name exists yet, this updates nothing, and the later claim also
         // matches no row; the row has to be inserted first by InsertServiceIntoRepository.
         RunSqlNonQuery(
-            sqlBase: updateHeartBeatQuery,
+            codeDom: updateHeartBeatQuery,
             connection: connection);
 
         // The heartbeat above runs outside this transaction and so stays committed even if the
@@ -103,7 +100,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         try
         {
             RunSqlNonQuery(
-                sqlBase: markServiceAsPrimaryPollerQuery,
+                codeDom: markServiceAsPrimaryPollerQuery,
                 connection: connection,
                 transaction: transaction);
 
@@ -140,7 +137,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         using var connection = DbInfo.CreateAndOpenConnection();
 
         var items = RunQuery(
-            sqlQuery: query,
+            queryDom: query,
             connection: connection);
 
         // True if any row with this name is inactive; with several rows per name, one old dead row
@@ -164,7 +161,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         query.Select.AddStar();
 
         query.From = new SqlFrom(
-            table: _serviceInfoTableName,
+            tableName: _serviceInfoTableName,
             alias: _serviceInfoTableName,
             schema: schema);
 
@@ -176,19 +173,19 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
          */
 
         var isNotActive = new SqlBinaryOperator(
-            leftExpression: new SqlColumn(name: "IsActive"),
-            rightExpression: new SqlConstant(false),
-            binaryOperatorType: SqlBinaryOperatorType.Equal);
+            left: new SqlColumn(name: "IsActive"),
+            right: new SqlConstant(false),
+            oper: SqlBinaryOperatorType.Equal);
 
         var serverName1 = new SqlBinaryOperator(
-            leftExpression: new SqlColumn(name: "Name"),
-            rightExpression: new SqlConstant(serverName),
-            binaryOperatorType: SqlBinaryOperatorType.Equal);
+            left: new SqlColumn(name: "Name"),
+            right: new SqlConstant(serverName),
+            oper: SqlBinaryOperatorType.Equal);
 
         var yy = new SqlBinaryOperator(
-            leftExpression: isNotActive,
-            rightExpression: serverName1,
-            binaryOperatorType: SqlBinaryOperatorType.And);
+            left: isNotActive,
+            right: serverName1,
+            oper: SqlBinaryOperatorType.And);
 
         query.Where = new SqlWhere
         {
@@ -203,7 +200,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         using var connection = JaldaLinContext
                                .DbProvidersFreeToUse
                                .GetDbProvider(
-                                   dataProvider: DbInfo.DataProvider)
+                                   providerType: DbInfo.DataProvider)
                                .CreateAndOpenConnection(DbInfo);
 
         using var transaction = connection.BeginTransaction();
@@ -262,14 +259,14 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             Where = new SqlWhere
             {
                 Expression = new SqlBinaryOperator(
-                    leftExpression: new SqlColumn("ServiceType"),
-                    rightExpression: new SqlConstant(JaldaLinContext.ProductType),
-                    binaryOperatorType: SqlBinaryOperatorType.Equal)
+                    left: new SqlColumn("ServiceType"),
+                    right: new SqlConstant(JaldaLinContext.ProductType),
+                    oper: SqlBinaryOperatorType.Equal)
             }
         };
 
         RunSqlNonQuery(
-            sqlBase: updateIsPrimaryPoller,
+            codeDom: updateIsPrimaryPoller,
             connection: connection,
             transaction: transaction);
     }
@@ -301,9 +298,9 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
 
         //  WHERE Name = '{serviceName}'
         var primaryPollerWhereClause = new SqlBinaryOperator(
-            leftExpression: new SqlColumn(nameof(ServiceInfo.Name)),
-            rightExpression: new SqlConstant(serviceName, DataType.String),
-            binaryOperatorType: SqlBinaryOperatorType.Equal);
+            left: new SqlColumn(nameof(ServiceInfo.Name)),
+            right: new SqlConstant(serviceName, DataType.String),
+            oper: SqlBinaryOperatorType.Equal);
 
         // Selects rows of the same type that are already primary and active; the update below only
         // applies while this returns nothing, so a second instance cannot take the role while an
@@ -317,23 +314,23 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             Where = new SqlWhere
             {
                 Expression = new SqlBinaryOperator(
-                    leftExpression: new SqlBinaryOperator(
-                        leftExpression: new SqlColumn(nameof(ServiceInfo.ServiceType)),
-                        rightExpression: new SqlConstant(serviceType, DataType.String),
-                        binaryOperatorType: SqlBinaryOperatorType.Equal),
-                    rightExpression: new SqlBinaryOperator(
-                        leftExpression: new SqlColumn(nameof(ServiceInfo.IsPrimaryPoller)),
-                        rightExpression: new SqlConstant(true),
-                        binaryOperatorType: SqlBinaryOperatorType.Equal),
-                    binaryOperatorType: SqlBinaryOperatorType.And)
+                    left: new SqlBinaryOperator(
+                        left: new SqlColumn(nameof(ServiceInfo.ServiceType)),
+                        right: new SqlConstant(serviceType, DataType.String),
+                        oper: SqlBinaryOperatorType.Equal),
+                    right: new SqlBinaryOperator(
+                        left: new SqlColumn(nameof(ServiceInfo.IsPrimaryPoller)),
+                        right: new SqlConstant(true),
+                        oper: SqlBinaryOperatorType.Equal),
+                    oper: SqlBinaryOperatorType.And)
             }
         };
 
         existsQuery.Where.AddExpression(
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(nameof(ServiceInfo.IsActive)),
-                rightExpression: new SqlConstant(true),
-                binaryOperatorType: SqlBinaryOperatorType.Equal),
+                left: new SqlColumn(nameof(ServiceInfo.IsActive)),
+                right: new SqlConstant(true),
+                oper: SqlBinaryOperatorType.Equal),
             SqlBinaryOperatorType.And);
 
         existsQuery.Select.AddConstantColumn("1");
@@ -351,9 +348,9 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         markServiceAsPrimary.Where = new SqlWhere
         {
             Expression = new SqlBinaryOperator(
-                leftExpression: primaryPollerWhereClause,
-                rightExpression: otherActivePollersExist,
-                binaryOperatorType: SqlBinaryOperatorType.And)
+                left: primaryPollerWhereClause,
+                right: otherActivePollersExist,
+                oper: SqlBinaryOperatorType.And)
         };
 
         return markServiceAsPrimary;
@@ -402,14 +399,14 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         updateServiceInfoQuery.Where = new SqlWhere
         {
             Expression = new SqlBinaryOperator(
-                leftExpression: whereClause,
-                rightExpression: serverNameCon,
-                binaryOperatorType: SqlBinaryOperatorType.Equal)
+                left: whereClause,
+                right: serverNameCon,
+                oper: SqlBinaryOperatorType.Equal)
         };
 
         // ROWLOCK and UPDLOCK keep the lock on this service's row instead of escalating, and hold
         // it until the update finishes.
-        updateServiceInfoQuery.AddHints(hints: new[] { "ROWLOCK", "UPDLOCK" });
+        updateServiceInfoQuery.AddHints(hint: new[] { "ROWLOCK", "UPDLOCK" });
 
         return updateServiceInfoQuery;
     }
@@ -458,24 +455,24 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         List<SqlExpression> expressions =
         [
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
-                rightExpression: new SqlInList(
-                    values: from productType in allWorkerServiceTypes
+                left: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
+                right: new SqlInList(
+                    items: from productType in allWorkerServiceTypes
                             select new SqlConstant(productType, DataType.String)),
-                binaryOperatorType: SqlBinaryOperatorType.In),
+                oper: SqlBinaryOperatorType.In),
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(name: nameof(ServiceInfo.LastHeartBeat)),
-                rightExpression: new SqlConstant(heartbeatThreshold),
-                binaryOperatorType: SqlBinaryOperatorType.GreaterThanOrEqual)
+                left: new SqlColumn(name: nameof(ServiceInfo.LastHeartBeat)),
+                right: new SqlConstant(heartbeatThreshold),
+                oper: SqlBinaryOperatorType.GreaterThanEqual)
         ];
 
         var whereClause = new SqlWhere
         {
             Expression = expressions.Aggregate(
                 (expr1, expr2) => new SqlBinaryOperator(
-                    leftExpression: expr1,
-                    rightExpression: expr2,
-                    binaryOperatorType: SqlBinaryOperatorType.And))
+                    left: expr1,
+                    right: expr2,
+                    oper: SqlBinaryOperatorType.And))
         };
 
         using var connection = CreateAndOpenConnection();
@@ -537,35 +534,35 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         List<SqlExpression> expressions =
         [
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
-                rightExpression: new SqlInList(
-                    values: from productType in new List<ProductType>
+                left: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
+                right: new SqlInList(
+                    items: from productType in new List<ProductType>
                         {
                             ProductType.Unknown,
                             ProductType.Worker
                         }
                         select new SqlConstant(productType, DataType.String)),
-                binaryOperatorType: SqlBinaryOperatorType.In),
+                oper: SqlBinaryOperatorType.In),
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(name: nameof(ServiceInfo.LastHeartBeat)),
-                rightExpression: new SqlConstant(thresholdTime),
-                binaryOperatorType: SqlBinaryOperatorType.LessThan)
+                left: new SqlColumn(name: nameof(ServiceInfo.LastHeartBeat)),
+                right: new SqlConstant(thresholdTime),
+                oper: SqlBinaryOperatorType.LessThan)
         ];
 
         var query = new SqlQuery
         {
             Select = new SqlSelect(),
             From = new SqlFrom(
-                table: _serviceInfoTableName,
+                tableName: _serviceInfoTableName,
                 alias: _serviceInfoTableName,
                 schema: DbInfo.Schema),
             Where = new SqlWhere
             {
                 Expression = expressions.Aggregate(
                     (expr1, expr2) => new SqlBinaryOperator(
-                        leftExpression: expr1,
-                        rightExpression: expr2,
-                        binaryOperatorType: SqlBinaryOperatorType.And))
+                        left: expr1,
+                        right: expr2,
+                        oper: SqlBinaryOperatorType.And))
             },
             OrderBy = new SqlOrderBy
             {
@@ -579,7 +576,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         using var connection = DbInfo.CreateAndOpenConnection();
 
         return RunQuery(
-            sqlQuery: query,
+            queryDom: query,
             connection: connection);
     }
 
@@ -624,7 +621,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         }
 
         return RunQuery(
-            sqlQuery: query,
+            queryDom: query,
             connection: connection,
             transaction: transaction);
     }
@@ -723,9 +720,9 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         return new SqlWhere
         {
             Expression = new SqlBinaryOperator(
-                leftExpression: new SqlColumn(columnName),
-                rightExpression: subQuery,
-                binaryOperatorType: SqlBinaryOperatorType.In)
+                left: new SqlColumn(columnName),
+                right: subQuery,
+                oper: SqlBinaryOperatorType.In)
         };
     }
 
@@ -748,16 +745,16 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         query.Select.AddColumn(nameof(ServiceInfo.Id));
 
         query.From = new SqlFrom(
-            table: _serviceInfoTableName,
+            tableName: _serviceInfoTableName,
             alias: _serviceInfoTableName,
             schema: schema);
 
         List<SqlExpression> expressions =
         [
             new SqlBinaryOperator(
-                leftExpression: new SqlColumn(nameof(ServiceInfo.LastHeartBeat)),
-                rightExpression: new SqlConstant(thresholdTime),
-                binaryOperatorType: operatorType)
+                left: new SqlColumn(nameof(ServiceInfo.LastHeartBeat)),
+                right: new SqlConstant(thresholdTime),
+                oper: operatorType)
         ];
 
         // A null list means no type filter at all; RunECG relies on this so that every service
@@ -765,10 +762,10 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         if (productTypes != null)
         {
             expressions.Add(new SqlBinaryOperator(
-                leftExpression: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
-                rightExpression: new SqlInList(values: from productType in productTypes
+                left: new SqlColumn(name: nameof(ServiceInfo.ServiceType)),
+                right: new SqlInList(items: from productType in productTypes
                                                        select new SqlConstant(productType, DataType.String)),
-                binaryOperatorType: SqlBinaryOperatorType.In));
+                oper: SqlBinaryOperatorType.In));
         }
 
         // Aggregate needs at least one expression; the heartbeat condition is always present, so
@@ -777,9 +774,9 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         {
             Expression = expressions.Aggregate(
                 (expr1, expr2) => new SqlBinaryOperator(
-                    leftExpression: expr1,
-                    rightExpression: expr2,
-                    binaryOperatorType: SqlBinaryOperatorType.And))
+                    left: expr1,
+                    right: expr2,
+                    oper: SqlBinaryOperatorType.And))
         };
 
         return new SqlSubquery(query);
@@ -827,7 +824,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         string? schema = null)
     {
         var subQuery = BuildSubqueryToGet(
-            operatorType: SqlBinaryOperatorType.GreaterThanOrEqual,
+            operatorType: SqlBinaryOperatorType.GreaterThanEqual,
             productTypes: new List<ProductType>
             {
                 ProductType.Worker,
@@ -856,7 +853,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
         string? schema = null)
     {
         var subQuery = BuildSubqueryToGet(
-            operatorType: SqlBinaryOperatorType.GreaterThanOrEqual,
+            operatorType: SqlBinaryOperatorType.GreaterThanEqual,
             productTypes: new List<ProductType>
             {
                 ProductType.AI,
@@ -872,7 +869,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
     private static SqlQuery? BuildQueryToGetAliveSchedulers()
     {
         var subQuery = BuildSubqueryToGet(
-            operatorType: SqlBinaryOperatorType.GreaterThanOrEqual,
+            operatorType: SqlBinaryOperatorType.GreaterThanEqual,
             productTypes: [ProductType.Scheduler, ProductType.Unknown]);
 
         var query = subQuery.SubQuery as SqlQuery;

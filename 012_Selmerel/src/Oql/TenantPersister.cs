@@ -38,7 +38,7 @@ public class TenantPersister : DbPersisterWithParams<TenantInfo>
         // A null whereClause returns every tenant row.
         if (whereClause is not null)
         {
-            query.Where.AddExpression(whereClause, SqlBinaryOperatorType.LogicalAnd);
+            query.Where.AddExpression(whereClause, SqlBinaryOperatorType.And);
         }
         return RunQuery(query, connection, transaction);
     }

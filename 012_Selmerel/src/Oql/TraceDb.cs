@@ -14,7 +14,7 @@ namespace Selmerel.Oql
 		{
 			this.FilePath = filePath;
 			DbInfo = new DatabaseInfo();
-		    DbInfo.DataProvider = DataProviderType.SqlCE35;
+		    DbInfo.DataProvider = DataProviderType.SqlServerCe;
 			DbInfo.Database = this.FilePath;
 			this.Provider = DbInfo.GetProvider();
 		}
@@ -47,7 +47,7 @@ namespace Selmerel.Oql
 		        // The database and its tables must exist before the long-lived connection is
 		        // opened and the insert command prepared.
 		        this.CreateDatabase();
-		        this.Connection = DbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.CurrentSession);
+		        this.Connection = DbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.Other);
 		        // Every insert runs in this transaction, so nothing is committed until OnClose;
 		        // items written before a crash are lost.
 		        this.Transaction =
@@ -77,7 +77,7 @@ namespace Selmerel.Oql
 			var persister = DbInfo.GetProvider();
 			// The tables are created on a separate short connection and committed at once, so they
 			// exist before the tracing transaction starts.
-			using (var connection = DbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.CurrentSession))
+			using (var connection = DbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.Other))
 			{
 				using (var transaction = connection.BeginTransaction())
 				{
@@ -101,7 +101,7 @@ namespace Selmerel.Oql
 			var createTable = builder.BuildCreateTable(type, null, null);
 			string ddl = DbInfo.CreateSqlCodeGenerator(createTable).GenerateSql();
 			var tableInfo = PersisterSqlCodeDomBuilder.GetTableInfo(type, DbInfo, null);
-			Index index = new Index {Name = "IDX" + tableInfo.Name, TableName = tableInfo.Name, TableSchema = tableInfo.Schema};
+			Selmerel.Core.Index index = new Selmerel.Core.Index {Name = "IDX" + tableInfo.Name, TableName = tableInfo.Name, TableSchema = tableInfo.Schema};
 			// The index covers Id and JobId so trace rows can be looked up by job.
 			index.AddColumn("Id,JobId", false);
 			string indexCreationDdl = DbInfo.GetProvider().GetCreateIndexScript(index);

@@ -74,7 +74,7 @@ namespace Selmerel.Qbe
 
 			// The day count is checked as Int32 whatever the field type, and the field type itself
 			// is not checked here.
-			Right.TypeCheck(DataType.Int32);
+			Right.TypeCheck(DataType.Integer);
 
 		}
 

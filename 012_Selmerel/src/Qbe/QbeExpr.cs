@@ -46,7 +46,7 @@ namespace Selmerel.Qbe
 
 		public string GetDbSafeString(object val)
 		{
-			return Common.GetDatabaseString(val);
+			return Selmerel.Core.Common.GetDatabaseString(val);
 		}
 
 		/// <summary>

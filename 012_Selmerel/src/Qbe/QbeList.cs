@@ -86,7 +86,7 @@ namespace Selmerel.Qbe
 			}
 			else
 			{
-				exp = AddExpression(exp, new AeFunction(new AeIdentifier(matchingFunction), field, literal.BuildExpression(field)));
+				exp = AddExpression(exp, new AeFunction(matchingFunction, field, literal.BuildExpression(field)));
 			}
 
 			return exp;

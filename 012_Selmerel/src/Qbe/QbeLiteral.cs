@@ -52,7 +52,7 @@ namespace Selmerel.Qbe
 			literal.Value = Literal;
 			// Token property must not be null or empty when building a constant.
 			// literal.BuildExpression outputs Token in most of the grammars, using this string to build mapping functions.  
-			literal.Token = DataType is DataType.String or DataType.DateTime ? 
+			literal.Token = DataType is DataType.String or DataType.Date ? 
 								"\"" + Literal + "\"" : 
 								Literal;
 			return literal;
@@ -92,7 +92,7 @@ namespace Selmerel.Qbe
 		{
 			// Numeric values are written into the clause as the user typed them; TypeCheck is what
 			// confirms that they convert.
-			if (this.DataType == DataType.String || this.DataType == DataType.DateTime || DataType == DataType.Boolean)
+			if (this.DataType == DataType.String || this.DataType == DataType.Date || DataType == DataType.Boolean)
 			{
 				var data = CheckAndConvertDataForType(strLiteral, DataType);
 

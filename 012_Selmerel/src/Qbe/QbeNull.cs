@@ -11,7 +11,7 @@ namespace Selmerel.Qbe
 	{
 		public override AeExpression BuildExpression(AeExpression field)
 		{
-			var asnOp = AeBinaryOpType.Assignment;
+			var asnOp = AeBinaryOpType.Assign;
 			var left = field;
 			var right = new AeConstant { Token = "null" };
 

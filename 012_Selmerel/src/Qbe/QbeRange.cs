@@ -22,8 +22,8 @@ namespace Selmerel.Qbe
 
 		public override AeExpression BuildExpression(AeExpression field)
 		{
-			var left = AeBinaryOp.Create(AeBinaryOpType.GreaterEqual, field, From.BuildExpression(field));
-			var right = AeBinaryOp.Create(AeBinaryOpType.LessEqual, field, To.BuildExpression(field));
+			var left = AeBinaryOp.Create(AeBinaryOpType.GreaterThanOrEqual, field, From.BuildExpression(field));
+			var right = AeBinaryOp.Create(AeBinaryOpType.LessThanOrEqual, field, To.BuildExpression(field));
 
 			return new AeParentheses(AeBinaryOp.Create(AeBinaryOpType.And, left, right));
 		}

@@ -15,7 +15,7 @@ namespace Selmerel.Qbe
 		public override AeExpression BuildExpression(AeExpression field)
 		{
 			var identifier = new AeIdentifier("Today");
-			return new AeFunction(identifier);
+			return new AeFunction(identifier, Array.Empty<AeExpression>());
 		}
 
 		public override string BuildWhere(string field, bool isFinal)
@@ -35,7 +35,7 @@ namespace Selmerel.Qbe
 
 		public override void TypeCheck(DataType dataType)
 		{
-			if (dataType != DataType.DateTime)
+			if (dataType != DataType.Date)
 			{
 				throw new OqlTypeCheckingException(Localizable.Messages.typecheckingError.Text);
 			}

@@ -49,8 +49,8 @@ namespace Selmerel.Qbe
 			// Only allow unary operators on numeric data types.
 			switch (dataType)
 			{
-				case DataType.Int32:
-				case DataType.Double:
+				case DataType.Integer:
+				case DataType.Real:
 				case DataType.Decimal:
 					break;
 				default:

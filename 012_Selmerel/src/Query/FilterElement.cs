@@ -33,7 +33,7 @@ namespace Selmerel.Query
 	public class FilterElement : IVerifiable
 	{
         private string _Caption;
-	    private DataType _DataType = DataType.Object;
+	    private DataType _DataType = DataType.Any;
 	    private object _ItemFrom;
         private object _ItemTo;
 	    private Operator _Operator;
@@ -283,7 +283,7 @@ namespace Selmerel.Query
 
                 // A missing value is an error only when the user may supply one, the type is not
                 // Binary, and the operator takes input.
-                if (AccessType == UserAccessType.CanProvideValue && DataType != DataType.Binary)
+                if (AccessType == UserAccessType.CanProvideValue && DataType != DataType.ByteArray)
                 {
                     if (RangeFrom == null || string.IsNullOrEmpty(Convert.ToString(RangeFrom)))
                     {
@@ -336,7 +336,7 @@ namespace Selmerel.Query
             _ItemFrom = null;
             _ItemTo = null;
 
-            if (DataType == DataType.DateTime)
+            if (DataType == DataType.Date)
             {
                 Operator = Operator.EqualTo;
                 SetValue(DateTime.Today);

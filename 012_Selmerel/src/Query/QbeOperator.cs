@@ -95,7 +95,7 @@ namespace Selmerel.Query
 
                     // Salesforce and cloud sources use the period's own during statement with "="
                     // instead of the OQL "during" template.
-                    if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.Cloud)
+                    if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.SalesforceLegacy)
                     {
                         return elementPath + " = " + filter.SalesforceDuringStatement;
                     }
@@ -149,7 +149,7 @@ namespace Selmerel.Query
                 return string.Format(OqlStatement, elementPath, fromString, toString);
             }
 		 
-            if (dataType == DataType.DateTime || dataType == DataType.String)
+            if (dataType == DataType.Date || dataType == DataType.String)
             {
                 if (InputType == InputType.List)
                 {
@@ -164,7 +164,7 @@ namespace Selmerel.Query
                 }
                 else
                 {
-                    if (dataType == DataType.DateTime)
+                    if (dataType == DataType.Date)
                     {
                         if (fromValue == null)
                         {
@@ -195,7 +195,7 @@ namespace Selmerel.Query
                 // whole condition.
                 if (InputType == InputType.Range)
                 {
-                    if (dataType == DataType.DateTime)
+                    if (dataType == DataType.Date)
                     {
                         if (toValue == null)
                         {
@@ -219,7 +219,7 @@ namespace Selmerel.Query
                     }
                 }
 
-                if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.Cloud)
+                if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.SalesforceLegacy)
                 {
                     // On Salesforce and cloud sources, between is expanded into two inclusive
                     // comparisons, and NotBetween wraps them in not(...).
@@ -237,7 +237,7 @@ namespace Selmerel.Query
                 
              }
    
-            if (dataType == DataType.Integer || dataType == DataType.Double || dataType == DataType.Long)
+            if (dataType == DataType.Integer || dataType == DataType.Real)
             {
                 if (InputType == InputType.List)
                 {
@@ -262,7 +262,7 @@ namespace Selmerel.Query
 			    
                 // The need separate handling for booleans is that in SF its just True/False, while for 
                 // MS SQL we need 1/0.
-                if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.Cloud || dbInfo.DataProvider == DataProviderType.Sybase)
+                if (dbInfo.DataProvider == DataProviderType.Salesforce || dbInfo.DataProvider == DataProviderType.SalesforceLegacy || dbInfo.DataProvider == DataProviderType.Sybase)
 			    {
 				    // Here the element object, not elementPath, fills {0}, and the raw value fills
 				    // {1}.

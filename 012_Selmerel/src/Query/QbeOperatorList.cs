@@ -71,16 +71,16 @@ namespace Selmerel.Query
             // "numberTypes" also includes String and DateTime, so equality and null tests are
             // offered for those types as well.
             var numberTypes = DataType.Integer |
-                              DataType.Double |
+                              DataType.Real |
                               DataType.String |
-                              DataType.DateTime;
+                              DataType.Date;
 
             // The list operators accept only Integer and String. Double and DateTime values cannot
             // use In or Not in list.
             var stringTypes = DataType.Integer | DataType.String;
 
-            var ordinalTypes = DataType.DateTime | DataType.String | DataType.Integer |
-                               DataType.Double;
+            var ordinalTypes = DataType.Date | DataType.String | DataType.Integer |
+                               DataType.Real;
             
             Add(new QbeOperator(Operator.EqualTo, "Equal",
                                 "{0} = {1}",
@@ -146,7 +146,7 @@ namespace Selmerel.Query
             Add(new QbeOperator(Operator.RelativeRange, "Time period",
                                 "{0} during {1}",
                                 "During {0}", InputType.SingleValue,
-                                DataType.DateTime));
+                                DataType.Date));
 
             Add(new QbeOperator(Operator.IsEmptyString, "Is Empty String",
                                 "{0} = ''",

@@ -8,6 +8,7 @@ namespace Selmerel.Query
     {
         NoAccess = 0,
         CanProvideValue = 1,
-        MustProvideValue = 2
+        MustProvideValue = 2,
+        NoRestriction = 3
     }
 }

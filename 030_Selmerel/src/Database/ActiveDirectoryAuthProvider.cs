@@ -149,7 +149,7 @@ namespace Selmerel.Database
         {
             // Non-interactive logins must match the configured user name. Interactive logins take
             // the first cached account, whatever its name.
-            if (dbInfo.AuthenticationType != AuthenticationType.ActiveDirectoryInteractive)
+            if (dbInfo.AuthenticationType != AuthenticationType.ActiveDirectoryMFA)
             {
                 return accounts.FirstOrDefault(a => a.Username == dbInfo.User);
             }

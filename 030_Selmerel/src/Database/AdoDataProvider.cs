@@ -15,7 +15,7 @@ namespace Selmerel.Database
         /// </summary>
         public AdoDataProvider(IDbProviderDriver driver) : base(driver)
         {
-            _ProviderType = DataProviderType.AdoNet;
+            _ProviderType = DataProviderType.Ado;
             Name = "AdoNet";
             SupportsDdl = false;
             SupportsDml = false;
@@ -25,6 +25,11 @@ namespace Selmerel.Database
         }
 
         public string LicenseCode => "ADONET";
+
+        /// <summary>
+        /// The ADO.NET factory of the driver, which creates this provider's connections.
+        /// </summary>
+        private DbProviderFactory GetFactory() => Driver.Factory;
 
         public override IDbConnection CreateConnection(DatabaseInfo dbinfo)
         {

@@ -27,7 +27,7 @@ public class AzureSqlDbProvider : SqlDbProviderMicrosoft
     public AzureSqlDbProvider(IDbProviderDriver driver)
         : base(driver)
     {
-        _ProviderType = DataProviderType.AzureSqlServer;
+        _ProviderType = DataProviderType.AzureSql;
         SupportsCrossDatabaseJoins = false;
         SupportsWinAuthentication = false;
         SupportsForwardEngineering = true;
@@ -55,7 +55,7 @@ public class AzureSqlDbProvider : SqlDbProviderMicrosoft
         {
             var connection = base.CreateConnection(dbinfo);
             // SQL password logins skip all token handling.
-            if (dbinfo.AuthenticationType == AuthenticationType.SqlPassword)
+            if (dbinfo.AuthenticationType == AuthenticationType.SqlServerAuth)
             {
                 return connection;
             }

@@ -6,6 +6,7 @@ using System.Text;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Database
 {
@@ -153,7 +154,7 @@ namespace Selmerel.Database
 
             // Only system-generated Int32 columns become IDENTITY, and they get no NULL or NOT
             // NULL clause.
-            if (column is {IsSystemGenerated: true} && column.DataType == DataType.Int32)
+            if (column is {IsSystemGenerated: true} && column.DataType == DataType.Integer)
             {
                 sql.Append(" IDENTITY ");
             }

@@ -24,7 +24,7 @@ namespace Selmerel.Database
 
         protected Db2DbProvider(IDbProviderDriver driver) : base(driver)
         {
-            _ProviderType = DataProviderType.DB2Odbc;
+            _ProviderType = DataProviderType.DB2;
             Name = "DB2";
             CanRead = CanWrite = false;
             CurrentDateSql = "SELECT CURRENT TIMESTAMP" ;
@@ -45,15 +45,15 @@ namespace Selmerel.Database
             // Every identifier builder below upper-cases and double-quotes names, so quoted output
             // still matches the upper-cased catalog form.
             UseUpperCaseFieldNames = true;          
-            PushdownInfo = new Db2PushdownInfo();
+            PushdownInfo = new OracleDb2PushdownInfo();
             BooleanIsInteger = true;
             SupportsReverseEngineering = false;
             SupportsUpdateWithTempTable = true;
         }
 
-        public override DataProviderType SqlProvider => DataProviderType.DB2OdbcIBM;
+        public override DataProviderType SqlProvider => DataProviderType.DB2IBM;
 
-        public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.DB2OdbcIBM);
+        public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.DB2IBM);
 
         public override bool SupportsSequenceObjects => true;
 

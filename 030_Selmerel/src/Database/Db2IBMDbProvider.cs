@@ -12,10 +12,10 @@ namespace Selmerel.Database
         public Db2IBMDbProvider(IDbProviderDriver driver) : base(driver)
         {
             SupportsArrayInsert = false;
-            _ProviderType = DataProviderType.DB2Odbc;
+            _ProviderType = DataProviderType.DB2;
         }
 
-        public override DataProviderType SqlProvider => DataProviderType.DB2OdbcIBM;
+        public override DataProviderType SqlProvider => DataProviderType.DB2IBM;
 
         protected override string DataTypeColumnName => "TYPE_NAME";
 
@@ -62,10 +62,11 @@ namespace Selmerel.Database
             }
             catch (Exception ex)
             {
-                throw new DbProviderException(new DbProviderErrorContext(ex, connection, null, IsRepositoryConnection(connection))
+                var context = new DbProviderErrorContext(ex, connection, null, IsRepositoryConnection(connection))
                 {
                     Message = string.Format(Localization.Localizable.Messages.ErrorWhileObtainingSystemDefinedKey.Text + ex.Message)
-                });
+                };
+                throw new DbProviderException(context.Message, ex) { ErrorContext = context };
             }
         }
 

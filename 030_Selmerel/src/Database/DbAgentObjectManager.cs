@@ -173,7 +173,7 @@ internal class DbAgentObjectManager
 
     private void LogEvent(Guid guid, string message, EventVerbosity verbosity = EventVerbosity.Conditional)
     {
-        var eventLog = new DBConnectionEvent(guid.ToString(), message, verbosity);
+        var eventLog = new DBConnectionEvent { ConnectionGuid = guid.ToString(), Message = message, Verbosity = verbosity };
         // Log the event
         JaldaLinContext.EventManager.RaiseEvent(eventLog);
     }

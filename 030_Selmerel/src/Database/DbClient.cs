@@ -156,7 +156,7 @@ namespace Selmerel.Database
 			set
 			{
 				_CommandText = value;
-				Actions.AddPropertySet(CommandProperty.CommandText, value);
+				Actions.AddPropertySet(CommandProperty.Text, value);
 			}
 		}
 
@@ -166,7 +166,7 @@ namespace Selmerel.Database
 			set
 			{
 				_CommandTimeout = value;
-				Actions.AddPropertySet(CommandProperty.CommandTimeout, value);
+				Actions.AddPropertySet(CommandProperty.Timeout, value);
 			}
 		}
 
@@ -217,7 +217,7 @@ namespace Selmerel.Database
 			set
 			{
 				_UpdateRowSource = value;
-				Actions.AddPropertySet(CommandProperty.UpdatedRowSource, value);
+				Actions.AddPropertySet(CommandProperty.UpdateRowSource, value);
 			}
 		}
 
@@ -281,7 +281,7 @@ namespace Selmerel.Database
 		/// Appends one parameter set per parameter, in collection order with its index, after the
 		/// recorded actions, then starts a new empty list so each batch is sent only once.
 		/// </summary>
-		private CommandActionList GetActions()
+		internal CommandActionList GetActions()
 		{
 			CommandActionList actions = Actions;
 			for (int i = 0; i < Parameters.Count; i++)

@@ -113,10 +113,10 @@ namespace Selmerel.Database
         {
             switch (action.Property)
             {
-                case CommandProperty.CommandText:
+                case CommandProperty.Text:
                     _command.CommandText = (string)action.Value;
                     break;
-                case CommandProperty.CommandTimeout:
+                case CommandProperty.Timeout:
                     // Convert accepts any numeric or string form of the timeout, unlike the direct
                     // casts used for the other properties.
                     _command.CommandTimeout = Convert.ToInt32(action.Value);
@@ -130,7 +130,7 @@ namespace Selmerel.Database
                 case CommandProperty.Transaction:
                     _command.Transaction = GetTransaction(action.Value);
                     break;
-                case CommandProperty.UpdatedRowSource:
+                case CommandProperty.UpdateRowSource:
                     _command.UpdatedRowSource = (UpdateRowSource)action.Value;
                     break;
             }

@@ -19,7 +19,8 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Oql;
 using Newtonsoft.Json;
 using Index = Selmerel.Core.Index;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using Table = Selmerel.Core.Table;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Database
 {
@@ -30,14 +31,14 @@ namespace Selmerel.Database
     {
         private static readonly CoreDbType[] LongTypes =
         {
-            CoreDbType.Blob, CoreDbType.Image, CoreDbType.LongVarBinary, CoreDbType.LongVarChar,
-            CoreDbType.SqlText, CoreDbType.NChar, CoreDbType.NText, CoreDbType.NVarChar,
-            CoreDbType.NVarCharMax, CoreDbType.VarCharMax, CoreDbType.Binary
+            CoreDbType.Blob, CoreDbType.VarBinaryMax, CoreDbType.LongBlob, CoreDbType.LongText,
+            CoreDbType.Text, CoreDbType.NChar, CoreDbType.NText, CoreDbType.NVarChar,
+            CoreDbType.NVarcharMax, CoreDbType.VarCharMax, CoreDbType.Binary
         };
 
         private static readonly CoreDbType[] BlobTypes =
         {
-            CoreDbType.Blob, CoreDbType.Image, CoreDbType.LongVarBinary, CoreDbType.LongVarChar
+            CoreDbType.Blob, CoreDbType.VarBinaryMax, CoreDbType.LongBlob, CoreDbType.LongText
         };
 
         /// <summary>
@@ -112,6 +113,22 @@ namespace Selmerel.Database
         /// Gets the active connection object singleton.
         /// </summary>
         public static ActiveConnections ActiveConnections { get; } = new ActiveConnections();
+
+        /// <summary>
+        /// Gets or sets whether the provider works on a local copy of the database file.
+        /// </summary>
+        public bool UseDatabaseCopy { get; set; }
+
+        /// <summary>
+        /// Gets whether the provider uses the Rebex components.
+        /// </summary>
+        public virtual bool HasRebex => false;
+
+        /// <summary>
+        /// Connection properties that can be supplied as parameters. Providers add their own.
+        /// </summary>
+        public virtual ConnectInfoPropertyTypes[] ParameterableProperties =>
+            new[] { ConnectInfoPropertyTypes.Server, ConnectInfoPropertyTypes.Port };
 
         /// <summary>
         /// Type of Driver used for this database connectivity.
@@ -1030,7 +1047,7 @@ namespace Selmerel.Database
             columnSql.Append(string.Format("\t{0} {1}", BuildColumnName(column.Name), GetColumnTypeString(column)));
 
             // Identity columns are always non-null.
-            if (column != null && column.IsSystemGenerated && column.DataType == DataType.Int32)
+            if (column != null && column.IsSystemGenerated && column.DataType == DataType.Integer)
             {
                 columnSql.Append(" IDENTITY ");
             }
@@ -1251,7 +1268,7 @@ namespace Selmerel.Database
                 {
                     // Timestamp columns are left out when the database fills them itself.
                     // System-generated columns are always left out.
-                    if (AutoAssignsTimestamp && column.CoreDbType == CoreDbType.DateTimeStamp)
+                    if (AutoAssignsTimestamp && column.CoreDbType == CoreDbType.Timestamp)
                     {
                         continue;
                     }
@@ -1269,7 +1286,7 @@ namespace Selmerel.Database
                     // including skipped ones. A null value becomes an empty value.
                     vals.Append(dataValues == null
                         ? $"<{column.Name} {GetColumnTypeString(column)}>"
-                        : Common.GetDatabaseString(dataValues[index]) ?? "");
+                        : GetDatabaseString(dataValues[index]) ?? "");
                 }
             }
 
@@ -1316,7 +1333,7 @@ namespace Selmerel.Database
             {
                 TableColumn column = table.Columns[index];
                 // Timestamp columns are never set by hand in the update template.
-                if (column.CoreDbType != CoreDbType.DateTimeStamp)
+                if (column.CoreDbType != CoreDbType.Timestamp)
                 {
                     if (first)
                         first = false;
@@ -1461,7 +1478,7 @@ namespace Selmerel.Database
                             if (reader[col] is DBNull)
                                 values += "null";
                             else
-                                values += Common.GetDatabaseString(
+                                values += GetDatabaseString(
                                     Convert.ChangeType(reader[col], table.Columns[col].Type));
                         }
 
@@ -2516,6 +2533,24 @@ namespace Selmerel.Database
         public int FillDataSet(IDataAdapter dbadapter, IDbCommand cmd, DataSet ds, string srcTable)
         {
             throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Fills a given dataset with populated records into the given source table.
+        /// </summary>
+        /// <param name="dbadapter">Driver-specific dataadapter instance.</param>
+        /// <param name="ds">Dataset to fill.</param>
+        /// <param name="srcTable">Name of the source table to use for table mapping.</param>
+        public int FillDataSet(IDataAdapter dbadapter, DataSet ds, string srcTable)
+        {
+            try
+            {
+                return dbadapter is DbDataAdapter adapter ? adapter.Fill(ds, srcTable) : dbadapter.Fill(ds);
+            }
+            catch (DbException ex)
+            {
+                throw new DbProviderException(string.Format(Messages.ErrorFillingDataSset_P0.Text, ex.Message), ex);
+            }
         }
 
         /// <summary>
@@ -3697,7 +3732,7 @@ namespace Selmerel.Database
             if (message != null)
                 context.Message = message;
 
-            return new DbProviderException(context);
+            return new DbProviderException(context.Message, ex) { ErrorContext = context };
         }
 
         /// <summary>
@@ -3943,7 +3978,7 @@ namespace Selmerel.Database
 
         public virtual IEnumerable<DataType> GetSupportedDataTypes()
         {
-            return DataType.Object.GetDbDataTypes();
+            return DataType.Any.GetDbDataTypes();
         }
 
         public RowStatus[] ExecuteBulkCommand(IDbCommand command, int rowCount)
@@ -4219,7 +4254,7 @@ namespace Selmerel.Database
 
                 using (cmd)
                 {
-                    DbParameter prm = (DbParameter)CreateParameter("Image", CoreDbType.Image);
+                    DbParameter prm = (DbParameter)CreateParameter("Image", CoreDbType.Blob);
                     prm.Size = 16;
                     cmd.Parameters.Add(prm);
                     // The BinaryReader itself is given as the parameter value, so the driver reads
@@ -4363,7 +4398,7 @@ namespace Selmerel.Database
         {
             // A column with scale 0 becomes Int32, and any other scale becomes Decimal. The system
             // type follows from that.
-            column.DataType = column.DecimalLength == 0 ? DataType.Int32 : DataType.Decimal;
+            column.DataType = column.DecimalLength == 0 ? DataType.Integer : DataType.Decimal;
             column.Type = column.DataType.GetSystemType();
         }
 
@@ -4458,7 +4493,7 @@ namespace Selmerel.Database
             // predicate is needed.
             expr = new SqlParantheses(expr);
             expr =
-                new SqlBinaryOperator(new SqlConstant(1), expr, SqlBinaryOperatorType.Equality);
+                new SqlBinaryOperator(new SqlConstant(1), expr, SqlBinaryOperatorType.Equal);
             return expr;
         }
 

@@ -11,20 +11,20 @@ namespace Selmerel.Database
     {
         public NetezzaDbProvider(IDbProviderDriver driver) : base(driver)
         {
-            _ProviderType = DataProviderType.NetezzaOdbc;
+            _ProviderType = DataProviderType.Netezza;
             Name = "Netezza";
             SupportsDdl = true;
             SupportsDml = true;
             SupportsBulkInsert = true;
             SupportsIndexes = false;
-            PushdownInfo = new NetezzaPushdownInfo();
+            PushdownInfo = new GenericPushdownInfo();
             SupportsUpsert = true;
             SupportsReverseEngineering = false;
             SupportsUpdateWithTempTable = true;
             SupportsLogFilePath = true;
         }
         
-        public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.NetezzaOdbc);
+        public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.Netezza);
 
         public override string LicenseCode => "Netezza";
 

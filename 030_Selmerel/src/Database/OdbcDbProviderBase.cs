@@ -6,6 +6,7 @@ using System.Data.Odbc;
 using System.Text;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Index = Selmerel.Core.Index;
 
 
 namespace Selmerel.Database
@@ -408,13 +409,13 @@ namespace Selmerel.Database
             {
                 switch (dbInfo.OdbcDriverAttributes.StringQualifierForInsertAndUpdateStatements)
                 {
-                    case StringQualifierForInsertAndUpdateStatements.SingleQuote:
+                    case StringQualifierForInsertAndUpdateStatements.SingleQuotes:
                         qualifier = "'";
                         break;
-                    case StringQualifierForInsertAndUpdateStatements.DoubleQuote:
+                    case StringQualifierForInsertAndUpdateStatements.DoubleQuotes:
                         qualifier = "\"";
                         break;
-                    case StringQualifierForInsertAndUpdateStatements.Pound:
+                    case StringQualifierForInsertAndUpdateStatements.PoundSign:
                         qualifier = "#";
                         break;
                 }

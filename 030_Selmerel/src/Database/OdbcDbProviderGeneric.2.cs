@@ -17,7 +17,7 @@ namespace Selmerel.Database
 	{
 		public OdbcDbProviderGeneric(IDbProviderDriver driver) : base(driver)
 		{
-			_ProviderType = DataProviderType.Odbc;
+			_ProviderType = DataProviderType.ODBC;
 			Name = "Odbc";
 			SupportsDdl = false;
 			SupportsDml = false;
@@ -341,7 +341,7 @@ namespace Selmerel.Database
 			if (tableInfo == null)
 				return string.Empty;
 
-			TableNameTreatment tableNameTreatment = TableNameTreatment.NoQuotes;
+			TableNameTreatment tableNameTreatment = TableNameTreatment.None;
 			if (dbInfo != null)
 			{
 				// Opens a new connection on every call just to read the driver's quoting rule;
@@ -361,13 +361,13 @@ namespace Selmerel.Database
 					else
 						return $"[{tableInfo.Schema}].[{tableInfo.Name}]";
 
-				case TableNameTreatment.DoubleQuote:
+				case TableNameTreatment.DoubleQuotes:
 					if (String.IsNullOrEmpty(tableInfo.Schema))
 						return "\"" + tableInfo.Name + "\"";
 					else
 						return $"\"{tableInfo.Schema}\".\"{tableInfo.Name}\"";
 
-				case TableNameTreatment.NoQuotes:
+				case TableNameTreatment.None:
 					if (String.IsNullOrEmpty(tableInfo.Schema))
 						return tableInfo.Name ?? "";
 					else
@@ -392,7 +392,7 @@ namespace Selmerel.Database
 
 		public override string BuildFullColumnName(DatabaseInfo dbInfo, string schema, string tableName, string columnName)
 		{
-			TableNameTreatment tableNameTreatment = TableNameTreatment.NoQuotes;
+			TableNameTreatment tableNameTreatment = TableNameTreatment.None;
 			if (dbInfo != null)
 			{
 				using (IDbConnection connection = dbInfo.CreateAndOpenConnection())
@@ -410,7 +410,7 @@ namespace Selmerel.Database
 					else
 						return $"[{schema}].[{tableName}].[{columnName}]";
 
-				case TableNameTreatment.DoubleQuote:
+				case TableNameTreatment.DoubleQuotes:
 					// Without a schema only the column name is quoted, e.g. "C", and the table
 					// name is left out.
 					if (String.IsNullOrEmpty(schema))
@@ -418,7 +418,7 @@ namespace Selmerel.Database
 					else
 						return $"\"{schema}\".\"{tableName}\".\"{columnName}\"";
 
-				case TableNameTreatment.NoQuotes:
+				case TableNameTreatment.None:
 					if (String.IsNullOrEmpty(schema))
 						return tableName + "." + columnName;
 					else
@@ -433,7 +433,7 @@ namespace Selmerel.Database
 			if (val == null)
 				return "null";
 
-			StringQualifierForInsertAndUpdateStatements stringQualifier = StringQualifierForInsertAndUpdateStatements.SingleQuote;
+			StringQualifierForInsertAndUpdateStatements stringQualifier = StringQualifierForInsertAndUpdateStatements.SingleQuotes;
 			if (dbInfo != null)
 			{
 				using (IDbConnection connection = dbInfo.CreateAndOpenConnection())
@@ -444,7 +444,7 @@ namespace Selmerel.Database
 			}
 			if (val is string)
 			{
-				if (stringQualifier == StringQualifierForInsertAndUpdateStatements.SingleQuote)
+				if (stringQualifier == StringQualifierForInsertAndUpdateStatements.SingleQuotes)
 				{
 					string str = "'" + ((string)val).Replace("'", "''") + "'";
 					return str;

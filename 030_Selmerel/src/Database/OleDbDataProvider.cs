@@ -16,7 +16,7 @@ namespace Selmerel.Database
 	{
 		public OleDbDataProvider(IDbProviderDriver driver) : base(driver)
 		{
-			_ProviderType = DataProviderType.OleDb;
+			_ProviderType = DataProviderType.Oledb;
 			Name = "OleDb";
 
 			SupportsDdl = false;

@@ -13,7 +13,7 @@ namespace Selmerel.Database
 	{
 		public OracleDbProviderDDTek(IDbProviderDriver driver) : base(driver) 
 		{
-			_ProviderType = DataProviderType.OracleLegacy;
+			_ProviderType = DataProviderType.Oracle;
 		}
         public string LicenseCode { get { return "Oracle"; } }
 		public override string GetDetail(DatabaseInfo info, bool includeDatabase = true)
@@ -35,7 +35,7 @@ namespace Selmerel.Database
 			return "?";
 		}
 
-		public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo, IServerComponentHost host = null, HostConnectionUsage usage = HostConnectionUsage.AnyAvailable)
+		public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo, IServerComponentHost host = null, HostConnectionUsage usage = HostConnectionUsage.None)
 		{
 			IDbConnection connection = base.CreateAndOpenConnection(dbInfo);
 			// When a schema is configured, the session is switched to it so that unqualified names

@@ -14,7 +14,7 @@ namespace Selmerel.Database
 	{
 		public OracleDbProviderOdpManaged(IDbProviderDriver driver) : base(driver)
 		{
-			_ProviderType = DataProviderType.OracleODP;
+			_ProviderType = DataProviderType.OracleODPNetManaged;
 
 			SupportsBulkInsert = false;
 			SupportsArrayInsert = true;

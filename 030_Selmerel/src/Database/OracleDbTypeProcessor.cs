@@ -21,8 +21,8 @@ namespace Selmerel.Database
         public override Dictionary<DataType, CoreDbType[]> DisallowedMappings =>
             new Dictionary<DataType, CoreDbType[]>
             {
-                { DataType.Date, new[] { CoreDbType.IntervalDayToSecond, CoreDbType.IntervalYearToMonth } },
-                { DataType.Boolean, new[] { CoreDbType.Bit } },
+                { DataType.Date, new[] { CoreDbType.TimeSpan } },
+                { DataType.Boolean, new[] { CoreDbType.BitArray } },
                 { DataType.Real, new[] { CoreDbType.Date } },
                 { DataType.Integer, new[] { CoreDbType.RowId } },
                 { DataType.TimeSpan, new[] { CoreDbType.DateTime } },

@@ -65,7 +65,7 @@ public class PostgresqlVectorProvider : Processor, IVectorDbProvider2
 		_dbProvider.ExecuteNonQuery($"DROP TABLE {name}", _dbInfo);
 	}
 
-	public void Write(IReadOnlyList<Vector> vectors, VectorDbWriteMode writeMode = VectorDbWriteMode.Add)
+	public void Write(IReadOnlyList<Vector> vectors, VectorDbWriteMode writeMode = VectorDbWriteMode.Insert)
 	{
 	}
 
@@ -92,7 +92,7 @@ ORDER BY ts_rank(to_tsvector('english', vector_json), to_tsquery('english', @que
 LIMIT {query.TopK}";
 
         using (var connection = _dbInfo.CreateAndOpenConnection())
-        using (var command = _dbProvider.CreateCommand(sql, connection, null))
+        using (var command = _dbProvider.CreateCommand(sql, connection, (IDbTransaction)null))
         {
             var parameter = command.CreateParameter();
             parameter.ParameterName = "query";

@@ -10,7 +10,7 @@ namespace Selmerel.Database
             : base(driver)
         {
             Name = "SQL Server Compact Edition 4.0";
-            _ProviderType = DataProviderType.SqlCE4;
+            _ProviderType = DataProviderType.SqlServerCe4;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Selmerel.Database
             : base(driver)
         {
             Name = "SQL Server Compact Edition";
-            _ProviderType = DataProviderType.SqlCE;
+            _ProviderType = DataProviderType.SqlServerCe;
 
             ForInternalUseOnly = false;
             SupportsDatabaseList = false;

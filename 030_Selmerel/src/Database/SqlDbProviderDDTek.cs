@@ -8,7 +8,7 @@ namespace Selmerel.Database
         public SqlDbProviderDDTek(IDbProviderDriver driver)
             : base(driver)
         {
-            _ProviderType = DataProviderType.SqlDDTek;
+            _ProviderType = DataProviderType.SqlServer;
             Name = "SQL Server";
 
             CanRead = true;

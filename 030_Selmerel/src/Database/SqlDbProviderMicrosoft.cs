@@ -16,7 +16,7 @@ namespace Selmerel.Database
 
         public SqlDbProviderMicrosoft(IDbProviderDriver driver) : base(driver)
         {
-            _ProviderType = DataProviderType.Microsoft;
+            _ProviderType = DataProviderType.SqlServer;
             SupportsParallelWrites = true;
             SupportsDatabaseCdc = true;
             SupportsUpdateWithTempTable = true;

@@ -5,7 +5,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
+using Index = Selmerel.Core.Index;
 using Selmerel.Localization;
 using Microsoft.Data.SqlClient;
 using Microsoft.SqlServer.Types;
@@ -250,7 +250,7 @@ namespace Selmerel.Database
         {
             if (string.IsNullOrWhiteSpace(schema))
             {
-                schema = GetDefaultSchema();
+                schema = GetDefaultSchema(null);
             }
 
             // Doubles ']' so the schema can sit inside [ ] quoting; a schema of a]b becomes

@@ -15,36 +15,20 @@ namespace Selmerel.Database
         public override Dictionary<DataType, CoreDbType[]> DisallowedMappings => new()
         {
             {
-                DataType.Byte,
-                [CoreDbType.Char, CoreDbType.Xml]
-            },
-            {
                 DataType.Boolean,
-                [CoreDbType.SmallInt, CoreDbType.TinyInt, CoreDbType.Date]
+                [CoreDbType.Int16, CoreDbType.UByte, CoreDbType.Date]
             },
             {
                 DataType.ByteArray,
-                [CoreDbType.StringFixedLength, CoreDbType.String, CoreDbType.WideString, CoreDbType.WideText]
+                [CoreDbType.Char, CoreDbType.VarChar, CoreDbType.NVarChar, CoreDbType.NText]
             },
             {
                 DataType.Geography,
-                [CoreDbType.StringFixedLength, CoreDbType.String, CoreDbType.WideString]
-            },
-            {
-                DataType.Int16,
-                [CoreDbType.Text, CoreDbType.WideText]
-            },
-            {
-                DataType.Int32,
-                [CoreDbType.Binary]
-            },
-            {
-                DataType.Int64,
-                [CoreDbType.Boolean]
+                [CoreDbType.Char, CoreDbType.VarChar, CoreDbType.NVarChar]
             },
             {
                 DataType.Integer,
-                [CoreDbType.Boolean, CoreDbType.Binary]
+                [CoreDbType.Boolean, CoreDbType.Binary, CoreDbType.Char, CoreDbType.Xml, CoreDbType.Text, CoreDbType.NText]
             }
         };
 

@@ -30,8 +30,8 @@ namespace Selmerel.Database
         {
             SupportsParameterizedQuery  = true;
             CurrentDateSql              = "date('now')";
-            _ProviderType               = DataProviderType.SQLite;
-            CurrentUtcDateFunction      = "DATETIME('now')";
+            _ProviderType               = DataProviderType.Sqlite;
+            CurrentUtcDateFunction      = "STRFTIME('%Y-%m-%d %H:%M:%f','now')";
             SupportsIndexIncludeColumns = false;
             UsesSelectForUpdate         = false;
             SupportsUpsert              = true;
@@ -84,7 +84,7 @@ namespace Selmerel.Database
                 var newDbInfo = new DatabaseInfo(dbInfo)
                 {
                     Database     = localPath,
-                    DataProvider = DataProviderType.SQLite
+                    DataProvider = DataProviderType.Sqlite
                 };
                 connection = base.CreateAndOpenConnection(newDbInfo, host, hostUsage);
             }
@@ -94,7 +94,7 @@ namespace Selmerel.Database
                 var newDbInfo = new DatabaseInfo(dbInfo)
                 {
                     Database     = localPath,
-                    DataProvider = DataProviderType.SQLite
+                    DataProvider = DataProviderType.Sqlite
                 };
                 connection = base.CreateAndOpenConnection(newDbInfo, host, hostUsage);
 
@@ -625,7 +625,7 @@ PRIMARY KEY (" : ", ");
                             DbDataTypeName         = Convert.ToString(dataRow["type"]),
                             AllowsNull             = Convert.ToInt32(dataRow["notnull"]) == 0,
                             IsPrimaryKey           = Convert.ToInt32(dataRow["pk"]) != 0,
-                            DbProviderType         = DataProviderType.SQLite
+                            DbProviderType         = DataProviderType.Sqlite
                         };
 
                         var dbTypeName = column.DbDataTypeName;
@@ -828,13 +828,13 @@ PRIMARY KEY (" : ", ");
         public static DatabaseInfo CreateDbInfoWithFilePath(string filePath)
         {
             // The extension comparison ignores case, so ".SQLITE" and ".sqlite" both pass.
-            if(!filePath.GetExtension().Equals(FileType.Sqlite.GetExtention(), StringComparison.InvariantCultureIgnoreCase))
+            if(!FilePath.GetExtension(filePath).Equals(FileType.Sqlite.GetExtention(), StringComparison.InvariantCultureIgnoreCase))
             {
                 throw new Exception("FileType is not sqlite");
             }
             return new DatabaseInfo
             {
-                DataProvider = DataProviderType.SQLite,
+                DataProvider = DataProviderType.Sqlite,
                 FilePath = filePath
             };
         }

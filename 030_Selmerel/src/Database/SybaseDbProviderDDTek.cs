@@ -29,7 +29,7 @@ namespace Selmerel.Database{
 			this.NeedsDatabaseForConnection = false;
 		}
 
-		public override int DefaultPort => DataProviderType.Sybase.GetDefaultPort();
+		public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.Sybase);
 
 		public override bool SupportsSequenceObjects => false;
 

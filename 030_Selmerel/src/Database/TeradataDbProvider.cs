@@ -61,7 +61,7 @@ namespace Selmerel.Database
 		{
 			get{ return "@"; }
 		}
-		public override int DefaultPort => DataProviderType.Teradata.GetDefaultPort();
+		public override int DefaultPort => ConnectInfoMethods.GetDefaultPort(DataProviderType.Teradata);
 
 		public override int MaxColumnNameLength => 64;
 
@@ -75,7 +75,7 @@ namespace Selmerel.Database
 
 		public override string GetTopLimit()
 		{
-			return "TOP " + this.Limit;
+			return "TOP " + Limit;
 		}
 		private const string SqlObtainSystemGeneratedKeyStatement = "select @@identity";
 

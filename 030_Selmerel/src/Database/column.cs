@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using Selmerel.Core;
 
 namespace Selmerel.Database
 {
@@ -16,7 +17,7 @@ namespace Selmerel.Database
 
 		[XmlAttribute(AttributeName="datatype")]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		public dataType __datatype;
+		public BulkInsertDataType __datatype;
 		/// <summary>
 		/// datatype, both code pages and nullable are written only when their Specified flag is
 		/// true. The wrapper properties below set the flag on assignment; writing the __ fields
@@ -27,7 +28,7 @@ namespace Selmerel.Database
 		public bool __datatypeSpecified;
 		[XmlAttribute(AttributeName="externalfilecodepage")]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		public codePage __externalfilecodepage;
+		public BulkInsertConfigCodePage __externalfilecodepage;
 		[XmlIgnore]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public bool __externalfilecodepageSpecified;
@@ -52,17 +53,17 @@ namespace Selmerel.Database
 		public string __scale;
 		[XmlAttribute(AttributeName="sourcecodepage")]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		public codePage __sourcecodepage;
+		public BulkInsertConfigCodePage __sourcecodepage;
 		[XmlIgnore]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
 		public bool __sourcecodepageSpecified;
 		
 		[XmlIgnore]
-		public codePage sourcecodepage { get { return __sourcecodepage; } set { __sourcecodepage = value; __sourcecodepageSpecified = true; } }
+		public BulkInsertConfigCodePage sourcecodepage { get { return __sourcecodepage; } set { __sourcecodepage = value; __sourcecodepageSpecified = true; } }
 		[XmlIgnore]
-		public codePage externalfilecodepage { get { return __externalfilecodepage; } set { __externalfilecodepage = value; __externalfilecodepageSpecified = true; } }
+		public BulkInsertConfigCodePage externalfilecodepage { get { return __externalfilecodepage; } set { __externalfilecodepage = value; __externalfilecodepageSpecified = true; } }
 		[XmlIgnore]
-		public dataType datatype { get { return __datatype; } set { __datatype = value; __datatypeSpecified = true; } }
+		public BulkInsertDataType datatype { get { return __datatype; } set { __datatype = value; __datatypeSpecified = true; } }
 		[XmlIgnore]
 		public string length { get { return __length; } set { __length = value; } }
 		[XmlIgnore]

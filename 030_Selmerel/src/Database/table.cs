@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using Selmerel.Core;
 	
 namespace Selmerel.Database
 {
@@ -14,7 +15,7 @@ namespace Selmerel.Database
 	{
 		[XmlAttribute(AttributeName="codepage")]
 		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		public codePage __codepage;
+		public BulkInsertConfigCodePage __codepage;
 		/// <summary>
 		/// XmlSerializer writes codepage only when this is true. The codepage setter sets it.
 		/// </summary>
@@ -26,7 +27,7 @@ namespace Selmerel.Database
 		public row __row;
 		
 		[XmlIgnore]
-		public codePage codepage { get { return __codepage; } set { __codepage = value; __codepageSpecified = true; } }
+		public BulkInsertConfigCodePage codepage { get { return __codepage; } set { __codepage = value; __codepageSpecified = true; } }
 		/// <summary>
 		/// Created on first read, so row never returns null.
 		/// </summary>

@@ -19,11 +19,11 @@ namespace Selmerel.Database2
         /// </summary>
         public override Dictionary<DataType,CoreDbType[]> DisallowedMappings => 
             new() { 
-                 { DataType.Image, new[] {CoreDbType.Set, CoreDbType.Unknown}},
-                 { DataType.Boolean, new[] {CoreDbType.Char, CoreDbType.Integer, CoreDbType.BigInt, CoreDbType.Clob}},
-                 { DataType.DateTime, new[] {CoreDbType.Blob, CoreDbType.Date}},
-                 { DataType.Char, new[] {CoreDbType.Boolean}},
-                 { DataType.Dimensional, new[] {CoreDbType.Boolean}}
+                 { DataType.Image, new[] {CoreDbType.Unsupported}},
+                 { DataType.Boolean, new[] {CoreDbType.Char, CoreDbType.Int32, CoreDbType.Int64, CoreDbType.LongText}},
+                 { DataType.Date, new[] {CoreDbType.Blob, CoreDbType.Date}},
+                 { DataType.String, new[] {CoreDbType.Boolean}},
+                 { DataType.Geometry, new[] {CoreDbType.Boolean}}
             };
     }
 }

@@ -189,7 +189,7 @@ namespace Selmerel.Database2
             return dateTime == DateTime.MinValue ? "null" : $"'{dateTime.ToString("yyyy-MM-dd HH:mm:ss.ffffff")}'";
         }
 
-        public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo, IServerComponentHost host = null, HostConnectionUsage hostUsage = HostConnectionUsage.Default)
+        public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo, IServerComponentHost host = null, HostConnectionUsage hostUsage = HostConnectionUsage.None)
         {
             var conn = base.CreateAndOpenConnection(dbInfo, host, hostUsage);
 
@@ -212,9 +212,9 @@ namespace Selmerel.Database2
             return base.GetDatabaseString(val, dbInfo);
         }
 
-        public override object ProcessParamValue(object value, DataType dataType = DataType.Undefined)
+        public override object ProcessParamValue(object value, DataType dataType = DataType.Unknown)
         {
-            if (dataType != DataType.DateTimeOffset)
+            if (dataType != DataType.DateTimeWithOffset)
                 return base.ProcessParamValue(value, dataType);
 
             if (value is not DateTimeOffset dateValue)
@@ -546,10 +546,10 @@ namespace Selmerel.Database2
 
         private string? GetIndexDefinition(TableColumn field, StringCollection indexers)
         {
-            // VectorSingle uses GIN when the server offers it. Other vector types prefer the
+            // TsVector uses GIN when the server offers it. Other vector types prefer the
             // "vectors" access method, then hnsw, with L2 operators named after the lower-case
             // data type, for example "vector_l2_ops".
-            string? indexType = field.DataType == DataType.VectorSingle
+            string? indexType = field.DataType == DataType.TsVector
                 ? DefineVectorSingleIndex()
                 : DefineOtherVectorIndex();
 
@@ -1099,12 +1099,15 @@ order by t.relname, i.relname;";
             }
             catch (Exception e)
             {
-                throw new DbProviderException(new DbProviderErrorContext(e, connection, null, false)
+                throw new DbProviderException(e.Message, e)
                 {
-                    CommandTimeout = commandTimeout,
-                    CommandText = copyQuery,
-                    IsRepository = this.IsRepositoryConnection(connection),
-                });
+                    ErrorContext = new DbProviderErrorContext(e, connection, null, false)
+                    {
+                        CommandTimeout = commandTimeout,
+                        CommandText = copyQuery,
+                        IsRepository = this.IsRepositoryConnection(connection),
+                    }
+                };
             }
 
         }
@@ -1169,20 +1172,20 @@ order by t.relname, i.relname;";
                     case CoreDbType.Date:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlTypes.NpgsqlDbType.Date);
                         continue;
-                    case CoreDbType.DateTimeOffset:
+                    case CoreDbType.DateTimeWithZone:
                         // DateTimeOffset values are written as timestamp without time zone, while
                         // DateTime goes to timestamptz. Npgsql checks the DateTime kind against
                         // each type.
                         serializer.Write(Convert.ToDateTime(val), NpgsqlTypes.NpgsqlDbType.Timestamp);
                         continue;
                     case CoreDbType.DateTime:
-                    case CoreDbType.DateTime2:
+                    case CoreDbType.Timestamp:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlTypes.NpgsqlDbType.TimestampTz);
                         continue;
-                    case CoreDbType.AnsiStringFixedLength:
+                    case CoreDbType.Char:
                         serializer.Write(Convert.ToString(val), NpgsqlTypes.NpgsqlDbType.Char);
                         continue;
-                    case CoreDbType.String:
+                    case CoreDbType.VarChar:
                         serializer.Write(Convert.ToString(val), NpgsqlTypes.NpgsqlDbType.Varchar);
                         continue;
                     case CoreDbType.Text:
@@ -1254,9 +1257,9 @@ order by t.relname, i.relname;";
             countQuery.Select.AddColumn(new SqlFunction("COUNT", new SqlSnippetExpression("*")));
             countQuery.From.Table = new SqlTable("information_schema.tables");
 
-            var condition = SqlBinaryOperator.Create("table_schema", "public", SqlBinaryOperatorType.EqualTo);
+            var condition = SqlBinaryOperator.Create("table_schema", "public", SqlBinaryOperatorType.Equal);
 
-            countQuery.Where.AddExpression(condition, SqlBinaryOperatorType.None);
+            countQuery.Where.AddExpression(condition, SqlBinaryOperatorType.And);
 
             // Quotes are stripped from the generated SQL so information_schema.tables is not read
             // as a single quoted identifier.
@@ -1275,7 +1278,7 @@ order by t.relname, i.relname;";
 
             // DateTimeOffset is read explicitly, since the default read of timestamptz returns a
             // UTC DateTime and loses the offset type.
-            if (dataType == DataType.DateTimeOffset && reader is NpgsqlDataReader npgsql)
+            if (dataType == DataType.DateTimeWithOffset && reader is NpgsqlDataReader npgsql)
                 return npgsql.IsDBNull(index)
                     ? null
                     : npgsql.GetFieldValue<DateTimeOffset>(index);

@@ -28,24 +28,12 @@ namespace Selmerel.Database2
                 }
             },
             {
-                DataType.Int16, new[]
+                DataType.Integer, new[]
                 {
-                    CoreDbType.Int32, CoreDbType.Byte
+                    CoreDbType.NVarChar, CoreDbType.UByte, CoreDbType.NChar, CoreDbType.VarChar, CoreDbType.Single
                 }
             },
-            {
-                DataType.Int32, new[]
-                {
-                    CoreDbType.NVarChar, CoreDbType.Byte, CoreDbType.NChar
-                }
-            },
-            {
-                DataType.Int64, new[]
-                {
-                    CoreDbType.Int64, CoreDbType.VarChar, CoreDbType.Float
-                }
-            },
-            {DataType.DateTime, new[] {CoreDbType.Float}},
+            {DataType.Date, new[] {CoreDbType.Single}},
             {DataType.Guid, new[] {CoreDbType.Int64}}
         };
     }

@@ -88,7 +88,7 @@ namespace Selmerel.Database2
         }
 
         public override IDbConnection CreateAndOpenConnection(DatabaseInfo dbInfo,
-            IServerComponentHost? host = null, HostConnectionUsage hostUsage = HostConnectionUsage.Foreground)
+            IServerComponentHost? host = null, HostConnectionUsage hostUsage = HostConnectionUsage.None)
         {
             var connection = base.CreateAndOpenConnection(dbInfo, host, hostUsage);
             // The command timeout is in seconds but statement_timeout takes milliseconds, so a

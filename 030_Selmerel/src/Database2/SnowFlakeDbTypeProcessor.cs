@@ -19,9 +19,9 @@ namespace Selmerel.Database2
 
                 dict.Add(DataType.ByteArray, new[] { CoreDbType.VarChar });
                 dict.Add(DataType.Guid, new[] { CoreDbType.Binary });
-                // Int32 may not map to Binary or VarChar; any DbType not listed for a DataType
+                // Integer may not map to Binary or VarChar; any DbType not listed for a DataType
                 // stays allowed.
-                dict.Add(DataType.Int32, new[] { CoreDbType.Binary, CoreDbType.VarChar });
+                dict.Add(DataType.Integer, new[] { CoreDbType.Binary, CoreDbType.VarChar });
 
                 return dict;
             }

@@ -28,7 +28,7 @@ namespace Selmerel.Database2
         /// </summary>
         public SqlAnywhereDbProvider(IDbProviderDriver driver) : base(driver)
         {
-            _ProviderType = DataProviderType.SqlAnywhere;
+            _ProviderType = DataProviderType.SapSqlAnywhere;
             Name = "SAP SQL Anywhere";
 
             CanRead = true;
@@ -381,7 +381,7 @@ namespace Selmerel.Database2
             // IDENTITY is emitted only for system-generated Int32 columns, and in that case no
             // NULL or NOT NULL clause is written. System-generated columns of any other type get
             // the ordinary nullability clause.
-            if (column.IsSystemGenerated && column.DataType == DataType.Int32)
+            if (column.IsSystemGenerated && column.DataType == DataType.Integer)
 
                 sb.Append(" IDENTITY ");
 
@@ -940,7 +940,7 @@ namespace Selmerel.Database2
                 DbDataTypeName = Convert.ToString(row["coltype"]),
                 Sequence = Convert.ToInt32(row["colno"]),
                 IsPrimaryKey = Convert.ToString(row["in_primary_key"]) == "Y",
-                DbProviderType = DataProviderType.SqlAnywhere
+                DbProviderType = DataProviderType.SapSqlAnywhere
             };
 
             // MaxCharacterSizeColumnName, NumericPrecisionColumnName and

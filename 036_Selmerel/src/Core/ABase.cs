@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 
 namespace Selmerel.Core;
 

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using DataType = Selmerel.Core.DataType;
+using System.Xml.Serialization;
 
 namespace Selmerel.Core
 {

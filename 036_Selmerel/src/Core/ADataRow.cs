@@ -3,6 +3,8 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using Selmerel.Core;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 
 namespace Selmerel.Core;
 
@@ -214,7 +216,7 @@ public class ADataRow
 			return;
 
 		// Only elements defined in meta are copied; extra values in the row are ignored.
-		foreach (var element in meta.Elements)
+		foreach (IMetaElement element in meta.Elements)
 		{
 			if (!values.TryGet(element.Name, out var value))
 				continue;
@@ -246,7 +248,7 @@ public class ADataRow
 				if (colDataType == DataType.String)
 					continue;
 				
-				var convertFromBase64String = colDataType is DataType.Image or DataType.Binary;
+				var convertFromBase64String = colDataType is DataType.Image or DataType.ByteArray;
 
 				if (convertFromBase64String)
 				{

@@ -40,7 +40,7 @@ namespace Selmerel.Core
             return CreateObject(obj.Top.ToMeta(),options).ToString();
         }
 
-        private static JArray CreateArray(MetaObject meta, JsonGenerationOptions options)
+        private static JArray CreateArray(MetaBase<MetaElement> meta, JsonGenerationOptions options)
         {
             var jArray = new JArray();
 
@@ -62,7 +62,7 @@ namespace Selmerel.Core
             return jArray;
         }
 
-        private static JObject CreateObject(MetaObject meta, JsonGenerationOptions options)
+        private static JObject CreateObject(MetaBase<MetaElement> meta, JsonGenerationOptions options)
         {
             var jObject = new JObject();
 

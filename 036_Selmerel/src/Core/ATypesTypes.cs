@@ -227,7 +227,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Unlike the other overload, this one does not set ordinal.
         /// </summary>
-        public AColumn AddColumn(string name, Type type, string jsonDataType = null, bool isKey = false)
+        public AColumn AddColumn(string name, Type type, string jsonDataType = null, bool isKeyColumn = false, bool isRequired = false)
         {
             var dataType = type.GetDataTypeForNetType();
             var column = new AColumn
@@ -235,7 +235,8 @@ namespace Selmerel.Core
                 name = name,
                 dataType = dataType.ToString(),
                 type = jsonDataType ?? GetJsonType(dataType),
-                isKey = isKey
+                isKey = isKeyColumn,
+                isRequired = isRequired
             };
             columns.Add(column);
             return column; 

@@ -1,7 +1,5 @@
 using System.Configuration;
 using System.Diagnostics;
-using Selmerel.DataContracts.Logging;
-using Selmerel.DataContracts.Logging.Filters;
 
 namespace Selmerel.Core;
 

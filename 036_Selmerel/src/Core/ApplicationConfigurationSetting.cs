@@ -1,13 +1,9 @@
 using Selmerel.DataContracts;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Logging;
-using Selmerel.Core.Localization;
+using Selmerel.Localization;
 
 using Newtonsoft.Json.Linq;
-using Selmerel.Core.Utilities;
-using Selmerel.Events.ApplicationEvents;
 
 namespace Selmerel.Core
 {

@@ -1,12 +1,9 @@
-using Selmerel.Core.Logging;
 using System.Collections;
 using System.Data.Common;
 using System.Text;
 using System.Text.RegularExpressions;
 using Selmerel.Core.Localization;
-using Selmerel.Core.Utilities;
 
-using static Selmerel.Core.Logging.LoggerExtensionMethods;
 
 namespace Selmerel.Core
 {

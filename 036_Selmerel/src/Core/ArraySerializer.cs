@@ -39,7 +39,7 @@ namespace Selmerel.Core
 
         public static Encoding DefaultEncoding = Encoding.UTF8;
 
-        public static void Serialize(IReadOnlyCollection<object> list, BinaryWriter writer)
+        public static void Serialize(this IReadOnlyCollection<object> list, BinaryWriter writer)
         {
             WriteValues(list, writer);
         }

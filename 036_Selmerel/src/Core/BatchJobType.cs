@@ -20,5 +20,10 @@ public enum BatchJobType
     /// <summary>
     /// Represents AI workflows that process using Large Language Models (LLMs).
     /// </summary>
-    AiFlows = 4
+    AiFlows = 4,
+
+    /// <summary>
+    /// No job type is known, so no job matches.
+    /// </summary>
+    Unknown = -1
 }

@@ -10,6 +10,8 @@ namespace Selmerel.Core
         DelimitedWithFilePath,
         Binary,
         Xml,
-        Json
+        Json,
+        Csv,
+        Parquet
     }
 }

@@ -57,7 +57,7 @@ namespace Selmerel.Core
                 throw new ArgumentNullException(nameof(path));
 
             if (path.IsElement)
-                throw new ArgumentException(string.Format(Localization.Localizable.Messages.PathP0DoesNotEvaluateToAnObject.Text, path));
+                throw new ArgumentException(string.Format(Selmerel.Localization.Localizable.Messages.PathP0DoesNotEvaluateToAnObject.Text, path));
             
             Init(path.Meta);
             Path = path;
@@ -107,7 +107,7 @@ namespace Selmerel.Core
                 // unchanged, although Values may already have been filtered above.
                 if (value.Children.Count != Children.Length || value.Referenced.Count != Referenced.Length || value.Elements.Count != Values.Length)
                 {
-                    throw new CPException(string.Format(Localization.Localizable.Messages.MetaObjectP0IsNotCompatibleWithThisObject.Text, value.Name));
+                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.MetaObjectP0IsNotCompatibleWithThisObject.Text, value.Name));
                 }
 
                 // Setting Meta cascades to every child and referenced object, and then resets the
@@ -127,7 +127,7 @@ namespace Selmerel.Core
 
         [System.Xml.Serialization.XmlIgnore]
         [DebuggerBrowsable(DebuggerBrowsableState.RootHidden)]
-        public KV[] NameValues => Meta.Elements.Select((e, i) => new KV(e.Name ?? "", Values[i])).ToArray();
+        public KV[] NameValues => Meta.Elements.Cast<IMetaElement>().Select((e, i) => new KV(e.Name ?? "", Values[i])).ToArray();
 
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -180,7 +180,7 @@ namespace Selmerel.Core
             // An object cannot be its own referenced member, because that would make it its own
             // parent.
             if (obj == this) 
-                throw new CPException(Localization.Localizable.Messages.ObjectSetAsItsOwnParent.Text);   
+                throw new CPException(Selmerel.Localization.Localizable.Messages.ObjectSetAsItsOwnParent.Text);   
             
             // Assigning the parent may reset the object's path and re-apply its meta, through the
             // Parent setter.
@@ -199,7 +199,7 @@ namespace Selmerel.Core
             // An unknown member name throws instead of returning, so no slot is written.
             int index = Meta.Referenced.IndexOf(referencedName);
             if (index == -1)
-                throw new CPException(string.Format(Localization.Localizable.Messages.MemberP0DoesNotExistInP1.Text, Meta.Name, referencedName));
+                throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.MemberP0DoesNotExistInP1.Text, Meta.Name, referencedName));
 
             SetReferenced(obj, index);
         }
@@ -333,8 +333,6 @@ namespace Selmerel.Core
                     case DataType.Integer:
                     case DataType.Image:
                     case DataType.ByteArray:
-                    case DataType.Long:
-                    case DataType.Short:
                         return ValueConverter.ConvertIncomingData(value, element.Type);
                     case DataType.DateTimeWithOffset:
                         return DateTimeOffset.Parse(value);
@@ -346,14 +344,14 @@ namespace Selmerel.Core
                     default:
                         if(!ValueConverter.TryConvertIncomingData(value, element.Type, out var newValue))
                         {
-                            throw new CPException(string.Format(Localization.Localizable.Messages.InvalidDefaultValueP0ForElementP1.Text, value, element.Name));
+                            throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.InvalidDefaultValueP0ForElementP1.Text, value, element.Name));
                         }
                         return newValue;
                 }
             }
             catch (Exception)
             {
-                throw new CPException(String.Format(Localization.Localizable.Messages.InvalidDefaultValueP0ForElementP1.Text, value, element.Name));
+                throw new CPException(String.Format(Selmerel.Localization.Localizable.Messages.InvalidDefaultValueP0ForElementP1.Text, value, element.Name));
             }
         }
 
@@ -589,7 +587,7 @@ namespace Selmerel.Core
             }
             catch (CPException)
             {
-                var message = $"Field {metaElement.Name}" + ": " + String.Format(Localization.Localizable.Messages.CannotConvertValueP0ToDataTypeP1.Text, val, metaElement.DataType);
+                var message = $"Field {metaElement.Name}" + ": " + String.Format(Selmerel.Localization.Localizable.Messages.CannotConvertValueP0ToDataTypeP1.Text, val, metaElement.DataType);
                 Messages.Add(message, LogMessageType.Error);
             }
         }
@@ -618,7 +616,7 @@ namespace Selmerel.Core
                     index = Meta.Elements.IndexOf(fieldName);
 
                 if (index == -1)
-                    throw new CPException(String.Format(Localization.Localizable.Messages.FieldP0DoesNotExist.Text, fieldName));
+                    throw new CPException(String.Format(Selmerel.Localization.Localizable.Messages.FieldP0DoesNotExist.Text, fieldName));
                 return this[index];
             }
             set
@@ -628,7 +626,7 @@ namespace Selmerel.Core
                     index = Meta.Elements.IndexOf(fieldName);
 
                 if (index == -1)
-                    throw new CPException(String.Format(Localization.Localizable.Messages.FieldP0DoesNotExist.Text, fieldName));
+                    throw new CPException(String.Format(Selmerel.Localization.Localizable.Messages.FieldP0DoesNotExist.Text, fieldName));
                 this[index] = value;
             }
         }

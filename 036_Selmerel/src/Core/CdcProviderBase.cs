@@ -166,8 +166,8 @@ public class CdcProviderBase : ICdcProvider
     public virtual SqlBase SetTableLock(bool tableLock)
     {
         SqlUpdate query = new SqlUpdate(BuildCdcDatabaseTableName());
-        query.Table.Schema = GetCdcTableSchema();
-        query.Table.Database = PhysicalTableInfo.Database;
+        ((SqlTable)query.Table).Schema = GetCdcTableSchema();
+        ((SqlTable)query.Table).Database = PhysicalTableInfo.Database;
 
         query.AddSet(ISRUNNING, tableLock);
         query.Where.AddBinaryExpression(new SqlColumn(TABLE_NAME), new SqlConstant(Table.SchemaTableName), SqlBinaryOperatorType.Equal);
@@ -182,8 +182,8 @@ public class CdcProviderBase : ICdcProvider
     public virtual SqlBase GenerateUpdateTimeQuery()
     {
         SqlUpdate query = new SqlUpdate(BuildCdcDatabaseTableName());
-        query.Table.Schema = GetCdcTableSchema();
-        query.Table.Database = PhysicalTableInfo.Database;
+        ((SqlTable)query.Table).Schema = GetCdcTableSchema();
+        ((SqlTable)query.Table).Database = PhysicalTableInfo.Database;
 
         query.AddSet(LAST_PROCESSED, UpperTime);
         query.AddSet(PREVIOUS_LASTPROCESSED, LowerTime);
@@ -266,7 +266,7 @@ public class CdcProviderBase : ICdcProvider
     protected virtual SqlBase AddEntryInDatabaseCdcTable()
     {
         SqlInsert insertQuery = new SqlInsert(BuildCdcDatabaseTableName(), GetCdcTableSchema());
-        insertQuery.Table.Database = PhysicalTableInfo.Database;
+        ((SqlTable)insertQuery.Table).Database = PhysicalTableInfo.Database;
         insertQuery.AddSet(TABLE_NAME, Table.SchemaTableName);
         insertQuery.AddSet(LAST_PROCESSED, DateTime.MinValue);
         insertQuery.AddSet(ISRUNNING, false);
@@ -279,8 +279,8 @@ public class CdcProviderBase : ICdcProvider
             if (Convert.ToBoolean(DbInfo.GetProvider().ExecuteScalar(DbInfo.GenerateSql(entryExistsQuery), DbInfo)))
             {
                 SqlUpdate updateQuery = new SqlUpdate(BuildCdcDatabaseTableName());
-                updateQuery.Table.Schema = GetCdcTableSchema();
-                updateQuery.Table.Database = Table.Database;
+                ((SqlTable)updateQuery.Table).Schema = GetCdcTableSchema();
+                ((SqlTable)updateQuery.Table).Database = Table.Database;
                 updateQuery.AddSet(LAST_PROCESSED, DateTime.MinValue);
                 updateQuery.Where.AddBinaryExpression(new SqlColumn(TABLE_NAME), new SqlConstant(Table.SchemaTableName), SqlBinaryOperatorType.Equal);
                 query = updateQuery;
@@ -298,8 +298,8 @@ public class CdcProviderBase : ICdcProvider
     protected virtual SqlBase DeleteEntryInDatabaseCdcInfoTable()
     {
         SqlDelete query = new SqlDelete(BuildCdcDatabaseTableName());
-        query.Table.Schema = GetCdcTableSchema();
-        query.Table.Database = Table.Database;
+        ((SqlTable)query.Table).Schema = GetCdcTableSchema();
+        ((SqlTable)query.Table).Database = Table.Database;
         query.Where.AddBinaryExpression(new SqlColumn(TABLE_NAME), new SqlConstant(Table.SchemaTableName), SqlBinaryOperatorType.Equal);
 
         return query;
@@ -494,7 +494,7 @@ public class CdcProviderBase : ICdcProvider
         cdcInfoTableInfo.Schema = GetCdcTableSchema();
 
         return DbProvider.DoesTableExist(cdcInfoTableInfo, cdcInfoTable) ? Array.Empty<string>()
-            : DbProvider.GetCreateTableScript(cdcInfoTable, createPrimaryKey: true);
+            : DbProvider.GetCreateTableScript(cdcInfoTable, isTemp: false, generatePrimaryKey: true);
     }
 
     /// <summary>
@@ -552,7 +552,7 @@ public class CdcProviderBase : ICdcProvider
     {
         DbInfo.Schema = GetCdcTableSchema();
         return DbProvider.DoesTableExist(DbInfo, CdcTable) ? Array.Empty<string>()
-            : DbProvider.GetCreateTableScript(CdcTable, createPrimaryKey: true);
+            : DbProvider.GetCreateTableScript(CdcTable, isTemp: false, generatePrimaryKey: true);
     }
 
     /// <summary>
@@ -663,8 +663,8 @@ public class CdcProviderBase : ICdcProvider
     public virtual void UndoLastCdcRun()
     {
         SqlUpdate query = new SqlUpdate(BuildCdcDatabaseTableName());
-        query.Table.Schema = GetCdcTableSchema();
-        query.Table.Database = Table.Database;
+        ((SqlTable)query.Table).Schema = GetCdcTableSchema();
+        ((SqlTable)query.Table).Database = Table.Database;
 
         // The update copies the value column-to-column on the server, which restores the window
         // start saved by GenerateUpdateTimeQuery. A second undo changes nothing.

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Selmerel.Core.Diagnostics;
-using Selmerel.Core.Extensions;
 using Selmerel.Core.Files;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Localization;
@@ -819,7 +817,7 @@ namespace Selmerel.Core
             }
         }
 
-        public static FileSystemInfo GetFileInfo(string filePath, IFileContext context)
+        public static FileSystemInfo GetFileInfo(string filePath, IFileContext context = null)
         {
             try
             {

@@ -76,7 +76,7 @@ namespace Selmerel.Core
                 {
                     // Blank statements from the script are skipped so that no empty command is
                     // sent to the database.
-                    foreach (var command in provider.GetCreateTableScript(table)
+                    foreach (var command in provider.GetCreateTableScript(table, false)
                                                   .Where((string statement) => !string.IsNullOrWhiteSpace(statement))
                     )
                         provider.ExecuteNonQuery(command, connection);

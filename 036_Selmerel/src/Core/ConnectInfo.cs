@@ -233,7 +233,7 @@ namespace Selmerel.Core
                     dbInfo.SystemNumber = property.Value;
                     break;
                 default:
-                    throw new CPException(String.Format(Localization.Localizable.Messages.InvalidConnectionPropertyTypeP0.Text, property.PropertyType));
+                    throw new CPException(String.Format(Selmerel.Localization.Localizable.Messages.InvalidConnectionPropertyTypeP0.Text, property.PropertyType));
             }
         }
 

@@ -21,5 +21,11 @@ public enum ConnectionEnvironment
     Production,
 
     [EnumDescription("Docspire")]
-    Docspire
+    Docspire,
+
+    [EnumDescription("Testing")]
+    Testing,
+
+    [EnumDescription("PreProduction")]
+    PreProduction
 }

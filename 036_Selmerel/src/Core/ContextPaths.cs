@@ -4,6 +4,7 @@ using System.IO.Compression;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Server;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

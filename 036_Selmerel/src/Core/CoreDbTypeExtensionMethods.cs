@@ -1,5 +1,4 @@
 using System.Data;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Core;
 
@@ -95,7 +94,7 @@ public static class CoreDbTypeExtensionMethods
         { DataType.ByteArray, binaryTypes },
         { DataType.Image, binaryTypes },
         {
-            DataType.TimestampDataTypeGroup,
+            DataType.Date,
             [
                 CoreDbType.DateTime,
                 CoreDbType.TimestampWithoutTimezone,

@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
-using MethodDecorator.Fody.Interfaces;
 using Newtonsoft.Json;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 namespace Selmerel.Core;
 

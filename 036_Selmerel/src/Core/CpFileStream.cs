@@ -8,10 +8,8 @@ using Selmerel.Core.Files;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Base;
 using Selmerel.DataContracts.Cloud;
-using Selmerel.DataContracts.Modeling;
 using Selmerel.Events.FileEvents;
 using Selmerel.Localization;
-using Selmerel.Shared.Utils;
 
 namespace Selmerel.Core
 {
@@ -274,14 +272,14 @@ namespace Selmerel.Core
 		}
 
 		/// <summary>
-		/// This throws when the connection resolves to the RCLocal provider, treating it as a
+		/// This throws when the connection resolves to the Local provider, treating it as a
 		/// connection that is not set up.
 		/// </summary>
 		private static Stream HandleCpProtocol(CPStreamOptions options, IFileContext context)
 		{
 			string connectionName = options.ConnectionName;
-			FtpConnectInfo webInfo = CloudPath.GetWebInfo(options.Path, context, noValidation: true);
-			if (webInfo.ProviderType == ProviderType.RCLocal)
+			FtpConnectInfo webInfo = CloudPath.GetWebInfo(options.Path, context, raiseErrorIfNotFound: false);
+			if (webInfo.ProviderType == FSProviderType.Local)
 				throw new CPException(string.Format(Localizable.Strings.ConnectionP0UsedInFilePathP1IsNotSetupProperly,
 					connectionName, options.Path));
 
@@ -294,8 +292,8 @@ namespace Selmerel.Core
 		private static async Task<Stream> HandleCpProtocolAsync(CPStreamOptions options, IFileContext context, bool useDirectStream = false)
 		{
 			string connectionName = options.ConnectionName;
-			FtpConnectInfo webInfo = CloudPath.GetWebInfo(options.Path, context, noValidation: true);
-			if (webInfo.ProviderType == ProviderType.RCLocal)
+			FtpConnectInfo webInfo = CloudPath.GetWebInfo(options.Path, context, raiseErrorIfNotFound: false);
+			if (webInfo.ProviderType == FSProviderType.Local)
 				throw new CPException(string.Format(Localizable.Strings.ConnectionP0UsedInFilePathP1IsNotSetupProperly,
 					connectionName, options.Path));
 

@@ -18,11 +18,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using MassTransit;
 using Microsoft.Extensions.Caching.Memory;
-using SelmerelModels = Selmerel.Core.Messaging.Models;
 using Newtonsoft.Json;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Web.ApiOperations;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {
@@ -598,7 +597,7 @@ namespace Selmerel.Core
 			catch (Exception)
 			{
 				throw new SelmerelApiBadRequestException(
-					Localization.Localizable.Messages.BadRequestPleaseRectifyTheParameters.Text);
+					Selmerel.Localization.Localizable.Messages.BadRequestPleaseRectifyTheParameters.Text);
 			}
 		}
 

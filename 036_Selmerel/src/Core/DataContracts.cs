@@ -97,7 +97,7 @@ namespace Selmerel.Core
             {
                 // Each token must be exactly one key=value pair; "METHOD" alone or "A=B=C" throws.
                 var t = token.Split('=');
-                if (t.Length != 2) throw new CPException(string.Format(Localization.Localizable.Messages.InvalidUriTemplateP0StartingAtP1.Text, this.Uri, token));
+                if (t.Length != 2) throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.InvalidUriTemplateP0StartingAtP1.Text, this.Uri, token));
                 // Keys are matched case-sensitively against the upper-case constants, so
                 // "method=GET" is rejected.
                 switch (t[0])
@@ -114,7 +114,7 @@ namespace Selmerel.Core
                         this.AuthParams.Add(t[1]);
                         break;
                     default:
-                        throw new CPException(string.Format(Localization.Localizable.Messages.UnrecognizedTokenP0InUriP1.Text, t[1], Uri));
+                        throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.UnrecognizedTokenP0InUriP1.Text, t[1], Uri));
                 }
             }
         }
@@ -134,13 +134,13 @@ namespace Selmerel.Core
                 // all.
                 if (pos <= 0)
                 {
-                    if (this.HasResourceType) throw new CPException(string.Format(Localization.Localizable.Messages.UriP0DoesNotHaveAnyResourceTypeSpecified.Text, Uri));
+                    if (this.HasResourceType) throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.UriP0DoesNotHaveAnyResourceTypeSpecified.Text, Uri));
                     return temp;
                 }
 
                 var first = temp.Substring(0, pos);
                 if (!ResourceTypes.Contains(first, JaldaLinContext.Comparers.CaseInsensitiveComparer))
-                    throw new CPException(string.Format(Localization.Localizable.Messages.InvalidResourceTypeP0.Text, first));
+                    throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.InvalidResourceTypeP0.Text, first));
 
                 // The node text keeps the "://" so RebuildUri can prepend it directly before the
                 // "/"-joined path segments.
@@ -156,7 +156,7 @@ namespace Selmerel.Core
             // BasePath is the path part without the scheme and without the query section.
             BasePath = uriPath;
             var tokens = uriPath.Split('/');
-            if (tokens.Length == 0) throw new CPException(string.Format(Localization.Localizable.Messages.InvalidUriPathP0.Text, Uri));
+            if (tokens.Length == 0) throw new CPException(string.Format(Selmerel.Localization.Localizable.Messages.InvalidUriPathP0.Text, Uri));
             // Empty segments from leading, trailing or doubled slashes are dropped, so "a//b/"
             // yields two nodes.
             foreach (string t in tokens.Where(t => !string.IsNullOrEmpty(t)))

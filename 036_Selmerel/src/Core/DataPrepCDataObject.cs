@@ -348,7 +348,6 @@ namespace Selmerel.Core
                     case DataType.Integer:
                     case DataType.Image:
                     case DataType.ByteArray:
-                    case DataType.Long:
                     case DataType.Decimal:
                         return ValueConverter.ConvertIncomingData(value, element.Type);
                     // A date element with a format is parsed exactly to that format in the current

@@ -53,6 +53,21 @@ namespace Selmerel.Core{public enum DataProviderType
     /// Appended last so the implicit values of the earlier members stay the same.
     /// </summary>
     [EnumDescription("Azure Synapse")] AzureSynapse,
+    [EnumDescription("Hive ODBC")] HiveOdbc,
+    [EnumDescription("Databricks ODBC")] DatabricksOdbc,
+    [EnumDescription("Pinecone")] Pinecone,
+    [EnumDescription("Oracle OCI")] OracleOci,
+    /// <summary>
+    /// No provider is set.
+    /// </summary>
+    None,
+    /// <summary>
+    /// A provider that translates AQL into the queries of its data source.
+    /// </summary>
+    [EnumDescription("AQL")] Aql,
+    [EnumDescription("Excel")] Excel,
+    [EnumDescription("FoxPro")] FoxPro,
+    PgSqlPartitioning = PostgreSql,
 
 
 }}

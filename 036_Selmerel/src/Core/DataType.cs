@@ -15,6 +15,7 @@ namespace Selmerel.Core{public enum DataType
     [EnumDescription("TimeStamp")]TimeStamp,
     Null,
     Image,
+    ConstructedData = Image,
     [EnumDescription("ByteArray")]ByteArray, 
     [EnumDescription("Base64")]Base64,
     Any, 
@@ -37,6 +38,14 @@ namespace Selmerel.Core{public enum DataType
     Dictionary,
     Template,
     AiDataResult,
+    Int32,
+    Double,
+    DateTime,
+    Time,
+    Byte,
+    SByte,
+    Int16,
+    Binary,
 
 
 

@@ -1,12 +1,6 @@
-using Selmerel.Core.DataConnection;
-using Selmerel.Core.DbProviders;
 using Selmerel.Core.Events;
-using Selmerel.Core.Interfaces.Common;
-using Selmerel.Core.Logging;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Core.RestApi;
-using Selmerel.Core.Security;
-using Selmerel.Core.Security.CredentialHelper;
 using Selmerel.DataContracts.Base;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
@@ -1145,7 +1139,7 @@ public class DatabaseInfo : IVerifiable, ICloneable
             return metaObject;
 
         foreach (var property in properties)
-            metaObject.AddElement(property.ToString(), Selmerel.DataModel.DataType.String);
+            metaObject.AddElement(property.ToString(), DataType.String);
 
         return metaObject;
     }

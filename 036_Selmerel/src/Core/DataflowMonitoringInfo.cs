@@ -6,9 +6,6 @@ using System.Text;
 using System.Xml.Serialization;
 using System.Net.Mail;
 using System.Linq;
-using Selmerel.Core.MemoryManagement.Unmanaged.RawBuffers;
-using Selmerel.Core.MemoryManagement.Unmanaged.RawBuffers.ValueBuffers;
-using Selmerel.Lib;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

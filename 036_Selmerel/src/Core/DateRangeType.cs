@@ -17,4 +17,6 @@ public enum DateRangeType
     [EnumDescription("This Month")] ThisMonth,
     [EnumDescription("This Year")] ThisYear,
     [EnumDescription("Custom Range")] CustomRange,
+    [EnumDescription("Time In Minutes")] TimeInMinutes,
+    [EnumDescription("Time In Hours")] TimeInHours,
 }

@@ -54,20 +54,20 @@ namespace Selmerel.Core
 			var types = new List<DbProviderDataType>
 			{
 				AddType(new DbProviderDataType(
-					typeName: name,
+					name: name,
 					coreDbType: coreDbType,
 					providerEnumValue: providerEnumValue,
 					maxLengthOrPrecision: maxLength,
-					precision: precision,
+					lengthOrPrecision: precision,
 					scale: scale,
 					canConvertTo: canConvertTo))
 			};
 			types.AddRange(synonyms.Select(typeName => AddType(new(
-				typeName: typeName,
+				name: typeName,
 				coreDbType: coreDbType,
 				providerEnumValue: providerEnumValue,
 				maxLengthOrPrecision: maxLength,
-				precision: precision,
+				lengthOrPrecision: precision,
 				scale: scale,
 				canConvertTo: canConvertTo))));
 			return types.ToArray();
@@ -512,7 +512,7 @@ namespace Selmerel.Core
 			// data type drives the choice.
 			return column.DataType == DataType.Unknown ?
 				GetType(DataType.String, column.Length, 0, omitDisallowed) :
-				column.CoreDbType == CoreDbType.None ?
+				column.CoreDbType == CoreDbType.Unsupported ?
 					GetType(
 						column.DataType, column.Length,
 						column.DecimalLength, omitDisallowed) :

@@ -240,7 +240,7 @@ namespace Selmerel.Core
         public virtual SqlExpression AddDate(SqlExpression date, SqlExpression n, TimeInterval interval)
         {
             throw new NotImplementedException(
-                string.Format(Localization.Localizable.Messages.MethodMustBeOverridedInP0.Text, 
+                string.Format(Selmerel.Localization.Localizable.Messages.MethodMustBeOverridedInP0.Text, 
                     GetType().Name));
         }
 
@@ -250,7 +250,7 @@ namespace Selmerel.Core
         public virtual SqlExpression DateDiff(SqlExpression date1, SqlExpression date2, TimeInterval interval)
         {
             throw new NotImplementedException(
-                string.Format(Localization.Localizable.Messages.MethodMustBeOverridedInP0.Text,
+                string.Format(Selmerel.Localization.Localizable.Messages.MethodMustBeOverridedInP0.Text,
                     GetType().Name));
         }
 

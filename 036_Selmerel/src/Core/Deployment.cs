@@ -18,27 +18,27 @@ namespace Selmerel.Core
         public string UserArchiveFilePath
         {
             get => UserArchiveFilePathResolved.UncPath;
-            // Assigning a path resolves it with an existence check; reading returns the resolved
-            // UNC path, not necessarily the text that was assigned.
-            set => UserArchiveFilePathResolved.SetPath(value, checkExists: true);
+            // Assigning a path also resolves its UNC form; reading returns the resolved UNC path,
+            // not necessarily the text that was assigned.
+            set => UserArchiveFilePathResolved.SetPath(value);
         }
 
         public string ClusterArchiveFilePath
         {
             get => ClusterArchiveFilePathResolved.UncPath;
-            set => ClusterArchiveFilePathResolved.SetPath(value, checkExists: true);
+            set => ClusterArchiveFilePathResolved.SetPath(value);
         }
 
         public string UserConfigFilePath
         {
             get => UserConfigFilePathResolved.UncPath;
-            set => UserConfigFilePathResolved.SetPath(value, checkExists: true);
+            set => UserConfigFilePathResolved.SetPath(value);
         }
 
         public string ClusterConfigFilePath
         {
             get => ClusterConfigFilePathResolved.UncPath;
-            set => ClusterConfigFilePathResolved.SetPath(value, checkExists: true);
+            set => ClusterConfigFilePathResolved.SetPath(value);
         }
 
         /// <summary>

@@ -2,10 +2,10 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Base;
 using Selmerel.DataContracts.Cloud;
 using Selmerel.Localization;
-using Selmerel.Shared.Utils;
 using System;
 using System.IO;
 using System.Linq;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

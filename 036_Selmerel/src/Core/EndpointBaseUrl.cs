@@ -88,7 +88,7 @@ namespace Selmerel.Core
         /// </summary>
         public string GetHostUrl(bool isAsync = false, bool isPlot = false)
         {
-            var isServiceAgent = Profile != null && Profile.ComponentTypes.HasFlag(ServerComponentTypes.APIServiceAgent);
+            var isServiceAgent = Profile != null && Profile.ComponentTypes.Contains(ServerComponentTypes.APIServiceAgent);
 
             if (isServiceAgent
                 && !string.IsNullOrWhiteSpace(ServiceProperties.ServiceName)

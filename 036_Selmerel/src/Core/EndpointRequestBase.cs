@@ -1,6 +1,5 @@
 using Selmerel.DataContracts;
 using System.Xml.Serialization;
-using Action = Selmerel.DataContracts.Action;
 
 namespace Selmerel.Core
 {

@@ -51,7 +51,7 @@ namespace Selmerel.Core
                 {
                     return ErrorMessage;
                 }
-                else if (SystemStatus == CacheSystemStatus.Ready)
+                else if (SystemStatus == CacheSystemStatus.Current)
                 {
                     // LastUpdated is converted to local time, which assumes it is stored as UTC.
                     return $"Cache was last updated on {LastUpdated.ToLocalTime()}";

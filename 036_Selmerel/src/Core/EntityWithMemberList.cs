@@ -8,7 +8,7 @@ namespace Selmerel.Core
     {
         public EntityWithMemberList(IDataModel document)
         {
-            foreach (var relship in document.Relationships)
+            foreach (IRelationship relship in document.Relationships)
             {
                 // Ghost relationships are skipped, so they never produce members.
                 if (relship.RelationshipType == RelationshipType.Ghost)

@@ -302,7 +302,18 @@ public enum ServerComponentStatus
     Active,
     NotStarted,
     Paused,
-    TerminatedDueToError
+    TerminatedDueToError,
+    /// <summary>
+    /// The component is not available on this server and will not run.
+    /// </summary>
+    Closed,
+
+    // Other names under which callers refer to the states above.
+    Operational = Active,
+    Running = Active,
+    Error = TerminatedDueToError,
+    Faulted = TerminatedDueToError,
+    Stopped = NotStarted
 }
 
 public enum ServerConnectionStatus

@@ -45,7 +45,9 @@ public enum MemberType : byte
     Messages  = 4,
     Element   = 5,
     ThisPointer = 6,
-    Context  = 7
+    Context  = 7,
+    None = Invalid,
+    Report = 8
 }
 #endregion MemberType enum
 
@@ -154,15 +156,6 @@ public enum MongoReadPreferenceMode
 	
 #endregion Server specific
 
-#region MultipartFieldType enum
-
-public enum MultipartFieldType
-{
-    Text,
-    File
-}
-
-#endregion
 
 #region NoSqlDbProviderConstants
 public static class NoSqlDbProviderConstants
@@ -251,6 +244,7 @@ public enum OAuth2AuthenticatorProtocol
 	ReadUsers,
 	[EnumDescription("Login")]
 	Login,
+	Azure = ReadUsers,
 }
 
 #endregion OAuth2AuthenticatorProtocol Enum
@@ -504,7 +498,11 @@ public enum Product
 	[EnumDescription("Docspire")]
 	Docspire,
 	[EnumDescription("AgentBuilder")]
-	AgentBuilder
+	AgentBuilder,
+	[EnumDescription("ReportMiner Express")]
+	RMExpress,
+	[EnumDescription("DataPrep Express")]
+	DpExpress
 }
 #endregion Product enum
 
@@ -521,7 +519,21 @@ public enum ProductServiceType
 	Scheduler,
 	Worker,
 	AiServer,
-	AiApiProxy
+	AiApiProxy,
+
+	// Service types that callers name and that stand for none of the above.
+	AgentService,
+	API,
+	DesktopClient,
+	Embedded,
+	EtlCloud,
+	MultiTenantServer,
+
+	// Other names under which callers refer to the service types above.
+	AI = AiServer,
+	MultiTenantService = LandlordServer,
+	TaskExecutor = IntegrationServer,
+	TransferService = IntegrationServer
 }
 
 #endregion ProductServiceType enum
@@ -542,7 +554,82 @@ public enum ProductType
 	Scheduler,
 	Agent,
 	AiServer,
-	AiApiProxy
+	AiApiProxy,
+
+	// Product types that callers name and that stand for none of the above.
+	Ace,
+	AiAgent,
+	BatchApp,
+	Cli,
+	ClientCluster,
+	ClusterNode,
+	Communicate,
+	Community,
+	Cpe,
+	DataFlow,
+	DataIntegration,
+	DataIntegrationCloud,
+	DataStudio,
+	Debug,
+	Designer,
+	Desktop,
+	Diagram,
+	Distributed,
+	DotNetFramework,
+	EU,
+	Enterprise,
+	EnterpriseServer,
+	Express,
+	Foundational,
+	Frameworks,
+	Free,
+	Full,
+	Integrate,
+	Landlord,
+	LorlaviaCloud,
+	ManagedServer,
+	ModelDesktop,
+	PowertolsDesktop,
+	ProServer,
+	ReportMiner,
+	ReportMinerCommunity,
+	ReportMinerExpress,
+	ReportMinerStandAlone,
+	RevenueStudio,
+	SELMEREL_DATA_STACK,
+	SELMEREL_DATA_STACK_CLIENT,
+	SelmeRel,
+	SelmerelCore,
+	SelmerelDataStackClient,
+	SelmerelProfessional,
+	ServerAndWorker,
+	ServerApp,
+	Standalone,
+	Studio,
+	TelosCL,
+	TransferForServer,
+	TransferService,
+	TransferServiceAdm,
+	TransferServiceMaintenance,
+	TransferServiceTest,
+	Transform,
+	Trial,
+	Ultimate,
+	Unknown,
+
+	// Other names under which callers refer to the product types above.
+	Server = MonolithServer,
+	SERVER = MonolithServer,
+	Monolith = MonolithServer,
+	TransferServer = MonolithServer,
+	Transfer = MonolithServer,
+	Client = ClientFull,
+	FullClient = ClientFull,
+	Worker = ServerWorkerOnly,
+	WorkerServer = ServerWorkerOnly,
+	Listener = ServerListenerOnly,
+	AiService = AiServer,
+	AI = AiServer
 }
 #endregion ProductType enum
 
@@ -685,7 +772,8 @@ public enum RegressionType
 public enum RelationshipCardinality
 {
     OneToMany,
-    OneToOne
+    OneToOne,
+    ManyToOne
 }
 #endregion RelationshipCardinality enum
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using Selmerel.Localization;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

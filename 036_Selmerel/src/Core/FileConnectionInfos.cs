@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Selmerel.DataContracts.EventHandling;
-using Selmerel.Core.Attributes;
 
 namespace Selmerel.Core
 {

@@ -10,4 +10,5 @@ namespace Selmerel.Core;
         Download,
         Upload,
         ListDirectory,
+        Source = Download,
     }

@@ -496,7 +496,7 @@ namespace Selmerel.Core
     /// A blank path clears UncPath too, so a stale UNC form cannot outlive the path it came from.
     /// Pass updateUnc as false to keep the current UncPath.
     /// </summary>
-    public void SetPath(string filePath, bool updateUnc)
+    public void SetPath(string filePath, bool updateUnc = true)
     {
       Path = filePath;
 

@@ -4,6 +4,14 @@ using Selmerel.Core;
 namespace Selmerel.Core{[Flags]
 public enum FilterOperator
 {
+    // Other names under which callers refer to the operators below. They come first so that
+    // ToString gives the names below.
+    EqualTo=Equal,
+    GreaterThanOrEqual=GreaterThanEqual,
+    LessThanOrEqual=LessThanEqual,
+    In=InList,
+    During=DateRange,
+
     /// <summary>
     /// There is no zero member, so default(FilterOperator) matches no named operator.
     /// </summary>
@@ -13,6 +21,8 @@ public enum FilterOperator
     GreaterThanEqual=8, //>=
     LessThanEqual=16, //<=
     InList=32,
-    DateRange=64
+    DateRange=64,
+    NotEqualTo=128, //<>
+    And=256
 
 }}

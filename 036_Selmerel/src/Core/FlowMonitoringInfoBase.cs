@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
 using System.Linq;
-using Selmerel.Lib;
 
 namespace Selmerel.Core
 {

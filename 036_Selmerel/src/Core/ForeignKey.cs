@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Core;
 

@@ -144,8 +144,8 @@ public class FtpConnectInfo : WebConnectInfo
     {
         return ProviderType switch
         {
-            FSProviderType.Azure or FSProviderType.AzureBlob or FSProviderType.GoogleCloudStorage
-                or FSProviderType.Dropbox or FSProviderType.S3 or FSProviderType.Smb => false,
+            FSProviderType.Azure or FSProviderType.GoogleCloudStorage
+                or FSProviderType.Dropbox or FSProviderType.AmazonS3 or FSProviderType.Smb => false,
             _ => true
         };
     }
@@ -211,8 +211,7 @@ public class FtpConnectInfo : WebConnectInfo
     private string GetAddress()
     {
         if (ProviderType == FSProviderType.Azure ||
-            ProviderType == FSProviderType.Smb ||
-            ProviderType == FSProviderType.AzureBlob)
+            ProviderType == FSProviderType.Smb)
         {
             return !string.IsNullOrEmpty(Url) ? Url + ", " : "";
         }
@@ -226,7 +225,7 @@ public class FtpConnectInfo : WebConnectInfo
 
     private string GetKey()
     {
-        if ((ProviderType == FSProviderType.Azure || ProviderType == FSProviderType.S3) &&
+        if ((ProviderType == FSProviderType.Azure || ProviderType == FSProviderType.AmazonS3) &&
             !string.IsNullOrEmpty(Authentication.ConsumerKey.Value))
         {
             return Authentication.ConsumerKey.Value + ", ";

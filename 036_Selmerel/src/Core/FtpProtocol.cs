@@ -11,5 +11,6 @@ namespace Selmerel.Core;
         Sftp,
         Scp,
         Hdfs,
-        Smb
+        Smb,
+        Ftps
     }

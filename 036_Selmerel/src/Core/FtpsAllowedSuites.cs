@@ -11,4 +11,5 @@ namespace Selmerel.Core;
         AllCiphers,
         [EnumDescription("Secure Only")]
         SecureOnly,
+        All = AllCiphers,
     }

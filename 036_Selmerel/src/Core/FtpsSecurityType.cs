@@ -10,4 +10,6 @@ namespace Selmerel.Core;
         [EnumDescription("None")] None,
         [EnumDescription("Implicit Tls Or Ssl")] ImplicitTlsOrSsl,
         [EnumDescription("Explicit Tls Or Ssl")] ExplicitTlsOrSsl,
+        ImplicitSSL = ImplicitTlsOrSsl,
+        ExplicitSSL = ExplicitTlsOrSsl,
     }

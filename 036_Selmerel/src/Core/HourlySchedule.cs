@@ -41,7 +41,7 @@ namespace Selmerel.Core
 
         private string FormatEveryNMinutesScheduleDetail()
         {
-            if (HourlyRunType != HourlyRunType.AllDay)
+            if (HourlyRunType != HourlyRunType.EveryHour)
             {
                 return string.Format(Localizable.Strings.RunEveryP0MinutesWithRange, IntervalMinutes, RangeStartHour, RangeEndHour);
             }
@@ -50,7 +50,7 @@ namespace Selmerel.Core
 
         private string FormatEveryNHourlyScheduleDetail()
         {
-            if (HourlyRunType == HourlyRunType.AllDay)
+            if (HourlyRunType == HourlyRunType.EveryHour)
             {
                 if (StartMinute != 0)
                 {
@@ -75,7 +75,7 @@ namespace Selmerel.Core
         public override bool InRange(DateTimeOffset nextRun)
         {
             // All-day schedules skip the range check, so every hour counts as in range.
-            return HourlyRunType == HourlyRunType.AllDay || base.InRange(nextRun);
+            return HourlyRunType == HourlyRunType.EveryHour || base.InRange(nextRun);
         }
 
         protected override DateTimeOffset GetNextTimerLocal(DateTimeOffset lastRun)
@@ -154,7 +154,7 @@ namespace Selmerel.Core
         /// </summary>
         private IEnumerable<int> GetMultiplesOfRangeTime(int startHour, int endHour, int intervalHours)
         {
-            if (HourlyRunType == HourlyRunType.AllDay)
+            if (HourlyRunType == HourlyRunType.EveryHour)
             {
                 return Enumerable.Range(0, (23 / IntervalHours) + 1).Select(x => x * IntervalHours).Where(x => x <= 23);
             }

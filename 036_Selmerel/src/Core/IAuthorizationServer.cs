@@ -1,5 +1,3 @@
-using Selmerel.Core.API.Endpoint;
-using DeploymentServer.Domain.Models;
 using System.Collections.Generic;
 
 namespace Selmerel.Core;

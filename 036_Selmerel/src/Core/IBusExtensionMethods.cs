@@ -1,20 +1,8 @@
-using Selmerel.Connection;
 using MassTransit;
-using Selmerel.Core.Configuration;
-using Selmerel.Core.Server.Logging.Exceptions;
-using Selmerel.Core.Server.Logging.Extensions;
-using Selmerel.Core.Server.Logging.Handlers;
-using Selmerel.Core.Server.Logging.Objects;
-using Selmerel.DataContracts.Server.Configuration;
-using Selmerel.DataContracts.Server.Constants;
-using Selmerel.DataContracts.Server.Enums;
-using Selmerel.DataContracts.Server.Extensions;
 using Selmerel.DataContracts.Server.Server_Interfaces;
 using Selmerel.Localization;
-using Selmerel.Security.Authentication;
 using Microsoft.AspNetCore.Http;
 using StackExchange.Redis;
-using SelmerelLogWriter = Selmerel.Core.Server.Logging.Handlers.SelmerelLogWriter;
 
 namespace Selmerel.Core;
 

@@ -5,7 +5,7 @@ namespace Selmerel.Core
 	/// <summary>
 	/// Column definition shared between providers, covering key, SCD and fact roles.
 	/// </summary>
-	public interface IColumn: IHasDbType
+	public interface IColumn: IHasDbType, ISchemaItem, IDbType
 	{
 		string DefaultValue { get; set; }
 		/// <summary>

@@ -7,7 +7,7 @@ namespace Selmerel.Core
 	/// </summary>
 	public interface ICreatesConnection
 	{
-		IDbConnection CreateAndOpenConnection(HostConnectionUsage usage);
+		IDbConnection CreateAndOpenConnection(HostConnectionUsage usage = HostConnectionUsage.None);
 		DatabaseInfo DbInfo { get; }
 		IDbProvider Provider { get; }
 	}

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Selmerel.Core.Database;
 using Selmerel.Core.Files;
-using Selmerel.Core.Messaging;
-using Selmerel.Core.Query;
-using Selmerel.Core.AstraJobDesigner.Restructure;
 
 namespace Selmerel.Core
 {
@@ -19,7 +16,7 @@ namespace Selmerel.Core
 	/// a separate class for each needed provider.  IDbProvider services are generally
 	/// accessed through the DbProviderManager.
 	/// </remarks>
-	public interface IDbProvider : IDbDriverSetting
+	public partial interface IDbProvider : IDbDriverSetting
 	{
 		#region Properties
 
@@ -514,30 +511,6 @@ namespace Selmerel.Core
 		string GetTypeString(long length, int scale);
 	}
 
-	/// <summary>
-	/// This is a more advanced provider, that can be used to "plug" into a database
-	/// driver to allow automatic identity generation.  Normally, identity becomes
-	/// assigned at the source in terms of the Integer Identity / Sequence values.
-	/// With Local INdices, you need the ability to identify a record prior to adding
-	/// it to a database.  Therefore, a sequence "processor" may be applied to the
-	/// connection driver to pre-load Id values, so they can be inserted into the 
-	/// database.
-	/// </summary>
-	/// <remarks>
-	/// The default type is None.  The IdProvider will not be used at all (rather it
-	/// returns a null object for all method returns.  The data Id will be assigned
-	/// at the database server.  This is the default way it will work for ODBC.  For
-	/// OLE DB, or in a database like Oracle, you need the ability to control the
-	/// identity server. 
-	/// </remarks>
-	public interface IDbIdProvider
-	{
-		object GetNext(int tableId);
-#if !SILVERLIGHT
-		void Initialize(DatabaseInfo dbInfo, TableInfo tableInfo);
-#endif
-	}
-	
 	public interface IDbTypeSpec
 	{
 		string   DatabaseTypeName { get; }

@@ -1,11 +1,8 @@
 using Selmerel.Core.Database;
 using Selmerel.Core.Files;
-using Selmerel.Core.Lexer;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using Selmerel.Core.Query;
-using Selmerel.Core.AstraJobDesigner.Restructure;
 
 namespace Selmerel.Core
 {

@@ -1,5 +1,3 @@
-using Selmerel.Core.Database.Ret;
-using Selmerel.Core.ErrorReporting;
 
 namespace Selmerel.Core
 {

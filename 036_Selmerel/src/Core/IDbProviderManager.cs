@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data.Common;
 using Selmerel.Core.Database;
-using Selmerel.Core.Database.Ret;
 using Microsoft.Extensions.Caching.Memory;
 
 namespace Selmerel.Core
@@ -20,6 +19,11 @@ namespace Selmerel.Core
 
 		/// <summary>Gets the database provider of the specified type</summary>
 		IDbProvider GetDbProvider(DataProviderType providerType);
+
+		/// <summary>
+		/// The provider of a database type, as GetDbProvider gives it.
+		/// </summary>
+		IDbProvider this[DataProviderType providerType] => GetDbProvider(providerType);
 
 		/// <summary>Determines if the database provider if licensed to be used</summary>
 		bool IsProviderLicensed(string providerType);

@@ -1,5 +1,3 @@
-using Selmerel.Core.Query;
-using Selmerel.Core.Meta;
 
 namespace Selmerel.Core
 {

@@ -1,6 +1,4 @@
 using System;
-using Selmerel.Core.Messaging.EventServices;
-using Selmerel.Core.EventServices;
 
 namespace Selmerel.Core
 {

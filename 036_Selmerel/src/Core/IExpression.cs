@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Selmerel.Core.Query;
 
 
 namespace Selmerel.Core

@@ -1,4 +1,3 @@
-using Selmerel.Core.ErrorReporting;
 
 namespace Selmerel.Core
 {

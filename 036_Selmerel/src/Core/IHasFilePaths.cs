@@ -1,4 +1,3 @@
-using Selmerel.DataContracts.Integration;
 
 namespace Selmerel.Core;
 

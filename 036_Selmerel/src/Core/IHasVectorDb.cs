@@ -1,4 +1,3 @@
-using Selmerel.DataContracts.Connections;
 
 namespace Selmerel.Core
 {

@@ -1,5 +1,3 @@
-using Selmerel.Core.Activate;
-using Selmerel.DataContracts.Activation;
 using Selmerel.DataContracts.Licensing;
 using Selmerel.Packaging;
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 
 namespace Selmerel.Core;
 
@@ -8,6 +9,20 @@ public interface IMetaElementList : IList
     /// Hides the IList indexer so elements can be found by name.
     /// </summary>
     new IMetaElement this[string name] { get; }
+
+    /// <summary>
+    /// Hides the IList indexer so elements come typed by position.
+    /// </summary>
+    new IMetaElement this[int index] => (IMetaElement)((IList)this)[index];
+
+    /// <summary>
+    /// Hides the IList enumerator so foreach gives typed items.
+    /// </summary>
+    new IEnumerator<IMetaElement> GetEnumerator()
+    {
+        foreach (var item in (IEnumerable)this)
+            yield return (IMetaElement)item;
+    }
 
     int IndexOf(string elementName);
 

@@ -1,7 +1,4 @@
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Connections;
-using Selmerel.DataContracts.Integration;
-using Selmerel.DataContracts.LlmConnections;
 using Selmerel.DataContracts.Rest_Api;
 
 namespace Selmerel.Core;

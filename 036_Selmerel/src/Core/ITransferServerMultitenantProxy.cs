@@ -182,7 +182,7 @@ namespace Selmerel.Core
         /// Authenticates the access token for the portal on the given platform. When username is
         /// null, no user name is given.
         /// </summary>
-        Task<User> AuthenticateUserForPortalAsync(string accessToken, Platform platform, string? username = null);
+        Task<User> AuthenticateUserForPortalAsync(string accessToken, global::Platform platform, string? username = null);
         /// <summary>
         /// Returns the categories of AI templates in the catalog.
         /// </summary>

@@ -4,19 +4,11 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core.CommonAIModels;
-using Selmerel.Core.Decorators;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI;
-using Selmerel.DataContracts.Deployment.ToolkitApi;
-using Selmerel.DataContracts.Py;
-using Selmerel.DataContracts.Sql.CustomFunction;
-using Selmerel.DataContracts.UIArtifacts;
-using Selmerel.DataContracts.UIArtifacts.Dapr;
 using Selmerel.Events;
 using Selmerel.Licensing.Client;
-using Selmerel.Utilities;
-using FunctionInfo = Selmerel.DataContracts.FunctionInfo;
 
 namespace Selmerel.Core;
 

@@ -14,16 +14,10 @@ using System.Threading.Tasks;
 namespace Selmerel.Core
 {
     using Core.CommonAIModels;
-    using Core.Models;
     using CsvHelper.Configuration.Attributes;
-    using DataContracts.ML;
-    using DocumentProcessing.TableExtraction.Ocr;
     using Markdig.Extensions.Tables;
-    using OfficeOpenXml;
     using System.IdentityModel.Tokens.Jwt;
     using System.Net.Http.Headers;
-    using System.Reactive.Concurrency;
-    using System.Reactive.Linq;
     using YamlDotNet.Core;
 
     /// <summary>

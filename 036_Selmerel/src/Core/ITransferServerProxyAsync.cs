@@ -8,20 +8,12 @@ using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI;
 using Selmerel.DataContracts.CommonAIModels;
-using Selmerel.DataContracts.Deployment.ToolkitApi;
 using Selmerel.DataContracts.PythonServer;
-using Selmerel.DataContracts.Sql.CustomFunction;
-using Selmerel.DataContracts.Tasks;
-using Selmerel.DataContracts.UIArtifacts;
-using Selmerel.DataContracts.UIArtifacts.Dapr;
 using Selmerel.Events;
 using Selmerel.Core.CommonAIModels;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts.Chat;
-using Selmerel.DataContracts.Identity.Requests;
-using Selmerel.DataContracts.Identity.Responses;
 using Selmerel.Transfer;
-using Response = Selmerel.DataContracts.Identity.Responses.Response;
 
 namespace Selmerel.Core;
 

@@ -1,4 +1,3 @@
-using Selmerel.Core.Decorators;
 using System;
 using System.Xml.Serialization;
 using Selmerel.Core;

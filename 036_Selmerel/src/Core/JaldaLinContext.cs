@@ -1,10 +1,6 @@
-using Selmerel.Core.Controllers;
 using Selmerel.Core.Events;
-using Selmerel.Core.FT;
 using Selmerel.Core.Files;
 using Selmerel.Core.Python;
-using Selmerel.Core.Queue;
-using Selmerel.Core.Security;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.MassTransit;
 using Selmerel.DataTransfer.Events;
@@ -347,13 +343,13 @@ public static class JaldaLinContext
 
 	public static Guid InstanceId { get; } = Guid.NewGuid();
 
-	public static readonly StringComparer CaseSensitiveComparer = Localization.Localizable.CaseSensitiveComparer;
+	public static readonly StringComparer CaseSensitiveComparer = Selmerel.Localization.Localizable.CaseSensitiveComparer;
 
-    public static readonly StringComparer CaseInsensitiveComparer = Localization.Localizable.CaseInSensitiveComparer;
+    public static readonly StringComparer CaseInsensitiveComparer = Selmerel.Localization.Localizable.CaseInSensitiveComparer;
 
-    public static readonly StringComparison CaseSensitiveStringComparison = Localization.Localizable.CaseSensitiveStringComparison;
+    public static readonly StringComparison CaseSensitiveStringComparison = Selmerel.Localization.Localizable.CaseSensitiveStringComparison;
 
-    public static readonly StringComparison CaseInsensitiveStringComparison = Localization.Localizable.CaseInSensitiveStringComparison;
+    public static readonly StringComparison CaseInsensitiveStringComparison = Selmerel.Localization.Localizable.CaseInSensitiveStringComparison;
 
 	public static bool IsMetadataCaseSensitive { get; set; } = true;
 
@@ -366,6 +362,45 @@ public static class JaldaLinContext
 	public static readonly ContextPaths Paths = new ContextPaths();
 
 	public static IArchiveCache ArchiveCache => Client?.ArchiveCache;
+
+	/// <summary>
+	/// The host that serves the current tenant: on a client or embedded server the client's host,
+	/// on a server the one the tenant manager holds for TenantContext.TenantName.
+	/// </summary>
+	public static IServerComponentHost Host => GetInstance(TenantContext.TenantName);
+
+	/// <summary>
+	/// The database providers of this process (the client's).
+	/// </summary>
+	public static IDbProviderManager DbProviders
+	{
+		get => Client.DbProviders;
+		set => Client.DbProviders = value;
+	}
+
+	/// <summary>
+	/// The license manager of the current host; setting it sets the client's.
+	/// </summary>
+	public static ILicenseManager LicenseManager
+	{
+		get => GetLicenseManager(Host);
+		set => Client.LicenseManager = value;
+	}
+
+	/// <summary>
+	/// The repository database of the server this process works with.
+	/// </summary>
+	public static DatabaseInfo ServerDbInfo { get; set; }
+
+	public static IDbAgentServer DbAgentServer { get; set; }
+
+	public static IDeploymentConfigCache DeploymentConfigCache { get; set; }
+
+	public static IClipboardManager ClipboardManager => Client.ClipboardManager;
+
+	public static int FiscalYearBeginMonth => Settings.FiscalYearBeginMonth;
+
+	public static bool IsSecurityProtocolEnabled(string protocol) => Settings.IsSecurityProtocolEnabled(protocol);
 
 	/// <summary>
 	/// Embedded servers always return the client's host and ignore the subdomain; otherwise a

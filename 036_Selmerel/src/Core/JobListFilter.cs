@@ -370,10 +370,10 @@ namespace Selmerel.Core
                 switch (jobStatusGroup)
                 {
                     case JobStatusGroups.Done:
-                        jobStatusList.Add(JobStatus.Completed);
-                        jobStatusList.Add(JobStatus.Skipped);
-                        jobStatusList.Add(JobStatus.Unknown);
-                        jobStatusList.Add(JobStatus.NotStarted);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Completed);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Skipped);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Unknown);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.NotStarted);
     
                         AddErrorStatus(jobStatusList);
                         break;
@@ -381,31 +381,31 @@ namespace Selmerel.Core
                         AddErrorStatus(jobStatusList);
                         break;
                     case JobStatusGroups.Running: // Running
-                        jobStatusList.Add(JobStatus.Initializing);
-                        jobStatusList.Add(JobStatus.Running);
-                        jobStatusList.Add(JobStatus.Terminating);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Initializing);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Running);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Terminating);
                         break;
                     case JobStatusGroups.Queued: // Queued
-                        jobStatusList.Add(JobStatus.Queued);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Queued);
                         break;
                     case JobStatusGroups.Success: // Success
-                        jobStatusList.Add(JobStatus.Completed);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Completed);
                         break;
                     case JobStatusGroups.Terminated: // Terminated
-                        jobStatusList.Add(JobStatus.AbortedByUser);
-                        jobStatusList.Add(JobStatus.JobExpired);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.AbortedByUser);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.JobExpired);
                         break;
                     case JobStatusGroups.Active: // Active
-                        jobStatusList.Add(JobStatus.Queued);
-                        jobStatusList.Add(JobStatus.Initializing);
-                        jobStatusList.Add(JobStatus.Running);
-                        jobStatusList.Add(JobStatus.Terminating);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Queued);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Initializing);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Running);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Terminating);
                         break;
                     case JobStatusGroups.TerminatedServerShutdown: // Terminated Due to Server Shutdown
-                        jobStatusList.Add(JobStatus.TerminatedServerShutdown);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.TerminatedServerShutdown);
                         break;
                     case JobStatusGroups.Hibernated:
-                        jobStatusList.Add(JobStatus.Hibernated);
+                        jobStatusList.Add(Selmerel.Core.JobStatus.Hibernated);
                         break;
                     case JobStatusGroups.All:
                         // nothing to add
@@ -418,12 +418,12 @@ namespace Selmerel.Core
 
         private static void AddErrorStatus(List<JobStatus> jobStatusList)
         {
-            jobStatusList.Add(JobStatus.AbortedByUser);
-            jobStatusList.Add( JobStatus.FailedToStart);
-            jobStatusList.Add( JobStatus.TerminatedDueToError);
-            jobStatusList.Add( JobStatus.TerminatedServerShutdown);
-            jobStatusList.Add( JobStatus.JobExpired);
-            jobStatusList.Add( JobStatus.JobLimitTermination);
+            jobStatusList.Add(Selmerel.Core.JobStatus.AbortedByUser);
+            jobStatusList.Add( Selmerel.Core.JobStatus.FailedToStart);
+            jobStatusList.Add( Selmerel.Core.JobStatus.TerminatedDueToError);
+            jobStatusList.Add( Selmerel.Core.JobStatus.TerminatedServerShutdown);
+            jobStatusList.Add( Selmerel.Core.JobStatus.JobExpired);
+            jobStatusList.Add( Selmerel.Core.JobStatus.JobLimitTermination);
         }
 
         /// <summary>

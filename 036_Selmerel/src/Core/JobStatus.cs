@@ -50,6 +50,12 @@ namespace Selmerel.Core
         JobExpired,
         
         [EnumDescription("Job Limit Termination")]
-        JobLimitTermination
+        JobLimitTermination,
+
+        [EnumDescription("Scheduled")]
+        Scheduled,
+
+        [EnumDescription("Not Yet Scheduled")]
+        NotYetScheduled
     }
 }

@@ -149,8 +149,8 @@ namespace Selmerel.Core
 			Provider.SetParameterValue(command, 2, item.ActionName);
 			Provider.SetParameterValue(command, 3, item.Message);
 			Provider.SetParameterValue(command, 4, item.ErrorInfo != null ? item.ErrorInfo.GetXml() : null);
-			// ObjectEventId.None is stored as null, not as its name.
-			Provider.SetParameterValue(command, 5, item.TraceEvent == ObjectEventId.None ? null : item.TraceEvent.ToString());
+			// TraceEvent.None is stored as null, not as its name.
+			Provider.SetParameterValue(command, 5, item.TraceEvent == TraceEvent.None ? null : item.TraceEvent.ToString());
 			Provider.SetParameterValue(command, 6, (int)item.Level);
 			Provider.SetParameterValue(command, 7, (int)item.Severity);
 			Provider.SetParameterValue(command, 8, item.Document);

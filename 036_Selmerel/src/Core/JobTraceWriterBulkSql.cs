@@ -218,7 +218,7 @@ namespace Selmerel.Core
 			values[2] = CheckLengthAndTruncate(item.ActionName);
 			values[3] = item.Message;
 			values[4] = item.ErrorInfo != null ? item.ErrorInfo.GetXml() : null;
-			values[5] = CheckLengthAndTruncate(item.TraceEvent == ObjectEventId.None
+			values[5] = CheckLengthAndTruncate(item.TraceEvent == TraceEvent.None
 				? null
 				: item.TraceEvent.ToString());
 			values[6] = (int)item.Level;

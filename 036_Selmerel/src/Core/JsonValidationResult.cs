@@ -11,11 +11,11 @@ namespace Selmerel.Core
     public class JsonValidationResult
     {
         /// <summary>
-        /// No exception is kept here even when result is false.
+        /// No exception is kept here even when isValid is false.
         /// </summary>
-        public JsonValidationResult(bool result)
+        public JsonValidationResult(bool isValid)
         {
-            IsValid = result;
+            IsValid = isValid;
         }
         /// <summary>
         /// An exception always means the JSON is invalid.

@@ -7,6 +7,7 @@ namespace Selmerel.Core
     {
         LoggedIn,
         NotLoggedIn,
-        TimedOut
+        TimedOut,
+        LockedOut
     }
 }

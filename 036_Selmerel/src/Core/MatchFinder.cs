@@ -1,6 +1,4 @@
 #nullable enable
-using Selmerel.Core.Migration;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Core
 {

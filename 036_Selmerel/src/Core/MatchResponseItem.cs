@@ -1,4 +1,3 @@
-using Selmerel.Core.Migration;
 
 namespace Selmerel.Core
 {

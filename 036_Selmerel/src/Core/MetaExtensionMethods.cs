@@ -1,4 +1,3 @@
-using Selmerel.Core.Exceptions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +11,7 @@ namespace Selmerel.Core
     {
         public static MetaObject AddMeta(this MetaObject addTo, IMetaObject layout, string name)
         {
-            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout, addMessages: true);
+            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout);
             to.Name = name;
             addTo.Referenced.Add(to);
             return to;
@@ -20,7 +19,7 @@ namespace Selmerel.Core
 
         public static MetaObject AddChildMeta(this MetaObject addTo, IMetaObject layout, string name)
         {
-            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout, addMessages: true);
+            MetaObject to = (MetaObject)MetaObjectBuilder.Build(layout);
             to.Name = name;
             addTo.Children.Add(to);
             return to;
@@ -153,7 +152,7 @@ namespace Selmerel.Core
             // count as a mismatch.
             if (meta.Elements.Count != other.Elements.Count)
             {
-                message = string.Format(Localization.Localizable.Messages.ElementCountIsDifferentBetweenP0AndP1.Text, meta.Name, other.Name);
+                message = string.Format(Selmerel.Localization.Localizable.Messages.ElementCountIsDifferentBetweenP0AndP1.Text, meta.Name, other.Name);
                 return false;
             }
 
@@ -163,13 +162,13 @@ namespace Selmerel.Core
                 IMetaElement o = (IMetaElement)other.Elements[i];
                 if (comparer.Compare(m.Name, o.Name) != 0)
                 {
-                    message = string.Format(Localization.Localizable.Messages.ElementAtIndexP0HaveDifferentNamesP1AndP2.Text, i, m.Name, o.Name);
+                    message = string.Format(Selmerel.Localization.Localizable.Messages.ElementAtIndexP0HaveDifferentNamesP1AndP2.Text, i, m.Name, o.Name);
                     return false;
                 }
 
                 if (m.DataType != o.DataType)
                 {
-                    message = string.Format(Localization.Localizable.Messages.ElementP0HasDataTypeP1InOneObjectAndP2InTheOther.Text, m.Name, m.DataType, o.DataType);
+                    message = string.Format(Selmerel.Localization.Localizable.Messages.ElementP0HasDataTypeP1InOneObjectAndP2InTheOther.Text, m.Name, m.DataType, o.DataType);
                     return false;
                 }
             }

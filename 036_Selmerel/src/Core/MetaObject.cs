@@ -1,3 +1,4 @@
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 using System;
@@ -67,7 +68,7 @@ namespace Selmerel.Core
             var currentNameMemberType = this.GetMemberType(currentName);
             if (currentNameMemberType == MemberType.None)
             {
-                throw new Exception(string.Format(Messages.MemberP0DoesNotExistInP1.Text, currentName, Name));
+                throw new Exception(string.Format(Localizable.Messages.MemberP0DoesNotExistInP1.Text, currentName, Name));
             }
             // The lookup runs before the equality test, but renaming a member to its own name
             // returns without error because the clash check comes after.
@@ -75,14 +76,14 @@ namespace Selmerel.Core
             if (currentName == newName) return;
             if (newNameMemberType != MemberType.None)
             {
-                throw new Exception(string.Format(Messages.CannotRename_AMemberWithNameP0AlreadyExists.Text, newName));
+                throw new Exception(string.Format(Localizable.Messages.CannotRename_AMemberWithNameP0AlreadyExists.Text, newName));
             }
 
             // This check comes after the member lookups, so a null or empty new name reaches the
             // existence and clash checks first.
             if (string.IsNullOrEmpty(newName) || string.IsNullOrEmpty(Name))
             {
-                throw new Exception(string.Format(Messages.CurrentOrNewNameCannotBeNull.Text));
+                throw new Exception(string.Format(Localizable.Messages.CurrentOrNewNameCannotBeNull.Text));
             }
 
             if (!Common.IsValidName(newName, false))

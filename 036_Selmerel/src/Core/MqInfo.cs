@@ -50,6 +50,13 @@ namespace Selmerel.Core
 			return new MqInfo(this);
 		}
 
+		/// <summary>
+		/// Reports nothing: a wrong channel or timeout shows only when CreateConnection runs.
+		/// </summary>
+		public void Verify(VerificationContext context, int contextIndex = -1, object contextType = null)
+		{
+		}
+
 		public IMqConnection CreateConnection()
 		{
 			return Provider.CreateConnection(this);

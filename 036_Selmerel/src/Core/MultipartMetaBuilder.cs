@@ -28,7 +28,7 @@ namespace Selmerel.Core
                 // ending in a single quote followed by a double quote loses both.
                 value = value.TrimEnd('"').TrimEnd('\'');
 
-                var fieldType = value.GetFileType() == FileFormat.NotSupported ? MultipartFieldType.Text : MultipartFieldType.File; // Multipart file field has no particular type therefore we will assume it's a text on default
+                var fieldType = value.GetFileType() == FileType.None ? MultipartFieldType.Text : MultipartFieldType.File; // Multipart file field has no particular type therefore we will assume it's a text on default
                 OpenApiMetaElement element = new OpenApiMetaElement(propertyName, value, fieldType);
                 type.Elements.Add(element);
             }

@@ -1,5 +1,4 @@
 using System.Collections;
-using Selmerel.Core.Extensions;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
@@ -668,7 +667,10 @@ public class NamedObjectList<T> : CollectionBase, IEnumerable<T> where T : IName
         return ((IEnumerable<T>)this).GetEnumerator();
     }
 
-    IEnumerator<T> IEnumerable<T>.GetEnumerator()
+    /// <summary>
+    /// Typed, so that foreach over the list gives T rather than the object of CollectionBase.
+    /// </summary>
+    public new IEnumerator<T> GetEnumerator()
     {
         // Walks by position with no version check, so changes during enumeration are not detected.
         // A removal shifts the next item into the current slot, and that item is skipped.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.DataContracts.EventHandling;
 using Selmerel.DataContracts.Licensing;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;

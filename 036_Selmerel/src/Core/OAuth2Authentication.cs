@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Selmerel.DataContracts.Exceptions;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core

@@ -1,10 +1,5 @@
-using Selmerel.Core.DataContracts.ExtensionMethods;
-using Selmerel.Core.ExtensionMethods;
 using Selmerel.Core.Localization;
-using Selmerel.Core.Localization.ExtensionMethods;
-using Selmerel.Core.Primitives.Types.DateType;
 using Selmerel.Localization;
-using DEDrake.ShortGuid;
 using Newtonsoft.Json;
 using System;
 using System.Collections;
@@ -692,7 +687,7 @@ namespace Selmerel.Core
             using var jsonWriter = new JsonTextWriter(stringWriter);
             if (isIndented)
                 jsonWriter.Formatting = Newtonsoft.Json.Formatting.Indented;
-            var dataWriter = new JsonDataWriter(hasHeader: false, writeDescendents: writeDescendents);
+            var dataWriter = new JsonDataWriter(writeDescendents: writeDescendents);
             // Filling defaults changes the record itself, not a copy, before it is written.
             if (record is IEditableObject eObj && setDefaultsForNullValues)
                 eObj.SetDefaultValuesWhenNull();

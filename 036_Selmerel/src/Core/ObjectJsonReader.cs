@@ -1,4 +1,3 @@
-using Selmerel.DataContracts.Core.Validation;
 using Newtonsoft.Json;
 using Selmerel.Localization;
 

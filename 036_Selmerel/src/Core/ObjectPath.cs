@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Diagnostics;
 using Selmerel.Localization;
-using Selmerel.Models;
 namespace Selmerel.Core
 {
     /// <summary>
@@ -858,7 +857,7 @@ namespace Selmerel.Core
                     if (!allowChild)
                         throw new CPException(string.Format(Localizable.Messages.ChildNodeEncounteredInPathP0.Text,
                                                             ToString()));
-                    foreach (var child in obj.GetChild(node.Index))
+                    foreach (IDataObject child in obj.GetChild(node.Index))
                     {
                         if (startAt + 1 < Nodes.Count)
                             GetObject(child, startAt + 1, objects, true);
@@ -1150,7 +1149,7 @@ namespace Selmerel.Core
                 {
                     // With bParentOnly, a step down a one-to-one relationship ends the check with
                     // an error text rather than an exception.
-                    if (bParentOnly && relationship.Cardinality == DataModelRelationshipCardinality.OneToOne)
+                    if (bParentOnly && relationship.Cardinality == RelationshipCardinality.OneToOne)
                     {
                         return $"{curObjectName} is  parent. Result cannot contain elements from child objects ";
                     }

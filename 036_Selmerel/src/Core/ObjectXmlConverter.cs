@@ -1,4 +1,3 @@
-using Selmerel.Core.Extensions;
 using Selmerel.Localization;
 using System.Text;
 using System.Xml;

@@ -21,25 +21,25 @@ public class OptionalIfActiveDirectoryUser : ValidationAttribute
     /// The order of checks matters: both exemptions are tested before the null check. The
     /// UserAuthentication property is never read here.
     /// </summary>
-    protected override ValidationResult? IsValid(object value, ValidationContext validationContext)
+    protected override System.ComponentModel.DataAnnotations.ValidationResult IsValid(object value, ValidationContext validationContext)
     {
         if (validationContext.ObjectInstance is RegisterModel register
             && register.UserAuthenticationProvider != UserAuthenticationProvider.Lorlavia)
         {
-            return ValidationResult.Success;
+            return System.ComponentModel.DataAnnotations.ValidationResult.Success;
         }
 
         if (validationContext.ObjectInstance is LoginModel)
         {
-            return ValidationResult.Success;
+            return System.ComponentModel.DataAnnotations.ValidationResult.Success;
         }
 
         if (value is null)
         {
             // Only a null value fails; an empty string passes.
-            return new ValidationResult(Strings.WindowsAuthenticationAttributeRequired);
+            return new System.ComponentModel.DataAnnotations.ValidationResult(Strings.WindowsAuthenticationAttributeRequired);
         }
 
-        return ValidationResult.Success;
+        return System.ComponentModel.DataAnnotations.ValidationResult.Success;
     }
 }

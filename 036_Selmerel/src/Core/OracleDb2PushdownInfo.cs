@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Storage;
 
 namespace Selmerel.Core;
 

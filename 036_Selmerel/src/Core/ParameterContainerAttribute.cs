@@ -11,9 +11,10 @@ public class ParameterContainerAttribute : Attribute, IParameterAttribute
     /// Initializes a new instance of the <see cref="ParameterContainerAttribute"/> class with the specified order.
     /// </summary>
     /// <param name="order">The order of the parameter container.</param>
-    public ParameterContainerAttribute([CallerLineNumber] int order = 0)
+    /// <param name="parameterOrder">The order under its other name; when given it wins over order.</param>
+    public ParameterContainerAttribute([CallerLineNumber] int order = 0, int parameterOrder = 0)
     {
-        Order = order;
+        Order = parameterOrder != 0 ? parameterOrder : order;
     }
 
 
@@ -27,6 +28,31 @@ public class ParameterContainerAttribute : Attribute, IParameterAttribute
         ParameterLabel = parameterLabel;
         Order = order;
     }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="ParameterContainerAttribute"/> class with the specified name, UI label and description.
+    /// </summary>
+    /// <param name="name">The name of the parameter container.</param>
+    /// <param name="Label">The parameter label.</param>
+    /// <param name="Description">The description of the parameter container.</param>
+    /// <param name="order">The order of the parameter container.</param>
+    public ParameterContainerAttribute(string name, string Label, string Description = null, [CallerLineNumber] int order = 0)
+    {
+        Name = name;
+        ParameterLabel = Label;
+        this.Description = Description;
+        Order = order;
+    }
+
+    /// <summary>
+    /// Gets or sets the name of the parameter container.
+    /// </summary>
+    public string Name { get; set; }
+
+    /// <summary>
+    /// Gets or sets the description of the parameter container.
+    /// </summary>
+    public string Description { get; set; }
 
     /// <summary>
     /// Gets or sets a value indicating whether the parameter container has a label in UI.

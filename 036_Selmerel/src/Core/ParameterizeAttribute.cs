@@ -12,9 +12,10 @@ public class ParameterizeAttribute : Attribute, IParameterAttribute
     /// Create a Parameterization attribute for a property.
     /// </summary>
     /// <param name="order">Ordering of the properties. Defaults to the order the attribute appears in code.</param>
-    public ParameterizeAttribute([CallerLineNumber] int order = 0)
+    /// <param name="parameterOrder">The ordering under its other name; when given it wins over order.</param>
+    public ParameterizeAttribute([CallerLineNumber] int order = 0, int parameterOrder = 0)
     {
-        Order = order;
+        Order = parameterOrder != 0 ? parameterOrder : order;
     }
 
 
@@ -30,9 +31,34 @@ public class ParameterizeAttribute : Attribute, IParameterAttribute
     }
 
     /// <summary>
+    /// Create a Parameterization attribute for a property, with its UI label, description, entry
+    /// kind and the property that holds its key.
+    /// </summary>
+    public ParameterizeAttribute(string Label, string Description = null,
+        NodeEntryKind ParameterEntryKind = NodeEntryKind.Value, string TargetKeyProperty = null,
+        [CallerLineNumber] int order = 0)
+    {
+        ParameterLabel = Label;
+        this.Description = Description;
+        this.ParameterEntryKind = ParameterEntryKind;
+        this.TargetKeyProperty = TargetKeyProperty;
+        Order = order;
+    }
+
+    /// <summary>
     /// Name of the parameter as it should appear in the UI.
     /// </summary>
     public string ParameterLabel { get; set; }
+
+    /// <summary>
+    /// How the value is entered in the UI.
+    /// </summary>
+    public NodeEntryKind ParameterEntryKind { get; set; }
+
+    /// <summary>
+    /// Name of the property that holds the key this value belongs to.
+    /// </summary>
+    public string TargetKeyProperty { get; set; }
 
     /// <summary>
     /// Description of the parameter.
@@ -74,4 +100,19 @@ public class ParameterizeAttribute : Attribute, IParameterAttribute
     /// Indicates whether the property should be considered as visible or not in the UI.
     /// </summary>
     public bool Visible { get; set; } = true;
+
+    /// <summary>
+    /// Name under which the parameter is exposed.
+    /// </summary>
+    public string Name { get; set; }
+
+    /// <summary>
+    /// Whether the parameter is read (Input) or reported back (Output).
+    /// </summary>
+    public System.Data.ParameterDirection Direction { get; set; }
+
+    /// <summary>
+    /// Number of the group of parameters this one belongs to.
+    /// </summary>
+    public int Group { get; set; }
 }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Selmerel.Core.Logging;
 
 namespace Selmerel.Core;
 

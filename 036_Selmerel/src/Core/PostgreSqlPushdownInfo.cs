@@ -1,4 +1,3 @@
-using Selmerel.Core.Storage;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;
@@ -183,7 +182,7 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
 
         // The lookup uses the same argument types that the templates were registered with,
         // (DateTime, object).
-        var function = GetFunctionMap(pushdownFunctionKey, typeof(DateTime), typeof(object));
+        var function = GetFunctionMap(pushdownFunctionKey, [typeof(DateTime), typeof(object)]);
 
         // The date is {0} and n is {1}. Both are rendered to PostgreSQL text before being put into
         // the template.
@@ -205,7 +204,7 @@ public class PostgreSqlPushdownInfo : DbProviderPushdownInfo
         };
 
         // If no entry matches, this throws KeyNotFoundException with a localized message.
-        var function = GetFunctionMap(pushdownFunctionKey, typeof(DateTime), typeof(DateTime))
+        var function = GetFunctionMap(pushdownFunctionKey, [typeof(DateTime), typeof(DateTime)])
                        ?? throw new KeyNotFoundException(Strings.FunctionMapNotFound);
 
         // Because the templates subtract {0} from {1}, the result is date2 minus date1.

@@ -64,7 +64,7 @@ namespace Selmerel.Core
         private void ThrowBaseUrlNull()
         {
             if (string.IsNullOrEmpty(Apiset.BaseUrl))
-                throw new PostmanException(Localization.Localizable.Strings.PostmanBaseUrlIsNull);
+                throw new PostmanException(Selmerel.Localization.Localizable.Strings.PostmanBaseUrlIsNull);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Selmerel.Core
             {
                 // Any read or parse failure becomes one localized error, with the cause kept as
                 // the inner exception.
-                throw new PostmanReaderException(Localization.Localizable.Strings.PostmanInvalidCollection, ex);
+                throw new PostmanReaderException(Selmerel.Localization.Localizable.Strings.PostmanInvalidCollection, ex);
             }
         }
     }

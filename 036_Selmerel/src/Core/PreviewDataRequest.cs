@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Lib;
 using System;
 
 namespace Selmerel.Core

@@ -1,4 +1,3 @@
-using Selmerel.Core.Migration;
 using Selmerel.DataContracts.Server.Server_Interfaces;
 
 namespace Selmerel.Core;

@@ -1,5 +1,4 @@
 using Selmerel.Core.Files;
-using Selmerel.Exceptions;
 using Selmerel.Localization;
 using DEDrake;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Selmerel.Core;
-using static Selmerel.Core.SqlFunctionNames;
 
 namespace Selmerel.Core
 {

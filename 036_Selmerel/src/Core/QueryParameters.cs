@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Web;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core;

@@ -73,9 +73,7 @@ namespace Selmerel.Core
 		{
 			var fileName = FilePath.GetFileNameWithoutExtension(documentFilePath);
 			var projectRelativePath = FilePath.GetDirectoryName(
-				FilePath.GetRelativePath(documentFilePath, _projectPath),
-				makeAbsolute: true
-			);
+				FilePath.GetRelativePath(documentFilePath, _projectPath));
 			// A null BaselineDirectory passes a null root to Combine.
 			var baselineDirectory = FilePath.Combine(BaselineDirectory?.UncPath, 
 				FilePath.Combine(projectRelativePath, fileName));
@@ -87,9 +85,7 @@ namespace Selmerel.Core
 		{
 			var fileName = FilePath.GetFileNameWithoutExtension(documentFilePath);
 			var projectRelativePath = FilePath.GetDirectoryName(
-				FilePath.GetRelativePath(documentFilePath, _projectPath),
-				makeAbsolute: true
-			);
+				FilePath.GetRelativePath(documentFilePath, _projectPath));
 			var currentDirectory = FilePath.Combine(CurrentDirectory?.UncPath,
 				FilePath.Combine(projectRelativePath, fileName));
 			return currentDirectory;

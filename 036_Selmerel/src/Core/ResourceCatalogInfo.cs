@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core
@@ -40,7 +41,7 @@ namespace Selmerel.Core
 			if (_UniqueArtifacts.TryGetValue(postedArtifactPath, out string existingArtifactFilePath))
 			{
 				// The first file to claim a path keeps it. A later duplicate only adds an error.
-				AddMessage(Messages.ArtifactP0DuplicateInFileP1.Text, postedArtifactPath, existingArtifactFilePath);
+				AddMessage(Localizable.Messages.ArtifactP0DuplicateInFileP1.Text, postedArtifactPath, existingArtifactFilePath);
 			}
 			else
 			{
@@ -61,14 +62,14 @@ namespace Selmerel.Core
 		{
 			if (!Common.IsValidCatalogName(name))
 			{
-				AddMessage(Messages.P0IsNotAValidCatalogName.Text, name);
+				AddMessage(Localizable.Messages.P0IsNotAValidCatalogName.Text, name);
 			}
 
 			// Too-long names are reported even when they are also invalid, so both messages can
 			// appear. A null name skips this check.
 			if (name?.Length > 512)
 			{
-				AddMessage(Messages.ArtifactFieldP0CannotExceedP1Characters.Text, name, 512);
+				AddMessage(Localizable.Messages.ArtifactFieldP0CannotExceedP1Characters.Text, name, 512);
 			}
 		}
 
@@ -76,7 +77,7 @@ namespace Selmerel.Core
 		{
 			if (!Common.IsValidCatalogNamespace(nameSpace))
 			{
-				AddMessage(Messages.P0IsNotAValidArtifactNamespace.Text, nameSpace);
+				AddMessage(Localizable.Messages.P0IsNotAValidArtifactNamespace.Text, nameSpace);
 			}
 		}
 

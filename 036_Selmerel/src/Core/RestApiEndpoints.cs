@@ -42,7 +42,7 @@ namespace Selmerel.Core
                 RestMethod = item.RestMethod,
                 FlowPath = new FilePath { RelativePath = item.FlowPath },
                 IsActive = item.IsActive,
-                RequestType = (RequestProcessingType)EnumProcessor.GetValueForDescription(typeof(RequestProcessingType), item.RequestProcessingType, false)
+                RequestType = (RequestProcessingType)EnumProcessor.GetValueForDescription(typeof(RequestProcessingType), item.RequestProcessingType)
             };
         }
     }

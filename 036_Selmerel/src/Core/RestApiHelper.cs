@@ -299,7 +299,7 @@ public static class RestApiHelper
         return urlTemplate;
     }
     
-    public static string CreateQueryString(List<Parameter> parameters, RestParameterPropertiesList sendValueAsPlainTextParameters)
+    public static string CreateQueryString(List<RestSharp.Parameter> parameters, RestParameterPropertiesList sendValueAsPlainTextParameters)
     {
         var url = new Url() { Template = string.Empty };
         
@@ -309,7 +309,7 @@ public static class RestApiHelper
         return url.GetFullUrl(true, true);
     }
 
-    private static void AddToUrlQueryParameters(Url url, Parameter p, RestParameterPropertiesList sendValueAsPlainTextParameters)
+    private static void AddToUrlQueryParameters(Url url, RestSharp.Parameter p, RestParameterPropertiesList sendValueAsPlainTextParameters)
     {
         // A parameter is sent as plain text only when a parameter with the same name, matched
         // case-sensitively, has SendValueAsPlainText set.

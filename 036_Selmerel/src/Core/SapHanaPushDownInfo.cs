@@ -1,9 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Selmerel.Core;
-using Selmerel.DataContracts.QueryBuilder.Constant;
-using Selmerel.DataContracts.QueryBuilder.Expressions;
-using Selmerel.DataContracts.QueryBuilder.Functions;
 
 namespace Selmerel.Core
 {

@@ -404,12 +404,12 @@ namespace Selmerel.Core
         /// </summary>
         public bool UsePushdownOptimization
         {
-            // This is true for any option other than Off, including options other than
+            // This is true for any option other than None, including options other than
             // SourceAndTarget.
-            get { return PushdownOption != PushdownOption.Off; }
+            get { return PushdownOption != PushdownOption.None; }
             // Setting true always selects SourceAndTarget, so assigning true replaces any other
-            // non-Off option that was chosen.
-            set { PushdownOption = value ? PushdownOption.SourceAndTarget : PushdownOption.Off; }
+            // non-None option that was chosen.
+            set { PushdownOption = value ? PushdownOption.SourceAndTarget : PushdownOption.None; }
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using Selmerel.Core.Files;
-using Selmerel.DataContracts.AllConnections;
 
 namespace Selmerel.Core
 {

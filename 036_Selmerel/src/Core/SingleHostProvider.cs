@@ -1,4 +1,3 @@
-using Core.Extensions.AppContextPipeline;
 
 namespace Selmerel.Core
 {
@@ -22,6 +21,14 @@ namespace Selmerel.Core
         public IServerComponentHost GetHost(string subdomain)
         {
             return _host;
+        }
+
+        /// <summary>
+        /// With one host there is no request context: the user is the one of this process.
+        /// </summary>
+        public string GetCurrentUsername()
+        {
+            return JaldaLinContext.UserContext.Name;
         }
 
         /// <summary>

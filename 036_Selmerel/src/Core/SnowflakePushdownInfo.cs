@@ -1,7 +1,3 @@
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Query;
-using Selmerel.Core.SqlConversion;
-using Selmerel.Core.TypeSystem;
 using System;
 using System.Text;
 

@@ -1,5 +1,4 @@
 using System.Text;
-using Selmerel.Lib.Extensions;
 
 namespace Selmerel.Core
 {

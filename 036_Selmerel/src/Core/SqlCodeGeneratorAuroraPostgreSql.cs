@@ -1,5 +1,3 @@
-using Selmerel.Core.Database.SqlFactory;
-using Selmerel.Core.Linq.Expressions;
 
 namespace Selmerel.Core
 {

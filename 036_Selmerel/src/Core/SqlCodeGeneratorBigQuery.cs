@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Selmerel.Core.Database.SqlFactory;
 
 namespace Selmerel.Core
 {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Selmerel.Core.Database.SqlFactory;
 
 namespace Selmerel.Core
 {

@@ -1,4 +1,3 @@
-using Selmerel.Core.Database.SqlFactory;
 
 namespace Selmerel.Core
 {

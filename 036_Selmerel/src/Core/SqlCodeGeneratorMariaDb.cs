@@ -1,5 +1,3 @@
-using Selmerel.Core.Database.SqlFactory;
-using Selmerel.Core.Database.Utility;
 
 namespace Selmerel.Core
 {

@@ -1,6 +1,4 @@
 using System.Linq;
-using Selmerel.Core.Database.SqlFactory;
-using Selmerel.Core.Database.Utility;
 
 namespace Selmerel.Core
 {

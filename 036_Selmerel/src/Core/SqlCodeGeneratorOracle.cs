@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Core.Database.SqlFactory;
 
 namespace Selmerel.Core
 {

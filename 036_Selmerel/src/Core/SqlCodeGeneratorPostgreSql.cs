@@ -1,8 +1,6 @@
 using System.Globalization;
 using System.Text;
 using Selmerel.Core.FullTextSearch;
-using Selmerel.Core.Resources;
-using Selmerel.Core.Security;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core

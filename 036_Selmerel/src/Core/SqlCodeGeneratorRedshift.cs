@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Core.Query;
 
 namespace Selmerel.Core
 {

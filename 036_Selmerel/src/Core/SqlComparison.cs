@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Selmerel.Core.Extensions.DynamicObjects;
 using Selmerel.Localization;
 
 namespace Selmerel.Core;

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Selmerel.Core.Extensions;
 using Selmerel.Localization;
 
 namespace Selmerel.Core;

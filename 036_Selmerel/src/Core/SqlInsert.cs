@@ -59,14 +59,16 @@ public class SqlInsert : SqlDml
 	}
 
 	/// <summary>
-	/// Without paramName the parameter takes the column's name; type may stay null here.
+	/// Without paramName the parameter takes the column's name; type may stay null here. Returns
+	/// this insert, so calls can be chained.
 	/// </summary>
-	public void AddSetWithParam(string columnName, string? paramName = null, Type? type = null)
+	public SqlInsert AddSetWithParam(string columnName, string? paramName = null, Type? type = null)
 	{
 		var parameterName = paramName ?? columnName;
 		var sqlParameter  = new SqlCommandParameter { Name = parameterName, Type = type };
 
 		AddSet(columnName, sqlParameter);
+		return this;
 	}
 
 	internal override void Accept(SqlVisitorBase visitor)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using MethodDecorator.Fody.Interfaces;
 using System;
 
 namespace Selmerel.Core

@@ -46,7 +46,7 @@ public class SqlOrderBy : SqlDynamicParamBase
 		visitor.OrderBy(this);
 	}
 
-	public void AddColumn(string columnName, string? tableAlias = null, bool isDescending = false)
+	public void AddColumn(string columnName, string? tableAlias = null, bool desc = false)
 	{
 		var col = new SqlColumn()
 		{
@@ -57,7 +57,7 @@ public class SqlOrderBy : SqlDynamicParamBase
 		var orderByCol = new SqlOrderByColumn()
 		{
 			Column = col,
-			IsDescending = isDescending
+			IsDescending = desc
 		};
 
 		Columns.Add(orderByCol);

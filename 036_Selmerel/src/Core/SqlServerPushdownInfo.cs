@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.Core.Expressions.DataProviderSpecific;
-using Selmerel.Core.Expressions.Windows;
 using Selmerel.Localization;
-using Selmerel.Core.Expressions;
 
 namespace Selmerel.Core
 {

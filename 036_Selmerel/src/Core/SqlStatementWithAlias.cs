@@ -2,29 +2,19 @@ using System;
 
 namespace Selmerel.Core
 {
+	/// <summary>
+	/// A statement used under an alias: the older name of SqlDerivedTable, which holds the
+	/// statement, the alias and the visitor call.
+	/// </summary>
 	[Serializable]
-	public class SqlStatementWithAlias : SqlBase
+	public class SqlStatementWithAlias : SqlDerivedTable
 	{
-	    public string Alias;
-        public SqlBase Sql;
-
-	    public SqlStatementWithAlias(SqlBase sql, string alias)
+	    public SqlStatementWithAlias(SqlBase sql, string alias) : base(sql, alias)
 		{
-            Sql = sql;
-            Alias = alias;
 		}
 
 		public SqlStatementWithAlias()
 		{
 		}
-
-        /// <summary>
-        /// Double dispatch: the visitor handles the alias node through its own StatementWithAlias
-        /// method.
-        /// </summary>
-        internal override void Accept(SqlVisitorBase visitor)
-        {
-            visitor.StatementWithAlias(this);
-        }
     }
 }

@@ -1,7 +1,5 @@
-using MethodDecorator.Fody.Interfaces;
 using System;
 using System.Linq;
-using Selmerel.Core.Query;
 
 namespace Selmerel.Core
 {

@@ -29,7 +29,7 @@ public abstract class SqlUpdateDelete : SqlDml
 	public SqlFrom From;
 	public bool Ignore;
 	public SqlLimit Limit;
-	public SqlJoins Joins = [];
+	public SqlJoins Joins = new SqlJoins();
 	public SqlOrderBy OrderBy;
 	public SqlWhere Where = new ();
 	public SqlTopn Topn;

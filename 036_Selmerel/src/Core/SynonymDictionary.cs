@@ -1,7 +1,6 @@
 using System.Text;
 
 #nullable enable
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Core
 {

@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.ServiceModel;
-using Selmerel.Core.Messaging;
 
 
 namespace Selmerel.Core

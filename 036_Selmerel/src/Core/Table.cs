@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Selmerel.Core.SchemaManagement;
 
 namespace Selmerel.Core
 {

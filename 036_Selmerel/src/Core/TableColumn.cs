@@ -139,6 +139,12 @@ public class TableColumn : SchemaItem, IColumn
     public ScdFieldType ScdFieldType { get; set; }
     public FactFieldType FactFieldType { get; set; }
 
+    /// <summary>
+    /// Provider-specific settings of the column, carried as XML in the CUSTOM_PROPERTIES schema
+    /// column.
+    /// </summary>
+    public DbColumnCustomProperties CustomProperties { get; set; }
+
     public bool IsSelected { get; set; }
 
     [XmlIgnore]

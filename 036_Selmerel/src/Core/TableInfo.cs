@@ -6,9 +6,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.Serialization;
-using Selmerel.Lib;
-using Selmerel.Lib.Helper;
-using Selmerel.Lib.LogMessage;
 
 namespace Selmerel.Core
 {
@@ -23,7 +20,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Name of table(s) for a DVDataReader.
         /// </summary>
-        [Parameterize(Name = "Name", Direction = Parameter.Output)]
+        [Parameterize(Name = "Name", Direction = System.Data.ParameterDirection.Output)]
 		public override string Name
 		{
 			get { return base.Name; }
@@ -34,7 +31,7 @@ namespace Selmerel.Core
 		/// Owning schema of the table, if available.
 		/// New instances default this to an empty string until an owner has been resolved.
 		/// </summary>
-		[Parameterize(Name = "Owner", Direction = Parameter.Output, Group = 5)]
+		[Parameterize(Name = "Owner", Direction = System.Data.ParameterDirection.Output, Group = 5)]
 		public string Schema { get; set;} = string.Empty;
 
 		/// <summary>
@@ -419,7 +416,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Name of the source table in the database where Name and Schema are configured.
         /// </summary>
-        [Parameterize(Name = "Name", Direction = Parameter.Input, Group = 5)]
+        [Parameterize(Name = "Name", Direction = System.Data.ParameterDirection.Input, Group = 5)]
         public string Name
         {
             get { return _lastDatabaseSourceInfo.TableName; }
@@ -429,7 +426,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Schema of the source table in the database where Name and Schema are configured.
         /// </summary>
-        [Parameterize(Name = "Schema", Direction = Parameter.Input, Group = 5)]
+        [Parameterize(Name = "Schema", Direction = System.Data.ParameterDirection.Input, Group = 5)]
         public string Schema
         {
             get { return _lastDatabaseSourceInfo.TableSchema; }

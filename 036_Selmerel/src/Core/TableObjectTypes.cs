@@ -36,6 +36,16 @@ namespace Selmerel.Core
 		/// <summary>
 		/// 16
 		/// </summary>
-		StagingTable = 16
+		StagingTable = 16,
+
+		/// <summary>
+		/// A table as SAP HANA lists it among its own table objects.
+		/// </summary>
+		HANATableType = 32,
+
+		/// <summary>
+		/// Every table type above.
+		/// </summary>
+		All = Table | View | SystemTable | SystemView | StagingTable | HANATableType
     }
 }

@@ -1,5 +1,5 @@
-using Selmerel.Core.Migration;
 using Selmerel.DataContracts;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 namespace Selmerel.Core;
 

@@ -232,6 +232,11 @@ namespace Selmerel.Core
 		/// Indicates that the execution of a workflow action has ended.
 		/// </summary>
 		WorkflowActionEnded = 2190,
+
+		/// <summary>
+		/// Reports a finding of a data validation check.
+		/// </summary>
+		Validate = 2200,
 		#endregion
 
 

@@ -92,7 +92,7 @@ namespace Selmerel.Core
             {
                 // With no explicit event, a call without an action name counts as a job-level
                 // trace and one with a name as an action trace.
-                traceEvent = actionName == null ? TraceEvent.JobGeneral : TraceEvent.Action;
+                traceEvent = actionName == null ? TraceEvent.JobGeneral : TraceEvent.ActionGeneral;
             }
 
             if (!ShouldWrite(traceEvent))

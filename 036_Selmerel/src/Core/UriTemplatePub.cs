@@ -1,7 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
 using System.ServiceModel;
-using Selmerel.Core.Messaging;
 
 
 namespace Selmerel.Core

@@ -98,7 +98,7 @@ namespace Selmerel.Core
 
         public UserAuthenticationProvider UserAuthenticationProvider { get; set; }
 
-        public Platform Platform { get; set; }
+        public global::Platform Platform { get; set; }
 
         private string _xmlData;
 
@@ -220,7 +220,7 @@ namespace Selmerel.Core
 
         private new UserAuthenticationProvider UserAuthenticationProvider { get; set; }
 
-        private new Platform Platform { get; set; }
+        private new global::Platform Platform { get; set; }
 
         public LicenseUser() { }
 
@@ -318,7 +318,7 @@ namespace Selmerel.Core
         /// </summary>
         public string Roles { get; set; }
 
-        public Platform Platform { get; set; }
+        public global::Platform Platform { get; set; }
 
         public bool? IsSuperUser { get; set; }
 

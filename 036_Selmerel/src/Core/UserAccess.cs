@@ -1,14 +1,8 @@
 using System.Xml.Serialization;
-using Selmerel.Core.Mail;
 using Selmerel.Localization;
-using Selmerel.Events.ConfigurationEvents;
-using Selmerel.Events.ApplicationEvents;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.DataContracts.Authentication;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Mail;
-using Selmerel.CloudAdapter.Common.Utilities;
-using Selmerel.Core.Utilities;
 
 namespace Selmerel.Core
 {

@@ -1,4 +1,3 @@
-using Selmerel.Core.DataValidator;
 using System;
 using System.Xml.Serialization;
 

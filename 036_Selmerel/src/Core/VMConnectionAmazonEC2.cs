@@ -4,6 +4,7 @@ using Amazon.EC2.Model;
 using Amazon.Runtime;
 using System;
 using System.Collections.Generic;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

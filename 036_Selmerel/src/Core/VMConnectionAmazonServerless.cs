@@ -3,6 +3,7 @@ using Amazon;
 using Amazon.Runtime;
 using Amazon.SageMaker;
 using Amazon.SageMaker.Model;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

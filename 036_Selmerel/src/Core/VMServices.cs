@@ -1,6 +1,5 @@
 using Selmerel.Core.Files;
 using Amazon.EC2.Model;
-using Selmerel.Core.Json;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using static Selmerel.Core.SqlFunctionNames;
 
 namespace Selmerel.Core;
 

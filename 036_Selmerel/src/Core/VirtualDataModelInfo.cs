@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using System.Text.Json;
 using System.Xml.Serialization;
-using Selmerel.Core.Security;
 using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json;
 

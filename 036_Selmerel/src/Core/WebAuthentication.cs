@@ -40,7 +40,7 @@ public class WebAuthentication : IVerifiable
 	{
 		// A value of 60 matches the RequestTokenTimeout initializer, so both places must change
 		// together.
-		if (AuthenticationMethod == AuthenticationMethod.UserCredentials &&
+		if (AuthenticationMethod == AuthenticationMethod.None &&
 			string.IsNullOrEmpty(ConsumerKey.Value) &&
 			string.IsNullOrEmpty(ConsumerSecret.Value) &&
 			string.IsNullOrEmpty(UserName.Value) &&

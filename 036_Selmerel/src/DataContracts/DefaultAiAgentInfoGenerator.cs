@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataContracts.Constants;
-using Selmerel.DataContracts.LocalPaths;
 
 namespace Selmerel.DataContracts;
 
@@ -22,7 +20,7 @@ public static class DefaultAiAgentInfoGenerator
             AgentName = fileName,
             AgentType = GetAgentType(filePath),
             AgentResourcePath = GetValidArtifactNamespace(filePath,projectPath),
-            XmlFileData = filePath.LoadXmlFromFile()
+            XmlFileData = XmlConverter.LoadXmlFromFile(filePath)
         };
 
         return agent;
@@ -31,7 +29,7 @@ public static class DefaultAiAgentInfoGenerator
     public static string GetValidArtifactNamespace(string filePath, string projectPath)
     {
         var agentResourcePath = new ResourceCatalogPathHandler(null).GetValidArtifactNamespace(filePath,projectPath);
-        var validAgentPath = new ResourceCatalogPathHandler(null).GetArtifactPath(filePath.GetFileName(), agentResourcePath);
+        var validAgentPath = new ResourceCatalogPathHandler(null).GetArtifactPath(FilePath.GetFileName(filePath), agentResourcePath);
         return validAgentPath;
     }
 

@@ -3,8 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
-using Selmerel.UriDLE.Tokens.Operators;
-using DEDrake.ShortGuid.Encoder;
 
 namespace Selmerel.DataContracts
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
-using DEDrake.ShortGuid.Encoder;
 
 namespace Selmerel.DataContracts
 {

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Core.Files;
 using Selmerel.DataContracts.Base;
 using Selmerel.DataContracts.Cloud;
 using Selmerel.Localization;
@@ -123,7 +124,7 @@ namespace Selmerel.DataContracts
             string key = GetKey(emailConnectInfo, emailFilters);
             var connection = GetConnection(emailConnectInfo, key);
             List<string> lstFilePaths = new List<string>();
-            connection.Open(emailFilters, isEmailPath: true);
+            connection.Open(emailFilters, SearchMessage: true);
             (var message, var UniqueId) = connection.ReadNextRecord();
             while(message != null)
             {

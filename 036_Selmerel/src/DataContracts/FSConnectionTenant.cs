@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Core.Files;
 namespace Selmerel.DataContracts
 {

@@ -17,7 +17,7 @@ public class MetaToJsonConverter
 
         // The root element is renamed to MetaObject so the XML can deserialize as MetaObject
         // whatever its original root name.
-        var obejct = new CDataObject(PrepareAndModifyXml(metaXml).XmlToClassObject<MetaObject>());
+        var obejct = new CDataObject(XmlConverter.XmlToClassObject<MetaObject>(PrepareAndModifyXml(metaXml)));
 
         var writerString = new StringWriter();
 

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Text;
 using System.Xml.Linq;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Interfaces.ProjectModel;
 
 namespace Selmerel.DataContracts;
 

@@ -9,7 +9,7 @@ public static class OAuth2AuthenticatorInfoFactory
     {
         // Only IMAP and SMTP with the Azure provider are mapped; any other combination throws
         // NotImplementedException.
-        if (protocol == EmailProtocol.ImapV4)
+        if (protocol == EmailProtocol.Imap)
         {
             return info.OAuth2Authenticator switch
             {
@@ -31,11 +31,11 @@ public static class OAuth2AuthenticatorInfoFactory
     /// <summary>
     /// Both Azure and AzureB2C map to the same users info type.
     /// </summary>
-    public static OAuth2AutheticatorInfoBase GetOAuth2AuthenticatorInfoType(OAuth2AutheticatorInfoBase info, OAuth2AuthenticatorInfoType type)
+    public static OAuth2AutheticatorInfoBase GetOAuth2AuthenticatorInfoType(this OAuth2AutheticatorInfoBase info, OAuth2AuthenticatorInfoType type = OAuth2AuthenticatorInfoType.Users)
     {
         return type switch
         {
-            OAuth2AuthenticatorInfoType.User when info.OAuth2Authenticator is OAuth2Authenticators.Azure or OAuth2Authenticators.AzureB2C => new OAuth2AuthenticatorInfoAzureUsers(info),
+            OAuth2AuthenticatorInfoType.Users when info.OAuth2Authenticator is OAuth2Authenticators.Azure or OAuth2Authenticators.AzureB2C => new OAuth2AuthenticatorInfoAzureUsers(info),
             _ => throw new NotImplementedException(),
         };
     }

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Net;
 using Selmerel.Core;
+using Selmerel.QC.Infrastructure.TestCommon.Base.Core;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataContracts;

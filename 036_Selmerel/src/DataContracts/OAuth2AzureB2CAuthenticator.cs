@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using Selmerel.Core;
+using Selmerel.QC.Infrastructure.TestCommon.Base.Core;
 using static Selmerel.Localization.Localizable;
 using static System.Uri;
 

@@ -2,6 +2,8 @@ using System;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
 
+using Selmerel.DataContracts.Server.Server_Entities;
+
 namespace Selmerel.DataContracts;
 
 [Serializable]

@@ -1,5 +1,7 @@
 using System;
 
+using Selmerel.DataContracts.Server.Server_Entities;
+
 namespace Selmerel.DataContracts;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using Selmerel.Core;
-using RestSharp.Serializers;
+using RestSharp.Serializers.Xml;
 
 namespace Selmerel.DataContracts;
 
@@ -31,7 +31,7 @@ public static class RepoParameterProcessor
     /// </summary>
     private static string ConvertToSerializedFilePath(string filePath)
     {
-        var xmlSerializer = new XmlSerializer();
+        var xmlSerializer = new DotNetXmlSerializer();
         return xmlSerializer.Serialize(new FilePath(filePath, true));
     }
 

@@ -30,6 +30,15 @@ namespace Selmerel.DataContracts
 
         public bool IsAuthorizationApplied { get; set; }
 
+        /// <summary>
+        /// The shared connection file (.sact) the connection was deployed from.
+        /// </summary>
+        public FilePath SactFilePath { get; set; }
+
+        public bool IsActive { get; set; }
+
+        public long DeploymentId { get; set; }
+
         public static string GetSharedConnectionDisplayName(string connectionName)
         {
             // Builds the prefixed name with a path handler created from null.

@@ -8,7 +8,6 @@ using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.Logging;
 using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Selmerel.Core.AI.Attributes;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;

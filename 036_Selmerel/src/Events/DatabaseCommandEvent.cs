@@ -48,7 +48,7 @@ public abstract class DatabaseCommandEvent : DatabaseEvent
     /// <summary>
     /// The item order here sets the order of the data used for display and hashing.
     /// </summary>
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(RecordsAffected),

@@ -21,7 +21,7 @@ public abstract class DomainEvent : BaseEvent
     {
     }
 
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(Aggregate)

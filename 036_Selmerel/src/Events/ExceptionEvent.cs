@@ -68,7 +68,7 @@ public abstract class ExceptionEvent : BaseEvent
         ExceptionSource = sender?.GetType().Name ?? $"{callerName} in {callerFilePath}:{callerLineNumber}";
     }
     
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         // Exception is dereferenced here, so an event without an ExceptionDto throws when read.
         return base.GetEventDataItems().Concat([

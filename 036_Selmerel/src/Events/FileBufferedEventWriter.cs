@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Text.Json;
 using Selmerel.Core;
+using Selmerel.Core.Files;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.Events;
 
@@ -44,6 +45,17 @@ public abstract class FileBufferedEventWriter : IEventWriter, IEventConsumer
     /// </summary>
     public AsyncLocal<bool> IsWritingEvent { get; } = new();
     public Guid RunId { get; private set; } = Guid.NewGuid();
+
+    /// <summary>
+    /// Used by writers that are created without settings of their own.
+    /// </summary>
+    protected static readonly TimeSpan DefaultFlushInterval = TimeSpan.FromSeconds(5);
+    protected const int DefaultMaxBufferSize = 10_000;
+
+    protected FileBufferedEventWriter()
+        : this(DefaultFlushInterval, DefaultMaxBufferSize, null)
+    {
+    }
 
     protected FileBufferedEventWriter(TimeSpan flushInterval, int maxBufferSize, Guid? runId,
         FilePath? bufferFilePath = null)

@@ -39,7 +39,7 @@ public abstract class IntegrationEvent : BaseEvent
     /// <summary>
     /// Adds source object and user to the base items, in that order.
     /// </summary>
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(SourceObjectName),

@@ -28,7 +28,7 @@ public abstract class LicensingEvent : IntegrationEvent
     }
 
     /// <inheritdoc />
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         // The whole License object is one data item, so its formatting sets what is hashed and
         // shown.

@@ -49,7 +49,7 @@ public abstract class ModuleLoadEvent : IntegrationEvent
         ReferencedAssemblies = baseEvent.ReferencedAssemblies;
     }
 
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         // Items are appended in declaration order after the integration items.
         return base.GetEventDataItems().Concat([

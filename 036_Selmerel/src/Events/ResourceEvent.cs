@@ -78,7 +78,7 @@ public abstract class FileResourceEvent : ResourceEvent, ITimedEvent
         FileMode = baseEvent.FileMode;
     }
 
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(FilePath),
@@ -130,7 +130,7 @@ public abstract class ApiResourceEvent : ResourceEvent
         return headers.ToDictionary(h => h.Key, h => string.Join(", ", h.Value));
     }
 
-    public override IEnumerable<(string name, string? value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string? Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat(
             [

@@ -9,6 +9,14 @@ public partial class TempFileEventWriter : FileBufferedEventWriter
     private static TempFileEventWriter? _instance;
 
     /// <summary>
+    /// Settings left null take the defaults of FileBufferedEventWriter.
+    /// </summary>
+    private TempFileEventWriter(TimeSpan? flushInterval, int? maxBufferSize, Guid? runId, FilePath? bufferFilePath)
+        : base(flushInterval ?? DefaultFlushInterval, maxBufferSize ?? DefaultMaxBufferSize, runId, bufferFilePath)
+    {
+    }
+
+    /// <summary>
     /// Returns one shared writer per process. The arguments are used only by the call that creates
     /// it; later calls ignore them and get the existing instance.
     /// </summary>

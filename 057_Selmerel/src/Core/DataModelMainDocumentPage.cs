@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.CommonUtilities;
 using Strings = Selmerel.Localization.Localizable.Strings;
 using Images = Selmerel.Localization.Localizable.Images;
 using Selmerel.Transfer;

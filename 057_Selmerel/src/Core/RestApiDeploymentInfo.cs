@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Selmerel.Oql.Extensions;
 
 namespace Selmerel.Core
 {

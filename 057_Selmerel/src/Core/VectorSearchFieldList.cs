@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
-using Selmerel.Transfer.DtExpressionEvaluator;
 
 namespace Selmerel.Core
 {

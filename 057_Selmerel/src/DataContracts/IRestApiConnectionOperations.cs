@@ -1,3 +1,4 @@
+using Selmerel.Core.AI.MCP;
 namespace Selmerel.DataContracts;
 
 /// <summary>

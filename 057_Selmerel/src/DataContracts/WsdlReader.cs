@@ -175,19 +175,19 @@ namespace Selmerel.DataContracts
             switch (httpVerb.ToLower())
             {
                 case "post":
-                    restMethod = RestMethod.POST.GetDescription();
+                    restMethod = RestMethod.Post.GetDescription();
                     break;
                 case "delete":
-                    restMethod = RestMethod.DELETE.GetDescription();
+                    restMethod = RestMethod.Delete.GetDescription();
                     break;
                 case "put":
-                    restMethod = RestMethod.PUT.GetDescription();
+                    restMethod = RestMethod.Put.GetDescription();
                     break;
                 case "patch":
-                    restMethod = RestMethod.PATCH.GetDescription();
+                    restMethod = RestMethod.Patch.GetDescription();
                     break;
                 default:
-                    restMethod = RestMethod.GET.GetDescription();
+                    restMethod = RestMethod.Get.GetDescription();
                     break;
             }
 

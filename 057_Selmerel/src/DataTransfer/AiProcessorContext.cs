@@ -1,6 +1,4 @@
 using System.Net.Http;
-using Selmerel.Core.Http;
-using Selmerel.Core.Http.Providers;
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Events;
-using Selmerel.Core.Atom;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using Selmerel.DataContracts.Events;

@@ -17,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Prompt = Selmerel.Transfer.AiAgent.Prompt;
 
 namespace Selmerel.DataTransfer;
 

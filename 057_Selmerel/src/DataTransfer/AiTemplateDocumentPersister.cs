@@ -1,4 +1,6 @@
 using Selmerel.Transfer;
+using Selmerel.Core;
+using Selmerel.Persistence;
 
 namespace Selmerel.DataTransfer
 {

@@ -1,5 +1,4 @@
 using Selmerel.Core.AI.MCP;
-using Selmerel.Core.AI.Utilities.Exceptions;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 

@@ -25,7 +25,7 @@ public static class AiToolRequestExtensions
 
         return key;
     }
-    public static void WriteExecutionTrace(this AiToolCallRequest request, string message, TraceSeverity severity = TraceSeverity.Information)
+    public static void WriteExecutionTrace(this AiToolCallRequest request, string message, TraceSeverity severity = TraceSeverity.Info)
     {
         // Does nothing when RuntimeInfo is not set.
         if (request.RuntimeInfo != null)

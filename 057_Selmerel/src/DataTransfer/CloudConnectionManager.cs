@@ -7,6 +7,7 @@ using Selmerel.Oql;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Options;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer;
 

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using System.Text;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer
 {

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Models;
 using Selmerel.Transfer.Server;
 using Job = Selmerel.Transfer.Server.Job;
 

@@ -76,7 +76,7 @@ namespace Selmerel.DataTransfer
 
                 using var m_writerStream = new StreamWriter(outputFile);
 
-                using var writer = new EdiWriter(m_writerStream, opts, processor);
+                using var writer = new EdiWriter(m_writerStream, opts, processor, null);
                 writer.WriteStartInterchange();
                 writer.WriteStartFunctionGroup(Message.Transaction);
 
@@ -175,12 +175,12 @@ namespace Selmerel.DataTransfer
         {
             return elementRef.DataType switch
             {
-                DataType.Int => GetRandomInt(elementRef),
+                DataType.Integer => GetRandomInt(elementRef),
                 DataType.Decimal => GetRandomReal(elementRef),
-                DataType.SmartDecimal => GetRandomReal(elementRef), // just return real instead
+                DataType.Real => GetRandomReal(elementRef), // just return real instead
                 DataType.String => GetRandomString(elementRef),
                 DataType.Boolean => Random.Next(2) == 1,
-                DataType.DateTime => GetRandomDate(),
+                DataType.Date => GetRandomDate(),
                 DataType.TimeSpan => GetRandomTimeSpan(),
                 _ => throw new ArgumentOutOfRangeException()
             };

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer
 {

@@ -17,7 +17,7 @@ public class FieldLineageManager : LineageManagerBase, ILineageManager
     {
     }
 
-    public override LineageViewMode LineageType { get; set; } = LineageViewMode.Table;
+    public override LineageViewMode LineageType { get; set; } = LineageViewMode.Field;
 
     public override LineageVisualizer GetGraphAndGrid(bool showLineage, bool showImpact)
     {

@@ -1,5 +1,6 @@
 using Selmerel.Transfer.Dataflow;
 using System;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer
 {

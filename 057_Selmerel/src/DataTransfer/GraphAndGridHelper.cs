@@ -11,9 +11,9 @@ public static class GraphAndGridHelper
     public static LineageGraphEdgeDTO CreateEdge(LineageGraphNode fromNode, LineageGraphNode toNode, LineageViewMode mode)
     {
         LineageGraphEdgeDTO edge;
-        // Only Table mode carries column handles; every other mode gets object edges with empty
+        // Only Field mode carries column handles; every other mode gets object edges with empty
         // handles.
-        if (mode == LineageViewMode.Table)
+        if (mode == LineageViewMode.Field)
         {
             edge = CreateEdgeForFieldMode(fromNode, toNode);
         }

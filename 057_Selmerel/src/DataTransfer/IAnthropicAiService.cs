@@ -2,6 +2,8 @@ using OpenAI.GPT3.ObjectModels.RequestModels;
 using OpenAI.GPT3.ObjectModels.ResponseModels;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
+using Selmerel.Core;
+using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer;
 

@@ -1,3 +1,5 @@
+using Selmerel.Core;
+using Selmerel.Transfer;
 namespace Selmerel.DataTransfer;
 
 /// <summary>

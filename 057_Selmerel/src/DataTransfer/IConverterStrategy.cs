@@ -1,4 +1,6 @@
 using System.Net.Http;
+using Selmerel.DataContracts.PythonServer;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer;
 

@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using Selmerel.Core.AI.MCP;
 
 namespace Selmerel.DataTransfer;
 

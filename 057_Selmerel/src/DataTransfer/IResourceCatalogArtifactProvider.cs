@@ -1,3 +1,4 @@
+using Selmerel.Core;
 namespace Selmerel.DataTransfer;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Selmerel.Transfer;
 namespace Selmerel.DataTransfer;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Threading.Channels;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Oql;
-using Selmerel.Server.DataAccess;
 using Selmerel.Transfer.Server;
 using Newtonsoft.Json;
 using SqlException = Microsoft.Data.SqlClient.SqlException;
@@ -739,7 +738,7 @@ public class JobBulkWriter : DisposableBase
             {
                 Message = message,
                 CreateDtTm = item.QueuedTime,
-                Severity = TraceSeverity.Information,
+                Severity = TraceSeverity.Info,
                 TraceEvent = TraceEvent.JobQueued
             };
 

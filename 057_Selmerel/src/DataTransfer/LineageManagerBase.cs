@@ -13,6 +13,14 @@ public abstract class LineageManagerBase
     public delegate LineageItem LineageItemDelegate(string indexer);
 
     /// <summary>
+    /// Name of the synthetic node under which consolidated data sources sit, and the delimiter of the
+    /// consolidated path: prefix, data source, then element path.
+    /// </summary>
+    public const string ConsolidatedDataSource = "Consolidated Data Source";
+
+    public const string PathDelimiter = "||";
+
+    /// <summary>
     /// Static, so every manager and request shares and overwrites the same loaded graph.
     /// </summary>
     public static LineageGraph MainGraphSource { get; set; } = new LineageGraph();

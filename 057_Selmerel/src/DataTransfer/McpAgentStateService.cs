@@ -9,7 +9,6 @@ using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.AI.TransferFunctions;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.AiAgent.Utils;

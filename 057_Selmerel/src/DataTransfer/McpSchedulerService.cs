@@ -228,7 +228,7 @@ public partial class McpSchedulerService : McpServiceServer
         {
             Response<ScheduledJobTransfer[]> response = JobManager.GetScheduledJobs(BuildUserInfo());
 
-            if (response.ResponseType != CommandResponseType.ActionSuccess)
+            if (response.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error retrieving schedules");
             }
@@ -320,7 +320,7 @@ public partial class McpSchedulerService : McpServiceServer
             // Fetch the existing job
             Response<ScheduledJobTransfer> getResponse = JobManager.GetScheduledJob(scheduleId, BuildUserInfo());
 
-            if (getResponse.ResponseType != CommandResponseType.ActionSuccess)
+            if (getResponse.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(getResponse.ErrorInfo?.Message ?? $"Schedule with ID {scheduleId} not found");
             }
@@ -365,7 +365,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             Response<ScheduledJobTransfer> saveResponse = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            if (saveResponse.ResponseType != CommandResponseType.ActionSuccess)
+            if (saveResponse.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(saveResponse.ErrorInfo?.Message ?? "Unknown error saving schedule");
             }
@@ -427,7 +427,7 @@ public partial class McpSchedulerService : McpServiceServer
 
             Response<ScheduledJobTransfer> response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            if (response.ResponseType != CommandResponseType.ActionSuccess)
+            if (response.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error");
             }
@@ -495,7 +495,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            if (response.ResponseType != CommandResponseType.ActionSuccess)
+            if (response.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error");
             }
@@ -588,7 +588,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            if (response.ResponseType != CommandResponseType.ActionSuccess)
+            if (response.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error");
             }
@@ -652,7 +652,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -699,9 +699,9 @@ public partial class McpSchedulerService : McpServiceServer
             {
                 IntervalMinutes = intervalMinutes,
                 RunPerHourType  = intervalMinutes == 60
-                                    ? RunPerHourType.IntervalOnceEveryHour
-                                    : RunPerHourType.IntervalMultipleTimesPerHour,
-                HourlyRunType   = HourlyRunType.IntervalAllDay,
+                                    ? RunPerHourType.Once
+                                    : RunPerHourType.EveryNMinute,
+                HourlyRunType   = HourlyRunType.EveryHour,
                 StartMinute     = startMinute
             };
 
@@ -710,7 +710,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -790,7 +790,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -914,7 +914,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -964,7 +964,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -1007,8 +1007,8 @@ public partial class McpSchedulerService : McpServiceServer
             var restSchedule = new RealTimeJobScheduleRest
             {
                 ResourceName  = resourceName,
-                RestMethod    = Enum.TryParse<RestMethod>(method, true, out var m) ? m : RestMethod.POST,
-                RestFormat    = Enum.TryParse<RestFormatType>(format, true, out var f) ? f : RestFormatType.JSON,
+                RestMethod    = Enum.TryParse<RestMethod>(method, true, out var m) ? m : RestMethod.Post,
+                RestFormat    = Enum.TryParse<RestFormatType>(format, true, out var f) ? f : RestFormatType.Json,
                 StartType     = RealTimeJobStartupType.RestAPI
             };
 
@@ -1017,7 +1017,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -1128,7 +1128,7 @@ public partial class McpSchedulerService : McpServiceServer
 
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -1208,7 +1208,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -1263,7 +1263,7 @@ public partial class McpSchedulerService : McpServiceServer
             job.ScheduleDetails = job.Schedule.GetScheduleDetail();
             var response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            return response.ResponseType == CommandResponseType.ActionSuccess
+            return response.ResponseType == CommandResponseType.Success
                 ? BuildSuccessResponse(response.Result!)
                 : BuildErrorResponse(response.ErrorInfo?.Message);
         }
@@ -1351,7 +1351,7 @@ public partial class McpSchedulerService : McpServiceServer
 
             Response<ScheduledJobTransfer> response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-            if (response.ResponseType != CommandResponseType.ActionSuccess)
+            if (response.ResponseType != CommandResponseType.Success)
             {
                 return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error");
             }
@@ -1463,7 +1463,7 @@ public partial class McpSchedulerService : McpServiceServer
     {
         Response<ScheduledJobTransfer> response = JobManager.SaveScheduledJob(job, BuildUserInfo());
 
-        if (response.ResponseType != CommandResponseType.ActionSuccess)
+        if (response.ResponseType != CommandResponseType.Success)
         {
             return BuildErrorResponse(response.ErrorInfo?.Message ?? "Unknown error");
         }

@@ -11,6 +11,7 @@ using Selmerel.Transfer.AiAgent;
 using ModelContextProtocol.Server;
 using ModelContextProtocol.Protocol.Types;
 using ModelContextProtocol;
+using Selmerel.Core.VSProject;
 
 namespace Selmerel.DataTransfer;
 
@@ -18,7 +19,7 @@ namespace Selmerel.DataTransfer;
 /// Base for tool-serving protocol servers; subclasses add tools through RegisterToolClass and get
 /// capabilities, execution and context from here.
 /// </summary>
-public abstract class McpServerBase : ServerComponentBase, IMcpServer
+public abstract class McpServerBase : ServerComponentBase, Selmerel.Core.AI.MCP.IMcpServer
 {
     protected override ServerComponentTypes ComponentType => ServerComponentTypes.McpServer;
     private readonly Dictionary<string, object> _contextData = new();

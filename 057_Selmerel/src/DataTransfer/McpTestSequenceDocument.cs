@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Mcp;
 
 namespace Selmerel.DataTransfer;
 

@@ -1,9 +1,6 @@
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.Interfaces.MCP;
-using Selmerel.DataContracts.AI.Interfaces;
-using Selmerel.DataContracts.AI.Tools;
 using Selmerel.DataContracts.Interfaces;
 using Selmerel.Transfer.AiAgent;
 using System;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataContracts.JsCommander;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Newtonsoft.Json;

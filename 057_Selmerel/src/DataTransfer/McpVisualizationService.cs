@@ -8,6 +8,7 @@ using Selmerel.DataTransfer.Server.Chat;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataContracts.Interfaces;
 
 namespace Selmerel.DataTransfer;
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.FileManagement;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;

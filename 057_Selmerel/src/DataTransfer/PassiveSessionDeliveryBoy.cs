@@ -5,8 +5,6 @@ using Selmerel.DataContracts.Chat;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Core;
-using Selmerel.Core.Atom;
-using Selmerel.Preview.DataPreview;
 using Selmerel.Transfer.AiAgent;
 
 namespace Selmerel.DataTransfer;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Adapters;
-using Selmerel.Transfer.Data;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 

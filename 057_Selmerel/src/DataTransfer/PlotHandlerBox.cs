@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Editor.Project.Views.DataflowPages.DataflowCanvasPage.DataOperations.Visualization;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
 using System.Text;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Editor.Project.Views.DataflowPages.DataflowCanvasPage.DataOperations.Visualization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;

@@ -1,4 +1,3 @@
-using Selmerel.Editor.Project.Views.DataflowPages.DataflowCanvasPage.DataOperations.Visualization;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Editor.Project.Views.DataflowPages.DataflowCanvasPage.DataOperations.Visualization;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Visualization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text.Json;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Oql;
 using Selmerel.Persistence;

@@ -6,7 +6,6 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server.RestApiModels;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Utilities;
 using RestSharp.Extensions;
 
 namespace Selmerel.DataTransfer

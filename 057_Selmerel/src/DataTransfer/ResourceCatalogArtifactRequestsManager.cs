@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Extensions.Mailer;
-using Selmerel.Core.Logging;
-using Selmerel.Core.Sql;
 using Selmerel.Localization;
 using Selmerel.Oql;
 using Selmerel.Transfer;
@@ -93,7 +90,7 @@ public class ResourceCatalogArtifactRequestsManager
                     RequestInitiatorId = request.RequestInitiatorId,
                     RequestedArtifactOwnerName = request.RequestedArtifactOwnerName,
                     RequestedArtifactId = request.RequestedArtifactId,
-                    Status = shouldUpdateStatus ? RCARequestsStatus.Expired.ToString() : request.Status,
+                    Status = shouldUpdateStatus ? RCARequestsStatus.EXPIRED.ToString() : request.Status,
                     RequestDate = request.RequestDate,
                     Purpose = request.Purpose,
                     RequestedArtifactName = currentArtifact.Name,
@@ -125,7 +122,7 @@ public class ResourceCatalogArtifactRequestsManager
         
         if (resultantArray[0].Status == RCARequestsStatus.Cancelled.ToString() 
             || resultantArray[0].Status == RCARequestsStatus.Rejected.ToString() 
-            || resultantArray[0].Status == RCARequestsStatus.Expired.ToString())
+            || resultantArray[0].Status == RCARequestsStatus.EXPIRED.ToString())
         {
             _resourceCatalogArtifactRequestsPersister.DeleteAnExistingRequest(resultantArray.First());
             return false;
@@ -172,7 +169,7 @@ public class ResourceCatalogArtifactRequestsManager
             RequestedArtifactId = newRequest.ArtifactId,
             Purpose = newRequest.Purpose,
             RequestDate = newRequest.RequestDate,
-            Status = RCARequestsStatus.Pending.ToString(),
+            Status = RCARequestsStatus.PENDING.ToString(),
             RequestedArtifactName = newRequest.ArtifactName
         };
 
@@ -198,7 +195,7 @@ public class ResourceCatalogArtifactRequestsManager
             RequestedArtifactOwnerName = newRequest.ArtifactOwnerName,
             RequestedArtifactId = newRequest.ArtifactId,
             RequestFulfilledDate = newRequest.RequestDate,
-            Status = RCARequestsStatus.Pending.ToString()
+            Status = RCARequestsStatus.PENDING.ToString()
         };
 
         List<ResourceCatalogArtifactRequests> requestArray =
@@ -247,7 +244,7 @@ public class ResourceCatalogArtifactRequestsManager
     /// </summary>
     private bool IsExpired(ResourceCatalogArtifactRequests currentRequest)
     {
-        if (currentRequest.Status != RCARequestsStatus.Approved.ToString())
+        if (currentRequest.Status != RCARequestsStatus.APPROVED.ToString())
         {
             return false;
         }
@@ -287,7 +284,7 @@ public class ResourceCatalogArtifactRequestsManager
                 int result = _resourceCatalogArtifactRequestsPersister.UpdateStatusToExpiration(requestsFromId[0].Id);
                 if (result == 1)
                 {
-                    status.Status = RCARequestsStatus.Expired.ToString();   
+                    status.Status = RCARequestsStatus.EXPIRED.ToString();   
                 }
                 else
                 {
@@ -375,7 +372,7 @@ public class ResourceCatalogArtifactRequestsManager
         }
         else
         {
-            return RCARequestsStatus.Approved;
+            return RCARequestsStatus.APPROVED;
         }
     }
     
@@ -526,7 +523,7 @@ public class ResourceCatalogArtifactRequestsManager
         }
 
         // Only Pending or Approved requests can have their expiry changed.
-        if (status != RCARequestsStatus.Pending && status != RCARequestsStatus.Approved)
+        if (status != RCARequestsStatus.PENDING && status != RCARequestsStatus.APPROVED)
         {
             return new RCARequestsMainResponse(Localizable.Messages.CantModifyExpirationDateDueToStatus.Text, System.Net.HttpStatusCode.BadRequest)
                 .GetResponse();
@@ -535,7 +532,7 @@ public class ResourceCatalogArtifactRequestsManager
         // A date in the past marks the request Expired straight away; otherwise its status is
         // kept.
         bool isDateInFuture = requestBody.UpdatedExpirationDate >= DateTime.Now;
-        RCARequestsStatus newStatus = isDateInFuture ? status : RCARequestsStatus.Expired;
+        RCARequestsStatus newStatus = isDateInFuture ? status : RCARequestsStatus.EXPIRED;
         
         var n = _resourceCatalogArtifactRequestsPersister.ModifyExpirationDate(requestBody, newStatus);
         

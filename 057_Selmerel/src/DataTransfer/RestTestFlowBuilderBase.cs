@@ -4,11 +4,9 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Actions;
 using System.Drawing;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Model;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.DataTransfer;
@@ -40,7 +38,7 @@ public abstract partial class RestTestFlowBuilderBase
         var itemData = _SourceDocument.ItemData;
         // Only POST and PUT carry a body, and for them PrepareInputText throws when no input JSON
         // is given.
-        if (itemData.RestMethod is RestMethod.POST or RestMethod.PUT)
+        if (itemData.RestMethod is RestMethod.Post or RestMethod.Put)
         {
             InputText = PrepareInputText(itemData);
         }
@@ -230,7 +228,7 @@ public abstract partial class RestTestFlowBuilderBase
         // {"__data__":[1,2]}.
         return "{\"__data__\":" + itemData.InputText + "}";
     }
-    private bool BodyNeeded() =>  _SourceDocument!.ItemData.RestMethod  is (RestMethod.POST or RestMethod.PUT);
+    private bool BodyNeeded() =>  _SourceDocument!.ItemData.RestMethod  is (RestMethod.Post or RestMethod.Put);
 
     private void AddRestAction(DataflowDocument document)
     {

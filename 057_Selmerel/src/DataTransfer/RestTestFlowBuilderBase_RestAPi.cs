@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Model;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
 

@@ -77,7 +77,7 @@ namespace Selmerel.DataTransfer
 
             if (string.IsNullOrWhiteSpace(accessKey.Value) || string.IsNullOrWhiteSpace(secretKey.Value))
             {
-                context.AddTrace(Localizable.Messages.PleaseProvideAccessKey, TraceSeverity.Information);
+                context.AddTrace(Localizable.Messages.PleaseProvideAccessKey, TraceSeverity.Info);
             }
 
             return new AWSCreds(accessKey, secretKey, RegionEndpoint.GetBySystemName(connectInfo.AuthenticationInfo.AwsSignature.AwsRegion));

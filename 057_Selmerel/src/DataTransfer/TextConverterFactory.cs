@@ -29,7 +29,7 @@ public static class TextConverterFactory
         { TextConverterModels.AwsTextract.ToString(), new AwsTextractRequestBuilder() },
         { TextConverterModels.PaddleOCR.ToString(), new PaddleOCRRequestBuilder() },
         { TextConverterModels.Tesseract.ToString(), new TesseractRequestBuilder() },
-        { TextConverterModels.GoogleOcr.ToString(), new GoogleOcrRequestBuilder() },
+        { TextConverterModels.GoogleOCR.ToString(), new GoogleOcrRequestBuilder() },
         { TextConverterModels.CustomApiFlow.ToString(), new CustomOcrApiRequestBuilder() },
         { SpeechToTextModels.Whisper.ToString(), new WhisperRequestBuilder() },
         { SpeechToTextModels.Default.ToString(), new DefaultSpeechToTextRequestBuilder() },

@@ -12,5 +12,7 @@ public enum DynGpAction
     Update,
     Delete,
     Query,
-    Lookup
+    Lookup,
+    CreateTransaction,
+    RemoveTransaction
 }

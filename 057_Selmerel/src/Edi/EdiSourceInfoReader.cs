@@ -20,7 +20,7 @@ namespace Selmerel.Edi
 			var segmentReader = Options.EdiDialectType switch
 			{
 				EdiDialects.Edifact => Activator.CreateInstance(typeof(EdifactEdiSegmentReader), FilePath, options, false) as EdiSegmentReader,
-				EdiDialects.Hl7 => Activator.CreateInstance(typeof(Hl7EdiSegmentReader), FilePath, options, false) as EdiSegmentReader,
+				EdiDialects.HL7 => Activator.CreateInstance(typeof(Hl7EdiSegmentReader), FilePath, options, false) as EdiSegmentReader,
 				_ => new EdiSegmentReader(FilePath, options)
 			};
 

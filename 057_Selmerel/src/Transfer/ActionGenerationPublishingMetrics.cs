@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.AutoGeneration;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 

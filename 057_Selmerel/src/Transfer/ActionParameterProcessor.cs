@@ -7,7 +7,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Ast;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer

@@ -99,7 +99,7 @@ public class ActionProperties : FlowDocumentItemObject, INamed
     {
         // A self-contained loop also counts as a loop, but setting true always stores Loop.
         get => SourceActionRole is FlowActionRole.Loop or FlowActionRole.SelfContainedLoop;
-        set => SourceActionRole = value ? FlowActionRole.Loop : FlowActionRole.Regular;
+        set => SourceActionRole = value ? FlowActionRole.Loop : FlowActionRole.Normal;
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ public class ActionProperties : FlowDocumentItemObject, INamed
     public bool IsSkip
     {
         get => SourceActionRole == FlowActionRole.Skip;
-        set => SourceActionRole = value ? FlowActionRole.Skip : FlowActionRole.Regular;
+        set => SourceActionRole = value ? FlowActionRole.Skip : FlowActionRole.Normal;
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ public class ActionProperties : FlowDocumentItemObject, INamed
     public bool IsOutsideInput
     {
         get => SourceActionRole == FlowActionRole.OutsideInput;
-        set => SourceActionRole = value ? FlowActionRole.OutsideInput : FlowActionRole.Regular;
+        set => SourceActionRole = value ? FlowActionRole.OutsideInput : FlowActionRole.Normal;
     }
 
 

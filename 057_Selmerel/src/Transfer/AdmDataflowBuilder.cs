@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.DataScript;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;

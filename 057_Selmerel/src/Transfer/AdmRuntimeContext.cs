@@ -1,7 +1,6 @@
 using Adm.Ado;
 using Adm.Ado.Net;
 using Selmerel.Core;
-using Selmerel.Database.DomainObject;
 using Selmerel.Localization;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;

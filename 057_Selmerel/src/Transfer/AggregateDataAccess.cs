@@ -1,4 +1,6 @@
 using System.IO;
+using Selmerel.Core;
+using Selmerel.Localization;
 
 namespace Selmerel.Transfer;
 

@@ -1,4 +1,6 @@
 using System.Collections.Concurrent;
+using Selmerel.Core;
+using Selmerel.Localization;
 
 namespace Selmerel.Transfer;
 

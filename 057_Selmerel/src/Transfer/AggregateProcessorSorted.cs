@@ -1,3 +1,6 @@
+using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
+
 namespace Selmerel.Transfer;
 
 /// <summary>

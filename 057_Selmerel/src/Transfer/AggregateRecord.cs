@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

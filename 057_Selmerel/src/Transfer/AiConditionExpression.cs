@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Dataflow.Exceptions;
+using Selmerel.Transfer.AiAgent;
 
 namespace Selmerel.Transfer;
 

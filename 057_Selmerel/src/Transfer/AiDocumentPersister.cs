@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Transfer.FileOperations;
+using Selmerel.Transfer.AiAgent;
 
 namespace Selmerel.Transfer;
 

@@ -1,8 +1,8 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.FlowObjects;
 using Selmerel.DataTransfer.MemoryManagement.ContextSharing.Integration;
 using System.Xml.Serialization;
+using Selmerel.Transfer.AiAgent;
 
 namespace Selmerel.Transfer;
 

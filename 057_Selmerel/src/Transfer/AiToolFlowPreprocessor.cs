@@ -7,7 +7,6 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.ToolSet.ActionCallbacks;
 
 namespace Selmerel.Transfer;
 

@@ -6,13 +6,10 @@ using System.Xml.Serialization;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Logic.UI.Serialization;
-using Selmerel.Logic.UI.Utils;
 using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.VisualizationDashboard;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 namespace Selmerel.Transfer;
 
 /// <summary>

@@ -4,6 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using System.Linq;
 using Selmerel.Core;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DLL.References;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.FileProcessing;
 using Selmerel.Edi;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Visualization;
@@ -10,11 +9,9 @@ using Selmerel.Parsers.Aql;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Events;
 using Selmerel.RulesEngine.Parser_Files.Atl.AtlVariable;
 using Selmerel.Sdk;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.FlowTemplates;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer.Dataflow;

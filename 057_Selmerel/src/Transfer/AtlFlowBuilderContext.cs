@@ -6,6 +6,7 @@ using Selmerel.Transfer.Dataflow;
 using System.Linq;
 
 using DataflowDocument = Selmerel.Transfer.Dataflow.DataflowDocument;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer;
 
@@ -51,8 +52,8 @@ public class AtlFlowBuilderContext
             DataType dataType = variable.DataType?.Type ?? DataType.Object;
 
             var parameter = new ParameterInfoSingleValue(name, dataType);
-            // Only In stays In. Every other script direction becomes InOut.
-            parameter.Direction = variable.Direction == AtlVariableDirection.In ? ParameterDirection.In : ParameterDirection.InOut;
+            // Only In stays Input. Every other script direction becomes Output.
+            parameter.Direction = variable.Direction == AtlVariableDirection.In ? ParameterDirection.Input : ParameterDirection.Output;
 
             var currentValue = parameterObject.GetValue(name);
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.FlowConversion;
 
 namespace Selmerel.Transfer
 {

@@ -4,7 +4,6 @@ using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Parser_Files.Atl.AtlParser;
-using Selmerel.RulesEngine.Resources;
 
 namespace Selmerel.Transfer
 {

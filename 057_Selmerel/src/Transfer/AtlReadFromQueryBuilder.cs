@@ -1,6 +1,4 @@
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Atl.Extensions;
-using Selmerel.Core.Extensions;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Transfer;
 

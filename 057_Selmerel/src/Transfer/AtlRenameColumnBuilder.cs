@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Transfer;
 

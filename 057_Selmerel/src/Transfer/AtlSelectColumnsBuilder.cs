@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
 using Selmerel.Parsers.Atl;
 
 namespace Selmerel.Transfer;

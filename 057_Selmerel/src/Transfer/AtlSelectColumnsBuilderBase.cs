@@ -1,4 +1,3 @@
-using Selmerel.Core.Extensions;
 using Selmerel.Parsers.Atl;
 
 namespace Selmerel.Transfer;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
 using Selmerel.Parsers.Atl;
 
 namespace Selmerel.Transfer;

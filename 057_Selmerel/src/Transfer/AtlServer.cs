@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Utilities.LocalScriptService.Core;
 
 namespace Selmerel.Transfer;
 

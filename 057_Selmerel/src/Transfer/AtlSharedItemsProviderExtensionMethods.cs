@@ -1,4 +1,5 @@
 using Selmerel.RulesEngine;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

@@ -1,4 +1,6 @@
 using Selmerel.Localization;
+using Selmerel.Core;
+using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.Transfer;
 

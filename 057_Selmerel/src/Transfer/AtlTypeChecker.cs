@@ -11,8 +11,7 @@ using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Parser_Files.Atl.AtlVariable;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Parser_Files.Atl;
-using Messages = Selmerel.Localization.Localizable.Messages;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
+using Selmerel.DataProvider.ReportFile;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.Files.Avro;
 
 namespace Selmerel.Transfer;
 

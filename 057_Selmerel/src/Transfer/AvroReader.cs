@@ -10,6 +10,7 @@ using Avro.File;
 using Avro.Generic;
 using Newtonsoft.Json;
 using GenericRecord = Avro.Generic.GenericRecord;
+using Schema = Avro.Schema;
 
 namespace Selmerel.Transfer
 {

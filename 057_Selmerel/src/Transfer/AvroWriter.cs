@@ -12,6 +12,7 @@ using Selmerel.Core;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
 using Newtonsoft.Json.Linq;
+using Schema = Avro.Schema;
 
 namespace Selmerel.Transfer;
 /// <summary>

@@ -8,6 +8,8 @@ using Selmerel.Parser;
 using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataTransfer.REST;
+using DataflowItemDataApiPublishingBase = Selmerel.Transfer.Dataflow.DataflowItemDataApiPublishingBase;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer
 {
@@ -851,7 +853,7 @@ namespace Selmerel.Transfer
 		public bool ShouldSerializeTimeSeriesNullTreatment()
 		{
 			// Only non-default treatments are written, which keeps saved layouts small.
-			return TimeSeriesNullTreatment != NullTreatment.Default;
+			return TimeSeriesNullTreatment != NullTreatment.None;
 		}
 
 		public bool ShouldSerializeIsCategorical()

@@ -211,8 +211,8 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
             var bitArray = new BitArray(Fields.Count);
             for (var i = 0; i < Fields.Count; i++)
             {
-                var field = Fields[i];
-                bitArray[i] = IsFieldWritable(field) && !field.AllowsNull;
+                var @field = Fields[i];
+                bitArray[i] = IsFieldWritable(@field) && !@field.AllowsNull;
             }
 
             _ShouldCheckForNulls = bitArray;
@@ -276,6 +276,17 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
             }
             return _HasElementsWithDefaultValue.Value;
         }
+    }
+
+    /// <summary>
+    /// A copy of this layout: a new layout of the same kind filled from this one. Layouts with
+    /// state of their own override it.
+    /// </summary>
+    public virtual BaseLayout Clone()
+    {
+        var clone = CreateLayout();
+        clone.Fill(this);
+        return clone;
     }
 
     internal void CreateCopy(IMetaObject source)

@@ -2,8 +2,6 @@ using System.Diagnostics;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Layouts.Delimited;
-using Selmerel.Transfer.Layouts.Xml;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Layouts.Xml;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,7 @@ using System.Data.Common;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 

@@ -1,4 +1,3 @@
-using Selmerel.Core.LogBoard;
 
 namespace Selmerel.Transfer
 {

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.LogBoard;
 
 namespace Selmerel.Transfer
 {

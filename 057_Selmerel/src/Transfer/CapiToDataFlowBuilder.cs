@@ -1,9 +1,9 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Data;
-using Selmerel.DataTransfer.DataActions;
 using System.Text.RegularExpressions;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,7 @@
 using System;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using FlowTemplates = Selmerel.Localization.Localizable.FlowTemplates;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 

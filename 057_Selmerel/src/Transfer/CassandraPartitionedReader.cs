@@ -1,7 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.DataAdapters.Cassandra;
-using Selmerel.Core.Ext;
-using Selmerel.Transfer.Exceptions;
 using Selmerel.Transfer.Extensions;
 using System;
 using System.Threading.Tasks;

@@ -4,7 +4,6 @@ using System.Threading;
 using Selmerel.Core;
 using Cassandra;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Extension;
 using Selmerel.Localization;
 using Selmerel.NoSql;
 using System.ComponentModel;

@@ -1,7 +1,5 @@
 using System;
 using Selmerel.Core;
-using Selmerel.Transfer.CDC;
-using Selmerel.Extensions;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Transfer.Cobol;
-using Selmerel.Extensions;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer

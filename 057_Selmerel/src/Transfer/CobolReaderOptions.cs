@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Cobol;
-using Selmerel.Extensions;
 using System.Text;
 using Selmerel.Localization;
 using System.Xml.Serialization;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Extensions;
 using Selmerel.Transfer.Cobol;
 
 namespace Selmerel.Transfer

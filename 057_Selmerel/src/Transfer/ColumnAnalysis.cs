@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
                 // overwrites any value stored through the setter.
                 return _PkScore =
                     Column.IsPrimaryKey ? 100
-                    : TotalCount == 0 || Status != ColumnAnalysisPrimaryKeyStatus.None ? 0
+                    : TotalCount == 0 || Status != ColumnAnalysisPrimaryKeyStatus.Active ? 0
                     : DistinctCount / TotalCount * 100;
             }
             set => _PkScore = value;

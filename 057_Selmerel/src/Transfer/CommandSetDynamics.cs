@@ -1,10 +1,7 @@
 using Selmerel.Core;
-using Selmerel.DataStencils;
-using Selmerel.DataStencils.DataTransfer;
 using Selmerel.Oql;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Logging;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Logging;
 using DynamicsCrm.Ado.Net;
 using System.Collections.Generic;
 using System.Data;

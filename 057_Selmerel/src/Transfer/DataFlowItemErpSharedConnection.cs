@@ -1,4 +1,6 @@
 using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

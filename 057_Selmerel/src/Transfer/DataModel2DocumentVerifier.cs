@@ -1,5 +1,4 @@
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataModel.Db;
-using Selmerel.DataModel.Db.Extensions;
 using Selmerel.Transfer.Dataflow;
 using ModelContextProtocol;
 using System;

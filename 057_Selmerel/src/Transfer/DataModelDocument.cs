@@ -15,11 +15,9 @@ using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.DataVault;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Transfer.Functions;
-using Selmerel.Transfer.Functions.FileSystem;
-using Selmerel.Transfer.Helpers;
 using static Selmerel.Localization.Localizable;
 using Index = Selmerel.Core.Index;
+using Selmerel.Transfer.Verification;
 
 namespace Selmerel.Transfer
 {
@@ -123,7 +121,7 @@ namespace Selmerel.Transfer
                 .OfType<DataModelItemDataEntityTable>();
         }
 
-        public override FlowActionRole[] SourceRolesAllowed => new[] { FlowActionRole.Undefined };
+        public override FlowActionRole[] SourceRolesAllowed => new[] { FlowActionRole.Normal };
 
         protected override FlowActionTemplateType[] AllowedTemplateTypes =>
             new[] { FlowActionTemplateType.DataModelEntity, FlowActionTemplateType.Annotation };

@@ -14,7 +14,6 @@ using Transfer.DataModel;
 using Transfer.Dataflow;
 using Transfer.RecordLayout;
 using Transfer.UiSupport;
-using Transfer.VirtualDataModel;
 using Wizard.Events;
 
 [XmlInclude(typeof(DataModelDocument))]

@@ -3,9 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Persistence;
-using Selmerel.Web.Model;
-using Selmerel.Web.Model.Layout;
-using Selmerel.Web.Model.ProjectSummaryNodes;
 
 namespace Selmerel.Transfer;
 

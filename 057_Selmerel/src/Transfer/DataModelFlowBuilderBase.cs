@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Sources;
 using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Transfer;

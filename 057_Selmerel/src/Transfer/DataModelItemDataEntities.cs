@@ -6,9 +6,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Utility.Wizards.DateDimensionWizard;
-using Selmerel.Transfer.FormatExtension;
-using Selmerel.Persistence.Entities.PersistenceEntities;
 
 namespace Selmerel.Transfer
 {

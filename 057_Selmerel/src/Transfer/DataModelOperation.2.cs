@@ -1,9 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.Transfer.Controls.Options;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DataModel.DataTypes.Providers.Databases;
-using Selmerel.Transfer.DataModel.Query;
 using Selmerel.Transfer.DataModel.Schema;
 using Selmerel.Transfer.Workflow;
 using System;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Users;
 using Selmerel.Transfer.Workflow;
 using IndirectWorkflow = Selmerel.Transfer.Workflow.WorkflowDocument2;
 using System;

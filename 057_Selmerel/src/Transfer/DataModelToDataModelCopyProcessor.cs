@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Selmerel.RulesEngine.Rules;
 
 namespace Selmerel.Transfer
 {

@@ -1,10 +1,10 @@
 using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {
     using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
-    using Selmerel.DataTransfer.Localization;
     using Selmerel.Parsers.Atl;
 
     /// <summary>

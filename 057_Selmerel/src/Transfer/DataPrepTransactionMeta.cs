@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer
 			Options = options;
 		}
 
-		public override void Start()
+		public override void StartTask()
 		{
 			RaiseProgressEvent("Starting Data Vault Model Builder.");
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Persistence.NoSql.Queries;
 using Selmerel.Transfer.Workflow;
 using System.Linq.Expressions;
 

@@ -2,7 +2,6 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Transfer.Workflow.Collections;
 
 namespace Selmerel.Transfer;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Codesys;
 using Selmerel.Core.Helpers;
 
 namespace Selmerel.Transfer;

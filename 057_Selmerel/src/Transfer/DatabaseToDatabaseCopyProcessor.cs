@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Core;
-using Selmerel.Core.Connections;
-using Selmerel.Transfer.Codesys;
 
 namespace Selmerel.Transfer;
 

@@ -86,7 +86,7 @@ public class DataflowItemDataAiMatch : DataflowItemDataCodeLookupMap, INeedsSour
 
         set
         {
-            if (_LookupFileType == LookupFileType.None)
+            if (_LookupFileType == LookupFileType.Unknown)
             {
                 _LookupFileType = value;
                 return;
@@ -142,7 +142,7 @@ public class DataflowItemDataAiMatch : DataflowItemDataCodeLookupMap, INeedsSour
         if (string.IsNullOrWhiteSpace(LookupFile.UncPath))
             verifier.AddMessage(name, Localization.Localizable.Messages.LookupFilePathMustBeSpecified.Text);
 
-        if(LookupFileType is LookupFileType.None)
+        if(LookupFileType is LookupFileType.Unknown)
             verifier.AddMessage(name, Localization.Localizable.Messages.LookupFileTypeMustBeSpecified.Text);
 
     }

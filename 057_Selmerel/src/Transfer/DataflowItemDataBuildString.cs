@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
 namespace Selmerel.Transfer;
 
 /// <summary>

@@ -1,3 +1,7 @@
+using Selmerel.Core;
+using Selmerel.DataContracts;
+using Selmerel.Localization;
+
 namespace Selmerel.Transfer;
 
 /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;

@@ -4,7 +4,7 @@ using Selmerel.Core;
 using Newtonsoft.Json;
 using NJsonSchema.Generation;
 using Selmerel.DataContracts;
-using System.ComponentModel.DataAnnotations;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

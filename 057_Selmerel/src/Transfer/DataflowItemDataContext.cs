@@ -1,10 +1,10 @@
-using System.ComponentModel.DataAnnotations;
 using System.Diagnostics;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Newtonsoft.Json;
 using NJsonSchema.Generation;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

@@ -1,5 +1,8 @@
-using Selmerel.Features.FlowTransformations;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Core;
+using Selmerel.Localization;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
 
 namespace Selmerel.Transfer;
 

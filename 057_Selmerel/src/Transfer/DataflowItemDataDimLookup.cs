@@ -409,7 +409,7 @@ namespace Selmerel.Transfer
         {
             switch (role)
             {
-                case FlowActionRole.Default:
+                case FlowActionRole.Normal:
                 case FlowActionRole.Detached:
                     return true;
 

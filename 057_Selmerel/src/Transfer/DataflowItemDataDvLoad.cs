@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 
 
 

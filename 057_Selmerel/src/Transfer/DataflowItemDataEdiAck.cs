@@ -22,6 +22,10 @@ namespace Selmerel.Transfer
 
         public string AcknowledgementTransactionSet { get; set; }
 
+        public string InterchangeControlNumber { get; set; }
+
+        public string UsageIndicator { get; set; }
+
         public bool PrettyPrint { get; set; }
 
         public bool OmitBOM { get; set; }

@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Newtonsoft.Json;
+using Selmerel.Transfer.Actions;
 
 namespace Selmerel.Transfer
 {

@@ -52,6 +52,11 @@ namespace Selmerel.Transfer
             return this.BuildMeta();
         }
 
+        public override IProcessor CreateProcessor(DataflowRuntimeContext context)
+        {
+            return new FileSingleProcessor(context, this);
+        }
+
         /// <summary>
         /// Only the source path is checked; the destination path is not.
         /// </summary>

@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
 			// the new type.
 			set
 			{
-				if (_LookupFileType == LookupFileType.NotSpecified)
+				if (_LookupFileType == LookupFileType.Unknown)
 				{
 					_LookupFileType = value;
 
@@ -310,7 +310,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			if (LookupFileType == LookupFileType.NotSpecified)
+			if (LookupFileType == LookupFileType.Unknown)
 			{
 				verifier.AddMessage(name, Messages.LookupFileTypeMustBeSpecified.Text, MessageType.Error);
 			}

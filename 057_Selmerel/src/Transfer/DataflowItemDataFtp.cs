@@ -48,5 +48,10 @@ namespace Selmerel.Transfer
         {
             return this.BuildMeta();
         }
+
+        public override IProcessor CreateProcessor(DataflowRuntimeContext context)
+        {
+            return new FtpSingleProcessor(context, this);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.Transfer.Dataflow;
 // ReSharper disable ConstantConditionalAccessQualifier
 
 namespace Selmerel.Transfer

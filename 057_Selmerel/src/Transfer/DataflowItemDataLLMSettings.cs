@@ -1,5 +1,6 @@
 using System;
 using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;
 

@@ -1,5 +1,4 @@
 using System;
-using OpenAI.GPT3.ObjectModels;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
@@ -10,12 +9,12 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;
 using System.Collections.Generic;
-using Selmerel.Extensions;
 using Selmerel.Core.RestApi;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.Transfer.Dataflow.IFlow;
 using Newtonsoft.Json;
 using NJsonSchema;
+using Selmerel.DataTransfer;
+using OpenAI.GPT3.ObjectModels;
 
 namespace Selmerel.Transfer;
 

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using System.Xml.Serialization;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;
@@ -114,7 +115,7 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 	{
 		// Setting false makes the map a FlowItem, not any other role.
 		get => ActionRole == FlowActionRole.Detached;
-		set => ActionRole = value ? FlowActionRole.Detached : FlowActionRole.FlowItem;
+		set => ActionRole = value ? FlowActionRole.Detached : FlowActionRole.Normal;
 	}
 
 	public virtual FlowActionRole ActionRole { get; set; }

@@ -2,10 +2,10 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Newtonsoft.Json;
 using System.Collections;
-using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 using System.Diagnostics;
 using NJsonSchema.Generation;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

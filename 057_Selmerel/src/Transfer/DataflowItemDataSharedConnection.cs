@@ -3,6 +3,7 @@ using System.Data;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

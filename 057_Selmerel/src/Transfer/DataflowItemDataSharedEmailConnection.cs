@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

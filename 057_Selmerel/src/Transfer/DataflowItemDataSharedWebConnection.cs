@@ -2,6 +2,7 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataContracts;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Globalization;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Extensions;

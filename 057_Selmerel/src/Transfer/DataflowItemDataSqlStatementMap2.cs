@@ -9,8 +9,8 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Extensions;
-using Selmerel.Transfer.Internal;
 using Selmerel.Transfer.UiSupport;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer
 {

@@ -2,8 +2,7 @@ using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
-using Messages = Selmerel.Localization.Localizable.Messages;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

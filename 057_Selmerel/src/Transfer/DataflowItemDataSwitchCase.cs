@@ -3,11 +3,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Internal;
 using Selmerel.Qbe;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

@@ -4,17 +4,15 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
-using Selmerel.BuildTime;
 using Selmerel.Core;
-using Selmerel.Integrations;
 using Selmerel.Localization;
 using static Selmerel.Transfer.RecordMemberJsonParser;
 using Python;
 using System.ComponentModel;
 using Selmerel.Transfer.Dataflow;
 using System.Text.RegularExpressions;
-using Selmerel.Transfer.Helpers;
 using Selmerel.DataContracts.PythonServer;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataContracts.PythonServer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer;
 

@@ -1,9 +1,6 @@
 using System.Net.Http;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Exceptions;
-using Selmerel.DataContracts.JsonConnection;
-using Selmerel.DataContracts.JsonConnection.Newtonsoft;
 using Selmerel.Transfer.Dataflow;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

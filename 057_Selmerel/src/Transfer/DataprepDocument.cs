@@ -4,7 +4,6 @@ using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.Transfer;
 using System;
 using System.Collections.Generic;
-using Selmerel.DataTransfer.Localization;
 using Selmerel.Parser;
 using Selmerel.Packaging;
 using Selmerel.Parsers.Atl;
@@ -13,7 +12,7 @@ using Selmerel.Transfer.Server;
 using System.IO;
 using Selmerel.Persistence;
 using System.Xml.Serialization;
-using Selmerel.Core.Analytics;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

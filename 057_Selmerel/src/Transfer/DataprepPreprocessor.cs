@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.ToolSet;
 
 namespace Selmerel.Transfer
 {

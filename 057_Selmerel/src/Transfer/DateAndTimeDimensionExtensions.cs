@@ -271,7 +271,7 @@ public class TimeDimensionBuilderTest
                 while (currentDate <= endDate)
                 {
                     DimensionDate dimDate = new DimensionDate(currentDate, fiscalYearStartMonth);
-                    writer.WriteLine(dimDate.GetDelimitedData());
+                    writer.WriteLine(ObjectToDelimited.GetDelimitedData(dimDate));
                     currentDate = currentDate.AddDays(1);
                 }
             }
@@ -307,7 +307,7 @@ public class TimeDimensionBuilderTest
                 do
                 {
                     DimensionTime dimTime = new DimensionTime(currentDate);
-                    writer.WriteLine(dimTime.GetDelimitedData());
+                    writer.WriteLine(ObjectToDelimited.GetDelimitedData(dimTime));
 
                     currentDate = currentDate.AddSeconds(1);
                 } while (currentDate.Day == dt.Day);
@@ -457,7 +457,7 @@ public class TimeDimensionTableBuilder
                 do
                 {
                     DimensionTime dimTime = new DimensionTime(currentDate);
-                    writer.WriteLine(dimTime.GetDelimitedData());
+                    writer.WriteLine(ObjectToDelimited.GetDelimitedData(dimTime));
 
                     currentDate = currentDate.AddSeconds(1);
                 } while (currentDate.Day == dt.Day);

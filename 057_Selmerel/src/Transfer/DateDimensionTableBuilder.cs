@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Oql;
-using Selmerel.SdkPlugins.Transfer.Admin.DateDimension;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.Transfer

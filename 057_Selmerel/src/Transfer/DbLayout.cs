@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Slim;
 using Selmerel.Transfer.UiSupport;
 using Newtonsoft.Json.Linq;
 using Polly;
@@ -205,9 +204,9 @@ namespace Selmerel.Transfer
                 _HasLongField = false;
 
                 var dbProvider = WriterOptions.DbInfo.GetProvider();
-                foreach(DbLayoutField field in Fields)
-                    if (MappedFields == null || MappedFields[field.Index])
-                        if(dbProvider.IsLongDataType(field.CoreDbType))
+                foreach(DbLayoutField @field in Fields)
+                    if (MappedFields == null || MappedFields[@field.Index])
+                        if(dbProvider.IsLongDataType(@field.CoreDbType))
                         {
                             _HasLongField = true;
                             break;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.Writers;
 
 namespace Selmerel.Transfer
 {

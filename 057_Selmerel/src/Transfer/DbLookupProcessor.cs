@@ -346,6 +346,13 @@ namespace Selmerel.Transfer
             return mapped;
         }
 
+        /// <summary>
+        /// No-op, as in AsyncProcessorBase.
+        /// </summary>
+        public void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
+        {
+        }
+
         public void Process(IDataflowTask task)
         {
             foreach (var output in GetOutput(task))

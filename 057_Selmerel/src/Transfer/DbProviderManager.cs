@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Database.Parsing;
 using Selmerel.Licensing;
 using static Selmerel.Localization.Localizable;
 

@@ -4,8 +4,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading;
 using Selmerel.Core;
-using Selmerel.Core.Events.EventArguments;
-using Selmerel.Edi.SchemaModel;
 using Selmerel.Localization;
 using AG = Selmerel.Core;
 

@@ -5,7 +5,6 @@ using System.Data;
 
 using Selmerel.Localization;
 using Selmerel.Core;
-using Selmerel.Transfer.DynamicAccessor;
 
 
 namespace Selmerel.Transfer

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Salesforce;
 using System;
+using Salesforce.BulkApi;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Salesforce.BulkApi.SalesforceRestV1;
 using System;
+using Salesforce.BulkApi;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Tracing;
 using System.Text;
 
 namespace Selmerel.Transfer;

@@ -1,7 +1,6 @@
 using System.Data;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Tracing;
 
 namespace Selmerel.Transfer;
 

@@ -4,7 +4,6 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Tracing;
 
 namespace Selmerel.Transfer;
 

@@ -1,8 +1,6 @@
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Logging;
 using System;
 using System.Collections.Generic;
 using System.Data;

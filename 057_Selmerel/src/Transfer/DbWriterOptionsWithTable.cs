@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Dataflow;
 using Selmerel.Localization;
 namespace Selmerel.Transfer
 {

@@ -6,5 +6,6 @@ public enum DelimitedFieldEscapeType
     /// How delimiter characters inside a field are escaped.
     /// </summary>
     SurroundWithQualifier,
-    UseEscapeCharacter
+    UseEscapeCharacter,
+    Auto
 }

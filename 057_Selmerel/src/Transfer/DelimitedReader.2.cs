@@ -6,10 +6,9 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

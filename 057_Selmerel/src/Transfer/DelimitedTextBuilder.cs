@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Telemetry;
 using DataObject = Selmerel.Core.DataObject;
 using DocumentItemTask = Selmerel.Core.DocumentItemTask;
 

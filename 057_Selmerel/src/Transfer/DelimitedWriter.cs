@@ -123,7 +123,7 @@ namespace Selmerel.Transfer
         {
             string rtn;
 
-            if (options.FieldEscapeType == FieldEscapeType.QuoteEscape)
+            if (options.FieldEscapeType == DelimitedFieldEscapeType.UseEscapeCharacter)
             {
                 rtn = BuildEscapedString(data, options);
             }

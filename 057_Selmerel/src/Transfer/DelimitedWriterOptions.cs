@@ -4,13 +4,6 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer
 {
-    public enum DelimitedFieldEscapeType
-    {
-        QuoteEscape,
-        Escape,
-        None
-    }
-
     /// <summary>
     /// Options specific to a file destination writer.
     /// </summary>

@@ -84,7 +84,7 @@ namespace Selmerel.Transfer
 
 				// Only standard maps record which paths are read and written. Other map types add
 				// ordering edges and element edges only.
-				if (map.MapLinkType == MapType.Standard)
+				if (map.MapLinkType == MapType.Data)
 					AddSourceAndDestinationUsed(pathMap);
 
                 AddElementDependentDependsOnRelationship(map, pathMap);

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.AutoGeneration;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.VisualizationDashboard;
 

@@ -1,6 +1,7 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer;

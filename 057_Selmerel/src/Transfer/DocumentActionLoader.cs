@@ -1,4 +1,5 @@
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

@@ -1,6 +1,5 @@
 using System.Dynamic;
 using Selmerel.Core;
-using Selmerel.Dal.Hierarchy;
 using Selmerel.Transfer.Dataflow;
 using Polly;
 using AbstractQueryBuilder = Selmerel.Oql.Visitors.Builders.AbstractQueryBuilder;

@@ -1,4 +1,5 @@
 using GemBox.Document;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

@@ -5,7 +5,6 @@ using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Extension;
 using Selmerel.Localization;
 using Selmerel.NoSql;
 using static Selmerel.NoSql.DynamoDbEnums;

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Edi;
-using Selmerel.Edi.Validator.Models.Error;
 
 namespace Selmerel.Transfer
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Selmerel.Edi;
-using Selmerel.Edi.Validator.Models.Error;
 
 namespace Selmerel.Transfer
 {

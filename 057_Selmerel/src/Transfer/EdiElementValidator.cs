@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Collections;
 using System.Linq;
 using System;
-using CollectionBase = Selmerel.Core.CollectionBase;
 
 
 namespace Selmerel.Transfer

@@ -2,8 +2,7 @@ using System;
 using Selmerel.Core;
 using Selmerel.Edi;
 using Selmerel.Transfer.Dataflow;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

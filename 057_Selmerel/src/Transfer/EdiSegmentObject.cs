@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Edi;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

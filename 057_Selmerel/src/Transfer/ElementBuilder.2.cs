@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
 
         private void ProcessJsonElement(Element element)
         {
-            Attribute typeAttribute = element.Attributes.Contains(STR_Type) ? element.Attributes[STR_Type] : null;
+            SchemaAttribute typeAttribute = element.Attributes.Contains(STR_Type) ? element.Attributes[STR_Type] : null;
 
             // The type from the attribute is assigned, but the following line replaces it with the
             // type built from all sample values, so the sample values decide.
@@ -260,7 +260,7 @@ namespace Selmerel.Transfer
                 // the two match only for unprefixed attributes.
                 if (!element.Attributes.Contains(reader.Name))
                 {
-                    element.Attributes.Add(new Attribute(reader.LocalName, reader.Value));
+                    element.Attributes.Add(new SchemaAttribute(reader.LocalName, reader.Value));
                 }
                 else
                 {

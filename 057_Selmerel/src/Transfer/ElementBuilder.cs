@@ -129,9 +129,9 @@ namespace Selmerel.Transfer
 			return e;
 		}
 
-		private Attribute BuildAttribute(IMetaElement element, ElementBuilderOptions options)
+		private SchemaAttribute BuildAttribute(IMetaElement element, ElementBuilderOptions options)
 		{
-			var attr = new Attribute(element.Name, string.Empty)
+			var attr = new SchemaAttribute(element.Name, string.Empty)
 			{
 				DataType = element.DataType
 			};

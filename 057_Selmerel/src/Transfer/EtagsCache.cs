@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer
 {

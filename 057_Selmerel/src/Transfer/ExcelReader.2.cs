@@ -4,7 +4,6 @@ using Selmerel.Core;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Selmerel.Core.OperationResults;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer

@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Newtonsoft.Json;

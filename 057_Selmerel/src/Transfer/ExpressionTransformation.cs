@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using CPAbortRequestedException = Selmerel.RulesEngine.CPAbortRequestedException;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.Transfer.Layouts.Query;
-using Selmerel.Transfer.Layouts.Xml;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer

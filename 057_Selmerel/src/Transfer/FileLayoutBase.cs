@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

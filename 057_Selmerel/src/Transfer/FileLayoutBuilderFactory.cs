@@ -2,9 +2,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.Core;
 using System;
 using System.Linq;
-using Selmerel.Transfer.AI.Integration.Providers.Shared;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Providers.CSharp;
 
 namespace Selmerel.Transfer;
 

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using Selmerel.Core;
-using Selmerel.Transfer.IO;
-using Selmerel.Transfer.Runtime;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer;

@@ -4,8 +4,6 @@ using System.Text;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Core.Files.CloudConnectors;
-using Selmerel.Core.Files.CloudConnectors.AWSS3Client;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selmerel.Core.Files;
 using static Selmerel.Localization.Localizable;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

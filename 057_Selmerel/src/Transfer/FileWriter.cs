@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Text;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Telemetry;
 
 namespace Selmerel.Transfer
 {

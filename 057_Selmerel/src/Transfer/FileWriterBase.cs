@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Shared;
-using Selmerel.Telemetry;
 
 namespace Selmerel.Transfer
 {

@@ -2,8 +2,8 @@ using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Dataflow;
 using Selmerel.Localization;
+using Selmerel.DataTransfer.Models;
 
 namespace Selmerel.Transfer
 {

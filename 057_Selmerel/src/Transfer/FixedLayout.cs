@@ -5,8 +5,6 @@ using System.Text;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Record;
-using Selmerel.Transfer.Source.Cobol;
-using Selmerel.Transfer.Source.Cobol.Tree;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Selmerel.Core.BuiltIn;
-using Selmerel.Core.XmlConvertors;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using Selmerel.Core;
-using Selmerel.Shared;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Writers;
 using DEDrake;
 using Exception = System.Exception;
 

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using Selmerel.Core;
-using Selmerel.Transfer.Flow;
 
 namespace Selmerel.Transfer
 {

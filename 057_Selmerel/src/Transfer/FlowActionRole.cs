@@ -12,6 +12,7 @@ namespace Selmerel.Transfer
 		Detached,
 		Loop,
 		Skip,
-		SelfContainedLoop
+		SelfContainedLoop,
+		Breakpoint
 	}
 }

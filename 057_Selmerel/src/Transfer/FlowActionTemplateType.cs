@@ -88,6 +88,14 @@ namespace Selmerel.Transfer
         RDataflowErrorHandler,
 
         AiFlow,
+        ScriptMap,
+        PredictMap,
+        SaveAIModel,
+        PredictWithAIModel,
+        External,
+        Notification,
+        Parameter,
+        System,
 
         /// <summary>
         /// A wide sentinel meaning every template type, not a union of the values above.

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.RulesEngine;
 

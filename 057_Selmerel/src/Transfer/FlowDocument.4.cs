@@ -4,32 +4,20 @@ using System.ComponentModel;
 using System.Data.Common;
 using System.Linq;
 using System.Text.Json.Serialization;
-using Selmerel.BuildParameters;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Events.Dataflow;
 using Selmerel.DataContracts.Events.ModuleLoadEvents;
-using Selmerel.DataExceptions;
-using Selmerel.DataTransfer.EventHandlers.FlowActions;
 using Selmerel.Events;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Runtime.Gateway.System;
-using Selmerel.Core.Logging;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.AiAgent;
 using static Selmerel.DataTransfer.DataReader.ExternalFileTypes.ExternalFileTypes;
 using Newtonsoft.Json;
-using Selmerel.DataTransfer.EventHandlers;
-using Selmerel.Transfer.LLMConnection.DataModel;
-using Selmerel.Transfer.LLMConnection;
-using Selmerel.DataTransfer.Jobs;
 using ModelContextProtocol.Server;
-using Selmerel.Transfer.Atl.Parser;
 using Microsoft.Extensions.DependencyInjection;
-using Selmerel.Transfer.Atl;
 
 namespace Selmerel.Transfer
 {

@@ -19,7 +19,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using DocumentEvents = Selmerel.Transfer.Dataflow.DocumentEvents;
-using Message = Selmerel.Localization.Localizable.Messages;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer;
 
@@ -532,7 +532,7 @@ public abstract partial class FlowDocument : ObservedDocument, ILicensedObject, 
             default:
 
                 throw new TransferException(
-                    string.Format(Message.InvalidTransactionActionP0.Text, item.ActionType));
+                    string.Format(Messages.InvalidTransactionActionP0.Text, item.ActionType));
         }
 
         ResetMetaObjects();

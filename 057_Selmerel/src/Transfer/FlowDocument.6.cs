@@ -22,13 +22,6 @@ using Selmerel.Transfer.Workflow;
 using Microsoft.Extensions.Logging.Abstractions;
 
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.Email;
-using Selmerel.Transfer.FTP;
-using Selmerel.Transfer.FTP.Rebex;
-using Selmerel.Transfer.SharePoint;
-using Selmerel.Transfer.Shell;
-using Selmerel.Transfer.Sharepoint;
-using Selmerel.Transfer.WebService;
 using OQL;
 using Selmerel.RulesEngine;
 

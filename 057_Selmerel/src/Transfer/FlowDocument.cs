@@ -10,9 +10,10 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Packaging;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.FlowGenerator;
 using JetBrains.Annotations;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
 
 namespace Selmerel.Transfer
 {

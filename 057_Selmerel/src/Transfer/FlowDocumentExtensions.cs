@@ -1,5 +1,4 @@
 using Selmerel.Transfer.Dataflow;
-using Selmerel.DataIntegration;
 
 namespace Selmerel.Transfer
 {

@@ -4,12 +4,15 @@ using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Runtime;
 using Selmerel.Transfer.Workflow;
 using System.Diagnostics;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
+using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer;
 

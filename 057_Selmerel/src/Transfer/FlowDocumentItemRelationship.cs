@@ -5,7 +5,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataModel;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

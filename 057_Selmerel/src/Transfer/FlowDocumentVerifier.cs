@@ -1,4 +1,3 @@
-using Selmerel.Common.General;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parser;
@@ -6,7 +5,6 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Extensions;
-using Selmerel.Transfer.Routing;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Core;
@@ -16,10 +14,9 @@ using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Selmerel.Common.General;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.ExecutionManagement;
+using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {
@@ -43,6 +40,14 @@ namespace Selmerel.Transfer
         }
 
         public FlowDocument Document => DocumentContext.Document;
+
+        /// <summary>
+        /// Resolved as in the designer, against the variables of the document.
+        /// </summary>
+        public string ResolveParameters(string paramString)
+        {
+            return new DesignerContext { DocumentContext = DocumentContext }.ResolveParameters(paramString);
+        }
 
         public bool VerifyDbItems { get; set; }
 

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Lexicon;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using System;
 using System.Collections.Generic;

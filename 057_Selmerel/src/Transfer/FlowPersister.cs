@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.UserTasks;
 
 namespace Selmerel.Transfer;
 

@@ -2,8 +2,6 @@ using Selmerel.Core;
 using System.Threading;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Core.MappingOperations;
-using Selmerel.Transfer.Dataflow.FlowVariable;
 
 namespace Selmerel.Transfer
 {

@@ -1,4 +1,3 @@
-using Selmerel.Transfer.Model.Metadata;
 using System.ComponentModel;
 
 namespace Selmerel.Transfer

@@ -1,9 +1,8 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Model.Metadata;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

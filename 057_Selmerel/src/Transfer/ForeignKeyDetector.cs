@@ -12,8 +12,6 @@ using System.Text.Json.Serialization;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Prebuilt.Prediction;
-using Selmerel.Prebuilt.Models;
 using MongoDB.Bson;
 
 namespace Selmerel.Transfer;

@@ -1,4 +1,5 @@
 using Selmerel.Functions;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

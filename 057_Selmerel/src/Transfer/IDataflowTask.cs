@@ -7,7 +7,7 @@ namespace Selmerel.Transfer
     /// The per-record state that set processors read and write while a dataflow record is
     /// processed.
     /// </summary>
-    public interface IDataflowTask : IFlowPipelineTask
+    public interface IDataflowTask
     {
         /// <summary>
         /// The mapped record after it is transformed with user-defined functions

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.ValidationRules;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.ValidationRules;
 
 namespace Selmerel.Transfer
 {

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.ValidationRules;
 
 namespace Selmerel.Transfer
 {

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Data.Comparison;
 using System.Security.Cryptography;
 
 namespace Selmerel.Transfer

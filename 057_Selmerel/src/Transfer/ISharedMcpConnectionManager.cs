@@ -1,5 +1,6 @@
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.Transfer.AiAgent;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Collections;
 
 namespace Selmerel.Transfer
 {

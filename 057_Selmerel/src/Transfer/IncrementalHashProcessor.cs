@@ -111,7 +111,7 @@ internal class IncrementalHashProcessor
             return;
         }
 
-        if (record.WriteStrategyAction == WriteStrategyAction.None)
+        if (record.WriteStrategyAction == WriteStrategyAction.Unknown)
         {
             // A hash equal to the prior one means the record is unchanged and can be skipped; any
             // difference means it needs an update.
@@ -124,7 +124,7 @@ internal class IncrementalHashProcessor
 
     private void SetRecordAction(Record record, WriteStrategyAction incrementalReadAction)
     {
-        if (record.WriteStrategyAction == WriteStrategyAction.None)
+        if (record.WriteStrategyAction == WriteStrategyAction.Unknown)
         {
             if (record.HashEquals(record._PriorHash))
             {

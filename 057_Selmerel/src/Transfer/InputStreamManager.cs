@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using System.Collections.Concurrent;
-using Selmerel.Transfer.Commands;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Core;
 
 
 namespace Selmerel.Transfer

@@ -1,9 +1,9 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Transfer.Model;
 using System;
 using System.Collections.Concurrent;
 using RecordObject = Selmerel.Core.RecordObject;
+using Selmerel.DataTransfer.Models;
 
 namespace Selmerel.Transfer;
 

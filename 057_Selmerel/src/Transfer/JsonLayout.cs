@@ -5,14 +5,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using Selmerel.Core;
 using Selmerel.Core.Helpers;
-using Selmerel.Language;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Record;
-using Selmerel.Transfer.Reporting;
-using Selmerel.Transfer.Source.Cobol.Tree;
-using Selmerel.Transfer.Transforms;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.Transfer.Utilities;
 using System.Xml.Serialization;
 
 namespace Selmerel.Transfer;

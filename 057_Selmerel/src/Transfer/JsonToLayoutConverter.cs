@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Json;
 using System.Text.Json;
 
 namespace Selmerel.Transfer;

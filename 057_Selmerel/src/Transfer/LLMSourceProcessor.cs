@@ -7,6 +7,8 @@ using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using TraceEvent = Selmerel.Core.TraceEvent;
+using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.LLM;
 
 namespace Selmerel.Transfer;
 
@@ -86,7 +88,7 @@ internal class LLMSourceProcessor : ProcessorBase, IRequireJobContext
 
         // The type is taken from the same Serverless flag used above, so setup and strategy always
         // agree.
-        var type = Serverless ? TrainingType.Serverless : TrainingType.OnPremise;
+        var type = Serverless ? TrainingType.Serverless : TrainingType.Local;
         
         ITrainingStrategy strategy = TrainingStrategyFactory.CreateStrategy(_helper, type, _helper.TrainingInfo);
 

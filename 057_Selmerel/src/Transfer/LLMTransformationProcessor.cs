@@ -5,6 +5,7 @@ using Selmerel.Transfer.Server;
 using System;
 using System.Linq;
 using TraceEvent = Selmerel.Core.TraceEvent;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer
 {
@@ -118,7 +119,7 @@ namespace Selmerel.Transfer
                 _helper.SetupAndRunRemoteFlaskServer(Context);
             }
 
-            var type = Serverless ? TrainingType.Serverless : TrainingType.OnPremise;
+            var type = Serverless ? TrainingType.Serverless : TrainingType.Local;
 
             ITrainingStrategy strategy = TrainingStrategyFactory.CreateStrategy(_helper, type, _helper.TrainingInfo);
 

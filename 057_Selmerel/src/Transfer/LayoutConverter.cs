@@ -5,9 +5,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Cobol;
-using Selmerel.Transfer.Json;
 using Selmerel.Localization;
-using Selmerel.DataContracts.Permissions;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

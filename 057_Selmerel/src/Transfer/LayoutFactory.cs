@@ -1,12 +1,3 @@
-using Selmerel.Transfer.Layouts.Database;
-using Selmerel.Transfer.Layouts.Delimited;
-using Selmerel.Transfer.Layouts.Query;
-using Selmerel.Transfer.Layouts.Excel;
-using Selmerel.Transfer.Layouts.FixedLength;
-using Selmerel.Transfer.Layouts.MessageQueue;
-using Selmerel.Transfer.Layouts.ReportMining;
-using Selmerel.Transfer.Layouts.Xml;
-using Selmerel.Transfer.Layouts.Sql;
 
 
 namespace Selmerel.Transfer

@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Layouts.Database;
-using Selmerel.Transfer.Layouts.Xml;
 
 namespace Selmerel.Transfer
 {

@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
             AllFieldInfos.Add(FieldPropertyTypes.Header, new FieldPropertyInfo(FieldPropertyTypes.Header, DataType.String));
             AllFieldInfos.Add(FieldPropertyTypes.AlternateHeaders, new FieldPropertyInfo(FieldPropertyTypes.AlternateHeaders, DataType.String));
             AllFieldInfos.Add(FieldPropertyTypes.Format, new FieldPropertyInfo(FieldPropertyTypes.Format, DataType.String) { FieldClass = typeof(FileField) });
-            AllFieldInfos.Add(FieldPropertyTypes.SyncComparison, new FieldPropertyInfo(FieldPropertyTypes.SyncComparison, DataType.Boolean) { FieldClass = typeof(DbLayoutField), FieldMemberName = nameof(BaseField.IsSyncComparison) });
+            AllFieldInfos.Add(FieldPropertyTypes.SyncComparison, new FieldPropertyInfo(FieldPropertyTypes.SyncComparison, DataType.Boolean) { FieldClass = typeof(DbLayoutField), FieldMemberName = nameof(DbLayoutFieldBase.IsSyncComparison) });
             AllFieldInfos.Add(FieldPropertyTypes.IsRegressionEnabled, new FieldPropertyInfo(FieldPropertyTypes.IsRegressionEnabled, DataType.Boolean) { FieldClass = typeof(RecordField), FieldMemberName = nameof(BaseField.IsRegressionEnabled) });
             AllFieldInfos.Add(FieldPropertyTypes.FieldRole, new FieldPropertyInfo(FieldPropertyTypes.FieldRole, DataType.String) { FieldClass = typeof(DbLayoutField), FieldMemberName = nameof(DbLayoutField.DataModelRole) });
             AllFieldInfos.Add(FieldPropertyTypes.VectorDatabaseFieldRole, new FieldPropertyInfo(FieldPropertyTypes.VectorDatabaseFieldRole, DataType.String) { FieldClass = typeof(VectorDbLayoutField), FieldMemberName = nameof(VectorDbLayoutField.VectorFieldRole) });

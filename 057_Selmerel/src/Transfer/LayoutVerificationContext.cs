@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Configuration;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.RulesEngine;
 using System.Data;

@@ -9,9 +9,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Oql;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Definitions;
-using Selmerel.Messaging.Interfaces;
-using Selmerel.Transfer.MetaIntegration;
 
 namespace Selmerel.Transfer
 {

@@ -3,6 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer;
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.Services;
 using Newtonsoft.Json.Linq;
 
 namespace Selmerel.Transfer;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Interfaces;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.Dataflow;
 using System;

@@ -5,12 +5,9 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.AIFeatures.Enums;
 using Selmerel.DataTransfer.AIFeatures.Llm;
-using Selmerel.DataTransfer.AIFeatures.Models;
-using Selmerel.DataTransfer.AIFeatures.Verifier;
-using Selmerel.DataTransfer.AIFeatures.Verifier.Processor;
 using Selmerel.Localization;
+using PromptRunStrategy = Selmerel.DataTransfer.AIFeatures.Processor.PromptRunStrategy;
 
 namespace Selmerel.Transfer;
 

@@ -1,6 +1,7 @@
 using Selmerel.Transfer.Commands.Dataflow;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
+using Selmerel.Core;
 
 
 namespace Selmerel.Transfer

@@ -1,5 +1,4 @@
     using Selmerel.Core;
-    using Selmerel.Core.Configuration;
     using Selmerel.RulesEngine;
     using Selmerel.Transfer.Dataflow;
 

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using YamlDotNet.Serialization;
 using YamlDotNet.Serialization.NamingConventions;
 using Selmerel.Core;
-using Selmerel.Transfer.IO;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer

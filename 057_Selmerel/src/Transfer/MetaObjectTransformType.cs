@@ -14,6 +14,7 @@ namespace Selmerel.Transfer
         Hide,
         FirstItem,
         LastItem,
-        ItemAtIndex
+        ItemAtIndex,
+        IncomingConditional
     }
 }

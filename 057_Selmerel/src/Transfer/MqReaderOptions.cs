@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Atl.Helpers.Column;
 using Selmerel.RulesEngine;
 using System.Xml.Serialization;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using LogMessage = Selmerel.Core.LogMessage;
 using LoggingContext = Selmerel.Core.Logging.LoggingContext;
 
@@ -14,7 +13,7 @@ namespace Selmerel.Transfer
     /// </summary>
     internal class ObjectProcessorWrapperReader : ObjectProcessorWrapperBase, IReader
     {
-        public ObjectProcessorWrapperReader(Dataflow.FlowDocumentItemAction data, IObjectReader reader) : base(data, reader)
+        public ObjectProcessorWrapperReader(FlowDocumentItemAction data, IObjectReader reader) : base(data, reader)
         {
             
         }

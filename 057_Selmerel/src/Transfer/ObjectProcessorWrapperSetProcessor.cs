@@ -9,7 +9,7 @@ namespace Selmerel.Transfer
     /// </summary>
     internal class ObjectProcessorWrapperSetProcessor : ObjectProcessorWrapperBase, IAsyncSetProcessor, IRequiresOrderedInput
     {
-        public ObjectProcessorWrapperSetProcessor(Dataflow.FlowDocumentItemAction data, IObjectBufferedSetProcessor processor) : base(data, processor)
+        public ObjectProcessorWrapperSetProcessor(FlowDocumentItemAction data, IObjectBufferedSetProcessor processor) : base(data, processor)
         {
             // Results arrive by event rather than by return value, so this subscription must be in
             // place before any Process call or output is lost.
@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
             }
         }
 
-        public void EndOfInput(Dataflow.FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
+        public void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
             SetProcessor.EndOfInput(completedPrecedingActions, endOfInputComplete);
         }

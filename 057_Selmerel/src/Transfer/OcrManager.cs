@@ -1,3 +1,4 @@
+using Selmerel.DataTransfer;
 namespace Selmerel.Transfer;
 
 /// <summary>

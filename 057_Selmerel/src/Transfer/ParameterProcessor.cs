@@ -3,6 +3,7 @@ using Selmerel.DataContracts;
 using Newtonsoft.Json;
 using System.CodeDom.Compiler;
 using NJsonSchema.Generation;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
 {

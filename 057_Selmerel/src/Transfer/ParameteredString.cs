@@ -1,4 +1,3 @@
-using Selmerel.Diagnostics;
 using static Selmerel.Localization.Localizable;
 using System.Text;
 

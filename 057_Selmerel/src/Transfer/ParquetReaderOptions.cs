@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Extensions;
 using System;
 using System.Xml.Serialization;
 

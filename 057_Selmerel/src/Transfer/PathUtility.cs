@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Flow.API;
 using Newtonsoft.Json.Linq;
 
 namespace Selmerel.Transfer

@@ -1,3 +1,5 @@
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Visualization;
 namespace Selmerel.Transfer;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using System.Text;
+using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;
 

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Visualization;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;

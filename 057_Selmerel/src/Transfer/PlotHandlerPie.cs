@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;
 

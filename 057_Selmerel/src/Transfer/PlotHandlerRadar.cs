@@ -3,6 +3,7 @@ using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Utilities;
+using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;
 

@@ -1,3 +1,4 @@
+using Selmerel.Visualization;
 namespace Selmerel.Transfer;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using System;
 using Selmerel.Utilities;
+using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;
 

@@ -205,8 +205,8 @@ namespace Selmerel.Transfer
 		public static string GetPlotActionStartMap(this FlowDocumentItemAction action)
 	        {
 		        return action.ItemData is DataflowItemDataMetricBase
-			        ? $"{action.Name}.{DataflowProperties.Output}.HtmlText"
-			        : $"{action.Name}.{DataflowProperties.Output}.Graph.Model_Graph"
+			        ? $"{action.Name}.{CoreConstants.Output}.HtmlText"
+			        : $"{action.Name}.{CoreConstants.Output}.Graph.Model_Graph"
 				        ;
 	        }
 		

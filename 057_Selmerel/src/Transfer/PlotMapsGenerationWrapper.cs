@@ -4,7 +4,6 @@ using Selmerel.Visualization;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST;
 
 namespace Selmerel.Transfer
 {

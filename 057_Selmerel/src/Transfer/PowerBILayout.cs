@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Serializers;
 
 namespace Selmerel.Transfer
 {

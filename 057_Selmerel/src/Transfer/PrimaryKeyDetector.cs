@@ -2,11 +2,9 @@ using System.Data;
 using System.Text.Json;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Drivers;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Distributed.Extensions;
 using MongoDB.Bson;
 using DbField = Selmerel.Core.DbField;
 

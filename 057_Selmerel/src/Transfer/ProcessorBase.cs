@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using AsyncMaybe;
 
 namespace Selmerel.Transfer
 {

@@ -1,5 +1,4 @@
 using System.Threading;
-using AsyncProcessor;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Log;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Extensions;
 using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections.Concurrent;

@@ -1,3 +1,6 @@
+using Selmerel.Core;
+using Selmerel.Core.Files;
+using Selmerel.Versioning;
 namespace Selmerel.Transfer;
 
 public static class ProjectItemFileExtensionMethods

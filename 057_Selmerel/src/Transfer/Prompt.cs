@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Library;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer

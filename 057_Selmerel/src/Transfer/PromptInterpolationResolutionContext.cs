@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.DataTransfer.AIFeatures.Llm;
-using Selmerel.DataTransfer.AIFeatures.Models;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Selmerel.RulesEngine.Library;
 using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;

@@ -3,7 +3,6 @@ using System.Linq;
 using Selmerel.Parser;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Library;
 using JetBrains.Annotations;
 
 namespace Selmerel.Transfer

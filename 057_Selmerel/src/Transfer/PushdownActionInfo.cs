@@ -449,7 +449,7 @@ namespace Selmerel.Transfer
 		private string GetPath(DbLayoutField field)
 		{
 			if (IsTransformation)
-				return $"{SourceItemName}.{Constants.Output}.{field.Name}";
+				return $"{SourceItemName}.{CoreConstants.Output}.{field.Name}";
 
 			return SourceItemName + "." + field.Name;
 		}
@@ -570,7 +570,7 @@ namespace Selmerel.Transfer
 			// pushed action is a transformation, since only one side then uses the Output level in
 			// its paths.
 			if (IsTransformation ^ firstPushedIsTransformation)
-				return $"{first}.{Constants.Output}.{Context.CreateAliasForPath(map.Start, DbInfo.GetProvider())}";
+				return $"{first}.{CoreConstants.Output}.{Context.CreateAliasForPath(map.Start, DbInfo.GetProvider())}";
 			
 			return first + "." + Context.CreateAliasForPath(map.Start, DbInfo.GetProvider());
 		}
@@ -699,7 +699,7 @@ namespace Selmerel.Transfer
 		private string GetElementName(PushdownElement element)
 		{
 			if (IsTransformation)
-				return $"{Name}.{Constants.Output}.{element.ColumnName}";
+				return $"{Name}.{CoreConstants.Output}.{element.ColumnName}";
 
 			return Name + "." + element.ColumnName;
 		}
@@ -831,7 +831,7 @@ namespace Selmerel.Transfer
 			if (!IsTransformation)
 				return itemData.Name + "." + columnAlias;
 
-			return $"{itemData.Name}.{Constants.Output}.{columnAlias}";
+			return $"{itemData.Name}.{CoreConstants.Output}.{columnAlias}";
 		}
 
 		public void BuildMutableQuery()

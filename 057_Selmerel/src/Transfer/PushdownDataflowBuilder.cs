@@ -237,7 +237,7 @@ namespace Selmerel.Transfer
         /// single processors itself reaches several set processors, forking the source would not
         /// split that step, so the failure is logged and no fork is made.
         /// </summary>
-        private bool NeedsToFork(FlowChainItemBase source)
+        private bool NeedsToFork(DataflowChainItemBase source)
         {
             var needsFork = source.Action.IsPushdownableSource && source.FollowingSetProcessors.Count > 1;
             if (!needsFork)
@@ -255,7 +255,7 @@ namespace Selmerel.Transfer
             return false;
         }
 
-        private void ForkSource(FlowChainItemBase source)
+        private void ForkSource(DataflowChainItemBase source)
         {
             var pushedSource = Context.PushdownSource(source.Action);
 
@@ -309,7 +309,7 @@ namespace Selmerel.Transfer
             return item.Action.IsSingleProcessor && item.FollowingSetProcessors.Contains(actionName);
         }
 
-        private bool IsPushdownEligibleSource(FlowChainItemBase source)
+        private bool IsPushdownEligibleSource(DataflowChainItemBase source)
         {
             if (Pass is 1 && source.Action.ItemData is DataflowItemDataStagingTable)
                 return false;

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
 					return false;
 				}
 
-				if (Dest.PortType == DestinationPortType.SinglePort)
+				if (Dest.PortType == WritePortType.Single)
 				{
 					Messages.Add(Selmerel.Localization.Localizable.Messages.PushdownIsNotPermittedOnSinglePortDestination.Text);
 					return false;
@@ -126,7 +126,7 @@ namespace Selmerel.Transfer
 
 			var executionPdInfo = dataItem.PushdownExecutionInfo;
 
-			if (Dest.PortType == DestinationPortType.SinglePort)
+			if (Dest.PortType == WritePortType.Single)
 			{
 				var precedingPDInfo = PrecedingSource.GetPushdownInfo();
 
@@ -272,7 +272,7 @@ namespace Selmerel.Transfer
 		{
 			// Single-port destinations always insert. Multi-port ones insert only when an insert
 			// port exists.
-			if (Dest.InsertIndex < 0 && Dest.PortType != DestinationPortType.SinglePort)
+			if (Dest.InsertIndex < 0 && Dest.PortType != WritePortType.Single)
 			{
 				return;
 			}

@@ -1,10 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
-using Selmerel.Models;
 using Selmerel.Localization;
-using Selmerel.Models.DTO.RecentConnections;
 
 namespace Selmerel.Transfer
 {

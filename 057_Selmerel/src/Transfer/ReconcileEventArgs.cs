@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Reconciling;
 
 namespace Selmerel.Transfer;
 

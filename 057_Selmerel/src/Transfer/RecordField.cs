@@ -47,16 +47,16 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public RestParameterLocationType ParameterType
 		{
-			get => (RestParameterLocationType)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (RestParameterLocationType)GetValueTypeValue(nameof(ParameterType));
+			set => SetPropertyValue(nameof(ParameterType), value);
 		}
 		/// <summary>
 		/// Gets or sets the value indicating type of pagination field.
 		/// </summary>
 		public PaginationFieldType PaginationFieldType
 		{
-			get => (PaginationFieldType)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (PaginationFieldType)GetValueTypeValue(nameof(PaginationFieldType));
+			set => SetPropertyValue(nameof(PaginationFieldType), value);
 		}
 
 		/// <summary>
@@ -64,8 +64,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool IsRequired
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(IsRequired));
+			set => SetPropertyValue(nameof(IsRequired), value);
 		}
 
 		/// <summary>
@@ -73,8 +73,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool SendValueAsPlaintext
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(SendValueAsPlaintext));
+			set => SetPropertyValue(nameof(SendValueAsPlaintext), value);
 		}
 
 		/// <summary>
@@ -82,8 +82,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string ContentType
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(ContentType)) as string;
+			set => SetPropertyValue(nameof(ContentType), value);
 		}
 
 		/// <summary>
@@ -91,8 +91,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string ParameterDescription
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(ParameterDescription)) as string;
+			set => SetPropertyValue(nameof(ParameterDescription), value);
 		}
 
 		/// <summary>
@@ -100,8 +100,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool RestParameterRequired
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(RestParameterRequired));
+			set => SetPropertyValue(nameof(RestParameterRequired), value);
 		}
 
 		/// <summary>
@@ -109,8 +109,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string ParameterKey
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(ParameterKey)) as string;
+			set => SetPropertyValue(nameof(ParameterKey), value);
 		}
 
 		/// <summary>
@@ -118,8 +118,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool IsSharedConnectionParameter
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(IsSharedConnectionParameter));
+			set => SetPropertyValue(nameof(IsSharedConnectionParameter), value);
 		}
 
 		/// <summary>
@@ -127,8 +127,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool IsResourceParameter
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(IsResourceParameter));
+			set => SetPropertyValue(nameof(IsResourceParameter), value);
 		}
 
 		/// <summary>
@@ -146,8 +146,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public bool OverrideInheritedParameter
 		{
-			get => (bool)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (bool)GetValueTypeValue(nameof(OverrideInheritedParameter));
+			set => SetPropertyValue(nameof(OverrideInheritedParameter), value);
 		}
 
 		/// <summary>
@@ -155,8 +155,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public FileAccessPermission AccessPermission
 		{
-			get => (FileAccessPermission)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (FileAccessPermission)GetValueTypeValue(nameof(AccessPermission));
+			set => SetPropertyValue(nameof(AccessPermission), value);
 		}
 
 		/// <summary>
@@ -164,8 +164,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public int TimeToLive
 		{
-			get => (int)GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (int)GetValueTypeValue(nameof(TimeToLive));
+			set => SetPropertyValue(nameof(TimeToLive), value);
 		}
 
 		/// <summary>
@@ -173,8 +173,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string Content
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(Content)) as string;
+			set => SetPropertyValue(nameof(Content), value);
 		}
 
 		/// <summary>
@@ -182,8 +182,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string DestinationFolder
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(DestinationFolder)) as string;
+			set => SetPropertyValue(nameof(DestinationFolder), value);
 		}
 
 		/// <summary>
@@ -192,22 +192,22 @@ namespace Selmerel.Transfer
 		[XmlIgnore]
 		public string DefaultName
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(DefaultName)) as string;
+			set => SetPropertyValue(nameof(DefaultName), value);
 		}
 
 		[XmlAttribute]
 		public CoreDbType CoreDbType
 		{
-			get => (CoreDbType) GetValueTypeValue();
-			set => SetPropertyValue(value);
+			get => (CoreDbType) GetValueTypeValue(nameof(CoreDbType));
+			set => SetPropertyValue(nameof(CoreDbType), value);
 		}
 
 		[XmlAttribute]
 		public string DbDataTypeName
 		{
-			get => GetValueTypeValue() as string;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(DbDataTypeName)) as string;
+			set => SetPropertyValue(nameof(DbDataTypeName), value);
 		}
 
 		[XmlAttribute("DecimalLength")]
@@ -215,8 +215,8 @@ namespace Selmerel.Transfer
 		{
 			// Falls back to 0 when no int is stored, where the other value-type getters cast
 			// directly.
-			get => GetValueTypeValue() as int? ?? 0;
-			set => SetPropertyValue(value);
+			get => GetValueTypeValue(nameof(DecimalLength)) as int? ?? 0;
+			set => SetPropertyValue(nameof(DecimalLength), value);
 		}
 
 		protected override void VerifyName(LayoutVerificationContext context, int contextIndex = -1, object contextType = null)

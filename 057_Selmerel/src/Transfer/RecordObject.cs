@@ -87,7 +87,7 @@ namespace Selmerel.Transfer
 		{
 			get
 			{
-				if (_FieldNeedsUpdate == null && _Meta != null)
+				if (_FieldNeedsUpdate == null && Meta != null)
 					_FieldNeedsUpdate = new BitArray(Meta.Elements.Count, true);
 				return _FieldNeedsUpdate;
 			}

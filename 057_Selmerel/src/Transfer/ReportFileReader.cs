@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Selmerel.DataProvider.ReportFile;
 using FileType = Selmerel.Core.FileType;
 
 namespace Selmerel.Transfer

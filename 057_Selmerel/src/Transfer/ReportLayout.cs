@@ -9,6 +9,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.AutoLayout;
+using Selmerel.DataProvider.ReportFile;
 
 namespace Selmerel.Transfer
 {

@@ -892,7 +892,7 @@ namespace Selmerel.Transfer
                     ReportLine line;
                     while ((line = reader.PeekLine(r)) != null)
                     {
-                        if (range.Layout.EndType == RegionEndType.NumberOfLines && (r - start.Line) > range.Layout.LineCount)
+                        if (range.Layout.EndType == RegionEndType.LineCount && (r - start.Line) > range.Layout.LineCount)
                         {
                             break;
                         }
@@ -958,7 +958,7 @@ namespace Selmerel.Transfer
 
                     while ((line = reader.PeekLine(l)) != null)
                     {
-                        if (range.Layout.EndType == RegionEndType.NumberOfLines && (l - start.Line) > range.Layout.LineCount)
+                        if (range.Layout.EndType == RegionEndType.LineCount && (l - start.Line) > range.Layout.LineCount)
                         {
                             break;
                         }
@@ -984,7 +984,7 @@ namespace Selmerel.Transfer
             }
 
             // Regions with a fixed line count never let a field extend past the region end.
-            if (end > range.End.Line && range.Layout.EndType == RegionEndType.NumberOfLines)
+            if (end > range.End.Line && range.Layout.EndType == RegionEndType.LineCount)
             {
                 end = range.End.Line;
             }

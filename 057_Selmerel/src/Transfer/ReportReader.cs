@@ -1,5 +1,4 @@
 using Selmerel.DataProvider.ReportFile;
-using Selmerel.DataTransfer.Exceptions;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -7,7 +6,6 @@ using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Logging;
 
 namespace Selmerel.Transfer
 {

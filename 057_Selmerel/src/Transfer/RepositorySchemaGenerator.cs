@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using System;
 
 namespace Selmerel.Transfer

@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
 
             if (restInputOutgoingMaps.Length == 0)
             {
-                Verifier.AddMessage(Request.Name, Localizable.Messages.RequestActionUnMapped.Text, MessageType.Info);
+                Verifier.AddMessage(Request.Name, Localizable.Messages.RequestActionUnMapped.Text, MessageType.Information);
             }
         }
 

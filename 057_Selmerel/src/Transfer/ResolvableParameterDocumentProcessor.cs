@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;

@@ -9,8 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Selmerel.DataContracts.Kernel.Response;
-using Selmerel.DataContracts.Requests;
 
 namespace Selmerel.Transfer
 {

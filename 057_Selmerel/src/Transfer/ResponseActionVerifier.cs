@@ -113,7 +113,7 @@ namespace Selmerel.Transfer
 
             if (!restOutputIncomingMaps.Any())
             {
-                Verifier.AddMessage(actionName, Localizable.Messages.RespActionUnMapped.Text, MessageType.Info);
+                Verifier.AddMessage(actionName, Localizable.Messages.RespActionUnMapped.Text, MessageType.Information);
             }
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.RestApi;
 using Selmerel.Core;
 using Selmerel.Localization;
 

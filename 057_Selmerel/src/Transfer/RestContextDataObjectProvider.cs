@@ -1,6 +1,5 @@
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer

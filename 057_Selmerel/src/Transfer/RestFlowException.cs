@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Xml;
-using Selmerel.DataModel.SSIS.Layout;
 
 namespace Selmerel.Transfer
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;

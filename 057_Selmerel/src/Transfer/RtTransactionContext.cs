@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Selmerel.Transfer.QueryConverter;
 
 namespace Selmerel.Transfer
 {

@@ -101,15 +101,15 @@ namespace Selmerel.Transfer
 		}
 	}
 
-	internal class Attribute : SchemaObject
+	internal class SchemaAttribute : SchemaObject
 	{
 		public string LastValue => TypeBuilder.LastValue;
 
-		public Attribute()
+		public SchemaAttribute()
 		{
 		}
 
-		public Attribute(string name, string value)
+		public SchemaAttribute(string name, string value)
 		{
 			Name = name;
 
@@ -230,7 +230,7 @@ namespace Selmerel.Transfer
 	{
 	}
 
-	internal class AttributeList : NamedObjectList<Attribute>
+	internal class AttributeList : NamedObjectList<SchemaAttribute>
 	{
 	}
 

@@ -7,6 +7,7 @@ using Selmerel.Scheduler;
 using Selmerel.Scheduler.SqlBuilders;
 using Selmerel.Transfer;
 using MassTransit;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 
 namespace Selmerel.Transfer

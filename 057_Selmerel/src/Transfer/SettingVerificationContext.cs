@@ -1,7 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Core.Configuration;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Core.Configuration;
 using System.Data;
 
 namespace Selmerel.Transfer

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Data;
 using System.Threading;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.FlowVariable;
 
 namespace Selmerel.Transfer
 {

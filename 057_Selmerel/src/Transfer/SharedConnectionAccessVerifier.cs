@@ -3,6 +3,8 @@ using Selmerel.Transfer.Workflow.StorageConnections;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Dataflow.FlowService.Web;
+using Selmerel.Core;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer
 {
@@ -47,7 +49,7 @@ namespace Selmerel.Transfer
             if (!string.IsNullOrWhiteSpace(Sharer.SharedConnectionName))
                 return true;
 
-            Verifier.AddMessage(s.Name, Localization.Localizable.Messages.ConnectionSharingIsEnabled_HoweverNoSharedConnectionSpecified.Text, MessageType.Info);
+            Verifier.AddMessage(s.Name, Localization.Localizable.Messages.ConnectionSharingIsEnabled_HoweverNoSharedConnectionSpecified.Text, MessageType.Information);
             return false;
 
         }
@@ -66,7 +68,7 @@ namespace Selmerel.Transfer
         protected override void CheckConnectionAccess()
         {
             Verifier.AddMessage(Sharer.Name, string.Format(Localizable.Messages.SharedConnectionNotRecognized.Text,
-                Sharer.SharedConnectionName, Sharer.ConnectionType), MessageType.Info);
+                Sharer.SharedConnectionName, Sharer.ConnectionType), MessageType.Information);
         }
     }
 
@@ -83,7 +85,7 @@ namespace Selmerel.Transfer
             
             Verifier.AddMessage(Sharer.Name, 
                 string.Format(Localizable.Messages.SharedConnectionP0NotFoundOrNotAccessible.Text, 
-                    Sharer.SharedConnectionName), MessageType.Info);
+                    Sharer.SharedConnectionName), MessageType.Information);
         }
     }
 
@@ -98,7 +100,7 @@ namespace Selmerel.Transfer
             if (!Verifier.DbConnections.ContainsKey(Sharer.SharedConnectionName) && !Verifier.ErpConnections.ContainsKey(Sharer.SharedConnectionName))
                 Verifier.AddMessage(Sharer.Name, 
                     string.Format(Localizable.Messages.SharedConnectionP0NotFoundOrNotAccessible.Text,
-                        Sharer.SharedConnectionName), MessageType.Info);
+                        Sharer.SharedConnectionName), MessageType.Information);
             else
             {
                 IHasDbInfo sc;
@@ -114,11 +116,11 @@ namespace Selmerel.Transfer
                     // become messages too.
                     if (Sharer.DbInfo.GetProvider() != sc.DbInfo.GetProvider())
                         Verifier.AddMessage(Sharer.Name, string.Format(Localizable.Messages.DatabaseTypeOfSharedConnectionP0IsDifferentFromCurrentDatabaseTypeP1.Text,
-                            sc.DbInfo.DataProvider, Sharer.DbInfo.DataProvider), MessageType.Info);
+                            sc.DbInfo.DataProvider, Sharer.DbInfo.DataProvider), MessageType.Information);
                 }
                 catch (DbProviderException ex)
                 {
-                    Verifier.AddMessage(Sharer.Name, ex.Message, MessageType.Info);
+                    Verifier.AddMessage(Sharer.Name, ex.Message, MessageType.Information);
                 }
                 
             }
@@ -136,7 +138,7 @@ namespace Selmerel.Transfer
             if (!Verifier.NoSqlConnections.ContainsKey(Sharer.SharedConnectionName))
                 Verifier.AddMessage(Sharer.Name,
                     string.Format(Localizable.Messages.SharedConnectionP0NotFoundOrNotAccessible.Text,
-                        Sharer.SharedConnectionName), MessageType.Info);
+                        Sharer.SharedConnectionName), MessageType.Information);
         }
     }
     public class SharedConnectionCloudAccessVerifier : SharedConnectionAccessVerifier
@@ -166,7 +168,7 @@ namespace Selmerel.Transfer
                 !Verifier.WebConnections.ContainsKey(connectionName))
                 Verifier.AddMessage(Sharer.Name,
                     string.Format(Localizable.Messages.SharedConnectionP0NotFoundOrNotAccessible.Text,
-                        connectionName), MessageType.Info);
+                        connectionName), MessageType.Information);
         }
     }
     public static class SharedConnectionAccessVerifierFactory

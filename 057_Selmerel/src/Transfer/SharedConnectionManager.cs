@@ -1,4 +1,3 @@
-using Selmerel.AI.Extensions;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
@@ -6,8 +5,6 @@ using Selmerel.Transfer.Workflow;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core.Files;
-using Selmerel.Transfer.Dataflow.FlowService.Web;
-using Selmerel.Core.HierarchicalDFlow;
 
 namespace Selmerel.Transfer
 {

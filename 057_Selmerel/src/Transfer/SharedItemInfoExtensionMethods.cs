@@ -1,4 +1,6 @@
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Core;
+using Selmerel.Versioning;
 
 namespace Selmerel.Transfer;
 

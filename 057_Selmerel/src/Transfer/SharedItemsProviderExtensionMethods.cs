@@ -1,4 +1,6 @@
 using Selmerel.RulesEngine;
+using Selmerel.Core;
+using Selmerel.Versioning;
 
 namespace Selmerel.Transfer;
 

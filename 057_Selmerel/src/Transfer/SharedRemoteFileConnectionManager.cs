@@ -1,9 +1,7 @@
-using Selmerel.AI.Extensions;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
 using System.Collections.Concurrent;
-using Selmerel.Transfer.Dataflow.FlowVariable;
 
 namespace Selmerel.Transfer
 {

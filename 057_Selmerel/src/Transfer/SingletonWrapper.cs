@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
         private readonly IMetaObject RecordMeta;
         private RecordObject Record;
 
-        public SingletonWrapper(Dataflow.FlowDocumentItemAction action, IReader reader, IMetaObject meta)
+        public SingletonWrapper(FlowDocumentItemAction action, IReader reader, IMetaObject meta)
             : base(action, reader)
         {
             Reader = reader;

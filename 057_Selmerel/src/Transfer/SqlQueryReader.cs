@@ -37,8 +37,8 @@ internal class SqlQueryReader : DbReaderBase
 
     public SqlQueryLayout Layout
     {
-        get => _RecordLayout as SqlQueryLayout;
-        set => _RecordLayout = value;
+        get => _Layout as SqlQueryLayout;
+        set => _Layout = value;
     }
 
     public DbReaderOptions Options

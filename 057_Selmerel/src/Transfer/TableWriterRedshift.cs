@@ -1,6 +1,5 @@
 using System.Data;
 using Selmerel.Core;
-using Selmerel.Logging;
 
 namespace Selmerel.Transfer
 {

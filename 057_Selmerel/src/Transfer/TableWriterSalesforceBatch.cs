@@ -6,7 +6,6 @@ using System.Xml;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
-using Selmerel.Logging;
 using Salesforce.Ado.Net;
 using SObject = Salesforce.Ado.Net.SObject;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Salesforce;
 using Salesforce.Ado.Net;
+using Salesforce.BulkApi;
 
 namespace Selmerel.Transfer
 {

@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Salesforce.Ado.Net.SalesforceRestV1;
 using Salesforce.BulkApi.SalesforceRestV1;
+using Salesforce.BulkApi;
 
 namespace Selmerel.Transfer
 {

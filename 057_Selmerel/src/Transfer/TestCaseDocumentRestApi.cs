@@ -1,6 +1,7 @@
 using System.IO;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Persistence;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

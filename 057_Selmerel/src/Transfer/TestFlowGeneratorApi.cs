@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Dataflow;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Selmerel.Core;
-using Selmerel.DataModelling;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Dataflow.Database.Cdc.DataStructures;
-using Selmerel.Transfer.Dataflow.Database.Cdc;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using System.Data;

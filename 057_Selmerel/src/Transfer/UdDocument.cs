@@ -12,6 +12,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer.UiSupport.AutoTranslate;
 using Selmerel.Transfer.UX.Documents;
 using Selmerel.Versioning;
+using Selmerel.DataProvider.ReportFile;
 using DataType = Selmerel.Core.DataType;
 
 namespace Selmerel.Transfer;
@@ -1640,7 +1641,7 @@ public class UdDocument : ObservedDocument, ILicensedObject
         }
 
         var adj = 0;
-        if (!field.IgnoreFieldVerificationLeft && field.PositionType == PositionType.Absolute)
+        if (!field.IgnoreFieldVerificationLeft && field.PositionType == FieldPositionType.Specified)
         {
             adj = field.StartColumn - start;
             if (adj < 0)

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer

@@ -6,7 +6,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.VectorDbHandlers;
 using Selmerel.VectorDb.Embedding;
 using Newtonsoft.Json.Linq;
 

@@ -119,9 +119,9 @@ internal class VectorReaderSetProcessor : DbReaderSetProcessorBase
         // Created on the first reader only and reused by later tasks until Dispose.
         _embeddingProvider ??= CreateEmbeddingProvider();
 
-        Reader = new VectorDbReader(_itemData, Context, parameterElement, _embeddingProvider);
+        reader = new VectorDbReader(_itemData, Context, parameterElement, _embeddingProvider);
 
-        return Reader;
+        return reader;
     }
 
     private IVectorEmbeddingProvider CreateEmbeddingProvider()

@@ -1,5 +1,4 @@
 using System;
-using System.Web.Services.Description;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Selmerel.Core;
-using FlowDocumentItemAction = Selmerel.Transfer.Dataflow.FlowDocumentItemAction;
 
 namespace Selmerel.Transfer
 {

@@ -12,6 +12,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
+using Selmerel.Transfer.Memory;
 
 namespace Selmerel.VisualizationDashboard
 {

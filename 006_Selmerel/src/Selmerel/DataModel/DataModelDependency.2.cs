@@ -5,10 +5,9 @@ namespace Selmerel.DataModel
 		public string ObjectName { get; init; } = null!;
 		public T? Data { get; set; }
 		/// <summary>
-		/// Keyed by parent object name; the map is never assigned here, so AddDependsOn relies on
-		/// it being set elsewhere.
+		/// Keyed by parent object name.
 		/// </summary>
-		public readonly Dictionary<string, DataModelDependency<T>> DependsOn;
+		public readonly Dictionary<string, DataModelDependency<T>> DependsOn = new();
 	    
 		public void AddDependsOn(string dependsOn, DataModelDependency<T> dependency)
 		{

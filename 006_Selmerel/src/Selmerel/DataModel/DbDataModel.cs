@@ -50,7 +50,7 @@ namespace Selmerel.DataModel
 		/// and reused on later calls.
 		/// </summary>
 		private readonly ConcurrentDictionary<string, DbMetaObject> ObjectTreeCache =
-			new ConcurrentDictionary<string, DbMetaObject>(JaldaLinContext.MetadataComparer);
+			new ConcurrentDictionary<string, DbMetaObject>(JaldaLinContext.Comparers.MetadataComparer);
 
 		public IMetaObject GetMetaObjectTree(string baseObject)
 		{
@@ -192,7 +192,7 @@ namespace Selmerel.DataModel
 
 			var meta = MetaObjects[objectName];
 			if (!meta.Elements.Contains(currentElementName))
-				throw new DbModelException(String.Format(Localizable.Messages.ElementP0DoesNotExistInObjectP1.Text, objectName, currentElementName));
+				throw new DbModelException(String.Format(Localizable.Messages.ElementP0DoesNotExistInObjectP1.Text, currentElementName, objectName));
 
 
 			var element = meta.Elements[currentElementName];
@@ -212,8 +212,8 @@ namespace Selmerel.DataModel
 
 				if (relationship.ChildObjectName == objectName)
 				{
-					foreach (var field in relationship.Fields.Where(field => field.ChildColumnName == currentElementName))
-						field.ChildColumnName = newElementName;
+					foreach (var field in relationship.Fields.Where(field => field.ChildElementName == currentElementName))
+						field.ChildElementName = newElementName;
 				}
 			}
 

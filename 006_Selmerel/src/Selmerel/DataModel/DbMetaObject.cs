@@ -285,7 +285,9 @@ namespace Selmerel.DataModel
                 //Setting this for extracting the smart defaults such as Start EndDates for SCDs during table load
                 element.ScdFieldType = column.ScdFieldType;
                 element.FactFieldType = column.FactFieldType;
-                element.CustomProperties = column.CustomProperties;
+                element.ActiveValue = column.ActiveValue;
+                element.InactiveValue = column.InactiveValue;
+                element.RelatedScdFieldName = column.RelatedScdFieldName;
                 meta.Elements.Add(element);
             }
 
@@ -490,7 +492,7 @@ namespace Selmerel.DataModel
 
                 // One-to-one relationships go to Referenced; all others become Children.
                 // Cardinality is set by DbRelationship.Verify.
-                if (relationship.Cardinality == RelationshipCardinality.One)
+                if (relationship.Cardinality == RelationshipCardinality.OneToOne)
                 {
                     container.Referenced.Add(child);
                 }

@@ -18,9 +18,9 @@ namespace Selmerel.DataModel
         string _ChildTableName;
         string _ParentTableName;
         /// <summary>
-        /// Defaults to Many; Verify recomputes it from the primary keys.
+        /// Defaults to OneToMany; Verify recomputes it from the primary keys.
         /// </summary>
-        RelationshipCardinality _Cardinality = RelationshipCardinality.Many;
+        RelationshipCardinality _Cardinality = RelationshipCardinality.OneToMany;
         bool _CheckKeys = true;
 
 		public List<DbRelationshipField> Fields { get; } = new List<DbRelationshipField>();
@@ -112,6 +112,9 @@ namespace Selmerel.DataModel
         [XmlAttribute]
         public RelationshipType RelationshipType { get; set; }
 
+        [XmlAttribute]
+        public string ConstraintName { get; set; }
+
         /// <summary>
         /// Determines whether [is relationship one to one].
         /// </summary>
@@ -198,7 +201,7 @@ namespace Selmerel.DataModel
             verifier.VerifyRelationship(ctx, this);
             // Verification also sets Cardinality, which decides whether SetChildren puts this
             // child into Referenced or Children.
-            Cardinality = IsRelationshipOneToOne(ctx.Model) ? RelationshipCardinality.One : RelationshipCardinality.Many;
+            Cardinality = IsRelationshipOneToOne(ctx.Model) ? RelationshipCardinality.OneToOne : RelationshipCardinality.OneToMany;
         }
 
 

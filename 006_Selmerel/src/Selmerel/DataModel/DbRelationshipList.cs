@@ -15,7 +15,7 @@ namespace Selmerel.DataModel
     /// <seealso cref="System.Collections.IList" />
     /// <seealso cref="Selmerel.Core.IRelationshipList" />
     [Serializable]
-    public class DbRelationshipList : CollectionBase, IRelationshipList, IEnumerable<DbRelationship>
+    public class DbRelationshipList : DbRelationships, IRelationshipList, IEnumerable<DbRelationship>
     {
         /// <summary>
         /// Represents the Child hash.
@@ -365,7 +365,7 @@ namespace Selmerel.DataModel
             {
                 // Returns the first parent-child link for the child; other relationship types are
                 // ignored.
-                if (relation.RelationshipType == RelationshipType.ParentChild && relation.ChildObjectName == child)
+                if (relation.RelationshipType == RelationshipType.Parent && relation.ChildObjectName == child)
                 {
                     return relation;
                 }
@@ -380,7 +380,7 @@ namespace Selmerel.DataModel
         /// <returns>
         /// A <see cref="T:System.Collections.Generic.IEnumerator`1" /> that can be used to iterate through the collection.
         /// </returns>
-        IEnumerator<DbRelationship> IEnumerable<DbRelationship>.GetEnumerator()
+        public new IEnumerator<DbRelationship> GetEnumerator()
         {
             foreach (DbRelationship relationship in List)
             {

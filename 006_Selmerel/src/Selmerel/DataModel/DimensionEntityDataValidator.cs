@@ -75,19 +75,54 @@ namespace Selmerel.DataModel
         {
         }
 
+        private void CheckEffectiveExpiryDateBoundaryCoverage()
+        {
+        }
+
+        private void CheckForDefaultDimensionRecords()
+        {
+            var surrogateKey = GetFirstOrDefault(ScdFieldType.SurrogateKey);
+            if (surrogateKey == null)
+                return;
+            // No default, one that will not convert to an int, or a default of 0 all skip the
+            // check.
+            if (String.IsNullOrWhiteSpace(surrogateKey.DefaultValue))
+                return;
+            if (!ValueConverter.TryConvertIncomingData(surrogateKey.DefaultValue, typeof(int), out var defaultValue) || defaultValue == null)
+                return;
+            if ((int)defaultValue == 0)
+                return;
+
+            var query = GetQueryWithFrom();
+            // Only row existence matters, so a constant column is selected instead of real data.
+            query.Select.AddConstantColumn("X");
+            query.Where.AddBinaryExpression(surrogateKey.ColumnName, new SqlConstant(defaultValue));
+
+            var sql = DbInfo.GenerateSql(query);
+            // The default record is expected in the table, so only a missing row is reported.
+            if (Provider.ExecuteScalar(sql, DbInfo) != null)
+                return;
+
+            var message = string.Format(
+                "Dimension entity '{0}': Default value '{1}' is provided for surrogate key '{2}'," +
+                " however the table does not contain that value.",
+                Dimension.Name, defaultValue, surrogateKey.ColumnName);
+            AddTrace(WriteTraceItem(message, sql, TraceSeverity.Warning, Dimension.Name));
+        }
+
         private void CheckForMultipleNullValuesForEffectiveAndExpiryDates()
         {
             void CheckMultipleNullValuesForEffectiveOrExpiryDate(IDbMetaElement element)
             {
                 var query = BuildQueryWithBusinessKeyAndCount();
                 query.Where.AddBinaryExpression(
-                    new SqlColumn(element.ColumnName), new SqlNull(), SqlBinaryOperatorType.IsNull);
+                    new SqlColumn(element.ColumnName), new SqlNull(), SqlBinaryOperatorType.Is);
                 // Grouping by the business key with COUNT(*) > 1 reports keys that have more than
                 // one null in this date column.
                 query.GroupBy.AddColumn(GetFirst(ScdFieldType.BusinessKey).ColumnName);
                 query.Having.Expression = new SqlBinaryOperator(
                     new SqlSnippetExpression(CountFunction), new SqlConstant(1),
-                    SqlBinaryOperatorType.Greater);
+                    SqlBinaryOperatorType.GreaterThan);
 
                 var message = string.Format(
                     "Dimension entity '{0}': Element {1} which is marked as {2}" +
@@ -98,15 +133,15 @@ namespace Selmerel.DataModel
                 RunQueryAndWriteTrace(query, message, Dimension.Name);
             }
 
-            // A date-time effective element wins over a date-only one when both exist.
-            var effectiveDate = GetFirstOrDefault(ScdFieldType.EffectiveDateTime) ??
+            // An effective date with initial value wins over a plain one when both exist.
+            var effectiveDate = GetFirstOrDefault(ScdFieldType.EffectiveDateWithDefault) ??
                 GetFirstOrDefault(ScdFieldType.EffectiveDate);
 
             // A non-nullable column cannot hold nulls, so the query is skipped.
             if (effectiveDate != null && effectiveDate.AllowsNull)
                 CheckMultipleNullValuesForEffectiveOrExpiryDate(effectiveDate);
 
-            var expiryDate = GetFirstOrDefault(ScdFieldType.ExpiryDateTime);
+            var expiryDate = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             if (expiryDate != null && expiryDate.AllowsNull)
                 CheckMultipleNullValuesForEffectiveOrExpiryDate(expiryDate);
@@ -114,9 +149,9 @@ namespace Selmerel.DataModel
 
         private void CheckEffectiveExpirationDatePairs()
         {
-            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDateTime) ??
+            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDateWithDefault) ??
                 GetFirstOrDefault(ScdFieldType.EffectiveDate);
-            var expiry = GetFirstOrDefault(ScdFieldType.ExpiryDateTime);
+            var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             // Range checks need both ends; a dimension missing either is skipped.
             if (effective == null || expiry == null)
@@ -137,7 +172,7 @@ namespace Selmerel.DataModel
                 "Dimension entity '{0}': Some business keys" +
                 " have more than one records with Active Value '{1}." +
                 " This will result in data errors during fact load.", Dimension.Name,
-                GetFirst(ScdFieldType.ActiveValue).CustomProperties.ActiveValue);
+                GetFirst(ScdFieldType.WhetherActive).ActiveValue);
             RunQueryAndWriteTrace(query, message, Dimension.Name);
         }
 
@@ -195,7 +230,7 @@ namespace Selmerel.DataModel
             // 2020-04-01 is reported; equal dates are not.
             query.Where.AddBinaryExpression(
                 new SqlColumn(effective.ColumnName), new SqlColumn(expiry.ColumnName),
-                SqlBinaryOperatorType.Greater);
+                SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }
@@ -225,13 +260,13 @@ namespace Selmerel.DataModel
             // Next effective date within the same business key, ordered by effective date.
             query.Select.AddColumn(
                 BuildWindowFunction(
-                    effective, WindowFunctionType.NextValue, effective), nextEffective
+                    effective, WindowFunctionType.Lead, effective), nextEffective
             );
             var previousExpiry = "Prev_" + expiry.ColumnName;
             // Previous expiry date within the same business key, ordered by effective date.
             query.Select.AddColumn(
                 BuildWindowFunction(
-                    expiry, WindowFunctionType.PreviousValue, effective), previousExpiry
+                    expiry, WindowFunctionType.Lag, effective), previousExpiry
             );
             // Nullable ends are ORed in so null dates count as suspect rows.
             if (effective.AllowsNull)
@@ -239,7 +274,7 @@ namespace Selmerel.DataModel
                     new SqlBinaryOperator(
                         new SqlColumn(effective.ColumnName),
                         new SqlNull(),
-                        SqlBinaryOperatorType.IsNull),
+                        SqlBinaryOperatorType.Is),
                     SqlBinaryOperatorType.Or);
 
             if (expiry.AllowsNull)
@@ -247,7 +282,7 @@ namespace Selmerel.DataModel
                     new SqlBinaryOperator(
                         new SqlColumn(expiry.ColumnName),
                         new SqlNull(),
-                        SqlBinaryOperatorType.IsNull),
+                        SqlBinaryOperatorType.Is),
                     SqlBinaryOperatorType.Or);
 
             // A row is flagged when its expiry equals neither the next effective date nor the
@@ -260,7 +295,7 @@ namespace Selmerel.DataModel
                 new SqlBinaryOperator(
                     new SqlColumn(expiry.ColumnName),
                     new SqlColumn(previousExpiry), SqlBinaryOperatorType.NotEqual),
-                SqlBinaryOperatorType.AndAlso);
+                SqlBinaryOperatorType.And);
 
             var parantheses = new SqlParantheses(conditionCheck);
 
@@ -305,8 +340,8 @@ namespace Selmerel.DataModel
 
         private SqlQuery BuildQueryToValidateActiveRowFlag()
         {
-            var activeValueElement = GetFirstOrDefault(ScdFieldType.ActiveValue);
-            var activeValue = activeValueElement?.CustomProperties?.ActiveValue;
+            var activeValueElement = GetFirstOrDefault(ScdFieldType.WhetherActive);
+            var activeValue = activeValueElement?.ActiveValue;
             if (activeValue == null)
             {
                 return null;
@@ -323,7 +358,7 @@ namespace Selmerel.DataModel
             query.GroupBy.AddColumn(GetFirst(ScdFieldType.BusinessKey).ColumnName);
             query.Having.Expression = new SqlBinaryOperator(
                 new SqlSnippetExpression(CountFunction), new SqlConstant(1),
-                SqlBinaryOperatorType.Greater);
+                SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }
@@ -349,7 +384,7 @@ namespace Selmerel.DataModel
             query.GroupBy.AddColumn(versionNuberElement.ColumnName);
             query.Having.Expression = new SqlBinaryOperator(
                 new SqlSnippetExpression(CountFunction), new SqlConstant(1),
-                SqlBinaryOperatorType.Greater);
+                SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }
@@ -372,7 +407,7 @@ namespace Selmerel.DataModel
             query.GroupBy.AddColumn(skElement.ColumnName);
             query.Having.Expression = new SqlBinaryOperator(
                 new SqlSnippetExpression(CountFunction), new SqlConstant(1),
-                SqlBinaryOperatorType.Greater);
+                SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }

@@ -77,16 +77,27 @@ namespace Selmerel.DataModel
 
             foreach (TableColumn column in table.Columns)
             {
-                // The copy is what gets added, while the provider data type is set on the source
-                // column, not on the copy.
                 var tableColumn = new TableColumn(column);
 
-                SetNewProviderDataType(column, currentProvider, newProvider);
+                SetNewProviderDataType(tableColumn, currentProvider, newProvider);
 
                 newTable.Columns.Add(tableColumn);
             }
 
             return newTable;
+        }
+
+        /// <summary>
+        /// Remaps a column's provider data type from the current provider to the new one
+        /// </summary>
+        /// <param name="column"> The column </param>
+        /// <param name="currentProvider"> The provider whose type the column holds </param>
+        /// <param name="newProvider"> The provider whose type the column gets </param>
+        private void SetNewProviderDataType(TableColumn column, IDbProvider currentProvider, IDbProvider newProvider)
+        {
+            column.DbProviderType = currentProvider.ProviderType;
+            newProvider.ChangeProvider(column, null);
+            column.DbProviderType = newProvider.ProviderType;
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace Selmerel.DataModel
             {
                 return new TableInfo(meta.TableName, meta.TableSchema)
                 {
-                    TableType = meta.IsView ? TableObjectTypes.View : TableObjectTypes.Normal,
+                    TableType = meta.IsView ? TableObjectTypes.View : TableObjectTypes.Table,
                 };
             }
 
@@ -149,7 +149,7 @@ namespace Selmerel.DataModel
             {
                 FireNotificationEvent(Localizable.Strings.LoadingTableListFromDatabase);
                 IDbProvider provider = DbInfo.GetProvider();
-                return provider.GetTables(DbInfo, TableObjectTypes.All);
+                return provider.GetTables(DbInfo, TableObjectTypes.Table | TableObjectTypes.View);
             }
             catch (DbProviderException exception)
             {
@@ -194,7 +194,7 @@ namespace Selmerel.DataModel
                 try
                 {
                     // Skip table that are not exported in native database
-                    if (DbInfo != null && provider.GetTableObjects(DbInfo, tableInfo, TableObjectTypes.DataModelObject).Count <= 0)
+                    if (DbInfo != null && provider.GetTableObjects(DbInfo, tableInfo, TableObjectTypes.Table | TableObjectTypes.View).Count <= 0)
                     {
                         return;
                     }
@@ -512,29 +512,29 @@ namespace Selmerel.DataModel
             // determine self relationship
             if (relship.ParentObjectName == relship.ChildObjectName || !model.MetaObjects.Contains(relship.ChildObjectName))
             {
-                return RelationshipType.OneToMany;
+                return RelationshipType.Referenced;
             }
 
             // Determine primary key relationship or foreign key
             DbMetaObject meta = model.MetaObjects[relship.ChildObjectName];
             foreach (DbRelationshipField field in relship.Fields)
             {
-                // Fields are checked in order; a missing child element gives one-to-many even when
-                // a later field is a primary key.
+                // Fields are checked in order; a missing child element gives a referenced
+                // (non-identifying) relationship even when a later field is a primary key.
                 if (!meta.Elements.Contains(field.ChildElementName))
                 {
-                    return RelationshipType.OneToMany;
+                    return RelationshipType.Referenced;
                 }
 
                 // The first child field that is part of the primary key makes the relationship
-                // one-to-one.
+                // a parent (identifying) one.
                 if (meta.Elements[field.ChildElementName].IsPrimaryKey)
                 {
-                    return RelationshipType.OneToOne;
+                    return RelationshipType.Parent;
                 }
             }
 
-            return RelationshipType.OneToMany;
+            return RelationshipType.Referenced;
         }
     }
 }

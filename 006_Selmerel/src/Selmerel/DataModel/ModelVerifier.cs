@@ -198,7 +198,7 @@ namespace Selmerel.DataModel
             {
                 // Containment of an object by itself is always an error; other self-relationships
                 // need a distinct parent alias.
-                if (relationship.RelationshipType == RelationshipType.Containment)
+                if (relationship.RelationshipType == RelationshipType.Parent)
                 {
                     context.Messages.Add(new VerificationError(string.Format(Localizable.Messages.ObjectP0HasAContainmentRelationshipWithItself_AnObjectCannotHaveContainmentRelationshipWithItself.Text, relationship.ChildObjectName)));
                 }

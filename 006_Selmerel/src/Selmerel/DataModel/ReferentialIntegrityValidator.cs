@@ -33,7 +33,7 @@ namespace Selmerel.DataModel
 			}
 			catch (OperationCanceledException)
 			{
-				WriteTraceItem("Validation was cancelled.", string.Empty, TraceSeverity.Panic);
+				WriteTraceItem("Validation was cancelled.", string.Empty, TraceSeverity.Error);
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Selmerel.DataModel
 					string message = string.Format("For relationship {0} between {1} and {2}, {3} contains foreign key values for which there are no records in {1}.", 
 						relship.ParentObjectName + "->" + relship.ChildObjectName, relship.ParentObjectName, relship.ChildObjectName, relship.ChildObjectName);
 
-					WriteTraceItem(message, sql, TraceSeverity.Panic);
+					WriteTraceItem(message, sql, TraceSeverity.Error);
 				}
 			}
 			catch (DbProviderException ex)
@@ -96,7 +96,7 @@ namespace Selmerel.DataModel
 			// only child rows whose full key matches no parent row.
 			var exists = new SqlExists() { IsNot = true, ExistsQuery = beef };
 
-			query.Where.AddExpression(exists, SqlBinaryOperatorType.AND);
+			query.Where.AddExpression(exists, SqlBinaryOperatorType.And);
 			return query;
 		}
 	}

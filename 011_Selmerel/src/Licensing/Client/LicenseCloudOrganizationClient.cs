@@ -56,7 +56,7 @@ namespace Selmerel.Licensing.Client
 	        {
 		        OrganizationId = license.RemoteOrganizationId ?? Guid.Empty,
 		        CreateDtTm = DateTime.Now,
-		        OrganizationType = JaldaLinContext.IsCloudDeployment ? OrganizationType.Cloud : OrganizationType.OnPremise,
+		        OrganizationType = JaldaLinContext.IsCloudDeployment ? OrganizationType.Cloud : OrganizationType.Local,
 		        LicenseKey = license.Key
 	        };
 

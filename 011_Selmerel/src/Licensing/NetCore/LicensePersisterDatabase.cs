@@ -3,7 +3,7 @@ using Selmerel.Localization;
 using Selmerel.Oql;
 
 
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Licensing.NetCore
 {

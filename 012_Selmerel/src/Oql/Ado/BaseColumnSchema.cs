@@ -62,7 +62,7 @@ namespace Selmerel.Oql.Ado
         /// Works from a Table that is already resolved, with no connection. The result is named
         /// after the table.
         /// </summary>
-        public DataTable GetColumns(Table table)
+        public DataTable GetColumns(Selmerel.Core.Table table)
         {
             var dataTable = BuildColumnDataTable();
             dataTable.TableName = table.Name;
@@ -71,7 +71,7 @@ namespace Selmerel.Oql.Ado
             return dataTable;
         }
 
-        protected void FillDataTable(Table table, DataTable dataTable)
+        protected void FillDataTable(Selmerel.Core.Table table, DataTable dataTable)
         {
             // ORDINAL_POSITION is 0-based and follows table.Columns order. i always equals count.
             var i = 0;

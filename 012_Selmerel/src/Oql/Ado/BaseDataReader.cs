@@ -91,7 +91,7 @@ namespace Selmerel.Oql.Ado
             {
                 var col = columns[i];
 
-                var columnName = useElementNameOnly ? col.MetaElement.Name : col.ToString(nameMode: 1);
+                var columnName = useElementNameOnly ? col.MetaElement.Name : col.ToString(1);
                 AddColumn(columnName, i, col.Type);
             }
         }

@@ -40,7 +40,7 @@ namespace Selmerel.Oql.Ado
         /// <summary>
         /// Adds the row, then returns it so the caller can fill further columns.
         /// </summary>
-        public DataRow AddDataRow(DataTable dataTable, Table table)
+        public DataRow AddDataRow(DataTable dataTable, Selmerel.Core.Table table)
         {
             var newRow = dataTable.NewRow();
             newRow[STR_SCHEMA] = table.Schema;

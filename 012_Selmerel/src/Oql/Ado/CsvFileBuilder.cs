@@ -12,10 +12,10 @@ namespace Selmerel.Oql.Ado
     /// </summary>
     public class CsvFileBuilder
     {
-        protected Table Entity;
+        protected Selmerel.Core.Table Entity;
         protected bool IsUpdate;
 
-        public CsvFileBuilder(Table table, bool isUpdate)
+        public CsvFileBuilder(Selmerel.Core.Table table, bool isUpdate)
         {
             Entity = table;
             IsUpdate = isUpdate;
@@ -176,7 +176,7 @@ namespace Selmerel.Oql.Ado
                 return GetString(element, value);
             }
 
-            if (element.DataType == DataType.DateTime)
+            if (element.DataType == DataType.Date)
             {
                 string dateValue = GetDateString(element, (DateTime)value);
                 return dateValue;
@@ -197,7 +197,7 @@ namespace Selmerel.Oql.Ado
         private string GetDateString(TableColumn column, DateTime dateTime)
         {
             // get date time as ISO
-            if (column.DateTimeFormat == ValueDateTimeFormat.DateTime)
+            if (column.DateTimeFormat == ValueDateTimeFormat.DateAndTime)
             {
                 return dateTime.ToString(DatetimeFormat);
             }

@@ -81,7 +81,7 @@ namespace Selmerel.Oql.Ado
         /// Writes the rows affected by the update to a CSV file for a bulk update. Returns null
         /// when no rows match, with totalRecords set to 0.
         /// </summary>
-        protected string BuildTempCsvFile(OqlUpdate update, Table table, out int totalRecords)
+        protected string BuildTempCsvFile(OqlUpdate update, Selmerel.Core.Table table, out int totalRecords)
         {
             var records = update.GetRecords(Connection);
             var elementsUpdatedIndexes = update.ElementsUpdatedIndexes;

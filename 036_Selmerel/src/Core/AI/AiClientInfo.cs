@@ -1,4 +1,3 @@
-using Selmerel.Core.Auth;
 using Selmerel.Core.AI;
 using System.Text.Json;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SharpCifs.Util.Sharpen;
 
 namespace Selmerel.Core.CommonAIModels;
 
@@ -29,5 +28,5 @@ public class CapiEndpointsResponse : ICapiResponse
     /// still counts as empty.
     /// </summary>
     public bool IsEmpty() =>
-        string.IsNullOrWhiteSpace(BaseUrl) || ApiCategories.IsEmpty();
+        string.IsNullOrWhiteSpace(BaseUrl) || !ApiCategories.Any();
 }

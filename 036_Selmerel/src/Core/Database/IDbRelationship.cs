@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace Selmerel.Core.Database
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// A relationship between two database tables, named by schema and table on each side.

@@ -1,10 +1,7 @@
 using System.Xml.Serialization;
-using Selmerel.Core.Utilities.CollectionUtilities;
-using Selmerel.Core.Meta;
-using Selmerel.Core.Query;
 
 
-namespace Selmerel.Core.Database
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// One column pairing inside a database relationship, from the parent column to the child

@@ -15,6 +15,10 @@ namespace Selmerel.Core.DatabaseMocker
         /// </summary>
         public bool HandleDateTimeAsTimeStamp { get; } = false;
 
+        public bool UseDatabaseCopy { get; set; }
+
+        public bool HasRebex => false;
+
         /// <summary>
         /// Throws like the other methods here. A test that needs column restrictions has to supply
         /// its own provider.

@@ -1,6 +1,5 @@
-using Selmerel.Core.Utilities.TaskRunner;
 
-namespace Selmerel.Core.Documents
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// A document descriptor that can also report what is currently selected in a diagram.

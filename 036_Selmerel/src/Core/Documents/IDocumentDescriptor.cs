@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 
 
-namespace Selmerel.Core.Documents
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// Adds the document's name and type to the full description.

@@ -1,4 +1,4 @@
-namespace Selmerel.Core.Documents
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// Gets notified of each transaction that changes a document.

@@ -1,11 +1,7 @@
 using System.Xml.Serialization;
 using Selmerel.Core.Functions;
-using Selmerel.Core.Utilities.CollectionUtilities;
-using Selmerel.Core.Utilities.TaskRunner;
-using Selmerel.Core.Query;
-using Selmerel.Core.Meta;
 
-namespace Selmerel.Core.Documents
+namespace Selmerel.Core
 {
 	/// <summary>
 	/// Describes how a member is serialized relative to the object that contains it.

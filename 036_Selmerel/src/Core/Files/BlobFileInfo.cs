@@ -2,16 +2,16 @@ namespace Selmerel.Core.Files;
 public class BlobFileInfo : FileSystemInfo
 { 
     /// <summary>
-    /// Only the file name part of fullName is kept, and metadata is copied so later changes to the
+    /// Only the file name part of fullPath is kept, and metadata is copied so later changes to the
     /// caller's dictionary do not show here.
     /// </summary>
-    public BlobFileInfo(string fullName, long length, DateTimeOffset lastModified,string contentType, IDictionary<string, string> metadata )
+    public BlobFileInfo(string fullPath, long length, DateTimeOffset lastModifiedUtc,string contentType, IDictionary<string, string> metadata )
     {
         Length = length;
-        LastModified = lastModified;
+        LastModified = lastModifiedUtc;
         ContentType = contentType;
         Metadata = new Dictionary<string, string>(metadata);
-        Name = Path.GetFileName(fullName);
+        Name = Path.GetFileName(fullPath);
 
     }
     

@@ -24,10 +24,10 @@ public static class CloudConstants
     public const string CloudConnection = "CloudConnection";
 
     /// <summary>
-    /// Built per call from BackSlash, so it always matches the char constant.
+    /// The slash characters as strings, constant so that patterns can match them.
     /// </summary>
-    public static string BackSlashString => BackSlash.ToString();
-    public static string ForwardSlashString => ForwardSlash.ToString();
+    public const string BackSlashString = "\\";
+    public const string ForwardSlashString = "/";
     
     /// <summary>
     /// Held in upper case; comparisons against it need to ignore case to match lower-case input.

@@ -1,6 +1,4 @@
 using System.Net;
-using Selmerel.Core.AsyncExtensions;
-using Selmerel.Core.Network.Sftp;
 using Selmerel.Localization;
 using Amazon;
 using Amazon.Runtime;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Selmerel.Core.Logging;
 
 namespace Selmerel.Core.Files
 {

@@ -1,4 +1,3 @@
-using Selmerel.Core.Network.Sftp;
 
 namespace Selmerel.Core.Files;
 
@@ -11,5 +10,21 @@ public class FSConnectionBox : FSConnectionBase
         : base(info)
     {
         var authentication = this.ConnectInfo.Authentication;
+    }
+
+    /// <summary>
+    /// Ends the session with the Box service by closing the connection.
+    /// </summary>
+    public void CloseSession()
+    {
+        Close();
+    }
+
+    /// <summary>
+    /// Returns the refresh token that the connection info holds for this session.
+    /// </summary>
+    public string GetRefreshToken()
+    {
+        return ConnectInfo.Authentication?.RefreshToken;
     }
 }

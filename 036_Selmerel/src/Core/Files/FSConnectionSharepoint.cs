@@ -1,11 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Network;
-using Selmerel.Logging;
 using Selmerel.RestApi;
-using Selmerel.RestApi.APIToken;
 using Microsoft.SharePoint.Client;
 using Selmerel.Core.RestApi;
 

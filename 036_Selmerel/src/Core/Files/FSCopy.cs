@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using static Selmerel.Localization.Localizable;
-using Strings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.Core.Files
 {

@@ -1,10 +1,5 @@
 using Amazon.S3;
 using Amazon.S3.Model;
-using Selmerel.Core.AsyncExtensions;
-using Selmerel.Core.AzureManagement;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Network.Sftp;
-using Selmerel.Core.Network.UriUtils;
 using System.IO;
 using Selmerel.Localization;
 

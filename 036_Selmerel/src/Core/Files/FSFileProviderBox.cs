@@ -1,10 +1,10 @@
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Network.Sftp;
+using System;
 
 namespace Selmerel.Core.Files;
 
 /// <summary>
-/// Names its connection type only; all file operations come from the base class.
+/// Names its connection type only. Box is not supported (FSProviderManager refuses it), so, as in
+/// the Dropbox provider, every store operation throws NotImplementedException.
 /// </summary>
 public class FSFileProviderBox : FSFileProviderCloudBase
 {
@@ -14,5 +14,41 @@ public class FSFileProviderBox : FSFileProviderCloudBase
     protected override IFSConnection OnCreateConnection(FtpConnectInfo connectInfo)
     {
         return new FSConnectionBox(connectInfo);
+    }
+
+    protected override void DeleteDirectory(IFSConnection connection, ContainerAndPath bucketAndPath, bool recursive)
+    {
+        throw new NotImplementedException();
+    }
+
+    protected override void DeleteFile(IFSConnection connection, ContainerAndPath bucketAndPath)
+    {
+        throw new NotImplementedException();
+    }
+
+    protected override void CopyItem(IFSConnection connection, ContainerAndPath bucketAndPathSource, ContainerAndPath bucketAndPathTarget,
+        bool overWrite = false)
+    {
+        throw new NotImplementedException();
+    }
+
+    protected override void OnRename(IFSConnection connection, string path, string newPath)
+    {
+        throw new NotImplementedException();
+    }
+
+    public override void UploadItem(IFSConnection connection, ContainerAndPath bucketAndPath, System.IO.Stream reader)
+    {
+        throw new NotImplementedException();
+    }
+
+    public override void DownloadItem(IFSConnection connection, ContainerAndPath bucketAndPath, System.IO.Stream writer)
+    {
+        throw new NotImplementedException();
+    }
+
+    protected override void OnCreateFolder(IFSConnection connection, string folderPath)
+    {
+        throw new NotImplementedException();
     }
 }

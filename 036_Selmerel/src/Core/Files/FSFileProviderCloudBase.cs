@@ -161,6 +161,19 @@ public abstract class FSFileProviderCloudBase : FSProvider
 
         await CopyItemAsync(connection, sourceContainerAndPath, targetContainerAndPath, overWrite);
     }
+    /// <summary>
+    /// Looks one item up by listing its parent folder filtered by the item's name, as FileExists
+    /// does, so every store that can list can also return a single item. A missing item gives null.
+    /// </summary>
+    protected override FSItem OnGetItem(IFSConnection connection, string path)
+    {
+        var itemPath = RemoveLastCharIfFolder(path);
+        var folder = FilePath.GetDirectoryName(itemPath, false)?.Replace('\\', '/') ?? string.Empty;
+
+        return OnGetList(connection, new ListOptions(CloudHelper.RectifyPath(folder, PathType.Folder),
+            FilePath.GetFileName(itemPath))).FirstOrDefault();
+    }
+
     #region OnList block
     protected virtual string[] GetContainersList(IFSConnection connection)
     {
@@ -424,4 +437,13 @@ public struct ContainerAndPath
     /// Grabs the file name from the path
     /// </summary>
     public string File => FilePath.GetFileName(FullPath);
+
+    /// <summary>
+    /// Splits into the container and the path inside it: var (container, path) = ...
+    /// </summary>
+    public void Deconstruct(out string container, out string path)
+    {
+        container = Container;
+        path = Path;
+    }
 }

@@ -1,5 +1,3 @@
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
 
 namespace Selmerel.Core.Files;
 

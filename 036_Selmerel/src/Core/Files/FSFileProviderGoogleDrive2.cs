@@ -120,6 +120,63 @@ public class FSFileProviderGoogleDrive2 : FSFileProviderCloudBase
         request.Upload();
     }
 
+    protected override void DeleteFile(IFSConnection connection, ContainerAndPath bp)
+    {
+        var service = ((FSConnectionGoogleDrive2)connection).Service;
+        var file = NavigateToFile(connection, bp.FullPath);
+
+        service.Files.Delete(file.Id).Execute();
+    }
+
+    /// <summary>
+    /// Drive removes a folder together with everything in it, whatever recursive says.
+    /// </summary>
+    protected override void DeleteDirectory(IFSConnection connection, ContainerAndPath bp, bool recursive)
+    {
+        var service = ((FSConnectionGoogleDrive2)connection).Service;
+        var folder = NavigateToFolder(connection, bp.FullPath);
+
+        service.Files.Delete(folder.Id).Execute();
+    }
+
+    /// <summary>
+    /// The copy takes the target's file name; like an upload, it is placed at the Drive root.
+    /// </summary>
+    protected override void CopyItem(IFSConnection connection, ContainerAndPath bpSource, ContainerAndPath bpTarget,
+        bool overWrite = false)
+    {
+        var service = ((FSConnectionGoogleDrive2)connection).Service;
+        var file = NavigateToFile(connection, bpSource.FullPath);
+
+        service.Files.Copy(new File {Name = bpTarget.File}, file.Id).Execute();
+    }
+
+    /// <summary>
+    /// Renames in place: only the last segment of newPath is used.
+    /// </summary>
+    protected override void OnRename(IFSConnection connection, string path, string newPath)
+    {
+        var service = ((FSConnectionGoogleDrive2)connection).Service;
+        var item = CloudHelper.IsDirectory(path) ? NavigateToFolder(connection, path) : NavigateToFile(connection, path);
+
+        service.Files.Update(new File {Name = FilePath.GetFileName(RemoveLastCharIfFolder(newPath))}, item.Id).Execute();
+    }
+
+    /// <summary>
+    /// Like an upload, the folder is created at the Drive root.
+    /// </summary>
+    protected override void OnCreateFolder(IFSConnection connection, string folderPath)
+    {
+        var service = ((FSConnectionGoogleDrive2)connection).Service;
+        var folder = new File
+        {
+            Name = FilePath.GetFileName(RemoveLastCharIfFolder(folderPath)),
+            MimeType = "application/vnd.google-apps.folder"
+        };
+
+        service.Files.Create(folder).Execute();
+    }
+
     private FSItem CreateItem(File file)
     {
         return new FSItem

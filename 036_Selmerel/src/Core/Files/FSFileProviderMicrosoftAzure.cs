@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Selmerel.Core.FileSystem;
-using Selmerel.Core.Security;
-using Selmerel.Core.Utilities;
-using Selmerel.Core.Web.Security;
 using Selmerel.Localization;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
@@ -589,7 +585,7 @@ namespace Selmerel.Core.Files
                 CloudBlobContainer container = conn.BlobClient.GetContainerReference(bucketAndPath.Container);
                 CloudBlob cloudBlockBlob = container.GetBlobReference(bucketAndPath.Path);
 
-                var fileEvent = new Selmerel.Events.FileEvents.DownloadEvent(bucketAndPath.Path)
+                var fileEvent = new Selmerel.Events.FileEvents.DownloadEvent(bucketAndPath.Path, 0)
                     { Started = DateTime.UtcNow };
                 // Attributes must be fetched first. LastModified is both the cache key and the
                 // timestamp given to the local file.
@@ -651,7 +647,7 @@ namespace Selmerel.Core.Files
                 var container = connection2.BlobClient.GetContainerReference(bucketAndPath.Container);
 
                 CloudBlob cloudBlockBlob = container.GetBlobReference(bucketAndPath.Path);
-                var fileEvent = new Selmerel.Events.FileEvents.DownloadEvent(bucketAndPath.Path)
+                var fileEvent = new Selmerel.Events.FileEvents.DownloadEvent(bucketAndPath.Path, 0)
                     { Started = DateTime.UtcNow };
                 await cloudBlockBlob.FetchAttributesAsync();
                 var lastModified = cloudBlockBlob.Properties.LastModified;

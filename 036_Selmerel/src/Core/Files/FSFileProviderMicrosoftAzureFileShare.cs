@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Selmerel.Core.Logging;
-using Selmerel.Core.Extensions;
 using Selmerel.Localization;
 using Azure;
 using Azure.Storage.Files.Shares;

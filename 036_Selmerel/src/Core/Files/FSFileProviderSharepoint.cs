@@ -5,18 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Xml;
-using Selmerel.Core.Extensions;
-using Selmerel.Lib.Extensions;
-using Selmerel.Core.ArtifactStore.Addresses;
-using Selmerel.Core.Network;
-using Selmerel.Core.Files.FSUtilities;
-using Selmerel.Logging;
 using Selmerel.Core.RestApi;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.RestApi.APIToken;
-using Selmerel.Lib.IO;
 using Microsoft.SharePoint.Client;
-using Selmerel.Lib.Utilities;
 
 namespace Selmerel.Core.Files
 {

@@ -4,10 +4,10 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Selmerel.Core.Logging;
 using static Selmerel.Localization.Localizable;
 
-using CoreIO = Selmerel.Core.Files.CPFileStream;
+using CoreIO = Selmerel.Core.CPFileStream;
+
 
 namespace Selmerel.Core.Files
 {

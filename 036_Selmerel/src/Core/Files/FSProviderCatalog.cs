@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Selmerel.Client.Contracts.Common.ResourceCatalogService;
-using Selmerel.Core.ResourceCatalog;
-using Selmerel.Server.Contracts.Core.ResourceCatalog;
 
 namespace Selmerel.Core.Files
 {

@@ -1,4 +1,3 @@
-using Selmerel.Lib.IO;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core.Files;

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Selmerel.Core.ResourceCatalog;
 
 namespace Selmerel.Core.Files
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-namespace Selmerel.Core.Files
+namespace Selmerel.Core
 {
     public static class TempFileManager
     {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using Selmerel.Core.Query;
 
 namespace Selmerel.Core.Helpers
 {

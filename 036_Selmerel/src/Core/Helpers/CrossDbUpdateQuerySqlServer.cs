@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Selmerel.Core.Query;
 
 namespace Selmerel.Core.Helpers
 {

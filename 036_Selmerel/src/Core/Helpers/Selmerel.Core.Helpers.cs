@@ -1,5 +1,4 @@
 #nullable enable
-using Selmerel.Core.Database.DatabaseSQL;
 
 namespace Selmerel.Core.Helpers;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Selmerel.DataContracts;
 using Selmerel.Core;
 using Selmerel.DataContracts.Chat;
-using Selmerel.DataContracts.Chat.Models;
 using Selmerel.Events;
 using static Selmerel.Core.ConnectionEnvironment;
 

@@ -29,16 +29,16 @@ public interface ICloudResourceGroup
 public interface ITenantManagementService
 {
     void SaveMultiTenantConfig(MultitenantConfig multiTenantConfig);
-    void AddTenant(TenantInfo tenantInfo, Models.User user, bool createRepo);
+    void AddTenant(TenantInfo tenantInfo, User user, bool createRepo);
     void UpdateTenant(TenantInfo tenantInfo, bool configureRepo);
-    void UpdateTenant(TenantInfo tenantInfo, bool configureRepo, Models.User user);
-    void UpdateUser(Models.User user);
+    void UpdateTenant(TenantInfo tenantInfo, bool configureRepo, User user);
+    void UpdateUser(User user);
     void ActivateTenant(TenantInfo tenantInfo);
-    void SaveTenant(TenantInfo tenantInfo, Models.User user, bool createRepo = true);
+    void SaveTenant(TenantInfo tenantInfo, User user, bool createRepo = true);
     /// <summary>
     /// Async overload that saves the tenant with a default user and a list of users.
     /// </summary>
-    Task SaveTenant(TenantInfo tenantInfo, Models.User defaultUser, List<Models.User> users);
+    Task SaveTenant(TenantInfo tenantInfo, User defaultUser, List<User> users);
     /// <summary>
     /// deleteDb decides whether the tenant database is removed along with the tenant.
     /// </summary>

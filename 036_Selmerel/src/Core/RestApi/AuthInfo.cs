@@ -339,6 +339,15 @@ namespace Selmerel.Core.RestApi
         
         public DateTime RefreshExpiresIn { get; set; }
 
+        /// <summary>
+        /// Whether the expiry moment has passed. A token whose expiry is unknown (the minimum
+        /// value) does not count as expired.
+        /// </summary>
+        public bool IsExpired()
+        {
+            return ExpiresIn != DateTime.MinValue && ExpiresIn <= DateTime.Now;
+        }
+
         public static MetaObject BuildTokenParamInfo(string name)
         {
             var metaObj = new MetaObject(name);

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.Utilities;
 
 namespace Selmerel.Core.VSProject
 {

@@ -1,4 +1,3 @@
-using Selmerel.Core.Utilities;
 using System.IO;
 
 namespace Selmerel.Core.VSProject;

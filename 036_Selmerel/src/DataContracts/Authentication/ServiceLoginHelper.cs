@@ -2,7 +2,6 @@ using Selmerel.DataContracts;
 using Selmerel.Core;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Localization;
-using Selmerel.Events.ConfigurationEvents;
 
 namespace Selmerel.DataContracts.Authentication
 {

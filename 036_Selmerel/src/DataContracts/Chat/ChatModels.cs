@@ -1,6 +1,5 @@
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Bot;
 using System.Text.Json.Serialization;
 
 namespace Selmerel.DataContracts.Chat;

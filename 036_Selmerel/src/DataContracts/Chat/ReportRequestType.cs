@@ -1,6 +1,4 @@
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.AI.Tools.Connections;
-using Selmerel.Core.Enums;
 
 namespace Selmerel.DataContracts.Chat
 {

@@ -1,7 +1,5 @@
 using System.Text.Json.Serialization;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.AI.Tools.Connections;
-using Selmerel.Core.Enums;
 
 namespace Selmerel.DataContracts.Chat;
 

@@ -10,6 +10,15 @@ namespace Selmerel.DataContracts.Events
 	/// </summary>
 	public class DebugLogEvent : IntegrationEvent
 	{
+		public DebugLogEvent()
+		{
+		}
+
+		public DebugLogEvent(string description)
+		{
+			Description = description;
+		}
+
 		public override EventType EventType => EventType.ServerActivity;
         /// <summary>
         /// Verbosity can be set per instance, so the same event type can be logged at different
@@ -18,7 +27,7 @@ namespace Selmerel.DataContracts.Events
         public override EventVerbosity Verbosity { get; set; }
         public string Description { get; set; }
 
-		public override IEnumerable<(string name, string value)> GetEventDataItems()
+		public override IEnumerable<(string Name, string Value)> GetEventDataItems()
 		{
 			// The description is added after the base items, so it comes last in the output.
 			return base.GetEventDataItems().Concat(

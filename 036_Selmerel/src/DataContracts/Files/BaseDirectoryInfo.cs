@@ -30,7 +30,7 @@ namespace Selmerel.DataContracts.Files
         /// </summary>
         protected bool IsCpPath()
         {
-            return _filePath.IsCloudPath();
+            return CloudPath.IsCloudPath(_filePath);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Selmerel.DataContracts.Files
         /// </summary>
         public static BaseDirectoryInfo Create(string filePath, IFileContext fileContext)
         {
-            if (filePath.IsCloudPath())
+            if (CloudPath.IsCloudPath(filePath))
             {
                 return new CpDirectoryInfo(filePath, fileContext);
             }

@@ -6,7 +6,7 @@ namespace Selmerel.DataContracts.Files
     /// <summary>
     /// Wraps FileSystemWatcher behind the monitor interfaces and re-raises its events.
     /// </summary>
-    public class FileSystemWatcherWrapper : DisposableBase, IFileSystemMonitor, IFileArrivalMonitor
+    public class FileSystemWatcherWrapper : DisposableBase, IFileSystemMonitor, IFileArrivalMonitor, IFileArrivalPoller
     {
         private readonly FileSystemWatcher Watcher;
 

@@ -9,19 +9,19 @@ namespace Selmerel.DataContracts.Files
         /// </summary>
         public static bool IsSpecialPath(string filePath)
         {
-            return filePath.IsEmailPath() || filePath.IsCloudPath();
+            return EmailPath.IsEmailPath(filePath) || CloudPath.IsCloudPath(filePath);
         }
 
         public static string GetLocalCopy(string filePath, IFileContext context = null)
         {
-            if (filePath.IsEmailPath())
+            if (EmailPath.IsEmailPath(filePath))
             {
                 // E-mail is checked first, so a path that matches both schemes is handled as an
                 // e-mail path.
                 return EmailPath.GetLocalCopy(filePath, null, context);
             }
 
-            if (filePath.IsCloudPath())
+            if (CloudPath.IsCloudPath(filePath))
             {
                 return CloudPath.GetLocalCopy(filePath, null, context);
             }

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Core.Files;
 using Selmerel.Core.RestApi;
 using Newtonsoft.Json;
 

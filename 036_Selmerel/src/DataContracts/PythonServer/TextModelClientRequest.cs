@@ -14,7 +14,7 @@ public class TesseractRequest : ModelConverterRequestBase
     /// Excluded from the JSON body; only the local side uses the expected input extension.
     /// </summary>
     [JsonIgnore]
-    public override string Extension { get; } = ".pdf";
+    public override string Extension => ".pdf";
 
     [JsonProperty("converter_type")]
     public override string ConverterType => TextConverterModels.TesseractOCR.ToString();
@@ -59,10 +59,10 @@ public class GoogleOcrRequest : TextModelConversionBase
     public string CloudOutputPath { get; set; }
 
     [JsonProperty("converter_type")]
-    public override string ConverterType { get; } = TextConverterModels.GoogleOCR.ToString();
+    public override string ConverterType => TextConverterModels.GoogleOCR.ToString();
 
     [JsonIgnore]
-    public override string Extension { get; } = ".pdf";
+    public override string Extension => ".pdf";
 
     /// <summary>
     /// Credentials travel as headers, not in the JSON body. Nulls become empty strings so every

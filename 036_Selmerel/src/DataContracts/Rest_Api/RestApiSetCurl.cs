@@ -29,7 +29,7 @@ namespace Selmerel.DataContracts.Rest_Api {
             // Matches request.ResourceUrl through the path's UrlTemplate.
             restApiOperation.ResourcePath = restApiPath.UrlTemplate;
 
-            restApiSet.AddNewOperation(restApiPath, restApiOperation, addNewApiPath: true);
+            restApiSet.AddNewOperation(restApiPath, restApiOperation, isUpdate: true);
         }
     }
 }

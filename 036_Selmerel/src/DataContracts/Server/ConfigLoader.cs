@@ -64,14 +64,14 @@ namespace Selmerel.DataContracts.Server
             return connectString;
         }
 
-        public static CertificateSettings LoadCertificateSettings(IConfiguration config)
+        public static Selmerel.Core.Multitenancy.CertificateSettings LoadCertificateSettings(IConfiguration config)
         {
             var certificateSettingsSection = config.GetSection("CertificateSettings");
             var fileName = certificateSettingsSection["FileName"];
             // The certificate password uses the same "Password" key, but under the
             // CertificateSettings section.
             var password = certificateSettingsSection[STR_Password];
-            return new CertificateSettings(fileName, password);
+            return new Selmerel.Core.Multitenancy.CertificateSettings(fileName, password);
         }
         
         public static FtpConnectInfo LoadCloudStorageConnectInfo(IConfiguration config)

@@ -39,7 +39,7 @@ namespace Selmerel.Events.ProcessorEvents
         /// <summary>
         /// Appends the status to the base items so it takes part in the event's data items.
         /// </summary>
-        public override IEnumerable<(string, string)> GetEventDataItems()
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems()
         {
             return base.GetEventDataItems().Concat([Item(Status, nameof(Status))]);
         }

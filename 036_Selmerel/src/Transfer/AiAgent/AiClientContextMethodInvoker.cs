@@ -1,6 +1,4 @@
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataTransfer.AI.Providers.Models;
-using Selmerel.DataTransfer.Client.ClientContext;
 
 namespace Selmerel.Transfer.AiAgent;
 

@@ -79,7 +79,7 @@ namespace Selmerel.Transfer.AiAgent
 
             // Prefers the product's own install folder first.
             if (!string.IsNullOrWhiteSpace(path) && FilePath.FileExists(path.Trim()))
-                return FilePath.GetDirectoryName(path, returnLastFolderPart: true);
+                return FilePath.GetDirectoryName(path);
 
             // Next, the per-user default install location under the current user's profile.
             var pythonDefaultInstallationFolder = @"C:\Users\" + userName + @"\AppData\Local\Programs\Python";
@@ -88,13 +88,13 @@ namespace Selmerel.Transfer.AiAgent
             path = paths.FirstOrDefault(path => path.StartsWith(pythonDefaultInstallationFolder));
 
             if (!string.IsNullOrWhiteSpace(path) && FilePath.FileExists(path.Trim()))
-                return FilePath.GetDirectoryName(path, returnLastFolderPart: true);
+                return FilePath.GetDirectoryName(path);
 
             // at this point, just get the 1st path to python.exe
             path = paths.FirstOrDefault();
 
             if (!string.IsNullOrWhiteSpace(path) && FilePath.FileExists(path.Trim()))
-                return FilePath.GetDirectoryName(path, returnLastFolderPart: true);
+                return FilePath.GetDirectoryName(path);
 
             return null;
         }

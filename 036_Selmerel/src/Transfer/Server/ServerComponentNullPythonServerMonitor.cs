@@ -2,7 +2,7 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer.Server;
 
-public class ServerComponentNullPythonServerMonitor(IServerComponentHost host) : NullServerComponent(host, ServerComponentTypes.PythonServerMonitor)
+public class ServerComponentNullPythonServerMonitor(IServerComponentHost host) : Selmerel.Core.NullServerComponent(host, ServerComponentTypes.PythonServerMonitor)
 {
 	protected override ServerComponentTypes ComponentType => ServerComponentTypes.PythonServerMonitor;
 

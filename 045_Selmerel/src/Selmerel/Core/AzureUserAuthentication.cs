@@ -35,7 +35,7 @@ public class AzureUserAuthentication : UserAuthenticationBase
         }
 
         _azureAuthentication.OAuth2AuthenticatorInfo = OAuth2AuthenticatorInfoFactory.GetOAuth2AuthenticatorInfoType(
-            _azureAuthentication.OAuth2AuthenticatorInfo, OAuth2AuthenticatorInfoType.Azure);
+            _azureAuthentication.OAuth2AuthenticatorInfo, OAuth2AuthenticatorInfoType.Users);
     }
 
     public override bool IsAuthentic()

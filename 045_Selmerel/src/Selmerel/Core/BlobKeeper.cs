@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Data;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Core
 {

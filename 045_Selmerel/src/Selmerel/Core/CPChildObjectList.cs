@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Selmerel.Core.Reflection;
 using Selmerel.Localization;
 
 namespace Selmerel.Core

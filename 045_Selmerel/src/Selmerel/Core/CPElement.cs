@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Selmerel.Core.Reflection;
 using Selmerel.Localization;
 
 namespace Selmerel.Core
@@ -136,35 +135,35 @@ namespace Selmerel.Core
 
 		public bool IsDirty
 		{
-			get { return Flags[(int)ElementFlags.IsDirty]; }
+			get { return Flags[(int)ElementFlags.Dirty]; }
 			set 
 			{ 
-				Flags[(int)ElementFlags.IsDirty] = value; 
+				Flags[(int)ElementFlags.Dirty] = value; 
 			}
 		}
 
 		public bool IsEnabled
 		{
-			get { return !Flags[(int)ElementFlags.IsDisabled]; }
-			set { Flags[(int)ElementFlags.IsDisabled] = !value; }
+			get { return !Flags[(int)ElementFlags.Disabled]; }
+			set { Flags[(int)ElementFlags.Disabled] = !value; }
 		}
 	
 		public bool IsVisible
 		{
-			get { return !Flags[(int)ElementFlags.IsInvisible]; }
-			set { Flags[(int)ElementFlags.IsInvisible] = !value; }
+			get { return !Flags[(int)ElementFlags.Hidden]; }
+			set { Flags[(int)ElementFlags.Hidden] = !value; }
 		}
 	
 		public bool CanView
 		{
-			get { return !Flags[(int)ElementFlags.CanNotView]; }
-			set { Flags[(int)ElementFlags.CanNotView] = !value; }
+			get { return !Flags[(int)ElementFlags.DisallowedView]; }
+			set { Flags[(int)ElementFlags.DisallowedView] = !value; }
 		}
     
 		public bool CanEdit
 		{
-			get { return !Flags[(int)ElementFlags.CanNotEdit]; }
-			set { Flags[(int)ElementFlags.CanNotEdit] = !value; }
+			get { return !Flags[(int)ElementFlags.DisallowedEdit]; }
+			set { Flags[(int)ElementFlags.DisallowedEdit] = !value; }
 		}
 
 		public int Index
@@ -266,7 +265,7 @@ namespace Selmerel.Core
 		{
 			if (metaElement.MinLength > 0 || metaElement.Length > 0)
 			{
-				if (metaElement.DataType != Selmerel.Core.DataType.Binary)
+				if (metaElement.DataType != Selmerel.Core.DataType.ByteArray)
 				{
 					string str = val.ToString();
 					if (metaElement.MinLength > 0 && str.Length < metaElement.MinLength)

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Core
 {
@@ -42,7 +41,7 @@ namespace Selmerel.Core
 				{
 					var r = Relationship;
 
-					return r is not null && r.RelationshipType == RelationshipType.ParentChild;
+					return r is not null && r.RelationshipType == RelationshipType.Parent;
 				}
 
 				return false;

@@ -10,7 +10,7 @@ using System.Text;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 using System.Data;
-using Encryptor = Selmerel.Core.Security.Encryptor;
+using Encryptor = Selmerel.Core.Encryptor;
 
 namespace Selmerel.Core
 {
@@ -51,7 +51,7 @@ namespace Selmerel.Core
         /// If specified file contains all meta-data, the client (calling code) has to inform
         /// this loader that no loading from database is required. This is specified
         /// by setting the <see cref="CPMetaModel.InitInfo"/> parameter
-        /// <see cref="CPInitInfo.LoadFlag">.LoadFlag</see> to <see cref="ObjectLoadFlag.AlwaysFromFile"/>
+        /// <see cref="CPInitInfo.LoadFlag">.LoadFlag</see> to <see cref="ObjectLoadFlag.AllFromFile"/>
         /// if only file is to be used or to <see cref="ObjectLoadFlag.SpecifiedFromDB"/>
         /// if only meta-object specified in <see cref="CPFileInfo.LoadObjectsFromDatabase">.LoadObjectsFromDatabase</see>
         /// should be loaded from database.
@@ -77,7 +77,7 @@ namespace Selmerel.Core
 
                 // Only Always reads everything from the database. Every other flag, including
                 // SpecifiedFromDB, starts from the model file.
-                if (_InitInfo.LoadFlag == ObjectLoadFlag.Always) // Always Read from the Database
+                if (_InitInfo.LoadFlag == ObjectLoadFlag.AllFromDB) // Always Read from the Database
                 {
                     _MetaModel = model;
                     // ModelName must be set before the loads below, because each query filters on
@@ -441,7 +441,7 @@ for xml explicit",
                     relationship.Cardinality == RelationshipCardinality.OneToOne)
                     key = relationship.ChildObjectName;
                 else if (relationship.ChildObjectName == metaObject.Name &&
-                    relationship.RelationshipType == RelationshipType.Normal &&
+                    relationship.RelationshipType == RelationshipType.Referenced &&
                     relationship.Cardinality != RelationshipCardinality.OneToOne)
                     key = relationship.ParentObjectName;
 

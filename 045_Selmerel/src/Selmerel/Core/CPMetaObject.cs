@@ -6,6 +6,7 @@ using System.Transactions;
 using System.Xml;
 using System.Xml.Serialization;
 using Timer = System.Timers.Timer;
+using Selmerel.Core.Database;
 
 namespace Selmerel.Core
 {

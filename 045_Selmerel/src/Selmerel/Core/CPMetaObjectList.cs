@@ -72,7 +72,7 @@ namespace Selmerel.Core
                     // Unlike the query list, a missing object is never returned as null here, so
                     // derived lists' null checks do not normally fire.
                     throw new CPMetaItemLoadingException(
-                       string.Format(Localization.Localizable.Messages.MetaObjectP0NotFound.Text, name));
+                       string.Format(Selmerel.Localization.Localizable.Messages.MetaObjectP0NotFound.Text, name));
                 }
             }
         }
@@ -179,7 +179,7 @@ namespace Selmerel.Core
                 CPMetaObject result = base[childName];
                 if (result == null)
                     throw new CPInvalidChildException(
-                       string.Format(Localization.Localizable.Messages.P0DoesNotHaveAChildNamedP1.Text, _Parent.Name,
+                       string.Format(Selmerel.Localization.Localizable.Messages.P0DoesNotHaveAChildNamedP1.Text, _Parent.Name,
                            childName));
                 return result;
             }

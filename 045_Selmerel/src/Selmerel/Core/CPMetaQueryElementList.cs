@@ -24,7 +24,7 @@ namespace Selmerel.Core
                     if (queryElement.Path == path)
                         return queryElement;
                 throw new CPException(
-                   string.Format(Localization.Localizable.Messages.InvalidQueryElementPathP0.Text, path));
+                   string.Format(Selmerel.Localization.Localizable.Messages.InvalidQueryElementPathP0.Text, path));
             }
         }
 

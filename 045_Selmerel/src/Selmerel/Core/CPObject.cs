@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using Selmerel.Core.Reflection;
 
 namespace Selmerel.Core
 {
@@ -126,20 +125,20 @@ namespace Selmerel.Core
         /// </summary>
         public bool IsNew
         {
-            get { return !Flags[(int)ObjectFlags.IsLoaded]; }
-            set { Flags[(int)ObjectFlags.IsLoaded] = !value; }
+            get { return !Flags[(int)ObjectFlags.Loaded]; }
+            set { Flags[(int)ObjectFlags.Loaded] = !value; }
         }
 
         public bool IsLoaded
         {
-            get { return Flags[(int)ObjectFlags.IsLoaded]; }
-            set { Flags[(int)ObjectFlags.IsLoaded] = value; }
+            get { return Flags[(int)ObjectFlags.Loaded]; }
+            set { Flags[(int)ObjectFlags.Loaded] = value; }
         }
 
         public bool IsDeleted
         {
-            get { return Flags[(int)ObjectFlags.IsDeleted]; }
-            set { Flags[(int)ObjectFlags.IsDeleted] = value; }
+            get { return Flags[(int)ObjectFlags.Deleted]; }
+            set { Flags[(int)ObjectFlags.Deleted] = value; }
         }
 
         public bool IsNull { get; set; } = false;
@@ -150,48 +149,48 @@ namespace Selmerel.Core
         /// </summary>
         public bool IsDirty
         {
-            get { return Flags[(int)ObjectFlags.IsDirty] || Elements.IsDirty; }
+            get { return Flags[(int)ObjectFlags.Dirty] || Elements.IsDirty; }
             set
             {
-                Flags[(int)ObjectFlags.IsDirty] = value;
+                Flags[(int)ObjectFlags.Dirty] = value;
                 Elements.IsDirty = false;
             }
         }
 
         public bool IsEnabled
         {
-            get { return !Flags[(int)ObjectFlags.IsDisabled]; }
-            set { Flags[(int)ObjectFlags.IsDisabled] = !value; }
+            get { return !Flags[(int)ObjectFlags.Disabled]; }
+            set { Flags[(int)ObjectFlags.Disabled] = !value; }
         }
 
         public bool IsVisible
         {
-            get { return !Flags[(int)ObjectFlags.IsInvisible]; }
-            set { Flags[(int)ObjectFlags.IsInvisible] = !value; }
+            get { return !Flags[(int)ObjectFlags.Hidden]; }
+            set { Flags[(int)ObjectFlags.Hidden] = !value; }
         }
 
         public bool CanView
         {
-            get { return !Flags[(int)ObjectFlags.CanNotView]; }
-            set { Flags[(int)ObjectFlags.CanNotView] = !value; }
+            get { return !Flags[(int)ObjectFlags.DisallowedView]; }
+            set { Flags[(int)ObjectFlags.DisallowedView] = !value; }
         }
 
         public bool CanEdit
         {
-            get { return !Flags[(int)ObjectFlags.CanNotEdit]; }
-            set { Flags[(int)ObjectFlags.CanNotEdit] = !value; }
+            get { return !Flags[(int)ObjectFlags.DisallowedEdit]; }
+            set { Flags[(int)ObjectFlags.DisallowedEdit] = !value; }
         }
 
         public bool IsChild
         {
-            get { return Flags[(int)ObjectFlags.IsChildObject]; }
-            set { Flags[(int)ObjectFlags.IsChildObject] = value; }
+            get { return Flags[(int)ObjectFlags.Child]; }
+            set { Flags[(int)ObjectFlags.Child] = value; }
         }
 
         public bool IsReferenced
         {
-            get { return Flags[(int)ObjectFlags.IsReferencedObject]; }
-            set { Flags[(int)ObjectFlags.IsReferencedObject] = value; }
+            get { return Flags[(int)ObjectFlags.Referenced]; }
+            set { Flags[(int)ObjectFlags.Referenced] = value; }
         }
 
         /// <summary>
@@ -437,6 +436,11 @@ namespace Selmerel.Core
         public IDataObject GetReferenced(int referencedIndex)
         {
             return Referenced[referencedIndex];
+        }
+
+        public void SetReferenced(IDataObject obj, int referencedIndex)
+        {
+            Referenced[referencedIndex] = (CPObject)obj;
         }
 
         IDataObject IEditableObject.Parent

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml.Serialization;
+using Selmerel.Core.Database;
 
 namespace Selmerel.Core
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Selmerel.Core.Event;
 using Selmerel.Localization;
 
 namespace Selmerel.Core
@@ -88,7 +87,7 @@ namespace Selmerel.Core
 		{
 			ArrayList results = new ArrayList();
 			
-			var childrenRelations = this.Cast<CPRelationship>().Where(relationship => relationship.ParentObjectName == name && relationship.RelationshipType == RelationshipType.Composition);
+			var childrenRelations = this.Cast<CPRelationship>().Where(relationship => relationship.ParentObjectName == name && relationship.RelationshipType == RelationshipType.Parent);
 
 			foreach(IRelationship relation in childrenRelations)
 			{
@@ -108,7 +107,7 @@ namespace Selmerel.Core
 			foreach (CPRelationship relationship in this)
 			{
 				// check Relationships keyed where the object is a child, these are parents
-				if (relationship.ChildObjectName == name && relationship.RelationshipType == RelationshipType.Reference)
+				if (relationship.ChildObjectName == name && relationship.RelationshipType == RelationshipType.Referenced)
 				{
 					results.Add(relationship.ParentAlias);
 				}
@@ -124,7 +123,7 @@ namespace Selmerel.Core
 		
 		public CPRelationship GetParentChildRelationship(string child)
 		{
-			return Enumerable.Cast<CPRelationship>(this).FirstOrDefault(relationship => relationship.RelationshipType == RelationshipType.Composition && relationship.ChildObjectName == child);
+			return Enumerable.Cast<CPRelationship>(this).FirstOrDefault(relationship => relationship.RelationshipType == RelationshipType.Parent && relationship.ChildObjectName == child);
 		}
 
 		/// <summary>

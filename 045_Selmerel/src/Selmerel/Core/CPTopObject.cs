@@ -1,5 +1,4 @@
 using System;
-using alib.Database;
 
 namespace Selmerel.Core
 {

@@ -9,7 +9,7 @@ using System.ComponentModel;
 using System.Security.Claims;
 using System.Runtime.InteropServices;
 
-using Selmerel.Core.Security;
+using Selmerel.Core.Database;
 using Selmerel.DataContracts;
 
 using Humanizer;

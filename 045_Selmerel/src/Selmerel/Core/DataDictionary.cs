@@ -1,16 +1,8 @@
 using System;
 using System.Collections;
-using Selmerel.Core.Data;
-using Selmerel.Core.Reflection;
 
 namespace Selmerel.Core
 {
-	public enum ObjectLoadFlag
-	{
-		LoadSelfOnly,
-		LoadSelfAndChildren
-	}
-
 	[Serializable]
 	public class TimeZoneList	: CollectionBase
 	{

@@ -1,6 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
-using Selmerel.Core.Extensions;
 using Newtonsoft.Json;
 
 namespace Selmerel.Core
@@ -39,5 +40,19 @@ namespace Selmerel.Core
         public virtual string Name => DataModelString;
 
         IDbMetaObjectList IDbDataModel.MetaObjects => MetaObjects;
+
+        /// <summary>
+        /// The meta objects are linked into their tree when loaded, so the named object is the root.
+        /// </summary>
+        public IMetaObject GetMetaObjectTree(string baseObject) => MetaObjects[baseObject];
+
+        public IEnumerable<TableInfo> TableInfos =>
+            MetaObjects.Cast<CPMetaObject>().Select(item => new TableInfo(item.TableName, item.TableSchema));
+
+        public Table GetTable(string entityName)
+        {
+            var mo = MetaObjects[entityName];
+            return mo.GetTableSchema(DbInfo, new TableInfo(mo.TableName, mo.TableSchema));
+        }
     }
 }

@@ -8,11 +8,10 @@ using Selmerel.Events.ErrorEvents;
 using Selmerel.Core.Files;
 using Selmerel.Localization;
 using EventHandler = System.EventHandler;
-using Selmerel.Core.Security;
 using Microsoft.AspNetCore.Http;
 using SelmerelApiUnauthorizedException = Selmerel.Core.SelmerelApiUnauthorizedException;
 using Console = System.Console;
-using SecurityException = Selmerel.Core.Security.SecurityException;
+using SecurityException = Selmerel.Core.SecurityException;
 using Serilog;
 
 namespace Selmerel.Core
@@ -189,7 +188,7 @@ namespace Selmerel.Core
 				// Critical only for types in the always-record list, not for ones recorded through
 				// an inner exception.
 				var isCritical = ExceptionsToRecord.ContainsKey(exception.GetType());
-				exceptionEvent = new UnhandledExceptionEvent(errorInfo, sender) { Verbosity = EventVerbosity.High, IsCritical = isCritical };			
+				exceptionEvent = new UnhandledExceptionEvent(errorInfo, sender) { Verbosity = EventVerbosity.Critical, IsCritical = isCritical };			
 			}
 
 			JaldaLinContext.EventManager.RaiseEvent(exceptionEvent);

@@ -37,7 +37,7 @@ namespace Selmerel.Core
 				string sql = $"UPDATETEXT {tableName}.{columnName} @Pointer @Offset 0 @Bytes";
 
 				using var command = Transaction is null
-					? provider.CreateCommand(sql, Connection, null) :
+					? provider.CreateCommand(sql, Connection) :
 					provider.CreateCommand(sql, Connection, Transaction);
 
 				DbParameter pPointer = (DbParameter)provider.CreateParameter("@Pointer", CoreDbType.Binary);
@@ -120,7 +120,7 @@ namespace Selmerel.Core
 				string sql = $"update {tableName} set {columnName} = 0x0 {whereClause} ";
 				sql += $"SELECT @Pointer = TEXTPTR({columnName}) FROM {tableName} {whereClause}\n";
 
-				using var command = provider.CreateCommand(sql, Connection, null);
+				using var command = provider.CreateCommand(sql, Connection);
 
 				if (Transaction is not null)
 				{

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Diagnostics.CodeAnalysis;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Utilities;
 
 namespace Selmerel.Core;
 

@@ -1,4 +1,3 @@
-using Selmerel.Core.Event;
 
 namespace Selmerel.Core
 {

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
 using Selmerel.Localization;
-using Event = Selmerel.Events.EventListeners.Event;
 
 namespace Selmerel.Core
 {
@@ -52,9 +51,9 @@ namespace Selmerel.Core
                 return;
             }
 
-            if (MultipleRecordsOption == MultipleRecordsFoundOption.Skip)
+            if (MultipleRecordsOption == MultipleRecordsFoundOption.ReturnFirst)
             {
-                // Skip keeps the first value and stores null as given, while Replace stores
+                // ReturnFirst keeps the first value and stores null as given, while Replace stores
                 // NullValue instead.
                 Dictionary.TryAdd(key, value);
                 return;
@@ -91,7 +90,7 @@ namespace Selmerel.Core
                 return;
             }
 
-            if (MultipleRecordsOption == MultipleRecordsFoundOption.Skip)
+            if (MultipleRecordsOption == MultipleRecordsFoundOption.ReturnFirst)
             {
                 Dictionary.TryAdd(mkstring, value);
                 return;

@@ -170,7 +170,7 @@ namespace Selmerel.Core
                 Name = parameter.Name,
                 Index = inbound.Children.Count - 1,
                 Type = GetParameterType(parameter),
-                MemberType = MemberType.Collection,
+                MemberType = MemberType.Child,
                 MetaObject = paramMeta,
                 IsOut = parameter.IsOut,
             };
@@ -306,7 +306,7 @@ namespace Selmerel.Core
                 return true;
             }
 
-            if (prop.HasAttribute<HideElementAttribute>(true))
+            if (prop.HasAttribute(typeof(HideElementAttribute), true))
             {
                 return true;
             }
@@ -410,7 +410,7 @@ namespace Selmerel.Core
         /// </summary>
         private static NetMetaObject BuildObject(Type type, bool readOnly, string name, MemberType memberType)
         {
-            if (NetMetaCache.IsXmlPolymorphic(memberType == MemberType.Collection ? GetCollectionItemType(type) : type))
+            if (NetMetaCache.IsXmlPolymorphic(memberType == MemberType.Child ? GetCollectionItemType(type) : type))
             {
                 return BuildPolymorphic(type, readOnly, name, memberType);
             }
@@ -428,7 +428,7 @@ namespace Selmerel.Core
                 DotNetType = type,
                 Name = name,
                 IsReadOnly = readOnly,
-                PolymorphicRole = memberType == MemberType.Collection ?
+                PolymorphicRole = memberType == MemberType.Child ?
                         PolymorphicRole.CollectionWrapper :
                         PolymorphicRole.ReferencedWrapper
             };
@@ -444,7 +444,7 @@ namespace Selmerel.Core
         /// </summary>
         private static void AddPolymorphicItems(Type type, MemberType memberType, NetMetaObject meta)
         {
-            var itemType = memberType == MemberType.Collection ? GetCollectionItemType(type) : type;
+            var itemType = memberType == MemberType.Child ? GetCollectionItemType(type) : type;
             if (!NetMetaCache.IsXmlPolymorphic(itemType))
             {
                 return;
@@ -472,7 +472,7 @@ namespace Selmerel.Core
             var name = memberInfo.Name;
             var readOnly = memberInfo.IsReadonlyMember();
 
-            var meta = BuildObject(propType, readOnly, name, MemberType.Collection);
+            var meta = BuildObject(propType, readOnly, name, MemberType.Child);
             meta.IsReadOnly = memberInfo.IsReadonlyMember();
             meta.MemberInfo = memberInfo;
             // Polymorphic collections sit among referenced objects because their subtype entries

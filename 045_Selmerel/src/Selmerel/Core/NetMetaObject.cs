@@ -1,4 +1,3 @@
-using Selmerel.Core.TypeExtensions;
 using Newtonsoft.Json;
 using System.CodeDom;
 using System.Diagnostics;

@@ -1,6 +1,4 @@
 using System.Data;
-using Selmerel.Core.Extensions.TypeExtensions;
-using Selmerel.DataContracts.Extensions;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using System.Collections;
@@ -358,7 +356,7 @@ namespace Selmerel.Core
         /// </summary>
         private void ToDotNetChildCollection(int childIndex, IDataObject obj, ICollection<object> list)
         {
-            foreach (var item in obj.GetChild(childIndex))
+            foreach (IDataObject item in obj.GetChild(childIndex))
             {
                     var value = ToDotNet(item);
                     list.Add(value);

@@ -230,9 +230,9 @@ namespace Selmerel.Core
             var checkForNull = Expression.IfThen(Expression.NotEqual(Expression.Convert(objProp, typeof(object)),
                                                                      nullExpr), setValue);
 
-            // Only Bit elements get the null guard; every other element is stored even when the
+            // Only Boolean elements get the null guard; every other element is stored even when the
             // property is null.
-            blockStatements.Add(element.DataType != DataType.Bit ? setValue : checkForNull);
+            blockStatements.Add(element.DataType != DataType.Boolean ? setValue : checkForNull);
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace Selmerel.Core
 
             types.Add(dec);
 
-            foreach (var element in meta.Elements)
+            foreach (IMetaElement element in meta.Elements)
             {
                 AddElement(dec, element);
             }

@@ -112,7 +112,7 @@ namespace Selmerel.Core
 
 			var uri = new Uri(redirectUri);
 
-			var platformParameters = new PlatformParameters(PromptBehavior.Auto);
+			var platformParameters = new PlatformParameters(PromptBehavior.Auto, null);
 
 			try
 			{

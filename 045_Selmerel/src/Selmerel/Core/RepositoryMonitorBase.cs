@@ -1,4 +1,3 @@
-using Selmerel.Core.Model;
 
 namespace Selmerel.Core;
 

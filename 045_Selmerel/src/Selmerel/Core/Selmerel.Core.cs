@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Concurrent;
-using Selmerel.Core.ElasticSearch;
-using Selmerel.Core.Json.Converters;
 using Selmerel.Core.Multitenancy;
-using Selmerel.Core.Notifications;
 using Selmerel.DataContracts;
 using Serilog;
 using System.ComponentModel;
@@ -75,7 +72,7 @@ namespace Selmerel.Core
 		/// <param name="meta"></param>
 		public void Process(ObjectPath meta)
 		{
-            Accept(meta, MemberType.Meta);
+            Accept(meta, MemberType.ThisPointer);
 		}
 
 		/// <summary>
@@ -139,7 +136,7 @@ namespace Selmerel.Core
 			{
 				// Contained children are walked before referenced ones; each kind is passed to the
 				// delegate as its MemberType.
-				if (!Accept(new ObjectPath(meta, childMeta), MemberType.Children, metasVisited))
+				if (!Accept(new ObjectPath(meta, childMeta), MemberType.Child, metasVisited))
 					return false;
 			}
 			foreach (IMetaObject referenecedMeta in meta.Meta.Referenced)

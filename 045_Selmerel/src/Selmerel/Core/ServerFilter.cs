@@ -1,4 +1,3 @@
-using Selmerel.Core.Attributes.TypeAttributes;
 
 namespace Selmerel.Core
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Selmerel.DataContracts;
 using System.IO;
-using static Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.Core
 {

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
-using static Selmerel.Localization.Localizable.Strings;
+using Selmerel.Localization;
 
 namespace Selmerel.Core
 {
@@ -145,7 +145,7 @@ namespace Selmerel.Core
 		{
 			new HttpCallClient
 			{
-				ContentType = applicationjson,
+				ContentType = Localizable.Strings.applicationjson,
 				EndPoint = JaldaLinContext.Settings.UsageTrackerApiUrl,
 				Method = HttpVerb.POST,
 				PostData = JsonConvert.SerializeObject(data),

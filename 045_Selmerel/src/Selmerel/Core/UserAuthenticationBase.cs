@@ -35,10 +35,10 @@ public abstract class UserAuthenticationBase
         UserAuthenticationBase authenticator;
         switch (provider)
         {
-            case UserAuthenticationProvider.Windows:
+            case UserAuthenticationProvider.WindowsAuthentication:
                 authenticator = new WindowsUserAuthentication(host);
                 break;
-            case UserAuthenticationProvider.Azure:
+            case UserAuthenticationProvider.AzureAuthentication:
                 authenticator = new AzureUserAuthentication(host);
                 break;
             default:

@@ -236,7 +236,7 @@ public class XmlCustomSerializer
             return FormatXmlString(fieldValue);
         }
 
-        if (dataType == DataType.DateTime && attributes != null)
+        if (dataType == DataType.Date && attributes != null)
         {
             foreach (var attribute in attributes)
             {

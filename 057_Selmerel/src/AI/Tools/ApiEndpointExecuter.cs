@@ -79,7 +79,7 @@ namespace Selmerel.AI.Tools
                 // Only POST, PUT and PATCH get a JSON body, built from the same query parameters
                 // by the endpoint's input item; other methods send parameters in the query string
                 // alone.
-                case RestMethod.POST or RestMethod.PUT or RestMethod.PATCH:
+                case RestMethod.Post or RestMethod.Put or RestMethod.Patch:
                 {
                     var inputItem = ApiEndpoint.GetInputItem();
                     var data = new RecordObject();

@@ -7,7 +7,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Validators;
 using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.AI.Tools

@@ -21,7 +21,7 @@ namespace Selmerel.AI.Tools
         {
         }
 
-        public override CatalogArtifactType ArtifactType => CatalogArtifactType.DataModel;
+        public override CatalogArtifactType ArtifactType => CatalogArtifactType.Datamodel;
 
         public override Task Execute(FunctionDefinition function)
         {

@@ -5,7 +5,6 @@ using Selmerel.DataContracts.Server.Server_Interfaces;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Json;
 using Selmerel.Transfer.Server.Chat;
 using Selmerel.Transfer.Server.Interaction;
 using Selmerel.Transfer.Workflow;
@@ -69,7 +68,7 @@ public class LLMFunctionExecuter: McpRemoteToolExecuter
             CatalogArtifactType.SoapApi => new ApiEndpointExecuter(artifact, session),
             CatalogArtifactType.RestApi => new CapiEndpointExecuter(artifact, session),
             CatalogArtifactType.Workflow => new WorkflowExecuter(artifact, session),
-            CatalogArtifactType.DataModel => new DatamodelExecuter(artifact, session),
+            CatalogArtifactType.Datamodel => new DatamodelExecuter(artifact, session),
             CatalogArtifactType.DatabaseSource =>new DatabaseSourceExecuter(artifact, session),
             CatalogArtifactType.DelimitedSource => new DelimitedSourceExecuter(artifact, session),
             CatalogArtifactType.ExcelSource => new ExcelSourceExecuter(artifact, session),

@@ -5,11 +5,8 @@ using Selmerel.DataContracts.Server.Server_Interfaces;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Data_Contracts;
-using Selmerel.Transfer.Models;
 using Selmerel.Transfer.Server.Chat;
 using Selmerel.Transfer.Server.Interaction;
-using Selmerel.Transfer.Server.Services;
 
 namespace Selmerel.AI.Tools;
 

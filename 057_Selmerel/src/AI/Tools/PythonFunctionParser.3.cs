@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
-using Selmerel.Core.AI.Attributes;
 using Microsoft.CSharp.RuntimeBinder;
 
 namespace Selmerel.AI.Tools

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Python.Runtime;
-using Selmerel.AI.Entities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Selmerel.Core.Logging;
 
 namespace Selmerel.AI.Tools
 {

@@ -5,7 +5,6 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.DotNetExpression;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
 using Func = System.Func<string, string>;

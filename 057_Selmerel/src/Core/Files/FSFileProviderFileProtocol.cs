@@ -8,7 +8,7 @@ using Selmerel.Core;
 using Selmerel.Transfer.Workflow;
 using static Selmerel.Localization.Localizable;
 using Rebex.Net;
-using Selmerel.CommonModules;
+using Selmerel.Localization;
 
 namespace Selmerel.Core.Files;
 

@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Generated;
 using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Core.Files

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Generated;
 using SharpCifs.Smb;
 using SharpCifs.Util.Sharpen;
 using Directory = System.IO.Directory;

@@ -6,6 +6,7 @@ using Selmerel.Transfer.Workflow;
 using Azure.Storage.Files.Shares;
 using Azure.Storage.Files.Shares.Models;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core.Files;
 
 namespace Selmerel.DataContracts.Files;
 

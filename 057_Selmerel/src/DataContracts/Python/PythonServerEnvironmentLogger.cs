@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Events;
 using Microsoft.Extensions.Logging;
+using Selmerel.DataTransfer.PythonNet;
 
 namespace Selmerel.DataContracts.Python;
 

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Selmerel.Core;
+using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.DataProvider.ReportFile
 {

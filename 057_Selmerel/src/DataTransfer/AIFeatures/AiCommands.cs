@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Selmerel.Core.CommonAIModels;
 using Selmerel.DataTransfer.AIFeatures.Features;
+using Selmerel.Core;
 
 namespace Selmerel.DataTransfer.AIFeatures
 {

@@ -19,9 +19,9 @@ namespace Selmerel.DataTransfer.AIFeatures
         {
             return providerType switch
             {
-                ProviderType.OpenAI => new OpenAiProcessor(providerName: "OpenAi", aiSdkOptions: aiSdkOptions),
-                ProviderType.DeepSeek => new OpenAiProcessor(providerName: "DeepSeek", aiSdkOptions: aiSdkOptions),
-                ProviderType.Gemini => new OpenAiProcessor(providerName: "Gemini", aiSdkOptions: aiSdkOptions),
+                ProviderType.OpenAI => new OpenAiProcessor(providerType: "OpenAi", options: aiSdkOptions),
+                ProviderType.DeepSeek => new OpenAiProcessor(providerType: "DeepSeek", options: aiSdkOptions),
+                ProviderType.Gemini => new OpenAiProcessor(providerType: "Gemini", options: aiSdkOptions),
                 ProviderType.Anthropic => new AnthropicProcessor(aiSdkOptions),
                 _ => throw new System.ArgumentException("Invalid provider type", nameof(providerType)) //should not come here
             };

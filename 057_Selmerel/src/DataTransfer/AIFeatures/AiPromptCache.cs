@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Next;
 using Selmerel.Core;
 using System.Threading;
 using Selmerel.Transfer.Server;

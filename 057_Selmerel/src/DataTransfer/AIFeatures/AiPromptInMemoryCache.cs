@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Newtonsoft.Json;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -1,6 +1,7 @@
 using Selmerel.Core.RestApi;
 using OpenAI.GPT3.ObjectModels.RequestModels;
 using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -2,6 +2,7 @@ using OpenAI.GPT3.ObjectModels.RequestModels;
 using OpenAI.GPT3.ObjectModels.ResponseModels;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
+using Selmerel.DataContracts;
 using ChatMessage = OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage;
 
 namespace Selmerel.DataTransfer.AIFeatures;

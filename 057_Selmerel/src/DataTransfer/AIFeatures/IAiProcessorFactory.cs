@@ -1,4 +1,5 @@
 using System.Net.Http;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -1,3 +1,4 @@
+using Selmerel.DataContracts;
 namespace Selmerel.DataTransfer.AIFeatures;
 
 /// <summary>

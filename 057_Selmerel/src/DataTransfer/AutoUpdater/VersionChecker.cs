@@ -1,6 +1,5 @@
 using System.Reflection;
 using Selmerel.Core;
-using Selmerel.DataTransfer.UiSupport;
 
 namespace Selmerel.DataTransfer.AutoUpdater
 {

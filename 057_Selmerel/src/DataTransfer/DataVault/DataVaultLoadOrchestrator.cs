@@ -6,8 +6,6 @@ using Selmerel.DataModel;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Pushdown.SQL;
-using Selmerel.Transfer.Pushdown.SQL.BulkOperations;
 
 namespace Selmerel.DataTransfer.DataVault;
 

@@ -7,8 +7,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Pushdown.SQL;
-using Selmerel.Transfer.Pushdown.SQL.BulkOperations;
 
 namespace Selmerel.DataTransfer.DataVault;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.RulesEngine;
+using TransferException = Selmerel.Transfer.TransferException;
 
 namespace Selmerel.DataTransfer.DataVault
 {

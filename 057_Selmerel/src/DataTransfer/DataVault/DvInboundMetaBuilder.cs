@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 
 
 namespace Selmerel.DataTransfer.DataVault

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 using ExcelReaderOptions = Selmerel.Transfer.ExcelReaderOptions;
 
 namespace Selmerel.DataTransfer.Dataflow

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.Preview.Olap;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using System;

@@ -1,12 +1,10 @@
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Extensions;
 using Selmerel.Transfer.Server.Chat;
 using Polly;
 
 using System.Linq;
 using System.Text.Json;
-using Selmerel.Transfer.Commands;
 
 namespace Selmerel.DataTransfer.MemoryManagement;
 

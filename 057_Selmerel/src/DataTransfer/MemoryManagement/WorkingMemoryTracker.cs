@@ -1,10 +1,8 @@
 using System.Collections.Concurrent;
 using System.Text.Json;
 using Selmerel.Core;
-using Selmerel.DataTransfer.AiAgent;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server.Chat;
-using Selmerel.Transfer.Services.Interfaces;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;

@@ -2,6 +2,7 @@ using System.Text;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server.Server_Interfaces;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 namespace Selmerel.DataTransfer.MessageQueue;
 

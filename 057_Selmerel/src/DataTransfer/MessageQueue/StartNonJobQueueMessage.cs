@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server.Server_Interfaces;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 namespace Selmerel.DataTransfer.MessageQueue;
 

@@ -9,6 +9,8 @@ using System.Text;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
+using Selmerel.DataTransfer.PythonNet.Wrappers;
 
 namespace Selmerel.DataTransfer.PythonNet
 {

@@ -1,4 +1,3 @@
-using Selmerel.Core.Configuration;
 using Selmerel.Core.Python;
 using System;
 using System.Buffers;
@@ -13,12 +12,13 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.AI;
 using Selmerel.Core.AI.MCP.Services;
-using Selmerel.Core.AI.Services;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.QueryEditor;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 using Python.Runtime;
+using Selmerel.DataTransfer.PythonNet.Wrappers;
 
 namespace Selmerel.DataTransfer.PythonNet;
 
@@ -364,7 +364,7 @@ public abstract class PythonEnvironmentManagerBase : IPythonEnvironmentManager
         string quaneniaCacheDir,
         Func<string, Task<(string stdout, string stderr)>> execVenvCmdWithOutput,
         bool isUserRequest,
-        bool preserveFunctionsDevDir)
+        bool preserveFunctionsDevDir = false)
     {
         try
         {

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Python.Runtime;
+using Selmerel.DataTransfer.PythonNet.Wrappers;
 
 namespace Selmerel.DataTransfer.PythonNet;
 

@@ -129,7 +129,7 @@ public sealed class PythonTenantEnvironmentManager : PythonEnvironmentManagerBas
                     return (o, e);
                 },
                 isUserRequest: isUserRequest,
-                isParallelRun: true);
+                preserveFunctionsDevDir: true);
 
             // Order matters. The venv must exist before the functions package is installed, and
             // that install must finish before constants.py is rewritten in site-packages and

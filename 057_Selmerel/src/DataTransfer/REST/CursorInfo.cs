@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST;
 

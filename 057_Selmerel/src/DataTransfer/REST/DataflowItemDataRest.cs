@@ -135,7 +135,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
                 return FlowActionTemplateType.Destination;
             }
 
-            var useParallelMode = PagingPattern != RestPagingPattern.None;
+            var useParallelMode = PagingPattern != RestPagingPattern.NoPaging;
 
             // Paging or a nested collection on either side means one input can yield many records,
             // so a set transformation is used.
@@ -232,7 +232,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
             {
                 // Only JSON and XML input formats add a body layout. Any other format leaves Input
                 // without one.
-                if (InputFormat is RestFormatType.JSON or RestFormatType.XML)
+                if (InputFormat is RestFormatType.Json or RestFormatType.Xml)
                 {
                     inputMetaObject.AddMeta(InputLayout.Meta, InputLayout.Meta.Name);
                 }
@@ -341,7 +341,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
 
     private void VerifyPagingOptions(string name, FlowDocumentVerifier verifier)
     {
-        if (RestMethod != RestMethod.Undefined || PagingPattern is RestPagingPattern.None or RestPagingPattern.NextPageUrl)
+        if (RestMethod != RestMethod.Undefined || PagingPattern is RestPagingPattern.NoPaging or RestPagingPattern.NextPageUrl)
         {
             return;
         }

@@ -13,8 +13,8 @@ public class DataflowItemDataRest2 : DataflowItemDataWithDualMeta
     public override FlowActionTemplateType TemplateType => FlowActionTemplateType.SetTransformation;
     public SharedResourceFilePath Connection { get; set; } = new();
 
-    public RestFormatType InputFormat { get; set; } = RestFormatType.JSON;
-    public RestFormatType OutputFormat { get; set; } = RestFormatType.JSON;
+    public RestFormatType InputFormat { get; set; } = RestFormatType.Json;
+    public RestFormatType OutputFormat { get; set; } = RestFormatType.Json;
     public string UrlTemplate { get; set; }
     public RecordLayout Parameters { get; set; } = new();
     public RestMethod Method { get; set; }

@@ -1,10 +1,8 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST.Authentication;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Server.DataExtensionMethods;
 using Selmerel.DataContracts;
 using System.Dynamic;
 using System.Linq;

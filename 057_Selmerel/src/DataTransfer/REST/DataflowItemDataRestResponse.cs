@@ -22,7 +22,7 @@ namespace Selmerel.DataTransfer.REST
         public int SelectionIndex { get; set; } = -1;
         public string SelectedCodeLookupKey { get; set; } = "OK";
 
-        public RestFormatType ResponseFormat { get; set; } = RestFormatType.JSON;
+        public RestFormatType ResponseFormat { get; set; } = RestFormatType.Json;
 
         public RestResponseOptions ResponseOptions { get; set; } = new();
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Server.DataExtensionMethods;
 
 namespace Selmerel.DataTransfer.REST;
 

@@ -6,7 +6,6 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server;
 using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.Oql.MessageQueue;
-using Selmerel.Persistence.Schema;
 
 namespace Selmerel.DataTransfer.REST;
 public class EndpointPathSegmentQueryBuilder

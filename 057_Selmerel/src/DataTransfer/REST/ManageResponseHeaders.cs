@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Server.DataExtensionMethods;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 using System.Dynamic;

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using System.IO.Compression;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataTransfer.REST;
 

@@ -4,6 +4,7 @@ using Selmerel.Transfer;
 using System.Text;
 using System.Web;
 using Rebex;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.DataTransfer.REST;
 

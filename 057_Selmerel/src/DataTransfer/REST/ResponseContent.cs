@@ -137,7 +137,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // JSON output is read from RawBytes so the declared encoding applies; every other
             // format is parsed from the decoded Content string.
-            var isJson = Rest.OutputFormat == RestFormatType.JSON;
+            var isJson = Rest.OutputFormat == RestFormatType.Json;
             var reader = isJson
                 ? CreateJsonReader(RawBytes, ContentEncoding)
                 : XmlReader.Create(new StringReader(Content));

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Selmerel.Core;
-using Selmerel.Interfaces.DataProcessing;
 using Selmerel.Transfer;
 
 // ReSharper disable InconsistentNaming

@@ -136,7 +136,7 @@ namespace Selmerel.DataTransfer.REST
                 case AuthenticationMethod.Basic:
                     authenticator = new HttpBasicAuthenticator(ItemData.AuthInfo.Username, ItemData.AuthInfo.Password.Value);
                     break;
-                case AuthenticationMethod.ApiKey:
+                case AuthenticationMethod.APIKey:
                     authenticator = new APIKeyAuthenticator(TraceHandler, ItemData.AuthInfo.Key, ItemData.AuthInfo.ApiKeyValue?.Value, ItemData.AuthInfo.ApiKeyLocation == ApiKeyLocationType.Header ? ParameterType.HttpHeader : ParameterType.QueryString);
                     break;
                 case AuthenticationMethod.OAuth2:

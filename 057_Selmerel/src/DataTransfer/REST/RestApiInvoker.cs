@@ -2,9 +2,6 @@ using Selmerel.Core.RestApi;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST.Authenticators;
-using Selmerel.DataTransfer.REST.BehaviourDirectors;
-using Selmerel.DataTransfer.REST.ContentStrategies;
-using Selmerel.DataTransfer.REST.IndirectionDirector;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 

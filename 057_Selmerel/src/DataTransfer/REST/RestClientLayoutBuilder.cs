@@ -405,7 +405,7 @@ namespace Selmerel.DataTransfer.REST
                 new()
                 {
                     ResponseMeta = meta,
-                    ResponseFormat = RestFormatType.JSON,
+                    ResponseFormat = RestFormatType.Json,
                     HttpCode = 200
                 }
             };

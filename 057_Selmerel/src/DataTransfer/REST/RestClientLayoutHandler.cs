@@ -38,7 +38,7 @@ namespace Selmerel.DataTransfer.REST
             var layoutName = GetOutputLayoutName();
             if (outboundOutput != null && outboundOutput.Referenced.IndexOf(layoutName) >= 0)
             {
-                if (outboundOutput.Referenced[layoutName] == null && ItemData.RestMethod == RestMethod.GET)
+                if (outboundOutput.Referenced[layoutName] == null && ItemData.RestMethod == RestMethod.Get)
                 {
                     verifier.AddMessage(name, Messages.NoOutboundLayoutDefined.Text, MessageType.Error);
                 }
@@ -58,7 +58,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Keeps headers, path variables and shared connection parameters, then rebuilds the
             // parameters parsed from the resource so path variables stay consistent with the URL.
-            ClientItemData.RestParameters.RemoveAll(p => p.ParameterType != RestParameterLocationType.Headers
+            ClientItemData.RestParameters.RemoveAll(p => p.ParameterType != RestParameterLocationType.Header
                                                          && p.ParameterType != RestParameterLocationType.PathVariable
                                                          && !p.IsSharedConnectionParameter);
             ClientItemData.ParseResourceParameters();
@@ -101,7 +101,7 @@ namespace Selmerel.DataTransfer.REST
         protected override void RemoveFromRestParameters()
         {
             // Only headers added on this request are dropped; shared connection headers survive.
-            ClientItemData.RestParameters.RemoveAll(p => p.ParameterType == RestParameterLocationType.Headers
+            ClientItemData.RestParameters.RemoveAll(p => p.ParameterType == RestParameterLocationType.Header
                                                          && !p.IsSharedConnectionParameter);
         }
 
@@ -131,7 +131,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Matches on location as well as name, so a query parameter with the same name as a
             // header is left alone.
-            var elementInRestParams = ClientItemData.RestParameters.FirstOrDefault(p => p.Name == elementName && p.ParameterType == RestParameterLocationType.Headers);
+            var elementInRestParams = ClientItemData.RestParameters.FirstOrDefault(p => p.Name == elementName && p.ParameterType == RestParameterLocationType.Header);
             if (elementInRestParams == null)
             {
                 return;
@@ -292,7 +292,7 @@ namespace Selmerel.DataTransfer.REST
             foreach (var parameter in XmlConverter
                          .CloneWithXmlSerialization(paramsMeta.Elements)
                          .Cast<RecordField>()
-                         .Where(parameter => parameter.ParameterType == RestParameterLocationType.Headers &&
+                         .Where(parameter => parameter.ParameterType == RestParameterLocationType.Header &&
                                              !parameter.IsSharedConnectionParameter))
             {
                 // Since headers were modified, we remove the header value from the parameters

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Tracer;
 using Selmerel.DataTransfer.REST.REST_Flows;
 
 namespace Selmerel.DataTransfer.REST

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mime;
 using Selmerel.Core;
-using Selmerel.Interfaces.Extensions;
 using Selmerel.Transfer;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer.Rest;

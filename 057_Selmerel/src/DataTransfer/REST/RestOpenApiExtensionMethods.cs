@@ -26,19 +26,19 @@ namespace Selmerel.DataTransfer.REST
             string icon;
             switch (itemData.RestMethod)
             {
-                case RestMethod.POST:
+                case RestMethod.Post:
                     icon = Images.MethodPost;
                     break;
-                case RestMethod.PUT:
+                case RestMethod.Put:
                     icon = Images.MethodPut;
                     break;
-                case RestMethod.GET:
+                case RestMethod.Get:
                     icon = Images.MethodGet;
                     break;
-                case RestMethod.DELETE:
+                case RestMethod.Delete:
                     icon = Images.MethodDelete;
                     break;
-                case RestMethod.PATCH:
+                case RestMethod.Patch:
                     icon = Images.MethodPatch;
                     break;
                 default:

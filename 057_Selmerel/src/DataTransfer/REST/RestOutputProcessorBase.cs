@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Interfaces.Extensions;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST

@@ -124,7 +124,7 @@ namespace Selmerel.DataTransfer.REST
             SetHeaderParameters(context, record);
             // Header values are stored before the required headers are checked, so the check uses
             // the raw request headers.
-            var listofParams = RestInput.Parameters.Fields.OfType<RecordField>().Where(x => x.ParameterType == RestParameterLocationType.Headers);
+            var listofParams = RestInput.Parameters.Fields.OfType<RecordField>().Where(x => x.ParameterType == RestParameterLocationType.Header);
             ValidateHeaders(context, listofParams);
 
             requestObject.SetReferenced(record, headerIndex);
@@ -175,7 +175,7 @@ namespace Selmerel.DataTransfer.REST
             // the query value.
             var record = ParseQueryParameters(context, parameterIndex);
             SetUrlParameters(context, record);
-            var listofParams = RestInput.Parameters.Fields.OfType<RecordField>().Where(x => x.ParameterType != RestParameterLocationType.Headers);
+            var listofParams = RestInput.Parameters.Fields.OfType<RecordField>().Where(x => x.ParameterType != RestParameterLocationType.Header);
             ValidateParameters(context, listofParams);
             return record;
         }
@@ -199,7 +199,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         private void SetHeaderParameters(IEndpointRequest context, RecordObject recordObject) =>
-           SetParameters(recordObject, context.RequestHeaders, RestParameterLocationType.Headers);
+           SetParameters(recordObject, context.RequestHeaders, RestParameterLocationType.Header);
 
         private void SetUrlParameters(IEndpointRequest context, RecordObject recordObject) =>
             SetParameters(recordObject, context.UrlParameters, RestParameterLocationType.Url);

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Interfaces.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using RestSharp;

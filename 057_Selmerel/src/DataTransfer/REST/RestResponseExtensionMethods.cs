@@ -24,7 +24,7 @@ namespace Selmerel.DataTransfer.REST
                 && IsBodyCollection(itemData);
         
         private static bool IsPaginateSupportedContentType(this DataflowItemDataRestResponse itemData)
-            => itemData.ResponseFormat == RestFormatType.XML || itemData.ResponseFormat == RestFormatType.JSON;
+            => itemData.ResponseFormat == RestFormatType.Xml || itemData.ResponseFormat == RestFormatType.Json;
         
         /// <summary>
         /// The body counts as a collection only when its "Body" layout has a child named "root".
@@ -49,12 +49,12 @@ namespace Selmerel.DataTransfer.REST
             }
 
             var responseFormat = itemData.ResponseFormat;
-            if (responseFormat != RestFormatType.JSON)
+            if (responseFormat != RestFormatType.Json)
             {
                 return responseFormat.GetDescription();
             }
 
-            return RestFormatType.XML.GetDescription();
+            return RestFormatType.Xml.GetDescription();
         }
         
         public static bool IsMultipartResponse(this DataflowItemDataRestResponse itemData)

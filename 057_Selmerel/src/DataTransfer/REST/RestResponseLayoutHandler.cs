@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Interfaces.REST;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST

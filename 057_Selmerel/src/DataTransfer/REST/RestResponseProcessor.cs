@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataTransfer.REST.IndirectionDirector;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST;

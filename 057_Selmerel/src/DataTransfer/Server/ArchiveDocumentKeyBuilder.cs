@@ -1,6 +1,5 @@
 using Selmerel.DataTransfer.Server.GrpcServer.DataflowEndpoints;
 using Selmerel.DataTransfer.Server.GrpcServer.SharedActionEndpoints;
-using Selmerel.Transfer.CloudDB.TenantCacheCloud;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 

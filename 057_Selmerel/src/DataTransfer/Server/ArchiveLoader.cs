@@ -8,8 +8,6 @@ using Selmerel.DataTransfer.Server.GrpcServer.SharedActionEndpoints;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Documents;
-using Selmerel.DataContracts.Rest;
 
 namespace Selmerel.DataTransfer.Server
 {

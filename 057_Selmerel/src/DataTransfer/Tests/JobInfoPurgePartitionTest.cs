@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Core.Database;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Server.Common;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.DataTransfer.Tests
@@ -492,7 +491,7 @@ namespace Selmerel.DataTransfer.Tests
             TraceItem jobTrace = null;
             if (includeTrace)
             {
-                jobTrace = new TraceItem($"Test trace for {name}", "TestAction", TraceSeverity.Information)
+                jobTrace = new TraceItem($"Test trace for {name}", "TestAction", TraceSeverity.Info)
                 {
                     JobId = jobId,
                     CreateDtTm = createDtTmUtc,
@@ -500,7 +499,7 @@ namespace Selmerel.DataTransfer.Tests
                     ServerName = "TestServer",
                     TraceEvent = TraceEvent.JobScheduled,
                     Level = FileTraceLevel.None,
-                    Severity = TraceSeverity.Information
+                    Severity = TraceSeverity.Info
                 };
             }
 

@@ -5,10 +5,10 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
-using Server = Selmerel.Transfer.Server;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.DataTransfer.Tests;
+using Server = Selmerel.Transfer.Server;
 
 // Test class for generating old partition data with realistic scenarios and e.g. JobInfo records for jobs with statuses like Completed, Running.
 // Such data enables testing of the new partition purge mechanics, including the preservation of newer active partitions and the removal of older partitions.
@@ -273,7 +273,7 @@ public class OldPartitionDataGeneratorTest
             // The constructor text is overwritten by the Message initializer below. The cleanup
             // test matches on either prefix, so changing one of them here still leaves the row
             // removable.
-            jobTrace = new TraceItem($"Old partition test trace for {name}", "TestAction", TraceSeverity.Information)
+            jobTrace = new TraceItem($"Old partition test trace for {name}", "TestAction", TraceSeverity.Info)
             {
                 JobId = jobQueueId,
                 CreateDtTm = utcDate,
@@ -281,7 +281,7 @@ public class OldPartitionDataGeneratorTest
                 ServerName = "TestServer",
                 TraceEvent = TraceEvent.JobCompleted,
                 Level = FileTraceLevel.Info,
-                Severity = TraceSeverity.Information
+                Severity = TraceSeverity.Info
             };
         }
         // Insert in a transaction to ensure partition is available

@@ -49,7 +49,7 @@ namespace Selmerel.DataTransfer.Utils
         /// </summary>
         public static TraceSeverity GetDeployedServerity(this ResourceCatalogArtifact artifact)
         {
-            return artifact.IsActive ? TraceSeverity.Information : TraceSeverity.Warning;
+            return artifact.IsActive ? TraceSeverity.Info : TraceSeverity.Warning;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using Adm.Ado.Net;
-using Adm.Domain.Dto;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer.AdmServer;

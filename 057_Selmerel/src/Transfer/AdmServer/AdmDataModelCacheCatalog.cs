@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Server.Components.WorkflowExecutions;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataModel;
 using Selmerel.Transfer.Server;
-using Selmerel.Translation.Engine;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataContracts.DTO;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer.AIFeatures.AiAgent;
 using System;

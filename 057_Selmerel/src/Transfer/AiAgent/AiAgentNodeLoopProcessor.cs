@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.AiFeatures.AiAgent;
 using OpenAI.GPT3;
 using System;
 using System.Collections.Generic;

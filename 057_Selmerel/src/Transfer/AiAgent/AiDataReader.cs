@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Core.AI;
-using Selmerel.Core.AI.strings;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server.Chat;

@@ -5,7 +5,6 @@ using Selmerel.Core.AI.Tools;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Events;
 
 namespace Selmerel.Transfer.AiAgent
 {

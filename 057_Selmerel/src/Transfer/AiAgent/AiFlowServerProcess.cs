@@ -8,6 +8,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
 using Python.Runtime;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer.AiAgent;
 

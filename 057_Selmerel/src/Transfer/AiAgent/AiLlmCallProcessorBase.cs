@@ -5,8 +5,6 @@ using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.AiAgent.Utils;
 using Selmerel.Transfer.Server.Interaction;
-using Selmerel.Transfer.Server.Interaction.Listeners;
-using ModelContextProtocol.Protocol.Types;
 
 namespace Selmerel.Transfer.AiAgent;
 

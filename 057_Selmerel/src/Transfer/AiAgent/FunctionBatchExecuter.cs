@@ -5,12 +5,9 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.AI;
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataContracts.Functions;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.LlmTooling;
 using Selmerel.Transfer.Server.Interaction;
-using Microsoft.VisualStudio.Services.Common;
 using Newtonsoft.Json;
 
 namespace Selmerel.Transfer.AiAgent

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Transfer.AiAgent.Actions;
-using Selmerel.Transfer.AiAgent.Exceptions;
 
 namespace Selmerel.Transfer.AiAgent;
 

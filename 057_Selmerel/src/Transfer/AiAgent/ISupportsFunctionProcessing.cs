@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Transfer.AiAgent.Nodes;
 
 namespace Selmerel.Transfer.AiAgent;
 

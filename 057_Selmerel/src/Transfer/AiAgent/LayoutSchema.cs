@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
 using OpenAI.GPT3.ObjectModels.RequestModels;

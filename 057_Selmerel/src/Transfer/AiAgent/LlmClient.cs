@@ -5,9 +5,6 @@ using Selmerel.Transfer.PromptBuilder;
 using Selmerel.Transfer.Server.Interaction;
 using Microsoft.Extensions.Configuration;
 using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
 using System.Collections.Generic;
 
 namespace Selmerel.Transfer.AiAgent;

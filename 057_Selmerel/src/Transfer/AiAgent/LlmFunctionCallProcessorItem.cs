@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Transfer.AiAgent.LlmTooling;
 using Selmerel.Transfer.Server.Interaction;
 using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
 

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Transfer.AiAgent.LlmTooling;
 using Selmerel.Transfer.Server.Interaction;
 
 namespace Selmerel.Transfer.AiAgent

@@ -5,9 +5,7 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer.AIFeatures.AiAgent;
-using Selmerel.DataTransfer.AIFeatures.Interfaces;
 using Selmerel.Transfer.Server.Interaction;
-using Selmerel.DataTransfer.AiAgent.AgentProcess;
 
 namespace Selmerel.Transfer.AiAgent
 {

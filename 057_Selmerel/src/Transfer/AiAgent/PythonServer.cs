@@ -4,10 +4,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Selmerel.Core;
-using Selmerel.DataTransfer.Localization;
-using Selmerel.DataTransfer.Repositories;
 using System.Security.Cryptography;
-using Selmerel.DataTransfer.AiAgent.DataObjects;
 
 namespace Selmerel.Transfer.AiAgent;
 

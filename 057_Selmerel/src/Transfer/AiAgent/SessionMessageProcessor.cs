@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Transfer.AiAgent.Nodes;
 
 namespace Selmerel.Transfer.AiAgent
 {

@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Logging;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.DataVault.Extensions;
-using Selmerel.Transfer.EntityExtensions;
 
 namespace Selmerel.Transfer.DataVault;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
+using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.DataVault;

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DatabaseSettings;
 using Selmerel.DataModel;
 using Selmerel.Localization;
+using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Transfer.DataVault;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.RulesEngine;
+using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.DataVault;

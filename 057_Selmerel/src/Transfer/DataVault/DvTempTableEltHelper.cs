@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Selmerel.Core;
+using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.DataVault;

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.RulesEngine;
+using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer.Dataflow;
 using static Selmerel.Localization.Localizable;
 

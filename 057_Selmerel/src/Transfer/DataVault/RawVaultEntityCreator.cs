@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.DataModel.Models.Vault;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Exceptions;
 using Humanizer;
 
 namespace Selmerel.Transfer.DataVault

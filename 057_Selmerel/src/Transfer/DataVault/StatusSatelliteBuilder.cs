@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.DataModel.Models.Vault;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Model.DataVault.Helpers;
 
 namespace Selmerel.Transfer.DataVault
 {

@@ -4,7 +4,9 @@ using Selmerel.Database;
 using Selmerel.DataModel;
 using Selmerel.Localization;
 using Selmerel.Persistence;
+using Selmerel.DataTransfer.DataVault;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.DataVault.ETL;
 
 namespace Selmerel.Transfer.DataVault;
 

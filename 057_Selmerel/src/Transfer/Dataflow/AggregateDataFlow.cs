@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.Transfer.Components;
-using Selmerel.Transfer.Utilities;
 using Selmerel.Versioning;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -345,7 +345,7 @@ namespace Selmerel.Transfer.Dataflow;
             // Copies only the table name and schema into a new TableInfo, so the lookup does not
             // share the dimension's own TableInfo instance.
             lookupInfoData.TableInfo =
-                 new Core.TableInfo(granularityDimension.TableInfo.Name, granularityDimension.TableInfo.Schema);
+                 new Selmerel.Core.TableInfo(granularityDimension.TableInfo.Name, granularityDimension.TableInfo.Schema);
 
             lookupInfoData.CacheType = LookupCacheType.Static;
 

@@ -4,7 +4,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts.CommonAIModels;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.DataIntegrator.Rx;
 using Selmerel.Transfer;
 using Selmerel.TransferServiceSkeleton.Services;
 

@@ -3,6 +3,7 @@ using Selmerel.DataTransfer;
 using Selmerel.Localization;
 using Selmerel.Persistence;
 using Selmerel.Transfer.AiAgent;
+using AiToolFlowDocument = Selmerel.DataTransfer.REST.AiToolFlowDocument;
 
 namespace Selmerel.Transfer.Dataflow;
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Logging;
 using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using BaseField = Selmerel.Transfer.BaseField;

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using SharpCifs.Util.Sharpen;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -146,7 +146,7 @@ namespace Selmerel.Transfer.Dataflow
                 foreach (var tempCategoriesFile in CategoriesFiles)
                 {
                     ((DelimitedWriter)tempCategoriesFile.Value).Close();
-                    Core.FilePath.DeleteFile(((DelimitedWriter)tempCategoriesFile.Value).FilePath);
+                    Selmerel.Core.FilePath.DeleteFile(((DelimitedWriter)tempCategoriesFile.Value).FilePath);
                 }
             }
 

@@ -1,10 +1,8 @@
 using System.Diagnostics;
 using System.Xml;
 using Selmerel.Core;
-using Selmerel.Core.Validation;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
-using Selmerel.Project.Legacy;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -5,7 +5,6 @@ namespace Selmerel.Transfer.Dataflow
 {
     using Selmerel.Core;
     using Selmerel.Localization;
-    using RExecuter;
 
     /// <summary>
     /// Order matters here: the more specific checks, by null treatment or by method, come before

@@ -261,7 +261,7 @@ namespace Selmerel.Transfer.Dataflow
                     // The temporary file is deleted once it has been read. OnTerminate closes and
                     // deletes the files again, so those calls must tolerate files that are already
                     // gone.
-                    Core.FilePath.DeleteFile(reader.FilePath, null);
+                    Selmerel.Core.FilePath.DeleteFile(reader.FilePath, null);
                 }
                 else
                 {
@@ -309,7 +309,7 @@ namespace Selmerel.Transfer.Dataflow
                     foreach (var file in CategoriesFiles)
                     {
                         ((DelimitedWriter)file.Value).Close();
-                        Core.FilePath.DeleteFile(((DelimitedWriter)file.Value).FilePath, null);
+                        Selmerel.Core.FilePath.DeleteFile(((DelimitedWriter)file.Value).FilePath, null);
                     }
                 }
             }

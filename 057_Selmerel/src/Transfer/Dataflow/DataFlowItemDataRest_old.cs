@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Base.Dataflow;
 using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;

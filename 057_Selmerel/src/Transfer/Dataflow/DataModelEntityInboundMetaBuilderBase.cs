@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.Transfer.Exceptions;
-using Selmerel.Edi.Extensions;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Dataflow

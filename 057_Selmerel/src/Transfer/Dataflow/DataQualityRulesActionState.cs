@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
 using Selmerel.Core;
-using Selmerel.Lang;
 using Selmerel.Localization;
 using Newtonsoft.Json.Linq;
 

@@ -312,11 +312,11 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
             var requiredParametersCheck =
                 httpOpenApi.AreValuesMissingForRequiredParameters(item.Dependency.PathsUsedAsDestination);
 
-            if (requiredParametersCheck.HasMissingParameters)
+            if (requiredParametersCheck.anyMissingValues)
             {
                 verifier.AddMessage(item.Name,
                     string.Format(Messages.RequiredFieldsAreNotMapped.Text, item.Name) +
-                    ((requiredParametersCheck.missingValues?.ToDelimitedPath(",") ?? "").Trim()));
+                    ((requiredParametersCheck.missingList?.ToDelimitedPath(",") ?? "").Trim()));
             }
         }
 

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Selmerel.Core;
+using DataType = Selmerel.Core.DataType;
 using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
 
@@ -52,7 +53,7 @@ namespace Selmerel.Transfer.Dataflow
         public string? FindString { get; set; }
         public string? ReplaceString { get; set; }
 
-        public override FieldPropertyTypes[] SupportedFieldProperties => StandardFieldProperties;
+        public override FieldPropertyTypes[] SupportedFieldProperties => DataflowItemDataRecordTransformation.StandardFieldProperties;
 
         public MetaObject CreateMeta()
         {

@@ -1,6 +1,5 @@
 using System.Text.Json.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.Serializers;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow;

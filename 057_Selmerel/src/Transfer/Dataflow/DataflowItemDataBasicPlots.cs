@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.Serializers;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow;

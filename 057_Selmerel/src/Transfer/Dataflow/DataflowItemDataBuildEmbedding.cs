@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NJsonSchema;
 using Selmerel.Core;
-using Selmerel.Transfer.Utilities;
 using Newtonsoft.Json;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using Selmerel.Core;
 using Selmerel.Visualization;
-using Selmerel.Transfer.Serializers;
 using RecordField = Selmerel.Transfer.RecordField;
 using static Selmerel.Localization.Localizable;
 

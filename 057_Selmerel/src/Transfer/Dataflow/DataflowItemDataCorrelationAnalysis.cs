@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Visualization;
-using Selmerel.Transfer.Serializers;
 
 namespace Selmerel.Transfer.Dataflow;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Serializers;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -60,7 +60,7 @@ namespace Selmerel.Transfer.Dataflow
 
 	        // A layout is only inferred from a file that exists; otherwise the current layout is
 	        // kept.
-	        if (FilePath.FileExists(options?.FilePathResolved.UncPath, context?.DocumentContext))
+	        if (Selmerel.Core.FilePath.FileExists(options?.FilePathResolved.UncPath, context?.DocumentContext))
 	        {
 		        var builder = new UiSupport.AvroLayoutBuilder(options?.FilePathResolved.UncPath, options);
 		        // Without a context the builder is created but not run, so the existing layout

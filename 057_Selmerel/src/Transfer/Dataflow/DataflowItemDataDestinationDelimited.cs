@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.Versioning.Evolution;
 using Newtonsoft.Json;
 using NJsonSchema;
 using System;
@@ -137,7 +136,7 @@ namespace Selmerel.Transfer.Dataflow
             var originalLayout = DelimitedLayout;
             var writerOptions = originalLayout.WriterOptions;
 
-            if (!FilePath.FileExists(writerOptions.FilePathResolved.UncPath, context?.DocumentContext ?? null))
+            if (!Selmerel.Core.FilePath.FileExists(writerOptions.FilePathResolved.UncPath, context?.DocumentContext ?? null))
             {
                 return;
             }

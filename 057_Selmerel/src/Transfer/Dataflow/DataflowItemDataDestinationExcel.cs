@@ -153,7 +153,7 @@ namespace Selmerel.Transfer.Dataflow
             var layout = (ExcelLayout) Layout;
             var writerOptions = layout.WriterOptions;
 
-            if (FilePath.FileExists(layout.WriterOptions.FilePathResolved.UncPath, context?.DocumentContext ?? null))
+            if (Selmerel.Core.FilePath.FileExists(layout.WriterOptions.FilePathResolved.UncPath, context?.DocumentContext ?? null))
             {
                 var layoutBuilder = new ExcelSingleSheetLayoutBuilder(layout.WriterOptions.FilePathResolved.UncPath, 
                     writerOptions, context);

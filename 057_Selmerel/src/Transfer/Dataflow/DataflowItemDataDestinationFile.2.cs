@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
-using Selmerel.Transfer.Dataflow.Logging;
 using Selmerel.Visualization;
 using static Selmerel.Core.ArrayExtensionMethods;
 using static Selmerel.Core.NamedObjectList<Selmerel.Core.MetaElement>;
-using static Selmerel.Transfer.FieldPropertyTypes;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using System.Linq;
 using System.Xml.Serialization;
-using Selmerel.DataTransfer.Localization;
 using Selmerel.Localization;
 using Selmerel.Versioning;
 

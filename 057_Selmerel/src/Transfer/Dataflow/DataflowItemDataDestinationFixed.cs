@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            if (!FilePath.FileExists(writerOptions.FilePathResolved.UncPath, null))
+            if (!Selmerel.Core.FilePath.FileExists(writerOptions.FilePathResolved.UncPath, null))
             {
                 return;
             }

@@ -120,7 +120,7 @@ public class DataflowItemDataDestinationParquet :
 		var layout = ParquetLayout;
 		var writerOptions = layout?.WriterOptions;
 
-		if (FilePath.FileExists(writerOptions?.FilePathResolved.UncPath, context?.DocumentContext))
+		if (Selmerel.Core.FilePath.FileExists(writerOptions?.FilePathResolved.UncPath, context?.DocumentContext))
 		{
 			var builder = new ParquetLayoutBuilder(writerOptions?.FilePathResolved.UncPath, writerOptions);
 			layout = (ParquetLayout)builder.Build(context);

@@ -1,6 +1,5 @@
 using System.Net.Security;
 using Selmerel.Core;
-using Selmerel.Transfer.Dataflow.Xml;
 using System.Xml.Serialization;
 
 namespace Selmerel.Transfer.Dataflow

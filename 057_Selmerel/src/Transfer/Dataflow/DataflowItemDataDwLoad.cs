@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.DataProvider.SupportedTransformationItems;
-using Selmerel.Transfer.Serialization.FormerJsonSchemaReferences;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.Transfer.Dataflow

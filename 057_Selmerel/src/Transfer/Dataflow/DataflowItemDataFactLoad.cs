@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.DataTransfer.DataflowValidations;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DataProvider.SupportedTransformationItems;
-using Selmerel.Transfer.ItemDataType;
-using Selmerel.Transfer.Serialization.FormerJsonSchemaReferences;
 
 namespace Selmerel.Transfer.Dataflow
 {

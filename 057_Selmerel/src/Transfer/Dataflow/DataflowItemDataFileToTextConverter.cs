@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.ReportProcessor;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Dataflow
         protected override DataType DataType => DataType.Boolean;
 
         public override FieldPropertyTypes[] SupportedFieldProperties =>
-            StandardFieldProperties;
+            DataflowItemDataRecordTransformation.StandardFieldProperties;
 
         /// <summary>
         /// The filter condition is added to the base expressions, so it takes part in the same

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using Selmerel.Core;
 using Selmerel.Visualization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Serializers;
 
 namespace Selmerel.Transfer.Dataflow;
 

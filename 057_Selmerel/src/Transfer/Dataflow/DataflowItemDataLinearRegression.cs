@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Transfer.Transformation;
 using Selmerel.Visualization;
 using static Selmerel.Core.EnumExtensions;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Grammars;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;

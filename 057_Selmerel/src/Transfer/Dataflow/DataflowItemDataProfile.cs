@@ -2,7 +2,6 @@
 
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.DataContracts.Metadata;
 using Selmerel.Localization;
 
 #endregion

@@ -40,14 +40,14 @@ namespace Selmerel.Transfer.Dataflow
 			Layout = new RecordLayout();
 		}
 
-		public Core.RestFormatType RequestFormat { get; set; }
+		public Selmerel.Core.RestFormatType RequestFormat { get; set; }
 		public string InputText { get; set; }
 		public bool IsRequestBodyRequired { get; set; }
 		/// <summary>
 		/// Only POST, PUT and PATCH carry a body; for other methods the body layout is never added
 		/// to the inbound meta.
 		/// </summary>
-		public bool HasRequestBody => RestMethod is Core.RestMethod.POST or Core.RestMethod.PUT or Core.RestMethod.PATCH;
+		public bool HasRequestBody => RestMethod is Selmerel.Core.RestMethod.POST or Selmerel.Core.RestMethod.PUT or Selmerel.Core.RestMethod.PATCH;
 
 		public bool RequestBodyRequired => IsRequestBodyRequired;
 

@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Dataflow
         public bool CalculateForWeb { get; set; } = false;
 
         /// <inheritdoc/>
-        public override FieldPropertyTypes[] SupportedFieldProperties => StandardFieldProperties;
+        public override FieldPropertyTypes[] SupportedFieldProperties => DataflowItemDataRecordTransformation.StandardFieldProperties;
 
         public override IEnumerable<ExpressionWithSetter> Expressions => base.Expressions
             .Concat(RulesList.Select((rule, _)

@@ -5,11 +5,8 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Text.Json.Serialization;
 using Selmerel.Core;
-using Selmerel.Edi.Extensions;
-using Selmerel.Transfer.Interfaces;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer.Verification;
-using Selmerel.Utilities.Extensions;
 using Newtonsoft.Json;
 using Selmerel.Localization;
 

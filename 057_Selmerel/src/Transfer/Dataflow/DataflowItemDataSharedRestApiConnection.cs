@@ -1,3 +1,6 @@
+using Selmerel.Core;
+using Selmerel.DataContracts;
+
 namespace Selmerel.Transfer.Dataflow
 {
     /// <summary>

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Core.Functions;
-using Selmerel.Core.Functions.Macros;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.UiSupport;
 using CsvHelper;
-using GemBox.Spreadsheet;
 using RestSharp;
 
 namespace Selmerel.Transfer.Dataflow

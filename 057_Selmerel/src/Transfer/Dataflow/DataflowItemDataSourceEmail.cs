@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 
 using Selmerel.Core;
-using Selmerel.Core.Signatures;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Signatures;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 

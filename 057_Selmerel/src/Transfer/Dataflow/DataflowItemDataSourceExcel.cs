@@ -5,11 +5,6 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
-using Selmerel.Core.Logging;
-using Selmerel.Transfer.QueryHelpers;
-using Selmerel.Transfer.Logging;
-using Selmerel.Transfer.Operators;
-using Selmerel.Transfer.SelfServe.Helpers;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using static Selmerel.Localization.Localizable;

@@ -3,7 +3,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Localization;
-using DynamicProxyLibrary;
 using WcfSamples.DynamicProxy;
 
 #endregion

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.UI.Framework.Shared;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.WpfUI.Workspace;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer.Dataflow

@@ -6,8 +6,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.UI.Framework.Shared;
-using Selmerel.Transfer.Utilities;
 
 namespace Selmerel.Transfer.Dataflow
 {

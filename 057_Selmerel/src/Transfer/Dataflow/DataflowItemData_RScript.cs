@@ -181,7 +181,7 @@ dev.off()
 
 
                 DataflowItemDataR.Layout.AddField(colName,
-                    Core.DataType.String);
+                    Selmerel.Core.DataType.String);
             }
         }
 

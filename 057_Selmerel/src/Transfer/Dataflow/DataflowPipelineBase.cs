@@ -6,10 +6,10 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
-using Selmerel.Logging;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Extensions;
 using Selmerel.Transfer.Server;
+using AiToolFlowDocument = Selmerel.DataTransfer.REST.AiToolFlowDocument;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -130,6 +130,7 @@ internal abstract class DataflowPipelineBase : ProcessorBase, IDataflowPipeline
 
     ErrorInfo IDataflowPipeline.ErrorInfo
     {
+        get => ErrorInfo;
         set => ErrorInfo = value;
     }
 

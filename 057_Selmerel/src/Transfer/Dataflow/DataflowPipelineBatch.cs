@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private void RaiseReturnRecord(IFlowPipelineTask task)
         {
-            ReturnRecord?.Invoke(this, new ReturnRecordEventArgs { Task = task, });
+            ReturnRecord?.Invoke(this, new ReturnRecordEventArgs { Processed = task.Processed });
         }
 
         protected override void OnClose()

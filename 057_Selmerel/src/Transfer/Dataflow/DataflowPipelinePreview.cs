@@ -62,6 +62,7 @@ internal class DataflowPipelinePreview : DataflowPipelineWithFeeders, IPreviewPi
 
     ErrorInfo IDataflowPipeline.ErrorInfo
     {
+        get => ErrorInfo;
         set
         {
             ErrorInfo = value;

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.Oql;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
+using ProgressEventArgs = Selmerel.Core.ProgressEventArgs;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -162,7 +163,7 @@ namespace Selmerel.Transfer.Dataflow
                     ? followingStep.SharedResources.TaskPool.Take()
                     : SharedResources.TaskPool.Take();
                 task.Processed = obj;
-                ReturnRecord(this, new ReturnRecordEventArgs { Task = task });
+                ReturnRecord(this, new ReturnRecordEventArgs { Processed = task.Processed });
             }
         }
     }

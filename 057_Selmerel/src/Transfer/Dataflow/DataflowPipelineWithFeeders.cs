@@ -151,7 +151,7 @@ namespace Selmerel.Transfer.Dataflow
                         chainItem.Name);
                     chainItem.ErrorInfo = new ErrorInfo(initializationFailedErrorMessage);
                     chainItem.Status = ChainItemStatus.InitializationFailed;
-                    chainItem.TraceWriter.WriteActionTrace(TraceEvent.InitCompleteWithErrors, chainItem.Name, new InvalidOperationException(initializationFailedErrorMessage));
+                    chainItem.TraceWriter.WriteActionTrace(TraceEvent.ActionInitializationFailed, chainItem.Name, new InvalidOperationException(initializationFailedErrorMessage));
                 }
 
                 // An initialization failure stops the scan and is reported; returning true makes
@@ -384,8 +384,8 @@ namespace Selmerel.Transfer.Dataflow
                 // Started before items and feeders so state is polled even if start-up throws or
                 // never returns.
                 Timer = new BackOffTimer(
-                    intialDelay: 5,
-                    delayResolution: 200);
+                    minIntervalMiliseconds: 5,
+                    maxIntervalMiliseconds: 200);
 
                 Timer.Elapsed += TimerElapsed;
                 Timer.Start();

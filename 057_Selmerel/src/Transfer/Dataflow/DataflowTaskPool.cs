@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

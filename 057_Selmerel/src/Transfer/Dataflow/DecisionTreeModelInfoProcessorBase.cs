@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer.Dataflow
         /// <summary>
         /// DbInfo is not read; the list depends only on the SCD3/SCD6 flag.
         /// </summary>
-        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditor(Core.DatabaseInfo DbInfo, bool includeSCD3_6Columns = false)
+        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditor(Selmerel.Core.DatabaseInfo DbInfo, bool includeSCD3_6Columns = false)
         {
             // The two lists differ only in RelatedScdFieldName, placed right after ScdFieldType,
             // which only SCD3/SCD6 roles need.
@@ -61,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Same as the editor list above with ForeignKey added after PrimaryKey; with the flag set
         /// the result has 16 entries, without it 15.
         /// </summary>
-        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditorWithForeignKey(Core.DatabaseInfo DbInfo, bool includeSCD3_6Columns = false)
+        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditorWithForeignKey(Selmerel.Core.DatabaseInfo DbInfo, bool includeSCD3_6Columns = false)
         {
 
             var fieldsToBeEvaluated = includeSCD3_6Columns ? new List<FieldPropertyTypes>(new[]{
@@ -106,14 +106,14 @@ namespace Selmerel.Transfer.Dataflow
         /// <summary>
         /// Property list for data-model entity tables; the role column depends on the entity type.
         /// </summary>
-        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditor(Core.DataModelEntityType entityType)
+        public static FieldPropertyTypes[] GetDimensionFieldPropertyTypesForEditor(Selmerel.Core.DataModelEntityType entityType)
         {
             var lastProperty = entityType switch
             {
-                Core.DataModelEntityType.HubTable => FieldPropertyTypes.HubFieldType,
-                Core.DataModelEntityType.LinkTable => FieldPropertyTypes.LinkFieldType,
-                Core.DataModelEntityType.SatelliteTable => FieldPropertyTypes.SatelliteFieldType,
-                Core.DataModelEntityType.EffectivitySatelliteTable => FieldPropertyTypes.EffectivitySatelliteFieldType,
+                Selmerel.Core.DataModelEntityType.HubTable => FieldPropertyTypes.HubFieldType,
+                Selmerel.Core.DataModelEntityType.LinkTable => FieldPropertyTypes.LinkFieldType,
+                Selmerel.Core.DataModelEntityType.SatelliteTable => FieldPropertyTypes.SatelliteFieldType,
+                Selmerel.Core.DataModelEntityType.EffectivitySatelliteTable => FieldPropertyTypes.EffectivitySatelliteFieldType,
                 _ => FieldPropertyTypes.None,
             };
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.Renderers.Graphs;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,10 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks.Dataflow;
 using Selmerel.Core;
-using Selmerel.RulesEngine.Functions.ContextBuilder;
-using Selmerel.RulesEngine.Functions.Embedding;
-using Selmerel.RulesEngine.Functions.Embedding.Models;
-using Selmerel.Transfer.Functions;
 using System;
 using System.Linq;
 using Selmerel.Localization;

@@ -547,7 +547,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // Only the first transaction-date field is used; FactVerifier warns when there is more
             // than one.
-            var txnField = FactItemData.DbFields.FirstOrDefault(item => item.FactFieldType == Core.FactFieldType.TransactionDate);
+            var txnField = FactItemData.DbFields.FirstOrDefault(item => item.FactFieldType == Selmerel.Core.FactFieldType.TransactionDate);
 
             if (txnField != null)
             {

@@ -1,5 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,4 +1,3 @@
-using System.Windows;
 using Selmerel.Core;
 using Selmerel.Transfer;
 

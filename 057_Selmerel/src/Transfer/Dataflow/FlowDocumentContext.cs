@@ -35,6 +35,39 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     private IDataObject _variables;
     private SynonymDictionary _synonymDictionary;
 
+    /// <summary>
+    /// The location names the caller and goes into the metas built for the document. Archive and
+    /// user come from the job when one is given; the interpreters combine the document's own with
+    /// the flow variables and functions.
+    /// </summary>
+    public FlowDocumentContext(FlowDocument document, string location = null, Job Job = null, ITransferServerProxy proxy = null)
+        : base(proxy, document)
+    {
+        _atlDbConnectionLock = new object();
+        this.Job = Job;
+
+        // A context without a document carries only the job.
+        if (document == null)
+            return;
+
+        LoadArchive();
+        LoadUsername();
+
+        IsWorkflow = document is Workflow.WorkflowDocumentBase;
+        IsRealTime = document.IsRealTime;
+        IsPreviewDocument = document.IsPreviewDocument;
+        PreviewType = document.PreviewType;
+        PreviewActionName = document.PreviewAction?.Name;
+        DataPreviewSettings = document.DataPreviewSettings;
+
+        document.BuildMetas(location, UserInfo);
+        SourceMeta = document.MapStartMeta;
+        DestinationMeta = document.MapEndMeta;
+
+        Interpreter = GetCombinedInterpreter(document.Interpreter);
+        InboundInterpreter = GetCombinedInterpreter(document.InboundInterpreter);
+    }
+
     public NetInterpreter WorkflowDecisionInterpreter => GetCombinedInterpreter(Document.WorkflowDecisionInterpreter);
 
     public NetInterpreter WorkflowDecisionRunTimeInterpreter => GetCombinedInterpreter(Document.Interpreter);

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System.Collections.Generic;
 using Selmerel.Transfer.ModelInfoProcessing;
 

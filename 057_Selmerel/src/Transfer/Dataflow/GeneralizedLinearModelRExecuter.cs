@@ -4,7 +4,6 @@ namespace Selmerel.Transfer.Dataflow
 {
     using Selmerel.Core;
     using Selmerel.Localization;
-    using RExecuter;
 
     /// <summary>
     /// Maps GLM R script errors to localized messages; the first match throws, and args must be

@@ -4,9 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
-using Selmerel.VisualizationHandlers;
-using Selmerel.VisualizationHandlers.Cost;
-using Selmerel.VisualizationHandlers.ScatterPlot;
 
 namespace Selmerel.Transfer.Dataflow
 {

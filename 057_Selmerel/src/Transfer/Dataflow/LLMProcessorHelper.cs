@@ -10,6 +10,7 @@ using Selmerel.DataContracts.Python.Serialization;
 using Selmerel.DataTransfer.Server.Components.Docker;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Helpers;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow
 {

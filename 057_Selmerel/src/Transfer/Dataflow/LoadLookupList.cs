@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Tools.MergeScripter;
 namespace Selmerel.Transfer.Dataflow;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Threading;
-using Selmerel.Transfer.SerializationConverters;
 
 namespace Selmerel.Transfer.Dataflow
 {

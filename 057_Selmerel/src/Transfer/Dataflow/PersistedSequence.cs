@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.Transfer.SerializationConverters;
 
 namespace Selmerel.Transfer.Dataflow
 {

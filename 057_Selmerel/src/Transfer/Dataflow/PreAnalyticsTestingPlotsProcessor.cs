@@ -3,7 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
-using Selmerel.VisualizationHandlers;
 
 namespace Selmerel.Transfer.Dataflow
 {

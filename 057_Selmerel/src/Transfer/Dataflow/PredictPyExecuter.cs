@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System;
 
 namespace Selmerel.Transfer.Dataflow

@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 using System.Text.Json;
-using Selmerel.Core.Extensions;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer.Dataflow

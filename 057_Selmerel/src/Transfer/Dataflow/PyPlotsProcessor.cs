@@ -1,8 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
-using Selmerel.VisualizationHandlers;
-using Selmerel.VisualizationHandlers.PyScatter;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -3,7 +3,6 @@ using System;
 namespace Selmerel.Transfer.Dataflow
 {
 	using Core;
-	using PythonScriptModels;
 	using RulesEngine;
 
 	public class PyScriptPyExecuter : PyExecuterBase

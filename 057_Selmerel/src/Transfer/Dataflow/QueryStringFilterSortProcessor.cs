@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Both inner processors must get the start notification, because each builds its
         /// expression only there.
         /// </summary>
-        public void OnStarting(Server.ApiRuntimeContext runtimeContext)
+        public void OnStarting(ApiRuntimeContext runtimeContext)
         {
             FilterProcessor?.OnStarting(runtimeContext);
             Sorter?.OnStarting(runtimeContext);

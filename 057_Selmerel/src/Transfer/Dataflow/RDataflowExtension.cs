@@ -4,7 +4,6 @@ using System.Text;
 using System.Text.Json;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Templates;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataContracts;
 using System.Linq;

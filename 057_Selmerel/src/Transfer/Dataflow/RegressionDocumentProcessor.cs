@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using MexTransferDocumentProcessor.Common;
 using Selmerel.Transfer.Dataflow.Regression;
 using Selmerel.Transfer.Server;

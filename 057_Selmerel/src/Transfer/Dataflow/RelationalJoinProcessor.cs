@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Language;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Dataflow

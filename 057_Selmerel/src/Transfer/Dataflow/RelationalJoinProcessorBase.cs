@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Language;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Dataflow

@@ -27,7 +27,7 @@ namespace  Selmerel.Transfer.Dataflow
         /// Casts without checking, so this processor assumes the application host is a
         /// TransferServer; the ETag cache is read and written through it.
         /// </summary>
-        private static Server.TransferServer Host => (Server.TransferServer)Core.JaldaLinContext.Host;
+        private static Server.TransferServer Host => (Server.TransferServer)Selmerel.Core.JaldaLinContext.Host;
 
         private string PreviousUrl { get; set; }
         /// <summary>
@@ -175,7 +175,7 @@ namespace  Selmerel.Transfer.Dataflow
         {
             // If required parameters lack values and the inbound maps aren't bound to defaults,
             // both refs stay null and the request goes out without input.
-            if (Rest == null || Rest.AreValuesMissingForRequiredParameters().missingOrNoDefault)
+            if (Rest == null || Rest.AreValuesMissingForRequiredParameters().anyMissingValues)
             {
                 if (!Rest.AreInboundMapsBoundToDefaultValues())
                 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Selmerel.Core;
-using Selmerel.Transform;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Net.Http;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Models;
-using Selmerel.Transform;
 using Newtonsoft.Json.Linq;
 
 namespace Selmerel.Transfer.Dataflow

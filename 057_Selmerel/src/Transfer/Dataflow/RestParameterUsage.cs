@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Net;
 using Selmerel.Core;
-using Selmerel.Transform;
 
 namespace Selmerel.Transfer.Dataflow
 {

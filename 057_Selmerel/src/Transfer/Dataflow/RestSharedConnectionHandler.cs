@@ -17,7 +17,7 @@ namespace Selmerel.Transfer.Dataflow
     /// </summary>
     public class RestSharedConnectionHandler
     {
-        public Core.RestApi.OAuthTokenParam AuthInfo { get; private set; }
+        public Selmerel.Core.RestApi.OAuthTokenParam AuthInfo { get; private set; }
         public int TimeoutMilliseconds { get; private set; }
         public string BaseUrl { get; private set; }
         public bool AddClientCertificates { get; private set; }

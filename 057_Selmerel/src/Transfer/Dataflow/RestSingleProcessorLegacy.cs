@@ -19,10 +19,10 @@ namespace Selmerel.Transfer.Dataflow
 
             Processor = new RestRequestProcessorLegacy(rest, context);
             // Forwards the inner processor's errors so they surface from this step.
-            Processor.UnhandledException += new EventHandler<Core.UnhandledErrorEventArgs>(Processor_UnhandledException);
+            Processor.UnhandledException += new EventHandler<Selmerel.Core.UnhandledErrorEventArgs>(Processor_UnhandledException);
         }
 
-        private void Processor_UnhandledException(object sender, Core.UnhandledErrorEventArgs e)
+        private void Processor_UnhandledException(object sender, Selmerel.Core.UnhandledErrorEventArgs e)
         {
             RaiseUnhandledException(e.ErrorInfo);
         }

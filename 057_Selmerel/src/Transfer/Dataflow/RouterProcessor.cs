@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Internal;
 
 namespace Selmerel.Transfer.Dataflow
 {

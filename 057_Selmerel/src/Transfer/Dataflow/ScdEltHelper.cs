@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Selmerel.Core;
-using Selmerel.EltHelper;
 using static Selmerel.Localization.Localizable;
 
 using SqlQuery = Selmerel.Core.SqlQuery;

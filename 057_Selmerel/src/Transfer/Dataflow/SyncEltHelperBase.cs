@@ -12,7 +12,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// </summary>
 internal abstract class SyncEltHelperBase
 {
-    protected Core.DatabaseInfo DbInfo;
+    protected Selmerel.Core.DatabaseInfo DbInfo;
     protected DbLayout DbLayout;
     protected IDbProvider Provider;
 

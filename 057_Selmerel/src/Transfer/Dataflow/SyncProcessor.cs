@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.Transfer.UI.Framework.Shared;
-using Selmerel.Transfer.Utilities;
 using Selmerel.Transfer.Server;
 using Selmerel.Core;
 

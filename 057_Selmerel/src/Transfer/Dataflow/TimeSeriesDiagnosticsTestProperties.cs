@@ -1,8 +1,6 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Localization.Localizable.LocalizedStrings;
-using Selmerel.Script;
-using Selmerel.Script.DiagnosticsStatistics;
 using System;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.RScriptManager;
 using Selmerel.Visualization;
 using System;
 using System.Data.SqlTypes;

@@ -1,6 +1,5 @@
 using System.Collections;
 using Selmerel.Core;
-using Selmerel.Transfer.XmlSerilization.Sections.LayoutSections;
 
 namespace Selmerel.Transfer.Dataflow;
 

@@ -232,9 +232,9 @@ namespace Selmerel.Transfer.Dataflow
             return mapProcessor;
         }
 
-        internal Core.KeyComparer BuildRightComparer()
+        internal Selmerel.Core.KeyComparer BuildRightComparer()
         {
-            return Core.KeyComparer.Create(JoinMerge.RightKeyPaths, JoinMerge.IsCaseSensitive);
+            return Selmerel.Core.KeyComparer.Create(JoinMerge.RightKeyPaths, JoinMerge.IsCaseSensitive);
         }
     }
 }

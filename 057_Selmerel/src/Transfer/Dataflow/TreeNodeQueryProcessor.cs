@@ -5,10 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Selmerel.Oql.Expression;
-using Selmerel.Oql.Operator;
-using Selmerel.Transfer.Parser;
-using Selmerel.Transfer.Parser.OQL;
 
 namespace Selmerel.Transfer.Dataflow
 {

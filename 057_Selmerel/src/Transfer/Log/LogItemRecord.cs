@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Edi.Logic;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Log;

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System.Diagnostics;
 
 namespace Selmerel.Transfer.Match;

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using System.Net.Http.Headers;
 using System.Text.Json;
 

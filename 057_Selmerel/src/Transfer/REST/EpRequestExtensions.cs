@@ -1,4 +1,3 @@
-using Selmerel.Scheduler.Tracing;
 using System;
 using Selmerel.Core;
 

@@ -5,7 +5,6 @@ using Selmerel.Transfer.Dataflow;
 using System.IO;
 using System.Net;
 using System.Threading;
-using Selmerel.Utils;
 using Microsoft.AspNetCore.Http;
 using System.Xml.Serialization;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Utils;
 using Newtonsoft.Json;
 
 namespace Selmerel.Transfer.Rest

@@ -3,7 +3,6 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer.REST
 {
-    using Selmerel.Transfer.Producers;
 
     public class ManageResponseHeaders
     {

@@ -13,6 +13,7 @@ using Selmerel.Core.RestApi;
 using Selmerel.DataTransfer.REST.Authenticators;
 using static Selmerel.Localization.Localizable.Messages;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 using static Selmerel.Core.ExceptionMessageExtractor;
 using static Selmerel.Localization.Localizable.Strings;
 using RestResponse = Selmerel.DataTransfer.REST.RestResponse;

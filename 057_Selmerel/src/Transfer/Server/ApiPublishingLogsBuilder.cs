@@ -4,6 +4,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 
 namespace Selmerel.Transfer.Server
 {

@@ -2,6 +2,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Server
 {

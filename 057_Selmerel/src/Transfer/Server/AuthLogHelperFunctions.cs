@@ -10,6 +10,7 @@ using Selmerel.Core;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 
 namespace Selmerel.Transfer.Server;
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 using Selmerel.Sdk.Api;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Log;

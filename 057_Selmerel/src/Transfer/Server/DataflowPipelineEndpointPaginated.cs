@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Server;

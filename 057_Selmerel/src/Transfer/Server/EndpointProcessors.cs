@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataContracts.Server.RestApiModels.Api;
 using Selmerel.DataTransfer.REST;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System.Collections.Concurrent;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.Transfer.DataExtensions;
-using Selmerel.Transfer.Logging;
 using Microsoft.Extensions.Logging;
 
 namespace Selmerel.Transfer.Server;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Scheduler;
-using Selmerel.Transfer.Jobs;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Server;

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.OpenAi;
 using Selmerel.DataContracts.Python.LLM;
 using Response = Selmerel.Core.Response;
 

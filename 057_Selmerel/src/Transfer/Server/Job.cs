@@ -11,13 +11,13 @@ namespace Selmerel.Transfer.Server
     using Selmerel.Core;
     using Selmerel.DataTransfer;
     using Selmerel.Localization;
+    using Selmerel.Persistence;
     using Selmerel.Scheduler;
     using Selmerel.Sdk;
     using Selmerel.Transfer.Dataflow;
     using Selmerel.Transfer.Workflow;
-    using Selmerel.Transfer.Workflow.Actions;
     using Selmerel.Versioning;
-    using global::DataTransfer.Server;
+    using AiToolFlowDocument = Selmerel.DataTransfer.REST.AiToolFlowDocument;
     using Newtonsoft.Json;
     [Serializable]
     public class Job : IJob, IHasFileContextInfo
@@ -782,11 +782,11 @@ namespace Selmerel.Transfer.Server
             {
                 switch (param.Name)
                 {
-                    case ActionParameterConstants.ActionProperties.RunPushdown:
+                    case ParameterConstants.RunPushdown:
                         JobOptions.PushdownOption = PushdownOption.Source;
                         continue;
 
-                    case ActionParameterConstants.ActionProperties.PushdownType:
+                    case ParameterConstants.PushdownType:
                     {
                         var pushdown = PushdownOption.Source;
                         if (string.IsNullOrWhiteSpace(param.NewValueStr)
@@ -799,7 +799,7 @@ namespace Selmerel.Transfer.Server
                         continue;
                     }
 
-                    case ActionParameterConstants.ActionProperties.TraceLevel:
+                    case ParameterConstants.TraceLevel:
                         var traceLevel = FileTraceLevel.Job;
                         if (string.IsNullOrWhiteSpace(param.NewValueStr)
                             || !Enum.TryParse(param.NewValueStr, out traceLevel))

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text.Json;
 using Selmerel.Core;
-using Selmerel.Core.Json;
 using Selmerel.Localization;
 using Selmerel.Oql;
 

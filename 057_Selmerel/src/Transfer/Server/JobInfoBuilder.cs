@@ -1,12 +1,8 @@
 using System;
 
-using Selmerel.Legacy;
-using Selmerel.Legacy.API;
 using Selmerel.Core;
-using Selmerel.Core.Log;
 using Selmerel.DataContracts;
 using Selmerel.DataModel;
-using Selmerel.Span.Services.VersionHistory;
 using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Transfer.Server

@@ -3,6 +3,7 @@ using Selmerel.Legacy;
 using Selmerel.Legacy.API;
 using Selmerel.DataContracts;
 using Selmerel.DataModel;
+using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Transfer.Server
 {

@@ -2,9 +2,7 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.Transfer.Server.Models;
 using Selmerel.Transfer.Server.Models.Jobs;
-using Selmerel.Transfer.Server.Models.Jobs.Async;
 using Selmerel.DataContracts.Rest_Api;
 using XmlConverter = Selmerel.Core.XmlConverter;
 
@@ -804,7 +802,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	private string BuildJobProcessingResponse(long id, string data)
 	{
 		var sql = new SqlUpdate("JobData");
-		sql.AddSet(JobDataModel.AsyncJobResponseProperty, data);
+		sql.AddSet(nameof(JobData.AsyncJobResponse), data);
 
 		var query = GenerateSql(sql);
 		return query;
@@ -1163,7 +1161,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 			return;
 		}
 
-		var jobData = new Models.Jobs.JobData
+		var jobData = new JobData
 		{
 			JobSubmissionId = obj.JobSubmissionId,
 			XmlData = ConvertClassObjectToXml(obj),

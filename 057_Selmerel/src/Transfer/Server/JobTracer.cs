@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Events;
-using Selmerel.Internal;
 using Selmerel.Localization;
 using System;
 using System.Collections.Generic;

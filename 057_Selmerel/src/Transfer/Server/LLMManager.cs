@@ -11,7 +11,6 @@ using System.Timers;
 using Selmerel.DataContracts.Python.LLM;
 using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 using Selmerel.DataTransfer.Server.Components.Python;
-using Selmerel.Transfer.Components;
 using JsonException = Newtonsoft.Json.JsonException;
 using Timer = System.Timers.Timer;
 

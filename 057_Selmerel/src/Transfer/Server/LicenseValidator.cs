@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer.REST;
+using EndpointRequest = Selmerel.DataTransfer.REST.EndpointRequest;
 
 namespace Selmerel.Transfer.Server
 {

@@ -3,7 +3,7 @@ using System.Net;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using RestSharp;
-using RestSharp.Serialization.Json;
+using Parameter = RestSharp.Parameter;
 using HttpMethod = RestSharp.Method;
 
 namespace Selmerel.Transfer.Server

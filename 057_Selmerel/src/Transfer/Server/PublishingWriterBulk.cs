@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Selmerel.Core;
-using Selmerel.Logging;
 
 namespace Selmerel.Transfer.Server
 {

@@ -21,7 +21,7 @@ internal class PythonManager : PythonManagerBase, IPythonComponent
     }
     protected ConcurrentDictionary<long, IPyProcess> CompletedProcesses { get; }
     protected ConcurrentDictionary<long, IPyProcess> RunningProcesses { get; }
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.Python;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.PythonManager;
     public int RunningCount => RunningProcesses.Count;
     
     public Response<long> StartProcess(IMLProcessInfo processInfo)

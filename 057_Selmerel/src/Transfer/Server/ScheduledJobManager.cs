@@ -20,7 +20,7 @@ namespace Selmerel.Transfer.Server
             _scheduledJobPersisterWithPrams = new ScheduledJobTransferPersisterWithParams(host.DbInfo);
         }
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ScheduleManager;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ScheduledJobManager;
 
         public Response<ScheduledJobTransfer> GetScheduledJob(long jobId, UserInfo userInfo)
         {

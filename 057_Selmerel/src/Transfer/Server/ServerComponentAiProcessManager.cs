@@ -5,7 +5,6 @@ using Selmerel.Events.ErrorEvents;
 using Selmerel.Oql;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Server.Contracts;
 using Selmerel.Transfer.Workflow;
 using System;
 using System.Collections.Concurrent;

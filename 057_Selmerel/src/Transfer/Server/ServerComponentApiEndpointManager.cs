@@ -144,7 +144,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
         Interlocked.Exchange(ref ActiveEndpoints, newTree);
     }
 
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ApiEndpointManager;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.EndpointManager;
 
     /// <summary>
     /// Errors during polling are reported and do not stop later pulses.

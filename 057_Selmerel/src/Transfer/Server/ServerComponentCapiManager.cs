@@ -9,6 +9,7 @@ using System.Net;
 using Endpoint = Selmerel.DataContracts.Endpoint;
 using IResponse = RestSharp.IRestResponse;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 using Method = RestSharp.Method;
 using Selmerel.Transfer.Dataflow;
 

@@ -8,7 +8,6 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server;
 using Selmerel.Events;
 using Selmerel.Oql;
-using MassTransit;
 
 using System;
 using System.IO;

@@ -1,7 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.RulesEngine.Attributes;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.RulesEngine.Attributes;
 
 namespace Selmerel.Transfer.Server
 {

@@ -8,9 +8,7 @@ using Selmerel.Core;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Server.Extensions;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Transfer.Workflow.Xerces;
 
 namespace Selmerel.Transfer.Server;
 
@@ -19,7 +17,7 @@ namespace Selmerel.Transfer.Server;
 /// runningProcesses to completedProcesses when it ends or is terminated, and is disposed only once
 /// it has stayed in the completed set for more than five minutes.
 /// </summary>
-internal abstract class ServerComponentInprocJobManager : ServerComponentJobManagerBase, IAiJobManager
+internal abstract class ServerComponentInprocJobManager : ServerComponentJobManagerBase, IAiJobManager, IAiProcessManager
 {
     public AiServerContext ServerContext { get; init; }
     protected readonly ConcurrentDictionary<long, IProcess> completedProcesses = new();

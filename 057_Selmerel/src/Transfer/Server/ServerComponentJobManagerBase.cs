@@ -9,6 +9,7 @@ using Selmerel.Events.ServerEvents;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Workflow;
+using Selmerel.Events;
 
 namespace Selmerel.Transfer.Server;
 

@@ -12,7 +12,6 @@ using Selmerel.Events.ErrorEvents;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
 using Selmerel.Persistence;
-using MassTransit;
 using static Selmerel.Core.JaldaLinContext;
 using HostExtensions = Selmerel.DataContracts.HostExtensions;
 
@@ -82,7 +81,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                var sendContext = Pipe.Execute<PublishContext<StartJobQueueMessage>>(ctx =>
+                var sendContext = MassTransit.Pipe.Execute<MassTransit.PublishContext<StartJobQueueMessage>>(ctx =>
                 {
                     ctx.Headers.Set<string>("TenantName", Host.Name);
                     ctx.Headers.Set("JobId", jobId);
@@ -118,7 +117,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                var sendContext = Pipe.Execute<PublishContext<StartNonJobQueueMessage>>(ctx =>
+                var sendContext = MassTransit.Pipe.Execute<MassTransit.PublishContext<StartNonJobQueueMessage>>(ctx =>
                 {
                     ctx.Headers.Set<string>("TenantName", Host.Name);
                     ctx.Headers.Set("JobId", jobId);

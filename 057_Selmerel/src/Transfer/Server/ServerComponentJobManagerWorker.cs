@@ -8,7 +8,6 @@ using Selmerel.Events;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
 using Selmerel.Persistence;
-using MassTransit;
 using static Selmerel.Core.JaldaLinContext;
 using HostExtensions = Selmerel.DataContracts.HostExtensions;
 

@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Server
 		{
 		}
 
-		protected override ServerComponentTypes ComponentType => ServerComponentTypes.JobPreviewManager;
+		protected override ServerComponentTypes ComponentType => ServerComponentTypes.PreviewJobManager;
 
 		public override Response<long> StartJob(Job job, UserInfo userInfo)
 		{

@@ -11,6 +11,7 @@ using Selmerel.Localization;
 using Selmerel.Persistence;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Workflow;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Server
 
         protected override DateTime TableLastModified => Host.LastUpdateDates.ServerRequestQueue;
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ServerRequestCommunicationManager;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.RequestProcessor;
 
         protected override bool IsDisabledForCloud => true;
 

@@ -1,7 +1,6 @@
 using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Database.Ext;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server;

@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Language;
 using Selmerel.Localization;
 using System.Collections.Generic;
 

@@ -75,7 +75,6 @@ using Selmerel.VectorDb.Embedding;
 using Selmerel.VisualizationDashboard.Objects;
 using Selmerel.Visualization;
 using GemBox.Spreadsheet;
-using MassTransit;
 using Newtonsoft.Json;
 using OpenAI.GPT3.Extensions;
 using Rebex.Security.Cryptography;
@@ -86,6 +85,7 @@ using Microsoft.AspNetCore.Mvc;
 using Python.Runtime;
 using RestSharp;
 using Selmerel.Python.Environment;
+using Selmerel.Scheduler;
 
 namespace Selmerel.Transfer.Server
 {
@@ -176,7 +176,7 @@ namespace Selmerel.Transfer.Server
         private void StartConfigUiSupport(IEnumerable<ServerComponentTypes> componentTypes)
         {
             Admin?.Dispose();
-            if (componentTypes.HasFlag(ServerComponentTypes.ConfigurationUiSupport))
+            if (componentTypes.HasFlag(ServerComponentTypes.ConfigUiSupport))
             {
                 Admin = new ServerComponentConfigUiSupport(this);
                 Admin.UnhandledException += ConfigUiSupport_UnhandledException;
@@ -923,7 +923,7 @@ namespace Selmerel.Transfer.Server
         private void StartHealthMonitor()
         {
             HealthMonitor?.Dispose();
-            if (ComponentTypes.HasFlag(ServerComponentTypes.HealthMonitor))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.ServerHealthMonitor))
             {
                 HealthMonitor = new ServerComponentServerHealthMonitor(this);
                 HealthMonitor.UnhandledException += HealthMonitor_UnhandledException;
@@ -1025,7 +1025,7 @@ namespace Selmerel.Transfer.Server
 
         private void CreateJobManager(ServerComponentTypes[] componentTypes)
         {
-            if (componentTypes.HasFlag(ServerComponentTypes.SingleJobProcessor))
+            if (componentTypes.HasFlag(ServerComponentTypes.SingleJobManager))
                 JobManager = new ServerComponentSingleJobManager(this, SingleJobInfo);
             else if (componentTypes.HasFlag(ServerComponentTypes.JobManager))
             {
@@ -1529,15 +1529,15 @@ namespace Selmerel.Transfer.Server
 
         private void CreateRealtimeComponents(IServerComponentResourceCatalog serverComponentResourceCatalogFirewall)
         {
-            if (ComponentTypes.HasFlag(ServerComponentTypes.ApiEndpointManager))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.EndpointManager))
                 EndpointManager = new ServerComponentApiEndpointManager(this, serverComponentResourceCatalogFirewall);
-            else if (ComponentTypes.HasFlag(ServerComponentTypes.ApiEndpointManagerMultitenant))
+            else if (ComponentTypes.HasFlag(ServerComponentTypes.EndpointManagerMultitenant))
                 EndpointManager = new ServerComponentApiEndpointManagerMultitenant(this, serverComponentResourceCatalogFirewall);
 
             if (EndpointManager != null)
                 EndpointManager.UnhandledException += Component_UnhandledException;
 
-            if (ComponentTypes.HasFlag(ServerComponentTypes.AS2Manager))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.As2Manager))
                 AS2Manager = new ServerComponentAS2Manager();
 
             if (ComponentTypes.HasFlag(ServerComponentTypes.CapiManager))
@@ -1632,7 +1632,7 @@ namespace Selmerel.Transfer.Server
                 var serverEvent = new ServerEvent
                 {
                     TenantName = TenantContext.TenantName,
-                    Component = ServerComponentTypes.HealthMonitor.ToString()
+                    Component = ServerComponentTypes.ServerHealthMonitor.ToString()
                 };
                 if (errorInfo == null && previousError != null)
                 {
@@ -1742,12 +1742,12 @@ namespace Selmerel.Transfer.Server
             get
             {
                 return ComponentTypes.HasFlag(ServerComponentTypes.JobManager) ||
-                       ComponentTypes.HasFlag(ServerComponentTypes.SingleJobProcessor) ||
-                       ComponentTypes.HasFlag(ServerComponentTypes.ApiEndpointManager) ||
+                       ComponentTypes.HasFlag(ServerComponentTypes.SingleJobManager) ||
+                       ComponentTypes.HasFlag(ServerComponentTypes.EndpointManager) ||
                        ComponentTypes.HasFlag(ServerComponentTypes.RequestProcessor) ||
                        ComponentTypes.HasFlag(ServerComponentTypes.ScheduledJobManager) ||
-                       ComponentTypes.HasFlag(ServerComponentTypes.FileDropProcessor) ||
-                       ComponentTypes.HasFlag(ServerComponentTypes.HealthMonitor) ||
+                       ComponentTypes.HasFlag(ServerComponentTypes.DroppedFileProcessor) ||
+                       ComponentTypes.HasFlag(ServerComponentTypes.ServerHealthMonitor) ||
                        ComponentTypes.HasFlag(ServerComponentTypes.VirtualDataModel);
             }
         }
@@ -2983,7 +2983,7 @@ namespace Selmerel.Transfer.Server
 
         private void CreateDbItemCache()
         {
-            ServerComponentDbItemCache = ComponentTypes.HasFlag(ServerComponentTypes.DbItemServerComponentCache)
+            ServerComponentDbItemCache = ComponentTypes.HasFlag(ServerComponentTypes.DbItemCache)
                 ? new ServerComponentDbItemCache(this)
                 : new NullServerComponentDbItemCache();
         }

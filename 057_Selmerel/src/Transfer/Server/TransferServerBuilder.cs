@@ -76,7 +76,7 @@ namespace Selmerel.Transfer.Server
 
         private static IEnumerable<ServerComponentTypes> GetInProcComponentTypes(LicenseManagerNetCore licenseManager)
         {
-            var inproc = ServerComponentGroups.GetServerComponentTypeList(ServerComponentGroupType.GeneralRead);
+            var inproc = ServerComponentGroups.GetServerComponentTypeList(ServerComponentGroupType.Inproc);
             return inproc;
         }
 

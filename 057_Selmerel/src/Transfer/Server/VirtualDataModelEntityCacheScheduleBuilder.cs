@@ -7,17 +7,7 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Extensions;
-using Selmerel.Transfer.Server.GlobalItemDSL;
 using System.Data;
-using Selmerel.Common.Interfaces;
-using Selmerel.Extensions;
-using Selmerel.Transfer.Persistence;
-using Selmerel.Transfer.SourceItems;
-using Selmerel.Transfer.Utility;
-using Selmerel.Transfer.Utility.Persistence;
-using Selmerel.Transfer.Workspace.LorlaviaMode.Persistence;
-using Selmerel.Transfer.Workspace.LorlaviaMode.Utility;
 
 namespace Selmerel.Transfer.Server;
 

@@ -1,25 +1,8 @@
 using System;
-using Selmerel.Bootstrap;
 using Selmerel.Core;
-using Selmerel.Core.Log;
 using Selmerel.DataContracts;
 using Selmerel.Edi;
-using Selmerel.Edi.Controls;
-using Selmerel.Edi.Logic;
-using Selmerel.Edi.Queries.EdiSql;
-using Selmerel.Edi.Queries.EdiSql.EdiSqlExpressionBuilder;
-using Selmerel.Edi.Serialization;
-using Selmerel.Edi.Utility;
-using Selmerel.Legacy;
 using Selmerel.Oql;
-using Selmerel.Scripting;
-using Selmerel.Transfer.DataPipelineEndpointExtension;
-using Selmerel.Transfer.Enums;
-using Selmerel.Transfer.Formatter.DestinationWriter;
-using Selmerel.Transfer.Formatter.Interface;
-using Selmerel.Transfer.JobGroupThrottler;
-using Selmerel.Transfer.Models;
-using Selmerel.Translate;
 
 namespace Selmerel.Transfer.Server;
 

@@ -1,3 +1,6 @@
+using Selmerel.Core;
+using static Selmerel.Localization.Localizable;
+
 namespace Selmerel.Transfer.UiSupport
 {
     /// <summary>

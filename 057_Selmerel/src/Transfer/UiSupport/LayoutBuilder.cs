@@ -5,6 +5,7 @@ using Selmerel.Core.Web;
 using Selmerel.Persistence.XMLPersister;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.OQLParser;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.UiSupport;
 

@@ -2,6 +2,7 @@ using System;
 using Selmerel.Core;
 using Selmerel.Localization;
 using GemBox.Spreadsheet;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.UiSupport
 {

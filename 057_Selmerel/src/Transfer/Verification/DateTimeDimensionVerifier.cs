@@ -1,5 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Verification
 {

@@ -2,7 +2,6 @@ using System;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Workflow.WorkflowModels.Tasks;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Core.Log;
 using Selmerel.DataTransfer;
-using Selmerel.Logging;
-using RemoteFile;
 using Timer = System.Timers.Timer;
 
 namespace Selmerel.Transfer.Workflow

@@ -3,11 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Distribution.Storage;
-using Selmerel.DataTransfer.Sdk;
-using Selmerel.Logging;
-using Selmerel.Transfer.Distribution;
-using Selmerel.Transfer.Process;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Workflow;

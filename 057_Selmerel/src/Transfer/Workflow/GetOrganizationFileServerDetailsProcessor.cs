@@ -2,6 +2,7 @@ using System.Net.Http.Headers;
 using Selmerel.Core;
 using Selmerel.Transfer.General;
 using Newtonsoft.Json;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
 

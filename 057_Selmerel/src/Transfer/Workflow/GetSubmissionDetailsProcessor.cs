@@ -2,7 +2,6 @@ using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Transfer.Workflow.WorkflowModels.Tasks;
 using Newtonsoft.Json;
 
 namespace Selmerel.Transfer.Workflow;

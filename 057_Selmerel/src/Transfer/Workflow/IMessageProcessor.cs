@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Transfer.Exceptions;
 using Newtonsoft.Json.Linq;
 
 namespace Selmerel.Transfer.Workflow

@@ -1,4 +1,6 @@
+using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Workflow;
 

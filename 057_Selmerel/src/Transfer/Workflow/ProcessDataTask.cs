@@ -1,10 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Process;
-using Selmerel.DataTransfer.Sdk;
-using Selmerel.DataTransfer.Sdk.Helpers;
-using Selmerel.Logging;
 using Timer = System.Timers.Timer;
 
 namespace Selmerel.Transfer.Workflow

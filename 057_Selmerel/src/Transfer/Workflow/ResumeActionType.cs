@@ -1,9 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Core.Log;
-using Selmerel.Core.Logging;
 using Selmerel.DataTransfer;
-using Selmerel.Server;
-using Selmerel.Transfer.Exceptions;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Workflow.WorkflowModels.MetaData;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using Selmerel.Core;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer.Workflow
 {

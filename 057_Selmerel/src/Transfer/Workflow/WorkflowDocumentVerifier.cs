@@ -38,7 +38,7 @@ public class WorkflowDocumentVerifier : FlowDocumentVerifier
     {
         base.Verify();
 
-        Chain = new WorkflowGraph(DocumentContext);
+        Chain = new WorkflowGraph(DocumentContext, Job, true);
 
         BuildAndVerifyDataflowChain();
 

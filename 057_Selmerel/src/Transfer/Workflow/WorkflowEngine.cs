@@ -527,7 +527,7 @@ namespace Selmerel.Transfer.Workflow
             // process id.
             var mInfo = new JobMonitoringInfo { TraceWriter = TraceWriter.Null, Id = context.ProcessId };
             var chainBuilder = new WorkflowChainBuilder(job, 0,  mInfo) { Document =  document2 };
-            var flowChain = (WorkflowGraph)chainBuilder.Build(rebuild: false);
+            var flowChain = (WorkflowGraph)chainBuilder.Build(false);
 
             var dfBuilder = new DataflowChainBuilder(document2);
             var dfChain = (DataflowChain)dfBuilder.Build(false);

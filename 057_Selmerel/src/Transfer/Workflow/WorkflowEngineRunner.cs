@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Workflow.WorkflowModels.MetaData;
 
 namespace Selmerel.Transfer.Workflow
 {

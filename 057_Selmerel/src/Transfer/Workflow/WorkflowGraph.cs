@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Workflow.Actions.Workflow;
 
 namespace Selmerel.Transfer.Workflow
 {

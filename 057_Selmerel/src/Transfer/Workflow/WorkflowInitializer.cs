@@ -104,7 +104,7 @@ internal class WorkflowInitializer : WorkflowHelperBase
     {
         // The same abort error is stored on the engine and on its monitoring info.
         var errorInfo = new ErrorInfo(
-            string.Format(Localization.Messages.AbortFunctionCalledFromActionP0WithMessageP1.Text, e.ActionName,
+            string.Format(Localization.Localizable.Messages.AbortFunctionCalledFromActionP0WithMessageP1.Text, e.ActionName,
                 e.ErrorMessage));
         Engine.ErrorInfo = errorInfo;
         ((TaskMonitoringInfo)Engine.MonitoringInfo).ErrorInfo = errorInfo;

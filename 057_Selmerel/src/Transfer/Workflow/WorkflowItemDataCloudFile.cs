@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Kernel;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using System;

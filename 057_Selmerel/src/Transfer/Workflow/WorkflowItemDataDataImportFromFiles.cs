@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Import;
-using Selmerel.Transfer.PropertyEditorStrategies;
 
 namespace Selmerel.Transfer.Workflow;
 

@@ -4,6 +4,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer.DataModel;
 using Selmerel.Transfer.PropertyEditorStrategies;
 using System.Runtime.CompilerServices;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
 

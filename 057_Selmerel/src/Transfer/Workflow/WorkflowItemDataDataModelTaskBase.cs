@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.PropertyEditorStrategies;
 
 namespace Selmerel.Transfer.Workflow;
 

@@ -7,6 +7,7 @@ using Selmerel.Transfer.Database;
 using NJsonSchema;
 using Newtonsoft.Json;
 using Selmerel.Transfer.PropertyEditorStrategies;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
 

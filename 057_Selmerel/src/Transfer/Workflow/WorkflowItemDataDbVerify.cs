@@ -2,7 +2,6 @@ using System;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using SmartDevelopment.Utilities;
 using System.ComponentModel.DataAnnotations;
 
 namespace  Selmerel.Transfer.Workflow;

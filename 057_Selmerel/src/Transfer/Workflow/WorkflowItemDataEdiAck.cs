@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Edi;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using SmartDevelopment.Utilities;
 
 namespace Selmerel.Transfer.Workflow;
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.DataModel.Schema;
-using Selmerel.Transfer.PropertyEditorStrategies;
 
 namespace Selmerel.Transfer.Workflow;
 

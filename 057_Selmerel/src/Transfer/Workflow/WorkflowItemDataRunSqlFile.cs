@@ -1,3 +1,6 @@
+using Selmerel.Core;
+using Selmerel.Localization;
+
 namespace Selmerel.Transfer.Workflow;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Newtonsoft.Json;
 using NJsonSchema;
 

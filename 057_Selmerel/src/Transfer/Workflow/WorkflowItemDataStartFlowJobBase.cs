@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Oql.Expressions;
+using DataType = Selmerel.Core.DataType;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 

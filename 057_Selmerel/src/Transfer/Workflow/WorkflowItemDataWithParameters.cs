@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Transfer.PropertyEditorStrategies;
 
 namespace Selmerel.Transfer.Workflow;
 

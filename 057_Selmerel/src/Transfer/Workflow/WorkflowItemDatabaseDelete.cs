@@ -3,6 +3,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer.Database;
 using Selmerel.Transfer.Delete;
 using Selmerel.Transfer.PropertyEditorStrategies;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
 

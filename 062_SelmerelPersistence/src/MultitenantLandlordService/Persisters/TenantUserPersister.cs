@@ -26,7 +26,7 @@ namespace MultitenantLandlordService.Persisters
         public IEnumerable<User> Query(IPersistableFilter filter, IDbConnection connection,
            IDbTransaction transaction = null)
         {
-            SqlQuery dom = SqlDomBuilder.BuildQueryDomForFilter(typeof(User), filter, DbInfo.Schema);
+            SqlQuery dom = SqlDomBuilder.BuildQueryDomForFilter(typeof(User), filter);
 
             int startAt = filter?.StartAt ?? 0;
             int maxItems = filter?.MaxItems ?? 0;
@@ -49,21 +49,21 @@ namespace MultitenantLandlordService.Persisters
 
         public int Save(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
-            SqlInsert dom = SqlDomBuilder.BuildInsertCodeDom(obj, DbInfo.Schema);
+            SqlInsert dom = SqlDomBuilder.BuildInsertCodeDom(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);
         }
 
         public int Delete(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
-            SqlDelete dom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(obj, DbInfo.Schema);
+            SqlDelete dom = SqlDomBuilder.BuildDeleteCodeDom(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);
         }
 
         public int Update(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
-            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDomWithKeyAndSchema(obj, DbInfo.Schema);
+            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDomWithKey(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);
         }
@@ -74,7 +74,7 @@ namespace MultitenantLandlordService.Persisters
         /// </summary>
         public int UpdateUserByEmail(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
-            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDom(obj, schema: DbInfo.Schema);
+            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDom(obj);
             dom.Where = GetWhereClauseForEmail(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);
@@ -85,7 +85,7 @@ namespace MultitenantLandlordService.Persisters
         /// </summary>
         public int UpdateUserByUsername(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
-            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDom(obj, schema: DbInfo.Schema);
+            SqlUpdate dom = SqlDomBuilder.BuildUpdateCodeDom(obj);
             dom.Where = GetWhereClauseForUsername(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);
@@ -97,7 +97,7 @@ namespace MultitenantLandlordService.Persisters
         public int DeleteUserByEmail(User obj, IDbConnection connection, IDbTransaction transaction = null)
         {
             Type type = obj.GetType();
-            SqlDelete dom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(type, DbInfo.Schema);
+            SqlDelete dom = SqlDomBuilder.BuildDeleteCodeDom(type);
             dom.Where = GetWhereClauseForEmail(obj);
 
             return RunSqlNonQuery(dom, connection, transaction);

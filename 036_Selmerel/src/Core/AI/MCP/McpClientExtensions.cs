@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Selmerel.Core.AI.Tools;
-using Selmerel.Core.Auth;
 
 namespace Selmerel.Core.AI.MCP;
 
@@ -45,32 +44,6 @@ public class McpServerCapabilities
     public string Version { get; set; }
     
     public FunctionDefinition[] AvailableTools { get; set; }
-}
-
-/// <summary>
-/// Represents the connection state of the MCP client.
-/// </summary>
-public enum McpConnectionState
-{
-    /// <summary>
-    /// The client is disconnected.
-    /// </summary>
-    Disconnected,
-    
-    /// <summary>
-    /// The client is connecting to the server.
-    /// </summary>
-    Connecting,
-    
-    /// <summary>
-    /// The client is connected to the server.
-    /// </summary>
-    Connected,
-    
-    /// <summary>
-    /// The connection is in an error state.
-    /// </summary>
-    Error
 }
 
 /// <summary>

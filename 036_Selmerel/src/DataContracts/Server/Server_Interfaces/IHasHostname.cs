@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Selmerel.Core;
-using Selmerel.DataContracts.Common;
 using Newtonsoft.Json;
 using S3 = Amazon.S3;
 

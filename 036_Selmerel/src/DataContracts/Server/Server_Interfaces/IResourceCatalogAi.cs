@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text.Json;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataContracts.Common;
 using Newtonsoft.Json;
 
 namespace Selmerel.DataContracts.Server.Server_Interfaces;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Selmerel.Core.Attributes;
 using Selmerel.Localization;
 
 namespace Selmerel.Core.Localization
@@ -21,9 +20,9 @@ namespace Selmerel.Core.Localization
 
             Tags.Add(TagGroup.File.ToString(), EnumProcessor.GetDescriptions(typeof(File)));
 
-            Tags.Add(TagGroup.DWH.ToString(), EnumProcessor.GetDescriptions(typeof(DataWarehouse)));
+            Tags.Add(TagGroup.DataWarehouse.ToString(), EnumProcessor.GetDescriptions(typeof(DataWarehouse)));
             
-            Tags.Add(TagGroup.AIMapping.ToString(), EnumProcessor.GetDescriptions(typeof(Ai)));
+            Tags.Add(TagGroup.AI.ToString(), EnumProcessor.GetDescriptions(typeof(Ai)));
             return Tags;
         }
 

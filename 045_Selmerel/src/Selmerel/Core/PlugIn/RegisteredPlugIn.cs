@@ -1,4 +1,3 @@
-using Selmerel.Core.Agent;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;

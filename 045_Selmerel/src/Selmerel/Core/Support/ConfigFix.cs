@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using System.Web.Configuration;
+using System.Configuration;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Core.Support
@@ -11,7 +11,7 @@ namespace Selmerel.Core.Support
         {
             try
             {
-                string strConfigFile = WebConfigurationManager.OpenMachineConfiguration().FilePath;
+                string strConfigFile = ConfigurationManager.OpenMachineConfiguration().FilePath;
 
                 // Fetch the current machine configuration
                 var xmlDoc = new XmlDocument();

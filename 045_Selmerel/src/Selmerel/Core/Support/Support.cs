@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Selmerel.Core.Security;
 using Selmerel.Localization;
 
 namespace Selmerel.Core.Support

@@ -1,7 +1,5 @@
 using System.CodeDom.Compiler;
 using System.ComponentModel;
-using System.Web.Services;
-using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 
 namespace Selmerel.Core.UsageTrackingService

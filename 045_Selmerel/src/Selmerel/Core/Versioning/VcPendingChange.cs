@@ -1,3 +1,5 @@
+using Selmerel.Localization;
+
 namespace Selmerel.Core.Versioning
 {
     public class VcPendingChange : VcItem

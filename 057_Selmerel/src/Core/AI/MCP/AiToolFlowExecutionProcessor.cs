@@ -2,10 +2,11 @@ using System.Buffers.Text;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Shared.Subscriptions;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Microsoft.Extensions.Logging;
+using Selmerel.DataTransfer.REST;
+using Selmerel.Localization;
 
 namespace Selmerel.Core.AI.MCP;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Plugins.ELT.ServerVariableProcessors;
 using Selmerel.Transfer;
 
 namespace Selmerel.Core.AI.MCP;

@@ -7,7 +7,6 @@ using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
-using Selmerel.CommonModules;
 using System.Linq;
 
 namespace Selmerel.Core.AI.MCP

@@ -2,16 +2,13 @@ using System.Buffers;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
-using Selmerel.Core.AI.Core.Models;
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.Core;
-using Selmerel.DataContracts.AI.Models;
 using Selmerel.DataTransfer;
 using static Selmerel.Localization.Localizable;
-using Selmerel.CommonModules;
 using Selmerel.Transfer;
-using Selmerel.Transfer.DtExpressionEvaluator;
 using Selmerel.Transfer.Server;
+using Selmerel.Localization;
 
 namespace Selmerel.Core.AI.MCP;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Transfer;
-using Selmerel.Utilities;
 
 namespace Selmerel.DataContracts.Events.ModuleLoadEvents
 {
@@ -13,7 +12,7 @@ namespace Selmerel.DataContracts.Events.ModuleLoadEvents
     /// </summary>
     public abstract class FlowDocumentLinkEvent : UsageEvent
     {
-        public override EventType EventType => EventTypes.ModuleLoad;
+        public override EventType EventType => EventType.ModuleLoad;
         public string Start { get; set; }
         public string End { get; set; }
         public FlowDocumentLinkType LinkType { get; set; }
@@ -61,7 +60,7 @@ namespace Selmerel.DataContracts.Events.ModuleLoadEvents
         /// <summary>
         /// The base items come first, then the link fields, LinkId included.
         /// </summary>
-        public override IEnumerable<(string name, string val)> GetEventDataItems()
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems()
         {
             return base.GetEventDataItems().Concat(
             [

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Events;
-using Selmerel.Utilities;
 
 namespace Selmerel.DataContracts.Events.ModuleLoadEvents;
 
@@ -14,10 +13,10 @@ public class FlowDocumentLoadEvent : UsageEvent
     public string DocumentPath { get; }
     public string FileContext { get; }
 
-    public override EventType EventType => EventTypes.ModuleLoad;
+    public override EventType EventType => EventType.ModuleLoad;
 
     public override EventVerbosity Verbosity =>
-        EventSource != EventSources.Debug ? EventVerbosities.HighDetail : EventVerbosities.Low;
+        EventSource != Selmerel.Events.EventSource.Debug ? EventVerbosity.Debug : EventVerbosity.Critical;
 
     [System.Obsolete("Only for reflection. Do not use.", true)]
     public FlowDocumentLoadEvent() { }
@@ -30,10 +29,10 @@ public class FlowDocumentLoadEvent : UsageEvent
         // Only the type name of the context is kept; a null context gives a null FileContext.
         FileContext = fileContext?.GetType().Name;
         DocumentPath = documentPath;
-        EventSource = EventSources.Debug;
+        EventSource = Selmerel.Events.EventSource.Debug;
     }
 
-    public override IEnumerable<(string name, string val)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(DocumentPath, nameof(DocumentPath)),

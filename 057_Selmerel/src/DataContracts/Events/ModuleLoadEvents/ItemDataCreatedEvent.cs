@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Transfer;
-using Selmerel.Utilities;
 
 namespace Selmerel.DataContracts.Events.ModuleLoadEvents;
 
@@ -10,13 +9,13 @@ namespace Selmerel.DataContracts.Events.ModuleLoadEvents;
 /// </summary>
 public class ItemDataCreatedEvent : ItemDataModuleLoadEvent
 {
-    public override EventType EventType => EventTypes.ModuleLoad;
+    public override EventType EventType => EventType.ModuleLoad;
 
     /// <summary>
     /// Debug sourced events are Low; any other source gives HighDetail.
     /// </summary>
     public override EventVerbosity Verbosity =>
-        EventSource != EventSources.Debug ? EventVerbosities.HighDetail : EventVerbosities.Low;
+        EventSource != Selmerel.Events.EventSource.Debug ? EventVerbosity.Debug : EventVerbosity.Critical;
 
     public ItemDataCreatedEvent(Transfer.IFlowItemData itemData, string createdFrom)
         : base(itemData, createdFrom) { }

@@ -22,7 +22,7 @@ public class ItemDataModuleLoadEvent : InternalModuleLoadEvent
     public ErrorInfo ErrorInfo { get; set; }
     public string InboundPrefix { get; }
     public string OutboundPrefix { get; }
-    public override EventVerbosity Verbosity => EventVerbosities.Low;
+    public override EventVerbosity Verbosity => EventVerbosity.Critical;
 
     [Obsolete("Only for reflection. Do not use.", true)]
     public ItemDataModuleLoadEvent() {}
@@ -47,7 +47,7 @@ public class ItemDataModuleLoadEvent : InternalModuleLoadEvent
     /// <summary>
     /// Items are listed in property order after the base module load items.
     /// </summary>
-    public override IEnumerable<(string name, string val)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(Name, nameof(Name)),

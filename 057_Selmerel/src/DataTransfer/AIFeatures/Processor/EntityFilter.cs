@@ -1,4 +1,6 @@
 using Selmerel.Core;
+using DataModelDocument = Selmerel.Transfer.DataModelDocument;
+using DataModelItemDataEntityTable = Selmerel.Transfer.DataModelItemDataEntityTable;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;
 

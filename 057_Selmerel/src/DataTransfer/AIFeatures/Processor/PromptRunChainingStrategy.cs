@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.DataContracts;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;
 

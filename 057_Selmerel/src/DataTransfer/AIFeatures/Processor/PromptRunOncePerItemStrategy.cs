@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Selmerel.DataContracts;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;
 

@@ -10,6 +10,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures.Options;
 using OpenAI.GPT3.Interfaces;
 using OpenAI.GPT3.ObjectModels.RequestModels;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;
 

@@ -8,6 +8,7 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Atl;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep
 {

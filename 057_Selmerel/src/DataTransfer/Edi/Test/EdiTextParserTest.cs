@@ -20,7 +20,7 @@ public class EdiTextParserTest
     /// </summary>
     public IFlowRuntimeContext flowRuntimeContext;
     public EdiMessage ediMessage = new EdiMessage();
-    public EdiReaderWriterOptions ediReaderWriterOptions = new EdiReaderWriterOptions("X12", false);
+    public EdiReaderWriterOptions ediReaderWriterOptions = new EdiReaderWriterOptions("X12");
 
     private EdiTextParser parser;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Selmerel.Core.RestApi;
-using Selmerel.Next;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Rest;
 using Selmerel.Transfer.Server;

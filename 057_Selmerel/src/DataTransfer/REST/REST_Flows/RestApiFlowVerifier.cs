@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows;
 

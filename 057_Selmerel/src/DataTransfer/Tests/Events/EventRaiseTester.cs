@@ -1,6 +1,7 @@
 using Selmerel.DataTransfer.Events;
 using Selmerel.Events;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
 using TestOrchestrator = Selmerel.DataContracts.Events.EventManager.Tests.EventManager.TestOrchestrator;
 
 namespace Selmerel.DataTransfer.Tests.Events

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Utility;
 
 namespace Selmerel.Transfer.AiFeatures.Summarization;
 

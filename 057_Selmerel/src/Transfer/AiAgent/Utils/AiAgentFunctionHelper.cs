@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataTransfer;
 using System.Reflection;
-using Selmerel.Core.Models;
 
 namespace Selmerel.Transfer.AiAgent.Utils
 {

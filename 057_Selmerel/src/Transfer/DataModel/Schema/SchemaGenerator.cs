@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.DataModel.Schema
 {

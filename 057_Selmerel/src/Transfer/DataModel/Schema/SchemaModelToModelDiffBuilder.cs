@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.DataModel.Rename;
-using Selmerel.Transfer.Model;
-using Selmerel.Transfer.Model.Services;
-using Selmerel.Transfer.Plugins;
 
 namespace Selmerel.Transfer.DataModel.Schema;
 

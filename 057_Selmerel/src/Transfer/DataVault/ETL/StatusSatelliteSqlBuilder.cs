@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.Transfer.Model.DataVault;
 
 namespace Selmerel.Transfer.DataVault.ETL;
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.RulesEngine;
-using Selmerel.Interop.Tests;
 
 namespace Selmerel.Transfer.Dataflow.Tests;
 

@@ -1,8 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Interop.Tests;
 using Selmerel.RulesEngine;
-using Engine;
-using Selmerel.Transfer.MCP;
 
 namespace Selmerel.Transfer.Dataflow.Tests
 {

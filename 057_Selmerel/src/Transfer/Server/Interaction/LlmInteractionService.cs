@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
-using OpenAI.GPT3.ObjectModels.RequestModels;
 
 namespace Selmerel.Transfer.Server.Interaction;
 

@@ -78,7 +78,7 @@ public class DataPrepADataRow : ADataRow
         return member;
     }
 
-    public void SetTypesAndConvert(AObject data)
+    public void SetTypesAndConvert(Selmerel.Core.AObject data)
     {
         // A type already set is kept; only a missing one is looked up by Name, which throws or
         // fails if Name is absent from data.Types.
@@ -93,7 +93,7 @@ public class DataPrepADataRow : ADataRow
         }
     }
 
-    public void SetType(AObject data, string prefix = null)
+    public void SetType(Selmerel.Core.AObject data, string prefix = null)
     {
         // Nested type names are built from the parent path, for example a member "Line" under
         // "Order" resolves to "Order_Line".

@@ -83,7 +83,7 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
                 {
                     Message = $"Created shared context {entity.Id} for parent agent {request.ParentAgentId}" + 
                               (request.IncludeChatMessages ? " using chat-based approach" : " using working memory approach"),
-                    Severity = TraceSeverity.Information
+                    Severity = TraceSeverity.Info
                 });
             }
             catch

@@ -154,7 +154,7 @@ namespace Selmerel.DataTransfer.MemoryManagement.ContextSharing.Core
                         _host.JobTraceWriter.Write(new TraceItem(TraceEvent.ContextSharingError)
                         {
                             Message = $"Working memory empty for session {request.SessionId}, forcing build for context sharing",
-                            Severity = TraceSeverity.Information,
+                            Severity = TraceSeverity.Info,
                             ActionName = "ExtractContextComponents"
                         });
 

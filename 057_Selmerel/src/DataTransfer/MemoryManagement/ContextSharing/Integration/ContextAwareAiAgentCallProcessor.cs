@@ -3,6 +3,7 @@ using Selmerel.Transfer.AiAgent;
 using System;
 using System.Threading.Tasks;
 using Selmerel.DataTransfer.MemoryManagement.ContextSharing.Core;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.MemoryManagement.ContextSharing.Integration;
 
@@ -50,7 +51,7 @@ internal class ContextAwareAiAgentCallProcessor : AiAgentCallProcessor
                     TraceWriter.Write(new TraceItem(TraceEvent.ChatSessionUpdate)
                     {
                         Message = "Successfully created shared context for child agent",
-                        Severity = TraceSeverity.Information
+                        Severity = TraceSeverity.Info
                     });
                 }
                 else
@@ -67,7 +68,7 @@ internal class ContextAwareAiAgentCallProcessor : AiAgentCallProcessor
                 TraceWriter.Write(new TraceItem(TraceEvent.ChatSessionUpdate)
                 {
                     Message = "ShareContext is disabled for this agent call, skipping context creation",
-                    Severity = TraceSeverity.Information
+                    Severity = TraceSeverity.Info
                 });
             }
         }
@@ -141,7 +142,7 @@ internal class ContextAwareAiAgentCallProcessor : AiAgentCallProcessor
             TraceWriter.Write(new TraceItem(TraceEvent.ChatSessionUpdate)
             {
                 Message = $"Creating child context summary from parent flow {session.AiFlowProcess?.Name}",
-                Severity = TraceSeverity.Information
+                Severity = TraceSeverity.Info
             });
             
             // metadata to keep track of context summary. This will create the request with the parent flow's summary, flow item, and
@@ -159,7 +160,7 @@ internal class ContextAwareAiAgentCallProcessor : AiAgentCallProcessor
             TraceWriter.Write(new TraceItem(TraceEvent.ChatSessionUpdate)
             {
                 Message = $"Created child context summary from parent {session.AiFlowProcess?.Name} flow with custom guidelines",
-                Severity = TraceSeverity.Information
+                Severity = TraceSeverity.Info
             });
             
             return contextId;

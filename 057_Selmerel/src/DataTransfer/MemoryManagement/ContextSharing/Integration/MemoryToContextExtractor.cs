@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.MemoryManagement.ContextSharing.Core;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server.Chat;
+using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.MemoryManagement.ContextSharing.Integration;
 
@@ -118,7 +119,7 @@ public class MemoryToContextExtractor
                 _host.JobTraceWriter.Write(new TraceItem(TraceEvent.ChatSessionUpdate)
                 {
                     Message = $"Filtered out tool calls from messages (remaining: {messages.Count})",
-                    Severity = TraceSeverity.Information
+                    Severity = TraceSeverity.Info
                 });
             }
             

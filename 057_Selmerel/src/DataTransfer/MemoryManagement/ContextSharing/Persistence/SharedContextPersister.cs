@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.MemoryManagement;
+using Selmerel.Oql;
 
 namespace Selmerel.DataTransfer.MemoryManagement.ContextSharing.Persistence;
 

@@ -96,7 +96,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         
         public static bool UsesParamAndBody(this DbEndpointCrudInfo info, string column)
         {
-            if (info.Method == RestMethod.PUT)
+            if (info.Method == RestMethod.Put)
             {
                 // A null key column matches no column, so every column stays in the body.
                 return column == info.KeyColumn?.Name;

@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Validation;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 {

@@ -2,7 +2,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Validation;
+using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 {

@@ -72,7 +72,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         [TestMethod]
         public void GetTimer_FirstRunMultiple_SchedulesForNextInterval()
         {
-            _schedule.RunPerHourType = RunPerHourType.Multiple;
+            _schedule.RunPerHourType = RunPerHourType.EveryNMinute;
             _schedule.IntervalMinutes = 15;
 
             var lastRun = DateTimeOffset.MinValue;
@@ -104,7 +104,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         [TestMethod]
         public void GetTimer_RecurringRunMultiple_SchedulesForNextInterval()
         {
-            _schedule.RunPerHourType = RunPerHourType.Multiple;
+            _schedule.RunPerHourType = RunPerHourType.EveryNMinute;
             _schedule.IntervalMinutes = 10;
 
             // Rounds the current minute down to a multiple of 10. For example, 37 becomes 30 for
@@ -141,8 +141,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         [TestMethod]
         public void InRange_RunPerHourTypeOnce_ShouldAlwaysReturnTrue()
         {
-            // With RunPerHour there is no range, so any time counts as in range.
-            _schedule.HourlyRunType = HourlyRunType.RunPerHour;
+            // With EveryHour there is no range, so any time counts as in range.
+            _schedule.HourlyRunType = HourlyRunType.EveryHour;
             var inRange = _schedule.InRange(_currentTime.AddMinutes(15));
             Assert.IsTrue(inRange);
         }
@@ -150,7 +150,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         [TestMethod]
         public void InRange_SpecifiedTimeRange_ShouldReturnFalseOutsideRange()
         {
-            _schedule.HourlyRunType = HourlyRunType.RangedHour;
+            _schedule.HourlyRunType = HourlyRunType.DuringSpecifiedTimeRange;
             // Range from 9 to 17. 08:00 lies before the start hour, so it is out of range.
             _schedule.RangeStartHour = 9;
             _schedule.RangeEndHour = 17;
@@ -162,7 +162,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         [TestMethod]
         public void InRange_SpecifiedTimeRange_ShouldReturnTrueInsideRange()
         {
-            _schedule.HourlyRunType = HourlyRunType.RangedHour;
+            _schedule.HourlyRunType = HourlyRunType.DuringSpecifiedTimeRange;
             _schedule.RangeStartHour = 9;
             _schedule.RangeEndHour = 17;
             // Noon lies between hours 9 and 17, so it is in range.

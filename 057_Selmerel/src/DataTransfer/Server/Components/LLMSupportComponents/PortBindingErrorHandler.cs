@@ -2,6 +2,7 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Localization.Localizable.Enums;
 using Renci.SshNet;
+using Selmerel.DataTransfer.Server.Components.Docker;
 
 namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Renci.SshNet;
+using Selmerel.DataTransfer.Server.Components.Docker;
 
 namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 

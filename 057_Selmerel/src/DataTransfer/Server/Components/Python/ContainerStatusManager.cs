@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Server.Components.Docker;
 using System;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 
 namespace Selmerel.DataTransfer.Server.Components.Python
 {

@@ -9,7 +9,6 @@ using Selmerel.Events;
 using Selmerel.Licensing;
 using Selmerel.TransferServiceSkeleton.Services;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Password;
 using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Http;
 using System.Net.Http;

@@ -1,0 +1,6 @@
+namespace Selmerel.Edi
+{
+	public enum EdiAckType
+	{
+	}
+}

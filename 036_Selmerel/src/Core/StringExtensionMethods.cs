@@ -1,0 +1,686 @@
+namespace Selmerel.Core
+{
+    /// <summary>
+    /// Extension methods on strings that hold names and paths.
+    /// </summary>
+    public static class StringExtensionMethods
+    {
+        /// <summary>
+        /// Replaces only the first occurrence, compared ordinally; a text without it comes back
+        /// unchanged. For example, "Top/Sub/Top/X" with "Top/" gives "Sub/Top/X".
+        /// </summary>
+        public static string ReplaceFirst(this string text, string oldValue, string newValue)
+        {
+            var index = text.IndexOf(oldValue, StringComparison.Ordinal);
+            if (index < 0)
+                return text;
+
+            return text.Substring(0, index) + newValue + text.Substring(index + oldValue.Length);
+        }
+
+        /// <summary>
+        /// The file type of a file name or path, found from its extension as FilePath.GetFileType
+        /// does; a name without an extension (a folder) or with an extension of no known type gives
+        /// FileType.None, and a blank one throws.
+        /// </summary>
+        public static FileType GetFileType(this string path)
+        {
+            return FilePath.GetFileType(path, false);
+        }
+
+        /// <summary>
+        /// The text without any of the given characters, e.g. "Order Lines" without ' ' gives
+        /// "OrderLines". Null stays null.
+        /// </summary>
+        public static string RemoveChars(this string text, params char[] chars)
+        {
+            if (string.IsNullOrEmpty(text) || chars == null || chars.Length == 0)
+                return text;
+
+            var result = new System.Text.StringBuilder(text.Length);
+            foreach (var c in text)
+            {
+                if (Array.IndexOf(chars, c) < 0)
+                    result.Append(c);
+            }
+
+            return result.ToString();
+        }
+
+        /// <summary>
+        /// The text without any occurrence of value, compared as comparison says (ordinal unless
+        /// given). Null stays null; an empty value changes nothing.
+        /// </summary>
+        public static string RemoveString(this string text, string value, StringComparison comparison = StringComparison.Ordinal)
+        {
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(value))
+                return text;
+
+            return text.Replace(value, string.Empty, comparison);
+        }
+
+        /// <summary>
+        /// string.Format with the text as the format, e.g. "File {0} not found".FormatString(path).
+        /// </summary>
+        public static string FormatString(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
+
+        /// <summary>
+        /// Puts a space between the words of a PascalCase text, e.g. "OrderLines" gives "Order Lines".
+        /// </summary>
+        public static string PascalCaseWithSpace(this string text)
+        {
+            return Common.BuildDescriptionFromCamelCase(text, false);
+        }
+
+        /// <summary>
+        /// Substring that never throws: a start past the end gives "", a length of -1 (or one that
+        /// runs past the end) takes the rest of the text. Null stays null.
+        /// </summary>
+        public static string SafeSubstring(this string text, int startIndex, int length = -1)
+        {
+            if (text == null)
+                return null;
+
+            if (startIndex < 0)
+                startIndex = 0;
+
+            if (startIndex >= text.Length)
+                return string.Empty;
+
+            if (length < 0 || startIndex + length > text.Length)
+                length = text.Length - startIndex;
+
+            return text.Substring(startIndex, length);
+        }
+
+        /// <summary>
+        /// The bytes of the text in the encoding (UTF-8 unless given).
+        /// </summary>
+        public static byte[] ToByteArray(this string text, System.Text.Encoding encoding = null)
+        {
+            return (encoding ?? System.Text.Encoding.UTF8).GetBytes(text);
+        }
+
+        /// <summary>
+        /// The name itself when isUnique accepts it, else the first of name_001, name_002, ... that it
+        /// accepts; characterToAppend, when given, takes the place of '_'.
+        /// </summary>
+        public static string GetUniqueName(this string name, Func<string, bool> isUnique, char characterToAppend = default)
+        {
+            if (isUnique(name))
+                return name;
+
+            var separator = characterToAppend == default ? '_' : characterToAppend;
+            var counter = 1;
+            string candidate;
+            do
+            {
+                candidate = $"{name}{separator}{counter++:000}";
+            }
+            while (!isUnique(candidate));
+
+            return candidate;
+        }
+
+        /// <summary>
+        /// Whether the text holds any of the characters; null text holds none.
+        /// </summary>
+        public static bool ContainsAnyChar(this string text, params char[] chars)
+        {
+            return text != null && text.IndexOfAny(chars) >= 0;
+        }
+
+        /// <summary>
+        /// Whether the text is one e-mail address (as System.Net.Mail.MailAddress reads it, with
+        /// nothing around it).
+        /// </summary>
+        public static bool IsValidEmail(this string text)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+                return false;
+
+            return System.Net.Mail.MailAddress.TryCreate(text, out var address) && address.Address == text.Trim();
+        }
+
+        /// <summary>
+        /// string.IsNullOrEmpty as an extension.
+        /// </summary>
+        public static bool IsNullOrEmpty(this string text)
+        {
+            return string.IsNullOrEmpty(text);
+        }
+
+        /// <summary>
+        /// The text without its last character; null or empty text comes back as it is.
+        /// </summary>
+        public static string RemoveLastChar(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : text.Substring(0, text.Length - 1);
+        }
+
+        /// <summary>
+        /// The text without its first character; null or empty text comes back as it is.
+        /// </summary>
+        public static string RemoveFirstChar(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : text.Substring(1);
+        }
+
+        /// <summary>
+        /// Whether the path names a folder, that is ends with a slash or backslash.
+        /// </summary>
+        public static bool IsDirectory(this string path)
+        {
+            return Files.CloudHelper.IsDirectory(path);
+        }
+
+        /// <summary>
+        /// Whether the path is a UNC path (\\server\share).
+        /// </summary>
+        public static bool IsUnc(this string path)
+        {
+            return Files.CloudHelper.IsUnc(path);
+        }
+
+        /// <summary>
+        /// The text made into a valid name (see Common.MakeValidName).
+        /// </summary>
+        public static string MakeValidName(this string name, int maxLength = Common.MaxNameLength)
+        {
+            return Common.MakeValidName(name, maxLength);
+        }
+
+        /// <summary>
+        /// The text after the first occurrence of value, e.g. "404 Not Found" right of " " gives
+        /// "Not Found". Without value the whole text comes back, or an empty string when
+        /// returnEmptyIfNotFound is set.
+        /// </summary>
+        public static string GetRightOf(this string text, string value, bool returnEmptyIfNotFound = false)
+        {
+            if (text == null)
+                return null;
+
+            var index = text.IndexOf(value, StringComparison.Ordinal);
+            if (index < 0)
+                return returnEmptyIfNotFound ? string.Empty : text;
+
+            return text.Substring(index + value.Length);
+        }
+
+        /// <summary>
+        /// The text after the first occurrence of the character; the whole text when it has none.
+        /// </summary>
+        public static string GetRightOf(this string text, char value)
+        {
+            return text.GetRightOf(value.ToString());
+        }
+
+        /// <summary>
+        /// The text before the first occurrence of value; the whole text when it has none.
+        /// </summary>
+        public static string GetLeftOf(this string text, string value)
+        {
+            if (text == null)
+                return null;
+
+            var index = text.IndexOf(value, StringComparison.Ordinal);
+            return index < 0 ? text : text.Substring(0, index);
+        }
+
+        /// <summary>
+        /// The text before the given occurrence of the character, e.g. "/API/odata/Sales" left of
+        /// the third '/' gives "/API/odata"; the whole text when there are fewer occurrences.
+        /// </summary>
+        public static string GetLeftOf(this string text, char value, int occurrence = 1)
+        {
+            if (text == null)
+                return null;
+
+            var index = -1;
+            for (var i = 0; i < occurrence; i++)
+            {
+                index = text.IndexOf(value, index + 1);
+                if (index < 0)
+                    return text;
+            }
+
+            return text.Substring(0, index);
+        }
+
+        /// <summary>
+        /// Moves a path from one folder to another: a path that starts with oldPath gets newPath in
+        /// its place, e.g. "a/b/c.txt" from "a/b" to "x" gives "x/c.txt". Other paths come back
+        /// unchanged.
+        /// </summary>
+        public static string ReplacePath(this string path, string oldPath, string newPath)
+        {
+            if (path == null || string.IsNullOrEmpty(oldPath) || !path.StartsWith(oldPath, StringComparison.OrdinalIgnoreCase))
+                return path;
+
+            return newPath + path.Substring(oldPath.Length);
+        }
+
+        /// <summary>
+        /// Removes the qualifier when it both starts and ends the text, e.g. "\"a b\"" gives "a b".
+        /// </summary>
+        public static string RemoveSurroundingTextQualifiers(this string text, char qualifier = '"')
+        {
+            if (text == null || text.Length < 2 || text[0] != qualifier || text[text.Length - 1] != qualifier)
+                return text;
+
+            return text.Substring(1, text.Length - 2);
+        }
+
+        /// <summary>
+        /// Compares two resource paths without their leading and trailing slashes, ignoring case,
+        /// so "/users/{id}/" and "users/{id}" are identical.
+        /// </summary>
+        public static bool ArePathsIdentical(this string path, string other)
+        {
+            return string.Equals(path?.Trim('/'), other?.Trim('/'), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Compares two texts ordinally, ignoring case.
+        /// </summary>
+        public static bool EqualsCi(this string text, string other)
+        {
+            return string.Equals(text, other, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// string.Format with the text as the format, e.g. "Table {0}".FormatWith(name).
+        /// </summary>
+        public static string FormatWith(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
+
+        /// <summary>
+        /// The first length characters of the text; the whole text when it is shorter, an empty
+        /// string for a negative length. Null stays null.
+        /// </summary>
+        public static string Left(this string text, int length)
+        {
+            if (text == null)
+                return null;
+
+            length = Math.Max(0, length);
+            return text.Length <= length ? text : text.Substring(0, length);
+        }
+
+        /// <summary>
+        /// The text with its first character in upper case and the rest unchanged, e.g. "import"
+        /// gives "Import". Null or empty text comes back as it is.
+        /// </summary>
+        public static string FirstCharToUpper(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : char.ToUpper(text[0]) + text.Substring(1);
+        }
+
+        /// <summary>
+        /// Each word with its first letter in upper case and the rest in lower case, e.g. "CREATE"
+        /// gives "Create" and "group by" gives "Group By". Null or empty text comes back as it is.
+        /// </summary>
+        public static string ToTitleCase(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            var textInfo = System.Globalization.CultureInfo.InvariantCulture.TextInfo;
+            return textInfo.ToTitleCase(textInfo.ToLower(text));
+        }
+
+        /// <summary>
+        /// Capitalizes the first letter of each word and puts the other letters in lower case, e.g.
+        /// "JOHN SMITH" gives "John Smith" (the current culture's casing). Null or empty text comes
+        /// back as it is.
+        /// </summary>
+        public static string Proper(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            var textInfo = System.Globalization.CultureInfo.CurrentCulture.TextInfo;
+            return textInfo.ToTitleCase(textInfo.ToLower(text));
+        }
+
+        /// <summary>
+        /// Removes leading and trailing white space (space, tab, return and linefeed) and turns
+        /// each run of white space within the text into a single space. Null or empty text comes
+        /// back as it is.
+        /// </summary>
+        public static string Compact(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            return System.Text.RegularExpressions.Regex.Replace(text.Trim(), @"\s+", " ");
+        }
+
+        /// <summary>
+        /// The text between the first open character and the next close character after it, e.g.
+        /// "Index[12]" between '[' and ']' gives "12"; an empty string when either is missing.
+        /// </summary>
+        public static string GetBetween(this string text, char open, char close)
+        {
+            if (text == null)
+                return null;
+
+            var start = text.IndexOf(open);
+            if (start < 0)
+                return string.Empty;
+
+            var end = text.IndexOf(close, start + 1);
+            return end < 0 ? string.Empty : text.Substring(start + 1, end - start - 1);
+        }
+
+        /// <summary>
+        /// The text with the given text before and after it, e.g. "from" with " " gives " from ".
+        /// </summary>
+        public static string SurroundWith(this string text, string with)
+        {
+            return with + text + with;
+        }
+
+        /// <summary>
+        /// The text inside the given braces, square brackets unless told, e.g. "Orders" gives
+        /// "[Orders]" and with Round gives "(Orders)".
+        /// </summary>
+        public static string SurroundWith(this string text, BracesEnum braces = BracesEnum.Square)
+        {
+            return braces switch
+            {
+                BracesEnum.Curly => "{" + text + "}",
+                BracesEnum.Round => "(" + text + ")",
+                BracesEnum.Angular => "<" + text + ">",
+                _ => "[" + text + "]"
+            };
+        }
+
+        /// <summary>
+        /// The text inside square brackets, e.g. "Filepath" gives "[Filepath]".
+        /// </summary>
+        public static string SurroundWithSquareBrackets(this string text)
+        {
+            return text.SurroundWith(BracesEnum.Square);
+        }
+
+        /// <summary>
+        /// Doubles each backslash, so that a Windows path or a value written between double quotes
+        /// into an R script or a JavaScript file reads back as the same text. Null stays null.
+        /// </summary>
+        public static string UnEscapeString(this string text)
+        {
+            return text?.Replace(@"\", @"\\");
+        }
+
+        /// <summary>
+        /// The part of the array that starts at index and holds length items.
+        /// </summary>
+        public static T[] SubArray<T>(this T[] data, int index, int length)
+        {
+            var result = new T[length];
+            Array.Copy(data, index, result, 0, length);
+            return result;
+        }
+
+        /// <summary>
+        /// The same as RemoveString with an ordinal comparison: the text without any occurrence of
+        /// value. Null stays null.
+        /// </summary>
+        public static string RemoveStringAllOccurrence(this string text, string value)
+        {
+            return text.RemoveString(value);
+        }
+
+        /// <summary>
+        /// Replaces every occurrence of lookFor, compared ordinally, with replaceWith (nothing when
+        /// null). Null or empty text, or an empty lookFor, comes back as it is.
+        /// </summary>
+        public static string ReplaceAll(this string text, string lookFor, string replaceWith)
+        {
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(lookFor))
+                return text;
+
+            return text.Replace(lookFor, replaceWith ?? string.Empty, StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// The text as Common.BuildDescriptionFromCamelCase gives it, e.g. "MaxRetries" gives
+        /// "Max Retries".
+        /// </summary>
+        public static string BuildDescriptionFromCamelCase(this string name, bool replaceUnderscores)
+        {
+            return Common.BuildDescriptionFromCamelCase(name, replaceUnderscores);
+        }
+
+        /// <summary>
+        /// Whether the text is a valid name (see Common.IsValidName).
+        /// </summary>
+        public static bool IsValidName(this string name, bool allowSpaces = false)
+        {
+            return Common.IsValidName(name, allowSpaces);
+        }
+
+        /// <summary>
+        /// Whether the path names a flow document, by its file type.
+        /// </summary>
+        public static bool IsFlowDocument(this string path)
+        {
+            return path.GetFileType().IsFlowDocument();
+        }
+
+        #region Nodes
+        // A path such as "Action.Input.Field" is a list of nodes parted by a separator, '.' unless
+        // told. Node indexes count from 0; -1 stands for the last node. Where a node index is left
+        // out it is 1, the node that follows the action name.
+
+        private static int GetNodeIndex(string[] nodes, int index)
+        {
+            return index < 0 ? nodes.Length + index : index;
+        }
+
+        /// <summary>
+        /// The number of nodes in the path; 0 for a null or empty path.
+        /// </summary>
+        public static int GetNodeCount(this string path, char separator = '.')
+        {
+            return string.IsNullOrEmpty(path) ? 0 : path.Split(separator).Length;
+        }
+
+        /// <summary>
+        /// The text before the first separator, e.g. "Action.Input.Field" gives "Action"; the whole
+        /// path when it has no separator.
+        /// </summary>
+        public static string GetFirstNode(this string path, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            var index = path.IndexOf(separator);
+            return index < 0 ? path : path.Substring(0, index);
+        }
+
+        /// <summary>
+        /// The text after the last separator, e.g. "Action.Input.Field" gives "Field"; the whole
+        /// path when it has no separator.
+        /// </summary>
+        public static string GetLastNode(this string path, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            return path.Substring(path.LastIndexOf(separator) + 1);
+        }
+
+        /// <summary>
+        /// The node at the index, e.g. "Action.Input.Field" at 1 gives "Input"; an empty string when
+        /// the path has no such node.
+        /// </summary>
+        public static string GetNode(this string path, int index = 1, char separator = '.')
+        {
+            if (string.IsNullOrEmpty(path))
+                return string.Empty;
+
+            var nodes = path.Split(separator);
+            index = GetNodeIndex(nodes, index);
+            return index >= 0 && index < nodes.Length ? nodes[index] : string.Empty;
+        }
+
+        /// <summary>
+        /// The nodes from startIndex on, e.g. "Action.Input.Rec.Field" from 1 gives "Input.Rec.Field";
+        /// an empty string when the path has fewer nodes.
+        /// </summary>
+        public static string GetNodes(this string path, int startIndex, char separator = '.')
+        {
+            if (string.IsNullOrEmpty(path))
+                return string.Empty;
+
+            var nodes = path.Split(separator);
+            startIndex = GetNodeIndex(nodes, startIndex);
+            return startIndex >= nodes.Length
+                ? string.Empty
+                : string.Join(separator.ToString(), nodes.Skip(Math.Max(0, startIndex)));
+        }
+
+        /// <summary>
+        /// The path without the node at the index, e.g. "Union.Input1.Field" gives "Union.Field";
+        /// a path without such a node comes back unchanged.
+        /// </summary>
+        public static string RemoveNode(this string path, int index = 1, char separator = '.')
+        {
+            if (string.IsNullOrEmpty(path))
+                return path;
+
+            var nodes = path.Split(separator).ToList();
+            index = GetNodeIndex(nodes.ToArray(), index);
+            if (index < 0 || index >= nodes.Count)
+                return path;
+
+            nodes.RemoveAt(index);
+            return string.Join(separator.ToString(), nodes);
+        }
+
+        /// <summary>
+        /// The path with the node at the index replaced by name, e.g. "Old.Input.Field" at 0 with
+        /// "New" gives "New.Input.Field"; a path without such a node comes back unchanged.
+        /// </summary>
+        public static string ReplaceNode(this string path, int index, string name, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            var nodes = path.Split(separator);
+            index = GetNodeIndex(nodes, index);
+            if (index < 0 || index >= nodes.Length)
+                return path;
+
+            nodes[index] = name;
+            return string.Join(separator.ToString(), nodes);
+        }
+
+        /// <summary>
+        /// The path after its first separator, e.g. "Action.Input.Field" gives "Input.Field"; an
+        /// empty string when the path has a single node.
+        /// </summary>
+        public static string RemoveFirstNode(this string path, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            var index = path.IndexOf(separator);
+            return index < 0 ? string.Empty : path.Substring(index + 1);
+        }
+
+        /// <summary>
+        /// The same as RemoveFirstNode.
+        /// </summary>
+        public static string StripFirstNode(this string path, char separator = '.')
+        {
+            return path.RemoveFirstNode(separator);
+        }
+
+        /// <summary>
+        /// The path before its last separator, e.g. "Action.Input.Field" gives "Action.Input"; an
+        /// empty string when the path has a single node.
+        /// </summary>
+        public static string RemoveLastNode(this string path, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            var index = path.LastIndexOf(separator);
+            return index < 0 ? string.Empty : path.Substring(0, index);
+        }
+
+        /// <summary>
+        /// The same as RemoveLastNode.
+        /// </summary>
+        public static string StripLastNode(this string path, char separator = '.')
+        {
+            return path.RemoveLastNode(separator);
+        }
+        #endregion Nodes
+
+        #region Files
+        // Shorthands for the FilePath, CloudPath and XmlConverter methods of the same names.
+
+        public static bool FileExists(this string path, IFileContext context = null)
+        {
+            return FilePath.FileExists(path, context);
+        }
+
+        public static void DeleteFile(this string path, IFileContext context = null)
+        {
+            FilePath.DeleteFile(path, context);
+        }
+
+        public static string ReadAllText(this string path, IFileContext context = null)
+        {
+            return FilePath.ReadAllText(path, context);
+        }
+
+        public static bool IsCloudPath(this string path)
+        {
+            return CloudPath.IsCloudPath(path);
+        }
+
+        public static string GetFileName(this string path)
+        {
+            return FilePath.GetFileName(path);
+        }
+
+        public static string GetFileNameWithoutExtension(this string path)
+        {
+            return FilePath.GetFileNameWithoutExtension(path);
+        }
+
+        /// <summary>
+        /// The extension of the path without its dot, e.g. "report.pdf" gives "pdf".
+        /// </summary>
+        public static string GetFileTypeStr(this string path)
+        {
+            return FilePath.GetExtensionWithoutDot(path);
+        }
+
+        public static string GetDirectoryName(this string path, bool throwExceptionOnError = true)
+        {
+            return FilePath.GetDirectoryName(path, throwExceptionOnError);
+        }
+
+        public static T XmlToClassObject<T>(this string xml)
+        {
+            return XmlConverter.XmlToClassObject<T>(xml);
+        }
+
+        public static object XmlToClassObject(this string xml, Type type)
+        {
+            return XmlConverter.XmlToClassObject(xml, type);
+        }
+        #endregion Files
+    }
+}

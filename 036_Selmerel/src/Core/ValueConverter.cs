@@ -1,0 +1,241 @@
+using System.Globalization;
+
+namespace Selmerel.Core;
+
+/// <summary>
+/// Converts incoming values (mostly text read from files, databases and requests) to the .NET type a
+/// field or element holds. Text is read with the current culture unless a format is given.
+/// </summary>
+public static class ValueConverter
+{
+    private static readonly HashSet<string> TrueTexts = new(StringComparer.OrdinalIgnoreCase) { "true", "t", "yes", "y", "on", "1" };
+    private static readonly HashSet<string> FalseTexts = new(StringComparer.OrdinalIgnoreCase) { "false", "f", "no", "n", "off", "0" };
+
+    /// <summary>
+    /// True for true, "true", "t", "yes", "y", "on" and any non-zero number; false for null, DBNull,
+    /// false, "false", "f", "no", "n", "off" and zero. Other text throws a FormatException.
+    /// </summary>
+    public static bool ConvertBoolean(object value)
+    {
+        switch (value)
+        {
+            case null:
+            case DBNull:
+                return false;
+            case bool boolean:
+                return boolean;
+            case string text:
+                return ParseBoolean(text);
+            case IConvertible convertible when IsNumeric(value.GetType()):
+                return convertible.ToDouble(CultureInfo.InvariantCulture) != 0;
+            default:
+                return ParseBoolean(value.ToString());
+        }
+    }
+
+    private static bool ParseBoolean(string text)
+    {
+        text = text?.Trim() ?? string.Empty;
+
+        if (TrueTexts.Contains(text))
+            return true;
+
+        if (FalseTexts.Contains(text))
+            return false;
+
+        if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out var number))
+            return number != 0;
+
+        throw new FormatException($"'{text}' is not a valid Boolean value.");
+    }
+
+    /// <summary>
+    /// Converts the value to the type. Null and DBNull give null, and so does empty text for any type
+    /// but string. The format, when given, reads dates and times exactly and writes IFormattable values
+    /// to string. A value that cannot be converted throws.
+    /// </summary>
+    public static object ConvertIncomingData(object value, Type type, string format = null)
+    {
+        if (value == null || value is DBNull)
+            return null;
+
+        if (type == null)
+            return value;
+
+        type = Nullable.GetUnderlyingType(type) ?? type;
+
+        if (type == typeof(string))
+        {
+            if (value is string s)
+                return s;
+
+            if (!string.IsNullOrEmpty(format) && value is IFormattable formattable)
+                return formattable.ToString(format, CultureInfo.CurrentCulture);
+
+            return value is byte[] bytes ? Convert.ToBase64String(bytes) : Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
+
+        if (type == typeof(object) || type.IsInstanceOfType(value))
+            return value;
+
+        if (value is string text)
+            return ConvertText(text, type, format);
+
+        if (type == typeof(bool))
+            return ConvertBoolean(value);
+
+        if (type.IsEnum)
+            return Enum.ToObject(type, value);
+
+        if (type == typeof(DateTime) && value is DateTimeOffset dateTimeOffset)
+            return dateTimeOffset.DateTime;
+
+        if (type == typeof(DateTimeOffset) && value is DateTime dateTime)
+            return new DateTimeOffset(dateTime);
+
+        if (type == typeof(TimeSpan) && value is DateTime time)
+            return time.TimeOfDay;
+
+        if (type == typeof(Guid) && value is byte[] guidBytes)
+            return new Guid(guidBytes);
+
+        if (type == typeof(byte[]) && value is Guid guid)
+            return guid.ToByteArray();
+
+        if (IsNumeric(type) && value is bool flag)
+            return Convert.ChangeType(flag ? 1 : 0, type, CultureInfo.InvariantCulture);
+
+        return Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
+    }
+
+    private static object ConvertText(string text, Type type, string format)
+    {
+        if (string.IsNullOrWhiteSpace(text))
+            return null;
+
+        text = text.Trim();
+        var culture = CultureInfo.CurrentCulture;
+
+        if (type == typeof(bool))
+            return ParseBoolean(text);
+
+        if (type == typeof(DateTime))
+            return string.IsNullOrEmpty(format) ? DateTime.Parse(text, culture) : DateTime.ParseExact(text, format, culture);
+
+        if (type == typeof(DateTimeOffset))
+            return string.IsNullOrEmpty(format) ? DateTimeOffset.Parse(text, culture) : DateTimeOffset.ParseExact(text, format, culture);
+
+        if (type == typeof(TimeSpan))
+            return string.IsNullOrEmpty(format) ? TimeSpan.Parse(text, culture) : TimeSpan.ParseExact(text, format, culture);
+
+        if (type == typeof(Guid))
+            return Guid.Parse(text);
+
+        if (type == typeof(byte[]))
+            return Convert.FromBase64String(text);
+
+        if (type == typeof(char))
+            return text[0];
+
+        if (type.IsEnum)
+            return Enum.Parse(type, text, true);
+
+        if (type == typeof(double) || type == typeof(float))
+            return Convert.ChangeType(double.Parse(text, NumberStyles.Float | NumberStyles.AllowThousands, culture), type, culture);
+
+        if (IsNumeric(type))
+        {
+            var number = decimal.Parse(text, NumberStyles.Number | NumberStyles.AllowExponent | NumberStyles.AllowCurrencySymbol, culture);
+
+            // An integral type takes whole numbers only: "1.5" is no valid integer.
+            if (type != typeof(decimal) && decimal.Truncate(number) != number)
+                throw new FormatException($"'{text}' is not a valid {type.Name} value.");
+
+            return Convert.ChangeType(number, type, culture);
+        }
+
+        return Convert.ChangeType(text, type, culture);
+    }
+
+    public static bool TryConvertIncomingData(object value, Type type, out object result)
+    {
+        return TryConvertIncomingData(value, type, null, out result);
+    }
+
+    /// <summary>
+    /// As ConvertIncomingData, but a value that cannot be converted gives false and a null result.
+    /// </summary>
+    public static bool TryConvertIncomingData(object value, Type type, string format, out object result)
+    {
+        try
+        {
+            result = ConvertIncomingData(value, type, format);
+            return true;
+        }
+        catch (Exception ex) when (ex is FormatException or InvalidCastException or OverflowException or ArgumentException or IndexOutOfRangeException)
+        {
+            result = null;
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// As ConvertIncomingData, but a value that cannot be converted gives the type's default (0, false,
+    /// null for reference types).
+    /// </summary>
+    public static object ConvertOrDefault(object value, Type type, string format = null)
+    {
+        if (TryConvertIncomingData(value, type, format, out var result))
+            return result;
+
+        var targetType = type == null ? null : Nullable.GetUnderlyingType(type) ?? type;
+        return targetType is { IsValueType: true } && Nullable.GetUnderlyingType(type) == null
+            ? Activator.CreateInstance(targetType)
+            : null;
+    }
+
+    /// <summary>
+    /// True when the value converts to the type; null, DBNull and empty text are valid only when
+    /// allowNull is set.
+    /// </summary>
+    public static bool IsValueValidForType(object value, Type type, bool allowNull = true)
+    {
+        if (value == null || value is DBNull || value is string { Length: 0 })
+            return allowNull;
+
+        return TryConvertIncomingData(value, type, out _);
+    }
+
+    /// <summary>
+    /// The DataType that holds values of the named .NET type (e.g. "System.Int32" gives Integer);
+    /// Unknown when the name names no known type.
+    /// </summary>
+    public static DataType GetDataTypeForNetTypeName(string netTypeName)
+    {
+        if (string.IsNullOrWhiteSpace(netTypeName))
+            return DataType.Unknown;
+
+        return Type.GetType(netTypeName.Trim(), false, true).GetDataTypeForNetType();
+    }
+
+    private static bool IsNumeric(Type type)
+    {
+        switch (Type.GetTypeCode(type))
+        {
+            case TypeCode.Byte:
+            case TypeCode.SByte:
+            case TypeCode.Int16:
+            case TypeCode.UInt16:
+            case TypeCode.Int32:
+            case TypeCode.UInt32:
+            case TypeCode.Int64:
+            case TypeCode.UInt64:
+            case TypeCode.Single:
+            case TypeCode.Double:
+            case TypeCode.Decimal:
+                return !type.IsEnum;
+            default:
+                return false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Marks a layout that a dataflow destination can write with.
+    /// </summary>
+    public interface IDestinationLayout
+    {
+    }
+}

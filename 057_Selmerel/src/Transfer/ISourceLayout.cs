@@ -1,0 +1,9 @@
+namespace Selmerel.Transfer
+{
+    /// <summary>
+    /// Marks a layout that a dataflow source can read with.
+    /// </summary>
+    public interface ISourceLayout
+    {
+    }
+}

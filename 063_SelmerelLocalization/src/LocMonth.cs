@@ -1,0 +1,8 @@
+namespace Selmerel.Localization
+{
+    public class LocMonth
+    {
+        public string Name;
+        public string ShortName;
+    }
+}

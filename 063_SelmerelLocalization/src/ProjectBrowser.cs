@@ -1,0 +1,9 @@
+namespace Selmerel.Localization
+{
+    /// <summary>
+    /// Texts of the project browser; Localizable.Project returns it.
+    /// </summary>
+    public class ProjectBrowser
+    {
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for SharpCifs.Util.Sharpen, written from the product's calls: IsEmpty() on lists and arrays,
+// Get(key) on dictionaries (Java Map.get: the default value when the key is missing) and AddItem(item).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace SharpCifs.Util.Sharpen
+{
+    /// <summary>Java-style helpers on .NET collections.</summary>
+    public static class Extensions
+    {
+        public static bool IsEmpty<T>(this ICollection<T> collection)
+        {
+            return collection.Count == 0;
+        }
+
+        public static TValue Get<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : default;
+        }
+
+        public static bool AddItem(this IList list, object item)
+        {
+            list.Add(item);
+            return true;
+        }
+    }
+}
