@@ -137,7 +137,7 @@ namespace Selmerel.Sdk
                 case ApiSecuritySchemeType.OAuthAuthorizationCode:
                     authenticationAdder = new BearerAuthenticationAdder();
                     break;
-                case ApiSecuritySchemeType.Basic:
+                case ApiSecuritySchemeType.Http:
                     authenticationAdder = new BasicAuthenticationAdder();
                     break;
                 case ApiSecuritySchemeType.ApiKey:
@@ -146,7 +146,7 @@ namespace Selmerel.Sdk
                 case ApiSecuritySchemeType.OAuthImplicit:
                     authenticationAdder = new BearerAuthenticationAdder();
                     break;
-                case ApiSecuritySchemeType.Integrated:
+                case ApiSecuritySchemeType.IntegratedAuth:
                     authenticationAdder = new IntegratedAuthenticationAdder();
                     break;
                 default:

@@ -12,6 +12,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Sdk
 {
@@ -34,7 +35,7 @@ namespace Selmerel.Sdk
 
         protected HttpClient Client { get; private set; }
 
-        private void CreateClient(string serverUri, string serviceUri, int timeout, HttpHeaderTypes headers = HttpHeaderTypes.JsonHeader)
+        private void CreateClient(string serverUri, string serviceUri, int timeout, HttpHeaderTypes headers = HttpHeaderTypes.JsonFormat)
         {
             var key = string.Format("{0}_{1}_{2}_{3}", serverUri, serviceUri, timeout, headers);
             if (CachedClients.TryGetValue(key, out var client))
@@ -61,17 +62,17 @@ namespace Selmerel.Sdk
             // RestClientHelpers instead.
             Client = new HttpClient(handler) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
-            if (headers.HasFlag(HttpHeaderTypes.XmlHeader))
+            if (headers.HasFlag(HttpHeaderTypes.XmlFormat))
             {
                 Client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/xml"));
             }
 
-            if (headers.HasFlag(HttpHeaderTypes.JsonHeader))
+            if (headers.HasFlag(HttpHeaderTypes.JsonFormat))
             {
                 Client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             }
 
-            if (headers.HasFlag(HttpHeaderTypes.AcceptEncoding))
+            if (headers.HasFlag(HttpHeaderTypes.Compressed))
             {
                 // Only adds gzip when no encoding is set yet, so the header is never duplicated.
                 if (!Client.DefaultRequestHeaders.AcceptEncoding.Any())
@@ -94,11 +95,11 @@ namespace Selmerel.Sdk
 
         private static HttpHeaderTypes CreateHeader(bool compressed)
         {
-            var header = HttpHeaderTypes.JsonHeader;
+            var header = HttpHeaderTypes.JsonFormat;
             
             if (compressed)
             {
-                header |= HttpHeaderTypes.AcceptEncoding;
+                header |= HttpHeaderTypes.Compressed;
             }
 
             return header;
@@ -111,7 +112,7 @@ namespace Selmerel.Sdk
         {
         }
 
-        public RestClientBase(string serverUri, string serviceUri, int timeout, HttpHeaderTypes headers = HttpHeaderTypes.JsonHeader)
+        public RestClientBase(string serverUri, string serviceUri, int timeout, HttpHeaderTypes headers = HttpHeaderTypes.JsonFormat)
         {
             ServerUri = serverUri;
             ServiceUri = serviceUri;
@@ -217,7 +218,7 @@ namespace Selmerel.Sdk
             // Only the access-code and password flows use refreshable tokens; other schemes never
             // retry.
             return AuthenticationInfo != null && refreshThisRequest && 
-                (AuthenticationInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.AccessCode ||
+                (AuthenticationInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuthAuthorizationCode ||
                  AuthenticationInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.PasswordPasswordFlow);
         }
 

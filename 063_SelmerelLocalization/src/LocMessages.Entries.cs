@@ -230,8 +230,10 @@ namespace Selmerel.Localization
         public LocalizableMessage AreYouSureYouWantToSaveTheDocument = new("Are you sure you want to save the document?");
         public LocalizableMessage Areyousureyouwanttosetthisasthedefaultlayout = new("Areyousureyouwanttosetthisasthedefaultlayout.");
         public LocalizableMessage Artifact0SharedActionMetaNotFound = new("Artifact {0} shared action meta not found.");
+        public LocalizableMessage ArtifactFieldP0CannotExceedP1Characters = new("Artifact field {0} cannot exceed {1} characters.");
         public LocalizableMessage ArtifactIsNotADataflow = new("Artifact is not a dataflow.");
         public LocalizableMessage ArtifactIsNotAWorkflow = new("Artifact is not a workflow.");
+        public LocalizableMessage ArtifactP0DuplicateInFileP1 = new("Artifact {0} is a duplicate of the one in file {1}.");
         public LocalizableMessage ArtifactP0SavedToCatalog = new("Artifact {0} saved to catalog.");
         public LocalizableMessage ArtifactScheduleAddedSuccessfully = new("Artifact schedule added successfully.");
         public LocalizableMessage ArtifactScheduleDeletedFailed = new("Artifact schedule deleted failed.");
@@ -2436,7 +2438,9 @@ namespace Selmerel.Localization
         public LocalizableMessage P0IsNotAMemberOfP1 = new("{0} is not a member of {1}.");
         public LocalizableMessage P0IsNotAnElement = new("{0} is not an element.");
         public LocalizableMessage P0IsNotAnObjectWithMessages = new("{0} is not an object with messages.");
+        public LocalizableMessage P0IsNotAValidArtifactNamespace = new("{0} is not a valid artifact namespace.");
         public LocalizableMessage P0IsNotAValidBooleanValue = new("{0} is not a valid boolean value.");
+        public LocalizableMessage P0IsNotAValidCatalogName = new("{0} is not a valid catalog name.");
         public LocalizableMessage P0IsNotAValidConnectionObject = new("{0} is not a valid connection object.");
         public LocalizableMessage P0IsNotAValidName_AValidNameMustStartWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacters = new("{0} is not a valid name. A valid name must start with a letter and may only contain letters digits and underscore characters.");
         public LocalizableMessage P0IsNotAValidName_AValidViewNameMustStartWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacters = new("{0} is not a valid name. A valid view name must start with a letter and may only contain letters digits and underscore characters.");

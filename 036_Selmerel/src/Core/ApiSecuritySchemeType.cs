@@ -26,6 +26,10 @@ namespace Selmerel.Core
         [EnumDescription("Open AI")]
         OpenAI,
         [EnumDescription("Anthropic AI")]
-        Anthropic = 12
+        Anthropic = 12,
+        OAuthClientCredentials,
+        OAuthAuthorizationCode,
+        OAuthImplicit,
+        PasswordPasswordFlow
     }
 }

@@ -113,7 +113,7 @@ namespace Selmerel.Core
         /// namespace holds DataContracts.
         /// </summary>
         public const string DataContractsXmlPath = $"{nameof(Selmerel)}.{nameof(DataContracts)}.xml";
-        public const string SelmerelTransferWebApiPath = $"{nameof(Selmerel)}.{nameof(TransferServiceWebApi)}.xml";
+        public const string SelmerelTransferWebApiPath = $"{nameof(Selmerel)}.TransferServiceWebApi.xml";
         /// <summary>
         /// Format string; needs exactly one argument for {0}.
         /// </summary>

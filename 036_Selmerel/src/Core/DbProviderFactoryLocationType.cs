@@ -9,5 +9,6 @@ public enum DbProviderFactoryLocationType
 {
     Registry,
     Plugin,
-    Compiled
+    Compiled,
+    ModuleFolder
 }

@@ -101,6 +101,7 @@ public enum ServerMonitoringStatus
     /// </summary>
     ServerShutdownComplete,
     Disconnected,
+    Initializing,
 }
 
 /// <summary>

@@ -303,7 +303,7 @@ public static class RestApiHelper
     {
         var url = new Url() { Template = string.Empty };
         
-        parameters.Where(p => p.Type is ParameterType.QueryString or ParameterType.QueryStringWithoutEncode)
+        parameters.Where(p => p.Type is ParameterType.QueryString)
             .ForEach(p => AddToUrlQueryParameters(url, p, sendValueAsPlainTextParameters));
 
         return url.GetFullUrl(true, true);

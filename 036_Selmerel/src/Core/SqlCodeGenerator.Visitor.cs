@@ -368,6 +368,21 @@ namespace Selmerel.Core
                 binary.Right = new SqlBinaryOperator(right, new SqlConstant(1), SqlBinaryOperatorType.Equal);
         }
 
+        public override void BinaryOperator(SqlBinaryOperator binaryOperator)
+        {
+            AdjustForBooleanAsInteger(binaryOperator);
+
+            if (binaryOperator.EncloseInParentheses)
+                Builder.Append('(');
+
+            binaryOperator.Left?.CallAccept(this);
+            Builder.Append(GetBinaryOperatorTextWithSpaces(binaryOperator));
+            binaryOperator.Right?.CallAccept(this);
+
+            if (binaryOperator.EncloseInParentheses)
+                Builder.Append(')');
+        }
+
         protected virtual string GetBinaryOperatorTextWithSpaces(SqlBinaryOperator binaryOperator)
         {
             return binaryOperator.Operator.GetSqlTextWithSpaces();

@@ -85,11 +85,11 @@ namespace Selmerel.Packaging
         public bool IsLegacy { get; set; }
         public string FactoryClassName { get; set; }
 
-        public DbProviderAttribute(string code, DataProviderType providerType, string displayName) :
-            base(code)
+        public DbProviderAttribute(string FactoryName, DataProviderType DataProviderType, string DisplayName) :
+            base(FactoryName)
         {
-            ProviderType = providerType;
-            DisplayName = displayName;
+            ProviderType = DataProviderType;
+            this.DisplayName = DisplayName;
         }
     }
 }

@@ -12,12 +12,12 @@ namespace Selmerel.Database
         public SqliteDataTypes()
         {
             Add("date", CoreDbType.Date, SqliteType.Integer);
-            Add("real", CoreDbType.Numeric, SqliteType.Real);
-            Add("numeric", CoreDbType.Numeric, SqliteType.Real);
+            Add("real", CoreDbType.Number, SqliteType.Real);
+            Add("numeric", CoreDbType.Number, SqliteType.Real);
             Add("integer", CoreDbType.Int32, SqliteType.Integer);
-            Add("text", CoreDbType.String, SqliteType.Text);
-            Add("nvarchar", CoreDbType.String, SqliteType.Text);
-            Add("blob", CoreDbType.BLOB, SqliteType.Blob);
+            Add("text", CoreDbType.Text, SqliteType.Text);
+            Add("nvarchar", CoreDbType.Text, SqliteType.Text);
+            Add("blob", CoreDbType.Blob, SqliteType.Blob);
             // Vectors are stored as blobs.
             Add("vector", CoreDbType.Vector, SqliteType.Blob);
         }

@@ -12,7 +12,7 @@ namespace Selmerel.Database
     /// <summary>
     /// Uses the System.Data.SQLite factory, unlike the NetCore driver.
     /// </summary>
-    [DbProvider(FactoryName: "Sqlite", DataProviderType: DataProviderType.SQlite, DisplayName: "SQLite", IsRemotable = false)]
+    [DbProvider(FactoryName: "Sqlite", DataProviderType: DataProviderType.Sqlite, DisplayName: "SQLite", IsRemotable = false)]
     public class SqliteDbProviderDriver : DbProviderDriverBase
     {
         public SqliteDbProviderDriver() : base(new SqliteDataTypes(), SQLiteFactory.Instance)
@@ -51,7 +51,7 @@ namespace Selmerel.Database
                 var defaultDbInfo = dbInfo ?? new DatabaseInfo
                 {
                     Database = databasePath,
-                    DataProvider = DataProviderType.SQlite,
+                    DataProvider = DataProviderType.Sqlite,
                 };
 
                 if (configureForFasterQuery)

@@ -199,7 +199,7 @@ namespace Selmerel.OData.Ado
         {
             // Uses a fixed 30 as the timeout and reads ApiAuth from DbInfo, so DbInfo must be set
             // before calling.
-            return new RestClientOData(Server, ServiceUri, 30, HttpHeaderTypes.Undefined, DbInfo.ApiAuth);
+            return new RestClientOData(Server, ServiceUri, 30, HttpHeaderTypes.None, DbInfo.ApiAuth);
         }
         
         private ODataMetadata LoadMetadata()

@@ -41,7 +41,7 @@ namespace Selmerel.Core.Files
                 var blobContainerClient = new BlobContainerClient(ConnectionString, Container);
                 // First() throws when the container holds no blobs, so the test fails on an empty
                 // container even if the token works.
-                var blobs = blobContainerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None);
+                var blobs = blobContainerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None, null, null);
 
                 var pagedEnumerationBlob = blobs.First();
                 var cloudBlobContainer = BlobClient.GetContainerReference(Container);

@@ -7,6 +7,8 @@ using Selmerel.Core.RestApi;
 
 namespace Selmerel.Core.Files
 {
+    using ClientContext = Microsoft.SharePoint.Client.ClientContext;
+
     public class FSConnectionSharepoint : FSConnectionBase
     {
         public ClientContext ClientContext;

@@ -229,7 +229,7 @@ namespace Selmerel.Core.Files
                 if (fetchAll)
                 {
                     // With no delimiter, Azure returns the whole subtree as a flat list of blobs.
-                    return containerClient.GetBlobsByHierarchy(prefix: prefix);
+                    return containerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None, null, prefix);
                 }
 
                 // use '/' suffix to treat the specified path like a directory that we wish to list next
@@ -243,7 +243,7 @@ namespace Selmerel.Core.Files
                 }
 
                 // using "/" as delimiter will make azure treat this list operation as if / is the separator between folders.
-                return containerClient.GetBlobsByHierarchy(delimiter: endingKeyword, prefix: prefix);
+                return containerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None, endingKeyword, prefix);
             }
             catch (RequestFailedException e) when (e.Status == 404)
             {
@@ -266,7 +266,7 @@ namespace Selmerel.Core.Files
                 if (fetchAll)
                 {
                     var result = new List<BlobHierarchyItem>();
-                    await foreach (var listBlobItems in containerClient.GetBlobsByHierarchyAsync(prefix: prefix))
+                    await foreach (var listBlobItems in containerClient.GetBlobsByHierarchyAsync(BlobTraits.None, BlobStates.None, null, prefix, default))
                     {
                         result.Add(listBlobItems);
                     }
@@ -288,8 +288,8 @@ namespace Selmerel.Core.Files
                 // The async version fills a list inside the try, so request failures occur during
                 // enumeration here and are wrapped.
                 var resultWithDelimiter = new List<BlobHierarchyItem>();
-                await foreach (var listBlobItems in containerClient.GetBlobsByHierarchyAsync(delimiter: endingKeyword,
-                                   prefix: prefix))
+                await foreach (var listBlobItems in containerClient.GetBlobsByHierarchyAsync(BlobTraits.None, BlobStates.None, endingKeyword,
+                                   prefix, default))
                 {
                     resultWithDelimiter.Add(listBlobItems);
                 }
@@ -311,7 +311,7 @@ namespace Selmerel.Core.Files
         /// </summary>
         private static IEnumerable<BlobItem> ListBlobsByHierarchyImp(BlobContainerClient containerClient, string prefix)
         {
-            var items = containerClient.GetBlobsByHierarchy(delimiter: "/", prefix: prefix);
+            var items = containerClient.GetBlobsByHierarchy(BlobTraits.None, BlobStates.None, "/", prefix);
             foreach (var item in items)
             {
                 yield return item.Blob;

@@ -12,6 +12,8 @@ using Microsoft.SharePoint.Client;
 
 namespace Selmerel.Core.Files
 {
+    using ServerException = Microsoft.SharePoint.Client.ServerException;
+
     public class FSFileProviderSharepoint : FSFileProviderCloudBase
     {
         /// <summary>

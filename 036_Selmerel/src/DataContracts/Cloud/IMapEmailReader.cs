@@ -269,7 +269,7 @@ namespace Selmerel.DataContracts.Cloud
             {
                 // create local folder as we may be writing a file into a new folder.
                 // this also allows subexpressions in the path as well.
-                var dir = FilePath.GetDirectoryName(localPath, transform: true);
+                var dir = FilePath.GetDirectoryName(localPath);
                 FilePath.CreateDirectory(dir);
 
                 using (var stream = CPFileStream.CreateWrite(localPath))

@@ -100,7 +100,7 @@ namespace Selmerel.Core
 
         private void SetProxySettings(FtpConnectInfo info)
         {
-            FtpProxy proxy = new FtpProxy { ProxyType = info.Details.ProxyType, Port = info.Details.ProxyPort };
+            FtpProxy proxy = new FtpProxy { ProxyType = (Rebex.Net.ProxyType)info.Details.ProxyType, Port = info.Details.ProxyPort };
 
             Proxy = proxy; // auxiliary class that can perform authentication to a proxy server
 
