@@ -62,14 +62,14 @@ namespace Adm.Ado.Net
             rows.Add(Real, SqlDbType.Float, typeof(double), CoreDbType.Single, false);
             rows.Add(Integer, SqlDbType.Int, typeof(int), CoreDbType.Int32, false);
             rows.Add(Int16, SqlDbType.Int, typeof(int), CoreDbType.Int16, false);
-            rows.Add(String, SqlDbType.VarChar, typeof(string), CoreDbType.String, true);
+            rows.Add(String, SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar, true);
             rows.Add(Guid, SqlDbType.UniqueIdentifier, typeof(System.Guid), CoreDbType.Guid, false);
             // ByteArray appears twice. Each row becomes its own entry in the type list, so there
             // are two entries with the same name.
             rows.Add(ByteArray, SqlDbType.Binary, typeof(byte[]), CoreDbType.Binary, true);
             rows.Add(ByteArray, SqlDbType.Image, typeof(byte[]), CoreDbType.Image, false);
             rows.Add(TimeSpan, SqlDbType.Time, typeof(System.TimeSpan), CoreDbType.Time, false);
-            rows.Add(Base64, SqlDbType.VarChar, typeof(string), CoreDbType.String, false);
+            rows.Add(Base64, SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar, false);
             rows.Add(DateTimeOffset, SqlDbType.DateTimeOffset, typeof(System.DateTimeOffset), CoreDbType.DateTimeOffset, false);
 
         }
@@ -141,12 +141,12 @@ namespace Adm.Ado.Net
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.DateTime_,
+                DataType = DataType.DateTime,
                 DatabaseTypeName = Date
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.DateTimeOffset,
+                DataType = DataType.DateTimeWithOffset,
                 DatabaseTypeName = DateTimeOffset
             });
             defaultTypeSpecs.Add(new DbTypeSpec

@@ -92,7 +92,7 @@ namespace Sap.Ado.Net
                     return new DataModelContext
                     {
                         Model = getDataModelResult,
-                        DataProviderType = DataProviderType.Sap
+                        DataProviderType = DataProviderType.SAP
                     };
                 }
                 catch (CPException e)

@@ -65,7 +65,7 @@ namespace Selmerel.Scheduler
 		private readonly object _Locker = new object();
 		
 		/// <summary>
-		/// A duplicate is one with the same dropped path and the same ItemId.
+		/// A duplicate is one with the same dropped path and the same Id.
 		/// </summary>
 		public bool Exists(IFileDropScheduleItem item)
 		{
@@ -75,7 +75,7 @@ namespace Selmerel.Scheduler
 
 				while (next != null)
 				{
-					if (next.Value.DroppedFilePath == item.DroppedFilePath && next.Value.ItemId == item.ItemId)
+					if (next.Value.DroppedFilePath == item.DroppedFilePath && next.Value.Id == item.Id)
 					{
 						return true;
 					}

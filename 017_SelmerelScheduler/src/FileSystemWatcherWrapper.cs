@@ -7,7 +7,7 @@ namespace Selmerel.Scheduler
 	/// Adapts FileSystemWatcher to IFileSystemMonitor, passing its events through with the watcher
 	/// as sender.
 	/// </summary>
-	class FileSystemWatcherWrapper : DisposableBase, IFileSystemMonitor
+	class FileSystemWatcherWrapper : DisposableBase, IFileSystemMonitor, DataContracts.IFileArrivalMonitor
 	{
 		private readonly FileSystemWatcher _Watcher;
 		public FileSystemWatcherWrapper(string path)
@@ -84,6 +84,18 @@ namespace Selmerel.Scheduler
 			set
 			{
 				_Watcher.NotifyFilter = value;
+			}
+		}
+
+		public int InternalBufferSize
+		{
+			get
+			{
+				return _Watcher.InternalBufferSize;
+			}
+			set
+			{
+				_Watcher.InternalBufferSize = value;
 			}
 		}
 

@@ -9,7 +9,7 @@ namespace Selmerel.Scheduler
         /// <summary>
         /// The Id is produced by the database and is left out of inserts and updates.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.NonUpdateable | PersistableColumnFlags.NonInsertable)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.InsertOnly | PersistableColumnFlags.NonInsertable)]
         public long Id { get; set; }
 
         public long JobId { get; set; }
@@ -28,6 +28,23 @@ namespace Selmerel.Scheduler
         public DateTime LastMonitored { get; set; }
         public string LastMonitoringServer { get; set; }
         public bool IsFileMissing { get; set; }
+        public string CreatedBy { get; set; }
+
+        /// <summary>
+        /// Key of the drop (file path plus job create time) that keeps the same file from being
+        /// queued twice.
+        /// </summary>
+        public string UniqueKey { get; set; }
+
+        [PersistableColumnIgnore]
+        public string TenantSubdomain { get; set; }
+
+        /// <summary>
+        /// Context used to reach the dropped file (local folder or cloud storage).
+        /// </summary>
+        [PersistableColumnIgnore]
+        [System.Xml.Serialization.XmlIgnore]
+        public IFileContext FileContext { get; set; }
 
         [PersistableColumn(ColumnFlags =PersistableColumnFlags.Serializable)]
         public ErrorInfo ErrorInfo { get; set; }
@@ -36,16 +53,16 @@ namespace Selmerel.Scheduler
         /// Converts both paths to server form before storing; ToClient is the reverse, applied
         /// after loading.
         /// </summary>
-        public void ToServer()
+        public void ToServer(IServerComponentHost host)
         {
-            DroppedFilePath = FilePath.ToServer(DroppedFilePath);
-            RenamedFilePath = FilePath.ToServer(RenamedFilePath);
+            DroppedFilePath = FilePath.ToServer(host, DroppedFilePath);
+            RenamedFilePath = FilePath.ToServer(host, RenamedFilePath);
         }
 
-        public void ToClient()
+        public void ToClient(IServerComponentHost host)
         {
-            DroppedFilePath = FilePath.ToClient(DroppedFilePath);
-            RenamedFilePath = FilePath.ToClient(RenamedFilePath);
+            DroppedFilePath = FilePath.ToClient(host, DroppedFilePath);
+            RenamedFilePath = FilePath.ToClient(host, RenamedFilePath);
         }
     }
 }

@@ -34,6 +34,33 @@ namespace Selmerel.Scheduler
             NextReadyToStartQuery = Host.Provider.BuildGetNextReadyToStartQuery();
         }
 
+        /// <summary>
+        /// Persister bound to one tenant database, for callers that have no server host.
+        /// </summary>
+        public PendingFileDropPersister(DatabaseInfo dbInfo, int pollingSeconds = 10)
+            : base(dbInfo, true)
+        {
+            PollingSeconds = pollingSeconds;
+            NextReadyToStartQuery = dbInfo.GetProvider().BuildGetNextReadyToStartQuery();
+        }
+
+        /// <summary>
+        /// Inserts the drop unless a row with the same UniqueKey exists, and returns the stored row
+        /// (with its Id) either way.
+        /// </summary>
+        public PendingFileDrop InsertIfNotExistsAndGetId(PendingFileDrop fileDrop)
+        {
+            using (var connection = DbInfo.CreateAndOpenConnection())
+            using (var transaction = connection.BeginTransaction())
+            {
+                var existing = Query(SqlBinaryOperator.Create(nameof(PendingFileDrop.UniqueKey), fileDrop.UniqueKey), connection, transaction)
+                    .FirstOrDefault();
+                var stored = existing ?? InsertAndLoad(fileDrop, connection, transaction);
+                transaction.Commit();
+                return stored;
+            }
+        }
+
         private string NextPendingQuery
         {
             get

@@ -25,13 +25,13 @@ namespace Selmerel.Scheduler
 		    }
 			FilePathResolved = item.FilePathResolved;
 			IsActive = item.IsActive;
-			ItemId = item.ItemId;
+			Id = item.Id;
 			NotificationEmail = item.NotificationEmail;
 			ErrorMessage = item.ErrorMessage;
 			UserInfo = item.UserInfo;
-            // Both ids take item.ItemId, so the original job id stays reachable through
+            // Both ids take item.Id, so the original job id stays reachable through
             // ScheduledJobId.
-            ScheduledJobId = item.ItemId;
+            ScheduledJobId = item.Id;
 			ScheduledJob = item;
 			ArchiveStartItem = item.ArchiveStartItem;
 			// Falls back to the job name when the job has no file path.
@@ -41,6 +41,7 @@ namespace Selmerel.Scheduler
 
 		public ScheduleItemFileDrop(IScheduledJob item, PendingFileDrop fileDrop) : this(item)
 		{
+            PendingFileDrop = fileDrop;
             ErrorInfo = fileDrop.ErrorInfo;
             // The job works on the renamed copy of the dropped file, not on the path where the
             // file first landed.
@@ -63,6 +64,25 @@ namespace Selmerel.Scheduler
         public long SubmissionId { get; set; }
 
         public ErrorInfo ErrorInfo { get; set; }
+
+        /// <summary>
+        /// The pending drop this job was built from; handed back when the job completes.
+        /// </summary>
+        [XmlIgnore]
+        public PendingFileDrop PendingFileDrop { get; set; }
+
+        // Fields of the mail that triggered an email drop job; passed to the dataflow as parameters.
+        public string EmailUniqueId { get; set; }
+        public string EmailFrom { get; set; }
+        public string EmailTo { get; set; }
+        public string EmailCc { get; set; }
+        public string EmailSubject { get; set; }
+        public string EmailBody { get; set; }
+        public string EmailBodyType { get; set; }
+        public DateTime EmailSentOn { get; set; }
+        public string EmailMessageId { get; set; }
+        public long EmailSequenceNum { get; set; }
+        public string EmailHeaders { get; set; }
 
 		[XmlIgnore]
 		public IScheduledJob ScheduledJob;

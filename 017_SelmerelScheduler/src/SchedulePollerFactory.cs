@@ -28,7 +28,7 @@ namespace Selmerel.Scheduler
 
                 // Local or network paths are polled by comparing snapshots; name, write and
                 // creation-time changes all count as changes.
-                var pollerForFileSystem = new FileSystemPoller(runOnFileDropSchedule.DirectoryToWatch)
+                var pollerForFileSystem = new DataContracts.FileSystemPoller(runOnFileDropSchedule.DirectoryToWatch)
                 {
                     PollingIntervalInSeconds = runOnFileDropSchedule.PollingIntervalInSeconds,
                     NotifyFilter = System.IO.NotifyFilters.FileName

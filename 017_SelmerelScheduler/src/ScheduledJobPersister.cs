@@ -382,9 +382,9 @@ namespace Selmerel.Scheduler
         {
             // A job without a schedule is due at the current local time.
             if (obj.Schedule == null)
-                return Schedule.GetCurrentTimeLocal();
+                return Schedule.GetCurrentTimeLocal().LocalDateTime;
             // A new job (Id 0) computes from DateTime.MinValue, so its last start time is ignored.
-            return obj.CalculateNextRunTimerUtc(obj.Id == 0 ? DateTime.MinValue : obj.Started);
+            return obj.CalculateNextRunTimerUtc(obj.Id == 0 ? DateTime.MinValue : obj.Started).UtcDateTime;
         }
 
         public List<T> GetItems(UserInfo userInfo, SqlExpression whereClause = null)
@@ -406,8 +406,8 @@ namespace Selmerel.Scheduler
                         sql.Where.AddExpression(whereClause, SqlBinaryOperatorType.And);
                     }
                     string strSql = DbInfo.CreateSqlCodeGenerator(sql).GenerateSql();
-                    using (IDbConnection connection = JaldaLinContext.Host.CreateAndOpenConnection(HostConnectionUsage.Readonly))
-                    using (IDbCommand cmd = JaldaLinContext.Host.DbInfo.GetProvider().CreateCommand(strSql, connection, ((DataModel)CPMetaModel.Instance).DbInfo))
+                    using (IDbConnection connection = JaldaLinContext.Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly))
+                    using (IDbCommand cmd = JaldaLinContext.Host.DbInfo.GetProvider().CreateCommand(strSql, connection, ((Selmerel.Core.DataModel)CPMetaModel.Instance).DbInfo))
                     using (IDataReader reader = JaldaLinContext.Host.DbInfo.GetProvider().ExecuteReader(cmd))
                     {
                         while (reader.Read())

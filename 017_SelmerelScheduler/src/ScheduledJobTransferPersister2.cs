@@ -2,7 +2,6 @@ using Selmerel.Oql;
 using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
-using Selmerel.Transfer.Common.Common.CustomerMetrics;
 
 namespace Selmerel.Scheduler
 {

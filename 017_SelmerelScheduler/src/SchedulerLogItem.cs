@@ -26,7 +26,7 @@ namespace Selmerel.Scheduler
 
 		public SchedulerLogItem(IScheduledJob item, SchedulerItemResult result, string message)
 		{
-			ScheduleItemId = item.ItemId;
+			ScheduleItemId = item.Id;
 			FilePath = item.FilePath;
 			// Stores the result as text, so the log keeps the enum name rather than its number.
 			ItemStatus = result.ToString();

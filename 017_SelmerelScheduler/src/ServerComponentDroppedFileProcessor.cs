@@ -17,6 +17,10 @@ namespace Selmerel.Scheduler
 		Dropped,
 		DropCompleted,
 		JobQueued,
+		/// <summary>
+		/// Found by the file drop monitor; waits for the copy watcher to see the file complete.
+		/// </summary>
+		ReadyForCopy,
 	}
 
 	public class ServerComponentDroppedFileProcessor<T> : JobAutomationComponentBase<T> where T : ScheduledJob
@@ -35,7 +39,7 @@ namespace Selmerel.Scheduler
 			PulseCount = 2;
 		}
 
-		public override ServerComponentTypes ComponentType
+		protected override ServerComponentTypes ComponentType
 		{
 			get { return ServerComponentTypes.RunOnFileDrop; }
 		}
@@ -87,7 +91,7 @@ namespace Selmerel.Scheduler
 		private PendingFileDrop GetNextCompleted(IDbConnection connection)
 		{
 			PendingFileDrop completed = PendingFilePersister.GetNextCompleted(connection);
-			completed?.ToServer();
+			completed?.ToServer(Host);
 			return completed;
 		}
 
@@ -142,7 +146,7 @@ namespace Selmerel.Scheduler
 		private void RenameFile(PendingFileDrop completed)
 		{
             string path = completed.DroppedFilePath;
-			string directory = FilePath.GetDirectoryName(path, allowExceptionWhenUndefined: true);
+			string directory = FilePath.GetDirectoryName(path, throwExceptionOnError: true);
 			string name = FilePath.GetFileNameWithoutExtension(path);
 			string ext = FilePath.GetExtension(path);
 			// For example, Id 42 and "in.csv" become "$PROC_42_in.csv". The Id keeps renamed files
@@ -183,7 +187,7 @@ namespace Selmerel.Scheduler
 		{
 			// Matching on both Id and Dropped stops this update from overwriting a row that has
 			// already moved on.
-			SqlBinaryOperator byIdClause = new SqlBinaryOperator(new SqlColumn("Id"), new SqlConstant(pending.Id, DataType.Long), SqlBinaryOperatorType.Equal);
+			SqlBinaryOperator byIdClause = new SqlBinaryOperator(new SqlColumn("Id"), new SqlConstant(pending.Id, DataType.Int64), SqlBinaryOperatorType.Equal);
 			SqlBinaryOperator byStatusClause = new SqlBinaryOperator(new SqlColumn("Status"), new SqlConstant(DroppedFileStatus.Dropped.ToString(), DataType.String), SqlBinaryOperatorType.Equal);
 			SqlBinaryOperator whereClause = new SqlBinaryOperator(byIdClause, byStatusClause, SqlBinaryOperatorType.And);
 

@@ -7,6 +7,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
+using ScheduledTask = Selmerel.Core.ScheduledJobTransfer;
 
 namespace Selmerel.Scheduler
 {
@@ -34,7 +35,7 @@ namespace Selmerel.Scheduler
         }
 
         #region Overrides
-        public override ServerComponentTypes ComponentType { get { return ServerComponentTypes.FileDropListener; } }
+        protected override ServerComponentTypes ComponentType { get { return ServerComponentTypes.FileDropListener; } }
 
         protected override void OnStart()
         {
@@ -132,7 +133,7 @@ namespace Selmerel.Scheduler
                         if (watcher.ScheduleItem.UpdateDtTm != item.UpdateDtTm)
                         {
                             // remove and recreate
-                            Remove(watcher.ScheduleItem.ItemId);
+                            Remove(watcher.ScheduleItem.Id);
                             RegisterWatcher(item, LogPersister);
                         }
                     }
@@ -272,7 +273,7 @@ namespace Selmerel.Scheduler
         {
             if (!CanProcessFile(e.FilePath)) return;
 
-            AddPendingFileDrop(e.ScheduledItem.ItemId, e.FilePath, e.SubmissionId);
+            AddPendingFileDrop(e.ScheduledItem.Id, e.FilePath, e.SubmissionId);
         }
 
         private bool CanProcessFile(string filePath)
@@ -301,7 +302,7 @@ namespace Selmerel.Scheduler
                 var pItem =  new PendingFileDrop
                 {
                     ScheduledTaskId = itemId,
-                    DroppedFilePath = FilePath.ToClient(filePath),
+                    DroppedFilePath = FilePath.ToClient(Host, filePath),
                     Status = DroppedFileStatus.Dropped,
                     LastMonitored = DateTime.UtcNow,
                     SubmissionId = subMissionId
@@ -376,7 +377,7 @@ namespace Selmerel.Scheduler
                 var message = string.Format(Messages.FileDropJobP0WatcherStartedForDirectoryP1.Text, watcher.ScheduleItem.Id, watcher.DirectoryToWatch);
                 var serverEvent = new ServerEvent
                 {
-                    Severity = ServerEventSeverity.Information,
+                    Severity = ServerEventSeverity.Info,
                     Message = message
                 };
 
@@ -390,7 +391,7 @@ namespace Selmerel.Scheduler
                 var message = string.Format(Messages.SubmissionJobWatcherStarted.Text);
                 var serverEvent = new ServerEvent
                 {
-                    Severity = ServerEventSeverity.Information,
+                    Severity = ServerEventSeverity.Info,
                     Message = message
                 };
 

@@ -1,11 +1,6 @@
 using Selmerel.Core;
-using Selmerel.Audit.Log_Model;
 using Selmerel.Events.ErrorEvents;
-using Selmerel.Transfer.Common.Constants;
-using Selmerel.Transfer.Common.Exceptions;
-using Selmerel.Oql.Analysis.ExpressionAnalysis;
 using Selmerel.Events;
-using Selmerel.Contracts.Interfaces.Scheduler;
 
 namespace Selmerel.Scheduler
 {

@@ -1,8 +1,10 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Persistence;
+using ScheduledTask = Selmerel.Core.ScheduledJobTransfer;
 
 namespace Selmerel.Scheduler
 {
@@ -52,7 +54,7 @@ namespace Selmerel.Scheduler
 
         SqlBinaryOperator GetTemporalWhereDom()
         {
-            var expression1 = SqlBinaryOperator.Create(nameof(ScheduledTask.NextRunTimer), new SqlSnippetExpression(Host.Provider.CurrentUtcDateFunction), SqlBinaryOperatorType.LessThanEqual);
+            var expression1 = SqlBinaryOperator.Create(nameof(ScheduledTask.NextRunTimer), new SqlSnippetExpression(Host.Provider.CurrentUtcDateFunction), SqlBinaryOperatorType.LessThanOrEqual);
             var expression2 = SqlBinaryOperator.Create(nameof(ScheduledTask.ScheduleType), STR_Temporal, SqlBinaryOperatorType.Equal);
             // Selects active temporal tasks that are due (NextRunTimer at or before the database's
             // current UTC time), owned by this server or by none.
@@ -96,6 +98,54 @@ namespace Selmerel.Scheduler
         }
 
         /// <summary>
+        /// Continuous tasks ("st") joined to the latest JobInfo row of each task ("mji"), so each
+        /// row carries the task columns plus the JobId and Status of its last run.
+        /// </summary>
+        SqlQuery BuildContinuousQueryDom(SqlExpression whereCondition)
+        {
+            var sqlQuery = LoadSqlBuilder.GetQueryDomWithUpdateLock(Meta, whereCondition);
+            if (sqlQuery.From.Table is SqlTable table)
+                table.Alias = STR_ScheduledTask_Alias;
+
+            foreach (var selectItem in sqlQuery.Select.SelectItems.OfType<SqlSelectItemColumn>())
+            {
+                selectItem.Column.TableAlias = STR_ScheduledTask_Alias;
+                if (selectItem.Column.Name == nameof(ScheduledTask.Id))
+                    selectItem.Alias = STR_ScheduledTaskId_Alias;
+            }
+
+            sqlQuery.Select.SelectItems.Add(new SqlSelectItemColumn
+            {
+                Column = new SqlColumn { TableAlias = STR_MaxJobId_Alias, Name = nameof(ScheduledTask.Id) },
+                Alias = STR_JobId_Alias
+            });
+            sqlQuery.Select.SelectItems.Add(new SqlSelectItemColumn
+            {
+                Column = new SqlColumn { TableAlias = STR_JobInfo, Name = "Status" },
+                Alias = "Status"
+            });
+
+            sqlQuery.AddJoin(new SqlJoinEx
+            {
+                JoinType = SqlJoinType.LeftOuter,
+                JoinQuery = new SqlDerivedTable { Alias = STR_MaxJobId_Alias, Sql = GetMaxIdQuery() },
+                JoinKeys =
+                {
+                    new SqlJoinKey(new SqlColumn(nameof(ScheduledTask.Id), STR_ScheduledTask_Alias),
+                        new SqlColumn(STR_ScheduledTaskId_Alias, STR_MaxJobId_Alias))
+                }
+            });
+            sqlQuery.AddJoin(new SqlJoinSimple(nameof(ScheduledTask.Id), STR_MaxJobId_Alias, nameof(ScheduledTask.Id), STR_JobInfo)
+            {
+                JoinType = SqlJoinType.LeftOuter
+            });
+
+            sqlQuery.OrderBy = new SqlOrderBy();
+            sqlQuery.OrderBy.AddColumn("ServerName", STR_ScheduledTask_Alias, true);
+            return sqlQuery;
+        }
+
+        /// <summary>
         /// Builds the latest Id in JobInfo for each ScheduledTaskId.
         /// </summary>
         SqlBase GetMaxIdQuery()
@@ -121,7 +171,7 @@ namespace Selmerel.Scheduler
 
         #region Overrides
 
-        public override ServerComponentTypes ComponentType { get { return ServerComponentTypes.Scheduler; } }
+        protected override ServerComponentTypes ComponentType { get { return ServerComponentTypes.Scheduler; } }
 
         protected override void Pulse()
         {
@@ -214,7 +264,7 @@ namespace Selmerel.Scheduler
         {
             try
             {
-                var job = (ScheduledJob)ItemPersister.LoadJob(task.ItemId);
+                var job = (ScheduledJob)ItemPersister.LoadJob(task.Id);
                 // Continuous jobs always skip when already running, whatever setting is stored.
                 if (job.Schedule is RunContinuouslySchedule)
                     job.SkipIfRunning = true;

@@ -52,7 +52,7 @@ namespace Selmerel.Scheduler
 			{
 				JaldaLinContext.Host.RaiseServerEvent(new ServerEvent
 				{
-					Severity = ServerEventSeverity.Information,
+					Severity = ServerEventSeverity.Info,
 					Message = string.Format(Localizable.Messages.DetectedP0SubmissionsFromPortal.Text, submissions.Count)
 				});
 			}

@@ -83,7 +83,7 @@ namespace Selmerel.Scheduler
 		{
 			JaldaLinContext.Host.RaiseServerEvent(new ServerEvent
 			{
-				Severity = ServerEventSeverity.Information,
+				Severity = ServerEventSeverity.Info,
 				Message = string.Format(Localizable.Messages.MakingCallToP0.Text, url)
 			});
 
@@ -110,7 +110,7 @@ namespace Selmerel.Scheduler
 		{
 			JaldaLinContext.Host.RaiseServerEvent(new ServerEvent
 			{
-				Severity = ServerEventSeverity.Information,
+				Severity = ServerEventSeverity.Info,
 				Message = string.Format(Localizable.Messages.MakingCallToP0.Text, url)
 			});
 

@@ -131,6 +131,25 @@ namespace Selmerel.Sdk
             return result;
         }
 
+        /// <summary>
+        /// existingDate goes to the server as clientCopyDateTime, in round-trip format.
+        /// </summary>
+        public AdmDbMetadata GetDbMetadata(string databaseName, DateTime existingDate = default)
+        {
+            var methodParams = new Dictionary<string, object> { { "clientCopyDateTime", Uri.EscapeDataString(existingDate.ToString("o")) } };
+            return Helpers.Get<AdmDbMetadata>(UriTemplates.BuildUri("Db/{databaseName}/Schema", databaseName), methodParams);
+        }
+
+        public AuthModel LoginActiveDirectoryUser(LoginModel info)
+        {
+            return AccountHelpers.Post<AuthModel, LoginModel>(UriTemplates.BuildUri("LoginActiveDirectoryUser"), info);
+        }
+
+        public long StartDataValidation(string databaseName, object validationOptions)
+        {
+            return Helpers.Post<long, object>(UriTemplates.BuildUri("Db/Validation/{databaseName}", databaseName), validationOptions);
+        }
+
         public DataTable GetForeignKeys(string databaseName, string parentEntity, string childEntity)
         {
             return Helpers.Get<AObject>(UriTemplates.BuildUri("Db/{databaseName}/Parent/{parentEntity}/Child/{childEntity}", databaseName, parentEntity, childEntity),

@@ -27,52 +27,52 @@ namespace Selmerel.Sdk
 
         public Task<ServerVersionResponse> GetServerVersionAsync()
         {
-            return Helpers.GetAsync<ServerVersionResponse>(BuildUri("Version"));
+            return Helpers.GetAsync<ServerVersionResponse>(UriTemplates.BuildUri("Version"));
         }
 
         public IEnumerable<ServiceInfo> GetAllWorkers()
         {
-            return Helpers.Get<IEnumerable<ServiceInfo>>(BuildUri(nameof(GetAllWorkers)));
+            return Helpers.Get<IEnumerable<ServiceInfo>>(UriTemplates.BuildUri(nameof(GetAllWorkers)));
         }
 
         public TenantInfoDTO[] LoadTenants(TenantInfoFilter filter)
         {
-            return Helpers.Post<TenantInfoDTO[], TenantInfoFilter>(BuildUri("AllTenants"), filter);
+            return Helpers.Post<TenantInfoDTO[], TenantInfoFilter>(UriTemplates.BuildUri("AllTenants"), filter);
         }
 
         public async Task<TenantInfoDTO[]> LoadTenantsAsync(TenantInfoFilter filter)
         {
-            return await Helpers.PostAsync<TenantInfoDTO[], TenantInfoFilter>(BuildUri("AllTenants"), filter);
+            return await Helpers.PostAsync<TenantInfoDTO[], TenantInfoFilter>(UriTemplates.BuildUri("AllTenants"), filter);
         }
 
         public async Task BuildMultitenantDatabase(DatabaseInfo dbInfo)
         {
-            await Helpers.PostAsync(BuildUri("BuildMultitenantRepo"), dbInfo);
+            await Helpers.PostAsync(UriTemplates.BuildUri("BuildMultitenantRepo"), dbInfo);
         }
 
         public MultitenantConfig GetMultiTenantConfig()
         {
-            return Helpers.Get<MultitenantConfig>(BuildUri("MultiTenantConfig"));
+            return Helpers.Get<MultitenantConfig>(UriTemplates.BuildUri("MultiTenantConfig"));
         }
 
         public User GetUser(string email)
         {
-            return Helpers.Post<User, string>(BuildUri("GetUser"), email);
+            return Helpers.Post<User, string>(UriTemplates.BuildUri("GetUser"), email);
         }
 
         public void SetMultiTenantConfig(MultitenantConfig multiTenantConfig)
         {
-            Helpers.Post(BuildUri("MultiTenantConfig"), multiTenantConfig);
+            Helpers.Post(UriTemplates.BuildUri("MultiTenantConfig"), multiTenantConfig);
         }
 
         public void SaveTenantInfo(TenantInfo tenantInfo)
         {
-            Helpers.Post(BuildUri("TenantInfo"), tenantInfo);
+            Helpers.Post(UriTemplates.BuildUri("TenantInfo"), tenantInfo);
         }
 
         public void CreateOrganization(Organization organizationInfo)
         {
-            Helpers.Post(BuildUri(nameof(Organization)), organizationInfo);
+            Helpers.Post(UriTemplates.BuildUri(nameof(Organization)), organizationInfo);
         }
 
         public Organization GetOrganization(Guid id)
@@ -87,12 +87,12 @@ namespace Selmerel.Sdk
         {
             // The template placeholder is filled from the id, giving for example
             // "Organization/<guid>".
-            await Helpers.DeleteAsync(BuildUri($"{nameof(Organization)}/{{organizationId}}", id));
+            await Helpers.DeleteAsync(UriTemplates.BuildUri($"{nameof(Organization)}/{{organizationId}}", id));
         }
 
         public void UpdateTenantInfo(TenantInfo tenantInfo, bool configureRepo)
         {
-            var uri = BuildUri(nameof(UpdateTenantInfo));
+            var uri = UriTemplates.BuildUri(nameof(UpdateTenantInfo));
             // configureRepo is sent as a request argument, separate from the posted tenant body.
             var args = new Dictionary<string, object> { { "configureRepo", configureRepo } };
             Helpers.Post(uri, tenantInfo, args);
@@ -103,7 +103,7 @@ namespace Selmerel.Sdk
             // Placeholders are filled in order: tenantId for {name}, deleteDatabase for
             // {deleteDb}.
             var uri = "DeleteTenantInfo/{name}/{deleteDb}";
-            await Helpers.DeleteAsync(BuildUri(uri, tenantId, deleteDatabase));
+            await Helpers.DeleteAsync(UriTemplates.BuildUri(uri, tenantId, deleteDatabase));
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Selmerel.Sdk
         {
             try
             {
-                return await Helpers.GetAsync<ServerMonitoringInfo>(BuildUri("ServerInfo"));
+                return await Helpers.GetAsync<ServerMonitoringInfo>(UriTemplates.BuildUri("ServerInfo"));
             }
             catch (Exception ex)
             {
@@ -129,7 +129,7 @@ namespace Selmerel.Sdk
 
         public AzureToken AuthenticateAzureUser(TokenRequest tokenRequest)
         {
-            return Helpers.Post<AzureToken, TokenRequest>(BuildUri("GetAzureToken"), tokenRequest);
+            return Helpers.Post<AzureToken, TokenRequest>(UriTemplates.BuildUri("GetAzureToken"), tokenRequest);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Selmerel.Sdk
         /// </summary>
         public AzureToken RefreshAzureAuthTokenWithAccessToken(TokenRequest tokenRequest)
         {
-            return Helpers.Post<AzureToken, TokenRequest>(BuildUri("RefreshAzureAuthTokenUsingAccessToken"),
+            return Helpers.Post<AzureToken, TokenRequest>(UriTemplates.BuildUri("RefreshAzureAuthTokenUsingAccessToken"),
                 tokenRequest);
         }
 
@@ -153,7 +153,7 @@ namespace Selmerel.Sdk
 
         public AzureToken RefreshPublicClientAzureAuthToken(TokenRequest tokenRequest)
         {
-            return Helpers.Post<AzureToken, TokenRequest>(BuildUri("RefreshPublicClientAzureAuthToken"), tokenRequest);
+            return Helpers.Post<AzureToken, TokenRequest>(UriTemplates.BuildUri("RefreshPublicClientAzureAuthToken"), tokenRequest);
         }
 
         public AuthModel LoginUser(LoginModel info)
@@ -161,7 +161,7 @@ namespace Selmerel.Sdk
             // The current session is cleared before the login call, so a failed login still leaves
             // the user signed out.
             JaldaLinContext.UserAccess.LogoutUser();
-            return Helpers.Post<AuthModel, LoginModel>(BuildUri("Login"), info);
+            return Helpers.Post<AuthModel, LoginModel>(UriTemplates.BuildUri("Login"), info);
         }
 
         /// <summary>
@@ -285,12 +285,12 @@ namespace Selmerel.Sdk
 
         public async Task<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>> GetAllCatalogAiTemplates()
         {
-            return await ProjectCatalogHelper.GetAsync<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>>(BuildUri("GetAllCatalogs"));
+            return await ProjectCatalogHelper.GetAsync<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>>(UriTemplates.BuildUri("GetAllCatalogs"));
         }
 
         public async Task<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>> GetAllCatalogAiTools()
         {
-            return await ProjectCatalogHelper.GetAsync<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>>(BuildUri("GetAllTools"));
+            return await ProjectCatalogHelper.GetAsync<Response<IEnumerable<DataContracts.Server.TemplateCategoryModel>>>(UriTemplates.BuildUri("GetAllTools"));
         }
 
         public async Task<Response<DataContracts.Server.TemplateModel>> GetToolByArtifactPath(string artifactPath)
@@ -301,7 +301,7 @@ namespace Selmerel.Sdk
                 {"artifactPath", artifactPath}
 
             };
-            return await ProjectCatalogHelper.GetAsync<Response<DataContracts.Server.TemplateModel>>(BuildUri(nameof(GetToolByArtifactPath)), arguments);
+            return await ProjectCatalogHelper.GetAsync<Response<DataContracts.Server.TemplateModel>>(UriTemplates.BuildUri(nameof(GetToolByArtifactPath)), arguments);
         }
     }
 }

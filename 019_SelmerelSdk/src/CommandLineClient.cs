@@ -12,7 +12,7 @@ namespace Selmerel.Sdk
     /// Client for command-line job requests; login and job processing both go through the transfer
     /// base class.
     /// </summary>
-    public class CommandLineClient : TransferClient
+    public class CommandLineClient : TransferRestServerClient
 	{
 		public CommandLineClient(string serverUri) : base(serverUri)
 		{

@@ -276,7 +276,7 @@ namespace Selmerel.Sdk
             }
         }
 
-        private void SetTokens()
+        protected void SetTokens()
         {
             if (AreRefreshTokensInPlay(true))
             {
@@ -292,6 +292,15 @@ namespace Selmerel.Sdk
         public async Task CheckServerHealthAsync()
         {
             ServerInfo = await GetServerInfoAsync();
+        }
+
+        /// <summary>
+        /// Cancels every request still running on this client's HttpClient, which clients with the
+        /// same server, service, timeout and headers share.
+        /// </summary>
+        public void CancelPendingRequests()
+        {
+            Client.CancelPendingRequests();
         }
 
         public void CheckConnectivity()
@@ -310,7 +319,7 @@ namespace Selmerel.Sdk
         /// Never throws: a failure comes back as an Initializing status with ErrorInfo, and
         /// ClusterInfo is reset.
         /// </summary>
-        public async Task<ServerMonitoringInfo> GetServerInfoAsync()
+        public virtual async Task<ServerMonitoringInfo> GetServerInfoAsync()
         {
             try
             {

@@ -1,6 +1,7 @@
 namespace Selmerel.Sdk
 {
     using System.Net.Http;
+    using Selmerel.DataContracts;
 
     /// <summary>
     /// Adds a session-affinity cookie so that repeated requests reach the same backend instance;

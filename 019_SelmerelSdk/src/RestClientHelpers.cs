@@ -20,7 +20,7 @@ using Timer = System.Threading.Timer;
 
 namespace Selmerel.Sdk
 {
-    public class RestClientHelpers
+    public class RestClientHelpers : RestHelperBase
     {
         private static readonly string TimeoutMessage = Strings.RequestTimeout_YouMayNeedToIncreaseTheTimeoutValue;
         private static readonly string ServerNotRespondingMessage = Strings.RequestTimeout_ServerNotResponding;
@@ -28,22 +28,20 @@ namespace Selmerel.Sdk
         /// With IgnoreSerializableAttribute, [Serializable] types are serialized by their public
         /// members, not their fields. Reference loops are skipped instead of throwing.
         /// </summary>
-        private readonly JsonSerializerSettings jSettings = new JsonSerializerSettings
+        private new readonly JsonSerializerSettings jSettings = new JsonSerializerSettings
         {
             ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = true }, ReferenceLoopHandling = ReferenceLoopHandling.Ignore
         };
 
-        private readonly string ServiceUri;
-        private readonly string BaseUri;
+        protected readonly string BaseUri;
         private readonly double Timeout;
         private readonly HttpClient _client;
 
         /// <summary>
         /// timeout is in seconds; see the CancelAfter extension.
         /// </summary>
-        public RestClientHelpers(string serviceUri, string baseUri, int timeout, HttpClient client)
+        public RestClientHelpers(string serviceUri, string baseUri, int timeout, HttpClient client) : base(serviceUri)
         {
-            ServiceUri = serviceUri;
             BaseUri = baseUri;
             Timeout = timeout;
             _client = client;
@@ -53,20 +51,24 @@ namespace Selmerel.Sdk
 
         public IAuthenticationAdder AuthenticationAdder { get; set; }
 
-        public async Task<T> GetAsync<T>(string actionUrl, Dictionary<string, object> additionalParams = null)
+        public async Task<T> GetAsync<T>(string actionUrl, Dictionary<string, object> additionalParams = null, int? timeout = null)
         {
             var url = SetupUrl(actionUrl, additionalParams);
-            return await RunGet<T>(url).ConfigureAwait(false);
+            return await RunGet<T>(url, timeout).ConfigureAwait(false);
         }
 
-        public T Get<T>(string actionUrl, Dictionary<string, object> additionalParams = null)
+        /// <summary>
+        /// timeout (seconds) replaces the helper's Timeout for this call; Timeout.Infinite waits
+        /// without limit.
+        /// </summary>
+        public T Get<T>(string actionUrl, Dictionary<string, object> additionalParams = null, int? timeout = null)
         {
             try
             {
                 var url = SetupUrl(actionUrl, additionalParams);
                 // Task.Run moves the await off the caller's synchronization context, so blocking
                 // on Result does not deadlock a UI thread.
-                return Task.Run(async () => await RunGet<T>(url).ConfigureAwait(false)).Result;
+                return Task.Run(async () => await RunGet<T>(url, timeout).ConfigureAwait(false)).Result;
             }
             catch (AggregateException e)
             {
@@ -121,15 +123,55 @@ namespace Selmerel.Sdk
             return wrappedException is TaskCanceledException ? WrapException(wrappedException) : wrappedException;
         }
 
-        private async Task<T> RunGet<T>(Uri uri)
+        private async Task<T> RunGet<T>(Uri uri, int? timeout = null)
         {
             return await RunAndDeserialize<T>(() =>
             {
-                var cts = new CancellationTokenSource();
-                cts.CancelAfter(Timeout);
+                var cts = CreateTokenSource(timeout);
 
-                return _client.GetAsync(uri, cts.Token);
+                return _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Get, uri), cts.Token);
             }).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Token source of one request: it cancels after timeout seconds (the helper's Timeout when
+        /// none is given, never for Timeout.Infinite) or when CancelTask is called.
+        /// </summary>
+        private CancellationTokenSource CreateTokenSource(int? timeout = null, CancellationTokenSource userTokenSource = null)
+        {
+            var cts = CancellationTokenSource.CreateLinkedTokenSource(_pendingTasks.Token, userTokenSource?.Token ?? CancellationToken.None);
+            if (timeout != System.Threading.Timeout.Infinite)
+            {
+                cts.CancelAfter(timeout ?? Timeout);
+            }
+
+            return cts;
+        }
+
+        private CancellationTokenSource _pendingTasks = new CancellationTokenSource();
+
+        /// <summary>
+        /// Cancels every request of this helper that is still running; later requests run as usual.
+        /// </summary>
+        public void CancelTask()
+        {
+            var pending = Interlocked.Exchange(ref _pendingTasks, new CancellationTokenSource());
+            pending.Cancel();
+        }
+
+        /// <summary>
+        /// Builds one request. Without an AuthenticationAdder it carries the bearer token (AuthToken,
+        /// else the application-wide token) itself.
+        /// </summary>
+        protected virtual HttpRequestMessage CreateHttpRequestWithAuthToken(HttpMethod method, Uri uri, StringContent content = null)
+        {
+            var request = new HttpRequestMessage(method, uri) { Content = content };
+            if (AuthenticationAdder == null)
+            {
+                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", AuthToken ?? JaldaLinContext.AuthToken);
+            }
+
+            return request;
         }
 
         public async Task<Stream> GetStream(string actionUrl)
@@ -184,7 +226,7 @@ namespace Selmerel.Sdk
             var stream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false);
             return new GZipStream(stream, CompressionMode.Decompress);
         }
-        protected async Task<string> ReadContentAsStringAsync(HttpResponseMessage response)
+        protected new async Task<string> ReadContentAsStringAsync(HttpResponseMessage response)
         {
             if (response.Content.Headers.ContentEncoding.All(x => x != "gzip"))
             {
@@ -208,7 +250,7 @@ namespace Selmerel.Sdk
                 _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", AuthToken ?? JaldaLinContext.AuthToken);
             }
 
-            var url1 = $"{ServiceUri}/{BaseUri}/{url}";
+            var url1 = BuildUrl(url);
 
             try
             {
@@ -223,7 +265,12 @@ namespace Selmerel.Sdk
             }
         }
 
-        private string AddParameters(string actionUrl, Dictionary<string, object> additionalParams)
+        protected virtual string BuildUrl(string url)
+        {
+            return $"{ServiceUri}/{BaseUri}/{url}";
+        }
+
+        private new string AddParameters(string actionUrl, Dictionary<string, object> additionalParams)
         {
             if (additionalParams == null)
             {
@@ -333,10 +380,110 @@ namespace Selmerel.Sdk
         }
 
         /// <summary>
+        /// timeout is in seconds and replaces the helper's Timeout for this call.
+        /// </summary>
+        public async Task<bool> PostAsync<T>(string actionUrl, T obj, int timeout)
+        {
+            var tokenSource = CreateTokenSource(timeout);
+            var url = SetupUrl(actionUrl);
+            var content = new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json");
+
+            var response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Post, url, content), tokenSource.Token).ConfigureAwait(false);
+
+            return await HandleResponse(response).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// The request is cancelled when cancellationTokenSource is cancelled, as well as on timeout.
+        /// </summary>
+        public Task<T1> PostAsync<T1, T2>(string actionUrl, CancellationTokenSource cancellationTokenSource, T2 obj)
+            => PostAsync<T1, T2>(actionUrl, obj, null, null, cancellationTokenSource);
+
+        /// <summary>
+        /// Each entry of headers is sent as a request header.
+        /// </summary>
+        public async Task<T1> PostAsync<T1, T2>(string actionUrl, T2 obj, Dictionary<string, string> headers, Dictionary<string, object> additionalParams, CancellationTokenSource cancellationTokenSource)
+        {
+            var tokenSource = CreateTokenSource(null, cancellationTokenSource);
+            var content = new StringContent(JsonConvert.SerializeObject(obj, jSettings), Encoding.UTF8, "application/json");
+            var url = SetupUrl(actionUrl, additionalParams);
+
+            return await RunAndDeserializeAsync<T1>(() =>
+            {
+                var request = CreateHttpRequestWithAuthToken(HttpMethod.Post, url, content);
+                foreach (var header in headers ?? new Dictionary<string, string>())
+                {
+                    request.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                }
+
+                return _client.SendAsync(request, tokenSource.Token);
+            }, cancellationTokenSource).ConfigureAwait(false);
+        }
+
+        /// <summary>
+        /// Sends json as the body as is, without this helper's serializer settings.
+        /// </summary>
+        public bool PostSerializedJson(string actionUrl, string json)
+            => RunAsyncMethod(async () =>
+            {
+                var tokenSource = CreateTokenSource();
+                var url = SetupUrl(actionUrl);
+                var content = new StringContent(json, Encoding.UTF8, "application/json");
+                var response = await _client.SendAsync(CreateHttpRequestWithAuthToken(HttpMethod.Post, url, content), tokenSource.Token).ConfigureAwait(false);
+
+                return await HandleResponse(response).ConfigureAwait(false);
+            });
+
+        /// <summary>
+        /// Uploads a certificate: its XML goes in the "ClientCertificate" header and its certificate
+        /// and key files as form files named by their local paths, which the server matches.
+        /// </summary>
+        public Task<ClientCertificate> PostCertificate(string actionUrl, ClientCertificate clientCertificate)
+            => PostCertificate(actionUrl, clientCertificate, null);
+
+        /// <summary>
+        /// As PostCertificate, with the partner's AS2 id in the "AS2ID" header.
+        /// </summary>
+        public Task<ClientCertificate> PostPartnerCertificate(string actionUrl, ClientCertificate clientCertificate, AS2 as2)
+            => PostCertificate(actionUrl, clientCertificate, as2?.ID);
+
+        private async Task<ClientCertificate> PostCertificate(string actionUrl, ClientCertificate clientCertificate, string as2Id)
+        {
+            var tokenSource = CreateTokenSource();
+            var url = SetupUrl(actionUrl);
+
+            var content = new MultipartFormDataContent();
+            foreach (var filePath in new[] { clientCertificate.CertificateFilePath, clientCertificate.CertificateKeyFilePath })
+            {
+                if (!string.IsNullOrEmpty(filePath) && File.Exists(filePath))
+                {
+                    content.Add(new ByteArrayContent(File.ReadAllBytes(filePath)), filePath, FilePath.GetFileName(filePath));
+                }
+            }
+
+            var request = CreateHttpRequestWithAuthToken(HttpMethod.Post, url);
+            request.Content = content;
+            request.Headers.TryAddWithoutValidation("ClientCertificate", clientCertificate.ClassObjectToXml(settings: new System.Xml.XmlWriterSettings { Indent = false }));
+            if (as2Id != null)
+            {
+                request.Headers.TryAddWithoutValidation("AS2ID", as2Id);
+            }
+
+            var response = await _client.SendAsync(request, tokenSource.Token).ConfigureAwait(false);
+            if (!response.IsSuccessStatusCode)
+            {
+                throw await CreateException(response).ConfigureAwait(false);
+            }
+
+            var body = await ReadContentAsStringAsync(response).ConfigureAwait(false);
+            return string.IsNullOrWhiteSpace(body) ? null : JsonConvert.DeserializeObject<ClientCertificate>(body);
+        }
+
+        /// <summary>
         /// The body is read once and reused for every fallback message. When it is not an ErrorInfo
         /// with a Message, the reason phrase and raw body are reported.
         /// </summary>
-        protected virtual async Task<Exception> CreateException(HttpResponseMessage response)
+        protected override async Task<Exception> CreateException(HttpResponseMessage response)
         {
             var test = await ReadContentAsStringAsync(response).ConfigureAwait(false);
 

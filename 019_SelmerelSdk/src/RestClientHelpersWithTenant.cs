@@ -8,8 +8,8 @@ namespace Selmerel.Sdk
     /// </summary>
     public class RestClientHelpersWithTenant : RestClientHelpers
     {
-        public RestClientHelpersWithTenant(string serviceUri, string baseUri, int timeout, HttpClient client) :
-            base(serviceUri, baseUri, timeout, client)
+        public RestClientHelpersWithTenant(string serviceUri, string baseUri, int timeout = 100, HttpClient httpClient = null) :
+            base(serviceUri, baseUri, timeout, httpClient)
         {
         }
 

@@ -11,17 +11,15 @@ using Selmerel.Core;
 using Selmerel.Core.AI;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Core.CommonAIModels;
-using Selmerel.Core.Model;
 using Selmerel.Core.Multitenancy;
-using Selmerel.Core.Repository.Models;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.CommonAIModels;
 using Selmerel.DataContracts.PythonServer;
 using Selmerel.DataContracts.Server;
 using Selmerel.Events;
-using Selmerel.Logger;
-using Selmerel.Security.Cryptography;
 using Selmerel.Transfer;
+using Selmerel.Localization;
+using CertificateSettings = Selmerel.Core.CertificateSettings;
 using Newtonsoft.Json;
 using Chat = Selmerel.DataContracts.Chat;
 using Selmerel.DataContracts.Python.LLM;
@@ -1508,6 +1506,68 @@ namespace Selmerel.Sdk
             Helpers.Post("SetCertificateSetting", certificateSettings);
         }
 
+        public (bool, ErrorInfo) IsRepositoryConfigured()
+        {
+            return Helpers.Get<(bool, ErrorInfo)>(UriTemplates.BuildUri("IsRepositoryConfigured"));
+        }
+
+        public string DeployLLMWeights(string deploymenyFilePath, string status)
+        {
+            // The server's action takes both values from the query string.
+            var methodParams = new Dictionary<string, object> { { "deploymentFilePath", WebUtility.UrlEncode(deploymenyFilePath) }, { "status", status } };
+            return LLMHelpers.Get<string>(UriTemplates.BuildUri("DeployLLMWeights"), methodParams);
+        }
+
+        public string GenerateAccessToken(GenerateAccessTokenModel model)
+        {
+            return AccountHelpers.Post<string, GenerateAccessTokenModel>(UriTemplates.BuildUri("GenerateAccessToken"), model);
+        }
+
+        public async Task<string> GenerateAccessTokenAsync(GenerateAccessTokenModel model)
+        {
+            return await AccountHelpers.PostAsync<string, GenerateAccessTokenModel>(UriTemplates.BuildUri("GenerateAccessToken"), model);
+        }
+
+        public AccessToken[] GetAccessTokens(string userId)
+        {
+            return Helpers.Get<AccessToken[]>(UriTemplates.BuildUri("GetAccessTokens/{userId}", userId));
+        }
+
+        public async Task<AccessToken[]> GetAccessTokensAsync(string userId)
+        {
+            return await Helpers.GetAsync<AccessToken[]>(UriTemplates.BuildUri("GetAccessTokens/{userId}", userId));
+        }
+
+        public AccessToken GetAccessToken(long id)
+        {
+            return Helpers.Get<AccessToken>(UriTemplates.BuildUri("GetAccessToken/{id}", id));
+        }
+
+        public async Task<AccessToken> GetAccessTokenAsync(long id)
+        {
+            return await Helpers.GetAsync<AccessToken>(UriTemplates.BuildUri("GetAccessToken/{id}", id));
+        }
+
+        public long SaveAccessToken(AccessToken accessToken)
+        {
+            return Helpers.Post<long, AccessToken>(UriTemplates.BuildUri("SaveAccessToken"), accessToken);
+        }
+
+        public async Task<long> SaveAccessTokenAsync(AccessToken accessToken)
+        {
+            return await Helpers.PostAsync<long, AccessToken>(UriTemplates.BuildUri("SaveAccessToken"), accessToken);
+        }
+
+        public void DeleteAccessToken(long accessTokenId)
+        {
+            Helpers.Delete(UriTemplates.BuildUri("DeleteAccessToken/{accessTokenId}", accessTokenId));
+        }
+
+        public async Task DeleteAccessTokenAsync(long accessTokenId)
+        {
+            await Helpers.DeleteAsync(UriTemplates.BuildUri("DeleteAccessToken/{accessTokenId}", accessTokenId));
+        }
+
         public ClientCertificate GetClientCertificate(string domain)
         {
             var methodParams = new Dictionary<string, object>();
@@ -2184,7 +2244,7 @@ namespace Selmerel.Sdk
         {
             // The file types are converted with ToJobTypes before being placed in the path. The
             // async variant passes the array as is.
-            return Helpers.Get<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, fileTypes.ToJobTypes()));
+            return Helpers.Get<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, JobFileTypConverter.ToJobTypes(fileTypes)));
         }
 
         #endregion
@@ -2457,7 +2517,7 @@ namespace Selmerel.Sdk
         {
             // Both file paths are URL-encoded because they are path segments. The timeout is
             // Timeout.Infinite, so the call waits until the script finishes.
-            return Helpers.Get<RunPythonResponse>(UriTemplates.BuildUri("RunAutoLayoutScript/{SourceFile}/{OutputFile}/{scriptType}", WebUtility.UrlEncode(sourceFile), WebUtility.UrlEncode(outputFile), scriptType), null, Timeout.Infinite);
+            return Helpers.Get<RunPythonResponse>(UriTemplates.BuildUri("RunAutoLayoutScript/{SourceFile}/{OutputFile}/{scriptType}", WebUtility.UrlEncode(sourceFile), WebUtility.UrlEncode(outputFile), scriptType), null, System.Threading.Timeout.Infinite);
         }
 
 

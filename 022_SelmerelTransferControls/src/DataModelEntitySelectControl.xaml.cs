@@ -7,7 +7,7 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

@@ -6,7 +6,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using static Selmerel.Localization.Localizable;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls

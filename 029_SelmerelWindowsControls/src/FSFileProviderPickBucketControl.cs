@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Images = Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
 {

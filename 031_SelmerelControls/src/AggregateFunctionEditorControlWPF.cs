@@ -11,7 +11,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using Selmerel.DataTransfer;
 
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Controls
 {

@@ -7,7 +7,7 @@ using Selmerel.Core.RestApi;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Windows;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using ControlStrings = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.Controls

@@ -4,7 +4,7 @@ using Selmerel.Transfer;
 
 namespace Selmerel.Controls
 {
-    using Controls = Selmerel.Localization.Localizable.Controls;
+    using static Selmerel.Localization.Localizable;
 
     public partial class ConstantValueMapEditorControlWPF
     {

@@ -14,7 +14,7 @@ using TextBox = System.Windows.Controls.TextBox;
 
 namespace Selmerel.Controls
 {
-    using Controls = Selmerel.Localization.Localizable.Controls;
+    using static Selmerel.Localization.Localizable;
 
     public partial class DatabaseLookupControlWPF
     {

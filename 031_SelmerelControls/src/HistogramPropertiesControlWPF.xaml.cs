@@ -3,7 +3,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Controls
 {

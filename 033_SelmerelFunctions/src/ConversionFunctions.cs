@@ -274,8 +274,8 @@ public static class ConversionFunctions
         // that order and stopping at the first success.
         var intType = DataType.Integer.GetSystemType();
         var realType = DataType.Decimal.GetSystemType();
-        var floatType = DataType.Float.GetSystemType();
-        return value.IsValueValidForType(intType) || value.IsValueValidForType(realType) || value.IsValueValidForType(floatType);
+        var floatType = DataType.Real.GetSystemType();
+        return ValueConverter.IsValueValidForType(value, intType) || ValueConverter.IsValueValidForType(value, realType) || ValueConverter.IsValueValidForType(value, floatType);
     }
 
     /// <summary>
@@ -290,7 +290,7 @@ public static class ConversionFunctions
     public static bool IsInteger(object value)
     {
         var intType = DataType.Integer.GetSystemType();
-        return value.IsValueValidForType(intType);
+        return ValueConverter.IsValueValidForType(value, intType);
     }
 
     /// <summary>
@@ -307,7 +307,7 @@ public static class ConversionFunctions
         // Only the decimal type is checked here, so a value accepted only as a float is numeric
         // yet not reported as a real number.
         var realType = DataType.Decimal.GetSystemType();
-        return value.IsValueValidForType(realType);
+        return ValueConverter.IsValueValidForType(value, realType);
     }
 
     /// <summary>
@@ -323,7 +323,7 @@ public static class ConversionFunctions
     public static bool IsDate(object value)
     {
         var dateType = DataType.Date.GetSystemType();
-        return value.IsValueValidForType(dateType);
+        return ValueConverter.IsValueValidForType(value, dateType);
     }
 
     /// <summary>

@@ -580,14 +580,14 @@ namespace Selmerel.Functions
 				var theType = excelFilePath.GetFileType();
 
 				// Anything other than XLS or XLSX gives an empty list instead of an error.
-				if (theType != FileType.XLS && theType != FileType.XLSX)
+				if (theType != FileType.Xls && theType != FileType.Xlsx)
 				{
 					return worksheetNames;
 				}
 
 				// The loader is chosen from the detected file type rather than the extension, so
 				// each format gets the options that match it.
-				var workbook = theType == FileType.XLS ? ExcelFile.Load(excelFilePath, LoadOptions.XlsDefault) : ExcelFile.Load(excelFilePath, LoadOptions.XlsxDefault);
+				var workbook = theType == FileType.Xls ? ExcelFile.Load(excelFilePath, LoadOptions.XlsDefault) : ExcelFile.Load(excelFilePath, LoadOptions.XlsxDefault);
 				worksheetNames.AddRange(from ExcelWorksheet worksheet in workbook.Worksheets select worksheet.Name);
 
 				return worksheetNames;

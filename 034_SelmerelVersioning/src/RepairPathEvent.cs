@@ -11,6 +11,7 @@ namespace Selmerel.Versioning
 		DataWareHousing,
 		Virtualization,
 		RestApi,
-		RestApiClient
+		RestApiClient,
+		Deployment
 	}
 }

@@ -1,5 +1,7 @@
 public enum APIProductType
 {
     All,
-    Mine
+    Mine,
+    NonActivatedOnly,
+    ActivatedOnly
 }

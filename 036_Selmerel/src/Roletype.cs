@@ -2,5 +2,7 @@ public enum RoleType
 {
     LorlaviaRole,
     ClientRole,
-    CloudPortalRole
+    CloudPortalRole,
+    Static,
+    ApiProduct
 }

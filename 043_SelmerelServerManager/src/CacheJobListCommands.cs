@@ -11,7 +11,7 @@ using Selmerel.Windows;
 using Selmerel.WindowsControls;
 
 using NamedArgsLibrary;
-using Images = Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
 
 
 namespace Selmerel.ServerManager

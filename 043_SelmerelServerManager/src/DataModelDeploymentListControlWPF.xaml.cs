@@ -18,7 +18,7 @@ namespace Selmerel.ServerManager
 	using Selmerel.WindowsControls;
 	using Selmerel.BaseControls;
 	using System.ComponentModel;
-	using Strings = Selmerel.Localization.Localizable.Strings;
+	using static Selmerel.Localization.Localizable;
 
 	/// <summary>
 	/// This user control displays the deployments on a server.

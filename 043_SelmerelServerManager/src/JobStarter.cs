@@ -4,7 +4,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

@@ -14,10 +14,10 @@ using Selmerel.UserInterface.WrapperContainers.Commands;
 using static Selmerel.BaseControls.Common.Shortcut;
 using static Selmerel.Localization.Localizable.DocDesc;
 using static Selmerel.Localization.Localizable.DockWin;
-using Mru = Selmerel.Localization.Localizable.Mru;
-using Menu = Selmerel.Localization.Localizable.Menu;
-using DockWin = Selmerel.Localization.Localizable.DockWin;
-using DocDesc = Selmerel.Localization.Localizable.DocDesc;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager;
 

@@ -10,7 +10,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

@@ -8,7 +8,7 @@ using Selmerel.UserInterface.Themes;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.BaseControls.ImageList;
-using Images = Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

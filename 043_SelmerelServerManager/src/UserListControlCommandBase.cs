@@ -4,9 +4,9 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using Commands = Selmerel.Localization.Localizable.Commands;
-using Images = Selmerel.Localization.Localizable.Images;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

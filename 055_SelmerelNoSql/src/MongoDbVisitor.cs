@@ -53,10 +53,10 @@ public class MongoDbVisitor(IMongoCollection<BsonDocument> mongoCollection) : Ae
         FilterDefinition<BsonDocument> filterDefinition = binaryOperatorType switch
         {
             AeBinaryOpType.Equal => Builders<BsonDocument>.Filter.Eq(leftDoc, rightDoc),
-            AeBinaryOpType.Less => Builders<BsonDocument>.Filter.Lt(leftDoc, rightDoc),
-            AeBinaryOpType.LessOrEqual => Builders<BsonDocument>.Filter.Lte(leftDoc, rightDoc),
-            AeBinaryOpType.Greater => Builders<BsonDocument>.Filter.Gt(leftDoc, rightDoc),
-            AeBinaryOpType.GreaterOrEqual => Builders<BsonDocument>.Filter.Gte(leftDoc, rightDoc),
+            AeBinaryOpType.LessThan => Builders<BsonDocument>.Filter.Lt(leftDoc, rightDoc),
+            AeBinaryOpType.LessThanOrEqual => Builders<BsonDocument>.Filter.Lte(leftDoc, rightDoc),
+            AeBinaryOpType.GreaterThan => Builders<BsonDocument>.Filter.Gt(leftDoc, rightDoc),
+            AeBinaryOpType.GreaterThanOrEqual => Builders<BsonDocument>.Filter.Gte(leftDoc, rightDoc),
             AeBinaryOpType.NotEqual => Builders<BsonDocument>.Filter.Ne(leftDoc, rightDoc),
             AeBinaryOpType.Or => left | right,
             AeBinaryOpType.And => left & right,

@@ -43,7 +43,7 @@ public class NoSqlDataTypes
             case DataType.Date:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Date.ToString());
                 break;
-            case DataType.Timestamp:
+            case DataType.TimeStamp:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Timestamp.ToString());
                 break;
             case DataType.Decimal:
@@ -55,12 +55,12 @@ public class NoSqlDataTypes
             case DataType.Binary:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Binary.ToString());
                 break;
-            case DataType.Int:
+            case DataType.Int32:
                 // Int maps to Int64, not Int32.
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Int64.ToString());
                 break;
-            case DataType.Long:
-            case DataType.Short:
+            case DataType.Int64:
+            case DataType.Int16:
                 break;
         }
     }

@@ -13,5 +13,9 @@ public enum AggregateType
     Minimum,
     Maximum,
     Frequency,
-    Time
+    Time,
+    CountUnique,
+    DataGrid,
+    Range,
+    Heatmap
 }

@@ -10,7 +10,7 @@ namespace Selmerel.Visualization
         public double lowerBound;
         public double upperBound;
 
-        public Interval(int bins, double height, double lower, double upper)
+        public Interval(int bins, double height, double lower, double upper = 0)
         {
             this.bins = bins;
             this.height = height;

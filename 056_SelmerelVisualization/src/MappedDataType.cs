@@ -9,5 +9,6 @@ public enum MappedDataType
     /// Value type for ISupportsMappedDataType.DataType.
     /// </summary>
     Discrete,
-    Continuous
+    Continuous,
+    Time
 }

@@ -54,4 +54,10 @@ public enum PlotType
     ImageFile,
     HistogramPreAnalytics,
     StackedBar,
+    Bubble,
+    NormalCurve,
+    Pareto,
+    PolarBar,
+    Probability,
+    Step
 }

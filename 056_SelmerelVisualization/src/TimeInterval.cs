@@ -9,7 +9,7 @@ namespace Selmerel.Visualization
     /// </summary>
     public class TimeInterval
     {
-        public TimeInterval(int bins, IEnumerable<DateTime> ranges, DateTime? lower, DateTime? upper)
+        public TimeInterval(int bins, IEnumerable<DateTime> ranges, DateTime? lower, DateTime? upper = null)
         {
             Bins = bins;
             Ranges = ranges;

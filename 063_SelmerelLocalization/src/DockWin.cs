@@ -51,6 +51,7 @@ namespace Selmerel.Localization
         public string SqlSnippets = "SQL Snippets";
         public string ThumbNail = "Overview";
         public string Toolbox = "Toolbox";
+        public string ToolWindowsGroup = "Tool Windows";
         public string TraceComparison = "Trace Comparison";
         public string TransferGroup = "Transfer";
         public string TransferNavigation = "Transfer Navigation";

@@ -8,7 +8,9 @@ namespace Selmerel.Localization
         public string ColumnSettingsValidationFirstRowNull = "At least one column must be defined.";
         public string CreateFolder = "Create Folder";
         public string GitCreatingEmptyRepository = "Creating empty repository...";
+        public string JobHistoryDeleted_ByUserP0 = "Job history deleted by user {0}.";
         public string LineageForP0 = "Lineage for '{0}'";
+        public string NameString = "Name";
         public string RecentCloudPaths = "RecentCloudPaths";
         public string ResetPassword = "Reset Password";
         public string ServerRunning = "Running";

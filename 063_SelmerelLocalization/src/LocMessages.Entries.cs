@@ -84,9 +84,11 @@ namespace Selmerel.Localization
         public LocalizableMessage AggregateFunctionP0InFieldP1IsNotCompatibleWithItsDataTypeP2 = new("Aggregate function {0} in field {1} is not compatible with its data type {2}.");
         public LocalizableMessage AggregateFunctionP0IsNotSupportedInThisContext = new("Aggregate function {0} is not supported in this context.");
         public LocalizableMessage AggregateFunctionP0MustHaveAtLeastOneCollectionElementInParameters = new("Aggregate function {0} must have at least one collection element in parameters.");
+        public LocalizableMessage AggregateLayoutHasChangedSinceIncrementalAggregateFileWasCreated_ThisFileCanNoLongerBeUsed_PleaseResetTheFile = new("Aggregate layout has changed since incremental aggregate file was created. This file can no longer be used. Please reset the file.");
         public LocalizableMessage AggregateMapperDoesNotContainAnyGroupByFields_ItMustContainAtLeastOneGroupByField = new("Aggregate mapper does not contain any group by fields. It must contain at least one group by field.");
         public LocalizableMessage AggregatesNotSupportedOnP0InThisVersion = new("Aggregates not supported on {0} in this version.");
         public LocalizableMessage AglUnexpectedFailureErrorMessage = new("Agl unexpected failure error message.");
+        public LocalizableMessage AiCacheOperationFailed = new("AI cache operation failed.");
         public LocalizableMessage AICompletionError = new("AI completion error: {0} {1}.");
         public LocalizableMessage AiFlowDescription = new("AI flow description.");
         public LocalizableMessage AiHttpHandler_AuthorizationFailed = new("AI HTTP handler. Authorization failed.");
@@ -146,6 +148,7 @@ namespace Selmerel.Localization
         public LocalizableMessage AnotherRelationshipWithConstraintP0AlreadyExistsInTheModel = new("Another relationship with constraint {0} already exists in the model.");
         public LocalizableMessage AnotherRelationshipWithNameP0AlreadyExistsInTheModel = new("Another relationship with name {0} already exists in the model.");
         public LocalizableMessage AnOverlappingRegionCannotOverlapWithMoreThanOneRegion_TheOverlappingRegionP0ContainsMoreThanOneReferencedRegions = new("An overlapping region cannot overlap with more than one region. The overlapping region {0} contains more than one referenced regions.");
+        public LocalizableMessage ANullOrMissingUnmappedValueIsNotAllowed_PleaseEnterAValidValueInTheAssignThisValueInput = new("A null or missing unmapped value is not allowed. Please enter a valid value in the assign this value input.");
         public LocalizableMessage ANullOrMissingUnmappedValueIsNotAllowedForTheDestinationFieldP0_PleaseEnterAValidValueInTheAssignThisValueInputInCodeLookupMappingForTheField = new("A null or missing unmapped value is not allowed for the destination field {0}. Please enter a valid value in the assign this value input in code lookup mapping for the field.");
         public LocalizableMessage AnUnhandledExceptionHasOccurred_ClickQuitToTerminateTheApplication_ClickContinueToIgnore_NoteThatThisErrorMayHaveLeftTheProgramInAnUnstableState = new("An unhandled exception has occurred. Click quit to terminate the application. Click continue to ignore. Note that this error may have left the program in an unstable state.");
         public LocalizableMessage AnyExisitngDataWillBeDeletedFromTheTableIfItExists = new("Any exisitng data will be deleted from the table if it exists.");
@@ -256,6 +259,7 @@ namespace Selmerel.Localization
         public LocalizableMessage AtLeastOneKeyFieldMustBeSelectedForIncrementalReadOptions = new("At least one key field must be selected for incremental read options.");
         public LocalizableMessage AtLeastOneKeyFieldMustBeSelectedForUpsert = new("At least one key field must be selected for upsert.");
         public LocalizableMessage AtLeastOneKeyFieldMustBeSpecifiedForIncrementalLoad = new("At least one key field must be specified for incremental load.");
+        public LocalizableMessage AtLeastOneLookupConditionMustBePresent = new("At least one lookup condition must be present.");
         public LocalizableMessage AtLeastOneMatchingKeyFieldMustBeSpecifiedToEnableDatabaseUpdateDeleteOrUpsert = new("At least one matching key field must be specified to enable database update delete or upsert.");
         public LocalizableMessage AtleastOneNumericIndependentVariable = new("Atleast one numeric independent variable.");
         public LocalizableMessage AtLeastOneRequiredArgumentWasNotPresent = new("At least one required argument was not present.");
@@ -346,6 +350,7 @@ namespace Selmerel.Localization
         public LocalizableMessage CacheResetSuccessfully = new("Cache reset successfully.");
         public LocalizableMessage CachingIsNotEnabledForThisDeployment = new("Caching is not enabled for this deployment.");
         public LocalizableMessage CallToAClosedReader = new("Call to a closed reader.");
+        public LocalizableMessage CallToAnUnopenQueryReaderEncountered = new("Call to an unopen query reader encountered.");
         public LocalizableMessage CannnotRemoveAPathVariable = new("Cannnot remove a path variable.");
         public LocalizableMessage CannotAccessP0_P1 = new("Cannot access {0}: {1}.");
         public LocalizableMessage CannotAccessTemplateP0_FlowTemplatesAreNotLoaded = new("Cannot access template {0}. Flow templates are not loaded.");
@@ -522,6 +527,8 @@ namespace Selmerel.Localization
         public LocalizableMessage Clustersettingsnotfound = new("Clustersettingsnotfound.");
         public LocalizableMessage ClusterSettingsNotFound_AssigningDefault = new("Cluster settings not found. Assigning default.");
         public LocalizableMessage ClusterStagingisnotspecifiedPleasespecifyStagingdirectoryinClusterSettings = new("Cluster stagingisnotspecified pleasespecify stagingdirectoryin cluster settings.");
+        public LocalizableMessage COBOLCopybookFilePathMustBeProvided = new("COBOL copybook file path must be provided.");
+        public LocalizableMessage COBOLLayout = new("COBOL layout");
         public LocalizableMessage CobolReaderEncounteredMoreErrorsThanMaximumAllowableP0_ReaderClosed = new("Cobol reader encountered more errors than maximum allowable {0}. Reader closed.");
         public LocalizableMessage CodeLookupValueP0IsNotValidForDestinationFieldP1P2 = new("Code lookup value {0} is not valid for destination field {1} {2}.");
         public LocalizableMessage CollectionDepthExceedsMaximumAllowableLimitOfP0 = new("Collection depth exceeds maximum allowable limit of {0}.");
@@ -744,6 +751,7 @@ namespace Selmerel.Localization
         public LocalizableMessage DataDrivenStrategyP0CannotBeFollowedByP1_OnlyDatabaseDestinationsAreAllowed = new("Data driven strategy {0} cannot be followed by {1}. Only database destinations are allowed.");
         public LocalizableMessage DataflowBuildFailed = new("Dataflow build failed.");
         public LocalizableMessage DataflowDescription = new("Dataflow description.");
+        public LocalizableMessage DataflowFromLocationP0CouldNotBeLoaded = new("Dataflow from location {0} could not be loaded.");
         public LocalizableMessage DataflowIsNull = new("Dataflow is null.");
         public LocalizableMessage DataHasOneOrNull = new("Data has one or null: {0}.");
         public LocalizableMessage DataModelCannotCreateRelationshipBecauseParentEntityHasNoPrimaryKeyField = new("Data model cannot create relationship because parent entity has no primary key field.");
@@ -916,6 +924,7 @@ namespace Selmerel.Localization
         public LocalizableMessage DestinationTypeError = new("Destination type error.");
         public LocalizableMessage DetachedLookupCannotBeUsedWithReturnAllOptionForMultipleMatches = new("Detached lookup cannot be used with return all option for multiple matches.");
         public LocalizableMessage DetachedSQLLookupMayReturnOnlyOneElement_P0ReturnsP1 = new("Detached SQL lookup may return only one element. {0} returns {1}.");
+        public LocalizableMessage DetachedSQLLookupMustSpecifyExactlyOneElementAsReturn_P0ReturnsP1 = new("Detached SQL lookup must specify exactly one element as return. {0} returns {1}.");
         public LocalizableMessage DetachedTransformationP0DoesNotHaveAnyOutputFieldDefined = new("Detached transformation {0} does not have any output field defined.");
         public LocalizableMessage DetachedTransformationsMustContainExactlyOneOutputElement_ThisTransformationContainsP0 = new("Detached transformations must contain exactly one output element. This transformation contains {0}.");
         public LocalizableMessage DetectedP0SubmissionsFromPortal = new("Detected {0} submissions from portal.");
@@ -989,6 +998,7 @@ namespace Selmerel.Localization
         public LocalizableMessage DuplicateRegionNamesDetected_PleaseEnsureEachRegionHasAUniqueName = new("Duplicate region names detected. Please ensure each region has a unique name.");
         public LocalizableMessage DynamicCachingIsNotAllowedForDetachedLookup = new("Dynamic caching is not allowed for detached lookup.");
         public LocalizableMessage DynamicCachingIsNotAllowedWithReturnAllOrReturnLastOptions = new("Dynamic caching is not allowed with return all or return last options.");
+        public LocalizableMessage DynamicLayoutIsNotSupportedForTreeLayout = new("Dynamic layout is not supported for tree layout.");
         public LocalizableMessage DynamicLayoutMustHaveAtleastOneGuideMap = new("Dynamic layout must have atleast one guide map: {0}.");
         public LocalizableMessage DynamicLayoutsWereProcessedForSourcesP0 = new("Dynamic layouts were processed for sources {0}.");
         public LocalizableMessage DynamicsCRMDoesNotSupportGroupByClause = new("Dynamics CRM does not support group by clause.");
@@ -1242,6 +1252,8 @@ namespace Selmerel.Localization
         public LocalizableMessage ErrorInGridCellP0P1ReasonP2 = new("Error in grid cell {0} {1} reason {2}.");
         public LocalizableMessage ErrorInitializingPluginP0_P1 = new("Error initializing plugin {0}: {1}.");
         public LocalizableMessage ErrorInMap_ConversionFromP0ToP1IsNotAllowed = new("Error in map. Conversion from {0} to {1} is not allowed.");
+        public LocalizableMessage ErrorInMappingForFieldP0P1 = new("Error in mapping for field {0}: {1}");
+        public LocalizableMessage ErrorInMappingForP0_SourcePathP1IsInvalid_P2 = new("Error in mapping for {0}. Source path {1} is invalid. {2}");
         public LocalizableMessage ErrorInOutputExpressionAtIndexP0_P1 = new("Error in output expression at index {0}: {1}.");
         public LocalizableMessage ErrorInOutputValueExpressionAtIndexP0_P1 = new("Error in output value expression at index {0}: {1}.");
         public LocalizableMessage ErrorInP0P1_P2 = new("Error in {0} {1}: {2}.");
@@ -1296,6 +1308,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ErrorObtainingPrimaryKeys_P0 = new("Error obtaining primary keys: {0}.");
         public LocalizableMessage ErrorObtainingPrimaryKeysForTableP0_P1 = new("Error obtaining primary keys for table {0}: {1}.");
         public LocalizableMessage ErrorObtainingTableList = new("Error obtaining table list.");
+        public LocalizableMessage ErrorObtainingTableList_P0 = new("Error obtaining table list: {0}");
         public LocalizableMessage ErrorObtainingTableListFromDatabase_P0 = new("Error obtaining table list from database: {0}.");
         public LocalizableMessage ErrorObtainingTokenGCP = new("Error obtaining token GCP.");
         public LocalizableMessage ErrorOccurredDuringFailoverProcessing_P0 = new("Error occurred during failover processing: {0}.");
@@ -1390,6 +1403,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ErrorUpdatingSequenceObject = new("Error updating sequence object.");
         public LocalizableMessage ErrorUpdatingVirtualModel = new("Error updating virtual model.");
         public LocalizableMessage ErrorUploadingFileToAmazonS3 = new("Error uploading file to Amazon S3.");
+        public LocalizableMessage ErrorUploadingFileToStagingArea = new("Error uploading file to staging area: ");
         public LocalizableMessage ErrorUploadingSource = new("Error uploading source.");
         public LocalizableMessage ErrorUseDataset = new("Error use dataset.");
         public LocalizableMessage ErrorValidatingDestinationPathP0_P1 = new("Error validating destination path {0}: {1}.");
@@ -1405,6 +1419,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ErrorWhileLoadingSchemaForTableP0_P1 = new("Error while loading schema for table {0}: {1}.");
         public LocalizableMessage ErrorWhileObtainingSystemDefinedKey = new("Error while obtaining system defined key.");
         public LocalizableMessage ErrorWhileObtainingSystemDefinedKey1 = new("Error while obtaining system defined key.");
+        public LocalizableMessage ErrorWhileReadingMultipartResponseStream = new("Error while reading multipart response stream: {0}");
         public LocalizableMessage ErrorWhileSavingTransferJobInformationToDatabase_P0 = new("Error while saving transfer job information to database: {0}.");
         public LocalizableMessage ErrorWritingDestinationRecord_P0CausedByCommandP1 = new("Error writing destination record. {0} caused by command {1}.");
         public LocalizableMessage ErrorWritingFileP0_P1 = new("Error writing file {0}: {1}.");
@@ -1441,6 +1456,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ExpressionDoesNotEvaluateToDataTypeP0 = new("Expression does not evaluate to data type {0}.");
         public LocalizableMessage ExpressionForActionP0DoesNotEvaluateToABooleanValue = new("Expression for action {0} does not evaluate to a boolean value.");
         public LocalizableMessage ExpressionForConditionP0DoesNotEvaluateToABooleanValue = new("Expression for condition {0} does not evaluate to a boolean value.");
+        public LocalizableMessage ExpressionForP0_P1 = new("Expression for {0}: {1}");
         public LocalizableMessage ExpressionForValidationRuleP0ReferencesElementsWithInconsistentCardinality = new("Expression for validation rule {0} references elements with inconsistent cardinality.");
         public LocalizableMessage ExpressionIsNotDefinedForConditionP0 = new("Expression is not defined for condition {0}.");
         public LocalizableMessage ExpressionMustBeBoolean = new("Expression must be boolean.");
@@ -1458,6 +1474,7 @@ namespace Selmerel.Localization
         public LocalizableMessage FailedToEstablishAConnectionToP0_P1 = new("Failed to establish a connection to {0}: {1}.");
         public LocalizableMessage FailedToObtainAuthorizationCode = new("Failed to obtain authorization code.");
         public LocalizableMessage FailedToProcessApiResponse = new("Failed to process API response.");
+        public LocalizableMessage FailedToStartJob_P01 = new("Failed to start job. {0}");
         public LocalizableMessage FeatureNotAvailableAuthenticatonSAS = new("Feature not available authenticaton SAS.");
         public LocalizableMessage FeatureP0IsNotAvailableOnThisServer = new("Feature {0} is not available on this server.");
         public LocalizableMessage Field1DoesntConsistRelatedField = new("Field {1} marked as {0} does not have the related field {2}.");
@@ -1465,6 +1482,7 @@ namespace Selmerel.Localization
         public LocalizableMessage FieldAndRecordDelimitersCannotBeNull = new("Field and record delimiters cannot be null.");
         public LocalizableMessage FieldAndRecordDelimitersCannotBeSame = new("Field and record delimiters cannot be same.");
         public LocalizableMessage FieldLengthColumnIndexMustBeGreaterThan0 = new("Field length column index must be greater than 0.");
+        public LocalizableMessage FieldMapP0P1 = new("Field map {0}: {1}");
         public LocalizableMessage FieldNameColumnIndexMustBeGreaterThan0 = new("Field name column index must be greater than 0.");
         public LocalizableMessage FieldNameInvalid = new("Field name invalid: {0} {1}.");
         public LocalizableMessage FieldNameP0AlreadyExistsInTheLayoutAtIndexP1 = new("Field name {0} already exists in the layout at index {1}.");
@@ -1487,6 +1505,8 @@ namespace Selmerel.Localization
         public LocalizableMessage FieldP0GivenFieldLengthIsInvalid = new("Field {0} given field length is invalid.");
         public LocalizableMessage FieldP0HasUnsupportedDataTypeP1 = new("Field {0} has unsupported data type {1}.");
         public LocalizableMessage FieldP0InvalidLengthP1 = new("Field {0} invalid length {1}.");
+        public LocalizableMessage FieldP0IsDesignatedAsInputAndReturn_InputFieldsCannotBeDesignatedAsReturn = new("Field {0} is designated as input and return. Input fields cannot be designated as return.");
+        public LocalizableMessage FieldP0IsDesignatedAsLookupAndInput_ThisIsNotPermitted = new("Field {0} is designated as lookup and input. This is not permitted.");
         public LocalizableMessage FieldP0IsMarkedAsSystemGenerated_OnlyFieldsWithIntegerDataTypeCanBeMarkedAsSystemGenerated = new("Field {0} is marked as system generated. Only fields with integer data type can be marked as system generated.");
         public LocalizableMessage FieldP0IsMarkedAsSystemGeneratedAndSpecifiesASequenceObjectNotAllowed = new("Field {0} is marked as system generated and specifies a sequence object not allowed.");
         public LocalizableMessage FieldP0IsMarkedAsVariableAsWellAsInputOrOutput_VariableFieldsCannotBeUsedForInputOrOutput = new("Field {0} is marked as variable as well as input or output. Variable fields cannot be used for input or output.");
@@ -1497,7 +1517,9 @@ namespace Selmerel.Localization
         public LocalizableMessage FieldP0NotFoundInTheLayout = new("Field {0} not found in the layout.");
         public LocalizableMessage FieldP0P1 = new("Field {0} {1}.");
         public LocalizableMessage FieldP0P11 = new("Field {0} {1}.");
+        public LocalizableMessage FieldP0P1IsMappedToDataTypeP2_ConversionFromDataTypeP3ToP4IsNotAllowed = new("Field {0} ({1}) is mapped to data type {2}. Conversion from data type {3} to {4} is not allowed.");
         public LocalizableMessage FieldP0SpecifiedDefaultValueP1IsNotValidForDataTypeP2 = new("Field {0} specified default value {1} is not valid for data type {2}.");
+        public LocalizableMessage FieldP0StartPositionP1IsGreaterThanRecordLengthP2 = new("Field {0} start position {1} is greater than record length {2}.");
         public LocalizableMessage FieldP0SurvivedValuePrecedenceOrderP1IsInvalid_PrecedenceOrderIsACommaSeparatedListOfIntegersEachOfWhichRepresentsRecordIndex_IndexesFromTheBottomAreRepresentedByNegativeNumbers = new("Field {0} survived value precedence order {1} is invalid. Precedence order is a comma separated list of integers each of which represents record index. Indexes from the bottom are represented by negative numbers.");
         public LocalizableMessage FieldP0SurvivorTypeP0CanOnlyBeUsedWithNumericFields = new("Field {0} survivor type {0} can only be used with numeric fields.");
         public LocalizableMessage FieldP0SurvivorTypeP1CanOnlyBeUsedWithStringFields = new("Field {0} survivor type {1} can only be used with string fields.");
@@ -1560,8 +1582,10 @@ namespace Selmerel.Localization
         public LocalizableMessage FilePathMustBeProvided = new("File path must be provided.");
         public LocalizableMessage FilePathMustBeProvided1 = new("File path must be provided.");
         public LocalizableMessage FilePathNotProvided = new("File path not provided.");
+        public LocalizableMessage FilePathNotSpecifiedForIncomingResponseFiles = new("File path not specified for incoming response files.");
         public LocalizableMessage FilePathP0NotFoundInArchiveP1 = new("File path {0} not found in archive {1}.");
         public LocalizableMessage FilePathP0UsesSharedCloudConnection_HoweverFileContextIsNull = new("File path {0} uses shared cloud connection. However file context is null.");
+        public LocalizableMessage FileServerDetails0Found = new("File server details: 0 found.");
         public LocalizableMessage FiletypeNotFound = new("Filetype not found.");
         public LocalizableMessage FileTypeP0IsNotSupported = new("File type {0} is not supported.");
         public LocalizableMessage FileUploadCompleted = new("File upload completed.");
@@ -1582,6 +1606,7 @@ namespace Selmerel.Localization
         public LocalizableMessage FollowingEntitiesP0AlreadyExist_DoYouWantToRefreshTheseEntities = new("Following entities {0} already exist. Do you want to refresh these entities.");
         public LocalizableMessage FollowingFieldsAreMissingFromTheP0TableP1 = new("Following fields are missing from the {0} table {1}.");
         public LocalizableMessage ForBatchedUpdateBatchSizeMustBeGreaterThanZero = new("For batched update batch size must be greater than zero.");
+        public LocalizableMessage ForCOBOLFilesYouMustSpecifyRecordLength = new("For COBOL files you must specify record length.");
         public LocalizableMessage fordeployment = new("Fordeployment.");
         public LocalizableMessage ForeignColumnCannotBeNull = new("Foreign column cannot be null.");
         public LocalizableMessage ForeignKeyElementP0_P1DoesNotExist = new("Foreign key element {0}. {1} does not exist.");
@@ -1776,6 +1801,7 @@ namespace Selmerel.Localization
         public LocalizableMessage InputCountEqualsToOutputStack = new("Input count equals to output stack.");
         public LocalizableMessage InputFieldCountDoesNotMatchParametersInSQLStatement = new("Input field count does not match parameters in SQL statement.");
         public LocalizableMessage InputFieldDataTypeP0IsDifferentFromDatabaseFieldDataTypeP1 = new("Input field data type {0} is different from database field data type {1}.");
+        public LocalizableMessage InputFieldP0CannotAppearBeforeALookupFieldInTheLayout = new("Input field {0} cannot appear before a lookup field in the layout.");
         public LocalizableMessage InputFilePathMustBeProvided = new("Input file path must be provided.");
         public LocalizableMessage InputNodeNameMustBeProvidedForUnionTransformation = new("Input node name must be provided for union transformation.");
         public LocalizableMessage InputRecordDoesNotContainIdField = new("Input record does not contain ID field.");
@@ -1910,6 +1936,7 @@ namespace Selmerel.Localization
         public LocalizableMessage InvalidPathP0 = new("Invalid path {0}.");
         public LocalizableMessage InvalidPathP01 = new("Invalid path {0}.");
         public LocalizableMessage InvalidPathP0InOrderByElement_P1 = new("Invalid path {0} in order by element: {1}.");
+        public LocalizableMessage InvalidPersistedCacheFileName_FileNameMayContainSubdirectoryButMayNotContainDriveLettersOrSharePaths = new("Invalid persisted cache file name. File name may contain subdirectory but may not contain drive letters or share paths.");
         public LocalizableMessage InvalidPersistedCacheFileP0_NumberOfInputElementsInLookupTransformationDoesNotMatchElementsInTheFile_PleaseRebuildTheCacheFile = new("Invalid persisted cache file {0}. Number of input elements in lookup transformation does not match elements in the file. Please rebuild the cache file.");
         public LocalizableMessage InvalidPersistedCacheFileP0_PleaseRebuildTheCacheFile = new("Invalid persisted cache file {0}. Please rebuild the cache file.");
         public LocalizableMessage InvalidPollingInterval_MustBeP0SecondsOrMore = new("Invalid polling interval. Must be {0} seconds or more.");
@@ -1941,6 +1968,8 @@ namespace Selmerel.Localization
         public LocalizableMessage InvalidSortKeyPathP0 = new("Invalid sort key path {0}.");
         public LocalizableMessage InvalidSourcePathP0InUserDefinedAnchorForP1 = new("Invalid source path {0} in user defined anchor for {1}.");
         public LocalizableMessage InvalidSQLBinaryOperatorP0 = new("Invalid SQL binary operator {0}.");
+        public LocalizableMessage InvalidStartPositionP0ForFieldP1_StartPositionMustBe0 = new("Invalid start position {0} for field {1}. Start position must be >= 0.");
+        public LocalizableMessage InvalidStartPositionP0ForFieldP1ExpectedANumberP2_StartPositionMustBe0 = new("Invalid start position {0} for field {1}, expected a number >= {2}. Start position must be >= 0.");
         public LocalizableMessage InvalidStatement_OnlyInsertUpdateAndDeleteAreAllowed = new("Invalid statement. Only insert update and delete are allowed.");
         public LocalizableMessage InvalidSwitchCharacterSuppliedInArguments = new("Invalid switch character supplied in arguments.");
         public LocalizableMessage InvalidSyntaxForFlowActionParameterP0 = new("Invalid syntax for flow action parameter {0}.");
@@ -1986,6 +2015,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ItemAtIndexP0MustHaveEitherCaseExpressionOrCaseValue = new("Item at index {0} must have either case expression or case value.");
         public LocalizableMessage ItemAtIndexP0MustHaveEitherOutputValueOrOutputExpression = new("Item at index {0} must have either output value or output expression.");
         public LocalizableMessage ItemDataDoesNotSupportDependentVariable = new("Item data does not support dependent variable.");
+        public LocalizableMessage ItemdataIsNotSupportedByCatalog = new("Item data is not supported by catalog.");
         public LocalizableMessage ItemDataTypeNotFoundForTemplateP0 = new("Item data type not found for template {0}.");
         public LocalizableMessage ItemHasBeenModified_DoYouWishToSaveChanges = new("Item has been modified. Do you wish to save changes.");
         public LocalizableMessage ItemP0AlreadyExistsInGroupP1 = new("Item {0} already exists in group {1}.");
@@ -2003,8 +2033,11 @@ namespace Selmerel.Localization
         public LocalizableMessage JobhistoryolderthanP0daysisbeingpurgedinthebackgroundThismaytakeawhiledependingonthelogsizePleasereviewServerLogforcompletionstatus = new("Jobhistoryolderthan {0} daysisbeingpurgedinthebackground thismaytakeawhiledependingonthelogsize pleasereview server logforcompletionstatus.");
         public LocalizableMessage JobIdP0 = new("Job ID {0}.");
         public LocalizableMessage JobInfoOlderThanP0DaysWasPurged = new("Job info older than {0} days was purged.");
+        public LocalizableMessage JobInfoP0NotFound = new("Job info {0} not found.");
         public LocalizableMessage JobP0HasErrorsAndWasNotStartedByTheServer_P1 = new("Job {0} has errors and was not started by the server: {1}.");
+        public LocalizableMessage JobP0IsCurrentlyRunningOrQueued_CannotStartThisJob = new("Job {0} is currently running or queued. Cannot start this job.");
         public LocalizableMessage JobP0IsNotCurrentlyRunningOrQueued = new("Job {0} is not currently running or queued.");
+        public LocalizableMessage JobP0NotFound = new("Job {0} not found.");
         public LocalizableMessage JobP0Queued_JobIdP1 = new("Job {0} queued. Job ID {1}.");
         public LocalizableMessage JobP0Restarted_NewJobIdP1 = new("Job {0} restarted. New job ID {1}.");
         public LocalizableMessage JobsAreStillRunning_DoYouWishToTerminateThemAndCloseTheApplication = new("Jobs are still running. Do you wish to terminate them and close the application.");
@@ -2039,6 +2072,7 @@ namespace Selmerel.Localization
         public LocalizableMessage LayoutDoesNotConformWithTheSupportLayoutForP0 = new("Layout does not conform with the support layout for {0}.");
         public LocalizableMessage LayoutDoesNotHaveAnyElements = new("Layout does not have any elements.");
         public LocalizableMessage LayoutInTheFileMustBeTheSameTypeP0AsTheCurrentLayoutP1 = new("Layout in the file must be the same type {0} as the current layout {1}.");
+        public LocalizableMessage LayoutIsNotYetBuilt = new("Layout is not yet built.");
         public LocalizableMessage LayoutMustContainAtLeastOneLookupElement = new("Layout must contain at least one lookup element.");
         public LocalizableMessage LayoutMustContainExactlyOneGeneratedKeyElement = new("Layout must contain exactly one generated key element.");
         public LocalizableMessage LayoutMustContainExactlyOneOutputField_ItContainsP0 = new("Layout must contain exactly one output field. It contains {0}.");
@@ -2050,6 +2084,7 @@ namespace Selmerel.Localization
         public LocalizableMessage LengthOfDataP0IsGreaterThanFieldSizeP1 = new("Length of data {0} is greater than field size {1}.");
         public LocalizableMessage LengthOfDefaultValueP0IsGreaterThanFieldLengthP1 = new("Length of default value {0} is greater than field length {1}.");
         public LocalizableMessage LengthOfFieldShouldBeLessThan = new("Length of field should be less than: {0}.");
+        public LocalizableMessage LengthP0OfFieldHeaderP1IsLargerThanTheFieldSizeP2 = new("Length {0} of field header {1} is larger than the field size {2}.");
         public LocalizableMessage LessThanZeroNotAllowed = new("Less than zero not allowed.");
         public LocalizableMessage LicenseExpired = new("License expired.");
         public LocalizableMessage LicenseFileInvalid = new("License file invalid.");
@@ -2120,9 +2155,12 @@ namespace Selmerel.Localization
         public LocalizableMessage LookupFileHasInvalidDataAtRecordP0_DataP1_ErrorP2 = new("Lookup file has invalid data at record {0}. Data {1}. Error {2}.");
         public LocalizableMessage LookupFilePathMustBeSpecified = new("Lookup file path must be specified.");
         public LocalizableMessage LookupFileTypeMustBeSpecified = new("Lookup file type must be specified.");
+        public LocalizableMessage LookupHasMoreThanOneInboundMapsAndMissingValueOptionIsSetToAssignTheIncomingValue_ThisCombinationIsNotAllowed = new("Lookup has more than one inbound maps and missing value option is set to assign the incoming value. This combination is not allowed.");
+        public LocalizableMessage LookupHasMoreThanOneOutboundMapAndMissingValueOptionIsSetToAssignThisValue_ThisCombinationIsNotAllowed = new("Lookup has more than one outbound map and missing value option is set to assign this value. This combination is not allowed.");
         public LocalizableMessage LookupMapperForColumnP0InTableP1_ConversionBetweenDataTypesP2AndP3NotAllowed = new("Lookup mapper for column {0} in table {1}. Conversion between data types {2} and {3} not allowed.");
         public LocalizableMessage LookupMapperForColumP0_ConversionBetweenDataTypesP1AndP2NotAllowed = new("Lookup mapper for colum {0}. Conversion between data types {1} and {2} not allowed.");
         public LocalizableMessage LookupMappingForTheDestinationFieldP0ConversionBetweenDataTypesP1AndP2IsNotAllowed = new("Lookup mapping for the destination field {0} conversion between data types {1} and {2} is not allowed.");
+        public LocalizableMessage LookupMustSpecifyAtLeastOneInputElement = new("Lookup must specify at least one input element.");
         public LocalizableMessage LookupSQLCommandsInitialized_CommandTextP0 = new("Lookup SQL commands initialized. Command text {0}.");
         public LocalizableMessage LookupTableNameNotSpecified_PleaseSelectALookupTable = new("Lookup table name not specified. Please select a lookup table.");
         public LocalizableMessage LookupTableNameNotSpecifiedInMapForFieldP0_PleaseSelectALookupTable = new("Lookup table name not specified in map for field {0}. Please select a lookup table.");
@@ -2137,14 +2175,21 @@ namespace Selmerel.Localization
         public LocalizableMessage MakingCallToResourceP0 = new("Making call to resource {0}.");
         public LocalizableMessage ManyFieldsMissingFromADMLayoutPleaseRefreshLayout = new("Many fields missing from ADM layout please refresh layout.");
         public LocalizableMessage ManyFieldsMissingFromCacheLayoutPleaseRefreshLayout = new("Many fields missing from cache layout please refresh layout.");
+        public LocalizableMessage ManyToOneMappingPivotFieldValueIsNotProvided = new("Many to one mapping pivot field value is not provided.");
+        public LocalizableMessage ManyToOneMappingPivotFieldValueP0IsNotValidForTheDataType = new("Many to one mapping pivot field value {0} is not valid for the data type.");
         public LocalizableMessage ManytoOneOrOnetoManyMapperMustHaveTwoOrMoreMappingGroups = new("Manyto one or oneto many mapper must have two or more mapping groups.");
         public LocalizableMessage ManytoOneOrOnetoManyTransformationMustHaveTwoOrMoreMappingGroups = new("Manyto one or oneto many transformation must have two or more mapping groups.");
+        public LocalizableMessage MapP0ErrorInExpressionP1_P2 = new("Map {0}: error in expression {1}. {2}");
         public LocalizableMessage MapP0PointsToASingletoncontextAction_ScopeMapsCannotPointToSingletonObjects = new("Map {0} points to a singletoncontext action. Scope maps cannot point to singleton objects.");
         public LocalizableMessage MappedTableCannotBeNullOrEmpty = new("Mapped table cannot be null or empty.");
         public LocalizableMessage MappingForP0P1 = new("Mapping for {0} {1}.");
+        public LocalizableMessage MappingForP0SourceFieldMustBeSpecified = new("Mapping for {0}: source field must be specified.");
         public LocalizableMessage MappingForP0TransformFunctionP1NotFound = new("Mapping for {0} transform function {1} not found.");
         public LocalizableMessage MappingGraterThan = new("Mapping grater than.");
+        public LocalizableMessage MappingGroupP0P1 = new("Mapping group {0}: {1}");
+        public LocalizableMessage MappingPivotFieldP0DoesNotExistInSourceLayout = new("Mapping pivot field {0} does not exist in source layout.");
         public LocalizableMessage MappingToAFieldWithBinaryDataIsNotSupportedForAFileDestination_YouCanCreateABase64TypeFieldInstead = new("Mapping to a field with binary data is not supported for a file destination. You can create a base64 type field instead.");
+        public LocalizableMessage MarginCannotBeMoreThanTheTotalWidthP0 = new("Margin cannot be more than the total width {0}.");
         public LocalizableMessage MarkingConfigureEntitiesType = new("Marking configure entities type.");
         public LocalizableMessage MarkingEntitiesType = new("Marking entities type.");
         public LocalizableMessage MarkingPrimaryKeysAsBusinessKeysToP0 = new("Marking primary keys as business keys to {0}.");
@@ -2251,6 +2296,7 @@ namespace Selmerel.Localization
         public LocalizableMessage NoConditionsSpecifiedForDataDrivenWriteStrategy = new("No conditions specified for data driven write strategy.");
         public LocalizableMessage NoCurrentAction = new("No current action.");
         public LocalizableMessage NoCurrentServerFound_CannotRetrieveEventsForPreview = new("No current server found. Cannot retrieve events for preview.");
+        public LocalizableMessage NoDataFound = new("No data found.");
         public LocalizableMessage NoDataFoundInTheWorksheetP0 = new("No data found in the worksheet {0}.");
         public LocalizableMessage NoDataWasReceivedForTheTable = new("No data was received for the table.");
         public LocalizableMessage NoDbProviderFound = new("No DB provider found.");
@@ -2271,6 +2317,7 @@ namespace Selmerel.Localization
         public LocalizableMessage NoFieldsWereFoundToSynchronize = new("No fields were found to synchronize.");
         public LocalizableMessage NoFieldsWereMapped = new("No fields were mapped.");
         public LocalizableMessage NoFileDetailsAvailable = new("No file details available.");
+        public LocalizableMessage NoFilePathWasSpecified = new("No file path was specified.");
         public LocalizableMessage NoGraphQLQueryWasProvided = new("No graph QL query was provided.");
         public LocalizableMessage NoIncomingMapElements = new("No incoming map elements.");
         public LocalizableMessage NoIncomingMapsDefined_YouMustDefineAtLeastOneIncomingMap = new("No incoming maps defined. You must define at least one incoming map: {0}.");
@@ -2282,6 +2329,7 @@ namespace Selmerel.Localization
         public LocalizableMessage NoLoginAuthenticationProviderAvailableMessage = new("No login authentication provider available message.");
         public LocalizableMessage NoMappingGroupFoundThatMatchesPivotFieldValueP0 = new("No mapping group found that matches pivot field value {0}: {1}.");
         public LocalizableMessage NoMappingGroupsWereProvidedForAManytooneMapping = new("No mapping groups were provided for a manytoone mapping.");
+        public LocalizableMessage NoMappingInformationDefined = new("No mapping information defined.");
         public LocalizableMessage NoMapWasProvidedForAOnetomanyMapping = new("No map was provided for a onetomany mapping.");
         public LocalizableMessage NoMapWasProvidedForAOnetooneMapping = new("No map was provided for a onetoone mapping.");
         public LocalizableMessage NoMatchesFoundForThisSearchItem = new("No matches found for this search item.");
@@ -2294,6 +2342,7 @@ namespace Selmerel.Localization
         public LocalizableMessage NoOutgoingMapsDefined = new("No outgoing maps defined.");
         public LocalizableMessage NoOutputActionFoundForSubflowP0 = new("No output action found for subflow {0}.");
         public LocalizableMessage NoOutputLayoutfound = new("No output layoutfound.");
+        public LocalizableMessage NoParametersWereSpecifiedForDetachedTransformation = new("No parameters were specified for detached transformation.");
         public LocalizableMessage NoPluginClassIsSelected = new("No plugin class is selected.");
         public LocalizableMessage NoProjectOrArchiveFilePathSpecified = new("No project or archive file path specified.");
         public LocalizableMessage NoPromptTextfound = new("No prompt textfound.");
@@ -2380,10 +2429,12 @@ namespace Selmerel.Localization
         public LocalizableMessage OneOrMoreEmailAddressesAreRequiredForNotification = new("One or more email addresses are required for notification.");
         public LocalizableMessage OneOrMoreKeyFieldIndexesAreRequired = new("One or more key field indexes are required.");
         public LocalizableMessage OneOrMoreKeyFieldPathsAreRequired = new("One or more key field paths are required.");
+        public LocalizableMessage OneOrMoreLookupValuesAreMissingOrNull_NullsAreNotAllowedInCodeLookupMapping = new("One or more lookup values are missing or null. Nulls are not allowed in code lookup mapping.");
         public LocalizableMessage OneOrMoreLookupValuesForTheDestinationFieldP0AreMissingOrNull_NullsAreNotAllowedInCodeLookupMapping = new("One or more lookup values for the destination field {0} are missing or null. Nulls are not allowed in code lookup mapping.");
         public LocalizableMessage OneOrMoreMembersAnalyticsNonNumericData = new("One or more members analytics non numeric data: {0}.");
         public LocalizableMessage OnlyConnectionsCanBeDeployed = new("Only connections can be deployed.");
         public LocalizableMessage OnlyDatabaseDestinationsDependentOnASingleSetProcessorsourceCanBePushedDown_P0DependsOnP1 = new("Only database destinations dependent on a single set processorsource can be pushed down. {0} depends on {1}.");
+        public LocalizableMessage OnlyDiffProcessorSCDTransformationsWithNoOutputOptionCanBePushedDown = new("Only diff processor SCD transformations with no output option can be pushed down.");
         public LocalizableMessage OnlyExcelDelimitedSupported = new("Only Excel delimited supported.");
         public LocalizableMessage OnlyHubsAndLinksCanHaveSatellites = new("Only hubs and links can have satellites.");
         public LocalizableMessage OnlyHubsCanBeUsedAsBridgeSources = new("Only hubs can be used as bridge sources.");
@@ -2392,6 +2443,7 @@ namespace Selmerel.Localization
         public LocalizableMessage OnlyHubsLinksCanHaveP0P1Provided = new("Only hubs links can have {0} {1} provided.");
         public LocalizableMessage OnlyOneFieldCanBeMarkedAsVersion = new("Only one field can be marked as version.");
         public LocalizableMessage OnlyOneFieldWithTransactionIdRoleIsAllowed = new("Only one field with transaction ID role is allowed.");
+        public LocalizableMessage OnlyReturnFirstOptionIsAllowedForListLookup = new("Only return first option is allowed for list lookup.");
         public LocalizableMessage OnlySatellitesCanBeUsed = new("Only satellites can be used.");
         public LocalizableMessage OnlySequenceGeneratorsPrecedingADatabaseDestinationCanBePushedDown = new("Only sequence generators preceding a database destination can be pushed down.");
         public LocalizableMessage OpeningCpPathsInThirdPartyApplicationIsNotSupported = new("Opening cp paths in third party application is not supported.");
@@ -2401,7 +2453,7 @@ namespace Selmerel.Localization
         public LocalizableMessage OperatorP0IsNotAllowedWithTypeP1 = new("Operator {0} is not allowed with type {1}.");
         public LocalizableMessage OperatorP0NotSupported = new("Operator {0} not supported.");
         public LocalizableMessage OperatorsISAndISNOTCanOnlyBeUsedForElements_ExpressionsAreNotAllowed = new("Operators IS and ISNOT can only be used for elements. Expressions are not allowed.");
-        public LocalizableMessage Or = new("Or.");
+        public LocalizableMessage Or = new("or ");
         public LocalizableMessage OracleRequiresSchema = new("Oracle requires schema.");
         public LocalizableMessage OracleSQLLoaderLogPathMissing = new("Oracle SQL loader log path missing.");
         public LocalizableMessage OracleSQLLoaderPathMissing = new("Oracle SQL loader path missing.");
@@ -2550,11 +2602,13 @@ namespace Selmerel.Localization
         public LocalizableMessage PermissionDenied = new("Permission denied.");
         public LocalizableMessage PermissionGivenToUserP0WithAPIProductP1 = new("Permission given to user {0} with API product {1}.");
         public LocalizableMessage PersistedCacheIsNotAllowedWithParameteredSQLStatements = new("Persisted cache is not allowed with parametered SQL statements.");
+        public LocalizableMessage PersistedLookupCacheFileNameWasNotSpecified = new("Persisted lookup cache file name was not specified.");
         public LocalizableMessage PitLoadEntitiesMissing = new("Pit load entities missing.");
         public LocalizableMessage PiTP0IsOnlyRequiredWithMoreThanOneSatellite = new("Pi t {0} is only required with more than one satellite.");
         public LocalizableMessage PivotFieldP0AppearsInMultipleMappingGroups = new("Pivot field {0} appears in multiple mapping groups.");
         public LocalizableMessage PivotFieldP0DoesNotExistInSourceLayout = new("Pivot field {0} does not exist in source layout.");
         public LocalizableMessage PivotFieldValueP0AppearsInMultipleMappingGroups = new("Pivot field value {0} appears in multiple mapping groups.");
+        public LocalizableMessage PivotFieldValueP0IsInvalid = new("Pivot field value {0} is invalid.");
         public LocalizableMessage PleaseAddAFormulaForThisField = new("Please add a formula for this field.");
         public LocalizableMessage PleaseAddAtLeastOneTableToTheBatch = new("Please add at least one table to the batch.");
         public LocalizableMessage PleaseAuthenticateWithPowerBIAndProvideDatasetAndTableNameBeforeProceeding = new("Please authenticate with power BI and provide dataset and table name before proceeding.");
@@ -2743,6 +2797,7 @@ namespace Selmerel.Localization
         public LocalizableMessage PromptTextIsRequiredForAllEnabledPrompts = new("Prompt text is required for all enabled prompts.");
         public LocalizableMessage PropertyCannotBeNullOrEmpty = new("Property cannot be null or empty: {0}.");
         public LocalizableMessage PropertyDescriptionAttributeNotDefinedOnP0 = new("Property description attribute not defined on {0}.");
+        public LocalizableMessage PropertyGridRequiredField = new("A required field has no value.");
         public LocalizableMessage ProvideAValidHostname = new("Provide a valid hostname.");
         public LocalizableMessage ProvideAValidPortNumber = new("Provide a valid port number.");
         public LocalizableMessage ProvideCredentialsFile = new("Provide credentials file.");
@@ -2908,6 +2963,8 @@ namespace Selmerel.Localization
         public LocalizableMessage ResultColumnCannotBeNull = new("Result column cannot be null.");
         public LocalizableMessage ResultFileEntitiesNotCompatibleWithDataModelEntities = new("Result file entities not compatible with data model entities.");
         public LocalizableMessage ReturnAllIsNotPermittedInWorkflow = new("Return all is not permitted in workflow.");
+        public LocalizableMessage ReturnAllOptionIsNotAllowedForDetachedLookups = new("Return all option is not allowed for detached lookups.");
+        public LocalizableMessage ReturnColumnNotSpecifiedForDetachedTransformation = new("Return column not specified for detached transformation.");
         public LocalizableMessage RightchildObjectInADatabaseJoinMustBeADatabaseTableSource = new("Rightchild object in a database join must be a database table source.");
         public LocalizableMessage RInterpreterExeDirectoryHasChangedRunningPackageInstallationScript = new("R interpreter exe directory has changed running package installation script.");
         public LocalizableMessage RollbackTransaction = new("Rollback transaction.");
@@ -3088,6 +3145,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ShutDownServer = new("Shut down server.");
         public LocalizableMessage SingleSqlSupported = new("Single SQL supported.");
         public LocalizableMessage SingletonActionsCannotBeUsedInDatabaseJoin = new("Singleton actions cannot be used in database join.");
+        public LocalizableMessage SingletonConstructorError = new("This class is a singleton. Use its instance accessor instead of the constructor.");
         public LocalizableMessage SingletonItemP0CannotBeDependentOnNonsingletonItemP1 = new("Singleton item {0} cannot be dependent on nonsingleton item {1}.");
         public LocalizableMessage SkippingRelationshipP0BetweenP1AndP2 = new("Skipping relationship {0} between {1} and {2}.");
         public LocalizableMessage SmartMatchWasUnableToMapAllFields = new("Smart match was unable to map all fields.");
@@ -3123,6 +3181,7 @@ namespace Selmerel.Localization
         public LocalizableMessage SourceFilePathP0IsInvalid = new("Source file path {0} is invalid.");
         public LocalizableMessage SourceFileTargetDirectoryP0DoesNotExistOrIsNotAccessible = new("Source file target directory {0} does not exist or is not accessible.");
         public LocalizableMessage SourceFilterRules = new("Source filter rules.");
+        public LocalizableMessage SourceIsNotSupportedForLookup = new("Source is not supported for lookup.");
         public LocalizableMessage SourceKeyFieldInMapperIsNullAtIndexP0IsNull = new("Source key field in mapper is null at index {0} is null.");
         public LocalizableMessage SourceLayoutIsNotDefinedProperly = new("Source layout is not defined properly.");
         public LocalizableMessage SourceNotSupported = new("Source not supported.");
@@ -3135,6 +3194,7 @@ namespace Selmerel.Localization
         public LocalizableMessage SourcePathsP0AndP1HaveDifferentCardinality_UseJoinTransformationIfYouWantToCombineDataFromTwoDifferentStreams = new("Source paths {0} and {1} have different cardinality. Use join transformation if you want to combine data from two different streams.");
         public LocalizableMessage SourceTableNameIsNotSpecified = new("Source table name is not specified.");
         public LocalizableMessage SourceTypeError = new("Source type error.");
+        public LocalizableMessage SourceValueP0IsRepeated = new("Source value {0} is repeated.");
         public LocalizableMessage SourceValueP0IsRepeatedInTheLookupForTheDestinationFieldP1 = new("Source value {0} is repeated in the lookup for the destination field {1}.");
         public LocalizableMessage SpecifiedDialectP0IsNotSupported = new("Specified dialect {0} is not supported.");
         public LocalizableMessage SpecifiedDirectoryP0DoesNotExistOrIsNotAccessible = new("Specified directory {0} does not exist or is not accessible.");
@@ -3304,6 +3364,8 @@ namespace Selmerel.Localization
         public LocalizableMessage ThereAreVerificationErrorsInThisDocument = new("There are verification errors in this document.");
         public LocalizableMessage ThereIsACircularReferenceInDocumentStartingAtP0 = new("There is a circular reference in document starting at {0}.");
         public LocalizableMessage ThereIsAMismatchBetweenNumberOfPartitionsAndTheNumberOfSpecifiedKeyValues = new("There is a mismatch between number of partitions and the number of specified key values.");
+        public LocalizableMessage ThereIsAnErrorInRegionColumnStartPoints_ThereMustBeAtLeastTwoColumnStartPoints = new("There is an error in region column start points. There must be at least two column start points.");
+        public LocalizableMessage ThereIsAnErrorInRegionColumnStartPoints_ValuesMustBeIncreasingOrder = new("There is an error in region column start points. Values must be in increasing order.");
         public LocalizableMessage ThereIsNoMappingForTransactionSetP0AndVersionP2InEDIPartnerP1TransactionMap = new("There is no mapping for transaction set {0} and version {2} in EDI partner {1} transaction map.");
         public LocalizableMessage ThereMustBeAtLeastOneActiveConditionInDataDrivenStrategy = new("There must be at least one active condition in data driven strategy.");
         public LocalizableMessage ThereMustBeAtLeastOneFieldThatCanBeUpdated_AllTheFieldsInThisCaseArePartOfTheSynchronizationKey = new("There must be at least one field that can be updated. All the fields in this case are part of the synchronization key.");
@@ -3315,6 +3377,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ThereWasAnErrorDuringFilePathRepair_P01 = new("There was an error during file path repair: {0}.");
         public LocalizableMessage ThereWasAnErrorInInitialization_PleaseRestartLorlavia = new("There was an error in initialization. Please restart Lorlavia.");
         public LocalizableMessage ThereWasAProblemImportingMetaDataFromTheGivenWSDL_P0 = new("There was a problem importing meta data from the given WSDL: {0}.");
+        public LocalizableMessage ThereWasAProblemWithTheLocationOfTheWSDLLocatedAtP0 = new("There was a problem with the location of the WSDL located at {0}.");
         public LocalizableMessage ThereWereNoFilesToCopyUsingTheSearchPatternP0InActionP1 = new("There were no files to copy using the search pattern {0} in action {1}.");
         public LocalizableMessage TheSchemaProvidedDoesNotContainEnoughInformationToBuildTheLayout_PleaseChooseAnotherSchema = new("The schema provided does not contain enough information to build the layout. Please choose another schema.");
         public LocalizableMessage TheScriptContainsNoVariable_ObjectCannotBeUsedAsATransformation = new("The script contains no variable. Object cannot be used as a transformation.");
@@ -3439,6 +3502,7 @@ namespace Selmerel.Localization
         public LocalizableMessage TransferDoesNotContainAValidP0Layout = new("Transfer does not contain a valid {0} layout.");
         public LocalizableMessage TransferFromP0ToP1Completed_FileP2P3 = new("Transfer from {0} to {1} completed. File {2} {3}.");
         public LocalizableMessage TransferIsTerminatedDueToTheFollowingErrorP0 = new("Transfer is terminated due to the following error {0}.");
+        public LocalizableMessage TransferSettingFromLocationP0CouldNotBeLoaded = new("Transfer setting from location {0} could not be loaded.");
         public LocalizableMessage TransformationDependsOnP0AndP1_ItCannotDependOnMoreThanOneSource = new("Transformation depends on {0} and {1}. It cannot depend on more than one source.");
         public LocalizableMessage TransformationHasSCD1UpdateCurrentRecordFieldsButHasNotSelectedAnyFieldsToIdentifyActiveRows = new("Transformation has SCD1 update current record fields but has not selected any fields to identify active rows.");
         public LocalizableMessage TransformationHasSCD2OrSCD6FieldsButHasNotSelectedAnyFieldsToIdentifyActiveRows = new("Transformation has SCD2 or SCD6 fields but has not selected any fields to identify active rows.");
@@ -3493,13 +3557,14 @@ namespace Selmerel.Localization
         public LocalizableMessage UnexpectedEndOfIndexFileEncounteredReadingKey = new("Unexpected end of index file encountered reading key.");
         public LocalizableMessage UnexpectedEndOfStatement = new("Unexpected end of statement.");
         public LocalizableMessage UnexpectedError_ReadbackCommandReturnedNoRows = new("Unexpected error. Readback command returned no rows.");
+        public LocalizableMessage UnexpectedItemDataTypeP0 = new("Unexpected item data type {0}.");
         public LocalizableMessage UnexpectedMapperClassP0Found = new("Unexpected mapper class {0} found.");
         public LocalizableMessage UnexpectedMemberTypeP0EncounteredInPathP1 = new("Unexpected member type {0} encountered in path {1}.");
         public LocalizableMessage UnexpectedNode = new("Unexpected node.");
         public LocalizableMessage UnexpectedSegmentFoundP0_SegmentOffsetP1 = new("Unexpected segment found {0}. Segment offset {1}.");
         public LocalizableMessage UnexpectedToken = new("Unexpected token.");
         public LocalizableMessage UnexpectedTokenAfterP0 = new("Unexpected token after {0}.");
-        public LocalizableMessage UnexpectedTokenP0ExpectedP1 = new("Unexpected token {0} expected {1}.");
+        public LocalizableMessage UnexpectedTokenP0ExpectedP1 = new("Unexpected token {0}.");
         public LocalizableMessage UnexpectedWriteStrategyActionP0 = new("Unexpected write strategy action {0}.");
         public LocalizableMessage UniqueNameForGroup = new("Unique name for group.");
         public LocalizableMessage UnknownErrorOccurred = new("Unknown error occurred.");
@@ -3758,6 +3823,7 @@ namespace Selmerel.Localization
         public LocalizableMessage YouMustSelectAValidStatisticsType = new("You must select a valid statistics type.");
         public LocalizableMessage YouMustSelectSpecificAttributes = new("You must select specific attributes.");
         public LocalizableMessage YouMustSpecifyAPositiveValueForIndexOrNumberOfRecordsToReturn = new("You must specify a positive value for index or number of records to return.");
+        public LocalizableMessage YouMustSpecifyEitherRecordLengthOrRecordDelimiter = new("You must specify either record length or record delimiter.");
         public LocalizableMessage YourChangesHaveBeenSaved = new("Your changes have been saved.");
         public LocalizableMessage YourOrganizationHasNoTenant = new("Your organization has no tenant.");
         public LocalizableMessage YourOrganizationHasSingleTenant = new("Your organization has single tenant.");

@@ -44,6 +44,7 @@ namespace Selmerel.Localization
         public string WithParams(params object[] args) => string.Format(Text, args);
         public string FormatWith(params object[] args) => WithParams(args);
         public string FormatText(params object[] args) => WithParams(args);
+        public string Inject(params object[] args) => WithParams(args);
 
         public override string ToString() => Text;
 

@@ -13,7 +13,7 @@ using Controls_GroupBoxTitle = Selmerel.Localization.Localizable.Controls.GroupB
 
 namespace Selmerel.DataTransfer
 {
-    using Controls = Selmerel.Localization.Localizable.Controls;
+    using static Selmerel.Localization.Localizable;
 
     public partial class FtpListControlWPF : FlowActionControlBaseWPF
     {

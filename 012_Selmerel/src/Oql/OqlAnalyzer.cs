@@ -207,19 +207,19 @@ namespace Selmerel.Oql {
                 case ((int) OqlConstants.QUERY):
                     EnterQuery((Production)node);
                     break;
-                case ((int) OqlConstants.SELECTCLAUSE):
+                case ((int) OqlConstants.SELECT_CLAUSE):
                     EnterSelectClause((Production)node);
                     break;
-                case ((int) OqlConstants.FROMCLAUSE):
+                case ((int) OqlConstants.FROM_CLAUSE):
                     EnterFromClause((Production)node);
                     break;
-                case ((int) OqlConstants.WHERECLAUSE):
+                case ((int) OqlConstants.WHERE_CLAUSE):
                     EnterWhereClause((Production)node);
                     break;
-                case ((int) OqlConstants.ORDERBY):
+                case ((int) OqlConstants.ORDER_BY):
                     EnterOrderBy((Production)node);
                     break;
-                case ((int) OqlConstants.GROUPBY):
+                case ((int) OqlConstants.GROUP_BY):
                     EnterGroupBy((Production)node);
                     break;
                 case ((int) OqlConstants.ELEMENTS):
@@ -228,64 +228,64 @@ namespace Selmerel.Oql {
                 // The Rest* rules hold the tail of a comma-separated list. A list of n items is
                 // therefore spread over nested Rest* nodes rather than held as n direct children.
                 // Hooks that collect items must walk down through them.
-                case ((int) OqlConstants.RESTELEMENTS):
+                case ((int) OqlConstants.REST_ELEMENTS):
                     EnterRestElements((Production)node);
                     break;
                 case ((int) OqlConstants.IDENTIFIER):
                     EnterIdentifier((Production)node);
                     break;
-                case ((int) OqlConstants.RESTIDENTIFIER):
+                case ((int) OqlConstants.REST_IDENTIFIER):
                     EnterRestIdentifier((Production)node);
                     break;
                 case ((int) OqlConstants.ELEMENT):
                     EnterElement((Production)node);
                     break;
-                case ((int) OqlConstants.ORDERIDENTIFIERS):
+                case ((int) OqlConstants.ORDER_IDENTIFIERS):
                     EnterOrderIdentifiers((Production)node);
                     break;
-                case ((int) OqlConstants.RESTORDERIDENTIFIER):
+                case ((int) OqlConstants.REST_ORDER_IDENTIFIER):
                     EnterRestOrderIdentifier((Production)node);
                     break;
-                case ((int) OqlConstants.ORDERIDENTIFIER):
+                case ((int) OqlConstants.ORDER_IDENTIFIER):
                     EnterOrderIdentifier((Production)node);
                     break;
-                case ((int) OqlConstants.ORDERTYPE):
+                case ((int) OqlConstants.ORDER_TYPE):
                     EnterOrderType((Production)node);
                     break;
-                case ((int) OqlConstants.GROUPIDENTIFIERS):
+                case ((int) OqlConstants.GROUP_IDENTIFIERS):
                     EnterGroupIdentifiers((Production)node);
                     break;
-                case ((int) OqlConstants.RESTGROUPIDENTIFIER):
+                case ((int) OqlConstants.REST_GROUP_IDENTIFIER):
                     EnterRestGroupIdentifier((Production)node);
                     break;
                 case ((int) OqlConstants.EXPRESSION):
                     EnterExpression((Production)node);
                     break;
-                case ((int) OqlConstants.ORCONDITION):
+                case ((int) OqlConstants.OR_CONDITION):
                     EnterOrCondition((Production)node);
                     break;
-                case ((int) OqlConstants.RESTORCONDITION):
+                case ((int) OqlConstants.REST_OR_CONDITION):
                     EnterRestOrCondition((Production)node);
                     break;
-                case ((int) OqlConstants.ANDCONDITION):
+                case ((int) OqlConstants.AND_CONDITION):
                     EnterAndCondition((Production)node);
                     break;
-                case ((int) OqlConstants.RESTANDCONDITION):
+                case ((int) OqlConstants.REST_AND_CONDITION):
                     EnterRestAndCondition((Production)node);
                     break;
                 case ((int) OqlConstants.CONDITION):
                     EnterCondition((Production)node);
                     break;
-                case ((int) OqlConstants.INLIST):
+                case ((int) OqlConstants.IN_LIST):
                     EnterInList((Production)node);
                     break;
                 case ((int) OqlConstants.LIST):
                     EnterList((Production)node);
                     break;
-                case ((int) OqlConstants.RESTLIST):
+                case ((int) OqlConstants.REST_LIST):
                     EnterRestList((Production)node);
                     break;
-                case ((int) OqlConstants.RESTCONDITION):
+                case ((int) OqlConstants.REST_CONDITION):
                     EnterRestCondition((Production)node);
                     break;
                 case ((int) OqlConstants.ATOM):
@@ -295,58 +295,58 @@ namespace Selmerel.Oql {
                 // TimePeriod2, build relative dates from tense, unit and day tokens. Examples are
                 // a previous fiscal quarter, or today. The tokens arrive through the Enter and
                 // Exit hooks for CURRENT, PREVIOUS, NEXT, FISCAL and the unit keywords.
-                case ((int) OqlConstants.TIMEPERIOD):
+                case ((int) OqlConstants.TIME_PERIOD):
                     EnterTimePeriod((Production)node);
                     break;
-                case ((int) OqlConstants.TIMEUNIT):
+                case ((int) OqlConstants.TIME_UNIT):
                     EnterTimeUnit((Production)node);
                     break;
-                case ((int) OqlConstants.TIMEPERIODTENSE):
+                case ((int) OqlConstants.TIME_PERIOD_TENSE):
                     EnterTimePeriodTense((Production)node);
                     break;
-                case ((int) OqlConstants.TIMEPERIODDAY):
+                case ((int) OqlConstants.TIME_PERIOD_DAY):
                     EnterTimePeriodDay((Production)node);
                     break;
-                case ((int) OqlConstants.TIMEPERIOD2):
+                case ((int) OqlConstants.TIME_PERIOD2):
                     EnterTimePeriod2((Production)node);
                     break;
-                case ((int) OqlConstants.INSERTSTATEMENT):
+                case ((int) OqlConstants.INSERT_STATEMENT):
                     EnterInsertStatement((Production)node);
                     break;
-                case ((int) OqlConstants.IDENTIFIERVALUELIST):
+                case ((int) OqlConstants.IDENTIFIER_VALUE_LIST):
                     EnterIdentifierValueList((Production)node);
                     break;
                 case ((int) OqlConstants.VALUE):
                     EnterValue((Production)node);
                     break;
-                case ((int) OqlConstants.VALUELIST):
+                case ((int) OqlConstants.VALUE_LIST):
                     EnterValueList((Production)node);
                     break;
-                case ((int) OqlConstants.RESTVALUE):
+                case ((int) OqlConstants.REST_VALUE):
                     EnterRestValue((Production)node);
                     break;
-                case ((int) OqlConstants.DELETESTATEMENT):
+                case ((int) OqlConstants.DELETE_STATEMENT):
                     EnterDeleteStatement((Production)node);
                     break;
-                case ((int) OqlConstants.UPDATESTATEMENT):
+                case ((int) OqlConstants.UPDATE_STATEMENT):
                     EnterUpdateStatement((Production)node);
                     break;
-                case ((int) OqlConstants.UPSERTSTATEMENT):
+                case ((int) OqlConstants.UPSERT_STATEMENT):
                     EnterUpsertStatement((Production)node);
                     break;
-                case ((int) OqlConstants.SETNAMEVALUES):
+                case ((int) OqlConstants.SET_NAME_VALUES):
                     EnterSetNameValues((Production)node);
                     break;
-                case ((int) OqlConstants.RESTSETNAMEVALUE):
+                case ((int) OqlConstants.REST_SET_NAME_VALUE):
                     EnterRestSetNameValue((Production)node);
                     break;
-                case ((int) OqlConstants.SETNAMEVALUE):
+                case ((int) OqlConstants.SET_NAME_VALUE):
                     EnterSetNameValue((Production)node);
                     break;
-                case ((int) OqlConstants.NAMELIST):
+                case ((int) OqlConstants.NAME_LIST):
                     EnterNameList((Production)node);
                     break;
-                case ((int) OqlConstants.RESTNAMES):
+                case ((int) OqlConstants.REST_NAMES):
                     EnterRestNames((Production)node);
                     break;
             }
@@ -482,95 +482,95 @@ namespace Selmerel.Oql {
                     return ExitStatement((Production)node);
                 case ((int) OqlConstants.QUERY):
                     return ExitQuery((Production)node);
-                case ((int) OqlConstants.SELECTCLAUSE):
+                case ((int) OqlConstants.SELECT_CLAUSE):
                     return ExitSelectClause((Production)node);
-                case ((int) OqlConstants.FROMCLAUSE):
+                case ((int) OqlConstants.FROM_CLAUSE):
                     return ExitFromClause((Production)node);
-                case ((int) OqlConstants.WHERECLAUSE):
+                case ((int) OqlConstants.WHERE_CLAUSE):
                     return ExitWhereClause((Production)node);
-                case ((int) OqlConstants.ORDERBY):
+                case ((int) OqlConstants.ORDER_BY):
                     return ExitOrderBy((Production)node);
-                case ((int) OqlConstants.GROUPBY):
+                case ((int) OqlConstants.GROUP_BY):
                     return ExitGroupBy((Production)node);
                 case ((int) OqlConstants.ELEMENTS):
                     return ExitElements((Production)node);
-                case ((int) OqlConstants.RESTELEMENTS):
+                case ((int) OqlConstants.REST_ELEMENTS):
                     return ExitRestElements((Production)node);
                 case ((int) OqlConstants.IDENTIFIER):
                     return ExitIdentifier((Production)node);
-                case ((int) OqlConstants.RESTIDENTIFIER):
+                case ((int) OqlConstants.REST_IDENTIFIER):
                     return ExitRestIdentifier((Production)node);
                 case ((int) OqlConstants.ELEMENT):
                     return ExitElement((Production)node);
-                case ((int) OqlConstants.ORDERIDENTIFIERS):
+                case ((int) OqlConstants.ORDER_IDENTIFIERS):
                     return ExitOrderIdentifiers((Production)node);
-                case ((int) OqlConstants.RESTORDERIDENTIFIER):
+                case ((int) OqlConstants.REST_ORDER_IDENTIFIER):
                     return ExitRestOrderIdentifier((Production)node);
-                case ((int) OqlConstants.ORDERIDENTIFIER):
+                case ((int) OqlConstants.ORDER_IDENTIFIER):
                     return ExitOrderIdentifier((Production)node);
-                case ((int) OqlConstants.ORDERTYPE):
+                case ((int) OqlConstants.ORDER_TYPE):
                     return ExitOrderType((Production)node);
-                case ((int) OqlConstants.GROUPIDENTIFIERS):
+                case ((int) OqlConstants.GROUP_IDENTIFIERS):
                     return ExitGroupIdentifiers((Production)node);
-                case ((int) OqlConstants.RESTGROUPIDENTIFIER):
+                case ((int) OqlConstants.REST_GROUP_IDENTIFIER):
                     return ExitRestGroupIdentifier((Production)node);
                 case ((int) OqlConstants.EXPRESSION):
                     return ExitExpression((Production)node);
-                case ((int) OqlConstants.ORCONDITION):
+                case ((int) OqlConstants.OR_CONDITION):
                     return ExitOrCondition((Production)node);
-                case ((int) OqlConstants.RESTORCONDITION):
+                case ((int) OqlConstants.REST_OR_CONDITION):
                     return ExitRestOrCondition((Production)node);
-                case ((int) OqlConstants.ANDCONDITION):
+                case ((int) OqlConstants.AND_CONDITION):
                     return ExitAndCondition((Production)node);
-                case ((int) OqlConstants.RESTANDCONDITION):
+                case ((int) OqlConstants.REST_AND_CONDITION):
                     return ExitRestAndCondition((Production)node);
                 case ((int) OqlConstants.CONDITION):
                     return ExitCondition((Production)node);
-                case ((int) OqlConstants.INLIST):
+                case ((int) OqlConstants.IN_LIST):
                     return ExitInList((Production)node);
                 case ((int) OqlConstants.LIST):
                     return ExitList((Production)node);
-                case ((int) OqlConstants.RESTLIST):
+                case ((int) OqlConstants.REST_LIST):
                     return ExitRestList((Production)node);
-                case ((int) OqlConstants.RESTCONDITION):
+                case ((int) OqlConstants.REST_CONDITION):
                     return ExitRestCondition((Production)node);
                 case ((int) OqlConstants.ATOM):
                     return ExitAtom((Production)node);
-                case ((int) OqlConstants.TIMEPERIOD):
+                case ((int) OqlConstants.TIME_PERIOD):
                     return ExitTimePeriod((Production)node);
-                case ((int) OqlConstants.TIMEUNIT):
+                case ((int) OqlConstants.TIME_UNIT):
                     return ExitTimeUnit((Production)node);
-                case ((int) OqlConstants.TIMEPERIODTENSE):
+                case ((int) OqlConstants.TIME_PERIOD_TENSE):
                     return ExitTimePeriodTense((Production)node);
-                case ((int) OqlConstants.TIMEPERIODDAY):
+                case ((int) OqlConstants.TIME_PERIOD_DAY):
                     return ExitTimePeriodDay((Production)node);
-                case ((int) OqlConstants.TIMEPERIOD2):
+                case ((int) OqlConstants.TIME_PERIOD2):
                     return ExitTimePeriod2((Production)node);
-                case ((int) OqlConstants.INSERTSTATEMENT):
+                case ((int) OqlConstants.INSERT_STATEMENT):
                     return ExitInsertStatement((Production)node);
-                case ((int) OqlConstants.IDENTIFIERVALUELIST):
+                case ((int) OqlConstants.IDENTIFIER_VALUE_LIST):
                     return ExitIdentifierValueList((Production)node);
                 case ((int) OqlConstants.VALUE):
                     return ExitValue((Production)node);
-                case ((int) OqlConstants.VALUELIST):
+                case ((int) OqlConstants.VALUE_LIST):
                     return ExitValueList((Production)node);
-                case ((int) OqlConstants.RESTVALUE):
+                case ((int) OqlConstants.REST_VALUE):
                     return ExitRestValue((Production)node);
-                case ((int) OqlConstants.DELETESTATEMENT):
+                case ((int) OqlConstants.DELETE_STATEMENT):
                     return ExitDeleteStatement((Production)node);
-                case ((int) OqlConstants.UPDATESTATEMENT):
+                case ((int) OqlConstants.UPDATE_STATEMENT):
                     return ExitUpdateStatement((Production)node);
-                case ((int) OqlConstants.UPSERTSTATEMENT):
+                case ((int) OqlConstants.UPSERT_STATEMENT):
                     return ExitUpsertStatement((Production)node);
-                case ((int) OqlConstants.SETNAMEVALUES):
+                case ((int) OqlConstants.SET_NAME_VALUES):
                     return ExitSetNameValues((Production)node);
-                case ((int) OqlConstants.RESTSETNAMEVALUE):
+                case ((int) OqlConstants.REST_SET_NAME_VALUE):
                     return ExitRestSetNameValue((Production)node);
-                case ((int) OqlConstants.SETNAMEVALUE):
+                case ((int) OqlConstants.SET_NAME_VALUE):
                     return ExitSetNameValue((Production)node);
-                case ((int) OqlConstants.NAMELIST):
+                case ((int) OqlConstants.NAME_LIST):
                     return ExitNameList((Production)node);
-                case ((int) OqlConstants.RESTNAMES):
+                case ((int) OqlConstants.REST_NAMES):
                     return ExitRestNames((Production)node);
                 // Ids that have no case here, including any added to the grammar later, are passed
                 // through unchanged rather than rejected.
@@ -596,139 +596,139 @@ namespace Selmerel.Oql {
                 case ((int) OqlConstants.QUERY):
                     ChildQuery(node, child);
                     break;
-                case ((int) OqlConstants.SELECTCLAUSE):
+                case ((int) OqlConstants.SELECT_CLAUSE):
                     ChildSelectClause(node, child);
                     break;
-                case ((int) OqlConstants.FROMCLAUSE):
+                case ((int) OqlConstants.FROM_CLAUSE):
                     ChildFromClause(node, child);
                     break;
-                case ((int) OqlConstants.WHERECLAUSE):
+                case ((int) OqlConstants.WHERE_CLAUSE):
                     ChildWhereClause(node, child);
                     break;
-                case ((int) OqlConstants.ORDERBY):
+                case ((int) OqlConstants.ORDER_BY):
                     ChildOrderBy(node, child);
                     break;
-                case ((int) OqlConstants.GROUPBY):
+                case ((int) OqlConstants.GROUP_BY):
                     ChildGroupBy(node, child);
                     break;
                 case ((int) OqlConstants.ELEMENTS):
                     ChildElements(node, child);
                     break;
-                case ((int) OqlConstants.RESTELEMENTS):
+                case ((int) OqlConstants.REST_ELEMENTS):
                     ChildRestElements(node, child);
                     break;
                 case ((int) OqlConstants.IDENTIFIER):
                     ChildIdentifier(node, child);
                     break;
-                case ((int) OqlConstants.RESTIDENTIFIER):
+                case ((int) OqlConstants.REST_IDENTIFIER):
                     ChildRestIdentifier(node, child);
                     break;
                 case ((int) OqlConstants.ELEMENT):
                     ChildElement(node, child);
                     break;
-                case ((int) OqlConstants.ORDERIDENTIFIERS):
+                case ((int) OqlConstants.ORDER_IDENTIFIERS):
                     ChildOrderIdentifiers(node, child);
                     break;
-                case ((int) OqlConstants.RESTORDERIDENTIFIER):
+                case ((int) OqlConstants.REST_ORDER_IDENTIFIER):
                     ChildRestOrderIdentifier(node, child);
                     break;
-                case ((int) OqlConstants.ORDERIDENTIFIER):
+                case ((int) OqlConstants.ORDER_IDENTIFIER):
                     ChildOrderIdentifier(node, child);
                     break;
-                case ((int) OqlConstants.ORDERTYPE):
+                case ((int) OqlConstants.ORDER_TYPE):
                     ChildOrderType(node, child);
                     break;
-                case ((int) OqlConstants.GROUPIDENTIFIERS):
+                case ((int) OqlConstants.GROUP_IDENTIFIERS):
                     ChildGroupIdentifiers(node, child);
                     break;
-                case ((int) OqlConstants.RESTGROUPIDENTIFIER):
+                case ((int) OqlConstants.REST_GROUP_IDENTIFIER):
                     ChildRestGroupIdentifier(node, child);
                     break;
                 case ((int) OqlConstants.EXPRESSION):
                     ChildExpression(node, child);
                     break;
-                case ((int) OqlConstants.ORCONDITION):
+                case ((int) OqlConstants.OR_CONDITION):
                     ChildOrCondition(node, child);
                     break;
-                case ((int) OqlConstants.RESTORCONDITION):
+                case ((int) OqlConstants.REST_OR_CONDITION):
                     ChildRestOrCondition(node, child);
                     break;
-                case ((int) OqlConstants.ANDCONDITION):
+                case ((int) OqlConstants.AND_CONDITION):
                     ChildAndCondition(node, child);
                     break;
-                case ((int) OqlConstants.RESTANDCONDITION):
+                case ((int) OqlConstants.REST_AND_CONDITION):
                     ChildRestAndCondition(node, child);
                     break;
                 case ((int) OqlConstants.CONDITION):
                     ChildCondition(node, child);
                     break;
-                case ((int) OqlConstants.INLIST):
+                case ((int) OqlConstants.IN_LIST):
                     ChildInList(node, child);
                     break;
                 case ((int) OqlConstants.LIST):
                     ChildList(node, child);
                     break;
-                case ((int) OqlConstants.RESTLIST):
+                case ((int) OqlConstants.REST_LIST):
                     ChildRestList(node, child);
                     break;
-                case ((int) OqlConstants.RESTCONDITION):
+                case ((int) OqlConstants.REST_CONDITION):
                     ChildRestCondition(node, child);
                     break;
                 case ((int) OqlConstants.ATOM):
                     ChildAtom(node, child);
                     break;
-                case ((int) OqlConstants.TIMEPERIOD):
+                case ((int) OqlConstants.TIME_PERIOD):
                     ChildTimePeriod(node, child);
                     break;
-                case ((int) OqlConstants.TIMEUNIT):
+                case ((int) OqlConstants.TIME_UNIT):
                     ChildTimeUnit(node, child);
                     break;
-                case ((int) OqlConstants.TIMEPERIODTENSE):
+                case ((int) OqlConstants.TIME_PERIOD_TENSE):
                     ChildTimePeriodTense(node, child);
                     break;
-                case ((int) OqlConstants.TIMEPERIODDAY):
+                case ((int) OqlConstants.TIME_PERIOD_DAY):
                     ChildTimePeriodDay(node, child);
                     break;
-                case ((int) OqlConstants.TIMEPERIOD2):
+                case ((int) OqlConstants.TIME_PERIOD2):
                     ChildTimePeriod2(node, child);
                     break;
-                case ((int) OqlConstants.INSERTSTATEMENT):
+                case ((int) OqlConstants.INSERT_STATEMENT):
                     ChildInsertStatement(node, child);
                     break;
-                case ((int) OqlConstants.IDENTIFIERVALUELIST):
+                case ((int) OqlConstants.IDENTIFIER_VALUE_LIST):
                     ChildIdentifierValueList(node, child);
                     break;
                 case ((int) OqlConstants.VALUE):
                     ChildValue(node, child);
                     break;
-                case ((int) OqlConstants.VALUELIST):
+                case ((int) OqlConstants.VALUE_LIST):
                     ChildValueList(node, child);
                     break;
-                case ((int) OqlConstants.RESTVALUE):
+                case ((int) OqlConstants.REST_VALUE):
                     ChildRestValue(node, child);
                     break;
-                case ((int) OqlConstants.DELETESTATEMENT):
+                case ((int) OqlConstants.DELETE_STATEMENT):
                     ChildDeleteStatement(node, child);
                     break;
-                case ((int) OqlConstants.UPDATESTATEMENT):
+                case ((int) OqlConstants.UPDATE_STATEMENT):
                     ChildUpdateStatement(node, child);
                     break;
-                case ((int) OqlConstants.UPSERTSTATEMENT):
+                case ((int) OqlConstants.UPSERT_STATEMENT):
                     ChildUpsertStatement(node, child);
                     break;
-                case ((int) OqlConstants.SETNAMEVALUES):
+                case ((int) OqlConstants.SET_NAME_VALUES):
                     ChildSetNameValues(node, child);
                     break;
-                case ((int) OqlConstants.RESTSETNAMEVALUE):
+                case ((int) OqlConstants.REST_SET_NAME_VALUE):
                     ChildRestSetNameValue(node, child);
                     break;
-                case ((int) OqlConstants.SETNAMEVALUE):
+                case ((int) OqlConstants.SET_NAME_VALUE):
                     ChildSetNameValue(node, child);
                     break;
-                case ((int) OqlConstants.NAMELIST):
+                case ((int) OqlConstants.NAME_LIST):
                     ChildNameList(node, child);
                     break;
-                case ((int) OqlConstants.RESTNAMES):
+                case ((int) OqlConstants.REST_NAMES):
                     ChildRestNames(node, child);
                     break;
             }

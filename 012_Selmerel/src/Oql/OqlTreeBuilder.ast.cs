@@ -290,14 +290,14 @@ namespace Selmerel.Oql {
         }
 
         /// <summary>
-        /// A PATH node wraps the dotted name, and a plain name node is used directly. The first
+        /// An ELEMENT node wraps the dotted name, and a plain name node is used directly. The first
         /// token is the root, and each later child is a separator/part pair.
         /// </summary>
         private OqlIdentifier BuildElement (Node node) {
             Node         child = null;
             OqlIdentifier    element;
 
-            if((OqlConstants)node.GetId() == OqlConstants.PATH)
+            if((OqlConstants)node.GetId() == OqlConstants.ELEMENT)
             {
                 child = node.GetChildAt(0);        
             }
@@ -431,8 +431,8 @@ namespace Selmerel.Oql {
             
             switch (type)
             {
-                case OqlConstants.EQ:
-                case OqlConstants.NOT_EQ:
+                case OqlConstants.EQUAL:
+                case OqlConstants.COMPARISON:
                 case OqlConstants.LIKE:
                 case OqlConstants.IS:
                 
@@ -560,7 +560,7 @@ namespace Selmerel.Oql {
                     element = new OqlConstant(value, DataType.String);
                     break;
                 case OqlConstants.RCON:
-                    element = new OqlConstant(value, DataType.Float);
+                    element = new OqlConstant(value, DataType.Double);
                     break;
                 case OqlConstants.NULL:
                     element = new OqlNullKeyword();

@@ -60,25 +60,25 @@ namespace Selmerel.Qbe
 				case (int)QbeConstants.LITERAL:
 					EnterLiteral((Token)node);
 					break;
-				case (int)QbeConstants.QbeExpression:
+				case (int)QbeConstants.QBE_EXPRESSION:
 					EnterQbeExpression((Production)node);
 					break;
-				case (int)QbeConstants.Expression:
+				case (int)QbeConstants.EXPRESSION:
 					EnterExpression((Production)node);
 					break;
-				case (int)QbeConstants.List:
+				case (int)QbeConstants.LIST:
 					EnterList((Production)node);
 					break;
-				case (int)QbeConstants.RestList:
+				case (int)QbeConstants.REST_LIST:
 					EnterRestList((Production)node);
 					break;
-				case (int)QbeConstants.Term:
+				case (int)QbeConstants.TERM:
 					EnterTerm((Production)node);
 					break;
-				case (int)QbeConstants.Atom:
+				case (int)QbeConstants.ATOM:
 					EnterAtom((Production)node);
 					break;
-				case (int)QbeConstants.AtomBase:
+				case (int)QbeConstants.ATOM_BASE:
 					EnterAtomBase((Production)node);
 					break;
 			}
@@ -110,19 +110,19 @@ namespace Selmerel.Qbe
 					return ExitTee((Token)node);
 				case (int)QbeConstants.LITERAL:
 					return ExitLiteral((Token)node);
-				case (int)QbeConstants.QbeExpression:
+				case (int)QbeConstants.QBE_EXPRESSION:
 					return ExitQbeExpression((Production)node);
-				case (int)QbeConstants.Expression:
+				case (int)QbeConstants.EXPRESSION:
 					return ExitExpression((Production)node);
-				case (int)QbeConstants.List:
+				case (int)QbeConstants.LIST:
 					return ExitList((Production)node);
-				case (int)QbeConstants.RestList:
+				case (int)QbeConstants.REST_LIST:
 					return ExitRestList((Production)node);
-				case (int)QbeConstants.Term:
+				case (int)QbeConstants.TERM:
 					return ExitTerm((Production)node);
-				case (int)QbeConstants.Atom:
+				case (int)QbeConstants.ATOM:
 					return ExitAtom((Production)node);
-				case (int)QbeConstants.AtomBase:
+				case (int)QbeConstants.ATOM_BASE:
 					return ExitAtomBase((Production)node);
 			}
 
@@ -137,25 +137,25 @@ namespace Selmerel.Qbe
 		{
 			switch (node.Id)
 			{
-				case (int)QbeConstants.QbeExpression:
+				case (int)QbeConstants.QBE_EXPRESSION:
 					ChildQbeExpression(node, child);
 					break;
-				case (int)QbeConstants.Expression:
+				case (int)QbeConstants.EXPRESSION:
 					ChildExpression(node, child);
 					break;
-				case (int)QbeConstants.List:
+				case (int)QbeConstants.LIST:
 					ChildList(node, child);
 					break;
-				case (int)QbeConstants.RestList:
+				case (int)QbeConstants.REST_LIST:
 					ChildRestList(node, child);
 					break;
-				case (int)QbeConstants.Term:
+				case (int)QbeConstants.TERM:
 					ChildTerm(node, child);
 					break;
-				case (int)QbeConstants.Atom:
+				case (int)QbeConstants.ATOM:
 					ChildAtom(node, child);
 					break;
-				case (int)QbeConstants.AtomBase:
+				case (int)QbeConstants.ATOM_BASE:
 					ChildAtomBase(node, child);
 					break;
 			}

@@ -43,7 +43,7 @@ namespace Selmerel.Qbe
             ProductionPattern production;
             ProductionPatternAlternative alt;
         
-            production = new ProductionPattern((int) QbeConstants.QBEEXPRESSION,
+            production = new ProductionPattern((int) QbeConstants.QBE_EXPRESSION,
                                                "QbeExpression");
             // The trailing SEMICOLON ends the input, so the parser knows the expression is
             // complete.
@@ -70,11 +70,11 @@ namespace Selmerel.Qbe
             alt.AddProduction((int) QbeConstants.TERM, 1, 1);
             // RestList can repeat from zero to any number of times (-1 means no upper limit), so
             // "a" and "a,b,c" both parse as a List.
-            alt.AddProduction((int) QbeConstants.RESTLIST, 0, -1);
+            alt.AddProduction((int) QbeConstants.REST_LIST, 0, -1);
             production.AddAlternative(alt);
             AddPattern(production);
         
-            production = new ProductionPattern((int) QbeConstants.RESTLIST, "RestList");
+            production = new ProductionPattern((int) QbeConstants.REST_LIST, "RestList");
             alt = new ProductionPatternAlternative();
             alt.AddToken((int) QbeConstants.COMMA, 1, 1);
             alt.AddProduction((int) QbeConstants.TERM, 1, 1);

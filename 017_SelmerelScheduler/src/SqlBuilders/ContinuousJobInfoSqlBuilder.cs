@@ -138,7 +138,7 @@ public class ContinuousJobInfoSqlBuilder : ScheduledJobsSqlBuilder
         // JobInfo columns come back null.
         var join = new SqlJoinEx
         {
-            JoinType = SqlJoinType.Left,
+            JoinType = SqlJoinType.LeftOuter,
             JoinQuery = subQuery,
             JoinKeys =
             {
@@ -153,7 +153,7 @@ public class ContinuousJobInfoSqlBuilder : ScheduledJobsSqlBuilder
         // that of the newest run; for example, runs 7 and 12 of one task yield only run 12.
         var join2 = new SqlJoinSimple("Id", STR_MaxJobId_Alias, "Id", STR_JobInfo)
         {
-            JoinType = SqlJoinType.Left
+            JoinType = SqlJoinType.LeftOuter
         };
         
         select.AddJoin(join2);

@@ -55,7 +55,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
             SqlBinaryOperatorType.IsNull);
 
         var serverNameMatches = new SqlBinaryOperator(new SqlColumn("ServerName", ScheduledTaskAlias),
-            new SqlConstant(EndpointBaseUrl.ServerNameWithoutTenant, DataType.String), SqlBinaryOperatorType.Equals);
+            new SqlConstant(EndpointBaseUrl.ServerNameWithoutTenant, DataType.String), SqlBinaryOperatorType.Equal);
 
         return new SqlBinaryOperator(serverNameIsNull, serverNameMatches, SqlBinaryOperatorType.Or);
     }
@@ -124,7 +124,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
 
         var join = new SqlJoinEx
         {
-            JoinType = SqlJoinType.Left,
+            JoinType = SqlJoinType.LeftOuter,
             JoinQuery = subQuery,
             JoinKeys =
             {
@@ -140,7 +140,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
     {
         var jobHistoryJoin = new SqlJoinSimple("Id", MaxJobIdAlias, "Id", "JobInfo")
         {
-            JoinType = SqlJoinType.Left
+            JoinType = SqlJoinType.LeftOuter
         };
 
         // NOLOCK reads run history without waiting on jobs that are writing their own JobInfo

@@ -44,7 +44,7 @@ public abstract class ScheduledJobsSqlBuilder
 
     public SqlQuery BuildQuery(SqlBinaryOperator whereCondition)
     {
-        var select = _loadSqlBuilder.BuildQueryCodeDom(whereCondition, null, new[] { "UPDLOCK", "ROWLOCK", "READPAST"  });
+        var select = _loadSqlBuilder.BuildQueryCodeDom(typeof(ScheduledJobTransfer), whereCondition, null, new[] { "UPDLOCK", "ROWLOCK", "READPAST"  });
 
         select.OrderBy = new SqlOrderBy();
         // Orders by ServerName within the ScheduledTask table, so rows come in a fixed order by

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Oql;
+using Table = Selmerel.Core.Table;
 
 namespace Selmerel.Scheduler.SqlBuilders;
 
@@ -71,7 +72,7 @@ public abstract class SchedulesSqlBuilder
 
     public virtual SqlQuery BuildSelectQuery(SqlExpression whereCondition)
     {
-        var sqlQuery = _loadSqlBuilder.BuildQueryCodeDom(whereCondition);
+        var sqlQuery = _loadSqlBuilder.BuildQueryCodeDom(typeof(ScheduledJobTransfer), whereCondition, null, null);
 
         // Clears the schema so the table name is emitted unqualified.
         if (sqlQuery.From.Table is SqlTable fromTable)
@@ -152,7 +153,7 @@ public abstract class SchedulesSqlBuilder
     /// claimed Ids and the tenant column are written to a temp table for the follow-up select.
     /// </summary>
     public SqlUpdate BuildClaimQuery(SqlBinaryOperator whereCondition, SqlSelectItemColumn tenantPlaceHolderColumn, 
-        Table outputTable)
+        Table outputTable = null)
     {
         var updateQuery = new SqlUpdate("ScheduledTask")
         {

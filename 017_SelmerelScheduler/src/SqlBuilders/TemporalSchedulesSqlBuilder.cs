@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Oql;
+using ScheduleType = Selmerel.Transfer.Server.ScheduleType;
 
 namespace Selmerel.Scheduler.SqlBuilders;
 

@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using NetAddress;
 using System;
 using System.Collections.Concurrent;

@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.Licensing;
 using static Selmerel.Localization.Localizable;
 
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPF;
 
 namespace Selmerel.IDE

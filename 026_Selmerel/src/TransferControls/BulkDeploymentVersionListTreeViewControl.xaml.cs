@@ -10,7 +10,7 @@ using static Selmerel.Localization.Localizable;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using ThemeManager = QuaneniaSoftware.Windows.Themes.ThemeManager;
 
 namespace Selmerel.TransferControls

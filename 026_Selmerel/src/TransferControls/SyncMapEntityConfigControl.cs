@@ -3,7 +3,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

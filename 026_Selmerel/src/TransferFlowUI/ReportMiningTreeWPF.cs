@@ -14,7 +14,7 @@ using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.TransferControls.TextReport;
 using Selmerel.WindowsControls;
-using Images = Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferFlowUI
 {

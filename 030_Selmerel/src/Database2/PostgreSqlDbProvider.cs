@@ -946,7 +946,7 @@ select * from _selmerelTempTbl;";
         protected virtual string BuildTablesSql(IDbConnection connection, string schemaName)
         {
             var schemaFilter = string.IsNullOrWhiteSpace(schemaName) ? string.Empty : "AND TABLE_SCHEMA = '" + EscapeLiteral(schemaName) + "'";
-            return string.Format(@"SELECT TABLE_SCHEMA, TABLE_NAME, CASE WHEN (TABLE_TYPE = 'BASE TABLE') THEN 'TABLE' ELSE TABLE_TYPE END
+            return string.Format(@"SELECT TABLE_SCHEMA, TABLE_NAME, CASE WHEN (TABLE_TYPE = 'BASE TABLE') THEN 'TABLE' ELSE TABLE_TYPE END AS TABLE_TYPE
                 FROM INFORMATION_SCHEMA.TABLES
                 WHERE TABLE_CATALOG = '{0}'
                 {1}

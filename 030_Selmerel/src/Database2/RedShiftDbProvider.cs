@@ -317,7 +317,7 @@ CALL DROP_CONSTRAINT();";
             var schemaFilter = string.IsNullOrWhiteSpace(schemaName) ? string.Empty : "AND TABLE_SCHEMA = '" + schemaName.Replace("'", "''") + "'";
             // Tables in pg_catalog are reported as SYSTEM TABLE, BASE TABLE becomes TABLE, and any
             // other table type passes through unchanged.
-            return string.Format(@"SELECT TABLE_SCHEMA, TABLE_NAME, CASE WHEN (TABLE_SCHEMA = 'pg_catalog') THEN 'SYSTEM TABLE'  WHEN (TABLE_TYPE = 'BASE TABLE') THEN 'TABLE' ELSE TABLE_TYPE END
+            return string.Format(@"SELECT TABLE_SCHEMA, TABLE_NAME, CASE WHEN (TABLE_SCHEMA = 'pg_catalog') THEN 'SYSTEM TABLE'  WHEN (TABLE_TYPE = 'BASE TABLE') THEN 'TABLE' ELSE TABLE_TYPE END AS TABLE_TYPE
                 FROM INFORMATION_SCHEMA.TABLES
                 WHERE TABLE_CATALOG = '{0}'
                 {1}

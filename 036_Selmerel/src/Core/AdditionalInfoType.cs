@@ -8,6 +8,14 @@ namespace Selmerel.Core
         SqlStatement,
         AiPrompt,
         AiResult,
-        AiFunctionCall
+        AiFunctionCall,
+        LlmFunction,
+        ProcessData,
+        SqlLog,
+        Sql,
+        Query,
+        ProcessedData,
+        LlmResult,
+        LlmContext
     }
 }

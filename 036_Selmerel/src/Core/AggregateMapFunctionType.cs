@@ -13,6 +13,25 @@ namespace Selmerel.Core
         Variance,
         StandardDeviation,         
         GroupBy ,
-        Concatenate
+        Concatenate,
+        Nothing,
+        NoFunction,
+        AggregateSum,
+        Unknown,
+        ShallowMin,
+        ShallowMax,
+        NoDuplicate,
+        Mean,
+        List,
+        DISCOUNT,
+        CountDistinct,
+        Concat,
+        Avg,
+        AggregateMin,
+        AggregateMax,
+        AggregateLast,
+        AggregateFirst,
+        AggregateCount,
+        AggregateAvg
     }     
 }

@@ -8,6 +8,10 @@ namespace Selmerel.Core
         Count,
         Sum,
         Average,
-        Groupby
+        Groupby,
+        NoFunction,
+        Last,
+        First,
+        AVG
     }
 }

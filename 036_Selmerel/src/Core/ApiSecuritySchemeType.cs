@@ -30,6 +30,12 @@ namespace Selmerel.Core
         OAuthClientCredentials,
         OAuthAuthorizationCode,
         OAuthImplicit,
-        PasswordPasswordFlow
+        PasswordPasswordFlow,
+        [EnumDescription("Basic")]Basic,
+        [EnumDescription("Anonymous")]Anonymous,
+        [EnumDescription("Token")]Token,
+        [EnumDescription("Selmerel Training Service")]SelmerelTrainingService,
+        [EnumDescription("O Auth")]OAuth,
+        [EnumDescription("None")]None
     }
 }

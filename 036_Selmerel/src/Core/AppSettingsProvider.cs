@@ -28,6 +28,7 @@ public class AppSettingsProvider
     private const string KeyEncryptionsetting = @"Key_EncryptionSetting";
     private const string IvEncryptionsetting = @"IV_EncryptionSetting";
     private const string Fiscalyearbeginmonth = @"FiscalYearBeginMonth";
+    private const string Plotscombinationlimit = @"PlotsCombinationLimit";
     private AppSettingsSection _AppConfig;
     private EventFilter[] _ExceptionFilters;
 
@@ -57,6 +58,20 @@ public class AppSettingsProvider
             return int.TryParse(AppSettings[Fiscalyearbeginmonth].Value, out var value)
                 ? value
                 : 1;
+        }
+    }
+
+    /// <summary>
+    /// How many category combinations a visualization may collect; 500 (the plots' category
+    /// limit) when the setting is absent or not a number.
+    /// </summary>
+    public int PlotsCombinationLimit
+    {
+        get
+        {
+            return int.TryParse(AppSettings[Plotscombinationlimit]?.Value, out var value)
+                ? value
+                : 500;
         }
     }
 

@@ -57,6 +57,14 @@ namespace Selmerel.Core
             }
             return -1;
         }
+        /// <summary>
+        /// The sequence itself, or an empty one when it is null.
+        /// </summary>
+        public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> enumerable)
+        {
+            return enumerable ?? Enumerable.Empty<T>();
+        }
+
         public static void ForEach<T>(this IEnumerable<T> enumerable, Action<T> action)
         {
             foreach (T item in enumerable)

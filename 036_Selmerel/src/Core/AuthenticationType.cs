@@ -20,4 +20,5 @@ public enum AuthenticationType
 
     [EnumDescription("Azure Active Directory - Integrated")]
     ActiveDirectoryIntegrated = 3,
+    [EnumDescription("Sql Authentication")]SqlAuthentication = 4
 }

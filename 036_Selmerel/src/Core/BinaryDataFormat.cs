@@ -6,5 +6,6 @@ namespace Selmerel.Core;
 public enum BinaryDataFormat
 {
     Base64,
-    Hex
+    Hex,
+    HexString
 }

@@ -332,6 +332,7 @@ namespace Selmerel.Core
 
         /// <summary>characterset codepage="UTF-16BE"</summary>
         [XmlEnum("UTF-16BE")]
-        UTF_16BE
+        UTF_16BE,
+        _65001
     }
 }

@@ -12,6 +12,7 @@ namespace Selmerel.Core
         Xml,
         Json,
         Csv,
-        Parquet
+        Parquet,
+        Unknown
     }
 }

@@ -191,6 +191,11 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// Copies the object into this object's member named after the object's own meta.
+        /// </summary>
+        public void SetReferenced(IDataObject obj) => SetReferenced(obj, obj.Meta.Name);
+
+        /// <summary>
         /// Copies the object into this object's memeber identified by the member name,
         /// setting the path to the same index the original was located
         /// </summary>

@@ -12,6 +12,12 @@ namespace Selmerel.Core
         [EnumDescription("Cache job not started")]
         Disabled,
         [EnumDescription("Cache job in progress")]
-        InProgress
+        InProgress,
+        [EnumDescription("Unavailable")]Unavailable,
+        [EnumDescription("Not Cached")]NotCached,
+        [EnumDescription("Faulted")]Faulted,
+        [EnumDescription("Cached")]Cached,
+        [EnumDescription("Cache In Progress")]CacheInProgress,
+        [EnumDescription("Available")]Available
     }
 }

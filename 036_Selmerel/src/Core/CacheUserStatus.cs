@@ -10,6 +10,8 @@ namespace Selmerel.Core
         [EnumDescription("Caching is active for this entity")]
         Active,
         [EnumDescription("Caching is paused for this entity")]
-        Paused
+        Paused,
+        [EnumDescription("Inactive")]Inactive,
+        [EnumDescription("Enabled")]Enabled
     }
 }

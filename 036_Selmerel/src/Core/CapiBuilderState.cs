@@ -10,5 +10,8 @@ public enum CapiBuilderState
     ApiCategories,
     CurlCommands,
     Parsing,
-    Finished
+    Finished,
+    Started,
+    Endpoints,
+    Categories
 }

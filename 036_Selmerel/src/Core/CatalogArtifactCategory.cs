@@ -59,6 +59,13 @@ namespace Selmerel.Core
         AiTemplate,
 
         [EnumDescription("Ai Tool Flow")]
-        AiToolFlow
+        AiToolFlow,
+        [EnumDescription("Table")]Table,
+        [EnumDescription("KPI")]KPI,
+        [EnumDescription("Chart")]Chart,
+        [EnumDescription("Source Code")]SourceCode,
+        [EnumDescription("Metrics Traffic")]MetricsTraffic,
+        [EnumDescription("Metrics External")]MetricsExternal,
+        [EnumDescription("Metrics")]Metrics
     }
 }

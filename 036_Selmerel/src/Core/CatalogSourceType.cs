@@ -10,6 +10,9 @@ namespace Selmerel.Core
         Table,
         Dataset,
         Sql,
-        Aql
+        Aql,
+        SqlQuery,
+        AqlQuery,
+        Database
     }
 }

@@ -12,6 +12,7 @@ namespace Selmerel.Core
         PfxFile,
 
         [EnumDescription("Certificate file")]
-        cerFile
+        cerFile,
+        [EnumDescription("A Symmetric")]ASymmetric
     }
 }

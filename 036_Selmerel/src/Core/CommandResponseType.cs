@@ -9,6 +9,14 @@ namespace Selmerel.Core
         Success,
         ProcessNotFound,
         PermissionDenied,
-        Error
+        Error,
+        Append,
+        Failure,
+        NoResult,
+        DataNotFound,
+        Complete,
+        DataPreview,
+        Fault,
+        Exception
     }
 }

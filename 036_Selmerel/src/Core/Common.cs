@@ -1,3 +1,4 @@
+using Selmerel.Localization;
 using System.Text;
 using Selmerel.DataContracts;
 
@@ -220,5 +221,210 @@ public static class Common
             default:
                 return val.ToString();
         }
+    }
+    /// <summary>
+    /// The culture in which values read as text (numbers, dates) are parsed: the current culture.
+    /// </summary>
+    public static System.Globalization.CultureInfo CultureInfo => System.Globalization.CultureInfo.CurrentCulture;
+
+    /// <summary>
+    /// The name shown for a field delimiter ("&lt;Comma&gt;", "&lt;Tab&gt;", ...); null when the delimiter has
+    /// no name, so the caller shows the delimiter itself.
+    /// </summary>
+    public static string GetFieldDelimterStringFromValue(string delimiter)
+    {
+        var names = Localizable.Delimiters;
+        return delimiter switch
+        {
+            "," => names.CommaDelimiter,
+            "\t" => names.TabDelimiter,
+            ";" => names.SemicolonDelimiter,
+            " " => names.SpaceDelimiter,
+            "\r" => names.CrDelimiter,
+            "\n" => names.LfDelimiter,
+            "\r\n" => names.CrlfDelimiter,
+            "" => names.NoneDelimiter,
+            _ => null
+        };
+    }
+
+    /// <summary>
+    /// The delimiter that a delimiter name stands for; text that is no delimiter name is the delimiter
+    /// itself.
+    /// </summary>
+    public static string GetFieldDelimterValueFromString(string delimiter)
+    {
+        var names = Localizable.Delimiters;
+        if (delimiter == names.CommaDelimiter) return ",";
+        if (delimiter == names.TabDelimiter) return "\t";
+        if (delimiter == names.SemicolonDelimiter) return ";";
+        if (delimiter == names.SpaceDelimiter) return " ";
+        if (delimiter == names.CrDelimiter) return "\r";
+        if (delimiter == names.LfDelimiter) return "\n";
+        if (delimiter == names.CrlfDelimiter) return "\r\n";
+        if (delimiter == names.NoneDelimiter) return string.Empty;
+        return delimiter;
+    }
+
+    /// <summary>
+    /// True when the record text holds the whole delimiter at the index.
+    /// </summary>
+    public static bool IsDelimiter(string recordText, string delimiter, int index)
+    {
+        if (string.IsNullOrEmpty(delimiter) || recordText == null || index < 0 || index + delimiter.Length > recordText.Length)
+            return false;
+
+        return string.CompareOrdinal(recordText, index, delimiter, 0, delimiter.Length) == 0;
+    }
+
+    /// <summary>
+    /// True when the data holds the quote character, the field delimiter or the record delimiter, so a
+    /// writer must enclose it in quotes.
+    /// </summary>
+    public static bool HasQuoteOrDelimiter(char quoteChar, string data, string fieldDelimiter, string recordDelimiter)
+    {
+        if (string.IsNullOrEmpty(data))
+            return false;
+
+        return data.IndexOf(quoteChar) >= 0
+               || (!string.IsNullOrEmpty(fieldDelimiter) && data.Contains(fieldDelimiter, StringComparison.Ordinal))
+               || (!string.IsNullOrEmpty(recordDelimiter) && data.Contains(recordDelimiter, StringComparison.Ordinal));
+    }
+
+    /// <summary>
+    /// True when the value converts to the type; see ValueConverter.IsValueValidForType.
+    /// </summary>
+    public static bool IsValueValidForType(object value, Type type)
+    {
+        return ValueConverter.IsValueValidForType(value, type);
+    }
+
+    public static bool IsValueValidForType(object value, DataType dataType)
+    {
+        return ValueConverter.IsDataValidForType(value, dataType);
+    }
+
+    public static bool IsDataValidForType(object value, Type type)
+    {
+        return ValueConverter.IsValueValidForType(value, type);
+    }
+
+    public static bool IsDataValidForType(object value, DataType dataType)
+    {
+        return ValueConverter.IsDataValidForType(value, dataType);
+    }
+
+    /// <summary>
+    /// Converts the value to the .NET type of the data type; see ValueConverter.ConvertIncomingData.
+    /// </summary>
+    public static object ConvertIncomingData(object value, DataType dataType)
+    {
+        return ValueConverter.ConvertIncomingData(value, dataType.GetSystemType());
+    }
+
+    /// <summary>
+    /// The providers offered when a database source, lookup or staging table picks its connection:
+    /// every provider but None and the null provider.
+    /// </summary>
+    public static List<DataProviderType> GetFilterForSupportedProviders()
+    {
+        return Enum.GetValues<DataProviderType>()
+            .Where(p => p != DataProviderType.None && p != DataProviderType.NullProvider)
+            .Distinct()
+            .ToList();
+    }
+
+    /// <summary>
+    /// The providers that a synchronisation (sync, slowly changing dimension) can write to: the
+    /// relational databases that take updates.
+    /// </summary>
+    public static List<DataProviderType> GetSyncSupportedProviders()
+    {
+        return
+        [
+            DataProviderType.SqlServer, DataProviderType.AzureSql, DataProviderType.Oracle,
+            DataProviderType.OracleODPNet, DataProviderType.OracleODPNetManaged, DataProviderType.PostgreSql,
+            DataProviderType.MySql, DataProviderType.MariaDb, DataProviderType.Sqlite, DataProviderType.DB2,
+            DataProviderType.DB2IBM, DataProviderType.Snowflake, DataProviderType.Redshift,
+            DataProviderType.AmazonAuroraMySql, DataProviderType.AmazonAuroraPostgreSql
+        ];
+    }
+
+    /// <summary>
+    /// Normalises the data type names in a stored layout's XML: a DataType attribute or element whose
+    /// text names a DataType member in another case gets the member's exact name, so the XML
+    /// deserialises. Null stays null.
+    /// </summary>
+    public static string FixDataTypes(string xml)
+    {
+        if (string.IsNullOrEmpty(xml))
+            return xml;
+
+        var names = Enum.GetNames<DataType>();
+        string Fix(string value)
+        {
+            if (Array.IndexOf(names, value) >= 0)
+                return value;
+            var match = names.FirstOrDefault(n => string.Equals(n, value, StringComparison.OrdinalIgnoreCase));
+            return match ?? value;
+        }
+
+        xml = System.Text.RegularExpressions.Regex.Replace(xml, "(DataType=\")([^\"]*)(\")",
+            m => m.Groups[1].Value + Fix(m.Groups[2].Value) + m.Groups[3].Value);
+        return System.Text.RegularExpressions.Regex.Replace(xml, "(<DataType>)([^<]*)(</DataType>)",
+            m => m.Groups[1].Value + Fix(m.Groups[2].Value) + m.Groups[3].Value);
+    }
+
+    /// <summary>
+    /// A SHA-256 hash of the values' text forms, in order; null values count as empty text.
+    /// </summary>
+    public static byte[] ComputeHash(IEnumerable<object> values)
+    {
+        var text = new StringBuilder();
+        foreach (var value in values)
+        {
+            text.Append(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)).Append('\u001F');
+        }
+
+        return System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(text.ToString()));
+    }
+
+    /// <summary>
+    /// Copies the file to a new file in the temporary folder and gives its path, so the original is not
+    /// held open while it is read; null when the copy cannot be made.
+    /// </summary>
+    public static string GetLocalCopy(string filePath)
+    {
+        try
+        {
+            var directory = Path.Combine(Path.GetTempPath(), GetProductId(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            var copyPath = Path.Combine(directory, Path.GetFileName(filePath));
+            File.Copy(filePath, copyPath, true);
+            return copyPath;
+        }
+        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException or ArgumentException or NotSupportedException)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// The product's folder for files shared by all users; the same as GetCommonInitDirectory.
+    /// </summary>
+    public static string GetAppDataDirectory()
+    {
+        return GetCommonInitDirectory();
+    }
+
+    /// <summary>
+    /// A column name that analytics accepts: a letter or '_' first, then letters, digits or '_'.
+    /// </summary>
+    public static bool IsValidNameForAnalytics(string name)
+    {
+        if (string.IsNullOrEmpty(name) || !(char.IsLetter(name[0]) || name[0] == '_'))
+            return false;
+
+        return name.All(c => char.IsLetterOrDigit(c) || c == '_');
     }
 }

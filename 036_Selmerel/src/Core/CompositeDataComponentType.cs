@@ -30,7 +30,17 @@ namespace Selmerel.Core
 		Day,
 		Hour,
 		Minute,
-		Second
+		Second,
+		MiddleName,
+		LastName,
+		FirstName,
+		Millisecond,
+		PostalCode,
+		MiddleName2,
+		LastName2,
+		FirstName2,
+		AddressLine2,
+		AddressLine1
 
 	}
 }

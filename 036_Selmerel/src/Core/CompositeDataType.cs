@@ -12,5 +12,7 @@ namespace Selmerel.Core
         Date,
         DateTime,
         Time,
+        PersonName,
+        CompanyName
     }
 }

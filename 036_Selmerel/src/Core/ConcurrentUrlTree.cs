@@ -17,7 +17,7 @@ namespace Selmerel.Core
         /// <summary>
         /// This method adds a route to the concurrent url tree.
         /// </summary>
-        protected void AddUrl(string resource, string method, T data)
+        public void AddUrl(string resource, string method, T data)
         {
             lock (_lock)
             {
@@ -26,6 +26,28 @@ namespace Selmerel.Core
                 // and the method is matched last.
                 TopNode.Add(resource.Split('/'),method,data);
             }
+        }
+
+        /// <summary>
+        /// This method removes the route of a resource and method from the concurrent url tree.
+        /// </summary>
+        public void Remove(string resource, string method)
+        {
+            lock (_lock)
+            {
+                resource = RestApiHelper.CleanPath(resource);
+                TopNode.Remove(resource.Split('/'), method);
+            }
+        }
+
+        /// <summary>
+        /// The matched node and the url parameters by name, e.g. "{id}" matched by "42" gives
+        /// id = "42"; both are null when no route matches.
+        /// </summary>
+        public (EndpointTreeNodeBase<T> node, Dictionary<string, string> urlParameters) RouteSearch(string resource, string method)
+        {
+            var route = Find(resource, method);
+            return (route?.LeafNode, route?.UrlParameters?.ToDictionary(p => p.Name, p => p.Value));
         }
 
         /// <summary>

@@ -6,6 +6,9 @@ namespace Selmerel.Core
     public enum ConfigInfoAction
     {
         Modified,
-        Deleted
+        Deleted,
+        Modify,
+        Deletion,
+        Delete
     }
 }

@@ -14,6 +14,11 @@ namespace Selmerel.Core
         EventListener,
         EventSubscriber,
         License,
-        GeneralConfigurations
+        GeneralConfigurations,
+        ServerConnectProperties,
+        OtherSettings,
+        DatabaseSettings,
+        DatabaseInfo,
+        ClusterRepoInfo
     }
 }

@@ -55,6 +55,7 @@ namespace Selmerel.Core
         AuthenticationDatabase,
         CursorTimeOut,
         NumberOfRecordsToScan,
-        TNSNamesFilePath
+        TNSNamesFilePath,
+        ServiceAccountFilePath
     }
 }

@@ -27,5 +27,11 @@ public enum ConnectionEnvironment
     Testing,
 
     [EnumDescription("PreProduction")]
-    PreProduction
+    PreProduction,
+    [EnumDescription("LocalHost")]LocalHost,
+    [EnumDescription("Client")]Client,
+    [EnumDescription("SelmerelCloud")]SelmerelCloud,
+    [EnumDescription("MockOnly")]MockOnly,
+    [EnumDescription("Full")]Full,
+    [EnumDescription("Cloud")]Cloud
 }

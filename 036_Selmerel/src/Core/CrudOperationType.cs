@@ -9,6 +9,7 @@ namespace Selmerel.Core
         GetById,
         Post,
         PutById,
-        DeleteById
+        DeleteById,
+        Select
     }
 }

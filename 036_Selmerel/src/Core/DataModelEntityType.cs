@@ -66,4 +66,25 @@ public enum DataModelEntityType
     /// it.
     /// </summary>
     All = 255,
+    Custom_User_Table = 2049,
+    Dependent = 2050,
+    HashKeyDataField = 2051,
+    Link_Table = 2052,
+    RawVault = 2053,
+    RecordLastSeenDataField = 2054,
+    RecordSourceDataField = 2055,
+    RecordUpdatedDataField = 2056,
+    Reporting = 2057,
+    Attribute = 2058,
+    Entity = 2059,
+    LinkWithLinkStatement = 2060,
+    Reference = 2061,
+    Table = 2062,
+    Lookup = 2063,
+    SlowlyChangingDimension = 2064,
+    WeekDimension = 2065,
+    Note = 2066,
+    MapObject = 2067,
+    TypeTableDimension = 2068,
+    BusinessView = 2069
 }

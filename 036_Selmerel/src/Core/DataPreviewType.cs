@@ -6,6 +6,18 @@ namespace Selmerel.Core
     public enum DataPreviewType
     {
         Output,
-        Input
+        Input,
+        Fiftyrows,
+        AllData,
+        StandardPreview,
+        SourceAndInterim,
+        Source,
+        RawData,
+        Processor,
+        PipelineDebug,
+        Outbound,
+        Meta,
+        AfterOriginalAction,
+        ActionPreview
     }
 }

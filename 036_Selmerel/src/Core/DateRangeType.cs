@@ -19,4 +19,7 @@ public enum DateRangeType
     [EnumDescription("Custom Range")] CustomRange,
     [EnumDescription("Time In Minutes")] TimeInMinutes,
     [EnumDescription("Time In Hours")] TimeInHours,
+    [EnumDescription("Custom")]Custom,
+    [EnumDescription("All Records")]AllRecords,
+    [EnumDescription("All Dates")]AllDates
 }

@@ -59,6 +59,13 @@ namespace Selmerel.Core
             IsTransient = IsTransientSql(e);
         }
         
+        public DbProviderException(DbProviderErrorContext errorContext) : base(errorContext.Message, errorContext.Exception)
+        {
+            ErrorContext = errorContext;
+            IsRepositoryConnection = errorContext.IsRepository;
+            IsTransient = IsTransientSql(errorContext.Exception);
+        }
+
         public bool IsRepositoryConnection { get; set; }
 
         /// <summary>

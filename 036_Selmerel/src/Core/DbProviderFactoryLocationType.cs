@@ -10,5 +10,9 @@ public enum DbProviderFactoryLocationType
     Registry,
     Plugin,
     Compiled,
-    ModuleFolder
+    ModuleFolder,
+    GAC,
+    Default,
+    System,
+    Installed
 }

@@ -23,4 +23,6 @@ public enum DimensionType
     /// 2+4+64+128+256+512 = 966; General and the Dv flags are not part of it.
     /// </summary>
     AllDateTime = Date + Time + Week + Month + Quarter + Year,
+    LookupTable = 1024,
+    Composite = 2048,
 }

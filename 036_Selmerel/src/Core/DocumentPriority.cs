@@ -8,5 +8,6 @@ public enum DocumentPriority
     [EnumDescription("low")] Low,
     [EnumDescription("normal")] Normal,
     [EnumDescription("high")] High,
-    [EnumDescription("urgent")] Urgent
+    [EnumDescription("urgent")] Urgent,
+    [EnumDescription("Medium")]Medium
 }

@@ -10,5 +10,6 @@ public enum DocumentSource
     [EnumDescription("drive")]Drive,
     [EnumDescription("folder")]Folder,
     [EnumDescription("api")]Api,
-    [EnumDescription("integration")]Integration
+    [EnumDescription("integration")]Integration,
+    [EnumDescription("Web Upload")]WebUpload
 }

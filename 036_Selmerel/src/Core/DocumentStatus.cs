@@ -9,5 +9,6 @@ public enum DocumentStatus
     [EnumDescription("processing")] Processing,
     [EnumDescription("completed")] Completed,
     [EnumDescription("failed")] Failed,
-    [EnumDescription("pendingReview")] PendingReview
+    [EnumDescription("pendingReview")] PendingReview,
+    [EnumDescription("Queued")]Queued
 }

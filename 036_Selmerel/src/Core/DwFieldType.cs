@@ -59,5 +59,13 @@ namespace Selmerel.Core{public enum DwFieldType
     LoadDateTime,
     LoadDataSource,
     HashSurrogateKey,
+    [EnumDescription("Version Effective Date")]VersionEffectiveDate,
+    [EnumDescription("Source Saved Datetime")]SourceSavedDatetime,
+    [EnumDescription("Source Change Datetime")]SourceChangeDatetime,
+    [EnumDescription("Record Checksum")]RecordChecksum,
+    [EnumDescription("Process Task Id")]ProcessTaskId,
+    [EnumDescription("Last Updated Datetime")]LastUpdatedDatetime,
+    [EnumDescription("Last Check Datetime")]LastCheckDatetime,
+    [EnumDescription("Current Record Designator")]CurrentRecordDesignator
 
 }}

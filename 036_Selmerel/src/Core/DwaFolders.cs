@@ -13,4 +13,5 @@ namespace Selmerel.Core;
         [EnumDescription("Workflows")] ProjectFolderWorkflows,
         [EnumDescription("Schedules")] ProjectFolderSchedules,
         [EnumDescription("Staging Area")] ProjectFolderStagingArea,
+        [EnumDescription("Staging Area")]StagingArea
     }

@@ -8,5 +8,6 @@ public enum EmailContentType
     /// Summary is 0 and so is the default.
     /// </summary>
     Summary,
-    Detail
+    Detail,
+    SummaryOnly
 }

@@ -33,6 +33,11 @@ public abstract class EndpointTreeNodeBase<T> where T : class
     public List<T>? DataBag { get; set; }
 
     /// <summary>
+    /// The node's own data, the first entry of DataBag.
+    /// </summary>
+    public T? Data => DataBag?.FirstOrDefault();
+
+    /// <summary>
     /// Yields this node only when it has no children, then the leaves of every subtree, depth
     /// first.
     /// </summary>

@@ -36,6 +36,22 @@ namespace Selmerel.Core
         public TableInfo CacheTableInfo { get; set; }
 
         /// <summary>
+        /// The cache status as the data model's cache table records it (its CacheStatus column).
+        /// </summary>
+        [DataMember]
+        public string Status { get; set; }
+        [DataMember]
+        public DateTime LastCacheDateTime { get; set; }
+        [DataMember]
+        public long RecordsAffected { get; set; }
+        [DataMember]
+        public string LogFile { get; set; }
+        [DataMember]
+        public DateTime DateCreated { get; set; }
+        [DataMember]
+        public string TableName { get; set; }
+
+        /// <summary>
         /// Priority order: Disabled, then any error text, then the Ready timestamp, then the system
         /// status description.
         /// </summary>

@@ -5,4 +5,5 @@ namespace Selmerel.Core{public enum EnumStorage
     /// </summary>
     Name,
     Value,
+    Int
 }}

@@ -31,7 +31,17 @@ public enum SecurableResourceType
     VDb,
     All,
     ResourceDescriptions,
-    Agent
+    Agent,
+    ApiResource,
+    Command,
+    ResourceCatalogArtifact,
+    WebResource,
+    Unknown,
+    ServiceResource,
+    ResourceUri,
+    Project,
+    File,
+    Api
 }
 
 /// <summary>
@@ -76,7 +86,61 @@ public enum ServerJobType
     [EnumDescription("Async Endpoint Request")]
     EndpointRequestAsync,
     BackgroundTask,
-    DataflowPreview
+    DataflowPreview,
+    Flow,
+    RunTimeDataflow,
+    RulesEngine,
+    Report,
+    RDataflow,
+    Job,
+    AsyncApi,
+    AiWorkflow,
+    AiJob,
+    AiFileProcessing,
+    AI,
+    WorkflowJob,
+    WorkflowCollector,
+    WebService,
+    UnstructuredJob,
+    UnstructuredDataflow,
+    TransferBatchDb,
+    Tpp,
+    StartBatchJob,
+    SpreadsheetDataflow,
+    Schedule,
+    RunAiFlow,
+    RTEventDataflow,
+    Null,
+    ModelBasedDataflow,
+    Model,
+    MCP,
+    GenericJob,
+    FixedLayoutDataflow,
+    EndpointHttpRequestD365,
+    EndPoint,
+    DataflowJob,
+    DatabaseBatch,
+    DataTransfer,
+    DataPrepJob,
+    DataPipeline,
+    DataFeedJob,
+    CreatePreviewInfo,
+    BatchWorkflowJob,
+    Batch,
+    AsyncRequestAccepted,
+    AiToolRun,
+    AiToolJob,
+    AiToolBatch,
+    AiTool,
+    AiTableJob,
+    AiDeployedAgent,
+    AiContextToolJob,
+    AiChat,
+    AiBatchJob,
+    AiAgentPersistent,
+    AiAgentJob,
+    AiAgentBatch,
+    AiAgent
 }
 
 /// <summary>
@@ -102,6 +166,19 @@ public enum ServerMonitoringStatus
     ServerShutdownComplete,
     Disconnected,
     Initializing,
+    Unreachable,
+    Paused,
+    Unresponsive,
+    Unknown,
+    Terminating,
+    ScheduledPause,
+    RepositoryConnectivityFailed,
+    RepositoryConnectFailed,
+    Processing,
+    Offline,
+    LooksDead,
+    Inactive,
+    ComponentFailure
 }
 
 /// <summary>
@@ -136,6 +213,18 @@ public enum ServerEventType
     ServerProfileDeleted,
     ServerConnectionPropertiesModified,
     ClusterSettingsModified,
+    ServerProfileSaved,
+    ServerCoreConfigurationModified,
+    JobTerminated,
+    JobSubmitted,
+    JobSubmissionFailed,
+    JobResumed,
+    JobResumeSubmitted,
+    JobReran,
+    JobReRunSubmitted,
+    JobFailed,
+    ErrorPurgingLog,
+    Error
 }
 
 /// <summary>
@@ -149,7 +238,11 @@ public enum ServerEventSeverity
     Info = 0x01,
     Warning = 0x02,
     Error = 0x04,
-    All = 0x08
+    All = 0x08,
+    Debug = 16,
+    Notice = 32,
+    Critical = 64,
+    Normal = 128
 }
 
 /// <summary>
@@ -239,7 +332,44 @@ public enum ServerComponentTypes
     /// This name also appears in ServerJobType; the two enums are separate types, so their values
     /// are unrelated.
     /// </summary>
-    AiToolFlow
+    AiToolFlow,
+    ResourceCatalogAutoAdder,
+    InProcJobManagerWithAiCommunicationSupport,
+    Deployment,
+    SharedConnectionFirewall,
+    DataQuality,
+    Agent,
+    WebChat,
+    UtilityComponent,
+    UserManager,
+    ServerManagement,
+    ServerComponentProcessManager,
+    ServerComponentDbItemCache,
+    ScheduledTaskWatcher,
+    ScheduleFileDropListenerMultitenant,
+    RunOnFileDrop,
+    RtEventListenerManager,
+    RealTimeChannel,
+    RTEventSubscriberManager,
+    PreviewDataProvider,
+    Other,
+    GrpcCommunicationService,
+    FileDropMonitoringListenerMultitenant,
+    FileDropMonitoringListener,
+    DroppedFileListener,
+    DevServer,
+    DeploymentManager,
+    DbOps,
+    ConnectionVault,
+    ConnectionArtifactExtractor,
+    ConfigService,
+    CatalogManager,
+    ApiEndPointsAssigner,
+    ApiEndPoints,
+    Aicore,
+    AiServer,
+    AiAgent,
+    AgentQueuedEndpointProcessor
 }
 
 /// <summary>
@@ -327,7 +457,8 @@ public enum ServerConnectionStatus
     /// <summary>
     /// Server and client are disconnected
     /// </summary>
-    Disconnected
+    Disconnected,
+    IsConnected
 }
 
 /// <summary>
@@ -353,7 +484,9 @@ public enum ServerStatus
     /// <summary>
     /// Server has stopped running.
     /// </summary>
-    NotRunning = 3
+    NotRunning = 3,
+    Failed = 4,
+    Active = 5
 }
 
 /// <summary>
@@ -367,7 +500,19 @@ public enum ServerRequestType
     SafeServerShutdown,
     ServerRestart,
     ServerPause,
-    ServerResume
+    ServerResume,
+    UserResume,
+    UserPause,
+    SafeShutdown,
+    Restart,
+    TerminateJob,
+    ServerLogRequest,
+    PullJob,
+    Monitoring,
+    JobTerminationRequest,
+    GetMonitoringInfo,
+    GetJobMonitoringInfo,
+    Cancel
 }
 
 /// <summary>
@@ -437,7 +582,11 @@ public enum SharedItemType
     Source ,
     Lookup ,
     Connection ,
-    FilteredSource
+    FilteredSource,
+    SharedConnection,
+    SharedTransformation,
+    SharedSource,
+    SharedLookup
 }
 
 /// <summary>
@@ -447,7 +596,8 @@ public enum SharedSourceLocation
 {
     Unknown,
     Project,
-    Repository
+    Repository,
+    Server
 }
 
 /// <summary>
@@ -460,7 +610,9 @@ public enum SortOrder
     /// </summary>
     Ascending,
     Descending,
-    None
+    None,
+    Unspecified,
+    Desc
 }
 
 /// <summary>
@@ -502,7 +654,14 @@ public enum SourceFileAction
     /// <summary>
     /// Move source file from the staging directory to the backup directory and append date time.
     /// </summary>
-    MoveAndRenameFileAppendDateTime
+    MoveAndRenameFileAppendDateTime,
+    RenameAppendJobId,
+    RenameAppendDateTime,
+    None,
+    MoveCopyRenameAppendJobId,
+    MoveCopyRenameAppendDateTime,
+    MoveCopy,
+    Delete
 }
 
 public enum SqlAnywhereActionEnums
@@ -704,7 +863,21 @@ public enum SqlBinaryOperatorType
     /// <summary>
     /// MATCH operator.
     /// </summary>
-    Match
+    Match,
+    IsNull,
+    EqualStrings,
+    EqualIgnoreCase,
+    StringEqual,
+    NotLessThanEqual,
+    NotGreaterThanEqual,
+    MoreThan,
+    LessThenEqual,
+    LessThanEqualTo,
+    LargerThanOrEqual,
+    GreaterThanOrEqualTo,
+    GreaterThanEqualTo,
+    DotSimilarTo,
+    AndString
 }
 
 /// <summary>
@@ -742,6 +915,7 @@ public enum SqlCommentStyle
     /// Slash star (/* */) style.
     /// </summary>
     SlashStar,
+    SingleLine
 }
 
 /// <summary>
@@ -808,6 +982,8 @@ public enum StagingProviders
 
     [EnumDescription("Microsoft Azure Blob Storage")]
     MicrosoftAzureBlobStorage,
+    [EnumDescription("Amazon S3")]AmazonS3,
+    [EnumDescription("Azure")]Azure
 }
 
 public enum StatisticalTestMode
@@ -820,7 +996,10 @@ public enum StatisticalTestMode
 
     ModelTesting,
 
-    None
+    None,
+    Profile,
+    NonStatisticalTest,
+    Disabled
 }
 
 /// <summary>
@@ -1091,5 +1270,63 @@ public enum ScdFieldType
     /// </summary>
     [Display(Name = "Multi-Active Identifier")]
     [EnumDescription("Multi-Active Identifier")]
-    MultiActiveIdentifier
+    MultiActiveIdentifier,
+    [EnumDescription("Attribute Current")]AttributeCurrent,
+    [EnumDescription("Business Field")]Business_Field,
+    [EnumDescription("Custom field include in match key")]Custom_field_include_in_match_key,
+    [EnumDescription("Custom field var mapping")]Custom_field_var_mapping,
+    [EnumDescription("Foreign Key Field")]Foreign_Key_Field,
+    [EnumDescription("Link Record Source")]LinkRecordSource,
+    [EnumDescription("Normal Field")]NormalField,
+    [EnumDescription("Primary Key")]PrimaryKey,
+    [EnumDescription("Primary Key Field")]Primary_Key_Field,
+    [EnumDescription("Secondary Key Field")]Secondary_Key_Field,
+    [EnumDescription("Active Row")]ActiveRow,
+    [EnumDescription("Business Key Hash")]BusinessKeyHash,
+    [EnumDescription("Checksum")]Checksum,
+    [EnumDescription("Constant")]Constant,
+    [EnumDescription("Default")]Default,
+    [EnumDescription("Deleted Flag")]DeletedFlag,
+    [EnumDescription("Ef Sat Driver Key")]EfSatDriverKey,
+    [EnumDescription("Ef Sat Snapshot Timestamp")]EfSatSnapshotTimestamp,
+    [EnumDescription("Eff Start Date")]Eff_Start_Date,
+    [EnumDescription("Effective Date Time")]EffectiveDateTime,
+    [EnumDescription("Effectivity Period End")]EffectivityPeriodEnd,
+    [EnumDescription("Effectivity Period Start")]EffectivityPeriodStart,
+    [EnumDescription("Effectivity Satellite Active Flag Key")]EffectivitySatelliteActiveFlagKey,
+    [EnumDescription("Effectivity Satellite Driver Key")]EffectivitySatelliteDriverKey,
+    [EnumDescription("Entity Load Date Time")]EntityLoadDateTime,
+    [EnumDescription("Entity Load Source")]EntityLoadSource,
+    [EnumDescription("First Loaded Date")]FirstLoadedDate,
+    [EnumDescription("Foreign Key Hash Binary")]ForeignKeyHashBinary,
+    [EnumDescription("Hub Business Key Hash Key")]HubBusinessKeyHashKey,
+    [EnumDescription("Hub Checksum")]HubChecksum,
+    [EnumDescription("Incoming Row Identifier")]IncomingRowIdentifier,
+    [EnumDescription("Is Active")]IsActive,
+    [EnumDescription("Ldts Field")]LdtsField,
+    [EnumDescription("Link Business Key")]LinkBusinessKey,
+    [EnumDescription("Link Hash Key")]LinkHashKey,
+    [EnumDescription("Load Date Created")]LoadDateCreated,
+    [EnumDescription("Load Date End")]LoadDateEnd,
+    [EnumDescription("Load Date Start")]LoadDateStart,
+    [EnumDescription("Load Source Name")]LoadSourceName,
+    [EnumDescription("Loaded")]Loaded,
+    [EnumDescription("Loaded DTS")]LoadedDTS,
+    [EnumDescription("Multi Active")]MultiActive,
+    [EnumDescription("Multi Active Keys")]MultiActiveKeys,
+    [EnumDescription("Origin")]Origin,
+    [EnumDescription("Placeholder")]Placeholder,
+    [EnumDescription("Primary Key Fk")]PrimaryKeyFk,
+    [EnumDescription("Primary Key Hash Binary")]PrimaryKeyHashBinary,
+    [EnumDescription("Record Checksum")]RecordChecksum,
+    [EnumDescription("Rsrc Field")]RsrcField,
+    [EnumDescription("Sat Load Dts")]SatLoadDts,
+    [EnumDescription("Satellite Field")]SatelliteField,
+    [EnumDescription("Satellite Hash Key")]SatelliteHashKey,
+    [EnumDescription("Satellite Loaded Date Key")]SatelliteLoadedDateKey,
+    [EnumDescription("Snapshot")]Snapshot,
+    [EnumDescription("Start Of Time Period")]StartOfTimePeriod,
+    [EnumDescription("Time Period Number")]TimePeriodNumber,
+    [EnumDescription("Time Period Type")]TimePeriodType,
+    [EnumDescription("Type 2 SCD")]Type_2_SCD
 }

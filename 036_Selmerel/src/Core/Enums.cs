@@ -8,6 +8,9 @@ public enum MatchFinderDataTypeOption
     NoCheck,
     DataTypesMustBeSame,
     DataTypeMustBeCompatible,
+    IncludeSimilarTypes,
+    Ignore,
+    Compatible
 }
 #endregion MatchFinderDataTypeOption enum
 
@@ -47,7 +50,26 @@ public enum MemberType : byte
     ThisPointer = 6,
     Context  = 7,
     None = Invalid,
-    Report = 8
+    Report = 8,
+    Property = 9,
+    Object = 10,
+    All = 11,
+    SimpleElement = 12,
+    Complex = 13,
+    AText = 14,
+    AReferenced = 15,
+    XmlAttribute = 16,
+    Table = 17,
+    RowsAffected = 18,
+    RecordDefinition = 19,
+    Message = 20,
+    Key = 21,
+    InternalPdCursorFilter = 22,
+    HasOne = 23,
+    Grouping = 24,
+    ComplexElement = 25,
+    ComplexArray = 26,
+    Array = 27
 }
 #endregion MemberType enum
 
@@ -74,7 +96,9 @@ public enum MessageType
     Error = 0,
     Warning = 1,
     Information = 2,
-    HighlightedInfo = 3
+    HighlightedInfo = 3,
+    Info = 4,
+    Success = 5
 }
 #endregion MessageType enum
 
@@ -91,7 +115,10 @@ public enum MetaObjectIndicators
 	FlattenedReferenced = 0x1,
 	HideInboundPorts = 0x2,
 	HideOutboundPorts = 0x4,
-	MergedReferenced = 0x8
+	MergedReferenced = 0x8,
+	RouteMeta = 16,
+	MergeMeta = 32,
+	FragmentMeta = 64
 }//end: MetaObjectIndicators
 #endregion MetaObjectIndicators enum
 
@@ -150,7 +177,12 @@ public enum MongoReadPreferenceMode
 		QueueMessageMonitor,
 		FailOverMonitor,
 		EventLogPurge,
-		AzureServiceBusQueueCleanup
+		AzureServiceBusQueueCleanup,
+		TransferWorkersDatabase,
+		SingleTenant,
+		NonMultiTenant,
+		MultiTenantServerPeriodicComponent,
+		MessageQueueMonitor
 	}
 	#endregion MultiTenantServerComponentType enum
 	
@@ -276,7 +308,9 @@ public enum OAuthFlowObjectType
 	[EnumDescription("Authorization Code")]
 	authorization_code,
 	[EnumDescription("Authorization Code (With PKCE)")]
-	authorization_code_PKCE
+	authorization_code_PKCE,
+	[EnumDescription("Token")]Token,
+	[EnumDescription("Authorize")]Authorize
 }
 
 #endregion OAuthFlowObjectType Enum
@@ -286,7 +320,8 @@ public enum OAuthFlowObjectType
 public enum OdbcConnectionInfoType 
 {
     DSN,
-    ConnectionString
+    ConnectionString,
+    DataSource
 }
 
 #endregion OdbcConnectionInfoType Enum
@@ -334,7 +369,60 @@ public enum ParameterValueType
 	BaseURL,
 	UserName,
 	Password,
-	DateTime
+	DateTime,
+	DataModelView,
+	SharedConnection,
+	DatabaseConnection,
+	Text,
+	None,
+	Entity,
+	DropdownEditor,
+	Database,
+	TextQualifier,
+	TableList,
+	String,
+	MultiStringOrVariable,
+	FilePath,
+	File,
+	EntityNameMulti,
+	Date,
+	Static,
+	StateCapturingDropdownEditor,
+	SharedDatabaseConnection,
+	SelectedEntities,
+	SchemaCombo,
+	SaveFilePath,
+	RowDelimiter,
+	RecordDelimiter,
+	ReadOnly,
+	PathByBrowse,
+	Parameter,
+	OutFilePath,
+	OpenFilePath,
+	ModelMainComboAndViewName,
+	LlmTemplate,
+	LLMConnectionType,
+	FtpConnectionType,
+	FilteredEnumType,
+	FileConnectionType,
+	FieldDelimiter,
+	Enumeration,
+	EnumType,
+	EnumList,
+	Encrypted,
+	Dropdown,
+	DirectoryPath,
+	Delimiter,
+	DbConnectionType,
+	DatabaseConnectionString,
+	DataModelViews,
+	ConnectionStringReference,
+	ConnectionString,
+	Connection,
+	CompressionMethodEnum,
+	CheckList,
+	Char,
+	ApiConnectionType
 	#endregion
 }
 
@@ -354,7 +442,16 @@ public enum PathObjectType
     /// AnyObject is Child | Referenced | Instance = 4 | 8 | 2 = 14 and leaves out Element (1), so a
     /// mask test against AnyObject never matches a plain Element.
     /// </summary>
-    AnyObject = Child | Referenced | Instance // Note: this mask does not include element which has been deemed legacy if this constant is passed to a function all elements will be returned.
+    AnyObject = Child | Referenced | Instance, // Note: this mask does not include element which has been deemed legacy if this constant is passed to a function all elements will be returned.
+    Path = 16,
+    Object = 32,
+    Collection = 64,
+    Scalar = 128,
+    Member = 256,
+    Global = 512,
+    FieldName = 1024,
+    EmbeddedObject = 2048,
+    DataModel = 4096
 }
 #endregion PathObjectType enum
 
@@ -427,6 +524,19 @@ public enum PersistableColumnFlags
     DateTime           = 32768,
 	Json               = 65536,
 	Vector			   = 131072,
+	Indexed = 262144,
+	NonPersistable = 524288,
+	Expandable = 1048576,
+	Title = 2097152,
+	Text = 4194304,
+	StoreAsUtc = 8388608,
+	Serializable = 16777216,
+	ReadOnly = 33554432,
+	Nullable = 67108864,
+	NonInsertable = 134217728,
+	Filterable = 268435456,
+	Blob = 536870912,
+	AutoUpdate = 1073741824
 }
 #endregion PersistableColumnFlags enum
 
@@ -440,7 +550,10 @@ public enum PreviewColumnOptions
 {
     None = 0,
     ShowWriteStrategyAction = 1,
-    ShowDbAction = 2
+    ShowDbAction = 2,
+    Actions = 4,
+    ActionPerformed = 8,
+    Status = 16
 }
 
 #endregion PreviewColumnOptions enum
@@ -641,7 +754,9 @@ public enum ProfileAndQualityJobType
 {
 	Scheduled,
 	NonScheduled,
-	Unknown
+	Unknown,
+	Immediate,
+	ExecuteQualityRule
 }
 #endregion ProfileAndQualityJobType
 
@@ -700,7 +815,18 @@ public enum PushdownOption
     None = 0,
     Source = 1,
     Target = 2,
-    SourceAndTarget = 3
+    SourceAndTarget = 3,
+    LeaveSourceData = 4,
+    EnableSourcePushdown = 5,
+    Disabled = 6,
+    Allow = 7,
+    Yes = 8,
+    Sequential = 9,
+    No = 10,
+    Never = 11,
+    KeepData = 12,
+    Enabled = 13,
+    All = 14
 }
 
 #endregion PushdownOption Enum
@@ -710,7 +836,10 @@ public enum PushdownOption
 public enum PythonScriptType
 {
     TableExtraction,
-    NameEntity
+    NameEntity,
+    Table,
+    PdfTable,
+    Entity
 }
 
 #endregion PythonScriptType enum
@@ -725,7 +854,12 @@ public enum RCARequestsActions
     PENDING,
     ERROR,
     CANCEL,
-    OWNER
+    OWNER,
+    Send,
+    Unavailable,
+    NotApproved,
+    IsOwner,
+    Denied
 }
 #endregion RCARequestsActions enum
 
@@ -738,7 +872,13 @@ public enum RCARequestsStatus
     INVALID,
     CANCELREQUEST,
     ERROR,
-    EXPIRED
+    EXPIRED,
+    Removed,
+    Decline,
+    Cancelled,
+    CANCELED,
+    Rejected,
+    Approve
 }
 #endregion RCARequestsStatus enum
 
@@ -750,7 +890,8 @@ public enum RCARequestsStatus
 public enum RealTimeJobStartupType
 {
     Manual,
-    Automatic
+    Automatic,
+    RestAPI
 }
 #endregion RealTimeJobStartupType enum
 
@@ -760,7 +901,13 @@ public enum RegressionType
 {
     None,
     Baseline,
-    Current
+    Current,
+    Regression,
+    Validation,
+    BaselineOnly,
+    Assert,
+    Set,
+    Base
 }
 #endregion RegressionType enum
 
@@ -773,7 +920,8 @@ public enum RelationshipCardinality
 {
     OneToMany,
     OneToOne,
-    ManyToOne
+    ManyToOne,
+    Many
 }
 #endregion RelationshipCardinality enum
 
@@ -804,6 +952,24 @@ public enum RelationshipType
 	Parent = 1,
 	[EnumDescription("Ghost")]
 	Ghost = 2,
+	[EnumDescription("One To One")]OneToOne = 3,
+	[EnumDescription("Identifying")]Identifying = 4,
+	[EnumDescription("One To Many")]OneToMany = 5,
+	[EnumDescription("Many To One")]ManyToOne = 6,
+	[EnumDescription("Poly Relation")]PolyRelation = 7,
+	[EnumDescription("Owned")]Owned = 8,
+	[EnumDescription("Child To Parent")]ChildToParent = 9,
+	[EnumDescription("Association")]Association = 10,
+	[EnumDescription("Self")]Self = 11,
+	[EnumDescription("Normal")]Normal = 12,
+	[EnumDescription("Existing")]Existing = 13,
+	[EnumDescription("Data Flow")]DataFlow = 14,
+	[EnumDescription("Self Join")]SelfJoin = 15,
+	[EnumDescription("Non Identifying")]NonIdentifying = 16,
+	[EnumDescription("Many To Many")]ManyToMany = 17,
+	[EnumDescription("Sub Class")]SubClass = 18,
+	[EnumDescription("Ghost Referenced")]GhostReferenced = 19,
+	[EnumDescription("Business Rule")]BusinessRule = 20
 }
 
 #endregion
@@ -1282,6 +1448,10 @@ public enum ResponseBodyLayout
     BodyText = 0,
     [EnumDescription("JSON Layout")]
     JsonLayout = 1,
+    [EnumDescription("Free Form Text")]FreeFormText = 2,
+    [EnumDescription("Dynamic Types")]DynamicTypes = 3,
+    [EnumDescription("As String")]AsString = 4,
+    [EnumDescription("As Record")]AsRecord = 5
 }
 #endregion ResponseBodyLayout enum
 
@@ -1358,6 +1528,9 @@ public enum RestFormatType
 	/// GraphQL has no EnumDescription, so no MIME type is attached to it here.
 	/// </summary>
 	GraphQL,
+	[EnumDescription("Undefined")]Undefined,
+	[EnumDescription("Get Enum Description")]GetEnumDescription,
+	[EnumDescription("Binary")]Binary
 }
 #endregion RestFormatType
 
@@ -1377,7 +1550,9 @@ public enum RestMethod
 	Put,
 	Post,
 	Delete,
-	Patch
+	Patch,
+	Undefined,
+	TRACE
 }
 
 #endregion RestMethod
@@ -1399,6 +1574,7 @@ public enum RestPaginationPattern
     PageNumber,
     [EnumDescription("None")]
     None,
+    [EnumDescription("HttpLink")]HttpLink
 }
 
 #endregion RestPaginationPattern enum
@@ -1420,6 +1596,24 @@ public enum RestParameterLocationType
 	Body = 1 << 2,
 	Cookie = 1 << 3,
 	Header = 1 << 4,
+	Path = 32,
+	QueryString = 64,
+	PathVariable = 128,
+	UrlSegmentParam = 256,
+	Undefined = 512,
+	URLQuery = 1024,
+	RouteSegment = 2048,
+	Route = 4096,
+	Params = 8192,
+	MessageBody = 16384,
+	HttpHeader = 32768,
+	HeaderParam = 65536,
+	FormUrlEncoded = 131072,
+	FormData = 262144,
+	Form = 524288,
+	FileAttachment = 1048576,
+	File = 2097152,
+	Field = 4194304
 }
 
 #endregion RestParameterLocationType
@@ -1439,7 +1633,9 @@ public enum RowStatus
 {
     OK,
     Failed,
-    SchemaViolation
+    SchemaViolation,
+    NoRowsInserted,
+    RowError
 }
 
 #endregion RowStatus enum
@@ -1475,6 +1671,7 @@ public enum SampleSizeType
 	/// </summary>
 	NoSampling = 0,
 	Percent = 1,
-	Count = 2
+	Count = 2,
+	None = 3
 }
 #endregion SampleSizeType enum

@@ -18,6 +18,13 @@ namespace Selmerel.Core
         {
             Host = host;
         }
+
+        /// <summary>
+        /// For serialization and design documents; the host-bound queries need the host constructor.
+        /// </summary>
+        public EventListener()
+        {
+        }
         
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
         public string ActionFilePath { get; set; } = null!;

@@ -14,4 +14,5 @@ namespace Selmerel.Core;
         DbTableChange,
         RestInput,
         SoapInput,
+        HttpRequest
     }

@@ -10,5 +10,6 @@ namespace Selmerel.Core;
         None,
         EventTable,
         MessageQueue,
-        DirectToFlow
+        DirectToFlow,
+        Client
     }

@@ -12,4 +12,5 @@ namespace Selmerel.Core;
         RealTimeDataflow,
         RealTimeWorkflow,
         RestWebService,
+        RestApiEndPoint
     }

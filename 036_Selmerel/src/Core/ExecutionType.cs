@@ -7,5 +7,8 @@ namespace Selmerel.Core{public enum ExecutionType
     /// </summary>
     InProgress,
     Completed,
-    Terminated
+    Terminated,
+    Other,
+    Failed,
+    Script
 }}

@@ -9,6 +9,9 @@ public enum ExpressionStatus
     NotCompiled,
     CompileError,
     CompiledSuccessfully,
-    BuildError
+    BuildError,
+    Ready,
+    Loading,
+    Unknown
 
 }

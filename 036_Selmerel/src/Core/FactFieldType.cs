@@ -13,5 +13,10 @@ namespace Selmerel.Core{public enum FactFieldType
 
     [EnumDescription("CDC Audit Field")]
     CdcAudit,
+    [EnumDescription("Transaction Date")]TransactionDate,
+    [EnumDescription("SCD Type2")]SCDType2,
+    [EnumDescription("Related Field")]RelatedField,
+    [EnumDescription("Fact Natural Key")]FactNaturalKey,
+    [EnumDescription("Cdc Audit Field")]CdcAuditField
 
 }}

@@ -9,5 +9,7 @@ public enum FileAccessPermission
     /// </summary>
     Self, //Current User
     [EnumDescription("Everyone")]
-    Public
+    Public,
+    [EnumDescription("Private")]Private,
+    [EnumDescription("Default")]Default
 }

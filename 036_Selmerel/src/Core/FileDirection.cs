@@ -11,4 +11,5 @@ namespace Selmerel.Core;
         Upload,
         ListDirectory,
         Source = Download,
+        FTPGetDir = ListDirectory + 1
     }

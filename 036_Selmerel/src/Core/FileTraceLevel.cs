@@ -10,5 +10,12 @@ public enum FileTraceLevel
     None,
     Job,
     Action,
-    Detailed
+    Detailed,
+    Verbose,
+    Normal,
+    Off,
+    Info,
+    Response,
+    Informational,
+    Dataflow
 }

@@ -8,4 +8,9 @@ public enum FileUsage
     Read,
     Write,
     Explore,
+    Source,
+    General,
+    Destination,
+    Output,
+    Input
 }

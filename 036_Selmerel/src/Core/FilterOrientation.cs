@@ -7,5 +7,11 @@ public enum FilterOrientation
     /// </summary>
     Begin,
     End,
+    Forward,
+    Backward,
+    Last,
+    FromMaxBackwards,
+    Descending,
+    Ascending
 
 }

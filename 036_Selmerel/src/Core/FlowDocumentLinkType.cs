@@ -13,4 +13,13 @@ public enum FlowDocumentLinkType
     ConditionalTrue,
     ConditionalFalse,
     [EnumDescription("Run always")] Unconditional,
+    [EnumDescription("On Success")]OnSuccess,
+    [EnumDescription("Failure")]Failure,
+    [EnumDescription("True Decision")]TrueDecision,
+    [EnumDescription("Skip")]Skip,
+    [EnumDescription("On Certain Status")]OnCertainStatus,
+    [EnumDescription("None")]None,
+    [EnumDescription("False Decision")]FalseDecision,
+    [EnumDescription("Default")]Default,
+    [EnumDescription("Data Jump")]DataJump
 }

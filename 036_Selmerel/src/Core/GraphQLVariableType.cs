@@ -12,5 +12,8 @@ namespace Selmerel.Core{public enum GraphQLVariableType
     Boolean,
     Enum,
     List,
-    Object
+    Object,
+    NotNull,
+    Union,
+    Interface
 }}

@@ -10,5 +10,6 @@ public enum HttpHeaderTypes
     None = 0,
     XmlFormat = 1,
     JsonFormat = 2,  
-    Compressed = 4
+    Compressed = 4,
+    JsonHeader = 8
 }}

@@ -17,4 +17,5 @@ namespace Selmerel.Core;
             MethodNotAllowed = 405,
             GeneralServerError = 500,
             BadGateway = 502,
+            Error = 503
     }

@@ -8,6 +8,7 @@ namespace Selmerel.Core
 		string TableName { get; }
 		string TableSchema { get; }
 		DimensionType DimensionType { get; set; }
+		DataModelEntityType EntityType { get; set; }
 		IDbMetaElementList Elements { get; }
 		IDbMetaElementList PrimaryKeyElements { get; }
 		IDbMetaObjectList Children{ get; }

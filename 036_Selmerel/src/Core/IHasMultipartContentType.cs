@@ -13,6 +13,8 @@ namespace Selmerel.Core
     {
         Text,
         File,
-        Image
+        Image,
+        BinaryFile,
+        None
     }
 }

@@ -18,6 +18,11 @@ public class IdRef
 
     public Guid Id { get; set; }
 
+    public Guid ToGuid()
+    {
+        return Id;
+    }
+
     private Guid MyId => Id;
 
     /// <summary>

@@ -400,6 +400,8 @@ public static class JaldaLinContext
 
 	public static int FiscalYearBeginMonth => Settings.FiscalYearBeginMonth;
 
+	public static int PlotsCombinationLimit => Settings.PlotsCombinationLimit;
+
 	public static bool IsSecurityProtocolEnabled(string protocol) => Settings.IsSecurityProtocolEnabled(protocol);
 
 	/// <summary>

@@ -7,4 +7,6 @@ public enum JobNotificationType
 {
     Always,
     OnFailure,
+    SuccessOnly,
+    ErrorOnly
 }

@@ -11,6 +11,7 @@ namespace Selmerel.Core
         Medium = 0,
         Low = -1,
         Lowest = -2,
-        Unknown = -100000
+        Unknown = -100000,
+        Normal = 3
     }
 }

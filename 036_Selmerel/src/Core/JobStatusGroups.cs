@@ -15,4 +15,8 @@ public enum JobStatusGroups
     TerminatedServerShutdown,
     Hibernated,
     Active,
+    InError,
+    InProgress,
+    WithoutError,
+    CompletedJobs
 }

@@ -7,4 +7,6 @@ public enum JsonRecordReaderType
 {
     RestReader,
     FileReader,
+    File,
+    Rest
 }

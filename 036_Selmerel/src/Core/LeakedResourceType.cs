@@ -8,6 +8,7 @@ namespace Selmerel.Core
         Unknown,
         TempFile,
         Processor,
-        Stream
+        Stream,
+        FileStream
     }
 }

@@ -14,4 +14,8 @@ public enum LicenseStatus
     Unregistered,
     Restricted,
     Expired,
+    Trial,
+    TrialLimit,
+    Missing,
+    Invalid
 }

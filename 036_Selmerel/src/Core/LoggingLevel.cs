@@ -10,6 +10,13 @@ namespace Selmerel.Core
         Debug = 20,
         Info = 30,
         Error = 40,
-        Off = int.MaxValue
+        Off = int.MaxValue,
+        Trouble = 42,
+        Information = 43,
+        Trace = 44,
+        Normal = 45,
+        None = 46,
+        DebugSpecific = 47,
+        All = 48
     }
 }

@@ -70,6 +70,16 @@ public class ParameterContainerAttribute : Attribute, IParameterAttribute
     public int Order { get; set; }
 
     /// <summary>
+    /// The order under its other name.
+    /// </summary>
+    public int DisplayIndex { get => Order; set => Order = value; }
+
+    /// <summary>
+    /// The label under its other name.
+    /// </summary>
+    public string DisplayLabel { get => ParameterLabel; set => ParameterLabel = value; }
+
+    /// <summary>
     /// Gets or sets a value indicating whether the attribute is in the expanded position when visualized in UI
     /// </summary>
     public bool IsExpanded { get; set; }

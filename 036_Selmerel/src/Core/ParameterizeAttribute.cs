@@ -19,7 +19,50 @@ public class ParameterizeAttribute : Attribute, IParameterAttribute
     }
 
 
-    public int Order { get; }
+    public int Order { get; set; }
+
+    /// <summary>
+    /// The order under its other name.
+    /// </summary>
+    public int DisplayIndex { get => Order; set => Order = value; }
+
+    /// <summary>
+    /// Create a Parameterization attribute for a property whose value is of the given kind.
+    /// </summary>
+    public ParameterizeAttribute(ParameterValueType valueType, [CallerLineNumber] int order = 0)
+    {
+        ValueType = valueType;
+        Order = order;
+    }
+
+    /// <summary>
+    /// Create a Parameterization attribute for a property with the given options.
+    /// </summary>
+    public ParameterizeAttribute(ParameterizeOption options, [CallerLineNumber] int order = 0)
+    {
+        Options = options;
+        Order = order;
+    }
+
+    /// <summary>
+    /// Options of the parameter.
+    /// </summary>
+    public ParameterizeOption Options { get; set; }
+
+    /// <summary>
+    /// Create a Parameterization attribute for a property labelled by the given key (a string id or
+    /// another named value).
+    /// </summary>
+    public ParameterizeAttribute(object label, [CallerLineNumber] int order = 0)
+    {
+        ParameterLabel = label?.ToString();
+        Order = order;
+    }
+
+    /// <summary>
+    /// Whether the value is part of a file path.
+    /// </summary>
+    public bool IsPathPart { get; set; }
 
     /// <summary>
     /// Create a Parameterization attribute for a property.

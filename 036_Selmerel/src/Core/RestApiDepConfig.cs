@@ -10,6 +10,8 @@ namespace Selmerel.Core
         public long DeploymentId { get; set;}
         public string DepFilePath { get; set; }
         public string Prefix { get; set; }
+        public string EndPointPath { get; set; }
+        public RestMethod RestMethod { get; set; }
     }
 
     /// <summary>

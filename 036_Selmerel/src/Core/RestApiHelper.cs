@@ -378,7 +378,7 @@ public static class RestApiHelper
     /// Surrounding quotes are stripped, then only rooted paths with no invalid path characters
     /// count as files; relative paths count as text.
     /// </summary>
-    public static bool IsFilePath(string path)
+    public static bool IsFilePath(this string path)
     {
         if (path.StartsWith("\"") && path.EndsWith("\""))
         {

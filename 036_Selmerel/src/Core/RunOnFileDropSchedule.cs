@@ -10,7 +10,7 @@ namespace Selmerel.Core
     /// Run whenever a new file is found in a specified directory
     /// </summary>
     [Serializable]
-    public class RunOnFileDropSchedule : RunOnFileArrivalSchedule, IFileDropSchedule
+    public class RunOnFileDropSchedule : RunOnFileArrivalSchedule, IFileDropSchedule, IFileDropSettings
     {
         public override string GetScheduleDetail()
         {

@@ -25,7 +25,7 @@ namespace Selmerel.Core
             LastPolled = DateTime.Now.AddDays(-1);
         }
 
-        protected IServerComponentHost Host { get; }
+        public IServerComponentHost Host { get; }
 
         protected abstract ServerComponentTypes ComponentType { get; }
 
@@ -33,6 +33,11 @@ namespace Selmerel.Core
         /// Work runs on every PulseCount-th pulse of the host.
         /// </summary>
         protected virtual int PulseCount { get; set; } = 1;
+
+        /// <summary>
+        /// A component that returns false never runs Pulse().
+        /// </summary>
+        protected virtual bool ShouldPulse => true;
 
         /// <summary>
         /// A component that returns true does not run in a cloud deployment.
@@ -59,7 +64,7 @@ namespace Selmerel.Core
             set => _state = value;
         }
 
-        public bool OkToShutdown => !IsPulsing;
+        public virtual bool OkToShutdown => !IsPulsing;
 
         public virtual bool NeedsRepository => true;
 
@@ -95,7 +100,7 @@ namespace Selmerel.Core
             if (SafeShutdownWarning)
                 return;
 
-            if (Status != ServerComponentStatus.Operational)
+            if (Status != ServerComponentStatus.Operational || !ShouldPulse)
                 return;
 
             IsPulsing = true;

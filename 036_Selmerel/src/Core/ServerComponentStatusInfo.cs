@@ -22,4 +22,9 @@ public class ServerComponentStatusInfo
     {
         Values.Add(new NameValue(name, value));
     }
+
+    public void AddValue(string name, object value, DataType dataType)
+    {
+        Values.Add(new NameValue(name, value) { DataType = dataType });
+    }
 }

@@ -40,6 +40,14 @@ public class SqlBinaryOperator : SqlExpression
 	}
 
 	/// <summary>
+	/// The condition "left AND right".
+	/// </summary>
+	public static SqlBinaryOperator And(SqlExpression left, SqlExpression right)
+	{
+		return new SqlBinaryOperator(left, right, SqlBinaryOperatorType.And);
+	}
+
+	/// <summary>
     /// Creates <see cref="SqlBinaryOperator"/> with left column name.
     /// </summary>
     /// <param name="columnName">Column name.</param>

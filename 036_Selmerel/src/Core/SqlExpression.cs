@@ -22,4 +22,19 @@ namespace Selmerel.Core;
 [System.Xml.Serialization.XmlInclude(typeof(SqlOpenJson))]
 public abstract class SqlExpression : SqlBase
 {
+    /// <summary>
+    /// The expression enclosed in parentheses.
+    /// </summary>
+    public static SqlExpression Parantheses(SqlExpression expression)
+    {
+        return new SqlParantheses(expression);
+    }
+
+    /// <summary>
+    /// The comparison "this = other".
+    /// </summary>
+    public SqlBinaryOperator Equal(SqlExpression other)
+    {
+        return new SqlBinaryOperator(this, other, SqlBinaryOperatorType.Equal);
+    }
 }

@@ -164,6 +164,11 @@ namespace Selmerel.Core
     [Serializable]
     public class SqlQuery : SqlQueryBase
     {
+        /// <summary>
+        /// A copy that shares no clause with this query, so changing one leaves the other as it is.
+        /// </summary>
+        public SqlQuery DeepCopy() => ObjectCopier.DeepCopy(this);
+
         public SqlConnectBy ConnectBy;
         public bool ForUpdate;
         public SqlFrom From = new SqlFrom();

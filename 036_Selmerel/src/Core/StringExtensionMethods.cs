@@ -186,6 +186,16 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// The SHA-256 hash of the text's UTF-8 bytes, Base64Url-encoded without padding (the form
+        /// an OAuth PKCE S256 code challenge takes).
+        /// </summary>
+        public static string ToSha256(this string text)
+        {
+            var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(text));
+            return System.Convert.ToBase64String(hash).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        }
+
+        /// <summary>
         /// The text made into a valid name (see Common.MakeValidName).
         /// </summary>
         public static string MakeValidName(this string name, int maxLength = Common.MaxNameLength)
@@ -196,16 +206,20 @@ namespace Selmerel.Core
         /// <summary>
         /// The text after the first occurrence of value, e.g. "404 Not Found" right of " " gives
         /// "Not Found". Without value the whole text comes back, or an empty string when
-        /// returnEmptyIfNotFound is set.
+        /// returnEmptyIfNotFound is set; with raiseIfNotFound a CPException is thrown instead.
         /// </summary>
-        public static string GetRightOf(this string text, string value, bool returnEmptyIfNotFound = false)
+        public static string GetRightOf(this string text, string value, bool returnEmptyIfNotFound = false, bool raiseIfNotFound = false)
         {
             if (text == null)
                 return null;
 
             var index = text.IndexOf(value, StringComparison.Ordinal);
             if (index < 0)
+            {
+                if (raiseIfNotFound)
+                    throw new CPException($"'{value}' is not found in '{text}'.");
                 return returnEmptyIfNotFound ? string.Empty : text;
+            }
 
             return text.Substring(index + value.Length);
         }
@@ -264,6 +278,14 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// Whether the text both starts and ends with the value, e.g. "\"a b\"" with "\"".
+        /// </summary>
+        public static bool StartsAndEndsWith(this string text, string value)
+        {
+            return text != null && text.StartsWith(value) && text.EndsWith(value);
+        }
+
+        /// <summary>
         /// Removes the qualifier when it both starts and ends the text, e.g. "\"a b\"" gives "a b".
         /// </summary>
         public static string RemoveSurroundingTextQualifiers(this string text, char qualifier = '"')
@@ -272,6 +294,29 @@ namespace Selmerel.Core
                 return text;
 
             return text.Substring(1, text.Length - 2);
+        }
+
+        /// <summary>
+        /// Removes every punctuation character (char.IsPunctuation), e.g. "a.b, c!" gives "ab c".
+        /// </summary>
+        public static string StripPunctuation(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            return new string(text.Where(c => !char.IsPunctuation(c)).ToArray());
+        }
+
+        /// <summary>
+        /// Surrounds the text with the qualifier when surrounding is required, e.g. "a b" with '"'
+        /// gives "\"a b\""; the reverse of RemoveSurroundingTextQualifiers. A '\0' qualifier means none.
+        /// </summary>
+        public static string BuildQualifiedString(this string text, char qualifier, bool mustSurround)
+        {
+            if (text == null || qualifier == '\0' || !mustSurround)
+                return text;
+
+            return qualifier + text + qualifier;
         }
 
         /// <summary>
@@ -474,6 +519,40 @@ namespace Selmerel.Core
             return path.GetFileType().IsFlowDocument();
         }
 
+        /// <summary>
+        /// Whether the path names a resource catalog file, by its file type.
+        /// </summary>
+        public static bool IsCatalogDocument(this string path)
+        {
+            return path.GetFileType().IsCatalogFile();
+        }
+
+        /// <summary>
+        /// Whether the path names a data model, by its file type.
+        /// </summary>
+        public static bool IsDataModelDocument(this string path)
+        {
+            return path.GetFileType().IsDataModel();
+        }
+
+        /// <summary>
+        /// Whether the path names a report model, by its file type.
+        /// </summary>
+        public static bool IsReportDocument(this string path)
+        {
+            return path.GetFileType() == FileType.ReportModel;
+        }
+
+        public static bool IsAiTemplate(this string path)
+        {
+            return path.GetFileType() == FileType.AiTemplate;
+        }
+
+        public static bool IsPromptAgent(this string path)
+        {
+            return path.GetFileType() == FileType.PromptAgent;
+        }
+
         #region Nodes
         // A path such as "Action.Input.Field" is a list of nodes parted by a separator, '.' unless
         // told. Node indexes count from 0; -1 stands for the last node. Where a node index is left
@@ -639,6 +718,26 @@ namespace Selmerel.Core
             FilePath.DeleteFile(path, context);
         }
 
+        public static bool DirectoryExists(this string path, IFileContext context = null)
+        {
+            return FilePath.DirectoryExists(path, context);
+        }
+
+        public static string[] GetFiles(this string directory, string filter = null, SearchOption option = SearchOption.TopDirectoryOnly)
+        {
+            return FilePath.GetFiles(directory, filter, option);
+        }
+
+        public static void DeleteDirectory(this string directory, bool recursive)
+        {
+            FilePath.DeleteDirectory(directory, recursive);
+        }
+
+        public static void DeleteDirectoryContents(this string path, bool recursive = false)
+        {
+            FilePath.DeleteDirectoryContents(path, recursive);
+        }
+
         public static string ReadAllText(this string path, IFileContext context = null)
         {
             return FilePath.ReadAllText(path, context);
@@ -682,5 +781,138 @@ namespace Selmerel.Core
             return XmlConverter.XmlToClassObject(xml, type);
         }
         #endregion Files
+
+        /// <summary>
+        /// Splits the text at delimiter into at most maxTokens tokens (-1 or 0: no limit; the last token
+        /// keeps the rest) and gives the token at returnToken counting from the left, e.g. "a-b-c" with
+        /// "-" gives "a", and with returnToken 1 and maxTokens 2 gives "b-c". An index past the tokens
+        /// gives an empty string; null stays null.
+        /// </summary>
+        public static string LSplit(this string text, string delimiter, int returnToken = 0, int maxTokens = -1)
+        {
+            if (text == null || string.IsNullOrEmpty(delimiter))
+                return text;
+
+            var tokens = maxTokens > 0
+                ? text.Split(delimiter, maxTokens, StringSplitOptions.None)
+                : text.Split(delimiter, StringSplitOptions.None);
+
+            return returnToken >= 0 && returnToken < tokens.Length ? tokens[returnToken] : string.Empty;
+        }
+
+        /// <summary>
+        /// As LSplit, but tokens are split off and counted from the right: "a-b-c" with "-" gives "c",
+        /// and with returnToken 1 and maxTokens 2 gives "a-b".
+        /// </summary>
+        public static string RSplit(this string text, string delimiter, int returnToken = 0, int maxTokens = -1)
+        {
+            if (text == null || string.IsNullOrEmpty(delimiter))
+                return text;
+
+            var tokens = new List<string>();
+            var end = text.Length;
+            while (maxTokens <= 0 || tokens.Count < maxTokens - 1)
+            {
+                var index = end > 0 ? text.LastIndexOf(delimiter, end - 1, end, StringComparison.Ordinal) : -1;
+                if (index < 0)
+                    break;
+
+                tokens.Add(text.Substring(index + delimiter.Length, end - index - delimiter.Length));
+                end = index;
+            }
+
+            tokens.Add(text.Substring(0, end));
+
+            return returnToken >= 0 && returnToken < tokens.Count ? tokens[returnToken] : string.Empty;
+        }
+
+        /// <summary>
+        /// Doubles each single ampersand so that a label shows it instead of taking it as an access
+        /// key: "A&amp;B" gives "A&amp;&amp;B"; a pair already doubled stays as it is.
+        /// </summary>
+        public static string BuildDisplayAmpersand(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            return System.Text.RegularExpressions.Regex.Replace(text, "(?<!&)&(?!&)", "&&");
+        }
+
+        /// <summary>
+        /// Trims the text and cuts every run of white space inside it to one space: "  a   b " gives "a b".
+        /// </summary>
+        public static string TrimExtraMiddleSpace(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            return System.Text.RegularExpressions.Regex.Replace(text.Trim(), @"\s+", " ");
+        }
+
+        /// <summary>
+        /// Puts a space in place of each character that is neither a letter, a digit nor white space:
+        /// "get_User-Info" gives "get User Info".
+        /// </summary>
+        public static string ReplaceAllSpecialCharWithSpace(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+
+            var chars = text.ToCharArray();
+            for (var i = 0; i < chars.Length; i++)
+            {
+                if (!char.IsLetterOrDigit(chars[i]) && !char.IsWhiteSpace(chars[i]))
+                    chars[i] = ' ';
+            }
+
+            return new string(chars);
+        }
+
+        /// <summary>
+        /// Percent-encodes the text for use in a URL (RFC 3986: all but letters, digits and "-._~").
+        /// </summary>
+        public static string EncodeURL(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : Uri.EscapeDataString(text);
+        }
+
+        /// <summary>
+        /// Decodes the percent-encoded sequences of a URL text; the reverse of EncodeURL.
+        /// </summary>
+        public static string DecodeURL(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : Uri.UnescapeDataString(text);
+        }
+
+        /// <summary>
+        /// The JSON text indented for reading; text that is not JSON comes back unchanged.
+        /// </summary>
+        public static string BeautifyJson(this string json)
+        {
+            if (string.IsNullOrWhiteSpace(json))
+            {
+                return json;
+            }
+
+            try
+            {
+                using var document = System.Text.Json.JsonDocument.Parse(json);
+                return System.Text.Json.JsonSerializer.Serialize(document.RootElement,
+                    new System.Text.Json.JsonSerializerOptions { WriteIndented = true });
+            }
+            catch (System.Text.Json.JsonException)
+            {
+                return json;
+            }
+        }
+
+        /// <summary>
+        /// Swaps the double quotes around a path for spaces and trims them, so "C:\a b.txt" (with
+        /// its quotes) gives C:\a b.txt.
+        /// </summary>
+        public static string ReplaceQoutesWithSpace(this string text)
+        {
+            return text?.Replace("\"", " ").Trim();
+        }
     }
 }

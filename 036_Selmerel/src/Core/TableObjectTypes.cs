@@ -46,6 +46,11 @@ namespace Selmerel.Core
 		/// <summary>
 		/// Every table type above.
 		/// </summary>
-		All = Table | View | SystemTable | SystemView | StagingTable | HANATableType
+		All = Table | View | SystemTable | SystemView | StagingTable | HANATableType,
+		CommonTableExpression = 64,
+		TempTable = 128,
+		Staging = 256,
+		Query = 512,
+		Base = 1024
     }
 }

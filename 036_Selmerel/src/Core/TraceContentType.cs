@@ -11,5 +11,6 @@ public enum TraceContentType
     Html,
     Sql,
     LlmPrompt,
-    LlmResponse
+    LlmResponse,
+    Markdown
 }

@@ -24,5 +24,24 @@ namespace Selmerel.Core
 		/// Error message.
 		/// </summary>
 		Error = 3,
+		Verbose = 4,
+		Debug = 5,
+		Standard = 6,
+		Message = 7,
+		Low = 8,
+		Fatal = 9,
+		MajorLevel1 = 10,
+		Suggestion = 11,
+		Normal = 12,
+		Notice = 13,
+		Quiet = 14,
+		None = 15,
+		Metadata = 16,
+		Failure = 17,
+		Undefined = 18,
+		Success = 19,
+		Regular = 20,
+		Exception = 21,
+		Detail = 22
 	}
 }

@@ -19,6 +19,11 @@ namespace Selmerel.Core
 
         public User() { }
 
+        /// <summary>
+        /// The table that holds these rows, named after the class (see the PersistableTable attribute).
+        /// </summary>
+        public static TableInfo UserTable => new(nameof(User));
+
 
 
         /// <summary>

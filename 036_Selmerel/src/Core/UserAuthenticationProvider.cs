@@ -27,6 +27,9 @@ namespace Selmerel.Core
 		/// Represents that a user is registered using Selmerel (Email) Login.
 		/// </summary>
 		[EnumDescription("Email Sign In")]
-		LocalAccountAuthentication = 3
+		LocalAccountAuthentication = 3,
+		[EnumDescription("Windows Active Directory")]WindowsActiveDirectory = 4,
+		[EnumDescription("Selmerel")]Selmerel = 5,
+		[EnumDescription("Azure Active Directory")]AzureActiveDirectory = 6
 	}
 }

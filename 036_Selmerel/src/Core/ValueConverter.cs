@@ -1,3 +1,4 @@
+using Selmerel.Localization;
 using System.Globalization;
 
 namespace Selmerel.Core;
@@ -216,6 +217,154 @@ public static class ValueConverter
             return DataType.Unknown;
 
         return Type.GetType(netTypeName.Trim(), false, true).GetDataTypeForNetType();
+    }
+
+    /// <summary>
+    /// Converts the value to the .NET type that holds values of the data type (see GetSystemType).
+    /// </summary>
+    public static object ChangeType(object value, DataType dataType)
+    {
+        return ConvertIncomingData(value, dataType.GetSystemType());
+    }
+
+    /// <summary>
+    /// Converts the value to the type, as ConvertIncomingData does.
+    /// </summary>
+    public static object ChangeType(object value, Type type)
+    {
+        return ConvertIncomingData(value, type);
+    }
+
+    private static readonly HashSet<DataType> NumericDataTypes =
+    [
+        DataType.Integer, DataType.Real, DataType.Decimal, DataType.Int32, DataType.Double, DataType.Byte,
+        DataType.SByte, DataType.Int16, DataType.Int64, DataType.Float, DataType.Single, DataType.UInt32,
+        DataType.UInt64, DataType.Number, DataType.Numeric, DataType.LongDouble, DataType.Currency
+    ];
+
+    private static readonly HashSet<DataType> DateDataTypes =
+    [
+        DataType.Date, DataType.TimeStamp, DataType.DateTime, DataType.DateTimeWithOffset, DataType.DateOnly
+    ];
+
+    /// <summary>
+    /// True when a value of the source data type may be assigned to the destination: the same type,
+    /// an unknown or any type on either side, text as the destination (every value has a text form) or
+    /// the source (text is parsed into the destination type), numbers to numbers and dates to dates.
+    /// </summary>
+    public static bool IsConversionAllowed(DataType source, DataType destination)
+    {
+        if (source == destination || source is DataType.Unknown or DataType.Null or DataType.Any
+            || destination is DataType.Unknown or DataType.Any or DataType.String)
+            return true;
+
+        if (NumericDataTypes.Contains(source) && NumericDataTypes.Contains(destination))
+            return true;
+
+        if (DateDataTypes.Contains(source) && DateDataTypes.Contains(destination))
+            return true;
+
+        return source == DataType.String;
+    }
+
+    /// <summary>
+    /// IsConversionAllowed for the data types that hold values of the .NET types; a null type counts
+    /// as unknown.
+    /// </summary>
+    public static bool IsConversionAllowed(Type source, Type destination)
+    {
+        return IsConversionAllowed(source.GetDataTypeForNetType(), destination.GetDataTypeForNetType());
+    }
+
+    /// <summary>
+    /// Turns a record delimiter as stored (a delimiter name such as "&lt;CR&gt;&lt;LF&gt;", or text with
+    /// JSON escape sequences such as "\r\n" or "\t") into the characters it stands for. Other text,
+    /// null and empty text come back unchanged.
+    /// </summary>
+    public static string ConvertRecordDelimiter(string recordDelimiter)
+    {
+        if (string.IsNullOrEmpty(recordDelimiter))
+            return recordDelimiter;
+
+        var names = Localizable.Delimiters;
+        if (recordDelimiter == names.CrlfDelimiter)
+            return "\r\n";
+        if (recordDelimiter == names.CrDelimiter)
+            return "\r";
+        if (recordDelimiter == names.LfDelimiter)
+            return "\n";
+        if (recordDelimiter == names.TabDelimiter)
+            return "\t";
+
+        if (recordDelimiter.IndexOf('\\') < 0)
+            return recordDelimiter;
+
+        var result = new System.Text.StringBuilder(recordDelimiter.Length);
+        for (int i = 0; i < recordDelimiter.Length; i++)
+        {
+            char c = recordDelimiter[i];
+            if (c != '\\' || i == recordDelimiter.Length - 1)
+            {
+                result.Append(c);
+                continue;
+            }
+
+            char next = recordDelimiter[i + 1];
+            switch (next)
+            {
+                case 'r': result.Append('\r'); i++; break;
+                case 'n': result.Append('\n'); i++; break;
+                case 't': result.Append('\t'); i++; break;
+                case 'f': result.Append('\f'); i++; break;
+                case 'b': result.Append('\b'); i++; break;
+                case '\\': result.Append('\\'); i++; break;
+                case '/': result.Append('/'); i++; break;
+                case '"': result.Append('"'); i++; break;
+                case 'u' when i + 5 < recordDelimiter.Length
+                              && int.TryParse(recordDelimiter.AsSpan(i + 2, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out var code):
+                    result.Append((char)code);
+                    i += 5;
+                    break;
+                default: result.Append(c); break;
+            }
+        }
+
+        return result.ToString();
+    }
+
+    /// <summary>
+    /// True when the value converts to the .NET type of the data type (see IsValueValidForType).
+    /// </summary>
+    public static bool IsDataValidForType(object value, DataType dataType)
+    {
+        return IsValueValidForType(value, dataType.GetSystemType());
+    }
+
+    /// <summary>
+    /// Compares two values: null and DBNull equal each other, text compares with or without case, and a
+    /// value of another type is converted to the left value's type before comparing.
+    /// </summary>
+    public static bool AreValuesEqual(object left, object right, bool caseSensitive)
+    {
+        bool leftNull = left == null || left is DBNull;
+        bool rightNull = right == null || right is DBNull;
+        if (leftNull || rightNull)
+            return leftNull && rightNull;
+
+        if (left is string leftText && right is string rightText)
+            return string.Equals(leftText, rightText, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+
+        if (left.Equals(right))
+            return true;
+
+        if (left.GetType() != right.GetType() && TryConvertIncomingData(right, left.GetType(), out var converted))
+        {
+            if (left is string text && converted is string convertedText)
+                return string.Equals(text, convertedText, caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+            return left.Equals(converted);
+        }
+
+        return false;
     }
 
     private static bool IsNumeric(Type type)

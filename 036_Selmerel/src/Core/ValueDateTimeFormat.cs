@@ -7,7 +7,8 @@ namespace Selmerel.Core
 	{
 	    DateAndTime = 0,
 
-        DateOnly = 1
+        DateOnly = 1,
+        DateAndTimeLocal = 2
     }
 
 }

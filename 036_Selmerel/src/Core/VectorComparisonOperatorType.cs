@@ -31,6 +31,7 @@ namespace Selmerel.Core
 		/// Measures the Euclidean distance (or L2 norm) between two vectors. The L2 distance is the square root of the sum of the squares 
 		/// of the differences between corresponding elements of the two vectors.
 		/// </summary>
-		L2Distance = 30
+		L2Distance = 30,
+		Cosine = 31
 	}
 }

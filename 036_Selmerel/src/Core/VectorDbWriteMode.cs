@@ -18,6 +18,7 @@ namespace Selmerel.Core
 		/// <summary>
 		/// Represents the 'Upsert' operation mode, which either inserts new records or updates existing ones in the vector database.
 		/// </summary>
-		Upsert = 2
+		Upsert = 2,
+		Sparse = 3
 	}
 }

@@ -22,6 +22,8 @@ namespace Selmerel.Core
         /// Deployment is in progress.
         /// </summary>
         [EnumDescription("Deploying")]
-        InProgress
+        InProgress,
+        [EnumDescription("Stopped")]Stopped,
+        [EnumDescription("Scheduled")]Scheduled
     }
 }

@@ -12,6 +12,14 @@ namespace Selmerel.Core
         
         RunUptoAction,
         
-        RunThisAction
+        RunThisAction,
+        None,
+        Single,
+        RunUpTo,
+        RunSingle,
+        RunFrom,
+        Following,
+        Continue,
+        All
     }
 }

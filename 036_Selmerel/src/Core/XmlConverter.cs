@@ -537,7 +537,7 @@ namespace Selmerel.Core
 		/// <param name="settings">Settings for XmlWrite to use</param>
 		/// <returns>The string of xml</returns>
 		/// <exception cref="CPException" />
-		public static string ClassObjectToXml(object classobject, Type type = null, XmlWriterSettings settings = null)
+		public static string ClassObjectToXml(this object classobject, Type type = null, XmlWriterSettings settings = null)
 		{
 			// The default settings enable neither indentation nor BOM handling. The string comes
 			// out with an encoding declaration that names UTF-16, because a StringBuilder target

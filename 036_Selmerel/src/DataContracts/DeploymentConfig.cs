@@ -11,7 +11,8 @@ namespace Selmerel.DataContracts
         Schedule,
         [EnumDescription("Data Models")] DataModels,
         [EnumDescription("Shared Connections")]
-        SharedConnections
+        SharedConnections,
+        [EnumDescription("File")]File
     }
 
     public interface IDeploymentConfig

@@ -44,6 +44,23 @@ namespace Selmerel.DataContracts
 
 		public bool RequriesNoAuth { get; set; }
 
+		/// <summary>
+		/// True unless the endpoint is marked as needing no authentication.
+		/// </summary>
+		[XmlIgnore]
+		public bool RequireAuthentication => !RequriesNoAuth;
+
+		/// <summary>
+		/// The HTTP method as a RestMethod; Method holds its text.
+		/// </summary>
+		[XmlIgnore]
+		public RestMethod RestMethod => Enum.TryParse<RestMethod>(Method, true, out var method) ? method : default;
+
+		/// <summary>
+		/// The name of the error handler action that runs when the endpoint's flow fails.
+		/// </summary>
+		public string ErrorHanlderName { get; set; }
+
 		public string GetPath() => FlowPath?.Path;
 		public string GetEndPointPath()
 		{

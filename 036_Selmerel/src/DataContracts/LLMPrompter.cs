@@ -8,5 +8,9 @@ public enum LLMPrompter
     jeopardy,
     alpaca,
     contextual,
-    instruction
+    instruction,
+    Summarization,
+    Standard,
+    QuestionAnswering,
+    ClosedQA
 }

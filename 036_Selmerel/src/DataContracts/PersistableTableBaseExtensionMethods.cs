@@ -21,7 +21,7 @@ public static class PersistableTableBaseExtensionMethods
         return retVal;
     }
 
-    public static string GetTableName(Type t)
+    public static string GetTableName(this Type t)
     {
         var attribute = t.GetCustomAttribute<PersistableTableAttribute>();
 

@@ -7,5 +7,12 @@ public enum RequestProcessingType
 {
     Sync,
     Async,
-    Both
+    Both,
+    Synchronous,
+    Upload,
+    Download,
+    Asynchronous,
+    WebSocket,
+    SyncAndAll,
+    Mixed
 }

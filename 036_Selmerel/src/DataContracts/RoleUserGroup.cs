@@ -11,6 +11,11 @@ namespace Selmerel.DataContracts
     [PersistableTable(TableName = "RoleUserGroup")]
     public class RoleUserGroup
     {
+        /// <summary>
+        /// The table that holds these rows (see the PersistableTable attribute).
+        /// </summary>
+        public const string RoleUserGroupTableName = "RoleUserGroup";
+
         [PersistableColumn]
         public long RoleUserId { get; set; }
 

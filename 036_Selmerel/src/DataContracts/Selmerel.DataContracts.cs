@@ -24,7 +24,12 @@ public enum AiAgentType
 {
     AiTemplate,
     AiFlow,
-    Helper
+    Helper,
+    Unknown,
+    HelperAgent,
+    Flow,
+    AiAgentCall,
+    AiAdocProcess
 }
 
 /// <summary>
@@ -37,7 +42,9 @@ public enum AiServiceType
     Anthropic,
     Llama,
     Together,
-    GitBook
+    GitBook,
+    DeepSeek,
+    Azure
 }
 
 public enum AiSessionStatus
@@ -45,12 +52,16 @@ public enum AiSessionStatus
     Running,
     Finished,
     AgentChanged,
+    Active,
+    Completed,
+    Closed
 }
 
 public enum AiSessionType
 {
     Deployed,
     Test,
+    Regular
 }
 
 public enum AnthropicLLM
@@ -68,7 +79,8 @@ public enum BotChannelEnum
 {
     Teams,
     Slack,
-    WebChat
+    WebChat,
+    MsWebChat
 }
 
 public enum BotType
@@ -76,7 +88,8 @@ public enum BotType
     QaBot,
     DevBot,
     ProdBot,
-    CustomBot
+    CustomBot,
+    MicrosoftTeams
 }
 
 /// <summary>

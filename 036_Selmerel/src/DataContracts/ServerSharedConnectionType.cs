@@ -14,5 +14,19 @@ public enum ServerSharedConnectionType
     Email,
     Erp,
     LLM,
-    Mcp
+    Mcp,
+    File,
+    FileConnection,
+    MongoDb,
+    Destination,
+    TargetDb,
+    SapBapi,
+    S3Cloud,
+    PostgreSQL,
+    DynamoDB,
+    DatabaseInfo,
+    DataPipelineConnection,
+    Cassandra,
+    Cache,
+    ADO
 }

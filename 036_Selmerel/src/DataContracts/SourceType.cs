@@ -20,5 +20,19 @@ public enum SourceType
     SharedVMConnection,
     SharedLLMConnection,
     ApiClient,
-    Json
+    Json,
+    Default,
+    SharedLookup,
+    Database,
+    SharedConnection,
+    DataPrepFlow,
+    Workflow,
+    VirtualTable,
+    Query,
+    OpenApiClient,
+    JsonFile,
+    ExcelFile,
+    DelimitedFile,
+    DataFlow,
+    CustomDataFlow
 }

@@ -14,6 +14,14 @@ public enum TrainingStatus
     Running,
     [EnumDescription("Completed")]
     Completed,
-    ResultedInError
+    ResultedInError,
+    [EnumDescription("Error")]Error,
+    [EnumDescription("InputFileUploaded")]InputFileUploaded,
+    [EnumDescription("Success")]Success,
+    [EnumDescription("Stopped")]Stopped,
+    [EnumDescription("Started")]Started,
+    [EnumDescription("Initialized")]Initialized,
+    [EnumDescription("InQueue")]InQueue,
+    [EnumDescription("Failed")]Failed
 
 }

@@ -15,7 +15,8 @@ namespace Selmerel.Events
     public enum EventSource
     {
         Client,
-        Server
+        Server,
+        Debug
     }
     public enum EventType
     {

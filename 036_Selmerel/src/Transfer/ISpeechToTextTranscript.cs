@@ -15,12 +15,18 @@ namespace Selmerel.Transfer
         [EnumDescription("whisper-1")]
         Whisper = 1,
         GoogleSpeechToText = 2,
-        AssemblyAi = 3
+        AssemblyAi = 3,
+        GOOGLEMODEL = 4,
+        OPENAIMODEL = 5,
+        GoogleSpeechModel = 6,
+        Default = 7,
+        AZUREMODEL = 8
     }
 
     public enum HTMLMDToTextModels
     {
-        HtmlMdToText = 0
+        HtmlMdToText = 0,
+        Default = 1
     }
 
     public enum WhisperModels

@@ -13,6 +13,8 @@ namespace Selmerel.Database
         {
             Add("date", CoreDbType.Date, SqliteType.Integer);
             Add("real", CoreDbType.Number, SqliteType.Real);
+            Add("double", CoreDbType.Double, SqliteType.Real);
+            Add("boolean", CoreDbType.Boolean, SqliteType.Integer);
             Add("numeric", CoreDbType.Number, SqliteType.Real);
             Add("integer", CoreDbType.Int32, SqliteType.Integer);
             Add("text", CoreDbType.Text, SqliteType.Text);

@@ -19,7 +19,7 @@ namespace Selmerel.Parser
 			var addColumnCommand = new AtlAddColumn(ParseNewColumnWithName());
 
 			// Default value is a quoted empty constant; a value clause replaces it.
-			addColumnCommand.Column.Expression = new AtlExpression(new AeConstant("''", "''", isQuoted: true));
+			addColumnCommand.Column.Expression = new AtlExpression(new AeConstant("''", "''", removeQuotes: true));
 
 			ParseOptionalNewColumnProperties(addColumnCommand.Column);
 			

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Antlr4.Runtime;
-using Grammatica;
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Atl.Intellisense;
 using Selmerel.Localization;
-using static Selmerel.Parsers.Atl.IntellisenseTypes;
+using static Selmerel.Parser.IntellisenseTypes;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.Parser
@@ -108,7 +106,7 @@ namespace Selmerel.Parser
 			// Steps past Group so Expect can check By; the caller reads past By.
 			ReadNextToken();
 			Expect(Reserved(LexerTokenKind.By));
-			return AggregateMapFunctionType.Group;
+			return AggregateMapFunctionType.GroupBy;
 		}
 	}
 }

@@ -2,13 +2,11 @@ using System.Collections.Generic;
 using System.Net.Http.Headers;
 using Antlr4.Runtime;
 using Selmerel.RulesEngine;
-using Grammatica;
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Atl.Intellisense;
 using Selmerel.Localization;
 
-using static Selmerel.Parsers.Atl.IntellisenseTypes;
+using static Selmerel.Parser.IntellisenseTypes;
 
 namespace Selmerel.Parser
 {

@@ -1,11 +1,9 @@
 using System.IO;
 using Antlr4.Runtime;
-using Grammatica;
 using Selmerel.Core;
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Atl.Intellisense;
 using Selmerel.Localization;
-using static Selmerel.Parsers.Atl.IntellisenseTypes;
+using static Selmerel.Parser.IntellisenseTypes;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.Parser

@@ -136,7 +136,7 @@ namespace Selmerel.Parser
             DiscardCommentsIfAny();
         }
 
-        protected void AddTokenToIntellisense(IEnumerable<IAtlIntellisenseTokenWithDescription> tokens)
+        protected void AddTokenToIntellisense(params IEnumerable<IAtlIntellisenseTokenWithDescription> tokens)
         {
             // Completions are gathered only when input has run out: either the current token is
             // Eof, or no token has been read yet (default kind) and the next one is Eof. Anywhere
@@ -353,7 +353,7 @@ namespace Selmerel.Parser
         /// At least one item is always parsed, so an empty list is a syntax error raised by
         /// parseSingleToken.
         /// </summary>
-        protected IEnumerable<T> ParseTokenSeparatedFunctions<T>(Func<T> parseSingleToken, LexerTokenKind expectedToken = LexerTokenKind.Comma, int minTokenCount = 1)
+        protected IEnumerable<T> ParseTokenSeparatedFunctions<T>(Func<T> parseSingleToken, LexerTokenKind expectedToken = LexerTokenKind.Comma, int minCount = 1)
         {
             var intellisenseToken = IntellisenseTypes.Reserved(expectedToken);
             var tokens = new List<T>();
@@ -364,10 +364,10 @@ namespace Selmerel.Parser
 
                 void ExpectToken()
                 {
-                    // Until minTokenCount items have been read, a separator is required. With
-                    // minTokenCount 2, "a" alone fails at the missing comma, while "a, b" may stop
+                    // Until minCount items have been read, a separator is required. With
+                    // minCount 2, "a" alone fails at the missing comma, while "a, b" may stop
                     // there.
-                    if (tokens.Count >= minTokenCount)
+                    if (tokens.Count >= minCount)
                         ExpectOptional(intellisenseToken);
                     else
                         Accept(intellisenseToken);

@@ -1,6 +1,5 @@
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.ExpressionBuilder;
 
 namespace Selmerel.Parser;
 

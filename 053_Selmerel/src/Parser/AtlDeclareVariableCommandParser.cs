@@ -5,7 +5,6 @@ using System.Linq;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
 using System.IO;
-using Selmerel.RulesEngine.ExpressionBuilder;
 
 namespace Selmerel.Parser
 {

@@ -202,7 +202,7 @@ namespace Selmerel.Parser
                 var fileSrc = new AtlDataSource
                 {
                     FileInfo = rff.FileInfo,
-                    SourceType = CatalogSourceType.FileSource
+                    SourceType = CatalogSourceType.File
                 };
 
                 return Context?.GetMeta(fileSrc);
@@ -216,7 +216,7 @@ namespace Selmerel.Parser
                 {
                     Connection = rft.Connection,
                     TableInfo = tableInfo,
-                    SourceType = CatalogSourceType.TableSource
+                    SourceType = CatalogSourceType.Table
                 };
 
                 return Context?.GetMeta(tableSrc);
@@ -229,7 +229,7 @@ namespace Selmerel.Parser
                 {
                     Connection = rfq.Connection,
                     QueryString = aqlQuery.GetSqlStatement(),
-                    SourceType = CatalogSourceType.AqlQuerySource
+                    SourceType = CatalogSourceType.Aql
                 };
 
                 var sourceMeta = Context?.GetMeta(dataSource);
@@ -242,7 +242,7 @@ namespace Selmerel.Parser
                 {
                     Connection = rfq.Connection,
                     QueryString = sqlQuery.GetSqlStatement(),
-                    SourceType = CatalogSourceType.SqlQuerySource
+                    SourceType = CatalogSourceType.Sql
                 };
 
                 var sourceMeta = Context?.GetMeta(dataSource);

@@ -372,12 +372,12 @@ public class AtlReadCommandParser : AtlCommandParser
 
         return fileType switch
         {
-            FileType.Text or
+            FileType.Txt or
             FileType.Csv => CreateDelimitedFileInfo(filePath),
-            FileType.Excel or
-            FileType.ExcelWorkbook or
-            FileType.ExcelXlsb or
-            FileType.ExcelBinaryWorkbook => CreateExcelFileInfo(filePath),
+            FileType.Xls or
+            FileType.Xlsx or
+            FileType.Xlsm or
+            FileType.Xlsb => CreateExcelFileInfo(filePath),
             _ => new AtlDelimitedFileInfo(filePath)
         };
     }

@@ -61,7 +61,7 @@ public class AtlUnionCommandParser : AtlCommandParserWithDestinationDataset
             
             try
             {
-                return parser.ParseCommand();
+                return (AtlRead)parser.ParseCommand();
             }
             finally
             {

@@ -14,7 +14,7 @@ namespace Selmerel.Parser
         protected bool isSelect;
         protected LexerBase Lexer;
 
-        protected ParserBase(TextReader reader, bool isQuery)
+        protected ParserBase(TextReader reader, bool isQuery = false)
         {
             TextReader = reader;
             Lexer = new Lexer(reader) { IsQuery = isQuery };
@@ -25,7 +25,7 @@ namespace Selmerel.Parser
         /// </summary>
         /// <param name="expr">String to be parsed.</param>
         /// <param name="isQuery">Whether the expression is read as a query.</param>
-        protected ParserBase(string expr, bool isQuery)
+        protected ParserBase(string expr, bool isQuery = false)
         {
             TextReader = new StringReader(expr);
             Lexer = new Lexer(TextReader) { IsQuery = isQuery };
@@ -56,7 +56,7 @@ namespace Selmerel.Parser
 
         /// <summary>
         /// Rejects tokens that cannot begin an operand, such as comparison or multiplicative
-        /// operators. At Eof it reports UnexpectedEof, otherwise InvalidExpressionStartToken. The
+        /// operators. At Eof it reports SyntaxError, otherwise UnexpectedToken. The
         /// token is then flagged as an expression start.
         /// </summary>
         protected void SetExpressionStart(ParserProductType expectedProductType = ParserProductType.Expression)
@@ -179,7 +179,7 @@ namespace Selmerel.Parser
                 var right = new AeConstant(
                     Lexer.Token.StringLiteral,
                     Lexer.Token.Text,
-                    isString: true)
+                    removeQuotes: true)
                 {
                     TextRange = Lexer.Token.TextRange
                 };
@@ -221,8 +221,21 @@ namespace Selmerel.Parser
                 return left;
             }
 
+            // Reads "[NOT] BETWEEN from AND to". Each bound is an Additive, so the AND between them
+            // is the keyword of the range and not a logical operator.
+            AeExpression Between()
+            {
+                Lexer.Read();
+                SetExpressionStart(ParserProductType.FromExpression);
+                var from = Additive();
+                Accept(ExpectedTokenTypes.Kind(LexerTokenKind.And));
+                SetExpressionStart(ParserProductType.ToExpression);
+                var to = Additive();
+                return new AeBetween { Left = left, From = from, To = to, IsNot = isNot, TextRange = CreateRange(left, to) };
+            }
+
             // A plain comparison operator returns at once, so "a = b IN (...)" or "a < b LIKE ..."
-            // never reaches the IN, LIKE or IS handling below; comparisons do not chain either,
+            // never reaches the IN, LIKE, IS or BETWEEN handling below; comparisons do not chain either,
             // since the right side is only an Additive.
             if (Lexer.Token.Kind.IsComparison())
             {
@@ -249,6 +262,10 @@ namespace Selmerel.Parser
 
                 case LexerTokenKind.Is:
                     left = Is();
+                    break;
+
+                case LexerTokenKind.Between:
+                    left = Between();
                     break;
 
                 default:
@@ -285,7 +302,7 @@ namespace Selmerel.Parser
                 }
                 else if (stopToken == LexerTokenKind.None || Lexer.Token.Kind != stopToken)
                 {
-                    expr = new AeConstant(Lexer.Token.StringLiteral, Lexer.Token.Text, isString: false);
+                    expr = new AeConstant(Lexer.Token.StringLiteral, Lexer.Token.Text, removeQuotes: false);
                     Lexer.Read();
                 }
 
@@ -358,7 +375,7 @@ namespace Selmerel.Parser
                 return;
 
             var errorType = Lexer.TokenKind == LexerTokenKind.Eof ?
-                LangErrorType.UnexpectedEof : LangErrorType.InvalidExpressionStartToken;
+                LangErrorType.SyntaxError : LangErrorType.UnexpectedToken;
             throw new LangException(errorType, Lexer.Token, expectedProductType);
         }
 
@@ -547,7 +564,7 @@ namespace Selmerel.Parser
                 };
             }
 
-            return new AeConstant(constToken.StringLiteral, constToken.Text, isString: true)
+            return new AeConstant(constToken.StringLiteral, constToken.Text, removeQuotes: true)
             {
                 TextRange = constToken.TextRange
             };

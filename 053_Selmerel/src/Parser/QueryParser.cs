@@ -19,11 +19,11 @@ public class QueryParser : ParserBase
     /// </summary>
     private bool _IsEmbedded;
 
-    public QueryParser(TextReader reader) : base(reader, ignoreWhiteSpacesAndComments: true)
+    public QueryParser(TextReader reader) : base(reader, isQuery: true)
     {
     }
 
-    public QueryParser(string expr) : base(expr, ignoreWhiteSpacesAndComments: true)
+    public QueryParser(string expr) : base(expr, isQuery: true)
     {
     }
 

@@ -27,5 +27,7 @@ namespace Selmerel.RulesEngine
         Assign = 18,
         Is = 19,
         IsNot = 20,
+        NotLessThanEqual = 21,
+        NotGreaterThan = 22,
     }
 }

@@ -46,9 +46,9 @@ namespace Selmerel.RulesEngine
             // rethrown as LangException with this node's TextRange.
             try
             {
-                Value = isNull || type == DataType.Undefined ? null : GetValue(value, type);
+                Value = isNull || type == DataType.Null ? null : GetValue(value, type);
                 DataType = type;
-                NetType = type == DataType.Undefined ? null : type.GetSystemType();
+                NetType = type == DataType.Null ? null : type.GetSystemType();
                 Token = value?.ToString() ?? "null";
             }
             catch (Exception ex)
@@ -92,7 +92,7 @@ namespace Selmerel.RulesEngine
                 // This uses the same quote stripping and the same error message as ParseDateTime,
                 // but produces a DateTimeOffset.
                 Value = (DateTimeOffset)ValueConverter.ConvertIncomingData(Token.RemoveChars('\'', '"'), typeof(DateTimeOffset));
-                DataType = DataType.DateTimeOffset;
+                DataType = DataType.DateTimeWithOffset;
                 NetType = typeof(DateTimeOffset); 
             }
             catch (Exception)
@@ -180,7 +180,7 @@ namespace Selmerel.RulesEngine
                         break;
                     //Return .NET null for undefined constant
                     case RulesConstants.NULL:
-                        dataType = DataType.Undefined;
+                        dataType = DataType.Null;
                         break;
                     case RulesConstants.NULLINTEGER:
                         dataType = DataType.Integer;

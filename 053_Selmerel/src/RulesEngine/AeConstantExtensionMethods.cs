@@ -110,7 +110,7 @@ public static class AeConstantExtensionMethods
     {
         // This escapes the value text itself and is used when the constant has no Token. A null
         // Value throws here.
-        var escape = new AtlStringLiteralProcessor(constant.Value.ToString(), hasCSharpString: true);
+        var escape = new AtlStringLiteralProcessor(constant.Value.ToString(), treatBraceAsEscape: true);
         return escape.ToLiteralForConstantString();
     }
 }

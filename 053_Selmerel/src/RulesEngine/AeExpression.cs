@@ -60,6 +60,14 @@ namespace Selmerel.RulesEngine
 		private static readonly string DataTypeNotSupported = Localizable.Messages.DataTypeP0IsNotSupportedByRulesEngine.Text;
 
 		/// <summary>
+		/// Gets the display name of a data type, as messages show it.
+		/// </summary>
+		public static string GetTypeName(DataType type)
+		{
+			return EnumProcessor.GetDescription(type);
+		}
+
+		/// <summary>
 		/// Only Element, Collection, EmbeddedObject and Parent have a member type. Any other object
 		/// type throws.
 		/// </summary>
@@ -68,9 +76,9 @@ namespace Selmerel.RulesEngine
 			switch (rot)
 			{
 				case RuleObjectType.Element: return MemberType.Element;
-				case RuleObjectType.Collection: return MemberType.Collection;
-				case RuleObjectType.EmbeddedObject: return MemberType.ObjectElement;
-				case RuleObjectType.Parent: return MemberType.ParentObject;
+				case RuleObjectType.Collection: return MemberType.Child;
+				case RuleObjectType.EmbeddedObject: return MemberType.Referenced;
+				case RuleObjectType.Parent: return MemberType.Parent;
 				default:
 					throw new LangException(string.Format(Localizable.Messages.InvalidDependencyTypeP0.Text, rot));
 			}

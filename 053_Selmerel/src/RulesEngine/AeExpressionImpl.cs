@@ -138,6 +138,10 @@ namespace Selmerel.RulesEngine {
 			return node;
 		}
 
+		public virtual AeExpression Exists(AeExists node) {
+			return node;
+		}
+
 		public virtual void PreMemberAccess(AeMemberAccess aeMemberAccess) { }
 
 		public virtual void PostMemberAccess(AeMemberAccess aeMemberAccess) { }

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Parser;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.RulesEngine;
 
@@ -401,7 +401,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
                     string.Format(Messages.FunctionP0DoesNotTakeP1Parameters.Text, lprp.Function.Name, lprp.Args.Nodes.Count));
             }
 
-            Parameter parameter = function.Elements[parameterIndex];
+            Parameter parameter = function.Parameters[parameterIndex];
             arg.Parameter = parameter;
 
             // A params-array parameter is matched against its element type, so each trailing
@@ -418,7 +418,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
                         parameter.Type.Name));
             }
 
-            if (parameter.PathObjectType != PathObjectType.Unspecified)
+            if (parameter.PathObjectType != PathObjectType.None)
             {
                 // When the parameter constrains the path kind, the argument must carry a path,
                 // which comes from an identifier or member access. A literal or computed value has
@@ -466,7 +466,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
 
     private bool IsPathCorrectForObjectType(ObjectPath path, PathObjectType objectType)
     {
-        if (objectType == PathObjectType.Unspecified)
+        if (objectType == PathObjectType.None)
             return true;
 
         if (objectType.HasFlag(PathObjectType.Member) && path.IsElement)
@@ -478,7 +478,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
         if (objectType.HasFlag(PathObjectType.Scalar) && ! path.IsElement)
             return true;
 
-        if (objectType.HasFlag(PathObjectType.FieldName) && path.LastNode.MemberType == MemberType.Field)
+        if (objectType.HasFlag(PathObjectType.FieldName) && path.LastNode.MemberType == MemberType.Element)
             return true;
 
         return false;
@@ -575,7 +575,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
         }
         else
         {
-            if (member.ObjectType == RuleObjectType.Undefined)
+            if (member.ObjectType == RuleObjectType.Invalid)
             {
                 string parentTypeName = container is AeFunction function ? function.Left.Token : container.Expression;
 
@@ -716,7 +716,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
     private bool IsMember(NetContextEntry entry, AeIdentifier member)
     {
         // A quick metadata lookup rejects unknown names before the full member check runs.
-        if (entry.Meta.GetMemberType(member.Token) == MemberType.Unknown)
+        if (entry.Meta.GetMemberType(member.Token) == MemberType.None)
         {
             return false;
         }

@@ -129,7 +129,7 @@ namespace Selmerel.RulesEngine
         public CPValidationRule(string expressionText, string message)
         {
             Message = message;
-            Expression = new Expression(expressionText, isSqlParameter: false);
+            Expression = new Expression(expressionText, false);
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using Selmerel.Core;
-using Selmerel.Core.RulesEngine;
 using System;
 using System.Linq.Expressions;
+using LinqExpression = System.Linq.Expressions.Expression;
 using Selmerel.Localization;
 
 namespace Selmerel.RulesEngine {
@@ -25,7 +25,7 @@ namespace Selmerel.RulesEngine {
 		/// <summary>
 		/// Throws NullReferenceException until Generate or GeneratePartial has run.
 		/// </summary>
-		public Expression Lambda {
+		public LinqExpression Lambda {
 			get {
 				return this.Visitor.Expression;
 			}
@@ -45,7 +45,7 @@ namespace Selmerel.RulesEngine {
 		/// Returns the expression without wrapping it in a delegate, so it can be embedded using
 		/// the caller's context.
 		/// </summary>
-		public Expression GeneratePartial(GenContext parameters) {
+		public LinqExpression GeneratePartial(GenContext parameters) {
 			this.Visitor = new GeneratorVisitor(this.Interpreter, parameters);
 			this.Visitor.Process(ExprTree);
 			return this.Visitor.Expression;

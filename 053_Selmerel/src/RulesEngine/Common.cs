@@ -65,7 +65,7 @@ namespace Selmerel.RulesEngine
                 DataType.Char,
                 DataType.Guid,
                 DataType.AnsiString,
-                DataType.DateTimeOffset,
+                DataType.DateTimeWithOffset,
                 DataType.Binary,
                 DataType.Decimal
             };
@@ -97,8 +97,7 @@ namespace Selmerel.RulesEngine
         /// </summary>
         public static bool IsValidElementDataType(DataType dataType)
         {
-            // The DataType list and the system-type table are kept by hand and differ; Byte and
-            // Int32 are valid here but GetSystemType throws for them.
+            // The DataType list and the system-type table are kept by hand.
             return _ValidDataTypes.Contains(dataType);
         }
 
@@ -155,8 +154,27 @@ namespace Selmerel.RulesEngine
             switch (type)
             {
                 case DataType.Int64:
+                case DataType.Integer:
                     return typeof(long);
+                case DataType.Int32:
+                    return typeof(int);
+                case DataType.Int16:
+                    return typeof(short);
+                case DataType.Byte:
+                    return typeof(byte);
+                case DataType.SByte:
+                    return typeof(sbyte);
+                case DataType.UInt32:
+                    return typeof(uint);
+                case DataType.UInt64:
+                    return typeof(ulong);
+                case DataType.Single:
+                case DataType.Float:
+                    return typeof(float);
+                case DataType.Char:
+                    return typeof(char);
                 case DataType.Double:
+                case DataType.Real:
                     return typeof(double);
                 case DataType.Decimal:
                     return typeof(decimal);
@@ -166,14 +184,18 @@ namespace Selmerel.RulesEngine
                 case DataType.Boolean:
                     return typeof(bool);
                 case DataType.DateTime:
+                case DataType.Date:
+                case DataType.TimeStamp:
                 // Time has no dedicated type and is carried as a DateTime.
                 case DataType.Time:
                     return typeof(DateTime);
                 case DataType.TimeSpan:
                     return typeof(TimeSpan);
-                case DataType.DateTimeOffset:
+                case DataType.DateTimeWithOffset:
                     return typeof(DateTimeOffset);
                 case DataType.Object:
+                // An untyped null constant has no system type either.
+                case DataType.Null:
                     // Object has no fixed system type, so callers must handle null.
                     return null;
                 case DataType.Binary:
@@ -182,8 +204,7 @@ namespace Selmerel.RulesEngine
                 case DataType.Guid:
                     return typeof(Guid);
                 default:
-                    // Unlisted values, including several that IsValidElementDataType accepts, end
-                    // up here.
+                    // Unlisted values end up here.
                     throw new LangException(string.Format(TypeCannotBeMapped,
                         AeExpression.GetTypeName(type)));
             }

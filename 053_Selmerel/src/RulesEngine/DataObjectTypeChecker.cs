@@ -104,7 +104,7 @@ internal class DataObjectTypeChecker : ObjectTypeChecker
                     break;
                 }
 
-            case MemberType.Message:
+            case MemberType.Messages:
                 {
                     var metaMsg = meta as IMetaObjectWithMessages;
                     if (metaMsg == null)

@@ -201,7 +201,7 @@ namespace Selmerel.RulesEngine
 
                 // A path-typed parameter either throws or accepts the whole call at once.
                 // Parameters after it are never checked.
-                if (param.PathObjectType != PathObjectType.Unspecified)
+                if (param.PathObjectType != PathObjectType.None)
                 {
                     ValidatePathObjectType(expressions[i], param.PathObjectType);
                     return true;

@@ -123,5 +123,7 @@ namespace Selmerel.RulesEngine
 		}
 
 		public IEnumerable<IMetaFunction> GetScalarFunction(string name) => GetList(name, false)?.GetScalarFunction(name).ToArray() ?? Array.Empty<IMetaFunction>();
+
+		public string GetDisplay(string functionName, Type[] args) => GetList(functionName, false)?.GetDisplay(functionName, args);
 	}
 }

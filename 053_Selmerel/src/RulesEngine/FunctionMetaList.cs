@@ -1,8 +1,6 @@
 using Selmerel.Core;
-using Selmerel.FX;
 using Selmerel.Parser;
 using Selmerel.Localization;
-using Selmerel.Plugins;
 
 namespace Selmerel.RulesEngine
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using LinqExpression = System.Linq.Expressions.Expression;
 using System.Reflection;
 using Selmerel.Core;
 
@@ -18,13 +19,13 @@ public class GenContext //visit context
     private const string STR_Interpreter = "interpreter";
     private const string STR_Scope = nameof(NetContext.Scope);
 
-    public readonly ParameterExpression DefaultDataObject = Expression.Variable(typeof(IDataObject), "defaultData");
-    public readonly List<Expression> Expressions = new();
-    public readonly ParameterExpression InterpreterContext = Expression.Variable(typeof(NetContext), "context");
-    public readonly ParameterExpression InterpreterParam = Expression.Parameter(typeof(IRuntimeInterpreter), STR_Interpreter);
-    public readonly ParameterExpression Result = Expression.Variable(typeof(object), "result");
+    public readonly ParameterExpression DefaultDataObject = LinqExpression.Variable(typeof(IDataObject), "defaultData");
+    public readonly List<LinqExpression> Expressions = new();
+    public readonly ParameterExpression InterpreterContext = LinqExpression.Variable(typeof(NetContext), "context");
+    public readonly ParameterExpression InterpreterParam = LinqExpression.Parameter(typeof(IRuntimeInterpreter), STR_Interpreter);
+    public readonly ParameterExpression Result = LinqExpression.Variable(typeof(object), "result");
 
-    public readonly ParameterExpression ScopeObject = Expression.Variable(typeof(IDataObject), "scope");
+    public readonly ParameterExpression ScopeObject = LinqExpression.Variable(typeof(IDataObject), "scope");
 
     public GenContext(NetInterpreter interpreter)
     {
@@ -32,15 +33,15 @@ public class GenContext //visit context
         var defaultContext = interpreter.Context.Default ?? interpreter.Context.GetByIndex(0);
 
         //Context = interpreter.Context
-        Expressions.Add(Expression.Assign(InterpreterContext, Expression.Property(InterpreterParam, STR_Context)));
+        Expressions.Add(LinqExpression.Assign(InterpreterContext, LinqExpression.Property(InterpreterParam, STR_Context)));
         //interpreter.Context.GetByIndex(defaultContext.ObjectName).DataObject
         MethodInfo getByIndex = typeof(NetContext).GetMethod(nameof(NetContext.GetByIndex));
         // The default entry's index is fixed at compile time. The runtime context must list its
         // entries in the same order as this interpreter's context.
-        var netContextEntryExpr = Expression.Call(InterpreterContext, getByIndex, Expression.Constant(interpreter.Context.IndexOf(defaultContext)));
-        Expressions.Add(Expression.Assign(DefaultDataObject, Expression.PropertyOrField(netContextEntryExpr, STR_DataObject)));
+        var netContextEntryExpr = LinqExpression.Call(InterpreterContext, getByIndex, LinqExpression.Constant(interpreter.Context.IndexOf(defaultContext)));
+        Expressions.Add(LinqExpression.Assign(DefaultDataObject, LinqExpression.PropertyOrField(netContextEntryExpr, STR_DataObject)));
         //context.Scope
-        Expressions.Add(Expression.Assign(ScopeObject, Expression.PropertyOrField(InterpreterContext, STR_Scope)));
+        Expressions.Add(LinqExpression.Assign(ScopeObject, LinqExpression.PropertyOrField(InterpreterContext, STR_Scope)));
     }
 
     /// <summary>

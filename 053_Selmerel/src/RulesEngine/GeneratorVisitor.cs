@@ -3,8 +3,8 @@ using System.Linq;
 using Selmerel.Core;
 using System;
 using System.Linq.Expressions;
+using LinqExpression = System.Linq.Expressions.Expression;
 using System.Reflection;
-using Selmerel.Language;
 using Selmerel.Parser;
 
 namespace Selmerel.RulesEngine
@@ -27,7 +27,7 @@ namespace Selmerel.RulesEngine
         /// </summary>
         readonly Stack<AeFunction> AggregateFunctionStack = new Stack<AeFunction>();
 
-        readonly Stack<Expression> ExprStack = new Stack<Expression>();
+        readonly Stack<LinqExpression> ExprStack = new Stack<LinqExpression>();
         /// <summary>
         /// The top interpreter decides which context items resolve; an aggregate pushes a child
         /// interpreter that also declares its collection anchor, and pops it again on leaving the
@@ -38,7 +38,7 @@ namespace Selmerel.RulesEngine
         /// Holds data-object expressions that are not properties yet, so the next identifier in a
         /// navigation chain uses them as its container instead of the default data object.
         /// </summary>
-        readonly Stack<Expression> MemberStack = new Stack<Expression>();
+        readonly Stack<LinqExpression> MemberStack = new Stack<LinqExpression>();
         const string STR_Context = "Context";
         const string STR_DataObject = "DataObject";
 
@@ -66,7 +66,7 @@ namespace Selmerel.RulesEngine
         /// <summary>
         /// Valid only after a visit has run; on an empty stack Peek throws.
         /// </summary>
-        public Expression Expression => ExprStack.Peek();
+        public LinqExpression Expression => ExprStack.Peek();
 
         AeFunction AggregateFunction => AggregateFunctionStack.Count == 0 ? null : AggregateFunctionStack.Peek();
 
@@ -74,9 +74,9 @@ namespace Selmerel.RulesEngine
         /// Context variables and setup statements run before the result, and the result is boxed so
         /// that every rule compiles to the same delegate type.
         /// </summary>
-        public Func<IRuntimeInterpreter, object> CreateFunc(Expression exp)
+        public Func<IRuntimeInterpreter, object> CreateFunc(LinqExpression exp)
         {
-            return Expression.Lambda<Func<IRuntimeInterpreter, object>>(Expression.Block(Context.Parameters, Context.Expressions.Concat(new[] { Expression.Convert(exp, typeof(object)) })), Context.InterpreterParam).Compile();
+            return LinqExpression.Lambda<Func<IRuntimeInterpreter, object>>(LinqExpression.Block(Context.Parameters, Context.Expressions.Concat(new[] { LinqExpression.Convert(exp, typeof(object)) })), Context.InterpreterParam).Compile();
         }
 
         protected override void RunVisitor(AlBase expr)
@@ -88,7 +88,7 @@ namespace Selmerel.RulesEngine
         {
             // Numeric operators are handled elsewhere so that operand types can follow the matrix
             // row and division by zero can be guarded.
-            if (node.Operator.IsNumericOperator())
+            if (TypeChecker2.IsNumericOperator(node.Operator))
             {
                 DoNumericOperation(node);
                 return;
@@ -96,22 +96,22 @@ namespace Selmerel.RulesEngine
 
             AeBinaryOpType opType = GetBinaryOperatorType(node.Token);
 
-            Expression expr;
+            LinqExpression expr;
             // Operands were pushed left first, so the right one comes off the stack first.
             var rhs = Pop();
             var lhs = Pop();
 
             // Comparisons box both sides and compare at run time, so mixed operand types need no
             // common static type here.
-            var left = node.Operator.IsComparisonOperator() ? Convert(lhs, typeof(object)) : Convert(lhs, node.NetType);
-            var right = node.Operator.IsComparisonOperator() ? Convert(rhs, typeof(object)) : Convert(rhs, node.NetType);
+            var left = TypeChecker2.IsComparisonOperator(node.Operator) ? Convert(lhs, typeof(object)) : Convert(lhs, node.NetType);
+            var right = TypeChecker2.IsComparisonOperator(node.Operator) ? Convert(rhs, typeof(object)) : Convert(rhs, node.NetType);
 
             switch (opType)
             {
                 case AeBinaryOpType.Assign:
                     // Assignment uses the raw operands, because a converted left side may no
                     // longer be a writable expression.
-                    expr = Expression.Assign(lhs, rhs);
+                    expr = LinqExpression.Assign(lhs, rhs);
                     break;
                 case AeBinaryOpType.Like:
                 case AeBinaryOpType.NotLike:
@@ -125,15 +125,15 @@ namespace Selmerel.RulesEngine
                 case AeBinaryOpType.IsNot:
                     // Like, Is and the relational operators all pass through one runtime helper,
                     // which receives the operator kind as a constant.
-                    expr = Expression.Call(typeof(ExpressionMethods).GetMethod("RunComparisonOperator"), left, right, Expression.Constant(opType));
+                    expr = LinqExpression.Call(typeof(ExpressionMethods).GetMethod("RunComparisonOperator"), left, right, LinqExpression.Constant(opType));
                     break;
                 case AeBinaryOpType.Or:
                     // OrElse and AndAlso short-circuit, so the right side is not evaluated once
                     // the left side settles the result.
-                    expr = Expression.OrElse(left, right);
+                    expr = LinqExpression.OrElse(left, right);
                     break;
                 case AeBinaryOpType.And:
-                    expr = Expression.AndAlso(left, right);
+                    expr = LinqExpression.AndAlso(left, right);
                     break;
                 default: throw new ArgumentOutOfRangeException();
             }
@@ -146,7 +146,7 @@ namespace Selmerel.RulesEngine
         {
             AeBinaryOpType opType = GetBinaryOperatorType(node.Token);
 
-            Expression result;
+            LinqExpression result;
             var rhs = Pop();
             var lhs = Pop();
 
@@ -161,29 +161,29 @@ namespace Selmerel.RulesEngine
                 // so with that value at zero, 10 / 0 gives 0 and no exception is thrown.
                 case AeBinaryOpType.Divide:
                     result =
-                        Expression.Condition(Expression.Equal(right, Expression.Constant(TypeExtensionMethods.GetInitValue(node.NetType, true), node.NetType)), right, Expression.Divide(left, right));
+                        LinqExpression.Condition(LinqExpression.Equal(right, LinqExpression.Constant(TypeExtensionMethods.GetInitValue(node.NetType, true), node.NetType)), right, LinqExpression.Divide(left, right));
                     break;
                 // Same guard as Divide: 7 % 0 yields the divisor instead of throwing.
                 case AeBinaryOpType.Modulo:
                     result =
-                        Expression.Condition(Expression.Equal(right, Expression.Constant(TypeExtensionMethods.GetInitValue(node.NetType, true), node.NetType)), right, Expression.Modulo(left, right));
+                        LinqExpression.Condition(LinqExpression.Equal(right, LinqExpression.Constant(TypeExtensionMethods.GetInitValue(node.NetType, true), node.NetType)), right, LinqExpression.Modulo(left, right));
                     break;
                 case AeBinaryOpType.Multiply:
-                    result = Expression.Multiply(left, right);
+                    result = LinqExpression.Multiply(left, right);
                     break;
                 case AeBinaryOpType.Minus:
-                    result = Expression.Subtract(left, right);
+                    result = LinqExpression.Subtract(left, right);
                     break;
                 case AeBinaryOpType.Plus:
                     // Text plus text becomes string.Concat; every other Plus is numeric addition
                     // on the converted operands.
-                    if (node.Left.DataType == DataType.Text && node.Right.DataType == DataType.Text)
+                    if (node.Left.DataType == DataType.String && node.Right.DataType == DataType.String)
                     {
-                        result = Expression.Call(typeof(string).GetMethod("Concat", new[] { typeof(string), typeof(string) }), left, right);
+                        result = LinqExpression.Call(typeof(string).GetMethod("Concat", new[] { typeof(string), typeof(string) }), left, right);
                     }
                     else
                     {
-                        result = Expression.Add(left, right);
+                        result = LinqExpression.Add(left, right);
                     }
                     break;
                 default:
@@ -193,12 +193,12 @@ namespace Selmerel.RulesEngine
             Push(result);
         }
 
-        void Push(Expression expr)
+        void Push(LinqExpression expr)
         {
             ExprStack.Push(expr);
         }
 
-        Expression Pop()
+        LinqExpression Pop()
         {
             return ExprStack.Pop();
         }
@@ -207,9 +207,9 @@ namespace Selmerel.RulesEngine
         /// Pops count items but returns them in push order; if A, B, C were pushed, Pop(3) gives
         /// [A, B, C].
         /// </summary>
-        Expression[] Pop(int count)
+        LinqExpression[] Pop(int count)
         {
-            List<Expression> list = new List<Expression>();
+            List<LinqExpression> list = new List<LinqExpression>();
 
             for (int i = 0; i < count; i++)
             {
@@ -222,28 +222,28 @@ namespace Selmerel.RulesEngine
 
         public override void UnaryOp(AeUnaryOp unary)
         {
-            Expression value = Pop();
+            LinqExpression value = Pop();
             value = Convert(value, unary.NetType);
 
-            Expression exp;
+            LinqExpression exp;
 
             // Not is matched by the "!" token as well as by the operator kind.
             if (unary.Token == "!" || unary.Operator == AeUnaryOpType.Not)
             {
-                exp = Expression.Not(value);
+                exp = LinqExpression.Not(value);
             }
             else
             {
                 AeBinaryOpType op = GetBinaryOperatorType(unary.Token);
                 if (op == AeBinaryOpType.Plus)
                 {
-                    exp = Expression.UnaryPlus(value);
+                    exp = LinqExpression.UnaryPlus(value);
                 }
                 else if (op == AeBinaryOpType.Minus)
                 {
                     // Negation is written as 0 minus value, with 0 converted to the operand's
                     // type, so for an int 5 it computes 0 - 5 = -5.
-                    exp = Expression.Subtract(Convert(Expression.Constant(0), value.Type), value);
+                    exp = LinqExpression.Subtract(Convert(LinqExpression.Constant(0), value.Type), value);
                 }
                 else
                     throw new LangException("Invalid operator " + unary.Token);
@@ -258,10 +258,10 @@ namespace Selmerel.RulesEngine
 
         public void PushConstant(AeConstant node)
         {
-            if (node.DataType == DataType.Text)
+            if (node.DataType == DataType.String)
             {
                 var str = (string)node.GetValue();
-                Push(Expression.Constant(str, typeof(string)));
+                Push(LinqExpression.Constant(str, typeof(string)));
             }
             else
                 if (node.GetValue() == null)
@@ -271,20 +271,20 @@ namespace Selmerel.RulesEngine
                 // null.
                 Type constType = node.NetType == null ? typeof(object) : typeof(Nullable<>).MakeGenericType(node.NetType);
                 Push(node.NetType == null || node.NetType.IsValueType
-                    ? Expression.Constant(null, constType)
-                    : Expression.Constant(node.GetValue(), Common.GetSystemType(node.DataType)));
+                    ? LinqExpression.Constant(null, constType)
+                    : LinqExpression.Constant(node.GetValue(), Common.GetSystemType(node.DataType)));
             }
             else
-                Push(Expression.Constant(node.GetValue(), Common.GetSystemType(node.DataType)));
+                Push(LinqExpression.Constant(node.GetValue(), Common.GetSystemType(node.DataType)));
         }
 
         public override void Indexer(AeIndexer node)
         {
-            Expression index = Pop();
-            Expression obj = Pop();
+            LinqExpression index = Pop();
+            LinqExpression obj = Pop();
 
             // Pushes straight onto ExprStack, the same effect as Push.
-            ExprStack.Push(Expression.ArrayIndex(obj, index));
+            ExprStack.Push(LinqExpression.ArrayIndex(obj, index));
         }
 
         public override void Function(AeFunction node)
@@ -324,14 +324,14 @@ namespace Selmerel.RulesEngine
 
             for (int i = 0; i < args.Length; i++)
             {
-                args[i] = Expression.Convert(args[i], typeof(object));
+                args[i] = LinqExpression.Convert(args[i], typeof(object));
             }
 
             // The subject is popped after the arguments, because it was pushed before them.
-            var expr = Expression.Convert(Pop(), typeof(object));
-            var callexpr = Expression.Call(typeof(ExpressionMethods).GetMethod("RunInClause"), expr, Expression.NewArrayInit(typeof(object), args));
+            var expr = LinqExpression.Convert(Pop(), typeof(object));
+            var callexpr = LinqExpression.Call(typeof(ExpressionMethods).GetMethod("RunInClause"), expr, LinqExpression.NewArrayInit(typeof(object), args));
 
-            Expression finalexpr;
+            LinqExpression finalexpr;
 
             if (!node.IsNot)
             {
@@ -339,7 +339,7 @@ namespace Selmerel.RulesEngine
             }
             else
             {
-                finalexpr = Expression.Not(callexpr);
+                finalexpr = LinqExpression.Not(callexpr);
             }
 
             Push(finalexpr);
@@ -349,15 +349,15 @@ namespace Selmerel.RulesEngine
         {
             // Each interpolation part is already on the stack in order; they are boxed and passed
             // as one object array.
-            Expression[] args = Pop(node.Nodes.Count);
-            Expression[] convertedArgs = new Expression[node.Nodes.Count];
+            LinqExpression[] args = Pop(node.Nodes.Count);
+            LinqExpression[] convertedArgs = new LinqExpression[node.Nodes.Count];
 
             for (int i = 0; i < args.Length; i++)
             {
-                convertedArgs[i] = Expression.Convert(args[i], typeof(object));
+                convertedArgs[i] = LinqExpression.Convert(args[i], typeof(object));
             }
 
-            var expr = Expression.Call(typeof(ExpressionMethods).GetMethod("BuildInterpolated"), Expression.NewArrayInit(typeof(object), convertedArgs));
+            var expr = LinqExpression.Call(typeof(ExpressionMethods).GetMethod("BuildInterpolated"), LinqExpression.NewArrayInit(typeof(object), convertedArgs));
 
             Push(expr);
         }
@@ -375,7 +375,7 @@ namespace Selmerel.RulesEngine
 
             if (function.Instance != null)
             {
-                var cst = Expression.Constant(function.Instance);
+                var cst = LinqExpression.Constant(function.Instance);
 
                 // With no source arguments and no declared parameters, the instance method is
                 // called directly and the stack is left alone.
@@ -383,23 +383,23 @@ namespace Selmerel.RulesEngine
                 {
                     if (node.Function.Parameters.Count == 0)
                     {
-                        Push(Expression.Call(Expression.Constant(function.Instance), function.MethodInfo));
+                        Push(LinqExpression.Call(LinqExpression.Constant(function.Instance), function.MethodInfo));
                         return;
                     }
                 }
                 var methodParameters = GetParameters(node);
-                Push(Expression.Call(cst, function.MethodInfo, methodParameters));
+                Push(LinqExpression.Call(cst, function.MethodInfo, methodParameters));
             }
             else
             {
                 if (node.Args == null || node.Args.Nodes.Count == 0)
                 {
-                    Push(Expression.Call(function.MethodInfo));
+                    Push(LinqExpression.Call(function.MethodInfo));
                     return;
                 }
 
                 var methodParameters = GetParameters(node);
-                Push(Expression.Call(function.MethodInfo, methodParameters));
+                Push(LinqExpression.Call(function.MethodInfo, methodParameters));
             }
         }
 
@@ -441,27 +441,27 @@ namespace Selmerel.RulesEngine
         /// Each aggregate argument is compiled into its own delegate and captured as a constant, so
         /// RunAggregate can evaluate it once per collection item rather than once overall.
         /// </summary>
-        Expression CreateDelegateForAggregateParameter(Expression expression)
+        LinqExpression CreateDelegateForAggregateParameter(LinqExpression expression)
         {
-            var converted = Expression.Convert(expression, typeof(object));
+            var converted = LinqExpression.Convert(expression, typeof(object));
 
-            return Expression.Constant(
-                Expression.Lambda<Func<IRuntimeInterpreter, object>>(
-                    Expression.Block(Context.Parameters, Context.Expressions.Concat(new[] { converted })), Context.InterpreterParam).Compile());
+            return LinqExpression.Constant(
+                LinqExpression.Lambda<Func<IRuntimeInterpreter, object>>(
+                    LinqExpression.Block(Context.Parameters, Context.Expressions.Concat(new[] { converted })), Context.InterpreterParam).Compile());
         }
 
         MethodCallExpression GenerateAggregateCall(AeFunction node, IRuleFunction function)
         {
             var method = typeof(ExpressionMethods).GetMethod("RunAggregate");
-            Expression[] parameters = GetParameters(node);
-            var nativeTypeExpr = Expression.Constant(function.AggregateRuntimeType, typeof(Type));
+            LinqExpression[] parameters = GetParameters(node);
+            var nativeTypeExpr = LinqExpression.Constant(function.AggregateRuntimeType, typeof(Type));
             var localContext = Context.ScopeObject;
-            var pathExpr = Expression.Constant(node.CollectionAnchor, typeof(ObjectPath));
+            var pathExpr = LinqExpression.Constant(node.CollectionAnchor, typeof(ObjectPath));
             // Parameters are wrapped after GetParameters has converted them to the target method's
             // parameter types.
             var convertedParams = parameters.Select(CreateDelegateForAggregateParameter).ToArray();
 
-            var expr = Expression.Call(method, Context.InterpreterParam, nativeTypeExpr, pathExpr, localContext, Expression.NewArrayInit(typeof(Func<IRuntimeInterpreter, object>), convertedParams));
+            var expr = LinqExpression.Call(method, Context.InterpreterParam, nativeTypeExpr, pathExpr, localContext, LinqExpression.NewArrayInit(typeof(Func<IRuntimeInterpreter, object>), convertedParams));
             return expr;
         }
 
@@ -472,24 +472,24 @@ namespace Selmerel.RulesEngine
             // expressions that CodeGenerator2 builds from the argument nodes instead.
             Pop(node.Args.Nodes.Count);
 
-            Expression[] args = new Expression[node.Args.Nodes.Count];
+            LinqExpression[] args = new LinqExpression[node.Args.Nodes.Count];
 
             for (int i = 0; i < args.Length; i++)
             {
                 args[i] = new CodeGenerator2(Interpreter, node.Args.Nodes[i]).GeneratePartial(Context);
             }
 
-            Push(Expression.Call(function.MethodInfo, args));
+            Push(LinqExpression.Call(function.MethodInfo, args));
         }
 
-        Expression[] GetParameters(AeFunction node)
+        LinqExpression[] GetParameters(AeFunction node)
         {
             var function = (IRuleFunction)node.Function;
             var csharpParams = function.MethodInfo.GetParameters();
 
             // Arguments are popped in source order; optional defaults and a context placeholder
             // slot are appended after them.
-            var argExpressions = node.Args.Nodes.Count == 0 ? Array.Empty<Expression>() : Pop(node.Args.Nodes.Count);
+            var argExpressions = node.Args.Nodes.Count == 0 ? Array.Empty<LinqExpression>() : Pop(node.Args.Nodes.Count);
 
             argExpressions = AddOptionalArguments(function, argExpressions);
 
@@ -498,12 +498,12 @@ namespace Selmerel.RulesEngine
                 // An empty slot is added for the context parameter; the loop fills it with the
                 // interpreter context, because the C# parameter at that position has type
                 // NetContext.
-                argExpressions = argExpressions.Concat(new Expression[1]).ToArray();
+                argExpressions = argExpressions.Concat(new LinqExpression[1]).ToArray();
             }
 
-            var varLengthVars = new List<Expression>();
+            var varLengthVars = new List<LinqExpression>();
 
-            Expression[] expressions = new Expression[function.Parameters.Count];
+            LinqExpression[] expressions = new LinqExpression[function.Parameters.Count];
 
             for (int i = 0; i < argExpressions.Length; i++)
             {
@@ -548,17 +548,17 @@ namespace Selmerel.RulesEngine
             {
                 // The collected variable-length arguments replace the final slot with one array of
                 // the last parameter's element type.
-                expressions[expressions.Length - 1] = Expression.NewArrayInit(function.Parameters[function.Parameters.Count - 1].Type.GetElementType(), varLengthVars.ToArray());
+                expressions[expressions.Length - 1] = LinqExpression.NewArrayInit(function.Parameters[function.Parameters.Count - 1].Type.GetElementType(), varLengthVars.ToArray());
             }
 
             return expressions;
         }
 
-        Expression[] GetArgs(AeArguments @params)
+        LinqExpression[] GetArgs(AeArguments @params)
         {
             Pop(@params.Nodes.Count);
 
-            Expression[] args = new Expression[@params.Nodes.Count];
+            LinqExpression[] args = new LinqExpression[@params.Nodes.Count];
 
             for (int i = 0; i < args.Length; i++)
             {
@@ -568,7 +568,7 @@ namespace Selmerel.RulesEngine
             return args;
         }
 
-        static Expression[] AddOptionalArguments(IRuleFunction function, Expression[] args)
+        static LinqExpression[] AddOptionalArguments(IRuleFunction function, LinqExpression[] args)
         {
             // Defaults are not added for variable-length functions, when the count already
             // matches, or when only the context parameter is missing, because GetParameters
@@ -581,14 +581,14 @@ namespace Selmerel.RulesEngine
             }
 
             var csharpParams = function.MethodInfo.GetParameters();
-            var optionals = new Expression[function.Parameters.Count - args.Length];
+            var optionals = new LinqExpression[function.Parameters.Count - args.Length];
 
             for (int i = 0; i < optionals.Length; i++)
             {
                 // Defaults are read from the C# parameters that follow the supplied arguments, in
                 // order.
                 var param = csharpParams[i + args.Length];
-                optionals[i] = Convert(Expression.Constant(param.DefaultValue), param.ParameterType);
+                optionals[i] = Convert(LinqExpression.Constant(param.DefaultValue), param.ParameterType);
             }
 
             args = args.Concat(optionals).ToArray();
@@ -596,32 +596,32 @@ namespace Selmerel.RulesEngine
             return args;
         }
 
-        static Expression ConvertWithNullables(Expression value, Type netType)
+        static LinqExpression ConvertWithNullables(LinqExpression value, Type netType)
         {
             MethodInfo mi = netType.GetConvertMethod();
 
             if (mi == null)
             {
-                return Expression.Convert(value, netType);
+                return LinqExpression.Convert(value, netType);
             }
 
             // The value returned when the input is null: a typed null for nullable value types,
             // the init value for other value types, and null for reference types.
             var initializeExpr = netType.IsNullable() && netType.GetUnderlyingNullableType().IsValueType
-                ? (Expression)Expression.Convert(Expression.Constant(null, netType), netType)
+                ? (LinqExpression)LinqExpression.Convert(LinqExpression.Constant(null, netType), netType)
                 : netType.IsValueType
-                    ? Expression.Constant(TypeExtensionMethods.GetInitValue(netType, true))
-                    : Expression.Constant(null, netType);
+                    ? LinqExpression.Constant(TypeExtensionMethods.GetInitValue(netType, true))
+                    : LinqExpression.Constant(null, netType);
 
-            Expression conversionExpr = Expression.Call(mi, Convert(value, typeof(object)));
+            LinqExpression conversionExpr = LinqExpression.Call(mi, Convert(value, typeof(object)));
 
             if (netType.IsNullable() && netType.GetUnderlyingNullableType() == conversionExpr.Type)
             {
-                conversionExpr = Expression.Convert(conversionExpr, netType);
+                conversionExpr = LinqExpression.Convert(conversionExpr, netType);
             }
             else
             {
-                conversionExpr = conversionExpr.Type == netType ? conversionExpr : Expression.Convert(conversionExpr, netType);
+                conversionExpr = conversionExpr.Type == netType ? conversionExpr : LinqExpression.Convert(conversionExpr, netType);
             }
 
             // A value-type input cannot be null, so no null check is wrapped around it.
@@ -631,50 +631,50 @@ namespace Selmerel.RulesEngine
             }
             else
             {
-                return Expression.Condition(Expression.Equal(value, Expression.Constant(null)), initializeExpr, conversionExpr);
+                return LinqExpression.Condition(LinqExpression.Equal(value, LinqExpression.Constant(null)), initializeExpr, conversionExpr);
             }
         }
 
         void GenerateDocumentFunctionCall(AeFunction lprp)
         {
-            var invoker = Expression.Property(Context.InterpreterParam, "invoker");
-            Expression[] parameters = Pop(lprp.Args.Nodes.Count);
+            var invoker = LinqExpression.Property(Context.InterpreterParam, "invoker");
+            LinqExpression[] parameters = Pop(lprp.Args.Nodes.Count);
 
-            var name = Expression.Constant(lprp.Left.Token);
+            var name = LinqExpression.Constant(lprp.Left.Token);
 
             // The function name goes first in the array, followed by the boxed arguments in source
             // order.
-            Expression[] @params = new Expression[parameters.Length + 1];
+            LinqExpression[] @params = new LinqExpression[parameters.Length + 1];
             @params[0] = name;
 
             for (int i = 0; i < parameters.Length; i++)
             {
-                @params[i + 1] = Expression.Convert(parameters[i], typeof(object));
+                @params[i + 1] = LinqExpression.Convert(parameters[i], typeof(object));
             }
 
             var method = typeof(IFunctionInvoker).GetMethod("Invoke");
-            var containerExpr = Expression.NewArrayInit(typeof(object), @params);
+            var containerExpr = LinqExpression.NewArrayInit(typeof(object), @params);
 
-            Push(Expression.Call(invoker, method, containerExpr));
+            Push(LinqExpression.Call(invoker, method, containerExpr));
         }
 
 
         void GenerateIfFunction(AeFunction node)
         {
             // Takes exactly three arguments in order: condition, value if true, value if false.
-            Expression[] args = Pop(node.Args.Nodes.Count);
+            LinqExpression[] args = Pop(node.Args.Nodes.Count);
 
             var condition = args[0];
             var ifTrue = args[1];
             var ifFalse = args[2];
 
-            var isTrue = Expression.Call(typeof(ExpressionMethods).GetMethod("IsTrue"), Expression.Convert(condition, typeof(object)));
+            var isTrue = LinqExpression.Call(typeof(ExpressionMethods).GetMethod("IsTrue"), LinqExpression.Convert(condition, typeof(object)));
 
             // Both branches write to the shared Result variable and the block yields it, which
             // lets branches of different types produce one object result.
-            var trueChunk = Expression.Assign(Context.Result, Convert(ifTrue, typeof(object)));
-            var falseChunk = Expression.Assign(Context.Result, Convert(ifFalse, typeof(object)));
-            var helper = Expression.Block(Expression.IfThenElse(isTrue, trueChunk, falseChunk), Context.Result);
+            var trueChunk = LinqExpression.Assign(Context.Result, Convert(ifTrue, typeof(object)));
+            var falseChunk = LinqExpression.Assign(Context.Result, Convert(ifFalse, typeof(object)));
+            var helper = LinqExpression.Block(LinqExpression.IfThenElse(isTrue, trueChunk, falseChunk), Context.Result);
 
             Push(helper);
         }
@@ -687,10 +687,10 @@ namespace Selmerel.RulesEngine
         {
             // For a global path parameter, the path itself is passed as a text constant rather
             // than evaluating the argument.
-            if (node.Parameter?.PathObjectType == Language.PathObjectType.Global)
+            if (node.Parameter?.PathObjectType == PathObjectType.Global)
             {
                 ObjectPath path = node.Value.Path;
-                var constId = new AeConstant(path, DataType.Text, false);
+                var constId = new AeConstant(path, DataType.String, false);
                 Constant(constId);
             }
             else
@@ -701,9 +701,9 @@ namespace Selmerel.RulesEngine
 
         public override void Identifier(AeIdentifier node)
         {
-            Expression exp;
+            LinqExpression exp;
 
-            if (node.MemberType == MemberType.ContextItem)
+            if (node.MemberType == MemberType.Context)
             {
                 exp = GenerateContextItem(node.Token);
             }
@@ -723,7 +723,7 @@ namespace Selmerel.RulesEngine
 
             // Only a property finishes a chain and is pushed as a value; any other member becomes
             // the container for the next identifier.
-            if (node.MemberType == MemberType.Property)
+            if (node.MemberType == MemberType.Element)
             {
                 Push(exp);
             }
@@ -733,22 +733,22 @@ namespace Selmerel.RulesEngine
             }
         }
 
-        Expression GenerateContextItem(string token)
+        LinqExpression GenerateContextItem(string token)
         {
             NetContextEntry entry = Interpreter.Context[token];
             MethodInfo method = typeof(NetContext).GetMethod("GetByIndex");
 
             // The entry is read by its index in the interpreter context at compile time, so the
             // runtime context must keep the same entry order.
-            var expr = Expression.PropertyOrField(Expression.Call(Expression.PropertyOrField(Context.InterpreterParam, STR_Context),
-                    method, Expression.Constant(Interpreter.Context.IndexOf(entry))), STR_DataObject);
+            var expr = LinqExpression.PropertyOrField(LinqExpression.Call(LinqExpression.PropertyOrField(Context.InterpreterParam, STR_Context),
+                    method, LinqExpression.Constant(Interpreter.Context.IndexOf(entry))), STR_DataObject);
 
             return expr;
         }
 
-        Expression GenerateMember(Expression container, AeExpression member)
+        LinqExpression GenerateMember(LinqExpression container, AeExpression member)
         {
-            Expression expr;
+            LinqExpression expr;
 
             switch (member.ObjectType)
             {
@@ -774,28 +774,28 @@ namespace Selmerel.RulesEngine
             return expr;
         }
 
-        static Expression GetChild(Expression container, int index)
+        static LinqExpression GetChild(LinqExpression container, int index)
         {
             MethodInfo method = typeof(IDataObject).GetMethod("GetChild", new Type[] { typeof(int) });
-            return Expression.Call(container, method, Expression.Constant(index));
+            return LinqExpression.Call(container, method, LinqExpression.Constant(index));
         }
 
-        static Expression GetParent(Expression container)
+        static LinqExpression GetParent(LinqExpression container)
         {
-            var parent = Expression.PropertyOrField(container, "Parent");
-            var nullObject = Expression.PropertyOrField(Expression.PropertyOrField(parent, "Meta"), "NullObject");
+            var parent = LinqExpression.PropertyOrField(container, "Parent");
+            var nullObject = LinqExpression.PropertyOrField(LinqExpression.PropertyOrField(parent, "Meta"), "NullObject");
             // A missing parent is replaced by the NullObject from the parent's meta, so navigation
             // can continue past the top of the tree.
-            return Expression.Condition(Expression.Equal(parent, Expression.Constant(null)), nullObject, parent);
+            return LinqExpression.Condition(LinqExpression.Equal(parent, LinqExpression.Constant(null)), nullObject, parent);
         }
 
-        Expression GetElement(Expression container, int index)
+        LinqExpression GetElement(LinqExpression container, int index)
         {
             MethodInfo method = typeof(IDataObject).GetMethod("GetValue", new Type[] { typeof(int) });
-            return Expression.Call(container, method, Expression.Constant(index));
+            return LinqExpression.Call(container, method, LinqExpression.Constant(index));
         }
 
-        static Expression Convert(Expression valueToConvert, Type netType)
+        static LinqExpression Convert(LinqExpression valueToConvert, Type netType)
         {
             // Parameters and nulls already typed as object are returned unchanged, which avoids a
             // redundant boxing conversion.
@@ -803,7 +803,7 @@ namespace Selmerel.RulesEngine
                 return valueToConvert;
 
             if (valueToConvert is ConstantExpression ce && ce.Value == null && netType == typeof(object))
-                return Expression.Constant(null, typeof(object));
+                return LinqExpression.Constant(null, typeof(object));
 
             var effectiveValue = valueToConvert;
 
@@ -812,7 +812,7 @@ namespace Selmerel.RulesEngine
             if (effectiveValue.Type.IsGenericType && effectiveValue.Type.GetGenericTypeDefinition() == typeof(Nullable<>))
             {
                 var method = effectiveValue.Type.GetMethod("GetValueOrDefault", Array.Empty<Type>());
-                effectiveValue = Expression.Call(effectiveValue, method);
+                effectiveValue = LinqExpression.Call(effectiveValue, method);
             }
 
             if (effectiveValue.Type == netType)
@@ -824,10 +824,10 @@ namespace Selmerel.RulesEngine
 
             if (mi == null)
             {
-                return Expression.Convert(effectiveValue, netType);
+                return LinqExpression.Convert(effectiveValue, netType);
             }
 
-            var conversionExpr = Expression.Call(mi, Convert(effectiveValue, typeof(object)));
+            var conversionExpr = LinqExpression.Call(mi, Convert(effectiveValue, typeof(object)));
 
             if (effectiveValue.Type.IsValueType)
             {
@@ -835,23 +835,23 @@ namespace Selmerel.RulesEngine
             }
 
             var defaultValueExpr = !netType.IsValueType ?
-                (Expression)Expression.Constant(null, netType)
-                : Expression.Constant(TypeExtensionMethods.GetInitValue(netType, true));
+                (LinqExpression)LinqExpression.Constant(null, netType)
+                : LinqExpression.Constant(TypeExtensionMethods.GetInitValue(netType, true));
 
             // Reference-type input is checked for null first, giving null or the init value
             // instead of calling the converter.
-            return Expression.Condition(Expression.Equal(effectiveValue, Expression.Constant(null)), defaultValueExpr, conversionExpr);
+            return LinqExpression.Condition(LinqExpression.Equal(effectiveValue, LinqExpression.Constant(null)), defaultValueExpr, conversionExpr);
         }
 
-        static Expression GetReferenced(Expression container, int index)
+        static LinqExpression GetReferenced(LinqExpression container, int index)
         {
             MethodInfo method = typeof(IDataObject).GetMethod("GetReferenced", new Type[] { typeof(int) });
-            return Expression.Call(container, method, Expression.Constant(index));
+            return LinqExpression.Call(container, method, LinqExpression.Constant(index));
         }
 
-        static Expression GetMessage(Expression container)
+        static LinqExpression GetMessage(LinqExpression container)
         {
-            return Expression.Call(container, typeof(IMetaObject).GetMethod("Messages"));
+            return LinqExpression.Call(container, typeof(IMetaObject).GetMethod("Messages"));
         }
 
         internal static AeBinaryOpType GetBinaryOperatorType(string token)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Parser;
-using Selmerel.Plugins;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
 using Selmerel.Localization;

@@ -19,5 +19,7 @@ namespace Selmerel.RulesEngine
         Dollar = 10,
         Synonym = 11,
         Message = 12,
+        Lookup = 13,
+        Connection = 14,
     }
 }

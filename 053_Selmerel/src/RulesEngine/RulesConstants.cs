@@ -7,7 +7,7 @@ namespace Selmerel.RulesEngine
     public enum RulesConstants
     {
         /// <summary>
-        /// Terminal tokens run from 1001 to 1036 with no gaps; a new token belongs after 1036 to
+        /// Terminal tokens run from 1001 to 1038 with no gaps; a new token belongs after 1038 to
         /// keep existing codes stable.
         /// </summary>
         IN = 1001,
@@ -46,6 +46,8 @@ namespace Selmerel.RulesEngine
         LSB = 1034,
         RSB = 1035,
         TERMINALIDENTIFIER = 1036,
+        DATECONSTANT = 1037,
+        DATECONSTANTWITHOFFSET = 1038,
         /// <summary>
         /// Production codes start at 2001 and must stay clear of the token range, or terminal and
         /// production codes could collide.

@@ -4,8 +4,7 @@ using System.Text;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parser;
-using Grammatica;
-using Grammatica.Runtime;
+using Selmerel.DataContracts;
 
 namespace Selmerel.RulesEngine;
 
@@ -285,7 +284,7 @@ public class RuntimeInterpreter : IRuntimeInterpreter
         var obj = GetDataObject(path);
         // The path is not checked first. When no entry matches it, the call fails on a null
         // object.
-        return obj!.ToJson(includeDescendents: includeDescendents);
+        return obj!.ToJson(writeDescendents: includeDescendents);
     }
 
     [Function("Returns the expression syntax specifications for insertion into an LLM prompt")]

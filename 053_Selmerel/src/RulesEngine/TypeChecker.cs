@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.Parser;
-using Grammatica.Runtime;
 
 namespace Selmerel.RulesEngine;
 

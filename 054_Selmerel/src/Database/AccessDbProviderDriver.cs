@@ -7,14 +7,14 @@ namespace Selmerel.Database;
 /// The factory is resolved as the installed System.Data.Odbc factory, and the type table is
 /// OdbcType, so Access is always reached through ODBC.
 /// </summary>
-[Selmerel.Packaging.DbProvider("MSAccess", DataProviderType.Access, "Microsoft Access", 
+[Selmerel.Packaging.DbProvider("MSAccess", DataProviderType.MSAccess, "Microsoft Access", 
     FactoryLocationType = DbProviderFactoryLocationType.Installed, 
     FactoryClassName = "System.Data.Odbc.OdbcFactory")]
 public class AccessDbProviderDriver : OdbcDbProviderDriverBase
 {
 	public AccessDbProviderDriver()
 		: base(
-			"Selmerel.Database.Drivers.Access.AccessDataTypes.xml", 
+			new AccessDbTypes(), 
 			typeof(OdbcType), 
 			System.Data.Odbc.OdbcFactory.Instance)
 	{

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.Odbc;
-using System.Data.SqlServerCe;
 using System.Data.SqlTypes;
 using System.Runtime;
 
@@ -14,7 +13,7 @@ namespace Selmerel.Database
 	/// <summary>
 	/// Represents a Access database driver.
 	/// </summary>
-    [DbProvider("MSAccess", DataProviderType.MsAccess, "Microsoft Access", FactoryLocationType = DbProviderFactoryLocationType.GAC, FactoryClassName = "System.Data.Odbc.OdbcFactory")]
+    [DbProvider("MSAccess", DataProviderType.MSAccess, "Microsoft Access", FactoryLocationType = DbProviderFactoryLocationType.GAC, FactoryClassName = "System.Data.Odbc.OdbcFactory")]
 	public class AccessDbProviderOleDbDriver : OdbcDbProviderDriverBase
 	{
 		/// <summary>

@@ -18,7 +18,7 @@ namespace Selmerel.Database
                 OdbcType.Bit);
 
             Add("byte",
-                CoreDbType.Byte,
+                CoreDbType.UByte,
                 OdbcType.TinyInt);
 
             Add("number",
@@ -67,11 +67,11 @@ namespace Selmerel.Database
                 OdbcType.Text);
 
             Add("char",
-                CoreDbType.AnsiStringFixedLength,
+                CoreDbType.Char,
                 OdbcType.Char);
 
             Add("varchar",
-                CoreDbType.AnsiString,
+                CoreDbType.VarChar,
                 OdbcType.VarChar);
 
             Add("binary",

@@ -48,19 +48,19 @@ namespace Selmerel.Database
                 OdbcType.BigInt);
 
             Add("char",
-                CoreDbType.AnsiStringFixedLength,
+                CoreDbType.Char,
                 OdbcType.Char,
                 8000, true);
 
             Add("varchar",
-                CoreDbType.AnsiString,
+                CoreDbType.VarChar,
                 OdbcType.VarChar,
                 8000, true);
 
             // longvarchar shares core AnsiString with varchar, but it is bound as OdbcType.Text
             // with a size of 65536 instead of 8000.
             Add("longvarchar",
-                CoreDbType.AnsiString,
+                CoreDbType.VarChar,
                 OdbcType.Text,
                 65536, true);
 
@@ -70,7 +70,7 @@ namespace Selmerel.Database
                 8000, true);
 
             Add("nchar",
-                CoreDbType.StringFixedLength,
+                CoreDbType.NChar,
                 OdbcType.NChar,
                 8000, true);
 
@@ -80,7 +80,7 @@ namespace Selmerel.Database
                 OdbcType.NText);
 
             Add("nvarchar",
-                CoreDbType.String,
+                CoreDbType.NVarChar,
                 OdbcType.NVarChar,
                 8000, true);
 

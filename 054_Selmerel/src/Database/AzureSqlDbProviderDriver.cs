@@ -92,7 +92,7 @@ namespace Selmerel.Database
                 // The context records whether the failing connection is the repository connection.
                 // Its message includes the table name and the original error text.
                 var context = new DbProviderErrorContext(exception, connection: connection,
-                    isRepositoryConnection: Provider.IsRepositoryConnection(connection))
+                    isrepository: Provider.IsRepositoryConnection(connection))
                 {
                     Message = string.Format(Localizable.Messages.ErrorExecutingBulkInsertIntoTableP0_P1.Text,
                         options.TableName, exception.Message)

@@ -41,12 +41,12 @@ namespace Selmerel.Database
                 SqlDbType.Bit);
 
             Add("char",
-                CoreDbType.AnsiStringFixedLength,
+                CoreDbType.Char,
                 SqlDbType.Char,
                 8000);
 
             Add("char",
-                CoreDbType.AnsiStringFixedLength,
+                CoreDbType.Char,
                 SqlDbType.Char,
                 8000);
 
@@ -80,13 +80,13 @@ namespace Selmerel.Database
                 SqlDbType.Int);
 
             Add("money",
-                CoreDbType.Currency,
+                CoreDbType.Money,
                 SqlDbType.Money);
 
             // nchar and nvarchar are limited to 4000 characters, half of the 8000 used for the
             // byte-sized char, varchar and binary entries.
             Add("nchar",
-                CoreDbType.StringFixedLength,
+                CoreDbType.NChar,
                 SqlDbType.NChar,
                 4000);
 
@@ -96,7 +96,7 @@ namespace Selmerel.Database
                 38);
 
             Add("nvarchar",
-                CoreDbType.String,
+                CoreDbType.NVarChar,
                 SqlDbType.NVarChar,
                 4000);
 
@@ -129,11 +129,11 @@ namespace Selmerel.Database
                 SqlDbType.Time);
 
             Add("tinyint",
-                CoreDbType.Byte,
+                CoreDbType.UByte,
                 SqlDbType.TinyInt);
 
             Add("uniqueidentifier",
-                CoreDbType.UniqueIdentifier,
+                CoreDbType.Guid,
                 SqlDbType.UniqueIdentifier);
 
             Add("varbinary",
@@ -147,7 +147,7 @@ namespace Selmerel.Database
                 int.MaxValue);
 
             Add("varchar",
-                CoreDbType.AnsiString,
+                CoreDbType.VarChar,
                 SqlDbType.VarChar,
                 8000);
 

@@ -1,14 +1,12 @@
 #pragma warning disable 1591
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Database.SqlStatementProviders;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using System;
 using System.Data;
 namespace Selmerel.Database
 {
-    using Localization = Selmerel.Localization.Localizable.Messages;
 
     /// <summary>
     /// Registers the Synapse driver under the SqlClient factory; it reuses the Azure SQL driver and
@@ -62,11 +60,11 @@ namespace Selmerel.Database
 						try
 						{
 								fsProvider?.Upload(fsConnection, storageProperties.FilePath, string.Empty);
-								storageProperties.TraceWriter?.WriteJobTrace(TraceEvent.Administrative, Localization.UploadToAzureBlobStorageCompleted.Text);
+								storageProperties.TraceWriter?.WriteJobTrace(TraceEvent.Administrative, Messages.UploadToAzureBlobStorageCompleted.Text);
 						}
 						catch (Exception ex)
 						{
-								throw new CPException(Localization.ErrorUploadingFileToStagingArea.Text + ex.Message.Replace("\n", " "));
+								throw new CPException(Messages.ErrorUploadingFileToStagingArea.Text + ex.Message.Replace("\n", " "));
 						}
 				}
 
@@ -79,7 +77,7 @@ namespace Selmerel.Database
 								// Deletes by file name only, since the staged copy sits under the
 								// connection root rather than at the local path.
 								fsProvider?.DeleteFile(fsConnection, Core.FilePath.GetFileName(storageProperties.FilePath) ?? "");
-								storageProperties.TraceWriter?.WriteJobTrace(TraceEvent.Administrative, Localization.TemporaryFileDelete.Text);
+								storageProperties.TraceWriter?.WriteJobTrace(TraceEvent.Administrative, Messages.TemporaryFileDelete.Text);
 						}
 						catch (Exception)
 						{
@@ -104,23 +102,23 @@ namespace Selmerel.Database
             }
             catch (System.Exception exception)
             {
-                throw new DbProviderException(string.Format(Localization.ErrorExecutingBulkInsertIntoTableP0_P1.Text, storageProperties.TableName, exception.Message), exception);
+                throw new DbProviderException(string.Format(Messages.ErrorExecutingBulkInsertIntoTableP0_P1.Text, storageProperties.TableName, exception.Message), exception);
             }
         }
 
 				private static FSFileProviderMicrosoftAzure GetFSProvider(DatabaseInfo databaseInfo) => databaseInfo?.FtpConnectInfo.ProviderType switch
 				{
 					FSProviderType.MicrosoftAzureBlobStorage => new FSFileProviderMicrosoftAzure(),
-					FSProviderType.MicrosoftAzureDataLake => new FSFileProviderMicrosoftAzureDataLake(),
+					FSProviderType.AzureDataLake => new FSFileProviderMicrosoftAzureDataLake(),
 					_ => null
 				};
 
 				private static FSConnectionMicrosoftAzure GetConnection(DatabaseInfo databaseInfo) => (databaseInfo?.FtpConnectInfo.ProviderType, databaseInfo?.FtpConnectInfo.Authentication.AuthenticationMethod) switch
 				{
-					(FSProviderType.MicrosoftAzureBlobStorage, AuthenticationMethod.Sas) => new FSConnectionMicrosoftAzureBlobStorageSAS(databaseInfo.FtpConnectInfo),
+					(FSProviderType.MicrosoftAzureBlobStorage, AuthenticationMethod.SharedAccessSignature) => new FSConnectionMicrosoftAzureBlobStorageSAS(databaseInfo.FtpConnectInfo),
 					(FSProviderType.MicrosoftAzureBlobStorage, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureBlobStorageAccessKey(databaseInfo.FtpConnectInfo),
-					(FSProviderType.MicrosoftAzureDataLake, AuthenticationMethod.Sas) => new FSConnectionMicrosoftAzureDataLakeSAS(databaseInfo.FtpConnectInfo),
-					(FSProviderType.MicrosoftAzureDataLake, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureDataLakeAccessKey(databaseInfo.FtpConnectInfo),
+					(FSProviderType.AzureDataLake, AuthenticationMethod.SharedAccessSignature) => new FSConnectionMicrosoftAzureDataLakeSAS(databaseInfo.FtpConnectInfo),
+					(FSProviderType.AzureDataLake, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureDataLakeAccessKey(databaseInfo.FtpConnectInfo),
 					_ => throw new CPException("Invalid Azure Synapse connection.")
 				};
 

@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Data.Odbc;
 using System.Data.OleDb;
-using System.Data.SqlServerCe;
 using Selmerel.Core;
 using Selmerel.Packaging;
 
@@ -91,7 +90,7 @@ namespace Selmerel.Database
 
 				// A cloud security file is replaced by its local copy, as with the database file.
 				string systemDbPath = info.AccessWorkgroupSecurityFile.IsCloudPath()
-					? info.AccessWorkgroupSecurityFile.GetLocalCopy()
+					? CloudPath.GetLocalCopy(info.AccessWorkgroupSecurityFile)
 					: info.AccessWorkgroupSecurityFile;
 
 				// Ensure the system database is always an absolute path

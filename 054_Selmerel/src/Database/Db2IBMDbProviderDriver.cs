@@ -9,7 +9,6 @@ using static Selmerel.Localization.Localizable;
 using IBM.Data.DB2.Core;
 namespace Selmerel.Database
 {
-    using Localization = Selmerel.Localization.Localizable.Messages;
 
     /// <summary>
     /// Builds a DB2 connection string with the port folded into Server as host:port, for example
@@ -42,9 +41,9 @@ namespace Selmerel.Database
             Add("binary", CoreDbType.Binary, DB2Type.Binary, 255, true, 0, 0, null, true, false);
             Add("varbinary", CoreDbType.VarBinary, DB2Type.VarBinary, 32704, true, 0, 0, null, true, false);
 
-            Add("bigint", CoreDbType.BigInt, DB2Type.BigInt, 19, true, 0, 0, null, false, false);
-            Add("integer", CoreDbType.Integer, DB2Type.Integer, 10, true, 0, 0, null, false, false);
-            Add("smallint", CoreDbType.SmallInt, DB2Type.SmallInt, 5, true, 0, 0, null, false, false);
+            Add("bigint", CoreDbType.Int64, DB2Type.BigInt, 19, true, 0, 0, null, false, false);
+            Add("integer", CoreDbType.Int32, DB2Type.Integer, 10, true, 0, 0, null, false, false);
+            Add("smallint", CoreDbType.Int16, DB2Type.SmallInt, 5, true, 0, 0, null, false, false);
 
             Add("decimal", CoreDbType.Decimal, DB2Type.Decimal, 31, true, 0, 0, null, false, false);
             Add("numeric", CoreDbType.Decimal, DB2Type.Numeric, 31, true, 0, 0, null, false, false);
@@ -55,19 +54,19 @@ namespace Selmerel.Database
             Add("time", CoreDbType.Time, DB2Type.Time, 0, true, 0, 0, null, false, false);
             Add("timestamp", CoreDbType.DateTime, DB2Type.Timestamp, 0, true, 0, 0, null, false, false);
 
-            Add("char", CoreDbType.AnsiStringFixedLength, DB2Type.Char, 254, true, 0, 0, null, true, false);
-            Add("varchar", CoreDbType.String, DB2Type.VarChar, 32704, true, 0, 0, null, true, false);
+            Add("char", CoreDbType.Char, DB2Type.Char, 254, true, 0, 0, null, true, false);
+            Add("varchar", CoreDbType.NVarChar, DB2Type.VarChar, 32704, true, 0, 0, null, true, false);
 
-            Add("long varchar", CoreDbType.String, DB2Type.LongVarChar, 32767, false, 0, 0, null, false, false);
-            Add("graphic", CoreDbType.StringFixedLength, DB2Type.Graphic, 127, true, 0, 0, null, true, false);
-            Add("vargraphic", CoreDbType.StringFixedLength, DB2Type.VarGraphic, 16336, true, 0, 0, null, false, false);
-            Add("long vargraphic", CoreDbType.StringFixedLength, DB2Type.LongVarGraphic, 32767, false, 0, 0, null, false, false);
+            Add("long varchar", CoreDbType.NVarChar, DB2Type.LongVarChar, 32767, false, 0, 0, null, false, false);
+            Add("graphic", CoreDbType.NChar, DB2Type.Graphic, 127, true, 0, 0, null, true, false);
+            Add("vargraphic", CoreDbType.NChar, DB2Type.VarGraphic, 16336, true, 0, 0, null, false, false);
+            Add("long vargraphic", CoreDbType.NChar, DB2Type.LongVarGraphic, 32767, false, 0, 0, null, false, false);
 
-            Add("clob", CoreDbType.StringFixedLength, DB2Type.Clob, 2147483647, true, 0, 0, null, true, false);
+            Add("clob", CoreDbType.NChar, DB2Type.Clob, 2147483647, true, 0, 0, null, true, false);
 
             Add("Blob", CoreDbType.Guid, DB2Type.Blob, 2147483647, true, 0, 0, null, true, false);
 
-            Add("dbclob", CoreDbType.StringFixedLength, DB2Type.DbClob, 1073741823, true, 0, 0, null, true, false);
+            Add("dbclob", CoreDbType.NChar, DB2Type.DbClob, 1073741823, true, 0, 0, null, true, false);
         }
     }
 
@@ -124,7 +123,7 @@ namespace Selmerel.Database
             {
                 throw new DbProviderException(new DbProviderErrorContext(ex, connection, null, Provider.IsRepositoryConnection(connection))
                 {
-                    Message = string.Format(Localization.ErrorExecutingBulkInsert_P0.Text, ex.Message)
+                    Message = string.Format(Messages.ErrorExecutingBulkInsert_P0.Text, ex.Message)
                 });
             }
         }

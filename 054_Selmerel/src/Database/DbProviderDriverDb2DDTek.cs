@@ -106,10 +106,10 @@ namespace Selmerel.Database
             switch (rowStatus)
             {
                 case DB2RowStatus.Success:
-                    return RowStatus.Success;
+                    return RowStatus.OK;
 
                 case DB2RowStatus.Error:
-                    return RowStatus.Error;
+                    return RowStatus.Failed;
 
                 case DB2RowStatus.NoRowInserted:
                     return RowStatus.NoRowsInserted;

@@ -46,7 +46,7 @@ public class DbProviderDriverOracleOdp : DbProviderDriverBase
 		{
 			coreDbType = CoreDbType.Date;
 		}
-		else if (type == CoreDbType.SByte || type == CoreDbType.Byte)
+		else if (type == CoreDbType.SByte || type == CoreDbType.UByte)
 		{
 			coreDbType = CoreDbType.Int32;
 		}
@@ -100,11 +100,11 @@ public class DbProviderDriverOracleOdp : DbProviderDriverBase
 			CoreDbType.Int32 => OracleDbType.Int32,
 			CoreDbType.Int64 => OracleDbType.Int64,
 			CoreDbType.Int16 => OracleDbType.Int16,
-			CoreDbType.Byte or CoreDbType.SByte => OracleDbType.Int32,
+			CoreDbType.UByte or CoreDbType.SByte => OracleDbType.Int32,
 			CoreDbType.DateTime2 or CoreDbType.DateTime => OracleDbType.TimeStamp,
 			CoreDbType.Decimal => OracleDbType.Double,
 			CoreDbType.Single => OracleDbType.Single,
-			CoreDbType.Currency => OracleDbType.Decimal,
+			CoreDbType.Money => OracleDbType.Decimal,
 			CoreDbType.SmallDateTime or CoreDbType.Date => OracleDbType.Date,
 			CoreDbType.DateTimeOffset => OracleDbType.TimeStampTZ,
 			CoreDbType.Boolean => OracleDbType.Int32,

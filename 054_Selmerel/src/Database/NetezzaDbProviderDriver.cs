@@ -9,7 +9,6 @@ using System.Data.Common;
 using System.Data.Odbc;
 namespace Selmerel.Database
 {
-    using Localization = Selmerel.Localization.Localizable.Messages;
 
     /// <summary>
     /// Builds a Netezza ODBC string. Server and database are added only when set, a DSN only when
@@ -61,7 +60,7 @@ namespace Selmerel.Database
             if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DataSource &&
                (String.IsNullOrEmpty(info.OdbcDataSource)))
             {
-                throw new DbProviderException(Localization.ConnectionInformationMustHaveADSN.Text);
+                throw new DbProviderException(Messages.ConnectionInformationMustHaveADSN.Text);
             }
         }
     }
@@ -83,18 +82,18 @@ namespace Selmerel.Database
             Add("real", CoreDbType.Single, OdbcType.Real, 0, true, 0, 0, null, false, false);
             Add("double", CoreDbType.Double, OdbcType.Real, 0, true, 0, 0, null, false, false);
 
-            Add("smallint", CoreDbType.SmallInt, OdbcType.SmallInt, 0, true, 0, 0, null, false, false);
-            Add("integer", CoreDbType.Integer, OdbcType.Int, 0, true, 0, 0, null, false, false);
-            Add("bigint", CoreDbType.BigInt, OdbcType.BigInt, 0, true, 0, 0, null, false, false);
+            Add("smallint", CoreDbType.Int16, OdbcType.SmallInt, 0, true, 0, 0, null, false, false);
+            Add("integer", CoreDbType.Int32, OdbcType.Int, 0, true, 0, 0, null, false, false);
+            Add("bigint", CoreDbType.Int64, OdbcType.BigInt, 0, true, 0, 0, null, false, false);
 
-            Add("char", CoreDbType.AnsiStringFixedLength, OdbcType.Char, 0, true, 0, 0, null, false, false);
-            Add("varchar", CoreDbType.String, OdbcType.VarChar, 0, true, 0, 0, null, false, false);
-            Add("nchar", CoreDbType.StringFixedLength, OdbcType.NChar, 0, true, 0, 0, null, false, false);
-            Add("nvarchar", CoreDbType.String, OdbcType.NVarChar, 0, true, 0, 0, null, false, false);
+            Add("char", CoreDbType.Char, OdbcType.Char, 0, true, 0, 0, null, false, false);
+            Add("varchar", CoreDbType.NVarChar, OdbcType.VarChar, 0, true, 0, 0, null, false, false);
+            Add("nchar", CoreDbType.NChar, OdbcType.NChar, 0, true, 0, 0, null, false, false);
+            Add("nvarchar", CoreDbType.NVarChar, OdbcType.NVarChar, 0, true, 0, 0, null, false, false);
 
             Add("timestamp", CoreDbType.Timestamp, OdbcType.Timestamp, 0, true, 0, 0, null, false, false);
 
-            Add("byteint", CoreDbType.SmallInt, OdbcType.TinyInt, 0, true, 0, 0, null, false, false);
+            Add("byteint", CoreDbType.Int16, OdbcType.TinyInt, 0, true, 0, 0, null, false, false);
             Add("date", CoreDbType.Date, OdbcType.Date, 0, true, 0, 0, null, false, false);
             Add("time", CoreDbType.DateTime, OdbcType.Time, 0, true, 0, 0, null, false, false);
             Add("decimal", CoreDbType.Decimal, OdbcType.Decimal, 0, true, 0, 0, null, false, false);
@@ -180,10 +179,10 @@ namespace Selmerel.Database
         {
             if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DataSource)
                 if (String.IsNullOrEmpty(info.ConnectionString))
-                    throw new DbProviderException(Localization.ConnectionInformationMustHaveAConnectionString.Text);
+                    throw new DbProviderException(Messages.ConnectionInformationMustHaveAConnectionString.Text);
             if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DataSource)
                 if (String.IsNullOrEmpty(info.OdbcDataSource))
-                    throw new DbProviderException(Localization.ConnectionInformationMustHaveADSN.Text);
+                    throw new DbProviderException(Messages.ConnectionInformationMustHaveADSN.Text);
         }
     }
 }

@@ -19,20 +19,20 @@ public class OdbcDataTypes : DbDataTypeList
 		Add("bigint", CoreDbType.Int64, OdbcType.BigInt, 0, true, 0);
 		Add("binary", CoreDbType.Binary, OdbcType.Binary, 8000, true, 0);
 		Add("bit", CoreDbType.Boolean, OdbcType.Bit, 0, true, 0);
-		Add("char", CoreDbType.AnsiStringFixedLength, OdbcType.Char, 255, true, 0);
+		Add("char", CoreDbType.Char, OdbcType.Char, 255, true, 0);
 		Add("date", CoreDbType.Date, OdbcType.Date, 0, true, 0);
 		Add("datetime", CoreDbType.Date, OdbcType.Date, 0, true, 0);
-		Add("decimal", CoreDbType.Currency, OdbcType.Decimal, 0, true, 0);
+		Add("decimal", CoreDbType.Money, OdbcType.Decimal, 0, true, 0);
 		Add("double", CoreDbType.Decimal, OdbcType.Double, 0, true, 0);
 		Add("image", CoreDbType.Blob, OdbcType.Image, 0, true, 0);
 		Add("int", CoreDbType.Int32, OdbcType.Int, 0, true, 0);
-		Add("longvarchar", CoreDbType.AnsiString, OdbcType.Text, 65536, true, 0);
-		Add("nchar", CoreDbType.StringFixedLength, OdbcType.NChar, 255, true, 0);
+		Add("longvarchar", CoreDbType.VarChar, OdbcType.Text, 65536, true, 0);
+		Add("nchar", CoreDbType.NChar, OdbcType.NChar, 255, true, 0);
 		Add("ntext", CoreDbType.Clob, OdbcType.NText, 0, true, 0);
 		// "numeric" is bound as OdbcType.Real, not Decimal, so values pass through a
 		// floating-point parameter.
 		Add("numeric", CoreDbType.Decimal, OdbcType.Real, 0, true, 0);
-		Add("nvarchar", CoreDbType.String, OdbcType.NVarChar, 255, true, 0);
+		Add("nvarchar", CoreDbType.NVarChar, OdbcType.NVarChar, 255, true, 0);
 		Add("smalldatetime", CoreDbType.Date, OdbcType.SmallDateTime, 0, true, 0);
 		Add("smallint", CoreDbType.Int16, OdbcType.SmallInt, 0, true, 0);
 		Add("text", CoreDbType.Clob, OdbcType.Text, 0, true, 0);
@@ -41,7 +41,7 @@ public class OdbcDataTypes : DbDataTypeList
 		Add("tinyint", CoreDbType.Int16, OdbcType.TinyInt, 0, true, 0);
 		Add("uniqueidentifier", CoreDbType.Binary, OdbcType.UniqueIdentifier, 0, true, 0);
 		Add("varbinary", CoreDbType.VariableNumeric, OdbcType.VarBinary, 8000, true, 0);
-		Add("varchar", CoreDbType.AnsiString, OdbcType.VarChar, 256, true, 0);
+		Add("varchar", CoreDbType.VarChar, OdbcType.VarChar, 256, true, 0);
 	}
 }
 

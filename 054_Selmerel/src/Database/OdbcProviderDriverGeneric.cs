@@ -7,7 +7,7 @@ namespace Selmerel.Database;
 /// <summary>
 /// Registered as "ODBC"; the factory is resolved from the system by class name.
 /// </summary>
-[DbProvider("ODBC", DataProviderType.Odbc, "ODBC", FactoryLocationType = DbProviderFactoryLocationType.System, FactoryClassName = "System.Data.Odbc.OdbcFactory")]
+[DbProvider("ODBC", DataProviderType.ODBC, "ODBC", FactoryLocationType = DbProviderFactoryLocationType.System, FactoryClassName = "System.Data.Odbc.OdbcFactory")]
 public class OdbcProviderDriverGeneric : OdbcDbProviderDriverBase
 {
 	public OdbcProviderDriverGeneric()

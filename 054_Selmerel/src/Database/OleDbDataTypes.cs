@@ -14,25 +14,25 @@ public class OleDbDataTypes : DbDataTypeList
 	public OleDbDataTypes() : base(typeof(OleDbType))
 	{
 		Add("bit", CoreDbType.Boolean, OleDbType.Boolean, 0, true, 0);
-		Add("numeric", CoreDbType.Currency, OleDbType.Decimal, 0, true, 0);
+		Add("numeric", CoreDbType.Money, OleDbType.Decimal, 0, true, 0);
 		Add("datetime", CoreDbType.Date, OleDbType.Date, 0, true, 0);
 		Add("Real", CoreDbType.Decimal, OleDbType.Double, 0, true, 0);
 		Add("double", CoreDbType.Decimal, OleDbType.Double, 0, true, 0);
 		Add("smallint", CoreDbType.Int16, OleDbType.SmallInt, 0, true, 0);
 		Add("int", CoreDbType.Int32, OleDbType.Integer, 0, true, 0, 0, null, null, null, null, "integer");
 		Add("bigint", CoreDbType.Int64, OleDbType.BigInt, 0, true, 0);
-		Add("char", CoreDbType.AnsiStringFixedLength, OleDbType.Char, 255, true, 0);
-		Add("varchar", CoreDbType.AnsiString, OleDbType.VarChar, 256, true, 0);
-		Add("longvarchar", CoreDbType.AnsiString, OleDbType.LongVarChar, 0, true, 0);
+		Add("char", CoreDbType.Char, OleDbType.Char, 255, true, 0);
+		Add("varchar", CoreDbType.VarChar, OleDbType.VarChar, 256, true, 0);
+		Add("longvarchar", CoreDbType.VarChar, OleDbType.LongVarChar, 0, true, 0);
 		Add("binary", CoreDbType.Binary, OleDbType.Binary, 8000, true, 0);
 		// nchar is bound as BSTR, the OLE DB wide-string type.
-		Add("nchar", CoreDbType.StringFixedLength, OleDbType.BSTR, 255, true, 0);
+		Add("nchar", CoreDbType.NChar, OleDbType.BSTR, 255, true, 0);
 		Add("timestamp", CoreDbType.DateTime2, OleDbType.DBTimeStamp, 0, true, 0);
 		Add("tinyint", CoreDbType.Int16, OleDbType.TinyInt, 0, true, 0);
 		Add("varbinary", CoreDbType.VariableNumeric, OleDbType.VarBinary, 8000, true, 0);
 		Add("date", CoreDbType.Date, OleDbType.DBDate, 0, true, 0);
 		Add("time", CoreDbType.Date, OleDbType.DBTime, 0, true, 0);
-		Add("decimal", CoreDbType.Currency, OleDbType.Decimal, 0, true, 0);
+		Add("decimal", CoreDbType.Money, OleDbType.Decimal, 0, true, 0);
 	}
 }
 
@@ -49,7 +49,7 @@ public class OleConnectionStringBuilder : ConnectionStringBuilder
 			var settings = new OleDbConnectionStringBuilder();
 			// Any mode other than Dsn takes the stored connection string as is, so user and
 			// password fields are ignored there.
-			if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.Dsn)
+			if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DSN)
 			{
 				settings.ConnectionString = info.ConnectionString;
 			}
@@ -82,18 +82,18 @@ public class OleConnectionStringBuilder : ConnectionStringBuilder
 	/// </summary>
 	protected override void Verify(DatabaseInfo info)
 	{
-		if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.Dsn && string.IsNullOrEmpty(info.ConnectionString))
+		if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DSN && string.IsNullOrEmpty(info.ConnectionString))
 		{
 			throw new DbProviderException(Selmerel.Localization.Localizable.Messages.ConnectionInformationMustHaveAConnectionString.Text);
 		}
-		if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.Dsn && string.IsNullOrEmpty(info.OdbcDataSource))
+		if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DSN && string.IsNullOrEmpty(info.OdbcDataSource))
 		{
 			throw new DbProviderException(Selmerel.Localization.Localizable.Messages.ConnectionInformationMustHaveADSN.Text);
 		}
 	}
 }
 
-[DbProvider("OLEDB", DataProviderType.OleDb, "OLE DB", FactoryLocationType = DbProviderFactoryLocationType.Default, FactoryClassName = "System.Data.OleDb.OleDbFactory")]
+[DbProvider("OLEDB", DataProviderType.Oledb, "OLE DB", FactoryLocationType = DbProviderFactoryLocationType.Default, FactoryClassName = "System.Data.OleDb.OleDbFactory")]
 public class OleDbProviderDriver : DbProviderDriverBase
 {
 	public OleDbProviderDriver()

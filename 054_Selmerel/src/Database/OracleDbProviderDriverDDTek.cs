@@ -52,7 +52,7 @@ namespace Selmerel.Database
 
                 // Byte maps to NChar and Int64 maps to Decimal, so 64-bit values keep full
                 // precision.
-                case CoreDbType.Byte:
+                case CoreDbType.UByte:
                     return OracleDbType.NChar;
 
                 case CoreDbType.WString:
@@ -169,15 +169,15 @@ namespace Selmerel.Database
             switch (rowStatus)
             {
                 case OracleRowStatus.Success:
-                    return RowStatus.Success;
+                    return RowStatus.OK;
 
                 case OracleRowStatus.Error:
-                    return RowStatus.Error;
+                    return RowStatus.Failed;
 
                 // NoRowInserted counts as success for Oracle, unlike the DB2, SQL Server and
                 // Sybase mappings.
                 case OracleRowStatus.NoRowInserted:
-                    return RowStatus.Success;
+                    return RowStatus.OK;
 
                 default:
                     throw new DbProviderException(string.Format(Selmerel.Localization.Localizable.Messages.InvalidRowStatusP0.Text, rowStatus));

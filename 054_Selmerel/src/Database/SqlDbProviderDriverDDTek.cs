@@ -84,10 +84,10 @@ namespace Selmerel.Database
             switch (rowStatus)
             {
                 case SQLServerRowStatus.Success:
-                    return RowStatus.Success;
+                    return RowStatus.OK;
 
                 case SQLServerRowStatus.Error:
-                    return RowStatus.Error;
+                    return RowStatus.Failed;
 
                 case SQLServerRowStatus.NoRowInserted:
                     return RowStatus.NoRowsInserted;

@@ -39,7 +39,7 @@ namespace Selmerel.Database
             var rowStatus = new RowStatus[rowCount];
             for (int i = 0; i < rowCount; i++)
             {
-                rowStatus[i] = RowStatus.Success;
+                rowStatus[i] = RowStatus.OK;
             }
 
             try
@@ -107,10 +107,10 @@ namespace Selmerel.Database
             switch (rowStatus)
             {
                 case SybaseRowStatus.Success:
-                    return RowStatus.Success;
+                    return RowStatus.OK;
 
                 case SybaseRowStatus.Error:
-                    return RowStatus.Error;
+                    return RowStatus.Failed;
 
                 case SybaseRowStatus.NoRowInserted:
                     return RowStatus.NoRowsInserted;

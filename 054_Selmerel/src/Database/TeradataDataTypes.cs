@@ -23,7 +23,7 @@ public class TeradataDataTypes : DbDataTypeList
         Add("integer",          CoreDbType.Int32,             TdType.Integer,   0L,     true, 0, 0, null, null, null, null);
         Add("bigint",           CoreDbType.Int64,             TdType.BigInt,    0L,     true, 0, 0, null, null, null, null);
         Add("char",             CoreDbType.CharString,        TdType.Char,      255L,   true, 0, 0, null, null, null, null);
-        Add("varchar",          CoreDbType.StringFixedLength, TdType.VarChar,   256L,   true, 0, 0, null, null, null, null);
+        Add("varchar",          CoreDbType.NChar, TdType.VarChar,   256L,   true, 0, 0, null, null, null, null);
         Add("Byte",             CoreDbType.Binary,            TdType.Byte,      64000L, true, 0, 0, null, null, null, null);
         Add("timestamp",        CoreDbType.Timestamp,         TdType.Timestamp, 0L,     true, 0, 0, null, null, null, null);
         Add("varbyte",          CoreDbType.VarBinary,         TdType.VarByte,   64000L, true, 0, 0, null, null, null, null);

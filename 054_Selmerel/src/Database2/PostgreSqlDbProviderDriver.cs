@@ -145,14 +145,14 @@ namespace Selmerel.Database2
 						// Date and DateTime are both written as Date.
 						serializer.Write(Convert.ToDateTime(fetchedValue), NpgsqlDbType.Date);
 						break;
-					case CoreDbType.TimestampWithoutTimeZone:
+					case CoreDbType.TimestampWithoutTimezone:
 						serializer.Write(Convert.ToDateTime(fetchedValue), NpgsqlDbType.Timestamp);
 						break;
 					case CoreDbType.DateOffset:
-					case CoreDbType.TimestampWithTimeZone:
+					case CoreDbType.TimestampWithTimezone:
 						serializer.Write(Convert.ToDateTime(fetchedValue), NpgsqlDbType.TimestampTz);
 						break;
-					case CoreDbType.String:
+					case CoreDbType.NVarChar:
 						serializer.Write(Convert.ToString(fetchedValue), NpgsqlDbType.Char);
 						break;
 					case CoreDbType.VarChar:
@@ -195,7 +195,7 @@ namespace Selmerel.Database2
 			// Only these types are given an explicit NpgsqlDbType; every other type keeps what the
 			// base chose.
 			p.NpgsqlDbType = type switch {
-				CoreDbType.TimestampWithTimeZone => NpgsqlDbType.TimestampTz,
+				CoreDbType.TimestampWithTimezone => NpgsqlDbType.TimestampTz,
 				CoreDbType.DateOffset => NpgsqlDbType.TimestampTz,
 				CoreDbType.TsVector => NpgsqlDbType.TsVector,
 				CoreDbType.DateTime => NpgsqlDbType.Timestamp,

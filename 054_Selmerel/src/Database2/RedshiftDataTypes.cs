@@ -20,8 +20,8 @@ namespace Selmerel.Database2
 			//Data Type Name   Aliases                          Description  Typical Value Range
 			Add("bigint", CoreDbType.Int64, RedshiftDbType.Bigint, 0, true);//  int8                Signed eight-byte integer  -9223372036854775808 to 9223372036854775807
 			Add("boolean", CoreDbType.Boolean, RedshiftDbType.Boolean, 0, true);//bool    Logical Boolean (true/false)    
-			Add("character varying", CoreDbType.String, RedshiftDbType.Varchar, 0, true);//  varchar [ (n) ]     Variable-length character string    
-			Add("character", CoreDbType.StringFixedLength, RedshiftDbType.Char, 0, true);//  char [ (n) ]        Fixed-length character string
+			Add("character varying", CoreDbType.NVarChar, RedshiftDbType.Varchar, 0, true);//  varchar [ (n) ]     Variable-length character string    
+			Add("character", CoreDbType.NChar, RedshiftDbType.Char, 0, true);//  char [ (n) ]        Fixed-length character string
 			Add("date", CoreDbType.Date, RedshiftDbType.Date, 0, true);//      Calendar date (year, month, day)  
 			Add("double precision", CoreDbType.Double, RedshiftDbType.Double, 0, true);//  float8              Double precision floating-point number  
 			Add("integer", CoreDbType.Int32, RedshiftDbType.Integer, 0, true);//  int , int4    Signed four-byte integer    

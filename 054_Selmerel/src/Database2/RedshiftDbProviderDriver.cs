@@ -132,7 +132,7 @@ namespace Selmerel.Database2
                     var s3FilePath = GetS3FilePath(bucketName, properties.FilePath);
 
                     var cmdText = BuildErrorQuery(s3FilePath);
-                    using (var command = (NpgsqlCommand)Provider.CreateCommand(cmdText, connection, null))
+                    using (var command = (NpgsqlCommand)Provider.CreateCommand(cmdText, connection, (IDbTransaction)null))
                     {
                         command.CommandTimeout = properties.CommandTimeOut;
 
@@ -296,7 +296,7 @@ namespace Selmerel.Database2
                     case CoreDbType.Single:
                         serializer.Write(Convert.ToSingle(val), NpgsqlDbType.Real);
                         break;
-                    case CoreDbType.Currency: // money datatype was giving error value too long for types real
+                    case CoreDbType.Money: // money datatype was giving error value too long for types real
                         // Currency values are converted to whole Int64 values, so any fractional
                         // part does not reach the column.
                         serializer.Write(Convert.ToInt64(val), NpgsqlDbType.Bigint);
@@ -311,14 +311,14 @@ namespace Selmerel.Database2
                     case CoreDbType.DateTime2:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlDbType.Timestamp);
                         break;
-                    case CoreDbType.DateTimeTZ:
-                    case CoreDbType.TimeTZ:
+                    case CoreDbType.DateTimeTz:
+                    case CoreDbType.TimeTz:
                         serializer.Write(Convert.ToDateTime(val), NpgsqlDbType.TimestampTz);
                         break;
-                    case CoreDbType.StringFixedLength:
+                    case CoreDbType.NChar:
                         serializer.Write(Convert.ToString(val), NpgsqlDbType.Char);
                         break;
-                    case CoreDbType.String:
+                    case CoreDbType.NVarChar:
                         serializer.Write(Convert.ToString(val), NpgsqlDbType.Varchar);
                         break;
                     case CoreDbType.Text:

@@ -10,7 +10,7 @@ using SADbType = Sap.Data.SQLAnywhere.SADbType;
 
 namespace Selmerel.Database2;
 
-[Selmerel.Packaging.DbProvider("SapSqlAnywhere", DataProviderType.SAPSQLAnywhere, "SAP SQL Anywhere")]
+[Selmerel.Packaging.DbProvider("SapSqlAnywhere", DataProviderType.SapSqlAnywhere, "SAP SQL Anywhere")]
 public class SqlAnywhereDbProviderDriver : DbProviderDriverBase
 {
     public SqlAnywhereDbProviderDriver()

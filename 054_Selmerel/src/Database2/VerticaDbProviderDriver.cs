@@ -64,7 +64,7 @@ namespace Selmerel.Database2
             Add("varbinary",        CoreDbType.Binary,         VerticaType.VarBinary);
             // Fixed binary maps to a fixed-length ANSI string, not to Binary like the
             // variable-length types.
-            Add("binary",           CoreDbType.AnsiStringFixedLength, VerticaType.Binary);
+            Add("binary",           CoreDbType.Char, VerticaType.Binary);
 
 			// decimal floating-point types
 			Add("Numeric", CoreDbType.Decimal, VerticaType.Numeric);
@@ -74,10 +74,10 @@ namespace Selmerel.Database2
 			Add("Money", CoreDbType.Decimal, VerticaType.Decimal);
 
             // string types
-            Add("char",         CoreDbType.StringFixedLength, VerticaType.VarChar); // Mapped to VarChar in Vertica driver implementation
+            Add("char",         CoreDbType.NChar, VerticaType.VarChar); // Mapped to VarChar in Vertica driver implementation
 			// varchar is sent as LongVarChar, the same as long varchar.
-			Add("varchar",      CoreDbType.String,            VerticaType.LongVarChar);
-			Add("long varchar", CoreDbType.String,            VerticaType.LongVarChar);
+			Add("varchar",      CoreDbType.NVarChar,            VerticaType.LongVarChar);
+			Add("long varchar", CoreDbType.NVarChar,            VerticaType.LongVarChar);
 			
 			// boolean
 			Add("boolean",      CoreDbType.Boolean,     VerticaType.Bit);

@@ -165,7 +165,7 @@ namespace Selmerel.Core
             var path = TempFileManager.GetTempPath();
             var ser = new XmlSerializer(typeof(TablesConfigurationXMLGenrator));
             var configurationGenerator = new TablesConfigurationXMLGenrator();
-            var filepath = Path.Combine(path, prefix + "_DocumentConfiguration.xml");
+            var filepath = System.IO.Path.Combine(path, prefix + "_DocumentConfiguration.xml");
             if (!FilePath.FileExists(filepath))
                 configurationGenerator.GenerateXML(isTechnical);
             var reader = new StreamReader(filepath);

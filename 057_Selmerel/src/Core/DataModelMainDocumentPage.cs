@@ -1,6 +1,6 @@
 using Selmerel.Core;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Images = Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Versioning;

@@ -105,17 +105,17 @@ namespace Selmerel.Core
                     // Python values arrive as PyObject and must be unwrapped while holding the
                     // GIL; only int and str are converted, and any other Python type throws before
                     // anything is stored.
-                    if (value is Python.Runtime.PyObject)
+                    if (value is global::Python.Runtime.PyObject)
                     {
-                        using (Python.Runtime.Py.GIL())
+                        using (global::Python.Runtime.Py.GIL())
                         {
-                            if (value is Python.Runtime.PyInt)
+                            if (value is global::Python.Runtime.PyInt)
                             {
-                                value = ((Python.Runtime.PyObject)value).As<int>();
+                                value = ((global::Python.Runtime.PyObject)value).As<int>();
                             }
-                            else if (value is Python.Runtime.PyString)
+                            else if (value is global::Python.Runtime.PyString)
                             {
-                                value = ((Python.Runtime.PyObject)value).As<string>();
+                                value = ((global::Python.Runtime.PyObject)value).As<string>();
                             }
                             else
                                 throw new Exception($"Cannot store this python type in Member '{memberName}'");

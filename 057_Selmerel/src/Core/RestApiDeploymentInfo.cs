@@ -59,7 +59,7 @@ namespace Selmerel.Core
         public IEnumerable<RestApiDeployment> LoadAllDeployments(IDbConnection connection, IDbTransaction transaction)
         {
             // A null query argument is passed to load all rows.
-            var deployments = Query(null, connection, transaction).ToArray();
+            var deployments = Query((IPersistableFilter)null, connection, transaction).ToArray();
 
             for (int i = 0; i < deployments.Count(); i++)
             {

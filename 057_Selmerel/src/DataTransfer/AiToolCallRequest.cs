@@ -17,7 +17,7 @@ namespace Selmerel.DataTransfer;
 /// Carries one tool call; Initialize must run before tracing, since BuildTraceItem reads
 /// RuntimeInfo.
 /// </summary>
-public class AiToolCallRequest : IAiToolCallRequest
+public class AiToolCallRequest : IAiToolCallRequest, IRequestBase
 {
     private readonly IServerComponentHost _host;
 

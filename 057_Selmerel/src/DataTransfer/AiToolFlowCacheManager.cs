@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer.Server;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using AiToolServerComponent = Selmerel.Core.AI.MCP.ServerComponentAiToolFlow;
 
 namespace Selmerel.DataTransfer;

@@ -50,7 +50,7 @@ public class ApiMetaBuilderFactory
     {
         return contentType switch
         {
-            RestFormatType.UrlEncoded => new EncodedUrlMetaBuilder(rawBody, "Body").Build(),
+            RestFormatType.Urlencoded => new EncodedUrlMetaBuilder(rawBody, "Body").Build(),
             RestFormatType.Multipart => new MultipartMetaBuilder(rawBody, "Body").Build(),
             RestFormatType.Json => new JsonTextMetaBuilder(rawBody, "Body").Build(),
             _ => null,

@@ -196,7 +196,7 @@ public class ArtifactSchedulerManager
         jobToRun.TraceFilePath = new FilePath(job.TraceFilePath);
         jobToRun.TraceLevel = job.TraceLevel;
         jobToRun.JobParametersXml = job.JobParametersXml;
-        jobToRun.JobOptions = job.JobOptions.DeepCopy();
+        jobToRun.JobOptions = ObjectCopier.DeepCopy(job.JobOptions);
         
         var verificationContext = new VerificationContext();
         jobToRun.Verify(verificationContext);

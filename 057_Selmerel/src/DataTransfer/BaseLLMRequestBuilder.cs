@@ -24,7 +24,7 @@ namespace Selmerel.DataTransfer
             return requestBody;
         }
 
-        protected void AddAdditionalHeaders(HttpRequestMessage request, global::LLMTemplateAdditionalLLMConfiguration additionalConfig)
+        protected void AddAdditionalHeaders(HttpRequestMessage request, Selmerel.DataContracts.LLMTemplateAdditionalLLMConfiguration additionalConfig)
         {
             foreach (var (key, value) in additionalConfig.GetKeyValuePairs())
             {

@@ -8,6 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Newtonsoft.Json;
 using SharpCifs.Util.Sharpen;
+using ScheduledJobTransferPersister = Selmerel.Transfer.Server.ScheduledJobTransferPersister;
 
 namespace Selmerel.DataTransfer;
 

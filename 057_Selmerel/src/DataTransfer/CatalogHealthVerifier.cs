@@ -83,6 +83,6 @@ class CatalogHealthVerifier
         // The connection is disposed on return, so FetchAll must fully load its results before
         // that.
         using var connection = _Host.DbInfo.CreateAndOpenConnection();
-        return deploymentPersister.FetchAll(connection);
+        return deploymentPersister.FetchAll(connection, null);
     }
 }

@@ -32,7 +32,7 @@ public static class CatalogSharedSourceHelpers
         using var transaction = host.CreateAndOpenConnection(
             HostConnectionUsage.WithTransaction
         );
-        var deployments = deploymentPersister.Query(null, transaction).ToArray();
+        var deployments = deploymentPersister.Query((IPersistableFilter)null, transaction).ToArray();
         // First throws InvalidOperationException when no id matches, so an unknown id never
         // reaches the CacheMissException below.
         var deployment = deployments.First(i => i.Id == deploymentId);

@@ -16,12 +16,12 @@ namespace Selmerel.DataTransfer
         {
             this._managers = new Dictionary<ServerSharedConnectionType, object>
             {
-                { ServerSharedConnectionType.DatabaseConnection, new DbConnectionManager(fileContext) },
-                { ServerSharedConnectionType.CloudConnection, new CloudConnectionManager(fileContext) },
-                { ServerSharedConnectionType.RestApiConnection, new RestApiConnectionManager(fileContext) },
-                { ServerSharedConnectionType.EmailConnection, new EmailConnectionManager(fileContext) },
-                { ServerSharedConnectionType.LLMConnection, new LLMConnectionManager(fileContext) },
-                { ServerSharedConnectionType.NoSqlConnection, new NoSqlConnectionManager(fileContext) }
+                { ServerSharedConnectionType.Database, new DbConnectionManager(fileContext) },
+                { ServerSharedConnectionType.CloudFile, new CloudConnectionManager(fileContext) },
+                { ServerSharedConnectionType.RestApi, new RestApiConnectionManager(fileContext) },
+                { ServerSharedConnectionType.Email, new EmailConnectionManager(fileContext) },
+                { ServerSharedConnectionType.LLM, new LLMConnectionManager(fileContext) },
+                { ServerSharedConnectionType.NoSql, new NoSqlConnectionManager(fileContext) }
             };
         }
 

@@ -11,6 +11,8 @@ using Selmerel.Transfer.Server;
 using Selmerel.DataTransfer.REST;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using IRestInput = Selmerel.DataTransfer.REST.IRestInput;
 
 namespace Selmerel.DataTransfer;
 
@@ -46,7 +48,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
             apiFlowPath,
             context.DocumentContext?.Archive,
             hostJob,
-            FileType.DataFlow,
+            FileType.Dataflow,
             context.DocumentContext,
             hostJob ? context : null,
             context.Host
@@ -108,7 +110,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
             LogRequestDebug(context.Job?.TraceWriter, requestDebugInfo);
             var runtimeContext = new ApiRuntimeContext(
                 apiDocument,
-                new QueryParameters())
+                new QueryParameters(string.Empty))
             {
                 RequestRecord = requestRecord
             };
@@ -207,7 +209,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
         var request = new EndpointRequestBase
         {
             RequestContentType = GetRequestContentType(restInput),
-            QueryParams = new QueryParameters(),
+            QueryParams = new QueryParameters(string.Empty),
             RequestHeaders = [],
             UrlParameters = []
         };
@@ -318,7 +320,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
     {
         return restInput.RequestFormat == RestFormatType.Json
             ? "application/json"
-            : restInput.RequestFormat.GetEnumDescription();
+            : restInput.RequestFormat.GetDescription();
     }
 
     private static void ApplyFilePathParameters(
@@ -334,7 +336,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
             return;
         }
 
-        request.QueryParams ??= new QueryParameters();
+        request.QueryParams ??= new QueryParameters(string.Empty);
         request.UrlParameters ??= [];
 
         // Url-located parameters go into UrlParameters; every other non-header location is sent as

@@ -10,7 +10,7 @@ namespace Selmerel.DataTransfer
 
         public override void SetDimensions(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            var props = (CustomStackBarProperties)visualizationModel.PlotProperties;
+            var props = (CustomStackBarProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             var xAxisIndex = props.XAxisIndex;
 

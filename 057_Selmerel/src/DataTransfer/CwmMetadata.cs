@@ -29,7 +29,7 @@ namespace Selmerel.DataTransfer
         }
     }
 
-    public class CwmMetaElement : TableColumn
+    public class CwmMetaElement : TableColumn, IMetaElement
     {
         public CwmMetaElement()
         {

@@ -232,8 +232,8 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
             Name = "QueryParams",
             Elements =
             {
-                new MetaElement("$StartItem", DataType.Short){ CanRead = false },
-                new MetaElement("$MaxItems", DataType.Short){ CanRead = false },
+                new MetaElement("$StartItem", DataType.Int16){ CanRead = false },
+                new MetaElement("$MaxItems", DataType.Int16){ CanRead = false },
                 new MetaElement("$WhereClause", DataType.String){ CanRead = false }
             }
         };
@@ -317,7 +317,7 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
 
     public override IReadOnlyList<DataType> SupportedDataTypes => DataTypeExtensionMethods.GetDbDataTypes(DataType.Object);
 
-    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.DatabaseConnection;
+    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
     /// <summary>
     /// Builds default layout for the configured database object.

@@ -5,6 +5,7 @@ using Selmerel.Visualization;
 using System.Collections.Concurrent;
 using Selmerel.Transfer.Server;
 using Selmerel.Parser;
+using Selmerel.Parsers.Atl;
 using Selmerel.Edi;
 using Selmerel.Versioning;
 using Selmerel.Localization;
@@ -46,7 +47,7 @@ namespace Selmerel.DataTransfer
 					// on disk.
 					if (doc == null || string.IsNullOrEmpty(doc?.Query))
 						continue;
-					AtlScript script = AtlFlowBuilder.AtlScriptCompiler.GetCompiledScript(doc.Query, repoPath);
+					AtlScript script = Dataflow_and_Workflow.Data_Model.Flow_Generators.AtlFlowBuilder.AtlScriptCompiler.GetCompiledScript(doc.Query, repoPath);
 					if (script == null)
 						continue;
 					AtlTypeChecker checker = script.CurrentTypeChecker as AtlTypeChecker;
@@ -154,7 +155,7 @@ namespace Selmerel.DataTransfer
 			}
 		}
 
-		public AtlReaderMetadata GetReaderMetadata(Guid reader)
+		public Transfer.AtlReaderMetadata GetReaderMetadata(Guid reader)
 		{
 			var readerInfo = ResourceManager.GetReaderInfo(reader);
 			CheckReader(readerInfo);
@@ -194,7 +195,7 @@ namespace Selmerel.DataTransfer
 		/// Concurrent map, since readers may be created and looked up from several client calls at
 		/// once.
 		/// </summary>
-		private ConcurrentDictionary<Guid, AtlServerResourceInfo> Resources = new ConcurrentDictionary<Guid, AtlServerResourceInfo>();
+		private ConcurrentDictionary<Guid, Transfer.AtlServerResourceInfo> Resources = new ConcurrentDictionary<Guid, Transfer.AtlServerResourceInfo>();
 
 		public AtlServerResourceManager()
 		{
@@ -206,7 +207,7 @@ namespace Selmerel.DataTransfer
 			return res.ReaderInfo;
 		}
 
-		private AtlServerResourceInfo GetResourceInfo(Guid id)
+		private Transfer.AtlServerResourceInfo GetResourceInfo(Guid id)
 		{
 			if (!Resources.TryGetValue(id, out var serverResource))
 				throw new AdmServerException(Localizable.Messages.ADMServer_P0P1NotFound_ThisP0MayHaveBeenDeletedOrTimedOut.Text);
@@ -240,7 +241,7 @@ namespace Selmerel.DataTransfer
 				DataReader = dataReader
 			};
 
-			readerInfo.Meta = new AtlReaderMetadata((MetaObject)dataReader.Meta);
+			readerInfo.Meta = new Transfer.AtlReaderMetadata((MetaObject)dataReader.Meta);
 			// ReadToEnd is lazy, so no record is read until the first fetch.
 			readerInfo.Enumerator = ReadToEnd(dataReader).GetEnumerator();
 
@@ -258,9 +259,9 @@ namespace Selmerel.DataTransfer
 			}
 		}
 
-		private AtlServerResourceInfo CreateResourceInfo(AtlServerObject obj)
+		private Transfer.AtlServerResourceInfo CreateResourceInfo(Transfer.AtlServerObject obj)
 		{
-			var res = new AtlServerResourceInfo
+			var res = new Transfer.AtlServerResourceInfo
 			{
 				CreatedOn = DateTime.Now,
 				LastUsed = DateTime.Now,
@@ -297,6 +298,13 @@ namespace Selmerel.DataTransfer
 		private SharedSourcesDictionary Repository = SharedSourcesDictionary.SharedSourceDictionary;
 
 		private Project Project => Project.Current;
+
+		public bool SuspendAutoSave { get; set; }
+
+		public bool ProjectClosing()
+		{
+			return true;
+		}
 
 		public bool Moved(ProjectItem item, ProjectItemFolder container, ProjectItemFolder previousContainer)
 		{

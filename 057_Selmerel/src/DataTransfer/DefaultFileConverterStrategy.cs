@@ -33,7 +33,7 @@ namespace Selmerel.DataTransfer
                 Dictionary<string, string> headerDict = headers ?? new Dictionary<string, string>();
 
                 // Cast request to FileConverterRequest
-                var customRequest = request.ToCustomFormattedObject<FileConverterRequest>();
+                var customRequest = ModelConverter.ToCustomFormattedObject(request);
 
                 // Build converter options based on converter type
                 var converterOptions = (object)customRequest.Options ?? new { };

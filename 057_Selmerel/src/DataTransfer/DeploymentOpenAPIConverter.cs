@@ -10,6 +10,9 @@ using Microsoft.OpenApi;
 using Microsoft.OpenApi.Models;
 using Microsoft.OpenApi.Writers;
 using Selmerel.DataTransfer.REST;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
+using DeploymentFilter = Selmerel.Transfer.DeploymentFilter;
 
 namespace Selmerel.DataTransfer
 {
@@ -74,7 +77,7 @@ namespace Selmerel.DataTransfer
 
             Document.Servers.Add(new OpenApiServer
             {
-                Url = EndpointBaseUrl.GetHostUrl(false),
+                Url = new EndpointBaseUrl().GetHostUrl(false),
             });
             Document.Paths = new OpenApiPaths();
         }

@@ -38,7 +38,7 @@ namespace Selmerel.DataTransfer
             item.Value.EndpointSwaggers.ForEach(member => StartGeneration(item.Key, member));
         }
 
-        private void StartGeneration(string key, EndpointSwagger item)
+        private void StartGeneration(string key, AgentEndpointSwaggerInfo item)
         {
             // ApiFlow holds the flow serialized as XML, and it is turned back into the object
             // here.

@@ -20,9 +20,9 @@ internal class FileLoaderFactory
 
 		LoadOptions loadOptions = type switch
 		{
-			FileType.XLS => LoadOptions.XlsDefault,
-			FileType.XLSX => LoadOptions.XlsxDefault,
-			FileType.CSV => GetCsvLoadOptions(),
+			FileType.Xls => LoadOptions.XlsDefault,
+			FileType.Xlsx => LoadOptions.XlsxDefault,
+			FileType.Csv => GetCsvLoadOptions(),
 			_ => throw new TransferException(string.Format(Localizable.Messages.UnrecognizedExtensionForExcelFileP0, filePath), null),
 		};
 

@@ -94,7 +94,7 @@ namespace Selmerel.DataTransfer
             LineageGraphNode node
         )
         {
-            foreach (var dependsOn in item.DependsOn)
+            foreach (string dependsOn in item.DependsOn)
             {
                 // Self references are skipped so an item never links to itself.
                 if (dependsOn == item.Name)
@@ -128,7 +128,7 @@ namespace Selmerel.DataTransfer
             LineageGraphNode node
         )
         {
-            foreach (var dependent in item.Dependents)
+            foreach (string dependent in item.Dependents)
             {
                 if (dependent == item.Name)
                 {

@@ -95,7 +95,7 @@ namespace Selmerel.DataTransfer
         private LineageDocument GetDocumentGraphItems(LineageDocument item,
             Dictionary<string, LineageDocument> impactedDocuments)
         {
-            foreach (var dependent in item.Dependents)
+            foreach (string dependent in item.Dependents)
             {
                 // The indexer throws when a dependent name is not a document in the main graph.
                 var dependEsonItem = _mainGraphSource.Documents[dependent];

@@ -4,6 +4,7 @@ using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.OpenApi.Models;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.DataTransfer;
 

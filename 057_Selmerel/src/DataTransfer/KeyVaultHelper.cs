@@ -14,7 +14,7 @@ public static class KeyVaultHelper
         {
             Message = message,
             Component = string.Empty,
-            Severity = ServerEventSeverity.Information,
+            Severity = ServerEventSeverity.Info,
             TenantName = JaldaLinContext.IsCloudDeployment ? TenantContext.TenantName : Environment.MachineName
         };
 

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.DataTransfer
 {

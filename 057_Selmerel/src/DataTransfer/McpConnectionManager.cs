@@ -8,6 +8,7 @@ using Selmerel.Core.AI.Tools;
 using System.Text;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Dataflow;
+using IMcpClient = ModelContextProtocol.Client.IMcpClient;
 
 namespace Selmerel.DataTransfer
 {

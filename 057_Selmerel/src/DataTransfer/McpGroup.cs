@@ -14,7 +14,7 @@ namespace Selmerel.DataTransfer
     [PersistableTable("McpGroup")]
     public class McpGroup : IMcpGroup
     {
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Id)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
         public Guid Id { get; set; }
         [PersistableColumnIgnore]
         public IServerComponentHost Host { get; set; }
@@ -28,9 +28,9 @@ namespace Selmerel.DataTransfer
         public string CreatedBy { get; set; }
         [PersistableColumn]
         public string UpdatedBy { get; set; }
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDateTime)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDtTm)]
         public DateTime CreateDtTm { get; set; }
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDateTime)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDtTm)]
         public DateTime UpdateDtTm { get; set; }
 
         /// <summary>

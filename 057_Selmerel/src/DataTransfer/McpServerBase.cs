@@ -12,6 +12,7 @@ using ModelContextProtocol.Server;
 using ModelContextProtocol.Protocol.Types;
 using ModelContextProtocol;
 using Selmerel.Core.VSProject;
+using Content = ModelContextProtocol.Protocol.Types.Content;
 
 namespace Selmerel.DataTransfer;
 

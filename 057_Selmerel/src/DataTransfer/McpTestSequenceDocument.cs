@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.DataTransfer;
 

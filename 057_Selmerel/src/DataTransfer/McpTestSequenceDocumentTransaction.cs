@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.DataTransfer;
 

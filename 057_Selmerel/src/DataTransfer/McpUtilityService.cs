@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Selmerel.Core.AI.LLM;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
@@ -7,7 +6,6 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.Transfer.Server.Services;
 using Newtonsoft.Json;
 using MessageSource = Selmerel.Transfer.AiAgent.MessageSource;
 

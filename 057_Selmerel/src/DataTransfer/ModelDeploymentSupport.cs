@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.DataTransfer
 {

@@ -49,7 +49,7 @@ namespace Selmerel.DataTransfer
 			            
 			            // Zero-based names: a three-page PDF gives page_0.png, page_1.png and
 			            // page_2.png.
-			            var outputFilePath = Path.Combine(imagesDirectory, $"{"page"}_{i}.{FileType.PNG.ToString().ToLower()}");
+			            var outputFilePath = Path.Combine(imagesDirectory, $"{"page"}_{i}.{FileType.Png.ToString().ToLower()}");
 			            image.Write(outputFilePath);
 		            }
                 }

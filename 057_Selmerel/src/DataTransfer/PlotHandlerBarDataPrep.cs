@@ -34,7 +34,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
         catch (CategoryLevelLimitException ex)
         {
             var tmp = ex.index;
-            if (prop.AggregateType != AggregateType.Average && prop.DataIndex <= tmp)
+            if (prop.AggregateType != AggregateType.Mean && prop.DataIndex <= tmp)
             {
                 tmp += 1;
             }
@@ -52,7 +52,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
 
         // Outside Average mode the column at DataIndex holds the measured values, so it becomes
         // the data field name and is left out of the dimensions.
-        if(prop.AggregateType != AggregateType.Average)
+        if(prop.AggregateType != AggregateType.Mean)
         {
             prop.DataFieldName = data[dataIndex];
         } 
@@ -64,7 +64,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
             // Encoded so quotes in a name cannot end the JavaScript string literal.
             var d = JavaScriptEncoder.Default.Encode(dimension);
             
-            if(prop.AggregateType == AggregateType.Average || index != dataIndex)
+            if(prop.AggregateType == AggregateType.Mean || index != dataIndex)
             {
                 htmlWriter.Write("\""+ d + "\",");
             }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 
 namespace Selmerel.DataTransfer;

@@ -12,13 +12,13 @@ namespace Selmerel.DataTransfer
         public int RecordIndex;
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
-            ((BoxProperties)visualizationModel.PlotProperties).AddValues(obj, RecordIndex);
+            ((BoxProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties).AddValues(obj, RecordIndex);
             RecordIndex++;
         }
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            BoxProperties plotProperties = (BoxProperties)visualizationModel.PlotProperties;
+            BoxProperties plotProperties = (BoxProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             WriteDataToHTML(plotProperties, htmlWriter);
         }

@@ -13,7 +13,7 @@ namespace Selmerel.DataTransfer
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
             var values = obj.Skip(1).Take(obj.Length - 1);
-            var plotProperties = (HeatMapProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HeatMapProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             for (int i = 0; i < values.Count(); i++)
             {
                 plotProperties.AddValues(double.Parse(values.ElementAt(i).ToString()));
@@ -22,7 +22,7 @@ namespace Selmerel.DataTransfer
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            var plotProperties = (HeatMapProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HeatMapProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             if (!plotProperties.IsDecisionTree)
             {
                 plotProperties.min = -1;

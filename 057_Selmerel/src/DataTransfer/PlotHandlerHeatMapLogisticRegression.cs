@@ -10,13 +10,13 @@ namespace Selmerel.DataTransfer
     {
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
-            var plotProperties = (HeatMapProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HeatMapProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             plotProperties.AddValues(double.Parse(obj.ElementAt(2).ToString()));
         }
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            var plotProperties = (HeatMapProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HeatMapProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             var type = ((DataflowItemDataAnalytics)visualizationModel).GetType().Name;
 

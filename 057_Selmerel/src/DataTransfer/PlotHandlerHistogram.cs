@@ -13,7 +13,7 @@ namespace Selmerel.DataTransfer
 
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
-            var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HistogramProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             int dataIndex = plotProperties.DataIndex;
             if (obj.Length != 0 && obj[dataIndex] != null)
@@ -24,7 +24,7 @@ namespace Selmerel.DataTransfer
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HistogramProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             if (plotProperties.XAxisData.All(x => x == 0))
             {

@@ -129,7 +129,7 @@ namespace Selmerel.DataTransfer
         {
             var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
             var dataIndex = plotProperties.DataIndex;
-            if (plotProperties.AggregateType != AggregateType.Count)
+            if (plotProperties.AggregateType != AggregateType.Frequency)
             {
                 plotProperties.DataFieldName = c2[dataIndex];
             }
@@ -138,7 +138,7 @@ namespace Selmerel.DataTransfer
             foreach (var value1 in c2)
             {
                 var value = JavaScriptEncoder.Default.Encode(value1 ?? string.Empty);
-                if (plotProperties.AggregateType == AggregateType.Count || index != dataIndex)
+                if (plotProperties.AggregateType == AggregateType.Frequency || index != dataIndex)
                 {
                     htmlWriter.Write("\"" + value + "\",");
                 }

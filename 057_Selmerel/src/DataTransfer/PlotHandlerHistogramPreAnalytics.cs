@@ -13,7 +13,7 @@ namespace Selmerel.DataTransfer
         int Index;
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
-            var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HistogramProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             if (Index == 0)
             {
                 for (int i = 0; i < obj.Length; i++)
@@ -40,7 +40,7 @@ namespace Selmerel.DataTransfer
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
+            var plotProperties = (HistogramProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             
             for(int j = 0; j < visualizationModel.Layout.Fields.Count; j++)
             {

@@ -9,7 +9,7 @@ namespace Selmerel.DataTransfer
 
         public override void SetDimensions(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            LineProperties plotProperties = (LineProperties)visualizationModel.PlotProperties;
+            LineProperties plotProperties = (LineProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             var xIndex = plotProperties.XAxisIndex;
             plotProperties.XAxisFieldName = visualizationModel.Layout.Fields[xIndex].Name;
         }

@@ -29,14 +29,14 @@ namespace Selmerel.DataTransfer
         public override void AssignProperties(object[] obj, DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter writer)
         {
 
-            NestedPieProperties plotProperties = (NestedPieProperties)visualizationModel.PlotProperties;
+            NestedPieProperties plotProperties = (NestedPieProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             HandlerOperations.AssignProperties(obj, new int[] { plotProperties.InnerDataIndex, plotProperties.OuterDataIndex });
         }
 
         public override void SetDimensions(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            NestedPieProperties plotProperties = (NestedPieProperties)visualizationModel.PlotProperties;
+            NestedPieProperties plotProperties = (NestedPieProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             SetGraphLabels(visualizationModel, plotProperties);
             WriteDimensions(visualizationModel.Layout, htmlWriter, new int[] { plotProperties.InnerDataIndex, plotProperties.OuterDataIndex });
@@ -61,7 +61,7 @@ namespace Selmerel.DataTransfer
 
         public override void EndOfInputCalculation(DataflowItemDataMultiGroupTransformation visualizationModel, HTMLWriter htmlWriter)
         {
-            NestedPieProperties plotProperties = (NestedPieProperties)visualizationModel.PlotProperties;
+            NestedPieProperties plotProperties = (NestedPieProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
 
             int AddDataFieldIndex(int index)
             {
@@ -96,7 +96,7 @@ namespace Selmerel.DataTransfer
 
         public override void CheckCategoriesLimit(DataflowItemDataMultiGroupTransformation visualizationModel)
         {
-            NestedPieProperties plotProperties = (NestedPieProperties)visualizationModel.PlotProperties;
+            NestedPieProperties plotProperties = (NestedPieProperties)((Selmerel.Visualization.ISupportsVisualization)visualizationModel).PlotProperties;
             string message = visualizationModel.Name + ": " + Localizable.Messages.VisualizationCombinationLimitReached.Text;
             if (PlotAggregator.ValuePair.Count >= JaldaLinContext.PlotsCombinationLimit)
             {

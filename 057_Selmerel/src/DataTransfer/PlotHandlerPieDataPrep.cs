@@ -31,7 +31,7 @@ public class PlotHandlerPieDataPrep : PlotHandlerPie
         foreach (string value in dataIn)
         {
 
-            if (prop.AggregateType == AggregateType.Average || index != dataIndex)
+            if (prop.AggregateType == AggregateType.Mean || index != dataIndex)
             {
                 var d = JavaScriptEncoder.Default.Encode(value);
                 htmlWriter.Write("\"" + d + "\",");

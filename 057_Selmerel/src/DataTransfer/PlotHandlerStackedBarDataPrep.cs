@@ -17,7 +17,7 @@ public class PlotHandlerStackedBarDataPrep : PlotHandlerBar
         var dataIndex = prop.DataIndex;
         // Outside Average mode the DataIndex column is the measure. It is named as the data field
         // and omitted from the dimensions.
-        if (prop.AggregateType != AggregateType.Average)
+        if (prop.AggregateType != AggregateType.Mean)
         {
             prop.DataFieldName = data[dataIndex];
         }
@@ -26,7 +26,7 @@ public class PlotHandlerStackedBarDataPrep : PlotHandlerBar
         foreach (string value in data)
         {
             var d = JavaScriptEncoder.Default.Encode(value);
-            if (prop.AggregateType == AggregateType.Average || index != dataIndex)
+            if (prop.AggregateType == AggregateType.Mean || index != dataIndex)
             {
                 // The trailing comma after the last name is valid in a JavaScript array literal.
                 htmlWriter.Write("\"" + d + "\",");

@@ -73,7 +73,7 @@ namespace Selmerel.DataTransfer
         // Count layouts have no data field; for other types the data field sits among the layout
         // fields, so a category index at or past it shifts up by one to name the right field.
         var indexOffset = e.index;
-        if(plotProperties.AggregateType != AggregateType.Count && ((ISupportsDataField) plotProperties).DataIndex <= indexOffset)
+        if(plotProperties.AggregateType != AggregateType.Frequency && ((ISupportsDataField) plotProperties).DataIndex <= indexOffset)
           indexOffset++;
         
         TreeDateSetBuilder.ThrowCategoryLevelLimitException(visualizationModel, e.Message, indexOffset);
@@ -106,7 +106,7 @@ namespace Selmerel.DataTransfer
     /// Each level must have fewer distinct categories than this.
     /// </summary>
     public int _CategoriesLimit = 100;
-    public virtual AggregateType AggregateType => AggregateType.Count;
+    public virtual AggregateType AggregateType => AggregateType.Frequency;
 
     public TreeDataSetBuilderBase(HTMLWriter writer)
     {

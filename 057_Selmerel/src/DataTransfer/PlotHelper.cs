@@ -217,7 +217,7 @@ namespace Selmerel.DataTransfer
                 case TimeFrequency.Hourly:
                     GetDailyRanges();
                     break;
-                case TimeFrequency.Minutely:
+                case TimeFrequency.Minutes:
                     GetHourlyRanges();
                     break;
                 case TimeFrequency.Secondly:

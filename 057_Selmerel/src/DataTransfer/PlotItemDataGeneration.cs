@@ -28,8 +28,8 @@ public class PlotItemDataGeneration
 
         switch (plotProperties.plotType)
         {
-            case PlotType.ScatterPlot:
-            case PlotType.LinePlot:
+            case PlotType.Scatter:
+            case PlotType.Line:
 
                 graphItemData = BasicPlotItemData(plotProperties);
 

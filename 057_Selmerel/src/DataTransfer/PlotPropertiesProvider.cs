@@ -19,7 +19,7 @@ public class PlotPropertiesProvider
     {
         switch (PlotType)
         {
-            case PlotType.LinePlot:
+            case PlotType.Line:
             {
                 var plotProperties = new LineProperties()
                 {
@@ -29,22 +29,22 @@ public class PlotPropertiesProvider
                 return plotProperties;
             }
 
-            case PlotType.PieChart:
+            case PlotType.Pie:
             {
                 var plotProperties = new PieProperties()
                 {
-                    AggregateType = AggregateType.Count, DataFieldName = "Status", PieType = PieType.Simple,
+                    AggregateType = AggregateType.Frequency, DataFieldName = "Status", PieType = PieType.Pie,
                     Title = "Requests by Response Status"
                 };
                 return plotProperties;
             }
 
-            case PlotType.BarPlot:
+            case PlotType.Bar:
             {
                 var plotProperties = new BarProperties()
                 {
                     YAxisLabel = "Number of Requests", XAxisLabel = " ", AggregateType = AggregateType.CountUnique,
-                    DataFieldName = "RequestTime", DataType = MappedDataType.DateTime, Title = "Requests over time"
+                    DataFieldName = "RequestTime", DataType = MappedDataType.Continuous, Title = "Requests over time"
                 };
                 return plotProperties;
             }

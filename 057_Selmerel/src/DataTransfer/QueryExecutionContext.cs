@@ -6,8 +6,6 @@ using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Oql;
 using Selmerel.Persistence;
-using static Selmerel.Core.DatabasePlatformSqlScripts;
-using static Selmerel.Core.UsageContext;
 
 namespace Selmerel.DataTransfer;
 

@@ -9,6 +9,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using System;
 using System.Collections.Generic;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.DataTransfer;
 
@@ -96,7 +97,7 @@ internal class RDataflowToArtifactBuilder : DisposableBase
                {
                    Name = CatalogInfo.Name,
                    ArtifactPath = catalogPathHandler.GetArtifactPath(CatalogInfo.Name, CatalogInfo.Namespace),
-                   ArtifactType = CatalogArtifactType.Endpoint,
+                   ArtifactType = CatalogArtifactType.ApiEndpoint,
                    DeploymentId = DeploymentId,
                    Description = CatalogInfo.ShortDescription,
                    FilePath = FilePath,

@@ -14,6 +14,12 @@ namespace Selmerel.DataTransfer
 
         public Project RegProject => _RegProject;
 
+        /// <summary>
+        /// File types whose items the loaded project may expand; regression only walks files, so
+        /// none are expanded, as with Project.Load's default.
+        /// </summary>
+        public static FileType[] ExpandableFileTypes { get; } = [];
+
         public RegressionFileFilters(string projectPath)
         {
             var project = LoadProject(projectPath);

@@ -7,9 +7,9 @@ namespace Selmerel.DataTransfer
     public class RegressionInfoPersister : DbPersisterWithParams<RegressionInfo>
     {
         /// <summary>
-        /// Uses no database info, keeps orphaned nodes, skips refresh and loads statements.
+        /// No DatabaseInfo is passed; the three flags go to the base persister as they are.
         /// </summary>
-        public RegressionInfoPersister() : base(databaseInfo: null, deleteOrphanedNodes: false, refresh: false, loadStatements: true)
+        public RegressionInfoPersister() : base((DatabaseInfo)null, false, false, true)
         {
 
         }

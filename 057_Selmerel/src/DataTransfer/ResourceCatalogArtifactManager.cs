@@ -27,6 +27,19 @@ internal partial class ResourceCatalogArtifactManager
 
     public ResourceCatalogDetailManagers DetailManagers { get; }
 
+    public ResourceCatalogArtifactManager(IServerComponentHost host)
+    {
+        Host = host;
+        _ArtifactPersister = new ResourceCatalogArtifactPersister(host);
+        _JobInfoPersister = new JobInfoPersister(host);
+        _resourceCatalogGlossaryPersister = new ResourceCatalogGlossaryPersister(host);
+        _apiPermissionsPersister = new ApiPermissionsPersister(host);
+        _RCARequestsPersister = new RCARequestsPersister(host);
+        _FieldsPersister = new FieldsPersister(host);
+        _hierarchicalFieldPersister = new HierarchicalFieldPersister(host);
+        DetailManagers = new ResourceCatalogDetailManagers();
+    }
+
     /// <summary>
     /// Catalog document types pulled from a deployment archive; AddNewItemsToCatalog passes this
     /// list to GetProjectFileList, so a type missing here is never cataloged on deployment.

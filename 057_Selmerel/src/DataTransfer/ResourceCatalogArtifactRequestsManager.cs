@@ -380,7 +380,7 @@ public class ResourceCatalogArtifactRequestsManager
     {
         var requests = _resourceCatalogArtifactRequestsPersister.GetRequestLogs(artifactId, requestInitiatorId);
         requests = requests.OrderByDescending(x => x.Id).ToList();
-        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests)).GetResponse();
+        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests), string.Empty).GetResponse();
     }
     
     public IActionResult GetAllRequestsForCurrentUser(long currentUserId, string userName)
@@ -392,7 +392,7 @@ public class ResourceCatalogArtifactRequestsManager
 
         var requests =_resourceCatalogArtifactRequestsPersister.GetAllRequests(currentUserId, userName);
 
-        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests)).GetResponse();
+        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests), string.Empty).GetResponse();
     }
     
     public IActionResult GetAllSendRequestsForCurrentUser(long currentUserId)
@@ -400,7 +400,7 @@ public class ResourceCatalogArtifactRequestsManager
         var requests = _resourceCatalogArtifactRequestsPersister.GetAllSendRequests(currentUserId);
 
         requests = RemoveDuplicateRequest(requests);
-        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests)).GetResponse();
+        return new RCARequestsMainResponse(BuildResponseBodyBulk(requests), string.Empty).GetResponse();
     }
     
     public IActionResult GetAllReceivedRequestsForCurrentUser(string userName)
@@ -413,7 +413,7 @@ public class ResourceCatalogArtifactRequestsManager
 
         requests = RemoveDuplicateRequest(requests);
         
-        return new RCARequestsMainResponse(PopulateUserNameInResponse(requests)).GetResponse();
+        return new RCARequestsMainResponse(PopulateUserNameInResponse(requests), string.Empty).GetResponse();
     }
 
     /// <summary>
@@ -448,7 +448,7 @@ public class ResourceCatalogArtifactRequestsManager
             return AddNewRequestForCurrentUser(currentUserId, newRequest);
         }
         
-        if (newRequest.Action == RCARequestsActions.Cancel)
+        if (newRequest.Action == RCARequestsActions.CANCEL)
         {
             return CancelExistingRequest(currentUserId, newRequest);
         }

@@ -1,14 +1,13 @@
 using Selmerel.Core;
 using Selmerel.DataContracts.Server.RestApiModels;
 using Selmerel.DataTransfer.Server.Server_Management.Persisters;
-using Selmerel.DataTransfer.Server.Server_Management.RestApiModels;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.DataContracts.Server.RestApiModels.ApiFlowDeployment;
 using RestSharp.Extensions;
+using DeploymentFilter = Selmerel.Transfer.DeploymentFilter;
 
 namespace Selmerel.DataTransfer
 {

@@ -44,7 +44,7 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
 
     protected bool CanAddToCatalog()
     {
-        var licensed = _Host.LicenseManager.CurrentPackage.IsItemLicensed(LicensedItem.Catalog.GetDescription());
+        var licensed = _Host.LicenseManager.CurrentPackage.IsItemLicensed(LicConstants.Catalog);
 
         // Adding requires a license. Beyond that it is allowed on the primary poller, on Server,
         // or on any product type other than EU.
@@ -56,7 +56,7 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
     public override void DeploymentDeleted(long deploymentId)
     {
         // Deletion checks only the license, not the poller or product conditions used when adding.
-        if (!_Host.LicenseManager.CurrentPackage.IsItemLicensed(LicensedItem.Catalog.GetDescription()))
+        if (!_Host.LicenseManager.CurrentPackage.IsItemLicensed(LicConstants.Catalog))
             return;
 
         DeleteItemsFromCatalog(deploymentId);

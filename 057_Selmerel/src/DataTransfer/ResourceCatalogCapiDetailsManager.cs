@@ -20,7 +20,7 @@ internal class ResourceCatalogCapiDetailsManager : ResourceCatalogDetailsManager
 
     protected override IEnumerable<FileType> FileTypes => new List<FileType>
     {
-        FileType.CAPI
+        FileType.Capi
     };
 
     /// <summary>

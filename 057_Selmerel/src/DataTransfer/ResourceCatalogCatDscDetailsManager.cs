@@ -14,7 +14,7 @@ class ResourceCatalogCatDscDetailsManager : ResourceCatalogDetailsManagerBase
 
     protected override IEnumerable<FileType> FileTypes => new List<FileType>
     {
-        FileType.CAT_DSC
+        FileType.Catdsc
     };
 
     /// <summary>

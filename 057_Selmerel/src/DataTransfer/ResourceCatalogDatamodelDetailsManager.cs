@@ -2,7 +2,6 @@ using Selmerel.Core;
 using System.Collections.Generic;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer;
-using EM = Selmerel.Localization.Localizable.ErrorMessage;
 
 namespace Selmerel.DataTransfer;
 

@@ -5,6 +5,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.Server.Server_Management.Persisters;
+using Selmerel.DataTransfer.Utils;
 using Selmerel.Localization;
 using Selmerel.Oql;
 using Selmerel.Transfer;
@@ -319,8 +320,8 @@ namespace Selmerel.DataTransfer
             // no fields.
             var fieldSupportedArtifacts = new List<CatalogArtifactType>
                     {
-                        CatalogArtifactType.DelimitedFile,
-                        CatalogArtifactType.FixedLengthFile,
+                        CatalogArtifactType.Delimited_File,
+                        CatalogArtifactType.FixedLength_File,
                         CatalogArtifactType.Excel,
                         CatalogArtifactType.Database,
                         CatalogArtifactType.StoredProcedure                        

@@ -10,6 +10,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.DataTransfer;
 
@@ -23,7 +24,7 @@ internal class ResourceCatalogEndpointDetailsManager(IServerComponentHost host) 
 
     protected override CatalogArtifactType GetArtifactType(string filePath, long deploymentId)
     {
-        return CatalogArtifactType.Endpoint;
+        return CatalogArtifactType.ApiEndpoint;
     }
 
     protected override IEnumerable<ResourceCatalogArtifact> CreateArtifacts(FilePath filePath, ObservedDocument document, CatalogDocument catalogInfo, Deployment deployment)

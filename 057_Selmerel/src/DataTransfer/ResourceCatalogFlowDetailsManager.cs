@@ -15,6 +15,12 @@ namespace Selmerel.DataTransfer
         }
 
         /// <summary>
+        /// The flow file types that GetArtifactType turns into artifacts.
+        /// </summary>
+        protected override IEnumerable<FileType> FileTypes =>
+            [FileType.MapDefinition, FileType.WorkflowJob, FileType.ProcessFlow, FileType.Module];
+
+        /// <summary>
         /// The artifact type is chosen from the file type of the path. Any type outside these four
         /// throws ResourceCatalogException with the localized unsupported message.
         /// </summary>

@@ -4,7 +4,6 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using EM = Selmerel.Localization.Localizable.ErrorMessage;
 
 namespace Selmerel.DataTransfer;
 

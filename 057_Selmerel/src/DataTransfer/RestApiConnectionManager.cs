@@ -3,6 +3,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.DataTransfer;
 

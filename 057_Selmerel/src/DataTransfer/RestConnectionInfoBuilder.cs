@@ -36,7 +36,7 @@ namespace Selmerel.DataTransfer
             return new RestApiConnectInfo
             {
                 Name = GetSharedConnectionName(),
-                BaseUrl = EndpointBaseUrl.GetHostUrl(_IsAsync),
+                BaseUrl = new EndpointBaseUrl().GetHostUrl(_IsAsync),
                 AuthenticationInfo = new OAuthTokenParam
                 {
                     ApiSecuritySchemeType = ApiSecuritySchemeType.OAuth2,

@@ -108,7 +108,7 @@ namespace Selmerel.DataTransfer
         private void RunBaselineAndSave()
         {
             // Previews the "RestApiCall" action, limited to fifty rows.
-            var engine = new DataflowPreviewEngine(_Flow, "RestApiCall", DataPreviewType.Fiftyrows);
+            var engine = new DataflowPreviewEngine(_Flow, "RestApiCall", DataPreviewType.Fiftyrows, false);
             OutputData = engine.GetViewData();
             PerformSave();
         }
@@ -117,7 +117,7 @@ namespace Selmerel.DataTransfer
         {
             // Previews the reconcile action, whose rows carry the $ReconcileResult values that
             // HasChanged reads.
-            var engine = new DataflowPreviewEngine(_Flow, "ReconcileWithBaseline", DataPreviewType.Fiftyrows);
+            var engine = new DataflowPreviewEngine(_Flow, "ReconcileWithBaseline", DataPreviewType.Fiftyrows, false);
             OutputData = engine.GetViewData();
             PerformSave();
         }

@@ -86,7 +86,7 @@ public abstract partial class RestTestFlowBuilderBase
     }
     private void AddParameters(DataflowDocument document)
     {
-        var constAction = DynamicActionBuilder.CreateAction(PointF.Empty, "Parameters", STR_ParaInputs);
+        var constAction = DynamicActionBuilder.CreateAction(PointF.Empty.X, PointF.Empty.Y, "Parameters", STR_ParaInputs);
         
         var consts = constAction.ItemData as DataflowItemDataParameter;
         
@@ -240,7 +240,7 @@ public abstract partial class RestTestFlowBuilderBase
     }
     protected FlowDocumentItemAction AddAction(DataflowDocument document, string templateName, string actionName)
     {
-        var dataAction = DynamicActionBuilder.CreateAction(PointF.Empty, templateName, actionName);
+        var dataAction = DynamicActionBuilder.CreateAction(PointF.Empty.X, PointF.Empty.Y, templateName, actionName);
         dataAction!.Name = actionName;
         document.Actions.Add(dataAction);
         return dataAction;

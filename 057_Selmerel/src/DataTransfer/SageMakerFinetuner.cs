@@ -13,6 +13,12 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
+using DataSource = Amazon.SageMaker.Model.DataSource;
+using S3DataSource = Amazon.SageMaker.Model.S3DataSource;
+using OutputDataConfig = Amazon.SageMaker.Model.OutputDataConfig;
+using ResourceConfig = Amazon.SageMaker.Model.ResourceConfig;
+using StoppingCondition = Amazon.SageMaker.Model.StoppingCondition;
+using LLMModel = Selmerel.DataContracts.LLMModel;
 using static Selmerel.DataContracts.AI.Aws.SageMakerExtensionMethods;
 
 namespace Selmerel.DataTransfer;

@@ -65,14 +65,14 @@ namespace Selmerel.DataTransfer
             return document is AiFlowDocument { IsChatAgent: true };
         }
 
-        private Response<long> StartChatNonJob(Job job,UserInfo userInfo)
+        private Core.Response<long> StartChatNonJob(Job job,UserInfo userInfo)
         {
             Host.CheckLicensing(userInfo);
             Host.WaitForRepository();
 
             SetJobType(job);
 
-            var response = new Response<long>();
+            var response = new Core.Response<long>();
 
             try
             {
@@ -101,7 +101,7 @@ namespace Selmerel.DataTransfer
             {
 	           // Job types other than AI and AiChat fall through and return an empty response with
 	           // no result set.
-	           response = (Response<long>)ProcessException(ex, job, response);
+	           response = (Core.Response<long>)ProcessException(ex, job, response);
             }
 
             return response;
@@ -131,7 +131,7 @@ namespace Selmerel.DataTransfer
 	        return process;
         }
 
-        protected async Task DeliverToAiFlow(AiAgentMessage message, long jobId,Response<bool> response)
+        protected async Task DeliverToAiFlow(AiAgentMessage message, long jobId,Core.Response<bool> response)
         {
             // A live process takes the message directly; it leaves the waiting map first so the
             // timeout check cannot hibernate it mid-reply.
@@ -338,7 +338,7 @@ namespace Selmerel.DataTransfer
 						RaiseEvent(new ServerEvent
 						{
 							Message = $"AI Session {chatProcess.SessionId} hibernated due to inactivity (2 minutes waiting for input)",
-							Severity = ServerEventSeverity.Information
+							Severity = ServerEventSeverity.Info
 						});
 					}
 					catch (Exception ex)
@@ -479,7 +479,7 @@ namespace Selmerel.DataTransfer
 		{
 			return status == JobStatus.Failed ||
 				   status == JobStatus.Cancelled ||
-				   status == JobStatus.Complete ||
+				   status == JobStatus.Completed ||
 				   status == JobStatus.Deleted ||
 				   status == JobStatus.Stopped ||
 				   status == JobStatus.Skipped;

@@ -56,7 +56,7 @@ namespace Selmerel.DataTransfer
 		{
             string path = GetDeploymentDirectory(serverlessContext);
             // File name is the job name plus ".json", e.g. "job-1.json".
-            string fileName = serverlessContext.JobName + "." + FileType.JSON.ToString().ToLower();
+            string fileName = serverlessContext.JobName + "." + FileType.Json.ToString().ToLower();
             return Path.Combine(path, fileName);
         }
 

@@ -10,6 +10,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using LLMModel = Selmerel.DataContracts.LLMModel;
 
 namespace Selmerel.DataTransfer
 {

@@ -8,7 +8,7 @@ namespace Selmerel.DataTransfer;
 
 public partial class TestCaseDocumentRestApi : TestCaseDocumentBase
 {
-    protected override FlowActionTemplateType  AllowedTemplateTypes   => FlowActionTemplateType.Unknown;
+    protected override IReadOnlyList<FlowActionTemplateType> AllowedTemplateTypes => [FlowActionTemplateType.Unknown];
 
     public override FileType[] AcceptsFileTypes => new[] { FileType.RestTestCaseDocument};
 

@@ -6,6 +6,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
 using Selmerel.DataTransfer.Dataflow;
+using TimeInterval = Selmerel.Visualization.TimeInterval;
 using static Selmerel.Core.ArrayExtensionMethods;
 
 namespace Selmerel.DataTransfer
@@ -123,7 +124,7 @@ namespace Selmerel.DataTransfer
 
         private TimeInterval GetTimeIntervalInfo(int bins)
         {
-            return new TimeInterval(bins, GetDateRanges(), _CurrentMin);
+            return new TimeInterval(bins, GetDateRanges(), _CurrentMin, null);
         }
 
         private IEnumerable<DateTime> GetDateRanges()

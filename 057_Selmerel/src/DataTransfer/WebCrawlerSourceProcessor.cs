@@ -54,11 +54,11 @@ public class WebCrawlerSourceProcessor : BaseReader
 
         // The layout must define a referenced child at index 0 for the web page, and that child
         // must have its own child at index 0 for the metadata.
-        var webPageObject = new CDataObject(cObject.GetReferenced(index: 0).Meta);
+        var webPageObject = new CDataObject(cObject.GetReferenced(0).Meta);
 
         webPageObject.SetValue("Data", responseData?.ToString());
 
-        var metaDataObject = new CDataObject(webPageObject.GetReferenced(index: 0).Meta);
+        var metaDataObject = new CDataObject(webPageObject.GetReferenced(0).Meta);
 
         SetMetaDataValues(metaDataObject, metadata);
 

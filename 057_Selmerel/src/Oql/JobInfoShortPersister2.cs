@@ -95,12 +95,12 @@ namespace Selmerel.Oql
 				// Both a missing row and an empty status map to Undefined, as do CPException
 				// failures.
 				if (string.IsNullOrWhiteSpace(val))
-					return JobStatus.Undefined;
+					return JobStatus.Unknown;
 				return (JobStatus)EnumProcessor.GetValueForDescription(typeof(JobStatus), val);
 			}
 			catch (CPException)
 			{
-				return JobStatus.Undefined;
+				return JobStatus.Unknown;
 			}
 		}
 
@@ -113,7 +113,7 @@ namespace Selmerel.Oql
 			var dateClause = new SqlBinaryOperator(new SqlColumn("UpdateDtTm"), new SqlSnippetExpression(Provider.GetUtcNowMinusIntervalScript(10)), SqlBinaryOperatorType.LargerThanOrEqual);
 			var statusClause = new SqlParantheses(new SqlBinaryOperator(clause, dateClause, SqlBinaryOperatorType.And));
 			var parentIdCheckClause = new SqlBinaryOperator(new SqlColumn("ParentId"), 
-				new SqlConstant(0, DataType.Int32), SqlBinaryOperatorType.EqualTo);
+				new SqlConstant(0, DataType.Int32), SqlBinaryOperatorType.Equal);
 			var finalExpression = new SqlBinaryOperator(statusClause, parentIdCheckClause, SqlBinaryOperatorType.Or);
 			return finalExpression;
 		}

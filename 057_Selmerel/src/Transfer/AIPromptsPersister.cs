@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
 
         public void AddAiPrompt(AIPromptInfo aiPrompt)
         {
-            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             Save(aiPrompt, dbConn);
         }
 
@@ -33,21 +33,21 @@ namespace Selmerel.Transfer
             {
                 PromptName = promptName
             };
-            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             return Query(filter, dbConn).FirstOrDefault();
         }
 
         public void UpdateAiPrompt(AIPromptInfo aiPrompt)
         {
-            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             Update(aiPrompt, dbConn);
         }
 
 
         public List<AIPromptInfo> GetAllAiPrompts()
         {
-            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var dbConn = _Host?.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             // An empty filter applies no conditions and returns every prompt.
             var filter = new AIPromptFilter();
             

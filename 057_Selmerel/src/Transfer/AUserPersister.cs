@@ -30,7 +30,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public User GetUserInfoByUserName(string userName)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery();
                 query.Select = new SqlSelect();
@@ -47,7 +47,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public User GetUserInfoByEmail(string userEmail)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery();
                 query.Select = new SqlSelect();
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
 
         public User GetUserInfoById(long id)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery();
                 query.Select = new SqlSelect();

@@ -13,7 +13,7 @@ public class AccessTokenPersister : DbPersisterWithParams<AccessToken>
     {
         if (accessToken.Id == 0)
         {
-            InsertWithParameters(accessToken, connection: connection, transaction: transaction);
+            InsertWithParameters(accessToken, getId: true, connection: connection, transaction: transaction);
         }
         else
         {

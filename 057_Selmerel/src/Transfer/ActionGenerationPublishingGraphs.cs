@@ -90,7 +90,7 @@ public class ActionGenerationPublishingGraphs : PlotActionGenerationBase
     {
         // Line and point-and-line charts use the scatter template; all other types, pie included,
         // use the histogram template.
-        var isScatterPlot = plotType is PlotType.PointAndLine or PlotType.LineChart;
+        var isScatterPlot = plotType is PlotType.ScatterWithLine or PlotType.Line;
         var templateName = isScatterPlot ? "ScatterPlot" : "Histogram";
         return templateName;
     }
@@ -105,8 +105,8 @@ public class ActionGenerationPublishingGraphs : PlotActionGenerationBase
         // Plot types other than these three give null, so no fields are chosen.
         return plotType switch
         {
-            PlotType.LineChart => GetLineChartElements(),
-            PlotType.PieChart => GetSingleField("Status"),
+            PlotType.Line => GetLineChartElements(),
+            PlotType.Pie => GetSingleField("Status"),
             PlotType.Histogram => GetSingleField("RequestTime"),
             _ => default
         };

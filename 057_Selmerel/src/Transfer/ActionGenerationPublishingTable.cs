@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
 			};
         
 			// The layout is built from the SQL statement, so the query text must be set first.
-			entityItem.BuildLayout();
+			entityItem.BuildLayout(null);
         
 			var action = new FlowDocumentItemAction("SQLQuerySource", FlowTemplates.SQLQuerySource.Prefix)
 			{

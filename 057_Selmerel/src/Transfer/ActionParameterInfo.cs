@@ -183,7 +183,7 @@ namespace Selmerel.Transfer
                     {
                         // Connection parameters become referenced child objects built from their
                         // current values; all other types become plain elements.
-                        case DataType.DbConnection:
+                        case DataType.DbInfo:
                             // The cast assumes that a DbConnection parameter is a
                             // ParameterInfoDbInfo whose current value is a DatabaseInfo; a
                             // different pairing throws InvalidCastException.
@@ -191,24 +191,24 @@ namespace Selmerel.Transfer
                                 .BuildParameterInfoMetaObject(pib.Name));
                             break;
                         
-                        case DataType.WebConnection:
+                        case DataType.WebInfo:
                             // Unlike the other connection kinds, the web entry is built without
                             // the parameter's current value.
                             actionMeta.Referenced.Add(WebConnectInfo
                                 .BuildWebConnectInfoParameterMetaObject(pib.Name));
                             break;
 
-                        case DataType.FtpConnectionInfo:
+                        case DataType.FtpInfo:
                             actionMeta.Referenced.Add(((FtpConnectInfo)((ParameterInfoFtpConnectInfo)pib).GetCurrentValue())
                                 .BuildFtpConnectInfoParameterMetaObject(pib.Name));
                             break;
                         
-                        case DataType.RestApiConnectInfo:
+                        case DataType.RestApiInfo:
                             actionMeta.Referenced.Add(((RestApiConnectInfo)((ParameterRestApiConnectInfo)pib).GetCurrentValue())
                                 .BuildRestApiConnectInfoParameterMetaObject(pib.Name));
                             break;
                         
-                        case DataType.AS2ConnectInfo:
+                        case DataType.AS2Info:
                             actionMeta.Referenced.Add(((AS2ConnectInfo)((ParameterInfoAS2ConnectInfo)pib).GetCurrentValue())
                                 .BuildAS2ConnectInfoParameterMetaObject(pib.Name));
                             break;

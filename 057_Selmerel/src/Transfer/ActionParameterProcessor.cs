@@ -39,7 +39,7 @@ namespace Selmerel.Transfer
         IDataObject ParameterData
         {
             // Job may be null; then null config file and trace writer are passed.
-            get { return _ParameterData ?? (_ParameterData = Context.Document.GetVariables(Job?.ConfigFile, Job?.TraceWriter)); }
+            get { return _ParameterData ?? (_ParameterData = Context.Document.GetVariables(Job?.TraceWriter, Job?.ConfigFile)); }
         }
 
         public CDataObject BuildParameters()

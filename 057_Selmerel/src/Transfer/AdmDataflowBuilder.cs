@@ -67,7 +67,7 @@ namespace Selmerel.Transfer
 			// Child members are joined before reference members; each join takes the previous
 			// result as its left input, forming a chain.
 			foreach (AqlNodeInfo member in info.Nodes.Values.Where(item => item.MemberType == MemberType.Child).Concat(
-				         info.Nodes.Values.Where(item => item.MemberType == MemberType.Reference)))
+				         info.Nodes.Values.Where(item => item.MemberType == MemberType.Referenced)))
 			{
 				left = CreateJoin(member, left);
 			}

@@ -40,7 +40,7 @@ namespace Selmerel.Transfer
 			if (!string.IsNullOrEmpty(properties.DbLayout?.ReaderOptions?.WhereClause))
 			{
 				sql.Where.AddSnippet(properties.DbLayout?.ReaderOptions?.WhereClause,
-					SqlBinaryOperatorType.AND);
+					SqlBinaryOperatorType.And);
 			}
 
 			if (aql?.Where?.Condition != null)
@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
 			if (aql?.OrderBy != null)
 				sql.OrderBy.Columns.AddRange(Context.BuildOrderBy(aql.OrderBy));
 
-			if (NodeInfo.MemberType == MemberType.Reference)
+			if (NodeInfo.MemberType == MemberType.Referenced)
 				Context.AddUpwardJoin(NodeInfo, sql);
 
 			return sql;

@@ -55,13 +55,13 @@ public class AdmQueryCache : MruCache<string, AdmCachedQuery>
     {
         var query = LangProcessor.BuildAndTypeCheckQuery(aqlText, ModelInfo);
         // The query is compiled again but not cached, so each call pays the full build cost.
-        var context = new AdmRuntimeContext(ModelInfo, query, isSelectQuery: true);
+        var context = new AdmRuntimeContext(ModelInfo, query);
         return context.AqlNodeInfo.BuildMeta();
     }
 
     private AdmCachedQuery BuildCacheItem(AqlQuery query)
     {
-        var context = new AdmRuntimeContext(ModelInfo, query, isSelectQuery: true);
+        var context = new AdmRuntimeContext(ModelInfo, query);
         var aqlText = new AqlCodeGenerator(ModelInfo).Generate(query);
 
         var cached = new AdmCachedQuery

@@ -218,7 +218,7 @@ namespace Selmerel.Transfer
 			var rightNodeProps = NodeProperties[rightInfo];
             var join = new SqlJoinSimple
             {
-                JoinType = isDownwardJoin && !rightInfo.HasFilterDeep ? SqlJoinType.Left : SqlJoinType.Inner,
+                JoinType = isDownwardJoin && !rightInfo.HasFilterDeep ? SqlJoinType.LeftOuter : SqlJoinType.Inner,
                 JoinTable = new SqlTable(rightNodeProps.TableInfo)
                 {
                     Database = DbInfo.Database,

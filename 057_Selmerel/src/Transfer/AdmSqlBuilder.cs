@@ -41,7 +41,7 @@ namespace Selmerel.Transfer
 
             if (aql.Where?.Condition != null)
             {
-                LangProcessor.TypecheckExpression(aql.Where.Condition, Context.ModelInfo.GetMetaObjectTree(NodeInfo.Meta.Name));
+                LangProcessor.TypecheckExpression(aql.Where.Condition, Context.ModelInfo.GetMetaObjectTree(NodeInfo.Meta.Name), true);
                 // This assignment replaces the WHERE expression, so the reader snippet above must
                 // survive it in the WHERE object.
                 sql.Where.Expression = Context.ToSqlExpression(aql.Where.Condition);

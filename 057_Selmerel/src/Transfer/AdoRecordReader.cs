@@ -89,7 +89,7 @@ internal abstract class AdoRecordReader : AdoReader
 
     private object ProcessForNullValueInsert(DataType dataType)
     {
-        if (dataType == DataType.Text)
+        if (dataType == DataType.String)
         {
             if (NullStringTreatment == NullStringTreatment.UseNullText)
             {

@@ -105,7 +105,7 @@ public class AggregateMapper
 				FunctionDataTypeMap map = GetFunctionDataTypeMap(fieldMapping.AggregateFunction);
 				// A table entry that lists Undefined would accept any data type. None of the
 				// current entries lists it.
-				if (!map.DataTypes.Contains(DataType.Undefined) && !map.DataTypes.Contains(fieldMapping.DataType))
+				if (!map.DataTypes.Contains(DataType.Unknown) && !map.DataTypes.Contains(fieldMapping.DataType))
 				{
 					context.Errors.Add(
 						new VerificationMessage(string.Format(Localizable.Messages.AggregateFunctionP0InFieldMapForP1IsNotCompatibleWithItsDataTypeP2.Text, fieldMapping.AggregateFunction, fieldMapping.DestinationFieldPath, fieldMapping.DataType)));
@@ -125,7 +125,7 @@ public class AggregateMapper
 		FunctionDataTypeMap map = GetFunctionDataTypeMap(function);
 		// Undefined is always rejected here, even though the verification path above would accept
 		// it through a table entry.
-		if (dataType == DataType.Undefined)
+		if (dataType == DataType.Unknown)
 			return false;
 		return
 			map.DataTypes.Contains(dataType);
@@ -163,7 +163,7 @@ public class AggregateMapper
 	private static readonly FunctionDataTypeMap[] FunctionDataTypes =
 	[
 		new(AggregateMapFunctionType.None, DataType.Decimal, DataType.Double, DataType.Int32, DataType.DbStringType,
-			DataType.CharArray, DataType.Int64, DataType.DateTime, DataType._Date, DataType.Time),
+			DataType.CharArray, DataType.Int64, DataType.DateTime, DataType.Date, DataType.Time),
 		new(AggregateMapFunctionType.NoDuplicate, DataType.Decimal, DataType.Double, DataType.Int64,
 			DataType.DateTime),
 		new(AggregateMapFunctionType.First, DataType.Decimal, DataType.Double, DataType.Int32, DataType.DbStringType,
@@ -173,9 +173,9 @@ public class AggregateMapper
 		new(AggregateMapFunctionType.Min, DataType.Decimal, DataType.Double, DataType.Int64, DataType.Int32,
 			DataType.DbStringType, DataType.CharArray, DataType.Int64, DataType.DateTime),
 		new(AggregateMapFunctionType.ShallowMax, DataType.Decimal, DataType.Double, DataType.Int64,
-			DataType.Int32, DataType.DbStringType, DataType.CharArray, DataType.DateTime, DataType._Date, DataType.Time),
+			DataType.Int32, DataType.DbStringType, DataType.CharArray, DataType.DateTime, DataType.Date, DataType.Time),
 		new(AggregateMapFunctionType.ShallowMin, DataType.Decimal, DataType.Double, DataType.Int64,
-			DataType.Int32, DataType.DbStringType, DataType.CharArray, DataType.DateTime, DataType._Date, DataType.Time),
+			DataType.Int32, DataType.DbStringType, DataType.CharArray, DataType.DateTime, DataType.Date, DataType.Time),
 		new(AggregateMapFunctionType.Last, DataType.Decimal, DataType.Double, DataType.Int64),
 		new(AggregateMapFunctionType.Sum, DataType.Decimal, DataType.Double, DataType.Int64),
 		new(AggregateMapFunctionType.Count, DataType.Decimal, DataType.Double, DataType.Int64),

@@ -18,13 +18,13 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
 
     public void SaveAiDashboardDetail(AiDashboardDetail aiDashboardDetail)
     {
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Write);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.WriteWait);
         Save(aiDashboardDetail, dbConn);
     }
 
     public List<AiDashboardDetail> GetAiDashboard()
     {
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var aiDashboardDetail = FetchAll(dbConn);
 
         return aiDashboardDetail.ToList();
@@ -36,7 +36,7 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
         {
             Id = id,
         };
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboard = Query(filter, dbConn).FirstOrDefault();
 
         return dashboard;
@@ -52,7 +52,7 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
         {
             MessageId = messageId,
         };
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboard = Query(filter, dbConn).FirstOrDefault();
 
         return dashboard;
@@ -70,7 +70,7 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
             MessageId = messageId
         };
 
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboardDetail = Query(filter, dbConn).FirstOrDefault();
 
         return dashboardDetail != null;
@@ -85,7 +85,7 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
         {
             DashboardId = dashboardId,
         };
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboardDetail = Query(filter, dbConn);
 
         return dashboardDetail.ToList();
@@ -94,7 +94,7 @@ public class AiDashboardDetailPersister : HostDbPersisterWithParams<AiDashboardD
     public void DeleteAiDashboardDetail(Guid id)
     {
         // The delete runs on a connection requested for Read usage even though it writes.
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         DeleteWithKey(id, dbConn);
     }
 }

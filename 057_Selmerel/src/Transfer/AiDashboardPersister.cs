@@ -18,13 +18,13 @@ public class AiDashboardPersister : HostDbPersisterWithParams<AiDashboard>
 
     public void SaveAiDashboard(AiDashboard aiDashboard)
     {
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Write);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.WriteWait);
         Save(aiDashboard, dbConn);
     }
 
     public List<AiDashboard> GetAiDashboard()
     {
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var aiDashboard = FetchAll(dbConn);
 
         return aiDashboard.ToList();
@@ -39,7 +39,7 @@ public class AiDashboardPersister : HostDbPersisterWithParams<AiDashboard>
         {
             Id = id,
         };
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboard = Query(filter, dbConn).FirstOrDefault();
 
         return dashboard;
@@ -54,7 +54,7 @@ public class AiDashboardPersister : HostDbPersisterWithParams<AiDashboard>
         {
             UserId = userId,
         };
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var dashboard = Query(filter, dbConn);
 
         return dashboard.ToList();
@@ -63,7 +63,7 @@ public class AiDashboardPersister : HostDbPersisterWithParams<AiDashboard>
     public void DeleteAiDashboard(Guid id)
     {
         // The delete runs on a connection requested for Read usage even though it writes.
-        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var dbConn = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         DeleteWithKey(id, dbConn);
     }
 }

@@ -16,7 +16,7 @@ public class AiFlowItemDataContext : AiFlowItemDataValuesBase
         // Existing parameters or fields mean the state was already filled or edited, so defaults
         // are never added twice.
         if (Parameters.Count > 0 || StateLayout.Fields.Count > 0) return;
-        var parameterInfoList = Dataflow.DataflowItemDataContext.GetParametersObject();
+        var parameterInfoList = DataflowItemDataContext.GetParametersObject();
         Parameters.AddRange(parameterInfoList);
         var metaObject = FlowDocumentParameterInfo.GetParameterMeta(Name, Parameters);
 
@@ -31,7 +31,7 @@ public class AiFlowItemDataContext : AiFlowItemDataValuesBase
 
         // Values are filled from the job monitoring info into an object shaped by the state layout
         // built above.
-        Dataflow.DataflowItemDataContext.BuildContextDataObject(monitoringInfo, dataObject);
+        DataflowItemDataContext.BuildContextDataObject(monitoringInfo, dataObject);
         return dataObject;
     }
 }

@@ -12,10 +12,10 @@ namespace Selmerel.Transfer;
 public class AiHibernatedSessionInfo
 {
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey |
-                                     PersistableColumnFlags.RequiresValue)]
+                                     PersistableColumnFlags.NotNull)]
     public long AiAgentJobId { get; set; }
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.RequiresValue)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public Guid SessionId { get; set; }
 
     public Guid ClientId { get; set; }
@@ -33,6 +33,6 @@ public class AiHibernatedSessionInfo
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.StoreAsUtc)]
     public DateTime HibernatedTime { get; set; }
 
-    [PersistableColumn(DbType = CoreDbType.String)]
+    [PersistableColumn(DbType = CoreDbType.NVarChar)]
     public string SessionState { get; set; }
 }

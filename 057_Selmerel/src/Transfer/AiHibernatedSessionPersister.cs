@@ -27,7 +27,7 @@ public class AiHibernatedSessionPersister : HostDbPersisterWithParams<AiHibernat
     {
         using var connection = CreateAndOpenConnection(HostConnectionUsage.LongLived);
 
-        return SaveScalar(info, connection);
+        return this.SaveScalar(info, connection);
     }
 
     /// <summary>

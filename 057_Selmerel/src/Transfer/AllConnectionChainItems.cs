@@ -22,14 +22,14 @@ namespace Selmerel.Transfer
             _connectionChainMap = new Dictionary<ServerSharedConnectionType, ProcessorChainItemList>()
             {
                 { ServerSharedConnectionType.Database, new ProcessorChainItemList() },
-                { ServerSharedConnectionType.Cloud, new ProcessorChainItemList() },
+                { ServerSharedConnectionType.CloudFile, new ProcessorChainItemList() },
                 { ServerSharedConnectionType.RestApi, new ProcessorChainItemList() },
                 { ServerSharedConnectionType.Mcp, new ProcessorChainItemList() },
             };
         }
 
         public ProcessorChainItemList SharedDatabaseConnections => this[ServerSharedConnectionType.Database];
-        public ProcessorChainItemList SharedCloudConnections => this[ServerSharedConnectionType.Cloud];
+        public ProcessorChainItemList SharedCloudConnections => this[ServerSharedConnectionType.CloudFile];
         public ProcessorChainItemList SharedRestApiConnections => this[ServerSharedConnectionType.RestApi];
         public ProcessorChainItemList SharedMcpConnections => this[ServerSharedConnectionType.Mcp];
 

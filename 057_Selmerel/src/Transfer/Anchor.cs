@@ -426,7 +426,7 @@ namespace Selmerel.Transfer
         public override ObjectPath[] GetSourcePaths(IMapContext context, NetInterpreter interpreter)
         {
             // Validates on demand so callers get a verified path even when Verify never ran.
-            if (SourcePath.Status != ObjectPath.ValidationStatus.Verified)
+            if (SourcePath.Status != ObjectPath.ValidationStatus.Valid)
             {
                 SourcePath.Validate(context.SourceMeta);
             }

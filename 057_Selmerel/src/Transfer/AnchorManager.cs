@@ -44,7 +44,7 @@ namespace Selmerel.Transfer
                 return;
             }
 
-            if (modifiedMapper.DestinationPath.Status != ObjectPath.ValidationStatus.Verified)
+            if (modifiedMapper.DestinationPath.Status != ObjectPath.ValidationStatus.Valid)
             {
                 return;
             }

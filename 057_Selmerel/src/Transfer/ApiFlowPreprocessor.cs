@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
 
             // Maps the constant's Value onto the request's ContentType, which sets every request
             // to JSON.
-            document.Maps.Add(new FlowDocumentItemMap(actionName + ".Value", $"{restRequest.Name}.{DataflowProperties.RequestInfo}.{nameof(RestRequestInfo.ContentType)}"));
+            document.Maps.Add(new FlowDocumentItemMap(actionName + ".Value", $"{restRequest.Name}.{Selmerel.Transfer.Dataflow.RequestMetaHandler.STR_ResquestInfo}.{Selmerel.Transfer.Dataflow.RequestMetaHandler.STR_ContentType}"));
         }
 
         private bool TryChangeRequestRole(FlowDocument document)

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
         public long GetCount(long id, string SearchedText)
         {
             IDbProvider provider = DbInfo?.GetProvider();
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery();
                 query.Select = new SqlSelect();
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public string SaveCommandsPermission(List<ApiPermissions> resourcePerm)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 for (int i = 0; i < resourcePerm.Count; i++)
                 {
@@ -84,7 +84,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void UpdateResourceCatalogArtifactRequestPermission(long idToBeUpdated, RCARequestsStatus status)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var per = new ApiPermissionsFilter { ResourceRequestId = idToBeUpdated };
                 var perm = Query(per, connection).FirstOrDefault();
@@ -147,7 +147,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void DeleteResourceCatalogArtifactRequestPermission(ResourceCatalogArtifactRequests request)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var per = new ApiPermissionsFilter();
                 per.ResourceId = request.RequestedArtifactId;
@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void DeleteResourceCatalogArtifactRequestPermission(long requestId)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var per = new ApiPermissionsFilter();
                 per.ResourceRequestId = requestId;
@@ -181,7 +181,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void SaveResourceCatalogArtifactRequestPermission(ResourceCatalogArtifactRequests request)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var permission = new ApiPermissions();
                 permission.PermissionLevel = "Allow";
@@ -231,7 +231,7 @@ namespace Selmerel.Transfer
 
                 return removalQuery;
             }
-            using (var conn = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (var conn = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 if (resourcePerm.Count > 0)
                 {
@@ -264,7 +264,7 @@ namespace Selmerel.Transfer
         }
         public string DeletePermissions(List<ApiPermissions> resourcePerm)
         {
-            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 for (int i = 0; i < resourcePerm.Count; i++)
                 {

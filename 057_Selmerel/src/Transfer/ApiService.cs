@@ -10,5 +10,10 @@ public enum ApiService
     Payment,
     Ai,
     AiProxy,
-    Mcp
+    Mcp,
+    Platform,
+    AgentService,
+    SuperAdmin,
+    DataAutoMETL,
+    DataProcessingServer
 }

@@ -355,7 +355,7 @@ namespace Selmerel.Transfer
 
             // A tree join is used only for table members; an entity member inside a tree-join
             // query matches neither branch and throws.
-            if (TreeNode.MemberType == MemberType.Entity && !Context.IsTreeJoin)
+            if (TreeNode.MemberType == MemberType.Referenced && !Context.IsTreeJoin)
                 join = AddRelationalOuterJoin(container);
             if (TreeNode.MemberType == MemberType.Table)
                 join = AddTreeJoin(container);

@@ -52,6 +52,6 @@ public static class ArchiveExtensionMethods
     {
         var sharedItemsManager = (SharedItemsManager)context.SharedItemsProvider;
         var action = sharedItemsManager.GetSharedConnectionActionByRelativePath(VmInstance, null);
-        return ((Dataflow.DataflowItemDataSharedVMConnection)action.ItemData).VMConnectInfo;
+        return ((DataflowItemDataSharedVMConnection)action.ItemData).VMConnectInfo;
     }
 }

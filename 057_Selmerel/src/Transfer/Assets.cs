@@ -39,7 +39,7 @@ namespace Selmerel.Transfer
 				">" => SqlBinaryOperatorType.GreaterThan, 
 				"<" => SqlBinaryOperatorType.LessThan, 
 				">=" => SqlBinaryOperatorType.GreaterThanEqual, 
-				"<=" => SqlBinaryOperatorType.LessThanEqual, 
+				"<=" => SqlBinaryOperatorType.LessThanOrEqual, 
 				_ => SqlBinaryOperatorType.Equal, 
 			};
 		}
@@ -99,9 +99,9 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public static bool CanHaveRequestParams(this CrudOperationType type)
 		{
-			if (type != CrudOperationType.Read && type != CrudOperationType.Delete)
+			if (type != CrudOperationType.GetById && type != CrudOperationType.DeleteById)
 			{
-				return type == CrudOperationType.Update;
+				return type == CrudOperationType.PutById;
 			}
 			return true;
 		}
@@ -111,9 +111,9 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public static bool CanHaveRequestBody(this CrudOperationType type)
 		{
-			if (type != CrudOperationType.Insert)
+			if (type != CrudOperationType.Post)
 			{
-				return type == CrudOperationType.Update;
+				return type == CrudOperationType.PutById;
 			}
 			return true;
 		}
@@ -123,11 +123,11 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public static string GetDbInboundName(this CrudOperationType type)
 		{
-			if (type == CrudOperationType.Update)
+			if (type == CrudOperationType.PutById)
 			{
 				return "Input_Update";
 			}
-			if (type == CrudOperationType.Delete)
+			if (type == CrudOperationType.DeleteById)
 			{
 				return "Input_Delete";
 			}
@@ -136,7 +136,7 @@ namespace Selmerel.Transfer
 
 		public static string GetPreSortFilterActionName(this CrudOperationType type)
 		{
-			if (type != CrudOperationType.ReadAll && type != CrudOperationType.Read)
+			if (type != CrudOperationType.GetAll && type != CrudOperationType.GetById)
 			{
 				return Localizable.FlowTemplates.DatabaseDest.Prefix;
 			}
@@ -158,24 +158,24 @@ namespace Selmerel.Transfer
 
 		public static bool IsPost(this DbEndpointCrudInfo info)
 		{
-			return info.Crudtype == CrudOperationType.Insert;
+			return info.Crudtype == CrudOperationType.Post;
 		}
 
 		public static bool IsDelete(this DbEndpointCrudInfo info)
 		{
-			return info.Crudtype == CrudOperationType.Delete;
+			return info.Crudtype == CrudOperationType.DeleteById;
 		}
 
 		public static bool IsPut(this DbEndpointCrudInfo info)
 		{
-			return info.Crudtype == CrudOperationType.Update;
+			return info.Crudtype == CrudOperationType.PutById;
 		}
 
 		public static bool IsGet(this DbEndpointCrudInfo info)
 		{
-			if (info.Crudtype != CrudOperationType.ReadAll)
+			if (info.Crudtype != CrudOperationType.GetAll)
 			{
-				return info.Crudtype == CrudOperationType.Read;
+				return info.Crudtype == CrudOperationType.GetById;
 			}
 			return true;
 		}

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
 
 			Progress?.Invoke(this, new ProgressEventArgs(str, isCompleted)
 							 {
-								 Severity = TraceSeverity.Highlighted
+								 Severity = TraceSeverity.HighlightedInfo
 							 });
 		}
 

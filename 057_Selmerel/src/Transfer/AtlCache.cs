@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer
 {

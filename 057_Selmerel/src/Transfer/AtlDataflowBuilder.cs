@@ -9,13 +9,14 @@ using Selmerel.Parsers.Aql;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Parser_Files.Atl.AtlVariable;
+using Selmerel.RulesEngine.Atl;
 using Selmerel.Sdk;
 using Selmerel.Transfer.Dataflow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer
 {
@@ -121,7 +122,7 @@ namespace Selmerel.Transfer
                 MetaObject CreateMeta(string name)
                 {
                     var dataVarsMeta = new MetaObject { Name = name };
-                    dataVarsMeta.AddElement("$" + Strings.FieldValue, DataType.String);
+                    dataVarsMeta.AddElement("$" + Strings.FieldValue, Selmerel.Core.DataType.String);
                     return dataVarsMeta;
                 }
             }
@@ -372,8 +373,8 @@ namespace Selmerel.Transfer
                 return recordLevelFileInfo.RecordLogType switch
                 {
                     LogType.All => LogLevelType.All,
-                    LogType.Warnings => LogLevelType.Warnings,
-                    LogType.ErrorsAndWarnings => LogLevelType.ErrorsAndWarnings,
+                    LogType.Warning => LogLevelType.Warnings,
+                    LogType.ErrorAndWarning => LogLevelType.ErrorsAndWarnings,
                     _ => LogLevelType.Error
                 };
             }
@@ -393,13 +394,13 @@ namespace Selmerel.Transfer
             var action = CurrentAction;
             var actionITemData = (DataflowItemDataSourceDatabase)CurrentAction.ItemData;
 
-            actionITemData.DbInfo = CommonPushdownMethods.GetDbInfo(GetSharedConnection(command.Connection.Name.Value));
+            actionITemData.DbInfo = CommonPushdownMethods.GetDbInfo(GetSharedConnection(command.Connection));
             actionITemData.TableInfo = new TableInfo(command.Table.Name.Token, command.Table.Schema.Token);
             actionITemData.SharingConnection = true;
-            actionITemData.SharedConnectionName = command.Connection.Name.Value.Token;
+            actionITemData.SharedConnectionName = command.Connection.Token;
 
             BuildLayout(actionITemData, command.Table.Name.TextRange);
-            AddAndUpdateCurrentDataset(command.DestinationDataset.Name.Value.Token, command.TextRange, action);
+            AddAndUpdateCurrentDataset(command.DestinationDataset.Token, command.TextRange, action);
         }
 
         public override void ReadFromQuery(AtlReadFromQuery command)
@@ -410,13 +411,13 @@ namespace Selmerel.Transfer
             var action = CurrentAction;
             var actionItemData = (DataflowItemDataSourceSqlQuery)CurrentAction.ItemData;
 
-            actionItemData.DbInfo = CommonPushdownMethods.GetDbInfo(GetSharedConnection(command.Connection.Name.Value));
+            actionItemData.DbInfo = CommonPushdownMethods.GetDbInfo(GetSharedConnection(command.Connection));
             actionItemData.SharingConnection = true;
-            actionItemData.SharedConnectionName = command.Connection.Name.Value.Token;
+            actionItemData.SharedConnectionName = command.Connection.Token;
             actionItemData.SqlStatement = command.Query.GetSqlStatement();
 
             BuildLayout(actionItemData, command.Query.GetQueryTextRange());
-            AddAndUpdateCurrentDataset(command.DestinationDataset.Name.Value.Token, command.TextRange, action);
+            AddAndUpdateCurrentDataset(command.DestinationDataset.Token, command.TextRange, action);
         }
 
         /// <summary>
@@ -425,7 +426,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public override void LoadSource(AtlReadFromSource command)
         {
-            CurrentAction = GetSharedSource(command.SharedAction.Name.Value);
+            CurrentAction = GetSharedSource(command.SharedAction);
 
             if (_dataflow.Actions.Contains(CurrentAction.Name))
             {
@@ -471,7 +472,7 @@ namespace Selmerel.Transfer
                 AddMapsForSelectedFields(command.SelectedItems, itemData.Layout);
             }
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset.Name.Value.Token, command.TextRange, action);
+            AddAndUpdateCurrentDataset(command.DestinationDataset.Token, command.TextRange, action);
         }
 
         /// <summary>
@@ -662,9 +663,9 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataDistinct) CurrentAction.ItemData;
 
             itemData.KeyFieldNames
-                .AddRange(command.Columns.Nodes?.Select(item => item.Name.Value.Token) ?? Enumerable.Empty<string>());
+                .AddRange(command.Columns.Nodes?.Select(item => item.Name.Token) ?? Enumerable.Empty<string>());
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         public override void AddColumn(AtlAddColumn command)
@@ -674,15 +675,15 @@ namespace Selmerel.Transfer
             var destinationColumn = command.Column;
 
             var field = layout.CreateField();
-            field.Name = destinationColumn.Name.Value.Token;
-            field.DataType = destinationColumn.DataType?.Type ?? DataType.String;
+            field.Name = destinationColumn.Name.Token;
+            field.DataType = destinationColumn.DataType?.Type ?? Selmerel.Core.DataType.String;
             field.Expression = destinationColumn.Expression?.Expression?.Expression;
             field.Header = destinationColumn.Header?.Token ?? field.Name;
 
             // A missing index converts to 0, which inserts the new column first.
             layout.Fields.Insert(Convert.ToInt32(destinationColumn.Index?.Index?.Value), field);
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         public override void Filter(AtlFilter command)
@@ -693,7 +694,7 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataFilter)CurrentAction.ItemData;
             itemData.Expression = command.FilterExpression.Expression.Expression;
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         /// <summary>
@@ -713,7 +714,7 @@ namespace Selmerel.Transfer
 
             IFlowItemData ApplyToSelectedColumns()
             {
-                var columnNames = command.Columns.Nodes?.Select(item => item.Name.Text) ?? Enumerable.Empty<string>();
+                var columnNames = command.Columns.Nodes?.Select(item => item.Name.Token) ?? Enumerable.Empty<string>();
 
                 if (CurrentAction == null)
                 {
@@ -828,9 +829,9 @@ namespace Selmerel.Transfer
             var layout = GetActionLayout(CurrentAction);
             command.Columns.Nodes?.ForEach(item =>
             {
-                if (layout.Fields.Contains(item.Name.Value.Token))
+                if (layout.Fields.Contains(item.Name.Token))
                 {
-                    layout.Fields[layout.Fields.IndexOf(item.Name.Value.Token)].Expression =
+                    layout.Fields[layout.Fields.IndexOf(item.Name.Token)].Expression =
                         item.Expression?.Expression?.Expression ?? string.Empty;
                 }
             });
@@ -854,7 +855,7 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataSort) CurrentAction.ItemData;
             itemData.DistinctValuesOnly = command.IsDistinct;
 
-            var sortKeys = command.SortKeys.Nodes.Select(item => new SortKey(item.Column.Name.Value.Token, item.SortOrder));
+            var sortKeys = command.SortKeys.Nodes.Select(item => new SortKey(item.Column.Name.Token, item.SortOrder));
             itemData.SortKeys.AddRange(sortKeys);
         }
 
@@ -963,7 +964,7 @@ namespace Selmerel.Transfer
                 throw new AtlException(textRange, exceptionMessage);
             }
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset.Name.Value.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset.Token);
         }
 
         private static RelationalJoinType GetRelationalJoinType(AtlJoinType joinType)
@@ -994,7 +995,7 @@ namespace Selmerel.Transfer
 
             command.AggregateFunctions.Nodes.ForEach(column =>
             {
-                var name = column.DestinationColumn?.Name.Text
+                var name = column.DestinationColumn?.Name.Token
                            ?? (column.ArgumentExpression.Expression is AeIdentifier identifier ? identifier.Token : "Field".ToUpper());
 
                 var passthruMapperField =
@@ -1019,7 +1020,7 @@ namespace Selmerel.Transfer
                 aggregateLayout.Fields.Add(field);
             }
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         public override void DataQualityRule(AtlDataQualityRule command)
@@ -1031,7 +1032,7 @@ namespace Selmerel.Transfer
 
             if (command is AtlDataQualityRuleField ruleField)
             {
-                fieldName = ruleField.RuleField.Name.Text;
+                fieldName = ruleField.RuleField.Name.Token;
             }
 
             var itemData = (DataflowItemDataRules)CurrentAction.ItemData;
@@ -1083,13 +1084,13 @@ namespace Selmerel.Transfer
             {
                 var condition = new DataflowRouteCondition
                 {
-                    Description = rule.Dataset.Name.Text,
+                    Description = rule.Dataset.Token,
                     ExpressionText = rule.Expression.Expression.Expression
                 };
 
                 itemData.Conditions.Add(condition);
 
-                outboundPath.Add(rule.Dataset.Name.Text);
+                outboundPath.Add(rule.Dataset.Token);
             });
 
             // Called after the conditions are added, so the route rebuilds its outbound nodes
@@ -1102,7 +1103,7 @@ namespace Selmerel.Transfer
                 // every insert.
                 CurrentAction = routeAction;
                 var newAction = InsertAndAutoMapAction("Passthru2", item);
-                var name = item == "Default" ? command.DefaultRule.Dataset.Name.Text : item;
+                var name = item == "Default" ? command.DefaultRule.Dataset.Token : item;
                 AddDataset(new AtlDataset(name, newAction));
             });
 
@@ -1282,7 +1283,7 @@ namespace Selmerel.Transfer
 
             // A trailing passthrough gives the destination dataset its own last action.
             CurrentAction = InsertAndAutoMapAction("Passthru2"); // auto-map
-            AddAndUpdateCurrentDataset(command.DestinationDataset.Name.Value.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset.Token);
         }
 
         /// <summary>
@@ -1328,7 +1329,7 @@ namespace Selmerel.Transfer
 
         private static RecordField GetNewField(AtlColumn column)
         {
-            return new RecordField { Name = column.Name.Value.Token, DataType = DataType.String };
+            return new RecordField { Name = column.Name.Token, DataType = Selmerel.Core.DataType.String };
         }
 
         /// <summary>
@@ -1441,14 +1442,14 @@ namespace Selmerel.Transfer
             for (int i = 0; i < Convert.ToInt32(command.Count.Value); i++)
             {
                 var field = layout.CreateField();
-                field.Name = layout.GetUniqueName(command.NewColumns.Nodes?[i].Name.Value.Token);
-                field.DataType = DataType.String;
+                field.Name = layout.GetUniqueName(command.NewColumns.Nodes?[i].Name.Token);
+                field.DataType = Selmerel.Core.DataType.String;
                 field.Length = 100;
                 field.Expression = command.SplitExpressions.Nodes.GetAt(i).Expression.Expression;
                 layout.Fields.Insert(layout.Fields.Count, field);
             }
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         public override void ConcatenateColumns(AtlConcatenateColumns command)
@@ -1456,13 +1457,13 @@ namespace Selmerel.Transfer
             var layout = GetLayoutForNewActionTemplate("Expression");
 
             var field = layout.CreateField();
-            field.Name = layout.GetUniqueName(command.DestinationColumn.Name.Value.Token);
-            field.DataType = DataType.String;
+            field.Name = layout.GetUniqueName(command.DestinationColumn.Name.Token);
+            field.DataType = Selmerel.Core.DataType.String;
 
             // The length is the sum of the source column lengths. For example, 10 plus 25 gives
             // 35.
             field.Length = command.Columns.Nodes
-                ?.Select(item => item.Name.Value.Token)
+                ?.Select(item => item.Name.Token)
                 .Select(fieldName => layout.Fields[fieldName, true].Length).Sum() ?? 0;
 
             field.Expression = command.Expression.Expression.Expression;
@@ -1485,7 +1486,7 @@ namespace Selmerel.Transfer
 
             var layout = GetActionLayout(CurrentAction);
 
-            var columnName = command.Column.Name.Value.Token;
+            var columnName = command.Column.Name.Token;
 
             var field = layout.Fields[columnName, true];
 
@@ -1528,8 +1529,8 @@ namespace Selmerel.Transfer
         /// </summary>
         public override void SetVariable(AtlVariable command)
         {
-            string parameterName = command.Name.Text;
-            var dataType = command.DataType?.Type ?? DataType.String;
+            string parameterName = command.Name.Token;
+            var dataType = command.DataType?.Type ?? Selmerel.Core.DataType.String;
             var isInput = command.Direction == AtlVariableDirection.Input;
             var itemData = GetVariableActionItemData();
             var parameterInfo = new ParameterInfoSingleValue(parameterName, dataType);
@@ -1566,14 +1567,14 @@ namespace Selmerel.Transfer
             var updatedFields = new LayoutFieldList();
 
             command.Columns.Nodes?
-                .Select(item => item.Name.Value.Token)
+                .Select(item => item.Name.Token)
                 .Where(item => layout.Fields.Contains(item))
                 .Select(fieldName => layout.Fields[fieldName, true])
                 .ForEach(field => updatedFields.Add(field));
 
             CurrentAction = InsertAndAutoMapSelectedColumns("Expression", updatedFields.ToArray());
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         /// <summary>
@@ -1586,7 +1587,7 @@ namespace Selmerel.Transfer
             var layout = GetActionLayout(CurrentAction);
 
             var selectedColumns = command.Columns.Nodes?
-                .Select(item => item.Name.Text)
+                .Select(item => item.Name.Token)
                 .Where(item => layout.Fields.Contains(item)) ?? Enumerable.Empty<string>();
 
             layout.Fields.ToArray()
@@ -1595,7 +1596,7 @@ namespace Selmerel.Transfer
 
             CurrentAction = InsertAndAutoMapSelectedColumns("Expression", selectedFields.ToArray());
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
 
         /// <summary>
@@ -1604,7 +1605,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public override void UseDataset(AtlUseDataset command)
         {
-            var datasetName = command.Dataset.Name.Text;
+            var datasetName = command.Dataset.Token;
 
             SetCurrentDataset(datasetName);
 
@@ -1942,7 +1943,7 @@ namespace Selmerel.Transfer
         protected DataType GetExpressionReturnType(AeExpression expression)
         {
             // Falls back to String when there is no interpreter.
-            return GetInterpreter()?.GetReturnDataType(expression.Expression) ?? DataType.String;
+            return GetInterpreter()?.GetReturnDataType(expression.Expression) ?? Selmerel.Core.DataType.String;
         }
 
         private IEnumerable<IMetaElement> GetVariableNames()

@@ -53,7 +53,7 @@ public class AtlFlowBuilderContext
 
             var parameter = new ParameterInfoSingleValue(name, dataType);
             // Only In stays Input. Every other script direction becomes Output.
-            parameter.Direction = variable.Direction == AtlVariableDirection.In ? ParameterDirection.Input : ParameterDirection.Output;
+            parameter.Direction = variable.Direction == AtlVariableDirection.Input ? ParameterDirection.Input : ParameterDirection.Output;
 
             var currentValue = parameterObject.GetValue(name);
 

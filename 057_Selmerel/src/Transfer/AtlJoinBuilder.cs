@@ -50,10 +50,10 @@ namespace Selmerel.Transfer
             {
                 return joinType switch
                 {
-                    AtlJoinType.Full => RelationalJoinType.FullOuter,
+                    AtlJoinType.FullOuter => RelationalJoinType.FullOuter,
                     AtlJoinType.Inner => RelationalJoinType.Inner,
-                    AtlJoinType.Left => RelationalJoinType.LeftOuter,
-                    AtlJoinType.Right => RelationalJoinType.RightOuter,
+                    AtlJoinType.LeftOuter => RelationalJoinType.LeftOuter,
+                    AtlJoinType.RightOuter => RelationalJoinType.RightOuter,
                     _ => throw new AtlException(string.Format(Messages.InvalidJoinType.Text, joinType.GetDescription()))
                 };
             }

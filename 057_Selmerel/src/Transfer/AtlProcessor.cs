@@ -3,7 +3,8 @@ using System.Diagnostics;
 using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
-using Selmerel.RulesEngine.Parser_Files.Atl.AtlParser;
+using Selmerel.RulesEngine.Atl;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer
 {

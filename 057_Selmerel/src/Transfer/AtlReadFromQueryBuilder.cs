@@ -27,7 +27,7 @@ internal class AtlReadFromQueryBuilder : AtlCommandFlowBuilder
 		IAtlSourceLayoutProvider atlSourceLayoutProvider = context.SharedItemsManager.AtlSourceLayoutProvider;
 		// AQL queries and SQL queries get their layouts from different providers; both are cast to
 		// a database layout.
-		DbLayout dbLayout = ((command.Query.QueryType == AtlQueryType.AQL) ? ((DbLayout)atlSourceLayoutProvider.GetAqlQueryLayoutByRelativePath(command.Connection.Token, dataflowItemDataSourceSqlQuery.SqlStatement)) : ((DbLayout)atlSourceLayoutProvider.GetSqlQueryLayoutByRelativePath(command.Connection.Token, dataflowItemDataSourceSqlQuery.SqlStatement)));
+		DbLayout dbLayout = ((command.Query.QueryType == AtlQueryType.Aql) ? ((DbLayout)atlSourceLayoutProvider.GetAqlQueryLayoutByRelativePath(command.Connection.Token, dataflowItemDataSourceSqlQuery.SqlStatement)) : ((DbLayout)atlSourceLayoutProvider.GetSqlQueryLayoutByRelativePath(command.Connection.Token, dataflowItemDataSourceSqlQuery.SqlStatement)));
 		// The new layout takes over the reader options of the default layout, which it replaces on
 		// the next line.
 		dbLayout.ReaderOptions = dataflowItemDataSourceSqlQuery.DbLayout.ReaderOptions;

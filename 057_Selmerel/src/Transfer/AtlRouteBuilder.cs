@@ -26,7 +26,7 @@ internal class AtlRouteBuilder : AtlCommandFlowBuilder
 		// The outbound meta is rebuilt before conditions are added; the passthrough loop below
 		// reads from it.
 		itemData.RebuildMeta();
-		context.MapBuilder.AddMaps(query, routeAction, forceBuildAllMaps: false);
+		context.MapBuilder.AddMaps(query, routeAction);
 		command.Rules.Nodes.ForEach(delegate(AtlRouteRule rule)
 		{
 			DataflowRouteCondition item = new DataflowRouteCondition

@@ -15,6 +15,7 @@ using Selmerel.Database;
 using AtlCommand = Selmerel.Parsers.Atl.AtlCommand;
 using AtlCommandInfo = Selmerel.Parsers.Atl.AtlCommandInfo;
 using AtlReadFromCache = Selmerel.Parsers.Atl.AtlReadFromCache;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer;
 
@@ -42,7 +43,7 @@ public class AtlScriptCache
 		_cacheDbInfo = new DatabaseInfo()
 		{
 			Database = dbPath,
-			DataProvider = DataProviderType.SqLite
+			DataProvider = DataProviderType.Sqlite
 		};
 		var handler = new Selmerel.Database.SqliteDbProviderDriver(); 
 		var provider = handler.CreateProvider();

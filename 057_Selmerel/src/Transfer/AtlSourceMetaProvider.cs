@@ -121,7 +121,7 @@ public class AtlSourceMetaProvider : SourceMetaProvider, IAtlSourceLayoutProvide
         try
         {
             var layoutBuilder = new SqlQueryLayoutBuider(dbInfo, statement);
-            cachedLayout = layoutBuilder.Build();
+            cachedLayout = (BaseLayout)layoutBuilder.Build();
 
             LayoutCache.Add(key, cachedLayout);
             return cachedLayout.CloneWithXmlSerialization();

@@ -8,10 +8,10 @@ using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.Parsers.Aql;
 using Selmerel.Parsers.Atl;
-using Selmerel.RulesEngine.Parser_Files.Atl.AtlVariable;
+using Selmerel.RulesEngine.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Parser_Files.Atl;
 using static Selmerel.Localization.Localizable;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer
 {
@@ -201,12 +201,12 @@ namespace Selmerel.Transfer
 			// case-sensitive. The error points at the second occurrence: for a, b, a it marks the
 			// third node.
 			IGrouping<string, AtlColumn> firstDuplicateColumn = command.Nodes?
-				.GroupBy(item => item.Name.Text)
+				.GroupBy(item => item.Name.Token)
 				.FirstOrDefault(item => item.Count() > 1);
 
 			void RaiseDuplicateColumnException()
 			{
-				var columnIdentifier = firstDuplicateColumn.ElementAt(1).Name.Value;
+				var columnIdentifier = firstDuplicateColumn.ElementAt(1).Name;
 				throw new AtlException(columnIdentifier.TextRange, string.Format(Messages.DuplicateColumn.Text, columnIdentifier.Token));
 			}
 
@@ -338,8 +338,8 @@ namespace Selmerel.Transfer
 				throw new AtlException(CurrentCommandTextRange, Messages.InvalidColumnKey.Text);
 			}
 
-			var columnNameIdentifier = command.Column.Name.Value;
-			var datasetName = command.Dataset.Name?.Value?.Token;
+			var columnNameIdentifier = command.Column.Name;
+			var datasetName = command.Dataset.Token;
 
 			// A column key without a dataset name is not checked against any layout here.
 			if (datasetName != null && !IsColumnInDataset(columnNameIdentifier.Token, datasetName))
@@ -382,7 +382,7 @@ namespace Selmerel.Transfer
 				.Where(item => !IsColumnInDataset(item.Token, distinctDatasetName))
 				.ForEach(item => RaiseColumnDoesntExistInDatasetException(item, distinctDatasetName));
 
-			AeIdentifier GetColumnIdentifier(AtlColumn column) => column.Name.Value;
+			AeIdentifier GetColumnIdentifier(AtlColumn column) => column.Name;
 
 			base.Distinct(command);
 		}
@@ -409,18 +409,18 @@ namespace Selmerel.Transfer
 				.Select(item => item.Name);
 
 			command.SortKeys.Nodes
-				.Where(item => sortingEligibleFields?.Contains(item.Column.Name.Text) == false)
+				.Where(item => sortingEligibleFields?.Contains(item.Column.Name.Token) == false)
 				.Select(item => item.Column)
 				.ForEach(RaiseSortNotSupportedException);
 
-			AeIdentifier GetColumnIdentifier(AtlSortKey key) => key.Column.Name.Value;
+			AeIdentifier GetColumnIdentifier(AtlSortKey key) => key.Column.Name;
 			bool FieldIsComparable(IMetaElement element) => element.Type.ImplementsInterface(typeof(IComparable));
 			void RaiseSortNotSupportedException(AtlColumn column)
 			{
 				throw new AtlException(
 					column.Name.TextRange,
 					string.Format(Messages.SortOperationNotSupported.Text,
-						column.Name.Text
+						column.Name.Token
 					)
 				);
 			}
@@ -597,7 +597,7 @@ namespace Selmerel.Transfer
 					case AtlMoveWrtColumn moveWithColumn:
 						// IndexOf returns -1 for an unknown column. The range check below then
 						// rejects it.
-						var index = layout.Fields.IndexOf(moveWithColumn.DestinationColumn.Name.Value.Token);
+						var index = layout.Fields.IndexOf(moveWithColumn.DestinationColumn.Name.Token);
 						moveWithColumn.DestinationIndex = index;
 						return;
 					case AtlMoveToEnd moveToEnd:
@@ -613,7 +613,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			command.SourceIndex = layout.Fields.IndexOf(command.Column.Name.Value.Token);
+			command.SourceIndex = layout.Fields.IndexOf(command.Column.Name.Token);
 
 			SetIndexHelpers();
 			var destinationIndex = command.DestinationIndex;
@@ -622,10 +622,10 @@ namespace Selmerel.Transfer
 			if (destinationIndex < 0 || destinationIndex > layout.Fields.Count - 1)
 			{
 				throw new AtlException(
-					command.Column.Name.Value.TextRange,
+					command.Column.Name.TextRange,
 					string.Format(
 						Messages.InvalidIndexMoveColumn.Text,
-						command.Column.Name.Value.Token,
+						command.Column.Name.Token,
 						destinationIndex,
 						layout.Fields.Count - 1
 				));
@@ -698,7 +698,7 @@ namespace Selmerel.Transfer
 			if (command.Column.DataType != null)
 			{
 				var assignedType = command.Column.DataType.Type;
-				var originalType = layout.Fields[command.Column.Name.Text, true].DataType;
+				var originalType = layout.Fields[command.Column.Name.Token, true].DataType;
 				if (!ValueConverter.IsConversionAllowed(originalType, assignedType))
 				{
 					throw new AtlException(command.Column.DataType.TextRange, string.Format(

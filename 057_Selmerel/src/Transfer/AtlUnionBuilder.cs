@@ -34,10 +34,10 @@ internal class AtlUnionBuilder : AtlCommandFlowBuilder
 					// sides share appears once, in its left position.
 					context.CopyElements(right, union, item => leftLayout.GetElementIndex(item) < 0);
 					break;
-				case UnionReturnType.Distinct:
+				case UnionReturnType.Remaining:
 					context.CopyElements(left, union);
 					break;
-				case UnionReturnType.RightOnly:
+				case UnionReturnType.Matching:
 					// Keeps only the left columns that also exist on the right.
 					context.CopyElements(left, union, item => rightLayout.GetElementIndex(item) >= 0);
 					break;

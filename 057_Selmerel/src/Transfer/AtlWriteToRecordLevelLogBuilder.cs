@@ -24,9 +24,9 @@ namespace Selmerel.Transfer
             // Any log type not listed, including future ones, maps to error-only logging.
             LogLevelType GetLogType() => recordLevelFileInfo.RecordLogType switch
             {
-                LogType.Detailed => LogLevelType.All,
-                LogType.WarningsOnly => LogLevelType.Warnings,
-                LogType.ErrorsAndWarningsOnly => LogLevelType.ErrorsAndWarnings,
+                LogType.All => LogLevelType.All,
+                LogType.Warning => LogLevelType.Warnings,
+                LogType.ErrorAndWarning => LogLevelType.ErrorsAndWarnings,
                 _ => LogLevelType.Error
             };
 

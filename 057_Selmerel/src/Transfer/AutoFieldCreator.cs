@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
 				.Where(field => field.CompositeComponentType == CompositeDataComponentType.None)
 				.ToArray();
 			var reader = new ReportArrayReader(lines);
-			while (reader.PeekLine() != null)
+			while (reader.PeekLine(0) != null)
 			{
 				if (layout.MatchesPattern(reader))
 				{
@@ -321,7 +321,7 @@ namespace Selmerel.Transfer
 				var endColumn = range.End.Column < 0 ? report.MaxLineLength - 1 : range.End.Column;
 				field.Length = endColumn - range.Start.Column + 1;
 				var values = report.GetValues(
-					Lines, field.GetRange(), treatTextAsNumber: false);
+					Lines, field.GetRange());
 				FileLayoutBuilder.GuessFieldDataType(field, values);
 				// Falls back to Int32 when the guessed type is not supported for report fields.
 				if (!ReportLayoutField.IsDataTypeSupported(field.DataType))
@@ -780,7 +780,7 @@ namespace Selmerel.Transfer
 		{
 			var ignoreSuffixes = report.GetFilteredHeuristicSymbolsByField(Localizable.Strings.IgnoreFieldSuffixes, field);		
 			var length = 0;
-			foreach (var text in report.GetValues(lines, field.GetRange(), treatTextAsNumber: true))
+			foreach (var text in report.GetValues(lines, field.GetRange()))
 			{
 				if (!string.IsNullOrEmpty(text))
 				{
@@ -808,7 +808,7 @@ namespace Selmerel.Transfer
 			// Starts at the report width so any value start is smaller; with no values, the report
 			// width is returned.
 			int startCol = report.MaxLineLength;
-			foreach (var index in report.GetStartValues(lines, field.GetRange(), treatTextAsNumber: true))
+			foreach (var index in report.GetStartValues(lines, field.GetRange()))
 			{
 				startCol = Math.Min(startCol, index);
 			}

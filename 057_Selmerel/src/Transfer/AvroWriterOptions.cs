@@ -12,6 +12,14 @@ namespace Selmerel.Transfer
             FirstRowContainsHeaders = true;
         }
 
+        public AvroWriterOptions(WriterOptions source) : base(source)
+        {
+            if (source is AvroWriterOptions opt)
+            {
+                CompressionMethod = opt.CompressionMethod;
+            }
+        }
+
         [XmlAttribute]
         public string CompressionMethod { get; set; } = Avro.File.Codec.Type.Deflate.ToString().ToLower();
     }

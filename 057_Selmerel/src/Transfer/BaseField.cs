@@ -324,6 +324,11 @@ namespace Selmerel.Transfer
 			set { SetPropertyValue("SourceFieldPath", value); }
 		}
 
+		/// <summary>
+		/// The field's path within its layout; for a field of a flat layout this is its name.
+		/// </summary>
+		public virtual string FieldPath => Name;
+
 		public bool HasCollections
 		{
 			get { return (bool)GetValueTypeValue("HasCollections"); }

@@ -8,6 +8,7 @@ using Selmerel.Transfer.UiSupport;
 using System.Collections;
 using System.Diagnostics;
 using System.Xml.Serialization;
+using Common = Selmerel.Core.Common;
 namespace Selmerel.Transfer;
 [Serializable]
 [XmlInclude(typeof(FixedLayout))]
@@ -236,7 +237,7 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
             // Fields, or the wrong field is checked or an index goes out of range.
             if (shouldCheckForNull[f.Index] && IsNull(f, record[f.Index]))
             {
-                record.Messages.Add(new(f.Index, f.Name,
+                record.Messages.Add(new LogMessageInfo(f.Index, f.Name,
                     string.Format(Localizable.Messages.NullValueSpecifiedForFieldP0WhichDoesNotAllowNulls.Text, f.Name), ProcessingStep.Writing));
             }
         }
@@ -405,11 +406,11 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
         {
             Fields.Rename(currentName, newName);
         }
-        else if (memberType == MemberType.Children)
+        else if (memberType == MemberType.Child)
         {
             Children.Rename(currentName, newName);
         }
-        else if (memberType == MemberType.Reference)
+        else if (memberType == MemberType.Referenced)
         {
             Referenced.Rename(currentName, newName);
         }
@@ -626,7 +627,7 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
     /// <param name="options">Mass change options</param>
     private void ChangeField(BaseField field, MassChangeOptions options)
     {
-        if (options.DataType != DataType.None)
+        if (options.DataType != DataType.Unknown)
         {
             field.DataType = options.DataType;
 
@@ -702,7 +703,7 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
             // field adds its own message, and the result is false if any field failed.
             if (IsFieldWritable(field) && !field.IsLengthOK(record[field.Index]))
             {
-                record.Messages.Add(new(field.Index, field.Name,
+                record.Messages.Add(new LogMessageInfo(field.Index, field.Name,
                     string.Format(Localizable.Messages.LengthOfDataP0IsGreaterThanFieldSizeP1.Text, record[field.Index], field.Length), ProcessingStep.Writing));
                 fieldsWithInvalidLength++;
             }

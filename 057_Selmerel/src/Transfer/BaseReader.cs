@@ -10,7 +10,6 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 
-using ExceptionHandlingMode = Selmerel.Core.ExceptionHandlingMode;
 
 namespace Selmerel.Transfer
 {
@@ -445,7 +444,7 @@ namespace Selmerel.Transfer
             {
                 var functions = FunctionList.GetFunctions(this).ToArray();
                 ExpressionProcessor =
-                    new LayoutExpressionProcessor(Context, Layout, functions, nodeLineage: null);
+                    new LayoutExpressionProcessor(Context, Layout, functions);
                 ExpressionProcessor.Initialize();
             }
 

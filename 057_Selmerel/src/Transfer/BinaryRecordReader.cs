@@ -74,7 +74,7 @@ internal class BinaryRecordReader : BaseReader
 
             if(_DeleteFileWhenDone)
             {
-                _FilePath.DeleteFileIfExists();
+                FilePath.DeleteFileIfExists(_FilePath);
             }
         }
         catch(Exception e)

@@ -90,7 +90,7 @@ namespace Selmerel.Transfer
 
         protected void Remove(IEnumerable<FlowDocumentItemBase> items)
         {
-            RaiseProgressEvent(Localizable.Strings.RemovingEntity, reportValue: false);
+            RaiseProgressEvent(Localizable.Strings.RemovingEntity, completed: false);
 
             var modifier = new DataModelModifier(Document, CreateTransaction());
             modifier.Remove(items, true);

@@ -38,7 +38,7 @@ public abstract class BuiltInDimensionLoadDataflowBuilder
             var action = DynamicActionBuilder.CreateCsvSource(filePath);
             var item = (DataflowItemDataSourceDelimited)action.ItemData;
             // Every column is read as text, and the destination does the type conversion.
-            item.Layout.Fields.Cast<DelimitedLayoutField>().ForEach(item => item.DataType = DataType.Text);
+            item.Layout.Fields.Cast<DelimitedLayoutField>().ForEach(item => item.DataType = DataType.String);
             item.FilePath = path;
             return action;
         }

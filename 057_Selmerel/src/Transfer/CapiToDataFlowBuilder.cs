@@ -112,7 +112,7 @@ namespace Selmerel.Transfer
                 BaseUrl = _apiConnectInfo.BaseUrl,
                 Resource = resource,
                 Name = actionName,
-                RestMethod = RestMethod.GET,
+                RestMethod = RestMethod.Get,
                 SharedConnectionName = sharedConnName,   
             };
              // The flow continues past error status codes. Each failed call is retried twice,

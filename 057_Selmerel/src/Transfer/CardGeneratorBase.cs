@@ -44,7 +44,7 @@ internal class CardGeneratorBase
     {
         return new RestParameterProperties()
         {
-            Name = FlowTemplates.DatabaseSource.Prefix + nameof(FlowTemplates.DatabaseSource.WhereClause),
+            Name = FlowTemplates.DatabaseSource.Prefix + nameof(Selmerel.Transfer.Dataflow.DataflowItemDataSourceDatabase.WhereClause),
             ParameterType = RestParameterLocationType.MessageBody,
             DataType = DataType.String
         };

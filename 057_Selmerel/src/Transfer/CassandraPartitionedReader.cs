@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Transfer.Extensions;
 using System;
 using System.Threading.Tasks;
-using Resource = Selmerel.Transfer.Localization.CassandraSource;
 
 namespace Selmerel.Transfer
 {

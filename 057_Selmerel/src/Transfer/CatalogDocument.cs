@@ -5,7 +5,6 @@ using Selmerel.Persistence;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using ValidationResult = Selmerel.Packaging.ValidationResult;
 
 namespace Selmerel.Transfer
 {

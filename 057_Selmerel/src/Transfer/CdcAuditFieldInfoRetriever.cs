@@ -59,11 +59,11 @@ internal static class CdcAuditFieldInfoRetriever
         query.From.AddHints("NOLOCK", "READUNCOMMITTED");
 
         // SELECT
-        query.Select.AddColumn(new SqlConstant(tableName, DataType.VarChar), "tableName");
-        query.Select.AddColumn(new SqlConstant(entityName, DataType.VarChar), "entityName");
+        query.Select.AddColumn(new SqlConstant(tableName, DataType.String), "tableName");
+        query.Select.AddColumn(new SqlConstant(entityName, DataType.String), "entityName");
         // Each part of the union selects four columns in the same order (table, entity, column,
         // MAX), which are read by position 0 to 3.
-        query.Select.AddColumn(new SqlConstant(columnName, DataType.VarChar));
+        query.Select.AddColumn(new SqlConstant(columnName, DataType.String));
         query.Select.AddColumn(new SqlFunction("MAX", new SqlColumn(columnName)));
 
         // UNION
@@ -199,7 +199,7 @@ internal static class CdcAuditFieldInfoRetriever
         var sql = query.Generate(context.TargetDbInfo);
 
         using var conn = context.TargetDbInfo.GetProvider().CreateAndOpenConnection(context.TargetDbInfo, null);
-        using var command = context.TargetDbInfo.GetProvider().CreateCommand(sql, conn, null);
+        using var command = context.TargetDbInfo.GetProvider().CreateCommand(sql, conn, (IDbTransaction)null);
         using var reader = context.TargetDbInfo.GetProvider().ExecuteReader(command, conn, null);
 
         while (reader.Read())

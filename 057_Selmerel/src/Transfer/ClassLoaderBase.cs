@@ -17,11 +17,11 @@ namespace Selmerel.Transfer
     {
         private readonly List<Assembly> AddedAssemblies = new List<Assembly>();
         protected bool _Loaded;
-        protected Dictionary<string, Type> mqh = new Dictionary<string, Type>();
+        protected Dictionary<string, Type> LoadedTypes = new Dictionary<string, Type>();
 
         protected abstract bool TypeMeetsCriteria(Type type);
         protected string ItemTypeName { get; set; }
-        public IEnumerable<Type> Types => mqh.Values;
+        public IEnumerable<Type> Types => LoadedTypes.Values;
 
         public virtual void Load()
         {
@@ -145,9 +145,9 @@ namespace Selmerel.Transfer
                 return;
             }
 
-            if (!mqh.TryGetValue(name, out var existingType))
+            if (!LoadedTypes.TryGetValue(name, out var existingType))
             {
-                mqh.Add(name, type);
+                LoadedTypes.Add(name, type);
             }
             else if (existingType != type)
             {
@@ -168,7 +168,7 @@ namespace Selmerel.Transfer
             }
             Load();
 
-            if (mqh.TryGetValue(itemName, out var type))
+            if (LoadedTypes.TryGetValue(itemName, out var type))
             {
                 return type;
             }

@@ -47,7 +47,7 @@ internal abstract class CloudFilePartitionedReader<TReader, TLayout> : FileParti
 		
 		// The download happens here because GetFileInfo is called before any partition stream is
 		// created, so all partitions read from the same local copy.
-		_localFilePath = CloudPath.GetLocalCopy(FileOptions.FilePath, documentContext: Context?.DocumentContext);
+		_localFilePath = CloudPath.GetLocalCopy(FileOptions.FilePath, context: Context?.DocumentContext);
 		_isLocalCopy = true;
 		
 		Context?.AddTrace(new TraceItem(Localizable.Messages.FileDownloadCompleted.Text));

@@ -165,14 +165,14 @@ namespace Selmerel.Transfer
             var collMember = member.Parent.GetMemberForCobolName(memberName);
             if (collMember == null || !(collMember is CobolMetaElement))
             {
-                throw new TransferException(Localizable.Messages.MemberP0ReferencedInOCCURSDEPENDINGClauseForCollectionP1DoesNotExist.Text.Format(memberName, member.Name));
+                throw new TransferException(string.Format(Localizable.Messages.MemberP0ReferencedInOCCURSDEPENDINGClauseForCollectionP1DoesNotExist.Text, memberName, member.Name));
             }
 
             var value = parent.GetValue(collMember.Name);
             // A missing count value means zero occurrences.
             if (value == null) return 0;
 
-            if (!value.IsValueValidForType(typeof(int)))
+            if (!ValueConverter.IsValueValidForType(value, typeof(int)))
             {
                 throw new TransferException(Localizable.Messages.ValueP0ForFieldP1MustEvaluateToAValidIntegerAsItIsUsedInAnOCCURSDEPENDINGClause.Text);
             }
@@ -220,8 +220,8 @@ namespace Selmerel.Transfer
             {
                 var source = GetString(bytes);
 
-                var errorMessage = Localizable.Messages.ErrorConvertingP0ToP1_P2.Text
-                    .Format(source, element.DataType, e.Message);
+                var errorMessage = string.Format(Localizable.Messages.ErrorConvertingP0ToP1_P2.Text,
+                    source, element.DataType, e.Message);
 
                 var messageInfo = new LogMessageInfo(element.ElementIndex, element.Name, errorMessage,
                     ProcessingStep.Reading);
@@ -235,7 +235,7 @@ namespace Selmerel.Transfer
 
                 if (ErrorCount > MaxErrorCount)
                 {
-                    throw new TransferException(Localizable.Messages.CobolReaderEncounteredMoreErrorsThanMaximumAllowableP0_ReaderClosed.Text.Format(MaxErrorCount));
+                    throw new TransferException(string.Format(Localizable.Messages.CobolReaderEncounteredMoreErrorsThanMaximumAllowableP0_ReaderClosed.Text, MaxErrorCount));
                 }
             }
 

@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
                 // Reader options are set to read the whole source so that every distinct value can
                 // be collected.
                 sourceLayout.ReaderOptions.StartRecord = sourceLayout.ReaderOptions.EndRecord = 0;
-                using (var reader = ReaderFactory.CreateReader(sourceLayout))
+                using (var reader = ReaderFactory.CreateReader(sourceLayout, null))
                 {
                     reader.Initialize();
                     var uniqueSourceValues = (reader as BaseReader).GetUniqueValues(SourceFieldPath, true);
@@ -302,6 +302,15 @@ namespace Selmerel.Transfer
         {
             get => (Lookup)List[index];
             set => List[index] = value;
+        }
+
+        /// <summary>
+        /// foreach over the list gives the lookups typed.
+        /// </summary>
+        public new IEnumerator<Lookup> GetEnumerator()
+        {
+            foreach (var item in List)
+                yield return (Lookup)item;
         }
 
         public int Add(Lookup lookup)

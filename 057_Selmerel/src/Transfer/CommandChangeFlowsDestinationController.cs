@@ -80,8 +80,8 @@ public class CommandChangeFlowsDestinationController
     {
         string newOutputFilePath = DestinationFormat switch
         {
-            DestinationFormat.Folder =>  OutputToDirectoryDirectly(previousOutputFilePath),
-            DestinationFormat.DataflowNameChildFolder => OutputToSeparateFolders(previousOutputFilePath, flowPath),
+            DestinationFormat.Direct =>  OutputToDirectoryDirectly(previousOutputFilePath),
+            DestinationFormat.SeparateFolders => OutputToSeparateFolders(previousOutputFilePath, flowPath),
             _ => throw new Exception(Localizable.Messages.DestinationFormatMustBeSpecified.Text)
         };
 

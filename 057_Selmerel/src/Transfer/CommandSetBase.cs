@@ -341,7 +341,7 @@ namespace Selmerel.Transfer
 
             IDbProvider provider = Provider;
 
-            if (provider.ProviderType == DataProviderType.Dynamics)
+            if (provider.ProviderType == DataProviderType.DynamicsCrm)
             {
                 return new DbWriterCommandUpdateDynamics(this);
             }

@@ -17,7 +17,7 @@ namespace Selmerel.Transfer
             // Picks the command set by provider type; unlisted types throw rather than defaulting.
             switch (writer.Options.DbInfo.GetProvider().SqlProvider)
             {
-                case DataProviderType.Access:
+                case DataProviderType.MSAccess:
                     // Access opens a connection here to ask its ODBC driver whether parameters
                     // work; without them the Access-specific command set is used.
                     if (!AllowsParameterizedQueries(writer.Options.DbInfo))
@@ -34,13 +34,13 @@ namespace Selmerel.Transfer
                     return new CommandSetSalesforceLegacy(writer, writeStrategy, layout);
                 case DataProviderType.Excel:
                     return new CommandSetAccess(writer, writeStrategy, layout);
-                case DataProviderType.Dynamics:
+                case DataProviderType.DynamicsCrm:
                     // Dynamics and BigQuery always use the strategy's layout and ignore the layout
                     // passed in.
                     return new CommandSetDynamics(writer, writeStrategy);
                 case DataProviderType.Teradata:
                     return new CommandSetTeradata(writer, writeStrategy, layout);
-                case DataProviderType.BigQuery:
+                case DataProviderType.GoogleBigQuery:
                     return new CommandSetBigQuery(writer, writeStrategy);
 
                 case DataProviderType.Generic:
@@ -48,13 +48,13 @@ namespace Selmerel.Transfer
                 case DataProviderType.Oracle:
                 case DataProviderType.DB2:
                 case DataProviderType.InfoormixDB:
-                case DataProviderType.MySQL:
+                case DataProviderType.MySql:
                 case DataProviderType.ODBC:
-                case DataProviderType.OLEDB:
-                case DataProviderType.PostgreSQL:
-                case DataProviderType.SQLServer:
-                case DataProviderType.Synapse:
-                case DataProviderType.AmazonRedshift:
+                case DataProviderType.Oledb:
+                case DataProviderType.PostgreSql:
+                case DataProviderType.SqlServer:
+                case DataProviderType.AzureSynapse:
+                case DataProviderType.Redshift:
                 case DataProviderType.ApacheHiveQL:
                 case DataProviderType.ApacheHive2QL:
                 case DataProviderType.ApacheHiveSpark:

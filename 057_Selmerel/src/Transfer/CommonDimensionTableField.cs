@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
                 var result = new List<CommonDimensionTableField>();
 
                 // Most SCD2 control fields go only to tables that have SCD2 fields.
-                AddItem(result, DataType.VarChar, DwFieldType.RecordChecksum,
+                AddItem(result, DataType.String, DwFieldType.RecordChecksum,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
                 AddItem(result, DataType.DateTime, DwFieldType.EffectiveDate,
@@ -62,10 +62,10 @@ namespace Selmerel.Transfer
                 AddItem(result, DataType.DateTime, DwFieldType.SourceSavedDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.VarChar, DwFieldType.CurrentRecordDesignator,
+                AddItem(result, DataType.String, DwFieldType.CurrentRecordDesignator,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.VarChar, DwFieldType.ProcessTaskId,
+                AddItem(result, DataType.String, DwFieldType.ProcessTaskId,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
                 return result.ToArray();

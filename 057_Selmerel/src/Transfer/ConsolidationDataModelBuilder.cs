@@ -32,7 +32,7 @@ public class ConsolidationDataModelBuilder : DataModelModifier
         // 1. Remove all relationships
         allRelationships.ForEach(item =>
         {
-            Remove(item, updateLayouts: false);
+            Remove(item, deleteForeignKeys: false);
         });
 
         // 2. Update/regenerate all entity tables
@@ -47,12 +47,12 @@ public class ConsolidationDataModelBuilder : DataModelModifier
             FlowDocumentItemAction item = GetWorkingAction(action.Name);
 
             // Remove relationship elements from child action
-            DbLayout inputLayout = item.GetLayout();
+            DbLayout inputLayout = (DbLayout)item.GetLayout();
             var removalTargetRelationships = DataModel.Relationships.GetAllForParentAction(item.Name).ToArray();
             removalTargetRelationships.ForEach(item =>
             {
                 // Layouts are only updated when foreign keys are kept from the source.
-                Remove(item, updateLayouts: _context.PreserveForeignKeysFromSource);
+                Remove(item, deleteForeignKeys: _context.PreserveForeignKeysFromSource);
             });
 
             // Add Surrogate, Foreign key, and SourceSystem Fields for Entity Tables
@@ -97,7 +97,7 @@ public class ConsolidationDataModelBuilder : DataModelModifier
     private void UpdateEntityDbLayout(DbLayout layout, string entityName)
     {
         // Foreign key flags are read from the snapshot because step 1 changed the working model.
-        DbLayout originalEntityLayout = OriginalModel.Actions[entityName].GetLayout();
+        DbLayout originalEntityLayout = (DbLayout)OriginalModel.Actions[entityName].GetLayout();
         AddSourceSystemFields();
 
         // Remove PK property from existing PK's
@@ -123,7 +123,7 @@ public class ConsolidationDataModelBuilder : DataModelModifier
             {
                 if (layout.Fields.Contains(item.Name))
                 {
-                    DbLayoutField field = (DbLayoutField)layout.Fields[item.Name, ignoreCase: true];
+                    DbLayoutField field = (DbLayoutField)layout.Fields[item.Name, isCaseSensitive: false];
                     field.IsPrimaryKey = field.IsForeignKey = false;
                 }
             });

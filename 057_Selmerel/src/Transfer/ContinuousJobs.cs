@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
                     if (id > 0)
                     {
                         contJobInfo.ProcessId = id;
-                        contJobInfo.LastStatus = JobStatus.InProgress;
+                        contJobInfo.LastStatus = JobStatus.Running;
                     }
                 }
             }

@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
         {
             // Skips the check when there are no jobs, when the host is not running, or when pulse
             // is suspended.
-            if (ContinuousJobs.Count == 0 || !Host.Status.IsRunning() || Host.IsPulseSuspended)
+            if (ContinuousJobs.Count == 0 || Host.Status != ServerMonitoringStatus.Running || Host.IsPulseSuspended)
             {
                 return;
             }

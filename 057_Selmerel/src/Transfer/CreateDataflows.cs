@@ -64,9 +64,9 @@ namespace Selmerel.Transfer
 
         private void MoveFileToProject(string tempFilePath, string parentFolder, IFileContext context)
         {
-            // The file is added with moveFile set, and any copy left at the temporary path is
+            // The file is added to the project, and any copy left at the temporary path is
             // removed afterwards.
-            ProjectController.AddFile(tempFilePath, parentFolder, true, "", moveFile: true);
+            ProjectController.AddFile(tempFilePath, parentFolder, true, "");
             if (FilePath.IsFileExists(tempFilePath, context, false))
             {
                 FilePath.DeleteFile(tempFilePath);

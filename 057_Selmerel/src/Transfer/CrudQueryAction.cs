@@ -22,7 +22,7 @@ class CrudQueryAction : CrudActionBase
             Layout = Assets.ToRecordLayout(CrudEndpointInfo.Table),
         };
 
-        queryParams.BuildLayout();
+        queryParams.BuildLayout(null);
 
         var action = new FlowDocumentItemAction(
             "ApplyQueryParams",

@@ -49,7 +49,7 @@ class CrudResponseAction : CrudActionBase
     private void AddPagination(DataflowItemDataRestResponse response)
     {
         response.ResponseOptions.PaginationPattern = CrudEndpointInfo.EnablePagination ?
-            RestPaginationPattern.LimitOffset : RestPaginationPattern.None;
+            Selmerel.Core.RestPaginationPattern.Offset : Selmerel.Core.RestPaginationPattern.None;
     }
 
     private void SetOutputLayout(DataflowItemDataRestResponse response)

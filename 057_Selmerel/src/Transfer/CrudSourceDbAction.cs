@@ -17,7 +17,7 @@ class CrudSourceDbAction : CrudActionBase
         {
             var crudtype = CrudEndpointInfo.Crudtype;
             
-            return crudtype is CrudOperationType.GetAll or CrudOperationType.Get;
+            return crudtype is CrudOperationType.GetAll or CrudOperationType.GetById;
         }
     }
 
@@ -25,7 +25,7 @@ class CrudSourceDbAction : CrudActionBase
     {
         var dbSource = new DataflowItemDataSourceDatabase();
         SetLayoutInfo(dbSource);
-        dbSource.BuildLayout();
+        dbSource.BuildLayout(null);
 
         AddWhereClause(dbSource);
 

@@ -25,13 +25,13 @@ namespace Selmerel.Transfer
                 case DataProviderType.OdbcDsn:
                     return new DbWriterCommandBulkLoadWithTableWriterDataReader(commandSet);
                 // OleDb is handled by the Access-specific insert command.
-                case DataProviderType.OleDb:
+                case DataProviderType.Oledb:
                     return new DBWriterCommandBulkInsertAccess(commandSet);
                 case DataProviderType.MySql:
                     return new DbWriterCommandBulkLoadMySql(commandSet);
                 case DataProviderType.Netezza:
                     return new DBWriterCommandBulkInsertNetezza(commandSet);
-                case DataProviderType.NpgSql:
+                case DataProviderType.PostgreSql:
                     {
                         // Layouts with any PostgreSQL geography column go through a temp-table
                         // insert instead of the direct bulk load.
@@ -49,13 +49,13 @@ namespace Selmerel.Transfer
                     return new DbWriterCommandBulkLoadSnowflake(commandSet);
                 case DataProviderType.Vertica:
                     return new DbWriterCommandBulkLoadVertica(commandSet);
-                case DataProviderType.SqlClient:
+                case DataProviderType.SqlServer:
                     return new DbWriterCommandBulkLoadWithTableWriterDataReader(commandSet);
                 case DataProviderType.OracleCustom:
                     return new DbWriterCommandBulkLoadWithTableWriterDataReader(commandSet);
                 case DataProviderType.SapHana:
                     return new DBWriterCommandBulkInsertSapHana(commandSet);
-                case DataProviderType.SqlAnywhere:
+                case DataProviderType.SapSqlAnywhere:
                     return new DBWriterCommandBulkInsertSqlAnywhere(commandSet);
                 case DataProviderType.MariaDb:
                     return new DBWriterCommandBulkInsertMariaDb(commandSet);
@@ -64,7 +64,7 @@ namespace Selmerel.Transfer
                 case DataProviderType.AmazonAuroraPostgreSql:
                     return new DbWriterCommandBulkLoadAuroraPostgreSql(commandSet);
                 // Teradata also uses the data-reader bulk writer.
-                case DataProviderType.TeraData:
+                case DataProviderType.Teradata:
                     return new DbWriterCommandBulkLoadWithTableWriterDataReader(commandSet);
                 case DataProviderType.AzureSynapse:
                     return new DbWriterCommandBulkLoadAzureSynapse(commandSet);

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
         /// The completed flag is accepted but not used here.
         /// </summary>
         protected void RaiseProgressEvent(string message, bool completed = false,
-            TraceSeverity severity = TraceSeverity.Information)
+            TraceSeverity severity = TraceSeverity.Info)
         {
             Context?.AddTrace(message, severity);
         }

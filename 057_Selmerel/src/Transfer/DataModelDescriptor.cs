@@ -3,6 +3,7 @@ using System.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using EntityFilter = Selmerel.DataTransfer.AIFeatures.Processor.EntityFilter;
 
 namespace Selmerel.Transfer
 {

@@ -242,7 +242,7 @@ namespace Selmerel.Transfer
         {
             return entityType switch
             {
-                DataModelEntityType.Undefined => false,
+                DataModelEntityType.Unknown => false,
                 DataModelEntityType.General => true,
                 DataModelEntityType.Fact => true,
                 DataModelEntityType.EffectivitySatellite => true,
@@ -254,9 +254,9 @@ namespace Selmerel.Transfer
                 DataModelEntityType.DateDimension => true,
                 DataModelEntityType.TimeDimension => true,
                 DataModelEntityType.Note => true,
-                DataModelEntityType.Hub => true,
-                DataModelEntityType.Link => true,
-                DataModelEntityType.Satellite => true,
+                DataModelEntityType.DvHub => true,
+                DataModelEntityType.DvLink => true,
+                DataModelEntityType.DvSatellite => true,
                 _ => throw new ArgumentOutOfRangeException(nameof(entityType), entityType, null)
             };
         }
@@ -322,7 +322,7 @@ namespace Selmerel.Transfer
 
         public bool HasScd2Fields(string actionName)
         {
-            return GetFields(actionName).Any(field => field.ScdFieldType is ScdFieldType.ExpiryDateScd2);
+            return GetFields(actionName).Any(field => field.ScdFieldType is ScdFieldType.Scd2);
         }
 
         public bool CanAddSurrogateKey(IEnumerable<string> actionNames)
@@ -341,7 +341,7 @@ namespace Selmerel.Transfer
                                  // Only facts, dimensions, hubs, links and satellites qualify.
                                  // Date and time dimension classes are excluded even though their
                                  // entity type is Dimension.
-                                 EntityType: DataModelEntityType.Fact or DataModelEntityType.Dimension or DataModelEntityType.Hub or DataModelEntityType.Link or DataModelEntityType.Satellite
+                                 EntityType: DataModelEntityType.Fact or DataModelEntityType.Dimension or DataModelEntityType.DvHub or DataModelEntityType.DvLink or DataModelEntityType.DvSatellite
                              } 
                              && itemData is not IDateTimeDimension;
                 }
@@ -373,7 +373,7 @@ namespace Selmerel.Transfer
 
             // Int32 is accepted alongside the date types. Facts always qualify; other entities
             // qualify only when the field allows a date dimension.
-            var dataTypes = new List<DataType>{DataType.Date, DataType.DateTime, DataType.DateTimeOffset, DataType.Int32};
+            var dataTypes = new List<DataType>{DataType.Date, DataType.DateTime, DataType.DateTimeWithOffset, DataType.Int32};
             return dataTypes.Contains(element.DataType) && (GetItemData(actionName).EntityType == DataModelEntityType.Fact || dbLayoutField.IsCreateableDateDim);
         }
 
@@ -382,7 +382,7 @@ namespace Selmerel.Transfer
             var element = GetElement(actionName, elementName);
             var dbLayoutField = (DbLayoutFieldBase)element;
 
-            var dataTypes = new List<DataType> { DataType.Date, DataType.DateTime, DataType.DateTimeOffset, DataType.Int32};
+            var dataTypes = new List<DataType> { DataType.Date, DataType.DateTime, DataType.DateTimeWithOffset, DataType.Int32};
             return dataTypes.Contains(element.DataType) && (GetItemData(actionName).EntityType == DataModelEntityType.Fact || dbLayoutField.IsCreateableTimeDim);
         }
 
@@ -399,12 +399,12 @@ namespace Selmerel.Transfer
 
         public void CreateDateDimRelationship(string actionName, List<string>elementNames, string viewname, string txnDescription)
         {
-            CreateBuiltInDimRelationship(actionName, elementNames, viewname, DimensionType.DateDimension, txnDescription);
+            CreateBuiltInDimRelationship(actionName, elementNames, viewname, DimensionType.Date, txnDescription);
         }
 
         public void CreateTimeDimRelationship(string actionName, List<string> elementNames, string viewname, string txnDescription)
         {
-            CreateBuiltInDimRelationship(actionName, elementNames, viewname, DimensionType.TimeDimension, txnDescription);
+            CreateBuiltInDimRelationship(actionName, elementNames, viewname, DimensionType.Time, txnDescription);
         }
 
         /// <summary>
@@ -458,7 +458,7 @@ namespace Selmerel.Transfer
             if (table is not IDateTimeDimension)
                 return;
 
-            table.BuildLayout();
+            table.BuildLayout(null);
 
             var indexGenerator = new DataModelIndexGenerator(this, DimensionalModelSettings.IndexOptions);
             indexGenerator.BuildTableIndexesForAllFields(action.Name, table);
@@ -502,7 +502,7 @@ namespace Selmerel.Transfer
 
         private bool IsDimension(DataModelItemDataEntityTable table)
         {
-            return table is { EntityType: DataModelEntityType.Dimension, DimensionType: DimensionType.UserDimension };
+            return table is { EntityType: DataModelEntityType.Dimension, DimensionType: DimensionType.General };
         }
 
         private bool IsRawVaultEntity(DataModelItemDataEntityTable table)
@@ -522,7 +522,7 @@ namespace Selmerel.Transfer
 
         private bool IsHubOrLink(DataModelItemDataEntityTable table)
         {
-            return table.EntityType is DataModelEntityType.Hub or DataModelEntityType.Link;
+            return table.EntityType is DataModelEntityType.DvHub or DataModelEntityType.DvLink;
         }
 
         internal static bool IsGeneralEntity(DataModelItemDataEntityTable table)
@@ -611,7 +611,7 @@ namespace Selmerel.Transfer
 
         public DbLayoutField GetRowIdentifier(string actionName)
         {
-            return GetFields(actionName).FirstOrDefault(field => field.ScdFieldType is ScdFieldType.RowStartDate or ScdFieldType.RowEndDate or ScdFieldType.RowIsCurrent);
+            return GetFields(actionName).FirstOrDefault(field => field.ScdFieldType is ScdFieldType.EffectiveDate or ScdFieldType.ExpirationDate or ScdFieldType.WhetherActive);
         }
         
         public bool CanAddCDCAuditField(IEnumerable<string> actionNames)
@@ -892,10 +892,10 @@ namespace Selmerel.Transfer
             switch (sourceDbInfo.DataProvider)
             {
                 //SQL Server <=> MSAccess conversion is not required
-                case DataProviderType.OleDb when destDbInfo.DataProvider == DataProviderType.SqlClient:
+                case DataProviderType.Oledb when destDbInfo.DataProvider == DataProviderType.SqlServer:
                     return false;
 
-                case DataProviderType.SqlClient when destDbInfo.DataProvider == DataProviderType.OleDb:
+                case DataProviderType.SqlServer when destDbInfo.DataProvider == DataProviderType.Oledb:
                     return false;
             }
 
@@ -1048,7 +1048,7 @@ namespace Selmerel.Transfer
             table.EntityType = entityType;
             // Switching to Dimension makes the entity a user dimension. Any other type clears
             // DimensionType.
-            table.DimensionType = entityType == DataModelEntityType.Dimension ? DimensionType.UserDimension : DimensionType.None;
+            table.DimensionType = entityType == DataModelEntityType.Dimension ? DimensionType.General : DimensionType.None;
 
             modifier.Update(actionAfter);
             modifier.NotifyObservers();
@@ -1550,7 +1550,6 @@ namespace Selmerel.Transfer
                 return allFound;
             }
 
-            var table = itemData;
             // The column list is rebuilt from the current primary key fields in layout order. An
             // old column matched by element id or column name is reused, so its settings carry
             // over.
@@ -1588,7 +1587,7 @@ namespace Selmerel.Transfer
             {
                 // Looks the field up by element name, falling back to the column name when no
                 // element name is set, together with the element id.
-                if (!(table.DbLayout.GetField(column.ElementName ?? column.Name, column.ElementId) is DbLayoutField field))
+                if (!(itemData.DbLayout.GetField(column.ElementName ?? column.Name, column.ElementId) is DbLayoutField field))
                     return false;
 
                 column.ElementId = field.UniqueId;
@@ -1749,6 +1748,11 @@ namespace Selmerel.Transfer
             }
         }
 
+        /// <summary>
+        /// The built-in date and time dimensions are the entity tables that verify their seed rows.
+        /// </summary>
+        private static bool IsDateTimeDimension(DataModelItemDataEntityTable table) => table is IDateTimeDimension;
+
         private void VerifyFacts(DataModel2DocumentVerifier verifier)
         {
             foreach (var table in GetEntitiesForView(verifier.View).Where(IsFact))
@@ -1804,7 +1808,7 @@ namespace Selmerel.Transfer
                     verifier.AddError(table.Name, Localizable.Messages.PleaseProvideSchemaName.Text);
                 }
 
-                if (table.DbInfo?.DataProvider == DataProviderType.SqlClient)
+                if (table.DbInfo?.DataProvider == DataProviderType.SqlServer)
                 {
                     // The schema is lowercased before comparison with Strings.Public.
                     if (table.TableInfo?.Schema?.ToLower() == Strings.Public)
@@ -1861,7 +1865,7 @@ namespace Selmerel.Transfer
             {
                 // Hubs and dimensions are exempt. Any other entity gets a warning when one of its
                 // parents is missing from the view.
-                if (entity.EntityType is DataModelEntityType.Hub or DataModelEntityType.Dimension)
+                if (entity.EntityType is DataModelEntityType.DvHub or DataModelEntityType.Dimension)
                     continue;
 
                 var parents = GetParentEntities(entity.Name);
@@ -1881,15 +1885,15 @@ namespace Selmerel.Transfer
                 return Actions.Where(action => action.ItemData is DataModelItemDataEntityTable)
                     .Select(action => action.ItemData).Cast<DataModelItemDataEntityTable>()
                     .Any(item => item.EntityType is
-                        DataModelEntityType.PointInTime or DataModelEntityType.Bridge or DataModelEntityType.Hub
-                        or DataModelEntityType.Link or DataModelEntityType.Satellite);
+                        DataModelEntityType.PointInTime or DataModelEntityType.Bridge or DataModelEntityType.DvHub
+                        or DataModelEntityType.DvLink or DataModelEntityType.DvSatellite);
             }
 
             if (loadsDataVaultEntities())
             {
                 var dbProvider = DataProvider;
 
-                if (dbProvider is not (DataProviderType.SqlClient or DataProviderType.PostgreSql or DataProviderType.OleDb))
+                if (dbProvider is not (DataProviderType.SqlServer or DataProviderType.PostgreSql or DataProviderType.Oledb))
                 {
                     verifier.AddError(EnumProcessor.GetDescription(DataProvider),
                         Localizable.Messages.DataVaultIsNotSupportedOnP0InThisVersion.Text, DataProvider);
@@ -1899,7 +1903,7 @@ namespace Selmerel.Transfer
 
         private void VerifyAggregatesSupport(DataModel2DocumentVerifier verifier)
         {
-            var supportedProviders = new[] { DataProviderType.SqlClient, DataProviderType.PostgreSql, DataProviderType.OleDb };
+            var supportedProviders = new[] { DataProviderType.SqlServer, DataProviderType.PostgreSql, DataProviderType.Oledb };
             var hasAggregates = EntityTables.Any(item => item.EntityType == DataModelEntityType.Aggregate);
 
             if (hasAggregates && !supportedProviders.Contains(DataProvider))

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
         {
             var input = new[]
             {
-                new NameValue("Schema", dataModel.GetDataModelSchema())
+                new NameValue("Schema", DataModelInfoExtensionMethods.GetDataModelSchema(dataModel))
             };
 
 
@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
         {
             var input = new[]
             {
-                new NameValue("Schema", dataModel.GetDataModelSchema()),
+                new NameValue("Schema", DataModelInfoExtensionMethods.GetDataModelSchema(dataModel)),
                 new NameValue("ForeignKeyCandidates", foreignKeyCandidates)
             };
 
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
         {
             var input = new[]
             {
-                new NameValue("Schema", dataModel.GetDataModelSchema()),
+                new NameValue("Schema", DataModelInfoExtensionMethods.GetDataModelSchema(dataModel)),
                 new NameValue("ConflictingCandidates", ConflictingCandidates)
             };
 

@@ -5,16 +5,12 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
 using Selmerel.Sdk;
-using Engine.Transformation;
 using Extensions;
 using Humanizer;
-using Layout;
 using Localization;
 using Transfer.DataModel;
 using Transfer.Dataflow;
-using Transfer.RecordLayout;
 using Transfer.UiSupport;
-using Wizard.Events;
 
 [XmlInclude(typeof(DataModelDocument))]
 [XmlInclude(typeof(DataModelDocumentVirtual))]
@@ -157,7 +153,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
         {
             var info = _dbInfo ??= new()
             {
-                DataProvider = DataProviderType.Undefined
+                DataProvider = DataProviderType.None
             };
 
 
@@ -487,7 +483,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
                 parent.Relationship = relation;
                 parent.Name = relation.ParentAlias;
                 node.Referenced.Add(parent);
-                parent.MemberType = MemberType.Collection;
+                parent.MemberType = MemberType.Child;
             }
         }
 
@@ -1079,7 +1075,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
         var table = layout.CreateTable(new TableInfo(itemData.TableInfo));
 
         // The database name is taken from the given info and may be null.
-        table.TableInfo.Database = dbInfo?.Database;
+        table.Database = dbInfo?.Database;
 
         foreach (var col in table.Columns)
         {
@@ -1093,8 +1089,8 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
         foreach (var index in table.Indexes)
         {
             index.TableName = table.Name;
-            index.Schema = index.TableSchema = table.TableInfo.Schema;
-            index.TableDatabase = table.TableInfo.Database;
+            index.Schema = index.TableSchema = table.Schema;
+            index.TableDatabase = table.Database;
 
             // Unique constraints also count as unique indexes. A primary key constraint index
             // gives its name to the table's key constraint, and if several exist the last one

@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
                 return entity.EntityType;
             }
 
-            return DataModelEntityType.None;
+            return DataModelEntityType.Unknown;
         }
     }
 }

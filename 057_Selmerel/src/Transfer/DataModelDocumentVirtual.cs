@@ -38,6 +38,11 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
 
     public override FlowActionRole[] SourceRolesAllowed => new FlowActionRole[1];
 
+    /// <summary>
+    /// Like the data model document, no files are accepted by dropping them on the document.
+    /// </summary>
+    public override FileType[] AcceptsFileTypes => Array.Empty<FileType>();
+
     public VirtualDataModelEntityInfo CurrentlyEditingCacheInfo { get; set; }
 
     // Adding Caching File Path as a dependant file
@@ -124,7 +129,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
     }
 
     public override FlowDocumentItemAction CreateActionForTable(DatabaseInfo dbInfo, Table table,
-        (double x, double y) point, bool useUpperCase = true)
+        (double X, double Y) point, bool useUpperCase = true)
     {
         var action = new FlowDocumentItemAction("DatabaseSource", table.Name.MakeValidName());
 
@@ -135,7 +140,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
         var dbInfoToUse = dbInfo == null ? GetDataModelDbInfo() : new DatabaseInfo(dbInfo);
 
         source.Layout =
-            new DbLayoutBuilder(dbInfoToUse, table).BuildRecordLayout(useUpperCase: useUpperCase);
+            (BaseLayout)new DbLayoutBuilder(dbInfoToUse, table).BuildRecordLayout(useUpperCase: useUpperCase);
         ((DbReaderOptions)source.Layout.ReaderOptions).DbInfo.TableInfo = new TableInfo(table.Name, table.Schema);
         source.DbInfo = dbInfoToUse;
         source.TableInfo = new TableInfo(table.Name, table.Schema);
@@ -184,7 +189,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
         // "Customers" gives "Customer".
         if (Actions.Contains(newName))
         {
-            ((IEntityNamed)Actions[newName].ItemData).EntityName = newName.Singularize(pluralize: false, inputIsKnownToBeSingular: false);    
+            ((IEntityNamed)Actions[newName].ItemData).EntityName = newName.Singularize(inputIsKnownToBePlural: false);    
         }
             
         Maps.ObjectRenamed(oldName, newName, txn);
@@ -587,7 +592,7 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
             provider.GetCreateSchemaScript(table.Schema),
             provider.GetDropTableScript(table)
         };
-        tableScripts.AddRange(provider.GetCreateTableScript(table));
+        tableScripts.AddRange(provider.GetCreateTableScript(table, false));
 
 
         foreach (var scriptItem in tableScripts.Where(item => !string.IsNullOrWhiteSpace(item)))

@@ -22,4 +22,12 @@ internal partial class DataModelDocumentVirtualDescriptor: IDocumentDescriptor
     {
         return "DocumentType: DataModel Document";
     }
+
+    /// <summary>
+    /// One header line with the document type and name.
+    /// </summary>
+    public string GetFullDescription()
+    {
+        return $"{GetDocumentType()}: {GetDocumentName()}";
+    }
 }

@@ -389,7 +389,7 @@ public class DataModelEntityMerger : DataModelModifier
         {
             Name                = afterItemData.TableInfo.Name.Replace(" ", "_") + suffix,
             DataType            = DataType.Number,
-            DbDataTypeName      = Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int].Name,
+            DbDataTypeName      = Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name,
             IsPrimaryKey        = true,
             IsSystemGenerated   = true
         };

@@ -20,7 +20,7 @@ public class DataModelEntitySource : NamedBase
 	{
 		get;
 		set;
-	} = DataModelEntityType.OLTP;
+	} = DataModelEntityType.General;
 
 	public DataModelFieldMapList Maps = new();
 
@@ -186,7 +186,7 @@ public class DataModelEntitySource : NamedBase
 			verifier.AddError(Name, Localization.Localizable.Messages.AllFieldsCannotBeSelectedForUpsertWriteStrategyInEntitySettings.Text);
 		}
 
-		if (itemData.DimensionType == DimensionType.Standard)
+		if (itemData.DimensionType == DimensionType.General)
 		{
 			var mappedItems = Maps.Count(item => !string.IsNullOrWhiteSpace(item.Source));
 

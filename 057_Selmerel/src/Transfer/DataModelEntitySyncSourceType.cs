@@ -8,5 +8,6 @@ public enum DataModelEntitySyncSourceType
     FullCopy,
     CdcAuditField,
     TriggerTable,
-    Custom
+    Custom,
+    ChangeTable
 }

@@ -14,9 +14,9 @@ namespace Selmerel.Transfer
         private static readonly ScdFieldType[] DimensionEligibleFieldTypes =
         {
             ScdFieldType.BusinessKey,
-            ScdFieldType.Type1,
-            ScdFieldType.Type3,
-            ScdFieldType.SmartKey,
+            ScdFieldType.Scd1,
+            ScdFieldType.Scd3Current,
+            ScdFieldType.Attribute,
             ScdFieldType.SurrogateKey
         };
         

@@ -103,7 +103,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
     {
         // Only aggregate tables get this step; fact tables keep their direct maps into the
         // destination.
-        if (FactTableItemData.EntityType != DataModelEntityType.AggregateTable)
+        if (FactTableItemData.EntityType != DataModelEntityType.Aggregate)
             return;
 
         var aggregate
@@ -266,7 +266,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
         if (item is null)
             return false;
 
-        return item.EntityType == DataModelEntityType.DimensionTable;
+        return item.EntityType == DataModelEntityType.Dimension;
     }
 
     private bool IsDateDimension(string actionName)
@@ -314,7 +314,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
         {
             switch (field.ScdFieldType)
             {
-                case ScdFieldType.NaturalKey:
+                case ScdFieldType.BusinessKey:
                 {
                     // A relationship with no elements gives no business key input, and the lookup
                     // then has no key map.
@@ -324,8 +324,8 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
                     break;
                 }
 
-                case ScdFieldType.EffectiveFromDate:
-                case ScdFieldType.EffectiveToDate:
+                case ScdFieldType.EffectiveDate:
+                case ScdFieldType.ExpirationDate:
                     AddMapToEffectiveDate(lookupEntity, dimLookup.Name, field);
                     break;
             }
@@ -576,7 +576,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
 
         // Throws if the entity is not a fact table, so aggregate tables are rejected here even
         // though the load flow accepts them.
-        if (actualItemData is not { EntityType: DataModelEntityType.FactTable })
+        if (actualItemData is not { EntityType: DataModelEntityType.Fact })
             throw new TransferException(string.Format(Localizable.Messages.EntityP0IsNotADimension.Text, ActionName));
 
         return actualItemData;

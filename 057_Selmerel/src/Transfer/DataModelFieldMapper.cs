@@ -361,9 +361,9 @@ namespace Selmerel.Transfer
         {
             return targetLayout.DbFields
                 .Where(f => f.ScdFieldType != ScdFieldType.SurrogateKey &&
-                            f.ScdFieldType != ScdFieldType.Version &&
-                            f.ScdFieldType != ScdFieldType.LastUpdateDate &&
-                            f.ScdFieldType != ScdFieldType.State
+                            f.ScdFieldType != ScdFieldType.VersionNumber &&
+                            f.ScdFieldType != ScdFieldType.UpdateDtTm &&
+                            f.ScdFieldType != ScdFieldType.StatusFlag
                         )
                 .ToList();
         }

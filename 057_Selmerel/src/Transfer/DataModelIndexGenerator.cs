@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer;
 
@@ -136,9 +137,9 @@ public class DataModelIndexGenerator
         // keys.
         var includeFields = itemData.Layout.Fields
             .Cast<DbLayoutField>().Where(item =>
-                (!item.IsPrimaryKey && item.ScdFieldType == ScdFieldType.Name
-                                       || item.ScdFieldType == ScdFieldType.StartDateTime
-                                       || item.ScdFieldType == ScdFieldType.EndDateTime));
+                (!item.IsPrimaryKey && item.ScdFieldType == ScdFieldType.BusinessKey
+                                       || item.ScdFieldType == ScdFieldType.EffectiveDate
+                                       || item.ScdFieldType == ScdFieldType.ExpirationDate));
 
 
         if (businessKeys.Any())

@@ -19,7 +19,7 @@ namespace Selmerel.Transfer
 	{
 		public DataModelItemDataDateDimension()
 					{
-						DimensionType = DimensionType.Daily;
+						DimensionType = DimensionType.Date;
 						EntityType = DataModelEntityType.Dimension;
 						TableInfo = new TableInfo() { Name = "DateDimension", Schema = Strings.dbo};
 						Layout.Name = "DateDimension";
@@ -113,7 +113,7 @@ namespace Selmerel.Transfer
 	{
 		public DataModelItemDataDateWeekDimension()
 		{
-			DimensionType = DimensionType.Weekly;
+			DimensionType = DimensionType.Week;
 			EntityType = DataModelEntityType.Dimension;
 			TableInfo = new TableInfo() { Name = "DateDimensionWeek", Schema = Strings.dbo };
 			Layout.Name = "DateDimensionWeek";

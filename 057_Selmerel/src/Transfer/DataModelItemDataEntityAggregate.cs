@@ -1,3 +1,5 @@
+using Selmerel.Core;
+
 namespace Selmerel.Transfer
 {
     /// <summary>

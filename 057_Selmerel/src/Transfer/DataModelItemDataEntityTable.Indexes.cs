@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer
 {

@@ -9,6 +9,7 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer
 {
@@ -22,7 +23,7 @@ namespace Selmerel.Transfer
     [XmlInclude(typeof(DataModelItemDataDateYearDimension))]
     [DebuggerDisplay("{GetType().Name} {Name}")]
     [FlowTemplateName("DmTable")] 
-    public partial class DataModelItemDataEntityTable : DataModelItemDataEntityBase, IHasDbLayout, ISupportsViewTableDataAndSchema, ISupportsIndexes, IAppliesSharedConnectionInfo, ISupportsDisablingColumns
+    public partial class DataModelItemDataEntityTable : DataModelItemDataEntityBase, INamedHasEntityType, IHasDbLayout, ISupportsViewTableDataAndSchema, ISupportsIndexes, IAppliesSharedConnectionInfo, ISupportsDisablingColumns
     {
         /// <summary>
         /// Starts as an empty plain entity with a fresh database layout, so Layout can be cast to
@@ -70,7 +71,7 @@ namespace Selmerel.Transfer
             set => TableInfo.Name = value;
         }
 
-        public readonly bool IsResetCurrentRowIdentificationType = true;
+        public bool IsResetCurrentRowIdentificationType { get; protected set; } = true;
         public IndexList Indexes { get; } = new();
 
 
@@ -103,9 +104,9 @@ namespace Selmerel.Transfer
                         DataModelEntityType.DateDimension or
                         DataModelEntityType.TimeDimension or
                         DataModelEntityType.WeekDimension or
-                        DataModelEntityType.Hub or
-                        DataModelEntityType.Satellite or
-                        DataModelEntityType.Link =>
+                        DataModelEntityType.DvHub or
+                        DataModelEntityType.DvSatellite or
+                        DataModelEntityType.DvLink =>
                         DimensionFieldsEditorHelper.GetDimensionFieldPropertyTypesForEditor(EntityType),
                     DataModelEntityType.SlowlyChangingDimension =>
                         DimensionFieldsEditorHelper.GetDimensionFieldPropertyTypesForEditorWithForeignKey(DbInfo, DbLayout.AllowsScd3AndScd6FieldRoles),
@@ -234,6 +235,27 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
+        /// The raw vault entity types: hubs, links and satellites.
+        /// </summary>
+        public static DataModelEntityType[] GetRawVaultEntityTypes()
+        {
+            return new[]
+            {
+                DataModelEntityType.DvHub, DataModelEntityType.DvLink, DataModelEntityType.DvSatellite,
+                DataModelEntityType.EffectivitySatellite, DataModelEntityType.StatusTrackingSatellite
+            };
+        }
+
+        /// <summary>
+        /// The entity types the data vault builds on top of the raw vault (business vault): point-in-time
+        /// tables and bridges.
+        /// </summary>
+        public static DataModelEntityType[] GetDataVaultSystemEntityTypes()
+        {
+            return new[] { DataModelEntityType.PointInTime, DataModelEntityType.Bridge };
+        }
+
+        /// <summary>
         /// Raw vault types come first, then the system types.
         /// </summary>
         public static DataModelEntityType[] GetDataVaultEntityTypes()
@@ -347,9 +369,9 @@ namespace Selmerel.Transfer
         {
             return EntityType switch
             {
-                DataModelEntityType.Link => ScdFieldTypeHelper.GetAllLinkFieldTypes().Contains(fieldType),
-                DataModelEntityType.Satellite => ScdFieldTypeHelper.GetAllSatelliteFieldTypes().Contains(fieldType),
-                DataModelEntityType.Hub => ScdFieldTypeHelper.GetAllHubFieldTypes().Contains(fieldType),
+                DataModelEntityType.DvLink => ScdFieldTypeHelper.GetAllLinkFieldTypes().Contains(fieldType),
+                DataModelEntityType.DvSatellite => ScdFieldTypeHelper.GetAllSatelliteFieldTypes().Contains(fieldType),
+                DataModelEntityType.DvHub => ScdFieldTypeHelper.GetAllHubFieldTypes().Contains(fieldType),
                 _ => false
             };
         }
@@ -395,7 +417,7 @@ namespace Selmerel.Transfer
             // Fact, plain entity and satellite tables may have no primary key; every other type
             // must have one.
             if (EntityType is not (DataModelEntityType.Fact 
-                or DataModelEntityType.Entity or DataModelEntityType.Satellite) && DbLayout.DbFields.All(item => !item.IsPrimaryKey))
+                or DataModelEntityType.Entity or DataModelEntityType.DvSatellite) && DbLayout.DbFields.All(item => !item.IsPrimaryKey))
             {
                 verifier.AddError(Name, string.Format(Localizable.Messages.EntityP0HasNoPrimaryKey.Text,DbLayout.Name));
             }

@@ -522,7 +522,7 @@ public class DataModelModifier : DataModelOperation
 		if (Document is DataModelDocument)
 		{
 			// Clear the related SCD field name of the fields that are not SCD fields
-			foreach (var item in itemData.DbFields.Where(x => x.ScdFieldType == ScdFieldType.None))
+			foreach (var item in itemData.DbFields.Where(x => x.ScdFieldType == ScdFieldType.NotUsed))
 			{
 				item.RelatedScdFieldName = null;
 			}
@@ -1968,7 +1968,7 @@ public class DataModelModifier : DataModelOperation
 	}
 
 	protected static DataModelEntityType GetEntityType(FlowDocumentItemAction action)
-		=> action.ItemData is not DataModelItemDataEntityTable tableData ? DataModelEntityType.Standard : tableData.EntityType;
+		=> action.ItemData is not DataModelItemDataEntityTable tableData ? DataModelEntityType.General : tableData.EntityType;
 
 	internal static void SetVirtual(IEnumerable<DbLayoutField> dbLayoutFields, bool hasVirtualPrimaryKey)
 	{

@@ -81,7 +81,7 @@ namespace Selmerel.Transfer
                 var parentItemData = (DataModelItemDataEntityTable)parentAction.ItemData;
 
                 return parentItemData is not AbstractDataModelItemDataDateDimension
-                       && parentItemData.EntityType == DataModelEntityType.Junction
+                       && parentItemData.EntityType == DataModelEntityType.Bridge
                        && relationship.RelationshipType == RelationshipType.Association
                        && relationship.ChildActionName == dataModelItemAggregateWizard.Name;
             }
@@ -420,8 +420,8 @@ namespace Selmerel.Transfer
                 return new DbLayoutField
                 {
                     Name = tableName.Replace(" ", "_") + suffix,
-                    DataType = DataType.Int,
-                    DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.BigInt].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.BigInt].Name),
+                    DataType = DataType.Int32,
+                    DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int64].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int64].Name),
                     ScdFieldType = ScdFieldType.SurrogateKey,
                     IsPrimaryKey = true
                 };
@@ -440,7 +440,7 @@ namespace Selmerel.Transfer
             {
                 // Despite the name, this sets DefaultOrUnknown, which RemoveExistingRowIdentifiers
                 // treats as a non-SCD field.
-                item.ScdFieldType = ScdFieldType.DefaultOrUnknown;
+                item.ScdFieldType = ScdFieldType.NotUsed;
             });
         }
 
@@ -494,7 +494,7 @@ namespace Selmerel.Transfer
                 case ScdFieldType.VersionNumber:
                     newField = CreateVersionNumberField(workingAction);
                     break;
-                case ScdFieldType.CurrentRecordDesignator:
+                case ScdFieldType.WhetherActive:
                     newField = CreateCurrentRecordDesignatorField(workingAction);
                     break;
                 case ScdFieldType.SurrogateKey:
@@ -525,7 +525,7 @@ namespace Selmerel.Transfer
             var afterIndexList = afterItemData.Indexes;
 
             // Get the names of the records designators that currently exist
-            var existingScdFields = afterDbLayout.DbFields.Where((item) => item.ScdFieldType != ScdFieldType.DefaultOrUnknown)
+            var existingScdFields = afterDbLayout.DbFields.Where((item) => item.ScdFieldType != ScdFieldType.NotUsed)
                             .Select((item) => item.Name)
                             .ToList();
 
@@ -578,8 +578,8 @@ namespace Selmerel.Transfer
             new DbLayoutField
             {
                 Name = (action.Name + Strings.SuffixVersionNumber),
-                DataType = DataType.Int,
-                DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int].Name),
+                DataType = DataType.Int32,
+                DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name),
                 ScdFieldType = ScdFieldType.VersionNumber,
                 Length = 10
             };
@@ -591,9 +591,9 @@ namespace Selmerel.Transfer
             new DbLayoutField
             {
                 Name = (action.Name + Strings.SuffixCurrentRecordDesignator),
-                DataType = DataType.Int,
+                DataType = DataType.Int32,
                 DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Boolean].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Boolean].Name),
-                ScdFieldType = ScdFieldType.CurrentRecordDesignator,
+                ScdFieldType = ScdFieldType.WhetherActive,
                 Length = 10,
                 ActiveValue = "1",
                 InactiveValue = "0"
@@ -665,8 +665,8 @@ namespace Selmerel.Transfer
 
                 // The child column takes the provider's Int type and its length, scale and
                 // nullability rules, so that it matches the built-in key.
-                element.DataType = DataType.Int;
-                var dataType = DbInfo.GetProvider().DbTypeProcessor[CoreDbType.Int];
+                element.DataType = DataType.Int32;
+                var dataType = DbInfo.GetProvider().DbTypeProcessor[CoreDbType.Int32];
                 element.DbDataTypeName = dataType.Name;
                 element.IsLengthRequired = dataType.IsLengthOrPrecisionRequired;
                 element.IsLengthAllowed = dataType.IsLengthOrPrecisionSupported;
@@ -716,8 +716,8 @@ namespace Selmerel.Transfer
             // Any other dimension type gives a null action, and AddAction then receives null.
             FlowDocumentItemAction action = dimensionType switch
             {
-                DimensionType.DateDimension => new FlowDocumentItemAction(@"DimDate", Strings.DimDate1),
-                DimensionType.TimeDimension => new FlowDocumentItemAction(@"DmTime", Strings.DimTime1),
+                DimensionType.Date => new FlowDocumentItemAction(@"DimDate", Strings.DimDate1),
+                DimensionType.Time => new FlowDocumentItemAction(@"DmTime", Strings.DimTime1),
                 _ => null
             };
 
@@ -931,8 +931,8 @@ namespace Selmerel.Transfer
                 return new DbLayoutField
                 {
                     Name = tableName.Replace(" ", "_") + suffix,
-                    DataType = DataType.Int,
-                    DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.BigInt].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.BigInt].Name),
+                    DataType = DataType.Int32,
+                    DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int64].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int64].Name),
                     IsPrimaryKey = true,
                     IsSystemGenerated = true
                 };
@@ -955,7 +955,7 @@ namespace Selmerel.Transfer
 
             //Check if an audit field already exists
             var dbLayoutField = dbLayout.DbFields.Cast<DbLayoutField>()
-                .FirstOrDefault(field => field.FactFieldType == FactFieldType.CDCAudit);
+                .FirstOrDefault(field => field.FactFieldType == FactFieldType.CdcAudit);
 
             if (dbLayoutField != null)
             {
@@ -997,7 +997,7 @@ namespace Selmerel.Transfer
                 Length = dateDimDateKey.Length,
                 DecimalLength = dateDimDateKey.DecimalLength,
                 AllowsNull = true,
-                FactFieldType = FactFieldType.CDCAudit,
+                FactFieldType = FactFieldType.CdcAudit,
             };
 
             // The name, but not ColumnName, is made unique, so the two can differ. For example,

@@ -44,14 +44,14 @@ namespace Selmerel.Transfer
         public virtual string Description => "Data Model Operation";
         public event EventHandler<EventArgs> Canceled;
 
-        public void RaiseProgressEvent(string message, bool completed = false, TraceSeverity severity = TraceSeverity.Information)
+        public void RaiseProgressEvent(string message, bool completed = false, TraceSeverity severity = TraceSeverity.Info)
         {
             Progress?.Invoke(this, new ProgressEventArgs(message, completed) { Severity = severity });
         }
 
         public void RaiseProgressEventWithSql(string message, string sqlStatement)
         {
-            Progress?.Invoke(this, new ProgressEventArgs(message, sqlStatement) { Severity = TraceSeverity.Information });
+            Progress?.Invoke(this, new ProgressEventArgs(message, sqlStatement) { Severity = TraceSeverity.Info });
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
         protected void RaiseCompletedEvent(string message = null)
         {
             string text = message ?? Localizable.Messages.TaskCompletedSuccessfully.Text;
-            Progress?.Invoke(this, new ProgressEventArgs(text, true) { Severity = TraceSeverity.Information });
+            Progress?.Invoke(this, new ProgressEventArgs(text, true) { Severity = TraceSeverity.Info });
         }
     }
 }

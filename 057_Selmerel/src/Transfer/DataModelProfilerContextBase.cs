@@ -26,19 +26,19 @@ namespace Selmerel.Transfer
 		private HashSet<string> _entityNameHash = new HashSet<string>();
 
 		[Parameterize(82, ValueType = ParameterValueType.DatabaseConnection, Required = true,
-		ParameterLabel = "Source Database Connection", Description = nameof(ParameterDescription.BaseDatabaseDescription))]
+		ParameterLabel = "Source Database Connection", Description = ParameterDescription.DataModelBase.SourceDatabaseConnection)]
 		public override string DatabaseConnectionName { get; set; } = string.Empty;
 
 		[Parameterize(94, ValueType = ParameterValueType.DataModelView,
-			ParameterLabel = "Data Model View", Description = nameof(ParameterDescription.BaseDataModelViewDescription))]
+			ParameterLabel = "Data Model View", Description = ParameterDescription.DataModelBase.DataModelViewName)]
 		public override string DataModelViewName { get; set; } = string.Empty;
 
 		[Parameterize(98, ValueType = ParameterValueType.Text,
-			ParameterLabel = "Entity Names", Description = nameof(ParameterDescription.BaseEntityNameDescription))]
+			ParameterLabel = "Entity Names", Description = ParameterDescription.DataModelBase.EntityNames)]
 		public override string EntityNames { get; set; } = string.Empty;
 
 		[Parameterize(102, ValueType = ParameterValueType.Text,
-			 ParameterLabel = "Table Names", Description = nameof(ParameterDescription.BaseTableNameDescription))]
+			 ParameterLabel = "Table Names", Description = ParameterDescription.DataModelBase.TableNames)]
 		public override string TableNames { get; set; } =  string.Empty;
 
 		[Parameterize(105)]
@@ -50,7 +50,7 @@ namespace Selmerel.Transfer
 		public FilePath ResultsFilePath { get; set; } = new();
 
 		[ParameterizeFilePath(86, FileTypesAllowed = new[] { FileType.XmlMappingFileX },
-			ParameterLabel = "Source Data Model Path", Description = nameof(ParameterDescription.BaseDataModelPathDescription))]
+			ParameterLabel = "Source Data Model Path", Description = ParameterDescription.DataModelBase.SourceDataModelFilePath)]
 		public override FilePath DataModelFilePath
 		{
 			get => _dataModelFilePath;

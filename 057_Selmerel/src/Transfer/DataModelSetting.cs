@@ -431,9 +431,9 @@ namespace Selmerel.Transfer
             // use their own builders.
             return destMetaObject.EntityType switch
             {
-                DataModelEntityType.Record => layoutConverter.CreateRecordLayout(DestinationDataModel.MetaObjects[entityName]),
+                DataModelEntityType.Entity => layoutConverter.CreateRecordLayout(DestinationDataModel.MetaObjects[entityName]),
                 DataModelEntityType.Fact => BuildFactLayout(entityName),
-                DataModelEntityType.TransactionFact => BuildFactLayout(entityName),
+                DataModelEntityType.Transaction => BuildFactLayout(entityName),
                 DataModelEntityType.Dimension => BuildDimensionLayout(entityName),
                 DataModelEntityType.TypeTableDimension => BuildDimensionLayout(entityName),
                 _ => layoutConverter.CreateRecordLayout(DestinationDataModel.MetaObjects[entityName])
@@ -498,7 +498,7 @@ namespace Selmerel.Transfer
             entity.DestinationType = entity.EntityType switch
             {
                 DataModelEntityType.Fact => DataModelEntitySyncDestType.FactTableLoad,
-                DataModelEntityType.TransactionFact => DataModelEntitySyncDestType.FactTableLoad,
+                DataModelEntityType.Transaction => DataModelEntitySyncDestType.FactTableLoad,
                 DataModelEntityType.Dimension => DataModelEntitySyncDestType.DimensionLoad,
                 _ => DataModelEntitySyncDestType.Upsert
             };
@@ -519,7 +519,7 @@ namespace Selmerel.Transfer
                 || Entities[entity.Name].KeyFields.Any())
                 return;
 
-            foreach (var primaryKey in primaryKeys)
+            foreach (IDbMetaElement primaryKey in primaryKeys)
             {
                 Entities[entity.Name].KeyFields.Add(primaryKey.Name);
             }

@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
                 verifier.AddError(Name, string.Format(Localizable.Messages.DimensionLoadEntityP0IsNotADimension.Text, Name));
             }
 
-            if (DestinationType == DataModelEntitySyncDestType.FactTableLoad && EntityType != DataModelEntityType.Fact && EntityType != DataModelEntityType.TransactionFact)
+            if (DestinationType == DataModelEntitySyncDestType.FactTableLoad && EntityType != DataModelEntityType.Fact && EntityType != DataModelEntityType.Transaction)
             {
                 verifier.AddError(Name, string.Format(Localizable.Messages.FactLoadEntityP0IsNotADimension.Text, Name));
             }

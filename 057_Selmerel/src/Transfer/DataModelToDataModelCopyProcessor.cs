@@ -141,7 +141,7 @@ namespace Selmerel.Transfer
 
                     Context.TraceWriter?.Write(new TraceItem(TraceEvent.Transfer,
                             cdcAuditErrMsg + $" Consider providing a CDC audit field to help maintain consistency and avoid potential foreign key issues.")
-                        { Severity = TraceSeverity.Information });
+                        { Severity = TraceSeverity.Info });
                 }
             }
             else if (CopyContext.DatabaseCopyTargetOptions.Upsert &&

@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
             };
         }
 
-        public IEnumerable<T> GetConnectedEntities(List<T> selectedActions, DataModelEntityType ofType = DataModelEntityType.Any)
+        public IEnumerable<T> GetConnectedEntities(List<T> selectedActions, DataModelEntityType ofType = DataModelEntityType.All)
         {
             var resultWithAdditionalInfo = new List<ConnectedEntitiesWithAdditionalInfo>();
 
@@ -92,13 +92,13 @@ namespace Selmerel.Transfer
 
         public IEnumerable<T> GetConnectedSatellites(T hub)
         {
-            var canHaveSatellite = hub.EntityType is DataModelEntityType.BusinessView or DataModelEntityType.Hub or DataModelEntityType.Link;
+            var canHaveSatellite = hub.EntityType is DataModelEntityType.BusinessView or DataModelEntityType.DvHub or DataModelEntityType.DvLink;
             if (!canHaveSatellite)
             {
-                throw new ArgumentException(string.Format(Localizable.Messages.OnlyHubsLinksCanHaveP0P1Provided.Text, DataModelEntityType.Satellite, hub.EntityType.GetDescription()));
+                throw new ArgumentException(string.Format(Localizable.Messages.OnlyHubsLinksCanHaveP0P1Provided.Text, DataModelEntityType.DvSatellite, hub.EntityType.GetDescription()));
             }
 
-            return GetChildrenEntities(hub, DataModelEntityType.Satellite);
+            return GetChildrenEntities(hub, DataModelEntityType.DvSatellite);
         }
 
         private void SaveOptions()
@@ -115,7 +115,7 @@ namespace Selmerel.Transfer
 
         public IEnumerable<T> GetBusinessVaultEntity(T hub, DataModelEntityType entityType)
         {
-            var canHaveBusinessVault = hub.EntityType is DataModelEntityType.Hub or DataModelEntityType.Link;
+            var canHaveBusinessVault = hub.EntityType is DataModelEntityType.DvHub or DataModelEntityType.DvLink;
             if (!canHaveBusinessVault)
             {
                 throw new ArgumentException(string.Format(Localizable.Messages.OnlyHubsLinksCanHaveP0P1Provided.Text, DataModelEntityType.BusinessView.GetDescription(), hub.EntityType.GetDescription()));
@@ -124,7 +124,7 @@ namespace Selmerel.Transfer
             return GetChildrenEntities(hub, entityType);
         }
 
-        public IEnumerable<ConnectedEntitiesWithAdditionalInfo> GetConnectedEntitiesWithTraversalInfo(T selectedAction, DataModelEntityType ofType = DataModelEntityType.Any)
+        public IEnumerable<ConnectedEntitiesWithAdditionalInfo> GetConnectedEntitiesWithTraversalInfo(T selectedAction, DataModelEntityType ofType = DataModelEntityType.All)
         {
             var entities = GetConnectedEntities(selectedAction, ofType, Options.MaxDepth)
                           .OrderBy(item => item.Depth);
@@ -132,7 +132,7 @@ namespace Selmerel.Transfer
             return entities;
         }
 
-        public IEnumerable<T> GetConnectedEntities(T selectedAction, DataModelEntityType ofType = DataModelEntityType.Any)
+        public IEnumerable<T> GetConnectedEntities(T selectedAction, DataModelEntityType ofType = DataModelEntityType.All)
         {
             return GetConnectedEntitiesWithTraversalInfo(selectedAction, ofType)
                 .Select(item => GetObjectOrThrow(item.EntityName));
@@ -251,7 +251,7 @@ namespace Selmerel.Transfer
                     continue;
                 }
 
-                if (actionSegment.EntityType == ofType || ofType == DataModelEntityType.Any)
+                if (actionSegment.EntityType == ofType || ofType == DataModelEntityType.All)
                 {
                     result.Add(actionSegment);
                 }

@@ -6,7 +6,6 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 
-using static Selmerel.Core.HasErrorsExtensionMethods;
 
 namespace Selmerel.Transfer
 {

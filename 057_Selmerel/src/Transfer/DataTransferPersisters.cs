@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
         {
             try
             {
-                return _Persister.LoadXml(reader);
+                return _Persister.LoadXml(reader, null);
             }
             catch (CPException e)
             {

@@ -58,9 +58,9 @@ namespace Selmerel.Transfer
 		{
 			var key = entityType switch
 			{
-				DataModelEntityType.DataVaultHub => HubNameAddition,
-				DataModelEntityType.DataVaultLink => LinkNameAddition,
-				DataModelEntityType.DataVaultSatellite => SatelliteNameAddition,
+				DataModelEntityType.DvHub => HubNameAddition,
+				DataModelEntityType.DvLink => LinkNameAddition,
+				DataModelEntityType.DvSatellite => SatelliteNameAddition,
 				_ => (string)null,
 			};
 

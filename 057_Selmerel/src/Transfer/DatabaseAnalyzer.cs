@@ -453,7 +453,7 @@ namespace Selmerel.Transfer
             // groups add 0.
             SqlExpression BuildIfForNullCount()
             {
-                var condition = new SqlBinaryOperator(new SqlColumn(column.Name), new SqlNull(), SqlBinaryOperatorType.EqualTo);
+                var condition = new SqlBinaryOperator(new SqlColumn(column.Name), new SqlNull(), SqlBinaryOperatorType.Equal);
                 var trueValue = new SqlColumn(TotalCount, InnerQuery);
                 var falseValue = new SqlConstant(0, DataType.Int32);
                 return Provider.PushdownInfo.BuildIf(DbInfo, condition, trueValue, falseValue);

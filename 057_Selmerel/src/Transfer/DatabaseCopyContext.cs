@@ -19,23 +19,23 @@ namespace Selmerel.Transfer;
 [ParameterContainer("Source", 10, IsExpanded = true)]
 public class DatabaseCopyContext : DataModelOperationsContextBase
 {
-    [Parameterize(Order = 26, ValueType = ParameterValueType.SharedDatabaseConnection, Required = false,
+    [Parameterize(parameterOrder: 26, ValueType = ParameterValueType.SharedDatabaseConnection, Required = false,
         ParameterLabel = "Source Database Connection",
         Description = "This field allows you to select the existing database connection that contains the source data you want to copy.")]
     public override string DatabaseConnectionName { get; set; } = string.Empty;
 
-    [Parameterize(Order = 38, ValueType = ParameterValueType.DataModelView, ParameterLabel = "Data Model View",
+    [Parameterize(parameterOrder: 38, ValueType = ParameterValueType.DataModelView, ParameterLabel = "Data Model View",
         Description = "Specify the data model view.")]
     public override string DataModelViewName { get; set; } = string.Empty;
 
-    [Parameterize(Order = 42, ValueType = ParameterValueType.EntityNameMulti, ParameterLabel = "Entity Names",
+    [Parameterize(parameterOrder: 42, ValueType = ParameterValueType.EntityNameMulti, ParameterLabel = "Entity Names",
         Description =
             "Select the specific entities to include in this operation. " +
             "Leave this field empty to process all entities. " +
             "Only enabled if data model is provided.")]
     public override string EntityNames { get; set; } = string.Empty;
 
-    [Parameterize(Order = 46, ValueType = ParameterValueType.EntityNameMulti, ParameterLabel = "Table Names",
+    [Parameterize(parameterOrder: 46, ValueType = ParameterValueType.EntityNameMulti, ParameterLabel = "Table Names",
         Description =
             "Choose the specific tables you want to copy from the source database. " +
             "Leaving this field empty will copy all tables.")]
@@ -62,7 +62,7 @@ public class DatabaseCopyContext : DataModelOperationsContextBase
         TargetDbInfo = targetDbInfo;
     }
 
-    [ParameterizeFilePath(Order = 30, FileTypesAllowed = [FileType.DataModel],
+    [ParameterizeFilePath(order: 30, FileTypesAllowed = [FileType.DataModel],
         ParameterLabel = "Source Data Model Path",
         Description =
             "Define your source data's structure using a data model file. This is helpful for complex data relationships, " +
@@ -242,11 +242,11 @@ public class DatabaseCopyContext : DataModelOperationsContextBase
         // Despite its name, this is true when no source model path is set. In that case table
         // names are shown and entity names are hidden.
         var isDataModelProvided = string.IsNullOrEmpty(DataModelFilePath?.Path);
-        editor.SetVisibility(() => EntityNames, isVisible: !isDataModelProvided);
-        editor.SetVisibility(() => TableNames, isVisible: isDataModelProvided);
+        editor.SetVisibility(() => EntityNames, visible: !isDataModelProvided);
+        editor.SetVisibility(() => TableNames, visible: isDataModelProvided);
 
         var isTargetModelProvided = !string.IsNullOrEmpty(DatabaseCopyTargetOptions.TargetDataModelFilePath?.Path);
-        editor.SetVisibility(() => DatabaseCopyTargetOptions.TargetEntityNames, isVisible: isTargetModelProvided);
+        editor.SetVisibility(() => DatabaseCopyTargetOptions.TargetEntityNames, visible: isTargetModelProvided);
     }
 
     public override void SetItemSource(IParameterItemsSourceStateSetter editor, ParameterPropertyInfo parameter)
@@ -441,13 +441,13 @@ public class DatabaseCopyContext : DataModelOperationsContextBase
     private bool IsFactOrDimensionEntity(DataModelItemDataEntityTable entityData)
     {
         if (entityData != null 
-            && (entityData.EntityType == DataModelEntityType.FactTable 
-            || entityData.EntityType == DataModelEntityType.DimensionTable))
+            && (entityData.EntityType == DataModelEntityType.Fact 
+            || entityData.EntityType == DataModelEntityType.Dimension))
         {
             return true;
         }
 
-        return entityData != null && entityData.EntityType == DataModelEntityType.GenericDimensionTable;
+        return entityData != null && entityData.EntityType == DataModelEntityType.Dimension;
     }
 
     private void VerifyKeyMapping(string name, FlowDocumentVerifier verifier)

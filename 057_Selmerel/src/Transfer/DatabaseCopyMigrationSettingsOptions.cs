@@ -7,10 +7,10 @@ public class DatabaseCopyMigrationSettingsOptions
     /// <summary>
     /// Needs both data models and table creation set to Never. Verify checks this.
     /// </summary>
-    [Parameterize(Order = 7)]
+    [Parameterize(parameterOrder: 7)]
     public bool MigrationWithKeyMapping { get; set; }
 
-    [Parameterize(Order = 8)]
+    [Parameterize(parameterOrder: 8)]
     public string SourceSystemId { get; set; } = string.Empty;
 
     public FilePath FieldMappingFilePath { get; set; } = new();

@@ -278,7 +278,7 @@ namespace Selmerel.Transfer
 
             // WriteStrategy follows the Upsert option, while the ports follow ShouldUpsert, which
             // a derived class may override, so the two can disagree.
-            opts.WriteStrategy = CopyContext.DatabaseCopyTargetOptions.Upsert ? DbWriteStrategyType.Upsert : DbWriteStrategyType.Insert;
+            opts.WriteStrategy = CopyContext.DatabaseCopyTargetOptions.Upsert ? DbWriteStrategyType.Synchronize : DbWriteStrategyType.AlwaysInsert;
 
             if (ShouldUpsert)
             {

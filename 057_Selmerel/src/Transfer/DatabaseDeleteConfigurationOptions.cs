@@ -21,7 +21,7 @@ public class DatabaseDeleteConfigurationOptions
         ParameterLabel = "Action")]
     public DeleteActionType ActionType { get; set; } = DeleteActionType.ExecuteScript;
 
-    [ParameterizeFilePath(11, ParameterLabel = "Output Script File Path", FileTypesAllowed = [FileType.SQL])]
+    [ParameterizeFilePath(11, ParameterLabel = "Output Script File Path", FileTypesAllowed = [FileType.Sql])]
     public FilePath ScriptOutputFile { get; set; } = new();
 
     /// <summary>

@@ -179,7 +179,7 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 			if (_deleteContext.DatabaseDeleteConfigurationOptions.UseTransaction 
 				&& DbInfo.GetProvider().SupportsDDLTransactions)
 			{
-				TraceWriter.WriteJobTrace("Starting transaction.", TraceSeverity.Information, TraceEvent.DatabaseDelete, null);
+				TraceWriter.WriteJobTrace("Starting transaction.", TraceSeverity.Info, TraceEvent.DatabaseDelete, null);
 				transaction = connection.BeginTransaction();
 			}
 
@@ -189,7 +189,7 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 							 });
 
 
-			TraceWriter.WriteJobTrace("Committing transaction.", TraceSeverity.Information, TraceEvent.DatabaseDelete, null);
+			TraceWriter.WriteJobTrace("Committing transaction.", TraceSeverity.Info, TraceEvent.DatabaseDelete, null);
 			transaction?.Commit();
 		}
 		catch (Exception)

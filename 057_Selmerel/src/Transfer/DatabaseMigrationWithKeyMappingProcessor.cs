@@ -60,7 +60,7 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
             var newStagingAction = AddStagingTable(source);
             // The staging step goes right after the source, and the target is inserted after the
             // staging step, giving source, staging, target.
-            dataflow.InsertAction(newStagingAction, source.Name).Wait();
+            dataflow.InsertAction(newStagingAction, source.Name, DropAction.InsertAfter).Wait();
             var newStagingData = (DataflowItemDataStagingTable)newStagingAction.ItemData;
 
             // Ensure DbInfo for staging matches the target so inserts/updates are executable.
@@ -95,7 +95,7 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
                 }
             }
 
-            dataflow.InsertAction(target, newStagingAction.Name).Wait();
+            dataflow.InsertAction(target, newStagingAction.Name, DropAction.InsertAfter).Wait();
             return newStagingAction;
         }
 
@@ -157,7 +157,7 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
 
         if (expressionTransformation != null)
         {
-            dataflow.InsertAction(expressionTransformation, constantValueActionName).Wait();
+            dataflow.InsertAction(expressionTransformation, constantValueActionName, DropAction.InsertAfter).Wait();
             _mapper?.MapFieldsWithExpressions(itemName, stagingActionName, source, expressionTransformation, stagingAction, dataflow);
         }
 

@@ -56,7 +56,7 @@ internal class DatabaseToDatabaseCopyProcessor : DatabaseCopyProcessorBase
             if (CopyContext.DatabaseCopyTargetOptions.CreateTableAction == TableCreateAction.Never)
             {
                 // Logged with Error severity although the run keeps going with the next table.
-                Context.TraceWriter?.Write(new TraceItem(Connection.FtpConnectionError, $"Skipping table {tableInfo.Name} because it does not exist in the target database")
+                Context.TraceWriter?.Write(new TraceItem(TraceEvent.ItemSkipped, $"Skipping table {tableInfo.Name} because it does not exist in the target database")
                 {
                     Severity = TraceSeverity.Error
                 });
@@ -65,7 +65,7 @@ internal class DatabaseToDatabaseCopyProcessor : DatabaseCopyProcessorBase
             }
             else if (CopyContext.DatabaseCopyTargetOptions.Upsert)
             {
-                Context.TraceWriter?.Write(new TraceItem(Connection.FtpConnectionError, $"Changing action for table {tableInfo.Name} to insert because it does not exist in the target database")
+                Context.TraceWriter?.Write(new TraceItem(TraceEvent.TransferWarning, $"Changing action for table {tableInfo.Name} to insert because it does not exist in the target database")
                 {
                     Severity = TraceSeverity.Error
                 });

@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
 
         public DataflowRuntimeContext RuntimeContext { get; protected set; }
 
-        public SharedPipelineResources SharedResources { get; protected set; }
+        public SharedPipelineResources SharedResources { get; set; }
 
         public CancellationTokenSource JobCancellationTokenSource { get; set; }
 
@@ -57,6 +57,8 @@ namespace Selmerel.Transfer
         public bool IsSingleProcessor => Action.IsSingleProcessor;
 
         public bool IsChainItemCompleted { get; set; }
+
+        public bool IsClosed => ProcessorStatus == ProcessorStatus.Closed;
 
         public bool RequiresOrderedInput => Action.InputOrder != InputOrderType.None;
 
@@ -119,6 +121,12 @@ namespace Selmerel.Transfer
                 return null;
             }
         }
+
+        /// <summary>Whether a workflow task precedes this step, directly or through preceding steps.</summary>
+        public bool FollowsAnyWorkflowTask =>
+            PrecedingWorkflowTasks.Count > 0
+            || PrecedingSetProcessors.Concat(PrecedingSingleProcessors).Concat(PrecedingScopedProcessors)
+                .Any(item => item.FollowsAnyWorkflowTask);
 
         public bool IsSingleProcessorWithNoIncomingSetProcessor =>
             Action.IsSingleProcessor && PrecedingSetForSingleProc == null;
@@ -190,10 +198,10 @@ namespace Selmerel.Transfer
         #endregion
 
         #region Counters
-        public long InputRecordCount { get; set; }
-        public long ProcessedRecordCount { get; set; }
-        public long ErrorRecordCount { get; set; }
-        public long WarningRecordCount { get; set; }
+        public int InputRecordCount { get; set; }
+        public int ProcessedRecordCount { get; set; }
+        public int ErrorRecordCount { get; set; }
+        public int WarningRecordCount { get; set; }
         public long ProcessCostTicks { get; set; }
         public long TimeTakenTicks { get; set; }
         public long InitializeTimeTakenTicks { get; set; }

@@ -10,6 +10,6 @@ namespace Selmerel.Transfer
         /// <summary>
         /// The cast throws InvalidCastException if the base item is not a DataflowChainItem.
         /// </summary>
-        DataflowChainItem ChainItem => (DataflowChainItem)base.trr;
+        DataflowChainItem ChainItem => (DataflowChainItem)ChainItemBase;
     }
 }

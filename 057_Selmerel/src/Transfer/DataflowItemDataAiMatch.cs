@@ -166,7 +166,7 @@ public class DataflowItemDataAiMatch : DataflowItemDataCodeLookupMap, INeedsSour
 
         var layoutBuilder = new ExcelSingleSheetLayoutBuilder(excelReaderOptions.FilePath, excelReaderOptions);
         var layout        = (ExcelLayout)layoutBuilder.Build(context);
-        var itemData = (DataflowItemDataSourceExcel)ItemDataManager.CreateItemData(DataflowItemType.ExcelSource);
+        var itemData = (DataflowItemDataSourceExcel)ItemDataManager.CreateItemData("ExcelSource");
         itemData.Layout = layout;
         return itemData;
     }
@@ -185,8 +185,7 @@ public class DataflowItemDataAiMatch : DataflowItemDataCodeLookupMap, INeedsSour
 
         var layoutBuilder = new DelimitedLayoutBuilder(readerOptions);
         var layout        = (DelimitedLayout)layoutBuilder.Build(context: context);
-        var itemData = (DataflowItemDataSourceDelimited)ItemDataManager.CreateItemData(DataflowItemType
-            .DelimitedSource);
+        var itemData = (DataflowItemDataSourceDelimited)ItemDataManager.CreateItemData("DelimitedSource");
         itemData.Layout = layout;
         return itemData;
     }

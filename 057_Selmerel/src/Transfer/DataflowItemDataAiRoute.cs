@@ -17,7 +17,7 @@ public class DataflowItemDataAiRoute : DataflowItemDataWithDualMeta
     public override FlowActionTemplateType TemplateType => FlowActionTemplateType.SingleTransformation;
     public List<string> Outlets { get; set; } = new ();
 
-    [Parameterize(AppearanceType.LargeTextbox, SupportsInterpolation = true)]
+    [Parameterize(ParameterValueType.Text, SupportsInterpolation = true)]
     public string Prompt { get; set; }
     
 

@@ -28,7 +28,7 @@ public class DataflowItemDataBuildString: DataflowItemDataExpressionListBase
         return true;
     }
 
-    [Parameterize(AppearanceType.InterpolatedTextbox, SupportsInterpolation = true)]
+    [Parameterize(ParameterValueType.Text, SupportsInterpolation = true)]
     public string Text { get; set; }
 
     /// <summary>

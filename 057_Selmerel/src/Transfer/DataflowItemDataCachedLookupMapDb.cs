@@ -74,6 +74,6 @@ public abstract class DataflowItemDataCachedLookupMapDb : DataflowItemDataCached
     /// <summary>
     /// Connection to Lookup Database
     /// </summary>
-    [ParameterContainer(MessageKey.DatabaseTable)]
+    [ParameterContainer("DatabaseTable")]
     public DatabaseInfo DbInfo { get; set; } = new DatabaseInfo();
 }

@@ -61,12 +61,12 @@ namespace Selmerel.Transfer
         public static ParameterInfoList GetParametersObject()
         {
             var parameters = new ParameterInfoList();
-            Add(nameof(DesignerContext.Name));
-            Add(nameof(DesignerContext.JobId), DataType.Int32);
-            Add(nameof(DesignerContext.ScheduledJobId), DataType.Int32);
-            Add(nameof(DesignerContext.ServerName));
-            Add(nameof(DesignerContext.UserName));
-            Add(nameof(DesignerContext.DroppedFilePath));
+            Add(ParameterConstants.Name);
+            Add(ParameterConstants.JobId, DataType.Int32);
+            Add(ParameterConstants.ScheduledJobId, DataType.Int32);
+            Add(ParameterConstants.ServerName);
+            Add(ParameterConstants.UserName);
+            Add(ParameterConstants.DroppedFilePath);
             Add(nameof(EmailEventArgs.BodyType));
             Add(nameof(EmailEventArgs.SequenceNum), DataType.Int32);
             Add(nameof(EmailEventArgs.SentOn), DataType.DateTime);
@@ -108,16 +108,16 @@ namespace Selmerel.Transfer
             if (info == null)
                 return;
 
-            data.SetValue(nameof(DesignerContext.Name), info.Name);
-            data.SetValue(nameof(DesignerContext.JobId), info.Id);
-            data.SetValue(nameof(DesignerContext.ScheduledJobId), info.ScheduledTaskId);
-            data.SetValue(nameof(DesignerContext.ServerName), info.ServerName);
+            data.SetValue(ParameterConstants.Name, info.Name);
+            data.SetValue(ParameterConstants.JobId, info.Id);
+            data.SetValue(ParameterConstants.ScheduledJobId, info.ScheduledTaskId);
+            data.SetValue(ParameterConstants.ServerName, info.ServerName);
 
             // UserName is left unset when there is no user information.
             if (info.UserInfo != null)
-                data.SetValue(nameof(DesignerContext.UserName), info.UserInfo.FullUserName);
+                data.SetValue(ParameterConstants.UserName, info.UserInfo.FullUserName);
 
-            data.SetValue(nameof(DesignerContext.DroppedFilePath), info.DroppedFilePath);
+            data.SetValue(ParameterConstants.DroppedFilePath, info.DroppedFilePath);
 
             if (itemData != null)
             {

@@ -86,7 +86,7 @@ public class DataflowItemDataDbLookupMap :
     /// <summary>
     /// Meta info of table to be looked up
     /// </summary>
-    [ParameterContainer(MessageKey.ProvideLookupTableInformation)]
+    [ParameterContainer("ProvideLookupTableInformation")]
     public TableInfo TableInfo
     {
         get => _TableInfo;
@@ -109,7 +109,7 @@ public class DataflowItemDataDbLookupMap :
     /// <summary>
     /// Lookup where clause
     /// </summary>
-    [Parameterize(MessageKey.WhereClause, SupportsInterpolation = true)]
+    [Parameterize("WhereClause", SupportsInterpolation = true)]
     public string WhereClause { get; set; }
 
     public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAll;

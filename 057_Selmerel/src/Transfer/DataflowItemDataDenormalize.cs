@@ -17,6 +17,9 @@ namespace Selmerel.Transfer
 		IElementLevelPassthruSetTransformation
 	{
 		private const string STR_PivotAndKeys = "PivotAndKeys";
+		private const string InputPrefix = "Input";
+		private const string OutputPrefix = "Output";
+		private const string PivotValueFieldName = "PivotValue";
 		private DenormalizeType _DenormalizeType;
 		private KeyComparer _PivotObjectComparer;
 
@@ -153,7 +156,7 @@ namespace Selmerel.Transfer
 			AddFirstInboundMeta(meta);
 
 			// Build Inbound layout to be used for every input group
-			var mergedMeta = MetaObjectBuilder.Build(Layout.Meta, withStructure: true);
+			var mergedMeta = MetaObjectBuilder.Build(Layout.Meta);
 
 			// Iterates backwards so RemoveAt does not shift elements not yet checked.
 			for (int i = mergedMeta.Elements.Count - 1; i >= 0; i--)
@@ -223,7 +226,7 @@ namespace Selmerel.Transfer
 
 		private void AddOutbound(MetaObject meta)
 		{
-			var mergedMeta = MetaObjectBuilder.Build(Layout.Meta, withStructure: true);
+			var mergedMeta = MetaObjectBuilder.Build(Layout.Meta);
 			meta.Referenced.Add(new MetaObject(mergedMeta, OutputPrefix));
 		}
 
@@ -277,7 +280,7 @@ namespace Selmerel.Transfer
 			var valuesChecked = new List<string>();
 			for (int index = 0; index < PivotFieldValues.Count; index++)
 			{
-				if (PivotFieldValues[index].IsNotNullOrEmpty())
+				if (!PivotFieldValues[index].IsNullOrEmpty())
 				{
 					// The trimmed value is looked up while the untrimmed one is stored, so a later
 					// "A" is reported after "A" but not after " A".

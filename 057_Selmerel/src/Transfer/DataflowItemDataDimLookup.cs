@@ -107,7 +107,7 @@ namespace Selmerel.Transfer
                 if (_InputFields != null)
                     return _InputFields;
 
-                var fields = DbLayout.DbFields.Where(item => item.ScdFieldType == ScdFieldType.KeyField);
+                var fields = DbLayout.DbFields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKey);
                 fields = fields.Concat(CurrentRowFields);
 
                 var arr = fields.Cast<BaseField>().ToArray();
@@ -155,9 +155,9 @@ namespace Selmerel.Transfer
                 {
                     case DimLookupCurrentRowIdentification.EffectiveExpiryDateRange:
                         factDateField = DbLayout.DbFields.FirstOrDefault(item =>
-                            item.ScdFieldType == ScdFieldType.EffectiveStartDateField ||
-                            item.ScdFieldType == ScdFieldType.ExpiryDateField ||
-                            item.ScdFieldType == ScdFieldType.GeneratedEffectiveExpiryDateField);
+                            item.ScdFieldType == ScdFieldType.EffectiveDate ||
+                            item.ScdFieldType == ScdFieldType.ExpirationDate ||
+                            item.ScdFieldType == ScdFieldType.EffectiveDateWithDefault);
 
                         if (factDateField != null)
                         {
@@ -175,21 +175,21 @@ namespace Selmerel.Transfer
             get
             {
                 IEnumerable<DbLayoutField> dbFields = DbLayout.DbFields.Where(item =>
-                    item.ScdFieldType == ScdFieldType.LookupValueField ||
-                    item.ScdFieldType == ScdFieldType.KeyField);
+                    item.ScdFieldType == ScdFieldType.SurrogateKey ||
+                    item.ScdFieldType == ScdFieldType.BusinessKey);
 
                 switch (CurrentRowIdentificationType)
                 {
                     case DimLookupCurrentRowIdentification.EffectiveExpiryDateRange:
                         dbFields = dbFields.Concat(DbLayout.DbFields.Where(item =>
-                            item.ScdFieldType == ScdFieldType.EffectiveStartDateField ||
-                            item.ScdFieldType == ScdFieldType.ExpiryDateField ||
-                            item.ScdFieldType == ScdFieldType.GeneratedEffectiveExpiryDateField));
+                            item.ScdFieldType == ScdFieldType.EffectiveDate ||
+                            item.ScdFieldType == ScdFieldType.ExpirationDate ||
+                            item.ScdFieldType == ScdFieldType.EffectiveDateWithDefault));
                         break;
 
                     case DimLookupCurrentRowIdentification.ActiveRowFlag:
                         dbFields = dbFields.Concat(DbLayout.DbFields.Where(item =>
-                            item.ScdFieldType == ScdFieldType.RowActiveField));
+                            item.ScdFieldType == ScdFieldType.WhetherActive));
 
                         break;
                 }
@@ -204,7 +204,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public override BaseField[] LookupFields =>
             Layout.Fields.Cast<DbLayoutField>()
-                .Where(element => element.ScdFieldType == ScdFieldType.LookupValueField)
+                .Where(element => element.ScdFieldType == ScdFieldType.SurrogateKey)
                 .Cast<BaseField>()
                 .ToArray();
 
@@ -259,15 +259,15 @@ namespace Selmerel.Transfer
             // "$FactDate" parameter may be a copy of an expiry or generated field and so match
             // none of these types.
             var scdEffectiveDateField = parameters.FirstOrDefault(item =>
-                item.ScdFieldType == ScdFieldType.EffectiveStartDateField ||
-                item.ScdFieldType == ScdFieldType.KeyField);
+                item.ScdFieldType == ScdFieldType.EffectiveDate ||
+                item.ScdFieldType == ScdFieldType.BusinessKey);
 
             foreach (var field in parameters)
             {
                 switch (field?.ScdFieldType)
                 {
-                    case ScdFieldType.EffectiveStartDateField:
-                    case ScdFieldType.ExpiryDateField:
+                    case ScdFieldType.EffectiveDate:
+                    case ScdFieldType.ExpirationDate:
                     {
                         var condition = new LookupCondition
                         {
@@ -278,7 +278,7 @@ namespace Selmerel.Transfer
 
                         break;
                     }
-                    case ScdFieldType.KeyField:
+                    case ScdFieldType.BusinessKey:
                     {
                         var condition = new LookupCondition
                         {
@@ -289,7 +289,7 @@ namespace Selmerel.Transfer
 
                         break;
                     }
-                    case ScdFieldType.GeneratedEffectiveExpiryDateField:
+                    case ScdFieldType.EffectiveDateWithDefault:
                     {
                         // A generated expiry condition needs a column to compare against. Without
                         // an effective-date or key parameter the lookup cannot be expressed.
@@ -317,7 +317,7 @@ namespace Selmerel.Transfer
         private Selmerel.Core.SqlQuery BuildSelectAndFrom()
         {
             var lookupFields = from element in Layout.Fields.Cast<DbLayoutField>()
-                where element.ScdFieldType == ScdFieldType.LookupValueField
+                where element.ScdFieldType == ScdFieldType.SurrogateKey
                 select element;
 
             var sql = new Selmerel.Core.SqlQuery
@@ -354,7 +354,7 @@ namespace Selmerel.Transfer
             {
                 // get the active flag field
                 var field = DbLayout.DbFields.FirstOrDefault(item =>
-                    item.ScdFieldType == ScdFieldType.RowActiveField);
+                    item.ScdFieldType == ScdFieldType.WhetherActive);
 
                 if (field != null)
                 {
@@ -440,8 +440,8 @@ namespace Selmerel.Transfer
 
             // get the lookup fields
             var lookupFields = from @field in Layout.Fields.Cast<DbLayoutField>()
-                where @field.ScdFieldType == ScdFieldType.KeyField ||
-                      @field.ScdFieldType == ScdFieldType.LookupValueField
+                where @field.ScdFieldType == ScdFieldType.BusinessKey ||
+                      @field.ScdFieldType == ScdFieldType.SurrogateKey
                 select @field;
 
 
@@ -452,9 +452,9 @@ namespace Selmerel.Transfer
 
             // get the second key field for fact date value
             var scdDateField = DbLayout.DbFields.FirstOrDefault(item =>
-                item.ScdFieldType == ScdFieldType.EffectiveStartDateField ||
-                item.ScdFieldType == ScdFieldType.ExpiryDateField ||
-                item.ScdFieldType == ScdFieldType.GeneratedEffectiveExpiryDateField);
+                item.ScdFieldType == ScdFieldType.EffectiveDate ||
+                item.ScdFieldType == ScdFieldType.ExpirationDate ||
+                item.ScdFieldType == ScdFieldType.EffectiveDateWithDefault);
 
             // The fact date element is write-only: the flow supplies it and it is never read back
             // as a result.
@@ -476,9 +476,9 @@ namespace Selmerel.Transfer
         {
             var element = new Selmerel.Core.MetaElement(field)
             {
-                CanRead = field.ScdFieldType == ScdFieldType.LookupValueField,
-                CanWrite = field.ScdFieldType == ScdFieldType.KeyField ||
-                           field.ScdFieldType == ScdFieldType.EffectiveStartDateField
+                CanRead = field.ScdFieldType == ScdFieldType.SurrogateKey,
+                CanWrite = field.ScdFieldType == ScdFieldType.BusinessKey ||
+                           field.ScdFieldType == ScdFieldType.EffectiveDate
             };
 
             meta.Elements.Add(element);

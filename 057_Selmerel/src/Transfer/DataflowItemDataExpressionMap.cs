@@ -45,7 +45,7 @@ namespace Selmerel.Transfer
                 // nothing to infer it from.
                 if (!string.IsNullOrEmpty(dataExpressionMap.ExpressionText))
                 {
-                    var ier = milFragment.CreateInterpreter();
+                    var ier = milFragment.CreateInterpreter(null);
                     outputField.DataType = ier.GetReturnDataType(dataExpressionMap.ExpressionText);
                 }
             }

@@ -137,7 +137,7 @@ namespace Selmerel.Transfer
 				// Undefined when no return column is set or the layout does not contain it.
 				if (string.IsNullOrWhiteSpace(ReturnColumnName) || !Layout.Fields.Contains(ReturnColumnName))
 				{
-					return DataType.Undefined;
+					return DataType.Unknown;
 				}
 				return Layout.Fields[ReturnColumnName].DataType;
 			}

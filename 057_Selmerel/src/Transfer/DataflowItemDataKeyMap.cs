@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
         public GenerationMethod GenerationMethod { get; set; }
         public long KeyStartValue { get; set; }
 
-        [ParameterContainer(ParameterizableParameterType.DbLocationInfo)]
+        [ParameterContainer("DbLocationInfo")]
         public DatabaseInfo DbInfo { get; set; }
         public TableInfo TableInfo { get; set; }
         public string ColumnName { get; set; }
@@ -107,7 +107,7 @@ namespace Selmerel.Transfer
                 var type = DataType.Int64.GetSystemType();
                 // The maximum must fit a 64-bit integer, so a text or fractional column is
                 // rejected rather than converted.
-                if (!lastValue.IsValueValidForType(type))
+                if (!ValueConverter.IsValueValidForType(lastValue, type))
                     throw new TransferException(
                         string.Format(
                             Localizable.Messages.ColumnP0SpecifiedAsStartValueColumnDidNotReturnAnIntegerValue.Text,

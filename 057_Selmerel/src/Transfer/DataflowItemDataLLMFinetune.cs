@@ -15,7 +15,7 @@ namespace Selmerel.Transfer
 
         private MetaObject _OutboundMeta;
 
-        [Parameterize(ParameterType.Connection, ValueType = ParameterValueType.SchemaCombo)]
+        [Parameterize("Connection", ValueType = ParameterValueType.SchemaCombo)]
         public string ConnectionName { get; set; } = "SageMaker";
 
         public List<string> Fields { get; set; } = new List<string>();
@@ -192,7 +192,7 @@ namespace Selmerel.Transfer
         }
         public override IProcessor CreateProcessor(DataflowRuntimeContext context)
         {
-            return new global::LLMSourceProcessor(context, this);
+            return new LLMSourceProcessor(context, this);
         }
 
         public void Verify(VerificationContext context, int contextIndex = -1, object contextType = null)

@@ -46,10 +46,10 @@ public class DataflowItemDataLlmGeneration
     /// <summary>
     /// AI provider - OpenAi/Anthropic/LlamaApi/TogetherAi
     /// </summary>
-    [Parameterize(Order = 38, ValueType = ParameterValueType.DropdownEditor, Description = "Specifies the service provider powering the LLM (e.g., OpenAI, Anthropic).")]
+    [Parameterize(parameterOrder: 38, ValueType = ParameterValueType.DropdownEditor, Description = "Specifies the service provider powering the LLM (e.g., OpenAI, Anthropic).")]
     public string AiProvider { get; set; } = "OpenAi";
 
-    [Parameterize(Order = 41,
+    [Parameterize(parameterOrder: 41,
         ValueType = ParameterValueType.StateCapturingDropdownEditor,
         ParameterLabel = "Shared Connection",
         Description = "Shared Action containing credentials for accessing an AI provider")]
@@ -58,26 +58,26 @@ public class DataflowItemDataLlmGeneration
     /// <summary>
     /// Represents the Workflow type.
     /// </summary>
-    [Parameterize(Order = 44)]
+    [Parameterize(parameterOrder: 44)]
     public SageMakerModelsEnum.WorkflowType WorkflowType { get; set; }
 
     /// <summary>
     /// Represents the Model type.
     /// </summary>
-    [Parameterize(Order = 45)]
+    [Parameterize(parameterOrder: 45)]
     public ModelType ModelType { get; set; }
 
     /// <summary>
     /// Represents the pre-trained model name.
     /// </summary>
-    [Parameterize(Order = 47)]
+    [Parameterize(parameterOrder: 47)]
     public SageMakerModelsEnum.SageMakerModels Model { get; set; }
         = SageMakerModelsEnum.SageMakerModels.meta_textgeneration_llama_2_7b;
 
     /// <summary>
     ///  Holds the custom AWS SageMaker endpoint.
     /// </summary>
-    [Parameterize(Order = 49, ValueType = ParameterValueType.DropdownEditor, ItemsSourceMember = nameof(SageMakerEndpoints))]
+    [Parameterize(parameterOrder: 49, ValueType = ParameterValueType.DropdownEditor, ItemsSourceMember = nameof(SageMakerEndpoints))]
     public string SageMakerEndpoint { get; set; }
 
     [XmlIgnore]
@@ -92,7 +92,7 @@ public class DataflowItemDataLlmGeneration
     /// <summary>
     /// Holds the Base Model.
     /// </summary>
-    [Parameterize(Order = 56, Description = "Specifies the AI Model to be used for inference")]
+    [Parameterize(parameterOrder: 56, Description = "Specifies the AI Model to be used for inference")]
     [XmlIgnore]
     public OpenAiModelsEnum.OpenAi BaseModel
     {
@@ -125,14 +125,14 @@ public class DataflowItemDataLlmGeneration
     [XmlIgnore]
     public IEnumerable<string> OpenAiBaseModels { get; set; } = new List<string>();
 
-    [Parameterize(Order = 85, ValueType = ParameterValueType.DropdownEditor, Description = "Specifies the custom AI Model to be used for inference", ItemsSourceMember = nameof(OpenAiFinetunedModels))]
+    [Parameterize(parameterOrder: 85, ValueType = ParameterValueType.DropdownEditor, Description = "Specifies the custom AI Model to be used for inference", ItemsSourceMember = nameof(OpenAiFinetunedModels))]
     public string SelectFinetunedModel { get; set; }
 
     [XmlIgnore]
     public IEnumerable<string> OpenAiFinetunedModels { get; set; } = new List<string>();
     //Anthropic section
 
-    [Parameterize(Order = 90, Description = "Specifies the AI Model to be used for inference")]
+    [Parameterize(parameterOrder: 90, Description = "Specifies the AI Model to be used for inference")]
     [XmlIgnore]
     public AnthropicModels AnthropicModels
     {
@@ -150,7 +150,7 @@ public class DataflowItemDataLlmGeneration
     }
     // LlamaApi section
 
-    [Parameterize(Order = 117, Description = "Specifies the AI Model to be used for inference")]
+    [Parameterize(parameterOrder: 117, Description = "Specifies the AI Model to be used for inference")]
     [XmlIgnore]
     public LlamaApiModelsEnum.LlamaApi LlamaModels
     {
@@ -170,7 +170,7 @@ public class DataflowItemDataLlmGeneration
 
     //Together Ai implementation
 
-    [Parameterize(Order = 144,
+    [Parameterize(parameterOrder: 144,
        Description = "Specifies the AI Model to be used for inference")]
     [XmlIgnore]
     public TogetherAIModelsEnum.TogetherAI SelectTogetherAiModel
@@ -435,10 +435,10 @@ public class DataflowItemDataLlmGeneration
     /// </summary>
     public PromptList Prompts { get; set; } = new PromptList();
 
-    [Parameterize(Order = 412, Category = "Loop Options", ParameterLabel = "Degree Of Parallelism", Description = "Number of concurrent LLM requests (1-50)")]
+    [Parameterize(parameterOrder: 412, Category = "Loop Options", ParameterLabel = "Degree Of Parallelism", Description = "Number of concurrent LLM requests (1-50)")]
     public int DegreeOfParallelism { get; set; } = 2;
 
-    [Parameterize(Order = 415, Category = "Loop Options", ParameterLabel = "Preserve Order", Description = "Maintain input order in output when processing in parallel")]
+    [Parameterize(parameterOrder: 415, Category = "Loop Options", ParameterLabel = "Preserve Order", Description = "Maintain input order in output when processing in parallel")]
     public bool PreserveOrder { get; set; } = true;
 
     public override bool SupportsTreeLayout => true;
@@ -487,10 +487,10 @@ public class DataflowItemDataLlmGeneration
 
     public LlmGeneratorCardinalityType CardinalityType { get; set; }
 
-    [Parameterize(Order = 409, Category = "Loop Options", ParameterLabel = "Run Items In Parallel", Description = "Enable parallel processing of LLM requests")]
+    [Parameterize(parameterOrder: 409, Category = "Loop Options", ParameterLabel = "Run Items In Parallel", Description = "Enable parallel processing of LLM requests")]
     public bool UseParallelism { get; set; }
 
-    [Parameterize(Order = 418, Category = "General", ParameterLabel = "Union JSON Results", Description = "Union JSON results when running once per item")]
+    [Parameterize(parameterOrder: 418, Category = "General", ParameterLabel = "Union JSON Results", Description = "Union JSON results when running once per item")]
     public bool UnionJsonResults { get; set; }
 
     public override bool CanAddElement(string objectPath)

@@ -103,7 +103,7 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 		this.VerifyDetacheed(verifier);
 
 		// A detached lookup returns one value, so ReturnAllMatches is rejected.
-		if (IsDetached && MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAllMatches)
+		if (IsDetached && MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAll)
 		{
 			verifier.AddMessage(name, Messages.ReturnAllOptionIsNotAllowedForDetachedLookups.Text);
 		}
@@ -123,7 +123,7 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 	public virtual bool IsActionRoleAllowed(FlowActionRole role)
 	{
 		// Only the Detached role is reported as allowed, and only when ReturnAllMatches is off.
-		return role == FlowActionRole.Detached && MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAllMatches;
+		return role == FlowActionRole.Detached && MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAll;
 	}
 
 	[XmlIgnore]

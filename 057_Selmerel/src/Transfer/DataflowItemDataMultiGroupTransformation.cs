@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Visualization;
 
 
 namespace Selmerel.Transfer;
@@ -39,6 +40,14 @@ public abstract class DataflowItemDataMultiGroupTransformation : DataflowItemDat
     /// by the upstream data type.
     /// </summary>
     public virtual int MappingGroupCount { get; set; } = 2;
+
+    /// <summary>
+    /// Plot settings of a step that draws plots; null for a step that does not.
+    /// </summary>
+    [System.Xml.Serialization.XmlIgnore]
+    [System.Text.Json.Serialization.JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
+    public PlotPropertiesBase PlotProperties => (this as ISupportsVisualization)?.PlotProperties;
     protected MetaObject _DisplayMeta;
 	protected MetaObject _InboundMeta;
     protected MetaObject _OutboundMeta;

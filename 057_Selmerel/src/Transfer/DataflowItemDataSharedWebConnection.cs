@@ -13,7 +13,7 @@ namespace Selmerel.Transfer
 	public class DataflowItemDataSharedWebConnection : DataflowItemDataBase, ICreatesServerSharedConnectionInfo,
 		IHasCatalogArtifactType
 	{
-		public ServerSharedConnectionType SharedConnectionType => ServerSharedConnectionType.Cloud;
+		public ServerSharedConnectionType SharedConnectionType => ServerSharedConnectionType.CloudFile;
 
 		/// <summary>
 		/// The web services connect info of the current shared web connection.
@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
 		public bool CanReplaceKeySecret()
 		{
 			// Only S3 and SFTP providers pass; all other provider types return false.
-			return WebInfo.ProviderType is FSProviderType.S3 or FSProviderType.SFTP;
+			return WebInfo.ProviderType is FSProviderType.AmazonS3 or FSProviderType.SSHFtp;
 		}
 	}
 }

@@ -220,7 +220,7 @@ public abstract class DataflowItemDataSqlMapWithConditions : DataflowItemDataCac
 		VerifyFieldRoleCompatibility(name, verifier);
 	}
 
-	public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAllMatches;
+	public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAll;
 
 	public BaseLayout GetLayout(string objectPath)
 	{

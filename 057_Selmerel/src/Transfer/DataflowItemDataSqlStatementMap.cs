@@ -39,7 +39,7 @@ namespace Selmerel.Transfer
             {
                 // With no layout built yet, the output falls back to a single string element named
                 // "Value".
-                return Layout ?? CreateSingleValueMeta("Value", DataType.String, null);
+                return (IMetaObject)Layout ?? CreateSingleValueMeta("Value", DataType.String, null);
             }
         }
 
@@ -252,7 +252,7 @@ namespace Selmerel.Transfer
                         Localizable.Messages.InvalidLookupCacheTypeP0_OnlyStaticCacheIsAllowedForSQLLookup.Text,
                         CacheType), MessageType.Warning);
             }
-            else if (LoadType != LookupCacheLoadType.AfterFirstUse)
+            else if (LoadType != LookupCacheLoadType.LoadOnFirstUse)
             {
                 verifier.AddMessage(name,
                     string.Format(Localizable.Messages.InvalidCacheLoadTypeP0_OnlyCacheAfterFirstUseIsAllowed.Text,

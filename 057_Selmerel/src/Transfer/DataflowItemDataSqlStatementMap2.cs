@@ -38,7 +38,7 @@ namespace Selmerel.Transfer
             {
                 // Reading this property also writes the filter into DbInfo, so it has a side
                 // effect on every get.
-                DbInfo.providerFilter = Common.GetFilterForSupportedProviders();
+                DbInfo.providerFilter = Selmerel.Core.Common.GetFilterForSupportedProviders();
                 return DbInfo.providerFilter;
             }
         }

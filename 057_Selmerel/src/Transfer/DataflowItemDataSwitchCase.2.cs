@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void Verify(DataflowItemDataSwitchCase itemData, NetInterpreter interpreter, FlowDocumentVerifier verifier)
         {
-            if (itemData.Mode is SwitchCaseMode.RegularMode && !IsDefault && string.IsNullOrWhiteSpace(CaseValue))
+            if (itemData.Mode is SwitchCaseMode.Basic && !IsDefault && string.IsNullOrWhiteSpace(CaseValue))
             {
                 verifier.AddError(itemData.Name, Messages.ItemAtIndexP0IsMissingCaseValueValue.Text, Index);
             }
@@ -68,7 +68,7 @@ namespace Selmerel.Transfer
             {
                 // Without a switch field there is no type to check the literal against, so the
                 // check is skipped.
-                if (string.IsNullOrWhiteSpace(CaseValue) || itemData.Mode is not SwitchCaseMode.RegularMode || string.IsNullOrWhiteSpace(itemData.SwitchFieldName))
+                if (string.IsNullOrWhiteSpace(CaseValue) || itemData.Mode is not SwitchCaseMode.Basic || string.IsNullOrWhiteSpace(itemData.SwitchFieldName))
                 {
                     return;
                 }
@@ -88,7 +88,7 @@ namespace Selmerel.Transfer
 
             void VerifyCaseExpression()
             {
-                if (string.IsNullOrWhiteSpace(CaseExpression) || itemData.Mode is SwitchCaseMode.RegularMode)
+                if (string.IsNullOrWhiteSpace(CaseExpression) || itemData.Mode is SwitchCaseMode.Basic)
                 {
                     return;
                 }
@@ -169,7 +169,7 @@ namespace Selmerel.Transfer
         public void Verify(DataflowItemDataSwitchCase itemData, FlowDocumentVerifier verifier)
         {
             
-            if (itemData.Mode is SwitchCaseMode.RegularMode)
+            if (itemData.Mode is SwitchCaseMode.Basic)
             {
                 // Only non-blank values are counted, so blank defaults never count as duplicates;
                 // values are compared exactly, so "A" and "a" are distinct.

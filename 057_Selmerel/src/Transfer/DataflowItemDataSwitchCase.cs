@@ -206,7 +206,7 @@ namespace Selmerel.Transfer
         {
             // The switch field is required unless the mode is Expression and no item has a case
             // value.
-            if (Mode != SwitchCaseMode.Expression || SwitchCaseItems.Any(item => !string.IsNullOrWhiteSpace(item.CaseValue)))
+            if (Mode != SwitchCaseMode.Enhanced || SwitchCaseItems.Any(item => !string.IsNullOrWhiteSpace(item.CaseValue)))
             {
                 if (string.IsNullOrWhiteSpace(SwitchFieldName))
                 {

@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Text.Json;
 using Selmerel.Core;
 using Selmerel.Localization;
-using static Selmerel.Transfer.RecordMemberJsonParser;
 using Python;
 using System.ComponentModel;
 using Selmerel.Transfer.Dataflow;
@@ -28,7 +27,7 @@ namespace Selmerel.Transfer
 		[ParameterizeFilePath(164,
 			Required = true,
 			Description = "Specify the file path of the input data source.",
-			FileTypesAllowed = new[] { FileType.PDF, FileType.Excel, FileType.Excel2007, FileType.Excelb, FileType.Excelm, FileType.Excelx, FileType.Html, FileType.CSV, FileType.Delimited, FileType.FixedLength, FileType.Printreport, FileType.HtmlCSSFile, FileType.StarOfficeSPreadSheet, FileType.StarOfficeSSpreadsheetTemplate, FileType.InternetData, FileType.FlexibleWithSubtypeDelimited, FileType.FlexibleWithSubtypeFixedLength, FileType.FlexibleSubtypeNodeInDelimited, FileType.FlexibleSubtypeNodeInFixedLength, FileType.FlexibleSubtypeNodeInDelimitedWithOccurrence, FileType.FlexibleSubtypeNodeInFixedLengthWithOccurrence, FileType.TabDelimited, FileType.Word, FileType.WordX, FileType.FromClipboard })]
+			FileTypesAllowed = new[] { FileType.Pdf, FileType.Excel, FileType.Excel2007, FileType.Excelb, FileType.Excelm, FileType.Excelx, FileType.Html, FileType.Csv, FileType.Delimited, FileType.FixedLength, FileType.Printreport, FileType.HtmlCSSFile, FileType.StarOfficeSPreadSheet, FileType.StarOfficeSSpreadsheetTemplate, FileType.InternetData, FileType.FlexibleWithSubtypeDelimited, FileType.FlexibleWithSubtypeFixedLength, FileType.FlexibleSubtypeNodeInDelimited, FileType.FlexibleSubtypeNodeInFixedLength, FileType.FlexibleSubtypeNodeInDelimitedWithOccurrence, FileType.FlexibleSubtypeNodeInFixedLengthWithOccurrence, FileType.TabDelimited, FileType.Word, FileType.WordX, FileType.FromClipboard })]
 		public FilePath SourceFilePath { get; set; } = new FilePath();
 
 		[Parameterize(167, ValueType = ParameterValueType.Directory, Description = "Specify the file path where the extracted text will be saved.")]
@@ -248,9 +247,9 @@ namespace Selmerel.Transfer
 
 		public bool IsOCRConnectionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.OPENAIMODEL || PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION;
 
-		public bool IsOCRResolutionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION || PDFConverterOptions.TextConverterModel == TextConverterModels.TESSERACT;
+		public bool IsOCRResolutionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION || PDFConverterOptions.TextConverterModel == TextConverterModels.Tesseract;
 
-		public bool IsCustomOcrApiSelected => PDFConverterOptions.TextConverterModel == TextConverterModels.CUSTOM_OCR_API;
+		public bool IsCustomOcrApiSelected => PDFConverterOptions.TextConverterModel == TextConverterModels.CustomOCRApi;
 
 		public bool IsAudioConnectionRequired => SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.OPENAIMODEL || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.AZUREMODEL;
 
@@ -498,7 +497,7 @@ namespace Selmerel.Transfer
 			// An empty result path or a range error reported by the paginator both raise a
 			// TransferException naming the source file, so callers never get back a path to a
 			// missing or partial PDF.
-			if (string.IsNullOrWhiteSpace(filteredOutput) || _filterPdfService.FilterPageRangeErrorType == FilterErrorType.InvalidRange || _filterPdfService.FilterPageRangeErrorType == FilterErrorType.OutOfRange)
+			if (string.IsNullOrWhiteSpace(filteredOutput) || _filterPdfService.FilterPageRangeErrorType == FilterErrorType.Invalid || _filterPdfService.FilterPageRangeErrorType == FilterErrorType.Error)
 			{
 				throw new TransferException(String.Format(Localizable.Messages.ErrorDuringPdfProcessing.Text, sourceFilePath, _filterPdfService.ErrorMessage));
 			}

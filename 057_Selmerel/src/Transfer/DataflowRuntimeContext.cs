@@ -64,7 +64,7 @@ namespace Selmerel.Transfer
 
         public bool AnyFollowerRequiresOrderedInput()
         {
-            return ChainItem.FollowingSetProcessors.Any(item => item.Action.InputOrder != InputOrder.None);
+            return ChainItem.FollowingSetProcessors.Any(item => item.Action.InputOrder != InputOrderType.None);
         }
 
         public static IProcessor CreateEventReader(DataflowItemDataBase itemData, DataflowRuntimeContext context)

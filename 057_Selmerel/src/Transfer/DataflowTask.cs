@@ -65,6 +65,11 @@ namespace Selmerel.Transfer
         public RecordObject Destination { get; set; }
 
         /// <summary>
+        /// The real-time transaction this record runs in; later steps of the same record share it.
+        /// </summary>
+        public RtTransactionContext TransactionContext { get; set; }
+
+        /// <summary>
         /// Used by the processors Sort to map objects etc.
         /// </summary>
         public IRuntimeInterpreter Interpreter

@@ -13,10 +13,10 @@ using System.IO;
 using Selmerel.Persistence;
 using System.Xml.Serialization;
 using Selmerel.Transfer.Dataflow;
+using AtlScript = Selmerel.Parsers.Atl.AtlScript;
 
 namespace Selmerel.Transfer
 {
-    using DataTransfer = Selmerel.DataTransfer.DataTransfer;
 
     /// <summary>
     /// Holds a data-prep script in its Query text, plus layout and chart settings, and applies

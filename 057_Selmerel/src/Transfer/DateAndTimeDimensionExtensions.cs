@@ -46,7 +46,7 @@ public class DimensionDateYear
     /// <summary>
     /// Key in yyyy format
     /// </summary>
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.Identity,
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated,
         DbType = CoreDbType.Int32)]
     public int YearKey { get; set; }
 
@@ -157,7 +157,7 @@ public class DimensionTime
 
     // Regular column properties
     [PersistableColumn(
-        ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.Identity,
+        ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated,
         DbType = CoreDbType.Int32)]
     public int Key { get; set; }
 
@@ -355,15 +355,15 @@ public class TimeDimensionTableBuilder
         ChangeChemaForTable();
 
         UiSupport.DbLayoutBuilder lb = new UiSupport.DbLayoutBuilder(DbInfo, table);
-        DbLayout layout = lb.BuildRecordLayout();
+        DbLayout layout = (DbLayout)lb.BuildRecordLayout();
 
         // Time is an SCD Type 2 field as this dimension can be refreshed
         DbLayoutField timeField = (DbLayoutField)layout.Fields[GetFieldName("Time"), true];
-        timeField.ScdFieldType = ScdFieldType.Type2;
+        timeField.ScdFieldType = ScdFieldType.Scd2;
 
         // Key stays the natural key for matching rows between refreshes.
         DbLayoutField keyField = (DbLayoutField)layout.Fields[GetFieldName("Key"), true];
-        keyField.ScdFieldType = ScdFieldType.NaturalKey;
+        keyField.ScdFieldType = ScdFieldType.BusinessKey;
 
         return layout;
 

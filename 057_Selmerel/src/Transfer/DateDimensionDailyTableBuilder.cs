@@ -4,6 +4,7 @@ using System.IO;
 using Selmerel.Core;
 using Selmerel.Oql;
 using Selmerel.Transfer.UiSupport;
+using Table = Selmerel.Core.Table;
 
 namespace Selmerel.Transfer
 {
@@ -42,7 +43,7 @@ namespace Selmerel.Transfer
             FullSyncIfTableIdColumnIsMissing(ref table);
 
             var layoutBuilder = new DbLayoutBuilder(DbInfo, table);
-            var layout = layoutBuilder.BuildRecordLayout(null, true);
+            var layout = (DbLayout)layoutBuilder.BuildRecordLayout(null, true);
             SetDateDimensionFieldType(layout);
             return layout;
         }
@@ -61,10 +62,10 @@ namespace Selmerel.Transfer
 
             // Date is the natural key and Key is the key; both fields must exist in the layout.
             var dateField = (DbLayoutField)layout.Fields[GetFieldName("Date"), true];
-            dateField.ScdFieldType = ScdFieldType.NaturalKey;
+            dateField.ScdFieldType = ScdFieldType.BusinessKey;
 
             var keyField = (DbLayoutField)layout.Fields[GetFieldName("Key"), true];
-            keyField.ScdFieldType = ScdFieldType.Key;
+            keyField.ScdFieldType = ScdFieldType.PrimaryKey;
         }
 
         private void WriteToFile(TextWriter writer, SqlBase sql)

@@ -4,6 +4,7 @@ using System.IO;
 using Selmerel.Core;
 using Selmerel.Oql;
 using Selmerel.Transfer.UiSupport;
+using Table = Selmerel.Core.Table;
 
 namespace Selmerel.Transfer
 {
@@ -41,7 +42,7 @@ namespace Selmerel.Transfer
             FullSyncIfTableIdColumnIsMissing(ref table);
 
             var layoutBuilder = new DbLayoutBuilder(DbInfo, table);
-            var layout = layoutBuilder.BuildRecordLayout(null, true);
+            var layout = (DbLayout)layoutBuilder.BuildRecordLayout(null, true);
             SetDateDimensionFieldType(layout);
             return layout;
         }
@@ -58,7 +59,7 @@ namespace Selmerel.Transfer
 
             // MonthKey is the only key set here; it must exist in the layout.
             var dateField = (DbLayoutField)layout.Fields[GetFieldName("MonthKey"), true];
-            dateField.ScdFieldType = ScdFieldType.Key;
+            dateField.ScdFieldType = ScdFieldType.PrimaryKey;
         }
 
         private void WriteToFile(TextWriter writer, SqlBase sql)

@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
             // The indexer lookup depends on the column name produced for QuarterKey; a renamed
             // property or a casing mismatch fails here.
             var dateDimensionQaurter = (DbLayoutField)layout.Fields[GetFieldName(nameof(DimensionDateQuarter.QuarterKey))];
-            dateDimensionQaurter.ScdFieldType = ScdFieldType.ScdNaturalKey;
+            dateDimensionQaurter.ScdFieldType = ScdFieldType.BusinessKey;
         }
 
         private void WriteToFile(TextWriter writer, SqlBase sql)

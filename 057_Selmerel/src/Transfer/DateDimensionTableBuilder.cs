@@ -80,8 +80,8 @@ namespace Selmerel.Transfer
 				return provider.AllowsCaseSensitiveFieldNames || !provider.UseUpperCaseFieldNames? fieldName : fieldName.ToUpper();
 			}
 
-			layout.Fields[GetFieldName("Date"), true].ScdFieldType = ScdFieldType.SingleButCanBeNull;
-			layout.Fields[GetFieldName("Key"), true].ScdFieldType = ScdFieldType.PrimaryKey;
+			((DbLayoutField)layout.Fields[GetFieldName("Date"), true]).ScdFieldType = ScdFieldType.BusinessKey;
+			((DbLayoutField)layout.Fields[GetFieldName("Key"), true]).ScdFieldType = ScdFieldType.PrimaryKey;
 		}
 
 		private void WriteToFile(TextWriter writer, SqlBase sql)

@@ -72,7 +72,7 @@ namespace Selmerel.Transfer
             // The lookup depends on the column name produced for WeekKey; a casing mismatch fails
             // here.
             var dateDimensionWeek = (DbLayoutField)layout.Fields[GetFieldName(nameof(DimensionDateWeek.WeekKey))];
-            dateDimensionWeek.ScdFieldType = ScdFieldType.ScdNaturalKey;
+            dateDimensionWeek.ScdFieldType = ScdFieldType.BusinessKey;
         }
 
         private void WriteToFile(TextWriter writer, SqlBase sql)

@@ -71,7 +71,7 @@ namespace Selmerel.Transfer
             // The lookup depends on the column name produced for YearKey; a casing mismatch fails
             // here.
             var dateDimensionYear = (DbLayoutField)layout.Fields[GetFieldName(nameof(DimensionDateYear.YearKey))];
-            dateDimensionYear.ScdFieldType = ScdFieldType.ScdNaturalKey;
+            dateDimensionYear.ScdFieldType = ScdFieldType.BusinessKey;
         }
 
         private void WriteToFile(TextWriter writer, SqlBase sql)

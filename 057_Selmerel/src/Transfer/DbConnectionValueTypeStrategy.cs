@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
         
             // An empty string is always the first entry, ahead of the sorted names, even when no
             // connections exist.
-            return new[] { string.Empty }.Concat(dbConnections.EmptyIfNull());
+            return new[] { string.Empty }.Concat(dbConnections ?? Enumerable.Empty<string>());
         }
     }
 }

@@ -172,13 +172,13 @@ namespace Selmerel.Transfer
         public IEnumerable<DbLayoutField> DbFields => Fields.Cast<DbLayoutField>();
 
         public bool AllowsScd3AndScd6FieldRoles { get; set; }
-        public bool HasScd2Field => DbFields.Any(item => item.ScdFieldType == ScdFieldType.TypeTwo);
-        public bool HasScd2OrScd6Field => DbFields.Any(item => item.ScdFieldType is ScdFieldType.TypeTwo or ScdFieldType.HistoryBegins or ScdFieldType.HistoryEnds);
-        public bool HasCurrentRowField => DbFields.Any(item => item.ScdFieldType == ScdFieldType.ActiveRow);
-        public bool HasSurrogateKey => DbFields.Any(item => item.ScdFieldType == ScdFieldType.SurrorgateKey);
+        public bool HasScd2Field => DbFields.Any(item => item.ScdFieldType == ScdFieldType.Scd2);
+        public bool HasScd2OrScd6Field => DbFields.Any(item => item.ScdFieldType is ScdFieldType.Scd2 or ScdFieldType.Scd6Current or ScdFieldType.Scd6Previous);
+        public bool HasCurrentRowField => DbFields.Any(item => item.ScdFieldType == ScdFieldType.WhetherActive);
+        public bool HasSurrogateKey => DbFields.Any(item => item.ScdFieldType == ScdFieldType.SurrogateKey);
         public bool HasPreviousSurrogateKey => DbFields.Any(item => item.ScdFieldType == ScdFieldType.PreviousSurrogateKey);
-        public bool HasEffectiveDate => DbFields.Any(item => item.ScdFieldType is ScdFieldType.EffectiveDate or ScdFieldType.EffectiveDateTime);
-        public bool HasExpiryDate => DbFields.Any(item => item.ScdFieldType is ScdFieldType.ExpiryDate);
+        public bool HasEffectiveDate => DbFields.Any(item => item.ScdFieldType is ScdFieldType.EffectiveDate or ScdFieldType.EffectiveDateWithDefault);
+        public bool HasExpiryDate => DbFields.Any(item => item.ScdFieldType is ScdFieldType.ExpirationDate);
         public bool HasEffectiveOrExpiryDate => HasEffectiveDate || HasExpiryDate;
 
         public bool HasBusinessKey => DbFields.Any(item => item.ScdFieldType == ScdFieldType.BusinessKey);
@@ -245,8 +245,8 @@ namespace Selmerel.Transfer
                 _ when HasEffectiveDate && HasExpiryDate => DimLookupCurrentRowIdentification.EffectiveExpiryDateRange,
                 _ when HasEffectiveDate => DimLookupCurrentRowIdentification.EffectiveDate,
                 _ when HasExpiryDate => DimLookupCurrentRowIdentification.ExpirationDate,
-                _ when DbFields.Any(item=>item.ScdFieldType == ScdFieldType.ActiveRow) => DimLookupCurrentRowIdentification.ActiveRowFlag,
-                _ when DbFields.Any(item=>item.ScdFieldType == ScdFieldType.Version) => DimLookupCurrentRowIdentification.VersionNumber,
+                _ when DbFields.Any(item=>item.ScdFieldType == ScdFieldType.WhetherActive) => DimLookupCurrentRowIdentification.ActiveRowFlag,
+                _ when DbFields.Any(item=>item.ScdFieldType == ScdFieldType.VersionNumber) => DimLookupCurrentRowIdentification.VersionNumber,
                 _ => DimLookupCurrentRowIdentification.None
             };
 
@@ -666,7 +666,7 @@ namespace Selmerel.Transfer
         {
             foreach (DbLayoutField field in Fields)
             {
-                if (field.DataType == DataType.Timestamp)
+                if (field.DataType == DataType.TimeStamp)
                     return field;
 
                 if (IsSqlServerTimestamp(field))
@@ -1103,7 +1103,7 @@ namespace Selmerel.Transfer
                 IsForeignKey = true,
                 IsPrimaryKey = false,
                 UniqueId = Guid.NewGuid(),
-                ScdFieldType = ScdFieldType.None
+                ScdFieldType = ScdFieldType.NotUsed
             };
 
             if (!string.IsNullOrWhiteSpace(name))
@@ -1163,7 +1163,7 @@ namespace Selmerel.Transfer
 
                 // Without an item that carries a DbLayout no comparison layout is built and the
                 // comparison is skipped.
-                comparisonLayout = (DbLayout)builder?.BuildRecordLayout(useActualTable: useActualTable);
+                comparisonLayout = (DbLayout)builder?.BuildRecordLayout(IsSource: useActualTable);
             }
             catch (TransferException ex)
             {
@@ -1382,7 +1382,7 @@ namespace Selmerel.Transfer
 
         public IEnumerable<DbLayoutField> BusinessKeys => DbFields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKey);
 
-        public bool HasAnyHistoryElements => DbFields.Any(item => item.ScdFieldType is ScdFieldType.HistoryBegins or ScdFieldType.TypeTwo);
+        public bool HasAnyHistoryElements => DbFields.Any(item => item.ScdFieldType is ScdFieldType.Scd6Current or ScdFieldType.Scd2);
 
 
         /// <summary>

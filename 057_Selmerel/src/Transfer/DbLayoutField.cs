@@ -67,7 +67,7 @@ public class DbLayoutField : DbLayoutFieldBase, IColumn
     /// </summary>
     public DbLayoutField(IMetaElement element) : base(element)
     {
-        DataType = element.DataType == DataType.GUID ? DataType.String : element.DataType;
+        DataType = element.DataType == DataType.Guid ? DataType.String : element.DataType;
 
         if (element is IColumn column)
         {

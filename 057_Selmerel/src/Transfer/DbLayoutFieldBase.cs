@@ -97,7 +97,7 @@ namespace Selmerel.Transfer
         private void Init(IMetaElement element)
         {
             DataType = element.DataType;
-            DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.Undefined;
+            DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.None;
             Length = (element as IHasLength)?.Length ?? 0;
             DecimalLength = (element as IHasScale)?.DecimalLength ?? 0;
             CoreDbType = (element as IMetaElementWithCoreDbType)?.CoreDbType ?? Core.CoreDbType.Undefined;
@@ -349,7 +349,7 @@ namespace Selmerel.Transfer
         {
             get
             {
-                if (ScdFieldType != ScdFieldType.Undefined)
+                if (ScdFieldType != ScdFieldType.NotUsed)
                     return ScdFieldTypeProperties.CanMap(ScdFieldType);
 
                 return base.CanWrite;
@@ -443,7 +443,7 @@ namespace Selmerel.Transfer
 
         public bool ShouldSerializeDataModelRole()
         {
-            return DataModelRole != DataModelFieldRole.None;
+            return DataModelRole != DataModelFieldRole.Unknown;
         }
 
         public bool ShouldSerializeDbDataTypeName()
@@ -578,7 +578,7 @@ namespace Selmerel.Transfer
 
         public bool ShouldSerializeScdFieldType()
         {
-            return ScdFieldType != ScdFieldType.Undefined;
+            return ScdFieldType != ScdFieldType.NotUsed;
         }
 
         public bool ShouldSerializeSequenceObjectName()
@@ -591,7 +591,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public bool ShouldSerializeSurvivorValueType()
         {
-            return SurvivorValueType != SyncSurvivedValueType.SourceActiveValue;
+            return SurvivorValueType != SyncSurvivedValueType.New;
         }
     }
 }

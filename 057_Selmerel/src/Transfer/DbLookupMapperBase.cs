@@ -36,7 +36,7 @@ public abstract class DbLookupMapperBase : CachedLookupMapperBase
         {
             cmd = BuildAccessCommand(provider);
         }
-        else if (DbInfo.GetProvider().ProviderType == DataProviderType.Odbc)
+        else if (DbInfo.GetProvider().ProviderType == DataProviderType.ODBC)
         {
             // For ODBC, the driver is asked on an open connection whether it takes parameters.
             using (IDbConnection conn = DbInfo.CreateAndOpenConnection())
@@ -223,7 +223,7 @@ public abstract class DbLookupMapperBase : CachedLookupMapperBase
         {
             command.CommandText = BuildAccessQuery(provider, paramValues);
         }
-        else if (provider.ProviderType == DataProviderType.Odbc)
+        else if (provider.ProviderType == DataProviderType.ODBC)
         {
             using (IDbConnection conn = DbInfo.CreateAndOpenConnection())
             {

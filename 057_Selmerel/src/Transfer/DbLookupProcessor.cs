@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
 
                 // A non-integer maximum stops initialization, because the counter cannot continue
                 // from it.
-                if (!value.IsValueValidForType(type))
+                if (!ValueConverter.IsValueValidForType(value, type))
                 {
                     throw new TransferException(string.Format(Localizable.Messages.ColumnP0SpecifiedAsLookupCacheKeyColumnDidNotReturnAnIntegerValue.Text, Transformation.DynamicCacheKeyColumnName), Name);
                 }
@@ -224,7 +224,7 @@ namespace Selmerel.Transfer
                 {
                     Left = vectorExpression,
                     Right = new SqlConstant(Transformation.VectorComparisonOptions.Threshold),
-                    OperatorType = SqlBinaryOperatorType.LessOrEqual,
+                    Operator = SqlBinaryOperatorType.LessThanOrEqual,
                 };
                 query.Where.AddExpression(condition);
 

@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
 			{
 				command = BuildAccessCommand(provider);
 			}
-			else if (DbInfo.GetProvider().ProviderType == DataProviderType.Odbc)
+			else if (DbInfo.GetProvider().ProviderType == DataProviderType.ODBC)
 			{
 				using (var connection = DbInfo.CreateAndOpenConnection(Context.ProcessId))
 				{
@@ -325,7 +325,7 @@ namespace Selmerel.Transfer
 				command.Connection = connection;
 				// With one output column and Find1St, a scalar query is enough. A null scalar is
 				// treated as no match.
-				if (Transformation.OutboundColumns.Count == 1 && Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.Find1St)
+				if (Transformation.OutboundColumns.Count == 1 && Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnFirst)
 				{
 					var value = provider.ExecuteScalar(command);
 					if (value == null)
@@ -404,11 +404,11 @@ namespace Selmerel.Transfer
 
 					switch (Transformation.MultipleMatchesFoundOption)
 					{
-						case MultipleRecordsFoundOption.Find1St:
+						case MultipleRecordsFoundOption.ReturnFirst:
 							yield return outputValue;
 							yield break;
 
-						case MultipleRecordsFoundOption.FindLast:
+						case MultipleRecordsFoundOption.ReturnLast:
 							previousValue = outputValue;
 							break;
 						default:
@@ -434,7 +434,7 @@ namespace Selmerel.Transfer
 			{
 				command.CommandText = BuildAccessQuery(provider, paramValues);
 			}
-			else if (provider.ProviderType == DataProviderType.Odbc)
+			else if (provider.ProviderType == DataProviderType.ODBC)
 			{
 				using (var connection = DbInfo.CreateAndOpenConnection(Context.ProcessId))
 				{

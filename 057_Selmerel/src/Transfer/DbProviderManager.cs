@@ -17,7 +17,7 @@ public abstract class DbProviderManager : IDbProviderManager
     /// <summary>
     /// Holds at most 20 data models, each kept for ten minutes.
     /// </summary>
-    private readonly DataModelCache _dataModelCache = new DataModelCache(capacity: 20, lifeTime: new TimeSpan(0, 10, 0));
+    private readonly DataModelCache _dataModelCache = new DataModelCache(20, new TimeSpan(0, 10, 0));
 
     private bool _RuntimeCreated;
 

@@ -275,7 +275,7 @@ internal abstract class DbReaderBase : BaseReader
 
     protected virtual IDbCommand CreateCommand(string sql)
     {
-        return Provider.CreateCommand(sql, Connection, null);
+        return Provider.CreateCommand(sql, Connection, (IDbTransaction)null);
     }
 
     protected void CreateAndOpenConnection()
@@ -296,11 +296,11 @@ internal abstract class DbReaderBase : BaseReader
 
             Connection = CreateAndOpenConnection(dbInfo);
 
-            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpen, Name, dbInfo.GetDetail(logPassword: false));
+            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpen, Name, dbInfo.GetDetail());
         }
         catch (DbProviderException ex)
         {
-            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpenFailed, Name, dbInfo?.GetDetail(logPassword: false));
+            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpenFailed, Name, dbInfo?.GetDetail());
             ThrowTransferException(ex.Message, ex);
         }
     }

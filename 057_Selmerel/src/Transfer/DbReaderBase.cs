@@ -108,7 +108,7 @@ namespace Selmerel.Transfer
             var query = base.GetSqlDom();
 
             // The extra filter is added as a raw SQL snippet.
-            if (Parameters != null && !Parameters.WhereClause.IsNullOrWhiteSpace())
+            if (Parameters != null && !string.IsNullOrWhiteSpace(Parameters.WhereClause))
             {
                 query.Where.AddSnippet(Parameters.WhereClause);
             }
@@ -119,7 +119,7 @@ namespace Selmerel.Transfer
         public override string GetSql()
         {
             // A null parameter set counts as having no WHERE clause.
-            var hasWhereClause = !Parameters?.WhereClause.IsNullOrWhiteSpace() ?? false;
+            var hasWhereClause = Parameters != null && !string.IsNullOrWhiteSpace(Parameters.WhereClause);
 
             var sql = Layout.GetSql(
                 LastRunIncrementalReadFieldValue, hasWhereClause);

@@ -224,7 +224,7 @@ namespace Selmerel.Transfer
                         return;
                     }
 
-                    var convertedValue = Common.ConvertIncomingData(value, field.FieldDataType);
+                    var convertedValue = ValueConverter.ConvertIncomingData(value, field.FieldDataType);
 
                     if (keyValues.Count > 0)
                     {
@@ -433,9 +433,9 @@ namespace Selmerel.Transfer
                 // Only integer, 64-bit integer, date/time, date/time offset and byte columns can
                 // track changes this way.
                 if (column.DataType != DataType.Integer && 
-                    column.DataType != DataType.DbType_Int64 && 
+                    column.DataType != DataType.Int64 && 
                     column.DataType != DataType.DateTime &&
-                    column.DataType != DataType.DateTimeOffset && 
+                    column.DataType != DataType.DateTimeWithOffset && 
                     column.DataType != DataType.Byte)
                 {
                     context.Errors.Add(

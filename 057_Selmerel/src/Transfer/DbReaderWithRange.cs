@@ -44,7 +44,7 @@ internal class DbReaderWithRange : DbReader
         else if (PartitionIndex == Layout.ReaderOptions.PartitionCount - 1)
         {
             string partitionKeyValue = GetPartitionKeyValue(Layout.ReaderOptions.PartitionCount - 2);
-            var right = SqlBinaryOperator.Create(Name, partitionKeyField, partitionKeyValue, SqlBinaryOperatorType.GreaterThanOrEqual);
+            var right = SqlBinaryOperator.Create(Name, partitionKeyField, partitionKeyValue, SqlBinaryOperatorType.GreaterThanEqual);
 
             query.Where.AddExpression(right);
         }
@@ -53,7 +53,7 @@ internal class DbReaderWithRange : DbReader
             string rangeStart = GetPartitionKeyValue(PartitionIndex - 1);
             string rangeEnd = GetPartitionKeyValue(PartitionIndex);
 
-            var left = SqlBinaryOperator.Create(Name, partitionKeyField, rangeStart, SqlBinaryOperatorType.GreaterThanOrEqual);
+            var left = SqlBinaryOperator.Create(Name, partitionKeyField, rangeStart, SqlBinaryOperatorType.GreaterThanEqual);
             var right = SqlBinaryOperator.Create(Name, partitionKeyField, rangeEnd);
 
             var expression = new SqlBinaryOperator { Left = left, Right = right, Operator = SqlBinaryOperatorType.And };

@@ -80,7 +80,7 @@ namespace Selmerel.Transfer
             var value = Layout.Fields[Layout.ReaderOptions.IncrementalTransferFieldName, true].FieldDataType == typeof(byte[]) ?
                 lastIncrementalFieldValue : System.Convert.ChangeType(lastIncrementalFieldValue, columnName.FieldDataType);
 
-            var expression = SqlBinaryOperator.Create(Layout.Name, columnName.ColumnName, value, SqlBinaryOperatorType.GreaterThanOrEqual);
+            var expression = SqlBinaryOperator.Create(Layout.Name, columnName.ColumnName, value, SqlBinaryOperatorType.GreaterThanEqual);
             return expression;
         }
 

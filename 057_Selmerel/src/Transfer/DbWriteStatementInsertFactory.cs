@@ -12,7 +12,7 @@ namespace Selmerel.Transfer
 			var provider = commandSet.Options.DbInfo.GetProvider();
 			switch (provider.SqlProvider)
 			{
-				case DataProviderType.Db2:
+				case DataProviderType.DB2:
 					return new DbWriteStatementInsertDB2(commandSet);
 				case DataProviderType.Oracle:
 				case DataProviderType.OracleDirect:

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
         private readonly Table Table;
 
         public DbWriterForInsert(Table table, DatabaseInfo dbInfo, IDbConnection connection = null, bool createOrReplaceTable = false, bool useSingleInsert = false)
-            : base(new UiSupport.DbLayoutBuilder(dbInfo, table).BuildRecordLayout(saveLayout: true) as DbLayout, null, connection)
+            : base(new UiSupport.DbLayoutBuilder(dbInfo, table).BuildRecordLayout() as DbLayout, null, connection)
         {
             Table = table;
 

@@ -8,7 +8,7 @@ namespace Selmerel.Transfer
         private WritePorts[] MappedElements { get; }
 
         public DbWriterTaggedAction(DbLayout layout, WritePorts[] mappedElements, IFlowRuntimeContext context)
-            : base(layout, context, connection: null)
+            : base(layout, context, connection: (System.Data.IDbConnection)null)
         {
             MappedElements = mappedElements;
         }

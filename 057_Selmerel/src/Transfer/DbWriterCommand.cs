@@ -140,7 +140,7 @@ namespace Selmerel.Transfer
 
             // Converts only string values bound for non-string columns on OleDb. Every other value
             // keeps the generic path.
-            if (WriterOptions.DbInfo.DataProvider == DataProviderType.OleDb && val != null && val is string && field.DataType != DataType.String)
+            if (WriterOptions.DbInfo.DataProvider == DataProviderType.Oledb && val != null && val is string && field.DataType != DataType.String)
             {
 				try
                 {
@@ -222,7 +222,7 @@ namespace Selmerel.Transfer
 			return new TableWriterContext()
 			{
 				DbInfo = DbInfo,
-				DbLayout = CommandSet.Writer.Layout,
+				DbLayout = (DbLayout)CommandSet.Writer.Layout,
 				TableName = Provider.BuildTableName(WriterOptions.TableInfo),
 				FlowContext = Context,
 				KeyFieldNames = WriterOptions.KeyFields.ToArray(),

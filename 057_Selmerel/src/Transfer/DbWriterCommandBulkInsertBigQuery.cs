@@ -24,7 +24,7 @@ namespace Selmerel.Transfer
             var tableWriterContext = new TableWriterContext()
             {
                 DbInfo = DbInfo,
-                DbLayout = CommandSet.Writer.Layout,
+                DbLayout = (DbLayout)CommandSet.Writer.Layout,
                 TableName = Provider.BuildTableName(WriterOptions.TableInfo),
                 FlowContext = Context,
                 KeyFieldNames = WriterOptions.KeyFields.ToArray(),

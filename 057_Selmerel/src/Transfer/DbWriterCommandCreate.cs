@@ -42,7 +42,7 @@ internal class DbWriterCommandCreate : DbWriterCommandBase
                 {
                     // Access runs statements on the acquired connection; other providers run them
                     // through DbInfo, so the acquired connection goes unused for them.
-                    if (provider.ProviderType == DataProviderType.Access)
+                    if (provider.ProviderType == DataProviderType.MSAccess)
                         provider.ExecuteNonQuery(statement, connection);
                     else
                         provider.ExecuteNonQuery(statement, WriterOptions.DbInfo);

@@ -29,7 +29,7 @@ internal class DbWriterCommandDrop : DbWriterCommandBase
 
                     TraceWriter.WriteJobTraceSql(TraceEvent.NodeState, $"{CommandSet.Layout.Name}: Dropping table {WriterOptions.DbInfo.TableInfo.FullName}", script);
 
-                    if (provider.ProviderType == DataProviderType.Access)
+                    if (provider.ProviderType == DataProviderType.MSAccess)
                         provider.ExecuteNonQuery(script, connection);
                     else
                         provider.ExecuteNonQuery(script, WriterOptions.DbInfo);

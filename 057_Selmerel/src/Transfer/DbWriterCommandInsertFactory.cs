@@ -10,11 +10,11 @@ internal static class DbWriterCommandInsertFactory
 
         switch (provider.ProviderType)
         {
-            case DataProviderType.Access or DataProviderType.AccessOleDb:
+            case DataProviderType.MSAccess or DataProviderType.AccessOleDb:
                 return new DbWriterCommandInsertAccess(commandSet);
-            case DataProviderType.BigQuery:
+            case DataProviderType.GoogleBigQuery:
                 return new DbWriterCommandInsertBigQuery(commandSet);
-            case DataProviderType.OleDb:
+            case DataProviderType.Oledb:
                 // OleDb sources that do not allow parameterized queries fall back to the
                 // Access-style insert command.
                 return CommandSetFactory.AllowsParameterizedQueries(commandSet.Options.DbInfo)

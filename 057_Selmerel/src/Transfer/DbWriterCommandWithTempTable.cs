@@ -139,8 +139,8 @@ namespace Selmerel.Transfer
 				WriteType = WriterOptions.InsertOptions == InsertOptions.ArrayInsert
 					? TableWriteType.Array
 					: WriterOptions.InsertOptions == InsertOptions.SQLLoader
-						? TableWriteType.BulkLoad
-						: TableWriteType.Individual,
+						? TableWriteType.SQLLoader
+						: TableWriteType.Single,
 				BatchSize = WriterOptions.BulkInsertBatchSize,
 			};
 			return context;

@@ -150,7 +150,7 @@ namespace Selmerel.Transfer
 
             // Synchronize and Merge match rows by key, so at least one key field is required, and
             // each key must exist in the layout and be listed only once.
-            if (WriteStrategy is DbWriteStrategyType.Synchronize or DbWriteStrategyType.Merge)
+            if (WriteStrategy is DbWriteStrategyType.Synchronize)
             {
                 if (KeyFields.Count == 0)
                 {

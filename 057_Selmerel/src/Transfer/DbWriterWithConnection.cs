@@ -28,8 +28,8 @@ namespace Selmerel.Transfer
             if (connection != null)
             {
                 Options.TransactionCommitAction = connection.RollbackOnError ?
-                    TransactionCommitAction.RollBackOnError :
-                    TransactionCommitAction.CommitAtEndIfNoRecordErrors;
+                    TransactionCommitAction.CommitAtEndIfNoRecordErrors :
+                    TransactionCommitAction.CommitAtEnd;
             }
         }
         

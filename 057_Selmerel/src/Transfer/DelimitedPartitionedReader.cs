@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
             // Partitions are read sequentially, one stream per reader. The stream is left open for
             // the base partition reader to manage.
             layout.ReaderOptions.UseParallelReader = false;
-            return new DelimitedReader(layout, context, stream, leaveStreamOpen: true);
+            return new DelimitedReader(layout, context, stream, ownsStream: false);
         }
     }
 }

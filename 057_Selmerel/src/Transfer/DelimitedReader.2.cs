@@ -135,7 +135,7 @@ namespace Selmerel.Transfer
 		{
 			Record record;
 
-			if (Layout == null || Options.PreparserFilterType != PreparserFilterType.None)
+			if (Layout == null || Options.PreparserFilterType != PreparseFilterType.ProcessAll)
 			{
 				string recordText;
 

@@ -497,7 +497,7 @@ public class DelimitedLine
         // Out-of-range, null or unconvertible values fall back to the type's initial value instead
         // of throwing.
         if (index >= Values.Count || Values[index] == null) return type.GetInitValue();
-        return Values[index].TryConvertIncomingData(type, out var result) ? result : type.GetInitValue();
+        return ValueConverter.TryConvertIncomingData(Values[index], type, out var result) ? result : type.GetInitValue();
     }
 
     public virtual string GetValueSafe(int index)

@@ -1,8 +1,6 @@
 using System.IO;
 using System.Text;
 using Selmerel.Core;
-using DataObject = Selmerel.Core.DataObject;
-using DocumentItemTask = Selmerel.Core.DocumentItemTask;
 
 namespace Selmerel.Transfer
 {

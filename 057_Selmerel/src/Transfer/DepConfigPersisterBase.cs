@@ -95,6 +95,14 @@ public partial class DepConfigPersisterBase<T> : DbPersisterWithParams<T> where 
         return string.Empty;
     }
 
+    /// <summary>
+    /// Gets the configs of the specified deployment; each config persister overrides it with its own filter.
+    /// </summary>
+    public virtual List<T> GetConfigsByDeploymentId(long deploymentId, IDbConnection connection)
+    {
+        return new List<T>();
+    }
+
     #region Delete
 
     /// <summary>
@@ -115,7 +123,7 @@ public partial class DepConfigPersisterBase<T> : DbPersisterWithParams<T> where 
         if (configList.Any())
         {
             // Config ids are passed as text values in the IN list.
-            var inlist = new SqlInList(configList, DataType.Varchar);
+            var inlist = new SqlInList(configList, DataType.String);
 
             // Info rows are deleted before config rows so no info row is left pointing at a
             // removed config.

@@ -9,7 +9,7 @@ public class DeploymentConfigDocumentPersister : ObjectPersister<DeploymentConfi
 {
     private readonly DeploymentConfigType ConfigType;
 
-    public DeploymentConfigDocumentPersister(DeploymentConfigType configType = DeploymentConfigType.RestApi)
+    public DeploymentConfigDocumentPersister(DeploymentConfigType configType = DeploymentConfigType.RestAPI)
         : base("DeploymentConfigBase", "DeploymentConfigBase")
     {
         ConfigType = configType;
@@ -22,7 +22,7 @@ public class DeploymentConfigDocumentPersister : ObjectPersister<DeploymentConfi
         // Any other config type leaves the instance as the new persistable object created it.
         persister.Instance = ConfigType switch
         {
-            DeploymentConfigType.RestApi => new DeploymentConfigRestApi(),
+            DeploymentConfigType.RestAPI => new DeploymentConfigRestApi(),
             DeploymentConfigType.Schedule => new DeploymentConfigSchedules(),
             DeploymentConfigType.DataModels => new DeploymentConfigDataModels(),
             DeploymentConfigType.SharedConnections => new DeploymentConfigSharedConnections(),

@@ -6,6 +6,8 @@ using System.Data;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.VisualizationDashboard;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer
 {
@@ -16,7 +18,50 @@ namespace Selmerel.Transfer
             Host = host;
         }
 
+        public DeploymentPersister()
+            : this(JaldaLinContext.Host)
+        {
+        }
+
         IServerComponentHost Host { get; }
+
+        /// <summary>
+        /// The deployment configs held in the archives of the deployments the filter selects (all
+        /// deployments when the filter is null), each stamped with its deployment id.
+        /// </summary>
+        public IEnumerable<DeploymentConfigBase> LoadDeploymentConfigs(DeploymentFilter filter)
+        {
+            var configs = new List<DeploymentConfigBase>();
+
+            foreach (var deployment in LoadDeployments(filter).ToList())
+            {
+                using var archive = LorlaviaArchive.Create(deployment.ClusterArchiveFilePath);
+
+                foreach (var path in archive.GetFileList(FileType.Configuration))
+                {
+                    var config = (DeploymentConfigPersistable)XmlConverter.XmlToClassObject(
+                        archive.CreateArchiveItemReadStream(path, new GlobalFileContext()),
+                        typeof(DeploymentConfigPersistable));
+                    config.Instance.DeploymentId = deployment.Id;
+                    configs.Add(config.Instance);
+                }
+            }
+
+            return configs;
+        }
+
+        /// <summary>
+        /// Reads the API flow at flowPath from the archive of the deployment with this id.
+        /// </summary>
+        public RDataflowDocument LoadApiFlowFromDeployment(long deploymentId, string flowPath)
+        {
+            var deployment = LoadDeployments(new DeploymentFilter { Id = deploymentId }).First();
+
+            using var archive = LorlaviaArchive.Create(deployment.ClusterArchiveFilePath);
+            var stream = archive.CreateReadStreamDisplayPath(flowPath, new GlobalFileContext());
+
+            return (RDataflowDocument)new XmlSerializer(typeof(RDataflowDocument)).Deserialize(stream);
+        }
 
         public void SaveDeployment(Deployment deployment, IDbConnection connection, 
             IDbTransaction transaction = null)
@@ -96,7 +141,7 @@ namespace Selmerel.Transfer
              var provider = DbInfo.GetProvider();
 
             using var connection = provider.CreateAndOpenConnection(DbInfo);
-           return RunSqlQuery(query, connection).ToArray();
+           return RunSqlQuery(query, connection, null).ToArray();
         }
 
         private SqlBase BuildQuery() 
@@ -113,7 +158,7 @@ namespace Selmerel.Transfer
 
             qry.Where.AddBinaryExpression("IsInternal", false, SqlBinaryOperatorType.Equal);
 
-            qry.Where.AddExpression(GetSubQuery(), SqlBinaryOperatorType.AND);
+            qry.Where.AddExpression(GetSubQuery(), SqlBinaryOperatorType.And);
 
             return qry;
         }

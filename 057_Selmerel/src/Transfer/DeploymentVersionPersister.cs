@@ -122,7 +122,7 @@ namespace Selmerel.Transfer
             var orderBy = new SqlOrderBy();
             // The true flag makes the Id ordering descending, so the latest deployed version is
             // first.
-            orderBy.AddColumn("Id", true);
+            orderBy.AddColumn("Id", desc: true);
 
             query.Select = selectStatement;
             query.From = new SqlFrom(_TableInfo.TableInfo);
@@ -175,7 +175,7 @@ namespace Selmerel.Transfer
             if (cmd == null)
                 return;
 
-            using var cnn = Host.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var cnn = Host.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
 
             // Parameter values are overwritten on the shared command for each item, so writes must
             // stay sequential.

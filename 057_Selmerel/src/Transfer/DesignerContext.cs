@@ -18,7 +18,7 @@ public class DesignerContext : IFlowContext, IProvidesFileContext
     {
         return (string)ParameterContext.Resolve(
             input: paramString,
-            parameters: Document.GetVariables(TraceWriter.Null, usesAnchorNameAsLeft: null), //uses anchor name as left is only useful for custom transforms in query builder, which does not utilize the DesignerContext
+            parameters: Document.GetVariables(TraceWriter.Null),
             dbVariables: null,
             restContext: Document.GetRestContext(),
             throwExceptionOnParameterNotFound: false

@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
             // if the layout has a BK, use it.
             if (layout.HasBusinessKey)
             {
-                foreach (var field in layout.DbFields.Where(item => item.ScdFieldType == ScdFieldType.KeyField))
+                foreach (var field in layout.DbFields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKey))
                 {
                     where.AddBinaryExpression(new Selmerel.Core.SqlColumn(field.ColumnName, tableAlias),
                         new Selmerel.Core.SqlSnippetExpression(Provider.GetParameterMarker((seed++).ToString())),
@@ -125,20 +125,20 @@ namespace Selmerel.Transfer
                 case DimLookupCurrentRowIdentification.EffectiveExpiryDateRange:
                 {
                     var scdEffectiveDateField = layout.DbFields.FirstOrDefault(item =>
-                        item.ScdFieldType == ScdFieldType.EffectiveStartDateField ||
-                        item.ScdFieldType == ScdFieldType.ExpiryDateField);
+                        item.ScdFieldType == ScdFieldType.EffectiveDate ||
+                        item.ScdFieldType == ScdFieldType.ExpirationDate);
 
                     // add effective date condition if ExpiryDate information is available
                     if (scdEffectiveDateField != null)
                     {
                         where.AddBinaryExpression(new Selmerel.Core.SqlColumn(scdEffectiveDateField.ColumnName, tableAlias),
                             new Selmerel.Core.SqlSnippetExpression(Provider.GetParameterMarker(seed.ToString())),
-                            Selmerel.Core.SqlBinaryOperatorType.LessThanEqual);
+                            Selmerel.Core.SqlBinaryOperatorType.LessThanOrEqual);
                     }
 
                     // try to get the Generated Effective Expiry Date (which has the "unknown" logic built in)
                     var scdDateField = layout.DbFields.FirstOrDefault(item =>
-                        item.ScdFieldType == ScdFieldType.GeneratedEffectiveExpiryDateField);
+                        item.ScdFieldType == ScdFieldType.EffectiveDateWithDefault);
 
                     // A NULL expiry means the row is open-ended, so it still counts as current for
                     // any date after its start.
@@ -162,7 +162,7 @@ namespace Selmerel.Transfer
                 {
                     // add the "active-flag" where condition
                     var rowField = layout.DbFields.FirstOrDefault(item =>
-                        item.ScdFieldType == ScdFieldType.RowActiveField);
+                        item.ScdFieldType == ScdFieldType.WhetherActive);
 
                     // The active value is inlined as a literal, not bound as a parameter, so it
                     // takes no marker position.

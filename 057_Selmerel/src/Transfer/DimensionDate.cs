@@ -90,7 +90,7 @@ namespace Selmerel.Transfer
         /// Primary key, stored as a 32-bit integer. An eight-digit yyyyMMdd value stays within that
         /// range.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
         public int Key { get; set; }
 
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]

@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Primary key, stored as a 32-bit integer. A six-digit yyyyMM value fits.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
         public int MonthKey { get; set; }
 
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]

@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Primary key, stored as a 32-bit integer. Five digits fit.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
         public int QuarterKey { get; set; }
 
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]

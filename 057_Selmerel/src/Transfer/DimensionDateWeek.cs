@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Primary key, stored as a 32-bit integer.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.Key | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.NotNull, DbType = CoreDbType.Int32)]
         public int WeekKey { get; set; }
 
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]

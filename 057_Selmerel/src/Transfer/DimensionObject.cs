@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
                 _dbLayout = value;
 
                 BusinessKeys = Fields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKey);
-                Version = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.Version);
+                Version = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.VersionNumber);
                 SurrogateKey = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.SurrogateKey);
                 EffectiveDate = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectiveDate);
                 ExpirationDate =
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
 
         public SqlExpression GetActivetRowFlagCondition()
         {
-            var activeRowFlagField = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.ActiveRowFlag);
+            var activeRowFlagField = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.WhetherActive);
             // Returns null when there is no active-row-flag field or it has no active value, and
             // then no condition is added.
             if (activeRowFlagField?.ActiveValue == null)

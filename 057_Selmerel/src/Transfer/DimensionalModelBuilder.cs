@@ -141,7 +141,7 @@ namespace Selmerel.Transfer
 
         private void RemoveSelfRelationship()
         {
-            RaiseProgressEvent(Localizable.Messages.RemovingAllSelfRelationShip.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.RemovingAllSelfRelationShip.Text);
             var modifier = new DataModelModifier(Document, CreateTransaction());
 
             modifier.Remove(Relationships.Where(item => item.IsSelfRelationship), false);
@@ -150,7 +150,7 @@ namespace Selmerel.Transfer
 
         private void DesignateConfigureEntityType()
         {
-            RaiseProgressEvent(Localizable.Messages.MarkingConfigureEntitiesType.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.MarkingConfigureEntitiesType.Text);
             // Each configured entity gets its own transaction; for the two type-setting options
             // the modifier is passed to ChangeEntityType rather than notified here.
             foreach (DimensionModelBuilderEntityOptions options in Options.EntityOptions)
@@ -185,7 +185,7 @@ namespace Selmerel.Transfer
 
         private void ConnectConfigureDimensionToNextPossibleFact()
         {
-            RaiseProgressEvent(Localizable.Messages.ConnectingConfigureDimensionToFacts.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.ConnectingConfigureDimensionToFacts.Text);
             RebuildRelationshipsByActionWithStatus();
             FindAllPossiblePathOfConfigureDimension();
 
@@ -360,7 +360,7 @@ namespace Selmerel.Transfer
                     // created.
                     foreach (var parentRelationship in parentRelationships.Where(r => !Actions[r.ParentActionName].IsFactEntity()))
                     {
-                        RaiseProgressEvent(string.Format(Localizable.Messages.AddingRelationshipBetweenP0andP1.Text, parentRelationship.ParentActionName, factRelationship.ChildActionName), isMajorStep: false);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.AddingRelationshipBetweenP0andP1.Text, parentRelationship.ParentActionName, factRelationship.ChildActionName));
                         var modifier = new DataModelModifier(Document, CreateTransaction());
                         modifier.AddRelationship(parentRelationship, factRelationship.ChildActionName);
                         modifier.NotifyObservers();
@@ -385,7 +385,7 @@ namespace Selmerel.Transfer
                     Document.ChangeEntityType(modifier1, parentActionName, DataModelEntityType.General);
                 }
 
-                RaiseProgressEvent(string.Format(Localizable.Messages.MergingEntitiesP0andP1.Text, parentActionName, childActionName), isMajorStep: false);
+                RaiseProgressEvent(string.Format(Localizable.Messages.MergingEntitiesP0andP1.Text, parentActionName, childActionName));
                 var oltpMap = GetOrCreate(GetItemData(childActionName));
                 var merger = new DataModelEntityMerger(Document, CreateTransaction());
                 merger.Merge(parentActionName, childActionName, oltpMap);
@@ -413,7 +413,7 @@ namespace Selmerel.Transfer
         /// </summary>
         private void DesignateEntityTypes()
         {
-            RaiseProgressEvent(Localizable.Messages.MarkingEntitiesType.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.MarkingEntitiesType.Text);
             RebuildRelationshipsByAction();
 
             foreach (var action in Actions.Where(item => item.IsGeneralEntity()))
@@ -458,7 +458,7 @@ namespace Selmerel.Transfer
         }
         private void ProcessDimensionEntity(string actionName)
         {
-            RaiseProgressEvent(string.Format(Localizable.Messages.ProcessingDimensionEntityP0.Text, actionName), isMajorStep: false);
+            RaiseProgressEvent(string.Format(Localizable.Messages.ProcessingDimensionEntityP0.Text, actionName));
 
             void AddSurrogateKey()
             {
@@ -472,7 +472,7 @@ namespace Selmerel.Transfer
                 {
                     return;
                 }
-                RaiseProgressEvent(string.Format(Localizable.Messages.AddingSurrogateFieldToP0.Text, actionName), isMajorStep: false);
+                RaiseProgressEvent(string.Format(Localizable.Messages.AddingSurrogateFieldToP0.Text, actionName));
                 var modifier = new DataModelModifierDimensional(Document, CreateTransaction());
                 modifier.AddSurrogateKey(actionName, Options.SurrogateKeySuffix);
                 modifier.NotifyObservers();
@@ -487,7 +487,7 @@ namespace Selmerel.Transfer
                 // added together.
                 if (Options.AddCurrentRecordDesignator)
                 {
-                    modifier.AddRowIdentifier(actionName, Options.CurrentRecordDesignatorFieldName, ScdFieldType.CurrentFlag);
+                    modifier.AddRowIdentifier(actionName, Options.CurrentRecordDesignatorFieldName, ScdFieldType.WhetherActive);
                 }
                 else if (Options.AddVersionNumber)
                 {
@@ -514,8 +514,8 @@ namespace Selmerel.Transfer
                 {
                     Name = Options.PlaceholderFieldName,
                     ColumnName = Options.PlaceholderFieldName,
-                    DataType = DataType.Int,
-                    CoreDbType = CoreDbType.Integer,
+                    DataType = DataType.Int32,
+                    CoreDbType = CoreDbType.Int32,
                     ScdFieldType = ScdFieldType.Placeholder,
                 };
 
@@ -529,7 +529,7 @@ namespace Selmerel.Transfer
                 if (Options.AddSurrogateKey)
                     return;
 
-                RaiseProgressEvent(string.Format(Localizable.Messages.MarkingPrimaryKeysAsBusinessKeysToP0.Text, actionName), isMajorStep: false);
+                RaiseProgressEvent(string.Format(Localizable.Messages.MarkingPrimaryKeysAsBusinessKeysToP0.Text, actionName));
                 var modifier = new DataModelModifierDimensional(Document, CreateTransaction());
                 modifier.MarkPrimaryKeysAsBusinessKeys(actionName);
                 modifier.NotifyObservers();
@@ -550,7 +550,7 @@ namespace Selmerel.Transfer
 
         private void ProcessFactEntity(FlowDocumentItemAction action)
         {
-            RaiseProgressEvent(string.Format(Localizable.Messages.ProcessingFactEntityP0.Text, action.Name), isMajorStep: false);
+            RaiseProgressEvent(string.Format(Localizable.Messages.ProcessingFactEntityP0.Text, action.Name));
 
             AddSystemGeneratedKey();
             DropNonNumericFields();
@@ -567,7 +567,7 @@ namespace Selmerel.Transfer
                 // Non-numeric fields are removed by qualified name, "Entity.Field", which is the
                 // form RemoveElements is given.
                 var nonNumericFields = itemData.DbLayout.DbFields
-                    .Where(item => item.DataType == DataType.Boolean || item.DataType == DataType.DateTime || item.DataType == DataType.DateTimeOffset
+                    .Where(item => item.DataType == DataType.Boolean || item.DataType == DataType.DateTime || item.DataType == DataType.DateTimeWithOffset
                         || item.DataType == DataType.Guid || item.DataType == DataType.String || item.DataType == DataType.Byte)
                     .Select(item => string.Format("{0}.{1}", action.Name, item.Name));
 
@@ -575,7 +575,7 @@ namespace Selmerel.Transfer
                     return;
 
 
-                RaiseProgressEvent(Localizable.Messages.RemovingNonNumericFields.Text, isMajorStep: false);
+                RaiseProgressEvent(Localizable.Messages.RemovingNonNumericFields.Text);
                 var modifier = new DataModelModifier(Document, CreateTransaction());
                 modifier.RemoveElements(nonNumericFields);
                 modifier.NotifyObservers();
@@ -586,7 +586,7 @@ namespace Selmerel.Transfer
                 if (!Options.AddSystemGeneratedKey)
                     return;
 
-                RaiseProgressEvent(string.Format(Localizable.Messages.AddingSystemGeneratedPrimaryKeyToP0.Text, action.Name), isMajorStep: false);
+                RaiseProgressEvent(string.Format(Localizable.Messages.AddingSystemGeneratedPrimaryKeyToP0.Text, action.Name));
                 var modifier = new DataModelModifierDimensional(Document, CreateTransaction());
                 // The key name "Key" is passed as is, unlike the configurable surrogate suffix.
                 modifier.AddSystemGeneratedKey(action.Name,"Key");
@@ -606,8 +606,8 @@ namespace Selmerel.Transfer
 
                     fields.ForEach(item =>
                     {
-                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToDateDimension.Text, item.Name, action.Name), isMajorStep: false);
-                        CreateDimRelationship(DimensionType.DateDimension, item.Name);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToDateDimension.Text, item.Name, action.Name));
+                        CreateDimRelationship(DimensionType.Date, item.Name);
                     });
                 }
 
@@ -618,8 +618,8 @@ namespace Selmerel.Transfer
 
                     fields.ForEach(item =>
                     {
-                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToTimeDimension.Text, item.Name, action.Name), isMajorStep: false);
-                        CreateDimRelationship(DimensionType.TimeDimension, item.Name);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToTimeDimension.Text, item.Name, action.Name));
+                        CreateDimRelationship(DimensionType.Time, item.Name);
                     });
                 }
 
@@ -632,7 +632,7 @@ namespace Selmerel.Transfer
                     // dimension, and the original is linked to the date dimension.
                     fields.ForEach(item =>
                     {
-                        RaiseProgressEvent(string.Format(Localizable.Messages.AddingTimeFieldP0InEntity.Text, item.Name), isMajorStep: false);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.AddingTimeFieldP0InEntity.Text, item.Name));
                         
                         // The copy keeps the original field's settings; only the name and column
                         // name change.
@@ -645,11 +645,11 @@ namespace Selmerel.Transfer
 
                         AddField(timeEntity, action.Name);
 
-                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToDateDimension.Text, item.Name, action.Name), isMajorStep: false);
-                        CreateDimRelationship(DimensionType.DateDimension, item.Name);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToDateDimension.Text, item.Name, action.Name));
+                        CreateDimRelationship(DimensionType.Date, item.Name);
 
-                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToTimeDimension.Text, item.Name, action.Name), isMajorStep: false);
-                        CreateDimRelationship(DimensionType.TimeDimension, timeEntity.Name);
+                        RaiseProgressEvent(string.Format(Localizable.Messages.ReplacingDateFieldP0InEntityP1WithRelationShipToTimeDimension.Text, item.Name, action.Name));
+                        CreateDimRelationship(DimensionType.Time, timeEntity.Name);
                     });
                 }
 
@@ -664,7 +664,7 @@ namespace Selmerel.Transfer
 
         private void BuildIndexes()
         {
-            RaiseProgressEvent(Localizable.Messages.RemovingAllIndexesForEachEntity.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.RemovingAllIndexesForEachEntity.Text);
             // The built-in date and time dimensions keep their indexes. The query is deferred, so
             // it is evaluated again when it is passed to the indexer.
             var actionsForIndexing = Actions.Where(item => !item.IsDateDimension() && !item.IsTimeDimension());
@@ -679,7 +679,7 @@ namespace Selmerel.Transfer
                 indexCollection.ForEach(index => itemData.Indexes.Remove(index.Name, index.UniqueId));
             }
 
-            RaiseProgressEvent(Localizable.Messages.CreatingIndexesForEachEntity.Text, isMajorStep: false);
+            RaiseProgressEvent(Localizable.Messages.CreatingIndexesForEachEntity.Text);
             // A failure during index generation is reported as progress instead of aborting the
             // build, because the model changes before this point are already applied.
             try
@@ -689,7 +689,7 @@ namespace Selmerel.Transfer
             }
             catch (Exception ex)
             {
-                RaiseProgressEvent(ex.Message, isMajorStep: false);
+                RaiseProgressEvent(ex.Message);
             }
         }
         private void RebuildRelationshipsByAction()

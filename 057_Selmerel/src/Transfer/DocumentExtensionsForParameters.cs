@@ -2,7 +2,6 @@ using System.Dynamic;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Polly;
-using AbstractQueryBuilder = Selmerel.Oql.Visitors.Builders.AbstractQueryBuilder;
 
 namespace Selmerel.Transfer;
 
@@ -31,7 +30,7 @@ public static class DocumentExtensionsForParameters
             return [];
         }
 
-        var result = dataflowItemData.Parameters
+        IEnumerable<ParameterInfoBase> result = dataflowItemData.Parameters
             .OfType<ParameterInfoSingleValue>()
             .Where(item => item.Direction != ParameterDirection.Output);
 

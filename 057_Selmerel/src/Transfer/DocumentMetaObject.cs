@@ -23,7 +23,7 @@ namespace Selmerel.Transfer
         public MetaObjectList<IMetaObject, MetaElement> Referenced { get; } = new();
 
         internal DocumentMetaObject(FlowDocument document, DocumentMetaPurpose purpose, string location,
-            UserInfo userinfo)
+            UserInfo userInfo)
         {
             Location = location;
 
@@ -36,8 +36,8 @@ namespace Selmerel.Transfer
                 // AddMeta below may depend on it.
                 if (task.ItemData is IRequiresContextForMeta contextSource)
                 {
-                    var context = new FileContext(document.Host?.Proxy, document, userinfo);
-                    context.UserInfo ??= userinfo;
+                    var context = new FileContext(document.Host?.Proxy, document, userInfo);
+                    context.UserInfo ??= userInfo;
                     contextSource.FileContext = context;
                 }
 

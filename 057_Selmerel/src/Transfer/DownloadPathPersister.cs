@@ -46,7 +46,7 @@ public class DownloadPathPersister : DbPersisterWithParams<DownloadPathInfo>
         using var con = Host.DbInfo.CreateAndOpenConnection();
         var sqlDelete = new SqlDelete("DownloadPathInfo");
         sqlDelete.Where.AddBinaryExpression("DownloadPath", info.DownloadPath
-            , SqlBinaryOperatorType.EqualTo);
+            , SqlBinaryOperatorType.Equal);
         var sql = Host.DbInfo.GenerateSql(sqlDelete);
         RunSqlNonQuery(sql, con);
     }
@@ -67,7 +67,7 @@ public class DownloadPathPersister : DbPersisterWithParams<DownloadPathInfo>
         // columns are built against.
         sqlQuery.From = new SqlFrom("DownloadPathInfo", "DownloadPathInfo");
         using var con = Host.DbInfo.CreateAndOpenConnection();
-        var info = RunSqlQuery(sqlQuery, con).FirstOrDefault();
+        var info = RunSqlQuery(sqlQuery, con, null).FirstOrDefault();
 
         return info;
     }
@@ -91,7 +91,7 @@ public class DownloadPathPersister : DbPersisterWithParams<DownloadPathInfo>
         var uploadedByCol = new SqlColumn("UploadedBy");
         var userVal = new SqlConstant(user);
 
-        return new SqlBinaryOperator(uploadedByCol, userVal, SqlBinaryOperatorType.EqualTo);
+        return new SqlBinaryOperator(uploadedByCol, userVal, SqlBinaryOperatorType.Equal);
     }
 
     private SqlExpression GetAccessPermissionExp()
@@ -99,7 +99,7 @@ public class DownloadPathPersister : DbPersisterWithParams<DownloadPathInfo>
         var accessPermissionCol = new SqlColumn("AccessPermission");
         var accessPermissionVal = new SqlConstant(FileAccessPermission.Public);
 
-        return new SqlBinaryOperator(accessPermissionCol, accessPermissionVal, SqlBinaryOperatorType.EqualTo);
+        return new SqlBinaryOperator(accessPermissionCol, accessPermissionVal, SqlBinaryOperatorType.Equal);
     }
 
     private SqlExpression GetDownloadPathExpression(string downloadPath)
@@ -107,7 +107,7 @@ public class DownloadPathPersister : DbPersisterWithParams<DownloadPathInfo>
         var downloadPathCol = new SqlColumn("DownloadPath");
         var downloadPathVal = new SqlConstant(downloadPath);
 
-        var exp = new SqlBinaryOperator(downloadPathCol, downloadPathVal, SqlBinaryOperatorType.EqualTo);
+        var exp = new SqlBinaryOperator(downloadPathCol, downloadPathVal, SqlBinaryOperatorType.Equal);
 
         return new SqlParantheses(exp);
     }

@@ -51,9 +51,10 @@ namespace Selmerel.Transfer
 
             // Every action is notified, not only the changed ones, because a cascade can touch
             // actions far downstream of the source.
+            var designerContext = CreateDesignerContext();
             Document.Actions.ForEach(item =>
             {
-                item.ItemData.ActionModified();
+                item.ItemData.ActionModified(designerContext);
             });
 
             // Metadata is reset before invalid maps are removed, so validity is judged against the
@@ -63,7 +64,7 @@ namespace Selmerel.Transfer
 
             Job.TraceWriter.WriteJobTrace(string.Format(
                 Localizable.Messages.DynamicLayoutsWereProcessedForSourcesP0.Text
-                , Sources.Select(item => item.Name).ToDelimitedString()));
+                , Sources.Select(item => item.Name).ToDelimitedString()), TraceSeverity.Info);
 
             FlowDocumentProcessors.WriteFlowForDebug(Document, Job, Localizable.Strings.DynLayoutProcessed,
                 Localizable.Strings.DocumentAfterProcessingDynamicLayouts);
@@ -115,9 +116,10 @@ namespace Selmerel.Transfer
         private void RefreshLayout(FlowDocumentItemAction dbDestination)
         {
             var destination = (DataflowItemDataDestinationDatabase)dbDestination.ItemData;
-            destination.BuildLayout(CreateDesignerContext(), LayoutBuildingModes.Default);
+            var designerContext = CreateDesignerContext();
+            destination.BuildLayout(designerContext, LayoutBuildingModes.Default);
 
-            destination.ActionModified();
+            destination.ActionModified(designerContext);
         }
 
         // context for designer, etc.

@@ -7,7 +7,6 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;
 using Selmerel.NoSql;
-using static Selmerel.NoSql.DynamoDbEnums;
 using System.IO;
 
 namespace Selmerel.Transfer

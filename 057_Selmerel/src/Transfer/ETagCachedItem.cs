@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
             // Each write uses a fresh temp file with the "ETag" prefix.
             _TempPath = TempFileManager.GetTempFileName("ETag");
 
-            using var writer = new BinaryRecordWriter(_Layout, _TempPath);
+            using var writer = new BinaryRecordWriter(_Layout, _TempPath, null);
             writer.Initialize();
             writer.Process(record);
         }

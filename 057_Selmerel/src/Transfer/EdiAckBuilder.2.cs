@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
 
 		private EdiSegmentObject BuildTA1(string filePath)
 		{
-			var envelope = EdiFileReader.ReadEnvelope(Options, filePath, ErrorHandler);
+			var envelope = Dataflow.EdiFileReader.ReadEnvelope(Options, filePath, ErrorHandler);
 
 			// The envelope must begin with the interchange header; anything else, including an
 			// empty file, aborts with an exception instead of producing an acknowledgement.
@@ -68,7 +68,7 @@ namespace Selmerel.Transfer
 
 			var meta = new EdiSegmentRef { Segment = Options.Persister.LoadSegment("TA1", Options.Version), };
 			meta.Name = meta.Segment.Name;
-			Ta1 = new EdiSegmentObject(meta, Provider);
+			Ta1 = new EdiSegmentObject(meta, Provider, Context);
 
 			var isa = envelope[0];
 
@@ -322,7 +322,7 @@ namespace Selmerel.Transfer
 			var numberOfIncludedGroups = envelope[envelope.Length - 1].GetValue(0);
 			var numberOfGroups = GetGroupCount(envelope);
 
-			if (numberOfIncludedGroups == null || !Common.IsValueValidForType(numberOfIncludedGroups, typeof(int)))
+			if (numberOfIncludedGroups == null || !ValueConverter.IsValueValidForType(numberOfIncludedGroups, typeof(int)))
 			{
 				return false;
 			}

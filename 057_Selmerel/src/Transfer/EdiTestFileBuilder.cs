@@ -81,7 +81,7 @@ namespace Selmerel.Transfer
                 // Options must be applied to the partner before the sequence processor and writer
                 // are created from them.
                 Partner.SetOptions(options);
-                using (var sequenceProcessor = new EdiSequenceProcessor(Partner))
+                using (var sequenceProcessor = new EdiSequenceProcessor(Partner, true))
                 {
                     // Initialize runs before any control number is requested by the writer.
                     sequenceProcessor.Initialize();

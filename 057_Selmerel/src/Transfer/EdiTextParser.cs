@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Edi;
-using DequeNet;
+using Nito.Collections;
 
 namespace Selmerel.Transfer
 {
@@ -129,7 +129,7 @@ namespace Selmerel.Transfer
         {
             // Each loop level is recorded along with the index at which its parent resumes, and
             // removed again when its subtree has no match.
-            deque.PushLeft((composite, GetEdiLocationIndex(composite)));
+            deque.AddToFront((composite, GetEdiLocationIndex(composite)));
 
             foreach (EdiNodeMeta node in composite.Nodes)
                 if (node is EdiComposite comp)
@@ -137,7 +137,7 @@ namespace Selmerel.Transfer
                     var match = FindMatchingDescendent(line, comp, deque, current);
                     if (match != null) return match;
 
-                    deque.PopLeft();
+                    deque.RemoveFromFront();
                 }
                 else
                 {
@@ -158,7 +158,7 @@ namespace Selmerel.Transfer
             // stack before a record is created for it.
             while (deque.Count > 0)
             {
-                var (composite, index) = deque.PopRight();
+                var (composite, index) = deque.RemoveFromBack();
                 LocationStack.Push(new EdiLocation(current.Object, index));
                 RecordObject child = new RecordObject(composite, Context);
                 AddToParent(current.Object, child);

@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
 
 			foreach (IMetaElement elem in meta.Elements)
 			{
-				if (options.FieldToXmlConversion == FieldToXmlConversion.ToElement)
+				if (options.FieldToXmlConversion == FieldToXmlConversion.ConvertFieldsToElements)
 				{
 					Element.Children.Add(BuildElement(elem, options));
 				}

@@ -49,7 +49,7 @@ namespace Selmerel.Transfer
                 case "VARCHAR":
                     return CoreDbType.VarChar;
                 case "INTEGER":
-                    return CoreDbType.Integer;
+                    return CoreDbType.Int32;
                 case "DATE":
                     return CoreDbType.Date;
                 case "CHAR":
@@ -61,11 +61,11 @@ namespace Selmerel.Transfer
                 case "BOOLEAN":
                     return CoreDbType.Boolean;
                 case "SMALLINT":
-                    return CoreDbType.Short;
+                    return CoreDbType.Int16;
                 case "LONG":
-                    return CoreDbType.Integer;
+                    return CoreDbType.Int32;
                 case "HUGE":
-                    return CoreDbType.Integer;
+                    return CoreDbType.Int32;
                 case "MONEY":
                     return CoreDbType.Money;
                 case "SHORT FLOAT":

@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
 			{
 				command.Connection = connection;
 				command.Transaction = transaction;
-				command.Parameters.Add(Provider.CreateParameter("Name", CoreDbType.String));
+				command.Parameters.Add(Provider.CreateParameter("Name", CoreDbType.NVarChar));
 				Provider.SetParameterValue(command, 0, listener.Name);
 				return Provider.ExecuteScalar(command) != null;
 			}
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
 			var messages = listener.Verify();
 			if (messages.Count == 0)
 			{
-				messages.AddRange( listener.VerifyEventTypeAndFileConsistency(listener.ActionFilePath, listener.EventType, FileTypes.RT));
+				messages.AddRange( listener.VerifyEventTypeAndFileConsistency(listener.ActionFilePath, listener.EventType, FileType.RealTime));
 			}
 
 			if (messages.Count > 0)

@@ -102,7 +102,7 @@ public abstract class ActiveProcessorBase<T> : DisposableBase, IActiveProcessor,
                 WHERE Id = @Id", tableName)
         );
 
-        command.Parameters.Add(provider.CreateParameter("Status", CoreDbType.AnsiString));
+        command.Parameters.Add(provider.CreateParameter("Status", CoreDbType.VarChar));
         command.Parameters.Add(provider.CreateParameter("ErrorInfo", CoreDbType.Xml));
         command.Parameters.Add(provider.CreateParameter("Id", CoreDbType.Int64));
         return command;
@@ -126,7 +126,7 @@ public static class RtExtensionMethods
             return messages;
         }
 
-        var document = FlowDocument.Load(filePath, fileContext: null);
+        var document = FlowDocument.Load(filePath, context: null);
         var actions = document.SourceActions.ToArray();
         if (actions.Length == 0)
         {

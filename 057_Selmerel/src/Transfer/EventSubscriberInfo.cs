@@ -4,6 +4,10 @@ namespace Selmerel.Transfer
 {
     public class EventSubscriberInfo : ActiveProcessorBase<EventSubscriber>
     {
+        public EventSubscriberInfo(IServerComponentHost host) : base(host)
+        {
+        }
+
         /// <summary>
         /// EventSubscriberType
         /// </summary>

@@ -70,7 +70,7 @@ namespace Selmerel.Transfer
 			// one problem is reported at a time.
 			if( vml.Count == 0 )
 				vml.AddRange( subscriber.VerifyEventTypeAndFileConsistency( subscriber.FlowFilePath,
-					listener?.EventType ?? 0, FileTypes.EventSubscriber), false );
+					listener?.EventType ?? 0, FileType.RealTime), false );
 
 			// Only the first verification message goes into the exception.
 			if( vml.Count > 0 )

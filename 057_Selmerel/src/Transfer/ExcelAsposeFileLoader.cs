@@ -75,9 +75,9 @@ namespace Selmerel.Transfer
             // Any type not listed is treated as CSV for the size limits.
             return fileType switch
             {
-                FileType.XLSB => FileFormatType.Xlsb,
-                FileType.XLS => FileFormatType.Excel97To2003,
-                FileType.XLSX => FileFormatType.Xlsx,
+                FileType.Xlsb => FileFormatType.Xlsb,
+                FileType.Xls => FileFormatType.Excel97To2003,
+                FileType.Xlsx => FileFormatType.Xlsx,
                 _ => FileFormatType.Csv,
             };
         }

@@ -12,7 +12,7 @@ namespace Selmerel.Transfer
         {
             return fileType switch
             {
-                FileType.XLSB => new ExcelAsposeFileLoader(fileType),
+                FileType.Xlsb => new ExcelAsposeFileLoader(fileType),
                 FileType.ODS => new ExcelAsposeFileLoader(fileType),
                 _ => new ExcelGemboxFileLoader(fileType),
             };

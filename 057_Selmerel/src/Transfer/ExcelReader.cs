@@ -62,7 +62,7 @@ namespace Selmerel.Transfer
 
             if (ExcelAddress.SplitAddress(address) == null)
             {
-                context.Errors.Add(new VerificationMessage(Localization.Localizable.Messages.InvalidAddressP0.Text.Format(address), contextString, contextIndex, contextType));
+                context.Errors.Add(new VerificationMessage(string.Format(Localization.Localizable.Messages.InvalidAddressP0.Text, address), contextString, contextIndex, contextType));
             }
         }
     }

@@ -43,19 +43,19 @@ namespace Selmerel.Transfer
             {
                 case ExportFormatType.DelimitedFile:
 
-                    string destinationFilePath = BuildFilePath(export, FileType.CSV);
+                    string destinationFilePath = BuildFilePath(export, FileType.Csv);
                     destinationAction = DynamicActionBuilder.CreateEmptyCsvDestination(destinationFilePath);
                     // File destinations are inserted after the source so they follow it; the
                     // database destination is added and then mapped explicitly to its Input_Insert
                     // port.
-                    doc.InsertAction(destinationAction, sourceDoc.Name).Wait();
+                    doc.InsertAction(destinationAction, sourceDoc.Name, DropAction.InsertAfter).Wait();
                     break;
 
                 case ExportFormatType.ExcelFile:
 
-                    string excelFilePath = BuildFilePath(export, FileType.XLSX);
+                    string excelFilePath = BuildFilePath(export, FileType.Xlsx);
                     destinationAction = DynamicActionBuilder.CreateEmptyExcelDestination(excelFilePath);
-                    doc.InsertAction(destinationAction,sourceDoc.Name).Wait();
+                    doc.InsertAction(destinationAction,sourceDoc.Name, DropAction.InsertAfter).Wait();
                     break;
 
                 case ExportFormatType.DatabaseTable:

@@ -80,7 +80,7 @@ namespace Selmerel.Transfer
             {
                 outObj = new LookupSimpleObject(Map.OutboundMeta.GetReferencedAt(0), new[] { 0 }, new[] { value });
                 var prop = ((IMetaElement)Map.OutboundMeta.GetReferencedAt(0).Elements[0]).Name;
-                outObj.Messages.Add(new LogMessageInfo(LogMessageType.Error, prop, ex.Message, Name));
+                outObj.Messages.Add(new LogMessageInfo(0, prop, ex.Message, Name) { MessageType = LogMessageType.Error });
             }
             return new SimpleWrapperObject(Map.OutboundMeta, outObj);
         }

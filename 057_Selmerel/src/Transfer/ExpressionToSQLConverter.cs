@@ -26,7 +26,7 @@ namespace Selmerel.Transfer
 
 		public override void Identifier(AeIdentifier node)
 		{
-			if (node.ObjectType == RuleObjectType.Field && Elements.Contains(node.Path.ToString()))
+			if (node.ObjectType == RuleObjectType.Element && Elements.Contains(node.Path.ToString()))
 			{
 				Stack.Push(Elements[node.Path.ToString()].Expression);
 				return;

@@ -67,14 +67,14 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 			case DataType.String:
 				// Escaped double quotes from the rule language become plain double quotes before
 				// the text reaches SQL.
-				Stack.Push(new SqlConstant(((string)node.Value)?.Replace(@"\""", @""""), DataType.Undefined));
+				Stack.Push(new SqlConstant(((string)node.Value)?.Replace(@"\""", @""""), DataType.Unknown));
 				break;
 
 			case DataType.Boolean when Provider.PushdownInfo.ChangeBooleanConstantsToInteger:
 				// The assignment also overwrites the node's own value with 1, 0 or null, so the
 				// node no longer holds a bool afterwards.
 				Stack.Push(
-					new SqlConstant((node.Value = node.Value is null ? null : (bool)node.Value ? 1 : 0), DataType.Undefined)
+					new SqlConstant((node.Value = node.Value is null ? null : (bool)node.Value ? 1 : 0), DataType.Unknown)
 				);
 				break;
 
@@ -222,10 +222,10 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 
 		// + with a string on either side is string concatenation in the rule language, so it maps
 		// to the SQL concat operator.
-		if (node.Operator == AeBinaryOpType.Add)
+		if (node.Operator == AeBinaryOpType.Plus)
 		{
 			if (node.Left.DataType == DataType.String || node.Right.DataType == DataType.String)
-				binary.Operator = SqlBinaryOperatorType.Concat;
+				binary.Operator = SqlBinaryOperatorType.Concatenate;
 		}
 
 		Stack.Push(binary);

@@ -20,7 +20,7 @@ internal class ExpressionTransformation
 {
 	private readonly IFlowRuntimeContext Context;
 
-	public ExpressionTransformation(string name, string expressionText, IFlowRuntimeContext context)
+	public ExpressionTransformation(string name, string expressionText, IFlowRuntimeContext context = null)
 	{
 		Context = context;
 		ExpressionText = expressionText;

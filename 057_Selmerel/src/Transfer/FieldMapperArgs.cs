@@ -59,7 +59,7 @@ namespace Selmerel.Transfer
 
         public RecordObject Destination { get; set; }
 
-        public DocumentInstance Instance { get; private set; }
+        public DocumentInstance Instance { get; set; }
 
         public RecordObject Mapped { get; set; }
 

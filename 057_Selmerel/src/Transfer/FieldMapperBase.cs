@@ -210,7 +210,7 @@ namespace Selmerel.Transfer
                         var provider = (mvc.Mapper.DestinationLayout as DbLayout)?.WriterOptions.DbInfo.DataProvider;
                         // The insert/update restriction is checked only for database layouts using
                         // the OLE DB, SQL Native Client or SqlClient providers.
-                        var createableRestricted = isDatabaseLayout && provider is DataProviderType.Oledb or DataProviderType.Sqlnc or DataProviderType.Sqlclient;
+                        var createableRestricted = isDatabaseLayout && provider is DataProviderType.Oledb or DataProviderType.Sqlnc or DataProviderType.SqlServer;
                         // A column is rejected when it is calculated, or when it is neither
                         // creatable, updatable nor a primary key.
                         if (createableRestricted && (column.IsCalculated || !column.IsCreateable && !column.IsUpdateable && !column.IsPrimaryKey))
@@ -431,7 +431,7 @@ namespace Selmerel.Transfer
                 mapper.Errors.Add(mvc.Errors[i]);
             }
 
-            mapper.VerificationStatus = mapper.Errors.Count == 0 ? VerificationStatus.OK : VerificationStatus.Error;
+            mapper.VerificationStatus = mapper.Errors.Count == 0 ? VerificationStatus.VerifiedSuccessfully : VerificationStatus.ErrorsInVerification;
 
             // Source paths are resolved only for a mapper without errors, since GetSourcePaths may
             // rely on a validated destination path.

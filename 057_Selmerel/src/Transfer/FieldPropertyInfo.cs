@@ -45,7 +45,7 @@ namespace Selmerel.Transfer
 		
 			// FieldClass is set before FieldMemberName so the member setter can resolve
 			// PropertyInfo against it.
-			FieldClass = typeof(Dataflow.BaseField);
+			FieldClass = typeof(BaseField);
 			if (!IsRoleEnum)
 			{
 				FieldMemberName = fieldPropertyType.ToString();
@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
 			// Both setters re-resolve PropertyInfo, so FieldClass assigned last wins against the
 			// given class.
 			FieldMemberName = memberName ?? fieldPropertyType.ToString();
-			FieldClass = fieldClass ?? typeof(Dataflow.BaseField);
+			FieldClass = fieldClass ?? typeof(BaseField);
 		}
 
 		public bool IsRoleEnum { get; set; }

@@ -18,14 +18,14 @@ namespace Selmerel.Transfer
         {
             // Aliases such as ArtifactId and GlossaryDomain must match FieldsDTO property names
             // for RunQuery to fill them.
-            query.Select.AddColumn("ResourceCatalogId", FieldsAlias, alias: "ArtifactId");
-            query.Select.AddColumn("Id", FieldsAlias, alias: "Id");
+            query.Select.AddColumn("ResourceCatalogId", FieldsAlias, columnAlias: "ArtifactId");
+            query.Select.AddColumn("Id", FieldsAlias, columnAlias: "Id");
             query.Select.AddColumn("DataType", FieldsAlias);
             query.Select.AddColumn("Description", FieldsAlias);
             query.Select.AddColumn("Name", FieldsAlias);
             query.Select.AddColumn("GlossaryTerm", GlossaryAlias);
             query.Select.AddColumn("GlossaryDescription", GlossaryAlias);
-            query.Select.AddColumn("Domain", GlossaryAlias, alias: "GlossaryDomain");
+            query.Select.AddColumn("Domain", GlossaryAlias, columnAlias: "GlossaryDomain");
             query.Select.AddColumn("GlossaryId", ResourceCatalogGlossaryAlias);
         }
 
@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
         public IEnumerable<FieldsDTO> GetFieldsDetailByArtifactId(long artifactID)
         {
             // Aliases F, RCG and G must agree across every helper call below.
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             var query = new SqlQuery { Select = new SqlSelect() };
             AddColumns(query, "F", "RCG", "G");

@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
         // Retrieves a field item from the database based on the specified field ID.
         public Fields GetItemByFieldId(Guid fieldId)
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             var query = new SqlQuery()
             {
@@ -75,7 +75,7 @@ namespace Selmerel.Transfer
         // Saves a field in the database.
         public void SaveField(Fields field)
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             Save(field, connection);
         }
@@ -85,7 +85,7 @@ namespace Selmerel.Transfer
         {
             Fields field = new Fields(fieldsDTO);
 
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             Update(field, connection);
 
@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
             {
                 Fields updatedField = new Fields(field);
 
-                using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+                using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
                 Update(updatedField, connection);
             }
@@ -130,7 +130,7 @@ namespace Selmerel.Transfer
                 return deleteStatement;
             }
 
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             var query = DbInfo.GenerateSql(GenerateDeleteQuery());
             Provider.ExecuteNonQuery(query, connection);

@@ -12,4 +12,4 @@ public record FileDropJobCompletedMessage(
     JobStatus JobStatus, 
     PendingFileDrop FileDrop,
     string Hostname
-) : LongWrapper;
+) : LongWrapper(FileDrop?.JobId ?? 0, Hostname);

@@ -43,7 +43,7 @@ public class FileDropJobCompletionConsumer : IConsumer<FileDropJobCompletedMessa
         {
             // Only database errors are caught; they are raised as events so the consumer still
             // returns without failing the message.
-            var persister = new PendingFileDropPersister(host.DbInfo, 10);
+            var persister = new PendingFileDropPersister(host, 10);
 
             persister.Update(fileDrop, connection);
         }

@@ -136,7 +136,7 @@ public class FileField : BaseField, IMetaElementWithFormat
                         valueAsString = data as string ?? data.ToString();
                         break;
 
-                    case DataType.Int:
+                    case DataType.Integer:
                         var intVal = Convert.ToInt64(data);
                         valueAsString = dateFormat != null ? intVal.ToString(dateFormat) : intVal.ToString();
                         break;
@@ -167,7 +167,7 @@ public class FileField : BaseField, IMetaElementWithFormat
                         valueAsString = dateFormat != null ? dateTime.ToString(dateFormat, DateTimeFormatInfo.InvariantInfo) : dateTime.ToString();
                         break;
 
-                    case DataType.DateTimeOffset:
+                    case DataType.DateTimeWithOffset:
                         // The value goes through its text form and is parsed again, so the round
                         // trip must be parseable.
                         var dateTimeOffset = DateTimeOffset.Parse(data.ToString());
@@ -252,12 +252,12 @@ public class FileField : BaseField, IMetaElementWithFormat
 
                 // For Int and Double, the null text is used only when zeros are not wanted.
                 // Otherwise the result stays empty here.
-                if (DataType is DataType.Int or DataType.Double && Layout.WriterOptions.WriteNullNumericValuesAsZeros == false)
+                if (DataType is DataType.Integer or DataType.Double && Layout.WriterOptions.WriteNullNumericValuesAsZeros == false)
                 {
                     valueAsString = nullReplacementText;
                 }
 
-                if (DataType != DataType.String && DataType != DataType.Int && DataType != DataType.Double)
+                if (DataType != DataType.String && DataType != DataType.Integer && DataType != DataType.Double)
                 {
                     valueAsString = nullReplacementText;
                 }

@@ -197,7 +197,7 @@ internal class FileImportSourceActionBuilder
     private DelimitedReaderOptions CreateCsvReaderOptions(string filePath)
     {
         Delimiters detected = rfi.AutoDetectDelimiters
-            ? new DelimiterDetector().GetDelimiters(filePath, encoding: null)
+            ? new DelimiterDetector().GetDelimiters(filePath)
             : null;
 
         var options = new DelimitedReaderOptions();

@@ -33,7 +33,7 @@ public static class FileLayoutBuilderFactory
             _ => throw new NotSupportedException($"Reader options {readerOptions.GetType()} is not supported.")
         };
 
-        return builder.Build(context);
+        return (BaseLayout)builder.Build(context);
     }
 
     private static FileReaderOptions CreateReaderOptions(string filePath, IFlowContext context = null)

@@ -159,7 +159,7 @@ namespace Selmerel.Transfer
                 var path = _SuppliedFilePath ?? Options.FilePathResolved.UncPath;
                 // A path wrapped in quotes has every quote character removed, not only the outer
                 // pair.
-                return path.StartsAndEndsWith(QuoteString) ? path.Replace(QuoteString, "") : path;
+                return path.StartsWith(QuoteString) && path.EndsWith(QuoteString) ? path.Replace(QuoteString, "") : path;
             }
         }
 
@@ -444,7 +444,7 @@ namespace Selmerel.Transfer
         {
             Context?.AddTrace(
                 string.Format(Localizable.Messages.SourceP0.Text,
-                              Selmerel.Core.FilePath.ToClientTrace(Context?.Host, FilePath)), TraceSeverity.Information);
+                              Selmerel.Core.FilePath.ToClientTrace(Context?.Host, FilePath)), TraceSeverity.Info);
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Selmerel.Transfer
 
 			// Node 0 is the connection name, so the remote path is built from node 1 onward joined
 			// by "/".
-			var path = uri.Nodes.ToDelimitedString("/", undelimitIndex: 1);
+			var path = uri.Nodes.ToDelimitedString("/", startAt: 1);
 			var options = new ListOptions(path, string.IsNullOrEmpty(FileSystem.Filter) ? "*" : FileSystem.Filter)
 			{
 				Recursive = FileSystem.SearchInSubdirectories
@@ -166,7 +166,7 @@ namespace Selmerel.Transfer
 				if (item.IsDirectory)
 				{
 					var uri = new UriPath(item.FullName);
-					var subfolder = uri.Nodes.ToDelimitedString(separator: "/", undelimitIndex: 1);
+					var subfolder = uri.Nodes.ToDelimitedString(delimiter: "/", startAt: 1);
 
 					foreach (var subfolderItem in TraverseFolderWithSubdirectories(provider, connection, subfolder))
 					{

@@ -66,7 +66,7 @@ internal class FileToTextConverter : BaseReader
     private string ReadFile()
     {
         TraceWriter.WriteJobTrace(
-            $"{_itemData.Name}  {FilePath.ToClientTrace(this.Context?.MonitoringInfo.Host, _sourceFilePath)}");
+            $"{_itemData.Name}  {FilePath.ToClientTrace(this.Context?.MonitoringInfo.Host, _sourceFilePath)}", TraceSeverity.Info);
 
         var builder = new System.Text.StringBuilder();
         

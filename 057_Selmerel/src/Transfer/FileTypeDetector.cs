@@ -11,9 +11,9 @@ namespace  Selmerel.Transfer
 		 static FileTypeDetector()
 		{
 			KnownTypes = new Dictionary<string, FileType>();
-			KnownTypes.Add("DataflowDocument", FileType.DataFlow);
+			KnownTypes.Add("DataflowDocument", FileType.Dataflow);
 			KnownTypes.Add("RDataflowDocument", FileType.RDataFlow);
-			KnownTypes.Add("WorkflowDocument", FileType.WorkFlow);
+			KnownTypes.Add("WorkflowDocument", FileType.Workflow);
 			KnownTypes.Add("AiflowDocument", FileType.AiFlow);
 			KnownTypes.Add("AiflowDocument", FileType.COText);
 			KnownTypes.Add("DataModel", FileType.Rmd);

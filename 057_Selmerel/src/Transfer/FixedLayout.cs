@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Record;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer
@@ -246,21 +245,21 @@ namespace Selmerel.Transfer
             {
                 if (string.IsNullOrEmpty(ReaderOptions.RecordDelimiter) && RecordLength == 0)
                 {
-                    context.Errors.Add(new VerificationMessage(Messages.YouMustSpecifyEitherRecordLengthOrRecordDelimiter.Text, string.Empty, -1, contextType));
+                    context.Errors.Add(new VerificationMessage(Selmerel.Localization.Localizable.Messages.YouMustSpecifyEitherRecordLengthOrRecordDelimiter.Text, string.Empty, -1, contextType));
                 }
 
                 // A COBOL source needs a fixed length even when a delimiter is set, so it can add
                 // a second error next to the one above.
                 if (ReaderOptions.IsCobolDataFile && RecordLength == 0)
                 {
-                    context.Errors.Add(new VerificationMessage(Messages.ForCOBOLFilesYouMustSpecifyRecordLength.Text));
+                    context.Errors.Add(new VerificationMessage(Selmerel.Localization.Localizable.Messages.ForCOBOLFilesYouMustSpecifyRecordLength.Text));
                 }
             }
             else if (contextType?.ToString() == ContextType.DestinationRecord.ToString())
             {
                 if (string.IsNullOrEmpty(WriterOptions.RecordDelimiter) && RecordLength == 0)
                 {
-                    context.Errors.Add(new VerificationMessage(Messages.YouMustSpecifyEitherRecordLengthOrRecordDelimiter.Text, string.Empty, -1, contextType));
+                    context.Errors.Add(new VerificationMessage(Selmerel.Localization.Localizable.Messages.YouMustSpecifyEitherRecordLengthOrRecordDelimiter.Text, string.Empty, -1, contextType));
                 }
             }
         }
@@ -321,7 +320,7 @@ namespace Selmerel.Transfer
                     // field does not fit in the fixed width.
                     if (field.Header != null && field.Length < (field.Header).Length)
                     {
-                        context.Errors.Add(new VerificationMessage(String.Format(Messages.LengthP0OfFieldHeaderP1IsLargerThanTheFieldSizeP2.Text, field.Header.Length, field.Header, field.Length)));
+                        context.Errors.Add(new VerificationMessage(String.Format(Selmerel.Localization.Localizable.Messages.LengthP0OfFieldHeaderP1IsLargerThanTheFieldSizeP2.Text, field.Header.Length, field.Header, field.Length)));
                     }
                 }
 
@@ -329,23 +328,23 @@ namespace Selmerel.Transfer
                 {
                     if (field.Header != null && field.Length < (field.Header).Length)
                     {
-                        context.Errors.Add(new VerificationMessage(String.Format(Messages.LengthP0OfFieldHeaderP1IsLargerThanTheFieldSizeP2.Text, field.Header.Length, field.Header, field.Length)));
+                        context.Errors.Add(new VerificationMessage(String.Format(Selmerel.Localization.Localizable.Messages.LengthP0OfFieldHeaderP1IsLargerThanTheFieldSizeP2.Text, field.Header.Length, field.Header, field.Length)));
                     }
                 }
 
                 if (field.StartPosition < 0)
                 {
-                    context.Errors.Add(new VerificationMessage(String.Format(Messages.InvalidStartPositionP0ForFieldP1_StartPositionMustBe0.Text, field.StartPosition, field.Name), field.Name, i, contextType));
+                    context.Errors.Add(new VerificationMessage(String.Format(Selmerel.Localization.Localizable.Messages.InvalidStartPositionP0ForFieldP1_StartPositionMustBe0.Text, field.StartPosition, field.Name), field.Name, i, contextType));
                 }
 
                 if (field.StartPosition < adjustedLastPosition && field.StartPosition < 0)
                 {
-                    context.Errors.Add(new VerificationMessage(String.Format(Messages.InvalidStartPositionP0ForFieldP1ExpectedANumberP2_StartPositionMustBe0.Text, field.StartPosition, field.Name, adjustedLastPosition), field.Name, i, contextType));
+                    context.Errors.Add(new VerificationMessage(String.Format(Selmerel.Localization.Localizable.Messages.InvalidStartPositionP0ForFieldP1ExpectedANumberP2_StartPositionMustBe0.Text, field.StartPosition, field.Name, adjustedLastPosition), field.Name, i, contextType));
                 }
 
                 if (RecordLength != 0 && field.StartPosition >= RecordLength)
                 {
-                    context.Errors.Add(new VerificationMessage(String.Format(Messages.FieldP0StartPositionP1IsGreaterThanRecordLengthP2.Text, field.Name, field.StartPosition, RecordLength), field.Name, i, contextType));
+                    context.Errors.Add(new VerificationMessage(String.Format(Selmerel.Localization.Localizable.Messages.FieldP0StartPositionP1IsGreaterThanRecordLengthP2.Text, field.Name, field.StartPosition, RecordLength), field.Name, i, contextType));
                 }
 
                 // The end of this field becomes the expected start for the next; the long sum is

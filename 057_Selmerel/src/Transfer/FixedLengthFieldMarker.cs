@@ -212,7 +212,7 @@ public class FixedLengthFieldMarker
     {
         var matches = regex.Matches(line);
         var indexes = new List<(int, int)>();
-        foreach (Match match in matches)
+        foreach (System.Text.RegularExpressions.Match match in matches)
         {
             var index = match.Index;
             // Only matches preceded by a space or tab count, so a match inside a longer word is

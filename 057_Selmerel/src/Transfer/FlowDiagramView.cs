@@ -15,7 +15,7 @@ namespace Selmerel.Transfer
     /// </summary>
     [XmlInclude(typeof(DataModelFlowDiagramInfo))]
     [Serializable]
-    public class FlowDiagramView : FlowDocumentItemBase, INamed
+    public class FlowDiagramView : FlowDocumentItemBase, INamed, IDataModelView
     {
         public (double Left, double Top, double Width, double Height) DocumentBounds;
 
@@ -46,6 +46,15 @@ namespace Selmerel.Transfer
         public string Name { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// A view is known by its own name.
+        /// </summary>
+        [XmlIgnore]
+        public string ViewName => Name;
+
+        [XmlIgnore]
+        public IEnumerable<string> ActionNames => Actions.Select(action => action.Name);
 
         public void Add(ActionViewInfo info) => Actions.Add(info);
 

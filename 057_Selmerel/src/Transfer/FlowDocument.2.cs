@@ -713,12 +713,13 @@ namespace Selmerel.Transfer
             var leftAction = Actions[objectPath.NonDefaultTopMetaName];
             var leftItemData = (DataflowItemDataWithLayout)leftAction.ItemData;
             var rightItemData = (DataflowItemDataWithLayout)right.ItemData;
-            AddJoinKeys((DataflowItemDataRelationalJoin)join.ItemData, leftItemData, rightItemData);
+            AddJoinKeys((DataflowItemDataRelationalJoin)join.ItemData, leftAction, leftItemData, rightItemData);
             return join;
         }
 
         private void AddJoinKeys(
             DataflowItemDataRelationalJoin joinItemData,
+            FlowDocumentItemAction leftAction,
             DataflowItemDataWithLayout leftItemData,
             DataflowItemDataWithLayout rightItemData)
         {
@@ -731,10 +732,10 @@ namespace Selmerel.Transfer
                 .Where(x => mapBySource.ContainsKey(x.DataType switch
                 {
                     DataType.Entity when x is IMetaRecord { Referenced.Count: 1 } parent =>
-                        $"{leftItemData.Action.Name}.{parent.Name}.{parent.Referenced[0].Name}",
+                        $"{leftAction.Name}.{parent.Name}.{parent.Referenced[0].Name}",
                     DataType.Entity when x is IMetaRecord record =>
-                        $"{leftItemData.Action.Name}.{record.Name}.{record.Elements[0].Name}",
-                    _ => $"{leftItemData.Action.Name}.{x.Name}"
+                        $"{leftAction.Name}.{record.Name}.{record.Elements[0].Name}",
+                    _ => $"{leftAction.Name}.{x.Name}"
                 }));
 
             // The count is looked up by the first dotted segment of the key only, which is the
@@ -742,14 +743,14 @@ namespace Selmerel.Transfer
             var nonCrossPairs = matchedElements.Where(x => mapBySource[(x.DataType switch
             {
                 DataType.Entity when x is IMetaRecord { Referenced.Count: 1 } parent =>
-                    $"{leftItemData.Action.Name}.{parent.Name}.{parent.Referenced[0].Name}",
+                    $"{leftAction.Name}.{parent.Name}.{parent.Referenced[0].Name}",
                 DataType.Entity when x is IMetaRecord record =>
-                    $"{leftItemData.Action.Name}.{record.Name}.{record.Elements[0].Name}",
-                _ => $"{leftItemData.Action.Name}.{x.Name}"
-            }).Split('.')[0]].Count == 1);
+                    $"{leftAction.Name}.{record.Name}.{record.Elements[0].Name}",
+                _ => $"{leftAction.Name}.{x.Name}"
+            }).Split('.')[0]].Length == 1);
 
             // Keys pair each field with the same name on both sides.
-            foreach (var mergeKey in nonCrossPairs.Select(x => new JoinMergeKey(x.Name, x.Name)))
+            foreach (var mergeKey in nonCrossPairs.Select(x => new JoinMergeKey { LeftKey = x.Name, RightKey = x.Name }))
             {
                 joinItemData.JoinKeys.Add(mergeKey);
             }

@@ -14,10 +14,10 @@ using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.AiAgent;
-using static Selmerel.DataTransfer.DataReader.ExternalFileTypes.ExternalFileTypes;
 using Newtonsoft.Json;
 using ModelContextProtocol.Server;
 using Microsoft.Extensions.DependencyInjection;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer
 {
@@ -204,10 +204,10 @@ namespace Selmerel.Transfer
             var copy = item.Clone();
             copy.DocumentItemData = documentItemData;
 
-            copy.SharedItemPath.SetPath(newFilePath, checkExtension: true);
+            copy.SharedItemPath.SetPath(newFilePath);
             copy.ItemData.IsShared = true;
 
-            copy.RefreshSharedAction();
+            copy.RefreshSharedAction(Archive);
 
             var documentTransaction = new FlowDocumentTransaction
             {
@@ -289,7 +289,7 @@ namespace Selmerel.Transfer
             return Load(filePath, archive, false, fileType, context);
         }
 
-        public static FlowDocument Load(string filePath, IArchive archive, IFileContext context = null)
+        public static FlowDocument Load(string filePath, IArchive archive = null, IFileContext context = null)
         {
             return Load(filePath, archive as IProjectContext, false, context);
         }
@@ -333,25 +333,25 @@ namespace Selmerel.Transfer
                     break;
                 case FileType.SubDataflow:
                 case FileType.AiTool:
-                    document = new SubDataflowPersister(repository, isRuntime, runtimeContext) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
+                    document = new SubDataflowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.RestTestClient:
                     document = new RestTestDocumentPersister(repository, isRuntime) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.R:
-                    document = new RDataflowPersister(repository, isRuntime, runtimeContext) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
+                    document = new RDataflowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.DataModelDocumentVirtualFile:
                     document = new DataModelDocumentVirtualPersister(repository, isRuntime) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.AiToolDefinition:
-                    document = new AiToolFlowPersister(repository, isRuntime, runtimeContext) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
+                    document = new AiToolFlowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.LlmModeConfiguration:
-                    document = new AiToolFlowPersister(repository, isRuntime, runtimeContext) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
+                    document = new AiToolFlowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
                 case FileType.SharedAction:
-                    document = new SharedActionPersister(repository, isRuntime, runtimeContext).LoadXmlFromFile(filePath, context);
+                    document = new SharedActionPersister(repository, isRuntime, host).LoadXmlFromFile(filePath, context);
                     break;
                 default:
                     throw new FlowDocumentNotLoadableException(filePath);
@@ -538,7 +538,7 @@ namespace Selmerel.Transfer
 
             foreach (var message in messages)
             {
-                traceWriter.WriteJobTrace(message.Message, TraceSeverity.Information,
+                traceWriter.WriteJobTrace(message.Message, TraceSeverity.Info,
                     TraceEvent.RowsViolatedConstraints);
             }
 

@@ -124,7 +124,7 @@ public abstract partial class FlowDocument : ObservedDocument, ILicensedObject, 
     {
         var documentContent = this.GetXml();
 
-        return documentContent.ComputeMd5();
+        return Selmerel.Functions.EncodingFunctions.ComputeMd5(documentContent);
     }
 
     #region ILicensedObject Members
@@ -1030,7 +1030,7 @@ public abstract partial class FlowDocument : ObservedDocument, ILicensedObject, 
     {
         try
         {
-            return (FlowDocumentTransaction)dataFilePath.XmlFileToClassObject(typeof(FlowDocumentTransaction));
+            return (FlowDocumentTransaction)XmlConverter.XmlFileToClassObject(dataFilePath, typeof(FlowDocumentTransaction));
         }
         catch (CPException cpEx)
         {

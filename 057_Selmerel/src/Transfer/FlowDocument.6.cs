@@ -22,10 +22,9 @@ using Selmerel.Transfer.Workflow;
 using Microsoft.Extensions.Logging.Abstractions;
 
 using Selmerel.DataTransfer.REST;
-using OQL;
 using Selmerel.RulesEngine;
 
-using InteropWorkflow = Selmerel.Transfer.Dataflow.Interop.Workflow;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer
 {
@@ -406,7 +405,7 @@ namespace Selmerel.Transfer
             {
                 // The config object is declared under its meta name before the document's
                 // variables, so a variable with the same name is declared after it.
-                interpreter.Declare(configFile.DataObject.Meta.Name, configFile.DataObject);
+                interpreter.Declare(configFile.DataObject.Meta.Name, configFile.DataObject, false);
             }
 
             var dataflowItemParameters = Actions.Select(item => item.ItemData)
@@ -415,7 +414,7 @@ namespace Selmerel.Transfer
             var restCtx = GetRestContext();
             if (restCtx != null)
             {
-                interpreter.Declare(restCtx.Meta.Name, restCtx);
+                interpreter.Declare(restCtx.Meta.Name, restCtx, false);
             }
 
             //add the items first because we have to force them to be valid before

@@ -433,7 +433,7 @@ namespace Selmerel.Transfer
         {
             // When the caller does not say, the file system decides; a folder is accepted
             // regardless of its file type.
-            isFolder ??= FilePath.IsDirectoryExists(pathOrExtension);
+            isFolder ??= FilePath.IsDirectoryExists(pathOrExtension, null);
             var fileType = pathOrExtension.GetFileType();
             return isFolder.GetValueOrDefault() || AcceptsFileDrop(fileType);
         }

@@ -91,7 +91,7 @@ public static class FlowDocumentItemActionExtensionMethods
 	public static bool IsUserDimension(this FlowDocumentItemAction action)
 	{
 		var itemData = action.ItemData as DataModelItemDataEntityTable;
-		return (itemData != null && itemData.EntityType == DataModelEntityType.Dimension && itemData.DimensionType == DimensionType.User);
+		return (itemData != null && itemData.EntityType == DataModelEntityType.Dimension && itemData.DimensionType == DimensionType.General);
 	}
 
 	public static bool IsFactEntity(this FlowDocumentItemAction action)

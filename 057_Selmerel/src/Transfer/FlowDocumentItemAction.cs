@@ -126,7 +126,7 @@ public sealed class FlowDocumentItemAction : ActionProperties, IXmlSerializable,
             {
                 count += archive.SetAbsolutePath(filePath, referencePath, searchPathIfNotFound, context);
             } 
-            else if (filePath.SetAbsolutePath(referencePath, searchPathIfNotFound: searchPathIfNotFound, context: context))
+            else if (filePath.SetAbsolutePath(referencePath, null, searchPathIfNotFound: searchPathIfNotFound, context: context))
             {
                 count++;
             }
@@ -350,7 +350,7 @@ public sealed class FlowDocumentItemAction : ActionProperties, IXmlSerializable,
     {
         if (taskTemplate == null)
         {
-            return new NodeBoundsInfo(NodeBounds.Default);
+            return new NodeBoundsInfo(Selmerel.Core.NodeBounds.Default);
         }
 
         var template = taskTemplate;
@@ -408,7 +408,7 @@ public sealed class FlowDocumentItemAction : ActionProperties, IXmlSerializable,
             if (ItemData is DataflowItemDataSequenceGenerator generator)
             {
                 // Seed generators are never pushed down; every other sequence type always is.
-                return generator.SequenceType != SequenceType.Seed;
+                return generator.SequenceType != SequenceType.Process;
             }
 
             var dbInfo = (ItemData as IHasDbInfo)?.DbInfo;
@@ -867,7 +867,7 @@ public sealed class FlowDocumentItemAction : ActionProperties, IXmlSerializable,
                 Localizable.Messages.ActionP0CannotConvertDotNetObjectToLorlavia_ThereIsNoOutboundClassPresent.Text, Name));
         }
 
-        return metaObject.ToLorlavia(obj);
+        return (IDataObject)metaObject.ToLorlavia(obj);
     }
 
     /// <summary>

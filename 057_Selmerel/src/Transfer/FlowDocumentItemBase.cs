@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
 	[XmlInclude(typeof(PropertyChange))]
 	[XmlInclude(typeof(FlowDocumentItemRelationship))]
 	[Serializable]
-	public abstract class FlowDocumentItemBase : IFlowDocumentItem
+	public abstract class FlowDocumentItemBase : IFlowDocumentItem, IHasUniqueId
 	{
 		/// <summary>
 		/// Map items never write their identifier, and an empty identifier is never written either.

@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 			// Throws when the top node is not an action of the document.
-			if (StartPath.HasChildNode(MemberTypes.Collection) && verifier.Document.Actions[TopStartNode].IsSingleton)
+			if (StartPath.HasChild && verifier.Document.Actions[TopStartNode].IsSingleton)
 			{
 				verifier.AddError(ToString(), string.Format(Localizable.Messages.CollectionElementP0CannotBeMappedFromSingleton.Text, Start));
 			}

@@ -178,7 +178,7 @@ namespace Selmerel.Transfer
 				DbLayoutField parent = (DbLayoutField)model.GetElement(ParentActionName, field.ParentElement);
 				DbLayoutField child = (DbLayoutField)model.GetElement(ChildActionName, field.ChildElement);
 				SqlBinaryOperator op = new SqlBinaryOperator(new SqlColumn(child.ColumnName, STR_Child),
-					new SqlColumn(parent.ColumnName, STR_Parent), SqlBinaryOperatorType.Equals);
+					new SqlColumn(parent.ColumnName, STR_Parent), SqlBinaryOperatorType.Equal);
 				expr = expr == null ? op : new SqlBinaryOperator(expr, op, SqlBinaryOperatorType.And);
 			}
 			// Null when Elements is empty; the caller passes this straight into the EXISTS WHERE

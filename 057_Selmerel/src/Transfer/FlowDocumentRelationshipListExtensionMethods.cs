@@ -24,6 +24,6 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public static FlowDocumentRelationshipList Except(this IEnumerable<FlowDocumentItemRelationship> first,
 			IEnumerable<FlowDocumentItemRelationship> second) =>
-			first.Except(second, new UniqueIdEqualComparer()).ToList<FlowDocumentRelationshipList>();
+			first.Except<FlowDocumentItemRelationship>(second, new UniqueIdEqualComparer()).ToList<FlowDocumentRelationshipList>();
 	}
 }

@@ -130,7 +130,7 @@ namespace Selmerel.Transfer
 			if (prop.AutoCreateLayout)
 			{
 				var action = Actions[prop.Destination.GetFirstNode()];
-				AutoCreateLayout(prop.SourcePath.Meta, action, prop.DestinationPath);
+				AutoCreateLayout(prop.SourcePath.Meta, action, prop.DestinationPath, true, true);
 			}
 
 			var maps = await DoAutoMap(prop);
@@ -227,7 +227,7 @@ namespace Selmerel.Transfer
 		{
 			if (this is Dataflow.DataflowDocument dataflowDocument)
 			{
-				var domainPreviewEngine = new UiSupport.DataflowPreviewEngine(dataflowDocument, sourceAction, DataPreviewType.SourceAndInterim);
+				var domainPreviewEngine = new UiSupport.DataflowPreviewEngine(dataflowDocument, sourceAction, DataPreviewType.SourceAndInterim, false);
 				return domainPreviewEngine.GetViewData().rows;
 			}
 			// Documents that are not dataflows have no preview engine, so AI matching gets an

@@ -31,7 +31,7 @@ namespace Selmerel.Transfer
             MapType = map.MapLinkType;
 
             // Value kinds apply only to standard links; other link types copy the field as it is.
-            if (map.MapValueType == MapValueType.None || map.MapLinkType != MapType.Data)
+            if (map.MapValueType == MapValueType.Value || map.MapLinkType != MapType.Data)
                 return;
 
             switch (map.MapValueType)

@@ -590,7 +590,7 @@ public static class FlowItemDataExtensionMethods
             return;
         }
 
-        if (item.DetachedReturnDataType == DetachedReturnDataType.None)
+        if (item.DetachedReturnDataType == DataType.Unknown)
         {
             verifier.AddMessage(data.Name, Messages.ReturnColumnNotSpecifiedForDetachedTransformation.Text);
         }

@@ -41,20 +41,20 @@ public class FlowPersister<T> : ObjectPersister<T>, ISupportVersioning where T :
     public Compatibility GetCompatibility(string filePath)
     {
         if (filePath.IsCloudPath())
-            return Compatibility.IsLower;
+            return Compatibility.Compatible;
 
         var documentProduceVersion = GetVersion(filePath);
         if (string.IsNullOrEmpty(documentProduceVersion) || string.IsNullOrEmpty(JaldaLinContext.Version))
-            return Compatibility.IsLower;
+            return Compatibility.Compatible;
 
         // Version's constructor throws on text it cannot parse, so a malformed ProductVersion
         // attribute fails here.
         var fileProduceVersion  = new Version(documentProduceVersion);
         var systemProduceVersion = new Version(JaldaLinContext.Version);
         if (fileProduceVersion > systemProduceVersion)
-            return Compatibility.IsNewerVersion;
+            return Compatibility.Maybe;
 
-        return Compatibility.IsLower;
+        return Compatibility.Compatible;
     }
 
     protected override void PerformPostLoad(T obj, string filePath)
@@ -90,7 +90,7 @@ public class FlowPersister<T> : ObjectPersister<T>, ISupportVersioning where T :
         {
             if (fileDataAction.ItemData is IRequiresContextForMeta layout)
             {
-                layout.FileContext = obj.Archive?.GetProjectContext() ?? obj.GetDesignerContext()?.DocumentContext;
+                layout.FileContext = (IFileContext)obj.Archive?.GetProjectContext() ?? obj.GetDesignerContext()?.DocumentContext;
             }
         }
 

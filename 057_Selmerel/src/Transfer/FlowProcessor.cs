@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Dataflow;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer

@@ -38,7 +38,7 @@ namespace Selmerel.Transfer
                 
             foreach (var item in processors)
             {
-                ProcessItem(task, processed, item);
+                ProcessItem((IFlowPipelineTask)task, processed, item);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
         /// <param name="task">Dataflow task</param>
         /// <param name="processed">Processed object</param>
         /// <param name="item">Preceding item to be executed</param>
-        private static void ProcessItem(IDataflowTask task, IDataObject processed, DataflowChainItemBase item)
+        private static void ProcessItem(IFlowPipelineTask task, IDataObject processed, DataflowChainItemBase item)
         {
             // If this preceding item doesn't have anchor, process it 
             // with record passed to this function.

@@ -524,7 +524,7 @@ public class ForeignKeyDetector : KeyDetector
         // columns counts the matching rows.
         SqlJoinSimple joinItem = new SqlJoinSimple
         {
-            JoinType = SqlJoinType.LeftJoin,
+            JoinType = SqlJoinType.LeftOuter,
             Table = new SqlTable(dbMetaObject2.TableName, dbMetaObject2.TableSchema, null),
             JoinTable = new SqlTable(dbMetaObject.TableName, dbMetaObject.TableSchema, null)
             {
@@ -552,10 +552,10 @@ public class ForeignKeyDetector : KeyDetector
         {
             if (!string.IsNullOrWhiteSpace(separator))
             {
-                sqlExpression = new SqlBinaryOperator(sqlExpression, new SqlConstant(separator), SqlBinaryOperatorType.StringConcatenation);
+                sqlExpression = new SqlBinaryOperator(sqlExpression, new SqlConstant(separator), SqlBinaryOperatorType.Concatenate);
             }
 
-            sqlExpression = new SqlBinaryOperator(sqlExpression, new SqlColumn(fieldNames[i], tableAlias), SqlBinaryOperatorType.StringConcatenation);
+            sqlExpression = new SqlBinaryOperator(sqlExpression, new SqlColumn(fieldNames[i], tableAlias), SqlBinaryOperatorType.Concatenate);
         }
 
         return sqlExpression;

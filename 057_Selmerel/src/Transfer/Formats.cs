@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
 					return RealFormats;
 				case DataType.String:
 					return StringFormats;
-				case DataType.DateTimeOffset:
+				case DataType.DateTimeWithOffset:
 					return DateTimeOffsetFormats;
 				// Variant gets a new merged list each call, so adding to it changes nothing
 				// stored, and duplicates across types are kept.

@@ -22,7 +22,7 @@ namespace Selmerel.Transfer
 
         public Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction Action { get; set; } = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToDatabase;
 
-        [ParameterizeFilePath(16, Required = true, FileTypesAllowed = new[] { FileType.SQL })]
+        [ParameterizeFilePath(16, Required = true, FileTypesAllowed = new[] { FileType.Sql })]
 
         public FilePath OutputScriptFilePath { get; set; } = new FilePath();
 

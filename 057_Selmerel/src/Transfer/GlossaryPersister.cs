@@ -19,7 +19,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public List<Glossary> GetAllGlossaryItem()
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             var filter = new GlossaryFilter();
 
@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
 
             query.Where = new SqlWhere() { Expression = expression };
 
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             // The result is returned without ToList while the connection is disposed at method
             // exit, so enumeration must not depend on it.
             return RunQuery(query, connection);
@@ -96,7 +96,7 @@ namespace Selmerel.Transfer
                 Domain = domain,
             };
 
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             return Query(filter, connection).FirstOrDefault();
         }
 
@@ -106,7 +106,7 @@ namespace Selmerel.Transfer
 
             filter.Id = id;
 
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             return Query(filter, connection).FirstOrDefault();
         }
@@ -116,7 +116,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public int DeleteGlossaryItem(Glossary GlossaryItem)
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             return Delete(GlossaryItem, connection);
 
         }
@@ -126,7 +126,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public Glossary UpdateGlossaryItem(Glossary GlossaryItem)
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             Update(GlossaryItem, connection);
 
             // Re-reads the row by Id after the update so the caller gets the stored values.
@@ -138,7 +138,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public Glossary SaveGlossaryItem(Glossary GlossaryItem)
         {
-            using var connection = CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var connection = CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             Save(GlossaryItem, connection);
 
             // The re-read relies on Save having set GlossaryItem.Id.

@@ -50,7 +50,7 @@ namespace Selmerel.Transfer
         {
             var roleUserGroupJoin = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.LeftJoin,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinTable = new SqlTable(new TableInfo("RoleUserGroup"), null)
                 {
                     Alias = "RUG"
@@ -70,7 +70,7 @@ namespace Selmerel.Transfer
             {
                 // Ids are joined into an inline list, for example 3, 7 and 12 become "(3,7,12)".
                 var groupIdConditions = string.Join(",", groupIds);
-                query.Where.AddBinaryExpression("GroupId", new SqlSnippetExpression("(" + groupIdConditions + ")"), SqlBinaryOperatorType.IsIn, "RUG");
+                query.Where.AddBinaryExpression("GroupId", new SqlSnippetExpression("(" + groupIdConditions + ")"), SqlBinaryOperatorType.In, "RUG");
             }
         }
         private SqlQuery CreateCountQuery(MyOwnedGroupsRequestDTO requestDTO, User user)

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 
@@ -32,7 +32,7 @@ internal class HandlerOperationsFrequency : TreeDataSetHandlerOperations
     {
         // An empty value set also counts as all zero.
         if (this.PlotAggregator.ValuePair.Values.All(x => int.Parse(x.Data.ToString()) == 0))
-            throw new PlotsNullException(model.Name + ": " + VisualizationCannotGenerateGraphDueToZeroValues.Text);
+            throw new PlotsNullException(model.Name + ": " + Messages.VisualizationCannotGenerateGraphDueToZeroValues.Text);
     }
 
     public override string[] GetDimensions(BaseLayout layout, int dataIndex)

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 
@@ -33,6 +33,6 @@ internal class HandlerOperationsSum : TreeDataSetHandlerOperations
         // Any value that cannot be parsed throws here. An empty set also passes All and is
         // rejected.
         if (this.PlotAggregator.ValuePair.Values.All(x => double.Parse(x.Data.ToString()) == 0))
-            throw new CPException(model.Name + ": " + VisualizationCannotGenerateGraphDueToZeroValues.Text);
+            throw new CPException(model.Name + ": " + Messages.VisualizationCannotGenerateGraphDueToZeroValues.Text);
     }
 }

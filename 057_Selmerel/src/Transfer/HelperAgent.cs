@@ -168,7 +168,7 @@ namespace Selmerel.Transfer
             return new DatabaseInfo
             {
                 FilePath = sqliteDbPath,
-                DataProvider = DataProviderType.SQLite
+                DataProvider = DataProviderType.Sqlite
             };
         }
     }

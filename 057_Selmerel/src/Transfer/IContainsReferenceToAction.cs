@@ -5,7 +5,7 @@ namespace Selmerel.Transfer
     /// <summary>
     /// Actions that can use a connection shared by name.
     /// </summary>
-    public interface IContainsReferenceToAction : IHasDbInfo, IAppliesSharedConnectionInfo
+    public interface IContainsReferenceToAction : IHasDbInfo, IAppliesSharedConnectionInfo, IFlowItemData
     {
         bool SharingConnection { get; set; }
 

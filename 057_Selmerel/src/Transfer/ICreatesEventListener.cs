@@ -2,7 +2,7 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer
 {
-    public interface ICreatesEventListener : IDataflowItemData, ICreatesProcessor
+    public interface ICreatesEventListener : IFlowItemData, ICreatesProcessor
     {
         IProcessor CreateEventListener();
     }

@@ -1,6 +1,6 @@
 namespace Selmerel.Transfer
 {
-    public interface IDataflowItemDataPollingEvent : IDataflowItemData, ICreatesProcessor
+    public interface IDataflowItemDataPollingEvent : IFlowItemData, ICreatesProcessor
     {
         /// <summary>
         /// Sets how many readers run at once; polling waits this many seconds between checks.

@@ -5,6 +5,6 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Called once before the first input record with the runtime context.
         /// </summary>
-        void OnStarting(Server.ApiRuntimeContext runtimeContext);
+        void OnStarting(ApiRuntimeContext runtimeContext);
     }
 }

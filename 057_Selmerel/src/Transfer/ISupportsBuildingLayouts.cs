@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Logger = Selmerel.Core.Logging.Logger;
 
 namespace Selmerel.Transfer
 {

@@ -45,8 +45,7 @@ public static class ISupportsParameters2Extension
                                    ?? typeof(WorkflowOutboundBase);
 
                 var outputMeta = MetaObjectBuilder.Build(
-                    NetMetaCache.GetMeta(outboundType, "Output"),
-                    recurring: true);
+                    NetMetaCache.GetMeta(outboundType, "Output"));
 
                 // The local function replaces the outboundMeta assigned on line 28, so the tuple
                 // returns the one built here. It must run after inboundMeta has its first
@@ -54,7 +53,7 @@ public static class ISupportsParameters2Extension
                 outboundMeta = new MetaObject(itemData.Name);
                 // Index 0 of inboundMeta is lpiMeta, so inbound, outbound and input all share the
                 // same parameter meta instance.
-                outboundMeta.Referenced.Add(inboundMeta.GetReferencedAt(0));
+                outboundMeta.Referenced.Add((MetaObject)inboundMeta.GetReferencedAt(0));
                 outboundMeta.Referenced.Add(outputMeta);
 
                 return outputMeta;
@@ -80,7 +79,7 @@ public static class ISupportsParameters2Extension
     public static NetInterpreter CreateParameterInterpreter(this ISupportsParameters2 itemData,
         FlowDocumentContext context)
     {
-        var interpreter = context.Document.CreateParameterInterpreter(useDefaults: true,
+        var interpreter = context.Document.CreateParameterInterpreter(isParameterDefault: true,
             configFile: context.Archive?.ConfigFile);
         return interpreter;
     }
@@ -432,7 +431,7 @@ public static void ResolveInterpolated(this ISupportsParameters2 itemData, Param
             {
                 TraceEvent = TraceEvent.MapFields,
                 ActionName = itemData.Name,
-                Severity = TraceSeverity.Information,
+                Severity = TraceSeverity.Info,
             });
         }
     }
@@ -475,7 +474,7 @@ public static void ResolveInterpolated(this ISupportsParameters2 itemData, Param
 
         var parameterContext = new ParameterContext(context, ItemData.Name, traceWriter)
         {
-            Interpreter = context.Document.CreateParameterInterpreter(useDefaults: true,
+            Interpreter = context.Document.CreateParameterInterpreter(isParameterDefault: true,
                 configFile: context.Archive?.ConfigFile)
         };
 

@@ -114,7 +114,7 @@ namespace Selmerel.Transfer
 		private const string TargetOptionsLabel = "Target";
 
 		[Parameterize(87, Required = true, ValueType = ParameterValueType.DatabaseConnection,
-			 ParameterLabel = "Destination Database Connection", Description = nameof(ParameterDescription.BaseDatabaseDescription),
+			 ParameterLabel = "Destination Database Connection", Description = ParameterDescription.DataModelBase.SourceDatabaseConnection,
 			Category = TargetOptionsLabel)]
 		public override string DatabaseConnectionName { get; set; } = string.Empty;
 
@@ -123,7 +123,7 @@ namespace Selmerel.Transfer
 
 
 		[ParameterizeFilePath(92,  FileTypesAllowed = new[] {FileType.XmlMappingFileX},
-			ParameterLabel = "Destination Data Model Path", Description = nameof(ParameterDescription.BaseDataModelPathDescription),
+			ParameterLabel = "Destination Data Model Path", Description = ParameterDescription.DataModelBase.SourceDataModelFilePath,
 			Category = TargetOptionsLabel)]
 		public override FilePath DataModelFilePath
 		{
@@ -133,12 +133,12 @@ namespace Selmerel.Transfer
 
 
 		[Parameterize(100, ValueType = ParameterValueType.DataModelView,
-			ParameterLabel = "Data Model View", Description = nameof(ParameterDescription.BaseDataModelViewDescription),
+			ParameterLabel = "Data Model View", Description = ParameterDescription.DataModelBase.DataModelViewName,
 			Category = TargetOptionsLabel)]
 		public override string DataModelViewName { get; set; } = string.Empty;
 
 		[Parameterize(106, ValueType = ParameterValueType.Text,
-			ParameterLabel = "Table Names", Description = nameof(ParameterDescription.BaseTableNameDescription),
+			ParameterLabel = "Table Names", Description = ParameterDescription.DataModelBase.TableNames,
 			Category = TargetOptionsLabel)]
 		public override string TableNames { get; set; } = string.Empty;
 

@@ -83,7 +83,7 @@ internal class ImportDataFromFilesProcessor : BackgroundTaskLoopProcessorBase
 			// insert order for those tables decides it. The ordered table names then replace the
 			// file list.
 			var orderedTables = _importContext.DataModel != null
-				? _importContext.GetEntitiesByOrder(_importContext.GetEntities(), sortAsc: true)
+				? _importContext.GetEntitiesByOrder(_importContext.GetEntities(), isInsertOrder: true)
 				: DataModelDocument.GetTableInfosByInsertOrder(DbInfo, tableInfos)
 					.Select(t => t.FullName)
 					.ToList();

@@ -60,7 +60,7 @@ internal class IncrementalHashProcessor
             // existed.
             if (_HashFilePath.FileExists())
                 _HashFilePath.DeleteFile();
-            _OutputTempFilePath.Move(_HashFilePath);
+            FilePath.Move(_OutputTempFilePath, _HashFilePath);
         }
         catch (IOException ex)
         {

@@ -58,7 +58,7 @@ namespace Selmerel.Transfer
 
 		public Dictionary<string, Type> ItemNameDictionary
 		{
-			get => dictNameToType;
+			get => LoadedTypes;
 		}
 	}
 

@@ -44,10 +44,10 @@ namespace Selmerel.Transfer
 				}
 			}
 
-			foreach (var pair in GetProperties(Filter, deepSearch: false))
+			foreach (var pair in GetProperties(Filter))
 			{
 				var prop = pair.prop;
-				var exportInfo = pair.info;
+				var exportInfo = pair.attr;
 				var name = exportInfo?.ParameterLabel ?? prop.Name;
 
 				if (prop.PropertyType.IsSingleValue())

@@ -59,7 +59,7 @@ namespace Selmerel.Transfer
 			// In-place properties hold parameter text directly on the item and are processed
 			// before the stored parameters are built.
 			var filter = new Func<PropertyInfo, bool>(item => IsInplaceParameter(itemData, item));
-			var properties = GetProperties(filter, deepSearch: false);
+			var properties = GetProperties(filter);
 
 			foreach (var pair in properties)
 			{
@@ -198,7 +198,7 @@ namespace Selmerel.Transfer
 			var underlyingType = Nullable.GetUnderlyingType(propInfo.PropertyType);
 			if (underlyingType != null && underlyingType.IsValueType)
 			{
-				value = value?.ChangeType(underlyingType.UnderlyingSystemType, CultureInfo.CurrentCulture);
+				value = value == null ? null : Convert.ChangeType(value, underlyingType.UnderlyingSystemType, CultureInfo.CurrentCulture);
 				propInfo.SetMethod.Invoke(targetObject, new[] { value });
 				return;
 			}
@@ -240,7 +240,7 @@ namespace Selmerel.Transfer
 				if (propInfo.PropertyType == typeof(bool))
 					if (value is string strValue && string.IsNullOrEmpty(strValue))
 						value = false;
-				value = value?.ChangeType(propInfo.PropertyType, CultureInfo.CurrentCulture);
+				value = value == null ? null : Convert.ChangeType(value, propInfo.PropertyType, CultureInfo.CurrentCulture);
 			}
 			catch (Exception ex)
 			{

@@ -39,7 +39,7 @@ namespace Selmerel.Transfer
                 // the single-tenant listener is built.
                 if (ChildProcesses.HasFlag(ServerComponentTypes.Scheduler))
                 {
-                    AddComponent(new ServerComponentJobScheduler<T>(Host, ItemPersister));
+                    AddComponent(new ServerComponentJobScheduler<T>(Host, ItemPersister, LogPersister));
                 }
 
                 if ((ChildProcesses.HasFlag(ServerComponentTypes.FileDropMonitoringListener)))
@@ -52,12 +52,12 @@ namespace Selmerel.Transfer
                 }
                 if (ChildProcesses.HasFlag(ServerComponentTypes.RealTimeChannel))
                 {
-                    AddComponent(new ServerComponentRealTime<T>(Host, ItemPersister));
+                    AddComponent(new ServerComponentRealTime<T>(Host, ItemPersister, LogPersister));
                 }
 
                 if (ChildProcesses.HasFlag(ServerComponentTypes.DroppedFileListener))
                 {
-                    AddComponent(new ServerComponentDroppedFileProcessor<T>(Host, ItemPersister));
+                    AddComponent(new ServerComponentDroppedFileProcessor<T>(Host, ItemPersister, LogPersister));
                 }
             }
             catch (Exception ex)

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using System;
 using System.Collections.Concurrent;
-using RecordObject = Selmerel.Core.RecordObject;
 using Selmerel.DataTransfer.Models;
 
 namespace Selmerel.Transfer;

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using Selmerel.Core;
 using Selmerel.Core.Helpers;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Record;
 using Selmerel.Transfer.UiSupport;
 using System.Xml.Serialization;
 
@@ -37,12 +36,12 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
     }
 
     /// <summary>
-    /// Named with global:: because the unqualified name would resolve to a different
+    /// Named with its namespace because the unqualified name would resolve to a different
     /// JsonWriterOptions type.
     /// </summary>
-    public global::JsonWriterOptions WriterOptions
+    public Selmerel.DataTransfer.Models.JsonWriterOptions WriterOptions
     {
-        get { return (global::JsonWriterOptions)_WriterOptions; }
+        get { return (Selmerel.DataTransfer.Models.JsonWriterOptions)_WriterOptions; }
         set { _WriterOptions = value; }
     }
 
@@ -57,7 +56,7 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
     public JsonLayout() : base()
     {
         _ReaderOptions = new JsonReaderOptions();
-        _WriterOptions = new global::JsonWriterOptions();
+        _WriterOptions = new Selmerel.DataTransfer.Models.JsonWriterOptions();
     }
 
     /// <summary>
@@ -153,7 +152,7 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
         }
         else
         {
-            throw new TransferException(Messages.SchemaFilePathNotProvided.Text);
+            throw new TransferException(Selmerel.Localization.Localizable.Messages.SchemaFilePathNotProvided.Text);
         }
     }
 
@@ -175,7 +174,7 @@ public class JsonLayout : FileLayout, ITreeLayout, ISourceLayout, IDestinationLa
         }
         else
         {
-            throw new TransferException(Messages.SchemaFilePathNotProvided.Text);
+            throw new TransferException(Selmerel.Localization.Localizable.Messages.SchemaFilePathNotProvided.Text);
         }
     }
     #endregion

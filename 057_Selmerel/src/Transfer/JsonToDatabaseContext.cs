@@ -14,7 +14,7 @@ namespace Selmerel.Transfer
     /// </summary>
     public class JsonToDatabaseContext : DataModelOperationsContextBase
     {
-        [ParameterizeFilePath(39, FileTypesAllowed = new[] {FileType.JSON},
+        [ParameterizeFilePath(39, FileTypesAllowed = new[] {FileType.Json},
             ParameterLabel = "Capi JSON File Path", Description = "Path to the Capi JSON file containing API responses.")]
         private FilePath _capiFilePath;
         private FilePath _mappingFilePath;
@@ -45,7 +45,7 @@ namespace Selmerel.Transfer
             set => SetDataModelPath(value);
         }
 
-        [ParameterizeFilePath(30, FileTypesAllowed = new[] { FileType.JSON }, 
+        [ParameterizeFilePath(30, FileTypesAllowed = new[] { FileType.Json }, 
             ParameterLabel = "Mapping JSON File Path", 
             Description = ParameterDescription.DatabaseCopy.SourceDataModelFilePath)]
         public FilePath CapiFilePath

@@ -119,7 +119,7 @@ namespace Selmerel.Transfer
             }
         }
 
-        protected override (DbLayout destinationLayout, TableInfo destinationTableInfo)
+        protected override (DbLayout, TableInfo)
             GetTargetLayoutAndTableInfo(string itemName)
         {
             var destinationTableInfo = _mappingContext.DataModel.GetTableInfo(itemName);

@@ -236,8 +236,8 @@ public class JsonToDimensionalModelBuilder : DataModelModifier
                     Name = t.TableName,
                     EntityType = DataModelEntityType.Table,
                     EntityOptionType = t.EntityRole.Equals("fact", StringComparison.OrdinalIgnoreCase)
-                        ? DimensionModelBuilderEntityOptionType.Fact
-                        : DimensionModelBuilderEntityOptionType.Dimension
+                        ? DimensionModelBuilderEntityOptionType.SetToFact
+                        : DimensionModelBuilderEntityOptionType.SetToDimension
                 }), true),
             NumericFactFieldOnly = true,
             AddSystemGeneratedKey = true,
@@ -348,7 +348,7 @@ public class JsonToDimensionalModelBuilder : DataModelModifier
         // and the whole build stops.
         var coreDbTypeEnum = Enum.Parse<CoreDbType>(coredbtype, true);
         // For these types any length given in the JSON is dropped and stored as 0.
-        var isPlaceholderLength = coreDbTypeEnum is CoreDbType.TimeStamp or
+        var isPlaceholderLength = coreDbTypeEnum is CoreDbType.Timestamp or
             CoreDbType.DateTimeTz or CoreDbType.TimeTz;
 
         var field = new DbLayoutField
@@ -500,8 +500,8 @@ public class JsonToDimensionalModelBuilder : DataModelModifier
                 // current SCD type.
                 field.ScdFieldType = columnMd.ScdRole.ToUpperInvariant() switch
                 {
-                    "SCD-1" => ScdFieldType.Overwrite,
-                    "SCD-2" => ScdFieldType.Historical,
+                    "SCD-1" => ScdFieldType.Scd1,
+                    "SCD-2" => ScdFieldType.Scd2,
                     _ => field.ScdFieldType
                 };
             }

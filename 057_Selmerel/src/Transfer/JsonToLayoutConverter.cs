@@ -105,7 +105,7 @@ internal class JsonToLayoutConverter
 
                 childLayout.RegionFormat = childItem.IsGrid == true
                     ? RegionFormat.Table
-                    : RegionFormat.CsvText;
+                    : RegionFormat.LabelValue;
 
                 // Only the first array element serves as the row template. Its own fields are
                 // replaced by the array's combined fields, and the change is made in place on the
@@ -214,9 +214,9 @@ internal class JsonToLayoutConverter
     {
         var fields = layout.Fields.Cast<ReportLayoutField>().ToArray();
         fields.ForEach(item => item.StartLine = 0);
-        // Any field spanning more than one line makes the region end by record count rather than
+        // Any field spanning more than one line makes the region end with its last field rather than
         // by line count.
-        layout.EndType = fields.Any(item => item.LineCount > 1) ? RegionEndType.RecordCount : RegionEndType.LineCount;
+        layout.EndType = fields.Any(item => item.LineCount > 1) ? RegionEndType.LastFieldEnds : RegionEndType.LineCount;
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ internal class JsonToLayoutConverter
             return;
 
         // Example: a label found at column 4 gives four spaces followed by the label text.
-        pattern.PatternText = new(' ', labelPosition) + patternField.FieldLabel;
+        pattern.PatternText = new string(' ', labelPosition) + patternField.FieldLabel;
         pattern.IsFloatingPattern = true;
 
         var firstField = fields.First(item => item.StartLine == fields.Min(minField => minField.StartLine));

@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
 					DataType.Boolean, [CoreDbType.Boolean]
 				},
 				{
-					DataType.Byte, [CoreDbType.Byte, CoreDbType.SByte]
+					DataType.Byte, [CoreDbType.UByte, CoreDbType.SByte]
 				},
 				{
 					DataType.Int32,
@@ -203,7 +203,7 @@ namespace Selmerel.Transfer
 
 			using var con = DbInfo.GetProvider().CreateConnection(DbInfo);
 			con.Open();
-			using var cmd = DbInfo.GetProvider().CreateCommand(sql, con, null);
+			using var cmd = DbInfo.GetProvider().CreateCommand(sql, con, (System.Data.IDbTransaction)null);
 			using var reader = cmd.ExecuteReader();
 			// Only the first row is read; the query is expected to return one aggregate row.
 			reader.Read();
@@ -227,7 +227,7 @@ namespace Selmerel.Transfer
 			var sql = DbInfo.CreateSqlCodeGenerator(query).GenerateSql();
 			using var con = DbInfo.GetProvider().CreateConnection(DbInfo);
 			con.Open();
-			using var cmd = DbInfo.GetProvider().CreateCommand(sql, con, null);
+			using var cmd = DbInfo.GetProvider().CreateCommand(sql, con, (System.Data.IDbTransaction)null);
 			using var reader = cmd.ExecuteReader();
 
 			var counts = new KeyCounts[fieldCount];

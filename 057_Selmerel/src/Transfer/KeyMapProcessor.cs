@@ -30,8 +30,8 @@ class KeyMapProcessor : ExpressionListProcessor
 		// With SaveKeysToFile the issued keys persist at KeyDbFilePath. Otherwise they exist only
 		// for this run.
 		KeyDictionary = this.KeyMap.SaveKeysToFile
-			? new PersistedDictionary<string, object>(map.KeyDbFilePath.UncPath, map.IsCaseSensitive, defaultThresholdCount:1_000, stringRecycling:true, keepFileOpen: false)
-			: new PersistedDictionary<string, object>(map.IsCaseSensitive, defaultThresholdCount: 1_000);
+			? new PersistedDictionary<string, object>(map.KeyDbFilePath.UncPath, map.IsCaseSensitive, commitCount: 1_000)
+			: new PersistedDictionary<string, object>(map.IsCaseSensitive, commitCount: 1_000);
 	}
 
 	protected override void OnInitialize()
@@ -83,7 +83,7 @@ class KeyMapProcessor : ExpressionListProcessor
 			}
 			else
 			{
-				if (KeyMap.GenerationMethod == KeyGenerationMethod.Incremental)
+				if (KeyMap.GenerationMethod == GenerationMethod.NextSequentialValue)
 				{
 					// Increments first, so the issued key is the previous value plus one. From a
 					// start of 100 the next key is 101.

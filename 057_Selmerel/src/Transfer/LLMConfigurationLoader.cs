@@ -3,7 +3,7 @@ using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using LLMSettings = global::LLMSettings;
+using LLMSettings = Selmerel.DataContracts.LLMSettings;
 
 namespace Selmerel.Transfer;
 

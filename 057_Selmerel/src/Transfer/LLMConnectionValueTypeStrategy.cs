@@ -31,6 +31,6 @@ internal sealed class LLMConnectionValueTypeStrategy : IPropertyEditorItemSource
 
         // The default platforms always come first, followed by the sorted connection keys. Without
         // a designer context, only the defaults are returned.
-        return LLMConstants.DefaultPlatforms.Concat(llmConnections.EmptyIfNull());
+        return LLMConstants.DefaultPlatforms.Concat(llmConnections ?? Enumerable.Empty<object>());
     }
 }

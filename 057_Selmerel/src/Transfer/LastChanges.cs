@@ -113,8 +113,8 @@ namespace Selmerel.Transfer
                 case TransactionActionType.MappingModeChange:
                     // Flips between the two modes with no stored prior value, so it assumes only
                     // these two modes are used.
-                    MappingMode = MappingMode == MappingMode.ElementRequired
-                        ? MappingMode.ElementOptional : MappingMode.ElementRequired;
+                    MappingMode = MappingMode == MappingMode.Data
+                        ? MappingMode.Parameter : MappingMode.Data;
                     break;
                 case TransactionActionType.SourceRoleChange:
                     var source = SourceRoleBefore; SourceRoleBefore = SourceRole; SourceRole = source; break;

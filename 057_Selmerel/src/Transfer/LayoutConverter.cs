@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
                     // For SQL Server the DbInfo that CreateDbLayout built is kept. For any other
                     // provider, the caller's dbInfo replaces it on both the layout and its writer
                     // options.
-                    if (dbInfo.DataProvider != DataProviderType.MsSqlServer)
+                    if (dbInfo.DataProvider != DataProviderType.SqlServer)
                         ((DbLayout)layout).WriterOptions.DbInfo = ((DbLayout)layout).DbInfo = dbInfo;
                     break;
                 case RecordType.Delimited:
@@ -245,14 +245,14 @@ namespace Selmerel.Transfer
                 var flatMeta = flatMetaRoot.GetFlattenedObject();
                 var layout = converter.CreateRecordLayout(flatMeta);
 
-                admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.MsSqlServer });
+                admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.SqlServer });
             }
             else
             {
-                if (itemData.Layout != null)
+                if (itemData is IHasLayout { Layout: not null } hasLayout)
                 {
-                    var layout = itemData.Layout;
-                    admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.MsSqlServer });
+                    var layout = hasLayout.Layout;
+                    admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.SqlServer });
                 }
             }
 
@@ -290,7 +290,7 @@ namespace Selmerel.Transfer
 
             var layout = converter.CreateRecordLayout(meta);
 
-            var admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.MsSqlServer });
+            var admLayout = (DbLayout)converter.CreateLayout(layout, RecordType.Database, new DatabaseInfo { DataProvider = DataProviderType.SqlServer });
 
             AdjustVdmLayoutFieldLengths(admLayout);
         }
@@ -410,7 +410,7 @@ namespace Selmerel.Transfer
         /// </summary>
         private static void MakeDataTypesCompatibleWithFiles(BaseField field)
         {
-            if (field.DataType is DataType.Short or DataType.Byte)
+            if (field.DataType is DataType.Int16 or DataType.Byte)
                 field.DataType = DataType.LongInteger;
             else if (field.DataType == DataType.DbTimeStamp)
                 field.DataType = DataType.DateTime;
@@ -478,14 +478,14 @@ namespace Selmerel.Transfer
                 DataType.DbTimeStamp => formats.TimeStampFormat,
                 DataType.Boolean => formats.BooleanFormat,
                 DataType.Decimal => GetDecimalFormat(field),
-                DataType.DateTimeOffset => formats.DateTimeOffsetFormat,
+                DataType.DateTimeWithOffset => formats.DateTimeOffsetFormat,
                 _ => field.CoreDbType switch
                 {
-                    CoreDbType.SMALLDATETIME => formats.SmallDateTimeFormat,
+                    CoreDbType.SmallDateTime => formats.SmallDateTimeFormat,
                     CoreDbType.Date => formats.DateFormat,
                     CoreDbType.Time => formats.TimeFormat,
                     CoreDbType.DateTime => formats.DateTimeFormat,
-                    CoreDbType.DateTime2 or CoreDbType.TIMESTAMP or CoreDbType.SqlSqdbType_DATETIMEOFFSET
+                    CoreDbType.DateTime2 or CoreDbType.Timestamp or CoreDbType.SqlSqdbType_DATETIMEOFFSET
                         // ignore Oracle, mysql and teradata types because their formats are determined by the parent (Date/ DateTime / Time) field's data type
                         or CoreDbType.Oracle_DATETIME or CoreDbType.DateTime_MySql or CoreDbType.Time_MySql or CoreDbType.TIMESTAMP_MySql or CoreDbType.Time_Teradata or CoreDbType.Timestamp_Teradata
                         => delimitedField.Format, // do not want to override the format possibly coming from a file
@@ -768,7 +768,7 @@ namespace Selmerel.Transfer
             // This relies on the DataType enum order. Every value from Int through DateTime, plus
             // Char, counts as supported, so reordering the enum changes which fields fixed-length
             // files accept.
-            return dataType is >= DataType.Int and <= DataType.DateTime || dataType == DataType.Char;
+            return dataType is >= DataType.Int32 and <= DataType.DateTime || dataType == DataType.Char;
         }
 
         private static void SetNumericDataType(IMetaElement field, DbLayoutField dbField)
@@ -776,7 +776,7 @@ namespace Selmerel.Transfer
             // If the measured maximum of an Int field is above long.MaxValue, it cannot fit a
             // 64-bit integer, so the field becomes Decimal. Note that dbField is dereferenced
             // after this check without a null test, so callers must pass a non-null field.
-            if (dbField != null && dbField.DataType == DataType.Int && dbField.MaxNumericValueInLayoutBuilding > long.MaxValue)
+            if (dbField != null && dbField.DataType == DataType.Int32 && dbField.MaxNumericValueInLayoutBuilding > long.MaxValue)
             {
                 dbField.DataType = DataType.Decimal;
             }
@@ -832,7 +832,7 @@ namespace Selmerel.Transfer
                 DataType.String => 40,
                 DataType.Boolean => 1,
                 DataType.Decimal => 30,
-                DataType.Int => 20,
+                DataType.Int32 => 20,
                 DataType.DateTime => 25,
                 _ => 20,
             };
@@ -844,7 +844,7 @@ namespace Selmerel.Transfer
         {
             return field.DataType switch
             {
-                DataType.Int or DataType.Decimal => Alignment.Right,
+                DataType.Int32 or DataType.Decimal => Alignment.Right,
                 _ => Alignment.Left
             };
         }

@@ -179,7 +179,7 @@ internal class LayoutExpressionProcessor : Processor
             // match the layout's child order.
             var children = obj.GetChild(index);
             LayoutExpressionProcessor child = Children[index];
-            foreach (var childData in children)
+            foreach (IEditableObject childData in children)
             {
                 child.ProcessImp(childData);
             }

@@ -178,9 +178,9 @@ namespace Selmerel.Transfer
             return DeclareObjects(interpreter, layout, obj, addSiblings, addParent);
         }
 
-        public static RuntimeInterpreter DeclareObjects(RuntimeInterpreter interpreter, BaseLayout layout, IEditableObject obj, bool addSiblings, bool addParent)
+        public static RuntimeInterpreter DeclareObjects(RuntimeInterpreter interpreter, BaseLayout layout, IEditableObject obj, bool addSiblings, bool addParent = true)
         {
-            interpreter.Declare(layout.Name, layout, obj);
+            interpreter.Declare(layout.Name, layout, obj, true);
 
             // Siblings are the other referenced layouts of the same parent; a root layout has
             // none.

@@ -269,6 +269,15 @@ namespace Selmerel.Transfer
         #endregion
         #region Misc
 
+        /// <summary>
+        /// foreach over the list gives the fields typed.
+        /// </summary>
+        public new IEnumerator<BaseField> GetEnumerator()
+        {
+            foreach (var item in List)
+                yield return (BaseField)item;
+        }
+
         public void AddRange(IEnumerable<BaseField> fields)
         {
             foreach (BaseField field in fields)

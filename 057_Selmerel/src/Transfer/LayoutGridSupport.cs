@@ -558,7 +558,7 @@ namespace Selmerel.Transfer
 
             //CDC Audit Action can only be set for the following types
 
-            if (role == DataModelFieldRole.CdcAudit && field.DataType != DataType.Integer && field.DataType != DataType.Int16 && field.DataType != DataType.SignedByte && field.DataType != DataType.Byte)
+            if (role == DataModelFieldRole.CdcAudit && field.DataType != DataType.Integer && field.DataType != DataType.Int16 && field.DataType != DataType.SByte && field.DataType != DataType.Byte)
                 return false;
 
             // Every other role is offered whatever the field's type.

@@ -87,12 +87,12 @@ namespace Selmerel.Transfer
             // Only SQL Server and PostgreSQL are handled; any other provider throws.
             switch (DbInfo.GetProvider().ProviderType)
             {
-                case DataProviderType.SqlClient:
+                case DataProviderType.SqlServer:
                     query = $"SELECT COL.NAME FROM SYS.COLUMNS COL " +
                              $"INNER JOIN SYS.TABLES TAB ON TAB.OBJECT_ID = COL.OBJECT_ID AND TAB.NAME = '{"ServerProfile"}' " +
                              $"AND TAB.TYPE = 'U'";
                     break;
-                case DataProviderType.Npgsql:
+                case DataProviderType.PostgreSql:
                     // Looks only in the public schema, so a ServerProfile table elsewhere is not
                     // found.
                     query = $"SELECT COLUMN_NAME FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = '{"public"}' AND TABLE_NAME = '{"ServerProfile"}';";

@@ -85,7 +85,7 @@ public class LinePattern : LinePatternBase
 
 	private void BuidMatchArray()
 	{
-		if (PatternText.IsNullOrWhiteSpace())
+		if (string.IsNullOrWhiteSpace(PatternText))
 		{
 			MatchArray = [];
 			return;

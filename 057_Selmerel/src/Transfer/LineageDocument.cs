@@ -35,9 +35,20 @@ namespace Selmerel.Transfer
     /// Ordered list of paths with a path-to-index map, so Contains and IndexOf run without
     /// scanning.
     /// </summary>
-    public class LineageDependencyList : System.Collections.CollectionBase
+    public class LineageDependencyList : System.Collections.CollectionBase, IEnumerable<string>
     {
         readonly Dictionary<string, int> _Hash = new Dictionary<string, int>();
+
+        /// <summary>
+        /// The list holds only paths, so it enumerates as strings.
+        /// </summary>
+        public new IEnumerator<string> GetEnumerator()
+        {
+            foreach (var item in InnerList)
+            {
+                yield return (string)item;
+            }
+        }
 
         public string this[int index]
         {

@@ -618,7 +618,7 @@ namespace Selmerel.Transfer
 
 				var container = FlowDocument.Load(jobAction.JobFilePath.UncPath, (IProjectContext)Archive, new GlobalFileContext());
                 container.Name = String.Join("::", deploymentName, jobAction.JobFilePath.UncPath);
-				variableAction = container.GetVariablesAction(null, null);
+				variableAction = container.GetVariablesAction();
 				
 				var inputElement = ((MetaObject)((IList)jobAction.InboundMeta.Referenced)[0]).Elements;
 
@@ -802,8 +802,8 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private string bob(string absolutePath)
 		{
-			var directory = new FilePath(Directory, verifyPathLength: true);
-			var path = new FilePath(absolutePath, verifyPathLength: true);
+			var directory = new FilePath(Directory);
+			var path = new FilePath(absolutePath);
 
 			return FilePath.GetRelativePath(path.UncPath, directory.UncPath);
 		}

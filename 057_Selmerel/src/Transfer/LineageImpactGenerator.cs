@@ -160,7 +160,7 @@ namespace Selmerel.Transfer
 
                 // ToList snapshots the dependents, so changes made to the source collection during
                 // the loop cannot break the enumeration.
-                foreach (var dependent in removedDocument.Dependents.ToList())
+                foreach (var dependent in Enumerable.ToList(removedDocument.Dependents))
                 {
                     parent.Dependents.Add(dependent);
                 }
@@ -1038,7 +1038,7 @@ namespace Selmerel.Transfer
             LinkActions(startLineageAction, endLineageAction);
         }
 
-        private void LinkInboundFields(FlowDocument document, FlowDocumentItemAction startAction, string runDataFlowPath, FlowDocumentItemAction dataFlowVariable, MetaElementList<MetaElement> inboundFields)
+        private void LinkInboundFields(FlowDocument document, FlowDocumentItemAction startAction, string runDataFlowPath, FlowDocumentItemAction dataFlowVariable, IMetaElementList inboundFields)
         {
             // The loop starts at 1, so the first inbound element is skipped.
             for (var i = 1; i < inboundFields.Count; i++)

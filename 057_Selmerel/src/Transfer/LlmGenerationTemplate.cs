@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer
 {

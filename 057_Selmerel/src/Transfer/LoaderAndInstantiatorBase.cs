@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
             if (IsLoaded)
                 return;
 
-            foreach (var type in Types.Values)
+            foreach (var type in Types)
                 InstantiateType(type);
 
 

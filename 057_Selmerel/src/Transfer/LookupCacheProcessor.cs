@@ -53,7 +53,7 @@ namespace Selmerel.Transfer
 			{
 				MemoryCache = new LookupMemoryCache(0)
 				{
-					IsReturnMultiple = Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.CreateMultipleOutputRows,
+					IsReturnMultiple = Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAll,
 				};
 			
 				if (Transformation.CacheType is LookupCacheType.Persisted)
@@ -76,7 +76,7 @@ namespace Selmerel.Transfer
 					}
 				}
 
-				SearchableFile.IsFindFirst = Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.Find1St;
+				SearchableFile.IsFindFirst = Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnFirst;
 				SearchableFile.CommandPoolSize = 5;
 				SearchableFile.UnhandledException += (_, info) => RaiseUnhandledException(info);
 				SearchableFile.Initialize();
@@ -134,7 +134,7 @@ namespace Selmerel.Transfer
 			{
 				var dbInfo = new DatabaseInfo
 				{
-					DataProvider = DataProviderType.SQLite,
+					DataProvider = DataProviderType.Sqlite,
 					Database = filePath,
 				};
 
@@ -216,7 +216,7 @@ namespace Selmerel.Transfer
 			RwLock.EnterWriteLock();
 			try
 			{
-				SearchableFile.AddWithTransaction(MemoryCache.Values, Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.CreateMultipleOutputRows);
+				SearchableFile.AddWithTransaction(MemoryCache.Values, Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAll);
 				MemoryCache.Clear();
 			}
 			finally
@@ -235,7 +235,7 @@ namespace Selmerel.Transfer
 				if (MemoryCache.TryGetValue(keyValues, out var record))
 					return (object[])record;
 
-				return Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.Find1St
+				return Transformation.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnFirst
 					? SearchableFile.FindFirstData(keyValues)
 					: SearchableFile.FindLastData(keyValues);
 			}

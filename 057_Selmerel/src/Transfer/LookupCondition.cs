@@ -1,3 +1,5 @@
+using System.Data;
+using System.Text;
 using Selmerel.Core;
 using Selmerel.Localization;
 
@@ -108,7 +110,7 @@ public class LookupConditionList : List<LookupCondition>
     /// <summary>
     /// Indicates whether operator other than == is used in lookup condition
     /// </summary>
-    public bool HasUnequalOperator => this.Any(item => item.Operator != LookupOperator.EqualNonNull);
+    public bool HasUnequalOperator => this.Any(item => item.Operator != LookupOperator.Equal);
 
     /// <summary>
     /// Distinct, so two conditions on one database element share one Field_N alias; N is the

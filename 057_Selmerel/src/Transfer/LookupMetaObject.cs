@@ -84,7 +84,7 @@ public class LookupMetaObject : MetaBase<LookupMetaElement>
                {
                    Name = "SimilarityScore",
                    DataType = DataType.Int32,
-                   CoreDbType = CoreDbType.Int,
+                   CoreDbType = CoreDbType.Int32,
                    CanWrite = false
                };
     }

@@ -9,7 +9,7 @@ using Selmerel.Localization;
 using Selmerel.Packaging;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.Sdk.Transfer;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer;
 
@@ -121,7 +121,7 @@ public abstract class FlowItemDataBase : IFlowItemData, ICloneable, ISupportsLin
     public virtual object Clone()
     {
         //to serialize
-        string tempMft = XmlConverter.ClassObjectToXml(this, null);
+        string tempMft = XmlConverter.ClassObjectToXml(this);
 
         //convert string to a new MFT with new refrences.
         return XmlConverter.XmlToClassObject(tempMft, GetType());

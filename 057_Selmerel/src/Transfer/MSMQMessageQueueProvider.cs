@@ -1,9 +1,9 @@
 using System;
-using System.Messaging;
+using MSMQ.Messaging;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

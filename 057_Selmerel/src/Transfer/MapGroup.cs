@@ -1,4 +1,3 @@
-using Selmerel.Transfer.Commands.Dataflow;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Core;

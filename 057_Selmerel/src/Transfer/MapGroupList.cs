@@ -65,7 +65,7 @@ public class MapGroupList : ProcessorBase, IEnumerable<MapGroup>
 
         // Otherwise there is exactly one group, which holds all of the item's maps, so index 0 is
         // valid.
-        var defaultGroup = new MapGroup { Maps = item.Maps };
+        var defaultGroup = new MapGroup { Maps = item.Maps.ToList() };
         defaultGroup.Build(item);
         Groups.Add(defaultGroup);
     }

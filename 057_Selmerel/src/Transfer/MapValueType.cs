@@ -23,6 +23,8 @@ namespace Selmerel.Transfer
         /// <summary>
         /// The transfer map is a field type.
         /// </summary>
-        FieldDataType
+        FieldDataType,
+
+        Transformation
     }
 }

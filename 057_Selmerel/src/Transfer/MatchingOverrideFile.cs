@@ -5,16 +5,16 @@ namespace Selmerel.Transfer
 {
     public class MatchingOverrideFile: IVerifiable
     {
-        [Parameterize(RowOrder = 8, ValueType = ParameterValueType.File)]
+        [Parameterize(Order = 8, ValueType = ParameterValueType.File)]
         public FilePath OverrideFilePath { get; set; } = new();
 
-		[Parameterize(RowOrder = 11)]
+		[Parameterize(Order = 11)]
 		public string PartnerKeyFieldName { get; set; } = "PartnerKey";
 
-		[Parameterize(RowOrder = 13)]
+		[Parameterize(Order = 13)]
 		public string OutputFieldName { get; set; } = "OutputField";
 
-		[Parameterize(RowOrder = 15)]
+		[Parameterize(Order = 15)]
 		public string ExpressionFieldName { get; set; } = "Expression";
 
 		public override string ToString()

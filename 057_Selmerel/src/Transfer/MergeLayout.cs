@@ -98,7 +98,7 @@ namespace Selmerel.Transfer
 
 	    }
 
-		private IRelationship MakeCPRelation(IDbRelationship relation)
+		private CPRelationship MakeCPRelation(IDbRelationship relation)
 		{
 			CPRelationship crel = new CPRelationship();
 
@@ -143,7 +143,7 @@ namespace Selmerel.Transfer
 			// layout name.
 			meta.TableName = string.Format("#{0}", meta.TableName);
 			meta.Elements.Clear();
-			foreach (IMetaElement field in obj.Elements)
+			foreach (IMetaElement field in obj.Meta.Elements)
 			{
 				CPMetaElement expressionField = new CPMetaElement();
 				expressionField.Name = field.Name;

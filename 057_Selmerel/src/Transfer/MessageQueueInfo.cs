@@ -38,5 +38,14 @@ namespace Selmerel.Transfer
         {
             return new MessageQueueInfo(this);
         }
+
+        /// <summary>
+        /// A queue is addressed by its channel, so a blank channel is an error.
+        /// </summary>
+        public void Verify(VerificationContext context, int contextIndex = -1, object contextType = null)
+        {
+            if (string.IsNullOrWhiteSpace(Channel))
+                context.AddError(Localizable.Messages.PleaseProvideChannelName.Text);
+        }
     }
 }

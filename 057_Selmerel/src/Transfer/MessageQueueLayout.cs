@@ -95,5 +95,15 @@ namespace Selmerel.Transfer
         {
             InternalLayout = new DelimitedLayout();
         }
+
+        private void CreateFixedLayout()
+        {
+            InternalLayout = new FixedLayout();
+        }
+
+        private void CreateXmlLayout()
+        {
+            InternalLayout = new XmlLayout();
+        }
     }
 }

@@ -1,5 +1,5 @@
 using System.IO;
-using System.Messaging;
+using MSMQ.Messaging;
 
 namespace Selmerel.Transfer
 {

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Linq;
 
@@ -155,7 +156,7 @@ namespace Selmerel.Transfer
             // is not hidden keeps its subtree as it is.
             if (!Transforms.TryGet(childPath, out MetaObjectNodeTransform transform))
             {
-                parent.Referenced[i] = TransformToDisplayHide(child, childPath);
+                ((IList)parent.Referenced)[i] = TransformToDisplayHide(child, childPath);
             }
             else
             {
@@ -223,7 +224,7 @@ namespace Selmerel.Transfer
             var childPath = $"{path}.{child.Name}";
             if (Transforms.TryGet(childPath, out MetaObjectNodeTransform childTransform))
             {
-                parent.Referenced[i] = TransformToDisplay(child, childPath);
+                ((IList)parent.Referenced)[i] = TransformToDisplay(child, childPath);
             }
             else
             {

@@ -1,6 +1,6 @@
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Logging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -399,7 +399,7 @@ namespace Selmerel.Transfer
         /// Returns null when either end has no fields in the model. Only column pairs that exist on
         /// both sides become elements.
         /// </summary>
-        private FlowDocumentItemRelationship CreateRelationShipForFK(ForeignKey fk)
+        internal FlowDocumentItemRelationship CreateRelationShipForFK(ForeignKey fk)
         {
             var relship = new FlowDocumentItemRelationship()
             {

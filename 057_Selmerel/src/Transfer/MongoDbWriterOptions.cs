@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Dataflow;
 using static Selmerel.NoSql.MongoDbEnums;
 
 namespace Selmerel.Transfer

@@ -36,7 +36,7 @@ public class MultivaluedAttributeBridgeBuilder : BridgeBuilderBase
         // build.
         MergeTransactionsInUndoStack();
 
-        RaiseProgressEvent(Localizable.Strings.FinishedBuilding, reportValue: true);
+        RaiseProgressEvent(Localizable.Strings.FinishedBuilding, completed: true);
     }
 
     protected override FlowDocumentTransaction CreateTransaction()
@@ -53,7 +53,7 @@ public class MultivaluedAttributeBridgeBuilder : BridgeBuilderBase
 
     private void AddRelationships()
     {
-        RaiseProgressEvent(Localizable.Strings.AddingRelationships, reportValue: false);
+        RaiseProgressEvent(Localizable.Strings.AddingRelationships, completed: false);
 
         var relationships = new List<FlowDocumentItemRelationship>();
         relationships.Add(CreateRelationship(

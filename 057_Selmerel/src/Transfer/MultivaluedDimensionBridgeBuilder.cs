@@ -95,7 +95,7 @@ namespace Selmerel.Transfer
 
             var model = new DataModelModifier(Document, CreateTransaction());
 
-            model.AddEntity(FactEntityName, DataModelEntityType.Record);
+            model.AddEntity(FactEntityName, DataModelEntityType.Table);
             model.NotifyObservers();
 
             DesignateEntityTypes();

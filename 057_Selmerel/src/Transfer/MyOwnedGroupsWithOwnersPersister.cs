@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
         {
             var roleUserGroupJoin = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.LeftJoin,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinTable = new SqlTable(new TableInfo("RoleUserGroup"), null)
                 {
                     Alias = "RUG"
@@ -90,7 +90,7 @@ namespace Selmerel.Transfer
         {
             var roleUserJoin = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.LeftJoin,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinTable = new SqlTable(new TableInfo("User"), null)
                 {
                     Alias = "RU"

@@ -12,6 +12,16 @@ namespace Selmerel.Transfer
         private readonly RoleUserPersister _roleUserPersister;
         private readonly RoleUserGroupPersister _roleUserGroupPersister;
 
+        public MyOwnedGroupsWithoutOwnersPersister() : base((DatabaseInfo)null, false, false, true)
+        { }
+
+        public MyOwnedGroupsWithoutOwnersPersister(IServerComponentHost host) : base(host.DbInfo, false, false, true)
+        {
+            _Host = host;
+            _roleUserPersister = new RoleUserPersister(host);
+            _roleUserGroupPersister = new RoleUserGroupPersister(host);
+        }
+
         /// <summary>
         /// Returns one page of groups with permission and member counts, filtered and searched the
         /// same way as GroupPersister.GetCount.
@@ -92,7 +102,7 @@ namespace Selmerel.Transfer
             if (groupIds.Count > 0)
             {
                 var groupIdConditions = string.Join(",", groupIds);
-                sqlWhere.AddBinaryExpression("GroupId", new SqlSnippetExpression("(" + groupIdConditions + ")"), SqlBinaryOperatorType.IsIn, "RUG");
+                sqlWhere.AddBinaryExpression("GroupId", new SqlSnippetExpression("(" + groupIdConditions + ")"), SqlBinaryOperatorType.In, "RUG");
             }
         }
         
@@ -114,7 +124,7 @@ namespace Selmerel.Transfer
         {
             var apiPermissionsJoin = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.LeftJoin,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinTable = new SqlTable(new TableInfo("ApiPermissions"), null)
                 {
                     Alias = "P"
@@ -130,7 +140,7 @@ namespace Selmerel.Transfer
         {
             var roleUserGroupJoin = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.LeftJoin,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinTable = new SqlTable(new TableInfo("RoleUserGroup"), null)
                 {
                     Alias = "RUG"

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Web;
+using Selmerel.Core;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer
@@ -196,7 +197,7 @@ namespace Selmerel.Transfer
                 else
                 {
                     if (val != null)
-                        value = NVParser.TextQualifier == '\0' ? val : val.StripTextQualifier(NVParser.TextQualifier);
+                        value = NVParser.TextQualifier == '\0' ? val : val.RemoveSurroundingTextQualifiers(NVParser.TextQualifier);
                 }
 
                 // Several records in multi-record mode all write into the same object, so later

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer
                 };
                 
                 query.Select.AddColumn(new SqlFunction("Count", new SqlSnippetExpression("DISTINCT RoleUserId")), "NoOfUsers");
-                query.From = new SqlFrom(RoleUserGroup.RoleUserGroupTableName);
+                query.From = new SqlFrom(new TableInfo(RoleUserGroup.RoleUserGroupTableName));
 
                 query.Where.AddBinaryExpression(nameof(RoleUserGroup.GroupId),
                     GroupId.ToString()); // where clause

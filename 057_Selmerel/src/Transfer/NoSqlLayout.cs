@@ -77,8 +77,8 @@ namespace Selmerel.Transfer
                     // type.
                     ContextType valuationRuleType = contextType.ToString() ==
                         ContextType.SourceRecord.ToString()
-                            ? ContextType.SourceValueValidationRule
-                            : ContextType.DestinationValueValidationRule;
+                            ? ContextType.SourceValidationRule
+                            : ContextType.DestinationValidationRule;
                     ValidationRules.Verify(context, contextIndex, valuationRuleType);
                 }
             }

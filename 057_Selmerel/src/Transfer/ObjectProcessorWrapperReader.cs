@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Selmerel.Core;
-using LogMessage = Selmerel.Core.LogMessage;
-using LoggingContext = Selmerel.Core.Logging.LoggingContext;
 
 namespace Selmerel.Transfer
 {
@@ -13,7 +11,7 @@ namespace Selmerel.Transfer
     /// </summary>
     internal class ObjectProcessorWrapperReader : ObjectProcessorWrapperBase, IReader
     {
-        public ObjectProcessorWrapperReader(FlowDocumentItemAction data, IObjectReader reader) : base(data, reader)
+        public ObjectProcessorWrapperReader(FlowDocumentItemAction data, IObjectReader reader) : base(data, (IProcessor)reader)
         {
             
         }

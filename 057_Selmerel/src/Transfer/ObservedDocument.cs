@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Dataflow.Document;
 using Selmerel.Localization;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;

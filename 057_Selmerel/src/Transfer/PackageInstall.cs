@@ -109,7 +109,7 @@ namespace Selmerel.Transfer
 				// separator is added, so the directory must end with one.
 				string fileName = JaldaLinContext.ServerConnectPropertiesGeneral.RExeDirectory?.ToString() + (JaldaLinContext.IsLinux ? "RScript" : "\\RScript.exe");
                 var rarguments = new RArgumentsBase() {RScriptResourceName = RScript};
-                rarguments.CreateArguments();
+                rarguments.CreateArguments(null);
                 // The temp file goes to the script as its last argument; the progress check reads
                 // it back as a percentage.
                 string arguments =  $"{rarguments} {tempFile}";
@@ -143,7 +143,7 @@ namespace Selmerel.Transfer
 				RunningRScriptTempFile.Add(RScript, tempFile);
 				RunRResponse m = new RunRResponse()
 				{
-					executionType = ExecutionType.Success
+					executionType = ExecutionType.Completed
 				};
 				// Only the main package script sets the global flag that shows an install is
 				// running.
@@ -158,7 +158,7 @@ namespace Selmerel.Transfer
 			{
 				RunRResponse m = new RunRResponse()
 				{
-					executionType = ExecutionType.Failure,
+					executionType = ExecutionType.Failed,
 					ErrorString = e.Message
 				};
 				return m;
@@ -175,7 +175,7 @@ namespace Selmerel.Transfer
 			{
 				return new RunRResponse()
 				{
-					executionType = ExecutionType.Failure
+					executionType = ExecutionType.Failed
 				};
 			}
 
@@ -196,7 +196,7 @@ namespace Selmerel.Transfer
 				}
 				returnData = new RunRResponse
 				{
-					executionType = ExecutionType.Failure,
+					executionType = ExecutionType.Failed,
 					OutputString = "100",
 					ErrorString = error
 				};
@@ -224,7 +224,7 @@ namespace Selmerel.Transfer
 
 				returnData = new RunRResponse
 				{
-					executionType = ExecutionType.Success,
+					executionType = ExecutionType.Completed,
 					OutputString = percentage
 				};
 			}
@@ -252,7 +252,7 @@ namespace Selmerel.Transfer
 			{
 				return new RunPyResponse
 				{
-					executionType = ExecutionType.Failure
+					executionType = ExecutionType.Failed
 				};
 			}
 
@@ -270,7 +270,7 @@ namespace Selmerel.Transfer
 				}
 				returnData = new RunPyResponse
 				{
-					executionType = ExecutionType.Failure,
+					executionType = ExecutionType.Failed,
 					OutputString = "100",
 					ErrorString = error
 				};
@@ -296,7 +296,7 @@ namespace Selmerel.Transfer
 
 				returnData = new RunPyResponse
 				{
-					executionType = ExecutionType.Success,
+					executionType = ExecutionType.Completed,
 					OutputString = percentage
 				};
 			}
@@ -316,7 +316,7 @@ namespace Selmerel.Transfer
 
 				string tempFile = TempFileManager.GetTempFileName("InsP");
                 var pyarguments = new PyArgumentsBase {PyScriptResourceName = PyScript};
-                pyarguments.CreateArguments();
+                pyarguments.CreateArguments(null);
                 // Unlike the R call, the progress file is passed with a -FilePath switch.
                 string arguments = $"{pyarguments} -FilePath {tempFile}";
 				ProcessStartInfo process = new ProcessStartInfo(filename)
@@ -345,7 +345,7 @@ namespace Selmerel.Transfer
 				RunningPyScriptTempFile.Add(PyScript, tempFile);
 				RunPyResponse m = new RunPyResponse()
 				{
-					executionType = ExecutionType.Success
+					executionType = ExecutionType.Completed
 				};
 				if (PyScript.Equals("Packages.py"))
 				{
@@ -358,7 +358,7 @@ namespace Selmerel.Transfer
 			{
 				RunPyResponse m = new RunPyResponse()
 				{
-					executionType = ExecutionType.Failure,
+					executionType = ExecutionType.Failed,
 					ErrorString = e.Message
 				};
 				return m;
@@ -396,7 +396,7 @@ namespace Selmerel.Transfer
 			string GetPyVersion()
 			{
 				string versValidator = Localizable.Strings.PythonP1d_d_d;
-				Match input = Regex.Match(processOutput, versValidator, RegexOptions.IgnoreCase);
+				var input = Regex.Match(processOutput, versValidator, RegexOptions.IgnoreCase);
 				if (input.Success)
 				{
 					return input.Value;

@@ -38,13 +38,13 @@ namespace Selmerel.Transfer
 
 		public long TotalPagesToRequest { get; set; } = 1L;
 
-		public FieldLocation FieldLocation { get; set; }
+		public Selmerel.Core.FieldLocation FieldLocation { get; set; }
 
 		/// <summary>
 		/// The base class itself is the no-paging case; subclasses override this to pick their
 		/// pattern.
 		/// </summary>
-		public virtual RestPaginationPattern RestPaginationPattern => RestPaginationPattern.NoPaging;
+		public virtual Selmerel.Core.RestPaginationPattern RestPaginationPattern => Selmerel.Core.RestPaginationPattern.None;
 
 		/// <summary>
 		/// True for the patterns whose next request uses a value taken from the previous response.
@@ -53,8 +53,8 @@ namespace Selmerel.Transfer
 		{
 			get
 			{
-				RestPaginationPattern restPaginationPattern = RestPaginationPattern;
-				return restPaginationPattern == RestPaginationPattern.Cursor || restPaginationPattern == RestPaginationPattern.NextUrl;
+				Selmerel.Core.RestPaginationPattern restPaginationPattern = RestPaginationPattern;
+				return restPaginationPattern == Selmerel.Core.RestPaginationPattern.Cursor || restPaginationPattern == Selmerel.Core.RestPaginationPattern.NextUrl;
 			}
 		}
 
@@ -102,15 +102,15 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// Builds an empty instance for a pattern; an unknown pattern throws.
 		/// </summary>
-		public static PaginationFieldsBase CreateInstance(RestPaginationPattern paginationPattern)
+		public static PaginationFieldsBase CreateInstance(Selmerel.Core.RestPaginationPattern paginationPattern)
 		{
 			return paginationPattern switch
 			{
-				RestPaginationPattern.OffsetBased => new PaginationFieldsOffset(), 
-				RestPaginationPattern.Cursor => new PaginationFieldsCursor(), 
-				RestPaginationPattern.NextUrl => new PaginationFieldsNextUrl(), 
-				RestPaginationPattern.NoPaging => new PaginationFieldsBase(), 
-				RestPaginationPattern.PageNumber => new PaginationFieldsPageNumber(), 
+				Selmerel.Core.RestPaginationPattern.Offset => new PaginationFieldsOffset(), 
+				Selmerel.Core.RestPaginationPattern.Cursor => new PaginationFieldsCursor(), 
+				Selmerel.Core.RestPaginationPattern.NextUrl => new PaginationFieldsNextUrl(), 
+				Selmerel.Core.RestPaginationPattern.None => new PaginationFieldsBase(), 
+				Selmerel.Core.RestPaginationPattern.PageNumber => new PaginationFieldsPageNumber(), 
 				_ => throw new System.NotImplementedException(Localizable.Messages.ImplementationDoesNotExistForTheGivenPaginationPattern.Text), 
 			};
 		}
@@ -122,11 +122,11 @@ namespace Selmerel.Transfer
 		{
 			return paginationInfo.RestPaginationPattern switch
 			{
-				RestPaginationPattern.OffsetBased => new PaginationFieldsOffset(paginationInfo), 
-				RestPaginationPattern.Cursor => new PaginationFieldsCursor(paginationInfo), 
-				RestPaginationPattern.NextUrl => new PaginationFieldsNextUrl(paginationInfo), 
-				RestPaginationPattern.PageNumber => new PaginationFieldsPageNumber(paginationInfo), 
-				RestPaginationPattern.NoPaging => new PaginationFieldsBase(), 
+				Selmerel.Core.RestPaginationPattern.Offset => new PaginationFieldsOffset(paginationInfo), 
+				Selmerel.Core.RestPaginationPattern.Cursor => new PaginationFieldsCursor(paginationInfo), 
+				Selmerel.Core.RestPaginationPattern.NextUrl => new PaginationFieldsNextUrl(paginationInfo), 
+				Selmerel.Core.RestPaginationPattern.PageNumber => new PaginationFieldsPageNumber(paginationInfo), 
+				Selmerel.Core.RestPaginationPattern.None => new PaginationFieldsBase(), 
 				_ => throw new System.NotImplementedException(Localizable.Messages.ImplementationDoesNotExistForTheGivenPaginationPattern.Text), 
 			};
 		}
@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
 			throw new System.NotImplementedException();
 		}
 
-		public virtual void UpdatePagingParametersForNextRequest(RecordObject obj, Rest.ResponseContent responseContent)
+		public virtual void UpdatePagingParametersForNextRequest(RecordObject obj, Selmerel.DataTransfer.REST.ResponseContent responseContent)
 		{
 		}
 	}

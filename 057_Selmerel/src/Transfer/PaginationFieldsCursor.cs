@@ -21,7 +21,7 @@ namespace Selmerel.Transfer
 
 		public bool UseParameterFromInputBody { get; set; }
 
-		public override RestPaginationPattern RestPaginationPattern => RestPaginationPattern.Cursor;
+		public override Selmerel.Core.RestPaginationPattern RestPaginationPattern => Selmerel.Core.RestPaginationPattern.Cursor;
 
 		protected override string GetReceivedParameterPath()
 		{
@@ -84,12 +84,12 @@ namespace Selmerel.Transfer
 			// is added instead of two separate ones.
 			if (string.IsNullOrWhiteSpace(CursorRecievedParameterPath) && string.IsNullOrWhiteSpace(CursorParameterName))
 			{
-				messages.Add(string.Format(Localizable.Messages.CursorParameterandFieldRequired.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.CursorParameterandFieldRequired.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 				return messages.Count <= 0;
 			}
 
 			if (string.IsNullOrWhiteSpace(CursorRecievedParameterPath))
-				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 			if (string.IsNullOrWhiteSpace(CursorParameterName))
 				messages.Add(Localizable.Messages.CursorParameterIsRequired.Text);
 			return messages.Count <= 0;
@@ -121,14 +121,14 @@ namespace Selmerel.Transfer
 
 			if (layout == null || layout.Referenced.Count == 0)
 			{
-				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 				return messages;
 			}
 
 			var paths = RestApiLayoutHelper.GetElementPaths(layout);
 			// The response layout has to contain exactly the configured cursor path.
 			if (!paths.Any(x => x == CursorRecievedParameterPath))
-				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 
 			return messages;
 		}
@@ -142,7 +142,7 @@ namespace Selmerel.Transfer
 
 			if (layout == null || layout.Referenced.Count == 0)
 			{
-				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.CursorBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 				return messages;
 			}
 

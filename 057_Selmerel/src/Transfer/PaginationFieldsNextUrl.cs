@@ -17,7 +17,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public string NextPageUrl { get; set; }
 
-		public override RestPaginationPattern RestPaginationPattern => RestPaginationPattern.NextUrl;
+		public override Selmerel.Core.RestPaginationPattern RestPaginationPattern => Selmerel.Core.RestPaginationPattern.NextUrl;
 
 		protected override string GetReceivedParameterPath()
 		{
@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
 			if (TotalPagesToRequest > _MaxPageNumber)
 				messages.Add(Localizable.Messages.NumofpageCannotBeGreaterThan10000.Text);
 			if (string.IsNullOrWhiteSpace(NextUrlReceivedParameterPath))
-				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 
 			return messages.Count <= 0;
 		}
@@ -77,14 +77,14 @@ namespace Selmerel.Transfer
 
 			if (layout == null || layout.Referenced.Count == 0)
 			{
-				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 				return messages;
 			}
 
 			var paths = RestApiLayoutHelper.GetElementPaths(layout);
 			// The response layout has to contain exactly the configured next-URL path.
 			if (!paths.Any(x => x == NextUrlReceivedParameterPath))
-				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(FieldLocation), FieldLocation)));
+				messages.Add(string.Format(Localizable.Messages.NextUrlBodyParameterNameCannotBeEmptyP0.Text, System.Enum.GetName(typeof(Selmerel.Core.FieldLocation), FieldLocation)));
 
 			return messages;
 		}

@@ -15,11 +15,11 @@ public class PaginationFieldsOffset : PaginationFieldsReadLimitBase
 {
 	private long _InitialOffset;
 
-	public override RestPaginationPattern RestPaginationPattern
+	public override Selmerel.Core.RestPaginationPattern RestPaginationPattern
 	{
 		get
 		{
-			return RestPaginationPattern.OffsetBased;
+			return Selmerel.Core.RestPaginationPattern.Offset;
 		}
 	}
 

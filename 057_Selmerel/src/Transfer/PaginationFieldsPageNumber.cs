@@ -39,7 +39,7 @@ public class PaginationFieldsPageNumber : PaginationFieldsReadLimitBase
 
 	public string PageNumberParameterName { get; set; }
 
-	public override RestPaginationPattern RestPaginationPattern => RestPaginationPattern.PageNumber;
+	public override Selmerel.Core.RestPaginationPattern RestPaginationPattern => Selmerel.Core.RestPaginationPattern.PageNumber;
 
 	public PaginationFieldsPageNumber()
 	{

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer
 		/// An empty response means end of data; otherwise, when RepeatedPath is set, the repeating
 		/// item decides.
 		/// </summary>
-		public override void UpdatePagingParametersForNextRequest(RecordObject obj, Rest.ResponseContent responseContent)
+		public override void UpdatePagingParametersForNextRequest(RecordObject obj, Selmerel.DataTransfer.REST.ResponseContent responseContent)
 		{
 			IsEof = responseContent.IsEmpty();
 			if (!IsEof && !string.IsNullOrWhiteSpace(RepeatedPath))

@@ -12,20 +12,20 @@ namespace Selmerel.Transfer
 
 		protected abstract void SetReceivedValue(string value);
 
-		public override void UpdatePagingParametersForNextRequest(RecordObject obj, Rest.ResponseContent responseContent)
+		public override void UpdatePagingParametersForNextRequest(RecordObject obj, Selmerel.DataTransfer.REST.ResponseContent responseContent)
 		{
 			object obj2;
 			string receivedParameterPath = GetReceivedParameterPath();
 			switch (FieldLocation)
 			{
-			case FieldLocation.Body:
+			case Selmerel.Core.FieldLocation.Body:
 			{
 				ObjectPath objectPath = new ObjectPath(receivedParameterPath);
 				objectPath.Validate(obj.Meta);
 				obj2 = obj.GetValue(objectPath);
 				break;
 			}
-			case FieldLocation.Headers:
+			case Selmerel.Core.FieldLocation.Header:
 				obj2 = responseContent.GetHeaderValue(receivedParameterPath);
 				break;
 			// Any other location yields an empty string, so the subclass gets "" rather than null.

@@ -11,7 +11,7 @@ public class ParameterEmailConnectInfo : ParameterInfoComplex<EmailConnectInfo>
 {
     public ParameterEmailConnectInfo()
     {
-        DataType = DataType.RestApi;
+        DataType = DataType.RestApiInfo;
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer
     {
         public ParameterInfoAS2ConnectInfo()
         {
-            DataType = DataType.AS2ConnectionInfo;
+            DataType = DataType.AS2Info;
         }
 
         /// <summary>

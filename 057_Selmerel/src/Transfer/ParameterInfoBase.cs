@@ -121,7 +121,7 @@ namespace Selmerel.Transfer
 
 		public object GetPropertyValue(object obj)
 		{
-			return PropertyInfo?.GetPropertyValue(obj, isLegacySyntax: false);
+			return PropertyInfo?.GetPropertyValue(obj);
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ public class ParameterInfoFilePath : ParameterInfoSingleValue
                 return CloudPath.GetDirectoryName(CurrentValueStr);
             }
 
-            if (Common.IsDirectory(CurrentValueStr))
+            if (CurrentValueStr.IsDirectory())
             {
                 return CurrentValueStr;
             }

@@ -6,7 +6,7 @@ public class ParameterInfoFtpConnectInfo : ParameterInfoWebConnectInfo
 {
     public ParameterInfoFtpConnectInfo()
     {
-        DataType = DataType.FtpConnection;
+        DataType = DataType.FtpInfo;
     }
 
     /// <summary>

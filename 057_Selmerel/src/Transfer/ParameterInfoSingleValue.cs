@@ -104,7 +104,7 @@ namespace Selmerel.Transfer
             }
 
             if (DataType == DataType.Object) return value;
-            if (!ValueConverter.IsValueValidForType(value, DataType, true)) return value;
+            if (!ValueConverter.IsValueValidForType(value, DataType.GetSystemType(), true)) return value;
             return ValueConverter.ChangeType(value, DataType);
         }
 

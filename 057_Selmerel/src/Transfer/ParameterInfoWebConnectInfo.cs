@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
     {
         public ParameterInfoWebConnectInfo()
         {
-            DataType = DataType.WebConnection;
+            DataType = DataType.WebInfo;
         }
 
         public override bool CurrentValueEquals(object value)

@@ -6,7 +6,7 @@ public class ParameterRestApiConnectInfo : ParameterInfoComplex<RestApiConnectIn
 {
     public ParameterRestApiConnectInfo()
     {
-        DataType = DataType.RestApiConnectInfo;
+        DataType = DataType.RestApiInfo;
     }
 
     /// <summary>
@@ -19,11 +19,11 @@ public class ParameterRestApiConnectInfo : ParameterInfoComplex<RestApiConnectIn
             return false;
         }
 
-        return _CurrentValue.IsSameConnection((RestApiConnectInfo)value);
+        return ((RestApiConnectInfo)_CurrentValue).IsSameConnection((RestApiConnectInfo)value);
     }
 
     protected override bool AreCurrentAndNewValuesSameImp() =>
-        _CurrentValue?.IsSameConnection(_NewValue) ?? false;
+        ((RestApiConnectInfo)_CurrentValue)?.IsSameConnection((RestApiConnectInfo)_NewValue) ?? false;
 
     public override void Verify(string name, FlowDocumentVerifier verifier)
     {
@@ -34,7 +34,7 @@ public class ParameterRestApiConnectInfo : ParameterInfoComplex<RestApiConnectIn
             var context = new VerificationContext();
             // Connection-level messages are reported under this parameter's name so they appear
             // beside it.
-            _NewValue.Verify(context, -1);
+            ((RestApiConnectInfo)_NewValue).Verify(context, -1);
 
             foreach (var message in context.Messages)
             {

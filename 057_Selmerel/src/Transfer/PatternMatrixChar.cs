@@ -97,9 +97,9 @@ internal class PatternMatrixChar
     /// These marker characters sit outside the ASCII range that IsLetter and the digit checks test,
     /// so a class marker is never read as a literal letter.
     /// </summary>
-    internal static char Alpha { get { return 'Ã'; } }
-    internal static char Numeric { get { return 'Ñ'; } }
-    internal static char AlphaNumeric { get { return 'Æ'; } }
-    internal static char Blank { get { return 'ß'; } }
-    internal static char NonBlank { get { return 'Ø'; } }
+    internal const char Alpha = 'Ã';
+    internal const char Numeric = 'Ñ';
+    internal const char AlphaNumeric = 'Æ';
+    internal const char Blank = 'ß';
+    internal const char NonBlank = 'Ø';
 }

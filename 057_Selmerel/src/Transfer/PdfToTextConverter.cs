@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.PDF;
 
 namespace Selmerel.Transfer
 {

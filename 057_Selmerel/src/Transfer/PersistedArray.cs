@@ -99,7 +99,7 @@ namespace Selmerel.Transfer
 			query.Select.AddColumns("Key", "Value");
 			query.Where.AddBinaryExpression("Key", startAt, SqlBinaryOperatorType.GreaterThanEqual);
 			query.Where.AddBinaryExpression("Key", startAt + count, SqlBinaryOperatorType.LessThan);
-			query.OrderBy.AddColumn("Key", isReverse: isReverse);
+			query.OrderBy.AddColumn("Key", desc: isReverse);
 			return Dictionary.Provider.CreateSqlCodeGenerator(query, Dictionary.SqliteDbInfo).GenerateSql();
 		}
 

@@ -144,7 +144,7 @@ public abstract class PersistedCollection: ProcessorBase
         // they are not lost.
         if (_transaction != null)
         {
-            Provider.CommitTransaction(_transaction);
+            Provider.CommitTransaction(_transaction, STR_TableName);
             _transaction.Dispose();
         }
 

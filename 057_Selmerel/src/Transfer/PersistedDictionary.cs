@@ -7,7 +7,7 @@ using System.Threading;
 using Selmerel.Core;
 using Selmerel.Database;
 using DataType = Selmerel.Core.DataType;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {
@@ -132,7 +132,7 @@ namespace Selmerel.Transfer
         {
             // Buffered items exist only in memory, so they are flushed before reading; otherwise
             // the enumeration would miss them.
-            CommitBuffer(fullCommit: true);
+            CommitBuffer(forced: true);
             var items = ReadPersistedItems(SelectAllCommand);
             foreach (var each in items)
                 yield return each;
@@ -404,7 +404,7 @@ namespace Selmerel.Transfer
         {
             get
             {
-                CommitBuffer(fullCommit: true);
+                CommitBuffer(forced: true);
                 // The full result is materialized, so the returned collection is a snapshot and
                 // later changes to the dictionary do not show up in it.
                 return this.Select(pair => pair.Key).ToList();
@@ -421,7 +421,7 @@ namespace Selmerel.Transfer
         {
             get
             {
-                CommitBuffer(fullCommit: true);
+                CommitBuffer(forced: true);
                 return this.Select(pair => pair.Value).ToList();
             }
         }
@@ -603,7 +603,7 @@ namespace Selmerel.Transfer
 
             // Called after the read lock is released, since committing the buffer can need the
             // write lock.
-            CommitBuffer(fullCommit: false);
+            CommitBuffer(forced: false);
         }
 
         private object RetrieveImp(TKey key)
@@ -721,7 +721,7 @@ namespace Selmerel.Transfer
                 valueColumn.DataType = DataType.ByteArray;
             }
 
-            var sqls = Provider.GetCreateTableScript(table, withDrop: false, transactional: true);
+            var sqls = Provider.GetCreateTableScript(table, false);
 
             foreach (var each in sqls)
             {
@@ -736,7 +736,7 @@ namespace Selmerel.Transfer
         {
             // The buffer is flushed before the commands are disposed, because writing the buffered
             // rows uses the Insert and Upsert commands.
-            CommitBuffer(fullCommit: true);
+            CommitBuffer(forced: true);
             DisposeCommands();
             base.OnClose();
         }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Selmerel.Core;
 using DataType = Selmerel.Core.DataType;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,6 @@
 using System;
 using DataType = Selmerel.Core.DataType;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -83,9 +83,9 @@ public class PineconeWriter : VectorDbWriterBase
 
         Vectors.Add(vectorDefinition);
 
-        // With Insert each vector is sent at once; with BulkInsert the batch is sent only when the
+        // With SingleInsert each vector is sent at once; with BulkInsert the batch is sent only when the
         // count equals the batch size exactly, so a batch size of 5 flushes on the 5th record.
-        if (WriterOptions.InsertOptions == InsertOptions.Insert || (WriterOptions.InsertOptions == InsertOptions.BulkInsert && WriterOptions.BulkInsertBatchSize == Vectors.Count))
+        if (WriterOptions.InsertOptions == InsertOptions.SingleInsert || (WriterOptions.InsertOptions == InsertOptions.BulkInsert && WriterOptions.BulkInsertBatchSize == Vectors.Count))
         {
             Write();
         }
@@ -124,7 +124,7 @@ public class PineconeWriter : VectorDbWriterBase
 
         Ids.Add(idValue);
 
-        if (WriterOptions.InsertOptions == InsertOptions.Insert || (WriterOptions.InsertOptions == InsertOptions.BulkInsert && Ids.Count == WriterOptions.BulkInsertBatchSize))
+        if (WriterOptions.InsertOptions == InsertOptions.SingleInsert || (WriterOptions.InsertOptions == InsertOptions.BulkInsert && Ids.Count == WriterOptions.BulkInsertBatchSize))
         {
             Delete();
         }
@@ -213,7 +213,7 @@ public class PineconeWriter : VectorDbWriterBase
         _pineconeDbProvider.Write(vector.ToString());
 
         // Only batched writes are traced, so single inserts do not log one message per record.
-        if (WriterOptions.InsertOptions != InsertOptions.Insert)
+        if (WriterOptions.InsertOptions != InsertOptions.SingleInsert)
         {
             TraceWriter.WriteJobTrace(TraceEvent.Diagnostics, string.Format(Localizable.Messages.VectorDbRecordsWritten.Text, Vectors.Count), Name);
         }

@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
         {
             Deployment.Status = DeploymentStatus.Running.GetDescription();
 
-            AddTrace(new TraceItem(Localizable.Messages.BuildingProjectArchiveFileFOrDeployment.Text, TraceSeverity.Information)
+            AddTrace(new TraceItem(Localizable.Messages.BuildingProjectArchiveFileFOrDeployment.Text, TraceSeverity.Info)
             {
                 TraceSessionId = Deployment.TraceSessionId,
             });

@@ -24,7 +24,7 @@ namespace Selmerel.Transfer
             // A null document is skipped silently: nothing is traced and nothing is thrown.
             if (doc == null) return;
 
-            ApiFlowDeploymentSupport.AddTrace(Host, new TraceItem(Localizable.Messages.VerifyingFlowForDeployment.Text, TraceSeverity.Information)
+            ApiFlowDeploymentSupport.AddTrace(Host, new TraceItem(Localizable.Messages.VerifyingFlowForDeployment.Text, TraceSeverity.Info)
             {
                 TraceSessionId = TraceId
             });

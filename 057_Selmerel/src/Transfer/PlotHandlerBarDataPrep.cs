@@ -23,7 +23,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
 		catch (CategoryLevelLimitException ex)
 		{
 			var index = ex.Index;
-			if (plotProperties.AggregateType != AggregateType.Count && plotProperties.DataIndex <= index)
+			if (plotProperties.AggregateType != AggregateType.Frequency && plotProperties.DataIndex <= index)
 			{
 				index++;
 			}
@@ -39,7 +39,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
 		int fieldToIgnore = plotProperties.DataIndex;
 		// For non-count aggregates, the data column is the measured value, so it is left out of
 		// dimensions and stored as DataFieldName.
-		if (plotProperties.AggregateType != AggregateType.Count)
+		if (plotProperties.AggregateType != AggregateType.Frequency)
 		{
 			plotProperties.DataFieldName = c2[fieldToIgnore];
 		}
@@ -51,7 +51,7 @@ public class PlotHandlerBarDataPrep : PlotHandlerBar
 			// Values are JavaScript-encoded because they are written into a script literal; null
 			// becomes an empty string.
 			string sanitizedValue = JavaScriptEncoder.Default.Encode(value ?? string.Empty);
-			if(plotProperties.AggregateType == AggregateType.Count || i != fieldToIgnore)
+			if(plotProperties.AggregateType == AggregateType.Frequency || i != fieldToIgnore)
 			{
 				htmlWriter.Write("\"" + sanitizedValue + "\"" + ",");
 			}

@@ -154,7 +154,7 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 	{
 		var plotProperties = (HistogramProperties)visualizationModel.PlotProperties;
 		int fieldToIgnore = plotProperties.DataIndex;
-		if (plotProperties.AggregateType != AggregateType.Count)
+		if (plotProperties.AggregateType != AggregateType.Frequency)
 		{
 			plotProperties.DataFieldName = c2[fieldToIgnore];
 		}
@@ -164,7 +164,7 @@ public class PlotHandlerHistogramDataPrep : PlotHandlerBase
 		foreach (string value in c2)
 		{
 			string sanitizedValue = JavaScriptEncoder.Default.Encode(value ?? string.Empty);
-			if(plotProperties.AggregateType == AggregateType.Count || i != fieldToIgnore)
+			if(plotProperties.AggregateType == AggregateType.Frequency || i != fieldToIgnore)
 			{
 				htmlWriter.Write("\"" + sanitizedValue + "\"" + ",");
 			}

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Utilities;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;

@@ -17,7 +17,7 @@ public class PlotHandlerPieDataPrep : PlotHandlerPie
 		var i = 0;
 		foreach (string value in c2)
 		{
-			if(plotProperties.AggregateType == AggregateType.Count || i != fieldToIgnore)
+			if(plotProperties.AggregateType == AggregateType.Frequency || i != fieldToIgnore)
 			{
 				htmlWriter.Write("\"" + JavaScriptEncoder.Default.Encode(value ?? string.Empty) + "\"" + ",");
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Utilities;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;

@@ -1,6 +1,6 @@
+using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 using System;
-using Selmerel.Utilities;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer;

@@ -14,7 +14,7 @@ public class PlotHandlerStackedBarDataPrep : PlotHandlerBar
 		int fieldToIgnore = plotProperties.DataIndex;
 		// For non-count aggregates, the DataIndex column is excluded from dimensions and becomes
 		// DataFieldName.
-		if (plotProperties.AggregateType != AggregateType.Count)
+		if (plotProperties.AggregateType != AggregateType.Frequency)
 		{
 			plotProperties.DataFieldName = c2[fieldToIgnore];
 		}
@@ -23,7 +23,7 @@ public class PlotHandlerStackedBarDataPrep : PlotHandlerBar
 		var i = 0;
 		foreach (string value in c2)
 		{
-			if(plotProperties.AggregateType == AggregateType.Count || i != fieldToIgnore)
+			if(plotProperties.AggregateType == AggregateType.Frequency || i != fieldToIgnore)
 			{
 				htmlWriter.Write("\"" + JavaScriptEncoder.Default.Encode(value ?? string.Empty) + "\"" + ",");
 			}

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Extensions;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
@@ -55,15 +54,15 @@ namespace Selmerel.Transfer
 			switch (plotProperties.plotType)
 			{
 				case PlotType.Histogram:
-				case PlotType.Frequency:
-				case PlotType.BoxPlot:
+				case PlotType.FrequencyPolygon:
+				case PlotType.Box:
 					return new PlotHandlerHistogram();
 			}
 
 			switch (plotProperties.plotType)
 			{
-				case PlotType.StackedBarChart:
-				case PlotType.SimpleBarChart:
+				case PlotType.StackedBar:
+				case PlotType.Bar:
 					return new PlotHandlerBar(plotProperties, writer);
 			}
 			
@@ -75,7 +74,7 @@ namespace Selmerel.Transfer
 					return new PlotHandlerNestedPie(plotProperties, writer);
 				case PlotType.StackBar:
 					return new CustomStackBarHandler();
-				case PlotType.Symmetric:
+				case PlotType.Symmetry:
 					return new PlotHandlerSymmetry();
 				case PlotType.Radar:
 					return new PlotHandlerRadar();
@@ -236,7 +235,7 @@ namespace Selmerel.Transfer
 				case TimeFrequency.Hourly:
 					GetHourlyRanges();
 					break;
-				case TimeFrequency.Minute:
+				case TimeFrequency.Minutes:
 					GetMinuteRanges();
 					break;
 			}

@@ -49,7 +49,7 @@ namespace Selmerel.Transfer
             var plotDestinationElements = PlotAction.InboundMeta.Referenced["Input"].Elements;
 
             // create one map for each element in the Plot input layout
-            plotDestinationElements.ForEach(element =>
+            plotDestinationElements.Cast<IMetaElement>().ForEach(element =>
             {
                 // Element names are assumed to match between the start's Output and the plot's
                 // Input; no starts makes First throw.

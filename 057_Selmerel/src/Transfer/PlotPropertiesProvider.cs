@@ -14,7 +14,7 @@ namespace Selmerel.Transfer
             PlotPropertiesBase plotProperties;
             switch (PlotType)
             {
-                case PlotType.LinePlot:
+                case PlotType.Line:
                     plotProperties = new LineProperties()
                     {
                         YAxisLabel = "Average Response Time (ms)", 
@@ -23,21 +23,21 @@ namespace Selmerel.Transfer
                         Title = "Average Response Duration over time"
                     };
                     break;
-                case PlotType.PiePlot:
+                case PlotType.Pie:
                     plotProperties = new PieProperties()
                     {
-                        AggregateType = AggregateType.Count,
+                        AggregateType = AggregateType.Frequency,
                         DataFieldName = "Status",
-                        PieType = PieType.Normal,
+                        PieType = PieType.Pie,
                         Title = "Requests by Response Status",
                     };
                     break;
-                case PlotType.BarPlot:
+                case PlotType.Bar:
                     plotProperties = new BarProperties()
                     {
                         YAxisLabel = "Number of Requests", 
                         XAxisLabel = " ",
-                        AggregateType = AggregateType.CountByDate,
+                        AggregateType = AggregateType.Time,
                         DataFieldName = "RequestTime",
                         DataType = MappedDataType.Time,
                         Title = "Requests over time",

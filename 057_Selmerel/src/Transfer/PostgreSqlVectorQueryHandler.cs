@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
         {
             // Text-typed fields take the full-text path and get no SimilarityScore column,
             // threshold filter or similarity ordering.
-            if (vectorField.LayoutField.DataType == DataType.Text)
+            if (vectorField.LayoutField.DataType == DataType.String)
             {
                 HandleTsVectorQuery(sql, vectorField);
                 return;
@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
             var vectorSearchCondition = new SqlBinaryOperator(
                 vectorExpression,
                 new SqlConstant(vectorField.MatchThreshold),
-                SqlBinaryOperatorType.GreaterOrEqualThan);
+                SqlBinaryOperatorType.GreaterThanEqual);
 
             sql.Where.AddExpression(vectorSearchCondition, SqlBinaryOperatorType.And);
 
@@ -104,8 +104,8 @@ namespace Selmerel.Transfer
             // With zero as the bound this keeps every row whose rank is not null; it sorts rows
             // but does not narrow them much.
             var rankCondition = new SqlBinaryOperator(
-                new SqlBinaryOperator(tsRankEnglish, new SqlConstant(0), SqlBinaryOperatorType.GreaterOrEqualThan),
-                new SqlBinaryOperator(tsRankSimple, new SqlConstant(0), SqlBinaryOperatorType.GreaterOrEqualThan),
+                new SqlBinaryOperator(tsRankEnglish, new SqlConstant(0), SqlBinaryOperatorType.GreaterThanEqual),
+                new SqlBinaryOperator(tsRankSimple, new SqlConstant(0), SqlBinaryOperatorType.GreaterThanEqual),
                 SqlBinaryOperatorType.Or);
 
             sql.Where.AddExpression(rankCondition, SqlBinaryOperatorType.And);

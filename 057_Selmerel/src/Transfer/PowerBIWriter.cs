@@ -41,8 +41,8 @@ namespace Selmerel.Transfer
         public override void Process(IDataflowTask task)
         {
             base.Process(task);
-            // Completion is raised as soon as the base processing returns, with hasMapping false.
-            RaiseTaskCompleted(task.Mapped, hasMapping: false);
+            // Completion is raised as soon as the base processing returns.
+            RaiseTaskCompleted(task.Mapped);
         }
 
         ///<summary>

@@ -6,7 +6,6 @@ using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Workflow;
 using MongoDB.Bson;
-using DbField = Selmerel.Core.DbField;
 
 namespace Selmerel.Transfer
 {
@@ -382,7 +381,7 @@ namespace Selmerel.Transfer
             var concatFieldExpression = new NetInterpreter(entity.DbLayout)
                 .BuildAndTypeCheckExpressionTree(expression, false);
 
-            var converter = new ExpressionToSqlConverter(DbInfo);
+            var converter = new ExpressionToSqlConverter(DbInfo, false);
 
             var sqlExpression = converter.Build(concatFieldExpression);
 

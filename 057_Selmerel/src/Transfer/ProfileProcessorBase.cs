@@ -1,4 +1,3 @@
-using AsyncProcessor;
 using System;
 using System.Diagnostics;
 using System.Xml.Serialization;
@@ -6,7 +5,7 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Log;
 using static System.String;
-using static Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {
@@ -90,7 +89,7 @@ namespace Selmerel.Transfer
                         ? "Record level log "
                         : "Data Profile ";
 
-                    var phrases = writtenTo;
+                    var phrases = Strings.writtenTo;
 
                     Context.AddTrace($"{fileType} {phrases}   {Selmerel.Core.FilePath.ToClientTrace(Context.Host, FilePath)}\r\n", TraceSeverity.Info);
                 }

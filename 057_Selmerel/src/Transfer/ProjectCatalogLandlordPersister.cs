@@ -32,7 +32,7 @@ namespace Selmerel.Transfer
 
         internal void Save(IEnumerable<TemplateCategoryModel> categories, bool isToolDeployment)
         {
-            using (var connection = CreateAndOpenConnection(HostConnectionUsage.Write))
+            using (var connection = CreateAndOpenConnection(HostConnectionUsage.WriteWait))
             using (var transaction = connection.BeginTransaction())
             {
                 try
@@ -71,7 +71,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public List<TemplateCategoryModel> GetAllCatalogs(bool isTool = false)
         {
-            using (var connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery()
                 {
@@ -88,12 +88,12 @@ namespace Selmerel.Transfer
                 query.Select.AddStar();
                 query.From = new SqlFrom(new TableInfo(nameof(TemplateCategoryModel)));
 
-                var categories = _templateCategoryPersister.RunSqlQuery(query, connection).ToList();
+                var categories = _templateCategoryPersister.RunSqlQuery(query, connection, null).ToList();
 
                 var templateQuery = new SqlQuery() { Select = new SqlSelect() };
                 templateQuery.Select.AddStar();
                 templateQuery.From = new SqlFrom(new TableInfo(nameof(TemplateModel)));
-                var templates = _templateModelPersister.RunSqlQuery(templateQuery, connection).ToList();
+                var templates = _templateModelPersister.RunSqlQuery(templateQuery, connection, null).ToList();
 
                 foreach (var category in categories)
                 {
@@ -117,7 +117,7 @@ namespace Selmerel.Transfer
 
         public TemplateModel GetToolByArtifactPath(string artifactPath)
         {
-            using (var connection = CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (var connection = CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var query = new SqlQuery()
                 {
@@ -136,7 +136,7 @@ namespace Selmerel.Transfer
 
                 // Only the first match is returned, and null when no template has this
                 // ArtifactPath.
-                var itemModel = _templateModelPersister.RunSqlQuery(query, connection).FirstOrDefault();
+                var itemModel = _templateModelPersister.RunSqlQuery(query, connection, null).FirstOrDefault();
 
                 return itemModel;
             }
@@ -282,18 +282,18 @@ namespace Selmerel.Transfer
                 // both kinds of deployment.
                 return filePath.EndsWith($".{FileType.ProcessFile}".ToLower(), StringComparison.OrdinalIgnoreCase) ||
                  filePath.EndsWith($".{FileType.FlowFile}".ToLower(), StringComparison.OrdinalIgnoreCase) ||
-                 filePath.EndsWith($".{FileType.XML}".ToLower(), StringComparison.OrdinalIgnoreCase);
+                 filePath.EndsWith($".{FileType.Xml}".ToLower(), StringComparison.OrdinalIgnoreCase);
             }
 
             return filePath.EndsWith($".{FileType.Tool}".ToLower(), StringComparison.OrdinalIgnoreCase) ||
                 filePath.EndsWith($".{FileType.SelmerelSchedule}".ToLower(), StringComparison.OrdinalIgnoreCase) ||
-                filePath.EndsWith($".{FileType.XML}".ToLower(), StringComparison.OrdinalIgnoreCase);
+                filePath.EndsWith($".{FileType.Xml}".ToLower(), StringComparison.OrdinalIgnoreCase);
         }
 
         private bool IsXmlFile(string filePath)
         {
             return !string.IsNullOrEmpty(filePath) &&
-                   filePath.EndsWith($".{FileType.XML}".ToLower(), StringComparison.OrdinalIgnoreCase);
+                   filePath.EndsWith($".{FileType.Xml}".ToLower(), StringComparison.OrdinalIgnoreCase);
         }
 
         private void ProcessCategoryMetadataXml(TemplateCategoryModel category, string xmlFilePath)

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
-using Selmerel.Shared.Resources;
 using Selmerel.Versioning;
 using Selmerel.Visualization;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.AIFeatures.Verifier;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 
@@ -107,7 +106,7 @@ public class PromptEditorHelper
         if (!string.IsNullOrWhiteSpace(evaluationResult.errorMessage))
         {
             expr.ErrorMessage = evaluationResult.errorMessage;
-            expr.LangMessageInfo = evaluationResult.LangMessageInfo;
+            expr.LangMessageInfo = evaluationResult.errorInfo;
         }
 
         return expr;

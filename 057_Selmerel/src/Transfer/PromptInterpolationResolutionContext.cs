@@ -181,7 +181,7 @@ internal class PromptInterpolationResolutionContext
         {
             // Paths are rewritten relative to the collection and its root renamed to $item, so
             // each iteration binds $item to one collection element.
-            expr = Interpreter.MakePathsRelativeTo(info.ExpressionText, collectionPath);
+            expr = Interpreter.MakePathsRelativeTo(info.ExpressionText, new[] { collectionPath });
             expr = new Expression(interpreter.Rename(expr.Text, collectionPath.TopMetaName, Item));
 
             // e.g. for {/DB/Table/Foo[Bar=100]/@Item/Foobat}

@@ -41,7 +41,7 @@ namespace Selmerel.Transfer
 			                                           countSqlStat);
 
 			sqlQuery.Select.AddColumn(sumDivideCount, MetricContants.Calculation);
-			sqlQuery.From = new SqlFrom("ApiLogs");
+			sqlQuery.From = new SqlFrom(new TableInfo("ApiLogs"));
 
 			return Host.DbInfo.CreateSqlCodeGenerator(sqlQuery).GenerateSql();
 		}

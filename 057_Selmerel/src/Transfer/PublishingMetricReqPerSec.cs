@@ -83,7 +83,7 @@ public class PublishingMetricReqPerSec : PublishingMetricFlowGeneration
         bottomRequestTime.OrderBy = new SqlOrderBy();
         // Highest LogId is taken as the most recent entry.
         bottomRequestTime.OrderBy.AddColumn("LogId", desc: true);
-        bottomRequestTime.Where.AddBinaryExpression(new SqlColumn("LogType"), 1, SqlBinaryOperatorType.EqualTo);
+        bottomRequestTime.Where.AddBinaryExpression(new SqlColumn("LogType"), 1, SqlBinaryOperatorType.Equal);
         var bottomSqlParantheses = new SqlParantheses(bottomRequestTime);
 
         return Host.DbInfo.CreateSqlCodeGenerator(bottomSqlParantheses).GenerateSql();
@@ -94,7 +94,7 @@ public class PublishingMetricReqPerSec : PublishingMetricFlowGeneration
         var topRequestTime = new SqlQuery() {Topn = new SqlTopn(1)};
         topRequestTime.AddSelectColumn(new SqlSelectItemColumn("RequestTime"));
         topRequestTime.From = new SqlFrom(new TableInfo("ApiLogs"));
-        topRequestTime.Where.AddBinaryExpression(new SqlColumn("LogType"), 1, SqlBinaryOperatorType.EqualTo);
+        topRequestTime.Where.AddBinaryExpression(new SqlColumn("LogType"), 1, SqlBinaryOperatorType.Equal);
         var topSqlParantheses = new SqlParantheses(topRequestTime);
 
         return Host.DbInfo.CreateSqlCodeGenerator(topSqlParantheses).GenerateSql();

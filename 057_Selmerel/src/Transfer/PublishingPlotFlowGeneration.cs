@@ -42,8 +42,8 @@ public class PublishingPlotFlowGeneration
 
     protected virtual void Generate()
     {
-        PlotsToDeploy.Add(GenerateChartApi("LineChart", PlotType.LineChart));
-        PlotsToDeploy.Add(GenerateChartApi("PieChart", PlotType.PieChart));
+        PlotsToDeploy.Add(GenerateChartApi("LineChart", PlotType.Line));
+        PlotsToDeploy.Add(GenerateChartApi("PieChart", PlotType.Pie));
         // The bar chart endpoint is produced from the histogram plot type.
         PlotsToDeploy.Add(GenerateChartApi("BarChart", PlotType.Histogram));
     }

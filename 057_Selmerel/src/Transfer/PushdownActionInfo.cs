@@ -277,7 +277,7 @@ namespace Selmerel.Transfer
 			{
 				Left = new SqlConstant(1),
 				Right = new SqlConstant(2),
-				Operator = SqlBinaryOperatorType.Eq,
+				Operator = SqlBinaryOperatorType.Equal,
 				Comment = new SqlComment(Strings.ThisIsAddedIfNoRecordsWereFoundInSource)
 			};
 
@@ -301,7 +301,7 @@ namespace Selmerel.Transfer
 			{
 				Left = new SqlConstant(1),
 				Right = new SqlConstant(2),
-				Operator = SqlBinaryOperatorType.Eq,
+				Operator = SqlBinaryOperatorType.Equal,
 				Comment = new SqlComment(Strings.ThisIsAddedIfNoRecordsWereFoundInSource)
 			};
 
@@ -357,7 +357,7 @@ namespace Selmerel.Transfer
 				{
 					Left = new SqlConstant(1),
 					Right = new SqlConstant(2),
-					Operator = SqlBinaryOperatorType.Eq,
+					Operator = SqlBinaryOperatorType.Equal,
 					Comment = new SqlComment(Strings.ThisIsAddedIfNoRecordsWereFoundInSource)
 				};
 
@@ -525,7 +525,7 @@ namespace Selmerel.Transfer
 			return null;
 		}
 
-		public SqlSelectItem GetSelectItem(FlowDocumentItemMap map, bool useColumnAliases)
+		public SqlSelectItem GetSelectItem(FlowDocumentItemMap map, bool useColumnAliases = false)
 		{
 			if (map.ContextOrSingleton != null)
 				return new SqlSelectItemExpression(map.ContextOrSingleton.Expression, map.ContextOrSingleton.ColumnName);
@@ -642,7 +642,7 @@ namespace Selmerel.Transfer
 		}
 
 		public PushdownElement CreateAndAddPushdownElement(string elementPath, IMetaElement element,
-			SqlExpression expression, bool isExpression)
+			SqlExpression expression, bool isExpression = false)
 		{
 			var pushdownElement = CreatePushdownElement(elementPath, element, expression, isExpression);
 			AddPushdownElement(pushdownElement);

@@ -123,8 +123,8 @@ internal abstract class PushdownActionProcessorBase
     protected SqlExpression BuildSqlExpression(
         ExpressionToSqlConverterSettings settings,
         string expression,
-        bool useColumnAliases,
-        bool mustReturnBoolean
+        bool useColumnAliases = false,
+        bool mustReturnBoolean = false
     )
     {
         // Detached conversion resolves parameters from DetachedParameters and ignores
@@ -171,7 +171,7 @@ internal abstract class PushdownActionProcessorBase
     {
         maps.ForEach(map =>
         {
-            if (map.MapLinkType == MapLinkType.Default)
+            if (map.MapLinkType == MapType.Data)
             {
                 var startPath = new ObjectPath(map.Start);
 
@@ -215,7 +215,7 @@ internal abstract class PushdownActionProcessorBase
         var item = new TraceItem()
         {
             Message = actionPushedDownSuccessfully,
-            Severity = TraceSeverity.Information,
+            Severity = TraceSeverity.Info,
             ActionName = ChainItem.Name,
             TraceEvent = TraceEvent.Custom
         };

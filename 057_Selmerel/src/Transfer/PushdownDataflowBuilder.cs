@@ -353,7 +353,7 @@ namespace Selmerel.Transfer
             }
 
             // Eligible steps are logged at Information level, still once per name.
-            AddMessages(chainItem.Name, proc, TraceSeverity.Information);
+            AddMessages(chainItem.Name, proc, TraceSeverity.Info);
             return true;
         }
     }

@@ -191,7 +191,7 @@ internal class PushdownProcessorAggregate : PushdownActionProcessorBase
         {
             aggSql.Select.SelectItems.Add(
                 new SqlSelectItemExpression(
-                    appendingParameter: pdElement.Expression,
+                    pdElement.Expression,
                     alias: newName
                 )
             );

@@ -90,7 +90,7 @@ internal class PushdownProcessorApplyQueryParams : PushdownActionProcessorBase
                 {
                     if (PdInfo.Elements.TryGetValueEx(mnp.Start, out var pdElement))
                     {
-                        var name = mnp.End.GetElementName();
+                        var name = new ObjectPath(mnp.End).LastNode.Name;
                         var sql = DbInfo.GenerateSql(pdElement.Expression);
 
                         dynamicParameters.AddInfo(name, sql);

@@ -5,7 +5,6 @@ using Selmerel.Transfer.Dataflow;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Dataflow.Pushdown.Patterns;
 
 namespace Selmerel.Transfer
 {

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Pushdown.Patterns;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -40,7 +40,7 @@ namespace Selmerel.Transfer
 		private DbLayout DbLayout => (DbLayout) (ChainItem.Action.ItemData as DataflowItemDataDimLookup)?.Layout;
 
 		private IEnumerable<DbLayoutField> BusinessKeys =>
-			DbLayout.DbFields.Where(dbLayoutField => dbLayoutField.ScdFieldType == ScdFieldType.NaturalKey);
+			DbLayout.DbFields.Where(dbLayoutField => dbLayoutField.ScdFieldType == ScdFieldType.BusinessKey);
 
 		
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
 		private DbLayoutField Version =>
 			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.VersionNumber);
 
-		private bool HasAnyVersioningFields => DbLayout.DbFields.Any(item=>item.ScdFieldType == ScdFieldType.Scd2 || item.ScdFieldType == ScdFieldType.Scd6);
+		private bool HasAnyVersioningFields => DbLayout.DbFields.Any(item=>item.ScdFieldType == ScdFieldType.Scd2 || item.ScdFieldType == ScdFieldType.Scd6Current);
 
 		private TableInfo TableInfo => new TableInfo(Lookup.TableInfo) {Database = Lookup.TableInfo.Database ?? Lookup.DbInfo.Database};
 
@@ -277,7 +277,7 @@ namespace Selmerel.Transfer
 				return null;
 			}
 			
-			var effectiveDailesJoinKey = GetJoinKey(effectiveDate,SqlBinaryOperatorType.LessOrEqual, ChainItem.Name, ChainItem.Name);
+			var effectiveDailesJoinKey = GetJoinKey(effectiveDate,SqlBinaryOperatorType.LessThanOrEqual, ChainItem.Name, ChainItem.Name);
 
 			if (effectiveDailesJoinKey == null)
 			{
@@ -291,7 +291,7 @@ namespace Selmerel.Transfer
 				return null;
 			}
 			
-			var expirationDatesJoinKey = GetJoinKey(expireDateField,SqlBinaryOperatorType.GreaterOrEqual, ChainItem.Name, ChainItem.Name);
+			var expirationDatesJoinKey = GetJoinKey(expireDateField,SqlBinaryOperatorType.GreaterThanEqual, ChainItem.Name, ChainItem.Name);
 
 			if (expirationDatesJoinKey == null)
 			{
@@ -303,7 +303,7 @@ namespace Selmerel.Transfer
 
 		private SqlExpression GetActivetRowFlagCondition()
 		{
-			var activeFlagField = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.ActiveRowFlag);
+			var activeFlagField = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.WhetherActive);
 						
 			if (activeFlagField?.ActiveValue == null)
 			{
@@ -331,7 +331,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			var lookupExpression = GetCondition(date, SqlBinaryOperatorType.LessOrEqual, ChainItem.Name, ChainItem.Name);
+			var lookupExpression = GetCondition(date, SqlBinaryOperatorType.LessThanOrEqual, ChainItem.Name, ChainItem.Name);
 
 			if (lookupExpression != null)
 			{
@@ -348,7 +348,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			var lookupExpression = GetCondition(date, SqlBinaryOperatorType.GreaterOrEqual, ChainItem.Name, ChainItem.Name);
+			var lookupExpression = GetCondition(date, SqlBinaryOperatorType.GreaterThanEqual, ChainItem.Name, ChainItem.Name);
 
 			if (lookupExpression != null)
 			{
@@ -358,13 +358,13 @@ namespace Selmerel.Transfer
 
 		private void AddEffectiveDateMaxQuery(SqlQuery parentQuery)
 		{
-			var condition = GetCondition(EffectiveDate, SqlBinaryOperatorType.LessOrEqual, ChainItem.Name, MaxAlias, addNullCheck: false);
+			var condition = GetCondition(EffectiveDate, SqlBinaryOperatorType.LessThanOrEqual, ChainItem.Name, MaxAlias, addNullCheck: false);
 			AddMinMaxQuery(parentQuery, EffectiveDate, MAX, condition);
 		}
 
 		private void AddExpirationDateMinQuery(SqlQuery parentQuery)
 		{
-			var condition = GetCondition(ExpirationDate, SqlBinaryOperatorType.GreaterOrEqual, ChainItem.Name, MaxAlias, addNullCheck: false);
+			var condition = GetCondition(ExpirationDate, SqlBinaryOperatorType.GreaterThanEqual, ChainItem.Name, MaxAlias, addNullCheck: false);
 			AddMinMaxQuery(parentQuery, ExpirationDate, MIN, condition);
 		}
 

@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
 
             // Only business-key columns become matching keys; no business key gives an empty
             // array.
-            MatchingKeys = dataitem.DbFields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKeyColumn)
+            MatchingKeys = dataitem.DbFields.Where(item => item.ScdFieldType == ScdFieldType.BusinessKey)
                         .Select(item => item.ColumnName).ToArray();
 
             TableInfo = new TableInfo(dataitem.TableInfo);

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer
                 if (!CanPushdownExpressions(PushedSource, Filter.Layout)) return false;
 
                 var itemData = (DataflowItemDataFilter) ChainItem.Action.ItemData;
-                var context = new DataflowRuntimeContext(ChainItem);
+                var context = new DataflowRuntimeContext(ChainItem, null);
                 var interpreter = itemData.CreateInterpreter(context);
                 // The condition is checked by the interpreter as well, so functions with no SQL
                 // form are rejected with a message.

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer;
 /// Rewrites a join of two database sources into one SQL query, either by wrapping both sides as
 /// derived tables or by joining their tables directly.
 /// </summary>
-[PushdownProcessor(actionName: "Join")]
+[PushdownProcessor(templateName: "Join")]
 internal class PushdownProcessorJoin : PushdownActionProcessorBase
 {
     /// <summary>
@@ -383,8 +383,8 @@ internal class PushdownProcessorJoin : PushdownActionProcessorBase
 
         join.JoinType = join.JoinType switch
         {
-            SqlJoinType.Left => SqlJoinType.Right,
-            SqlJoinType.Right => SqlJoinType.Left,
+            SqlJoinType.LeftOuter => SqlJoinType.RightOuter,
+            SqlJoinType.RightOuter => SqlJoinType.LeftOuter,
             _ => join.JoinType
         };
     }

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer;
 /// Replaces a code lookup with a join to a temporary table that is filled with the list pairs
 /// before the query runs and dropped after it.
 /// </summary>
-[PushdownProcessor(actionName: "ListLookup")]
+[PushdownProcessor(templateName: "ListLookup")]
 internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
 {
     private Table TempTable;
@@ -92,7 +92,7 @@ internal class PushdownProcessorListLookup : PushdownSingleProcessorBase
         var insertCount = 0;
         // Create the insert scripts in an sql statement
         foreach (var insert in itemData.LookupList.Cast<Lookup>().Distinct().Select(
-                     pair => Provider.GetInsertScript(table, DbInfo, pair.IncomingValue, pair.OurValue)))
+                     pair => Provider.GetInsertScript(table, DbInfo, new[] { pair.IncomingValue, pair.OurValue })))
         {
             PdActionInfo.BeforeStatements.Add(string.Empty, (SqlBase)new SqlSnippet { Text = insert });
             insertCount++;

@@ -4,7 +4,7 @@ using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer;
 
-[PushdownProcessor(actionName: "Passthru")]
+[PushdownProcessor(templateName: "Passthru")]
 internal class PushdownProcessorPassthru : PushdownProcessorPassthruBase
 {
     public PushdownProcessorPassthru(DataflowChainItemBase chainItem, PushdownContext context)
@@ -12,9 +12,9 @@ internal class PushdownProcessorPassthru : PushdownProcessorPassthruBase
     {
     }
 
-    private DataflowItemDataPassthrough2 Passthrough2
+    private DataflowItemDataPassthrough Passthrough2
     {
-        get { return (DataflowItemDataPassthrough2)ChainItem.Action.ItemData; }
+        get { return (DataflowItemDataPassthrough)ChainItem.Action.ItemData; }
     }
 
     /// <summary>

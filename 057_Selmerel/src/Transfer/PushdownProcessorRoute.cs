@@ -49,7 +49,7 @@ namespace Selmerel.Transfer
 					return false;
 				}
 
-                var interpreter = Route.CreateInterpreter(new DataflowRuntimeContext(ChainItem));
+                var interpreter = Route.CreateInterpreter(new DataflowRuntimeContext(ChainItem, null));
                 // Stops at the first active condition that cannot be converted and reports only
                 // that error.
                 foreach (var errorInfo in Route.Conditions.Where(item => item.IsActive)
@@ -249,7 +249,7 @@ namespace Selmerel.Transfer
 					return null;
 				}
 
-                var converter = new ExpressionToSqlConverterPushdown(Settings, useColumnAliases);
+                var converter = new ExpressionToSqlConverterPushdown(Settings, useColumnAliases, true);
 				return converter.Build(condition.ExpressionText);
 			}
 			catch (Exception ex)
@@ -261,7 +261,7 @@ namespace Selmerel.Transfer
 
 		private ExpressionToSqlConverterSettings CreateSettings()
 		{
-			var interpreter = Route.CreateInterpreter(new DataflowRuntimeContext(ChainItem));
+			var interpreter = Route.CreateInterpreter(new DataflowRuntimeContext(ChainItem, null));
 			var settings = new ExpressionToSqlConverterSettings
 			{
 				ChainItem = ChainItem,

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer
 {

@@ -83,7 +83,7 @@ namespace Selmerel.Transfer
 			var createSql = new SqlCreateSequence
 			{
 				Name = new SqlObject { Schema = DbInfo.Schema, Name = sequenceName },
-				StartWith = Sequence.SequenceType == SequenceType.Database ? Sequence.StartNumber : Sequence.GetPersistedSequence().CurrentValue,
+				StartWith = Sequence.SequenceType == SequenceType.DbSequenceObject ? Sequence.StartNumber : Sequence.GetPersistedSequence().CurrentValue,
 				IncrementBy = Sequence.Step,
 			};
 
@@ -112,7 +112,7 @@ namespace Selmerel.Transfer
 				var sqlBinaryOp = new SqlBinaryOperator
 				{
 					Left = GetNextValueSql(createSeq.Name.Name),
-					Right = new SqlConstant { Value = 1, DataType = DataType.Int },
+					Right = new SqlConstant { Value = 1, DataType = DataType.Int32 },
 					Operator = SqlBinaryOperatorType.Minus,
 				};
 

@@ -58,7 +58,7 @@ internal class PushdownProcessorSwitchCase : PushdownSingleProcessorBase
         var caseStatement = new SqlCase();
         var settings = CreateSetting(PrecedingSource, SwitchCase.Layout);
         var interpreter = CreateInterpreter();
-        var cases = SwitchCase.SwitchCaseItems.Select(item => SwitchCase.CreateRuntime(interpreter, item)).ToArray();
+        var cases = SwitchCase.SwitchCaseItems.Select(item => SwitchCase.CreateRuntime(interpreter, item, null)).ToArray();
         var outputField = OutputField;
 
         // Conditions are passed with isOutput false and keep their own type; only output values

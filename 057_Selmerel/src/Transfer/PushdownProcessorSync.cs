@@ -84,7 +84,7 @@ internal class PushdownProcessorSync : PushdownSyncProcessorBase
         var sync = (DataflowItemDataSync)ItemData;
         var columns = GetColumnValues(field => IncludeKeyFldOrUpdateableSyncFldMappedToInput(sync, field));
 
-        var sql = Helper.BuildSyncUpdate(columns, filter: field => IncludeKeyFldOrUpdateableSyncFldMappedToInput(sync, field));
+        var sql = Helper.BuildSyncUpdate(columns, notEqualComparisonFilter: field => IncludeKeyFldOrUpdateableSyncFldMappedToInput(sync, field));
         return sql;
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 
@@ -42,7 +42,7 @@ internal class PushdownProcessorTableLookup : PushdownSingleProcessorBase
             // instance.
             if (!CommonPushdownMethods.IsDatabaseInstanceSame(PrecedingSource, ChainItem.Action))
             {
-                Messages.Add(string.Format(DatabaseConnectionForSourceAndLookupIsDifferent.Text,
+                Messages.Add(string.Format(Localization.Localizable.Messages.DatabaseConnectionForSourceAndLookupIsDifferent.Text,
                                                                            ChainItem
                                                                                .Action
                                                                                .Name));
@@ -62,7 +62,7 @@ internal class PushdownProcessorTableLookup : PushdownSingleProcessorBase
             if (action.MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAll)
             {
                 Messages.Add(string.Format(
-                    CannotPushdownTableLookupP0_OnlyLookupsWithOptionReturnAll
+                    Localization.Localizable.Messages.CannotPushdownTableLookupP0_OnlyLookupsWithOptionReturnAll
                                 .Text,
                                 action.Name));
                 return false;

@@ -39,7 +39,7 @@ internal abstract class PushdownSingleProcessorBase: PushdownActionProcessorBase
         return true;
     }
     
-    protected SqlJoinSimple CreateLookupJoion(string name, TableInfo tableInfo, string alias, bool isTemp)
+    protected SqlJoinSimple CreateLookupJoion(string name, TableInfo tableInfo, string alias, bool isTemp = false)
     {
         var join = new SqlJoinSimple();
         join.JoinTable = new SqlTable()

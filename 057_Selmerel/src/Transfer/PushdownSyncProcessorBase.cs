@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer;
 
@@ -45,7 +46,7 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
                 return true;
             }
 
-            Messages.Add(Messages.OnlyDiffProcessorSCDTransformationsWithNoOutputOptionCanBePushedDown.Text);
+            Messages.Add(Selmerel.Localization.Localizable.Messages.OnlyDiffProcessorSCDTransformationsWithNoOutputOptionCanBePushedDown.Text);
             return false;
         }
     }
@@ -502,15 +503,16 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
     protected SqlUpdate BuildSyncUpdate(Func<DbLayoutField, bool> filter)
     {
         bool useJoin = Provider.PushdownInfo.UseJoinInSyncUpdate;
+        var table = GetMainTable();
         var update = new SqlUpdate
         {
-            Table = GetMainTable()
+            Table = table
         };
         // The table keeps its own database when one is set, and falls back to the connection's
         // database otherwise.
-        update.Table.Database ??= DbInfo.Database;
-        update.Table.Hints.Add("UPDLOCK");
-        update.Table.Hints.Add("HOLDLOCK");
+        table.Database ??= DbInfo.Database;
+        table.Hints.Add("UPDLOCK");
+        table.Hints.Add("HOLDLOCK");
 
         AddJoinOrWhereToSource(update, null, useJoin);
         update.ColumnValues.AddRange(GetColumnValues(filter));

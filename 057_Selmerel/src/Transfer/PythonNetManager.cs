@@ -4,6 +4,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 
 using Py = Python.Runtime.Py;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 namespace Selmerel.Transfer;
 

@@ -11,6 +11,7 @@ using System.Text;
 using System.Xml.Serialization;
 using Selmerel.Localization;
 using System.Data;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer
 {

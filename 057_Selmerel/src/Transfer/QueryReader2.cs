@@ -1,3 +1,4 @@
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,9 +21,9 @@ namespace Selmerel.Transfer
 			DbInfo = Options.DbInfo;
 		}
 
-		public QueryLayout Layout { get => _Layout; set => _Layout = value; }
+		public new QueryLayout Layout { get => _Layout as QueryLayout; set => _Layout = value; }
 
-		public QueryReaderOptions Options { get => _Options; set => _Options = value; }
+		public new QueryReaderOptions Options { get => _Options as QueryReaderOptions; set => _Options = value; }
 
 		IEnumerator<IDataObject> _AdmRecordReader;
 		DataModelReaderBase _DataModelReader;

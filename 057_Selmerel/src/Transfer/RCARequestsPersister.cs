@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Selmerel.DataTransfer.Applications.Common.Constants;
-using Selmerel.DataTransfer.Applications.Common.Enums;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer
@@ -204,6 +202,37 @@ namespace Selmerel.Transfer
 		{
 			using var conn = CreateAndOpenConnection();
 			return GetItemsByIds(idsToGet, conn).ToList();
+		}
+
+		/// <summary>
+		/// The requests whose Id is one of the ids, each id passed as a parameter; no ids give none.
+		/// </summary>
+		private IEnumerable<ResourceCatalogArtifactRequests> GetItemsByIds(int[] ids, IDbConnection connection)
+		{
+			if (ids == null || ids.Length == 0)
+				return Enumerable.Empty<ResourceCatalogArtifactRequests>();
+
+			using var command = Provider.CreateCommand();
+			var markers = new List<string>();
+			for (var i = 0; i < ids.Length; i++)
+			{
+				var suffix = "id" + i;
+				markers.Add(Provider.GetParameterMarker(suffix));
+				command.Parameters.Add(Provider.CreateParameter(Provider.GetParameterName(suffix), ids[i]));
+			}
+
+			var query = new SqlQuery
+			{
+				Select = new()
+			};
+			query.Select.AddStar();
+			query.From = new SqlFrom(new TableInfo(nameof(ResourceCatalogArtifactRequests)), "RCA");
+			var inList = new SqlSnippetExpression("(" + string.Join(",", markers) + ")");
+			query.Where.AddExpression(new SqlBinaryOperator(new SqlColumn(nameof(ResourceCatalogArtifactRequests.Id)), inList, SqlBinaryOperatorType.In));
+
+			command.CommandText = SqlDomBuilder.GenerateSqlText(query);
+			command.Connection = connection;
+			return RunSqlQuery(command).ToList();
 		}
 
 		public int UpdateResourceCatalogArtificatRequests(DateTime dateToBeApplied, RCARequestsStatus status,

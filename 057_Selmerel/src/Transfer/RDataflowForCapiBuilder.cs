@@ -5,6 +5,8 @@ using Selmerel.Transfer.Dataflow;
 using System;
 using System.Linq;
 using System.Net;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
 
 namespace Selmerel.Transfer
 {
@@ -62,7 +64,7 @@ namespace Selmerel.Transfer
 			=> "api/capi/" + artifact.ArtifactPath + "/" + operation.ResourcePath.TrimStart('/');
 		private RDataflowDocument CreateRDataflowDocument(RestOperation operation)
 		{
-			var flow = new RDataflowDocument { Name = _endpoint.FlowPath.GetUncFileName() };
+			var flow = new RDataflowDocument { Name = FilePath.GetFileName(_endpoint.FlowPath.UncPath) };
 			AddRequestAction(flow, operation);
 			AddResponseActions(flow, operation);
 			return flow;

@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Text;
 using RestSharp;
+using Selmerel.Core;
+using Parameter = RestSharp.Parameter;
 
 namespace Selmerel.Transfer
 {
@@ -28,7 +30,7 @@ namespace Selmerel.Transfer
             StrBuilder.AppendLine();
 
             // Host shows the full base URL, scheme included, not only the host name.
-            StrBuilder.Append($"Host: {Client.BaseUrl.ToString()}");
+            StrBuilder.Append($"Host: {Client.Options.BaseUrl.ToString()}");
 
             Request.Parameters.Where(x => x.Type == ParameterType.HttpHeader)
                 .ForEach(AddHeaders);

@@ -1,15 +1,7 @@
 using Selmerel.Core;
-using Selmerel.Core.Caching;
-using Selmerel.Core.Logging;
-using Selmerel.Models;
-using Selmerel.Tasks;
 using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DatasetAnalyzer;
-using Selmerel.Transfer.Parquet;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Views;
-using Selmerel.Serialization;
 using Microsoft.Extensions.Options;
 using Selmerel.Localization;
 
@@ -114,13 +106,13 @@ namespace Selmerel.Transfer
                     reader = new ExcelReader(excelLayout, context: context);
                     break;
                 case QueryLayout queryLayout:
-                    reader = new QueryReader(queryLayout, context);
+                    reader = new QueryReader2(queryLayout, context);
                     break;
                 case SqlQueryLayout sqlQueryLayout:
                     reader = new SqlQueryReader(sqlQueryLayout, context);
                     break;
                 case CobolLayout cobolLayout:
-                    reader = new CobolRecordReader(cobolLayout, context: context);
+                    reader = new CobolRecordReader(cobolLayout, null, context: context);
                     break;
                 case DbLayout dbLayout:
                     reader = CreateDbReader(layout, context);
@@ -224,7 +216,7 @@ namespace Selmerel.Transfer
             // The checks run in this order: COBOL data first, then hierarchical, then partitioned,
             // then plain fixed.
             if (fixedLayout.ReaderOptions.IsCobolDataFile)
-                return new CobolRecordReader(fixedLayout, context:context);
+                return new CobolRecordReader(fixedLayout, null, context:context);
 
             if (fixedLayout.IsHierarchicalFile)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net.Mail;
 using Selmerel.Core;
-using Dataflow;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Transfer
@@ -13,14 +12,14 @@ namespace Selmerel.Transfer
     /// </summary>
     internal abstract class ReaderSetProcessorBase : AsyncSetProcessorBase
     {
-        protected DataflowItemDataWithLayout nty;
+        protected DataflowItemDataWithLayout ItemData;
         private PrevRecord PreviousRecord;
 
         public ReaderSetProcessorBase(DataflowRuntimeContext context, DataflowItemDataWithLayout itemData)
             : base(itemData.Name)
         {
             Context = context;
-            nty = itemData;
+            ItemData = itemData;
         }
 
         public override void Process(IDataflowTask task)
@@ -58,10 +57,10 @@ namespace Selmerel.Transfer
 
         private RecordObject BuildErrorObject(string message)
         {
-            var output       = new RecordObject(nty.OutboundMeta, Context);
+            var output       = new RecordObject(ItemData.OutboundMeta, Context);
             // Slot 0 of the outbound layout carries the error message, while normal output puts
             // the read record in slot 1.
-            var errorRecord  = new RecordObject(nty.OutboundMeta.GetReferencedAt(0), Context);
+            var errorRecord  = new RecordObject(ItemData.OutboundMeta.GetReferencedAt(0), Context);
 
             errorRecord.Messages.Add(message);
 
@@ -102,11 +101,11 @@ namespace Selmerel.Transfer
         
         private RecordObject CreateOutput(IDataflowTask task, RecordObject obj, bool setMessageId)
         {
-            var output = new RecordObject(nty.OutboundMeta, Context);
+            var output = new RecordObject(ItemData.OutboundMeta, Context);
 
             // The record's layout is replaced in place with the slot 1 layout before it is
             // attached.
-            obj.Meta = nty.OutboundMeta.GetReferencedAt(1);
+            obj.Meta = ItemData.OutboundMeta.GetReferencedAt(1);
             output.SetReferenced(obj, 1);            
             
             if (setMessageId)

@@ -61,7 +61,7 @@ namespace Selmerel.Transfer
 				// Unlike Hash, this does not trigger computation and returns null until the hash
 				// has been computed.
 				if (_Hash != null)
-					return Convert.ToBase64String(_Hash);
+					return System.Convert.ToBase64String(_Hash);
 				else
 					return null;
 			}

@@ -76,7 +76,7 @@ internal class RecordHashFileReader : ProcessorBase
 
         try
         {
-            using Stream stream = CPFileStream.Create(filePath, FileMode.OpenOrCreate);
+            using Stream stream = CPFileStream.Create(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             isEmpty = stream.Length == 0;
         }
         catch (Exception ex)
@@ -187,10 +187,10 @@ internal class RecordHashFileReader : ProcessorBase
         {
             if (_PeekedKey != null)
             {
-                RecordHashKey key = _PeekedKey;
+                RecordHashKey peekedKey = _PeekedKey;
                 _PeekedKey = null;
 
-                return key;
+                return peekedKey;
             }
 
             if (Eof)

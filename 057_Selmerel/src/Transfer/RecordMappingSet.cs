@@ -1,3 +1,4 @@
+using static Selmerel.Localization.Localizable;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -115,7 +115,7 @@ namespace Selmerel.Transfer
 				if (qro.GetChild(i) != null)
 				{
 					var iterator = qro.GetChild(i);
-					foreach (var item in iterator)
+					foreach (IDataObject item in iterator)
 						Children[i].Add(context?.GetFromCacheOrCreate(item) ?? new RecordObject(item, context));
 				}
 			}

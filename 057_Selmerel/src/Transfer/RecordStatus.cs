@@ -13,5 +13,14 @@ namespace Selmerel.Transfer
         DestinationValidationFailed,
         DestinationFilterFailed,
         DbUpdateConditionFailed,
+        HasError,
+        Skipped,
+        SkippedByError,
+        SkippedByFilter,
+        SkippedByLookup,
+        SkippedDueToError,
+        SkippedDueToUpdateCondition,
+        DatabaseSaveFailed,
+        DatabaseIdentityConditionFailed,
     }
 }

@@ -142,8 +142,8 @@ class RegionPatternBuilder : MatrixBuilderBase
             {
                 PatternMatrixChar.Alpha, PatternMatrixChar.Numeric, noMatch
             },
-            PatternMatrixChar.WhiteSpace => new[] { noMatch },
-            PatternMatrixChar.Mixed => new[]
+            PatternMatrixChar.Blank => new[] { noMatch },
+            PatternMatrixChar.NonBlank => new[]
             {
                 PatternMatrixChar.AlphaNumeric, PatternMatrixChar.Alpha, PatternMatrixChar.Numeric, noMatch
             },

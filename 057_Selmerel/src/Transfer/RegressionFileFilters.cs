@@ -9,6 +9,13 @@ namespace Selmerel.Transfer
 	public partial class RegressionFileFilters
 	{
 		public Project RegProject { get; }
+
+		/// <summary>
+		/// File types whose items the loaded project may expand; regression only walks files, so
+		/// none are expanded, as with Project.Load's default.
+		/// </summary>
+		public static FileType[] ExpandableFileTypes { get; } = [];
+
 		public RegressionFileFilters(string projectPath)
 		{
 			var project = LoadProject(projectPath);

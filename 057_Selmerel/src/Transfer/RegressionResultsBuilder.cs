@@ -2,6 +2,7 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Versioning;
+using Project = Selmerel.Versioning.Project;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -121,18 +121,18 @@ namespace Selmerel.Transfer
             void AssignRelevantRoles()
             {
                 IEnumerable<ScdFieldType> fieldTypes = new List<ScdFieldType>();
-                var defaultScdType = ScdFieldType.NonTrackingField;
+                var defaultScdType = ScdFieldType.NotUsed;
 
                 // Only hub to link, hub to satellite and link to satellite pairs get a role. Any
                 // other pair leaves fieldTypes empty, so nothing is assigned.
                 switch (parentEntityType)
                 {
-                    case DataModelEntityType.Hub when childEntityType is DataModelEntityType.Link:
+                    case DataModelEntityType.DvHub when childEntityType is DataModelEntityType.DvLink:
                         fieldTypes = ScdFieldTypeHelper.GetLinkFieldTypes(dbField.DataType);
                         defaultScdType = ScdFieldType.LinkHashKey;
                         break;
-                    case DataModelEntityType.Hub when childEntityType is DataModelEntityType.Satellite:
-                    case DataModelEntityType.Link when childEntityType is DataModelEntityType.Satellite:
+                    case DataModelEntityType.DvHub when childEntityType is DataModelEntityType.DvSatellite:
+                    case DataModelEntityType.DvLink when childEntityType is DataModelEntityType.DvSatellite:
                         fieldTypes = ScdFieldTypeHelper.GetSatelliteFieldTypes(dbField.DataType);
                         defaultScdType = ScdFieldType.SatelliteHashKey;
                         break;

@@ -331,7 +331,7 @@ namespace Selmerel.Transfer
             // Comparisons ignore case.
             if (relationship.ChildActionName.EqualsCi(itemdata.Name))
             {
-                foreach (var field in itemdata.Layout.Fields)
+                foreach (DbLayoutField field in itemdata.Layout.Fields)
                 {
                     VerifyFieldSameAsParentAlias(verifier, docName, field, relationship);
                 }
@@ -339,7 +339,7 @@ namespace Selmerel.Transfer
 
             if (relationship.ParentActionName.EqualsCi(itemdata.Name))
             {
-                foreach (var field in itemdata.Layout.Fields)
+                foreach (DbLayoutField field in itemdata.Layout.Fields)
                 {
                     VerifyFieldSameAsChildAlias(verifier, docName, field, relationship);
                 }

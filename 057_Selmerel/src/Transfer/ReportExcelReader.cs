@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GemBox.Spreadsheet;
 using Selmerel.Core;
 using StringExtensionMethods = Selmerel.Core.StringExtensionMethods;
-using TraceEventType = Selmerel.Core.TraceEventType;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer;
 using static Selmerel.Localization.Localizable;

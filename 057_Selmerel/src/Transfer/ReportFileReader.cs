@@ -296,7 +296,7 @@ namespace Selmerel.Transfer
 
             // UDFs are just Excel 4.0 or Excel 5/95 so we are using the same ReportExcelReader
             // Binary xls
-            const FileType xls = FileType.XLS;
+            const FileType xls = FileType.Xls;
 
             // Biff5 (xls)
             const FileType biff5 = FileType.BIFF5;
@@ -305,7 +305,7 @@ namespace Selmerel.Transfer
             const FileType biff8 = FileType.BIFF8;
 
             // Xlsx
-            const FileType xlsx = FileType.XLSX;
+            const FileType xlsx = FileType.Xlsx;
 
             return fileType switch
             {

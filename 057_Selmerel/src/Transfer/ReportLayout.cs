@@ -73,7 +73,7 @@ namespace Selmerel.Transfer
 		public bool IsContainer { get; set; }
 		public bool IsOverlappedContainer { get; set; }
 
-		public bool IsHeaderOrFooter => RegionType is RegionType.Header or RegionType.Footer;
+		public bool IsHeaderOrFooter => RegionType is RegionType.PageHeader or RegionType.PageFooter;
 
 		public bool FieldPositionsMayBeOff { get; set; }
 		public int MaxFieldStartAdjustment { get; set; }

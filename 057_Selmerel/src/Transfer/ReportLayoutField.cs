@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {
@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
             DataType.DateTime,
             DataType.Double,
             DataType.Integer,
-            DataType.Long
+            DataType.LongInteger
         ];
 
         public FieldPositionType PositionType { get; set; }

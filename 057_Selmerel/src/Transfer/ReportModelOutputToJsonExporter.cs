@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
 		)
 		{
 			// With no source path given, the model's own sample file is used.
-			var report = UdDocument.Load(reportModelFilePath);
+			var report = UdDocument.Load(reportModelFilePath, null);
 			if (string.IsNullOrWhiteSpace(sourceFilePath))
 				sourceFilePath = report.SampleFilePath.UncPath;
 
@@ -71,7 +71,7 @@ namespace Selmerel.Transfer
 		{
 			try
 			{
-				var report = UdDocument.Load(modelFilepath);
+				var report = UdDocument.Load(modelFilepath, null);
 				if (!string.IsNullOrWhiteSpace(fileSourcePath))
 					report.SampleFilePath = new FilePath(fileSourcePath, true);
 				var dataflow = report.BuildDocument(modelFilepath);

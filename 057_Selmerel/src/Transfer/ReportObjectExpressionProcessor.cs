@@ -30,7 +30,7 @@ namespace Selmerel.Transfer
 				foreach (var referencedLayout in meta.Parent.Referenced.Cast<BaseLayout>()
 					         .Where(referencedLayout => referencedLayout.Name != meta.Name))
 				{
-					tp.Declare(referencedLayout.Name, referencedLayout, null);
+					tp.Declare(referencedLayout.Name, referencedLayout, null, false);
 				}
 			}
 
@@ -45,7 +45,7 @@ namespace Selmerel.Transfer
 					         .Where(referencedLayout => referencedLayout.Name != obj.Meta.Name))
 				{
 					interpreter.Declare(referencedLayout.Name, referencedLayout,
-						obj.Parent.GetReferenced(referencedLayout.Name));
+						obj.Parent.GetReferenced(referencedLayout.Name), false);
 				}
 			}
 		}

@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
             (string filePath, UdDocument document, IFlowRuntimeContext fileContext = null) : base(filePath, document, fileContext)
         {
             // The automatic setting means CRLF. A null setting falls back to LF.
-            RecordDelimiter = document.Options.RecordDelimiter == RecordDelimiterFormats.Automatic
+            RecordDelimiter = document.Options.RecordDelimiter == ReportOptions.Auto
                 ? "\r\n"
                 : document.Options.RecordDelimiter;
             RecordDelimiter ??= "\n";

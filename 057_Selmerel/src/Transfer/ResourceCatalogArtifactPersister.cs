@@ -186,7 +186,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
       {
         Expression = new SqlBinaryOperator(new SqlColumn("ArtifactPath", "ResourceCatalogArtifact"),
                           new SqlConstant(artifact.ArtifactPath, DataType.String),
-                          SqlBinaryOperatorType.EqualsTo)
+                          SqlBinaryOperatorType.Equal)
       };
       subQuery.OrderBy = new SqlOrderBy();
       subQuery.OrderBy.AddColumn("CreateDtTm", null, false);
@@ -203,7 +203,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
 
     var idColumn = new SqlColumn("DeploymentId")
     {
-      Table = new SqlTable("ResourceCatalogArtifact")
+      TableAlias = "ResourceCatalogArtifact"
     };
 
     deleteSql.Where = new SqlWhere()
@@ -232,7 +232,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
 
     var idColumn = new SqlColumn("Id")
     {
-      Table = new SqlTable("ResourceCatalogArtifact")
+      TableAlias = "ResourceCatalogArtifact"
     };
 
     deleteSql.Where = new SqlWhere()
@@ -271,13 +271,13 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
     sql.From = new SqlFrom(new TableInfo("ResourceCatalogArtifact"));
 
     // Chart, Table and KPI artifacts are never returned from this listing.
-    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.Chart, SqlBinaryOperatorType.NotEqualTo);
-    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.Table, SqlBinaryOperatorType.NotEqualTo);
-    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.KPI, SqlBinaryOperatorType.NotEqualTo);
+    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.Chart, SqlBinaryOperatorType.NotEqual);
+    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.Table, SqlBinaryOperatorType.NotEqual);
+    sql.Where.AddBinaryExpression("ArtifactType", CatalogArtifactCategory.KPI, SqlBinaryOperatorType.NotEqual);
 
     // IsActive is compared to the string "true" rather than a boolean.
     if (getActiveOnly)
-      sql.Where.AddBinaryExpression("IsActive", "true", SqlBinaryOperatorType.EqualsTo);
+      sql.Where.AddBinaryExpression("IsActive", "true", SqlBinaryOperatorType.Equal);
 
     var artifacts = RunQuery(sql, connection).ToList();
     // Artifacts whose name is one of the internal plot names are dropped in memory, after the
@@ -342,7 +342,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
 
     sql.Select.AddStar();
     sql.From = new SqlFrom(new TableInfo("ProjectCatalog"));
-    sql.Where.AddBinaryExpression("Id", catalogId, SqlBinaryOperatorType.EqualsTo);
+    sql.Where.AddBinaryExpression("Id", catalogId, SqlBinaryOperatorType.Equal);
 
     var localCatalogList = projectCatalogPersister
       .RunSqlQuery(sql, connection, null, false)
@@ -379,13 +379,13 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
     using var connection = CreateAndOpenConnection();
     var queryForCount = GetTotalCountForFilterQuery(catalogArtifactWebFilter);
     queryForCount.Where.AddBinaryExpression("ArtifactType",
-      CatalogArtifactCategory.Chart, SqlBinaryOperatorType.NotEqualTo);
+      CatalogArtifactCategory.Chart, SqlBinaryOperatorType.NotEqual);
     queryForCount.Where.AddBinaryExpression("ArtifactType",
-      CatalogArtifactCategory.Table, SqlBinaryOperatorType.NotEqualTo);
+      CatalogArtifactCategory.Table, SqlBinaryOperatorType.NotEqual);
     queryForCount.Where.AddBinaryExpression("ArtifactType",
-      CatalogArtifactCategory.KPI, SqlBinaryOperatorType.NotEqualTo);
+      CatalogArtifactCategory.KPI, SqlBinaryOperatorType.NotEqual);
     queryForCount.Where.AddBinaryExpression("IsActive", "true",
-      SqlBinaryOperatorType.EqualsTo, "ResourceCatalogArtifact");
+      SqlBinaryOperatorType.Equal, "ResourceCatalogArtifact");
     queryForCount.Where.AddBinaryExpression("Name",
       new SqlSnippetExpression(
         "('LineChart','PieChart','BarChart','PublishingLogsGrid','TotalRequest','AvgResponse','ReqPerSecond')"),
@@ -515,8 +515,8 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
     update.Where = new SqlWhere();
     // Rows are matched on AlternateKey equal to the endpoint path and on the deployment. One
     // endpoint can update several rows only if they share both values.
-    update.Where.AddBinaryExpression(new SqlColumn("AlternateKey"), endpoint.Path, SqlBinaryOperatorType.EqualsTo);
-    update.Where.AddBinaryExpression(new SqlColumn("DeploymentId"), endpoint.DeploymentId, SqlBinaryOperatorType.EqualsTo);
+    update.Where.AddBinaryExpression(new SqlColumn("AlternateKey"), endpoint.Path, SqlBinaryOperatorType.Equal);
+    update.Where.AddBinaryExpression(new SqlColumn("DeploymentId"), endpoint.DeploymentId, SqlBinaryOperatorType.Equal);
 
     // This update runs against the project database rather than the default connection.
     using var connection = CreateAndOpenConnectionToProjectDB();
@@ -564,7 +564,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
       var artifactIDColumn = new SqlColumn("DeploymentId");
       var artifactIDExpression = new SqlConstant(id);
       var artifactIDBinOp =
-        new SqlBinaryOperator(artifactIDColumn, artifactIDExpression, SqlBinaryOperatorType.EqualsTo);
+        new SqlBinaryOperator(artifactIDColumn, artifactIDExpression, SqlBinaryOperatorType.Equal);
       var where = new SqlWhere
       {
         Expression = artifactIDBinOp

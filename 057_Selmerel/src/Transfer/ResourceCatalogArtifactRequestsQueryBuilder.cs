@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
 
             // Joined with OR, so calling this repeatedly on the same instance widens the set of
             // updated rows instead of narrowing it.
-            _SqlUpdate.Where.AddExpression(expression, SqlBinaryOperatorType.OR);
+            _SqlUpdate.Where.AddExpression(expression, SqlBinaryOperatorType.Or);
 
             return _SqlUpdate;
         }
@@ -74,7 +74,7 @@ namespace Selmerel.Transfer
                 var Constant = new SqlConstant(id);
                 var expression = new SqlBinaryOperator() { Left = column, Right = Constant, Operator = SqlBinaryOperatorType.Equal };
 
-                _SqlUpdate.Where.AddExpression(expression, SqlBinaryOperatorType.OR);
+                _SqlUpdate.Where.AddExpression(expression, SqlBinaryOperatorType.Or);
             }
 
 
@@ -88,9 +88,9 @@ namespace Selmerel.Transfer
         private void ConcatenateSubQueries(SqlBinaryOperator binaryOperator)
         {
             if (_ANDCondition)
-                _SqlQuery.Where.AddExpression(binaryOperator, SqlBinaryOperatorType.AND);
+                _SqlQuery.Where.AddExpression(binaryOperator, SqlBinaryOperatorType.And);
             else
-                _SqlQuery.Where.AddExpression(binaryOperator, SqlBinaryOperatorType.OR);
+                _SqlQuery.Where.AddExpression(binaryOperator, SqlBinaryOperatorType.Or);
         }
 
         private void AddRequestedArtifactId()

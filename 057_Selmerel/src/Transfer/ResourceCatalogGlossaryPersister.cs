@@ -64,7 +64,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public void SaveArtifactGlossary(ResourceCatalogGlossary artifactGlossary, bool overWrite = true)
         {
-            using IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Write);
+            using IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             Save(artifactGlossary, connection);
         }
 
@@ -136,7 +136,7 @@ namespace Selmerel.Transfer
 
         public long UpdateArtifactGlossary(ResourceCatalogGlossary artifactGlossary, ResourceCatalogGlossary oldArtifactGlossary)
         {
-            using IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.Write);
+            using IDbConnection connection = CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             // The new item takes the old row's id so Update targets that existing row.
             artifactGlossary.Id = oldArtifactGlossary.Id;
             var result = Update(artifactGlossary, connection);

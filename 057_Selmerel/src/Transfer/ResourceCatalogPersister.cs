@@ -80,7 +80,7 @@ namespace Selmerel.Transfer
 
 			var join = new SqlJoinEx
 			{
-				JoinType = SqlJoinType.Left,
+				JoinType = SqlJoinType.LeftOuter,
 				JoinQuery = derivedTable
 			};
 			// Permission rows are matched to artifacts by ResourceId = Id. More than one matching
@@ -107,7 +107,7 @@ namespace Selmerel.Transfer
 			{
 				var join = new SqlJoinSimple()
 				{
-					JoinType = SqlJoinType.Left,
+					JoinType = SqlJoinType.LeftOuter,
 					JoinTable = new SqlTable(new TableInfo("ResourceCatalogArtifact"))
 					{
 						Alias = "RCA"
@@ -222,7 +222,7 @@ namespace Selmerel.Transfer
 
 			var join = new SqlJoinEx
 			{
-				JoinType = SqlJoinType.Left,
+				JoinType = SqlJoinType.LeftOuter,
 				JoinQuery = derivedTable
 			};
 			join.JoinKeys.Add(new SqlJoinKey(new SqlColumn("Id", "RCA"), new SqlColumn("ResourceId", "AP")));

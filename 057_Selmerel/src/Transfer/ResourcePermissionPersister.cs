@@ -143,7 +143,7 @@ namespace Selmerel.Transfer
 				// directly to the user can still match.
 				var join = new SqlJoinSimple()
 				{
-					JoinType = SqlJoinType.Left,
+					JoinType = SqlJoinType.LeftOuter,
 					JoinTable =
 						new SqlTable(new TableInfo("RoleUserGroup")) { Alias = RoleUserGroupAlias }
 				};

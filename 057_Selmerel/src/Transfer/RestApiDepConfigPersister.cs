@@ -8,6 +8,8 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Oql;
 using ScheduleCore = Selmerel.Core.Schedule;
+using ImportDeploymentConfig = Selmerel.Core.RestApiDepConfig;
+using ExecuteEndpointColumns = Selmerel.Core.RestApiEndpoints;
 
 namespace Selmerel.Transfer;
 
@@ -49,7 +51,7 @@ public class RestApiDepConfigPersister : DepConfigPersisterBase<RestApiDepConfig
     public List<RestApiDepConfig> GetAllConfigs()
     {
         using var connection = JaldaLinContext.Host.CreateAndOpenConnection();
-        return Query(connection: connection)
+        return Query((IPersistableFilter)null, connection)
             .ToList();
     }
 
@@ -59,7 +61,7 @@ public class RestApiDepConfigPersister : DepConfigPersisterBase<RestApiDepConfig
         {
             isModified = false;
 
-            var displayObject = DeploymentPersister.CreateDisplayObject(_RestApiConfig) as DeploymentConfigRestApiDisplayObject;
+            var displayObject = _RestApiConfig.CreateDisplayObject() as DeploymentConfigRestApiDisplayObject;
             var deployment = new DeploymentPersister(null).LoadDeployments(new DeploymentFilter { Id = _RestApiConfig.DeploymentId }).FirstOrDefault();
             var depName = deployment.Name;
 
@@ -255,7 +257,7 @@ public class RestApiDepConfigPersister : DepConfigPersisterBase<RestApiDepConfig
         var url = $"URL =  {fullUrl}";
 
         TraceItem GetInfoTraceItem() =>
-            new TraceItem(string.Format(Localizable.Messages.DeployingEndpoint.Text, url.BuildDisplayAmpersand(), deploymentName), TraceSeverity.Information)
+            new TraceItem(string.Format(Localizable.Messages.DeployingEndpoint.Text, url.BuildDisplayAmpersand(), deploymentName), TraceSeverity.Info)
             {
                 TraceSessionId = deploymentConfig.TraceSessionId
             };

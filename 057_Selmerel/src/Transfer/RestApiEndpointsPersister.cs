@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.Oql;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -141,16 +142,16 @@ namespace Selmerel.Transfer
         {
             var sqlWhere = BuildWhereIdClause(endpointDetails.DeploymentId);
             sqlWhere.AddBinaryExpression(new SqlColumn("EndPointPath", "Tab"), endpointDetails.Resource,
-                SqlBinaryOperatorType.EqualsTo);
+                SqlBinaryOperatorType.Equal);
             // The method is compared by its description text. On read, the stored text is turned
             // back into the enum by EnumProcessor.Parse.
             sqlWhere.AddBinaryExpression(new SqlColumn("RestMethod", "Tab"),
-                endpointDetails.RestMethod.GetDescription(), SqlBinaryOperatorType.EqualsTo);
+                endpointDetails.RestMethod.GetDescription(), SqlBinaryOperatorType.Equal);
             sqlWhere.AddBinaryExpression(new SqlColumn("FlowPath", "Tab"),
-                endpointDetails.FlowPath.RelativePath, SqlBinaryOperatorType.EqualsTo);
+                endpointDetails.FlowPath.RelativePath, SqlBinaryOperatorType.Equal);
 
             sqlWhere.AddBinaryExpression(new SqlColumn("RequestProcessingType", "Tab"),
-                endpointDetails.RequestType.GetDescription(), SqlBinaryOperatorType.EqualsTo);
+                endpointDetails.RequestType.GetDescription(), SqlBinaryOperatorType.Equal);
             return sqlWhere;
         }
 
@@ -162,7 +163,7 @@ namespace Selmerel.Transfer
             sqlWhere.AddExpression(new SqlBinaryOperator
             {
                 Left = new SqlColumn("DeploymentConfigId", "Tab"),
-                Operator = SqlBinaryOperatorType.EqualsTo,
+                Operator = SqlBinaryOperatorType.Equal,
                 Right = new SqlSubquery
                 {
                     SubQuery = sqlQuery
@@ -186,7 +187,7 @@ namespace Selmerel.Transfer
 
             sqlQuery.AddJoin(sqlSimpleJoin);
             sqlQuery.Where.AddBinaryExpression(new SqlColumn("Id", "Tab1"), deploymentId,
-                SqlBinaryOperatorType.EqualsTo);
+                SqlBinaryOperatorType.Equal);
 
             return sqlQuery;
         }
@@ -272,11 +273,11 @@ namespace Selmerel.Transfer
             // flow are returned across every deployment, each row carrying its deployment Id and
             // Name.
             sqlQuery.Where.AddBinaryExpression(new SqlColumn("FlowPath", "Tab"), details.FlowPath.RelativePath,
-                SqlBinaryOperatorType.EqualsTo);
+                SqlBinaryOperatorType.Equal);
 
             // Active Endpoints
             sqlQuery.Where.AddBinaryExpression(new SqlColumn("IsActive", "Tab"),
-                new SqlConstant(true, DataType.Boolean), SqlBinaryOperatorType.EqualsTo);
+                new SqlConstant(true, DataType.Boolean), SqlBinaryOperatorType.Equal);
 
             return sqlQuery;
         }

@@ -8,18 +8,16 @@ using System.Net.Http;
 using System.Runtime.CompilerServices;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.RestApi;
-using Selmerel.Transfer.ETLEngines;
 using Selmerel.DataContracts;
-using Selmerel.DataModel.SSIS.Transactions;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Integration.Shared.Dataflow.Rest;
-using Selmerel.Integration.Shared.Utilities.Shared;
 using Selmerel.Localization;
 using Selmerel.Oql;
 using Selmerel.Persistence;
-using Selmerel.Transfer.Persistence;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
+using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {

@@ -57,9 +57,9 @@ internal class CrudDestinationDbAction : CrudActionBase
 		get
 		{
 			CrudOperationType crudtype = CrudEndpointInfo.Crudtype;
-			if (crudtype != CrudOperationType.ReadAll)
+			if (crudtype != CrudOperationType.GetAll)
 			{
-				return crudtype != CrudOperationType.Read;
+				return crudtype != CrudOperationType.GetById;
 			}
 			return false;
 		}
@@ -75,7 +75,7 @@ internal class CrudDestinationDbAction : CrudActionBase
 		dataflowItemDataDestinationDatabase.DbInfo.TableInfo = CrudEndpointInfo.TableInfo;
 		// Key fields must be in place before BuildLayout runs.
 		AddKeyFields(dataflowItemDataDestinationDatabase);
-		dataflowItemDataDestinationDatabase.BuildLayout();
+		dataflowItemDataDestinationDatabase.BuildLayout(null);
 		FlowDocumentItemAction item = new FlowDocumentItemAction("DatabaseDest", Localizable.FlowTemplates.DatabaseDest.Prefix)
 		{
 			ItemData = dataflowItemDataDestinationDatabase

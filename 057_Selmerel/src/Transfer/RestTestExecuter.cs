@@ -110,14 +110,14 @@ namespace Selmerel.Transfer
 
         private void RunBaselineAndSave()
         {
-            var engine = new DataflowPreviewEngine(_Flow, "RestApiCall");
+            var engine = new DataflowPreviewEngine(_Flow, "RestApiCall", DataPreviewType.Fiftyrows, false);
             OutputData = engine.GetViewData();
             PerformSave();
         }
 
         private void RunRegressionAndSave()
         {
-            var engine = new DataflowPreviewEngine(_Flow, "ReconcileWithBaseline");
+            var engine = new DataflowPreviewEngine(_Flow, "ReconcileWithBaseline", DataPreviewType.Fiftyrows, false);
             OutputData = engine.GetViewData();
             PerformSave();
         }

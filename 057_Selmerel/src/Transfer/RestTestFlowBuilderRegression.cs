@@ -158,9 +158,9 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
     }
 
     private string GetRegressionResponseSchemaPath() =>
-        Combine(GetWorkingDirectory(), GetDocumentName() + $"_{STR_RegressionResponseSchema}" + FileType.XSD.GetExtention());
+        Combine(GetWorkingDirectory(), GetDocumentName() + $"_{STR_RegressionResponseSchema}" + FileType.Xsd.GetExtention());
     private string GetRegresionResultPath() =>
-        Combine(GetWorkingDirectory(), GetDocumentName() + $"_{STR_RegressionResult}" + FileType.XML.GetExtention());
+        Combine(GetWorkingDirectory(), GetDocumentName() + $"_{STR_RegressionResult}" + FileType.Xml.GetExtention());
 
     
     private void AddReconcileAction(DataflowDocument document)

@@ -1,8 +1,8 @@
+using static Selmerel.Localization.Localizable;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Logging;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Localization;
 

@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
 
             query.Select.AddStar();
 
-            query.From = new SqlFrom(RoleUserGroup.RoleUserGroupTableName);
+            query.From = new SqlFrom(new TableInfo(RoleUserGroup.RoleUserGroupTableName));
 
             // The user id is compared as a string value.
             query.Where.AddBinaryExpression(nameof(RoleUserGroup.RoleUserId), user.Id.ToString());

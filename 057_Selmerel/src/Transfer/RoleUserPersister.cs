@@ -41,7 +41,7 @@ namespace Selmerel.Transfer
 
                 // Returns the first user with that exact name; see LoadFirst for the no-match
                 // result.
-                return LoadFirst(query, connection);
+                return LoadFirst(query, connection, null);
             }
         }
 
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
 
                 query.Where.AddBinaryExpression(nameof(User.Id), userId);
 
-                return LoadFirst(query, connection);
+                return LoadFirst(query, connection, null);
             }
         }
 
@@ -100,10 +100,7 @@ namespace Selmerel.Transfer
                 query.Select.AddStar();
                 query.Select.AddColumn(nameof(RoleUserGroup.Role), "RUG");
 
-                query.From = new SqlFrom(User.UserTable)
-                {
-                    Alias = "RU"
-                };
+                query.From = new SqlFrom(User.UserTable, "RU");
 
                 query.AddJoin(BuildJoin());
 

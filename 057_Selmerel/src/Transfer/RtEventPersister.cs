@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Selmerel.Transfer.Dataflow;
-using System.Messaging;
+using MSMQ.Messaging;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer
@@ -144,11 +144,11 @@ namespace Selmerel.Transfer
 				dequeueSql += " AND ETL.CreateDtTm >= @From AND ETL.CreateDtTm <= @To ";
 			}
 
-			if (filter.SortOrder != SortOrder.none)
+			if (filter.SortOrder != SortOrder.None)
 			{
 				dequeueSql += " Order By ETL.CreateDtTm ";
 
-				if (filter.SortOrder == SortOrder.desc)
+				if (filter.SortOrder == SortOrder.Desc)
 				{
 					dequeueSql += "DESC";
 				}
@@ -191,7 +191,7 @@ namespace Selmerel.Transfer
 					"INSERT INTO EventQueue WITH (ROWLOCK) (EventDataId, SubscriberId, Status, CreateDtTm,CallbackUrl) VALUES (@EventDataId, @SubscriberId, 'NEW', getUTCDate(),@CallBackUrl)");
 			var idParam = Provider.CreateParameter("EventDataId", CoreDbType.Int64);
 			var subIdParam = Provider.CreateParameter("SubscriberId", CoreDbType.Int64);
-			var callbackUrl = Provider.CreateParameter("CallBackUrl", CoreDbType.String);
+			var callbackUrl = Provider.CreateParameter("CallBackUrl", CoreDbType.NVarChar);
 			insertCommand.Parameters.Add(idParam);
 			insertCommand.Parameters.Add(subIdParam);
 			insertCommand.Parameters.Add(callbackUrl);
@@ -212,10 +212,10 @@ namespace Selmerel.Transfer
 			var statusParam = Provider.CreateParameter("Status", CoreDbType.Memo);
 			var errorParam = Provider.CreateParameter("ErrorInfo", CoreDbType.Json);
 			var durationParam = Provider.CreateParameter("DurationMiliseconds", CoreDbType.Int64);
-			var methodInfoParam = Provider.CreateParameter("Method", CoreDbType.String);
-			var urlParam = Provider.CreateParameter("Url", CoreDbType.String);
-			var requestIpParam = Provider.CreateParameter("IP", CoreDbType.String);
-			var contentTypeInfoParam = Provider.CreateParameter("ContentType", CoreDbType.String);
+			var methodInfoParam = Provider.CreateParameter("Method", CoreDbType.NVarChar);
+			var urlParam = Provider.CreateParameter("Url", CoreDbType.NVarChar);
+			var requestIpParam = Provider.CreateParameter("IP", CoreDbType.NVarChar);
+			var contentTypeInfoParam = Provider.CreateParameter("ContentType", CoreDbType.NVarChar);
 			insertCommand.Parameters.Add(serverParam);
 			insertCommand.Parameters.Add(statusParam);
 			insertCommand.Parameters.Add(errorParam);
@@ -325,7 +325,7 @@ namespace Selmerel.Transfer
 					while (reader.Read())
 					{
 						var subscriber = BuildSubscriber(reader);
-						var subscriberInfo = new EventSubscriberInfo { Processor = subscriber };
+						var subscriberInfo = new EventSubscriberInfo(Host) { Processor = subscriber };
 						EventSubscribers.Add(subscriberInfo);
 					}
 				}
@@ -336,7 +336,7 @@ namespace Selmerel.Transfer
 
 		private EventListenerInfo BuildListenerInfo(IDataReader reader)
 		{
-			var eventListener = new EventListener
+			var eventListener = new EventListener(Host)
 			{
 				Id = reader.GetInt64(0),
 				Name = (string)reader[1],
@@ -348,7 +348,7 @@ namespace Selmerel.Transfer
 				ReturnsNothing = !(reader["ReturnsNothing"] is DBNull) && reader.GetBoolean(8),
 				IsActive = !(reader["IsActive"] is DBNull) && reader.GetBoolean(9)
 			};
-			return new EventListenerInfo { Processor = eventListener };
+			return new EventListenerInfo(Host) { Processor = eventListener };
 		}
 
 		/// <summary>

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public override object Process(RecordObject mapped)
         {
-            using var processor = new RunProgramProcessor(null, ItemData);
+            using var processor = new RunProgramProcessor(Context, ItemData);
 
             try
             {

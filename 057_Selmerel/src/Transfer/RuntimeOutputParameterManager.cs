@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
         
         public CDataObject DataObject { get; private set; }
         public FlowDocumentItemAction ParameterAction { get; private set; }
-        public Dataflow.DataflowItemDataParameter Parameter { get; private set; }
+        public DataflowItemDataParameter Parameter { get; private set; }
 
         MetaObject BuildOutboundMeta()
         {
@@ -44,7 +44,7 @@ namespace Selmerel.Transfer
             if (ParameterAction == null)
                 return;
 
-            this.Parameter = (Dataflow.DataflowItemDataParameter)ParameterAction.ItemData;
+            this.Parameter = (DataflowItemDataParameter)ParameterAction.ItemData;
             this.DataObject = (CDataObject)_document.GetVariables(TraceWriter, null);
             this.OutboundParameterMeta = BuildOutboundMeta();
 

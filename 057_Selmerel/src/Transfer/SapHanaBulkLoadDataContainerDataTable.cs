@@ -58,7 +58,7 @@ namespace Selmerel.Transfer
 
                 // DateTimeOffset columns are typed DateTime in the table, so values are converted
                 // to UTC DateTime first; 10:00 +02:00 becomes 08:00.
-                if (column.DataType == DataType.DateTimeOffset)
+                if (column.DataType == DataType.DateTimeWithOffset)
                 {
                     if (rowValues[i] is DateTimeOffset dateTimeOffset)
                     {
@@ -81,20 +81,20 @@ namespace Selmerel.Transfer
         {
             return dbType switch
             {
-                CoreDbType.BigInt or CoreDbType.UnsignedBigInt => typeof(long),
-                CoreDbType.Int or CoreDbType.UnsignedInt => typeof(int),
-                CoreDbType.SmallInt or CoreDbType.UnsignedSmallInt => typeof(short),
+                CoreDbType.Int64 or CoreDbType.UnsignedBigInt => typeof(long),
+                CoreDbType.Int32 or CoreDbType.UnsignedInt => typeof(int),
+                CoreDbType.Int16 or CoreDbType.UnsignedSmallInt => typeof(short),
                 CoreDbType.Double => typeof(double),
                 CoreDbType.Single => typeof(float),
                 CoreDbType.Numeric or CoreDbType.Decimal => typeof(decimal),
-                CoreDbType.Date or CoreDbType.DateTime or CoreDbType.TimestampWithTimeZone or CoreDbType.SmallDateTime or CoreDbType.DateTime2 or CoreDbType.DateTimeOffset or CoreDbType.Timestamp => typeof(DateTime),
+                CoreDbType.Date or CoreDbType.DateTime or CoreDbType.TimestampWithTimezone or CoreDbType.SmallDateTime or CoreDbType.DateTime2 or CoreDbType.DateTimeOffset or CoreDbType.Timestamp => typeof(DateTime),
                 CoreDbType.Time => typeof(TimeSpan),
-                CoreDbType.Char or CoreDbType.NChar or CoreDbType.Varchar or CoreDbType.NVarchar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarcharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
-                CoreDbType.TinyInt or CoreDbType.UnsignedTinyInt or CoreDbType.Bit => typeof(byte),
+                CoreDbType.Char or CoreDbType.NChar or CoreDbType.VarChar or CoreDbType.NVarChar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarCharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
+                CoreDbType.TinyInt or CoreDbType.UnsignedTinyInt or CoreDbType.Boolean => typeof(byte),
                 CoreDbType.Image or CoreDbType.Timestamp8 or CoreDbType.VarBinary or CoreDbType.VarBinaryMax => typeof(byte[]),
                 CoreDbType.DbBlobType or CoreDbType.Binary => typeof(byte[]),
                 CoreDbType.Oid => typeof(string),
-                CoreDbType.UniqueIdentifier => typeof(Guid),
+                CoreDbType.Guid => typeof(Guid),
                 _ => throw new CPException(string.Format(Messages.InvalidDataTypeP0.Text, dbType)),
             };
         }

@@ -5,9 +5,9 @@ using Selmerel.Oql;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Selmerel.DataContracts.Enums;
 using ScheduleCore = Selmerel.Core.Schedule;
-using Constants = Selmerel.Core.Constants;
+using ScheduledTask = Selmerel.Core.ScheduledJobTransfer;
+using ImportDeploymentConfig = Selmerel.Core.ScheduleDepConfig;
 
 namespace Selmerel.Transfer;
 
@@ -119,7 +119,7 @@ public class ScheduleDepConfigPersister : DepConfigPersisterBase<ScheduleDepConf
             AddTrace(new TraceItem
             (
                 string.Format(Localizable.Messages.SuccessfullyProcessed.Text, _SchedulerConfig.Name),
-                TraceSeverity.Information
+                TraceSeverity.Info
             )
             {
                 TraceSessionId = traceId
@@ -149,7 +149,7 @@ public class ScheduleDepConfigPersister : DepConfigPersisterBase<ScheduleDepConf
 
         query.Select.AddColumn(nameof(Deployment.Id), nameof(Deployment), "DeploymentId");
         query.Select.AddColumn(nameof(ScheduleDepConfig.Id), nameof(ScheduleDepConfig), "DeploymentConfigId");
-        query.Select.AddColumn(nameof(ScheduleCore.Id), nameof(ScheduledTask));
+        query.Select.AddColumn(nameof(ScheduledTask.Id), nameof(ScheduledTask));
         query.From = new SqlFrom(nameof(ScheduledTask), nameof(ScheduledTask));
 
         var sqlJoin = new SqlJoinSimple

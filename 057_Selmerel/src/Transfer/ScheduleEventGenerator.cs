@@ -101,7 +101,7 @@ namespace Selmerel.Transfer
 			// the new event is queued.
 			if( reader.GetBoolean( 4 ) )
 				DeleteAnyExistingQueueItems( eventListener, connection, transaction );
-			UpdateScheduleEventInfo( connection, transaction, eventListenerInfo.Processor, nextTimeToRun, utcNow );
+			UpdateScheduleEventInfo( connection, transaction, eventListenerInfo.Processor, nextTimeToRun.UtcDateTime, utcNow );
 			Persister.SaveEvent( eventListenerInfo, source.GetByteArray(), connection, transaction );
 		}
 
@@ -134,7 +134,8 @@ namespace Selmerel.Transfer
 			var lastRunTime = Host.Provider.CreateParameter( "LastRunTime", CoreDbType.DateTime );
 			var listenerIdParam = Host.Provider.CreateParameter( "EventListenerId", CoreDbType.Int64 );
 
-			cmd.Parameters.AddRange( new[] { nextRunParam, lastRunTime, listenerIdParam } );
+			foreach( var parameter in new[] { nextRunParam, lastRunTime, listenerIdParam } )
+				cmd.Parameters.Add( parameter );
 
 			UpdateScheduleInfoCopmmand = cmd;
 		}
@@ -156,7 +157,7 @@ namespace Selmerel.Transfer
 
 		private EventListener BuildListener( IDataReader reader )
 		{
-			var eventListener = new EventListener
+			var eventListener = new EventListener( Host )
 			{
 				Id = reader.GetInt64( 0 ),
 				ActionFilePath = reader.GetString( 3 )

@@ -11,8 +11,11 @@ namespace Selmerel.Transfer
 {
     public class ScheduledJobTransferPersister : ScheduledJobPersister<ScheduledJobTransfer>
     {
-        public ScheduledJobTransferPersister(IServerComponentHost host) : base(host)
+        private readonly IServerComponentHost Host;
+
+        public ScheduledJobTransferPersister(IServerComponentHost host)
         {
+            Host = host;
         }
 
         protected override ScheduledJobTransfer CreateNewObject()

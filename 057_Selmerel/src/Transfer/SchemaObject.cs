@@ -149,7 +149,7 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			if (DataType == DataType.Int)
+			if (DataType == DataType.Integer)
 			{
 				if (NewType == DataType.Double)
 				{
@@ -163,7 +163,7 @@ namespace Selmerel.Transfer
 			if (DataType == DataType.Double)
 			{
 				// A later Int sample keeps Double; anything else turns it into String.
-				if (NewType != DataType.Int)
+				if (NewType != DataType.Integer)
 					DataType = DataType.String;
 				return;
 			}
@@ -175,9 +175,9 @@ namespace Selmerel.Transfer
 		{
 			// Order matters: "1" counts as Int before Double, and only "yyyy-MM-dd" dates are
 			// recognized.
-			if (IsValueValidForDataType(data, DataType.Int))
+			if (IsValueValidForDataType(data, DataType.Integer))
 			{
-				return DataType.Int;
+				return DataType.Integer;
 			}
 
 			if (IsValueValidForDataType(data, DataType.Double))
@@ -202,7 +202,7 @@ namespace Selmerel.Transfer
 		{
 			switch (dataType)
 			{
-				case DataType.Int:
+				case DataType.Integer:
 					// Parsed as long, so values beyond the 32-bit range still count as Int.
 					return long.TryParse(data, out _);
 

@@ -8,6 +8,8 @@ using Selmerel.Scheduler.SqlBuilders;
 using Selmerel.Transfer;
 using MassTransit;
 using Selmerel.DataContracts.Server.Server_Entities;
+using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
+using Table = Selmerel.Core.Table;
 
 
 namespace Selmerel.Transfer
@@ -196,7 +198,7 @@ namespace Selmerel.Transfer
 
             var (sqlBuilder, persister, connection, transaction, _) = context;
             var whereCondition = SqlBinaryOperator.Create("Id", scheduledItem.Id, SqlBinaryOperatorType.Equal);
-            var sqlUpdate = sqlBuilder.BuildUpdateQuery(scheduledItem, whereCondition, "Started");
+            var sqlUpdate = sqlBuilder.BuildUpdateQuery(scheduledItem, whereCondition, new[] { "Started" });
 
             try
             {
@@ -268,7 +270,7 @@ namespace Selmerel.Transfer
             var (sqlBuilder, persister, connection, transaction, _) = context;
             
             var whereCondition = SqlBinaryOperator.Create("Id", scheduledItem.Id, SqlBinaryOperatorType.Equal);
-            var sqlUpdate = sqlBuilder.BuildUpdateQuery(scheduledItem, whereCondition, "IsActive", "ClaimedProcessId");
+            var sqlUpdate = sqlBuilder.BuildUpdateQuery(scheduledItem, whereCondition, new[] { "IsActive", "ClaimedProcessId" });
 
             try
             {

@@ -14,7 +14,7 @@ namespace Selmerel.Transfer
 		private readonly ServerComponentRtEventListenerManager Listener;
 		private readonly IJobManager JobManager;
 
-		public override ServerComponentTypes ComponentType => ServerComponentTypes.RTEventSubscriberManager;
+		protected override ServerComponentTypes ComponentType => ServerComponentTypes.RTEventSubscriberManager;
 
 		public ServerComponentEventSubscriberManager( ServerComponentRtEventListenerManager listener, IServerComponentHost host, IJobManager jobManager )
 			: base( host )
@@ -61,7 +61,7 @@ namespace Selmerel.Transfer
 
 		private EventSubscriberInfo BuildSubscriberInfo( EventListenerInfo eventListenerInfo )
 		{
-			var subscriber = new EventSubscriberInfo();
+			var subscriber = new EventSubscriberInfo(Host);
 			subscriber.FlowName = eventListenerInfo.Subscriber.FlowFilePath;
 			subscriber.SubscriberType = EventSubscriberType.RestApiEndPoint;
 			subscriber.DeploymentId = eventListenerInfo.DeploymentId;

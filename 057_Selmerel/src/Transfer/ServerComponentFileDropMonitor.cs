@@ -11,6 +11,7 @@ using Selmerel.Localization;
 using Selmerel.Oql;
 using Selmerel.Scheduler;
 using Selmerel.Scheduler.SqlBuilders;
+using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
 
 namespace Selmerel.Transfer;
 
@@ -362,7 +363,7 @@ public class ServerComponentFileDropMonitor : ServerComponentSchedulerBase<FileD
             return;
         }
 
-        AddPendingFileDrop(e.ScheduledItem, new List<string> { e.FilePath });
+        AddPendingFileDrop((ScheduledJobTransfer)e.ScheduledItem, new List<string> { e.FilePath });
     }
 
     private bool IsFilePathMatchingScheduleFilter(string filePath, Schedule schedule)

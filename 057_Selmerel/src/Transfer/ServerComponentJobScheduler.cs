@@ -14,7 +14,7 @@ namespace Selmerel.Transfer
         /// The timer starts here and again in OnStart, so continuous checks begin as soon as the
         /// scheduler is constructed.
         /// </summary>
-        public ServerComponentJobScheduler(IServerComponentHost host, ScheduledJobPersister<T> jobPersister) : base(host, jobPersister)
+        public ServerComponentJobScheduler(IServerComponentHost host, ScheduledJobPersister<T> jobPersister, IScheduleLogPersister logPersister) : base(host, jobPersister, logPersister)
         {
             host.JobStatusChanged += Host_JobStatusChanged;
 

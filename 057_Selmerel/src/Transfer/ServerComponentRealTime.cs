@@ -9,8 +9,8 @@ namespace Selmerel.Transfer
     public class ServerComponentRealTime<T> : JobAutomationComponentBase<T>
         where T:ScheduledJob
     {
-        public ServerComponentRealTime(IServerComponentHost host, ScheduledJobPersister<T> jobPersister)
-            : base(host, jobPersister)
+        public ServerComponentRealTime(IServerComponentHost host, ScheduledJobPersister<T> jobPersister, IScheduleLogPersister logPersister)
+            : base(host, jobPersister, logPersister)
         {
             PulseCount = 1;
         }

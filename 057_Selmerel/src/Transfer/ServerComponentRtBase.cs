@@ -106,7 +106,7 @@ internal abstract class ServerComponentRtBase<T> : ServerComponentBase where T :
     protected RDataflowDocument LoadFromArchive(LorlaviaArchive archive, string flowFilePath)
     {
         Stream inputStream = archive.CreateReadStreamDisplayPath(flowFilePath);
-        return (RDataflowDocument)inputStream.XmlToClassObject(typeof(RDataflowDocument));
+        return (RDataflowDocument)XmlConverter.XmlToClassObject(inputStream, typeof(RDataflowDocument));
     }
 
     protected abstract void StartProcessor(T processor);

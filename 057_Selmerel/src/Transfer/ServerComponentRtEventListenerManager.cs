@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
 			PulseCount = 10;
 		}
 
-		public override ServerComponentTypes ComponentType => ServerComponentTypes.RtEventListenerManager;
+		protected override ServerComponentTypes ComponentType => ServerComponentTypes.RtEventListenerManager;
 
 		protected override IEnumerable<EventListenerInfo> LoadProcessors()
 		{
@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
 		{
 			// The id of the REST deployment config row serves as both the listener id and the
 			// subscriber id.
-			long listenerId = UpdateInDatabase( endpointDetail.GetFullPath(), endpointDetail.RestMethod, depConfig );
+			long listenerId = UpdateInDatabase( endpointDetail.GetEndPointPath(), endpointDetail.RestMethod, depConfig );
 
 			var subscriber = new EventSubscriber
 			{
@@ -82,7 +82,7 @@ namespace Selmerel.Transfer
 
 			var listener = BuildEventListener( endpointDetail, listenerId );
 
-			return new EventListenerInfo()
+			return new EventListenerInfo( Host )
 			{
 				Processor = listener,
 				Subscriber = subscriber
@@ -128,12 +128,12 @@ namespace Selmerel.Transfer
 
 		private EventListener BuildEventListener( EndpointDetails endpointDetail, long id )
 		{
-			var rtEventListener = new EventListener
+			var rtEventListener = new EventListener( Host )
 			{
 				Id = id,
 				EventType = EventListenerType.HttpRequest,
 				Method = endpointDetail.RestMethod,
-				Resource = RestApiHelper.JoinPath( false, Host.ClusterSettings.EndPointBaseUrl, endpointDetail.GetFullPath() ),
+				Resource = RestApiHelper.JoinPath( false, Host.ClusterSettings.EndPointBaseUrl, endpointDetail.GetEndPointPath() ),
 				IsActive = true,
 				CreateDtTm = DateTime.Now,
 				CreatedBy = UserInfo.CurrentUser.UserName,

@@ -4,6 +4,7 @@ using Selmerel.DataTransfer;
 using Selmerel.Oql;
 using Selmerel.Scheduler;
 using Selmerel.Scheduler.SqlBuilders;
+using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
 
 namespace Selmerel.Transfer;
 

@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
 			query.From = new SqlFrom(new TableInfo("ServerProfile"));
 			query.Where.AddBinaryExpression("Name", name, SqlBinaryOperatorType.Equal);
 
-			return LoadFirst(query, connection);
+			return LoadFirst(query, connection, null);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.Workflow.StorageConnections;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.FlowService.Web;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 
@@ -184,7 +182,7 @@ namespace Selmerel.Transfer
                 // S3Cloud is checked against the NoSQL connection set.
                 case ServerSharedConnectionType.S3Cloud:
                     return new SharedConnectionNoSqlAccessVerifier(sharer, verifier);
-                case ServerSharedConnectionType.CloudFileStorage:
+                case ServerSharedConnectionType.CloudFile:
                     return new SharedConnectionCloudAccessVerifier(sharer, verifier);
                 // Unknown types only get a "not recognized" message.
                 default:

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
                 // actually written.
                 _IsModified = false;
                 var displayObj =
-                    DeploymentPersister.CreateDisplayObject(_SharedConnectionConfig) as
+                    _SharedConnectionConfig.CreateDisplayObject() as
                         DeploymentConfigSharedConnectionDisplayObject;
                 // All names are checked before any row is written, so a clash on the last
                 // connection still leaves the database untouched.

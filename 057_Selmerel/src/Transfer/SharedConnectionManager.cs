@@ -27,9 +27,9 @@ namespace Selmerel.Transfer
             CloudFileConnections { get; } =
             new Dictionary<string, IFSConnection>();
 
-        public Dictionary<string, Selmerel.Transfer.AiAgent.DataflowItemDataSharedMcpConnection>
+        public Dictionary<string, Selmerel.Transfer.Dataflow.DataflowItemDataSharedMcpConnection>
             McpConnections { get; } =
-            new Dictionary<string, Selmerel.Transfer.AiAgent.DataflowItemDataSharedMcpConnection>();
+            new Dictionary<string, Selmerel.Transfer.Dataflow.DataflowItemDataSharedMcpConnection>();
 
         public Dictionary<string, Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection>
             RestApiConnections { get; } =
@@ -145,7 +145,7 @@ namespace Selmerel.Transfer
             return con;
         }
 
-        private Transfer.Dataflow.DataflowItemDataSharedConnection GetSharedConnectionItemData(string connectionName)
+        private DataflowItemDataSharedConnection GetSharedConnectionItemData(string connectionName)
         {
             DataflowItemDataSharedConnection result = null;
 
@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
             return result;
         }
 
-        private Transfer.Dataflow.DataflowItemDataSharedWebConnection GetCloudConnectionItemData(string connectionName)
+        private DataflowItemDataSharedWebConnection GetCloudConnectionItemData(string connectionName)
         {
             DataflowItemDataSharedWebConnection result = null;
 
@@ -196,14 +196,14 @@ namespace Selmerel.Transfer
             return result;
         }
 
-        private Transfer.AiAgent.DataflowItemDataSharedMcpConnection GetMcpConnectionItemData(string connectionName)
+        private Transfer.Dataflow.DataflowItemDataSharedMcpConnection GetMcpConnectionItemData(string connectionName)
         {
-            Transfer.AiAgent.DataflowItemDataSharedMcpConnection result = null;
+            Transfer.Dataflow.DataflowItemDataSharedMcpConnection result = null;
 
             if (_sharedConnectionItems.SharedMcpConnections.Contains(connectionName))
             {
                 var a = _sharedConnectionItems.SharedMcpConnections[connectionName].Action;
-                result = (Transfer.AiAgent.DataflowItemDataSharedMcpConnection)a.ItemData;
+                result = (Transfer.Dataflow.DataflowItemDataSharedMcpConnection)a.ItemData;
             }
             else if (DocumentContext != null && DocumentContext.McpConnections.ContainsKey(connectionName))
             {

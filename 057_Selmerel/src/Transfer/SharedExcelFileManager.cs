@@ -72,7 +72,7 @@ internal class SharedExcelFileManager(JobMonitoringInfoBase monitoringInfo, Trac
 
     public void AddFilePathTrace(string filePath, string fileType)
     {
-        ((TaskMonitoringInfo)MonitoringInfo).TraceWriter.WriteJobTrace($"{fileType}  {FilePath.ToClientTrace(Host, filePath)}", TraceSeverity.Information, TraceEvent.SubJobStart);
+        ((TaskMonitoringInfo)MonitoringInfo).TraceWriter.WriteJobTrace($"{fileType}  {FilePath.ToClientTrace(Host, filePath)}", TraceSeverity.Info, TraceEvent.SubJobStart);
     }
 
     protected override void OnClose()

@@ -13,6 +13,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Versioning;
+using Project = Selmerel.Versioning.Project;
 
 namespace Selmerel.Transfer
 {

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer
     public class SmartMatchContext : IVerifiable
     {
         [Parameterize(
-            RowOrder = 18,
+            Order = 18,
             ValueType = ParameterValueType.CheckList,
             ParameterLabel = "Match Sequence"
         )]
@@ -27,14 +27,14 @@ namespace Selmerel.Transfer
             }
         }
 
-        [Parameterize(RowOrder = 21)]
+        [Parameterize(Order = 21)]
         public FilePath SynonymDictionaryFilePath { get; set; } = new();
 
-        [Parameterize(RowOrder = 23)]
+        [Parameterize(Order = 23)]
         public bool UseCachedIfExist { get; set; } = true;
 
         [Parameterize(
-            RowOrder = 25,
+            Order = 25,
             ValueType = ParameterValueType.LlmTemplate
         )]
         public string TemplateName {get;set;} = BuiltInLlmGenerationTemplates.SemanticMatching;

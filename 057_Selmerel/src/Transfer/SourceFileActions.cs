@@ -77,7 +77,7 @@ namespace Selmerel.Transfer
 			var filename = FilePath.GetFileNameWithoutExtension(filePath) + "_" + toAppend;
 			filename += FilePath.GetExtension(filePath);
 
-			var newPath = FilePath.Combine(FilePath.GetDirectoryName(filePath, withTrailingSeparator: true), filename);
+			var newPath = FilePath.Combine(FilePath.GetDirectoryName(filePath), filename);
 			FilePath.Move(filePath, newPath, null);
 		}
 	} 

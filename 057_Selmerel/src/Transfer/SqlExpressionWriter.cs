@@ -87,15 +87,15 @@ internal class SqlExpressionWriter : AeRewriterBase
 	{
 		return oper switch
 		{
-			AeBinaryOpType.Add => SqlBinaryOperatorType.Plus,
-			AeBinaryOpType.Substract => SqlBinaryOperatorType.Minus,
+			AeBinaryOpType.Plus => SqlBinaryOperatorType.Plus,
+			AeBinaryOpType.Minus => SqlBinaryOperatorType.Minus,
 			AeBinaryOpType.Multiply => SqlBinaryOperatorType.Multiply,
 			AeBinaryOpType.Divide => SqlBinaryOperatorType.Divide,
-			AeBinaryOpType.Mod => SqlBinaryOperatorType.Modulo,
+			AeBinaryOpType.Modulo => SqlBinaryOperatorType.Modulo,
 			AeBinaryOpType.Equal => SqlBinaryOperatorType.Equal,
 			AeBinaryOpType.NotEqual => SqlBinaryOperatorType.NotEqual,
-			AeBinaryOpType.LessThanEqual => SqlBinaryOperatorType.LessThanEqual,
-			AeBinaryOpType.GreaterThanEqual => SqlBinaryOperatorType.GreaterThanEqual,
+			AeBinaryOpType.LessThanOrEqual => SqlBinaryOperatorType.LessThanOrEqual,
+			AeBinaryOpType.GreaterThanOrEqual => SqlBinaryOperatorType.GreaterThanEqual,
 			AeBinaryOpType.LessThan => SqlBinaryOperatorType.LessThan,
 			AeBinaryOpType.GreaterThan => SqlBinaryOperatorType.GreaterThan,
 			AeBinaryOpType.NotLessThanEqual => SqlBinaryOperatorType.NotLessThanEqual,
@@ -112,9 +112,9 @@ internal class SqlExpressionWriter : AeRewriterBase
 	{
 		return oper switch
 		{
-			AeUnaryOpType.Minus => SqlUnaryOperatorType.UnaryMinus,
+			AeUnaryOpType.Minus => SqlUnaryOperatorType.Minus,
 			AeUnaryOpType.Not => SqlUnaryOperatorType.Not,
-			AeUnaryOpType.Plus => SqlUnaryOperatorType.UnaryPlus,
+			AeUnaryOpType.Plus => SqlUnaryOperatorType.Plus,
 			_ => throw new ArgumentOutOfRangeException("oper", oper, null)
 		};
 	}

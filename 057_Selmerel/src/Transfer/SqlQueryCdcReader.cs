@@ -1,6 +1,6 @@
+using static Selmerel.Localization.Localizable;
 using System;
 using Selmerel.Core;
-using Selmerel.Core.Reporting;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 

@@ -62,7 +62,7 @@ namespace Selmerel.Transfer
 					{ 
 						Name = name, 
 						ColumnName = name, 
-						DataType = DataType.Text 
+						DataType = DataType.String 
 					};
 					Fields.Add(field);
 				}

@@ -46,13 +46,13 @@ namespace Selmerel.Transfer
             // DbInfo in place, before the reader is built.
             if (!string.IsNullOrEmpty(tp.ConnectionString))
             {
-                ResolveConnectionString((nty as IHasDbInfo).DbInfo, tp.ConnectionString);
+                ResolveConnectionString((ItemData as IHasDbInfo).DbInfo, tp.ConnectionString);
             }
 
-            var layout = (DbLayout)nty.Layout;
+            var layout = (DbLayout)ItemData.Layout;
 
             // Each call replaces Reader, so only the latest reader is closed and disposed.
-            Reader = new SqlQueryReader(layout, Context, nty, tp);
+            Reader = new SqlQueryReader(layout, Context, ItemData, tp);
             return Reader;
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer;
 

@@ -369,7 +369,7 @@ namespace  Selmerel.Transfer
                 // twice.
                 var resultArray = result.ToArray();
 
-                LookupCache.AddSubsequent(inputValues, resultArray);
+                LookupCache.AddSubsequent(inputValues, (IEnumerable<object[]>)resultArray);
 
                 return resultArray;
             }
@@ -471,12 +471,12 @@ namespace  Selmerel.Transfer
         {
             using (IDbConnection conn = Transformation.DbInfo.CreateAndOpenConnection(Context.ProcessId))
             {
-                using (IDbCommand command = Transformation.DbInfo.GetProvider().CreateCommand(CacheFillStatement, conn, null))
+                using (IDbCommand command = Transformation.DbInfo.GetProvider().CreateCommand(CacheFillStatement, conn, (IDbTransaction)null))
                 {
                     command.CommandTimeout = Transformation.DbInfo.CommandTimeOut;
 
                     // loading all data from source and adding to the cache
-                    foreach (var item in LoadData(command, MultipleRecordsFoundOption.Stop))
+                    foreach (var item in LoadData(command, MultipleRecordsFoundOption.ReturnAll))
                     {
                         var keyValues = GetKeyValues(item);
 
@@ -505,7 +505,7 @@ namespace  Selmerel.Transfer
         }
 
         /// <summary>
-        /// Nulls replace DBNull values. TakeFirst stops after the first row, TakeLast yields only
+        /// Nulls replace DBNull values. ReturnFirst stops after the first row, ReturnLast yields only
         /// the final row, and any other option yields all rows.
         /// </summary>
         private IEnumerable<object[]> LoadData(IDbCommand command, MultipleRecordsFoundOption mrf)
@@ -523,13 +523,13 @@ namespace  Selmerel.Transfer
                     if (currentValues[i] is DBNull)
                         currentValues[i] = null;
 
-                if (mrf == MultipleRecordsFoundOption.TakeFirst)
+                if (mrf == MultipleRecordsFoundOption.ReturnFirst)
                 {
                     yield return currentValues;
                     yield break;
                 }
 
-                if (mrf == MultipleRecordsFoundOption.TakeLast)
+                if (mrf == MultipleRecordsFoundOption.ReturnLast)
                 {                       
                     tempValues = currentValues;
                     continue;

@@ -38,7 +38,7 @@ namespace Selmerel.Transfer
                 return;
 
             var sourceField = _embeddingFields
-                .FirstOrDefault(f => f.LayoutField?.CoreDbType is CoreDbType.vector);
+                .FirstOrDefault(f => f.LayoutField?.CoreDbType is CoreDbType.Vector);
 
             if (sourceField?.LayoutField == null)
                 return;
@@ -97,7 +97,7 @@ namespace Selmerel.Transfer
                 return null;
 
             var sourceField = _embeddingFields
-                .FirstOrDefault(f => f.LayoutField?.CoreDbType is CoreDbType.vector);
+                .FirstOrDefault(f => f.LayoutField?.CoreDbType is CoreDbType.Vector);
 
             if (sourceField?.LayoutField == null)
                 return sql;

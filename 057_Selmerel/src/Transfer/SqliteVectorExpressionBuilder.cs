@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
             // embedding call.
             var vector = _vectorEmbeddingProvider.GetEmbedding(_parameters.Query);
             var vectorColumnName = searchField.VectorFieldName;
-            var oper = searchField.SearchMethod;
+            var oper = searchField.SearchMethod.ToSqlOperator();
 
             return BuildBlobVectorExpression(vectorColumnName, vector, oper);
         }
@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
                 new SqlBinaryOperator(
                     new SqlConstant((double)1),
                     distanceFunc, SqlBinaryOperatorType.Divide),
-                SqlBinaryOperatorType.Subtract);
+                SqlBinaryOperatorType.Minus);
 
             return new SqlParantheses(oneMinusDistance);
         }

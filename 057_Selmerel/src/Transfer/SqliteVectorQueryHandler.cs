@@ -62,7 +62,7 @@ namespace Selmerel.Transfer
             var vectorSearchCondition = new SqlBinaryOperator(
                 vectorExpression,
                 new SqlConstant(vectorField.MatchThreshold),
-                SqlBinaryOperatorType.GreaterOrEqualThan);
+                SqlBinaryOperatorType.GreaterThanEqual);
 
             sql.Where.AddExpression(vectorSearchCondition, SqlBinaryOperatorType.And);
 

@@ -105,7 +105,7 @@ public class SubflowExtractor
         var obj = StartingItem.InboundMeta;
         var target = new ObjectPath(subflowInputAction.Name);
 
-        FlowDocument.AutoCreateLayout(obj, subflowInputAction, target, true);
+        FlowDocument.AutoCreateLayout(obj, subflowInputAction, target, true, true);
 
         Subflow.AddAction(subflowInputAction);
 
@@ -156,7 +156,7 @@ public class SubflowExtractor
             "SubflowOutput", "SfOut");
 
         FlowDocument.AutoCreateLayout(
-            EndingItem.OutboundMeta, subflowOutputAction, new ObjectPath(subflowOutputAction.Name));
+            EndingItem.OutboundMeta, subflowOutputAction, new ObjectPath(subflowOutputAction.Name), true, true);
 
         Subflow.AddAction(subflowOutputAction);
 

@@ -131,7 +131,7 @@ namespace Selmerel.Transfer
                 case DataType.Real:
                     return "number";
 
-                case DataType.Text:
+                case DataType.String:
                     return "string";
 
                 case DataType.Boolean:

@@ -4,6 +4,7 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.OpenApi.Models;
 using System.Collections.Generic;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {

@@ -44,7 +44,7 @@ namespace Selmerel.Transfer
                 // ties the table's highest score; scores are recomputed on each enumeration, and
                 // eliminated candidates score 0.
                 return Columns.Where(item => item.IsPkCandidate).Where(item =>
-                    item.Status == ColumnAnalysisPrimaryKeyStatus.None
+                    item.Status == ColumnAnalysisPrimaryKeyStatus.Active
                     && item.PkScore == Columns.Max(value => value.PkScore));
             }
         }

@@ -19,8 +19,8 @@ public static class TableCreationTypeExtensions
     public static bool ShouldCreateTable(this TableCreateAction type, TableInfo targetTableInfo, DatabaseInfo info)
     {
         // && binds tighter than ||, so Always creates without asking the provider, and
-        // CreateIfNotExists asks once; any other action returns false.
+        // IfNotExists asks once; any other action returns false.
         return type == TableCreateAction.Always ||
-               type == TableCreateAction.CreateIfNotExists && !info.GetProvider().DoesTableExist(info, targetTableInfo);
+               type == TableCreateAction.IfNotExists && !info.GetProvider().DoesTableExist(info, targetTableInfo);
     }
 }

@@ -3,6 +3,7 @@ using System.Data;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using System.Xml.Serialization;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer
 {
@@ -213,7 +214,7 @@ namespace Selmerel.Transfer
             // LookupValueDataType is set here; BuildCommand relies on it to type the query
             // parameter.
             var lookupType = LookupValueDataType = tableSchema.Columns[LookupValueFieldName].DataType;
-            var providerLookupType = lookupType as DataType;
+            var providerLookupType = lookupType;
             Type lookupSystemType = null;
             try
             {

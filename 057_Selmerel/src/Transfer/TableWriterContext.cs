@@ -242,11 +242,11 @@ namespace Selmerel.Transfer
             {
                 // The && binds tighter than ||, so a system-generated field is always skipped on
                 // insert, while a sequence field is skipped only when the write type is not plain
-                // Insert.
+                // Single insert.
                 if (DbAction == DatabaseAction.Inserted
                     && (dbLayoutField.IsSystemGenerated
                         || !string.IsNullOrWhiteSpace(dbLayoutField.SequenceObjectName)
-                        && WriteType != TableWriteType.Insert))
+                        && WriteType != TableWriteType.Single))
                 {
                     return true;
                 }

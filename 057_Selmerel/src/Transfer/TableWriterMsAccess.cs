@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
 
 	internal class BulkLoadDataContainerMsAccess : BulkLoadDataContainerDelimitedFile
 	{
-		public override string FileExtension => FileType.CSV.ToString();
+		public override string FileExtension => FileType.Csv.ToString();
 
 		public BulkLoadDataContainerMsAccess(TableWriterContext writerContext) : base(writerContext)
 		{

@@ -7,8 +7,7 @@ using Selmerel.Core;
 using Selmerel.Database.Salesforce.Legacy;
 using Selmerel.Salesforce.WebReference;
 using Salesforce.Ado.Net.Legacy;
-using Errors = Selmerel.Localization.Localizable.Messages;
-using Localizable = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {
@@ -172,7 +171,7 @@ namespace Selmerel.Transfer
             // Delete needs exactly one matching field, whose value is taken as the record id.
             if (keyIndexes.Length != 1)
             {
-                throw new TransferException(string.Format(Errors.ForSalesforceDeleteYouMustSpecifyASingleMatchingField.Text), null);
+                throw new TransferException(string.Format(Messages.ForSalesforceDeleteYouMustSpecifyASingleMatchingField.Text), null);
             }
 
             var recordIds = new string[list.Count];
@@ -181,7 +180,7 @@ namespace Selmerel.Transfer
                 var item = list[i].GetValue(keyIndexes[0]);
                 // A null key stops the whole batch before anything is sent, so no record in it is
                 // deleted.
-                recordIds[i] = item?.ToString() ?? throw new TransferException(Errors.DeleteKeyValueCannotBeNull.Text, null);                
+                recordIds[i] = item?.ToString() ?? throw new TransferException(Messages.DeleteKeyValueCannotBeNull.Text, null);                
             }
 
             var results = ((SalesforceDbProviderLegacy)DbInfo.GetProvider()).Delete(recordIds, connection as SfConnection);

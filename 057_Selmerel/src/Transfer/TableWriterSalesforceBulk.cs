@@ -205,7 +205,7 @@ namespace Selmerel.Transfer
                 options.FirstRowContainsHeaders = true;
 
                 // Timestamps are written in round-trip "o" format.
-                layout.SetFormat(DataType.Timestamp, "o");
+                layout.SetFormat(DataType.TimeStamp, "o");
             }
         }
     }

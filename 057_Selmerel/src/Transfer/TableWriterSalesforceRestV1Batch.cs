@@ -5,8 +5,7 @@ using System.Xml;
 using Selmerel.Core;
 using Selmerel.Database.SalesforceRestV1;
 using Salesforce.Ado.Net.SalesforceRestV1;
-using Errors = Selmerel.Localization.Localizable.Messages;
-using Localizable = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {
@@ -188,7 +187,7 @@ namespace Selmerel.Transfer
             // Delete needs exactly one matching field, whose value is taken as the record id.
             if (keyIndexes.Length != 1)
             {
-                throw new TransferException(string.Format(Errors.ForSalesforceDeleteYouMustSpecifyASingleMatchingField.Text), null);
+                throw new TransferException(string.Format(Messages.ForSalesforceDeleteYouMustSpecifyASingleMatchingField.Text), null);
             }
 
             var recordIds = new string[list.Count];
@@ -196,7 +195,7 @@ namespace Selmerel.Transfer
             {
                 var item = list[i].GetValue(keyIndexes[0]);
                 // A null key stops the whole batch before anything is sent.
-                recordIds[i] = item?.ToString() ?? throw new TransferException(Errors.DeleteKeyValueCannotBeNull.Text, null);
+                recordIds[i] = item?.ToString() ?? throw new TransferException(Messages.DeleteKeyValueCannotBeNull.Text, null);
             }
 
             var results = ((SalesforceDbProvider)DbInfo.GetProvider()).Delete(recordIds, connection as SfConnection, DbLayout.TableName);

@@ -62,25 +62,25 @@ namespace Selmerel.Transfer
         {
             return dbType switch
             {
-                CoreDbType.BigInt => typeof(long),
+                CoreDbType.Int64 => typeof(long),
                 CoreDbType.UnsignedBigInt => typeof(ulong),
-                CoreDbType.Int => typeof(int),
+                CoreDbType.Int32 => typeof(int),
                 CoreDbType.UnsignedInt => typeof(uint),
-                CoreDbType.SmallInt => typeof(short),
+                CoreDbType.Int16 => typeof(short),
                 CoreDbType.UnsignedSmallInt => typeof(ushort),
                 CoreDbType.Double => typeof(double),
                 CoreDbType.Single => typeof(float),
                 CoreDbType.Numeric or CoreDbType.Money or CoreDbType.Decimal or CoreDbType.SmallMoney => typeof(decimal),
                 CoreDbType.Date or CoreDbType.DateTime or CoreDbType.SmallDateTime or CoreDbType.DateTime2 or CoreDbType.Timestamp => typeof(DateTime),
-                CoreDbType.TimestampWithTimeZone or CoreDbType.DateTimeOffset => typeof(DateTimeOffset),
+                CoreDbType.TimestampWithTimezone or CoreDbType.DateTimeOffset => typeof(DateTimeOffset),
                 CoreDbType.Time or CoreDbType.TimeWithTimeZone => typeof(TimeSpan),
-                CoreDbType.Char or CoreDbType.NChar or CoreDbType.Varchar or CoreDbType.NVarchar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarcharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
+                CoreDbType.Char or CoreDbType.NChar or CoreDbType.VarChar or CoreDbType.NVarChar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarCharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
                 CoreDbType.UnsignedTinyInt or CoreDbType.TinyInt => typeof(byte),
-                CoreDbType.Bit => typeof(bool),
+                CoreDbType.Boolean => typeof(bool),
                 CoreDbType.Image or CoreDbType.Timestamp8 or CoreDbType.VarBinary or CoreDbType.VarBinaryMax => typeof(byte[]),
                 CoreDbType.DbBlobType or CoreDbType.Binary or CoreDbType.LongVarBinary => typeof(byte[]),
                 CoreDbType.Oid => typeof(string),
-                CoreDbType.UniqueIdentifier => typeof(Guid),
+                CoreDbType.Guid => typeof(Guid),
                 _ => throw new CPException(string.Format(Localizable.Messages.InvalidDataTypeP0.Text, dbType)),
             };
         }

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
             // DbWriterOptionsWithTable; the cast yields null rather than throwing only if Options
             // is null.
             BulkCopyOptions = ((DbWriterOptionsWithTable)context.DbWriter?.Options)?.BulkCopyOptions
-                ?? (int)Selmerel.Core.SqlBulkCopyOptions.Default;
+                ?? (int)Microsoft.Data.SqlClient.SqlBulkCopyOptions.Default;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Selmerel.Transfer
             // preserve source ids; otherwise the database assigns new ones.
             if (DbLayout.HasSystemGeneratedKey && DbLayout.WriterOptions.PreserveSystemGeneratedIds)
             {
-                options.CopyOptions |= (int)Selmerel.Core.SqlBulkCopyOptions.KeepIdentity;
+                options.CopyOptions |= (int)Microsoft.Data.SqlClient.SqlBulkCopyOptions.KeepIdentity;
             }
 
             var incrementalReadStrategy = DbLayout.ReaderOptions.IncrementalReadStrategy;
@@ -131,7 +131,7 @@ namespace Selmerel.Transfer
             DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.TriggerCDC;
             if (DbLayout.ReaderOptions.IsCdcEnabledOnTable(Provider))
             {
-                options.CopyOptions |= (int)Selmerel.Core.SqlBulkCopyOptions.FireTriggers;
+                options.CopyOptions |= (int)Microsoft.Data.SqlClient.SqlBulkCopyOptions.FireTriggers;
             }
 
             DbLayout.ReaderOptions.IncrementalReadStrategy = readStrategy;

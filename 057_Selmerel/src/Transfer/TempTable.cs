@@ -327,7 +327,7 @@ internal abstract class TempTable : ProcessorBase
         if (KeyFields is { Length: > 0 } && Provider.SupportsIndexes &&
             Provider.ProviderType != DataProviderType.Redshift &&
             Provider.SqlProvider != DataProviderType.Oracle &&
-            Provider.SqlProvider != DataProviderType.Db2 &&
+            Provider.SqlProvider != DataProviderType.DB2 &&
             Provider.ProviderType != DataProviderType.Jet)
         {
             createTableScript.Add(new SqlCommandWithDescription
@@ -546,11 +546,11 @@ internal abstract class TempTable : ProcessorBase
             DataProviderType.PostgreSql => new TempTablePostgreSql(writerContext),
             DataProviderType.MySql => new TempTableMySql(writerContext),
             DataProviderType.Oracle => new TempTableOracle(writerContext),
-            DataProviderType.Db2 => new TempTableDb2(writerContext),
-            DataProviderType.Netezza => new TempTableNetezza2(writerContext),
+            DataProviderType.DB2 => new TempTableDb2(writerContext),
+            DataProviderType.Netezza => new TempTableNetezza(writerContext),
             DataProviderType.Redshift => new RedshiftTempTableWithBulkCopyDataReader(writerContext),
-            DataProviderType.SapHANA => new TempTableSapHana(writerContext),
-            DataProviderType.SqlAnywhere => new TempTableSqlAnywhere(writerContext),
+            DataProviderType.SapHana => new TempTableSapHana(writerContext),
+            DataProviderType.SapSqlAnywhere => new TempTableSqlAnywhere(writerContext),
             DataProviderType.Snowflake => new TempTableSnowflake(writerContext),
             DataProviderType.MariaDb => new TempTableMariaDb(writerContext),
             DataProviderType.Vertica => new TempTableVertica(writerContext),

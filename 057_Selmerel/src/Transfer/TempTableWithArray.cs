@@ -101,7 +101,7 @@ namespace Selmerel.Transfer
                     var result = provider.ExecuteBulkCommand(InsertCommand, _RecordsToBeWritten[0].Count);
 
                     // Only the first row's status is checked for failure.
-                    if (result != null && result[0] != RowStatus.Success)
+                    if (result != null && result[0] != RowStatus.OK)
                     {
                         var message = Localization.Localizable.Messages.BulkWriterEncounteredSchemaConstraintErrorWhileInsertingIntoTempTable.Text;
 

@@ -304,7 +304,7 @@ internal class TextPositionProcessor
         // Check if values are left-aligned or right-aligned by analyzing numeric instances
         // Left if: at least one value doesn't start with $ or isn't numeric
         var allInstancesAreNumericValues = instances.All(f =>
-            !string.IsNullOrEmpty(f.Value) && (f.Value.StartsWith("$") || f.Value.IsValueValidForType(DataType.Double)));
+            !string.IsNullOrEmpty(f.Value) && (f.Value.StartsWith("$") || ValueConverter.IsValueValidForType(f.Value, DataType.Double.GetSystemType())));
 
         if (allInstancesAreNumericValues)
         {
@@ -446,7 +446,7 @@ internal class TextPositionProcessor
         }
 
         var labelRegex = new Regex(@"(?<=^|\s)" + Regex.Escape(label).Replace(@"\\ ", @"\s") + "(?=\\s|$)");
-        Match match = labelRegex.Match(line.Text);
+        var match = labelRegex.Match(line.Text);
         return new TextPosition(lineIndex, match.Success ? match.Index : -1);
     }
 

@@ -182,7 +182,7 @@ namespace Selmerel.Transfer
                 {
                     // Rebuilt from the layout by name, so the merged token refers to the layout's
                     // own field object.
-                    Field = Layout.Fields[group.Key, true]
+                    Field = (ReportLayoutField)Layout.Fields[group.Key, true]
                 };
                 mergedTokenList.Add(mergedToken);
             }

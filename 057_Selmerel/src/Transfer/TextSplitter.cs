@@ -55,7 +55,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public Dictionary<string, string> ConfigureHeaders(SplitTextOptions options, IFlowRuntimeContext context)
 		{
-			if (options.SplitMethod != SplitMethod.SemanticSimilarity)
+			if (options.SplitMethod != SplitMethod.SemanticSplitting)
 			{
 				return null;
 			}

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Database;
-using Selmerel.Database.Ext.Extensions;
 using Selmerel.Oql;
 using Selmerel.Persistence;
 using System;
@@ -91,13 +90,13 @@ namespace Selmerel.Transfer
 
 			// Create schema
 			var table = typeof(TraceItem).CreatePersistableTable(provider);
-			var script = provider.GetCreateTableScript(table);
+			var script = provider.GetCreateTableScript(table, false);
 			RunScript(script);
 
 			// Index keyed by ParentJobId serves the recursive child lookups.
 			var index = new Selmerel.Core.Index { Name = "Idx1", TableName = table.Name };
-			index.AddColumn(columnName: "ParentJobId");
-			index.AddColumn(columnName: "JobId");
+			index.AddColumn("ParentJobId");
+			index.AddColumn("JobId");
 			var createIndex = provider.GetCreateIndexScript(index);
 			RunScript([createIndex]);
 		}

@@ -1,7 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Oql;
-using Selmerel.Transfer.Mapping;
-using Selmerel.Transfer.Reconciling;
 using System.Runtime.Serialization;
 
 namespace Selmerel.Transfer;
@@ -57,22 +55,22 @@ public class FlowServiceException : TransferException
     /// <summary>
     /// Defaults to Error500 when no HTTP code is given. Action is always null for this type.
     /// </summary>
-    public FlowServiceException(string errorMessage, HttpErrorCode errorCode = HttpErrorCode.Error500) : base(errorMessage, null)
+    public FlowServiceException(string errorMessage, HttpErrorCode errorCode = HttpErrorCode.GeneralServerError) : base(errorMessage, null)
     {
         HttpErrorCode = errorCode;
     }
 
-    public FlowServiceException(Exception except, HttpErrorCode errorCode = HttpErrorCode.Error500) : base(except, null)
+    public FlowServiceException(Exception except, HttpErrorCode errorCode = HttpErrorCode.GeneralServerError) : base(except, null)
     {
         HttpErrorCode = errorCode;
     }
 
-    public FlowServiceException(string message, Exception except, HttpErrorCode errorCode = HttpErrorCode.Error500) : base(message, except, null)
+    public FlowServiceException(string message, Exception except, HttpErrorCode errorCode = HttpErrorCode.GeneralServerError) : base(message, except, null)
     {
         HttpErrorCode = errorCode;
     }
 
-    public FlowServiceException(ErrorInfo errorInfo, HttpErrorCode errorCode = HttpErrorCode.Error500) : base(errorInfo)
+    public FlowServiceException(ErrorInfo errorInfo, HttpErrorCode errorCode = HttpErrorCode.GeneralServerError) : base(errorInfo)
     {
         HttpErrorCode = errorCode;
     }

@@ -38,7 +38,7 @@ public class TreeDataSetBuilderBase
     /// <summary>
     /// Count builds total integer record counts. Subclasses override this for the other totals.
     /// </summary>
-    public virtual AggregateType AggregateType => AggregateType.Count;
+    public virtual AggregateType AggregateType => AggregateType.Frequency;
     public bool SupportsNegatives { get; set; } = false;
 
     /// <summary>

@@ -2,7 +2,8 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using static Selmerel.Core.ArrayExtensionMethods;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
+using TimeInterval = Selmerel.Visualization.TimeInterval;
 
 namespace Selmerel.Transfer;
 
@@ -17,7 +18,7 @@ public class TreeDataSetBuilderTime : TreeDataSetBuilderBase
     private TimeFrequency _TimeFrequency;
 
     public TreeDataSetBuilderTime(HTMLWriter writer) : base(writer) { }
-    public override AggregateType AggregateType => AggregateType.DateTime;
+    public override AggregateType AggregateType => AggregateType.Time;
 
     public override void SetTreeDepth(BaseLayout layout)
     {
@@ -124,8 +125,8 @@ public class TreeDataSetBuilderTime : TreeDataSetBuilderBase
     {
         _TimeFrequency = GetFrequency();
         // Range generation needs a known frequency, so the span of dates has to produce one.
-        if (_TimeFrequency == TimeFrequency.Unknown)
-            throw new CPException(TimeSeriesFrequencyRangeIsNotSufficient.Text);
+        if (_TimeFrequency == TimeFrequency.None)
+            throw new CPException(Messages.TimeSeriesFrequencyRangeIsNotSufficient.Text);
 
         foreach (var range in PlotHelper.GetRanges(_TimeFrequency, _CurrentMax, _CurrentMin))
         {

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer;
 

@@ -265,7 +265,7 @@ namespace Selmerel.Transfer
 
 							break;
 						}
-						case MemberType.Root:
+						case MemberType.Context:
 							break;
 						default:
 							return value;
@@ -449,7 +449,7 @@ namespace Selmerel.Transfer
 
 			if (AnchorPath != null || mapper.HasDestinationPaths)
 			{
-				mapperClone.MakePathsRelativeTo(interpreter, AnchorPath, Destination);
+				mapperClone.MakePathsRelativeTo(interpreter, new[] { AnchorPath, Destination });
 			}
 
 			Elements[mapper.DestinationPath.ElementIndex] = mapperClone;

@@ -8,6 +8,7 @@ namespace Selmerel.Transfer
         Report,
         Delimited,
         HierarchicalDelimited,
-        Excel
+        Excel,
+        Dbf
     }
 }

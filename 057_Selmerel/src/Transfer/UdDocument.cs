@@ -6,14 +6,11 @@ using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.ErrorHandling;
-using Selmerel.Transfer.ReportMining;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.Transfer.UiSupport.AutoTranslate;
-using Selmerel.Transfer.UX.Documents;
 using Selmerel.Versioning;
 using Selmerel.DataProvider.ReportFile;
 using DataType = Selmerel.Core.DataType;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer;
 
@@ -919,7 +916,7 @@ public class UdDocument : ObservedDocument, ILicensedObject
         var sourceAction = new FlowDocumentItemAction("ReportMining", sourceName);
 
         var sourceData = (DataflowItemDataUd)sourceAction.ItemData;
-        sourceData.ReportMiningDefinitionFilePath.SetPath(reportModelFilePath, setWorkspaceOnNull: true);
+        sourceData.ReportMiningDefinitionFilePath.SetPath(reportModelFilePath);
 
         sourceData.FilePath = SampleFilePath.UncPath;
         sourceData.LoadLayout();
@@ -1726,7 +1723,7 @@ public class UdDocument : ObservedDocument, ILicensedObject
             return false;
         }
 
-        if (destination.RegionType != RegionType.Data && destination.RegionType != RegionType.None)
+        if (destination.RegionType != RegionType.Data && destination.RegionType != RegionType.Top)
         {
             return false;
         }
@@ -1741,7 +1738,7 @@ public class UdDocument : ObservedDocument, ILicensedObject
             return false;
         }
 
-        if (layout.IsAppendRegion && destination.RegionType != RegionType.None)
+        if (layout.IsAppendRegion && destination.RegionType != RegionType.Top)
         {
             return false;
         }

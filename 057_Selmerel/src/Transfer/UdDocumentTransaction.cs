@@ -214,7 +214,7 @@ namespace Selmerel.Transfer {
         /// Report Options
         /// </summary>
         public ReportOptions Options;
-        public Selmerel.Transfer.Dataflow.DataprepDocument Dataprep;
+        public Selmerel.Transfer.DataprepDocument Dataprep;
 
         /// <summary>
         /// Region keys properties

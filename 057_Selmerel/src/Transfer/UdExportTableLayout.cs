@@ -77,9 +77,9 @@ namespace Selmerel.Transfer
 	}
 
 	/// <summary>
-	/// Class for generating a collection of <see cref="Dataflow.DataprepDocument"/>
+	/// Class for generating a collection of <see cref="DataprepDocument"/>
 	/// </summary>
-	public class UdDocumentQueryList : NamedObjectList<Dataflow.DataprepDocument>
+	public class UdDocumentQueryList : NamedObjectList<DataprepDocument>
 	{
 		public UdDocumentQueryList()
 		{

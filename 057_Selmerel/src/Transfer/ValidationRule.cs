@@ -296,7 +296,7 @@ namespace Selmerel.Transfer
                     interpreter2.Options.AllowChildrenInPaths = false;
                     // This replaces the lazily built expression; setting ExpressionText later
                     // discards it.
-                    rule.Expression = interpreter.MakePathsRelativeTo(rule.ExpressionText, rule.AnchorObject);
+                    rule.Expression = interpreter.MakePathsRelativeTo(rule.ExpressionText, new[] { rule.AnchorObject });
                     paths = DependencyGenerator.GetDependencies(rule.Expression.Text, interpreter2);
                     foreach (var p in paths)
                     {

@@ -83,7 +83,7 @@ namespace Selmerel.Transfer
             {
                 connection.ApiConnectInfo.BaseUrl = "https://openai.com/v1";
                 connection.ApiConnectInfo.AuthenticationInfo.ApiSecuritySchemeType = ApiSecuritySchemeType.ApiKey;
-                VaultSecretDto secret = KeyVaultHelper.GetVaultSecret(AiServiceType.OpenAI);
+                VaultSecretDto secret = KeyVaultHelper.GetVaultSecret(AiServiceType.OpenAi);
                 // The stored key is decrypted here, so the flow document carries it in its
                 // EncryptedString field.
                 connection.ApiConnectInfo.AuthenticationInfo.ApiKeyValue = new EncryptedString { Value = KeyVaultHelper.Decrypt(secret.Key) };

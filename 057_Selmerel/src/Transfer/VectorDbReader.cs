@@ -54,7 +54,7 @@ internal class VectorDbReader : DbReaderBase
         // no-ops.
         _providerHandler = Provider.ProviderType switch
         {
-            DataProviderType.SQLite => new SqliteVectorDbHandler(_embeddingFields, Layout, Provider),
+            DataProviderType.Sqlite => new SqliteVectorDbHandler(_embeddingFields, Layout, Provider),
             _ => null
         };
     }
@@ -145,7 +145,7 @@ internal class VectorDbReader : DbReaderBase
 
         return dbProvider.ProviderType switch
         {
-            DataProviderType.SQLite => new SqliteQueryBuilder(_searchOptions, Layout, embeddingProvider, _parameters),
+            DataProviderType.Sqlite => new SqliteQueryBuilder(_searchOptions, Layout, embeddingProvider, _parameters),
             DataProviderType.PostgreSql => new PostgreSqlQueryBuilder(_searchOptions, Layout, embeddingProvider, _parameters),
             _ => throw new NotSupportedException($"The provider type {dbProvider.ProviderType} is not supported.")
         };

@@ -83,7 +83,7 @@ internal class PostgreSqlVectorExpressionBuilder : IVectorExpressionBuilder
         var embedding = _vectorEmbeddingProvider.GetEmbedding(_parameters.Query);
 
         var vectorColumnName = searchField.VectorFieldName;
-        var oper = searchField.SearchMethod;
+        var oper = searchField.SearchMethod.ToSqlOperator();
 
         var expr = BuildExpressionForField(searchField, vectorColumnName, embedding, oper);
         // Wrapped in parentheses so the subtraction below applies to the whole distance
@@ -120,7 +120,7 @@ internal class PostgreSqlVectorExpressionBuilder : IVectorExpressionBuilder
         // distance of 0.2 gives 0.8.
         if (searchMethod != SearchMethod.CosineSimilar) return expr;
 
-        return new SqlBinaryOperator(new SqlConstant(1), expr, SqlBinaryOperatorType.Subtract);
+        return new SqlBinaryOperator(new SqlConstant(1), expr, SqlBinaryOperatorType.Minus);
     }
 
     private SqlExpression BuildVectorExpression(string columnName, IEnumerable<double> vector,

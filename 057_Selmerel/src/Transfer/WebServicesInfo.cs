@@ -10,7 +10,7 @@ using System.Linq;
 using System.ServiceModel.Description;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer
 {

@@ -17,7 +17,7 @@ internal class WorkflowEngineCache : ProcessCache<Workflow.WorkflowEngine>
 
         if (engine == null)
         {
-            engine = WorkflowEngineHelper.CreateWorkflowEngine(job, (JobMonitoringInfo)info);
+            engine = WorkflowEngineHelper.CreateWorkflowEngine(job, (JobMonitoringInfo)info, null);
         }
         else
         {

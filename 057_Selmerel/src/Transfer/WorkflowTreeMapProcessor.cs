@@ -23,7 +23,7 @@ namespace Selmerel.Transfer
             {
                 // Restored before each step, since a step may change task.Processed.
                 task.Processed = processed;
-                item.Process(task);
+                item.Process((IFlowPipelineTask)task);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer
 			var serviceName = new List<XmlQualifiedName>();
 			// Only the first loaded description is searched; the result lists port bindings and
 			// may repeat a binding shared by ports.
-			foreach (Service service in _Services[0].Services)
+			foreach (System.Web.Services.Description.Service service in _Services[0].Services)
 			foreach (Port port in service.Ports)
 				serviceName.Add(port.Binding);
 			return serviceName;
@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
 
 		Port GetPort(XmlQualifiedName bindingName)
 		{
-			foreach (Service service in _Services[0].Services)
+			foreach (System.Web.Services.Description.Service service in _Services[0].Services)
 			foreach (Port port in service.Ports)
 				if (port.Binding == bindingName)
 					return port;

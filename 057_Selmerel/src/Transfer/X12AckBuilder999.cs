@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
     internal class X12AckBuilder999 : X12AckBuilderBase
     {
         public X12AckBuilder999(EdiAckBuilderOptions ackOptions, string outputFilePath)
-            :base(options: ackOptions, outputFilePath:outputFilePath) { }
+            :base(ackOptions: ackOptions, outputFilePath:outputFilePath) { }
 
         public override string AckTransactionCode => "999";
 

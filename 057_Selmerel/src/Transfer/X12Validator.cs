@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Selmerel.Core;
 using Selmerel.Edi;
-using Selmerel.Transfer.Dataflow.X12;
 
 namespace Selmerel.Transfer;
 
@@ -88,13 +88,13 @@ public class X12Validator : EdiValidator
 
         // A segment count that is not an integer gets the same compliance error as a count that
         // does not match.
-        if (!Common.IsValueValidForType(trailer.GetValue(0), typeof(int)))
+        if (!ValueConverter.IsValueValidForType(trailer.GetValue(0), typeof(int)))
         {
             tsv.AddTxnError(EdiTransactionSyntaxErrorCode.TransactionSetNotInCompliance);
         }
         else
         {
-            var numberOfSegments = (int)Common.ConvertIncomingData(trailer.GetValue(0), typeof(int), null);
+            var numberOfSegments = (int)ValueConverter.ConvertIncomingData(trailer.GetValue(0), typeof(int), null);
             // The count is compared with every segment read for this transaction, header and
             // trailer included.
             if (numberOfSegments != segments.Length)

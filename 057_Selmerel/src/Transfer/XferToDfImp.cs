@@ -2,6 +2,7 @@ using System.Drawing;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer
 {
@@ -64,7 +65,7 @@ namespace Selmerel.Transfer
             if (Setting.Destination.ValidationRules.Count > 0)
                 ConvertValidationRules(STR_Destination, Setting.Destination);
 
-            if (Setting.LogOptions.LogLevel != LogLevel.None)
+            if (Setting.LogOptions.LogLevel != LogLevelType.Off)
                 AddRecordLevelProfile();
 
             // For database destinations using Synchronize, the strategy is set to AlwaysInsert on
@@ -525,7 +526,7 @@ namespace Selmerel.Transfer
             Dataflow.Actions.Add(action);
 
             // Bounds are taken at the origin; final placement comes from auto layout on load.
-            action.NodeBounds = action.GetBoundsInfo(PointF.Empty, action.ActionTemplate);
+            action.NodeBounds = action.GetBoundsInfo(PointF.Empty.X, PointF.Empty.Y, action.ActionTemplate);
             action.NodeBounds.NormalBounds.IsExpanded = true;
 
             return action;

@@ -675,7 +675,7 @@ namespace Selmerel.Transfer
                 if (child != null)
                 {
                     var childCollectionIndex = obj.XmlMeta.GetChildIndex(child.XmlMeta.Name);
-                    obj.GetChild(childCollectionIndex).Add(child);
+                    obj.Children[childCollectionIndex].Add(child);
                     if (GetQualifiedName(reader) == obj.XmlMeta.XmlElement && reader.NodeType == XmlNodeType.EndElement)
                         readChildren = false;
                     else if (GetQualifiedName(reader) == childMeta.XmlElement && reader.NodeType == XmlNodeType.EndElement)

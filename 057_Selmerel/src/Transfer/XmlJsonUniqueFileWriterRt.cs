@@ -28,10 +28,10 @@ public class XmlJsonUniqueFileWriterRt(DataflowItemDataDestinationXml file, Data
     {
         // Records with no referenced object are skipped. The referenced record is written, not the
         // wrapper passed in.
-        if (record.IsReferencedNull())
+        if (record.IsReferencedNull(0))
             return;
 
-        var trackedRecord = (RecordObject)record.GetReferenced();
+        var trackedRecord = (RecordObject)record.GetReferenced(0);
 
         Writer.Process(trackedRecord);
     }

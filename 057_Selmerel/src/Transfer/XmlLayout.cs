@@ -269,7 +269,7 @@ namespace Selmerel.Transfer
 
         public virtual void BuildMetaObject(IFileContext context = null)
         {
-            if (ReaderOptions.SchemaSource == SchemaSource.FromXmlFile)
+            if (ReaderOptions.SchemaSource == SchemaSource.FromFile)
             {
                 // When a root is not yet chosen, the builder picks the root from the data file
                 // instead of a fixed name.

@@ -93,7 +93,7 @@ namespace Selmerel.Transfer
 
                 var node = new XmlMember(
                     child.XmlElement.Name,
-                    MemberType.Reference,
+                    MemberType.Referenced,
                     child,
                     child.SequenceInParent)
                 {

@@ -247,7 +247,7 @@ namespace Selmerel.Transfer
 			{
 				return xmlMember.MemberType;
 			}
-			return MemberType.Unknown;
+			return MemberType.Invalid;
 		}
 
 		public XmlMetaObject GetXmlMemberObject(XmlQualifiedName xmlName)

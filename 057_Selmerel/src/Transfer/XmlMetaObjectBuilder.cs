@@ -492,7 +492,7 @@ namespace Selmerel.Transfer
 
             if (container.Referenced.Contains(childObject.Name))
             {
-                container.Referenced.Remove(container.Referenced[(childObject.Name)]);
+                container.Referenced.Remove(childObject.Name);
             }
 
             if (childObject.SequenceInParent == 0)

@@ -444,7 +444,7 @@ internal class XmlRecordWriterImp
                         }
                     }
                     break;
-                case MemberType.Reference:
+                case MemberType.Referenced:
                     if (!obj.IsReferencedNull(member.MemberIndex))
                     {
                         WriteWholeObject(writer, (IDataObject)obj.GetReferenced(member.MemberIndex),false, member);
@@ -598,7 +598,7 @@ internal class XmlRecordWriterImp
         var dataType = element.DataType;
         switch (dataType)
         {
-            case DataType.Int:
+            case DataType.Int32:
             case DataType.Float:
             case DataType.Decimal:
                 return "number";

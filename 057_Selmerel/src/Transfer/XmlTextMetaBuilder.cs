@@ -22,7 +22,7 @@ namespace Selmerel.Transfer
             // References are stripped before schema building, so the schema sees only the inline
             // structure.
             var textWithoutRef = XmlParserForSOAP.RemoveReferencesFromXML(InputText);
-            var cleanedXml = new XmlSchemaBuilder().BuildFromXml(textWithoutRef);
+            var cleanedXml = new XmlSchemaBuilder().BuildFromXml(textWithoutRef, false);
             var cleanedXmlText = XmlConverter.GetXml(cleanedXml);
             try
             {

@@ -3,12 +3,6 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer
 {
-    public enum SchemaOption
-    {
-        GenerateFromSource,
-        UseSchemaFile
-    }
-
     /// <summary>
     /// Options for XML and JSON output. The constructor defaults to UTF-8, indented output and an
     /// empty schema path.

@@ -3,6 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.TransferFlowUI;
 

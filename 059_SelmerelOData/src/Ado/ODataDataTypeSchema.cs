@@ -81,8 +81,8 @@ namespace Selmerel.OData.Ado
             table.Rows.Add(new object[] {Int32, SqlDbType.Int, typeof(int), CoreDbType.Int32});
             table.Rows.Add(new object[] {Int64, SqlDbType.BigInt, typeof(long), CoreDbType.Int64});
             table.Rows.Add(new object[] {SByte, SqlDbType.Char, typeof(byte), CoreDbType.Char});
-            table.Rows.Add(new object[] {String, SqlDbType.VarChar, typeof(string), CoreDbType.String});
-            table.Rows.Add(new object[] { GeographyPoint, SqlDbType.VarChar, typeof(string), CoreDbType.String });
+            table.Rows.Add(new object[] {String, SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar});
+            table.Rows.Add(new object[] { GeographyPoint, SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar });
             table.Rows.Add(new object[] {Date, SqlDbType.Date, typeof(DateTime), CoreDbType.Date});
             // Time and TimeOfDay are stored as VarChar but read as TimeSpan.
             table.Rows.Add(new object[] { Time, SqlDbType.VarChar, typeof(TimeSpan), CoreDbType.Time });

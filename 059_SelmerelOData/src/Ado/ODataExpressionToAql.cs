@@ -129,7 +129,7 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
         string parsedString = ResolveSingleQuoteEscape(nodeIn.LiteralText);
         
         // DateTimeOffset literals are quoted in the token, while the value stays unquoted.
-        string str = dataType == DataType.DateTimeOffset
+        string str = dataType == DataType.DateTimeWithOffset
             ? $"'{parsedString}'"
             : parsedString;
         

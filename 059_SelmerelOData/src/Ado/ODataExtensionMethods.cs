@@ -5,7 +5,7 @@ using Microsoft.OData;
 using Microsoft.OData.Edm;
 using Microsoft.OData.UriParser;
 
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.OData.Ado;
 
@@ -82,7 +82,7 @@ internal static class ODataExtensionMethods
                 return EdmPrimitiveTypeKind.Binary;
             case DataType.Guid:
                 return EdmPrimitiveTypeKind.Guid;
-            case DataType.DateTimeOffset:
+            case DataType.DateTimeWithOffset:
                 return EdmPrimitiveTypeKind.DateTimeOffset;
             case DataType.Object:
                 return EdmPrimitiveTypeKind.None;
@@ -120,7 +120,7 @@ internal static class ODataExtensionMethods
         switch (edmType)
         {
             case EdmPrimitiveTypeKind.None:
-                return DataType.None;
+                return DataType.Unknown;
             case EdmPrimitiveTypeKind.Binary:
                 return DataType.Binary;
             case EdmPrimitiveTypeKind.Boolean:
@@ -154,7 +154,7 @@ internal static class ODataExtensionMethods
             case EdmPrimitiveTypeKind.Date:
                 return DataType.DateTime;
             case EdmPrimitiveTypeKind.DateTimeOffset:
-                return DataType.DateTimeOffset;
+                return DataType.DateTimeWithOffset;
             case EdmPrimitiveTypeKind.TimeOfDay:
                 return DataType.DateTime;
 
@@ -259,9 +259,9 @@ internal static class ODataExtensionMethods
     {
         switch (@operator)
         {
-            case AeBinaryOpType.Logical_AND:
+            case AeBinaryOpType.And:
                 return BinaryOperatorKind.And;
-            case AeBinaryOpType.Logical_OR:
+            case AeBinaryOpType.Or:
                 return BinaryOperatorKind.Or;
             case AeBinaryOpType.Multiply:
                 return BinaryOperatorKind.Multiply;
@@ -269,17 +269,17 @@ internal static class ODataExtensionMethods
                 return BinaryOperatorKind.Divide;
             case AeBinaryOpType.Modulo:
                 return BinaryOperatorKind.Modulo;
-            case AeBinaryOpType.Add:
+            case AeBinaryOpType.Plus:
                 return BinaryOperatorKind.Add;
-            case AeBinaryOpType.Subtract:
+            case AeBinaryOpType.Minus:
                 return BinaryOperatorKind.Subtract;
-            case AeBinaryOpType.Smaller:
+            case AeBinaryOpType.LessThan:
                 return BinaryOperatorKind.LessThan;
-            case AeBinaryOpType.SmallerEqual:
+            case AeBinaryOpType.LessThanOrEqual:
                 return BinaryOperatorKind.LessThanOrEqual;
-            case AeBinaryOpType.Greater:
+            case AeBinaryOpType.GreaterThan:
                 return BinaryOperatorKind.GreaterThan;
-            case AeBinaryOpType.GreaterEqual:
+            case AeBinaryOpType.GreaterThanOrEqual:
                 return BinaryOperatorKind.GreaterThanOrEqual;
             case AeBinaryOpType.NotEqual:
                 return BinaryOperatorKind.NotEqual;
@@ -302,9 +302,9 @@ internal static class ODataExtensionMethods
         switch (@operator)
         {
             case BinaryOperatorKind.And:
-                return AeBinaryOpType.Logical_AND;
+                return AeBinaryOpType.And;
             case BinaryOperatorKind.Or:
-                return AeBinaryOpType.Logical_OR;
+                return AeBinaryOpType.Or;
             case BinaryOperatorKind.Multiply:
                 return AeBinaryOpType.Multiply;
             case BinaryOperatorKind.Divide:
@@ -312,17 +312,17 @@ internal static class ODataExtensionMethods
             case BinaryOperatorKind.Modulo:
                 return AeBinaryOpType.Modulo;
             case BinaryOperatorKind.Add:
-                return AeBinaryOpType.Add;
+                return AeBinaryOpType.Plus;
             case BinaryOperatorKind.Subtract:
-                return AeBinaryOpType.Subtract;
+                return AeBinaryOpType.Minus;
             case BinaryOperatorKind.LessThan:
-                return AeBinaryOpType.Smaller;
+                return AeBinaryOpType.LessThan;
             case BinaryOperatorKind.LessThanOrEqual:
-                return AeBinaryOpType.SmallerEqual;
+                return AeBinaryOpType.LessThanOrEqual;
             case BinaryOperatorKind.GreaterThan:
-                return AeBinaryOpType.Greater;
+                return AeBinaryOpType.GreaterThan;
             case BinaryOperatorKind.GreaterThanOrEqual:
-                return AeBinaryOpType.GreaterEqual;
+                return AeBinaryOpType.GreaterThanOrEqual;
             case BinaryOperatorKind.NotEqual:
                 return AeBinaryOpType.NotEqual;
 

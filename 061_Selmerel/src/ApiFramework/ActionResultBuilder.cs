@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
-using Selmerel.Transfer.HttpCommunication;
 using Microsoft.AspNetCore.Mvc;
 using System.Net;
 

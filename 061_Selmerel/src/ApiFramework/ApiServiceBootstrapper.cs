@@ -14,7 +14,7 @@ using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
-using ProgramArguments = Selmerel.Transfer.Server.ProgramArguments;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ApiFramework;
 
@@ -24,6 +24,19 @@ public abstract class ApiServiceBootstrapper<TStartup> : CloudAppBootstrapper
     private CloudServiceInitializer _initializer;
 
     private int _port;
+
+    private int _httpsPort;
+
+    /// <summary>
+    /// port serves plain HTTP; httpsPort, when not 0, is the port used instead when the
+    /// configuration asks for HTTPS.
+    /// </summary>
+    protected ApiServiceBootstrapper(CloudServiceInitializer initializer, int port, int httpsPort = 0) : base(initializer)
+    {
+        _initializer = initializer;
+        _port = port;
+        _httpsPort = httpsPort;
+    }
 
     public abstract string GetServerStartUrl();
 
@@ -110,7 +123,7 @@ public abstract class ApiServiceBootstrapper<TStartup> : CloudAppBootstrapper
 
     protected virtual int GetPort()
     {
-        return _port;
+        return AppInitializer.AppConfig.Https && _httpsPort != 0 ? _httpsPort : _port;
     }
 
     protected override IConfiguration LoadConfiguration()
@@ -185,7 +198,13 @@ public abstract class ApiServiceBootstrapper<TStartup> : CloudAppBootstrapper
         return certificate;
     }
 
-    protected int? GetCorrectPortNumber(ProgramArguments args)
+    protected int? GetCorrectPortNumber(ProgramArguments args) => GetCorrectPortNumber(args, ServerProperties);
+
+    /// <summary>
+    /// The PORT argument wins; otherwise the port of the general server properties, loaded from
+    /// the tenant database. 0 counts as no port.
+    /// </summary>
+    internal static int? GetCorrectPortNumber(ProgramArguments args, ServerPropertiesBootstrap serverProperties)
     {
         int port = 0;
 
@@ -194,10 +213,10 @@ public abstract class ApiServiceBootstrapper<TStartup> : CloudAppBootstrapper
         if (portProprSelmerelConfigg != null && !string.IsNullOrWhiteSpace(portProprSelmerelConfigg.Value)) 
         {
             isPortNumberFromArgsArgs = Int32.TryParse(portProprSelmerelConfigg.Value, out port);
-            ServerProperties.SuppliedPortNumber = port;
+            serverProperties.SuppliedPortNumber = port;
         }
 
-        ServerProperties.LoadServerPropertiesGeneral(JaldaLinContext.MultitenantConfig.TenantDbInfo);
+        serverProperties.LoadServerPropertiesGeneral(JaldaLinContext.MultitenantConfig.TenantDbInfo);
 
         var portNumber = isPortNumberFromArgsArgs ? port : JaldaLinContext.ServerConnectPropertiesGeneral?.Port;
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using System.Collections.Generic;
 using Selmerel.Core.Multitenancy;
-using Selmerel.DataContracts.Azure;
 using Microsoft.Extensions.Configuration;
 using System.Linq;
 using System;

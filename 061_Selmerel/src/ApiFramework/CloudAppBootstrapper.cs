@@ -8,7 +8,6 @@ using Microsoft.Extensions.Hosting;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ProgramArguments = Selmerel.Transfer.Server.ProgramArguments;
 
 namespace Selmerel.ApiFramework;
 

@@ -138,7 +138,7 @@ public abstract class CloudServiceConfigurator : IServiceConfigurator
         // stops startup.
         var transportMethod = AppConfig.QueueTransport switch
         {
-            MassTransitTransport.Rabbitmq => massTransitConfigurator.UseRabbitMq,
+            MassTransitTransport.RabbitMq => massTransitConfigurator.UseRabbitMq,
             MassTransitTransport.AzureServiceBus => massTransitConfigurator.UseAzureServiceBus,
             MassTransitTransport.InMemory => massTransitConfigurator.UseInMemory,
             _ => throw new Exception("Invalid transport type")

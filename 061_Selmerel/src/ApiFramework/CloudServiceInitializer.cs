@@ -4,6 +4,7 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Services;
 using Selmerel.Transfer.Server;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 

@@ -43,7 +43,7 @@ public static class ControllerExtensionMethods
         if (code.HasValue)
         {
             // Looks up the description by numeric code in the HttpStatusCode enum.
-            return typeof(HttpStatusCode).GetDescription(code);
+            return EnumProcessor.GetDescription(typeof(HttpStatusCode), code);
         }
         else
         {

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
-using Selmerel.OData.Services;
 using System.Net;
 using Selmerel.ApiFramework.Services;
 using static Selmerel.Localization.Localizable;

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.ApiFramework.Services;

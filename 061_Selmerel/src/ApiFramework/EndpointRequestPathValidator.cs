@@ -48,7 +48,7 @@ public class EndpointRequestPathValidator : EndpointRequestPreprocessorBase
 		var queryPersister = new DbPersisterWithParams<ResourceCatalogArtifact>(Host.DbInfo,
 			false, false, true);
 		using var connection = dbProvider.CreateAndOpenConnection(Host.DbInfo, null);
-		var dbCommand = dbProvider.CreateCommand(endpointSettingsQuery, connection, null);
+		var dbCommand = dbProvider.CreateCommand(endpointSettingsQuery, connection, (System.Data.IDbTransaction)null);
 		return queryPersister.RunSqlQuery(dbCommand).ToArray();
 	}
 }

@@ -49,7 +49,7 @@ public class MultipartFileResponse : MultipartResponse
 		}
 
 		// The temp file is deleted by the read stream through DeleteTempFiles.
-		return CPFileStream.CreateRead(tempPath, deleteFilePath: DeleteTempFiles);
+		return CPFileStream.CreateRead(tempPath, postCloseAction: DeleteTempFiles);
 	}
 
 	private void WriteFileStream(string filePath, Stream entryStream)

@@ -24,9 +24,9 @@ public class RequestPreprocessorsFactory
             { RequestProcessorListType.As2Api, _preprocessors.GetAs2ApiPreprocessors },
             { RequestProcessorListType.CapiApi, _preprocessors.GetCapiApiPreprocessors },
             { RequestProcessorListType.PublishingApiAsync, _preprocessors.GetPublishingApiAsyncPreprocessors },
-            { RequestProcessorListType.GetAsyncResponseStatusById, _preprocessors.GetStatusByIdPreprocessors },
-            { RequestProcessorListType.GetResultById, _preprocessors.GetResponseByIdPreprocessors },
-            { RequestProcessorListType.Script, _preprocessors.GetAgentPreprocessors },
+            { RequestProcessorListType.GetStatusById, _preprocessors.GetStatusByIdPreprocessors },
+            { RequestProcessorListType.GetResponseById, _preprocessors.GetResponseByIdPreprocessors },
+            { RequestProcessorListType.Agent, _preprocessors.GetAgentPreprocessors },
             { RequestProcessorListType.OData, _preprocessors.GetODataPreprocessors }
         };
     }

@@ -81,8 +81,8 @@ public class RequestPreprocessorsListener : RequestPreprocessors
         return new RequestPreprocessorPipeline(_getResponseById ??= new IEndpointRequestPreprocessor[]
         {
             new EndpointRequestAuthenticator(host),
-            new EndpointRequestQueueSender(host, _requestClient, RequestProcessorListType.GetResultById)
-        }, RequestProcessorListType.GetResultById);
+            new EndpointRequestQueueSender(host, _requestClient, RequestProcessorListType.GetResponseById)
+        }, RequestProcessorListType.GetResponseById);
     }
 
     public override RequestPreprocessorPipeline GetAgentPreprocessors(IServerComponentHost host)
@@ -90,8 +90,8 @@ public class RequestPreprocessorsListener : RequestPreprocessors
         return new RequestPreprocessorPipeline(_agent ??= new IEndpointRequestPreprocessor[]
         {
             new EndpointRequestAuthenticator(host),
-            new EndpointRequestQueueSender(host, _requestClient, RequestProcessorListType.Script)
-        }, RequestProcessorListType.Script);
+            new EndpointRequestQueueSender(host, _requestClient, RequestProcessorListType.Agent)
+        }, RequestProcessorListType.Agent);
     }
 
     public override RequestPreprocessorPipeline GetODataPreprocessors(IServerComponentHost host)

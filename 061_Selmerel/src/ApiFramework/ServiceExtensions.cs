@@ -1,15 +1,10 @@
-using Selmerel.Controller.Middleware.Event;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Server.Logging;
 using Selmerel.DataTransfer.MessageQueue;
-using Selmerel.Services.Authentication.Store;
-using Selmerel.Services.Logging;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using Selmerel.ApiFramework.Events;
-using Selmerel.DataTransfer.MessageQueue.TransformStoredProcedure;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.Identity;
 using StackExchange.Redis;

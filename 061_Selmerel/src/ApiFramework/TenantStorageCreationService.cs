@@ -5,8 +5,6 @@ using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Message_Queue.Messages;
 using Selmerel.DataContracts.Server.Multitenancy;
-using Selmerel.Services.Authentication.Store;
-using Selmerel.Services.Authentication.Store.Client;
 using MassTransit;
 using Microsoft.Extensions.Configuration;
 using Selmerel.Core;
@@ -139,17 +137,18 @@ namespace Selmerel.ApiFramework
         /// </summary>
         public async Task CreateCloudStorage(string tenantName)
         {
-            var resourceNamesMessage = new StartCloudStorageResourceCreationSagaQueueMessage();
-            var resourceInfo = _cloudResourceBuilder.Build(tenantName);
-
             // A new CorrelationId starts a new saga instance on every call, so calling twice
             // starts two creations.
-            resourceNamesMessage.CorrelationId = Guid.NewGuid();
-            resourceNamesMessage.ResourceGroupName = resourceInfo.ResourceGroupName;
-            resourceNamesMessage.Location = resourceInfo.Location;
-            resourceNamesMessage.StorageAccountName = resourceInfo.StorageAccountName;
-            resourceNamesMessage.ContainerName = resourceInfo.ContainerName;
-            resourceNamesMessage.TenantName = tenantName;
+            var resourceInfo = _cloudResourceBuilder.Build(tenantName);
+            var resourceNamesMessage = new StartCloudStorageResourceCreationSagaQueueMessage
+            {
+                CorrelationId = Guid.NewGuid(),
+                ResourceGroupName = resourceInfo.ResourceGroupName,
+                Location = resourceInfo.Location,
+                StorageAccountName = resourceInfo.StorageAccountName,
+                ContainerName = resourceInfo.ContainerName,
+                TenantName = tenantName
+            };
 
             await _publishEndpoint.Publish(resourceNamesMessage);
         }

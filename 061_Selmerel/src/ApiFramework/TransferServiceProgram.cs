@@ -17,7 +17,9 @@ using Selmerel.Transfer.Workflow;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Configuration;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
+using Common = Selmerel.Core.Common;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ApiFramework
 {
@@ -177,7 +179,7 @@ namespace Selmerel.ApiFramework
             {
                 var parsedArgs = args;
 
-                defaultPort = GetCorrectPortNumber(parsedArgs);
+                defaultPort = ApiServiceBootstrapper<ApiServicesConfigurator>.GetCorrectPortNumber(parsedArgs, new ServerPropertiesBootstrap());
             }
 
             // The Linux host never runs as a service and keeps Kestrel's default request body

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.DataContracts.Server.Server_Entities;
 using MassTransit;
 
 namespace Selmerel.WorkerServer;

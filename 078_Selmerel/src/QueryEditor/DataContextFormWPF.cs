@@ -13,7 +13,7 @@ using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer.Dataflow;
 using Binding = System.Windows.Data.Binding;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor
 {

@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.WindowsControls;
 using Selmerel.Versioning;
 using Selmerel.Localization;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls

@@ -23,10 +23,10 @@ using Selmerel.ServerManager;
 using Selmerel.DataModelUI.Editors;
 using Selmerel.DataModelUI.MetaData;
 using Selmerel.Syndication;
-using Commands = Selmerel.Localization.Localizable.Commands;
-using Images = Selmerel.Localization.Localizable.Images;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls
 {

@@ -12,8 +12,8 @@ namespace Selmerel.Transfer.Wizards
 	using Selmerel.TransferControls;
 	using Selmerel.Utilities;
 	using Selmerel.WindowsControls;
-	using Strings = Selmerel.Localization.Localizable.Strings;
-	using Messages = Selmerel.Localization.Localizable.Messages;
+	using static Selmerel.Localization.Localizable;
+	using static Selmerel.Localization.Localizable;
 	using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 
 	/// <summary>

@@ -8,7 +8,7 @@ using Selmerel.Localization;
 using Selmerel.NoSql;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Wizards
 {

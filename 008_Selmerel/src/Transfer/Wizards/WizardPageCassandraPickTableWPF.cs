@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using PageCassandraPickTableControlWPF = Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql.CassandraPickTableControlWPF;
 
 namespace Selmerel.Transfer.Wizards

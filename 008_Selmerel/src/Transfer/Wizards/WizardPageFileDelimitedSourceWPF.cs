@@ -8,7 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using DataflowItemDataSourceDelimited = Selmerel.Transfer.Dataflow.DataflowItemDataSourceDelimited;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Wizards
 {

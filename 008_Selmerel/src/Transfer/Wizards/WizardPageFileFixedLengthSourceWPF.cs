@@ -7,7 +7,7 @@ using Selmerel.DataTransfer.Wizards;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Wizards
 {

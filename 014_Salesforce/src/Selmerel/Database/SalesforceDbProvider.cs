@@ -295,7 +295,7 @@ namespace Selmerel.Database
         {
             if (!requestResult.Success)
             {
-                result.Status = RowStatus.Failure;
+                result.Status = RowStatus.Failed;
                 SetErrors(result, requestResult.Errors);
 
                 return;
@@ -307,7 +307,7 @@ namespace Selmerel.Database
 
         private void SetErrors(RowResult result, SfError[] errors)
         {
-            result.Status = RowStatus.Success;
+            result.Status = RowStatus.OK;
 
             if (errors == null)
             {
@@ -326,7 +326,7 @@ namespace Selmerel.Database
                 result.Errors.Add(errorDetail);
             }
 
-            result.Status = RowStatus.Failure;
+            result.Status = RowStatus.Failed;
         }
 
         protected override TableInfo CreateTableInfoFromSchemaRow(DataRow row, DatabaseInfo dbInfo,

@@ -1,4 +1,3 @@
-using Selmerel.DataContracts.Server.Common;
 using Selmerel.DataContracts.Server.Server_Interfaces;
 using System.Text.Json;
 

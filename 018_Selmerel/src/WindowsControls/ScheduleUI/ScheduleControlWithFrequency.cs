@@ -4,8 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -11,7 +11,7 @@ public class AppKilledEvent : BaseEvent
   public override EventVerbosity Verbosity { get; set; }
   public required string Reason { get; init; }
   public int ExitCode { get; set; }
-  public override IEnumerable<(string name, string value)> GetEventDataItems()
+  public override IEnumerable<(string Name, string Value)> GetEventDataItems()
   {
     // The base items come first, then Reason and ExitCode, so the exported data keeps the base
     // fields ahead of these.

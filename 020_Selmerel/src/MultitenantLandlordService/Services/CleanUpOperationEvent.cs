@@ -24,7 +24,7 @@ public class CleanUpOperationEvent : BaseEvent
     public override EventVerbosity Verbosity { get; set; }
     public string Description { get; set; }
 
-    public override IEnumerable<(string name, string value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
             Item(Description)

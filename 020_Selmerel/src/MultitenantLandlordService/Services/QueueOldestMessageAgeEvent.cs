@@ -22,7 +22,7 @@ public class QueueOldestMessageAgeEvent(DateTime oldestMessageCreatedAt) : Integ
     /// <summary>
     /// The timestamp is reported with the base items; its kind follows whatever the caller passed.
     /// </summary>
-    public override IEnumerable<(string name, string value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat([
              Item(OldestMessageCreatedAt)

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using MassTransit;
+using Selmerel.DataContracts.Server.Server_Entities;
 
 namespace Selmerel.IntegrationService;
 

@@ -1,6 +1,5 @@
 using MassTransit;
 using MassTransit.Mediator;
-using MassTransitLandlordService;
 using Microsoft.ApplicationInsights;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Configuration;
@@ -23,18 +22,15 @@ using Serilog;
 using Selmerel.DataTransfer.Events;
 using Selmerel.DataTransfer.Server.Events;
 using Microsoft.Extensions.Logging;
-using Selmerel.Transfer.DbSchema;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts.Multitenancy;
 using Selmerel.Oql;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AdmServer;
 using Selmerel.Transfer.Workflow;
-using AdmServices;
 using Selmerel.RulesEngine;
 using Selmerel.Core.Files;
-using MassTransitTransportManager;
-using ServerEvents = Selmerel.DataContracts.ServerEvents;
+using Selmerel.DataTransfer.PythonNet;
 using Azure.Identity;
 using Azure.Security.KeyVault.Secrets;
 using System.Threading;
@@ -150,7 +146,7 @@ namespace Selmerel.Services
 
             JaldaLinContext.Client.Servers = new ServerApis(isTransferServiceMode);
 
-            JaldaLinContext.Paths.SystemFilePath = Common.GetSystemFilePath();
+            JaldaLinContext.Paths.SystemFilePath = Selmerel.Core.Common.GetCommonInitDirectory();
 
             // Must run after SystemFilePath is assigned, because the migration copies files into
             // that directory.
@@ -301,7 +297,7 @@ namespace Selmerel.Services
                 oldEventManager.Dispose();
 
                 JaldaLinContext.EventManager = new EventManager(
-                    eventWriter: new AppInsightsEventWriter(
+                    new AppInsightsEventWriter(
                         telemetryClient,
                         runId: oldEventWriter.RunId,
                         tempFilePath: oldEventWriter.TempFilePath
@@ -379,7 +375,7 @@ namespace Selmerel.Services
 
                 var filesToMigrate = new[]
                 {
-                    ServerConstants.ServerDbInfoFileName,
+                    DataContracts.ServerConstants.ServerDbInfoFileName,
                     "MultitenantConfig.xml",
                     "Lorlavia.lic",
                     "LicenseActivationTracker"

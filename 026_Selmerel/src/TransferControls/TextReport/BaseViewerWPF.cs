@@ -8,7 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.TextReport.AutoLayout;
 using Selmerel.WindowsControls;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls.TextReport
 {

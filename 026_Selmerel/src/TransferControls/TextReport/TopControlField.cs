@@ -6,7 +6,7 @@ using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls.TextReport

@@ -9,7 +9,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using static Selmerel.DataTransfer.DataModelItemEntityAggregateFactSupport;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls;
 

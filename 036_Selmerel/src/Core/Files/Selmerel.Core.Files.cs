@@ -26,7 +26,8 @@ public enum FSConnectionType
     Global,
 
     [EnumDescription("Local Connection")]
-    Local
+    Local,
+    [EnumDescription("Direct")]Direct
 }
 
 /// <summary>
@@ -64,7 +65,16 @@ public enum FSProviderType
     Custom = 20,
     [EnumDescription("Catalog")] ResourceCatalog = 21,
     [EnumDescription("Email")] Email = 22,
-    [EnumDescription("Lorlavia Server")] CPServer = 23
+    [EnumDescription("Lorlavia Server")] CPServer = 23,
+    [EnumDescription("Microsoft Azure Blob Storage")]MicrosoftAzureBlobStorage = 24,
+    [EnumDescription("File System Provider Unc")]FileSystemProviderUnc = 25,
+    [EnumDescription("Server")]Server = 26,
+    [EnumDescription("Proxy")]Proxy = 27,
+    [EnumDescription("Portable Execution")]PortableExecution = 28,
+    [EnumDescription("Mailkit")]Mailkit = 29,
+    [EnumDescription("Google Drive2")]GoogleDrive2 = 30,
+    [EnumDescription("Data Sources")]DataSources = 31,
+    [EnumDescription("Data Models")]DataModels = 32
 }
 
 public enum FtpAuthenticationMethod
@@ -223,5 +233,6 @@ public enum PathType
 {
     File,
     Folder,
-    Any
+    Any,
+    UNIXPath
 }

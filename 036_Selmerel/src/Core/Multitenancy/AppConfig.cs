@@ -13,6 +13,14 @@ namespace Selmerel.Core.Multitenancy
     public record AppConfig(ConnectionEnvironment ConnectionEnvironment, string DebugTenantName, string KeyVaultUri, bool RunAsService, bool Https, RabbitMqConfig RabbitMqConfig, string AcsConnectionString, RedisConfig RedisConfig, AzureServiceBusConfig AzureServiceBusConfig, MassTransitTransport QueueTransport, FilePathSubstitution FilePathSubstitution, RepoDbInfo RepoDbInfo, int QueueConcurrentMessageLimit, int QueuePrefetchCount, EventVerbosity EventVerbosity, bool RunMonolithServerInTransferService, bool IsCloudDeployment, string AzureAvdQueueConnectionString, bool UseAzureAuthentication, EntraIdConfig AzureEntraIdConfig, EntraIdConfig AzureB2CEntraIdConfig, EntraIdConfig AzureEntraServiceConfig, PaymentConfig PaymentConfig, PrometheusConfiguration PrometheusConfig, string SendGridApiKey, string CloudPortalUrl, List<AzureResourceGroup> AzureResourceGroups, bool IsCurrentlyRunningOnCloud, bool EnableAuthLogs, AzureKeyVaultSecretNames AzureKeyVaultSecretNames, string GitBookSiteId, AzureEmailConfig AzureEmailConfig, AzureApplicationInsightsConfig AzureApplicationInsightsConfig, string EnvironmentName, bool IsQaOrDebug, PythonServerConfig PythonServerConfigInput, ElasticPoolConfig ElasticPoolConfig, string LatestClientVersion, string MinimumClientVersion, string ClientUpdateUrl, Selmerel.DataContracts.Chat.BotConfig Bot, AiProxyConfig AiProxyConfig)
     {
         /// <summary>
+        /// Empty config (every setting at its default), for desktop clients and tools that read no
+        /// configuration.
+        /// </summary>
+        public AppConfig() : this(default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default, default)
+        {
+        }
+
+        /// <summary>
         /// The database connection environment for a tenant's server instance.
         /// Setting it also updates the server-wide connection environment.
         /// </summary>

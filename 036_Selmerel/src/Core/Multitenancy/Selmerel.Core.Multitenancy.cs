@@ -13,6 +13,10 @@ public enum CloudResourceType
     CloudFileConnection,
     GitRepository,
     Database,
+    Azure,
+    S3,
+    CloudStorage,
+    AzureBlobStorage
 }
 
 public interface ICloudResourceGroup

@@ -16,5 +16,8 @@ public enum BotChannel
     [EnumDescription("slack")]
     Slack,
     [EnumDescription("webchat")]
-    WebChat
+    WebChat,
+    [EnumDescription("Web Client")]WebClient,
+    [EnumDescription("Ms Teams")]MsTeams,
+    [EnumDescription("Local")]Local
 }

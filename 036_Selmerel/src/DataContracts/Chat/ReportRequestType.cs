@@ -17,6 +17,9 @@ namespace Selmerel.DataContracts.Chat
         TimeSeriesChart,
         Composed,
         Scatter,
-        Area
+        Area,
+        PieChart,
+        LineChart,
+        BarChart
     }
 }

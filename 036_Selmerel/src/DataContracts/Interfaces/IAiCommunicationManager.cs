@@ -15,7 +15,8 @@ public enum CommunicationChannelType
     Grpc,
     WebChat,
     Bot,
-    Local
+    Local,
+    Bridge
 }
 
 /// <summary>

@@ -9,7 +9,13 @@ public enum TextConverterModels
     TesseractOCR,
     GoogleOCR,
     TextractOCR,
-    CustomOCRApi
+    CustomOCRApi,
+    Tesseract,
+    GOOGLEVISION,
+    OPENAIMODEL,
+    NONE,
+    CustomApiFlow,
+    AwsTextract
 }
 
 /// <summary>
@@ -19,7 +25,10 @@ public enum RegularTextConverterModels
 {
     DefaultFileConverter,
     PdfToText,
-    ExcelDelimitedFileToText
+    ExcelDelimitedFileToText,
+    Exe,
+    ExcelDelimited,
+    Default
 }
 
 public enum CrawlerType

@@ -7,5 +7,9 @@ public enum PersistableItemChangeType
 {
     Add,
     Delete,
-    Update
+    Update,
+    Deleted,
+    Added,
+    Modify,
+    Deletion
 }

@@ -18,7 +18,9 @@ namespace Selmerel.Transfer.AiAgent
         Idle,
         Busy,
         Error,
-        Ended
+        Ended,
+        Started,
+        None
     }
 
     /// <summary>
@@ -37,7 +39,29 @@ namespace Selmerel.Transfer.AiAgent
         Error,
         SessionEnded,
         SessionTerminated,
-        WaitingForInput
+        WaitingForInput,
+        ChatMessage,
+        Ui,
+        Status,
+        Standard,
+        ProcessingInformation,
+        Information,
+        ContextRequest,
+        ToolCallCompletedNotification,
+        Terminated,
+        SystemPrompt,
+        Response,
+        ProcessingAction,
+        None,
+        Message,
+        InternalEvent,
+        Failed,
+        Data,
+        Completed,
+        Chat,
+        Assistant,
+        AiTool,
+        AgentProgress
     }
 
     [JsonConverter(typeof(JsonStringEnumConverter))]
@@ -45,7 +69,8 @@ namespace Selmerel.Transfer.AiAgent
     {
         Normal,
         High,
-        Critical
+        Critical,
+        Low
     }
 
     /// <summary>
@@ -60,7 +85,8 @@ namespace Selmerel.Transfer.AiAgent
         Json,
         Audio, 
         Graph,  
-        Report  
+        Report,  
+        PlainText
     }
     /// <summary>
     /// Descriptions hold the lowercase role names used in chat messages.
@@ -79,7 +105,19 @@ namespace Selmerel.Transfer.AiAgent
         [EnumDescription("user")]
         User,
         [EnumDescription("assistant")]
-        Assistant
+        Assistant,
+        [EnumDescription("Node")]Node,
+        [EnumDescription("Agent")]Agent,
+        [EnumDescription("Flow")]Flow,
+        [EnumDescription("Crash")]Crash,
+        [EnumDescription("Ai Agent Runtime")]AiAgentRuntime,
+        [EnumDescription("Server")]Server,
+        [EnumDescription("Prompt")]Prompt,
+        [EnumDescription("End")]End,
+        [EnumDescription("Bot")]Bot,
+        [EnumDescription("Assistant Agent")]AssistantAgent,
+        [EnumDescription("Ai Agent")]AiAgent,
+        [EnumDescription("Agent Related")]AgentRelated
     }
 
     /// <summary>
@@ -90,7 +128,10 @@ namespace Selmerel.Transfer.AiAgent
     { 
         User,
         Client,
-        ClientAgent
+        ClientAgent,
+        System,
+        Human,
+        ExternalService
     }
 
     /// <summary>
@@ -103,7 +144,14 @@ namespace Selmerel.Transfer.AiAgent
         None,
         Start,
         Streaming,
-        End
+        End,
+        Stop,
+        Standard,
+        LastChunk,
+        Delta,
+        FirstChunk,
+        ContinueChunk,
+        Complete
     }
 
     /// <summary>

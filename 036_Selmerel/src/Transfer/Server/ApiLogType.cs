@@ -8,6 +8,9 @@ namespace Selmerel.Transfer.Server
         All,
         Incoming,
         Outgoing,
-        Authentication
+        Authentication,
+        Publishing,
+        Client,
+        Auth
     }
 }

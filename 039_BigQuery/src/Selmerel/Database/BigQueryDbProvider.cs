@@ -24,7 +24,7 @@ namespace Selmerel.Database
             SupportsBulkInsert = true;
             SupportsArrayInsert = false;
             SupportsArrayInsertBatchSize = false;
-            _ProviderType = DataProviderType.BigQuery;
+            _ProviderType = DataProviderType.GoogleBigQuery;
             PushdownInfo = new BigQueryPushdownInfo();
             SupportsDdl = true;
             // DML and non-query execution are reported as unsupported while truncate, merge and
@@ -412,7 +412,7 @@ namespace Selmerel.Database
 
             // An Int system-generated column gets IDENTITY and never NOT NULL, so nullability is
             // ignored for it.
-            if (column.IsSystemGenerated && (column.DataType == DataType.Int))
+            if (column.IsSystemGenerated && (column.DataType == DataType.Int32))
             {
                 sb.Append(" IDENTITY ");
             }
@@ -464,7 +464,7 @@ namespace Selmerel.Database
                 if (column.IsSystemGenerated)
                     continue;
 
-                if (AutoAssignsTimestamp && column.CoreDbType == CoreDbType.TimeStamp)
+                if (AutoAssignsTimestamp && column.CoreDbType == CoreDbType.Timestamp)
                     continue;
 
                 if (firstIteration)

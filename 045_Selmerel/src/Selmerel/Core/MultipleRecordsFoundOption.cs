@@ -7,6 +7,9 @@ namespace Selmerel.Core
     {
         ReturnFirst,
         ReturnLast,
-        ReturnAll
+        ReturnAll,
+        ThrowException,
+        ReportError,
+        Concatenate
     }
 }

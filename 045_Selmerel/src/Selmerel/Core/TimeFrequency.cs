@@ -13,6 +13,7 @@ namespace Selmerel.Core
         Weekly,
         Monthly,
         Quarterly,
-        Yearly
+        Yearly,
+        Secondly
     }
 }

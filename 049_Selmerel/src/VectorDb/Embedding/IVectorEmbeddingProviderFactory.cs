@@ -17,8 +17,8 @@ namespace Selmerel.VectorDb.Embedding
 		{
 			return options.EmbeddingProviderType switch
 			{
-				EmbeddingProviderType.OpenAi => new OpenAiEmbeddings2(webInfo, options),
-				EmbeddingProviderType.AzureOpenAi => new AzureOpenAiEmbeddings(webInfo, options),
+				EmbeddingProviderType.OpenAI => new OpenAiEmbeddings2(webInfo, options),
+				EmbeddingProviderType.AzureOpenAI => new AzureOpenAiEmbeddings(webInfo, options),
 				_ => throw new NotImplementedException()
 			};
 		}

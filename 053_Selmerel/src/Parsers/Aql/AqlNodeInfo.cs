@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Utilities;
 using System.Diagnostics;
 
 namespace Selmerel.Parsers.Aql;
@@ -31,7 +30,7 @@ public class AqlNodeInfo
 
     public bool FilterHasMultiplePaths { get; set; }
     protected int Level { get; set; }
-    public MemberType MemberType => Path?[Level]?.MemberType ?? MemberType.Root;
+    public MemberType MemberType => Path?[Level]?.MemberType ?? MemberType.Context;
     public string Name => Path?[Level]?.Name;
     private EntityMember Member { get; set; }
     public string EntityName { get; private set; }
@@ -46,7 +45,7 @@ public class AqlNodeInfo
     /// Walks Parent links, so it is only correct after SetParent has run over the tree.
     /// </summary>
     public AqlNodeInfo TopNode => Parent?.TopNode ?? this;
-    public bool HasCollections => Nodes.Values.Any(item => item.MemberType == MemberType.Collection || item.HasCollections);
+    public bool HasCollections => Nodes.Values.Any(item => item.MemberType == MemberType.Child || item.HasCollections);
 
 
     public bool HasFilterDeep => Filter.Count > 0 || Nodes.Values.Any(item => item.HasFilterDeep);
@@ -68,14 +67,14 @@ public class AqlNodeInfo
     /// Entity members share the parent's row cardinality; collections start a new cardinality
     /// level.
     /// </summary>
-    public IEnumerable<AqlNodeInfo> NodesWithSameCardinality => Nodes.Values.Where(item => item.MemberType == MemberType.Entity);
+    public IEnumerable<AqlNodeInfo> NodesWithSameCardinality => Nodes.Values.Where(item => item.MemberType == MemberType.Referenced);
 
     public IEnumerable<ObjectPath> ElementsWithSameCardinality => ElementsUsed.Values.Concat(
 	    NodesWithSameCardinality.SelectMany(item => item.ElementsWithSameCardinality));
 
     public IEnumerable<string> ElementsWithSameCardinalityNames => ElementsWithSameCardinality.Select(GetElementName);
 
-    public IEnumerable<AqlNodeInfo> ChildNodes => Nodes.Values.Where(item => item.MemberType == MemberType.Collection)
+    public IEnumerable<AqlNodeInfo> ChildNodes => Nodes.Values.Where(item => item.MemberType == MemberType.Child)
 	    .Concat(Nodes.Values.SelectMany(item => item.ChildNodes));
 
     /// <summary>
@@ -85,7 +84,7 @@ public class AqlNodeInfo
     {
 	    get
 	    {
-		    if (MemberType != MemberType.Collection && Parent != null)
+		    if (MemberType != MemberType.Child && Parent != null)
 		    {
 			    return Parent.AncestorWithDifferentCardinality;
 		    }
@@ -93,7 +92,7 @@ public class AqlNodeInfo
 		    return this;
 	    }
     }
-    public IEnumerable<AqlNodeInfo> CollectionNodes => Nodes.Values.Where(item => item.MemberType == MemberType.Collection)
+    public IEnumerable<AqlNodeInfo> CollectionNodes => Nodes.Values.Where(item => item.MemberType == MemberType.Child)
 	    .Concat(Nodes.Values.SelectMany(item => item.CollectionNodes));
 
     /// <summary>
@@ -104,7 +103,7 @@ public class AqlNodeInfo
     {
 	    get
 	    {
-		    if (MemberType != MemberType.Collection)
+		    if (MemberType != MemberType.Child)
 		    {
 			    return Nodes.Values.DefaultIfEmpty().Max(item => item?.ChildDepth ?? 0);
 		    }
@@ -154,7 +153,7 @@ public class AqlNodeInfo
 	    foreach (var item in Nodes.Values)
 	    {
 		    var childMeta = item.BuildMeta();
-		    if (item.MemberType == MemberType.Entity)
+		    if (item.MemberType == MemberType.Referenced)
 		    {
 			    metaObject.Referenced.Add(childMeta);
 		    }
@@ -216,7 +215,7 @@ public class AqlNodeInfo
 	    // so the filter lands on the collection node rather than on an element node.
 	    if (stopAtLastChild)
 	    {
-		    if (MemberType == MemberType.Collection)
+		    if (MemberType == MemberType.Child)
 		    {
 			    if (!objectPath.HasChildNode(startAt + 1))
 			    {
@@ -365,7 +364,7 @@ public class AqlNodeInfo
     {
 	    foreach (var child in parent.Nodes.Values)
 	    {
-		    if (child.MemberType == MemberType.Entity)
+		    if (child.MemberType == MemberType.Referenced)
 		    {
 			    AddChildJoinPaths(child, child.Path, parent.Path);
 		    }
@@ -382,7 +381,7 @@ public class AqlNodeInfo
 	    void AddChildJoinPaths(AqlNodeInfo node, ObjectPath parentMeta, ObjectPath childMeta)
 	    {
 		    // Assumes every non-root node has a relationship, as set by SetRelationships.
-		    foreach (var item in node.Relationship!.Fields)
+		    foreach (IRelationshipField item in node.Relationship!.Fields)
 		    {
 			    var parentField = new ObjectPath(parentMeta, item.ParentElementName);
 			    var path        = new ObjectPath(childMeta, item.ChildElementName);

@@ -302,7 +302,7 @@ public class AqlTreeBuilder : AqlBaseVisitor<AlBase>
         {
             item = new AeConstant
             {
-                DataType = DataType.Int64,
+                DataType = DataType.Integer,
                 Value = long.Parse(context.integer.Text),
                 Token = context.integer.Text,
                 NetType = typeof(long)
@@ -376,7 +376,7 @@ public class AqlTreeBuilder : AqlBaseVisitor<AlBase>
         }
         else if (context.NULLINTEGER() != null)
         {
-            item.DataType = DataType.Int64;
+            item.DataType = DataType.Integer;
         }
         else if (context.NULLREAL() != null)
         {

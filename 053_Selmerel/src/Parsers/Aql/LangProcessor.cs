@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.Utilities;
 
 namespace Selmerel.Parsers.Aql;
 

@@ -6,7 +6,6 @@ using Selmerel.RulesEngine;
 
 using System.Text;
 
-using Commands = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.Parsers.Atl
 {
@@ -18,7 +17,7 @@ namespace Selmerel.Parsers.Atl
         /// <summary>
         /// Gets command name.
         /// </summary>
-        public override string CommandName => Commands.AtlAggregateDataset.MenuItemText;
+        public override string CommandName => Localizable.Commands.AtlAggregateDataset.MenuItemText;
 
         /// <summary>
         /// Initialize Aggregate command with provided aggregate functions and optional destination data set name.
@@ -96,9 +95,9 @@ namespace Selmerel.Parsers.Atl
                 StringBuilder aggregateFunctionString = new StringBuilder();
 
                 string functionName = aggregate.GetAggregateFunctionDescription().ToUpper();
-                // An Unknown function writes a placeholder in place of the call, so the script
+                // A None function writes a placeholder in place of the call, so the script
                 // text still has the "AS [column]" shape.
-                if (aggregate.Function != AggregateMapFunctionType.Unknown)
+                if (aggregate.Function != AggregateMapFunctionType.None)
                 {
                     aggregateFunctionString.Append($"\t{functionName}({aggregate.ArgumentExpression.RawExpressionText})");
                 }
@@ -146,7 +145,7 @@ namespace Selmerel.Parsers.Atl
                 StringBuilder aggregateFunctionString = new StringBuilder();
 
                 string functionDescription = aggregate.GetAggregateFunctionDescription().ToTitleCase();
-                if (aggregate.Function != AggregateMapFunctionType.Unknown)
+                if (aggregate.Function != AggregateMapFunctionType.None)
                 {
                     string argumentDescription = aggregate.ArgumentExpression.RawExpressionText;
                     // Group-by entries show only the bracketed argument, with no function name and
@@ -288,7 +287,7 @@ namespace Selmerel.Parsers.Atl
         }
 
         /// <summary>
-        /// Average, GroupBy and StdDev take their text from lexer tokens; every other function uses
+        /// Average, GroupBy and StandardDeviation take their text from lexer tokens; every other function uses
         /// the description of its enum value.
         /// </summary>
         public string GetAggregateFunctionDescription()
@@ -297,7 +296,7 @@ namespace Selmerel.Parsers.Atl
             {
                 AggregateMapFunctionType.Average => Parser.LexerTokenKind.Avg.GetDescription(),
                 AggregateMapFunctionType.GroupBy => $"{Parser.LexerTokenKind.Group} {Parser.LexerTokenKind.By}",
-                AggregateMapFunctionType.StdDev => Parser.LexerTokenKind.StandardDeviation.GetDescription(),
+                AggregateMapFunctionType.StandardDeviation => Parser.LexerTokenKind.StandardDeviation.GetDescription(),
                 _ => Function.GetDescription()
             };
 

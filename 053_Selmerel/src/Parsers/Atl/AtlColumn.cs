@@ -51,6 +51,6 @@ namespace Selmerel.Parsers.Atl
             Expression?.Accept(visitor);
         }
 
-        public string TokenWithBraces(BracesEnum @enum) => Name.Token.SurroundWith(@enum);
+        public string TokenWithBraces(BracesEnum @enum = BracesEnum.Square) => Name.Token.SurroundWith(@enum);
     }
 }

@@ -50,6 +50,15 @@ public abstract class AtlCommand : AtlBase
     public bool IsEmbedded { get; set; } = false;
 
 	public const string OutputActionName = "$Output";
+
+    /// <summary>
+    /// Separators of the generated script and of the descriptions: a clause of a command starts on
+    /// a new line, indented by one tab.
+    /// </summary>
+    protected const string Space = " ";
+    protected const string Tab = "\n\t";
+    protected const string Indent = "\n\t";
+    protected const string NewLineSeperator = "\n\t";
     public readonly LangMessageInfoList Messages = new();
 
     /// <summary>
@@ -416,7 +425,7 @@ public abstract class AtlCommand : AtlBase
         var sourceInfo = source.SourceType switch
         {
             CatalogSourceType.SharedAction => GetSharedSource(script, source.SharedAction),
-            CatalogSourceType.Query => GetTableSource(script, source.Connection, source.TableInfo),
+            CatalogSourceType.Table => GetTableSource(script, source.Connection, source.TableInfo),
             CatalogSourceType.File => GetFileSource(script, source.FileInfo.GetFileReadInfo(), source.FileInfo.TextRange),
             _ => new AtlSourceInfo { Meta = GetDatasetMeta(script, source.Dataset, previousCommand) }
         };

@@ -103,7 +103,7 @@ namespace Selmerel.Parsers.Atl
         {
             var sb = new StringBuilder();
 
-            sb.Append($"Add{Space}{Column.Name.Token.SurroundWith(BracesEnum.SquareBraces)}{Space}");
+            sb.Append($"Add{Space}{Column.Name.Token.SurroundWith(BracesEnum.Square)}{Space}");
             var dataType = Column.DataType;
             if (dataType != null)
             {
@@ -213,7 +213,7 @@ namespace Selmerel.Parsers.Atl
             var sb = new StringBuilder();
             
             var caseString = AlphaCase == AlphaCase.None ?
-                "Case".SurroundWith(BracesEnum.AngularBraces).SurroundWith("$") :
+                "Case".SurroundWith(BracesEnum.Angular).SurroundWith("$") :
                 $"{AlphaCase.ToString().ToLower()}{Space}";
             
             var commandName = "Change";

@@ -17,7 +17,7 @@ public class AtlConfigParameterProcessor
         if (ConfigFileParameters is not null)
         {
             // Each parameter becomes an element typed Object, keyed by its name.
-            return ConfigFileParameters.Select(item => new AtlMetaElement(item.Name, DataType.Object));
+            return ConfigFileParameters.Select(item => new AtlMetaElement(item.Name, DataType.Any));
         }
 
         // With no parameters this yields an empty sequence, never null.

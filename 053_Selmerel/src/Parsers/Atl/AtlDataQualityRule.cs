@@ -1,5 +1,6 @@
 using System.Text;
 using Selmerel.Core;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Parsers.Atl;
 

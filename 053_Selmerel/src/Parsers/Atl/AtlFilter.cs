@@ -4,8 +4,6 @@ using Selmerel.RulesEngine;
 
 using System.Text;
 
-using Commands = Selmerel.Localization.Localizable.Commands;
-using Strings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.Parsers.Atl;
 
@@ -17,7 +15,7 @@ public class AtlFilter : AtlCommand, ISupportsDestinationDataset
     /// <summary>
     /// Gets command name.
     /// </summary>
-    public override string CommandName => Commands.AtlFilterDataset.MenuItemText;
+    public override string CommandName => Localizable.Commands.AtlFilterDataset.MenuItemText;
     
     // Filter string
     public AtlExpression FilterExpression { get; set; }
@@ -67,7 +65,7 @@ public class AtlFilter : AtlCommand, ISupportsDestinationDataset
     {
         StringBuilder atlFilterBuilder = new StringBuilder();
         string keyWordFilter = "FILTER".ToTitleCase();
-        atlFilterBuilder.Append($"{keyWordFilter} {Strings.data.ToLower()} {"using".ToLower()} {Strings.Expression.ToLower()} ");
+        atlFilterBuilder.Append($"{keyWordFilter} {Localizable.Strings.data.ToLower()} {"using".ToLower()} {Localizable.Strings.Expression.ToLower()} ");
         atlFilterBuilder.Append(FilterExpression.RawExpressionText.SurroundWith("\""));
         atlFilterBuilder.Append(".");
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
+using Selmerel.RulesEngine;
 using Selmerel.Localization;
 
 namespace Selmerel.Parsers.Atl;

@@ -4,16 +4,30 @@ namespace Selmerel.Parsers.Atl;
 
 public class AtlIndex : AtlCommand
 {
-    public AeConstant Index { get; set; }
-    
+    private AeConstant _index;
+
     /// <summary>
-    /// Null when Index is null, so callers must handle a missing range.
+    /// Setting the index also sets TextRange to its range; the range is null when Index is null,
+    /// so callers must handle a missing range.
     /// </summary>
-    public override EditorTextRange TextRange => Index?.TextRange;
+    public AeConstant Index
+    {
+        get => _index;
+        set
+        {
+            _index = value;
+            TextRange = value?.TextRange;
+        }
+    }
 
     public AtlIndex(AeConstant index)
     {
         Index = index;
+    }
+
+    protected override void OnVerify(AtlScript script, AtlCommandInfo previousCommand)
+    {
+        script.VerifyIndex(Index, previousCommand.Meta.Elements.Count);
     }
 
     public override void Accept(AtlVisitor visitor)

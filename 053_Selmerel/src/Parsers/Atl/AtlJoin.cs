@@ -3,7 +3,6 @@ using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using System.Text;
 
-using LocalizedMessages = Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.Parsers.Atl;
 
@@ -132,8 +131,8 @@ public class AtlJoin : AtlCommand, ISupportsDestinationDataset
             if (elementsWithSameName.Length is 0 or > 3)
             {
                 script.AddError(TextRange, elementsWithSameName.Length > 3 
-                    ? LocalizedMessages.MultipleKeysWithSameNameFound.Text
-                    : LocalizedMessages.KeysWithSameNameNotFound.Text);
+                    ? Localizable.Messages.MultipleKeysWithSameNameFound.Text
+                    : Localizable.Messages.KeysWithSameNameNotFound.Text);
                 return;
             }
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Parsers.Atl.Atl.Nodes;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -4,12 +4,20 @@ namespace Selmerel.Parsers.Atl;
 
 public abstract class AtlName : AtlCommand
 {
-    public AeIdentifier Value { get; set; }
-
-    public string Text => Value?.Token;
+    private AeIdentifier _value;
 
     /// <summary>
     /// Range and text are taken from the identifier; both are null while Value is unset.
     /// </summary>
-    public override EditorTextRange TextRange => Value?.TextRange;
+    public AeIdentifier Value
+    {
+        get => _value;
+        set
+        {
+            _value = value;
+            TextRange = value?.TextRange;
+        }
+    }
+
+    public string Text => Value?.Token;
 }

@@ -9,6 +9,51 @@ public abstract class AtlRead : AtlCommand, ISupportsDestinationDataset
 {
     public AeIdentifier DestinationDataset { get; set; }
 
+    /// <summary>
+    /// Keyword that starts a read command in the generated script.
+    /// </summary>
+    protected const string Read = "READ";
+
+    /// <summary>
+    /// Command words of the descriptions of the read commands.
+    /// </summary>
+    protected static class Commands
+    {
+        public const string READ = "READ";
+        public const string RETURN = "RETURN";
+    }
+
+    /// <summary>
+    /// Words of the descriptions; lower case, as they stand inside a sentence.
+    /// </summary>
+    protected static class Phrases
+    {
+        public const string CONNECTION = "connection";
+        public const string FROM = "from";
+        public const string QUERY = "query";
+        public const string SET = "set";
+        public const string SOURCE = "source";
+        public const string TABLE = "table";
+        public const string THE = "the";
+        public const string TO = "to";
+        public const string WITH = "with";
+    }
+
+    protected static class Words
+    {
+        public const string RECORDS = "records";
+    }
+
+    protected static class Tokens
+    {
+        public const string COMMA = ",";
+    }
+
+    protected static class Keyword
+    {
+        public const string Dot = ".";
+    }
+
     public override void Accept(AtlVisitor visitor)
     {
     }
@@ -71,7 +116,7 @@ public abstract class AtlRead : AtlCommand, ISupportsDestinationDataset
                 break;
         }
 
-        subject = subject.SurroundWith(BracesEnum.Brackets);
+        subject = subject.SurroundWith(BracesEnum.Square);
 
         return subject;
     }

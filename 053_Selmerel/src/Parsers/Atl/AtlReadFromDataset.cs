@@ -68,7 +68,7 @@ public class AtlReadFromDataset : AtlRead
     {
         var builder = new StringBuilder();
         // Produces e.g. dataset, "[Orders]".
-        var commandSubject = $"{"DATASET".ToLower(CultureInfo.CurrentCulture)}, {Dataset.Token.SurroundWith(BracesEnum.Brackets).SurroundWith(AtlSymbols.DoubleQuote)}";
+        var commandSubject = $"{"DATASET".ToLower(CultureInfo.CurrentCulture)}, {Dataset.Token.SurroundWith(BracesEnum.Square).SurroundWith(AtlSymbols.DoubleQuote)}";
         if (IsEmbedded)
         {
             builder.Append($"{commandSubject}");

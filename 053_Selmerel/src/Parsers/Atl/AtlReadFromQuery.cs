@@ -46,7 +46,7 @@ public class AtlReadFromQuery : AtlReadWithConnection, ISupportsCommandParameter
             case AtlSqlQuery sql:
                 // A missing statement is written as a placeholder, so the generated code still
                 // shows where the query belongs.
-                builder.Append(sql.SqlStatement == null ? " \"$<" + Localizable.Strings.StringLiteralSqlQuery + ">$\"" : " [" + Query.GetGeneratedQueryString() + "]");
+                builder.Append(sql.SqlStatement == null ? " \"$<" + Localizable.Strings.StringLiteralSqlQuery + ">$\"" : " \"" + Query.GetGeneratedQueryString() + "\"");
                 break;
             case AtlAqlQuery aql:
                 builder.Append(aql.Query == null ? " $<" + Localizable.Strings.AqlQuery + ">$" : " " + Query.GetGeneratedQueryString());
@@ -153,7 +153,7 @@ public class AtlReadFromQuery : AtlReadWithConnection, ISupportsCommandParameter
             $"{SharedAtlResources.Read.ToTitleCase()}{AtlKeyword.From.ToLower().SurroundWith(Space)}{Query.QueryType.GetDescription().ToUpper()}");
 
         builder.Append(
-            $"{AtlKeyword.Connection.SurroundWith(Space)}{Connection.Token.SurroundWith(BracesEnum.Brackets)}");
+            $"{AtlKeyword.Connection.SurroundWith(Space)}{Connection.Token.SurroundWith(BracesEnum.Square)}");
 
 
         if (IsEmbedded)
@@ -164,7 +164,7 @@ public class AtlReadFromQuery : AtlReadWithConnection, ISupportsCommandParameter
         if (DestinationDataset != null)
         {
             builder.Append(
-                $"{AtlKeyword.Into.ToLower().SurroundWith(Space)}{DestinationDataset.Token.SurroundWith(BracesEnum.Brackets)}");
+                $"{AtlKeyword.Into.ToLower().SurroundWith(Space)}{DestinationDataset.Token.SurroundWith(BracesEnum.Square)}");
         }
 
         return builder.ToString();

@@ -115,7 +115,7 @@ public class AtlReadFromSource : AtlRead, ISupportsCommandParameters
         // list is omitted.
         if (RawSelectQuery?.Query?.Select?.Items.Count > 0)
         {
-            var select = new AqlCodeGenerator().Generate(RawSelectQuery.Query);
+            var select = new AqlCodeGenerator(null).Generate(RawSelectQuery.Query);
             builder.Append($"{Tab}{select}");
         }
         Parameters.ForEach(parameter => builder.Append($" [{parameter.Name.Token}] {parameter.Value.RawExpressionText}"));
@@ -257,7 +257,7 @@ public class AtlReadFromSource : AtlRead, ISupportsCommandParameters
 
         if (RawSelectQuery?.Query != null)
         {
-            var select = new AqlCodeGenerator().Generate(RawSelectQuery.Query).SurroundWith("\"");
+            var select = new AqlCodeGenerator(null).Generate(RawSelectQuery.Query).SurroundWith("\"");
             builder.Append($"{Tokens.COMMA} {Phrases.WITH} {Phrases.THE} {Phrases.QUERY}{Tokens.COMMA} {select}");
         }
         

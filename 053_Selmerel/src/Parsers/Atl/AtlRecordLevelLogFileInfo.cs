@@ -12,7 +12,7 @@ namespace Selmerel.Parsers.Atl
         /// <summary>
         /// Defaults to a limit of 1000 when the script gives none.
         /// </summary>
-        public AeConstant Limit { get; set; } = new AeConstant(1000, DataType.Int, false);
+        public AeConstant Limit { get; set; } = new AeConstant(1000, DataType.Integer, false);
 
         public AtlRecordLevelLogFileInfo(AtlExpression path) : base(path)
 		{

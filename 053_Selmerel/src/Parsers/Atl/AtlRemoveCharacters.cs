@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Text;
 using Selmerel.Core;
+using Selmerel.RulesEngine;
 using Selmerel.Localization;
 using RestSharp.Extensions;
 

@@ -19,7 +19,7 @@ namespace Selmerel.Parsers.Atl
 		/// </summary>
 		/// <param name="rules">The rules which contain an expression and an output dataset.</param>
 		/// <param name="defaultRule">The default rule to be applied for the records that don't match any other routing rule.</param>
-		public AtlRoute(IEnumerable<AtlRouteRule> rules, AtlDefaultRouteRule defaultRule)
+		public AtlRoute(IEnumerable<AtlRouteRule> rules, AtlDefaultRouteRule defaultRule = null)
 		{
 			// Rules are copied into this node's own collection; the default rule may be null.
 			Rules.Nodes.AddRange(rules);

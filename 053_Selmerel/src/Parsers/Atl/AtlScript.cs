@@ -31,11 +31,26 @@ namespace Selmerel.Parsers.Atl
         /// <summary>
         /// The type of current command parser used for parsing the script.
         /// </summary>
-        public Type CurrentCommandParserType { get; init; }
+        public Type CurrentCommandParserType { get; set; }
 
         private AtlVariableProcessor VariableProcessor;
-        public string Text { get; }
+
+        /// <summary>
+        /// Gets or sets the ATL source code; <see cref="Parse"/> reads it.
+        /// </summary>
+        public string Text { get; set; }
         public AtlScriptStatus Status { get; set; }
+
+        /// <summary>
+        /// Gets the errors among the messages, which include those found while parsing.
+        /// </summary>
+        public IEnumerable<LangMessageInfo> Errors => Messages.Errors;
+
+        /// <summary>
+        /// Gets or sets the type checker that checked, if ever, the source code of this script.
+        /// This property persists the result from performing a type check operation.
+        /// </summary>
+        public IAtlTypeChecker CurrentTypeChecker { get; set; }
 
         /// <summary>
         /// The ATL commands that make up the transformation script.
@@ -108,11 +123,27 @@ namespace Selmerel.Parsers.Atl
             TypeCheck();
         }
 
-        public AtlScript(IEnumerable<AtlCommand> commands, LangMessageInfoList errors)
+        public AtlScript(IEnumerable<AtlCommand> commands, LangMessageInfoList errors = null)
             : this(string.Empty)
         {
             _commands.AddRange(commands);
-            Messages.AddRange(errors);
+            if (errors != null)
+                Messages.AddRange(errors);
+        }
+
+        /// <summary>
+        /// Reparses the current Text and replaces the commands and messages. The previous type
+        /// checker is kept.
+        /// </summary>
+        public void Parse()
+        {
+            var parsedScript = new AtlScriptParser(Text).ParseScript();
+            _commands.Clear();
+            _commands.AddRange(parsedScript.Commands);
+            Messages.Clear();
+            Messages.AddRange(parsedScript.Messages);
+            CurrentCommandParserType = parsedScript.CurrentCommandParserType;
+            Status = AtlScriptStatus.Parsed;
         }
 
 
@@ -210,7 +241,7 @@ namespace Selmerel.Parsers.Atl
 
         public void VerifyIfValidElementName(AeIdentifier columnName)
         {
-            if (!Common.IsValidName(columnName.Token, false))
+            if (!Selmerel.Core.Common.IsValidName(columnName.Token, false))
                 AddError(columnName.TextRange, $"Invalid element name '{columnName.Token}'.");
         }
 
@@ -267,7 +298,7 @@ namespace Selmerel.Parsers.Atl
 
         public void AddInfo(EditorTextRange textRange, string message, params object[] args)
         {
-            AddMessage(textRange, TraceSeverity.Information, message, args);
+            AddMessage(textRange, TraceSeverity.Info, message, args);
         }
 
         /// <summary>
@@ -292,7 +323,7 @@ namespace Selmerel.Parsers.Atl
             AtlCommandInfo previousCommand)
         {
             var exprResultType = VerifyExpressionAndGetResultType(command,expression, previousCommand);
-            if (exprResultType == DataType.Empty)
+            if (exprResultType == DataType.Unknown)
                 return;
 
             VerifyColumnTypeConversion(exprResultType, destinationType, expression.Expression.TextRange);
@@ -315,7 +346,7 @@ namespace Selmerel.Parsers.Atl
             AtlCommandInfo previousCommand)
         {
             var exprResultType = VerifyExpressionAndGetResultType(command, expression, previousCommand);
-            if (exprResultType == DataType.Empty || exprResultType == destinationType)
+            if (exprResultType == DataType.Unknown || exprResultType == destinationType)
                 return;
 
             AddError(expression.Expression.TextRange,
@@ -531,7 +562,7 @@ namespace Selmerel.Parsers.Atl
                 if (error == null)
                 {
                     AddError(expression.TextRange, ex.Message);
-                    return DataType.Empty;
+                    return DataType.Unknown;
                 }
 
                 Messages.Add(new LangMessageInfo(expression.TextRange, error.Message));
@@ -541,7 +572,7 @@ namespace Selmerel.Parsers.Atl
                 AddError(expression.TextRange, ex.Message);
             }
 
-            return DataType.Empty;
+            return DataType.Unknown;
         }
 
         /// <summary>
@@ -562,7 +593,7 @@ namespace Selmerel.Parsers.Atl
             }
             var exprResultType = VerifyVariableExpressionAndReturnDataType(expression.Expression, previousCommand);
 
-            if (exprResultType == DataType.Empty)
+            if (exprResultType == DataType.Unknown)
                 return;
             
             // Any numeric type is accepted for a numeric destination, for example an integer
@@ -581,7 +612,7 @@ namespace Selmerel.Parsers.Atl
         }
 
         /// <summary>
-        /// Returns DataType.Empty whenever an error was recorded. Callers treat Empty as "already
+        /// Returns DataType.Unknown whenever an error was recorded. Callers treat Unknown as "already
         /// reported" and skip any further type checks on that expression.
         /// </summary>
         public DataType VerifyExpressionAndGetResultType(AtlCommand command, AtlExpression expression, AtlCommandInfo previousCommand)
@@ -597,7 +628,7 @@ namespace Selmerel.Parsers.Atl
                 // check. Errors from earlier commands do not.
                 if (Messages.ErrorCount > errorCountBefore)
                 {
-                    return DataType.Empty;
+                    return DataType.Unknown;
                 }
                 
                 // The interpreter depends on the command kind. All-field transformations use a
@@ -616,7 +647,7 @@ namespace Selmerel.Parsers.Atl
                 if (error == null)
                 {
                     AddError(expression.Expression?.TextRange ?? EditorTextRange.Empty, ex.Message);
-                    return DataType.Empty;
+                    return DataType.Unknown;
                 }
 
                 Messages.AddError(expression.Expression?.TextRange, error.Message);
@@ -626,7 +657,7 @@ namespace Selmerel.Parsers.Atl
                 AddError(expression.Expression?.TextRange ?? EditorTextRange.Empty, ex.Message);
             }
 
-            return DataType.Empty;
+            return DataType.Unknown;
         }
 
         public void VerifyExcelStartAddressFormat(string startAddress, EditorTextRange textRange)

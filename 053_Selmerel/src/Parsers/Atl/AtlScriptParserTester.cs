@@ -44,9 +44,9 @@ namespace Selmerel.Parsers.Atl
                 "ADD COLUMN  ; "                 +              //Operand not specified.
                 "ADD COLUMN colName;";                          //Column value not specified.
 
-            // The last argument is null in every test here. Negative cases check only that the
+            // No message is given in any test here. Negative cases check only that the
             // error type is SyntaxError.
-            RunTest(script, LangErrorType.SyntaxError, null);
+            RunTest(script, LangErrorType.SyntaxError);
         }
 
         [TestMethod]
@@ -56,7 +56,7 @@ namespace Selmerel.Parsers.Atl
             // so it shows that ON is required after SORT.
             var script = "Sort INTO DestDataset ColName;";
 
-            RunTest(script, LangErrorType.SyntaxError, null);
+            RunTest(script, LangErrorType.SyntaxError);
         }
 
 
@@ -71,7 +71,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("ROUTE ON IsNotNull(ShipAddress) INTO NotNullDataset, DEFAULT INTO")]
         public void RouteNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("Unstack KEY (CategoryID1) GROUP COUNT = 2 OUTPUT ( \"CategoryName\") INPUT ([NCategoryName] ) ;")]
         public void UnstackNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("MODIFY COLUMN columnName NAME TO newName INTO DestDataset;")]
         public void ModifyColumnNegative(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("WRITE DELIMITED @'StringLiteralFilePath' DELIMITERS ROW COLUMN")]
         public void WriteToFileNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
 
@@ -123,7 +123,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("JOIN inner source SharedActionName Select Column1 ON LeftJoinKey = RightJoinKey;")]
         public void JoinNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("UNION SOURCE [SharedActionName] Select Column1 RETURNING ALL INTO DestinationDataset;")]
         public void UnionNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("LOOKUP SOURCE [northwind] Select ID ON ID = ProductID SELECT ColumnName;")]
         public void LookupNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
         
         /// <summary>
@@ -157,7 +157,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("Read File 'filePath' worksheet 'abc';")]
         public void ReadFileNegativeCases(string command)
         {
-            RunTest(command, LangErrorType.SyntaxError, null);
+            RunTest(command, LangErrorType.SyntaxError);
         }
 
         #endregion
@@ -176,7 +176,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("ADD COLUMN columnName AT 2 HEADER columnHeader TYPE String INTO DestDataset;")]
         public void AddColumn(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("READ SOURCE TestSource SELECT [District].**;")]
         public void ReadSource(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -199,7 +199,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("Read file \"filePath\" into destDataset;")]
         public void ReadFile(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -210,7 +210,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("SELECT COLUMN EXCEPT abc, def INTO DestDataset;")]
         public void SelectColumns(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -224,7 +224,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("MOVE COLUMN columnName TO END INTO DestDataset;")]
         public void MoveColumn(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("RENAME COLUMN columnName TO a$b;")]
         public void RenameColumn(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -248,7 +248,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("MODIFY COLUMN columnName VALUE TO 25;")]
         public void ModifyColumn(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("COMPUTE ALL AS 10 INTO DestDataset;")]
         public void ComputeAll(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -273,7 +273,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("SPLIT COLUMN columnName ON '?' NAMES newColumn1, newColumn2, newColumn3 Into DestDataset;")]
         public void SplitColumns(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("CONCATENATE COLUMNS column1, column2, column3  AS newColumn;")]
         public void ConcatenateColumns(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -297,7 +297,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("SORT DISTINCT ON columnName DESC Into DestDataset;")]
         public void SortColumns(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -306,7 +306,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("DISTINCT ON columnName INTO newDataset;")]
         public void DistinctColumns(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
 
@@ -315,7 +315,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("FILTER ON IsNotNull(ColumnName);")]
         public void Filter(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -329,7 +329,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("REPLACE NULL STRINGS WITH BLANKS Into DestDataset;")]
         public void Replace(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -351,7 +351,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("REMOVE TABS AND LINE BREAKS, PUNCTUATIONS, ALL WHITESPACES, LEADING AND TRAILING WHITESPACES, LETTERS, DUPLICATE WHITESPACES, DIGITS, CHARACTERS '!,@' INTO DestDataset;")]
         public void Remove(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("FIND 'a' REPLACE WITH 'b' MATCH CASE FOR optColumnName INTO DestDataset;")]
         public void FindReplace(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("WRITE LOG 'D:Location/To/File' TYPE WARNINGS LIMIT 5 GENERATE NEW;")]
         public void WriteToFile(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("UNION CONNECTION SharedConnectionName AQL SELECT CustomerID FROM Customers;\n")]
         public void Union(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -431,7 +431,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("JOIN left outer CONNECTION SharedConnectionName AQL SELECT CustomerID FROM Customers ON LeftJoinKey1 = RightJoinKey1 AND LeftJoinKey2 = RightJoinKey2;\n")]
         public void Join(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
@@ -441,7 +441,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("CHANGE CASE TO TITLE FOR abc, def INTO DestDataset;")]
         public void ChangeCase(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("AGGREGATE MAX(identifier) INTO DatasetDest;")]
         public void Aggregate(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -471,7 +471,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("LOOKUP CONNECTION northwind TABLE [dbo].[Customers] ON CurrentDatasetKey = LookupSourceKey SELECT ColumnName INTO DestDataset;\n")]
         public void LookUp(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -486,13 +486,13 @@ namespace Selmerel.Parsers.Atl
         [DataRow("ROUTE ON IsNotNull(ShipAddress) INTO NotNullDataset, ID > 5 INTO IdGreaterThan5;")]
         public void Route(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         [TestMethod]
         public void ChangeDataset()
         {
-            RunTest("USE DATASET [datasetName];", LangErrorType.None, null);
+            RunTest("USE DATASET [datasetName];", LangErrorType.None);
         }
 
         /// <summary>
@@ -507,7 +507,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("VALIDATE COLUMN col1 AS IsNotNull(columnName) Message 'test msg' Description 'test desc' Into DestDataset;")]
         public void Validate(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
 
@@ -522,7 +522,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("DECLARE INPUT VARIABLE VariableName;")]
         public void DeclareVariable(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("Stack ON COLUMNS( EmployeeIDNew Type STRING) VALUES ( \"ShipName\", ShipName, EmployeeID) , VALUES ( \"Freight\", Freight, EmployeeID) into new2;")]
         public void Stack(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
         /// <summary>
@@ -556,7 +556,7 @@ namespace Selmerel.Parsers.Atl
         [DataRow("Unstack KEY ( [OrderID] ) PIVOT [CustomerID] DRIVER VALUES (\"HANAR\", \"VINET\" ) INPUT ( [Freight] ) OUTPUT ( HANAR, VINET) into A;")]
         public void Unstack(string command)
         {
-            RunTest(command, LangErrorType.None, null);
+            RunTest(command, LangErrorType.None);
         }
 
     }

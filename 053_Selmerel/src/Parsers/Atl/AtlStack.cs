@@ -19,10 +19,10 @@ namespace Selmerel.Parsers.Atl
 
         public AeIdentifier DestinationDataset { get; set; }
 
-        public AtlStack(IEnumerable<AtlColumn> columns, IEnumerable<AtlValueGroup> values)
+        public AtlStack(IEnumerable<AtlColumn> columns, IEnumerable<AtlValueGroup> valueGroups)
         {
             Columns.Nodes.AddRange(columns);
-            ValueGroups.Nodes.AddRange(values);
+            ValueGroups.Nodes.AddRange(valueGroups);
         }
 
         public AtlStack(IEnumerable<AtlColumn> columns)

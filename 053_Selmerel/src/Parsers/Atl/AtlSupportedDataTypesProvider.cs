@@ -3,25 +3,31 @@ using Selmerel.Core;
 namespace Selmerel.Parsers.Atl;
 
 /// <summary>
-/// Maps engine data types to the upper-case type names used in scripts.
+/// Maps engine data types to the upper-case type names used in scripts. A type the engine holds
+/// under two names (Real and Double, TimeStamp and DateTime ...) maps to the one script name.
 /// </summary>
 public static class AtlSupportedDataTypesProvider
 {
     private static readonly IDictionary<DataType, string> SupportedDataTypes = new Dictionary<DataType, string>
     {
-        { DataType.Blob64, "Base64" },
+        { DataType.Base64, "Base64" },
         { DataType.Boolean, "Boolean" },
         { DataType.Binary, "ByteArray" },
+        { DataType.ByteArray, "ByteArray" },
         { DataType.Date, "Date" },
-        { DataType.DateTimeOffset, "DateTimeWithOffset" },
+        { DataType.DateTimeWithOffset, "DateTimeWithOffset" },
         { DataType.Decimal, "Decimal" },
         { DataType.DateTime, "TimeStamp" },
+        { DataType.TimeStamp, "TimeStamp" },
         { DataType.Guid, "Guid" },
         { DataType.Image, "Image" },
         { DataType.Integer, "Integer" },
-        { DataType.Float, "Real" },
+        { DataType.Int32, "Integer" },
+        { DataType.Double, "Real" },
+        { DataType.Real, "Real" },
         { DataType.String, "String" },
-        { DataType.Time, "TimeSpan" }
+        { DataType.Time, "TimeSpan" },
+        { DataType.TimeSpan, "TimeSpan" }
     };
 
     public static string GetDataTypeName(DataType dataType)

@@ -20,6 +20,17 @@ namespace Selmerel.Parsers.Atl
         public AtlSelectedColumns Output { get; } = new AtlSelectedColumns();
 
         /// <summary>
+        /// Keywords of the generated UNSTACK command.
+        /// </summary>
+        protected static class Keywords
+        {
+            public const string Unstack = "UNSTACK";
+            public const string Key = "KEY";
+            public const string Input = "INPUT";
+            public const string Output = "OUTPUT";
+        }
+
+        /// <summary>
         /// Only keys are visited here; subclasses visit their other children themselves.
         /// </summary>
         public override void Accept(AtlVisitor visitor)

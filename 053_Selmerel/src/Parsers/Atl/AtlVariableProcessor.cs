@@ -94,7 +94,7 @@ public class AtlVariableProcessor
     private IEnumerable<IMetaElement> GetVariableMetaElements()
     {
         // A variable without a declared type is typed as Object.
-        return Script.Commands.OfType<AtlVariable>().Select(item => new AtlMetaElement(item.Name.Token, item.DataType?.Type ?? DataType.Object));
+        return Script.Commands.OfType<AtlVariable>().Select(item => new AtlMetaElement(item.Name.Token, item.DataType?.Type ?? DataType.Any));
     }
 
     private IEnumerable<IMetaElement> GetConfigParameterMetaElements()

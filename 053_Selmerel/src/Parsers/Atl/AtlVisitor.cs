@@ -1,3 +1,4 @@
+using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
 using LangTextRange = Selmerel.RulesEngine.EditorTextRange;
@@ -325,6 +326,10 @@ public abstract class AtlVisitor
     }
 
     public virtual void Stack(AtlStack command)
+    {
+    }
+
+    public virtual void Index(AtlIndex command)
     {
     }
 

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Text;
+using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Parsers.Atl;
 

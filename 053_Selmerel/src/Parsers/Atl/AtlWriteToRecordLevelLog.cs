@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Selmerel.Core;
 using Selmerel.Localization;
 
 namespace Selmerel.Parsers.Atl;

@@ -42,7 +42,7 @@ namespace Selmerel.Parsers.Atl
 
         public string GetColumnDelimiterValue()
         {
-            return Common.GetFieldDelimterValueFromString(ColumnDelimiter?.Value.ToString());
+            return Selmerel.Core.Common.GetFieldDelimterValueFromString(ColumnDelimiter?.Value.ToString());
         }
 
         public string GetRowDelimiterValue()
@@ -51,7 +51,7 @@ namespace Selmerel.Parsers.Atl
 	        // that case.
 	        string noDelimiterText = Localizable.Delimiters.NoDelimiter;
 	        var rowDelimiterString = RowDelimiter?.Value.ToString();
-            string rowDelimiterValue = Common.GetFieldDelimterValueFromString(rowDelimiterString);
+            string rowDelimiterValue = Selmerel.Core.Common.GetFieldDelimterValueFromString(rowDelimiterString);
 
             if (rowDelimiterString == noDelimiterText)
             {

@@ -1,3 +1,5 @@
+using Selmerel.RulesEngine;
+
 namespace Selmerel.Parsers.Atl
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace Selmerel.Parsers.Atl
     /// </summary>
     public interface ISupportDefaultDestinationDataset
     {
-        AtlDestinationDataset DestinationDataset { get; set; }
+        AeIdentifier DestinationDataset { get; set; }
         string GetDefaultDestintaionDatasetName();
     }
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Hierarchical;
 using Selmerel.DataContracts;
 using Selmerel.RulesEngine;
 

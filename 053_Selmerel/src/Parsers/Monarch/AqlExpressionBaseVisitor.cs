@@ -2,7 +2,6 @@ namespace Selmerel.Parsers.Monarch
 {
   using System;
   using Antlr4.Runtime.Misc;
-  using IParseTreeVisitor = Antlr4.Runtime.Tree.IParseTreeVisitor;
   using ITerminalNode = Antlr4.Runtime.Tree.ITerminalNode;
   using IToken = Antlr4.Runtime.IToken;
   using ParserRuleContext = Antlr4.Runtime.ParserRuleContext;

@@ -410,7 +410,7 @@ public class MonarchParser : Parser {
 						_localctx.op = _errHandler.RecoverInline(this);
 					}
 					else {
-						if ( _input.La(1)==TokenConstants.EOF ) matchedEOF = true;
+						if ( _input.La(1)==TokenConstants.Eof ) matchedEOF = true;
 						_errHandler.ReportMatch(this);
 						Consume();
 					}
@@ -513,7 +513,7 @@ public class MonarchParser : Parser {
 					_localctx.op = _errHandler.RecoverInline(this);
 				}
 				else {
-					if ( _input.La(1)==TokenConstants.EOF ) matchedEOF = true;
+					if ( _input.La(1)==TokenConstants.Eof ) matchedEOF = true;
 					_errHandler.ReportMatch(this);
 					Consume();
 				}
@@ -587,7 +587,7 @@ public class MonarchParser : Parser {
 				_localctx.op = _errHandler.RecoverInline(this);
 			}
 			else {
-				if ( _input.La(1)==TokenConstants.EOF ) matchedEOF = true;
+				if ( _input.La(1)==TokenConstants.Eof ) matchedEOF = true;
 				_errHandler.ReportMatch(this);
 				Consume();
 			}
@@ -667,7 +667,7 @@ public class MonarchParser : Parser {
 					_localctx.op = _errHandler.RecoverInline(this);
 				}
 				else {
-					if ( _input.La(1)==TokenConstants.EOF ) matchedEOF = true;
+					if ( _input.La(1)==TokenConstants.Eof ) matchedEOF = true;
 					_errHandler.ReportMatch(this);
 					Consume();
 				}
@@ -757,7 +757,7 @@ public class MonarchParser : Parser {
 					_localctx.op = _errHandler.RecoverInline(this);
 				}
 				else {
-					if ( _input.La(1)==TokenConstants.EOF ) matchedEOF = true;
+					if ( _input.La(1)==TokenConstants.Eof ) matchedEOF = true;
 					_errHandler.ReportMatch(this);
 					Consume();
 				}

@@ -124,16 +124,16 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         {
             MonarchParser.PLUS => AeBinaryOpType.Plus,
             MonarchParser.MINUS => AeBinaryOpType.Minus,
-            MonarchParser.ASTERISK => AeBinaryOpType.Multiply,
-            MonarchParser.SLASH => AeBinaryOpType.Divide,
+            MonarchParser.STAR => AeBinaryOpType.Multiply,
+            MonarchParser.DIV => AeBinaryOpType.Divide,
             MonarchParser.PERCENT => AeBinaryOpType.Modulo,
-            MonarchParser.ANDAND => AeBinaryOpType.And,
-            MonarchParser.OROR => AeBinaryOpType.Or,
+            MonarchParser.OP_AND => AeBinaryOpType.And,
+            MonarchParser.OP_OR => AeBinaryOpType.Or,
             MonarchParser.GT => AeBinaryOpType.GreaterThan,
-            MonarchParser.GTE => AeBinaryOpType.GreaterThanOrEqual,
-            MonarchParser.LTE => AeBinaryOpType.LessThanOrEqual,
-            MonarchParser.NEQ => AeBinaryOpType.NotEqual,
-            MonarchParser.EQEQ => AeBinaryOpType.Equal,
+            MonarchParser.OP_GE => AeBinaryOpType.GreaterThanOrEqual,
+            MonarchParser.OP_LE => AeBinaryOpType.LessThanOrEqual,
+            MonarchParser.OP_NE => AeBinaryOpType.NotEqual,
+            MonarchParser.OP_EQ => AeBinaryOpType.Equal,
             MonarchParser.LT => AeBinaryOpType.LessThan,
             _ => AeBinaryOpType.None
         };
@@ -266,9 +266,9 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
             Args = (AeArguments)context.right.Accept(this),
         };
 
-        // Only a NOT operator token marks the clause as negated. Any other operator leaves a plain
+        // Only the .notin. operator token marks the clause as negated. Any other operator leaves a plain
         // membership test.
-        if (context.op.Type == MonarchParser.NOT)
+        if (context.op.Type == MonarchParser.OP_NOTIN)
         {
             clause.IsNot = true;
         }
@@ -292,12 +292,11 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         // A type token not listed leaves the DataType that the new constant starts with.
         constant.DataType = context.literal1.Type switch
         {
-	        MonarchParser.BOOLEAN => DataType.Char,
-	        MonarchParser.CHAR => DataType.Boolean,
-	        MonarchParser.DATETIME => DataType.DateTime,
-	        MonarchParser.DOUBLE => DataType.Double,
-	        MonarchParser.INT => DataType.Int32,
-	        MonarchParser.STRING => DataType.String,
+	        MonarchParser.NULLBOOLEAN => DataType.Boolean,
+	        MonarchParser.NULLDATE => DataType.DateTime,
+	        MonarchParser.NULLREAL => DataType.Double,
+	        MonarchParser.NULLINTEGER => DataType.Int32,
+	        MonarchParser.NULLSTRING => DataType.String,
 	        _ => constant.DataType
         };
 

@@ -92,7 +92,7 @@ namespace Selmerel.RulesEngine.Atl
 
         private void ConsumeInitialTokens()
         {
-            while (Lexer.TokenKind == LexerTokenKind.Empty ||
+            while (Lexer.TokenKind == LexerTokenKind.None ||
                    Lexer.TokenKind == LexerTokenKind.Comment)
             {
                 Lexer.Read();

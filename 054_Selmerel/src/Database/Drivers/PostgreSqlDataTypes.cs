@@ -14,16 +14,16 @@ public class PostgreSqlDataTypes : DbDataTypeList
         Add("bigserial",                   CoreDbType.Int64,                NpgsqlDbType.Bigint,      0L,          false, 0, 0, null, null, null, null);
         // Add returns an indexable result. Element 0 is the entry just added, and it is adjusted
         // right after the call.
-        var npgsqlBitVarying=Add("bit varying", CoreDbType.Bit,             NpgsqlDbType.Varbit,      83886080L,   false, 0, 0, null, null, null, null);
+        var npgsqlBitVarying=Add("bit varying", CoreDbType.Boolean,             NpgsqlDbType.Varbit,      83886080L,   false, 0, 0, null, null, null, null);
         // A bit varying length may be given but is not required.
         npgsqlBitVarying[0].IsLengthOrPrecisionRequired = false;
         npgsqlBitVarying[0].IsLengthOrPrecisionSupported = true;
-        Add("bit",                         CoreDbType.Bit,                  NpgsqlDbType.Bit,         83886080L,   false, 0, 0, null, null, null, null);
+        Add("bit",                         CoreDbType.Boolean,                  NpgsqlDbType.Bit,         83886080L,   false, 0, 0, null, null, null, null);
         Add("boolean",                     CoreDbType.Boolean,              NpgsqlDbType.Boolean,     0L,          true,  0, 0, null, null, null, null);
         Add("bytea",                       CoreDbType.ByteArray,            NpgsqlDbType.Bytea,       1073741823L, true,  0, 0, null, null, null, null);
         // This is added with a zero limit, then the maximum is raised to 10485760. The length
         // stays optional.
-        var npgsqlString=Add("character varying", CoreDbType.StringFixedLength, NpgsqlDbType.Varchar, 0L,          true,  0, 0, null, null, null, null);
+        var npgsqlString=Add("character varying", CoreDbType.NChar, NpgsqlDbType.Varchar, 0L,          true,  0, 0, null, null, null, null);
         npgsqlString[0].MaxLengthOrPrecision = 10485760L;
         npgsqlString[0].IsLengthOrPrecisionRequired = false;
         npgsqlString[0].IsLengthOrPrecisionSupported = true;

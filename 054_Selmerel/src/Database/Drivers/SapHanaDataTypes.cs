@@ -15,18 +15,18 @@ public class SapHanaDataTypes : DbDataTypeList
     /// </summary>
     public SapHanaDataTypes() : base(typeof(HanaDbType))
     {
-        Add("NVarChar", CoreDbType.String, HanaDbType.NVarChar, 5000, true);
+        Add("NVarChar", CoreDbType.NVarChar, HanaDbType.NVarChar, 5000, true);
         Add("Real", CoreDbType.Single, HanaDbType.Real, 0, true);
         // The name alphanum maps to the same native NVarChar type and default length of 5000 as
         // NVarChar.
-        Add("alphanum", CoreDbType.String, HanaDbType.NVarChar, 5000, true);
+        Add("alphanum", CoreDbType.NVarChar, HanaDbType.NVarChar, 5000, true);
         Add("bigint", CoreDbType.Int64, HanaDbType.BigInt, 0, true);
         Add("blob", CoreDbType.Blob, HanaDbType.Blob, 0, true);
         Add("boolean", CoreDbType.Boolean, HanaDbType.Boolean, 0, true);
         // The name char maps to the native VarChar type rather than a fixed-length native type,
         // with a default length of 255.
-        Add("char", CoreDbType.AnsiStringFixedLength, HanaDbType.VarChar, 255, true);
-        Add("clob", CoreDbType.AnsiString, HanaDbType.Clob, 0, true);
+        Add("char", CoreDbType.Char, HanaDbType.VarChar, 255, true);
+        Add("clob", CoreDbType.VarChar, HanaDbType.Clob, 0, true);
         Add("date", CoreDbType.Date, HanaDbType.Date, 0, true);
         Add("decimal", CoreDbType.Decimal, HanaDbType.Decimal, 0, true);
         Add("double", CoreDbType.Single, HanaDbType.Double, 0, true);
@@ -34,13 +34,13 @@ public class SapHanaDataTypes : DbDataTypeList
         Add("nclob", CoreDbType.NClob, HanaDbType.NClob, 0, true);
         Add("seconddate", CoreDbType.DateTime, HanaDbType.SecondDate, 0, true);
         Add("seconddate", CoreDbType.DateTime, HanaDbType.SecondDate, 0, true);
-        Add("shorttext", CoreDbType.AnsiString, HanaDbType.Text, 0, true);
+        Add("shorttext", CoreDbType.VarChar, HanaDbType.Text, 0, true);
         Add("smalldecimal", CoreDbType.Double, HanaDbType.SmallDecimal, 0, true);
         Add("smallint", CoreDbType.Int16, HanaDbType.SmallInt, 0, true);
-        Add("text", CoreDbType.AnsiString, HanaDbType.Text, 0, true);
+        Add("text", CoreDbType.VarChar, HanaDbType.Text, 0, true);
         Add("time", CoreDbType.Time, HanaDbType.Time, 0, true);
         Add("timestamp", CoreDbType.Timestamp, HanaDbType.TimeStamp, 0, true);
-        Add("tinyint", CoreDbType.Byte, HanaDbType.TinyInt, 0, true);
+        Add("tinyint", CoreDbType.UByte, HanaDbType.TinyInt, 0, true);
         Add("varbinary", CoreDbType.VarBinary, HanaDbType.VarBinary, 5000, true);
         Add("varchar", CoreDbType.VarChar, HanaDbType.VarChar, 65535, true);
     }

@@ -33,18 +33,18 @@ public class SnowflakeDataTypes : DbDataTypeList
         Add("object", CoreDbType.Object, SFDataType.OBJECT, 0, false, 0, 0, null, false);
         Add("number", CoreDbType.Int16, SFDataType.FIXED, 0, true);
         // The string and text types default to a length of 16777214.
-        Add("string", CoreDbType.AnsiString, SFDataType.TEXT, 16777214, false, 0, 0, null, true);
+        Add("string", CoreDbType.VarChar, SFDataType.TEXT, 16777214, false, 0, 0, null, true);
         // The time and timestamp types pass 9 in the length position.
         Add("time", CoreDbType.Time, SFDataType.TIME, 9, true, 0, 0, null, true);
         Add("timestamp_ltz", CoreDbType.DateTimeOffset, SFDataType.TIMESTAMP_LTZ, 9, true, 0, 0, null, true);
         Add("timestamp_ntz", CoreDbType.DateTime, SFDataType.TIMESTAMP_NTZ, 9, true, 0, 0, null, true, null, false);
         Add("timestamp_tz", CoreDbType.DateTimeOffset, SFDataType.TIMESTAMP_TZ, 9, true, 0, 0, null, true);
-        Add("number", CoreDbType.Byte, SFDataType.FIXED, 0, true);
+        Add("number", CoreDbType.UByte, SFDataType.FIXED, 0, true);
         Add("varbinary", CoreDbType.VarBinary, SFDataType.BINARY, 8388608, false, 0, 0, null, true, null, false);
-        Add("varchar", CoreDbType.String, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false, new[] { "text" });
-        Add("char", CoreDbType.AnsiStringFixedLength, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false,
+        Add("varchar", CoreDbType.NVarChar, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false, new[] { "text" });
+        Add("char", CoreDbType.Char, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false,
             new[] { "character", "char varying" });
-        Add("nchar", CoreDbType.StringFixedLength, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false,
+        Add("nchar", CoreDbType.NChar, SFDataType.TEXT, 16777214, true, 0, 0, null, true, null, false,
             new[] { "nchar varying" });
     }
 }

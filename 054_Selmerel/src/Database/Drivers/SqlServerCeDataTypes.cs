@@ -21,13 +21,13 @@ namespace Selmerel.Database.Drivers
             Add("image", CoreDbType.Blob, SqlDbType.Image, 0, true);
             Add("int", CoreDbType.Int32, SqlDbType.Int, 0, true);
             Add("money", CoreDbType.Money, SqlDbType.Money, 0, true);
-            Add("nchar", CoreDbType.StringFixedLength, SqlDbType.NChar, 4000, true);
-            Add("ntext", CoreDbType.AnsiString, SqlDbType.NText, 0, true);
+            Add("nchar", CoreDbType.NChar, SqlDbType.NChar, 4000, true);
+            Add("ntext", CoreDbType.VarChar, SqlDbType.NText, 0, true);
             // The name numeric maps to CoreDbType.Single and the native Real type.
             Add("numeric", CoreDbType.Single, SqlDbType.Real, 0, true);
-            Add("nvarchar", CoreDbType.String, SqlDbType.NVarChar, 4000, true);
+            Add("nvarchar", CoreDbType.NVarChar, SqlDbType.NVarChar, 4000, true);
             Add("smallint", CoreDbType.Int16, SqlDbType.SmallInt, 0, true);
-            Add("tinyint", CoreDbType.Byte, SqlDbType.TinyInt, 0, true);
+            Add("tinyint", CoreDbType.UByte, SqlDbType.TinyInt, 0, true);
             Add("uniqueidentifier", CoreDbType.Guid, SqlDbType.UniqueIdentifier, 0, true);
             Add("varbinary", CoreDbType.VarBinary, SqlDbType.VarBinary, 8000, true);
         }

@@ -49,7 +49,7 @@ namespace Selmerel.AI.Tools
             {
                 // The tool-call reason is metadata added to every tool call, not a flow input, so
                 // it is never mapped.
-                if (functionParameter.Name == nameof(function.McpToolCallReason))
+                if (functionParameter.Name == Selmerel.Core.AI.AiConstants.McpToolCallReasonParameter)
                 {
                     continue;
                 }

@@ -30,7 +30,7 @@ namespace Selmerel.AI.Tools
         {
         }
 
-        public override CatalogArtifactType ArtifactType => CatalogArtifactType.Endpoint;
+        public override CatalogArtifactType ArtifactType => CatalogArtifactType.ApiEndpoint;
 
         public override Task Execute(FunctionDefinition function)
         {

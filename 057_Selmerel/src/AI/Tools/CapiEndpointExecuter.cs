@@ -22,7 +22,7 @@ namespace Selmerel.AI.Tools
         {
         }
 
-        public override CatalogArtifactType ArtifactType => CatalogArtifactType.Capi;
+        public override CatalogArtifactType ArtifactType => CatalogArtifactType.CapiEndpoint;
 
         public override Task Execute(FunctionDefinition function)
         {

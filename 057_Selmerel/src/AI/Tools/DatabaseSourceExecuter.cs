@@ -18,7 +18,7 @@ internal class DatabaseSourceExecuter : ArtifactExecuterSourceBase
     {
     }
 
-    public override CatalogArtifactType ArtifactType => CatalogArtifactType.SourceDatabase;
+    public override CatalogArtifactType ArtifactType => CatalogArtifactType.DatabaseSource;
 
     protected override IReader CreateReader()
     {

@@ -31,7 +31,7 @@ namespace Selmerel.AI.Tools
             var mappedParameters = new List<MappedParameterInfo>();
             foreach (var functionParameter in function.Parameters)
             {
-                if (functionParameter.Name == nameof(function.McpToolCallReason))
+                if (functionParameter.Name == Selmerel.Core.AI.AiConstants.McpToolCallReasonParameter)
                     continue;
 
                 var mappedParameter = new MappedParameterInfo()

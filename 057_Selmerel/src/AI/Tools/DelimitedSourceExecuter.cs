@@ -18,7 +18,7 @@ namespace Selmerel.AI.Tools
         {
         }
 
-        public override CatalogArtifactType ArtifactType => CatalogArtifactType.SourceDelimited;
+        public override CatalogArtifactType ArtifactType => CatalogArtifactType.DelimitedSource;
 
         protected override IReader CreateReader()
         {

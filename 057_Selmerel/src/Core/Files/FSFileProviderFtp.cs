@@ -20,7 +20,7 @@ namespace Selmerel.Core.Files
 
         public override FSProviderType ProviderType
         {
-            get {return FSProviderType.FTP; }
+            get {return FSProviderType.Ftp; }
         }
 
         private bool RequiredRefresh

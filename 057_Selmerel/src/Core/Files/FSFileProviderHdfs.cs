@@ -28,7 +28,7 @@
                 Remote.Login(connectInfo);
             }
 
-            public override FSProviderType ProviderType => FSProviderType.HDFS;
+            public override FSProviderType ProviderType => FSProviderType.Hdfs;
 
             protected override IFSConnection OnCreateConnection(FtpConnectInfo connectInfo)
             {

@@ -19,7 +19,7 @@ namespace Selmerel.Core.Files
 
         public override FSProviderType ProviderType
         {
-            get { return FSProviderType.SFTP; }
+            get { return FSProviderType.SSHFtp; }
         }
 
         private bool RequiredRefresh

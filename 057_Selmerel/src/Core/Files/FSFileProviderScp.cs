@@ -16,7 +16,7 @@
                 Remote = new ScpWrapper(LoggingLevel.Verbose);
             }
 
-            public override FSProviderType ProviderType => FSProviderType.SCP;
+            public override FSProviderType ProviderType => FSProviderType.Scp;
 
             protected override IFSConnection OnCreateConnection(FtpConnectInfo connectInfo)
             {

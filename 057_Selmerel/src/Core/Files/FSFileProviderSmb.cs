@@ -24,7 +24,7 @@ namespace Selmerel.Core.Files
         {
 
 
-            public override FSProviderType ProviderType => FSProviderType.SMB;
+            public override FSProviderType ProviderType => FSProviderType.Smb;
 
             protected override IFSConnection OnCreateConnection(FtpConnectInfo connectInfo)
             {

@@ -36,7 +36,7 @@ public class PythonServerEnvironmentLogger : ILogger<PythonEnvironmentManager>
         // Severity ignores logLevel: an entry with an exception is Error, and every other entry is
         // Information.
         var severity = exception == null
-            ? ServerEventSeverity.Information
+            ? ServerEventSeverity.Info
             : ServerEventSeverity.Error;
 
         // When an exception is present, its message replaces the formatted state text; the

@@ -24,7 +24,7 @@ public class AiCachePersister : DbPersisterWithParams<AiCache>
     {
         try
         {
-            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.Read);
+            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             var query = BuildGetQuery(key);
             result = RunQuery(query, connection).FirstOrDefault();
             return result != null;
@@ -39,7 +39,7 @@ public class AiCachePersister : DbPersisterWithParams<AiCache>
     {
         try
         {
-            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
 
             Save(result, connection);
             return true;
@@ -54,7 +54,7 @@ public class AiCachePersister : DbPersisterWithParams<AiCache>
     {
         try
         {
-            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var connection = _Host?.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
 
             Update(result, connection);
             return true;

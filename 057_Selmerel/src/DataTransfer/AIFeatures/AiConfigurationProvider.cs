@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using SecretVaultUtility;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -1,5 +1,4 @@
 using System;
-using SharpCifs.Http;
 
 namespace Selmerel.DataTransfer.AIFeatures
 {

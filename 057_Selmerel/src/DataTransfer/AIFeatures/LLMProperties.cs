@@ -6,8 +6,8 @@ public class LLMProperties
 {
     public LLMInferenceProperties LLMInferenceProperties { get; set; }
     /// <summary>
-    /// Uses the global-namespace LLMPlatform type, written as global::LLMPlatform so the property
-    /// name does not hide the type name inside this class.
+    /// Written with its namespace so the property name does not hide the type name inside this
+    /// class.
     /// </summary>
-    public global::LLMPlatform LLMPlatform { get; set; }
+    public Selmerel.DataContracts.LLMPlatform LLMPlatform { get; set; }
 }

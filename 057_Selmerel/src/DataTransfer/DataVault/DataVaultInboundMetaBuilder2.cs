@@ -96,7 +96,7 @@ internal class DataVaultInboundMetaBuilder2 : IDbLayoutBuilder
     {
         var primaryScdFieldType = ScdFieldType.Primary_Key_Field;
 
-        if (Entity.EntityType == DataModelEntityType.Master_Table)
+        if (Entity.EntityType == DataModelEntityType.Master)
         {
             // Master tables use their match-key fields as the primary hash key instead of primary
             // key fields.

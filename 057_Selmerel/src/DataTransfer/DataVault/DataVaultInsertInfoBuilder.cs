@@ -295,6 +295,6 @@ public class DataVaultInsertInfoBuilder
         var rawVaultTables = DataModelItemDataEntityTable.GetRawVaultEntityTypes();
         
         // Bridge tables count as raw vault types but are not treated as dependent.
-        return rawVaultTables.Contains(entity.EntityType) && entity.EntityType != DataModelEntityType.BridgeTable;
+        return rawVaultTables.Contains(entity.EntityType) && entity.EntityType != DataModelEntityType.Bridge;
     }
 }

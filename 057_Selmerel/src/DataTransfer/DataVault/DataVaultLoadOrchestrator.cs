@@ -34,7 +34,7 @@ public class DataVaultLoadOrchestrator
         {
             // A point-in-time table is attached only when the walk reached this hub or link from a
             // satellite.
-            if (previous is not { EntityType: DataModelEntityType.Satellite } && entityType == DataModelEntityType.PointInTime)
+            if (previous is not { EntityType: DataModelEntityType.DvSatellite } && entityType == DataModelEntityType.PointInTime)
             {
                 return;
             }
@@ -49,23 +49,23 @@ public class DataVaultLoadOrchestrator
 
         switch (entity.EntityType)
         {
-            case DataModelEntityType.Hub:
+            case DataModelEntityType.DvHub:
                 TryAttachConnected(DataModelEntityType.PointInTime);
-                TryAttachConnected(DataModelEntityType.StatusSatellite);
+                TryAttachConnected(DataModelEntityType.StatusTrackingSatellite);
                 return attachedObjects;
-            case DataModelEntityType.Link:
+            case DataModelEntityType.DvLink:
                 var parents = GetParents(entity);
 
                 TryAttachConnected(DataModelEntityType.PointInTime);
-                TryAttachConnected(DataModelEntityType.BridgeTable);
-                TryAttachConnected(DataModelEntityType.StatusSatellite);
+                TryAttachConnected(DataModelEntityType.Bridge);
+                TryAttachConnected(DataModelEntityType.StatusTrackingSatellite);
                 TryAttachConnected(DataModelEntityType.EffectivitySatellite);
 
                 // Recursion continues into each parent of the link, passing the link as previous,
                 // so point-in-time tables on those hubs are not attached.
                 attachedObjects.AddRange(parents.SelectMany(parent => GetAttachedEntities(parent, entity)));
                 break;
-            case DataModelEntityType.Satellite:
+            case DataModelEntityType.DvSatellite:
                 // A satellite with no parent relationship makes First throw.
                 var parent = GetParents(entity).First();
 

@@ -123,12 +123,12 @@ internal class DataVaultLoader
             destPdInfo.DmlStatements.Add(BuildPointInTimeLoadCommands(pdInfo));
         }
 
-        if (IsEntityLoadNeeded(DataModelEntityType.BridgeTable))
+        if (IsEntityLoadNeeded(DataModelEntityType.Bridge))
         {
             destPdInfo.DmlStatements.AddRange(BuildBridgeLoadCommands(pdInfo));
         }
 
-        if (IsEntityLoadNeeded(DataModelEntityType.StatusSatellite))
+        if (IsEntityLoadNeeded(DataModelEntityType.StatusTrackingSatellite))
         {
             destPdInfo.DmlStatements.AddRange(BuildStatusSatLoadCommands(pdInfo));
         }
@@ -174,7 +174,7 @@ internal class DataVaultLoader
         {
             var type = dataModel.MetaObjects[rel.ParentObjectName].EntityType;
 
-            return type is DataModelEntityType.Hub or DataModelEntityType.Link;
+            return type is DataModelEntityType.DvHub or DataModelEntityType.DvLink;
         })?.ParentObjectName;
 
         var pitParent = EntityInsertInfos?.Infos.FirstOrDefault(item => item.Value.Entity.Name == pitParentName)
@@ -189,7 +189,7 @@ internal class DataVaultLoader
         // The point-in-time load is driven from the main entity, which must be a satellite.
         var parent = DataModel.MetaObjects[MainEntityName];
 
-        if (parent.EntityType != DataModelEntityType.Satellite)
+        if (parent.EntityType != DataModelEntityType.DvSatellite)
         {
             throw new InvalidOperationException(string.Format(Localizable.Messages.GotEntityP0WhereASatelliteWasExpected.Text, parent.Name));
         }
@@ -202,15 +202,15 @@ internal class DataVaultLoader
 
     public IEnumerable<SqlCommandWithDescription> BuildBridgeLoadCommands(DbProviderPushdownInfo pdInfo)
     {
-        var bridges = GetEntitiesInfoFromInsertInfo(DataModelEntityType.BridgeTable);
+        var bridges = GetEntitiesInfoFromInsertInfo(DataModelEntityType.Bridge);
 
         var dataModel = (DbDataModel)DataModel;
 
         var entity = dataModel.MetaObjects[MainEntityName];
 
         // When the main entity is not itself a link, the first link connected to it is used.
-        var link = entity.EntityType != DataModelEntityType.Link
-            ? Traverser.GetConnectedEntities(entity, DataModelEntityType.Link).FirstOrDefault()
+        var link = entity.EntityType != DataModelEntityType.DvLink
+            ? Traverser.GetConnectedEntities(entity, DataModelEntityType.DvLink).FirstOrDefault()
             : dataModel.MetaObjects[MainEntityName];
 
         if (link == null)
@@ -252,7 +252,7 @@ internal class DataVaultLoader
 
     public IEnumerable<SqlCommandWithDescription> BuildStatusSatLoadCommands(DbProviderPushdownInfo pdInfo)
     {
-        var entities = GetEntitiesInfoFromInsertInfo(DataModelEntityType.StatusSatellite);
+        var entities = GetEntitiesInfoFromInsertInfo(DataModelEntityType.StatusTrackingSatellite);
         
         var commands = new List<SqlCommandWithDescription>();
         

@@ -174,7 +174,7 @@ internal class DataVaultProcessorElt : SyncProcessorEltBase
     {
         bool pitLoadNeeded = Loader.IsEntityLoadNeeded(DataModelEntityType.PointInTime);
         bool bridgeLoadNeeded = Loader.IsEntityLoadNeeded(DataModelEntityType.Bridge);
-        bool effSatLoadNeeded = Loader.IsEntityLoadNeeded(DataModelEntityType.Effectivity);
+        bool effSatLoadNeeded = Loader.IsEntityLoadNeeded(DataModelEntityType.EffectivitySatellite);
         bool statusTrackingSatNeeded = Loader.IsEntityLoadNeeded(DataModelEntityType.StatusTrackingSatellite);
 
         if (new[] { pitLoadNeeded, bridgeLoadNeeded, statusTrackingSatNeeded, effSatLoadNeeded }
@@ -242,7 +242,7 @@ internal class DataVaultProcessorElt : SyncProcessorEltBase
     private void LoadEffectivitySatellite(DbProviderPushdownInfo pdInfo)
     {
         using var tx = Provider.BeginTransaction(Connection,
-            DataModelEntityType.Effectivity.GetDescription(), System.Data.IsolationLevel.Unspecified);
+            DataModelEntityType.EffectivitySatellite.GetDescription(), System.Data.IsolationLevel.Unspecified);
         var loadCommand = Loader.BuildEffectivitySatelliteLoadCommands(pdInfo);
 
         var errorOccurred = false;

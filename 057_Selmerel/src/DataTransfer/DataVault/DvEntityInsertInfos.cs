@@ -78,7 +78,7 @@ namespace Selmerel.DataTransfer.DataVault
 
             switch (entity.EntityType)
             {
-                case DataModelEntityType.Hub:
+                case DataModelEntityType.DvHub:
 
                     // For a hub reached through a relationship, the alias-aware lookup picks the
                     // right parent info when one hub is used more than once.
@@ -92,7 +92,7 @@ namespace Selmerel.DataTransfer.DataVault
 
                     return infoHub.BuildPrimaryKeyExpressionMd5();
 
-                case DataModelEntityType.Satellite:
+                case DataModelEntityType.DvSatellite:
                 {
                     // A satellite or link key can only be derived through a parent relationship.
                     if (relationship == null)
@@ -106,7 +106,7 @@ namespace Selmerel.DataTransfer.DataVault
                     return BuildPrimaryKeyExpression(infoSat.EntityName, relationship);
                 }
 
-                case DataModelEntityType.Link:
+                case DataModelEntityType.DvLink:
                 {
                     if (relationship == null)
                         throw new Exception(String.Format(Localization.Localizable.Messages.ParentNotFoundForEntityP0.Text, entityName));

@@ -49,7 +49,7 @@ namespace Selmerel.DataTransfer.DataVault
 
                 switch (entity.EntityType)
                 {
-                    case DataModelEntityType.Hub:
+                    case DataModelEntityType.DvHub:
                         // Business keys are cast to DbLayoutField, so every key column has to be
                         // one, or the cast throws. Names already in the layout are skipped so
                         // shared hub keys appear once.
@@ -70,7 +70,7 @@ namespace Selmerel.DataTransfer.DataVault
 
                     // Satellites and links recurse into every parent and pass their own info along
                     // as prev.
-                    case DataModelEntityType.Satellite:
+                    case DataModelEntityType.DvSatellite:
                         {
                             var relationships = DataModel.Relationships.GetAllForChildAction(entity.Name).ToArray();
                             relationships
@@ -78,7 +78,7 @@ namespace Selmerel.DataTransfer.DataVault
                         }
                         break;
 
-                    case DataModelEntityType.Link:
+                    case DataModelEntityType.DvLink:
                         {
                             var relationships = DataModel.Relationships.GetAllForChildAction(entity.Name).ToArray();
                             relationships
@@ -109,7 +109,7 @@ namespace Selmerel.DataTransfer.DataVault
                 void AddElements(DataModelEntityType entityType)
                 {
                     // Last-seen child entities are only followed when the caller is a satellite.
-                    if (prev is not {Entity.EntityType: DataModelEntityType.Satellite} &&
+                    if (prev is not {Entity.EntityType: DataModelEntityType.DvSatellite} &&
                         entityType == DataModelEntityType.RecordLastSeenDataField)
                     {
                         return;
@@ -126,12 +126,12 @@ namespace Selmerel.DataTransfer.DataVault
                 // check exists, so the model must not loop back.
                 switch (entity.EntityType)
                 {
-                    case DataModelEntityType.Hub:
+                    case DataModelEntityType.DvHub:
                         AddElements(DataModelEntityType.RecordLastSeenDataField);
                         AddElements(DataModelEntityType.RecordSourceDataField);
                         break;
 
-                    case DataModelEntityType.Link:
+                    case DataModelEntityType.DvLink:
                         AddElements(DataModelEntityType.RecordLastSeenDataField);
                         AddElements(DataModelEntityType.RecordUpdatedDataField);
                         AddElements(DataModelEntityType.HashKeyDataField);

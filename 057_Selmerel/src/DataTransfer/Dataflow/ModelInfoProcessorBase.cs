@@ -25,11 +25,11 @@ namespace Selmerel.DataTransfer.Dataflow
         {
             switch (modelType)
             {
-                case ModelInfoType.Correlation:
+                case ModelInfoType.CorrelationAnalysis:
                     return new HTMLCorrelationRenderer();
                 case ModelInfoType.LinearRegression:
                     return new HTMLLinearRegressionRenderer();
-                case ModelInfoType.Contingency:
+                case ModelInfoType.ContingencyTable:
                     return new HTMLContingencyRenderer();
                 case ModelInfoType.GeneralizedLinearModel:
                     return new HTMLGeneralizedLinearModelRenderer();

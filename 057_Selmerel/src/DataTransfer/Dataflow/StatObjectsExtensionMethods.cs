@@ -34,15 +34,15 @@ namespace Selmerel.DataTransfer.Dataflow
                     date = lastdate.AddMinutes(1);
                     break;
 
-                case TimeFrequency.Hours:
+                case TimeFrequency.Hourly:
                     date = lastdate.AddHours(1);
                     break;
 
-                case TimeFrequency.Days:
+                case TimeFrequency.Daily:
                     date = lastdate.AddDays(1);
                     break;
 
-                case TimeFrequency.Weeks:
+                case TimeFrequency.Weekly:
                     date = lastdate.AddDays(7);
                     break;
 
@@ -52,11 +52,11 @@ namespace Selmerel.DataTransfer.Dataflow
                     date = lastdate.AddMonths(3);
                     break;
 
-                case TimeFrequency.Months:
+                case TimeFrequency.Monthly:
                     date = lastdate.AddMonths(1);
                     break;
 
-                case TimeFrequency.Years:
+                case TimeFrequency.Yearly:
                     date = lastdate.AddYears(1);
                     break;
             }
@@ -70,15 +70,15 @@ namespace Selmerel.DataTransfer.Dataflow
             object lastDate;
             switch (frequency)
             {
-                case TimeFrequency.Hours:
+                case TimeFrequency.Hourly:
                     lastDate = DateTime.Parse(lastdate.ToString()).AddHours(1);
                     break;
 
-                case TimeFrequency.Days:
+                case TimeFrequency.Daily:
                     lastDate = DateTime.Parse(lastdate.ToString()).AddDays(1);
                     break;
 
-                case TimeFrequency.Weeks:
+                case TimeFrequency.Weekly:
                     lastDate = DateTime.Parse(lastdate.ToString()).AddDays(7);
                     break;
 
@@ -86,11 +86,11 @@ namespace Selmerel.DataTransfer.Dataflow
                     lastDate = DateTime.Parse(lastdate.ToString()).AddMonths(3);
                     break;
 
-                case TimeFrequency.Months:
+                case TimeFrequency.Monthly:
                     lastDate = DateTime.Parse(lastdate.ToString()).AddMonths(1);
                     break;
 
-                case TimeFrequency.Years:
+                case TimeFrequency.Yearly:
                     lastDate = DateTime.Parse(lastdate.ToString()).AddYears(1);
                     break;
 
@@ -111,17 +111,17 @@ namespace Selmerel.DataTransfer.Dataflow
             object lastDate;
             switch (frequency)
             {
-                case TimeFrequency.Hours:
+                case TimeFrequency.Hourly:
                     // lastdate is parsed from its ToString text, so the text must round-trip in
                     // the current culture, or Parse throws.
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddHours(1);
                     break;
 
-                case TimeFrequency.Days:
+                case TimeFrequency.Daily:
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddDays(1);
                     break;
 
-                case TimeFrequency.Weeks:
+                case TimeFrequency.Weekly:
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddDays(7);
                     break;
 
@@ -129,11 +129,11 @@ namespace Selmerel.DataTransfer.Dataflow
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddMonths(3);
                     break;
 
-                case TimeFrequency.Months:
+                case TimeFrequency.Monthly:
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddMonths(1);
                     break;
 
-                case TimeFrequency.Years:
+                case TimeFrequency.Yearly:
                     lastDate = DateTimeOffset.Parse(lastdate.ToString()).AddYears(1);
                     break;
 
@@ -155,26 +155,26 @@ namespace Selmerel.DataTransfer.Dataflow
             // The checks run from longest to shortest and the first match wins. A 95-day gap skips
             // Quarterly and Months and falls to Weeks, and 32 to 89 days also give Weeks.
             if (difference.Days >= 365)
-                return TimeFrequency.Years;
+                return TimeFrequency.Yearly;
 
             if ((difference.Days >= 90) && (difference.Days <= 92))
                 return TimeFrequency.Quarterly;
 
             if ((difference.Days >= 28) && (difference.Days <= 31))
-                return TimeFrequency.Months;
+                return TimeFrequency.Monthly;
 
             if (difference.Days >= 7)
-                return TimeFrequency.Weeks;
+                return TimeFrequency.Weekly;
 
             if (difference.Days >= 1)
-                return TimeFrequency.Days;
+                return TimeFrequency.Daily;
 
             // Only the Hours and Minutes components are read below a day, so 59 minutes 59 seconds
             // gives Minutes and a gap under one minute gives Unknown.
             if (difference.Hours >= 1)
-                return TimeFrequency.Hours;
+                return TimeFrequency.Hourly;
 
-            return difference.Minutes >= 1 ? TimeFrequency.Minutes : TimeFrequency.Unknown;
+            return difference.Minutes >= 1 ? TimeFrequency.Minutes : TimeFrequency.None;
         }
     }
 }

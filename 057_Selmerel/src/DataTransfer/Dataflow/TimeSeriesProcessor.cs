@@ -58,7 +58,7 @@ namespace Selmerel.DataTransfer.Dataflow
 
                 // Downstream sees the coarser aggregate frequency when one is configured, and
                 // otherwise the detected input frequency.
-                if (tsm.AggregateFrequencyType == TimeFrequency.Undefined)
+                if (tsm.AggregateFrequencyType == TimeFrequency.None)
                 {
                     tsm.TimeFrequencyType = TimeFrequency;
                 }
@@ -104,7 +104,7 @@ namespace Selmerel.DataTransfer.Dataflow
 
         private void ValidateDate(RecordObject record, object[] obj, int index)
         {
-            bool HasOffset(int field) => StatsModel.Layout.Fields[field].DataType == DataType.DateTimeOffset;
+            bool HasOffset(int field) => StatsModel.Layout.Fields[field].DataType == DataType.DateTimeWithOffset;
 
             if (obj[index] != null)
             {
@@ -175,7 +175,7 @@ namespace Selmerel.DataTransfer.Dataflow
         /// </summary>
         private bool AggregateByTime(INeedsTimeSeriesVariable tsm, RecordObject processed)
         {
-            if(tsm.AggregateFrequencyType == TimeFrequency.Undefined)
+            if(tsm.AggregateFrequencyType == TimeFrequency.None)
                 return true;
 
             // The target frequency must be strictly coarser than the detected one. This depends on
@@ -227,7 +227,7 @@ namespace Selmerel.DataTransfer.Dataflow
 
             TimeSpan difference = DateTime.Parse(obj[index].ToString()) - PreviousDate;
 
-            if(TimeFrequency == TimeFrequency.Undefined)
+            if(TimeFrequency == TimeFrequency.None)
             {
                 TimeFrequency = GetFrequency(difference);
                 return;
@@ -342,7 +342,7 @@ namespace Selmerel.DataTransfer.Dataflow
                 TimeSeriesAggregateType.Sum => new AggregateOperationSum(AggregateObject),
                 TimeSeriesAggregateType.Minimum => new AggregateOptionMinimum(AggregateObject),
                 TimeSeriesAggregateType.Maximum => new AggregateOptionMaximum(AggregateObject),
-                TimeSeriesAggregateType.Average => new AggregateOperationAverage(AggregateObject),
+                TimeSeriesAggregateType.Mean => new AggregateOperationAverage(AggregateObject),
                 TimeSeriesAggregateType.Median => new AggregateOperationMedian(AggregateObject),
                 TimeSeriesAggregateType.Variance => new AggregateOperationVariance(AggregateObject),
                 TimeSeriesAggregateType.StandardDeviation => new AggregateOperationStandardDeviation(AggregateObject),

@@ -1,6 +1,7 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Parser;
+using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.Debug_and_Test;

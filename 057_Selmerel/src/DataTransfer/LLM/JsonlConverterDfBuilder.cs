@@ -129,7 +129,7 @@ namespace Selmerel.DataTransfer.LLM
             if (action.ItemData is DataflowItemDataSourceFileBase item)
             {
                 item.FilePath = sourcePath;
-                item.BuildLayout();
+                item.BuildLayout(new DesignerContext());
             }
         }
 

@@ -291,7 +291,7 @@ namespace Selmerel.DataTransfer.MemoryManagement
             var messagesResponse = await _chatService.GetRecentMessagesAsync(context.ContextWindow, context.SessionId);
 
             // A failed fetch or an empty history leaves the context untouched.
-            if (messagesResponse.HttpCode != 200 || !messagesResponse.Result.Any())
+            if (messagesResponse.HttpCode != HttpResponseCode.AOk || !messagesResponse.Result.Any())
                 return;
 
             var allMessages = messagesResponse.Result;
@@ -628,7 +628,7 @@ Return exactly one line starting with either DUPLICATE:, UPDATE:, CONFLICT:, or 
             var llm = llmRegistry.GenerationClient;
             // The same recent messages are fetched again for every fact.
             var messagesResponse = await _chatService.GetRecentMessagesAsync(context.ContextWindow, context.SessionId);
-            if (messagesResponse.HttpCode != 200 || !messagesResponse.Result.Any())
+            if (messagesResponse.HttpCode != HttpResponseCode.AOk || !messagesResponse.Result.Any())
                 return fact;
 
             var messages = messagesResponse.Result.ToList();

@@ -62,7 +62,7 @@ public class PythonEnvironmentManager : PythonEnvironmentManagerBase
     private void Servers_ServerConnectivityStateChanged(object? sender, ServerConnectivityEventArgs e)
     {
         // Any status other than Online is ignored.
-        if (e.Status is ServerMonitoringStatus.Online)
+        if (e.Status is ServerMonitoringStatus.Running)
         {
                _ = InitializeEnvironmentAsync();
         }

@@ -729,7 +729,7 @@ namespace Selmerel.DataTransfer.REST
 										DataType.DateTime,
 										DataType.DateOnly,
 										DataType.TimeOnly,
-										DataType.DateTimeOffset,
+										DataType.DateTimeWithOffset,
 										DataType.ByteArray
 									};
 

@@ -34,7 +34,7 @@ public class AiToolFlowItemDataOutput : DataflowItemDataWithLayout, ISupportsAct
 		{
 			return new[]
 			{
-				DataType.Bool,
+				DataType.Boolean,
 				DataType.Byte,
 				DataType.Date,
 				DataType.DateTime,
@@ -42,7 +42,7 @@ public class AiToolFlowItemDataOutput : DataflowItemDataWithLayout, ISupportsAct
 				DataType.Double,
 				DataType.Float,
 				DataType.Guid,
-				DataType.Short,
+				DataType.Int16,
 				DataType.String,
 			};
 		}

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer;
-using Selmerel.Transfer.QueryBuilder;
 using RestSharp;
 using System.Xml.Serialization;
 using Selmerel.Transfer.Dataflow;
@@ -47,13 +46,13 @@ namespace Selmerel.DataTransfer.REST
         public override bool CanAddElement(string objectPath)
         {
             var handler = CreateLayoutHandler();
-            return handler.CanAdd(objectPath, forElement: true);
+            return handler.CanAdd(objectPath, true);
         }
 
         public override bool CanAddObject(string containerPath)
         {
             var handler = CreateLayoutHandler();
-            return handler.CanAdd(containerPath, forElement: false);
+            return handler.CanAdd(containerPath, false);
         }
 
         public override void AddElements(IMetaObject sourceMeta, ObjectPath endPath, string prefix = null)
@@ -83,13 +82,13 @@ namespace Selmerel.DataTransfer.REST
 
         public override void ClearLayout(string objectPath)
         {
-            CreateLayoutHandler().RemoveAll(objectPath, includeMeta: true, includeParams: true);
+            CreateLayoutHandler().RemoveAll(objectPath, true, true);
             BuildLayouts();
         }
 
         public override void RemoveAllElements(string objectPath)
         {
-            CreateLayoutHandler().RemoveAll(objectPath, includeMeta: true, includeParams: false);
+            CreateLayoutHandler().RemoveAll(objectPath, true, false);
             BuildLayouts();
         }
 

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.DataTransfer.REST;
@@ -8,4 +9,5 @@ namespace Selmerel.DataTransfer.REST;
 /// </summary>
 public class DataflowItemDataRestConnection : DataflowItemDataBase
 {
+    public override FlowActionTemplateType TemplateType => FlowActionTemplateType.Resource;
 }

@@ -86,7 +86,7 @@ namespace Selmerel.DataTransfer.REST
 
         [Parameterize(ParameterType.Connection)]
         public string SharedConnectionName { get; set; }
-        public DataContracts.ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.REST;
+        public DataContracts.ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.RestApi;
 
         private RestResponseLayoutOptions _RestResponseLayoutOptions;
         /// <summary>
@@ -151,7 +151,7 @@ namespace Selmerel.DataTransfer.REST
         public override bool CanAddElement(string objectPath)
         {
             var maker = CreateLayoutHandler();
-            return maker.CanAdd(objectPath);
+            return maker.CanAdd(objectPath, true);
         }
 
         public override void AddElements(IMetaObject sourceMeta, ObjectPath endPath, string prefix = null)
@@ -184,7 +184,7 @@ namespace Selmerel.DataTransfer.REST
         public override void RemoveElement(string elementPath)
         {
             var maker = CreateLayoutHandler();
-            maker.RemoveMeta(elementPath);
+            maker.RemoveMeta(elementPath, false);
         }
 
         public override void ClearLayout(string objectPath)
@@ -488,7 +488,7 @@ namespace Selmerel.DataTransfer.REST
             return urlParameters;
         }
 
-        public virtual (bool, List<string>) AreValuesMissingForRequiredParameters(ObjectPathDictionary<ObjectPath> mapped = null, bool checkMapped = true)
+        public virtual (bool MappingMissing, List<string> RequiredParamsWithoutMappings) AreValuesMissingForRequiredParameters(ObjectPathDictionary<ObjectPath> mapped = null, bool checkMapped = true)
         {
             var missingParamsNames = new List<string>();
             var defaultParamValuesHandler = new RestDefautlParameterValuesHandler(RestParameters);
@@ -505,7 +505,7 @@ namespace Selmerel.DataTransfer.REST
             defaultParamValuesHandler.Fields = allFields.Cast<MetaElement>();
             defaultParamValuesHandler.Mapped = mapped;
 
-            var anyMissingParameter = defaultParamValuesHandler.AreMissingValuesForRequiredParameters(ref missingParamsNames);
+            var anyMissingParameter = defaultParamValuesHandler.AreMissingValuesForRequiredParameters(out missingParamsNames);
             return (anyMissingParameter, missingParamsNames);
         }
 
@@ -681,7 +681,7 @@ namespace Selmerel.DataTransfer.REST
             v.Verify();
         }
 
-        public bool ExemptedByUserClick(RestApi.OAuthTokenParam scheme)
+        public bool ExemptedByUserClick(Core.RestApi.OAuthTokenParam scheme)
         {
             var objectType = scheme.oAuthFlowObjectType;
             // Only the Authorize and Token flow steps need a user click. Every other step is

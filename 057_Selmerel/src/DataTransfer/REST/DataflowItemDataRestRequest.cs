@@ -7,6 +7,7 @@ using Selmerel.DataContracts;
 using System.Dynamic;
 using System.Linq;
 using System.Xml.Serialization;
+using RequestActionVerifier = Selmerel.DataTransfer.REST.REST_Flows.RequestActionVerifier;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -34,7 +35,7 @@ namespace Selmerel.DataTransfer.REST
         public bool IsRequestBodyRequired { get; set; }
 
         public bool HasRequestBody =>
-            RestMethod is RestMethod.POST or RestMethod.PUT or RestMethod.PATCH;
+            RestMethod is RestMethod.Post or RestMethod.Put or RestMethod.Patch;
 
         public bool RequestBodyRequired => IsRequestBodyRequired;
 
@@ -100,7 +101,7 @@ namespace Selmerel.DataTransfer.REST
 
             BuildInputLayout();
 
-            _ParameterMeta = BuildParameterMeta(Parameters, "Parameters");
+            _ParameterMeta = BuildParameterMeta(Parameters, "Parameters", false);
             AddToDisplayAndInboundMeta(_ParameterMeta);
 
             _CustomHeaderMeta = BuildHeaderParameterMeta(Parameters);
@@ -123,7 +124,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         public bool IsActionRoleAllowed(FlowActionRole role) =>
-            role is FlowActionRole.Source or FlowActionRole.Transformation;
+            role is FlowActionRole.Normal or FlowActionRole.Transformation;
 
         /// <summary>
         /// Needs BuildLayouts to have run first, because it reads the parameter and header metas
@@ -157,7 +158,7 @@ namespace Selmerel.DataTransfer.REST
         /// </summary>
         public override IProcessor CreateProcessor(DataflowRuntimeContext context)
         {
-            return ActionRole == FlowActionRole.Source ? new RestRequestReaderProcessor(this, context) : new RestRequestProcessor(this, context);
+            return ActionRole == FlowActionRole.Normal ? new RestRequestReaderProcessor(this, context) : new RestRequestProcessor(this, context);
         }
 
         public override void Verify(string name, FlowDocumentVerifier verifier)

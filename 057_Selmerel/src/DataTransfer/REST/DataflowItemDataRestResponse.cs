@@ -3,7 +3,6 @@ using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Server.DataExtensionMethods;
 using System.ComponentModel;
 using System.Dynamic;
 using System.Net;
@@ -67,7 +66,7 @@ namespace Selmerel.DataTransfer.REST
             FieldPropertyTypes.DefaultValue
         ];
 
-        public bool IsActionRoleAllowed(FlowActionRole role) => role is FlowActionRole.Transformation or FlowActionRole.Source;
+        public bool IsActionRoleAllowed(FlowActionRole role) => role is FlowActionRole.Transformation or FlowActionRole.Normal;
         protected override RestPublishingLayoutHandler CreateLayoutHandler() => new RestResponseLayoutHandler(this);
         public override FlowActionTemplateType TemplateType => FlowActionTemplateType.SetTransformation;
 

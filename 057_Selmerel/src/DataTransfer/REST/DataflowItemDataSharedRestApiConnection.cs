@@ -11,7 +11,7 @@ using Selmerel.Transfer.Dataflow;
 [FlowTemplateName("SharedRestApiConnection")]
 public class DataflowItemDataSharedRestApiConnection : DataflowItemDataBase, IHasRestApiConnectInfo, IHasLayout,
     ISupportsFieldEditor, IRefreshesLayout, ISupportsBuildingLayouts, ICreatesServerSharedConnectionInfo,
-    IHasCatalogArtifactType, ISharedSource
+    IHasCatalogArtifactType, ISharedSource, ISharedResource
 {
     [Parameterize(12)]
     public string AccessToken

@@ -21,7 +21,7 @@ namespace Selmerel.DataTransfer.REST
             Message = ex.Message,
             ServerName = TenantContext.TenantName,
             TraceSessionId = GetTraceSessionId(request),
-            Severity = TraceSeverity.Err,
+            Severity = TraceSeverity.Error,
             ErrorInfo = new ErrorInfo(ex)
         };
 
@@ -51,7 +51,7 @@ namespace Selmerel.DataTransfer.REST
             {
                 TraceSeverity.Debug => LoggingLevel.Information,
                 TraceSeverity.Info => LoggingLevel.Information,
-                TraceSeverity.Err => LoggingLevel.Error,
+                TraceSeverity.Error => LoggingLevel.Error,
                 _ => LoggingLevel.Error
             };
     }

@@ -23,7 +23,7 @@ public class MultipartStreamExtractorBase
 
     protected void DeleteTempFile(string tempFilePath)
     {
-        tempFilePath.DeleteFileIfExists();
+        FilePath.DeleteFileIfExists(tempFilePath);
     }
 
     /// <summary>

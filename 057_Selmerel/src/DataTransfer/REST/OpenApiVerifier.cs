@@ -170,7 +170,7 @@ namespace Selmerel.DataTransfer.REST
 
         private void VerifyAuthInfo()
         {
-            DataflowItemDataSharedRestApiConnection sharedConnection = null;
+            Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection sharedConnection = null;
             
             Verifier.RestApiSharedConnections?.TryGetValue(SharedConnectionName, out sharedConnection);
             var authentication = sharedConnection?.ApiConnectInfo?.AuthenticationInfo;

@@ -6,6 +6,8 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.DataTransfer.REST
 {

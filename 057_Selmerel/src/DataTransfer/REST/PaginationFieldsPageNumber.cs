@@ -5,6 +5,8 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.DataTransfer.REST
 {

@@ -24,12 +24,12 @@ namespace Selmerel.DataTransfer.REST
             var path = GetReceivedParameterPath();
             switch (FieldLocation)
             {
-                case FieldLocation.Payload:
+                case Selmerel.Core.FieldLocation.Body:
                     var objectPath = new ObjectPath(path);
                     objectPath.Validate(obj.Meta);
                     value = obj.GetValue(objectPath);
                     break;
-                case FieldLocation.Header:
+                case Selmerel.Core.FieldLocation.Header:
                     value = responseContent.GetHeaderValue(path);
                     break;
                 default:

@@ -3,6 +3,7 @@ using System.Text;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 
 namespace Selmerel.DataTransfer.REST
 {

@@ -7,6 +7,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Rest;
 using RestSharp;
+using Parameter = RestSharp.Parameter;
 
 namespace Selmerel.DataTransfer.REST
 {

@@ -1,7 +1,6 @@
 using System.Net;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.QueryBuilder;
 using RestSharp;
 
 namespace Selmerel.DataTransfer.REST

@@ -139,7 +139,7 @@ namespace Selmerel.DataTransfer.REST
                 case AuthenticationMethod.APIKey:
                     authenticator = new APIKeyAuthenticator(TraceHandler, ItemData.AuthInfo.Key, ItemData.AuthInfo.ApiKeyValue?.Value, ItemData.AuthInfo.ApiKeyLocation == ApiKeyLocationType.Header ? ParameterType.HttpHeader : ParameterType.QueryString);
                     break;
-                case AuthenticationMethod.OAuth2:
+                case AuthenticationMethod.OauthV2:
                     var accessToken = TryGetAccessToken();
                     authenticator = new OAuth2AuthorizationRequestHeaderAuthenticator2(accessToken, "Bearer");
                     break;

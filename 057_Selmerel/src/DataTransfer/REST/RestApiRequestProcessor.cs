@@ -4,6 +4,8 @@ using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.DataTransfer.REST;
 
@@ -354,7 +356,7 @@ public class RestApiRequestProcessor : ProcessorBase
         }
 
         // url in next page response
-        if (Rest?.PaginationFields?.RestPaginationPattern is RestPaginationPattern.NextLinkObject && !IsFirstPage)
+        if (Rest?.PaginationFields?.RestPaginationPattern is RestPaginationPattern.NextUrl && !IsFirstPage)
         {
             return ProcessIncomingNextUrl(urlParameters);
         }

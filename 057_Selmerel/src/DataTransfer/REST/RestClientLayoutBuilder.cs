@@ -328,7 +328,7 @@ namespace Selmerel.DataTransfer.REST
                 var errors = checkRequired.RequiredParamsWithoutMappings.ToDelimitedPath(",");
                 throw new Exception(string.Format(Localizable.Messages.RequiredFieldsAreNotMapped.Text, ItemData.Name) + "\n" + FormatErrors(errors));
             }
-            using var invoker = new RestApiInvoker(ItemData);
+            using var invoker = new RestApiInvoker(ItemData, context as IFlowRuntimeContext);
             invoker.InvokeAndProcessRestCall(restContext);
 
             await BuildLayoutWithResponseAsync(restContext.ResponseContent.Content);

@@ -266,7 +266,7 @@ namespace Selmerel.DataTransfer.REST
             // name before the request is rebuilt.
             ClientItemData.RequestLayout = ItemData.InputLayout;
             ClientItemData.RequestLayout.Name = GetInputLayoutName();
-            ClientItemData.BuildInputLayout(buildRequest: true);
+            ClientItemData.BuildInputLayout(true);
         }
 
 

@@ -137,7 +137,7 @@ namespace Selmerel.DataTransfer.REST
             if (!endOfInputComplete)
                 return;
 
-            var subresponse = (RecordObject)BuildResponseRecord(Context.Host, lastPage: true);
+            var subresponse = (RecordObject)BuildResponseRecord(Context.Host, isLastPage: true);
 
             RaiseTaskCompleted(subresponse);
         }

@@ -91,7 +91,7 @@ namespace Selmerel.DataTransfer.REST
                         result = asDecimal.ToString(format);
 
                         return true;
-                    case DataType.DateTimeOffset:
+                    case DataType.DateTimeWithOffset:
                         DateTimeOffset asDateTimeOffset = DateTimeOffset.Parse(currentValue.ToString());
                         result = asDateTimeOffset.ToString(format, DateTimeFormatInfo.InvariantInfo);
 

@@ -104,12 +104,12 @@ namespace Selmerel.DataTransfer.REST
 
         protected override bool InParameters(string objectPath)
         {
-            return HasNodeOnIndex(RemoveItemName(objectPath), "Parameters");
+            return HasNodeOnIndex(RemoveItemName(objectPath), "Parameters", 1);
         }
 
         protected override bool InHeaders(string objectPath)
         {
-            return HasNodeOnIndex(RemoveItemName(objectPath), "Headers");
+            return HasNodeOnIndex(RemoveItemName(objectPath), "Headers", 1);
         }
 
         protected override string RemoveParentNodesForLayout(string path)

@@ -61,7 +61,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         private static bool IsJsonCorrupt(IEndpointRequest context) =>
-            context.RequestContentType == "application/json" && !JsonHelpers.ValidateJson(context.RequestData).isValid;
+            context.RequestContentType == "application/json" && !JsonHelpers.ValidateJson(context.RequestData).IsValid;
 
         private void VerifyRequestLayout(string requestData, IDataObject body)
         {

@@ -1,6 +1,8 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -18,7 +20,7 @@ namespace Selmerel.DataTransfer.REST
         /// </summary>
         public static bool CanPaginate(this DataflowItemDataRestResponse itemData)
             => !itemData.UseBodyText
-                && itemData.ResponseOptions.PaginationPattern == RestPaginationPattern.OffsetBased
+                && itemData.ResponseOptions.PaginationPattern == RestPaginationPattern.Offset
                 && itemData.HttpStatusCode == System.Net.HttpStatusCode.OK 
                 && IsPaginateSupportedContentType(itemData) 
                 && IsBodyCollection(itemData);

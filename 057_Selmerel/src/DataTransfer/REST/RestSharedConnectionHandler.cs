@@ -20,7 +20,7 @@ public class RestSharedConnectionHandler
         DesignerContext = designerContext;
         RestParameters = itemData.RestParameters;
     }
-    public RestApi.OAuthTokenParam AuthInfo { get; private set; }
+    public Core.RestApi.OAuthTokenParam AuthInfo { get; private set; }
     public int TimeoutMilliseconds { get; private set; }
     public string BaseUrl { get; private set; }
     public bool AddClientCertificates { get; private set; }

@@ -130,7 +130,7 @@ namespace Selmerel.DataTransfer.REST
 
 		private void WriteForEachChildren(IDataObject currentObject, int i)
 		{
-			foreach (var child in currentObject.GetChild(i))
+			foreach (IDataObject child in currentObject.GetChild(i))
 			{
 				WriteWholeMeta(child);
 			}

@@ -44,7 +44,7 @@ namespace Selmerel.DataTransfer.Readers
             var mti = meta.Elements.Count > 0 ?
                 (MemberType.Element, 0) :
                 meta.Referenced.Count > 0 ?
-                    (MemberType.Reference, 0) :
+                    (MemberType.Referenced, 0) :
                     (MemberType.Property, 0);
 
             void SetProperty(object value)
@@ -63,7 +63,7 @@ namespace Selmerel.DataTransfer.Readers
                 {
                     case JsonToken.StartObject:
 
-                        if (mti.Item1 == MemberType.Reference)
+                        if (mti.Item1 == MemberType.Referenced)
                         {
                             ReadReferenced(reader, obj, mti.Item2);
                         }

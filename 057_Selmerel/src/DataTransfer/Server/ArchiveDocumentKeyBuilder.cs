@@ -1,5 +1,3 @@
-using Selmerel.DataTransfer.Server.GrpcServer.DataflowEndpoints;
-using Selmerel.DataTransfer.Server.GrpcServer.SharedActionEndpoints;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Core;
 

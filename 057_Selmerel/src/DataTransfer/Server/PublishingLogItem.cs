@@ -10,7 +10,7 @@ namespace Selmerel.DataTransfer.Server
     [PersistableTable("Request")]
     public class PublishingLogItem : NamedBase
     {
-        [PersistableColumn(DbType = CoreDbType.AnsiStringFixedLength)]
+        [PersistableColumn(DbType = CoreDbType.Char)]
         public string RequestId { get; set; }
 
         [PersistableColumn]

@@ -14,14 +14,14 @@ namespace Selmerel.DataTransfer.Utils
         /// </summary>
         public static bool CanHaveMultipleWithSamePath(this CatalogArtifactType type)
         {
-            return type == CatalogArtifactType.Endpoint;
+            return type == CatalogArtifactType.ApiEndpoint;
         }
 
         public static string GetProcessingMessage(this ResourceCatalogArtifact artifact)
         {
             return artifact.ArtifactType switch
             {
-                CatalogArtifactType.Endpoint => string.Format(Localizable.Messages.EndpointArtifactProcessing.Text, artifact.ArtifactPath),
+                CatalogArtifactType.ApiEndpoint => string.Format(Localizable.Messages.EndpointArtifactProcessing.Text, artifact.ArtifactPath),
                 _ => string.Format(Localizable.Messages.ProcessingArtifactP0.Text, artifact.ArtifactPath)
             };
         }
@@ -32,7 +32,7 @@ namespace Selmerel.DataTransfer.Utils
             // active.
             return artifact.ArtifactType switch
             {
-                CatalogArtifactType.Endpoint => string.Format(Localizable.Messages.EndpointArtifactDeployed.Text, artifact.ArtifactPath, GetEndpointStateMsg(artifact.IsActive)),
+                CatalogArtifactType.ApiEndpoint => string.Format(Localizable.Messages.EndpointArtifactDeployed.Text, artifact.ArtifactPath, GetEndpointStateMsg(artifact.IsActive)),
                 _ => string.Format(Localizable.Messages.ArtifactP0SavedToCatalog.Text, artifact.ArtifactPath)
             };
         }

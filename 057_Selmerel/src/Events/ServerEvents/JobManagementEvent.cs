@@ -180,7 +180,7 @@ namespace Selmerel.Events.ServerEvents
         /// Appends the job fields after the base items in a fixed order. A new property is not
         /// reported unless it is added here.
         /// </summary>
-        public override IEnumerable<(string key, string value)> GetEventDataItems() => base.GetEventDataItems().Concat(new[]
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems() => base.GetEventDataItems().Concat(new[]
         {
             Item(JobId, nameof(JobId)),
             Item(JobName, nameof(JobName)),

@@ -31,7 +31,7 @@ namespace Selmerel.Events.ServerEvents
         /// <summary>
         /// Adds the pending count to the base event data.
         /// </summary>
-        public override IEnumerable<(string key, string value)> GetEventDataItems() =>
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems() =>
             base.GetEventDataItems()
                 .Concat(new[]
                 {

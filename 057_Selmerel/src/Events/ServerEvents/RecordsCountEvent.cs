@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Events.BaseEvents;
 using Selmerel.Transfer;
+using ServerEvent = Selmerel.Events.BaseEvents.ServerEvent;
 
 namespace Selmerel.Events.ServerEvents
 {
@@ -38,7 +39,7 @@ namespace Selmerel.Events.ServerEvents
         /// RecordType is never set by the constructor, so it reports its default value unless set
         /// through the initializer.
         /// </summary>
-        public override IEnumerable<(string key, string value)> GetEventDataItems() => base.GetEventDataItems().Concat(new[]
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems() => base.GetEventDataItems().Concat(new[]
            {
                 Item(UpdatedRecordsCount, nameof(UpdatedRecordsCount)),
                 Item(RecordType, nameof(RecordType)),

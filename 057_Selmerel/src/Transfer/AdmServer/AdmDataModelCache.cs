@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Extensions;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -756,7 +755,7 @@ namespace Selmerel.Transfer.AdmServer
             var e = new ServerEvent
             {
                 Message = message,
-                Severity = ServerEventSeverity.Information
+                Severity = ServerEventSeverity.Info
             };
 
             Host.RaiseServerEvent(e);

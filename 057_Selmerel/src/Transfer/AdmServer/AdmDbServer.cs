@@ -588,7 +588,7 @@ namespace Selmerel.Transfer.AdmServer
 					_Host.Proxy.WriteTrace(new TraceItem
 					{
 						Message = "Data model validation completed successfully.",
-						Severity = TraceSeverity.Information,
+						Severity = TraceSeverity.Info,
 						TraceEvent = TraceEvent.DataModelValidationProgress,
 						TraceSessionId = traceSessionId
 					});

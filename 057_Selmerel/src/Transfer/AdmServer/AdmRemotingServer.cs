@@ -92,6 +92,31 @@ namespace Selmerel.Transfer.AdmServer
 		{
 			return Run(() => Server.OpenConnection(connectionString));
 		}
+		public Response RebuildSchedules(string databaseName)
+		{
+			return Run(() => Server.RebuildSchedules(databaseName));
+		}
+
+		public Response RepopulateCache(string databaseName, string entityName)
+		{
+			return Run(() => Server.RepopulateCache(databaseName, entityName));
+		}
+
+		public Response<EntityCacheInfo> GetCacheInfo(string databaseName, string entityName)
+		{
+			return Run(() => Server.GetCacheInfo(databaseName, entityName));
+		}
+
+		public Response<EntityCacheInfoDetailed> GetCacheInfoDetailed(string databaseName, string entityName)
+		{
+			return Run(() => Server.GetCacheInfoDetailed(databaseName, entityName));
+		}
+
+		public Response<EntityCacheInfo[]> GetCacheInfos(string databaseName)
+		{
+			return Run(() => Server.GetCacheInfos(databaseName));
+		}
+
 		string INamed.Name { get => base.Name; set => base.Name = value; }
 	}
 }

@@ -183,7 +183,7 @@ namespace Selmerel.Transfer.AdmServer
             }
             ScheduledJobTransfer GetScheduledTask(long modelId)
             {
-                var scheduledJobPersister = new ScheduledJobTransferPersister();
+                var scheduledJobPersister = new Selmerel.Transfer.Server.ScheduledJobTransferPersister();
                 return scheduledJobPersister.LoadForVirtualModelEntity(modelId, entityName);
             }
             // Newest first: ordered by Id descending and capped at count, so index 0 is the latest

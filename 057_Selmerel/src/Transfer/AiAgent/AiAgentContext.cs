@@ -33,7 +33,7 @@ namespace Selmerel.Transfer.AiAgent
                 Llm.SummarizationClient);
         }
 
-        internal Server.Job Job => ProcessContext.Job;
+        internal Selmerel.Transfer.Server.Job Job => ProcessContext.Job;
         
         /// <summary>
         /// For use without a process context: a fresh session id, and no summarization client when

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.AiAgent
         {
             var flowMonitoringUpdate = new FlowMonitoringUpdate
             {
-                Type = UpdateType.FlowStart
+                Type = UpdateType.Start
             };
 
             // Flow name and path are filled in only when the session is an AiAgentSession with a
@@ -68,7 +68,7 @@ namespace Selmerel.Transfer.AiAgent
         {
             var flowMonitoringUpdate = new FlowMonitoringUpdate
             {
-                Type = UpdateType.FlowEnd
+                Type = UpdateType.End
             };
 
             if (session is AiAgentSession agentSession && agentSession.AiFlowProcess is not null)
@@ -105,7 +105,7 @@ namespace Selmerel.Transfer.AiAgent
         {
             var flowMonitoringUpdate = new FlowMonitoringUpdate
             {
-                Type = UpdateType.FlowEnd
+                Type = UpdateType.End
             };
 
             if (session is AiAgentSession agentSession && agentSession.AiFlowProcess is not null)
@@ -139,7 +139,7 @@ namespace Selmerel.Transfer.AiAgent
             var flowMonitoringUpdate = new FlowMonitoringUpdate
             {
                 ErrorNodes = [name],
-                Type = UpdateType.FlowEnd
+                Type = UpdateType.End
             };
 
             if (session is AiAgentSession agentSession && agentSession.AiFlowProcess is not null)
@@ -176,7 +176,7 @@ namespace Selmerel.Transfer.AiAgent
             var flowMonitoringUpdate = new FlowMonitoringUpdate()
             {
                 RunningNodes = runningNodes,
-                Type = UpdateType.FlowStatus
+                Type = UpdateType.Progress
             };
 
             if (session is AiAgentSession agentSession && agentSession.AiFlowProcess is not null)
@@ -209,7 +209,7 @@ namespace Selmerel.Transfer.AiAgent
             var flowMonitoringUpdate = new FlowMonitoringUpdate()
             {
                 RunningNodes = runningNodes,
-                Type = UpdateType.FlowStatus
+                Type = UpdateType.Progress
             };
 
 

@@ -127,7 +127,7 @@ public class AiAgentStateBuilder
             DataType.Guid => Guid.Empty,
             DataType.TimeSpan => TimeSpan.Zero,
             DataType.Date => DateTime.Today,
-            DataType.DateTimeOffset => DateTimeOffset.UtcNow,
+            DataType.DateTimeWithOffset => DateTimeOffset.UtcNow,
             DataType.DateTime => DateTime.UtcNow,
             DataType.String => "<Dynamic Value>",
             _ => "<Dynamic Value>",

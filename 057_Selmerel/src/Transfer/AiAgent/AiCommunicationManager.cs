@@ -3,9 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using Selmerel.DataContracts.Interfaces;
 using Selmerel.Transfer.Server.Chat;
-using Selmerel.Transfer.Server.Services.Transfer.AI.summary;
 using System.Collections.Concurrent;
-using Selmerel.DataContracts.AI.Chat;
 using Selmerel.DataContracts.Events;
 using MassTransit;
 
@@ -39,7 +37,7 @@ public class AiCommunicationManager : IAiCommunicationManager
        var msg = new AiAgentRelayMessage
        {
            Message = message,
-           Action = AiMessageRelayType.Tool,
+           Action = AiMessageRelayType.ToolResponse,
            TenantName = TenantContext.TenantName,
            AuthToken = TenantContext.AuthToken,
            User = TenantContext.User
@@ -61,7 +59,7 @@ public class AiCommunicationManager : IAiCommunicationManager
         var msg = new AiAgentRelayMessage
         {
             Message = message,
-            Action = AiMessageRelayType.Normal,
+            Action = AiMessageRelayType.SendMessage,
             TenantName = TenantContext.TenantName,
             AuthToken = TenantContext.AuthToken,
             User = TenantContext.User
@@ -291,18 +289,18 @@ public class AiCommunicationManager : IAiCommunicationManager
             // message is skipped.
             if (string.IsNullOrWhiteSpace(aiAgentMessage.Message))
             {
-                RaiseServerEvent("Message content is missing.", ServerEventSeverity.Information);
+                RaiseServerEvent("Message content is missing.", ServerEventSeverity.Info);
                 return;
             }
 
-            if (response.HttpCode == 200 && response.Result is not null)
+            if (response.HttpCode == HttpResponseCode.AOk && response.Result is not null)
             {
                 try
                 {
                     var responseMessage = await chatService.SaveNewMessage(aiAgentMessage, response.Result.Id);
-                    if (responseMessage.HttpCode == 200 && responseMessage.Result is not null)
+                    if (responseMessage.HttpCode == HttpResponseCode.AOk && responseMessage.Result is not null)
                     {
-                        { RaiseServerEvent("Successfully saved message in the database.", ServerEventSeverity.Information); }
+                        { RaiseServerEvent("Successfully saved message in the database.", ServerEventSeverity.Info); }
                     }
                 }
                 catch (Exception ex)
@@ -317,7 +315,7 @@ public class AiCommunicationManager : IAiCommunicationManager
         }
     }
 
-    private void RaiseServerEvent(string message, ServerEventSeverity severity = ServerEventSeverity.Information)
+    private void RaiseServerEvent(string message, ServerEventSeverity severity = ServerEventSeverity.Info)
     {
         var currentDateTime = DateTime.Now;
         var dateTimeString = currentDateTime.ToString("yyyy-MM-dd HH:mm:ss");

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading;
 using System.Threading.Tasks;
+using Selmerel.Transfer.AiAgent.Server;
 
 namespace Selmerel.Transfer.AiAgent;
 
@@ -233,18 +234,18 @@ public class AiCommunicationManagerLocal : IAiCommunicationManager
             // The chat lookup has already run when this check skips a blank message.
             if (string.IsNullOrWhiteSpace(aiAgentMessage.Message))
             {
-                RaiseServerEvent("Message content is missing.", ServerEventSeverity.Information);
+                RaiseServerEvent("Message content is missing.", ServerEventSeverity.Info);
                 return;
             }
 
-            if (response.HttpCode == 200 && response.Result is not null)
+            if (response.HttpCode == HttpResponseCode.AOk && response.Result is not null)
             {
                 try
                 {
                     var responseMessage = await chatService.SaveNewMessage(aiAgentMessage, response.Result.Id);
-                    if (responseMessage.HttpCode == 200 && responseMessage.Result is not null)
+                    if (responseMessage.HttpCode == HttpResponseCode.AOk && responseMessage.Result is not null)
                     {
-                        { RaiseServerEvent("Successfully saved message in the database.", ServerEventSeverity.Information); }
+                        { RaiseServerEvent("Successfully saved message in the database.", ServerEventSeverity.Info); }
                     }
                 }
                 catch (Exception ex)
@@ -276,7 +277,7 @@ public class AiCommunicationManagerLocal : IAiCommunicationManager
     }
 
 
-    private void RaiseServerEvent(string message, ServerEventSeverity severity = ServerEventSeverity.Information)
+    private void RaiseServerEvent(string message, ServerEventSeverity severity = ServerEventSeverity.Info)
     {
         var currentDateTime = DateTime.Now;
         var dateTimeString = currentDateTime.ToString("yyyy-MM-dd HH:mm:ss");

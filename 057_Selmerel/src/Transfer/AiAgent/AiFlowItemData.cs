@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Ai;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -8,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using Selmerel.Transfer.AiAgent.Nodes;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 
@@ -24,7 +22,7 @@ namespace Selmerel.Transfer.AiAgent
         /// </summary>
         private static readonly IReadOnlyList<DataType> SupportedTypes = new[]
         { 
-            DataType.Short, DataType.Decimal, DataType.Object, DataType.List, 
+            DataType.Int16, DataType.Decimal, DataType.Object, DataType.List, 
             DataType.Boolean, DataType.Byte, DataType.String, DataType.Json, 
         };
 
@@ -551,7 +549,7 @@ namespace Selmerel.Transfer.AiAgent
         /// Plain Python nodes return no value into a template, unlike the string default or the LLM
         /// node's Json.
         /// </summary>
-        public override DataType PythonCodeReturnType => DataType.None;
+        public override DataType PythonCodeReturnType => DataType.Unknown;
 
         internal override IAiAgentNodeProcessor CreateProcessor(AiProcessContext context, string nodeName) => new PythonCodeProcessor(context, context.GetNode(nodeName));
     }

@@ -1,11 +1,9 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.ETL.Flow;
 using System.Xml.Serialization;
 using Selmerel.DataTransfer.AIFeatures.Interfaces;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.Transfer.AiAgent;
 using System.Runtime.CompilerServices;
-using Selmerel.Utils;
 
 namespace Selmerel.Transfer.AiAgent;
 

@@ -13,13 +13,8 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer.AIFeatures.AiAgent;
 using Selmerel.DataTransfer.AIFeatures.Interfaces;
-using Selmerel.DataTransfer.ETL;
-using Selmerel.DataTransfer.ETL.Flow;
-using Selmerel.DataTransfer.SchemaTransform;
-using Selmerel.Transfer.AiAgent.Extensions;
 using Selmerel.Transfer.Server.Interaction;
-using Selmerel.Utils;
-using Selmerel.DataTransfer.AiAgent.AgentProcess;
+using Selmerel.DataTransfer;
 using ModelContextProtocol.Client;
 
 namespace Selmerel.Transfer.AiAgent;

@@ -285,7 +285,7 @@ public class AiSinglePromptAgentProcessor : Processor
     {
         await _session.SendOutputMessage(response.Result ?? "", MessageSource.Assistant);
         await _session.SendOutputMessage("Waiting for input", MessageSource.System,
-            type: AiMessageType.InternalEvent, nodeName: "Stateless");
+            aiMessageType: AiMessageType.InternalEvent, nodeName: "Stateless");
     }
 
     private async Task ProcessFunctionCalls(LLMCompletionResponse response)
@@ -328,7 +328,7 @@ public class AiSinglePromptAgentProcessor : Processor
                 message,
                 MessageSource.System,
                 "Stateless",
-                type: AiMessageType.ToolCallCompletedNotification);
+                aiMessageType: AiMessageType.ToolCallCompletedNotification);
         }
     }
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts.Events;
-using Selmerel.DataContracts.Grpc;
 using Selmerel.DataContracts.Interfaces;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.Server.Grpc;
@@ -10,7 +9,6 @@ using System.Collections.Concurrent;
 using Selmerel.DataContracts;
 using Selmerel.Events.ErrorEvents;
 using Google.Protobuf;
-using Selmerel.DataContracts.Validation;
 using ICommunicationChannel = Selmerel.DataContracts.Interfaces.ICommunicationChannel;
 
 namespace Selmerel.Transfer.AiAgent;
@@ -21,7 +19,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
     public readonly GrpcCommunicationServiceImpl grpcCommunicationtServiceImpl;
     public readonly GrpcConnectionManager _grpcConnectionManager;
 
-    public CommunicationChannelType ChannelType => CommunicationChannelType.grpc;
+    public CommunicationChannelType ChannelType => CommunicationChannelType.Grpc;
 
     // Publicly exposed event for message subscribers
     public event Action<object> MessageReceived;
@@ -63,7 +61,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
         try
         {
             var payload = msg.Payload;
-            var chatMessage = payload.Deserialize<AiAgentMessage>();
+            var chatMessage = JsonConverterHelper.Deserialize<AiAgentMessage>(payload);
             if (chatMessage == null)
             {
                 return;
@@ -86,7 +84,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
             AiResponsePacket? response = null;
             if (!string.IsNullOrEmpty(payload))
             {
-                response = payload.Deserialize<AiResponsePacket>();
+                response = JsonConverterHelper.Deserialize<AiResponsePacket>(payload);
             }
 
             var requestId = response?.GetAiRequestPacket<AiRequestPacket>()?.RequestId;
@@ -112,7 +110,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
             AiFunctionCallResponse? response = null;
             if (!string.IsNullOrEmpty(payload))
             {
-                response = payload.Deserialize<AiFunctionCallResponse>();
+                response = JsonConverterHelper.Deserialize<AiFunctionCallResponse>(payload);
             }
 
             var requestId = response?.GetAiRequestPacket<AiFunctionCallBatchRequest>()?.RequestId;
@@ -134,7 +132,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
         RaiseServerEvent("Grpc Service Manager SendMessage called.");
         try
         {
-            var payload = aiAgentMessage.Serialize();
+            var payload = JsonConverterHelper.Serialize(aiAgentMessage);
             var grpcMessage = new GrpcMessage
             {
                 GrpcMessageType = AiMessageType.ChatMessage.ToString(),
@@ -222,7 +220,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
         if (JaldaLinContext.IsCloudDeployment)
         {
             JaldaLinContext.EventManager.RaiseEvent(
-                new HandledExceptionEvent(ex, functionName: nameof(RaiseErrorEvent))
+                new HandledExceptionEvent(ex, callerName: nameof(RaiseErrorEvent))
             );
             JaldaLinContext.EventManager.RaiseEvent(new Selmerel.DataContracts.Events.DebugLogEvent(ex.Message));
             Console.WriteLine(ex.ToString());

@@ -843,7 +843,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "boolean",
-            DataType.Int => "integer",
+            DataType.Int32 => "integer",
             DataType.Float => "number",
             DataType.Decimal => "number",
             DataType.Date => "string",
@@ -868,7 +868,7 @@ public static class LlmMetaFormatter
         return dataType switch
         {
             DataType.Boolean => bool.TryParse(defaultValue, out bool boolVal) ? boolVal : null,
-            DataType.Int => int.TryParse(defaultValue, out int intVal) ? intVal : null,
+            DataType.Int32 => int.TryParse(defaultValue, out int intVal) ? intVal : null,
             DataType.Float => double.TryParse(defaultValue, out double floatVal) ? floatVal : null,
             DataType.Decimal => decimal.TryParse(defaultValue, out decimal decVal) ? decVal : null,
             _ => defaultValue // For string and date types, keep as string
@@ -1165,7 +1165,7 @@ public static class LlmMetaFormatter
                 {
                     dateFields.Add(element);
                 }
-                else if (element.DataType == DataType.Int || element.DataType == DataType.Float || element.DataType == DataType.Decimal)
+                else if (element.DataType == DataType.Int32 || element.DataType == DataType.Float || element.DataType == DataType.Decimal)
                 {
                     numericFields.Add(element);
                 }
@@ -2057,7 +2057,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "bool",
-            DataType.Int => "int",
+            DataType.Int32 => "int",
             DataType.Float => "double",
             DataType.Decimal => "decimal",
             DataType.Date => "DateTime",
@@ -2081,7 +2081,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => $"\"{defaultValue.Replace("\"", "\\\"")}\"",
             DataType.Boolean => defaultValue.ToLower() == "true" ? "true" : "false",
-            DataType.Int => defaultValue,
+            DataType.Int32 => defaultValue,
             DataType.Float => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Decimal => defaultValue + "m",
             DataType.Date => $"DateTime.Parse(\"{defaultValue}\")",
@@ -2327,7 +2327,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "boolean",
-            DataType.Int => "number",
+            DataType.Int32 => "number",
             DataType.Float => "number",
             DataType.Decimal => "number",
             DataType.Date => "string",
@@ -2369,7 +2369,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => "Text",
             DataType.Boolean => "True/False",
-            DataType.Int => "Whole Number",
+            DataType.Int32 => "Whole Number",
             DataType.Float => "Decimal Number",
             DataType.Decimal => "Decimal Number",
             DataType.Date => "Date",
@@ -2671,7 +2671,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => "str",
             DataType.Boolean => "bool",
-            DataType.Int => "int",
+            DataType.Int32 => "int",
             DataType.Float => "float",
             DataType.Decimal => "float",
             DataType.Date => "datetime",
@@ -2695,7 +2695,7 @@ public static class LlmMetaFormatter
         {
             DataType.String => $"\"{defaultValue.Replace("\"", "\\\"")}\"",
             DataType.Boolean => defaultValue.ToLower() == "true" ? "True" : "False",
-            DataType.Int => defaultValue,
+            DataType.Int32 => defaultValue,
             DataType.Float => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Decimal => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Date => $"datetime.fromisoformat(\"{defaultValue}\")",

@@ -111,7 +111,7 @@ internal class LlmThreadVerifier
         {
             // Providers reject tool calls that are not in an assistant message and tool results
             // whose role is not tool. These are reported, not trimmed.
-            if (message.ToolCallValues is { Count: > 0 } && message.Role != MessageSource.Assistant.GetDescription())
+            if (message.ToolCallValues is { Length: > 0 } && message.Role != MessageSource.Assistant.GetDescription())
             {
                 Errors = Errors
                     .Append(
@@ -142,7 +142,7 @@ internal class LlmThreadVerifier
 
         foreach (var message in _messages)
         {
-            if (message.ToolCallValues is not { Count: > 0 })
+            if (message.ToolCallValues is not { Length: > 0 })
                 continue;
 
             foreach (var toolCall in message.ToolCallValues)
@@ -171,7 +171,7 @@ internal class LlmThreadVerifier
             var shouldKeep = true;
 
             // Check if this is a tool call message (has ToolCallValues)
-            if (message.ToolCallValues is { Count: > 0 })
+            if (message.ToolCallValues is { Length: > 0 })
             {
                 // Check if all tool calls in this message have corresponding responses
                 var allToolCallsHaveResponses = message.ToolCallValues.All(tc => toolResponseIdsInMessages.Contains(tc.Id));

@@ -36,7 +36,7 @@ public class Parser
             
             var layout = new JsonLayout(state.UnderlyingObject.Meta);
             layout.ReaderOptions = new JsonReaderOptions() ;
-            layout.WriterOptions = new JsonWriterOptions() ;
+            layout.WriterOptions = new Selmerel.DataTransfer.Models.JsonWriterOptions() ;
             layout.ReaderOptions.FilePathResolved = new();
             var parserItem = new DataflowItemDataJsonParser() { Layout = layout, };
 
@@ -79,7 +79,7 @@ public class Parser
 
                 // Copies parsed fields into the caller's object by matching names, so fields whose
                 // names are absent from the result keep their values.
-                CsvRecord.GetReferenced(0).CopyByName(state.UnderlyingObject);
+                CsvRecord.GetReferenced(0).CopyByName(state.UnderlyingObject, true);
             
         }
         catch (Exception ex)
@@ -137,7 +137,7 @@ public class Parser
                 parser?.Close();
 
 
-                CsvRecord.GetReferenced(0).CopyByName(state.UnderlyingObject);
+                CsvRecord.GetReferenced(0).CopyByName(state.UnderlyingObject, true);
             
         }
         catch (Exception ex)
@@ -196,7 +196,7 @@ public class Parser
                 foreach (var dataObject in CsvRecord.GetChild(0).OfType<IDataObject>())
                 {
                     var newDynamicDataObject = state.CreateNew();
-                    dataObject.CopyByName(newDynamicDataObject.UnderlyingObject);
+                    dataObject.CopyByName(newDynamicDataObject.UnderlyingObject, true);
                 }
 
 

@@ -63,7 +63,7 @@ public sealed class PythonCodeValidator : DisposableBase
     return $"""
 
             [MESSAGES CONTROL]
-            disable={string.Join(',', _options.Style?.DisabledRules ?? [])}
+            disable={string.Join(',', _options.Style?.DisabledRules ?? new HashSet<string>())}
 
             [FORMAT]
             max-line-length={_options.Style?.MaxLineLength ?? 120}

@@ -30,7 +30,7 @@ public class PythonMethodSignature
     /// </summary>
     public static string GetPythonType(DataType type) => type switch
     {
-        DataType.Undefined => "None",
+        DataType.Unknown => "None",
         DataType.Int32 => "int",
         DataType.Double => "float",
         DataType.Boolean => "bool",
@@ -51,7 +51,7 @@ public class PythonMethodSignature
         var signature = $@"def {Name}({string.Join(", ", Arguments)})";
 
         // Undefined leaves out the return annotation entirely instead of writing "-> None".
-        if (_itemData.PythonCodeReturnType != DataType.Undefined)
+        if (_itemData.PythonCodeReturnType != DataType.Unknown)
             signature += " -> " + ReturnType;
 
         // Note the space before the colon, as in "def f(a) : ".

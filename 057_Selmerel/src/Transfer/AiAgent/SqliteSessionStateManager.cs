@@ -30,7 +30,7 @@ internal class SqliteSessionStateManager : ISessionStateManager
             var sql = "SELECT SessionState FROM AiHibernatedSessions WHERE AiAgentJobId = @sessionId";
 
             using var command = _dbInfo.GetProvider().CreateCommand(sql, connection);
-            command.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.Long));
+            command.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.Int64));
             _dbInfo.GetProvider().SetParameterValue(command, "@sessionId", sessionId);
 
             var result = _dbInfo.GetProvider().ExecuteScalar(command);
@@ -92,7 +92,7 @@ internal class SqliteSessionStateManager : ISessionStateManager
             var sql = "SELECT SessionState FROM AiHibernatedSessions WHERE AiAgentJobId = @sessionId";
 
             using var command = _dbInfo.GetProvider().CreateCommand(sql, connection);
-            command.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.Long));
+            command.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.Int64));
             _dbInfo.GetProvider().SetParameterValue(command, "@sessionId", sessionId);
 
             var result = _dbInfo.GetProvider().ExecuteScalar(command);
@@ -119,7 +119,7 @@ internal class SqliteSessionStateManager : ISessionStateManager
         return status switch
         {
             JobStatus.Completed or JobStatus.Deleted or JobStatus.Disabled or
-            JobStatus.Canceled or JobStatus.Aborted or JobStatus.Expired => true,
+            JobStatus.Cancelled or JobStatus.Aborted or JobStatus.Expired => true,
             _ => false
         };
     }
@@ -143,13 +143,13 @@ internal class SqliteSessionStateManager : ISessionStateManager
                     VALUES (@aiAgentJobId, @sessionId, @clientId, @jobId, @lastActivityTime, @hibernatedTime, @sessionState)";
 
                 using var insertCommand = _dbInfo.GetProvider().CreateCommand(insertSql, connection);
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@aiAgentJobId", CoreDbType.Long));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.String));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@clientId", CoreDbType.String));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@jobId", CoreDbType.Long));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@lastActivityTime", CoreDbType.String));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@hibernatedTime", CoreDbType.String));
-                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionState", CoreDbType.String));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@aiAgentJobId", CoreDbType.Int64));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionId", CoreDbType.NVarChar));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@clientId", CoreDbType.NVarChar));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@jobId", CoreDbType.Int64));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@lastActivityTime", CoreDbType.NVarChar));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@hibernatedTime", CoreDbType.NVarChar));
+                insertCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionState", CoreDbType.NVarChar));
 
                 _dbInfo.GetProvider().SetParameterValue(insertCommand, "@aiAgentJobId", sessionState.AiAgentJobId);
                 _dbInfo.GetProvider().SetParameterValue(insertCommand, "@sessionId", sessionState.SessionId.ToString());
@@ -173,9 +173,9 @@ internal class SqliteSessionStateManager : ISessionStateManager
                     WHERE AiAgentJobId = @aiAgentJobId";
 
                 using var updateCommand = _dbInfo.GetProvider().CreateCommand(updateSql, connection);
-                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@lastActivityTime", CoreDbType.String));
-                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionState", CoreDbType.String));
-                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@aiAgentJobId", CoreDbType.Long));
+                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@lastActivityTime", CoreDbType.NVarChar));
+                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@sessionState", CoreDbType.NVarChar));
+                updateCommand.Parameters.Add(_dbInfo.GetProvider().CreateParameter("@aiAgentJobId", CoreDbType.Int64));
 
                 _dbInfo.GetProvider().SetParameterValue(updateCommand, "@lastActivityTime", sessionState.LastActivityTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 _dbInfo.GetProvider().SetParameterValue(updateCommand, "@sessionState", xmlData);

@@ -194,14 +194,14 @@ namespace Selmerel.Transfer.AutoLayout
             // itself is recorded.
             if (prev == null || NonBlankCharacters == null || prev.NonBlankCharacters == null || IsSeparatorLine)
             {
-                return new LineDifference { LineInfo = this };
+                return new LineDifference { LineInfo = this, ReferenceLineInfo = prev, PositionalPercent = 0, NonBlankCountPercent = 0 };
             }
 
             if (IsFreeText)
             {
                 // If the report line's text are completely free and has no consecutive blank spaces, only create a
                 // LineDifference record but do not make any comparisons because there are now reference point.
-                return new LineDifference { LineInfo = this };
+                return new LineDifference { LineInfo = this, ReferenceLineInfo = prev, PositionalPercent = 0, NonBlankCountPercent = 0 };
             }
 
             var nonBlanksBitArray = new BitArray(NonBlankCharacters);

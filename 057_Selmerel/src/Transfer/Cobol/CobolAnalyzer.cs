@@ -14,7 +14,7 @@ public abstract class CobolAnalyzer : Analyzer {
  /// </summary>
  public override void Enter(Node node) {
   switch (node.Id) {
-  // Tokens come first and grammar rules follow from TOPNODE on. The same grouping is kept in Exit
+  // Tokens come first and grammar rules follow from TOP_NODE on. The same grouping is kept in Exit
   // and in the hook list below, so an id added to the constants should be added in all of these
   // places.
   case (int) CobolConstants.PICTURE: {
@@ -29,11 +29,11 @@ public abstract class CobolAnalyzer : Analyzer {
       EnterAre((Token) node);
       break;
     }
-  case (int) CobolConstants.BADIDENTIFIER: {
+  case (int) CobolConstants.BAD_IDENTIFIER: {
       EnterBadIdentifier((Token) node);
       break;
     }
-  case (int) CobolConstants.BADCCON: {
+  case (int) CobolConstants.BAD_CCON: {
       EnterBadCcon((Token) node);
       break;
     }
@@ -69,21 +69,21 @@ public abstract class CobolAnalyzer : Analyzer {
       EnterComp((Token) node);
       break;
     }
-  // The COMPUTATIONAL1 to COMPUTATIONAL4 constants map to the shorter Comp1 to Comp4 hooks. The
+  // The COMP1 to COMP4 constants (COMP-1 to COMP-4, or COMPUTATIONAL-1 to -4) map to the shorter Comp1 to Comp4 hooks. The
   // bare COMP token has its own hook, EnterComp.
-  case (int) CobolConstants.COMPUTATIONAL1: {
+  case (int) CobolConstants.COMP1: {
       EnterComp1((Token) node);
       break;
     }
-  case (int) CobolConstants.COMPUTATIONAL2: {
+  case (int) CobolConstants.COMP2: {
       EnterComp2((Token) node);
       break;
     }
-  case (int) CobolConstants.COMPUTATIONAL3: {
+  case (int) CobolConstants.COMP3: {
       EnterComp3((Token) node);
       break;
     }
-  case (int) CobolConstants.COMPUTATIONAL4: {
+  case (int) CobolConstants.COMP4: {
       EnterComp4((Token) node);
       break;
     }
@@ -363,88 +363,88 @@ public abstract class CobolAnalyzer : Analyzer {
       break;
     }
   // From here on the ids are grammar rules, so the node is cast to Production.
-  case (int) CobolConstants.TOPNODE: {
+  case (int) CobolConstants.TOP_NODE: {
       EnterTopNode((Production) node);
       break;
     }
-  case (int) CobolConstants.DATADIVISION: {
+  case (int) CobolConstants.DATA_DIVISION: {
       EnterDataDivision((Production) node);
       break;
     }
   // STORATEDEFINITION is spelled as it is in the constants. The hook names follow that spelling.
-  case (int) CobolConstants.STORATEDEFINITION: {
+  case (int) CobolConstants.STORATE_DEFINITION: {
       EnterStorateDefinition((Production) node);
       break;
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTION: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION: {
       EnterFileAndSortDescription((Production) node);
       break;
     }
-  case (int) CobolConstants.FDORSD: {
+  case (int) CobolConstants.FD_OR_SD: {
       EnterFdOrSd((Production) node);
       break;
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTIONCLAUSE: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION_CLAUSE: {
       EnterFileAndSortDescriptionClause((Production) node);
       break;
     }
-  case (int) CobolConstants.BLOCKCONTAINSCLAUSE: {
+  case (int) CobolConstants.BLOCK_CONTAINS_CLAUSE: {
       EnterBlockContainsClause((Production) node);
       break;
     }
-  case (int) CobolConstants.INTEGERORZERO: {
+  case (int) CobolConstants.INTEGER_OR_ZERO: {
       EnterIntegerOrZero((Production) node);
       break;
     }
-  case (int) CobolConstants.CHARACTERSORRECORDS: {
+  case (int) CobolConstants.CHARACTERS_OR_RECORDS: {
       EnterCharactersOrRecords((Production) node);
       break;
     }
-  case (int) CobolConstants.RECORDCLAUSE: {
+  case (int) CobolConstants.RECORD_CLAUSE: {
       EnterRecordClause((Production) node);
       break;
     }
-  case (int) CobolConstants.RECORDVARYINGPHRASE: {
+  case (int) CobolConstants.RECORD_VARYING_PHRASE: {
       EnterRecordVaryingPhrase((Production) node);
       break;
     }
-  case (int) CobolConstants.LABELRECORDSCLAUSE: {
+  case (int) CobolConstants.LABEL_RECORDS_CLAUSE: {
       EnterLabelRecordsClause((Production) node);
       break;
     }
-  case (int) CobolConstants.VALUEOFCLAUSE: {
+  case (int) CobolConstants.VALUE_OF_CLAUSE: {
       EnterValueOfClause((Production) node);
       break;
     }
-  case (int) CobolConstants.VALUECLAUSE: {
+  case (int) CobolConstants.VALUE_CLAUSE: {
       EnterValueClause((Production) node);
       break;
     }
-  case (int) CobolConstants.DATARECORDSCLAUSE: {
+  case (int) CobolConstants.DATA_RECORDS_CLAUSE: {
       EnterDataRecordsClause((Production) node);
       break;
     }
-  case (int) CobolConstants.RECORDINGMODECLAUSE: {
+  case (int) CobolConstants.RECORDING_MODE_CLAUSE: {
       EnterRecordingModeClause((Production) node);
       break;
     }
-  case (int) CobolConstants.RECORDMODE: {
+  case (int) CobolConstants.RECORD_MODE: {
       EnterRecordMode((Production) node);
       break;
     }
-  case (int) CobolConstants.CODESETCLAUSE: {
+  case (int) CobolConstants.CODE_SET_CLAUSE: {
       EnterCodeSetClause((Production) node);
       break;
     }
-  case (int) CobolConstants.QUALIFIEDDATANAME: {
+  case (int) CobolConstants.QUALIFIED_DATA_NAME: {
       EnterQualifiedDataName((Production) node);
       break;
     }
-  case (int) CobolConstants.INOROFDATANAME: {
+  case (int) CobolConstants.IN_OR_OF_DATA_NAME: {
       EnterInOrOfDataName((Production) node);
       break;
     }
-  case (int) CobolConstants.INOROF: {
+  case (int) CobolConstants.IN_OR_OF: {
       EnterInOrOf((Production) node);
       break;
     }
@@ -456,115 +456,115 @@ public abstract class CobolAnalyzer : Analyzer {
       EnterFigurative((Production) node);
       break;
     }
-  case (int) CobolConstants.RECORDDESCRIPTION: {
+  case (int) CobolConstants.RECORD_DESCRIPTION: {
       EnterRecordDescription((Production) node);
       break;
     }
-  case (int) CobolConstants.SINGLERECORDDESCRIPTION: {
+  case (int) CobolConstants.SINGLE_RECORD_DESCRIPTION: {
       EnterSingleRecordDescription((Production) node);
       break;
     }
-  case (int) CobolConstants.DATANAME: {
+  case (int) CobolConstants.DATA_NAME: {
       EnterDataName((Production) node);
       break;
     }
-  case (int) CobolConstants.DATADESCRIPTIONCLAUSES: {
+  case (int) CobolConstants.DATA_DESCRIPTION_CLAUSES: {
       EnterDataDescriptionClauses((Production) node);
       break;
     }
-  case (int) CobolConstants.REDEFINECLAUSE: {
+  case (int) CobolConstants.REDEFINE_CLAUSE: {
       EnterRedefineClause((Production) node);
       break;
     }
-  case (int) CobolConstants.BLANKWHENZEROCLAUSE: {
+  case (int) CobolConstants.BLANK_WHEN_ZERO_CLAUSE: {
       EnterBlankWhenZeroClause((Production) node);
       break;
     }
-  case (int) CobolConstants.EXTERNALCLAUSE: {
+  case (int) CobolConstants.EXTERNAL_CLAUSE: {
       EnterExternalClause((Production) node);
       break;
     }
-  case (int) CobolConstants.GLOBALCLAUSE: {
+  case (int) CobolConstants.GLOBAL_CLAUSE: {
       EnterGlobalClause((Production) node);
       break;
     }
-  case (int) CobolConstants.JUSTIFIEDCLAUSE: {
+  case (int) CobolConstants.JUSTIFIED_CLAUSE: {
       EnterJustifiedClause((Production) node);
       break;
     }
-  case (int) CobolConstants.OCCURSCLAUSE: {
+  case (int) CobolConstants.OCCURS_CLAUSE: {
       EnterOccursClause((Production) node);
       break;
     }
-  case (int) CobolConstants.OCCURSRANGE: {
+  case (int) CobolConstants.OCCURS_RANGE: {
       EnterOccursRange((Production) node);
       break;
     }
-  case (int) CobolConstants.OCCURSDEPENDINGON: {
+  case (int) CobolConstants.OCCURS_DEPENDING_ON: {
       EnterOccursDependingOn((Production) node);
       break;
     }
-  case (int) CobolConstants.SORTINDEXSPEC: {
+  case (int) CobolConstants.SORT_INDEX_SPEC: {
       EnterSortIndexSpec((Production) node);
       break;
     }
-  case (int) CobolConstants.SORTSPEC: {
+  case (int) CobolConstants.SORT_SPEC: {
       EnterSortSpec((Production) node);
       break;
     }
-  case (int) CobolConstants.INDEXSPEC: {
+  case (int) CobolConstants.INDEX_SPEC: {
       EnterIndexSpec((Production) node);
       break;
     }
-  case (int) CobolConstants.PICTURECLAUSE: {
+  case (int) CobolConstants.PICTURE_CLAUSE: {
       EnterPictureClause((Production) node);
       break;
     }
-  case (int) CobolConstants.PICTURESTRING: {
+  case (int) CobolConstants.PICTURE_STRING: {
       EnterPictureString((Production) node);
       break;
     }
-  case (int) CobolConstants.SIGNCLAUSE: {
+  case (int) CobolConstants.SIGN_CLAUSE: {
       EnterSignClause((Production) node);
       break;
     }
-  case (int) CobolConstants.SIGNSPEC: {
+  case (int) CobolConstants.SIGN_SPEC: {
       EnterSignSpec((Production) node);
       break;
     }
-  case (int) CobolConstants.LEADINGSEPARATE: {
+  case (int) CobolConstants.LEADING_SEPARATE: {
       EnterLeadingSeparate((Production) node);
       break;
     }
-  case (int) CobolConstants.TRAILINGSEPARATE: {
+  case (int) CobolConstants.TRAILING_SEPARATE: {
       EnterTrailingSeparate((Production) node);
       break;
     }
-  case (int) CobolConstants.USAGECLAUSE: {
+  case (int) CobolConstants.USAGE_CLAUSE: {
       EnterUsageClause((Production) node);
       break;
     }
-  case (int) CobolConstants.USAGECHOICE: {
+  case (int) CobolConstants.USAGE_CHOICE: {
       EnterUsageChoice((Production) node);
       break;
     }
-  case (int) CobolConstants.DATAVALUECLAUSE: {
+  case (int) CobolConstants.DATA_VALUE_CLAUSE: {
       EnterDataValueClause((Production) node);
       break;
     }
-  case (int) CobolConstants.LITERALORRANGE: {
+  case (int) CobolConstants.LITERAL_OR_RANGE: {
       EnterLiteralOrRange((Production) node);
       break;
     }
-  case (int) CobolConstants.MULTIPLELITERALS: {
+  case (int) CobolConstants.MULTIPLE_LITERALS: {
       EnterMultipleLiterals((Production) node);
       break;
     }
-  case (int) CobolConstants.VALUERANGE: {
+  case (int) CobolConstants.VALUE_RANGE: {
       EnterValueRange((Production) node);
       break;
     }
-  case (int) CobolConstants.CONDITIONVALUE: {
+  case (int) CobolConstants.CONDITION_VALUE: {
       EnterConditionValue((Production) node);
       break;
     }
@@ -592,10 +592,10 @@ public abstract class CobolAnalyzer : Analyzer {
   case (int) CobolConstants.ARE: {
       return ExitAre((Token) node);
     }
-  case (int) CobolConstants.BADIDENTIFIER: {
+  case (int) CobolConstants.BAD_IDENTIFIER: {
       return ExitBadIdentifier((Token) node);
     }
-  case (int) CobolConstants.BADCCON: {
+  case (int) CobolConstants.BAD_CCON: {
       return ExitBadCcon((Token) node);
     }
   case (int) CobolConstants.BINARY: {
@@ -622,16 +622,16 @@ public abstract class CobolAnalyzer : Analyzer {
   case (int) CobolConstants.COMP: {
       return ExitComp((Token) node);
     }
-  case (int) CobolConstants.COMPUTATIONAL1: {
+  case (int) CobolConstants.COMP1: {
       return ExitComp1((Token) node);
     }
-  case (int) CobolConstants.COMPUTATIONAL2: {
+  case (int) CobolConstants.COMP2: {
       return ExitComp2((Token) node);
     }
-  case (int) CobolConstants.COMPUTATIONAL3: {
+  case (int) CobolConstants.COMP3: {
       return ExitComp3((Token) node);
     }
-  case (int) CobolConstants.COMPUTATIONAL4: {
+  case (int) CobolConstants.COMP4: {
       return ExitComp4((Token) node);
     }
   case (int) CobolConstants.CODE: {
@@ -838,67 +838,67 @@ public abstract class CobolAnalyzer : Analyzer {
   case (int) CobolConstants.CHARPIC: {
       return ExitCharpic((Token) node);
     }
-  case (int) CobolConstants.TOPNODE: {
+  case (int) CobolConstants.TOP_NODE: {
       return ExitTopNode((Production) node);
     }
-  case (int) CobolConstants.DATADIVISION: {
+  case (int) CobolConstants.DATA_DIVISION: {
       return ExitDataDivision((Production) node);
     }
-  case (int) CobolConstants.STORATEDEFINITION: {
+  case (int) CobolConstants.STORATE_DEFINITION: {
       return ExitStorateDefinition((Production) node);
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTION: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION: {
       return ExitFileAndSortDescription((Production) node);
     }
-  case (int) CobolConstants.FDORSD: {
+  case (int) CobolConstants.FD_OR_SD: {
       return ExitFdOrSd((Production) node);
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTIONCLAUSE: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION_CLAUSE: {
       return ExitFileAndSortDescriptionClause((Production) node);
     }
-  case (int) CobolConstants.BLOCKCONTAINSCLAUSE: {
+  case (int) CobolConstants.BLOCK_CONTAINS_CLAUSE: {
       return ExitBlockContainsClause((Production) node);
     }
-  case (int) CobolConstants.INTEGERORZERO: {
+  case (int) CobolConstants.INTEGER_OR_ZERO: {
       return ExitIntegerOrZero((Production) node);
     }
-  case (int) CobolConstants.CHARACTERSORRECORDS: {
+  case (int) CobolConstants.CHARACTERS_OR_RECORDS: {
       return ExitCharactersOrRecords((Production) node);
     }
-  case (int) CobolConstants.RECORDCLAUSE: {
+  case (int) CobolConstants.RECORD_CLAUSE: {
       return ExitRecordClause((Production) node);
     }
-  case (int) CobolConstants.RECORDVARYINGPHRASE: {
+  case (int) CobolConstants.RECORD_VARYING_PHRASE: {
       return ExitRecordVaryingPhrase((Production) node);
     }
-  case (int) CobolConstants.LABELRECORDSCLAUSE: {
+  case (int) CobolConstants.LABEL_RECORDS_CLAUSE: {
       return ExitLabelRecordsClause((Production) node);
     }
-  case (int) CobolConstants.VALUEOFCLAUSE: {
+  case (int) CobolConstants.VALUE_OF_CLAUSE: {
       return ExitValueOfClause((Production) node);
     }
-  case (int) CobolConstants.VALUECLAUSE: {
+  case (int) CobolConstants.VALUE_CLAUSE: {
       return ExitValueClause((Production) node);
     }
-  case (int) CobolConstants.DATARECORDSCLAUSE: {
+  case (int) CobolConstants.DATA_RECORDS_CLAUSE: {
       return ExitDataRecordsClause((Production) node);
     }
-  case (int) CobolConstants.RECORDINGMODECLAUSE: {
+  case (int) CobolConstants.RECORDING_MODE_CLAUSE: {
       return ExitRecordingModeClause((Production) node);
     }
-  case (int) CobolConstants.RECORDMODE: {
+  case (int) CobolConstants.RECORD_MODE: {
       return ExitRecordMode((Production) node);
     }
-  case (int) CobolConstants.CODESETCLAUSE: {
+  case (int) CobolConstants.CODE_SET_CLAUSE: {
       return ExitCodeSetClause((Production) node);
     }
-  case (int) CobolConstants.QUALIFIEDDATANAME: {
+  case (int) CobolConstants.QUALIFIED_DATA_NAME: {
       return ExitQualifiedDataName((Production) node);
     }
-  case (int) CobolConstants.INOROFDATANAME: {
+  case (int) CobolConstants.IN_OR_OF_DATA_NAME: {
       return ExitInOrOfDataName((Production) node);
     }
-  case (int) CobolConstants.INOROF: {
+  case (int) CobolConstants.IN_OR_OF: {
       return ExitInOrOf((Production) node);
     }
   case (int) CobolConstants.LITERAL: {
@@ -907,88 +907,88 @@ public abstract class CobolAnalyzer : Analyzer {
   case (int) CobolConstants.FIGURATIVE: {
       return ExitFigurative((Production) node);
     }
-  case (int) CobolConstants.RECORDDESCRIPTION: {
+  case (int) CobolConstants.RECORD_DESCRIPTION: {
       return ExitRecordDescription((Production) node);
     }
-  case (int) CobolConstants.SINGLERECORDDESCRIPTION: {
+  case (int) CobolConstants.SINGLE_RECORD_DESCRIPTION: {
       return ExitSingleRecordDescription((Production) node);
     }
-  case (int) CobolConstants.DATANAME: {
+  case (int) CobolConstants.DATA_NAME: {
       return ExitDataName((Production) node);
     }
-  case (int) CobolConstants.DATADESCRIPTIONCLAUSES: {
+  case (int) CobolConstants.DATA_DESCRIPTION_CLAUSES: {
       return ExitDataDescriptionClauses((Production) node);
     }
-  case (int) CobolConstants.REDEFINECLAUSE: {
+  case (int) CobolConstants.REDEFINE_CLAUSE: {
       return ExitRedefineClause((Production) node);
     }
-  case (int) CobolConstants.BLANKWHENZEROCLAUSE: {
+  case (int) CobolConstants.BLANK_WHEN_ZERO_CLAUSE: {
       return ExitBlankWhenZeroClause((Production) node);
     }
-  case (int) CobolConstants.EXTERNALCLAUSE: {
+  case (int) CobolConstants.EXTERNAL_CLAUSE: {
       return ExitExternalClause((Production) node);
     }
-  case (int) CobolConstants.GLOBALCLAUSE: {
+  case (int) CobolConstants.GLOBAL_CLAUSE: {
       return ExitGlobalClause((Production) node);
     }
-  case (int) CobolConstants.JUSTIFIEDCLAUSE: {
+  case (int) CobolConstants.JUSTIFIED_CLAUSE: {
       return ExitJustifiedClause((Production) node);
     }
-  case (int) CobolConstants.OCCURSCLAUSE: {
+  case (int) CobolConstants.OCCURS_CLAUSE: {
       return ExitOccursClause((Production) node);
     }
-  case (int) CobolConstants.OCCURSRANGE: {
+  case (int) CobolConstants.OCCURS_RANGE: {
       return ExitOccursRange((Production) node);
     }
-  case (int) CobolConstants.OCCURSDEPENDINGON: {
+  case (int) CobolConstants.OCCURS_DEPENDING_ON: {
       return ExitOccursDependingOn((Production) node);
     }
-  case (int) CobolConstants.SORTINDEXSPEC: {
+  case (int) CobolConstants.SORT_INDEX_SPEC: {
       return ExitSortIndexSpec((Production) node);
     }
-  case (int) CobolConstants.SORTSPEC: {
+  case (int) CobolConstants.SORT_SPEC: {
       return ExitSortSpec((Production) node);
     }
-  case (int) CobolConstants.INDEXSPEC: {
+  case (int) CobolConstants.INDEX_SPEC: {
       return ExitIndexSpec((Production) node);
     }
-  case (int) CobolConstants.PICTURECLAUSE: {
+  case (int) CobolConstants.PICTURE_CLAUSE: {
       return ExitPictureClause((Production) node);
     }
-  case (int) CobolConstants.PICTURESTRING: {
+  case (int) CobolConstants.PICTURE_STRING: {
       return ExitPictureString((Production) node);
     }
-  case (int) CobolConstants.SIGNCLAUSE: {
+  case (int) CobolConstants.SIGN_CLAUSE: {
       return ExitSignClause((Production) node);
     }
-  case (int) CobolConstants.SIGNSPEC: {
+  case (int) CobolConstants.SIGN_SPEC: {
       return ExitSignSpec((Production) node);
     }
-  case (int) CobolConstants.LEADINGSEPARATE: {
+  case (int) CobolConstants.LEADING_SEPARATE: {
       return ExitLeadingSeparate((Production) node);
     }
-  case (int) CobolConstants.TRAILINGSEPARATE: {
+  case (int) CobolConstants.TRAILING_SEPARATE: {
       return ExitTrailingSeparate((Production) node);
     }
-  case (int) CobolConstants.USAGECLAUSE: {
+  case (int) CobolConstants.USAGE_CLAUSE: {
       return ExitUsageClause((Production) node);
     }
-  case (int) CobolConstants.USAGECHOICE: {
+  case (int) CobolConstants.USAGE_CHOICE: {
       return ExitUsageChoice((Production) node);
     }
-  case (int) CobolConstants.DATAVALUECLAUSE: {
+  case (int) CobolConstants.DATA_VALUE_CLAUSE: {
       return ExitDataValueClause((Production) node);
     }
-  case (int) CobolConstants.LITERALORRANGE: {
+  case (int) CobolConstants.LITERAL_OR_RANGE: {
       return ExitLiteralOrRange((Production) node);
     }
-  case (int) CobolConstants.MULTIPLELITERALS: {
+  case (int) CobolConstants.MULTIPLE_LITERALS: {
       return ExitMultipleLiterals((Production) node);
     }
-  case (int) CobolConstants.VALUERANGE: {
+  case (int) CobolConstants.VALUE_RANGE: {
       return ExitValueRange((Production) node);
     }
-  case (int) CobolConstants.CONDITIONVALUE: {
+  case (int) CobolConstants.CONDITION_VALUE: {
       return ExitConditionValue((Production) node);
     }
   case (int) CobolConstants.FILE: {
@@ -1007,87 +1007,87 @@ public abstract class CobolAnalyzer : Analyzer {
  /// </summary>
  public override void Child(Production node, Node child) {
   switch (node.Id) {
-  case (int) CobolConstants.TOPNODE: {
+  case (int) CobolConstants.TOP_NODE: {
       ChildTopNode(node, child);
       break;
     }
-  case (int) CobolConstants.DATADIVISION: {
+  case (int) CobolConstants.DATA_DIVISION: {
       ChildDataDivision(node, child);
       break;
     }
-  case (int) CobolConstants.STORATEDEFINITION: {
+  case (int) CobolConstants.STORATE_DEFINITION: {
       ChildStorateDefinition(node, child);
       break;
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTION: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION: {
       ChildFileAndSortDescription(node, child);
       break;
     }
-  case (int) CobolConstants.FDORSD: {
+  case (int) CobolConstants.FD_OR_SD: {
       ChildFdOrSd(node, child);
       break;
     }
-  case (int) CobolConstants.FILEANDSORTDESCRIPTIONCLAUSE: {
+  case (int) CobolConstants.FILE_AND_SORT_DESCRIPTION_CLAUSE: {
       ChildFileAndSortDescriptionClause(node, child);
       break;
     }
-  case (int) CobolConstants.BLOCKCONTAINSCLAUSE: {
+  case (int) CobolConstants.BLOCK_CONTAINS_CLAUSE: {
       ChildBlockContainsClause(node, child);
       break;
     }
-  case (int) CobolConstants.INTEGERORZERO: {
+  case (int) CobolConstants.INTEGER_OR_ZERO: {
       ChildIntegerOrZero(node, child);
       break;
     }
-  case (int) CobolConstants.CHARACTERSORRECORDS: {
+  case (int) CobolConstants.CHARACTERS_OR_RECORDS: {
       ChildCharactersOrRecords(node, child);
       break;
     }
-  case (int) CobolConstants.RECORDCLAUSE: {
+  case (int) CobolConstants.RECORD_CLAUSE: {
       ChildRecordClause(node, child);
       break;
     }
-  case (int) CobolConstants.RECORDVARYINGPHRASE: {
+  case (int) CobolConstants.RECORD_VARYING_PHRASE: {
       ChildRecordVaryingPhrase(node, child);
       break;
     }
-  case (int) CobolConstants.LABELRECORDSCLAUSE: {
+  case (int) CobolConstants.LABEL_RECORDS_CLAUSE: {
       ChildLabelRecordsClause(node, child);
       break;
     }
-  case (int) CobolConstants.VALUEOFCLAUSE: {
+  case (int) CobolConstants.VALUE_OF_CLAUSE: {
       ChildValueOfClause(node, child);
       break;
     }
-  case (int) CobolConstants.VALUECLAUSE: {
+  case (int) CobolConstants.VALUE_CLAUSE: {
       ChildValueClause(node, child);
       break;
     }
-  case (int) CobolConstants.DATARECORDSCLAUSE: {
+  case (int) CobolConstants.DATA_RECORDS_CLAUSE: {
       ChildDataRecordsClause(node, child);
       break;
     }
-  case (int) CobolConstants.RECORDINGMODECLAUSE: {
+  case (int) CobolConstants.RECORDING_MODE_CLAUSE: {
       ChildRecordingModeClause(node, child);
       break;
     }
-  case (int) CobolConstants.RECORDMODE: {
+  case (int) CobolConstants.RECORD_MODE: {
       ChildRecordMode(node, child);
       break;
     }
-  case (int) CobolConstants.CODESETCLAUSE: {
+  case (int) CobolConstants.CODE_SET_CLAUSE: {
       ChildCodeSetClause(node, child);
       break;
     }
-  case (int) CobolConstants.QUALIFIEDDATANAME: {
+  case (int) CobolConstants.QUALIFIED_DATA_NAME: {
       ChildQualifiedDataName(node, child);
       break;
     }
-  case (int) CobolConstants.INOROFDATANAME: {
+  case (int) CobolConstants.IN_OR_OF_DATA_NAME: {
       ChildInOrOfDataName(node, child);
       break;
     }
-  case (int) CobolConstants.INOROF: {
+  case (int) CobolConstants.IN_OR_OF: {
       ChildInOrOf(node, child);
       break;
     }
@@ -1099,115 +1099,115 @@ public abstract class CobolAnalyzer : Analyzer {
       ChildFigurative(node, child);
       break;
     }
-  case (int) CobolConstants.RECORDDESCRIPTION: {
+  case (int) CobolConstants.RECORD_DESCRIPTION: {
       ChildRecordDescription(node, child);
       break;
     }
-  case (int) CobolConstants.SINGLERECORDDESCRIPTION: {
+  case (int) CobolConstants.SINGLE_RECORD_DESCRIPTION: {
       ChildSingleRecordDescription(node, child);
       break;
     }
-  case (int) CobolConstants.DATANAME: {
+  case (int) CobolConstants.DATA_NAME: {
       ChildDataName(node, child);
       break;
     }
-  case (int) CobolConstants.DATADESCRIPTIONCLAUSES: {
+  case (int) CobolConstants.DATA_DESCRIPTION_CLAUSES: {
       ChildDataDescriptionClauses(node, child);
       break;
     }
-  case (int) CobolConstants.REDEFINECLAUSE: {
+  case (int) CobolConstants.REDEFINE_CLAUSE: {
       ChildRedefineClause(node, child);
       break;
     }
-  case (int) CobolConstants.BLANKWHENZEROCLAUSE: {
+  case (int) CobolConstants.BLANK_WHEN_ZERO_CLAUSE: {
       ChildBlankWhenZeroClause(node, child);
       break;
     }
-  case (int) CobolConstants.EXTERNALCLAUSE: {
+  case (int) CobolConstants.EXTERNAL_CLAUSE: {
       ChildExternalClause(node, child);
       break;
     }
-  case (int) CobolConstants.GLOBALCLAUSE: {
+  case (int) CobolConstants.GLOBAL_CLAUSE: {
       ChildGlobalClause(node, child);
       break;
     }
-  case (int) CobolConstants.JUSTIFIEDCLAUSE: {
+  case (int) CobolConstants.JUSTIFIED_CLAUSE: {
       ChildJustifiedClause(node, child);
       break;
     }
-  case (int) CobolConstants.OCCURSCLAUSE: {
+  case (int) CobolConstants.OCCURS_CLAUSE: {
       ChildOccursClause(node, child);
       break;
     }
-  case (int) CobolConstants.OCCURSRANGE: {
+  case (int) CobolConstants.OCCURS_RANGE: {
       ChildOccursRange(node, child);
       break;
     }
-  case (int) CobolConstants.OCCURSDEPENDINGON: {
+  case (int) CobolConstants.OCCURS_DEPENDING_ON: {
       ChildOccursDependingOn(node, child);
       break;
     }
-  case (int) CobolConstants.SORTINDEXSPEC: {
+  case (int) CobolConstants.SORT_INDEX_SPEC: {
       ChildSortIndexSpec(node, child);
       break;
     }
-  case (int) CobolConstants.SORTSPEC: {
+  case (int) CobolConstants.SORT_SPEC: {
       ChildSortSpec(node, child);
       break;
     }
-  case (int) CobolConstants.INDEXSPEC: {
+  case (int) CobolConstants.INDEX_SPEC: {
       ChildIndexSpec(node, child);
       break;
     }
-  case (int) CobolConstants.PICTURECLAUSE: {
+  case (int) CobolConstants.PICTURE_CLAUSE: {
       ChildPictureClause(node, child);
       break;
     }
-  case (int) CobolConstants.PICTURESTRING: {
+  case (int) CobolConstants.PICTURE_STRING: {
       ChildPictureString(node, child);
       break;
     }
-  case (int) CobolConstants.SIGNCLAUSE: {
+  case (int) CobolConstants.SIGN_CLAUSE: {
       ChildSignClause(node, child);
       break;
     }
-  case (int) CobolConstants.SIGNSPEC: {
+  case (int) CobolConstants.SIGN_SPEC: {
       ChildSignSpec(node, child);
       break;
     }
-  case (int) CobolConstants.LEADINGSEPARATE: {
+  case (int) CobolConstants.LEADING_SEPARATE: {
       ChildLeadingSeparate(node, child);
       break;
     }
-  case (int) CobolConstants.TRAILINGSEPARATE: {
+  case (int) CobolConstants.TRAILING_SEPARATE: {
       ChildTrailingSeparate(node, child);
       break;
     }
-  case (int) CobolConstants.USAGECLAUSE: {
+  case (int) CobolConstants.USAGE_CLAUSE: {
       ChildUsageClause(node, child);
       break;
     }
-  case (int) CobolConstants.USAGECHOICE: {
+  case (int) CobolConstants.USAGE_CHOICE: {
       ChildUsageChoice(node, child);
       break;
     }
-  case (int) CobolConstants.DATAVALUECLAUSE: {
+  case (int) CobolConstants.DATA_VALUE_CLAUSE: {
       ChildDataValueClause(node, child);
       break;
     }
-  case (int) CobolConstants.LITERALORRANGE: {
+  case (int) CobolConstants.LITERAL_OR_RANGE: {
       ChildLiteralOrRange(node, child);
       break;
     }
-  case (int) CobolConstants.MULTIPLELITERALS: {
+  case (int) CobolConstants.MULTIPLE_LITERALS: {
       ChildMultipleLiterals(node, child);
       break;
     }
-  case (int) CobolConstants.VALUERANGE: {
+  case (int) CobolConstants.VALUE_RANGE: {
       ChildValueRange(node, child);
       break;
     }
-  case (int) CobolConstants.CONDITIONVALUE: {
+  case (int) CobolConstants.CONDITION_VALUE: {
       ChildConditionValue(node, child);
       break;
     }

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using System;
 using System.Xml.Serialization;
@@ -170,14 +171,14 @@ namespace Selmerel.Transfer.Cobol
         {
             if (ReaderOptions.CopybookFilePathResolved is null || string.IsNullOrEmpty(ReaderOptions.CopybookFilePathResolved.UncPath))
             {
-                var error = String.Format(Messages.COBOLCopybookFilePathMustBeProvided.Text);
+                var error = String.Format(Localizable.Messages.COBOLCopybookFilePathMustBeProvided.Text);
                 context.Errors.Add(new VerificationMessage(error, Strings.ReaderOptions, contextIndex, contextType));
             }
 
             if (TopMeta is null)
             {
-                var msg = Messages.LayoutIsNotYetBuilt.Text;
-                context.Errors.Add(new VerificationMessage(msg, Messages.COBOLLayout.Text, contextIndex, contextType));
+                var msg = Localizable.Messages.LayoutIsNotYetBuilt.Text;
+                context.Errors.Add(new VerificationMessage(msg, Localizable.Messages.COBOLLayout.Text, contextIndex, contextType));
             }
         }
 
@@ -186,7 +187,7 @@ namespace Selmerel.Transfer.Cobol
         {
             if (ReaderOptions.SourceFilePathResolved is null || string.IsNullOrEmpty(ReaderOptions.SourceFilePathResolved.UncPath))
             {
-                var error = String.Format(Messages.SourceFilePathMustBeProvided.Text);
+                var error = String.Format(Localizable.Messages.SourceFilePathMustBeProvided.Text);
                 context.Errors.Add(new VerificationMessage(error, Strings.ReaderOptions, contextIndex, contextType));
             }
         }

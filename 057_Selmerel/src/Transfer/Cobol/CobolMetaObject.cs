@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Cobol
 		public CobolMetaObject(FixedLayout layout)
 		{
 			Name = layout.Name;
-			foreach (var field in layout.Fields)
+			foreach (FixedLayoutField field in layout.Fields)
 			{
 				Elements.Add(new CobolMetaElement(field, this));
 			}

@@ -196,7 +196,7 @@ namespace Selmerel.Transfer.Cobol
 			{
 				var child = node.GetChildAt(i);
 
-				if (child.GetChildCount() > 0 && child.GetChildAt(0).GetId() == (int)CobolConstants.FILE_SECTION)
+				if (child.GetChildCount() > 0 && child.GetChildAt(0).GetId() == (int)CobolConstants.FILE1)
 				{
 					BuildFileSection(child);
 				}
@@ -285,7 +285,7 @@ namespace Selmerel.Transfer.Cobol
 
 			for (int i = 2; i < singleRecord.GetChildCount(); i++)
 			{
-				if (singleRecord.GetChildAt(i).GetId() == (int)CobolConstants.DATA_DESCRIPTION_CLAUSE)
+				if (singleRecord.GetChildAt(i).GetId() == (int)CobolConstants.DATA_DESCRIPTION_CLAUSES)
 				{
 					BuildDataDescriptionClause(obj, singleRecord.GetChildAt(i));
 				}
@@ -500,7 +500,7 @@ namespace Selmerel.Transfer.Cobol
 			BuildOccursRange(obj, occurs.GetChildAt(1));
 
 			// The depending-on part is looked for only at child index 2.
-			if (occurs.GetChildCount() > 2 && occurs.GetChildAt(2).GetId() == (int)CobolConstants.OCCURS_DEPENDING_ON_CLAUSE)
+			if (occurs.GetChildCount() > 2 && occurs.GetChildAt(2).GetId() == (int)CobolConstants.OCCURS_DEPENDING_ON)
 			{
 				BuildOccursDependingOn(obj, occurs.GetChildAt(2));
 			}
@@ -534,13 +534,13 @@ namespace Selmerel.Transfer.Cobol
 			// has to part.
 			var minOccurs = string.Empty;
 			// Each bound is read only if it is an integer literal; otherwise that bound stays 0.
-			if (occursRange.GetChildAt(0).GetId() == (int)CobolConstants.IntegerLiteral)
+			if (occursRange.GetChildAt(0).GetId() == (int)CobolConstants.INTEGER)
 			{
 				minOccurs = ((Token)occursRange.GetChildAt(0)).GetImage();
 				obj.MinOccurs = Convert.ToInt32(minOccurs);
 			}
 
-			if (occursRange.GetChildAt(2).GetId() == (int)CobolConstants.IntegerLiteral)
+			if (occursRange.GetChildAt(2).GetId() == (int)CobolConstants.INTEGER)
 			{
 				obj.MaxOccurs = Convert.ToInt32(((Token)occursRange.GetChildAt(2)).GetImage());
 			}

@@ -54,19 +54,19 @@ namespace Selmerel.Transfer.Cobol
 			case (int) CobolPictureConstants.INTEGER:  // Token
 				EnterInteger((Token) node);
 				break;
-			case (int) CobolPictureConstants.TOPNODE:  // Production
+			case (int) CobolPictureConstants.TOP_NODE:  // Production
 				EnterTopNode((Production) node);
 				break;
 			case (int) CobolPictureConstants.SPEC:  // Production
 				EnterSpec((Production) node);
 				break;
-			case (int) CobolPictureConstants.SPECINPARANTHESES:  // Production
+			case (int) CobolPictureConstants.SPEC_IN_PARANTHESES:  // Production
 				EnterSpecInParantheses((Production) node);
 				break;
 			case (int) CobolPictureConstants.COUNT:  // Production
 				EnterCount((Production) node);
 				break;
-			case (int) CobolPictureConstants.DECIMALSPEC:  // Production
+			case (int) CobolPictureConstants.DECIMAL_SPEC:  // Production
 				EnterDecimalSpec((Production) node);
 				break;
 			case (int) CobolPictureConstants.DECIMAL:  // Production
@@ -125,19 +125,19 @@ namespace Selmerel.Transfer.Cobol
 			case (int) CobolPictureConstants.INTEGER:  // Token
 				result = ExitInteger((Token) node);
 				break;
-			case (int) CobolPictureConstants.TOPNODE:  // Production
+			case (int) CobolPictureConstants.TOP_NODE:  // Production
 				result = ExitTopNode((Production) node);
 				break;
 			case (int) CobolPictureConstants.SPEC:  // Production
 				result = ExitSpec((Production) node);
 				break;
-			case (int) CobolPictureConstants.SPECINPARANTHESES:  // Production
+			case (int) CobolPictureConstants.SPEC_IN_PARANTHESES:  // Production
 				result = ExitSpecInParantheses((Production) node);
 				break;
 			case (int) CobolPictureConstants.COUNT:  // Production
 				result = ExitCount((Production) node);
 				break;
-			case (int) CobolPictureConstants.DECIMALSPEC:  // Production
+			case (int) CobolPictureConstants.DECIMAL_SPEC:  // Production
 				result = ExitDecimalSpec((Production) node);
 				break;
 			case (int) CobolPictureConstants.DECIMAL:  // Production
@@ -168,19 +168,19 @@ namespace Selmerel.Transfer.Cobol
 			// Only productions have children. Tokens never reach this method, so there are no
 			// token cases here.
 			switch (node.Id) {
-			case (int) CobolPictureConstants.TOPNODE:  // Production
+			case (int) CobolPictureConstants.TOP_NODE:  // Production
 				ChildTopNode(node, child);
 				break;
 			case (int) CobolPictureConstants.SPEC:  // Production
 				ChildSpec(node, child);
 				break;
-			case (int) CobolPictureConstants.SPECINPARANTHESES:  // Production
+			case (int) CobolPictureConstants.SPEC_IN_PARANTHESES:  // Production
 				ChildSpecInParantheses(node, child);
 				break;
 			case (int) CobolPictureConstants.COUNT:  // Production
 				ChildCount(node, child);
 				break;
-			case (int) CobolPictureConstants.DECIMALSPEC:  // Production
+			case (int) CobolPictureConstants.DECIMAL_SPEC:  // Production
 				ChildDecimalSpec(node, child);
 				break;
 			case (int) CobolPictureConstants.DECIMAL:  // Production
@@ -822,7 +822,7 @@ namespace Selmerel.Transfer.Cobol
 				if (node.GetId() == (int) CobolPictureConstants.SPEC) {
 					ProcessSpec(picture, node, true);
 				}
-				else if (node.GetId() == (int) CobolPictureConstants.DECIMALSPEC) {
+				else if (node.GetId() == (int) CobolPictureConstants.DECIMAL_SPEC) {
 					ProcessDecimalSpec(picture, node);
 				}
 			}
@@ -1019,23 +1019,23 @@ namespace Selmerel.Transfer.Cobol
 			// TopNode has two alternatives. A picture is either digits with an optional decimal
 			// part, or a decimal part alone. Either may have a sign before or after it. Only one
 			// Spec is allowed on each side of the point.
-			pattern = new ProductionPattern((int) CobolPictureConstants.TOPNODE, "TopNode");
+			pattern = new ProductionPattern((int) CobolPictureConstants.TOP_NODE, "TopNode");
 			alt = new ProductionPatternAlternative();
 			alt.AddProduction((int) CobolPictureConstants.SIGN, 0, 1);
 			alt.AddProduction((int) CobolPictureConstants.SPEC, 1, 1);
-			alt.AddProduction((int) CobolPictureConstants.DECIMALSPEC, 0, 1);
+			alt.AddProduction((int) CobolPictureConstants.DECIMAL_SPEC, 0, 1);
 			alt.AddProduction((int) CobolPictureConstants.SIGN, 0, 1);
 			pattern.AddAlternative(alt);
 			alt = new ProductionPatternAlternative();
 			alt.AddProduction((int) CobolPictureConstants.SIGN, 0, 1);
-			alt.AddProduction((int) CobolPictureConstants.DECIMALSPEC, 1, 1);
+			alt.AddProduction((int) CobolPictureConstants.DECIMAL_SPEC, 1, 1);
 			alt.AddProduction((int) CobolPictureConstants.SIGN, 0, 1);
 			pattern.AddAlternative(alt);
 			AddPattern(pattern);
 
 			pattern = new ProductionPattern((int) CobolPictureConstants.SPEC, "Spec");
 			alt = new ProductionPatternAlternative();
-			alt.AddProduction((int) CobolPictureConstants.SPECINPARANTHESES, 1, 1);
+			alt.AddProduction((int) CobolPictureConstants.SPEC_IN_PARANTHESES, 1, 1);
 			pattern.AddAlternative(alt);
 			alt = new ProductionPatternAlternative();
 			alt.AddToken((int) CobolPictureConstants.PICTURECHARS, 1, 1);
@@ -1047,7 +1047,7 @@ namespace Selmerel.Transfer.Cobol
 
 			// A single picture character followed by a parenthesised repeat count, as in "9(7)".
 			// The repeat form needs exactly one character before "(".
-			pattern = new ProductionPattern((int) CobolPictureConstants.SPECINPARANTHESES, "SpecInParantheses");
+			pattern = new ProductionPattern((int) CobolPictureConstants.SPEC_IN_PARANTHESES, "SpecInParantheses");
 			alt = new ProductionPatternAlternative();
 			alt.AddToken((int) CobolPictureConstants.PICTURECHAR, 1, 1);
 			alt.AddToken((int) CobolPictureConstants.LP, 1, 1);
@@ -1073,7 +1073,7 @@ namespace Selmerel.Transfer.Cobol
 
 			// The decimal marker must be followed by a Spec, so a picture ending in "V" or "."
 			// does not parse.
-			pattern = new ProductionPattern((int) CobolPictureConstants.DECIMALSPEC, "DecimalSpec");
+			pattern = new ProductionPattern((int) CobolPictureConstants.DECIMAL_SPEC, "DecimalSpec");
 			alt = new ProductionPatternAlternative();
 			alt.AddProduction((int) CobolPictureConstants.DECIMAL, 1, 1);
 			alt.AddProduction((int) CobolPictureConstants.SPEC, 1, 1);

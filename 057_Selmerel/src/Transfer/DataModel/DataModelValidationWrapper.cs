@@ -95,6 +95,16 @@ namespace Selmerel.Transfer.DataModel
 		protected void RunQueryAndWriteTrace(SqlQuery query, string successMessage, string failureMessage, string actionName,
 			bool correctResultIsNull = true)
 		{
+			RunQueryAndWriteTrace(query, successMessage, failureMessage, actionName, true, correctResultIsNull);
+		}
+
+		/// <summary>
+		/// As above; a failing check is traced as an Error when writeFailureAsError is set, else as
+		/// a Warning.
+		/// </summary>
+		protected void RunQueryAndWriteTrace(SqlQuery query, string successMessage, string errorOrWarningMessage, string sourceName,
+			bool writeFailureAsError, bool correctResultIsNull = true)
+		{
 			if (query == null)
 			{
 				return;
@@ -115,13 +125,13 @@ namespace Selmerel.Transfer.DataModel
 					// failures alone.
 					if (DataModelValidationContext.IntegrityValidationTargetOptions.MessageLevel == ValidationMessageLevel.All)
 					{
-						WriteTraceItem(successMessage, sql, TraceSeverity.Verbose, actionName);
+						WriteTraceItem(successMessage, sql, TraceSeverity.Verbose, sourceName);
 					}
 
 					return;
 				}
 
-				WriteTraceItem(failureMessage, sql, TraceSeverity.Error, actionName);
+				WriteTraceItem(errorOrWarningMessage, sql, writeFailureAsError ? TraceSeverity.Error : TraceSeverity.Warning, sourceName);
 			}
 			catch (Exception ex)
 			{
@@ -182,7 +192,7 @@ namespace Selmerel.Transfer.DataModel
 			mv.OpenValidationLogIfNeeded();
 			try
 			{
-				mv.WriteValidationLogLine(TraceSeverity.Information, "Starting data model validation.");
+				mv.WriteValidationLogLine(TraceSeverity.Info, "Starting data model validation.");
 
 				// The dimension validator is initialized before use, so its Model is available to
 				// VerifyDocument.
@@ -207,7 +217,7 @@ namespace Selmerel.Transfer.DataModel
 				var ti = new TraceItem
 				{
 					Message = Localizable.Messages.DataValidationCompleted.Text,
-					Severity = TraceSeverity.Information,
+					Severity = TraceSeverity.Info,
 					TraceEvent = TraceEvent.ActionEnd
 				};
 				// Writes the completion trace directly, since no validator instance is used here.
@@ -245,7 +255,7 @@ namespace Selmerel.Transfer.DataModel
 				return;
 			}
 
-			WriteTraceItem(Localizable.Strings.StartingReferentialIntegrityValidation, string.Empty, TraceSeverity.Information);
+			WriteTraceItem(Localizable.Strings.StartingReferentialIntegrityValidation, string.Empty, TraceSeverity.Info);
 
 			try
 			{
@@ -261,7 +271,7 @@ namespace Selmerel.Transfer.DataModel
 				WriteTraceItem(Localizable.Strings.ValidationWasCancelled, string.Empty, TraceSeverity.Error);
 			}
 
-			WriteTraceItem(Localizable.Strings.CompletedReferentialIntegrityValidation, string.Empty, TraceSeverity.Information);
+			WriteTraceItem(Localizable.Strings.CompletedReferentialIntegrityValidation, string.Empty, TraceSeverity.Info);
 		}
 
 		/// <summary>
@@ -343,7 +353,7 @@ namespace Selmerel.Transfer.DataModel
 				parentQuery.Where.AddBinaryExpression(
 					new SqlColumn(Model.GetColumnName(relship.ParentObjectName, field.ParentElementName), PARENT),
 					new SqlColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName), CHILD),
-					SqlBinaryOperatorType.Equals
+					SqlBinaryOperatorType.Equal
 				);
 			}
 

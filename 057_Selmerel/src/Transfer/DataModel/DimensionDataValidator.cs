@@ -19,7 +19,7 @@ namespace Selmerel.Transfer.DataModel
             // silently.
             if (dimensions.Length == 0)
             {
-                WriteTraceItem(Strings.NoDimensionEntitiesWereFoundToValidate, string.Empty, TraceSeverity.Information, null);
+                WriteTraceItem(Strings.NoDimensionEntitiesWereFoundToValidate, string.Empty, TraceSeverity.Info, null);
                 return;
             }
 

@@ -44,7 +44,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         protected override void PerformValidation()
         {
-            WriteTraceItem(string.Format(Strings.StartingDataValidationForDimensionP0, Dimension.Name), string.Empty, TraceSeverity.Information, Dimension.Name);
+            WriteTraceItem(string.Format(Strings.StartingDataValidationForDimensionP0, Dimension.Name), string.Empty, TraceSeverity.Info, Dimension.Name);
 
             ValidateActiveRowFlag();
             CheckForDuplicateSurrogateKeys();
@@ -59,7 +59,7 @@ namespace Selmerel.Transfer.DataModel
             CheckForDefaultDimensionRecords();
             CheckForUniqueBusinessKeysWhenNoSurrogateKeyIsPresent();
             CheckDateAndTimeDimensionData();
-            WriteTraceItem(string.Format(Strings.CompletedDataValidationForDimensionP0, Dimension.Name), string.Empty, TraceSeverity.Information, Dimension.Name);
+            WriteTraceItem(string.Format(Strings.CompletedDataValidationForDimensionP0, Dimension.Name), string.Empty, TraceSeverity.Info, Dimension.Name);
         }
 
         private void CheckForUniqueBusinessKeysWhenNoSurrogateKeyIsPresent()
@@ -133,7 +133,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         private void CheckForDefaultDimensionRecords()
         {
-            var surrogacyElement = GetFirstOrDefault(ScdFieldType.Surrogate);
+            var surrogacyElement = GetFirstOrDefault(ScdFieldType.SurrogateKey);
             if (surrogacyElement is null)
                 return;
             // No default, one that will not convert to an int, or a default of 0 all skip the
@@ -509,7 +509,7 @@ namespace Selmerel.Transfer.DataModel
             if (query == null)
                 return;
 
-            var errorMessage = string.Format(Messages.DimensionEntityP0ThereAreDuplicatesInValuesForSurrogateKeyP1.Text, Dimension.Name, GetFirst(ScdFieldType.Surrogate).Name);
+            var errorMessage = string.Format(Messages.DimensionEntityP0ThereAreDuplicatesInValuesForSurrogateKeyP1.Text, Dimension.Name, GetFirst(ScdFieldType.SurrogateKey).Name);
 
             RunQueryAndWriteTrace(query,
                 $"Dimension entity '{Dimension.Name}': No duplicate surrogate key values found.",
@@ -534,7 +534,7 @@ namespace Selmerel.Transfer.DataModel
 
         private SqlQuery GetDuplicateSurrogateKeysQuery()
         {
-            var surrogateKeyElement = GetFirstOrDefault(ScdFieldType.Surrogate);
+            var surrogateKeyElement = GetFirstOrDefault(ScdFieldType.SurrogateKey);
             if (surrogateKeyElement == null)
                 return null;
 

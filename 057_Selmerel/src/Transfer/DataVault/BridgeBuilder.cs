@@ -42,7 +42,7 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
         if (!hubs.Any())
             throw new ArgumentException(Strings.ListOfP0IsEmpty, nameof(hubs));
 
-        if (hubs.Any(hub => hub.EntityType != DataModelEntityType.Hub))
+        if (hubs.Any(hub => hub.EntityType != DataModelEntityType.DvHub))
             throw new ArgumentException(Messages.OnlyHubsCanBeUsedAsBridgeSources.Text);
 
         // Runs after the hub-type check, so the trace only ever starts from hubs.
@@ -150,7 +150,7 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
             GetEntityBusinessKeys(hub).ForEach(
                 key => AddField(key, Entity, new(
                     false,
-                    ScdFieldType.Unspecified,
+                    ScdFieldType.NotUsed,
                     false,
                     GetUniqueFieldName(key.ColumnName, hub.TableInfo.Name),
                     GetUniqueFieldName(key.Name, hub.TableInfo.Name), null, false)));
@@ -256,7 +256,7 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
         => Traverser.GetConnectedEntities(entity, DataModelEntityType.Bridge);
 
     private IEnumerable<DataModelItemDataEntityTable> GetLinkEntities(DataModelItemDataEntityTable hub)
-        => Traverser.GetConnectedEntities(hub, DataModelEntityType.Link);
+        => Traverser.GetConnectedEntities(hub, DataModelEntityType.DvLink);
 
     /// <summary>
     /// Determine if a list of hubs can be connected through
@@ -306,7 +306,7 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
 
                 stack.Push(connectedEntity);
 
-                if (connectedEntity.EntityType != DataModelEntityType.Hub)
+                if (connectedEntity.EntityType != DataModelEntityType.DvHub)
                     continue;
 
                 // A selected hub is recorded and stays pushed so the walk continues through its
@@ -326,8 +326,8 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
     {
         // The walk alternates between kinds: from a hub it follows links, from a link it follows
         // hubs.
-        return entity.EntityType == DataModelEntityType.Hub
-            ? Traverser.GetConnectedEntities(entity, DataModelEntityType.Link)
-            : Traverser.GetConnectedEntities(entity, DataModelEntityType.Hub);
+        return entity.EntityType == DataModelEntityType.DvHub
+            ? Traverser.GetConnectedEntities(entity, DataModelEntityType.DvLink)
+            : Traverser.GetConnectedEntities(entity, DataModelEntityType.DvHub);
     }
 }

@@ -37,7 +37,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
         SnapshotDate = GetCurrentDate();
         Bridge = bridge;
         Hubs = Traverser.GetConnectedEntities(bridge, DataModelEntityType.Dimension).ToList();
-        Links = Traverser.GetConnectedEntities(bridge, DataModelEntityType.FactTable).ToList();
+        Links = Traverser.GetConnectedEntities(bridge, DataModelEntityType.Fact).ToList();
         FromLink = fromLink;
     }
     
@@ -103,7 +103,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
             }
 
             var sourceObject = GetCorrespondingObject(Bridge, column,
-                DataModelEntityType.Hub | DataModelEntityType.Link | DataModelEntityType.Satellite);
+                DataModelEntityType.DvHub | DataModelEntityType.DvLink | DataModelEntityType.DvSatellite);
 
             // Every other bridge column must map to a hub, link or satellite key, or the select
             // cannot be built.
@@ -148,7 +148,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
             {
                 var fromColumn = new SqlColumn(bridgeColumn.ColumnName);
                 var sourceObject = GetCorrespondingObject(Bridge, bridgeColumn,
-                    DataModelEntityType.Hub | DataModelEntityType.Link | DataModelEntityType.Satellite);
+                    DataModelEntityType.DvHub | DataModelEntityType.DvLink | DataModelEntityType.DvSatellite);
             
                 if (sourceObject == null)
                 {

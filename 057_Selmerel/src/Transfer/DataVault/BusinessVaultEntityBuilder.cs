@@ -230,7 +230,7 @@ namespace Selmerel.Transfer.DataVault
             => RawVaultToBusinessVaultFields[rawField] = businessField ?? 
                                                          throw new InvalidOperationException(string.Format(Localizable.Messages
                                                                                .BridgeKeyCouldNotBeAdded.Text,
-                                                                          DataModelEntityType.FactTable.GetDescription()));
+                                                                          DataModelEntityType.Fact.GetDescription()));
 
         private void ClearFields(IEnumerable<DbLayoutField> fieldsToRemove = null)
         {

@@ -58,11 +58,11 @@ internal abstract class BusinessVaultSqlBuilder
     {
         foreach (IColumn field in fields)
         {
-            if (field.ScdFieldType == ScdFieldType.LDTS)
+            if (field.ScdFieldType == ScdFieldType.LoadDateTime)
                 return field;
         }
 
-        RaiseNotFoundException(ScdFieldType.LDTS);
+        RaiseNotFoundException(ScdFieldType.LoadDateTime);
 
         return null!;
     }
@@ -79,7 +79,7 @@ internal abstract class BusinessVaultSqlBuilder
 
         foreach (IColumn field in fields)
         {
-            if (field is { IsPrimaryKey: true, ScdFieldType: not ScdFieldType.LDTS })
+            if (field is { IsPrimaryKey: true, ScdFieldType: not ScdFieldType.LoadDateTime })
             {
                 found = true;
                 yield return field;
@@ -87,7 +87,7 @@ internal abstract class BusinessVaultSqlBuilder
         }
 
         if (!found)
-            RaiseNotFoundException(ScdFieldType.HashKey);
+            RaiseNotFoundException(ScdFieldType.HashSurrogateKey);
     }
 
     /// <summary>
@@ -97,11 +97,11 @@ internal abstract class BusinessVaultSqlBuilder
     {
         foreach (IColumn field in fields)
         {
-            if (field.ScdFieldType == ScdFieldType.HashKey)
+            if (field.ScdFieldType == ScdFieldType.HashSurrogateKey)
                 return field;
         }
 
-        RaiseNotFoundException(ScdFieldType.HashKey);
+        RaiseNotFoundException(ScdFieldType.HashSurrogateKey);
 
         return null!;
     }
@@ -115,7 +115,7 @@ internal abstract class BusinessVaultSqlBuilder
         string message;
         switch (type)
         {
-            case ScdFieldType.LDTS:
+            case ScdFieldType.LoadDateTime:
                 message = string.Format(Localizable.Messages.P0NotFoundInP1.Text, type.GetDescription(),
                     DataModelEntityType.Reference.GetDescription());
                 break;
@@ -275,7 +275,7 @@ internal abstract class BusinessVaultSqlBuilder
         SqlConstant zero = new(0, DataType.Integer);
         var datediff = PdInfo.DateDiff(zero, expression, TimeInterval.Minute);
         var rem = new SqlBinaryOperator(new SqlParantheses(new SqlBinaryOperator(datediff, new SqlConstant(minutes, DataType.Integer), SqlBinaryOperatorType.Modulo)),
-            new SqlConstant(minutes, DataType.Integer), SqlBinaryOperatorType.Subtraction);
+            new SqlConstant(minutes, DataType.Integer), SqlBinaryOperatorType.Minus);
         var add = PdInfo.AddDate(zero, rem, TimeInterval.Minute);
         return add;
     }

@@ -54,7 +54,7 @@ internal abstract class BusinessVaultWithStagingReuse: BusinessVaultSqlBuilder
     {
         bool result = field.ScdFieldType is
             ScdFieldType.HubBusinessKeyHashKey or
-            ScdFieldType.HashKey or
+            ScdFieldType.HashSurrogateKey or
             ScdFieldType.SatelliteHashKey;
 
         return result;
@@ -84,7 +84,7 @@ internal abstract class BusinessVaultWithStagingReuse: BusinessVaultSqlBuilder
     public static IColumn GetPrimaryKeyField(DbLayout layout)
     {
         // Single throws unless the layout holds exactly one HashKey field.
-        return layout.DbFields.Single(col => col.ScdFieldType == ScdFieldType.HashKey);
+        return layout.DbFields.Single(col => col.ScdFieldType == ScdFieldType.HashSurrogateKey);
     }
 
 

@@ -332,7 +332,7 @@ public class DataVaultEntityBuilder : DataModelOperation
 
     public static bool IsHashKey(DbLayoutField field)
     {
-        return field.ScdFieldType == ScdFieldType.HashKey;
+        return field.ScdFieldType == ScdFieldType.HashSurrogateKey;
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Selmerel.Core;
-using Selmerel.DatabaseSettings;
 using Selmerel.DataModel;
 using Selmerel.Localization;
 using Selmerel.Transfer.Workflow;
@@ -123,7 +122,7 @@ public class DataVaultModelBuilder : DataModelModifier
         AddLinkRelationships(link, fromAction, toAction);
         // Only foreign keys get ForeignKey, and the index step below picks fields by that type, so
         // the order of these two calls matters.
-        AssignScdTypeToForeignKeys(link, ScdFieldType.ForeignKey);
+        AssignScdTypeToForeignKeys(link, ScdFieldType.Foreign_Key_Field);
         AddIndexToHubKeys(GetItemData(link));
 
         if (!Options.AddBusinessKeysToLinks) return link;
@@ -134,7 +133,7 @@ public class DataVaultModelBuilder : DataModelModifier
         return link;
 
         void AddIndexToHubKeys(DataModelItemDataEntityTable entity)
-            => entity.DbFields.Where(f => f.ScdFieldType is ScdFieldType.ForeignKey).ForEach(e => entity.AddIndex(e));
+            => entity.DbFields.Where(f => f.ScdFieldType is ScdFieldType.Foreign_Key_Field).ForEach(e => entity.AddIndex(e));
 
 
         void AddKeysToLink(FlowDocumentItemAction parent)
@@ -168,7 +167,7 @@ public class DataVaultModelBuilder : DataModelModifier
     {
         var actionName = GetLinkName(relationship, name);
 
-        var link = CreateEntity(actionName, DataModelEntityType.BridgeTable);
+        var link = CreateEntity(actionName, DataModelEntityType.Bridge);
         AddAction(link);
         AddLinkFields(link);
 
@@ -179,7 +178,7 @@ public class DataVaultModelBuilder : DataModelModifier
     {
         name ??= $"{relationship.ParentActionName}_{relationship.ChildActionName}";
 
-        var actionName = Options.GetName(name, DataModelEntityType.BridgeTable);
+        var actionName = Options.GetName(name, DataModelEntityType.Bridge);
 
         return actionName;
     }
@@ -309,7 +308,7 @@ public class DataVaultModelBuilder : DataModelModifier
         if (domain == Options.LoadSourceDomain)
             field.ScdFieldType = ScdFieldType.LoadSourceName;
         else if (domain == Options.RecordHashDomain)
-            field.ScdFieldType = ScdFieldType.RecordHash;
+            field.ScdFieldType = ScdFieldType.SatelliteHash;
 
         items.DbLayout.Fields.Add(field);
     }
@@ -332,7 +331,7 @@ public class DataVaultModelBuilder : DataModelModifier
                                            .GetDbDataType(lastUpdated, DbInfo, false).Name;
 
         // On links the first-loaded date is indexed in addition to the foreign keys.
-        if (items.EntityType == DataModelEntityType.BridgeTable)
+        if (items.EntityType == DataModelEntityType.Bridge)
             items.AddIndex(lastUpdated);
 
         items.DbLayout.Fields.Add(lastUpdated);
@@ -393,7 +392,7 @@ public class DataVaultModelBuilder : DataModelModifier
         if (Options.SurrogateKeyType is SurrogateKeyType.Integer)
         {
             surrogateKey.DataType = DataType.Int32;
-            surrogateKey.CoreDbType = CoreDbType.Int;
+            surrogateKey.CoreDbType = CoreDbType.Int32;
             surrogateKey.IsSystemGenerated = true;
             surrogateKey.ScdFieldType = ScdFieldType.Default;
         }
@@ -460,8 +459,8 @@ public class DataVaultModelBuilder : DataModelModifier
                  + (char.IsUpper(afterItemData.TableInfo.Name[^1]) ? suffix.ToUpper() : suffix),
             DataType = DataType.Int32,
             DbDataTypeName = Document.DbInfo == null
-                                 ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int].Name
-                                 : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int].Name,
+                                 ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name
+                                 : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name,
             IsPrimaryKey = true,
             IsSystemGenerated = true,
         };

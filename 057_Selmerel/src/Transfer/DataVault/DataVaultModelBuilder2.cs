@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.DataVault
 {
@@ -250,7 +250,7 @@ namespace Selmerel.Transfer.DataVault
 
             var hubNames = candidate
                 .HubNames
-                .Select(name => GetFromActionMap(name, DataModelEntityType.Hub))
+                .Select(name => GetFromActionMap(name, DataModelEntityType.DvHub))
                 .ToList();
 
             // Skip closed loops (equig-join links). Thats data is junk and can caue many errors.
@@ -311,11 +311,11 @@ namespace Selmerel.Transfer.DataVault
             // A link for the entity is preferred; only when none is mapped is its hub used.
             try
             {
-                parentHub = GetFromActionMap(associatedAction, DataModelEntityType.Link);
+                parentHub = GetFromActionMap(associatedAction, DataModelEntityType.DvLink);
             }
             catch (InvalidOperationException)
             {
-                parentHub = GetFromActionMap(associatedAction, DataModelEntityType.Hub);
+                parentHub = GetFromActionMap(associatedAction, DataModelEntityType.DvHub);
             }
             if (parentHub == null)
             {
@@ -350,12 +350,12 @@ namespace Selmerel.Transfer.DataVault
 
             var links = parents
                 .Where(parent => InferredHubCandidates.Any(candidate => candidate.Action.Name == parent.Name))
-                .Select(parent => GetFromActionMap(parent.Name, DataModelEntityType.Hub))
+                .Select(parent => GetFromActionMap(parent.Name, DataModelEntityType.DvHub))
                 .ToList();
 
             // Returns null when the entity has no hub of its own in the map, so plain satellites
             // go straight to their closest matching parent.
-            var hubLink = TryGetFromActionMap(action.Name, DataModelEntityType.Hub);
+            var hubLink = TryGetFromActionMap(action.Name, DataModelEntityType.DvHub);
             if (hubLink == null)
             {
                 return null;
@@ -364,7 +364,7 @@ namespace Selmerel.Transfer.DataVault
             links.Add(hubLink);
 
             var linksByHub = links
-                .Select(hub => Traverser.GetConnectedEntities(GetItemData(hub), DataModelEntityType.Link)
+                .Select(hub => Traverser.GetConnectedEntities(GetItemData(hub), DataModelEntityType.DvLink)
                     .Select(link => Actions[link.Name]))
                 .ToList();
 
@@ -675,7 +675,7 @@ namespace Selmerel.Transfer.DataVault
             var entityType = GetEntityType(Actions[actionName]);
             // Only dimension or untyped tables are converted; existing vault entities are left
             // out.
-            var isEligible = entityType is DataModelEntityType.Dimension or DataModelEntityType.None;
+            var isEligible = entityType is DataModelEntityType.Dimension or DataModelEntityType.Unknown;
 
             return isEligible;
         }
@@ -784,9 +784,9 @@ namespace Selmerel.Transfer.DataVault
         {
             return type switch
             {
-                DataModelEntityType.Hub => Options.HubNameAddition,
-                DataModelEntityType.Satellite => Options.SatelliteNameAddition,
-                DataModelEntityType.Link => Options.LinkNameAddition,
+                DataModelEntityType.DvHub => Options.HubNameAddition,
+                DataModelEntityType.DvSatellite => Options.SatelliteNameAddition,
+                DataModelEntityType.DvLink => Options.LinkNameAddition,
                 _ => string.Empty,
             };
         }

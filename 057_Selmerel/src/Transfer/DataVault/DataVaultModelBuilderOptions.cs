@@ -84,9 +84,9 @@ namespace Selmerel.Transfer.DataVault
             // original name unchanged.
             var nameAddition = entityType switch
             {
-                DataModelEntityType.Hub => HubNameAddition,
-                DataModelEntityType.Link => LinkNameAddition,
-                DataModelEntityType.Satellite => SatelliteNameAddition,
+                DataModelEntityType.DvHub => HubNameAddition,
+                DataModelEntityType.DvLink => LinkNameAddition,
+                DataModelEntityType.DvSatellite => SatelliteNameAddition,
                 _ => null
             };
 

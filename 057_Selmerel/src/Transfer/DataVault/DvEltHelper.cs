@@ -28,9 +28,9 @@ internal class DvEltHelper : SyncEltHelperBase
         // changed hash counts as a new row; hubs and links match on the primary key alone.
         KeyColumns = info.Entity.Elements.Cast<IColumn>()
             .Where(item =>
-                DvInfo.Entity.EntityType == DataModelEntityType.Satellite
+                DvInfo.Entity.EntityType == DataModelEntityType.DvSatellite
                     ? item.IsForeignKey || item.ScdFieldType == ScdFieldType.PrimaryKeyFk ||
-                      item.ScdFieldType == ScdFieldType.RecordHash
+                      item.ScdFieldType == ScdFieldType.SatelliteHash
                     : item.ScdFieldType == ScdFieldType.PrimaryKey)
             .Select(item => item.Name)
             .ToArray();
@@ -67,7 +67,7 @@ internal class DvEltHelper : SyncEltHelperBase
         var entity = DvInfo.Entity;
         // Only hubs and links get the existence check against the target; satellites instead
         // filter through the left join added below.
-        var insert = BuildSyncInsert(null, entity.EntityType != DataModelEntityType.Satellite);
+        var insert = BuildSyncInsert(null, entity.EntityType != DataModelEntityType.DvSatellite);
 
         if (insert.Query is SqlQuery query)
         {
@@ -77,7 +77,7 @@ internal class DvEltHelper : SyncEltHelperBase
             // business key; satellites are not made distinct here.
             select.Distinct = new SqlDistinct
             {
-                IsDistinct = entity.EntityType is DataModelEntityType.Hub or DataModelEntityType.Link
+                IsDistinct = entity.EntityType is DataModelEntityType.DvHub or DataModelEntityType.DvLink
             };
 
             var outerQuery = new SqlQuery
@@ -98,7 +98,7 @@ internal class DvEltHelper : SyncEltHelperBase
 
             insert.Query = outerQuery;
 
-            if (entity.EntityType == DataModelEntityType.Satellite)
+            if (entity.EntityType == DataModelEntityType.DvSatellite)
             {
                 // This must run after the Where has moved to the outer query, because the null
                 // check is added to that Where.
@@ -131,7 +131,7 @@ internal class DvEltHelper : SyncEltHelperBase
             .Select(columnName => satellite.Elements.Cast<IColumn>().First(item => item.Name == columnName))
             .ToList();
 
-        var recordHashColumn = GetColumnByType(satellite, ScdFieldType.RecordHash);
+        var recordHashColumn = GetColumnByType(satellite, ScdFieldType.SatelliteHash);
         var loadedDateColumn = GetColumnByType(satellite, ScdFieldType.LoadDateEnd);
 
         var satellitePartOfJoin = CreateJoin(satellite, keyColumns, loadedDateColumn);
@@ -201,7 +201,7 @@ internal class DvEltHelper : SyncEltHelperBase
                 Sql   = joinQuery,
                 Alias = "M"
             },
-            JoinType = SqlJoinType.Left
+            JoinType = SqlJoinType.LeftOuter
         };
 
         foreach (var keyColumn in keyColumns)
@@ -234,7 +234,7 @@ internal class DvEltHelper : SyncEltHelperBase
         // version its own row 1 instead of only the newest row per key.
         foreach (var column in keyColumns)
         {
-            if (column.ScdFieldType != ScdFieldType.RecordHash)
+            if (column.ScdFieldType != ScdFieldType.SatelliteHash)
             {
                 partitionByForWindow.AddColumn(column.Name);
             }
@@ -268,7 +268,7 @@ internal class DvEltHelper : SyncEltHelperBase
         {
             Left     = new SqlColumn("RowNum"),
             Operator = SqlBinaryOperatorType.Equal,
-            Right    = new SqlConstant(1, DataType.Int),
+            Right    = new SqlConstant(1, DataType.Int32),
         };
 
         joinQuery.Where.AddExpression(rowNumFilter);
@@ -304,13 +304,13 @@ internal class DvEltHelper : SyncEltHelperBase
         // equal on insert.
         return element.ScdFieldType switch
         {
-            ScdFieldType.LoadSource      => GetLoadSourceColumn(),
+            ScdFieldType.LoadDataSource      => GetLoadSourceColumn(),
             ScdFieldType.LoadDateEnd     => GetCurrentDate(),
             ScdFieldType.LoadDateStart   => GetCurrentDate(),
             ScdFieldType.LoadDateCreated => GetCurrentDate(),
             ScdFieldType.BusinessKey     => GetBusinessKey(element),
             ScdFieldType.PrimaryKey      => BuildPrimaryKey(DvInfo),
-            ScdFieldType.RecordHash      => BuildSatelliteHash(),
+            ScdFieldType.SatelliteHash      => BuildSatelliteHash(),
             _                            => GetTempTableColumn(element),
         };
     }
@@ -334,7 +334,7 @@ internal class DvEltHelper : SyncEltHelperBase
         // The hash covers every non-foreign-key column except the load date, load source and the
         // hash itself, so a reload of the same data gives the same hash.
         var columns = DvInfo.Entity.Elements.Cast<IColumn>().Where(item =>
-            item is { IsForeignKey: false, ScdFieldType: not ScdFieldType.LoadDateEnd and not ScdFieldType.LoadSource and not ScdFieldType.RecordHash });
+            item is { IsForeignKey: false, ScdFieldType: not ScdFieldType.LoadDateEnd and not ScdFieldType.LoadDataSource and not ScdFieldType.SatelliteHash });
 
         var md5HashColumns = DvEntityInsertInfo.BuildExpression(columns, null);
 
@@ -347,7 +347,7 @@ internal class DvEltHelper : SyncEltHelperBase
 
         var entity = DvInfo.Entity;
 
-        if (entity.EntityType != DataModelEntityType.Satellite)
+        if (entity.EntityType != DataModelEntityType.DvSatellite)
         {
             return syncExists;
         }
@@ -396,7 +396,7 @@ internal class DvEltHelper : SyncEltHelperBase
         var keyColumns = satellite.Elements.Cast<IColumn>().Where(item => item is
             {
                 IsPrimaryKey: true,
-                ScdFieldType: not ScdFieldType.LoadDateEnd and not ScdFieldType.LoadSource and not ScdFieldType.RecordHash
+                ScdFieldType: not ScdFieldType.LoadDateEnd and not ScdFieldType.LoadDataSource and not ScdFieldType.SatelliteHash
             });
 
         var satelliteWhere = new SqlWhere();
@@ -466,7 +466,7 @@ internal class DvEltHelper : SyncEltHelperBase
     private AeExpression GetLoadSourceColumn()
     {
         var loadSourceColumn = DvInfo.TempTableLayout.DbFields
-            .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.LoadSource);
+            .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.LoadDataSource);
 
         if (loadSourceColumn is null)
         {            

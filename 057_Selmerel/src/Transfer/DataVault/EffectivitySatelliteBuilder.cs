@@ -1,7 +1,5 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.DataVault.Extensions;
-using Selmerel.Transfer.DataVault.Model;
 
 namespace Selmerel.Transfer.DataVault;
 

@@ -81,10 +81,10 @@ internal class EffectivitySatelliteSqlBuilder : BusinessVaultWithStagingReuse
                     case ScdFieldType.IsActive:
                         selectItems.Add(new SqlSelectItemExpression(new SqlConstant(1), null));
                         break;
-                    case ScdFieldType.EndDate:
+                    case ScdFieldType.ExpirationDate:
                         selectItems.Add(new SqlSelectItemExpression(new SqlNull(), null));
                         break;
-                    case ScdFieldType.StartDate:
+                    case ScdFieldType.EffectiveDate:
                         selectItems.Add(new SqlSelectItemExpression(GetCurrentDate(), null));
                         break;
                     case ScdFieldType.EfSatSnapshotTimestamp:
@@ -118,7 +118,7 @@ internal class EffectivitySatelliteSqlBuilder : BusinessVaultWithStagingReuse
             {
                 Table = new SqlTable(EfSatTempTable, "T"),
                 JoinTable = new SqlTable(StagingTable, StagingTableAlias),
-                JoinType = SqlJoinType.LeftOuterJoin
+                JoinType = SqlJoinType.LeftOuter
             };
 
             joinStaging.AddKey(primaryKeyField.Name, GetStagingPrimaryKeyColumn().Name);
@@ -139,7 +139,7 @@ internal class EffectivitySatelliteSqlBuilder : BusinessVaultWithStagingReuse
             // Single throws unless the satellite has exactly one end-date column and exactly one
             // is-active column, so a satellite without these columns cannot be built.
             var endColumn = EfSat.Elements.Cast<DbMetaElement>()
-                .Single(column => column.ScdFieldType == ScdFieldType.EndDate);
+                .Single(column => column.ScdFieldType == ScdFieldType.ExpirationDate);
 
             var activeColumn = EfSat.Elements.Cast<DbMetaElement>()
                 .Single(column => column.ScdFieldType == ScdFieldType.IsActive);
@@ -289,7 +289,7 @@ internal class EffectivitySatelliteSqlBuilder : BusinessVaultWithStagingReuse
 
     private static SqlColumn GetEndDateColumn(DbLayout layout)
     {
-        return GetSqlColumn(layout, ScdFieldType.EndDate);
+        return GetSqlColumn(layout, ScdFieldType.ExpirationDate);
     }
 
     private static SqlColumn GetSqlColumn(DbLayout layout, ScdFieldType type)

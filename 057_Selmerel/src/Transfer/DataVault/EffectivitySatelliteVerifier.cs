@@ -19,8 +19,8 @@ internal class EffectivitySatelliteVerifier : BusinessVaultVerifier
         : base(verifier, dataModel, efSat)
     {
         // First throws InvalidOperationException when the satellite is connected to no link.
-        Link = Traverser.GetConnectedEntities(efSat, DataModelEntityType.Link).First();
-        DriverKeys = efSat.DbFields.Where(f => f.ScdFieldType == ScdFieldType.DriverKey);
+        Link = Traverser.GetConnectedEntities(efSat, DataModelEntityType.DvLink).First();
+        DriverKeys = efSat.DbFields.Where(f => f.ScdFieldType == ScdFieldType.DrivingKey);
         _builder = new EffectivitySatelliteBuilder(Document, Link, DriverKeys, Entity.Name);
     }
 
@@ -37,7 +37,7 @@ internal class EffectivitySatelliteVerifier : BusinessVaultVerifier
         // Driver keys count as hub hash keys, so link hash keys must equal driven plus driver
         // keys; for example 3 link keys need 1 driver plus 2 driven.
         var factHashKeyCount =
-            Entity.DbFields.Count(f => f.ScdFieldType is ScdFieldType.ForeignKeyHashBinary or ScdFieldType.DriverKey);
+            Entity.DbFields.Count(f => f.ScdFieldType is ScdFieldType.ForeignKeyHashBinary or ScdFieldType.DrivingKey);
 
         if (linkHashKeyCount != factHashKeyCount)
         {

@@ -24,7 +24,7 @@ public class BridgeVerifier : BusinessVaultVerifier
         try
         {
             _bridgeBuilder = new BridgeBuilder(Document,
-                Traverser.GetConnectedEntities(Entity, DataModelEntityType.Hub).ToList(),
+                Traverser.GetConnectedEntities(Entity, DataModelEntityType.DvHub).ToList(),
                 Localizable.Messages.VerifyingDataModelForDeployment.Text, Entity.Name);
         }
         catch (Exception e) when (e is ArgumentException or InvalidOperationException)
@@ -107,7 +107,7 @@ public class BridgeVerifier : BusinessVaultVerifier
 
     internal static bool IsLinkKey(DbLayoutField field)
     {
-        return field.ScdFieldType is ScdFieldType.ForeignKey or ScdFieldType.ForeignKeyHashBinary;
+        return field.ScdFieldType is ScdFieldType.Foreign_Key_Field or ScdFieldType.ForeignKeyHashBinary;
     }
 
     private void VerifyFields(DataModelItemDataEntityTable entity)

@@ -25,12 +25,12 @@ namespace Selmerel.Transfer.DataVault
             var hub = GetItemData(actionName) ?? throw new InvalidOperationException(string.Format(Strings.P0IsNotSet, nameof(actionName)));
             // Only a hub or a bridge can be the base of a point-in-time table. Any other entity
             // type throws an ArgumentException.
-            if (!(hub.EntityType is DataModelEntityType.Hub or DataModelEntityType.Bridge) )
+            if (!(hub.EntityType is DataModelEntityType.DvHub or DataModelEntityType.Bridge) )
             {
                 throw new ArgumentException(
                     string.Format(
                         Messages.ExpectedP0GotP1.Text, 
-                        DataModelEntityType.Hub.GetDescription() + " or " + DataModelEntityType.Bridge.GetDescription(), hub.EntityType));
+                        DataModelEntityType.DvHub.GetDescription() + " or " + DataModelEntityType.Bridge.GetDescription(), hub.EntityType));
 
             }
 
@@ -182,13 +182,13 @@ namespace Selmerel.Transfer.DataVault
             // The first transaction id is recorded so the steps that follow can later be merged
             // into one undo entry.
             FirstTransactionId = Modifier.Txn.UniqueId;
-            var action = AddEntity(EntityName, DataModelEntityType.Pit, Actions[Hub.Name]);
+            var action = AddEntity(EntityName, DataModelEntityType.PointInTime, Actions[Hub.Name]);
             SetDimensionTypeToTime(action);
         }
 
         protected override DataModelItemDataEntityTable GetEntity()
         {
-            return Traverser.GetBusinessVaultEntity(Hub, DataModelEntityType.Pit).FirstOrDefault();
+            return Traverser.GetBusinessVaultEntity(Hub, DataModelEntityType.PointInTime).FirstOrDefault();
         }
 
         private void AddMultiActiveFieldsToRelationship(FlowDocumentItemRelationship relationship, DataModelItemDataEntityTable satellite, DbLayoutField parentKey)

@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.DataVault
             // Satellites are taken from the PIT's parent entities, not only the loading satellite.
             // ToList fixes the order so that select, group by and column lists enumerate the same
             // sequence.
-            Satellites = Traverser.GetParentEntities(pit, DataModelEntityType.Satellite).ToList();
+            Satellites = Traverser.GetParentEntities(pit, DataModelEntityType.DvSatellite).ToList();
             // The snapshot date is GetCurrentDate, which this class overrides to add one day. It
             // is assigned after the base constructor, so base-class code running during
             // construction does not see this value.
@@ -282,7 +282,7 @@ namespace Selmerel.Transfer.DataVault
         /// </summary>
         private SqlColumn GetPitLdtsColumn(IDbMetaObject satellite, bool includeAlias = true)
         {
-            if (satellite is null || satellite.EntityType != DataModelEntityType.Satellite)
+            if (satellite is null || satellite.EntityType != DataModelEntityType.DvSatellite)
             {
                 throw new InvalidArgumentException(Localizable.Messages.OnlySatellitesCanBeUsed.Text, nameof(satellite));
             }
@@ -337,7 +337,7 @@ namespace Selmerel.Transfer.DataVault
                 return new SqlJoinSimple
                 {
                     JoinTable = new SqlTable(Pit.TableName, Pit.TableSchema),
-                    JoinType = SqlJoinType.Left,
+                    JoinType = SqlJoinType.LeftOuter,
                     JoinKeys = {
                         new(GetPrimaryHashColumn(Hub, Hub.TableName), GetPrimaryHashColumn(Pit, Pit.TableName)),
                     }
@@ -371,7 +371,7 @@ namespace Selmerel.Transfer.DataVault
             return new SqlJoinSimple
             {
                 JoinTable = new SqlTable(satellite.TableName, satellite.TableSchema),
-                JoinType = SqlJoinType.Left,
+                JoinType = SqlJoinType.LeftOuter,
                 JoinKeys =
                 {
                     new SqlJoinKey(

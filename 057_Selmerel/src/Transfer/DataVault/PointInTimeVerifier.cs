@@ -24,14 +24,14 @@ internal class PointInTimeVerifier : BusinessVaultVerifier
     {
         // Collected before the builder is created, so Verify can still warn about the satellite
         // count when creating the builder fails.
-        PitSatellites = Traverser.GetConnectedEntities(pit, DataModelEntityType.Satellite);
+        PitSatellites = Traverser.GetConnectedEntities(pit, DataModelEntityType.DvSatellite);
 
         try
         {
             // A hub is preferred. A link is used only when no hub is connected, and when neither
             // is connected the table cannot be built at all.
-            var hub = Traverser.GetConnectedEntities(pit, DataModelEntityType.Hub).FirstOrDefault()
-                                ?? Traverser.GetConnectedEntities(pit, DataModelEntityType.Link).FirstOrDefault();
+            var hub = Traverser.GetConnectedEntities(pit, DataModelEntityType.DvHub).FirstOrDefault()
+                                ?? Traverser.GetConnectedEntities(pit, DataModelEntityType.DvLink).FirstOrDefault();
 
             // A missing hub or link is raised as InvalidOperationException so the catch below
             // reports it as an ordinary error.

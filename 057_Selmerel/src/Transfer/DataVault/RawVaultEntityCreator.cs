@@ -90,7 +90,7 @@ namespace Selmerel.Transfer.DataVault
         {
             var general = GetGeneralEntity(generalAction);
             var name = FormatName(general.Name, Options.HubNameAddition);
-            var hubAction = Builder.AddEntity(name, DataModelEntityType.Hub, generalAction);
+            var hubAction = Builder.AddEntity(name, DataModelEntityType.DvHub, generalAction);
             var hubEntity = (DataModelItemDataEntityTable)hubAction.ItemData;
             AddOptionalKeys(); //Optional
             /* NRV-16293
@@ -146,7 +146,7 @@ namespace Selmerel.Transfer.DataVault
             var hubEntities = hubActions.Select(action => (DataModelItemDataEntityTable)action.ItemData).ToList();
 
             // Every action must hold a hub; a non-table item would already fail on the cast above.
-            if (hubEntities.Any(hub => hub.EntityType != DataModelEntityType.Hub))
+            if (hubEntities.Any(hub => hub.EntityType != DataModelEntityType.DvHub))
                 throw new ArgumentException(Messages.OnlyHubsCanFormLinks.Text, nameof(hubActions));
 
             //Optional, link name derived from hub action names if not provided
@@ -160,7 +160,7 @@ namespace Selmerel.Transfer.DataVault
 
             // The link is placed relative to the first hub action, so hubActions must not be
             // empty.
-            var linkAction = Builder.AddEntity(linkName, DataModelEntityType.Link, hubActions.First());
+            var linkAction = Builder.AddEntity(linkName, DataModelEntityType.DvLink, hubActions.First());
             var linkEntity = (DataModelItemDataEntityTable)linkAction.ItemData;
 
             void AddOptionalKeys()
@@ -205,12 +205,12 @@ namespace Selmerel.Transfer.DataVault
 
             // Satellites may only hang off hubs or links; a general or satellite entity is
             // rejected here.
-            if (relatedEntity is not { EntityType: DataModelEntityType.Hub or DataModelEntityType.Link })
+            if (relatedEntity is not { EntityType: DataModelEntityType.DvHub or DataModelEntityType.DvLink })
                 throw new ArgumentException(Messages.OnlyHubsAndLinksCanHaveSatellites.Text, nameof(hubOrLink));
 
             var general = GetGeneralEntity(generalAction);
             var name = FormatName(general.Name, Options.SatelliteNameAddition);
-            var satelliteAction = Builder.AddEntity(name, DataModelEntityType.Satellite, hubOrLink);
+            var satelliteAction = Builder.AddEntity(name, DataModelEntityType.DvSatellite, hubOrLink);
             var satelliteEntity = (DataModelItemDataEntityTable)satelliteAction.ItemData;
 
             // Keys are left out because the satellite gets its parent's key through the
@@ -251,10 +251,10 @@ namespace Selmerel.Transfer.DataVault
                 // The record hash column name comes from the RecordHash description in Pascal
                 // case.
                 var hashKeyField = DataVaultEntityBuilder.GetHashKeyField(
-                    ScdFieldType.RecordHash.GetDescription().Pascalize(), satelliteEntity.DbInfo);
+                    ScdFieldType.SatelliteHash.GetDescription().Pascalize(), satelliteEntity.DbInfo);
 
                 Builder.AddField(hashKeyField, satelliteEntity,
-                    new(false, ScdFieldType.RecordHash, false));
+                    new(false, ScdFieldType.SatelliteHash, false));
             }
 
             return satelliteAction;
@@ -271,8 +271,8 @@ namespace Selmerel.Transfer.DataVault
         {
             // Hubs are looked up before links, so a satellite connected to both is split onto its
             // hub.
-            var parentEntity = Traverser.GetConnectedEntities(satelliteToSplit, DataModelEntityType.Hub).FirstOrDefault()
-                      ?? Traverser.GetConnectedEntities(satelliteToSplit, DataModelEntityType.Link).FirstOrDefault()
+            var parentEntity = Traverser.GetConnectedEntities(satelliteToSplit, DataModelEntityType.DvHub).FirstOrDefault()
+                      ?? Traverser.GetConnectedEntities(satelliteToSplit, DataModelEntityType.DvLink).FirstOrDefault()
                       ?? throw new InvalidOperationException(Messages.SatelliteIsNotConnectedToHubOrLink.Text);
 
             var allFields = satelliteToSplit.DbLayout.Fields.Cast<DbLayoutField>().ToList();

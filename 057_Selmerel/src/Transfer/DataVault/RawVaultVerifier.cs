@@ -34,13 +34,13 @@ namespace Selmerel.Transfer.DataVault
 
             switch (entity.EntityType)
             {
-                case DataModelEntityType.Hub:
+                case DataModelEntityType.DvHub:
                     VerifyHub(entity);
                     break;
-                case DataModelEntityType.Link:
+                case DataModelEntityType.DvLink:
                     VerifyLink(entity);
                     break;
-                case DataModelEntityType.Satellite:
+                case DataModelEntityType.DvSatellite:
                     VerifySatellite(entity);
                     break;
                 default:
@@ -113,8 +113,8 @@ namespace Selmerel.Transfer.DataVault
                 // stops the whole verification.
                 var parentAction = Document.Actions[incomingRelation.ParentActionName];
                 var parentEntity = GetItemData(parentAction.Name);
-                if (parentEntity.EntityType != DataModelEntityType.Hub &&
-                    parentEntity.EntityType != DataModelEntityType.Link)
+                if (parentEntity.EntityType != DataModelEntityType.DvHub &&
+                    parentEntity.EntityType != DataModelEntityType.DvLink)
                 {
                     Verifier.AddError(
                         entity.Name,
@@ -159,7 +159,7 @@ namespace Selmerel.Transfer.DataVault
             {
                 // Fields with no role are treated as descriptive attributes.
                 var hasAttributes =
-                    entity.DbFields.Any(f => f.ScdFieldType == ScdFieldType.None);
+                    entity.DbFields.Any(f => f.ScdFieldType == ScdFieldType.NotUsed);
                 if (!hasAttributes)
                 {
                     Verifier.AddError(
@@ -171,7 +171,7 @@ namespace Selmerel.Transfer.DataVault
             void VerifyAttributeDataTypes()
             {
                 entity.DbFields
-                    .Where(f => f.ScdFieldType == ScdFieldType.None)
+                    .Where(f => f.ScdFieldType == ScdFieldType.NotUsed)
                     .ForEach(VerifyAttributeDataType);
             }
 
@@ -212,8 +212,8 @@ namespace Selmerel.Transfer.DataVault
 
             switch (entity.EntityType)
             {
-                case DataModelEntityType.Hub:
-                case DataModelEntityType.Link:
+                case DataModelEntityType.DvHub:
+                case DataModelEntityType.DvLink:
                     // A hub or link returns after this error, so only the single surrogate key is
                     // checked for these types.
                     if (primaryKeys.Count != 1)
@@ -227,7 +227,7 @@ namespace Selmerel.Transfer.DataVault
                     }
 
                     break;
-                case DataModelEntityType.Satellite:
+                case DataModelEntityType.DvSatellite:
                     // A satellite key is composite: it must include the load date and may contain
                     // only the load date, hash key or multi-active identifier roles.
                     var isWithoutLoadDate = primaryKeys.FirstOrDefault(
@@ -373,7 +373,7 @@ namespace Selmerel.Transfer.DataVault
                     var parent = Document.Actions[relationship.ParentActionName];
                     var parentEntity = GetItemData(parent.Name);
 
-                    if (parentEntity.EntityType != DataModelEntityType.Hub)
+                    if (parentEntity.EntityType != DataModelEntityType.DvHub)
                     {
                         Verifier.AddError(
                             entity.Name,
@@ -477,7 +477,7 @@ namespace Selmerel.Transfer.DataVault
                 {
                     case ScdFieldType.LoadDateTime:
                     {
-                        if (loadField.DataType is not (DataType.DateTime or DataType.DateTimeOffset))
+                        if (loadField.DataType is not (DataType.DateTime or DataType.DateTimeWithOffset))
                         {
                             Verifier.AddError(
                                 entity.Name,

@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.DataVault
             HubOrLink = GetItemData(parentRawVaultEntityName)
                       ?? throw new ArgumentException(string.Format(Messages.EntityP0DoesNotExistInTheModel.Text, parentRawVaultEntityName), nameof(parentRawVaultEntityName));
 
-            if (HubOrLink.EntityType is not (DataModelEntityType.Hub or DataModelEntityType.Link))
+            if (HubOrLink.EntityType is not (DataModelEntityType.DvHub or DataModelEntityType.DvLink))
                 throw new ArgumentException(Messages.SatelliteIsNotConnectedToHubOrLink.Text, nameof(parentRawVaultEntityName));
 
             // Without an existing name the satellite is named after its parent plus the suffix.
@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.DataVault
         /// <exception cref="System.InvalidOperationException"></exception>
         private void AddEntity()
         {
-            RaiseProgressEvent(Strings.AddingStatusTrackingSatelliteP0, false, TraceSeverity.Information);
+            RaiseProgressEvent(Strings.AddingStatusTrackingSatelliteP0, false, TraceSeverity.Info);
 
             // On refresh the existing satellite is reused and no new entity is added.
             if (IsRefreshing)
@@ -93,7 +93,7 @@ namespace Selmerel.Transfer.DataVault
         {
             RaiseProgressEvent(Strings.AddingPrimaryHashKey, false);
             // Throws if the parent has no primary key of type HashKey.
-            var keyToCopy = DataVaultEntityBuilder.GetPrimaryKeys(HubOrLink).First(f => f.ScdFieldType is ScdFieldType.HashKey);
+            var keyToCopy = DataVaultEntityBuilder.GetPrimaryKeys(HubOrLink).First(f => f.ScdFieldType is ScdFieldType.HashSurrogateKey);
             AddField(keyToCopy, Entity, new(true, keyToCopy.ScdFieldType, true));
         }
 
@@ -105,10 +105,10 @@ namespace Selmerel.Transfer.DataVault
             RaiseProgressEvent(Strings.AddingStatusFlag, false);
 
             // The status holds a single character flag and is never null.
-            var field = new DbLayoutField { Name = Strings.Status, ColumnName = Strings.Status, AllowsNull = false, DataType = DataType.String, Length = 1, CoreDbType = CoreDbType.Nvarchar };
+            var field = new DbLayoutField { Name = Strings.Status, ColumnName = Strings.Status, AllowsNull = false, DataType = DataType.String, Length = 1, CoreDbType = CoreDbType.NVarChar };
 
             field.DbDataTypeName = DbInfo.GetProvider().DbTypeProcessor.GetDbDataType(field, DbInfo).Name;
-            AddField(field, Entity, new(false, ScdFieldType.Status, false));
+            AddField(field, Entity, new(false, ScdFieldType.StatusFlag, false));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Selmerel.Transfer.DataVault
         {
             RaiseProgressEvent(Strings.AddRelationship, false);
 
-            var orchestrationField = DataVaultEntityBuilder.GetPrimaryKeys(HubOrLink).First(f => f.ScdFieldType is ScdFieldType.HashKey);
+            var orchestrationField = DataVaultEntityBuilder.GetPrimaryKeys(HubOrLink).First(f => f.ScdFieldType is ScdFieldType.HashSurrogateKey);
             // The twin is the copy of the parent's hash key added by AddPrimaryHashKey; the lookup
             // fails if that step did not run.
             var instanceTwin = RawVaultToBusinessVaultFields[orchestrationField];
@@ -144,7 +144,7 @@ namespace Selmerel.Transfer.DataVault
             var field = new DbLayoutField { Name = Strings.HashDiff, ColumnName = Strings.HashDiff, AllowsNull = false, DataType = DataType.String, Length = 32, CoreDbType = CoreDbType.Char };
 
             field.DbDataTypeName = DbInfo.GetProvider().DbTypeProcessor.GetDbDataType(field, DbInfo).Name;
-            AddField(field, Entity, new(false, ScdFieldType.RecordHash, false));
+            AddField(field, Entity, new(false, ScdFieldType.SatelliteHash, false));
         }
     }
 }

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Transfer.PlotHandlerHelper;
 using System;
 
 namespace Selmerel.Transfer.Dataflow
@@ -37,7 +36,7 @@ namespace Selmerel.Transfer.Dataflow
             CheckForNullsOrInfinity(values);
             plotHandler.CheckCategoriesLimit(AutoMLModel);
             plotHandler.AssignProperties(values, AutoMLModel, HTMLWriter);
-            plotProvider.PlotProperties.DataSetCount++;
+            plotProvider.plotPropertiesBase.DataSetCount++;
         }
 
         /// <summary>
@@ -55,9 +54,9 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // ROC plots point at an existing PNG and skip embedded data, dimensions and
                 // options; every other type closes the embedded data block first.
-                if (AutoMLModel.PlotProperties.plotType == PlotType.ROC)
+                if (AutoMLModel.PlotProperties.plotType == PlotType.ImageFile)
                 {
-                    plotProvider.PlotProperties.PngPath = AutoMLModel.ROCPngPath;
+                    plotProvider.plotPropertiesBase.PngPath = AutoMLModel.ROCPngPath;
                 }
                 else
                 {

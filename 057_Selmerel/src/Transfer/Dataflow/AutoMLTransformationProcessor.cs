@@ -32,11 +32,11 @@ namespace Selmerel.Transfer.Dataflow
 
             // Model-info processors exist only in graph mode; in values mode the list stays null,
             // so every use of it must go through "?.".
-            if (AutoMLModel.previewType == StatsPreviewType.Graphs)
+            if (AutoMLModel.previewType == StatsPreviewType.Visualize)
             {
                 ModelInfoProcessors = new List<IModelInfoProcessor>();
-                AddProcessor(new AutoMLModelInfoSummaryProcessor(Context, AutoMLModel, OutputFiles));
-                AddProcessor(new AutoMLModelInfoModelDetailsProcessor(Context, AutoMLModel, OutputFiles));
+                AddProcessor(new AutoMLModelInfoSummaryProcessor((DataflowRuntimeContext)Context, AutoMLModel, OutputFiles));
+                AddProcessor(new AutoMLModelInfoModelDetailsProcessor((DataflowRuntimeContext)Context, AutoMLModel, OutputFiles));
             }
 
             void AddProcessor(IModelInfoProcessor processor)
@@ -118,12 +118,12 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
-            if (AutoMLModel.previewType == StatsPreviewType.Values)
+            if (AutoMLModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
 
-            else if (AutoMLModel.previewType == StatsPreviewType.Graphs)
+            else if (AutoMLModel.previewType == StatsPreviewType.Visualize)
             {
                 // The order matters: each plot step overwrites AutoMLModel.PlotProperties and the
                 // AutoMLPlots field, so every step must finish with EndOfInput before the next one
@@ -148,7 +148,7 @@ namespace Selmerel.Transfer.Dataflow
             AutoMLModel.PlotProperties.Title = string.Empty;
             ((BarProperties)AutoMLModel.PlotProperties).HorizontalBars = true;
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Count;
+            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).XAxisLabel = AutoMLModel.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLModel.modelClassificationMetric.ToString() : AutoMLModel.modelRankingRegressionMetric.ToString();
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
             ((BarProperties)AutoMLModel.PlotProperties).ShowLabelsInside = true;
@@ -158,7 +158,7 @@ namespace Selmerel.Transfer.Dataflow
             var layoutOfSummaryFile = GetOutputLayoutHeadersForPlots(OutputFiles["Summary"]);
 
             AutoMLPlots = new AutoMLPlotsTransformationProcessor(
-                Context,
+                (DataflowRuntimeContext)Context,
                 AutoMLModel,
                 layoutOfSummaryFile.Meta);
 
@@ -181,7 +181,7 @@ namespace Selmerel.Transfer.Dataflow
             AutoMLModel.PlotProperties = new ImageFileProperties();
 
             AutoMLPlots = new AutoMLPlotsTransformationProcessor(
-                Context,
+                (DataflowRuntimeContext)Context,
                 AutoMLModel,
                 null);
 
@@ -204,7 +204,7 @@ namespace Selmerel.Transfer.Dataflow
             AutoMLModel.PlotProperties.Title = string.Empty;
             ((BarProperties)AutoMLModel.PlotProperties).HorizontalBars = true;
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).IsGraphForAutoML = true;
-            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Count;
+            ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).AggregateType = AggregateType.Frequency;
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).XAxisLabel = "Feature_Importance";
             ((PlotPropertiesBase)(BarProperties)AutoMLModel.PlotProperties).YAxisLabel = "Model";
             ((BarProperties)AutoMLModel.PlotProperties).ShowLabelsInside = true;
@@ -212,7 +212,7 @@ namespace Selmerel.Transfer.Dataflow
             var layoutOfFeatureImportance = GetOutputLayoutHeadersForPlots(OutputFiles["Feature_Importance"]);
 
             AutoMLPlots = new AutoMLPlotsTransformationProcessor(
-                Context,
+                (DataflowRuntimeContext)Context,
                 AutoMLModel,
                 layoutOfFeatureImportance.Meta);
 

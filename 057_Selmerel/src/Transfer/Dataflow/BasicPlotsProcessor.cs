@@ -1,8 +1,5 @@
 using Selmerel.Core;
-using Selmerel.Core.Utils;
-using Selmerel.Transfer.TypeConversion;
 using Selmerel.Visualization;
-using static Selmerel.Transfer.PlotHandlerHelper;
 
 namespace Selmerel.Transfer.Dataflow;
 

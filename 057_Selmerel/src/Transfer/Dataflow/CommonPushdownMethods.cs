@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using Selmerel.Core;
-using Selmerel.Edi.Core;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.Renderers.Graphs;
 using System.Linq;
 
 namespace Selmerel.Transfer.Dataflow

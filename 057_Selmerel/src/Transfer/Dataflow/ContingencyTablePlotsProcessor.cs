@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Transfer.PlotHandlerHelper;
 using System;
 
 namespace Selmerel.Transfer.Dataflow
@@ -36,7 +35,7 @@ namespace Selmerel.Transfer.Dataflow
             plotHandler.CheckCategoriesLimit(_dataflowItemDataContingencyTable);
             var values = processed.Values.ToArray();
             plotHandler.AssignProperties(values, _dataflowItemDataContingencyTable, HTMLWriter);
-            plotProvider.PlotProperties.DataSetCount++;
+            plotProvider.plotPropertiesBase.DataSetCount++;
         }
 
         public override void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)

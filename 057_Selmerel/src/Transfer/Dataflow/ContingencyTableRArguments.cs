@@ -56,7 +56,7 @@ public class ContingencyTableRArguments : RArgumentsBase
 	public static string GetPreviewTypeString(StatsPreviewType previewType)
 	{
 		// Only ModelInfo is passed through; every other preview type becomes "NULL".
-		return (previewType == StatsPreviewType.ModelInfo) ? "ModelInfo" : "NULL";
+		return (previewType == StatsPreviewType.ViewModelInfo) ? "ModelInfo" : "NULL";
 	}
 
 	public static string GetContingencyTypeString(ContingencyType contingencyType)

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Dataflow
             Context = context;
 
             // Without graph mode ModelInfoProcessors stays null.
-            if (ContingencyTableModel.previewType == StatsPreviewType.Graphs)
+            if (ContingencyTableModel.previewType == StatsPreviewType.Visualize)
             {
                 ModelInfoProcessors = new List<IModelInfoProcessor>();
                 AddProcessor(new ContingencyTableModelInfoProcessor(context, ContingencyTableModel, OutputFiles,
@@ -132,18 +132,18 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
-            if (ContingencyTableModel.previewType == StatsPreviewType.Values)
+            if (ContingencyTableModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
 
-            else if (ContingencyTableModel.previewType == StatsPreviewType.Graphs)
+            else if (ContingencyTableModel.previewType == StatsPreviewType.Visualize)
             {
                 // Reads OCTFG with an ID column, the included fields, then Frequency, all as
                 // strings.
                 var outputMetaHeaders = GetOutputLayoutHeadersForPlots(ContingencyTableModel.Layout);
 
-                ContingencyTablePlotsProcessor = new ContingencyTablePlotsProcessor(Context, ContingencyTableModel,
+                ContingencyTablePlotsProcessor = new ContingencyTablePlotsProcessor((DataflowRuntimeContext)Context, ContingencyTableModel,
                     outputMetaHeaders.Meta);
 
                 ContingencyTablePlotsProcessor.OnGraphAssigned += ContingencyTableProcessorOnGraphAssigned;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using static Selmerel.Transfer.PlotHandlerHelper;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -33,7 +32,7 @@ namespace Selmerel.Transfer.Dataflow
             plotHandler.CheckCategoriesLimit(CorrelationMatrixView);
             var values = processed.Values.ToArray();
             plotHandler.AssignProperties(values, CorrelationMatrixView, HTMLWriter);
-            plotProvider.PlotProperties.DataSetCount++;
+            plotProvider.plotPropertiesBase.DataSetCount++;
         }
 
         public override void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)

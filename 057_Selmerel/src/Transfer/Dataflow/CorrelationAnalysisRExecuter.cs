@@ -51,7 +51,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Spearman and Kendall get the numeric-or-logical message, and the next check catches
             // every other method.
-            if (errorStr.Contains("must be numeric") && CorrelationModel.MethodType is MethodType.Spearman or MethodType.Kendall)
+            if (errorStr.Contains("must be numeric") && CorrelationModel.MethodType is MethodType.SpearmansRankCorrelationCoeffcient or MethodType.KendallTauCoefficient)
                 throw new CPException(
                     string.Format(Localizable.Messages.DataNumericOrLogical.Text, CorrelationModel.Name),
                     new RScriptException(errorStr));

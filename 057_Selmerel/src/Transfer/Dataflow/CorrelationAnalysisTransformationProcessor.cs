@@ -23,7 +23,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Model info processors exist only for Level2 previews; the list stays null otherwise,
             // hence the null-conditional calls on it.
-            if (CorrelationAnalysis.previewType == StatsPreviewType.Level2)
+            if (CorrelationAnalysis.previewType == StatsPreviewType.Visualize)
             {
                 ModelInfoProcessors = new List<IModelInfoProcessor>();
 
@@ -98,16 +98,16 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
-            if (CorrelationAnalysis.previewType == StatsPreviewType.Level1)
+            if (CorrelationAnalysis.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
 
-            if (CorrelationAnalysis.previewType == StatsPreviewType.Level2)
+            if (CorrelationAnalysis.previewType == StatsPreviewType.Visualize)
             {
                 var delimitedLayout = GetOutputLayoutHeaders(CorrelationAnalysis.Layout);
 
-                CorrelationAnalysisPlotsProcessor = new CorrelationAnalysisPlotsProcessor(Context, CorrelationAnalysis, delimitedLayout.Meta);
+                CorrelationAnalysisPlotsProcessor = new CorrelationAnalysisPlotsProcessor((DataflowRuntimeContext)Context, CorrelationAnalysis, delimitedLayout.Meta);
 
                 CorrelationAnalysisPlotsProcessor.OnGraphAssigned += CorrelationAnalysisProcessorOnGraphAssigned;
                 CorrelationAnalysisPlotsProcessor.UnhandledException += (_, info) => RaiseUnhandledException(info);

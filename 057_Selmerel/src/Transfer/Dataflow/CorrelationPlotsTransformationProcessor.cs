@@ -2,8 +2,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.Renderers.Graphs;
-using Selmerel.RulesEngine.DataLineage.Models.Parsing;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.Logging;
 using Selmerel.Visualization;
 using System.Collections.Generic;
 using System.Linq;

@@ -17,7 +17,7 @@ public class DataFieldLayoutVerifier : LayoutVerifierBase
     public override void Verify(string name, FlowDocumentVerifier verifier)
     {
         // A Count aggregate does not read the field's values, so its type is not checked.
-        if (PlotProperties.SupportsAggregateType && PlotProperties.AggregateType == AggregateType.Count)
+        if (PlotProperties.SupportsAggregateType && PlotProperties.AggregateType == AggregateType.Frequency)
         {
             return;
         }
@@ -27,7 +27,7 @@ public class DataFieldLayoutVerifier : LayoutVerifierBase
         // inside the field list.
         var dataType = Layout.Fields[dataFieldIndex].DataType;
         
-        if (!dataType.Equals(DataType.Int) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+        if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
         {
             var fieldName = Layout.Fields[dataFieldIndex].Name;
             verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

@@ -1,6 +1,5 @@
 using System.Data.Common;
 using System.Linq;
-using Selmerel.Common.Mapping;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
@@ -24,8 +23,8 @@ namespace Selmerel.Transfer.Dataflow
 				(item.ItemData is DataflowItemDataScd && job?.IsPreview == false) ||
 				(item.ItemData is DataflowItemDataDvLoad && job?.IsPreview == false) ||
 				item.ItemData is DataflowItemDataSourceDataModel ||
-				(item.ItemData is DataflowItemDataSourceDatabase isd && isd.DbInfo.DataProvider == DataProviderType.DataModel) ||
-				(item.ItemData is DataflowItemDataSourceSqlQuery sqd && sqd.DbInfo.DataProvider == DataProviderType.DataModel));
+				(item.ItemData is DataflowItemDataSourceDatabase isd && isd.DbInfo.DataProvider == DataProviderType.Adm) ||
+				(item.ItemData is DataflowItemDataSourceSqlQuery sqd && sqd.DbInfo.DataProvider == DataProviderType.Adm));
 		}
 
 		public void Process (FlowDocument document, DocumentEvents documentEvent, Job job, IJobMonitoringInfo info)
@@ -70,8 +69,8 @@ namespace Selmerel.Transfer.Dataflow
 							ProcessDvLoad (dvd);
 						break;
 					}
-					case DataflowItemDataSourceDatabase isd when isd.DbInfo.DataProvider == DataProviderType.DataModel:
-					case DataflowItemDataSourceSqlQuery sqd when sqd.DbInfo.DataProvider == DataProviderType.DataModel:
+					case DataflowItemDataSourceDatabase isd when isd.DbInfo.DataProvider == DataProviderType.Adm:
+					case DataflowItemDataSourceSqlQuery sqd when sqd.DbInfo.DataProvider == DataProviderType.Adm:
 					case DataflowItemDataSourceDataModel:
 					{
 						if (job != null && job.ProcessLineage)
@@ -105,7 +104,7 @@ namespace Selmerel.Transfer.Dataflow
 				// throw on verification errors.
 				VerifyAction (actionName);
 
-				if (dbInfo.GetProvider().ProviderType != DataProviderType.DataModel)
+				if (dbInfo.GetProvider().ProviderType != DataProviderType.Adm)
 					return;
 
 				var dataModelInfo = DataModelActionsPreprocessor.GetDataModelInfo (dbInfo);
@@ -152,7 +151,7 @@ namespace Selmerel.Transfer.Dataflow
 			{
 				VerifyAction (action.Name);
 
-				if (action.DbInfo.GetProvider().ProviderType != DataProviderType.DataModel)
+				if (action.DbInfo.GetProvider().ProviderType != DataProviderType.Adm)
 				{
 					return;
 				}
@@ -235,7 +234,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		internal static bool IsInprocServer (string url)
 		{
-			return url == ServerConstants.InprocServerName;
+			return url == Selmerel.DataContracts.ServerConstants.InprocServerName;
 		}
 
 	}

@@ -70,7 +70,7 @@ namespace Selmerel.Transfer.Dataflow
                 case DimensionType.SubTopic:
                     return AddSurrogateKeyLookup(parent, rs, field);
 
-                case DimensionType.LinkTable:
+                case DimensionType.DvLink:
                     return AddLinkKeyLookup(parent, rs, field);
             }
 
@@ -95,7 +95,7 @@ namespace Selmerel.Transfer.Dataflow
             var dateDimensionKey = new DbLayoutField(field)
             {
                 DataType = DataType.Int32,
-                CoreDbType = CoreDbType.Int,
+                CoreDbType = CoreDbType.Int32,
                 IsPrimaryKey = false,
                 IsForeignKey = false
             };
@@ -182,13 +182,13 @@ namespace Selmerel.Transfer.Dataflow
             // The first field with the effectivity role supplies both the active and inactive
             // values; without one both stay null.
             lookupInfo.ActiveValue = lookupInfo?.DimLayout?.DbFields
-                .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectivityIndicator)?.ActiveValue;
+                .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.WhetherActive)?.ActiveValue;
 
             lookupInfo.InactiveValue = lookupInfo?.DimLayout?.DbFields
-               .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectivityIndicator)?.InactiveValue;
+               .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.WhetherActive)?.InactiveValue;
 
             lookupInfo.HasPlaceholder =
-                lookupInfo?.DimLayout?.DbFields.Any(item => item.ScdFieldType == ScdFieldType.PlaceholderRecordFlag) ??
+                lookupInfo?.DimLayout?.DbFields.Any(item => item.ScdFieldType == ScdFieldType.PlaceHolderDimension) ??
                 false;
         }
 

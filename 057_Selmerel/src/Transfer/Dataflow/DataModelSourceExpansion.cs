@@ -3,18 +3,8 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Interfaces;
-using Selmerel.Core.Logging;
-using Selmerel.Extensions;
-using Selmerel.Interaction;
-using Selmerel.Interaction.Models.Explorer.Classes;
-using Selmerel.Interaction.Models.Explorer.Enums;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Logging;
-using Selmerel.Transfer.Administration;
-using Selmerel.Transfer.DataModelManagement;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Model;
 using Selmerel.Transfer.Server;
 #nullable enable
 

@@ -125,7 +125,7 @@ namespace Selmerel.Transfer
                     connections.AddItemToChain(ServerSharedConnectionType.Database, item);
                     break;
                 case DataflowItemDataSharedWebConnection:
-                    connections.AddItemToChain(ServerSharedConnectionType.Cloud, item);
+                    connections.AddItemToChain(ServerSharedConnectionType.CloudFile, item);
                     break;
                 case Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection:
                 case Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection:

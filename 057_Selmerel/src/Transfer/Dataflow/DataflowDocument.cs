@@ -1,16 +1,8 @@
 using Selmerel.Core;
-using Selmerel.Core.DataPreparation;
-using Selmerel.Core.Logging;
-using Selmerel.Core.Taxonomy.TypeConverters;
-using Selmerel.Core.Validation;
-using Selmerel.DataTransfer.DataProfile;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Interop;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
-using Selmerel.Project.Legacy;
 using Newtonsoft.Json;
-using Selmerel.Visualization.Json;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -44,6 +36,16 @@ public class DataflowDocument : FlowDocument
     public DataflowDocument()
     {
     }
+
+    /// <summary>
+    /// Files that can be dropped on a dataflow: delimited and Excel files become sources,
+    /// subflows and shared actions become actions.
+    /// </summary>
+    public override FileType[] AcceptsFileTypes =>
+    [
+        FileType.Csv, FileType.Txt, FileType.Xls, FileType.Xlsx, FileType.Xlsm, FileType.Xlsb,
+        FileType.Sf, FileType.Sact
+    ];
 
     public DataflowDocument(DataflowDocument document) : base(document)
     {

@@ -56,7 +56,7 @@ public class DataflowItemDataDestinationJson : DataflowItemDataDestinationFileFl
         var writerSettings = jsonLayout.WriterOptions;
         // When the output file does not exist yet, the current layout is kept unchanged rather
         // than cleared.
-        if (FilePath.FileExists(jsonLayout.WriterOptions.FilePathResolved.UncPath, context?.DocumentContext))
+        if (Selmerel.Core.FilePath.FileExists(jsonLayout.WriterOptions.FilePathResolved.UncPath, context?.DocumentContext))
         {
             jsonLayout.ClearJsonLayout();
             jsonLayout.BuildMetaObjectFromFile(jsonLayout.WriterOptions.FilePathResolved.UncPath,

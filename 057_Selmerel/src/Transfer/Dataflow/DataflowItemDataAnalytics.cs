@@ -113,7 +113,7 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
             {
                 if (element.IsIncluded)
                 {
-                    if (element.DataType != DataType.Int &&
+                    if (element.DataType != DataType.Int32 &&
                         element.DataType != DataType.Int64 &&
                         element.DataType != DataType.Double &&
                         element.DataType != DataType.String)
@@ -331,7 +331,7 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
     /// </summary>
     private static IEnumerable<DataType> NumericFields => new[]
     {
-        DataType.Int  ,
+        DataType.Int32  ,
         DataType.Int64 ,
         DataType.Double
     };
@@ -347,7 +347,7 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
     private static IEnumerable<DataType> DatetimeFields => new[]
     {
         DataType.DateTime ,
-        DataType.DateTimeOffset ,
+        DataType.DateTimeWithOffset ,
         DataType.Date
     };
     #endregion Field Checks

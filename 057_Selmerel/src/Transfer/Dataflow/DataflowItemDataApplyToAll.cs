@@ -539,7 +539,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // StringToFind is set only for Normal and ExtendedSearch modes. Regex mode uses the
             // compiled Regex instead.
-            if (ApplyToAll.FindAndReplaceSearchMode == SearchMode.ExtendedSearch)
+            if (ApplyToAll.FindAndReplaceSearchMode == SearchMode.Extended)
             {
                 StringToFind = new string(ResolveControlCharacters(ApplyToAll.FindString!));
             }
@@ -691,7 +691,7 @@ namespace Selmerel.Transfer.Dataflow
                     }
 
                     return Regex.Replace(str, StringToFind!, ApplyToAll.ReplaceString!, RegexOptions.IgnoreCase);
-                case SearchMode.ExtendedSearch:
+                case SearchMode.Extended:
                     // In extended mode StringToFind already holds real control characters, so a
                     // typed "\t" matches an actual tab, ignoring case.
                     return Regex.Replace(str, StringToFind!, ApplyToAll.ReplaceString!, RegexOptions.IgnoreCase);
@@ -716,9 +716,9 @@ namespace Selmerel.Transfer.Dataflow
         {
             return alphaCase switch
             {
-                AlphaCase.Uppercase => str.ToUpper(),
-                AlphaCase.Lowercase => str.ToLower(),
-                AlphaCase.Proper => str.Proper()!,
+                AlphaCase.Upper => str.ToUpper(),
+                AlphaCase.Lower => str.ToLower(),
+                AlphaCase.Title => str.Proper()!,
                 _ => str
             };
         }

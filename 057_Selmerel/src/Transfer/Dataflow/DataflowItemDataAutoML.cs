@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -148,7 +148,7 @@ public class DataflowItemDataAutoML : DataflowItemDataAnalytics,
         foreach (RecordField element in Layout.Meta.Elements)
         {
             var fieldDataType = element.DataType;
-            if (fieldDataType is DataType.Int or DataType.Int64 or DataType.String or DataType.Boolean or
+            if (fieldDataType is DataType.Int32 or DataType.Int64 or DataType.String or DataType.Boolean or
                 DataType.Double && element.IsDependent)
             {
                 dependentVariableName = element.Name;

@@ -43,7 +43,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         protected virtual void Verify(FlowDocumentVerifier verifier, IVerifiable verifiable)
         {
-            var context = new LayoutVerificationContext()
+            var context = new LayoutVerificationContext(null)
             {
                 ItemData = this
             };

@@ -4,7 +4,6 @@ using System.Text;
 using Selmerel.Visualization;
 using Selmerel.Transfer;
 using Selmerel.Localization;
-using Image = Selmerel.Core.Image;
 
 namespace Selmerel.Transfer.Dataflow
 {

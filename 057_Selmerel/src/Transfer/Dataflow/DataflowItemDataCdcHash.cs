@@ -67,12 +67,12 @@ namespace Selmerel.Transfer.Dataflow
         {
             // Only informational: with no keys a full reload can still run.
             if (KeyFieldNames.Count == 0)
-                verifier.AddMessage(name, Localizable.Messages.AtLeastOneKeyFieldMustBeSpecifiedForIncrementalLoad.Text, MessageType.Info); // Not critical error as user may want to perform a full reload even if hash file already exists
+                verifier.AddMessage(name, Localizable.Messages.AtLeastOneKeyFieldMustBeSpecifiedForIncrementalLoad.Text, MessageType.Information); // Not critical error as user may want to perform a full reload even if hash file already exists
 
             foreach (var keyFieldName in KeyFieldNames)
             {
                 if (!Layout.Fields.Contains(keyFieldName))
-                    verifier.AddMessage(name, string.Format(Localizable.Messages.IncrementalLoadKeyFieldP0NotFoundInLayout.Text, keyFieldName), MessageType.Info);
+                    verifier.AddMessage(name, string.Format(Localizable.Messages.IncrementalLoadKeyFieldP0NotFoundInLayout.Text, keyFieldName), MessageType.Information);
             }
 
             VerifyIncrementalFilePath(name, verifier);

@@ -15,7 +15,7 @@ public class DataflowItemDataContingencyTable: DataflowItemDataAnalytics, ISuppo
     private StatsPreviewType _previewType;
     public ContingencyType ContingencyType;
     public MarginType MarginType;
-    public ModelInfoType ModelType { get; set; } = ModelInfoType.ContingencyScript;
+    public ModelInfoType ModelType { get; set; } = ModelInfoType.ContingencyTable;
     public string[] ModelInfoTabs { get; set; } = { "Summary" };
     public PlotPropertiesBase PlotProperties { get; set; } = new TreeProperties();
     public string TempFilePath { get; set; } = string.Empty;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.DataModel.Transfer.Instructions;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Atl;
@@ -18,7 +17,7 @@ using static Selmerel.Transfer.SharedItemsManager;
 namespace Selmerel.Transfer.Dataflow
 {
 	/// <summary>
-	/// Data-prep step that runs as a source when ActionRole is None and as a set transformation
+	/// Data-prep step that runs as a source when ActionRole is Normal and as a set transformation
 	/// when it is Transformation; metas are built lazily from the loaded script.
 	/// </summary>
 	[FlowTemplateName("Dataprep")]
@@ -209,10 +208,10 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			get
 			{
-				// Any non-None role counts as a transformation here, which matches
-				// IsTransformation only because IsActionRoleAllowed permits just None and
+				// Any non-Normal role counts as a transformation here, which matches
+				// IsTransformation only because IsActionRoleAllowed permits just Normal and
 				// Transformation.
-				return ActionRole != FlowActionRole.None ? FlowActionTemplateType.SetTransformation : FlowActionTemplateType.Source;
+				return ActionRole != FlowActionRole.Normal ? FlowActionTemplateType.SetTransformation : FlowActionTemplateType.Source;
 			}
 		}
 
@@ -310,7 +309,7 @@ namespace Selmerel.Transfer.Dataflow
 			}
 			set
 			{
-				ActionRole = value ? FlowActionRole.Transformation : FlowActionRole.None;
+				ActionRole = value ? FlowActionRole.Transformation : FlowActionRole.Normal;
 			}
 		}
 
@@ -419,11 +418,11 @@ namespace Selmerel.Transfer.Dataflow
 		
 		
 		/// <summary>
-		/// Only None and Transformation roles are accepted.
+		/// Only Normal and Transformation roles are accepted.
 		/// </summary>
 		public bool IsActionRoleAllowed(FlowActionRole role)
 		{
-			return role is FlowActionRole.None or FlowActionRole.Transformation;
+			return role is FlowActionRole.Normal or FlowActionRole.Transformation;
 		}
 
 		public void SetArchive(IArchive archive)

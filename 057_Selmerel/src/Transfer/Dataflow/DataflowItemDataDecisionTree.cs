@@ -110,7 +110,7 @@ public class DataflowItemDataDecisionTree : DataflowItemDataPredictiveModelBase
     }
 
     public override PlotPropertiesBase PlotProperties { get; set; } = new ImageFileProperties();
-    public override ModelInfoType ModelType { get; set; } = ModelInfoType.DecisionTreeClassifier;
+    public override ModelInfoType ModelType { get; set; } = ModelInfoType.DecisionTree;
     public override string[] ModelInfoTabs { get; set; } =
     {
         "Summary", "Actual and Predicted", "Advanced Diagnostics"

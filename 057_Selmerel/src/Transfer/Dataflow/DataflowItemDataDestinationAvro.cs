@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
             Layout = new AvroLayout();
         }
 
-        private FileLayoutBase FileLayout => Layout;
+        private FileLayoutBase FileLayout => (FileLayoutBase)Layout;
 
         public override bool FirstRowContainsHeaders
         {

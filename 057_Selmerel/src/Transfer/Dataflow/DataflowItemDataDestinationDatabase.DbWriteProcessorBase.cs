@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			// Paths deeper than this limit are nested elements and are not columns. The limit is 2
 			// for Multiple and 3 otherwise.
-			int maxNodes = Dest.PortType == WritePortType.Multiple ? 2 : 3; //mapping only goes to two levels deep in case of multiple meta
+			int maxNodes = Dest.PortType == WritePortType.OneForEachAction ? 2 : 3; //mapping only goes to two levels deep in case of multiple meta
 
 			var ports = new WritePorts[Dest.Layout.Fields.Count];
 			var paths = Dest.DestinationPaths
@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			foreach(var path in paths)
 			{
-				if(Dest.PortType != WritePortType.Multiple)
+				if(Dest.PortType != WritePortType.OneForEachAction)
 				{
 					var port = (WritePorts)((MetaObject)path.Meta).Tag;
 					// Ports are ORed per column, so a column mapped under both Insert and Update
@@ -176,7 +176,7 @@ namespace Selmerel.Transfer.Dataflow
 			base.EndOfInput(completedPrecedingActions, endOfInputComplete);
 			if(endOfInputComplete)
 			{
-				Writer.EndOfInput();
+				Writer.EndOfInput(completedPrecedingActions, endOfInputComplete);
 				RaiseCompleted();
 			}
 		}

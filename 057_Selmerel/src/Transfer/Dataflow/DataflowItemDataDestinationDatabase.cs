@@ -6,13 +6,10 @@ using System.Text.Json.Serialization;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Core.Expressions;
-using Selmerel.Core.Parameters;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Newtonsoft.Json;
 using NJsonSchema;
-using Expression = Selmerel.Core.Expressions.Expression;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -212,7 +212,7 @@ namespace Selmerel.Transfer.Dataflow
 
                 if (actionState == null || string.IsNullOrWhiteSpace(actionState!.FilePath))
                 {
-                    var validationResult = McpSetStateResponse.CreateFailure(new(
+                    var validationResult = McpSetStateResponse.CreateFailure(new Wool.Error(
                         "ValidationError",
                         "SetState failed: The provided state does not follow the required schema (FilePath is required).",
                         "FilePath is required but was null or empty"
@@ -234,7 +234,7 @@ namespace Selmerel.Transfer.Dataflow
             }
             catch (Exception ex)
             {
-                var result = McpSetStateResponse.CreateFailure(new(
+                var result = McpSetStateResponse.CreateFailure(new Wool.Error(
                         "DeserializationError",
                         "SetState failed: The provided state does not follow the required schema. " + ex.Message,
                         ex.ToString()

@@ -119,7 +119,7 @@ public abstract class DataflowItemDataDestinationFileFlat : DataflowItemDataDest
 
 	protected MetaObject BuildInboundForUniqueFiles()
 	{
-		return MetaObjectBuilder.Build(base.InboundMeta, Name, deepCopy: true);
+		return MetaObjectBuilder.Build(base.InboundMeta, Name);
 	}
 
 	protected virtual MetaObject BuildMetaForMultipleFiles()
@@ -132,7 +132,7 @@ public abstract class DataflowItemDataDestinationFileFlat : DataflowItemDataDest
 		meta2.AddElement("FilePath", DataType.String);
 		metaObject.Referenced.Add(meta2);
 
-		metaObject.Referenced.Add(MetaObjectBuilder.Build(Layout, "Data", deepCopy: true));
+		metaObject.Referenced.Add(MetaObjectBuilder.Build(Layout, "Data"));
 		return metaObject;
 	}
 

@@ -93,7 +93,7 @@ namespace Selmerel.Transfer.Dataflow
             field.Name = field.Header = layOutInstance.Meta.GetUniqueName(fieldName);
             layOutInstance.Fields.Add(field);
             LayoutConverter.SetLengthsAndPositions((FixedLayout)layOutInstance);
-            ((FixedLayout)layOutInstance).CalculateAndSetRecordLength(calualateOnly: true);
+            ((FixedLayout)layOutInstance).CalculateAndSetRecordLength();
             return field;
         }
 
@@ -214,7 +214,7 @@ namespace Selmerel.Transfer.Dataflow
             Layout.WriterOptions = writerOptions;
             // Record length is recalculated without changing positions, using the fields just
             // read.
-            layout.CalculateAndSetRecordLength(calualateOnly:true);
+            layout.CalculateAndSetRecordLength();
         }
 
         private void CreateLayoutUsingLayoutSpecInfo(IFlowContext context)

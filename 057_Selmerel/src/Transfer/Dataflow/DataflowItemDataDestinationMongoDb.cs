@@ -316,7 +316,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public ServerSharedConnectionType ConnectionType
         {
-            get { return ServerSharedConnectionType.MongoDb; }
+            get { return ServerSharedConnectionType.NoSql; }
         }
 
         /// <summary>

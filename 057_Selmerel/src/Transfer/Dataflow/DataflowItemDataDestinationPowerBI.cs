@@ -25,7 +25,7 @@ public class DataflowItemDataDestinationPowerBI : DataflowItemDataWithLayout, IH
     [XmlAttribute]
     public string RefreshToken { get; set; }
 
-    [Parameterize(ParameterTypes.Password)]
+    [Parameterize(ParameterValueType.Password)]
     [XmlAttribute]
     public string ClientId { get; set; }
 

@@ -70,10 +70,10 @@ public class DataflowItemDataDestinationSqlQuery :
 
 	public string SharedConnectionName { get; set; }
 	
-	public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.TargetDb;
+	public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
 	
-	[ParameterContainer(ParameterTypes.DbConnectInfo, ParameterLabel = "DbConnectInfo")]
+	[ParameterContainer(ParameterLabel = "DbConnectInfo")]
 	public DatabaseInfo DbInfo
 	{
 		get => QueryLayout.DbInfo;

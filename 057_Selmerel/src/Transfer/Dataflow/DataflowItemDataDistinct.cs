@@ -151,13 +151,13 @@ namespace Selmerel.Transfer.Dataflow
 
             var fullMeta = new MetaObject(Name);
 
-            var inputMeta = MetaObjectBuilder.Build(Layout.Meta, "Input", restrictTo: true);
+            var inputMeta = MetaObjectBuilder.Build(Layout.Meta, "Input", true);
             fullMeta.Referenced.Add(inputMeta);
 
-            var distinctMeta = MetaObjectBuilder.Build(Layout.Meta, "Output_Distinct", restrictTo: true);
+            var distinctMeta = MetaObjectBuilder.Build(Layout.Meta, "Output_Distinct", true);
             fullMeta.Referenced.Add(distinctMeta);
 
-            var duplicateMeta = MetaObjectBuilder.Build(Layout.Meta, "Output_Duplicate", restrictTo: true);
+            var duplicateMeta = MetaObjectBuilder.Build(Layout.Meta, "Output_Duplicate", true);
             fullMeta.Referenced.Add(duplicateMeta);
 
             _InboundMeta = new MetaObject(Name);
@@ -249,8 +249,8 @@ namespace Selmerel.Transfer.Dataflow
                 KeyComparer.Create(
                     GetKeyFieldIndexes(),
                     IsCaseSensitive,
-                    comparers: null,
-                    comparerCount: AddDuplicatePort ? 0 : -1)
+                    isDescending: null,
+                    referencedIndex: AddDuplicatePort ? 0 : -1)
             };
 
             return comparers;

@@ -111,12 +111,12 @@ public class DataflowItemDataDistributionPlots : DataflowItemDataVisualization, 
     /// </summary>
     private bool IgnoreField(string fieldname)
     {
-        if (PlotProperties.plotType == PlotType.RadarChart)
+        if (PlotProperties.plotType == PlotType.Radar)
         {
             var category = ((RadarProperties)PlotProperties).CategoryIndex;
             return !fieldname.Equals((Layout.Fields[category]).Name);
         }
-        else if (PlotProperties.plotType == PlotType.SymmetryPlot)
+        else if (PlotProperties.plotType == PlotType.Symmetry)
         {
             var category = ((SymmetryProperties)PlotProperties).DataIndex;
             return !fieldname.Equals((Layout.Fields[category]).Name);

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			ReportOptions = new ReportOptions();
 			Layout = new RecordLayout();
-			Layout.AddField(new RecordField(Text));
+			Layout.AddField(new RecordField(Text, DataType.String));
 		}
 
 		public override bool RefreshEnabled => false;
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		public override bool IsActionRoleAllowed(FlowActionRole role)
 		{
-			return role is FlowActionRole.None or FlowActionRole.Transformation;
+			return role is FlowActionRole.Normal or FlowActionRole.Transformation;
 		}
 
 		protected override IProcessor CreateFileReader(DataflowRuntimeContext context)

@@ -19,7 +19,7 @@ public class DataflowItemDataGeneralizedLinearModel : DataflowItemDataPredictive
 
 
     public override PlotPropertiesBase PlotProperties { get; set; } = new ScatterWithLineProperties();
-    public override ModelInfoType ModelType { get; set; } = ModelInfoType.GeneralLinearModel;
+    public override ModelInfoType ModelType { get; set; } = ModelInfoType.GeneralizedLinearModel;
     public override string[] ModelInfoTabs { get; set; } =
     {
         "Summary", "Fitted and Residuals", "Advanced Diagnostics"

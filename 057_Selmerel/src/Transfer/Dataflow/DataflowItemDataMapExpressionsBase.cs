@@ -169,6 +169,6 @@ namespace Selmerel.Transfer.Dataflow
         /// <summary>
         /// Only no role or the detached role may be set.
         /// </summary>
-        public bool IsActionRoleAllowed(FlowActionRole role) => role == FlowActionRole.None || role == FlowActionRole.Detached;
+        public bool IsActionRoleAllowed(FlowActionRole role) => role == FlowActionRole.Normal || role == FlowActionRole.Detached;
     }
 }

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using System;
 using Selmerel.Localization;
 using Selmerel.Visualization;
-using Image = Selmerel.Core.Image;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer.Dataflow

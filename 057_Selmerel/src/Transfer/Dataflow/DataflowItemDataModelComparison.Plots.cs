@@ -74,7 +74,7 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
     private int GetMetricIndex(DataflowItemDataModelComparison itemData)
     {
         itemData.PlotProperties.comparisonMetric = itemData.ComparisonMetric.ToString();
-        if (itemData.ComparisonMetric == ComparisonMetric.RSquared)
+        if (itemData.ComparisonMetric == ComparisonMetric.R_Squared)
         {
             return 3;
         }

@@ -33,7 +33,7 @@ public class DataflowItemDataModelComparison : DataflowItemDataVisualization, IS
     public DataflowItemDataModelComparison()
     {
         PlotProperties = new StackedBarProperties();
-        PlotProperties.plotType = PlotType.DistributionModelComparison;
+        PlotProperties.plotType = PlotType.StackedBar;
         PlotProperties.Title = "";
         var prop = (StackedBarProperties)PlotProperties;
         prop.IsModelComparison = true;
@@ -79,7 +79,7 @@ public class DataflowItemDataModelComparison : DataflowItemDataVisualization, IS
     {
         // Summary statistics and visualization previews both use the plot processor; every other
         // preview type gets the model-info processor.
-        if (previewType == StatsPreviewType.SummaryStatistics || previewType == StatsPreviewType.Visualization)
+        if (previewType == StatsPreviewType.Output || previewType == StatsPreviewType.Visualize)
         {
             return new ModelComparisonPlotsProcessor(context, this, Layout.Meta, null);
         }

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer.Dataflow
         protected DataflowItemDataParserBase()
         {
             InputLayout = new();
-            InputLayout.Fields.Add(new RecordField() { Name = "Text", DataType = DataType.Text });
+            InputLayout.Fields.Add(new RecordField() { Name = "Text", DataType = DataType.String });
         }
 
         [XmlElement("InputLayout")]
@@ -245,7 +245,7 @@ namespace Selmerel.Transfer.Dataflow
 
         protected virtual void AddBuildOutputElements(WrapperMetaObject outbound)
         {
-            outbound.AddElement("Text", DataType.Text);
+            outbound.AddElement("Text", DataType.String);
         }
 
         public void BuildMetasIfNecessary()

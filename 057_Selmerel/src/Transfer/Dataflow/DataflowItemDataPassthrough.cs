@@ -17,7 +17,7 @@ namespace Selmerel.Transfer.Dataflow
 	///     Represents the transformation which moves items from inbound stream to outbound stream
 	/// </summary>
 	[FlowTemplateName("Passthru")]
-	public class DataflowItemDataPassthrough : DataflowItemDataExpressionListBase, ICanAddMember, ISupportsLineage, IUsesReferencedForPreview, ISupportsInboundMetaTransform, ISupportMcpTool
+	public class DataflowItemDataPassthrough : DataflowItemDataExpressionListBase, ICanAddMember, ISupportsLineage, IUsesReferencedForPreview, ISupportsInboundMetaTransform, ISupportMcpTool, IRemovesMappedMemberRecordsWithAllNullValues
 	{
 		/// <summary>
 		/// Transform types offered for inbound nodes of this step.
@@ -38,6 +38,18 @@ namespace Selmerel.Transfer.Dataflow
 		internal int PreviewIndex = -1;
 
 		public ActionMetaTransform InboundTransform { get; set; } = new();
+
+		/// <summary>
+		/// Records to skip; zero skips none.
+		/// </summary>
+		public long SkipCount { get; set; }
+
+		/// <summary>
+		/// Records to pass on at most; zero means no limit.
+		/// </summary>
+		public long TopCount { get; set; }
+
+		public bool RemoveMappedMemberRecordsWithAllNullValues { get; set; }
 
 		public DataflowItemDataPassthrough()
 		{

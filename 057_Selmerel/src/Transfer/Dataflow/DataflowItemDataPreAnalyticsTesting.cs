@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.Dataflow;
 public class DataflowItemDataPreAnalyticsTesting : DataflowItemDataAnalytics, INeedsDependentVariable, 
     ISupportsModelInfo, ISupportsHTMLRendering, ISupportsVisualization
 {
-    public ModelInfoType ModelType { get; set; } = ModelInfoType.PreModelTesting;
+    public ModelInfoType ModelType { get; set; } = ModelInfoType.PreAnalyticsTesting;
     public string[] ModelInfoTabs { get; set; } = 
     [
         "Heteroscedasticity",

@@ -1,8 +1,6 @@
 using Selmerel.AnalyticsWorkbench;
-using Selmerel.AnalyticsWorkbench.Models;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Transform;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow
@@ -26,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public FilePath SavePlotPath { get; set; } = new FilePath();
 
-        private StatsPreviewType _previewType = StatsPreviewType.None;
+        private StatsPreviewType _previewType = StatsPreviewType.Output;
 
         public virtual int SplitPercentage { get; set; } = 30;
 

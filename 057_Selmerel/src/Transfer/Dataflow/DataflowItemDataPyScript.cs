@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Transform;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow

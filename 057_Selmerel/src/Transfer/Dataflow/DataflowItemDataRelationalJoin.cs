@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Language;
 using Selmerel.Transfer;
 using Selmerel.Localization;
 using ModelContextProtocol.Server;
@@ -66,7 +65,7 @@ namespace Selmerel.Transfer.Dataflow
                 })
             };
 
-            Layout.Verify(context, RecordType.Unspecified, VerificationContextType);
+            Layout.Verify(context, -1, VerificationContextType);
 
             // Layout errors are reported under Name, not the name argument used for the messages
             // above.

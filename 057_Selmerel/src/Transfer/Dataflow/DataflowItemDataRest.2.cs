@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
+using RestResponseLayoutOptions = Selmerel.DataTransfer.REST.RestResponseLayoutOptions;
 using Selmerel.Transfer.Dataflow;
 using RestSharp;
 using System;
@@ -143,7 +144,7 @@ namespace Selmerel.Transfer.Dataflow
             requestMeta.AddElement("HTTPMethod", DataType.String);
             requestMeta.AddElement("Content", DataType.String);
             requestMeta.AddElement(STR_ContentType, DataType.String);
-            requestMeta.AddElement("ContentLength", DataType.Int);
+            requestMeta.AddElement("ContentLength", DataType.Int32);
             requestMeta.AddElement(STR_Time, DataType.String);
             requestMeta.AddElement("UserName", DataType.String);
         }
@@ -155,9 +156,9 @@ namespace Selmerel.Transfer.Dataflow
             requestMeta.AddElement(STR_IPAddress, DataType.String);
             requestMeta.AddElement("Connection", DataType.String);
             requestMeta.AddElement("LocalIPAddress", DataType.String);
-            requestMeta.AddElement("LocalPort", DataType.Int);
+            requestMeta.AddElement("LocalPort", DataType.Int32);
             requestMeta.AddElement("Protocol", DataType.String);
-            requestMeta.AddElement("RemotePort", DataType.Int);
+            requestMeta.AddElement("RemotePort", DataType.Int32);
             requestMeta.AddElement("Scheme", DataType.String);
             requestMeta.AddElement(STR_ApplicationName, DataType.String);
         }
@@ -219,7 +220,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Layout and values both follow the item's ResponseLayoutOptions, so every SetValue below
         /// is guarded by the same flag that added its field.
         /// </summary>
-        public static RecordObject BuildDataObject(IRestResponse response, DataflowItemDataRestBase rest)
+        public static RecordObject BuildDataObject(RestSharp.RestResponse response, DataflowItemDataRestBase rest)
         {
             var layout = rest.ResponseLayoutOptions;
             var enableEtags = GetHasEtagField(rest);
@@ -271,15 +272,17 @@ namespace Selmerel.Transfer.Dataflow
         /// that case the string length is used, so 12 characters of content with an unknown length
         /// gives 12.
         /// </summary>
-        private static long GetContentLength(IRestResponse response)
+        private static long GetContentLength(RestSharp.RestResponse response)
         {
-            if (response.ContentLength != -1 || string.IsNullOrWhiteSpace(response.Content))
-                return response.ContentLength;
+            // RestSharp reports an unknown length as null; it counts as -1 here.
+            var contentLength = response.ContentLength ?? -1;
+            if (contentLength != -1 || string.IsNullOrWhiteSpace(response.Content))
+                return contentLength;
 
             return response.Content.Length;
         }
 
-        private static void AddResponseHeaders(IRestResponse response, RecordObject responseObj, MetaObject responseMetaObj)
+        private static void AddResponseHeaders(RestSharp.RestResponse response, RecordObject responseObj, MetaObject responseMetaObj)
         {
             // Headers are stored as Name/Value rows in the "Headers" child collection, one record
             // per response header, rather than as one field per header.
@@ -360,7 +363,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 meta.Elements.Add(new MetaElement("ContentLength", DataType.String)
                 {
-                    DataType = DataType.Int,
+                    DataType = DataType.Int32,
                     CanWrite = canInbound
                 });
             }

@@ -4,6 +4,8 @@ using System.Net.Http;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.REST;
+using RestResponseLayoutOptions = Selmerel.DataTransfer.REST.RestResponseLayoutOptions;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Rest;
 using Newtonsoft.Json;

@@ -7,11 +7,8 @@ using System.Net.Http.Headers;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Core.Extensions;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.Core;
-using Selmerel.Transfer.Core.Connection;
 using Selmerel.Transfer.Rest;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -641,7 +638,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // Implicit and authorization-code OAuth flows need user interaction, so only the other
             // flow types are exempt.
-            return scheme.oAuthFlowObjectType is not (OAuthFlowObjectType.Implicit or OAuthFlowObjectType.AuthorizationCode);
+            return scheme.oAuthFlowObjectType is not (OAuthFlowObjectType.Implicit or OAuthFlowObjectType.authorization_code);
         }
         public bool IsRestObject { get; set; } = true;
 

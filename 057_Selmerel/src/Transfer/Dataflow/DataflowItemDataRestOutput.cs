@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using Selmerel.DataContracts.Documents;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.Server;
 

@@ -1,11 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.RestApiBuilder;
-using Selmerel.RestApiBuilder.Models;
-using Selmerel.Transfer.Verifiers;
 using System.Linq;
 using System.Xml.Serialization;
-using Selmerel.DataTransfer.Constants;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Server;
 
@@ -47,7 +43,7 @@ namespace Selmerel.Transfer.Dataflow
 		/// Only POST, PUT and PATCH carry a body; for other methods the body layout is never added
 		/// to the inbound meta.
 		/// </summary>
-		public bool HasRequestBody => RestMethod is Selmerel.Core.RestMethod.POST or Selmerel.Core.RestMethod.PUT or Selmerel.Core.RestMethod.PATCH;
+		public bool HasRequestBody => RestMethod is Selmerel.Core.RestMethod.Post or Selmerel.Core.RestMethod.Put or Selmerel.Core.RestMethod.Patch;
 
 		public bool RequestBodyRequired => IsRequestBodyRequired;
 
@@ -134,7 +130,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			return role switch
 			{
-				FlowActionRole.Source => true,
+				FlowActionRole.Normal => true,
 				FlowActionRole.Transformation => true,
 				_ => false
 			};
@@ -155,7 +151,7 @@ namespace Selmerel.Transfer.Dataflow
 		/// </summary>
 		public override IProcessor CreateProcessor(DataflowRuntimeContext context)
 		{
-			IProcessor processor = ActionRole == FlowActionRole.Source
+			IProcessor processor = ActionRole == FlowActionRole.Normal
 				? new RestRequestReaderProcessor(this, context)
 				: new RestRequestProcessor(this, context);
 

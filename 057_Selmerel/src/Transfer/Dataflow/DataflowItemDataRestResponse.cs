@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataTransfer.Constants;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Server;
 using System.Net;
@@ -76,7 +75,7 @@ public class DataflowItemDataRestResponse : DataflowItemDataApiPublishingBase
 	{
 		return role switch
 		{
-			FlowActionRole.Source => true,
+			FlowActionRole.Normal => true,
 			FlowActionRole.Transformation => true,
 			_ => false
 		};

@@ -7,8 +7,6 @@ using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using RouteActionState = Selmerel.Transfer.Dataflow.DataflowItemDataSchema.RouteActionState;
 using RouteCondition = Selmerel.Transfer.Dataflow.DataflowItemDataSchema.RouteCondition;
-using Selmerel.RulesEngine.Interfaces;
-using Selmerel.Transfer.Internal;
 
 using Microsoft.Extensions.Logging;
 using NJsonSchema;

@@ -6,10 +6,8 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Internal;
 using Newtonsoft.Json;
 using NJsonSchema;
-using Selmerel.RulesEngine.Interfaces;
 
 namespace Selmerel.Transfer.Dataflow
 {

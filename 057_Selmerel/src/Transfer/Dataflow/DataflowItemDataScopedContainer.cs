@@ -91,7 +91,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		private MetaObject BuildOutputLayout()
 		{
-			MetaObject newOut = InboundPassthruMeta.Build(Name);
+			MetaObject newOut = MetaObjectBuilder.Build(InboundPassthruMeta, Name);
 			foreach (var item in TreeNodeTransformations)
 			{
 				item.BuildMeta(newOut);

@@ -2,9 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.SerializationConverters;
 using Selmerel.Visualization;
-using Selmerel.Visualization.UI;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -22,7 +20,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         public bool ResetOnTerminate { get; set; } = true;
 
-        [ParameterContainer(ParameterObjectType.SequenceDataSource)]
+        [ParameterContainer("SequenceDataSource")]
         public DatabaseInfo DbInfo { get; set; } = new DatabaseInfo();
 
         public DataflowItemDataSequenceGenerator()
@@ -162,7 +160,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // A blank SequenceName falls back to the memory generator for every type, as does a
             // preview with UseMemoryGeneratorForPreview set.
-            if (SequenceType == SequenceType.MemoryGenerator
+            if (SequenceType == SequenceType.Process
                 || string.IsNullOrWhiteSpace(SequenceName) || (isPreviewing && UseMemoryGeneratorForPreview))    
             {
                 return new MemorySequenceGenerator(StartNumber, Step);

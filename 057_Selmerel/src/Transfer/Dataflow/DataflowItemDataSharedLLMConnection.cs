@@ -1,7 +1,6 @@
 using System.Text.Json.Serialization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.Shared.Activities;
 
 namespace Selmerel.Transfer.Dataflow;
 

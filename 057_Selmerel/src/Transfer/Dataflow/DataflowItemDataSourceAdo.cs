@@ -154,7 +154,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		public bool SharingConnection { get; set; }
 		public string SharedConnectionName { get; set; }
-		public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.ADO;
+		public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 	}
 
 	public class AdoCollectionParameter : NamedBase

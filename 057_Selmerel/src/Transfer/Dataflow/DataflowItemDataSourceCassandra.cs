@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using System.Linq;
 using System.Xml.Serialization;
-using Selmerel.Core.Logging;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.NoSql;
-using Selmerel.Transfer.Settings;
 using Cassandra;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -41,7 +39,7 @@ namespace Selmerel.Transfer.Dataflow
         private IMetaObject _DisplayMeta;
         public override FlowActionTemplateType TemplateType => FlowActionTemplateType.Source;
 
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Cassandra;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.NoSql;
 
         public override IReadOnlyList<DataType> SupportedDataTypes => DataTypeExtensionMethods.AllTypes;
 

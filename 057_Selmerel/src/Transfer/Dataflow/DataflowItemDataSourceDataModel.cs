@@ -17,7 +17,7 @@ public class DataflowItemDataSourceDataModel : DataflowItemDataSourceDataModelBa
     }
 
     public override bool IsActionRoleAllowed(FlowActionRole role) => role is
-        FlowActionRole.Source or
+        FlowActionRole.Normal or
         FlowActionRole.Transformation;
 
     public bool AllowCollections { get; set; }
@@ -137,7 +137,7 @@ public class DataflowItemDataSourceDataModel : DataflowItemDataSourceDataModelBa
             // to that.
             this.DbInfo.providerFilter = new List<DataProviderType>()
             {
-                DataProviderType.DataModel
+                DataProviderType.Adm
             };
 
             return this.DbInfo.providerFilter;

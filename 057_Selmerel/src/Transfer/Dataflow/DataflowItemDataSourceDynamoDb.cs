@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.NoSql;
 using System.Text;
-using Selmerel.NoSql.DynamoDbEnums;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -62,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
             return true;
         }
 
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.DynamoDB;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.NoSql;
         protected override void OnRenamed(string oldName, string newName)
         {
             // The cached meta is cleared so it is rebuilt on the next read.

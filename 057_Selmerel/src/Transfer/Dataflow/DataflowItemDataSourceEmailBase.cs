@@ -14,7 +14,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Rebex.Mime.Headers;
 using Rebex.Net;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -410,7 +410,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public static EmailReaderBase Create(DataflowItemDataSourceEmailBase email, DataflowRuntimeContext context)
         {
-            if (email.Protocol == EmailProtocol.IMAP)
+            if (email.Protocol == EmailProtocol.Imap)
             {
                 return new EmailReaderImap(email, context);
             }

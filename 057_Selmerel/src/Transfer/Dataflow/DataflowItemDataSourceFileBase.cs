@@ -32,7 +32,8 @@ namespace Selmerel.Transfer.Dataflow
 				if (Layout.ReaderOptions is FileReaderOptions rOpts)
 				{
 					// Stored verbatim, so the value is kept as given.
-					rOpts.FilePathResolved.SetPath(value, verbatim: true);
+					rOpts.FilePathResolved.Path = value;
+					rOpts.FilePathResolved.UncPath = value;
 				}
 			}
 		}
@@ -241,7 +242,7 @@ namespace Selmerel.Transfer.Dataflow
 			input.AddElement(TextFieldName, DataType.String);
 
 			// Deep copy, so renaming it to Output leaves the base layout meta unchanged.
-			var output = MetaObjectBuilder.Build(base.OutboundMeta, "Output", deepCopy: true);
+			var output = MetaObjectBuilder.Build(base.OutboundMeta, "Output");
 
 			meta.Referenced.Add(input);
 			meta.Referenced.Add(output);

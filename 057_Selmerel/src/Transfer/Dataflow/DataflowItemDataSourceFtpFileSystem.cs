@@ -88,11 +88,11 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // Only SFTP connections have an authentication file; other protocols read as empty
                 // and ignore writes.
-                return Connection.Protocol == FtpProtocol.SFTP ? ((SftpProtocolDetails)Connection.Details).AuthenticationFile?.Path : string.Empty;
+                return Connection.Protocol == FtpProtocol.Sftp ? ((SftpProtocolDetails)Connection.Details).AuthenticationFile?.Path : string.Empty;
             }
             set
             {
-                if (Connection.Protocol == FtpProtocol.SFTP)
+                if (Connection.Protocol == FtpProtocol.Sftp)
                 {
                     ((SftpProtocolDetails)Connection.Details).AuthenticationFile.SetPath(value, true);
                 }
@@ -104,11 +104,11 @@ namespace Selmerel.Transfer.Dataflow
         {
             get
             {
-                return Connection.Protocol == FtpProtocol.SFTP ? ((SftpProtocolDetails)Connection.Details).AuthenticationFilePassphrase.Value : string.Empty;
+                return Connection.Protocol == FtpProtocol.Sftp ? ((SftpProtocolDetails)Connection.Details).AuthenticationFilePassphrase.Value : string.Empty;
             }
             set
             {
-                if (Connection.Protocol == FtpProtocol.SFTP)
+                if (Connection.Protocol == FtpProtocol.Sftp)
                 {
                     ((SftpProtocolDetails)Connection.Details).AuthenticationFilePassphrase.Value = value;
                 }
@@ -129,7 +129,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override bool IsActionRoleAllowed(FlowActionRole role)
         {
-            return role == FlowActionRole.Source || role == FlowActionRole.Transformation;
+            return role == FlowActionRole.Normal || role == FlowActionRole.Transformation;
         }
 
         /// <summary>

@@ -414,7 +414,7 @@ public class DataflowItemDataSourceMongoDb : DataflowItemDataSource, IContainsRe
     }
   }
 
-  public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.MongoDb;
+  public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.NoSql;
 
   /// <summary>
   /// The existing layout meta wins; schema inference against the database only runs when no meta

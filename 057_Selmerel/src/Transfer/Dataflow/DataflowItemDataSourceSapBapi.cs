@@ -1,7 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Utilities;
-using Selmerel.Transfer.Remotes;
 using Sap.Ado.Net;
 
 namespace Selmerel.Transfer.Dataflow;
@@ -359,7 +357,7 @@ public class DataflowItemDataSourceSapBapi
     /// <summary>
     /// The connection type of shared connection
     /// </summary>
-    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.SapBapi;
+    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Erp;
 
     /// <summary>
     /// Gets or sets the name of the SAP BAPI function associated with this data flow item.

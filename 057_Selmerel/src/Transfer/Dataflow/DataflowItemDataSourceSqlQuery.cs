@@ -177,7 +177,7 @@ public class DataflowItemDataSourceSqlQuery
         queryParams.AddElement(new MetaElement("$WhereClause", DataType.String) { CanRead = false });
         // $ConnectionString is offered only when the provider can map a connection string, and
         // never for BigQuery.
-        if (DbInfo.DataProvider != DataProviderType.BigQuery && DbInfo.GetProvider().SupportsMappableConnectionString)
+        if (DbInfo.DataProvider != DataProviderType.GoogleBigQuery && DbInfo.GetProvider().SupportsMappableConnectionString)
         {
             queryParams.AddElement(new MetaElement("$ConnectionString", DataType.String) { CanRead = false });
         }
@@ -211,7 +211,7 @@ public class DataflowItemDataSourceSqlQuery
 
     public string SharedConnectionName { get; set; }
 
-    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.DbConnection;
+    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
     internal PushdownActionInfo PdActionInfo { get; set; }
 
     public const string STR_SqlStatement = nameof(SqlStatement);
@@ -299,7 +299,7 @@ public class DataflowItemDataSourceSqlQuery
             if (sqlQueryState == null)
             {
                 return McpSetStateResponse.CreateFailure(
-                        error: ("ValidationError",
+                        details: ("ValidationError",
                                 "SetState failed: The provided state is null or invalid.",
                                 "State object is null or could not be deserialized"),
                         errorType: McpStateErrorType.Schema);
@@ -321,7 +321,7 @@ public class DataflowItemDataSourceSqlQuery
         catch (Exception ex)
         {
             return McpSetStateResponse.CreateFailure(
-                    error: ("DeserializationError",
+                    details: ("DeserializationError",
                             "SetState failed: The provided state does not follow the required schema. " + ex.Message,
                             ex.ToString()),
                     errorType: McpStateErrorType.Schema);

@@ -86,7 +86,7 @@ public class DataflowItemDataSplitText : DataflowItemDataWithLayout
 
         // Embedding-based splitting needs a shared connection, so an empty or blank connection
         // name is reported as an error.
-        if (Splitter.SplitMethod == SplitMethod.Embedding && string.IsNullOrWhiteSpace(Splitter.SplitterSharedConnection)) 
+        if (Splitter.SplitMethod == SplitMethod.SemanticSplitting && string.IsNullOrWhiteSpace(Splitter.SplitterSharedConnection)) 
         {
             verifier.AddError(name, Localizable.Messages.ASharedConnectionNeedsToBeSelectedFirst.Text);
         }
@@ -123,13 +123,13 @@ public class DataflowItemDataSplitText : DataflowItemDataWithLayout
         var splitMethod = Splitter.SplitMethod;
         // Each option is shown only for the split methods that read it; keep these lists in step
         // with the splitter when adding a method.
-        editor.SetVisibility(() => Splitter.ChunkSize,      splitMethod is SplitMethod.SentenceBoundary or SplitMethod.CharacterCount or SplitMethod.Embedding or SplitMethod.Line);
-        editor.SetVisibility(() => Splitter.ChunkOverlap,   splitMethod is SplitMethod.SentenceBoundary or SplitMethod.CharacterCount or SplitMethod.Line or SplitMethod.Token);
-        editor.SetVisibility(() => Splitter.Separator,      splitMethod is SplitMethod.SentenceBoundary or SplitMethod.Line);
+        editor.SetVisibility(() => Splitter.ChunkSize,      splitMethod is SplitMethod.SentenceBasedSplitting or SplitMethod.RecursiveCharacterBasedSplitting or SplitMethod.SemanticSplitting or SplitMethod.CharacterBasedSplitting);
+        editor.SetVisibility(() => Splitter.ChunkOverlap,   splitMethod is SplitMethod.SentenceBasedSplitting or SplitMethod.RecursiveCharacterBasedSplitting or SplitMethod.CharacterBasedSplitting or SplitMethod.TokenBasedSplitting);
+        editor.SetVisibility(() => Splitter.Separator,      splitMethod is SplitMethod.SentenceBasedSplitting or SplitMethod.CharacterBasedSplitting);
         
-        editor.SetVisibility(() => Splitter.NumberOfChunks, splitMethod is SplitMethod.Embedding);
-        editor.SetVisibility(() => Splitter.TokensPerChunk, splitMethod is SplitMethod.Token);
-        editor.SetVisibility(() => Splitter.SplitterSharedConnection, splitMethod is SplitMethod.Embedding);
-        editor.SetVisibility(() => Splitter.ListOfSeparators, splitMethod is SplitMethod.CharacterCount);
+        editor.SetVisibility(() => Splitter.NumberOfChunks, splitMethod is SplitMethod.SemanticSplitting);
+        editor.SetVisibility(() => Splitter.TokensPerChunk, splitMethod is SplitMethod.TokenBasedSplitting);
+        editor.SetVisibility(() => Splitter.SplitterSharedConnection, splitMethod is SplitMethod.SemanticSplitting);
+        editor.SetVisibility(() => Splitter.ListOfSeparators, splitMethod is SplitMethod.RecursiveCharacterBasedSplitting);
     }
 }

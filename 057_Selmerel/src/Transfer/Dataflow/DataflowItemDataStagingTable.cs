@@ -168,7 +168,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public bool SharingConnection { get; set; }
         public string SharedConnectionName { get; set; }
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Destination;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
     }
 
     /// <summary>

@@ -360,7 +360,7 @@ public class DataflowItemDataTimeSeriesPlots : DataflowItemDataVisualization, IN
         // type returns an empty layout, and the incoming layout argument is never used.
         switch (PlotProperties.plotType)
         {
-            case PlotType.Decompositions:
+            case PlotType.Decomposition:
                 AddDecompositionPlotLayout(modifiedLayout);
                 break;
             case PlotType.Autocorrelation:

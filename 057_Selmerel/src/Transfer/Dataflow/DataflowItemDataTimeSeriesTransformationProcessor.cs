@@ -1,11 +1,8 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Localization;
 using Selmerel.Visualization;
 using System;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesTransformation;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -2,8 +2,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Graph;
-using Selmerel.Transfer.TreeModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,7 +163,7 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             DistinctValueExpression = new ExpressionTransformation(Name, DistinctValueExpressionText);
-            VerifyExpression(Name, verifier, DistinctValueExpressionText, DataType.None);
+            VerifyExpression(Name, verifier, DistinctValueExpressionText, DataType.Unknown);
             VerifyCardinality(verifier, Strings.DistinctValueExpression, DistinctValueExpression);
         }
 
@@ -330,7 +328,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private void ApplyReturnType(List<IDataObject> toReturn)
         {
-            if (Query.ItemReturnType == TreeNodeQueryReturnType.ReturnAllRecords)
+            if (Query.ItemReturnType == TreeNodeQueryReturnType.ReturnAll)
             {
                 return;
             }

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Plugins.Commons.Dataflow;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Attributes;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -128,7 +126,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
 
     public override bool IsActionRoleAllowed(FlowActionRole role)
     {
-        return role == FlowActionRole.Data || role == FlowActionRole.Transformation;
+        return role == FlowActionRole.Normal || role == FlowActionRole.Transformation;
     }
 
     public override void Verify(string name, FlowDocumentVerifier verifier)
@@ -314,7 +312,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
                 }, McpStateErrorType.Properties);
             }
 
-            return McpSetStateResponse.CreateSuccess(value: null);
+            return McpSetStateResponse.CreateSuccess(details: null);
         }
         catch (Exception ex)
         {

@@ -228,7 +228,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         public override BaseLayout GetLayout(string objectPath)
         {
-            return (BaseLayout)RemoveNode(objectPath).Meta;
+            return (BaseLayout)RemoveNode(objectPath, 1).Meta;
         }
 
         /// <summary>

@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Dataflow
 
                     // TSLM reports regression statistics. Every other model type reports the
                     // shorter variance and likelihood set.
-                    if (UnivariateModelMethodType == UnivariateModelType.TSLM)
+                    if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                     {
                         summaryObject.AddElement("Number_Of_Coefficients", DataType.Integer);
                         summaryObject.AddElement("R-Squared", DataType.Double);
@@ -197,7 +197,7 @@ namespace Selmerel.Transfer.Dataflow
                     modelEstimatesObject.AddElement("Std_Error", DataType.Double);
 
                     // Only TSLM estimates carry a t statistic and a p-value.
-                    if (UnivariateModelMethodType == UnivariateModelType.TSLM)
+                    if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                     {
                         modelEstimatesObject.AddElement("T_Statistic", DataType.Double);
                         modelEstimatesObject.AddElement("P-Value", DataType.String);
@@ -268,7 +268,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 MetaObject summaryObject = new MetaObject("Summary");
 
-                if (UnivariateModelMethodType == UnivariateModelType.TSLM)
+                if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                 {
                     summaryObject.AddElement("Number_Of_Coefficients", DataType.Integer);
                     summaryObject.AddElement("R-Squared", DataType.Double);
@@ -301,7 +301,7 @@ namespace Selmerel.Transfer.Dataflow
                 modelEstimatesObject.AddElement("Estimates", DataType.Double);
                 modelEstimatesObject.AddElement("Std_Error", DataType.Double);
 
-                if (UnivariateModelMethodType == UnivariateModelType.TSLM)
+                if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                 {
                     modelEstimatesObject.AddElement("T_Statistic", DataType.Double);
                     modelEstimatesObject.AddElement("P-Value", DataType.String);
@@ -514,7 +514,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // TSLM does not take external regressors here, so each field marked TimeSeriesXReg
             // adds its own error.
-            if (UnivariateModelMethodType == UnivariateModelType.TSLM)
+            if (UnivariateModelMethodType == UnivariateModelType.Tslm)
             {
                 foreach (var f in Layout.Fields)
                 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Plugins.Commons.Dataflow;
-using Selmerel.Transfer.Attributes;
 using Selmerel.VectorDb.Embedding;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -104,7 +104,6 @@ public class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransform
                 layoutVerifier = new LineLayoutVerifier(layout, plotProperties);
                 break;
             case PlotType.Bar:
-            case PlotType.VerticalBarComposite:
                 layoutVerifier = new BarLayoutVerifier(layout, plotProperties);
                 break;
             case PlotType.StackBar:
@@ -125,8 +124,6 @@ public class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransform
             case PlotType.Symmetry:
                 layoutVerifier = new SymmetryLayoutVerifier(layout, plotProperties);
                 break;
-            case PlotType.Dot:
-            case PlotType.Area:
             case PlotType.Histogram:
                 layoutVerifier = new HistogramLayoutVerifier(layout, plotProperties);
                 break;
@@ -243,7 +240,7 @@ public class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransform
 
     public string FileExtension { get; set; } = ".html";
 
-    public StatsPreviewType previewType { get; set; } = StatsPreviewType.Plot;
+    public StatsPreviewType previewType { get; set; } = StatsPreviewType.Visualize;
 
 
     protected LayoutVerifierBase _LayoutVerifier;

@@ -603,7 +603,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public virtual bool RefreshEnabled => true;
 
-        public virtual IReadOnlyList<DataType> SupportedDataTypes => DataType.Undefined.GetLayoutEditorDataTypes();
+        public virtual IReadOnlyList<DataType> SupportedDataTypes => DataType.Unknown.GetLayoutEditorDataTypes();
 
         public virtual LayoutBuildingModes SupportedLayoutBuildingModes => LayoutBuildingModes.None;
 

@@ -69,7 +69,7 @@ namespace Selmerel.Transfer.Dataflow
             base.Verify(name, verifier);
 
             if (Actions.Count == 0)
-                verifier.AddMessage(Name, Localizable.Messages.NoConditionsSpecifiedForDataDrivenWriteStrategy.Text, MessageType.Info);
+                verifier.AddMessage(Name, Localizable.Messages.NoConditionsSpecifiedForDataDrivenWriteStrategy.Text, MessageType.Information);
 
             if (verifier is DataflowVerifier dataflowVerifier)
             {
@@ -95,7 +95,7 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             if (activeCount == 0)
-                verifier.AddMessage(Name, Localizable.Messages.ThereMustBeAtLeastOneActiveConditionInDataDrivenStrategy.Text, MessageType.Info);
+                verifier.AddMessage(Name, Localizable.Messages.ThereMustBeAtLeastOneActiveConditionInDataDrivenStrategy.Text, MessageType.Information);
         }
 
         private void VerifyAction(string name, FlowDocumentVerifier verifier, int actionIndex)
@@ -104,7 +104,7 @@ namespace Selmerel.Transfer.Dataflow
             var interpreter = CreateInterpreter(verifier);
             if (string.IsNullOrWhiteSpace(action.ExpressionText))
             {
-                verifier.AddMessage(name, Localizable.Messages.ActionExpressionCannotBeNull.Text, MessageType.Info);
+                verifier.AddMessage(name, Localizable.Messages.ActionExpressionCannotBeNull.Text, MessageType.Information);
                 return;
             }
 
@@ -115,11 +115,11 @@ namespace Selmerel.Transfer.Dataflow
                 // Routing treats only a boolean true as a match, so any other return type would
                 // never select the action.
                 if (interpreter.GetReturnType(action.ExpressionText) != typeof(bool))
-                    verifier.AddMessage(name, string.Format(Localizable.Messages.ExpressionForActionP0DoesNotEvaluateToABooleanValue.Text, actionIndex), MessageType.Info);
+                    verifier.AddMessage(name, string.Format(Localizable.Messages.ExpressionForActionP0DoesNotEvaluateToABooleanValue.Text, actionIndex), MessageType.Information);
             }
             catch (LangException lex)
             {
-                verifier.AddMessage(name, string.Format(Localizable.Messages.ErrorInExpressionForActionP0_P1.Text, actionIndex, lex.Message), MessageType.Info);
+                verifier.AddMessage(name, string.Format(Localizable.Messages.ErrorInExpressionForActionP0_P1.Text, actionIndex, lex.Message), MessageType.Information);
             }
         }
 

@@ -90,7 +90,7 @@ namespace Selmerel.Transfer.Dataflow
         
         public bool SharingConnection { get; set; }
         public string SharedConnectionName { get; set; }
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.DatabaseConnection;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
         [ParameterContainer(86)]
         public DatabaseInfo DbInfo

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Transform;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow
@@ -10,7 +9,7 @@ namespace Selmerel.Transfer.Dataflow
     {
         public bool SortInput { get; set; }
         public bool SavePlotCheckBox { get; set; }
-        private StatsPreviewType _previewType = StatsPreviewType.None;
+        private StatsPreviewType _previewType = StatsPreviewType.Output;
 
         public StatsPreviewType previewType
         {
@@ -149,7 +148,7 @@ dev.off()
 
             // Unlike the Python step, an empty output layout is allowed when a preview type is
             // selected.
-            if (DataflowItemDataR.Layout.Fields.Count == 0 && previewType == StatsPreviewType.None)
+            if (DataflowItemDataR.Layout.Fields.Count == 0 && previewType == StatsPreviewType.Output)
             {
                 verifier.AddError(name, Localizable.Messages.OutputLayoutNotDefined.Text);
             }

@@ -20,6 +20,7 @@ namespace Selmerel.Transfer.Dataflow
         private bool StopRequested;
         private int FailedAttempts;
         private PollingEventProcessorBase EventProcessor;
+        private RtTransactionContext TransactionContext;
 
         public DataflowPipelineRtEvent(IServerComponentHost host, DataflowMonitoringInfo info, Job job, long jobId, DataflowChain chain) : base(info, job, jobId, chain)
         {

@@ -9,9 +9,9 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Oql;
-using Selmerel.Transfer.Logging;
 using Selmerel.Transfer.Server;
 using Newtonsoft.Json;
+using Table = Selmerel.Core.Table;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -362,7 +362,7 @@ namespace Selmerel.Transfer.Dataflow
 		private SqlBinaryOperator BuildWhereClause()
 		{
 			var condition = new SqlBinaryOperator(new SqlColumn(nameof(PersistedPreviewRecord.PreviewJobId)),
-				new SqlConstant(_jobId),SqlBinaryOperatorType.EqualTo);
+				new SqlConstant(_jobId),SqlBinaryOperatorType.Equal);
 			return condition;
 		}
 
@@ -383,7 +383,7 @@ namespace Selmerel.Transfer.Dataflow
 		private readonly IMetaObject PreviewMeta;
 
 		public PreviewRecordReaderSqlite(string filePath, IMetaObject previewMeta) : base(
-			new DatabaseInfo { DataProvider = DataProviderType.SQLite, Database = filePath })
+			new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = filePath })
 		{
 			PreviewMeta = previewMeta;
 		}
@@ -394,7 +394,7 @@ namespace Selmerel.Transfer.Dataflow
 			
 			var selectCommand = $"SELECT rowid, Data FROM PreviewData WHERE rowid > {startIndex} LIMIT {maxCount + 1}";
 			using var connection = DbInfo.CreateAndOpenConnection();
-			using var command = Provider.CreateCommand(selectCommand, connection,null);
+			using var command = Provider.CreateCommand(selectCommand, connection, (IDbTransaction)null);
 			command.CommandTimeout = DbInfo.CommandTimeOut;
 			
 			using var reader = Provider.ExecuteReader(command);
@@ -460,7 +460,7 @@ namespace Selmerel.Transfer.Dataflow
 				if (_isClosed)
 				{
 #if DEBUG
-					JaldaLin.TraceContext.WriteLine("Database Preview Record writer: Trying to write on a closed connection.");
+					System.Diagnostics.Debug.WriteLine("Database Preview Record writer: Trying to write on a closed connection.");
 #endif
 					return;
 				}
@@ -550,7 +550,7 @@ namespace Selmerel.Transfer.Dataflow
 		private SqliteDbProvider SqliteDbProvider => (SqliteDbProvider)Provider;
 
 		public PreviewRecordWriterSqlite(string filePath) : base(
-			new DatabaseInfo { DataProvider = DataProviderType.SQLite, Database = filePath })
+			new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = filePath })
 		{
 			InsertCommand = Provider.CreateCommand(InsertStr);
 			var parameter = Provider.CreateParameter(":1", CoreDbType.Blob);
@@ -616,7 +616,7 @@ namespace Selmerel.Transfer.Dataflow
 				RunScript(new[] { dropTableCommand });
 
 				// create the new table
-				var createTableCommand = SqliteDbProvider.GetCreateTableScript(dataTable);
+				var createTableCommand = SqliteDbProvider.GetCreateTableScript(dataTable, false);
 
 				RunScript(createTableCommand);
 			}

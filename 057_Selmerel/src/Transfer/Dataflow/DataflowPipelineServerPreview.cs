@@ -72,7 +72,7 @@ internal class DataflowPipelineServerPreview : DataflowPipelinePreview
         // rebuilds when the document is still not ready.
         doc = doc.IsReadyForPreview
             ? doc
-            : doc.BuildPreviewDocument(previewAction, previewType, preserveBreakpoints: true, job?.PreviewSettings);
+            : doc.BuildPreviewDocument(previewAction, previewType, dataPreviewSettings: job?.PreviewSettings);
 
         doc.IsPreviewDocument = true;
 
@@ -96,7 +96,7 @@ internal class DataflowPipelineServerPreview : DataflowPipelinePreview
         {
             doc = doc.IsReadyForPreview
                 ? doc
-                : doc.BuildPreviewDocument(previewAction, previewType, preserveBreakpoints: false, job?.PreviewSettings);
+                : doc.BuildPreviewDocument(previewAction, previewType, dataPreviewSettings: job?.PreviewSettings);
         }
 
         return doc;

@@ -61,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         public void AddFormat(string text, params object[] args)
         {
-            TraceWriter.WriteJobTrace(string.Format(text, args), TraceSeverity.Information, TraceEvent.RegressionDetail);
+            TraceWriter.WriteJobTrace(string.Format(text, args), TraceSeverity.Info, TraceEvent.RegressionDetail);
         }
     }
 }

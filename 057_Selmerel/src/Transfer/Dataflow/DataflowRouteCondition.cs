@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 verifier.AddMessage(name, string.Format(Messages.ConditionNameCannotBeP0.Text, Description), MessageType.Error);
             }
-            else if (!Common.IsValidName(Description))
+            else if (!Selmerel.Core.Common.IsValidName(Description))
             {
                 verifier.AddMessage(name, string.Format(Messages.ConditionNameP0IsInvalid_AConditionNameMustBeginWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacters.Text, Description), MessageType.Error);
             }

@@ -6,13 +6,11 @@ using System.Threading;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
-using Selmerel.Dashboard.REST.LineageIndex.V2;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.Persistence;
 using Selmerel.RulesEngine;
-using static Selmerel.DataTransfer.Server.Services.Licensing.LicensingService;
 
 namespace Selmerel.Transfer.Dataflow
 {

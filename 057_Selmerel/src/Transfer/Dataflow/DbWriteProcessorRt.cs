@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Interfaces.Ui.Serialization;
-using Selmerel.Interfaces.Ui.Serialization.Dataflow;
 using System.Collections.Generic;
 
 namespace Selmerel.Transfer.Dataflow

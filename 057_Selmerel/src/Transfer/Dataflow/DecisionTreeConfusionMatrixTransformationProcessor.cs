@@ -2,8 +2,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.Renderers.Graphs;
-using Selmerel.RulesEngine.DataLineage.Models.Parsing;
 using Selmerel.Visualization;
 
 namespace Selmerel.Transfer.Dataflow
@@ -63,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // The tree type skips the data and axis sections and writes only the image path
                 // and the closing render code.
-                if (ConfusionMatrixView.PlotProperties.plotType == Selmerel.Visualization.PlotType.DecisionTree)
+                if (ConfusionMatrixView.PlotProperties.plotType == Selmerel.Visualization.PlotType.ImageFileDecisionTree)
                 {
                     plotProvider.plotPropertiesBase.DecisionTreePngPath = ConfusionMatrixView.TreePngPath;
                 }

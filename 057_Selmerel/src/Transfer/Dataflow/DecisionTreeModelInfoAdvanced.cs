@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using System.Collections.Generic;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,7 +1,6 @@
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.Core;
 using System.Linq;
-using Selmerel.DataTransfer.Renderers.Graphs;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,8 +1,6 @@
 using Selmerel.Core;
-using Selmerel.Core.Utils;
 using Selmerel.Visualization;
 using static Selmerel.Localization.Localizable.Strings;
-using static Selmerel.Transfer.PlotHandlerHelper;
 using System;
 
 namespace Selmerel.Transfer.Dataflow
@@ -27,7 +25,7 @@ namespace Selmerel.Transfer.Dataflow
             MatrixIndexes = new List<string>();
             _decisionTree = confusionMatrixModel;
             Context = context;
-            plotProvider.PlotProperties.IsDecisionTree = true;
+            plotProvider.plotPropertiesBase.IsDecisionTree = true;
             plotHandler = new PlotHandlerHeatMap();
         }
 
@@ -47,7 +45,7 @@ namespace Selmerel.Transfer.Dataflow
             plotHandler.CheckCategoriesLimit(_decisionTree);
             var values = processed.Values.ToArray();
             plotHandler.AssignProperties(values, _decisionTree, HTMLWriter);
-            plotProvider.PlotProperties.DataSetCount++;
+            plotProvider.plotPropertiesBase.DataSetCount++;
         }
 
         public void InvokeProcessor()
@@ -63,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
                 // written only for the matrix view.
                 if (_decisionTree.PlotProperties.plotType == PlotType.Tree)
                 {
-                    plotProvider.PlotProperties.PngPath = _decisionTree.TreePngPath;
+                    plotProvider.plotPropertiesBase.PngPath = _decisionTree.TreePngPath;
                 }
                 else
                 {

@@ -23,7 +23,7 @@ namespace Selmerel.Transfer.Dataflow
             DecisionTreeModel = decisionTreeModel;
             Context = context;
 
-            if (DecisionTreeModel.previewType == StatsPreviewType.Level2)
+            if (DecisionTreeModel.previewType == StatsPreviewType.Visualize)
             {
                 ModelInfoProcessors = new List<IModelInfoProcessor>();
 
@@ -147,12 +147,12 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
-            if (DecisionTreeModel.previewType == StatsPreviewType.Level1)
+            if (DecisionTreeModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
 
-            if (DecisionTreeModel.previewType == StatsPreviewType.Level2)
+            if (DecisionTreeModel.previewType == StatsPreviewType.Visualize)
             {
                 // The confusion heat map needs test data, so it runs only for classification with
                 // a non-zero split.
@@ -167,7 +167,7 @@ namespace Selmerel.Transfer.Dataflow
                         Index = DecisionTreeModel.PositiveLabelIndex
                     };
 
-                    DecisionTreePlotsProcessor = new DecisionTreePlotsProcessor(Context, DecisionTreeModel, delimitedLayout.Meta);
+                    DecisionTreePlotsProcessor = new DecisionTreePlotsProcessor((DataflowRuntimeContext)Context, DecisionTreeModel, delimitedLayout.Meta);
 
                     DecisionTreePlotsProcessor.OnGraphAssigned += DecisionTreeProcessorOnGraphAssigned;
                     DecisionTreePlotsProcessor.UnhandledException += (_, info) => RaiseUnhandledException(info);

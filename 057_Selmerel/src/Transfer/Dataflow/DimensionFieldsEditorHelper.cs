@@ -110,10 +110,10 @@ namespace Selmerel.Transfer.Dataflow
         {
             var lastProperty = entityType switch
             {
-                Selmerel.Core.DataModelEntityType.HubTable => FieldPropertyTypes.HubFieldType,
-                Selmerel.Core.DataModelEntityType.LinkTable => FieldPropertyTypes.LinkFieldType,
-                Selmerel.Core.DataModelEntityType.SatelliteTable => FieldPropertyTypes.SatelliteFieldType,
-                Selmerel.Core.DataModelEntityType.EffectivitySatelliteTable => FieldPropertyTypes.EffectivitySatelliteFieldType,
+                Selmerel.Core.DataModelEntityType.DvHub => FieldPropertyTypes.HubFieldType,
+                Selmerel.Core.DataModelEntityType.DvLink => FieldPropertyTypes.LinkFieldType,
+                Selmerel.Core.DataModelEntityType.DvSatellite => FieldPropertyTypes.SatelliteFieldType,
+                Selmerel.Core.DataModelEntityType.EffectivitySatellite => FieldPropertyTypes.EffectivitySatelliteFieldType,
                 _ => FieldPropertyTypes.None,
             };
 

@@ -47,7 +47,7 @@ namespace Selmerel.Transfer.Dataflow
         static readonly ScdFieldType[] EffectiveExpiryDatesTypes = new[]
         {
             ScdFieldType.EffectiveDate,
-            ScdFieldType.ExpiryDate,
+            ScdFieldType.ExpirationDate,
         };
     }
 
@@ -59,17 +59,17 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         public IEnumerable<DimensionLookupInfo> DateDimensions
         {
-            get { return this.Where(item => item.DimensionType == DimensionType.DateType); }
+            get { return this.Where(item => item.DimensionType == DimensionType.Date); }
         }
 
         public IEnumerable<DimensionLookupInfo> TimeDimensions
         {
-            get { return this.Where(item => item.DimensionType == DimensionType.TimeType); }
+            get { return this.Where(item => item.DimensionType == DimensionType.Time); }
         }
 
         public IEnumerable<DimensionLookupInfo> GeneralDimensions
         {
-            get { return this.Where(item => item.DimensionType == DimensionType.GeneralType); }
+            get { return this.Where(item => item.DimensionType == DimensionType.General); }
         }
     }
 }

@@ -15,21 +15,21 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         private readonly ScdFieldType[] NonNullableScdFieldTypes =
         [
-            ScdFieldType.ScdType2StartDate,
-            ScdFieldType.ScdType2EffectiveDateWithInitialValue,
-            ScdFieldType.ScdType2EndDate,
-            ScdFieldType.VersionMarker,
-            ScdFieldType.ActiveRecordDesignator
+            ScdFieldType.EffectiveDate,
+            ScdFieldType.EffectiveDateWithDefault,
+            ScdFieldType.ExpirationDate,
+            ScdFieldType.VersionNumber,
+            ScdFieldType.WhetherActive
         ];
 
         private readonly ScdFieldType[] NonNullableScdFieldTypesWarning =
         [
-            ScdFieldType.ScdType2,
-            ScdFieldType.ScdType2StartDateTimeWithTimeZone,
-            ScdFieldType.ScdType3,
-            ScdFieldType.ScdType3PreviousColumn,
-            ScdFieldType.ScdType6,
-            ScdFieldType.ScdType6HistoricalColumn
+            ScdFieldType.Scd2,
+            ScdFieldType.Scd2Change,
+            ScdFieldType.Scd3Current,
+            ScdFieldType.Scd3Original,
+            ScdFieldType.Scd6Current,
+            ScdFieldType.Scd6Previous
         ];
 
         public DimensionVerifier(FlowDocumentVerifier verifier, string name, DatabaseInfo dbInfo, BaseLayout layout)
@@ -43,8 +43,8 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         private bool HasActiveRecordIdentifier =>
             HasEffectiveOrExpiryDate() ||
-            GetCountWithScdFieldType(ScdFieldType.ActiveRecordDesignator) != 0 ||
-            GetCountWithScdFieldType(ScdFieldType.VersionMarker) != 0;
+            GetCountWithScdFieldType(ScdFieldType.WhetherActive) != 0 ||
+            GetCountWithScdFieldType(ScdFieldType.VersionNumber) != 0;
    
         
         /// <summary>
@@ -85,8 +85,8 @@ namespace Selmerel.Transfer.Dataflow
         {
             // A time-zone-aware SCD2 start timestamp only makes sense with at least one SCD2
             // field.
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType2StartDateTimeWithTimeZone) >= 1 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType2) == 0)
+            if (GetCountWithScdFieldType(ScdFieldType.Scd2Change) >= 1 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd2) == 0)
             {
                 Verifier.AddMessage(
                     Name,
@@ -98,9 +98,9 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifyAuditSCD1()
         {
             // An SCD1 audit timestamp needs either an SCD1 field or an SCD1 current-record field.
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType1CurrentDateTimeWithTimeZone) >= 1 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType1Current) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType1) == 0)
+            if (GetCountWithScdFieldType(ScdFieldType.Scd1Change) >= 1 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd1Current) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd1) == 0)
             {
                 Verifier.AddMessage(
                     Name,
@@ -159,17 +159,17 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifyVersionNumber()
         {
-            if (GetCountWithScdFieldType(ScdFieldType.VersionMarker) > 1)
+            if (GetCountWithScdFieldType(ScdFieldType.VersionNumber) > 1)
             {
                 Verifier.AddMessage(
                     Name,
                     string.Format(Messages.MoreThanOneFieldIsMarkedAsP0_OnlyOneFieldIsAllowed.Text,
-                        ScdFieldType.VersionMarker.GetDescription()),
+                        ScdFieldType.VersionNumber.GetDescription()),
                     MessageType.Error);
             }
-            else if (GetCountWithScdFieldType(ScdFieldType.VersionMarker) == 1)
+            else if (GetCountWithScdFieldType(ScdFieldType.VersionNumber) == 1)
             {
-                IEnumerable<DbLayoutField> requiredFields = GetFieldsWithScdFieldType(ScdFieldType.VersionMarker);
+                IEnumerable<DbLayoutField> requiredFields = GetFieldsWithScdFieldType(ScdFieldType.VersionNumber);
                 
                 foreach (var field in requiredFields)
                 {
@@ -183,18 +183,18 @@ namespace Selmerel.Transfer.Dataflow
                             Name,
                             string.Format(Messages.ForFieldP0MarkedAsP1InvalidForItsDataType.Text,
                                 field.Name,
-                                ScdFieldType.VersionMarker.GetDescription()),
+                                ScdFieldType.VersionNumber.GetDescription()),
                             MessageType.Error);
                     }
                 }
             }
             // A version marker is only useful alongside SCD1-current, SCD2 or SCD6 fields;
             // otherwise this is a warning.
-            if (GetCountWithScdFieldType(ScdFieldType.VersionMarker) >= 1 &&
-                !(GetCountWithScdFieldType(ScdFieldType.ScdType1Current) != 0 ||
-                  GetCountWithScdFieldType(ScdFieldType.ScdType2) != 0 ||
-                  GetCountWithScdFieldType(ScdFieldType.ScdType6) != 0 ||
-                  GetCountWithScdFieldType(ScdFieldType.ScdType6HistoricalColumn) != 0))
+            if (GetCountWithScdFieldType(ScdFieldType.VersionNumber) >= 1 &&
+                !(GetCountWithScdFieldType(ScdFieldType.Scd1Current) != 0 ||
+                  GetCountWithScdFieldType(ScdFieldType.Scd2) != 0 ||
+                  GetCountWithScdFieldType(ScdFieldType.Scd6Current) != 0 ||
+                  GetCountWithScdFieldType(ScdFieldType.Scd6Previous) != 0))
             {
                 Verifier.AddMessage(
                     Name,
@@ -207,20 +207,20 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifyDataTypes()
         {
-            VerifyDate(ScdFieldType.ScdType2CurrentDateTime);
-            VerifyDate(ScdFieldType.ScdType2CurrentDateTimeWithTimeZone);
-            VerifyDate(ScdFieldType.ScdType1CurrentDateTimeWithTimeZone);
-            VerifyDate(ScdFieldType.ScdType2StartDateTimeWithTimeZone);
-            VerifyDate(ScdFieldType.ScdType2StartDate);
-            VerifyDate(ScdFieldType.ScdType2EndDate);
-            VerifyDate(ScdFieldType.ScdType2EffectiveDateWithInitialValue);
+            VerifyDate(ScdFieldType.CreateDtTm);
+            VerifyDate(ScdFieldType.UpdateDtTm);
+            VerifyDate(ScdFieldType.Scd1Change);
+            VerifyDate(ScdFieldType.Scd2Change);
+            VerifyDate(ScdFieldType.EffectiveDate);
+            VerifyDate(ScdFieldType.ExpirationDate);
+            VerifyDate(ScdFieldType.EffectiveDateWithDefault);
         }
 
         private void VerifySCD2And6CurrentRecordRequirement()
         {
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType2) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6HistoricalColumn) > 0)
+            if (GetCountWithScdFieldType(ScdFieldType.Scd2) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Current) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Previous) > 0)
             {
                 // HasActiveRecordIdentifier accepts any one of effective/expiry dates, an
                 // active-record designator or a version marker; a layout with SCD2 or SCD6 fields
@@ -237,8 +237,8 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             var hasEffectiveOrExpiryDate = HasEffectiveOrExpiryDate();
-            var hasActiveRecordDesignator = GetCountWithScdFieldType(ScdFieldType.ActiveRecordDesignator) != 0;
-            var hasVersionMarker = GetCountWithScdFieldType(ScdFieldType.VersionMarker) != 0;
+            var hasActiveRecordDesignator = GetCountWithScdFieldType(ScdFieldType.WhetherActive) != 0;
+            var hasVersionMarker = GetCountWithScdFieldType(ScdFieldType.VersionNumber) != 0;
 
             // Any two of the three active-row mechanisms together is an error, so a layout may use
             // date fields, an active-record designator or a version marker, but at most one kind.
@@ -269,8 +269,8 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifyEffectiveAndExpirationDateFields()
         {
             // The two effective-date roles are alternatives and are not allowed together.
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType2StartDate) > 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType2EffectiveDateWithInitialValue) > 0)
+            if (GetCountWithScdFieldType(ScdFieldType.EffectiveDate) > 0 &&
+                GetCountWithScdFieldType(ScdFieldType.EffectiveDateWithDefault) > 0)
             {
                 Verifier.AddMessage(
                     Name,
@@ -282,7 +282,7 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifySCD1Fields()
         {
             // SCD1 current-record updates need a way to find the active row, the same as SCD2.
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType1Current) > 0 && !HasActiveRecordIdentifier)
+            if (GetCountWithScdFieldType(ScdFieldType.Scd1Current) > 0 && !HasActiveRecordIdentifier)
             {
                 Verifier.AddMessage(
                     Name,
@@ -379,13 +379,13 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifySCDFieldsRequirement()
         {
-            if (GetCountWithScdFieldType(ScdFieldType.ScdType1) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType1Current) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType2) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType3) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType3PreviousColumn) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType6HistoricalColumn) == 0 &&
-                GetCountWithScdFieldType(ScdFieldType.ScdType6) == 0)
+            if (GetCountWithScdFieldType(ScdFieldType.Scd1) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd1Current) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd2) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd3Current) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd3Original) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd6Previous) == 0 &&
+                GetCountWithScdFieldType(ScdFieldType.Scd6Current) == 0)
             {
                 Verifier.AddMessage(
                     Name,
@@ -460,10 +460,10 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifySCD1AndSCD3WithEffectiveExpirationDate()
         {
             bool HasSCD2AndSCD6Fields() =>
-                GetCountWithScdFieldType(ScdFieldType.ScdType2) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType2StartDateTimeWithTimeZone) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6HistoricalColumn) > 0;
+                GetCountWithScdFieldType(ScdFieldType.Scd2) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd2Change) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Current) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Previous) > 0;
 
             // Effective or expiry dates without any SCD2 or SCD6 field have no history to date,
             // which is a warning.
@@ -482,19 +482,19 @@ namespace Selmerel.Transfer.Dataflow
             // in reverse below.
             var currentFields =
                 DbLayout.DbFields.Where(item =>
-                    item.ScdFieldType == ScdFieldType.ScdType3 || item.ScdFieldType == ScdFieldType.ScdType6);
+                    item.ScdFieldType == ScdFieldType.Scd3Current || item.ScdFieldType == ScdFieldType.Scd6Current);
 
             currentFields.ForEach(current =>
             {
                 BaseField relatedScdField = null;
-                var relatedScdFieldType = current.ScdFieldType == ScdFieldType.ScdType3
-                    ? ScdFieldType.ScdType3PreviousColumn
-                    : ScdFieldType.ScdType6HistoricalColumn;
+                var relatedScdFieldType = current.ScdFieldType == ScdFieldType.Scd3Current
+                    ? ScdFieldType.Scd3Original
+                    : ScdFieldType.Scd6Previous;
 
-                var theCurrentScd = current.ScdFieldType == ScdFieldType.ScdType3
+                var theCurrentScd = current.ScdFieldType == ScdFieldType.Scd3Current
                     ? Strings.SCD3Current
                     : Strings.SCD6Current;
-                var theRelatedScd = current.ScdFieldType == ScdFieldType.ScdType3
+                var theRelatedScd = current.ScdFieldType == ScdFieldType.Scd3Current
                     ? Strings.SCD3Previous
                     : Strings.SCD6Historical;
 
@@ -552,8 +552,8 @@ namespace Selmerel.Transfer.Dataflow
 
             var relatedFields =
                 DbLayout.DbFields.Where(item =>
-                    item.ScdFieldType == ScdFieldType.ScdType3PreviousColumn ||
-                    item.ScdFieldType == ScdFieldType.ScdType6HistoricalColumn);
+                    item.ScdFieldType == ScdFieldType.Scd3Original ||
+                    item.ScdFieldType == ScdFieldType.Scd6Previous);
 
             relatedFields.ForEach(rF =>
             {
@@ -565,13 +565,13 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifyScdRelatedField(DbLayoutField related, DbLayoutField[] currentSCDs)
         {
-            var currentScdFieldType = related.ScdFieldType == ScdFieldType.ScdType3PreviousColumn
-                ? ScdFieldType.ScdType3
-                : ScdFieldType.ScdType6;
-            var theRelatedScd = related.ScdFieldType == ScdFieldType.ScdType3PreviousColumn
+            var currentScdFieldType = related.ScdFieldType == ScdFieldType.Scd3Original
+                ? ScdFieldType.Scd3Current
+                : ScdFieldType.Scd6Current;
+            var theRelatedScd = related.ScdFieldType == ScdFieldType.Scd3Original
                 ? Strings.SCD3Previous
                 : Strings.SCD6Historical;
-            var theCurrentScd = related.ScdFieldType == ScdFieldType.ScdType3PreviousColumn
+            var theCurrentScd = related.ScdFieldType == ScdFieldType.Scd3Original
                 ? Strings.SCD3Current
                 : Strings.SCD6Current;
 
@@ -619,18 +619,18 @@ namespace Selmerel.Transfer.Dataflow
 
         private bool HasEffectiveOrExpiryDate()
         {
-            return GetCountWithScdFieldType(ScdFieldType.ScdType2StartDate) > 0 ||
-                   GetCountWithScdFieldType(ScdFieldType.ScdType2EndDate) > 0 ||
-                   GetCountWithScdFieldType(ScdFieldType.ScdType2EffectiveDateWithInitialValue) > 0;
+            return GetCountWithScdFieldType(ScdFieldType.EffectiveDate) > 0 ||
+                   GetCountWithScdFieldType(ScdFieldType.ExpirationDate) > 0 ||
+                   GetCountWithScdFieldType(ScdFieldType.EffectiveDateWithDefault) > 0;
         }
 
         private void VerifyWhetherActive()
         {
             bool AnyScdFieldsExist() =>
-                GetCountWithScdFieldType(ScdFieldType.ScdType1Current) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType2) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6) > 0 ||
-                GetCountWithScdFieldType(ScdFieldType.ScdType6HistoricalColumn) > 0;
+                GetCountWithScdFieldType(ScdFieldType.Scd1Current) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd2) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Current) > 0 ||
+                GetCountWithScdFieldType(ScdFieldType.Scd6Previous) > 0;
 
             // Booleans, small integers and strings can all hold an active marker; any other type
             // is an error.
@@ -641,17 +641,17 @@ namespace Selmerel.Transfer.Dataflow
                 field.DataType == DataType.Int32 ||
                 field.DataType == DataType.String;
 
-            if (GetCountWithScdFieldType(ScdFieldType.ActiveRecordDesignator) > 1)
+            if (GetCountWithScdFieldType(ScdFieldType.WhetherActive) > 1)
             {
                 Verifier.AddMessage(Name,
                     string.Format(Messages.MoreThanOneFieldIsMarkedAsP0_OnlyOneFieldIsAllowed.Text,
-                        ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                        ScdFieldType.WhetherActive.GetDescription()),
                     MessageType.Error);
             }
-            else if (GetCountWithScdFieldType(ScdFieldType.ActiveRecordDesignator) == 1)
+            else if (GetCountWithScdFieldType(ScdFieldType.WhetherActive) == 1)
             {
                 IEnumerable<DbLayoutField> requiredFields =
-                    GetFieldsWithScdFieldType(ScdFieldType.ActiveRecordDesignator);
+                    GetFieldsWithScdFieldType(ScdFieldType.WhetherActive);
 
                 foreach (var field in requiredFields)
                 {
@@ -661,7 +661,7 @@ namespace Selmerel.Transfer.Dataflow
                             Name,
                             string.Format(Messages.ForFieldP0MarkedAsP1InvalidForItsDataType.Text,
                                 field.Name,
-                                ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                                ScdFieldType.WhetherActive.GetDescription()),
                             MessageType.Error);
                     }
 
@@ -674,7 +674,7 @@ namespace Selmerel.Transfer.Dataflow
                             string.Format(
                                 Messages.ForFieldP0MarkedAsP1ActiveValueIsNullOrIsNotValidForItsDataType.Text,
                                 field.Name,
-                                ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                                ScdFieldType.WhetherActive.GetDescription()),
                             MessageType.Error);
                     }
 
@@ -686,7 +686,7 @@ namespace Selmerel.Transfer.Dataflow
                             string.Format(
                                 Messages.ForFieldP0MarkedAsP1InactiveValueIsNull.Text,
                                 field.Name,
-                                ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                                ScdFieldType.WhetherActive.GetDescription()),
                             MessageType.Warning);
                     }
                     else if (!Common.IsValueValidForType(field.InactiveValue, field.FieldDataType))
@@ -696,7 +696,7 @@ namespace Selmerel.Transfer.Dataflow
                             string.Format(
                                 Messages.ForFieldP0MarkedAsP1InactiveValueIsNotValidForItsDataType.Text,
                                 field.Name,
-                                ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                                ScdFieldType.WhetherActive.GetDescription()),
                             MessageType.Error);
                     }
 
@@ -711,7 +711,7 @@ namespace Selmerel.Transfer.Dataflow
                             string.Format(
                                 Messages.ForFieldP0MarkedAsP1ActiveValueCannotBeEqualToInactiveValue.Text,
                                 field.Name,
-                                ScdFieldType.ActiveRecordDesignator.GetDescription()),
+                                ScdFieldType.WhetherActive.GetDescription()),
                             MessageType.Error);
                     }
                 }
@@ -719,7 +719,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // A designator with no SCD1-current, SCD2 or SCD6 field has nothing to mark as
             // current, which is a warning, not an error.
-            if (GetCountWithScdFieldType(ScdFieldType.ActiveRecordDesignator) >= 1 && !AnyScdFieldsExist())
+            if (GetCountWithScdFieldType(ScdFieldType.WhetherActive) >= 1 && !AnyScdFieldsExist())
             {
                 Verifier.AddMessage(
                     Name,
@@ -734,7 +734,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             VerifyOneItemAndDataType(scdFieldTpe,
                 DataType.DateTime,
-                DataType.DateTimeOffset);
+                DataType.DateTimeWithOffset);
         }
 
         /// <summary>
@@ -763,7 +763,7 @@ namespace Selmerel.Transfer.Dataflow
             // Any date type in the allowed list makes the message say "date or timestamp" rather
             // than naming a single type.
             if (dataTypes.Contains(DataType.DateTime) ||
-                dataTypes.Contains(DataType.DateTimeOffset))
+                dataTypes.Contains(DataType.DateTimeWithOffset))
             {
                 typeDescription = Strings.dateOrTimestamp;
             }

@@ -55,7 +55,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			base.OnInitialize();
 			keyIndexes = Distinct.GetKeyFieldIndexes();
-			_KeyHash = new MultiKeyHash(keyIndexes.Length);
+			_KeyHash = new MultiKeyHash(keyIndexes.Length, MultipleRecordsFoundOption.ReturnFirst);
 		}
 
 		public override void Process(IDataflowTask task)

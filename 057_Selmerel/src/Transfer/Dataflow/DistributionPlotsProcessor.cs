@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Transfer.PlotHandlerHelper;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -33,15 +32,14 @@ namespace Selmerel.Transfer.Dataflow
             switch (DistributionPlotsModel.PlotProperties.plotType)
             {
                 case PlotType.Histogram:
-                case PlotType.QQPlot:
-                case PlotType.Density:
+                case PlotType.Probability:
                     indexes.Add(((HistogramProperties)DistributionPlotsModel.PlotProperties).DataIndex);
                     break;
                 case PlotType.Symmetry:
                     indexes.Add(((SymmetryProperties)DistributionPlotsModel.PlotProperties).DataIndex);
                     break;
-                case PlotType.BarChart:
-                    if (((BarProperties)DistributionPlotsModel.PlotProperties).AggregateType == AggregateType.Count)
+                case PlotType.Bar:
+                    if (((BarProperties)DistributionPlotsModel.PlotProperties).AggregateType == AggregateType.Frequency)
                     {
                         indexes.Add(((BarProperties)DistributionPlotsModel.PlotProperties).DataIndex);
                     }

@@ -35,8 +35,7 @@ namespace Selmerel.Transfer.Dataflow
             switch (DistributionPlotsModel.PlotProperties.plotType)
             {
                 case PlotType.Histogram:
-                case PlotType.Trellisplot:
-                case PlotType.Heatmap:
+                case PlotType.HeatMap:
                     // Histogram, trellis and heat map all cast to HistogramProperties, so their
                     // properties must be that type or the cast throws.
                     recordIndexes.Add(((HistogramProperties)DistributionPlotsModel.PlotProperties).DataIndex);

@@ -1,7 +1,5 @@
 using System.Data;
 using System.Linq;
-using Selmerel.BusinessObjects;
-using Selmerel.BusinessObjects.Documents.Samples;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;

@@ -51,7 +51,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             var client = new RestClient(ApiUrl) { Authenticator = GetAuthenticator() };
             string path = "fileops/delete";
-            var request = BuildRequest(path, RestMethod.POST);
+            var request = BuildRequest(path, RestMethod.Post);
             // "auto" selects the root for the path, matching the "files/auto" and "metadata/auto"
             // segments used elsewhere.
             request.AddParameter("root", "auto");
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             var client = new RestClient(ApiUrl) { Authenticator = GetAuthenticator() };
             string path = "fileops/move";
-            var request = BuildRequest(path, RestMethod.POST);
+            var request = BuildRequest(path, RestMethod.Post);
             request.AddParameter("root", "auto");
             request.AddParameter("from_path", remotePath);
             request.AddParameter("to_path", newName);
@@ -73,7 +73,7 @@ namespace Selmerel.Transfer.Dataflow
         public override void CreateDirectory(string remotePath)
         {
             var client = new RestClient(ApiUrl) { Authenticator = GetAuthenticator() };
-            var request = BuildRequest("/fileops/create_folder", RestMethod.POST);
+            var request = BuildRequest("/fileops/create_folder", RestMethod.Post);
             request.AddParameter("root", "auto");
             request.AddParameter("path", remotePath);
             GetResponseContent(request, client, true);
@@ -85,7 +85,7 @@ namespace Selmerel.Transfer.Dataflow
 
             var client = new RestClient(ApiUrl) { Authenticator = GetAuthenticator() };
             string path = "metadata/auto/" + remotePath;
-            var request = BuildRequest(path, RestMethod.GET);
+            var request = BuildRequest(path, RestMethod.Get);
             var response = GetResponseContent(request, client, true);
 
             // If the JSON has no Statuses property, the initialiser leaves an empty list, and the

@@ -71,9 +71,9 @@ namespace Selmerel.Transfer.Dataflow
             // each new data vault entity type needs an arm.
             list.Add(entityType switch
             {
-                DataModelEntityType.Hub => FieldPropertyTypes.HubFieldType,
-                DataModelEntityType.Satellite => FieldPropertyTypes.SatelliteFieldType,
-                DataModelEntityType.Link => FieldPropertyTypes.LinkFieldType,
+                DataModelEntityType.DvHub => FieldPropertyTypes.HubFieldType,
+                DataModelEntityType.DvSatellite => FieldPropertyTypes.SatelliteFieldType,
+                DataModelEntityType.DvLink => FieldPropertyTypes.LinkFieldType,
                 DataModelEntityType.EffectivitySatellite => FieldPropertyTypes.EffectivitySatelliteFieldType
             });
             list.Add(FieldPropertyTypes.Length);

@@ -201,11 +201,11 @@ internal class FactInboundMetaBulilder
                     return;
 
                 lookupInfo.ActiveValue = lookupInfo.DimLayout?.DbFields
-                  .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.Active)?.ActiveValue;
+                  .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.WhetherActive)?.ActiveValue;
                 lookupInfo.InactiveValue = lookupInfo.DimLayout?.DbFields
-                 .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.Active)?.InactiveValue;
+                 .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.WhetherActive)?.InactiveValue;
                 lookupInfo.HasPlaceholder = lookupInfo.DimLayout?.DbFields
-                 .Any(item => item.ScdFieldType == ScdFieldType.IdentificationalPlaceholder) ?? false;
+                 .Any(item => item.ScdFieldType == ScdFieldType.PlaceHolderDimension) ?? false;
             }
             #endregion
         }

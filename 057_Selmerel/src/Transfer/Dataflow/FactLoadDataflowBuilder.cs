@@ -4,9 +4,8 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Abstract;
-using Selmerel.Transfer.Dataflows.Mapping.ExpressionHelpers.Extensions;
 using Selmerel.Transfer.Server;
+using Consts = Selmerel.Core.Files.CloudConstants;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -484,7 +483,7 @@ namespace Selmerel.Transfer.Dataflow
             var lookupItemData = lookup.ItemData as DataflowItemDataDimLookup;
 
             var scdaField = lookupItemData.Layout.Fields.Cast<DbLayoutField>()
-                .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.ScdSurrogateKey);
+                .FirstOrDefault(item => item.ScdFieldType == ScdFieldType.SurrogateKey);
 
             // Uses only the first relationship field, so composite dimension keys map only one
             // column.

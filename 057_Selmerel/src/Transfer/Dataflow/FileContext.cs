@@ -91,7 +91,7 @@ public class FileContext : IFileContext, IHasServerComponentHost
         {
                 // The cast throws if any connection of this type is not a
                 // DataflowItemDataSharedWebConnection.
-                return GetConnections(ServerSharedConnectionType.FileConnection).ToDictionary(
+                return GetConnections(ServerSharedConnectionType.CloudFile).ToDictionary(
                 c => c.Key, c => (DataflowItemDataSharedWebConnection)c.Value);
         }
     }
@@ -100,7 +100,7 @@ public class FileContext : IFileContext, IHasServerComponentHost
     {
         get
         {
-            var connections = GetConnections(ServerSharedConnectionType.FileConnection, new SharedResourceFilter
+            var connections = GetConnections(ServerSharedConnectionType.CloudFile, new SharedResourceFilter
             {
                 CatalogConnections = true
             }); 
@@ -133,7 +133,7 @@ public class FileContext : IFileContext, IHasServerComponentHost
 
     private FileConnectionInfos GetFileConnections()
     {
-        var ftpConnectInfos = new FileConnectionInfos(GetConnections(ServerSharedConnectionType.FileConnection)
+        var ftpConnectInfos = new FileConnectionInfos(GetConnections(ServerSharedConnectionType.CloudFile)
            .ToDictionary(c => c.Key, c => ((DataflowItemDataSharedWebConnection)c.Value).WebInfo));
         
         var tenantFileConnections = TenantContext.FileContext?.FileConnectionInfos ?? [];

@@ -1,4 +1,4 @@
-using Selmerel.Core.Logging;
+using Selmerel.Core;
 using Selmerel.Localization;
 
 using System.IO;
@@ -36,7 +36,7 @@ namespace Selmerel.Transfer.Dataflow
                 throw new ReaderException(Localizable.Messages.DirectoryIsNull.Text);
             }
 
-            var reader = new FileSystemReader(Context, (DataflowItemDataSourceFileSystem)FlowAction, directory, showDirectories);
+            var reader = new FileSystemReader(Context, (DataflowItemDataSourceFileSystem)ItemData, directory, showDirectories);
 
             return reader;
         }
@@ -47,10 +47,10 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         protected override RecordObject BuildOutput(IDataflowTask task, RecordObject obj)
         {
-            var meta = FlowAction.OutboundMeta;
+            var meta = ItemData.OutboundMeta;
             var result = Context.GetFromCacheOrCreate(meta);
             // Each entry record is given the output's entry meta before being attached.
-            obj.Meta = FlowAction.OutboundMeta.GetReferencedAt(1);
+            obj.Meta = ItemData.OutboundMeta.GetReferencedAt(1);
             result.SetReferenced(obj, 1);
             result.SetReferenced(task.Mapped.GetReferenced(0), 0);
 

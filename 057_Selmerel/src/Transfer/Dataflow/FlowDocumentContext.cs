@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
-using Selmerel.AIHub.Core.Models.Requests;
 using Selmerel.Core;
-using Selmerel.Core.Types;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
@@ -10,7 +8,6 @@ using Selmerel.Persistence;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
-using IDataObjectCollection = Selmerel.Core.Collections.IDataObjectCollection;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -312,7 +309,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
             .ToDictionary(c => c.Key, c => (DataflowItemDataSharedMcpConnection) c.Value);
 
     public IDictionary<string, DataflowItemDataSharedLLMConnection> LLMConnections =>
-        GetConnections(ServerSharedConnectionType.LargeLanguageModel)
+        GetConnections(ServerSharedConnectionType.LLM)
             .ToDictionary(c => c.Key, c => (DataflowItemDataSharedLLMConnection) c.Value);
 
     public IDictionary<string, DataflowItemDataSharedRestApiConnection> DeployedRestApiApiConnections =>
@@ -487,7 +484,7 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
 
             case DataflowItemDataSharedMcpConnection mcpSharedConnection:
                 action.ApplyMcpSharedConnection(mcpSharedConnection);
-                Job?.TraceWriter?.WriteActionTrace(TraceEvent.Log, action.Name, string.Format(Localizable.Messages.SharedConnectionP0Applied.Text, mcpSharedConnection.Name), TraceSeverity.Information);
+                Job?.TraceWriter?.WriteActionTrace(TraceEvent.Log, action.Name, string.Format(Localizable.Messages.SharedConnectionP0Applied.Text, mcpSharedConnection.Name), TraceSeverity.Info);
                 break;
         }
     }

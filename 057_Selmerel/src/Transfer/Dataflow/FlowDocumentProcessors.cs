@@ -105,7 +105,7 @@ namespace Selmerel.Transfer.Dataflow
             if (action.ItemData is not IRequiresContextForMeta requiresMeta)
                 return;
 
-            IFileContext fileContext = copy.Archive?.GetProjectContext() ?? copy.GetDesignerContext().DocumentContext;
+            IFileContext fileContext = copy.Archive?.GetProjectContext() ?? (IFileContext)copy.GetDesignerContext().DocumentContext;
             requiresMeta.FileContext = fileContext;
         }
         

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using System;
 using System.Collections.Generic;
-using Selmerel.Transfer.ModelInfoProcessing;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -1,9 +1,7 @@
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Visualization;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 
 namespace Selmerel.Transfer.Dataflow
 {

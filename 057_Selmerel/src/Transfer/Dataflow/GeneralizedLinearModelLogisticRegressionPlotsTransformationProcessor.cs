@@ -1,12 +1,9 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Visualization;
-using Selmerel.Visualization.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 
 namespace Selmerel.Transfer.Dataflow
 {

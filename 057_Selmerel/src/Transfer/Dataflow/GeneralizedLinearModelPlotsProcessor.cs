@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using static Selmerel.Transfer.PlotHandlerHelper;
 using System;
 using Selmerel.Visualization;
 
@@ -35,7 +34,7 @@ namespace Selmerel.Transfer.Dataflow
             ScatterLineProperties.CategoriesData.Add("Data");
             // The provider must share the same properties object so settings and DataSetCount
             // updates land on the model.
-            plotProvider.PlotProperties = ScatterLineProperties;
+            plotProvider.plotPropertiesBase = ScatterLineProperties;
         }
 
         public void Process(RecordObject processed)
@@ -49,7 +48,7 @@ namespace Selmerel.Transfer.Dataflow
             // so rows appear in input order.
             HTMLWriter.Write(plotProvider.GetSingleDataRecord((object[])processed.Values));
             plotHandler.AssignProperties(values, _generalizedLinearModel, HTMLWriter);
-            plotProvider.PlotProperties.DataSetCount++;
+            plotProvider.plotPropertiesBase.DataSetCount++;
         }
 
         public override void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)

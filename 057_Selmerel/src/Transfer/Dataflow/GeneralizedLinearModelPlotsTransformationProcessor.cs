@@ -1,9 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Visualization;
 using System.Linq;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 
 namespace Selmerel.Transfer.Dataflow
 {

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer.Dataflow
                 ModelInfoProcessors.Add(processor);
             }
             // ModelInfoProcessors stays null unless the preview is Visual.
-            if (GeneralizedLinearModel.previewType == StatsPreviewType.Visual)
+            if (GeneralizedLinearModel.previewType == StatsPreviewType.Visualize)
             {
                 ModelInfoProcessors = new List<IModelInfoProcessor>();
 
@@ -108,11 +108,11 @@ namespace Selmerel.Transfer.Dataflow
             bool endOfInputComplete
         )
         {
-            if (GeneralizedLinearModel.previewType == StatsPreviewType.Default)
+            if (GeneralizedLinearModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
-            else if (GeneralizedLinearModel.previewType == StatsPreviewType.Visual)
+            else if (GeneralizedLinearModel.previewType == StatsPreviewType.Visualize)
             {
                 // Test is drawn before Train; each entry holds a title and a single visualization
                 // file.

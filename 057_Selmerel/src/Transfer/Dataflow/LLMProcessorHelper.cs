@@ -3,13 +3,10 @@ using Selmerel.DataContracts;
 using Selmerel.DataContracts.Python.LLM;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.DataflowHelpers;
 using Selmerel.Transfer.Server;
 using System.ComponentModel.DataAnnotations;
-using Selmerel.DataContracts.Python.Serialization;
 using Selmerel.DataTransfer.Server.Components.Docker;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.Helpers;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Dataflow

@@ -5,9 +5,7 @@ using System.Linq;
 using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.Visualization;
-using Selmerel.VisualizationHandlers;
 
-using Selmerel.VisualizationHandlers.ScatterPlot;
 
 
 namespace Selmerel.Transfer.Dataflow

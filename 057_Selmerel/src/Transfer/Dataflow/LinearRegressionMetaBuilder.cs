@@ -92,12 +92,12 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
 
     private void AddDiagnosticsMeta(MetaObject summary)
     {
-        summary.AddElement("Number_Of_Coefficients", DataType.Int);
+        summary.AddElement("Number_Of_Coefficients", DataType.Int32);
         summary.AddElement("Residual_Standard_Error", DataType.Double);
         summary.AddElement("R-Squared", DataType.Double);
         summary.AddElement("Adj_R_Squared", DataType.Double);
         summary.AddElement("F-Statistic", DataType.Double);
-        summary.AddElement("Num_df", DataType.Int);
+        summary.AddElement("Num_df", DataType.Int32);
         // Den_df is a double while Num_df is an int here; the GLS layout uses double for both.
         summary.AddElement("Den_df", DataType.Double);
         summary.AddElement("P-Value", DataType.String);
@@ -105,12 +105,12 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
 
     private void AddDiagnosticsMetaGLS(MetaObject summary)
     {
-        summary.AddElement("Number_Of_Coefficients", DataType.Int);
+        summary.AddElement("Number_Of_Coefficients", DataType.Int32);
         summary.AddElement("Residual_Standard_Error", DataType.Double);
         summary.AddElement("AIC", DataType.Double);
         summary.AddElement("BIC", DataType.Double);
         summary.AddElement("Loglikelihood", DataType.Double);
-        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Int);
+        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Int32);
         summary.AddElement("Pseudo_R_Squared", DataType.Double);
         summary.AddElement("Num_df", DataType.Double);
         summary.AddElement("Den_df", DataType.Double);
@@ -140,7 +140,7 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
     {
         MetaObject advanceDiagnostics = new MetaObject("Advance_Diagnostics");
         advanceDiagnostics.AddElement("Dataset", DataType.String);
-        advanceDiagnostics.AddElement("Observations", DataType.Int);
+        advanceDiagnostics.AddElement("Observations", DataType.Int32);
         // R-Squared is left out for generalized least squares, whose summary reports
         // Pseudo_R_Squared instead.
         if (DataflowItemDataLinearRegression.ErrorType

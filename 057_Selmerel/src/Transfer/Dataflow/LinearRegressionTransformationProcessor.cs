@@ -35,7 +35,7 @@ namespace Selmerel.Transfer.Dataflow
             LinearRegressionModel = linearRegressionModel;
             Context = context;
 
-            if (LinearRegressionModel.previewType == StatsPreviewType.Visual)
+            if (LinearRegressionModel.previewType == StatsPreviewType.Visualize)
             {
                 // The list is created only for Visual preview, and stays null otherwise; every
                 // later use goes through ?. for that reason.
@@ -165,11 +165,11 @@ namespace Selmerel.Transfer.Dataflow
             bool endOfInputComplete
         )
         {
-            if (LinearRegressionModel.previewType == StatsPreviewType.Default)
+            if (LinearRegressionModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
             }
-            else if (LinearRegressionModel.previewType == StatsPreviewType.Visual)
+            else if (LinearRegressionModel.previewType == StatsPreviewType.Visualize)
             {
                 // Test is drawn before Train; each entry is title, scatter file, then best-fit
                 // file.

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.RulesEngine.Functions.Language;
-using static Selmerel.RulesEngine.Functions.Language.LlmShared;
 using FileSystem = System.IO.File;
 
 namespace Selmerel.Transfer.Dataflow;

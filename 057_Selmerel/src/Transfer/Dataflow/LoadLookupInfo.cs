@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Tools.MergeScripter;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -21,8 +20,8 @@ public class LoadLookupInfo : NamedBase
     private static readonly ScdFieldType[] EffectiveExpiryDatesTypes =
     [
         ScdFieldType.EffectiveDate, 
-        ScdFieldType.ExpiryDate,
-        ScdFieldType.PlaceHolderExpiryDate
+        ScdFieldType.ExpirationDate,
+        ScdFieldType.EffectiveDateWithDefault
     ];
 
     /// <summary>

@@ -12,17 +12,17 @@ public class LoadLookupList : NamedObjectList<LoadLookupInfo>
     /// <summary>
     /// Gets an enumerable of Date Dimensions.
     /// </summary>
-    public IEnumerable<LoadLookupInfo> DateDimensions => this.Where(x => x.DimensionType == DimensionType.DateDimension);
+    public IEnumerable<LoadLookupInfo> DateDimensions => this.Where(x => x.DimensionType == DimensionType.Date);
 
     /// <summary>
     /// Gets an enumerable of Time Dimensions.
     /// </summary>
-    public IEnumerable<LoadLookupInfo> TimeDimensions => this.Where(x => x.DimensionType == DimensionType.TimeDimension);
+    public IEnumerable<LoadLookupInfo> TimeDimensions => this.Where(x => x.DimensionType == DimensionType.Time);
 
     /// <summary>
     /// Gets an enumerable of General Dimensions and DV Hubs.
     /// </summary>
-    public IEnumerable<LoadLookupInfo> GeneralDimensions => this.Where(x => x.DimensionType is DimensionType.GeneralDimension or DimensionType.DvHub);
+    public IEnumerable<LoadLookupInfo> GeneralDimensions => this.Where(x => x.DimensionType is DimensionType.General or DimensionType.DvHub);
 
     /// <summary>
     /// Gets an enumerable of DV Hubs.

@@ -64,7 +64,7 @@ namespace Selmerel.Transfer.Dataflow
             // field.
             var stagingLayout = (DbLayoutField)stagingItemData.DbLayout.Fields[field.Name, true];
             stagingLayout.DataType = DataType.Int64;
-            stagingLayout.CoreDbType = CoreDbType.BigInt;
+            stagingLayout.CoreDbType = CoreDbType.Int64;
             stagingLayout.DbDataTypeName = stagingItemData.DbInfo.GetProvider().DbTypeProcessor.GetDefaultDbTypeSpec(DataType.Int64).DatabaseTypeName;
         }
     }

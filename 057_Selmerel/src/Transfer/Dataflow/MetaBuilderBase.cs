@@ -29,7 +29,7 @@ public abstract class MetaBuilderBase
         var isRequestingVisualizationMeta =
             itemDataSupportingHtmlRendering
                 is {
-                    previewType: StatsPreviewType.ShowCharts or StatsPreviewType.ShowBoth
+                    previewType: StatsPreviewType.Visualize or StatsPreviewType.FillOutput
                 };
 
         if (isRequestingVisualizationMeta)

@@ -33,9 +33,9 @@ namespace Selmerel.Transfer.Dataflow
         {
             return modelType switch
             {
-                ModelInfoType.Correlation => new HTMLCorrelationRenderer(),
+                ModelInfoType.CorrelationAnalysis => new HTMLCorrelationRenderer(),
                 ModelInfoType.LinearRegression => new HTMLLinearRegressionRenderer(),
-                ModelInfoType.Contingency => new HTMLContingencyRenderer(),
+                ModelInfoType.ContingencyTable => new HTMLContingencyRenderer(),
                 ModelInfoType.GeneralizedLinearModel => new HTMLGeneralizedLinearModelRenderer(),
                 ModelInfoType.ModelComparison => new HTMLModelComparisonRenderer(),
                 ModelInfoType.PreAnalyticsTesting => new HTMLPreAnalyticsTestingRenderer(),

@@ -34,14 +34,14 @@ namespace Selmerel.Transfer.Dataflow
 		public override void Process(IDataflowTask task)
 		{
 			// With Multiple, records pass through unchanged.
-			if(DestPortType == WritePortType.Multiple)
+			if(DestPortType == WritePortType.OneForEachAction)
 			{
 				base.Process(task);
 				return;
 			}
 
 			var output = BuildOutput(task.Mapped);
-			RaiseTaskCompleted(output, processNext: false);
+			RaiseTaskCompleted(output);
 		}
 	}
 }

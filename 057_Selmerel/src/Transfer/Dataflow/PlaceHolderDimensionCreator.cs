@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 
-using Selmerel.Transfer.Tools.MergeScripter;
 
 
 namespace Selmerel.Transfer.Dataflow;

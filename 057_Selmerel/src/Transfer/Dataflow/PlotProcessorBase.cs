@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using Selmerel.Localization;
 using Selmerel.Visualization;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Transfer.Dataflow
 {

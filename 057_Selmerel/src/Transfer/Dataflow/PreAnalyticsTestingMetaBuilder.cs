@@ -56,7 +56,7 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         var summary = new MetaObject("Studentized Breusch Pagan Test for Heteroscedasticity");
         summary.AddElement("Breusch Pagan Value", DataType.Double);
-        summary.AddElement("Degrees of Freedom", DataType.Int);
+        summary.AddElement("Degrees of Freedom", DataType.Int32);
         summary.AddElement("P-Values", DataType.Double);
 
         return summary;
@@ -78,7 +78,7 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
         summary.AddElement("Anderson-Darling Statistic", DataType.Double);
         summary.AddElement("P-Values", DataType.Double);
         // Follows Normal Distribution is an int flag column, not a bool.
-        summary.AddElement("Follows Normal Distribution", DataType.Int);
+        summary.AddElement("Follows Normal Distribution", DataType.Int32);
         return summary;
     }
 }

@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Dataflow
 			
 			// Only the Both preview gets model-info processors; otherwise the list stays null,
 			// which is why every use goes through the null-conditional operator.
-			if (PreAnalyticsTesting.previewType == StatsPreviewType.Both)
+			if (PreAnalyticsTesting.previewType == StatsPreviewType.FillOutput)
 			{
 				ModelInfoProcessors = new List<IModelInfoProcessor>();
 
@@ -97,13 +97,13 @@ namespace Selmerel.Transfer.Dataflow
 		
 		protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
 		{
-			if (PreAnalyticsTesting.previewType == StatsPreviewType.Tests)
+			if (PreAnalyticsTesting.previewType == StatsPreviewType.Output)
 			{
 				AssignValuesToOutput();
 				return;
 			}
 
-			if (PreAnalyticsTesting.previewType == StatsPreviewType.Both)
+			if (PreAnalyticsTesting.previewType == StatsPreviewType.FillOutput)
 			{
 				// The call order fixes which plot is raised first, and every graph from this pass
 				// shares the child index GraphMetaAccessor held before the increment below.
@@ -169,7 +169,7 @@ namespace Selmerel.Transfer.Dataflow
 			
 			// The residuals file is read with a fixed two-column Fitted/Residuals layout.
 			var delimitedLayout = GetOutputLayoutHeadersForPlots(OutputFiles["RF"]);
-			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor(Context, PreAnalyticsTesting, delimitedLayout.Meta);
+			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor((DataflowRuntimeContext)Context, PreAnalyticsTesting, delimitedLayout.Meta);
 			PreAnalyticsTestingPlots.OnGraphAssigned += PreAnalyticsTestingProcessorOnGraphAssigned;
 			PreAnalyticsTestingPlots.UnhandledException += (_, info) => RaiseUnhandledException(info);
 			
@@ -195,7 +195,7 @@ namespace Selmerel.Transfer.Dataflow
 			};
 			
 			var delimitedLayout = GetOutputLayoutHeadersForPlots(OutputFiles["OVIF"]);
-			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor(Context, PreAnalyticsTesting, delimitedLayout.Meta);
+			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor((DataflowRuntimeContext)Context, PreAnalyticsTesting, delimitedLayout.Meta);
 			// The bar handler is given these properties and the processor's HTML writer, so it
 			// must be created after the processor.
 			PreAnalyticsTestingPlots.plotHandler = new PlotHandlerBar((BarProperties) PreAnalyticsTesting.PlotProperties, PreAnalyticsTestingPlots.HTMLWriter);
@@ -222,7 +222,7 @@ namespace Selmerel.Transfer.Dataflow
 			// Both the outlier and normality charts read the original source records rather than
 			// an R output file.
 			var delimitedLayout = GetOutputLayoutHeadersForPlots(SourceFilePath);
-			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor(Context, PreAnalyticsTesting, delimitedLayout.Meta);
+			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor((DataflowRuntimeContext)Context, PreAnalyticsTesting, delimitedLayout.Meta);
 			PreAnalyticsTestingPlots.OnGraphAssigned+= PreAnalyticsTestingProcessorOnGraphAssigned;
 			PreAnalyticsTestingPlots.UnhandledException += (_, info) => RaiseUnhandledException(info);
 			PreAnalyticsTestingPlots.plotHandler = new PlotHandlerBox();
@@ -236,7 +236,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			PreAnalyticsTesting.PlotProperties = new HistogramProperties
 			{
-				plotType = PlotType.Distribution,
+				plotType = PlotType.HistogramPreAnalytics,
 				Title = "Normality Detection",
 				IsGraphForAnalytics = true,
 				DataType = PreAnalyticsTesting.IsContinuous ? MappedDataType.Continuous : MappedDataType.Categorical,
@@ -249,7 +249,7 @@ namespace Selmerel.Transfer.Dataflow
 			};
 
 			var delimitedLayout = GetOutputLayoutHeadersForPlots(SourceFilePath);
-			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor(Context, PreAnalyticsTesting, delimitedLayout.Meta);
+			PreAnalyticsTestingPlots = new PreAnalyticsTestingPlotsProcessor((DataflowRuntimeContext)Context, PreAnalyticsTesting, delimitedLayout.Meta);
 			PreAnalyticsTestingPlots.OnGraphAssigned+= PreAnalyticsTestingProcessorOnGraphAssigned;
 			PreAnalyticsTestingPlots.UnhandledException += (_, info) => RaiseUnhandledException(info);
 			PreAnalyticsTestingPlots.plotHandler = new PlotHandlerHistogramPreAnalytics();

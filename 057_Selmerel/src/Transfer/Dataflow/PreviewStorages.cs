@@ -23,7 +23,7 @@ internal class PreviewRecordPersister : Processor
 		FilePath = filePath;
 		DbInfo = new DatabaseInfo
 		{
-			DataProvider = DataProviderType.SQLite,
+			DataProvider = DataProviderType.Sqlite,
 			Database = filePath,
 		};
 		// The cast throws if the provider returned is not a SQLite provider.

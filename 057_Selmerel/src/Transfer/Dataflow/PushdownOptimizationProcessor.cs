@@ -1,7 +1,5 @@
 using System.Linq;
-using MexTransferDocumentProcessor.Common;
 using Selmerel.Localization;
-using Selmerel.Transfer.Logging;
 using Selmerel.Transfer.Server;
 using Selmerel.Core;
 using Selmerel.Transfer;

@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			// && binds tighter than ||: plotting happens for a Visual preview, or when Save Plot
 			// is checked outside preview.
-			if (PyScriptModel.previewType == StatsPreviewType.Visual || PyScriptModel.SavePlotCheckBox && !context.IsPreviewing)
+			if (PyScriptModel.previewType == StatsPreviewType.Visualize || PyScriptModel.SavePlotCheckBox && !context.IsPreviewing)
 			{
 				PyPlot = new PyPlotsProcessor(context, pyScriptModel);
 				

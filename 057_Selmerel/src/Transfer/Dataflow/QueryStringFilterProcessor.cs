@@ -38,13 +38,13 @@ namespace Selmerel.Transfer.Dataflow
             // null processor, so the record is not emitted a second time below.
             if (ExpressionProcessor == null)
             {
-                RaiseTaskCompleted(task.Mapped, isCachedData: false);
+                RaiseTaskCompleted(task.Mapped);
             }
 
             var interpreter = ItemData.CreateRuntimeInterpreter(Context, task.Mapped);
             if (MeetsFilter(interpreter))
             {
-                RaiseTaskCompleted(task.Mapped, isCachedData: false);
+                RaiseTaskCompleted(task.Mapped);
             }
         }
 

@@ -37,7 +37,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             if (Sorter == null)
             {
-                RaiseTaskCompleted(task.Mapped, isCachedData: false);
+                RaiseTaskCompleted(task.Mapped);
                 return;
             }
             Sorter?.Add(task.Mapped);

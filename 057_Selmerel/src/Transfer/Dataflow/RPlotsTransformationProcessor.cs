@@ -1,11 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Localization;
 using Selmerel.Visualization;
-using Selmerel.Visualization.Models;
-using static Selmerel.DataTransfer.Dataflow.DataflowItemDataRScript;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 
 
 namespace Selmerel.Transfer.Dataflow

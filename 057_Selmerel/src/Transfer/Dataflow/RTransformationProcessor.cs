@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Selmerel.Core;
-using Selmerel.Transfer.Extensions.Resources;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer;
 
@@ -28,7 +27,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // The plot processor is only built for a plot preview or when the plot is saved
             // outside preview. Its presence later decides between chart and row output.
-            if (RScriptModel.previewType == Visualization.StatsPreviewType.PlotPreview || (RScriptModel.SavePlotCheckBox && !context.IsPreviewing))
+            if (RScriptModel.previewType == Visualization.StatsPreviewType.Visualize || (RScriptModel.SavePlotCheckBox && !context.IsPreviewing))
             {
                 RPlot = new RPlotsProcessor(context, rScriptModel);
             }
@@ -53,7 +52,7 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void AssignOutput()
         {
-            if (RScriptModel.previewType == Visualization.StatsPreviewType.TablePreview)
+            if (RScriptModel.previewType == Visualization.StatsPreviewType.Output)
             {
                 PopulateOutputHeaders();
             }

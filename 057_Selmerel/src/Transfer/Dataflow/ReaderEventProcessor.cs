@@ -15,7 +15,7 @@ internal class ReaderEventProcessor : PollingEventProcessorBase
     {
         // A new reader is created and disposed on every poll, so each poll starts from a freshly
         // initialized reader rather than resuming one left open.
-        using (var reader = (IReader)Source.CreateProcessor(Context))
+        using (var reader = (IReader)Source.CreateProcessor((DataflowRuntimeContext)Context))
         {
             reader.Initialize();
             

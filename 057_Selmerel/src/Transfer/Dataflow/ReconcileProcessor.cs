@@ -67,7 +67,7 @@ namespace Selmerel.Transfer.Dataflow
             
             // Side-by-side output writes both raw values per field and never computes a survived
             // value, so no expressions need compiling.
-            if (Reconcile.OutputType == ReconcileOutputType.SideBySide)
+            if (Reconcile.OutputType == ReconcileOutputType.SideBySideElementWithChangeFlag)
             {
                 return;
             }
@@ -518,7 +518,7 @@ namespace Selmerel.Transfer.Dataflow
                     areDifferent = !Selmerel.Core.ValueConverter.AreValuesEqual(leftValue, rightValue, Reconcile.IsCaseSensitive);
                 }
 
-                if (Reconcile.OutputType == ReconcileOutputType.SideBySide)
+                if (Reconcile.OutputType == ReconcileOutputType.SideBySideElementWithChangeFlag)
                 {
                     SetElementSideBySide(i, leftValue, rightValue, areDifferent);
                 }

@@ -1,8 +1,5 @@
 using Selmerel.Core;
-using MexTransferDocumentProcessor.Common;
-using Selmerel.Transfer.Dataflow.Regression;
 using Selmerel.Transfer.Server;
-using Selmerel.Core.Regression;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer.Dataflow

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.BusinessObjects.DataModels.Adm.AqlBuilder.Runtime.DataProcessing;
-using Selmerel.BusinessObjects.Documents.Samples;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
@@ -75,7 +73,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Returns null for actions that are not joins or joins not set to run in the database;
         /// throws when a database join cannot be resolved.
         /// </summary>
-        private JoinProperties GetResolvableJoin(DataflowChainItem chainItem)
+        private JoinProperties GetResolvableJoin(DataflowChainItemBase chainItem)
         {
             if (!(chainItem.Action.ItemData is DataflowItemDataJoinBase join))
             {

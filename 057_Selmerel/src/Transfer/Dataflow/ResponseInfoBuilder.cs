@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Constants;
 using Selmerel.DataTransfer.REST;
 using System.Collections.Generic;
 using System.Linq;

@@ -191,7 +191,7 @@ namespace  Selmerel.Transfer.Dataflow
 
             // GET sends no body, so only an empty parameter record is needed and the body layout
             // is not filled.
-            if (Rest.RestMethod == RestMethod.GET)
+            if (Rest.RestMethod == RestMethod.Get)
             {
                 urlParameters = new RecordObject(Rest.ParameterMeta);
                 return;
@@ -275,7 +275,7 @@ namespace  Selmerel.Transfer.Dataflow
             var cachedItem = new ETagCachedItem(context.ResponseContent.ETag, output);
 
             Host?.EtagCache?.Deposit(key, cachedItem);
-            Context?.TraceWriter?.WriteJobTrace(string.Format(Localizable.Strings.CachingResponse, Rest.Name), TraceSeverity.Information, TraceEvent.LogInformation);
+            Context?.TraceWriter?.WriteJobTrace(string.Format(Localizable.Strings.CachingResponse, Rest.Name), TraceSeverity.Info, TraceEvent.LogInformation);
         }
 
         private RecordObject GetData(string resource, RecordObject input)

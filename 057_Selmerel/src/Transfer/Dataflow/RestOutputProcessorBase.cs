@@ -3,7 +3,6 @@ using Selmerel.Sdk;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.RestApiBuilder.Models;
 
 namespace Selmerel.Transfer.Dataflow;
 

@@ -101,7 +101,7 @@ namespace Selmerel.Transfer.Dataflow
                             return true;
                         }
 
-                    case DataType.DateTimeOffset:
+                    case DataType.DateTimeWithOffset:
                         {
                             var value = DateTimeOffset.Parse(currentValue.ToString());
                             result = value.ToString(format, DateTimeFormatInfo.InvariantInfo);

@@ -197,7 +197,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // The error text is attached as an information message, so the record still flows
                 // on instead of failing the step.
-                var messages = new LogMessageInfo(-99, null, content.ErrorMessage, Name) { MessageType = LogMessageType.Information };
+                var messages = new LogMessageInfo(-99, null, content.ErrorMessage, Name) { MessageType = LogMessageType.Info };
                 output.Messages.Add(messages);
             }
 

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private RecordObject GetRouterRecord(RecordObject obj)
         {
-            var mapped = (RecordObject)obj.GetReferenced();
+            var mapped = (RecordObject)obj.GetReferenced(0);
             // The layout meta is forced onto the record because the referenced record may come
             // from a pass-through and not from the input node.
             mapped.Meta = Router.Layout.Meta; //it is possible this is a pass-thru and is not the Input node

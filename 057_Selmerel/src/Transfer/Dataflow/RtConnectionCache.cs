@@ -33,7 +33,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Runs only on a cache miss, so each distinct detail opens at most one connection over
             // the cache's lifetime.
-            connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.RUNTIME);
+            connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Runtime);
             Connections.Add(details, connection);
 
             return connection;

@@ -5,7 +5,6 @@ using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using System.Linq;
-using Selmerel.Transfer.Internal;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -42,9 +41,8 @@ namespace Selmerel.Transfer.Dataflow
                     rule.ValidateAttachedFieldName(interpreter, Name);
                 }
 
-                // Only rules whose status is still undefined get a field name taken from their
-                // expression.
-                if (rule.RuleStatus == ValidationRuleStatusType.Undefined)
+                // Only rules not yet validated get a field name taken from their expression.
+                if (rule.RuleStatus == RuleStatus.Invalid)
                     GetFieldName(rule, interpreter);
             }
 
@@ -98,11 +96,11 @@ namespace Selmerel.Transfer.Dataflow
                 if (information is not null)
                     TraceWriter.WriteJobTrace(information);
                 else
-                    TraceWriter.WriteJobTrace(string.Format(Localizable.Strings.ErrorInRecordP0P1, Rules.Name, mapped.Messages.Errors.FirstOrDefault()?.Message));
+                    TraceWriter.WriteJobTrace(string.Format(Localizable.Strings.ErrorInRecordP0P1, Rules.Name, mapped.Messages.Errors.FirstOrDefault()?.Message), TraceSeverity.Error);
             }
             else
             {
-                TraceWriter.WriteJobTrace(string.Format(Localizable.Strings.ErrorsWereWrittenToTraceP0p1, Rules.Name, 5));
+                TraceWriter.WriteJobTrace(string.Format(Localizable.Strings.ErrorsWereWrittenToTraceP0p1, Rules.Name, 5), TraceSeverity.Info);
             }
 
             return mapped;

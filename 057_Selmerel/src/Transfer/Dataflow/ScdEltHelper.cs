@@ -34,23 +34,23 @@ namespace Selmerel.Transfer.Dataflow
 
         private IEnumerable<DbLayoutField> Fields => Scd.Layout.Fields.Cast<DbLayoutField>();
 
-        private bool HasScd1Fields => Fields.Any(item => item.ScdFieldType == ScdFieldType.SCD1);
+        private bool HasScd1Fields => Fields.Any(item => item.ScdFieldType == ScdFieldType.Scd1);
 
         private bool HasScd1CurrentFields => Fields.Any(item => item.ScdFieldType == ScdFieldType.Scd1Current);
 
         private string[] BusinessKeys => KeyColumns;
 
-        private bool HasScd3Fields => Fields.Any(item => item.ScdFieldType is ScdFieldType.SCD3New or ScdFieldType.SCD3Current);
+        private bool HasScd3Fields => Fields.Any(item => item.ScdFieldType is ScdFieldType.Scd3Original or ScdFieldType.Scd3Current);
 
-        private bool HasScd2OrScd6Fields => Fields.Any(item => item.ScdFieldType is ScdFieldType.SCD2 or ScdFieldType.Version or ScdFieldType.Scd6);
+        private bool HasScd2OrScd6Fields => Fields.Any(item => item.ScdFieldType is ScdFieldType.Scd2 or ScdFieldType.VersionNumber or ScdFieldType.Scd6Current);
 
-        private bool HasPlaceholderField => Fields.Any(item => item.ScdFieldType == ScdFieldType.PlaceholderField);
+        private bool HasPlaceholderField => Fields.Any(item => item.ScdFieldType == ScdFieldType.PlaceHolderDimension);
 
-        private bool HasScd6Fields => Fields.Any(item => item.ScdFieldType == ScdFieldType.Scd6);
+        private bool HasScd6Fields => Fields.Any(item => item.ScdFieldType == ScdFieldType.Scd6Current);
 
-        private DbLayoutField SurrogateKey => Scd.GetFields(ScdFieldType.DatabaseKey).FirstOrDefault();
+        private DbLayoutField SurrogateKey => Scd.GetFields(ScdFieldType.SurrogateKey).FirstOrDefault();
 
-        private DbLayoutField VersionNumber => Scd.GetFields(ScdFieldType.Version).FirstOrDefault();
+        private DbLayoutField VersionNumber => Scd.GetFields(ScdFieldType.VersionNumber).FirstOrDefault();
 
         private SqlExpression CurrentDateExpression => new SqlSnippetExpression(Provider.CurrentDateFunction);
 
@@ -61,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
         private void SetActiveInactiveValues()
         {
             var activeInactiveFields = Fields
-                .Where(field => field.ScdFieldType == ScdFieldType.ActiveIndicator);
+                .Where(field => field.ScdFieldType == ScdFieldType.WhetherActive);
 
             foreach (var field in activeInactiveFields)
             {
@@ -87,7 +87,7 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     Name       = ISEXPIRING,
                     DataType   = DataType.Integer,
-                    CoreDbType = CoreDbType.Bit,
+                    CoreDbType = CoreDbType.Boolean,
                     AllowsNull = true
                 };
 
@@ -102,11 +102,11 @@ namespace Selmerel.Transfer.Dataflow
             // is filtered out, so the old row keeps its other values.
             SqlBase value = field.ScdFieldType switch
             {
-                ScdFieldType.PlaceholderField     => GetPlaceholderFalseValue(),
-                ScdFieldType.ActiveIndicator      => GetWhetherActiveFalse(field),
-                ScdFieldType.CloseDateForSCD2     => GetExpirationDate(),
-                ScdFieldType.ModificationDateTime => CurrentDateExpression,
-                ScdFieldType.Scd6                 => GetValue(field),
+                ScdFieldType.PlaceHolderDimension     => GetPlaceholderFalseValue(),
+                ScdFieldType.WhetherActive      => GetWhetherActiveFalse(field),
+                ScdFieldType.ExpirationDate     => GetExpirationDate(),
+                ScdFieldType.UpdateDtTm => CurrentDateExpression,
+                ScdFieldType.Scd6Current                 => GetValue(field),
                 _                                 => null,
             };
 
@@ -136,9 +136,9 @@ namespace Selmerel.Transfer.Dataflow
             // Modification date and placeholder flag are refreshed on every updated row.
             column.Value = field.ScdFieldType switch
             {
-                ScdFieldType.SCD1                 => GetValue(field),
-                ScdFieldType.ModificationDateTime => CurrentDateExpression,
-                ScdFieldType.PlaceholderField     => GetPlaceholderFalseValue(),
+                ScdFieldType.Scd1                 => GetValue(field),
+                ScdFieldType.UpdateDtTm => CurrentDateExpression,
+                ScdFieldType.PlaceHolderDimension     => GetPlaceholderFalseValue(),
                 _                                 => column.Value,
             };
 
@@ -159,8 +159,8 @@ namespace Selmerel.Transfer.Dataflow
             column.Value = field.ScdFieldType switch
             {
                 ScdFieldType.Scd1Current          => GetValue(field),
-                ScdFieldType.ModificationDateTime => CurrentDateExpression,
-                ScdFieldType.PlaceholderField     => GetPlaceholderFalseValue(),
+                ScdFieldType.UpdateDtTm => CurrentDateExpression,
+                ScdFieldType.PlaceHolderDimension     => GetPlaceholderFalseValue(),
                 _                                 => column.Value,
             };
 
@@ -180,10 +180,10 @@ namespace Selmerel.Transfer.Dataflow
 
             column.Value = field.ScdFieldType switch
             {
-                ScdFieldType.PlaceholderField     => GetPlaceholderFalseValue(),
-                ScdFieldType.SCD3New              => GetValue(field),
-                ScdFieldType.SCD3Current          => GetValue(field),
-                ScdFieldType.ModificationDateTime => CurrentDateExpression,
+                ScdFieldType.PlaceHolderDimension     => GetPlaceholderFalseValue(),
+                ScdFieldType.Scd3Original              => GetValue(field),
+                ScdFieldType.Scd3Current          => GetValue(field),
+                ScdFieldType.UpdateDtTm => CurrentDateExpression,
                 _                                 => column.Value,
             };
 
@@ -204,9 +204,9 @@ namespace Selmerel.Transfer.Dataflow
 
             column.Value = field.ScdFieldType switch
             {
-                ScdFieldType.Scd6                 => GetValue(field),
-                ScdFieldType.ModificationDateTime => CurrentDateExpression,
-                ScdFieldType.PlaceholderField     => GetPlaceholderFalseValue(),
+                ScdFieldType.Scd6Current                 => GetValue(field),
+                ScdFieldType.UpdateDtTm => CurrentDateExpression,
+                ScdFieldType.PlaceHolderDimension     => GetPlaceholderFalseValue(),
                 _                                 => column.Value,
             };
 
@@ -274,7 +274,7 @@ namespace Selmerel.Transfer.Dataflow
 
             SqlExpression GetEffectiveDateInsert()
             {
-                var inDataField = Scd.GetFields(ScdFieldType.EffectiveDateForSCD2).FirstOrDefault();
+                var inDataField = Scd.GetFields(ScdFieldType.EffectiveDate).FirstOrDefault();
                 // A missing effective date becomes the fixed default, 1900-01-01.
                 return inDataField == null ? null : Provider.PushdownInfo.BuildCoalesce(GetValue(inDataField), DefaultEffectiveDate);
             }
@@ -295,25 +295,24 @@ namespace Selmerel.Transfer.Dataflow
 
             var value = field.ScdFieldType switch
             {
-                ScdFieldType.CloseDateForSCD2       => GetExpirationDateInsert(),
-                ScdFieldType.PlaceholderField       => GetPlaceholderFalseValue(),
-                ScdFieldType.DatabaseKey            => GetSurrogateKeyInsert(),
-                ScdFieldType.EffectiveDateForSCD2   => GetEffectiveDateInsert(),
-                ScdFieldType.RecordCreationDateTime => CurrentDateExpression,
-                ScdFieldType.ActiveIndicator        => GetWhetherActiveTrue(),
+                ScdFieldType.ExpirationDate       => GetExpirationDateInsert(),
+                ScdFieldType.PlaceHolderDimension       => GetPlaceholderFalseValue(),
+                ScdFieldType.SurrogateKey            => GetSurrogateKeyInsert(),
+                ScdFieldType.EffectiveDate   => GetEffectiveDateInsert(),
+                ScdFieldType.CreateDtTm => CurrentDateExpression,
+                ScdFieldType.WhetherActive        => GetWhetherActiveTrue(),
                 ScdFieldType.BusinessKey            => GetValue(field),
-                ScdFieldType.SCD1                   => GetValue(field),
+                ScdFieldType.Scd1                   => GetValue(field),
                 ScdFieldType.Scd1Current            => GetValue(field),
-                ScdFieldType.SCD2                   => GetValue(field),
-                ScdFieldType.SCD3Current            => GetValue(field),
-                ScdFieldType.SCD3New                => GetScd3PreviousValue(field),
-                ScdFieldType.Scd6                   => GetValue(field),
-                ScdFieldType.Scd6New                => GetScd6PreviousValue(field),
-                ScdFieldType.Ignored                => GetValue(field),
-                ScdFieldType.Custom                 => GetValue(field),
-                ScdFieldType.ModificationDateTime   => CurrentDateExpression,
-                ScdFieldType.SourceKey              => GetValue(field),
-                ScdFieldType.Version                => GetVersionNumber(field),
+                ScdFieldType.Scd2                   => GetValue(field),
+                ScdFieldType.Scd3Current            => GetValue(field),
+                ScdFieldType.Scd3Original                => GetScd3PreviousValue(field),
+                ScdFieldType.Scd6Current                   => GetValue(field),
+                ScdFieldType.Scd6Previous                => GetScd6PreviousValue(field),
+                ScdFieldType.NotUsed                => GetValue(field),
+                ScdFieldType.UpdateDtTm   => CurrentDateExpression,
+                ScdFieldType.PreviousSurrogateKey              => GetValue(field),
+                ScdFieldType.VersionNumber                => GetVersionNumber(field),
                 _                                   => null,
             };
 
@@ -364,8 +363,8 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         private SqlExpression GetExpirationDate()
         {
-            var field = Scd.GetFields(ScdFieldType.EffectiveDateForSCD2).FirstOrDefault()
-                ?? Scd.GetFields(ScdFieldType.ModificationDateTime).FirstOrDefault();
+            var field = Scd.GetFields(ScdFieldType.EffectiveDate).FirstOrDefault()
+                ?? Scd.GetFields(ScdFieldType.UpdateDtTm).FirstOrDefault();
 
             if (field == null)
             {
@@ -468,7 +467,7 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     sqlColumnValues.Add(surrogateKey);
 
-                    var sourceKey = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.SourceKey);
+                    var sourceKey = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.PreviousSurrogateKey);
 
                     if (sourceKey != null)
                     {
@@ -487,7 +486,7 @@ namespace Selmerel.Transfer.Dataflow
                     sqlColumnValues.Add(effectiveDate);
                 }
 
-                var placeholder = GetColumnValue(ScdFieldType.PlaceholderField);
+                var placeholder = GetColumnValue(ScdFieldType.PlaceHolderDimension);
 
                 if (placeholder != null)
                 {
@@ -497,7 +496,7 @@ namespace Selmerel.Transfer.Dataflow
                 sqlColumnValues.AddRange(GetInsertOnlyFields());
                 sqlColumnValues.AddRange(GetScd3And6FieldsForTemp());
 
-                var versionNumber = GetColumnValue(ScdFieldType.Version, MainAlias);
+                var versionNumber = GetColumnValue(ScdFieldType.VersionNumber, MainAlias);
 
                 // VersionNumber is tested rather than versionNumber. Both are null only when no
                 // Version field exists.
@@ -511,10 +510,10 @@ namespace Selmerel.Transfer.Dataflow
 
             IEnumerable<SqlColumnValue> GetInsertOnlyFields()
             {
-                var placeholderField = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.PlaceholderField);
+                var placeholderField = Fields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.PlaceHolderDimension);
 
                 return
-                    Fields.Where(item => item.ScdFieldType is ScdFieldType.Custom or ScdFieldType.Ignored)
+                    Fields.Where(item => item.ScdFieldType is ScdFieldType.NotUsed)
                         .Select
                         (
                             field =>
@@ -559,15 +558,15 @@ namespace Selmerel.Transfer.Dataflow
                 // Scd6 columns copy the main value into the related "previous" column unchanged.
                 // SCD3Current does this only when the main and incoming values differ; otherwise
                 // the stored previous value is kept.
-                return GetScd3And6Fields(ScdFieldType.Scd6).Concat(GetScd3And6Fields(ScdFieldType.SCD3Current));
+                return GetScd3And6Fields(ScdFieldType.Scd6Current).Concat(GetScd3And6Fields(ScdFieldType.Scd3Current));
             }
 
             // The temp row's effective date falls back to the current date when null, so the SCD2
             // expiry step has a date to close the old row with.
             SqlColumnValue GetEffectiveDate()
             {
-                var field = Scd.GetFields(ScdFieldType.EffectiveDateForSCD2).FirstOrDefault()
-                           ?? Scd.GetFields(ScdFieldType.ModificationDateTime).FirstOrDefault();
+                var field = Scd.GetFields(ScdFieldType.EffectiveDate).FirstOrDefault()
+                           ?? Scd.GetFields(ScdFieldType.UpdateDtTm).FirstOrDefault();
 
                 if (field == null)
                 {
@@ -640,7 +639,7 @@ namespace Selmerel.Transfer.Dataflow
                 new[] { cvs },
                 new[] { SurrogateKey.ColumnName },
                 condition,
-                notEqualComparisonFilter: field => field.ScdFieldType is ScdFieldType.Scd6 or ScdFieldType.SCD2
+                notEqualComparisonFilter: field => field.ScdFieldType is ScdFieldType.Scd6Current or ScdFieldType.Scd2
             );
         }
 
@@ -808,7 +807,7 @@ namespace Selmerel.Transfer.Dataflow
             // to test the flag copied into the temp table.
             alias ??= MainAlias;
 
-            var field = Scd.DbLayout.DbFields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.PlaceholderField);
+            var field = Scd.DbLayout.DbFields.FirstOrDefault(item => item.ScdFieldType == ScdFieldType.PlaceHolderDimension);
 
             if (field == null)
             {
@@ -862,7 +861,7 @@ namespace Selmerel.Transfer.Dataflow
                 // For SCD3Current, a changed current value shifts into the previous column. When
                 // the values are equal, the old previous value is kept, so a repeated load does
                 // not erase history.
-                value.Value = current.ScdFieldType != ScdFieldType.SCD3Current
+                value.Value = current.ScdFieldType != ScdFieldType.Scd3Current
                     ? new SqlColumn
                     {
                         Name = current.ColumnName,
@@ -953,7 +952,7 @@ namespace Selmerel.Transfer.Dataflow
             switch (scdType)
             {
                 case ScdTypeForUpdate.Scd1:
-                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.SCD1;
+                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.Scd1;
                     keyColumns               = BusinessKeys;
                     break;
 
@@ -977,12 +976,12 @@ namespace Selmerel.Transfer.Dataflow
                     break;
 
                 case ScdTypeForUpdate.Scd3:
-                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.SCD3Current;
+                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.Scd3Current;
                     keyColumns               = BusinessKeys;
                     break;
 
                 case ScdTypeForUpdate.Scd6:
-                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.Scd6;
+                    notEqualComparisonFilter = field => field.ScdFieldType == ScdFieldType.Scd6Current;
                     keyColumns               = BusinessKeys;
                     break;
 
@@ -990,7 +989,7 @@ namespace Selmerel.Transfer.Dataflow
                 // surrogate key so only the active version is closed.
                 case ScdTypeForUpdate.ExpireRow:
                     notEqualComparisonFilter = field
-                        => field.ScdFieldType is ScdFieldType.Scd6 or ScdFieldType.SCD2;
+                        => field.ScdFieldType is ScdFieldType.Scd6Current or ScdFieldType.Scd2;
                     keyColumns               = businessKeyColumns;
                     break;
 
@@ -1069,30 +1068,30 @@ namespace Selmerel.Transfer.Dataflow
                         {
                             switch (field.ScdFieldType)
                             {
-                                case ScdFieldType.PlaceholderField:
+                                case ScdFieldType.PlaceHolderDimension:
                                     return Provider.BooleanIsInteger
                                         ? new SqlConstant(0, DataType.Integer)
                                         : new SqlConstant(false, DataType.Boolean);
 
-                                case ScdFieldType.EffectiveDateForSCD2:
-                                case ScdFieldType.CloseDateForSCD2:
-                                case ScdFieldType.SCD3New:
-                                case ScdFieldType.SCD3Current:
-                                case ScdFieldType.Scd6:
-                                case ScdFieldType.Scd6New:
-                                case ScdFieldType.SourceKey:
+                                case ScdFieldType.EffectiveDate:
+                                case ScdFieldType.ExpirationDate:
+                                case ScdFieldType.Scd3Original:
+                                case ScdFieldType.Scd3Current:
+                                case ScdFieldType.Scd6Current:
+                                case ScdFieldType.Scd6Previous:
+                                case ScdFieldType.PreviousSurrogateKey:
                                 case ScdFieldType.BusinessKey:
-                                case ScdFieldType.DatabaseKey:
+                                case ScdFieldType.SurrogateKey:
                                     return null;
 
-                                case ScdFieldType.RecordCreationDateTime:
-                                case ScdFieldType.ModificationDateTime:
+                                case ScdFieldType.CreateDtTm:
+                                case ScdFieldType.UpdateDtTm:
                                     return CurrentDateExpression;
 
-                                case ScdFieldType.Version:
+                                case ScdFieldType.VersionNumber:
                                     return new SqlConstant(1, DataType.Integer);
 
-                                case ScdFieldType.ActiveIndicator:
+                                case ScdFieldType.WhetherActive:
                                     // The DataType here is the enum default, not the field's type,
                                     // unlike the ActiveIndicator value used on insert.
                                     return new SqlConstant(ActiveValue, default(DataType));

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using System.Data;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using RecordObject = Selmerel.Transfer.RecordObject;
 
 namespace Selmerel.Transfer.Dataflow;

@@ -114,7 +114,7 @@ namespace Selmerel.Transfer.Dataflow
 				for (var i = 0; i < referenced.Meta.Children.Count; i++)
 				{
 					var elems = referenced.GetChild(i);
-					foreach (var elem in elems)
+					foreach (IDataObject elem in elems)
 					{
 						Process(elem);
 					}
@@ -141,7 +141,7 @@ namespace Selmerel.Transfer.Dataflow
 			// The "$$" prefix marks the node as a transformation output inside the passthru tree.
 			string actionName = "$$" + ActionName;
 
-			MetaObject out1 = Action.OutboundMeta.Build(actionName);
+			MetaObject out1 = MetaObjectBuilder.Build(Action.OutboundMeta, actionName);
 			if (ChainItem != null)
 			{
 				var anchor = ChainItem.GetMultiGroupAnchor(false);

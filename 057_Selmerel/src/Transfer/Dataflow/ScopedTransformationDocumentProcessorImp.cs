@@ -3,7 +3,6 @@ using System.Dynamic;
 using System.Linq;
 using Selmerel.Transfer.Server;
 using Selmerel.Core;
-using Selmerel.Transfer.Client;
 
 namespace Selmerel.Transfer.Dataflow;
 
@@ -339,7 +338,7 @@ public class ScopedTransformationDocumentProcessorImp
         }
 
         // The preview passthru is added to Actions right away, not queued in ActionsToAdd.
-        FlowDocument.AutoCreateLayout(action.OutboundMeta, passthru, new ObjectPath(data.InboundMeta));
+        FlowDocument.AutoCreateLayout(action.OutboundMeta, passthru, new ObjectPath(data.InboundMeta), true, true);
         Document.Actions.Add(passthru);
 
         AutoMapProperties properties = new AutoMapProperties()

@@ -8,7 +8,6 @@ using Selmerel.Core.CommonAIModels;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
-using ArrayTypeMapping = Selmerel.Transfer.ArrayTypeMapping;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -28,6 +27,13 @@ namespace Selmerel.Transfer.Dataflow
         private bool _AreAllFieldsMapped;
 
         private SmartMatchContext? MatchContext => _itemData.SmartMatchOptions;
+
+        public SmartSourceReader(DataflowItemDataSmartDocumentSource itemData, IFlowRuntimeContext context, string filePath)
+            : base(itemData.Layout, context)
+        {
+            _itemData = itemData;
+            _filePath = filePath;
+        }
 
         /// <summary>
         /// Order matters: the map and the overrides must exist before the audit files are written

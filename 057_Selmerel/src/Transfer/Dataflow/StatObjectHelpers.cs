@@ -20,7 +20,7 @@ internal class AggregateTimeSeries
             TimeSeriesAggregateType.Sum => new AggregateOperationSum(AggregateObject),
             TimeSeriesAggregateType.Minimum => new AggregateOptionMinimum(AggregateObject),
             TimeSeriesAggregateType.Maximum => new AggregateOptionMaximum(AggregateObject),
-            TimeSeriesAggregateType.Average => new AggregateOperationAverage(AggregateObject),
+            TimeSeriesAggregateType.Mean => new AggregateOperationAverage(AggregateObject),
             TimeSeriesAggregateType.Median => new AggregateOperationMedian(AggregateObject),
             TimeSeriesAggregateType.Variance => new AggregateOperationVariance(AggregateObject),
             TimeSeriesAggregateType.StandardDeviation => new AggregateOperationStandardDeviation(AggregateObject),

@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
             // Unknown and unlisted frequencies return the date unchanged rather than throwing.
             return frequency switch
             {
-                TimeFrequency.Minute => lastdate.AddMinutes(1),
+                TimeFrequency.Minutes => lastdate.AddMinutes(1),
                 TimeFrequency.Hourly => lastdate.AddHours(1),
                 TimeFrequency.Daily => lastdate.AddDays(1),
                 TimeFrequency.Weekly => lastdate.AddDays(7),
@@ -85,8 +85,8 @@ namespace Selmerel.Transfer.Dataflow
                     >= 1 => TimeFrequency.Hourly,
                     _ => difference.Minutes switch
                     {
-                        >= 1 => TimeFrequency.Minute,
-                        _ => TimeFrequency.Unknown,
+                        >= 1 => TimeFrequency.Minutes,
+                        _ => TimeFrequency.None,
                     },
                 },
             };

@@ -251,7 +251,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 	{
 		bool HasOffset(int f)
 		{
-			return StatsModel.Layout.Fields[f].DataType == DataType.DateTimeOffset;
+			return StatsModel.Layout.Fields[f].DataType == DataType.DateTimeWithOffset;
 		}
 		if (obj[index] == null)
 		{

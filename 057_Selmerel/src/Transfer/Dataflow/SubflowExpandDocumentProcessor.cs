@@ -103,8 +103,8 @@ namespace Selmerel.Transfer.Dataflow
             {
                 FlowDocumentProcessors.WriteFlowForDebug(
                     container, Job,
-                    subFolder: Selmerel.Localization.Localizable.Strings.SfProcessed,
-                    subjectText: Selmerel.Localization.Localizable.Strings.DocumentAfterExpandingSubflows
+                    filePrefix: Selmerel.Localization.Localizable.Strings.SfProcessed,
+                    description: Selmerel.Localization.Localizable.Strings.DocumentAfterExpandingSubflows
                 );
             }
         }
@@ -242,7 +242,7 @@ namespace Selmerel.Transfer.Dataflow
 
             var fileContext = subflowSource.FileContext
                                 ?? archive?.GetProjectContext()
-                                ?? new FileContext(container.Host?.Proxy, container)
+                                ?? (IFileContext)new FileContext(container.Host?.Proxy, container)
                                 {
                                     Archive = archive
                                 };
@@ -536,7 +536,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // E.g. "B$$A$$SubflowOutput" gives "SubflowOutput"; a name without "$$" is returned as
             // it is.
-            var lastDollars = actionNameWithDollars.LastIndexOf("$$", Comparers.CaseSensitiveStringComparison);
+            var lastDollars = actionNameWithDollars.LastIndexOf("$$", JaldaLinContext.Comparers.CaseSensitiveStringComparison);
             if (lastDollars >= 0)
             {
                 return actionNameWithDollars.Substring(lastDollars + 2)

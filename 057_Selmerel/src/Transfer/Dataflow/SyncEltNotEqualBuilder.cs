@@ -56,9 +56,9 @@ namespace Selmerel.Transfer.Dataflow
             // an INTERSECT.
             return Provider.SqlProvider switch
             {
-                DataProviderType.SqlServer or DataProviderType.MySql or DataProviderType.Synapse or DataProviderType.Generic or DataProviderType.TeradataLimited or DataProviderType.SnowFlake =>
+                DataProviderType.SqlServer or DataProviderType.MySql or DataProviderType.AzureSynapse or DataProviderType.Generic or DataProviderType.TeradataLimited or DataProviderType.Snowflake =>
                     GetNotEqualDecodes(filter),
-                DataProviderType.Fabric or DataProviderType.Teradata or DataProviderType.PostgreSql or DataProviderType.AmazonRedshift or DataProviderType.Oracle =>
+                DataProviderType.Fabric or DataProviderType.Teradata or DataProviderType.PostgreSql or DataProviderType.Redshift or DataProviderType.Oracle =>
                     GetNotEqualSimilars(filter),
                 _ => GetNotEqualIntersect(filter)
             };
@@ -111,7 +111,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 Left = decode,
                 Right = one,
-                Operator = SqlBinaryOperatorType.EqualTo
+                Operator = SqlBinaryOperatorType.Equal
             };
         }
 

@@ -42,7 +42,7 @@ internal abstract class SyncProcessorEltBase : SetProcessorWithTempTableBase
             {
                 Message = string.Format(traceMessage, message),
                 Level = FileTraceLevel.Info,
-                Severity = TraceSeverity.Information,
+                Severity = TraceSeverity.Info,
                 AdditionalInfoType = AdditionalInfoType.Sql,
                 SqlStatement = commandText
             };

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Localization.Localizable.LocalizedStrings;
 using System;
 using System.Xml.Serialization;
 

@@ -20,10 +20,10 @@ internal class TimeSeriesPlotsProcessor : PlotProcessorBase
 		Context = context;
 		switch (timeSeriesPlotsModel.PlotProperties.plotType)
 		{
-		case PlotType.TimeSeriesSeasonal:
+		case PlotType.Seasonal:
 			plotHandler = new PlotHandlerSeasonalPlot(plotProvider);
 			break;
-		case PlotType.TimeSeriesDecomposition:
+		case PlotType.Decomposition:
 			plotHandler = new PlotHandlerDecompositionPlot(plotProvider);
 			break;
 		case PlotType.Autocorrelation:

@@ -42,10 +42,10 @@ public class TimeSeriesPlotsRArguments : RArgumentsBase
         // Other plot types add no extra settings and send only the common values.
         switch (PlotType)
         {
-            case PlotType.TimeSeriesDecompositionPlot:
+            case PlotType.Decomposition:
                 CreateDecompositionPlotArguments();
                 break;
-            case PlotType.ACFPlot:
+            case PlotType.Autocorrelation:
                 CreateAutocorrelationPlotArguments();
                 break;
         }
@@ -78,10 +78,10 @@ public class TimeSeriesPlotsRArguments : RArgumentsBase
 
         switch (PlotType)
         {
-            case PlotType.TimeSeriesDecompositionPlot:
+            case PlotType.Decomposition:
                 plotArgs = GetDecompositionPlotArguments();
                 break;
-            case PlotType.ACFPlot:
+            case PlotType.Autocorrelation:
                 plotArgs = GetAutocorrelationPlotArguments();
                 break;
         }
@@ -122,7 +122,7 @@ public class TimeSeriesPlotsRArguments : RArgumentsBase
     {
         switch (PlotType)
         {
-            case PlotType.TimeSeriesDecompositionPlot:
+            case PlotType.Decomposition:
                 return OutputFilePaths.Values.ToArray();
             default:
                 return null;

@@ -1,13 +1,8 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Visualization;
-using Selmerel.Visualization.Core;
-using Selmerel.Visualization.Enums;
-using Selmerel.Visualization.Models;
 using System;
 using System.Linq;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -26,21 +21,21 @@ namespace Selmerel.Transfer.Dataflow
 
 			switch (timeSeriesPlotsModel.PlotProperties.plotType)
 			{
-				case PlotType.SeasonalityPlot:
+				case PlotType.Seasonal:
 
 					plotHandler = new PlotHandlerSeasonalPlot(plotProvider);
 					break;
 
-				case PlotType.DecompositionPlot:
+				case PlotType.Decomposition:
 					plotHandler = new PlotHandlerDecompositionPlot(plotProvider);
 					break;
 
-				case PlotType.AutoCorrelationPlot:
+				case PlotType.Autocorrelation:
 					// This handler is the only one built without the plot provider.
 					plotHandler = new PlotHandlerAutocorrelationPlot();
 					break;
 
-				case PlotType.ScatterWithLinePlot:
+				case PlotType.ScatterWithLine:
 					plotHandler = new PlotHandlerTimeSeriesLine(plotProvider, timeSeriesPlotsModel, Context);
 					break;
 

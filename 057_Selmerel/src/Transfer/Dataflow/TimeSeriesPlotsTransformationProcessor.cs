@@ -42,10 +42,10 @@ namespace Selmerel.Transfer.Dataflow
             // map stays empty, and no records are read back.
             switch (plotProperties.plotType)
             {
-                case PlotType.DecompositionPlot:
+                case PlotType.Decomposition:
                     AddDecompositionOutputFiles();
                     break;
-                case PlotType.AutocorrelationPlot:
+                case PlotType.Autocorrelation:
                     AddAutocorrelationOutputFiles();
                     break;
 
@@ -83,7 +83,7 @@ namespace Selmerel.Transfer.Dataflow
         private void ValidateProperty()
         {
             var plotType = TimeSeriesPlotsModel.PlotProperties.plotType;
-            if (plotType == PlotType.DecompositionPlot) ValidationDecompositionProperty();
+            if (plotType == PlotType.Decomposition) ValidationDecompositionProperty();
         }
 
         private void ValidationDecompositionProperty()

@@ -1,11 +1,9 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
-using Selmerel.DataTransfer.PlottingProviders;
 using Selmerel.Localization;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;
-using static Selmerel.DataTransfer.DataflowItemDataTimeSeriesForecasting;
 using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer.Dataflow
@@ -41,11 +39,11 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			switch (plotProperties.plotType)
 			{
-				case PlotType.DecompositionPlot:
+				case PlotType.Decomposition:
 					AddDecompositionOutputFiles();
 					break;
 
-				case PlotType.AutoCorrelationPlot:
+				case PlotType.Autocorrelation:
 					AddAutocorrelationOutputFiles();
 					break;
 			}
@@ -82,7 +80,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		private void ValidateProperty()
 		{
-			if (TimeSeriesPlotsModel.PlotProperties.plotType == PlotType.DecompositionPlot)
+			if (TimeSeriesPlotsModel.PlotProperties.plotType == PlotType.Decomposition)
 			{
 				ValidationDecompositionProperty();
 			}

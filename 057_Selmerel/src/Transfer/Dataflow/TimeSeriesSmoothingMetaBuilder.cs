@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.EDI.TimeSeries;
 
 namespace Selmerel.Transfer.Dataflow;
 

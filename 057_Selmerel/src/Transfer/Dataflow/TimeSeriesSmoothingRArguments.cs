@@ -77,7 +77,7 @@ namespace Selmerel.Transfer.Dataflow
             
             // A trend chart preview needs both fitted/forecast and fitted/residual output, so both
             // are forced on whatever the item settings say.
-            if (ItemData.previewType == Visualization.StatsPreviewType.TrendChart)
+            if (ItemData.previewType == Visualization.StatsPreviewType.Visualize)
             {
                 ReportFittedAndForecastValues = true;
                 ReportFittedAndResidualValues = true;

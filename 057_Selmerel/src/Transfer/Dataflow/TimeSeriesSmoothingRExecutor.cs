@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Dataflow
             string pattern = @"(?<=LorlaviaError: )(.*)(?=])";
             MatchCollection matches = Regex.Matches(errorStr, pattern);
 
-            foreach (Match match in matches)
+            foreach (System.Text.RegularExpressions.Match match in matches)
             {
                 // Every match adds one field message before the base handler sees the whole error
                 // string.

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.RScriptManager;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ namespace Selmerel.Transfer.Dataflow
             GraphFilePath = TempFileManager.GetTempFileName("GraphOutput", "csv").UnEscapeString();
             // A plots processor is built early only when plots will be needed. RunPlotsProcessor
             // replaces it with a new one for each field.
-            if (TimeSeriesSmoothingModel.previewType == StatsPreviewType.Plots || (TimeSeriesSmoothingModel.SavePlotCheckBox && !context.IsPreviewing))
+            if (TimeSeriesSmoothingModel.previewType == StatsPreviewType.Visualize || (TimeSeriesSmoothingModel.SavePlotCheckBox && !context.IsPreviewing))
             {
                 // Fields[1] is taken to be the first value field, so this assumes the time
                 // variable is at index 0 and at least two fields exist.
@@ -155,7 +154,7 @@ namespace Selmerel.Transfer.Dataflow
         protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
         {
             // Preview mode builds data records and returns without drawing any graph.
-            if (TimeSeriesSmoothingModel.previewType == StatsPreviewType.Preview)
+            if (TimeSeriesSmoothingModel.previewType == StatsPreviewType.Output)
             {
                 AssignValuesToOutput();
                 return;
@@ -399,7 +398,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             bool HasOffset(int index)
             {
-                return TimeSeriesSmoothingModel.Layout.Fields[index].DataType == DataType.DateTimeOffset;
+                return TimeSeriesSmoothingModel.Layout.Fields[index].DataType == DataType.DateTimeWithOffset;
             }
 
             try

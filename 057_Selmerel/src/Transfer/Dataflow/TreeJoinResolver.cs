@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Expressions;
 using System.Collections.Generic;
 using static Selmerel.Transfer.Dataflow.CommonPushdownMethods;
 

@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
 			{
 				case DataProviderType.SqlServer:
 					return new TriggerGeneratorSql(options);
-				case DataProviderType.Db2:
+				case DataProviderType.DB2:
 					return new TriggerGeneratorDb2(options);
 				case DataProviderType.MySql:
 					return new TriggerGeneratorMySql(options);
@@ -108,7 +108,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		public override DataProviderType DbProviderType
 		{
-			get { return DataProviderType.Db2; }
+			get { return DataProviderType.DB2; }
 		}
 
 		/// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using Selmerel.Core;
-using Selmerel.Language;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Script;
 using Debug = System.Diagnostics.Debug;
 
 namespace Selmerel.Transfer.Dataflow

@@ -29,9 +29,7 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override string Build(RecordObject record)
         {
-            // checkLayout is off, so the record is written without checking it against the layout
-            // first.
-            return XmlRecordWriter.WriteXmlToString(record.GetReferenced(0) as RecordObject, (XmlLayout)Parser.Layout, checkLayout: false);
+            return XmlRecordWriter.WriteXmlToString(record.GetReferenced(0) as RecordObject, (XmlLayout)Parser.Layout);
         }
     }
 }

@@ -195,12 +195,12 @@ namespace Selmerel.Transfer.Dataflow
 
 			// ModelInfoProcessors is only created in interactive mode and stays null otherwise,
 			// which is why AssignOutput calls it with the null-conditional operator.
-			if (GeneralizedLinearModel.previewType == StatsPreviewType.Interactive)
+			if (GeneralizedLinearModel.previewType == StatsPreviewType.Visualize)
 			{
 				ModelInfoProcessors = new List<IModelInfoProcessor>();
-				AddProcessor(new GeneralizedLinearModelInfoSummary(Context, GeneralizedLinearModel, OutputFiles));
-				AddProcessor(new GeneralizedLinearModelInfoResidualsAndFitted(Context, GeneralizedLinearModel, OutputFiles));
-				AddProcessor(new GeneralizedLinearModelInfoAdvancedDiagnostics(Context, GeneralizedLinearModel, OutputFiles));
+				AddProcessor(new GeneralizedLinearModelInfoSummary((DataflowRuntimeContext)Context, GeneralizedLinearModel, OutputFiles));
+				AddProcessor(new GeneralizedLinearModelInfoResidualsAndFitted((DataflowRuntimeContext)Context, GeneralizedLinearModel, OutputFiles));
+				AddProcessor(new GeneralizedLinearModelInfoAdvancedDiagnostics((DataflowRuntimeContext)Context, GeneralizedLinearModel, OutputFiles));
 			}
 		}
 
@@ -269,13 +269,13 @@ namespace Selmerel.Transfer.Dataflow
 
 		protected override void AssignOutput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
 		{
-			if (GeneralizedLinearModel.previewType == StatsPreviewType.Static)
+			if (GeneralizedLinearModel.previewType == StatsPreviewType.Output)
 			{
 				AssignValuesToOutput();
 				return;
 			}
 
-			if (GeneralizedLinearModel.previewType == StatsPreviewType.Interactive)
+			if (GeneralizedLinearModel.previewType == StatsPreviewType.Visualize)
 			{
 				RunPlotsProcessor(completedPrecedingActions, endOfInputComplete);
 				// The plot processor assigns its graphs while GraphMetaAccessor is still 0, so
@@ -300,7 +300,7 @@ namespace Selmerel.Transfer.Dataflow
 			foreach (var file in plotFiles)
 			{
 				var outputLayoutHeaders = GetOutputLayoutHeaders();
-				GeneralizedLinearModelPlotsProcessor = new GeneralizedLinearModelPlotsProcessor(Context, GeneralizedLinearModel, outputLayoutHeaders.Meta);
+				GeneralizedLinearModelPlotsProcessor = new GeneralizedLinearModelPlotsProcessor((DataflowRuntimeContext)Context, GeneralizedLinearModel, outputLayoutHeaders.Meta);
 				GeneralizedLinearModelPlotsProcessor.OnGraphAssigned += GLMProcessorOnGraphAssigned;
 				GeneralizedLinearModelPlotsProcessor.UnhandledException += (_, info) => RaiseUnhandledException(info);
 				GeneralizedLinearModelPlotsProcessor.ScatterLineProperties.Title = file[0];

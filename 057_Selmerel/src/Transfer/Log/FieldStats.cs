@@ -7,7 +7,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Newtonsoft.Json;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Log
 {
@@ -730,8 +730,8 @@ namespace Selmerel.Transfer.Log
                 {
                     // The DateTime mean is the average tick count turned back into a date.
                     nameValList.Add(Strings.Mean, new DateTime(Convert.ToInt64(Mean)));
-                    if (FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatistics ||
-                        FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatisticsWithDistribution)
+                    if (FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseSensitive ||
+                        FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseInsensitive)
                     {
                         nameValList.Add(Strings.Median, Median);
                         nameValList.Add(Strings.Mode, Mode);
@@ -741,8 +741,8 @@ namespace Selmerel.Transfer.Log
                 {
                     nameValList.Add(Strings.Sum, Sum);
                     nameValList.Add(Strings.Mean, Mean);
-                    if (FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatistics ||
-                        FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatisticsWithDistribution)
+                    if (FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseSensitive ||
+                        FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseInsensitive)
                     {
                         nameValList.Add(Strings.Median, Median);
                         nameValList.Add(Strings.Mode, Mode);
@@ -753,8 +753,8 @@ namespace Selmerel.Transfer.Log
                 }
             }
 
-            if (FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatistics ||
-                FieldLevelStatisticsType == FieldLevelStatisticsType.FullStatisticsWithDistribution)
+            if (FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseSensitive ||
+                FieldLevelStatisticsType == FieldLevelStatisticsType.UniqueStatisticsCaseInsensitive)
             {
                 nameValList.Add(Strings.DistinctCount, DistinctCount);
                 nameValList.Add(Strings.Distinct, DistinctPercentage, "P3");

@@ -129,9 +129,9 @@ namespace Selmerel.Transfer.Log
 
         private bool IsSkipped(RecordObject record)
         {
-            var isSkipped = record.DatabaseAction == DatabaseAction.Skip ||
-                            record.DatabaseAction == DatabaseAction.SkipIdentical ||
-                            record.DatabaseAction == DatabaseAction.SkipWithErrors;
+            var isSkipped = record.DatabaseAction == DatabaseAction.Skipped ||
+                            record.DatabaseAction == DatabaseAction.SkippedDatabaseRecordIdentical ||
+                            record.DatabaseAction == DatabaseAction.Rejected;
             if (!isSkipped)
                 isSkipped = record.RecordStatus == RecordStatus.DatabaseSaveFailed ||
                             record.RecordStatus == RecordStatus.DatabaseIdentityConditionFailed ||

@@ -37,7 +37,7 @@ public class PreAnalyticsTest
   internal AObject getAObject()
   {
 
-  table.ToCSV(SourceFilePath);
+  File.WriteAllText(SourceFilePath, Selmerel.Transfer.Server.DataTableExtensions.ToCSV(table));
 
   RunDataTestingRScript(SourceFilePath, NormalityOutputPath, BptestOutputPath, VIFOutputPath, OutlierOutputPath);
 
@@ -98,7 +98,7 @@ public class PreAnalyticsTest
 
 
   AType type = new AType("Test Type");
-  type.AddColumn("Name", DataType.MEMO, null);
+  type.AddColumn("Name", DataType.Memo, null);
   type.members.Add(normalityMember);
   type.members.Add(bptestMember);
   type.members.Add(VIFMember);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer.Match
 {

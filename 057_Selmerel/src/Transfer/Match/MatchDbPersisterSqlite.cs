@@ -61,9 +61,9 @@ class MatchDbPersisterSqlite : MatchDbPersisterBase
 	void CreateSaveRecordCommand(out IDbCommand command, string suffix)
 	{
 		command = Provider.CreateCommand();
-		AddParameter(command, "RecordID", CoreDbType.Long);
+		AddParameter(command, "RecordID", CoreDbType.Int64);
 		AddParameter(command, "InputValues", CoreDbType.Binary);
-		AddParameter(command, "QgramCount", CoreDbType.Int);
+		AddParameter(command, "QgramCount", CoreDbType.Int32);
 
 		var names = new StringBuilder();
 		var values = new StringBuilder();
@@ -93,8 +93,8 @@ class MatchDbPersisterSqlite : MatchDbPersisterBase
 		SaveFieldCommand = Provider.CreateCommand(sql);
 
 		// Parameterize table columns
-		AddParameter(SaveFieldCommand, "RecordID", CoreDbType.Long);
-		AddParameter(SaveFieldCommand, "FieldIndex", CoreDbType.Long);
+		AddParameter(SaveFieldCommand, "RecordID", CoreDbType.Int64);
+		AddParameter(SaveFieldCommand, "FieldIndex", CoreDbType.Int64);
 		AddParameter(SaveFieldCommand, "QgramMasterID");
 	}
 
@@ -103,8 +103,8 @@ class MatchDbPersisterSqlite : MatchDbPersisterBase
 		var sql = "INSERT INTO Alternate (RecordID, FieldIndex, Value) VALUES(?, ?, ?)";
 		SaveAlternateCommand = Provider.CreateCommand(sql);
 
-		AddParameter(SaveAlternateCommand, "RecordID", CoreDbType.Long);
-		AddParameter(SaveAlternateCommand, "FieldIndex", CoreDbType.Long);
+		AddParameter(SaveAlternateCommand, "RecordID", CoreDbType.Int64);
+		AddParameter(SaveAlternateCommand, "FieldIndex", CoreDbType.Int64);
 		AddParameter(SaveAlternateCommand, "Value");
 	}
 
@@ -114,9 +114,9 @@ class MatchDbPersisterSqlite : MatchDbPersisterBase
 		SaveQgramMasterCommand = Provider.CreateCommand(sql);
 
 		// Parameterize table columns
-		AddParameter(SaveQgramMasterCommand, "QgramMasterID", CoreDbType.Long);
+		AddParameter(SaveQgramMasterCommand, "QgramMasterID", CoreDbType.Int64);
 		AddParameter(SaveQgramMasterCommand, "Value");
-		AddParameter(SaveQgramMasterCommand, "QgramCount", CoreDbType.Long);
+		AddParameter(SaveQgramMasterCommand, "QgramCount", CoreDbType.Int64);
 	}
 
 	void CreateFindQgramMasterCommand()
@@ -134,8 +134,8 @@ class MatchDbPersisterSqlite : MatchDbPersisterBase
 		SaveQGramCommand = Provider.CreateCommand(sql);
 
 		// Parameterize table columns
-		AddParameter(SaveQGramCommand, "QgramMasterID", CoreDbType.Long);
-		AddParameter(SaveQGramCommand, "QgramPos", CoreDbType.Int);
+		AddParameter(SaveQGramCommand, "QgramMasterID", CoreDbType.Int64);
+		AddParameter(SaveQGramCommand, "QgramPos", CoreDbType.Int32);
 		AddParameter(SaveQGramCommand, "Value");
 	}
 

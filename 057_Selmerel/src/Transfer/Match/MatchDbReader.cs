@@ -185,7 +185,7 @@ namespace Selmerel.Transfer.Match
                          {
                              Text = "COUNT(*) / (0.5 * ((R1.QgramCount + R2.QgramCount) + ABS(R1.QgramCount - R2.QgramCount)) ) * 100"
                          },
-                    Operator = SqlBinaryOperatorType.GreaterThenEqual,
+                    Operator = SqlBinaryOperatorType.GreaterThanEqual,
                     Right = new SqlConstant { DataType = DataType.Int32, Value = pass.MinScore }
                 }
             };
@@ -266,7 +266,7 @@ namespace Selmerel.Transfer.Match
                 Operator = SqlBinaryOperatorType.Minus,//greaterEqual
                 Right = new SqlConstant { DataType = DataType.Int32, Value = Settings.QgramPosDiff }
             };
-            var lowerKey = new SqlJoinKey { Left = left1, Right = right1, JoinOperator = SqlBinaryOperatorType.GreaterThenEqual };
+            var lowerKey = new SqlJoinKey { Left = left1, Right = right1, JoinOperator = SqlBinaryOperatorType.GreaterThanEqual };
 
             return new[] { upperKey, lowerKey };
         }

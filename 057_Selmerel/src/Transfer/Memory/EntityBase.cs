@@ -18,9 +18,9 @@ public class EntityBase
 
     public bool IsActive { get; set; } = true;
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NoInsert)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NonInsertable)]
     public string? CreatedBy { get; set; }
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NoUpdate)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.InsertOnly)]
     public string? UpdatedBy { get; set; }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Selmerel.Core;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Monarch;
 
@@ -213,7 +213,7 @@ public class MonarchConverter
 
         if (dataRegion == null)
         {
-            throw new TransferException(MonarchModelDoesNotContainAnyDetailRegion_CannotLoadThisModel.Text);
+            throw new TransferException(Messages.MonarchModelDoesNotContainAnyDetailRegion_CannotLoadThisModel.Text);
         }
 
         // Detail region goes first so it is the leading referenced layout; the others follow in
@@ -324,7 +324,7 @@ public class MonarchConverter
         // conversion.
         if (template.is_multicolumn)
         {
-            throw new TransferException(CannotConvertThisMonarchModel_LorlaviaDoesNotSupportMulticolumnTemplates.Text);
+            throw new TransferException(Messages.CannotConvertThisMonarchModel_LorlaviaDoesNotSupportMulticolumnTemplates.Text);
         }
 
         return region;
@@ -441,7 +441,7 @@ public class MonarchConverter
                 return DataType.DateTime;
             default:
                 // Any type code outside C, M, N and D stops the import.
-                throw new TransferException(string.Format(InvalidDataTypeP0.Text, monarchField.type));
+                throw new TransferException(string.Format(Messages.InvalidDataTypeP0.Text, monarchField.type));
         }
     }
 

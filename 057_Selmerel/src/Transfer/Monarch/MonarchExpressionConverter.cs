@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Parsers.Monarch;
 using Selmerel.RulesEngine;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.Transfer.Monarch;
 

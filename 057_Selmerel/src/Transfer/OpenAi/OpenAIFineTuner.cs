@@ -31,7 +31,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
 
     private async Task<string> UploadTrainingFile(string filePath, bool isValidation = false)
     {
-        Context.AddTrace($"Uploading {(isValidation ? "validation" : "training")} file: {filePath}", TraceSeverity.Information);
+        Context.AddTrace($"Uploading {(isValidation ? "validation" : "training")} file: {filePath}", TraceSeverity.Info);
 
         var name = isValidation ? "validation_data.jsonl" : "training_data.jsonl";
         using var form = new MultipartFormDataContent();
@@ -56,7 +56,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
         var jsonResponse = JsonDocument.Parse(json).RootElement;
         // The returned file id is what the job request references; the local path is not sent.
         var fileId = jsonResponse.GetProperty("id").GetString();
-        Context.AddTrace($"File uploaded. ID: {fileId}", TraceSeverity.Information);
+        Context.AddTrace($"File uploaded. ID: {fileId}", TraceSeverity.Info);
 
         return fileId;
     }
@@ -67,7 +67,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
         {
             // The estimate runs before upload, so it is logged even if the upload later fails.
             var estimatedCost = GetCostEstimate(ItemData.ModelName, trainingFilePath);
-            Context.AddTrace($"Estimated training cost: ${estimatedCost}", TraceSeverity.Information);
+            Context.AddTrace($"Estimated training cost: ${estimatedCost}", TraceSeverity.Info);
 
             var fileId = await UploadTrainingFile(trainingFilePath);
             // A blank path means no validation dataset, and the request then omits validation_file
@@ -77,7 +77,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
                 : await UploadTrainingFile(validationFilePath, true);
 
             await StartJob(fileId, validationFileId);
-            Context.AddTrace($"Fine-tuning job created. ID: {JobId}", TraceSeverity.Information);
+            Context.AddTrace($"Fine-tuning job created. ID: {JobId}", TraceSeverity.Info);
         }
         catch (Exception e)
         {
@@ -101,7 +101,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
         do
         {
             statusResponse = await GetJobStatus();
-            Context.AddTrace($"Current status: {statusResponse.Status}", TraceSeverity.Information);
+            Context.AddTrace($"Current status: {statusResponse.Status}", TraceSeverity.Info);
             // Failed polls and unreadable responses both come back as status "failed", so they
             // also end the loop here.
             if (statusResponse.Status == "failed")
@@ -120,7 +120,7 @@ public class OpenAIFineTuner : ProcessorBase, IFineTuner
         if (statusResponse.Status == "succeeded")
         {
             var cost = await GetFineTuningCostAsync(JobId);
-            Context.AddTrace($"Final cost: ${cost}", TraceSeverity.Information);
+            Context.AddTrace($"Final cost: ${cost}", TraceSeverity.Info);
         }
 
         return statusResponse;

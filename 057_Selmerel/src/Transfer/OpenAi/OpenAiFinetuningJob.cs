@@ -120,10 +120,10 @@ public class OpenAiFinetuningJob : IFinetuningJob
         meta.AddElement("FinishedAt", DataType.DateTime);
 
         var trainingMetricsMeta = new MetaObject("TrainingMetrics");
-        trainingMetricsMeta.AddElement("TrainingLoss", DataType.Int);
-        trainingMetricsMeta.AddElement("TrainingSequenceAccuracy", DataType.Int);
-        trainingMetricsMeta.AddElement("TrainingTokenAccuracy", DataType.Int);
-        trainingMetricsMeta.AddElement("EpochCount", DataType.Int);
+        trainingMetricsMeta.AddElement("TrainingLoss", DataType.Int32);
+        trainingMetricsMeta.AddElement("TrainingSequenceAccuracy", DataType.Int32);
+        trainingMetricsMeta.AddElement("TrainingTokenAccuracy", DataType.Int32);
+        trainingMetricsMeta.AddElement("EpochCount", DataType.Int32);
 
         meta.Referenced.Add(trainingMetricsMeta);
 
@@ -145,7 +145,7 @@ public class OpenAiFinetuningJob : IFinetuningJob
 
         trainingFilesMeta.AddElement("TrainingFileId", DataType.String);
         // TrainingFileSize is a long on the record but is declared Int here.
-        trainingFilesMeta.AddElement("TrainingFileSize", DataType.Int);
+        trainingFilesMeta.AddElement("TrainingFileSize", DataType.Int32);
 
         meta.Referenced.Add(trainingFilesMeta);
 

@@ -36,7 +36,7 @@ namespace Selmerel.Transfer.Plugin
 			{
 				// None serves as the not-yet-loaded marker, so an attribute declaring None is read
 				// again on every access.
-				if (_TemplateType == FlowActionTemplateType.None) _TemplateType = PluginAttribute.TemplateType;
+				if (_TemplateType == FlowActionTemplateType.Unknown) _TemplateType = PluginAttribute.TemplateType;
 				return _TemplateType;
 			}
 		}

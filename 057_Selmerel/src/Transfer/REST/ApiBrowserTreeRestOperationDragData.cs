@@ -22,8 +22,8 @@ public class ApiBrowserTreeRestOperationDragData : RestConnectionAndOperation
     {
         get
         {
-            if (string.IsNullOrEmpty(RestOperation?.Method)) return RestMethod.GET;
-            return RestOperation.Method.ParseOrDefault(RestMethod.GET);
+            if (string.IsNullOrEmpty(RestOperation?.Method)) return RestMethod.Get;
+            return EnumProcessor.ParseOrDefault(RestOperation.Method, RestMethod.Get);
         }
     }
 

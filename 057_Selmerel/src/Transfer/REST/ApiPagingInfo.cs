@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Rest
             bool validated = true;
             string message = string.Empty;
 
-            if (pagingInfo.PagingPattern == RestPagingPattern.None)
+            if (pagingInfo.PagingPattern == RestPagingPattern.NoPaging)
                 return (validated, message);
 
             if (pagingInfo.PagingPattern == RestPagingPattern.NextPageUrl)

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer.Rest
         {
             IDataReaderRest instance;
 
-            if (type == RestFormatType.XML)
+            if (type == RestFormatType.Xml)
             {
                 instance = new XmlDataReaderForSoup();
             }

@@ -45,7 +45,7 @@ namespace Selmerel.Transfer.REST
             return request.EndpointInfo?.TraceSessionId ?? -1;
         }
 
-        public static void WriteExecutionTrace(this EndpointRequest request, string message, TraceSeverity traceSeverity = TraceSeverity.Information)
+        public static void WriteExecutionTrace(this EndpointRequest request, string message, TraceSeverity traceSeverity = TraceSeverity.Info)
         {
             var severity = traceSeverity.ToServerEventSeverity();
             if (!CanWriteTrace(request, severity))
@@ -77,7 +77,7 @@ namespace Selmerel.Transfer.REST
             // Warning maps to Information, and any unlisted severity is treated as an error.
             return severity switch
             {
-                TraceSeverity.Information or TraceSeverity.Warning => LoggingLevel.Information,
+                TraceSeverity.Info or TraceSeverity.Warning => LoggingLevel.Information,
                 TraceSeverity.Failure => LoggingLevel.Error,
                 _ => LoggingLevel.Error
             };

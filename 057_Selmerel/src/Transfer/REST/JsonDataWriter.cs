@@ -97,7 +97,7 @@ namespace Selmerel.Transfer.Rest
 
                 writer.WriteStartArray();
 
-                foreach (var item in obj.GetChild(i))
+                foreach (IDataObject item in obj.GetChild(i))
                 {
                     WriteSnippet(writer, item);
                 }

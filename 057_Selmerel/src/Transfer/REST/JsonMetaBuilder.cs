@@ -164,7 +164,7 @@ public class JsonMetaBuilder : IMetaBuilderRest
     {
         return tokenType switch
         {
-            JsonToken.Boolean => DataType.Bool,
+            JsonToken.Boolean => DataType.Boolean,
             JsonToken.Date => DataType.DateTime,
             JsonToken.String => DataType.String,
             JsonToken.Integer => DataType.Integer,

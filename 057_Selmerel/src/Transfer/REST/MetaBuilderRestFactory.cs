@@ -11,7 +11,7 @@ namespace Selmerel.Transfer.Rest
         {
             IMetaBuilderRest instance;
 
-            if (layoutType == RestFormatType.XML)
+            if (layoutType == RestFormatType.Xml)
             {
                 instance = new XmlMetaBuilder();
             }

@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.REST
     public static class RequestVerificationMethods
     {
         #region HTTP_STATUS_CODES
-        internal static EndpointResponse GetNotFoundResponse(this EndpointRequest context, 
+        internal static EndpointResponse GetNotFoundResponse(this Selmerel.DataTransfer.REST.EndpointRequest context, 
             ServerComponentApiEndpointManagerBase epManager)
         {
             EndpointResponse endpointResponse = new EndpointResponse();
@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.REST
             return endpointResponse;
         }
 
-        private static bool HasResource(EndpointRequest requestContext, ServerComponentApiEndpointManagerBase epManager) =>
+        private static bool HasResource(Selmerel.DataTransfer.REST.EndpointRequest requestContext, ServerComponentApiEndpointManagerBase epManager) =>
             epManager.HasResource(requestContext, epManager);
 
         /// <summary>

@@ -11,12 +11,12 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.DataTransfer.REST.Authenticators;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using RestSharp;
 using Parameter = RestSharp.Parameter;
 using static Selmerel.Core.ExceptionMessageExtractor;
-using static Selmerel.Localization.Localizable.Strings;
 using RestResponse = Selmerel.DataTransfer.REST.RestResponse;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer.Rest
 {
@@ -46,7 +46,7 @@ namespace Selmerel.Transfer.Rest
         {
             if (Context?.CancellationToken.IsCancellationRequested == true)
             {
-                throw new TransferException(RequestCancelled.Text);
+                throw new TransferException(Messages.RequestCancelled.Text);
             }
 
             MakeCall(requestContext);
@@ -126,7 +126,7 @@ namespace Selmerel.Transfer.Rest
             }
             else if (restApiContext.ResponseContent.TimedOut)
             {
-                throw new TransferException(RequestTimeout);
+                throw new TransferException(Strings.RequestTimeout);
             }
             else if (restApiContext.ResponseContent.ErrorException != null)
             {
@@ -134,7 +134,7 @@ namespace Selmerel.Transfer.Rest
                 // host rather than as the raw exception text.
                 if (string.IsNullOrWhiteSpace(restApiContext.ResponseContent.ErrorMessage) && IsHostNotFound(restApiContext.ResponseContent))
                 {
-                    throw new TransferException(NoSuchHostIsKnow);
+                    throw new TransferException(Strings.NoSuchHostIsKnow);
                 }
 
                 throw new TransferException(restApiContext.ResponseContent.ErrorException.Message, restApiContext.ResponseContent.ErrorException, ItemData.Name);
@@ -239,7 +239,7 @@ namespace Selmerel.Transfer.Rest
             // An unsupported content type is only traced as an error; the call still goes ahead.
             if (IsContentUnsupported(ItemData.ContentType, ItemData.RestMethod.ToString()))
             {
-                Context?.AddTrace(string.Format(UnsupportedContentTypeRuntimeMsg.Text, ItemData.ContentType), TraceSeverity.Error);
+                Context?.AddTrace(string.Format(Messages.UnsupportedContentTypeRuntimeMsg.Text, ItemData.ContentType), TraceSeverity.Error);
             }
 
             if (Context?.CancellationToken.IsCancellationRequested == true)
@@ -325,83 +325,83 @@ namespace Selmerel.Transfer.Rest
                 return;
             }
 
-            Context?.AddRestApiRequestTrace(SendingRequestToServerWithBody.Text, parameter.Value.ToString());
+            Context?.AddRestApiRequestTrace(Messages.SendingRequestToServerWithBody.Text, parameter.Value.ToString());
         }
 
         internal void WriteMakeCallTrace(RestApiContext requestContext)
         {
             if (IsQaOrDebugOrInstrumentationOn)
             {
-                Context?.AddTrace(string.Format(MakingCallToResourceP0.Text, JoinPath(false, requestContext.RestClient.BaseUrl.OriginalString, requestContext.ResolvedResource)));
+                Context?.AddTrace(string.Format(Messages.MakingCallToResourceP0.Text, JoinPath(false, requestContext.RestClient.BaseUrl.OriginalString, requestContext.ResolvedResource)));
             }
         }
 
         internal void WriteRetriesExaustedTrace(RestApiContext requestContext)
         {
-            Context?.AddTrace(string.Format(RequestRetriesOfP0ExaustedForP1MovingOn.Text, ItemData.NumberOfRetries, requestContext.ResolvedResource), TraceSeverity.Warning);
+            Context?.AddTrace(string.Format(Messages.RequestRetriesOfP0ExaustedForP1MovingOn.Text, ItemData.NumberOfRetries, requestContext.ResolvedResource), TraceSeverity.Warning);
         }
 
         internal void WriteRequestingNewToken()
         {
-            Context?.AddTrace(RequestingNewToken.Text, TraceSeverity.Warning);
+            Context?.AddTrace(Messages.RequestingNewToken.Text, TraceSeverity.Warning);
         }
 
         internal void WriteRequestExceededTimeoutTrace(RestApiContext requestContext)
         {
             // Attempts is shown plus one so the trace counts attempts from 1.
-            Context?.AddTrace(string.Format(RequestExceededTimeoutOfP0P1P2P3P4.Text, ItemData.TimeoutMilliseconds, requestContext.Attempts + 1, ItemData.NumberOfRetries, requestContext.ResolvedResource, ItemData.DelayBetweenRetries), TraceSeverity.Warning);
+            Context?.AddTrace(string.Format(Messages.RequestExceededTimeoutOfP0P1P2P3P4.Text, ItemData.TimeoutMilliseconds, requestContext.Attempts + 1, ItemData.NumberOfRetries, requestContext.ResolvedResource, ItemData.DelayBetweenRetries), TraceSeverity.Warning);
         }
 
         internal void WriteDublicateParameterTrace(string aPIKey)
         {
-            var message = string.Format(OverridingDublicateParam, aPIKey, ItemData.Name, ItemData.SharedConnectionName);
+            var message = string.Format(Strings.OverridingDublicateParam, aPIKey, ItemData.Name, ItemData.SharedConnectionName);
             Context?.AddTrace(message, TraceSeverity.Error);
         }
 
         internal void WriteExpiryInfoOfToken(DateTime expiry)
         {
-            var msg = string.Format(TokenHasExpired.Text, expiry);
+            var msg = string.Format(Messages.TokenHasExpired.Text, expiry);
             Context?.AddTrace(msg, TraceSeverity.Error);
         }
 
         internal void WriteTakingFromCache(DateTime expiry)
         {
-            var msg = string.Format(TokenReusedFromCache.Text, expiry);
+            var msg = string.Format(Messages.TokenReusedFromCache.Text, expiry);
             Context?.AddTrace(msg, TraceSeverity.Warning);
         }
 
         internal void WriteAddingGeneratedTokenToCache(DateTime expiry)
         {
-            var msg = string.Format(TokenAddedToCache.Text, expiry);
+            var msg = string.Format(Messages.TokenAddedToCache.Text, expiry);
             Context?.AddTrace(msg, TraceSeverity.Warning);
         }
 
         internal void WriteRequestingUsingRefreshingToken()
         {
-            Context?.AddTrace(RequestingNewTokenRefresh.Text, TraceSeverity.Warning);
+            Context?.AddTrace(Messages.RequestingNewTokenRefresh.Text, TraceSeverity.Warning);
         }
 
         internal void WriteRedirectWithoutAuth(int limit)
         {
-            string message = string.Format(RedirectWithoutAuth.Text, limit);
+            string message = string.Format(Messages.RedirectWithoutAuth.Text, limit);
             Context?.AddTrace(message, TraceSeverity.Warning);
         }
 
         internal void WriteRedirectWithAuth(int limit)
         {
-            string message = string.Format(RedirectWithAuth.Text, limit);
+            string message = string.Format(Messages.RedirectWithAuth.Text, limit);
             Context?.AddTrace(message, TraceSeverity.Warning);
         }
 
         internal void WriteRedirecting(int count, int total, string url)
         {
-            string message = string.Format(Redirecting.Text, count, total, url);
+            string message = string.Format(Messages.Redirecting.Text, count, total, url);
             Context?.AddTrace(message, TraceSeverity.Warning);
         }
 
         internal void WriteNotModified()
         {
-            Context?.AddTrace(ApiReturnedNotModified, TraceSeverity.Warning);
+            Context?.AddTrace(Strings.ApiReturnedNotModified, TraceSeverity.Warning);
         }
 
         internal void EtagNotInCache()
@@ -411,12 +411,12 @@ namespace Selmerel.Transfer.Rest
 
         internal void EtagRecievedSendingUpdate()
         {
-            Context?.AddTrace(EtagRcvd, TraceSeverity.Warning);
+            Context?.AddTrace(Strings.EtagRcvd, TraceSeverity.Warning);
         }
 
         internal void Etag412()
         {
-            Context?.AddTrace(ApiReturned412, TraceSeverity.Warning);
+            Context?.AddTrace(Strings.ApiReturned412, TraceSeverity.Warning);
         }
     }
 }

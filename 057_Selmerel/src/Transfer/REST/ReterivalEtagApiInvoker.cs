@@ -3,6 +3,7 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer.Rest
 {

@@ -268,7 +268,7 @@ namespace Selmerel.Transfer.Server
 				QueuedTime = jobInfo.QueuedTime,
 				Host = _host,
 				ClientId = sessionState.ClientId,
-				TransferJobType = ServerJobType.AIFlow 	 
+				TransferJobType = ServerJobType.AiFlow 	 
 			};
 			return job;
 		}

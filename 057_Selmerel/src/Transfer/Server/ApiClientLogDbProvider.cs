@@ -166,7 +166,7 @@ namespace Selmerel.Transfer.Server
                 return;
             }
 
-            if (operatorType == SqlBinaryOperatorType.IsInList)
+            if (operatorType == SqlBinaryOperatorType.In)
             {
                 AddInListFilter(query, info, (ApiLogType)value, apiClientLogFilter);
                 return;
@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.Server
                 query.Where.AddExpression(new SqlBinaryOperator
                 {
                     Left = GetFilterColumn(propertyInfo),
-                    Operator = SqlBinaryOperatorType.IsInList,
+                    Operator = SqlBinaryOperatorType.In,
                     Right = displayTypes
                 }, SqlBinaryOperatorType.And);
             }
@@ -309,20 +309,20 @@ namespace Selmerel.Transfer.Server
 
             // GetFilterColumnAttribute never returns null, so the Undefined branch is reached only
             // through the mapped operator.
-            return columnAttribute != null ? GetFilterOperator(columnAttribute) : SqlBinaryOperatorType.Undefined;
+            return columnAttribute != null ? GetFilterOperator(columnAttribute) : SqlBinaryOperatorType.Unknown;
         }
         SqlBinaryOperatorType GetFilterOperator(PersistableFilterColumnAttribute filterAttribute)
         {
             return filterAttribute.Operator switch
             {
-                FilterOperator.And => SqlBinaryOperatorType.Undefined,
-                FilterOperator.In => SqlBinaryOperatorType.IsInList,
+                FilterOperator.And => SqlBinaryOperatorType.Unknown,
+                FilterOperator.In => SqlBinaryOperatorType.In,
                 FilterOperator.GreaterThan => SqlBinaryOperatorType.GreaterThan,
                 FilterOperator.LessThan => SqlBinaryOperatorType.LessThan,
-                FilterOperator.EqualTo => SqlBinaryOperatorType.EqualTo,
-                FilterOperator.NotEqualTo => SqlBinaryOperatorType.NotEqualTo,
+                FilterOperator.EqualTo => SqlBinaryOperatorType.Equal,
+                FilterOperator.NotEqualTo => SqlBinaryOperatorType.NotEqual,
                 FilterOperator.During => SqlBinaryOperatorType.During,
-                _ => SqlBinaryOperatorType.Undefined,
+                _ => SqlBinaryOperatorType.Unknown,
             };
         }
         PersistableFilterColumnAttribute GetFilterColumnAttribute(PropertyInfo info)

@@ -93,7 +93,7 @@ public class AuthLogHelperFunctions : DisposableBase
     {
         headers.ForEach(header =>
         {
-            restSharpParams.Add(new Parameter(header.Key, GetValues(header.Value), ParameterType.HttpHeader));
+            restSharpParams.Add(new HeaderParameter(header.Key, GetValues(header.Value)));
         });
     }
 

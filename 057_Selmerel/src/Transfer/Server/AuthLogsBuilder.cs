@@ -5,7 +5,6 @@ using System.Net.Http;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using RestSharp;
-using RestSharp.Serialization.Json;
 using HttpMethod = RestSharp.Method;
 
 namespace Selmerel.Transfer.Server
@@ -134,7 +133,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         private string GetResponseContentSize(HttpResponseMessage response)
         {
-            var serializer = new RestSharp.Serialization.Json.JsonSerializer();
+            var serializer = new RestSharp.Serializers.Json.SystemTextJsonSerializer();
             return SizeWithChar(serializer.Serialize(response.Content).Length);
         }
 

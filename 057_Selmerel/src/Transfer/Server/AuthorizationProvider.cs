@@ -28,13 +28,13 @@ public class AuthorizationProvider
         Host = host;
         DatabaseInfo = host.DbInfo;
 
-        UserCache = new UserCache(new UserInfoPersister(Host), cacheCapacity: 100, expiry: TimeSpan.FromMinutes(10));
+        UserCache = new UserCache(new UserInfoPersister(Host), capacity: 100, retentionTime: TimeSpan.FromMinutes(10));
 
         RoleCache = new PersistableCache<Role, RolePersister>(Host, new RolePersister(Host),
-            cacheCapacity: 20, expiry: TimeSpan.FromMinutes(10));
+            capacity: 20, retentionTime: TimeSpan.FromMinutes(10));
 
         VdmCache = new PersistableCache<VirtualDataModelInfo, VirtualDataModelInfoPersister>(Host,
-            new VirtualDataModelInfoPersister(host), cacheCapacity: 20, expiry: TimeSpan.FromMinutes(10));
+            new VirtualDataModelInfoPersister(host), capacity: 20, retentionTime: TimeSpan.FromMinutes(10));
 
         // subscribe to item changed
         Host.OnPersistableItemChanged += ItemChanged;
@@ -44,13 +44,13 @@ public class AuthorizationProvider
     {
         DatabaseInfo = databaseInfo;
 
-        UserCache = new UserCache(new UserInfoPersister(databaseInfo), cacheCapacity: 100, expiry: TimeSpan.FromMinutes(10));
+        UserCache = new UserCache(new UserInfoPersister(databaseInfo), capacity: 100, retentionTime: TimeSpan.FromMinutes(10));
 
         RoleCache = new PersistableCache<Role, RolePersister>(databaseInfo, new RolePersister(databaseInfo),
-            cacheCapacity: 20, expiry: TimeSpan.FromMinutes(10));
+            capacity: 20, retentionTime: TimeSpan.FromMinutes(10));
 
         VdmCache = new PersistableCache<VirtualDataModelInfo, VirtualDataModelInfoPersister>(databaseInfo,
-            new VirtualDataModelInfoPersister(databaseInfo), cacheCapacity: 20, expiry: TimeSpan.FromMinutes(10));
+            new VirtualDataModelInfoPersister(databaseInfo), capacity: 20, retentionTime: TimeSpan.FromMinutes(10));
 
         if (JaldaLinContext.MultitenantConfig is not null)
             JaldaLinContext.MultitenantConfig.OnPersistableItemChanged += ItemChanged;

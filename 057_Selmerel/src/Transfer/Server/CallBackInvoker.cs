@@ -24,7 +24,7 @@ public class CallBackInvoker : DisposableBase
             }
 
             var client = new RestClient(epRequest.CallbackUrl);
-            var request = new RestRequest(Method.POST);
+            var request = new RestRequest(string.Empty, Method.Post);
             var locationUrl = PubHelper.GetAsyncResponseLocation(Host, id);
             request.AddHeader("Location", locationUrl);
             client.Execute(request);

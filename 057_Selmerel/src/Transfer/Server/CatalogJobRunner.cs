@@ -28,7 +28,7 @@ public class CatalogJobRunner
     {
         var deploymentPersister = new DeploymentPersister(_host);
 
-        using var conn = _host.CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var conn = _host.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
         var deployment = deploymentPersister.Load(deploymentId, conn);
 
         // The archive is looked up by the deployment's cluster archive path, so the job runs the

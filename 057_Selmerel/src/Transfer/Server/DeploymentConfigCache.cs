@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         public IEnumerable<DeploymentConfigRestApi> GetActiveDeploymentConfigRestApis()
         {
-            foreach (DeploymentConfigRestApi depConfig in DepConfigCache.Where(c => c.ConfigType == DeploymentConfigType.RestApi))
+            foreach (DeploymentConfigRestApi depConfig in DepConfigCache.Where(c => c.ConfigType == DeploymentConfigType.RestAPI))
             {
                yield return depConfig;
             }
@@ -97,7 +97,7 @@ namespace Selmerel.Transfer.Server
             var depPersister = new Deployment2Persister(Host.DbInfo);
             using (var persistedDeployment2 = Host.CreateAndOpenConnection())
             {
-                var deployments = depPersister.Query(null, persistedDeployment2);
+                var deployments = depPersister.Query((SqlExpression)null, persistedDeployment2);
                 // Clearing before the loop means a deployment whose archive fails to load leaves
                 // the cache without the ones not yet reached.
                 DepConfigCache.Clear();
@@ -127,9 +127,9 @@ namespace Selmerel.Transfer.Server
 
         private DeploymentConfigPersistable LoadDeploymentConfig(string filePath, LorlaviaArchive archive)
         {
-            return (DeploymentConfigPersistable)archive
-                .CreateReadStream(filePath, new GlobalFileContext())
-                .XmlToClassObject(typeof(DeploymentConfigPersistable));
+            return (DeploymentConfigPersistable)XmlConverter.XmlToClassObject(
+                archive.CreateArchiveItemReadStream(filePath, new GlobalFileContext()),
+                typeof(DeploymentConfigPersistable));
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Selmerel.Transfer.Server
             using var archive = LorlaviaArchive.Create(deployment.ArchivePath);
             using var persitenceContext = Host.CreateAndOpenConnection();
 
-            foreach (var config in archive.GetFileList(FileTypes.DeploymentConfig)
+            foreach (var config in archive.GetFileList(FileType.Configuration)
                 .Select(path => LoadDeploymentConfig(path, archive)))
             {
                 if (config.Instance.Active)
@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Server
             var depPersister = new Deployment2Persister(Host.DbInfo);
             using (var persistedDeployment2 = Host.CreateAndOpenConnection())
             {
-                var deployments = depPersister.Query(null, persistedDeployment2);
+                var deployments = depPersister.Query((SqlExpression)null, persistedDeployment2);
                 DepConfigCache.Clear();
 
                 foreach (var deployment in deployments.ToArray())

@@ -90,8 +90,8 @@ internal class DequeueSqlBuilder
         query.Where.AddBinaryExpression(new SqlColumn { TableAlias = "sub", Name = "rn" }, 1, SqlBinaryOperatorType.Equal);
         query.Topn = new SqlTopn { Count = batchSize };
         query.OrderBy = new SqlOrderBy();
-        query.OrderBy.AddColumn("Priority", "sub", sortAscending: true);
-        query.OrderBy.AddColumn("CreateDtTm", "sub", sortAscending: false);
+        query.OrderBy.AddColumn("Priority", "sub", desc: false);
+        query.OrderBy.AddColumn("CreateDtTm", "sub", desc: true);
 
         // The outer UPDATE is also limited by TOP batchSize and re-checked through IN on the
         // subquery, so it marks at most batchSize rows and returns them through OUTPUT INSERTED.
@@ -143,12 +143,12 @@ internal class DequeueSqlBuilder
         // Partitioning by ParentId numbers each parent's waiting children separately, so rn = 1 is
         // the single best child per parent, ordered by lowest Priority and then newest CreateDtTm.
         var windowFunctionSpec = new SqlPartitionBy();
-        windowFunctionSpec.AddColumn("ParentId", tableAlias: "JobQueue1", sortAscending: false);
+        windowFunctionSpec.AddColumn("ParentId", tableAlias: "JobQueue1", desc: true);
 
         var windowFunctionOrderBy = new SqlOrderBy();
         // ReSharper disable once StringLiteralTypo
-        windowFunctionOrderBy.AddColumn("Priority", tableAlias: "JobQueue1", sortAscending: true);
-        windowFunctionOrderBy.AddColumn("CreateDtTm", tableAlias: "JobQueue1", sortAscending: false);
+        windowFunctionOrderBy.AddColumn("Priority", tableAlias: "JobQueue1", desc: false);
+        windowFunctionOrderBy.AddColumn("CreateDtTm", tableAlias: "JobQueue1", desc: true);
         var windowFunction = new SqlWindow
         {
             Type = WindowFunctionType.RowNumber,
@@ -309,8 +309,8 @@ internal class DequeueSqlBuilder
             runningParentsQuery.Select.AddColumn("ParentId", null, null);
             runningParentsQuery.Where.AddExpression(JobInfoPersister.GetRunningInClause(false), SqlBinaryOperatorType.And);
 
-            innerQuery.Where.AddBinaryExpression(leftReferenceItem: "ParentId", new SqlSubquery(runningParentsQuery),
-                operatorType: SqlBinaryOperatorType.NotIn);
+            innerQuery.Where.AddBinaryExpression(new SqlColumn("ParentId"), new SqlSubquery(runningParentsQuery),
+                SqlBinaryOperatorType.NotIn);
             // ROWNUM is the row-limit pseudo-column on databases that use it, limiting the
             // subquery to one row so the equality against Id stays a single-row comparison.
             innerQuery.Where.AddBinaryExpression("ROWNUM", 1, SqlBinaryOperatorType.LessThanOrEqual, "");

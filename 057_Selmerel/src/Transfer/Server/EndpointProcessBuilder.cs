@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using System.Collections.Concurrent;
-using Job = Selmerel.Core.Job;
 
 namespace Selmerel.Transfer.Server;
 

@@ -4,6 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using System.Net;
 using Selmerel.DataContracts;
 using EndpointResponse = Selmerel.Core.EndpointResponse;
+using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer.Server;

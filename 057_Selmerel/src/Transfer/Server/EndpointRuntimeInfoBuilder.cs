@@ -3,7 +3,6 @@ using Selmerel.DataContracts;
 using Selmerel.Transfer.Dataflow;
 using System;
 using System.Threading;
-using Document = Selmerel.Core.Document;
 using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Localization;

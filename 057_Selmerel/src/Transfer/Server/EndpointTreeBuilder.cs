@@ -59,7 +59,7 @@ internal class EndpointTreeBuilder : DisposableBase
     /// </summary>
     private IEnumerable<ResourceCatalogArtifact> FilterArtifactsForEndpoints(IEnumerable<object> items) 
         => items.OfType<ResourceCatalogArtifact>()
-            .Where(x => x.ArtifactType is CatalogArtifactType.Rest or CatalogArtifactType.Capi);
+            .Where(x => x.ArtifactType is CatalogArtifactType.Rest or CatalogArtifactType.CapiEndpoint);
 
     void Add(IEnumerable<ResourceCatalogArtifact> newItems)
     {
@@ -143,7 +143,7 @@ internal class EndpointTreeBuilder : DisposableBase
             artifacts.Where(x => x.ArtifactType == CatalogArtifactType.Rest)
                 .ForEach(item => StartEndpointProcessors(item, info));
 
-            artifacts.Where(x => x.ArtifactType == CatalogArtifactType.Capi)
+            artifacts.Where(x => x.ArtifactType == CatalogArtifactType.CapiEndpoint)
                 .ForEach(item => StartEndpointProcessorsCapi(item, info));
         }
         catch (Exception ex)

@@ -112,7 +112,7 @@ public class FilterParsedParameterInfo : NamedBase
 
     private static bool IsLiteral(DataType datatype, string value)
     {
-        if (datatype == DataType.Int)
+        if (datatype == DataType.Int32)
         {
             return long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
         }
@@ -138,7 +138,7 @@ public class FilterParsedParameterInfo : NamedBase
 
     private bool RequireQuotes(DataType datatype)
     {
-        return datatype != DataType.Int
+        return datatype != DataType.Int32
                && datatype != DataType.Boolean
                && datatype != DataType.Double
                && datatype != DataType.Decimal;
@@ -159,10 +159,10 @@ public class FilterParsedParameterInfo : NamedBase
         return Operator switch
         {
             "=" => SqlBinaryOperatorType.Equal,
-            "!=" => SqlBinaryOperatorType.NotLIKE,
+            "!=" => SqlBinaryOperatorType.NotLike,
             ">" => SqlBinaryOperatorType.GreaterThan,
             "<" => SqlBinaryOperatorType.LessThan,
-            ">=" => SqlBinaryOperatorType.GreaterThanOrEqual,
+            ">=" => SqlBinaryOperatorType.GreaterThanEqual,
             "<=" => SqlBinaryOperatorType.LessThanOrEqual,
             _ => SqlBinaryOperatorType.Equal
         };
@@ -174,8 +174,8 @@ public class FilterParsedParameterInfo : NamedBase
         // non-string types.
         return Operator switch
         {
-            "=" => SqlBinaryOperatorType.LIKE,
-            "!=" => SqlBinaryOperatorType.NotLIKE,
+            "=" => SqlBinaryOperatorType.Like,
+            "!=" => SqlBinaryOperatorType.NotLike,
             _ => SqlOperator()
         };
     }

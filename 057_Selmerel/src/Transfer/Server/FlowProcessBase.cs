@@ -112,7 +112,7 @@ public abstract class FlowProcessBase : ProcessBase, IFlowProcessBase, IProcess,
 
         if (Job.FileDrop?.DroppedFilePath is not null)
         {
-            MonitoringInfo.DroppedFilePath = Job.FileDrop.DroppedFilePath;
+            ((JobMonitoringInfoBase)MonitoringInfo).DroppedFilePath = Job.FileDrop.DroppedFilePath;
         }
 
         // This handler is removed in CloseTraceWriter; both paths must stay paired.
@@ -386,6 +386,7 @@ public abstract class FlowProcessBase : ProcessBase, IFlowProcessBase, IProcess,
 
     ErrorInfo IProcess.ErrorInfo
     {
+        get { return base.ErrorInfo; }
         set { base.ErrorInfo = value; }
     }
 }

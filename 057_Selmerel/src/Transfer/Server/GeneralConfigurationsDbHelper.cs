@@ -18,7 +18,7 @@ public static class GeneralConfigurationsDbHelper
             var persister = new GeneralConfigurationsPersister(host.DbInfo);
             // Only the first stored row is used; an empty table yields the default configuration
             // instead of null.
-            var item = persister.Query(null, connection).FirstOrDefault();
+            var item = persister.Query((SqlExpression)null, connection).FirstOrDefault();
             return item ?? GeneralConfigurations.CreateDefaultConfiguration();
         }
         catch (Exception e)
@@ -39,7 +39,7 @@ public static class GeneralConfigurationsDbHelper
                 throw new ServerException(val);
             }
 
-            using var connection = host.CreateAndOpenConnection(HostConnectionUsage.Write);
+            using var connection = host.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             var persister = new GeneralConfigurationsPersister(host.DbInfo);
 
             // An Id of zero marks a configuration never stored, so it is inserted; any other Id

@@ -4,7 +4,6 @@ using System.Net.Http;
 using Selmerel.Core;
 using Newtonsoft.Json;
 using RestSharp;
-using RestSharp.Serialization.Json;
 using HttpMethod = RestSharp.Method;
 
 namespace Selmerel.Transfer.Server

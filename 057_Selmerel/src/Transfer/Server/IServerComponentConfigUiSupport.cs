@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.RuleEngine.Model;
-using Selmerel.RulesEngine.RuleExpressionCache;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Versioning.ViewModels;
 using Microsoft.CodeAnalysis;
 using Newtonsoft.Json.Linq;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.DataContracts.Server.RestApiModels;
-using Selmerel.DataTransfer.Md;
 using Selmerel.Transfer.Log;
-using IReport = Selmerel.Core.IReport;
 
 namespace Selmerel.Transfer.Server;
 

@@ -16,6 +16,7 @@ namespace Selmerel.Transfer.Server
     using Selmerel.Sdk;
     using Selmerel.Transfer.Dataflow;
     using Selmerel.Transfer.Workflow;
+    using Selmerel.Transfer.AiAgent;
     using Selmerel.Versioning;
     using AiToolFlowDocument = Selmerel.DataTransfer.REST.AiToolFlowDocument;
     using Newtonsoft.Json;
@@ -175,13 +176,37 @@ namespace Selmerel.Transfer.Server
             SetRepository(filePath);
         }
 
+        /// <summary>
+        /// A job that runs the flow document. When the flow's dependents are accessible to the server,
+        /// the job refers to the open project; otherwise the caller supplies them in ArchiveBytes.
+        /// </summary>
+        public Job(FlowDocument document, string filePath, FlowDocumentParameterInfo parameters = null,
+            bool dependentsAreAccessible = true)
+        {
+            SetObject(document);
+
+            if (parameters != null)
+            {
+                FlowDocumentParametersXml = XmlConverter.ClassObjectToXml(parameters);
+            }
+
+            Name ??= document.Name;
+
+            FilePathResolved.Path = filePath;
+
+            if (dependentsAreAccessible)
+            {
+                SetRepository(filePath);
+            }
+        }
+
         public Job(UdDocument document, string filePath, FlowDocumentParameterInfo parameters = null)
         {
             SetObject(document);
 
             if (parameters != null)
             {
-                FlowDocumentParametersXml = parameters.ClassObjectToXml();
+                FlowDocumentParametersXml = XmlConverter.ClassObjectToXml(parameters);
             }
 
             if (Name == null)
@@ -222,7 +247,7 @@ namespace Selmerel.Transfer.Server
                     return null;
                 }
 
-                return _archive = Host?.GetArchiveFromCache(ArchivePath, false, false, UserInfo);
+                return _archive = Host?.GetArchiveFromCache(ArchivePath, false, false, UserInfo) as IProjectContext;
             }
             set => _archive = value;
         }
@@ -467,7 +492,7 @@ namespace Selmerel.Transfer.Server
             {
                 archive = JaldaLinContext.ArchiveCache?.Get(ArchivePath);
             }
-            Archive = archive;
+            Archive = archive as IProjectContext;
         }
 
         public void Dispose()
@@ -529,7 +554,7 @@ namespace Selmerel.Transfer.Server
 
         public void SetObject(UdDocument document)
         {
-            TransferObjectXml = new UdDocumentPersister(null).GetXmlData(document);
+            TransferObjectXml = new UdDocumentPersister(repository: null).GetXmlData(document);
             TransferJobType = ServerJobType.Report;
         }
 
@@ -576,7 +601,31 @@ namespace Selmerel.Transfer.Server
 
         public void SetObject(EndpointRequestBase epRequest)
         {
-            TransferObjectXml = epRequest.ClassObjectToXml();
+            TransferObjectXml = XmlConverter.ClassObjectToXml(epRequest);
+        }
+
+        /// <summary>
+        /// Dataflows and workflows are stored as their XML; an AI flow as its XML under the AI job
+        /// type; any other flow is kept as the object itself.
+        /// </summary>
+        public void SetObject(FlowDocument document)
+        {
+            switch (document)
+            {
+                case DataflowDocument dataflow:
+                    SetObject(dataflow);
+                    break;
+                case WorkflowDocumentBase workflow:
+                    SetObject(workflow);
+                    break;
+                case AiFlowDocument aiFlow:
+                    TransferObjectXml = new AiFlowPersister(null).GetXmlData(aiFlow);
+                    TransferJobType = ServerJobType.AiJob;
+                    break;
+                default:
+                    TransferObject = document;
+                    break;
+            }
         }
 
         public FlowDocument LoadDocument()
@@ -642,7 +691,7 @@ namespace Selmerel.Transfer.Server
             }
 
             // if this is a catalog path, we need to find the deployment archive
-            if (FilePathResolved.UncPath.IsCatalogPath())
+            if (CloudPath.IsCatalogPath(FilePathResolved.UncPath))
             {
                 var artifactArchive = GetArchiveForCatalog(FilePathResolved);
 
@@ -687,7 +736,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                FilePathResolved.SetPath(FilePathResolved.UncPath, usePrefix: true); // server handles UNC to local path, not vice versa
+                FilePathResolved.SetPath(FilePathResolved.UncPath); // server handles UNC to local path, not vice versa
 
                 UdDocument doc;
 
@@ -747,7 +796,7 @@ namespace Selmerel.Transfer.Server
 
         private void ThrowIfArtifactIsInaccessible(string path)
         {
-            var artifactPath = path.RemoveCatalogPathPrefix();
+            var artifactPath = CloudPath.RemoveCatalogPathPrefix(path);
             if (string.IsNullOrEmpty(artifactPath))
             {
                 return;
@@ -792,7 +841,7 @@ namespace Selmerel.Transfer.Server
                         if (string.IsNullOrWhiteSpace(param.NewValueStr)
                             || !Enum.TryParse(param.NewValueStr, out pushdown))
                         {
-                            TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.InvalidPushdownOptionP0FoundInParameter_AssumedSourceAndTarget.Text, param.NewValueStr));
+                            TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.InvalidPushdownOptionP0FoundInParameter_AssumedSourceAndTarget.Text, param.NewValueStr), TraceSeverity.Warning);
                         }
 
                         JobOptions.PushdownOption = pushdown;
@@ -804,7 +853,7 @@ namespace Selmerel.Transfer.Server
                         if (string.IsNullOrWhiteSpace(param.NewValueStr)
                             || !Enum.TryParse(param.NewValueStr, out traceLevel))
                         {
-                            TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.InvalidTraceLevelP0FoundInParameter_AssumedTraceLevelJob.Text, param.NewValueStr));
+                            TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.InvalidTraceLevelP0FoundInParameter_AssumedTraceLevelJob.Text, param.NewValueStr), TraceSeverity.Warning);
                             traceLevel = FileTraceLevel.Job;
                         }
 

@@ -31,7 +31,7 @@ public class JobData : PersistableBase
 
 public class JobDataPersister : DbPersisterWithParams<JobData>
 {
-    private readonly string TableName = typeof(JobData).GetTableName();
+    private readonly string TableName = PersistableTableBaseExtensionMethods.GetTableName(typeof(JobData));
     private IDbProvider _dbProvider;
 
     /// <summary>

@@ -154,7 +154,7 @@ public class JobInfoPurge
             
             if (hasRunningJobs)
             {
-                RaiseEvent?.Invoke(ServerEventSeverity.Information, "Found running jobs in purge date range. Falling back to row-based deletion to preserve them.");
+                RaiseEvent?.Invoke(ServerEventSeverity.Info, "Found running jobs in purge date range. Falling back to row-based deletion to preserve them.");
                 canUsePartitionPurge = false;
             }
         }
@@ -176,7 +176,7 @@ public class JobInfoPurge
     /// </summary>
     private int DeleteJobInfosByPartition(JobListFilter filter, PartitionPurgePerformanceTracker performanceTracker)
     {
-        RaiseEvent?.Invoke(ServerEventSeverity.Information, "Starting stale job purge using partition-based approach.");
+        RaiseEvent?.Invoke(ServerEventSeverity.Info, "Starting stale job purge using partition-based approach.");
         performanceTracker?.RecordEvent("Starting partition-based purge");
 
         try
@@ -214,7 +214,7 @@ public class JobInfoPurge
     /// </summary>
     private int DeleteJobInfosByStatus(JobListFilter filter, PartitionPurgePerformanceTracker performanceTracker)
     {
-        RaiseEvent?.Invoke(ServerEventSeverity.Information, "Starting job deletion using DELETE statements.");
+        RaiseEvent?.Invoke(ServerEventSeverity.Info, "Starting job deletion using DELETE statements.");
         performanceTracker?.RecordEvent("Starting row-based deletion");
 
         try
@@ -228,7 +228,7 @@ public class JobInfoPurge
             var totalDeleted = DeleteJobsInChunks(jobInfoSubquery);
             performanceTracker?.RecordEvent($"Row-based deletion completed: {totalDeleted} jobs deleted");
 
-            RaiseEvent?.Invoke(ServerEventSeverity.Information, $"Job deletion completed. Total {totalDeleted} jobs deleted.");
+            RaiseEvent?.Invoke(ServerEventSeverity.Info, $"Job deletion completed. Total {totalDeleted} jobs deleted.");
             return totalDeleted;
         }
         catch (Exception ex)
@@ -284,7 +284,7 @@ public class JobInfoPurge
                 $"Completed partition drop for {tableName}: {partitionsDropped} partitions dropped in {dropPartitionsElapsed:F2}ms");
 
             RaiseEvent?.Invoke(
-                ServerEventSeverity.Information,
+                ServerEventSeverity.Info,
                 $"Server stale job purge completed for {tableName}. Total {partitionsDropped} partitions dropped.");
         }
 

@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Server
 				(process as ITaskProcessor).UpdateMonitoringInfo();
 			}
 			var processBase = process as ProcessBase;
-			var monitoringInfo = process.GetMonitoringInfoCopy() as JobMonitoringInfoBase;
+			var monitoringInfo = process.GetMonitoringInfoCopy(null) as JobMonitoringInfoBase;
 
 			// Processes without a job get Guid.Empty as their submission id.
 			var transferJobId = process.Job?.JobId ?? Guid.Empty;

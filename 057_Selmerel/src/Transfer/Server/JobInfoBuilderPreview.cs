@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Legacy;
-using Selmerel.Legacy.API;
 using Selmerel.DataContracts;
 using Selmerel.DataModel;
 using Selmerel.Transfer.Workflow;
@@ -22,7 +20,7 @@ namespace Selmerel.Transfer.Server
 			}
 
 			var processBase = process as ProcessBase;
-			var monitoringInfo = process.GetMonitoringInfoCopy() as JobMonitoringInfoBase;
+			var monitoringInfo = process.GetMonitoringInfoCopy(null) as JobMonitoringInfoBase;
 
 			var jobInfo = new PreviewJobInfo(monitoringInfo)
 			{

@@ -48,8 +48,8 @@ public class JobInfoBulkWriter : UniqueKeyBulkEntityWriter<JobInfo, Guid>, IJobI
         var existingJobInfo = GetBufferedEntity(jobInfo.JobSubmissionId);
         if (existingJobInfo == null) return;
 
-        var newStatus = (JobStatus)jobInfo.Status.GetValueForDescription(typeof(JobStatus));
-        var existingStatus = (JobStatus)existingJobInfo.Status.GetValueForDescription(typeof(JobStatus));
+        var newStatus = (JobStatus)EnumProcessor.GetValueForDescription(typeof(JobStatus), jobInfo.Status);
+        var existingStatus = (JobStatus)EnumProcessor.GetValueForDescription(typeof(JobStatus), existingJobInfo.Status);
 
         // Equal or later statuses pass; only a move to an earlier enum value raises a warning, and
         // the write still goes ahead.

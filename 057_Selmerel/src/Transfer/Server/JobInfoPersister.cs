@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.RuleSets;
 using Selmerel.Scheduler;
 
 namespace Selmerel.Transfer.Server
@@ -197,7 +196,7 @@ namespace Selmerel.Transfer.Server
 
 			var list = new SqlInList(jobIds.Cast<object>(), DataType.Integer);
 
-			sqlQuery.Where.AddBinaryExpression("Id", list, SqlBinaryOperatorType.InList);
+			sqlQuery.Where.AddBinaryExpression("Id", list, SqlBinaryOperatorType.In);
 
 			using (IDbConnection conn = DbInfo.CreateAndOpenConnection(HostConnectionUsage.JobManager))
 			using (IDbCommand cmd = Provider.CreateCommand(GenerateSql(sqlQuery), conn))
@@ -253,7 +252,7 @@ namespace Selmerel.Transfer.Server
 		{
 			var query = BuildJobInfoShortQuery();
 			var inList = new SqlInList(jobIds.Cast<object>(), DataType.Integer);
-			query.Where.AddBinaryExpression(key: "Id", inList, operation: SqlBinaryOperatorType.InList);
+			query.Where.AddBinaryExpression(columnName: "Id", inList, oper: SqlBinaryOperatorType.In);
 
 			return RunJobInfoShortQuery(query);
 		}
@@ -262,7 +261,7 @@ namespace Selmerel.Transfer.Server
 		public JobInfoShort GetJobInfoShort(long jobId)
 		{
 			var query = BuildJobInfoShortQuery();
-			query.Where.AddBinaryExpression(key: "Id", value: jobId, operation: SqlBinaryOperatorType.Equal);
+			query.Where.AddBinaryExpression(columnName: "Id", right: jobId, oper: SqlBinaryOperatorType.Equal);
 
 			// Ordered by Id, so if several rows match, the lowest id wins.
 			return RunJobInfoShortQuery(query).FirstOrDefault();
@@ -632,7 +631,7 @@ namespace Selmerel.Transfer.Server
 			update.Where.AddExpression(RunningJobFilter(), SqlBinaryOperatorType.And);
 			// The subquery re-reads Terminated ids on every call, so rows updated by the previous
 			// pass count as parents now.
-			update.Where.AddBinaryExpression(new SqlColumn("ParentId"), new SqlSubquery { SubQuery = subquery }, SqlBinaryOperatorType.InList);
+			update.Where.AddBinaryExpression(new SqlColumn("ParentId"), new SqlSubquery { SubQuery = subquery }, SqlBinaryOperatorType.In);
 			// Exclude root jobs — only terminate children (ParentId == 0 is always a root/server start job)
 			update.Where.AddBinaryExpression(new SqlColumn("ParentId"), 0L, SqlBinaryOperatorType.NotEqual);
 
@@ -719,7 +718,7 @@ namespace Selmerel.Transfer.Server
 			// narrows the update to jobs owned by this service only.
 			if (list.InItems.Count > 0)
 			{
-				where.AddBinaryExpression(column, list, SqlBinaryOperatorType.NotInList);
+				where.AddBinaryExpression(column, list, SqlBinaryOperatorType.NotIn);
 			}
 			else
 			{
@@ -742,7 +741,7 @@ namespace Selmerel.Transfer.Server
 			where.AddExpression(RunningJobFilter(), SqlBinaryOperatorType.And);
 
 			string queuedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.Queued);
-			where.AddBinaryExpression(left: new SqlColumn("Status"), right: queuedStatus, operation: SqlBinaryOperatorType.NotEqual);
+			where.AddBinaryExpression(left: new SqlColumn("Status"), right: queuedStatus, oper: SqlBinaryOperatorType.NotEqual);
 
 			/*
 				1. On-premise deployments match jobs by the ServerName column, against both the current
@@ -792,14 +791,14 @@ namespace Selmerel.Transfer.Server
 
 			foreach (var status in statuses.Select(t => t.GetDescription()))
 			{
-				list.InItems.Add(new SqlConstant(status, DataType.Text));
+				list.InItems.Add(new SqlConstant(status, DataType.String));
 			}
 
 			return new SqlBinaryOperator()
 			{
 				Left = statusColumn,
 				Right = list,
-				Operator = exclude ? SqlBinaryOperatorType.NotInList : SqlBinaryOperatorType.InList
+				Operator = exclude ? SqlBinaryOperatorType.NotIn : SqlBinaryOperatorType.In
 			};
 		}
 
@@ -855,7 +854,7 @@ namespace Selmerel.Transfer.Server
 		{
 			return BuildStatusFilter(exclude,
 				JobStatus.Completed, JobStatus.Failed, JobStatus.CompletedWithErrors, JobStatus.Terminated,
-				JobStatus.Canceled, JobStatus.CompletedWithoutData, JobStatus.Draft);
+				JobStatus.Cancelled, JobStatus.CompletedWithoutData, JobStatus.Draft);
 		}
 
 		/// <summary>
@@ -1134,7 +1133,7 @@ namespace Selmerel.Transfer.Server
 			try
 			{
 				var sqlUpdate = new SqlUpdate("JobInfo");
-				sqlUpdate.AddSet(field, new SqlConstant(xml, DataType.Text));
+				sqlUpdate.AddSet(field, new SqlConstant(xml, DataType.String));
 				sqlUpdate.Where.AddBinaryExpression(new SqlColumn("Id"), processId, SqlBinaryOperatorType.Equal);
 				var sql = GenerateSql(sqlUpdate);
 
@@ -1295,7 +1294,7 @@ namespace Selmerel.Transfer.Server
 			
 			// Rows are removed from JobInfo by Id taken from JobQueue, so it only works where the
 			// two tables share the same Id for a job.
-			delete.Where.AddExpression(new SqlBinaryOperator(new SqlColumn("Id"), subq, SqlBinaryOperatorType.InList), SqlBinaryOperatorType.And);
+			delete.Where.AddExpression(new SqlBinaryOperator(new SqlColumn("Id"), subq, SqlBinaryOperatorType.In), SqlBinaryOperatorType.And);
 			
 			var sql = GenerateSql(delete);
 			Provider.ExecuteNonQuery(sql, DbInfo);
@@ -1341,7 +1340,7 @@ namespace Selmerel.Transfer.Server
 				if (ScheduledTaskIds.Length != 0)
 				{
 					var listIds = new SqlInList(ScheduledTaskIds.Cast<object>(), DataType.Integer);
-					sqlQuery.Where.AddBinaryExpression("ScheduledTaskId", listIds, SqlBinaryOperatorType.InList);
+					sqlQuery.Where.AddBinaryExpression("ScheduledTaskId", listIds, SqlBinaryOperatorType.In);
 				}
 
 				sqlQuery.OrderBy.AddColumn("Id", null, true);
@@ -1378,8 +1377,8 @@ namespace Selmerel.Transfer.Server
 				query.Select.AddColumn("Status");
 
 				query.Where.AddBinaryExpression(new SqlColumn("Status"), 
-					new SqlInList(new[] { JobStatus.Queued, JobStatus.Running }.Select(t => t.ToString()), DataType.Text), 
-					SqlBinaryOperatorType.InList);
+					new SqlInList(new[] { JobStatus.Queued, JobStatus.Running }.Select(t => t.ToString()), DataType.String), 
+					SqlBinaryOperatorType.In);
 
 				var sql = GenerateSql(query);
 

@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.Server
 
 				using (IDbConnection conn = OpenConnection())
 				{
-					using (IDbCommand com = Provider.CreateCommand(sql, conn, null))
+					using (IDbCommand com = Provider.CreateCommand(sql, conn, (IDbTransaction)null))
 					{
 						com.CommandTimeout = DbInfo.CommandTimeOut;
 						using (IDataReader reader = Provider.ExecuteReader(com))

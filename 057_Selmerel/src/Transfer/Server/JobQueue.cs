@@ -39,12 +39,15 @@ internal class JobQueue
         JobInfoPersisterWithParams = new JobInfoPersisterWithParams(DbInfo);
         var jobInfoPersister = new JobInfoPersister(host);
         var jobDataPersister = new JobDataPersister(host.DbInfo);
-        _jobBulkWriter = new JobBulkWriter(Persister, jobInfoPersister, jobDataPersister, host);
+        _jobBulkWriter = new JobBulkWriter(Persister, jobInfoPersister, jobDataPersister, host,
+            host.ClusterSettings.ServerRuntimeAdvanceConfig.JobInfoBufferCapacity,
+            host.ClusterSettings.ServerRuntimeAdvanceConfig.JobInfoBatchSize,
+            host.ClusterSettings.ServerRuntimeAdvanceConfig.JobInfoFlushInterval);
     }
 
     private DatabaseInfo DbInfo => Host.DbInfo;
 
-    [PersistableColumn(DbType = CoreDbType.String, Length = 100)]
+    [PersistableColumn(DbType = CoreDbType.NVarChar, Length = 100)]
     private string ServerName { get; }
 
     /// <summary>
@@ -284,7 +287,7 @@ internal class JobQueue
         {
             Message = traceMessage,
             CreateDtTm = item.QueuedTime,
-            Severity = TraceSeverity.Information,
+            Severity = TraceSeverity.Info,
             TraceEvent = TraceEvent.JobHasBeenQueued
         };
 

@@ -16,7 +16,7 @@ public class JobQueueItem : PersistableBase
     /// <summary>
     /// Also filled from the JobQueueSequence before insert, when the id is still 0.
     /// </summary>
-    [PersistableColumn(ColumnName = "Id", ColumnFlags = PersistableColumnFlags.AutoId)]
+    [PersistableColumn(ColumnName = "Id", ColumnFlags = PersistableColumnFlags.SystemGenerated)]
     public override long Id { get; set; }
 
     [PersistableColumnIgnore]
@@ -49,10 +49,10 @@ public class JobQueueItem : PersistableBase
 
     public DateTime QueuedTime { get; set; }
 
-    [PersistableColumn(DbType = CoreDbType.String, Length = 128)]
+    [PersistableColumn(DbType = CoreDbType.NVarChar, Length = 128)]
     public string JobGroup { get; set; }
 
-    [PersistableColumn(DbType = CoreDbType.String, Length = 100)]
+    [PersistableColumn(DbType = CoreDbType.NVarChar, Length = 100)]
     public string ServerName { get; set; }
 
     /// <summary>

@@ -168,7 +168,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	
 	public int GetCount()
 	{
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.BackgroundWork);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.BackgroundWork);
 		return GetCount(connection);
 	}
 
@@ -195,8 +195,8 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	public IReadOnlyList<JobQueueItem> DequeueChildBatch(int currentBatchSize)
 	{
 		string sql = SqlBuilder.GetNextChildBatchSql(currentBatchSize);
-		using IDbConnection connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
-		using IDbTransaction transaction = Provider.BeginTransaction(connection, tableName: "JobQueue", IsolationLevel.ReadCommitted);
+		using IDbConnection connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
+		using IDbTransaction transaction = Provider.BeginTransaction(connection, trxName: "JobQueue", IsolationLevel.ReadCommitted);
 		try
 		{
 			using IDbCommand command = Provider.CreateCommand(sql, connection);
@@ -205,12 +205,12 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 			// before enumerating would run the dequeue SQL outside it.
 			var items = GetItemsFull(currentBatchSize, command).ToList();
  
-			Provider.CommitTransaction(transaction, tableName: "JobQueue");
+			Provider.CommitTransaction(transaction, trxName: "JobQueue");
 			return items;
 		}
 		catch
 		{
-			Provider.RollBackTransaction(transaction, tableName: "JobQueue");
+			Provider.RollBackTransaction(transaction, trxName: "JobQueue");
 			throw;
 		}
 	}
@@ -235,12 +235,12 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 
 	private JobQueueItem GetItemToRun(string sql)
 	{
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
-		using var transaction = Provider.BeginTransaction(connection, tableName: "JobQueue", IsolationLevel.ReadCommitted);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
+		using var transaction = Provider.BeginTransaction(connection, trxName: "JobQueue", IsolationLevel.ReadCommitted);
 		// The return value of TryDequeue is ignored; when nothing is dequeued, item is left at its
 		// default and the empty transaction is still committed.
 		TryDequeue(Meta, sql, connection, transaction, out var item);
-		Provider.CommitTransaction(transaction, tableName: "JobQueue");
+		Provider.CommitTransaction(transaction, trxName: "JobQueue");
 		return item;
 	}
 
@@ -250,8 +250,8 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	/// <param name="sql">The sql passed to base.TryDequeue to get the next item to run; applicable only to select-for-update supported provider</param>
 	private JobQueueItem GetItemToRun2(string sql)
 	{
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
-		using var transaction = Provider.BeginTransaction(connection, tableName: "JobQueue", IsolationLevel.ReadCommitted);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
+		using var transaction = Provider.BeginTransaction(connection, trxName: "JobQueue", IsolationLevel.ReadCommitted);
 		// When no row is found, the transaction is committed and null is returned. When a row is
 		// found but the taken update touches no rows, null is returned without a commit, and
 		// disposing the transaction discards the select's locks.
@@ -264,7 +264,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 			}
 		}
 
-		Provider.CommitTransaction(transaction, tableName: "Jobqueue");
+		Provider.CommitTransaction(transaction, trxName: "Jobqueue");
 		return item;
 	}
 
@@ -281,7 +281,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	{
 		try
 		{
-			using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
+			using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
 			var primaryKey = new CPPrimaryKey(CPObjectName);
 			primaryKey.SetValue("JobSubmissionId", jobId);
 			var persister = new DbPersister(DbInfo, connection);
@@ -362,14 +362,14 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		sqlQuery.Select.AddColumn(JobQueueModel.ParentIdProperty);
 		sqlQuery.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.ScheduledTaskIdProperty), scheduledJobId, SqlBinaryOperatorType.Equal);
 		sqlQuery.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.TakenProperty), false, SqlBinaryOperatorType.Equal);
-		sqlQuery.OrderBy.AddColumn(JobQueueModel.IdProperty, false);
+		sqlQuery.OrderBy.AddColumn(JobQueueModel.IdProperty, desc: false);
 		var sql = GenerateSql(sqlQuery);
 		return GetItems(sql, maxItems).FirstOrDefault();
 	}
 
 	private IEnumerable<JobQueueItem> GetItems(string query, int maxItems, bool loadFullObject = false)
 	{
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
 		using var command = Provider.CreateCommand(query, connection);
 		command.CommandTimeout = DbInfo.CommandTimeOut;
 
@@ -478,7 +478,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 			var persister = new JobDataPersister(DbInfo);
 			// JobData is read on its own connection because the main reader still holds the
 			// command's connection open while rows are being read.
-			using (var jobDataConnection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue))
+			using (var jobDataConnection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue))
 			{
 				while (mainReader.Read())
 				{
@@ -643,7 +643,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		var jobQueueUpdateSql = BuildJobQueueChangePriorityUpdate(jobIds, priority);
 		var jobInfoUpdateSql = BuildJobInfoChangePriorityUpdate(jobIds, priority);
 		
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Write);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.WriteWait);
 		using var transaction = Provider.BeginTransaction(connection, nameof(JobPriority), IsolationLevel.Unspecified);
 		var affectedRows = Provider.ExecuteNonQuery(jobQueueUpdateSql, connection, transaction);
 		Provider.ExecuteNonQuery(jobInfoUpdateSql, connection, transaction);
@@ -658,7 +658,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		jobIdQuery.Select.AddColumn(JobQueueModel.JobSubmissionIdProperty);
 		jobIdQuery.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.IdProperty), id, SqlBinaryOperatorType.Equal);
 		var sql = GenerateSql(jobIdQuery);
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Write);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.WriteWait);
 		using var cmd = Provider.CreateCommand(sql, connection);
 		var jobIdValue = Provider.ExecuteScalar(cmd);
 		
@@ -776,7 +776,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 
 		// Access takes no FROM clause in an UPDATE, so the subquery alone correlates JobInfo to
 		// JobQueue.
-		if (Provider.ProviderType != DataProviderType.Access)
+		if (Provider.ProviderType != DataProviderType.MSAccess)
 		{
 			sql.From = new SqlFrom(nameof(JobInfo), nameof(JobInfo));
 		}
@@ -917,7 +917,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		bool connectionCreatedHere = false;
 		if (connection == null)
 		{
-			connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
+			connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
 			connectionCreatedHere = true;
 		}
 
@@ -1011,7 +1011,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		jobIdQuery.Select.AddColumn(JobQueueModel.JobSubmissionIdProperty);
 		jobIdQuery.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.IdProperty), id, SqlBinaryOperatorType.Equal);
 		var sql = GenerateSql(jobIdQuery);
-		using var connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Write);
+		using var connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.WriteWait);
 		using var transaction = connection.BeginTransaction();
 		
 		try
@@ -1067,7 +1067,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		sqlQuery.Select.AddColumn(JobQueueModel.ParentIdProperty);
 		sqlQuery.Where.AddBinaryExpression(JobQueueModel.TakenProperty, false, SqlBinaryOperatorType.Equal);
 		sqlQuery.Where.AddBinaryExpression(JobQueueModel.IsMarkedForDelayedExecutionProperty, true, SqlBinaryOperatorType.Equal);
-		sqlQuery.OrderBy.AddColumn(JobQueueModel.QueuedTimeProperty, false);
+		sqlQuery.OrderBy.AddColumn(JobQueueModel.QueuedTimeProperty, desc: false);
 		// Combined with maxItems 1 below, at most one delayed, untaken row is returned, carrying
 		// only Id, JobGroup and ParentId.
 		sqlQuery.Topn = new SqlTopn(1);
@@ -1355,8 +1355,8 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 	public IReadOnlyList<JobQueueItem> DequeueBatch(int currentBatchSize)
 	{
 		string sql = SqlBuilder.GetNextBatchSql(currentBatchSize);
-		using IDbConnection connection = Host.CreateAndOpenConnection(connectionUsage: HostConnectionUsage.Dequeue);
-		using IDbTransaction transaction = Provider.BeginTransaction(connection, tableName: "JobQueue", IsolationLevel.ReadCommitted);
+		using IDbConnection connection = Host.CreateAndOpenConnection(usage: HostConnectionUsage.Dequeue);
+		using IDbTransaction transaction = Provider.BeginTransaction(connection, trxName: "JobQueue", IsolationLevel.ReadCommitted);
 		try
 		{
 			using IDbCommand command = Provider.CreateCommand(sql, connection);
@@ -1365,12 +1365,12 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 			// before enumerating would run the dequeue SQL outside it.
 			var items = GetItemsFull(currentBatchSize, command).ToList();
 
-			Provider.CommitTransaction(transaction, tableName: "JobQueue");
+			Provider.CommitTransaction(transaction, trxName: "JobQueue");
 			return items;
 		}
 		catch
 		{
-			Provider.RollBackTransaction(transaction, tableName: "JobQueue");
+			Provider.RollBackTransaction(transaction, trxName: "JobQueue");
 			throw;
 		}
 	}

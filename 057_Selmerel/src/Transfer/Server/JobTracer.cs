@@ -84,7 +84,7 @@ namespace Selmerel.Transfer.Server
                 || status == JobStatus.Failed
                 || status == JobStatus.Acknowledging
                 || status == JobStatus.Terminated
-                || status == JobStatus.Undefined;
+                || status == JobStatus.Unknown;
         }
 
         public void AddInstrumentationTrace(JobStatus status)
@@ -236,26 +236,26 @@ namespace Selmerel.Transfer.Server
 			if (Host.LicenseManager.Status == LicenseStatus.TrialLimit)
 			{
 				int jobLimit = Host.LicenseManager.MaxNumberOfRecordsAllowed;
-				TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, jobLimit), TraceSeverity.Information, TraceEvent.JobInit);
+				TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, jobLimit), TraceSeverity.Info, TraceEvent.JobInit);
 			}
 			else if (Host.LicenseManager.MaxNumberOfRecordsAllowed != -1)
 			{
-                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LimitedToP0RecordsPerTransfer.Text, Host.LicenseManager.MaxNumberOfRecordsAllowed), TraceSeverity.Information, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LimitedToP0RecordsPerTransfer.Text, Host.LicenseManager.MaxNumberOfRecordsAllowed), TraceSeverity.Info, TraceEvent.JobInit);
 			}
 
 			if (Host.LicenseManager.IsNonProduction)
 			{
-                TraceWriter.WriteJobTrace(Localizable.Messages.ThisIsANONPRODUCTIONServerAndIsNotToBeUsedInAProductionEnvironment.Text, TraceSeverity.Information, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(Localizable.Messages.ThisIsANONPRODUCTIONServerAndIsNotToBeUsedInAProductionEnvironment.Text, TraceSeverity.Info, TraceEvent.JobInit);
 			}
 
 			if (Host.LicenseManager.IsOem)
 			{
-                TraceWriter.WriteJobTrace(Host.LicenseManager.CurrentLicensingInfo.RestrictionText, TraceSeverity.Information, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(Host.LicenseManager.CurrentLicensingInfo.RestrictionText, TraceSeverity.Info, TraceEvent.JobInit);
 			}
 
 			if (Host.LicenseManager.IsTrial)
 			{
-                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LicenseIsTrialItExpiresOnP0.Text, Host.LicenseManager.CurrentLicensingInfo.TrialPeriod.ToString()), TraceSeverity.Information, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LicenseIsTrialItExpiresOnP0.Text, Host.LicenseManager.CurrentLicensingInfo.TrialPeriod.ToString()), TraceSeverity.Info, TraceEvent.JobInit);
 			}
 
 			// The soft-expiry note is written only for licences that are not trial licences.
@@ -263,7 +263,7 @@ namespace Selmerel.Transfer.Server
 			{
 				if (Host.LicenseManager.IsSoftExpired())
 				{
-                    TraceWriter.WriteJobTrace(Localizable.Messages.LicenseSoftExpiredMessage.Text, TraceSeverity.Information, TraceEvent.JobInit);
+                    TraceWriter.WriteJobTrace(Localizable.Messages.LicenseSoftExpiredMessage.Text, TraceSeverity.Info, TraceEvent.JobInit);
 				}
 			}
 		}

@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using Selmerel.Core.Files;
 using Selmerel.Events.ErrorEvents;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {
@@ -568,6 +568,11 @@ namespace Selmerel.Transfer.Server
         }
 
         /// <summary>
+        /// The logical names of all archived files.
+        /// </summary>
+        public IEnumerable<string> GetPaths() => GetFileList();
+
+        /// <summary>
         /// Return a list of all LogicalFileName archived
         /// </summary>
         public virtual IEnumerable<string> GetProjectFileList(params FileType[] fileTypes)
@@ -800,7 +805,7 @@ namespace Selmerel.Transfer.Server
         {
             if (FilePath.FileExists(configFilePath, configFileContext))
             {
-                return ConfigFile.Load(FilePath.ToServer(null, configFilePath), configFileContext);
+                return ConfigFile.Load(FilePath.ToServer(null, configFilePath), fileContext: configFileContext);
             }
 
             if (!string.IsNullOrWhiteSpace(ConfigFilePath))

@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Server
 
         private LorlaviaArchive OpenRepository(string repositoryPath, bool isRunTime, bool isReadOnly = false, IFileContext context = null)
         {
-            return LorlaviaArchive.Create(repositoryPath, isReadOnly: isReadOnly, isRunTime: isRunTime, fileContext: context);
+            return LorlaviaArchive.Create(repositoryPath, isReadonly: isReadOnly, isRunTime: isRunTime, fileContext: context);
         }
     }
 }

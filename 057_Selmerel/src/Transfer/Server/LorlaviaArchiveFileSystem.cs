@@ -35,5 +35,26 @@ namespace Selmerel.Transfer.Server
 		{
 			return CreateReadStreamImp(archivePath, context);
 		}
+
+		/// <summary>
+		/// Archive item paths are plain file system paths here, so adding an item writes the file's
+		/// content to the key path.
+		/// </summary>
+		public override void AddFile(string filePath, string key)
+		{
+			using var source = CreateReadStreamImp(filePath);
+			using var target = CreateWriteStream(key, null);
+			source.CopyTo(target);
+		}
+
+		public override void AddFile(string filePath, string key, MemoryStream stream)
+		{
+			// The caller's stream is disposed here, as in the other archives.
+			using (stream)
+			using (var target = CreateWriteStream(key, null))
+			{
+				stream.WriteTo(target);
+			}
+		}
 	}
 }

@@ -39,7 +39,7 @@ public class LorlaviaArchiveSqlite : LorlaviaArchive
         }
 
         // The dictionary must be initialized before Init runs.
-        Archive = new ArchiveDict(carFilePath, false, 10, isReadonly: isReadonly) { FileContext = fileContext };
+        Archive = new ArchiveDict(carFilePath, false, 10, isReadOnly: isReadonly) { FileContext = fileContext };
         
         Archive.Initialize();
         Init();

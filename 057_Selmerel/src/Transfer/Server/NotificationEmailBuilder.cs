@@ -5,7 +5,7 @@ using System;
 using System.Text;
 using MailMessage = Rebex.Mail.MailMessage;
 using Attachment = Rebex.Mail.Attachment;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 namespace Selmerel.Transfer.Server;
 
 internal class PipelineCacheManager : PipelineManager
@@ -42,10 +42,10 @@ internal class PipelineCacheManager : PipelineManager
 	{
 		PipelineCachePolicy cachePolicy = Host.ServerProfile.PublishingProperties.CachePolicy;
 		ServerComponentStatusInfo serverComponentStatusInfo = new ServerComponentStatusInfo();
-		serverComponentStatusInfo.AddValue("Non Paginated Cache Size", cachePolicy.NonPaginatedPipelineCapacity, DataType.Int);
-		serverComponentStatusInfo.AddValue("Paginated Cache Size", cachePolicy.PaginatedPipelineCapacity, DataType.Int);
-		serverComponentStatusInfo.AddValue("Cached Non Paginated Pipelines", _Processes.Count, DataType.Int);
-		serverComponentStatusInfo.AddValue("Cached Paginated Pipelines", _ActiveProcesses.Count, DataType.Int);
+		serverComponentStatusInfo.AddValue("Non Paginated Cache Size", cachePolicy.NonPaginatedPipelineCapacity, DataType.Int32);
+		serverComponentStatusInfo.AddValue("Paginated Cache Size", cachePolicy.PaginatedPipelineCapacity, DataType.Int32);
+		serverComponentStatusInfo.AddValue("Cached Non Paginated Pipelines", _Processes.Count, DataType.Int32);
+		serverComponentStatusInfo.AddValue("Cached Paginated Pipelines", _ActiveProcesses.Count, DataType.Int32);
 		return serverComponentStatusInfo;
 	}
 

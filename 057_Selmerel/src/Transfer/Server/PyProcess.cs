@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using ScriptManager = Selmerel.Transfer.Dataflow.ScriptManager;
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server;
 
@@ -146,7 +146,7 @@ public static class PyScriptServerHelper
             // "Python {1}\d*\.\d*\.\d*".
             string pattern = $"Python {"{1}"}\\d*\\.\\d*\\.\\d*";
 
-            Match match = Regex.Match(processOutput, pattern, RegexOptions.IgnoreCase);
+            System.Text.RegularExpressions.Match match = Regex.Match(processOutput, pattern, RegexOptions.IgnoreCase);
             
             return match.Success ? match.Value : string.Empty;
         }

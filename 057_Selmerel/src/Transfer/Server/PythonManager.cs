@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
-using ScriptManager = Selmerel.Transfer.Dataflow.ScriptManager;
 
 namespace Selmerel.Transfer.Server;
 

@@ -35,7 +35,7 @@ public class QueryStringFilterExpressionParser : QueryStringExpressionParserBase
     {
         // Works on a copy so the configured field keeps its original Name and IndirectMapName for
         // later fields and parsers.
-        var clonedParam = field.DeepCopy();
+        var clonedParam = ObjectCopier.DeepCopy(field);
 
         var indirectMapName = Config.GetIndirectMapName(clonedParam.Name);
 

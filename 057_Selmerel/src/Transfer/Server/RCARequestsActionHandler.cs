@@ -47,12 +47,12 @@ public class RCARequestsActionHandler
 
     private bool CanAccessBeRevoked(string status)
     {
-        return status == RCARequestsStatus.Approved.ToString();
+        return status == RCARequestsStatus.APPROVED.ToString();
     }
 
     private bool CanAccessBeDeniedOrCancelled(string status)
     {
-        return status == RCARequestsStatus.Pending.ToString();
+        return status == RCARequestsStatus.PENDING.ToString();
     }
 
     private bool IsRequestsInitiatorVerified(ResourceCatalogArtifactRequests currentRequests)
@@ -98,7 +98,7 @@ public class RCARequestsActionHandler
 
     private RCARequestsActionHandlerResponse DenyRequests()
     {
-        var hasApprovedStatus = _Resources[0].Status == RCARequestsStatus.Approved.ToString();
+        var hasApprovedStatus = _Resources[0].Status == RCARequestsStatus.APPROVED.ToString();
 
         if (_UpdateBody.Tab != _ReceivedTab)
         {
@@ -135,7 +135,7 @@ public class RCARequestsActionHandler
         {
             if (IsOwnerNameVerified(currentRequests))
             {
-                if (currentRequests.Status == RCARequestsStatus.Pending.ToString())
+                if (currentRequests.Status == RCARequestsStatus.PENDING.ToString())
                 {
                     _requestsToBeUpdated.Add(currentRequests.Id);
                     continue;
@@ -154,7 +154,7 @@ public class RCARequestsActionHandler
         _requestsToBeUpdated = new List<long>(1);
         var currentRequests = _Resources.First();
 
-        if (IsOwnerNameVerified(currentRequests) && currentRequests.Status == RCARequestsStatus.Pending.ToString())
+        if (IsOwnerNameVerified(currentRequests) && currentRequests.Status == RCARequestsStatus.PENDING.ToString())
         {
             _requestsToBeUpdated.Add(currentRequests.Id);
         }
@@ -206,11 +206,11 @@ public class RCARequestsActionHandler
             return new RCARequestsActionHandlerResponse(validityMessage, HttpStatusCode.BadRequest);
         }
 
-        if (_Status == RCARequestsStatus.Denied)
+        if (_Status == RCARequestsStatus.DENIED)
         {
             return DenyRequests();
         }
-        else if (_Status == RCARequestsStatus.Approved)
+        else if (_Status == RCARequestsStatus.APPROVED)
         {
             return ApproveRequests();
         }

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         public override bool Process(EndpointRequest epRequest)
         {
-            epRequest.WriteExecutionTrace(Localizable.Strings.StartingProcessing, TraceSeverity.Information);
+            epRequest.WriteExecutionTrace(Localizable.Strings.StartingProcessing, TraceSeverity.Info);
             CachedProcessEndpoint pipeline = EndpointManager.GetOrCreatePipeline(epRequest);
             ProcessEndpointRequest(epRequest, pipeline);
             return true;

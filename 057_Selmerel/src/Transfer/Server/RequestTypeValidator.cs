@@ -2,7 +2,6 @@ using System.Net;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
-using IEndpointRequestValidator = Selmerel.DataTransfer.REST.IEndpointRequestValidator;
 using EndpointRequest = Selmerel.DataTransfer.REST.EndpointRequest;
 
 namespace Selmerel.Transfer.Server

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -13,7 +15,6 @@ public class ScheduledJobTransferPersister : ScheduledJobPersister<ScheduledJobT
     private readonly IServerComponentHost _host;
 
     public ScheduledJobTransferPersister(IServerComponentHost host)
-        : base(host)
     {
         _host = host;
     }
@@ -77,6 +78,14 @@ public class ScheduledJobTransferPersister : ScheduledJobPersister<ScheduledJobT
                 string.Format(Localizable.Messages.DocumentP0MustHaveAnEventAsAStartingAction.Text, path)
             );
         }
+    }
+
+    /// <summary>
+    /// The scheduled jobs that run catalog artifacts (profiling and data quality).
+    /// </summary>
+    public List<ScheduledJobTransfer> GetCatalogSchedules()
+    {
+        return GetItems().Where(job => job.IsCatalogScheduledJob).ToList();
     }
 
     public void Deploy(string filePath)

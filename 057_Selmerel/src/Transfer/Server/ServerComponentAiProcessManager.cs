@@ -374,7 +374,7 @@ internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager,
             RaiseEvent(new ServerEvent
             {
                 Message = $"AI Process registered with SessionId: {sessionId}",
-                Severity = ServerEventSeverity.Information
+                Severity = ServerEventSeverity.Info
             });
         }
     }
@@ -394,7 +394,7 @@ internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager,
                     RaiseEvent(new ServerEvent
                     {
                         Message = $"AI Process unregistered with SessionId: {sessionId}",
-                        Severity = ServerEventSeverity.Information
+                        Severity = ServerEventSeverity.Info
                     });
                 }
             }

@@ -10,7 +10,6 @@ using Selmerel.Events;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
 using Selmerel.Localization;
-using Selmerel.Transfer.Logging;
 using Microsoft.Extensions.Logging;
 
 namespace Selmerel.Transfer.Server;
@@ -53,7 +52,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
     {
         var artifactPersister = new ResourceCatalogArtifactPersister(Host.DbInfo);
 
-        using var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Read);
+        using var connection = Host.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
         var filter = new CatalogArtifactFilter
         {
@@ -286,7 +285,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
         }
     }
 
-    private void EpRequestOnCompleted(object sender, EndpointRequestCompletionArgs e)
+    private void EpRequestOnCompleted(object sender, Selmerel.DataTransfer.REST.EndpointRequestCompletionArgs e)
     {
         // Frees the slot first so a failing callback does not leave the count raised.
         DecrementPendingCount();

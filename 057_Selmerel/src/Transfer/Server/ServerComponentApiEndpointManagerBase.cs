@@ -67,7 +67,7 @@ namespace Selmerel.Transfer.Server
         {
             EndpointRequest ExtractEpInfo()
             {
-                JobInfoPersister.UpdateStatus(info.Id, JobStatus.InProgress);
+                JobInfoPersister.UpdateStatus(info.Id, JobStatus.Running);
                 var req = ExtractProcessingInfo(info);
                 req.BuildQueryParameters();
                 return req;
@@ -112,7 +112,7 @@ namespace Selmerel.Transfer.Server
             }
         }
 
-        private void EpRequestOnCompleted(object sender, EndpointRequestCompletionArgs e)
+        private void EpRequestOnCompleted(object sender, Selmerel.DataTransfer.REST.EndpointRequestCompletionArgs e)
         {
             DecrementPendingCount();
             // The response is written to the queue before the callback runs and before the job is
@@ -153,7 +153,7 @@ namespace Selmerel.Transfer.Server
 
         protected void Run(EndpointRequest epRequest)
         {
-            epRequest.WriteExecutionTrace(Strings.ServiceContextBuilt, TraceSeverity.Information);
+            epRequest.WriteExecutionTrace(Strings.ServiceContextBuilt, TraceSeverity.Info);
             Processors.Process(epRequest);
         }
 
@@ -188,7 +188,7 @@ namespace Selmerel.Transfer.Server
             // The connection is disposed when this method returns, after the rows have been read
             // into the array.
             using var conn = provider.CreateAndOpenConnection(Host!.DbInfo, null);
-            var cmd = provider.CreateCommand(query, conn, null);
+            var cmd = provider.CreateCommand(query, conn, (System.Data.IDbTransaction)null);
             var result = Persister.RunSqlQuery(cmd, false);
             return result.ToArray();
         }

@@ -7,13 +7,9 @@ using Rebex.Mime.Headers;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Database;
-using Selmerel.DataTransfer.Authorization;
 using Selmerel.DataTransfer.Server.Components.Authorization;
-using Selmerel.DataTransfer.Server.Tenant;
-using Selmerel.Logging;
 using Selmerel.Localization;
 using Selmerel.Oql;
-using Selmerel.Versioning.DataContracts;
 using Selmerel.Versioning;
 
 namespace Selmerel.Transfer.Server
@@ -62,7 +58,7 @@ namespace Selmerel.Transfer.Server
             using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Temporary))
             {
                 var clientRequestPersister = new ClientRolesPermissionPersister(Host);
-                var allClientRoles = clientRequestPersister.Query(connection: connection).ToList();
+                var allClientRoles = clientRequestPersister.Query((SqlExpression)null, connection).ToList();
                 // A request counts as a duplicate when UserId, UserName and RoleName all match.
                 // SingleOrDefault throws if the stored rows already hold more than one such match.
                 var clientRole = allClientRoles.SingleOrDefault(pl => IsPermissionInDatabase(pl, permission));
@@ -101,7 +97,7 @@ namespace Selmerel.Transfer.Server
             using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Temporary))
             {
                 var clientRequestPersister = new ClientRolesPermissionPersister(Host);
-                var permissions = clientRequestPersister.Query(connection: connection).ToList();
+                var permissions = clientRequestPersister.Query((SqlExpression)null, connection).ToList();
 
                 return permissions;
 
@@ -328,7 +324,7 @@ namespace Selmerel.Transfer.Server
                 return $"%<Rolename>{role}</Rolename>%";
             };
 
-            using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Read))
+            using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.ReadWait))
             {
                 var filter = new SqlBinaryOperator()
                 {
@@ -450,7 +446,7 @@ namespace Selmerel.Transfer.Server
             return GetResourcePermissionForArtifact(userId, resourceCatalog.ArtifactPath).IsAuthorized;
         }
 
-        public (string MethodName, bool IsActive, string Description)[] GetAllPermittedCommands(long userId)
+        public (string commandName, bool allowed, string blockedMethods)[] GetAllPermittedCommands(long userId)
         {
             return SecurableResources.CommandResources.Select(r =>
             {
@@ -508,7 +504,7 @@ namespace Selmerel.Transfer.Server
         {
             using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Temporary))
             {
-                return new RolePersister(Host).Query(null, connection).ToArray();
+                return new RolePersister(Host).Query((SqlExpression)null, connection).ToArray();
             }
         }
 

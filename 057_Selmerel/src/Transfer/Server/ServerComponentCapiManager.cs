@@ -7,11 +7,13 @@ using System;
 using System.Linq;
 using System.Net;
 using Endpoint = Selmerel.DataContracts.Endpoint;
-using IResponse = RestSharp.IRestResponse;
+using IResponse = RestSharp.RestResponse;
 using RestSharp;
-using Parameter = RestSharp.Parameter;
 using Method = RestSharp.Method;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer.Server;
 
@@ -219,7 +221,7 @@ internal class ServerComponentCapiManager : ServerComponentApiEndpointManager
         var restRequest = new RestRequest
         {
             Resource = resourcePath,
-            Method = (Method)(object)Method.GET.GetValueForDescription(request.Method)
+            Method = Enum.Parse<Method>(request.Method, ignoreCase: true)
         };
 
         if (!string.IsNullOrWhiteSpace(request.RequestData))
@@ -227,9 +229,10 @@ internal class ServerComponentCapiManager : ServerComponentApiEndpointManager
             restRequest.AddJsonBody(request.RequestData);
         }
 
+        // Each value of a repeated key is sent as its own query parameter.
         request.QueryParams.ForEach(item =>
         {
-            restRequest.Parameters.Add(new Parameter(item.Key, item.Value, ParameterType.QueryString));
+            item.Value.ForEach(value => restRequest.AddQueryParameter(item.Key, value));
         });
 
         // The incoming Host header is dropped, so the host is taken from the target base URL

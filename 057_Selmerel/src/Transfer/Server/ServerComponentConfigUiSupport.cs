@@ -15,6 +15,7 @@ using System.Linq;
 using System.Data;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.Utils;
 using Selmerel.Localization;
 namespace Selmerel.Transfer.Server;
 
@@ -521,7 +522,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             using var connection = Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly);
             response.Result             = new ClientCertificateList();
             var certificatePersister    = new ClientCertificatePersister(Host.DbInfo);
-            response.Result.AddRange(certificatePersister.Query(null, connection));
+            response.Result.AddRange(certificatePersister.Query((SqlExpression)null, connection));
         }
         catch (Exception ex)
         {
@@ -539,7 +540,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             using var connection        = Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly);
             response.Result             = new AS2CertificateList();
             var as2CertificatePersister = new AS2CertificatePersister(Host.DbInfo);
-            response.Result.AddRange(as2CertificatePersister.Query(null, connection));
+            response.Result.AddRange(as2CertificatePersister.Query((SqlExpression)null, connection));
         }
         catch (Exception ex)
         {
@@ -687,7 +688,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         void PostSaveWork()
         {
             Server.OnDeploymentSaved(operativeDeployment);
-            AddTrace(new TraceItem(Localizable.Messages.Deployment2HasBeenSuccessfullyCreated.Text, TraceSeverity.Information) { TraceSessionId = newDeployment.TraceSessionId, ServerName = ServerNameResolver.MachineNameWithPort });
+            AddTrace(new TraceItem(Localizable.Messages.Deployment2HasBeenSuccessfullyCreated.Text, TraceSeverity.Info) { TraceSessionId = newDeployment.TraceSessionId, ServerName = ServerNameResolver.MachineNameWithPort });
             // Status is set to Running only after the save and the post-save hooks have completed.
             // HandleException sets Error with the ErrorInfo instead.
             UpdateDeploymentStatus(operativeDeployment.Name, DeploymentStatus.Running);
@@ -898,7 +899,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         {
             var persister           = new DeploymentPersister(Host);
             using var connection    = Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly);
-            response.Result         = persister.Query(null, connection).ToArray();
+            response.Result         = persister.Query((SqlExpression)null, connection).ToArray();
         }
         catch (Exception ex)
         {
@@ -1382,7 +1383,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         try
         {
             using var conn = Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly);
-            response.Result = _clusterSettingsPersister.Query(conn).FirstOrDefault();
+            response.Result = _clusterSettingsPersister.Query((SqlExpression)null, conn).FirstOrDefault();
         }
         catch (Exception ex)
         {
@@ -1425,7 +1426,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             envOptions?.SetPaths();
             if (envOptions != null)
                 JaldaLinContext.PythonEnvironmentOptions = envOptions;
-            Host.RaiseConfigInfoModified(ConfigInfoType.GeneralConfigurations);
+            Host.RaiseConfigInfoModified(ConfigInfoType.GeneralConfigurations, ConfigInfoAction.Modified);
         }
         catch (Exception ex)
         {
@@ -1481,7 +1482,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         if (!shouldRaise) return;
         // The cluster-wide event is raised before the host is told to reload the cluster settings.
         RaiseEvent(ServerEventType.ServerCoreConfigurationModified, userInfo);
-        Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Modified);
     }
     public Response SaveClusterSettingsEventLess(ClusterSettings properties, UserInfo userInfo)
     {
@@ -1591,7 +1592,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var persister = new ServerConnectPropertiesPersister();
         persister.SaveToFile(properties, filePath);
         
-        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties, ConfigInfoAction.Modified);
     }
 
     private static ServerConnectProperties LoadServerPropertiesFromFile(string filePath)
@@ -1607,7 +1608,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             return;
         var persister = new ServerConnectPropertiesGeneralPersister(JaldaLinContext.MultitenantConfig.TenantDbInfo);
         persister.SaveToDb(propertiesGeneral);
-        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectPropertiesGeneral);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectPropertiesGeneral, ConfigInfoAction.Modified);
     }
 
 
@@ -1648,7 +1649,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             return;
         tenant.ServerConnectProperties = properties;
         persister.Update(tenant, conn);
-        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties, ConfigInfoAction.Modified);
     }
 
     private static void SetDirectories(ServerConnectPropertiesGeneral properties)
@@ -1758,7 +1759,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
                 return new ServerConnectPropertiesGeneral();
 
             // A port of 0 is treated as unset and replaced by the listener default.
-            properties.Port = properties.Port == 0 ? ServerConstants.ListenerServiceDefaultPortNumber : properties.Port;
+            properties.Port = properties.Port == 0 ? Selmerel.DataContracts.ServerConstants.ListenerServiceDefaultPortNumber : properties.Port;
 
             return properties;
         }
@@ -1844,7 +1845,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
                 // checked for existence, so a deletion is reported only when no modification was
                 // found.
                 if (_profilePersister.IsModifiedSince(Host.ServerProfile.Id, Host.ServerProfile.UpdateDtTm, conn))
-                    Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile);
+                    Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Modified);
                 else if (!_profilePersister.Exists(Host.ServerProfile.Id, conn))
                     Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Deletion);
             }
@@ -1854,7 +1855,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
                 // Same rule as the server profile: the modification check comes first, and the
                 // deletion is raised only if the row no longer exists.
                 if (_clusterSettingsPersister.IsModifiedSince(Host.ClusterSettings.Id, Host.ClusterSettings.UpdateDtTm, conn))
-                    Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings);
+                    Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Modified);
                 else if (!_clusterSettingsPersister.Exists(Host.ClusterSettings.Id, conn))
                     Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Deletion);
             }
@@ -1997,7 +1998,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             // The host reloads only when the saved profile is the one it is currently running
             // with.
             if (Host.ServerProfile.Id == profile.Id)
-                Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile);
+                Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Modified);
             RaiseEvent(ServerEventType.ServerProfileSaved, userInfo);
         }
         catch (Exception ex)
@@ -2047,7 +2048,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         try
         {
             using var conn = Host.CreateAndOpenConnection(HostConnectionUsage.ReadOnly);
-            response.Result = _profilePersister.Query(conn).ToArray();
+            response.Result = _profilePersister.Query((SqlExpression)null, conn).ToArray();
         }
         catch (Exception ex)
         {

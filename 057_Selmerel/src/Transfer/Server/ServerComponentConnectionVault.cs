@@ -143,7 +143,7 @@ namespace Selmerel.Transfer.Server
 			var newConnections = NewConnectionsExtactor.ExtractConnectionArtifacts(artifacts);
 
 			var cloudConnections = newConnections
-				.Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.Cloud)
+				.Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.CloudFile)
 				.Select(kv => ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName);
 
 			return cloudConnections;
@@ -200,7 +200,7 @@ namespace Selmerel.Transfer.Server
 		private Dictionary<string, FtpConnectInfo> FilterCloudConnections(string username)
 		{
 			return _AllConnections
-				.Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.Cloud)
+				.Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.CloudFile)
 				.ToDictionary(
 					kv => kv.Key, 
 					kv => kv.Value.IsAuthorizationApplied 

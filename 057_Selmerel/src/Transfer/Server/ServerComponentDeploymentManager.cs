@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Server
             PulseCount = 10;
         }
 
-        public override ServerComponentTypes ComponentType => ServerComponentTypes.DeploymentManager;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.DeploymentManager;
 
         private DeploymentConfigCache DeploymentConfigCache =>
             JaldaLinContext.DeploymentConfigCache as DeploymentConfigCache;

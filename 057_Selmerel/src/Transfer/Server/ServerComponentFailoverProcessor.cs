@@ -45,7 +45,7 @@ namespace Selmerel.Transfer.Server
 			var serverInfo = new ServerHealthInfo {Status = ServerStatus.Failed};
 			var sqlUpdate = persister.BuildUpdateCodeDom(serverInfo, new[] { "READPAST", "ROWLOCK", "UPDLOCK" }, null);
 
-			sqlUpdate.Where.AddBinaryExpression("Status", Host.Name, SqlBinaryOperatorType.EqualTo);
+			sqlUpdate.Where.AddBinaryExpression("Status", Host.Name, SqlBinaryOperatorType.Equal);
 			// Cutoff is construction time minus 600 seconds; a server built at 12:10:00 matches
 			// rows checked in before 12:00:00.
 			sqlUpdate.Where.AddBinaryExpression("LastCheckIn", DateTime.UtcNow.AddSeconds(-_inactivitySeconds), SqlBinaryOperatorType.LessThan);

@@ -45,7 +45,7 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             if (process == null)
             {
                 response.ResponseType = CommandResponseType.NoResult;
-                response.HttpCode =HttpResponseCode.NotFound;
+                response.HttpCode =HttpResponseCode.ResourceNotFound;
                 response.ErrorInfo = new ErrorInfo()
                 {
                     Message = String.Format(Localizable.Messages.DataPreviewProcessP0NotFound.Text, requestInfo.ProcessId),
@@ -76,7 +76,7 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             if (process == null)
             {
                 response.ResponseType = CommandResponseType.NoResult;
-                response.HttpCode = HttpResponseCode.NotFound;
+                response.HttpCode = HttpResponseCode.ResourceNotFound;
                 response.ErrorInfo = new ErrorInfo()
                 {
                     Message = String.Format(Localizable.Messages.ProcessP0NotFound.Text, requestInfo.ProcessId),

@@ -151,7 +151,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
 
             AsyncHelpers.Start(() => StartProcess(process), JaldaLinContext.MasterCancellationToken.Token);
 
-            var jobManagementEvent = new JobManagementEvent(Host.Name, this, process)
+            var jobManagementEvent = new JobManagementEvent(Host.Name, this, process, null)
             {
                 Started = DateTime.Now,
             };
@@ -247,7 +247,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
         if (process != null)
         {
             process.UpdateMonitoringInfo();
-            response.Result = ApplyFilter(process.GetMonitoringInfoCopy(requestInfo), requestInfo.TraceFilter);
+            response.Result = ApplyFilter((JobMonitoringInfoBase)process.GetMonitoringInfoCopy(requestInfo), requestInfo.TraceFilter);
             response.Result.ServerWithoutClusterRepository = true;
             response.ResponseType = CommandResponseType.Success;
         }

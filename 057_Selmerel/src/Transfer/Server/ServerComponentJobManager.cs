@@ -26,7 +26,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
         //this is very important.Without pulseCount 1 the pulse method will be called only once
         PulseCount = 1;
 
-        JobInfoShortCache = new JobInfoShortCache(Host);
+        JobInfoShortCache = new JobInfoShortCache(Host, 30000);
     }
 
     #endregion
@@ -166,7 +166,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             if (permission.ViewJobAuthorization == AuthorizationType.Limited && !permission.IsServerAdmin)
                 filter.FilterUser = userInfo;
             PurgeJobInfo(filter);
-            RaiseEventWithMessage($"Job history deleted by user {userInfo?.UserName}");
+            RaiseEventWithMessage($"Job history deleted by user {userInfo?.UserName}", null);
         }
         catch (Exception e)
         {

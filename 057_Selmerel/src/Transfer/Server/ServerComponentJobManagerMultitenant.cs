@@ -6,18 +6,17 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.MessageQueue;
-using Selmerel.Edi.Persistence;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
 using Selmerel.Persistence;
 using static Selmerel.Core.JaldaLinContext;
-using HostExtensions = Selmerel.DataContracts.HostExtensions;
+using Selmerel.QC.Infrastructure.TestCommon.BaseTestFixtures;
 
 namespace Selmerel.Transfer.Server
 {
-    [AllowedOnServiceType(ProductType.SELMEREL_DATA_STACK)]
+    [AllowedOnServiceType(new[] { Selmerel.Core.ProductType.SELMEREL_DATA_STACK })]
     internal class ServerComponentJobManagerMultitenant
         : ServerComponentJobManager
     {
@@ -232,7 +231,7 @@ namespace Selmerel.Transfer.Server
                 return new Response<long>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    ResponseType = CommandResponseType.Failed
+                    ResponseType = CommandResponseType.Failure
                 };
             }
         }
@@ -457,7 +456,7 @@ namespace Selmerel.Transfer.Server
             PublishWithFailureHandling(job.Id, job);
         }
 
-        private void PublishEvent(long jobId, string message, EventVerbosity verbosity = EventVerbosity.Debug)
+        private void PublishEvent(long jobId, string message, Selmerel.Events.EventVerbosity verbosity = Selmerel.Events.EventVerbosity.Debug)
         {
             var jobManagementEvent = new JobManagementEvent(jobId, message);
             JaldaLinContext.EventManager.RaiseEvent(jobManagementEvent);

@@ -3,17 +3,15 @@ using System.Data.Common;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.MessageQueue;
-using Selmerel.Edi.Persistence;
 using Selmerel.Events;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
 using Selmerel.Persistence;
 using static Selmerel.Core.JaldaLinContext;
-using HostExtensions = Selmerel.DataContracts.HostExtensions;
 
 namespace Selmerel.Transfer.Server
 {
-    [AllowedOnServiceType(ProductType.SELMEREL_DATA_STACK_CLIENT)]
+    [AllowedOnServiceType(new[] { Selmerel.Core.ProductType.SELMEREL_DATA_STACK_CLIENT })]
     internal class ServerComponentJobManagerWorker
         : ServerComponentJobManagerMultitenant, IJobManagerWorker
     {

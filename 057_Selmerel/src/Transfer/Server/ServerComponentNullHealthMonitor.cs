@@ -22,17 +22,17 @@ internal class ServerComponentNullHealthMonitor : NullServerComponent, IServerHe
     
     public Response<ServerHealthInfo[]> GetServerHealthInfos(UserInfo userInfo)
     {
-        return new Response<ServerHealthInfo[]> { ResponseType = CommandResponseType.error, ErrorInfo = GetNotStartedErrorInfo() };
+        return new Response<ServerHealthInfo[]> { ResponseType = CommandResponseType.Error, ErrorInfo = GetNotStartedErrorInfo() };
     }
 
     public Response<ServerEvent[]> GetServerEvents(ServerEventFilter filter)
     {
-        return new Response<ServerEvent[]> { ResponseType = CommandResponseType.error, ErrorInfo = GetNotStartedErrorInfo() };
+        return new Response<ServerEvent[]> { ResponseType = CommandResponseType.Error, ErrorInfo = GetNotStartedErrorInfo() };
     }
 
     public Response<ServerLogsResponseDTO> GetServerEventsWithCount(ServerLogsRequestDTO filter)
     {
-        return new Response<ServerLogsResponseDTO> { ResponseType = CommandResponseType.error, ErrorInfo = GetNotStartedErrorInfo() };
+        return new Response<ServerLogsResponseDTO> { ResponseType = CommandResponseType.Error, ErrorInfo = GetNotStartedErrorInfo() };
     }
 
     public bool IsClusterDbConfigured => false;
@@ -44,14 +44,14 @@ internal class ServerComponentNullHealthMonitor : NullServerComponent, IServerHe
 
         return new Response<ServerMonitoringInfo>
         {
-            ResponseType = CommandResponseType.success,
+            ResponseType = CommandResponseType.Success,
             Result = response.Result
         };
     }
 
     public Response<ServerInfo> GetServerInfoDetailed(UserInfo userInfo, string diagnosticsFilePath)
     {
-        return new Response<ServerInfo> { ResponseType = CommandResponseType.error, ErrorInfo = GetNotStartedErrorInfo() };
+        return new Response<ServerInfo> { ResponseType = CommandResponseType.Error, ErrorInfo = GetNotStartedErrorInfo() };
     }
 
     public void StartServerDiagnosticsGeneration(UserInfo userInfo, string diagnosticsFilePath)

@@ -179,7 +179,7 @@ namespace Selmerel.Transfer.Server
 				if (process == null)
 				{
 					response.ResponseType = CommandResponseType.DataNotFound;
-					response.HttpCode = HttpResponseCode.NotFound;
+					response.HttpCode = HttpResponseCode.ResourceNotFound;
 					response.ErrorInfo = new ErrorInfo
 					{
 						Message = string.Format(Localizable.Messages.DataPreviewProcessP0NotFound.Text, requestInfo.ProcessId)
@@ -248,7 +248,7 @@ namespace Selmerel.Transfer.Server
 				if (process == null)
 				{
 					response.ResponseType = CommandResponseType.DataNotFound;
-					response.HttpCode = HttpResponseCode.NotFound;
+					response.HttpCode = HttpResponseCode.ResourceNotFound;
 					response.ErrorInfo = new ErrorInfo
 					{
 						Message = string.Format(Localizable.Messages.ProcessP0NotFound.Text, requestInfo.ProcessId)

@@ -9,6 +9,7 @@ using Selmerel.Core.Database;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Localization;
 using Selmerel.Oql;
+using Selmerel.DataContracts;
 
 namespace Selmerel.Transfer.Server;
 
@@ -185,7 +186,7 @@ public class ServerComponentPurgeManager : ServerComponentBase
 		{
 			RaiseInfoEvent(Localizable.Messages.ServerLogOlderThanP0DaysPurgeStarting.Text, Host.ClusterSettings.PurgeEventInfoAfter);
 			
-			var tableInfo = new TableInfo(Entity.TypeToTableName(typeof(ServerEvent)), Host.DbInfo.TableSchema);
+			var tableInfo = new TableInfo(PersistableTableBaseExtensionMethods.GetTableName(typeof(ServerEvent)), Host.DbInfo.TableSchema);
 			var partitionManager = new TablePartitionManager(Host.DbInfo);
 
 			partitionManager.EnsureFuturePartitionsExist(tableInfo, 30);
@@ -193,7 +194,7 @@ public class ServerComponentPurgeManager : ServerComponentBase
 			var cutoff = DateTime.UtcNow.AddDays(-Host.ClusterSettings.PurgeEventInfoAfter);
 			var droppedCount = partitionManager.DropExpiredPartitions(tableInfo, cutoff);
 
-			RaiseInfoEvent($"Server log purge completed for {Entity.TypeToTableName(typeof(ServerEvent))}. Total {droppedCount} partitions dropped.");
+			RaiseInfoEvent($"Server log purge completed for {PersistableTableBaseExtensionMethods.GetTableName(typeof(ServerEvent))}. Total {droppedCount} partitions dropped.");
 
 		}
 		catch (Exception ex)

@@ -337,7 +337,7 @@ namespace Selmerel.Transfer.Server
                 
                 var message = string.Format(Messages.JobP0Queued_JobIdP1.Text,
                     FilePath.ToClient(item.Job.Host, item.Job.FilePathResolved.UncPath) +
-                    (item.Job.TransferJobType == ServerJobType.DataFlow ? " : " + jobName : ""),
+                    (item.Job.TransferJobType == ServerJobType.Dataflow ? " : " + jobName : ""),
                     item.Id);
                 var itemToWrite = new TraceItem
                 {
@@ -413,7 +413,7 @@ namespace Selmerel.Transfer.Server
 
                 serverResponse.ResponseType = CommandResponseType.Success;
                 var message = $"Job {processId} terminated by user {userInfo.FullUserName}.";
-                RaiseEvent(new ServerEvent { Message = message, Severity = ServerEventSeverity.Information });
+                RaiseEvent(new ServerEvent { Message = message, Severity = ServerEventSeverity.Info });
                 return serverResponse;
             }
             catch (Exception exception)
@@ -446,7 +446,7 @@ namespace Selmerel.Transfer.Server
             var idMessage = jobId == 0 ? string.Empty : string.Format(Strings.JobP0, jobId);
             var evt = new ServerEvent
             {
-                Severity = errorInfo == null ? ServerEventSeverity.Information : ServerEventSeverity.Error,
+                Severity = errorInfo == null ? ServerEventSeverity.Info : ServerEventSeverity.Error,
                 Message = $"{idMessage}{name} - {EnumProcessor.GetDescription(eventType)}",
                 ErrorInfo = errorInfo,
                 Verbosity = errorInfo != null ? EventVerbosity.Detailed : EventVerbosity.Normal
@@ -1480,8 +1480,8 @@ namespace Selmerel.Transfer.Server
         public override ServerComponentStatusInfo GetStatusInfo()
         {
             var st = base.GetStatusInfo();
-            st.AddValue("RunningCount", RunningCount, DataType.Int);
-            st.AddValue("QueuedCount", QueuedCount, DataType.Int);
+            st.AddValue("RunningCount", RunningCount, DataType.Int32);
+            st.AddValue("QueuedCount", QueuedCount, DataType.Int32);
             return st;
         }
         #endregion

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                using var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Write);
+                using var connection = Host.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
                 _persister.Save(request, connection);
             }
             catch (Exception ex)

@@ -109,8 +109,10 @@ namespace Selmerel.Transfer.Server
         {
             var artifact = GetArtifactByPath(path);
             var archive = Host.GetArchive(artifact.DeploymentId);
-            var stream = archive.CreateArchiveItemReadStream(artifact.FilePath.Path);
-            var byteData = stream.ReadAsBytes();
+            using var stream = archive.CreateArchiveItemReadStream(artifact.FilePath.Path);
+            using var memory = new MemoryStream();
+            stream.CopyTo(memory);
+            var byteData = memory.ToArray();
             return Encoding.Default.GetString(byteData);
         }
 

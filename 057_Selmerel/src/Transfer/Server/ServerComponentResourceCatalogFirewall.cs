@@ -8,7 +8,6 @@ using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Log;
-using Selmerel.Transfer.RestApi.Models.Response;
 
 namespace Selmerel.Transfer.Server;
 

@@ -14,7 +14,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Oql;
-using Selmerel.Transfer.Server.Persistence;
 
 namespace Selmerel.Transfer.Server;
 
@@ -59,7 +58,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
     {
         try
         {
-            if (JaldaLinContext.IsCloudDeployment && !JaldaLinContext.IsReady && serverEvent.Severity == ServerEventSeverity.info && serverEvent.ErrorInfo == null)
+            if (JaldaLinContext.IsCloudDeployment && !JaldaLinContext.IsReady && serverEvent.Severity == ServerEventSeverity.Info && serverEvent.ErrorInfo == null)
                 return;
 
             serverEvent.ServerName = JaldaLinContext.IsCloudDeployment ? Host.Name : ServerNameResolver.ServerNameWithPort;
@@ -68,7 +67,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
                 serverEvent.Message = serverEvent.ErrorInfo.Message;
 
             if (serverEvent.ErrorInfo != null)
-                serverEvent.Severity = ServerEventSeverity.error;
+                serverEvent.Severity = ServerEventSeverity.Error;
 
             serverEvent.EventCallStack = new StackTrace(1).ToString();
 
@@ -101,7 +100,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
         }
         catch (Exception ex)
         {
-            response.ResponseType = CommandResponseType.error;
+            response.ResponseType = CommandResponseType.Error;
             response.ErrorInfo = new ErrorInfo(ex);
         }
 
@@ -119,7 +118,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
         catch (Exception ex)
         {
             response.ErrorInfo = new ErrorInfo(ex);
-            response.ResponseType = CommandResponseType.error;
+            response.ResponseType = CommandResponseType.Error;
         }
 
         return response;
@@ -140,8 +139,8 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
             if (obj.Search != null)
                 filter.SearchText = obj.Search;
             
-            if (obj.Severity == ServerEventSeverity.all)
-                filter.Severity = ServerEventSeverity.info | ServerEventSeverity.warning | ServerEventSeverity.error;
+            if (obj.Severity == ServerEventSeverity.All)
+                filter.Severity = ServerEventSeverity.Info | ServerEventSeverity.Warning | ServerEventSeverity.Error;
             else
                 filter.Severity = obj.Severity;
 
@@ -154,7 +153,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
         catch (Exception ex)
         {
             response.ErrorInfo = new ErrorInfo(ex);
-            response.ResponseType = CommandResponseType.error;
+            response.ResponseType = CommandResponseType.Error;
         }
 
         return response;
@@ -188,7 +187,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
             {
                 Host.RaiseServerEvent(new ServerEvent
                 {
-                    Severity = ServerEventSeverity.error,
+                    Severity = ServerEventSeverity.Error,
                     Message = string.Format(Localizable.Messages.ServerDiagnosticsGenerationFailedP0.Text, response.ErrorInfo.Message),
                     UserName = userInfo?.UserName
                 });
@@ -197,7 +196,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
 
             Host.RaiseServerEvent(new ServerEvent
             {
-                Severity = ServerEventSeverity.info,
+                Severity = ServerEventSeverity.Info,
                 Message = string.Format(Localizable.Messages.ServerDiagnosticsFileWasSavedToP0.Text, diagnosticsFilePath),
                 UserName = userInfo?.UserName
             });
@@ -206,7 +205,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
         {
             Host.RaiseServerEvent(new ServerEvent
             {
-                Severity = ServerEventSeverity.error,
+                Severity = ServerEventSeverity.Error,
                 Message = string.Format(Localizable.Messages.ServerDiagnosticsGenerationFailedP0.Text, e.Message),
                 ErrorInfo = new ErrorInfo(e),
                 UserName = userInfo?.UserName

@@ -121,7 +121,7 @@ public class ServerEventPersister : DbPersisterWithParams<ServerEvent>
         // Cutoff is in UTC, so CreateDtTm is compared as a UTC value. A negative numberOfDays
         // moves the cutoff into the future.
         var lastCreatedDate = DateTime.UtcNow.AddDays(-numberOfDays);
-        deleteQuery.Where.AddBinaryExpression("CreateDtTm", lastCreatedDate, SqlBinaryOperatorType.Less);
+        deleteQuery.Where.AddBinaryExpression("CreateDtTm", lastCreatedDate, SqlBinaryOperatorType.LessThan);
         return deleteQuery;
     }
 
@@ -134,7 +134,7 @@ public class ServerEventPersister : DbPersisterWithParams<ServerEvent>
 
         var queryColumn = new SqlQuery(tableName);
         queryColumn.Select.AddColumn(idColumnName);
-        queryColumn.Where.AddBinaryExpression("CreateDtTm", lastCreatedDate, SqlBinaryOperatorType.Less);
+        queryColumn.Where.AddBinaryExpression("CreateDtTm", lastCreatedDate, SqlBinaryOperatorType.LessThan);
 
         // TOP caps each pass at one chunk while the IN subquery stays unbounded; the outer limit
         // alone keeps each pass to deleteChunk rows.

@@ -46,7 +46,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
             update.Where.AddBinaryExpression(
                 nameof(ServerHealthInfo.FailoverHandler),
                 failoverHandler,
-                SqlBinaryOperatorType.EqualsTo);
+                SqlBinaryOperatorType.Equal);
 
             var sql = DbInfo.CreateSqlCodeGenerator(update).GenerateSql();
             return Provider.ExecuteNonQuery(sql, connection, transaction);
@@ -62,7 +62,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
         // Servers silent for more than 10 days are removed from the table.
         var date = DateTime.UtcNow.AddDays(-10);
         var deleteQuery = new SqlDelete("ServerHealthInfo");
-        deleteQuery.Where.AddBinaryExpression(nameof(ServerHealthInfo.LastCheckIn), date, SqlBinaryOperatorType.Less);
+        deleteQuery.Where.AddBinaryExpression(nameof(ServerHealthInfo.LastCheckIn), date, SqlBinaryOperatorType.LessThan);
 
         var deleteStatement = DbInfo.CreateSqlCodeGenerator(deleteQuery).GenerateSql();
         try
@@ -93,7 +93,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
             new SqlBinaryOperator
             {
                 Left = new SqlColumn { Name = "Status" },
-                Operator = SqlBinaryOperatorType.EqualsTo,
+                Operator = SqlBinaryOperatorType.Equal,
                 Right = new SqlConstant
                 {
                     DataType = DataType.String,
@@ -158,8 +158,8 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
         query.From.AddHints(new[] { "NOLOCK" });
         query.Select.AddColumn("Id");
 
-        query.Where.AddBinaryExpression("ServerName", serverName, SqlBinaryOperatorType.EqualsTo);
-        query.Where.AddBinaryExpression("Status", ServerStatus.Active.ToString(), SqlBinaryOperatorType.EqualsTo);
+        query.Where.AddBinaryExpression("ServerName", serverName, SqlBinaryOperatorType.Equal);
+        query.Where.AddBinaryExpression("Status", ServerStatus.Active.ToString(), SqlBinaryOperatorType.Equal);
 
         return dbInfo.CreateSqlCodeGenerator(query).GenerateSql();
     }

@@ -143,7 +143,7 @@ namespace Selmerel.Transfer.Server
             {
                 try
                 {
-                    using var cmd = Host.Provider.CreateCommand(sql, conn, null);
+                    using var cmd = Host.Provider.CreateCommand(sql, conn, (IDbTransaction)null);
                     cmd.Transaction = tran;
 
                     var items = RunSqlQuery(cmd, true).ToList();
@@ -180,7 +180,7 @@ namespace Selmerel.Transfer.Server
                 {
                     var sql = BuildBatchSelectForUpdateSql(batchSize);
 
-                    using var cmd = Host.Provider.CreateCommand(sql, conn, null);
+                    using var cmd = Host.Provider.CreateCommand(sql, conn, (IDbTransaction)null);
                     cmd.Transaction = tran;
 
                     var items = RunSqlQuery(cmd, true).ToList();

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using System;
 using System.Linq;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

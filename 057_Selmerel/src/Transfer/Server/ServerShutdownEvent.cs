@@ -51,7 +51,7 @@ public class ServerShutdownEvent : IntegrationEvent
         : this(new OrphanedJobInfos(), string.Empty, 0) { }
 
     /// <inheritdoc />
-    public override IEnumerable<(string Key, string? Value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
         => base.GetEventDataItems().Concat(new (string, string?)[]
         {
             Item(JobIds, nameof(JobIds)),

@@ -7,7 +7,7 @@ using Selmerel.DataContracts.Rest_Api;
 using Selmerel.Transfer;
 using Newtonsoft.Json;
 using RestSharp;
-using IResponse = RestSharp.IRestResponse;
+using IResponse = RestSharp.RestResponse;
 
 namespace Selmerel.Transfer.Server
 {
@@ -55,11 +55,10 @@ namespace Selmerel.Transfer.Server
         {
             var url = RestApiHelper.JoinPath(false, MServiceProperties.EndpointBaseUrl, "api");
 
-            Client = new RestClient(url)
+            Client = new RestClient(new RestClientOptions(url)
             {
-                AutomaticDecompression = true
-                
-            };
+                AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate
+            });
         }
 
         /// <summary>
@@ -68,7 +67,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         public EndpointRequestList? Poll(EndpointSwaggerInfoList swagger)
         {
-            if (Client == null || Client.BaseUrl is null) return null;
+            if (Client == null || Client.Options.BaseUrl is null) return null;
 
             if (!CanPing(swagger)) return PollWithSwagger(swagger);
 
@@ -86,7 +85,7 @@ namespace Selmerel.Transfer.Server
 
         private EndpointRequestList? Ping(EndpointSwaggerInfoList swagger)
         {
-            var request = new RestRequest("AgentPing", Method.GET);
+            var request = new RestRequest("AgentPing", Method.Get);
 
             request.AddHeader("ProcessingServiceName", MServiceProperties.ServiceName);
 
@@ -108,7 +107,7 @@ namespace Selmerel.Transfer.Server
 
         private EndpointRequestList? PollAndPostSwagger(EndpointSwaggerInfoList swagger)
         {
-            var request = new RestRequest("AgentPingWithSwagger", Method.POST);
+            var request = new RestRequest("AgentPingWithSwagger", Method.Post);
 
             request.AddHeader("ProcessingServiceName", MServiceProperties.ServiceName);
 
@@ -141,7 +140,7 @@ namespace Selmerel.Transfer.Server
 
         internal void WriteResponse(AsyncEndpointResult response)
         {
-            var request = new RestRequest("WriteJobResult", Method.POST);
+            var request = new RestRequest("WriteJobResult", Method.Post);
 
             var json = System.Text.Json.JsonSerializer.Serialize(response);
 
@@ -152,7 +151,7 @@ namespace Selmerel.Transfer.Server
 
         public HttpStatusCode ConnectionEstablished()
         {
-            var request = new RestRequest("TestAgentConnection", Method.GET);
+            var request = new RestRequest("TestAgentConnection", Method.Get);
 
             var result = Execute(request);
 

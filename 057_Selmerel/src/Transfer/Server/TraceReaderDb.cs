@@ -162,7 +162,7 @@ public abstract class TraceReaderDb
         if (filter.Severity != Core.TraceSeverity.Undefined)
         {
             query.Where.AddBinaryExpression(new Core.SqlColumn("Severity"), (int)filter.Severity,
-                Core.SqlBinaryOperatorType.GreaterThanOrEqual);
+                Core.SqlBinaryOperatorType.GreaterThanEqual);
         }
 
         query.Where.AddBinaryExpression(
@@ -221,17 +221,17 @@ public abstract class TraceReaderDb
     {
         switch (dbInfo.GetProvider().SqlProvider)
         {
-            case Core.DataProviderType.MsSqlServer:
+            case Core.DataProviderType.SqlServer:
             case Core.DataProviderType.AzureSql:
                 return new TraceReaderSqlServer(dbInfo);
             case Core.DataProviderType.MySql:
             case Core.DataProviderType.MariaDb:
             case Core.DataProviderType.MySqlInternal:
                 return new TraceReaderMySql(dbInfo);
-            case Core.DataProviderType.PostgreSQL:
+            case Core.DataProviderType.PostgreSql:
             case Core.DataProviderType.RdsPostgreSql:
                 return new TraceReaderPostgreSql(dbInfo);
-            case Core.DataProviderType.SQLite:
+            case Core.DataProviderType.Sqlite:
                 return new TraceReaderSqlite(dbInfo);
             case Core.DataProviderType.Oracle:
                 return new TraceReaderOracle(dbInfo);

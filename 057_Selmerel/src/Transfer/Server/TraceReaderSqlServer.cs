@@ -82,8 +82,8 @@ public class TraceReaderSqlServer : TraceReaderDb
 
 		query2.Where.AddBinaryExpression
 		(
-			new SqlColumn("ParentId", table: "JobInfo"),
-			new SqlColumn("JobId", table: STR_childJobs),
+			new SqlColumn("ParentId", tableAlias: "JobInfo"),
+			new SqlColumn("JobId", tableAlias: STR_childJobs),
 			SqlBinaryOperatorType.Equal
 		);
 
@@ -140,7 +140,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 
 		query.Where.AddBinaryExpression("SessionId", filter.SessionId, SqlBinaryOperatorType.Equal);
 
-		query.OrderBy.AddColumn("Id", table: "JobTrace", descending: filter.Orientation != SortDirection.Ascending);
+		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Forward);
 
 
 		return query;
@@ -202,7 +202,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 
 		}
 
-		query.OrderBy.AddColumn("Id", table: "JobTrace", descending: filter.Orientation != SortDirection.Ascending);
+		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Forward);
 		
 		return query;
 	}
@@ -228,7 +228,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 		query.OrderBy.Columns.Add(new SqlOrderByColumn
 		(
 			column: new SqlColumn("Id", STR_Trace),
-			ascending: filter.Orientation != SortDirection.Ascending
+			isDescending: filter.Orientation != FilterOrientation.Forward
 		));
 
 		query.From.Table = new SqlDerivedTable(BuildIdsSubquery(filter), STR_Trace);
@@ -253,7 +253,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 		join.JoinKeys.Add(new SqlJoinKey
 		{
 			Left = new SqlColumn("JobId", STR_ChildJobsAndTopParent),
-			Right = new SqlColumn("JobId", table: "JobTrace")
+			Right = new SqlColumn("JobId", tableAlias: "JobTrace")
 		});
 
 		query.AddJoin(join);

@@ -25,7 +25,7 @@ public abstract class TraceWriterDb : TraceWriter
 
         DbInfo = new DatabaseInfo
         {
-            DataProvider = DataProviderType.SQLite,
+            DataProvider = DataProviderType.Sqlite,
             Database = FilePath,
         };
     }

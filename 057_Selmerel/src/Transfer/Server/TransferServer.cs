@@ -44,48 +44,35 @@ using Selmerel.DataContracts.Interfaces;
 using Selmerel.VisualizationDashboard;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataContracts.AI.Cloud;
 using Selmerel.DataContracts.CommonAIModels;
-using Selmerel.DataContracts.LargeLanguageModels;
 using Selmerel.DataContracts.Licensing;
 using Selmerel.DataContracts.Python.LLM;
-using Selmerel.DataTransfer.ActiveMqOutbox;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.BackgroundTasks;
-using Selmerel.DataTransfer.Log;
 using Selmerel.DataTransfer.MessageQueue;
 using Selmerel.DataTransfer.Server;
 using Selmerel.DataTransfer.Server.ResourceCatalog;
-using Selmerel.DataTransfer.SP;
-using Selmerel.DataTransfer.User;
-using Selmerel.DataTransfer.UserManagementOnCloud;
-using Selmerel.DataValidation.Dqs;
 using Selmerel.Database;
-using Selmerel.Lineage;
-using Selmerel.Lineage.DTOs;
-using Selmerel.Lineage.FormulaParser;
-using Selmerel.ManagementService.Services.AI;
 using Selmerel.Oql;
-using Selmerel.Test;
 using Selmerel.Transfer.Log;
-using Selmerel.Transfer.Reporting;
-using Selmerel.Transfer.TrialServer;
-using Selmerel.Transfer.Validations;
 using Selmerel.VectorDb.Embedding;
-using Selmerel.VisualizationDashboard.Objects;
 using Selmerel.Visualization;
 using GemBox.Spreadsheet;
 using Newtonsoft.Json;
 using OpenAI.GPT3.Extensions;
-using Rebex.Security.Cryptography;
 using Serilog;
 using IExpression = Selmerel.Core.IExpression;
-using LineageResponse = Selmerel.Lineage.DTOs.LineageResponse;
+using Common = Selmerel.Core.Common;
+using Fields = Selmerel.Core.Fields;
+using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
+using RestConnectionInfoBuilder = Selmerel.DataTransfer.REST.REST_Flows.RestConnectionInfoBuilder;
 using Microsoft.AspNetCore.Mvc;
 using Python.Runtime;
 using RestSharp;
-using Selmerel.Python.Environment;
 using Selmerel.Scheduler;
+using Selmerel.DataContracts.Server.Server_Entities;
+using Selmerel.DataContracts.Server.RestApiModels;
+using Selmerel.DataTransfer.PythonNet;
+using Selmerel.VectorDb;
 
 namespace Selmerel.Transfer.Server
 {
@@ -261,7 +248,7 @@ namespace Selmerel.Transfer.Server
             DbInfo = Admin.LoadServerDatabaseInfo(DefaultServerDbInfoFilepath).Result;
             using (var conn = DbInfo.CreateAndOpenConnection())
             {
-                var clusters = new ClusterSettingsPersister(DbInfo).Query(conn: conn);
+                var clusters = new ClusterSettingsPersister(DbInfo).Query((SqlExpression)null, conn);
                 ClusterSettings = clusters.FirstOrDefault();
             }
         }
@@ -995,7 +982,7 @@ namespace Selmerel.Transfer.Server
         {
             var process = e.Process as IProcess;   //all jobs are IProcess
             RaiseJobStatusChanged(process);
-            var evt = new JobManagementEvent(TenantContext.TenantName, null, process)
+            var evt = new JobManagementEvent(TenantContext.TenantName, null, process, null)
             {
                 Status = process.Status
             };
@@ -1756,7 +1743,7 @@ namespace Selmerel.Transfer.Server
         {
             if (!UsesRepository)
                 return;
-            if (IsRepositoryConfigured().IsConfigured)
+            if (IsRepositoryConfigured().Item1)
                 return;
 
             var error = GetRepositoryConnectError();
@@ -1890,7 +1877,7 @@ namespace Selmerel.Transfer.Server
                     TenantName = Name,
                     Message = string.Format(Localization.Localizable.Messages.OperationP0OnServerP1RequestedByUserP2.Text,
                         requestType.GetDescription(), Name, userInfo.FullUserName),
-                    Severity = ServerEventSeverity.Information,
+                    Severity = ServerEventSeverity.Info,
                 };
                 RaiseServerEvent(evt);
                 var request = new ServerRequest(){RequestType =  requestType, ServerName = Name};
@@ -1908,7 +1895,7 @@ namespace Selmerel.Transfer.Server
         {
             if (componentTypes.HasFlag(ServerComponentTypes.RequestProcessor))
             {
-                RequestProcessor = new ServerComponentRequestProcessor(this);
+                RequestProcessor = new ServerComponentRequestProcessor(this, null);
                 RequestProcessor.UnhandledException += RequestProcessor_UnhandledException;
             }
         }
@@ -2122,7 +2109,7 @@ namespace Selmerel.Transfer.Server
             Interlocked.Exchange(ref _PulseSuspended, 0);
         }
 
-        public (bool IsConfigured, ErrorInfo ErrorInfo) IsRepositoryConfigured()
+        public (bool, ErrorInfo) IsRepositoryConfigured()
         {
             var err = GetRepositoryConnectError();
             var result = (!string.IsNullOrWhiteSpace(ClusterSettings?.Name) &&
@@ -2171,7 +2158,7 @@ namespace Selmerel.Transfer.Server
                 var serverEvent = new ServerEvent
                 {
                     TenantName = Name,
-                    Severity = ServerEventSeverity.Information,
+                    Severity = ServerEventSeverity.Info,
                     Message = Localization.Localizable.Messages.ProcessingSafeServerShutdownRequest.Text
                 };
                 RaiseServerEvent(serverEvent);
@@ -2191,7 +2178,7 @@ namespace Selmerel.Transfer.Server
                         serverEvent = new ServerEvent
                         {
                             TenantName = Name,
-                            Severity = ServerEventSeverity.Information,
+                            Severity = ServerEventSeverity.Info,
                             Message = Localization.Localizable.Messages.SafeServerShutdownComplete.Text
                         };
                         foreach(var comp in Components.Values)
@@ -2277,7 +2264,7 @@ namespace Selmerel.Transfer.Server
                     string.Format(Localization.Localizable.Messages
                             .ServerPausedBasedOnClusterSettings_WillResumeAtP0UTC.Text,
                         ClusterSettings.PauseServersTo.Value),
-                    ServerEventSeverity.Information);
+                    ServerEventSeverity.Info);
                 _IsScheduledPaused = true;
             }
             else if (!result && _IsScheduledPaused)
@@ -2285,7 +2272,7 @@ namespace Selmerel.Transfer.Server
                 RaiseEvent(
                     string.Format(Localization.Localizable.Messages.ServerResumedBasedOnClusterSettings_P0.Text,
                         string.Empty),
-                    ServerEventSeverity.Information);
+                    ServerEventSeverity.Info);
                 _IsScheduledPaused = false;
                 if (FailoverProcessor != null)
                 {
@@ -2404,7 +2391,7 @@ namespace Selmerel.Transfer.Server
             AddTrace(traceId, Localization.Localizable.Strings.TestflowGenerationFailed, TraceSeverity.Exception);
         }
 
-        private void AddTrace(long traceId, string message, TraceSeverity severity = TraceSeverity.Information)
+        private void AddTrace(long traceId, string message, TraceSeverity severity = TraceSeverity.Info)
         {
             var traceItem = new TraceItem(message, severity)
             {
@@ -2722,10 +2709,10 @@ namespace Selmerel.Transfer.Server
         {
             return itemType switch
             {
-                MonitorableItemTypes.DEPLOYMENT => DoesDeploymentExist(nameOrPath),
-                MonitorableItemTypes.CATALOG_ARTIFACT => DoesDeploymentAndArtifactExist(nameOrPath),
-                MonitorableItemTypes.USER => Auth.DoesUserExist(nameOrPath),
-                MonitorableItemTypes.ROLE => Auth.DoesRoleExist(nameOrPath),
+                MonitorableItemTypes.Deployment => DoesDeploymentExist(nameOrPath),
+                MonitorableItemTypes.CatalogArtifact => DoesDeploymentAndArtifactExist(nameOrPath),
+                MonitorableItemTypes.User => Auth.DoesUserExist(nameOrPath),
+                MonitorableItemTypes.Role => Auth.DoesRoleExist(nameOrPath),
                 _ => false
             };
         }
@@ -2953,7 +2940,7 @@ namespace Selmerel.Transfer.Server
         {
             var functions = GetWrappedFunctionList(GetMetaOfArtifact(idOfCatalog));
             var dataQualityRules = _mainManager.GetAllDataQualityRules(idOfCatalog, false);
-            var lastRun = _mainManager.GetDataQualityLastRunAndStatus(idOfCatalog).dataQualityRuleLastRun;
+            var lastRun = _mainManager.GetDataQualityLastRunAndStatus(idOfCatalog).dateTime;
             var layout = GetDisplayMetaFieldNames(idOfCatalog);
             if (lastRun != null)
             {
@@ -3190,12 +3177,12 @@ namespace Selmerel.Transfer.Server
 
         public IActionResult ApproveRequests(RCARequestsUpdateBody approveRequestBody)
         {
-            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(approveRequestBody, RCARequestsStatus.Approved);
+            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(approveRequestBody, RCARequestsStatus.APPROVED);
         }
         
         public IActionResult DenyRequests(RCARequestsUpdateBody denyRequestBody)
         {
-            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(denyRequestBody, RCARequestsStatus.Denied);
+            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(denyRequestBody, RCARequestsStatus.DENIED);
         }
 
         public IActionResult GetStatusFromArtifactId(long currentUserId, string currentUserName, long requestedArtifactId)
@@ -3441,7 +3428,7 @@ namespace Selmerel.Transfer.Server
         
         public IEnumerable<string> GetEmbeddings(VectorEmbeddingInfo vectorEmbeddingInfo)
         {
-            if (vectorEmbeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAi)
+            if (vectorEmbeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAI)
             {
                 VectorEmbedding = new OpenAiEmbedding(vectorEmbeddingInfo);
                 return VectorEmbedding.GetEmbeddingModels();
@@ -3451,7 +3438,7 @@ namespace Selmerel.Transfer.Server
         
         public int GetModelDimension(VectorEmbeddingInfo embeddingInfo)
         {
-            if (embeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAi)
+            if (embeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAI)
             {
                 var prompt = "Hello World";
                 VectorEmbedding = new OpenAiEmbedding(embeddingInfo);
@@ -3505,7 +3492,7 @@ namespace Selmerel.Transfer.Server
 
         public bool TestEmbeddingsConnection(VectorEmbeddingInfo vectorEmbeddingInfo)
         {
-            if (vectorEmbeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAi)
+            if (vectorEmbeddingInfo.EmbeddingProviderType == EmbeddingProviderType.OpenAI)
             {
                 VectorEmbedding = new OpenAiEmbedding(vectorEmbeddingInfo);
                 return VectorEmbedding.TestConnection();
@@ -3538,7 +3525,7 @@ namespace Selmerel.Transfer.Server
                 using (var connection = JaldaLinContext.MultitenantConfig.TenantDbInfo.CreateAndOpenConnection())
                 {
                     var name = hostName ?? ServerNameResolver.ServerName ?? TenantContext.TenantName;
-                    var tenantInfo = tenantPersister.Query(new TenantInfoFilter { Name = name }, conn: connection)
+                    var tenantInfo = tenantPersister.Query(new TenantInfoFilter { Name = name }, connection: connection)
                         .FirstOrDefault();
 
                     if (tenantInfo == null)
@@ -3546,7 +3533,7 @@ namespace Selmerel.Transfer.Server
 
                     tenantInfo.VectorDbInfo = vectorDbInfo;
 
-                    tenantPersister.Update(tenantInfo, Conn: connection);
+                    tenantPersister.Update(tenantInfo, connection: connection);
                 }
             }
             catch (Exception e)
@@ -3654,7 +3641,7 @@ namespace Selmerel.Transfer.Server
 
             switch (context)
             {
-                case AiServiceType.OpenAI:
+                case AiServiceType.OpenAi:
                     result = new VaultSecretDto
                     {
                         Key = Encrypt(AzureVaultContext.OpenAiKey),
@@ -3662,7 +3649,7 @@ namespace Selmerel.Transfer.Server
                         OrgId = Encrypt(AzureVaultContext.OpenAiOrgId),
                     };
                     break;
-                case AiServiceType.AzureOpenAI:
+                case AiServiceType.AzureOpenAi:
                     result = new VaultSecretDto
                     {
                         Key = Encrypt(AzureVaultContext.AzureOpenAiKey),
@@ -3953,7 +3940,7 @@ namespace Selmerel.Transfer.Server
 
         public string[] GetCloudProviderList()
         {
-            return typeof(FSProviderType).GetDescriptions();
+            return EnumProcessor.GetDescriptions(typeof(FSProviderType));
         }
         
         public LineageVisualizer GetLineageAndImpactGraph(LineageViewMode mode, LineageServerInfo dbInfo,

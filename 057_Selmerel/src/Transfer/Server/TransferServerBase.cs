@@ -2,10 +2,8 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using System;
 using Selmerel.Core.Multitenancy;
-using Selmerel.DataContracts.Authorization;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
-using Selmerel.Transfer.Contracts.Authorization;
 using GemBox.Spreadsheet;
 
 namespace Selmerel.Transfer.Server
@@ -68,7 +66,7 @@ namespace Selmerel.Transfer.Server
             {
                 TimeSpan sinceStart = DateTime.UtcNow - StartTime;
                 // Clamps to zero so a clock set backwards never yields a negative uptime.
-                return sinceStart.IsLessThanOrEqualTo(TimeSpan.Zero) ? TimeSpan.Zero : sinceStart;
+                return sinceStart <= TimeSpan.Zero ? TimeSpan.Zero : sinceStart;
             }
         }
 

@@ -44,7 +44,7 @@ namespace Selmerel.Transfer.Server
 				return;
 			}
 
-			var trace = request.BuildTraceItem(message, TraceSeverity.Information);
+			var trace = request.BuildTraceItem(message, TraceSeverity.Info);
 			Tracer.Write(trace);
 		}
 
@@ -55,7 +55,7 @@ namespace Selmerel.Transfer.Server
 				return;
 			}
 
-			var trace = request.BuildTraceItem(message);
+			var trace = request.BuildTraceItem(message, TraceSeverity.Error);
 			Tracer.Write(trace);
 		}
 

@@ -1,9 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Sdk;
-using Selmerel.Logging;
-using EventArgs = Selmerel.Core.EventArgs;
 
 #nullable enable
 namespace Selmerel.Transfer.Server

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
+using System.Globalization;
 
 namespace Selmerel.Transfer.UiSupport;
 

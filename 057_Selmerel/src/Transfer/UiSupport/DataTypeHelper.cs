@@ -48,7 +48,7 @@ public static class DataTypeHelper
         }
         if (IsValidDateTimeOffset(data))
         {
-            return DataType.DateTimeOffset;
+            return DataType.DateTimeWithOffset;
         }
         if (IsValidBoolean(data))
         {
@@ -90,7 +90,7 @@ public static class DataTypeHelper
                 case DataType.Date:
                     return IsValidDate(data);
                 
-                case DataType.DateTimeOffset:
+                case DataType.DateTimeWithOffset:
                     return IsValidDateTimeOffset(data);
                 
                 default:

@@ -3,6 +3,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Visualization;
+using System.Globalization;
 
 namespace Selmerel.Transfer.UiSupport;
 

@@ -433,6 +433,28 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         return value;
     }
 
+    /// <summary>
+    /// The empty layout that a file type's builder fills; builders that build their layout
+    /// another way (by overriding Build) have none.
+    /// </summary>
+    protected virtual ILayout GetNewLayout()
+    {
+        return null;
+    }
+
+    protected virtual BaseField GetNewField(int index)
+    {
+        return new BaseField { Index = index, DataType = DataType.Unknown };
+    }
+
+    /// <summary>
+    /// The next sampled record of the file, or null at its end.
+    /// </summary>
+    protected virtual RecordObject ReadNextRecord()
+    {
+        return null;
+    }
+
     protected virtual Record GetHeader()
     {
         return null;
@@ -520,7 +542,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
             return DataType.DateTime;
         
         if (IsValidDateTimeOffset(data))
-            return DataType.DateTimeOffset;
+            return DataType.DateTimeWithOffset;
         
         if (IsValidBoolean(data))
             return DataType.Boolean;
@@ -577,7 +599,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
                 DataType.Double => IsValidReal(field, valueStr),
                 DataType.Boolean => IsValidBoolean(valueStr),
                 DataType.DateTime => IsValidDate(valueStr),
-                DataType.DateTimeOffset => IsValidDateTimeOffset(valueStr),
+                DataType.DateTimeWithOffset => IsValidDateTimeOffset(valueStr),
                 _ => false
             };
         }

@@ -1,10 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Sdk;
-using EventArgs = Selmerel.Core.EventArgs;
-using AVisualize;
-using Selmerel.DataTransfer.UiSupport;
 
 namespace Selmerel.Transfer.UiSupport
 {

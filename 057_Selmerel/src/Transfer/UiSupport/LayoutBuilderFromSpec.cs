@@ -40,7 +40,7 @@ namespace Selmerel.Transfer.UiSupport
 			
 			try
 			{
-				foreach (var row in _file.GetRows())
+				foreach (ExcelRow row in _file.GetRows())
 				{
 					// rowIndex counts rows as they are read, so a field's Index equals its row
 					// position and unnamed fields are called Field_0, Field_1 and so on.

@@ -218,7 +218,7 @@ namespace Selmerel.Transfer.UiSupport
             var headerRegex = new Regex(@"^## (.+)$", RegexOptions.Multiline);
             var matches = headerRegex.Matches(bodyContent);
 
-            foreach (Match match in matches)
+            foreach (System.Text.RegularExpressions.Match match in matches)
             {
                 var headerText = match.Groups[1].Value.Trim();
                 var fieldName = ConvertSectionNameToFieldName(headerText);

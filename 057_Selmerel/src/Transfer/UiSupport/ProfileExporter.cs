@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Log;
 
 namespace Selmerel.Transfer.UiSupport

@@ -38,7 +38,7 @@ public class SelmerelExcelFile
         var fileType = filePath.GetFileType();
 
         // Only set by the path constructor; when an ExcelFile is passed in it stays false.
-        IsXlsx = fileType is FileType.XLSX;
+        IsXlsx = fileType is FileType.Xlsx;
     }
 
     public SelmerelExcelFile(ExcelFile file, string filePath = null)
@@ -206,8 +206,8 @@ public class SelmerelExcelFile
         // Chooses the limit from the file path's type. Types other than PRN and XLSX use the XLS
         // limit.
         var maxCount = FilePath.GetFileType() switch {
-            FileType.PRN => SelmerelSaveOptions.CsvDefault.Limitations.MaxRows,
-            FileType.XLSX => SelmerelSaveOptions.XlsxDefault.Limitations.MaxRows,
+            FileType.Prn => SelmerelSaveOptions.CsvDefault.Limitations.MaxRows,
+            FileType.Xlsx => SelmerelSaveOptions.XlsxDefault.Limitations.MaxRows,
             _ => SelmerelSaveOptions.XlsDefault.Limitations.MaxRows
         };
 

@@ -93,8 +93,8 @@ namespace Selmerel.Transfer.UiSupport
             AddElement(metaObject, "IsActive", DataType.Boolean, 0, false);
             AddElement(metaObject, "FilePath", DataType.String, 512);
             AddElement(metaObject, "UncFilePath", DataType.String, 512);
-            AddElement(metaObject, "LastStarted", DataType.DateTimeOffset);
-            AddElement(metaObject, "NextRunTimer", DataType.DateTimeOffset);
+            AddElement(metaObject, "LastStarted", DataType.DateTimeWithOffset);
+            AddElement(metaObject, "NextRunTimer", DataType.DateTimeWithOffset);
             AddElement(metaObject, "UserId", DataType.String, 100);
             AddElement(metaObject, "TraceFilePath", DataType.String, 512);
             AddElement(metaObject, "TraceUncFilePath", DataType.String, 512);

@@ -81,7 +81,7 @@ internal abstract class BackgroundTaskLoopProcessorBase : WorkflowLoopProcessorW
 
         var dataflow = BuildDocumentToRun(itemName);
 
-        dataflow.WriteFlowForDebug(null, $"FlowForDebug_{itemName}_", "Generated dataflow: ", Context.TraceWriter);
+        FlowDocumentProcessors.WriteFlowForDebug(dataflow, null, $"FlowForDebug_{itemName}_", "Generated dataflow: ", Context.TraceWriter);
 
         var action = BuildActionToRunDataflow(itemName, dataflow);
         

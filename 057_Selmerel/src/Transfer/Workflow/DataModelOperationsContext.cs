@@ -80,7 +80,7 @@ public class DataModelOperationsContext : DataModelOperationsContextBase
 	}
 
 	[Parameterize(ValueType = ParameterValueType.Dropdown, Category = ConsolidationOptionsLabel, DisplayIndex = 89)]
-	public DataType SourceSystemIdDataType { get; set; } = DataType.Text;
+	public DataType SourceSystemIdDataType { get; set; } = DataType.String;
 	
 	[Parameterize(Category = ConsolidationOptionsLabel, DisplayIndex = 92)]
 	public string SourceSystemIdName { get; set; } = "SourceSystemId";

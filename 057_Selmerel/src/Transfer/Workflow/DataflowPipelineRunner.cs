@@ -20,6 +20,13 @@ namespace Selmerel.Transfer.Workflow
 
         private DataflowMonitoringInfo DataflowMonitoringInfo;
 
+        public DataflowPipelineRunner(WorkflowRuntimeContext context, WorkflowItemDataStartDataflowJobBase data)
+            : base(context, data.Name)
+        {
+            _context = context;
+            _data = data;
+        }
+
         protected override void StartTask()
         {
             try

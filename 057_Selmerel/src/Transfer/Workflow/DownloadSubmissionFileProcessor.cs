@@ -1,6 +1,5 @@
 using System.Net.Http.Headers;
 using Selmerel.Core;
-using Trace = Selmerel.Core.Trace;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -74,8 +74,8 @@ internal class EdiAckProcessor : TaskProcessorBase
                 InterchangeControlNumber = InterchangeControlNumber,
                 UsageIndicator = UsageIndicator,
                 TransactionStatus = options.AddAcceptedTransactionsInFunctionalAcknowledgement
-                    ? AckTransactionStatus.Accepted
-                    : AckTransactionStatus.Rejected,
+                    ? AckTransactionStatus.All
+                    : AckTransactionStatus.RejectedOnly,
             };
 
             var builder = new EdiAckBuilder();
@@ -88,7 +88,7 @@ internal class EdiAckProcessor : TaskProcessorBase
 
             TaskMonitoringInfo.TraceHelper.Add(
                 $"{Localizable.Messages.AcknowledgementFile.Text}  {FilePath.ToClientTrace(Context.Host, uncPath)}",
-                TraceSeverity.Information, TraceEvent.AckGenerated);
+                TraceSeverity.Info, TraceEvent.AckGenerated);
         }
         catch (Exception ex)
         {
@@ -104,7 +104,7 @@ internal class EdiAckProcessor : TaskProcessorBase
     void ShowStatus()
     {
         TaskMonitoringInfo.TraceHelper.Add(string.Format(Localizable.Messages.AckGeneration.Text),
-            TraceSeverity.Information, TraceEvent.AckGenerated);
+            TraceSeverity.Info, TraceEvent.AckGenerated);
     }
 }
 

@@ -47,7 +47,7 @@ namespace Selmerel.Transfer.Workflow
                 // switch runs, with the same result the switch would give.
                 if (JaldaLinContext.ProductType == ProductType.ModelDesktop)
                 {
-                    if (type == FSProviderType.FileSystemProviderLocal ||
+                    if (type == FSProviderType.Local ||
                         type == FSProviderType.FileSystemProviderUnc)
                     {
                         return new FileSystemProviderLocal();
@@ -59,11 +59,11 @@ namespace Selmerel.Transfer.Workflow
 
                     case FSProviderType.AmazonS3:
                         return new FSFileProviderAmazonS3();
-                    case FSProviderType.MicrosoftSharepoint:
+                    case FSProviderType.Sharepoint:
                         return new FSFileProviderSharepoint();
-                    case FSProviderType.MicrosoftAzure:
+                    case FSProviderType.Azure:
                         return new FSFileProviderMicrosoftAzure();
-                    case FSProviderType.MicrosoftAzureDataLake:
+                    case FSProviderType.AzureDataLake:
                         return new FSFileProviderMicrosoftAzureDataLake();                        
                     case FSProviderType.Dropbox:
                         return new FSFileProviderDropbox();
@@ -73,23 +73,23 @@ namespace Selmerel.Transfer.Workflow
                         return new FSFileProviderGoogleCloud();
                     case FSProviderType.GoogleDrive2:
                         return new FSFileProviderGoogleDrive2();
-                    case FSProviderType.MicrosoftOneDrive:
+                    case FSProviderType.OneDrive:
                         return new FSFileProviderMicrosoftOneDrive();
                     case FSProviderType.CPServer:
                         return new FSFileProviderCPServer();
                     case FSProviderType.Tenant:
                         return new DataContracts.FSProviderTenant();
-                    case FSProviderType.FTP:
+                    case FSProviderType.Ftp:
                         return new FSFileProviderFtp();
-                    case FSProviderType.SFTP:
+                    case FSProviderType.SSHFtp:
                         return new FSFileProviderSSHFtp();
-                    case FSProviderType.SCP:
+                    case FSProviderType.Scp:
                         return new FSFileProviderScp();
-                    case FSProviderType.BOX:
+                    case FSProviderType.Box:
                         // Box is a known type but always rejected with an error, not treated as an
                         // unknown type.
                         throw new System.Exception(Messages.ProviderBoxIsNotSupported.Text);
-                    case FSProviderType.FileSystemProviderLocal:
+                    case FSProviderType.Local:
                     case FSProviderType.FileSystemProviderUnc:
                     case FSProviderType.PortableExecution:
                         return new FileSystemProviderLocal();
@@ -97,14 +97,14 @@ namespace Selmerel.Transfer.Workflow
                         // Returns the proxy given to the constructor; with the parameterless
                         // constructor this is null.
                         return RemotingProxy;
-                    case FSProviderType.SMB:
+                    case FSProviderType.Smb:
                         return new FSFileProviderSmb();
                     case FSProviderType.DataModels:
                         // Data models and data sources share one catalog provider type.
                         return new FSProviderCatalog();
                     case FSProviderType.DataSources:
                         return new FSProviderCatalog();
-                    case FSProviderType.MicrosoftAzureFileShare:
+                    case FSProviderType.AzureFileShare:
                         return new FSFileProviderMicrosoftAzureFileShare();
                 }
 

@@ -31,11 +31,11 @@ internal abstract class FileActionProcessorBase : TaskProcessorBase
             TaskMonitoringInfo.ErrorInfo = _Copy.ErrorInfo;
             TaskMonitoringInfo.Status = JobStatus.Failed;
         }
-        else if (_Copy.State == CopyState.Succeeded)
+        else if (_Copy.State == CopyState.Completed)
         {
             TaskMonitoringInfo.Status = JobStatus.Success;
         }
-        else if (_Copy.State == CopyState.Cancelled)
+        else if (_Copy.State == CopyState.Canceled)
         {
             TaskMonitoringInfo.Status = JobStatus.Cancelled;
         }

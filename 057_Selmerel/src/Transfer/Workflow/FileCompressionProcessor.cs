@@ -19,6 +19,12 @@ internal class FileCompressionProcessor : TaskProcessorBase
 
     private CompressionContext CompressionContext => _itemDataFile.CompressionContext;
 
+    public FileCompressionProcessor(WorkflowRuntimeContext context, WorkflowItemDataFileCompression itemDataFile)
+        : base(context, itemDataFile.Name)
+    {
+        _itemDataFile = itemDataFile;
+    }
+
     protected override void StartTask()
     {
         switch (_itemDataFile.CompressionContext.Action)

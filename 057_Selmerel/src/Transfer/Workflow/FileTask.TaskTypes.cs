@@ -11,6 +11,7 @@ namespace Selmerel.Transfer.Workflow
     {
         DatabaseTable,
         DelimitedFile,
-        ExcelFile
+        ExcelFile,
+        FixedLengthFile
     }
 }

@@ -158,7 +158,7 @@ internal class FtpActionProcessor : FileActionProcessorBase
             // Tag already owned by active flow item. Create a new one.
         }
 
-        if (_Ftp is RemoteFileWrapperBase wrapper && _Ftp.LogLevel != RebexLogLevel.None)
+        if (_Ftp is RemoteFileWrapperBase wrapper && _Ftp.LogLevel != LoggingLevel.Off)
         {
             TaskMonitoringInfo.TraceHelper.Add(string.Format(Messages.WritingToLogFileAtP0.Text,
                 wrapper.LogFilePath.UncPath));
@@ -399,7 +399,7 @@ internal class FtpActionProcessor : FileActionProcessorBase
         {
             case FtpTransferState.Downloading:
             case FtpTransferState.Uploading:
-                TaskMonitoringInfo.NormalProgress = string.Format(Strings.P1OfFileP0Transfered_P2Bytes, path,
+                ((TaskMonitoringInfo)TaskMonitoringInfo).NormalProgress = string.Format(Strings.P1OfFileP0Transfered_P2Bytes, path,
                     percentage.ToString("###"), e.BytesTransferred);
                 break;
         }

@@ -1,6 +1,7 @@
 using System.Net.Http.Headers;
 using Selmerel.Core;
 using Selmerel.Transfer.General;
+using Selmerel.DataTransfer.General;
 using Newtonsoft.Json;
 using static Selmerel.Localization.Localizable;
 
@@ -164,7 +165,7 @@ internal class GetOrganizationFileServerDetailsProcessor : TaskProcessorBase
                 if (allFileServerDetail is { Count: > 0 })
                 {
                     Context.AddTrace($"File Server Details: {allFileServerDetail.Count} found",
-                        Selmerel.Core.TraceSeverity.Information);
+                        Selmerel.Core.TraceSeverity.Info);
 
                     ItemData.FileServerDetails = new List<OrganizationFileServerDetail>(allFileServerDetail.Count);
 
@@ -177,7 +178,7 @@ internal class GetOrganizationFileServerDetailsProcessor : TaskProcessorBase
                 }
                 else
                 {
-                    Context.AddTrace(Messages.FileServerDetails0Found.Text, Selmerel.Core.TraceSeverity.Information);
+                    Context.AddTrace(Messages.FileServerDetails0Found.Text, Selmerel.Core.TraceSeverity.Info);
                     TaskMonitoringInfo.ErrorInfo =
                         new Selmerel.Core.ErrorInfo(Messages.NoDataFound.Text);
                     TaskMonitoringInfo.Status = JobStatus.Cancelled;

@@ -44,7 +44,7 @@ internal class JobHistoryPurgeProcessor : BackgroundTaskImpBase
             var deletedCount = jobInfoPurge.DeleteJobsOlderThanDays(_purgeContext.DaysToKeep);
 
             RaiseEvent(
-                ServerEventSeverity.Information,
+                ServerEventSeverity.Info,
                 $"Purged {deletedCount} job history records older than {_purgeContext.DaysToKeep} days.");
         }
         catch (Exception ex)
@@ -83,8 +83,8 @@ internal class JobHistoryPurgeProcessor : BackgroundTaskImpBase
         {
             ServerEventSeverity.Error   => TraceSeverity.Error,
             ServerEventSeverity.Warning => TraceSeverity.Warning,
-            ServerEventSeverity.Information   => TraceSeverity.Information,
-            _                           => TraceSeverity.Information,
+            ServerEventSeverity.Info   => TraceSeverity.Info,
+            _                           => TraceSeverity.Info,
         };
 
         Context.AddTrace(message, traceSeverity);

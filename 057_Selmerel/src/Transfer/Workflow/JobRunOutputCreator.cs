@@ -202,7 +202,7 @@ internal class JobRunOutputCreator
 	
 	private object ResoveValueForType(object value, DataType dataType)
 	{
-		if (ValueConverter.IsValueValidForType(value, dataType, false))
+		if (ValueConverter.IsValueValidForType(value, dataType.GetSystemType(), false))
 		{
 			object outGoingData = null;
 

@@ -38,7 +38,7 @@ public class WorkflowState : JobStateBase
         // On resume a prior state is kept if that task completed, or if it is skipped now but ran
         // or terminated before, so earlier results survive.
         var newItemState = item.PriorState != null &&
-                           (item.PriorState.Status == JobStatus.Complete
+                           (item.PriorState.Status == JobStatus.Completed
                             || WasSkippedThisTimeAndHadStateLastTime(item))
             ? item.PriorState
             : new WorkItemState(item);

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {
@@ -121,7 +121,7 @@ namespace Selmerel.Transfer.Workflow
             {
                 // Assumes the server returns at least one entry for the ProcessId. First throws if
                 // the list is empty.
-                TaskMonitoringInfo = new TaskMonitoringInfo(_Server.GetJobInfosShort(ProcessId).First());
+                TaskMonitoringInfo = new TaskMonitoringInfo(_Server.GetJobInfosShort(new[] { ProcessId }).First());
             }
 
             if (TaskMonitoringInfo.Status.HasRun())

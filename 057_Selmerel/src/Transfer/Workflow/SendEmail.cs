@@ -41,9 +41,9 @@ namespace Selmerel.Transfer.Workflow
             {
                 var sslMode    = data.EmailConnection.RequireSSL ? SslMode.Explicit : SslMode.None;
                 var client     = new Smtp();
-                var logLevel = data.EmailConnection.LogLevel;
+                var logLevel = (LogLevel)data.EmailConnection.LogLevel;
 
-                if (data.EmailConnection.LogLevel != LogLevel.Off)
+                if (logLevel != LogLevel.Off)
                 {
                     client.LogWriter = EmailLogWriter.Instance;
                     EmailLogWriter.SetLogLevel(logLevel);

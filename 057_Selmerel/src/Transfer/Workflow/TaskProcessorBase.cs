@@ -62,7 +62,7 @@ public abstract class TaskProcessorBase : ProcessorBase, ITaskProcessor, IProces
         }
     }
 
-    public virtual JobStatus Status => TaskMonitoringInfo?.Status ?? JobStatus.Undefined;
+    public virtual JobStatus Status => TaskMonitoringInfo?.Status ?? JobStatus.Unknown;
 
     /// <summary>
     /// Monitoring is marked started before Started listeners run, and the task body runs after both

@@ -40,7 +40,7 @@ internal class WorkItem : Processor, INamed
     public VerificationMessageList VerificationWarnings { get; } = new VerificationMessageList();
 
 
-    public WorkItem(FlowDocumentContext context, FlowDocumentItemAction task, IMessageProcessor parent)
+    public WorkItem(FlowDocumentContext context, FlowDocumentItemAction task, IMessageProcessor parent = null)
     {
         Action = task;
         Name = task.Name;

@@ -78,7 +78,7 @@ namespace Selmerel.Transfer.Workflow
         private void WriteCompletedTraceEntry(bool value)
         {
             var msg = $"{Name} returned {value}.\r\n";
-            var traceEntry = new TraceItem(msg, TraceSeverity.Information)
+            var traceEntry = new TraceItem(msg, TraceSeverity.Info)
             {
                 ActionName = Name
             };

@@ -59,7 +59,7 @@ namespace Selmerel.Transfer.Workflow
             {
                 WorkflowLoopProcessorBase processor;
                 if (Action.ItemData is ICreatesLoopProcessor loopProcessorCreator)
-                    processor = loopProcessorCreator.CreateLoopProcessor(context, Name);
+                    processor = (WorkflowLoopProcessorBase)loopProcessorCreator.CreateLoopProcessor(context, Name);
                 else
                     processor = new WorkflowLoopProcessor(context, Name);
 

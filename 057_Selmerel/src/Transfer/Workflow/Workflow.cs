@@ -1,9 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Distribution.Storage;
-using Selmerel.Transfer.Exceptions;
-using Selmerel.Transfer.Process;
 
 namespace Selmerel.Transfer.Workflow
 {

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using System.Linq;
-using static Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {
@@ -104,7 +104,7 @@ namespace Selmerel.Transfer.Workflow
 
         private void SharedResources_AbortEvent(object sender, AbortEventArgs e)
         {
-            var errorInfo = new ErrorInfo(string.Format(AbortFunctionCalledFromActionP0WithMessageP1.Text, e.ActionName, e.ErrorMessage));
+            var errorInfo = new ErrorInfo(string.Format(Messages.AbortFunctionCalledFromActionP0WithMessageP1.Text, e.ActionName, e.ErrorMessage));
             Engine.RaiseUnhandled(errorInfo);
         }
     }

@@ -85,6 +85,11 @@ public abstract class WorkflowDocumentBase : FlowDocument
     public override bool SupportsPreview(FlowDocumentItemAction action) => action.IsSource || action.IsSingleProcessor;
 
     /// <summary>
+    /// Files that can be dropped on a workflow: dataflows and workflows become run tasks.
+    /// </summary>
+    public override FileType[] AcceptsFileTypes => [FileType.Dataflow, FileType.Workflow, FileType.ModernWorkflow];
+
+    /// <summary>
     /// Throws when the action directly or indirectly follows a workflow task, because a preview
     /// never runs tasks.
     /// </summary>

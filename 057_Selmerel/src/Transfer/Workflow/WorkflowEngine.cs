@@ -456,7 +456,7 @@ namespace Selmerel.Transfer.Workflow
             }
             
              object items = item.CreateOutput(item.TaskMonitoringInfo);
-             return WorkflowWorkerMapper.GetActionOutput(items, item.Action.ItemData);
+             return WorkflowWorkerMapper.GetActionOutput(items, item.Action.ItemData as IWorkflowItemData);
         }
         
         public void TaskEnded(WorkItem item)

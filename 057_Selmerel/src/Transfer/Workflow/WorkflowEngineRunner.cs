@@ -18,6 +18,13 @@ namespace Selmerel.Transfer.Workflow
 
         private WorkItem workItem => ((WorkflowRuntimeContext)Context).WorkItem;
 
+        public WorkflowEngineRunner(WorkflowRuntimeContext context, WorkflowItemDataStartWorkflowJobBase data)
+            : base(context, data.Name)
+        {
+            _context = context;
+            _data = data;
+        }
+
         protected override void StartTask()
         {
             job = RunflowJobCreator.CreateJob(Context, _data);
@@ -44,7 +51,7 @@ namespace Selmerel.Transfer.Workflow
             _engine.Initialize();
             // The status is set to InProgress before Start, so events raised by the engine see a
             // running status.
-            MonitoringInfo.Status = JobStatus.InProgress;
+            MonitoringInfo.Status = JobStatus.Running;
             _engine.Start();
         }
 

@@ -937,7 +937,7 @@ namespace Selmerel.Transfer.Workflow
         /// </summary>
         private Reachability DetermineReachability(WorkItem item)
         {
-            if (item.Reachability != Reachability.Undetermined)
+            if (item.Reachability != Reachability.Unknown)
             {
                 return item.Reachability;
             }

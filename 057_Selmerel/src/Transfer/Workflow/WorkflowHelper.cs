@@ -23,11 +23,11 @@ namespace Selmerel.Transfer.Workflow
                     .GetReferencedAt(0))
                     .ToDotNet(record.GetReferenced(0));
 
-                taskItem.ApplyInboundMapValues(dataObject, mappedValues);
+                taskItem.ApplyInboundMapValues(dataObject, mappedValues, null);
                 return;
             }
 
-            taskItem.ApplyInboundMapValues(record, mappedValues);
+            taskItem.ApplyInboundMapValues(record, mappedValues, null);
         }
         
         /// <summary>

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow
 {
@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.Workflow
             // With a database source this returns the source connection. For any other source it
             // returns the destination connection, so the same property serves whichever side holds
             // the database.
-            get => SourceType == ExportFormatType.Database ? _SourceDbInfo : DestinationDbInfo;
+            get => SourceType == ExportFormatType.DatabaseTable ? _SourceDbInfo : DestinationDbInfo;
             // The setter always writes the source connection, whichever connection the getter
             // would return.
             set => _SourceDbInfo = value;
@@ -128,7 +128,7 @@ namespace Selmerel.Transfer.Workflow
         {
             // Each check below adds its own message, so one Verify call can report several
             // problems.
-            if (SourceType == ExportFormatType.Database && (SourceTableInfo == null || string.IsNullOrWhiteSpace(SourceTableInfo.Name)))
+            if (SourceType == ExportFormatType.DatabaseTable && (SourceTableInfo == null || string.IsNullOrWhiteSpace(SourceTableInfo.Name)))
             {
                 verifier.AddMessage(name, Messages.SourceTableNameIsNotSpecified.Text);
             }
@@ -143,8 +143,8 @@ namespace Selmerel.Transfer.Workflow
 
             // Both sides are compared through their destination detail strings. When they match,
             // the copy would write back into its own source database, and that is reported.
-            if (DestinationType == ExportFormatType.Database && SourceType == ExportFormatType.Database &&
-                DestinationDbInfo.GetDetail(isDestinationDb: true) == _SourceDbInfo.GetDetail(isDestinationDb: true))
+            if (DestinationType == ExportFormatType.DatabaseTable && SourceType == ExportFormatType.DatabaseTable &&
+                DestinationDbInfo.GetDetail() == _SourceDbInfo.GetDetail())
             {
                 verifier.AddMessage(name, Messages.DestinationDatabaseIsTheSameAsSourceDatabase.Text);
             }
@@ -168,7 +168,7 @@ namespace Selmerel.Transfer.Workflow
         public override object CreateOutput(ITaskMonitoringInfo info)
         {
             return new DataflowRunOutputCreator(
-                includesWarningsAndErrors: true).CreateDataObject(OutboundMeta, info);
+                isStreamlined: false).CreateDataObject(OutboundMeta, info);
         }
 
         public override FlowDocument LoadDocument()

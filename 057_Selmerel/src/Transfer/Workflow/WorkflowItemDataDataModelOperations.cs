@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.DataModel;
-using Selmerel.Transfer.PropertyEditorStrategies;
 using System.Runtime.CompilerServices;
 using static Selmerel.Localization.Localizable;
 

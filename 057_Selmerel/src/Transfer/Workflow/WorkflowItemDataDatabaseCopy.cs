@@ -1,12 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Mcp;
-using Selmerel.Transfer.Mcp.Contracts;
-using Selmerel.Transfer.Copy;
-using Selmerel.Transfer.Database;
 using NJsonSchema;
 using Newtonsoft.Json;
-using Selmerel.Transfer.PropertyEditorStrategies;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
@@ -210,7 +205,7 @@ public class WorkflowItemDataDatabaseCopy : WorkflowItemDataTaskLoop, ISupportMc
             if (actionState == null)
             {
                 return McpSetStateResponse.CreateFailure(
-                    error: ("ValidationError", "SetState failed: Invalid state provided."),
+                    details: ("ValidationError", "SetState failed: Invalid state provided."),
                     errorType: McpStateErrorType.Properties);
             }
 
@@ -243,7 +238,7 @@ public class WorkflowItemDataDatabaseCopy : WorkflowItemDataTaskLoop, ISupportMc
             // Any exception thrown while parsing or assigning is reported as a schema error.
             // Assignments made before the failure stay applied.
             return McpSetStateResponse.CreateFailure(
-                error: ("SetStateError", $"SetState failed: {ex.Message}", ex.ToString()),
+                details: ("SetStateError", $"SetState failed: {ex.Message}", ex.ToString()),
                 errorType: McpStateErrorType.Schema);
         }
     }

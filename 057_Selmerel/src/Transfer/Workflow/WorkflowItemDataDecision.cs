@@ -168,6 +168,13 @@ public class WorkflowItemDataDecision : WorkflowItemDataBase, IHasExpression, IS
 
         public bool ExpressionValue { get; set; }
 
+        /// <summary>
+        /// Nothing runs on start: the decision is evaluated when the work item asks for it through GetValue.
+        /// </summary>
+        protected override void StartTask()
+        {
+        }
+
         protected override void OnInitialize()
         {
             try

@@ -99,7 +99,7 @@ public class WorkflowItemDataEdiAck : WorkflowItemDataBuiltIn, IFlowItemDataEdiA
             var partner = EdiPartner.Load(Partner.UncPath);
 
             // Get the dialect provider
-            var dialectProvider = EdiDialectProvider.Create(partner.EdiDialectType.ToString(), false);
+            var dialectProvider = EdiDialectProvider.Create(partner.EdiDialectType.ToString());
 
             // The acknowledgement set must be one the partner's dialect offers for the partner's
             // version; ids are compared with exact, case-sensitive string equality.

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Export;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;

@@ -278,7 +278,7 @@ namespace Selmerel.Transfer.Workflow
                 if (ftpState == null)
                 {
                     return McpSetStateResponse.CreateFailure(
-                        error: new { errorType = "ValidationError", message = "SetState failed: The provided state is null or invalid.", details = "State object is null or could not be deserialized" },
+                        details: new { errorType = "ValidationError", message = "SetState failed: The provided state is null or invalid.", details = "State object is null or could not be deserialized" },
                         errorType: McpStateErrorType.Schema);
                 }
 
@@ -352,7 +352,7 @@ namespace Selmerel.Transfer.Workflow
                 // Any exception, including a bad cast on Details, is reported as a schema error
                 // with the full exception text.
                 return McpSetStateResponse.CreateFailure(
-                    error: new { errorType = "DeserializationError", message = $"SetState failed: The provided state does not follow the required schema. {ex.Message}", details = ex.ToString() },
+                    details: new { errorType = "DeserializationError", message = $"SetState failed: The provided state does not follow the required schema. {ex.Message}", details = ex.ToString() },
                     errorType: McpStateErrorType.Schema);
             }
         }

@@ -19,7 +19,7 @@ namespace Selmerel.Transfer.Workflow
             ServerType = FileServerType.Any;
             InboundType = typeof(WorkflowItemDataGetOrganizationFileServerDetailsInbound);
             OutboundType = typeof(WorkflowItemDataGetOrganizationFileServerDetailsOutbound);
-            MultipleRecordsMatchedOption = MultipleRecordsFoundOption.ReturnFirstRecord;
+            MultipleRecordsMatchedOption = MultipleRecordsFoundOption.ReturnFirst;
         }
 
         public override void Verify(string name, FlowDocumentVerifier verifier)

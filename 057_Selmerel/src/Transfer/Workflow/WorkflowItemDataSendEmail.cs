@@ -44,7 +44,7 @@ namespace Selmerel.Transfer.Workflow
         public WorkflowItemDataSendEmail()
         {
             EmailConnection               = new WebConnectInfo();
-            EmailConnection.EmailProtocol = EmailProtocol.SMTP;
+            EmailConnection.EmailProtocol = EmailProtocol.Smtp;
             InboundType                   = typeof(WorkflowItemDataSendEmailInbound);
         }
 
@@ -124,11 +124,11 @@ namespace Selmerel.Transfer.Workflow
             // for the same flag.
             var sslMode = EmailConnection.RequireSSL ? SslMode.Implicit : SslMode.None;
             var client = new RebexCore();
-            var logLevel = EmailConnection.LogLevel;
+            var logLevel = (LogLevel)EmailConnection.LogLevel;
 
             // Setting the log level changes the shared EmailLogWriter instance, so it applies to
             // every client using that writer.
-            if (EmailConnection.LogLevel != LogLevel.Off)
+            if (logLevel != LogLevel.Off)
             {
                 client.LogWriter = EmailLogWriter.Instance;
                 EmailLogWriter.SetLogLevel(logLevel);
@@ -287,7 +287,7 @@ namespace Selmerel.Transfer.Workflow
             var fileExtension = FilePath.GetFileExtension(filePath);
             var localPath     = CloudPath.GetLocalCopy(filePath, fileExtension, context);
 
-            return new FilePath(localPath, updateUnc: true);
+            return new FilePath(localPath, updateUncPath: true);
         }
 
         /// <summary>

@@ -32,8 +32,8 @@ public abstract class WorkflowItemDataStartDataflowJobBase : WorkflowItemDataSta
 
 		var doc = FlowDocument.Load(
 			JobFilePath.UncPath,
-			filetype: FileType.FlowJob,
-			archive: JobFilePath.Archive,
+			fileType: FileType.Dataflow,
+			archive: JobFilePath.Archive as IProjectContext,
 			FileContext);
 
 		return Document = (FlowDocument)doc;

@@ -298,7 +298,7 @@ namespace Selmerel.Transfer.Workflow
             {
                 // Lookup here does not throw when the path is missing, so the error check only
                 // runs for paths that resolve to a record.
-                var referenceMappedValues = mappedPath.GetObject(inboundMappedValues, throwOnNotFound: false);
+                var referenceMappedValues = mappedPath.GetObject(inboundMappedValues);
 
                 // Checking if the errors is a RecordObject.
                 if (referenceMappedValues is RecordObject record && record.HasErrors)

@@ -28,9 +28,9 @@ namespace Selmerel.Transfer.Workflow
             var flowDocumentType = GetType();
 
             var circularDependency = doc.HasCircularDependency(flowDocumentType, persister);
-            if (circularDependency.isCircular)
+            if (circularDependency.Item1)
                 throw new TransferException("{0} has circular dependency. Path {1}.".FormatWith(
-                        JobFilePath.UncPath, circularDependency.path));
+                        JobFilePath.UncPath, circularDependency.Item2));
 
             return doc;
         }

@@ -12,6 +12,11 @@ public abstract class WorkflowItemDataTaskLoop : WorkflowItemDataDataModelTaskBa
 {
     public abstract IWorkflowLoopProcessor CreateLoopProcessor(WorkflowRuntimeContext context, string name);
 
+    /// <summary>
+    /// The loop processor is the task processor of the action.
+    /// </summary>
+    public override ITaskProcessor CreateTaskProcessor(WorkflowRuntimeContext context) => CreateLoopProcessor(context, Name);
+
     protected WorkflowItemDataTaskLoop()
     {
         ActionRole = FlowActionRole.SelfContainedLoop;

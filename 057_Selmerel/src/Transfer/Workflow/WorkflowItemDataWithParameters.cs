@@ -57,8 +57,8 @@ public abstract class WorkflowItemDataWithParameters
         var path = new ObjectPath(objectPath);
         path.Validate(DisplayMeta);
 
-        if (path.Meta == DisplayMeta.GetReferencedAt()
-            || DisplayMeta.GetReferencedAt().IsAncestorOf(path))
+        if (path.Meta == DisplayMeta.GetReferencedAt(0)
+            || DisplayMeta.GetReferencedAt(0).IsAncestorOf(path))
         {
             return MetaUsage.Both;
         }
@@ -121,7 +121,7 @@ public abstract class WorkflowItemDataWithParameters
     {
         var output = this.FillOutboundDataObject();
         var outboundBase = CreateOutputObject(output.Meta, info);
-        output.SetReferenced(outboundBase);
+        output.SetReferenced(outboundBase, 0);
         return output;
     }
 
@@ -139,6 +139,6 @@ public abstract class WorkflowItemDataWithParameters
         var ourOutboundMeta = NetMetaCache.GetMeta(OutboundType, Name);
         
         // convert the runtime parameters into the outbound meta format we need 
-        return ourOutboundMeta.ToLorlavia(runtimeParams);
+        return (IDataObject)ourOutboundMeta.ToLorlavia(runtimeParams);
     }
 }

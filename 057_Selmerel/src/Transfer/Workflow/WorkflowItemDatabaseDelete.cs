@@ -1,8 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Database;
-using Selmerel.Transfer.Delete;
-using Selmerel.Transfer.PropertyEditorStrategies;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Workflow;
@@ -55,7 +52,7 @@ public class WorkflowItemDatabaseDelete : WorkflowItemDataDataModelTaskBase
         }
 
         // Only the script-file action needs an output path; other action types skip this check.
-        if (options.ActionType == DeleteActionType.WriteTheDataModelToScriptFile)
+        if (options.ActionType == DeleteActionType.WriteScriptToFile)
         {
             var scriptFilePath = options.ScriptOutputFile?.UncPath;
             if (string.IsNullOrWhiteSpace(scriptFilePath))

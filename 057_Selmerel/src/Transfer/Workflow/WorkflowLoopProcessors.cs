@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Workflow
     {
         protected override IReader CreateReader()
         {
-            var chainItemContext = new DataflowRuntimeContext(ChainItem)
+            var chainItemContext = new DataflowRuntimeContext(ChainItem, null)
             {
                 SharedResources = Context.SharedResources,
                 MonitoringInfo = Context.MonitoringInfo
@@ -91,6 +91,9 @@ namespace Selmerel.Transfer.Workflow
         {
             Instance = context.DocumentInstance;
         }
+
+        /// <summary>The workflow context the loop was created with.</summary>
+        protected new WorkflowRuntimeContext Context => (WorkflowRuntimeContext)base.Context;
 
         protected WorkflowMessagePump MessagePump => Engine.MessagePump;
         public WorkflowEngine Engine
@@ -219,16 +222,16 @@ namespace Selmerel.Transfer.Workflow
         {
         }
         
-        private void ProcessDanglingItems(FlowChainItemBase chainItem)
+        private void ProcessDanglingItems(DataflowChainItemBase chainItem)
         {
             void ProcessNonTaskItem(DataflowChainItem following)
             {
                 var virtualTask = new DataflowTask();
-                virtualTask.SetValues(Instance, Instance);
+                virtualTask.SetValues(Instance, Instance, null);
                 following.Process(virtualTask); // process non-task item (e.g. Delimiter after Splitter)
             }
 
-            bool AreMapped(IProcessor from, FlowChainItemBase to)
+            bool AreMapped(IProcessor from, DataflowChainItemBase to)
             {
                 foreach (var map in to.Maps)
                 {

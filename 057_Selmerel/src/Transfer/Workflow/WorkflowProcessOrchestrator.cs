@@ -121,7 +121,7 @@ internal class WorkflowProcessOrchestrator : WorkflowHelperBase
             // the reported error.
             if (!item.Status.HasRun())
             {
-                item.TaskMonitoringInfo.Status = item.TaskMonitoringInfo.Status = errorInfo is null ? JobStatus.Complete : JobStatus.Error;
+                item.TaskMonitoringInfo.Status = item.TaskMonitoringInfo.Status = errorInfo is null ? JobStatus.Completed : JobStatus.Error;
                 item.TaskMonitoringInfo.ErrorInfo = item.TaskMonitoringInfo.ErrorInfo = errorInfo;
             }
 

@@ -2,7 +2,6 @@ using System.Collections.Concurrent;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Resource;
 
 namespace Selmerel.Transfer.Workflow;
 
@@ -310,8 +309,8 @@ internal class WorkflowRuntimeTaskManager : WorkflowHelperBase
 		MonitoringInfo.TasksStarted.AddRange(MonitoringInfos.Values);
 
 		var parameterProcessors = DataflowChain.AllItems
-			.Where(i => i.Action.ItemData is Dataflow.DataflowItemDataParameter)
-			.Where(p => p.Processor is Dataflow.ParameterProcessor);
+			.Where(i => i.Action.ItemData is DataflowItemDataParameter)
+			.Where(p => p.Processor is ParameterProcessor);
 
 		foreach (var p in parameterProcessors)
 		{

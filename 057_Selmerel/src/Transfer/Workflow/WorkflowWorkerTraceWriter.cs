@@ -67,7 +67,7 @@ class WorkflowWorkerTraceWriter : WorkflowWorker
                 Localizable.Messages.WorkflowRunOptionP0_ActionP1.Text,
                 Engine.RunOptions.RunType,
                 Engine.RunOptions.ActionName);
-            MonitoringInfo.TraceWriter.WriteJobTrace(message);
+            MonitoringInfo.TraceWriter.WriteJobTrace(message, TraceSeverity.Info);
         }
 
         return base.EngineStarting();

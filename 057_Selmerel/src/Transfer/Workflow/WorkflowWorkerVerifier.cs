@@ -19,8 +19,7 @@ class WorkflowWorkerVerifier : WorkflowWorker
     {
         var document = Engine.DocumentContext.Document;
         var userInfo = Engine.DocumentContext.UserInfo;
-        // The document is checked against a new context rather than the engine's own context, with
-        // checkConnection set to false, so no connections are opened.
+        // The document is checked against a new context rather than the engine's own context.
         var documentContext = new FlowDocumentContext(document, Localizable.Strings.WorkflowEngine121)
         {
             UserInfo = userInfo
@@ -31,7 +30,7 @@ class WorkflowWorkerVerifier : WorkflowWorker
         };
 
         verifier.VerifyContext();
-        verifier.Verify(checkConnection: false);
+        verifier.Verify();
 
         // The messages are traced only when monitoring info exists, but they are always stored on
         // the engine.

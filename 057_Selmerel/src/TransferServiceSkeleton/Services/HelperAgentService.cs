@@ -84,7 +84,7 @@ public class HelperAgentService
             return new Response<bool>
             {
                 ErrorInfo = new ErrorInfo(ex),
-                HttpCode = HttpResponseCode.InternalServerError
+                HttpCode = HttpResponseCode.GeneralServerError
             };
         }
     }
@@ -198,7 +198,7 @@ public class HelperAgentService
                 return new Response<bool>
                 {
                     ErrorInfo = new ErrorInfo("Helper agent database not found"),
-                    HttpCode = HttpResponseCode.NotFound
+                    HttpCode = HttpResponseCode.ResourceNotFound
                 };
             }
 
@@ -219,7 +219,7 @@ public class HelperAgentService
                         return new Response<bool>
                         {
                             ErrorInfo = new ErrorInfo($"Helper agent '{agentName}' not found"),
-                            HttpCode = HttpResponseCode.NotFound
+                            HttpCode = HttpResponseCode.ResourceNotFound
                         };
                     }
 
@@ -239,7 +239,7 @@ public class HelperAgentService
             return new Response<bool>
             {
                 ErrorInfo = new ErrorInfo(ex),
-                HttpCode = HttpResponseCode.InternalServerError
+                HttpCode = HttpResponseCode.GeneralServerError
             };
         }
     }

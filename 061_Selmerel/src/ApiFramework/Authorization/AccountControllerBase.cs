@@ -10,7 +10,6 @@ using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Transfer;
 using Selmerel.ApiFramework.Services;
-using Selmerel.Localization.Services;
 
 namespace Selmerel.ApiFramework.Authorization
 {

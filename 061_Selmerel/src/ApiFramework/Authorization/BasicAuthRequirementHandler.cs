@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
+using Selmerel.Transfer;
 using Selmerel.ApiFramework.Services;
 
 namespace Selmerel.ApiFramework.Authorization

@@ -6,7 +6,7 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ApiFramework.Authorization
 {

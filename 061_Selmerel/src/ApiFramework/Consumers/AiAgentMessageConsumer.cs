@@ -15,7 +15,7 @@ namespace Selmerel.ApiFramework.Consumers
         {
             var message = context.Message.Message;
             // When no instance or manager exists for the tenant, the message is silently dropped.
-            JaldaLinContext.GetInstance(TenantContext.TenantName)?.AiCommunicationManager?.RaiseMessageEvent(message);
+            (JaldaLinContext.GetInstance(TenantContext.TenantName)?.AiCommunicationManager as AiCommunicationManager)?.RaiseMessageEvent(message);
 
             return Task.CompletedTask;
         }

@@ -18,7 +18,7 @@ namespace Selmerel.ApiFramework.Consumers
             var response = context.Message.Response;
             // When the tenant instance or its manager is missing, the response is dropped without
             // error.
-            JaldaLinContext.GetInstance(context.Message.TenantName)?.AiCommunicationManager?.HandleFunctionCallResponse(response);
+            (JaldaLinContext.GetInstance(context.Message.TenantName)?.AiCommunicationManager as AiCommunicationManager)?.HandleFunctionCallResponse(response);
             await Task.CompletedTask;
         }
     }

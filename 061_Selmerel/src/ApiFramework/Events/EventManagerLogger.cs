@@ -1,6 +1,7 @@
 using System;
 using Selmerel.Core;
 using Microsoft.Extensions.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 namespace Selmerel.ApiFramework.Events
 {

@@ -286,7 +286,7 @@ public class CloudResourceSaga : MassTransitStateMachine<CloudResourceSagaState>
                 ConsumerSecret = new() { Value = contextSaga.AccessKey }
             },
             sharedConnectionName = "CloudStorage",
-            ProviderType = Selmerel.Core.Files.FSProviderType.S3
+            ProviderType = Selmerel.Core.Files.FSProviderType.AmazonS3
         };
 
         // The connection info is stored as XML in the resource's Data field.

@@ -31,7 +31,7 @@ public class AKeyMultiTenantRepository : IXmlRepository
         var serverKeyPersister = new ServerKeyPersister(dbInfo);
 
         using var connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.ServerManagement);
-        return serverKeyPersister.Query(schema: dbInfo.Schema, connection: connection)
+        return serverKeyPersister.Query(whereClause: null, schema: dbInfo.Schema, connection: connection)
             .Select(k => k.XElement)
             .ToList()
             .AsReadOnly();
@@ -59,6 +59,6 @@ public class AKeyMultiTenantRepository : IXmlRepository
         };
 
         using var connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.ServerManagement);
-        serverKeyPersister.Save(item: serverKey, connection: connection, schema: dbInfo.Schema);
+        serverKeyPersister.Save(obj: serverKey, connection: connection, schema: dbInfo.Schema);
     }
 }

@@ -75,7 +75,7 @@ namespace Selmerel.ApiFramework.Services
 
                 // Only Webchat may go ahead without a linked agent. Other channels get a setup
                 // hint and nothing is raised.
-                if (botDTO.ArtifactPath == null && channelType != BotChannel.Webchat)
+                if (botDTO.ArtifactPath == null && channelType != BotChannel.WebChat)
                 {
                     await SendCustomErrorResponseAsync(turnContext, "Please link your Agent with Bot from \"General Settings -> Bot Deployment\" Screen", cancellationToken);
                     return;

@@ -127,7 +127,7 @@ namespace Selmerel.ApiFramework.Services
 
         private bool IsTokenRequired(BotChannel channel)
         {
-            return channel != BotChannel.Webchat;
+            return channel != BotChannel.WebChat;
         }
 
         private void ReceiveMessage(BotDTO botDto)

@@ -88,7 +88,7 @@ namespace Selmerel.ApiFramework.Services
 
 		private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.Detailed)
 		{
-			var eventInfo = new DBConnectionEvent(connectionGuid.ToString(), message, verbosity);
+			var eventInfo = new DBConnectionEvent { ConnectionGuid = connectionGuid.ToString(), Message = message, Verbosity = verbosity };
 			JaldaLinContext.EventManager.RaiseEvent(eventInfo);
 		}
 	}

@@ -133,7 +133,7 @@ namespace Selmerel.ApiFramework.Services
         {
             CanMoveNext = true;
             StatusCode = 200;
-            Content = JsonSerializer.Serialize(uploads, new()
+            Content = JsonSerializer.Serialize(uploads, new JsonSerializerOptions()
             {
                 WriteIndented = true,
             });

@@ -79,6 +79,24 @@ namespace Selmerel.ApiFramework.Services
         }
 
         /// <summary>
+        /// Reads GitHub's repository creation response: its id, name, clone URL and owning
+        /// organisation.
+        /// </summary>
+        private static CloudGitRepositoryInfo CreateCloudGitRepositoryInfo(string responseString)
+        {
+            using var document = JsonDocument.Parse(responseString);
+            var root = document.RootElement;
+
+            return new CloudGitRepositoryInfo
+            {
+                RepositoryId = root.GetProperty("id").GetRawText(),
+                RepositoryName = root.GetProperty("name").GetString(),
+                RemoteUrl = root.GetProperty("clone_url").GetString(),
+                ProjectName = root.TryGetProperty("owner", out var owner) ? owner.GetProperty("login").GetString() : null
+            };
+        }
+
+        /// <summary>
         /// tenantId is not used, and repositoryId is passed as the repository name.
         /// </summary>
         public async Task DeleteRepositoryAsync(string tenantId, string repositoryId)

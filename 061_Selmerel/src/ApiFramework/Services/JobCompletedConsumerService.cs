@@ -4,7 +4,6 @@ using System.Net.Http;
 using Selmerel.DataTransfer.MessageQueue;
 using MassTransit;
 using Selmerel.Core;
-using Selmerel.DataTransfer.Security;
 using Selmerel.Events;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Transfer.Server;

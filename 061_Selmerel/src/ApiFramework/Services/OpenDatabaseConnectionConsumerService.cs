@@ -43,7 +43,7 @@ public class OpenDatabaseConnectionConsumerService : IConsumer<OpenDatabaseConne
 
     private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.All)
     {
-        var dbEvent = new ServerEvents.DBConnectionEvent(connectionGuid.ToString(), message, verbosity);
+        var dbEvent = new Selmerel.Events.ServerEvents.DBConnectionEvent { ConnectionGuid = connectionGuid.ToString(), Message = message, Verbosity = verbosity };
         JaldaLinContext.EventManager.RaiseEvent(dbEvent);
     }
 }

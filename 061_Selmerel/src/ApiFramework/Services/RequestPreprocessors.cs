@@ -127,7 +127,7 @@ namespace Selmerel.ApiFramework.Services
                         new EndpointRequestAsyncStatusProcessor(host),
                     ]
                 ),
-                RequestProcessorListType.PublishingApiJobState
+                RequestProcessorListType.GetStatusById
             );
 
         public virtual RequestPreprocessorPipeline GetResponseByIdPreprocessors(IServerComponentHost host) =>
@@ -138,7 +138,7 @@ namespace Selmerel.ApiFramework.Services
                         new EndpointRequestAsyncResultProcessor(host),
                     ]
                 ),
-                RequestProcessorListType.PublishingApiJobResult
+                RequestProcessorListType.GetResponseById
             );
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Selmerel.ApiFramework;
+using Selmerel.Core;
 using Selmerel.ApiFramework.Extensions;
 using Selmerel.Scheduler.API.Extensions;
 using Selmerel.ServiceActions.Preprocessors;
@@ -110,7 +111,7 @@ namespace Selmerel.ApiFramework.Services
                         new EndpointRequestAsyncStatusProcessor(host),
                     ]
                 ),
-                RequestProcessorListType.PublishingApiJobState
+                RequestProcessorListType.GetStatusById
             );
 
         public RequestPreprocessorPipeline GetResponseByIdPreprocessors(IServerComponentHost host) =>
@@ -120,7 +121,7 @@ namespace Selmerel.ApiFramework.Services
                         new EndpointRequestAsyncResultProcessor(host),
                     ]
                 ),
-                RequestProcessorListType.PublishingApiJobResult
+                RequestProcessorListType.GetResponseById
             );
 
         /// <summary>

@@ -40,20 +40,20 @@ public class TenantClusterSettingHandler
         if (tenantInfo == null)
             return;
         FilePath.DeleteDirectory(
-            FilePath.Combine(new FilePath(Multitenancy.MultiTenancyConstants.ServerDirectory).UncPath,
+            FilePath.Combine(new FilePath(Core.Multitenancy.MultiTenancyConstants.ServerDirectory).UncPath,
                 tenantInfo.Name), true);
     }
 
     
     private void ValidateAndCreateDirectory(string directory)
     {
-        if (!FilePath.DirectoryExists(directory) && directory.IsFilePathValid())
+        if (!FilePath.DirectoryExists(directory) && Common.IsFilePathValid(directory))
             FilePath.CreateDirectory(directory);
     }
 
     private string GetTenantNameDirectory(string tenantName)
     {
-        return FilePath.Combine(new FilePath(Multitenancy.MultiTenancyConstants.ServerDirectory).UncPath, tenantName);
+        return FilePath.Combine(new FilePath(Core.Multitenancy.MultiTenancyConstants.ServerDirectory).UncPath, tenantName);
     }
 
     private string GetTenantSubDirectory(string tenantDirectory, string subDirectoryName)

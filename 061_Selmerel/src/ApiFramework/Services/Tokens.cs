@@ -4,7 +4,6 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Auth;
 using Selmerel.DataTransfer; 
 using Selmerel.Transfer;
 

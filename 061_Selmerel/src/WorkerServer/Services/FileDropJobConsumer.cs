@@ -5,6 +5,7 @@ using Selmerel.Scheduler;
 using Selmerel.Scheduler.SqlBuilders;
 using Selmerel.Transfer;
 using MassTransit;
+using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
 
 namespace Selmerel.WorkerServer.Services;
 
@@ -63,7 +64,7 @@ public class FileDropJobConsumer(
             var sqlBuilder = new FileDropSqlBuilder(context.Host.DbInfo);
 
             var sqlQuery = sqlBuilder.BuildUpdateQuery(
-                    job, jobIdCondition, nameof(ScheduledJob.Started)
+                    job, jobIdCondition, new[] { nameof(ScheduledJob.Started) }
                 );
 
             context.Persister.RunSqlNonQuery(sqlQuery, cn);
@@ -128,7 +129,7 @@ public class FileDropJobConsumer(
         {
             // Runs whether or not the start succeeded, so the pending drop is always persisted
             // with its job id or error.
-            var persister = new PendingFileDropPersister(serverConfiguration);
+            var persister = new PendingFileDropPersister(host);
             persister.Update(completed, cn);
         }
     }
@@ -174,7 +175,7 @@ public class FileDropJobConsumer(
             mapConnection.Open(emailSchedule.EmailFilters);
 
             var emailResult = mapConnection.GetMailMessageWithSequenceNumber(emailUniqueId);
-            var mailMessage = emailResult.MailMessage;
+            var mailMessage = emailResult.Message;
             var sequenceNum = emailResult.SequenceNumber;
 
             if (mailMessage is null)

@@ -1,6 +1,7 @@
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.DataContracts.Server.Server_Entities;
 using MassTransit;
 using Newtonsoft.Json;
 

@@ -23,7 +23,7 @@ using MultitenantLandlordService.Services;
 using MultitenantLandlordService.Models;
 using MultitenantLandlordService.Persisters;
 using UserManager = Selmerel.ApiFramework.Services.AUserManager;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 using System.Net.Http.Json;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.AspNetCore.Mvc;

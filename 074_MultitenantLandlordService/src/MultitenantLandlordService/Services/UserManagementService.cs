@@ -11,7 +11,7 @@ using Microsoft.AspNetCore.Identity;
 using MultitenantLandlordService.Helpers;
 using MultitenantLandlordService.Persisters;
 using System.Data;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace MultitenantLandlordService.Services
 {

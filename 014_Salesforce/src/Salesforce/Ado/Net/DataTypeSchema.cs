@@ -31,20 +31,20 @@ public class DataTypeSchema
         // The double type maps to CoreDbType.Decimal while percent maps to CoreDbType.Double,
         // though both use Real and double.
         dataTable.Rows.Add(fieldType.@double.ToString(), SqlDbType.Real, typeof(double), (CoreDbType.Decimal).ToString());
-        dataTable.Rows.Add(fieldType.email.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.id.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
+        dataTable.Rows.Add(fieldType.email.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.id.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
         // The int type is read as a 64-bit long even though the SQL type is Int.
-        dataTable.Rows.Add(fieldType.@int.ToString(), SqlDbType.Int, typeof(long), (CoreDbType.Int).ToString());
+        dataTable.Rows.Add(fieldType.@int.ToString(), SqlDbType.Int, typeof(long), (CoreDbType.Int32).ToString());
         dataTable.Rows.Add(fieldType.percent.ToString(), SqlDbType.Real, typeof(double), (CoreDbType.Double).ToString());
-        dataTable.Rows.Add(fieldType.phone.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.@string.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
+        dataTable.Rows.Add(fieldType.phone.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.@string.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
         dataTable.Rows.Add(fieldType.textarea.ToString(), SqlDbType.Text, typeof(string), (CoreDbType.LongText).ToString());
-        dataTable.Rows.Add(fieldType.url.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.reference.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.multipicklist.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.picklist.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.combobox.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
-        dataTable.Rows.Add(fieldType.encryptedstring.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.String).ToString());
+        dataTable.Rows.Add(fieldType.url.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.reference.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.multipicklist.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.picklist.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.combobox.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
+        dataTable.Rows.Add(fieldType.encryptedstring.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.NVarChar).ToString());
         // The time type gets a second row here, with CoreDbType.DateTime instead of Time; a lookup
         // by TypeName can match either row.
         dataTable.Rows.Add(fieldType.time.ToString(), SqlDbType.DateTime, typeof(DateTime), (CoreDbType.DateTime).ToString());

@@ -251,7 +251,7 @@ namespace Salesforce.Ado.Net
 			_sObjectCache[ConnectionString][Token] = jsonObj;
 			SetAccessToken(builder, finalResult, jsonObj);
 			if (JaldaLinContext.ConfigParameters.InstrumentationOn)
-				JaldaLinContext.Host.RaiseServerEvent(new ServerEvent {Severity = ServerEventSeverity.Information,Message = Localizable.Messages.SalesforceTokenRefreshed.Text});
+				JaldaLinContext.Host.RaiseServerEvent(new ServerEvent {Severity = ServerEventSeverity.Info,Message = Localizable.Messages.SalesforceTokenRefreshed.Text});
 		}
 
 		/// <summary>

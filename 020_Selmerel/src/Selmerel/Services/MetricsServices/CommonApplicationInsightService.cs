@@ -404,7 +404,7 @@ public class CommonApplicationInsightService
             return false;
         }
         return status == JobStatus.Finished
-               || status == JobStatus.Canceled
+               || status == JobStatus.Cancelled
                || status == JobStatus.Skipped
                || status == JobStatus.Failed
                || status == JobStatus.TimedOut

@@ -10,7 +10,7 @@ namespace Selmerel.Transfer.Server
     /// Forwards each call to the server object held by the base class and passes the call's result
     /// through ServerResponseHandlers before returning it to the caller.
     /// </summary>
-    public class AdmRemotingProxy : RemotingProxyBase<AdmRemotingServer>, IAdmServerProxy
+    public class AdmRemotingProxy : TransferServerClientBase<AdmRemotingServer>, IAdmServerProxy
     {
         /// <summary>
         /// The third base argument, 100, is passed only on the URI path; the local constructor does
@@ -23,17 +23,42 @@ namespace Selmerel.Transfer.Server
         /// <summary>
         /// Used when the server is local.
         /// </summary>
-        public AdmRemotingProxy(AdmRemotingServer server, bool forceConnect = false) : base(server, forceConnect)
+        public AdmRemotingProxy(AdmRemotingServer server, bool forceConnect = false) : base(server)
         {
         }
 
-        #region RemotingProxyBase Overrides
+        #region TransferServerClientBase Overrides
 
         protected override string ServiceName => ServerConstants.AdmServiceName;
 
         #endregion
 
         #region IAdmServerProxy Members
+
+        /// <summary>
+        /// Token handed over after LoginUser. Calls to the server in this process carry no token,
+        /// so it is only kept.
+        /// </summary>
+        public string AuthToken { get; private set; }
+
+        public void SetToken(string token)
+        {
+            AuthToken = token;
+        }
+
+        /// <summary>
+        /// The server runs in this process and takes no login, so no AuthModel is returned and
+        /// callers (AdmConnection) set no token.
+        /// </summary>
+        public AuthModel LoginUser(LoginModel info)
+        {
+            return null;
+        }
+
+        public AuthModel LoginActiveDirectoryUser(LoginModel info)
+        {
+            return null;
+        }
 
         public void ChangeDatabase(string databaseName)
         {
@@ -89,9 +114,14 @@ namespace Selmerel.Transfer.Server
             return ServerResponseHandlers.Run(() => Server.GetDataTypes());
         }
 
-        public AdmDbMetadata GetDbMetadata(string databaseName)
+        public AdmDbMetadata GetDbMetadata(string databaseName, DateTime existingDate = default)
         {
-            return ServerResponseHandlers.Run(() => Server.GetDbMetadata(databaseName));
+            return ServerResponseHandlers.Run(() => Server.GetDbMetadata(databaseName, existingDate));
+        }
+
+        public long StartDataValidation(string databaseName, object validationOptions)
+        {
+            return ServerResponseHandlers.Run(() => Server.StartDataValidation(databaseName, validationOptions));
         }
 
         public DataTable GetForeignKeys(string database, string parentEntity, string childEntity)

@@ -11,7 +11,7 @@ using Selmerel.Tools;
 
 namespace Selmerel.Transfer.Server
 {
-    public partial class TransferRemotingProxy : RemotingProxyBase<TransferServer>, ITransferServerProxy
+    public partial class TransferRemotingProxy : TransferServerClientBase<TransferServer>, ITransferServerProxy
     {
         /// <summary>
         /// ClusterInfo is filled only when the base constructor left a server reference. If it did

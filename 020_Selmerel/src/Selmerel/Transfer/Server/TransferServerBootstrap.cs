@@ -41,7 +41,7 @@ namespace Selmerel.Transfer.Server
             {
                 _clusterSettings = value;
                 _clusterSettings?.ServerPathMappings?.Initialize();
-                _clusterSettings?.PathsToServer();
+                _clusterSettings?.PathsToServer(TransferServer);
             }
         }
 
@@ -66,7 +66,7 @@ namespace Selmerel.Transfer.Server
             ServerProperties = serverProperties;
         }
 
-        private static string LicenseFileDirectory => Common.GetCommonInitDirectory();
+        private static string LicenseFileDirectory => Selmerel.Core.Common.GetCommonInitDirectory();
 
         private static string LicenseFilePath => Path.Combine(LicenseFileDirectory, "Lorlavia.lic");
 
@@ -91,7 +91,7 @@ namespace Selmerel.Transfer.Server
 
         private void InitializeAndStartServer()
         {
-            UsageTracker.Initialize(isService: true);
+            UsageTracker.Initialize(isServer: true);
             JaldaLinContext.LicenseManager = new LicenseManagerNetCore();
             LoadServerProperties();
             InitializeLicense();
@@ -124,7 +124,7 @@ namespace Selmerel.Transfer.Server
         private void SetupMetaModel()
         {
             CPMetaModel cPMetaModel = new ServerMetaModelBuilder().BuildMetaModel();
-            ((DataModel)cPMetaModel).DbInfo = Properties.ServerDbInfo;
+            ((Selmerel.Core.DataModel)cPMetaModel).DbInfo = new ServerDatabaseInfoPersister().LoadFromFile(TransferServerBase.DefaultServerDbInfoFilepath);
             CPMetaModel.SetInstance(cPMetaModel);
         }
 
@@ -150,7 +150,7 @@ namespace Selmerel.Transfer.Server
             JaldaLinContext.LicenseManager.OverrideSystemTime = loadedProperties.Properties.ConfigParameters.OverrideSystemDate;
             JaldaLinContext.LicenseManager.SystemTimeOvveride = ServerProperties.Properties.ConfigParameters.SystemDateOverrideValue;
             JaldaLinContext.LicenseManager.Initialize("Selmerel Integration Server", "8.0", LicenseFilePath, LicenseActivationTrackerPath);
-            JaldaLinContext.LicenseManager.PackagePickerDefault = new PackageInfo(Properties.Package, Properties.Features, Properties.EnableLegacyFeatures);
+            JaldaLinContext.LicenseManager.PackagePickerDefault = new PackageInfo(Properties.Package, Properties.Features, JaldaLinContext.ServerConnectPropertiesGeneral?.EnableLegacyFeatures ?? false);
             if (JaldaLinContext.LicenseManager.CurrentPackage == null)
             {
                 throw new LicensingException(Localizable.Messages.PackageNotSpecified_PleaseContactSupportForAValidLicense.Text);
@@ -174,7 +174,7 @@ namespace Selmerel.Transfer.Server
 
         private void InitializeTransferServer()
         {
-            string computerName = $"{Environment.MachineName}:{Properties.Port}";
+            string computerName = $"{Environment.MachineName}:{JaldaLinContext.ServerConnectPropertiesGeneral?.Port ?? DefaultPortNumber}";
             TransferServer = new TransferServer(computerName, GetAllowedComponents());
             if (!string.IsNullOrEmpty(AltConfigPath))
             {

@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Server
 
         protected virtual void InitializeListener()
         {
-            _Channel = new TcpServerChannel(null, Bootstrap.Properties.Port, new BinaryServerFormatterSinkProvider
+            _Channel = new TcpServerChannel(null, JaldaLinContext.ServerConnectPropertiesGeneral?.Port ?? Bootstrap.DefaultPortNumber, new BinaryServerFormatterSinkProvider
             {
                 TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full
             });

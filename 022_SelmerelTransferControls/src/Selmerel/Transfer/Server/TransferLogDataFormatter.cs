@@ -3,7 +3,7 @@ using System.Data;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Log;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Server
 {

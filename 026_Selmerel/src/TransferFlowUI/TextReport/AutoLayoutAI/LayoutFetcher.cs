@@ -9,7 +9,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferControls.TextReport.AutoLayoutAI;
 using Selmerel.TransferControls.TextReport.AutoLayoutAI.LayoutConverter;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferFlowUI.TextReport.AutoLayoutAI;
 

@@ -337,7 +337,7 @@ namespace DynamicsCrm.Ado.Net
         {
             switch (operatorType)
             {
-                case SqlBinaryOperatorType.EqualTo:
+                case SqlBinaryOperatorType.Equal:
                     return Operator.eq;
                 case SqlBinaryOperatorType.LessThan:
                     return Operator.lt;
@@ -347,7 +347,7 @@ namespace DynamicsCrm.Ado.Net
                     return Operator.gt;
                 case SqlBinaryOperatorType.GreaterThanEqualTo:
                     return Operator.ge;
-                case SqlBinaryOperatorType.NotEqualTo:
+                case SqlBinaryOperatorType.NotEqual:
                     return Operator.ne;
                 case SqlBinaryOperatorType.Is:
                     return Operator.nullOp;

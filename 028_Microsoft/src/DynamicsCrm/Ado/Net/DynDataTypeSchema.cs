@@ -71,8 +71,8 @@ namespace DynamicsCrm.Ado.Net
 			table.Rows.Add(DateTime, SqlDbType.DateTime, typeof(System.DateTime), CoreDbType.DateTime);
 			table.Rows.Add(Decimal, SqlDbType.Decimal, typeof(double), CoreDbType.Decimal);
 			table.Rows.Add(Float, SqlDbType.Float, typeof(double), CoreDbType.Real);
-			table.Rows.Add(Integer, SqlDbType.Int, typeof(int), CoreDbType.Int);
-			table.Rows.Add(BigInt, SqlDbType.BigInt, typeof(long), CoreDbType.BigInt);
+			table.Rows.Add(Integer, SqlDbType.Int, typeof(int), CoreDbType.Int32);
+			table.Rows.Add(BigInt, SqlDbType.BigInt, typeof(long), CoreDbType.Int64);
             table.Rows.Add(Internal, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(Lookup, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(Memo, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
@@ -84,13 +84,13 @@ namespace DynamicsCrm.Ado.Net
 			table.Rows.Add(State, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(Status, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(String, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
-			table.Rows.Add(UniqueIdentifier, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.UniqueIdentifier);
-			table.Rows.Add(Guid, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.UniqueIdentifier);
-			table.Rows.Add(PrimaryKey, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.UniqueIdentifier);
+			table.Rows.Add(UniqueIdentifier, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.Guid);
+			table.Rows.Add(Guid, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.Guid);
+			table.Rows.Add(PrimaryKey, SqlDbType.UniqueIdentifier, typeof(Guid), CoreDbType.Guid);
 			// PartyList and PickList report SqlDbType.Int but a long CLR type and BigInt core
 			// type.
-			table.Rows.Add(PartyList, SqlDbType.Int, typeof(long), CoreDbType.BigInt);
-			table.Rows.Add(PickList, SqlDbType.Int, typeof(long), CoreDbType.BigInt);
+			table.Rows.Add(PartyList, SqlDbType.Int, typeof(long), CoreDbType.Int64);
+			table.Rows.Add(PickList, SqlDbType.Int, typeof(long), CoreDbType.Int64);
 			table.Rows.Add(Virtual, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(CalendarRules, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);
 			table.Rows.Add(EntityName, SqlDbType.VarChar, typeof(string), CoreDbType.VarChar);

@@ -155,7 +155,7 @@ namespace DynamicsCrm.Ado.Net
 				case DataType.DateTime:
 					attribute = new DateTimeAttributeMetadata() { Format = DateTimeFormat.DateAndTime };
 					break;
-				case DataType.Text:
+				case DataType.String:
 					// Length is cast to int, so values beyond int range overflow.
 					attribute = new StringAttributeMetadata { MaxLength = (int)column.Length };
 					break;

@@ -5,8 +5,8 @@ using Index = Selmerel.Core.Index;
 
 namespace Selmerel.DataTransfer.Wizards;
 
-using Controls = Selmerel.Localization.Localizable.Controls;
-using Strings = Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 
 public partial class DataModelAggregateTableInfoControlWPF : BaseDataFlowItemEditorControlWPF
 {

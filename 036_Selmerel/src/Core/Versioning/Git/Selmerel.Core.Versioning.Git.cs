@@ -125,7 +125,8 @@ public enum GitMergeOption
 {
     Ours = 1,
     Theirs = 2,
-    Ancestor = 4
+    Ancestor = 4,
+    CurrentBranchVersion = 8
 }
 
 public interface IConflictRootNode

@@ -64,13 +64,13 @@ namespace BigQuery.Ado.Net
         public void SetBqDbType(CoreDbType type) =>
             BqDbType = type switch
             {
-                CoreDbType.String => BigQueryDbType.String,
+                CoreDbType.NVarChar => BigQueryDbType.String,
                 CoreDbType.Date => BigQueryDbType.Date,
                 CoreDbType.DateTime => BigQueryDbType.DateTime,
                 CoreDbType.Timestamp => BigQueryDbType.Timestamp,
                 CoreDbType.Numeric => BigQueryDbType.Float64,
                 CoreDbType.Boolean => BigQueryDbType.Bool,
-                CoreDbType.Integer => BigQueryDbType.Int64,
+                CoreDbType.Int32 => BigQueryDbType.Int64,
                 CoreDbType.Time => BigQueryDbType.Time,
                 CoreDbType.ByteArray => BigQueryDbType.Bytes,
                 _ => BigQueryDbType.String,

@@ -30,14 +30,14 @@ namespace BigQuery.Ado.Net
             dataTable.Rows.Add(fieldType.DATE.ToString(), SqlDbType.Date, typeof(DateTime), CoreDbType.Date.ToString(), false);
             dataTable.Rows.Add(fieldType.DATETIME.ToString(), SqlDbType.DateTime, typeof(DateTime), CoreDbType.DateTime.ToString(), false);
             dataTable.Rows.Add(fieldType.FLOAT.ToString(), SqlDbType.Float, typeof(float), CoreDbType.Numeric.ToString(), false);
-            dataTable.Rows.Add(fieldType.INTEGER.ToString(), SqlDbType.Int, typeof(long), CoreDbType.Integer.ToString(), false);
-            dataTable.Rows.Add(fieldType.STRING.ToString(), SqlDbType.Text, typeof(string), CoreDbType.String.ToString(), true);
+            dataTable.Rows.Add(fieldType.INTEGER.ToString(), SqlDbType.Int, typeof(long), CoreDbType.Int32.ToString(), false);
+            dataTable.Rows.Add(fieldType.STRING.ToString(), SqlDbType.Text, typeof(string), CoreDbType.NVarChar.ToString(), true);
             // FLOAT and NUMERIC both report Numeric, and STRING and JSON both report String. A
             // lookup by CORE_DB_TYPE can therefore match more than one row.
             dataTable.Rows.Add(fieldType.NUMERIC.ToString(), SqlDbType.Real, typeof(double), CoreDbType.Numeric.ToString(), false);
             dataTable.Rows.Add(fieldType.TIMESTAMP.ToString(), SqlDbType.Timestamp, typeof(TimeSpan), CoreDbType.Timestamp.ToString(), false);
             dataTable.Rows.Add(fieldType.BIGNUMERIC.ToString(), SqlDbType.Decimal, typeof(decimal), CoreDbType.Decimal.ToString(), false);
-            dataTable.Rows.Add(fieldType.JSON.ToString(), SqlDbType.Text, typeof(string), CoreDbType.String.ToString(), false);
+            dataTable.Rows.Add(fieldType.JSON.ToString(), SqlDbType.Text, typeof(string), CoreDbType.NVarChar.ToString(), false);
             
             return dataTable;
         }

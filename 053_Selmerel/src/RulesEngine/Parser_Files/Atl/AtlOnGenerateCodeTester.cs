@@ -520,7 +520,7 @@ public class AtlOnGenerateCodeTester
         {
             //Arrange
             //Compute ALL WITH OPTIONAL DATASET
-            AtlCommand command = new AtlApplyExpToAll
+            var command = new AtlApplyExpToAll
             {
                 ApplyExpression = new AtlExpression(new AeConstant(100, DataType.String))
             }
@@ -1258,7 +1258,7 @@ public class AtlOnGenerateCodeTester
         public void RemoveLettersAndAllWhiteSpacesForTwoColumnsWithOptionalDataset()
         {
             //Arrange
-            AtlCommand command = new AtlRemoveCharacters
+            var command = new AtlRemoveCharacters
             {
                 RemoveLetters = true,
                 RemoveAllWhitespaces = true,
@@ -1731,7 +1731,7 @@ public class AtlOnGenerateCodeTester
         public void DistinctOnTwoColumnsWithOptionalDataset()
         {
             //Arrange
-            AtlCommand command = new AtlDistinct (
+            var command = new AtlDistinct (
                 new AtlSelectedColumns (
                     new List<AtlColumn>
                     {
@@ -1983,7 +1983,7 @@ public class AtlOnGenerateCodeTester
         public void ChangeCaseToLowerForTwoColumnsWithOptionalDataset()
         {
             //Arrange
-            AtlCommand command = new AtlChangeCase
+            var command = new AtlChangeCase
             {
                 AlphaCase = AlphaCase.Lower,
                 Columns = new AtlSelectedColumns( new List<AtlColumn>
@@ -2910,7 +2910,7 @@ public class AtlOnGenerateCodeTester
         public void AggregateWithThreeFunctionsAndOptionalDataset()
         {
             //Arrange
-            AtlCommand command = new AtlAggregate
+            var command = new AtlAggregate
             (
                 new AtlSelectedAggregateFunctionsOnColumns(
                     new AtlAggregateFunctionOnExpression[]
@@ -2929,7 +2929,7 @@ public class AtlOnGenerateCodeTester
                         ),
                         new AtlAggregateFunctionOnExpression
                         (
-                            AggregateMapFunctionType.FirstAscending,
+                            AggregateMapFunctionType.First,
                             new AtlExpression(new AeIdentifier("Name")),
                             new AtlColumn("Column3")
                         )

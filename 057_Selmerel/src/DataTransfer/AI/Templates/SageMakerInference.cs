@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.AI.Templates
 {

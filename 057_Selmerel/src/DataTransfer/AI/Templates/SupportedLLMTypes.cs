@@ -1,9 +1,10 @@
 using System.Xml.Serialization;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using LLMPlatform = global::LLMPlatform;
+using LLMPlatform = Selmerel.DataContracts.LLMPlatform;
 
 namespace Selmerel.DataTransfer.AI.Templates
 {

@@ -35,8 +35,8 @@ public class OLTPScriptGenerator : OpenAiProcessor
         {
             var prompts = PromptManager.Get(PromptName, industry, tables.ToString(), provider);
 
-            var systemPrompt = prompts.sys;
-            var userPrompt = prompts.user;
+            var systemPrompt = prompts.parameterizedPrompt;
+            var userPrompt = prompts.uniqueKey;
             // A missing system prompt gives null instead of an empty request.
             if (systemPrompt == null) return null;
 

@@ -1,5 +1,6 @@
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI;
+using ILLMConnection = Selmerel.DataContracts.AI.ILLMConnection;
 
 namespace Selmerel.DataTransfer.AIFeatures.Helper_Classes;
 

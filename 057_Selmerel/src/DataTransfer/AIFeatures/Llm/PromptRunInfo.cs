@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataTransfer.AIFeatures.Models;
+using Selmerel.Transfer;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.DataTransfer.AIFeatures.Llm;

@@ -6,7 +6,7 @@ namespace Selmerel.DataTransfer.AIFeatures.Processor;
 
 internal class EntityFilter
 {
-    public DataModelEntityType EntityType { get; set; } = DataModelEntityType.Undefined;
+    public DataModelEntityType EntityType { get; set; } = DataModelEntityType.Unknown;
     public string? TableName { get; set; }
     public string? ViewName { get; set; }
 
@@ -15,7 +15,7 @@ internal class EntityFilter
     /// </summary>
     public bool IsMatch(DataModelItemDataEntityTable table, DataModelDocument dataModel)
     {
-        if (EntityType != DataModelEntityType.Undefined && table.EntityType != EntityType)
+        if (EntityType != DataModelEntityType.Unknown && table.EntityType != EntityType)
             return false;
 
         if (TableName != null && table.Name != TableName)

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.Transfer;
 using Selmerel.DataTransfer.AIFeatures.Options;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;

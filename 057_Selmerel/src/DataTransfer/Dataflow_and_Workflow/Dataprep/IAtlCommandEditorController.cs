@@ -4,6 +4,7 @@ using Selmerel.Parsers.Atl;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep
 {

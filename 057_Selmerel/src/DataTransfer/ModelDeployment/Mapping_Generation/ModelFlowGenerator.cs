@@ -4,6 +4,8 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 
 namespace Selmerel.DataTransfer.ModelDeployment.Mapping_Generation;
 
@@ -59,7 +61,7 @@ public class ModelFlowGenerator : IHasMappingInfoLLM
 
 		var outputMetaElements = ItemData.OutboundMeta.Referenced["Output"].Elements;
 
-		inputMetaElements.ForEach(element =>
+		inputMetaElements.Cast<IMetaElement>().ForEach(element =>
 		{
 			// Every input field is mapped from the first REST request only, so any other request
 			// actions get no maps. For example, request Req and field Age give Req.Body.root.Age.
@@ -70,7 +72,7 @@ public class ModelFlowGenerator : IHasMappingInfoLLM
 			doc.Maps.Add(from, to, MapType.Data);
 		});
 
-		outputMetaElements.ForEach(element =>
+		outputMetaElements.Cast<IMetaElement>().ForEach(element =>
 		{
 			var from = $"{ItemData.Name}.Output.{element.Name}";
 

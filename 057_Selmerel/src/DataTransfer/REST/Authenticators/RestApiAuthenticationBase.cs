@@ -4,7 +4,6 @@ using System.Net;
 using RestSharp;
 using Selmerel.Core;
 using System.Text;
-using Selmerel.Next;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
@@ -17,7 +16,6 @@ using Selmerel.Core.RestApi;
 using System.Text.Json;
 using RestSharp.Authenticators;
 using RestSharp.Authenticators.OAuth;
-using Selmerel.Transfer.Rest.DataModel;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Selmerel.DataTransfer.REST.Authenticators
@@ -63,7 +61,7 @@ namespace Selmerel.DataTransfer.REST.Authenticators
                     return null;
                 case AuthenticationMethod.HttpBasic:
                     return new HttpBasicAuthenticator(itemData.UserId.Value, itemData.Password.Value);
-                case AuthenticationMethod.OAuth1:
+                case AuthenticationMethod.OAuthV1:
                     return OAuth1Authenticator.ForProtectedResource(itemData.ConsumerKey, itemData.ConsuerSecret, itemData.AccessToken, itemData.AccessSecret, OAuthSignatureMethod.HmacSha1);
                 case AuthenticationMethod.OAuth2Basic:
                 // Both OAuth2 variants send the stored access token as a Bearer header; they

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.Localization;
-using Selmerel.Next;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Rest;
 using Selmerel.Transfer.Server;

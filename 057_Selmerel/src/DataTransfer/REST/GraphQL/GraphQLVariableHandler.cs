@@ -16,7 +16,7 @@ public partial class GraphQLVariableHandler
     public string GetGraphQLVariablesAsJSON(string query)
     {
         // Parser.Parse throws on invalid GraphQL, and that error reaches the caller.
-        GraphQLDocument ast = Parser.Parse(query);
+        GraphQLDocument ast = global::GraphQLParser.Parser.Parse(query);
 
         GraphQLVariablesDefinition variables = ast.Definitions.OfType<GraphQLOperationDefinition>().FirstOrDefault()
             ?.Variables;

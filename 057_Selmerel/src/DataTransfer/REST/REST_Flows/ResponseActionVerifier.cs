@@ -3,6 +3,8 @@ using Selmerel.Core;
 using System.Linq;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST.REST_Flows;
-using Selmerel.DataTransfer.RestFlows;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

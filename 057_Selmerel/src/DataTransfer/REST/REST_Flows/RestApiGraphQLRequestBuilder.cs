@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Newtonsoft.Json.Linq;
+using RestSharp;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows
 {

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using HttpConstants = Selmerel.Core.HttpConstants;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows
 {
@@ -34,11 +33,11 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
             {
                 Name = GetSharedConnectionName(),
                 BaseUrl = new EndpointBaseUrl().GetHostUrl(_IsAsync),
-                AuthenticationInfo = new RestApi.OAuthTokenParam
+                AuthenticationInfo = new Core.RestApi.OAuthTokenParam
                 {
                     ApiSecuritySchemeType = ApiSecuritySchemeType.OAuth2,
                     ProvideTokenManually = true,
-                    Token = new RestApi.Token
+                    Token = new Core.RestApi.Token
                     {
                         AccessToken = new EncryptedString { Value = JaldaLinContext.AuthToken }
                     }

@@ -51,7 +51,7 @@ public class ReportDataProcessor
             DateField = req.DateField,
             StartDate = req.StartDate,
             EndDate = req.EndDate,
-            TimeUnit = req.TimeUnit,
+            TimeUnit = Enum.Parse<Selmerel.Transfer.Dataflow.TimeUnit>(req.TimeUnit.ToString()),
             Style = new ExcelReportStyle
             {
                 BlankLineAfterSubtotal = false,

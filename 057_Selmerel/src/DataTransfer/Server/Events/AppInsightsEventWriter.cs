@@ -14,6 +14,16 @@ namespace Selmerel.DataTransfer.Server.Events
     {
         private readonly TelemetryClient _telemetryClient;
 
+        /// <summary>
+        /// runId and tempFilePath let a new writer continue the run and buffer file of the writer
+        /// it replaces.
+        /// </summary>
+        public AppInsightsEventWriter(TelemetryClient telemetryClient, Guid? runId = null, FilePath tempFilePath = null)
+            : base(DefaultFlushInterval, DefaultMaxBufferSize, runId, tempFilePath)
+        {
+            _telemetryClient = telemetryClient;
+        }
+
         public override void SetEventSource(IEnumerable<BaseEvent> baseEvents)
         {
             foreach (var evt in baseEvents)

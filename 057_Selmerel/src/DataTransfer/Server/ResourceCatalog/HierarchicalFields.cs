@@ -142,7 +142,7 @@ public class HierarchicalFields
         return adapter.Data;
     }
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Mandatory | PersistableColumnFlags.Blob)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull | PersistableColumnFlags.Blob)]
     public List<HierachialLayoutField> FieldLayout { get; set; }
 
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]

@@ -196,10 +196,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: 1,
             ProcessedChunks: 0,
-            TotalCalls: 1,
-            CompletedCalls: 0,
-            CurrentStage: "Generating summary",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: 1,
+            CompletedLlmCalls: 0,
+            CurrentPhase: "Generating summary",
+            Elapsed: stopwatch.Elapsed));
 
         // Generate summary
         var prompt = options.PromptTemplate.Replace("{text}", text);
@@ -209,20 +209,20 @@ public class SummarizationService : DisposableBase, ISummarizationService
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: 1,
             ProcessedChunks: 1,
-            TotalCalls: 1,
-            CompletedCalls: 1,
-            CurrentStage: "Complete",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: 1,
+            CompletedLlmCalls: 1,
+            CurrentPhase: "Complete",
+            Elapsed: stopwatch.Elapsed));
 
         var summaryTokenCount = _llmContext.EstimateTokenCount(summary);
 
         return SummarizationResult.Create(
             summary: summary,
             strategy: SummarizationStrategy.OneShot,
-            originalTokenCount: tokenCount,
-            summaryTokenCount: summaryTokenCount,
-            llmCallsMade: 1,
-            elapsedTime: stopwatch.Elapsed);
+            originalTokens: tokenCount,
+            summaryTokens: summaryTokenCount,
+            llmCalls: 1,
+            processingTime: stopwatch.Elapsed);
     }
 
     private async Task<SummarizationResult> SummarizeProgressiveAsync(
@@ -238,10 +238,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: chunks.Length,
             ProcessedChunks: 0,
-            TotalCalls: chunks.Length,
-            CompletedCalls: 0,
-            CurrentStage: "Summarizing chunks",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: chunks.Length,
+            CompletedLlmCalls: 0,
+            CurrentPhase: "Summarizing chunks",
+            Elapsed: stopwatch.Elapsed));
 
         var chunkSummaries = new string[chunks.Length];
         var completedCalls = 0;
@@ -268,20 +268,20 @@ public class SummarizationService : DisposableBase, ISummarizationService
                 options.Progress?.Report(new SummarizationProgress(
                     TotalChunks: chunks.Length,
                     ProcessedChunks: completed,
-                    TotalCalls: chunks.Length,
-                    CompletedCalls: completed,
-                    CurrentStage: "Summarizing chunks",
-                    ElapsedTime: stopwatch.Elapsed));
+                    TotalLlmCalls: chunks.Length,
+                    CompletedLlmCalls: completed,
+                    CurrentPhase: "Summarizing chunks",
+                    Elapsed: stopwatch.Elapsed));
             });
 
         // Combine summaries
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: chunks.Length,
             ProcessedChunks: chunks.Length,
-            TotalCalls: chunks.Length + 1,
-            CompletedCalls: chunks.Length,
-            CurrentStage: "Combining summaries",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: chunks.Length + 1,
+            CompletedLlmCalls: chunks.Length,
+            CurrentPhase: "Combining summaries",
+            Elapsed: stopwatch.Elapsed));
 
         // Summaries are joined in original chunk order because each was stored at its chunk's
         // index.
@@ -293,20 +293,20 @@ public class SummarizationService : DisposableBase, ISummarizationService
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: chunks.Length,
             ProcessedChunks: chunks.Length,
-            TotalCalls: chunks.Length + 1,
-            CompletedCalls: chunks.Length + 1,
-            CurrentStage: "Complete",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: chunks.Length + 1,
+            CompletedLlmCalls: chunks.Length + 1,
+            CurrentPhase: "Complete",
+            Elapsed: stopwatch.Elapsed));
 
         var summaryTokenCount = _llmContext.EstimateTokenCount(finalSummary);
 
         return SummarizationResult.Create(
             summary: finalSummary,
             strategy: SummarizationStrategy.Progressive,
-            originalTokenCount: originalTokenCount,
-            summaryTokenCount: summaryTokenCount,
-            llmCallsMade: chunks.Length + 1,
-            elapsedTime: stopwatch.Elapsed);
+            originalTokens: originalTokenCount,
+            summaryTokens: summaryTokenCount,
+            llmCalls: chunks.Length + 1,
+            processingTime: stopwatch.Elapsed);
     }
 
     private async Task<SummarizationResult> SummarizeRecursiveAsync(
@@ -332,10 +332,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
             options.Progress?.Report(new SummarizationProgress(
                 TotalChunks: currentLevel.Length,
                 ProcessedChunks: 0,
-                TotalCalls: totalCalls + currentLevel.Length,
-                CompletedCalls: totalCalls,
-                CurrentStage: $"Processing level {level}",
-                ElapsedTime: stopwatch.Elapsed));
+                TotalLlmCalls: totalCalls + currentLevel.Length,
+                CompletedLlmCalls: totalCalls,
+                CurrentPhase: $"Processing level {level}",
+                Elapsed: stopwatch.Elapsed));
 
             var nextLevel = new List<string>();
             var parallelOptions = new ParallelOptions
@@ -370,10 +370,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
         options.Progress?.Report(new SummarizationProgress(
             TotalChunks: chunks.Length,
             ProcessedChunks: chunks.Length,
-            TotalCalls: totalCalls,
-            CompletedCalls: totalCalls,
-            CurrentStage: "Complete",
-            ElapsedTime: stopwatch.Elapsed));
+            TotalLlmCalls: totalCalls,
+            CompletedLlmCalls: totalCalls,
+            CurrentPhase: "Complete",
+            Elapsed: stopwatch.Elapsed));
 
         // Only valid when the chunker returned at least one piece; an empty chunk array would make
         // this index throw.
@@ -383,10 +383,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
         return SummarizationResult.Create(
             summary: finalSummary,
             strategy: SummarizationStrategy.Recursive,
-            originalTokenCount: originalTokenCount,
-            summaryTokenCount: summaryTokenCount,
-            llmCallsMade: totalCalls,
-            elapsedTime: stopwatch.Elapsed);
+            originalTokens: originalTokenCount,
+            summaryTokens: summaryTokenCount,
+            llmCalls: totalCalls,
+            processingTime: stopwatch.Elapsed);
     }
 
     private async Task<SummarizationResult> SummarizeHierarchicalAsync(
@@ -424,10 +424,10 @@ public class SummarizationService : DisposableBase, ISummarizationService
         return SummarizationResult.Create(
             summary: finalSummary,
             strategy: SummarizationStrategy.Hierarchical,
-            originalTokenCount: originalTokenCount,
-            summaryTokenCount: summaryTokenCount,
-            llmCallsMade: totalCalls,
-            elapsedTime: stopwatch.Elapsed);
+            originalTokens: originalTokenCount,
+            summaryTokens: summaryTokenCount,
+            llmCalls: totalCalls,
+            processingTime: stopwatch.Elapsed);
     }
 
     private async Task<string[]> SummarizeChunksParallelAsync(

@@ -91,7 +91,7 @@ namespace Selmerel.Transfer.DataModel.Schema
             // SqlCommandWithDescription.
             var sql = BuildSync().Cast<SqlCommandWithDescription>().ToList();
             SqlCommandWithDescription.WriteStatementsToFile(_options.OutputFilePath, sql, _feContext.Description!, _options.TargetDbInfo);
-            RaiseProgressEvent(string.Format(Localizable.Strings.TheScriptHasBeenCreatedAndWrittenToTheP0P1, "file://", _options.OutputFilePath), true, TraceSeverity.Information);
+            RaiseProgressEvent(string.Format(Localizable.Strings.TheScriptHasBeenCreatedAndWrittenToTheP0P1, "file://", _options.OutputFilePath), true, TraceSeverity.Info);
         }
 
         private void ApplySyncToTarget()

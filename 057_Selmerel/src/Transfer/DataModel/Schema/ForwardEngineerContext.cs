@@ -10,7 +10,7 @@ namespace Selmerel.Transfer.DataModel.Schema
         [Parameterize(11)]
         public ForwardEngineeringComparisonType ComparisonType { get; set; }
 
-        [ParameterizeFilePath(14, FileTypesAllowed = new[] { FileType.XML }, ParameterLabel = "Source Data Model Path", Description = "BaseDataModelPathDescription")]
+        [ParameterizeFilePath(14, FileTypesAllowed = new[] { FileType.Xml }, ParameterLabel = "Source Data Model Path", Description = "BaseDataModelPathDescription")]
         public override FilePath DataModelFilePath
         {
             get => _dataModelFilePath;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer.DataModel.Schema
 {
@@ -28,9 +29,9 @@ namespace Selmerel.Transfer.DataModel.Schema
             // Clearing lets Build be called again without repeating table differences from an
             // earlier run.
             Diff.Tables.Clear();
-            // Deletions need a target to compare with, so they are skipped under NoCompare even if
+            // Deletions need a target to compare with, so they are skipped under None even if
             // deleting is enabled.
-            if (Options.TargetCompareType != CompareType.NoCompare && Options.DeleteTargetItemsNotInSource)
+            if (Options.TargetCompareType != CompareItemType.None && Options.DeleteTargetItemsNotInSource)
             {
                 ItemsDeleted();
             }
@@ -40,7 +41,7 @@ namespace Selmerel.Transfer.DataModel.Schema
                 ItemsAdded();
             }
             
-            if (Options.TargetCompareType != CompareType.NoCompare)
+            if (Options.TargetCompareType != CompareItemType.None)
             {
                 ItemsModified();
             }
@@ -216,13 +217,13 @@ namespace Selmerel.Transfer.DataModel.Schema
 
             // A column whose properties match stays at its initial DiffType, so it is not
             // recorded; a renamed column is never recorded here even when its properties differ.
-            if (columnDiff.DiffType != CompareDiffType.NoCompare && !columnDiff.Renamed)
+            if (columnDiff.DiffType != CompareDiffType.NoChanges && !columnDiff.Renamed)
             {
                 tableDiff.Columns.Add(columnDiff);
             }
         }
 
-        protected IEnumerable<SourceTargetPair> GetPairsForDataCopy(string sourceName)
+        protected virtual IEnumerable<SourceTargetPair> GetPairsForDataCopy(string sourceName)
         {
             var sourceTable = Source.Tables[sourceName];
             // The target table is looked up by the source name, so this expects a table of the

@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Transfer.DataModel.Schema
 {

@@ -84,12 +84,12 @@ public class SchemaInfo
                 // Set dimension type based on item data type
                 table.DimensionType = itemData switch
                 {
-                    DataModelItemDataDateDimension => DimensionType.DateDimension,
-                    DataModelItemDataTimeDimension => DimensionType.TimeDimension,
-                    DataModelItemDataDateWeekDimension => DimensionType.WeekDimension,
-                    DataModelItemDataDateMonthDimension => DimensionType.MonthDimension,
-                    DataModelItemDataDateQuarterDimension => DimensionType.QuarterDimension,
-                    DataModelItemDataDateYearDimension => DimensionType.YearDimension,
+                    DataModelItemDataDateDimension => DimensionType.Date,
+                    DataModelItemDataTimeDimension => DimensionType.Time,
+                    DataModelItemDataDateWeekDimension => DimensionType.Week,
+                    DataModelItemDataDateMonthDimension => DimensionType.Month,
+                    DataModelItemDataDateQuarterDimension => DimensionType.Quarter,
+                    DataModelItemDataDateYearDimension => DimensionType.Year,
                     _ => Tables[schemaTableName].DimensionType, // preserve existing value
                 };
             });
@@ -148,6 +148,18 @@ public class SchemaInfo
         }
         
     }
+
+    /// <summary>
+    /// The loaded data model of a data-model side; null for a database side.
+    /// </summary>
+    [XmlIgnore]
+    public DataModelDocument Model => _model;
+
+    /// <summary>
+    /// The table built for each model action, by action name.
+    /// </summary>
+    [XmlIgnore]
+    public IReadOnlyDictionary<string, Table> ActionToTable => _actionToTable;
 
     [XmlIgnore]
     public DatabaseInfo DbInfo

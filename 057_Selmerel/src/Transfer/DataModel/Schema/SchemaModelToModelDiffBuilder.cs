@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.DataModel.Schema;
 /// </summary>
 public class SchemaModelToModelDiffBuilder : SchemaDiffBuilder
 {
-    public SchemaModelToModelDiffBuilder(ForwardEngineeringOptions options, IDataModelOperation operation)
+    public SchemaModelToModelDiffBuilder(ForwardEngineerContext options, IDataModelOperation operation)
         : base(options, operation)
     {
     }

@@ -1,4 +1,5 @@
 using Selmerel.Transfer;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.DataModel.Schema;
 

@@ -86,7 +86,7 @@ internal abstract class StatusSatelliteColumnResolver
         SqlExpression generated = field.ScdFieldType switch
         {
             ScdFieldType.LoadedDTS => QueryBuilder.GetCurrentDate(),
-            ScdFieldType.Status => GetStatusValue(),
+            ScdFieldType.StatusFlag => GetStatusValue(),
             _ => null
         };
 
@@ -152,7 +152,7 @@ internal abstract class StatusSatelliteColumnResolver
     protected SqlWhere BuildExistsPrimaryKeyWhere()
     {
         var exists = new SqlWhere();
-        var primaryKeyInSatellite = StatusSatelliteSqlBuilder.GetField(StatusSatElements, ScdFieldType.HashKey);
+        var primaryKeyInSatellite = StatusSatelliteSqlBuilder.GetField(StatusSatElements, ScdFieldType.HashSurrogateKey);
         // The staging side is aliased by the staging table name so the correlated subquery binds
         // to the outer staging row.
         var primaryKeyInStagingTable = GetCorrespondingFieldInStagingTable(primaryKeyInSatellite, QueryBuilder.StagingTable.Name);
@@ -206,9 +206,9 @@ internal class StatusSatelliteInsertColumnResolver : StatusSatelliteColumnResolv
 
         SqlSelectItem selectColumn = field.ScdFieldType switch
         {
-            ScdFieldType.HashKey => new SqlSelectItemExpression(
+            ScdFieldType.HashSurrogateKey => new SqlSelectItemExpression(
                 GetCorrespondingFieldInStagingTable(
-                    StatusSatelliteSqlBuilder.GetField(StatusSatElements, ScdFieldType.HashKey))),
+                    StatusSatelliteSqlBuilder.GetField(StatusSatElements, ScdFieldType.HashSurrogateKey))),
             _ => new SqlSelectItemColumn(QueryBuilder.GetFieldInStagingTable((IDbMetaElement)field).Name)
         };
 
@@ -261,7 +261,7 @@ internal class StatusSatelliteDeleteColumnResolver : StatusSatelliteColumnResolv
 
         SqlSelectItem selectColumn = field.ScdFieldType switch
         {
-            ScdFieldType.HashKey => new SqlSelectItemExpression(StatusSatelliteSqlBuilder.GetSqlColumn(StatusSatElements, ScdFieldType.HashKey)),
+            ScdFieldType.HashSurrogateKey => new SqlSelectItemExpression(StatusSatelliteSqlBuilder.GetSqlColumn(StatusSatElements, ScdFieldType.HashSurrogateKey)),
             _ => new SqlSelectItemColumn(field.Name)
         };
 

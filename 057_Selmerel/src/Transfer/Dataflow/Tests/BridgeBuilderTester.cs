@@ -1,6 +1,4 @@
 using Selmerel.Transfer;
-using Selmerel.DataModel.Common.ExtensionClasses;
-using Selmerel.Interop.Tests;
 using Selmerel.Transfer.DataVault;
 
 namespace Selmerel.Transfer.Dataflow.Tests;

@@ -42,7 +42,7 @@ internal static class AiFlowDbInitializer
             if (dbInfo == null)
                 throw new ArgumentNullException(nameof(dbInfo));
 
-            if (dbInfo.DataProvider != DataProviderType.SQLite)
+            if (dbInfo.DataProvider != DataProviderType.Sqlite)
                 throw new InvalidOperationException("AiFlowDbInitializer is designed for SQLite databases only");
 
             try
@@ -244,7 +244,7 @@ internal static class AiFlowDbInitializer
     {
         try
         {
-            if (dbInfo == null || dbInfo.DataProvider != DataProviderType.SQLite)
+            if (dbInfo == null || dbInfo.DataProvider != DataProviderType.Sqlite)
                 return false;
 
             var sqliteProvider = dbInfo.GetProvider() as SqliteDbProvider;

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer.Server.Chat;
 [PersistableTable(TableName = "ChatMessages")]
 public class AChatMessage : IEntity
 {
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Identity)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.SystemGenerated)]
     public Guid Id { get; set; }
 
     /// <summary>
@@ -202,9 +202,9 @@ public class AChatMessage : IEntity
 }
 
 [PersistableTable(TableName = "Chats")]
-public class Chat : IEntity
+public partial class Chat : IEntity
 {
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Identity)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.SystemGenerated)]
     public Guid Id { get; set; } = Guid.NewGuid();
 
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.Indexed)]

@@ -34,7 +34,7 @@ public class ChatManager
             var resp = await _chatService.CreateChatWithSessionAsync(sessionId, userId, false);
             // Any status other than OK from the service is passed through with its error info, so
             // a non-OK success code from the service would also be treated as a failure here.
-            if (resp.HttpCode != HttpResponseCode.OK)
+            if (resp.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatDTO>
                 {
@@ -73,7 +73,7 @@ public class ChatManager
                     // The job is ended on behalf of the given user id, which may be null when the
                     // caller passes none.
                     await appContext.ProxyAsync.TerminateJobAsync(jobId, new UserInfo(userId));
-                    resp.HttpCode = HttpResponseCode.OK;
+                    resp.HttpCode = HttpResponseCode.AOk;
                 }
                 else
                 {
@@ -134,7 +134,7 @@ public class ChatManager
         {
             response.Result = "Failed to add the agent to the Default Agents List.";
             response.ErrorInfo = new ErrorInfo(ex);
-            response.HttpCode = HttpResponseCode.InternalServerError;
+            response.HttpCode = HttpResponseCode.GeneralServerError;
         }
         
         return Task.FromResult(response);
@@ -188,7 +188,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var resp = await _chatService.CreateChat(artifactPath, clientId, userId);
-            if (resp.HttpCode != HttpResponseCode.OK)
+            if (resp.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatDTO>
                 {
@@ -211,7 +211,7 @@ public class ChatManager
         {
             
             var resp = await _chatService.UpdateChatTitleAsync(chatTitleDTO.ChatId, chatTitleDTO.Title);
-            if (resp.HttpCode != HttpResponseCode.OK)
+            if (resp.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatDTO>
                 {
@@ -233,7 +233,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var resp = await _chatService.DeleteChatAsync(chatId);
-            if (resp.HttpCode != HttpResponseCode.OK)
+            if (resp.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<Dictionary<string, string>>
                 {
@@ -254,7 +254,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var result = await _chatService.GetChatsByUserIdAsync(userId);
-            if (result.HttpCode != HttpResponseCode.OK)
+            if (result.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<IEnumerable<ChatDTO>>
                 {
@@ -278,7 +278,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var result = await _chatService.GetChatAsync(chatId);
-            if (result.HttpCode != HttpResponseCode.OK)
+            if (result.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatDTO>
                 {
@@ -300,7 +300,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var result = await _chatService.GetChatBySessionIdAsync(sessionId);
-            if (result.HttpCode != HttpResponseCode.OK)
+            if (result.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatDTO>
                 {
@@ -322,7 +322,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var resp = await _chatService.SaveNewMessage(chatMessageDTO);
-            if (resp.HttpCode != HttpResponseCode.OK)
+            if (resp.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatMessageDTO>
                 {
@@ -343,7 +343,7 @@ public class ChatManager
         var response = await ExecuteAsync(async () =>
         {
             var result = await _chatService.GetMessageById(id);
-            if (result.HttpCode != HttpResponseCode.OK)
+            if (result.HttpCode != HttpResponseCode.AOk)
             {
                 return new Response<ChatMessageDTO>
                 {
@@ -395,13 +395,13 @@ public class ChatManager
                     // A missing session is reported as NotFound rather than as an exception.
                     if (sessionInfo is null)
                     {
-                        response.ErrorInfo = new ErrorInfo(message: $"No session found with sessionId: {sessionId}");
-                        response.HttpCode = HttpResponseCode.NotFound;
+                        response.ErrorInfo = new ErrorInfo(errorText: $"No session found with sessionId: {sessionId}");
+                        response.HttpCode = HttpResponseCode.ResourceNotFound;
                     }
                     else
                     {
                         response.Result = MapToAiSessionInfo(sessionInfo);
-                        response.HttpCode = HttpResponseCode.OK;
+                        response.HttpCode = HttpResponseCode.AOk;
                     }
                 }
             }
@@ -410,7 +410,7 @@ public class ChatManager
                 // Caught locally so the error keeps the full exception; ExecuteAsync would keep
                 // only the message.
                 response.ErrorInfo = new ErrorInfo(ex);
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
             }
 
             return response;
@@ -430,7 +430,7 @@ public class ChatManager
         }
         catch (Exception ex)
         {
-            return CreateErrorResponse<T>(HttpResponseCode.InternalServerError, ex.Message);
+            return CreateErrorResponse<T>(HttpResponseCode.GeneralServerError, ex.Message);
         }
     }
 
@@ -442,7 +442,7 @@ public class ChatManager
         }
         catch (Exception ex)
         {
-            return CreateErrorResponse(HttpResponseCode.InternalServerError, ex.Message);
+            return CreateErrorResponse(HttpResponseCode.GeneralServerError, ex.Message);
         }
     }
 

@@ -6,7 +6,7 @@ using Selmerel.DataTransfer.MemoryManagement;
 using Selmerel.Oql;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Database;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.Transfer.Server.Chat;
 
@@ -136,11 +136,11 @@ public class ChatService : IChatService, IDisposable
             chatMessagePersister.Save(chatMessage, connection);
 
             
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -153,11 +153,11 @@ public class ChatService : IChatService, IDisposable
             chatPersister.Save(chat, connection);
             
 
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -180,11 +180,11 @@ public class ChatService : IChatService, IDisposable
             chatPersister.Save(chat, connection);
             
 
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -242,7 +242,7 @@ public class ChatService : IChatService, IDisposable
             _ => throw new NotSupportedException("Unknown artifact type")
         };
         
-        return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat}; 
+        return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat}; 
         
     }
 
@@ -328,7 +328,7 @@ public class ChatService : IChatService, IDisposable
 
             if (chat == null)
             {
-                return new Response<Chat> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<Chat> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
 
             var filter = new PersistableFilterBase()
@@ -340,11 +340,11 @@ public class ChatService : IChatService, IDisposable
 
             chat.Messages = messages.ToList();
 
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -358,7 +358,7 @@ public class ChatService : IChatService, IDisposable
 
             if (chat == null)
             {
-                return new Response<AChatMessage> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<AChatMessage> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
 
             chatMessageDTO.Role = "user";
@@ -389,11 +389,11 @@ public class ChatService : IChatService, IDisposable
             
             await memoryService.AddChatToWorkingMemoryAsync(assistantMessage, chat.SessionId);
             
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.Ok, Result = assistantMessage};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.AOk, Result = assistantMessage};
         }
         catch (Exception ex)
         {
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -416,11 +416,11 @@ public class ChatService : IChatService, IDisposable
                 return createResponse;
             }
         
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -434,7 +434,7 @@ public class ChatService : IChatService, IDisposable
 
             if (chat == null)
             {
-                return new Response<AChatMessage> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<AChatMessage> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
 
             var newMessage = CreateChatMessage(chatMessageDTO);
@@ -446,11 +446,11 @@ public class ChatService : IChatService, IDisposable
             chatPersister.Update(chat, connection);
             await memoryService.AddChatToWorkingMemoryAsync(newMessage, chat.SessionId);
 
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.Ok, Result = newMessage};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.AOk, Result = newMessage};
         }
         catch (Exception ex)
         {
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -464,7 +464,7 @@ public class ChatService : IChatService, IDisposable
             
             if (chat == null)
             {
-                return new Response<AChatMessage> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<AChatMessage> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
             
             var newMessage = AChatMessage.FromAiAgentMessage(message);
@@ -476,11 +476,11 @@ public class ChatService : IChatService, IDisposable
 
             chatPersister.Update(chat, connection);
 
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.Ok, Result = newMessage};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.AOk, Result = newMessage};
         }
         catch (Exception ex)
         {
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -543,7 +543,7 @@ public class ChatService : IChatService, IDisposable
 
             if (chat == null)
             {
-                return new Response<Chat> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<Chat> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
 
 
@@ -551,11 +551,11 @@ public class ChatService : IChatService, IDisposable
             chat.LastUpdated = DateTime.UtcNow;
 
             chatPersister.Update(chat, connection);
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -566,11 +566,11 @@ public class ChatService : IChatService, IDisposable
             using var connection = chatPersister.DbInfo.CreateAndOpenConnection();
             IEnumerable<Chat> chats = chatPersister.FetchAll(connection);
 
-            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.Ok, Result = chats};
+            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.AOk, Result = chats};
         }
         catch (Exception ex)
         {
-            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -599,11 +599,11 @@ public class ChatService : IChatService, IDisposable
             
             var validChats = chats.Where(chat => validSessionIds.Contains(chat.SessionId)).ToList();
             
-            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.Ok, Result = validChats};
+            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.AOk, Result = validChats};
         }
         catch (Exception ex)
         {
-            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<IEnumerable<Chat>> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -622,14 +622,14 @@ public class ChatService : IChatService, IDisposable
         
             if (chat == null)
             {
-                return new Response<Chat> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Chat not found")};
+                return new Response<Chat> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Chat not found")};
             }
         
-            return new Response<Chat> {HttpCode = HttpResponseCode.Ok, Result = chat};
+            return new Response<Chat> {HttpCode = HttpResponseCode.AOk, Result = chat};
         }
         catch (Exception ex)
         {
-            return new Response<Chat> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<Chat> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -657,11 +657,11 @@ public class ChatService : IChatService, IDisposable
                 chatPersister.Delete(chat, connection);
             }
             
-            return new Response<bool> {HttpCode = HttpResponseCode.Ok, Result = true};
+            return new Response<bool> {HttpCode = HttpResponseCode.AOk, Result = true};
         }
         catch (Exception ex)
         {
-            return new Response<bool> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<bool> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
 
@@ -690,11 +690,11 @@ public class ChatService : IChatService, IDisposable
                 chatMessagePersister.Delete(message, connection);
             }
             
-            return new Response<bool> {HttpCode = HttpResponseCode.Ok, Result = true};
+            return new Response<bool> {HttpCode = HttpResponseCode.AOk, Result = true};
         }
         catch (Exception ex)
         {
-            return new Response<bool> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<bool> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     public async Task<Response<IEnumerable<AChatMessage>>> GetRecentMessagesAsync(int count, Guid sessionId)
@@ -703,7 +703,7 @@ public class ChatService : IChatService, IDisposable
         {
             var chatResponse = await GetChatBySessionIdAsync(sessionId);
             
-            if (chatResponse.HttpCode != HttpResponseCode.Ok || chatResponse.Result == null)
+            if (chatResponse.HttpCode != HttpResponseCode.AOk || chatResponse.Result == null)
             {
                 return new Response<IEnumerable<AChatMessage>>() 
                 { 
@@ -726,12 +726,12 @@ public class ChatService : IChatService, IDisposable
                 filter.OrderByList.Add(new OrderBy("Timestamp", SortOrder.Descending));
                 var messages = chatMessagePersister.Query(filter, connection);
 
-                return new Response<IEnumerable<AChatMessage>> {HttpCode = HttpResponseCode.Ok, Result = messages};
+                return new Response<IEnumerable<AChatMessage>> {HttpCode = HttpResponseCode.AOk, Result = messages};
             }
         }
         catch (Exception ex)
         {
-            return new Response<IEnumerable<AChatMessage>> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<IEnumerable<AChatMessage>> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     
@@ -741,7 +741,7 @@ public class ChatService : IChatService, IDisposable
         {
             var chatResponse = await GetChatBySessionIdAsync(sessionId);
             
-            if (chatResponse.HttpCode != HttpResponseCode.Ok || chatResponse.Result == null)
+            if (chatResponse.HttpCode != HttpResponseCode.AOk || chatResponse.Result == null)
             {
                 return new Response<IEnumerable<AChatMessage>>() 
                 { 
@@ -764,12 +764,12 @@ public class ChatService : IChatService, IDisposable
                 filter.OrderByList.Add(new OrderBy("Timestamp", SortOrder.Ascending));
                 var messages = chatMessagePersister.Query(filter, connection);
 
-                return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.Ok, Result = messages };
+                return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.AOk, Result = messages };
             }
         }
         catch (Exception ex)
         {
-            return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message) };
+            return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message) };
         }
     }
     
@@ -779,7 +779,7 @@ public class ChatService : IChatService, IDisposable
         {
             var chatResponse = await GetChatBySessionIdAsync(sessionId);
             
-            if (chatResponse.HttpCode != HttpResponseCode.Ok || chatResponse.Result == null)
+            if (chatResponse.HttpCode != HttpResponseCode.AOk || chatResponse.Result == null)
             {
                 return new Response<IEnumerable<AChatMessage>>() 
                 { 
@@ -806,12 +806,12 @@ public class ChatService : IChatService, IDisposable
                 filter.OrderByList.Add(new OrderBy("Timestamp", SortOrder.Descending));
                 var messages = chatMessagePersister.Query(filter, connection);
 
-                return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.Ok, Result = messages };
+                return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.AOk, Result = messages };
             }
         }
         catch (Exception ex)
         {
-            return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message) };
+            return new Response<IEnumerable<AChatMessage>> { HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message) };
         }
     }
     
@@ -832,7 +832,7 @@ public class ChatService : IChatService, IDisposable
     {
         return new Response<IEnumerable<ChatRunningSummary>>
         {
-            HttpCode = HttpResponseCode.Ok,
+            HttpCode = HttpResponseCode.AOk,
             Result = Enumerable.Empty<ChatRunningSummary>()
         };
     }
@@ -850,14 +850,14 @@ public class ChatService : IChatService, IDisposable
             
             if (message == null)
             {
-                return new Response<AChatMessage> {HttpCode = HttpResponseCode.NotFound, ErrorInfo = new ErrorInfo("Message not found")};
+                return new Response<AChatMessage> {HttpCode = HttpResponseCode.ResourceNotFound, ErrorInfo = new ErrorInfo("Message not found")};
             }
             
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.Ok, Result = message};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.AOk, Result = message};
         }
         catch (Exception ex)
         {
-            return new Response<AChatMessage> {HttpCode = HttpResponseCode.InternalServerError, ErrorInfo = new ErrorInfo(ex.Message)};
+            return new Response<AChatMessage> {HttpCode = HttpResponseCode.GeneralServerError, ErrorInfo = new ErrorInfo(ex.Message)};
         }
     }
     

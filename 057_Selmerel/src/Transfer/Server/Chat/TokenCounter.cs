@@ -17,7 +17,7 @@ public class TokenCounter
         return tokenizer.CountTokens(text);
     }
 
-    public bool WillExceedLimit(Core.Chat thread, int limit)
+    public bool WillExceedLimit(Chat thread, int limit)
     {
         var tokens = thread.Messages.Sum(m => CountTokens(m.Content));
         // Strictly greater: a thread exactly at the limit does not exceed it.

@@ -25,7 +25,7 @@ public class DocspireManager
         return await ExecuteAsync(async () =>
         {
             var trackingRecords = _persister.GetTrackingByDocumentId(documentId);
-            return new Response<IEnumerable<DocumentTracking>> { Result = trackingRecords.ToList(), HttpCode = HttpResponseCode.OK };
+            return new Response<IEnumerable<DocumentTracking>> { Result = trackingRecords.ToList(), HttpCode = HttpResponseCode.AOk };
         });
     }
     
@@ -85,7 +85,7 @@ public class DocspireManager
             // to one of the two lists.
             response.FailedUploads = errors.Count;
 
-            var statusCode = response.Success ? HttpResponseCode.OK : HttpResponseCode.BadRequest;
+            var statusCode = response.Success ? HttpResponseCode.AOk : HttpResponseCode.BadRequest;
 
             return new Response<UploadFilesResponse> { Result = response, HttpCode = statusCode };
         });
@@ -306,7 +306,7 @@ public class DocspireManager
         {
             var response = Activator.CreateInstance<T>();
             response.ErrorInfo = new ErrorInfo(ex);
-            response.HttpCode = HttpResponseCode.InternalError;
+            response.HttpCode = HttpResponseCode.GeneralServerError;
             return response;
         }
     }

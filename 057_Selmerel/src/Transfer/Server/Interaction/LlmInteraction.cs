@@ -24,10 +24,10 @@ public class LlmInteraction : IEntity
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public Guid AgentId { get; set; }
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.Identity)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.SystemGenerated)]
     public Guid Id { get; set; } = Guid.NewGuid();
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull | PersistableColumnFlags.DbGenerated)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull | PersistableColumnFlags.SystemGenerated)]
     public long SequenceNumber { get; set; } = 50;
 
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]

@@ -99,7 +99,7 @@ public class LlmInteractionService
 
             return new Response<LlmInteraction>
             {
-                HttpCode = HttpResponseCode.Ok,
+                HttpCode = HttpResponseCode.AOk,
                 Result = interaction
             };
         }
@@ -157,7 +157,7 @@ public class LlmInteractionService
             return new Response<IEnumerable<LlmInteraction>>
             {
                 Result = result,
-                HttpCode = HttpResponseCode.Ok
+                HttpCode = HttpResponseCode.AOk
             };
         }
         catch (Exception ex)
@@ -247,7 +247,7 @@ public class LlmInteractionService
             return new Response<IEnumerable<LlmInteraction>>
             {
                 Result = result,
-                HttpCode = HttpResponseCode.Ok
+                HttpCode = HttpResponseCode.AOk
             };
         }
         catch (Exception ex)

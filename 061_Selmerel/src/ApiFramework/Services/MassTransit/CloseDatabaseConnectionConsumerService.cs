@@ -34,7 +34,7 @@ namespace Selmerel.ApiFramework.Services.MassTransit
 
         private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.Debug)
         {
-            var dbConnectionEvent = new DBConnectionEvent(connectionGuid.ToString(), message, verbosity);
+            var dbConnectionEvent = new DBConnectionEvent { ConnectionGuid = connectionGuid.ToString(), Message = message, Verbosity = verbosity };
             JaldaLinContext.EventManager.RaiseEvent(dbConnectionEvent);
         }
     }

@@ -255,7 +255,7 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
   {
     if (!upsertResult.Success)
     {
-      result.Status = RowStatus.Error;
+      result.Status = RowStatus.Failed;
       SetErrors(result, upsertResult.Errors);
       return;
     }
@@ -293,7 +293,7 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
     // Each row gets exactly one error entry, built from the status code, message and field names.
     var errorDetail = new ErrorDetail(errors.StatusCode.ToString(), errors.Message, errors.Fields.ToArray());
     result.Errors.Add(errorDetail);
-    result.Status = RowStatus.Error;
+    result.Status = RowStatus.Failed;
   }
 
   protected override TableInfo CreateTableInfoFromSchemaRow(DataRow row, DatabaseInfo dbInfo, IDbConnection connection)

@@ -236,7 +236,7 @@ namespace Selmerel.Database.Salesforce.Legacy
             if (!upsertResult.success)
             {
                 // error
-                result.Status = RowStatus.Error;
+                result.Status = RowStatus.Failed;
                 SetErrors(result, upsertResult.errors);
             }
             else
@@ -278,7 +278,7 @@ namespace Selmerel.Database.Salesforce.Legacy
         private void SetStatus(RowResult result, DeleteResult deleteResult)
         {
             result.Status = !deleteResult.success
-                ? RowStatus.Error : RowStatus.Success;
+                ? RowStatus.Failed : RowStatus.OK;
 
             result.Action = RowResult.DbAction.Delete;
 
@@ -306,14 +306,14 @@ namespace Selmerel.Database.Salesforce.Legacy
             }
             else
             {
-                result.Status = RowStatus.Error;
+                result.Status = RowStatus.Failed;
                 SetErrors(result, saveResult.errors);
             }
         }
 
         private void SetErrors(RowResult result, Error[] errors)
         {
-            result.Status = RowStatus.Success;
+            result.Status = RowStatus.OK;
             if (errors == null || errors.Length == 0)
             {
                 return;
@@ -324,7 +324,7 @@ namespace Selmerel.Database.Salesforce.Legacy
                 var error = errors[i];
                 var errorDetail = new ErrorDetail(error.statusCode.ToString(), error.message, error.fields);
                 result.Errors.Add(errorDetail);
-                result.Status = RowStatus.Error;
+                result.Status = RowStatus.Failed;
             }
         }
         protected override TableInfo CreateTableInfoFromSchemaRow(DataRow row, DatabaseInfo dbInfo, IDbConnection connection)

@@ -9,7 +9,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_agreementbookingsetup"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingsetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingsetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingsetup> business_unit_msdyn_agreementbookingsetup
 		{
 			// The getter and setter carry DebuggerNonUserCode so that, with Just My Code on, the
@@ -48,7 +48,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_agreementinvoicedate"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoicedate")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoicedate")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicedate> business_unit_msdyn_agreementinvoicedate
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -75,7 +75,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_agreementinvoiceproduct"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoiceproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoiceproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoiceproduct> business_unit_msdyn_agreementinvoiceproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -100,7 +100,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_agreementinvoicesetup"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoicesetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementinvoicesetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicesetup> business_unit_msdyn_agreementinvoicesetup
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -124,7 +124,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_agreementsubstatus"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementsubstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementsubstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementsubstatus> business_unit_msdyn_agreementsubstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -148,7 +148,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingalertstatus"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingalertstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingalertstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingalertstatus> business_unit_msdyn_bookingalertstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -172,7 +172,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingchange"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingchange")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingchange")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingchange> business_unit_msdyn_bookingchange
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -196,7 +196,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingjournal"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingjournal")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingjournal")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingjournal> business_unit_msdyn_bookingjournal
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -220,7 +220,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingrule"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingrule")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingrule")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingrule> business_unit_msdyn_bookingrule
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -244,7 +244,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingsetupmetadata"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingsetupmetadata")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingsetupmetadata")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingsetupmetadata> business_unit_msdyn_bookingsetupmetadata
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -266,7 +266,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_bookingtimestamp"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingtimestamp")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_bookingtimestamp")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bookingtimestamp> business_unit_msdyn_bookingtimestamp
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -290,7 +290,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_characteristicreqforteammember"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_characteristicreqforteammember")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_characteristicreqforteammember")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_characteristicreqforteammember> business_unit_msdyn_characteristicreqforteammember
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -313,7 +313,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_clientextension"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_clientextension")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_clientextension")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_clientextension> business_unit_msdyn_clientextension
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -336,7 +336,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_configuration"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_configuration")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_configuration")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_Configuration> business_unit_msdyn_configuration
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -361,7 +361,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_contactpricelist"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_contactpricelist")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_contactpricelist")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_contactpricelist> business_unit_msdyn_contactpricelist
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -383,7 +383,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_contractlinescheduleofvalue"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_contractlinescheduleofvalue")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_contractlinescheduleofvalue")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_contractlinescheduleofvalue> business_unit_msdyn_contractlinescheduleofvalue
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -406,7 +406,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_customerasset"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_customerasset")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_customerasset")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_customerasset> business_unit_msdyn_customerasset
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -428,7 +428,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_dataexport"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_dataexport")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_dataexport")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_dataexport> business_unit_msdyn_dataexport
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -451,7 +451,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_delegation"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_delegation")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_delegation")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_delegation> business_unit_msdyn_delegation
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -473,7 +473,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_estimate"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_estimate")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_estimate")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_estimate> business_unit_msdyn_estimate
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -495,7 +495,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_estimateline"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_estimateline")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_estimateline")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_estimateline> business_unit_msdyn_estimateline
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -518,7 +518,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_expense"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_expense")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_expense")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_expense> business_unit_msdyn_expense
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -540,7 +540,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_expensereceipt"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_expensereceipt")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_expensereceipt")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_expensereceipt> business_unit_msdyn_expensereceipt
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -563,7 +563,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_fact"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_fact")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_fact")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_fact> business_unit_msdyn_fact
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -585,7 +585,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_fieldcomputation"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_fieldcomputation")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_fieldcomputation")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_fieldcomputation> business_unit_msdyn_fieldcomputation
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -607,7 +607,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_fieldservicesetting"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_fieldservicesetting")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_fieldservicesetting")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_fieldservicesetting> business_unit_msdyn_fieldservicesetting
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -630,7 +630,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_findworkevent"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_findworkevent")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_findworkevent")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_findworkevent> business_unit_msdyn_findworkevent
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -652,7 +652,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_incidenttype"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttype")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttype")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_incidenttype> business_unit_msdyn_incidenttype
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -675,7 +675,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_incidenttypecharacteristic"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypecharacteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypecharacteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_incidenttypecharacteristic> business_unit_msdyn_incidenttypecharacteristic
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -696,7 +696,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_incidenttypeproduct"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeproduct> business_unit_msdyn_incidenttypeproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -717,7 +717,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_incidenttypeservice"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeservice")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeservice")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeservice> business_unit_msdyn_incidenttypeservice
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -738,7 +738,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_incidenttypeservicetask"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeservicetask")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_incidenttypeservicetask")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeservicetask> business_unit_msdyn_incidenttypeservicetask
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -759,7 +759,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_integrationjob"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_integrationjob")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_integrationjob")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_integrationjob> business_unit_msdyn_integrationjob
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -780,7 +780,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_integrationjobdetail"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_integrationjobdetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_integrationjobdetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_integrationjobdetail> business_unit_msdyn_integrationjobdetail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -801,7 +801,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_inventoryadjustment"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryadjustment")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryadjustment")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_inventoryadjustment> business_unit_msdyn_inventoryadjustment
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -822,7 +822,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_inventoryadjustmentproduct"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryadjustmentproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryadjustmentproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_inventoryadjustmentproduct> business_unit_msdyn_inventoryadjustmentproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -843,7 +843,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_inventoryjournal"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryjournal")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_inventoryjournal")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_inventoryjournal> business_unit_msdyn_inventoryjournal
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -864,7 +864,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_inventorytransfer"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_inventorytransfer")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_inventorytransfer")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_inventorytransfer> business_unit_msdyn_inventorytransfer
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -885,7 +885,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_invoicelinetransaction"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_invoicelinetransaction")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_invoicelinetransaction")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_invoicelinetransaction> business_unit_msdyn_invoicelinetransaction
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -906,7 +906,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_iotalert"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_iotalert")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_iotalert")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotalert> business_unit_msdyn_iotalert
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -927,7 +927,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_iotdevice"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevice")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevice")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotdevice> business_unit_msdyn_iotdevice
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -948,7 +948,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_iotdevicecategory"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevicecategory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevicecategory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotdevicecategory> business_unit_msdyn_iotdevicecategory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -969,7 +969,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_iotdevicecommand"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevicecommand")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdevicecommand")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotdevicecommand> business_unit_msdyn_iotdevicecommand
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -990,7 +990,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, "business_unit_msdyn_iotdeviceregistrationhistory"
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdeviceregistrationhistory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_iotdeviceregistrationhistory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotdeviceregistrationhistory> business_unit_msdyn_iotdeviceregistrationhistory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]

@@ -11,7 +11,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// these must stay equal. Renaming the property alone does not change the key used to store
         /// or fetch the related records.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_journal")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_journal")]
         public System.Collections.Generic.IEnumerable<msdyn_journal> business_unit_msdyn_journal
         {
             	// The getter reads the related records already held on this instance under the
@@ -43,7 +43,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Journal lines use their own relationship, separate from the journal property above.
         /// Setting one leaves the other untouched.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_journalline")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_journalline")]
         public System.Collections.Generic.IEnumerable<msdyn_journalline> business_unit_msdyn_journalline
         {
             	get
@@ -65,7 +65,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The type argument has to match the entity class of this relationship. The generic calls
         /// use it to shape the returned records.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylineresourcecategory")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylineresourcecategory")]
         public System.Collections.Generic.IEnumerable<msdyn_opportunitylineresourcecategory> business_unit_msdyn_opportunitylineresourcecategory
         {
             	get
@@ -86,7 +86,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// This relationship is distinct from the order-line transaction relationship further down,
         /// even though the record types look alike.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransaction")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransaction")]
         public System.Collections.Generic.IEnumerable<msdyn_opportunitylinetransaction> business_unit_msdyn_opportunitylinetransaction
         {
             	get
@@ -105,7 +105,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Category, classification and transaction for opportunity lines each have their own
         /// relationship name. Each one must be read and set on its own property.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransactioncategory")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransactioncategory")]
         public System.Collections.Generic.IEnumerable<msdyn_opportunitylinetransactioncategory> business_unit_msdyn_opportunitylinetransactioncategory
         {
             	get
@@ -125,7 +125,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// in the attribute, the getter and the setter. Matching it to the sibling names would make
         /// the lookup miss the relationship.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransactionclassificatio")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitylinetransactionclassificatio")]
         public System.Collections.Generic.IEnumerable<msdyn_opportunitylinetransactionclassificatio> business_unit_msdyn_opportunitylinetransactionclassificatio
         {
             	get
@@ -146,7 +146,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The opportunity, order and project price-list relationships each sit under a separate
         /// key. Assigning one does not affect the others.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitypricelist")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_opportunitypricelist")]
         public System.Collections.Generic.IEnumerable<msdyn_opportunitypricelist> business_unit_msdyn_opportunitypricelist
         {
             	get
@@ -165,7 +165,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The order invoicing relationships that follow (date, product, setup, setup date) are
         /// independent collections. Each one raises notifications only for its own name.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingdate")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingdate")]
         public System.Collections.Generic.IEnumerable<msdyn_orderinvoicingdate> business_unit_msdyn_orderinvoicingdate
         {
             	get
@@ -180,7 +180,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingproduct")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingproduct")]
         public System.Collections.Generic.IEnumerable<msdyn_orderinvoicingproduct> business_unit_msdyn_orderinvoicingproduct
         {
             	get
@@ -195,7 +195,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingsetup")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingsetup")]
         public System.Collections.Generic.IEnumerable<msdyn_orderinvoicingsetup> business_unit_msdyn_orderinvoicingsetup
         {
             	get
@@ -214,7 +214,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The setup-date relationship differs from the setup relationship only by its suffix. Take
         /// care that the string matches this property and not the one above.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingsetupdate")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderinvoicingsetupdate")]
         public System.Collections.Generic.IEnumerable<msdyn_orderinvoicingsetupdate> business_unit_msdyn_orderinvoicingsetupdate
         {
             	get
@@ -234,7 +234,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// types are separate. Copying one block to make another means changing all five
         /// occurrences of the name.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlineresourcecategory")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlineresourcecategory")]
         public System.Collections.Generic.IEnumerable<msdyn_orderlineresourcecategory> business_unit_msdyn_orderlineresourcecategory
         {
             	get
@@ -253,7 +253,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Every place the name appears, the attribute, getter, setter and both events, must change
         /// together, or reads and writes will use different keys.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransaction")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransaction")]
         public System.Collections.Generic.IEnumerable<msdyn_orderlinetransaction> business_unit_msdyn_orderlinetransaction
         {
             	get
@@ -268,7 +268,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransactioncategory")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransactioncategory")]
         public System.Collections.Generic.IEnumerable<msdyn_orderlinetransactioncategory> business_unit_msdyn_orderlinetransactioncategory
         {
             	get
@@ -283,7 +283,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransactionclassification")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderlinetransactionclassification")]
         public System.Collections.Generic.IEnumerable<msdyn_orderlinetransactionclassification> business_unit_msdyn_orderlinetransactionclassification
         {
             	get
@@ -302,7 +302,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The type parameter in the getter and the setter must be the same. A mismatch would store
         /// records under one type and read them back under another.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_orderpricelist")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_orderpricelist")]
         public System.Collections.Generic.IEnumerable<msdyn_orderpricelist> business_unit_msdyn_orderpricelist
         {
             	get
@@ -321,7 +321,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Payment and payment detail are separate relationships, so replacing payments does not
         /// replace their details.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_payment")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_payment")]
         public System.Collections.Generic.IEnumerable<msdyn_payment> business_unit_msdyn_payment
         {
             	get
@@ -336,7 +336,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentdetail")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentdetail")]
         public System.Collections.Generic.IEnumerable<msdyn_paymentdetail> business_unit_msdyn_paymentdetail
         {
             	get
@@ -355,7 +355,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The setter passes the given sequence straight through with no check, so what
         /// SetRelatedEntities does with an empty or null value decides the result.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentmethod")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentmethod")]
         public System.Collections.Generic.IEnumerable<msdyn_paymentmethod> business_unit_msdyn_paymentmethod
         {
             	get
@@ -370,7 +370,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentterm")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_paymentterm")]
         public System.Collections.Generic.IEnumerable<msdyn_paymentterm> business_unit_msdyn_paymentterm
         {
             	get
@@ -390,7 +390,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// relationship name is all lower case. The string key, not the class name, selects the
         /// relationship.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_postalbum")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_postalbum")]
         public System.Collections.Generic.IEnumerable<msdyn_PostAlbum> business_unit_msdyn_postalbum
         {
             	get
@@ -409,7 +409,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Postal codes and post albums have similar names but are unrelated relationships. Keep
         /// their strings apart when editing nearby.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_postalcode")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_postalcode")]
         public System.Collections.Generic.IEnumerable<msdyn_postalcode> business_unit_msdyn_postalcode
         {
             	get
@@ -424,7 +424,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_priority")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_priority")]
         public System.Collections.Generic.IEnumerable<msdyn_priority> business_unit_msdyn_priority
         {
             	get
@@ -444,7 +444,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// status user, team, transaction category) each use their own key. None of them is derived
         /// from another.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_project")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_project")]
         public System.Collections.Generic.IEnumerable<msdyn_project> business_unit_msdyn_project
         {
             	get
@@ -459,7 +459,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projectapproval")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projectapproval")]
         public System.Collections.Generic.IEnumerable<msdyn_projectapproval> business_unit_msdyn_projectapproval
         {
             	get
@@ -474,7 +474,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projectpricelist")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projectpricelist")]
         public System.Collections.Generic.IEnumerable<msdyn_projectpricelist> business_unit_msdyn_projectpricelist
         {
             	get
@@ -493,7 +493,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Task and task dependency are separate collections. Assigning tasks does not clear or
         /// rebuild the dependencies.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttask")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttask")]
         public System.Collections.Generic.IEnumerable<msdyn_projecttask> business_unit_msdyn_projecttask
         {
             	get
@@ -508,7 +508,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttaskdependency")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttaskdependency")]
         public System.Collections.Generic.IEnumerable<msdyn_projecttaskdependency> business_unit_msdyn_projecttaskdependency
         {
             	get
@@ -527,7 +527,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// As elsewhere, listeners get a changing event for this name before the related set is
         /// swapped and a changed event afterwards.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttaskstatususer")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttaskstatususer")]
         public System.Collections.Generic.IEnumerable<msdyn_projecttaskstatususer> business_unit_msdyn_projecttaskstatususer
         {
             	get
@@ -542,7 +542,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projectteam")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projectteam")]
         public System.Collections.Generic.IEnumerable<msdyn_projectteam> business_unit_msdyn_projectteam
         {
             	get
@@ -557,7 +557,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttransactioncategory")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_projecttransactioncategory")]
         public System.Collections.Generic.IEnumerable<msdyn_projecttransactioncategory> business_unit_msdyn_projecttransactioncategory
         {
             	get
@@ -577,7 +577,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// substatus) all follow the same three-step setter. Keep the changing event, the set call
         /// and the changed event in that order.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorder")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorder")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseorder> business_unit_msdyn_purchaseorder
         {
             	get
@@ -592,7 +592,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderbill")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderbill")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseorderbill> business_unit_msdyn_purchaseorderbill
         {
             	get
@@ -607,7 +607,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderproduct")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderproduct")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseorderproduct> business_unit_msdyn_purchaseorderproduct
         {
             	get
@@ -622,7 +622,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderreceipt")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderreceipt")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseorderreceipt> business_unit_msdyn_purchaseorderreceipt
         {
             	get
@@ -641,7 +641,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The receipt product relationship is distinct from receipt and from order product. Its
         /// name must not be shortened to either of them.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderreceiptproduct")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseorderreceiptproduct")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseorderreceiptproduct> business_unit_msdyn_purchaseorderreceiptproduct
         {
             	get
@@ -656,7 +656,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseordersubstatus")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_purchaseordersubstatus")]
         public System.Collections.Generic.IEnumerable<msdyn_purchaseordersubstatus> business_unit_msdyn_purchaseordersubstatus
         {
             	get
@@ -675,7 +675,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// The quote booking relationships (incident, product, service, service task, setup) are
         /// independent collections. Each setter raises events only for its own property.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingincident")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingincident")]
         public System.Collections.Generic.IEnumerable<msdyn_quotebookingincident> business_unit_msdyn_quotebookingincident
         {
             	get
@@ -690,7 +690,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingproduct")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingproduct")]
         public System.Collections.Generic.IEnumerable<msdyn_quotebookingproduct> business_unit_msdyn_quotebookingproduct
         {
             	get
@@ -705,7 +705,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingservice")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingservice")]
         public System.Collections.Generic.IEnumerable<msdyn_quotebookingservice> business_unit_msdyn_quotebookingservice
         {
             	get
@@ -724,7 +724,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Service task differs from service only by its suffix. Check that all five occurrences
         /// here use the longer name.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingservicetask")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingservicetask")]
         public System.Collections.Generic.IEnumerable<msdyn_quotebookingservicetask> business_unit_msdyn_quotebookingservicetask
         {
             	get
@@ -739,7 +739,7 @@ namespace Microsoft.Xrm.Sdk.Types
             	}
         }
 
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingsetup")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotebookingsetup")]
         public System.Collections.Generic.IEnumerable<msdyn_quotebookingsetup> business_unit_msdyn_quotebookingsetup
         {
             	get
@@ -758,7 +758,7 @@ namespace Microsoft.Xrm.Sdk.Types
         /// Quote invoicing product sits under its own relationship, apart from order invoicing
         /// product. Records set here are not visible through that property.
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quoteinvoicingproduct")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quoteinvoicingproduct")]
         public System.Collections.Generic.IEnumerable<msdyn_quoteinvoicingproduct> business_unit_msdyn_quoteinvoicingproduct
         {
             	get

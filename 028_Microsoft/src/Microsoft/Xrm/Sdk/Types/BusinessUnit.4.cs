@@ -13,7 +13,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// all be the same string. Renaming the property without the strings breaks data binding,
 		/// and changing a schema string breaks the query provider's mapping.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_wallsavedqueryusersettings")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_wallsavedqueryusersettings")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_wallsavedqueryusersettings> business_unit_msdyn_wallsavedqueryusersettings
 		{
 			// This returns only what is already held in this entity's RelatedEntities collection
@@ -43,7 +43,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This has the same single-role pattern as above: the schema name, the store key and the
 		/// notified name are one string.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_warehouse")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_warehouse")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_warehouse> business_unit_msdyn_warehouse
 		{
 			get
@@ -58,7 +58,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workhourtemplate")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workhourtemplate")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workhourtemplate> business_unit_msdyn_workhourtemplate
 		{
 			get
@@ -77,7 +77,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// Work orders are held under this schema name. The three strings in this property must
 		/// stay identical.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorder")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorder> business_unit_msdyn_workorder
 		{
 			get
@@ -92,7 +92,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workordercharacteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workordercharacteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workordercharacteristic> business_unit_msdyn_workordercharacteristic
 		{
 			get
@@ -107,7 +107,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderincident")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderincident")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorderincident> business_unit_msdyn_workorderincident
 		{
 			get
@@ -122,7 +122,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorderproduct> business_unit_msdyn_workorderproduct
 		{
 			get
@@ -137,7 +137,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderresourcerestriction")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderresourcerestriction")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorderresourcerestriction> business_unit_msdyn_workorderresourcerestriction
 		{
 			get
@@ -152,7 +152,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderservice")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderservice")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorderservice> business_unit_msdyn_workorderservice
 		{
 			get
@@ -167,7 +167,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderservicetask")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workorderservicetask")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorderservicetask> business_unit_msdyn_workorderservicetask
 		{
 			get
@@ -182,7 +182,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workordersubstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workordersubstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workordersubstatus> business_unit_msdyn_workordersubstatus
 		{
 			get
@@ -197,7 +197,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_workordertype")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_workordertype")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workordertype> business_unit_msdyn_workordertype
 		{
 			get
@@ -216,7 +216,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The opportunities for this unit are read from the loaded related entities only. The
 		/// getter gives null until they are loaded or set.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_opportunities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_opportunities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Opportunity> business_unit_opportunities
 		{
 			get
@@ -235,7 +235,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// Opportunity close activities use their own relationship, separate from the opportunities
 		/// themselves.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_opportunity_close_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_opportunity_close_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.OpportunityClose> business_unit_opportunity_close_activities
 		{
 			get
@@ -253,7 +253,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// Order close activities are kept apart from the orders relationship below.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_order_close_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_order_close_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.OrderClose> business_unit_order_close_activities
 		{
 			get
@@ -273,7 +273,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// must stay SalesOrder in both the getter and the setter, or the cast of stored records
 		/// fails.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_orders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_orders")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SalesOrder> business_unit_orders
 		{
 			get
@@ -294,12 +294,12 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// the parent's side, giving the child units of this unit. With a null role the SDK cannot
 		/// tell which end of a link to the same entity type is meant.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.Client.EntityRole.Referenced)]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.EntityRole.Referenced)]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BusinessUnit> Referencedbusiness_unit_parent_business_unit
 		{
 			get
 			{
-				return this.GetRelatedEntities<Microsoft.Xrm.Sdk.Types.BusinessUnit>("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.Client.EntityRole.Referenced);
+				return this.GetRelatedEntities<Microsoft.Xrm.Sdk.Types.BusinessUnit>("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.EntityRole.Referenced);
 			}
 			set
 			{
@@ -310,12 +310,12 @@ namespace Microsoft.Xrm.Sdk.Types
 				// The same schema name and Referenced role as the getter and the attribute above.
 				// If any one of the three disagrees, a value that is set will not be seen by the
 				// getter, or it will be sent to the server as the wrong end of the link.
-				this.SetRelatedEntities<Microsoft.Xrm.Sdk.Types.BusinessUnit>("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.Client.EntityRole.Referenced, value);
+				this.SetRelatedEntities<Microsoft.Xrm.Sdk.Types.BusinessUnit>("business_unit_parent_business_unit", Microsoft.Xrm.Sdk.EntityRole.Referenced, value);
 				this.OnPropertyChanged("Referencedbusiness_unit_parent_business_unit");
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_personaldocumenttemplates")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_personaldocumenttemplates")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.PersonalDocumentTemplate> business_unit_personaldocumenttemplates
 		{
 			get
@@ -330,7 +330,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_phone_call_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_phone_call_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.PhoneCall> business_unit_phone_call_activities
 		{
 			get
@@ -345,7 +345,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_postfollows")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_postfollows")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.PostFollow> business_unit_postfollows
 		{
 			get
@@ -360,7 +360,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_profilerule")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_profilerule")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ChannelAccessProfileRule> business_unit_profilerule
 		{
 			get
@@ -379,7 +379,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This is the first of two queue relationships. Keep its string distinct from
 		/// business_unit_queues2.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_queues")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_queues")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Queue> business_unit_queues
 		{
 			get
@@ -399,7 +399,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// business_unit_queues. Each name keys its own entry in the related-entities collection,
 		/// so records set through one are never returned by the other.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_queues2")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_queues2")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Queue> business_unit_queues2
 		{
 			get
@@ -417,7 +417,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// Quote close activities use their own schema name, distinct from business_unit_quotes.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_quote_close_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_quote_close_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.QuoteClose> business_unit_quote_close_activities
 		{
 			get
@@ -432,7 +432,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_quotes")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_quotes")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Quote> business_unit_quotes
 		{
 			get
@@ -447,7 +447,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_ratingmodel")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_ratingmodel")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RatingModel> business_unit_ratingmodel
 		{
 			get
@@ -462,7 +462,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_ratingvalue")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_ratingvalue")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RatingValue> business_unit_ratingvalue
 		{
 			get
@@ -477,7 +477,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_recurrencerule")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_recurrencerule")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RecurrenceRule> business_unit_recurrencerule
 		{
 			get
@@ -492,7 +492,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_recurringappointmentmaster_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_recurringappointmentmaster_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RecurringAppointmentMaster> business_unit_recurringappointmentmaster_activities
 		{
 			get
@@ -507,7 +507,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_reports")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_reports")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Report> business_unit_reports
 		{
 			get
@@ -522,7 +522,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_resource_groups")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_resource_groups")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ResourceGroup> business_unit_resource_groups
 		{
 			get
@@ -537,7 +537,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_resource_specs")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_resource_specs")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ResourceSpec> business_unit_resource_specs
 		{
 			get
@@ -552,7 +552,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_resources")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_resources")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Resource> business_unit_resources
 		{
 			get
@@ -570,7 +570,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// The roles are keyed by this schema name. The getter, setter and attribute must agree.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_roles")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_roles")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Role> business_unit_roles
 		{
 			get
@@ -585,7 +585,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_routingrule")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_routingrule")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RoutingRule> business_unit_routingrule
 		{
 			get
@@ -600,7 +600,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_service_appointments")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_service_appointments")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ServiceAppointment> business_unit_service_appointments
 		{
 			get
@@ -615,7 +615,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_service_contracts")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_service_contracts")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Contract> business_unit_service_contracts
 		{
 			get
@@ -634,7 +634,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This is the first SharePointDocument relationship. Its pair is
 		/// business_unit_sharepointdocument2.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_sharepointdocument")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_sharepointdocument")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SharePointDocument> business_unit_sharepointdocument
 		{
 			get
@@ -654,7 +654,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// kept apart from business_unit_sharepointdocument in the same way as the two queue
 		/// relationships.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_sharepointdocument2")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_sharepointdocument2")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SharePointDocument> business_unit_sharepointdocument2
 		{
 			get
@@ -672,7 +672,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// Document locations are held under this key. Setting null clears the entry.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_sharepointdocumentlocation")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_sharepointdocumentlocation")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SharePointDocumentLocation> business_unit_sharepointdocumentlocation
 		{
 			get
@@ -687,7 +687,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_sharepointsites")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_sharepointsites")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SharePointSite> business_unit_sharepointsites
 		{
 			get
@@ -702,7 +702,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_slabase")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_slabase")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SLA> business_unit_slabase
 		{
 			get
@@ -717,7 +717,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_slakpiinstance")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_slakpiinstance")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SLAKPIInstance> business_unit_slakpiinstance
 		{
 			get
@@ -732,7 +732,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_socialactivity")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_socialactivity")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SocialActivity> business_unit_socialactivity
 		{
 			get
@@ -747,7 +747,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_socialprofiles")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_socialprofiles")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SocialProfile> business_unit_socialprofiles
 		{
 			get
@@ -766,7 +766,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The users of this unit are held only locally until they are saved through a service
 		/// call. Replacing the value swaps the whole set and does not merge it.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_system_users")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_system_users")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SystemUser> business_unit_system_users
 		{
 			get
@@ -781,7 +781,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_task_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_task_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Task> business_unit_task_activities
 		{
 			get
@@ -800,7 +800,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The teams link is replaced as a whole set on assignment. The Changing and Changed
 		/// notifications bracket the swap.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_teams")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_teams")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Team> business_unit_teams
 		{
 			get
@@ -815,7 +815,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_templates")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_templates")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Template> business_unit_templates
 		{
 			get
@@ -834,7 +834,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// User settings are keyed by this schema name. The type argument must match in get and
 		/// set.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_user_settings")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_user_settings")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.UserSettings> business_unit_user_settings
 		{
 			get
@@ -849,7 +849,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_userform")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_userform")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.UserForm> business_unit_userform
 		{
 			get
@@ -864,7 +864,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_userquery")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_userquery")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.UserQuery> business_unit_userquery
 		{
 			get
@@ -883,7 +883,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This is the last relationship here. It follows the same string-consistency rule as the
 		/// rest.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_userqueryvisualizations")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_userqueryvisualizations")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.UserQueryVisualization> business_unit_userqueryvisualizations
 		{
 			get

@@ -18,7 +18,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// this key, so a mismatch leaves the property reading and writing a different, empty
 		/// entry.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_asyncoperation")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_asyncoperation")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.AsyncOperation> business_unit_asyncoperation
 		{
 			// DebuggerNonUserCode makes the debugger step over these accessors, so stepping into
@@ -52,7 +52,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This uses the same read, replace and notify pattern as business_unit_asyncoperation,
 		/// keyed by its own schema name.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresource")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresource")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResource> business_unit_bookableresource
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -74,7 +74,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// business_unit_bookableresourcebookingheader and the exchange sync mapping below, so each
 		/// set is held and replaced on its own.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcebooking")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcebooking")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceBooking> business_unit_bookableresourcebooking
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -95,7 +95,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The type name and the schema name differ in case. The string literal must keep the
 		/// schema's lowercase form, because the key is matched exactly.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcebookingexchangesyncidmapping")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcebookingexchangesyncidmapping")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceBookingExchangeSyncIdMapping> business_unit_bookableresourcebookingexchangesyncidmapping
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -112,7 +112,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcebookingheader")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcebookingheader")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceBookingHeader> business_unit_bookableresourcebookingheader
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -129,7 +129,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcecategory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcecategory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceCategory> business_unit_bookableresourcecategory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -146,7 +146,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcecategoryassn")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcecategoryassn")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceCategoryAssn> business_unit_bookableresourcecategoryassn
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -163,7 +163,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcecharacteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcecharacteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceCharacteristic> business_unit_bookableresourcecharacteristic
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -180,7 +180,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookableresourcegroup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookableresourcegroup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceGroup> business_unit_bookableresourcegroup
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -197,7 +197,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_bookingstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_bookingstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookingStatus> business_unit_bookingstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -218,7 +218,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This schema name mixes upper and lower case, unlike most here. The literals below must
 		/// keep that exact casing, or the lookup misses the set.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_BulkOperation_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_BulkOperation_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BulkOperation> business_unit_BulkOperation_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -239,7 +239,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The plural schema name is the key. The property name mirrors it, so renaming either one
 		/// alone breaks the link to the attribute.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_calendars")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_calendars")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Calendar> business_unit_calendars
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -256,7 +256,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_campaignactivity_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_campaignactivity_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.CampaignActivity> business_unit_campaignactivity_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -277,7 +277,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// Campaign responses and campaign activities are kept under different keys, so setting one
 		/// never touches the other.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_campaignresponse_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_campaignresponse_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.CampaignResponse> business_unit_campaignresponse_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -294,7 +294,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_category")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_category")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Category> business_unit_category
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -311,7 +311,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_channelaccessprofile")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_channelaccessprofile")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ChannelAccessProfile> business_unit_channelaccessprofile
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -328,7 +328,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_characteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_characteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Characteristic> business_unit_characteristic
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -345,7 +345,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_connections")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_connections")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Connection> business_unit_connections
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -362,7 +362,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_constraint_based_groups")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_constraint_based_groups")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ConstraintBasedGroup> business_unit_constraint_based_groups
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -379,7 +379,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_contacts")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_contacts")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Contact> business_unit_contacts
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -396,7 +396,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_convertrule")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_convertrule")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ConvertRule> business_unit_convertrule
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -413,7 +413,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_customer_relationship")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_customer_relationship")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.CustomerRelationship> business_unit_customer_relationship
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -435,7 +435,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// DynamicPropertyInstance. The literal must stay exactly as the schema name is written, or
 		/// the related set is not found.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_dynamicproperyinstance")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_dynamicproperyinstance")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.DynamicPropertyInstance> business_unit_dynamicproperyinstance
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -456,7 +456,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// Email, fax and letter each have their own _activities key. Replacing one of these sets
 		/// leaves the others as they are.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_email_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_email_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Email> business_unit_email_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -473,7 +473,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_emailserverprofile")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_emailserverprofile")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.EmailServerProfile> business_unit_emailserverprofile
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -490,7 +490,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_emailsignatures")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_emailsignatures")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.EmailSignature> business_unit_emailsignatures
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -507,7 +507,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_entitlement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_entitlement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Entitlement> business_unit_entitlement
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -524,7 +524,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_equipment")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_equipment")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Equipment> business_unit_equipment
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -541,7 +541,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_exchangesyncidmapping")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_exchangesyncidmapping")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ExchangeSyncIdMapping> business_unit_exchangesyncidmapping
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -558,7 +558,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_externalparty")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_externalparty")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ExternalParty> business_unit_externalparty
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -575,7 +575,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_fax_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_fax_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Fax> business_unit_fax_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -592,7 +592,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_feedback")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_feedback")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Feedback> business_unit_feedback
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -609,7 +609,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_goal")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_goal")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Goal> business_unit_goal
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -626,7 +626,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_goalrollupquery")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_goalrollupquery")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.GoalRollupQuery> business_unit_goalrollupquery
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -647,7 +647,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// Incident resolutions are held apart from business_unit_incidents, so each set is
 		/// replaced independently.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_incident_resolution_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_incident_resolution_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.IncidentResolution> business_unit_incident_resolution_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -664,7 +664,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_incidents")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_incidents")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Incident> business_unit_incidents
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -681,7 +681,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_interactionforemail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_interactionforemail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.InteractionForEmail> business_unit_interactionforemail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -698,7 +698,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_invoices")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_invoices")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Invoice> business_unit_invoices
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -715,7 +715,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_knowledgearticle")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_knowledgearticle")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.KnowledgeArticle> business_unit_knowledgearticle
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -732,7 +732,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_leads")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_leads")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Lead> business_unit_leads
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -749,7 +749,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_letter_activities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_letter_activities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Letter> business_unit_letter_activities
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -771,7 +771,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// fully qualified name in both generic calls keeps it from being confused with
 		/// System.Collections.Generic.List.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_list")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_list")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.List> business_unit_list
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -788,7 +788,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_mailbox")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_mailbox")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Mailbox> business_unit_mailbox
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -805,7 +805,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_mailmergetemplates")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_mailmergetemplates")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.MailMergeTemplate> business_unit_mailmergetemplates
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -826,7 +826,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// The msdyn_ element types keep the lowercase schema names as class names, so the generic
 		/// argument and the key share the same spelling.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_accountpricelist")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_accountpricelist")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_accountpricelist> business_unit_msdyn_accountpricelist
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -843,7 +843,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_actual")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_actual")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_actual> business_unit_msdyn_actual
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -865,7 +865,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// keys. Replacing the agreements does not change the booking date, incident, product,
 		/// service or service task sets held on this instance.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreement> business_unit_msdyn_agreement
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -882,7 +882,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingdate")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingdate")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingdate> business_unit_msdyn_agreementbookingdate
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -899,7 +899,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingincident")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingincident")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingincident> business_unit_msdyn_agreementbookingincident
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -916,7 +916,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingproduct> business_unit_msdyn_agreementbookingproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -933,7 +933,7 @@ namespace Microsoft.Xrm.Sdk.Types
 			}
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingservice")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingservice")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservice> business_unit_msdyn_agreementbookingservice
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -954,7 +954,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// This is the last relationship in the file. Any new link added here needs the attribute,
 		/// getter key, setter key and both notification names kept identical.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingservicetask")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_agreementbookingservicetask")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservicetask> business_unit_msdyn_agreementbookingservicetask
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]

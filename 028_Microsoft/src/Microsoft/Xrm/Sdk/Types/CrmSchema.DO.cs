@@ -10,8 +10,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_actual_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_actual_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_actual_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_actual msdyn_actual_DuplicateBaseRecord
 		{
 			// This property is read-only. It shows only what a query or retrieve already placed in
@@ -29,8 +29,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_actual_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_actual_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_actual_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_actual msdyn_actual_DuplicateMatchingRecord
 		{
 			// The matching side reads through duplicaterecordid and the base side through
@@ -49,8 +49,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreement_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreement_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreement_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreement msdyn_agreement_DuplicateBaseRecord
 		{
 			// A null result only means nothing is loaded under this relationship name. It does not
@@ -69,8 +69,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreement_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreement_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreement_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreement msdyn_agreement_DuplicateMatchingRecord
 		{
 			// The type argument decides what comes back. The related entity is handed back as
@@ -89,8 +89,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingdate_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingdate_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingdate_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingdate msdyn_agreementbookingdate_DuplicateBaseRecord
 		{
 			get
@@ -106,8 +106,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingdate_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingdate_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingdate_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingdate msdyn_agreementbookingdate_DuplicateMatchingRecord
 		{
 			get
@@ -122,8 +122,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingincident_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingincident_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingincident_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingincident msdyn_agreementbookingincident_DuplicateBaseRecord
 		{
 			get
@@ -139,8 +139,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingincident_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingincident_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingincident_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingincident msdyn_agreementbookingincident_DuplicateMatchingRecord
 		{
 			get
@@ -155,8 +155,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingproduct_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingproduct_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingproduct_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingproduct msdyn_agreementbookingproduct_DuplicateBaseRecord
 		{
 			get
@@ -171,8 +171,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingproduct_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingproduct_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingproduct_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingproduct msdyn_agreementbookingproduct_DuplicateMatchingRecord
 		{
 			get
@@ -187,8 +187,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingservice_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingservice_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservice_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservice msdyn_agreementbookingservice_DuplicateBaseRecord
 		{
 			get
@@ -203,8 +203,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingservice_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingservice_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservice_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservice msdyn_agreementbookingservice_DuplicateMatchingRecord
 		{
 			get
@@ -219,8 +219,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingservicetask_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingservicetask_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservicetask_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservicetask msdyn_agreementbookingservicetask_DuplicateBaseRecord
 		{
 			get
@@ -235,8 +235,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingservicetask_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingservicetask_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservicetask_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservicetask msdyn_agreementbookingservicetask_DuplicateMatchingRecord
 		{
 			get
@@ -251,8 +251,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingsetup_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingsetup_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingsetup_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingsetup msdyn_agreementbookingsetup_DuplicateBaseRecord
 		{
 			get
@@ -267,8 +267,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementbookingsetup_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementbookingsetup_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingsetup_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingsetup msdyn_agreementbookingsetup_DuplicateMatchingRecord
 		{
 			get
@@ -283,8 +283,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoicedate_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoicedate_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicedate_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicedate msdyn_agreementinvoicedate_DuplicateBaseRecord
 		{
 			get
@@ -299,8 +299,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoicedate_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoicedate_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicedate_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicedate msdyn_agreementinvoicedate_DuplicateMatchingRecord
 		{
 			get
@@ -315,8 +315,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoiceproduct_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoiceproduct_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoiceproduct_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoiceproduct msdyn_agreementinvoiceproduct_DuplicateBaseRecord
 		{
 			get
@@ -331,8 +331,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoiceproduct_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoiceproduct_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoiceproduct_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoiceproduct msdyn_agreementinvoiceproduct_DuplicateMatchingRecord
 		{
 			get
@@ -347,8 +347,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoicesetup_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoicesetup_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicesetup_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicesetup msdyn_agreementinvoicesetup_DuplicateBaseRecord
 		{
 			get
@@ -363,8 +363,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementinvoicesetup_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementinvoicesetup_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicesetup_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicesetup msdyn_agreementinvoicesetup_DuplicateMatchingRecord
 		{
 			get
@@ -379,8 +379,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementsubstatus_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementsubstatus_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementsubstatus_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementsubstatus msdyn_agreementsubstatus_DuplicateBaseRecord
 		{
 			get
@@ -395,8 +395,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_agreementsubstatus_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_agreementsubstatus_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementsubstatus_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementsubstatus msdyn_agreementsubstatus_DuplicateMatchingRecord
 		{
 			get
@@ -410,8 +410,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_approval_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_approval_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_approval_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_approval msdyn_approval_DuplicateBaseRecord
 		{
 			get
@@ -426,8 +426,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_approval_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_approval_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_approval_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_approval msdyn_approval_DuplicateMatchingRecord
 		{
 			get
@@ -442,8 +442,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_batchjob_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_batchjob_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_batchjob_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_batchjob msdyn_batchjob_DuplicateBaseRecord
 		{
 			get
@@ -458,8 +458,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_batchjob_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_batchjob_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_batchjob_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_batchjob msdyn_batchjob_DuplicateMatchingRecord
 		{
 			get
@@ -474,8 +474,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingalert_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingalert_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalert_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalert msdyn_bookingalert_DuplicateBaseRecord
 		{
 			get
@@ -489,8 +489,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingalert_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingalert_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalert_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalert msdyn_bookingalert_DuplicateMatchingRecord
 		{
 			get
@@ -504,8 +504,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingalertstatus_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingalertstatus_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalertstatus_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalertstatus msdyn_bookingalertstatus_DuplicateBaseRecord
 		{
 			get
@@ -520,8 +520,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingalertstatus_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingalertstatus_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalertstatus_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalertstatus msdyn_bookingalertstatus_DuplicateMatchingRecord
 		{
 			get
@@ -536,8 +536,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingrule_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingrule_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingrule_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingrule msdyn_bookingrule_DuplicateBaseRecord
 		{
 			get
@@ -552,8 +552,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingrule_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingrule_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingrule_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingrule msdyn_bookingrule_DuplicateMatchingRecord
 		{
 			get
@@ -568,8 +568,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingtimestamp_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingtimestamp_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingtimestamp_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingtimestamp msdyn_bookingtimestamp_DuplicateBaseRecord
 		{
 			get
@@ -584,8 +584,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_bookingtimestamp_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_bookingtimestamp_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingtimestamp_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingtimestamp msdyn_bookingtimestamp_DuplicateMatchingRecord
 		{
 			get
@@ -599,8 +599,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_characteristicreqforteammember_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_characteristicreqforteammember_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_characteristicreqforteammember_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_characteristicreqforteammember msdyn_characteristicreqforteammember_DuplicateBaseRecord
 		{
 			get
@@ -615,8 +615,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_characteristicreqforteammember_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_characteristicreqforteammember_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_characteristicreqforteammember_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_characteristicreqforteammember msdyn_characteristicreqforteammember_DuplicateMatchingRecord
 		{
 			get
@@ -630,8 +630,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_clientextension_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_clientextension_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_clientextension_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_clientextension msdyn_clientextension_DuplicateBaseRecord
 		{
 			get
@@ -646,8 +646,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_clientextension_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_clientextension_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_clientextension_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_clientextension msdyn_clientextension_DuplicateMatchingRecord
 		{
 			get
@@ -661,8 +661,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contactpricelist_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contactpricelist_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contactpricelist_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contactpricelist msdyn_contactpricelist_DuplicateBaseRecord
 		{
 			get
@@ -677,8 +677,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contactpricelist_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contactpricelist_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contactpricelist_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contactpricelist msdyn_contactpricelist_DuplicateMatchingRecord
 		{
 			get
@@ -692,8 +692,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contractlineinvoiceschedule_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contractlineinvoiceschedule_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contractlineinvoiceschedule_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contractlineinvoiceschedule msdyn_contractlineinvoiceschedule_DuplicateBaseRecord
 		{
 			get
@@ -708,8 +708,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contractlineinvoiceschedule_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contractlineinvoiceschedule_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contractlineinvoiceschedule_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contractlineinvoiceschedule msdyn_contractlineinvoiceschedule_DuplicateMatchingRecord
 		{
 			get
@@ -724,8 +724,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contractlinescheduleofvalue_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contractlinescheduleofvalue_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contractlinescheduleofvalue_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contractlinescheduleofvalue msdyn_contractlinescheduleofvalue_DuplicateBaseRecord
 		{
 			get
@@ -740,8 +740,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_contractlinescheduleofvalue_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_contractlinescheduleofvalue_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contractlinescheduleofvalue_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contractlinescheduleofvalue msdyn_contractlinescheduleofvalue_DuplicateMatchingRecord
 		{
 			get
@@ -756,8 +756,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_customerasset_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_customerasset_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_customerasset_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_customerasset msdyn_customerasset_DuplicateBaseRecord
 		{
 			get
@@ -772,8 +772,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_customerasset_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_customerasset_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_customerasset_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_customerasset msdyn_customerasset_DuplicateMatchingRecord
 		{
 			get
@@ -787,8 +787,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_dataexport_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_dataexport_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_dataexport_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_dataexport msdyn_dataexport_DuplicateBaseRecord
 		{
 			get
@@ -803,8 +803,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_dataexport_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_dataexport_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_dataexport_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_dataexport msdyn_dataexport_DuplicateMatchingRecord
 		{
 			get
@@ -818,8 +818,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_delegation_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_delegation_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_delegation_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_delegation msdyn_delegation_DuplicateBaseRecord
 		{
 			get
@@ -833,8 +833,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_delegation_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_delegation_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_delegation_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_delegation msdyn_delegation_DuplicateMatchingRecord
 		{
 			get
@@ -849,8 +849,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_estimate_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_estimate_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_estimate_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_estimate msdyn_estimate_DuplicateBaseRecord
 		{
 			get
@@ -865,8 +865,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_estimate_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_estimate_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_estimate_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_estimate msdyn_estimate_DuplicateMatchingRecord
 		{
 			get
@@ -880,8 +880,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_estimateline_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_estimateline_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_estimateline_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_estimateline msdyn_estimateline_DuplicateBaseRecord
 		{
 			get
@@ -895,8 +895,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_estimateline_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_estimateline_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_estimateline_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_estimateline msdyn_estimateline_DuplicateMatchingRecord
 		{
 			get
@@ -910,8 +910,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_expense_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expense_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expense_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_expense msdyn_expense_DuplicateBaseRecord
 		{
 			get
@@ -926,8 +926,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_expense_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expense_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expense_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_expense msdyn_expense_DuplicateMatchingRecord
 		{
 			get
@@ -942,8 +942,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_expensecategory_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expensecategory_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expensecategory_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_expensecategory msdyn_expensecategory_DuplicateBaseRecord
 		{
 			get
@@ -958,8 +958,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_expensecategory_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expensecategory_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expensecategory_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_expensecategory msdyn_expensecategory_DuplicateMatchingRecord
 		{
 			get
@@ -973,8 +973,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fact_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fact_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fact_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fact msdyn_fact_DuplicateBaseRecord
 		{
 			get
@@ -988,8 +988,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fact_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fact_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fact_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fact msdyn_fact_DuplicateMatchingRecord
 		{
 			get
@@ -1003,8 +1003,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fieldcomputation_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fieldcomputation msdyn_fieldcomputation_DuplicateBaseRecord
 		{
 			get
@@ -1018,8 +1018,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fieldcomputation_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fieldcomputation msdyn_fieldcomputation_DuplicateMatchingRecord
 		{
 			get
@@ -1034,8 +1034,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fieldservicepricelistitem_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fieldservicepricelistitem msdyn_fieldservicepricelistitem_DuplicateBaseRecord
 		{
 			get
@@ -1050,8 +1050,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_fieldservicepricelistitem_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_fieldservicepricelistitem msdyn_fieldservicepricelistitem_DuplicateMatchingRecord
 		{
 			get
@@ -1066,8 +1066,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_findworkevent_DuplicateBaseRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("baserecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_findworkevent_DuplicateBaseRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("baserecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_findworkevent_DuplicateBaseRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_findworkevent msdyn_findworkevent_DuplicateBaseRecord
 		{
 			get
@@ -1081,8 +1081,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, 'msdyn_findworkevent_DuplicateMatchingRecord'.<br />
 		/// 
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("duplicaterecordid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_findworkevent_DuplicateMatchingRecord")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("duplicaterecordid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_findworkevent_DuplicateMatchingRecord")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_findworkevent msdyn_findworkevent_DuplicateMatchingRecord
 		{
 			get

@@ -13,7 +13,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quoteinvoicingsetup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quoteinvoicingsetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quoteinvoicingsetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quoteinvoicingsetup> business_unit_msdyn_quoteinvoicingsetup
 		{
 			// DebuggerNonUserCode lets the debugger step over this accessor when only user code is
@@ -47,7 +47,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelineanalyticsbreakdown'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelineanalyticsbreakdown")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelineanalyticsbreakdown")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelineanalyticsbreakdown> business_unit_msdyn_quotelineanalyticsbreakdown
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -75,7 +75,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelineresourcecategory'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelineresourcecategory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelineresourcecategory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelineresourcecategory> business_unit_msdyn_quotelineresourcecategory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -99,7 +99,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelinescheduleofvalue'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinescheduleofvalue")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinescheduleofvalue")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelinescheduleofvalue> business_unit_msdyn_quotelinescheduleofvalue
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -123,7 +123,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelinetransaction'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransaction")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransaction")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelinetransaction> business_unit_msdyn_quotelinetransaction
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -147,7 +147,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelinetransactioncategory'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransactioncategory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransactioncategory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelinetransactioncategory> business_unit_msdyn_quotelinetransactioncategory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -171,7 +171,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotelinetransactionclassification'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransactionclassification")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotelinetransactionclassification")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotelinetransactionclassification> business_unit_msdyn_quotelinetransactionclassification
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -196,7 +196,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_quotepricelist'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_quotepricelist")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_quotepricelist")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotepricelist> business_unit_msdyn_quotepricelist
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -220,7 +220,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_requirementcharacteristic'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementcharacteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementcharacteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_requirementcharacteristic> business_unit_msdyn_requirementcharacteristic
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -243,7 +243,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_requirementorganizationunit'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementorganizationunit")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementorganizationunit")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_requirementorganizationunit> business_unit_msdyn_requirementorganizationunit
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -268,7 +268,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_requirementresourcecategory'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementresourcecategory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementresourcecategory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_requirementresourcecategory> business_unit_msdyn_requirementresourcecategory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -292,7 +292,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_requirementresourcepreference'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementresourcepreference")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementresourcepreference")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_requirementresourcepreference> business_unit_msdyn_requirementresourcepreference
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -316,7 +316,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_requirementstatus'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_requirementstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_requirementstatus> business_unit_msdyn_requirementstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -340,7 +340,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourceassignment'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceassignment")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceassignment")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourceassignment> business_unit_msdyn_resourceassignment
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -364,7 +364,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourceassignmentdetail'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceassignmentdetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceassignmentdetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourceassignmentdetail> business_unit_msdyn_resourceassignmentdetail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -388,7 +388,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourcepaytype'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcepaytype")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcepaytype")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourcepaytype> business_unit_msdyn_resourcepaytype
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -411,7 +411,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourcerequest'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequest")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequest")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourcerequest> business_unit_msdyn_resourcerequest
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -435,7 +435,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourcerequirement'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequirement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequirement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourcerequirement> business_unit_msdyn_resourcerequirement
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -459,7 +459,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourcerequirementdetail'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequirementdetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourcerequirementdetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourcerequirementdetail> business_unit_msdyn_resourcerequirementdetail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -482,7 +482,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_resourceterritory'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceterritory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_resourceterritory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_resourceterritory> business_unit_msdyn_resourceterritory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -502,7 +502,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rma'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rma")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rma")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rma> business_unit_msdyn_rma
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -525,7 +525,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rmaproduct'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rmaproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rmaproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rmaproduct> business_unit_msdyn_rmaproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -549,7 +549,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rmareceipt'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rmareceipt")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rmareceipt")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rmareceipt> business_unit_msdyn_rmareceipt
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -573,7 +573,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rmareceiptproduct'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rmareceiptproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rmareceiptproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rmareceiptproduct> business_unit_msdyn_rmareceiptproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -596,7 +596,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rmasubstatus'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rmasubstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rmasubstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rmasubstatus> business_unit_msdyn_rmasubstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -616,7 +616,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rolecompetencyrequirement'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rolecompetencyrequirement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rolecompetencyrequirement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rolecompetencyrequirement> business_unit_msdyn_rolecompetencyrequirement
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -636,7 +636,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_roleutilization'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_roleutilization")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_roleutilization")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_roleutilization> business_unit_msdyn_roleutilization
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -656,7 +656,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rtv'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rtv")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rtv")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rtv> business_unit_msdyn_rtv
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -678,7 +678,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rtvproduct'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rtvproduct")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rtvproduct")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rtvproduct> business_unit_msdyn_rtvproduct
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -698,7 +698,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_rtvsubstatus'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_rtvsubstatus")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_rtvsubstatus")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_rtvsubstatus> business_unit_msdyn_rtvsubstatus
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -718,7 +718,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_scheduleboardsetting'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_scheduleboardsetting")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_scheduleboardsetting")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_scheduleboardsetting> business_unit_msdyn_scheduleboardsetting
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -738,7 +738,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_servicetasktype'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_servicetasktype")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_servicetasktype")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_servicetasktype> business_unit_msdyn_servicetasktype
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -758,7 +758,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_shipvia'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_shipvia")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_shipvia")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_shipvia> business_unit_msdyn_shipvia
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -778,7 +778,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_systemuserschedulersetting'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_systemuserschedulersetting")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_systemuserschedulersetting")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_systemuserschedulersetting> business_unit_msdyn_systemuserschedulersetting
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -798,7 +798,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_taxcode'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_taxcode")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_taxcode")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_taxcode> business_unit_msdyn_taxcode
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -821,7 +821,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_taxcodedetail'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_taxcodedetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_taxcodedetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_taxcodedetail> business_unit_msdyn_taxcodedetail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -841,7 +841,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_timeentry'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_timeentry")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_timeentry")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timeentry> business_unit_msdyn_timeentry
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -863,7 +863,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_timegroup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_timegroup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_timegroup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timegroup> business_unit_msdyn_timegroup
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -883,7 +883,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_timegroupdetail'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_timegroupdetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_timegroupdetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timegroupdetail> business_unit_msdyn_timegroupdetail
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -903,7 +903,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_timeoffcalendar'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_timeoffcalendar")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_timeoffcalendar")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timeoffcalendar> business_unit_msdyn_timeoffcalendar
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -923,7 +923,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_timeoffrequest'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_timeoffrequest")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_timeoffrequest")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timeoffrequest> business_unit_msdyn_timeoffrequest
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -943,7 +943,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_transactionconnection'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_transactionconnection")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_transactionconnection")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_transactionconnection> business_unit_msdyn_transactionconnection
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -966,7 +966,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_transactionorigin'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_transactionorigin")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_transactionorigin")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_transactionorigin> business_unit_msdyn_transactionorigin
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]
@@ -986,7 +986,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'business_unit_msdyn_userworkhistory'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("business_unit_msdyn_userworkhistory")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("business_unit_msdyn_userworkhistory")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_userworkhistory> business_unit_msdyn_userworkhistory
 		{
 			[System.Diagnostics.DebuggerNonUserCode()]

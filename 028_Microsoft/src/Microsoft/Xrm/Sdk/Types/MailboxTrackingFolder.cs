@@ -246,7 +246,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, Account_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("Account_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("Account_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Account Account_MailboxTrackingFolder
 		{
@@ -265,7 +265,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, accountleads_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("accountleads_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("accountleads_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public AccountLeads accountleads_MailboxTrackingFolders
 		{
@@ -284,7 +284,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, AsyncOperation_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("AsyncOperation_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("AsyncOperation_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public AsyncOperation AsyncOperation_MailboxTrackingFolder
 		{
@@ -303,7 +303,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookableresource_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresource_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresource_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResource bookableresource_MailboxTrackingFolders
 		{
@@ -322,7 +322,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookableresourcebooking_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebooking_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebooking_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceBooking bookableresourcebooking_MailboxTrackingFolders
 		{
@@ -342,7 +342,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1,
 		/// bookableresourcebookingexchangesyncidmapping_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebookingexchangesyncidmapping_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebookingexchangesyncidmapping_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceBookingExchangeSyncIdMapping bookableresourcebookingexchangesyncidmapping_MailboxTrackingFolders
 		{
@@ -361,7 +361,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookableresourcebookingheader_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebookingheader_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebookingheader_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceBookingHeader bookableresourcebookingheader_MailboxTrackingFolders
 		{
@@ -380,7 +380,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookableresourcecategory_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecategory_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecategory_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceCategory bookableresourcecategory_MailboxTrackingFolders
 		{
@@ -400,7 +400,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1,
 		/// bookableresourcecategoryassn_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecategoryassn_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecategoryassn_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceCategoryAssn bookableresourcecategoryassn_MailboxTrackingFolders
 		{
@@ -420,7 +420,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1,
 		/// bookableresourcecharacteristic_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecharacteristic_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecharacteristic_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceCharacteristic bookableresourcecharacteristic_MailboxTrackingFolders
 		{
@@ -439,7 +439,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookableresourcegroup_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcegroup_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcegroup_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookableResourceGroup bookableresourcegroup_MailboxTrackingFolders
 		{
@@ -458,7 +458,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bookingstatus_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookingstatus_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookingstatus_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BookingStatus bookingstatus_MailboxTrackingFolders
 		{
@@ -477,7 +477,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, BulkOperation_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("BulkOperation_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("BulkOperation_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BulkOperation BulkOperation_MailboxTrackingFolder
 		{
@@ -496,7 +496,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, bulkoperationlog_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bulkoperationlog_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bulkoperationlog_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public BulkOperationLog bulkoperationlog_MailboxTrackingFolders
 		{
@@ -515,7 +515,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, businessunit_mailboxtrackingfolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("businessunit_mailboxtrackingfolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("businessunit_mailboxtrackingfolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("owningbusinessunit")]
 		public BusinessUnit businessunit_mailboxtrackingfolder
 		{
@@ -528,7 +528,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, Campaign_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("Campaign_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("Campaign_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Campaign Campaign_MailboxTrackingFolder
 		{
@@ -547,7 +547,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, CampaignActivity_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("CampaignActivity_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("CampaignActivity_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CampaignActivity CampaignActivity_MailboxTrackingFolder
 		{
@@ -566,7 +566,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, campaignactivityitem_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("campaignactivityitem_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("campaignactivityitem_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CampaignActivityItem campaignactivityitem_MailboxTrackingFolders
 		{
@@ -585,7 +585,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, campaignitem_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("campaignitem_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("campaignitem_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CampaignItem campaignitem_MailboxTrackingFolders
 		{
@@ -604,7 +604,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, campaignresponse_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("campaignresponse_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("campaignresponse_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CampaignResponse campaignresponse_MailboxTrackingFolders
 		{
@@ -623,7 +623,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, characteristic_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("characteristic_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("characteristic_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Characteristic characteristic_MailboxTrackingFolders
 		{
@@ -642,7 +642,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, commitment_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("commitment_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("commitment_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Commitment commitment_MailboxTrackingFolders
 		{
@@ -661,7 +661,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, competitor_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("competitor_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("competitor_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Competitor competitor_MailboxTrackingFolders
 		{
@@ -680,7 +680,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, competitorproduct_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("competitorproduct_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("competitorproduct_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CompetitorProduct competitorproduct_MailboxTrackingFolders
 		{
@@ -699,7 +699,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, competitorsalesliterature_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("competitorsalesliterature_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("competitorsalesliterature_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CompetitorSalesLiterature competitorsalesliterature_MailboxTrackingFolders
 		{
@@ -718,7 +718,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, constraintbasedgroup_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("constraintbasedgroup_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("constraintbasedgroup_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ConstraintBasedGroup constraintbasedgroup_MailboxTrackingFolders
 		{
@@ -737,7 +737,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, Contact_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("Contact_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("Contact_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Contact Contact_MailboxTrackingFolder
 		{
@@ -756,7 +756,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contactinvoices_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactinvoices_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactinvoices_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContactInvoices contactinvoices_MailboxTrackingFolders
 		{
@@ -775,7 +775,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contactleads_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactleads_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactleads_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContactLeads contactleads_MailboxTrackingFolders
 		{
@@ -794,7 +794,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contactorders_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactorders_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactorders_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContactOrders contactorders_MailboxTrackingFolders
 		{
@@ -813,7 +813,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contactquotes_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactquotes_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactquotes_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContactQuotes contactquotes_MailboxTrackingFolders
 		{
@@ -832,7 +832,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, Contract_MailboxTrackingFolder
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("Contract_MailboxTrackingFolder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("Contract_MailboxTrackingFolder")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Contract Contract_MailboxTrackingFolder
 		{
@@ -851,7 +851,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contractdetail_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contractdetail_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contractdetail_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContractDetail contractdetail_MailboxTrackingFolders
 		{
@@ -870,7 +870,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, contracttemplate_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contracttemplate_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contracttemplate_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public ContractTemplate contracttemplate_MailboxTrackingFolders
 		{
@@ -889,7 +889,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, customeropportunityrole_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("customeropportunityrole_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("customeropportunityrole_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public CustomerOpportunityRole customeropportunityrole_MailboxTrackingFolders
 		{
@@ -908,7 +908,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, discount_MailboxTrackingFolders
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("discount_MailboxTrackingFolders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("discount_MailboxTrackingFolders")]
 		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
 		public Discount discount_MailboxTrackingFolders
 		{

@@ -6,7 +6,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreement_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreement_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreement msdyn_agreement_PrincipalObjectAttributeAccesses {
 			// Every navigation property in this class is bound to the same "objectid" lookup, so
@@ -37,7 +37,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingdate_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingdate_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingdate msdyn_agreementbookingdate_PrincipalObjectAttributeAccesses {
 			// This shares the objectid lookup with the agreement link above. Assigning both on one
@@ -57,7 +57,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingincident_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingincident_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingincident msdyn_agreementbookingincident_PrincipalObjectAttributeAccesses {
 			// This is typed as the agreement booking incident entity. A related record of another
@@ -77,7 +77,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingproduct_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingproduct_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingproduct msdyn_agreementbookingproduct_PrincipalObjectAttributeAccesses {
 			// The lookup is again objectid. The relationship schema name is the only thing that
@@ -97,7 +97,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingservice_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservice_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservice msdyn_agreementbookingservice_PrincipalObjectAttributeAccesses {
 			// The read uses the schema name with a null role, like every getter in this class.
@@ -115,7 +115,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingservicetask_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingservicetask_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingservicetask msdyn_agreementbookingservicetask_PrincipalObjectAttributeAccesses {
 			// The generic type argument fixes the returned CLR type. It must stay in step with the
@@ -134,7 +134,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementbookingsetup_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementbookingsetup_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingsetup msdyn_agreementbookingsetup_PrincipalObjectAttributeAccesses {
 			// This reads the booking setup link through the shared objectid column.
@@ -153,7 +153,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementinvoicedate_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicedate_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicedate msdyn_agreementinvoicedate_PrincipalObjectAttributeAccesses {
 			// The invoice date link is another target of the shared objectid lookup.
@@ -172,7 +172,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementinvoiceproduct_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoiceproduct_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoiceproduct msdyn_agreementinvoiceproduct_PrincipalObjectAttributeAccesses {
 			// This link is keyed by its schema name, so renaming the property does not change what
@@ -192,7 +192,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementinvoicesetup_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementinvoicesetup_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicesetup msdyn_agreementinvoicesetup_PrincipalObjectAttributeAccesses {
 			// This getter returns whatever related record the instance currently holds under this
@@ -212,7 +212,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_agreementsubstatus_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_agreementsubstatus_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_agreementsubstatus msdyn_agreementsubstatus_PrincipalObjectAttributeAccesses {
 			// The substatus link also uses the objectid lookup rather than a dedicated column.
@@ -230,7 +230,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_approval_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_approval_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_approval msdyn_approval_PrincipalObjectAttributeAccesses {
 			// The approval link is typed as msdyn_approval. Only records held under this schema
@@ -250,7 +250,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_batchjob_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_batchjob_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_batchjob msdyn_batchjob_PrincipalObjectAttributeAccesses {
 			// The batch job link reads through the same null-role call as the others.
@@ -267,7 +267,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingalert_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalert_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalert msdyn_bookingalert_PrincipalObjectAttributeAccesses {
 			// The booking alert link is one more target sharing the objectid column.
@@ -284,7 +284,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingalertstatus_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingalertstatus_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingalertstatus msdyn_bookingalertstatus_PrincipalObjectAttributeAccesses {
 			// The booking alert status link is kept separate from booking alert only by its schema
@@ -302,7 +302,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingchange_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingchange_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingchange msdyn_bookingchange_PrincipalObjectAttributeAccesses {
 			// The booking change link uses the shared lookup, so it is subject to the one-target
@@ -320,7 +320,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingjournal_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingjournal_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingjournal msdyn_bookingjournal_PrincipalObjectAttributeAccesses {
 			// The booking journal link reads with a null role because it is not self-referential.
@@ -337,7 +337,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingrule_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingrule_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingrule msdyn_bookingrule_PrincipalObjectAttributeAccesses {
 			// The booking rule link has the same getter shape as every other link here.
@@ -354,7 +354,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingsetupmetadata_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingsetupmetadata_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingsetupmetadata msdyn_bookingsetupmetadata_PrincipalObjectAttributeAccesses {
 			// The booking setup metadata link is read by its schema name only.
@@ -371,7 +371,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bookingtimestamp_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bookingtimestamp_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bookingtimestamp msdyn_bookingtimestamp_PrincipalObjectAttributeAccesses {
 			// The booking timestamp link also goes through objectid.
@@ -388,7 +388,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_2c5fe86acc8b414b8322ae571000c799 msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_PrincipalObjectAttributeAccesses {
 			// For the msdyn_bpf_ links, the type name, schema name and notification strings must
@@ -409,7 +409,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_PrincipalObjectAttributeAccesses {
 			// The type name and the relationship name share the same suffix here, so they must be
@@ -427,7 +427,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_665e73aa18c247d886bfc50499c73b82_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_665e73aa18c247d886bfc50499c73b82_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_665e73aa18c247d886bfc50499c73b82 msdyn_bpf_665e73aa18c247d886bfc50499c73b82_PrincipalObjectAttributeAccesses {
 			// The type name and the schema name must stay identical in every one of the three
@@ -445,7 +445,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_989e9b1857e24af18787d5143b67523b_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_989e9b1857e24af18787d5143b67523b_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_989e9b1857e24af18787d5143b67523b msdyn_bpf_989e9b1857e24af18787d5143b67523b_PrincipalObjectAttributeAccesses {
 			// This link reads through objectid like all the others.
@@ -462,7 +462,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3 msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_PrincipalObjectAttributeAccesses {
 			// The generic type and the schema string must stay in sync.
@@ -479,7 +479,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39 msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_PrincipalObjectAttributeAccesses {
 			// This link is also bound to the shared objectid lookup.
@@ -496,7 +496,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_PrincipalObjectAttributeAccesses {
 			// This is the last msdyn_bpf_ link. It follows the same pattern as the others.
@@ -513,7 +513,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_characteristicreqforteammember_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_characteristicreqforteammember_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_characteristicreqforteammember msdyn_characteristicreqforteammember_PrincipalObjectAttributeAccesses {
 			// The characteristic requirement link uses the objectid lookup.
@@ -530,7 +530,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_clientextension_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_clientextension_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_clientextension msdyn_clientextension_PrincipalObjectAttributeAccesses {
 			// The client extension link is read with a null role.
@@ -547,7 +547,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_configuration_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_configuration_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_Configuration msdyn_configuration_PrincipalObjectAttributeAccesses {
 			// The property type is msdyn_Configuration with a capital C, while the schema name is
@@ -566,7 +566,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_contactpricelist_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contactpricelist_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contactpricelist msdyn_contactpricelist_PrincipalObjectAttributeAccesses {
 			// The contact price list link shares the objectid column.
@@ -583,7 +583,7 @@ namespace Microsoft.Xrm.Sdk.Types {
 		/// <summary>
 		/// N:1, msdyn_contractlineinvoiceschedule_PrincipalObjectAttributeAccesses
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("objectid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("objectid")]
 		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_contractlineinvoiceschedule_PrincipalObjectAttributeAccesses")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_contractlineinvoiceschedule msdyn_contractlineinvoiceschedule_PrincipalObjectAttributeAccesses {
 			// The contract line invoice schedule link is read by its schema name.

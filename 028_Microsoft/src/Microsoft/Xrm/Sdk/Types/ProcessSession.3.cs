@@ -13,8 +13,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_expense_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expense_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expense_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_expense msdyn_expense_ProcessSession
         {
             // The getter only reads relationships already attached to this in-memory entity. If
@@ -47,8 +47,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_expensecategory_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expensecategory_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expensecategory_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_expensecategory msdyn_expensecategory_ProcessSession
         {
             get
@@ -72,8 +72,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_expensereceipt_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_expensereceipt_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_expensereceipt_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_expensereceipt msdyn_expensereceipt_ProcessSession
         {
             get
@@ -95,8 +95,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_fact_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fact_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fact_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_fact msdyn_fact_ProcessSession
         {
             get
@@ -117,8 +117,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_fieldcomputation_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldcomputation_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_fieldcomputation msdyn_fieldcomputation_ProcessSession
         {
             get
@@ -140,8 +140,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_fieldservicepricelistitem_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldservicepricelistitem_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_fieldservicepricelistitem msdyn_fieldservicepricelistitem_ProcessSession
         {
             get
@@ -164,8 +164,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_fieldservicesetting_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldservicesetting_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldservicesetting_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_fieldservicesetting msdyn_fieldservicesetting_ProcessSession
         {
             get
@@ -185,8 +185,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_fieldservicesystemjob_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_fieldservicesystemjob_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_fieldservicesystemjob_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_fieldservicesystemjob msdyn_fieldservicesystemjob_ProcessSession
         {
             get
@@ -206,8 +206,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_findworkevent_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_findworkevent_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_findworkevent_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_findworkevent msdyn_findworkevent_ProcessSession
         {
             get
@@ -227,8 +227,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_incidenttype_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_incidenttype_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_incidenttype_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_incidenttype msdyn_incidenttype_ProcessSession
         {
             get
@@ -249,8 +249,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_incidenttypecharacteristic_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_incidenttypecharacteristic_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_incidenttypecharacteristic_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_incidenttypecharacteristic msdyn_incidenttypecharacteristic_ProcessSession
         {
             get
@@ -270,8 +270,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_incidenttypeproduct_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_incidenttypeproduct_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_incidenttypeproduct_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeproduct msdyn_incidenttypeproduct_ProcessSession
         {
             get
@@ -290,8 +290,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_incidenttypeservice_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_incidenttypeservice_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_incidenttypeservice_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeservice msdyn_incidenttypeservice_ProcessSession
         {
             get
@@ -311,8 +311,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_incidenttypeservicetask_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_incidenttypeservicetask_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_incidenttypeservicetask_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_incidenttypeservicetask msdyn_incidenttypeservicetask_ProcessSession
         {
             get
@@ -332,8 +332,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_integrationjob_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_integrationjob_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_integrationjob_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_integrationjob msdyn_integrationjob_ProcessSession
         {
             get
@@ -353,8 +353,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_integrationjobdetail_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_integrationjobdetail_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_integrationjobdetail_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_integrationjobdetail msdyn_integrationjobdetail_ProcessSession
         {
             get
@@ -374,8 +374,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_inventoryadjustment_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_inventoryadjustment_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_inventoryadjustment_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_inventoryadjustment msdyn_inventoryadjustment_ProcessSession
         {
             get
@@ -395,8 +395,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_inventoryadjustmentproduct_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_inventoryadjustmentproduct_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_inventoryadjustmentproduct_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_inventoryadjustmentproduct msdyn_inventoryadjustmentproduct_ProcessSession
         {
             get
@@ -416,8 +416,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_inventoryjournal_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_inventoryjournal_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_inventoryjournal_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_inventoryjournal msdyn_inventoryjournal_ProcessSession
         {
             get
@@ -437,8 +437,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_inventorytransfer_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_inventorytransfer_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_inventorytransfer_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_inventorytransfer msdyn_inventorytransfer_ProcessSession
         {
             get
@@ -458,8 +458,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_invoicefrequency_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_invoicefrequency_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_invoicefrequency_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_invoicefrequency msdyn_invoicefrequency_ProcessSession
         {
             get
@@ -479,8 +479,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_invoicefrequencydetail_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_invoicefrequencydetail_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_invoicefrequencydetail_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_invoicefrequencydetail msdyn_invoicefrequencydetail_ProcessSession
         {
             get
@@ -500,8 +500,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_invoicelinetransaction_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_invoicelinetransaction_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_invoicelinetransaction_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_invoicelinetransaction msdyn_invoicelinetransaction_ProcessSession
         {
             get
@@ -521,8 +521,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_iotalert_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_iotalert_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_iotalert_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_iotalert msdyn_iotalert_ProcessSession
         {
             get
@@ -542,8 +542,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_iotdevice_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_iotdevice_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_iotdevice_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_iotdevice msdyn_iotdevice_ProcessSession
         {
             get
@@ -563,8 +563,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_iotdevicecategory_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_iotdevicecategory_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_iotdevicecategory_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_iotdevicecategory msdyn_iotdevicecategory_ProcessSession
         {
             get
@@ -583,8 +583,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_iotdevicecommand_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_iotdevicecommand_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_iotdevicecommand_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_iotdevicecommand msdyn_iotdevicecommand_ProcessSession
         {
             get
@@ -603,8 +603,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_iotdeviceregistrationhistory_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_iotdeviceregistrationhistory_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_iotdeviceregistrationhistory_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_iotdeviceregistrationhistory msdyn_iotdeviceregistrationhistory_ProcessSession
         {
             get
@@ -624,8 +624,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_journal_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_journal_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_journal_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_journal msdyn_journal_ProcessSession
         {
             get
@@ -644,8 +644,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_journalline_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_journalline_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_journalline_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_journalline msdyn_journalline_ProcessSession
         {
             get
@@ -665,8 +665,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_mlresultcache_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_mlresultcache_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_mlresultcache_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_mlresultcache msdyn_mlresultcache_ProcessSession
         {
             get
@@ -685,8 +685,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_opportunitylineresourcecategory_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_opportunitylineresourcecategory_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_opportunitylineresourcecategory_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_opportunitylineresourcecategory msdyn_opportunitylineresourcecategory_ProcessSession
         {
             get
@@ -706,8 +706,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_opportunitylinetransaction_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransaction_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransaction_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_opportunitylinetransaction msdyn_opportunitylinetransaction_ProcessSession
         {
             get
@@ -727,8 +727,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_opportunitylinetransactioncategory_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransactioncategory_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransactioncategory_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_opportunitylinetransactioncategory msdyn_opportunitylinetransactioncategory_ProcessSession
         {
             get
@@ -748,8 +748,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_opportunitylinetransactionclassificatio_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransactionclassificatio_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_opportunitylinetransactionclassificatio_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_opportunitylinetransactionclassificatio msdyn_opportunitylinetransactionclassificatio_ProcessSession
         {
             get
@@ -769,8 +769,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_opportunitypricelist_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_opportunitypricelist_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_opportunitypricelist_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_opportunitypricelist msdyn_opportunitypricelist_ProcessSession
         {
             get
@@ -790,8 +790,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_orderinvoicingdate_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderinvoicingdate_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderinvoicingdate_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_orderinvoicingdate msdyn_orderinvoicingdate_ProcessSession
         {
             get
@@ -810,8 +810,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_orderinvoicingproduct_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderinvoicingproduct_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderinvoicingproduct_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_orderinvoicingproduct msdyn_orderinvoicingproduct_ProcessSession
         {
             get
@@ -830,8 +830,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_orderinvoicingsetup_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderinvoicingsetup_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderinvoicingsetup_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_orderinvoicingsetup msdyn_orderinvoicingsetup_ProcessSession
         {
             get
@@ -851,8 +851,8 @@ namespace Microsoft.Xrm.Sdk.Types
         /// <summary>
         /// 1:N, 'msdyn_orderinvoicingsetupdate_ProcessSession'
         /// </summary>
-        [Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-        [Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderinvoicingsetupdate_ProcessSession")]
+        [Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+        [Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderinvoicingsetupdate_ProcessSession")]
         public Microsoft.Xrm.Sdk.Types.msdyn_orderinvoicingsetupdate msdyn_orderinvoicingsetupdate_ProcessSession
         {
             get

@@ -8,8 +8,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_orderlineresourcecategory_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderlineresourcecategory_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderlineresourcecategory_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_orderlineresourcecategory msdyn_orderlineresourcecategory_ProcessSession
 		{
 			// The relationship name string is repeated in the attribute, the getter, the setter
@@ -42,8 +42,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_orderlinetransaction_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderlinetransaction_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderlinetransaction_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_orderlinetransaction msdyn_orderlinetransaction_ProcessSession
 		{
 			get
@@ -69,8 +69,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_orderlinetransactioncategory_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderlinetransactioncategory_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderlinetransactioncategory_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_orderlinetransactioncategory msdyn_orderlinetransactioncategory_ProcessSession
 		{
 			get
@@ -93,8 +93,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_orderlinetransactionclassification_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderlinetransactionclassification_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderlinetransactionclassification_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_orderlinetransactionclassification msdyn_orderlinetransactionclassification_ProcessSession
 		{
 			get
@@ -112,8 +112,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_orderpricelist_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_orderpricelist_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_orderpricelist_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_orderpricelist msdyn_orderpricelist_ProcessSession
 		{
 			get
@@ -133,8 +133,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_organizationalunit_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_organizationalunit_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_organizationalunit_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_organizationalunit msdyn_organizationalunit_ProcessSession
 		{
 			get
@@ -154,8 +154,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_payment_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_payment_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_payment_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_payment msdyn_payment_ProcessSession
 		{
 			get
@@ -177,8 +177,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_paymentdetail_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_paymentdetail_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_paymentdetail_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_paymentdetail msdyn_paymentdetail_ProcessSession
 		{
 			get
@@ -196,8 +196,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_paymentmethod_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_paymentmethod_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_paymentmethod_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_paymentmethod msdyn_paymentmethod_ProcessSession
 		{
 			get
@@ -215,8 +215,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_paymentterm_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_paymentterm_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_paymentterm_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_paymentterm msdyn_paymentterm_ProcessSession
 		{
 			get
@@ -234,8 +234,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_postalbum_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_postalbum_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_postalbum_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_PostAlbum msdyn_postalbum_ProcessSession
 		{
 			get
@@ -258,8 +258,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_postalcode_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_postalcode_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_postalcode_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_postalcode msdyn_postalcode_ProcessSession
 		{
 			get
@@ -277,8 +277,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_postconfig_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_postconfig_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_postconfig_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_PostConfig msdyn_postconfig_ProcessSession
 		{
 			get
@@ -298,8 +298,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_postruleconfig_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_postruleconfig_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_postruleconfig_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_PostRuleConfig msdyn_postruleconfig_ProcessSession
 		{
 			get
@@ -319,8 +319,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_priority_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_priority_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_priority_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_priority msdyn_priority_ProcessSession
 		{
 			get
@@ -338,8 +338,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_processnotes_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_processnotes_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_processnotes_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_processnotes msdyn_processnotes_ProcessSession
 		{
 			get
@@ -357,8 +357,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_productinventory_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_productinventory_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_productinventory_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_productinventory msdyn_productinventory_ProcessSession
 		{
 			get
@@ -376,8 +376,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_project_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_project_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_project_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_project msdyn_project_ProcessSession
 		{
 			get
@@ -399,8 +399,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectapproval_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectapproval_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectapproval_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectapproval msdyn_projectapproval_ProcessSession
 		{
 			get
@@ -418,8 +418,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectparameter_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectparameter_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectparameter_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectparameter msdyn_projectparameter_ProcessSession
 		{
 			get
@@ -437,8 +437,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectparameterpricelist_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectparameterpricelist_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectparameterpricelist_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectparameterpricelist msdyn_projectparameterpricelist_ProcessSession
 		{
 			get
@@ -456,8 +456,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectpricelist_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectpricelist_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectpricelist_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectpricelist msdyn_projectpricelist_ProcessSession
 		{
 			get
@@ -475,8 +475,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projecttask_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projecttask_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projecttask_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projecttask msdyn_projecttask_ProcessSession
 		{
 			get
@@ -494,8 +494,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projecttaskdependency_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projecttaskdependency_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projecttaskdependency_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projecttaskdependency msdyn_projecttaskdependency_ProcessSession
 		{
 			get
@@ -513,8 +513,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projecttaskstatususer_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projecttaskstatususer_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projecttaskstatususer_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projecttaskstatususer msdyn_projecttaskstatususer_ProcessSession
 		{
 			get
@@ -532,8 +532,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectteam_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectteam_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectteam_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectteam msdyn_projectteam_ProcessSession
 		{
 			get
@@ -551,8 +551,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projectteammembersignup_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projectteammembersignup_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projectteammembersignup_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projectteammembersignup msdyn_projectteammembersignup_ProcessSession
 		{
 			get
@@ -570,8 +570,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_projecttransactioncategory_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_projecttransactioncategory_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_projecttransactioncategory_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_projecttransactioncategory msdyn_projecttransactioncategory_ProcessSession
 		{
 			get
@@ -589,8 +589,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseorder_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseorder_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseorder_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseorder msdyn_purchaseorder_ProcessSession
 		{
 			get
@@ -612,8 +612,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseorderbill_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseorderbill_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseorderbill_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderbill msdyn_purchaseorderbill_ProcessSession
 		{
 			get
@@ -631,8 +631,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseorderproduct_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseorderproduct_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseorderproduct_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderproduct msdyn_purchaseorderproduct_ProcessSession
 		{
 			get
@@ -650,8 +650,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseorderreceipt_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseorderreceipt_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseorderreceipt_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderreceipt msdyn_purchaseorderreceipt_ProcessSession
 		{
 			get
@@ -669,8 +669,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseorderreceiptproduct_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseorderreceiptproduct_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseorderreceiptproduct_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderreceiptproduct msdyn_purchaseorderreceiptproduct_ProcessSession
 		{
 			get
@@ -688,8 +688,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_purchaseordersubstatus_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_purchaseordersubstatus_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_purchaseordersubstatus_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_purchaseordersubstatus msdyn_purchaseordersubstatus_ProcessSession
 		{
 			get
@@ -707,8 +707,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quotebookingincident_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quotebookingincident_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quotebookingincident_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quotebookingincident msdyn_quotebookingincident_ProcessSession
 		{
 			get
@@ -730,8 +730,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quotebookingproduct_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quotebookingproduct_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quotebookingproduct_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quotebookingproduct msdyn_quotebookingproduct_ProcessSession
 		{
 			get
@@ -749,8 +749,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quotebookingservice_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quotebookingservice_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quotebookingservice_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quotebookingservice msdyn_quotebookingservice_ProcessSession
 		{
 			get
@@ -768,8 +768,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quotebookingservicetask_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quotebookingservicetask_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quotebookingservicetask_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quotebookingservicetask msdyn_quotebookingservicetask_ProcessSession
 		{
 			get
@@ -787,8 +787,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quotebookingsetup_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quotebookingsetup_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quotebookingsetup_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quotebookingsetup msdyn_quotebookingsetup_ProcessSession
 		{
 			get
@@ -806,8 +806,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quoteinvoicingproduct_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quoteinvoicingproduct_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quoteinvoicingproduct_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quoteinvoicingproduct msdyn_quoteinvoicingproduct_ProcessSession
 		{
 			get
@@ -825,8 +825,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'msdyn_quoteinvoicingsetup_ProcessSession'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("regardingobjectid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("msdyn_quoteinvoicingsetup_ProcessSession")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("regardingobjectid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("msdyn_quoteinvoicingsetup_ProcessSession")]
 		public Microsoft.Xrm.Sdk.Types.msdyn_quoteinvoicingsetup msdyn_quoteinvoicingsetup_ProcessSession
 		{
 			get

@@ -5,9 +5,6 @@ namespace Microsoft.Xrm.Sdk.Types
 
 	#region SyncError
 
-	[System.Runtime.Serialization.DataContractAttribute()]
-	[Microsoft.Xrm.Sdk.Client.EntityLogicalNameAttribute("syncerror")]
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "9.0.0.9146")]
 	public partial class SyncError : Entity, System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
 	{
 		/// N:1, ContractTemplate_SyncErrors

@@ -8,9 +8,6 @@ namespace Microsoft.Xrm.Sdk.Types
 	/// 'userentityinstancedata'.<br />
 	/// 
 	/// </summary>
-	[Microsoft.Xrm.Sdk.Client.EntityLogicalNameAttribute("userentityinstancedata")]
-	[System.Runtime.Serialization.DataContractAttribute()]
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("CrmSvcUtil", "9.0.0.9146")]
 	public partial class UserEntityInstanceData : Entity, System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged
 	{
 		/// <summary>

@@ -436,7 +436,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, accountleads_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("accountleads_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("accountleads_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.AccountLeads accountleads_UserEntityInstanceDatas
 		{
 			get
@@ -455,7 +455,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresource_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresource_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresource_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResource bookableresource_UserEntityInstanceDatas
 		{
 			get
@@ -474,7 +474,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcebooking_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebooking_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebooking_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceBooking bookableresourcebooking_UserEntityInstanceDatas
 		{
 			get
@@ -493,7 +493,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcebookingexchangesyncidmapping_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebookingexchangesyncidmapping_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebookingexchangesyncidmapping_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceBookingExchangeSyncIdMapping bookableresourcebookingexchangesyncidmapping_UserEntityInstanceDatas
 		{
 			get
@@ -512,7 +512,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcebookingheader_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcebookingheader_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcebookingheader_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceBookingHeader bookableresourcebookingheader_UserEntityInstanceDatas
 		{
 			get
@@ -531,7 +531,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcecategory_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecategory_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecategory_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceCategory bookableresourcecategory_UserEntityInstanceDatas
 		{
 			get
@@ -550,7 +550,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcecategoryassn_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecategoryassn_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecategoryassn_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceCategoryAssn bookableresourcecategoryassn_UserEntityInstanceDatas
 		{
 			get
@@ -569,7 +569,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcecharacteristic_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcecharacteristic_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcecharacteristic_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceCharacteristic bookableresourcecharacteristic_UserEntityInstanceDatas
 		{
 			get
@@ -588,7 +588,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookableresourcegroup_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookableresourcegroup_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookableresourcegroup_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookableResourceGroup bookableresourcegroup_UserEntityInstanceDatas
 		{
 			get
@@ -607,7 +607,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, bookingstatus_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("bookingstatus_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("bookingstatus_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.BookingStatus bookingstatus_UserEntityInstanceDatas
 		{
 			get
@@ -626,7 +626,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, campaignactivityitem_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("campaignactivityitem_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("campaignactivityitem_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.CampaignActivityItem campaignactivityitem_UserEntityInstanceDatas
 		{
 			get
@@ -645,7 +645,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, campaignitem_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("campaignitem_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("campaignitem_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.CampaignItem campaignitem_UserEntityInstanceDatas
 		{
 			get
@@ -664,7 +664,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, channelaccessprofile_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("channelaccessprofile_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("channelaccessprofile_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.ChannelAccessProfile channelaccessprofile_UserEntityInstanceDatas
 		{
 			get
@@ -683,7 +683,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, characteristic_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("characteristic_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("characteristic_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.Characteristic characteristic_UserEntityInstanceDatas
 		{
 			get
@@ -702,7 +702,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, competitorproduct_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("competitorproduct_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("competitorproduct_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.CompetitorProduct competitorproduct_UserEntityInstanceDatas
 		{
 			get
@@ -721,7 +721,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, competitorsalesliterature_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("competitorsalesliterature_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("competitorsalesliterature_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.CompetitorSalesLiterature competitorsalesliterature_UserEntityInstanceDatas
 		{
 			get
@@ -740,7 +740,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, contactinvoices_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactinvoices_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactinvoices_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.ContactInvoices contactinvoices_UserEntityInstanceDatas
 		{
 			get
@@ -759,7 +759,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, contactleads_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactleads_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactleads_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.ContactLeads contactleads_UserEntityInstanceDatas
 		{
 			get
@@ -778,7 +778,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, contactorders_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactorders_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactorders_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.ContactOrders contactorders_UserEntityInstanceDatas
 		{
 			get
@@ -797,7 +797,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, contactquotes_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("contactquotes_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("contactquotes_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.ContactQuotes contactquotes_UserEntityInstanceDatas
 		{
 			get
@@ -816,7 +816,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, ConvertRule_userentityinstancedatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("ConvertRule_userentityinstancedatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("ConvertRule_userentityinstancedatas")]
 		public Microsoft.Xrm.Sdk.Types.ConvertRule ConvertRule_userentityinstancedatas
 		{
 			get
@@ -835,7 +835,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, dynamicproperty_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("dynamicproperty_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("dynamicproperty_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.DynamicProperty dynamicproperty_UserEntityInstanceDatas
 		{
 			get
@@ -854,7 +854,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, dynamicpropertyassociation_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("dynamicpropertyassociation_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("dynamicpropertyassociation_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.DynamicPropertyAssociation dynamicpropertyassociation_UserEntityInstanceDatas
 		{
 			get
@@ -873,7 +873,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, dynamicpropertyinstance_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("dynamicpropertyinstance_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("dynamicpropertyinstance_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.DynamicPropertyInstance dynamicpropertyinstance_UserEntityInstanceDatas
 		{
 			get
@@ -892,7 +892,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, dynamicpropertyoptionsetitem_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("dynamicpropertyoptionsetitem_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("dynamicpropertyoptionsetitem_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.DynamicPropertyOptionSetItem dynamicpropertyoptionsetitem_UserEntityInstanceDatas
 		{
 			get
@@ -911,7 +911,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, entitlement_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("entitlement_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("entitlement_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.Entitlement entitlement_UserEntityInstanceDatas
 		{
 			get
@@ -930,7 +930,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, entitlementchannel_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("entitlementchannel_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("entitlementchannel_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.EntitlementChannel entitlementchannel_UserEntityInstanceDatas
 		{
 			get
@@ -949,7 +949,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, entitlementcontacts_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("entitlementcontacts_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("entitlementcontacts_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.EntitlementContacts entitlementcontacts_UserEntityInstanceDatas
 		{
 			get
@@ -968,7 +968,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, entitlementproducts_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("entitlementproducts_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("entitlementproducts_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.EntitlementProducts entitlementproducts_UserEntityInstanceDatas
 		{
 			get
@@ -987,7 +987,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// N:1, entitlementtemplate_UserEntityInstanceDatas
 		/// </summary>
 		[AttributeLogicalName("objectid"), 
-		 Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("entitlementtemplate_UserEntityInstanceDatas")]
+		 Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("entitlementtemplate_UserEntityInstanceDatas")]
 		public Microsoft.Xrm.Sdk.Types.EntitlementTemplate entitlementtemplate_UserEntityInstanceDatas
 		{
 			get

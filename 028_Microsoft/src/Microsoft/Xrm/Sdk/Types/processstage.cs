@@ -55,7 +55,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'ClientData'.<br />
 		/// XML format of the collection of stages within the process.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("clientdata")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("clientdata")]
         public string ClientData
         {
 			get
@@ -70,7 +70,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'OwnerId'.<br />
 		/// Unique identifier of the owner.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("ownerid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("ownerid")]
         public Microsoft.Xrm.Sdk.EntityReference OwnerId
         {
 			get
@@ -84,7 +84,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'OwningBusinessUnit'.<br />
 		/// Unique identifier for the business unit that owns the record
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("owningbusinessunit")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("owningbusinessunit")]
         public System.Nullable<System.Guid> OwningBusinessUnit
         {
 			get
@@ -98,7 +98,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'PrimaryEntityTypeCode'.<br />
 		/// Entity name of the process stage.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("primaryentitytypecode")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("primaryentitytypecode")]
         public string PrimaryEntityTypeCode
         {
 			get
@@ -118,7 +118,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'ProcessId'.<br />
 		/// Unique identifier of the process.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("processid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("processid")]
         public Microsoft.Xrm.Sdk.EntityReference ProcessId
 		{
 			get
@@ -137,7 +137,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'ProcessStageId'.<br />
 		/// Unique identifier of the process stage.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("processstageid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("processstageid")]
         public System.Nullable<System.Guid> ProcessStageId
 		{
 			get
@@ -160,7 +160,7 @@ namespace Microsoft.Xrm.Sdk.Types
             }
 		}
 		
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("processstageid")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("processstageid")]
         public override System.Guid Id
 		{
 			get
@@ -178,7 +178,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'StageCategory'.<br />
 		/// Category of the stage.  Used to customize the UI for the process &quot;flows&quot;.  Eg. Lead2Opp has qualification, develop, propose. Product: no category for now.  Ideally this should be (1) edited in app code for the various UI. (2) a subset of the totals &quot;data stages&quot;.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("stagecategory")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("stagecategory")]
         public Microsoft.Xrm.Sdk.OptionSetValue StageCategory
 		{
 			get
@@ -198,7 +198,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'StageName'.<br />
 		/// Name of the process stage.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("stagename")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("stagename")]
         public string StageName
         {
 			get
@@ -219,7 +219,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// 'VersionNumber'.<br />
 		/// Version number of the processstage.
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("versionnumber")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("versionnumber")]
         public System.Nullable<long> VersionNumber
         {
 			get
@@ -234,7 +234,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_expiredprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_expiredprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_expiredprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ExpiredProcess> lk_expiredprocess_activestageid
 		{
 			get
@@ -252,7 +252,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_leadtoopportunitysalesprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_leadtoopportunitysalesprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_leadtoopportunitysalesprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.LeadToOpportunitySalesProcess> lk_leadtoopportunitysalesprocess_activestageid
 		{
 			get
@@ -270,7 +270,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_2c5fe86acc8b414b8322ae571000c799> lk_msdyn_bpf_2c5fe86acc8b414b8322ae571000c799_activestageid
 		{
 			get
@@ -288,7 +288,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b> lk_msdyn_bpf_477c16f59170487b8b4dc895c5dcd09b_activestageid
 		{
 			get
@@ -306,7 +306,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_665e73aa18c247d886bfc50499c73b82_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_665e73aa18c247d886bfc50499c73b82_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_665e73aa18c247d886bfc50499c73b82_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_665e73aa18c247d886bfc50499c73b82> lk_msdyn_bpf_665e73aa18c247d886bfc50499c73b82_activestageid
 		{
 			get
@@ -324,7 +324,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_989e9b1857e24af18787d5143b67523b_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_989e9b1857e24af18787d5143b67523b_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_989e9b1857e24af18787d5143b67523b_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_989e9b1857e24af18787d5143b67523b> lk_msdyn_bpf_989e9b1857e24af18787d5143b67523b_activestageid
 		{
 			get
@@ -342,7 +342,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3> lk_msdyn_bpf_baa0a411a239410cb8bded8b5fdd88e3_activestageid
 		{
 			get
@@ -360,7 +360,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39> lk_msdyn_bpf_d3d97bac8c294105840e99e37a9d1c39_activestageid
 		{
 			get
@@ -378,7 +378,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d> lk_msdyn_bpf_d8f9dc7f099f44db9d641dd81fbd470d_activestageid
 		{
 			get
@@ -396,7 +396,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_newprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_newprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_newprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.NewProcess> lk_newprocess_activestageid
 		{
 			get
@@ -414,7 +414,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_opportunitysalesprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_opportunitysalesprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_opportunitysalesprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.OpportunitySalesProcess> lk_opportunitysalesprocess_activestageid
 		{
 			get
@@ -432,7 +432,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_phonetocaseprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_phonetocaseprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_phonetocaseprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.PhoneToCaseProcess> lk_phonetocaseprocess_activestageid
 		{
 			get
@@ -450,7 +450,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'lk_translationprocess_activestageid'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("lk_translationprocess_activestageid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("lk_translationprocess_activestageid")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.TranslationProcess> lk_translationprocess_activestageid
 		{
 			get
@@ -468,7 +468,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_account'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_account")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_account")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Account> processstage_account
 		{
 			get
@@ -486,7 +486,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_appointments'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_appointments")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_appointments")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Appointment> processstage_appointments
 		{
 			get
@@ -504,7 +504,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_BookableResource'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_BookableResource")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_BookableResource")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResource> processstage_BookableResource
 		{
 			get
@@ -522,7 +522,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_BookableResourceBooking'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_BookableResourceBooking")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_BookableResourceBooking")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceBooking> processstage_BookableResourceBooking
 		{
 			get
@@ -540,7 +540,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_BookableResourceBookingHeader'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_BookableResourceBookingHeader")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_BookableResourceBookingHeader")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceBookingHeader> processstage_BookableResourceBookingHeader
 		{
 			get
@@ -558,7 +558,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_BookableResourceCharacteristic'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_BookableResourceCharacteristic")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_BookableResourceCharacteristic")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.BookableResourceCharacteristic> processstage_BookableResourceCharacteristic
 		{
 			get
@@ -576,7 +576,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_campaignactivities'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_campaignactivities")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_campaignactivities")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.CampaignActivity> processstage_campaignactivities
 		{
 			get
@@ -594,7 +594,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_campaignresponses'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_campaignresponses")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_campaignresponses")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.CampaignResponse> processstage_campaignresponses
 		{
 			get
@@ -612,7 +612,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_campaigns'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_campaigns")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_campaigns")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Campaign> processstage_campaigns
 		{
 			get
@@ -630,7 +630,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_competitors'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_competitors")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_competitors")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Competitor> processstage_competitors
 		{
 			get
@@ -648,7 +648,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_contact'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_contact")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_contact")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Contact> processstage_contact
 		{
 			get
@@ -666,7 +666,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_emails'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_emails")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_emails")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Email> processstage_emails
 		{
 			get
@@ -684,7 +684,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_Entitlement'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_Entitlement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_Entitlement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Entitlement> processstage_Entitlement
 		{
 			get
@@ -702,7 +702,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_faxes'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_faxes")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_faxes")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Fax> processstage_faxes
 		{
 			get
@@ -720,7 +720,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_incident'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_incident")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_incident")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Incident> processstage_incident
 		{
 			get
@@ -738,7 +738,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_invoices'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_invoices")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_invoices")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Invoice> processstage_invoices
 		{
 			get
@@ -756,7 +756,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_knowledgearticle'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_knowledgearticle")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_knowledgearticle")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.KnowledgeArticle> processstage_knowledgearticle
 		{
 			get
@@ -774,7 +774,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_lead'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_lead")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_lead")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Lead> processstage_lead
 		{
 			get
@@ -792,7 +792,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_letters'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_letters")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_letters")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Letter> processstage_letters
 		{
 			get
@@ -810,7 +810,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_lists'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_lists")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_lists")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.List> processstage_lists
 		{
 			get
@@ -828,7 +828,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_agreement'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_agreement")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_agreement")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreement> processstage_msdyn_agreement
 		{
 			get
@@ -846,7 +846,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_agreementbookingsetup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_agreementbookingsetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_agreementbookingsetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementbookingsetup> processstage_msdyn_agreementbookingsetup
 		{
 			get
@@ -864,7 +864,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_agreementinvoicesetup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_agreementinvoicesetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_agreementinvoicesetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_agreementinvoicesetup> processstage_msdyn_agreementinvoicesetup
 		{
 			get
@@ -882,7 +882,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_expense'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_expense")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_expense")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_expense> processstage_msdyn_expense
 		{
 			get
@@ -900,7 +900,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_iotalert'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_iotalert")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_iotalert")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_iotalert> processstage_msdyn_iotalert
 		{
 			get
@@ -918,7 +918,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_journal'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_journal")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_journal")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_journal> processstage_msdyn_journal
 		{
 			get
@@ -936,7 +936,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_project'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_project")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_project")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_project> processstage_msdyn_project
 		{
 			get
@@ -954,7 +954,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_purchaseorder'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorder")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_purchaseorder> processstage_msdyn_purchaseorder
 		{
 			get
@@ -972,7 +972,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_purchaseorderbill'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorderbill")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorderbill")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderbill> processstage_msdyn_purchaseorderbill
 		{
 			get
@@ -990,7 +990,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_purchaseorderreceipt'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorderreceipt")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_purchaseorderreceipt")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_purchaseorderreceipt> processstage_msdyn_purchaseorderreceipt
 		{
 			get
@@ -1008,7 +1008,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_quotebookingsetup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_quotebookingsetup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_quotebookingsetup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_quotebookingsetup> processstage_msdyn_quotebookingsetup
 		{
 			get
@@ -1026,7 +1026,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_timegroup'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_timegroup")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_timegroup")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timegroup> processstage_msdyn_timegroup
 		{
 			get
@@ -1044,7 +1044,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_timegroupdetail'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_timegroupdetail")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_timegroupdetail")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_timegroupdetail> processstage_msdyn_timegroupdetail
 		{
 			get
@@ -1062,7 +1062,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_msdyn_workorder'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_msdyn_workorder")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_msdyn_workorder")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.msdyn_workorder> processstage_msdyn_workorder
 		{
 			get
@@ -1080,7 +1080,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_opportunity'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_opportunity")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_opportunity")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Opportunity> processstage_opportunity
 		{
 			get
@@ -1098,7 +1098,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_phonecalls'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_phonecalls")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_phonecalls")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.PhoneCall> processstage_phonecalls
 		{
 			get
@@ -1116,7 +1116,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_productpricelevels'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_productpricelevels")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_productpricelevels")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.ProductPriceLevel> processstage_productpricelevels
 		{
 			get
@@ -1134,7 +1134,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_products'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_products")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_products")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Product> processstage_products
 		{
 			get
@@ -1152,7 +1152,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_quotes'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_quotes")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_quotes")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Quote> processstage_quotes
 		{
 			get
@@ -1170,7 +1170,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_recurringappointmentmasters'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_recurringappointmentmasters")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_recurringappointmentmasters")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.RecurringAppointmentMaster> processstage_recurringappointmentmasters
 		{
 			get
@@ -1188,7 +1188,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_salesliteratures'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_salesliteratures")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_salesliteratures")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SalesLiterature> processstage_salesliteratures
 		{
 			get
@@ -1206,7 +1206,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_salesorders'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_salesorders")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_salesorders")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SalesOrder> processstage_salesorders
 		{
 			get
@@ -1224,7 +1224,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'ProcessStage_SyncErrors'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("ProcessStage_SyncErrors")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("ProcessStage_SyncErrors")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SyncError> ProcessStage_SyncErrors
 		{
 			get
@@ -1242,7 +1242,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_systemusers'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_systemusers")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_systemusers")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.SystemUser> processstage_systemusers
 		{
 			get
@@ -1260,7 +1260,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_tasks'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_tasks")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_tasks")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Task> processstage_tasks
 		{
 			get
@@ -1278,7 +1278,7 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// 1:N, 'processstage_teams'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("processstage_teams")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("processstage_teams")]
 		public System.Collections.Generic.IEnumerable<Microsoft.Xrm.Sdk.Types.Team> processstage_teams
 		{
 			get
@@ -1296,8 +1296,8 @@ namespace Microsoft.Xrm.Sdk.Types
 		/// <summary>
 		/// N:1, 'process_processstage'
 		/// </summary>
-		[Microsoft.Xrm.Sdk.Client.AttributeLogicalNameAttribute("processid")]
-		[Microsoft.Xrm.Sdk.Client.RelationshipSchemaNameAttribute("process_processstage")]
+		[Microsoft.Xrm.Sdk.AttributeLogicalNameAttribute("processid")]
+		[Microsoft.Xrm.Sdk.RelationshipSchemaNameAttribute("process_processstage")]
 		public Microsoft.Xrm.Sdk.Types.Workflow process_processstage
 		{
 			get

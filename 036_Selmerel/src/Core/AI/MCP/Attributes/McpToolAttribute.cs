@@ -26,13 +26,19 @@ public class McpToolAttribute : Attribute
 	public bool IsForInternalUseOnly { get; set; }
 
 	/// <summary>
+	/// Gets or sets a value indicating whether the tool only reads and changes nothing.
+	/// </summary>
+	public bool IsReadOnly { get; set; }
+
+	/// <summary>
 	/// Initializes a new instance of the <see cref="McpToolAttribute"/> class.
 	/// </summary>
-	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false)
+	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false, bool isReadOnly = false)
 	{
-		// Both flags default to false, so a bare [McpTool] marks a tool that runs on the server
-		// and is not internal-only.
+		// All flags default to false, so a bare [McpTool] marks a tool that runs on the server,
+		// is not internal-only and may change data.
 		IsClientFunction = isClientFunction;
 		IsForInternalUseOnly = isForInternalUseOnly;
+		IsReadOnly = isReadOnly;
 	}
 }

@@ -7,7 +7,8 @@ namespace Selmerel.Core.AI.MCP.Services;
 /// Serialized by name, so renaming a member changes the JSON text that is written and accepted.
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter))]
-public enum AggregateFunction { None, Sum, Average, Count, Min, Max, GroupBy }
+public enum AggregateFunction { None, Sum, Average, Count, Min, Max, GroupBy,
+    First }
 /// <summary>
 /// Every member returns McpToolResponse, so results and failures reach the agent in one shape.
 /// </summary>

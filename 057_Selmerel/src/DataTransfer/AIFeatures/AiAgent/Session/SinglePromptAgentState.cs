@@ -16,16 +16,16 @@ public class SinglePromptAgentState
     /// SessionId, Key, Value and Embedding are all marked as key fields, so changing any of them
     /// gives a different key.
     /// </summary>
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
     public Guid SessionId { get; set; }
     
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
     public string? Key { get; set; }
     
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
     public string? Value { get; set; }
     
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.KeyField)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
     public float[]? Embedding { get; set; }
     
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.Parser;
+using Selmerel.Parsers.Atl;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

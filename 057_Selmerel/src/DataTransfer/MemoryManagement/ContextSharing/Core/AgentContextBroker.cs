@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -125,10 +126,10 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
             using var connection = _dbInfo.CreateAndOpenConnection();
             // Contexts are keyed by the child's session id, which is the SessionId stored when the
             // parent created it.
-            var context = _sharedContextPersister.Load(connection, whereClause: new SqlBinaryOperator(
+            var context = _sharedContextPersister.Query(whereClause: new SqlBinaryOperator(
                 left: new SqlColumn("SessionId"),
                 right: new SqlConstant(childAgentSessionId),
-                op: SqlBinaryOperatorType.Equal));
+                oper: SqlBinaryOperatorType.Equal), connection).FirstOrDefault();
 
             if (context == null)
             {
@@ -175,10 +176,10 @@ public class AgentContextBroker : IAgentContextBroker, IDisposable
             // context.
             while (true) {
                 cancellationToken.ThrowIfCancellationRequested();
-                var context = _sharedContextPersister.Load(connection, whereClause: new SqlBinaryOperator(
+                var context = _sharedContextPersister.Query(whereClause: new SqlBinaryOperator(
                     left: new SqlColumn("SessionId"),
                     right: new SqlConstant(currentSessionId),
-                    op: SqlBinaryOperatorType.Equal));
+                    oper: SqlBinaryOperatorType.Equal), connection).FirstOrDefault();
 
                 if (context == null || !context.IsActive)
                     break;

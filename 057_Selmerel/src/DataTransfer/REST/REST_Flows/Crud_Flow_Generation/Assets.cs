@@ -35,7 +35,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
                 "!=" => SqlBinaryOperatorType.NotEqual,
                 ">" => SqlBinaryOperatorType.GreaterThan,
                 "<" => SqlBinaryOperatorType.LessThan,
-                ">=" => SqlBinaryOperatorType.GreaterThanOrEqual,
+                ">=" => SqlBinaryOperatorType.GreaterThanEqual,
                 "<=" => SqlBinaryOperatorType.LessThanOrEqual,
                 _ => SqlBinaryOperatorType.Equal
             };
@@ -107,15 +107,15 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         
         public static bool CanHaveRequestParams(this CrudOperationType type)
         {
-            return type == CrudOperationType.Read ||
-                   type  == CrudOperationType.Update || 
-                   type  == CrudOperationType.Delete;
+            return type == CrudOperationType.GetById ||
+                   type  == CrudOperationType.PutById || 
+                   type  == CrudOperationType.DeleteById;
         }
 
         public static bool CanHaveRequestBody(this CrudOperationType type)
         {
-            return type == CrudOperationType.Insert || 
-                   type  == CrudOperationType.Update;
+            return type == CrudOperationType.Post || 
+                   type  == CrudOperationType.PutById;
         }
         
         /// <summary>
@@ -123,14 +123,14 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         /// </summary>
         public static string GetDbInboundName(this CrudOperationType type)
         {
-            return type == CrudOperationType.Update ? "Input_Update" : (type == CrudOperationType.Delete ? "Input_Delete" : "Input_Insert");
+            return type == CrudOperationType.PutById ? "Input_Update" : (type == CrudOperationType.DeleteById ? "Input_Delete" : "Input_Insert");
         }
         
         public static string GetPreSortFilterActionName(this CrudOperationType type)
         {
             // Relies on enum order: values up to Read count as source operations, later ones as
             // destination.
-            return type <= CrudOperationType.Read ? Localizable.FlowTemplates.DatabaseSource.Prefix : Localizable.FlowTemplates.DatabaseDest.Prefix;
+            return type <= CrudOperationType.GetById ? Localizable.FlowTemplates.DatabaseSource.Prefix : Localizable.FlowTemplates.DatabaseDest.Prefix;
         }
         public static string GetPreResponseActionName(this DbEndpointCrudInfo info)
         {
@@ -146,20 +146,20 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         }
         public static bool IsPost(this DbEndpointCrudInfo info)
         {
-            return info.Crudtype == CrudOperationType.Insert;
+            return info.Crudtype == CrudOperationType.Post;
         }
         public static bool IsDelete(this DbEndpointCrudInfo info)
         {
-            return info.Crudtype == CrudOperationType.Delete;
+            return info.Crudtype == CrudOperationType.DeleteById;
         }
         public static bool IsPut(this DbEndpointCrudInfo info)
         {
-            return info.Crudtype == CrudOperationType.Update;
+            return info.Crudtype == CrudOperationType.PutById;
         }
         public static bool IsGet(this DbEndpointCrudInfo info)
         {
             // Both Read and ReadOne count as GET.
-            return info.Crudtype == CrudOperationType.Read || info.Crudtype == CrudOperationType.ReadOne;
+            return info.Crudtype == CrudOperationType.GetById || info.Crudtype == CrudOperationType.GetById;
         }
     }
 }

@@ -3,6 +3,8 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 {
@@ -33,7 +35,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 
         protected void AddPagination(DataflowItemDataRestResponse response, bool enablePagination)
         {
-            response.ResponseOptions.PaginationPattern = enablePagination ? RestPaginationPattern.Page : RestPaginationPattern.None;
+            response.ResponseOptions.PaginationPattern = enablePagination ? RestPaginationPattern.PageNumber : RestPaginationPattern.None;
         }
 
         protected void SetOutputLayout(DataflowItemDataRestResponse response, MetaObject metaObject)

@@ -26,7 +26,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 
 			AddKeyFields(destination);
 
-			destination.BuildLayout();
+			destination.BuildLayout(document.GetDesignerContext());
 
 			var item = new FlowDocumentItemAction("DatabaseDest", Localizable.FlowTemplates.DatabaseDest.Prefix)
 			{

@@ -22,7 +22,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 				ApplySort = CrudEndpointInfo.EnableSort,
 				Layout = Assets.ToRecordLayout(CrudEndpointInfo.Table)
 			};
-			queryAction.BuildLayout();
+			queryAction.BuildLayout(document.GetDesignerContext());
 
 			var item = new FlowDocumentItemAction("ApplyQueryParams", Localizable.FlowTemplates.ApplyQueryParams.Prefix)
 			{

@@ -18,7 +18,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 			var source = new DataflowItemDataSourceDatabase();
 			SetLayoutInfo(source);
 
-			source.BuildLayout();
+			source.BuildLayout(document.GetDesignerContext());
 
 			AddWhereClause(source);
 
@@ -31,7 +31,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 
 		private void AddWhereClause(DataflowItemDataSourceDatabase dbSource)
 		{
-			if (CrudEndpointInfo.Crudtype == CrudOperationType.Get)
+			if (CrudEndpointInfo.Crudtype == CrudOperationType.GetById)
 			{
 				return;
 			}

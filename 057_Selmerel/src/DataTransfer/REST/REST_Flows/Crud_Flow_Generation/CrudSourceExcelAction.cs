@@ -21,7 +21,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
             var source = new Transfer.Dataflow.DataflowItemDataSourceExcel();
             SetLayoutInfo(source);
             // The layout is built only after the file path is set, since it describes that file.
-            source.BuildLayout();
+            source.BuildLayout(document.GetDesignerContext());
 
             Transfer.FlowDocumentItemAction sourceAction =
                 new("ExcelSource", Localization.Localizable.FlowTemplates.ExcelSource.Prefix)

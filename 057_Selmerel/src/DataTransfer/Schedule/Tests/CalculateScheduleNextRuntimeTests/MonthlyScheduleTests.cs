@@ -41,9 +41,10 @@ public class MonthlyScheduleTests
 
         var scheduledTime = _schedule.CalculateNextTimerUtc(firstRun);
 
-        // Month + 1 is 13 in December, which makes this constructor throw. The expected time is
-        // built in local time and then converted, so any UTC offset is compared as well.
-        DateTime expectedTime = new DateTime(_currentTime.Year, _currentTime.Month + 1, _schedule.DayOfMonth, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second).ToUniversalTime();
+        // The expected time is built in local time and then converted, so any UTC offset is
+        // compared as well.
+        var nextMonth = _currentTime.AddMonths(1);
+        DateTime expectedTime = new DateTime(nextMonth.Year, nextMonth.Month, _schedule.DayOfMonth, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second).ToUniversalTime();
         DateTimeOffset scheduledTime2 = new DateTimeOffset(expectedTime);
 
         var difference = scheduledTime2 - scheduledTime;

@@ -31,9 +31,8 @@ public class MonthlyScheduleWeekdayOfMonthTests
         _schedule.StartTime = _currentTime;
 
         var firstRun = DateTimeOffset.MinValue;
-        // GetFirstWeekdayOfMonth is assumed to return a day number. The expected time below uses
-        // the first Monday of the month, even though WeekOffset is Second.
-        var firstWeekday = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Monday);
+        // GetFirstWeekdayOfMonth returns a day number; WeekOffset Second is a week after it.
+        var firstWeekday = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Monday) + 7;
 
         DateTime expectedTime;
         // Once the current day is past that Monday, or it is that day and the start time has
@@ -41,7 +40,7 @@ public class MonthlyScheduleWeekdayOfMonthTests
         if (_currentTime.Day > firstWeekday || (_currentTime.Day == firstWeekday && _currentTime.TimeOfDay > _schedule.StartTime.TimeOfDay))
         {
             var nextMonth = _currentTime.AddMonths(1);
-            var nextMonthFirstWeekday = _schedule.GetFirstWeekdayOfMonth(nextMonth, DayOfWeek.Monday);
+            var nextMonthFirstWeekday = _schedule.GetFirstWeekdayOfMonth(nextMonth, DayOfWeek.Monday) + 7;
             expectedTime = new DateTime(nextMonth.Year, nextMonth.Month, nextMonthFirstWeekday, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second).ToUniversalTime();
         }
         else
@@ -102,9 +101,9 @@ public class MonthlyScheduleWeekdayOfMonthTests
         var firstRun = DateTimeOffset.MinValue;
         var scheduledTime = _schedule.CalculateNextTimerUtc(firstRun);
 
-        // The result is only used to choose between today's date and first Wednesday + 21.
-        var isLastWednesday = _schedule.IsLastWeekdayOfMonth(_currentTime);
-        var lastWednesdayOfMonth = isLastWednesday ? _currentTime.Day : _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Wednesday) + 21; // 4th week
+        // The last Wednesday is the fifth when it still falls in the month, else the fourth.
+        var firstWednesday = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Wednesday);
+        var lastWednesdayOfMonth = firstWednesday + 28 <= DateTime.DaysInMonth(_currentTime.Year, _currentTime.Month) ? firstWednesday + 28 : firstWednesday + 21;
 
         var expectedTime = new DateTime(_currentTime.Year, _currentTime.Month, lastWednesdayOfMonth, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second).ToUniversalTime();
 
@@ -129,9 +128,8 @@ public class MonthlyScheduleWeekdayOfMonthTests
 
         var scheduledTime = _schedule.CalculateNextTimerUtc(lastRun);
 
-        // First Thursday + 7 is the second occurrence of the weekday, even though WeekOffset is
-        // Third.
-        var thirdThursdayOfMonth = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Thursday) + 7;
+        // First Thursday + 14 is the third occurrence of the weekday.
+        var thirdThursdayOfMonth = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Thursday) + 14;
         var expectedTime = new DateTime(_currentTime.Year, _currentTime.Month, thirdThursdayOfMonth, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second);
 
         // When the current time is already at or past that day and time, the expected run moves to
@@ -140,7 +138,7 @@ public class MonthlyScheduleWeekdayOfMonthTests
         if (_currentTime >= expectedTime) 
         {
             var nextMonth = _currentTime.AddMonths(1);
-            var nextMonthThirdThursday = _schedule.GetFirstWeekdayOfMonth(nextMonth, DayOfWeek.Thursday) + 7;
+            var nextMonthThirdThursday = _schedule.GetFirstWeekdayOfMonth(nextMonth, DayOfWeek.Thursday) + 14;
             expectedTime = new DateTime(nextMonth.Year, nextMonth.Month, nextMonthThirdThursday, _schedule.StartTime.Hour, _schedule.StartTime.Minute, _schedule.StartTime.Second);
         }
         expectedTime = expectedTime.ToUniversalTime();

@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Localization.Localizable.Enums;
 using Renci.SshNet;
 using Selmerel.DataTransfer.Server.Components.Docker;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Localization.Localizable.Enums;
 
 namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Localization.Localizable.Enums;
 using Renci.SshNet;
 using Selmerel.DataTransfer.Server.Components.Docker;
 

@@ -1,5 +1,4 @@
 using static Selmerel.Localization.Localizable;
-using Selmerel.Localization.Localizable.Enums;
 using Renci.SshNet;
 
 namespace Selmerel.DataTransfer.Server.Components.LLMSupportComponents;

@@ -68,7 +68,7 @@ public class ResourceCatalogSearchQueryBuilder
     {
         var join = new SqlJoinSimple(leftColumn, leftTable, leftTable, rightColumn, rightTable, rightTable)
         {
-            JoinType = SqlJoinType.LeftJoin
+            JoinType = SqlJoinType.LeftOuter
         };
 
         _QueryDom.AddJoin(join);
@@ -122,7 +122,7 @@ public class ResourceCatalogSearchQueryBuilder
             SqlBinaryOperatorType.GreaterThanEqual);
         var right = new SqlBinaryOperator(new SqlColumn("CreateDtTm", "ResourceCatalogArtifact"),
             new SqlConstant(artifactWebFilter.To, DataType.DateTime),
-            SqlBinaryOperatorType.LessThanEqual);
+            SqlBinaryOperatorType.LessThanOrEqual);
 
         var dateExpression = new SqlBinaryOperator(left, right, SqlBinaryOperatorType.And);
         queryDom.Where.AddExpression(dateExpression, SqlBinaryOperatorType.And);

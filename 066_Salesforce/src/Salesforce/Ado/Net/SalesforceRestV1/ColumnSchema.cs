@@ -117,28 +117,28 @@ public class DataTypeSchema
     schemaTable.Columns.Add("TYPE", typeof(Type));
     schemaTable.Columns.Add("CORE_DB_TYPE", typeof(string));
 
-    schemaTable.Rows.Add(fieldType.anyType.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.String.ToString());
-    schemaTable.Rows.Add(fieldType.address.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.String.ToString());
+    schemaTable.Rows.Add(fieldType.anyType.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
+    schemaTable.Rows.Add(fieldType.address.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
     schemaTable.Rows.Add(fieldType.base64.ToString(), SqlDbType.Text, typeof(string), CoreDbType.Text.ToString());
     schemaTable.Rows.Add(fieldType.boolean.ToString(), SqlDbType.Bit, typeof(bool), CoreDbType.Boolean.ToString());
     schemaTable.Rows.Add(fieldType.currency.ToString(), SqlDbType.Money, typeof(double), CoreDbType.Money.ToString());
     schemaTable.Rows.Add(fieldType.date.ToString(), SqlDbType.Date, typeof(DateTime), CoreDbType.Date.ToString());
     schemaTable.Rows.Add(fieldType.datetime.ToString(), SqlDbType.DateTime, typeof(DateTime), CoreDbType.DateTime.ToString());
     schemaTable.Rows.Add(fieldType.@double.ToString(), SqlDbType.Real, typeof(double), CoreDbType.Double.ToString());
-    schemaTable.Rows.Add(fieldType.email.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.id.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
+    schemaTable.Rows.Add(fieldType.email.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.id.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
     schemaTable.Rows.Add(fieldType.@int.ToString(), SqlDbType.Int, typeof(long), CoreDbType.Int64.ToString());
     schemaTable.Rows.Add(fieldType.percent.ToString(), SqlDbType.Real, typeof(double), CoreDbType.Percentage.ToString());
-    schemaTable.Rows.Add(fieldType.phone.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.@string.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.textarea.ToString(), SqlDbType.Text, typeof(string), CoreDbType.String.ToString());
-    schemaTable.Rows.Add(fieldType.url.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.reference.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
+    schemaTable.Rows.Add(fieldType.phone.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.@string.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.textarea.ToString(), SqlDbType.Text, typeof(string), CoreDbType.NVarChar.ToString());
+    schemaTable.Rows.Add(fieldType.url.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.reference.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
     schemaTable.Rows.Add(fieldType.multipicklist.ToString(), SqlDbType.VarChar, typeof(string),
-      CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.picklist.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.combobox.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
-    schemaTable.Rows.Add(fieldType.encryptedstring.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.StringFixedLength.ToString());
+      CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.picklist.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.combobox.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
+    schemaTable.Rows.Add(fieldType.encryptedstring.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NChar.ToString());
     schemaTable.Rows.Add(fieldType.time.ToString(), SqlDbType.DateTime, typeof(DateTime), CoreDbType.DateTime.ToString());
     return schemaTable;
   }

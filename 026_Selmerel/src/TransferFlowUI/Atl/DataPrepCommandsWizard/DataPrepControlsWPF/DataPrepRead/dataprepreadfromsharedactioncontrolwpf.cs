@@ -12,8 +12,8 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using AtlMetaObject = Selmerel.Core.AtlMetaObject;
 using IDataObject = Selmerel.Core.IDataObject;
-using Strings = Selmerel.Localization.Localizable.Strings;
-using Messages = Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Aql;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls;
 

@@ -12,6 +12,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Http;
 using System.Net.Http;
+using NullServerComponent = Selmerel.Core.NullServerComponent;
 
 namespace Selmerel.DataContracts.Events.EventManager.Tests.EventManager
 {

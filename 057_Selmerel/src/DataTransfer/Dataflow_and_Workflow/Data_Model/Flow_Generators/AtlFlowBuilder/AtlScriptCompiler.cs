@@ -1,7 +1,8 @@
 using System.IO;
 using Selmerel.Core;
 using Selmerel.Parser;
-using Selmerel.RulesEngine.Parser_Files.Atl.AtlParser;
+using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.Dataflow_and_Workflow.Data_Model.Flow_Generators.AtlFlowBuilder;
