@@ -871,7 +871,7 @@ namespace Selmerel.Parser
         /// </summary>
         private static bool AreEqual(AqlFrom e1, AqlFrom e2)
         {
-            return e1.FromObject.Token == e2.FromObject.Token;
+            return AreAstsEqual(e1.FromObject, e2.FromObject);
         }
 
         private static bool AreEqual(AqlWhere e1, AqlWhere e2)

@@ -404,12 +404,12 @@ public class AqlTreeBuilder : AqlBaseVisitor<AlBase>
 
     public override AlBase VisitOrder_by_item(AqlParser.Order_by_itemContext context)
     {
-        // IsDescending is true only when the order keyword is ASC or ASCENDING. It is false for
+        // IsDescending is true only when the order keyword is DESC or DESCENDING. It is false for
         // any other keyword and for no keyword at all.
         return new AqlOrderItem
         {
             Expression = (AeExpression)context.additive_expression().Accept(this),
-            IsDescending = context.order?.Type is AqlParser.ASC or AqlParser.ASCENDING
+            IsDescending = context.order?.Type is AqlParser.DESC or AqlParser.DESCENDING
         };
     }
 
