@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Text;
-using CoreService = BleCommunication.CoreService;
 
 namespace JaldaLin;
 

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Maui.Controls;
-using Resources.Localization;
 
 namespace JaldaLin
 {
@@ -30,19 +29,19 @@ namespace JaldaLin
             string labelText;
             // Checks go in the same priority as in AddBridgePage.Add, so a combined set of flags
             // shows the first match: Bluetooth, access point, case, USB, then the default box.
-            if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BTB))
+            if (flags.HasFlag(BridgeScanFlags.Bluetooth))
             {
                 labelText = Localization.Current.sidebar_add_btb_light;
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX_AP))
+            else if (flags.HasFlag(BridgeScanFlags.WifiAccessPoint))
             {
                 labelText = "Press here if you want to add an SelmerelBox by WIFI Access Point.";
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX_PREPCASE))
+            else if (flags.HasFlag(BridgeScanFlags.LunaCase))
             {
                 labelText = "Press here if you want to add a LunaBulb PrepCase.";
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_USB))
+            else if (flags.HasFlag(BridgeScanFlags.Usb))
             {
                 labelText = "Press here if you want to add an USB COM port";
             }
@@ -63,15 +62,15 @@ namespace JaldaLin
 
             // USB has no picture of its own and falls back to the box picture.
             string imageName = "btb_add_box.png";
-            if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BTB))
+            if (flags.HasFlag(BridgeScanFlags.Bluetooth))
             {
                 imageName = "btb_add_light.png";
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX_AP))
+            else if (flags.HasFlag(BridgeScanFlags.WifiAccessPoint))
             {
                 imageName = "btb_add_box_wifi.png";
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX_PREPCASE))
+            else if (flags.HasFlag(BridgeScanFlags.LunaCase))
             {
                 imageName = "btb_add_luna_case.png";
             }
@@ -117,15 +116,15 @@ namespace JaldaLin
             // The USB option is offered only on Windows.
             if (SystemInfo.Current.IsWindows)
             {
-                var usb = new AddBridgeButton2(BridgeScanFlags.SCAN_FLAG_USB);
+                var usb = new AddBridgeButton2(BridgeScanFlags.Usb);
                 usb.Clicked += Add;
                 stackLayout.Children.Add(usb);
             }
-            BridgeScanFlags boxFlags = BridgeScanFlags.SCAN_FLAG_BOX | BridgeScanFlags.SCAN_FLAG_UDP;
+            BridgeScanFlags boxFlags = BridgeScanFlags.ArtNet;
             // In simulation or on a virtual device the scan also accepts any hub type.
             if (AppFeatures.Dev.SimulateBridge || SystemInfo.Current.VirtualDevice)
             {
-                boxFlags |= BridgeScanFlags.SCAN_FLAG_ANY;
+                boxFlags |= BridgeScanFlags.Simulation;
             }
             var wireless2 = new AddBridgeButton2(boxFlags);
             wireless2.Clicked += Add;
@@ -134,17 +133,17 @@ namespace JaldaLin
             var isBleSupported = SelmerelContainer.Current.Resolve<INativeService>().IsBleSupported();
             if (isBleSupported)
             {
-                var flags = BridgeScanFlags.SCAN_FLAG_BTB | BridgeScanFlags.SCAN_FLAG_UDP;
+                var flags = BridgeScanFlags.Bluetooth | BridgeScanFlags.ArtNet;
                 if (AppFeatures.Dev.SimulateBridge || SystemInfo.Current.VirtualDevice)
                 {
-                    flags |= BridgeScanFlags.SCAN_FLAG_ANY;
+                    flags |= BridgeScanFlags.Simulation;
                 }
                 var bluetooth = new AddBridgeButton2(flags);
                 bluetooth.Clicked += Add;
                 stackLayout.Children.Add(bluetooth);
             }
 
-            var accessPoint = new AddBridgeButton2(BridgeScanFlags.SCAN_FLAG_BOX_AP);
+            var accessPoint = new AddBridgeButton2(BridgeScanFlags.WifiAccessPoint);
             accessPoint.Clicked += Add;
             stackLayout.Children.Add(accessPoint);
 
@@ -152,7 +151,7 @@ namespace JaldaLin
             // Bluetooth option.
             if (isBleSupported)
             {
-                var prepCase = new AddBridgeButton2(BridgeScanFlags.SCAN_FLAG_BOX_PREPCASE | BridgeScanFlags.SCAN_FLAG_UDP);
+                var prepCase = new AddBridgeButton2(BridgeScanFlags.LunaCase | BridgeScanFlags.ArtNet);
                 prepCase.Clicked += Add;
                 stackLayout.Children.Add(prepCase);
             }
@@ -162,18 +161,18 @@ namespace JaldaLin
         private async void Add(BridgeScanFlags flags)
         {
             string message;
-            if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BTB))
+            if (flags.HasFlag(BridgeScanFlags.Bluetooth))
             {
                 message = Localization.Current.todo_selmerel_recommendation_connection;
             }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX))
-            {
-                message = Localization.Current.todo_selmerel_recommendation_box;
-            }
-            else if (flags.HasFlag(BridgeScanFlags.SCAN_FLAG_BOX_PREPCASE))
+            else if (flags.HasFlag(BridgeScanFlags.LunaCase))
             {
                 // The case goes straight on with no confirmation.
                 message = null;
+            }
+            else if (flags.HasFlag(BridgeScanFlags.ArtNet))
+            {
+                message = Localization.Current.todo_selmerel_recommendation_box;
             }
             else
             {

@@ -46,7 +46,7 @@ namespace JaldaLin
 
             var newProgram                      = ProgramEntity.Create();
             newProgram.SetDefaultValues();
-            newProgram.FunctionType             = ProgramFunction.Normal;
+            newProgram.FunctionType             = ProgramFunction.Program;
             newProgram.Name                     = Localization.Current.programs_new_program;
 
             var newProgramTile                  = new AddProgramButton(newProgram)
@@ -122,7 +122,7 @@ namespace JaldaLin
             };
 
             var tapSyncProgram                  = ProgramEntity.Create();
-            tapSyncProgram.FunctionType         = ProgramFunction.Autoprogram;
+            tapSyncProgram.FunctionType         = ProgramFunction.TapSync;
 
             var tapSyncTile                     = new AddProgramButton(tapSyncProgram)
             {
@@ -134,7 +134,7 @@ namespace JaldaLin
 
 
             var blackoutProgram                 = ProgramEntity.Create();
-            blackoutProgram.FunctionType        = ProgramFunction.QuickOff;
+            blackoutProgram.FunctionType        = ProgramFunction.Blackout;
 
             var blackoutTile                    = new AddProgramButton(blackoutProgram)
             {
@@ -145,7 +145,7 @@ namespace JaldaLin
             tilesContainer.Children.Add(blackoutTile);
 
             var strobeFlashProgram              = ProgramEntity.Create();
-            strobeFlashProgram.FunctionType     = ProgramFunction.QuickFlash;
+            strobeFlashProgram.FunctionType     = ProgramFunction.StrobeFlash;
             // Starting strobe for the flash template; pans on the tile later offset this value.
             strobeFlashProgram.Strobe           = 220;
             strobeFlashProgram.SelectiveMask    = 0x7FFF7F7F;

@@ -89,13 +89,13 @@ namespace JaldaLin
 		{
 			// Only one all-lights target may exist. If one is already stored, the button is not
 			// shown at all.
-			var hasAllLightTarget = DataService.Instance.GetTargets().ToList().Any(x => x.Type == TargetTypes.AllLights);
+			var hasAllLightTarget = DataService.Instance.GetTargets().ToList().Any(x => x.Type == TargetTypes.All);
 			if (hasAllLightTarget)
 				return;
 
 			var allTarget = TargetFactory.Create();
 			allTarget.Name = Localization.Current.target_all_lights;
-			allTarget.Type = TargetTypes.AllLights;
+			allTarget.Type = TargetTypes.All;
 
 			var allButton = new TargetGoldButton(allTarget)
 			{
@@ -259,7 +259,7 @@ namespace JaldaLin
 
 		private async void AdvancedTargetSelectedHandler(ITarget target)
 		{
-			if (target.Type == TargetTypes.AllLights)
+			if (target.Type == TargetTypes.All)
 				DataService.Instance.AddAllLightsTarget(target);
 			else
 				DataService.Instance.AddTappingTarget(target);

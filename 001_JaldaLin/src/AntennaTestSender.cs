@@ -1,5 +1,3 @@
-using JaldaLin.Pref;
-using JaldaLin.Extensions;
 using Timer = System.Threading.Timer;
 
 namespace JaldaLin

@@ -18,11 +18,11 @@ namespace JaldaLin
             // High speed is only sent when it has a value, so a null HighSpeed leaves the light's
             // current setting unchanged.
             if (data.HighSpeed.HasValue)
-                command.AddParam(BoxCommandParam.AntiFlickerHighSpeedEnabled, data.HighSpeed.Value ? "1" : "0");
+                command.AddParam(BoxCommandParam.LED_PWM_OVERDRIVE, data.HighSpeed.Value ? "1" : "0");
             // Values are scaled by 32768, a 1/32768 fixed-point step, and truncated. For example
             // 1.5 becomes 49152.
-            command.AddParam(BoxCommandParam.AntiFlickerPwmFrequency, (int)(data.Freq * 32768));
-            command.AddParam(BoxCommandParam.AntiFlickerFps, (int)(data.Fps * 32768));
+            command.AddParam(BoxCommandParam.LED_PWM_FREQ, (int)(data.Freq * 32768));
+            command.AddParam(BoxCommandParam.LED_PWM_FPS, (int)(data.Fps * 32768));
 
             return command;
         }

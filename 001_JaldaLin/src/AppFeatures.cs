@@ -104,7 +104,7 @@ namespace JaldaLin
             };
 
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             SelmerelPref.dev_features = SaveFeatures(Dev);
@@ -121,7 +121,7 @@ namespace JaldaLin
             };
 
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             SelmerelPref.reporting_features = SaveFeatures(Reporting);
@@ -230,7 +230,7 @@ namespace JaldaLin
             // unchanged.
             foreach (var c in _controls)
                 c.Save(_features);
-            PopupResult = PopupResult.Ok;
+            PopupResult = PopupResult.OK;
             SelmerelNavigation.Current.ClosePopup(this);
         }
 

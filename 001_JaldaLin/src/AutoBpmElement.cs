@@ -1,4 +1,3 @@
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -41,7 +40,7 @@ namespace JaldaLin
 			{
 				Title = Localization.Current.editor_chaser_bpm
 			};
-			if (await SelmerelNavigation.Current.ShowPopup(popup) == PopupResult.Ok)
+			if (await SelmerelNavigation.Current.ShowPopup(popup) == PopupResult.OK)
 			{
 				_slider.ValueFromUser = popup.BpmValue;
 				UpdateProgram();

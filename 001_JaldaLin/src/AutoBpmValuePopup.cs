@@ -35,7 +35,7 @@ public class AutoBpmValuePopup : SelmerelPopup
         // new popup.
         var result = (int)button.Tag!;
         BpmValue = result;
-        PopupResult = PopupResult.Yes;
+        PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 }

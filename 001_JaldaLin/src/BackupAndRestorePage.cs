@@ -203,7 +203,7 @@ namespace JaldaLin
         {
             var popup = new NewBackupNameEntryPopup();
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
             {
                 return;
             }

@@ -96,7 +96,7 @@ namespace JaldaLin
             this.Children_Add(_name, 1, 0);
             this.Children_Add(_date, 1, 1);
             // The icon spans all three rows, next to the name, the date and the restore button.
-            SetRowSpan(_icon, 3);
+            Grid.SetRowSpan(_icon, 3);
 
             this.SetBinding(IsSelectedProperty, nameof(BackupViewModel.IsSelected));
             _apply.SetBinding(Button.CommandProperty, nameof(BackupViewModel.ApplyCommand));

@@ -129,9 +129,9 @@ public abstract class BaseCarouselGrid<TPageData, TPageView> : Grid, ISizeAlloca
         // && binds tighter than ||. Four cases are dropped: a new press while a page animation
         // runs, other fingers while arranging, every non-press event after a swipe (so TouchEnded
         // and taps do not run for swipes), and anything during the end-arrange animation.
-        if (AnimationIsRunning(CarouselGridAnimation) && _touchCounter > _lastTouchIndex ||
+        if (this.AnimationIsRunning(CarouselGridAnimation) && _touchCounter > _lastTouchIndex ||
             (_isArranging && _arrangeTouchId != args.Id) || (_isSwipe && args.Type != TouchActionType.Pressed) ||
-            AnimationIsRunning(EndArrangeAnimation))
+            this.AnimationIsRunning(EndArrangeAnimation))
         {return; }
 
         switch (args.Type)

@@ -113,7 +113,7 @@ public class BasePopup : Grid, IPopup
 
         // Default result, so dismissing the popup without a button press completes the task as
         // Cancelled.
-        PopupResult = PopupResult.Cancelled;
+        PopupResult = PopupResult.Cancel;
     }
 
     protected void ClearButtons()

@@ -135,7 +135,7 @@ public abstract class BaseSlider : Grid
                 OnTouchMoved(_x);
                 break;
 
-            case TouchActionType.Exited:
+            case TouchActionType.Cancelled:
             case TouchActionType.Released:
                 OnTouchEnded();
                 break;
@@ -158,7 +158,7 @@ public abstract class BaseSlider : Grid
                 OnTouchBegan(x);
                 break;
 
-            case TouchActionType.Exited:
+            case TouchActionType.Cancelled:
             case TouchActionType.Released:
                 // On Android ending and moving go through GlobalTouchHandler while Current is set,
                 // which avoids handling them twice.

@@ -9,12 +9,12 @@ public class BatteryModeComboBox : TextComboBox<intext_batt_mode_e>
         // The None entry shows "--" for a light whose mode is not set or not known.
         Data = new Dictionary<intext_batt_mode_e, string>
         {
-            [intext_batt_mode_e.None] = "--",
-            [intext_batt_mode_e.Off] = "OFF",
-            [intext_batt_mode_e.FirstInternalBatteryThenExternalBattery] = "FIRST INT",
-            [intext_batt_mode_e.FirstExternalBatteryThenInternalBattery] = "FIRST EXT",
-            [intext_batt_mode_e.OnlyExternalBattery] = "ONLY EXT",
-            [intext_batt_mode_e.OnlyInternalBattery] = "ONLY INT"
+            [intext_batt_mode_e.UNDEFINED] = "--",
+            [intext_batt_mode_e.INTEXT_BATT_MODE_OFF] = "OFF",
+            [intext_batt_mode_e.INTEXT_BATT_MODE_FIRST_INT] = "FIRST INT",
+            [intext_batt_mode_e.INTEXT_BATT_MODE_FIRST_EXT] = "FIRST EXT",
+            [intext_batt_mode_e.INTEXT_BATT_MODE_ONLY_EXT] = "ONLY EXT",
+            [intext_batt_mode_e.INTEXT_BATT_MODE_ONLY_INT] = "ONLY INT"
         };
     }
 }

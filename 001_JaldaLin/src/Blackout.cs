@@ -1,4 +1,3 @@
-using ArtNetPacket;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -45,24 +44,24 @@ public static class Blackout
             {
                 Name = "name1",
                 Address = 1,
-                Table = DmxTable.Known,
-                Pixels = DmxPixels.Known,
-                Strobe = DmxStrobe.Always,
-                Failure = DmxFailure.Blackout,
-                AcFailure = DmxAcFailure.Protection,
-                DimmerCurve = DmxDimmerCurve.Square,
+                Table = DmxTable.D_CCT_GM_CRO_RGB_10,
+                Pixels = DmxPixels.ALL_2,
+                Strobe = DmxStrobe.OFF_2,
+                Failure = DmxFailure.BLACKOUT_2,
+                AcFailure = DmxAcFailure.NO_ACTION_1,
+                DimmerCurve = DmxDimmerCurve.STANDARD_1,
                 Runtime = 11
             },
             new BlackoutConfiguration
             {
                 Name = "name2",
                 Address = 2,
-                Table = DmxTable.Known,
-                Pixels = DmxPixels.Known,
-                Strobe = DmxStrobe.Always,
-                Failure = DmxFailure.Blackout,
-                AcFailure = DmxAcFailure.Protection,
-                DimmerCurve = DmxDimmerCurve.Square,
+                Table = DmxTable.D_CCT_GM_CRO_RGB_10,
+                Pixels = DmxPixels.ALL_2,
+                Strobe = DmxStrobe.OFF_2,
+                Failure = DmxFailure.BLACKOUT_2,
+                AcFailure = DmxAcFailure.NO_ACTION_1,
+                DimmerCurve = DmxDimmerCurve.STANDARD_1,
                 Runtime = 12
             }
         };

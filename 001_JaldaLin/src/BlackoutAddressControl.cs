@@ -28,7 +28,7 @@ public class BlackoutAddressControl : Grid, IDmxAddressControl
 
     public BlackoutAddressControl(IEnumerable<int> list)
     {
-        _entry = new SelmerelIntegerEntry(min: 1, max: 512, step: 1);
+        _entry = new SelmerelIntegerEntry(min: 1, max: 512, def: 1, value: null);
         _entry.ValueChanged += EntryValueChangedHandler;
         ViewExtensions.Children_Add(this, _entry, 0, 0);
 

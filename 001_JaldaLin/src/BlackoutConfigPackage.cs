@@ -1,4 +1,3 @@
-using ArtNetPacket;
 
 namespace JaldaLin;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Lib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -406,23 +405,23 @@ namespace JaldaLin
 
             // Pixels are also skipped when the controller's pixel count is 1.
             if (_pixelsSwitch.IsToggled && _controller.PixelCountAll != 1 && _data.Pixels.Value != _pixelsControl.Pixels &&
-                _pixelsControl.Pixels != DmxPixels.None)
+                _pixelsControl.Pixels != DmxPixels.NOT_SET)
                 package.Pixels = _pixelsControl.Pixels;
 
-            if (_tableSwitch.IsToggled && _tableControl.Value != DmxTable.None && _data.Table.Value != _tableControl.Value)
+            if (_tableSwitch.IsToggled && _tableControl.Value != DmxTable.NOT_SET && _data.Table.Value != _tableControl.Value)
                 package.Table = _tableControl.Value;
 
-            if (_strobeSwitch.IsToggled && _strobeControl.Strobe != DmxStrobe.None &&
+            if (_strobeSwitch.IsToggled && _strobeControl.Strobe != DmxStrobe.NOT_SET &&
                 _data.Strobe.Value != _strobeControl.Strobe)
                 package.Strobe = _strobeControl.Strobe;
 
-            if (_failureSwitch.IsToggled && _failureControl.Value != DmxFailure.None && _data.Failure.Value != _failureControl.Value)
+            if (_failureSwitch.IsToggled && _failureControl.Value != DmxFailure.NOT_SET && _data.Failure.Value != _failureControl.Value)
                 package.Failure = _failureControl.Value;
 
-            if (_dimmerSwitch.IsToggled && _dimmerControl.Value != DmxDimmerCurve.None && _data.DimmerCurve.Value != _dimmerControl.Value)
+            if (_dimmerSwitch.IsToggled && _dimmerControl.Value != DmxDimmerCurve.NOT_SET && _data.DimmerCurve.Value != _dimmerControl.Value)
                 package.DimmerCurve = _dimmerControl.Value;
 
-            if (_acFailureSwitch.IsToggled && _acFailureControl.Value != DmxAcFailure.None && _data.AcFailure.Value != _acFailureControl.Value)
+            if (_acFailureSwitch.IsToggled && _acFailureControl.Value != DmxAcFailure.NOT_SET && _data.AcFailure.Value != _acFailureControl.Value)
                 package.AcFailure = _acFailureControl.Value;
 
             if (_runtimeSwitch.IsToggled && _runtimeControl.Value != -1 && _data.Runtime.Value != _runtimeControl.Value)

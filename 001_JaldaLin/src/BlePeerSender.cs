@@ -1,4 +1,3 @@
-using Selmerel.Bluetooth.BleNative;
 
 namespace JaldaLin;
 
@@ -35,7 +34,7 @@ public class BlePeerSender: IPeerConfigSender, IControllerClient
             // Cancelling the token tears the connection down through this callback.
             _cts.Token.RegisterForCancellation(async () =>
             {
-                await _controller.Disconnect();
+                await _controller.Disconnect(CancellationToken.None);
                 _controller.Close();
             });
             

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Bluetooth;
 using Android.OS;
-using Selmerel.BleBase;
 using Java.Lang;
 using Microsoft.Maui.Devices;
 using Exception = System.Exception;

@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace JaldaLin;
 
 public class BoolInvertConverter : IValueConverter

@@ -1,4 +1,3 @@
-using JaldaLin.Generated;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,13 +17,13 @@ namespace JaldaLin
             Logger.Info(TAG, $"bridge:{bridge}", "SelectConnectionMethodByUser");
             if (bridge.Simulation)
             {
-                return BridgeConnectionMethod.Simulator;
+                return BridgeConnectionMethod.Simulation;
             }
             var currentSsid = await WifiNativeTools.GetCurrentNetwork();
             bool apSsid = BridgeName.IsBridgeSsid(currentSsid);
             Logger.Info(TAG, $"currentSsid:{currentSsid}, apSsid:{apSsid}", "SelectConnectionMethodByUser");
  
-            var method = BridgeConnectionMethod.None;
+            var method = BridgeConnectionMethod.Unknown;
             var alertActionSheet = SelmerelNavigation.Current.CreateActionSheet();
             alertActionSheet.SetTitle(LocalizationTodo.TODO("How do you want to connect?"))
                 .AddCancel();
@@ -35,12 +34,12 @@ namespace JaldaLin
             }
             if (bridge.CanWifi())
             {
-                list.Add(BridgeConnectionMethod.Wifi);
+                list.Add(BridgeConnectionMethod.Wifi_AP);
                 // When the phone is already on a bridge access-point network, only the
                 // access-point option is offered, not the network Wi-Fi option.
                 if (!apSsid)
                 {
-                    list.Add(BridgeConnectionMethod.WifiDirect);
+                    list.Add(BridgeConnectionMethod.Wifi_STA);
                 }
             }
             foreach(var item in list)
@@ -75,9 +74,9 @@ namespace JaldaLin
                 {
                     // Forces the simulator path so a simulated bridge never reuses a real
                     // transport from an earlier session.
-                    bridge.LastConnectionMethod = BridgeConnectionMethod.Simulator;
+                    bridge.LastConnectionMethod = BridgeConnectionMethod.Simulation;
                 }
-                ConnectBridge(bridge, bridge.LastConnectionMethod, BridgeConnectSource.ConnectMenu);
+                ConnectBridge(bridge, bridge.LastConnectionMethod, BridgeConnectSource.User);
             }
             catch (System.Exception ex)
             {
@@ -88,7 +87,7 @@ namespace JaldaLin
         public static void ConnectWithUserSelection(Bridge bridge, BridgeConnectionMethod method)
         {
             Logger.Info(TAG, $"bridge:{bridge}, method:{method}", "ConnectWithUserSelection");
-            ConnectBridge(bridge, method, BridgeConnectSource.ConnectMenu);
+            ConnectBridge(bridge, method, BridgeConnectSource.User);
         }
 
         /// <summary>
@@ -115,11 +114,11 @@ namespace JaldaLin
             {
                 address = bridge.BluetoothAddress;
             }
-            else if (method == BridgeConnectionMethod.Wifi)
+            else if (method == BridgeConnectionMethod.Wifi_AP)
             {
                 address = "192.168.4.1";
             }
-            else if (method == BridgeConnectionMethod.WifiDirect)
+            else if (method == BridgeConnectionMethod.Wifi_STA)
             {
                 address = bridge.NetworkAddress;
             }
@@ -127,7 +126,7 @@ namespace JaldaLin
             {
                 address = bridge.Identifier;
             }
-            else if (method == BridgeConnectionMethod.Simulator)
+            else if (method == BridgeConnectionMethod.Simulation)
             {
                 address = "";
             }

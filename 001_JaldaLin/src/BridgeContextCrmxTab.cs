@@ -1,3 +1,4 @@
+using JaldaLin.Logging;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

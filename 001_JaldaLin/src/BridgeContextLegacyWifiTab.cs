@@ -1,3 +1,4 @@
+using JaldaLin.Logging;
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -85,8 +86,8 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
         }
 
         var mode = status.GetConfiguredMode();
-        var enabledAP = mode.HasFlag(WifiMode.Ap);
-        var enabledSta = mode.HasFlag(WifiMode.Sta);
+        var enabledAP = mode.HasFlag(WifiMode.AP);
+        var enabledSta = mode.HasFlag(WifiMode.STA);
 
         if (_connectDisconnectWifiButton != null)
         {
@@ -105,7 +106,7 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
 
         // Sta set means the bridge is joined to an existing network; disconnecting falls back to
         // access-point mode.
-        if (mode.HasFlag(WifiMode.Sta))
+        if (mode.HasFlag(WifiMode.STA))
         {
             DisconnectFromWifi();
         }
@@ -118,8 +119,8 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
     private async void DisableEnableEnableButtonHandler(object? sender, EventArgs e)
     {
         var mode = Bridge.Runtime.WifiStatus.GetConfiguredMode();
-        var enabledAP = mode.HasFlag(WifiMode.Ap);
-        var enabledSta = mode.HasFlag(WifiMode.Sta);
+        var enabledAP = mode.HasFlag(WifiMode.AP);
+        var enabledSta = mode.HasFlag(WifiMode.STA);
 
         // Either Ap or Sta counts as "on"; only a mode with neither flag leads to Enable.
         if (enabledAP || enabledSta)
@@ -148,7 +149,7 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
     {
         try
         {
-            await SetControlModeAndDisconnect(WifiMode.Ap);
+            await SetControlModeAndDisconnect(WifiMode.AP);
         }
         catch (Exception)
         {
@@ -158,7 +159,7 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
 
     private static async Task EnableWifi()
     {
-        await WifiSender.SendControlCommand(WifiMode.Ap);
+        await WifiSender.SendControlCommand(WifiMode.AP);
     }
 
     private async Task DisableWifi()
@@ -177,7 +178,7 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
                 }
             }
 
-            await SetControlModeAndDisconnect(WifiMode.Disabled);
+            await SetControlModeAndDisconnect(WifiMode.Off);
         }
         catch (Exception)
         {
@@ -191,7 +192,7 @@ public class BridgeContextLegacyWifiTab : BridgeContextTab
         {
             // Only these two methods carry the current link over the bridge's Wi-Fi, so only they
             // need the disconnect warning and the disconnect afterwards.
-            var wifi = Bridge.LastConnectionMethod == BridgeConnectionMethod.WifiAPClient || Bridge.LastConnectionMethod == BridgeConnectionMethod.WifiClientClient;
+            var wifi = Bridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_AP || Bridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_STA;
 
             if (wifi)
             {

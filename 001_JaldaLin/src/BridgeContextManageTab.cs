@@ -1,3 +1,4 @@
+using JaldaLin.Logging;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -206,7 +207,7 @@ public class BridgeContextManageTab : BridgeContextTab
 
             // Only a bridge with a previous connection method gets Bluetooth or the user's choice;
             // Unspecified is passed on as it is.
-            if (connection != BridgeConnectionMethod.Unspecified)
+            if (connection != BridgeConnectionMethod.Unknown)
             {
                 connection = BridgeConnectionMethod.Bluetooth;
 
@@ -218,7 +219,7 @@ public class BridgeContextManageTab : BridgeContextTab
 
             // Unresolved means the user cancelled the method choice, so no connection is
             // attempted.
-            if (connection == BridgeConnectionMethod.Unresolved)
+            if (connection == BridgeConnectionMethod.Unknown)
             {
                 return;
             }

@@ -100,7 +100,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
 
         // The Sta flag means the bridge is joined to an existing network; disconnecting then falls
         // back to access-point mode rather than switching Wi-Fi off.
-        if (mode.HasFlag(WifiMode.Sta))
+        if (mode.HasFlag(WifiMode.STA))
         {
             DisconnectFromWifi();
         }
@@ -113,8 +113,8 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
     private async void DisableEnableEnableButtonHandler(object? sender, EventArgs e)
     {
         var mode = _bridge.Runtime.WifiStatus.GetConfiguredMode();
-        var enabledAP = mode.HasFlag(WifiMode.Ap);
-        var enabledSta = mode.HasFlag(WifiMode.Sta);
+        var enabledAP = mode.HasFlag(WifiMode.AP);
+        var enabledSta = mode.HasFlag(WifiMode.STA);
 
         // Either Ap or Sta being set counts as "on"; only a mode with neither flag offers Enable,
         // which turns on access-point mode.
@@ -144,7 +144,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
     {
         try
         {
-            await SetControlModeAndDisconnect(WifiMode.Ap);
+            await SetControlModeAndDisconnect(WifiMode.AP);
         }
         catch (Exception)
         {
@@ -154,7 +154,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
 
     private static async Task EnableWifi()
     {
-        await WifiSender.SendControlCommand(WifiMode.Ap);
+        await WifiSender.SendControlCommand(WifiMode.AP);
     }
 
     private async Task DisableWifi()
@@ -173,7 +173,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
                 }
             }
 
-            await SetControlModeAndDisconnect(WifiMode.Disabled);
+            await SetControlModeAndDisconnect(WifiMode.Off);
         }
         catch (Exception)
         {
@@ -188,7 +188,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
             // Only these two methods put the phone on the bridge's Wi-Fi; for them the command
             // ends the current link, so the user confirms first and the app disconnects
             // afterwards.
-            var wifi = _bridge.LastConnectionMethod == BridgeConnectionMethod.WifiAPClient || _bridge.LastConnectionMethod == BridgeConnectionMethod.WifiClientClient;
+            var wifi = _bridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_AP || _bridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_STA;
 
             if (wifi)
             {
@@ -268,7 +268,7 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
 
         // Unresolved means the user dismissed the choice; the popup stays open and the current
         // connection is left alone.
-        if (connectionMethod == BridgeConnectionMethod.Unresolved)
+        if (connectionMethod == BridgeConnectionMethod.Unknown)
         {
             return;
         }
@@ -305,8 +305,8 @@ public class BridgeContextPopup : SelmerelPopup, INavigationBridgeElement, IScro
         }
 
         var mode = status.GetConfiguredMode();
-        var enabledAP = mode.HasFlag(WifiMode.Ap);
-        var enabledSta = mode.HasFlag(WifiMode.Sta);
+        var enabledAP = mode.HasFlag(WifiMode.AP);
+        var enabledSta = mode.HasFlag(WifiMode.STA);
 
         if (_connectDisconnectWifiButton != null)
         {

@@ -189,7 +189,7 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
             _cts = new CancellationTokenSource();
             do {
                 // update tab vis
-                var connected = _bridge.Runtime.State == BridgeState.connected;
+                var connected = _bridge.Runtime.State == BridgeState.Connected;
                 var isBox = ProductId.IsBox(_bridge.Runtime.ProdKey);
                 var newFw = BridgeData.Current.CheckFirmwareVersion_5_12_0();
                 var showWifi = connected && isBox && _bridge.CanWifi();
@@ -244,7 +244,7 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
     private void DoneHandler(object sender, EventArgs e) {
         // CANCEL means a normal close. OK, set by LegacyHandler, tells the caller to open the
         // legacy menu.
-        PopupResult = PopupResult.CANCEL;
+        PopupResult = PopupResult.Cancel;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 

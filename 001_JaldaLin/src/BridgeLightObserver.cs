@@ -1,6 +1,5 @@
 using System.Diagnostics;
 
-using CoreService = BleCommunication.CoreService;
 
 namespace JaldaLin;
 
@@ -91,7 +90,7 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
                 if (SelmerelPref.talkbackplus)
                 {
                     BridgeLightObserverCommander.Control(1);
-                    DataService.Instance.IncreaseLightsRetries();
+                    DataService.Instance.IncreaseLightsRetries(null);
                 }
             }
         }

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using CoreService = BleCommunication.CoreService;
 
 namespace JaldaLin;
 

@@ -97,12 +97,12 @@ public class BridgeScanner : IBridgeScanner
                 bool isLunaCase = ProductId.IsLunaCase(key);
                 bool isBox = ProductId.IsBox(key);
 
-                bool lightFlag = Flags.HasFlag(BridgeScanFlags.LightOnly);
-                bool lunaCaseFlag = Flags.HasFlag(BridgeScanFlags.LunaCaseOnly);
-                // Boxes match only when neither LightOnly nor LunaCaseOnly is set, so those modes
+                bool lightFlag = Flags.HasFlag(BridgeScanFlags.Light);
+                bool lunaCaseFlag = Flags.HasFlag(BridgeScanFlags.LunaCase);
+                // Boxes match only when neither Light nor LunaCase is set, so those modes
                 // never report a box.
-                bool boxFlag = !Flags.HasFlag(BridgeScanFlags.LightOnly)
-                               && !Flags.HasFlag(BridgeScanFlags.LunaCaseOnly);
+                bool boxFlag = !Flags.HasFlag(BridgeScanFlags.Light)
+                               && !Flags.HasFlag(BridgeScanFlags.LunaCase);
 
                 Logger.Info(TAG, $"Flags:{Flags}, name:{name}, key:{key}, light:{isLight}, lunaCase:{isLunaCase}, box:{isBox}, " +
                                   $"lightFlag:{lightFlag}, lunaCaseFlag:{lunaCaseFlag}, boxFlag:{boxFlag}");
@@ -125,10 +125,10 @@ public class BridgeScanner : IBridgeScanner
                     return;
                 }
 
-                // The blue mode check applies only under PureZk or LightOnly, and only to lights;
+                // The blue mode check applies only under PureZk or Light, and only to lights;
                 // cases and boxes pass through unchecked.
                 if (Flags.HasFlag(BridgeScanFlags.PureZk) == true ||
-                    Flags.HasFlag(BridgeScanFlags.LightOnly) == true)
+                    Flags.HasFlag(BridgeScanFlags.Light) == true)
                 {
                     if (isLight == true)
                     {

@@ -1,8 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using System.Diagnostics;
 using System.Text;
-using Selmerel.Core.Keypad;
-using Selmerel.Keypad.ViewModel;
 
 namespace JaldaLin;
 
@@ -59,16 +57,16 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
             return null;
         }
 
-        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Simulator)
+        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Simulation)
             return ControllerSim;
 
-        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.WifiAccessPoint)
+        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Wifi_AP)
             return ControllerWeb;
 
-        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.WifiSameNetwork)
+        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Wifi_STA)
             return ControllerWeb;
 
-        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.USB)
+        if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Usb)
             return ControllerUsb;
 
         if (ProductId.IsEsp32(bridge.Runtime.ProdKey))
@@ -205,7 +203,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
                 var controller2 = controller as IController2;
                 if (controller2 != null)
                 {
-                    var ap = bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.WifiAccessPoint;
+                    var ap = bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Wifi_AP;
                     var user = bridge.Runtime.ConnectSource == BridgeConnectSource.User;
                         
                     Logger.Info(TAG, $"ap:{ap}, user:{user}");
@@ -860,7 +858,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
 
         if (BridgeData.Current.IsConnected)
         {
-            var ap = BridgeData.Current.CurrentBridge.LastConnectionMethod == BridgeConnectionMethod.WifiAccessPoint;
+            var ap = BridgeData.Current.CurrentBridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_AP;
         
             Logger.Info(TAG, $"ap:{ap}");
         
@@ -870,7 +868,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
             if (ap)
             {
                 var currentSsid = await WifiNativeTools.GetCurrentNetwork(CancellationToken.None, false);
-                var bridgeSssid = AP.BridgeName.ToSsid(BridgeData.Current.CurrentBridge.Name);
+                var bridgeSssid = BridgeName.ToSsid(BridgeData.Current.CurrentBridge.Name);
                 var notInBridgeSsid = currentSsid != bridgeSssid;
                 
                 Logger.Info(TAG, $"currentSsid:{currentSsid}, bridgeSssid:{bridgeSssid}, notInBridgeSsid:{notInBridgeSsid}");
@@ -986,7 +984,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
         }
     }
 
-    public async Task Disconnect(bool offline, string? message = null)
+    public async Task Disconnect(bool offline = false, string? message = null)
     {
         Logger.Info(TAG, $"offline:{offline}, message:{message}");
         await Disconnect2(offline);

@@ -57,7 +57,7 @@ public class BridgeUpdateHelper
         // A disconnect closes any open confirmation popup so it does not stay up for a bridge that
         // is gone.
         var popup = SelmerelNavigation.Current.FindFirst<BridgeUpdateConfirmationPopup>();
-        _ = SelmerelNavigation.Current.ClosePopup(popup);
+        SelmerelNavigation.Current.ClosePopup(popup);
     }
         
     public async void OnConnectedWithVersion()
@@ -73,7 +73,7 @@ public class BridgeUpdateHelper
         var popupReboot = SelmerelNavigation.Current.FindFirst<BridgeUpdateRebootPopup>();
         if (popupReboot != null)
             latest = null;
-        _ = SelmerelNavigation.Current.ClosePopup(popupReboot);
+        SelmerelNavigation.Current.ClosePopup(popupReboot);
         // latest is always null from here, so the confirmation below never runs and RunUpload only
         // takes the go-online path.
         latest = null;
@@ -166,7 +166,7 @@ public class BridgeUpdateHelper
 
             //-----------------------------------
             bool binMode = AppFeatures.Dev.BinModeDisable;
-            InitResponse? initResponse = await CoreService.Current.SendInitCommandsAsync(binMode);
+            InitResult? initResponse = await CoreService.Current.SendInitCommandsAsync(binMode);
             if (initResponse == null)
             {
                Debugger.Break();
@@ -198,7 +198,7 @@ public class BridgeUpdateHelper
             SelmerelPref.remind_box_update_timestamp = auto ? 0 : -2;
 
             var pr = await ShowRebootPopup();
-            if (pr == PopupResult.Ok)
+            if (pr == PopupResult.OK)
             {
                 result = BridgeUpdateResult.PowerCycleTimeout;
             }
@@ -232,7 +232,7 @@ public class BridgeUpdateHelper
         // A bridge context popup is closed first so it does not sit over the update popup.
         var popup = SelmerelNavigation.Current.FindFirst<BridgeContextPopup2>();
         if (popup != null)
-            _ = SelmerelNavigation.Current.ClosePopup(popup);
+            SelmerelNavigation.Current.ClosePopup(popup);
             
         var updatePopup = SelmerelNavigation.Current.FindFirst<BridgeUpdatePopup>();
         // Only one update popup may be open; a second request returns None and starts no transfer.

@@ -161,9 +161,9 @@ public class BridgeUpdatePopup : SelmerelPopup, IBridgeUpdateListener
     {
         Logger.Info(TAG, $"result:{result}");
         UpdateResult = result;
-        PopupResult = PopupResult.Ok;
+        PopupResult = PopupResult.OK;
             
-        _ = SelmerelNavigation.Current.ClosePopup(this);
+        SelmerelNavigation.Current.ClosePopup(this);
     }
 
     class MyLabel : SelmerelLabel

@@ -147,7 +147,7 @@ public class BridgeUpdateRebootPopup : SelmerelPopup
         // power-cycle message.
         if (_counter == 240)
         {
-            CloseWithResult(PopupResult.Ok);
+            CloseWithResult(PopupResult.OK);
         }
     }
 
@@ -156,6 +156,6 @@ public class BridgeUpdateRebootPopup : SelmerelPopup
         Logger.Info(TAG, $"pr:{pr}");
             
         PopupResult = pr;
-        _ = SelmerelNavigation.Current.ClosePopup(this);
+        SelmerelNavigation.Current.ClosePopup(this);
     }
 }

@@ -117,14 +117,14 @@ public class BridgeUpdateTransfer
                 }
             }
 
-            result = ok ? BridgeUpdateResult.Ok : BridgeUpdateResult.FlashTest;
+            result = ok ? BridgeUpdateResult.Success : BridgeUpdateResult.FlashTest;
         }
         catch (TaskCanceledException)
         {
             var isConnected = BridgeData.Current.IsConnected;
             // A cancellation with the bridge disconnected is reported as a disconnect rather than
             // a user cancel.
-            result = isConnected ? BridgeUpdateResult.CancelByUser : BridgeUpdateResult.CanceByDisconnect;
+            result = isConnected ? BridgeUpdateResult.UserBreak : BridgeUpdateResult.Disconnected;
         }
         catch (BridgeUpdateException e)
         {

@@ -31,10 +31,10 @@ public class BridgeUserActions
         // Any other action type is ignored without a log entry.
         switch (action.Action)
         {
-            case BridgeActionType.Default:
+            case BridgeActionType.UserDefault:
                 OnUserDefaultActionForBridge(action.Bridge);
                 break;
-            case BridgeActionType.ShowMenu:
+            case BridgeActionType.UserActions:
                 OnUserActionsForBridge(action.Bridge);
                 break;
         }
@@ -58,7 +58,7 @@ public class BridgeUserActions
         if (SelmerelPref.sp_rf_region == RadioFreqRegion.Undefined)
         {
             var result = await RadioFreqRegionTools.ShowPopup();
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
             {
                 return;
             }
@@ -85,7 +85,7 @@ public class BridgeUserActions
         };
         // The full menu opens only if the simple popup closes with Ok.
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Ok)
+        if (result != PopupResult.OK)
         {
             return;
         }

@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using Selmerel.Base.Exceptions;namespace JaldaLin;
+namespace JaldaLin;
 
 /// <summary>
 /// Sidebar row for one bridge. Content is rebuilt from a BridgeViewModel whenever the binding
@@ -291,7 +291,7 @@ public class BridgeView : Grid
 
         // Uses the bridge's last connection method, not the runtime one, so a WiFi address still
         // shows after disconnect.
-        if (bridge.Bridge.LastConnectionMethod == BridgeConnectionMethod.WiFi)
+        if (bridge.Bridge.LastConnectionMethod == BridgeConnectionMethod.Wifi_STA)
         {
             var networkAddress = bridge.Bridge.NetworkAddress ?? "";
             if (!string.IsNullOrEmpty(networkAddress))
@@ -376,7 +376,7 @@ public class BridgeView : Grid
                     {
                         secondLine = Localization.Current.todo_setting_up_security;
                     }
-                    else if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.None)
+                    else if (bridge.Runtime.ConnectionMethod == BridgeConnectionMethod.Unknown)
                     {
                         secondLine = Localization.Current.sidebar_connecting;
                     }
@@ -423,12 +423,12 @@ public class BridgeView : Grid
 
     private void ArrowClickedHandler()
     {
-        SelmerelMessaging.Current.Send(new BridgeAction(GetContext(), BridgeActionType.ManageSave));
+        SelmerelMessaging.Current.Send(new BridgeAction(GetContext(), BridgeActionType.UserActions));
     }
 
     private void TappedHandler(object sender, EventArgs e)
     {
-        SelmerelMessaging.Current.Send(new BridgeAction(GetContext(), BridgeActionType.Tap));
+        SelmerelMessaging.Current.Send(new BridgeAction(GetContext(), BridgeActionType.UserDefault));
     }
 
     private void CrmxClickedHandler()

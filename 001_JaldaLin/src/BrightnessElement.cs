@@ -1,4 +1,3 @@
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -38,7 +37,7 @@ namespace JaldaLin
 			{
 				Title = Localization.Current.editor_brightness
 			};
-			if (await SelmerelNavigation.Current.ShowPopup(popup) == PopupResult.Ok)
+			if (await SelmerelNavigation.Current.ShowPopup(popup) == PopupResult.OK)
 			{
 				// Setting ValueFromUser converts the popup percentage back to the slider scale.
 				_slider.ValueFromUser = BrightnessConvert.Int100ToFloat(popup.PopupValue);

@@ -1,7 +1,6 @@
-using Selmerel.Core;
 using SkiaSharp;
 using System.Diagnostics;
-using TouchEventArgs = Selmerel.Keypad.TouchActionEventArgs;
+using TouchEventArgs = JaldaLin.TouchActionEventArgs;
 
 namespace JaldaLin;
 
@@ -817,7 +816,7 @@ public abstract class CarouselTileGrid<TItem, TView, TPage> : BaseCarouselGrid<I
 
     protected override void ScrollToPage(BaseCarouselPage<IEnumerable<TItem>> page, ScrollTo scrollToPage, Action finished = null, bool fromPageCreation = false)
     {
-        AbortAnimation("CarouselScrollIndicatorAnimation");
+        this.AbortAnimation("CarouselScrollIndicatorAnimation");
         int pageIndex = CurrentPageIndex;
         if (scrollToPage == ScrollTo.Next)
             pageIndex = NextPageIndex;

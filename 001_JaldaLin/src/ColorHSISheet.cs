@@ -208,7 +208,7 @@ public class ColorHSISheet : CustomScrollView2, IColorSelectorSheet
             Message = message
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }
@@ -226,7 +226,7 @@ public class ColorHSISheet : CustomScrollView2, IColorSelectorSheet
             Title = $"{Localization.Current.editor_hsi_green}"
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }
@@ -244,7 +244,7 @@ public class ColorHSISheet : CustomScrollView2, IColorSelectorSheet
             Title = $"{Localization.Current.editor_hsi_hue}"
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }
@@ -263,7 +263,7 @@ public class ColorHSISheet : CustomScrollView2, IColorSelectorSheet
             Title = $"{Localization.Current.editor_hsi_saturation}"
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }
@@ -281,7 +281,7 @@ public class ColorHSISheet : CustomScrollView2, IColorSelectorSheet
             Title = $"{Localization.Current.editor_hsi_dimming}"
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }

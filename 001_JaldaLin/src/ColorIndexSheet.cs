@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Selmerel;
 using System.Linq;
 
 namespace JaldaLin;
@@ -56,9 +55,9 @@ public class ColorIndexSheet : Grid, ISortableSheet, IColorSelectorSheet
         // contents; it needs at least one list.
         SelectGelTypeIndex(0);
 
-        Children_Add(_gelTypeButton, 0, 0);
-        Children_Add(_search, 1, 0);
-        Children_Add(_collectionView, 0, 1);
+        this.Children_Add(_gelTypeButton, 0, 0);
+        this.Children_Add(_search, 1, 0);
+        this.Children_Add(_collectionView, 0, 1);
 
         Grid.SetColumnSpan(_collectionView, 2);
 

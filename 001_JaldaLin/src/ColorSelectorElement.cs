@@ -1,5 +1,3 @@
-using Selmerel;
-using Selmerel.Keypad;
 using Microsoft.Maui.Controls;
 using System;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using Selmerel.Core;
 
 namespace JaldaLin
 {

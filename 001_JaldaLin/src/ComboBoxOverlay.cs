@@ -91,7 +91,7 @@ public class ComboBoxOverlay : Grid
 			else
 			{
 				// Above
-				_stackScroll.ScrollToAsync(_stack.Children.Last(), ScrollToPosition.End, false);
+				_stackScroll.ScrollToAsync((Element)_stack.Children.Last(), ScrollToPosition.End, false);
 				availableHeight = comboBoxAbsolute.Y;
 				_stackScroll.HeightRequest = Math.Min(availableHeight, _stack.HeightRequest);
 				// The list is placed so its bottom edge touches the top of the box.

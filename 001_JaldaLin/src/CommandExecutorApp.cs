@@ -1,5 +1,4 @@
 using JaldaLin.Keypad;
-using JaldaLin.Keypad.Parser;
 
 namespace JaldaLin;
 

@@ -91,4 +91,73 @@ namespace JaldaLin
         /// </summary>
         void OnPeripheralDisconnected(bool offline);
     }
+
+    /// <summary>
+    /// Base of the bridge transports: keeps the client given to Init and the errors reported
+    /// during a connect attempt, and passes Send to the transport's OnSendRequest. Transports hand
+    /// responses and disconnects to the client through OnResponse and OnPeripheralDisconnected.
+    /// </summary>
+    public abstract class Controller : IController
+    {
+        private readonly List<ControllerError> _errors = new List<ControllerError>();
+        private IControllerClient _client;
+
+        public void Init(IControllerClient client)
+        {
+            _client = client;
+        }
+
+        public virtual void Open()
+        {
+        }
+
+        public virtual void Close()
+        {
+        }
+
+        public abstract Task<ConnectResult> Connect(string id, CancellationToken token);
+
+        public abstract Task<bool> Disconnect(CancellationToken token);
+
+        public void Send(byte[] request)
+        {
+            OnSendRequest(request);
+        }
+
+        protected abstract void OnSendRequest(byte[] request);
+
+        public void ReportError(ControllerErrorType type, string description)
+        {
+            lock (_errors)
+            {
+                _errors.Add(new ControllerError(type, description));
+            }
+        }
+
+        public IEnumerable<ControllerError> GetErrors()
+        {
+            lock (_errors)
+            {
+                return _errors.ToList();
+            }
+        }
+
+        public void ClearErrors()
+        {
+            lock (_errors)
+            {
+                _errors.Clear();
+            }
+        }
+
+        protected void OnResponse(string response)
+        {
+            _client?.OnResponse(response);
+        }
+
+        protected void OnPeripheralDisconnected(bool offline)
+        {
+            _client?.OnPeripheralDisconnected(offline);
+        }
+    }
 }

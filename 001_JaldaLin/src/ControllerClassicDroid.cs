@@ -1,5 +1,4 @@
 using Android.Bluetooth;
-using Selmerel.BleBase;
 
 namespace JaldaLin;
 

@@ -1,5 +1,3 @@
-using Selmerel;
-using Selmerel.Core;
 
 namespace JaldaLin;
 
@@ -60,7 +58,7 @@ public class CoreNavbar : Grid, INavigationLayersBroadcastElement
             Aspect = Aspect.AspectFit,
         };
         this.Children_Add(appIcon, 0, 0);
-        SetRowSpan(appIcon, 3);
+        Grid.SetRowSpan(appIcon, 3);
 
         var appLabel = new SelmerelLabel
         {
@@ -69,11 +67,11 @@ public class CoreNavbar : Grid, INavigationLayersBroadcastElement
             VerticalOptions = LayoutOptions.Center
         };
         this.Children_Add(appLabel, 1, 0);
-        SetRowSpan(appLabel, 3);
+        Grid.SetRowSpan(appLabel, 3);
 
         _appToolbar = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0 };
         this.Children_Add(_appToolbar, 3, 0);
-        SetRowSpan(_appToolbar, 3);
+        Grid.SetRowSpan(_appToolbar, 3);
 
         // All five tab toolbars share column 4 and start hidden, so only the one made visible by
         // ActivateTabToolbar takes up that cell.
@@ -81,7 +79,7 @@ public class CoreNavbar : Grid, INavigationLayersBroadcastElement
         {
             var tabToolbar = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 0, IsVisible = false };
             this.Children_Add(tabToolbar, 4, 0);
-            SetRowSpan(tabToolbar, 3);
+            Grid.SetRowSpan(tabToolbar, 3);
 
             _tabToolbars[i] = tabToolbar;
         }
@@ -95,14 +93,14 @@ public class CoreNavbar : Grid, INavigationLayersBroadcastElement
         // Placed in the bottom border row and aligned to its end so the bar runs along the lower
         // edge across all six columns.
         this.Children_Add(_progress, 0, 2);
-        SetColumnSpan(_progress, 6);
+        Grid.SetColumnSpan(_progress, 6);
 
         // Added after the other children, so it is drawn over the logo and label in columns 0 to
         // 2.
         var sidebar = new BoxView();
         this.Children_Add(sidebar, 0, 0);
-        SetColumnSpan(sidebar, 3);
-        SetRowSpan(sidebar, 3);
+        Grid.SetColumnSpan(sidebar, 3);
+        Grid.SetRowSpan(sidebar, 3);
 
         _broadcastStartButton = new ToolbarButton("ic_action_refresh.png", false);
         _broadcastStopButton = new ToolbarButton("ic_action_cancel.png", false);

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
-using Selmerel.Keypad;
 
 namespace JaldaLin
 {
@@ -646,7 +645,7 @@ namespace JaldaLin
         public void SelectSetWizardTarget(int size, int address, int position)
         {
             var commands = new BoxCommand();
-            commands.AddTarget(TargetFactory.Create(TargetTypes.SetWizard));
+            commands.AddTarget(TargetFactory.Create(TargetTypes.SetWizard, 0));
             commands.AddParam(58, size);
             commands.AddParam(59, address);
             // The position is sent 1-based. For example, 0 is sent as 1.

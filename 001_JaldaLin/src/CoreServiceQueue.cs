@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Networking;
 
-using Selmerel.Core;
 
 namespace JaldaLin
 {

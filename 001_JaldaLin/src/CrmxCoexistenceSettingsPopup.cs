@@ -100,7 +100,7 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
         AddButton(Localization.Current.general_ok, OkHandler);
 
         // Offered only on a Wi-Fi capable bridge whose Wi-Fi is not already disabled.
-        if (BridgeData.Current.IsArtWifi() && BridgeData.Current.CurrentBridge!.Runtime.WifiStatus.GetConfiguredMode() != WifiMode.Disable)
+        if (BridgeData.Current.IsArtWifi() && BridgeData.Current.CurrentBridge!.Runtime.WifiStatus.GetConfiguredMode() != WifiMode.Off)
         {
             AddButton(LocalizationTodo.TODO("Disable WIFI")!, DisableWifiHandler);
         }
@@ -116,14 +116,14 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
 
     private void OkHandler(object? sender, EventArgs e)
     {
-        PopupResult = PopupResult.Ok;
+        PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 
     private async void DisableWifiHandler(object? sender, EventArgs e)
     {
         var method = BridgeData.Current.CurrentBridge!.LastConnectionMethod;
-        var connectedWifi = method is BridgeConnectionMethod.Wifi or BridgeConnectionMethod.WifiReconnecting;
+        var connectedWifi = method is BridgeConnectionMethod.Wifi_AP or BridgeConnectionMethod.Wifi_STA;
 
         if (connectedWifi)
         {
@@ -141,7 +141,7 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
             BridgeService.Current.SetOffline();
         }
 
-        WifiSender.SendControlCommand(WifiMode.Disable);
+        WifiSender.SendControlCommand(WifiMode.Off);
         // Redraws the buttons so the disable button drops out once the mode is no longer reported
         // as enabled.
         RefreshView();

@@ -38,11 +38,11 @@ public class CrmxDmxTesterAutoElement : Grid
         _slider.ValueChanged += SliderValueChangedHandler;
         _slider.DoubleTapped += SliderDoubleTappedHandler;
 
-        Children.Add(_slider, 0, 0);
+        this.Children_Add(_slider, 0, 0);
 
         _valueLabel = new ElementLabel();
 
-        Children.Add(_valueLabel, 1, 0);
+        this.Children_Add(_valueLabel, 1, 0);
     }
 
     public byte Value

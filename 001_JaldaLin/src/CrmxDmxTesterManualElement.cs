@@ -39,17 +39,17 @@ public class CrmxDmxTesterManualElement : Grid
 
         _addressLabel = new ElementLabel();
 
-        Children.Add(_addressLabel, 0, 0);
+        this.Children_Add(_addressLabel, 0, 0);
 
         _slider = new CustomSlider { Minimum = 0, Maximum = 255 };
         _slider.ValueChanged += SliderValueChangedHandler;
         _slider.DoubleTapped += SliderDoubleTappedHandler;
 
-        Children.Add(_slider, 1, 0);
+        this.Children_Add(_slider, 1, 0);
 
         _valueLabel = new ElementLabel();
 
-        Children.Add(_valueLabel, 2, 0);
+        this.Children_Add(_valueLabel, 2, 0);
     }
 
     /// <summary>

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Selmerel.Core;
-using Selmerel.Keypad;
-using Selmerel.Keypad.UI;
 
 namespace JaldaLin;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.Core;
 
 namespace JaldaLin;
 
@@ -47,12 +46,9 @@ public class CrmxDmxTesterPopup : CrmxBasePopup, IScrollPopup
                 new() { Width = GridLength.Star },
                 new() { Width = GridLength.Star },
             ],
-            Children =
-            {
-                { manual, 0, 0 },
-                { auto, 1, 0 },
-            }
         };
+        radioGrid.Children_Add(manual, 0, 0);
+        radioGrid.Children_Add(auto, 1, 0);
 
         Grid grid = new Grid
         {
@@ -61,15 +57,12 @@ public class CrmxDmxTesterPopup : CrmxBasePopup, IScrollPopup
                 new() { Height = GridLength.Auto },
                 new() { Height = GridLength.Star }
             ],
-            Children =
-            {
-                { radioGrid, 0, 0 }
-            }
         };
+        grid.Children_Add(radioGrid, 0, 0);
 
         _tabs = new(this, 2);
 
-        grid.Children.Add(_tabs, 0, 1);
+        grid.Children_Add(_tabs, 0, 1);
 
         AddButton(Localization.Current.general_done, DoneClicked);
 
@@ -78,7 +71,7 @@ public class CrmxDmxTesterPopup : CrmxBasePopup, IScrollPopup
 
     void DoneClicked(object sender, EventArgs e)
     {
-        PopupResult = PopupResult.Close;
+        PopupResult = PopupResult.OK;
 
         SelmerelNavigation.Current.ClosePopup(this);
     }

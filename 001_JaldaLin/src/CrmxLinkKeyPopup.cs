@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.Core;
 
 namespace JaldaLin;
 
@@ -37,7 +36,7 @@ public class CrmxLinkKeyPopup : CrmxEntryPopup
             Text = "LINK KEY:"
         };
 
-        main.Children.Add(keyLabel, 0, 0);
+        main.Children_Add(keyLabel, 0, 0);
 
         // The real input stays almost invisible under the overlay label. Only the overlay's
         // formatted text is readable.
@@ -69,19 +68,19 @@ public class CrmxLinkKeyPopup : CrmxEntryPopup
         }
         .Bind(Label.TextProperty, source: _entry, path: nameof(Entry.Text));
 
-        main.Children.Add(_entry, 0, 1);
-        main.Children.Add(_overlay, 0, 1);
+        main.Children_Add(_entry, 0, 1);
+        main.Children_Add(_overlay, 0, 1);
 
         SelmerelLabel modeLabel = new SelmerelLabel
         {
             Text = "Mode:"
         };
 
-        main.Children.Add(modeLabel, 0, 2);
+        main.Children_Add(modeLabel, 0, 2);
 
         _mode = new SwitchButton("CRMX Classic", "CRMX²");
 
-        main.Children.Add(_mode, 0, 3);
+        main.Children_Add(_mode, 0, 3);
 
         _universeButtons = new Dictionary<int, IRadioButton>();
 
@@ -108,10 +107,10 @@ public class CrmxLinkKeyPopup : CrmxEntryPopup
         {
             var radio = (TextRadioButton)entry.Value;
             universeGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            universeGrid.Children.Add(radio, entry.Key, 0);
+            universeGrid.Children_Add(radio, entry.Key, 0);
         }
 
-        main.Children.Add(universeGrid, 0, 4);
+        main.Children_Add(universeGrid, 0, 4);
 
         _entry.Text = key ?? "";
         FormatOverlay();
@@ -131,7 +130,7 @@ public class CrmxLinkKeyPopup : CrmxEntryPopup
         AddButton(Localization.Current.general_cancel, CancelHandler);
         AddButton(Localization.Current.general_ok, OkHandler);
 
-        // This button appears only when dmx is true. It closes with Close, which differs from
+        // This button appears only when dmx is true. It closes with Ok2, which differs from
         // Cancel.
         if (dmx) AddButton(Localization.Current.todo_crmx_dont_link, DoNotLinkHandler);
     }
@@ -233,7 +232,7 @@ public class CrmxLinkKeyPopup : CrmxEntryPopup
 
     void DoNotLinkHandler(object sender, EventArgs e)
     {
-        PopupResult = PopupResult.Close;
+        PopupResult = PopupResult.Ok2;
 
         SelmerelNavigation.Current.ClosePopup(this);
     }

@@ -69,7 +69,7 @@ public class CrmxLinkWithLightsPopup : CrmxBasePopup, IScrollPopup
     {
         // Cancel never sends anything, so any linking already started by the button is not undone
         // here.
-        PopupResult = PopupResult.CANCEL;
+        PopupResult = PopupResult.Cancel;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 }

@@ -72,7 +72,7 @@ public class CrmxMainPopup : CrmxBasePopup, IScrollPopup
 
     private void DoneClicked(object sender, EventArgs e)
     {
-        PopupResult = PopupResult.DONE;
+        PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 

@@ -220,7 +220,7 @@ public static class CrmxNavigation
             bool mode = SelmerelPref.crmx_link_key_mode;
             int universe = SelmerelPref.crmx_link_key_universe;
 
-            var popup = new CrmxLinkKeyPopup(key, mode, universe);
+            var popup = new CrmxLinkKeyPopup(key, mode, universe, false);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
             if (result != PopupResult.OK)
                 return;

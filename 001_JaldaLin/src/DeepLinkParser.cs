@@ -77,11 +77,11 @@ public static class DeepLinkParser
         // urlPath as a file.
         if (module == "blackout")
         {
-            Blackout.ProcessBlackoutUrl(data, isLight: false);
+            Blackout.ProcessBlackoutUrl(data, blackoutLight: false);
         }
         else if (module == "blackout-light")
         {
-            Blackout.ProcessBlackoutUrl(data, isLight: true);
+            Blackout.ProcessBlackoutUrl(data, blackoutLight: true);
         }
 
         if (SystemInfo.Current.IsNext)

@@ -26,24 +26,24 @@ public static class DmxConfigSender
 
         // The address is always sent, unlike every other setting.
         command.AddParam(1, address);
-        if (pixels != DmxPixels.Undefined)
+        if (pixels != DmxPixels.UNDEFINED)
         {
             // Dash is sent as 0 instead of its enum value.
-            command.AddParam(41, pixels == DmxPixels.Dash ? 0 : (int)pixels);
+            command.AddParam(41, pixels == DmxPixels.NOT_SET ? 0 : (int)pixels);
         }
-        if (table != DmxTable.Undefined)
+        if (table != DmxTable.UNDEFINED)
         {
             command.AddParam(40, (int)table);
         }
-        if (strobe != DmxStrobe.Undefined)
+        if (strobe != DmxStrobe.UNDEFINED)
         {
             command.AddParam(42, (int)strobe);
         }
-        if (failure != DmxFailure.Undefined)
+        if (failure != DmxFailure.UNDEFINED)
         {
             command.AddParam(46, (int)failure);
         }
-        if (acFailure != DmxAcFailure.Undefined)
+        if (acFailure != DmxAcFailure.UNDEFINED)
         {
             command.AddParam(45, (int)acFailure);
         }
@@ -51,11 +51,11 @@ public static class DmxConfigSender
         {
             command.AddParam(39, inputSelect);
         }
-        if (dimmer != DmxDimmerCurve.Undefined)
+        if (dimmer != DmxDimmerCurve.UNDEFINED)
         {
             command.AddParam(24, (int)dimmer);
         }
-        if (fan != DmxFan.Undefined)
+        if (fan != DmxFan.UNDEFINED)
         {
             command.AddParam(28, (int)fan);
         }

@@ -1,4 +1,3 @@
-using Selmerel;
 using Microsoft.Maui.Controls;
 using SelmerelLabel = JaldaLin.SelmerelLabel;
 
@@ -60,7 +59,7 @@ public class DmxConfiguratorPage : SelmerelPage
 
     public DmxConfiguratorPage()
     {
-        Title = Selmerel.Localization.Current.sidebar_dmx_configurator;
+        Title = Localization.Current.sidebar_dmx_configurator;
         _elementGrid = new ElementGrid(200, 5, 11);
 
         var layout = new StackLayout
@@ -115,11 +114,11 @@ public class DmxConfiguratorPage : SelmerelPage
         _elementGrid.AddElementControls2(_elementIndex++, sendGrid);
 
 
-        _modelsLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_pixel_type);
+        _modelsLabel = new PageLabel(Localization.Current.dmx_settings_pixel_type);
         _models = new DmxModelComboBox();
         AddElementControls(_modelsLabel, _models);
 
-        var startAddressLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_start_from_title);
+        var startAddressLabel = new PageLabel(Localization.Current.dmx_settings_start_from_title);
         _addressControl = new DmxAddressNumericEntryControl();
         _addressControl.Incrementing += OnAddressIncrementing;
         _addressControl.Incremented += OnAddressIncremented;
@@ -141,7 +140,7 @@ public class DmxConfiguratorPage : SelmerelPage
             AddElementControls(addressOffset, _addressOffset);
         }
 
-        var fixtureNumberLabel = new PageLabel(Selmerel.Localization.Current.todo_fixture_number);
+        var fixtureNumberLabel = new PageLabel(Localization.Current.todo_fixture_number);
         _fixtureNumber = new FixtureNumberEntry(300);
         _fixtureNumber.ValueChanged += FixtureNumberValueChangedHandler;
 
@@ -162,7 +161,7 @@ public class DmxConfiguratorPage : SelmerelPage
         fixtureNumberGrid.Children_Add(_fixtureNumberSwitch, 1, 0);
         AddElementControls(fixtureNumberLabel, fixtureNumberGrid);
 
-        var crmxLinkKeyLabel = new PageLabel(Selmerel.Localization.Current.todo_link_by_key);
+        var crmxLinkKeyLabel = new PageLabel(Localization.Current.todo_link_by_key);
         _crmxLinkKey = new SelmerelButton()
         {
             Text = "- - -",
@@ -172,7 +171,7 @@ public class DmxConfiguratorPage : SelmerelPage
 
         AddElementControls(crmxLinkKeyLabel, _crmxLinkKey);
 
-        var tableLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_pixel_order_title);
+        var tableLabel = new PageLabel(Localization.Current.dmx_settings_pixel_order_title);
         _table = new DmxTableComboBox();
         AddElementControls(tableLabel, _table);
 
@@ -181,37 +180,37 @@ public class DmxConfiguratorPage : SelmerelPage
         _search = new DmxSearchButton(() => _controller.SearchProfile());
         AddElementControls(new PageLabel(""), _search);
 
-        var pixelsLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_pixels_title);
+        var pixelsLabel = new PageLabel(Localization.Current.dmx_settings_pixels_title);
         _pixelsControl = new DmxPixelsControl();
         _pixelsRow = AddElementControls(pixelsLabel, _pixelsControl);
 
-        var strobeLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_strobes_title);
+        var strobeLabel = new PageLabel(Localization.Current.dmx_settings_strobes_title);
         _strobeControl = new DmxStrobeControl();
         AddElementControls(strobeLabel, _strobeControl);
 
 
-        _fanControlLabel = new PageLabel(Selmerel.Localization.Current.fan_by_dmx);
+        _fanControlLabel = new PageLabel(Localization.Current.fan_by_dmx);
         _fanControl = new DmxFanControl();
         _fanRow = AddElementControls(_fanControlLabel, _fanControl);
 
 
-        var minimumRuntimeLabel = new PageLabel(Selmerel.Localization.Current.sidebar_minimum_runtime);
+        var minimumRuntimeLabel = new PageLabel(Localization.Current.sidebar_minimum_runtime);
         _runtime = new RuntimeComboBox(showInfinity: true);
         AddElementControls(minimumRuntimeLabel, _runtime);
 
-        var inputSourceLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_input_source_title);
+        var inputSourceLabel = new PageLabel(Localization.Current.dmx_settings_input_source_title);
         _inputSelect = new DmxInputSelectComboBox();
         AddElementControls(inputSourceLabel, _inputSelect);
 
-        var onFailureLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_on_failure_title);
+        var onFailureLabel = new PageLabel(Localization.Current.dmx_settings_on_failure_title);
         _failure = new DmxFailureComboBox();
         AddElementControls(onFailureLabel, _failure);
 
-        var dimmerCurveLabel = new PageLabel(Selmerel.Localization.Current.dmx_channel_dimmer_curve);
+        var dimmerCurveLabel = new PageLabel(Localization.Current.dmx_channel_dimmer_curve);
         _dimmerCurve = new DmxDimmerCurveComboBox();
         _dimmerCurveRow = AddElementControls(dimmerCurveLabel, _dimmerCurve);
 
-        var acFailureLabel = new PageLabel(Selmerel.Localization.Current.dmx_settings_ac_failure_title);
+        var acFailureLabel = new PageLabel(Localization.Current.dmx_settings_ac_failure_title);
         _acFailure = new DmxAcFailureComboBox();
         AddElementControls(acFailureLabel, _acFailure);
 
@@ -239,7 +238,7 @@ public class DmxConfiguratorPage : SelmerelPage
             Padding = new Thickness(20, 0),
             Content = new SelmerelLabel()
             {
-                Text = Selmerel.Localization.Current.dmx_settings_send_wait_message,
+                Text = Localization.Current.dmx_settings_send_wait_message,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
             },
@@ -461,15 +460,15 @@ public class DmxConfiguratorPage : SelmerelPage
             string text;
             if (_isSending)
             {
-                text = Selmerel.Localization.Current.dmx_settings_sending_2;
+                text = Localization.Current.dmx_settings_sending_2;
                 if (!_sendSilentSwitch.IsToggled)
                 {
-                    text = Selmerel.Localization.Current.dmx_settings_sending_1 + "\n" + text;
+                    text = Localization.Current.dmx_settings_sending_1 + "\n" + text;
                 }
             }
             else
             {
-                text = Selmerel.Localization.Current.dmx_settings_send_instuction;
+                text = Localization.Current.dmx_settings_send_instuction;
             }
             _sendLabel.Text = text;
             _sendSilentSwitch.IsEnabled = !_isSending;

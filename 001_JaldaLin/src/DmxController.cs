@@ -1,13 +1,7 @@
-using Selmerel.Net;
-using Selmerel.Services;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Content;
-using Selmerel.Managers;
-using Selmerel.Net.Async;
-using Selmerel.Net.Extensions;
 using Colors = Microsoft.Maui.Graphics.Colors;
 using GridUnitType = Microsoft.Maui.GridUnitType;
 
@@ -117,8 +111,8 @@ public class DmxController
         {
             // The single-strobe option stays visible for one-pixel grouping or when AX is set; the
             // multi option appears for any grouping other than One.
-            _strobeControl.IsSingleVisible = value == DmxPixels.One || AX;
-            _strobeControl.IsStrobeMultiVisible = value != DmxPixels.One;
+            _strobeControl.IsSingleVisible = value == DmxPixels.ONE_0 || AX;
+            _strobeControl.IsStrobeMultiVisible = value != DmxPixels.ONE_0;
 
             if (_pixelsControl.Pixels == value)
                 return;
@@ -175,8 +169,8 @@ public class DmxController
         // and the row hidden; OnUpdate then rebuilds the footprint with the new counts.
         if (_pixelCountAll == 1)
         {
-            if (Pixels != DmxPixels.One)
-                Pixels = DmxPixels.One;
+            if (Pixels != DmxPixels.ONE_0)
+                Pixels = DmxPixels.ONE_0;
 
             _pixelsRow.IsVisible = false;
             _pixelsControl.IsVisible = false;
@@ -196,7 +190,7 @@ public class DmxController
         {
             _ax = value;
             _dimmerRow.IsVisible = _ax;
-            _strobeControl.IsSingleVisible = Pixels == DmxPixels.One || _ax;
+            _strobeControl.IsSingleVisible = Pixels == DmxPixels.ONE_0 || _ax;
 
             UpdateTableItems();
         }
@@ -297,7 +291,7 @@ public class DmxController
 
     private void FanControlOnFanChangedHandler(DmxFan fan)
     {
-        OnProfileChanged(DmxPixels.Null, DmxStrobe.Null, DmxTable.Null, fan);
+        OnProfileChanged(DmxPixels.NOT_SET, DmxStrobe.NOT_SET, DmxTable.NOT_SET, fan);
         UpdateDmxData(fan: fan);
     }
 
@@ -313,8 +307,8 @@ public class DmxController
     {
         // While grouping is still Empty, the change only updates local state and is not reported
         // as a profile change.
-        if (Pixels != DmxPixels.Empty)
-            OnProfileChanged(pixels, DmxStrobe.Null, DmxTable.Null, DmxFan.Null);
+        if (Pixels != DmxPixels.NOT_SET)
+            OnProfileChanged(pixels, DmxStrobe.NOT_SET, DmxTable.NOT_SET, DmxFan.NOT_SET);
 
         UpdateDmxData(pixels: pixels);
     }
@@ -356,12 +350,12 @@ public class DmxController
         DmxFan fan = Fan;
         // With AX and a single-pixel fixture, the table list is built as if grouping were One, and
         // per-pixel Strobe is offered as Normal, without changing the stored selections.
-        if(strobe != DmxStrobe.Empty &&
-            pixels != DmxPixels.Empty &&
+        if(strobe != DmxStrobe.NOT_SET &&
+            pixels != DmxPixels.NOT_SET &&
             AX == true && _pixelCountAll == 1)
         {
-            pixels = DmxPixels.One;
-            strobe = strobe == DmxStrobe.Strobe ? DmxStrobe.Normal : strobe;
+            pixels = DmxPixels.ONE_0;
+            strobe = strobe == DmxStrobe.MULTIPLE_1 ? DmxStrobe.SINGLE_0 : strobe;
         }
 
         // When no table fits the combination the table box and search button are disabled, and
@@ -374,19 +368,19 @@ public class DmxController
 
     public void UpdateInputSource(bool xlr, bool crmx)
     {
-        // Keys are DmxInputSource values plus -1 for an undefined source; wired DMX and CRMX
+        // Keys are DmxInputSelect values plus -1 for an undefined source; wired DMX and CRMX
         // entries are added only when the fixture supports them.
-        var dict = new Dictionary<int, string> { { -1, "--" }, { (int)DmxInputSource.Auto, Localization.Current.dmx_settings_input_source_auto } };
+        var dict = new Dictionary<int, string> { { -1, "--" }, { (int)DmxInputSelect.AUTO, Localization.Current.dmx_settings_input_source_auto } };
         if (xlr)
-            dict.Add((int)DmxInputSource.WiredDmx, Localization.Current.dmx_settings_input_source_wired_dmx);
+            dict.Add((int)DmxInputSelect.XLR, Localization.Current.dmx_settings_input_source_wired_dmx);
 
-        dict.Add((int)DmxInputSource.AppControl, Localization.Current.dmx_settings_input_source_app_control);
-        dict.Add((int)DmxInputSource.Standalone, Localization.Current.dmx_settings_input_source_standalone);
+        dict.Add((int)DmxInputSelect.REMOTE, Localization.Current.dmx_settings_input_source_app_control);
+        dict.Add((int)DmxInputSelect.STANDALONE, Localization.Current.dmx_settings_input_source_standalone);
 
         if (crmx)
-            dict.Add((int)DmxInputSource.Crmx, Localization.Current.dmx_settings_input_source_crmx);
+            dict.Add((int)DmxInputSelect.CRMX, Localization.Current.dmx_settings_input_source_crmx);
 
-        dict.Add((int)DmxInputSource.Art3Dmx, Localization.Current.dmx_settings_input_source_art3_dmx);
+        dict.Add((int)DmxInputSelect.SELMEREL_WIRELESS_DMX, Localization.Current.dmx_settings_input_source_art3_dmx);
 
         _inputSelectControl.UpdateItems(dict);
     }
@@ -395,17 +389,17 @@ public class DmxController
     {
         // Same keys as UpdateInputSource, with icon file names instead of text, for the image
         // variant of the input box.
-        var dict = new Dictionary<int, string>() { { -1, "icon_input_undefined.png" }, { (int)DmxInputSource.Auto, "icon_input_auto.png" } };
+        var dict = new Dictionary<int, string>() { { -1, "icon_input_undefined.png" }, { (int)DmxInputSelect.AUTO, "icon_input_auto.png" } };
         if (xlr)
-            dict.Add((int)DmxInputSource.WiredDmx, "icon_input_xlr.png");
+            dict.Add((int)DmxInputSelect.XLR, "icon_input_xlr.png");
 
-        dict.Add((int)DmxInputSource.AppControl, "icon_input_app.png");
-        dict.Add((int)DmxInputSource.Standalone, "icon_input_standalone.png");
+        dict.Add((int)DmxInputSelect.REMOTE, "icon_input_app.png");
+        dict.Add((int)DmxInputSelect.STANDALONE, "icon_input_standalone.png");
 
         if (crmx)
-            dict.Add((int)DmxInputSource.Crmx, "icon_input_crmx.png");
+            dict.Add((int)DmxInputSelect.CRMX, "icon_input_crmx.png");
 
-        dict.Add((int)DmxInputSource.Art3Dmx, "icon_input_selmerel_dmx.png");
+        dict.Add((int)DmxInputSelect.SELMEREL_WIRELESS_DMX, "icon_input_selmerel_dmx.png");
 
         _inputSelectControl.UpdateItems(dict);
     }
@@ -415,22 +409,22 @@ public class DmxController
         // Channel repeat count for the chosen grouping, e.g. Half on a 16-pixel fixture with half
         // count 8 gives 8; Empty or One counts as 1.
         int pixelCount = 1;
-        if (Pixels == DmxPixels.Quarter)
+        if (Pixels == DmxPixels.QUARTER_1)
             pixelCount = _pixelCountQuarter;
-        else if (Pixels == DmxPixels.Half)
+        else if (Pixels == DmxPixels.HALF_3)
             pixelCount = _pixelCountHalf;
-        else if (Pixels == DmxPixels.All)
+        else if (Pixels == DmxPixels.ALL_2)
             pixelCount = _pixelCountAll;
 
         // Normal adds one strobe channel overall; Strobe adds one per grouped pixel, e.g. 8 with
         // Half above.
         int strobeCount = 0;
-        if (Strobe == DmxStrobe.Normal)
+        if (Strobe == DmxStrobe.SINGLE_0)
             strobeCount = 1;
-        else if (Strobe == DmxStrobe.Strobe)
+        else if (Strobe == DmxStrobe.MULTIPLE_1)
             strobeCount = pixelCount;
 
-        bool fan = Fan == DmxFan.On;
+        bool fan = Fan == DmxFan.ON;
 
         var foorprint = DmxFootprintBuilder.Build(Address, pixelCount, Table, strobeCount, fan);
         if (foorprint == null)
@@ -444,15 +438,15 @@ public class DmxController
 
     /// <summary>
     /// Applies the values first and then raises ProfileChanged, so validation sees the new state;
-    /// Null arguments leave a setting untouched.
+    /// NOT_SET arguments leave a setting untouched.
     /// </summary>
-    public void ChangeProfile(DmxPixels pixels = DmxPixels.Null, DmxStrobe strobe = DmxStrobe.Null, DmxTable table = DmxTable.Null, DmxFan fan = DmxFan.Null)
+    public void ChangeProfile(DmxPixels pixels = DmxPixels.NOT_SET, DmxStrobe strobe = DmxStrobe.NOT_SET, DmxTable table = DmxTable.NOT_SET, DmxFan fan = DmxFan.NOT_SET)
     {
         UpdateDmxData(pixels: pixels, strobe: strobe, table: table, fan: fan);
         OnProfileChanged(pixels, strobe, table, fan);
     }
 
-    private void OnProfileChanged(DmxPixels pixels = DmxPixels.Null, DmxStrobe strobe = DmxStrobe.Null, DmxTable table = DmxTable.Null, DmxFan fan = DmxFan.Null)
+    private void OnProfileChanged(DmxPixels pixels = DmxPixels.NOT_SET, DmxStrobe strobe = DmxStrobe.NOT_SET, DmxTable table = DmxTable.NOT_SET, DmxFan fan = DmxFan.NOT_SET)
     {
         ValidateProfile();
         ProfileChanged?.Invoke(pixels, strobe, table, fan);
@@ -482,16 +476,16 @@ public class DmxController
     {
         // Titan with all pixels addressed: these table and strobe combinations get warning 2 or 3
         // for wired DMX.
-        if(IsTitan && (Pixels == DmxPixels.All))
+        if(IsTitan && (Pixels == DmxPixels.ALL_2))
         {
-            if(Strobe == DmxStrobe.Off)
+            if(Strobe == DmxStrobe.OFF_2)
             {
                 if (Table == DmxTable.BlinderAndStrobe19_10_5_3)
                     return DmxWarning.TitanWiredDmxAddress_2;
             }
             else
             {
-                if (Table == DmxTable.RGBW || Table == DmxTable.RGBWA_15Channels)
+                if (Table == DmxTable.RGBW_6 || Table == DmxTable.RGBWA_15Channels)
                     return DmxWarning.TitanWiredDmxAddress_2;
 
                 if(Table == DmxTable.BlinderAndStrobe19_10_5_3)
@@ -503,54 +497,54 @@ public class DmxController
     }
 
     /// <summary>
-    /// -2 and the Null enum members mean "leave unchanged". Pixels, strobe and fan are set before
+    /// -2 and the NOT_SET enum members mean "leave unchanged". Pixels, strobe and fan are set before
     /// UpdateTableItems so the table list reflects them, and the table is set after so it is
     /// applied only when one is available.
     /// </summary>
     public void UpdateDmxData(
         int address = -2,
-        DmxPixels pixels = DmxPixels.Null,
-        DmxStrobe strobe = DmxStrobe.Null,
-        DmxFan fan = DmxFan.Null,
-        DmxTable table = DmxTable.Null,
+        DmxPixels pixels = DmxPixels.NOT_SET,
+        DmxStrobe strobe = DmxStrobe.NOT_SET,
+        DmxFan fan = DmxFan.NOT_SET,
+        DmxTable table = DmxTable.NOT_SET,
         int inputSelect = -2,
-        DmxFailure failure = DmxFailure.Null,
-        DmxDimmerCurve dimmer = DmxDimmerCurve.Null,
-        DmxAcFailure acFailure = DmxAcFailure.Null)
+        DmxFailure failure = DmxFailure.NOT_SET,
+        DmxDimmerCurve dimmer = DmxDimmerCurve.NOT_SET,
+        DmxAcFailure acFailure = DmxAcFailure.NOT_SET)
     {
         if (address != -2)
             Address = address;
 
-        if (pixels != DmxPixels.Null)
+        if (pixels != DmxPixels.NOT_SET)
             Pixels = pixels;
 
-        if (strobe != DmxStrobe.Null)
+        if (strobe != DmxStrobe.NOT_SET)
             Strobe = strobe;
 
-        if (fan != DmxFan.Null)
+        if (fan != DmxFan.NOT_SET)
             Fan = fan;
 
-        if (pixels != DmxPixels.Null || strobe != DmxStrobe.Null || table != DmxTable.Null || fan != DmxFan.Null)
+        if (pixels != DmxPixels.NOT_SET || strobe != DmxStrobe.NOT_SET || table != DmxTable.NOT_SET || fan != DmxFan.NOT_SET)
             UpdateTableItems();
 
-        if (table != DmxTable.Null && _tableControl.IsEnabled)
+        if (table != DmxTable.NOT_SET && _tableControl.IsEnabled)
             Table = table;
 
         if (inputSelect != -2)
             InputSelect = inputSelect;
 
-        if (failure != DmxFailure.Null)
+        if (failure != DmxFailure.NOT_SET)
             Failure = failure;
 
-        if (dimmer != DmxDimmerCurve.Null)
+        if (dimmer != DmxDimmerCurve.NOT_SET)
             Dimmer = dimmer;
 
-        if (acFailure != DmxAcFailure.Null)
+        if (acFailure != DmxAcFailure.NOT_SET)
             AcFailure = acFailure;
 
         // Only address and profile fields affect the footprint; input, failure, dimmer and AC
         // failure changes skip the rebuild.
-        if (address != -2 || pixels != DmxPixels.Null || strobe != DmxStrobe.Null || table != DmxTable.Null || fan != DmxFan.Null)
+        if (address != -2 || pixels != DmxPixels.NOT_SET || strobe != DmxStrobe.NOT_SET || table != DmxTable.NOT_SET || fan != DmxFan.NOT_SET)
             OnUpdate();
     }
 

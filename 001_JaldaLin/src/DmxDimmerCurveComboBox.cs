@@ -1,4 +1,3 @@
-using Selmerel.Content;
 using Localization = JaldaLin.Localization;
 
 namespace JaldaLin;
@@ -13,12 +12,12 @@ public class DmxDimmerCurveComboBox : TextComboBox<DmxDimmerCurve>
         AutomationId = "dimmer_curve";
         Data = new Dictionary<DmxDimmerCurve, string>
         {
-            { DmxDimmerCurve.Empty, "--" },
-            { DmxDimmerCurve.Fast, Localization.Current.dmx_settings_dimmer_curve_fast},
-            { DmxDimmerCurve.Standard, Localization.Current.dmx_settings_dimmer_curve_standard },
-            { DmxDimmerCurve.Halogen, Localization.Current.dmx_settings_dimmer_curve_halogen },
-            { DmxDimmerCurve.Theater, Localization.Current.dmx_settings_dimmer_curve_theater },
-            { DmxDimmerCurve.Tv, Localization.Current.dmx_settings_dimmer_curve_tv }
+            { DmxDimmerCurve.NOT_SET, "--" },
+            { DmxDimmerCurve.FAST_0, Localization.Current.dmx_settings_dimmer_curve_fast},
+            { DmxDimmerCurve.STANDARD_1, Localization.Current.dmx_settings_dimmer_curve_standard },
+            { DmxDimmerCurve.HALOGEN_2, Localization.Current.dmx_settings_dimmer_curve_halogen },
+            { DmxDimmerCurve.THEATER_3, Localization.Current.dmx_settings_dimmer_curve_theater },
+            { DmxDimmerCurve.TV_4, Localization.Current.dmx_settings_dimmer_curve_tv }
         };
     }
 }

@@ -1,4 +1,3 @@
-using Selmerel.Content;
 using Localization = JaldaLin.Localization;
 
 namespace JaldaLin;
@@ -13,11 +12,11 @@ public class DmxFailureComboBox : TextComboBox<DmxFailure>
         AutomationId = "dmx_failure";
         Data = new Dictionary<DmxFailure, string>
         {
-            { DmxFailure.Empty, "--" },
-            { DmxFailure.LastFrame, Localization.Current.dmx_settings_on_failure_hold },
-            { DmxFailure.Emergency, Localization.Current.dmx_settings_on_failure_emergency_light },
-            { DmxFailure.Blackout, Localization.Current.dmx_settings_on_failure_blackout },
-            { DmxFailure.Standalone, Localization.Current.dmx_settings_on_failure_standalone }
+            { DmxFailure.NOT_SET, "--" },
+            { DmxFailure.HOLD_0, Localization.Current.dmx_settings_on_failure_hold },
+            { DmxFailure.EMERGENCYLIGHT_1, Localization.Current.dmx_settings_on_failure_emergency_light },
+            { DmxFailure.BLACKOUT_2, Localization.Current.dmx_settings_on_failure_blackout },
+            { DmxFailure.STANDALONE_3, Localization.Current.dmx_settings_on_failure_standalone }
         };
     }
 }

@@ -1,4 +1,3 @@
-using Selmerel.Content;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace JaldaLin;
@@ -41,8 +40,8 @@ public class DmxFanControl : Grid
 
     private void UpdateSelectedButton()
     {
-        _offButton.IsSelected = Fan == DmxFan.Off && _active;
-        _onButton.IsSelected = Fan == DmxFan.On && _active;
+        _offButton.IsSelected = Fan == DmxFan.OFF && _active;
+        _onButton.IsSelected = Fan == DmxFan.ON && _active;
     }
 
     private DmxFan _fan;
@@ -84,7 +83,7 @@ public class DmxFanControl : Grid
 
     private void OnButtonClickedHandler(object sender, EventArgs e)
     {
-        Fan = DmxFan.On;
+        Fan = DmxFan.ON;
 
         UpdateSelectedButton();
         FanChanged.Invoke(Fan);
@@ -92,7 +91,7 @@ public class DmxFanControl : Grid
 
     private void OffButtonClickedHandler(object sender, EventArgs e)
     {
-        Fan = DmxFan.Off;
+        Fan = DmxFan.OFF;
 
         UpdateSelectedButton();
         FanChanged.Invoke(Fan);

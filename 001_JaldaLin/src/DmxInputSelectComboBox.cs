@@ -1,4 +1,3 @@
-using Selmerel.Content;
 
 namespace JaldaLin;
 
@@ -39,7 +38,7 @@ public class DmxInputSelectImageComboBox : DmxInputSelectComboBoxBase<Image>
     public DmxInputSelectImageComboBox()
     {
         // Auto stays selectable in the image box whatever else the item list holds.
-        AlwaysSelectableValue = (int)DmxInputSource.Auto;
+        AlwaysSelectableValue = (int)DmxInputSelect.AUTO;
         AutomationId = "dmx_input_select_image";
     }
 

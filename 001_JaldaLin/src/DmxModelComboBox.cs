@@ -1,4 +1,3 @@
-using Selmerel.Content;
 
 namespace JaldaLin;
 

@@ -1,4 +1,3 @@
-using Selmerel.Content;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace JaldaLin;
@@ -17,7 +16,7 @@ public class DmxPixelsControl : Grid
     /// <summary>
     /// Starts as Empty so no button is selected until grouping is set.
     /// </summary>
-    private DmxPixels _pixels = DmxPixels.Empty;
+    private DmxPixels _pixels = DmxPixels.NOT_SET;
 
     public DmxPixels Pixels
     {
@@ -60,13 +59,13 @@ public class DmxPixelsControl : Grid
         _allButton.Clicked += AllButtonClickedHandler;
     }
 
-    private void AllButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.All);
+    private void AllButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.ALL_2);
 
-    private void QuarterButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.Quarter);
+    private void QuarterButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.QUARTER_1);
 
-    private void HalfButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.Half);
+    private void HalfButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.HALF_3);
 
-    private void OneButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.One);
+    private void OneButtonClickedHandler(object sender, EventArgs e) => ChangePixels(DmxPixels.ONE_0);
 
     private void ChangePixels(DmxPixels newPixels)
     {
@@ -79,10 +78,10 @@ public class DmxPixelsControl : Grid
 
     private void UpdateSelectedButton()
     {
-        _oneButton.IsSelected = Pixels == DmxPixels.One && _active;
-        _quarterButton.IsSelected = Pixels == DmxPixels.Quarter && _active;
-        _halfButton.IsSelected = Pixels == DmxPixels.Half && _active;
-        _allButton.IsSelected = Pixels == DmxPixels.All && _active;
+        _oneButton.IsSelected = Pixels == DmxPixels.ONE_0 && _active;
+        _quarterButton.IsSelected = Pixels == DmxPixels.QUARTER_1 && _active;
+        _halfButton.IsSelected = Pixels == DmxPixels.HALF_3 && _active;
+        _allButton.IsSelected = Pixels == DmxPixels.ALL_2 && _active;
     }
 
     public void SetPixelCounts(int quarter, int half, int all)

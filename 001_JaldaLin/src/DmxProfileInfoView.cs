@@ -1,4 +1,3 @@
-using Selmerel;
 using SkiaSharp;
 
 namespace JaldaLin;

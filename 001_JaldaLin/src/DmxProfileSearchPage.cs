@@ -128,12 +128,12 @@ public class DmxProfileSearchPage : SelmerelPage
             return false;
         }
 
-        if (info.Fan == DmxFan.Fan && !HasFan)
+        if (info.Fan == DmxFan.ON && !HasFan)
         {
             return false;
         }
 
-        if (OnePixel && info.Pixels != DmxPixels.OneInRow)
+        if (OnePixel && info.Pixels != DmxPixels.ONE_0)
         {
             return false;
         }

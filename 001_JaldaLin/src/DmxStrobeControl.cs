@@ -112,17 +112,17 @@ public class DmxStrobeControl : Grid
 
     private void UpdateSelectedButton()
     {
-        _offButton.IsSelected = Strobe == DmxStrobe.Off && _active;
+        _offButton.IsSelected = Strobe == DmxStrobe.OFF_2 && _active;
         // When Multiple is hidden, the middle button stands for any active strobe, so it is
         // selected for both Single and Multiple.
-        _singleButton.IsSelected = (_isStrobeMultiVisible ? Strobe == DmxStrobe.Single : (Strobe == DmxStrobe.Single || Strobe == DmxStrobe.Multiple)) && _active;
-        _multipleButton.IsSelected = Strobe == DmxStrobe.Multiple && _active;
+        _singleButton.IsSelected = (_isStrobeMultiVisible ? Strobe == DmxStrobe.SINGLE_0 : (Strobe == DmxStrobe.SINGLE_0 || Strobe == DmxStrobe.MULTIPLE_1)) && _active;
+        _multipleButton.IsSelected = Strobe == DmxStrobe.MULTIPLE_1 && _active;
     }
 
     /// <summary>
     /// Unknown selects no button until a real value is assigned.
     /// </summary>
-    private DmxStrobe _strobe = DmxStrobe.Unknown;
+    private DmxStrobe _strobe = DmxStrobe.UNDEFINED;
     public DmxStrobe Strobe
     {
         get => _strobe;
@@ -164,21 +164,21 @@ public class DmxStrobeControl : Grid
     /// </summary>
     private void MultipleButtonClickedHandler(object sender, EventArgs e)
     {
-        Strobe = DmxStrobe.Multiple;
+        Strobe = DmxStrobe.MULTIPLE_1;
         UpdateSelectedButton();
         StrobeChanged(Strobe);
     }
 
     private void SingleButtonClickedHandler(object sender, EventArgs e)
     {
-        Strobe = DmxStrobe.Single;
+        Strobe = DmxStrobe.SINGLE_0;
         UpdateSelectedButton();
         StrobeChanged(Strobe);
     }
 
     private void OffButtonClickedHandler(object sender, EventArgs e)
     {
-        Strobe = DmxStrobe.Off;
+        Strobe = DmxStrobe.OFF_2;
         UpdateSelectedButton();
         StrobeChanged(Strobe);
     }

@@ -25,7 +25,7 @@ public static class DownloadHelper
 
     public static string GetUrl(FirmwareType type, string file, string customCode = null)
     {
-        var custom = type == FirmwareType.CUSTOM;
+        var custom = type == FirmwareType.FileCustom;
         var directoryName = type.ToDirectory();
         var url = Path.Combine(_firmwaresUrl, directoryName);
         // A custom code adds one extra directory level only for CUSTOM firmware, e.g.
@@ -46,11 +46,11 @@ public static class DownloadHelper
     {
         switch (type)
         {
-            case FirmwareType.CURRENT:
+            case FirmwareType.FileCurrent:
                 return SelmerelFileTools.FirmwaresCurrentDirectory;
-            case FirmwareType.LAST:
+            case FirmwareType.FileLast:
                 return SelmerelFileTools.FirmwaresLastDirectory;
-            case FirmwareType.CUSTOM:
+            case FirmwareType.FileCustom:
                 return SelmerelFileTools.FirmwaresCustomDirectory;
             default:
                 System.Diagnostics.Debugger.Break();
@@ -75,7 +75,7 @@ public static class DownloadHelper
     {
         // Deletes every file that is not .FR2, including leftover .DOWNLOADED files from an
         // interrupted run.
-        List<FirmwareType> types = [FirmwareType.CURRENT, FirmwareType.LAST, FirmwareType.CUSTOM];
+        List<FirmwareType> types = [FirmwareType.FileCurrent, FirmwareType.FileLast, FirmwareType.FileCustom];
         foreach (var type in types)
         {
             var directory = GetDirectory(type);
@@ -96,9 +96,9 @@ public static class DownloadHelper
     /// </summary>
     public static void FinalizeDownload()
     {
-        FinalizeDownload(FirmwareType.CURRENT);
-        FinalizeDownload(FirmwareType.LAST);
-        FinalizeDownload(FirmwareType.CUSTOM);
+        FinalizeDownload(FirmwareType.FileCurrent);
+        FinalizeDownload(FirmwareType.FileLast);
+        FinalizeDownload(FirmwareType.FileCustom);
     }
 
     private static void FinalizeDownload(FirmwareType type) // смотреть *.DOWNLOADED файлы и их обрабатывать

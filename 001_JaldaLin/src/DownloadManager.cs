@@ -281,32 +281,32 @@ public static class DownloadManager
         }
         if (_state == States.IndexCurrent)
         {
-            _indexPath = RunIndex(FirmwareType.CURRENT);
+            _indexPath = RunIndex(FirmwareType.FileCurrent);
             return;
         }
         if (_state == States.DownloadingCurrent)
         {
-            RunDownloading(FirmwareType.CURRENT);
+            RunDownloading(FirmwareType.FileCurrent);
             return;
         }
         if (_state == States.IndexLast)
         {
-            _indexPath = RunIndex(FirmwareType.LAST);
+            _indexPath = RunIndex(FirmwareType.FileLast);
             return;
         }
         if (_state == States.DownloadingLast)
         {
-            RunDownloading(FirmwareType.LAST);
+            RunDownloading(FirmwareType.FileLast);
             return;
         }
         if (_state == States.IndexCustom)
         {
-            _indexPath = RunIndex(FirmwareType.CUSTOM);
+            _indexPath = RunIndex(FirmwareType.FileCustom);
             return;
         }
         if (_state == States.DownloadingCustom)
         {
-            RunDownloading(FirmwareType.CUSTOM);
+            RunDownloading(FirmwareType.FileCustom);
             return;
         }
 
@@ -517,19 +517,19 @@ public static class DownloadManager
         }
         else if (_state == States.IndexCurrent)
         {
-            ParseIndexFile(FirmwareType.CURRENT);
+            ParseIndexFile(FirmwareType.FileCurrent);
             MoveToNextState();
             RunState();
         }
         else if (_state == States.IndexLast)
         {
-            ParseIndexFile(FirmwareType.LAST);
+            ParseIndexFile(FirmwareType.FileLast);
             MoveToNextState();
             RunState();
         }
         else if (_state == States.IndexCustom)
         {
-            ParseIndexFile(FirmwareType.CUSTOM);
+            ParseIndexFile(FirmwareType.FileCustom);
             MoveToNextState();
             RunState();
         }

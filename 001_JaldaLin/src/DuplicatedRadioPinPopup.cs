@@ -46,7 +46,7 @@ public class DuplicatedRadioPinPopup : MessagePopup
     {
         // PopupResult is Ok for all three choices, so callers must check Result to tell them
         // apart.
-        this.PopupResult = PopupResult.Ok;
+        this.PopupResult = PopupResult.OK;
         Result = result;
         SelmerelNavigation.Current.ClosePopup(this);
     }

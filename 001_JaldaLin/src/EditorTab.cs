@@ -9,7 +9,6 @@ using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Storage;
 using System.Threading;
 using System.Diagnostics;
-using JaldaLin.Globalization;
 using System.Threading.Tasks;
 
 namespace JaldaLin

@@ -1,4 +1,3 @@
-using Selmerel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using System;

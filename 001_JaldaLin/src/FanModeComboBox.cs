@@ -10,12 +10,12 @@ public static class FanMode
             {
                 return new Dictionary<fan_ctrl_mode_e, string>
                 {
-                    [fan_ctrl_mode_e.None] = "--",
-                    [fan_ctrl_mode_e.Off] = "OFF",
-                    [fan_ctrl_mode_e.Auto] = "AUTO",
-                    [fan_ctrl_mode_e.Slow] = "SLOW",
-                    [fan_ctrl_mode_e.Medium] = "MED",
-                    [fan_ctrl_mode_e.Fast] = "FAST"
+                    [fan_ctrl_mode_e.UNDEFINED] = "--",
+                    [fan_ctrl_mode_e.FAN_CTRL_OFF] = "OFF",
+                    [fan_ctrl_mode_e.FAN_CTRL_AUTO] = "AUTO",
+                    [fan_ctrl_mode_e.FAN_CTRL_SLOW] = "SLOW",
+                    [fan_ctrl_mode_e.FAN_CTRL_MED] = "MED",
+                    [fan_ctrl_mode_e.FAN_CTRL_FAST] = "FAST"
                 };
             }
         }

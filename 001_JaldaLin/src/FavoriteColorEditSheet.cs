@@ -1,7 +1,4 @@
 using System;
-using Selmerel.Models;
-using JaldaLin.Extensions;
-using JaldaLin.UI.Popups;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
@@ -204,7 +201,7 @@ public class FavoriteColorEditSheet : CustomScrollView2, IColorEditorSheet
     {
         var popup = new ColorSRGBValueEntryPopup();
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }
@@ -219,7 +216,7 @@ public class FavoriteColorEditSheet : CustomScrollView2, IColorEditorSheet
     {
         var popup = new ColorCieEntryPopup();
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
         {
             return;
         }

@@ -1,5 +1,3 @@
-using Selmerel.Core;
-using Selmerel.Dev;
 using System.Diagnostics;
 
 namespace JaldaLin

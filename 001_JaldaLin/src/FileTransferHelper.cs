@@ -1,5 +1,3 @@
-using Selmerel.Core;
-using Selmerel.Interfaces;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 
 namespace JaldaLin

@@ -52,7 +52,7 @@ public class FirmwareBroadcastTaskView : Grid
         };
         this.Children_Add(infoLabel, 0, 2);
         // Spans rows 2 and 3 so long result text can use the Auto bottom row.
-        SetRowSpan(infoLabel, 2);
+        Grid.SetRowSpan(infoLabel, 2);
 
 
         var actionsOpenButton = new SelmerelImageButton("ic_fa_settings.png", false, false)
@@ -63,7 +63,7 @@ public class FirmwareBroadcastTaskView : Grid
         actionsOpenButton.Clicked += ActionsOnClickedHandler;
         this.Children_Add(actionsOpenButton, 1, 0);
         // Spans the first three rows only, leaving the bottom row to the info text.
-        SetRowSpan(actionsOpenButton, 3);
+        Grid.SetRowSpan(actionsOpenButton, 3);
 
         // Auto-reboot mode, so no reboot button is built here; only stop is wired.
         var broadcastView = new FirmwareBroadcastView(true)
@@ -73,8 +73,8 @@ public class FirmwareBroadcastTaskView : Grid
         // Added last so it draws above the logo, labels and settings button it covers; it hides
         // itself when Broadcast is null, which lets those show through.
         this.Children_Add(broadcastView, 0, 0);
-        SetColumnSpan(broadcastView, 2);
-        SetRowSpan(broadcastView, 4);
+        Grid.SetColumnSpan(broadcastView, 2);
+        Grid.SetRowSpan(broadcastView, 4);
 
         broadcastView.SetBinding(BindingContextProperty, nameof(FirmwareBroadcastTask.Broadcast));
 

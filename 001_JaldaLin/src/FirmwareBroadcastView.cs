@@ -34,7 +34,7 @@ public class FirmwareBroadcastView : Grid
         // Backdrop for the right column only, behind the stop and reboot buttons; the message
         // column stays transparent.
         this.Children_Add(frame, 1, 0);
-        SetRowSpan(frame, 3);
+        Grid.SetRowSpan(frame, 3);
 
         var messageLabel = new SelmerelMicroLabel
         {
@@ -54,7 +54,7 @@ public class FirmwareBroadcastView : Grid
             ]
         };
         this.Children_Add(progressGrid, 0, 2);
-        SetColumnSpan(progressGrid, 2);
+        Grid.SetColumnSpan(progressGrid, 2);
         var broadcastProgressBar = new BroadcastProgressBar();
         var uploadProgressBar = new BroadcastProgressBar();
         // Without the feature flag the upload bar is created and bound but never added, so it
@@ -67,7 +67,7 @@ public class FirmwareBroadcastView : Grid
         else
         {
             progressGrid.Children_Add(broadcastProgressBar, 0, 0);
-            SetColumnSpan(broadcastProgressBar, 2);
+            Grid.SetColumnSpan(broadcastProgressBar, 2);
         }
 
         var stopButton = new SelmerelButton(false)
@@ -102,7 +102,7 @@ public class FirmwareBroadcastView : Grid
             converter: new FuncConverter<FirmwareBroadcastState, bool>(s=>s.IsProgress()));
 
         // "." binds to the whole BindingContext, so a null broadcast hides the entire overlay.
-        SetBinding(IsVisibleProperty, ".",
+        this.SetBinding(IsVisibleProperty, ".",
             converter: new FuncConverter<FirmwareBroadcast, bool>(b => b != null));
     }
 

@@ -83,7 +83,7 @@ namespace JaldaLin
             // list reflects the lights' current names.
             if (await LightChangeNameHelper.Run(_assistantItems, true))
             {
-                PopupResult = PopupResult.Ok;
+                PopupResult = PopupResult.OK;
                 SelmerelNavigation.Current.ClosePopup(this);
             }
             else

@@ -1,6 +1,4 @@
 using System;
-using Selmerel.Keypad;
-using Selmerel.Lib;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
@@ -64,7 +62,7 @@ namespace JaldaLin
             var popup = TimeValueEntryPopup.CreateFor16Bit(Localization.Current.editor_flash_release,
                 speedValue, 0.1, 6d);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             speedValue = SpeedConvert.To16BitFromSeconds(popup.GetSeconds());

@@ -28,7 +28,7 @@ public static class ForegroundDownloader
         DownloadsQueue queue = new DownloadsQueue();
 
         // current
-        var relativeDownloads = await DownloadIndex(FirmwareType.CURRENT, progress, token);
+        var relativeDownloads = await DownloadIndex(FirmwareType.FileCurrent, progress, token);
 
         // current test
         var current = await DownloadIndex(FirmwareType.CURRENT_TEST, progress, token);
@@ -51,7 +51,7 @@ public static class ForegroundDownloader
         // on as the index prefix.
         if (!string.IsNullOrEmpty(customCode))
         {
-            var custom = await DownloadIndex(FirmwareType.CUSTOM, progress, token, customCode);
+            var custom = await DownloadIndex(FirmwareType.FileCustom, progress, token, customCode);
             if (custom != null)
             {
                 queue.AddRange(custom);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using CommunityToolkit.Maui.Extensions;
 
 namespace JaldaLin;

@@ -99,8 +99,8 @@ namespace JaldaLin
 			// Added last so the arrow is drawn over the border and text.
 			this.Children_Add(_arrow, 0, 0);
 
-			SetColumnSpan(_arrow, 2);
-			SetColumnSpan(border, 2);
+			Grid.SetColumnSpan(_arrow, 2);
+			Grid.SetColumnSpan(border, 2);
 		}
 
 		/// <summary>
@@ -208,11 +208,11 @@ namespace JaldaLin
 		{
 			switch(hint)
 			{
-				case Hint.Programs:
+				case Hint.Launcher:
 					return Localization.Current.hint_programs;
-				case Hint.ProgramEditor:
+				case Hint.Editor:
 					return Localization.Current.hint_editor;
-				case Hint.ColorPickerClose:
+				case Hint.CloseColorPicker:
 					return Localization.Current.hint_close_colorpicker;
 				case Hint.TapSync:
 					return Localization.Current.hint_tapsync;
@@ -222,21 +222,21 @@ namespace JaldaLin
 					return Localization.Current.hint_useditor;
 				case Hint.Targets:
 					return Localization.Current.hint_targets;
-				case Hint.ConnectBTB:
+				case Hint.ConnectBridge:
 					return Localization.Current.hint_connect_btb;
-				case Hint.ConnectOpenLauncher:
+				case Hint.OpenLauncher:
 					return Localization.Current.hint_connect_open_launcher;
 				case Hint.MultiTarget:
 					return Localization.Current.hint_multi_target;
-				case Hint.BrigthSlider:
+				case Hint.Slider:
 					return Localization.Current.hint_doubletap_slider;
-                case Hint.LayerSync:
+                case Hint.LayersRefresh:
                     return "Layers data might be out of sync with lamps. Tap refresh button on toolbar to start broadcast.";
-                case Hint.LayerAccess:
+                case Hint.LayersTalkback:
                     return "Layers function works only if talkback+ is ON";
-                case Hint.FirmwareUpdateForLayers:
+                case Hint.LayersFirmware:
                     return "Layers function works only with latest lamps firmware. Some of your lamps are not updated.";
-                case Hint.TargetWithoutBTB:
+                case Hint.ManageBridgesAddBridge:
                     return Localization.Current.todo_tap_add_bluetoothbridge;
                 // An unlisted hint yields empty text.
                 default:

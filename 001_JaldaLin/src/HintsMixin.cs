@@ -95,21 +95,21 @@ namespace JaldaLin
 	{
 		private static readonly Hint[] All = new Hint[]
 		{
-			Hint.Programs,
-			Hint.ProgramEditor,
-			Hint.ColorPickerClose,
+			Hint.Launcher,
+			Hint.Editor,
+			Hint.CloseColorPicker,
 			Hint.TapSync,
 			Hint.Backup,
 			Hint.UseEditor,
 			Hint.Targets,
-			Hint.ConnectBTB,
-			Hint.ConnectOpenLauncher,
+			Hint.ConnectBridge,
+			Hint.OpenLauncher,
 			Hint.MultiTarget,
-			Hint.BrigthSlider,
-			Hint.LayerSync,
-			Hint.LayerAccess,
-			Hint.FirmwareUpdateForLayers,
-			Hint.TargetWithoutBTB,
+			Hint.Slider,
+			Hint.LayersRefresh,
+			Hint.LayersTalkback,
+			Hint.LayersFirmware,
+			Hint.ManageBridgesAddBridge,
 		};
 
 		private static Dictionary<Hint, bool> _usedHints;

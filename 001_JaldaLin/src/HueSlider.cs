@@ -1,4 +1,3 @@
-using JaldaLin.Extensions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -19,7 +18,7 @@ public class HueSlider : Grid
         ColumnSpacing = 0;
         Slider = new GradientSlider("hue_slider_gradient.png") { Maximum = 360 };
         // The slider spans all seven label columns, which the loop below creates.
-        SetColumnSpan(Slider, 7);
+        Grid.SetColumnSpan(Slider, 7);
         Children.Add(Slider);
         for (var index = 0; index <= 6; ++index)
         {

@@ -15,15 +15,15 @@ namespace JaldaLin
 		{
 			get => new()
 			{
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_WHITE, Colors.White),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_RED, Colors.Red),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_GREEN, Colors.Green),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_BLUE, Colors.Blue),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_CYAN, Colors.Cyan),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_MAGENTA, Colors.Magenta),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_YELLOW, Colors.Yellow),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_BLACK, Colors.Black),
-				(standalone_identify_color_e.STANDALONE_IDENTIFY_VIOLET, Colors.Violet)
+				(standalone_identify_color_e.IDENTIFY_WHITE, Colors.White),
+				(standalone_identify_color_e.IDENTIFY_RED, Colors.Red),
+				(standalone_identify_color_e.IDENTIFY_GREEN, Colors.Green),
+				(standalone_identify_color_e.IDENTIFY_BLUE, Colors.Blue),
+				(standalone_identify_color_e.IDENTIFY_CYAN, Colors.Cyan),
+				(standalone_identify_color_e.IDENTIFY_MAGENTA, Colors.Magenta),
+				(standalone_identify_color_e.IDENTIFY_YELLOW, Colors.Yellow),
+				(standalone_identify_color_e.IDENTIFY_BLACK, Colors.Black),
+				(standalone_identify_color_e.IDENTIFY_VIOLETT, Colors.Violet)
 			};
 		}
 
@@ -60,7 +60,7 @@ namespace JaldaLin
 			
 			AddButton(Localization.Current.general_ok, (sender, args) =>
 			{
-				SetPopupResult(PopupResult.Ok);
+				SetPopupResult(PopupResult.OK);
 				SelmerelNavigation.Current.ClosePopup(this);
 			});
 			

@@ -1,4 +1,3 @@
-using Selmerel.Core;
 
 namespace JaldaLin;
 
@@ -40,8 +39,8 @@ public static class KeypadAdapter
                 FixtureNumber = Int32.Parse(l.Name),
                 SetAddr = l.SetAddr,
                 State = Int32.Parse(l.Name) == 0 ?
-                    JaldaLin.Keypad.State.Fixed_0 :
-                    JaldaLin.Keypad.State.UsedItemNotAssigned
+                    JaldaLin.Keypad.State.Free :
+                    JaldaLin.Keypad.State.FixtureNumber
             };
         lights.AddRange(appLights);
 

@@ -17,6 +17,7 @@ public class KeypadButton : SelmerelButton, JaldaLin.Keypad.IKeypadButton
     /// </summary>
     string JaldaLin.Keypad.IKeypadButton.Text
     {
+        get { return base.Text; }
         set { base.Text = value; }
     }
 

@@ -1,4 +1,3 @@
-using Selmerel.Core;
 using Newtonsoft.Json;
 
 namespace JaldaLin;

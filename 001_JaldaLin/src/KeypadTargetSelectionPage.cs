@@ -28,7 +28,7 @@ namespace JaldaLin
         public KeypadTargetSelectionPage(System.Threading.Tasks.TaskCompletionSource<KeypadTarget> cts)
         {
             _cts = cts;
-            this.Title = TODO("Select target(s)");
+            this.Title = LocalizationTodo.TODO("Select target(s)");
 
             var grid = new Grid
             {
@@ -39,7 +39,7 @@ namespace JaldaLin
             grid.RowDefinitions.Add(new RowDefinition { Height = SelmerelSizes.StandardHeight });
             var label = new SelmerelLabel
             {
-                Text = TODO("Tap on the target to select or deselect it"),
+                Text = LocalizationTodo.TODO("Tap on the target to select or deselect it"),
                 LineBreakMode = LineBreakMode.WordWrap,
                 HorizontalTextAlignment = TextAlignment.Center,
             };

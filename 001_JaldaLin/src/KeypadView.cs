@@ -119,10 +119,10 @@ namespace JaldaLin
                 }
             }
             KeypadInput.HandleInput(_input, token, result);
-            if (token == Token.EXECUTE)
+            if (token == Token.ENTER)
             {
                 // Execute compiles the whole input collected so far into one command.
-                Command command = InputCompiler.Compile(_input);
+                JaldaLin.Keypad.Command command = InputCompiler.Compile(_input);
                 try
                 {
                     await CommandExecutorHelper.Execute(new CommandExecutorApp(), command);

@@ -1,7 +1,5 @@
 using System;
 using System.Threading;
-using Selmerel.Core;
-using Selmerel.Maui;
 using Microsoft.Maui.Controls.Shapes;
 using SkiaSharp;
 using SkiaSharp.Views.Maui;

@@ -128,14 +128,14 @@ public class LayerColorsBar : Grid {
 		_layerElement.OnLayerChanged(this, LayerParam.ColorCount);
 		// Color parameters are numbered consecutively from Color1, so the new color's parameter is
 		// Color1 plus its index.
-		_layerElement.OnLayerChanged(this, LayerParam.Color1 + colorIndex);
+		_layerElement.OnLayerChanged(this, LayerParam.RGB0 + colorIndex);
 	}
 
 	private void UpdateColor(int index) {
 		if (index == -1) { Debugger.Break(); }
 		TrueColor trueColor = _buttons[index].SelectedColor;
 		Layer.SetColor(index, trueColor);
-		_layerElement.OnLayerChanged(this, LayerParam.Color1 + index);
+		_layerElement.OnLayerChanged(this, LayerParam.RGB0 + index);
 	}
 
 	public TrueColor SelectedColor {

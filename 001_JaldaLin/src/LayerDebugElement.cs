@@ -1,4 +1,3 @@
-using Selmerel.Core;
 using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls.Shapes;
 

@@ -64,19 +64,19 @@ public class LayerDirectionView : Grid {
 	private void KnightRiderButtonClickedHandler() {
 		// Leaving the stopped state always turns the back-and-forth bit on; when the layer is
 		// running, the button toggles that bit instead.
-		byte value = IsStopped ? (byte)BitUtils.SetBit(Value, 2 ) : Value.ToggleBit(2);
+		byte value = IsStopped ? (byte)BitUtils.SetBit(Value, 2 ) : BitUtils.ToggleBit(Value, 2);
 		SetValue(value);
 	}
 
 	private void BackwardButtonClickHandler() {
 		byte value = BitUtils.SetBit(Value, 0);
-		value = value.ResetBit(2);
+		value = BitUtils.ResetBit(value, 2);
 		SetValue(value);
 	}
 
 	private void ForwardButtonClickHandler() {
 		byte value = BitUtils.ResetBit(Value, 0);
-		value = value.ResetBit(2);
+		value = BitUtils.ResetBit(value, 2);
 		SetValue(value);
 	}
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Selmerel.Maui;
-using Selmerel.Maui.Localizator;
 
 namespace JaldaLin;
 

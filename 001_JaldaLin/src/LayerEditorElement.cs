@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.Maui;
-using Selmerel.Maui.Localizator;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace JaldaLin;
@@ -70,7 +68,7 @@ public abstract class LayerEditorElement : BaseLayerElement
     /// <summary>
     /// Editable unless exactly 512 layers are active.
     /// </summary>
-    private bool IsEditable => DataService.Instance.GetLayers().Count(l => l.State == LayerState.Active) != 512;
+    private bool IsEditable => DataService.Instance.GetLayers().Count(l => l.State == LayerState.Added) != 512;
 
     public void OnRemove()
     {

@@ -1,4 +1,3 @@
-using Selmerel.Core;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -161,9 +160,9 @@ namespace JaldaLin
         {
             var value = e.OldValue;
 
-            // An Unspecified old value means there is nothing to save or send; only the controls
+            // A None old value means there is nothing to save or send; only the controls
             // are rebuilt.
-            if (value != LayerFx.Unspecified)
+            if (value != LayerFx.None)
             {
                 // Snapshot the outgoing effect's parameters before Fx changes, so a later switch
                 // back can restore them.
@@ -176,7 +175,7 @@ namespace JaldaLin
                 };
 
                 LayerElement.Layer.Fx = e.NewValue;
-                OnLayerChanged(LayerParam.Effect);
+                OnLayerChanged(LayerParam.Fx);
 
                 // Restore this effect's earlier parameters, or fall back to the layer's defaults
                 // on its first use here.
@@ -194,7 +193,7 @@ namespace JaldaLin
 
                 var layerParams = new List<LayerParam>
                 {
-                    LayerParam.Effect,
+                    LayerParam.Fx,
                     LayerParam.FxParam0,
                     LayerParam.FxParam1,
                     LayerParam.FxParam2,
@@ -240,7 +239,7 @@ namespace JaldaLin
                 case LayerFx.RandomColor: CreateControlsForRandomColor_6(); break;
                 case LayerFx.Fireworks: CreateControlsForFireworks_7(); break;
                 case LayerFx.TV: CreateForTV_8(); break;
-                case LayerFx.ColorGradient: CreateControlsForColorGradient_9(); break;
+                case LayerFx.Gradient: CreateControlsForColorGradient_9(); break;
                 case LayerFx.Static: break;
                 // Unknown effects return early, so colours are not refreshed and the height is not
                 // recalculated; Static has no extra rows but still refreshes.

@@ -129,7 +129,7 @@ public class LayerGeometryEditorElement : LayerEditorElement {
 		// The popup edits the speed in seconds, from 0.09 to 561, and converts it back to 16 bits.
 		// ValueFromUser then moves the slider as if the user had dragged it.
 		var popup = TimeValueEntryPopup.CreateFor16Bit(Localization.Current.editor_speed, speed16Bit, 0.09, 561);
-		if (await SelmerelNavigation.Current.ShowPopup(popup) != PopupResult.Ok) { return; }
+		if (await SelmerelNavigation.Current.ShowPopup(popup) != PopupResult.OK) { return; }
 		speed16Bit = SpeedConvert.To16BitFromSeconds(popup.GetSeconds());
 		_speedSlider.ValueFromUser = SpeedConvert.To8bit(speed16Bit);
 	}

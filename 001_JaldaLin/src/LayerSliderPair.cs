@@ -22,7 +22,7 @@ namespace JaldaLin
 			Control.ValueChanged += ControlValueChangedHandler;
 			Control.DoubleTapped += ControlDoubleTappedHandler;
 			
-			var value = layer.GetValue(parameter);
+			int value = layer.GetValue(parameter);
 			// A stored 255 is the byte ceiling; when the converter's range reaches beyond 255 it
 			// is shown at the slider's top instead.
 			if (value == 255 && converter.Max > 255d)

@@ -15,7 +15,7 @@ namespace JaldaLin
 
         public static void SetWarning(bool enabled)
         {
-            _ = CoreNavbar.SetLayersBroadcastingWarning(enabled);
+            CoreNavbar.SetLayersBroadcastingWarning(enabled);
         }
 
         public static bool IsStartingEx()

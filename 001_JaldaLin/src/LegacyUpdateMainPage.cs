@@ -308,13 +308,13 @@ namespace JaldaLin
 		{
 			switch (instruction)
 			{
-				case UpdateInstruction.None:
+				case UpdateInstruction.OneButton:
 					return Localization.Current.lights_update_legacy_start_onebutton;
-				case UpdateInstruction.LedAx:
+				case UpdateInstruction.OneButtonAX:
 					return Localization.Current.lights_update_legacy_start_onebutton_ax;
-				case UpdateInstruction.RedAx:
+				case UpdateInstruction.AX:
 					return Localization.Current.lights_update_legacy_start_ax;
-				case UpdateInstruction.RedAl6:
+				case UpdateInstruction.A16:
 					return Localization.Current.lights_update_legacy_start_al6;
 			}
 			Debugger.Break();
@@ -325,13 +325,13 @@ namespace JaldaLin
 		{
 			switch (instruction)
 			{
-				case UpdateInstruction.None:
+				case UpdateInstruction.OneButton:
 					return Localization.Current.lights_update_legacy_wait_onebutton;
-				case UpdateInstruction.LedAx:
+				case UpdateInstruction.OneButtonAX:
 					return Localization.Current.lights_update_legacy_wait_onebutton_ax;
-				case UpdateInstruction.RedAx:
+				case UpdateInstruction.AX:
 					return Localization.Current.lights_update_legacy_wait_ax;
-				case UpdateInstruction.RedAl6:
+				case UpdateInstruction.A16:
 					return Localization.Current.lights_update_legacy_wait_al6;
 			}
 			Debugger.Break();

@@ -31,7 +31,7 @@ namespace JaldaLin
             var popup = new LightChangeNameProgressPopup(items, assistant);
             var popupResult = await SelmerelNavigation.Current.ShowPopup(popup);
 
-            var result = popupResult == PopupResult.Ok;
+            var result = popupResult == PopupResult.OK;
 
             // Any result other than Ok, including a cancel, is reported to the user as a failure.
             if (!result)

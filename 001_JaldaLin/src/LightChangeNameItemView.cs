@@ -24,7 +24,7 @@ namespace JaldaLin
 
             // Binding IsEnabled lets disabled items look different from the ones that will
             // actually be changed.
-            SetBinding(IsEnabledProperty, "IsEnabled");
+            this.SetBinding(IsEnabledProperty, "IsEnabled");
 
             var arrow = new Image() { Source = ResourceHelper.GetImageSource("ic_fa_angle_double_right.png") };
 

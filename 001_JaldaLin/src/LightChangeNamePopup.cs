@@ -128,7 +128,7 @@ namespace JaldaLin
             {
                 Text = Localization.Current.lights_current_master_pin+":"
             };
-            _masterPinEntry = new SelmerelLongEntry();
+            _masterPinEntry = new SelmerelLongEntry(1, 99999999, 1, null);
 
             var content = new StackLayout();
             content.Children.Add(label);
@@ -266,14 +266,14 @@ namespace JaldaLin
 
         async void UnlockButtonClickedHandler()
         {
-            var popup = new LongValueEntryPopup()
+            var popup = new LongValueEntryPopup(null)
             {
                 Title = Localization.Current.todo_unlock_locked_name,
                 Message = Localization.Current.todo_enter_masterpin_unlock_name
             };
 
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok) return;
+            if (result != PopupResult.OK) return;
 
             // Unlocking needs the real name, which is unknown until MainName has arrived for a
             // temporary-named light.
@@ -393,7 +393,7 @@ namespace JaldaLin
             var success = await LightChangeNameHelper.Run(items, false);
             if (success)
             {
-                this.PopupResult = PopupResult.Ok;
+                this.PopupResult = PopupResult.OK;
                 SelmerelNavigation.Current.ClosePopup(this);
                 return;
             }

@@ -82,7 +82,7 @@ namespace JaldaLin
         private void Close(bool success)
         {
             Logger.Info(TAG, $"success:{success}");
-            this.PopupResult = success ? PopupResult.Ok : PopupResult.Cancel;
+            this.PopupResult = success ? PopupResult.OK : PopupResult.Cancel;
             SelmerelNavigation.Current.ClosePopup(this);
         }
         private async void Process()

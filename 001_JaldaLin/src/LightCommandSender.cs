@@ -1,4 +1,3 @@
-using JaldaLin.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -29,7 +29,7 @@ public static class LightIdentifyHelper
         /// </summary>
         public void Append(string address, bool enabled)
         {
-            standalone_identify_mode_e mode = enabled ? standalone_identify_mode_e.IDENTIFY_MODE_STEADY : standalone_identify_mode_e.IDENTIFY_MODE_OFF;
+            standalone_identify_mode_e mode = enabled ? standalone_identify_mode_e.IDENTIFY_CONSTANT_ON : standalone_identify_mode_e.IDENTIFY_NONE;
             _param.Append($"{address}{(byte) mode:X2}");
         }
         
@@ -119,9 +119,9 @@ public static class LightIdentifyHelper
 
         IdentifyCommand command = new IdentifyCommand();
         // Light UUIDs are written as eight hex digits, and target addresses as two.
-        command.Append($"{currentLight.Uuid:X8}", standalone_identify_mode_e.IDENTIFY_MODE_OFF);
+        command.Append($"{currentLight.Uuid:X8}", standalone_identify_mode_e.IDENTIFY_NONE);
         command.Append($"{nextLight.Uuid:X8}", SelmerelPref.identify_mode);
-        command.Send((int) BoxCommandParameter.STANDALONE_IDENTIFY_LIGHT);
+        command.Send((int) BoxCommandParam.IDENTIFY_602);
     }
     
     private static void SendIdentifyForLights(IEnumerable<ILight> lights, bool enabled)
@@ -136,11 +136,11 @@ public static class LightIdentifyHelper
         IdentifyCommand command = new IdentifyCommand();
         foreach (ILight light in lights)
         {
-            standalone_identify_mode_e mode = enabled ? SelmerelPref.identify_mode : standalone_identify_mode_e.IDENTIFY_MODE_OFF;
+            standalone_identify_mode_e mode = enabled ? SelmerelPref.identify_mode : standalone_identify_mode_e.IDENTIFY_NONE;
             command.Append($"{light.Uuid:X8}", mode);
         }
 
-        command.Send((int) BoxCommandParameter.STANDALONE_IDENTIFY_LIGHT);
+        command.Send((int) BoxCommandParam.IDENTIFY_602);
     }
 
     public static void SetIdentifyForTarget(ITarget target, bool enabled)
@@ -174,7 +174,7 @@ public static class LightIdentifyHelper
             command.Append($"{target.SetAddress:X2}", enabled);
         }
 
-        command.Send((int) BoxCommandParameter.IDENTIFY_TARGET);
+        command.Send((int) BoxCommandParam.IDENTIFY_SET_609);
     }
     
     public static void SendIdentifyForAddresses(IEnumerable<int> addresses, bool enabled)
@@ -190,7 +190,7 @@ public static class LightIdentifyHelper
             command.Append($"{address:X2}", enabled);
         }
 
-        command.Send((int) BoxCommandParameter.IDENTIFY_TARGET);
+        command.Send((int) BoxCommandParam.IDENTIFY_SET_609);
     }
 
 }

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Selmerel.Core;
 
 namespace JaldaLin;
 
@@ -196,18 +195,18 @@ public class LightItemTemplate: Grid
         this.Children_Add(identifyButton, 6, 0);
 
         //First column image must span til 3 rows
-        SetRowSpan(imageView, 3);
+        Grid.SetRowSpan(imageView, 3);
 
-        SetRowSpan(deviceLabel, 2);
+        Grid.SetRowSpan(deviceLabel, 2);
 
         // Alarm icon must span 3 rows
-        SetRowSpan(alarmIcon, 3);
+        Grid.SetRowSpan(alarmIcon, 3);
 
         // Standby button must span 3 rows
-        SetRowSpan(standByButton, 3);
+        Grid.SetRowSpan(standByButton, 3);
 
         // Poweredon button must span 3 rows
-        SetRowSpan(poweredOnButton, 3);
+        Grid.SetRowSpan(poweredOnButton, 3);
 
         // Temperature icon must span 3 rows
         SetRowSpan(temperatureIcon, 3);
@@ -216,15 +215,15 @@ public class LightItemTemplate: Grid
         SetRowSpan(batteryState, 3);
 
         // Battery Type Icon must span 3 rows
-        SetRowSpan(batteryTypeImage, 3);
+        Grid.SetRowSpan(batteryTypeImage, 3);
 
         // Identify Icon must span 3 rows
-        SetRowSpan(identifyButton, 3);
+        Grid.SetRowSpan(identifyButton, 3);
 
         // Selection indicator must span 5 columns
-        SetRowSpan(cellClickedTouchEffect, 3);
+        Grid.SetRowSpan(cellClickedTouchEffect, 3);
         // Spans columns 0–4, stopping short of the battery status and identify columns.
-        SetColumnSpan(cellClickedTouchEffect, 5);
+        Grid.SetColumnSpan(cellClickedTouchEffect, 5);
     }
 
     /// <summary>
@@ -284,7 +283,7 @@ public static class LightStatusTextFormatter
         {
             lightsInputSpan.Text = Localization.Current.lights_powered_off;
         }
-        else if (!light.IsOnAC && light.AcFailure != DmxAcFailure.Undefined && light.AcFailure != DmxAcFailure.None && light.AcFailure != DmxAcFailure.Delayed)
+        else if (!light.IsOnAC && light.AcFailure != DmxAcFailure.UNDEFINED && light.AcFailure != DmxAcFailure.NOT_SET && light.AcFailure != DmxAcFailure.Delayed)
         {
             string actionText = Localization.Current.lights_ac_failed;
             lightsInputSpan.Text = actionText;
@@ -293,13 +292,13 @@ public static class LightStatusTextFormatter
 
             switch (light.AcFailure)
             {
-                case DmxAcFailure.EmergencyLight:
+                case DmxAcFailure.EMERGENCY_LIGHT_0:
                     actionTexInAcFailure = Localization.Current.dmx_settings_on_failure_emergency_light;
                     break;
-                case DmxAcFailure.Blackout:
+                case DmxAcFailure.BLACKOUT_2:
                     actionTexInAcFailure = Localization.Current.dmx_settings_on_failure_blackout;
                     break;
-                case DmxAcFailure.PowerOff:
+                case DmxAcFailure.POWER_OFF_3:
                     actionTexInAcFailure = Localization.Current.dmx_settings_on_failure_power_off;
                     break;
             }
@@ -325,7 +324,7 @@ public static class LightStatusTextFormatter
             // A source not listed here leaves the first span with no text.
             switch (inputSelectInfo.CurrentSource)
             {
-                case DmxInputSelect.INPUT_SOURCE_CRMX:
+                case DmxInputSelect.CRMX:
                     lightsInputSpan.Text = Localization.Current.lights_input_crmx + ": ";
 
                     var crmxSpan = new Span
@@ -372,21 +371,21 @@ public static class LightStatusTextFormatter
                     formattedText.Spans.Add(crmxSpan);
 
                     break;
-                case DmxInputSelect.INPUT_SOURCE_ASTER_WIRELESS_DMX:
+                case DmxInputSelect.SELMEREL_WIRELESS_DMX:
                     lightsInputSpan.Text = Localization.Current.lights_input_selmerel_wireless_dmx;
                     break;
-                case DmxInputSelect.INPUT_SOURCE_XLR_DMX:
+                case DmxInputSelect.XLR:
                     lightsInputSpan.Text = Localization.Current.lights_input_xlr_dmx;
                     break;
-                case DmxInputSelect.INPUT_SOURCE_BACKUP:
+                case DmxInputSelect.STANDALONE:
                     lightsInputSpan.Text = Localization.Current.lights_input_standalone;
                     break;
-                case DmxInputSelect.INPUT_SOURCE_APP_CONTROL:
-                // EFX engine control is shown the same as app control.
-                case DmxInputSelect.INPUT_SOURCE_EFX_ENGINE:
+                case DmxInputSelect.REMOTE:
+                // Art-Net control is shown the same as app control.
+                case DmxInputSelect.ARTNET:
                     lightsInputSpan.Text = Localization.Current.lights_input_app_control;
                     break;
-                case DmxInputSelect.INPUT_SOURCE_NONE:
+                case DmxInputSelect.DETECTING:
                     lightsInputSpan.Text = Localization.Current.lights_input_detecting_input_source;
                     break;
             }

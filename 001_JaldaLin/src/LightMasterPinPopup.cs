@@ -277,7 +277,7 @@ namespace JaldaLin
             }
             else
             {
-                PopupResult = PopupResult.Ok;
+                PopupResult = PopupResult.OK;
                 SelmerelNavigation.Current.ClosePopup(this);
             }
         }

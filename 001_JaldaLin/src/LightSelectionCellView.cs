@@ -61,8 +61,8 @@ public class LightSelectionCellView : Grid
         // Added first so it sits under the labels. It spans columns 0 to 3 and leaves the identify
         // button outside the tap area.
         Children.Add(_touchBox);
-        SetRowSpan(_touchBox, 2);
-        SetColumnSpan(_touchBox, 4);
+        Grid.SetRowSpan(_touchBox, 2);
+        Grid.SetColumnSpan(_touchBox, 4);
 
         _image = new LightImageView(true)
         {
@@ -72,7 +72,7 @@ public class LightSelectionCellView : Grid
         // box underneath.
         _image.InputTransparent = true;
         Children.Add(_image);
-        SetRowSpan(_image, 2);
+        Grid.SetRowSpan(_image, 2);
 
         _name = new SelmerelLabel
         {
@@ -83,7 +83,7 @@ public class LightSelectionCellView : Grid
         ViewExtensions.Children_Add(this, _name, 1, 0);
         // The name uses all three middle columns. The subtitle uses two, and the set names use the
         // last one, cut off at the end.
-        SetColumnSpan(_name, 3);
+        Grid.SetColumnSpan(_name, 3);
 
         _subtitle = new SelmerelMicroLabel
         {
@@ -92,7 +92,7 @@ public class LightSelectionCellView : Grid
             InputTransparent = true
         };
         ViewExtensions.Children_Add(this, _subtitle, 1, 1);
-        SetColumnSpan(_subtitle, 2);
+        Grid.SetColumnSpan(_subtitle, 2);
 
         _sets = new SelmerelMicroLabel
         {
@@ -108,7 +108,7 @@ public class LightSelectionCellView : Grid
         _identifyButton.Clicked += IdentifyClickedHandler;
         _identifyButton.LongPress += IdentifyLongPressHandler;
         ViewExtensions.Children_Add(this, _identifyButton, 4, 0);
-        SetRowSpan(_identifyButton, 2);
+        Grid.SetRowSpan(_identifyButton, 2);
 
         var effect = new TouchEffect(true);
         effect.Clicked += TouchEffectClickedHandler;
@@ -127,7 +127,7 @@ public class LightSelectionCellView : Grid
         // not reach it.
         _touchBox.Effects.Add(effect);
 
-        SetBinding(TransactionIdProperty, "TransactionId");
+        this.SetBinding(TransactionIdProperty, "TransactionId");
     }
 
     private void IdentifyLongPressHandler()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin

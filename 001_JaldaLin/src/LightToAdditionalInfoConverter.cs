@@ -1,3 +1,4 @@
+using System.Globalization;
 namespace JaldaLin;
 
 public class LightToAdditionalInfoConverter : IValueConverter
@@ -9,16 +10,13 @@ public class LightToAdditionalInfoConverter : IValueConverter
 
         string additionalInfo = string.Empty;
         var inputSelect = DmxInputSelect.FromInputSelectRaw(light.InputSelectRaw);
-        // First sets a default from the input source: set names for the set-code source, the DMX
-        // address for the listed DMX states, and empty text otherwise.
-        if (inputSelect.CurrentSource == DmxInputSelect_Source_Type.SetCodeSource)
+        // First sets a default from the input source: set names for app control (set codes), the
+        // DMX address for wired DMX, and empty text otherwise.
+        if (inputSelect.CurrentSource == DmxInputSelect.REMOTE)
         {
             additionalInfo = DataService.Instance.GetSetNamesString(light);
         }
-        else if (inputSelect.CurrentSource == DmxInputSelect_Source_Type.Shorted
-                 || inputSelect.CurrentSource == DmxInputSelect_Source_Type.Undefined
-                 || inputSelect.CurrentSource == DmxInputSelect_Source_Type.Overload
-                 || inputSelect.CurrentSource == DmxInputSelect_Source_Type.Connected)
+        else if (inputSelect.CurrentSource == DmxInputSelect.XLR)
         {
             // The address is padded to three digits, so 7 shows as "DMX: 007".
             additionalInfo = $"DMX: {light.DmxAddress:000}";
@@ -30,19 +28,19 @@ public class LightToAdditionalInfoConverter : IValueConverter
         // key. Any other sort keeps the input-source text.
         switch (sort)
         {
-            case FilterLights_Sort.DmxAddress:
+            case LightFilter.SortTypes.DMX:
                 additionalInfo = $"DMX: {light.DmxAddress:000}";
                 break;
-            case FilterLights_Sort.Dbm:
+            case LightFilter.SortTypes.DBM:
                 additionalInfo = light.FormatDbmString();
                 break;
-            case FilterLights_Sort.SetCode:
+            case LightFilter.SortTypes.Sets:
                 additionalInfo = DataService.Instance.GetSetNamesString(light);
                 break;
-            case FilterLights_Sort.MinimumRuntime:
+            case LightFilter.SortTypes.Runtime:
                 additionalInfo = Localization.Current.sidebar_minimum_runtime + ": " + Runtime.GetString(light.Runtime);
                 break;
-            case FilterLights_Sort.Firmware:
+            case LightFilter.SortTypes.FirwmareVersion:
                 additionalInfo = "V" + FirmwareVersion.CreateFromVersionNumber(light.FirmwareVersionBuildNumber).VersionStringUser;
                 break;
         }

@@ -25,7 +25,7 @@ public class LightsFilterPopup : SelmerelPopup
     {
         // Copies the edited filter back into the global one before the popup reports Succeeded.
         _controller.Filter.CloneTo(_filter);
-        PopupResult = PopupResult.Succeeded;
+        PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
     private void CancelClickedHandler(object? sender, EventArgs e)

@@ -248,7 +248,7 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 		}
 
 
-        Tiamat.Track(Tiamat.Events.LightsTabViewed);
+        Tiamat.Track(Tiamat.Events.LightsTab_Appeared);
         
         // Discovery starts one second after the tab appears, and it runs on every appearance,
         // including returns from a light page.
@@ -300,19 +300,19 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
     private void ConnectLabelClickedHandler(object sender, EventArgs e)
     {
         SelmerelNavigation.Current.FindFirst<SelmerelCorePage>().SidebarShow();
-        Tiamat.Track(Tiamat.Events.LightsTabRequestConnection);
+        Tiamat.Track(Tiamat.Events.LightsTab_ConnectLabelClicked);
     }
 
 	private void BlackoutHandler()
 	{
 		Blackout.ConfigureSelectedLights();
-		Tiamat.Track(Tiamat.Events.Blackout);
+		Tiamat.Track(Tiamat.Events.LightsTab_BlackoutClicked);
 	}
 
 	private void MagicWandWandHandler()
 	{
 		MagicWand();
-		Tiamat.Track(Tiamat.Events.MagicWand);
+		Tiamat.Track(Tiamat.Events.LightsTab_MagicWandClicked);
 	}
 
     private void DiscoveryHandler()
@@ -329,13 +329,13 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 		actionSheet.AddItem(Localization.Current.todo_select_all, () =>
         {
 	        SelectLights(true);
-	        Tiamat.Track(Tiamat.Events.SelectAllLights);
+	        Tiamat.Track(Tiamat.Events.LightsTab_SelectAllClicked);
         });
 
 		actionSheet.AddItem(Localization.Current.todo_deselect_all, () =>
         {
 	        SelectLights(false);
-	        Tiamat.Track(Tiamat.Events.DeselectAllLights);
+	        Tiamat.Track(Tiamat.Events.LightsTab_DeselectAllClicked);
         });
 
 		// Turning identify off is offered only when some light has it active.
@@ -343,7 +343,7 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 			actionSheet.AddItem(Localization.Current.todo_turn_off_identify, () =>
 	        {
 		        SetIdentifyForLights(false);
-		        Tiamat.Track(Tiamat.Events.TurnOffIdentify);
+		        Tiamat.Track(Tiamat.Events.LightsTab_TurnOffHighlightClicked);
 	        });
 
 
@@ -353,14 +353,14 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 			actionSheet.AddItem(Localization.Current.todo_fixture_number_assistant, () =>
 	        {
 		        FixtureNumberAssistant();
-		        Tiamat.Track(Tiamat.Events.FixtureNumberAssistant);
+		        Tiamat.Track(Tiamat.Events.LightsTab_FixtureNumberAsssistantClicked);
 	        });
 
 
 		actionSheet.AddItem(Localization.Current.todo_search_new_lights, () =>
 		{
 			DiscoveryHandler();
-			Tiamat.Track(Tiamat.Events.SearchNewLights);
+			Tiamat.Track(Tiamat.Events.LightsTab_DiscoveryNewLightsClicked);
 		});
 
 

@@ -69,7 +69,7 @@ public class ManageBridgePage : SelmerelPage
         {
             var sv = new SeparatorView("DEVELOPMENT");
             grid.AddElementControls(index++, sv);
-            foreach (var kv in _bridge.GetDevInfo())
+            foreach (var kv in BridgeContextPopupTools.GetDevInfo(_bridge))
             {
                 var infoLabel = new MyLabel($"{kv.Key}");
                 var infoValue = new SelmerelLabel { Text = $"{kv.Value}" };
@@ -85,7 +85,7 @@ public class ManageBridgePage : SelmerelPage
                                           CoreService.Current.SendRawString("s1100=REBOOT");
                                           SelmerelNavigation.Current.DisplayAlert("Done");
                                           await Task.Delay(500);
-                                          BridgeService.Current.Disconnect(disposeSerialSocket:true, "ui.manage.reboot");
+                                          BridgeService.Current.Disconnect(true, "ui.manage.reboot");
                                   };
                 grid.AddElementControls(index++, new MyLabel(""), button);
             }

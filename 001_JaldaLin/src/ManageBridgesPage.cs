@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Diagnostics;
-using Selmerel.Keypad.Views;
-using Selmerel.Keypad.Extensions;
 
 using Debugger = System.Diagnostics.Debugger;
 
@@ -201,7 +199,7 @@ namespace JaldaLin
 
 			var bt = flags.HasFlag(BridgeScanFlags.Bluetooth);
 			var ap = flags.HasFlag(BridgeScanFlags.WifiAccessPoint);
-            var artnet = flags.HasFlag(BridgeScanFlags.Artnet);
+            var artnet = flags.HasFlag(BridgeScanFlags.ArtNet);
 
             Logger.Info(TAG, $"bt:{bt}, ap:{ap}, artnet:{artnet}");
 
@@ -223,7 +221,7 @@ namespace JaldaLin
 
 				//remove artnet scanner when there's no connection
 				if (artnet && string.IsNullOrEmpty(_ssid))
-					flags &= ~BridgeScanFlags.Artnet;
+					flags &= ~BridgeScanFlags.ArtNet;
             }
 
             if (bt)
@@ -326,7 +324,7 @@ namespace JaldaLin
 							}
 						}
 
-						var pin = await BridgeTools.DisplaySelmerelBoxAppPairingPinPrompt();
+						var pin = await BridgeTools.DisplaySelmerelBoxAppPairingPinPrompt(null);
 						// An empty or cancelled PIN aborts the scan. Offline mode was already set
 						// above and is not undone here.
 						if (String.IsNullOrEmpty(pin)) return;
@@ -481,13 +479,13 @@ namespace JaldaLin
 						// than at the scanned id.
 						persistentBridge.NetworkAddress = "192.168.4.1";
 						break;
-					case var _ when scan.Flags.HasFlag(BridgeScanFlags.Artnet):
+					case var _ when scan.Flags.HasFlag(BridgeScanFlags.ArtNet):
 						persistentBridge.NetworkAddress = scan.Id;
 						break;
 				}
 			}
 
-			persistentBridge.Runtime.State |= BridgeState.Online;
+			persistentBridge.Runtime.State |= BridgeState.Discovered;
 
 			var bridge = new BridgeViewModel(persistentBridge);
 

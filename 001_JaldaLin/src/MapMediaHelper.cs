@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using Size = System.Drawing.Size;
 using System.IO;
 using System.Threading.Tasks;
 using Microsoft.Maui.Media;
@@ -19,7 +20,7 @@ public static class MapMediaHelper {
         try {
             var sheet = SelmerelNavigation.Current.CreateActionSheet()
                     .SetTitle("Select background image")
-                    .AddCancel(action: () => {
+                    .AddCancel(handler: () => {
                         tcs.SetCanceled();
                     })
                     .AddItem("Pick from gallery", () => {

@@ -61,10 +61,10 @@ public class MapSideBarItemView : Grid
 
         this.Children_Add(icon, 0, 0);
         this.Children_Add(programView, 1, 0);
-        this.Children_Add(title, 0, 1); SetColumnSpan(title, 2);
+        this.Children_Add(title, 0, 1); Grid.SetColumnSpan(title, 2);
         // Added last so it draws above the icon, program and title; the row and column spans make
         // it cover both rows and both columns.
-        this.Children_Add(usedOverlay, 0, 0); SetColumnSpan(usedOverlay, 2); SetRowSpan(usedOverlay, 2);
+        this.Children_Add(usedOverlay, 0, 0); Grid.SetColumnSpan(usedOverlay, 2); Grid.SetRowSpan(usedOverlay, 2);
 
         BackgroundColor = SelmerelColors.DefaultBackgroundColor;
     }

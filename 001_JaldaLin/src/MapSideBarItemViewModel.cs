@@ -55,7 +55,7 @@ public class MapSideBarItemViewModel : ViewModelBase
     {
         IsUsed   = isUsed;
         IsSelected = Target.IsSelected;
-        Title      = Target.Name.Localize();
+        Title      = Localization.Localize(Target.Name);
         Program    = DataService.Instance.GetExistingLastProgram(Target);
     }
 }

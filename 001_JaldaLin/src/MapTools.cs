@@ -24,7 +24,7 @@ public static class MapTools
             Text  = name,
         };
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
-        if (result != PopupResult.Success)
+        if (result != PopupResult.OK)
             return null;
 
         // The confirmed text may still be empty; callers check for that.

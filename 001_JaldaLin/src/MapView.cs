@@ -1,5 +1,4 @@
 using System;
-using JaldaLin.Utils;
 using Microsoft.Maui;
 using Microsoft.Maui.Graphics;
 

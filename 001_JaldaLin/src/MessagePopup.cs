@@ -23,7 +23,7 @@ public class MessagePopup : SelmerelPopup, IScrollPopup
         SetScrollContent(_message);
 
         AddButton(Localization.Current.general_ok).Clicked += (_, _) => {
-            PopupResult = PopupResult.Succeeded;
+            PopupResult = PopupResult.OK;
             SelmerelNavigation.Current.ClosePopup(this);
         };
     }

@@ -327,16 +327,16 @@ namespace JaldaLin
                 // value stops the whole preview by throwing, rather than skipping the light.
                 switch (light.DmxPixels)
                 {
-                    case DmxPixels.All0:
+                    case DmxPixels.ONE_0:
                         pixels = 1;
                         break;
-                    case DmxPixels.All1:
+                    case DmxPixels.QUARTER_1:
                         pixels = product.PixelCountQuarter;
                         break;
-                    case DmxPixels.All2:
+                    case DmxPixels.ALL_2:
                         pixels = product.PixelCountAll;
                         break;
-                    case DmxPixels.All3:
+                    case DmxPixels.HALF_3:
                         pixels = product.PixelCountHalf;
                         break;
                     default:
@@ -347,13 +347,13 @@ namespace JaldaLin
                 // Strobe (LightDmxStrobeItemView.GetValue())
                 var strobe = light.DmxStrobe switch
                 {
-                    DmxStrobe.Strobe2 => 0, // Long strobe is in the master
-                    DmxStrobe.Strobe0 => 1, // Short strobe is always there not dependand on pixels
-                    _ => pixels, // Strobe1 - slaved
+                    DmxStrobe.OFF_2 => 0, // Long strobe is in the master
+                    DmxStrobe.SINGLE_0 => 1, // Short strobe is always there not dependand on pixels
+                    _ => pixels, // MULTIPLE_1 - slaved
                 };
 
                 // Fan
-                var fan = light.FanByDmx == DmxFan.N_1;
+                var fan = light.FanByDmx == DmxFan.ON;
 
                 // DMX table
                 var list = DmxFootprintBuilder.Build(address, pixels, light.DmxTable, strobe, fan);

@@ -3,8 +3,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Controls.Shapes;
-using Selmerel;
-using Selmerel.Keypad;
 
 namespace JaldaLin
 {

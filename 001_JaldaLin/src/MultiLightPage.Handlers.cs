@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls.Shapes;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -86,7 +85,7 @@ namespace JaldaLin
             {
                 var popup = new TheftAlarmPopup();
                 var result = await SelmerelNavigation.Current.ShowPopup(popup);
-                if (result == PopupResult.Ok)
+                if (result == PopupResult.OK)
                 {
                     SetAlarm(true);
                 }
@@ -167,8 +166,8 @@ namespace JaldaLin
         void FresnelDmxFanValueChangedHandler(DmxFan fan)
         {
             ForEachLight(l => l.FanByDmx = fan);
-            // Only ByDmx sends true; every other fan value, including Unknown, sends false.
-            LightCommandSender.Fresnel_DmxFan(SelectedUuids, fan == DmxFan.ByDmx);
+            // Only ON sends true; every other fan value, including Unknown, sends false.
+            LightCommandSender.Fresnel_DmxFan(SelectedUuids, fan == DmxFan.ON);
         }
 
         void LockUiButtonClickedHandler(object sender, EventArgs e)

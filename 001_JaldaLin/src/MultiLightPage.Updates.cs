@@ -1,6 +1,5 @@
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Controls.Shapes;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -198,8 +197,8 @@ namespace JaldaLin
             // The first call sets only the pixel mode, with every other field Unknown or -2. The
             // second sets the rest with pixels Unknown, so pixel mode is applied before the strobe
             // and table that depend on it.
-            _dmxController.UpdateDmxData(-2, pixelMode, DmxStrobe.Unknown, DmxFan.Unknown, DmxTable.Unknown, -2, DmxFailure.Unknown, DmxDimmerCurve.Unknown, DmxAcFailure.Unknown);
-            _dmxController.UpdateDmxData(_data.DmxAddress.Get(), DmxPixels.Unknown, _data.DmxStrobe.Get(), _data.FanByDmx.Get(), _data.DmxTable.Get(), _data.DmxInputMode.Get(), _data.DmxFail.Get(), _data.DmxDimmerCurve.Get(), _data.AcFailure.Get());
+            _dmxController.UpdateDmxData(-2, pixelMode, DmxStrobe.UNDEFINED, DmxFan.UNDEFINED, DmxTable.UNDEFINED, -2, DmxFailure.UNDEFINED, DmxDimmerCurve.UNDEFINED, DmxAcFailure.UNDEFINED);
+            _dmxController.UpdateDmxData(_data.DmxAddress.Get(), DmxPixels.UNDEFINED, _data.DmxStrobe.Get(), _data.FanByDmx.Get(), _data.DmxTable.Get(), _data.DmxInputMode.Get(), _data.DmxFail.Get(), _data.DmxDimmerCurve.Get(), _data.AcFailure.Get());
             if (_turnBy180Control.IsVisible)
             {
                 // A mixed turn-by-180 state is shown as null, which is indeterminate.

@@ -3,7 +3,6 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -95,24 +94,24 @@ namespace JaldaLin
             // Only a known strobe is persisted to DataService.
             _dmxController.ProfileChanged += (pixels, strobe, table, fan) =>
             {
-                if (pixels != DmxPixels.Unknown)
+                if (pixels != DmxPixels.UNDEFINED)
                 {
                     ForEachLight(l => l.DmxPixels = pixels);
                 }
-                if (strobe != DmxStrobe.Unknown)
+                if (strobe != DmxStrobe.UNDEFINED)
                 {
                     ForEachLight(l => l.DmxStrobe = strobe);
                 }
-                if (table != DmxTable.Unknown)
+                if (table != DmxTable.UNDEFINED)
                 {
                     ForEachLight(l => l.DmxTable = table);
                 }
-                if (fan != DmxFan.Unknown)
+                if (fan != DmxFan.UNDEFINED)
                 {
                     ForEachLight(l => l.FanByDmx = fan);
                 }
                 LightCommandSender.DmxProfile(SelectedUuids, pixels, strobe, table, fan);
-                if (strobe != DmxStrobe.Unknown)
+                if (strobe != DmxStrobe.UNDEFINED)
                 {
                     DataService.Instance.UpdateLightsDmxStrobe(SelectedUuids, strobe);
                 }

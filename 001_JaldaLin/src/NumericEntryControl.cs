@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Keypad.Entries;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
@@ -119,7 +118,7 @@ namespace JaldaLin
             _decrementButton = new SelmerelButton();
             _decrementButton.Clicked += DecrementButtonClickedHandler;
             Children.Add(_decrementButton);
-            SetColumnSpan(_decrementButton, 2);
+            Grid.SetColumnSpan(_decrementButton, 2);
 
             _entry = new SelmerelEntry()
             {
@@ -137,7 +136,7 @@ namespace JaldaLin
             _incrementButton = new SelmerelButton();
             _incrementButton.Clicked += IncrementButtonClickedHandler;
             this.Children_Add(_incrementButton, 3);
-            SetColumnSpan(_incrementButton, 2);
+            Grid.SetColumnSpan(_incrementButton, 2);
         }
 
         private void EntryFocusedHandler(object sender, FocusEventArgs e)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Selmerel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
@@ -851,7 +850,7 @@ namespace JaldaLin
             Light.IsSelected = !Light.IsSelected;
             _image.Update(Light);
             
-            Tiamat.Track(Tiamat.Events.one_add_to_selection_img);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ImageClicked);
         }
         
         #region Button Handlers
@@ -887,7 +886,7 @@ namespace JaldaLin
             
             UpdateControls();
             
-            Tiamat.Track(Tiamat.Events.one_all_reset);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ResetClicked);
         }
 
         private async void CrmxUnpairButtonClickedHandler(object sender, System.EventArgs e)
@@ -904,7 +903,7 @@ namespace JaldaLin
 
                 LightCommandSender.CrmxUnpair(Light.Uuid);
                 
-                Tiamat.Track(Tiamat.Events.one_unpair_crmx);
+                Tiamat.Track(Tiamat.Events.OneLightPage_CrmxUnpairClicked);
             }
 
         private async void UnbondBluetoothHandler(object sender, System.EventArgs e)
@@ -924,26 +923,26 @@ namespace JaldaLin
             CachedLight.BluetoothBonded = false;
             UpdateControls();
             
-            Tiamat.Track(Tiamat.Events.one_unbond_bluetooth);
+            Tiamat.Track(Tiamat.Events.OneLightPage_UnboundBluetoothClicked);
         }
         
         private void ServiceInfoShareButtonClickedHandler()
         {
             SelmerelContainer.Current.Resolve<INativeService>().ShareText(_serviceInfoLabel.Text);
-            Tiamat.Track(Tiamat.Events.one_share_info);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ShareServiceInfoClicked);
         }
         
         private void ServiceInfoDownloadButtonClickedHandler(object sender, System.EventArgs e)
         {
             FileTransferHelper.Run(Light);
-            Tiamat.Track(Tiamat.Events.one_download_log);
+            Tiamat.Track(Tiamat.Events.OneLightPage_DownloadServiceInfoClicked);
         }
 
         private void HideServiceInfoButtonClickedHandler(object sender, System.EventArgs e)
         {
             _serviceInfo.IsVisible = false;
             _serviceInfoLabel.Text = string.Empty;
-            Tiamat.Track(Tiamat.Events.one_hide_info);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ServiceInfoHide);
         }
 
         private void ShowServiceInfoHandler()
@@ -951,7 +950,7 @@ namespace JaldaLin
             BuildServiceInfoText();
             _serviceInfo.IsVisible = true;
             
-            Tiamat.Track(Tiamat.Events.one_show_info);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ServiceInfoShow);
         }
         
         private void AddressControlOnCompletedHandler(object sender, System.EventArgs e)
@@ -971,7 +970,7 @@ namespace JaldaLin
             var popup = new LightMasterPinPopup(Light.Uuid);
             await SelmerelNavigation.Current.ShowPopup(popup);
             
-            Tiamat.Track(Tiamat.Events.one_master_pin);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ShowMasterPinClicked);
         }
         
         private void ShowMasterPinHandler(object sender, System.EventArgs e)
@@ -994,7 +993,7 @@ namespace JaldaLin
                 LightCommandSender.TurnBy180(Light.Uuid, isToggled);
                 CachedLight.TurnBy180 = isToggled;
                 
-                Tiamat.Track(Tiamat.Events.one_turn_by_180);
+                Tiamat.Track(Tiamat.Events.OneLightPage_Turn180Clicked);
             }
 
         /// <summary>
@@ -1011,7 +1010,7 @@ namespace JaldaLin
             await SelmerelNavigation.Current.ShowPopup(popup);
             popup.Changed -= AntiFlickerPopupChangedHandler;
             
-            Tiamat.Track(Tiamat.Events.one_make_changes_pwm);
+            Tiamat.Track(Tiamat.Events.OneLightPage_PwmClicked);
         }
 
         private void FresnelBatteryPriorityComboBoxValueChangedHandler()
@@ -1021,7 +1020,7 @@ namespace JaldaLin
                 LightCommandSender.Fresnel_BatteryPriority(Light.Uuid, value);
                 CachedLight.IntExtBattMode = value;
                 
-                Tiamat.Track(Tiamat.Events.one_battery_priority);
+                Tiamat.Track(Tiamat.Events.OneLightPage_FresnelBatteryPriorityValueChanged);
             }
 
         private void FresnelFanModeComboBoxValueChangedHandler()
@@ -1031,7 +1030,7 @@ namespace JaldaLin
             LightCommandSender.Fresnel_FanMode(Light.Uuid, value);
             CachedLight.FanMode = value;
             
-            Tiamat.Track(Tiamat.Events.one_set_fan_mode);
+            Tiamat.Track(Tiamat.Events.OneLightPage_FresnelFanModeValueChanged);
         }
 
         /// <summary>
@@ -1042,7 +1041,7 @@ namespace JaldaLin
         {
             CachedLight.FanByDmx = fan;
             
-            Tiamat.Track(Tiamat.Events.one_dmx_fan);
+            Tiamat.Track(Tiamat.Events.OneLightPage_DmxFanChanged);
         }
 
         /// <summary>
@@ -1058,7 +1057,7 @@ namespace JaldaLin
 
             UpdatePwmControls();
             
-            Tiamat.Track(Tiamat.Events.one_pwm_changes);
+            Tiamat.Track(Tiamat.Events.OneLightPage_AntiFlickerChanged);
         }
 
         private async void ChangeLightNameHandler(object sender, System.EventArgs e)
@@ -1066,12 +1065,12 @@ namespace JaldaLin
             var popup = new LightChangeNamePopup(Light);
 
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result == PopupResult.Apply)
+            if (result == PopupResult.OK)
             {
                 UpdateControls();
             }
             
-            Tiamat.Track(Tiamat.Events.one_name_change);
+            Tiamat.Track(Tiamat.Events.OneLightPage_ChangeLightNameClicked);
         }
 
         private void IdentifyButtonClickedHandler()
@@ -1083,21 +1082,21 @@ namespace JaldaLin
             
             _identifyButton.IsSelected = destIdentifyState;
             
-            Tiamat.Track(Tiamat.Events.one_identify);
+            Tiamat.Track(Tiamat.Events.OneLightPage_IdentifyClicked);
         }
 
         private void NextButtonClickedHandler()
         {
             MoveToNextLight(1);
             
-            Tiamat.Track(Tiamat.Events.one_next_light);
+            Tiamat.Track(Tiamat.Events.OneLightPage_NextClicked);
         }
 
         private void PrevButtonClickedHandler()
         {
             MoveToNextLight(-1);
             
-            Tiamat.Track(Tiamat.Events.one_previous_light);
+            Tiamat.Track(Tiamat.Events.OneLightPage_PrevClicked);
         }
         
         private void MoveToNextLight(int delta)
@@ -1154,7 +1153,7 @@ namespace JaldaLin
             {
                 var popup = new TheftAlarmPopup();
                     
-                if (await SelmerelNavigation.Current.ShowPopup(popup) != PopupResult.Apply)
+                if (await SelmerelNavigation.Current.ShowPopup(popup) != PopupResult.OK)
                 {
                     return;
                 }
@@ -1165,7 +1164,7 @@ namespace JaldaLin
 
             _theftAlarmButton.IsSelected = value;  
             
-            Tiamat.Track(Tiamat.Events.one_dismantle_protection_btn);
+            Tiamat.Track(Tiamat.Events.OneLightPage_TheftAlarmClicked);
         }
 
         private void StandbyButtonClickedHandler()
@@ -1180,7 +1179,7 @@ namespace JaldaLin
             CachedLight.IsStandby = destination;
             _standbyButton.IsSelected = destination;
             
-            Tiamat.Track(Tiamat.Events.one_standby_btn);
+            Tiamat.Track(Tiamat.Events.OneLightPage_StandByClicked);
         }
 
         private void PowerButtonClickedHandler()
@@ -1192,7 +1191,7 @@ namespace JaldaLin
             
             _powerButton.IsVisible = false;
             
-            Tiamat.Track(Tiamat.Events.one_power_on_btn);
+            Tiamat.Track(Tiamat.Events.OneLightPage_PowerClicked);
         }
 
         private void RuntimeComboBoxValueChangedHandler()
@@ -1201,14 +1200,14 @@ namespace JaldaLin
 
             LightCommandSender.LedRuntime(Light.Uuid, _runtimeComboBox.Value);
             
-            Tiamat.Track(Tiamat.Events.one_runtime_timer);
+            Tiamat.Track(Tiamat.Events.OneLightPage_RuntimeValueChanged);
         }
 
         private void LockUiButtonClickedHandler(object sender, System.EventArgs e)
         {
             // If the panel is currently silent-locked and armed, the button unlocks it (false); in
             // every other state it locks it.
-            var destState = Light.AlarmSilent != silent_state_t.SILENT_ON
+            var destState = Light.AlarmSilent != silent_state_t.A_SILENT_ALWAYS
                 || !Light.IsArmed;
 
             AlarmHelper.SetControlPanelLock(destState, new[] { Light.Uuid });
@@ -1234,7 +1233,7 @@ namespace JaldaLin
             StartRefreshTimer();
             base.OnAppearing();
 
-            Tiamat.Track(Tiamat.Events.one_page_opened);
+            Tiamat.Track(Tiamat.Events.OneLightPage_Appeared);
         }
 
         protected override void OnDisappearing()
@@ -1596,7 +1595,7 @@ namespace JaldaLin
 
             // Control-panel lock counts as on only when the alarm is silent and armed. This
             // decides the lock button text.
-            var isSyntheticSilentOn = CachedLight.AlarmSilent.Value == silent_state_t.SILENT_ON &&
+            var isSyntheticSilentOn = CachedLight.AlarmSilent.Value == silent_state_t.A_SILENT_ALWAYS &&
                                       CachedLight.IsArmed.Value;
             
             // Theft Alarm Button

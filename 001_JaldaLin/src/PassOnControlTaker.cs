@@ -24,8 +24,8 @@ namespace JaldaLin
                 if (autoBackupNeeded) BackupManager.CreateAutoBackup();
                 var config = new BackupConfig { 
                     Path = path, 
-                    LoadMode = BackupMode.All, 
-                    OverwriteMode = BackupMode.All 
+                    LoadMode = BackupMode.ALL, 
+                    OverwriteMode = BackupMode.ALL 
                 };
                 AppNavigation.Current.StartSplash(config);
                 SelmerelPref.current_setup_was_received = true;

@@ -26,7 +26,7 @@ namespace JaldaLin
 			var popup = new PercentageFractionalValueEntryPopup(mappedValue, PercentMax) { Title = title };
 
 			var result = await SelmerelNavigation.Current.ShowPopup(popup);
-			if (result != PopupResult.Ok)
+			if (result != PopupResult.OK)
 			{
 				return;
 			}

@@ -12,13 +12,13 @@ namespace JaldaLin
         {
             var command = new BoxCommand();
             if (toAllLights)
-                command.AddTarget(TargetFactory.Create(TargetTypes.Box, 0));
+                command.AddTarget(TargetFactory.Create(TargetTypes.All, 0));
 
             float runtime = SelmerelPref.runtime;
             // The cast binds before the multiplication, so the fractional part of runtime is
             // dropped before scaling. For example 2.7 becomes 65536.
-            command.AddParam(BoxCommandParam.LedRuntime, (int)runtime * 32768);
-            command.AddParam(BoxCommandParam.PowerMode, PowerSchemeConvert.FromRuntime(runtime));
+            command.AddParam(BoxCommandParam.LED_RUNTIME, (int)runtime * 32768);
+            command.AddParam(BoxCommandParam.POWER_SCHEME, PowerSchemeConvert.FromRuntime(runtime));
 
             CoreService.Current.StopTransmit();
             CoreService.Current.SendCommand(command);
@@ -46,7 +46,7 @@ namespace JaldaLin
             CoreService.Current.StopTransmit();
 
             var command = new BoxCommand {IsNoTargetCommand = true};
-            command.AddParam(BoxCommandParam.AlarmStandbyUtc, text);
+            command.AddParam(BoxCommandParam.UTC_ALARM_SET, text);
             CoreService.Current.SendCommand(command);
         }
 
@@ -65,9 +65,9 @@ namespace JaldaLin
         {
             var command = new BoxCommand();
             if (PowerSchemePref.SendToAllLights)
-                command.AddTarget(TargetFactory.Create(TargetTypes.Box, 0));
+                command.AddTarget(TargetFactory.Create(TargetTypes.All, 0));
 
-            command.AddParam(BoxCommandParam.Standby,  blackout ? 1 : 0);
+            command.AddParam(BoxCommandParam.POWER_COMMAND, blackout ? 1 : 0);
 
             CoreService.Current.StopTransmit();
             CoreService.Current.SendCommand(command);

@@ -1,4 +1,3 @@
-using Selmerel.Core;
 
 namespace JaldaLin;
 

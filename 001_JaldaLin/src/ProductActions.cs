@@ -22,17 +22,17 @@ namespace JaldaLin
                 case 1:
                     type = FirmwareUpdateTypes.Latest;
                     version = info.Latest;
-                    Tiamat.Track(Tiamat.Events.JaldaLinProductUpdateButton);
+                    Tiamat.Track(Tiamat.Events.LightUpdate_Start_Latest);
                     break;
                 case 2:
                     type = FirmwareUpdateTypes.Old;
                     version = info.Last;
-                    Tiamat.Track(Tiamat.Events.JaldaLinProductDowngradeButton);
+                    Tiamat.Track(Tiamat.Events.LightUpdate_Start_Last);
                     break;
                 case 3:
                     type = FirmwareUpdateTypes.Custom;
                     version = info.Custom;
-                    Tiamat.Track(Tiamat.Events.JaldaLinProductCustomButton);
+                    Tiamat.Track(Tiamat.Events.LightUpdate_Start_Custom);
                     break;
                 default:
                     Debugger.Break();
@@ -190,7 +190,7 @@ namespace JaldaLin
                 FirmwareBroadcaster.Current.Stop();
             }
 
-            Tiamat.Track(Tiamat.Events.JaldaLinProductCancelButton);
+            Tiamat.Track(Tiamat.Events.LightUpdate_Stop);
         }
 
         public static async void DoRebootAction()
@@ -202,7 +202,7 @@ namespace JaldaLin
 
             FirmwareBroadcaster.Current.RebootLights();
 
-            Tiamat.Track(Tiamat.Events.JaldaLinProductRebootButton);
+            Tiamat.Track(Tiamat.Events.LightUpdate_Reboot);
         }
     }
 }

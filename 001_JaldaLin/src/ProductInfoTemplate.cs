@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Selmerel.Keypad;
 
 namespace JaldaLin
 {
@@ -39,7 +38,7 @@ namespace JaldaLin
                 .Bind(TapGestureRecognizer.CommandProperty, nameof(TapCommand), source: this)
                 .Bind(TapGestureRecognizer.CommandParameterProperty, nameof(BindingContext), source: this);
             
-            var lightImageView = new LightImageView { GestureRecognizers = { tapGestureRecognizer } }
+            var lightImageView = new LightImageView(false) { GestureRecognizers = { tapGestureRecognizer } }
                 .Bind(ProductImageView.ProdKeyProperty, "Key");
             
             var idLabel = new SelmerelLabel

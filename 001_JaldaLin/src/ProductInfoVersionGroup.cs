@@ -1,5 +1,4 @@
 using System.Linq;
-using Selmerel.Keypad;
 using Microsoft.Maui.Graphics;
 
 namespace JaldaLin

@@ -59,9 +59,9 @@ public class ProductInfoVersionGroupTemplate : Grid
 		identifyBtn.Bind(SelmerelImageButton.IsSelectedProperty, "IsIdentifying");
 
 
-		Children_Add(type, 0, 0);
-		Children_Add(count, 1, 0);
-		Children_Add(identifyBtn, 2, 0);
+		this.Children_Add(type, 0, 0);
+		this.Children_Add(count, 1, 0);
+		this.Children_Add(identifyBtn, 2, 0);
 
 		var touchEffect = new TouchEffect(false);
 		touchEffect.TouchAction += TouchTouchActionHandler;

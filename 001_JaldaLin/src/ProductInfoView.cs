@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Selmerel.Interfaces;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin;
@@ -83,10 +82,10 @@ public class ProductInfoView : Grid
         };
         actionLayout.Children_Add(actionButton3, 0, 2);
         this.Children_Add(logoImage, 0, 0);
-        SetRowSpan(logoImage, 2);
+        Grid.SetRowSpan(logoImage, 2);
         this.Children_Add(infoLayout, 1, 0);
         this.Children_Add(actionLayout, 2, 0);
-        SetRowSpan(actionLayout, 2);
+        Grid.SetRowSpan(actionLayout, 2);
 
         // updating
         if (!select)
@@ -99,8 +98,8 @@ public class ProductInfoView : Grid
             // Added after the row content so it draws on top of it, and it is hidden while
             // ProductInfo.Broadcast is null.
             this.Children_Add(broadcastProgress1, 0, 0);
-            SetColumnSpan(broadcastProgress1, 3);
-            SetRowSpan(broadcastProgress1, 2);
+            Grid.SetColumnSpan(broadcastProgress1, 3);
+            Grid.SetRowSpan(broadcastProgress1, 2);
 
             broadcastProgress1.SetBinding(BindingContextProperty, nameof(ProductInfo.Broadcast));
         }

@@ -1,4 +1,3 @@
-using Selmerel;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;

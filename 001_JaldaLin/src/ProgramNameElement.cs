@@ -1,4 +1,3 @@
-using Selmerel.Lib;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin

@@ -191,7 +191,7 @@ public class ProgramTileGridPage : TileGridPage<IProgram, ProgramTileView>
         // Any result other than Ok, including dismissal, leaves the name unchanged.
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
 
-        if (result != PopupResult.Ok)
+        if (result != PopupResult.OK)
         {
             return;
         }

@@ -200,7 +200,7 @@ namespace JaldaLin
             };
             var result                          = await SelmerelNavigation.Current.ShowPopup(popup);
 
-            if (result != PopupResult.Confirm)
+            if (result != PopupResult.OK)
             {
                 return;
             }

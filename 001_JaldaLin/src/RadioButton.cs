@@ -70,7 +70,7 @@ public class RadioButton : Grid
             LineBreakMode         = LineBreakMode.WordWrap,
             HorizontalOptions     = LayoutOptions.Fill,
         };
-        SetColumn(_title, 1);
+        Grid.SetColumn(_title, 1);
 
         Children.Add(_button);
         Children.Add(_title);

@@ -58,7 +58,7 @@ public class RadioFreqRegionPopup : SelmerelPopup, IScrollPopup
 		var firmwareVersion = CoreService.Current.FirmwareVersion;
 		// A Russian firmware build limits the choice to the Russia band and swaps in its own
 		// warning text.
-		var isRussian = firmwareVersion is { Type : VersionType.Russia };
+		var isRussian = firmwareVersion is { Type : VersionType.RU };
 		
 		var layout = new Grid
 		{
@@ -89,20 +89,20 @@ public class RadioFreqRegionPopup : SelmerelPopup, IScrollPopup
 		{
 			regions =
 			[
-				RadioFreqRegion.Russia
+				RadioFreqRegion.RU_13
 			];
 		}
 		else
 		{
 			regions =
 			[
-				RadioFreqRegion.Europe,
-				RadioFreqRegion.USA,
-				RadioFreqRegion.Israel,
-				RadioFreqRegion.Singapore,
-				RadioFreqRegion.Japan,
-				RadioFreqRegion.Korea,
-				RadioFreqRegion.Russia
+				RadioFreqRegion.EU_0,
+				RadioFreqRegion.US_1,
+				RadioFreqRegion.IS_2,
+				RadioFreqRegion.SI_11,
+				RadioFreqRegion.JP_15,
+				RadioFreqRegion.KO_14,
+				RadioFreqRegion.RU_13
 			];
 		}
 		
@@ -148,9 +148,9 @@ public class RadioFreqRegionPopup : SelmerelPopup, IScrollPopup
 	/// </summary>
 	private async Task ValidateSelectedRegion()
 	{
-		if (_detected != RadioFreqRegion.Unknown)
+		if (_detected != RadioFreqRegion.DEFAULT_255)
 		{
-			if (_current == RadioFreqRegion.Unknown)
+			if (_current == RadioFreqRegion.DEFAULT_255)
 			{
 				await SelmerelNavigation.Current.DisplayAlert($"Detected region is:\n{_detected.ToUserString()}");
 				_current = _detected;
@@ -218,7 +218,7 @@ public class RadioFreqRegionPopup : SelmerelPopup, IScrollPopup
 		}
 		else
 		{
-			PopupResult = PopupResult.Apply;
+			PopupResult = PopupResult.OK;
 			CoreService.Current.SetRegion(selected);
 		}
 

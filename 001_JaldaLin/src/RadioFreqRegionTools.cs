@@ -12,7 +12,7 @@ public static class RadioFreqRegionTools
 	{
 		// The detected region is Unknown unless the Geo dev feature is on.
 		var current = SelmerelPref.sp_rf_region;
-		var detected = RadioFreqRegion.Unknown;
+		var detected = RadioFreqRegion.DEFAULT_255;
 
 		if (AppFeatures.Dev.Geo)
 		{
@@ -132,7 +132,7 @@ public static class RadioFreqRegionTools
 		case "SM": // San Marino
 		case "CH": // Switzerland
 		case "GB": // United Kingdom
-			return RadioFreqRegion.Europe;
+			return RadioFreqRegion.EU_0;
 			
 			
 
@@ -140,24 +140,24 @@ public static class RadioFreqRegionTools
 		case "AU": // Australia
 		case "US": // United States
 		case "CA": // Canada
-			return RadioFreqRegion.USA;
+			return RadioFreqRegion.US_1;
 
 		case "SG": // Singapore
-			return RadioFreqRegion.Singapore;
+			return RadioFreqRegion.SI_11;
 
 		case "BY": // Belarus
 		case "RU": // Russian Federation
-			return RadioFreqRegion.Russia;
+			return RadioFreqRegion.RU_13;
 
 		case "KR": // Korea
-			return RadioFreqRegion.Korea;
+			return RadioFreqRegion.KO_14;
 		
 		case "JP":
-			return RadioFreqRegion.Japan;
+			return RadioFreqRegion.JP_15;
 
 		}
 		
-		return RadioFreqRegion.Unknown;
+		return RadioFreqRegion.DEFAULT_255;
 	}
 	
 	public static string ToUserString(this RadioFreqRegion region) => GetRegionName(region);
@@ -166,13 +166,13 @@ public static class RadioFreqRegionTools
 	{
 		return region switch
 		{
-			RadioFreqRegion.Europe => 		Localization.Current.rf_region_option_eu,
-			RadioFreqRegion.USA => 			Localization.Current.rf_region_option_us,
-			RadioFreqRegion.Israel => 		Localization.Current.rf_region_option_is,
-			RadioFreqRegion.Singapore => 	Localization.Current.rf_region_option_si,
-			RadioFreqRegion.Russia => 		Localization.Current.rf_region_option_ru,
-			RadioFreqRegion.Korea => 		Localization.Current.rf_region_option_ko,
-			RadioFreqRegion.Japan => 		Localization.Current.rf_region_option_jp,
+			RadioFreqRegion.EU_0 => 		Localization.Current.rf_region_option_eu,
+			RadioFreqRegion.US_1 => 			Localization.Current.rf_region_option_us,
+			RadioFreqRegion.IS_2 => 		Localization.Current.rf_region_option_is,
+			RadioFreqRegion.SI_11 => 	Localization.Current.rf_region_option_si,
+			RadioFreqRegion.RU_13 => 		Localization.Current.rf_region_option_ru,
+			RadioFreqRegion.KO_14 => 		Localization.Current.rf_region_option_ko,
+			RadioFreqRegion.JP_15 => 		Localization.Current.rf_region_option_jp,
 			_ => "--"
 		};
 	}
@@ -186,13 +186,13 @@ public static class RadioFreqRegionTools
 		
 		return region switch
 		{
-			RadioFreqRegion.Europe => 	$"865{mHz}-870{mHz}",
-			RadioFreqRegion.USA => 		$"915{mHz}-924{mHz}",
-			RadioFreqRegion.Israel => 	$"915{mHz}", 
-			RadioFreqRegion.Singapore => $"868{mHz}-869{mHz}/920{mHz}-925{mHz}", 
-			RadioFreqRegion.Russia => 	$"868.8{mHz} - 869.2{mHz}",
-			RadioFreqRegion.Korea => 	$"920{mHz}", 
-			RadioFreqRegion.Japan => 	$"920{mHz}",
+			RadioFreqRegion.EU_0 => 	$"865{mHz}-870{mHz}",
+			RadioFreqRegion.US_1 => 		$"915{mHz}-924{mHz}",
+			RadioFreqRegion.IS_2 => 	$"915{mHz}", 
+			RadioFreqRegion.SI_11 => $"868{mHz}-869{mHz}/920{mHz}-925{mHz}", 
+			RadioFreqRegion.RU_13 => 	$"868.8{mHz} - 869.2{mHz}",
+			RadioFreqRegion.KO_14 => 	$"920{mHz}", 
+			RadioFreqRegion.JP_15 => 	$"920{mHz}",
 			_ => "--"
 		};
 	}

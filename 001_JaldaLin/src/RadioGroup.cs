@@ -84,6 +84,22 @@ namespace JaldaLin
 			}
 		}
 		
+		/// <summary>
+		/// Marks the button of the current value as selected and every other button as not.
+		/// </summary>
+		private void RefreshButtons()
+		{
+			if (_buttons == null)
+			{
+				return;
+			}
+
+			foreach (var keyValue in _buttons)
+			{
+				keyValue.Value.IsSelected = EqualityComparer<TKey>.Default.Equals(keyValue.Key, _value);
+			}
+		}
+
 		private void ButtonClickedHandler(object sender, EventArgs e)
 		{
 			// First throws if the sender is not one of the current buttons.

@@ -6,10 +6,10 @@ public class LayerEdgeImageRadioGroup : ImageRadioGroup<LayerEdge> {
 	public LayerEdgeImageRadioGroup() {
 		// The entry order sets the left-to-right order of the edge buttons.
 		Data= new Dictionary<LayerEdge, string>{
-			{LayerEdge.In_Out, "layer_in_out.png"},
-			{LayerEdge.Quick_Out, "layer_easy_in_out.png"},
-			{LayerEdge.Quick_In, "layer_in_easy_out.png"},
-			{LayerEdge.Slow, "layer_easy_in_easy_out.png"}
+			{LayerEdge.InOut_0, "layer_in_out.png"},
+			{LayerEdge.EasyInOut_1, "layer_easy_in_out.png"},
+			{LayerEdge.InEasyOut_2, "layer_in_easy_out.png"},
+			{LayerEdge.EasyInEasyOut_3, "layer_easy_in_easy_out.png"}
 		};
 	}
 }
@@ -58,15 +58,15 @@ public class LayerEffectRadioGroup : BaseRadioGroupLayout<LayerFx, string, Layer
 		// assigned before Data so the buttons are built with that value already in place.
 		Value = (LayerFx)(-1);
 		Data= new Dictionary<LayerFx, string>{
-			{LayerFx.One_Color_fade, "layers_one_color_fade.png"},
-			{LayerFx.Police_Lights, "layers_police_lights.png"},
+			{LayerFx.Chaser, "layers_one_color_fade.png"},
+			{LayerFx.Police, "layers_police_lights.png"},
 			{LayerFx.Fluorescent, "layers_fluorescent.png"},
 			{LayerFx.Paparazzi, "layers_paparazzi.png"},
 			{LayerFx.Welding, "layers_welding.png"},
 			{LayerFx.Fire, "layers_fire.png"},
-			{LayerFx.Random, "layers_random.png"},
+			{LayerFx.RandomColor, "layers_random.png"},
 			{LayerFx.Fireworks, "layers_fireworks.png"},
-			{LayerFx.Static, "layers_tv.png"},
+			{LayerFx.TV, "layers_tv.png"},
 			{LayerFx.Gradient, "layers_gradient_n_icon.png"},
 			{LayerFx.Zebra, "layers_zebra.png"},
 		};

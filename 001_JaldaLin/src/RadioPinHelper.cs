@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using JaldaLin.Messages;
+using static JaldaLin.Messages;
 
 namespace JaldaLin;
 
@@ -79,7 +79,7 @@ public static class RadioPinHelper
             
             DuplicatedRadioPinPopup popup = new DuplicatedRadioPinPopup();
             var answer = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (answer != PopupResult.Ok)
+            if (answer != PopupResult.OK)
             {
                 return;
             }
@@ -181,7 +181,7 @@ public static class RadioPinHelper
             };
             
             PopupResult result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
             {
                 return false;
             }
@@ -194,7 +194,7 @@ public static class RadioPinHelper
             
             PopupResult result = await SelmerelNavigation.Current.ShowPopup(popup);
             
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
             {
                 return false;
             }

@@ -107,7 +107,7 @@ public class RadioPinPairLightsPopup : SelmerelPopup
 
     private void CloseMe()
     {
-        this.PopupResult = PopupResult.Ok;
+        this.PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 }

@@ -116,7 +116,7 @@ public class RadioPinPopup : SelmerelPopup
 
     private void ConfirmHandler(object sender, EventArgs e)
     {
-        this.PopupResult = PopupResult.Ok;
+        this.PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 
@@ -127,7 +127,7 @@ public class RadioPinPopup : SelmerelPopup
         _pickers[2].SelectedIndex = p3;
         _pickers[3].SelectedIndex = p4;
 
-        this.PopupResult = PopupResult.Ok;
+        this.PopupResult = PopupResult.OK;
         SelmerelNavigation.Current.ClosePopup(this);
     }
 }

@@ -1,4 +1,3 @@
-using JaldaLin.Commands;
 
 namespace JaldaLin;
 

@@ -1,22 +1,6 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using Selmerel.Core;
-using Selmerel.Keypad.Celestial;
-using Selmerel.Keypad.Globald;
-using Selmerel.Keypad.Kepler;
-using Selmerel.Keypad.Ursa;
-using Selmerel.Logic.DivisionMessageHandlers;
-using Selmerel.Logic.Network.Headers;
-using Selmerel.Logic.Nodes;
-using Selmerel.Logic.Nodes.Divisions;
-using Selmerel.Logic.Nodes.Servers.CommandProcessing;
-using Selmerel.Logic.Nodes.Stations;
-using Selmerel.Logic.NotificationChending;
-using Selmerel.Logic.TaskScheduling.SpecialTasks;
-using Selmerel.BluetoothDeviceConnection;
-using Selmerel.Logic.UI.Design.UserTask;
-using Selmerel.UX;
 
 namespace JaldaLin
 {

@@ -1,20 +1,4 @@
 using System;
-using Selmerel.Core;
-using Selmerel.Keypad.RemoteControl;
-using Selmerel.Lib.CallHoming.Headers;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model.Connections;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model.Connections.RemoteConnections;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model.Connections.RemoteConnections.Servers;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model.Connections.StationConnections;
-using Selmerel.Logic.Boxes;
-using Selmerel.Logic.UI;
-using Selmerel.Logic.UI.Dependency;
-using Selmerel.Logic.UI.Interfaces;
-using Selmerel.Logic.UI.Management.Interfaces;
-using Selmerel.Lib.Quail.TaskResults.CompoundFlow;
-using Selmerel.Logic.Servers;
-using Selmerel.Lib.Astro.RoomTransfer.Model;
 
 namespace JaldaLin
 {

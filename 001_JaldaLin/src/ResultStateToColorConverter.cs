@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using static Selmerel.FirmwareBroadcastResultState;
+using static JaldaLin.FirmwareBroadcastResultState;
 
 namespace JaldaLin
 {
@@ -21,13 +21,13 @@ namespace JaldaLin
 			
 			switch (resultState)
 			{
-				case Success:
+				case AllLightsUpdated:
 					return SelmerelColors.HighColor;
 					
-				case Pending:
+				case SomeLightsUpdated:
 					return SelmerelColors.MediumColor;
 					
-				case Fail:
+				case NoLightsUpdated:
 					return SelmerelColors.LowColor;
 					
 				default:

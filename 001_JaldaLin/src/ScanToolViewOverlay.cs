@@ -28,7 +28,7 @@ namespace JaldaLin
 
             Children.Add(centerLine);
 
-            SetRow(centerLine, 1);
+            Grid.SetRow(centerLine, 1);
         }
     }
 }

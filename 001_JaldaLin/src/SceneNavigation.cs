@@ -1,5 +1,3 @@
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model;
-using Selmerel.Logic.UI;
 
 namespace JaldaLin
 {

@@ -1,6 +1,4 @@
 using System.Linq;
-using Selmerel.Logic.UI;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model;
 
 namespace JaldaLin
 {

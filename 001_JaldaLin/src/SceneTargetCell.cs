@@ -1,9 +1,4 @@
 using System;
-using Selmerel.Core;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model;
-using Selmerel.Logic.UI;
-using Selmerel.Logic.UI.Management.Interfaces;
-using Selmerel.Lib.Quail.TaskResults.CompoundFlow;
 
 namespace JaldaLin
 {

@@ -1,10 +1,5 @@
 using System;
 using System.Windows.Input;
-using Selmerel.Core;
-using Selmerel.Lib.Celestial.RoomAutomation.Quail.Model;
-using Selmerel.Logic.UI;
-using Selmerel.Logic.UI.Interfaces;
-using Selmerel.Logic.UI.Management.Interfaces;
 
 namespace JaldaLin
 {
@@ -102,7 +97,7 @@ namespace JaldaLin
 				Detail = "";
 			else
 			{
-				var master = Target.Type == TargetTypes.Light ? TargetsObserver.CurrentMaster : Target.Submaster;
+				var master = Target.Type == TargetTypes.Product ? TargetsObserver.CurrentMaster : Target.Submaster;
 				Detail = $" {master:P0}";
 			}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using JaldaLin.Pages;
-using Selmerel.Keypad.DataModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 

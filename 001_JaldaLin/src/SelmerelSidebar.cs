@@ -104,7 +104,7 @@ namespace JaldaLin
             }
 
             _container.OnSidebarShown();
-            Tiamat.Track(Tiamat.Events.SidebarShow);
+            Tiamat.Track(Tiamat.Events.Sidebar_Appeared);
         }
 
         public void Refresh()

@@ -14,8 +14,8 @@ namespace JaldaLin;
 /// </summary>
 public class BackupConfig
 {
-    public BackupMode LoadMode = BackupMode.All;
-    public BackupMode OverwriteMode = BackupMode.All;
+    public BackupMode LoadMode = BackupMode.ALL;
+    public BackupMode OverwriteMode = BackupMode.ALL;
     public List<ProgramPage> ProgramPages { get; set; }
     public string Path;
 }

@@ -1,10 +1,5 @@
 using System;
 using System.Threading;
-using Selmerel.Core;
-using Selmerel.Logic.UI.Interfaces;
-using Selmerel.Lib.CallHoming.Headers;
-using Selmerel.Logic.UI;
-using Selmerel.Logic.UI.Management.Interfaces;
 
 namespace JaldaLin
 {

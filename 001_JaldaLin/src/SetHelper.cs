@@ -1,4 +1,3 @@
-using JaldaLin.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -241,7 +240,7 @@ namespace JaldaLin
             // flag in 2. For example slot 1, address 5, size 3, pos 0 gives "0105" "00000003"
             // "00000001" "01".
             string text = $"{slot:X2}{address:X2}{size:X8}{pos + 1:X8}{(primary ? 1 : 0):X2}";
-            command.AddParam(BoxCommandParam.SetSetupSets, text);
+            command.AddParam(BoxCommandParam.SETUP_SETS, text);
             command.AddParam(BoxCommandParam.BluetoothFeatures, $"{13:X2}");
             return command;
         }
@@ -249,10 +248,10 @@ namespace JaldaLin
         private static void DeleteSet(int address)
         {
             var command = new BoxCommand();
-            command.AddTarget(TargetFactory.Create(TargetTypes.Box, 0));
+            command.AddTarget(TargetFactory.Create(TargetTypes.All, 0));
             // The fixed 0x8C9A prefix is followed by the address as 2 hex digits, and the command
             // goes to the all-box target.
-            command.AddParam(BoxCommandParam.DeleteSets, $"{0x8C9A:X4}{address:X2}");
+            command.AddParam(BoxCommandParam.DELETE_SET, $"{0x8C9A:X4}{address:X2}");
             CoreService.Current.SendCommand(command);
             // Local light data is reset at once, without waiting for any reply from the lights.
             DataService.Instance.ResetLightsSetAddress(address);

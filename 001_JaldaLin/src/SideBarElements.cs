@@ -1,4 +1,4 @@
-using Keypad;
+using JaldaLin.Keypad;
 using Microsoft.Maui.Controls;
 using System;
 using System.Threading.Tasks;
@@ -148,15 +148,15 @@ namespace JaldaLin
             };
 
             Children.Add(_scroll);
-            SetColumnSpan(_scroll, 3);
+            Grid.SetColumnSpan(_scroll, 3);
             Children.Add(_entry);
-            SetColumn(_entry, 1);
+            Grid.SetColumn(_entry, 1);
             Children.Add(rightLine);
-            SetColumn(rightLine, 1);
+            Grid.SetColumn(rightLine, 1);
             Children.Add(leftLine);
-            SetColumn(leftLine, 1);
+            Grid.SetColumn(leftLine, 1);
             Children.Add(container);
-            SetColumn(container, 1);
+            Grid.SetColumn(container, 1);
 
             _entry.IsVisible = false;
 

@@ -130,7 +130,7 @@ namespace JaldaLin
             // Arming continues only on a positive popup result; cancelling or dismissing leaves
             // the alarm unchanged.
             var result = await SelmerelNavigation.Current.ShowPopup(page);
-            if (result != PopupResult.Positive)
+            if (result != PopupResult.OK)
             {
                 return;
             }

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -121,15 +120,15 @@ namespace JaldaLin
 			// start
 
 			this.Children_Add(line1, 0, 0);
-			SetRowSpan(line1, 5);
+			Grid.SetRowSpan(line1, 5);
 
 			this.Children_Add(line2, 0, 1);
-			SetColumnSpan(line2, 3);
+			Grid.SetColumnSpan(line2, 3);
 
 			// manage
 
 			this.Children_Add(_manage, 1, 0);
-			SetColumnSpan(_manage, 2);
+			Grid.SetColumnSpan(_manage, 2);
 
 			// radio
 
@@ -142,12 +141,12 @@ namespace JaldaLin
 			// count
 
 			this.Children_Add(_count, 1, 3);
-			SetColumnSpan(_count, 2);
+			Grid.SetColumnSpan(_count, 2);
 
 			// 5 icons
 
 			this.Children_Add(_lights, 0, 4);
-			SetColumnSpan(_lights, 3);
+			Grid.SetColumnSpan(_lights, 3);
 
 			// events
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using Microsoft.Maui.Controls;
-using Selmerel;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Maui.ApplicationModel.DataTransfer;

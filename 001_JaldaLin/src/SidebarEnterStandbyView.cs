@@ -2,7 +2,6 @@ using System;
 using Microsoft.Maui;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -110,10 +109,10 @@ namespace JaldaLin
 
 			this.Children_Add(_sendToAllSwitch, 0, 2);
 			this.Children_Add(desc3, 1, 2);
-			SetColumnSpan(desc3, 2);
+			Grid.SetColumnSpan(desc3, 2);
 
 			this.Children_Add(desc4, 0, 3);
-			SetColumnSpan(desc4, 3);
+			Grid.SetColumnSpan(desc4, 3);
 
 			// The static Changed event keeps a reference to this view for as long as the event
 			// holds it.

@@ -1,5 +1,4 @@
 using Microsoft.Maui.Graphics;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -16,7 +15,7 @@ namespace JaldaLin
 		{
 			foreach (var item in FanMode.CreateData())
 			{
-				if (item.Key == fan_ctrl_mode_e.UNKNOWN)
+				if (item.Key == fan_ctrl_mode_e.UNDEFINED)
 				{
 					continue;
 				}

@@ -1,4 +1,3 @@
-using Resources.Localization;
 using System;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Graphics;

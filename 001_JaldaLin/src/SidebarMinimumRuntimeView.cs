@@ -84,8 +84,8 @@ public class SidebarMinimumRuntimeView : Grid, ISidebarView
         this.Children_Add(_sendToAllLightsSwitch, 0, 2);
         this.Children_Add(label1, 1, 2);
         this.Children_Add(label2, 0, 3);
-        SetColumnSpan(_scroller, 2);
-        SetColumnSpan(label2, 2);
+        Grid.SetColumnSpan(_scroller, 2);
+        Grid.SetColumnSpan(label2, 2);
         // Initial sync also fills the scroller, so it must run after all controls exist.
         Refresh();
     }

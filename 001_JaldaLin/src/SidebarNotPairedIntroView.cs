@@ -2,7 +2,6 @@ using System;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Selmerel;
 
 namespace JaldaLin
 {
@@ -38,8 +37,8 @@ namespace JaldaLin
 			};
 
 			Children.Add(label);
-			SetRow(label, 0);
-			SetColumn(label, 0);
+			Grid.SetRow(label, 0);
+			Grid.SetColumn(label, 0);
 
 			// events
 

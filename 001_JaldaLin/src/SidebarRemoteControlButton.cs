@@ -1,4 +1,3 @@
-using Selmerel.Logic.UI;
 
 namespace JaldaLin
 {

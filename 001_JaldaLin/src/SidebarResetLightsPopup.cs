@@ -121,7 +121,7 @@ namespace JaldaLin {
 
             var target = GetResetType();
             if (target != null)
-                command.AddTarget(TargetFactory.Create(target.Value));
+                command.AddTarget(TargetFactory.Create(target.Value, 0));
             
             // The parameter is added even when no target is set; such a command is only built,
             // never sent, because of the check below.
@@ -158,19 +158,19 @@ namespace JaldaLin {
             var resetBluetooth      = _bluetoothSwitch.IsToggled;
 
             if (resetSettingsLights && unpairLights && resetBluetooth)
-                result = TargetTypes.ALLLIGHTS_RESET_SETTINGS_AND_UNPAIR_AND_BLUETOOTH;
+                result = TargetTypes.RemoteFactoryResetBluetoothSetttingsCrmx_13;
             else if (resetSettingsLights && !unpairLights && resetBluetooth)
-                result = TargetTypes.ALLLIGHTS_RESET_SETTINGS_AND_BLUETOOTH;
+                result = TargetTypes.RemoteFactoryResetBluetoothSettings_12;
             else if (!resetSettingsLights && unpairLights && resetBluetooth)
-                result = TargetTypes.ALLLIGHTS_UNPAIR_AND_RESET_BLUETOOTH;
+                result = TargetTypes.RemoteFactoryResetBluetoothCrmx_11;
             else if (resetSettingsLights && unpairLights && !resetBluetooth)
-                result = TargetTypes.ALLLIGHTS_RESET_SETTINGS_AND_UNPAIR;
+                result = TargetTypes.RemoteFactoryResetSettingsCrmx_7;
             else if (resetSettingsLights)
-                result = TargetTypes.ALLLIGHTS_RESET_SETTINGS;
+                result = TargetTypes.RemoteFactoryResetSettings_8;
             else if (unpairLights)
-                result = TargetTypes.ALLLIGHTS_UNPAIR;
+                result = TargetTypes.RemoteFactoryResetCrmx_9;
             else if (resetBluetooth)
-                result = TargetTypes.ALLLIGHTS_RESET_BLUETOOTH;
+                result = TargetTypes.RemoteFactoryResetBluetooth_10;
 
             return result;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Selmerel;
-using Keypad;
+using JaldaLin.Keypad;
 using Microsoft.Maui.Graphics;
 
 namespace JaldaLin;

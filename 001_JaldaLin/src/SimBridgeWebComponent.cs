@@ -1,3 +1,5 @@
+using Command = JaldaLin.Simulation.Command;
+
 namespace JaldaLin;
 
 internal class SimBridgeWebComponent : SimComponent
@@ -28,7 +30,7 @@ internal class SimBridgeWebComponent : SimComponent
 
     public SimBridgeWebComponent()
     {
-        _mode = wifi_ip_mode_e.ip_mode_dhcp;
+        _mode = wifi_ip_mode_e.DHCP;
         _apiKeys = new Dictionary<string, string>();
     }
 

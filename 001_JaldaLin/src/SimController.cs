@@ -1,8 +1,3 @@
-using Android.App;
-using Android.Bluetooth;
-using Android.Content;
-using Android.OS;
-using Java.Util;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

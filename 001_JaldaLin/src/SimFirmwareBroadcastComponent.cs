@@ -45,7 +45,7 @@ internal class SimFirmwareBroadcastComponent : SimComponent
         var major = ParseHex(0x0000, param, 0, 2);
         var minor = (int)ParseHex(0x0000, param, 2, 2);
         var patch = (int)ParseHex(0x0000, param, 4, 2);
-        var fversion = new FirmwareVersion((int)major, minor, patch, versionType:VersionType.User);
+        var fversion = new FirmwareVersion((int)major, minor, patch, VersionType.Universal);
 
         var productId = (int)ParseHex(0x0000, param, 6, 2);
         var hwRev = (int)ParseHex(0x0000, param, 8, 2);

@@ -17,9 +17,9 @@ public class SimLight
     public bool SimAck;
 
     public SimLight(uint uuid, int prodId, int hwRev, byte[] firmwareVersion,
-        intext_batt_type_e extBatteryType = intext_batt_type_e.disabled, 
-            intext_batt_mode_e extBatteryMode = intext_batt_mode_e.disabled, 
-            fan_ctrl_mode_e fanCtrlMode = fan_ctrl_mode_e.disabled)
+        intext_batt_type_e extBatteryType = intext_batt_type_e.UNDEFINED, 
+            intext_batt_mode_e extBatteryMode = intext_batt_mode_e.UNDEFINED, 
+            fan_ctrl_mode_e fanCtrlMode = fan_ctrl_mode_e.UNDEFINED)
     {
         Uuid = uuid;
         ProdId = prodId;
@@ -41,9 +41,9 @@ public class SimLight
             serial_number = light.Uuid,
             battery_percent = (byte)light.BatteryLevel,
             firmware_version = light.FirmwareVersion,
-            flags = (uint)(
-                GeneralInfoAckFlags.HasName | 
-                GeneralInfoAckFlags.HasBatteryLevel)
+            // Bit 16 is the powered-on flag that AckParser reads; name and battery level always
+            // come with this version's acks, so they have no flag bits.
+            flags = 1u << 16
         };
 
         return CreateAckResponse(Environment.TickCount, light.Uuid, 1, 1000, ack001);

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Diagnostics;
 using System.Text;
+using Command = JaldaLin.Simulation.Command;
 
 namespace JaldaLin;
 

@@ -1,6 +1,4 @@
-using Selmerel.Core;
 using SkiaSharp;
-using Selmerel.MAUI.Models;
 
 namespace JaldaLin;
 
@@ -38,7 +36,7 @@ public static class SkiaLayerBarHelper
     /// and is cast to a byte, so values above 255 wrap around.
     /// </summary>
     public static void DrawLayerBar(SKRect rect, SKCanvas canvas, ILayer layer, int brightness = -1,
-        LayerFx fx = LayerFx.FullColor, bool withoutIcon = false, bool withGeometry = false)
+        LayerFx fx = LayerFx.None, bool withoutIcon = false, bool withGeometry = false)
     {
         _icon = fx;
         _rect = rect;

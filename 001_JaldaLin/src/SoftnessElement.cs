@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Lib;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin
@@ -42,7 +41,7 @@ namespace JaldaLin
             };
             var result = await SelmerelNavigation.Current.ShowPopup(p);
 
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             // Percentage back to 0..255 with truncation, e.g. 50 becomes 127.

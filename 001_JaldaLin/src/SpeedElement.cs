@@ -1,4 +1,3 @@
-using Selmerel.Lib;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin
@@ -119,7 +118,7 @@ namespace JaldaLin
             var popup = TimeValueEntryPopup.CreateFor16Bit(Localization.Current.editor_speed,
                 speedValue, 0.09, 561d);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             speedValue = SpeedConvert.To16BitFromSeconds(popup.GetSeconds());

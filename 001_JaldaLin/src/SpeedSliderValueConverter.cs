@@ -25,7 +25,7 @@ namespace JaldaLin
 			var popup = TimeValueEntryPopup.CreateFor16Bit(title, time, 0.09d, 561d);
 			
 			var result = await SelmerelNavigation.Current.ShowPopup(popup);
-			if (result != PopupResult.Ok)
+			if (result != PopupResult.OK)
 			{
 				return;
 			}

@@ -107,7 +107,7 @@ namespace JaldaLin {
         /// </summary>
         void InitTime() {
             // Get settings from preferences (permanently saved settings)
-            var s = _type == UTC_ALARM_STANDBY.down 
+            var s = _type == UTC_ALARM_STANDBY.ON 
                 ? PowerSchemePref.GetPowerDownSchedule()
                 : PowerSchemePref.GetPowerUpSchedule();
 
@@ -140,7 +140,7 @@ namespace JaldaLin {
             int hour = 0, minute = 0;
 
             if (UseMauiPicker) {
-                var time = _mauiPicker.Time;
+                var time = _mauiPicker.Time.GetValueOrDefault();
                 hour   = time.Hours;
                 minute = time.Minutes;
             }
@@ -160,7 +160,7 @@ namespace JaldaLin {
             PowerSchemeSender.SendStandbySchedule(_type, s);
             PowerSchemePref.SetStandbySchedule(_type, s);
 
-            PopupResult = PopupResult.Confirm;
+            PopupResult = PopupResult.OK;
             SelmerelNavigation.Current.ClosePopup(this);
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Selmerel.Lib;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
@@ -97,7 +96,7 @@ namespace JaldaLin
             Children.Add(_onOffButton);
             Children.Add(_randomStrobeButton);
 
-            SetColumn(_randomStrobeButton, 1);
+            Grid.SetColumn(_randomStrobeButton, 1);
         }
 
         private void RandomStrobeButtonClickedHandler()

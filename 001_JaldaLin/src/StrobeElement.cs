@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Lib;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 
@@ -64,7 +63,7 @@ namespace JaldaLin
             };
             var result = await SelmerelNavigation.Current.ShowPopup(p);
 
-            if (result != PopupResult.Ok)
+            if (result != PopupResult.OK)
                 return;
 
             speed = p.PopupValue;

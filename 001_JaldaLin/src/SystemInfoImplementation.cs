@@ -22,7 +22,7 @@ public class SystemInfoImplementation : ISystemInfo
 
     public bool IsPhone => DeviceInfo.Current.Idiom == DeviceIdiom.Phone;
 
-    public string AppVersion => AppInfo.VersionString;
+    public string AppVersion => Microsoft.Maui.ApplicationModel.AppInfo.VersionString;
 
     public string AppDataDirectory => FileSystem.AppDataDirectory;
 
@@ -31,14 +31,14 @@ public class SystemInfoImplementation : ISystemInfo
     /// <summary>
     /// True for any package name that does not contain "app" in any letter case.
     /// </summary>
-    public bool IsNext => !AppInfo.PackageName.ToLower().Contains("app");
+    public bool IsNext => !Microsoft.Maui.ApplicationModel.AppInfo.PackageName.ToLower().Contains("app");
 
     public int AppBuild
     {
         get
         {
             // On a non-numeric build string this breaks into an attached debugger and returns 0.
-            if (!int.TryParse(AppInfo.BuildString, out int buildNumber))
+            if (!int.TryParse(Microsoft.Maui.ApplicationModel.AppInfo.BuildString, out int buildNumber))
             {
                 Debugger.Break();
             }

@@ -4,7 +4,6 @@ using SkiaSharp.Views.Maui;
 using SkiaSharp.Views.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using JaldaLin;
-using Android.Widget;
 using Microsoft.Maui.Platform;
 
 namespace JaldaLin;

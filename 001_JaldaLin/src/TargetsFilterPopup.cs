@@ -50,7 +50,7 @@ namespace JaldaLin
             // This is reached only when no selected target would be hidden, or after the user
             // chose Deselect.
             _controller.Filter.CloneTo(DataService.Instance.TargetFilter);
-            PopupResult = PopupResult.Ok;
+            PopupResult = PopupResult.OK;
             SelmerelNavigation.Current.ClosePopup(this);
         }
 

@@ -2,7 +2,6 @@ using JaldaLin;
 using CommunityToolkit.Maui.Views;
 using SkiaSharp;
 using SkiaSharp.Views.Maui;
-using Android.Hardware;
 
 namespace JaldaLin
 {

@@ -96,7 +96,7 @@ namespace JaldaLin
             }
             var popup = new TargetsFilterPopup();
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Apply)
+            if (result != PopupResult.OK)
             {
                 return;
             }
@@ -228,7 +228,7 @@ namespace JaldaLin
             UpdateToolbarButtons();
 
             SelmerelNavigation.Current.ShowHint(Hint.TargetsTab2, _addButton);
-            Tiamat.Track(Tiamat.Events.TargetsTabOpened);
+            Tiamat.Track(Tiamat.Events.TargetsTab_Appeared);
         }
 
         protected override void OnDisappearing()
@@ -408,7 +408,7 @@ namespace JaldaLin
             popup.Title = Localization.Current.grid_rename_tile;
             popup.Text = Localization.Localize((target as ITileItem).Name);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Apply)
+            if (result != PopupResult.OK)
             {
                 return;
             }

@@ -73,12 +73,12 @@ namespace JaldaLin {
             // The siren states are inverted relative to the labels: Off means silent on and On
             // means silent off.
             var dictionary = new Dictionary<silent_state_t, TextRadioButton> {
-                {silent_state_t.SILENT_ON,             offRadio},
-                {silent_state_t.SILENT_OFF,            onRadio},
-                {silent_state_t.SILENT_DELAYED,        delayedRadio},
+                {silent_state_t.A_SILENT_ALWAYS,             offRadio},
+                {silent_state_t.A_SILENT_NEVER,            onRadio},
+                {silent_state_t.A_SILENT_DELAYED,        delayedRadio},
             };
             if (beepEventsRadio != null)
-                dictionary.Add(silent_state_t.SILENT_EVENTS_BEEP, beepEventsRadio);
+                dictionary.Add(silent_state_t.A_SILENT_NO_BLINKING, beepEventsRadio);
 
             _sirenGroup = new RadioGroup<silent_state_t, TextRadioButton> {
                 Buttons = dictionary
@@ -178,7 +178,7 @@ namespace JaldaLin {
             SelmerelPref.alarm_permanent   = _permanentButton.IsToggled;
             SelmerelPref.alarm_blink       = _blinkSwitch.IsToggled;
 
-            PopupResult = PopupResult.Confirm;
+            PopupResult = PopupResult.OK;
             SelmerelNavigation.Current.ClosePopup(this);
         }
 

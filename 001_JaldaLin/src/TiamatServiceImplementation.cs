@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net.Http;
-using MainApp.Modules.Hush;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
 using Newtonsoft.Json;
-using Tiamat;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace JaldaLin;

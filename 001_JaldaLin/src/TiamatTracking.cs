@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 
-using Tiamat;
 
 namespace JaldaLin;
 

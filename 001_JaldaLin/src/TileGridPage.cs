@@ -91,7 +91,7 @@ public class TileGridPage<TItem, TView> : BaseCarouselPage<IEnumerable<TItem>>, 
 				TileViews[pagePosition].IsVisible = TileViews[pagePosition].AddMode;
 				TileViews[pagePosition].TileItem = null;
 			}
-			else if (TileViews[pagePosition].TileItem != tileItem)
+			else if (TileViews[pagePosition].TileItem != (ITileItem)tileItem)
 			{
 				TileViews[pagePosition].TileItem = tileItem;
 				// While arranging, a tile that becomes visible waits 20 ms first, so it appears
@@ -205,8 +205,8 @@ public class TileGridPage<TItem, TView> : BaseCarouselPage<IEnumerable<TItem>>, 
 			var view = TileViews[i];
 			var col = i % _gridConfiguration.Columns + 1;
 			var row = i / _gridConfiguration.Columns + 1;
-			SetRow(view, row);
-			SetColumn(view, col);
+			Grid.SetRow(view, row);
+			Grid.SetColumn(view, col);
 		}
 	}
 
@@ -214,7 +214,7 @@ public class TileGridPage<TItem, TView> : BaseCarouselPage<IEnumerable<TItem>>, 
 	{
 		if (item == null) return null;
 
-		return TileViews.FirstOrDefault(x => x.TileItem == item);
+		return TileViews.FirstOrDefault(x => x.TileItem == (ITileItem)item);
 	}
 
 	void ISizeAllocatedMixinClient.OnSizeAllocatedMixin(double width, double height)

@@ -29,7 +29,7 @@ namespace JaldaLin
 			var popup = TimeValueEntryPopup.CreateFor16Bit(title, time, _min / 100d, _max / 100d);
 
 			var result = await SelmerelNavigation.Current.ShowPopup(popup);
-			if (result != PopupResult.Ok)
+			if (result != PopupResult.OK)
 			{
 				return;
 			}

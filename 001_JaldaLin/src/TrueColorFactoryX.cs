@@ -1,7 +1,6 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.Maui.Graphics;
-using Selmerel.Algorithms;
 namespace JaldaLin;
 
 public static class TrueColorFactoryX

@@ -1,6 +1,6 @@
 using System;
 
-using static Selmerel.FirmwareUpdateMode;
+using static JaldaLin.FirmwareUpdateMode;
 
 namespace JaldaLin
 {

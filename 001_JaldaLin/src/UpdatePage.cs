@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using static Selmerel.FirmwareUpdateMode;
-using static Selmerel.LightsObserverMode;
+using static JaldaLin.FirmwareUpdateMode;
+using static JaldaLin.LightsObserverMode;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Threading;
@@ -151,7 +151,7 @@ namespace JaldaLin
 			// state from the first frame.
 			EnsureBridgeLightsObserverMode();
 
-			Tiamat.Track(Tiamat.Events.firmware_update_pageview);
+			Tiamat.Track(Tiamat.Events.LightsUpdatePage_Appeared);
 
 			_refreshTimer = new Timer(TimerRefreshHandler);
 			// Refreshes product infos every 10 seconds, first after 10 seconds.
@@ -280,7 +280,7 @@ namespace JaldaLin
 			}
 
 			// Skipped when an early return happens inside the try block.
-			Tiamat.Track(Tiamat.Events.firmware_update_check);
+			Tiamat.Track(Tiamat.Events.LightsUpdatePage_CheckForUpdates);
 		}
 
 		async Task<bool> SetCustomDownloadCode()
@@ -447,7 +447,7 @@ namespace JaldaLin
 			switch (mode)
 			{
 				case Batch: return new FirmwareBroadcastTaskListView();
-				default: return new ProductInfoListView();
+				default: return new ProductInfoListView(false);
 
 			}
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using static Selmerel.FirmwareUpdateMode;
+using static JaldaLin.FirmwareUpdateMode;
 
 namespace JaldaLin
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using static Selmerel.FirmwareUpdateMode;
+using static JaldaLin.FirmwareUpdateMode;
 
 namespace JaldaLin
 {

@@ -1,5 +1,4 @@
-using Selmerel;
-using static Selmerel.FirmwareUpdateMode;
+using static JaldaLin.FirmwareUpdateMode;
 
 namespace JaldaLin
 {

@@ -51,9 +51,9 @@ public class UpdateWizardStepView1 : UpdateWizardStepView
 		userContinue.Clicked += NextClickedHandler;
 
         // _button1 keeps the default row 0; row 3 is star-sized, so Next sits at the bottom.
-        SetRow(_button2, 1);
-        SetRow(_button3, 2);
-        SetRow(userContinue, 3);
+        Grid.SetRow(_button2, 1);
+        Grid.SetRow(_button3, 2);
+        Grid.SetRow(userContinue, 3);
 
         Children.Add(_button1);
         Children.Add(_button2);

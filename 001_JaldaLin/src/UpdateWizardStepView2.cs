@@ -55,18 +55,18 @@ public class UpdateWizardStepView2 : UpdateWizardStepView
         previous.Clicked += PreviousClickedHandler;
         next.Clicked += NextClickedHandler;
 
-        SetRow(productsInfos, 1);
-        SetColumnSpan(productsInfos, 2);
+        Grid.SetRow(productsInfos, 1);
+        Grid.SetColumnSpan(productsInfos, 2);
 
-        SetRow(discoverLights, 1);
-        SetColumnSpan(discoverLights, 2);
+        Grid.SetRow(discoverLights, 1);
+        Grid.SetColumnSpan(discoverLights, 2);
 
         // Previous and Next take columns 0 and 1 of row 2.
-        SetRow(previous, 2);
-        SetColumn(previous, 0);
+        Grid.SetRow(previous, 2);
+        Grid.SetColumn(previous, 0);
 
-        SetRow(next, 2);
-        SetColumn(next, 1);
+        Grid.SetRow(next, 2);
+        Grid.SetColumn(next, 1);
 
         Children.Add(productsInfos);
 

@@ -54,14 +54,14 @@ public class UpdateWizardStepView3 : UpdateWizardStepView
         previous.Clicked += PreviousClickedHandler;
         next.Clicked += NextClickedHandler;
 
-        SetRow(productsInfos, 0);
-        SetColumnSpan(productsInfos, 2);
+        Grid.SetRow(productsInfos, 0);
+        Grid.SetColumnSpan(productsInfos, 2);
 
-        SetRow(previous, 1);
-        SetColumn(previous, 0);
+        Grid.SetRow(previous, 1);
+        Grid.SetColumn(previous, 0);
 
-        SetRow(next, 1);
-        SetColumn(next, 1);
+        Grid.SetRow(next, 1);
+        Grid.SetColumn(next, 1);
 
         Children.Add(productsInfos);
         Children.Add(previous);

@@ -43,14 +43,14 @@ public class UpdateWizardStepView5 : UpdateWizardStepView
         previous.Clicked += PreviousClickedHandler;
         next.Clicked += NextClickedHandler;
 
-        SetRow(_list, 0);
-        SetColumnSpan(_list, 2);
+        Grid.SetRow(_list, 0);
+        Grid.SetColumnSpan(_list, 2);
 
-        SetRow(previous, 1);
-        SetColumn(previous, 0);
+        Grid.SetRow(previous, 1);
+        Grid.SetColumn(previous, 0);
 
-        SetRow(next, 1);
-        SetColumn(next, 1);
+        Grid.SetRow(next, 1);
+        Grid.SetColumn(next, 1);
 
 
         Children.Add(_list);

@@ -39,7 +39,7 @@ namespace JaldaLin
                 DataService.Instance.TargetFilter.ResetFilter();
                 var backup = new BackupConfig()
                 {
-                    LoadMode = BackupMode.All
+                    LoadMode = BackupMode.ALL
                 };
                 if (!string.IsNullOrEmpty(lang))
                     SelmerelPref.last_selected_language = lang;

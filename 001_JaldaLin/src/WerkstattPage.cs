@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Selmerel.Calibration;
-using Selmerel.Core;
 using Microsoft.Maui.ApplicationModel;
 using JaldaLin.Modules.RemoteControl;
 using JaldaLin.Modules.RemoteControl.Templates;

@@ -130,7 +130,7 @@ namespace JaldaLin
 
 		private void CancelHandler(object? sender, EventArgs e)
 		{
-			PopupResult = PopupResult.CANCEL;
+			PopupResult = PopupResult.Cancel;
 			SelmerelNavigation.Current.ClosePopup(this);
 		}
 

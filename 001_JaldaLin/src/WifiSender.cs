@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using JaldaLin.BoxCommands.CommandIdDictionary;
 
 namespace JaldaLin
 {
@@ -241,7 +240,7 @@ namespace JaldaLin
             command.AddParam((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_MODE, $"{((byte)mode):X2}");
             // Address, netmask and gateway are sent only in custom-IP mode. In any other mode the
             // three values are ignored.
-            if (mode == WifiIpMode.WIFI_SETIP_CUSTOM_IP)
+            if (mode == WifiIpMode.Static)
             {
                 command.AddParam((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_ADDRESS, $"{(address):X8}");
                 command.AddParam((ushort)WifiAppCommand.WIFI_CMD_CURRENT_IP_SETTING_NETMASK, $"{(netmask):X8}");

@@ -40,7 +40,7 @@ namespace JaldaLin
                 if (status.sta_is_connected <= 0)
                 {
                     var error = status.sta_last_connection_error;
-                    if (error != wifi_sta_error_e.WIFI_STA_NO_ERROR)
+                    if (error != wifi_sta_error_e.WIFI_STA_ERROR_NONE)
                     {
                         result = $"Error connecting to SSID {ssidResult}:\n{error}";
                     }
@@ -76,10 +76,10 @@ namespace JaldaLin
         {
             return mode switch
             {
-                WifiIpMode.WIFI_SETIP_DHCP => "DHCP",
-                WifiIpMode.WIFI_SETIP_X2 => "2.X",
-                WifiIpMode.WIFI_SETIP_X10 => "10.X",
-                WifiIpMode.WIFI_SETIP_CUSTOM_IP => "Static custom IP",
+                WifiIpMode.DHCP => "DHCP",
+                WifiIpMode.X2 => "2.X",
+                WifiIpMode.X10 => "10.X",
+                WifiIpMode.Static => "Static custom IP",
                 _ => "---"
             };
         }

@@ -121,9 +121,17 @@ namespace Adm.Ado.Net
 
                 // The user must log in and the token be set before the connection is created and
                 // opened, because later calls are authenticated by that token.
-                var authModel = Server.LoginUser(new LoginModel {User = scb.User, Password = scb.Password});
+                // A token given in the connection string is used as it is; a directory user logs
+                // in through the directory login.
+                if (!string.IsNullOrEmpty(scb.AccessToken))
+                    Server.SetToken(scb.AccessToken);
+                else
+                {
+                    var login = new LoginModel {User = scb.User, Password = scb.Password};
+                    var authModel = scb.IsWindowsUser ? Server.LoginActiveDirectoryUser(login) : Server.LoginUser(login);
 
-                Server.SetToken(authModel?.AuthToken);
+                    Server.SetToken(authModel?.AuthToken);
+                }
 
                 ServerConnection = Server.CreateConnection();
 

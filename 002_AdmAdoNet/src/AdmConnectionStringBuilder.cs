@@ -18,6 +18,8 @@ namespace Adm.Ado.Net
         private const string _Database = "Database";
         private const string _AuthenticationType = "AuthenticationType";
         private const string _IsTree = "IsTree";
+        private const string _IsWindowsUser = "IsWindowsUser";
+        private const string _AccessToken = "AccessToken";
         public string Server
         {
             get => GetString(_Server);
@@ -61,6 +63,24 @@ namespace Adm.Ado.Net
         {
             get => GetBool(_IsTree);
             set => SetString(_IsTree, value);
+        }
+
+        /// <summary>
+        /// The connection logs in as a directory (Windows) user instead of with user and password.
+        /// </summary>
+        public bool IsWindowsUser
+        {
+            get => GetBool(_IsWindowsUser);
+            set => SetString(_IsWindowsUser, value);
+        }
+
+        /// <summary>
+        /// A token already issued to the user; when set, the connection uses it instead of logging in.
+        /// </summary>
+        public string AccessToken
+        {
+            get => GetString(_AccessToken);
+            set => SetString(_AccessToken, value);
         }
     }
 }

@@ -86,32 +86,30 @@ namespace Adm.Ado.Net
                 {
                     // Types are added through the property, which returns the list that was just
                     // set.
-                    DataTypes.DataTypes.Add(CreateDbDataType(row));
+                    DataTypes.Add(CreateDbDataType(row));
                 }
 
                 BuildDefaultTypeSpecs();
             }
         }
 
-        private static DbDataType CreateDbDataType(DataRow row)
+        private static DbProviderDataType CreateDbDataType(DataRow row)
         {
             var coreDbType = (CoreDbType)Enum.Parse(typeof(CoreDbType), (string)row[CORE_DB_TYPE]);
             var lengthRequired = (bool)row[LENGTH_REQUIRED];
-            var dataType = coreDbType.GetDataType();
 
-            var schemaRow = new DbDataType
+            // DataType and SystemType follow from the core type.
+            var schemaRow = new DbProviderDataType
             {
                 Name = (string)row[TYPENAME],
                 ProviderEnumName = (string)row[TYPENAME],
                 CoreDbType = coreDbType,
                 IsSupported = true,
                 ProviderEnumValue = (int)row[SQL_TYPE],
-                DataType = dataType,
-                SystemType = dataType.GetSystemType(),
-                IsLengthRequied = lengthRequired,
-                IsLengthAllowed = true,
-                IsDecimalAllowed = true,
-                MaxLength = 8000
+                IsLengthOrPrecisionRequired = lengthRequired,
+                IsLengthOrPrecisionSupported = true,
+                IsScaleSupported = true,
+                MaxLengthOrPrecision = 8000
             };
 
             return schemaRow;

@@ -20,7 +20,7 @@ namespace Adm.Ado.Net
         /// </summary>
         public static void AddRelationshipFields(DataTable dataTable, IRelationship relationship)
         {
-            foreach (var field in relationship.Fields)
+            foreach (IRelationshipField field in relationship.Fields)
             {
                 var row = dataTable.NewRow();
                 row["FK_TABLE_NAME"] = relationship.ChildObjectName;

@@ -15,6 +15,16 @@ namespace JaldaLin
 
         Simulation,
 
-        Usb
+        Usb,
+
+        /// <summary>
+        /// Reached at the address read from a QR code, the bridge's identifier.
+        /// </summary>
+        QrCode,
+
+        /// <summary>
+        /// A link that carries commands in binary mode.
+        /// </summary>
+        Bin
     }
 }

@@ -2,10 +2,10 @@ namespace JaldaLin
 {
     /// <summary>
     /// Chinese text set for the app. Every label and message is assigned once in the constructor,
-    /// onto members declared in BaseLanguage, so a key that is not set here keeps whatever
-    /// BaseLanguage gives it.
+    /// onto members declared in EnglishLanguage, so a key that is not set here keeps whatever
+    /// EnglishLanguage gives it.
     /// </summary>
-    public class ChineseLanguage : BaseLanguage
+    public class ChineseLanguage : EnglishLanguage
     {
         /// <summary>
         /// Constant language code for selecting this language. It is a compile-time constant, so

@@ -33,7 +33,7 @@ namespace JaldaLin
             // Each pixel's RGB is followed by a strobe while i < strobeCount. Otherwise a blank
             // slot follows, except after the last pixel. For example, 3 pixels with 1 strobe give
             // R G B S R G B _ R G B.
-            if (table == DmxTable.NEW_RGB_0)
+            if (table == DmxTable.RGBSRGBS_0)
             {
                 for (int i = 0; i < pixelCount; i++)
                 {

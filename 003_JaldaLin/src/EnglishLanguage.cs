@@ -206,6 +206,7 @@ namespace JaldaLin
             general_no = "No";
             general_off = "OFF";
             general_ok = "OK";
+            general_unit_percent = "%";
             general_on = "ON";
             // The ellipsis is a single Unicode character, while other entries such as
             // sidebar_connecting use three dots.

@@ -1,7 +1,7 @@
 namespace JaldaLin
 {
     /// <summary>
-    /// Unknown is 255 so it stays apart from the real modes 0 to 2.
+    /// Unknown is 255 so it stays apart from the real modes 0 to 4.
     /// </summary>
     public enum FirmwareUpdateMode
     {
@@ -10,6 +10,10 @@ namespace JaldaLin
         Auto = 1,
 
         Batch = 2,
+
+        SkipBridgeUpdates = 3,
+
+        SkipLightUpdates = 4,
 
         Unknown = 255
     }

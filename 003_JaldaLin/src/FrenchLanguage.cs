@@ -5,10 +5,10 @@ using JaldaLin;
 namespace JaldaLin
 {
     /// <summary>
-    /// French strings for the app. Each field inherited from BaseLanguage is filled with its French
+    /// French strings for the app. Each field inherited from EnglishLanguage is filled with its French
     /// text in the constructor.
     /// </summary>
-    public class FrenchLanguage : BaseLanguage
+    public class FrenchLanguage : EnglishLanguage
     {
         /// <summary>
         /// Language code passed to the base class when no other id is given.

@@ -3,11 +3,11 @@ using System;
 namespace JaldaLin
 {
     /// <summary>
-    /// Supplies the German values for the text fields inherited from BaseLanguage. The only member
+    /// Supplies the German values for the text fields inherited from EnglishLanguage. The only member
     /// with logic is the constructor, which fills every field. Any field left unassigned here keeps
-    /// whatever value BaseLanguage gives it.
+    /// whatever value EnglishLanguage gives it.
     /// </summary>
-    public class GermanLanguage : BaseLanguage
+    public class GermanLanguage : EnglishLanguage
     {
         /// <summary>
         /// Language code for this translation. It must stay equal to the constructor's default
@@ -17,7 +17,7 @@ namespace JaldaLin
         public const string ID = "de";
 
         /// <summary>
-        /// The id is forwarded to BaseLanguage before any text field is assigned. Passing a
+        /// The id is forwarded to EnglishLanguage before any text field is assigned. Passing a
         /// different code reuses these German texts under that code.
         /// </summary>
         public GermanLanguage(string id = "de") : base(id)

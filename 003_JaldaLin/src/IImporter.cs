@@ -1,10 +1,7 @@
 using System.IO;
 using System.IO.Compression;
 using System.Xml.Serialization;
-using Tiamat;
-using Tiamat.Services;
 using System.Security.Cryptography;
-using static JaldaLin.LightSettings;
 using System.Runtime.CompilerServices;
 
 namespace JaldaLin

@@ -1,7 +1,5 @@
-using Tiamat;
 using System.Timers;
 using System.Runtime.CompilerServices;
-using PropertyChanged;
 
 namespace JaldaLin
 {

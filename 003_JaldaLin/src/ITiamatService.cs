@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Tiamat;
 
 namespace JaldaLin
 {
@@ -23,7 +22,7 @@ namespace JaldaLin
         /// to Firebase
         /// </summary>
         /// <param name="e"></param>
-        void Track(Events e);
+        void Track(Tiamat.Events e);
         void SessionStart();
         void SessionSend();
     }

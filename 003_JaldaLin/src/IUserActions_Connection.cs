@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Linq;
-using static JaldaLin.StorageService;
-using Tiamat;
 
 namespace JaldaLin
 {

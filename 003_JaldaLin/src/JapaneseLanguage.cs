@@ -6,11 +6,11 @@ namespace JaldaLin
 	/// Japanese text set for the shared language base. Each assignment fills one inherited text
 	/// field, and any field not set here keeps whatever value the base constructor gave it.
 	/// </summary>
-	public class JapaneseLanguage : BaseLanguage
+	public class JapaneseLanguage : EnglishLanguage
 	{
 		/// <summary>
 		/// The new modifier hides the base class ID constant. Code that reads ID through a
-		/// BaseLanguage-typed expression gets the base value, not "ja".
+		/// EnglishLanguage-typed expression gets the base value, not "ja".
 		/// </summary>
 		public new const string ID = "ja";
 

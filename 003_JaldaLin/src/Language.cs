@@ -238,6 +238,7 @@ namespace JaldaLin
         public string general_no = DefaultString;
         public string general_off = DefaultString;
         public string general_ok = DefaultString;
+        public string general_unit_percent = DefaultString;
         public string general_on = DefaultString;
         public string general_please_wait = DefaultString;
         public string general_prev = DefaultString;

@@ -57,6 +57,39 @@ namespace JaldaLin
         Gradient = 9,
         [XmlEnum("10")]
         Zebra = 10,
+        // The effects below follow on from Zebra in the order the layer code lists them.
+        [XmlEnum("11")]
+        AlternatingColors = 11,
+        [XmlEnum("12")]
+        Raw = 12,
+        [XmlEnum("13")]
+        ChaseClassic = 13,
+        [XmlEnum("14")]
+        Combustion = 14,
+        [XmlEnum("15")]
+        Meteor = 15,
+        [XmlEnum("16")]
+        Fireflies = 16,
+        [XmlEnum("17")]
+        BarGraph = 17,
+        [XmlEnum("18")]
+        Spotlight = 18,
+        [XmlEnum("19")]
+        Plasma = 19,
+        [XmlEnum("20")]
+        Pool = 20,
+        [XmlEnum("21")]
+        ThreeSixtyChase = 21,
+        [XmlEnum("22")]
+        Transmission = 22,
+        [XmlEnum("23")]
+        Chase = 23,
+        [XmlEnum("24")]
+        LineChase = 24,
+        [XmlEnum("25")]
+        Twinkles = 25,
+        [XmlEnum("26")]
+        Beat = 26,
         [XmlEnum("-1")]
         None = -1
     }

@@ -158,7 +158,7 @@ namespace JaldaLin
 					var itemVm = new LightVM(light);
 					// updateTo is walked in order, so the entries before newIndex are already
 					// placed and the insert index stays within range.
-					var newIndex = updateTo.IndexOf(light);
+					var newIndex = updateTo.ToList().IndexOf(light);
 					// Records where a run of consecutive new items starts, so the run is reported
 					// as one Add.
 					if (insertIndex < 0)
@@ -180,7 +180,7 @@ namespace JaldaLin
 					}
 					// Check for moves
 					var currentIndex = Items.IndexOf(item);
-					var newIndex = updateTo.IndexOf(light);
+					var newIndex = updateTo.ToList().IndexOf(light);
 					if (currentIndex >= 0 && newIndex >= 0 && currentIndex != newIndex)
 					{
 						// Move item to correct place in list

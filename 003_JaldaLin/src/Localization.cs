@@ -32,31 +32,31 @@ namespace JaldaLin
             // which is then left to the default branch and ends up as English; Chinese is used
             // only when it was chosen explicitly.
             if (string.IsNullOrEmpty(id))
-                if (systemLanguageId != ChineseLanguage.LanguageId)
+                if (systemLanguageId != ChineseLanguage.ID)
                     id = systemLanguageId;
 
             switch (id)
             {
-                case GermanLanguage.LanguageId:
-                    _current = new GermanLanguage(GermanLanguage.LanguageId);
+                case GermanLanguage.ID:
+                    _current = new GermanLanguage(GermanLanguage.ID);
                     break;
-                case FrenchLanguage.LanguageId:
-                    _current = new FrenchLanguage(FrenchLanguage.LanguageId);
+                case FrenchLanguage.ID:
+                    _current = new FrenchLanguage(FrenchLanguage.ID);
                     break;
-                case SpainLanguage.LanguageId:
-                    _current = new SpainLanguage(SpainLanguage.LanguageId);
+                case SpainLanguage.ID:
+                    _current = new SpainLanguage(SpainLanguage.ID);
                     break;
-                case RussianLanguage.LanguageId:
-                    _current = new RussianLanguage(RussianLanguage.LanguageId);
+                case RussianLanguage.ID:
+                    _current = new RussianLanguage(RussianLanguage.ID);
                     break;
-                case ChineseLanguage.LanguageId:
-                    _current = new ChineseLanguage(ChineseLanguage.LanguageId);
+                case ChineseLanguage.ID:
+                    _current = new ChineseLanguage(ChineseLanguage.ID);
                     break;
-                case JapaneseLanguage.LanguageId:
-                    _current = new JapaneseLanguage(JapaneseLanguage.LanguageId);
+                case JapaneseLanguage.ID:
+                    _current = new JapaneseLanguage(JapaneseLanguage.ID);
                     break;
                 default:
-                    _current = new EnglishLanguage(EnglishLanguage.LanguageId);
+                    _current = new EnglishLanguage(EnglishLanguage.ID);
                     break;
             }
 

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Tiamat;
-using Tiamat.Core;
-using Tiamat.Services;
-using Tiamat.Utils;
-using static JaldaLin.LightSettings;
 using System.Threading.Tasks;
 
 namespace JaldaLin

@@ -1,4 +1,3 @@
-using Tiamat;
 
 namespace JaldaLin
 {

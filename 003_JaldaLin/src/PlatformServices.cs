@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Tiamat.Services;
 using JaldaLin;
 
 namespace JaldaLin

@@ -96,7 +96,7 @@ namespace JaldaLin
             try
             {
                 var versionType = firmware.Version.Type;
-                if ( versionType == VersionType.Unknown || versionType == _currentRegionVersionType )
+                if ( versionType == VersionType.None || versionType == _currentRegionVersionType )
                 {
                     product.Firmwares.Add(firmware);
                 }

@@ -101,6 +101,9 @@ namespace JaldaLin
         INTEXT_BATT_TYPE_LOW_POWER = 1,
         INTEXT_BATT_TYPE_HIGH_POWER= 2,
         INTEXT_BATT_TYPE_EMPTY     = 3,
+        battery_4V5  = 4,
+        battery_8V8  = 5,
+        battery_11V4 = 6,
         UNDEFINED  = 255,
     }
 

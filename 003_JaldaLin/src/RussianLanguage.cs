@@ -2,14 +2,14 @@ namespace JaldaLin
 {
     /// <summary>
     /// Russian string table for the app. It only fills in the text members inherited from
-    /// BaseLanguage; it adds no logic of its own. Any member not assigned here keeps whatever value
-    /// BaseLanguage gives it.
+    /// EnglishLanguage; it adds no logic of its own. Any member not assigned here keeps whatever value
+    /// EnglishLanguage gives it.
     /// </summary>
-    public class RussianLanguage : BaseLanguage
+    public class RussianLanguage : EnglishLanguage
     {
         /// <summary>
-        /// The "new" modifier hides BaseLanguage.ID instead of overriding it. Code that reads ID
-        /// through the BaseLanguage type still gets the base value, and only code that names
+        /// The "new" modifier hides EnglishLanguage.ID instead of overriding it. Code that reads ID
+        /// through the EnglishLanguage type still gets the base value, and only code that names
         /// RussianLanguage.ID gets "ru".
         /// </summary>
         public new const string ID = "ru";

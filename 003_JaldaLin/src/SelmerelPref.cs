@@ -47,7 +47,7 @@ namespace JaldaLin
         public static bool screen_keepalive { get => Get(nameof(screen_keepalive), false); set => Set(nameof(screen_keepalive), value); }
         [Reset(true)]
         public static bool scene_deletes_target_selection { get => Get(nameof(scene_deletes_target_selection), false); set => Set(nameof(scene_deletes_target_selection), value); }
-        public static int power_scheme { get => Get(nameof(power_scheme), (int)POWER_SCHEME.MEDIUM); set => Set(nameof(power_scheme), value); }
+        public static int power_scheme { get => Get(nameof(power_scheme), (int)PowerSchemes.TallBrightDefault); set => Set(nameof(power_scheme), value); }
         /// <summary>
         /// The default is worked out from the stored power_scheme, so a runtime that was never set
         /// follows the scheme.
@@ -70,7 +70,7 @@ namespace JaldaLin
         [Reset(true)]
         public static bool offline_mode { get => Get(nameof(offline_mode), true); set => Set(nameof(offline_mode), value); }
         [Reset(true)]
-        public static silent_state_t alarm_siren_state { get => (silent_state_t)(byte)Get(nameof(alarm_siren_state), (int)silent_state_t.SILENT_RESTORE); set => Set(nameof(alarm_siren_state), (int)(byte)value); }
+        public static silent_state_t alarm_siren_state { get => (silent_state_t)(byte)Get(nameof(alarm_siren_state), (int)silent_state_t.A_SILENT_NEVER); set => Set(nameof(alarm_siren_state), (int)(byte)value); }
         [Reset(true)]
         public static int alarm_sensitivity { get => Get(nameof(alarm_sensitivity), 0); set => Set(nameof(alarm_sensitivity), value); }
         [Reset(true)]
@@ -85,22 +85,22 @@ namespace JaldaLin
         public static bool master_locked { get => Get(nameof(master_locked), false); set => Set(nameof(master_locked), value); }
         [Reset(true)]
         public static int dmx_light_model { get => Get(nameof(dmx_light_model), 0); set => Set(nameof(dmx_light_model), value); }
-        public static DmxDimmerCurve dmx_dimmer_curve { get => (DmxDimmerCurve)Get(nameof(dmx_dimmer_curve), (int)DmxDimmerCurve.Linear); set => Set(nameof(dmx_dimmer_curve), (int)value); }
+        public static DmxDimmerCurve dmx_dimmer_curve { get => (DmxDimmerCurve)Get(nameof(dmx_dimmer_curve), (int)DmxDimmerCurve.STANDARD_1); set => Set(nameof(dmx_dimmer_curve), (int)value); }
         [Reset(true)]
-        public static DmxTable dmx_table { get => (DmxTable)Get(nameof(dmx_table), (int)DmxTable.Latin); set => Set(nameof(dmx_table), (int)value); }
+        public static DmxTable dmx_table { get => (DmxTable)Get(nameof(dmx_table), (int)DmxTable.RGBSRGBS_0); set => Set(nameof(dmx_table), (int)value); }
         [Reset(true)]
-        public static DmxStrobe dmx_strobe { get => (DmxStrobe)Get(nameof(dmx_strobe), (int)DmxStrobe.Auto); set => Set(nameof(dmx_strobe), (int)value); }
+        public static DmxStrobe dmx_strobe { get => (DmxStrobe)Get(nameof(dmx_strobe), (int)DmxStrobe.SINGLE_0); set => Set(nameof(dmx_strobe), (int)value); }
         [Reset(true)]
         public static int dmx_address { get => Get(nameof(dmx_address), 1); set => Set(nameof(dmx_address), value); }
         [Reset(true)]
         public static int dmx_inputselect { get => Get(nameof(dmx_inputselect), 10); set => Set(nameof(dmx_inputselect), value); }
         [Reset(true)]
-        public static DmxFailure dmx_failure { get => (DmxFailure)Get(nameof(dmx_failure), (int)DmxFailure.Standalone); set => Set(nameof(dmx_failure), (int)value); }
+        public static DmxFailure dmx_failure { get => (DmxFailure)Get(nameof(dmx_failure), (int)DmxFailure.STANDALONE_3); set => Set(nameof(dmx_failure), (int)value); }
         [Reset(true)]
-        public static DmxAcFailure ac_failure { get => (DmxAcFailure)Get(nameof(ac_failure), (int)DmxAcFailure.OnWithKeyLight); set => Set(nameof(ac_failure), (int)value); }
+        public static DmxAcFailure ac_failure { get => (DmxAcFailure)Get(nameof(ac_failure), (int)DmxAcFailure.EMERGENCY_LIGHT_0); set => Set(nameof(ac_failure), (int)value); }
         public static string custom_firmware_code_string { get => Get(nameof(custom_firmware_code_string), String.Empty); set => Set(nameof(custom_firmware_code_string), value); }
         [Reset(true)]
-        public static DmxPixels dmx_pixels { get => (DmxPixels)Get(nameof(dmx_pixels), (int)DmxPixels.White); set => Set(nameof(dmx_pixels), (int)value); }
+        public static DmxPixels dmx_pixels { get => (DmxPixels)Get(nameof(dmx_pixels), (int)DmxPixels.ONE_0); set => Set(nameof(dmx_pixels), (int)value); }
         [Reset(true)]
         public static bool no_auto_bpm { get => Get(nameof(no_auto_bpm), false); set => Set(nameof(no_auto_bpm), value); }
         [Reset(true)]
@@ -154,18 +154,18 @@ namespace JaldaLin
         /// </summary>
         public static int firmware_broadcast_chunk { get => Get(nameof(firmware_broadcast_chunk), -1); set => Set(nameof(firmware_broadcast_chunk), value); }
         public static bool firmware_broadcast_install_immediately { get => Get(nameof(firmware_broadcast_install_immediately), false); set => Set(nameof(firmware_broadcast_install_immediately), value); }
-        public static FirmwareUpdateMode update_mode { get => (FirmwareUpdateMode)Get(nameof(update_mode), (int)FirmwareUpdateMode.None); set => Set(nameof(update_mode), (int)value); }
+        public static FirmwareUpdateMode update_mode { get => (FirmwareUpdateMode)Get(nameof(update_mode), (int)FirmwareUpdateMode.Manual); set => Set(nameof(update_mode), (int)value); }
         public static string web_app_key { get => Get(nameof(web_app_key), default(string)); set => Set(nameof(web_app_key), value); }
         public static string tiamat_host { get => Get(nameof(tiamat_host), "127.0.0.1:5000"); set => Set(nameof(tiamat_host), value); }
         /// <summary>
         /// The value is narrowed through byte in the same way as alarm_siren_state.
         /// </summary>
-        public static fan_ctrl_mode_e fan_mode { get => (fan_ctrl_mode_e)(byte)Get(nameof(fan_mode), (int)fan_ctrl_mode_e.DEFAULT); set => Set(nameof(fan_mode), (int)(byte)value); }
-        public static AppMode app_mode { get => (AppMode)Get(nameof(app_mode), (int)AppMode.Lights); set => Set(nameof(app_mode), (int)value); }
+        public static fan_ctrl_mode_e fan_mode { get => (fan_ctrl_mode_e)(byte)Get(nameof(fan_mode), (int)fan_ctrl_mode_e.FAN_CTRL_AUTO); set => Set(nameof(fan_mode), (int)(byte)value); }
+        public static AppMode app_mode { get => (AppMode)Get(nameof(app_mode), (int)AppMode.App); set => Set(nameof(app_mode), (int)value); }
         public static bool extras_tool { get => Get(nameof(extras_tool), default(bool)); set => Set(nameof(extras_tool), value); }
         public static bool extras_player { get => Get(nameof(extras_player), default(bool)); set => Set(nameof(extras_player), value); }
-        public static standalone_identify_color_e identify_color { get => (standalone_identify_color_e)(byte)Get(nameof(identify_color), (int)standalone_identify_color_e.White); set => Set(nameof(identify_color), (int)(byte)value); }
-        public static standalone_identify_mode_e identify_mode { get => (standalone_identify_mode_e)(byte)Get(nameof(identify_mode), (int)standalone_identify_mode_e.BlinkHigh); set => Set(nameof(identify_mode), (int)(byte)value); }
+        public static standalone_identify_color_e identify_color { get => (standalone_identify_color_e)(byte)Get(nameof(identify_color), (int)standalone_identify_color_e.IDENTIFY_WHITE); set => Set(nameof(identify_color), (int)(byte)value); }
+        public static standalone_identify_mode_e identify_mode { get => (standalone_identify_mode_e)(byte)Get(nameof(identify_mode), (int)standalone_identify_mode_e.IDENTIFY_FLASHING); set => Set(nameof(identify_mode), (int)(byte)value); }
 
         public static float ScaleFactor
         {

@@ -1,10 +1,10 @@
 namespace JaldaLin
 {
-    public class SpainLanguage : BaseLanguage
+    public class SpainLanguage : EnglishLanguage
     {
         /// <summary>
-        /// The new modifier hides BaseLanguage.ID rather than overriding it. Code that reads ID
-        /// through the BaseLanguage type still gets the base value. Because this is a const,
+        /// The new modifier hides EnglishLanguage.ID rather than overriding it. Code that reads ID
+        /// through the EnglishLanguage type still gets the base value. Because this is a const,
         /// callers compile the literal "es" into their own code, so changing it means rebuilding
         /// them.
         /// </summary>

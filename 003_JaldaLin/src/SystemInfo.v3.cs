@@ -1,4 +1,3 @@
-using Tiamat;
 using Microsoft.Maui.Devices;
 using JaldaLin;
 

@@ -59,7 +59,39 @@ namespace JaldaLin
         [XmlEnum("200")]
         Uuid = 200,
         [XmlEnum("201")]
-        TappingWithInfo = 201
+        TappingWithInfo = 201,
+        // Kinds the target list and TargetFactory use beside the ones above, numbered from 300 so
+        // they stay apart from them.
+        [XmlEnum("300")]
+        Temp = 300,
+        [XmlEnum("301")]
+        Placeholder = 301,
+        [XmlEnum("302")]
+        Add = 302,
+        [XmlEnum("303")]
+        Flash = 303,
+        [XmlEnum("304")]
+        Scene = 304,
+        [XmlEnum("305")]
+        ResetLuminaire = 305,
+        [XmlEnum("306")]
+        AboutLuminaire = 306,
+        [XmlEnum("307")]
+        AssignDeviceToSet = 307,
+        [XmlEnum("308")]
+        ShowDeviceByAddress = 308,
+        [XmlEnum("309")]
+        DeviceOnOff = 309,
+        [XmlEnum("310")]
+        UpgradeLuminaire = 310,
+        [XmlEnum("311")]
+        DeviceStrobe = 311,
+        [XmlEnum("312")]
+        DeviceAutoBeat = 312,
+        [XmlEnum("313")]
+        LoadPreset = 313,
+        [XmlEnum("314")]
+        Logogram = 314
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Tiamat;
 using JaldaLin;
 
 namespace JaldaLin

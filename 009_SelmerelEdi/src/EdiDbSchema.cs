@@ -44,15 +44,15 @@ namespace Selmerel.Edi
         [XmlIgnore]
         public EdiBase EdiItem;
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 50)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.None, Length = 50)]
         public string Dialect { get; set; }
         
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 50)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.None, Length = 50)]
         public string Version { get; set; }
         
         public string ItemID { get; set; }
 
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey, Length = 128)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.None, Length = 128)]
         public string Name { get; set; }
 
         [PersistableColumn(Length = 256)]
@@ -94,11 +94,11 @@ namespace Selmerel.Edi
     public class EdiElementDb : EdiDbItem
     {
         /// <summary>
-        /// The typed Item wraps EdiItem and is marked non-persistable; the cast throws if EdiItem
+        /// The typed Item wraps EdiItem and is stored as its XML; the cast throws if EdiItem
         /// holds another kind of item.
         /// </summary>
-        [PersistableColumn(DbType = CoreDbType.Binary,
-            ColumnFlags = PersistableColumnFlags.NonPersistable)]
+        [PersistableColumn(DbType = CoreDbType.Xml,
+            ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.Xml)]
         public EdiElement Item
         {
             get { return (EdiElement)EdiItem; }
@@ -109,8 +109,8 @@ namespace Selmerel.Edi
     [PersistableTable(TableName = "Message")]
     public class EdiMessageDb : EdiDbItem
     {
-        [PersistableColumn(DbType = CoreDbType.Binary,
-            ColumnFlags = PersistableColumnFlags.NonPersistable)]
+        [PersistableColumn(DbType = CoreDbType.Xml,
+            ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.Xml)]
         public EdiMessage Item
         {
             get { return (EdiMessage)EdiItem; }
@@ -121,8 +121,8 @@ namespace Selmerel.Edi
     [PersistableTable(TableName = "Segment")]
     public class EdiSegmentDb : EdiDbItem
     {
-        [PersistableColumn(DbType = CoreDbType.Binary,
-            ColumnFlags = PersistableColumnFlags.NonPersistable)]
+        [PersistableColumn(DbType = CoreDbType.Xml,
+            ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.Xml)]
         public EdiSegment Item
         {
             get { return (EdiSegment)EdiItem; }
@@ -134,8 +134,8 @@ namespace Selmerel.Edi
     [PersistableTable(TableName = "CompositeElement")]
     public class EdiCompositeElementDb : EdiDbItem
     {
-        [PersistableColumn(DbType = CoreDbType.Binary,
-            ColumnFlags = PersistableColumnFlags.NonPersistable)]
+        [PersistableColumn(DbType = CoreDbType.Xml,
+            ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.Xml)]
         public EdiCompositeElement Item
         {
             get { return (EdiCompositeElement)EdiItem; }

@@ -138,7 +138,7 @@ namespace Selmerel.Query
                 if (_ValueElementNames == null)
                 {
                     _ValueElementNames = new StringCollection();
-                    DataModel Model = CPMetaModel.Instance;
+                    var Model = CPMetaModel.Instance;
                     CPMetaObject meta = Model.MetaObjects[_Meta.BaseObject];
                     foreach (CPMetaElement ce in meta.Elements)
                     {

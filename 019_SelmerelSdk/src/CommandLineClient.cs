@@ -64,6 +64,12 @@ namespace Selmerel.Sdk
 		public string FileSuffix { get; set;}
 		public int InfoIndex { get; set; }
 		public int InfoMaxCount { get; set; }
+		public string LandlordUri { get; set; }
+		public ConnectionEnvironment ConnectionEnvironment { get; set; } = ConnectionEnvironment.Local;
+		public bool IsCloudDeployment { get; set; }
+		public List<long> RegressionIds { get; set; }
+		public string DeploymentName { get; set; }
+		public string DeployedItem { get; set; }
 		
 		/// <summary>
 		/// Readonly so the list itself cannot be replaced; callers add parameters to it instead.
@@ -96,5 +102,6 @@ namespace Selmerel.Sdk
 		public ErrorInfo ErrorInfo { get; set; }
 		public int StartTraceItemIndex { get; set; }
 		public int TraceEntryCount { get; set; }
+		public List<long> RegressionIds { get; set; }
 	}
 }

@@ -24,6 +24,13 @@ namespace Selmerel.Sdk
         /// <summary>
         /// Login
         /// </summary>
-        Login = 4
+        Login = 4,
+        RegressionRun = 5,
+        RegressionStatus = 6,
+        RegressionMaxTraceEntryIndex = 7,
+        DeployFromDeploymentDirectory = 8,
+        DeployDataModel = 9,
+        Deploy = 10,
+        Schedule = 11
     }
 }

@@ -6,10 +6,8 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using DashboardType = Selmerel.Core.DashboardType;
 using Deployment = Selmerel.Core.Deployment;
 using Deployment2 = Selmerel.Core.Deployment2;
-using TaskStatus = Selmerel.Core.TaskStatus;
 
 namespace Selmerel.Sdk
 {
@@ -17,9 +15,10 @@ namespace Selmerel.Sdk
 	/// Client for the server's REST interface. The base class addresses routes under "api"; the
 	/// three helper sets below address "api/account", "api/auth" and "api/adm". Each blocking
 	/// member has an asynchronous twin that builds the same route and the same query parameters, so
-	/// a change to one should be made to both.
+	/// a change to one should be made to both. Members not declared here are those of
+	/// TransferRestServerClient.
 	/// </summary>
-	public class TransferClient : RestClientSelmerelServerBase, ITransferServerProxy, ITransferServerProxyAsync, ISchedulerServerAsync<ScheduledJobTransfer>
+	public class TransferClient : TransferRestServerClient, ITransferServerProxy, ITransferServerProxyAsync, ISchedulerServerAsync<ScheduledJobTransfer>
 	{
 		/// <summary>
 		/// Each helper set is bound to its own route prefix. A route built with UriTemplates lands
@@ -32,7 +31,7 @@ namespace Selmerel.Sdk
 		private ClusterSettings _clusterSettings;
 
         public TransferClient(string serverUri, int timeout = 100, bool compressed = false) 
-           : base(serverUri, "api", timeout, compressed)
+           : base(serverUri, timeout, compressed)
         {
 			// All three helper sets are handed the base class's Client, so they share one HTTP
 			// connection setup rather than each opening their own.
@@ -713,7 +712,7 @@ namespace Selmerel.Sdk
 			// The returned token and user are pushed into the shared app context, which then loads
 			// permissions. A null response would throw here after the server has already accepted
 			// the login.
-			JaldaLinContext.LoginUserAndLoadPermissions(result.AuthToken, result.UserName, result.IsSuperUser);
+			LoadPermissions(result);
 			return result;
 		}
 
@@ -723,7 +722,7 @@ namespace Selmerel.Sdk
 		/// </summary>
 		public bool LogoutUser()
 		{
-			JaldaLinContext.LogoutUser();
+			JaldaLinContext.UserAccess.LogoutUser();
 			var result = AccountHelpers.Get<bool>(UriTemplates.BuildUri("Logout"));
             return result;
 		}
@@ -811,7 +810,7 @@ namespace Selmerel.Sdk
 		/// The named tuple elements are a compile-time convenience only. Whether the JSON maps onto
 		/// them depends on how the server shapes each element.
 		/// </summary>
-		public (string name, bool enabled, string message)[] GetAllPermittedCommands()
+		public (string, bool, string)[] GetAllPermittedCommands()
 		{
 			var result = AuthorizationHelpers.Get<(string name, bool enabled, string message)[]>(UriTemplates.BuildUri("PermittedCommands"));
 
@@ -1473,7 +1472,7 @@ namespace Selmerel.Sdk
 			await LogoutUserAsync();
 			AuthModel result = await AccountHelpers.PostAsync<AuthModel, LoginModel>(UriTemplates.BuildUri("Login"), info);
 
-			JaldaLinContext.LoginUserAndLoadPermissions(result.AuthToken, result.UserName, result.IsSuperUser);
+			LoadPermissions(result);
 			return result;
 		}
 
@@ -1483,7 +1482,7 @@ namespace Selmerel.Sdk
 		/// </summary>
 		public async Task<bool> LogoutUserAsync()
 		{
-			JaldaLinContext.LogoutUser();
+			JaldaLinContext.UserAccess.LogoutUser();
 			var result = await AccountHelpers.GetAsync<bool>(UriTemplates.BuildUri("Logout"));
 			return result;
 		}

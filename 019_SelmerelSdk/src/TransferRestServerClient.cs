@@ -1207,6 +1207,14 @@ namespace Selmerel.Sdk
             return await Helpers.PostAsync<object, PythonRunSettings>(UriTemplates.BuildUri("RunPythonCode"), cancellationTokenSource, settings);
         }
 
+        public async Task<RunPythonResponse> RunOCRPytesseractScript(string sourceFile, string outputFile, int confidence, bool removeTables, int dpi)
+        {
+            var response = await Helpers.GetAsync<Response<RunPythonResponse>>(UriTemplates.BuildUri(
+                "RunOCRPytesseractScript?sourceFile={sourceFile}&outputFile={outputFile}&confidence={confidence}&removeTables={removeTables}&dpi={dpi}",
+                Uri.EscapeDataString(sourceFile), Uri.EscapeDataString(outputFile), confidence, removeTables, dpi));
+            return response.Result;
+        }
+
         public async Task<Response<bool>> AddHelperAgentAsync(string serializedTemplate)
         {
             return await Helpers.PostAsync<Response<bool>, string>(UriTemplates.BuildUri("HelperAgent/Add"),serializedTemplate);

@@ -68,7 +68,7 @@ namespace Selmerel.TransferServiceSkeleton
 
         private static void DurationSecondsFilter(SqlWhere whr, string duration)
         {
-            AddBinaryExpressionIfValid(whr, "DurationMilliSeconds", duration, SqlBinaryOperatorType.Lesser, int.Parse(duration) != 0);
+            AddBinaryExpressionIfValid(whr, "DurationMilliSeconds", duration, SqlBinaryOperatorType.LessThan, int.Parse(duration) != 0);
         }
 
         private static void ResponseSizeFilter(SqlWhere whr, string responseSize)
@@ -78,12 +78,12 @@ namespace Selmerel.TransferServiceSkeleton
 
         private static void StatusFilter(SqlWhere whr, string status)
         {
-            AddBinaryExpressionIfValid(whr, "Status", $"%{status}%", SqlBinaryOperatorType.StringLike, status != "All");
+            AddBinaryExpressionIfValid(whr, "Status", $"%{status}%", SqlBinaryOperatorType.Like, status != "All");
         }
 
         private static void URLFilter(SqlWhere whr, string url)
         {
-            AddBinaryExpressionIfValid(whr, "Url", url, SqlBinaryOperatorType.StringLike);
+            AddBinaryExpressionIfValid(whr, "Url", url, SqlBinaryOperatorType.Like);
         }
 
         private static void AddEnumTypeFilter(SqlWhere whr, string columnName, string columnValue, Type enumType)
@@ -181,8 +181,8 @@ namespace Selmerel.TransferServiceSkeleton
             var server = _tenantService.GetCurrentServer();
 
             SqlWhere whr = new();
-            whr.AddBinaryExpression("CreateDtTm", fromTo.From, SqlBinaryOperatorType.GreaterOrEqual);
-            whr.AddBinaryExpression("CreateDtTm", fromTo.To, SqlBinaryOperatorType.Lesser);
+            whr.AddBinaryExpression("CreateDtTm", fromTo.From, SqlBinaryOperatorType.GreaterThanEqual);
+            whr.AddBinaryExpression("CreateDtTm", fromTo.To, SqlBinaryOperatorType.LessThan);
 
             string sql = server.DbInfo.GenerateSql(whr);
             sql = sql.RemoveString("WHERE", StringComparison.CurrentCulture);

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Web.Services.Description;
-using System.Web.Services.Discovery;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using Selmerel.Core;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.Serialization;
-using System.Web.Services.Discovery;
 using System.Web.Services.Description;
 using System.ServiceModel.Description;
 

@@ -17,5 +17,7 @@ public enum AggregateType
     CountUnique,
     DataGrid,
     Range,
-    Heatmap
+    Heatmap,
+    None,
+    Density
 }

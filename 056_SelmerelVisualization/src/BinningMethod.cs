@@ -11,4 +11,5 @@ public enum BinningMethod
     SquareRoot,
     SturgesFormula,
     RiceRule,
+    None,
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Visualization
 {
@@ -89,12 +88,12 @@ function renderItem(params, api) {
             text = AddtooltipOptionsHistogram(text).Append(",\n");
             if (!string.IsNullOrEmpty(plotProperties.Note) && !string.IsNullOrWhiteSpace(plotProperties.Note)) text = AddNoteGraphic(text, plotProperties.Note, plotProperties.Title).Append(",\n");
             // Spike plots hide x-axis labels.
-            var showAxisLabel = plotProperties.plotType == Enums.PlotType.Spike ? "false" : "true";
+            var showAxisLabel = plotProperties.plotType == PlotType.Spike ? "false" : "true";
             text = AddXAxisOptionsWithInterval(text, new AxisOptions(plotProperties.XAxisLabel, false), showAxisLabel).Append(",\n");
             text = AddYAxisOptionsBaseWithFormat(text, new AxisOptions(plotProperties.YAxisLabel, false, plotProperties.IsInverted)).Append(",\n");
             // Only continuous data gets a smoothed line. Otherwise the value is empty, which emits
             // smooth: ''.
-            var smoothline = plotProperties.DataType == Enums.MappedDataType.Continuous ? "true" : "";
+            var smoothline = plotProperties.DataType == MappedDataType.Continuous ? "true" : "";
             var showLabels = plotProperties.ShowDataLabels ? "true" : "false";
             text = AddHistogramSeries(text, showLabels, smoothline);
             text.Append("};\n");

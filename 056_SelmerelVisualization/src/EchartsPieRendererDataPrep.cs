@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.Visualization
 {
@@ -114,7 +113,7 @@ namespace Selmerel.Visualization
             text.Append("series:[\n");
             // The doughnut and plain pie differ only in radius, position and selection mode. Both
             // map each row to {value: Data, name: Category}.
-            text = (plotProperties.PieType == Enums.PieType.Doughnut ?
+            text = (plotProperties.PieType == PieType.Doughnut ?
                 AddPieSeriesDoughnut(text, plotProperties) :
                 AddPieSeries(text, plotProperties)).Append(",\n");
             text.Append("    ],\n");

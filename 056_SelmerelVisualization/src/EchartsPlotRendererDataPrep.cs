@@ -5,7 +5,6 @@ using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
 using Selmerel.Visualization.PlotProviders;
-using Selmerel.Core.Models;
 using Selmerel.Localization;
 
 namespace Selmerel.Visualization;

@@ -1,6 +1,5 @@
 using System.Text;
 using System.Text.Json;
-using Selmerel.Analytics.Models;
 using Selmerel.Core;
 
 namespace Selmerel.Visualization;

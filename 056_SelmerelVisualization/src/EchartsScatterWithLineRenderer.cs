@@ -1,4 +1,3 @@
-using Selmerel.Analytics.Models;
 using Selmerel.Core;
 using System.Text;
 using System.Text.Json;

@@ -1,6 +1,5 @@
 using System.Text;
 using System.Text.Json;
-using Selmerel.Analytics.Models;
 
 namespace Selmerel.Visualization;
 

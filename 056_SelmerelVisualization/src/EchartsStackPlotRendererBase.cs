@@ -1,5 +1,4 @@
 using System.Text;
-using Selmerel.Analytics.Models;
 
 namespace Selmerel.Visualization;
 

@@ -8,7 +8,7 @@ namespace Selmerel.Visualization
     public class SeasonalPlotProperties : PlotPropertiesBase
     {
         public int DataIndex;
-        public TimeFrequency YAxisFrequency = TimeFrequency.Year;
+        public TimeFrequency YAxisFrequency = TimeFrequency.Yearly;
 
         public SeasonalPlotProperties()
         {

@@ -10,4 +10,10 @@ internal class AiDataSourceManager
     /// Names are dictionary keys, so each appears once.
     /// </summary>
     public IEnumerable<string> DataSourceNames => _dataSources.Keys;
+
+    public IEnumerable<IDataObject> ResolveDataSource(string dataSourceName, IReadOnlyDictionary<string, string> values)
+    {
+        if (_dataSources.TryGetValue(dataSourceName, out var dataSource))
+            yield return dataSource;
+    }
 }

@@ -744,6 +744,7 @@ namespace Selmerel.Localization
         public LocalizableMessage DatabaseP0NotFound = new("Database {0} not found.");
         public LocalizableMessage DatabasePathIsNotProvided = new("Database path is not provided.");
         public LocalizableMessage DatabaseProviderP0IsNotInstalledOnThisMachine = new("Database provider {0} is not installed on this machine.");
+        public LocalizableMessage DatabaseServiceUriMustBeProvided = new("Database service URI must be provided.");
         public LocalizableMessage DatabaseTableP0DoesNotExist = new("Database table {0} does not exist.");
         public LocalizableMessage DatabaseTypeOfSharedConnectionP0IsDifferentFromCurrentDatabaseTypeP1 = new("Database type of shared connection {0} is different from current database type {1}.");
         public LocalizableMessage DataConversionError_CannotConvertP0ToTypeP1 = new("Data conversion error. Cannot convert {0} to type {1}.");
@@ -2201,6 +2202,7 @@ namespace Selmerel.Localization
         public LocalizableMessage MatchSequenceCannotBeEmpty = new("Match sequence cannot be empty.");
         public LocalizableMessage MatchThresholdMustBeGreaterthan0AndLessThan1 = new("Match threshold must be greaterthan {0} and less than 1.");
         public LocalizableMessage MatchValueForNotProvidedForHierarchicalLayout = new("Match value for not provided for hierarchical layout.");
+        public LocalizableMessage MaxClientActivationError = new("Max client activation error.");
         public LocalizableMessage MaxClientConnectionError = new("Max client connection error.");
         public LocalizableMessage MaxDeployedJobLimitReached = new("Max deployed job limit reached.");
         public LocalizableMessage MaxDepthValueCannotBeZero = new("Max depth value cannot be zero.");
@@ -3109,6 +3111,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ServerUrlCannotBeEmpty = new("Server URL cannot be empty.");
         public LocalizableMessage ServerWasUnableToWriteTraceItemsToDatabase = new("Server was unable to write trace items to database.");
         public LocalizableMessage ServiceNameNull = new("Service name null.");
+        public LocalizableMessage ServiceP0DoesNotExist = new("Service {0} does not exist.");
         public LocalizableMessage SetActiveRowIdentifierForSpecifiedFields = new("Set active row identifier for specified fields.");
         public LocalizableMessage SetAllowsNullPropertyForSpecifiedFields = new("Set allows null property for specified fields.");
         public LocalizableMessage SetDataTypeForSpecifiedFields = new("Set data type for specified fields.");

@@ -15,7 +15,12 @@ namespace MSMQ.Messaging
         public MessageQueueException(string message) : base(message) { }
     }
 
-    public class XmlMessageFormatter
+    /// <summary>Turns a message body into its stored form and back; this stand-in stores bodies as XML text.</summary>
+    public interface IMessageFormatter
+    {
+    }
+
+    public class XmlMessageFormatter : IMessageFormatter
     {
         public XmlMessageFormatter(Type[] targetTypes) => TargetTypes = targetTypes;
 
@@ -27,6 +32,8 @@ namespace MSMQ.Messaging
         public string Id { get; internal set; }
         public object Body { get; internal set; }
         public int BodyType { get; internal set; }
+        /// <summary>The body in its stored (XML) form, read from the start.</summary>
+        public Stream BodyStream { get; internal set; }
 
         public void Dispose() { }
     }
@@ -63,10 +70,12 @@ namespace MSMQ.Messaging
         public MessageQueue(string path) => Path = path;
 
         public string Path { get; }
-        public XmlMessageFormatter Formatter { get; set; }
+        public IMessageFormatter Formatter { get; set; }
 
         private string Folder => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "msmq",
             string.Concat(Path.Select(c => char.IsLetterOrDigit(c) ? char.ToLowerInvariant(c) : '_')));
+
+        public static bool Exists(string path) => Directory.Exists(new MessageQueue(path).Folder);
 
         public static MessageQueue Create(string path)
         {
@@ -88,6 +97,8 @@ namespace MSMQ.Messaging
 
         public Message Receive(TimeSpan timeout) => Take(null, timeout, remove: true);
         public Message Peek(TimeSpan timeout) => Take(null, timeout, remove: false);
+        /// <summary>Waits until a message is there.</summary>
+        public Message Peek() => Take(null, Timeout.InfiniteTimeSpan, remove: false);
         public Message ReceiveById(string id, TimeSpan timeout) => Take(id, timeout, remove: true);
         public Message PeekById(string id, TimeSpan timeout) => Take(id, timeout, remove: false);
 
@@ -101,13 +112,18 @@ namespace MSMQ.Messaging
 
         internal Message Read(string file)
         {
-            using var stream = File.OpenRead(file);
-            return new Message { Id = System.IO.Path.GetFileNameWithoutExtension(file), Body = new XmlSerializer(typeof(string)).Deserialize(stream) };
+            var bytes = File.ReadAllBytes(file);
+            return new Message
+            {
+                Id = System.IO.Path.GetFileNameWithoutExtension(file),
+                Body = new XmlSerializer(typeof(string)).Deserialize(new MemoryStream(bytes)),
+                BodyStream = new MemoryStream(bytes, writable: false)
+            };
         }
 
         private Message Take(string id, TimeSpan timeout, bool remove)
         {
-            var until = DateTime.UtcNow + timeout;
+            var until = timeout == Timeout.InfiniteTimeSpan ? DateTime.MaxValue : DateTime.UtcNow + timeout;
             do
             {
                 foreach (var file in MessageFiles().Where(f => id == null || System.IO.Path.GetFileNameWithoutExtension(f) == id))

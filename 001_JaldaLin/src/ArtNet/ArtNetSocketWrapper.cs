@@ -101,7 +101,7 @@ namespace JaldaLin.ArtNet
 					return;
 				}
 
-				var result = ArtNetPacket.Create(receiveData);
+				var result = ArtNetPacket.Create(receiveData, null);
 				NewPacket?.Invoke(result);
 			}
 			catch (Exception ex)

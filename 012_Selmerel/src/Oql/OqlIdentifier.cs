@@ -111,9 +111,9 @@ namespace Selmerel.Oql
                 return false;
 
             // True when any node of the path is an element member whose relationship is
-            // many-to-one.
+            // many-to-one; an element reached without a relationship has none.
             return Path.Nodes.Cast<ObjectPathNode>().Any(
-                node => node.MemberType == MemberType.Element && node.Relationship.Cardinality == RelationshipCardinality.ManyToOne
+                node => node.MemberType == MemberType.Element && node.Relationship?.Cardinality == RelationshipCardinality.ManyToOne
             );
         }
 

@@ -1697,7 +1697,7 @@ namespace Selmerel.Oql
                     {
                         new SqlSelectItemExpression(new SqlConstant
                         {
-                            DataType = DataType.Integer,
+                            DataType = DataType.String,
                             Value = "x"
                         })
                     }

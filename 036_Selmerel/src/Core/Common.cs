@@ -17,6 +17,12 @@ public static class Common
     public const int MaxNameLength = 256;
 
     /// <summary>
+    /// The key handed to the Rebex components at start-up; none ships with this source, so it stays
+    /// unset unless the host sets it.
+    /// </summary>
+    public static string RebexLicenseKey { get; set; }
+
+    /// <summary>
     /// The version of the product's core assembly, e.g. "11.2.0.0"; it parses with new Version(...).
     /// </summary>
     public static string GetVersion()

@@ -33,5 +33,6 @@ public enum ConnectionEnvironment
     [EnumDescription("SelmerelCloud")]SelmerelCloud,
     [EnumDescription("MockOnly")]MockOnly,
     [EnumDescription("Full")]Full,
-    [EnumDescription("Cloud")]Cloud
+    [EnumDescription("Cloud")]Cloud,
+    [EnumDescription("Mongo")]Mongo
 }

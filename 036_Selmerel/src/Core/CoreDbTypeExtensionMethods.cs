@@ -373,6 +373,51 @@ public static class CoreDbTypeExtensionMethods
     /// This starts empty and is filled exactly once by the static constructor. It is keyed by
     /// CoreDbType, and each key must be unique.
     /// </summary>
+    /// <summary>
+    /// CoreDbTypes that the drivers' type lists name and that behave as an older CoreDbType: each takes that
+    /// type's DbType, DataType and type info.
+    /// </summary>
+    private static readonly Dictionary<CoreDbType, CoreDbType> _behavesAs = new()
+    {
+        { CoreDbType.DateTime2, CoreDbType.DateTime },
+        { CoreDbType.VariableNumeric, CoreDbType.Number },
+        { CoreDbType.Numeric, CoreDbType.Number },
+        { CoreDbType.Memo, CoreDbType.Text },
+        { CoreDbType.Clob, CoreDbType.LongText },
+        { CoreDbType.NClob, CoreDbType.NText },
+        { CoreDbType.DateTimeOffset, CoreDbType.DateTimeWithZone },
+        { CoreDbType.SqlMaxLengthString, CoreDbType.NVarcharMax },
+        { CoreDbType.SqlMaxLengthAnsiString, CoreDbType.VarCharMax },
+        { CoreDbType.SqlMaxLengthGuid, CoreDbType.Guid },
+        { CoreDbType.SingleCurrency, CoreDbType.SmallMoney },
+        { CoreDbType.SmallCurrency, CoreDbType.SmallMoney },
+        { CoreDbType.CharString, CoreDbType.Char },
+        { CoreDbType.BlobString, CoreDbType.Blob },
+        { CoreDbType.ByteArray, CoreDbType.VarBinaryMax },
+        { CoreDbType.Image, CoreDbType.Blob },
+        { CoreDbType.NetworkAddress, CoreDbType.VarChar },
+        { CoreDbType.StringVariableLength, CoreDbType.Text },
+        { CoreDbType.StringMax, CoreDbType.NVarcharMax },
+        { CoreDbType.AnsiStringMax, CoreDbType.VarCharMax },
+        { CoreDbType.StructuredString, CoreDbType.VarBinary },
+        { CoreDbType.Object, CoreDbType.Text },
+        { CoreDbType.LargeVector, CoreDbType.Vector },
+        { CoreDbType.BitVector, CoreDbType.BVector },
+        { CoreDbType.SparseVector, CoreDbType.SVector },
+        { CoreDbType.TextSearchVector, CoreDbType.TsVector },
+        { CoreDbType.Float, CoreDbType.Single },
+        { CoreDbType.Int8Unsigned, CoreDbType.UByte },
+        { CoreDbType.Int16Unsigned, CoreDbType.UInt16 },
+        { CoreDbType.Int32Unsigned, CoreDbType.UInt32 },
+        { CoreDbType.Int64Unsigned, CoreDbType.UInt64 },
+        { CoreDbType.BlobTiny, CoreDbType.TinyBlob },
+        { CoreDbType.BlobMedium, CoreDbType.MediumBlob },
+        { CoreDbType.BlobLong, CoreDbType.LongBlob },
+        { CoreDbType.ClobTiny, CoreDbType.TinyText },
+        { CoreDbType.ClobMedium, CoreDbType.MediumText },
+        { CoreDbType.Uuid, CoreDbType.Guid },
+    };
+
     private static readonly Dictionary<CoreDbType, CoreDbTypeInfo> CoreDbTypeInfos = [];
     #endregion
 
@@ -503,6 +548,15 @@ public static class CoreDbTypeExtensionMethods
         DefineCoreDbType(CoreDbType.TsVector,                 BulkInsertDataType.VARCHAR, maxLength: 8000,               isLengthRequired:   true, charType: CharType.Ansi);
         DefineCoreDbType(CoreDbType.SVector,                  BulkInsertDataType.VARBINARY, maxLength: 0,                isLengthSupported: true);
         DefineCoreDbType(CoreDbType.BVector,                  BulkInsertDataType.VARBINARY, maxLength: 0,                isLengthSupported: true);
+
+        foreach (var (coreDbType, existing) in _behavesAs)
+        {
+            _coreDbTypeToDbType[coreDbType] = _coreDbTypeToDbType[existing];
+            _coreDbTypeToDataType[coreDbType] = existing.GetDataType();
+            var info = CoreDbTypeInfos[existing];
+            DefineCoreDbType(coreDbType, info.BulkInsertDataType, info.MaxLengthOrPrecision, info.Precision, info.Scale, info.MaxValue,
+                info.IsLengthOrPrecisionRequired, info.IsScaleRequired, info.IsLengthOrPrecisionSupported, info.IsScaleSupported, info.CharType);
+        }
 
         // This must run after every DefineCoreDbType call. AddSynonym indexes CoreDbTypeInfos for
         // both the key and the synonym, and any type not yet defined raises KeyNotFoundException.

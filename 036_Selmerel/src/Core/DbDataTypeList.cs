@@ -29,6 +29,12 @@ public class DbDataTypeList : List<DbProviderDataType>
 	public Type ProviderEnumType { get; }
 
 	/// <summary>
+	/// Type specs a provider names as its default for a DataType; the type processor built from
+	/// this list uses them before its own choice.
+	/// </summary>
+	public List<DbTypeSpec> DefaultDbTypes { get; } = new List<DbTypeSpec>();
+
+	/// <summary>
 	/// Adds the main type first and then one entry per synonym, each with the same settings; the
 	/// returned array has the main type at index 0.
 	/// </summary>

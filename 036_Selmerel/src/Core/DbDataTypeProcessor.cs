@@ -19,6 +19,7 @@ namespace Selmerel.Core
 		private List<IDbProviderDataType> _dataTypes;
 		private readonly Dictionary<CoreDbType, List<IDbProviderDataType>> _providerTypes = [];
 		private readonly Dictionary<string, List<IDbProviderDataType>> _providerTypesByName = new(StringComparer.OrdinalIgnoreCase);
+		private readonly List<DbTypeSpec> _defaultDbTypes;
 
 		/// <summary>
 		/// Constructs a new instance of the DataTypeProcessor object with a
@@ -27,6 +28,7 @@ namespace Selmerel.Core
 		public DbDataTypeProcessor(IEnumerable<DbProviderDataType> types)
 		{
 			_loadedDataTypes = new LoadedDataTypes(this);
+			_defaultDbTypes = (types as DbDataTypeList)?.DefaultDbTypes;
 			LoadTypes(types);
 		}
 
@@ -350,6 +352,20 @@ namespace Selmerel.Core
 
 		public IDbTypeSpec GetDefaultDbTypeSpec(DataType dataType, long fieldLength = -1, int decimalLength = -1)
 		{
+			// A default the provider's type list names for this DataType wins over the choice below.
+			var spec = _defaultDbTypes?.FirstOrDefault(item => item.DataType == dataType);
+			if (spec != null)
+			{
+				return new DbTypeSpec
+				{
+					DatabaseTypeName = spec.DatabaseTypeName,
+					DataType = dataType,
+					DecimalLength = decimalLength == -1 ? spec.DecimalLength : decimalLength,
+					Length = fieldLength == -1 ? spec.Length : fieldLength,
+					CoreDbType = GetDbDataType(spec.DatabaseTypeName).CoreDbType,
+				};
+			}
+
 			var dbType = GetType(dataType, fieldLength, decimalLength);
 			return new DbTypeSpec
 			{

@@ -113,6 +113,7 @@ namespace Selmerel.Core
         {
             OriginalException = other.OriginalException;
             Message = other.Message;
+            Code = other.Code;
             StackTrace = other.StackTrace;
             SourceObject = other.SourceObject;
             ExceptionClassName = other.ExceptionClassName;
@@ -137,6 +138,12 @@ namespace Selmerel.Core
         public bool IsCrash { get; set; }
 
         public string Message { get; set; }
+
+        /// <summary>
+        /// The code an outside service reported with the error (for example a failed OpenAI
+        /// fine-tuning job's error code).
+        /// </summary>
+        public string Code { get; set; }
 
         public string StackTrace { get; set; }
 

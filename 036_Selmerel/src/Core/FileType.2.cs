@@ -358,5 +358,7 @@ public enum FileType
     Access,
     ASTR,
     ASD,
-    ADMDL
+    ADMDL,
+    Pac,
+    Acm
 }

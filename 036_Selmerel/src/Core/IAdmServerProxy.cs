@@ -33,4 +33,8 @@ public interface IAdmServerProxy : ITransferProxyBase, IDisposable
     AdmDbMetadata GetDbMetadata(string databaseName, DateTime existingDate = default);
     AuthModel LoginActiveDirectoryUser(LoginModel info);
     long StartDataValidation(string databaseName, object validationOptions);
+    void RepopulateCache(string databaseName, string entityName);
+    EntityCacheInfo GetCacheInfo(string databaseName, string entityName);
+    EntityCacheInfoDetailed GetCacheInfoDetailed(string databaseName, string entityName);
+    EntityCacheInfo[] GetCacheInfos(string databaseName);
 }

@@ -9,6 +9,10 @@ namespace Selmerel.Core;
 /// </summary>
 public interface IDataModelInfo : IQueryMetaProvider
 {
+    /// <summary>
+    /// The data model's name, which also names its OData service.
+    /// </summary>
+    string Name { get; }
     IDbDataModel DataModel { get; }
     ErrorInfo ErrorInfo { get; }
     VirtualDbStatus Status { get; }

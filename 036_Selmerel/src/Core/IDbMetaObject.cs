@@ -3,7 +3,7 @@ namespace Selmerel.Core
 	/// <summary>
 	/// Meta object mapped onto a database table.
 	/// </summary>
-	public interface IDbMetaObject : IMetaObject
+	public interface IDbMetaObject : IMetaObject, INamedHasEntityType
 	{
 		string TableName { get; }
 		string TableSchema { get; }

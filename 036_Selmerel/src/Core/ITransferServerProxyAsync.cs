@@ -28,7 +28,7 @@ public interface ITransferServerProxyAsync : ITransferProxyBase, ISchedulerServe
     /// Returns a string from the server for the uploaded file. The flag chooses a temporary
     /// directory instead of the regular target.
     /// </summary>
-    Task<string> UploadFileOnServer(FileUploadSettings fileUploadSettings, bool isTempDirectory);
+    Task<string> UploadFileOnServer(FileUploadSettings fileUploadSettings, bool isTempDirectory = false);
 
     /// <summary>
     /// deleteAfterFetch defaults to true, so a plain call removes the file on the server once it is
@@ -449,6 +449,11 @@ public interface ITransferServerProxyAsync : ITransferProxyBase, ISchedulerServe
     /// Returns dynamic, so callers get no compile-time checking of the result.
     /// </summary>
     Task<dynamic> RunPythonCodeAsync(PythonRunSettings settings, CancellationTokenSource cancellationTokenSource);
+
+    /// <summary>
+    /// Runs the server's Tesseract OCR script on a file the server can read, writing the text to outputFile.
+    /// </summary>
+    Task<RunPythonResponse> RunOCRPytesseractScript(string sourceFile, string outputFile, int confidence, bool removeTables, int dpi);
     
     Task<FunctionDefinition[]> GetLlmFunctionsAsync();
 

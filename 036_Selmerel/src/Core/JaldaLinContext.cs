@@ -184,7 +184,14 @@ public static class JaldaLinContext
 
     public static IDataModelCache DataModelCache { get; set; }
     public static IAdemClientModelInfoCache AdmClientModelCache { get; set; }
-    public static IAdmDbServer AdmDbServer { get; set; }
+    /// <summary>
+    /// The ADM server of the current host (set by its virtual data model component).
+    /// </summary>
+    public static IAdmDbServer AdmDbServer
+    {
+        get => Host?.AdmDbServer;
+        set => Host.AdmDbServer = value;
+    }
     public static IDbProviderManager DbProvidersFreeToUse { get; set; }
     public static IFSProviderManager FSProviders { get; set; }
     public static IFunctionManager Functions { get; set; }

@@ -117,6 +117,11 @@ namespace Selmerel.Core
         [EnumDescription("Cancel Requested")]CancelRequested,
         [EnumDescription("Cached")]Cached,
         [EnumDescription("Acknowledging")]Acknowledging,
-        [EnumDescription("Abnormal")]Abnormal
+        [EnumDescription("Abnormal")]Abnormal,
+        [EnumDescription("Passed")]Passed,
+        [EnumDescription("Other")]Other,
+        [EnumDescription("Unable To Stop")]UnableToStop,
+        [EnumDescription("Warnings")]Warnings,
+        [EnumDescription("Failed Records Not Empty")]FailedRecordsNotEmpty
     }
 }

@@ -678,7 +678,11 @@ namespace Selmerel.Core
 
         }
 
-        public static string ToJson(this IDataObject record, bool setDefaultsForNullValues = false, bool isIndented = false, bool writeDescendents = true)
+        /// <summary>
+        /// With includeNullValues false, elements whose value is null are left out rather than
+        /// written as JSON null.
+        /// </summary>
+        public static string ToJson(this IDataObject record, bool setDefaultsForNullValues = false, bool isIndented = false, bool writeDescendents = true, bool includeNullValues = true)
         {
             // A null record gives an empty string, not "null".
             if (record == null)
@@ -687,7 +691,7 @@ namespace Selmerel.Core
             using var jsonWriter = new JsonTextWriter(stringWriter);
             if (isIndented)
                 jsonWriter.Formatting = Newtonsoft.Json.Formatting.Indented;
-            var dataWriter = new JsonDataWriter(writeDescendents: writeDescendents);
+            var dataWriter = includeNullValues ? new JsonDataWriter(writeDescendents: writeDescendents) : new JsonDataWriterExemptingNulls();
             // Filling defaults changes the record itself, not a copy, before it is written.
             if (record is IEditableObject eObj && setDefaultsForNullValues)
                 eObj.SetDefaultValuesWhenNull();

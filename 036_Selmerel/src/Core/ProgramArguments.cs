@@ -6,7 +6,7 @@ namespace Selmerel.Core
     /// Used to store and parse any program arguments supplied to the program from
     /// command line during the start up.
     /// </summary>
-    public abstract class ProgramArguments
+    public class ProgramArguments
     {
         /// <summary>
         /// Option string to indicate Run switch.
@@ -148,18 +148,24 @@ namespace Selmerel.Core
         /// derived parameter a list of available program options should be
         /// given; also a default option should be made, and the parser and 
         /// command checker should be configured by overriding the protected
-        /// methods. 
+        /// methods. The server programs have no default option, so an argument
+        /// given without a switch is ignored.
         /// </summary>
-        protected abstract ProgramOption GetDefaultOption();
+        protected virtual ProgramOption GetDefaultOption() => null;
 
         /// <summary>
         /// To be overridden in descendent class. For a new instance of a 
         /// derived parameter a list of available program options should be
         /// given; also a default option should be made, and the parser and 
         /// command checker should be configured by overriding the protected
-        /// methods. 
+        /// methods. The server programs read EXE (true runs the server as a
+        /// console program instead of a service) and PORT (the port it listens on).
         /// </summary>
-        protected abstract void InitOptions();
+        protected virtual void InitOptions()
+        {
+            Options.Add(new ProgramOption('E', "EXE", true));
+            Options.Add(new ProgramOption('P', "PORT", true));
+        }
 
         /// <summary>
         /// Returns the list of available program options.

@@ -317,6 +317,17 @@ public static class RestApiHelper
         url.AddQueryParameter(p.Name, p.Value?.ToString(), mappedParameter != null && mappedParameter.SendValueAsPlainText);
     }
 
+    /// <summary>
+    /// The scheme and authority of an absolute URL as written, e.g.
+    /// "https://api.example.com:8443/v1/items?page=2" gives "https://api.example.com:8443".
+    /// </summary>
+    public static string ExtractBaseUrl(string url)
+    {
+        var start = url.IndexOf("://", StringComparison.Ordinal);
+        var end = start < 0 ? -1 : url.IndexOfAny(['/', '?', '#'], start + 3);
+        return end < 0 ? url : url[..end];
+    }
+
     public static string ExtractResourceWithoutBaseUrl(string baseUrl, string nextPageUrl)
     {
         return nextPageUrl.StartsWith(baseUrl) ? nextPageUrl[baseUrl.Length..] : nextPageUrl;

@@ -63,4 +63,9 @@ public class ServerMonitoringInfo
     public string LatestClientVersion { get; set; }
 
     public string RequiredClientVersion { get; set; }
+
+    /// <summary>
+    /// When the server's tables last changed, so a client can tell what to reload.
+    /// </summary>
+    public LastUpdateDates LastUpdateDates { get; set; }
 }

@@ -329,6 +329,20 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// True when the path equals the other path or lies under it ("a/b/c" under "a/b", "A.B" under "A"),
+        /// ignoring case.
+        /// </summary>
+        public static bool StartsWithOrEqualsPath(this string path, string other)
+        {
+            if (path == null || other == null || !path.StartsWith(other, StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+
+            return path.Length == other.Length || other.Length == 0 || "/\\.".IndexOf(other[^1]) >= 0 || "/\\.".IndexOf(path[other.Length]) >= 0;
+        }
+
+        /// <summary>
         /// Compares two texts ordinally, ignoring case.
         /// </summary>
         public static bool EqualsCi(this string text, string other)
@@ -543,6 +557,14 @@ namespace Selmerel.Core
             return path.GetFileType() == FileType.ReportModel;
         }
 
+        /// <summary>
+        /// Whether the path names a predictive analytics canvas (.pac) or model (.acm).
+        /// </summary>
+        public static bool IsAnalyticsDocument(this string path)
+        {
+            return path.GetFileType() is FileType.Pac or FileType.Acm;
+        }
+
         public static bool IsAiTemplate(this string path)
         {
             return path.GetFileType() == FileType.AiTemplate;
@@ -641,6 +663,21 @@ namespace Selmerel.Core
                 return path;
 
             nodes.RemoveAt(index);
+            return string.Join(separator.ToString(), nodes);
+        }
+
+        /// <summary>
+        /// The path with name inserted as the node at the index, e.g. "Action.Field" with "Output"
+        /// gives "Action.Output.Field"; an index past the last node appends name.
+        /// </summary>
+        public static string InsertNode(this string path, string name, int index = 1, char separator = '.')
+        {
+            if (path == null)
+                return null;
+
+            var nodes = path.Split(separator).ToList();
+            index = GetNodeIndex(nodes.ToArray(), index);
+            nodes.Insert(Math.Clamp(index, 0, nodes.Count), name);
             return string.Join(separator.ToString(), nodes);
         }
 
@@ -913,6 +950,16 @@ namespace Selmerel.Core
         public static string ReplaceQoutesWithSpace(this string text)
         {
             return text?.Replace("\"", " ").Trim();
+        }
+
+        /// <summary>
+        /// Splits a list of file paths on the spaces between them; a path holding spaces is written
+        /// in double quotes and keeps them, so a.txt "b c.txt" gives a.txt and "b c.txt".
+        /// </summary>
+        public static string[] GetSpaceSeparatedFilepaths(this string text)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(text, "\"[^\"]*\"|[^\\s\"]+")
+                .Select(match => match.Value).ToArray();
         }
     }
 }

@@ -26,7 +26,7 @@ public static class FunctionDefinitionExtensionMethods
 		};
 	}
 
-	public static object BuildSchemaForParameters(FunctionParameter[] parameters)
+	public static object BuildSchemaForParameters(this FunctionParameter[] parameters)
 	{
 		// Property names must be unique, since ToDictionary throws on a duplicate name.
 		var schema = new

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Selmerel.ApiFramework.Controllers;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
+using Selmerel.DataTransfer.Server;
 using Selmerel.Core.AI.Interaction;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Core.Multitenancy;
@@ -972,6 +973,10 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         [HttpPost("RunPythonCode")]
         public async Task<ActionResult<object>> RunPythonCode([FromBody] PythonRunSettings settings) =>
             await PythonCodeHelpers.RunPythonCodeAsync(settings, this.Host);
+
+        [HttpGet("RunOCRPytesseractScript")]
+        public ActionResult<Response<RunPythonResponse>> RunOCRPytesseractScript(string sourceFile, string outputFile, int confidence, bool removeTables, int dpi) =>
+            OCRServerHelper.RunOCRPytesseractScript(sourceFile, outputFile, confidence, removeTables, dpi);
 
         [HttpGet("Cluster")]
         [AllowAnonymous]

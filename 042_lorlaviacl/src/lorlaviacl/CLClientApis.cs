@@ -4,6 +4,7 @@ using Selmerel.Sdk;
 using Selmerel.Transfer.AdmServer;
 using Selmerel.Transfer.Server;
 using Selmerel.DataContracts;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace lorlaviacl;
 

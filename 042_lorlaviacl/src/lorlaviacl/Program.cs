@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Selmerel.DataContracts;
+using Selmerel.DataContracts.Authentication;
 using System.Threading.Tasks;
 using System.Diagnostics;
 using Selmerel.DataTransfer;
@@ -310,9 +311,9 @@ namespace lorlaviacl
 
         private static int GetExitCode(CommandLineClientResponse response)
         {
-            // Succeeded, Passed and Other map to exit code 0. Unknown maps to 10. Any other status
+            // Completed, Passed and Other map to exit code 0. Unknown maps to 10. Any other status
             // uses its enum value as the exit code.
-            if (response.Status == JobStatus.Succeeded || response.Status == JobStatus.Passed
+            if (response.Status == JobStatus.Completed || response.Status == JobStatus.Passed
                     || response.Status == JobStatus.Other)
             {
                 return 0;

@@ -75,7 +75,7 @@ namespace JaldaLin
             var fwByte1 = ack.firmware_version[0];
             var fwByte2 = ack.firmware_version[1];
             var fwByte3 = ack.firmware_version[2];
-            var fwVer = new FirmwareVersion(fwByte1, fwByte2, fwByte3, VersionType.RF1);
+            var fwVer = new FirmwareVersion(fwByte1, fwByte2, fwByte3, VersionType.Universal);
             payload.FirmwareVersionBuildNumber = fwVer.VersionNumber;
             payload.BatteryLevel = (int)ack.battery_percent;
             // Shifts the raw value down by 256, so a raw 200 becomes -56.
@@ -95,17 +95,17 @@ namespace JaldaLin
             var dmxPixels = ack.dmx_pixels >> 1;
             dmxPixels = Math.Min(dmxPixels, 3);
             dmxPixels = Math.Max(dmxPixels, 0);
-            payload.DmxPixels = ValidateEnumValue<DmxPixels>((DmxPixels)dmxPixels, DmxPixels.DmxPixelsOff);
+            payload.DmxPixels = ValidateEnumValue<DmxPixels>((DmxPixels)dmxPixels, DmxPixels.ONE_0);
             // The table mode is read from byte 25 of the raw reply, not from the parsed struct.
-            payload.DmxTable = ValidateEnumValue<DmxTable>((DmxTable)data[25], DmxTable.DmxTableLite);
+            payload.DmxTable = ValidateEnumValue<DmxTable>((DmxTable)data[25], DmxTable.UNDEFINED);
             var dmxStrobe = ack.dmx_strobe;
             // Clamped to 0..2 before the enum check.
-            dmxStrobe = Math.Min(dmxStrobe, 2);
-            dmxStrobe = Math.Max(dmxStrobe, 0);
-            payload.DmxStrobe = ValidateEnumValue<DmxStrobe>((DmxStrobe)dmxStrobe, DmxStrobe.DmxStrobeFast);
-            // Failure modes come from raw bytes 27 and 28. Undefined values fall back to Ignore.
-            payload.DmxFail = ValidateEnumValue((DmxFailure)data[27], DmxFailure.Ignore);
-            payload.AcFail = ValidateEnumValue((DmxAcFailure)data[28], DmxAcFailure.Ignore);
+            dmxStrobe = Math.Min(dmxStrobe, (byte)2);
+            dmxStrobe = Math.Max(dmxStrobe, (byte)0);
+            payload.DmxStrobe = ValidateEnumValue<DmxStrobe>((DmxStrobe)dmxStrobe, DmxStrobe.UNDEFINED);
+            // Failure modes come from raw bytes 27 and 28. Undefined values fall back to UNDEFINED.
+            payload.DmxFail = ValidateEnumValue((DmxFailure)data[27], DmxFailure.UNDEFINED);
+            payload.AcFail = ValidateEnumValue((DmxAcFailure)data[28], DmxAcFailure.UNDEFINED);
             payload.Hours = ack.hour_counter;
             var sn = "";
             // Four 32-bit words become 8 upper-case hex digits each, giving a 32-character string.
@@ -254,13 +254,13 @@ namespace JaldaLin
             payload.PwmFps = ack.pwm_fps / (float)32768;
             payload.BatteryWear = ack.battery_cycles;
             payload.BatteryQuality = (int)ack.battery_quality;
-            payload.DimmerCurve = ValidateEnumValue<DmxDimmerCurve>((DmxDimmerCurve)ack.dimmer_curve, DmxDimmerCurve.Low);
+            payload.DimmerCurve = ValidateEnumValue<DmxDimmerCurve>((DmxDimmerCurve)ack.dimmer_curve, DmxDimmerCurve.UNDEFINED);
             payload.TemporaryName = (CheckBit(0, ack.flags));
             payload.TurnBy180 = (CheckBit(1, ack.flags));
             payload.CrmxMetadataUpdated = (CheckBit(2, ack.flags));
             payload.TemporaryNameChanged = (CheckBit(3, ack.flags));
             // The fan bit is read only when withV12 is set; otherwise the fan always reports off.
-            payload.FanByDmx = withV12 ? (CheckBit(4, ack.flags) ? DmxFan.DmxFanOn : DmxFan.DmxFanOff) : DmxFan.DmxFanOff;
+            payload.FanByDmx = withV12 ? (CheckBit(4, ack.flags) ? DmxFan.ON : DmxFan.OFF) : DmxFan.OFF;
             payload.EnableBlueModeByIR = CheckBit(5, ack.flags);
             payload.AlarmSilent = (silent_state_t)(byte)(ack.flags & 3);
             payload.IntExtBattMode = (intext_batt_mode_e)ack.intext_batt_mode;

@@ -254,9 +254,9 @@ namespace JaldaLin
             light.Set3Addr = Set3Addr;
             light.DmxAddress = DmxAddress;
             /* if CMX is installed then it could be DMX_PIXELS_OFF - check against product false */
-            if ((DmxPixels != DmxPixels.DmxPixelsOff) && (ProductRepository.GetProduct(light.ProdId, light.HwRev).PixelCountAll == 1))
+            if ((DmxPixels != DmxPixels.ONE_0) && (ProductRepository.GetProduct(light.ProdId, light.HwRev).PixelCountAll == 1))
             {
-                light.DmxPixels = DmxPixels.DmxPixelsOff;
+                light.DmxPixels = DmxPixels.ONE_0;
             }
             else
             {
@@ -264,7 +264,7 @@ namespace JaldaLin
             }
             // The universe table needs pixel mode, so it falls back to Lite. This uses the pixel
             // value decided just above, so it must come after that step.
-            if ((light.DmxPixels == DmxPixels.DmxPixelsOff) && (DmxTable == DmxTable.DmxTableUniverse))
+            if ((light.DmxPixels == DmxPixels.ONE_0) && (DmxTable == DmxTable.DmxTableUniverse))
             {
                 light.DmxTable = DmxTable.DmxTableLite;
             }

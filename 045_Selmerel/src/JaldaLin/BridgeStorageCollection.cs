@@ -93,13 +93,13 @@ namespace JaldaLin
                         && string.IsNullOrEmpty(bridge.NetworkAddress)
                         && string.IsNullOrEmpty(bridge.BluetoothAddress))
                     {
-                        bridge.LastConnectionMethod = BridgeConnectionMethod.WifiSoftAp; // default bridge from factory
+                        bridge.LastConnectionMethod = BridgeConnectionMethod.Wifi_AP; // default bridge from factory
                         bridge.NetworkAddress = "192.168.4.1"; // default bridge from factory
                     }
 
                     // Infers the method from the stored address. Bluetooth wins when both
                     // addresses are set.
-                    if (bridge.LastConnectionMethod == BridgeConnectionMethod.None)
+                    if (bridge.LastConnectionMethod == BridgeConnectionMethod.Unknown)
                     {
                         if (!string.IsNullOrEmpty(bridge.BluetoothAddress))
                             bridge.LastConnectionMethod = BridgeConnectionMethod.Bluetooth;
@@ -108,9 +108,9 @@ namespace JaldaLin
                             // Only the factory soft-AP address means soft-AP. Any other network
                             // address is treated as station mode.
                             if (bridge.NetworkAddress.Equals("192.168.4.1"))
-                                bridge.LastConnectionMethod = BridgeConnectionMethod.WifiSoftAp;
+                                bridge.LastConnectionMethod = BridgeConnectionMethod.Wifi_AP;
                             else
-                                bridge.LastConnectionMethod = BridgeConnectionMethod.WifiStation;
+                                bridge.LastConnectionMethod = BridgeConnectionMethod.Wifi_STA;
                         }
                         else
                             continue; // no connection info, truly a legacy item

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Selmerel;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 
@@ -45,7 +44,7 @@ namespace JaldaLin
       SelmerelConnection _connection;
 		public bool TransmitProgramOnEditorAppear;
 		NewProgram _newProgram;
-		readonly FirmwareVersion _minLayersVersion = new FirmwareVersion(5, 8, 1, VersionType.Normal);
+		readonly FirmwareVersion _minLayersVersion = new FirmwareVersion(5, 8, 1, VersionType.Universal);
 		ProductInfo _bridgeProductInfo;
 		IProgram _editedScene;
 
@@ -126,7 +125,7 @@ namespace JaldaLin
 			 // Every loaded light is flagged IsNew, replacing any stored flags, so the first
 			 // LightObserver_ProcessLights pass always reports changes and refreshes the light
 			 // view models.
-			 light.Flags = LightFlags.IsNew;
+			 light.Flags = LightFlags.Added;
 		 }
 		 var lightVMs = lightEntities.Select(light => new LightVM(light));
 		 LightsVmCollection = new LightsVMCollection(lightVMs);
@@ -457,7 +456,7 @@ namespace JaldaLin
          }
 
          var layer = _layers[id];
-         layer.State = LayerState.Normal;
+         layer.State = LayerState.Added;
          // Reset comes after marking the slot used so that a reused slot starts from default
          // values.
          layer.Reset();
@@ -501,7 +500,7 @@ namespace JaldaLin
 
          var newLayer = _layers[id];
          layer.CloneTo(newLayer);
-         newLayer.State = LayerState.Normal;
+         newLayer.State = LayerState.Added;
 
          lock (_locker)
          {
@@ -581,7 +580,7 @@ namespace JaldaLin
       {
          // Backup layers from the incoming set and the current store together must fit in the 512
          // slots.
-         return layers.Concat(_layers).Count(l => l.State == LayerState.Backup) <= 512;
+         return layers.Concat(_layers).Count(l => l.State == LayerState.Volatile) <= 512;
       }
 
       /// <summary>
@@ -616,7 +615,7 @@ namespace JaldaLin
 
             var freeLayer = _layers[freeId];
             backupLayer.CloneTo(freeLayer);
-            freeLayer.State = LayerState.Backup;
+            freeLayer.State = LayerState.Volatile;
             updatedLayers.Add(freeLayer);
             result.Add(backupLayer.Id, freeLayer.Id);
          }
@@ -815,20 +814,20 @@ namespace JaldaLin
 
             foreach (var light in _lights.FindAll(l => l.ToDelete()))
             {
-               light.Flags |= LightFlags.ToDelete;
+               light.Flags |= LightFlags.Deleted;
             }
 
-            var toDelete = _lights.FindAll(l => l.Flags.HasFlag(LightFlags.ToDelete));
+            var toDelete = _lights.FindAll(l => l.Flags.HasFlag(LightFlags.Deleted));
             foreach (var light in toDelete)
             {
                Connection.Delete(light);
                _lights.Remove(light);
             }
 
-            var toLightUpdate = _lights.FindAll(l => l.Flags.HasFlag(LightFlags.ToUpdate));
+            var toLightUpdate = _lights.FindAll(l => l.Flags.HasFlag(LightFlags.Updated));
             Connection.UpdateAll(toLightUpdate, false);
 
-            var haveNew = _lights.Any(l => l.Flags.HasFlag(LightFlags.IsNew));
+            var haveNew = _lights.Any(l => l.Flags.HasFlag(LightFlags.Added));
 
             hasChanges = toDelete.Count > 0 || toLightUpdate.Count > 0 || haveNew;
          }
@@ -886,7 +885,7 @@ namespace JaldaLin
 				         // next observer pass.
 				         if (add)
 				         {
-					         light.Flags |= LightFlags.IsNew;
+					         light.Flags |= LightFlags.Added;
 					         Connection.Insert(light);
 				         }
 				         else
@@ -908,12 +907,9 @@ namespace JaldaLin
 			ack.payload.FillLight(light);
 			switch (ack.ackType)
 			{
-				// These reply types show the light answered, so its retry count and timestamp are
-				// reset.
-				case (int)CommandCode.BcBuildReply:
-				case (int)CommandCode.BcInitRedoneReply:
-				case (int)CommandCode.BridgeLightModelAck:
-				case (int)CommandCode.AvDiscoveryReply:
+				// The general info ack is the light's regular status reply: it shows the light
+				// answered, so its retry count and timestamp are reset.
+				case (int)sch_ack_type.LSPROTO_ACK_GENERAL_INFO:
 					light.Retries = 0;
 					light.UpdatedAt = Environment.TickCount;
 					break;
@@ -973,7 +969,7 @@ namespace JaldaLin
          }
          // UpdateLight only flags the light; the row is written later by
          // LightObserver_ProcessLights, which collects every light flagged ToUpdate.
-         light.Flags |= LightFlags.ToUpdate;
+         light.Flags |= LightFlags.Updated;
       }
 	   #endregion
 
@@ -1060,7 +1056,7 @@ namespace JaldaLin
 		{
 			// The bridge entry is listed only while update mode is Off, and it is always kept at
 			// index 0, which the removal branch relies on.
-			ProductInfo currBridgeProductInfo = SelmerelPref.update_mode == FirmwareUpdateMode.Off
+			ProductInfo currBridgeProductInfo = SelmerelPref.update_mode == FirmwareUpdateMode.Manual
                ? _bridgeProductInfo
                : null;
          if (currBridgeProductInfo != null)
@@ -1486,7 +1482,7 @@ namespace JaldaLin
 					CloneProgramTo(program, sp);
 				}
 
-				Connection.UpdateAll(foundScenePrograms, transaction:true);
+				Connection.UpdateAll(foundScenePrograms, true);
 			}
 		}
 
@@ -1570,7 +1566,7 @@ namespace JaldaLin
 				var layers = Instance.GetProgramLayers(source);
 				foreach (var layer in layers)
 				{
-					layer.State = LayerState.Backup;
+					layer.State = LayerState.Volatile;
 				}
 			}
 		}
@@ -1718,7 +1714,7 @@ namespace JaldaLin
 			{
 				_targets.Remove(deletedTarget);
 				Connection.Delete(deletedTarget);
-				Connection.UpdateAll(updated, transaction:true);
+				Connection.UpdateAll(updated, true);
 			}
 		}
 
@@ -1940,9 +1936,9 @@ namespace JaldaLin
 			}
 			InsertTarget(target);
 			// The All Lights target becomes selected when no other target is selected.
-			if (target.Type == TargetTypes.AllLights)
+			if (target.Type == TargetTypes.All)
 			{
-				if (!AnyTarget(t => t.IsSelected && t.Type != TargetTypes.AllLights))
+				if (!AnyTarget(t => t.IsSelected && t.Type != TargetTypes.All))
 				{
 					target.IsSelected = true;
 					UpdateTarget(target);
@@ -1959,7 +1955,7 @@ namespace JaldaLin
 
 		public void AddAllLightsTarget(ITarget target)
 		{
-			target.Type = TargetTypes.AllLights;
+			target.Type = TargetTypes.All;
 			target.Name = Localization.Current.target_all_lights;
 			AddTargetFromUser(target);
 		}
@@ -2068,7 +2064,7 @@ namespace JaldaLin
 
 			lock (_locker)
 			{
-				Connection.UpdateAll(targets, transaction: true);
+				Connection.UpdateAll(targets, true);
 			}
 
 			if (type != TargetUpdateType.None)
@@ -2118,7 +2114,7 @@ namespace JaldaLin
 
 			// All Lights and Tapping are exclusive: selecting one clears every other target, and
 			// selecting any other target clears All Lights and all Tapping targets.
-			if (target.Type == TargetTypes.AllLights ||
+			if (target.Type == TargetTypes.All ||
 				 target.Type == TargetTypes.Tapping)
 			{
 				foreach (var t in targets)
@@ -2132,7 +2128,7 @@ namespace JaldaLin
 			}
 			else
 			{
-				var all = targets.FirstOrDefault(t => t.Type == TargetTypes.AllLights);
+				var all = targets.FirstOrDefault(t => t.Type == TargetTypes.All);
 				if (all != null)
 				{
 					all.IsSelected = false;
@@ -2179,7 +2175,7 @@ namespace JaldaLin
 			{
 				return;
 			}
-			var all = targets.FirstOrDefault(t => t.Type == TargetTypes.AllLights);
+			var all = targets.FirstOrDefault(t => t.Type == TargetTypes.All);
 			if (all == null)
 			{
 				return;
@@ -2263,7 +2259,7 @@ namespace JaldaLin
 			// With All Lights selected, brightness applies to the All Lights target alone.
 			if (IsAllTargetSelected())
 			{
-				selected = selected.Where(target => target.Type == TargetTypes.AllLights);
+				selected = selected.Where(target => target.Type == TargetTypes.All);
 			}
 			return selected;
 		}
@@ -2283,7 +2279,7 @@ namespace JaldaLin
 			var targets = GetTargets();
 			var updated = new List<ITarget>();
 
-			if (target.Type == TargetTypes.AllLights)
+			if (target.Type == TargetTypes.All)
 			{
 				foreach (var tar in targets)
 				{
@@ -2304,7 +2300,7 @@ namespace JaldaLin
 		{
 			// An All Lights target with auto beat stands for everything, so only it is returned.
 			var targets = FindTargets(t => t.AutoBeat);
-			var allLights = targets.Where(t => t.Type == TargetTypes.AllLights);
+			var allLights = targets.Where(t => t.Type == TargetTypes.All);
 			if (allLights.Any())
 			{
 				return allLights;
@@ -2329,13 +2325,13 @@ namespace JaldaLin
 
 		bool IsAllTargetSelected()
 		{
-			return AnyTarget(t => t.IsSelected && t.Type == TargetTypes.AllLights);
+			return AnyTarget(t => t.IsSelected && t.Type == TargetTypes.All);
 		}
 
 		public void ValidateTargetSelection()
 		{
 			var selected = GetSelectedTargets();
-			var all = selected.FirstOrDefault(t => t.Type == TargetTypes.AllLights);
+			var all = selected.FirstOrDefault(t => t.Type == TargetTypes.All);
 			if (all == null)
 			{
 				return;
@@ -2364,7 +2360,7 @@ namespace JaldaLin
 				}
 				switch (t.Type)
 				{
-					case TargetTypes.AllLights:
+					case TargetTypes.All:
 					case TargetTypes.Product:
 					case TargetTypes.Tapping:
 					case TargetTypes.Add:
@@ -2376,7 +2372,7 @@ namespace JaldaLin
 
 		public bool HasAllLightsTarget()
 		{
-			return AnyTarget(t => t.Type == TargetTypes.AllLights);
+			return AnyTarget(t => t.Type == TargetTypes.All);
 		}
 
 		/// <summary>

@@ -23,7 +23,7 @@ namespace JaldaLin
         private double _uploadProgress = 0;
         public double UploadProgress { get { return _uploadProgress; } private set { SetProperty(ref _uploadProgress, value); } }
 
-        private FirmwareBroadcastState _state = FirmwareBroadcastState.Not_started;
+        private FirmwareBroadcastState _state = FirmwareBroadcastState.Idle;
         public FirmwareBroadcastState State { get { return _state; } private set { SetProperty(ref _state, value); } }
 
         public bool BatchModeAutoReboot { get; set; }
@@ -49,7 +49,7 @@ namespace JaldaLin
             Watch.OnStage(state);
             // The stage is recorded before the watch stops, so Not_started still appears in the
             // timing data.
-            if (state == FirmwareBroadcastState.Not_started)
+            if (state == FirmwareBroadcastState.Idle)
             {
                 Watch.Stop();
             }

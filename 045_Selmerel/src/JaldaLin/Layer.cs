@@ -384,7 +384,7 @@ namespace JaldaLin {
                 while (ccount < this.MinimumColorCount) {
                     // This relies on Color0 through Color7 having consecutive values in
                     // LayerParam, so Color0 + 2 is Color2.
-                    var param = LayerParam.Color0 + ccount;
+                    var param = LayerParam.RGB0 + ccount;
 
                     this.SetColor((int)ccount, defaultColors[(int)ccount]);
                     ccount++;
@@ -395,7 +395,7 @@ namespace JaldaLin {
 
             // When the count is unchanged, the returned array is empty.
             if (ccount != this.ColorCount) {
-                list.Insert(0, LayerParam.Color_Count);
+                list.Insert(0, LayerParam.ColorCount);
                 this.ColorCount = ccount;
             }
 
@@ -638,7 +638,7 @@ namespace JaldaLin {
                 this.Speed = value;
                 break;
                 // SpeedDelay is stored in PreDelay, which is also the high byte of Speed16Bit.
-                case LayerParam.SpeedDelay:
+                case LayerParam.PreDelay:
                 this.PreDelay = value;
                 break;
                 case LayerParam.EdgeFade:
@@ -680,7 +680,7 @@ namespace JaldaLin {
                 return this.Length;
                 case LayerParam.Speed:
                 return this.Speed;
-                case LayerParam.SpeedDelay:
+                case LayerParam.PreDelay:
                 return this.PreDelay;
                 case LayerParam.EdgeFade:
                 return this.EdgeFade;
@@ -708,7 +708,7 @@ namespace JaldaLin {
             this.Repeat = 1;
             this.Loop = 0;
             this.Direction = 0;
-            this.Edge = LayerEdge.Normal;
+            this.Edge = LayerEdge.InOut_0;
             this.EdgeFade = 128;
             this.Fx = LayerFx.Raw;
             this.ColorCount = 1;

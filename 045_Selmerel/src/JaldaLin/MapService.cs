@@ -81,7 +81,7 @@ namespace JaldaLin
             {
                 Name = name,
                 Background = background,
-                Modules = new List<TargetMapModuleType> { TargetMapModuleType.Leader },
+                Modules = new List<TargetMapModuleType> { TargetMapModuleType.Target },
                 Items = new List<TargetMapItem>()
             };
 

@@ -1,4 +1,3 @@
-using Selmerel.Base.Database;
 using SQLite;
 using System.Xml.Serialization;
 

@@ -198,12 +198,12 @@ namespace JaldaLin
         }
 
         /// <summary>
-        /// Same shape as Create(TargetTypes.Light, prodId), plus a name.
+        /// Same shape as Create(TargetTypes.Product, prodId), plus a name.
         /// </summary>
         public static ITarget CreateForProduct(int prodId, string name)
         {
             var target = Create();
-            target.Type = TargetTypes.Light;
+            target.Type = TargetTypes.Product;
             target.ProdId = prodId;
             target.Name = name;
 
@@ -218,7 +218,7 @@ namespace JaldaLin
         {
             return new Target()
             {
-                Type = TargetTypes.PairingCommand,
+                Type = TargetTypes.TappingWithInfo,
                 IsSystemCommand = true,
                 TappingControl = control,
                 TappingInfoString = tappingMessage
@@ -247,7 +247,7 @@ namespace JaldaLin
             Target target = new Target() { Type = type };
             switch (type)
             {
-                case TargetTypes.Light:
+                case TargetTypes.Product:
                     target.ProdId = param;
                     break;
                 case TargetTypes.Set:
@@ -266,7 +266,7 @@ namespace JaldaLin
                 case TargetTypes.UpgradeLuminaire:
                 case TargetTypes.DeviceStrobe:
                 case TargetTypes.DeviceAutoBeat:
-                case TargetTypes.PairingCommand:
+                case TargetTypes.TappingWithInfo:
                     target.IsSystemCommand = true;
                     break;
                 default:

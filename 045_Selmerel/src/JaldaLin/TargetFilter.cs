@@ -126,14 +126,14 @@ namespace JaldaLin {
                     case TargetFilter.TargetType.SyncSet:
                         // Because && binds tighter than ||, any target with a nonzero LightUuid
                         // matches SyncSet whatever its type.
-                        b = target.Type == TargetTypes.Dynamic && target.SetSize > 1 || target.LightUuid != 0L;
+                        b = target.Type == TargetTypes.Set && target.SetSize > 1 || target.LightUuid != 0L;
                         break;
                     case TargetType.FlowSet:
-                        b = target.Type == TargetTypes.Dynamic && target.SetSize == 1;
+                        b = target.Type == TargetTypes.Set && target.SetSize == 1;
 
                         break;
                     case TargetFilter.TargetType.IndividualLights:
-                        b = target.Type == TargetTypes.Dynamic && target.LightUuid == 0;
+                        b = target.Type == TargetTypes.Set && target.LightUuid == 0;
                         break;
                     default:
                         Debugger.Break();

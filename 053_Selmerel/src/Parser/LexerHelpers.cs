@@ -351,20 +351,20 @@ namespace Selmerel.Parser
 		public static bool IsComparison(this LexerTokenKind kind) => ComparisonTokens.Contains(kind);
 
 		/// <summary>
-		/// Typed null literals share the data type of their non-null kind, so null_integer is Int32
+		/// Typed null literals share the data type of their non-null kind, so null_integer is typed
 		/// like Integer. Any non-literal kind throws.
 		/// </summary>
 		public static DataType GetLiteralDataType(this LexerToken token) =>
 			token.Kind switch
 			{
 				Integer or
-					Null_integer => DataType.Int32,
+					Null_integer => DataType.Integer,
 
 				Real or
-					Null_real => DataType.Double,
+					Null_real => DataType.Real,
 
 				Date or
-					Null_date => DataType.DateTime,
+					Null_date => DataType.Date,
 
 				LexerTokenKind.Boolean or
 					Null_boolean or

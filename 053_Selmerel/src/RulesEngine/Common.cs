@@ -67,7 +67,10 @@ namespace Selmerel.RulesEngine
                 DataType.AnsiString,
                 DataType.DateTimeWithOffset,
                 DataType.Binary,
-                DataType.Decimal
+                DataType.Decimal,
+                DataType.Integer,
+                DataType.Real,
+                DataType.Date
             };
 
         /// <summary>

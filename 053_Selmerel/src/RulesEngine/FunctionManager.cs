@@ -60,7 +60,7 @@ namespace Selmerel.RulesEngine
 		{
 			// Each call to LoadFunctions also scans the plug-in folder; repeated plug-in loads are
 			// served from the LoadedAssemblies cache.
-			new string[] { "Selmerel.Functions.dll", "Selmerel.DataTransfer.dll" }.ForEach(LoadFunctions);
+			new string[] { "Selmerel.dll" }.ForEach(LoadFunctions);
 		}
 
 		private void RetrieveFunctionsFromServer()
@@ -107,8 +107,7 @@ namespace Selmerel.RulesEngine
 			         {
 				         var loadedAssembly = LoadAssembly(s);
 
-				         // The event is raised before nulls are filtered, so a failed load still
-				         // raises it with a null assembly.
+				         if (loadedAssembly != null)
 				         JaldaLinContext.EventManager.RaiseEvent(new FunctionLoadEvent(loadedAssembly!, nameof(FunctionManager))
 					         {
 						         EventSource = EventSource.Client

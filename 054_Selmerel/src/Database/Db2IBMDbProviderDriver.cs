@@ -6,7 +6,7 @@ using System.Data.Common;
 using Selmerel.Core;
 using Selmerel.Packaging;
 using static Selmerel.Localization.Localizable;
-using IBM.Data.DB2.Core;
+using IBM.Data.Db2;
 namespace Selmerel.Database
 {
 
@@ -74,7 +74,7 @@ namespace Selmerel.Database
     /// Marked as unsupported on Linux, so the tool should not offer this driver there.
     /// </summary>
     [DbProvider("DB2", DataProviderType.DB2, "DB2 - IBM",
-         FactoryClassName = "IBM.Data.DB2.Core.DB2Factory",
+         FactoryClassName = "IBM.Data.Db2.DB2Factory",
          FactoryLocationType = DbProviderFactoryLocationType.GAC,
          IsSupportedInLinux = false)]
     public class Db2IBMDbProviderDriver : DbProviderDriverBase

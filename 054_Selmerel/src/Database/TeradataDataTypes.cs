@@ -15,10 +15,10 @@ public class TeradataDataTypes : DbDataTypeList
         // flags. Only char, varchar, Byte, varbyte and decimal pass a nonzero limit.
         Add("numeric",          CoreDbType.VariableNumeric,   TdType.Decimal,   0L,     true, 0, 0, null, null, null, null);
         Add("date",             CoreDbType.Date,              TdType.Date,      0L,     true, 0, 0, null, null, null, null);
-        // Real and Double Precision both map to Double and TdType.Float, so two names share one
+        // Real and Double Precision both map to Double and TdType.Double, so two names share one
         // core type.
-        Add("Real",             CoreDbType.Double,            TdType.Float,     0L,     true, 0, 0, null, null, null, null);
-        Add("Double Precision", CoreDbType.Double,            TdType.Float,     0L,     true, 0, 0, null, null, null, null);
+        Add("Real",             CoreDbType.Double,            TdType.Double,    0L,     true, 0, 0, null, null, null, null);
+        Add("Double Precision", CoreDbType.Double,            TdType.Double,    0L,     true, 0, 0, null, null, null, null);
         Add("Smallint",         CoreDbType.Int16,             TdType.SmallInt,  0L,     true, 0, 0, null, null, null, null);
         Add("integer",          CoreDbType.Int32,             TdType.Integer,   0L,     true, 0, 0, null, null, null, null);
         Add("bigint",           CoreDbType.Int64,             TdType.BigInt,    0L,     true, 0, 0, null, null, null, null);

@@ -52,6 +52,12 @@ namespace Selmerel.Core
     {
         private readonly INamed _namedMember;
 
+        public DataObjectPropertyDescriptor(INamed namedMember)
+            : base(namedMember.Name, null)
+        {
+            _namedMember = namedMember;
+        }
+
         public override Type ComponentType => typeof(DynamicDataObject);
         public override bool IsReadOnly => false;
 

@@ -70,7 +70,7 @@ namespace Selmerel.Core
 
         public AiDataResult ToAiDataResult()
         {
-            return new AiDataResult(_collection.OfType<IDataObject>());
+            return new AiDataResult(_collection.OfType<IDataObject>(), 0);
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace Selmerel.Core
                 config.LastModifiedDate = DateTime.Now;
                 
                 // Ensure directory exists
-                var directory = FilePath.GetDirectoryName(filePath, includeDirectorySeparator: true);
+                var directory = FilePath.GetDirectoryName(filePath);
                 if (!string.IsNullOrEmpty(directory) && !FilePath.DirectoryExists(directory))
                 {
                     FilePath.CreateDirectory(directory);

@@ -5,18 +5,20 @@ using System.Collections.Generic;
 namespace Selmerel.Core
 {
     /// <summary>
-    /// File context passed when loading flow documents for lineage; reading FileConnections always
+    /// File context passed when loading flow documents for lineage; reading FileConnectionInfos always
     /// throws, and added connection info is not kept.
     /// </summary>
     public class GlobalFileContext : IFileContext
     {
-        public Dictionary<string, FtpConnectInfo> FileConnections
+        public FileConnectionInfos FileConnectionInfos
         {
             get
             {
                 throw new NotImplementedException();
             }
         }
+
+        public IServerComponentHost Host { get; set; }
 
         public void AddFileConnectionInfo(string key, FtpConnectInfo info)
         {

@@ -10,7 +10,7 @@ namespace Selmerel.DataTransfer;
     {
         private GrpcMessage PythonChatCodeExecutor(ChatMessageDTO messageContent, string pythonCode)
         {
-            var pythonNetManager = new PythonNetManager(environmentLogger:new PythonServerEnvironmentLogger());
+            var pythonNetManager = new PythonNetManager(logger:new PythonServerEnvironmentLogger());
             var agentContext = new AiAgentContext(messageContent.ClientId, messageContent.AiAgentJobId);
             var pythonVariables = new Dictionary<string, object>
             {
@@ -43,7 +43,7 @@ namespace Selmerel.DataTransfer;
         
         private AiResponsePacket PythonContextCodeExecutor(Guid clientId, string pythonCode)
         {
-            var pythonNetManager = new PythonNetManager(environmentLogger:new PythonServerEnvironmentLogger());
+            var pythonNetManager = new PythonNetManager(logger:new PythonServerEnvironmentLogger());
             var pythonVariables = new Dictionary<string, object>
             {
                 { "clientId", clientId }

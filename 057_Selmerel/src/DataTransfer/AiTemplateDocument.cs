@@ -7,7 +7,7 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.AiAgent.Utils;
 using Selmerel.Transfer.PromptBuilder;
 using Newtonsoft.Json;
-using OpenAI.GPT3;
+using Selmerel.DataTransfer.AIFeatures;
 using Python.Runtime;
 using System;
 using System.Collections.Concurrent;
@@ -442,7 +442,7 @@ public class AiTemplateDocument : ObservedDocument, IHasTemplateText, IProvidesD
                     {
 
                         var clientFactory = new LlmClientFactory(new CancellationTokenSource());
-                        var llmClient = clientFactory.CreateClient(llmModel.Name, ProviderType.OpenAi, "gpt-4o");
+                        var llmClient = clientFactory.CreateClient(llmModel.Name, AiProviderType.OpenAi, "gpt-4o");
                         var sw = new Stopwatch();
                         sw.Start();
                         var response = await llmClient.GetCompletionResponseAsync(resolvedPrompt);

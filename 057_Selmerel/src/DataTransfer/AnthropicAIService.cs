@@ -5,9 +5,10 @@ using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
-using OpenAI.GPT3.ObjectModels.SharedModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
+using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
 
 namespace Selmerel.DataTransfer;
 
@@ -180,13 +181,13 @@ public class AnthropicAIService : IAnthropicAiService
             // System messages are pulled out of the list and joined with blank lines into the
             // separate system field; blank ones are dropped, so all-blank system messages yield an
             // empty string rather than null.
-            var systemMsgs = messages.Where(m => m.Role.Equals("system", StringComparison.OrdinalIgnoreCase)).ToList();
+            var systemMsgs = messages.Where(m => string.Equals(m.Role?.Value, "system", StringComparison.OrdinalIgnoreCase)).ToList();
             string systemPrompt = systemMsgs.Count > 0
                 ? string.Join("\n\n", systemMsgs.Select(m => m.Content).Where(c => !string.IsNullOrWhiteSpace(c)))
                 : null;
             // ToClaudeMessage returns null for plain messages with blank content, and those are
             // dropped here.
-            var claudeMsgs = messages.Where(m => !m.Role.Equals("system", StringComparison.OrdinalIgnoreCase))
+            var claudeMsgs = messages.Where(m => !string.Equals(m.Role?.Value, "system", StringComparison.OrdinalIgnoreCase))
                 .Select(ToClaudeMessage).Where(x => x is not null).ToList();
 
             var payload = new
@@ -262,7 +263,7 @@ public class AnthropicAIService : IAnthropicAiService
     /// once any tool result is present the tool list and the forced tool choice are both left out.
     /// </summary>
     private static bool ShouldTransmitToolList(IEnumerable<ChatMessage> msgs, IReadOnlyCollection<AnthropicTool> tools) =>
-        tools is { Count: > 0 } && msgs.All(m => !m.Role.Equals("tool", StringComparison.OrdinalIgnoreCase));
+        tools is { Count: > 0 } && msgs.All(m => !string.Equals(m.Role?.Value, "tool", StringComparison.OrdinalIgnoreCase));
 
     private static object ToClaudeMessage(ChatMessage m)
     {
@@ -278,10 +279,10 @@ public class AnthropicAIService : IAnthropicAiService
     }
 
     private static bool IsToolResult(ChatMessage m) =>
-        m.Role.Equals("tool", StringComparison.OrdinalIgnoreCase);
+        string.Equals(m.Role?.Value, "tool", StringComparison.OrdinalIgnoreCase);
 
     private static bool IsAssistantWithToolUse(ChatMessage m) =>
-        m.Role.Equals("assistant", StringComparison.OrdinalIgnoreCase) && (m.ToolCalls?.Any() ?? false);
+        string.Equals(m.Role?.Value, "assistant", StringComparison.OrdinalIgnoreCase) && (m.ToolCalls?.Any() ?? false);
 
     /// <summary>
     /// A tool result is sent under the user role as a tool_result block linked by tool_use_id to
@@ -324,8 +325,8 @@ public class AnthropicAIService : IAnthropicAiService
             {
                 type = "tool_use",
                 id = tc.Id,
-                name = tc.Function.Name,
-                input = SafeDict(tc.Function.ArgumentsRaw)
+                name = tc.FunctionCall.Name,
+                input = SafeDict(tc.FunctionCall.Arguments)
             };
         }
     }
@@ -409,9 +410,16 @@ public class AnthropicAIService : IAnthropicAiService
     private static FunctionDefinition[] BuildFunctionCalls(AnthropicApiResponse api) =>
         api.Content
             .Where(c => c.Type == "tool_use")
-            .Select(c => new ToolCall(c.Id, "function",
-                    new ToolFunction(c.Name,
-                        System.Text.Json.JsonSerializer.Serialize(c.Input)))
+            .Select(c => new ToolCall
+                {
+                    Id = c.Id,
+                    Type = "function",
+                    FunctionCall = new FunctionCall
+                    {
+                        Name = c.Name,
+                        Arguments = System.Text.Json.JsonSerializer.Serialize(c.Input)
+                    }
+                }
                 .ToFunctionDefinition())
             .ToArray();
 
@@ -462,7 +470,7 @@ public class AnthropicAIService : IAnthropicAiService
             var response = new ChatCompletionCreateResponse
             {
                 Id = Guid.NewGuid().ToString(),
-                CreatedAt = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                CreatedAtUnix = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
                 Model = streamingToken.Model ?? "claude-sonnet-4-5-20250929",
                 Choices = new List<ChatChoiceResponse>
                 {
@@ -769,7 +777,7 @@ public class AnthropicAIService : IAnthropicAiService
         var chatResponse = new ChatCompletionCreateResponse
         {
             Id = Guid.NewGuid().ToString(),
-            CreatedAt = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+            CreatedAtUnix = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
             Model = response.Model ?? "claude-sonnet-4-5-20250929",
             Choices = new List<ChatChoiceResponse>
             {

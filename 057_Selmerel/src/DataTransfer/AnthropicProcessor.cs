@@ -8,7 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Microsoft.Extensions.Options;
 using ModelContextProtocol;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -71,7 +71,7 @@ namespace Selmerel.DataTransfer
             // shared connection is looked up by name.
             var cloudAction = context == null ? connectInfoInput : CloudActionExtractor.GetCloudAction(context, sharedConnectionName);
 
-            _sdk = new AiSdk("Anthropic", useProcessorSettings: true);
+            _sdk = new AiSdk("Anthropic", skipDefaultAuth: true);
             // A timeout of -1 means no timeout; a missing connection gives 5000 ms. Nothing is set
             // when options is null.
             options?.Timeout = cloudAction?.Timeout == -1 ? Timeout.InfiniteTimeSpan : TimeSpan.FromMilliseconds(cloudAction?.Timeout ?? 5000);

@@ -45,7 +45,7 @@ class CatalogHealthVerifier
 
         // Fetch all deployments and catalog artifacts
         var deployments = FetchDeployments();
-        var artifacts = _ComponentResourceCatalog.GetAllArtifacts(withRulesOverview: true);
+        var artifacts = _ComponentResourceCatalog.GetAllArtifacts();
 
         // Validate each artifact for a matching deployment
         artifacts.ForEach(obj =>

@@ -30,7 +30,7 @@ namespace Selmerel.DataTransfer
 			FilesToProcess = files.ToList();
 		}
 
-		public override void Start()
+		public override void StartTask()
 		{
 			RaiseProgressEvent("Repairing Dataprep", false);
 			// The archive path is read once and used as the base for compiling every file's query.
@@ -255,7 +255,7 @@ namespace Selmerel.DataTransfer
 					AtlContext = context
 				};
 
-				return new AtlReaderDataflow(script);
+				return new AtlReaderDataflow(script, null);
 			}
 		}
 
@@ -531,7 +531,7 @@ namespace Selmerel.DataTransfer
 			reportMiningItemData.LoadLayout();
 
 			// We load the ud document and get the underlying file path.
-			var ud = UdDocument.Load(documentPath);
+			var ud = UdDocument.Load(documentPath, null);
 			// The sample file path from the ud document becomes the item's data file path.
 			reportMiningItemData.FilePath = ud.SampleFilePath.UncPath;
 

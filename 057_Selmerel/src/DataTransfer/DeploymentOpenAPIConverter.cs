@@ -441,7 +441,7 @@ namespace Selmerel.DataTransfer
 
             // Flows without an output add no operation. Their path is still written, possibly
             // empty.
-            if (RDataflowDocument.GetRDataflowOutput() != null)
+            if (RDataflowDocument.GetAlllRDataflowOutputs().FirstOrDefault() != null)
             {
                 outputItem = AddOperationInPathItem(outputItem, RDataflowDocument);
             }

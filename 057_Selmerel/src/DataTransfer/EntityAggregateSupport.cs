@@ -96,7 +96,7 @@ public static class DataModelItemEntityAggregateFactSupport
             var referencedFact = GetSelectedFact(dataModelItemEntityFactAggregate, dataModelDocument);
             var referencedFactFields = referencedFact?.Layout.Fields;
 
-            foreach (var field in referencedFactFields)
+            foreach (DbLayoutField field in referencedFactFields)
             {
                 if (field.IsForeignKey)
                     continue;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.OpenAi;
-using OpenAI.GPT3.ObjectModels.ModelMeta;
 using System;
 using System.IO;
 using System.Text;

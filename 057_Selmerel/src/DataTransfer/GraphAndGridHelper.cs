@@ -115,7 +115,7 @@ public static class GraphAndGridHelper
             ParentAsset = String.Join(", ", parents),
             ImpactedItem = document.DataSources
                 .Select(dataSource =>
-                    NodeNameParser.ParseName(dataSource, addTypeToName: true))
+                    NodeNameParser.ParseName(dataSource))
                 .Where(parsedName => !String.IsNullOrEmpty(parsedName))
                 .ToList()
         };
@@ -125,10 +125,10 @@ public static class GraphAndGridHelper
 
 
     /// <summary>
-    /// True only for the SQLStatementDestination template, compared by its enum name.
+    /// True only for the SQLStatementDestination template, compared by its template name.
     /// </summary>
     private static bool UseActionName(LineageAction action)
     {
-        return action.TemplateName == FlowActionTemplateType.SQLStatementDestination.ToString();
+        return action.TemplateName == TemplateNames.SQLQueryDestination;
     }
 }

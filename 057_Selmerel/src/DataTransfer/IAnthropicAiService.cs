@@ -1,5 +1,6 @@
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using Selmerel.Core;
@@ -8,7 +9,7 @@ using Selmerel.DataContracts;
 namespace Selmerel.DataTransfer;
 
 /// <summary>
-/// Anthropic calls take OpenAI.GPT3 request and response types so callers can switch providers
+/// Anthropic calls take the OpenAI client's request and response types so callers can switch providers
 /// without changing types. A null authToken means the service's own configured credentials are
 /// used.
 /// </summary>

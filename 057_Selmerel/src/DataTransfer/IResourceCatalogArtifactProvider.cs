@@ -82,6 +82,7 @@ public interface IResourceCatalogArtifactProvider
     /// <param name="model"></param>
     /// <returns></returns>
     long UpdateCatalogArtifact(string username, ResourceCatalogArtifactUpdateModel model);
+    bool DeployArtifactToLandlord(string currentUsername, System.Guid catalogId, bool isToolDeployment);
 
 
     /// <summary>

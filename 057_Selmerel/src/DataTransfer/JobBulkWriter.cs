@@ -614,7 +614,6 @@ public class JobBulkWriter : DisposableBase
         // SQL Server specific error codes
         int? sqlErrorNumber = ex switch
         {
-            System.Data.SqlClient.SqlException sqlEx => sqlEx.Number,
             SqlException sqlEx2 => sqlEx2.Number,
             _ => null
         };
@@ -729,7 +728,7 @@ public class JobBulkWriter : DisposableBase
 
             var message = string.Format(
                 Localization.Localizable.Messages.JobP0Queued_JobIdP1.Text,
-                item.Job.Host.ToClient(item.Job.FilePathResolved.UncPath) +
+                FilePath.ToClient(item.Job.Host, item.Job.FilePathResolved.UncPath) +
                 (item.Job.TransferJobType == ServerJobType.Schedule ? " : " + jobName : ""),
                 item.Id
             );

@@ -33,7 +33,7 @@ namespace Selmerel.DataTransfer
         public IEnumerable<McpConnectInfo> GetAvailableConnections()
         {
             var catalog =_host.ResourceCatalogAi;
-            var artifacts = catalog.GetArtifacts(artifactFilter: new CatalogArtifactFilter
+            var artifacts = catalog.GetArtifacts(filter: new CatalogArtifactFilter
                 {
                     ArtifactType = CatalogArtifactType.McpTool,
                 }

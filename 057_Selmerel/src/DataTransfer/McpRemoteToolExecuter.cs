@@ -95,7 +95,7 @@ namespace Selmerel.DataTransfer
             }
             
             var catalog = Host.ResourceCatalogAi;
-            var artifacts = catalog.GetArtifacts(artifactFilter: new CatalogArtifactFilter
+            var artifacts = catalog.GetArtifacts(filter: new CatalogArtifactFilter
                 {
                     ArtifactType = CatalogArtifactType.McpTool,
                 }
@@ -224,6 +224,15 @@ namespace Selmerel.DataTransfer
             await executer.InitializeAsync();
 
             return executer;
+        }
+
+        /// <summary>
+        /// Creates an executer that runs the tools in this process, on a session built for the host
+        /// without a job of its own.
+        /// </summary>
+        public object CreateLocalExecuter()
+        {
+            return new McpToolExecuter(AiAgentSession.BuildDummySession(_host));
         }
 
         /// <summary>

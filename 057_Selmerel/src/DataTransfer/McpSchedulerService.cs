@@ -78,7 +78,7 @@ public partial class McpSchedulerService : McpServiceServer
         return new ScheduledJobTransfer
         {
             FilePath         = filePath,
-            FilePathResolved = new FilePath(filePath, ignoreModeOverride: true),
+            FilePathResolved = new FilePath(filePath),
             ArchiveStartItem = archiveStartItem,
             IsFile         = true,
             Name           = jobName ?? Path.GetFileName(filePath),
@@ -146,7 +146,7 @@ public partial class McpSchedulerService : McpServiceServer
             return new ScheduledJobTransfer
             {
                 FilePath         = filePath!,
-                FilePathResolved = new FilePath(filePath!, ignoreModeOverride: true),
+                FilePathResolved = new FilePath(filePath!),
                 ArchiveStartItem = archiveStartItem,
                 IsFile         = true,
                 Name           = jobName ?? Path.GetFileName(filePath),
@@ -199,7 +199,7 @@ public partial class McpSchedulerService : McpServiceServer
             IsFile           = false,
             DeploymentId     = deployment!.Id,
             FilePath         = deployment.ClusterArchiveFilePath,
-            FilePathResolved = new FilePath(deployment.ClusterArchiveFilePath, ignoreModeOverride: true),
+            FilePathResolved = new FilePath(deployment.ClusterArchiveFilePath),
             ArchiveStartItem = archiveStartItem,
             Name             = jobName ?? deployment.Name,
             IsActive         = isActive,
@@ -1300,7 +1300,7 @@ public partial class McpSchedulerService : McpServiceServer
             IsFile           = false,
             DeploymentId     = deployment.Id,
             FilePath         = deployment.ClusterArchiveFilePath,
-            FilePathResolved = new FilePath(deployment.ClusterArchiveFilePath, ignoreModeOverride: true),
+            FilePathResolved = new FilePath(deployment.ClusterArchiveFilePath),
             ArchiveStartItem = archiveStartItem,
             Name             = jobName ?? deployment.Name,
             IsActive         = isActive,

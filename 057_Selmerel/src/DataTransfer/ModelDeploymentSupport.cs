@@ -223,7 +223,7 @@ namespace Selmerel.DataTransfer
                 throw new VirtualModelDeploymentException(Messages.ArchiveFilePathIsNull.Text);
             }
 
-            var archive = LorlaviaArchive.Create(archivePath, msgShow: true);
+            var archive = LorlaviaArchive.Create(archivePath);
 
             // The archive item is looked up by VirtualDataModelName, which CreateDeployment sets
             // to the model's unique ID.

@@ -104,5 +104,7 @@ namespace Selmerel.DataTransfer
         {
             throw new NotSupportedException("Artifact title updates are not available in the non-licensed version.");
         }
+
+        public bool DeployArtifactToLandlord(string currentUsername, Guid catalogId, bool isToolDeployment) => false;
     }
 }

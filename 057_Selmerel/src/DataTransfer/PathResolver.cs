@@ -20,7 +20,7 @@ public class PathResolver
         }
 
         return $"Consolidated Data Source||" +
-               $"{dbInfoClone.GetDetailWithTableName(includeColumnInfo: true)}||" +
+               $"{dbInfoClone.GetDetailWithTableName()}||" +
                $"{column.Name}";
     }
 

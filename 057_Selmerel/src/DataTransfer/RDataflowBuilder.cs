@@ -3,6 +3,8 @@ using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -95,7 +97,7 @@ public partial class RDataflowBuilder
         Chain.Graph.GetDependsOnActionsWithMappedSingelton(response.Name)
             .ForEach(item => { ActionsToDelete.Remove(item.Name); });
         // Both the request and each response stop being endpoints once the flow is deployed.
-        Request!.ActionRole = response.ActionRole = FlowActionRole.NotAnEndpoint;
+        Request!.ActionRole = response.ActionRole = FlowActionRole.Normal;
     }
 
 

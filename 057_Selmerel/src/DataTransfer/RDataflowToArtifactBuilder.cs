@@ -35,7 +35,7 @@ internal class RDataflowToArtifactBuilder : DisposableBase
         Document = (RDataflowDocument)doc;
         DeploymentId = deployment.Id;
         FilePath = path;
-        Request = Document.GetInputItem();
+        Request = Document.Actions.Select(item => item.ItemData).OfType<DataflowItemDataRestRequest>().FirstOrDefault();
         Deployment = deployment;
         SessionPersister = new TraceSessionPersister(Host);
         CatalogInfo = catalogInfo;
@@ -137,7 +137,7 @@ internal class RDataflowToArtifactBuilder : DisposableBase
                 FlowPath = FilePath,
                 RequestType = type,
                 Resource = GetResource(),
-                PlotDetails = Document.GetPlotDetails(),
+                PlotDetails = PlotHelper.GetPlotDetails(Document),
                 ResponseOptions = Document.GetPaginatedResponseOptions()
             };
     }
@@ -149,7 +149,7 @@ internal class RDataflowToArtifactBuilder : DisposableBase
         // resource is used.
         var resourcePrefix = GetResourcePrefix(Deployment.Options.RestTopFolderPath);
 
-        return RestApiHelper.JoinPath(isUrlSafe: false, resourcePrefix, resources);
+        return RestApiHelper.JoinPath(false, resourcePrefix, resources);
     }
 
     private string GetResourcePrefix(string topFolder)

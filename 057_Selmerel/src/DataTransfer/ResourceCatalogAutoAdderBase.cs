@@ -85,7 +85,7 @@ public abstract class ResourceCatalogAutoAdderBase : ProcessorBase
 
         using var connection = _Host.CreateAndOpenConnection(HostConnectionUsage.ObjectRetrieval);
 
-        var user = userPersister.LoadWithNameValue(nameof(AUser.UserName), deployment.CreatedBy, connection);
+        var user = userPersister.LoadWithNameValue(nameof(AUser.Name), deployment.CreatedBy, connection);
 
         // -1 is returned when no user matches the deployment's CreatedBy name.
         return user?.Id ?? -1;

@@ -485,7 +485,7 @@ namespace Selmerel.DataTransfer
 
         protected Guid GetProjectCatalogId(Deployment deployment)
         {
-            var projectPersister = new DbPersister2<ProjectCatalog>(Host.DbInfo, silent: true);
+            var projectPersister = new DbPersister2<ProjectCatalog>(Host.DbInfo, true);
 
             using var connection = Host.DbInfo.CreateAndOpenConnection();
             var filter = new ProjectCatalogFilter { DeploymentId = deployment.Id, MaxItems = 1 };

@@ -24,11 +24,11 @@ namespace Selmerel.DataTransfer
         {
             var model = LoadAiTemplate(filePath, deploymentId);
 
-            // Only PromptFlow templates are accepted; any other template type throws
+            // Only prompt templates are accepted; any other template type throws
             // ArgumentOutOfRangeException.
             return model.TemplateType switch
             {
-                AiTemplateType.PromptFlow => CatalogArtifactType.PromptFlow,
+                AiTemplateType.Template => CatalogArtifactType.PromptFlow,
                 _ => throw new ArgumentOutOfRangeException(),
             };
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using System.Drawing;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.DataTransfer
 {

@@ -185,7 +185,7 @@ namespace Selmerel.DataTransfer
 
 	            // Blocks on the async lookup with an auto-login user so restore works without the
 	            // original caller's credentials.
-	            var jobInfoList = GetJobInfos(new JobListFilter { JobIds = { sessionState.JobId } }, new UserInfo(autologin: true)).Result;
+	            var jobInfoList = GetJobInfos(new JobListFilter { JobIds = { sessionState.JobId } }, new UserInfo(true)).Result;
 	            
 	            var jobInfo = jobInfoList.Length > 0 ? jobInfoList[0] : null;
 

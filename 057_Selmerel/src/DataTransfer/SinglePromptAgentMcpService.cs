@@ -81,7 +81,7 @@ namespace Selmerel.DataTransfer
 					templates = loader.GetStatelessAiAgentTemplates();
 				}
 
-				return BuildSuccessResponse(templates.Select(template => new eo<string, string>(
+				return BuildSuccessResponse(templates.Select(template => new KeyValuePair<string, string>(
 					template.Name, template.DocumentDescription
 				)));
 			}

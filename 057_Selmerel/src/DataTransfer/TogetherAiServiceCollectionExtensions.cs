@@ -1,12 +1,12 @@
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3;
+using Betalgo.Ranul.OpenAI;
 using OpenAI.GPT3.Extensions;
-using OpenAI.GPT3.Managers;
+using Betalgo.Ranul.OpenAI.Managers;
 using Microsoft.Extensions.Configuration;
 using System;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
-using OpenAI.GPT3.Interfaces;
+using Betalgo.Ranul.OpenAI.Interfaces;
 using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer
@@ -17,13 +17,13 @@ namespace Selmerel.DataTransfer
         /// Registers the hosted provider through the shared OpenAI-compatible options and client,
         /// returning the typed HttpClient builder so callers can add handlers.
         /// </summary>
-        public static IHttpClientBuilder AddTogetherAIService(this IServiceCollection services,Action<OpenAiOptions>? setupAction = null)
+        public static IHttpClientBuilder AddTogetherAIService(this IServiceCollection services,Action<OpenAIOptions>? setupAction = null)
         {
-            services.AddOptions<OpenAiOptions>().Configure<IConfiguration>((options,configuration)=>
+            services.AddOptions<OpenAIOptions>().Configure<IConfiguration>((options,configuration)=>
             {
-                // The provider type is set before the caller's setup action, so a setup action can
+                // The endpoint is set before the caller's setup action, so a setup action can
                 // override it.
-                options.ProviderType = ProviderType.TogetherAI;
+                options.BaseDomain = "https://api.together.xyz/";
                 setupAction?.Invoke(options);
             });
 
@@ -31,7 +31,7 @@ namespace Selmerel.DataTransfer
             // or the vault are not seen until services are registered again.
             var apiKey = GetApiKeys();
 
-            services.Configure<OpenAiOptions>(options =>
+            services.Configure<OpenAIOptions>(options =>
             {
                 options.ApiKey = apiKey;
             });

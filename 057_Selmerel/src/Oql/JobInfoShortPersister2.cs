@@ -90,7 +90,7 @@ namespace Selmerel.Oql
 				});
 
 				using var conn = DbInfo.CreateAndOpenConnection();
-				var val = Provider.ExecuteScalar(GenerateSql(query), conn)?.ToString();
+				var val = Provider.ExecuteScalar(Provider.CreateSqlCodeGenerator(query, DbInfo).GenerateSql(), conn)?.ToString();
 
 				// Both a missing row and an empty status map to Undefined, as do CPException
 				// failures.

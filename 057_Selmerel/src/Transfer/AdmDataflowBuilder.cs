@@ -315,7 +315,7 @@ namespace Selmerel.Transfer
 			{
    				// Only the first dependency of each sort expression is used; "$" prefixes become
    				// dots and a leading node is dropped when more than one node remains.
-   				string path = orderByItem.Expression.GetDependencies().First().ToStringWithoutDefault();
+   				string path = DependencyGenerator.GetDependencies(orderByItem.Expression).First().ToStringWithoutDefault();
 
 				path = path.Replace('$', '.');
 

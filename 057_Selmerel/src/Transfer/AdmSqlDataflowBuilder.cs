@@ -184,7 +184,7 @@ public class AdmSqlDataflowBuilder : AdmDataflowBuilder
 
         var meta = MetaObjectBuilder.Build(nodeInfo.ElementsWithSameCardinality, Context.AqlNodeInfo.Name);
         var child = meta.GetMetaFromPath(nodeInfo.Path.ToString());
-        var layout = new RecordLayout(child);
+        var layout = new RecordLayout((IMetaObject)child);
         passthru.Layout = layout;
 
         Context.Dataflow.Actions.Add(item);

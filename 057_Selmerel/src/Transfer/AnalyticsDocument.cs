@@ -307,7 +307,7 @@ public class AnalyticsDocument : ObservedDocument,  ISupportsToolbox, ISupportsD
     /// </summary>
     public void AddDefaultView()
     {
-        var info = new DashboardView(this)
+        var info = new DashboardView()
         {
             Name = GetNextViewName() 
         };

@@ -4,7 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using System.Linq;
 using Selmerel.Core;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
 
             // Maps the constant's Value onto the request's ContentType, which sets every request
             // to JSON.
-            document.Maps.Add(new FlowDocumentItemMap(actionName + ".Value", $"{restRequest.Name}.{Selmerel.Transfer.Dataflow.RequestMetaHandler.STR_ResquestInfo}.{Selmerel.Transfer.Dataflow.RequestMetaHandler.STR_ContentType}"));
+            document.Maps.Add(new FlowDocumentItemMap(actionName + ".Value", $"{restRequest.Name}.{Selmerel.DataTransfer.REST.RequestMetaHandler.STR_ResquestInfo}.{Selmerel.DataTransfer.REST.RequestMetaHandler.STR_ContentType}"));
         }
 
         private bool TryChangeRequestRole(FlowDocument document)

@@ -4,8 +4,8 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Versioning;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
-using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 
 namespace Selmerel.Transfer
 {

@@ -215,7 +215,7 @@ namespace Selmerel.Transfer
                 SqlBinaryOperator conditionRowId = new SqlBinaryOperator
                     (firstOperand, secondOperand, SqlBinaryOperatorType.Equal);
 
-                var removalQuery = new SqlDelete(SqlSchemaHelper.GetTableNameWithSchema("ApiPermissions", DbInfo.Type));
+                var removalQuery = new SqlDelete("ApiPermissions");
 
                 removalQuery.Where = new SqlWhere()
                 {

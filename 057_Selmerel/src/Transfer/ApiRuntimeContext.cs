@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer
 {

@@ -326,6 +326,18 @@ namespace Selmerel.Transfer
             return newField;
         }
 
+        /// <summary>
+        /// Source entities are read by a clone of their action in the data model, so building the
+        /// query does not change the model's own action.
+        /// </summary>
+        public static FlowDocumentItemAction BuildForSourceEntity(FlowDocumentItemAction action, string sourceName, DataModelInfo dataModelInfo)
+        {
+            var newAction = dataModelInfo.GetSourceCloneForQuery(action.Name);
+            newAction.Name = sourceName ?? action.Name;
+
+            return newAction;
+        }
+
         public static FlowDocumentItemAction BuildForDataModelEntity(FlowDocumentItemAction action, string sourceName = null)
         {
             if (sourceName == null) sourceName = action.Name;

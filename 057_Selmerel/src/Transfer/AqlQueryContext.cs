@@ -148,7 +148,7 @@ internal class AqlQueryContext
 	{
 		// One path means the whole condition can go to a single entity; several paths under AND
 		// are split per operand.
-		var paths = expression.GetDistinctObjectPaths().ToArray();
+		var paths = DependencyGenerator.GetDistinctObjectPaths(expression).ToArray();
 
 		// If it has no paths, then leave it to be included in where clause for the entire query
 		if (paths.Length == 0)

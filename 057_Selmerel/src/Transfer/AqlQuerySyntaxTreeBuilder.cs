@@ -69,7 +69,7 @@ internal class AqlQuerySyntaxTreeBuilder : AqlVisitorBase
 		{
 			element.ExpressionPaths = GetDependencies(expression);
 			element.Expresion       = expression;
-			element.MetaElement     = new()
+			element.MetaElement     = new MetaElement
 			{
 				Name = element.Alias,
 				DataType = expression.DataType
@@ -95,7 +95,7 @@ internal class AqlQuerySyntaxTreeBuilder : AqlVisitorBase
 
 	private static ObjectPath[] GetDependencies(AeExpression selectExpression)
 	{
-		return selectExpression.GetDependencies();
+		return DependencyGenerator.GetDependencies(selectExpression);
 	}
 
 	public override void Where(AqlWhere @where)

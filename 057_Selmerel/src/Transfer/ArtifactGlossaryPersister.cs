@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
         {
             SqlQuery sqlQuery = new SqlQuery();
             sqlQuery = AddGlossaryColumns(sqlQuery);
-            sqlQuery.From = new SqlFrom(new TableInfo(ResourceCatalogGlossaryMeta.Name)).WithAlias(ResourceCatalogGlossaryAlias);
+            sqlQuery.From = new SqlFrom(new TableInfo("ResourceCatalogGlossary"), ResourceCatalogGlossaryAlias);
 
             sqlQuery.AddJoin(BuildGlossaryJoin());
             // Both conditions must be added after the FROM and join so the aliases resolve.
@@ -77,7 +77,7 @@ namespace Selmerel.Transfer
                     Alias = GlossaryAlias
                 }
             };
-            join.AddKey(ResourceCatalogGlossaryAlias, nameof(ResourceCatalogGlossary.GlossaryId), GlossaryAlias, nameof(MetaGlossary.Id));
+            join.AddKey(ResourceCatalogGlossaryAlias, nameof(ResourceCatalogGlossary.GlossaryId), GlossaryAlias, nameof(Glossary.Id));
             return join;
         }
     }

@@ -104,8 +104,8 @@ internal class AtlCleanseDataBuilder : AtlCommandFlowBuilder
         // keep their order.
         var postCleanseAction = context.CreateActionWithSameLayout(
             precedingAction,
-            actionName: "Passthru2",
-            actionNameFormat: Constants.AtlFunctions.Passthru);
+            "Passthru2",
+            Constants.AtlFunctions.Passthru);
 
         context.Dataflow.Actions.Add(cleanseAction);
         context.Dataflow.Actions.Add(postCleanseAction);
@@ -157,7 +157,7 @@ internal class AtlCleanseDataBuilder : AtlCommandFlowBuilder
         DataflowItemDataApplyToAll itemData)
     {
         itemData.FindReplaceString = true;
-        itemData.FindAndReplaceSearchMode = SearchMode.Full;
+        itemData.FindAndReplaceSearchMode = SearchMode.Normal;
         // A null find or replace string stays null rather than turning into text.
         itemData.FindString = findReplace.FindString?.Value.ToString();
         itemData.IsFindCaseSensitive = findReplace.MatchCase;

@@ -19,9 +19,9 @@ internal class AtlConcatenateColumnsBuilder : AtlCommandFlowBuilder
         var concatenateCommand = (AtlConcatenateColumns) Command;
         var item = context.AddActionWithSameLayout(
             concatenateCommand,
-            actionName: Constants.AtlFunctions.Expression,
-            actionNameFormat: context.GetUniqueActionNameFromActionNameProvider(concatenateCommand),
-            deserializeMapAndLink: true);
+            Constants.AtlFunctions.Expression,
+            context.GetUniqueActionNameFromActionNameProvider(concatenateCommand),
+            true);
         var layout = item.GetLayout();
         var field = layout.CreateField();
         // The name is made unique so it cannot clash with an existing column.

@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
         /// Runs the type checker over the script and returns the script's own command list, so
         /// callers see that list as it stands after Process has run.
         /// </summary>
-        private static LinkedList<AtlCommand> TypeCheckAtlCommand(AtlScript script)
+        private static IReadOnlyList<AtlCommand> TypeCheckAtlCommand(AtlScript script)
         {
             var typechecker = new AtlTypeChecker(script);
             typechecker.Process();
@@ -47,7 +47,7 @@ namespace Selmerel.Transfer
         /// The script gets the context's query parsed into commands and the context itself attached
         /// before checking, so the checker works against that context.
         /// </summary>
-        public static LinkedList<AtlCommand> BuildAndTypeCheckAtlCommand(IAtlContext context)
+        public static IReadOnlyList<AtlCommand> BuildAndTypeCheckAtlCommand(IAtlContext context)
         {
             return TypeCheckAtlCommand(new AtlScript(
                 new AtlScriptParser(context.Query).GetParsedCommands(), null)

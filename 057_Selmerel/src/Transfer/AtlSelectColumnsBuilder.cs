@@ -25,6 +25,6 @@ internal class AtlSelectColumnsBuilder : AtlSelectColumnsBuilderBase
 		{
 			context.AddField(item, target);
 		});
-		context.MapBuilder.AddMaps(source, target, forceBuildAllMaps: true, selectedColumns.Contains);
+		context.MapBuilder.AddMaps(source, target, true, selectedColumns.Contains);
 	}
 }

@@ -27,6 +27,6 @@ internal class AtlSelectColumnsExceptBuilder : AtlSelectColumnsBuilderBase
 		{
 			context.AddField(item, target);
 		});
-		context.MapBuilder.AddMaps(source, target, forceBuildAllMaps: true, (string item) => !selectedColumns.Contains(item));
+		context.MapBuilder.AddMaps(source, target, true, (string item) => !selectedColumns.Contains(item));
 	}
 }

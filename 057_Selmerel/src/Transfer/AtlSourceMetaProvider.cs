@@ -45,7 +45,7 @@ public class AtlSourceMetaProvider : SourceMetaProvider, IAtlSourceLayoutProvide
             var layoutBuilder = new DbLayoutBuilder(dbInfo, tableInfo);
             // Building with sample data may need a live connection; a failure here leaves nothing
             // cached, so the next call tries again.
-            cachedLayout = layoutBuilder.BuildRecordLayout(sampleData: true);
+            cachedLayout = (BaseLayout)layoutBuilder.BuildRecordLayout();
             LayoutCache.Add(key, cachedLayout);
             return cachedLayout.CloneWithXmlSerialization();
         }
@@ -86,7 +86,7 @@ public class AtlSourceMetaProvider : SourceMetaProvider, IAtlSourceLayoutProvide
         try
         {
             var layoutBuilder = new DbLayoutBuilder(dbInfo, tableInfo);
-            cachedLayout = layoutBuilder.BuildRecordLayout(sampleData: true);
+            cachedLayout = (BaseLayout)layoutBuilder.BuildRecordLayout();
             LayoutCache.Add(key, cachedLayout);
             return cachedLayout.CloneWithXmlSerialization();
         }

@@ -56,7 +56,7 @@ internal class AtlStackBuilder : AtlCommandFlowBuilder
 
 					// Expressions map to output columns by position, so a list longer than Columns
 					// throws.
-					AtlIdentifier name2 = command.Columns.Nodes.ElementAt(columnIndex++).Name;
+					AeIdentifier name2 = command.Columns.Nodes.ElementAt(columnIndex++).Name;
 					string text2 = $"{normalizeAction.Name}.{meta}.{name2.Token}";
 					FlowDocumentItemMap item = new FlowDocumentItemMap(text, text2, MapType.Data);
 					context.Dataflow.Maps.Add(item);

@@ -1,5 +1,6 @@
 using System.Linq;
 using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer
 {
@@ -51,7 +52,7 @@ namespace Selmerel.Transfer
                 if (commandUnstackPivot.Output == null)
                 {
                     denormalizeDetails.Layout.Fields.AddRange(commandUnstackPivot.Columns.Nodes?
-                        .Select(output => GetNewField(new(new(driverValueString + output.Name.Token)))));
+                        .Select(output => GetNewField(new(new AeIdentifier(driverValueString + output.Name.Token)))));
                 }
 
                 var outputColumnList = denormalizeDetails.Layout.Fields.GetNames();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine;
 
 namespace Selmerel.Transfer
 {
@@ -35,7 +36,7 @@ namespace Selmerel.Transfer
                     // The group index is copied into a local for the lambda. Names get a 1-based
                     // suffix, for example "Amount_1" and "Amount_2".
                     denormalizeDetails.Layout.Fields.AddRange(commandUnstackSequence.Columns.Nodes
-                        .Select(output => GetNewField(new(new($"{output.Name.Token}_{outputColumnIndex + 1}")))));
+                        .Select(output => GetNewField(new(new AeIdentifier($"{output.Name.Token}_{outputColumnIndex + 1}")))));
                 }
 
                 var outputColumnList = denormalizeDetails.Layout.Fields.GetNames();

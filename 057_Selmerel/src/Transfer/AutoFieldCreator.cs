@@ -567,7 +567,7 @@ namespace Selmerel.Transfer
 							{
 								isWhiteSpaceStart = true;
 							}
-							if (end <= Lines[counter].Text.Length - 1 && Lines[counter].Text[end] == ' ')
+							if (end <= Lines[counter].Text.Length - 1 && Lines[counter].Text[(int)end] == ' ')
 							{
 								isWhiteSpaceEnd = true;
 							}
@@ -596,7 +596,7 @@ namespace Selmerel.Transfer
 						}
 						if (!otherFieldFound)
 						{
-							names[indexCounter] += Lines[counter].Text.Substring(start, end - start);
+							names[indexCounter] += Lines[counter].Text.Substring(start, (int)(end - start));
 						}
 					}
 				}

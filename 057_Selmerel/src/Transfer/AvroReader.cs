@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
 
 		internal ArrayList AvroHeaderFields { get; } = new ArrayList();
 
-		private DataFileReader<GenericRecord> reader;
+		private IFileReader<GenericRecord> reader;
 		private int _currentIndex;
 
 		public string SchemaName;
@@ -79,6 +79,57 @@ namespace Selmerel.Transfer
 			Layout = layout;
 			CanProvidePercentComplete = true;
 			Options.FirstRowContainsHeaders = true;
+		}
+
+        /// <summary>
+        /// Builds the layout from the file's Avro schema.
+        /// </summary>
+		protected override ILayout BuildLayoutFromFile()
+		{
+			var layoutBuilder = new AvroLayoutBuilder(FilePath, Options);
+			var webContextAdapter = new DesignerContext
+			{
+				DocumentContext = Context?.DocumentContext,
+			};
+			return layoutBuilder.Build(webContextAdapter);
+		}
+
+        /// <summary>
+        /// Reads the next Avro record. Nested records and arrays become the record's referenced
+        /// objects and children; scalar fields become its values, in schema order. Null at the end
+        /// of the file.
+        /// </summary>
+		protected override Record ReadRecord()
+		{
+			if (reader == null || !reader.HasNext())
+			{
+				return null;
+			}
+
+			var avroRecord = reader.Next();
+			_currentIndex++;
+
+			var record = Layout == null ? new Record() : new Record(Layout);
+
+			for (int i = 0; i < avroRecord.Schema.Fields.Count; i++)
+			{
+				var value = avroRecord.GetValue(i);
+				if (value is GenericRecord nestedRecord)
+				{
+					ReadReferencedRecords(nestedRecord, record, avroRecord.Schema.Fields[i].Name);
+				}
+				else if (value is object[] array)
+				{
+					ReadArrayRecords(array, record, (AvroLayoutBuilder.CheckForUnionSchema(avroRecord.Schema.Fields[i].Schema)
+						as ArraySchema)?.ItemSchema, avroRecord.Schema.Fields[i].Name);
+				}
+				else
+				{
+					record.RecordValues.Add(value);
+				}
+			}
+
+			return record;
 		}
 
         /// <summary>

@@ -23,7 +23,7 @@ internal class AvroWriter : FileWriter
 {
     private int _rootIndex = 0;
     private RecordSchema _schema;
-    private DataFileWriter<GenericRecord> _writer;
+    private IFileWriter<GenericRecord> _writer;
     private readonly string _namespace;
 
     public AvroWriter(AvroLayout layout, IFlowRuntimeContext context) 

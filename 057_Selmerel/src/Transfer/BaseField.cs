@@ -9,7 +9,7 @@ using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataTransfer.REST;
 using DataflowItemDataApiPublishingBase = Selmerel.Transfer.Dataflow.DataflowItemDataApiPublishingBase;
-using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer
 {

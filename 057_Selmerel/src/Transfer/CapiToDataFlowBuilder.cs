@@ -2,8 +2,8 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using System.Text.RegularExpressions;
-using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
-using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {
@@ -140,7 +140,7 @@ namespace Selmerel.Transfer
             {
                 // Each page's "next_page" value in the response body is followed until no further
                 // URL is returned.
-                var paginationFields = new PaginationFieldsNextUrl
+                var paginationFields = new Selmerel.DataTransfer.REST.PaginationFieldsNextUrl
                 {
                     NextUrlReceivedParameterPath = "Body.root.next_page",
                     ReadTillEnd = true

@@ -12,7 +12,7 @@ namespace Selmerel.Transfer
     /// Catalog metadata stored alongside a project file and used to decide whether that file is
     /// published.
     /// </summary>
-    public class CatalogDocument : ObservedDocument, ILicensedObject
+    public class CatalogDocument : ObservedDocument, ILicensedObject, ICatalogInfo
     {
         #region Constructor
 

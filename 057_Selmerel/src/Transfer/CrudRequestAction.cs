@@ -1,6 +1,7 @@
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer;

@@ -21,7 +21,7 @@ namespace Selmerel.Transfer
         public DatabaseInfo DbInfo { get; set; }
     }
 
-    public class CwmMetaElement : TableColumn
+    public class CwmMetaElement : TableColumn, IMetaElement
     {
     }
 

@@ -6,7 +6,7 @@ using System.Data;
 namespace Selmerel.Transfer
 {
 	/// <summary>
-	/// Bulk inserts into the CRM only the fields the writer can create, with upsert off.
+	/// Bulk inserts into the CRM only the fields the writer can create, as inserts, not updates.
 	/// </summary>
 	internal class DBWriterCommandBulkInsertDynamicsCrm : DBWriterCommandBulkLoadDynamicsCrm
 	{
@@ -31,7 +31,7 @@ namespace Selmerel.Transfer
 				Layout.TableName,
 				ElementIndexes,
 				GetLookupEntityNames(),
-				useUpsert: false);
+				false);
 		}
 	}
 }

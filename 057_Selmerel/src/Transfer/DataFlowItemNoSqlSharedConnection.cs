@@ -8,7 +8,7 @@ namespace Selmerel.Transfer
     /// Represents the definition of a NoSQL Connection as shared resource.
     /// </summary>
     [FlowTemplateName("SharedNoSqlConnection")]
-    public class DataFlowItemNoSqlSharedConnection : DataflowItemDataBase, IHasDbInfo
+    public class DataFlowItemNoSqlSharedConnection : DataflowItemDataBase, IHasDbInfo, ISharedResource
     {
         public ServerSharedConnectionType SharedConnectionType => ServerSharedConnectionType.NoSql;
         

@@ -1452,6 +1452,28 @@ namespace Selmerel.Transfer
             RemoveCircularRelationships();
         }
 
+        /// <summary>
+        /// A foreign key field that names its referenced table but has no primary key reference
+        /// yet is pointed at that table's primary key field; fields already resolved are kept.
+        /// </summary>
+        private void ResolveFieldReferences(DbLayoutField field)
+        {
+            if (!field.IsForeignKey
+                || string.IsNullOrWhiteSpace(field.ReferencedTable)
+                || field.PrimaryKeyFieldId != Guid.Empty
+                || !Actions.TryGet(field.ReferencedTable, out FlowDocumentItemAction parentAction)
+                || parentAction.ItemData is not DataModelItemDataEntityTable parentTable)
+            {
+                return;
+            }
+
+            var primaryKey = parentTable.DbLayout.PrimaryKeyFields.FirstOrDefault();
+            if (primaryKey != null)
+            {
+                field.PrimaryKeyFieldId = primaryKey.UniqueId;
+            }
+        }
+
         private void UpdateRelationshipIds(FlowDocumentItemRelationship relationship)
         {
             // The parent side is resolved only when a name is present and the id is still empty.

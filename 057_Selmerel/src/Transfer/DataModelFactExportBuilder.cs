@@ -53,6 +53,26 @@ namespace Selmerel.Transfer
             Document.Actions.Add(passthru);
         }
 
+        /// <summary>
+        /// Starts from the source of the tree's root entity and joins every eligible entity it
+        /// references, parents before grandparents; returns the last join, or the root source.
+        /// </summary>
+        private FlowDocumentItemAction Build(IMetaObject tree)
+        {
+            var root = DataModel.BuildDataModelTree(tree.Name);
+            return JoinReferenced(GetTableSource(root.Action.Name), root);
+        }
+
+        private FlowDocumentItemAction JoinReferenced(FlowDocumentItemAction left, DataModelTreeNode node)
+        {
+            foreach (var parent in node.Referenced.Where(IsTableEligible))
+            {
+                left = JoinReferenced(BuildJoin(left, parent), parent);
+            }
+
+            return left;
+        }
+
         private bool IsTableEligible(DataModelTreeNode node)
         {
             return node.Action.ItemData is DataModelItemDataEntityTable entity 

@@ -130,7 +130,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
                 aggregate.Name ?? "",
                 false,
                 true,
-                type: AutoMapperMatchType.CaseInsensitiveMatch);
+                autoMapperMatchType: AutoMapperMatchType.CaseInsensitiveMatch);
 
         // Output fields are named "<entity>_<field>", so a fuzzy match is used to pair them with
         // the aggregate fields.
@@ -138,13 +138,13 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
             STR_OutputName,
             aggregate.Name ?? "",
             false,
-            type: AutoMapperMatchType.FuzzyMatch);
+            autoMapperMatchType: AutoMapperMatchType.FuzzyMatch);
 
         Document.AutoMap(
             aggregate.Name ?? "",
             $"{DestAction.Name}.{INPUTINSERT}",
             false,
-            type: AutoMapperMatchType.CaseInsensitiveMatch);
+            autoMapperMatchType: AutoMapperMatchType.CaseInsensitiveMatch);
     }
 
     /// <summary>
@@ -539,7 +539,7 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
             if (DataModelFieldMap.IsMapCalculation(fieldMap.Source, interpreter))
             {
                 var passthroughOutputLayout
-                    = Document.Actions[STR_OutputName].ItemData!.As<IHasLayout>().Layout;
+                    = ((IHasLayout)Document.Actions[STR_OutputName].ItemData!).Layout;
 
                 var modifiedPassthroughFieldName = passThroughName.GetRightOf('.');
 

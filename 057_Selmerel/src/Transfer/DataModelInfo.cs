@@ -11,7 +11,6 @@ using Selmerel.OData.Ado;
 using Selmerel.Transfer.AdmServer;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.OData.Edm;
-using Microsoft.OData.Edm.Values;
 
 namespace Selmerel.Transfer;
 
@@ -46,7 +45,7 @@ public class DataModelInfo
 
         // This constructor chains to this(host), so ModelDocument is still null here; the document
         // is extracted only for a DbDataModel.
-        if (ModelDocument is null && model is DataModel.DbDataModel dbModel)
+        if (ModelDocument is null && model is Selmerel.DataModel.DbDataModel dbModel)
         {
             ModelDocument = dbModel.ExtractDataModelDocument();
         }

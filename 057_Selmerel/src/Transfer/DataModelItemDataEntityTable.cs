@@ -143,6 +143,14 @@ namespace Selmerel.Transfer
         /// </summary>
         public DbLayout DbLayout => (DbLayout)Layout;
 
+        /// <summary>
+        /// An entity table is read like a database source over its own layout and connection.
+        /// </summary>
+        public override IProcessor CreateProcessor(DataflowRuntimeContext context)
+        {
+            return ReaderFactory.CreateDbReader(DbLayout, context, context?.IsPreviewing == true);
+        }
+
         [ParameterContainer(121)]
         public DatabaseInfo DbInfo
         {
@@ -434,7 +442,7 @@ namespace Selmerel.Transfer
 
             var context = new LayoutVerificationContext(DbLayout)
                           {ItemData = this, DocumentContext = verifier.DocumentContext};
-            DbLayout.Verify(context, mode: VerificationModeExtensionMethods.GetVerificationContext(verifier.VerificationMode));
+            DbLayout.Verify(context, -1, VerificationModeExtensionMethods.GetVerificationContext(verifier.VerificationMode));
             verifier.AddMessages(Name, context.Messages);
             verifier.AddMessages(Name, context.Warnings);
             // Index checks apply only when generating the database.

@@ -154,6 +154,23 @@ namespace Selmerel.Transfer
             return null;
         }
 
+        /// <summary>
+        /// A fact is loaded into its own table, so its target layout is the fact's flat entity.
+        /// </summary>
+        private IMetaObject BuildFactLayout(string entityName)
+        {
+            return TargetDataModel.MetaObjects[entityName];
+        }
+
+        /// <summary>
+        /// A dimension is loaded into its own table, so its target layout is the dimension's flat
+        /// entity.
+        /// </summary>
+        private IMetaObject BuildDimensionLayout(string entityName)
+        {
+            return TargetDataModel.MetaObjects[entityName];
+        }
+
         public void Verify(DataModel2DocumentVerifier verifier)
         {
         }

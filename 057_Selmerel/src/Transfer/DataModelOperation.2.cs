@@ -88,7 +88,7 @@ namespace Selmerel.Transfer
 
             if (!ProjectController.FolderExists(STAGING_AREA))
             {
-                ProjectController.AddFolder(STAGING_AREA, isExpanded: true);
+                ProjectController.AddFolder(STAGING_AREA);
             }
 
             // The requested name may already be taken, so a free folder name is derived and the
@@ -414,7 +414,7 @@ namespace Selmerel.Transfer
 
             // Columns are auto-mapped to the destination's upsert input with case-insensitive name
             // matching.
-            df.AutoMap(source.Name, destination.Name + ".Input_Upsert", ignoreCase: false, clearAutoMapColor: true, AutoMapperMatchType.CaseInsensitiveMatch);
+            df.AutoMap(source.Name, destination.Name + ".Input_Upsert", false, true, AutoMapperMatchType.CaseInsensitiveMatch);
 
             return df;
         }
@@ -491,7 +491,7 @@ namespace Selmerel.Transfer
 
             var location = stagingAreaPath + $"\\{SCHEDULE}";
 
-            ScheduledJobTransferPersister persister = new()
+            Server.ScheduledJobTransferPersister persister = new()
             {
                 ArchivePath = ProjectController.CurrentProjectPath
             };

@@ -156,7 +156,7 @@ public class DataModelSyncGenerator
 		var targetSchemaFileName = GenerateTargetSchemaFileName();
 		var path = FilePath.Combine(TempFileManager.GetTempPath(), targetSchemaFileName);
 
-		var dataModelSchemaGenerator = new DataModelSchemaGenerator(_dataModel, path);
+		var dataModelSchemaGenerator = new DataModelSchemaGenerator((DataModelDocumentBase)_dataModel, path);
 
 		var typesToGenerate = new List<string>();
 
@@ -301,7 +301,7 @@ public class DataModelSyncGenerator
 				"Selmerel.DataTransfer.Dataflow_and_Workflow.Data_Model.Sync_and_Load.TemplateWorkflow.Wfs");
 		// A missing embedded template throws rather than yielding an empty workflow.
 		using var reader = new StreamReader(stream ?? throw new TransferException(Localizable.Messages.DatabaseInformationIsEitherNotProvidedOrIncomplete_SystemCannotConnectToDatabaseServer.Text, null));
-		var document = new WorkflowPersister(typeof(IndirectWorkflow)).LoadXml(reader);
+		var document = new WorkflowPersister(typeof(IndirectWorkflow)).LoadXml(reader, null);
 		return document;
 	}
 }

@@ -31,10 +31,10 @@ namespace Selmerel.Transfer
             this.DbInfo = context.DbInfo;
             var dataModel = context.DataModel;
 
-            // Rebuild takes the context's table list, or every table in the database when that
+            // Reverse engineering takes the context's table list, or every table in the database when that
             // list is empty. Other modes use only context entities that already exist in the
             // model.
-            if (context.Action is DataModelSynchronizationMode.Rebuild)
+            if (context.Action is DataModelAction.ReverseEngineer)
             {
                 SetTableInfos(context);
             }

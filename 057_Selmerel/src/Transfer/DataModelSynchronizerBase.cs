@@ -71,9 +71,9 @@ public class DataModelSynchronizerBase : DataModelModifier
 
     protected void SynchronizeAction(FlowDocumentItemAction current, Table table)
     {
-        // Builds a read-only action from the live table purely as the reference layout; its
+        // Builds an action from the live table purely as the reference layout; its
         // position is irrelevant.
-        var newAction = Document.CreateActionForTable(DbInfo, table, (0, 0), isReadOnly: true);
+        var newAction = Document.CreateActionForTable(DbInfo, table, (0, 0));
         SynchronizeAction(current, newAction);
     }
 

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
 
             // Layout is built from the created table so its fields follow the database provider's
             // types.
-            tableItem.Layout = dbLayoutBuilder.BuildRecordLayout(layoutName: null, true, fieldNameWithAlias:null);
+            tableItem.Layout = (BaseLayout)dbLayoutBuilder.BuildRecordLayout(null, true);
             tableItem.DbInfo = Model.DbInfo;
             tableItem.TableInfo = new(entityTable.Name, entityTable.Schema);
 

@@ -192,7 +192,7 @@ namespace Selmerel.Transfer
                 // The data-model query source is addressed by entity name, so both the action name
                 // and the table name are overwritten on the passed-in TableInfo instance.
                 tableInfo.ActionName = tableInfo.Name = entityName;
-                var src = CreateSourceAction(tableInfo, forceTable: true);
+                var src = CreateSourceAction(tableInfo, true);
 
                 var itemData = (DataflowItemDataSourceDataModel)src.ItemData;
 
@@ -201,7 +201,7 @@ namespace Selmerel.Transfer
 
             FlowDocumentItemAction BuildDatabaseSource(TableInfo tableInfo)
             {
-                var src = CreateSourceAction(tableInfo, forceTable: false);
+                var src = CreateSourceAction(tableInfo, false);
                 var itemData = (DataflowItemDataSourceDatabase)src.ItemData;
 
                 // With a data model present, the layout and table info come from the entity

@@ -11,6 +11,7 @@ namespace Selmerel.Transfer;
 public abstract class DataflowItemDataCachedLookupMapDb : DataflowItemDataCachedLookupMap,
     IContainsReferenceToAction,
     IHasDbInfo,
+    IPersistedCachedLookup,
     IAppliesSharedConnectionInfo
 {
     /// <summary>
@@ -20,9 +21,9 @@ public abstract class DataflowItemDataCachedLookupMapDb : DataflowItemDataCached
     public override string PersistentCacheFileName
     {
         get => PersistentCacheFileNameResolved.UncPath;
-        // Bare file names resolve against the default lookup directory, so the getter can return a
+        // The UNC path is updated with the path, so the getter can return a
         // fuller UNC path than the one that was set.
-        set => PersistentCacheFileNameResolved.SetPath(value, useDefaultLookupDirectory: true);
+        set => PersistentCacheFileNameResolved.SetPath(value, true);
     }
 
     public override IEnumerable<FilePath> FilePaths

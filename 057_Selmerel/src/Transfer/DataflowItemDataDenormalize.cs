@@ -348,7 +348,7 @@ namespace Selmerel.Transfer
 
 		public MapGroup[] GetMapGroups(IDataflowDocumentContext verifier, VerificationMessageList messages)
 		{
-			var mapGroups = GetMapGroupsForMultiInputOneOutput(verifier, messages, isDestinationFixed: false);
+			var mapGroups = GetMapGroupsForMultiInputOneOutput(verifier, messages);
 			var group = mapGroups[0];
 
 			// Pivot-value mode needs the pivot field mapped as well as every key field.
@@ -375,7 +375,7 @@ namespace Selmerel.Transfer
 
 		public KeyComparer[] GetComparers()
 		{
-			return new[] { KeyComparer.Create(GetKeyFieldIndexes(), IsCaseSensitive, descendingKeys: null, disableEarlyExitAfterFieldIndex: 0) };
+			return new[] { KeyComparer.Create(GetKeyFieldIndexes(), IsCaseSensitive) };
 		}
 		#endregion
 	}

@@ -14,7 +14,7 @@ using Selmerel.DataTransfer.AIFeatures;
 using Newtonsoft.Json;
 using NJsonSchema;
 using Selmerel.DataTransfer;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 
 namespace Selmerel.Transfer;
 
@@ -200,7 +200,7 @@ public class DataflowItemDataLlmGeneration
     {
         get;
         set;
-    } = new AiSdkOptions { MaxTokens = 3000, Model = Models.Gpt_4_0_mini, Timeout = TimeSpan.FromSeconds(200), Temperature = 0, TopP = 0.1 };
+    } = new AiSdkOptions { MaxTokens = 3000, Model = Models.Gpt_4o_mini, Timeout = TimeSpan.FromSeconds(200), Temperature = 0, TopP = 0.1 };
 
     protected override void OnParameterValueChanged(
        IPropertyEditorHelper sender,
@@ -262,10 +262,10 @@ public class DataflowItemDataLlmGeneration
           // On any failure, every dynamic dropdown is emptied so the editor does not show stale
           // lists from an earlier provider or connection. The exception text is then raised as a
           // validation message on the parameter that triggered the change.
-          _ = sender.SetItemSource(() => SageMakerEndpoint, new List<string>());
-          _ = sender.SetItemSource(() => BaseModel, new List<string>());
-          _ = sender.SetItemSource(() => SelectFinetunedModel, new List<string>());
-          _ = sender.SetItemSource(() => SelectTogetherAiModel, new List<string>());
+          sender.SetItemSource(() => SageMakerEndpoint, new List<string>());
+          sender.SetItemSource(() => BaseModel, new List<string>());
+          sender.SetItemSource(() => SelectFinetunedModel, new List<string>());
+          sender.SetItemSource(() => SelectTogetherAiModel, new List<string>());
 
           sender.RaiseValidationEvent(parameter.Name, e.Message);
        }
@@ -343,7 +343,7 @@ public class DataflowItemDataLlmGeneration
             // an AggregateException.
             SageMakerEndpoints = SageMakerModelsEnum.LoadEndpointsAsync(connectInfo.AuthenticationInfo.AwsSignature).Result;
         }
-        _ = sender.SetItemSource(() => SageMakerEndpoint, SageMakerEndpoints ?? new List<string>());
+        sender.SetItemSource(() => SageMakerEndpoint, SageMakerEndpoints ?? new List<string>());
         // An existing endpoint selection is kept. The first listed endpoint is used only when none
         // was chosen yet.
         SageMakerEndpoint ??= SageMakerEndpoints?.FirstOrDefault();
@@ -374,7 +374,7 @@ public class DataflowItemDataLlmGeneration
             }
             // The item source is set even when no key is available, so the dropdown always gets a
             // list, which may be empty.
-            _ = sender.SetItemSource(() => SelectFinetunedModel, OpenAiFinetunedModels ?? new List<string>()); // Useful for when User is trying to focus to connection property
+            sender.SetItemSource(() => SelectFinetunedModel, OpenAiFinetunedModels ?? new List<string>()); // Useful for when User is trying to focus to connection property
             // An existing selection is kept even if it is no longer in the loaded list. The first
             // fine-tuned model is chosen only when nothing was selected.
             SelectFinetunedModel ??= OpenAiFinetunedModels?.FirstOrDefault();

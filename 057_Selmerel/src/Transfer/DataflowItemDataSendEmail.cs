@@ -86,7 +86,7 @@ namespace Selmerel.Transfer
             if ((int)EmailConnection.LogLevel != int.MaxValue)
             {
                 client.LogWriter = Dataflow.EmailLogWriter.Instance;
-                Dataflow.EmailLogWriter.SetLogLevel(logLevel);
+                Dataflow.EmailLogWriter.SetLogLevel((Rebex.LogLevel)logLevel);
             }
 
             // Connect must precede Login; a failure in either throws out of this method and leaves

@@ -12,7 +12,7 @@ namespace Selmerel.Transfer
 	/// </summary>
 	[FlowTemplateName("SharedConnection")]
 	public class DataflowItemDataSharedConnection : DataflowItemDataBase, IHasDbInfo, ICreatesProcessor,
-		ICreatesServerSharedConnectionInfo, IHasCatalogArtifactType
+		ICreatesServerSharedConnectionInfo, IHasCatalogArtifactType, ISharedResource
 	{
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
 	/// </summary>
 	[FlowTemplateName("SharedEmailConnection")]
 	public class DataflowItemDataSharedEmailConnection : DataflowItemDataBase, ICreatesServerSharedConnectionInfo,
-		IHasCatalogArtifactType
+		IHasCatalogArtifactType, ISharedResource
 	{
 
 		[ParameterContainer(11)]

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
 	/// </summary>
 	[FlowTemplateName("SharedWebConnection")]
 	public class DataflowItemDataSharedWebConnection : DataflowItemDataBase, ICreatesServerSharedConnectionInfo,
-		IHasCatalogArtifactType
+		IHasCatalogArtifactType, ISharedResource
 	{
 		public ServerSharedConnectionType SharedConnectionType => ServerSharedConnectionType.CloudFile;
 

@@ -104,7 +104,7 @@ namespace Selmerel.Transfer
             bool isSelectingCommand = change.ActionType == DataPrepActionType.CommandSelected;
 
             if (isSelectingCommand)
-                ScriptPanel?.ToggleIsSelectingCommand(value:true);
+                ScriptPanel?.ToggleIsSelectingCommand(true);
 
 
             AtlCommandEditorController?.InitializeAndAddObservers();
@@ -113,7 +113,7 @@ namespace Selmerel.Transfer
 
 
             if (isSelectingCommand)
-                ScriptPanel?.ToggleIsSelectingCommand(value:false);
+                ScriptPanel?.ToggleIsSelectingCommand(false);
         }
 
         public override IObjectPersister CreatePersister(IProjectContext repository = null)

@@ -263,7 +263,7 @@ public class TimeDimensionBuilderTest
         {
             using (StreamWriter writer = new StreamWriter(fs))
             {
-                string header = typeof(DimensionTime).GetDelimitedHeader();
+                string header = ObjectToDelimited.GetDelimitedHeader(typeof(DimensionTime));
                 writer.WriteLine(header);
 
                 // The end date is inclusive, so one row is written for each day from startDate to
@@ -295,7 +295,7 @@ public class TimeDimensionBuilderTest
         {
             using (StreamWriter writer = new StreamWriter(fs))
             {
-                string header = typeof(DimensionTime).GetDelimitedHeader();
+                string header = ObjectToDelimited.GetDelimitedHeader(typeof(DimensionTime));
                 writer.WriteLine(header);
 
                 // DateTime.Now is read once so every second of the same calendar day is covered,
@@ -430,7 +430,7 @@ public class TimeDimensionTableBuilder
     public IEnumerable<SqlInsert> AddTimes(DateTime fromTime, DateTime toTime)
     {
         var table = TableInfo;
-        var persister = new DbPersister2<DimensionTime>(DbInfo, includeAllProperties: true);
+        var persister = new DbPersister2<DimensionTime>(DbInfo);
 
         // Both ends are inclusive; if fromTime is later than toTime, nothing is produced.
         for (var dim = fromTime; dim <= toTime; dim = dim.AddSeconds(1))
@@ -449,7 +449,7 @@ public class TimeDimensionTableBuilder
         {
             using (StreamWriter writer = new StreamWriter(fs))
             {
-                string header = typeof(DimensionTime).GetDelimitedHeader();
+                string header = ObjectToDelimited.GetDelimitedHeader(typeof(DimensionTime));
                 writer.WriteLine(header);
 
                 DateTime dt = DateTime.Now;

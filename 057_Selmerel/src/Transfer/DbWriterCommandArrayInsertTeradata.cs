@@ -94,7 +94,7 @@ namespace Selmerel.Transfer
 		private MappedColumn[] GetMappedColumns()
 		{
 			var arry = new List<MappedColumn>();
-			DbDataTypeList dataTypes = Provider.DataTypes;
+			var dataTypes = Provider.DbTypeProcessor;
 
 			for (int i = 0; i < Layout.Fields.Count; i++)
 			{
@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
 				// InvalidCastException.
 				DbLayoutField field = (DbLayoutField)(object)Layout.Fields[i];
 
-				var dbDataType = dataTypes.GetDbDataType(field.DbDataTypeName, null);
+				var dbDataType = dataTypes.GetDbDataType(field.DbDataTypeName);
 
 				var mapp = new MappedColumn
 				{
@@ -119,7 +119,7 @@ namespace Selmerel.Transfer
 				if (!CommandSet.WriteStrategy.Writer.IsCreatable(field.Index))
 				{
 					mapp.Mapped = false;
-					mapp.DefaultValue = GetDefaultValue(dbDataType.DataType);
+					mapp.DefaultValue = GetDefaultValue(dbDataType.CoreDbTypeInfo.DataType);
 				}
 				else
 					mapp.Mapped= true;

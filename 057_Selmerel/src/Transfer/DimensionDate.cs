@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Selmerel.Core;
-using Nager.Date;
+using PublicHoliday;
 
 namespace Selmerel.Transfer
 {
@@ -41,7 +41,7 @@ namespace Selmerel.Transfer
             DayOfQuarter = dt.DayOfQuarter();
             DayOfYear = dt.DayOfYear;
             WeekOfMonth = dt.GetWeekOfMonth();
-            WeekOfQuarter = dt.GetWeekOfQuarter();
+            WeekOfQuarter = dt.GetWeekOfQuarter(1);
             WeekOfYear = dt.GetWeekOfYear();
             Month = dt.Month;
             MonthName = dt.GetMonthName();
@@ -216,10 +216,10 @@ namespace Selmerel.Transfer
         /// </summary>
         public (bool, string) IsUSHoliday(DateTime date)
         {
-            // Asks Nager.Date for US public holidays between date and date, so only that single
+            // Asks PublicHoliday for US public holidays between date and date, so only that single
             // day. When several holidays fall on the day, only the first is kept. When none do,
             // the result is null.
-            var holiday = DateSystem.GetPublicHoliday(date, date, CountryCode.US).FirstOrDefault();
+            var holiday = new USAPublicHoliday().GetHolidaysInDateRange(date, date).FirstOrDefault();
 
             if(holiday is not null)
             {

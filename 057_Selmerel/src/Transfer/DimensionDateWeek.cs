@@ -23,7 +23,7 @@ namespace Selmerel.Transfer
             // 2024, month 3, week 2 the key is 202432, and for month 11, week 2 it is 2024112.
             WeekKey = Convert.ToInt32(dt.Year.ToString() + dt.Month.ToString() + dt.GetWeekOfMonth().ToString());
             WeekOfMonth = dt.GetWeekOfMonth();
-            WeekOfQuarter = dt.GetWeekOfQuarter();
+            WeekOfQuarter = dt.GetWeekOfQuarter(1);
             WeekOfYear = dt.GetWeekOfYear();
             Month = dt.Month;
             MonthName = dt.GetMonthName();

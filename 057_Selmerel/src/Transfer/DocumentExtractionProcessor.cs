@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
 		{
 			var processor = new OpenAiProcessor(
 				promptManager: null,
-				client: null,
+				sdk: null,
 				options: null,
 				providerType: "OpenAi");
 

@@ -3,7 +3,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Workflow;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {

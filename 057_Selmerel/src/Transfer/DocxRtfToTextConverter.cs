@@ -63,7 +63,7 @@ internal class DocxRtfToTextConverter : IReportFileConverter
         }
     }
 
-    private static void ProcessElement(StreamWriter writer, Element element)
+    private static void ProcessElement(StreamWriter writer, GemBox.Document.Element element)
     {
         if (element.ElementType == ElementType.Paragraph)
         {
@@ -75,12 +75,12 @@ internal class DocxRtfToTextConverter : IReportFileConverter
         }
     }
 
-    private static void ProcessTable(StreamWriter writer, Element element)
+    private static void ProcessTable(StreamWriter writer, GemBox.Document.Element element)
     {
 
     }
 
-    private static void ProcessParagraph(StreamWriter writer, Element element)
+    private static void ProcessParagraph(StreamWriter writer, GemBox.Document.Element element)
     {
         foreach (var run in element.GetChildElements(true, [ElementType.Run]).OfType<Run>())
         {

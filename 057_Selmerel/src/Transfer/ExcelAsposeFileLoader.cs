@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Aspose.Cells;
+using License = Aspose.Cells.License;
 using System;
 using System.IO;
 using System.Linq;

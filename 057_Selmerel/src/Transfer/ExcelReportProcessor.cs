@@ -216,6 +216,39 @@ internal abstract class ExcelReportProcessor : ProcessorBase
         }
     }
 
+    /// <summary>
+    /// Returns the rows one record brings: with the first record the title and header, else the
+    /// subtotals of the groups its group-by values close; then the record itself when data lines
+    /// are shown. The record is added to every subtotal level and to the grand total.
+    /// </summary>
+    public virtual IEnumerable<RecordObject> ProcessRecord(RecordObject record)
+    {
+        var list = new List<RecordObject>();
+        var groupBy = GroupByIndexes.Select(index => record.GetValue(index)).ToArray();
+
+        if (FirstRecord)
+        {
+            FirstRecord = false;
+            HeaderProcessed = true;
+            AddReportTitle(list);
+        }
+        else
+        {
+            BuildSubtotalRecords(groupBy, list);
+        }
+
+        GroupByValues = groupBy;
+        Subtotals.ForEach(subtotal => subtotal.UpdateValues(record));
+        GrandTotalValues.UpdateValues(record);
+
+        if (Style.ShowDataLines)
+        {
+            list.Add(record);
+        }
+
+        return list;
+    }
+
     public virtual IEnumerable<RecordObject> EndOfInput()
     {
         var list = new List<RecordObject>();

@@ -87,7 +87,7 @@ namespace Selmerel.Transfer
                 doc.AddAction(destinationAction, false);
                 // The destination path must name the port chosen by CreateDbDestinationAction:
                 // Input_Insert or Input_Upsert.
-                doc.AutoMap(sourceAction.Name, GetDestinationPath(destinationAction.Name, hasVirtualKeys), autoExpandSourcesAndDestinations: true, rememberMapping: false, matchType: AutoMapperMatchType.ExactName);
+                doc.AutoMap(sourceAction.Name, GetDestinationPath(destinationAction.Name, hasVirtualKeys), autoMapperMatchType: AutoMapperMatchType.ExactName);
 
                 //Check if "Dataflows" exists under Project so the builder can save dataflow
                 if (!JaldaLinContext.ProjectController.FolderExists(DataflowsFolderPath))

@@ -13,6 +13,8 @@ namespace Selmerel.Transfer
 		Loop,
 		Skip,
 		SelfContainedLoop,
-		Breakpoint
+		Breakpoint,
+		Start,
+		Tool
 	}
 }

@@ -96,10 +96,17 @@ namespace Selmerel.Transfer
         Notification,
         Parameter,
         System,
+        ServerlessDeployment,
+        ServerlessIntegration,
 
         /// <summary>
         /// A wide sentinel meaning every template type, not a union of the values above.
         /// </summary>
         All = 0xFFFFFF,
+
+        /// <summary>
+        /// An action built from an OpenAPI definition, as REST regression test documents hold.
+        /// </summary>
+        OpenAPI,
     }
 }

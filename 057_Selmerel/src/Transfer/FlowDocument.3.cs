@@ -817,6 +817,35 @@ namespace Selmerel.Transfer
             Update(transaction, action);
         }
 
+        /// <summary>
+        /// Renames a field of the action's layout. Maps that name the old field are left as they
+        /// are.
+        /// </summary>
+        public virtual void RenameElement(string actionName, string newName, string oldName)
+        {
+            if (newName == oldName) return;
+
+            var transaction = new FlowDocumentTransaction {Description = string.Format(Strings.RenameP0ToP1, oldName, newName)};
+            var newAction = new FlowDocumentItemAction(Actions[actionName]);
+
+            newAction.GetLayout().Fields[oldName, true].Name = newName;
+
+            Update(transaction, newAction);
+
+            ApplyChanges(transaction);
+        }
+
+        /// <summary>
+        /// Dataflows and workflows describe their actions and maps; other documents have no
+        /// descriptor.
+        /// </summary>
+        public virtual IDocumentDescriptor GetDescriptor() => this switch
+        {
+            DataflowDocument dataflow => new Selmerel.DataTransfer.DataflowDescriptor(dataflow),
+            Workflow.WorkflowDocumentBase workflow => new Selmerel.DataTransfer.WorkflowDescriptor(workflow),
+            _ => null
+        };
+
         public void RemoveAllElements(string objectPath)
         {
             var path = new ObjectPath(objectPath);

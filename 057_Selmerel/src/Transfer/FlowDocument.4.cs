@@ -10,6 +10,7 @@ using Selmerel.DataContracts.Events.ModuleLoadEvents;
 using Selmerel.Events;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Workflow;
 using Selmerel.RulesEngine;

@@ -19,7 +19,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using DocumentEvents = Selmerel.Transfer.Dataflow.DocumentEvents;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer;
 

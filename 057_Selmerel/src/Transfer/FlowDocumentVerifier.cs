@@ -16,7 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
-using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {

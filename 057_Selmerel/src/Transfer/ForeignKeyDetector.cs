@@ -42,7 +42,7 @@ public class ForeignKeyDetector : KeyDetector
     {
         base.DataModel.Entities.Where((FlowDocumentItemAction item) => !IsCancelled && base.ProfileContext.IsEntityEligible(item.Name)).ForEach(delegate (FlowDocumentItemAction item)
         {
-            base.ProfileEntities.Add(new ProfileEntity(item, isChild: true));
+            base.ProfileEntities.Add(new ProfileEntity(item));
         });
         base.ProfileEntities.Where((ProfileEntity item) => !IsCancelled && base.ProfileContext.IsEntityEligible(item.Name)).ForEach(AddPotentialForeignKeyMatches);
         void ResolveMultipleRelationshipCandidates()

@@ -1,4 +1,6 @@
+using System.Collections;
 using Selmerel.Core;
+using Selmerel.Core.Files;
 
 namespace Selmerel.Transfer;
 
@@ -17,5 +19,16 @@ internal sealed partial class FtpConnectionValueTypeStrategy : IPropertyEditorIt
     public bool CanHandle(ParameterValueType valueType)
     {
         return valueType == ParameterValueType.FtpConnectionType;
+    }
+
+    /// <summary>
+    /// Offers the keys of the FTP and SFTP file connections.
+    /// </summary>
+    public IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)
+    {
+        return DesignerContext.DocumentContext.FileConnectionInfos
+            .Where(item => item.Value.ProviderType is FSProviderType.Ftp or FSProviderType.SSHFtp)
+            .Select(item => item.Key)
+            .ToArray();
     }
 }

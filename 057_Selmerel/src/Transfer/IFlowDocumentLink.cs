@@ -2,7 +2,7 @@ using Selmerel.Core;
 
 namespace Selmerel.Transfer
 {
-	public interface IFlowDocumentLink : IFlowDocumentItem
+	public interface IFlowDocumentLink : IFlowDocumentItem, IHasUniqueId
 	{
 		string Start { get; set; }
 

@@ -447,17 +447,15 @@ public static void ResolveInterpolated(this ISupportsParameters2 itemData, Param
     }
 
     /// <summary>
-    /// Creates <see cref="NetInterpreter"/> and declares ParameterMeta twice under its name,
-    /// once not from the tree and once from the tree.
+    /// Creates <see cref="NetInterpreter"/> and declares ParameterMeta twice under its name.
     /// </summary>
     /// <param name="itemData">The itemData to create the iterpreter for.</param>
     public static NetInterpreter CreateTreeInterpreter(this ISupportsParameters2 itemData)
     {
         var interpreter = new NetInterpreter();
 
-        // The same meta is declared twice under one name, first with fromTree false and then with
-        // the default.
-        interpreter.Declare(itemData.ParameterMeta.Name, itemData.ParameterMeta, fromTree: false);
+        // The same meta is declared twice under one name, both times as a non-default entry.
+        interpreter.Declare(itemData.ParameterMeta.Name, itemData.ParameterMeta, false);
         interpreter.Declare(itemData.ParameterMeta.Name, itemData.ParameterMeta);
 
         return interpreter;

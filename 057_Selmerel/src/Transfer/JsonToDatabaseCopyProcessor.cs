@@ -4,7 +4,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Transfer.Dataflow;
-using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer
 {

@@ -38,7 +38,7 @@ internal abstract class LlmGenerationProcessor : AsyncSetProcessorBase, IRequire
             "OpenAi" => GetOpenAiModel(),
             "LlamaApi" => LlamaApiModelsEnum.EnumToString(_itemData.LlamaModels.ToString()),
             "TogetherAi" => TogetherAIModelsEnum.EnumToString(_itemData.SelectTogetherAiModel.ToString()),
-            "Anthropic" => _itemData.AnthropicModels.ToString(),
+            "Anthropic" => _itemData.AnthropicModels.ToModelId(),
             _ => string.Empty
         };
     }

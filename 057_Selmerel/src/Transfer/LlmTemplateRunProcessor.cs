@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.AIFeatures.Llm;
+using PromptRunInfo = Selmerel.DataTransfer.AIFeatures.Processor.PromptRunInfo;
 using Selmerel.Localization;
 using PromptRunStrategy = Selmerel.DataTransfer.AIFeatures.Processor.PromptRunStrategy;
 

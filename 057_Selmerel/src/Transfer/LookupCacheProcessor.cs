@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
 			// that the memory cache is flushed to the file in batches.
 			if (Transformation.CacheCommitCount <= 0)
 			{
-				if (Transformation.LoadType is LookupCacheLoadType.LoadOnUse || Transformation.CacheType is LookupCacheType.Dynamic)
+				if (Transformation.LoadType is LookupCacheLoadType.LoadOnFirstUse || Transformation.CacheType is LookupCacheType.Dynamic)
 					Transformation.CacheCommitCount = 1000;
 			}
 		}
@@ -65,7 +65,7 @@ namespace Selmerel.Transfer
 					SearchableFile = new LookupCacheFile(Context, Comparer, Meta, Name, LookupConditions);
 				}
 
-				if (Transformation.LoadType is LookupCacheLoadType.LoadOnUse)
+				if (Transformation.LoadType is LookupCacheLoadType.LoadOnFirstUse)
 				{
 					// Conditions with a non-equality operator can only be evaluated by the file
 					// query, so each load-on-use addition is committed at once instead of staying

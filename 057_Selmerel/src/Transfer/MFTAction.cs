@@ -227,7 +227,7 @@ public abstract class FlowItemDataBase : IFlowItemData, ICloneable, ISupportsLin
         // GetParameters may build and cache the parameter set on first use, so calling it here can
         // load the values from ParameterXml.
         var parameters = withParameters.GetParameters();
-        context.Process(parameters);
+        withParameters.ResolveParameters(parameters, context);
     }
 
     /// <summary>

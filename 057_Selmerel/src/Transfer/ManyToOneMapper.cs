@@ -156,7 +156,7 @@ namespace Selmerel.Transfer
 			if (!string.IsNullOrEmpty(ManyToOneDriverFieldName))
 			{
 				int noDriverFieldValue = 0;
-				foreach (var map in MappingSets)
+				foreach (RecordMappingSet map in MappingSets)
 				{
 					// Whitespace-only counts as blank here, unlike the duplicate check which uses
 					// IsNullOrEmpty.

@@ -18,8 +18,9 @@ public class OcrManager
 
         try
         {
-            var ocrEngine = new TesseractOCR(ocrOptions);
-            return ocrEngine.PerformOCR();
+            // The options carry no confidence threshold, so 0 keeps every recognized word.
+            var ocrEngine = new TesseractOCR(ocrOptions.SourceFilePath, 0, false, ocrOptions.Resolution, ocrOptions.OcrProgress);
+            return ocrEngine.StartOCRForServer();
         }
         catch (Exception exc)
         {

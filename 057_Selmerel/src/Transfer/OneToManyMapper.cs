@@ -117,7 +117,7 @@ namespace Selmerel.Transfer
         private void VerifyAllOrNoneDriverField(VerificationContext context)
         {
             int nonEmptyCount = 0;
-            foreach (var map in MappingSets)
+            foreach (RecordMappingSet map in MappingSets)
             {
                 if (!string.IsNullOrEmpty(map.DriverFieldName))
                 {

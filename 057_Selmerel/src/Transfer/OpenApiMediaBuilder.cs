@@ -32,7 +32,7 @@ namespace Selmerel.Transfer
 		}
 		private string GetComponentSchemaKey()
 		{
-			Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest request = Context.Request;
+			Selmerel.DataTransfer.REST.DataflowItemDataRestRequest request = Context.Request;
 			string restResource = request.Resource.Replace("/", "_");
 			return $"{Context.OperationType}-{restResource}";
 		}

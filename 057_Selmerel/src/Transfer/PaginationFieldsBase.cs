@@ -150,7 +150,7 @@ namespace Selmerel.Transfer
 			throw new System.NotImplementedException();
 		}
 
-		public virtual void UpdatePagingParametersForNextRequest(Dataflow.DataflowItemDataRestOpenApi itemData, RecordObject obj, RestParameterPropertiesList headers)
+		public virtual void UpdatePagingParametersForNextRequest(Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi itemData, RecordObject obj, RestParameterPropertiesList headers)
 		{
 		}
 

@@ -23,6 +23,11 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Verifies the mapping
         /// </summary>
-        Verify
+        Verify,
+
+        /// <summary>
+        /// Rewrites parameters written with legacy enclosures
+        /// </summary>
+        ReplaceLegacyEnclosures
     }
 }

@@ -1,5 +1,6 @@
 using Parquet;
-using Parquet.Data;
+using Parquet.Schema;
+using Parquet.Serialization;
 using System;
 using System.Collections.Specialized;
 using System.IO;
@@ -15,12 +16,11 @@ namespace Selmerel.Transfer
 	internal class ParquetReaders : FileReader
 	{
 
-		public Parquet.Data.DataField[] dataFields;
+		public Parquet.Schema.DataField[] dataFields;
 		private ListDictionary list = new ListDictionary();
 		private int _currentIndex, _currentRowGroupLength, _rowGroupCount, _currentRowGroup, _totalNumRowsInFile;
 		ParquetReader parquetReader;
 		int rowsToRead;
-		ParquetRowGroupReader groupReader;
 		int _writtenCount;
 
 		public ParquetReaders(ParquetLayout layout, IFlowRuntimeContext context, Stream stream, bool ownsStream = false)
@@ -76,19 +76,23 @@ namespace Selmerel.Transfer
 			{
 				// This reader is disposed when the block ends. ReadFile therefore opens a new one
 				// when the first record is requested.
-				using (parquetReader = new ParquetReader(Stream, null, true))
+				parquetReader = ParquetReader.CreateAsync(Stream, null, true).GetAwaiter().GetResult();
+				try
 				{
 					this.SetDataFields();
 					_rowGroupCount = parquetReader.RowGroupCount;
-					_totalNumRowsInFile = (int)parquetReader.ThriftMetadata.Num_rows;
+					_totalNumRowsInFile = (int)parquetReader.Metadata.NumRows;
 					foreach (var dataField in dataFields)
 					{
-						// The type token, which is the first word of the field's text, is dropped
-						// so only the rest forms the header name.
-						HeaderRecord.RecordValues.Add(string.Join(" ", dataField.ToString().Split(' ').Skip(1)));
+						// The header name is the field name, without its type.
+						HeaderRecord.RecordValues.Add(dataField.Name);
 					}
 					HeaderRecord.RecordText = dataFields.ToString();
-
+				}
+				finally
+				{
+					parquetReader.DisposeAsync().AsTask().GetAwaiter().GetResult();
+					parquetReader = null;
 				}
 			}
 			catch (IOException)
@@ -185,18 +189,15 @@ namespace Selmerel.Transfer
 		{
 			if (parquetReader == null)
 			{
-				parquetReader = new ParquetReader(Stream, null, true);
+				parquetReader = ParquetReader.CreateAsync(Stream, null, true).GetAwaiter().GetResult();
 				_rowGroupCount = parquetReader.RowGroupCount;
-				_totalNumRowsInFile = (int)parquetReader.ThriftMetadata.Num_rows;
+				_totalNumRowsInFile = (int)parquetReader.Metadata.NumRows;
 				dataFields = parquetReader.Schema.GetDataFields();
 			}
 			// Returns without reading once every group is done. The buffer keeps its old columns,
 			// and GetRecord's index check then ends the read.
 			if (_currentRowGroup >= _rowGroupCount) return;
 			GetRowsToRead(out rowsToRead, out bool needPreviousRowGroup);
-			// Only one row group reader is kept open at a time.
-			groupReader?.Dispose();
-			groupReader = parquetReader.OpenRowGroupReader(_currentRowGroup);
 			ReadColumns(rowsToRead);
 			// The group index moves forward after every refill, so each refill reads the next row
 			// group.
@@ -206,12 +207,14 @@ namespace Selmerel.Transfer
 		private void ReadColumns(int rowsToRead)
 		{
 			list.Clear();
+			// The current row group is read whole, one dictionary per row; a null value is left
+			// out of its row.
+			var rows = ParquetSerializer.DeserializeUntypedAsync(Stream, null, _currentRowGroup).GetAwaiter().GetResult().Data;
 			foreach (var field in dataFields)
 			{
 				if (Options.Layout.Fields.GetHeaders().Contains(field.Name))
 				{
-					var dataColumn = groupReader.ReadColumn(field);
-					Array arr = dataColumn.Data;
+					Array arr = rows.Select(row => row.TryGetValue(field.Name, out var value) ? value : null).ToArray();
 					int index = _currentIndex - _writtenCount;
 					// The start offset is clamped at 0, and the copy length is capped to the rows
 					// that remain. Example: 1000 rows with rowsToRead 200 and index 0 copies 200.
@@ -233,8 +236,7 @@ namespace Selmerel.Transfer
 			base.Dispose(disposing);
 			if (disposing)
 			{
-				groupReader?.Dispose();
-				parquetReader?.Dispose();
+				parquetReader?.DisposeAsync().AsTask().GetAwaiter().GetResult();
 			}
 		}
 

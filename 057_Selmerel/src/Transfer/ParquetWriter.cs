@@ -6,11 +6,9 @@ using System.Text;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Parquet;
-using Parquet.Data;
-using DataColumn = Parquet.Data.DataColumn;
-using DataField = Parquet.Data.DataField;
-using DataType = Parquet.Data.DataType;
-using Schema = Parquet.Data.Schema;
+using Parquet.Schema;
+using DataField = Parquet.Schema.DataField;
+using Schema = Parquet.Schema.ParquetSchema;
 
 namespace Selmerel.Transfer
 {
@@ -21,7 +19,7 @@ namespace Selmerel.Transfer
     internal class ParquetWriter : FileWriter
     {
         private readonly List<Type> _colTypes = new List<Type>();
-        private readonly List<DataColumn> _DataColumns = new List<DataColumn>();
+        private readonly List<(DataField Field, Array Data)> _DataColumns = new List<(DataField Field, Array Data)>();
         private int _index;
         private Schema _schema;
         private List<List<object>> _DataRows;
@@ -74,11 +72,11 @@ namespace Selmerel.Transfer
 
         private object ValidateField(object obj, Type type)
         {
-            // Parquet stores dates as DateTimeOffset, so DateTime values are wrapped here.
+            // Date columns are written as DateTime, so DateTimeOffset values are unwrapped here.
             if (type == typeof(DateTime))
             {
-                obj = obj != null
-                    ? new DateTimeOffset((DateTime) obj)
+                obj = obj is DateTimeOffset offset
+                    ? offset.DateTime
                     : obj;
             }
             else if (type == typeof(int))
@@ -139,26 +137,40 @@ namespace Selmerel.Transfer
             fields.Clear();
         }
 
-        private DataType ConvertToParquetDataType(Type type)
+        private Type ConvertToParquetDataType(Type type)
         {
-            DataType parquetType;
+            Type parquetType;
             
             if (type == typeof(bool))
-                parquetType = DataType.Boolean;
+                parquetType = typeof(bool);
             else if (type == typeof(DateTime) || type == typeof(DateTimeOffset))
-                parquetType = DataType.DateTimeOffset;
+                parquetType = typeof(DateTime);
             else if (type == typeof(long))
-                parquetType = DataType.Int64;
+                parquetType = typeof(long);
             else if (type == typeof(int))
-                parquetType = DataType.Int32;
+                parquetType = typeof(int);
             else if (type == typeof(double))
-                parquetType = DataType.Double;
+                parquetType = typeof(double);
             else if (type == typeof(decimal))
-                parquetType = DataType.Decimal;
+                parquetType = typeof(decimal);
             else
-                parquetType = DataType.String;
+                parquetType = typeof(string);
 
             return parquetType;
+        }
+
+        private static System.Threading.Tasks.Task WriteColumnAsync(ParquetRowGroupWriter rowGroup, DataField field, Array values)
+        {
+            return values switch
+            {
+                bool?[] v => rowGroup.WriteAsync<bool>(field, v),
+                DateTime?[] v => rowGroup.WriteAsync<DateTime>(field, v),
+                long?[] v => rowGroup.WriteAsync<long>(field, v),
+                int?[] v => rowGroup.WriteAsync<int>(field, v),
+                double?[] v => rowGroup.WriteAsync<double>(field, v),
+                decimal?[] v => rowGroup.WriteAsync<decimal>(field, v),
+                _ => rowGroup.WriteAsync(field, values.Cast<object>().Select(value => value?.ToString()).ToArray())
+            };
         }
 
         private void WriteToFile()
@@ -172,14 +184,15 @@ namespace Selmerel.Transfer
                 return;
 
             if (_ParquetWriter == null)
-                _ParquetWriter = new Parquet.ParquetWriter(_schema, Stream, append: Options.Append && Stream.Length > 3);
+                _ParquetWriter = Parquet.ParquetWriter.CreateAsync(_schema, Stream,
+                    new ParquetOptions { CompressionMethod = Options.CompressionMethod },
+                    append: Options.Append && Stream.Length > 3).GetAwaiter().GetResult();
             
-            _ParquetWriter.CompressionMethod = Options.CompressionMethod;
             using (var rowGroup = _ParquetWriter.CreateRowGroup())
             {
                 foreach (var column in _DataColumns)
                 {
-                    rowGroup.WriteColumn(column);
+                    WriteColumnAsync(rowGroup, column.Field, column.Data).GetAwaiter().GetResult();
                 }
             }
             
@@ -192,17 +205,13 @@ namespace Selmerel.Transfer
             {
                 // Value types become Nullable<T> arrays so null entries copied from the object
                 // lists are allowed.
-                var concreteType = ((DataField) _schema[i]).ClrType;
+                var concreteType = _schema.DataFields[i].ClrType;
                 concreteType = concreteType.IsValueType
                                          ? typeof(Nullable<>).MakeGenericType(concreteType)
                                          : concreteType;
                 var valuesArray = Array.CreateInstance(concreteType, _DataRows[i].Count);
                 _DataRows[i].ToArray().CopyTo(valuesArray, 0);
-                _DataColumns.Add(
-                    new DataColumn(
-                        (DataField) _schema[i],
-                        valuesArray
-                    ));
+                _DataColumns.Add((_schema.DataFields[i], valuesArray));
 
                 // Clearing each row list resets the row-group count checked in GetRecordText.
                 _DataRows[i].Clear();
@@ -213,7 +222,7 @@ namespace Selmerel.Transfer
 		{
 			// Resolved as UNC so that cloud drive directories are not remapped by cluster path
 			// mapping.
-			var directoryPath = Selmerel.Core.FilePath.GetDirectoryName(filePath, forceUnc: true); // Adding UNC because of issue where directory is cloud drive and mapping path based on Cluster is not respected.
+			var directoryPath = Selmerel.Core.FilePath.GetDirectoryName(filePath, true); // Adding UNC because of issue where directory is cloud drive and mapping path based on Cluster is not respected.
 
 			// On Linux a path with no resolvable directory means the cluster lacks path mappings.
 			if (!string.IsNullOrWhiteSpace(filePath)
@@ -236,7 +245,7 @@ namespace Selmerel.Transfer
 
 			// Check the mode and initialize accordingly
             var mode = Options.Append ? FileMode.OpenOrCreate : FileMode.Create;
-            var stream = CreateStream(filePath, mode, FileAccess.ReadWrite, FileShare.Read, docContext: Context?.DocumentContext);
+            var stream = CreateStream(filePath, mode, FileAccess.ReadWrite, FileShare.Read, context: Context?.DocumentContext);
 			// Trace the action
 			TraceWriter.WriteActionTrace(TraceEvent.WriteFileTaskAction, Name, filePath);
 			// Buffering is skipped when the context has events, so data reaches the stream without
@@ -252,7 +261,7 @@ namespace Selmerel.Transfer
             // Flushes the last partial row group before the Parquet writer writes its footer on
             // dispose.
             WriteToFile();
-            _ParquetWriter.Dispose();
+            _ParquetWriter?.DisposeAsync().AsTask().GetAwaiter().GetResult();
             Stream.Dispose();
             base.OnClosing();
         }

@@ -248,10 +248,10 @@ namespace Selmerel.Transfer
 
             filteredFilePath = _options.Paginator.FilterPagesFromPDF(filePath, options, "");
 
-            // An empty result path or an Exception or NoPages error type all count as a failed
+            // An empty result path or an Exception or Error (no pages) error type all count as a failed
             // filter.
             bool hasFilterError = string.IsNullOrEmpty(filteredFilePath)
-                || (_options.Paginator.FilterPageRangeErrorType == FilterErrorType.Exception || _options.Paginator.FilterPageRangeErrorType == FilterErrorType.NoPages);
+                || (_options.Paginator.FilterPageRangeErrorType == FilterErrorType.Exception || _options.Paginator.FilterPageRangeErrorType == FilterErrorType.Error);
 
             if (hasFilterError)
             {

@@ -1,6 +1,8 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 
 namespace Selmerel.Transfer;
 

@@ -69,7 +69,7 @@ namespace Selmerel.Transfer
 
             // Only the given file is selected; ArchiveInfo keeps any DependedFiles added by an
             // earlier PopulateDepConfig call on this builder.
-            LorlaviaArchive.BuildSelectedFiles(ArchiveInfo);
+            new LorlaviaArchiveBuilder(ArchiveInfo).BuildSelectedFiles(ArchiveInfo.SelectedFiles, false);
             Deployment.UserArchiveFilePath = archiveFile;
             Deployment.ClusterArchiveFilePath = archiveFile;
 
@@ -97,7 +97,7 @@ namespace Selmerel.Transfer
             GraphsToDeploy.Keys.ForEach(path =>
             {
                 var doc = GraphsToDeploy[path];
-                depConfig.AddEndpoint(GetPath(path), doc.GetEndPointMethod().GetDescription(), doc.GetEndPointResource());
+                depConfig.AddEndpoint(GetPath(path), doc.GetEndPointMethod().GetDescription(), doc.GetResource());
                 ArchiveInfo.DependedFiles.Add(path);
             });
 
@@ -123,7 +123,7 @@ namespace Selmerel.Transfer
             ArchiveInfo.ArchiveFile = archiveFile;
             ArchiveInfo.SelectedFiles = new[] { depPath };
 
-            LorlaviaArchive.BuildSelectedFiles(ArchiveInfo);
+            new LorlaviaArchiveBuilder(ArchiveInfo).BuildSelectedFiles(ArchiveInfo.SelectedFiles, false);
             Deployment.UserArchiveFilePath = archiveFile;
             Deployment.ClusterArchiveFilePath = archiveFile;
 

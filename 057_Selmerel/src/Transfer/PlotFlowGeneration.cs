@@ -40,7 +40,7 @@ public class PlotFlowGeneration : IHasPlotInfo, IHasMappingInfo, IHasRequestLayo
         
         PlotProperties = GetPlotProperties();
 
-        var dependencyChainBuilder = Document.ToDataflowChain();
+        var dependencyChainBuilder = new DataflowChainBuilder(Document).Build();
         // Dependents are read from the trimmed document, so only actions feeding the plot remain.
         DependentActions = dependencyChainBuilder.Graph.GetDependsOnActions(PlotAction.Name, true);
         // Needs DependentActions already set, because SingleStartActions reads it.

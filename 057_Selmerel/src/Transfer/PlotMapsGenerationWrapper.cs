@@ -1,5 +1,6 @@
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 using Selmerel.Visualization;
 using System.Collections.Generic;
 using System.Linq;

@@ -96,13 +96,13 @@ namespace Selmerel.Transfer
         protected readonly ICreatesConnection Host;
 
         public PortalPersister(ICreatesConnection host)
-            : base(host.DbInfo, useTransactionScope: true)
+            : base(host.DbInfo)
         {
             Host = host;
         }
 
         public PortalPersister(DatabaseInfo dbInfo)
-            : base(dbInfo, useTransactionScope: true)
+            : base(dbInfo)
         {
         }
 

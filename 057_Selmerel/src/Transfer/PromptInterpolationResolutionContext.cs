@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.AIFeatures;
-using Selmerel.DataTransfer.AIFeatures.Llm;
+using PromptRunInfo = Selmerel.DataTransfer.AIFeatures.Processor.PromptRunInfo;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 
@@ -258,7 +258,7 @@ internal class PromptInterpolationResolutionContext
 
         var commonAncestor = ObjectPath.FindCommonAncestor(dependencies.ToArray());
         collectionPath =
-            ObjectPath.FindCommonAncestor(dependencies.Where(d => d.HasChild), isCollectionPath: true);
+            ObjectPath.FindCommonAncestor(dependencies.Where(d => d.HasChild), maintainCardinality: true);
         return commonAncestor;
     }
 

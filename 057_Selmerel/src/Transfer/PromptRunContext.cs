@@ -126,7 +126,7 @@ namespace Selmerel.Transfer
 			promptMeta.AddElement(ResultText, DataType.String);
 			// Each prompt entry carries a copy of the input layout, including its child
 			// collections, under its own Text and Result fields.
-			var build = MetaObjectBuilder.Build(inputMeta, copyChildren: true);
+			var build = MetaObjectBuilder.Build(inputMeta);
 			promptMeta.Children.Add(build);
 			return promptMeta;
 		}

@@ -112,12 +112,7 @@ internal class PushdownProcessorAggregate : PushdownActionProcessorBase
                 ? $"{Aggregate.Name}_Output_{field.Name}"
                 : Aggregate.Name + "_" + field.Name;
             var newPath = sourcePdInfo.IsTransformation ? $"{Aggregate.Name}.Output.{newName}" : Aggregate.Name + "." + newName;
-            // List aggregates look up the start column without the key prefix, and all other
-            // fields keep it.
-            var startElement = sourcePdInfo.GetStartColumn(
-                oldName,
-                keepKeyPrefix: field.AggregateFunction != AggregateMapFunctionType.List
-            );
+            var startElement = sourcePdInfo.GetStartColumn(oldName);
 
             var pdElement = new PushdownElement
             {

@@ -194,13 +194,13 @@ public class PythonAiItemDataVerifier
             }
         }
 
-        // The same fixed numeric value as in PrepareRunSettings, with isTestEnvironment set so the
+        // The same fixed numeric value as in PrepareRunSettings, with forVerification set so the
         // code runs as a test.
         return new AiAgentContext(
             JaldaLinContext.Client.ClientSessionGuid,
             203402L,
             testState,
-            isTestEnvironment: true
+            forVerification: true
         );
     }
 
@@ -216,7 +216,7 @@ public class PythonAiItemDataVerifier
                 JaldaLinContext.Client.ClientSessionGuid,
                 203402L,
                 null,
-                isTestEnvironment: true
+                forVerification: true
             );
 
         var settings = PythonRunSettings.CreateAiAgentRunSettings(_aiFlowItemDataWithPython.PythonCode);
@@ -230,8 +230,8 @@ public class PythonAiItemDataVerifier
         {
             var template = templateWithPythonCode.Template;
             
-            // Use GetWrapperCode with testEnvironment=true since this is verification/testing
-            string wrapperCode = template.GetWrapperCode(testEnvironment: true);
+            // The stub wrapper serves verification/testing
+            string wrapperCode = template.GetWrapperCode(isStub: true);
 
             settings.Dependencies.Add(wrapperCode);
         }

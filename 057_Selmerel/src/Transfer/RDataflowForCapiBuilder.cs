@@ -5,8 +5,8 @@ using Selmerel.Transfer.Dataflow;
 using System;
 using System.Linq;
 using System.Net;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
-using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
 
 namespace Selmerel.Transfer
 {

@@ -64,7 +64,7 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Joins query, unencoded and GetOrPost parameters as "a=1&amp;b=2" without encoding; with
+        /// Joins query (encoded or not) and GetOrPost parameters as "a=1&amp;b=2" without encoding; with
         /// none, the result is "?" plus whatever RemoveLastChar returns for an empty string.
         /// </summary>
         private string GetQueryParamsStr()
@@ -73,7 +73,6 @@ namespace Selmerel.Transfer
 
             Request.Parameters
                 .Where(x => x.Type == ParameterType.QueryString
-                            || x.Type == ParameterType.QueryStringWithoutEncode
                             || x.Type == ParameterType.GetOrPost)
                 .ForEach(field =>
                 {

@@ -24,10 +24,9 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
   private readonly ISyncVectorDatabaseCatalogTable _VectorDbSync;
 
   /// <summary>
-  /// Every helper persister is built from the same host. lazyLoad is passed as true to the base
-  /// persister.
+  /// Every helper persister is built from the same host.
   /// </summary>
-  public ResourceCatalogArtifactPersister(ICreatesConnection host) : base(host, lazyLoad : true)
+  public ResourceCatalogArtifactPersister(ICreatesConnection host) : base(host)
   {
     _ResourceCatalogArtifactDTOPersister = new ResourceCatalogArtifactDTOPersister(host);
     _FieldsPersister = new FieldsPersister(host);
@@ -39,7 +38,7 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
     _VectorDbSync = new CatalogVectorDatabasePersister(host);
   }
 
-  public ResourceCatalogArtifactPersister(DatabaseInfo dbInfo) : base(dbInfo, lazyLoad: true)
+  public ResourceCatalogArtifactPersister(DatabaseInfo dbInfo) : base(dbInfo)
   {
     _ResourceCatalogArtifactDTOPersister = new ResourceCatalogArtifactDTOPersister(dbInfo);
     _FieldsPersister = new FieldsPersister(dbInfo);
@@ -518,8 +517,8 @@ public class ResourceCatalogArtifactPersister : HostDbPersisterWithParams<Resour
     update.Where.AddBinaryExpression(new SqlColumn("AlternateKey"), endpoint.Path, SqlBinaryOperatorType.Equal);
     update.Where.AddBinaryExpression(new SqlColumn("DeploymentId"), endpoint.DeploymentId, SqlBinaryOperatorType.Equal);
 
-    // This update runs against the project database rather than the default connection.
-    using var connection = CreateAndOpenConnectionToProjectDB();
+    // This update runs on a repository write connection rather than the default read one.
+    using var connection = CreateAndOpenConnection(HostConnectionUsage.Repository);
     RunSqlNonQuery(update, connection);
     
     _VectorDbSync.Sync();

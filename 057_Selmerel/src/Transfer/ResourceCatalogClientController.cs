@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
         {
             var relativeCatalogDir = _ProjectController.GetRelativePath(directory);
 
-            _ProjectController.AddFile(catalogFilePath, relativeCatalogDir, false, refresh: refresh);
+            _ProjectController.AddFile(catalogFilePath, relativeCatalogDir, false, refreshBrowser: refresh);
         }
 
         /// <summary>

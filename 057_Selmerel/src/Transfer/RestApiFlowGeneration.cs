@@ -14,10 +14,10 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Oql;
 using Selmerel.Persistence;
-using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
-using DataflowItemDataRestResponse = Selmerel.Transfer.Dataflow.DataflowItemDataRestResponse;
-using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
+using DataflowItemDataRestResponse = Selmerel.DataTransfer.REST.DataflowItemDataRestResponse;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {
@@ -30,7 +30,7 @@ namespace Selmerel.Transfer
     {
         private RDataflowDocument DeployedRestApi;
         private DataflowDocument TestFlow;
-        private EndpointDetailsDisplayObject DeployedApiDetails;
+        private Endpoint DeployedApiDetails;
         private readonly HashSet<FlowDocumentItemAction> _ItemsToDelete = new HashSet<FlowDocumentItemAction>();
         private bool IsBulkGeneration;
         private FlowDocumentItemAction RequestAction;
@@ -47,7 +47,7 @@ namespace Selmerel.Transfer
         private bool IsPlot;
         private List<string> _UsedSharedActions = new List<string>();
 
-        public RestApiFlowGeneration(EndpointDetailsDisplayObject detail, bool isBulkGeneration)
+        public RestApiFlowGeneration(Endpoint detail, bool isBulkGeneration)
         {
             IsBulkGeneration = isBulkGeneration;
             DeployedApiDetails = detail;
@@ -92,7 +92,7 @@ namespace Selmerel.Transfer
 
         private void AddConnection(TestflowGenerationResponse response)
         {
-            response.AddConnection(new RestConnectionInfoBuilder(DeployedApiDetails).GetApiConnectInfo());
+            response.AddConnection(new Selmerel.DataTransfer.REST.REST_Flows.RestConnectionInfoBuilder(DeployedApiDetails).GetApiConnectInfo());
         }
 
         private void AddTestflow(TestflowGenerationResponse response)
@@ -211,7 +211,7 @@ namespace Selmerel.Transfer
             {
                 UseOrthogonalLinks = true,
                 DocumentScale = 1f,
-                DocumentPosition = new PointF(13f, 0f)
+                DocumentPosition = (13, 0)
             };
 
             return dataflow;
@@ -263,7 +263,7 @@ namespace Selmerel.Transfer
 
             // Reads the static IsAsync, which BuildApiFlowChain must already have set for this
             // endpoint.
-            apiItemData.BaseUrl = EndpointBaseUrl.GetHostUrl(IsAsync, false);
+            apiItemData.BaseUrl = new EndpointBaseUrl().GetHostUrl(IsAsync, false);
             apiItemData.RestMethod = DeployedApiDetails.RestMethod;
             apiItemData.Resource = DeployedApiDetails?.Resource;
             apiItemData.RestParameters = Request.Parameters.RequestParameters();
@@ -278,7 +278,6 @@ namespace Selmerel.Transfer
             handler.AfterInputLayoutChanged();                  
 
             apiItemData.ResponseText = Response.ResponseText;
-            apiItemData.ResponseFormat = Response.ResponseFormat;
             apiItemData.OutputLayout = GetOutputLayout();
             apiItemData.RestApiResponses = GetRestApiResponses(apiItemData.OutputLayout);            
             apiItemData.ResponseLayoutOptions = Response.BuildResponseLayoutOptions();
@@ -315,14 +314,14 @@ namespace Selmerel.Transfer
 
         }
 
-        private PaginationFieldsBase GetPaginationInfo(DataflowItemDataRestOpenApi openApi)
+        private Selmerel.DataTransfer.REST.PaginationFieldsBase GetPaginationInfo(DataflowItemDataRestOpenApi openApi)
         {
             if (!Response.CanPaginate())
                 return null;
 
             openApi.RestParameters.InsertCursor();
 
-            return new PaginationFieldsCursor()
+            return new Selmerel.DataTransfer.REST.PaginationFieldsCursor()
             {
                 ReadTillEnd = true,
                 CursorRecievedParameterPath = "Body.root.Cursor",

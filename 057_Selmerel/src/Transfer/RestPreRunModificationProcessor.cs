@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer;

@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using Selmerel.Transfer.UiSupport;
 namespace Selmerel.Transfer
 {

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.Transfer

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using static Selmerel.Core.FilePath;
 
 namespace Selmerel.Transfer;
@@ -71,16 +72,15 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
             });
         }
 
-        // clearDestination is false so that the key field added above is kept.
+        // The maps only add to the destination, so the key field added above is kept.
         var maps = CreateRecursiveMap(restItemData.OutboundMeta.Referenced[STR_Output],
             $"{restAction.Name}.{STR_Output}",
-            $"{reconcileAction.Name}.{STR_Input2}",
-            clearDestination:false);
+            $"{reconcileAction.Name}.{STR_Input2}");
         foreach (var map in maps)
         {
             // AddMap is asynchronous; Wait keeps the maps in order and makes sure each is done
             // before the next action is looked up.
-            document.AddMap(map, matchType: AutoMapperMatchType.FuzzyMatch).Wait();
+            document.AddMap(map, autoMapperMatchType: AutoMapperMatchType.FuzzyMatch).Wait();
         }
     }
     
@@ -99,12 +99,11 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
         // key field of its own; MapConstantKey feeds the same constant into it.
         var xmlReconcileMap = CreateRecursiveMap(xmlSourceItemData.OutboundMeta.Referenced[STR_Output], 
             $"{STR_XmlSource}.{STR_Output}", 
-            $"{STR_ReconcileName}.{STR_Input1}", 
-            clearDestination: false);
+            $"{STR_ReconcileName}.{STR_Input1}");
 
         foreach (var map in xmlReconcileMap)
         {
-            document.AddMap(map, matchType: AutoMapperMatchType.FuzzyMatch).Wait();
+            document.AddMap(map, autoMapperMatchType: AutoMapperMatchType.FuzzyMatch).Wait();
         } 
     }
 
@@ -124,8 +123,8 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
         var map = new FlowDocumentItemMap($"{constantIdAction.Name}.{constantIdElement.Name}", destination, Transfer.MapType.Data);
         var baseLineDestinationMap = new FlowDocumentItemMap($"{constantIdAction.Name}.{constantIdElement.Name}", baselineDestination, Transfer.MapType.Data);
         
-        document.AddMap(map, matchType: AutoMapperMatchType.FuzzyMatch).Wait();
-        document.AddMap(baseLineDestinationMap, matchType: AutoMapperMatchType.FuzzyMatch).Wait();
+        document.AddMap(map, autoMapperMatchType: AutoMapperMatchType.FuzzyMatch).Wait();
+        document.AddMap(baseLineDestinationMap, autoMapperMatchType: AutoMapperMatchType.FuzzyMatch).Wait();
     }
 
     private void MapRegressionResult(DataflowDocument document)

@@ -7,6 +7,7 @@ namespace Selmerel.Transfer
     {
         CreateDataModel,
         CreateDataModelAndFE,
-        FEAndCreateFlows
+        FEAndCreateFlows,
+        None
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestEndpointErrorHandler = Selmerel.DataTransfer.REST.DataflowItemDataRestEndpointErrorHandler;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestEndpointErrorHandler = Selmerel.DataTransfer.REST.DataflowItemDataRestEndpointErrorHandler;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.Transfer;

@@ -180,14 +180,14 @@ namespace Selmerel.Transfer
             return result;
         }
 
-        private Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection GetApiConnectionItemData(string connectionName)
+        private IHasRestApiConnectInfo GetApiConnectionItemData(string connectionName)
         {
-            Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection result = null;
+            IHasRestApiConnectInfo result = null;
 
             if (_sharedConnectionItems.SharedRestApiConnections.Contains(connectionName))
             {
                 var a = _sharedConnectionItems.SharedRestApiConnections[connectionName].Action;
-                result = (Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection)a.ItemData;
+                result = (IHasRestApiConnectInfo)a.ItemData;
             }
             else if (DocumentContext != null && DocumentContext.RestApiConnections.ContainsKey(connectionName))
             {

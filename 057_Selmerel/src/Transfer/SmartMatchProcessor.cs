@@ -34,9 +34,9 @@ namespace Selmerel.Transfer
         /// </summary>
         public SmartMatchResponse Match(IMetaObject left, IMetaObject right)
         {
-            var leftPaths = left.GetPaths(complexMembersOnly: true).Select(item => item.ToString());
+            var leftPaths = left.GetPaths(elementsOnly: false).Select(item => item.ToString());
 
-            var rightPaths = right.GetPaths(complexMembersOnly: true).Select(item => item.ToString());
+            var rightPaths = right.GetPaths(elementsOnly: false).Select(item => item.ToString());
 
             // Keys compare case-insensitively, so "Order.Id" and "order.id" collapse to one entry;
             // only the first spelling is kept as the value reported back.

@@ -1,6 +1,9 @@
+using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
+using Selmerel.Transfer.Dataflow;
 using Microsoft.OpenApi.Models;
 using System.Collections.Generic;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {
@@ -49,9 +52,10 @@ namespace Selmerel.Transfer
 
         private string BuildPathKey(DataflowItemDataRestRequest request)
         {
-            // The path is the request's full resource resolved against the flow document name,
-            // with a leading slash.
-            return "/" + request.GetFullResource(Context.Document.Name);
+            // The path is the request's full resource under the namespace and version of the
+            // catalog tied to the flow document, with a leading slash.
+            var catalog = CatalogDocument.LoadAssociatedCatalogFile(Context.Document.Name, JaldaLinContext.ProjectController?.GetProjectContext());
+            return "/" + RestApiHelper.JoinPath(false, new[] { catalog?.Namespace.ToDepNamespace(), catalog?.Version, request.GetFullResource() });
         }
 
         private void SetOperation(OpenApiPathItem item, SwaggerOperationContext context)

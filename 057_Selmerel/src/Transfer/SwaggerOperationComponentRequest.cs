@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Rest;
 
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {

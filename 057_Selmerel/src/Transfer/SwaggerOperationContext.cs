@@ -4,7 +4,7 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.OpenApi.Models;
 using System.Collections.Generic;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {

@@ -7,7 +7,7 @@ using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
 using Salesforce.Ado.Net;
-using SObject = Salesforce.Ado.Net.SObject;
+using SObject = Salesforce.Ado.Net.SalesforceRestV1.SObject;
 
 namespace Selmerel.Transfer
 {
@@ -189,7 +189,7 @@ namespace Selmerel.Transfer
                 RecordObject record = recordsToBeWritten[i];
                 RowResult result = results[i];
 
-                if (result.Status == RowResult.ResultStatus.Success)
+                if (result.Status == RowStatus.OK)
                 {
                     SetDatabaseAction(record, result);
                 }
@@ -230,9 +230,9 @@ namespace Selmerel.Transfer
             // Unknown result actions leave the record's existing action unchanged.
             record.DatabaseAction = result.Action switch
             {
-                RowResult.DbAction.Inserted => DatabaseAction.Inserted,
-                RowResult.DbAction.Updated => DatabaseAction.Updated,
-                RowResult.DbAction.Deleted => DatabaseAction.Deleted,
+                RowResult.DbAction.Insert => DatabaseAction.Inserted,
+                RowResult.DbAction.Update => DatabaseAction.Updated,
+                RowResult.DbAction.Delete => DatabaseAction.Deleted,
                 _ => record.DatabaseAction
             };
         }

@@ -197,7 +197,7 @@ namespace Selmerel.Transfer
             {
                 var record = recordsToBeWritten[i];
                 var result = results[i];
-                if (result.Status == RowResult.StaticStatus.Ok)
+                if (result.Status == RowStatus.OK)
                 {
                     SetDatabaseAction(record, result);
                 }
@@ -236,9 +236,9 @@ namespace Selmerel.Transfer
         {
             record.DatabaseAction = result.Action switch
             {
-                RowResult.DbAction.Inserted => DatabaseAction.Inserted,
-                RowResult.DbAction.Updated => DatabaseAction.Updated,
-                RowResult.DbAction.Deleted => DatabaseAction.Deleted,
+                RowResult.DbAction.Insert => DatabaseAction.Inserted,
+                RowResult.DbAction.Update => DatabaseAction.Updated,
+                RowResult.DbAction.Delete => DatabaseAction.Deleted,
                 _ => record.DatabaseAction,
             };
         }

@@ -44,7 +44,7 @@ namespace Selmerel.Transfer
                     var job = item;
                     if (job != null)
                     {
-                        TraceWriter.WriteJobTrace(Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, Selmerel.Localization.Localizable.Messages.TerminatingSalesforceBulkLoadJob.Text, null);
+                        TraceWriter.WriteJobTrace(TraceEvent.Generic, Selmerel.Localization.Localizable.Messages.TerminatingSalesforceBulkLoadJob.Text, null);
                         job = AsyncHelpers.RunAndResult(() => SfClient.UpdateStatusTerminate(job));
                     }
                 }
@@ -52,7 +52,7 @@ namespace Selmerel.Transfer
             }
             catch(Exception ex)
             {
-                TraceWriter.WriteJobTrace(ex.Message, TraceSeverity.Error, Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, null);
+                TraceWriter.WriteJobTrace(ex.Message, TraceSeverity.Error, TraceEvent.Generic, null);
             }
         }
 
@@ -78,8 +78,8 @@ namespace Selmerel.Transfer
                         else
                         {
                             job = AsyncHelpers.RunAndResult(() => SfClient.GetJobStatus(job));
-                            TraceWriter.WriteJobTrace(Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, string.Format(Selmerel.Localization.Localizable.Messages.CompletingSalesforceBulkLoadJob_TotalBatchesP0.Text, JobList.Count), null);
-                            TraceWriter.WriteJobTrace(Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, string.Format(Selmerel.Localization.Localizable.Messages.SalesforceBulkLoadJobCompleted_TotalBatchesP0_TotalRecordsP1_RecordsFailedP2.Text, JobList.Count, job.NumberRecordsProcessed, job.NumberRecordsFailed), null);
+                            TraceWriter.WriteJobTrace(TraceEvent.Generic, string.Format(Selmerel.Localization.Localizable.Messages.CompletingSalesforceBulkLoadJob_TotalBatchesP0.Text, JobList.Count), null);
+                            TraceWriter.WriteJobTrace(TraceEvent.Generic, string.Format(Selmerel.Localization.Localizable.Messages.SalesforceBulkLoadJobCompleted_TotalBatchesP0_TotalRecordsP1_RecordsFailedP2.Text, JobList.Count, job.NumberRecordsProcessed, job.NumberRecordsFailed), null);
 
                             if (job.NumberRecordsFailed != 0)
                             {
@@ -95,7 +95,7 @@ namespace Selmerel.Transfer
 
                 if (!string.IsNullOrEmpty(errorFilePath))
                 {
-                    TraceWriter.WriteTraceWithFilePath(Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, Selmerel.Localization.Localizable.Messages.ErrorRecordInformationWrittenTo.Text, errorFilePath);
+                    TraceWriter.WriteTraceWithFilePath(TraceEvent.Generic, Selmerel.Localization.Localizable.Messages.ErrorRecordInformationWrittenTo.Text, errorFilePath);
                 }
             }
             catch (Exception ex)
@@ -120,7 +120,7 @@ namespace Selmerel.Transfer
             }
             catch(Exception ex)
             {
-                TraceWriter.WriteJobTrace(ex.Message, TraceSeverity.Error, Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, null);
+                TraceWriter.WriteJobTrace(ex.Message, TraceSeverity.Error, TraceEvent.Generic, null);
             }
             finally
             {
@@ -143,7 +143,7 @@ namespace Selmerel.Transfer
                 }
                 job = UploadFileToJob(file, job);
 
-                TraceWriter.WriteJobTrace(Selmerel.Localization.Localizable.Events.SalesforceBulkLoad.Id, string.Format(Selmerel.Localization.Localizable.Messages.SalesforceBulkLoadBatchSubmited_TotalRecordsP0.Text, file.WrittenCount), null);
+                TraceWriter.WriteJobTrace(TraceEvent.Generic, string.Format(Selmerel.Localization.Localizable.Messages.SalesforceBulkLoadBatchSubmited_TotalRecordsP0.Text, file.WrittenCount), null);
                 // A job is tracked only after its upload completed and it was marked complete.
                 JobList.Add(job);
             }
@@ -173,7 +173,7 @@ namespace Selmerel.Transfer
         {
             var request = new SfJobRequest
             {
-                ContentType = SfJobContentType.Csv.GetName(),
+                ContentType = SfJobContentType.CSV.GetName(),
                 Operation = Operation.GetName().ToLower(),
                 Object = WriterContext.DbInfo.TableInfo.Name
             };

@@ -212,7 +212,7 @@ namespace Selmerel.Transfer
             {
                 var record = recordsToBeWritten[i];
                 var result = results[i];
-                if (result.Status == RowResult.StaticStatus.Ok)
+                if (result.Status == RowStatus.OK)
                 {
                     SetDatabaseAction(record, result);
                 }
@@ -250,13 +250,13 @@ namespace Selmerel.Transfer
             // Any other action leaves the record's action as it was.
             switch (result.Action)
             {
-                case RowResult.DbAction.Inserted:
+                case RowResult.DbAction.Insert:
                     record.DatabaseAction = DatabaseAction.Inserted;
                     break;
-                case RowResult.DbAction.Updated:
+                case RowResult.DbAction.Update:
                     record.DatabaseAction = DatabaseAction.Updated;
                     break;
-                case RowResult.DbAction.Deleted:
+                case RowResult.DbAction.Delete:
                     record.DatabaseAction = DatabaseAction.Deleted;
                     break;
             }

@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
                 SfClient = new SfBulkApiClient(conn, Encoding.UTF8);
                 var request = new SfCreateJobRequest
                 {
-                    ContentType = SfJobContentType.Csv,
+                    ContentType = SfJobContentType.CSV,
                     Operation = Operation,
                     Object = WriterContext.DbInfo.TableInfo.Name
                 };

@@ -3,7 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Core;
 using Selmerel.DataTransfer.AIFeatures;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 
 namespace Selmerel.Transfer
 {
@@ -30,7 +30,7 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataLlmGeneration)action.ItemData;
 			itemData.SetCancellationToken(cancellationToken);
 			// The model is always overridden here, whatever the template specifies.
-			itemData.AiSdkOptions.Model = Models.Gpt_4_0;
+			itemData.AiSdkOptions.Model = Models.Gpt_4o;
 
 			//create a name value text similar to name value text in js file
 			string nameValueText = NameValue.ConvertNameValuePairsToJson(inputNameValues);

@@ -1,5 +1,6 @@
 using System.IO;
 using Selmerel.DataTransfer.REST;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using Selmerel.Persistence;
 using Selmerel.Core;
 

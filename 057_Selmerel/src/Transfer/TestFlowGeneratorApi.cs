@@ -4,6 +4,7 @@ using Selmerel.DataTransfer;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {
@@ -61,7 +62,7 @@ namespace Selmerel.Transfer
 			List<Endpoint> deploymentEndpoints = new List<Endpoint>();
 			catalogArtifacts.ForEach(resp =>
 			{
-				deploymentEndpoints.Add(resp.AdditionalInfo.GetEndpoint());
+				deploymentEndpoints.Add(StrToEndpointConverter.GetEndpoint(resp.AdditionalInfo));
 			});
 			// Fails when the deployment has no catalog artifacts, so no empty folder is created.
 			if (deploymentEndpoints.Any() == false)
@@ -75,7 +76,7 @@ namespace Selmerel.Transfer
 
 		private void GenerateAndSave(Endpoint endpoint)
 		{
-			var response = _Server.GenerateTestFlow(endpoint, withStartAction: false).Result;
+			var response = _Server.GenerateTestFlow(endpoint, false).Result;
 			// Only the first test flow and the first connection in the response are used.
 			SaveTestFlow(response.Testflows.FirstOrDefault(), response.ConnectionInfo.FirstOrDefault().Value);
 		}
@@ -140,9 +141,9 @@ namespace Selmerel.Transfer
 		{
 			// Relies on GenerateTestFlow having set the destination folder and the deployment
 			// first.
-			var dir = new FilePath(FilePath.Combine(_DestinationFolder, _Deployment.Name), isFullPath: true);
+			var dir = new FilePath(FilePath.Combine(_DestinationFolder, _Deployment.Name));
 			FilePath.CreateDirectory(dir.UncPath);
-			var projectFilePath = new FilePath(FilePath.Combine(dir.UncPath, dataflow.Name), isFullPath: true);
+			var projectFilePath = new FilePath(FilePath.Combine(dir.UncPath, dataflow.Name));
 			dataflow.Save(projectFilePath.UncPath);
 		}
 

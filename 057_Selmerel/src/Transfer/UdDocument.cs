@@ -19,7 +19,7 @@ namespace Selmerel.Transfer;
 /// observers with a UdDocumentTransaction, and ApplyChanges replays those transactions to redo or
 /// undo.
 /// </summary>
-public class UdDocument : ObservedDocument, ILicensedObject
+public class UdDocument : ObservedDocument, ILicensedObject, IHasFilePaths
 {
     [XmlIgnore] public ReportLayoutField _CurrentField;
     /// <summary>

@@ -8,6 +8,8 @@ namespace Selmerel.Transfer
         None,
         SetToNull,
         SetToOriginal,
-        SetToDefault
+        SetToDefault,
+        Error,
+        LeaveEmpty
     }
 }

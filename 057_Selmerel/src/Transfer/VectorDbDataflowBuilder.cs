@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataSharedRestApiConnection = Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer
 {

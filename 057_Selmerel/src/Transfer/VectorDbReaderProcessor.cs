@@ -57,6 +57,28 @@ namespace Selmerel.Transfer
             }
         }
 
+        /// <summary>
+        /// Single-record form of the lookup: returns the first matching chunk, or null when none
+        /// matches.
+        /// </summary>
+        public override object Process(RecordObject mapped)
+        {
+            var query = mapped.GetValue("Query")?.ToString();
+            _matchingChunks = _reader?.Read(GenerateEmbeddings(query), GetFilter(mapped));
+
+            var record = ReadRecord();
+            record?.SetValue("Query", query);
+
+            return record;
+        }
+
+        /// <summary>
+        /// No-op: each task is answered in full by Process.
+        /// </summary>
+        public void EndOfInput(FlowDocumentItemAction[] completedPrecedingActions, bool endOfInputComplete)
+        {
+        }
+
         private string GenerateEmbeddings(string query)
         {
             if (query == null)

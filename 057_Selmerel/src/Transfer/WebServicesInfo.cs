@@ -302,6 +302,15 @@ namespace Selmerel.Transfer
 			}
 		}
 
+		/// <summary>
+		///     Carries the message size limit of this service into the binding options.
+		/// </summary>
+		private void SyncOptions(DynamicProxyBindingOptions options)
+		{
+			if (options is ServiceBaseBindingOptions serviceOptions)
+				serviceOptions.MaxMessageReceivedSize = MaximumMessageSize;
+		}
+
 		internal XmlSchema GetCallSchema(string methodName)
 		{
 			return null;

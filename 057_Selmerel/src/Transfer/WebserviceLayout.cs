@@ -93,7 +93,7 @@ namespace Selmerel.Transfer
 		///     Builds the output meta object and the object layout before source transfer start
 		/// </summary>
 		/// <returns></returns>
-		public override void BuildMetaObject()
+		public override void BuildMetaObject(IFileContext context = null)
 		{
 			// The schema, output element and top meta all come from the same binding and
 			// operation, which must already be set.

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.VisualizationDashboard;
 

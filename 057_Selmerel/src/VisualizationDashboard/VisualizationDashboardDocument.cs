@@ -134,7 +134,7 @@ namespace Selmerel.VisualizationDashboard
             }
         }
 
-        public override IObjectPersister CreatePersister(IProjectContext repository = null) => new DashboardPersister();
+        public override IObjectPersister CreatePersister(IProjectContext repository = null) => new VisualizationDashboardPersister();
     }
 
     [Serializable]

@@ -9,6 +9,7 @@ using System.Xml;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql.Ado;
 using Microsoft.OData;
 using Microsoft.OData.Edm;
@@ -94,7 +95,7 @@ namespace Selmerel.OData.Ado
                 try
                 {
                     // A CPException from the model cache is turned into a provider exception.
-                    var model = Host.DataModelCache.GetDataModel(this, DbInfo);
+                    var model = JaldaLinContext.DataModelCache.GetDataModel(this, DbInfo);
                     return new DataModelContext() { Model = model, DataProviderType = DataProviderType.ODataApi };
                 }
                 catch(CPException e)

@@ -89,7 +89,7 @@ namespace Selmerel.OData.Ado
             table.Rows.Add(new object[] { TimeOfDay, SqlDbType.VarChar, typeof(TimeSpan), CoreDbType.Time });
             table.Rows.Add(new object[] {Duration, SqlDbType.Time, typeof(TimeSpan), CoreDbType.Time});
             table.Rows.Add(new object[] {DateTimeOffset, SqlDbType.DateTimeOffset, typeof(DateTimeOffset), CoreDbType.DateTimeOffset});
-            table.Rows.Add(new object[] {Image, SqlDbType.Image, typeof(byte[]), CoreDbType.GenericBinary});
+            table.Rows.Add(new object[] {Image, SqlDbType.Image, typeof(byte[]), CoreDbType.Blob});
         }
 
         private static void LoadTypes()

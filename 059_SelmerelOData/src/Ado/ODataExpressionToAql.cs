@@ -3,6 +3,7 @@ using Microsoft.OData.Edm;
 using Microsoft.OData.UriParser;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.OData.Ado;
 
@@ -14,6 +15,12 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
     /// Walks an OData query tree and rebuilds it as an internal expression.
     /// </summary>
     public AeExpression Parse(QueryNode node) => node.Accept(this);
+
+    /// <summary>
+    /// Node kinds with no internal expression are refused.
+    /// </summary>
+    private static AeExpression Process(QueryNode node) =>
+        throw new ODataProviderException(string.Format(Messages.OperatorP0NotSupported.Text, node.Kind));
 
     public override AeExpression Visit(BinaryOperatorNode nodeIn)
     {
@@ -32,17 +39,17 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
             newNode.Right = newNode.Right is AeBinaryOp { Operator: AeBinaryOpType.And } ? new AeParentheses(newNode.Right) : newNode.Right;
         }
 
-        // Comparisons with null become IsNull or IsNotNull, for example "x eq null" turns into an
+        // Comparisons with null become Is or IsNot, for example "x eq null" turns into an
         // is-null test.
         if (newNode.Right.DataType == DataType.Null)
         {
-            if (newNode.Operator == AeBinaryOpType.Assign)
+            if (newNode.Operator == AeBinaryOpType.Equal)
             {
-                newNode.Operator = AeBinaryOpType.IsNull;
+                newNode.Operator = AeBinaryOpType.Is;
             }
             else if (newNode.Operator == AeBinaryOpType.NotEqual)
             {
-                newNode.Operator = AeBinaryOpType.IsNotNull;
+                newNode.Operator = AeBinaryOpType.IsNot;
             }
         }
 
@@ -277,7 +284,7 @@ internal partial class ODataExpressionToAql : QueryNodeVisitor<AeExpression>
         var left = nodeIn.Left.Accept(this);
         var right = nodeIn.Right.Accept(this);
 
-        return new AeInClause(left, right);
+        return new AeInClause(left, right, false);
     }
 
     public override AeExpression Visit(CollectionResourceFunctionCallNode nodeIn)

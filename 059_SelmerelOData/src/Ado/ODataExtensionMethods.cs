@@ -252,8 +252,8 @@ internal static class ODataExtensionMethods
     }
 
     /// <summary>
-    /// TypeEqual and TypeNotEqual collapse to Equal and NotEqual. The reverse mapping therefore
-    /// never yields them.
+    /// Is and IsNot collapse to Equal and NotEqual (a null test is "eq null" in OData). The reverse
+    /// mapping therefore never yields them.
     /// </summary>
     public static BinaryOperatorKind GetODataOperatorKind(this AeBinaryOpType @operator)
     {
@@ -285,9 +285,9 @@ internal static class ODataExtensionMethods
                 return BinaryOperatorKind.NotEqual;
             case AeBinaryOpType.Equal:
                 return BinaryOperatorKind.Equal;
-            case AeBinaryOpType.TypeEqual:
+            case AeBinaryOpType.Is:
                 return BinaryOperatorKind.Equal;
-            case AeBinaryOpType.TypeNotEqual:
+            case AeBinaryOpType.IsNot:
                 return BinaryOperatorKind.NotEqual;
             default:
                 throw new ODataException(string.Format(Messages.UnsupportedODataOperatorP0.Text, @operator));
@@ -361,4 +361,10 @@ internal static class ODataExtensionMethods
                 throw new ODataException(string.Format(Messages.UnsupportedODataOperatorP0.Text, op));
         }
     }
+
+    /// <summary>
+    /// The service (data model) name is the first node of the request path, e.g. "Northwind" for
+    /// "Northwind/Customers".
+    /// </summary>
+    public static string GetServiceName(this string uri) => uri.GetFirstNode('/');
 }

@@ -201,7 +201,7 @@ namespace Selmerel.OData.Ado
 
 			// Referenced and child objects are nested inside the parentheses, giving a shape such
 			// as Name(a,b Child(...)).
-			meta.Referenced.Concat(meta.Children).Cast<IMetaObject>().ForEach(item => GetMetadataJson(item, sb));
+			meta.Referenced.Cast<IMetaObject>().Concat(meta.Children.Cast<IMetaObject>()).ForEach(item => GetMetadataJson(item, sb));
 			sb.Append(')');
 		}
 

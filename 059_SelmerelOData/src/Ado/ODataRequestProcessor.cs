@@ -14,8 +14,8 @@ public class ODataRequestProcessor
 	protected RequestParams ReqParams = new();
 
 	/// <summary>
-	/// Takes the model server and the server URL from the host; this is the only constructor that
-	/// sets Host, which CreateQueryProcessor passes on.
+	/// Takes the model server and the server URL from the host, which CreateQueryProcessor passes
+	/// on; without one, the current tenant's host is used.
 	/// </summary>
 	public ODataRequestProcessor(IServerComponentHost host)
 	{
@@ -28,6 +28,7 @@ public class ODataRequestProcessor
 
 	public ODataRequestProcessor()
 	{
+		Host = JaldaLinContext.Host;
 		Server = Host.AdmDbServer;
 		ServerUri = JaldaLinContext.ServerUrl;
 	}

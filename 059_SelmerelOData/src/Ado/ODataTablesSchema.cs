@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql.Ado;
 
 namespace Selmerel.OData.Ado

@@ -298,7 +298,7 @@ public class ODataToAqlConverter
 		Query.Where.Condition = Query.Where.Condition is null
 			? aqlExpression
 			: new AeBinaryOp(
-				AeBinaryOpType.Logical,
+				AeBinaryOpType.And,
 				"AND",
 				Query.Where.Condition,
 				aqlExpression);
@@ -361,7 +361,7 @@ public class ODataToAqlConverter
 						customOption.Value));
 			}
 
-			QueryId = ValueConverter.ConvertIncomingData<int>(customOption.Value);
+			QueryId = (int)ValueConverter.ConvertIncomingData(customOption.Value, typeof(int));
 		}
 
 		// all other validations
@@ -520,7 +520,7 @@ public class ODataToAqlConverter
 			// existing condition.
 			whereClause = whereClause is null
 				? equalExpr
-				: new AeBinaryOp(AeBinaryOpType.Logical, "And", whereClause, equalExpr);
+				: new AeBinaryOp(AeBinaryOpType.And, "And", whereClause, equalExpr);
 		}
 
 		Query.Where.Condition = whereClause;

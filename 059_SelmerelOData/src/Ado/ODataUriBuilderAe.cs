@@ -110,7 +110,7 @@ internal class ODataUriBuilderAe : ODataUriBuilderBase
             Push(new ConstantNode(dateTimeOffset, dateTimeOffset.ToString("yyyy-MM-ddTHH:mm:ssZ"),
                 node.DataType.GetEdmTypeKind().GetTypeReference(false)));
         }
-        else if (node.DataType is DataType.DateTimeOffset && node.Value is DateTimeOffset dto)
+        else if (node.DataType is DataType.DateTimeWithOffset && node.Value is DateTimeOffset dto)
         {
             // "O" keeps fractional seconds and the offset.
             Push(new ConstantNode(dto, dto.ToString("O"),

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.Sdk;
-using Selmerel.Web;
+using Selmerel.DataContracts;
 
 namespace Selmerel.OData.Ado
 {

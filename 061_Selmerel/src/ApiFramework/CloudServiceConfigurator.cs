@@ -136,7 +136,7 @@ public abstract class CloudServiceConfigurator : IServiceConfigurator
 
         // Only RabbitMQ, Azure Service Bus and in-memory are accepted. Any other configured value
         // stops startup.
-        var transportMethod = AppConfig.QueueTransport switch
+        Action<IBusRegistrationConfigurator, Action<IBusFactoryConfigurator, IBusRegistrationContext>> transportMethod = AppConfig.QueueTransport switch
         {
             MassTransitTransport.RabbitMq => massTransitConfigurator.UseRabbitMq,
             MassTransitTransport.AzureServiceBus => massTransitConfigurator.UseAzureServiceBus,

@@ -38,7 +38,7 @@ namespace Selmerel.ApiFramework
         /// Builds the HTTP response from the exchange result and completes the task stored on the
         /// request; that task must be the EndpointResult source set in Process.
         /// </summary>
-        private void EndpointRequestOnCompleted(object? sender, EndpointRequestCompletionArgs e)
+        private void EndpointRequestOnCompleted(object? sender, Selmerel.DataTransfer.REST.EndpointRequestCompletionArgs e)
         {
             var results = new EndpointResult();
 

@@ -50,4 +50,13 @@ public abstract class EndpointRequestPreprocessorBase : IEndpointRequestPreproce
 		TraceItem trace = request.BuildTraceItem(message, TraceSeverity.Info);
 		request.Host.JobTraceWriter.Write(trace);
 	}
+
+	public void AddError(EndpointRequest request, string message)
+	{
+		if (!CanWriteTrace(request, LoggingLevel.Error))
+			return;
+
+		TraceItem trace = request.BuildTraceItem(message, TraceSeverity.Error);
+		request.Host.JobTraceWriter.Write(trace);
+	}
 }

@@ -32,7 +32,7 @@ internal class EndpointRequestProcessor : EndpointRequestPreprocessorBase
         return endpointResultCompletion.Task;
     }
 
-    private void EndpointRequestOnCompleted(object sender, EndpointRequestCompletionArgs e)
+    private void EndpointRequestOnCompleted(object sender, Selmerel.DataTransfer.REST.EndpointRequestCompletionArgs e)
     {
         var result = new EndpointResult();
         AddInfo(e.Request, Localizable.Strings.BuildingResponse);

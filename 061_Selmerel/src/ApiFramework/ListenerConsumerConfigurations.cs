@@ -1,5 +1,6 @@
 using Selmerel.ApiFramework.Consumers;
 using Selmerel.ApiFramework.Services;
+using Selmerel.ApiFramework.Services.MassTransit;
 using System;
 using System.Collections.Generic;
 

@@ -8,9 +8,9 @@ namespace Selmerel.ApiFramework
     /// </summary>
     public class RequestPreprocessorPipeline
     {
-        public IEndpointRequestPreprocessor[] Preprocessors { get; init; }
+        public IRequestPreprocessor[] Preprocessors { get; init; }
         public RequestProcessorListType Type { get; init; }
-        public RequestPreprocessorPipeline(IEndpointRequestPreprocessor[] processors, RequestProcessorListType type)
+        public RequestPreprocessorPipeline(IRequestPreprocessor[] processors, RequestProcessorListType type)
         {
             Preprocessors = processors;
             Type = type;

@@ -33,7 +33,7 @@ class EndpointRequestCapiProcessor(IServerComponentHost host) : EndpointRequestP
     /// <summary>
     /// Builds the HTTP result from the finished request and completes the task created in Process.
     /// </summary>
-    private void EndpointRequestOnCompleted(object? sender, EndpointRequestCompletionArgs e)
+    private void EndpointRequestOnCompleted(object? sender, Selmerel.DataTransfer.REST.EndpointRequestCompletionArgs e)
     {
         var result = new EndpointResult();
 

@@ -128,12 +128,12 @@ namespace Selmerel.Database
             };
         }
 
-        public override string[] GetCreateTableScript(Table table, bool isTemp)
+        public override string[] GetCreateTableScript(Table table, bool isTemp, bool generatePrimaryKey = true)
         {
             throw new NotImplementedException();
         }
 
-        public override long GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction, string table = null, string column = null)
+        public override long? GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction, string table = null, string column = null)
         {
             throw new NotImplementedException();
         }
@@ -308,7 +308,7 @@ namespace Selmerel.Database
             {
                 using (var connection = (AdmConnection) CreateAndOpenConnection(dbInfo))
                 {
-                    return connection.Server.GetDbMetadata(dbInfo.Database, addDocument);
+                    return connection.Server.GetDbMetadata(dbInfo.Database);
                 }
             }
             catch (Exception ex)
@@ -328,13 +328,40 @@ namespace Selmerel.Database
         {
             try
             {
-                // Metadata is fetched without the document, since only the database info and
-                // tables are needed to build the model.
+                // Only the database info and tables of the metadata are needed to build the model.
                 var metaData = GetAdmDbMetadata(dbInfo, false);
 
                 var dataModel = DbDataModel.Build(metaData.DatamodelDbInfo, metaData.Tables);
 
                 return dataModel; 
+            }
+            catch (Exception ex)
+            {
+                throw new DbProviderException(ex.Message, ex);
+            }
+        }
+
+        /// <summary>
+        /// The model info comes from the client's model cache, which fetches it over an ADM
+        /// connection and keeps it until the server reports a newer copy.
+        /// </summary>
+        public IDataModelInfo GetDataModelInfo(DatabaseInfo dbInfo)
+        {
+            return JaldaLinContext.Client.AdmClientModelCache.GetModelInfo(dbInfo);
+        }
+
+        /// <summary>
+        /// A connection is opened only to start the validation on the server; the returned handle
+        /// names the validation's trace session.
+        /// </summary>
+        public long StartDataValidation(DatabaseInfo dbInfo, object validationOptions)
+        {
+            try
+            {
+                using (var connection = (AdmConnection) CreateAndOpenConnection(dbInfo))
+                {
+                    return connection.Server.StartDataValidation(dbInfo.Database, validationOptions);
+                }
             }
             catch (Exception ex)
             {

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Selmerel.Salesforce;
 using Newtonsoft.Json.Linq;
 using Salesforce.Ado.Net;
+using SObject = Salesforce.Ado.Net.SalesforceRestV1.SObject;
 
 namespace Selmerel.Database
 {
@@ -67,6 +68,12 @@ namespace Selmerel.Database
         public override bool SupportsSequenceObjects => false;
 
         public override bool SupportsSystemGeneratedKeys => false;
+
+        public override long? GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction,
+            string table = null, string column = null)
+        {
+            return null;
+        }
 
         /// <summary>
         /// The connection must be an SfConnection; any other DbConnection fails the cast with

@@ -15,4 +15,14 @@ public class AutoLayoutRegionModel
     public List<AutoLayoutRegionModel> Children { get; set; }
     public string Type { get; set; }
     public string Name { get; set; }
+
+    /// <summary>
+    /// The region's own loose fields followed by the fields of its rows; child regions are not included.
+    /// </summary>
+    public List<AutoLayoutFieldModel> GetAllFields()
+    {
+        var fields = new List<AutoLayoutFieldModel>(Fields ?? new List<AutoLayoutFieldModel>());
+        Rows?.ForEach(row => fields.AddRange(row.RowFieldItems ?? new List<AutoLayoutFieldModel>()));
+        return fields;
+    }
 }

@@ -33,5 +33,15 @@ namespace Selmerel.Core.RestApi
             return string.IsNullOrWhiteSpace(authInfo.AccesTokenUrl)
             ? Strings.AccessTokenUrlIsNotProvided : Strings.InvalidTokenUrl;
         }
+
+        /// <summary>
+        /// True when the scheme's flow has a step the user must click through to get a token (the
+        /// Authorize or Token step) and no access token has been stored yet.
+        /// </summary>
+        public static bool IsInvalid(this OAuthTokenParam authInfo)
+        {
+            return authInfo.oAuthFlowObjectType is OAuthFlowObjectType.Authorize or OAuthFlowObjectType.Token
+                   && string.IsNullOrWhiteSpace(authInfo.Token?.AccessToken?.Value);
+        }
     }
 }

@@ -6,6 +6,7 @@ namespace Selmerel.Core
     public enum ModelScriptType
     {
         R,
-        Python
+        Python,
+        NoScript
     }
 }

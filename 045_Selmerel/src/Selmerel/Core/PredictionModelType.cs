@@ -19,5 +19,7 @@ namespace Selmerel.Core
         /// </summary>
         [EnumDescription("AutoML")]
         AutoML,
+        [EnumDescription("Text")]
+        Text,
     }
 }

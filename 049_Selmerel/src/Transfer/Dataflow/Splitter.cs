@@ -24,28 +24,28 @@ namespace Selmerel.Transfer.Dataflow
     /// </summary>
     public enum SplitMethod
     {
-        [Core.EnumDescriptionAttribute("CHARACTER")]
+        [Selmerel.Core.EnumDescriptionAttribute("CHARACTER")]
         CharacterBasedSplitting = 0,
 
-        [Core.EnumDescriptionAttribute("RECURSIVECHARACTER")]
+        [Selmerel.Core.EnumDescriptionAttribute("RECURSIVECHARACTER")]
         RecursiveCharacterBasedSplitting = 1,
 
-        [Core.EnumDescriptionAttribute("HTMLHEADER")]
+        [Selmerel.Core.EnumDescriptionAttribute("HTMLHEADER")]
         HtmlHeaderSplitting = 2,
 
-        [Core.EnumDescriptionAttribute("HTMLSECTIONTEXT")]
+        [Selmerel.Core.EnumDescriptionAttribute("HTMLSECTIONTEXT")]
         HtmlSectionBasedSplitting = 3,
 
-        [Core.EnumDescriptionAttribute("SEMANTIC")]
+        [Selmerel.Core.EnumDescriptionAttribute("SEMANTIC")]
         SemanticSplitting = 4,
 
-        [Core.EnumDescriptionAttribute("SENTENCE")]
+        [Selmerel.Core.EnumDescriptionAttribute("SENTENCE")]
         SentenceBasedSplitting = 5,
 
-        [Core.EnumDescriptionAttribute("PARAGRAPH")]
+        [Selmerel.Core.EnumDescriptionAttribute("PARAGRAPH")]
         ParagraphBasedSplitting = 6,
 
-        [Core.EnumDescriptionAttribute("TOKEN")]
+        [Selmerel.Core.EnumDescriptionAttribute("TOKEN")]
         TokenBasedSplitting = 7,
     }
 }

@@ -56,7 +56,7 @@ namespace Selmerel.VectorDb.Embedding
 				};
 
 				var client = new HttpClient(
-					new AiApiLoggingHandler(logFilePath: "", enableLogging: true) { InnerHandler = handler });
+					new AiApiLoggingHandler(ApiKey: null, SkipDefaultAuth: false) { InnerHandler = handler });
 				// Per-request timeouts come from a linked cancellation token instead, so each call
 				// can use its own configured limit on the shared client.
 				client.Timeout = Timeout.InfiniteTimeSpan;

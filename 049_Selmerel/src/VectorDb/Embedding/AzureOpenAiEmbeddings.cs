@@ -43,7 +43,7 @@ namespace Selmerel.VectorDb.Embedding
 			return new RestApiConnectInfo
 			{
 				BaseUrl = "https://api.openai.com/v1",
-				AuthenticationInfo = new RestApi.OAuthTokenParam
+				AuthenticationInfo = new Core.RestApi.OAuthTokenParam
 				{
 					ApiSecuritySchemeType = ApiSecuritySchemeType.ApiKey,
 					ApiKeyValue = new EncryptedString { Value = AzureVaultContext.OpenAiKey }

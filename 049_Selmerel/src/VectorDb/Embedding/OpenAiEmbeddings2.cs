@@ -62,7 +62,7 @@ internal class OpenAiEmbeddings2 : AiEmbeddingsProcessor
         return new RestApiConnectInfo
         {
             BaseUrl = "https://api.openai.com/v1",
-            AuthenticationInfo = new RestApi.OAuthTokenParam
+            AuthenticationInfo = new Core.RestApi.OAuthTokenParam
             {
                 ApiSecuritySchemeType = ApiSecuritySchemeType.OAuth,
                 ApiKeyValue = new EncryptedString { Value = AzureVaultContext.OpenAiKey },

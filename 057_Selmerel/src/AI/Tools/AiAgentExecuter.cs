@@ -109,7 +109,7 @@ namespace Selmerel.AI.Tools
                 mappedParameters.Add(mappedParameter);
             }
 
-            var job = new Job(AiAgent, CatalogArtifact.FilePath.UncPath, executeIdAsJob: true)
+            var job = new Job(AiAgent, CatalogArtifact.FilePath.UncPath)
             {
                 Host = Host,
                 UserInfo = Session.UserInfo ?? UserInfo.CurrentUser,

@@ -51,7 +51,7 @@ namespace Selmerel.AI.Tools
                 RequestContentType = "application/json",
                 Time = DateTime.UtcNow,
                 // Parameters
-                QueryParams = new QueryParameters(),
+                QueryParams = new QueryParameters(string.Empty),
                 UrlParameters = new List<NameValue>(),
                 // Default headers
                 RequestHeaders = new List<NameValue>()
@@ -66,10 +66,10 @@ namespace Selmerel.AI.Tools
             var restRequest = new RestRequest
             {
                 Resource = endpoint.Resource,
-                Method = (Method)Method.GET.GetValueForDescription(request.Method),
+                Method = (Method)Method.Get.GetValueForDescription(request.Method),
             };
 
-            request.QueryParams.ForEach(item => restRequest.Parameters.Add(new Parameter(item.Key, item.Value, ParameterType.QueryString)));
+            request.QueryParams.ForEach(item => item.Value.ForEach(value => restRequest.AddQueryParameter(item.Key, value)));
             // Host headers are excluded so the client sets the header from the target URL.
             request.RequestHeaders.Where(header => header.Name != "Host").ToList()
                 .ForEach(header => restRequest.AddHeader(header.Name, header?.Value?.ToString()));
@@ -83,7 +83,7 @@ namespace Selmerel.AI.Tools
                 {
                     var inputItem = ApiEndpoint.GetInputItem();
                     var data = new RecordObject();
-                    var requestBuilder = RestRequestBuilderFactory.CreateInstance(inputItem);
+                    var requestBuilder = new Selmerel.DataTransfer.REST.RestRequestBuilder(inputItem);
                     var flowRecord = requestBuilder.BuildCompleteRecord(request);
                     restRequest.AddJsonBody(flowRecord);
                     break;

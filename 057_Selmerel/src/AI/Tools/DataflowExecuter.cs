@@ -44,7 +44,7 @@ namespace Selmerel.AI.Tools
                 mappedParameters.Add(mappedParameter);
             }
 
-            var job = new Job(Dataflow, CatalogArtifact.FilePath.UncPath, executeIdAsJob: true)
+            var job = new Job(Dataflow, CatalogArtifact.FilePath.UncPath)
             {
                 ArchivePath = Deployment.ClusterArchiveFilePath,
                 MappedParametersXml = XmlConverter.ClassObjectToXml(mappedParameters),

@@ -357,7 +357,7 @@ public abstract class FSFileProviderFileProtocol : FSFileProviderCloudBase
     protected override IEnumerable<FSItem> OnGetList(IFSConnection connection, ListOptions options)
     {
         CheckAndConnect(connection, true);
-        var fileStructs = Remote.GetList(options.FolderPath, recursive: false);
+        var fileStructs = Remote.GetList(options.FolderPath, includeSubdirectories: false);
 
         // An empty folder listed with IncludeRoot yields one nameless directory entry standing for
         // the folder itself.

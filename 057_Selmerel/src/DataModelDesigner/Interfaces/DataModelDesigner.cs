@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Selmerel.Core.AI.MCP.Models;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.Core.AI.MCP.ProtocolResources;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataContracts.AI.MCP;
 using ScdFieldType = Selmerel.Core.ScdFieldType;

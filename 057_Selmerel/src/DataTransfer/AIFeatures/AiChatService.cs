@@ -3,8 +3,9 @@ using System.Text.Json;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -69,7 +70,7 @@ public class AiChatService : IAiChatService
         //Perplexity score calculation works based on the LogProbs param in the LLM request.
 
         if (SupportsTemperatureParam(request))
-            request.Temperature = options.Temperature;
+            request.Temperature = (float)options.Temperature;
 
         // LogProbs is only ever set to true here; when metrics are off the request keeps its
         // default.
@@ -77,13 +78,13 @@ public class AiChatService : IAiChatService
             request.LogProbs = options.EvaluationMetrics;
 
         if (SupportsStructuredFormat(request))
-            request.ResponseFormat = ResponseFormat.FromAiResponseFormat(options.AiResponseFormat);
+            request.ResponseFormat = options.AiResponseFormat.ToResponseFormat();
 
         // Tools are attached only for models that also take a structured response format, so a
         // model outside that prefix list never receives tool definitions even when options supply
         // them.
         if (SupportsStructuredFormat(request) && options.Tools != null)
-            request.Tools = options.Tools;
+            request.Tools = options.Tools.ToToolDefinitions();
     }
 
     private static bool SupportsTemperatureParam(ChatCompletionCreateRequest request)

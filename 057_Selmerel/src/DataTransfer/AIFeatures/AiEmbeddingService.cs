@@ -1,5 +1,5 @@
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.AIFeatures;
@@ -31,10 +31,10 @@ public class AiEmbeddingService : IAiEmbeddingService
             var req = new EmbeddingCreateRequest()
             {
                 InputAsList = input.ToList(),
-                Model = Models.TextEmbeddingAdaV2
+                Model = Betalgo.Ranul.OpenAI.ObjectModels.Models.TextEmbeddingAdaV2
             };
 
-            var res = await _providerService.UnifiedService.GetEmbeddingsAsync(req, token: linkedToken.Token);
+            var res = await _providerService.UnifiedService.GetEmbeddingsAsync(req, null, null, linkedToken.Token);
             // Only the first input's vector is returned even when several inputs are sent; an
             // empty response yields an empty array rather than null.
             return res.Data.FirstOrDefault()?.Embedding?.ToArray() ?? Array.Empty<double>();

@@ -1,7 +1,8 @@
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -60,7 +61,7 @@ public class AiMessageService : IAiMessageService
         OAuthTokenParam authInfo,
         string threadId,
         string messageId,
-        MessageModifyRequest request,
+        ModifyMessageRequest request,
         CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
@@ -77,7 +78,7 @@ public class AiMessageService : IAiMessageService
     public async Task<MessageListResponse> ListThreadMessagesAsync(
         OAuthTokenParam authInfo,
         string threadId,
-        MessageListRequestQuery request = null,
+        MessageListRequest request = null,
         CancellationToken token = default)
     {
         // The outer token lets the handler separate a caller cancellation from a timeout.

@@ -4,8 +4,9 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -137,7 +138,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="request">Thread creation request parameters</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Thread response</returns>
-    public virtual Task<ThreadResponse> CreateThreadAsync(ThreadRequest request, CancellationToken? token = default)
+    public virtual Task<ThreadResponse> CreateThreadAsync(ThreadCreateRequest request, CancellationToken? token = default)
     {
         // Every thread, message and run member below throws the same NotImplementedException.
         // Callers must catch it or know their connector overrides the call. Only the throw is
@@ -163,7 +164,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="request">Thread modification request parameters</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Thread response</returns>
-    public virtual Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadRequest request,
+    public virtual Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadCreateRequest request,
         CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
@@ -175,7 +176,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="threadId">The ID of the thread to delete</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Delete response</returns>
-    public virtual Task<DeleteResponse> DeleteThreadAsync(string threadId, CancellationToken? token = default)
+    public virtual Task<DeletionStatusResponse> DeleteThreadAsync(string threadId, CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
     }
@@ -215,7 +216,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="token">Cancellation token</param>
     /// <returns>Message response</returns>
     public virtual Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId,
-        MessageModifyRequest request, CancellationToken? token = default)
+        ModifyMessageRequest request, CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
     }
@@ -228,7 +229,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="token">Cancellation token</param>
     /// <returns>Message list response</returns>
     public virtual Task<MessageListResponse> ListThreadMessagesAsync(string threadId,
-        MessageListRequestQuery request = null, CancellationToken? token = default)
+        MessageListRequest request = null, CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
     }
@@ -240,7 +241,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="request">Run creation request parameters</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Run response</returns>
-    public virtual Task<RunResponse> CreateRunAsync(string threadId, RunRequest request,
+    public virtual Task<RunResponse> CreateRunAsync(string threadId, RunCreateRequest request,
         CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
@@ -279,7 +280,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="request">List request parameters</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Run list response</returns>
-    public virtual Task<RunListResponse> ListRunsAsync(string threadId, RunListRequest request = null,
+    public virtual Task<RunListResponse> ListRunsAsync(string threadId, PaginationRequest request = null,
         CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
@@ -306,7 +307,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="token">Cancellation token</param>
     /// <returns>Run response</returns>
     public virtual Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId,
-        ToolOutputsRequest request, CancellationToken? token = default)
+        SubmitToolOutputsToRunRequest request, CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
     }
@@ -334,7 +335,7 @@ public abstract class AiProcessor : IAiProcessor
     /// <param name="token">Cancellation token</param>
     /// <returns>Run step list response</returns>
     public virtual Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId,
-        RunStepListRequest request = null, CancellationToken? token = default)
+        PaginationRequest request = null, CancellationToken? token = default)
     {
         throw new NotImplementedException("Thread operations are not supported by this processor");
     }

@@ -1,4 +1,3 @@
-using OpenAI.GPT3;
 using Selmerel.Transfer;
 using Selmerel.DataContracts;
 
@@ -15,14 +14,14 @@ namespace Selmerel.DataTransfer.AIFeatures
             return DefaultProcessorFactory.Create(itemData.SharedConnectionName, itemData, context);
         }
         
-        public static IAiProcessor Create(ProviderType providerType, AiSdkOptions aiSdkOptions)
+        public static IAiProcessor Create(AiProviderType providerType, AiSdkOptions aiSdkOptions)
         {
             return providerType switch
             {
-                ProviderType.OpenAI => new OpenAiProcessor(providerType: "OpenAi", options: aiSdkOptions),
-                ProviderType.DeepSeek => new OpenAiProcessor(providerType: "DeepSeek", options: aiSdkOptions),
-                ProviderType.Gemini => new OpenAiProcessor(providerType: "Gemini", options: aiSdkOptions),
-                ProviderType.Anthropic => new AnthropicProcessor(aiSdkOptions),
+                AiProviderType.OpenAi => new OpenAiProcessor(providerType: "OpenAi", options: aiSdkOptions),
+                AiProviderType.DeepSeek => new OpenAiProcessor(providerType: "DeepSeek", options: aiSdkOptions),
+                AiProviderType.Gemini => new OpenAiProcessor(providerType: "Gemini", options: aiSdkOptions),
+                AiProviderType.Anthropic => new AnthropicProcessor(aiSdkOptions),
                 _ => throw new System.ArgumentException("Invalid provider type", nameof(providerType)) //should not come here
             };
         }

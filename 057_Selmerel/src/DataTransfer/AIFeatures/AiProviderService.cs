@@ -2,7 +2,7 @@ using System;
 using Selmerel.DataContracts;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3.Interfaces;
+using Betalgo.Ranul.OpenAI.Interfaces;
 
 
 namespace Selmerel.DataTransfer.AIFeatures;
@@ -42,7 +42,7 @@ public class AiProviderService : IAiProviderService
         if (sdk is IOpenAIService openAiService)
         {
             _openAiSdk = openAiService;
-            UnifiedService = new UnifiedAiService(openAiService);
+            UnifiedService = new UnifiedAiService(openAiService, serviceProvider.GetService<Microsoft.Extensions.Options.IOptions<Betalgo.Ranul.OpenAI.OpenAIOptions>>()?.Value);
         }
         else if (sdk is IAnthropicAiService anthropicAiService)
         {

@@ -11,5 +11,7 @@ public enum AiProviderType
     OpenAi,
     Anthropic,
     LlamaAi,
-    TogetherAi
+    TogetherAi,
+    DeepSeek,
+    Gemini
 }

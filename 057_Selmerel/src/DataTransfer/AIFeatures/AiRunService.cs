@@ -1,7 +1,8 @@
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -31,7 +32,7 @@ public class AiRunService : IAiRunService
     public async Task<RunResponse> CreateRunAsync(
         OAuthTokenParam authInfo,
         string threadId,
-        RunRequest request,
+        RunCreateRequest request,
         CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
@@ -77,7 +78,7 @@ public class AiRunService : IAiRunService
     public async Task<RunListResponse> ListRunsAsync(
         OAuthTokenParam authInfo,
         string threadId,
-        RunListRequest request = null,
+        PaginationRequest request = null,
         CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
@@ -112,7 +113,7 @@ public class AiRunService : IAiRunService
         OAuthTokenParam authInfo,
         string threadId,
         string runId,
-        ToolOutputsRequest request,
+        SubmitToolOutputsToRunRequest request,
         CancellationToken token = default)
     {
         // Same pattern as the other calls: the caller's token decides whether a cancellation is

@@ -1,7 +1,8 @@
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -47,7 +48,7 @@ public class AiRunStepService : IAiRunStepService
         OAuthTokenParam authInfo,
         string threadId,
         string runId,
-        RunStepListRequest request = null,
+        PaginationRequest request = null,
         CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>

@@ -11,8 +11,9 @@ using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using Selmerel.Localization;
 
 namespace Selmerel.DataTransfer.AIFeatures
@@ -67,12 +68,12 @@ namespace Selmerel.DataTransfer.AIFeatures
             _providerType = _providerService.ProviderType;
         }
 
-        public async Task<string> GetResult(OAuthTokenParam _authInfo, IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token)
+        public async Task<string> GetResult(OAuthTokenParam _authInfo, IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token)
         {
             return await _chatService.GetResultAsync(_authInfo, messages, token);
         }
 
-        public async Task<LLMCompletionResponse> GetCompletionResult(OAuthTokenParam _authInfo, IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token, bool useJsonFormat = false)
+        public async Task<LLMCompletionResponse> GetCompletionResult(OAuthTokenParam _authInfo, IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token, bool useJsonFormat = false)
         {
             return await _chatService.GetCompletionResultAsync(_authInfo, messages, token, useJsonFormat);
         }
@@ -110,7 +111,7 @@ namespace Selmerel.DataTransfer.AIFeatures
             return Math.Exp(-sumLogProb / N);
         }
 
-        private async Task<ChatCompletionCreateResponse> GetChatCompletionResponse(OAuthTokenParam _authInfo, IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token, bool useJsonFormat = false)
+        private async Task<ChatCompletionCreateResponse> GetChatCompletionResponse(OAuthTokenParam _authInfo, IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages, CancellationToken token, bool useJsonFormat = false)
         {
             try
             {
@@ -180,7 +181,7 @@ namespace Selmerel.DataTransfer.AIFeatures
         /// </summary>
         public IAsyncEnumerable<ChatCompletionCreateResponse> GetChatCompletionResponseStream(
             OAuthTokenParam _authInfo,
-            IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages,
+            IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages,
             CancellationToken token,
             bool useJsonFormat = false)
         {
@@ -189,7 +190,7 @@ namespace Selmerel.DataTransfer.AIFeatures
 
         private async IAsyncEnumerable<ChatCompletionCreateResponse> GetChatCompletionResponseStreamInternal(
             OAuthTokenParam _authInfo,
-            IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages,
+            IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages,
             [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken token,
             bool useJsonFormat = false)
         {
@@ -204,7 +205,7 @@ namespace Selmerel.DataTransfer.AIFeatures
 				Messages = messages.ToList(),
 				MaxTokens = Options.MaxTokens,
 				Model = Options.Model,
-				TopP = Options.TopP,
+				TopP = (float)Options.TopP,
 				LogProbs = Options.EvaluationMetrics
 			};
 
@@ -265,7 +266,7 @@ namespace Selmerel.DataTransfer.AIFeatures
         {
             if (SupportsTemperatureParam(request))
             {
-                request.Temperature = Options.Temperature;
+                request.Temperature = (float)Options.Temperature;
             }
 
 			if (Options.EvaluationMetrics)
@@ -275,12 +276,12 @@ namespace Selmerel.DataTransfer.AIFeatures
 
 			if (SupportsStructuredFormat(request))
 			{
-				request.ResponseFormat = ResponseFormat.FromAiResponseFormat(Options.AiResponseFormat);
+				request.ResponseFormat = Options.AiResponseFormat.ToResponseFormat();
 			}
 			
             if (SupportsStructuredFormat(request) && Options.Tools != null)
             {
-                request.Tools = Options.Tools;
+                request.Tools = Options.Tools.ToToolDefinitions();
             }                    
         }
 
@@ -325,7 +326,7 @@ namespace Selmerel.DataTransfer.AIFeatures
 
         public async IAsyncEnumerable<string> StreamResult(
             OAuthTokenParam _authInfo,
-            IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages,
+            IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages,
             [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken token)
         {
             await foreach (var token_part in _streamingService.StreamResultAsync(_authInfo, messages, token))
@@ -336,7 +337,7 @@ namespace Selmerel.DataTransfer.AIFeatures
 
         public async IAsyncEnumerable<StreamingToken> StreamCompletionResult(
             OAuthTokenParam _authInfo,
-            IEnumerable<OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage> messages,
+            IEnumerable<Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage> messages,
             [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken token,
             bool useJsonFormat = false)
         {
@@ -371,7 +372,7 @@ namespace Selmerel.DataTransfer.AIFeatures
         }
 
         // Thread Management Methods
-        public async Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam _authInfo, ThreadRequest request, CancellationToken token = default)
+        public async Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam _authInfo, ThreadCreateRequest request, CancellationToken token = default)
         {
             return await _threadService.CreateThreadAsync(_authInfo, request, token);
         }
@@ -381,18 +382,18 @@ namespace Selmerel.DataTransfer.AIFeatures
             return await _threadService.GetThreadAsync(_authInfo, threadId, token);
         }
 
-        public async Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam _authInfo, string threadId, ThreadRequest request, CancellationToken token = default)
+        public async Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam _authInfo, string threadId, ThreadCreateRequest request, CancellationToken token = default)
         {
             return await _threadService.ModifyThreadAsync(_authInfo, threadId, request, token);
         }
 
-        public async Task<DeleteResponse> DeleteThreadAsync(OAuthTokenParam _authInfo, string threadId, CancellationToken token = default)
+        public async Task<DeletionStatusResponse> DeleteThreadAsync(OAuthTokenParam _authInfo, string threadId, CancellationToken token = default)
         {
             return await _threadService.DeleteThreadAsync(_authInfo, threadId, token);
         }
 
         // Message Management Methods
-        public async Task<MessageResponse> CreateThreadMessageAsync(OAuthTokenParam _authInfo, string threadId, OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage request, CancellationToken token = default)
+        public async Task<MessageResponse> CreateThreadMessageAsync(OAuthTokenParam _authInfo, string threadId, Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage request, CancellationToken token = default)
         {
             return await _messageService.CreateThreadMessageAsync(_authInfo, threadId, request, token);
         }
@@ -402,18 +403,18 @@ namespace Selmerel.DataTransfer.AIFeatures
             return await _messageService.GetThreadMessageAsync(_authInfo, threadId, messageId, token);
         }
 
-        public async Task<MessageResponse> ModifyThreadMessageAsync(OAuthTokenParam _authInfo, string threadId, string messageId, MessageModifyRequest request, CancellationToken token = default)
+        public async Task<MessageResponse> ModifyThreadMessageAsync(OAuthTokenParam _authInfo, string threadId, string messageId, ModifyMessageRequest request, CancellationToken token = default)
         {
             return await _messageService.ModifyThreadMessageAsync(_authInfo, threadId, messageId, request, token);
         }
 
-        public async Task<MessageListResponse> ListThreadMessagesAsync(OAuthTokenParam _authInfo, string threadId, MessageListRequestQuery request = null, CancellationToken token = default)
+        public async Task<MessageListResponse> ListThreadMessagesAsync(OAuthTokenParam _authInfo, string threadId, MessageListRequest request = null, CancellationToken token = default)
         {
             return await _messageService.ListThreadMessagesAsync(_authInfo, threadId, request, token);
         }
 
         // Run Management Methods
-        public async Task<RunResponse> CreateRunAsync(OAuthTokenParam _authInfo, string threadId, RunRequest request, CancellationToken token = default)
+        public async Task<RunResponse> CreateRunAsync(OAuthTokenParam _authInfo, string threadId, RunCreateRequest request, CancellationToken token = default)
         {
             return await _runService.CreateRunAsync(_authInfo, threadId, request, token);
         }
@@ -428,7 +429,7 @@ namespace Selmerel.DataTransfer.AIFeatures
             return await _runService.ModifyRunAsync(_authInfo, threadId, runId, request, token);
         }
 
-        public async Task<RunListResponse> ListRunsAsync(OAuthTokenParam _authInfo, string threadId, RunListRequest request = null, CancellationToken token = default)
+        public async Task<RunListResponse> ListRunsAsync(OAuthTokenParam _authInfo, string threadId, PaginationRequest request = null, CancellationToken token = default)
         {
             return await _runService.ListRunsAsync(_authInfo, threadId, request, token);
         }
@@ -438,7 +439,7 @@ namespace Selmerel.DataTransfer.AIFeatures
             return await _runService.CancelRunAsync(_authInfo, threadId, runId, token);
         }
 
-        public async Task<RunResponse> SubmitToolOutputsAsync(OAuthTokenParam _authInfo, string threadId, string runId, ToolOutputsRequest request, CancellationToken token = default)
+        public async Task<RunResponse> SubmitToolOutputsAsync(OAuthTokenParam _authInfo, string threadId, string runId, SubmitToolOutputsToRunRequest request, CancellationToken token = default)
         {
             return await _runService.SubmitToolOutputsAsync(_authInfo, threadId, runId, request, token);
         }
@@ -449,7 +450,7 @@ namespace Selmerel.DataTransfer.AIFeatures
             return await _runStepService.GetRunStepAsync(_authInfo, threadId, runId, stepId, token);
         }
 
-        public async Task<RunStepListResponse> ListRunStepsAsync(OAuthTokenParam _authInfo, string threadId, string runId, RunStepListRequest request = null, CancellationToken token = default)
+        public async Task<RunStepListResponse> ListRunStepsAsync(OAuthTokenParam _authInfo, string threadId, string runId, PaginationRequest request = null, CancellationToken token = default)
         {
             return await _runStepService.ListRunStepsAsync(_authInfo, threadId, runId, request, token);
         }

@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using Selmerel.DataContracts;
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -25,7 +25,7 @@ public class AiStreamingService : IAiStreamingService
     {
         // Only add parameters for models that support them
         if (SupportsTemperatureParam(request))
-            request.Temperature = options.Temperature;
+            request.Temperature = (float)options.Temperature;
 
         // LogProbs is set only when evaluation metrics are enabled, so a false setting leaves the
         // field at its request default instead of writing false.
@@ -33,12 +33,12 @@ public class AiStreamingService : IAiStreamingService
             request.LogProbs = options.EvaluationMetrics;
 
         if (SupportsStructuredFormat(request))
-            request.ResponseFormat = ResponseFormat.FromAiResponseFormat(options.AiResponseFormat);
+            request.ResponseFormat = options.AiResponseFormat.ToResponseFormat();
 
         // Tools ride on the same capability check as structured output, so a model outside that
         // list never receives tools even when options supply them.
         if (SupportsStructuredFormat(request) && options.Tools != null)
-            request.Tools = options.Tools;
+            request.Tools = options.Tools.ToToolDefinitions();
     }
 
     private static bool SupportsTemperatureParam(ChatCompletionCreateRequest request)

@@ -1,7 +1,8 @@
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -29,7 +30,7 @@ public class AiThreadService : IAiThreadService
     /// The outer token, not the linked one, goes to the error handler so it can tell a timeout from
     /// a caller cancellation.
     /// </summary>
-    public async Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam authInfo, ThreadRequest request, CancellationToken token = default)
+    public async Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam authInfo, ThreadCreateRequest request, CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
         {
@@ -53,7 +54,7 @@ public class AiThreadService : IAiThreadService
         }, token);
     }
 
-    public async Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam authInfo, string threadId, ThreadRequest request, CancellationToken token = default)
+    public async Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam authInfo, string threadId, ThreadCreateRequest request, CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
         {
@@ -66,7 +67,7 @@ public class AiThreadService : IAiThreadService
     /// Same timeout and error mapping as the other thread calls; a failed delete surfaces as a
     /// CPException.
     /// </summary>
-    public async Task<DeleteResponse> DeleteThreadAsync(OAuthTokenParam authInfo, string threadId, CancellationToken token = default)
+    public async Task<DeletionStatusResponse> DeleteThreadAsync(OAuthTokenParam authInfo, string threadId, CancellationToken token = default)
     {
         return await _errorHandlingService.ExecuteWithErrorHandlingAsync(async () =>
         {

@@ -1,6 +1,7 @@
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3.ObjectModels;
+using Selmerel.Transfer.AIFeatures;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataContracts.Server;
 using Selmerel.Localization;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 using System;
 using System.Data;
 using System.Threading;
@@ -114,6 +114,6 @@ public class ChatMessageCache
         // produce the same hash.
         var rawInput = message.Role + message.Content;
 
-        return rawInput.ComputeSha256Hash();
+        return rawInput.ToSha256();
     }
 }

@@ -1,7 +1,8 @@
 using Microsoft.Extensions.DependencyInjection;
+using Selmerel.Transfer.AIFeatures;
 using OpenAI.GPT3.Extensions;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.AIFeatures;
@@ -13,7 +14,7 @@ public class GeminiServiceProvider : IAiServiceProvider
 {
     public IHttpClientBuilder AddService(ServiceCollection services, bool SkipDefault)
     {
-        return services.AddGeminiAIService(options => options.SkipDefaultAuth = SkipDefault);
+        return services.AddGeminiAIService(options => options.ValidateApiOptions = !SkipDefault);
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.AIFeatures;

@@ -1,7 +1,8 @@
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
-using ChatMessage = OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
+using ChatMessage = Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -39,7 +40,7 @@ public interface IAiMessageService
     /// <param name="request">Modification request data</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Task containing the modified message response</returns>
-    Task<MessageResponse> ModifyThreadMessageAsync(OAuthTokenParam authInfo, string threadId, string messageId, MessageModifyRequest request, CancellationToken token = default);
+    Task<MessageResponse> ModifyThreadMessageAsync(OAuthTokenParam authInfo, string threadId, string messageId, ModifyMessageRequest request, CancellationToken token = default);
 
     /// <summary>
     /// Lists all messages in a thread with optional filtering
@@ -49,5 +50,5 @@ public interface IAiMessageService
     /// <param name="request">Optional list request parameters</param>
     /// <param name="token">Cancellation token</param>
     /// <returns>Task containing the message list response</returns>
-    Task<MessageListResponse> ListThreadMessagesAsync(OAuthTokenParam authInfo, string threadId, MessageListRequestQuery request = default, CancellationToken token = default);
+    Task<MessageListResponse> ListThreadMessagesAsync(OAuthTokenParam authInfo, string threadId, MessageListRequest request = default, CancellationToken token = default);
 }

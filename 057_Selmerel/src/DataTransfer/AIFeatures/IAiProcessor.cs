@@ -1,9 +1,10 @@
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using Selmerel.DataContracts;
-using ChatMessage = OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage;
+using ChatMessage = Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -80,7 +81,7 @@ public interface IAiProcessor
     /// <param name="request">The thread creation parameters.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The created thread response.</returns>
-    Task<ThreadResponse> CreateThreadAsync(ThreadRequest request, CancellationToken? token = default);
+    Task<ThreadResponse> CreateThreadAsync(ThreadCreateRequest request, CancellationToken? token = default);
 
     /// <summary>
     /// Retrieves an existing thread by ID.
@@ -97,7 +98,7 @@ public interface IAiProcessor
     /// <param name="request">The modification parameters.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The modified thread response.</returns>
-    Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadRequest request, CancellationToken? token = default);
+    Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadCreateRequest request, CancellationToken? token = default);
 
     /// <summary>
     /// Deletes a thread by ID.
@@ -105,7 +106,7 @@ public interface IAiProcessor
     /// <param name="threadId">The ID of the thread to delete.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The deletion confirmation response.</returns>
-    Task<DeleteResponse> DeleteThreadAsync(string threadId, CancellationToken? token = default);
+    Task<DeletionStatusResponse> DeleteThreadAsync(string threadId, CancellationToken? token = default);
 
     /// <summary>
     /// Creates a new message in a thread.
@@ -136,7 +137,7 @@ public interface IAiProcessor
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The modified message response.</returns>
     Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId,
-                                                  MessageModifyRequest request, CancellationToken? token = default);
+                                                  ModifyMessageRequest request, CancellationToken? token = default);
 
     /// <summary>
     /// Lists messages in a thread with optional filtering and pagination.
@@ -145,7 +146,7 @@ public interface IAiProcessor
     /// <param name="request">Optional list parameters for filtering and pagination.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>A list of messages matching the request parameters.</returns>
-    Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequestQuery request = null,
+    Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequest request = null,
                                                      CancellationToken? token = default);
 
     /// <summary>
@@ -155,7 +156,7 @@ public interface IAiProcessor
     /// <param name="request">The run creation parameters.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The created run response.</returns>
-    Task<RunResponse> CreateRunAsync(string threadId, RunRequest request, CancellationToken? token = default);
+    Task<RunResponse> CreateRunAsync(string threadId, RunCreateRequest request, CancellationToken? token = default);
 
     /// <summary>
     /// Retrieves run details by ID.
@@ -183,7 +184,7 @@ public interface IAiProcessor
     /// <param name="request">Optional list parameters for filtering and pagination.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>A list of runs matching the request parameters.</returns>
-    Task<RunListResponse> ListRunsAsync(string threadId, RunListRequest request = null, CancellationToken? token = default);
+    Task<RunListResponse> ListRunsAsync(string threadId, PaginationRequest request = null, CancellationToken? token = default);
 
     /// <summary>
     /// Cancels an active run that is requiring action.
@@ -202,7 +203,7 @@ public interface IAiProcessor
     /// <param name="request">The tool outputs to submit.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>The updated run response.</returns>
-    Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, ToolOutputsRequest request, CancellationToken? token = default);
+    Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, SubmitToolOutputsToRunRequest request, CancellationToken? token = default);
 
     /// <summary>
     /// Retrieves details about a specific run step.
@@ -222,5 +223,5 @@ public interface IAiProcessor
     /// <param name="request">Optional list parameters for filtering and pagination.</param>
     /// <param name="token">Optional cancellation token.</param>
     /// <returns>A list of run steps matching the request parameters.</returns>
-    Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, RunStepListRequest request = null, CancellationToken? token = default);
+    Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, PaginationRequest request = null, CancellationToken? token = default);
 }

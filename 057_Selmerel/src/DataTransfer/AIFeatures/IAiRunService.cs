@@ -1,6 +1,7 @@
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -14,7 +15,7 @@ public interface IAiRunService
     /// Creates the run under threadId. The run id in the returned RunResponse is the runId the
     /// other members expect.
     /// </summary>
-    System.Threading.Tasks.Task<RunResponse> CreateRunAsync(OAuthTokenParam authInfo, string threadId, RunRequest request, CancellationToken token = default);
+    System.Threading.Tasks.Task<RunResponse> CreateRunAsync(OAuthTokenParam authInfo, string threadId, RunCreateRequest request, CancellationToken token = default);
 
     System.Threading.Tasks.Task<RunResponse> GetRunAsync(OAuthTokenParam authInfo, string threadId, string runId, CancellationToken token = default);
 
@@ -23,7 +24,7 @@ public interface IAiRunService
     /// <summary>
     /// Passing a null request lists runs with no paging or filter options set.
     /// </summary>
-    System.Threading.Tasks.Task<RunListResponse> ListRunsAsync(OAuthTokenParam authInfo, string threadId, RunListRequest? request = null, CancellationToken token = default);
+    System.Threading.Tasks.Task<RunListResponse> ListRunsAsync(OAuthTokenParam authInfo, string threadId, PaginationRequest? request = null, CancellationToken token = default);
 
     System.Threading.Tasks.Task<RunResponse> CancelRunAsync(OAuthTokenParam authInfo, string threadId, string runId, CancellationToken token = default);
 
@@ -31,5 +32,5 @@ public interface IAiRunService
     /// Sends tool results back so a run waiting on tool calls can continue. The threadId and runId
     /// must name that waiting run.
     /// </summary>
-    System.Threading.Tasks.Task<RunResponse> SubmitToolOutputsAsync(OAuthTokenParam authInfo, string threadId, string runId, ToolOutputsRequest request, CancellationToken token = default);
+    System.Threading.Tasks.Task<RunResponse> SubmitToolOutputsAsync(OAuthTokenParam authInfo, string threadId, string runId, SubmitToolOutputsToRunRequest request, CancellationToken token = default);
 }

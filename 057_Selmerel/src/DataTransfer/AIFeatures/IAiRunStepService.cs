@@ -1,6 +1,7 @@
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -15,5 +16,5 @@ public interface IAiRunStepService
     /// <summary>
     /// Passing a null request lists steps with no paging or filter options set.
     /// </summary>
-    System.Threading.Tasks.Task<RunStepListResponse> ListRunStepsAsync(OAuthTokenParam authInfo, string threadId, string runId, RunStepListRequest? request = null, CancellationToken token = default);
+    System.Threading.Tasks.Task<RunStepListResponse> ListRunStepsAsync(OAuthTokenParam authInfo, string threadId, string runId, PaginationRequest? request = null, CancellationToken token = default);
 }

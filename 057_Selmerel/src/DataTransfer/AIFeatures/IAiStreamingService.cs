@@ -1,6 +1,6 @@
 using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 

@@ -1,6 +1,7 @@
 using Selmerel.Core.RestApi;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -10,18 +11,18 @@ namespace Selmerel.DataTransfer.AIFeatures;
 /// </summary>
 public interface IAiThreadService
 {
-    System.Threading.Tasks.Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam authInfo, ThreadRequest request, CancellationToken token = default);
+    System.Threading.Tasks.Task<ThreadResponse> CreateThreadAsync(OAuthTokenParam authInfo, ThreadCreateRequest request, CancellationToken token = default);
 
     System.Threading.Tasks.Task<ThreadResponse> GetThreadAsync(OAuthTokenParam authInfo, string threadId, CancellationToken token = default);
 
     /// <summary>
-    /// Takes the same ThreadRequest type as CreateThreadAsync.
+    /// Takes the same ThreadCreateRequest type as CreateThreadAsync.
     /// </summary>
-    System.Threading.Tasks.Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam authInfo, string threadId, ThreadRequest request, CancellationToken token = default);
+    System.Threading.Tasks.Task<ThreadResponse> ModifyThreadAsync(OAuthTokenParam authInfo, string threadId, ThreadCreateRequest request, CancellationToken token = default);
 
     /// <summary>
-    /// Returns a DeleteResponse rather than the thread, since the thread no longer exists
+    /// Returns a DeletionStatusResponse rather than the thread, since the thread no longer exists
     /// afterwards.
     /// </summary>
-    System.Threading.Tasks.Task<DeleteResponse> DeleteThreadAsync(OAuthTokenParam authInfo, string threadId, CancellationToken token = default);
+    System.Threading.Tasks.Task<DeletionStatusResponse> DeleteThreadAsync(OAuthTokenParam authInfo, string threadId, CancellationToken token = default);
 }

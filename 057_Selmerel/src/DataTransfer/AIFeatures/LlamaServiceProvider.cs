@@ -1,8 +1,9 @@
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;
+using Selmerel.Transfer.AIFeatures;
 using OpenAI.GPT3.Extensions;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -13,7 +14,7 @@ public class LlamaServiceProvider : IAiServiceProvider
 {
     public IHttpClientBuilder AddService(ServiceCollection services, bool skipDefaultAuth)
     {
-        return services.AddLlamaAIService(options => options.SkipDefaultAuth = skipDefaultAuth);
+        return services.AddLlamaAIService(options => options.ValidateApiOptions = !skipDefaultAuth);
     }
 
     /// <summary>

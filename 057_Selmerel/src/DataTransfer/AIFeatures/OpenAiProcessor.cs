@@ -10,8 +10,9 @@ using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Newtonsoft.Json;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -207,7 +208,7 @@ public class OpenAiProcessor : AiProcessor
     {
         // With no PromptManager, rawPrompt starts null; the appended error text then becomes the
         // whole prompt.
-        var rawPrompt = PromptManager?.Get(PromptName, parameters).prompt;
+        var rawPrompt = PromptManager?.Get(PromptName, parameters).parameterizedPrompt;
 
         if (this.IsErrorHandlingEnabled) rawPrompt += this.AttachErrorHandling();
 
@@ -246,7 +247,7 @@ public class OpenAiProcessor : AiProcessor
 
     private string AttachErrorHandling()
     {
-        return $"\r\n\r\n{PromptManager?.Get(ErrorHandlingPromptName).prompt}";
+        return $"\r\n\r\n{PromptManager?.Get(ErrorHandlingPromptName).parameterizedPrompt}";
     }
 
     /// <summary>
@@ -337,7 +338,7 @@ public class OpenAiProcessor : AiProcessor
     #region Create
 
     public override async Task<ThreadResponse?> CreateThreadAsync(
-        ThreadRequest request,
+        ThreadCreateRequest request,
         CancellationToken? token = default)
     {
         return await this.Sdk.CreateThreadAsync(this._authInfo, request, token ?? CancellationToken.None);
@@ -354,7 +355,7 @@ public class OpenAiProcessor : AiProcessor
 
     public override async Task<RunResponse?> CreateRunAsync(
         string threadId,
-        RunRequest request,
+        RunCreateRequest request,
         CancellationToken? token = default)
     {
         return await this.Sdk.CreateRunAsync(this._authInfo, threadId, request, token ?? CancellationToken.None);
@@ -398,7 +399,7 @@ public class OpenAiProcessor : AiProcessor
 
     public override async Task<ThreadResponse?> ModifyThreadAsync(
         string threadId,
-        ThreadRequest request,
+        ThreadCreateRequest request,
         CancellationToken? token = default)
     {
         return await this.Sdk.ModifyThreadAsync(this._authInfo, threadId, request, token ?? CancellationToken.None);
@@ -407,7 +408,7 @@ public class OpenAiProcessor : AiProcessor
     public override async Task<MessageResponse?> ModifyThreadMessageAsync(
         string threadId,
         string messageId,
-        MessageModifyRequest request,
+        ModifyMessageRequest request,
         CancellationToken? token = default)
     {
         return await this.Sdk.ModifyThreadMessageAsync(this._authInfo, threadId, messageId, request, token ?? CancellationToken.None);
@@ -425,7 +426,7 @@ public class OpenAiProcessor : AiProcessor
     public override async Task<RunResponse?> SubmitToolOutputsAsync(
         string threadId,
         string runId,
-        ToolOutputsRequest request,
+        SubmitToolOutputsToRunRequest request,
         CancellationToken? token = default)
     {
         return await this.Sdk.SubmitToolOutputsAsync(this._authInfo, threadId, runId, request, token ?? CancellationToken.None);
@@ -435,7 +436,7 @@ public class OpenAiProcessor : AiProcessor
 
     #region Delete
 
-    public override async Task<DeleteResponse?> DeleteThreadAsync(string threadId, CancellationToken? token = default)
+    public override async Task<DeletionStatusResponse?> DeleteThreadAsync(string threadId, CancellationToken? token = default)
     {
         return await this.Sdk.DeleteThreadAsync(this._authInfo, threadId, token ?? CancellationToken.None);
     }
@@ -449,7 +450,7 @@ public class OpenAiProcessor : AiProcessor
     /// </summary>
     public override async Task<MessageListResponse?> ListThreadMessagesAsync(
         string threadId,
-        MessageListRequestQuery request = null,
+        MessageListRequest request = null,
         CancellationToken? token = default)
     {
         return await this.Sdk.ListThreadMessagesAsync(this._authInfo, threadId, request, token ?? CancellationToken.None);
@@ -457,7 +458,7 @@ public class OpenAiProcessor : AiProcessor
 
     public override async Task<RunListResponse?> ListRunsAsync(
         string threadId,
-        RunListRequest request = null,
+        PaginationRequest request = null,
         CancellationToken? token = default)
     {
         return await this.Sdk.ListRunsAsync(this._authInfo, threadId, request, token ?? CancellationToken.None);
@@ -471,7 +472,7 @@ public class OpenAiProcessor : AiProcessor
     public override async Task<RunStepListResponse?> ListRunStepsAsync(
         string threadId,
         string runId,
-        RunStepListRequest request = null,
+        PaginationRequest request = null,
         CancellationToken? token = default)
     {
         return await this.Sdk.ListRunStepsAsync(this._authInfo, threadId, runId, request, token ?? CancellationToken.None);

@@ -1,9 +1,9 @@
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;
 using OpenAI.GPT3.Extensions;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels;
-using static OpenAI.GPT3.ObjectModels.Models;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels;
+using static Betalgo.Ranul.OpenAI.ObjectModels.Models;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -17,7 +17,7 @@ internal class OpenAiServiceProvider : IAiServiceProvider
     {
         return services.AddOpenAIService(options =>
         {
-            options.SkipDefaultAuth = skipDefaultAuth;
+            options.ValidateApiOptions = !skipDefaultAuth;
         });
     }
 
@@ -27,7 +27,7 @@ internal class OpenAiServiceProvider : IAiServiceProvider
     public void ConfigureOptions(AiSdkOptions options)
     {
         options.MaxTokens = 1500;
-        options.Model = Gpt_4_0_mini; // Default model
+        options.Model = Gpt_4o_mini; // Default model
     }
 
     public object ResolveSdk(IServiceProvider serviceProvider)

@@ -1,8 +1,8 @@
 using Selmerel.DataContracts;
 using Microsoft.Extensions.DependencyInjection;
 using OpenAI.GPT3.Extensions;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels;
 
 namespace Selmerel.DataTransfer.AIFeatures;
 
@@ -13,7 +13,7 @@ public class TogetherAiServiceProvider : IAiServiceProvider
 {
     public IHttpClientBuilder AddService(ServiceCollection services, bool skipDefaultAuth)
     {
-        return services.AddTogetherAIService(options => options.SkipDefaultAuth = skipDefaultAuth);
+        return services.AddTogetherAIService(options => options.ValidateApiOptions = !skipDefaultAuth);
     }
 
     /// <summary>

@@ -1,6 +1,10 @@
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI;
+using Betalgo.Ranul.OpenAI.Contracts.Enums;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -16,6 +20,7 @@ namespace Selmerel.DataTransfer.AIFeatures;
 public class UnifiedAiService : IUnifiedAiService
 {
     private readonly IOpenAIService _openAiService;
+    private readonly OpenAIOptions _openAiOptions;
     private readonly IAnthropicAiService _anthropicService;
 
     /// <summary>
@@ -26,11 +31,13 @@ public class UnifiedAiService : IUnifiedAiService
 
     /// <summary>
     /// The Anthropic field is left null, and the OpenAI branch of each method is the only one this
-    /// instance uses.
+    /// instance uses. The options the client was registered with give the endpoint for requests
+    /// that bring their own credentials.
     /// </summary>
-    public UnifiedAiService(IOpenAIService openAiService)
+    public UnifiedAiService(IOpenAIService openAiService, OpenAIOptions openAiOptions = null)
     {
         _openAiService = openAiService;
+        _openAiOptions = openAiOptions;
         ProviderType = AiProviderType.OpenAi;
     }
 
@@ -59,9 +66,24 @@ public class UnifiedAiService : IUnifiedAiService
         {
             case AiProviderType.OpenAi:
                 // The null fills the model argument of the library call, so the model comes from
-                // the request or the service's default.
-                return await _openAiService.ChatCompletion.CreateCompletion(
-                    request, organizationId, apiKey, null, cancellationToken, useJsonFormat);
+                // the request or the service's default. A request that carries an API key is sent
+                // with that key and organization to the registered endpoint; otherwise the client
+                // sends the credentials it was configured with.
+                if (useJsonFormat)
+                    request.ResponseFormat ??= new Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ResponseFormat { Type = Betalgo.Ranul.OpenAI.Contracts.Enums.ResponseFormat.JsonObject };
+                if (string.IsNullOrEmpty(apiKey) || _openAiOptions == null)
+                    return await _openAiService.ChatCompletion.CreateCompletion(
+                        request, null, cancellationToken);
+                using (var requestService = new Betalgo.Ranul.OpenAI.Managers.OpenAIService(new OpenAIOptions
+                       {
+                           ApiKey = apiKey,
+                           Organization = organizationId,
+                           BaseDomain = _openAiOptions.BaseDomain,
+                           ApiVersion = _openAiOptions.ApiVersion
+                       }))
+                {
+                    return await requestService.ChatCompletion.CreateCompletion(request, null, cancellationToken);
+                }
                 
             // The request keeps its OpenAI shape. The Anthropic service takes it as given and
             // returns the same response type.
@@ -95,7 +117,7 @@ public class UnifiedAiService : IUnifiedAiService
                 // cancellationToken by [EnumeratorCancellation], so it reaches the provider
                 // through the same argument.
                 var openAiStream = _openAiService.ChatCompletion.CreateCompletionAsStream(
-                    request, null, cancellationToken).GetAsyncEnumerator(default);
+                    request, null, true, cancellationToken).GetAsyncEnumerator(default);
                 
                 try
                 {
@@ -168,12 +190,12 @@ public class UnifiedAiService : IUnifiedAiService
     /// default and throws NotSupportedException when the task is awaited.
     /// SupportsFeature(AiFeature.Threads) returns false for it.
     /// </summary>
-    public async Task<ThreadResponse> CreateThreadAsync(ThreadRequest request, CancellationToken cancellationToken = default)
+    public async Task<ThreadResponse> CreateThreadAsync(ThreadCreateRequest request, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.CreateThreadAsync(request, cancellationToken);
+                return await _openAiService.Beta.Threads.ThreadCreate(request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -185,31 +207,31 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.GetThreadAsync(threadId, cancellationToken);
+                return await _openAiService.Beta.Threads.ThreadRetrieve(threadId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
         }
     }
 
-    public async Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadRequest request, CancellationToken cancellationToken = default)
+    public async Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadCreateRequest request, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ModifyThreadAsync(threadId, request, cancellationToken);
+                return await _openAiService.Beta.Threads.ModifyThread(threadId, new ModifyThreadRequest { ToolResources = request.ToolResources, Metadata = request.Metadata }, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
         }
     }
 
-    public async Task<DeleteResponse> DeleteThreadAsync(string threadId, CancellationToken cancellationToken = default)
+    public async Task<DeletionStatusResponse> DeleteThreadAsync(string threadId, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.DeleteThreadAsync(threadId, cancellationToken);
+                return await _openAiService.Beta.Threads.ThreadDelete(threadId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -221,7 +243,7 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.CreateThreadMessageAsync(threadId, request, cancellationToken);
+                return await _openAiService.Beta.Messages.CreateMessage(threadId, new MessageCreateRequest { Role = request.Role == ChatCompletionRole.Assistant ? AssistantMessageRole.Assistant : AssistantMessageRole.User, Content = new MessageContentOneOfType(request.Content) }, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -233,19 +255,19 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.GetThreadMessageAsync(threadId, messageId, cancellationToken);
+                return await _openAiService.Beta.Messages.RetrieveMessage(threadId, messageId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
         }
     }
 
-    public async Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId, MessageModifyRequest request, CancellationToken cancellationToken = default)
+    public async Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId, ModifyMessageRequest request, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ModifyThreadMessageAsync(threadId, messageId, request, cancellationToken);
+                return await _openAiService.Beta.Messages.ModifyMessage(threadId, messageId, request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -255,24 +277,24 @@ public class UnifiedAiService : IUnifiedAiService
     /// <summary>
     /// A null request is forwarded as is, so the library decides the paging and ordering defaults.
     /// </summary>
-    public async Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequestQuery request = null, CancellationToken cancellationToken = default)
+    public async Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequest request = null, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ListThreadMessagesAsync(threadId, request, cancellationToken);
+                return await _openAiService.Beta.Messages.ListMessages(threadId, request, cancellationToken);
 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
         }
     }
 
-    public async Task<RunResponse> CreateRunAsync(string threadId, RunRequest request, CancellationToken cancellationToken = default)
+    public async Task<RunResponse> CreateRunAsync(string threadId, RunCreateRequest request, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.CreateRunAsync(threadId, request, cancellationToken);
+                return await _openAiService.Beta.Runs.RunCreate(threadId, request, null, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -284,7 +306,7 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.GetRunAsync(threadId, runId, cancellationToken);
+                return await _openAiService.Beta.Runs.RunRetrieve(threadId, runId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -296,7 +318,7 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ModifyRunAsync(threadId, runId, request, cancellationToken);
+                return await _openAiService.Beta.Runs.RunModify(threadId, runId, request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -306,12 +328,12 @@ public class UnifiedAiService : IUnifiedAiService
     /// <summary>
     /// A null request is passed through unchanged, as in ListThreadMessagesAsync.
     /// </summary>
-    public async Task<RunListResponse> ListRunsAsync(string threadId, RunListRequest request = null, CancellationToken cancellationToken = default)
+    public async Task<RunListResponse> ListRunsAsync(string threadId, PaginationRequest request = null, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ListRunsAsync(threadId, request, cancellationToken);
+                return await _openAiService.Beta.Runs.ListRuns(threadId, request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -323,19 +345,19 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.CancelRunAsync(threadId, runId, cancellationToken);
+                return await _openAiService.Beta.Runs.RunCancel(threadId, runId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
         }
     }
 
-    public async Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, ToolOutputsRequest request, CancellationToken cancellationToken = default)
+    public async Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, SubmitToolOutputsToRunRequest request, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.SubmitToolOutputsAsync(threadId, runId, request, cancellationToken);
+                return await _openAiService.Beta.Runs.RunSubmitToolOutputs(threadId, runId, request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -347,7 +369,7 @@ public class UnifiedAiService : IUnifiedAiService
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.GetRunStepAsync(threadId, runId, stepId, cancellationToken);
+                return await _openAiService.Beta.RunSteps.RunStepRetrieve(threadId, runId, stepId, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");
@@ -357,12 +379,12 @@ public class UnifiedAiService : IUnifiedAiService
     /// <summary>
     /// A null request is passed through unchanged, as in ListThreadMessagesAsync.
     /// </summary>
-    public async Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, RunStepListRequest request = null, CancellationToken cancellationToken = default)
+    public async Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, PaginationRequest request = null, CancellationToken cancellationToken = default)
     {
         switch (ProviderType)
         {
             case AiProviderType.OpenAi:
-                return await _openAiService.Threads.ListRunStepsAsync(threadId, runId, request, cancellationToken);
+                return await _openAiService.Beta.RunSteps.RunStepsList(threadId, runId, request, cancellationToken);
                 
             default:
                 throw new NotSupportedException($"Thread operations are not supported by provider {ProviderType}");

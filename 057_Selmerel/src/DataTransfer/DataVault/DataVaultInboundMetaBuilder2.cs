@@ -89,7 +89,7 @@ internal class DataVaultInboundMetaBuilder2 : IDbLayoutBuilder
     {
         return entity.Elements.Cast<DbMetaElement>().Where(element =>
                 element.ScdFieldType == ScdFieldType.Custom_field_var_mapping)
-            .Select(f => new DbLayoutField(f));
+            .Select(f => new DbLayoutField((IMetaElement)f));
     }
 
     private IEnumerable<DbLayoutField> GetPrimaryHashKeyFields()
@@ -138,7 +138,7 @@ internal class DataVaultInboundMetaBuilder2 : IDbLayoutBuilder
             // Prefixing with the parent alias keeps names distinct when two parents share a key
             // name, e.g. alias "Cust" and key "Id" give "Cust_Id".
             var name = $"{relationship.ParentAlias}_{primaryKeyField.Name}";
-            var layoutField = new DbLayoutField(primaryKeyField)
+            var layoutField = new DbLayoutField((IMetaElement)primaryKeyField)
             {
                 Name = name,
                 ColumnName = name,

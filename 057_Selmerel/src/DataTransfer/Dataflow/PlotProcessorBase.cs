@@ -165,9 +165,9 @@ namespace Selmerel.DataTransfer.Dataflow
         {
             for (int index = 0; index < recordObject.Meta.Elements.Count; index++)
             {
-                if (recordObject[index] == null && !string.IsNullOrWhiteSpace(recordObject.Meta.Elements[index].DefaultValue))
+                if (recordObject[index] == null && !string.IsNullOrWhiteSpace(((IHasDefaultValue)recordObject.Meta.Elements[index]).DefaultValue))
                 {
-                    recordObject[index] = recordObject.Meta.Elements[index].DefaultValue;
+                    recordObject[index] = ((IHasDefaultValue)recordObject.Meta.Elements[index]).DefaultValue;
                 }
             }
         }
@@ -207,16 +207,17 @@ namespace Selmerel.DataTransfer.Dataflow
         /// <exception cref="CPException"></exception>
         private void SaveGraph()
         {
-            if (VisualizationModel.SavePlotCheckBox)
+            var htmlRendering = (ISupportsHTMLRendering)VisualizationModel;
+            if (htmlRendering.SavePlotCheckBox)
             {
                 // A null SavePlotPath skips validation, but the Path access in SaveGraph(path)
                 // then still reads it.
-                if (VisualizationModel.SavePlotPath != null && !VisualizationModel.SavePlotPath.UncPath.ValidatePath(out var message, "html"))
+                if (htmlRendering.SavePlotPath != null && !htmlRendering.SavePlotPath.UncPath.ValidatePath(out var message, "html"))
                 {
                     throw new CPException(VisualizationModel.Name + ": " + message);
                 }
 
-                SaveGraph(VisualizationModel.SavePlotPath.Path);
+                SaveGraph(htmlRendering.SavePlotPath.Path);
             }
         }
 
@@ -287,9 +288,9 @@ namespace Selmerel.DataTransfer.Dataflow
 
         protected void CheckRecordLimit()
         {
-            if (VisualizationModel.PlotProperties.DataSetCount + 1 > JaldaLinContext.PlotsRecordLimit)
+            if (VisualizationModel.PlotProperties.DataSetCount + 1 > JaldaLinContext.ServerConnectPropertiesGeneral.PlotsRecordLimit)
             {
-                throw new CPException(string.Format(VisualizationModel.Name + ": " + Localizable.Messages.VisualizationRecordLimitReached.Text, JaldaLinContext.PlotsRecordLimit));
+                throw new CPException(string.Format(VisualizationModel.Name + ": " + Localizable.Messages.VisualizationRecordLimitReached.Text, JaldaLinContext.ServerConnectPropertiesGeneral.PlotsRecordLimit));
             }
         }
 

@@ -40,7 +40,7 @@ namespace Selmerel.DataTransfer.Dataflow
 			sourceFilePath = sourcefileName;
 			// The file is created and opened here, before any record arrives, so every Process
 			// call can write to it straight away.
-			Writer = new DelimitedWriter(AnalyticsModel.AddLayoutHeaders(AnalyticsModel.Layout), sourceFilePath, new DelimitedWriterOptions(), context);
+			Writer = new DelimitedWriter(((ISupportsAnalytics)AnalyticsModel).GetModifiedLayout(AnalyticsModel.Layout), sourceFilePath, new DelimitedWriterOptions(), context);
 			Writer.UnhandledException += Writer_UnhandledException;
 			Writer.Open();
 			// Only subclasses implementing IChecksForSameValues get these starting values, set
@@ -66,7 +66,7 @@ namespace Selmerel.DataTransfer.Dataflow
 		{
 			base.Process(task);
 
-			var obj = Processor.Process(task.Mapped.Referenced[task.MapGroupIndex]);
+			var obj = Processor.Process((RecordObject)task.Mapped.Referenced[task.MapGroupIndex]);
 			AssignDefaultValues(obj);
 
 			// Values are captured before PreProcessing, so PostProcessing receives the record as

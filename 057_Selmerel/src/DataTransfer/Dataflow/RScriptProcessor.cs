@@ -35,7 +35,7 @@ namespace Selmerel.DataTransfer.Dataflow
 			sourceFilePath = sourcefileName.UnEscapeString();
 
 			// Trace entries are written only when QA, debug or instrumentation mode is on.
-			Writer = new DelimitedWriter(((ISupportsAnalytics)AnalyticsModel).AddLayoutHeaders(AnalyticsModel.Layout), sourceFilePath, new DelimitedWriterOptions { WriteTraceEntries = JaldaLinContext.IsQaOrDebugOrInstrumentationOn }, context);
+			Writer = new DelimitedWriter(((ISupportsAnalytics)AnalyticsModel).GetModifiedLayout(AnalyticsModel.Layout), sourceFilePath, new DelimitedWriterOptions { WriteTraceEntries = JaldaLinContext.IsQaOrDebugOrInstrumentationOn }, context);
 
 			Writer.UnhandledException += Writer_UnhandledException;
 			Writer.Open();
@@ -60,15 +60,15 @@ namespace Selmerel.DataTransfer.Dataflow
 		{
 			base.Process(task);
 
-			var obj = Processor.Process(task.Mapped.Referenced[task.MapGroupIndex]);
+			var obj = Processor.Process((RecordObject)task.Mapped.Referenced[task.MapGroupIndex]);
 			AssignDefaultValues(obj);
 
 			var initial = obj.GetValues().ToArray();
 
 			// && binds tighter than ||. The check runs whenever AllowsNulls is false, which is the
 			// default. When a subclass returns true, it runs only for correlation analysis that
-			// omits null rows.
-			if (!AllowsNulls || AnalyticsModel is DataflowItemDataCorrelationAnalysis correlationAnalysis && correlationAnalysis.treatmentOfNull == TreatmentOfNull.OmitRowFromAnalysis)
+			// assumes no missing value.
+			if (!AllowsNulls || AnalyticsModel is DataflowItemDataCorrelationAnalysis correlationAnalysis && correlationAnalysis.TreatmentOfNull == TreatmentOfNull.MissingValue)
 			{
 				// i walks Layout.Fields in step with the values, so the layout needs at least as
 				// many fields as the record has values.

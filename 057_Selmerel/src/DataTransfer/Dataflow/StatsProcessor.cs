@@ -50,9 +50,9 @@ namespace Selmerel.DataTransfer.Dataflow
         {
             for (int i = 0; i < recordObject.Meta.Elements.Count; i++)
             {
-                if (recordObject[i] == null && !string.IsNullOrWhiteSpace(recordObject.Meta.Elements[i].DefaultValue))
+                if (recordObject[i] == null && !string.IsNullOrWhiteSpace(((IHasDefaultValue)recordObject.Meta.Elements[i]).DefaultValue))
                 {
-                    recordObject[i] = recordObject.Meta.Elements[i].DefaultValue;
+                    recordObject[i] = ((IHasDefaultValue)recordObject.Meta.Elements[i]).DefaultValue;
                 }
             }
         }

@@ -54,7 +54,7 @@ public static class ODataUrlAndAqlBuilder
 
         var odataDbProvider = GetDbProvider();
 
-        var aql = ODataQueryProcessor.GetAqlFromUri(uriWithModel);
+        var aql = ODataQueryProcessor.GetAqlFromUri(JaldaLinContext.Host, uriWithModel);
         return aql;
     }
 
@@ -113,7 +113,7 @@ public static class ODataUrlAndAqlBuilder
     private static DataModelDocumentVirtual GetConvertedModel(DataModelDocumentVirtual sourceModel, string fileName)
     {
         var edmModelBuilder = new EdmModelBuilder(sourceModel, fileName);
-        var dataModelBuilder = new DataModelBuilder(edmModelBuilder.Build());
+        var dataModelBuilder = new DataModelBuilder(edmModelBuilder.Build(), null);
         var tables = dataModelBuilder.BuildTables().ToList();
         var newModel = new DataModelDocumentVirtual();
 

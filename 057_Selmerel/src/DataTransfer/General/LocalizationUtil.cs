@@ -47,7 +47,7 @@ namespace Selmerel.DataTransfer.General
 
         private void LoadWizardPageList(LocStrings locStrings)
         {
-            foreach (Type item in Localizable.GetTypesWith<PagePropertiesAttribute>(includeNonPublic: false))
+            foreach (Type item in Localizable.GetTypesWith<PagePropertiesAttribute>(inherit: false))
             {
                 var obj = new LocWizardPageDesc
                 {

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Transfer.Server.Chat;
 
 namespace Selmerel.DataTransfer.MemoryManagement;
@@ -5,17 +6,27 @@ namespace Selmerel.DataTransfer.MemoryManagement;
 /// Directed link between two memory entries; SourceMemory and TargetMemory are navigation objects
 /// and are not kept in sync with the Id properties here.
 /// </summary>
+[PersistableTable(TableName = "MemoryRelationships")]
 public class MemoryRelationship : IEntity
 {
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey)]
     public Guid Id { get; set; } = Guid.NewGuid();
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public Guid SourceMemoryId { get; set; }
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public Guid TargetMemoryId { get; set; }
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public string RelationshipType { get; set; } = string.Empty;
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public float Strength { get; set; } = 1.0f;
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull)]
     public DateTime CreatedAt { get; set; } = DateTime.UtcNow;
+    [PersistableColumn]
     public string CreatedBy { get; set; } = "system";
 
+    [PersistableColumnIgnore]
     public MemoryEntry SourceMemory { get; set; }
+    [PersistableColumnIgnore]
     public MemoryEntry TargetMemory { get; set; }
 }
 

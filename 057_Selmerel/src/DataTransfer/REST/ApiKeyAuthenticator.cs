@@ -47,11 +47,12 @@ public class APIKeyAuthenticator : IAuthenticator
     /// </summary>
     /// <param name="client">The RestClient instance (not used in this method).</param>
     /// <param name="request">The RestQuest instance to be modified.</param>
-    public void Authenticate(IRestClient client, IRestRequest request)
+    public ValueTask Authenticate(RestClient client, RestRequest request)
     {
 	    // Existing parameters with the key's name are removed first so the request does not carry
 	    // two of them.
-	    request.Parameters.RemoveAll(RemoveParameter);
+	    foreach (var parameter in request.Parameters.Where(RemoveParameter).ToList())
+		    request.RemoveParameter(parameter);
 
 	    // As a header, the key name becomes a prefix of the Authorization value, e.g. "X-API-KEY
 	    // abc123", and is not its own header name.
@@ -59,6 +60,7 @@ public class APIKeyAuthenticator : IAuthenticator
 		    request.AddParameter("Authorization", APIKey + " " + Value, ParameterType);
 	    else
 		    request.AddParameter(APIKey, Value, ParameterType);
+	    return ValueTask.CompletedTask;
     }
 
     /// <summary>
@@ -68,7 +70,7 @@ public class APIKeyAuthenticator : IAuthenticator
     /// <returns>True if the parameter is to be removed, otherwise false.</returns>
     private bool RemoveParameter(Parameter obj)
     {
-	    var result = MatchParameterType(obj.Type) && obj.Name.Equals(APIKey, StringComparison.OrdinalIgnoreCase);
+	    var result = MatchParameterType(obj.Type, obj.Encode) && obj.Name.Equals(APIKey, StringComparison.OrdinalIgnoreCase);
 
 	    if (!result)
 		    return result;
@@ -81,11 +83,12 @@ public class APIKeyAuthenticator : IAuthenticator
     /// Determines if the parameter type matches the authenticator's parameter type.
     /// </summary>
     /// <param name="parameterType">The parameter type to match.</param>
+    /// <param name="encode">False for a query parameter sent without encoding.</param>
     /// <returns>True if the parameter type matches, otherwise false.</returns>
-    private bool MatchParameterType(ParameterType parameterType)
+    private bool MatchParameterType(ParameterType parameterType, bool encode)
     {
 	    // An unencoded query parameter counts as a match when the key is set for the query string
 	    // or GetOrPost, so it is removed too.
-	    return parameterType == ParameterType.QueryStringWithoutEncode ? ParameterType == ParameterType.QueryString || ParameterType == ParameterType.GetOrPost : parameterType.Equals(ParameterType);
+	    return parameterType == ParameterType.QueryString && !encode ? ParameterType == ParameterType.QueryString || ParameterType == ParameterType.GetOrPost : parameterType.Equals(ParameterType);
     }
 }

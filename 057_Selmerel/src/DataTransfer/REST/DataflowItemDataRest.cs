@@ -67,7 +67,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
     /// <summary>
     /// Base url of the REST service.
     /// </summary>
-    [Parameterize(ParameterizableElements.RestUrl)]
+    [Parameterize(ParameterValueType.BaseURL)]
     public override string BaseUrl
     {
         get => base.BaseUrl;

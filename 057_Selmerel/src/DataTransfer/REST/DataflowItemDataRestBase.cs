@@ -17,6 +17,8 @@ using Selmerel.Transfer.Dataflow;
 using Polly.Timeout;
 using RestSharp;
 using RestSharp.Authenticators;
+using RestSharp.Authenticators.OAuth;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -532,9 +534,9 @@ namespace Selmerel.DataTransfer.REST
                         OAuthSignatureMethod.HmacSha1)
             };
 
-            var request = new RestRequest(requestEndpoint, RestSharp.Method.POST);
+            var request = new RestRequest(requestEndpoint, RestSharp.Method.Post);
 
-            IRestResponse response = restClient.Execute(request);
+            RestResponse response = restClient.Execute(request);
 
             CheckAndThrow(response, "Error getting request token");
 
@@ -543,7 +545,7 @@ namespace Selmerel.DataTransfer.REST
             return result;
         }
 
-        private static void CheckAndThrow(IRestResponse response, string baseErrorMessage)
+        private static void CheckAndThrow(RestResponse response, string baseErrorMessage)
         {
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -572,9 +574,9 @@ namespace Selmerel.DataTransfer.REST
                     requestTokenSecret, verifierCode);
             }
 
-            var request = new RestRequest(accessEndpoint, RestSharp.Method.POST);
+            var request = new RestRequest(accessEndpoint, RestSharp.Method.Post);
 
-            IRestResponse response = restClient.Execute(request);
+            RestResponse response = restClient.Execute(request);
 
             CheckAndThrow(response, "Error getting access token");
 
@@ -787,7 +789,7 @@ namespace Selmerel.DataTransfer.REST
                 var bodyTextValue = (string) input.Referenced[0].GetValue("BodyText");
                 if (contentTypeName is not null && bodyTextValue is not null)
                 {
-                    request.AddParameter(contentTypeName, bodyTextValue, ParameterType.RequestBody);
+                    request.AddParameter(new BodyParameter(contentTypeName, bodyTextValue, contentTypeName, DataFormat.None));
                 }
             }
 
@@ -817,7 +819,7 @@ namespace Selmerel.DataTransfer.REST
                 // body string. Headers added above come after it in the parameter list.
                 if (request.Parameters.Count > 0)
                 {
-                    var body = (string) request.Parameters[0].Value;
+                    var body = (string) request.Parameters.First().Value;
                     string contentMD5 = Encrypt.ComputeMD5_Base64(body);
                     request.AddHeader("Content-MD5", contentMD5);
                 }
@@ -895,7 +897,7 @@ namespace Selmerel.DataTransfer.REST
             return internalResponse;
         }
 
-        private bool DidResponseTimeOut(IRestResponse response)
+        private bool DidResponseTimeOut(RestResponse response)
         {
             // ResponseStatus.Error is treated as a timeout as well. Any transport error, not only
             // a timeout, is therefore retried and can fall under ContinueOnRetryFailure.
@@ -913,11 +915,11 @@ namespace Selmerel.DataTransfer.REST
         private bool AreRefreshTokensInPlay()
         {
             return RefreshTokenIfUnauthorized &&
-                   (AuthenticationMethod == AuthenticationMethod.OAuth1 ||
-                    AuthenticationMethod == AuthenticationMethod.OAuth20);
+                   (AuthenticationMethod == AuthenticationMethod.OAuthV1 ||
+                    AuthenticationMethod == AuthenticationMethod.OauthV2);
         }
 
-        private string GetErrorMessage(string message, RestRequest request, IRestResponse response)
+        private string GetErrorMessage(string message, RestRequest request, RestResponse response)
         {
             var fullErrorMessage = message;
 
@@ -933,7 +935,7 @@ namespace Selmerel.DataTransfer.REST
             return fullErrorMessage;
         }
 
-        private string GetAdditionalDiagnosticInfo(RestRequest request, IRestResponse response)
+        private string GetAdditionalDiagnosticInfo(RestRequest request, RestResponse response)
         {
             var stringBuilder = new StringBuilder();
 
@@ -953,7 +955,7 @@ namespace Selmerel.DataTransfer.REST
 
             stringBuilder.AppendLine("Response Headers:");
 
-            foreach (var responseHeader in response.Headers)
+            foreach (var responseHeader in response.Headers.Concat(response.ContentHeaders ?? []))
             {
                 stringBuilder.AppendLine(responseHeader.ToString());
             }
@@ -977,11 +979,11 @@ namespace Selmerel.DataTransfer.REST
                 return null;
 
             // new Uri throws when TokenUrl is null or not an absolute URL.
-            var client = new RestClient { BaseUrl = new Uri(TokenUrl) };
-            var request = new RestRequest(RestSharp.Method.POST);
+            var client = new RestClient(new Uri(TokenUrl));
+            var request = new RestRequest { Method = RestSharp.Method.Post };
             string encodedContent =
                 $"grant_type=refresh_token&client_id={ConsumerKey}&client_secret={ConsuerSecret}&refresh_token={AccessSecret}";
-            request.AddParameter("application/x-www-form-urlencoded", encodedContent, ParameterType.RequestBody);
+            request.AddStringBody(encodedContent, "application/x-www-form-urlencoded");
             request.Timeout = TimeoutMilliseconds;
             request.RequestFormat = DataFormat.Json;
             var response = client.Execute(request);
@@ -1022,9 +1024,9 @@ namespace Selmerel.DataTransfer.REST
             {
                 AuthenticationMethod.None => null,
                 AuthenticationMethod.Basic => new HttpBasicAuthenticator(UserId.Value, Password.Value),
-                AuthenticationMethod.OAuth1 => OAuth1Authenticator.ForProtectedResource(ConsumerKey,
+                AuthenticationMethod.OAuthV1 => OAuth1Authenticator.ForProtectedResource(ConsumerKey,
                     ConsuerSecret, AccessToken, AccessSecret, OAuthSignatureMethod.HmacSha1),
-                AuthenticationMethod.OAuth20 => new OAuth2AuthorizationRequestHeaderAuthenticator2(AccessToken, "Bearer"),
+                AuthenticationMethod.OauthV2 => new OAuth2AuthorizationRequestHeaderAuthenticator2(AccessToken, "Bearer"),
                 _ => null
             };
 
@@ -1077,12 +1079,12 @@ namespace Selmerel.DataTransfer.REST
                 // The bytes are decoded as UTF-8.
                 var json = XmlRecordWriter.WriteJsonToByteArray(input, InputLayout as XmlLayout, SkipRoot);
                 var jsonString = Encoding.UTF8.GetString(json);
-                request.AddParameter("application/json", jsonString, ParameterType.RequestBody);
+                request.AddStringBody(jsonString, "application/json");
             }
             else if (InputFormat == RestFormatType.Xml)
             {
                 var xml = XmlRecordWriter.WriteXmlToString(input, InputLayout as XmlLayout);
-                request.AddParameter("application/xml", xml, ParameterType.RequestBody);
+                request.AddStringBody(xml, "application/xml");
             }
         }
 

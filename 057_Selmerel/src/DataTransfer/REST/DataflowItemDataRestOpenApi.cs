@@ -33,7 +33,7 @@ namespace Selmerel.DataTransfer.REST
         /// <summary>
         /// Every method except GET sends a request body, so it needs an input layout.
         /// </summary>
-        internal override bool NeedsInputLayout { get { return RestMethod != RestMethod.GET; } }
+        internal override bool NeedsInputLayout { get { return RestMethod != RestMethod.Get; } }
 
         /// <summary>
         /// A "Raw" input content type sends InputRawContent as it is, so no body meta is built for
@@ -84,7 +84,7 @@ namespace Selmerel.DataTransfer.REST
         /// </summary>
         public bool SharingConnection { get { return true; } set { } }
 
-        [Parameterize(ParameterType.Connection)]
+        [Parameterize(ParameterValueType.ApiConnectionType)]
         public string SharedConnectionName { get; set; }
         public DataContracts.ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.RestApi;
 

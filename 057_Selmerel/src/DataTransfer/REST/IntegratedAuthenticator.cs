@@ -12,10 +12,11 @@ public class IntegratedAuthenticator : IAuthenticator
 	/// <summary>
 	/// Intercepts the RestSharp request and adds the bearer token.
 	/// </summary>
-	public void Authenticate(IRestClient client, IRestRequest request)
+	public ValueTask Authenticate(RestClient client, RestRequest request)
 	{
 		// Adds the app's auth token as a parameter named Bearer, using RestSharp's default
 		// parameter type.
 		request.AddParameter("Bearer", JaldaLinContext.AuthToken);
+		return ValueTask.CompletedTask;
 	}
 }

@@ -8,11 +8,14 @@ namespace Selmerel.DataTransfer.REST;
 /// </summary>
 public class MultipartHeaderProcessor
 {
-    private IHttpResponse _response;
+    private readonly List<NameValuePair> _headers;
 
-    public MultipartHeaderProcessor(IHttpResponse response)
+    public MultipartHeaderProcessor(HttpResponseMessage response)
     {
-        _response = response;
+        // Content headers such as Content-Disposition stand apart from the response headers; a
+        // header sent more than once reads as its values joined by commas.
+        _headers = response.Headers.Concat(response.Content.Headers)
+            .Select(header => new NameValuePair(header.Key, string.Join(",", header.Value))).ToList();
     }
 
     public string[] GetFileNames()
@@ -37,7 +40,7 @@ public class MultipartHeaderProcessor
         return fileNamesHeader != null ? GetFilesNames(fileNamesHeader) : null;
     }
 
-    private string[] GetFilesNames(HttpHeader header)
+    private string[] GetFilesNames(NameValuePair header)
     {
         // Get FileNames from the FileNames header if present
 
@@ -45,7 +48,7 @@ public class MultipartHeaderProcessor
         return filenames;
     }
 
-    private string[] GetFilesNamesFromCDHeader(HttpHeader header)
+    private string[] GetFilesNamesFromCDHeader(NameValuePair header)
     {
         var contendDispotionHeader = new ContentDisposition(header.Value.Trim());
         // Null when the Content-Disposition header carries no file name; several names separated
@@ -54,21 +57,21 @@ public class MultipartHeaderProcessor
         return filenames;
     }
 
-    private HttpHeader GetContentDispositionHeader()
+    private NameValuePair GetContentDispositionHeader()
     {
         // Header names are matched case-sensitively, so "content-disposition" would not be found.
-        return _response.Headers.Where(header => header.Name == "Content-Disposition")
+        return _headers.Where(header => header.Name == "Content-Disposition")
             .FirstOrDefault();
     }
 
-    private HttpHeader GetFileNamesHeader()
+    private NameValuePair GetFileNamesHeader()
     {
-        return _response.Headers.Where(header => header.Name == "FileNames").FirstOrDefault();
+        return _headers.Where(header => header.Name == "FileNames").FirstOrDefault();
     }
 
     public long GetStreamSizeFromHeader()
     {
-        var header = _response.Headers.Where(header => header.Name == "Stearm-Size").FirstOrDefault();
+        var header = _headers.Where(header => header.Name == "Stearm-Size").FirstOrDefault();
         // A missing or non-numeric header gives a size of 0 rather than an error.
         if (!long.TryParse(header?.Value, out var streamSize))
         {

@@ -161,7 +161,7 @@ internal class NameValueParser : ProcessorBase
             else if (value is not null)
             {
                 // A null character as the qualifier means values are used as they are.
-                str = NVParser.TextQualifier == '\0' ? value : value.StripTextQualifier(NVParser.TextQualifier);
+                str = NVParser.TextQualifier == '\0' ? value : value.RemoveSurroundingTextQualifiers(NVParser.TextQualifier);
             }
 
             output[field.Index] = str;

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Selmerel.DataTransfer.REST
 {
-    public class OAuth2AuthorizationRequestHeaderAuthenticator2 : OAuth2Authenticator
+    public class OAuth2AuthorizationRequestHeaderAuthenticator2 : IAuthenticator
     {
         private readonly string authorizationValue;
 
@@ -15,19 +15,19 @@ namespace Selmerel.DataTransfer.REST
         }
 
         public OAuth2AuthorizationRequestHeaderAuthenticator2(string accessToken, string tokenType)
-            : base(accessToken)
         {
             // With the single-argument constructor the header reads "OAuth <token>".
             authorizationValue = tokenType + " " + accessToken;
         }
 
-        public override void Authenticate(IRestClient client, IRestRequest request)
+        public ValueTask Authenticate(RestClient client, RestRequest request)
         {
             // An Authorization parameter already on the request, in any letter case, is kept and
             // not overwritten.
             if (!request.Parameters.Any(p =>
 				p.Name.Equals("Authorization", JaldaLinContext.Comparers.CaseInsensitiveStringComparison)))
                 request.AddParameter("Authorization", authorizationValue, ParameterType.HttpHeader);
+            return ValueTask.CompletedTask;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
+using Selmerel.Core.RestApi;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer;
@@ -170,7 +171,7 @@ namespace Selmerel.DataTransfer.REST
 
         private void VerifyAuthInfo()
         {
-            Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection sharedConnection = null;
+            Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection sharedConnection = null;
             
             Verifier.RestApiSharedConnections?.TryGetValue(SharedConnectionName, out sharedConnection);
             var authentication = sharedConnection?.ApiConnectInfo?.AuthenticationInfo;

@@ -68,7 +68,7 @@ namespace Selmerel.DataTransfer.REST
 
                 Path.Validate(recordObject.Meta);
 
-                var obj = Path.GetObject(recordObject, resolveIndexZero: true);
+                var obj = Path.GetObject(recordObject, allowChild: true);
                 IsEof = obj == null || obj.AreAllValuesNullOrWhitespace();
             }
             catch (Exception ex)

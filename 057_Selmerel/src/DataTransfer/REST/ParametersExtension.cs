@@ -13,7 +13,7 @@ public static class ParametersExtension
     /// Fields that are not RecordField are dropped, and the output keeps the field order of the
     /// layout.
     /// </summary>
-    public static RestParameterPropertiesList RequestParameters(RecordLayout recordLayout)
+    public static RestParameterPropertiesList RequestParameters(this RecordLayout recordLayout)
     {
         var paramsList = new RestParameterPropertiesList();
         recordLayout.Fields.OfType<RecordField>()

@@ -78,7 +78,7 @@ namespace Selmerel.DataTransfer.REST
             StrBuilder.Append($"{Request.Method.GetDescription().ToUpper()} {path}");
             StrBuilder.AppendLine();
             // The Host line shows the full base URL, not just the host name.
-            StrBuilder.Append($"Host: {Client.BaseUrl.ToString()}");
+            StrBuilder.Append($"Host: {Client.Options.BaseUrl.ToString()}");
             Request.Parameters.Where(x=>x.Type == ParameterType.HttpHeader).ForEach(AddHeaders);
             WriteBody();
             
@@ -113,7 +113,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         /// <summary>
-        /// Query string, GetOrPost and unencoded parameters are joined as name=value pairs, e.g.
+        /// Query string (encoded or not) and GetOrPost parameters are joined as name=value pairs, e.g.
         /// "?a=1&amp;b=2".
         /// </summary>
         private string GetQueryParamsStr()
@@ -122,7 +122,6 @@ namespace Selmerel.DataTransfer.REST
             
             Request.Parameters.Where(x => x.Type == ParameterType.QueryString
                                           || x.Type == ParameterType.GetOrPost
-                                          || x.Type == ParameterType.QueryStringWithoutEncode
             ).ForEach(field =>
             {
                 queryParams.Append(field.Name);

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
 using RestSharp;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -30,7 +31,7 @@ namespace Selmerel.DataTransfer.REST
             WriteApiLogs(_ApiContext, request, requestTime, responseTime, timer);
         }
         
-        private IRestResponse ExecuteReqWithTimer(RestRequest request, Stopwatch timer)
+        private RestResponse ExecuteReqWithTimer(RestRequest request, Stopwatch timer)
         {
             timer.Start();
             var response = _ApiContext.ExecuteRequestGetResponse(request);

@@ -8,6 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Rest;
 using RestSharp;
 using Parameter = RestSharp.Parameter;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -19,7 +20,7 @@ namespace Selmerel.DataTransfer.REST
     {
         private readonly DataflowItemDataRestBase Rest;
 
-        public ResponseContent(DataflowItemDataRestBase rest, IRestResponse response)
+        public ResponseContent(DataflowItemDataRestBase rest, RestResponse response)
         {
             // ResponseInfo is built before the other fields are copied, so its values come
             // straight from the response and the layout options of rest, not from this object.
@@ -27,10 +28,11 @@ namespace Selmerel.DataTransfer.REST
 
             Content = response.Content;
             ContentType = response.ContentType;
-            ContentEncoding = response.ContentEncoding;
+            ContentEncoding = string.Join(", ", response.ContentEncoding);
             Rest = rest;
             RawBytes = response.RawBytes;
-            Headers = response.Headers;
+            // Content headers such as Content-Type stand apart from the response headers; both count.
+            Headers = response.Headers?.Concat(response.ContentHeaders ?? []).ToList<Parameter>();
             ErrorMessage = response.ErrorMessage;
             ResponseStatus = response.ResponseStatus;
             ErrorException = response.ErrorException;
@@ -38,7 +40,7 @@ namespace Selmerel.DataTransfer.REST
             RedirectUrl = GetHeader(response, "Location");
             ETag = GetHeader(response, "ETag");
             ServerName = response.Server;
-            ProtocolVersion = response.ProtocolVersion;
+            ProtocolVersion = response.Version;
 
             // Runs last because it reads StatusCode, which is only set a few lines above.
             VerifyResponseInfo();
@@ -95,7 +97,7 @@ namespace Selmerel.DataTransfer.REST
         public string ServerName { get; }
         public Version ProtocolVersion { get; }
 
-        private static string GetHeader(IRestResponse response, string name)
+        private static string GetHeader(RestResponse response, string name)
         {
             var headers = response.Headers;
             if (headers == null)

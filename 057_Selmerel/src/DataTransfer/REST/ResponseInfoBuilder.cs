@@ -176,11 +176,11 @@ public class ResponseInfoBuilder
                           var bodyNode = currentRecord.GetReferenced(bodyIndex);
                           // Takes only the first child record of each Body; a Body with no record
                           // children makes First throw.
-                          var firstObj = bodyNode.GetChild().OfType<RecordObject>().First();
+                          var firstObj = bodyNode.GetChild(0).OfType<RecordObject>().First();
                           collection.Add(firstObj);
                       });
 
-        return collection.ToJsonArray();
+        return RecordObjectMethods.ToJsonArray(collection);
     }
 
     private bool IsBodyMapped(IDataObject input)

@@ -2,6 +2,7 @@ using System.Net;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using RestSharp;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -40,7 +41,7 @@ namespace Selmerel.DataTransfer.REST
             return objData;
         }
 
-        public static RecordObject BuildDataObject(IRestResponse response, DataflowItemDataRestBase rest)
+        public static RecordObject BuildDataObject(RestResponse response, DataflowItemDataRestBase rest)
         {
             var options = rest.ResponseLayoutOptions;
 
@@ -113,24 +114,24 @@ namespace Selmerel.DataTransfer.REST
             return source != null && source.EnableEtags;
         }
 
-        private static long GetContentLength(IRestResponse response)
+        private static long GetContentLength(RestResponse response)
         {
-            // RestSharp reports -1 when no length header was sent; only then is the length taken
-            // from the string, in characters rather than bytes. A blank body with no header stays
-            // -1.
-            if (response.ContentLength != -1 || string.IsNullOrWhiteSpace(response.Content))
-                return response.ContentLength;
+            // RestSharp reports no length when no length header was sent; only then is the length
+            // taken from the string, in characters rather than bytes. A blank body with no header
+            // gives -1.
+            if (response.ContentLength != null || string.IsNullOrWhiteSpace(response.Content))
+                return response.ContentLength ?? -1;
 
             return response.Content.Length;
         }
 
-        private static void AddResponseHeaders(IRestResponse response, RecordObject responseObj,
+        private static void AddResponseHeaders(RestResponse response, RecordObject responseObj,
             MetaObject responseMetaObj)
         {
             var headersIndex = responseMetaObj.GetChildIndex("Headers");
             var headersMeta = responseMetaObj.Children[headersIndex];
 
-            foreach (var header in response.Headers)
+            foreach (var header in response.Headers.Concat(response.ContentHeaders ?? []))
             {
                 var objHeader = new RecordObject(headersMeta);
                 objHeader.SetValue("Name", header.Name);
@@ -239,6 +240,26 @@ namespace Selmerel.DataTransfer.REST
                 meta.AddElement(STR_RawRequest, DataType.String);
 
             return meta;
+        }
+
+        /// <summary>
+        /// Readers of a ResponseInfo record, for writing a published endpoint's HTTP response. A
+        /// response info with no status code value answers 200 OK.
+        /// </summary>
+        public static HttpStatusCode GetHttpStatusCode(RecordObject responseInfo)
+        {
+            var value = responseInfo.GetValue("HttpStatusCode");
+            return value == null ? HttpStatusCode.OK : (HttpStatusCode)Convert.ToInt32(value);
+        }
+
+        public static string GetResponseContentType(RecordObject responseInfo)
+        {
+            return responseInfo.GetValue("ContentType")?.ToString();
+        }
+
+        public static string GetStringContent(RecordObject responseInfo)
+        {
+            return responseInfo.GetValue("Content")?.ToString();
         }
 
         internal static void DisableWriting(MetaObject meta, bool useBodyText)

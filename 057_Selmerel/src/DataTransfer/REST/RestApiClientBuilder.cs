@@ -5,6 +5,7 @@ using Selmerel.Transfer;
 using RestSharp;
 using RestSharp.Authenticators;
 using System;
+using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Selmerel.DataContracts;
@@ -33,17 +34,17 @@ namespace Selmerel.DataTransfer.REST
 
         public RestClient CreateClient()
         {
-            var client = new RestClient(ItemData.BaseUrl);
-            AddAuthenticator(client);
-            SetClientProperties(client);
+            var options = new RestClientOptions(ItemData.BaseUrl);
+            var authenticator = GetAuthenticator();
+            SetClientProperties(options, authenticator);
             WriteRedirectInfo();
 
-            AddClientCertificates(client);
+            AddClientCertificates(options);
 
-            return client;
+            return CreateClient(options, authenticator);
         }
 
-        private void AddClientCertificates(RestClient client)
+        private void AddClientCertificates(RestClientOptions options)
         {
             if (!ItemData.AddClientCertificates)
             {
@@ -60,35 +61,40 @@ namespace Selmerel.DataTransfer.REST
             var reader = ClientCertificateReaderFactory.CreateReader(clientCertificate);
             var certificate = reader.ReadCertificate();
 
-            client.ClientCertificates = new X509CertificateCollection { certificate };
+            options.ClientCertificates = new X509CertificateCollection { certificate };
 
         }
 
-        private void SetClientProperties(RestClient client)
+        private void SetClientProperties(RestClientOptions options, IAuthenticator authenticator)
         {
             // Only certificates with no policy errors are accepted.
-            client.RemoteCertificateValidationCallback = (_, _, _, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
-            client.AutomaticDecompression = true;
+            options.RemoteCertificateValidationCallback = (_, _, _, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
+            options.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             // Redirects are never followed automatically here; CreateRedirectClient builds a
             // separate client for the target location.
-            client.FollowRedirects = false;
+            options.FollowRedirects = false;
+            // NTLM credentials go to the handler that RestSharp builds with the client.
+            options.Credentials = (authenticator as NtlmAuthenticator)?.Credentials;
+        }
+
+        private RestClient CreateClient(RestClientOptions options, IAuthenticator authenticator)
+        {
+            var client = new RestClient(options) { Authenticator = authenticator };
             ConnectionHeader(client);
+            return client;
         }
 
         public RestClient CreateRedirectClient(string redirectedLocation)
         {
-            var client = new RestClient(redirectedLocation);
+            var options = new RestClientOptions(redirectedLocation);
 
             // Credentials go to the redirect target only when redirecting with auth info is
             // allowed.
-            if (ItemData.CanRedirectWithAuthInfo)
-            {
-                AddAuthenticator(client);
-            }
+            var authenticator = ItemData.CanRedirectWithAuthInfo ? GetAuthenticator() : null;
 
-            SetClientProperties(client);
+            SetClientProperties(options, authenticator);
 
-            return client;
+            return CreateClient(options, authenticator);
         }
 
         private void WriteRedirectInfo()
@@ -119,12 +125,6 @@ namespace Selmerel.DataTransfer.REST
             // Without keep-alive, each request asks the server to close the connection.
             client.AddDefaultHeader("Connection", "Close");
         }
-        private void AddAuthenticator(RestClient client)
-        {
-            var authenticator = GetAuthenticator();
-            client.Authenticator = authenticator;
-        }
-
         protected IAuthenticator GetAuthenticator()
         {
             IAuthenticator? authenticator;

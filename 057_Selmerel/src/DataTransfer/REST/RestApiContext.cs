@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using RestSharp.Serializers.NewtonsoftJson;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -92,7 +93,7 @@ namespace Selmerel.DataTransfer.REST
             ResponseContent.SetRawRequest(RestClient, request);
         }
 
-        public virtual IRestResponse ExecuteRequestGetResponse(RestRequest request)
+        public virtual RestResponse ExecuteRequestGetResponse(RestRequest request)
         {
             return RestClient.Execute(request);
         }
@@ -115,7 +116,7 @@ namespace Selmerel.DataTransfer.REST
 
             var authInfo = ItemData.AuthInfo.AwsSignature;
 
-            var basePath = RestApiHelper.JoinPath(false, RestClient.BaseUrl.ToString(), req.Resource);
+            var basePath = RestApiHelper.JoinPath(false, RestClient.Options.BaseUrl.ToString(), req.Resource);
 
             // The query string covers configured parameters and also values from the input
             // Parameters record, so that the signature matches what is sent.

@@ -109,7 +109,8 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 
 		Request.Method = Method.Get;
 		IsGetEtagCall = true;
-		Request.Parameters.RemoveAll(p => p.Type == ParameterType.RequestBody);
+		foreach (var body in Request.Parameters.Where(p => p.Type == ParameterType.RequestBody).ToList())
+			Request.RemoveParameter(body);
 	}
 
 	/// <summary>
@@ -120,12 +121,12 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 	{
 		EtagKey = RestApiHelper.JoinPath(
 			false, ItemData.BaseUrl, uriParams,
-			RestApiHelper.CreateQueryString(Request.Parameters, ItemData.RestParameters));
+			RestApiHelper.CreateQueryString(Request.Parameters.ToList(), ItemData.RestParameters));
 	}
 
 	private void AddContentTypeHeader()
 	{
-		if (!Request.Parameters.Exists(x => x.Name.ToLower() == "Accept".ToLower()))
+		if (!Request.Parameters.Any(x => x.Name.ToLower() == "Accept".ToLower()))
 		{
 			Request.AddHeader("Accept", "*/*");
 		}
@@ -134,13 +135,6 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 	private void AddParameters(Url url)
 	{
 		url.GetQueryParameters().ForEach(AddParameter);
-
-		// Query values have already been converted, so they are marked as not to be encoded again
-		// when the URL is built.
-		foreach (var p in Request.Parameters.Where(p => p.Type is ParameterType.QueryString or ParameterType.GetOrPost))
-		{
-			p.Type = ParameterType.QueryStringWithoutEncode;
-		}
 	}
 
 	private void AddParameter(RestParameterProperties property)
@@ -148,7 +142,9 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 		var name = GetParameterName(property);
 		var value = property.Value.TryConvertProperty(property);
 
-		Request.AddParameter(name, value);
+		// Query values have already been converted, so they go in the query string and are not
+		// encoded again when the URL is built.
+		Request.AddQueryParameter(name, value?.ToString(), false);
 	}
 
 	private string GetParameterName(RestParameterProperties property)
@@ -166,8 +162,6 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 	private void ConfigureOptions()
 	{
 		Request.Timeout = ItemData.TimeoutMilliseconds;
-		Request.ReadWriteTimeout = ItemData.TimeoutMilliseconds;
-		Request.AddDecompressionMethod(DecompressionMethods.GZip | DecompressionMethods.Deflate);
 		// Binary input selects DataFormat.Json and every other format selects Xml; the body is
 		// added later as a raw string with its own content type.
 		Request.RequestFormat = ItemData.InputFormat == RestFormatType.Binary ? DataFormat.Json : DataFormat.Xml;
@@ -183,7 +177,7 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 		foreach (var header in ItemData.RestParameters.Where(x =>
 					x.ParameterType == RestParameterLocationType.HeaderParam))
 		{
-			var exists = Request.Parameters.Exists(x => string.Equals(x.Name, header.Name, StringComparison.CurrentCultureIgnoreCase)
+			var exists = Request.Parameters.Any(x => string.Equals(x.Name, header.Name, StringComparison.CurrentCultureIgnoreCase)
 			  && x.Type == ParameterType.HttpHeader);
 
 			if (!exists && !string.IsNullOrWhiteSpace(header.Value))
@@ -312,7 +306,7 @@ public class RestApiRequestBuilder(IServerComponentHost host, DataflowItemDataRe
 				x => x.Type == ParameterType.HttpHeader && x.Name == "Content-Type"
 			)?.Value?.ToString() ?? ItemData.InputContentType;
 
-		Request.AddParameter(header, writer.GetStringBuilder().ToString(), header, ParameterType.RequestBody);
+		Request.AddParameter(new BodyParameter(header, writer.GetStringBuilder().ToString(), header, DataFormat.None));
 	}
 
 	protected void AddNextCursor()

@@ -259,7 +259,7 @@ public class RestApiRequestProcessor : ProcessorBase
         var cachedItem = new ETagCachedItem(responseETag, output);
 
         ((TransferServer)Context?.Host)?.EtagCache?.Deposit(etagkey, cachedItem);
-        Context?.TraceWriter?.WriteJobTrace(string.Format(Localizable.Strings.CachingResponse, Rest.Name));
+        Context?.TraceWriter?.WriteJobTrace(string.Format(Localizable.Strings.CachingResponse, Rest.Name), TraceSeverity.Info);
     }
 
     private RecordObject GetData(string resource, RecordObject input)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
+using RestSharp;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -119,8 +120,7 @@ namespace Selmerel.DataTransfer.REST
             }
             else
             {
-                Request.AddParameter(record.Name, record.Content, record.ContentType,
-                    RestSharp.ParameterType.RequestBody);
+                Request.AddParameter(new BodyParameter(record.Name, record.Content, record.ContentType, DataFormat.None));
             }
         }
 

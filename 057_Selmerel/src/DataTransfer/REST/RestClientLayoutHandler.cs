@@ -145,7 +145,7 @@ namespace Selmerel.DataTransfer.REST
             // The first path segment is skipped before lookup, e.g. "Item.Input.Body" is looked up
             // as "Input.Body".
             var targetMeta =
-                ItemData.InputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath());
+                ItemData.InputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath()) as IMetaObject;
 
             // If the target cannot be resolved, nothing is added and the source is returned
             // unchanged.
@@ -165,7 +165,7 @@ namespace Selmerel.DataTransfer.REST
         protected override IMetaElement AddElementToOutputLayout(string metaPath, IMetaElement sourceMeta)
         {
             var targetMeta =
-                ItemData.OutputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath());
+                ItemData.OutputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath()) as IMetaObject;
 
             if (targetMeta == null)
             {
@@ -290,7 +290,7 @@ namespace Selmerel.DataTransfer.REST
             // Iterates over a serialized clone, because removing elements from the live collection
             // while enumerating it would invalidate the enumeration.
             foreach (var parameter in XmlConverter
-                         .CloneWithXmlSerialization(paramsMeta.Elements)
+                         .CloneWithXmlSerialization(paramsMeta.Fields)
                          .Cast<RecordField>()
                          .Where(parameter => parameter.ParameterType == RestParameterLocationType.Header &&
                                              !parameter.IsSharedConnectionParameter))

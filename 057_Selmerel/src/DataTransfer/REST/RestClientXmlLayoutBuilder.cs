@@ -57,7 +57,7 @@ namespace Selmerel.DataTransfer.REST
             string responseWithoutReferences = XmlParserForSOAP.RemoveReferencesFromXML(response);
             
             var schema = new XmlSchemaBuilder()
-                        .BuildFromXml(responseWithoutReferences);
+                        .BuildFromXml(responseWithoutReferences, false);
             
             var xsd = XmlConverter.GetXml(schema);
             var outputMeta = new XmlTextMetaBuilder(xsd, ItemData.GetOutputTopMetaName())

@@ -41,7 +41,7 @@ namespace Selmerel.DataTransfer.REST
 			{
 				Context?.AddTrace(
 					String.Format(Localizable.Messages.MakingCallToResourceP0.Text, 
-					RestApiHelper.JoinPath(false, requestContext.RestClient.BaseUrl.OriginalString, requestContext.ResolvedResource)),
+					RestApiHelper.JoinPath(false, requestContext.RestClient.Options.BaseUrl.OriginalString, requestContext.ResolvedResource)),
 					TraceSeverity.Debug);
 			}
 		}

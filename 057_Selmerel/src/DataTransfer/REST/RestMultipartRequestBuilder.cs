@@ -160,7 +160,7 @@ public class RestMultipartRequestBuilder : RestRequestBuilder
             // upload error.
             filepath = GetUniqueFilepath(filepath);
 
-            stream = filepath.Create();
+            stream = FilePath.Create(filepath);
             currentFile.CopyTo(stream);
             ((CDataObject)body.GetReferenced(0)).SetValue(currentRecord.Name, filepath);
         }

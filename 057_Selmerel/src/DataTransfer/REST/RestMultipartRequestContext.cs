@@ -8,6 +8,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Newtonsoft.Json;
 using RestSharp;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.DataTransfer.REST
 {
@@ -29,7 +30,7 @@ namespace Selmerel.DataTransfer.REST
         public string ErrorResponse = string.Empty;
         public RestInvokerTraceWriter RestInvokerTraceWriter { get; set; }
         /// <summary>
-        /// Holds a body that was read from the stream in the response writer, because that stream
+        /// Holds a body that was read from the stream in the response hook, because that stream
         /// cannot be read a second time.
         /// </summary>
         private string NonMultipartContent = string.Empty;
@@ -52,7 +53,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         /// <summary>
-        /// Unlike the base class, this writes logs before signing, and the response writer is
+        /// Unlike the base class, this writes logs before signing, and the response hook is
         /// attached before signing so the signer sees the finished request.
         /// </summary>
         public override void MakeCall(RestInvokerTraceWriter traceHandler)
@@ -61,7 +62,7 @@ namespace Selmerel.DataTransfer.REST
             var request = BuildRequest(traceHandler);
             WriteLogs(traceHandler, request);
 
-            // Must run before execution, because the writer has to be on the request when the
+            // Must run before execution, because the hook has to be on the request when the
             // response arrives.
             SaveMultipartResponse(request);
 
@@ -73,8 +74,8 @@ namespace Selmerel.DataTransfer.REST
         }
 
         /// <summary>
-        /// Only a multipart output type with a usable output layout gets a custom writer; otherwise
-        /// the client reads the body as usual.
+        /// Only a multipart output type with a usable output layout gets a response hook that reads
+        /// the body first; otherwise the client reads the body as usual.
         /// </summary>
         private void SaveMultipartResponse(RestRequest request)
         {
@@ -86,15 +87,17 @@ namespace Selmerel.DataTransfer.REST
 
                 // The checks run in order: saved multipart parts first, then a non-multipart body,
                 // and only then error capture.
-                request.AdvancedResponseWriter = (stream, response) =>
+                request.OnAfterRequest = response =>
                 {
+                    var stream = response.Content.ReadAsStream();
                     if (MultipartContentSaved(stream, response, records))
-                        return;
+                        return ValueTask.CompletedTask;
 
                     if (ResponseIsNotMultipart(stream, response))
-                        return;
+                        return ValueTask.CompletedTask;
 
                     HandleErrorResponse(stream, response);
+                    return ValueTask.CompletedTask;
                 };
             }
         }
@@ -106,7 +109,7 @@ namespace Selmerel.DataTransfer.REST
         /// <param name="response">Response.</param>
         /// <param name="records">Cached record.</param>
         /// <returns>Returns true if content is saved.</returns>
-        private bool MultipartContentSaved(Stream stream, IHttpResponse response, RecordField[] records)
+        private bool MultipartContentSaved(Stream stream, HttpResponseMessage response, RecordField[] records)
         {
             var headerProcessor = new MultipartHeaderProcessor(response);
             var filenames = headerProcessor.GetFileNames();
@@ -141,11 +144,11 @@ namespace Selmerel.DataTransfer.REST
         /// <param name="stream">Response content.</param>
         /// <param name="response">Response.</param>
         /// <returns>Return true if response content is not multipart.</returns>
-        private bool ResponseIsNotMultipart(Stream stream, IHttpResponse response)
+        private bool ResponseIsNotMultipart(Stream stream, HttpResponseMessage response)
         {
             // A missing or empty content type counts as non-multipart here and falls through to
             // error handling.
-            if (stream.CanRead && IsNonMultipartContent(response.ContentType))
+            if (stream.CanRead && IsNonMultipartContent(response.Content.Headers.ContentType?.ToString()))
             {
                 var streamReader = new StreamReader(stream);
                 NonMultipartContent = streamReader.ReadToEnd();
@@ -160,7 +163,7 @@ namespace Selmerel.DataTransfer.REST
         /// </summary>
         /// <param name="stream">Response stream.</param>
         /// <param name="response">Response.</param>
-        private void HandleErrorResponse(Stream stream, IHttpResponse response)
+        private void HandleErrorResponse(Stream stream, HttpResponseMessage response)
         {
             // A 200 response that was neither saved nor read leaves ErrorResponse empty.
             if (response.StatusCode == HttpStatusCode.OK)
@@ -179,7 +182,7 @@ namespace Selmerel.DataTransfer.REST
             }
         }
 
-        private string GetResponseContent(IRestResponse response)
+        private string GetResponseContent(RestResponse response)
         {
             // ErrorResponse always wins, even over a successfully downloaded file.
             if (string.IsNullOrEmpty(ErrorResponse))
@@ -188,7 +191,7 @@ namespace Selmerel.DataTransfer.REST
             return ErrorResponse;
         }
 
-        private string ReturnValidContent(IRestResponse response)
+        private string ReturnValidContent(RestResponse response)
         {
             // A downloaded file is reported as a JSON-serialized FilePath instead of the raw body.
             if (_FileDownloaded)
@@ -206,9 +209,9 @@ namespace Selmerel.DataTransfer.REST
             return JsonConvert.SerializeObject(new FilePath(DownloadPath, true));
         }
 
-        private string ReturnNonMultipartContent(IRestResponse response)
+        private string ReturnNonMultipartContent(RestResponse response)
         {
-            // Falls back to the client's content when the writer did not consume the stream.
+            // Falls back to the client's content when the hook did not consume the stream.
             if (string.IsNullOrEmpty(NonMultipartContent))
                 return response.Content;
 
@@ -229,7 +232,7 @@ namespace Selmerel.DataTransfer.REST
             return combined.ToArray();
         }
 
-        public override IRestResponse ExecuteRequestGetResponse(RestRequest request)
+        public override RestResponse ExecuteRequestGetResponse(RestRequest request)
         {
             // The client's content is always replaced after execution, so callers see the error
             // text, file path or body chosen above.

@@ -113,7 +113,7 @@ namespace Selmerel.DataTransfer.REST
                 .SelectMany(FindInputItems)
                 .ForEach(obj => root.Children[0].Add(obj));
 
-            return arrayWrapper.ToJson(inlineArrays: true, includeParent: true);
+            return arrayWrapper.ToJson();
         }
 
         /// <summary>

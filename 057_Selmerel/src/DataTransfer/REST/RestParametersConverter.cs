@@ -6,12 +6,12 @@ using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.REST
 {
-    public class RestParametersConverter
+    public static class RestParametersConverter
     {
         /// <summary>
         /// Try converts the current value to a compatible current value to use in Rest calls.   
         /// </summary>
-        public static object TryConvert(object currentValue, BaseField fieldLayout)
+        public static object TryConvert(this object currentValue, BaseField fieldLayout)
         {
             // Null values and fields that are not RecordField are passed through unchanged.
             if (currentValue == null || fieldLayout is not RecordField recField) return currentValue;
@@ -40,7 +40,7 @@ namespace Selmerel.DataTransfer.REST
             return result;
         }
 
-        public static object TryConvertProperty(object currentValue, RestParameterProperties property)
+        public static object TryConvertProperty(this object currentValue, RestParameterProperties property)
         {
             if (string.IsNullOrWhiteSpace(property.Format) || currentValue == null) return currentValue;
 

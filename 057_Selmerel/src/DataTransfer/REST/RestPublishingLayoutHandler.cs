@@ -73,7 +73,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Paths handed to this method still start with the item name, which is stripped before
             // looking up the meta.
-            var target = ItemData.InputLayout.GetMetaFromPath(RemoveItemName(metaPath));
+            var target = (IMetaObject)ItemData.InputLayout.GetMetaFromPath(RemoveItemName(metaPath));
 
             var uniqueName = GetUniqueName(target.Elements, sourceMeta.Name);
             // The source element is renamed too, so callers see the name that was actually stored.
@@ -90,7 +90,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Drops the first path segment; this matches RemoveItemName only when the item name
             // contains no dot.
-            var target = ItemData.OutputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath());
+            var target = (IMetaObject)ItemData.OutputLayout.GetMetaFromPath(metaPath.Split('.').Skip(1).ToDelimitedPath());
 
             var uniqueName = GetUniqueName(target.Elements, sourceMeta.Name);
             sourceMeta.Name = uniqueName;

@@ -73,7 +73,7 @@ namespace Selmerel.DataTransfer.REST
         private bool IsForgedLayout(string requestData, IDataObject body)
         {
             // The body counts as null only when it has no referenced record and no child records.
-            var isBodyNull = body.IsReferencedNull() && IsChildNull(body);
+            var isBodyNull = body.IsReferencedNull(0) && IsChildNull(body);
 
             // Fails when a required body is missing, or when request text was sent but nothing
             // could be read from it.
@@ -92,7 +92,7 @@ namespace Selmerel.DataTransfer.REST
             if (body is CDataObject cdataObject && cdataObject.Children.Count() == 0)
                 return true;
             
-            var child = body.GetChild();
+            var child = body.GetChild(0);
 
             if (child == null)
                 return true;

@@ -56,7 +56,7 @@ namespace Selmerel.ServerManager.VectorDb
                     }
 
                     await embeddingRepository.SaveTemplateAsync(template.Name, template.ShortDescription, 
-                        template.Description, template.ParametersJson, template.Embedding, template.TemplateType, template.Category);
+                        template.Description, template.ParametersJson, template.Embedding, template.Category, template.TemplateType);
                     updated++;
                 }
                 catch (Exception ex)

@@ -5,24 +5,24 @@ using Selmerel.DataTransfer;
 using Selmerel.Transfer.Server;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.Managers;
+using Betalgo.Ranul.OpenAI;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.Managers;
 
 namespace Selmerel.Transfer.AIFeatures
 {
     public static class DeepSeekAiServiceCollectionExtensions
     {
-        public static IHttpClientBuilder AddDeepSeekAIService(this IServiceCollection services, Action<OpenAiOptions> setupAction = null)
+        public static IHttpClientBuilder AddDeepSeekAIService(this IServiceCollection services, Action<OpenAIOptions> setupAction = null)
         {        
             // A stored DeepSeek secret, when present, is decrypted before use.
             var vaultSecret = AiServiceVaultSecrets.GetVaultSecret(Selmerel.DataContracts.AiServiceType.DeepSeek);
             var key = vaultSecret != null ? KeyVaultHelper.Decrypt(vaultSecret?.Key) : AzureVaultContext.OpenAiKey;
             
-            services.AddOptions<OpenAiOptions>()
+            services.AddOptions<OpenAIOptions>()
             .Configure(options =>
            {
-               options.ProviderType = ProviderType.DeepSeek;
+               options.BaseDomain = "https://api.deepseek.com/";
                options.ApiKey = key;
            });
 
@@ -32,8 +32,8 @@ namespace Selmerel.Transfer.AIFeatures
             IConfiguration configuration = serviceProvider.GetRequiredService<IConfiguration>();
 
             // Bound after the delegate above, so settings in "DeepSeekAIServiceOptions" override
-            // ProviderType and ApiKey wherever the section sets them.
-            services.Configure<OpenAiOptions>(configuration.GetSection("DeepSeekAIServiceOptions"));
+            // BaseDomain and ApiKey wherever the section sets them.
+            services.Configure<OpenAIOptions>(configuration.GetSection("DeepSeekAIServiceOptions"));
             return services.AddHttpClient<IOpenAIService, OpenAIService>();
         }
     }

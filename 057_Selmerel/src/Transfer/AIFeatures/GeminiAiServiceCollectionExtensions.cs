@@ -3,21 +3,22 @@ using System.Linq;
 using Selmerel.DataTransfer;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.Managers;
+using Betalgo.Ranul.OpenAI;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.Managers;
 
 namespace Selmerel.Transfer.AIFeatures
 {
     public static class GeminiAiServiceCollectionExtensions
     {
-        public static IHttpClientBuilder AddGeminiAIService(this IServiceCollection services, Action<OpenAiOptions> setupAction = null)
+        public static IHttpClientBuilder AddGeminiAIService(this IServiceCollection services, Action<OpenAIOptions> setupAction = null)
         {    
             // This method sets no ApiKey; only the bound section below can supply one.
-            services.AddOptions<OpenAiOptions>()
+            services.AddOptions<OpenAIOptions>()
             .Configure(options =>
            {
-               options.ProviderType = ProviderType.Gemini;
+               options.BaseDomain = "https://generativelanguage.googleapis.com/v1beta/";
+               options.ApiVersion = "openai";
              
            });
 
@@ -26,9 +27,9 @@ namespace Selmerel.Transfer.AIFeatures
             // Retrieve the IConfiguration service from the container
             IConfiguration configuration = serviceProvider.GetRequiredService<IConfiguration>();
 
-            // Applied after the ProviderType delegate, so a value in "GeminiAIServiceOptions"
+            // Applied after the BaseDomain delegate, so a value in "GeminiAIServiceOptions"
             // overrides it.
-            services.Configure<OpenAiOptions>(configuration.GetSection("GeminiAIServiceOptions"));
+            services.Configure<OpenAIOptions>(configuration.GetSection("GeminiAIServiceOptions"));
             return services.AddHttpClient<IOpenAIService, OpenAIService>();
         }
     }

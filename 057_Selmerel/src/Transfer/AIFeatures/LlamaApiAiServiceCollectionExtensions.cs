@@ -5,22 +5,22 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.Managers;
+using Betalgo.Ranul.OpenAI;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.Managers;
 
 namespace Selmerel.Transfer.AIFeatures
 {
     public static class LlamaApiAiServiceCollectionExtensions
     {
-        public static IHttpClientBuilder AddLlamaAIService(this IServiceCollection services, Action<OpenAiOptions> setupAction = null)
+        public static IHttpClientBuilder AddLlamaAIService(this IServiceCollection services, Action<OpenAIOptions> setupAction = null)
         {
-            // setupAction runs after ProviderType is set, so it can change the provider; the
+            // setupAction runs after BaseDomain is set, so it can change the endpoint; the
             // delegate runs when options are first resolved.
-            services.AddOptions<OpenAiOptions>()
+            services.AddOptions<OpenAIOptions>()
             .Configure<IConfiguration>((options, configuration) =>
            {
-               options.ProviderType = ProviderType.Llama;
+               options.BaseDomain = "https://api.llama.com/compat/";
 
                if(setupAction != null)
                setupAction(options);
@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.AIFeatures
 
             // Registered after the block above, so this ApiKey replaces any set by setupAction,
             // even when it is null.
-            services.Configure<OpenAiOptions>(options =>
+            services.Configure<OpenAIOptions>(options =>
             {
                 options.ApiKey = key;
             });

@@ -873,7 +873,7 @@ namespace Selmerel.Transfer.AdmServer
                 using var fileStream = archive.CreateArchiveItemReadStream(info.VirtualDataModelName, context);
 
                 var document = info.IsVirtualModel
-                    ? (DataModelDocumentBase)new DataModelDocumentVirtualPersister(info.Archive, true)
+                    ? (DataModelDocumentBase)new DataModelDocumentVirtualPersister(info.Archive as IProjectContext, true)
                         .LoadXmlFromStream(info.VirtualDataModelName, fileStream)
                     : new DataModelDocumentPersister(null, false)
                         .LoadXmlFromStream(info.VirtualDataModelName, fileStream);
@@ -935,7 +935,7 @@ namespace Selmerel.Transfer.AdmServer
         {
             // ??= keeps an archive or path that the persister already set, and falls back to the
             // deployment's values only when they are null.
-            document.Archive ??= info.Archive;
+            document.Archive ??= info.Archive as IProjectContext;
             document.ArchivePath ??= info.ArchiveFilePath.UncPath;
 
             // Annotation actions are removed before layouts are built, so none of them ever gets

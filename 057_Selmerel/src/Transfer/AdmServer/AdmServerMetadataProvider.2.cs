@@ -62,7 +62,7 @@ namespace Selmerel.Transfer.AdmServer
             // the loop, so a non-table entity throws there.
             var tableInfos = database.Actions.Where(action => action.IsEntity).Select(item => new TableInfo(item.Name)
             {
-                Schema = item.ItemData.TableInfo.Schema,
+                Schema = ((DataModelItemDataEntityTable)item.ItemData).TableInfo.Schema,
                 DataModelEntityType = ((DataModelItemDataEntityTable)item.ItemData).EntityType,
                 DimensionType = ((DataModelItemDataEntityTable)item.ItemData).DimensionType
             });

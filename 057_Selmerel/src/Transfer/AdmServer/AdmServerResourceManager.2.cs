@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.AdmServer
 
             if (reader is not null)
             {
-                var meta = new AdmReaderMetadata(reader.Meta);
+                var meta = new AdmReaderMetadata((MetaObject)reader.Meta);
                 var info = new AdmServerReaderInfo(reader, meta);
 
                 var resourceInfo = CreateResourceInfo(result, AdmServerResourceType.Reader, new AdmServerConnectionInfo(), info);

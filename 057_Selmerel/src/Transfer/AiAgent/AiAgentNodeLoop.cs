@@ -1,23 +1,11 @@
 using Selmerel.Core;
-using Selmerel.Core.AiFeatures.AiAgent;
 using Selmerel.DataTransfer.AIFeatures.AiAgent;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
-using Selmerel.DataTransfer.AIFeatures.AiAgent.Providers;
-using Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared;
-using Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared.Responses;
-using Selmerel.DataTransfer.Utilities;
-using Selmerel.DataTransfer.Validations;
-using Selmerel.Edi.Dom;
-using Selmerel.Edi.Enums;
-using Selmerel.Edi.Parser;
-using Selmerel.Edi.Services;
-using Selmerel.Edi.Validator.Exceptions;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Serialization;
 using GemBox.Spreadsheet;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using OpenAI.GPT3;
+using Betalgo.Ranul.OpenAI;
 using Python.Runtime;
 using System;
 using System.Buffers.Text;
@@ -27,8 +15,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
 using Exception = System.Exception;
-using InvalidOperationException = Amazon.CloudWatchLogs.Model.InvalidOperationException;
-using File = Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared.File;
 
 
 
@@ -111,7 +97,7 @@ namespace Selmerel.Transfer.AiAgent
 
             // The converted layout is renamed to the node name so state stored under this node
             // matches its layout.
-            var layout = (RecordLayout)new LayoutConverter().CreateLayout(flowItemData.Layout);
+            var layout = (RecordLayout)new LayoutConverter().CreateLayout(flowItemData.Layout, RecordType.Record);
             layout.Name = Name;
 
             StateLayout = layout;

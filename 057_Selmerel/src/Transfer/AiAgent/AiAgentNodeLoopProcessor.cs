@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using OpenAI.GPT3;
+using Betalgo.Ranul.OpenAI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,36 +5,19 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
-using Selmerel.Transfer.Serialization;
-using Selmerel.DataTransfer.AIFeatures.AiAgent.Providers;
 using Selmerel.DataTransfer.AIFeatures.AiAgent;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
-using Selmerel.Utilities.Extensions;
 using Selmerel.Core.AI.Tools;
-using OpenAI.GPT3;
-using Selmerel.Core.AiFeatures.AiAgent;
-using Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared;
-using Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared.Responses;
-using Selmerel.DataTransfer.Utilities;
-using Selmerel.Edi.Dom;
-using Selmerel.Edi.Enums;
-using Selmerel.Edi.Parser;
-using Selmerel.Edi.Services;
-using Selmerel.Edi.Validator.Exceptions;
-using Selmerel.DataTransfer.Validations;
+using Betalgo.Ranul.OpenAI;
 using Microsoft.Extensions.Logging.Abstractions;
 using GemBox.Spreadsheet;
 using Python.Runtime;
 using DataRecord = Selmerel.Transfer.RecordObject;
 using Exception = System.Exception;
 using RecordCollection = System.Collections.Generic.IEnumerable<Selmerel.Transfer.RecordObject>;
-using File = Selmerel.DataTransfer.FileOperationOrchestration.Operations.Shared.File;
 using System.Net.Http;
 using System.Text.Json;
-using Selmerel.Edi.Services.X12.Enums;
-using Selmerel.Edi.Services.X12.Models;
-using Selmerel.DataTransfer.AIFeatures.AiAgentFramework.Attributes;
 
 namespace Selmerel.Transfer.AiAgent
 {

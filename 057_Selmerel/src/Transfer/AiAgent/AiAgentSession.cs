@@ -6,8 +6,11 @@ using Selmerel.Oql;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.Transfer.Server.Interaction;
 using Selmerel.Transfer.Workflow;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using System.Text.Json;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using Python.Runtime;
+using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
 
 namespace Selmerel.Transfer.AiAgent;
 
@@ -41,7 +44,7 @@ public partial class AiAgentSession : AiAgentSessionBase
         _host = host;
         // The processor treats the session as idle once no node is running; RunNode, ResumeNode
         // and StepComplete signal it after every change to RunningNodes.
-        _messageProcessor = new SessionMessageProcessor(this, context.CancellationTokenSource.Token, isComplete: () => RunningNodes.IsEmpty, handleMessage: ProcessQueuedMessage, traceWriter: context.Job.TraceWriter);
+        _messageProcessor = new SessionMessageProcessor(this, context.CancellationTokenSource.Token, isAgentIdle: () => RunningNodes.IsEmpty, messageHandler: ProcessQueuedMessage, traceWriter: context.Job.TraceWriter);
     }
 
     public override AiAgentMessage BuildOutputMessage(string message, MessageSource source, string nodeName, FunctionDefinition[] toolCalls = null, string toolCallId = null, AiMessageType aiMessageType = AiMessageType.Standard)
@@ -113,8 +116,8 @@ public partial class AiAgentSession : AiAgentSessionBase
     /// </summary>
     public PythonCodeRunner GetPythonCodeRunner()
     {
-        var jobManager = ((Server.TransferServer)_host).JobManager;
-        var aiJobManager = (Server.IAiJobManager)jobManager;
+        var jobManager = ((Selmerel.Transfer.Server.TransferServer)_host).JobManager;
+        var aiJobManager = (Selmerel.Transfer.Server.IAiJobManager)jobManager;
         var aiContext = aiJobManager?.ServerContext;
         var runner = aiContext?.PythonEnvironmentPool?.CreateRunner(JaldaLinContext.PythonEnvironmentOptions);
         return runner;
@@ -146,6 +149,11 @@ public partial class AiAgentSession : AiAgentSessionBase
 
         base.RaiseUnhandledException(ex);
     }
+
+    /// <summary>
+    /// A message an agent wrote, coming through the queue, goes out to the client as it is.
+    /// </summary>
+    private Task ProcessAgentMessage(AiAgentMessage message) => SendOutputMessage(message);
 
     private async Task ProcessMessageImp(AiAgentMessage message)
     {
@@ -248,7 +256,7 @@ public partial class AiAgentSession : AiAgentSessionBase
             {
                 Name = "StructuredResponse",
                 Strict = true,
-                Schema = BaseLayoutToSchema.Convert(layout, "object")
+                Schema = BaseLayoutToSchema.Convert(layout, "object").Deserialize<PropertyDefinition>()
             }
         };
 
@@ -649,7 +657,7 @@ public partial class AiAgentSession : AiAgentSessionBase
         });
     }
 
-    public static AiAgentSession BuildDummySession(IServerComponentHost host, Guid? clientId = null, UserInfo? user = null)
+    public static AiAgentSession BuildDummySession(IServerComponentHost host = null, Guid? clientId = null, UserInfo? user = null)
     {
         var document = new AiFlowDocument();
         document.AddDefaultActions();
@@ -662,7 +670,7 @@ public partial class AiAgentSession : AiAgentSessionBase
             MapLinkType = MapType.Link
         }).GetAwaiter().GetResult();
 
-        var job = new Server.Job(document, "") { Host = host, UserInfo = user };
+        var job = new Selmerel.Transfer.Server.Job(document, "") { Host = host, UserInfo = user };
 
         if (clientId != null)
         {

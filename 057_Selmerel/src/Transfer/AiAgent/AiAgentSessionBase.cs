@@ -1,16 +1,18 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Selmerel.AI.Providers.LlmProvider;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
-using Selmerel.Transfer.Extension.LayoutOperations;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Server.Interaction;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using System.Text.Json;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
+using Selmerel.DataTransfer.AIFeatures;
+using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
 
 namespace Selmerel.Transfer.AiAgent;
 
@@ -90,7 +92,7 @@ public abstract class AiAgentSessionBase : Processor, IFileContext, IHasServerCo
             Strict = true
         };
         var jsonNode = BaseLayoutToSchema.Convert(layout, "object");
-        jsonSchema.Schema = jsonNode;
+        jsonSchema.Schema = jsonNode.Deserialize<PropertyDefinition>();
 
         responseFormat.JsonSchema = jsonSchema;
         return responseFormat;

@@ -57,7 +57,7 @@ internal abstract class AiLlmCallProcessorBase(AiProcessContext context, AiAgent
             templateFunctions = templateFunctions.Concat(globalFunctions);
         }
 
-        return await session.GetFilteredFunctions(templateFunctions);
+        return await Utils.AiAgentFunctionHelper.GetFilteredFunctions(session, templateFunctions);
     }
 
     /// <summary>

@@ -8,6 +8,7 @@ namespace Selmerel.Transfer.AiAgent
         DataSource,
         ForEach,
         Counter,
-        While
+        While,
+        None
     }
 }

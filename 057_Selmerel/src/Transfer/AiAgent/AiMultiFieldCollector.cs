@@ -1,8 +1,9 @@
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
 using Newtonsoft.Json;
-using OpenAI.GPT3;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Selmerel.DataTransfer.AIFeatures;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -72,12 +73,12 @@ internal class AiMultiFieldCollector
 		var cancellationTokenSource = new CancellationTokenSource();
 		var llmFactory = new LlmClientFactory(cancellationTokenSource);
 
-		RequestGeneratorLlm = llmFactory.CreateClient("RequestGeneratorLlm", ProviderType.OpenAi, "gpt-4o", 0.3, null);
+		RequestGeneratorLlm = llmFactory.CreateClient("RequestGeneratorLlm", AiProviderType.OpenAi, "gpt-4o", 0.3, null);
 
 		var responseFormat = CreateResponseFormat();
 		// The parser model is held to a strict JSON schema built from the node's state layout, so
 		// its reply can be mapped back to fields by name.
-		InputParserLlm = llmFactory.CreateClient("InputParserLlm", ProviderType.OpenAi, "gpt-4o", 0.3, responseFormat);
+		InputParserLlm = llmFactory.CreateClient("InputParserLlm", AiProviderType.OpenAi, "gpt-4o", 0.3, responseFormat);
 	}
 
 	/// <summary>
@@ -133,7 +134,7 @@ internal class AiMultiFieldCollector
 		};
 
 		var jsonSchema = BaseLayoutToSchema.Convert(Session.GetState(Node.Name)?.Meta, "object");
-		responseFormat.JsonSchema.Schema = jsonSchema;
+		responseFormat.JsonSchema.Schema = System.Text.Json.JsonSerializer.Deserialize<PropertyDefinition>(jsonSchema);
 
 		return responseFormat;
 	}

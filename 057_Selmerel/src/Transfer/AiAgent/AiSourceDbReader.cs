@@ -6,7 +6,7 @@ using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Microsoft.Extensions.Logging;
 using System.Text.Json;
 using Newtonsoft.Json;
-using OpenAI.GPT3;
+using Betalgo.Ranul.OpenAI;
 using System.Buffers.Text;
 using Microsoft.Extensions.Logging.Abstractions;
 using Python.Runtime;

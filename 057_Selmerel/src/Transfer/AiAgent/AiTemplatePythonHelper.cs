@@ -363,7 +363,7 @@ namespace Selmerel.Transfer.AiAgent
                             result = scope.InvokeMethod(methodName,
                                 new Python.Runtime.PyObject[]
                                 {
-                                    agentContext.ToPython(),
+                                    Python.Runtime.ConverterExtension.ToPython(agentContext),
                                     resultPythonDict
                                 }
                             );

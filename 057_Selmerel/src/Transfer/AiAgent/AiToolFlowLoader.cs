@@ -60,8 +60,8 @@ public class AiToolFlowLoader
 
         var deployment = deploymentPersister.Load(toolFlowArtifact.DeploymentId, connection);
 
-        using var archive = ((TransferServer)_host).ArchiveCache.Get(deployment.ClusterArchiveFilePath, logError: true,
-            cache: true, new ResourceCatalogContext { Host = _host });
+        using var archive = ((TransferServer)_host).ArchiveCache.Get(deployment.ClusterArchiveFilePath, true,
+            true, new ResourceCatalogContext { Host = _host });
 
         using var fileStream =
             archive.CreateArchiveItemReadStream(toolFlowArtifact.FilePath.Path);

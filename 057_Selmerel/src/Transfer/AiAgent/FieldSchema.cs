@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Schema = Betalgo.Ranul.OpenAI.ObjectModels.SharedModels.PropertyDefinition;
 
 namespace Selmerel.Transfer.AiAgent;
 

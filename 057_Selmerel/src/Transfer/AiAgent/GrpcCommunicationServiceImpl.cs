@@ -1,13 +1,10 @@
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
-using Selmerel.DataTransfer.Mcp;
 using Selmerel.Transfer.AiAgent.Utils;
-using Selmerel.DataTransfer.Configurations.Cloud;
 using Selmerel.Transfer.Server.Grpc;
 using Grpc.Core;
 using System.Collections.Concurrent;
 using System.Net.Sockets;
-using Selmerel.DataTransfer.Utility;
 
 namespace Selmerel.Transfer.AiAgent
 {

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Schema = Betalgo.Ranul.OpenAI.ObjectModels.SharedModels.PropertyDefinition;
 
 namespace Selmerel.Transfer.AiAgent;
 
@@ -17,11 +17,17 @@ public class LayoutSchema
     /// </summary>
     public LayoutSchema()
     {
+        var fieldSchema = new FieldSchema();
         Fields.Type = "array";
         Fields.Items = new Schema
         {
             Type = "object",
-            Properties = new FieldSchema(),
+            Properties = new Dictionary<string, Schema>
+            {
+                ["name"] = fieldSchema.Name,
+                ["value"] = fieldSchema.Value,
+                ["description"] = fieldSchema.Description
+            },
             Required = new List<string> { "name", "value", "description" }
         };
     }

@@ -4,7 +4,7 @@ using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.Transfer.Server.Interaction;
 using Microsoft.Extensions.Configuration;
-using OpenAI.GPT3;
+using Betalgo.Ranul.OpenAI;
 using System.Collections.Generic;
 
 namespace Selmerel.Transfer.AiAgent;

@@ -2,15 +2,10 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.Transfer.Server.Abstraction;
-using Selmerel.Transfer.Server.Services;
-using Selmerel.Transfer.Server.Services.Grpc.Service;
-using Selmerel.Transfer.ServerIntegration;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.DependencyInjection;
-using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 
 namespace Selmerel.Transfer.AiAgent;
 
@@ -26,7 +21,7 @@ public class LlmClientFactory
     /// Configuration named like the client wins over the defaults; a missing entry, blank value or
     /// unknown provider name falls back to the given provider and model.
     /// </summary>
-    public LlmClient CreateClient(string name,  ProviderType defaultProvider = ProviderType.OpenAi, string defaultModel = "gpt-4o", double temperature = 0.3, ResponseFormat responseFormat = default)
+    public LlmClient CreateClient(string name,  AiProviderType defaultProvider = AiProviderType.OpenAi, string defaultModel = "gpt-4o", double temperature = 0.3, ResponseFormat responseFormat = default)
     {
         var config = GetLlmConfiguration(name);
         var selectedProvider = ParseProvider(config?.SelectedProvider, defaultProvider);
@@ -40,7 +35,7 @@ public class LlmClientFactory
     /// Model is always read from configuration or set to gpt-4o; the given parameters then
     /// overwrite temperature, max tokens, top-p and timeout.
     /// </summary>
-    public LlmClient CreateClient(LlmModel llmModel, ProviderType defaultProvider = ProviderType.OpenAi)
+    public LlmClient CreateClient(LlmModel llmModel, AiProviderType defaultProvider = AiProviderType.OpenAi)
     { 
         var config = GetLlmConfiguration(llmModel.Name);      
         var selectedProvider = ParseProvider(config?.SelectedProvider, defaultProvider);
@@ -63,13 +58,13 @@ public class LlmClientFactory
         return configs.FirstOrDefault(x => x.Name == name);
     }
 
-    private ProviderType ParseProvider(string? providerText, ProviderType fallback)
+    private AiProviderType ParseProvider(string? providerText, AiProviderType fallback)
     {
         if (string.IsNullOrWhiteSpace(providerText))
             return fallback;
 
         // Enum.TryParse also accepts numeric strings, so "1" selects the provider with that value.
-        return Enum.TryParse<ProviderType>(providerText, out var provider)
+        return Enum.TryParse<AiProviderType>(providerText, out var provider)
             ? provider
             : fallback;
     }

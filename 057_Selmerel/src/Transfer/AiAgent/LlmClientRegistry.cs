@@ -1,10 +1,9 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.Transfer.Server.Abstraction;
-using OpenAI.GPT3;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Selmerel.DataTransfer.AIFeatures;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 using Python.Runtime;
 
 namespace Selmerel.Transfer.AiAgent;
@@ -74,7 +73,7 @@ public class LlmClientRegistry
     }
 
     // For registering from configuration
-    public void RegisterClient(string name, ProviderType provider, string model, double temperature = 0.3)
+    public void RegisterClient(string name, AiProviderType provider, string model, double temperature = 0.3)
     {
         var client = _factory.CreateClient(name, provider, model, temperature);
         RegisterClient(name, client);
@@ -112,11 +111,11 @@ public class LlmClientRegistry
     /// <summary>
     /// Null, blank or unknown provider text always gives OpenAi.
     /// </summary>
-    private static ProviderType ParseProvider(string providerText)
+    private static AiProviderType ParseProvider(string providerText)
     {
-        return Enum.TryParse<ProviderType>(providerText, out var provider)
+        return Enum.TryParse<AiProviderType>(providerText, out var provider)
             ? provider
-            : ProviderType.OpenAi;
+            : AiProviderType.OpenAi;
     }
 
     private IEnumerable<LlmConfiguration>? GetClusterConfigurations()

@@ -1,6 +1,7 @@
 using Selmerel.DataTransfer.AIFeatures;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using OpenAI.GPT3.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.SharedModels;
 using System.Threading;
 
 namespace Selmerel.Transfer.AiAgent;
@@ -23,7 +24,7 @@ public class LlmThreadManager
         _cancellationToken = cancellationToken;
     }
 
-    public async Task<ThreadResponse> CreateThreadAsync(ThreadRequest request)
+    public async Task<ThreadResponse> CreateThreadAsync(ThreadCreateRequest request)
     {
         // Each method forwards to the processor unchanged, passing the shared token; results and
         // exceptions pass through as they are.
@@ -39,14 +40,14 @@ public class LlmThreadManager
         return result;
     }
 
-    public async Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadRequest request)
+    public async Task<ThreadResponse> ModifyThreadAsync(string threadId, ThreadCreateRequest request)
     {
         var result = await _processor.ModifyThreadAsync(threadId, request, _cancellationToken);
 
         return result;
     }
 
-    public async Task<DeleteResponse> DeleteThreadAsync(string threadId)
+    public async Task<DeletionStatusResponse> DeleteThreadAsync(string threadId)
     {
         var result = await _processor.DeleteThreadAsync(threadId, _cancellationToken);
 
@@ -67,14 +68,14 @@ public class LlmThreadManager
         return result;
     }
 
-    public async Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId, MessageModifyRequest request)
+    public async Task<MessageResponse> ModifyThreadMessageAsync(string threadId, string messageId, ModifyMessageRequest request)
     {
         var result = await _processor.ModifyThreadMessageAsync(threadId, messageId, request, _cancellationToken);
 
         return result;
     }
 
-    public async Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequestQuery? request = null)
+    public async Task<MessageListResponse> ListThreadMessagesAsync(string threadId, MessageListRequest? request = null)
     {
         // A null query is forwarded as is, so the processor's defaults apply to paging and
         // ordering.
@@ -85,7 +86,7 @@ public class LlmThreadManager
 
 
 
-    public async Task<RunResponse> CreateRunAsync(string threadId, RunRequest request)
+    public async Task<RunResponse> CreateRunAsync(string threadId, RunCreateRequest request)
     {
         var result = await _processor.CreateRunAsync(threadId, request, _cancellationToken);
 
@@ -106,7 +107,7 @@ public class LlmThreadManager
         return result;
     }
 
-    public async Task<RunListResponse> ListRunsAsync(string threadId, RunListRequest? request = null)
+    public async Task<RunListResponse> ListRunsAsync(string threadId, PaginationRequest? request = null)
     {
         // A null request is forwarded as is, leaving the run listing to the processor's defaults.
         var result = await _processor.ListRunsAsync(threadId, request, _cancellationToken);
@@ -121,7 +122,7 @@ public class LlmThreadManager
         return result;
     }
 
-    public async Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, ToolOutputsRequest request)
+    public async Task<RunResponse> SubmitToolOutputsAsync(string threadId, string runId, SubmitToolOutputsToRunRequest request)
     {
         // The runId must refer to a run that is waiting for tool outputs; this method only relays
         // the request.
@@ -137,7 +138,7 @@ public class LlmThreadManager
         return result;
     }
 
-    public async Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, RunStepListRequest? request = null)
+    public async Task<RunStepListResponse> ListRunStepsAsync(string threadId, string runId, PaginationRequest? request = null)
     {
         var result = await _processor.ListRunStepsAsync(threadId, runId, request, _cancellationToken);
 

@@ -53,7 +53,7 @@ public class Parser
 
            
             var rb = new RecordObject(parserItem.DisplayMeta) ;
-            rb[nameof(InputReaderBase.Text)] = parseString;
+            rb["Text"] = parseString;
             // The state object is attached as referenced record 0 so the parsed values can be read
             // back from GetReferenced(0) after completion.
             rb.Referenced[0] = state.UnderlyingObject;
@@ -119,7 +119,7 @@ public class Parser
 
            
             var rb = new RecordObject(parserItem.DisplayMeta) ;
-            rb[nameof(InputReaderBase.Text)] = parseString;
+            rb["Text"] = parseString;
             rb.Referenced[0] = state.UnderlyingObject;
             
             var task = new DataflowTask {Mapped = rb};
@@ -174,7 +174,7 @@ public class Parser
 
            
             var rb = new RecordObject(parserItem.DisplayMeta) ;
-            rb[nameof(InputReaderBase.Text)] = parseString;
+            rb["Text"] = parseString;
             
             var task = new DataflowTask {Mapped = rb};
 

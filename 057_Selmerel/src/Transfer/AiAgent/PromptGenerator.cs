@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using OpenAI.GPT3;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Selmerel.DataTransfer.AIFeatures;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 
 namespace Selmerel.Transfer.AiAgent
 {
@@ -145,7 +145,7 @@ namespace Selmerel.Transfer.AiAgent
         private LlmClient GetLlm(LlmConfig llmConfig, CancellationTokenSource? tokenSource = null)
         {
             var factory = new LlmClientFactory(tokenSource ?? CancellationTokenSource);
-            return factory.CreateClient(llmConfig.Name, ProviderType.OpenAi, "gpt-4o");
+            return factory.CreateClient(llmConfig.Name, AiProviderType.OpenAi, "gpt-4o");
         }
     }
 }

@@ -2,12 +2,12 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Events;
+using Selmerel.Events.ErrorEvents;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.EventLogging;
 using Selmerel.Transfer;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.Transfer.Server;
-using OpenAI.GPT3;
+using Selmerel.DataTransfer.AIFeatures;
 using System;
 using System.Linq;
 using System.Threading;
@@ -166,7 +166,7 @@ namespace Selmerel.Transfer.AiAgent
             }
             catch (Exception ex)
             {
-                JaldaLinContext.EventManager.RaiseHandledExceptionEvent(ex);
+                JaldaLinContext.EventManager.RaiseEvent(new HandledExceptionEvent(ex));
                 Console.WriteLine(ex);
                 // The error is logged and then rethrown, so DeliverMessage fails for the caller.
                 throw;
@@ -176,7 +176,7 @@ namespace Selmerel.Transfer.AiAgent
         protected override LlmClient GetLlm(LlmModel llmModel)
         {
             var factory = new LlmClientFactory(new CancellationTokenSource());
-            return factory.CreateClient(llmModel, ProviderType.OpenAi);
+            return factory.CreateClient(llmModel, AiProviderType.OpenAi);
         }
 
         public override async Task SendOutputMessage(string message,
@@ -187,7 +187,7 @@ namespace Selmerel.Transfer.AiAgent
         {
             // Messages without a node name are labeled "Stateless".
             var aiAgentMessage = BuildOutputMessage(message: message, source: source, nodeName: nodeName ?? "Stateless",
-                                                    toolCalls: toolCalls, responseFormat: null, messageType: aiMessageType);
+                                                    toolCalls: toolCalls, aiMessageType: aiMessageType);
             aiAgentMessage.IsDeployedAgent = AiSessionInfo.SessionType == AiSessionType.Deployed;
             await SendOutputMessage(aiAgentMessage, nodeName);
         }

@@ -212,7 +212,7 @@ internal class SqliteSessionStateManager : ISessionStateManager
         if (!FilePath.FileExists(_dbPath))
         {
             var provider = (SqliteDbProvider)_dbInfo.GetProvider();
-            provider.CreateDatabase(_dbPath, _dbInfo, create: true);
+            provider.CreateDatabase(_dbPath, _dbInfo);
             CreateSqliteTables();
         }
     }

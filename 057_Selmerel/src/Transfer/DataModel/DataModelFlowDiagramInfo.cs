@@ -40,7 +40,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         public FlowDocumentRelationshipList GetRelationships(FlowDocumentRelationshipList relationships)
         {
-            return relationships.GetAllForActions(ActionNames.ToList()).ToList();
+            return relationships.GetAllForActions(ActionNames.ToList()).ToList<FlowDocumentRelationshipList>();
         }
     }
 }

@@ -205,15 +205,18 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
             bridges.AddRange(links);
         
         // A bridge counts as matching only if every selected hub reached it, so its group size
-        // equals the hub count, and its source entities match the selected hubs by name in the
-        // same order.
+        // equals the hub count, and the hubs it is populated from (the parents of its hub
+        // relationships) match the selected hubs by name in the same order.
         bridges = bridges
             .GroupBy(bridge => bridge)
             .Where(group => group.Count() == hubsInPath.Count)
             .Select(group => group.Key)
-            .Where(group => group.PopulatedFromIds.Select(Actions.Get<DataModelItemDataEntityTable>)
-                .Select(x => x.Name).SequenceEqual(
-                    hubsInPath.Select(entity => entity.Name))).ToList();
+            .Where(bridge => Relationships
+                .Where(relationship => relationship.ChildActionName == bridge.Name
+                                       && Actions.ContainsEntity(relationship.ParentActionName)
+                                       && GetItemData(Actions[relationship.ParentActionName]).EntityType == DataModelEntityType.DvHub)
+                .Select(relationship => relationship.ParentActionName)
+                .SequenceEqual(hubsInPath.Select(entity => entity.Name))).ToList();
 
         // More than one match means the selected hubs cannot name a single bridge, so this throws
         // instead of choosing one.

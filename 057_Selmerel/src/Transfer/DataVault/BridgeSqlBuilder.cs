@@ -69,7 +69,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
         // Newest bridge snapshot moved back by the grace minutes. The constant is negated because
         // AddDate adds its offset.
         SqlExpression snapshotDateLessOneMin = PdInfo.AddDate(new SqlSubquery(GetMax(GetSnapshotColumn())), 
-            new SqlConstant(-1 * SnapshotGraceMinutes, DataType.Int32));
+            new SqlConstant(-1 * SnapshotGraceMinutes, DataType.Int32), TimeInterval.Minute);
         
         // On an empty bridge MAX yields NULL, so the coalesce falls back to the start date and the
         // first load takes everything from that point on.
@@ -93,16 +93,16 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
     }
     
     private IEnumerable<SqlSelectItem> BuildSelect() =>
-        Bridge.Elements.Cast<IDbMetaElement>().Select(column =>
+        Bridge.Elements.Cast<IDbMetaElement>().Select<IDbMetaElement, SqlSelectItem>(column =>
         {
             // The constant SCD column receives the snapshot date taken at construction instead of
             // a source column.
             if (column.ScdFieldType == ScdFieldType.Constant)
             {
-                return new SqlSelectItemExpression(GetSnapshotDate(), SnapshotAlias);
+                return new SqlSelectItemExpression(GetSnapshotDate(false), SnapshotAlias);
             }
 
-            var sourceObject = GetCorrespondingObject(Bridge, column,
+            var sourceObject = GetCorrespondingObject(Bridge, (IColumn)column,
                 DataModelEntityType.DvHub | DataModelEntityType.DvLink | DataModelEntityType.DvSatellite);
 
             // Every other bridge column must map to a hub, link or satellite key, or the select
@@ -113,7 +113,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
                     .CannotFindCorrespondingObjectForColumnP0InP1.Text, column.Name, Bridge.Name));
             }
 
-            return new SqlSelectItemColumn(DataModel.GetCorrespondingKey(Bridge, sourceObject, column).Name,
+            return new SqlSelectItemColumn(GetCorrespondingKey(Bridge, sourceObject, column).Name,
                 sourceObject.TableName);
         }
         );
@@ -147,7 +147,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
             .Select(bridgeColumn =>
             {
                 var fromColumn = new SqlColumn(bridgeColumn.ColumnName);
-                var sourceObject = GetCorrespondingObject(Bridge, bridgeColumn,
+                var sourceObject = GetCorrespondingObject(Bridge, (IColumn)bridgeColumn,
                     DataModelEntityType.DvHub | DataModelEntityType.DvLink | DataModelEntityType.DvSatellite);
             
                 if (sourceObject == null)
@@ -156,7 +156,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
                         .CannotFindCorrespondingObjectForColumnP0InP1.Text, bridgeColumn.Name, Bridge.Name));
                 }
             
-                var toColumn = new SqlColumn(DataModel.GetCorrespondingKey(Bridge, sourceObject, bridgeColumn).Name,
+                var toColumn = new SqlColumn(GetCorrespondingKey(Bridge, sourceObject, bridgeColumn).Name,
                     sourceObject.TableName);
                 return (SqlExpression) new SqlBinaryOperator(fromColumn, toColumn);
             })
@@ -280,7 +280,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
         }
         
         var keyObjectKey = (IDbMetaElement) GetPrimaryKey(keyObject);
-        var joinObjectColumn = DataModel.GetCorrespondingKey(keyObject, joinObject, keyObjectKey);
+        var joinObjectColumn = GetCorrespondingKey(keyObject, joinObject, keyObjectKey);
 
         return new SqlJoinKey(
             new SqlColumn(joinObjectColumn.Name, joinObject.TableName),

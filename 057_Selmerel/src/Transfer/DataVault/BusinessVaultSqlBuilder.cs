@@ -42,7 +42,7 @@ internal abstract class BusinessVaultSqlBuilder
     /// SnapshotDate must be set by the derived class before this is called; with stripTime the time
     /// part is removed through the provider's date conversion.
     /// </summary>
-    protected SqlExpression GetSnapshotDate(bool stripTime)
+    protected SqlExpression GetSnapshotDate(bool stripTime = false)
     {
         if (!stripTime)
             return SnapshotDate!;

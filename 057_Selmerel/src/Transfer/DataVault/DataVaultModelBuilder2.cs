@@ -21,7 +21,7 @@ namespace Selmerel.Transfer.DataVault
             Options = options;
             // A cloned list of relationships between eligible entities only, so later work never
             // sees edges to excluded or non-table entities.
-            eligibleRelationships = FlowDocumentRelationshipListExtensionMethods.ToList(Document.Relationships.Where(IsEligible)).CloneWithXmlSerialization(false);
+            eligibleRelationships = FlowDocumentRelationshipListExtensionMethods.ToList<FlowDocumentRelationshipList>(Document.Relationships.Where(IsEligible)).CloneWithXmlSerialization(false);
             ByChild = Relationships.GetByChild();
             Creator = new RawVaultEntityCreator(Document, Options, Modifier);
             SelfIdentifier = Options.SelfIdentifier;
@@ -35,7 +35,7 @@ namespace Selmerel.Transfer.DataVault
         /// Recomputed on every access, so excluded entities never appear here, while
         /// Document.Actions still holds them.
         /// </summary>
-        protected override FlowDocumentActionList Actions => FlowDocumentActionListExtensionMethods.ToList(Document
+        protected override FlowDocumentActionList Actions => FlowDocumentActionListExtensionMethods.ToList<FlowDocumentActionList>(Document
             .Actions
             .Select(action => action.Name)
             .Except(Options.ActionsToExclude)

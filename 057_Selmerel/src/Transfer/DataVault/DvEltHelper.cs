@@ -226,7 +226,7 @@ internal class DvEltHelper : SyncEltHelperBase
     private SqlWindow CreateRowNumber(IColumn loadedDateColumn, IReadOnlyList<IColumn> keyColumns)
     {
         var orderByForWindow = new SqlOrderBy();
-        orderByForWindow.AddColumn(loadedDateColumn.Name, isDesc: true);
+        orderByForWindow.AddColumn(loadedDateColumn.Name, desc: true);
 
         var partitionByForWindow = new SqlPartitionBy();
 
@@ -488,7 +488,7 @@ internal class DvEltHelper : SyncEltHelperBase
     {
         var interpretedExp = Interpreter.BuildAndTypeCheckExpressionTree(toMd5Hash.Expression);
 
-        var converter = new ExpressionToSqlConverter(DbInfo);
+        var converter = new ExpressionToSqlConverter(DbInfo, false);
         var sql       = converter.Build(interpretedExp);
 
         return sql;

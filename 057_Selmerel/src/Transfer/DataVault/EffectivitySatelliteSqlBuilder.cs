@@ -178,7 +178,7 @@ internal class EffectivitySatelliteSqlBuilder : BusinessVaultWithStagingReuse
             // links that were replaced are closed.
             var primaryKeyField = GetPrimaryKeyField(EfSatLayout);
             tableInTempAlias.Where.AddBinaryExpression(primaryKeyField.Name, GetStagingPrimaryKeyColumn(),
-                SqlBinaryOperatorType.Equal, entityName:EfSat.TableName);
+                SqlBinaryOperatorType.Equal, leftColumnAlias: EfSat.TableName);
 
             existsQuery.ExistsQuery = tableInTempAlias;
 

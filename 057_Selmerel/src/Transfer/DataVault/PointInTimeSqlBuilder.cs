@@ -288,7 +288,7 @@ namespace Selmerel.Transfer.DataVault
             }
 
             var loadDtsField = GetLoadDtsField(satellite.Elements);
-            var correspondingColumn = DataModel.GetCorrespondingKey(satellite, Pit, loadDtsField);
+            var correspondingColumn = GetCorrespondingKey(satellite, Pit, (IDbMetaElement)loadDtsField);
             return new SqlColumn(correspondingColumn.Name, includeAlias ? Pit.TableName : null);
         }
         

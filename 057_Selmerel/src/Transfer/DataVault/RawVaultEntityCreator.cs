@@ -126,7 +126,7 @@ namespace Selmerel.Transfer.DataVault
             {
                 //Optional
                 if (Options.AddFirstLoadedDateToHubs)
-                    Builder.AddEntityLoadDtsKey(hubEntity);
+                    Builder.AddEntityLoadDtsKey(hubEntity, false);
 
                 //Optional
                 if (Options.AddLoadSourceFieldToHubs)
@@ -334,7 +334,7 @@ namespace Selmerel.Transfer.DataVault
             var field = Builder.AddField(keyToAdd, entity, new(true, scdFieldType, keyToCopy is not null));
 
             // The primary key is backed by a unique index.
-            entity.AddIndex(field, unique: true);
+            entity.AddIndex(field);
         }
 
         /// <summary>

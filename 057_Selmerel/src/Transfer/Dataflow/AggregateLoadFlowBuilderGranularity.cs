@@ -341,7 +341,7 @@ namespace Selmerel.Transfer.Dataflow;
             lookupInfoData.NeedsRebuildingLayout = true;
             lookupInfoData.DbInfo = this.DataModel.DbInfo;
 
-            var granularityDimension = _DataModelInfo.ModelDocument.GetGranularityDimension(_itemData);
+            var granularityDimension = DataModelItemEntityAggregateFactSupport.GetGranularityDimension(_DataModelInfo.ModelDocument, _itemData);
             // Copies only the table name and schema into a new TableInfo, so the lookup does not
             // share the dimension's own TableInfo instance.
             lookupInfoData.TableInfo =

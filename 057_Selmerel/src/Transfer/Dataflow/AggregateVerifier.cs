@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifyGranularity()
         {
             // The granularity check applies only when the aggregate uses a date dimension.
-            var isDateDimUsed = _DataModelDocument.IsDateDimUsed(_AggregateItemData);
+            var isDateDimUsed = DataModelItemEntityAggregateFactSupport.IsDateDimUsed(_DataModelDocument, _AggregateItemData);
             if (!isDateDimUsed)
                 return;
 
@@ -101,7 +101,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 try
                 {
-                    _DataModelDocument.GetReferencedItemDatas(field.Description.Split('.'));
+                    DataModelItemEntityAggregateFactSupport.GetReferencedItemDatas(_DataModelDocument, field.Description.Split('.'));
                 }
                 catch (Exception)
                 {

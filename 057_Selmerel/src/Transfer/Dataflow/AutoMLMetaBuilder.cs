@@ -30,7 +30,7 @@ internal class AutoMLMetaBuilder : MetaBuilderBase
 
         // Regression gets error and variance metrics. Any other algorithm type is treated as
         // classification.
-        if (AutoML.algorithmType == Type.Regression)
+        if (AutoML.algorithmType == AutoMLAlgorithmType.Regression)
         {
             summaryModel.AddElement("R-Squared", DataType.Double);
             summaryModel.AddElement("MeanSquaredError", DataType.Double);

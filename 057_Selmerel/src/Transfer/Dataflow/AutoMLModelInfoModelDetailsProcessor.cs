@@ -55,7 +55,7 @@ namespace Selmerel.Transfer.Dataflow
             HTMLWriter.Write(ModelInfoRenderer.StartCollabsableBox(obj[2].ToString(), AutoMLItemData.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLItemData.modelClassificationMetric.ToString() : AutoMLItemData.modelRankingRegressionMetric.ToString(), obj[10] == null ? "NA" : obj[10] as string));
             // The count of independent variables is the number of layout elements minus one, so
             // exactly one element is taken to be the dependent variable.
-            HTMLWriter.Write(ModelInfoRenderer.TextualInformationAutoMLPipepline(AutoMLItemData.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLItemData.modelClassificationMetric.ToString() : AutoMLItemData.modelRankingRegressionMetric.ToString(), AutoMLItemData.Layout.Meta.Elements.Count() - 1, obj[11] as string));
+            HTMLWriter.Write(ModelInfoRenderer.TextualInformationAutoMLPipepline(AutoMLItemData.algorithmType == AutoMLAlgorithmType.Classification ? AutoMLItemData.modelClassificationMetric.ToString() : AutoMLItemData.modelRankingRegressionMetric.ToString(), AutoMLItemData.Layout.Meta.Elements.Count - 1, obj[11] as string));
             CreatePipelineGraph(obj[9] as string);
             AddCrossValidationTable(obj, DLayout);
             HTMLWriter.Write(ModelInfoRenderer.AddEndDivs());

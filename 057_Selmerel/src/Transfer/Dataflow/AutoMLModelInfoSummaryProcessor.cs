@@ -20,7 +20,7 @@ namespace Selmerel.Transfer.Dataflow
             HTMLWriter.Write(ModelInfoRenderer.InitializeSetColumnFields("AutoML"));
             // Subtracting one leaves out the dependent variable from the independent-variable
             // count.
-            HTMLWriter.Write(ModelInfoRenderer.TextualInformationAutoML(AutoMLItemData.GetDependentVariable(), AutoMLItemData.algorithmType.ToString(), metric, AutoMLItemData.NoofObservation, AutoMLItemData.Layout.Meta.Elements.Count() - 1));
+            HTMLWriter.Write(ModelInfoRenderer.TextualInformationAutoML(AutoMLItemData.GetDependentVariable(), AutoMLItemData.algorithmType.ToString(), metric, AutoMLItemData.NoofObservation, AutoMLItemData.Layout.Meta.Elements.Count - 1));
         }
 
         protected override void Render()

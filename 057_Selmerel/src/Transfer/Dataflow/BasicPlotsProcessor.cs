@@ -73,7 +73,7 @@ internal class BasicPlotsProcessor
         ProcessInvoked = true;
         CheckRecordLimit();
 
-        var processed = Processor.Process(task.Mapped.Referenced[task.MapGroupIndex]);
+        var processed = Processor.Process((RecordObject)task.Mapped.Referenced[task.MapGroupIndex]);
         AssignDefaultValues(processed);
         var processedValues = (object[])processed.Values.ToArray();
         CheckForNullsOrInfinity(processedValues);

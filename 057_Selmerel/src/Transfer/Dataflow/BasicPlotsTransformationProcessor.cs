@@ -85,7 +85,7 @@ namespace Selmerel.Transfer.Dataflow
             var dataSetValues = processedRecord.GetValues().ToArray();
             // Null checking runs after default values are filled, so only fields without a default
             // can fail it.
-            CheckForNulls(dataSetValues);
+            CheckForNullsOrInfinity(dataSetValues);
 
             BasicPlotsModel.PlotProperties.DataSetCount++;
         }

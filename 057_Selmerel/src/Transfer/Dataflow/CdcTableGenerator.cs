@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		public CdcTableGenerator(DatabaseInfo dbInfo, TableInfo tableInfo, IDbMetaElementList keyColumns)
 		{
-			var keys = keyColumns.Select(c => c.Name).ToArray();
+			var keys = keyColumns.Cast<IDbMetaElement>().Select(c => c.Name).ToArray();
 
 			DbInfo = dbInfo;
 			TableInfo = tableInfo;

@@ -8,7 +8,7 @@ namespace Selmerel.Transfer.Dataflow
     /// Writes a contingency table as an HTML table, one row per record, where the caller passes the
     /// row position as the second argument.
     /// </summary>
-    class ContingencyModelInfoTransformationProcessor : ModelInfoProcessorBase
+    class ContingencyModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
     {
         private ISupportsMultiGraphs ParentProcessor;
 

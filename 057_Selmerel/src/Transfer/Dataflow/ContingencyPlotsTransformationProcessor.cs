@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Dataflow
             CheckRecordLimit();
             var processedTask = Processor.Process(task);
             var rowValues = processedTask.GetValues().ToArray();
-            CheckForNulls(rowValues);
+            CheckForNullsOrInfinity(rowValues);
 
             bool isRecordFiltered;
             // A false flag means the record was filtered out, so it adds nothing to the chart and

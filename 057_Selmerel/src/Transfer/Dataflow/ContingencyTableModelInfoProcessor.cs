@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Dataflow
 {

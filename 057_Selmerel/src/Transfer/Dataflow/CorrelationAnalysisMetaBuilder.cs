@@ -31,8 +31,8 @@ internal class CorrelationAnalysisMetaBuilder : MetaBuilderBase
             outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Double, "Correlation");
         }
 
-        if (CorrelationModel.CorrelationType is CorrelationType.Kendall or CorrelationType.Pearson
-            or CorrelationType.Spearman)
+        if (CorrelationModel.CorrelationType is CorrelationType.CorrelationSigValues or CorrelationType.PartialCorrelation
+            or CorrelationType.HeterogenousCorrelation)
         {
             outbound = GetChildrenOutbounds(outbound, referencedX, DataType.String, "P-Values");
         }

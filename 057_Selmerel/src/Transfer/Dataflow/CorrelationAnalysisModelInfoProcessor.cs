@@ -113,7 +113,7 @@ namespace Selmerel.Transfer.Dataflow
             RunModelInfoProcessor(OutputFiles["OCA"]);
             
             // Only these three correlation types produce a p-value file.
-            if(_correlationAnalysis.CorrelationType is CorrelationType.PearsonCorrelation or CorrelationType.PolychoricCorrelation or CorrelationType.PolyserialCorrelation)
+            if(_correlationAnalysis.CorrelationType is CorrelationType.CorrelationSigValues or CorrelationType.PartialCorrelation or CorrelationType.HeterogenousCorrelation)
             {
                 ProcessModelInfo("P-Values");
                 RunModelInfoProcessor(OutputFiles["PVCA"]);

@@ -191,7 +191,7 @@ namespace Selmerel.Transfer.Dataflow
             outputDataObject = GetChildrenObjects(outputDataObject, OutputFiles["OCA"], 0);
 
             // P-values go to child slot 1, and only for these correlation types.
-            if (CorrelationAnalysis.CorrelationType is CorrelationType.TetrachoricCorrelation or CorrelationType.PolychoricCorrelation or CorrelationType.PointBiserialCorrelation)
+            if (CorrelationAnalysis.CorrelationType is CorrelationType.CorrelationSigValues or CorrelationType.PartialCorrelation or CorrelationType.HeterogenousCorrelation)
             {
                 outputDataObject = GetChildrenObjects(outputDataObject, OutputFiles["PVCA"], 1);
             }

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer.Dataflow
     /// Writes a correlation matrix as an HTML table and sends the HTML to the parent script step as
     /// output data.
     /// </summary>
-    class CorrelationModelInfoTransformationProcessor : ModelInfoProcessorBase
+    class CorrelationModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
     {
         private RScriptProcessor ParentProcessor;
 

@@ -86,7 +86,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // The x-axis label is written straight away, while the category values are only
             // written at end of input.
-            HTMLWriter.Write(plotProvider.GetSingleDataRecord("\"" + item[XAxisIndex].ToString().UnEscapeString() + "\""));
+            HTMLWriter.Write(plotProvider.GetSingleDataRecord(new object[] { "\"" + item[XAxisIndex].ToString().UnEscapeString() + "\"" }));
         }
 
         private void SaveInFiles(object[] obj, int XAxisIndex)

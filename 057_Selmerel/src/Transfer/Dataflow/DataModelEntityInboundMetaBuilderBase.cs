@@ -66,8 +66,8 @@ namespace Selmerel.Transfer.Dataflow
                 case DimensionType.Time:
                     return AddDateOrTimeDimension(field, DimensionType.Time);
 
-                case DimensionType.Topic:
-                case DimensionType.SubTopic:
+                case DimensionType.General:
+                case DimensionType.LookupTable:
                     return AddSurrogateKeyLookup(parent, rs, field);
 
                 case DimensionType.DvLink:
@@ -172,9 +172,9 @@ namespace Selmerel.Transfer.Dataflow
 
         private void SetDimensionAttributes(LoadLookupInfo lookupInfo, IDbMetaObject parent)
         {
-            // Effectivity and placeholder attributes are read only for Topic; SubTopic and link
+            // Effectivity and placeholder attributes are read only for General; lookup tables and link
             // lookups keep their defaults.
-            if (parent.DimensionType != DimensionType.Topic)
+            if (parent.DimensionType != DimensionType.General)
             {
                 return;
             }

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private static bool IsDataModelSource(FlowDocumentItemAction item)
         {
-             return item.ActionTemplateName == nameof(FlowActionTemplateType.DataModelSource) || item.ActionTemplateName == "VirtualDatabaseSource";
+             return item.ActionTemplateName == TemplateNames.DataModelSource || item.ActionTemplateName == "VirtualDatabaseSource";
         }
 
         private void ProcessAction(FlowDocumentItemAction action)

@@ -77,7 +77,7 @@ public static class DataModelInfoExtensionMethods
 
     private static DataModelDocument? GetDataModelForConnection(DatabaseInfo dbInfo)
     {
-        return DataModelDocument.BuildDataModel(dbInfo, withIdsOnly: true);
+        return DataModelDocument.BuildDataModel(dbInfo);
     }
     
     [Function("Returns a list of tables with descriptions", PublishAsApi = true)]
@@ -109,7 +109,7 @@ public static class DataModelInfoExtensionMethods
             throw new ArgumentException("Data model file path is required");
         }
         
-        var persister = new DataModelDocumentPersister(onlyForSerialization: true);
+        var persister = new DataModelDocumentPersister();
         return persister.LoadXmlFromFile(filePath);
     }
 }
@@ -126,6 +126,18 @@ public partial class DataModelSourceExpandDocumentProcessor : IDocumentProcessor
         }
         
         return document.Actions.Any(item => item.ActionTemplateName is "DataModelSource" or "VirtualDatabaseSource");
+    }
+
+    /// <summary>
+    /// Each data-model source is expanded, on a clone, into a query source of its model's database.
+    /// </summary>
+    public void Process(FlowDocument document, DocumentEvents documentEvent, Job job, IJobMonitoringInfo info)
+    {
+        foreach (var source in document.Actions.Where(item => item.ActionTemplateName is "DataModelSource" or "VirtualDatabaseSource").ToArray())
+        {
+            var dataModelInfo = DataModelActionsPreprocessor.GetDataModelInfo(CommonPushdownMethods.GetDbInfo(source));
+            new DataModelSourcePreprocessor(document, source.Clone(), (DataModelInfo)dataModelInfo).Process();
+        }
     }
 }
 
@@ -228,7 +240,7 @@ internal class DataModelSourcePreprocessor
                 SqlQuery = sqlDom,
                 PhysicalTableName = getTableNameFromChildActionName(),
                 PerformFullLoad = originalSource.DbLayout.ReaderOptions.PerformFullLoad,
-                Table = new TableInfo(tableInfo: dbInfo.TableInfo).LoadTableSchema(dbInfo: originalSource
+                Table = new TableInfo(dbInfo.TableInfo).LoadTableSchema(dbInfo: originalSource
                     .DbLayout
                     .DbInfo)
             };
@@ -335,7 +347,7 @@ internal class DataModelSourcePreprocessor
             Document.Maps.AddRange(outboundMaps.Values);
 
             var layout = BuildLayout(modelContext.AqlNodeInfo.Meta);
-            RootEntity = modelSourceTyped.Layout.BaseObjectName;
+            RootEntity = modelSourceTyped.QueryLayout.BaseObjectName;
 
             itemData.Layout = layout;
             itemData.QueryLayout.ReaderOptions.IncrementalReadStrategy =
@@ -377,7 +389,7 @@ internal class DataModelSourcePreprocessor
                 AddSelectPath(path, itemData, newMaps);
             }
 
-            Document.Maps.RemoveAll(predicate: item => outboundMaps.ContainsKey(item.End));
+            Document.Maps.RemoveAll(item => outboundMaps.ContainsKey(item.End));
             Document.RemoveAction(Action.Name);
 
             Document.AddAction(newAction);

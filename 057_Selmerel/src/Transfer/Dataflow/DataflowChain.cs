@@ -312,11 +312,11 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
             var requiredParametersCheck =
                 httpOpenApi.AreValuesMissingForRequiredParameters(item.Dependency.PathsUsedAsDestination);
 
-            if (requiredParametersCheck.anyMissingValues)
+            if (requiredParametersCheck.MappingMissing)
             {
                 verifier.AddMessage(item.Name,
                     string.Format(Messages.RequiredFieldsAreNotMapped.Text, item.Name) +
-                    ((requiredParametersCheck.missingList?.ToDelimitedPath(",") ?? "").Trim()));
+                    ((requiredParametersCheck.RequiredParamsWithoutMappings?.ToDelimitedPath(",") ?? "").Trim()));
             }
         }
 

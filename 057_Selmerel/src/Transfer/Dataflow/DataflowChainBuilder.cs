@@ -128,7 +128,6 @@ namespace Selmerel.Transfer
                     connections.AddItemToChain(ServerSharedConnectionType.CloudFile, item);
                     break;
                 case Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection:
-                case Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection:
                     connections.AddItemToChain(ServerSharedConnectionType.RestApi, item);
                     break;
                 case DataflowItemDataSharedMcpConnection:

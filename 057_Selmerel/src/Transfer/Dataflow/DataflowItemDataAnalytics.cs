@@ -63,6 +63,11 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
         get => throw new NotSupportedException();
     }
 
+    /// <summary>
+    /// Each analytics step supplies its own processor.
+    /// </summary>
+    public override IProcessor CreateProcessor(DataflowRuntimeContext context) => throw new NotSupportedException();
+
     #region Checks
 
     /// <summary>

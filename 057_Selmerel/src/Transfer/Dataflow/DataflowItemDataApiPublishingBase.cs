@@ -15,6 +15,7 @@ namespace Selmerel.Transfer.Dataflow
         protected MetaObject _ParameterMeta;
         protected MetaObject _CustomHeaderMeta;
 
+        public string ContentType { get; set; } = "application/json";
         public bool IsReadOnlyMode { get; set; }
 
         /// <summary>
@@ -145,7 +146,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override bool CanAddElement(string objectPath)
         {
-            return CreateLayoutHandler().CanAdd(objectPath);
+            return CreateLayoutHandler().CanAdd(objectPath, true);
         }
 
         public override bool CanAddObject(string containerPath)
@@ -179,7 +180,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override void ClearLayout(string objectPath)
         {
-            CreateLayoutHandler().RemoveAll(objectPath);
+            CreateLayoutHandler().RemoveAll(objectPath, true, true);
             BuildLayouts();
         }
 
@@ -233,7 +234,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override void RemoveObject(string objectPath)
         {
-            CreateLayoutHandler().RemoveMeta(objectPath);
+            CreateLayoutHandler().RemoveMeta(objectPath, true);
             BuildLayouts();
         }
 

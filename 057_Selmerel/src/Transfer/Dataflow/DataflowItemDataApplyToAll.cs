@@ -71,7 +71,7 @@ namespace Selmerel.Transfer.Dataflow
             var interpreter = CreateInterpreter(context);
             // Declared as a record under this step's Name, exposing only the string element
             // $FieldValue to expressions.
-            interpreter.Declare(Name, CreateMeta(), isRecord: true);
+            interpreter.Declare(Name, CreateMeta(), true);
             return interpreter;
         }
 

@@ -50,7 +50,7 @@ public class DataflowItemDataAutoML : DataflowItemDataAnalytics,
     public FilePath SaveModelPath { get; set; } = new FilePath();
 
     public ModelRankingClassificationMetric modelClassificationMetric { get; set; } = ModelRankingClassificationMetric.F1;
-    public PredictionModelType PredictionModelType { get; set; } = PredictionModelType.CSharp;
+    public PredictionModelType PredictionModelType { get; set; } = PredictionModelType.AutoML;
 
     public ModelScriptType ModelScriptType { get; set; } = ModelScriptType.NoScript;
 

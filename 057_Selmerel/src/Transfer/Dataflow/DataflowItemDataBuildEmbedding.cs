@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Every data type is accepted, so no field is turned away on its type here; the input text
         /// field is still checked for string in Verify.
         /// </summary>
-        public override IReadOnlyList<DataType> SupportedDataTypes => DataType.AllTypes.ToArray();
+        public override IReadOnlyList<DataType> SupportedDataTypes => DataTypeExtensionMethods.AllTypes.ToArray();
 
         [Parameterize(19)] public int EmbeddingBatchSize { get; set; } = 100;
         [Parameterize(20)] public int MaxParallelRequestCount { get; set; } = 2;

@@ -9,8 +9,6 @@ using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer.Server;
-using DependencyAnalyzer = Selmerel.Transfer.DependencyAnalyzer;
-using IResourceInfo = Selmerel.DataContracts.DataModel.IResourceInfo;
 using Path = System.IO.Path;
 using static Selmerel.Transfer.SharedItemsManager;
 
@@ -350,7 +348,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		private MetaObject BuildOutbound(IMetaObject scriptMeta)
 		{
-			var outbound = MetaObjectBuilder.Build(scriptMeta, "Output", copyParameters: true);
+			var outbound = MetaObjectBuilder.Build(scriptMeta, "Output");
 
 			// Script output is read-only to the flow, and the outbound meta takes no input port.
 			outbound.Elements.ForEach(element => element.CanWrite = false);

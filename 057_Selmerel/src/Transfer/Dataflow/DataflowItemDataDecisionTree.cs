@@ -120,7 +120,7 @@ public class DataflowItemDataDecisionTree : DataflowItemDataPredictiveModelBase
 
     public override ModelClassType ModelClassType => ModelClassType.Classification;
 
-    public override ModelScriptType ModelScriptType { get; set; } = ModelScriptType.Classification;
+    public override ModelScriptType ModelScriptType { get; set; } = ModelScriptType.Python;
 
     public FilePath ExportTreePath { get; set; } = new FilePath();
     public List<LookupList> ListOfLookup { get; set; } = new();

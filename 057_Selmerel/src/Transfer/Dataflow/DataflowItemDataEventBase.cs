@@ -25,6 +25,11 @@ namespace Selmerel.Transfer.Dataflow
 
 		public PreviewDataSourceType PreviewDataSource { get; set; }
 
+		public void CreateEmptyPreviewDataFile(string filePath)
+		{
+			System.IO.File.WriteAllText(filePath, string.Empty);
+		}
+
 		public long ListenerId { get; set; }
 
 		/// <summary>

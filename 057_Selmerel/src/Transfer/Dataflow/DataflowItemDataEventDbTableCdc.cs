@@ -129,7 +129,7 @@ namespace Selmerel.Transfer.Dataflow
 					fieldProcessedDt,
 				});
 
-				DbInfo.GetProvider().ChangeProvider(layout.Fields);
+				DbInfo.GetProvider().ChangeProvider(layout.Fields, table);
 			}
 			catch (Exception ex)
 			{

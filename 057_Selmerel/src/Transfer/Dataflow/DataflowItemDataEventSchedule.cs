@@ -21,5 +21,13 @@ namespace Selmerel.Transfer.Dataflow
 		public Schedule Schedule { get; set; }
 
 		public bool DeleteAnyPriorEvents { get; set; }
+
+		protected override IProcessor CreateEventListener(DataflowRuntimeContext context)
+		{
+			return new ScheduleEventProcessor(this)
+			{
+				Context = context,
+			};
+		}
 	}
 }

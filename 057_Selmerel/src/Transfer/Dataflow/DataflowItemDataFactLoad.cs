@@ -31,5 +31,14 @@ namespace Selmerel.Transfer.Dataflow
             return new FactInboundMetaBuilder(Name, DataModel, TableInfo.Name);
         }
 
+        /// <summary>
+        /// A run expands the load into a dataflow before it starts (DataModelActionsPreprocessor);
+        /// the action itself stays only in preview, which writes nothing.
+        /// </summary>
+        public override IProcessor CreateProcessor(DataflowRuntimeContext context)
+        {
+            return new NullDbWriterProcessor(this, OutputPortType);
+        }
+
     }
 }

@@ -16,6 +16,10 @@ public class DataflowItemDataGeneralizedLinearModel : DataflowItemDataPredictive
     public FamilyParameter FamilyParameter;
     public ModelParameter ModelParam;
     public PsuedoRSq PsuedoRSqType;
+    public bool ReportProbabilitiesCheckBox { get; set; } = true;
+    public bool ReportValuesCheckBox { get; set; } = true;
+    public bool TestDiagnosticsCheckBox { get; set; } = true;
+    public bool ReportAdvancedDiagnosticsCheckBox { get; set; } = true;
 
 
     public override PlotPropertiesBase PlotProperties { get; set; } = new ScatterWithLineProperties();

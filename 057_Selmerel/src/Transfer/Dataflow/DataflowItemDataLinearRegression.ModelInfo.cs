@@ -9,7 +9,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// Writes the linear regression HTML report in pieces: a summary header, titled tables whose rows
 /// come from Process, textual blocks from ProcessTextual, and the closing tags in EndOfInput.
 /// </summary>
-internal class LinearRegressionModelInfoTransformationProcessor : ModelInfoProcessorBase
+internal class LinearRegressionModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
 {
     ISupportsMultiGraphs ParentProcessor;
     readonly DataflowItemDataLinearRegression LRItemData;
@@ -112,11 +112,11 @@ internal class LinearRegressionModelInfoTransformationProcessor : ModelInfoProce
         var nonDependentFields = LRItemData.Layout.Fields.Cast<BaseField>().Where(field => field.IsIncluded && !field.IsDependent);
         HTMLWriter.Write(modelInfoRenderer.InitializeSetColumnFields("Linear Regression"));
         if (LRItemData.ErrorType == StandardErrorType.GeneralizedLeastSquare)
-            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegressionGLS(LRItemData.DependentElement, LRItemData.ErrorType.ToString(), LRItemData.MethodType.ToString(), LRItemData.WeightType.ToString(), nonDependentFields.Count(), LRItemData.NoOfObservations));
+            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegressionGLS(LRItemData.DependentVariableName, LRItemData.ErrorType.ToString(), LRItemData.MethodType.ToString(), LRItemData.WeightType.ToString(), nonDependentFields.Count(), LRItemData.NoOfObservations));
         else if (LRItemData.ErrorType == StandardErrorType.PenalizedLeastSquare)
-            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegressionPLS(LRItemData.DependentElement, LRItemData.ErrorType.ToString(), LRItemData.ShrinkageType.ToString(), LRItemData.TuningParam, nonDependentFields.Count(), LRItemData.NoOfObservations));
+            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegressionPLS(LRItemData.DependentVariableName, LRItemData.ErrorType.ToString(), LRItemData.ShrinkageType.ToString(), LRItemData.TuningParam, nonDependentFields.Count(), LRItemData.NoOfObservations));
         else
-            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegression(LRItemData.DependentElement, LRItemData.ErrorType.ToString(), nonDependentFields.Count(), LRItemData.NoOfObservations));
+            HTMLWriter.Write(modelInfoRenderer.TextualInformationLinearRegression(LRItemData.DependentVariableName, LRItemData.ErrorType.ToString(), nonDependentFields.Count(), LRItemData.NoOfObservations));
     }
     public void InitializeModelInfoResidualFitted()
     {

@@ -46,7 +46,7 @@ public class DataflowItemDataLinearRegression : DataflowItemDataPredictiveModelB
     public override PlotPropertiesBase PlotProperties { get; set; } = new ScatterWithLineProperties();
     public override ModelInfoType ModelType { get; set; } = ModelInfoType.LinearRegression;
     public override string[] ModelInfoTabs { get; set; } = ["Summary", "Fitted and Residuals", "Advanced Diagnostics"];
-    public override PredictionModelType PredictionModelType { get; set; } = PredictionModelType.Regression;
+    public override PredictionModelType PredictionModelType { get; set; } = PredictionModelType.LinearRegression;
 
     public override ModelClassType ModelClassType
     {

@@ -10,7 +10,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// Collects one row per training-set model, then writes the summary text and the comparison table
 /// at end of input.
 /// </summary>
-internal class ModelComparisonModelInfoTransformationProcessor : ModelInfoProcessorBase, ISupportsMultiGraphs
+internal class ModelComparisonModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase, ISupportsMultiGraphs
 {
     readonly DataflowItemDataModelComparison ModelComparisonItemData;
     ISupportsMultiGraphs ParentProcessor;
@@ -197,6 +197,6 @@ internal class ModelComparisonModelInfoTransformationProcessor : ModelInfoProces
             OnTextAvailable(graph);
         });
 
-        RaiseTaskCompleted(outputReferenced, errorThrown: false);
+        RaiseTaskCompleted(outputReferenced, false);
     }
 }

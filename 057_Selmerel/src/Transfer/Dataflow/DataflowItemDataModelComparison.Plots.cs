@@ -26,8 +26,8 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
         // The title is blanked, the data index is set to 1, and the plot is tiled before the plot
         // handler is created, so the handler is built with these settings.
         ModelComparisonItemData.PlotProperties.Title = "";
-        ModelComparisonItemData.PlotProperties.DataIndex = 1;
-        ModelComparisonItemData.PlotProperties.Tiled = true;
+        ((StackedBarProperties)ModelComparisonItemData.PlotProperties).DataIndex = 1;
+        ((StackedBarProperties)ModelComparisonItemData.PlotProperties).Tiled = true;
 
         plotHandler = PlotHelper.CreateDistributionPlotHandler(ModelComparisonItemData.PlotProperties, HTMLWriter);
     }
@@ -48,7 +48,7 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
         // The row is narrowed to model name, metric value and group label, in that order, before
         // the null check and the plot run on it.
         outputValues = GetValuesForVisualization(outputValues, index);
-        CheckForNulls(outputValues);
+        CheckForNullsOrInfinity(outputValues);
         output = PreProcessing(output, out var shouldProcess);
         if (!shouldProcess) return;
         plotHandler.CheckCategoriesLimit(ModelComparisonItemData);
@@ -73,7 +73,7 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
     /// </summary>
     private int GetMetricIndex(DataflowItemDataModelComparison itemData)
     {
-        itemData.PlotProperties.comparisonMetric = itemData.ComparisonMetric.ToString();
+        ((StackedBarProperties)itemData.PlotProperties).comparisonMetric = itemData.ComparisonMetric.ToString();
         if (itemData.ComparisonMetric == ComparisonMetric.R_Squared)
         {
             return 3;
@@ -144,6 +144,6 @@ internal class ModelComparisonPlotsTransformationProcessor : PlotProcessorBase, 
             OnTextAvailable(graph);
         });
 
-        RaiseTaskCompleted(outputReferenced, errorThrown: false);
+        RaiseTaskCompleted(outputReferenced, false);
     }
 }

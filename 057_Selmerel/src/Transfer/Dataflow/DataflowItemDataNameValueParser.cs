@@ -27,6 +27,11 @@ namespace Selmerel.Transfer.Dataflow
 
         public bool AllFieldsMustBePresent { get; set; }
 
+        public override IProcessor CreateProcessor(DataflowRuntimeContext context)
+        {
+            return new NameValueParserProcessor(this, context);
+        }
+
         public override void Verify(string name, FlowDocumentVerifier verifier)
         {
             base.Verify(name, verifier);

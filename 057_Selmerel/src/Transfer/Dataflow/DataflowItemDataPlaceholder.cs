@@ -12,5 +12,10 @@ namespace Selmerel.Transfer.Dataflow
 		public DataflowItemDataPlaceholder()
 		{
 		}
+
+		/// <summary>
+		/// The placeholder only carries parameters for editing; it never runs.
+		/// </summary>
+		public override IProcessor CreateProcessor(DataflowRuntimeContext context) => null;
 	}
 }

@@ -7,7 +7,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// Writes the pre-analytics test report. Each test gets a header with its hypothesis text, followed
 /// by a table that callers fill with ProcessRow.
 /// </summary>
-internal class PreAnalyticsTestingModelInfoTransformationProcessor : ModelInfoProcessorBase
+internal class PreAnalyticsTestingModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
 {
     ISupportsMultiGraphs ParentProcessor;
     readonly DataflowItemDataPreAnalyticsTesting PATestingItemData;

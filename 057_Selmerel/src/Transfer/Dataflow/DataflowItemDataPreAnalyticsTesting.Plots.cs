@@ -27,7 +27,7 @@ internal class PreAnalyticsPlotsTransformationProcessor : PlotProcessorBase
         var output = Processor.Process(task);
         AssignDefaultValues(output);
         var outputValues = output.GetValues().ToArray();
-        CheckForNulls(outputValues);
+        CheckForNullsOrInfinity(outputValues);
         output = PreProcessing(output, out var shouldProcess);
         if (!shouldProcess) return;
 

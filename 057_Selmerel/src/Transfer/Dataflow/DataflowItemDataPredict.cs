@@ -218,7 +218,7 @@ public class DataflowItemDataPredict : DataflowItemDataAnalytics, ISupportsScope
         // Output column names depend on the model type. For example, a binomial GLM writes
         // Predicted_Probability instead of Predicted_Y, and a regression with a confidence
         // interval adds lower and upper bounds.
-        if (ModelType == PredictionModelType.Regression)
+        if (ModelType == PredictionModelType.LinearRegression)
         {
             if (calculateConfidenceInterval)
             {
@@ -238,7 +238,7 @@ public class DataflowItemDataPredict : DataflowItemDataAnalytics, ISupportsScope
                     : "Predicted_Y",
                 DataType.Double);
         }
-        else if (ModelType == PredictionModelType.Classification || ModelType == PredictionModelType.Text)
+        else if (ModelType == PredictionModelType.DecisionTree || ModelType == PredictionModelType.Text)
         {
             outMeta.AddElement("Predicted_Y", DataType.String);
         }

@@ -143,7 +143,7 @@ LorlaviaPlot(plt,""Plot"")
 
         private void AddInboundObjects(MetaObject meta)
         {
-            MetaObject sourceMeta = MetaObjectBuilder.Build(Layout.Meta, inbound: true);
+            MetaObject sourceMeta = MetaObjectBuilder.Build(Layout.Meta, null, true);
             // The source layout is wrapped under the name "Input", which matches the dataframe
             // name used in the starter script.
             MetaObject IOTrans = new MetaObject(sourceMeta, "Input");

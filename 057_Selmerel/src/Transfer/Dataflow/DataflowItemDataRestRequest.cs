@@ -163,7 +163,7 @@ namespace Selmerel.Transfer.Dataflow
 			base.Verify(name, verifier);
 
 			// Property checks run only for preview verification.
-			if (verifier.IsPreview)
+			if (((DataflowVerifier)verifier).IsPreview)
 			{
 				var requestVerifier = new RequestActionVerifier(this, verifier);
 				requestVerifier.VerifyProperties();

@@ -5,8 +5,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
-using RouteActionState = Selmerel.Transfer.Dataflow.DataflowItemDataSchema.RouteActionState;
-using RouteCondition = Selmerel.Transfer.Dataflow.DataflowItemDataSchema.RouteCondition;
 
 using Microsoft.Extensions.Logging;
 using NJsonSchema;

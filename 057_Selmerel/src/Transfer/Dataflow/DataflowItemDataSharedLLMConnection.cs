@@ -5,7 +5,7 @@ using Selmerel.DataContracts;
 namespace Selmerel.Transfer.Dataflow;
 
 [FlowTemplateName("SharedLLMConnection")]
-public class DataflowItemDataSharedLLMConnection : DataflowItemDataBase, ILLMConnection, IHasCatalogArtifactType, ISharedSource, ICreatesServerSharedConnectionInfo
+public class DataflowItemDataSharedLLMConnection : DataflowItemDataBase, ILLMConnection, IHasCatalogArtifactType, ISharedSource, ICreatesServerSharedConnectionInfo, ISharedResource
 {
     public DataflowItemDataSharedLLMConnection()
     {

@@ -66,10 +66,16 @@ namespace Selmerel.Transfer.Dataflow
             FieldPropertyTypes.Name, FieldPropertyTypes.RestParameterLocation, FieldPropertyTypes.DataType, FieldPropertyTypes.DefaultValue
         };
 
-        public DataType SupportedDataTypes => DataType.String | DataType.Number | DataType.DateTime | DataType.Boolean |
-                                              DataType.Byte;
+        public IReadOnlyList<DataType> SupportedDataTypes => [DataType.String, DataType.Number, DataType.DateTime, DataType.Boolean,
+                                              DataType.Byte];
 
         public LayoutBuildingModes SupportedLayoutBuildingModes => LayoutBuildingModes.None;
+
+        public Task BuildLayoutAsync(IFlowContext context, LayoutBuildingModes mode)
+        {
+            BuildLayout(context, mode);
+            return Task.CompletedTask;
+        }
 
         public bool IsDestination => false;
 

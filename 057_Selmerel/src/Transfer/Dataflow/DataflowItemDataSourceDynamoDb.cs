@@ -2,6 +2,7 @@ using Amazon.DynamoDBv2.Model;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.NoSql;
+using Selmerel.NoSql.DynamoDbEnums;
 using System.Text;
 
 namespace Selmerel.Transfer.Dataflow

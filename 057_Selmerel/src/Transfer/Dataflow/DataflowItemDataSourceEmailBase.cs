@@ -153,13 +153,13 @@ namespace Selmerel.Transfer.Dataflow
             var logLevel = EmailConnection.LogLevel;
             // The log writer is a shared instance, so setting the level here also changes it for
             // every other connection that logs.
-            if (EmailConnection.LogLevel != LogLevel.Off)
+            if (EmailConnection.LogLevel != LoggingLevel.Off)
             {
                 imap.LogWriter = EmailLogWriter.Instance;
-                EmailLogWriter.SetLogLevel(logLevel);
+                EmailLogWriter.SetLogLevel((LogLevel)logLevel);
             }
             imap.Connect(EmailConnection.Url, EmailConnection.Port, sslMode);
-            imap.Login(EmailConnection.UserName.Value, EmailConnection.Password.Value, AuthMode);
+            imap.Login(EmailConnection.UserName.Value, EmailConnection.Password.Value, (ImapAuthentication)AuthMode);
             return imap;
         }
 
@@ -187,13 +187,13 @@ namespace Selmerel.Transfer.Dataflow
             var sslMode = EmailConnection.RequireSSL ? SslMode.Implicit : SslMode.None;
             var pop3 = new Pop3();
             var logLevel = EmailConnection.LogLevel;
-            if (EmailConnection.LogLevel != LogLevel.Off)
+            if (EmailConnection.LogLevel != LoggingLevel.Off)
             {
                 pop3.LogWriter = EmailLogWriter.Instance;
-                EmailLogWriter.SetLogLevel(logLevel);
+                EmailLogWriter.SetLogLevel((LogLevel)logLevel);
             }
             pop3.Connect(EmailConnection.Url, EmailConnection.Port, sslMode);
-            pop3.Login(EmailConnection.UserName.Value, EmailConnection.Password.Value, AuthMode);
+            pop3.Login(EmailConnection.UserName.Value, EmailConnection.Password.Value, (Pop3Authentication)AuthMode);
             return pop3;
         }
 
@@ -253,7 +253,7 @@ namespace Selmerel.Transfer.Dataflow
 
 
             var metaObject = NetMetaCache.GetMeta(typeof(IncomingEmailMessage), "Output");
-            metaObject.SetElementWriteFlag(false, canWrite: true);
+            metaObject.SetElementWriteFlag(false, true);
 
             _TransformationMeta.Referenced.Add(metaObject);
         }
@@ -289,6 +289,8 @@ namespace Selmerel.Transfer.Dataflow
         public string Filter { get; set; }
 
         public bool IncludeSubdirectories { get; set; }
+
+        public bool WatchSubmission { get; set; }
 
         public int PollingIntervalInSeconds { get; set; }
 
@@ -376,7 +378,7 @@ namespace Selmerel.Transfer.Dataflow
                 if (_Instance is null)
                 {
                     // All email protocol logging goes to a single file under the system file path.
-                    _Instance = new FileLogWriter((new FilePath(FilePath.Combine(JaldaLinContext.Paths.SystemFilePath, "email.log"), fixSlashes: true)).UncPath);
+                    _Instance = new FileLogWriter((new FilePath(FilePath.Combine(JaldaLinContext.Paths.SystemFilePath, "email.log"))).UncPath);
                 }
 
                 return _Instance;

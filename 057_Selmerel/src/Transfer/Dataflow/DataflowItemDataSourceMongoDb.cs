@@ -270,7 +270,7 @@ public class DataflowItemDataSourceMongoDb : DataflowItemDataSource, IContainsRe
 
   private void GetDbDataTypes(NoSqlLayout baseLayout)
   {
-    foreach (var field in baseLayout.Fields)
+    foreach (NoSqlLayoutField field in baseLayout.Fields)
     {
       try
       {

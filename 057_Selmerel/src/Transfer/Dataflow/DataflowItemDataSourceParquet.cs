@@ -101,7 +101,7 @@ public class DataflowItemDataSourceParquet : DataflowItemDataSourceFile, IStagea
     protected override IProcessor CreateFileReader(DataflowRuntimeContext context)
     {
         return context == null
-            ? ReaderFactory.CreateParquetReader(Layout)
+            ? ReaderFactory.CreateParquetReader(Layout, null)
             : ReaderFactory.CreateParquetReader(Layout, context, context.IsPreviewing);
     }
 

@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
 	/// reading has finished.
 	/// </summary>
 	[FlowTemplateName("StagingTable")]
-	public class DataflowItemDataStagingTable : DataflowItemDataWithLayout, INeedsSourcePaths, ISupportsViewTableDataAndSchema, IAppliesSharedConnectionInfo, IPushdownableSource
+	public class DataflowItemDataStagingTable : DataflowItemDataWithLayout, INeedsSourcePaths, ISupportsViewTableDataAndSchema, IAppliesSharedConnectionInfo, IPushdownableSource, IHasDbWriteStrategy
     {
         /// <summary>
         /// Set when the preceding step has been pushed down into the database; the step then has no
@@ -62,7 +62,7 @@ namespace Selmerel.Transfer.Dataflow
             }
         }
 
-        public override FieldPropertyTypes[] SupportedFieldProperties => DbInfo.GetDbFieldProperties();
+        public override FieldPropertyTypes[] SupportedFieldProperties => FieldPropertyTypesExtensionMethods.GetDbFieldProperties(DbInfo);
 
         public override IReadOnlyList<DataType> SupportedDataTypes => DataType.DataPipelineDb.GetDbDataTypes();
 

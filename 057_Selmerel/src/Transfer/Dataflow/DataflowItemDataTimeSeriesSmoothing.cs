@@ -88,9 +88,9 @@ namespace Selmerel.Transfer.Dataflow
 
                     // The key comes from the list built from layout field names, so it names a
                     // layout field.
-                    var field = Layout.Fields[element, true];
+                    var @field = Layout.Fields[element, true];
 
-                    return field.IsTimeVariable;
+                    return @field.IsTimeVariable;
                 }
 
                 return false;
@@ -580,7 +580,7 @@ namespace Selmerel.Transfer.Dataflow
             foreach (var field in Layout.Fields)
             {
                 if (field.IsTimeVariable)
-                    return field;
+                    return (RecordField)field;
             }
 
             return null;

@@ -88,7 +88,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
 
     protected override NetInterpreter CreateInterpreter()
     {
-        return Layout.GetInterpreter();
+        return ((ReportLayout)Layout).GetInterpreter();
     }
 
     public void LoadLayout(IFileContext context = null)
@@ -202,7 +202,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
 
         // In transformation use the first referenced record gets a Worksheet string element on
         // both inbound and outbound meta.
-        meta.GetReferencedAt(0).AddElement(WorkSheetElementName, DataType.String);
+        ((MetaObject)meta.GetReferencedAt(0)).AddElement(WorkSheetElementName, DataType.String);
 
 
         return meta;
@@ -212,20 +212,20 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
     {
         var meta = base.BuildTransformationOutboundMeta();
 
-        meta.GetReferencedAt(0).AddElement(WorkSheetElementName, DataType.String);
+        ((MetaObject)meta.GetReferencedAt(0)).AddElement(WorkSheetElementName, DataType.String);
 
         return meta;
     }
 
   
-    [Parameterize(nameof(MetaPropertyNames.FilePath))]
+    [Parameterize(nameof(FilePath))]
     public override string FilePath
     {
         get => FilePathResolved.UncPath;
         set => FilePathResolved.SetPath(value);
     }
 
-    [Parameterize(nameof(MetaPropertyNames.Worksheet))]
+    [Parameterize(nameof(Worksheet))]
     public string Worksheet { get; set; }
 
     public DataModelVirtualEntityType EntityType => DataModelVirtualEntityType.ReportSource;

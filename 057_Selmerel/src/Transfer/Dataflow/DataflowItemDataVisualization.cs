@@ -11,7 +11,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// Chart step that checks its chart mapping and save path, and keeps a layout verifier in step with
 /// the plot type and record layout.
 /// </summary>
-public class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransformation, ISupportsScope, ICanControlSortOptimization, INeedsInplaceSorting, IRequiresOrderedInput, ISupportsVisualization, ISupportsHTMLRendering
+public abstract class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransformation, ISupportsScope, ICanControlSortOptimization, INeedsInplaceSorting, IRequiresOrderedInput, ISupportsVisualization, ISupportsHTMLRendering
 {
     public DataflowItemDataVisualization() : base()
     {
@@ -336,6 +336,11 @@ public class DataflowItemDataVisualization : DataflowItemDataMultiGroupTransform
         get { return false; }
         set { }
     }
+
+    /// <summary>
+    /// A plot gives at most one output for each anchor instance.
+    /// </summary>
+    public virtual ScopedTransformationOutputCount OutputCount => ScopedTransformationOutputCount.ZeroOrOnePerAnchor;
 
     public KeyComparer[] GetComparers()
     {

@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
 			// Set before the update branch so pass-through records also carry their task.
 			task.Mapped.Tag = task;
 
-			if (Dest.PortType == PortType.Update)
+			if (Dest.PortType == WritePortType.OneForEachAction)
 			{
 				RtWriter.ProcessScoped(task, rtc);
 				return;

@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Dataflow
             CheckRecordLimit();
             var processedTask = Processor.Process(task);
             var rowValues = processedTask.GetValues().ToArray();
-            CheckForNulls(rowValues);
+            CheckForNullsOrInfinity(rowValues);
 
             bool isRecordFiltered;
             processedTask = PreProcessing(processedTask, out isRecordFiltered);
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer.Dataflow
                 // and the closing render code.
                 if (ConfusionMatrixView.PlotProperties.plotType == Selmerel.Visualization.PlotType.ImageFileDecisionTree)
                 {
-                    plotProvider.plotPropertiesBase.DecisionTreePngPath = ConfusionMatrixView.TreePngPath;
+                    plotProvider.plotPropertiesBase.PngPath = ConfusionMatrixView.TreePngPath;
                 }
                 else
                 {

@@ -8,7 +8,7 @@ namespace Selmerel.Transfer.Dataflow
     /// Builds the decision-tree summary page: a header, text blocks and tables read from delimited
     /// files, closed at end of input.
     /// </summary>
-    class DecisionTreeModelInfoTransformationProcessor : ModelInfoProcessorBase
+    class DecisionTreeModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
     {
         private ISupportsMultiGraphs ParentProcessor;
 
@@ -162,10 +162,10 @@ namespace Selmerel.Transfer.Dataflow
 
             HTMLWriter.Write(modelInfoRenderer.InitializeSetColumnFields("Decision Tree"));
             HTMLWriter.Write(modelInfoRenderer.TextualInformationDT(
-                DTItemData.GetDependentVariable(),
-                DTItemData.algorithmType.ToString(),
-                DTItemData.criterion.ToString(),
-                DTItemData.splitterStrategy.ToString(),
+                DTItemData.DependentVariableName,
+                DTItemData.AlgorithmType.ToString(),
+                DTItemData.Criterion.ToString(),
+                DTItemData.SplitterStrategy.ToString(),
                 fields.Count(),
                 DTItemData.NoOfObservations));
         }

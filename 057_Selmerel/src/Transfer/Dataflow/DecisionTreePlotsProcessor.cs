@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Visualization;
-using static Selmerel.Localization.Localizable.Strings;
 using System;
 
 namespace Selmerel.Transfer.Dataflow

@@ -180,7 +180,7 @@ namespace Selmerel.Transfer.Dataflow
                 // The tree image is always rendered for Level2, after any heat map.
                 DecisionTreeModel.PlotProperties = new ImageFileDecisionTreeProperties { Title = "Train Data" };
 
-                DecisionTreePlotsProcessor = new DecisionTreePlotsProcessor(Context, DecisionTreeModel);
+                DecisionTreePlotsProcessor = new DecisionTreePlotsProcessor((DataflowRuntimeContext)Context, DecisionTreeModel, null);
 
                 DecisionTreePlotsProcessor.OnGraphAssigned += DecisionTreeProcessorOnGraphAssigned;
                 DecisionTreePlotsProcessor.UnhandledException += (_, info) => RaiseUnhandledException(info);

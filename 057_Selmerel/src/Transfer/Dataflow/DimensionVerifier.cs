@@ -404,7 +404,7 @@ namespace Selmerel.Transfer.Dataflow
                 // whose role requires a default must then supply one.
                 if (GetCountWithScdFieldType(ScdFieldType.PlaceHolderDimension) > 0 &&
                     !field.AllowsNull &&
-                    field.ScdFieldType.RequiresDefaultValue() &&
+                    ScdFieldTypeHelper.RequiresDefaultValue(field.ScdFieldType) &&
                     string.IsNullOrWhiteSpace(field.DefaultValue))
                 {
                     Verifier.AddMessage(Name,
@@ -415,7 +415,7 @@ namespace Selmerel.Transfer.Dataflow
                 // Any default that is set must parse as the field's data type, whatever its role;
                 // an empty or whitespace default is not checked.
                 if (!string.IsNullOrWhiteSpace(field.DefaultValue) &&
-                    !ValueConverter.IsValueValidForType(field.DefaultValue, field.DataType, false))
+                    !ValueConverter.IsValueValidForType(field.DefaultValue, field.FieldDataType, false))
                 {
                     Verifier.AddMessage(Name,
                         string.Format(Messages.ForFieldP0DefaultValueP1IsNotValid.Text, field.Name,

@@ -40,7 +40,8 @@ public class DimensionalModelEntityVerifier
     /// Unlike the helpers above, this returns a lazy query that re-reads DbFields on each
     /// enumeration.
     /// </summary>
-    protected IEnumerable<DbLayoutField> GetFieldsMarkedAsRowIdentifiers() => DbLayout.DbFields.Where(field => field.IsSCDKey);
+    protected IEnumerable<DbLayoutField> GetFieldsMarkedAsRowIdentifiers() => DbLayout.DbFields.Where(field => field.ScdFieldType is ScdFieldType.EffectiveDate
+        or ScdFieldType.EffectiveDateWithDefault or ScdFieldType.ExpirationDate or ScdFieldType.WhetherActive or ScdFieldType.VersionNumber);
 
     /// <summary>
     /// Exact, case-sensitive match; returns the first field when names repeat, null when none

@@ -95,7 +95,7 @@ namespace Selmerel.Transfer.Dataflow
                 AbsolutePath = path,
                 AccessPermission = field.AccessPermission,
                 TimeToLiveHours = field.TimeToLive,
-                UploadedBy = RuntimeContext.DocumentContext?.Document?.GetValueFromContext<string>("UserName"),
+                UploadedBy = RuntimeContext.DocumentContext?.Document?.GetValueFromContext("UserName"),
                 DownloadPath = downloadPath
             };
         }

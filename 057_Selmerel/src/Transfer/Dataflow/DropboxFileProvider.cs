@@ -106,12 +106,12 @@ namespace Selmerel.Transfer.Dataflow
                              {
                                  Name = status.path,
                                  IsDirectory = status.is_dir,
-                                 Size = (status.size.IsValueValidForType(type, false)) ? Convert.ToInt64(status.size) : 0
+                                 Size = (ValueConverter.IsValueValidForType(status.size, type, false)) ? Convert.ToInt64(status.size) : 0
                              };
 
             //parse date
             type = DataType.DateTime.GetSystemType();
-            if (result.CreateTime.IsValueValidForType(type, false))
+            if (ValueConverter.IsValueValidForType(result.CreateTime, type, false))
             {
                 result.CreateTime = DateTimeFunctions.UnixTimeStampToDateTime(Convert.ToDouble(result.CreateTime));
             }

@@ -99,6 +99,11 @@ internal class EdiMessageParser : RecordParserBase
     }
 
     /// <summary>
+    /// The EDI parser step only parses; building EDI text is the EDI builder step's job.
+    /// </summary>
+    protected override string Build(RecordObject record) => throw new NotSupportedException();
+
+    /// <summary>
     /// Returns null for an unknown dialect; the caller must check for it.
     /// </summary>
     private EdiValidator GetValidator()

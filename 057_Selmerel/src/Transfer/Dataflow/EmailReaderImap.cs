@@ -354,7 +354,7 @@ internal class EmailReaderImap : EmailReaderBase
 
         // The record is created through the context cache, so an identical message can reuse a
         // cached record.
-        return Context.GetFromCacheOrCreate(NewMail.Meta.ToLorlavia(incoming));
+        return Context.GetFromCacheOrCreate((CDataObject)NewMail.Meta.ToLorlavia(incoming));
     }
     
         /// <summary>
@@ -383,7 +383,7 @@ internal class EmailReaderImap : EmailReaderBase
             if (NewMail.DownloadAttachments)
                 AddAttachments(mailMessage, incoming);
 
-            return Context.GetFromCacheOrCreate(NewMail.Meta.ToLorlavia(incoming));
+            return Context.GetFromCacheOrCreate((CDataObject)NewMail.Meta.ToLorlavia(incoming));
         }
 
     private void AddAttachments(MailMessage message, IncomingEmailMessage incoming)

@@ -182,7 +182,7 @@ internal class EmailReaderPop3 : EmailReaderBase
         if (NewMail.DownloadAttachments)
             AddAttachments(messageInfo, mailMessage, incoming);
 
-        return Context.GetFromCacheOrCreate(NewMail.Meta.ToLorlavia(incoming));
+        return Context.GetFromCacheOrCreate((CDataObject)NewMail.Meta.ToLorlavia(incoming));
     }
 
     private void AddAttachments(

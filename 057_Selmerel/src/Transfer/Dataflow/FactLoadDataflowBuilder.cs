@@ -217,7 +217,7 @@ namespace Selmerel.Transfer.Dataflow
                 var newParameterAction = new FlowDocumentItemAction("Parameters", Localizable.FlowTemplates.Parameters.Prefix + 1);
                 parameterAction = (DataflowItemDataParameter)newParameterAction.ItemData;
 
-                Document.AddAction(newParameterAction, insertDestinationNode: false);
+                Document.AddAction(newParameterAction, false);
             }
 
             string parameterName = CurrentDate;
@@ -390,7 +390,7 @@ namespace Selmerel.Transfer.Dataflow
             itemData.Function = retrievedFunction.Display;
 
             // Add our date function action.
-            Document.AddAction(action, insertDestinationNode: false);
+            Document.AddAction(action, false);
 
             // Expand the date function action to screen.
             action.NodeBounds.NormalBounds.IsExpanded = true;

@@ -34,14 +34,16 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
 
     /// <summary>
     /// The location names the caller and goes into the metas built for the document. Archive and
-    /// user come from the job when one is given; the interpreters combine the document's own with
+    /// user come from the job when one is given, a given user first; the interpreters combine the document's own with
     /// the flow variables and functions.
     /// </summary>
-    public FlowDocumentContext(FlowDocument document, string location = null, Job Job = null, ITransferServerProxy proxy = null)
+    public FlowDocumentContext(FlowDocument document, string location = null, Job Job = null, ITransferServerProxy proxy = null, UserInfo userInfo = null)
         : base(proxy, document)
     {
         _atlDbConnectionLock = new object();
         this.Job = Job;
+        // A given user is kept; LoadUsername only fills in a missing one.
+        UserInfo = userInfo;
 
         // A context without a document carries only the job.
         if (document == null)

@@ -49,12 +49,12 @@ internal class FtpFileSystemSetProcessor : ReaderSetProcessorBase
 
   protected override RecordObject BuildOutput(IDataflowTask task, RecordObject obj)
   {
-    var outboundMeta = Context.NetInterpreter.OutboundMeta;
+    var outboundMeta = Data.OutboundMeta;
 
     var root = new RecordObject(outboundMeta, Context);
     // The listing record is retagged with the first referenced meta of the outbound layout so it
     // fits slot 0 of the root.
-    obj.Meta = Context.NetInterpreter.OutboundMeta.GetReferencedAt(0);
+    obj.Meta = Data.OutboundMeta.GetReferencedAt(0);
 
     root.SetReferenced(obj, 0);
     // Slot 1 carries the task's second mapped object through unchanged, next to the listing record

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer.Dataflow
 	/// Writes the model summary HTML: a header block, textual statistics and tables read from the
 	/// CSV files R produced.
 	/// </summary>
-	internal class GeneralizedLinearModelInfoTransformationProcessor : ModelInfoProcessorBase
+	internal class GeneralizedLinearModelInfoTransformationProcessor : Selmerel.DataTransfer.Dataflow.ModelInfoProcessorBase
 	{
 		#region Variables
 		private ISupportsMultiGraphs ParentProcessor;
@@ -176,7 +176,7 @@ namespace Selmerel.Transfer.Dataflow
 			var listOfIncludedIndependentField = GLMItemData.Layout.Fields.Cast<BaseField>().Where(field => field.IsIncluded && !field.IsDependent);
 
 			HTMLWriter.Write(modelInfoRenderer.InitializeSetColumnFields("Generalized Linear Model"));
-			HTMLWriter.Write(modelInfoRenderer.TextualInformationGLM(GLMItemData.DependentElement, GLMItemData._familyParameter.ToString(), GLMItemData.ModelParam.ToString(), listOfIncludedIndependentField.Count(), GLMItemData.NoOfObservations));
+			HTMLWriter.Write(modelInfoRenderer.TextualInformationGLM(GLMItemData.DependentVariableName, GLMItemData.FamilyParameter.ToString(), GLMItemData.ModelParam.ToString(), listOfIncludedIndependentField.Count(), GLMItemData.NoOfObservations));
 		}
 
 		/// <summary>

@@ -56,7 +56,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			var obj = processed.GetValues().ToArray();
 
-			CheckForNulls(obj);
+			CheckForNullsOrInfinity(obj);
 
 			processed = PreProcessing(processed, out var shouldProcess);
 

@@ -49,7 +49,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			var obj = processed.GetValues().ToArray();
 
-			CheckForNulls(obj);
+			CheckForNullsOrInfinity(obj);
 
 			processed = PreProcessing(processed, out var shouldProcess);
 

@@ -6,6 +6,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using System.ComponentModel.DataAnnotations;
 using Selmerel.DataTransfer.Server.Components.Docker;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
 

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Dataflow
             CheckRecordLimit();
             var processedTask = Processor.Process(task);
             var rowValues = processedTask.GetValues().ToArray();
-            CheckForNulls(rowValues);
+            CheckForNullsOrInfinity(rowValues);
 
             bool isRecordFiltered;
 

@@ -42,9 +42,9 @@ internal class MatchProcessor : AsyncSetProcessorBase
     {
         try
         {
-            // Deduplicate mode has a single input, so every record goes to the engine as Only,
+            // Matching mode has a single input, so every record goes to the engine as Only,
             // whatever its map group.
-            if (Match.Settings.Mode == MatchMode.Deduplicate)
+            if (Match.Settings.Mode == MatchMode.Matching)
             {
                 var data = task.Mapped.GetReferenced(0);
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.RulesEngine;
-using ArrayTypeMapping = Selmerel.Transfer.ArrayTypeMapping;
 
 namespace Selmerel.Transfer.Dataflow
 {

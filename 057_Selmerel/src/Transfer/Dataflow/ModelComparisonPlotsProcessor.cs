@@ -45,7 +45,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             CheckRecordLimit();
 
-            var processed = Processor.Process(task.Mapped.Referenced[task.MapGroupIndex]);
+            var processed = Processor.Process((RecordObject)task.Mapped.Referenced[task.MapGroupIndex]);
 
             AssignDefaultValues(processed);
 
@@ -83,7 +83,7 @@ namespace Selmerel.Transfer.Dataflow
         private int GetMetricIndex(DataflowItemDataModelComparison itemData)
         {
             ((StackedBarProperties)itemData.PlotProperties).comparisonMetric = itemData.ComparisonMetric.ToString();
-            if (itemData.ComparisonMetric is ComparisonMetric.R2Score)
+            if (itemData.ComparisonMetric is ComparisonMetric.R_Squared)
             {
                 return 3;
             }

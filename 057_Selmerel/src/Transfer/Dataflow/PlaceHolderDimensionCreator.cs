@@ -144,11 +144,11 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 result = new SqlColumn(columnName, TempAlias);
                 break;
             }
-            case ScdFieldType.ScdType0:
-            case ScdFieldType.ScdType1:
-            case ScdFieldType.ScdType2:
-            case ScdFieldType.ScdType3:
-            case ScdFieldType.ScdType6:
+            case ScdFieldType.NoUpdate:
+            case ScdFieldType.Scd1:
+            case ScdFieldType.Scd2:
+            case ScdFieldType.Scd3Current:
+            case ScdFieldType.Scd6Current:
             {
                 // Attribute columns get the column default when it converts to the field type,
                 // otherwise null, which drops them from the insert.
@@ -156,7 +156,7 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 break;
             }
 
-            case ScdFieldType.CurrentRecordFlag:
+            case ScdFieldType.WhetherActive:
                 // Without a configured active value the flag column is omitted rather than set.
                 result = DimInfo.ActiveValue is not null
                              ? new SqlConstant(DimInfo.ActiveValue, element.DataType)
@@ -167,7 +167,7 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 result = new SqlConstant(MinEffectiveDate, DataType.DateTime);
                 break;
 
-            case ScdFieldType.ExpiryDate:
+            case ScdFieldType.ExpirationDate:
                 // Expiry is set to the same minimum date as the effective date, unlike the
                 // placeholder expiry column, which gets the far-future maximum.
                 result = new SqlConstant(MinEffectiveDate, DataType.DateTime);
@@ -177,11 +177,11 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 result = new SqlConstant(MaxExpiryDate, DataType.DateTime);
                 break;
 
-            case ScdFieldType.CreatedDate:
+            case ScdFieldType.CreateDtTm:
                 result = GetSystemUtcDateFunction();
                 break;
 
-            case ScdFieldType.ModifiedDate:
+            case ScdFieldType.UpdateDtTm:
                 result = GetSystemUtcDateFunction();
                 break;
 
@@ -193,11 +193,11 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 result = GetSystemUtcDateFunction();
                 break;
 
-            case ScdFieldType.PackageVersion:
+            case ScdFieldType.VersionNumber:
                 result = new SqlConstant(1, DataType.Int32);
                 break;
 
-            case ScdFieldType.IsPlaceHolderRecord:
+            case ScdFieldType.PlaceHolderDimension:
                 // Boolean columns get true; any other data type gets the integer 1.
                 result = element.DataType == DataType.Boolean
                              ? new SqlConstant(true, DataType.Boolean)
@@ -206,7 +206,7 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
 
             // Hierarchy, parent and unclassified columns get no value and are therefore omitted
             // from the insert.
-            case ScdFieldType.None:
+            case ScdFieldType.NotUsed:
                 result = null;
                 break;
 

@@ -67,6 +67,17 @@ namespace Selmerel.Transfer.Dataflow
         }
         
         /// <summary>
+        /// Chart constructor for steps that pass no output layout: values are checked against the
+        /// step's display layout, when it has one.
+        /// </summary>
+        public PlotProcessorBase(DataflowRuntimeContext context,
+            DataflowItemDataMultiGroupTransformation visualizationModel) :
+            this(context, visualizationModel,
+                visualizationModel.DisplayMeta?.Referenced.Count > 0 ? visualizationModel.DisplayMeta.GetReferencedAt(0) : null)
+        {
+        }
+
+        /// <summary>
         /// Model info constructor. It only opens the writer, so the caller writes the page header
         /// itself.
         /// </summary>
@@ -140,8 +151,8 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // A default is used only when the field is null and the default is not blank.
                 // Empty or whitespace defaults leave the null in place.
-                if (recordObject[i] is null && !string.IsNullOrWhiteSpace(recordObject.Meta.Elements[i].DefaultValue))
-                    recordObject[i] = recordObject.Meta.Elements[i].DefaultValue;
+                if (recordObject[i] is null && !string.IsNullOrWhiteSpace((recordObject.Meta.Elements[i] as IHasDefaultValue)?.DefaultValue))
+                    recordObject[i] = ((IHasDefaultValue)recordObject.Meta.Elements[i]).DefaultValue;
             }
         }
 

@@ -58,5 +58,9 @@ namespace Selmerel.Transfer.Dataflow
     [FlowTemplateDoNotLoad]
     public class PluginDataflowTemplate : FlowActionTemplateBase
     {
+        /// <summary>
+        /// Built without a UI, so it has no editor pages.
+        /// </summary>
+        public override System.Type[] GetEditorPages() => System.Type.EmptyTypes;
     }
 }

@@ -239,7 +239,7 @@ namespace Selmerel.Transfer.Dataflow
 				plotType = PlotType.HistogramPreAnalytics,
 				Title = "Normality Detection",
 				IsGraphForAnalytics = true,
-				DataType = PreAnalyticsTesting.IsContinuous ? MappedDataType.Continuous : MappedDataType.Categorical,
+				DataType = PreAnalyticsTesting.IsContinuous ? MappedDataType.Continuous : MappedDataType.Discrete,
 				NumberOfBins = PreAnalyticsTesting.NumberOfBins,
 				isAutoBins = PreAnalyticsTesting.IsAutoBins,
 				IsWidthDefined = PreAnalyticsTesting.IsWidthDefined,

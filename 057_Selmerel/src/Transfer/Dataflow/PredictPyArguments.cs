@@ -3,7 +3,6 @@ using Selmerel.Core;
 namespace Selmerel.Transfer.Dataflow
 {
     using Core;
-    using PythonScriptModels;
     using RulesEngine;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System;
 namespace Selmerel.Transfer.Dataflow
 {
     using Core;
-    using PythonScriptModels;
     using RulesEngine;
 
     /// <summary>

@@ -27,9 +27,9 @@ public class PredictRArguments : RArgumentsBase
         var data =(DataflowItemDataPredict)itemdata;
         // Only classification models keep the probability option; every other model type passes
         // false so the script gets a fixed value.
-        UsePredictedProbabilities = data.ModelType == PredictionModelType.ClassificationModel ? data.UsePredictedProbabilities : false;   //Only Used in PredictClassification.
+        UsePredictedProbabilities = data.ModelType == PredictionModelType.DecisionTree ? data.UsePredictedProbabilities : false;   //Only Used in PredictClassification.
         // Only function models keep the interval switch; for other model types it is always false.
-        calculateConfidenceInterval = data.ModelType == PredictionModelType.FunctionModel ? data.calculateConfidenceInterval : false ;  //Only Used in PredictFunction.
+        calculateConfidenceInterval = data.ModelType == PredictionModelType.LinearRegression ? data.calculateConfidenceInterval : false ;  //Only Used in PredictFunction.
         
         SaveModelFilePath = data.ModelFilePath.Path;
         ConfidenceInterval = data.confidenceInterval;

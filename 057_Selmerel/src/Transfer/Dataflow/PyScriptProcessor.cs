@@ -6,7 +6,6 @@ using System.IO;
 namespace Selmerel.Transfer.Dataflow
 {
     using Core;
-    using PythonScriptModels;
     using RulesEngine;
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Dataflow
 			// is checked outside preview.
 			if (PyScriptModel.previewType == StatsPreviewType.Visualize || PyScriptModel.SavePlotCheckBox && !context.IsPreviewing)
 			{
-				PyPlot = new PyPlotsProcessor(context, pyScriptModel);
+				PyPlot = new PyPlotsProcessor(context, pyScriptModel, null);
 				
 			}
 		}

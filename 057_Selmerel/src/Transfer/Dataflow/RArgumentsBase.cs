@@ -76,7 +76,7 @@ public class RArgumentsBase {
                 timeFrequency = 4;
                 break;
 
-            case TimeFrequency.Annual:
+            case TimeFrequency.Yearly:
                 timeFrequency = 1;
                 break;
 

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Dataflow
                                                                   .HttpStatusCode == HttpStatusCode.OK
                                                                   && ((DataflowItemDataRestResponse)x.ItemData)
                                                                   .ResponseOptions.PaginationPattern ==
-                                                                  RestPaginationPattern.LimitAndOffset)?.ItemData as
+                                                                  Selmerel.Core.RestPaginationPattern.Offset)?.ItemData as
                                                                   DataflowItemDataRestResponse;
 
             // Falls back to default options rather than null so callers can read settings

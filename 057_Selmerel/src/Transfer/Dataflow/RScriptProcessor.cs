@@ -74,7 +74,7 @@ namespace Selmerel.Transfer.Dataflow
             // Nulls are checked when the processor disallows them, or for correlation analysis
             // with the default null treatment. This relies on Layout.Fields lining up by index
             // with the record values.
-            if (AllowsNulls == false || (AnalyticsModel is DataflowItemDataCorrelationAnalysis analysisModel && analysisModel.TreatmentOfNull == default(TreatmentOfNullType)))
+            if (AllowsNulls == false || (AnalyticsModel is DataflowItemDataCorrelationAnalysis analysisModel && analysisModel.TreatmentOfNull == default(TreatmentOfNull)))
             {
                 var index = 0;
                 foreach (var item in processedRow)

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Dataflow
             // outside preview. Its presence later decides between chart and row output.
             if (RScriptModel.previewType == Visualization.StatsPreviewType.Visualize || (RScriptModel.SavePlotCheckBox && !context.IsPreviewing))
             {
-                RPlot = new RPlotsProcessor(context, rScriptModel);
+                RPlot = new RPlotsProcessor(context, rScriptModel, null);
             }
         }
 

@@ -632,7 +632,7 @@ namespace Selmerel.Transfer.Dataflow
             interpreter.Declare("Input_1", Reconcile.Layout);
             // Input_1 and Input_2 bind the left and right records; both use the reconcile layout
             // for compile-time type checking.
-            interpreter.Declare("Input_2", Reconcile.Layout, isReferenced: true);
+            interpreter.Declare("Input_2", Reconcile.Layout, true);
 
             return interpreter;
         }
@@ -644,7 +644,7 @@ namespace Selmerel.Transfer.Dataflow
             // The missing side is stood in by the layout's null object, so expressions can still
             // read fields of a one-sided record.
             interpreter.Declare("Input_1", left ?? right.Meta.NullObject);
-            interpreter.Declare("Input_2", right ?? left.Meta.NullObject, isReferenced: true);
+            interpreter.Declare("Input_2", right ?? left.Meta.NullObject, true);
 
             return interpreter;
         }

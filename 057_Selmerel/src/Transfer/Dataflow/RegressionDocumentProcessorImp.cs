@@ -94,7 +94,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // SeparateDestinationDirectories picks the destination format the controller uses with
             // the archive path.
-            DestinationFormat format = job.RegressionProperties.SeparateDestinationDirectories? DestinationFormat.SaveToFilesWithArchivePath : DestinationFormat.SaveToArchivePath;
+            DestinationFormat format = job.RegressionProperties.SeparateDestinationDirectories? DestinationFormat.SeparateFolders : DestinationFormat.Direct;
             var controller = new CommandChangeFlowsDestinationController(format, regressionOutputDirectory.UncPath, job.ArchivePath);
             controller.ConvertAllActionDestinations(flow, flowPath);
         }

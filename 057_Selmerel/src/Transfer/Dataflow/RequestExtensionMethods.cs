@@ -26,6 +26,19 @@ namespace Selmerel.Transfer.Dataflow
 				
 			return RestApiHelper.JoinPath(false, request.Resource, pathParameters);
 		}
+
+		/// <summary>
+		/// With a flow path, the namespace and version of the flow's catalog file come before the
+		/// resource; without a flow path or catalog file the plain resource is returned.
+		/// </summary>
+		public static string GetFullResource(this DataflowItemDataRestRequest request, string flowPath)
+		{
+			if (string.IsNullOrEmpty(flowPath))
+				return request.GetFullResource();
+
+			var document = CatalogDocument.LoadAssociatedCatalogFile(flowPath, JaldaLinContext.ProjectController?.GetProjectContext());
+			return RestApiHelper.JoinPath(false, document?.Namespace.ToDepNamespace(), document?.Version, request.GetFullResource());
+		}
 		
 		/// <summary>
 		/// Concatenates the path parameters and query string parameters with source resource

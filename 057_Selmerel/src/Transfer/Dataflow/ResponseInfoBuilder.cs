@@ -169,7 +169,7 @@ public class ResponseInfoBuilder
 			collection.Add(body);
 		});
 
-		return collection.ToJsonArray();
+		return RecordObjectMethods.ToJsonArray(collection);
 	}
 
 	private bool IsBodyMapped(IDataObject input)

@@ -281,7 +281,7 @@ namespace  Selmerel.Transfer.Dataflow
         private RecordObject GetData(string resource, RecordObject input)
         {
             var context = Rest.CreateRestApiContext(Client, resource, input);
-            using (var consumer = RestApiInvokerFactory.GetInstance(Rest, Context))
+            using (var consumer = Selmerel.DataTransfer.REST.RestApiInvokerFactory.GetInstance(Context.Host, Rest, Context))
             {
                 consumer.InvokeAndProcessRestCall(context);
 
@@ -381,7 +381,7 @@ namespace  Selmerel.Transfer.Dataflow
                 return PreviousUrl;
             }
 
-            if (Rest?.PaginationFields?.RestPaginationPattern == RestPaginationPattern.OptionalNext && !IsFirstPage)
+            if (Rest?.PaginationFields?.RestPaginationPattern == Selmerel.Core.RestPaginationPattern.NextUrl && !IsFirstPage)
             {
                 return ProcessIncomingNextUrl(urlParameters);
             }
@@ -396,12 +396,12 @@ namespace  Selmerel.Transfer.Dataflow
 
         /// <summary>
         /// Two pages resolving to the same URL mean the paging state is stuck, so this throws
-        /// instead of requesting forever. Custom page-header paging may legitimately repeat a URL
-        /// and is exempt.
+        /// instead of requesting forever. Cursor paging may legitimately repeat a URL and is
+        /// exempt.
         /// </summary>
         private void CheckPaginationLoop(IDataObject urlParameters)
         {
-            if (Rest.PaginationFields.RestPaginationPattern == RestPaginationPattern.CustomPageHeader)
+            if (Rest.PaginationFields.RestPaginationPattern == Selmerel.Core.RestPaginationPattern.Cursor)
             {
                 return;
             }
@@ -423,7 +423,7 @@ namespace  Selmerel.Transfer.Dataflow
             if (RestApiHelper.IsValidUrl(nextPageUrl))
             {
                 var baseUrl = RestApiHelper.ExtractBaseUrl(nextPageUrl);
-                Client.BaseUrl = new Uri(baseUrl);
+                Client.Options.BaseUrl = new Uri(baseUrl);
 
                 return nextPageUrl[baseUrl.Length..];
             }
@@ -549,7 +549,7 @@ namespace  Selmerel.Transfer.Dataflow
             }
         }
 
-        private void UpdateNextPageOrItem(RecordObject obj, Rest.ResponseContent responseContent)
+        private void UpdateNextPageOrItem(RecordObject obj, ResponseContent responseContent)
         {
             // An empty page ends pagination without touching the page counter.
             if (obj == null)

@@ -133,7 +133,7 @@ public abstract class RestOutputProcessorBase : AsyncSetProcessorBase
 		if (reference is RecordObject record)
 		{
 			// Processing messages of the mapped header record are carried over to the header info.
-			var processingMessages = record.Get<MessageItemList>(ControlledProperty.ProcessingMessages.Name);
+			var processingMessages = record.Messages;
 				
 			if (processingMessages != null)
 			{

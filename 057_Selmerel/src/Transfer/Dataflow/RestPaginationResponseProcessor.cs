@@ -4,6 +4,7 @@ using System.Threading;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Server;
+using CursorInfo = Selmerel.Transfer.Server.CursorInfo;
 
 namespace Selmerel.Transfer.Dataflow;
 

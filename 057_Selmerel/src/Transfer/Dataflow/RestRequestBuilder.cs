@@ -96,7 +96,7 @@ public class RestRequestBuilder
     {
         // A data object without child collections has nothing to read at index 0, so it is treated
         // as empty.
-        if (body is CDataObject { Children.Count: 0 })
+        if (body is CDataObject { Children.Length: 0 })
         {
             return true;
         }

@@ -123,11 +123,11 @@ internal class ScatterPlotProcessor : BasicPlotsProcessor
 		{
 			if (!flag)
 			{
-				HTMLWriter.Write(plotProvider.GetSingleDataRecord(array[xAxisIndex], array[yAxisIndex]));
+				HTMLWriter.Write(plotProvider.GetSingleDataRecord(new[] { array[xAxisIndex], array[yAxisIndex] }));
 			}
 			else
 			{
-				HTMLWriter.Write(plotProvider.GetSingleDataRecord(array[0], array[1]));
+				HTMLWriter.Write(plotProvider.GetSingleDataRecord(new[] { array[0], array[1] }));
 			}
 		}
 	}

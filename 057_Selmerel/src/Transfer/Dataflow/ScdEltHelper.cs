@@ -327,7 +327,7 @@ namespace Selmerel.Transfer.Dataflow
             column.Value = selectItem;
 
             insert.ColumnValues.Add(column);
-            insert.Query.Select.SelectItems.Add(selectItem);
+            ((SqlQuery)insert.Query).Select.SelectItems.Add(selectItem);
         }
 
         private SqlExpression GetPlaceholderFalseValue()
@@ -400,7 +400,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 Left     = previousValue,
                 Right    = new SqlConstant(1, DataType.Integer),
-                Operator = SqlBinaryOperatorType.Add,
+                Operator = SqlBinaryOperatorType.Plus,
             };
         }
 
@@ -414,7 +414,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             var insert = BuildSyncInsert(null);
 
-            var where = insert.Query.Where;
+            var where = ((SqlQuery)insert.Query).Where;
 
             // A null surrogate key in the temp table means the copy step found no active main row
             // for the business keys, so the row is new.

@@ -70,7 +70,7 @@ internal abstract class SetProcessorWithTempTableBase : AsyncSetProcessorBase
             KeyFieldNames = Keys?.Select(item => item.Name).ToArray() ?? [],
             DbLayout = TempTableLayout,
             FlowContext = Context,
-            ConnectionProvider = new(null, Connection),
+            ConnectionProvider = new ConnectionProvider(null, Connection),
             DbInfo = DbInfo,
             WriteType = ItemData.TableWriteType,
             BatchSize = ItemData.InsertBatchSize,

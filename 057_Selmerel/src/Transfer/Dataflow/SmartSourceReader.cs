@@ -171,7 +171,7 @@ namespace Selmerel.Transfer.Dataflow
                 mapDictionary[item.Key] = new Mapper(item.Value.Text, item.Key, "Override"));
 
             var filePath = _itemData.MatchingOverrideFile.OverrideFilePath.UncPath;
-            Context.AddFilePathTrace(filePath, "Override File", appendEntry: true);
+            Context.AddFilePathTrace(filePath, "Override File", skip: false);
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace Selmerel.Transfer.Dataflow
             }.ToDelimitedString(",")));
 
             File.WriteAllText(filePath, builder.ToString());
-            Context.AddFilePathTrace(filePath, "Field Mappings", appendEntry: true);
+            Context.AddFilePathTrace(filePath, "Field Mappings", skip: false);
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace Selmerel.Transfer.Dataflow
             }
                 
             File.WriteAllText(filePath, builder.ToString());
-            Context.AddFilePathTrace(filePath, "Input Layout", appendEntry: true);
+            Context.AddFilePathTrace(filePath, "Input Layout", skip: false);
         }
 
         /// <summary>

@@ -213,7 +213,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 			}
 			// The reported frequency is the aggregate period when one is set, otherwise the
 			// detected one.
-			tSModel.TimeFrequencyType = ((tSModel.AggregateFrequencyType == TimeFrequency.Undefined) ? TimeFrequency : tSModel.AggregateFrequencyType);
+			tSModel.TimeFrequencyType = ((tSModel.AggregateFrequencyType == TimeFrequency.None) ? TimeFrequency : tSModel.AggregateFrequencyType);
 			DateTime lastDate = (PreviousDate = DateTime.Parse(obj[tSModel.Tindex].ToString()));
 			ToDate = lastDate;
 		}
@@ -309,7 +309,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 
 	private bool AggregateByTime(INeedsTimeSeriesVariable tsm, RecordObject processed)
 	{
-		if (tsm.AggregateFrequencyType == TimeFrequency.Undefined)
+		if (tsm.AggregateFrequencyType == TimeFrequency.None)
 		{
 			return true;
 		}
@@ -353,7 +353,7 @@ internal class TimeSeriesProcessor : StatsHelperProcessor
 		}
 		DateTime dateTime = DateTime.Parse(obj[index].ToString());
 		TimeSpan difference = dateTime - PreviousDate;
-		if (TimeFrequency == TimeFrequency.Undefined)
+		if (TimeFrequency == TimeFrequency.None)
 		{
 			TimeFrequency = GetFrequency(difference);
 			return;

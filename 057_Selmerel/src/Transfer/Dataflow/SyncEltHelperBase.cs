@@ -183,7 +183,7 @@ internal abstract class SyncEltHelperBase
             // UPDLOCK and HOLDLOCK keep the checked range locked until the insert finishes, so a
             // concurrent writer cannot insert the same key between the NOT EXISTS test and the
             // insert.
-            insert.Query.From.AddHints("UPDLOCK", "HOLDLOCK");
+            ((SqlQuery)insert.Query).From.AddHints("UPDLOCK", "HOLDLOCK");
         }
 
         var query = (SqlQuery)insert.Query;

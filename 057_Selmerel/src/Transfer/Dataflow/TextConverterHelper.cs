@@ -5,6 +5,7 @@ using System.IO;
 using System.Net.Http;
 using System.Threading;
 using Selmerel.DataContracts.PythonServer;
+using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer.Dataflow;

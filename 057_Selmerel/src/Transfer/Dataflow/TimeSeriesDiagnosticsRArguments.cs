@@ -130,9 +130,9 @@ internal class TimeSeriesDiagnosticsRArguments : RArgumentsBase
       Tindex = data.Tindex;
       ResponseVariableIndex = data.ResponseVariableIndex;
 
-      // The time frequency is only worked out for Quality, so an unknown frequency only throws in
+      // The time frequency is only worked out for PreEstimation, so an unknown frequency only throws in
       // that branch.
-      if (DiagnosticsType == DiagnosticsType.Quality)
+      if (DiagnosticsType == DiagnosticsType.PreEstimation)
       {
         TimeFrequency = GetTimeFrequency(data.TimeFrequencyType, data.Name);
         PerformAugmentedDickeyFullerTest = data.GetProperty(TimeSeriesDiagnosticsTestType.AugmentedDickeyFullerTest).Perform;
@@ -211,7 +211,7 @@ internal class TimeSeriesDiagnosticsRArguments : RArgumentsBase
     /// </summary>
     public override string ToString()
     {
-      if (DiagnosticsType == DiagnosticsType.Quality)
+      if (DiagnosticsType == DiagnosticsType.PreEstimation)
       {
         return $"{RScriptPath}" + " \"" +
             $"'Tindex'= {Tindex}," +

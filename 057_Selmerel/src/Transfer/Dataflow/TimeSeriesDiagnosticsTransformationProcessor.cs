@@ -51,9 +51,9 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override RecordObject PostProcessing(object[] obj, RecordObject processed)
         {
-            // Estimation requires every field except the time field to be numeric. Any other type
+            // PostEstimation requires every field except the time field to be numeric. Any other type
             // checks only field 0.
-            if (TimeSeriesDiagnosticsModel.DiagnosticsType == DiagnosticsType.Estimation)
+            if (TimeSeriesDiagnosticsModel.DiagnosticsType == DiagnosticsType.PostEstimation)
             {
                 // Estimation Diagnostics or Both Over time diagnostics
                 for (var i = 0; i < obj.Length; i++)

@@ -62,7 +62,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			var obj = processed.GetValues().ToArray();
 
-			CheckForNulls(obj);
+			CheckForNullsOrInfinity(obj);
 
 			plotHandler.CheckCategoriesLimit(TimeSeriesPlotsModel);
 

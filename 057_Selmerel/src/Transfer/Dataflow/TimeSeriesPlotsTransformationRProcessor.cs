@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			TimeSeriesPlotProcessor = new TimeSeriesPlotsTransformationPlotProcessor(context, timeSeriesPlotsModel);
 			// The plot handler reads the same input CSV that this processor writes for R.
-			TimeSeriesPlotProcessor.plotHandler.SourceFilePath = sourceFilePath;
+			TimeSeriesPlotProcessor.plotHandler.SourceFilePath = SourceFilePath;
 			TimeSeriesPlotProcessor.plotHandler.Context = context;
 
 			// Only decomposition and autocorrelation plots get named output files; for other plot
@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.Dataflow
 				TempFileManager.GetTempFileName("OutputFilePathACF", "csv").UnEscapeString();
 		}
 
-		public override RecordObject PostProcessing(object[] obj, RecordObject processed)
+		protected override RecordObject PostProcessing(object[] obj, RecordObject processed)
 		{
 			ValidateProperty();
 			return processed;
@@ -90,7 +90,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			// A decomposition plot has no seasonal component at this frequency, so the run stops
 			// with a localized message.
-			if (TimeSeriesPlotsModel.TimeFrequencyType == TimeFrequency.BiYearly)
+			if (TimeSeriesPlotsModel.TimeFrequencyType == TimeFrequency.Yearly)
 			{
 				throw new Exception(Localizable.Messages.TimeSeriesSmoothingNoSeasonalityOnYearlyFrequency.Text);
 			}
@@ -107,7 +107,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			var args = new TimeSeriesPlotsRArguments
 			{
-				SourceFilePath = sourceFilePath,
+				SourceFilePath = SourceFilePath,
 				OutputFilePaths = destOutputFilePaths
 			};
 

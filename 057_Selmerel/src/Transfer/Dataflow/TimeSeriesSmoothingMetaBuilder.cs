@@ -33,7 +33,7 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
                     if (
                         TimeSeries.HasProperty(modelName)
                         && TimeSeries.GetProperty(modelName).SmoothingMethodType
-                            == TimeSeriesSmoothingMethodType.SimpleMovingWindows
+                            == SmoothingMethod.SimpleMovingAverage
                     )
                     {
                         variableSpecificOutput.Children.Add(GetMovingAverageMeta());
@@ -175,7 +175,7 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
             if (
                 TimeSeries.HasProperty(modelName)
                 && TimeSeries.GetProperty(modelName).SmoothingMethodType
-                    != TimeSeriesSmoothingMethodType.SimpleMovingWindows
+                    != SmoothingMethod.SimpleMovingAverage
                 && !TimeSeries.Layout.Fields[modelName, true].IsTimeVariable
             )
             {

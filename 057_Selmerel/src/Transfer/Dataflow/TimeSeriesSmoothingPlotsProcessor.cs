@@ -59,7 +59,7 @@ internal class TimeSeriesSmoothingPlotsProcessor : PlotProcessorBase
 		object[] array = ((IDataObject)obj).GetValues().ToArray();
 		// The time value is wrapped in quotes so it is emitted as a string label rather than as a
 		// number.
-		HTMLWriter.Write(plotProvider.GetSingleDataRecord("\"" + array[0].ToString().UnEscapeString() + "\""));
+		HTMLWriter.Write(plotProvider.GetSingleDataRecord(new object[] { "\"" + array[0].ToString().UnEscapeString() + "\"" }));
 		plotHandler.AssignProperties(array, TimeSeriesSmoothingView, HTMLWriter);
 		((PlotProviderBase)plotProvider).plotPropertiesBase.DataSetCount++;
 	}

@@ -62,7 +62,7 @@ namespace Selmerel.Transfer.Dataflow
         protected override void RightEndOfInput()
         {
             // The index must be finalized before lookups begin in ReleaseRecords.
-            SearchableIndex?.EndOfInput(null, true);
+            SearchableIndex?.EndOfInput();
 
             _IsRightClosed = true;
             if (_IsLeftClosed)

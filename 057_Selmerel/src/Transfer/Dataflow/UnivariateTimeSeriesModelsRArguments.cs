@@ -61,7 +61,7 @@ namespace Selmerel.Transfer.Dataflow
             DataflowItemDataUnivariateTimeSeriesModels ItemData = (DataflowItemDataUnivariateTimeSeriesModels)itemdata;
             UnivariateModel = GetUnivariateModelType(ItemData.UnivariateModelMethodType);
             // Box-Cox is passed as the literal "NULL" when disabled and "auto" otherwise.
-            BoxCoxTransform = ItemData.BoxCoxTransformationType == BoxCoxTransformationType.Disable ? "NULL" : "auto";
+            BoxCoxTransform = ItemData.BoxCoxTransformationType == BoxCoxTransformation.NULL ? "NULL" : "auto";
             TslmRegressor = GetTslmRegressor(ItemData.TSLMRegressorType);
             EnableConfidenceInterval = ItemData.EnableConfidenceLevel;
             OutofSamplePeriodCount = ItemData.OutofSamplePerioudCount;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Localization;
-using DynamicProxyLibrary;
 using WcfSamples.DynamicProxy;
 using System.Reflection;
 

@@ -8,5 +8,6 @@ namespace Selmerel.Transfer.Dataflow
         VarIdent,
         VarExp,
         VarPower,
+        None,
     }
 }

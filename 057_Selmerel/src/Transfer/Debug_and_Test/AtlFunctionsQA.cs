@@ -6,6 +6,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Parser;
 using Selmerel.Transfer.Server;
 using AtlScriptInfo = Selmerel.Transfer.Dataflow.AtlScriptInfo;
+using CheckPdfTypePyArguments = Selmerel.DataTransfer.CheckPdfTypePyArguments;
 
 namespace Selmerel.Transfer.Debug_and_Test;
 
@@ -32,7 +33,7 @@ public static class AtlFunctionsQA
             if (JaldaLinContext.IsCloudDeployment && CloudPath.IsCloudPath(pdfFilePath))
             {
                 var fileExtension = FilePath.GetExtension(pdfFilePath);
-                localPdfPath = CloudPath.GetLocalCopy(pdfFilePath, fileExtension, fileContext: null);
+                localPdfPath = CloudPath.GetLocalCopy(pdfFilePath, fileExtension, context: null);
                 args = new CheckPdfTypePyArguments { SourceFilePath = localPdfPath };
                 args.PathsToDelete.Add(localPdfPath);
             }

@@ -254,7 +254,7 @@ public static class ODataUrlAndAqlBuilderTest
         var dataProvider = (DataProviderType)Enum.Parse(typeof(DataProviderType), dataProviderType);
         var databaseInfo = new DatabaseInfo{ DataProvider = dataProvider };
 
-        var sqlBuilder = new ExpressionToSqlConverter(databaseInfo);
+        var sqlBuilder = new ExpressionToSqlConverter(databaseInfo, false);
 
         var aeExpression = LangProcessor.BuildAndTypeCheckExpression(expression);
   

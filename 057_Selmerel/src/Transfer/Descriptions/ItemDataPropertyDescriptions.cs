@@ -108,7 +108,7 @@ public static class ItemDataPropertyDescriptions
             },
             {
                 // Item Data Properties : Transform Component
-                typeof(Dataflow.DataflowItemDataExpressionList), new()
+                typeof(DataflowItemDataExpressionList), new()
                 {
                     { "Layout", new()
                     {
@@ -156,7 +156,7 @@ public static class ItemDataPropertyDescriptions
             },
             {
                 // Item Data Properties : Code Lookup (Map) Component
-                typeof(Dataflow.DataflowItemDataCodeLookupMap), new()
+                typeof(DataflowItemDataCodeLookupMap), new()
                 {
                     { "LookupList", new()
                     {
@@ -174,7 +174,7 @@ public static class ItemDataPropertyDescriptions
                     {
                         Name = "UnmappedValueOption",
                         Description = "How to handle values that don't match any lookup entries",
-                        Type = nameof(Dataflow.UnmappedValueOption)
+                        Type = nameof(UnmappedValueOption)
                     } },
                     { "UnmappedValueDefault", new()
                     {
@@ -186,7 +186,7 @@ public static class ItemDataPropertyDescriptions
             },
             {
                 // Item Data Properties : Denormalize Component
-                typeof(Dataflow.DataflowItemDataDenormalize), new()
+                typeof(DataflowItemDataDenormalize), new()
                 {
                     { "KeyFieldNames", new()
                     {
@@ -198,7 +198,7 @@ public static class ItemDataPropertyDescriptions
                         {
                             Name = "DenormalizeType",
                             Description = "Type of denormalization to perform (SequenceBased or PivotValueBased)",
-                            Type = nameof(Dataflow.DenormalizeType)
+                            Type = nameof(DenormalizeType)
                         } },
                     { "PivotFieldValues", new()
                     {
@@ -283,7 +283,7 @@ public static class ItemDataPropertyDescriptions
             },
             {
                 // Item Data Properties : File Lookup (Map) Component
-                typeof(Dataflow.DataflowItemDataFileLookupMap), new()
+                typeof(DataflowItemDataFileLookupMap), new()
                 {
                     { "FilePath", new()
                     {
@@ -494,7 +494,7 @@ public static class ItemDataPropertyDescriptions
                         {
                             Name = "DbWriterOptions.InsertOptions",
                             Description = "Controls the insert mode: SingleInsert, ArrayInsert, BulkInsert, or SQLLoader.",
-                            Type = nameof(Dataflow.InsertOptions)
+                            Type = nameof(InsertOptions)
                         }
                     },
                     { "DbWriterOptions.BulkCopyOptions", new()
@@ -508,7 +508,7 @@ public static class ItemDataPropertyDescriptions
             },
             {
                 // Item Data Properties : Database Lookup (Map) Component
-                typeof(Dataflow.DataflowItemDataDbLookupMap), new()
+                typeof(DataflowItemDataDbLookupMap), new()
                 {
                     { "TableInfo", new()
                         {

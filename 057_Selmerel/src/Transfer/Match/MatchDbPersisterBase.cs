@@ -55,7 +55,7 @@ abstract class MatchDbPersisterBase : ConcurrentQueuedProcessor<MatchEngineRecor
 	{
 		base.OnInitialize();
 
-		SavedQgramMasters = new(isPersisting: false, maxMemoryItemCount: 10000);
+		SavedQgramMasters = new(commitCount: 10000);
 		SavedQgramMasters.Initialize();
 	}
 

@@ -83,7 +83,7 @@ class MatchDbPersisterDb : MatchDbPersisterBase
 
 	DbWriterForInsert CreateWriter(Table table)
 	{
-		var writer = new DbWriterForInsert(table, DbInfo, isolatedConnection: true);
+		var writer = new DbWriterForInsert(table, DbInfo);
 		// Writer errors are passed on as unhandled exceptions of this processor.
 		writer.UnhandledException += (_, info) => RaiseUnhandledException(info);
 		writer.Initialize();

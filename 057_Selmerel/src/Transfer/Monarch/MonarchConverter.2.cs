@@ -318,7 +318,7 @@ public class MonarchConverter
             region.LineCount = template.sample.line.Length;
         }
 
-        region.Pattern.PatternText = GetPattern(template.mask);
+        ((LinePattern)region.Pattern).PatternText = GetPattern(template.mask);
 
         // Checked after the region is built, so a multicolumn template always aborts the whole
         // conversion.

@@ -55,7 +55,7 @@ internal class MonarchExpressionConverter: ExpressionWriter
    public override void Identifier(AeIdentifier node)
    {
       // A literal pushes nothing; the stack depends on the writer for literal output.
-      if (node.ObjectType == RuleObjectType.Literal)
+      if (node.ObjectType == RuleObjectType.Value)
          return;
       // A bracketed name loses its first and last characters: "[Net Amount]" becomes "Net Amount".
       // Only a leading "[" is checked; the last character is dropped without being checked.

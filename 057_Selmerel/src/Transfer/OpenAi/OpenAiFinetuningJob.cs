@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using Selmerel.Core;
-using OpenAI.GPT3.ObjectModels.ResponseModels.FineTuneResponseModels;
+using Betalgo.Ranul.OpenAI.ObjectModels.ResponseModels.FineTuneResponseModels;
 
 namespace Selmerel.Transfer.OpenAi;
 

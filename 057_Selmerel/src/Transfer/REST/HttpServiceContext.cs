@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using ResponseMetaHandler = Selmerel.DataTransfer.REST.ResponseMetaHandler;
 using System.IO;
 using System.Net;
 using System.Threading;

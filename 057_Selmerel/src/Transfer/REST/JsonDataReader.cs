@@ -36,7 +36,7 @@ public class JsonDataReader : IDataReaderRest
 
     private IDataObject Read(JsonTextReader reader, IMetaObject meta)
     {
-        var parser = JsonRecordParserFactory.CreateInstance(meta: meta, doNotOverrideDefaults: DoNotOverrideDefaults);
+        var parser = JsonRecordParserFactory.CreateInstance(null, meta, DoNotOverrideDefaults);
         RecordObject newObj = parser.ParseJson(reader);
         // An empty parse still yields a record for the meta, never null.
         return newObj ?? new RecordObject(meta);

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Selmerel.Core;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json.Schema;
+using NJsonSchema;
 
 namespace Selmerel.Transfer.Rest;
 
@@ -12,57 +10,53 @@ namespace Selmerel.Transfer.Rest;
 /// </summary>
 public class JsonSchemaBuilder
 {
-    private readonly Dictionary<string, JSchema> Schemas = new();
+    private readonly Dictionary<string, JsonSchema> Schemas = new();
 
-    public JSchema Build(AType aType)
+    public JsonSchema Build(AType aType)
     {
-        JSchema schema = BuildImp(aType);
+        JsonSchema schema = BuildImp(aType);
         AddDefinitions(schema);
 
         return schema;
     }
 
-    public JSchema Build(IMetaObject meta)
+    public JsonSchema Build(IMetaObject meta)
     {
-        JSchema schema = BuildImp(meta);
+        JsonSchema schema = BuildImp(meta);
         AddDefinitions(schema);
 
         return schema;
     }
 
     /// <summary>
-    /// Copies every cached AType schema into a "definitions" extension entry on the root. A build
-    /// from IMetaObject adds nothing to the cache, so it gets an empty object unless an AType build
-    /// ran earlier on this instance.
+    /// Copies every cached AType schema into the "definitions" of the root. A build from
+    /// IMetaObject adds nothing to the cache, so it gets no definitions unless an AType build ran
+    /// earlier on this instance.
     /// </summary>
-    private void AddDefinitions(JSchema schema)
+    private void AddDefinitions(JsonSchema schema)
     {
-        var jObject = new JObject();
-
-        foreach (KeyValuePair<string, JSchema> keyValuePair in Schemas)
+        foreach (KeyValuePair<string, JsonSchema> keyValuePair in Schemas)
         {
-            jObject.Add(keyValuePair.Key, keyValuePair.Value);
+            schema.Definitions[keyValuePair.Key] = keyValuePair.Value;
         }
-
-        schema.ExtensionData["definitions"] = jObject;
     }
 
     /// <summary>
     /// IMetaObject schemas are never cached, so a structure that refers to itself would recurse
     /// without end here. Properties.Add fails if an element, reference and child share a name.
     /// </summary>
-    private JSchema BuildImp(IMetaObject meta)
+    private JsonSchema BuildImp(IMetaObject meta)
     {
-        var schema = new JSchema
+        var schema = new JsonSchema
         {
             Title = meta.Name,
-            Type = JSchemaType.Object,
+            Type = JsonObjectType.Object,
             Description = meta.GetDescription()
         };
 
         foreach (IMetaElement element in meta.Elements)
         {
-            schema.Properties.Add(element.Name, new JSchema
+            schema.Properties.Add(element.Name, new JsonSchemaProperty
             {
                 Type = GetJSchemaType(element.DataType),
                 Description = element.GetDescription()
@@ -71,38 +65,38 @@ public class JsonSchemaBuilder
 
         foreach (IMetaObject mmb in meta.Referenced)
         {
-            schema.Properties.Add(mmb.Name, BuildImp(mmb));
+            schema.Properties.Add(mmb.Name, new JsonSchemaProperty { Reference = BuildImp(mmb) });
         }
 
         // Each child becomes an array property whose items follow the child schema, for example
         // orderItems as an array of item objects.
         foreach (IMetaObject obj in meta.Children)
         {
-            JSchema childSchema = BuildImp(obj);
+            JsonSchema childSchema = BuildImp(obj);
 
-            var objectSchema = new JSchema
+            var objectSchema = new JsonSchemaProperty
             {
-                Type = JSchemaType.Array
+                Type = JsonObjectType.Array,
+                Item = childSchema
             };
 
-            objectSchema.Items.Add(childSchema);
             schema.Properties.Add(obj.Name, objectSchema);
         }
 
         return schema;
     }
 
-    private JSchema BuildImp(AType aType)
+    private JsonSchema BuildImp(AType aType)
     {
         // The lookup uses the name field but the store below uses Name; reuse depends on both
         // holding the same text.
-        if (Schemas.TryGetValue(aType.name, out JSchema def))
+        if (Schemas.TryGetValue(aType.name, out JsonSchema def))
             return def;
 
-        var schema = new JSchema
+        var schema = new JsonSchema
         {
             Title = aType.name,
-            Type = JSchemaType.Object,
+            Type = JsonObjectType.Object,
             Description = aType.Description
         };
 
@@ -112,67 +106,66 @@ public class JsonSchemaBuilder
 
         foreach (AColumn column in aType.columns)
         {
-            schema.Properties.Add(column.name, new JSchema
+            schema.Properties.Add(column.name, new JsonSchemaProperty
             {
                 Type = GetJSchemaType(column.dataType),
                 Description = column.Description
             });
 
             if (column.isRequired)
-                schema.Required.Add(column.Name);
+                schema.RequiredProperties.Add(column.Name);
         }
 
         foreach (AMember member in aType.members)
         {
-            JSchema childSchema = BuildImp(member.aType);
+            JsonSchema childSchema = BuildImp(member.aType);
 
             if (member.isCollection)
             {
-                var objectSchema = new JSchema
+                var objectSchema = new JsonSchemaProperty
                 {
-                    Type = JSchemaType.Array
+                    Type = JsonObjectType.Array,
+                    Item = childSchema
                 };
-
-                objectSchema.Items.Add(childSchema);
 
                 schema.Properties.Add(member.name, objectSchema);
             }
             else
             {
-                schema.Properties.Add(member.name, childSchema);
+                schema.Properties.Add(member.name, new JsonSchemaProperty { Reference = childSchema });
             }
         }
 
         return schema;
     }
 
-    private JSchemaType? GetJSchemaType(string dataTypeStr)
+    private JsonObjectType GetJSchemaType(string dataTypeStr)
     {
         // A blank or unparseable type name falls back to String instead of failing.
         if (string.IsNullOrWhiteSpace(dataTypeStr) || !EnumProcessor.TryParse(dataTypeStr, out DataType dataType))
-            return JSchemaType.String;
+            return JsonObjectType.String;
 
         return GetJSchemaType(dataType);
     }
 
-    private static JSchemaType? GetJSchemaType(DataType dataType)
+    private static JsonObjectType GetJSchemaType(DataType dataType)
     {
         switch (dataType)
         {
             case DataType.Int32:
-                return JSchemaType.Integer;
+                return JsonObjectType.Integer;
             case DataType.Double:
             case DataType.Float:
-                return JSchemaType.Number;
+                return JsonObjectType.Number;
             case DataType.Boolean:
-                return JSchemaType.Boolean;
+                return JsonObjectType.Boolean;
             case DataType.String:
-                return JSchemaType.String;
+                return JsonObjectType.String;
             case DataType.Object:
-                return JSchemaType.Object;
+                return JsonObjectType.Object;
             // Types without a mapping, DateTime among them, come out as String.
             default:
-                return JSchemaType.String;
+                return JsonObjectType.String;
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Reflection;
 using Selmerel.Core;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Schema;
+using NJsonSchema;
 
 namespace Selmerel.Transfer.Rest;
 
@@ -81,7 +81,7 @@ public class JsonTesters
         });
 
         var builder = new JsonSchemaBuilder();
-        JSchema? schema = builder.Build(aObject.Top);
+        JsonSchema? schema = builder.Build(aObject.Top);
 
         WriteSchema(schema);
     }
@@ -92,7 +92,7 @@ public class JsonTesters
         MetaObject meta = BuildMeta();
 
         var builder = new JsonSchemaBuilder();
-        JSchema? schema = builder.Build(meta);
+        JsonSchema? schema = builder.Build(meta);
 
         WriteSchema(schema);
     }
@@ -101,14 +101,14 @@ public class JsonTesters
     /// The writers are disposed in reverse order, so the JSON writer flushes before the stream
     /// closes. Each run overwrites the same output file.
     /// </summary>
-    private static void WriteSchema(JSchema schema)
+    private static void WriteSchema(JsonSchema schema)
     {
         using Stream file =
             CPFileStream.CreateWrite(@"c:\test data\schemaOutput.json");
         using var writer = new StreamWriter(file);
         using var schemaJsonTextWriter = new JsonTextWriter(writer);
 
-        schema.WriteTo(schemaJsonTextWriter);
+        schemaJsonTextWriter.WriteRawValue(schema.ToJson());
     }
 
     /// <summary>

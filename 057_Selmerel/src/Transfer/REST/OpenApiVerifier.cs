@@ -1,6 +1,9 @@
 using Selmerel.Core;
+using Selmerel.Core.RestApi;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
+using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
+using DataflowItemDataSharedRestApiConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedRestApiConnection;
 
 namespace Selmerel.Transfer.REST
 {

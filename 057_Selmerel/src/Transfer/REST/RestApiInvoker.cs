@@ -4,7 +4,6 @@ using System.Threading;
 using System.Net;
 using static Selmerel.Core.JaldaLinContext;
 using static Selmerel.Core.RestApiHelper;
-using static Selmerel.DataContracts.AuthExtensionMethods;
 using static Selmerel.DataTransfer.REST.RestOpenApiExtensionMethods;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.DataTransfer.REST;
@@ -14,8 +13,6 @@ using Selmerel.DataTransfer.REST.Authenticators;
 using static Selmerel.Localization.Localizable;
 using RestSharp;
 using Parameter = RestSharp.Parameter;
-using static Selmerel.Core.ExceptionMessageExtractor;
-using RestResponse = Selmerel.DataTransfer.REST.RestResponse;
 using DataflowItemDataRestOpenApi = Selmerel.Transfer.Dataflow.DataflowItemDataRestOpenApi;
 
 namespace Selmerel.Transfer.Rest
@@ -332,7 +329,7 @@ namespace Selmerel.Transfer.Rest
         {
             if (IsQaOrDebugOrInstrumentationOn)
             {
-                Context?.AddTrace(string.Format(Messages.MakingCallToResourceP0.Text, JoinPath(false, requestContext.RestClient.BaseUrl.OriginalString, requestContext.ResolvedResource)));
+                Context?.AddTrace(string.Format(Messages.MakingCallToResourceP0.Text, JoinPath(false, requestContext.RestClient.Options.BaseUrl.OriginalString, requestContext.ResolvedResource)));
             }
         }
 

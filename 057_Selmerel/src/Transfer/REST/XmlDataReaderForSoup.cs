@@ -106,7 +106,7 @@ namespace Selmerel.Transfer.Rest
             var meta = xmlMetaObjectBuilder.BuildWithString(xmlLayout.XmlSchemaText, new System.Xml.XmlQualifiedName(topMetaName), false);
             xmlLayout.TopMeta = meta;
 
-            xmlLayout.ProcessSourcePaths();
+            xmlLayout.ProcessSourcePaths(null);
 
             // The parse uses the same reference-stripped text that the schema was built from, so
             // the layout and the data agree.

@@ -8,7 +8,7 @@ namespace Selmerel.Transfer.Server;
 /// Runs SQL built from the context and returns each row as a data object shaped by the select
 /// items.
 /// </summary>
-public class AdmDataReaderSql:BaseDataReader
+public class AdmDataReaderSql:BaseDataReader, IRecordReader
 {
 	private readonly IDbCommand Command;
 	private readonly AdmRuntimeContext Context;
@@ -22,7 +22,7 @@ public class AdmDataReaderSql:BaseDataReader
 		// The query, connection, command and reader all open in the constructor, so creating this
 		// reader runs the query at once.
 		SqlQueryText = sqlQueryText??context.BuildSql();
-		Connection = Context.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Records,false);
+		Connection = Context.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Records);
 		Command = context.DbInfo.CreateCommand(SqlQueryText);
 		
 		Reader = context.DbInfo.GetProvider()
@@ -61,7 +61,7 @@ public class AdmDataReaderSql:BaseDataReader
 
 	private IDataObject CreateDataObject(IReadOnlyCollection<object?> values)
 	{
-		var rs = new CDataObject(Meta, parent: null, cache: null);
+		var rs = new CDataObject(Meta, parent: null, pathCache: null);
 		for (var index = 0; index < values.Count; index++)
 		{
 			Context.AqlNodeInfo.OrderedSelectItems[index].SetValue(rs,values.GetAt(index));

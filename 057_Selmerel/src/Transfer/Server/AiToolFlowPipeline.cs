@@ -125,7 +125,7 @@ namespace Selmerel.Transfer.Server
             if (RequestItem is not DataflowChainItem requestItem)
                 return;
 
-            var task = TaskRunner.CreateNextTask(requestItem);
+            var task = TaskRunner.CreateNextTask(requestItem, null);
             requestItem.Process(task);
         }
 

@@ -3,8 +3,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using RestSharp;
-using RestSharp.Serialization;
-using RestSharp.Serialization.Json;
+using RestSharp.Serializers.NewtonsoftJson;
 
 namespace Selmerel.Transfer.Server
 {
@@ -16,11 +15,11 @@ namespace Selmerel.Transfer.Server
     {
         private RestApiContext _ApiContext;
         private RestRequest _Request;
-        private IRestSerializer _Serializer;
+        private JsonNetSerializer _Serializer;
 
         public ApiClientLogsBuilder(IServerComponentHost host, DateTime requestTime, DateTime responseTime, double? durationMs) : base(host, requestTime, responseTime, durationMs)
         {
-            _Serializer = new JsonSerializer();
+            _Serializer = new JsonNetSerializer();
         }
 
         public void SaveApiLogs(RestApiContext apiContext, RestRequest request)
@@ -43,18 +42,18 @@ namespace Selmerel.Transfer.Server
             
             var item = new ApiClientLogItem
             {
-                Host = restClient.BaseUrl.Host,
+                Host = restClient.Options.BaseUrl.Host,
                 Method = _Request.Method.GetDescription(),
                 Resource = _Request.Resource,
-                Url = $"{restClient.BaseUrl}{_ApiContext.ResolvedResource}",
+                Url = $"{restClient.Options.BaseUrl}{_ApiContext.ResolvedResource}",
                 CreateDtTm = DateTime.UtcNow,
-                Protocol = restClient.BaseUrl.Scheme.ToUpper(),
+                Protocol = restClient.Options.BaseUrl.Scheme.ToUpper(),
                 RemoteIp = GetRemoteIp(restClient),
                 BodySize = GetBodySize(_Request),
                 RequestHeaderSize = GetRequestHeaderSize(_Request),
                 RequestContentType = _ApiContext.ItemData.InputContentType ?? "application/json",
                 RequestTime = RequestTime,
-                RequestHeadersSerialized = SerializeHeaders(_Request.Parameters),
+                RequestHeadersSerialized = SerializeHeaders(_Request.Parameters.ToList()),
                 ClientIp = GetClientIp(),
                 ErrorInfo = responseContent.ErrorMessage?.GetXml() ?? null,
                 ServerName = responseContent.ServerName ?? null,
@@ -87,7 +86,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                return System.Net.Dns.GetHostAddresses(request.BaseUrl.Host)[0].ToString();
+                return System.Net.Dns.GetHostAddresses(request.Options.BaseUrl.Host)[0].ToString();
 
             }
             catch (Exception e)

@@ -18,7 +18,7 @@ namespace Selmerel.Transfer.Server
         private List<NameValue> ResponseHeaders;
         
         public ApiPublishingLogsBuilder(IServerComponentHost host, DateTime? requestTime)
-            : base(host, requestTime)
+            : base(host, requestTime, null)
         {
             ResponseHeaders = new List<NameValue>();
         }
@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Server
             if (!info.IsContextLess)
                 return SaveWithContext(info);
 
-            return new EndpointRequest(info, context);
+            return new EndpointRequest(info, context, null);
         }
 
         /// <summary>
@@ -146,7 +146,7 @@ namespace Selmerel.Transfer.Server
             
             headers.ForEach(header =>
             {
-                restSharpParams.Add(new Parameter(header.Name, header.Value, ParameterType.HttpHeader));
+                restSharpParams.Add(new HeaderParameter(header.Name, header.Value));
             });
             return SerializeHeaders(restSharpParams);
         }

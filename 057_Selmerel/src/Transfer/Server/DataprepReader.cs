@@ -83,7 +83,7 @@ namespace Selmerel.Transfer.Server
                 return null;
             }
 
-            return _ReaderDataflow.CurrentRecord;
+            return (RecordObject)_ReaderDataflow.CurrentRecord;
         }
     }
 }

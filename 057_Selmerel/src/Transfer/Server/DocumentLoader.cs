@@ -56,7 +56,7 @@ namespace Selmerel.Transfer.Server
         private static object? LoadItemFromReportModel(string filePath)
         {
             // The current project archive is passed when one exists; otherwise null is passed.
-            return UdDocument.Load(filePath, JaldaLinContext.Client.ProjectController?.GetArchive());
+            return UdDocument.Load(filePath, JaldaLinContext.Client.ProjectController?.GetArchive() as IProjectContext);
         }
 
         private static object? LoadItemFromCar(string filePath, string? startItem)

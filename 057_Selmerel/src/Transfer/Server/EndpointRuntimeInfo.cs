@@ -4,7 +4,7 @@ using Selmerel.Transfer.Dataflow;
 using System.Net;
 using Selmerel.DataContracts;
 using EndpointResponse = Selmerel.Core.EndpointResponse;
-using DataflowItemDataRestRequest = Selmerel.Transfer.Dataflow.DataflowItemDataRestRequest;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer.Server;
@@ -54,7 +54,7 @@ public class EndpointRuntimeInfo
         return result;
     }
 
-    public RecordObject GetRequestRecord(EndpointRequest request)
+    public RecordObject GetRequestRecord(IEndpointRequest request)
     {
         return Request?.ToRecordObject(request);
     }

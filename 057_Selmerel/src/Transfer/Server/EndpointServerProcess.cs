@@ -39,7 +39,7 @@ internal class EndpointServerProcess(IServerComponentHost host, Job job)
         monitoringInfo.Name = Name;
         monitoringInfo.ServerName = Environment.MachineName;
 
-        var chain = DataflowChain.BuildJobChain(monitoringInfo, Job);
+        var chain = DataflowChain.BuildJobChain(monitoringInfo, Job, Job.Id);
 
         Pipeline = CreatePipeline(chain);
         Pipeline.Initialize();

@@ -79,9 +79,8 @@ public class JobInfoWriter : JobInfoWriterBase
             {
                 //Pull the update query from the persister and execute it
                 using var connection = _process.Host.CreateAndOpenConnection(HostConnectionUsage.SaveJobInfo);
-                // Queries are logged on every attempt except the last; when tryCount is 1, no
-                // attempt logs its query.
-                var result = _persister.UpdateWithParameters(jobInfo, connection, logQuery: i != tryCount-1);
+                // A result of 0 comes back instead of an error, so the loop can try again.
+                var result = _persister.UpdateWithParameters(jobInfo, connection, suppressError: true);
 
                 // If all attempts return 0, the method ends without an error or a log entry. Only
                 // exceptions are reported.
@@ -144,7 +143,7 @@ public class JobInfoWriterPreview : JobInfoWriterBase
             {
                 //Pull the update query from the persister and execute it
                 using var connection = _process.Host.CreateAndOpenConnection(HostConnectionUsage.SaveJobInfo);
-                var result = _persister.UpdateWithParameters(jobInfo, connection, logQuery: i != tryCount - 1);
+                var result = _persister.UpdateWithParameters(jobInfo, connection, suppressError: true);
 
                 if (result is 0)
                 {

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using DataflowItemDataRestEndpointErrorHandler = Selmerel.DataTransfer.REST.DataflowItemDataRestEndpointErrorHandler;
 using Selmerel.Persistence;
 using Rebex.IO.Compression;
 using System;
@@ -37,6 +38,15 @@ namespace Selmerel.Transfer.Server
         private FileConnectionInfos _fileConnectionInfos = null;
 
         #endregion
+
+        /// <summary>
+        /// The REST endpoint error handler actions held in the archive's flows. Every flow file is
+        /// loaded to find them.
+        /// </summary>
+        public IEnumerable<FlowDocumentItemAction> RestEndpointErrorHandlers =>
+            GetFileList(FileType.Flow)
+                .SelectMany(item => FlowDocument.Load(item, this).Actions)
+                .Where(action => action.ItemData is DataflowItemDataRestEndpointErrorHandler);
 
         public virtual IEnumerable<SharedItemInfo> SharedItemInfos
         {

@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Server
             }
 
             // Either way, building this archive makes its project the global Project.Current.
-            Project.Current = ArchiveProject ??= Project.Load(projectFilePath, new FileType[1], fileContext: fileContext);
+            Project.Current = ArchiveProject ??= Project.Load(projectFilePath, new FileType[1], context: fileContext);
         }
 
         /// <summary>

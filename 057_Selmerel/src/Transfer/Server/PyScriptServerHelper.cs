@@ -85,7 +85,7 @@ public static class PyScriptServerHelper
             }
             string tempFilePath = TempFileManager.GetTempFileName("InsP");
             PyArgumentsBase PyArguments = new PyArgumentsBase() { PyScriptResourceName = PyScript };
-            PyArguments.CreateArguments();
+            PyArguments.CreateArguments(null);
             ProcessStartInfo process = new ProcessStartInfo(pyExeLocation);
             process.RedirectStandardInput = true;
             process.RedirectStandardOutput = true;

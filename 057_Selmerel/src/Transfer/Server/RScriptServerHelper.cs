@@ -86,7 +86,7 @@ public static class RScriptServerHelper
             string tempFilePath = TempFileManager.GetTempFileName("InsP");
             RArgumentsBase RArguments = new RArgumentsBase() { RScriptResourceName = RScript };
 
-            RArguments.CreateArguments();
+            RArguments.CreateArguments(null);
             ProcessStartInfo process = new ProcessStartInfo(rExeLocation);
             process.RedirectStandardInput = true;
             process.RedirectStandardOutput = true;
@@ -184,7 +184,7 @@ public static class RScriptServerHelper
             string rExeLocation = JaldaLinContext.ServerConnectPropertiesGeneral.RExeDirectory?.ToString() + (JaldaLinContext.IsLinux ? "RScript" : @"\RScript.exe");
             RArgumentsBase RArguments = new RArgumentsBase() { RScriptResourceName = "ExtractModelHeaders.R" };
 
-            RArguments.CreateArguments();
+            RArguments.CreateArguments(null);
             ProcessStartInfo process = new ProcessStartInfo(rExeLocation);
             process.RedirectStandardInput = true;
             process.RedirectStandardOutput = true;

@@ -50,7 +50,7 @@ namespace Selmerel.Transfer.Server
                 var user = CheckAndGetScheduleSecurityUserInfo(userInfo);
 
                 response.Result = _scheduledJobPersister
-                    .GetItemsLight(user)
+                    .GetItems(user)
                     .Where(x => x.IsDisposable == false)
                     .ToArray();
 

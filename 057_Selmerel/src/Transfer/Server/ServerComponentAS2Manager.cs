@@ -186,7 +186,7 @@ namespace Selmerel.Transfer.Server
             {
                 ScheduledTaskId = itemId,
                 DroppedFilePath = filePath,
-                Status = DroppedFileStatus.Queued,
+                Status = DroppedFileStatus.DropCompleted,
                 LastMonitored = System.DateTime.UtcNow,
                 CreatedBy = createdBy
             };

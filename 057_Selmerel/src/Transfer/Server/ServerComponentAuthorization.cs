@@ -340,7 +340,7 @@ namespace Selmerel.Transfer.Server
                         Value = MakeName(roleName),
                     }
                 };
-                var userFilters = new UserInfoPersister(Host).GetItems(connection, filter);
+                var userFilters = new UserInfoPersister(Host).Query(filter, connection);
 
                 return userFilters.ToList();
             }
@@ -473,6 +473,25 @@ namespace Selmerel.Transfer.Server
                     .Select(ee => ee).ToArray(),
                 _ => SecurableResources.UrlResources.Select(ee => ee).ToArray()
             };
+        }
+
+        /// <summary>
+        /// Not tied to a user: every resource of the named types (enum names, any case) is listed
+        /// unauthorized, with its name, uri and description.
+        /// </summary>
+        public ResourcePermission[] GetPermissions(string[] resourceTypes)
+        {
+            return resourceTypes
+                .Select(type => Enum.Parse<SecurableResourceType>(type, true))
+                .SelectMany(GetResources)
+                .Select(resource => new ResourcePermission
+                {
+                    IsAuthorized = false,
+                    CommandName = resource.Name,
+                    UriTemplate = resource.Uri,
+                    Description = resource.Description
+                })
+                .ToArray();
         }
 
         public User GetUser(string userName)

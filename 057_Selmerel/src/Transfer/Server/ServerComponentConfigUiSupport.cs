@@ -766,7 +766,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
 
         // A changed archive removes the old endpoints and files. An unchanged archive only evicts
         // the cached archive so that it is reloaded.
-        if (!newDeployment.ArchiveIsSame(existingDeploymentFromDb))
+        if (!Selmerel.Core.DeploymentExtensionMethod.ArchiveIsSame(newDeployment, existingDeploymentFromDb))
         {
             RemoveDeploymentRelatedItems(existingDeploymentFromDb);
             return;
@@ -1465,7 +1465,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             }
             else
             {
-                _clusterSettingsPersister.UpdateWithParameters(properties, conn, tree: false);
+                _clusterSettingsPersister.UpdateWithParameters(properties, conn);
             }
             RaiseConfigModifiedEvents(raiseEvents, userInfo);
         }
@@ -1992,7 +1992,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             }
             else
             {
-                _profilePersister.UpdateWithParameters(profile, conn, tree: false);
+                _profilePersister.UpdateWithParameters(profile, conn);
             }
 
             // The host reloads only when the saved profile is the one it is currently running
@@ -2158,7 +2158,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         {
             using var conn = request.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
             var persister = new ServerProfilePersister(request.DbInfo);
-            persister.UpdateWithParameters(request.Profile, conn, tree: false);
+            persister.UpdateWithParameters(request.Profile, conn);
         }
         catch (Exception ex)
         {

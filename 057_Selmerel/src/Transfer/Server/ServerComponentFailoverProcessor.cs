@@ -43,7 +43,7 @@ namespace Selmerel.Transfer.Server
 		{
 			var persister = new PersisterSqlCodeDomBuilder(typeof (ServerHealthInfo), Host.DbInfo);
 			var serverInfo = new ServerHealthInfo {Status = ServerStatus.Failed};
-			var sqlUpdate = persister.BuildUpdateCodeDom(serverInfo, new[] { "READPAST", "ROWLOCK", "UPDLOCK" }, null);
+			var sqlUpdate = persister.BuildUpdateCodeDom(serverInfo, new[] { "READPAST", "ROWLOCK", "UPDLOCK" });
 
 			sqlUpdate.Where.AddBinaryExpression("Status", Host.Name, SqlBinaryOperatorType.Equal);
 			// Cutoff is construction time minus 600 seconds; a server built at 12:10:00 matches

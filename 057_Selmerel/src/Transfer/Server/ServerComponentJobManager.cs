@@ -449,7 +449,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                     break;
                 case JobManagementAction.SaveJobInfo:
                     var process = GetRunningProcess(e.JobId);
-                    process?.JobInfoWriter.SaveJobInfo(true, JobInfo.Priority.Immediate);
+                    process?.JobInfoWriter.SaveJobInfo(true);
                     break;
             }
         }

@@ -321,7 +321,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
             return;
         }
 
-        process.JobInfoWriter.SaveJobInfo(runningProcess: true);
+        process.JobInfoWriter.SaveJobInfo(saveMonitoringInfo: true);
         // Reaching the lines below means a process is being removed while its status still counts
         // as running. That case is reported as an error event and as a job trace entry.
         if (!process.Status.IsRunning())

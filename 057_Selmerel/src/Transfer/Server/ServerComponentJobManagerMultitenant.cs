@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.Server
             {
                 var sendContext = MassTransit.Pipe.Execute<MassTransit.PublishContext<StartJobQueueMessage>>(ctx =>
                 {
-                    ctx.Headers.Set<string>("TenantName", Host.Name);
+                    ctx.Headers.Set("TenantName", Host.Name);
                     ctx.Headers.Set("JobId", jobId);
                 });
                 
@@ -118,7 +118,7 @@ namespace Selmerel.Transfer.Server
             {
                 var sendContext = MassTransit.Pipe.Execute<MassTransit.PublishContext<StartNonJobQueueMessage>>(ctx =>
                 {
-                    ctx.Headers.Set<string>("TenantName", Host.Name);
+                    ctx.Headers.Set("TenantName", Host.Name);
                     ctx.Headers.Set("JobId", jobId);
                 });
                 

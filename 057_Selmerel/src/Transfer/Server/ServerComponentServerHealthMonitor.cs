@@ -76,7 +76,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
 
             using (var con = Host.CreateAndOpenConnection())
             {
-                EventPersister.InsertWithParameters(serverEvent, dbConnection: con);
+                EventPersister.InsertWithParameters(serverEvent, false, con);
             }
 
             ErrorLogWrittenCount = 0;
@@ -520,7 +520,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
         {
             using (var con = JaldaLinContext.MultitenantConfig.TenantDbInfo.CreateAndOpenConnection())
             {
-                return EventPersister.QueryCountLong(filter, con);
+                return EventPersister.QueryCount(filter, con);
             }
         }
         catch (Exception ex)

@@ -9,7 +9,7 @@ public class ServerEventPersister : DbPersisterWithParams<ServerEvent>
     private readonly IServerComponentHost Host;
 
     public ServerEventPersister(IServerComponentHost host)
-        : base(host.DbInfo, loadAllProps: false, bulkLoad: false)
+        : base(host.DbInfo)
     {
         Host = host;
     }

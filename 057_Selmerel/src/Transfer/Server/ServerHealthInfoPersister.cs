@@ -10,7 +10,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
     private readonly SqlExpression Where;
 
     public ServerHealthInfoPersister(DatabaseInfo dbInfo)
-        : base(dbInfo, loadAllProps: true)
+        : base(dbInfo)
     {
         // Shared filter: only rows with Status = Failed can be claimed for failover.
         Where = SqlBinaryOperator.Create("Status", ServerStatus.Failed.ToString());

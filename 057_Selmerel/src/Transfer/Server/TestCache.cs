@@ -21,7 +21,7 @@ public static class TestCache
 			return Cache;
 		}
 		PipelineCachePolicy cachePolicy = new PipelineCachePolicy();
-		Cache = new ProcessCache();
+		Cache = new ProcessCache(JaldaLinContext.Host);
 		return Cache;
 	}
 }

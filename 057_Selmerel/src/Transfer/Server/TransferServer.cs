@@ -371,7 +371,7 @@ namespace Selmerel.Transfer.Server
             var response = new Response<string>();
             try
             {
-                response.Result = new AgentSwaggerGenerator(this, SwaggerStore).Generate();
+                response.Result = new AgentSwaggerGenerator(this, SwaggerStore).Generate(0);
             }
             catch (Exception e)
             {
@@ -1653,7 +1653,7 @@ namespace Selmerel.Transfer.Server
             GeneralConfigurations.LlmConfigurations.InitializeSystemLlms(systemLlms);
             var proxy = JaldaLinContext.GetInstance(TenantContext.TenantName)?.ProxyAsync ?? (ITransferServerProxyAsync)Proxy;
             if (proxy != null)
-                proxy.SaveGeneralConfigurations(GeneralConfigurations);
+                AsyncHelpers.RunAndWait(() => proxy.SaveGeneralConfigurationsAsync(GeneralConfigurations));
         }
 
         public ErrorInfo GetRepositoryConnectError()

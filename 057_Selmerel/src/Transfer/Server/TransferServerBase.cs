@@ -307,7 +307,7 @@ namespace Selmerel.Transfer.Server
             get
             {
                 var basePath = JaldaLinContext.Paths.SystemFilePath;
-                return FilePath.Combine(basePath, ServerConstants.ServerConnectPropertiesGeneralFileName);
+                return FilePath.Combine(basePath, Selmerel.DataContracts.ServerConstants.ServerConnectPropertiesGeneralFileName);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Selmerel.Transfer.Server
             get
             {
                 var basePath = JaldaLinContext.Paths.SystemFilePath;
-                return FilePath.Combine(basePath, ServerConstants.ServerDbInfoFileName);
+                return FilePath.Combine(basePath, Selmerel.DataContracts.ServerConstants.ServerDbInfoFileName);
             }
         }
 

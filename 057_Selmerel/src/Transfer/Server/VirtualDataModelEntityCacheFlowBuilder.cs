@@ -133,7 +133,7 @@ internal class VirtualDataModelEntityCacheFlowBuilder(string dbName, DataModelDo
         var hasOnlyRoot = originalMetadata != null && originalMetadata.DisplayMeta.Referenced.Count == 1 &&
                           originalMetadata?.DisplayMeta.Elements.Count == 0;
 
-        foreach (var element in virtualMeta.Elements)
+        foreach (DbLayoutField element in virtualMeta.Fields)
         {
             // The true argument is passed to the field lookup by element name; system-generated
             // fields are skipped below and get no map.

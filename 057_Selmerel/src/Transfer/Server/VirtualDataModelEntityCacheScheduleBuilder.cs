@@ -72,7 +72,7 @@ internal class VirtualDataModelEntityCacheScheduleBuilder
 	{
 		// Entity cleanup runs before the repository check, so it happens even when no connection
 		// is available.
-		new VirtualDataModelEntityCacheFlowBuilder(DbName, Model).PerformCleanup(entity);
+		new VirtualDataModelEntityCacheFlowBuilder(DbName, Model).PerformCleanup(entity, null);
 		if (DbInfo != null)
 		{
 			using IDbConnection connection = DbInfo.CreateAndOpenConnection();
@@ -95,7 +95,7 @@ internal class VirtualDataModelEntityCacheScheduleBuilder
 
 	private void SaveDataflow(DataflowDocument dataflow)
 	{
-		DataflowPersister dataflowPersister = new DataflowPersister(null, readOnlyFcmTypeInfo: false, null);
+		DataflowPersister dataflowPersister = new DataflowPersister(null, false, null);
 		FilePath.CreateDirectory(FilePath.GetDirectoryName(dataflow.Name));
 		dataflowPersister.SaveXmlToFile(dataflow, dataflow.Name);
 	}

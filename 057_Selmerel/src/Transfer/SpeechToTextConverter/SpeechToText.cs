@@ -121,7 +121,7 @@ namespace Selmerel.Transfer.SpeechToTextConverter
                 // Path.Combine returns TargetFile itself.
                 var outputFilePath = Path.Combine(TempFileManager.TempDirectory, TargetFile);
                 var processInfo = GetProcessInfo(outputFilePath);
-                var result = PythonServerHelper.RunScriptProcess(processInfo, outputFilePath);
+                var result = PythonServerHelper.RunScriptProcess(processInfo, outputFilePath, null);
 
                 return new Response<RunPythonResponse>
                 {
@@ -133,7 +133,7 @@ namespace Selmerel.Transfer.SpeechToTextConverter
                 var response = new RunPythonResponse
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Python,
+                    executionType = ExecutionType.Script,
                     ErrorString = e.Message
                 };
 

@@ -54,7 +54,7 @@ namespace Selmerel.Transfer.UiSupport
                 fileLayout.ReaderOptions.PartitionFile = false;
             }
 
-            _Reader = ReaderFactory.CreateReader(_Setting.Source);
+            _Reader = ReaderFactory.CreateReader(_Setting.Source, null);
             if (_Reader is FileReader fileReader)
             {
                 fileReader.IsParallelReader = !_IsSingleThreaded;

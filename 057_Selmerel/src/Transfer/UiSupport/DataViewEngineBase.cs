@@ -35,6 +35,18 @@ namespace Selmerel.Transfer.UiSupport
         {
         }
 
+        /// <summary>
+        /// Runs the layout's validation rules over the records; a layout without rules leaves them
+        /// unchanged.
+        /// </summary>
+        internal static void Validate(ILayout layout, RecordList records, ProcessingStep step)
+        {
+            if (layout is not BaseLayout baseLayout || baseLayout.ValidationRules.Count == 0)
+                return;
+
+            baseLayout.ValidationRules.RunRules(records, baseLayout.CreateValidationRulesInterpreter(), step, false);
+        }
+
         private TransferSetting Setting
         {
             get => _Setting;

@@ -95,6 +95,8 @@ namespace Selmerel.Transfer.UiSupport
     {
         private AObject Data;
 
+        private int VisualizeStartItem;
+
         protected override string ProcessName { get; set; } = Strings.QuickProfile;
 
         public DataflowPreAnalyticsEngine(DataflowDocument document, string actionName)
@@ -107,6 +109,21 @@ namespace Selmerel.Transfer.UiSupport
         protected override PreviewDataRequest BuildPreviewRequest(long id)
         {
             return new PreviewDataRequest { ProcessId = id, UserInfo = new UserInfo(true) };
+        }
+
+        protected override PreviewVisualizeRequest BuildVisualizeRequest(long id)
+        {
+            return new PreviewVisualizeRequest
+                   {
+                       ProcessId = id, MaxCount = 524288,
+                       StartIndex = VisualizeStartItem, UserInfo = new UserInfo(true)
+                   };
+        }
+
+        protected override void ProcessVisualizeData(VisualizeResponse previewData)
+        {
+            // Each chunk moves the offset on, so paging ends when the server has no more records.
+            VisualizeStartItem += previewData.Data?.Length ?? 0;
         }
 
         protected override void ProcessPreviewData(PreviewResponse previewData)
@@ -124,6 +141,8 @@ namespace Selmerel.Transfer.UiSupport
     {
         private AObject Data;
 
+        private int VisualizeStartItem;
+
         protected override string ProcessName { get; set; } = Strings.QuickProfile;
 
         public DataflowProfileEngine(DataflowDocument document, string actionName)
@@ -135,6 +154,21 @@ namespace Selmerel.Transfer.UiSupport
         protected override PreviewDataRequest BuildPreviewRequest(long id)
         {
             return new PreviewDataRequest { ProcessId = id, UserInfo = new UserInfo(true) };
+        }
+
+        protected override PreviewVisualizeRequest BuildVisualizeRequest(long id)
+        {
+            return new PreviewVisualizeRequest
+                   {
+                       ProcessId = id, MaxCount = 524288,
+                       StartIndex = VisualizeStartItem, UserInfo = new UserInfo(true)
+                   };
+        }
+
+        protected override void ProcessVisualizeData(VisualizeResponse previewData)
+        {
+            // Each chunk moves the offset on, so paging ends when the server has no more records.
+            VisualizeStartItem += previewData.Data?.Length ?? 0;
         }
 
         protected override void ProcessPreviewData(PreviewResponse previewData)

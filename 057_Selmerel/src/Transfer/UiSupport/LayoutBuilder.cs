@@ -2,9 +2,7 @@ using Selmerel.Core;
 using Selmerel.Persistence;
 using Selmerel.Localization;
 using Selmerel.Core.Web;
-using Selmerel.Persistence.XMLPersister;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.OQLParser;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.UiSupport;
@@ -66,7 +64,6 @@ public partial class LayoutBuilder
 			case LayoutBuildingProcess.BuildFromDbInfo:
 				return BuildFromDbInfo(context);
 
-			// BuildFromSpecFile lives in another part of this partial class.
 			case LayoutBuildingProcess.BuildFromSpecFile:
 				return BuildFromSpecFile(context);
 		}
@@ -74,6 +71,34 @@ public partial class LayoutBuilder
 		return null;
 	}
 	
+	/// <summary>
+	/// Reads the spec file with the column settings of the setting's current layout. Returns null
+	/// when no spec file or spec settings are present, or the record type has no spec builder.
+	/// </summary>
+	private BaseLayout BuildFromSpecFile(DesignerContext context)
+	{
+		var specInfo = (IsSource ? Options.Setting.Source : Options.Setting.Destination)?.LayoutSpecInfo;
+		if (Options.SourceSpecFilepath == null || specInfo == null)
+		{
+			return null;
+		}
+
+		specInfo.FilePath = Options.SourceSpecFilepath;
+
+		LayoutBuilderFromSpec builder = Options.RecordType switch
+		{
+			RecordType.Delimited => new DelimitedLayoutBuilderFromSpec(specInfo),
+			RecordType.FixedLength => new FixedLayoutBuilderFromSpec(specInfo),
+			RecordType.ExcelSheet => new ExcelLayoutBuilderFromSpec(specInfo),
+			RecordType.Parquet => new ParquetLayoutBuilderFromSpec(specInfo),
+			RecordType.Avro => new AvroLayoutBuilderFromSpec(specInfo),
+			RecordType.Record => new RecordLayoutBuilderFromSpec(specInfo),
+			_ => null
+		};
+
+		return builder?.Build(context) as BaseLayout;
+	}
+
 	private BaseLayout BuildFromDbInfo(DesignerContext context)
 	{
 		if (Options.DbInfo == null)
@@ -82,7 +107,7 @@ public partial class LayoutBuilder
 		}
 		var builder = new DbLayoutBuilder(Options.DbInfo);
 		// The DbInfo is the only input here; the other arguments are fixed.
-		return builder.BuildRecordLayout(null, true, null, false);
+		return (BaseLayout)builder.BuildRecordLayout(null, true, null, false);
 	}
 
 

@@ -21,6 +21,7 @@ namespace Selmerel.Transfer.UiSupport
     {
         SourceDefault,
         DestinationDefaultTransfer,
-        DestinationDefaultDataFlow
+        DestinationDefaultDataFlow,
+        SourceDefaultTransfer
     }
 }

@@ -42,7 +42,7 @@ public class LayoutSpecInfo : IVerifiable
          && SupportsStartPositionColumn && StartPositionColumnIndex == 0)
             context.Errors.Add(new VerificationMessage(Localization.Localizable.Messages.StartPositionColumnIndexMustBeGreaterThan0.Text));
 
-        if (FieldLengthDeterminationMode == FieldLengthDeterminationMode.DetermineLengthUsingFieldLengths &&
+        if (FieldLengthDeterminationMode == FieldLengthDeterminationMode.UseFieldLength &&
             FieldLengthColumnIndex == 0)
             context.Errors.Add(new VerificationMessage(Localization.Localizable.Messages.FieldLengthColumnIndexMustBeGreaterThan0.Text));
 

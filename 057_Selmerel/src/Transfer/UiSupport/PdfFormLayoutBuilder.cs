@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.UiSupport
         {
             var layout = new RecordLayout();
 
-            var item = new PdfFormFieldProcessor(ItemData, FilePath);
+            var item = new Dataflow.PdfFormFieldProcessor(ItemData, FilePath);
             var fields = item.BuildFields(context);
             layout.Fields.AddRange(fields);
 

@@ -79,9 +79,9 @@ namespace Selmerel.Transfer.UiSupport
                             }
                             writer.WriteLine(lineBuilder.ToString());
 
-                            // The filter is passed through unchanged. The one-argument overload
-                            // passes null here.
-                            foreach(var item in reader.GetItems(filter))
+                            // The filter is passed through unchanged (null when none is given), and
+                            // every matching item is read.
+                            foreach(TransferLogItem item in reader.GetItems(filter, 0, int.MaxValue))
                             {
                                 WriteSourceRecords(writer, item);
                             }
@@ -131,7 +131,7 @@ namespace Selmerel.Transfer.UiSupport
 
                     // write records
 
-                    foreach (var item in reader.GetItems(filter))
+                    foreach (TransferLogItem item in reader.GetItems(filter, 0, int.MaxValue))
                     {
                         // The returned value is the last row written, and it becomes the starting
                         // point for the next item.

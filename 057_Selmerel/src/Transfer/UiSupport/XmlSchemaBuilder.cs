@@ -352,7 +352,7 @@ namespace Selmerel.Transfer.UiSupport
 
         private void AddAttributes(Element element, XmlSchemaObjectCollection attributes, XmlSchema schema)
         {
-            foreach (Attribute attribute in element.Attributes)
+            foreach (SchemaAttribute attribute in element.Attributes)
             {
                 var xmlAttribute = new XmlSchemaAttribute
                 {

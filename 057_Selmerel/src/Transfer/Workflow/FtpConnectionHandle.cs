@@ -136,7 +136,9 @@ namespace Selmerel.Transfer.Workflow
         Rename,
         RemoveDirectory,
         DeleteFile,
-        UploadFileWithUniqueName
+        UploadFileWithUniqueName,
+        GetFileList,
+        ChangeDirectory
     }
 
     /// <summary>

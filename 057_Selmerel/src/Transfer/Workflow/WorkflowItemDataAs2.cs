@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Selmerel.DataContracts;
-using Selmerel.Kernel.Extensions;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 

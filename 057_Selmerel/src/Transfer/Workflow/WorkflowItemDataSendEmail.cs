@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using Selmerel.Automation.MCP.Targets;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.Dataflow;
@@ -511,7 +510,7 @@ namespace Selmerel.Transfer.Workflow
                 {
                     var errorDetails = "State object is null or could not be deserialized";
                     return McpSetStateResponse.CreateFailure(
-                        new McpErrorDetail("ValidationError", 
+                        new Wool.Error("ValidationError", 
                             $"SetState failed: The provided state is null or invalid.", 
                             errorDetails),
                         McpStateErrorType.Schema);
@@ -558,7 +557,7 @@ namespace Selmerel.Transfer.Workflow
             }
             catch (Exception ex)
             {
-                return McpSetStateResponse.CreateFailure(new McpErrorDetail("DeserializationError", $"SetState failed: The provided state does not follow the required schema. {ex.Message}", ex.ToString()), McpStateErrorType.Schema);
+                return McpSetStateResponse.CreateFailure(new Wool.Error("DeserializationError", $"SetState failed: The provided state does not follow the required schema. {ex.Message}", ex.ToString()), McpStateErrorType.Schema);
             }
         }
     }

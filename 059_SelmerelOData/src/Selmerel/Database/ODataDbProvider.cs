@@ -2,6 +2,7 @@ using System.Data;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.OData.Ado;
 using Selmerel.Oql;
 using Selmerel.Oql.Ado;

@@ -8,6 +8,7 @@ using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using Selmerel.Core;
 using Selmerel.Events;
+using AuthEvents = Selmerel.Events.AuthEvents;
 using Selmerel.Transfer;
 using Selmerel.ApiFramework.Services;
 

@@ -54,7 +54,7 @@ namespace Selmerel.ApiFramework.Services
 
             try
             {
-                foreach (var requestPreprocessor in preprocessorPipeline.Preprocessors)
+                foreach (IEndpointRequestPreprocessor requestPreprocessor in preprocessorPipeline.Preprocessors)
                 {
                     // Steps that are not applicable are skipped and leave the current response as
                     // it is.

@@ -137,7 +137,7 @@ public class MicrosoftCloudResourceManagerService : ICloudResourceManager
     /// </summary>
     public void AddDatabaseToElasticPool(string databaseName)
     {
-        var credential = GetCredentials(out var subscriptionId);
+        var subscriptionId = GetCredentials(out var credential);
         var armClient = new ArmClient(credential, subscriptionId);
 
         var resourceGroupName = _appConfig.ElasticPoolConfig.ResourceGroupName;
@@ -239,7 +239,7 @@ public class MicrosoftCloudResourceManagerService : ICloudResourceManager
 
     private ArmClient GetArmClient()
     {
-        var credentials = GetCredentials(out var subscriptionId);
+        var subscriptionId = GetCredentials(out var credentials);
 
         return new ArmClient(credentials, subscriptionId);
     }

@@ -1,9 +1,6 @@
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.Extensions;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST.HttpContext;
-using Selmerel.Scheduler.API.Extensions;
-using Selmerel.ServiceActions.Preprocessors;
 using Selmerel.TransferServiceWebApi;
 
 namespace Selmerel.ApiFramework.Services
@@ -154,6 +151,19 @@ namespace Selmerel.ApiFramework.Services
                     ]
                 ),
                 RequestProcessorListType.Agent
+            );
+
+        /// <summary>
+        /// The request is validated before the OData service processes it.
+        /// </summary>
+        public virtual RequestPreprocessorPipeline GetODataPreprocessors(IServerComponentHost host) =>
+            new(_oDataProcessors ?? (_oDataProcessors =
+                    [
+                        new IoDataRequestValidationProcessor(),
+                        new IoDataServicePreprocessor(),
+                    ]
+                ),
+                RequestProcessorListType.OData
             );
     }
 }

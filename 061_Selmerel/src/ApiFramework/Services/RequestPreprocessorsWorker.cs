@@ -1,8 +1,5 @@
 using Selmerel.ApiFramework;
 using Selmerel.Core;
-using Selmerel.ApiFramework.Extensions;
-using Selmerel.Scheduler.API.Extensions;
-using Selmerel.ServiceActions.Preprocessors;
 using Selmerel.TransferServiceWebApi;
 using Selmerel.DataTransfer.REST.HttpContext;
 
@@ -136,6 +133,19 @@ namespace Selmerel.ApiFramework.Services
                     ]
                 ),
                 RequestProcessorListType.Agent
+            );
+
+        /// <summary>
+        /// The request is validated before the OData service processes it.
+        /// </summary>
+        public RequestPreprocessorPipeline GetODataPreprocessors(IServerComponentHost host) =>
+            new(_oDataProcessors ?? (_oDataProcessors =
+                    [
+                        new IoDataRequestValidationProcessor(),
+                        new IoDataServicePreprocessor(),
+                    ]
+                ),
+                RequestProcessorListType.OData
             );
     }
 }

@@ -15,7 +15,10 @@ namespace Selmerel.ApiFramework.Services
         OrganizationInactive,
         UserNotFound,
         InvalidRequest,
-        SystemError
+        SystemError,
+        InvalidUserIdentifier,
+        ServiceError,
+        UserNotAuthorized
     }
     /// <summary>
     /// Outcome of resolving a tenant. On success, the tenant, organisation and user fields carry

@@ -5,7 +5,6 @@ using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Events.ServerEvents;
 using Selmerel.Oql;
-using Selmerel.Services.Models;
 using Selmerel.Transfer;
 using MassTransit;
 using Selmerel.DataTransfer;

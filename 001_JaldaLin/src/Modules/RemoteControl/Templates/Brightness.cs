@@ -1,7 +1,6 @@
 namespace JaldaLin.Modules.RemoteControl.Templates
 {
     using System;
-    using Selmerel.Core.Presets;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.8.0.261")]
     public partial class Brightness : BrightnessBase

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using static Selmerel.Localization.Localizable;
+using fieldType = Salesforce.Ado.Net.SalesforceRestV1.fieldType;
 
 namespace Salesforce.Ado.Net;
 /// <summary>
@@ -29,7 +30,7 @@ internal class ColumnSchema
             if (jObject == null)
                 return columns;
 
-            var fieldDetails = SfHelperV2.FieldsToDataTable(jObject);
+            var fieldDetails = SfHelper.FieldstoDataTable(jObject);
 
             // The loop index becomes ORDINAL_POSITION, so positions are zero-based and follow the
             // service's field order, with gaps where the filter drops fields.

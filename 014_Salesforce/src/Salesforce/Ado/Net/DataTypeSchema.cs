@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Selmerel.Core;
+using fieldType = Salesforce.Ado.Net.SalesforceRestV1.fieldType;
 
 namespace Salesforce.Ado.Net;
 

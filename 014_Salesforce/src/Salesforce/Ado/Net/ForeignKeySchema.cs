@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using static Selmerel.Localization.Localizable;
 using Newtonsoft.Json.Linq;
+using fieldType = Salesforce.Ado.Net.SalesforceRestV1.fieldType;
 
 namespace Salesforce.Ado.Net;
 /// <summary>
@@ -25,7 +26,7 @@ internal class ForeignKeySchema
             if (childTableMetaData == null)
                 return foreingKeys;
 
-            var fields = SfHelperV2.FieldsDetailsToDataTable(childTableMetaData);
+            var fields = SfHelper.FieldsDetailstoDataTable(childTableMetaData);
 
             var referencedObjectNames = GetAllReferencedObjects(fields);
 
@@ -102,7 +103,7 @@ internal class ForeignKeySchema
     {
         foreach (var fields in referenced)
         {
-            foreach (DataRow row in SfHelperV2.TableToDataTable(fields).Rows)
+            foreach (DataRow row in SfHelper.TabletoDataTable(fields).Rows)
             {
                 if (row["name"].ToString().ToLower().Equals(objectName.ToLower()))
                     return row;
@@ -133,7 +134,7 @@ internal class ForeignKeySchema
             DataRow parentKey = null;
             foreach (var child in parent["childRelationships"] as Newtonsoft.Json.Linq.JToken[])
             {
-                var childRow = SfHelperV2.TableToDataTable(child);
+                var childRow = SfHelper.TabletoDataTable(child);
                 // Matches the relationship whose child object and field are this table and field;
                 // these comparisons are case-sensitive, and the last match wins.
                 if (childRow.Rows[0]["childSObject"].ToString().Equals(tableName)
@@ -169,7 +170,7 @@ internal class ForeignKeySchema
     {
         foreach (var res in result["fields"] as Newtonsoft.Json.Linq.JToken[])
         {
-            var field = SfHelperV2.TableToDataTable(res);
+            var field = SfHelper.TabletoDataTable(res);
 
             if (field.Rows[0]["type"].ToString().Equals(fieldType.id.ToString()))
             {

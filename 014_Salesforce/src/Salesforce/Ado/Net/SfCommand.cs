@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using static Selmerel.Localization.Localizable;
+using SfRowStatus = Salesforce.Ado.Net.SalesforceRestV1.SfRowStatus;
 
 namespace Salesforce.Ado.Net;
 

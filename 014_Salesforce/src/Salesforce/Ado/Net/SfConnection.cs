@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using SfRestHelper = Salesforce.Ado.Net.SalesforceRestV1.SfRestHelper;
 
 namespace Salesforce.Ado.Net
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Security.Authentication;
 using System.Threading;
 using System.Threading.Tasks;
@@ -28,7 +29,10 @@ using Selmerel.Sdk;
 using Selmerel.Services;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server.Chat;
+using Selmerel.Transfer.Server.Interaction;
+using Selmerel.TransferServiceSkeleton;
 using Selmerel.TransferServiceSkeleton.Services;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Selmerel.Transfer.Server
@@ -49,6 +53,7 @@ namespace Selmerel.Transfer.Server
         private readonly object _gitBookProviderLock = new object();
         private readonly RestClientHelpersWithTenant MultitenancyHelper;
         private readonly RestClientHelpersWithTenant ProjectCatalogHelper;
+        private readonly RestClientHelpersWithTenant CloudUserHelpers;
         private GitBookProvider _gitBookProvider;
         private readonly AiCommands _aiCommands;
         private readonly LLMClientService _llmClientServiceHelper;
@@ -73,6 +78,7 @@ namespace Selmerel.Transfer.Server
 	        _resourceCatalogArtifactProvider = new NullResourceCatalogArtifactProvider();
             _client = CreateClient();
 			MultitenancyHelper = new RestClientHelpersWithTenant(MultiTenancyConstants.ServerUri, "api/MultiTenant", httpClient: _client);
+			CloudUserHelpers = new RestClientHelpersWithTenant(MultiTenancyConstants.ServerUri, TUriTemplateMultiTenancyUserManagement.TMultiTenantBaseUri, httpClient: _client);
 			AiPromptManager aiPromptManager = AiPromptManager.Build(Server, Server.AiCacheManager);
 			_aiCommands = new AiCommands(aiPromptManager);
 			_llmClientServiceHelper = new LLMClientService();
@@ -112,6 +118,7 @@ namespace Selmerel.Transfer.Server
             _chatManager = new ChatManager(server);
             _helperAgentService = new HelperAgentService(FilePath.GetDirectoryName(GetType().Assembly.Location)!);
 			MultitenancyHelper = new RestClientHelpersWithTenant(MultiTenancyConstants.ServerUri, "api/MultiTenant", httpClient: _client);
+			CloudUserHelpers = new RestClientHelpersWithTenant(MultiTenancyConstants.ServerUri, TUriTemplateMultiTenancyUserManagement.TMultiTenantBaseUri, httpClient: _client);
 			ProjectCatalogHelper = new RestClientHelpersWithTenant(MultiTenancyConstants.ServerUri, "api/ProjectCatalog", httpClient: _client);
             AiPromptManager aiPromptManager = AiPromptManager.Build(Server, Server.AiCacheManager);
 			_aiCommands = new AiCommands(aiPromptManager);
@@ -538,7 +545,7 @@ namespace Selmerel.Transfer.Server
 	        return Task.Run(() => Server.UpdateEndpointStatus(endpoint));
         }
 
-        public Task SetCertificateSettingAsync(CertificateSettings certificateSettings)
+        public Task SetCertificateSettingAsync(Core.CertificateSettings certificateSettings)
         {
 	        return RunAsync(() => SetCertificateSetting(certificateSettings));
         }
@@ -671,6 +678,11 @@ namespace Selmerel.Transfer.Server
         public Task<JobCountDTO> GetJobCount()
         {
 	        return AsyncHelpers.Start(GetJobCountInfo);
+        }
+
+        private JobCountDTO GetJobCountInfo()
+        {
+	        return Server.JobManager.GetJobCount();
         }
 
         public Task<ServerEvent[]> GetEventsAsync(ServerEventFilter filter)
@@ -1428,7 +1440,7 @@ namespace Selmerel.Transfer.Server
 		public JobMonitoringInfoBase GetJobMonitoringInfo(MonitoringRequestInfo requestInfo)
 		{
 			return
-				ServerResponseHandlers.Run((Func<MonitoringRequestInfo, JobMonitoringInfoBase>)(requestInfo =>
+				ServerResponseHandlers.Run((Func<MonitoringRequestInfo, Response<JobMonitoringInfoBase>>)(requestInfo =>
 						((IJobManagerBase) Server.JobManager).GetJobMonitoringInfo(requestInfo)),
 					requestInfo);
 		}
@@ -1436,7 +1448,7 @@ namespace Selmerel.Transfer.Server
 		public VisualMonitorDocumentInfo GetJobMonitoringVisualInfo(long jobId)
 		{
 			return
-				ServerResponseHandlers.Run((Func<long, VisualMonitorDocumentInfo>)(
+				ServerResponseHandlers.Run((Func<long, Response<VisualMonitorDocumentInfo>>)(
 					processId => Server.JobManager.GetJobVisualMonitoringInfo(processId)), jobId);
 		}
 
@@ -1567,7 +1579,7 @@ namespace Selmerel.Transfer.Server
         /// <summary>
         /// This always returns an empty list of permitted commands.
         /// </summary>
-        public (string artifactFullName, bool isPermitted, string userRoleName)[] GetAllPermittedCommands() => Array.Empty<(string artifactFullName, bool isPermitted, string userRoleName)>();
+        public (string, bool, string)[] GetAllPermittedCommands() => Array.Empty<(string, bool, string)>();
 
         public void SaveVirtualDataModelInfo(VirtualDataModelInfo virtualDataModelInfo)
 		{
@@ -1717,7 +1729,7 @@ namespace Selmerel.Transfer.Server
 
         public async Task<Mapper[]> BuildMapsUsingAI(MapsModel model)
         {
-            return await _aiCommands.BuildMapsUsingAI(model);
+            return await _aiCommands.BuildMapsUsingAI(model, CancellationToken.None);
         }
 
         public async Task<Mapper[]> MatchFieldsUsingAI(MapsModel model)
@@ -2144,7 +2156,7 @@ namespace Selmerel.Transfer.Server
         public async Task<byte[]> DownloadHelperAgentDbAsync()
         {
             // A missing download result maps to an empty array, never null.
-            return await AsyncHelpers.Start(() => _helperAgentService.DownloadHelperAgentDb()?.data ?? []);
+            return await AsyncHelpers.Start(() => _helperAgentService.DownloadHelperAgentDb()?.bytes ?? []);
         }
 
         public async Task<Response<bool>> DeleteHelperAgentAsync(string agentName)
@@ -2182,5 +2194,527 @@ namespace Selmerel.Transfer.Server
         {
             return await _llmClientServiceHelper.GeneratePrompt(generatePromptModel);
         }
+
+        public ClusterSettings LoadClusterSettings()
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadClusterSettings());
+        }
+
+        public GeneralConfigurations LoadGeneralConfigurations()
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadGeneralConfigurations());
+        }
+
+        public ServerProfile[] GetServerProfiles()
+        {
+	        return ServerResponseHandlers.Run(() => Admin.GetServerProfiles());
+        }
+
+        public ServerProfile LoadServerProfile(string name)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadServerProfile(name));
+        }
+
+        public Deployment LoadDeployment(string name)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadDeployment(name));
+        }
+
+        public Deployment LoadDeploymentByPrefix(string prefix)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadDeploymentByPrefix(prefix));
+        }
+
+        public Deployment[] LoadDeployments()
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadDeployments());
+        }
+
+        public void SaveDeployment(Deployment deployment)
+        {
+	        ServerResponseHandlers.Run(() => Admin.SaveDeployment(deployment, new UserInfo(true)));
+        }
+
+        public IEnumerable<string> LoadDeploymentVersions(string namespaceName)
+        {
+	        return Server.LoadDeploymentVersions(namespaceName);
+        }
+
+        public void SaveDeploymentVersion(DeploymentVersion[] deploymentVersion)
+        {
+	        Server.SaveDeploymentVersion(deploymentVersion);
+        }
+
+        public IEnumerable<DeploymentVersion> LoadAllCatalogVersions()
+        {
+	        return Server.LoadAllCatalogVersions();
+        }
+
+        public VirtualDataModelInfo LoadVirtualDataModelInfo(string name)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadVirtualDataModelInfo(name));
+        }
+
+        public VirtualDataModelInfo[] LoadVirtualDataModelInfos()
+        {
+	        return ServerResponseHandlers.Run(() => Admin.LoadVirtualDataModelInfos(new UserInfo(true)));
+        }
+
+        public EntityCacheInfoDetailed GetCacheInfoDetailed(string databaseName, string entityName)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.GetEntityCacheInfoDetailed(databaseName, entityName));
+        }
+
+        public VirtualDbInfo GetVirtualDatabaseInfo(string databaseName)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.GetVirtualDatabaseInfo(databaseName));
+        }
+
+        public long CreateNewTraceSession(TraceSession traceSession)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.CreateNewTraceSession(traceSession));
+        }
+
+        public void WriteTrace(TraceItem traceItem)
+        {
+	        ServerResponseHandlers.Run(() => Admin.WriteTrace(traceItem));
+        }
+
+        public int GetCountOfTablesInDatabase(DatabaseInfo dbInfo)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.GetCountOfTablesInDb(dbInfo));
+        }
+
+        public int GetCountOfVectorTablesInDatabaseAsync(DatabaseInfo dbInfo)
+        {
+	        return Server.GetCountOfTablesInVectorDb(dbInfo);
+        }
+
+        public AccessToken[] GetAccessTokens(string userId)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.GetAccessTokens(userId));
+        }
+
+        public AccessToken GetAccessToken(long id)
+        {
+	        return ServerResponseHandlers.Run(() => Server.Auth.GetAccessToken(id));
+        }
+
+        public long SaveAccessToken(AccessToken accessToken)
+        {
+	        return ServerResponseHandlers.Run(() => Admin.SaveAccessToken(accessToken));
+        }
+
+        public void DeleteAccessToken(long accessTokenId)
+        {
+	        ServerResponseHandlers.Run(() => Admin.DeleteAccessToken(accessTokenId));
+        }
+
+        /// <summary>
+        /// Like the REST client, this asks the given service for a token with its own helper, not
+        /// through this client.
+        /// </summary>
+        public AuthModel GetAccessToken(LoginModel info, string serviceUri, int port)
+        {
+	        var helper = new FSRestHelper(serviceUri, port);
+	        var proxy = new CPServerConnectionProperties(new WebAuthentication(), serviceUri, port, "api/account");
+	        return helper.Post<AuthModel, LoginModel>(UriTemplates.BuildUri("Login"), proxy, info);
+        }
+
+        public TestflowGenerationResponse GenerateTestFlow(Endpoint endpoint, bool createSharedConnection)
+        {
+	        return ServerResponseHandlers.Run(() => Server.GenerateTestFlow(endpoint, createSharedConnection));
+        }
+
+        public long StartTestCaseJob(IJob job)
+        {
+	        var jobInstance = (Job) job;
+	        CheckLocalServer(jobInstance);
+	        return ServerResponseHandlers.RunAndReturn(
+		        (job1, userInfo) => Server.StartTestCaseJob(job1, userInfo), jobInstance, job.UserInfo);
+        }
+
+        /// <summary>
+        /// The scheduled job is read from the server's scheduler and started as a new job, with
+        /// the scheduled job's user when it has one.
+        /// </summary>
+        public long StartScheduledJob(long scheduledJobId)
+        {
+	        var job = new Job(GetScheduledJob(scheduledJobId), Host);
+	        CheckLocalServer(job);
+	        return ServerResponseHandlers.RunAndReturn(
+		        (job1, userInfo) => Server.JobManager.StartJob(job1, userInfo), job, job.UserInfo ?? new UserInfo(true));
+        }
+
+        public bool RegisterOnline(LicenseKeyRegistrationModel registrationModel)
+        {
+	        return ServerResponseHandlers.Run(() => Server.ActivateServerWithLogin(registrationModel));
+        }
+
+        public bool CanMakeLlmCalls()
+        {
+	        var numRows = new LlmInteractionService(Server).GetTotalNoOfRowsThisMonth().Result;
+	        return numRows <= Server.LicenseManager?.AiTokenLimitPerMonth;
+        }
+
+        public void SetCertificateSetting(Core.CertificateSettings certificateSettings)
+        {
+	        var pathToCertificateFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "certificateSettings.json");
+	        var certificate = JsonConvert.DeserializeObject<Core.CertificateSettings>(FilePath.ReadAllText(pathToCertificateFile));
+
+	        certificate.fileName = certificateSettings.fileName;
+	        certificate.password = new EncryptedString { Value = certificateSettings.password }.E;
+
+	        FilePath.WriteAllText(pathToCertificateFile, JsonConvert.SerializeObject(certificate));
+        }
+
+        public ClientCertificate GetClientCertificate(string domain)
+        {
+	        Server.ClientCertificates.TryGetValue(domain, out var certificate);
+	        return certificate;
+        }
+
+        public string GenerateQueryFromAdvancedFilterParams(Dictionary<string, string> filterObj)
+        {
+	        return ServerResponseHandlers.Run(() => new DashboardFilterWhereClause(new SingleHostProvider(Host)).GenerateWhereClause(filterObj));
+        }
+
+        public string GenerateQueryFromDate(DateFromTo fromTo)
+        {
+	        return ServerResponseHandlers.Run(() => new DashboardFilterWhereClause(new SingleHostProvider(Host)).GenerateDateQuery(fromTo));
+        }
+
+        public IEnumerable<string> GetIPAddressFromRequest()
+        {
+	        return new DashboardFilterWhereClause(new SingleHostProvider(Host)).GetIpAddresses();
+        }
+
+        public string GetSqlForNaturalLanguage(NaturalLanguageSqlContext naturalLanguageSqlContext)
+        {
+	        return _aiCommands.GenerateSqlWithNaturalLanguage(naturalLanguageSqlContext).Result;
+        }
+
+        public string GetOLTPScript(string industry, int tables, string provider)
+        {
+	        return _aiCommands.GenerateOLTPScript(industry, tables, provider).Result;
+        }
+
+        public AIPromptInfo GetAiPrompt(string promptName)
+        {
+	        return aiPromptInfoManager.GetPromptByName(promptName);
+        }
+
+        public void UpdateAiPrompt(AIPromptInfo aiPrompt)
+        {
+	        aiPromptInfoManager.UpdateAiPrompt(aiPrompt);
+        }
+
+        public void DeleteArtifactByPath(string path)
+        {
+	        _resourceCatalogArtifactProvider.DeleteCatalogArtifactByPath(null, path);
+        }
+
+        public void UpdateArtifact(ResourceCatalogArtifactUpdateModel model)
+        {
+	        _resourceCatalogArtifactProvider.UpdateCatalogArtifact(null, model);
+        }
+
+        public void DeployArtifactToLandlord(Guid catalogId, bool isToolDeployment)
+        {
+	        _resourceCatalogArtifactProvider.DeployArtifactToLandlord(null, catalogId, isToolDeployment);
+        }
+
+        /// <summary>
+        /// The in-process client reads its catalog through the null provider, which holds no
+        /// artifacts, so there is nothing to store.
+        /// </summary>
+        public void SaveArtifacts(ICollection<string> filePaths, long deploymentId)
+        {
+        }
+
+        #region Users and client applications
+
+        /// <summary>
+        /// Activation counts against the licence's client limit, as on the integration server.
+        /// </summary>
+        public void ActivateUser(User user)
+        {
+	        if (!Server.LimitAllows())
+	        {
+		        throw new ServerException(Selmerel.Localization.Localizable.Messages.MaxClientActivationError.Text);
+	        }
+
+	        user.IsLockedOut = false;
+	        user.UpdateDtTm = DateTime.UtcNow;
+	        SaveUser(user);
+        }
+
+        public void DeactivateUser(User user)
+        {
+	        user.IsLockedOut = true;
+	        user.UpdateDtTm = DateTime.UtcNow;
+	        Server.LicenseManager.RemoveLogin(user.UserName);
+	        SaveUser(user);
+        }
+
+        public User GetClientUser(string emailAddress)
+        {
+	        return Server.Auth.GetUserByEmail(emailAddress);
+        }
+
+        public void UpdateClientUser(User user)
+        {
+	        Server.Auth.UpdateClientUser(user);
+        }
+
+        public bool InviteUserThroughEmail(EmailModel emailModel)
+        {
+	        return Server.Auth.InviteUserThroughEmail(emailModel);
+        }
+
+        public void DeleteAPIProduct(long id)
+        {
+	        Server.Auth.DeleteAPIProduct(id);
+        }
+
+        public List<ClientRolesPermission> GetAllClientRolesPermissions()
+        {
+	        return Server.Auth.GetAllClientRolePermissions();
+        }
+
+        public void DeleteRequestPermission(long Id)
+        {
+	        Server.Auth.DeleteRequestPermission(Id);
+        }
+
+        #endregion
+
+        #region Accounts
+
+        /// <summary>
+        /// The in-process server holds no accounts: registration and login go to the landlord
+        /// service, like the other tenant and user lookups of this client.
+        /// </summary>
+        public bool RegisterUser(RegisterModel info)
+        {
+	        switch (info.UserAuthenticationProvider)
+	        {
+		        case UserAuthenticationProvider.Selmerel:
+			        return MultitenancyHelper.Post(UriTemplates.BuildUri("Register"), info);
+
+		        case UserAuthenticationProvider.WindowsActiveDirectory:
+		        case UserAuthenticationProvider.AzureActiveDirectory:
+			        return MultitenancyHelper.Post(UriTemplates.BuildUri("RegisterActiveDirectoryUser"), info);
+
+		        default: throw new NotImplementedException();
+	        }
+        }
+
+        public bool RegisterClientUser(RegisterClientModel info)
+        {
+	        return MultitenancyHelper.Post(UriTemplates.BuildUri("RegisterClient"), info);
+        }
+
+        public AuthModel LoginUser(LoginModel info)
+        {
+	        LogoutUser();
+	        return MultitenancyHelper.Post<AuthModel, LoginModel>(UriTemplates.BuildUri("Login"), info);
+        }
+
+        /// <summary>
+        /// A login whose account uses another provider than the one chosen is rejected, even when
+        /// the credentials were accepted.
+        /// </summary>
+        public AuthModel LoginActiveDirectoryUser(LoginModel info, UserAuthenticationProvider provider)
+        {
+	        LogoutUser();
+
+	        var authModel = MultitenancyHelper.Post<AuthModel, LoginModel>(UriTemplates.BuildUri("LoginActiveDirectoryUser"), info);
+
+	        if (authModel.UserAuthenticationProvider != provider)
+	        {
+		        throw new CPException(Selmerel.Localization.Localizable.Messages.LoginFailedNoUserExist.Text);
+	        }
+
+	        JaldaLinContext.UserAccess.AuthToken = authModel.AuthToken;
+
+	        return LoadPermissions(authModel);
+        }
+
+        /// <summary>
+        /// Fills the application context from an auth result and returns that result unchanged;
+        /// the command permissions load in the background.
+        /// </summary>
+        public AuthModel LoadPermissions(AuthModel result)
+        {
+	        Organization organization = null;
+	        if (result.OrganizationId != null)
+	        {
+		        var orgGuid = Guid.Parse(result.OrganizationId);
+		        organization = JaldaLinContext.MultiTenantServer.GetOrganization(orgGuid);
+	        }
+
+	        JaldaLinContext.UserAccess.SaveUserInfoToContext(result.AuthToken, result.UserName, result.Email, organization, result.IsSuperUser);
+
+	        if (JaldaLinContext.Client.Servers?.Current != null)
+	        {
+		        Func<Task> loadPermissions = async () => { await JaldaLinContext.UserAccess.LoadCommandPermissions(); };
+		        AsyncHelpers.Start(loadPermissions, default(CancellationToken));
+	        }
+
+	        return result;
+        }
+
+        public IEnumerable<string> GetAllUsersInActiveDirectory(UserAuthenticationProvider provider)
+        {
+	        return MultitenancyHelper.Get<IEnumerable<string>>(
+		        UriTemplates.BuildUri("GetAllUsersInActiveDirectory/{provider}", provider));
+        }
+
+        public string GenerateAccessToken(GenerateAccessTokenModel model)
+        {
+	        return MultitenancyHelper.Post<string, GenerateAccessTokenModel>(UriTemplates.BuildUri("GenerateAccessToken"), model);
+        }
+
+        /// <summary>
+        /// The password and email members below are those of the current tenant's user: they hand
+        /// on to the tenant user management calls of the landlord service.
+        /// </summary>
+        public bool ChangePassword(ChangePasswordModel info)
+        {
+	        ChangeOnPremUserPasswordAsync(info, TenantContext.TenantName, UserInfo.CurrentUser.UserName).Wait();
+	        return true;
+        }
+
+        public bool ResetUserPassword(ResetPasswordModel model)
+        {
+	        ResetPasswordAsync(model, TenantContext.TenantName).Wait();
+	        return true;
+        }
+
+        public void SendPasswordResetTokenEmail(ForgotPasswordModel model)
+        {
+	        ForgotPasswordAsync(model, TenantContext.TenantName).Wait();
+        }
+
+        public bool VerifyPasswordResetToken(UserTokenVerificationModel model)
+        {
+	        VerifyPasswordResetTokenAsync(model).Wait();
+	        return true;
+        }
+
+        public void SendChangeEmailTokenEmail(ChangeEmailTokenRequestModel model)
+        {
+	        SendEmailChangeOTPAsync(model, TenantContext.TenantName).Wait();
+        }
+
+        public bool VerifyChangeEmailToken(UserTokenVerificationChangeEmailModel model)
+        {
+	        VerifyEmailChangeOTPAsync(model).Wait();
+	        return true;
+        }
+
+        public bool ChangeUserEmail(ChangeEmailModel model)
+        {
+	        ChangeEmailAsync(model, TenantContext.TenantName).Wait();
+	        return true;
+        }
+
+        #endregion
+
+        #region Multi Tenancy
+
+        public MultitenantConfig GetMultiTenantConfig()
+        {
+	        return MultitenancyHelper.Get<MultitenantConfig>(UriTemplates.BuildUri("MultiTenantConfig"));
+        }
+
+        public void SetMultiTenantConfig(MultitenantConfig multiTenantConfig)
+        {
+	        MultitenancyHelper.Post(UriTemplates.BuildUri("MultiTenantConfig"), multiTenantConfig);
+        }
+
+        public async Task DeleteTenantInfoAsync(string tenantId, bool deleteDatabase)
+        {
+	        await MultitenancyHelper.DeleteAsync(UriTemplates.BuildUri("DeleteTenantInfo/{name}/{deleteDb}", tenantId, deleteDatabase));
+        }
+
+        public TenantInfoDTO[] LoadTenants(TenantInfoFilter filter)
+        {
+	        return MultitenancyHelper.Post<TenantInfoDTO[], TenantInfoFilter>(UriTemplates.BuildUri("AllTenants"), filter);
+        }
+
+        public void CreateOrganization(Organization organizationInfo)
+        {
+	        MultitenancyHelper.Post(UriTemplates.BuildUri("Organization"), organizationInfo);
+        }
+
+        public Organization GetOrganization(Guid id)
+        {
+	        return MultitenancyHelper.Get<Organization>($"{"Organization"}?id={Uri.EscapeDataString(id.ToString())}");
+        }
+
+        public Task<ServerVersionResponse> GetServerVersionAsync()
+        {
+	        return MultitenancyHelper.GetAsync<ServerVersionResponse>(UriTemplates.BuildUri("Version"));
+        }
+
+        public IEnumerable<ServiceInfo> GetAllWorkers()
+        {
+	        return MultitenancyHelper.Get<IEnumerable<ServiceInfo>>(UriTemplates.BuildUri("GetAllWorkers"));
+        }
+
+        public async Task<User> RegisterOnPremUserAsync(User user, string tenantName)
+        {
+	        return await CloudUserHelpers.PostAsync<User, User>($"addUser?tenantName={Uri.EscapeDataString(tenantName)}", user);
+        }
+
+        public async Task<User> UpdateOnPremUserAsync(User user, string tenantName)
+        {
+	        return await CloudUserHelpers.PutAsync<User, User>($"updateUser?tenantName={Uri.EscapeDataString(tenantName)}", user);
+        }
+
+        public async Task DeleteOnPremUserAsync(User user, string tenantName)
+        {
+	        await CloudUserHelpers.PostAsync<User>($"deleteUser?tenantName={Uri.EscapeDataString(tenantName)}", user);
+        }
+
+        public async Task ChangeOnPremUserPasswordAsync(ChangePasswordModel model, string tenantName, string usernameOrEmail)
+        {
+	        await CloudUserHelpers.PostAsync<ChangePasswordModel>(
+		        $"changePassword?tenantName={Uri.EscapeDataString(tenantName)}&usernameOrEmail={Uri.EscapeDataString(usernameOrEmail)}", model);
+        }
+
+        public async Task SendEmailChangeOTPAsync(ChangeEmailTokenRequestModel model, string tenantName)
+        {
+	        await CloudUserHelpers.PostAsync<ChangeEmailTokenRequestModel>($"sendEmailChangeOtp?tenantName={Uri.EscapeDataString(tenantName)}", model);
+        }
+
+        public async Task VerifyEmailChangeOTPAsync(UserTokenVerificationChangeEmailModel model)
+        {
+	        await CloudUserHelpers.PostAsync<UserTokenVerificationChangeEmailModel>("verifyEmailChangeOTP", model);
+        }
+
+        public async Task ChangeEmailAsync(ChangeEmailModel model, string tenantName)
+        {
+	        await CloudUserHelpers.PostAsync<ChangeEmailModel>($"changeEmail?tenantName={Uri.EscapeDataString(tenantName)}", model);
+        }
+
+        public async Task ForgotPasswordAsync(ForgotPasswordModel model, string tenantName)
+        {
+	        await CloudUserHelpers.PostAsync<ForgotPasswordModel>($"forgotPassword?tenantName={Uri.EscapeDataString(tenantName)}", model);
+        }
+
+        public async Task VerifyPasswordResetTokenAsync(UserTokenVerificationModel model)
+        {
+	        await CloudUserHelpers.PostAsync<UserTokenVerificationModel>("verifyForgotPasswordToken", model);
+        }
+
+        public async Task ResetPasswordAsync(ResetPasswordModel model, string tenantName)
+        {
+	        await CloudUserHelpers.PostAsync<ResetPasswordModel>($"resetPassword?tenantName={Uri.EscapeDataString(tenantName)}", model);
+        }
+
+        #endregion
     }
 }

@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.Server
             {
                 DbAgentServer = ((DbAgentServer)(object)JaldaLinContext.DbAgentServer).CreateRemotingServer();
             }
-            JaldaLinContext.Servers.AddEmbedded(new TransferRemotingProxy(ServerConstants.InprocServerName, TransferServer));
+            JaldaLinContext.Servers.AddEmbedded(new TransferLocalServerClient(TransferServer));
             JaldaLinContext.Servers.Start();
             ClusterSettings = TransferServer.Admin.LoadClusterSettings().Result;
         }

@@ -10,6 +10,7 @@ using OpenQA.Selenium.Appium;
 using OpenQA.Selenium.Appium.Windows;
 using OpenQA.Selenium.Interactions;
 using OpenQA.Selenium.Remote;
+using WindowsElement = OpenQA.Selenium.Appium.AppiumElement;
 
 namespace Selmerel.UIRegression.AppiumCores
 {
@@ -292,7 +293,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <summary>
         /// Gets/Sets the WindowsDriver object for the launched application.
         /// </summary>
-        private static WindowsDriver<WindowsElement> WindowDriver { get; set; } = null;
+        private static WindowsDriver WindowDriver { get; set; } = null;
 
 
         /// <summary>
@@ -306,7 +307,7 @@ namespace Selmerel.UIRegression.AppiumCores
             AppiumOptions capabilities = GetAppiumCapabilitiesForNewApplicationInstance(exeLocation, waitForAppLaunchTimeout);
             // Replaces any earlier session without closing it. All later operations act on this
             // new session.
-            WindowDriver = new WindowsDriver<WindowsElement>(new Uri(windowDriverServerURI), capabilities);
+            WindowDriver = new WindowsDriver(new Uri(windowDriverServerURI), capabilities);
 
         }
 
@@ -325,7 +326,7 @@ namespace Selmerel.UIRegression.AppiumCores
             // appTopLevelWindow capability below takes the handle in base 16.
             var elementHandleHex = maxStartTimeProcess.MainWindowHandle.ToString("x");
             AppiumOptions capabilities = GetAppiumCapabilitiesForAlreadyRunningApplication(elementHandleHex);
-            WindowDriver = new WindowsDriver<WindowsElement>(new Uri(windowDriverServerURI), capabilities);
+            WindowDriver = new WindowsDriver(new Uri(windowDriverServerURI), capabilities);
 
         }
 
@@ -401,10 +402,10 @@ namespace Selmerel.UIRegression.AppiumCores
             // Capabilities for launching a new instance. ms:waitForAppLaunch is the number of
             // seconds the driver waits for the application to start, and noReset is set to true.
             AppiumOptions appCapabilities = new();
-            appCapabilities.AddAdditionalCapability("app", exeLocation);
-            appCapabilities.AddAdditionalCapability("deviceName", "WindowsPC");
-            appCapabilities.AddAdditionalCapability("ms:waitForAppLaunch", waitForAppLaunchTimeout);
-            appCapabilities.AddAdditionalCapability("noReset", true);
+            appCapabilities.App = exeLocation;
+            appCapabilities.DeviceName = "WindowsPC";
+            appCapabilities.AddAdditionalAppiumOption("ms:waitForAppLaunch", waitForAppLaunchTimeout);
+            appCapabilities.AddAdditionalAppiumOption("noReset", true);
 
             return appCapabilities;
         }
@@ -420,10 +421,10 @@ namespace Selmerel.UIRegression.AppiumCores
             // Attaching is done by window handle alone, so no app path is given, only the device
             // name and the top-level window.
             AppiumOptions appCapabilities = new();
-            appCapabilities.AddAdditionalCapability("deviceName", "WindowsPC");
+            appCapabilities.DeviceName = "WindowsPC";
 
             // Get appTopLevelWindow as hexadecimal ( base 16 ). 
-            appCapabilities.AddAdditionalCapability("appTopLevelWindow", appTopLevelWindowHandleHex);
+            appCapabilities.AddAdditionalAppiumOption("appTopLevelWindow", appTopLevelWindowHandleHex);
 
             return appCapabilities;
         }
@@ -635,8 +636,8 @@ namespace Selmerel.UIRegression.AppiumCores
         private static WindowsElement FindElementByAccessibilityId(string identifier, WindowsElement parentElement = null)
         {
             // When no parent is given, the search covers the whole session window. Otherwise it is
-            // limited to the parent's subtree, and the parent's result is cast to WindowsElement.
-            return parentElement != null ? (WindowsElement)parentElement.FindElementByAccessibilityId(identifier) : WindowDriver.FindElementByAccessibilityId(identifier);
+            // limited to the parent's subtree.
+            return parentElement != null ? parentElement.FindElement(MobileBy.AccessibilityId(identifier)) : WindowDriver.FindElement(MobileBy.AccessibilityId(identifier));
         }
 
         /// <summary>
@@ -647,7 +648,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <returns>The element found.</returns>
         private static WindowsElement FindElementByName(string identifier, WindowsElement parentElement = null)
         {
-            return parentElement != null ? (WindowsElement)parentElement.FindElementByName(identifier) : WindowDriver.FindElementByName(identifier);
+            return parentElement != null ? parentElement.FindElement(MobileBy.Name(identifier)) : WindowDriver.FindElement(MobileBy.Name(identifier));
         }
 
         /// <summary>
@@ -658,7 +659,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <returns>The element found.</returns>
         private static WindowsElement FindElementByClassName(string identifier, WindowsElement parentElement = null)
         {
-            return parentElement != null ? (WindowsElement)parentElement.FindElementByClassName(identifier) : WindowDriver.FindElementByClassName(identifier);
+            return parentElement != null ? parentElement.FindElement(MobileBy.ClassName(identifier)) : WindowDriver.FindElement(MobileBy.ClassName(identifier));
         }
 
         /// <summary>
@@ -672,7 +673,7 @@ namespace Selmerel.UIRegression.AppiumCores
         {
             // The implicitWaitTimer parameter is not used here. Retrying is handled by
             // ExecuteFindAction.
-            return parentElement != null ? (WindowsElement)parentElement.FindElement(OpenQA.Selenium.By.XPath(identifier)) : WindowDriver.FindElement(OpenQA.Selenium.By.XPath(identifier));
+            return parentElement != null ? parentElement.FindElement(OpenQA.Selenium.By.XPath(identifier)) : WindowDriver.FindElement(OpenQA.Selenium.By.XPath(identifier));
         }
 
         /// <summary>
@@ -680,14 +681,12 @@ namespace Selmerel.UIRegression.AppiumCores
         /// </summary>
         /// <param name="appiumElements">Elements to convert.</param>
         /// <returns>The converted elements.</returns>
-        private static WindowsElement[] ConvertAppiumElementsToWindowsElements(AppiumWebElement[] appiumElements)
+        private static WindowsElement[] ConvertAppiumElementsToWindowsElements(AppiumElement[] appiumElements)
         {
             List<WindowsElement> ElementCollection = new();
 
             foreach (var element in appiumElements)
             {
-                // Each item is cast directly, so any element that is not a WindowsElement throws
-                // InvalidCastException here.
                 ElementCollection.Add((WindowsElement)element);
             }
             return ElementCollection.ToArray();
@@ -701,9 +700,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <returns>The elements found.</returns>
         private static WindowsElement[] FindElementsByAccessibilityId(string identifier, WindowsElement parentElement = null)
         {
-            // Child searches return AppiumWebElement items, which are converted one by one.
-            // Top-level driver searches already yield WindowsElement items.
-            return parentElement != null ? ConvertAppiumElementsToWindowsElements(((AppiumWebElement)parentElement).FindElementsByAccessibilityId(identifier).ToArray()) : WindowDriver.FindElementsByAccessibilityId(identifier).ToArray();
+            return parentElement != null ? ConvertAppiumElementsToWindowsElements(parentElement.FindElements(MobileBy.AccessibilityId(identifier)).ToArray()) : WindowDriver.FindElements(MobileBy.AccessibilityId(identifier)).ToArray();
         }
 
         /// <summary>
@@ -714,7 +711,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <returns>The elements found.</returns>
         private static WindowsElement[] FindElementsByName(string identifier, WindowsElement parentElement = null)
         {
-            return parentElement != null ? ConvertAppiumElementsToWindowsElements(((AppiumWebElement)parentElement).FindElementsByName(identifier).ToArray()) : WindowDriver.FindElementsByName(identifier).ToArray();
+            return parentElement != null ? ConvertAppiumElementsToWindowsElements(parentElement.FindElements(MobileBy.Name(identifier)).ToArray()) : WindowDriver.FindElements(MobileBy.Name(identifier)).ToArray();
         }
 
         /// <summary>
@@ -725,7 +722,7 @@ namespace Selmerel.UIRegression.AppiumCores
         /// <returns>The elements found.</returns>
         private static WindowsElement[] FindElementsByClassName(string identifier, WindowsElement parentElement = null)
         {
-            return parentElement != null ? ConvertAppiumElementsToWindowsElements(((AppiumWebElement)parentElement).FindElementsByClassName(identifier).ToArray()) : WindowDriver.FindElementsByClassName(identifier).ToArray();
+            return parentElement != null ? ConvertAppiumElementsToWindowsElements(parentElement.FindElements(MobileBy.ClassName(identifier)).ToArray()) : WindowDriver.FindElements(MobileBy.ClassName(identifier)).ToArray();
         }
 
         /// <summary>
@@ -738,7 +735,7 @@ namespace Selmerel.UIRegression.AppiumCores
         private static WindowsElement[] FindElementsByXPath(string identifier, WindowsElement parentElement = null, int explicitWaitTimer = 0)
         {
             // The explicitWaitTimer parameter is not used here.
-            return parentElement != null ? ConvertAppiumElementsToWindowsElements(((AppiumWebElement)parentElement).FindElements(OpenQA.Selenium.By.XPath(identifier)).ToArray()) : WindowDriver.FindElements(OpenQA.Selenium.By.XPath(identifier)).ToArray();
+            return parentElement != null ? ConvertAppiumElementsToWindowsElements(parentElement.FindElements(OpenQA.Selenium.By.XPath(identifier)).ToArray()) : WindowDriver.FindElements(OpenQA.Selenium.By.XPath(identifier)).ToArray();
         }
 
         #endregion Finding Controls

@@ -181,7 +181,7 @@ namespace BigQuery.Ado.Net
 			{
 				// 401 is turned into the localized expired-credential message. Every other API
 				// error is rethrown.
-				if (e.HttpStatusCode.HasFlag(HttpStatusCode.Unauthorized))
+				if (e.HttpStatusCode == HttpStatusCode.Unauthorized)
 				{
 					throw new DbProviderException(Localizable.Messages.BigQueryInvalidOrExpiredCred.Text, e);
 				}

@@ -41,7 +41,7 @@ namespace BigQuery.Ado.Net
 			}
 			catch (GoogleApiException e)
 			{
-				if(e.HttpStatusCode.HasFlag(HttpStatusCode.Unauthorized))
+				if(e.HttpStatusCode == HttpStatusCode.Unauthorized)
 				{
 					throw new BqException(
 						Localizable.Messages.BigQueryInvalidOrExpiredCred.Text, e);
@@ -68,7 +68,7 @@ namespace BigQuery.Ado.Net
 			}
 	        catch(GoogleApiException e)
 	        {
-				if(e.HttpStatusCode.HasFlag(HttpStatusCode.Unauthorized))
+				if(e.HttpStatusCode == HttpStatusCode.Unauthorized)
 				{
 					throw new BqException(
 						Localizable.Messages.BigQueryInvalidOrExpiredCred.Text, e);

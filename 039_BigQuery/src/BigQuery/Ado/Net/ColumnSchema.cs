@@ -49,7 +49,7 @@ namespace BigQuery.Ado.Net
             {
                 // Credential failures get the localized message. Other API errors surface their
                 // first error's message.
-                if (e is GoogleApiException && ((GoogleApiException)e).HttpStatusCode.HasFlag(HttpStatusCode.Unauthorized))
+                if (e is GoogleApiException && ((GoogleApiException)e).HttpStatusCode == HttpStatusCode.Unauthorized)
                 {
                     throw new BqException(Localizable.Messages.BigQueryInvalidOrExpiredCred.Text, e);
                 }

@@ -49,7 +49,7 @@ namespace BigQuery.Ado.Net
             }
             catch (Exception e)
             {
-                if (e is GoogleApiException && ((GoogleApiException)e).HttpStatusCode.HasFlag(HttpStatusCode.Unauthorized))
+                if (e is GoogleApiException && ((GoogleApiException)e).HttpStatusCode == HttpStatusCode.Unauthorized)
                 {
                     throw new BqException(Localizable.Messages.BigQueryInvalidOrExpiredCred.Text, e);
                 }

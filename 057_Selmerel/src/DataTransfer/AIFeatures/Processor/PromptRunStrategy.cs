@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.AIFeatures.Options;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.ObjectModels.RequestModels;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
 using Selmerel.Transfer;
 
 namespace Selmerel.DataTransfer.AIFeatures.Processor;

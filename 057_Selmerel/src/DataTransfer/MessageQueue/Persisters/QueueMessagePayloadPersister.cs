@@ -8,7 +8,7 @@ namespace Selmerel.DataTransfer.MessageQueue.Persisters;
 public class QueueMessagePayloadPersister<T> : DbPersisterWithParams<QueueMessagePayload>
     where T : class
 {
-    public QueueMessagePayloadPersister(DatabaseInfo dbInfo) : base(dbInfo, includeUserId: false, includeDescription: false, isActive: true)
+    public QueueMessagePayloadPersister(DatabaseInfo dbInfo) : base(dbInfo, buildUpdateCommand: false, buildDeleteCommand: false, addUpdateDtTmToWhereClause: true)
     {
     }
 

@@ -25,7 +25,7 @@ internal class MultipartTextContentProcessor : MultipartContentBuilderBase
 		}
 		else
 		{
-			Request.AddParameter(Record.Name, Record.Content, Record.ContentType, ParameterType.RequestBody);
+			Request.AddParameter(new BodyParameter(Record.Name, Record.Content, Record.ContentType, DataFormat.None));
 		}
 	}
 

@@ -475,7 +475,7 @@ public class RestApiFlowGeneration(Endpoint endpoint, bool isBulkGeneration)
 
     private bool IsPlotDoc()
     {
-        var plotDetails = DeployedRestApi.GetPlotDetails();
+        var plotDetails = PlotHelper.GetPlotDetails(DeployedRestApi);
         return plotDetails is not null && !string.IsNullOrWhiteSpace(plotDetails.PlotName);
     }
 

@@ -43,7 +43,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
             // the configured raw content.
             string rawContent = Input.Meta.Elements.Count > 0 ? Input[0].ToString() : ItemData.InputRawContent;
             string contentType = ItemData.InputRawContentType;
-            Request.AddParameter(contentType, rawContent, contentType, ParameterType.RequestBody);
+            Request.AddParameter(new BodyParameter(contentType, rawContent, contentType, DataFormat.None));
         }
     }
 }

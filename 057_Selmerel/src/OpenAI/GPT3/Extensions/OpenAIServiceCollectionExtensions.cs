@@ -5,8 +5,9 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
-using OpenAI.GPT3.Interfaces;
-using OpenAI.GPT3.Managers;
+using Betalgo.Ranul.OpenAI;
+using Betalgo.Ranul.OpenAI.Interfaces;
+using Betalgo.Ranul.OpenAI.Managers;
 
 namespace OpenAI.GPT3.Extensions;
 
@@ -18,17 +19,17 @@ public static class OpenAIServiceCollectionExtensions
     /// </summary>
     public static IHttpClientBuilder AddOpenAIService(
         this IServiceCollection services,
-        Action<OpenAiOptions> setupAction = null)
+        Action<OpenAIOptions> setupAction = null)
     {
         if (setupAction is null)
-            services.AddOptions<OpenAiOptions>();
+            services.AddOptions<OpenAIOptions>();
         else
-            services.AddOptions<OpenAiOptions>().Configure(setupAction);
+            services.AddOptions<OpenAIOptions>().Configure(setupAction);
         var keys = GetApiKeys();
 
         // This registration is added after the caller's setup action, so the key and organisation
         // it sets replace any the caller set; when no keys are found both become null.
-        services.Configure<OpenAiOptions>(options =>
+        services.Configure<OpenAIOptions>(options =>
         {
             options.ApiKey = keys?.openAIKey;
             options.Organization = keys?.openAiOrg;

@@ -44,9 +44,11 @@ public class ForwardEngineer : DataModelOperation
 
 	public void WriteSyncSql()
 	{
-		IEnumerable<SqlSchemaCommand> value = BuildSync();
+		// The cast throws InvalidCastException if the generator yields a command that is not a
+		// SqlCommandWithDescription.
+		var value = BuildSync().Cast<SqlCommandWithDescription>().ToList();
 		// The output file path is also reported in the progress message as a file URI.
-		SqlCommandWithDescription.Write(Options.OutputFilePath, value, "Schema synchronization", Options.TargetDbInfo);
+		SqlCommandWithDescription.WriteStatementsToFile(Options.OutputFilePath, value, "Schema synchronization", Options.TargetDbInfo);
 		RaiseProgressEvent(string.Format("The script has been created and written to the  {0}{1} ", "file://", Options.OutputFilePath), true);
 	}
 
@@ -86,14 +88,14 @@ public class ForwardEngineer : DataModelOperation
 	/// <summary>
 	/// Command types not covered by the switch do nothing.
 	/// </summary>
-	public override void Start()
+	public override void StartTask()
 	{
 		switch (Options.CommandType)
 		{
-		case StartCommandType.WriteSynSql:
+		case ForwardEngineerBackgroundTaskProcessor.StartCommandType.WriteSynSql:
 			WriteSyncSql();
 			break;
-		case StartCommandType.ApplySyncSql:
+		case ForwardEngineerBackgroundTaskProcessor.StartCommandType.ApplySyncSql:
 			ApplySyncToTarget();
 			break;
 		}

@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.DataModel.Schema
         public void WriteDiff(string filePath)
         {
             var diff = BuildDiff();
-            diff.ClassObjectToXmlFile(filePath);
+            XmlConverter.ClassObjectToXmlFile(diff, filePath);
         }
 
         private void WriteSyncSql()

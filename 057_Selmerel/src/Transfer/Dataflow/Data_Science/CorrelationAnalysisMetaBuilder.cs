@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             var newreference = new MetaObject("Output");
 
             // creates the Covariance Output Meta from the Correlation Meta Class
-            if (CorrelationModel.correlationType == CorrelationType.Covariance)
+            if (CorrelationModel.CorrelationType == CorrelationType.Covariance)
             {
                 newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Covariance");
             }
@@ -41,21 +41,21 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             }
 
             //creates the Pvalue Output Meta
-            if (CorrelationModel.correlationType == CorrelationType.CorrelationSigValues ||
-                CorrelationModel.correlationType == CorrelationType.PartialCorrelation ||
-                CorrelationModel.correlationType == CorrelationType.HeterogenousCorrelation)
+            if (CorrelationModel.CorrelationType == CorrelationType.CorrelationSigValues ||
+                CorrelationModel.CorrelationType == CorrelationType.PartialCorrelation ||
+                CorrelationModel.CorrelationType == CorrelationType.HeterogenousCorrelation)
             {
                 newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.String, "P-value");
             }
 
             //creates the Statistics Output Meta
-            if (CorrelationModel.correlationType == CorrelationType.PartialCorrelation)
+            if (CorrelationModel.CorrelationType == CorrelationType.PartialCorrelation)
             {
                 newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Statistics");
             }
 
             //creates the Standard Errors Output Meta
-            if (CorrelationModel.correlationType == CorrelationType.HeterogenousCorrelation)
+            if (CorrelationModel.CorrelationType == CorrelationType.HeterogenousCorrelation)
             {
                 newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Standard Errors");
             }

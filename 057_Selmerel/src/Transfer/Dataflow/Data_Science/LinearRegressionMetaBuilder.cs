@@ -30,12 +30,12 @@ internal class LinearRegressionMetaBuilder : MetaBuilderBase, IHasAdvancedDiagno
         MetaObject val = new MetaObject("Output");
         // Branches on the exact script file name; any other name falls through to the ordinary
         // least-squares layout.
-        if (LR.SelectEstimationRScript() == "GeneralizedLeastSquares.R")
+        if (LR.GetEstimationRScript() == "GeneralizedLeastSquares.R")
         {
             AddDiagnosticsMetaGLS(val);
             ((NamedObjectList<MetaBase<MetaElement>>)(object)((MetaBase<MetaElement>)val).Children).Add((MetaBase<MetaElement>)(object)AddCoefficientsMeta());
         }
-        else if (LR.SelectEstimationRScript() == "PenalizedRegression.R")
+        else if (LR.GetEstimationRScript() == "PenalizedRegression.R")
         {
             AddDiagnosticsMetaPLS(val);
             ((NamedObjectList<MetaBase<MetaElement>>)(object)((MetaBase<MetaElement>)val).Children).Add((MetaBase<MetaElement>)(object)AddCoefficientsMetaPLS());

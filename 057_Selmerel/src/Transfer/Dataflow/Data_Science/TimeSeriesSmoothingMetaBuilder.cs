@@ -35,7 +35,7 @@ internal class TimeSeriesSmoothingMetaBuilder : MetaBuilderBase
                 if (TimeSeries.FittedAndResidualValues)
                 {
 
-                    if (TimeSeries.HasProperty(fieldName) && TimeSeries.GetProperty(fieldName).SmoothingMethodType == SmoothingMethodType.Compute)
+                    if (TimeSeries.HasProperty(fieldName) && TimeSeries.GetProperty(fieldName).SmoothingMethodType == SmoothingMethod.SimpleMovingAverage)
                     {
                         fieldMeta.Children.Add(GetMovingAverageMeta());
                     }
@@ -163,7 +163,7 @@ internal class TimeSeriesSmoothingMetaBuilder : MetaBuilderBase
             // time variable; fields without a property are skipped here, unlike in the output
             // record.
             if (TimeSeries.HasProperty(fieldName) 
-                && TimeSeries.GetProperty(fieldName).SmoothingMethodType != SmoothingMethodType.Compute
+                && TimeSeries.GetProperty(fieldName).SmoothingMethodType != SmoothingMethod.SimpleMovingAverage
                 && !TimeSeries.Layout.Fields[fieldName, true].IsTimeVariable)
             {
                 meta.AddElement(fieldName, DataType.Decimal);

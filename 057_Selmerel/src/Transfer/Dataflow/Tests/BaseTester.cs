@@ -1,4 +1,3 @@
-using Core = Selmerel.Core.Version;
 
 namespace Selmerel.Transfer.Dataflow.Tests;
 

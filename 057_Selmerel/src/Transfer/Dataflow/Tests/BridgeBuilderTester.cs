@@ -1,3 +1,4 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
 

@@ -1,4 +1,6 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Transfer;
+using Selmerel.DataTransfer.DataVault;
 
 namespace Selmerel.Transfer.Dataflow.Tests;
 

@@ -1,3 +1,4 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Transfer;
 
 namespace Selmerel.Transfer.Dataflow.Tests;

@@ -140,9 +140,9 @@ public class AChatMessage : IEntity
     /// Role and Content pass through unchanged, so Role must already hold the role text the model
     /// expects; a null ToolCallValues gives null ToolCalls, not an empty list.
     /// </summary>
-    public OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage ToChatMessage()
+    public Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage ToChatMessage()
     {
-        var message = new OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage(Role, Content)
+        var message = new Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage(Role, Content)
         {
             ToolCallId = ToolCallId,
             ToolCalls = ToolCallValues?.Select(t => t.ToToolCall()).ToList()

@@ -14,9 +14,9 @@ public class ChatMessageBulkWriter : BulkEntityWriter<AChatMessage>
     public ChatMessageBulkWriter(IServerComponentHost host, ChatMessagePersister persister, int capacity, int batchSize, int flushIntervalMs) 
         : base(host, persister, capacity, batchSize, flushIntervalMs)
     {
-        // Per-batch token cap 4000 is below the per-text cap 8000, so one long text can exceed a
-        // whole batch budget.
-        _embeddingProcessor = new EmbeddingProcessor<AChatMessage>(maxTokensPerText: 8000, maxBatchSize: 100, maxTokensPerBatch: 4000, maxConcurrency: 50);
+        // Texts over 8000 characters are summarized; batches over 100 texts are truncated to 4000,
+        // and embeddings are generated 50 at a time.
+        _embeddingProcessor = new EmbeddingProcessor<AChatMessage>(maxTextLength: 8000, maxBatchSize: 100, truncatedLength: 4000, batchSize: 50);
     }
 
     protected override async Task PreprocessEntities(IReadOnlyList<AChatMessage> entities)

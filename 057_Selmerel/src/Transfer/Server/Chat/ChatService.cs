@@ -231,7 +231,7 @@ public class ChatService : IChatService, IDisposable
         var deployment = LoadDeployment(deploymentId);
 
         var car = LorlaviaArchive.Create(deployment.ClusterArchiveFilePath,
-            cloudResourceContext: new(host?.Proxy));
+            fileContext: new CloudResourceContext(host?.Proxy));
 
         var chat = catalogArtifact.ArtifactType switch
         {

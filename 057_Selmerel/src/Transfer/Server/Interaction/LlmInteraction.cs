@@ -6,8 +6,9 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer.AiAgent;
 using Newtonsoft.Json;
-using OpenAI.GPT3.ObjectModels.RequestModels;
-using ChatMessage = OpenAI.GPT3.ObjectModels.RequestModels.ChatMessage;
+using Betalgo.Ranul.OpenAI.ObjectModels.RequestModels;
+using ChatMessage = Betalgo.Ranul.OpenAI.ObjectModels.RequestModels.ChatMessage;
+using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
 
 namespace Selmerel.Transfer.Server.Interaction;
 
@@ -164,7 +165,7 @@ public class AToolCall(string id, string type, AToolFunction function)
     public string Type { get; set; } = type;
     public AToolFunction Function { get; set; } = function;
 
-    public ToolCall ToToolCall() => new(Id, Type, Function.ToToolFunction());
+    public ToolCall ToToolCall() => new() { Id = Id, Type = Type, FunctionCall = Function.ToToolFunction() };
 
     public static AToolCall FromFunctionDefinition(FunctionDefinition functionDefinition) =>
         new(functionDefinition.ToolCallId.ToString(), "function",
@@ -176,7 +177,7 @@ public class AToolFunction(string name, string argumentsRaw)
     public string Name { get; set; } = name;
     public string ArgumentsRaw { get; set; } = argumentsRaw;
 
-    public ToolFunction ToToolFunction() => new(Name, ArgumentsRaw);
+    public FunctionCall ToToolFunction() => new() { Name = Name, Arguments = ArgumentsRaw };
 
     public static AToolFunction FromFunctionDefinition(FunctionDefinition functionDefinition) =>
         new(functionDefinition.Name, functionDefinition.ParameterValuesRaw);

@@ -10,7 +10,7 @@ using Selmerel.Localization;
 
 using System.Data.Common;
 using System.Linq;
-using static Salesforce.Ado.Net.SalesforceRestV1.SfRestHelper;
+using static global::Salesforce.Ado.Net.SalesforceRestV1.SfRestHelper;
 
 /// <summary>
 /// Salesforce provider. The capability flags set here decide which operations the host offers, and
@@ -59,6 +59,12 @@ public class SalesforceDbProvider : DbProviderBase, ISupportsInternalDataModel
   public override bool SupportsSequenceObjects => false;
 
   public override bool SupportsSystemGeneratedKeys => false;
+
+  public override long? GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction,
+    string table = null, string column = null)
+  {
+    return null;
+  }
 
   public override ConnectInfoPropertyTypes[] ParameterableProperties
   {

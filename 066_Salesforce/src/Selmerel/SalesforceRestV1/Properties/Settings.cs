@@ -1,7 +1,5 @@
 namespace Selmerel.SalesforceRestV1.Properties {
   
-  [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-  [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.4.0.0")]
   internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
     
     /// <summary>

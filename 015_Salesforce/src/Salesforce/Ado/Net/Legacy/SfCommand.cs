@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.Common;
 using Selmerel.Localization;
+using SfRowStatus = Salesforce.Ado.Net.SalesforceRestV1.SfRowStatus;
 
 namespace Salesforce.Ado.Net.Legacy
 {

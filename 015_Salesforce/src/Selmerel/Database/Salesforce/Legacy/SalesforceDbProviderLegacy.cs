@@ -21,6 +21,9 @@ namespace Selmerel.Database.Salesforce.Legacy
             new Dictionary<string, Dictionary<string, DateTime>>();
 
         private readonly object _Locker = new object();
+
+        private static readonly DbDataTypeList DataTypes = new DbDataTypeList();
+
         public SalesforceDbProviderLegacy(IDbProviderDriver driver) : base(driver)
         {
             Name = "Salesforce";
@@ -53,6 +56,12 @@ namespace Selmerel.Database.Salesforce.Legacy
         public override int MaxTableNameLength => 32;
         public override bool SupportsSequenceObjects => false;
         public override bool SupportsSystemGeneratedKeys => false;
+
+        public override long? GetSystemGeneratedKey(IDbConnection connection, IDbTransaction transaction,
+            string table = null, string column = null)
+        {
+            return null;
+        }
 
         public string LicenseCode => "SalesforceLegacy";
 

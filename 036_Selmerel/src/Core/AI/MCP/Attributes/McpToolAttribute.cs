@@ -31,14 +31,26 @@ public class McpToolAttribute : Attribute
 	public bool IsReadOnly { get; set; }
 
 	/// <summary>
+	/// Gets or sets a value indicating whether the tool is registered dynamically.
+	/// </summary>
+	public bool IsDynamic { get; set; }
+
+	/// <summary>
+	/// Gets or sets a value indicating whether the tool is shown in the menu.
+	/// </summary>
+	public bool ShowInMenu { get; set; }
+
+	/// <summary>
 	/// Initializes a new instance of the <see cref="McpToolAttribute"/> class.
 	/// </summary>
-	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false, bool isReadOnly = false)
+	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false, bool isReadOnly = false, bool isDynamic = false, bool showInMenu = true)
 	{
-		// All flags default to false, so a bare [McpTool] marks a tool that runs on the server,
-		// is not internal-only and may change data.
+		// A bare [McpTool] marks a tool that runs on the server, is not internal-only, may change
+		// data, is not dynamic and shows in the menu.
 		IsClientFunction = isClientFunction;
 		IsForInternalUseOnly = isForInternalUseOnly;
 		IsReadOnly = isReadOnly;
+		IsDynamic = isDynamic;
+		ShowInMenu = showInMenu;
 	}
 }

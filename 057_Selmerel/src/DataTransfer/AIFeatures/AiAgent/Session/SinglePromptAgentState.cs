@@ -1,3 +1,4 @@
+using System.Data;
 using Selmerel.Core;
 using Selmerel.Oql;
 
@@ -49,5 +50,18 @@ public class SinglePromptAgentStatePersister : DbPersister2<SinglePromptAgentSta
     public SinglePromptAgentStatePersister (DatabaseInfo dbInfo, bool addUpdateDtTmToWhere = true)
         : base(dbInfo, addUpdateDtTmToWhere)
     {
+    }
+
+    /// <summary>
+    /// Loads every matching state and locks the rows for the given transaction, which holds the
+    /// lock until it ends.
+    /// </summary>
+    public IEnumerable<SinglePromptAgentState> LockAndLoadMultiple(IDbConnection connection, IDbTransaction transaction,
+        SqlExpression filter = null, OrderBy[] orderBys = null)
+    {
+        var queryDom = SqlDomBuilder.BuildQueryCodeDom(typeof(SinglePromptAgentState), filter, orderBys,
+            new[] { "ROWLOCK", "UPDLOCK" });
+
+        return RunSqlQuery(queryDom, connection, transaction).ToList();
     }
 }

@@ -70,9 +70,9 @@ public abstract class LayoutGeneratorBase : ILayoutGenerator
         try
         {
             var parent = Parent ?? Report.ReportLayout;
-            // Collapsible only for a referenced region placed directly under the report layout
+            // An append region only for a referenced region placed directly under the report layout
             // when the report has a data layout.
-            Data = CreateRegion(parent == Report.ReportLayout && Report.DataLayout is not null && this is ReferencedRegionLayoutGenerator? RegionType.Collapsible : RegionType.Original);
+            Data = CreateRegion(parent == Report.ReportLayout && Report.DataLayout is not null && this is ReferencedRegionLayoutGenerator? RegionType.Append : RegionType.Data);
             // Resets every recorded token to not found so results from an earlier run are not
             // reused.
             ClearTokenPositions();

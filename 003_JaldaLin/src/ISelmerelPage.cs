@@ -1,0 +1,9 @@
+namespace JaldaLin
+{
+    /// <summary>
+    /// Marks a page that SelmerelNavigation can push.
+    /// </summary>
+    public interface ISelmerelPage
+    {
+    }
+}

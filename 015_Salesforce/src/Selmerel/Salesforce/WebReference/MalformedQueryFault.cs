@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace Selmerel.Salesforce.WebReference
+{
+    /// <summary>
+    /// Fault detail of the partner API; SoapClient throws it as FaultException&lt;MalformedQueryFault&gt;.
+    /// </summary>
+    [XmlType(Namespace = "urn:fault.partner.soap.sforce.com")]
+    public class MalformedQueryFault : ApiQueryFault
+    {
+    }
+}

@@ -1,0 +1,47 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
+using Selmerel.Parser;
+using Selmerel.RulesEngine;
+
+namespace Selmerel.Tests.Languages;
+
+/// <summary>
+/// The rules language (053) over the function library (033): the function manager loads the library's
+/// [RuleFunctionClass] classes when it is made, as the services do (new FunctionManager()), a NetInterpreter
+/// declares a record, and the expression is parsed, type-checked and run.
+/// </summary>
+[TestClass]
+public class ExpressionTests
+{
+    [TestMethod]
+    public void AnExpressionWithLibraryFunctionsTypeChecksAndRunsAgainstARecord()
+    {
+        const string text = "ToUpper(Name) + \" \" + ToString(Qty * 2)";
+        JaldaLinContext.Functions = new FunctionManager();
+        var meta = new CPMetaObject { Name = "Item" };
+        meta.Elements.Add(new CPMetaElement { Name = "Name", ColumnName = "Name", DataType = DataType.String });
+        meta.Elements.Add(new CPMetaElement { Name = "Qty", ColumnName = "Qty", DataType = DataType.Integer });
+        var item = new CDataObject(meta);
+        item["Name"] = "bolt";
+        item["Qty"] = 21L;
+        var interpreter = new NetInterpreter(item);
+
+        Assert.IsNull(interpreter.GetCompileError(text));
+        Assert.AreEqual(typeof(string), interpreter.GetReturnType(text));
+        Assert.AreEqual("BOLT 42", interpreter.RunExpression(text));
+    }
+
+    /// <summary>
+    /// Driven as the first commit's ExpressionParserTester drives the parser.
+    /// </summary>
+    [TestMethod]
+    public void AMalformedExpressionGivesTheParsersSyntaxError()
+    {
+        using var parser = new ExpressionParser("ToUpper(Name) + ");
+
+        var error = Assert.ThrowsException<LangException>(() => parser.ParseExpression());
+
+        Assert.AreEqual(LangErrorType.SyntaxError, error.ErrorType);
+        Assert.AreEqual(ParserProductType.Expression, error.LangErrorInfos.First().ExpectedProduct);
+    }
+}

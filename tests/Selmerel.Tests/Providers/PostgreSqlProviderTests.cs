@@ -1,0 +1,78 @@
+using System.Reflection;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
+using Selmerel.Database;
+using Selmerel.Oql;
+using Selmerel.Packaging;
+
+namespace Selmerel.Tests.Providers;
+
+/// <summary>
+/// The PostgreSQL provider as the product loads it (its [DbProvider] driver) against the local server that
+/// .ci/run starts; SELMEREL_TEST_POSTGRES gives "host;port;database;user;password".
+/// </summary>
+[TestClass]
+public class PostgreSqlProviderTests
+{
+    private static DatabaseInfo Connect()
+    {
+        var settings = (Environment.GetEnvironmentVariable("SELMEREL_TEST_POSTGRES")
+            ?? "127.0.0.1;5432;selmerel_test;selmerel;selmerel").Split(';');
+        var type = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
+            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
+            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.PostgreSql);
+        var driver = (IDbProviderDriver)Activator.CreateInstance(type);
+        var dbInfo = new DatabaseInfo
+        {
+            DataProvider = DataProviderType.PostgreSql, Server = settings[0], Port = int.Parse(settings[1]),
+            Database = settings[2], User = settings[3], Password = settings[4], Schema = "public"
+        };
+        dbInfo.SetDbProvider(driver.Provider);
+        return dbInfo;
+    }
+
+    [TestMethod]
+    public void ConnectsListsReadsAndBulkInsertsThroughThePostgreSqlProvider()
+    {
+        var dbInfo = Connect();
+        var provider = dbInfo.GetProvider();
+        const string name = "Orders";
+        var table = new Selmerel.Core.Table { Name = name, Schema = "public" };
+        var key = table.AddColumn("OrderId", DataType.Integer, 0, false);
+        key.IsPrimaryKey = true;
+        key.IsSystemGenerated = true;
+        table.AddColumn("Customer", DataType.String, 50, true);
+        table.AddColumn("Quantity", DataType.Integer, 0, true);
+        foreach (TableColumn column in table.Columns)
+            provider.ChangeProvider(column, null);
+        Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
+        try
+        {
+            var orders = Enumerable.Range(1, 25).Select(i => new OrderRow { Customer = "customer " + i, Quantity = i }).ToList();
+            using (var connection = dbInfo.CreateAndOpenConnection())
+                new DbPersister2<OrderRow>(dbInfo).BulkInsertAsync(orders, connection, batchSize: 10).GetAwaiter().GetResult();
+
+            var tableInfo = provider.GetTables(dbInfo).Cast<TableInfo>().Single(t => t.Name == name);
+            var columns = provider.GetTableSchema(tableInfo, dbInfo).Columns.Cast<TableColumn>().Select(c => c.Name).ToList();
+            CollectionAssert.AreEqual(new[] { "OrderId", "Customer", "Quantity" }, columns);
+
+            var rows = new List<(string Customer, int Quantity)>();
+            using (var connection = dbInfo.CreateAndOpenConnection())
+            using (var command = provider.CreateCommand($"SELECT \"Customer\", \"Quantity\" FROM public.\"{name}\" ORDER BY \"Quantity\"", connection))
+            using (var reader = provider.ExecuteReader(command))
+            {
+                while (reader.Read())
+                    rows.Add((reader.GetString(0), reader.GetInt32(1)));
+            }
+
+            Assert.AreEqual(25, rows.Count);
+            Assert.AreEqual(("customer 25", 25), rows[24]);
+        }
+        finally
+        {
+            using var connection = dbInfo.CreateAndOpenConnection();
+            using var drop = provider.CreateCommand($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+            drop.ExecuteNonQuery();
+        }
+    }
+}
