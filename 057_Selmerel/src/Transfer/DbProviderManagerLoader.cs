@@ -65,7 +65,7 @@ namespace Selmerel.Transfer
 		protected virtual IEnumerable<string> GetAssemblies()
 		{
 			var directory = Assembly.GetExecutingAssembly().GetDirectory();
-			return new[] { FilePath.Combine(directory, "Selmerel.Database.Ext.dll") };
+			return new[] { FilePath.Combine(directory, "Selmerel.dll") };
 		}
 
 		public IEnumerable<DbProviderInfo> BuildProviderInfos()
@@ -206,8 +206,8 @@ namespace Selmerel.Transfer
 		protected override IEnumerable<string> GetAssemblies()
 		{
 			var directory = Assembly.GetExecutingAssembly().GetDirectory();
-			var driversPath = FilePath.Combine(directory, "Selmerel.Database.Drivers.dll");
-			return base.GetAssemblies().Concat(new[] { driversPath });
+			var driversPath = FilePath.Combine(directory, "Selmerel.dll");
+			return base.GetAssemblies().Concat(new[] { driversPath }).Distinct();
 		}
 	}
 
