@@ -14,7 +14,7 @@ namespace Selmerel.Tests.Providers;
 [TestClass]
 public class PostgreSqlProviderTests
 {
-    private static DatabaseInfo Connect()
+    private static DatabaseInfo Connect(string password = null)
     {
         var settings = (Environment.GetEnvironmentVariable("SELMEREL_TEST_POSTGRES")
             ?? "127.0.0.1;5432;selmerel_test;selmerel;selmerel").Split(';');
@@ -25,7 +25,7 @@ public class PostgreSqlProviderTests
         var dbInfo = new DatabaseInfo
         {
             DataProvider = DataProviderType.PostgreSql, Server = settings[0], Port = int.Parse(settings[1]),
-            Database = settings[2], User = settings[3], Password = settings[4], Schema = "public"
+            Database = settings[2], User = settings[3], Password = password ?? settings[4], Schema = "public"
         };
         dbInfo.SetDbProvider(driver.Provider);
         return dbInfo;
@@ -74,5 +74,14 @@ public class PostgreSqlProviderTests
             using var drop = provider.CreateCommand($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
             drop.ExecuteNonQuery();
         }
+    }
+
+    [TestMethod]
+    public void AWrongPasswordGivesTheProvidersError()
+    {
+        var dbInfo = Connect(password: "not-the-password");
+
+        var error = Assert.ThrowsException<DbProviderException>(() => dbInfo.CreateAndOpenConnection());
+        Assert.IsInstanceOfType(error.InnerException, typeof(Npgsql.PostgresException));
     }
 }
