@@ -71,6 +71,7 @@ namespace Selmerel.Transfer
             set => TableInfo.Name = value;
         }
 
+        [XmlIgnore]
         public bool IsResetCurrentRowIdentificationType { get; protected set; } = true;
         public IndexList Indexes { get; } = new();
 

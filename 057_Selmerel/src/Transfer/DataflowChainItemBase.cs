@@ -163,7 +163,25 @@ namespace Selmerel.Transfer
 
         public ObjectPath Anchor => GetMultiGroupAnchor(true);
 
-        public MapGroupList MapGroups => _MapGroups ??= new MapGroupList(this);
+        /// <summary>
+        /// Built on first use. While the groups are being built, MapGroup reads the item's Anchor, which has
+        /// no groups yet to come from: MapGroups is null then, and so is the anchor.
+        /// </summary>
+        public MapGroupList MapGroups
+        {
+            get
+            {
+                if (_MapGroups == null && !_BuildingMapGroups)
+                {
+                    _BuildingMapGroups = true;
+                    try { _MapGroups = new MapGroupList(this); }
+                    finally { _BuildingMapGroups = false; }
+                }
+                return _MapGroups;
+            }
+        }
+
+        private bool _BuildingMapGroups;
 
         public IEnumerable<int> GetMapGroupIndexes(ObjectPath path) => MapGroups.GetMapGroupIndexes(path);
 
@@ -177,6 +195,8 @@ namespace Selmerel.Transfer
         public ObjectPath GetMultiGroupAnchor(bool includeMainGroup)
         {
             var groups = MapGroups;
+            if (groups == null)
+                return null;
             for (var i = includeMainGroup ? 0 : 1; i < groups.Count; i++)
             {
                 if (groups[i].Anchor != null)

@@ -32,13 +32,20 @@ namespace Selmerel.Transfer.Cobol
 
         private readonly bool _CompIsNibbles;
 
+        /// <summary>
+        /// For XML serialization: CobolMetaElement.Picture is written and read with the layout.
+        /// </summary>
+        public CobolPicture()
+        {
+        }
+
         public CobolPicture(string pictureString, bool compIsNibbles)
         {
             PictureString = pictureString;
             _CompIsNibbles = compIsNibbles;
         }
 
-        public string PictureString { get; }
+        public string PictureString { get; set; }
 
         public string PreDecimalString { get; set; }
 

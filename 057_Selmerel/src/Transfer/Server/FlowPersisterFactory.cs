@@ -23,14 +23,14 @@ public class FlowPersisterFactory
     {
         var persister = _fileContextInfo.TransferJobType switch
         {
-            ServerJobType.DataflowJob => GetDataflowPersister(host),
-            ServerJobType.WorkflowJob or ServerJobType.BatchWorkflowJob => GetWorkflowPersister(host),
+            ServerJobType.Dataflow => GetDataflowPersister(host),
+            ServerJobType.Workflow or ServerJobType.BatchWorkflowJob => GetWorkflowPersister(host),
             ServerJobType.DataFeedJob => new RDataflowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
             ServerJobType.UnstructuredJob => new UdDocumentPersister(host, _fileContextInfo.Project, false),
-            ServerJobType.DataPrepJob => new DataprepflowPersister(_fileContextInfo.Project, false, host)
+            ServerJobType.DataPrep => new DataprepflowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
@@ -50,15 +50,15 @@ public class FlowPersisterFactory
 
     private IObjectPersister GetWorkflowPersister(IServerComponentHost host)
     {
-        // With no UNC path, workflows default to Wfstd; a path whose type cannot be detected is
+        // With no UNC path, workflows default to Wf; a path whose type cannot be detected is
         // treated as Wfpartition.
-        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Wfstd;
+        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Wf;
 
         fileType = fileType == FileType.NotDefined ? FileType.Wfpartition : fileType;
 
         return fileType switch
         {
-            FileType.Wfstd or FileType.Wfpartition => new WorkflowPersister(_fileContextInfo.Project, false, host)
+            FileType.Wf or FileType.Wfpartition => new WorkflowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
@@ -68,15 +68,15 @@ public class FlowPersisterFactory
 
     private IObjectPersister GetDataflowPersister(IServerComponentHost host)
     {
-        // With no path, or a type that cannot be detected, a dataflow is treated as Dfstd.
-        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Dfstd;
+        // With no path, or a type that cannot be detected, a dataflow is treated as Df.
+        var fileType = !string.IsNullOrEmpty(_fileContextInfo.FilePathResolved.UncPath) ? _fileContextInfo.FilePathResolved.UncPath.GetFileType() : FileType.Df;
 
-        fileType = fileType == FileType.NotDefined ? FileType.Dfstd : fileType;
+        fileType = fileType == FileType.NotDefined ? FileType.Df : fileType;
 
         return fileType switch
         {
-            FileType.Rdash or FileType.Dfstd or FileType.Dfsrdash or FileType.Wfpartition
-                or FileType.Wfstd => new DataflowPersister(_fileContextInfo.Project, true, host)
+            FileType.Rdash or FileType.Df or FileType.Dfsrdash or FileType.Wfpartition
+                or FileType.Wf => new DataflowPersister(_fileContextInfo.Project, true, host)
                 {
                     UserInfo = _fileContextInfo.UserInfo,
                 },
