@@ -42,9 +42,10 @@ namespace Selmerel.Edi
 											Description = "General Integer"
 										};
             
-            // Likewise takes the first dialect type for Int32, although no reference below uses
+            // Likewise takes the first dialect type for integers (the dialects map their numeric types
+            // to Integer, as EdiValueConverter reads them), although no reference below uses
             // integerElement.
-            integerElement.EdiDataType = provider.DataTypes.GetEdiTypes(Core.DataType.Int32).ToArray()[0].DialectDataType;
+            integerElement.EdiDataType = provider.DataTypes.GetEdiTypes(Core.DataType.Integer).ToArray()[0].DialectDataType;
 
             return new EdiSegment
 				   {

@@ -43,7 +43,9 @@ public class X12Validator : EdiValidator
             tsv.AddTxnError(EdiTransactionSyntaxErrorCode.MissingRequiredTransactionSetControlNumber);
         }
 
-        tsv.TransactionSetVersion = (string)GetValueSafe(segment, 2, typeof(string));
+        // ST03 is optional: read as a string it would come back empty rather than null when absent, and the
+        // version would no longer fall back to the reader's (position 0 of the line is the segment id).
+        tsv.TransactionSetVersion = segment.GetValueSafe(3);
     }
 
 
