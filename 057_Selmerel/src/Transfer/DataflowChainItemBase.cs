@@ -243,6 +243,8 @@ namespace Selmerel.Transfer
             try
             {
                 SharedResources = sharedResources;
+                // A job's steps take the pipeline's cancellation source; a preview has set its own already.
+                JobCancellationTokenSource ??= sharedResources?.CancelTokenSource;
                 RuntimeContext = BuildContext(monitoringInfo);
                 Processor = CreateProcessor(RuntimeContext);
 

@@ -95,6 +95,8 @@ namespace Selmerel.Transfer
             foreach (DataflowChainItemBase item in graph.ChainItems)
             {
                 chain.AllItems.Add(item);
+                // Destinations such as the database writer learn from these paths which fields are mapped.
+                item.Action.ProcessDestinationPaths(graph.GetDestinationPaths(item.Action.Name));
 
                 if (item.Action.IsContextParameterOrSingleton)
                 {

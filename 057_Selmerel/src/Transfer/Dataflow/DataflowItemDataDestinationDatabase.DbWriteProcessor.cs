@@ -7,7 +7,7 @@ namespace Selmerel.Transfer.Dataflow
 	/// Writes mapped records through a tagged-action database writer and raises a completion for
 	/// each written or rejected record.
 	/// </summary>
-	internal class DbWriteProcessor : DbWriteProcessorBase
+	internal class DbWriteProcessor : DbWriteProcessorBase, IAsyncSetProcessor
 		, INotifiesCompletion
 	{
 		protected int ReferencedNodeIndex;

@@ -398,6 +398,7 @@ namespace Selmerel.Transfer.Dataflow
             }
         }
 
+        [XmlIgnore]
         public PushdownExecutionInfo PushdownExecutionInfo
         {
             get => _pushdownExecutionInfo ??= new PushdownExecutionInfo();
