@@ -63,8 +63,11 @@ public class MapGroupList : ProcessorBase, IEnumerable<MapGroup>
             return;
         }
 
-        // Otherwise there is exactly one group, which holds all of the item's maps, so index 0 is
-        // valid.
+        // Otherwise an item with maps has exactly one group, which holds all of its maps, so index 0 is
+        // valid; an item with nothing mapped to it has none (its callers then run it on the task as it is).
+        if (!item.Maps.Any())
+            return;
+
         var defaultGroup = new MapGroup { Maps = item.Maps.ToList() };
         defaultGroup.Build(item);
         Groups.Add(defaultGroup);
