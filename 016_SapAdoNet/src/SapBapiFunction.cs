@@ -86,7 +86,7 @@ namespace Sap.Ado.Net
 			var param = Parameters[name];
 			// The value is converted to the parameter's .NET type first, e.g. the int 1 becomes
 			// "1" for a string parameter.
-			RfcFunction.SetValue(param.Index, ConvertValue(value, param.NetType));
+			RfcFunction.SetValue(param.Index, SentValues[param.Name] = ConvertValue(value, param.NetType));
 		}
 
         public object ConvertValue(object value, Type netType)
@@ -135,6 +135,47 @@ namespace Sap.Ado.Net
 			}
 
 			ProcessReturn();
+		}
+
+		#endregion
+
+		#region [ Method: SetInputAndOutputParameters, GetInputPropValue, CanRead ]
+
+		/// <summary>
+		/// Values sent to the function since the container was last reset, by parameter name.
+		/// </summary>
+		private readonly Dictionary<string, object> SentValues = new Dictionary<string, object>();
+
+		/// <summary>
+		/// Starts a call afresh: a new container from the function's metadata, which clears the
+		/// outputs of the last call, filled with the values held on the input parameters.
+		/// </summary>
+		public void SetInputAndOutputParameters()
+		{
+			RfcFunction = RfcFunction.Metadata.CreateFunction();
+			SentValues.Clear();
+
+			foreach (var param in InputParams.Where(param => param.Value != null))
+			{
+				SetValue(param.Name, param.Value);
+			}
+		}
+
+		/// <summary>
+		/// The value sent for the parameter, which for a changing parameter may differ from the one
+		/// returned.
+		/// </summary>
+		public object GetInputPropValue(string name)
+		{
+			return SentValues.TryGetValue(name, out var value) ? value : GetValue(name);
+		}
+
+		/// <summary>
+		/// Input-only and hidden parameters return nothing to read.
+		/// </summary>
+		public bool CanRead(SapBapiFuncParam param)
+		{
+			return param.Direction != SapParamDirection.Input && param.Direction != SapParamDirection.Hide;
 		}
 
 		#endregion
@@ -307,7 +348,7 @@ namespace Sap.Ado.Net
 		public void SetValue(int index, object value)
 		{
 			var param = Parameters[index];
-			RfcFunction.SetValue(param.Index, ConvertValue(value, param.NetType));
+			RfcFunction.SetValue(param.Index, SentValues[param.Name] = ConvertValue(value, param.NetType));
 		}
 
 		public object GetValue(int index)
@@ -535,7 +576,7 @@ namespace Sap.Ado.Net
 
 			foreach (var param in Parameters.Where(filter))
 			{
-				if (param.DataFormat == SapDataFormat.Basic)
+				if (param.DataFormat == SapDataFormat.Scalar)
 				{
                     var element = CreateMetaElement(param);
 					meta.Elements.Add(element);

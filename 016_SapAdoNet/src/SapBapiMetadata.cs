@@ -137,7 +137,7 @@ namespace Sap.Ado.Net {
 		/// table name, so a structure parameter's table takes the parameter name rather than the
 		/// structure name.
 		/// </summary>
-		private static Table GetStructureMetadata(RfcStructureMetadata rfcStruct, string name) {
+		internal static Table GetStructureMetadata(RfcStructureMetadata rfcStruct, string name) {
 			var table = new Table() { Name = name };
 			for (var i = 0; i < rfcStruct.FieldCount; i++) {
 				var columnInfo = rfcStruct[i];

@@ -1,10 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Oql.Ado;
-using Selmerel.Oql.Oql;
-using Selmerel.Oql.Services;
-using Selmerel.Oql.Sql;
+using static Selmerel.Oql.Oql;
 using Newtonsoft.Json;
-using Sap.SapWrapper;
 using System;
 using System.Collections.Concurrent;
 using System.Data;

@@ -29,6 +29,16 @@ namespace Sap.Ado.Net {
 			};
 			Destination = RfcDestinationManager.GetDestination(GetParameters(configuration));
 		}
+		/// <summary>
+		/// Checks that the SAP system answers; a connector error is rethrown as SapException.
+		/// </summary>
+		public void Ping() {
+			try {
+				Destination.Ping();
+			} catch (System.Exception ex) {
+				throw new SapException(ex.Message, ex);
+			}
+		}
 		private RfcDestination GetDestination() {
 			var configuration = CreateConfiguration();
 			return RfcDestinationManager.GetDestination(GetParameters(configuration));

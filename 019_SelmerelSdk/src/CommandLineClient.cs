@@ -27,10 +27,11 @@ namespace Selmerel.Sdk
             try
             {
                 // Login returns before UserInfo is stamped, so the login request carries only the
-                // user name and password.
+                // user name and password. The returned token and user are stored in the context,
+                // which the later requests need.
                 if (request.RequestType == CommandLineRequestType.Login)
                 {
-					LoginUser(new LoginModel { User = request.UserName, Password = request.Password });
+					LoadPermissions(LoginUser(new LoginModel { User = request.UserName, Password = request.Password }));
 					return new CommandLineClientResponse { OutputText = "login success!"};
                 }
 

@@ -52,8 +52,11 @@ namespace Selmerel.OCR
             double minPPI = double.Parse(ocrCmdArguments[OCRCommandLineArguments.MinPPI].Value);
 
             OcrManager ocr = new OcrManager();
-            // The fourth argument is always passed as false here.
-            ocr.GetOcredFile(source, scale, minPPI, false, converted);
+            // Runs synchronously; the engine writes its own result file, which is then copied to the
+            // converted file. The Tesseract engine takes no scaling factor, so scale is only parsed.
+            string ocred = ocr.GetTesseractOcredFile(new OcrOptions { SourceFilePath = source, DestinationFilePath = converted, Resolution = (int)minPPI, IsAsync = false });
+            if (ocred != null && converted != null)
+                File.Copy(ocred, converted, true);
         }
     }
 }

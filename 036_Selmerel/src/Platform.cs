@@ -11,5 +11,7 @@ public enum Platform
     Web,
 
     // Another name under which callers refer to the platform above.
-    TenantPortal = TenantManagementPortal
+    TenantPortal = TenantManagementPortal,
+
+    Host = Web + 1
 }

@@ -4,5 +4,6 @@ public enum RoleType
     ClientRole,
     CloudPortalRole,
     Static,
-    ApiProduct
+    ApiProduct,
+    BuiltIn
 }

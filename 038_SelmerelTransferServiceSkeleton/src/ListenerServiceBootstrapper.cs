@@ -9,6 +9,11 @@ namespace Selmerel.TransferServiceSkeleton
         private int port;
         private readonly CloudServiceInitializer _appInitializer;
 
+        public ListenerServiceBootstrapper(CloudServiceInitializer appInitializer, int port) : base(appInitializer, port)
+        {
+            _appInitializer = appInitializer;
+            this.port = port;
+        }
 
         protected override int GetPort()
         {

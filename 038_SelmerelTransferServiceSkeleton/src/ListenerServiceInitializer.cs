@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Transfer.Server;
 using System;
 using System.Collections.Concurrent;
-using Selmerel.Ai;
 using Selmerel.Services;
 using AppInitializer = Selmerel.Services.AppInitializer;
 

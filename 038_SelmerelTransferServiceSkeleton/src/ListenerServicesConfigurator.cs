@@ -12,16 +12,12 @@ namespace Selmerel.TransferServiceSkeleton
     using Selmerel.ApiFramework.Services;
     using Selmerel.Core;
     using Selmerel.DataContracts;
-    using Selmerel.DataContracts.LineageBuilder;
-    using Selmerel.DataContracts.Registry;
     using Selmerel.DataTransfer;
     using Selmerel.Events;
     using Selmerel.Events.ErrorEvents;
-    using Selmerel.MassTransit.Consumers.Fault;
     using Selmerel.RulesEngine;
     using Selmerel.Services;
     using Selmerel.Transfer.Server;
-    using Selmerel.TransferServiceSkeleton.Consumers;
     using Selmerel.TransferServiceSkeleton.Services;
     using global::MassTransit;
     using Microsoft.AspNetCore.Authentication.JwtBearer;
@@ -36,7 +32,6 @@ namespace Selmerel.TransferServiceSkeleton
     using Microsoft.Extensions.Hosting;
     using Microsoft.Extensions.Options;
     using Microsoft.OpenApi.Models;
-    using Microsoft.VisualStudio.TestPlatform.ObjectModel;
     using Newtonsoft.Json;
     using Swashbuckle.AspNetCore.SwaggerGen;
 

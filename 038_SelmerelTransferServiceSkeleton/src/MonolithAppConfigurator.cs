@@ -7,10 +7,7 @@ using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
-using Selmerel.Events.RulesEngineEvents;
-using Selmerel.MassTransit.Consumers.Fault;
 using Selmerel.Transfer.Server;
-using Selmerel.TransferServiceSkeleton.Consumers;
 using global::MassTransit;
 using Selmerel.WorkerServer;
 using JobsOrchestrator;
@@ -29,7 +26,6 @@ using Microsoft.IdentityModel.Logging;
 using Newtonsoft.Json;
 using Swashbuckle.AspNetCore.SwaggerGen;
 using Microsoft.OpenApi.Models;
-using Microsoft.VisualStudio.TestPlatform.ObjectModel;
 using Selmerel.DataContracts;
 
 namespace Selmerel.TransferServiceSkeleton

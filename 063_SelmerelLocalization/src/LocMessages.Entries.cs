@@ -458,6 +458,7 @@ namespace Selmerel.Localization
         public LocalizableMessage CantAllowNonSelectedUnstackOptionPivot = new("Cant allow non selected unstack option pivot.");
         public LocalizableMessage CantAllowZeroDriverValuesUnstack = new("Cant allow zero driver values unstack.");
         public LocalizableMessage CantContainPivotColumn = new("Cant contain pivot column.");
+        public LocalizableMessage CantLogInRepositoryNotConfigured = new("Can't log in: the repository is not configured.");
         public LocalizableMessage CantModifyExpirationDateDueToStatus = new("Cant modify expiration date due to status.");
         public LocalizableMessage CantModifyRequestThatIsNotOwned = new("Cant modify request that is not owned.");
         public LocalizableMessage CantResumeRequestThatDoesntExist = new("Cant resume request that doesnt exist.");
@@ -561,6 +562,7 @@ namespace Selmerel.Localization
         public LocalizableMessage CommandCreated_DatabaseActionP0_CommandTextP1 = new("Command created. Database action {0}. Command text {1}.");
         public LocalizableMessage CommandInvalid = new("Command invalid.");
         public LocalizableMessage CommandLineContainedOptionsThatCannotBeUsedAtTheSameTime = new("Command line contained options that cannot be used at the same time.");
+        public LocalizableMessage CommandLineRequestP0IsNotSupported = new("Command line request {0} is not supported.");
         public LocalizableMessage CommandNameIsNullForClassP0 = new("Command name is null for class {0}.");
         public LocalizableMessage CommandP0CannotBeAttached = new("Command {0} cannot be attached.");
         public LocalizableMessage CommandP0DoesNotExistInIdeCommandList = new("Command {0} does not exist in IDE command list.");
@@ -3831,5 +3833,12 @@ namespace Selmerel.Localization
         public LocalizableMessage YourOrganizationHasNoTenant = new("Your organization has no tenant.");
         public LocalizableMessage YourOrganizationHasSingleTenant = new("Your organization has single tenant.");
         public LocalizableMessage YourSessionHasExpired = new("Your session has expired.");
+        public LocalizableMessage DomainAlreadyInuseP0 = new("Domain already inuse {0}.");
+        public LocalizableMessage ExpiredConfirmationLink = new("The confirmation link has expired.");
+        public LocalizableMessage InvalidConfirmationLink = new("The confirmation link is invalid.");
+        public LocalizableMessage ProfileSaved = new("Profile saved.");
+        public LocalizableMessage VerifyEmail = new("Please verify your email address.");
+        public LocalizableMessage EmailSubjectForSignUp = new("Confirm your email address");
+        public LocalizableMessage EmailBodyForSignUp = new("<p>Welcome {0}.</p><p>Please confirm your email address by opening this link: <a href=\"{1}\">{2}</a></p>");
     }
 }

@@ -37,6 +37,8 @@ namespace Selmerel.AnalyticsInstallManager
                 return;
             }
 
+            url = InstallerUrls.Resolve(url);
+
             if (!Directory.Exists(pathToSave))
                 Directory.CreateDirectory(pathToSave);
 
@@ -147,7 +149,7 @@ namespace Selmerel.AnalyticsInstallManager
 
             _cancelToken.Register(() => _client.CancelPendingRequests());
 
-            using var result = await _client.GetAsync(url);
+            using var result = await _client.GetAsync(InstallerUrls.Resolve(url));
 
             return result.IsSuccessStatusCode ? await result.Content.ReadAsByteArrayAsync() : null;
         }

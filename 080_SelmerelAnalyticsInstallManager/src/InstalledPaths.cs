@@ -47,6 +47,10 @@ namespace Selmerel.AnalyticsInstallManager
 
     public static class UninstallerPaths
     {
+        public static string R => PlatformDetector.GetPlatformSpecificPath(
+            Path.Combine(InstalledPaths.BaseDir, "R 4.0.2/unins000.exe"),
+            Path.Combine(InstalledPaths.BaseDir, "R 4.0.2/unins000"));
+
         public static string Jdk => PlatformDetector.GetPlatformSpecificPath(
             "C:\\Program Files\\Java\\jdk-17\\bin\\java.exe",
             "/usr/bin/java");

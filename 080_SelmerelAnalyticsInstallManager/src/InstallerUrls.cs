@@ -2,6 +2,18 @@ namespace Selmerel.AnalyticsInstallManager
 {
     public static class InstallerUrls
     {
+        /// <summary>
+        /// The setting (an environment variable) whose value, e.g. http://127.0.0.1:8080, takes the place of the
+        /// scheme and host of every URL the manager downloads from; unset, the URLs are used as written.
+        /// </summary>
+        public const string HostSetting = "SELMEREL_INSTALLER_HOST";
+
+        public static string Resolve(string url)
+        {
+            var host = Environment.GetEnvironmentVariable(HostSetting);
+            return string.IsNullOrEmpty(host) ? url : host.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+
         public static string R => PlatformDetector.GetPlatformSpecificPath("https://wp.installer-host.example/Downloads/InstallManager/Installers/R-4.0.2-win.exe",
             "https://wp.installer-host.example/Downloads/InstallManager/Installers/R-4.0.2.pkg");
 

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using SharpCompress.Readers;
 
 namespace Selmerel.AnalyticsInstallManager
 {
@@ -10,9 +11,9 @@ namespace Selmerel.AnalyticsInstallManager
         {
         }
 
-        protected override string Url => "https://download.selmerel.com/Downloads/InstallManager/Installers/Python311.zip";
+        protected override string Url => InstallerUrls.Python311;
 
-        protected override string FileName => "Python311.zip";
+        protected override string FileName => FileStrings.Python311;
 
         protected override string UninstallArguments => null;
 

@@ -1,3 +1,5 @@
+using SharpCompress.Readers;
+
 namespace Selmerel.AnalyticsInstallManager
 {
     internal class ffmpegLibrary_windows : PrerequisiteInstallerBase_windows, IRequiresConfiguration

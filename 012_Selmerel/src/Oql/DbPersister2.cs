@@ -52,7 +52,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
         return IsRepository ? JaldaLinContext.Host.CreateAndOpenConnection(usage) : DbInfo.CreateAndOpenConnection();
     }
 
-    internal readonly PersisterSqlCodeDomBuilder SqlDomBuilder;
+    protected internal readonly PersisterSqlCodeDomBuilder SqlDomBuilder;
 
     protected IDbProvider Provider;
 

@@ -207,6 +207,17 @@ namespace Selmerel.Oql
         }
 
         /// <summary>
+        /// Builds the update code DOM for the table in the given schema; a null schema keeps the
+        /// schema of the database info. The caller sets the WHERE clause.
+        /// </summary>
+        public SqlUpdate BuildUpdateCodeDom(object obj, string[] hints, string schema)
+        {
+            var update = BuildUpdateCodeDom(obj, hints);
+            SetSchema(update.Table, schema);
+            return update;
+        }
+
+        /// <summary>
         /// create delete code DOM for object of certain type searching by key value
         /// Where condition is based from the object's key value.
         /// </summary>

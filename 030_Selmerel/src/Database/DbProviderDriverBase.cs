@@ -41,6 +41,61 @@ public abstract class DbProviderDriverBase : DbProviderFactory, IDbProviderDrive
     }
 
     /// <summary>
+    /// Initializes a new instance with the data types listed in an XML resource embedded in this
+    /// assembly, for example "Selmerel.Database.Drivers.Sybase.SybaseDataTypesDDTek.xml". Each
+    /// DataType element gives Name, CoreDbType and ProviderType (a member name of
+    /// <paramref name="providerEnumType"/>), and optionally MaxLength, CanConvertTo,
+    /// LengthOrPrecision, Scale, MaxScale, NameFormat, IsLengthOrPrecisionSupported,
+    /// IsScaleSupported, IsLengthRequired and Synonyms (comma separated), as DbDataTypeList.Add
+    /// takes them.
+    /// </summary>
+    protected DbProviderDriverBase(string dataTypesResourceName, Type providerEnumType, DbProviderFactory factory)
+        : this(LoadDataTypes(dataTypesResourceName, providerEnumType), factory)
+    {
+    }
+
+    private static DbDataTypeList LoadDataTypes(string resourceName, Type providerEnumType)
+    {
+        using var stream = typeof(DbProviderDriverBase).Assembly.GetManifestResourceStream(resourceName)
+            ?? throw new DbProviderException($"The data type list '{resourceName}' is not embedded in {typeof(DbProviderDriverBase).Assembly.GetName().Name}.");
+
+        var list = new DbDataTypeList(providerEnumType);
+        foreach (var element in System.Xml.Linq.XDocument.Load(stream).Root.Elements("DataType"))
+        {
+            string Text(string name) => (string)element.Attribute(name);
+            bool? Flag(string name) => Text(name) is { Length: > 0 } value ? bool.Parse(value) : null;
+
+            var synonyms = Text("Synonyms") is { Length: > 0 } names
+                ? names.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                : Array.Empty<string>();
+
+            var added = list.Add(
+                Text("Name"),
+                Enum.Parse<CoreDbType>(Text("CoreDbType")),
+                Enum.Parse(providerEnumType, Text("ProviderType")),
+                long.Parse(Text("MaxLength") ?? "0"),
+                Flag("CanConvertTo") ?? true,
+                int.Parse(Text("LengthOrPrecision") ?? "0"),
+                int.Parse(Text("Scale") ?? "0"),
+                Text("NameFormat"),
+                Flag("IsLengthOrPrecisionSupported"),
+                Flag("IsScaleSupported"),
+                Flag("IsLengthRequired"),
+                synonyms);
+
+            if (Text("MaxScale") is { Length: > 0 } maxScale)
+            {
+                foreach (var dataType in added)
+                {
+                    dataType.MaxScale = int.Parse(maxScale);
+                }
+            }
+        }
+
+        return list;
+    }
+
+    /// <summary>
     /// Creates the provider.
     /// </summary>
     /// <returns></returns>

@@ -416,6 +416,7 @@ public static class CoreDbTypeExtensionMethods
         { CoreDbType.ClobTiny, CoreDbType.TinyText },
         { CoreDbType.ClobMedium, CoreDbType.MediumText },
         { CoreDbType.Uuid, CoreDbType.Guid },
+        { CoreDbType.Bool, CoreDbType.Boolean },
     };
 
     private static readonly Dictionary<CoreDbType, CoreDbTypeInfo> CoreDbTypeInfos = [];

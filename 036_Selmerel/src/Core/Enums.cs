@@ -178,11 +178,7 @@ public enum MongoReadPreferenceMode
 		FailOverMonitor,
 		EventLogPurge,
 		AzureServiceBusQueueCleanup,
-		TransferWorkersDatabase,
-		SingleTenant,
-		NonMultiTenant,
-		MultiTenantServerPeriodicComponent,
-		MessageQueueMonitor
+		SingleTenant
 	}
 	#endregion MultiTenantServerComponentType enum
 	

@@ -104,5 +104,7 @@ public enum HostConnectionUsage
     BackgroundWork = 329,
     Automatic = 330,
     AutoCommit = 331,
-    AdminUserRights = 332
+    AdminUserRights = 332,
+    RepositoryConfig = 333,
+    Login = 334
 }}

@@ -23,7 +23,7 @@ namespace Selmerel.Core
             return types;
         }
 
-        public static FileType[] ToFileTypes(JobFileTypes jobTypes)
+        public static FileType[] ToFileTypes(this JobFileTypes jobTypes)
         {
             // HasFlag(None) is always true, so the result always contains FileType.None as well as
             // one entry for each set flag.

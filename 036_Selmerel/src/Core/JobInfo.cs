@@ -13,6 +13,11 @@ namespace Selmerel.Core
         private string _status;
         private UserInfo _UserInfo = new UserInfo();
 
+        /// <summary>
+        /// The table the rows are kept in, the one the PersistableTable attribute names.
+        /// </summary>
+        public static TableInfo Definition { get; } = new TableInfo("JobInfo");
+
         [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDtTm)]
         public override DateTime UpdateDtTm { get; set; }
 

@@ -122,6 +122,8 @@ namespace Selmerel.Core
         [EnumDescription("Other")]Other,
         [EnumDescription("Unable To Stop")]UnableToStop,
         [EnumDescription("Warnings")]Warnings,
-        [EnumDescription("Failed Records Not Empty")]FailedRecordsNotEmpty
+        [EnumDescription("Failed Records Not Empty")]FailedRecordsNotEmpty,
+        [EnumDescription("Added")]Added,
+        [EnumDescription("Confirmed")]Confirmed
     }
 }

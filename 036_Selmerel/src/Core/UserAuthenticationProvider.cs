@@ -30,6 +30,8 @@ namespace Selmerel.Core
 		LocalAccountAuthentication = 3,
 		[EnumDescription("Windows Active Directory")]WindowsActiveDirectory = 4,
 		[EnumDescription("Selmerel")]Selmerel = 5,
-		[EnumDescription("Azure Active Directory")]AzureActiveDirectory = 6
+		[EnumDescription("Azure Active Directory")]AzureActiveDirectory = 6,
+		[EnumDescription("Self Service")]SelfService = 7,
+		[EnumDescription("Host")]Host = 8
 	}
 }

@@ -1,7 +1,7 @@
 using System.Text.Json;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.Tools;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 
 namespace Selmerel.DataContracts;
 

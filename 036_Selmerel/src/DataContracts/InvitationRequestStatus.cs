@@ -9,5 +9,7 @@ public enum InvitationRequestStatus
     Expired,
     Active,
     Cancelled,
-    Rejected
+    Rejected,
+    PendingApproval,
+    Deleted
 }

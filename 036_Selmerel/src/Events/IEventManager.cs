@@ -16,7 +16,8 @@ namespace Selmerel.Events
     {
         Client,
         Server,
-        Debug
+        Debug,
+        Worker
     }
     public enum EventType
     {

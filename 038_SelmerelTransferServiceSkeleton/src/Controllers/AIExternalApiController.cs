@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Mvc;
 using Selmerel.DataTransfer;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

@@ -1,6 +1,5 @@
 using System.Security.Claims;
 using Selmerel.ApiFramework.Services;
-using Selmerel.TransferServiceSkeleton.Error_Handling;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
@@ -39,7 +38,7 @@ public class AccountController : ApiControllerBaseWithTenant
         _jwtOptions = jwtOptions.Value;
     }
 
-    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.UnHealthyUnableToResolveConnection;
+    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryConnectFailed;
     public static string ControllerName => "Account";
 
     [ApiExplorerSettings(IgnoreApi = true)]

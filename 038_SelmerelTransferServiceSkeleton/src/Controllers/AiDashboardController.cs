@@ -3,6 +3,7 @@ using Selmerel.DataContracts.Chat;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

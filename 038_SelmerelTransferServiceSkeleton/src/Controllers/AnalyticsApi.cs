@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

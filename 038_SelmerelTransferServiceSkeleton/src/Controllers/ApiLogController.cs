@@ -1,5 +1,4 @@
 using System;
-using Selmerel.ApiFramework.ExtensionMethods;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Events;
@@ -10,6 +9,7 @@ using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

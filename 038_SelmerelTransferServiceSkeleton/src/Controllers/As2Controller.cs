@@ -4,6 +4,7 @@ using Selmerel.TransferServiceSkeleton.Services;
 using MassTransit;
 using Microsoft.AspNetCore.Mvc;
 using Selmerel.Core;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -11,7 +12,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
     [ApiController]
     public class As2Controller : PublishingController
     {
-        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.As2;
+        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.As2Api;
 
         public As2Controller(IProvidesHost tenantService, IRequestPreprocessors requestPreprocessors,
             HttpContextAccessor httpContextAccessor,

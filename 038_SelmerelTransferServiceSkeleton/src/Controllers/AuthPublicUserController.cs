@@ -8,12 +8,12 @@ using Selmerel.Core;
 using Selmerel.DataContracts.Server;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.TransferServiceSkeleton.Error_Handling;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 
@@ -28,7 +28,7 @@ public class AuthPublicUserController : ApiControllerBaseWithTenant
     private readonly IEmailSender _emailSender;
     private readonly IJwtFactory _jwtFactory;
     private readonly JwtIssuerOptions _jwtOptions;
-    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.UNCONFIGURED;
+    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryConnectFailed;
 
     public AuthPublicUserController(AUserManager selmerelUserManager, IEmailSender emailSender,
        IJwtFactory jwtFactory, IOptions<JwtIssuerOptions> jwtOptions,

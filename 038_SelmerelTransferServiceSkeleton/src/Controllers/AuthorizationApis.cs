@@ -2,7 +2,7 @@ using Selmerel.ApiFramework;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.TransferServiceSkeleton.Error_Handling;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferServiceSkeleton.Extensions;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
@@ -13,6 +13,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 

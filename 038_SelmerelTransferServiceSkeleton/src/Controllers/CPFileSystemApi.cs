@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
@@ -5,6 +6,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 

@@ -5,6 +5,7 @@ using Selmerel.TransferServiceSkeleton.Services;
 using MassTransit;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 
@@ -12,7 +13,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers;
 [ApiController]
 public class CapiController : PubEndpointController
 {
-    protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.Capi;
+    protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.CapiApi;
 
     public CapiController(IProvidesHost tenantService,
          IRequestPreprocessors requestPreprocessors,

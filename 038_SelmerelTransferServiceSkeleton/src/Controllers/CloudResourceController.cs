@@ -7,6 +7,7 @@ using Selmerel.Oql;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 
@@ -29,7 +30,7 @@ public class CloudResourceController : ApiControllerBaseWithTenant
         var persister = new CloudResourcePersister(Host.DbInfo);
         using var conn = persister.CreateAndOpenConnection();
         
-        var ftpConnection = persister.Query(new CloudResourceFilter{ResourceType = CloudResourceType.FtpConnection}, conn).FirstOrDefault();
+        var ftpConnection = persister.Query(new CloudResourceFilter{ResourceType = CloudResourceType.CloudFileConnection}, conn).FirstOrDefault();
         if (ftpConnection == null || string.IsNullOrWhiteSpace(ftpConnection.Data))
         {
             return new NullFtpConnectInfo();

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Authorization;
-using Selmerel.AiService;
 using Selmerel.DataTransfer;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Http;
@@ -58,7 +57,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
                 var user = GetUserName();
                 var jobId = Server.TerminateDataQuality((long)body.IdOfCatalog);
                 var response = Server.JobManager.TerminateProcess(jobId.Id, new UserInfo(user));
-                if (response.ResponseType == CommandResponseType.RequestAccepted)
+                if (response.ResponseType == CommandResponseType.Success)
                 {
                     Server.ResetDataQualityRulesToAdded((long)body.IdOfCatalog);
                 }

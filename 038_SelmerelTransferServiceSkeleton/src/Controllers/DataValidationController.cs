@@ -1,4 +1,3 @@
-using Selmerel.AiService;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.TransferServiceSkeleton.Services;

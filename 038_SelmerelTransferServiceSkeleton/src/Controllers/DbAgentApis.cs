@@ -26,7 +26,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             user = (UserInfo)_user;
             if (Server.DbAgentServer != null)
             {
-                DbAgent = Server.DbAgentServer.CreateRemotingServer();
+                DbAgent = ((DbAgentServer)Server.DbAgentServer).CreateRemotingServer();
             }
         }
 

@@ -1,9 +1,7 @@
-using Selmerel.AiService.Services;
 using Selmerel.Core;
 using Selmerel.Transfer.Server.Docspire;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using Selmerel.TransferServiceSkeleton.Middleware;
 using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
@@ -44,10 +42,10 @@ public class DocspireController : ApiControllerBaseWithTenant
     {
         var objectResult = httpCode switch
         {
-            HttpResponseCode.Ok or HttpResponseCode.Created => Ok(response),
+            HttpResponseCode.AOk or HttpResponseCode.Created => Ok(response),
             HttpResponseCode.BadRequest => BadRequest(response),
-            HttpResponseCode.NotFound => NotFound(response),
-            _ => StatusCode((int)HttpResponseCode.InternalServerError, response)
+            HttpResponseCode.ResourceNotFound => NotFound(response),
+            _ => StatusCode((int)HttpResponseCode.GeneralServerError, response)
         };
 
         return objectResult;

@@ -3,7 +3,6 @@ using System.Web;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST.HttpContext;
-using Selmerel.TransferServiceSkeleton.Controllers.ActionFilters;
 using MassTransit;
 using Microsoft.AspNetCore.Mvc;
 using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
@@ -43,7 +42,7 @@ public class FileActionController : PublishingController
 
     private async Task<IActionResult> UploadFile()
     {
-        return await Execute(RequestProcessorListType.LoadFileActions);
+        return await Execute(RequestProcessorListType.FileUpload);
     }
 
     [HttpGet("{path}")]
@@ -56,6 +55,6 @@ public class FileActionController : PublishingController
     {
         FilePath = HttpUtility.UrlDecode(path);
          
-        return await Execute(RequestProcessorListType.DownloadFileActions);
+        return await Execute(RequestProcessorListType.FileDownload);
     }
 }

@@ -29,7 +29,7 @@ public class GlossaryController : ApiControllerBaseWithTenant
         // The prompt manager is built per controller instance from the tenant server and its AI
         // cache. Each request therefore gets its own manager, while the cache is shared through
         // Server.
-        var aiPromptMgr = AI.AiPromptManager.Build(Server, Server.AiCacheManager);
+        var aiPromptMgr = Selmerel.DataTransfer.AIFeatures.AiPromptManager.Build(Server, Server.AiCacheManager);
         _glossaryManager = new GlossaryManager(Server, aiPromptMgr);
     }
 

@@ -1,10 +1,12 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.TransferServiceSkeleton.Services;
 using Selmerel.Transfer;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers;
 

@@ -4,6 +4,7 @@ using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Mvc;
 using Selmerel.DataTransfer;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -29,7 +30,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
         }
 
-        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.ByEndpoint;
+        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.PublishingApi;
 
         protected override string Prefix
         {

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -48,7 +49,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         private async Task<IActionResult> GetStatusById(long id)
         {
             AsyncJobId = id;
-            return await Execute(RequestProcessorListType.AsyncJobStatus);
+            return await Execute(RequestProcessorListType.GetStatusById);
         }
 
         //Gets the Result of the Async Job By ID
@@ -66,7 +67,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         private async Task<IActionResult> GetResponseById(long id)
         {
             AsyncJobId = id;
-            return await Execute(RequestProcessorListType.AsyncJobResult);
+            return await Execute(RequestProcessorListType.GetResponseById);
         }
     }
 }

@@ -4,6 +4,7 @@ using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -35,10 +36,10 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             {
                 if (!Properties.AllowAgentToProcessRequest)
                 {
-                    return RequestProcessorListType.ByEndpoint;
+                    return RequestProcessorListType.PublishingApi;
                 }
 
-                return RequestProcessorListType.ApiSynchronousFile;
+                return RequestProcessorListType.Agent;
             }
         }
 

@@ -3,6 +3,7 @@ using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Mvc;
 using Selmerel.ApiFramework.Services;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -27,7 +28,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
         }
 
-        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.AsyncProcessor;
+        protected override RequestProcessorListType ProcessorListType => RequestProcessorListType.PublishingApiAsync;
 
         protected override string Prefix
         {

@@ -1,4 +1,3 @@
-using Selmerel.ApiFramework.Options;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
@@ -6,6 +5,7 @@ using Selmerel.DataTransfer.REST.HttpContext;
 using Selmerel.Oql.MessageQueue;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Mvc;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

@@ -1,6 +1,7 @@
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.TransferServiceSkeleton.Services;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

@@ -1,7 +1,6 @@
 using Selmerel.ApiFramework.Services;
 using Selmerel.DataContracts.PythonServer;
 using Selmerel.DataTransfer;
-using Selmerel.TransferServiceSkeleton.Attributes;
 using Selmerel.TransferServiceSkeleton.Services;
 using Selmerel.TransferServiceSkeleton.Utilities;
 using Selmerel.WorkerServer;
@@ -11,6 +10,7 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

@@ -1,15 +1,14 @@
 using Selmerel.ApiFramework.Services;
-using Selmerel.ApiFramework.Services.Server;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
 using Selmerel.Services;
-using Selmerel.TransferServiceSkeleton.Attributes;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Threading.Tasks;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -34,7 +33,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         /// configuration message instead.
         /// </summary>
         private bool IsRepositoryConfigured
-            => Host.Status != ServerMonitoringStatus.None
+            => Host.Status != ServerMonitoringStatus.Unknown
             && Server.DbInfo != null
             && !Server.DbInfo.IsNotSet;
 

@@ -1,7 +1,5 @@
 using Selmerel.Core;
-using Selmerel.ApiFramework.Services.Server;
 using Selmerel.DataContracts.Server.RestApiModels;
-using Selmerel.TransferServiceSkeleton.Attributes;
 using Selmerel.TransferServiceSkeleton.Extensions;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
@@ -11,12 +9,9 @@ using System.Threading.Tasks;
 using System.Web;
 using System;
 using Microsoft.AspNetCore.Http;
-using Selmerel.ApiFramework.DependencyInjection;
-using Selmerel.ApiFramework.Reflection;
-using Selmerel.Core.Extensions;
 using System.IO;
-using Selmerel.Sdk.Extensions;
 using Selmerel.Transfer.Server;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

@@ -88,7 +88,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
             body.RequestDate = DateTime.Now;
             IActionResult result = _RCARequestsManager.ManageRequestsForCurrentUser(GetCurrentUserId(), body);
-            if (body.Action == RCARequestsActions.Delete)
+            if (body.Action == RCARequestsActions.CANCEL)
             {
                 return result;
             }
@@ -119,10 +119,10 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             approveBody.CurrentUserId = GetCurrentUserId();
             approveBody.CurrentUserName = GetCurrentUserName();
             IActionResult response =
-                await Task.Run(() => _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(approveBody, RCARequestsStatus.Approved)
+                await Task.Run(() => _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(approveBody, RCARequestsStatus.APPROVED)
             );
 
-            ProcessEmailWithStatus(approveBody, RCARequestsStatus.Approved);
+            ProcessEmailWithStatus(approveBody, RCARequestsStatus.APPROVED);
 
             return response;
         }
@@ -136,10 +136,10 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             denyRequestBody.CurrentUserId = GetCurrentUserId();
             denyRequestBody.CurrentUserName = GetCurrentUserName();
             IActionResult response =
-                await Task.Run(() => _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(denyRequestBody, RCARequestsStatus.Denied)
+                await Task.Run(() => _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(denyRequestBody, RCARequestsStatus.DENIED)
             );
 
-            ProcessEmailWithStatus(denyRequestBody, RCARequestsStatus.Denied);
+            ProcessEmailWithStatus(denyRequestBody, RCARequestsStatus.DENIED);
             return response;
         }
 
@@ -152,7 +152,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             cancelRequestBody.CurrentUserId = GetCurrentUserId();
             cancelRequestBody.CurrentUserName = GetCurrentUserName();
             return await Task.Run(() =>
-                _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.Cancel)
+                _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.Cancelled)
             );
         }
 
@@ -191,7 +191,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
 
                 string formattedExpiration = row.ExpirationDate != DateTime.MinValue ? row.ExpirationDate.ToString() : "N/A";
 
-                var statusContent = status == RCARequestsStatus.Approved ? "Approved" : "Denied";
+                var statusContent = status == RCARequestsStatus.APPROVED ? "Approved" : "Denied";
                 var subject = Messages.EmailSubjectForDataAccessRequest.Text;
                 var body2 = Messages.EmailBodyForDataAccessResponse.Text;
                 var formattedBody = string.Format(body2, overviewUrl, row.RequestedArtifactName, statusContent, formattedExpiration);

@@ -5,30 +5,24 @@ using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading.Tasks;
-using Selmerel.ApiFramework.Controllers;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Server;
-using Selmerel.Core.AI.Interaction;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Rest_Api;
+using Selmerel.DataContracts.Server.Server_Entities;
 using Selmerel.DataTransfer;
 using static Selmerel.Localization.Localizable;
 using Selmerel.MultitenantLandlordService;
 using Selmerel.Oql;
 using Selmerel.Parsers.Atl;
 using Selmerel.Services;
-using Selmerel.Services.DataModels.ServerBrowser;
 using Selmerel.Sdk;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Server.Interaction;
-using Selmerel.TransferServiceSkeleton.BuildCompare;
-using Selmerel.TransferServiceSkeleton.BusinessLayer.Auth;
-using Selmerel.TransferServiceSkeleton.BusinessLayer.Auth.Services;
-using Selmerel.TransferServiceSkeleton.BusinessLayer.Monitoring;
 using Selmerel.TransferServiceSkeleton.Extensions;
 using Selmerel.TransferServiceSkeleton.Services;
 using DataModelDesigner.Interfaces;
@@ -39,6 +33,10 @@ using Microsoft.Extensions.Hosting;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Endpoint = Selmerel.DataContracts.Endpoint;
+using AtlServerDataObject = Selmerel.Transfer.AtlServerDataObject;
+using AtlReaderMetadata = Selmerel.Transfer.AtlReaderMetadata;
+using CertificateSettings = Selmerel.Core.Multitenancy.CertificateSettings;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {
@@ -695,7 +693,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
             var response = await AsyncHelpers.Start(() => Server.JobManager.GetJobStatus(jobId));
 
-            return response == JobStatus.Undefined ? NotFound() : response;
+            return response == JobStatus.Unknown ? NotFound() : response;
         }
 
         [HttpGet("Job/{jobId}/Error")]
@@ -1054,7 +1052,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
                     SaveTenantInfoInDb(serverDatabaseInfo);
                 }
 
-                Host.RaiseConfigInfoModified(ConfigInfoType.Database, ConfigInfoAction.Change);
+                Host.RaiseConfigInfoModified(ConfigInfoType.ServerDatabaseInfo, ConfigInfoAction.Modified);
                 
                 return response;
             });
@@ -1222,7 +1220,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
             var fileTypeEnum = (FileType) Enum.Parse(typeof(FileType), fileType, true);
             
-            return await RunAsync(()=>Admin.LoadStartItemsInDeployments(fileTypeEnum).Result);
+            return await RunAsync(()=>Admin.LoadStartItemsInDeployments([fileTypeEnum]).Result);
         }
 
         /// <summary>
@@ -1515,7 +1513,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         {
             var userName = HttpContext?.User?.Identity?.Name ?? "";
             
-            if (string.IsNullOrWhiteSpace(userName) || !Server.IsRepositoryWorking || Server.Status == ServerMonitoringStatus.RepositoryDbUnavailable)
+            if (string.IsNullOrWhiteSpace(userName) || !Server.IsRepositoryWorking || Server.Status == ServerMonitoringStatus.RepositoryUnavailable)
             {
                 return null;
             }

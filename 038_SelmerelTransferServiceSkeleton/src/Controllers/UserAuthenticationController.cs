@@ -1,9 +1,9 @@
-using Selmerel.TransferServiceSkeleton.Error_Handling;
 using Selmerel.TransferServiceSkeleton.Services;
 using Selmerel.Core;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.IdentityModel.Tokens;
 using Selmerel.Localization;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
 {

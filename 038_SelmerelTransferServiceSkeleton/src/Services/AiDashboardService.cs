@@ -9,7 +9,6 @@ using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataContracts.Chat;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server.Chat;
-using Selmerel.DataTransfer.Server.SchemaPersisters;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server.Chat;
 
@@ -85,7 +84,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -102,7 +101,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
                 {
                     response.ErrorInfo = new ErrorInfo("Dashboard not found");
                     response.ResponseType = CommandResponseType.Error;
-                    response.HttpCode = HttpResponseCode.NotFound;
+                    response.HttpCode = HttpResponseCode.ResourceNotFound;
                     return response;
                 }
 
@@ -117,7 +116,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -142,7 +141,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -161,7 +160,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 response.Result = false;
                 return response;
             }
@@ -178,7 +177,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
 
                 var chatMessage = await ChatManager.GetMessageById(aiDashboardDetailDTO.MessageId);
 
-                if (chatMessage.HttpCode == HttpResponseCode.Success && chatMessage.Result is not null)
+                if (chatMessage.HttpCode == HttpResponseCode.AOk && chatMessage.Result is not null)
                 {
                     if (string.IsNullOrEmpty(chatMessage.Result.Content))
                     {
@@ -233,7 +232,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -253,7 +252,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -274,7 +273,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
                     return response;
                 }
 
-                if ((chatMessage.HttpCode == HttpResponseCode.Success) && (chatMessage.Result is not null) && (chatMessage.Result.Content is not null))
+                if ((chatMessage.HttpCode == HttpResponseCode.AOk) && (chatMessage.Result is not null) && (chatMessage.Result.Content is not null))
                 {
                     dashboardItemMetadata = JsonSerializer.Deserialize<DashboardItemMetadata>(chatMessage.Result.Content);
                 }
@@ -287,7 +286,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -306,7 +305,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
             {
                 response.ErrorInfo = new ErrorInfo(e);
                 response.ResponseType = CommandResponseType.Error;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 response.Result = false;
                 return response;
             }
@@ -352,24 +351,24 @@ namespace Selmerel.TransferServiceSkeleton.Services
                     var req = (CreateTimeSeriesChartRequest)itemMetadata.Request;
                     graphData = reportDataBuilder.BuildGraphData(dataSet, req.TimeField, req.ValueField, req.SeriesField);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.ListReport)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.List)
                 {
                     var req = (CreateListReportRequest)itemMetadata.Request;
                     reportData = reportDataBuilder.BuildListReportData(dataSet, req);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.SummaryReport)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.Summary)
                 {
                     var req = (CreateSummaryReportRequest)itemMetadata.Request;
                     var records = reportDataProcessor.BuildSummaryRecords(sourceData, req);
                     reportData = reportDataBuilder.BuildReportData(records);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.CrossTabReport)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.CrossTab)
                 {
                     var req = (CreateCrossTabReportRequest)itemMetadata.Request;
                     var records = reportDataProcessor.BuildCrossTabRecords(sourceData, req);
                     reportData = reportDataBuilder.BuildReportData(records);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.TimeSeriesReport)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.TimeSeries)
                 {
                     var req = (CreateTimeseriesReportRequest)itemMetadata.Request;
                     var records = reportDataProcessor.BuildTimeseriesRecords(sourceData, req);
@@ -464,7 +463,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
                 return null;
             }
 
-            if (datasource.ArtifactType == CatalogArtifactType.SharedSource)
+            if (datasource.ArtifactType == CatalogArtifactType.SharedAction)
             {
                 return CatalogSharedSourceHelpers.LoadSharedAction(datasource, _tenantService.GetCurrentServer())
                     .ItemData.GetDatabaseInfo();
@@ -477,13 +476,13 @@ namespace Selmerel.TransferServiceSkeleton.Services
         {
             return requestType switch
             {
-                ReportRequestType.ListReport => ReportType.ListReport,
-                ReportRequestType.SummaryReport => ReportType.SummaryReport,
-                ReportRequestType.CrossTabReport => ReportType.CrossTabReport,
-                ReportRequestType.TimeSeriesReport => ReportType.TimeSeriesReport,
-                ReportRequestType.PieChart => GraphType.PieChart,
-                ReportRequestType.BarChart => GraphType.BarChart,
-                ReportRequestType.LineChart => GraphType.LineChart,
+                ReportRequestType.List => ReportType.List,
+                ReportRequestType.Summary => ReportType.Summary,
+                ReportRequestType.CrossTab => ReportType.CrossTab,
+                ReportRequestType.TimeSeries => ReportType.TimeSeries,
+                ReportRequestType.PieChart => GraphType.Pie,
+                ReportRequestType.BarChart => GraphType.Bar,
+                ReportRequestType.LineChart => GraphType.Line,
                 ReportRequestType.TimeSeriesChart => GraphType.TimeSeriesChart,
                 ReportRequestType.Scorecard => GraphType.Score,
                 ReportRequestType.UnknownChart => GraphType.UnknownGraph,

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Log;
 using Selmerel.Transfer.Server;
 
@@ -180,19 +181,19 @@ public class DataGovernanceService
         CatalogQualityAndProfileGenerator builder;
         switch (type)
         {
-            case CatalogArtifactType.ExcelFormat:
+            case CatalogArtifactType.ExcelSchema:
                 builder = new CatalogQualityAndProfileGeneratorExcel(_Host);
                 break;
-            case CatalogArtifactType.DelimitedFormat:
+            case CatalogArtifactType.DelimitedSchema:
                 builder = new CatalogQualityAndProfileGeneratorDelimited(_Host);
                 break;
             case CatalogArtifactType.DatabaseTable:
                 builder = new CatalogQualityAndProfileGeneratorDatabase(_Host);
                 break;
-            case CatalogArtifactType.FixedLengthFormat:
+            case CatalogArtifactType.FixedSchema:
                 builder = new CatalogQualityAndProfileGeneratorFixed(_Host);
                 break;
-            case CatalogArtifactType.ReportModelFormat:
+            case CatalogArtifactType.ReportModelSchema:
                 builder = new CatalogQualityAndProfileGeneratorReportModel(_Host);
                 break;
             default:

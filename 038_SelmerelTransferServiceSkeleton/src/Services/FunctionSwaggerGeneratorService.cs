@@ -3,6 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Microsoft.OpenApi.Models;
+using Endpoint = Selmerel.DataContracts.Endpoint;
 
 namespace Selmerel.TransferServiceSkeleton.Services;
 

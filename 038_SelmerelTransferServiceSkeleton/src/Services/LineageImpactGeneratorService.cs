@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
-using Selmerel.Server.Services;
+using ScheduledJobTransferPersister = Selmerel.Transfer.Server.ScheduledJobTransferPersister;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Microsoft.AspNetCore.Http;
@@ -122,16 +122,16 @@ public class LineageImpactGeneratorService : IServerLineageManager
     /// </summary>
     private void BuildLineage()
     {
-        NotifyUser(EventProgressStatus.Active, 0, Localizable.Messages.BuildingLineageGraph.Text);
+        NotifyUser(EventProgressStatus.Running, 0, Localizable.Messages.BuildingLineageGraph.Text);
         var deployments = GetDeployments().ToArray();
         var builder = BuildDeployments(deployments);
 
         // A null builder means no deployment archive could be opened, and an empty graph is saved.
         if (builder is not null)
         {
-            NotifyUser(EventProgressStatus.Active, 80);
+            NotifyUser(EventProgressStatus.Running, 80);
             AddJobs(builder,deployments);
-            NotifyUser(EventProgressStatus.Active, 90);
+            NotifyUser(EventProgressStatus.Running, 90);
             builder.DedupGraph();
             Graph = builder.Graph;
         }
@@ -141,7 +141,7 @@ public class LineageImpactGeneratorService : IServerLineageManager
         }
         SaveGraph();
 
-        NotifyUser(EventProgressStatus.Complete, 100, Localizable.Messages.LineageGraphBuildingComplete.Text);
+        NotifyUser(EventProgressStatus.Completed, 100, Localizable.Messages.LineageGraphBuildingComplete.Text);
     }
 
     private ArchiveLineageBuilder BuildDeployments(IEnumerable<Deployment> deployments,ArchiveLineageBuilder builder = null)
@@ -155,7 +155,7 @@ public class LineageImpactGeneratorService : IServerLineageManager
                 // Integer division gives each deployment an equal share of 70, e.g. 3 deployments
                 // give 23, 46 and 69; with more than 70 deployments the step is 0.
                 int progress = (i + 1) * (70 / deploymentsArray.Length);
-                NotifyUser(EventProgressStatus.Active, progress);
+                NotifyUser(EventProgressStatus.Running, progress);
                 using var archive = LorlaviaArchive.Create(dep.ClusterArchiveFilePath);
                 
                 // The builder is created from the first archive that opens and is then shared by
@@ -190,13 +190,13 @@ public class LineageImpactGeneratorService : IServerLineageManager
 
     private IEnumerable<Deployment> GetDeployments()
     {
-        using var connection = ((ICreatesConnection)_Host).CreateAndOpenConnection(HostConnectionUsage.Setup);
+        using var connection = ((ICreatesConnection)_Host).CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
         var deploymentspersister = new DeploymentPersister(_Host);
         // Returns a clone so that later changes do not reach the persister's objects.
-        var deployments = XmlConverter.CloneObject(deploymentspersister.Query(null, connection));
+        var deployments = XmlConverter.CloneObject(deploymentspersister.Query((IPersistableFilter)null, connection));
 
-        NotifyUser(EventProgressStatus.Active, 5);
+        NotifyUser(EventProgressStatus.Running, 5);
         
         return deployments;
     }
@@ -212,7 +212,7 @@ public class LineageImpactGeneratorService : IServerLineageManager
             var path = GetLineageFilePath();
             Graph.Save(path);
             
-            NotifyUser(EventProgressStatus.Active, 95);
+            NotifyUser(EventProgressStatus.Running, 95);
         }
         catch
         {

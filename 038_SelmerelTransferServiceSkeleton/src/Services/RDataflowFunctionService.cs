@@ -1,5 +1,6 @@
 using System.Net;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer;
@@ -11,7 +12,7 @@ public class RDataflowFunctionService
 {
     public List<RDataflowDocument> GenerateApiFlowsForFunction()
     {
-        var functions = JaldaLinContext.Functions.Functions.GetFunctionInfos();
+        var functions = JaldaLinContext.Functions.Functions.GetFunctionInfos(true);
         // Shared across all functions in one run so that repeated names get distinct resource
         // paths.
         var processedFunctions = new HashSet<string>();
@@ -117,7 +118,7 @@ public class RDataflowFunctionService
             RestMethod = RestMethod.Post,
             Resource = "api/functions/" + uniqueResourceName,
             BodyLayout = GetRequestMeta(action),
-            RequestProcessingType = RequestProcessingType.CreateSendResponse,
+            RequestProcessingType = RequestProcessingType.Sync,
             Description = "Function/" + name
         };
 
@@ -140,8 +141,8 @@ public class RDataflowFunctionService
             Name = Localizable.FlowTemplates.RestOutput.Prefix,
             UseBodyText = false,
             HttpStatusCode = HttpStatusCode.OK,
-            ResponseFormat = RestFormatType.JSON,
-            ContentType = RestFormatType.JSON.GetDescription(),
+            ResponseFormat = RestFormatType.Json,
+            ContentType = RestFormatType.Json.GetDescription(),
             Description = uniqueResourceName,
             Resource = uniqueResourceName,
             BodyLayout = GetResponseMeta(action, function),
@@ -183,7 +184,7 @@ public class RDataflowFunctionService
 
         // The output is looked up by the function's data type name, not by "Output" as in
         // AddOutgoingMaps.
-        int outbound = action?.OutboundMeta?.GetReferencedIndex(function.DataType) ?? -1;
+        int outbound = action?.OutboundMeta?.GetReferencedIndex(function.ReturnTypeName) ?? -1;
         if (outbound >= 0)
         {
             foreach (var element in action?.OutboundMeta?.GetReferencedAt(outbound)?.Elements)

@@ -88,7 +88,7 @@ namespace Selmerel.TransferServiceSkeleton.Services
         {
             List<ResourceCatalogArtifact> catalogArtifacts = _ArtifactPersister.GetAllArtifacts(true);
             return ConnectionsExtactor.ExtractConnectionArtifacts(catalogArtifacts)
-                .Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.Cloud)
+                .Where(kv => kv.Value.ServerSharedConnectionType == ServerSharedConnectionType.CloudFile)
                 .ToDictionary(kv => kv.Key, kv => kv.Value.IsAuthorizationApplied ? ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName.ApplyUserAccessControl(username) :
                 ((ServerSharedCloudConnectionInfo)kv.Value).ConnectionWithDeployedName);
         }

@@ -85,7 +85,7 @@ namespace Selmerel.Database2
             // Time parameters are sent to HANA as Timestamp.
             if (type == CoreDbType.Time)
             {
-                param.HanaDbType = HanaDbType.Timestamp;
+                param.HanaDbType = HanaDbType.TimeStamp;
             }
 
             return param;

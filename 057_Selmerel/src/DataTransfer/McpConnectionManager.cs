@@ -1,6 +1,6 @@
 using ModelContextProtocol;
 using ModelContextProtocol.Client;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.DataContracts.AI.MCP;
@@ -71,16 +71,18 @@ namespace Selmerel.DataTransfer
                     return;
                 }
 
-                var config = new McpServerConfig
+                var transportOptions = CreateTransportOptionsWithAuthentication(mcpConnectInfo.AuthenticationInfo);
+                var transport = new SseClientTransport(new SseClientTransportOptions
                 {
-                    Id = "mcp-server-" + Guid.NewGuid(),
                     Name = "MCP Server " + mcpConnectInfo.HostName,
-                    TransportType = "sse",
-                    Location = serverUrl,
-                    TransportOptions = CreateTransportOptionsWithAuthentication(mcpConnectInfo.AuthenticationInfo)
-                };
+                    Endpoint = new Uri(serverUrl),
+                    ConnectionTimeout = TimeSpan.FromSeconds(int.Parse(transportOptions["connectionTimeout"])),
+                    AdditionalHeaders = transportOptions
+                        .Where(option => option.Key.StartsWith("header.", StringComparison.Ordinal))
+                        .ToDictionary(option => option.Key.Substring("header.".Length), option => option.Value)
+                });
 
-                var client = await McpClientFactory.CreateAsync(config);
+                var client = await McpClientFactory.CreateAsync(transport);
 
                 // The client is stored only after creation succeeds; a failed connect leaves no
                 // entry for that URL.

@@ -9,10 +9,10 @@ using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.Tools;
 using Selmerel.Transfer.AiAgent;
 using ModelContextProtocol.Server;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 using ModelContextProtocol;
 using Selmerel.Core.VSProject;
-using Content = ModelContextProtocol.Protocol.Types.Content;
+using Content = ModelContextProtocol.Protocol.Content;
 
 namespace Selmerel.DataTransfer;
 

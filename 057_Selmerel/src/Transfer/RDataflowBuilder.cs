@@ -101,7 +101,7 @@ public class RDataflowBuilder : DisposableBase
     // deletion.
     requestResponseSingtons.ForEach(item => ActionsToDelete.Remove(item.Name));
     // Request and every response become start points.
-    Request.ActionRole = response.ActionRole = FlowActionRole.Start;
+    Request.ActionRole = response.ActionRole = FlowActionRole.Normal;
   }
 
   private void OptimizeGraph()

@@ -17,7 +17,7 @@ namespace Selmerel.Transfer
     /// <summary>
     /// Server component for managing and executing continuous jobs.
     /// </summary>
-    [MultiTenantServerComponentType(MultiTenantServerComponentType.TransferWorkersDatabase)]
+    [MultiTenantServerComponentType(MultiTenantServerComponentType.Scheduler)]
     public class ServerComponentContinuousJobsScheduler2 
         : ServerComponentSchedulerBase<ContinuousJobSqlBuilder, ContinuousScheduledJobTransfer>
     {

@@ -8,7 +8,7 @@ using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
 
 namespace Selmerel.Transfer;
 
-[MultiTenantServerComponentType(MultiTenantServerComponentType.NonMultiTenant)]
+[MultiTenantServerComponentType(MultiTenantServerComponentType.Scheduler)]
 public class ServerComponentTemporalScheduler
     : ServerComponentSchedulerBase<TemporalSchedulesSqlBuilder, ScheduledJobTransfer>
 {

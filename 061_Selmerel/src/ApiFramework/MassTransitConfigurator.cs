@@ -7,8 +7,8 @@ using Selmerel.Core.Multitenancy;
 using Selmerel.DataTransfer.MessageQueue;
 using Selmerel.Oql;
 using Selmerel.Services.Service;
+using Selmerel.Transfer.Server;
 using MassTransit;
-using MassTransit.Azure.ServiceBus.Core;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Selmerel.ApiFramework;

@@ -1,8 +1,5 @@
 using Microsoft.AspNetCore.Builder;
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.ApiServices;
-using Selmerel.ApiFramework.Attributes;
-using Selmerel.AiService.Extensions;
 using Selmerel.Core;
 using ApiService = Selmerel.Transfer.ApiService;
 
@@ -12,6 +9,12 @@ namespace Selmerel.AiService
     {
         private int _port;
         private readonly CloudServiceInitializer _appInitializer;
+
+        public AiServiceBootstrapper(CloudServiceInitializer appInitializer, int port) : base(appInitializer, port)
+        {
+            _appInitializer = appInitializer;
+            _port = port;
+        }
 
         protected override int GetPort()
         {

@@ -3,7 +3,6 @@ using Selmerel.ApiFramework.Adapters;
 using Selmerel.ApiFramework.Consumers;
 using Selmerel.ApiFramework.Services;
 using Selmerel.AiService.Services;
-using Selmerel.Dnb.Messages.Models.AiAgent;
 using Selmerel.Events;
 using Selmerel.Events.ErrorEvents;
 using Microsoft.AspNetCore.Authorization;
@@ -11,7 +10,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts.Interfaces;
 using Selmerel.Services;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.WorkerMessages;
 using Selmerel.WorkerServer.Services;
 using MassTransit;
 using Microsoft.AspNetCore.Mvc;
@@ -38,6 +36,11 @@ public class AiServiceConfigurator : ApiServicesConfigurator
        base.ConfigureServices(services);
        
        services.AddScoped<IApiServiceDifferentiator, AiServiceDifferentiator>();
+       // The MCP server controller takes the shared controller services and the tenant's MCP groups.
+       services.AddScoped<Selmerel.TransferServiceSkeleton.Services.ServiceProvider>();
+       services.AddScoped<IJobService, JobService>();
+       services.AddScoped<Selmerel.ApiFramework.Dashboard.IDashboardFilterWhereClause, Selmerel.TransferServiceSkeleton.DashboardFilterWhereClause>();
+       services.AddSingleton<Selmerel.DataContracts.IMcpGroupProvider, Selmerel.TransferServiceSkeleton.Services.McpGroupProvider>();
        services.AddHostedService<GrpcServerManager>();
        services.AddHttpContextAccessor();
        services.AddScoped<IBotAppCredentialsRepository, BotAppCredentialsRepository>();

@@ -10,6 +10,6 @@ public class AiServiceDifferentiator : IApiServiceDifferentiator
     /// </summary>
     public ApiService GetServiceType()
     {
-        return ApiService.AiService;
+        return ApiService.Ai;
     }
 }

@@ -5,10 +5,10 @@ using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 using ModelContextProtocol.Server;
 using FunctionDefinition = Selmerel.Core.AI.Tools.FunctionDefinition;
-using Tool = ModelContextProtocol.Protocol.Types.Tool;
+using Tool = ModelContextProtocol.Protocol.Tool;
 
 namespace Selmerel.AiService;
 

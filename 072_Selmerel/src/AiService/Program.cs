@@ -7,6 +7,7 @@ using Selmerel.Transfer.Server;
 using DataModelDesigner.Interfaces;
 using System.Reflection;
 using Selmerel.DataContracts;
+using ServerConstants = Selmerel.Transfer.Server.ServerConstants;
 
 namespace Selmerel.AiService;
 

@@ -1,7 +1,5 @@
 using ModelContextProtocol.Server;
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.ApiServices;
-using Selmerel.ApiFramework.Attributes;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Transfer;
 
@@ -11,6 +9,6 @@ public class McpServiceDifferentiator : IApiServiceDifferentiator
 {
     public ApiService GetServiceType()
     {
-        return ApiService.McpServer;
+        return ApiService.Mcp;
     }
 }

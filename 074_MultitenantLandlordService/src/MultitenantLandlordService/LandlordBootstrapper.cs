@@ -1,8 +1,6 @@
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.Constants;
 using Selmerel.ApiFramework.Services;
 using Selmerel.DataContracts.Multitenancy;
-using Selmerel.DataContracts.ProductionContent;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Core;
 using Microsoft.Extensions.Hosting;

@@ -1,6 +1,5 @@
 using System.IO.Enumeration;
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.Constants;
 using Selmerel.ApiFramework.Consumers;
 using Selmerel.ApiFramework.Saga;
 using Selmerel.ApiFramework.Services;
@@ -39,7 +38,7 @@ public class LandlordServiceConfigurator(IConfiguration configuration, IHostEnvi
         services.AddScoped<IApiServiceDifferentiator, LandlordServiceDifferentiator>();
 
         services.AddSingleton<ICloudResourceManager, MicrosoftCloudResourceManagerService>();
-        services.AddSingleton<IGitRepositoryManager, AzureGitRepositoryManager>();
+        services.AddSingleton<IGitRepositoryManager, GitHubRepositoryManager>();
         services.AddSingleton<ITenantServer, Selmerel.MultitenantLandlordService.Server.TenantServer>();
         services.AddSingleton<ITenantManagementService, TenantManagementService>();
         services.AddScoped<IUserManagementService, Services.UserManagementService>();

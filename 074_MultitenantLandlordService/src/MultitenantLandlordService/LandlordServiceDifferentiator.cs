@@ -1,5 +1,4 @@
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.Constants;
 using Selmerel.Transfer;
 
 namespace MultitenantLandlordService;

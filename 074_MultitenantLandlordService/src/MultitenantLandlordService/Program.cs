@@ -3,7 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Services;
-using Selmerel.ApiFramework.Constants;
+using ServerConstants = Selmerel.Transfer.Server.ServerConstants;
 using Microsoft.Extensions.Hosting;
 
 namespace MultitenantLandlordService;

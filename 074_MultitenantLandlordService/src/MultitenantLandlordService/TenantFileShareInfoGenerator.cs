@@ -18,14 +18,14 @@ public class TenantFileShareInfoGenerator(TenantInfo tenantInfo)
     {
         // Reuses the authentication of the global cloud file connection, so every tenant share is
         // created under that same storage account.
-        var authentication = ((WebConnectInfo)JaldaLinContext.GLobalFileContext.FileConnectionInfos[FSProviderType.Cloud.GetDescription()]).Authentication;
+        var authentication = ((WebConnectInfo)JaldaLinContext.GLobalFileContext.FileConnectionInfos[FSProviderType.AzureFileShare.GetDescription()]).Authentication;
 
         var ftpInfo = new FtpConnectInfo
         {
             Authentication = authentication,
             Port = 445,
-            Protocol = FtpProtocol.SMB,
-            ProviderType = FSProviderType.Cloud
+            Protocol = FtpProtocol.Smb,
+            ProviderType = FSProviderType.AzureFileShare
         };
 
         ftpInfo.RootPath = CreateShareNameForTenant(tenantInfo, ftpInfo);

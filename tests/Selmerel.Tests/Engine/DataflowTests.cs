@@ -1,7 +1,10 @@
+using System.Reflection;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
+using Selmerel.Database;
 using Selmerel.Licensing;
 using Selmerel.Localization;
+using Selmerel.Packaging;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
@@ -115,6 +118,113 @@ public class DataflowTests
 
         Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
         CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(outputPath));
+    }
+
+    /// <summary>
+    /// The PostgreSQL database that .ci/run starts (SELMEREL_TEST_POSTGRES: "host;port;database;user;password"),
+    /// its provider loaded as the product loads it (its [DbProvider] driver), with a table holding one text column.
+    /// </summary>
+    private static DatabaseInfo CreatePostgreSqlTable(string name)
+    {
+        var settings = (Environment.GetEnvironmentVariable("SELMEREL_TEST_POSTGRES")
+            ?? "127.0.0.1;5432;selmerel_test;selmerel;selmerel").Split(';');
+        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
+            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
+            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.PostgreSql);
+        var dbInfo = new DatabaseInfo
+        {
+            DataProvider = DataProviderType.PostgreSql, Server = settings[0], Port = int.Parse(settings[1]),
+            Database = settings[2], User = settings[3], Password = settings[4], Schema = "public"
+        };
+        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
+        var provider = dbInfo.GetProvider();
+        ExecuteSql(dbInfo, $"DROP TABLE IF EXISTS public.\"{name}\"");
+        var table = new Selmerel.Core.Table { Name = name, Schema = "public" };
+        provider.ChangeProvider(table.AddColumn("Line", DataType.String, 50, true), null);
+        Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
+        return dbInfo;
+    }
+
+    private static void ExecuteSql(DatabaseInfo dbInfo, string sql)
+    {
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = dbInfo.GetProvider().CreateCommand(sql, connection);
+        command.ExecuteNonQuery();
+    }
+
+    /// <summary>
+    /// The delimited flow with its file destination replaced by a database destination built as
+    /// ImportDataFromFilesProcessor builds one: DynamicActionBuilder.CreateDbDestination reads the table's layout,
+    /// then one port for each action with the insert port alone, mapped from the expression.
+    /// </summary>
+    private static DataflowDocument BuildDbFlow(string sourcePath, string flowPath, DatabaseInfo dbInfo, string table)
+    {
+        var document = BuildFlow(sourcePath, Path.Combine(Path.GetDirectoryName(flowPath), "out.csv"), flowPath);
+        document.Actions.Remove(document.Actions.Single(a => a.Name == "Dest"));
+        document.Maps.Remove(document.Maps.Single(m => m.End == "Dest.Line"));
+        var dest = DynamicActionBuilder.CreateDbDestination(dbInfo, new TableInfo(table, "public"));
+        var destData = (DataflowItemDataDestinationDatabase)dest.ItemData;
+        destData.PortType = WritePortType.OneForEachAction;
+        destData.WritePorts = WritePorts.Insert;
+        document.Actions.Add(dest);
+        document.Maps.Add(new FlowDocumentItemMap { Start = "Transform.Line", End = dest.Name + ".Input_Insert.Line" });
+        return document;
+    }
+
+    [TestMethod]
+    public void TheSameFlowWritesTheTransformedRowsToAPostgreSqlTable()
+    {
+        const string table = "DataflowItems";
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\nnut,4\r\n");
+        var dbInfo = CreatePostgreSqlTable(table);
+        try
+        {
+            var document = BuildDbFlow(sourcePath, flowPath, dbInfo, table);
+            document.Save(flowPath);
+
+            var (status, error) = Run(document, flowPath);
+
+            Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
+            var rows = new List<string>();
+            var provider = dbInfo.GetProvider();
+            using (var connection = dbInfo.CreateAndOpenConnection())
+            using (var command = provider.CreateCommand($"SELECT \"Line\" FROM public.\"{table}\" ORDER BY \"Line\"", connection))
+            using (var reader = provider.ExecuteReader(command))
+            {
+                while (reader.Read())
+                    rows.Add(reader.GetString(0));
+            }
+            CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, rows);
+        }
+        finally
+        {
+            ExecuteSql(dbInfo, $"DROP TABLE IF EXISTS public.\"{table}\"");
+        }
+    }
+
+    /// <summary>
+    /// The destination's table is dropped after the flow is built: the verifier (DbLayout's table check) ends
+    /// the job before anything runs, with the error it writes.
+    /// </summary>
+    [TestMethod]
+    public void AMissingDestinationTableEndsTheJobWithTheVerifiersError()
+    {
+        const string table = "DataflowMissing";
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var dbInfo = CreatePostgreSqlTable(table);
+        var document = BuildDbFlow(sourcePath, flowPath, dbInfo, table);
+        ExecuteSql(dbInfo, $"DROP TABLE public.\"{table}\"");
+
+        var (status, error) = Run(document, flowPath);
+
+        Assert.AreEqual(JobStatus.Terminated, status);
+        var expected = table + ": " + string.Format(Localizable.Messages.ErrorAccessingDatabaseTableP0ForVerification_P1.Text,
+            $"{dbInfo.Database}.public.{table}", string.Empty).TrimEnd('.');
+        StringAssert.StartsWith(error?.Message, expected);
     }
 
     [TestMethod]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 
 using Selmerel.Core;
-using Selmerel.Core.Helper;
 using Selmerel.Core.Versioning.Git;
 using Selmerel.Localization;
 

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
 using LibGit2Sharp;
 using LibGit2Sharp.Handlers;
+using Repository = LibGit2Sharp.Repository;
 
 namespace Selmerel.Git;
 
@@ -230,7 +231,7 @@ public class GitWrapperLibGit2Sharp : GitWrapperBase
             var cloneOptions = GitWrapperLibGit2SharpHelper.GetCloneOptionsBasedOnAuth(_ConnectInfo.AuthenticationInfo);
 
             // Set transfer progress handler
-            cloneOptions.OnTransferProgress = progress =>
+            cloneOptions.FetchOptions.OnTransferProgress = progress =>
             {
                 // Progress is reported as received objects out of total objects, not bytes.
                 CloneProgress?.Invoke(progress.ReceivedObjects, progress.TotalObjects);

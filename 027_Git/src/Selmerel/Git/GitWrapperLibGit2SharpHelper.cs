@@ -4,6 +4,7 @@ using System.Linq;
 using Selmerel.Core;
 using LibGit2Sharp;
 using LibGit2Sharp.Handlers;
+using Repository = LibGit2Sharp.Repository;
 using Selmerel.Core.RestApi;
 using Selmerel.Core.Versioning.Git;
 
@@ -276,7 +277,7 @@ public static class GitWrapperLibGit2SharpHelper
     }
 
     /// <summary>
-    /// Anonymous gets default options with no credentials provider. Basic reads the user name and
+    /// NoAuth gets default options with no credentials provider. Http reads the user name and
     /// password, and ApiKey reads the token's access token. Any other scheme type throws. The same
     /// switch is repeated in the clone and push builders below.
     /// </summary>
@@ -284,8 +285,8 @@ public static class GitWrapperLibGit2SharpHelper
     {
         return auth.ApiSecuritySchemeType switch
         {
-            ApiSecuritySchemeType.Anonymous => new FetchOptions(),
-            ApiSecuritySchemeType.Basic => new FetchOptions()
+            ApiSecuritySchemeType.NoAuth => new FetchOptions(),
+            ApiSecuritySchemeType.Http => new FetchOptions()
             {
                 CredentialsProvider = GetCredentialsHandler(auth.Username, auth.Password.Value)
             },
@@ -304,11 +305,11 @@ public static class GitWrapperLibGit2SharpHelper
     {
         return auth.ApiSecuritySchemeType switch
         {
-            ApiSecuritySchemeType.Anonymous => new PullOptions()
+            ApiSecuritySchemeType.NoAuth => new PullOptions()
             {
                 FetchOptions = GetFetchOptionsBasedOnAuth(auth)
             },
-            ApiSecuritySchemeType.Basic => new PullOptions()
+            ApiSecuritySchemeType.Http => new PullOptions()
             {
                 FetchOptions = GetFetchOptionsBasedOnAuth(auth)
             },
@@ -324,14 +325,14 @@ public static class GitWrapperLibGit2SharpHelper
     {
         return auth.ApiSecuritySchemeType switch
         {
-            ApiSecuritySchemeType.Anonymous => new CloneOptions(),
-            ApiSecuritySchemeType.Basic => new CloneOptions()
+            ApiSecuritySchemeType.NoAuth => new CloneOptions(),
+            ApiSecuritySchemeType.Http => new CloneOptions()
             {
-                CredentialsProvider = GetCredentialsHandler(auth.Username, auth.Password.Value)
+                FetchOptions = { CredentialsProvider = GetCredentialsHandler(auth.Username, auth.Password.Value) }
             },
             ApiSecuritySchemeType.ApiKey => new CloneOptions()
             {
-                CredentialsProvider = GetCredentialsHandler(auth.Token.AccessToken.Value)
+                FetchOptions = { CredentialsProvider = GetCredentialsHandler(auth.Token.AccessToken.Value) }
             },
             _ => throw new NotImplementedException()
         };
@@ -340,8 +341,8 @@ public static class GitWrapperLibGit2SharpHelper
     {
         return auth.ApiSecuritySchemeType switch
         {
-            ApiSecuritySchemeType.Anonymous => new PushOptions(),
-            ApiSecuritySchemeType.Basic => new PushOptions()
+            ApiSecuritySchemeType.NoAuth => new PushOptions(),
+            ApiSecuritySchemeType.Http => new PushOptions()
             {
                 CredentialsProvider = GetCredentialsHandler(auth.Username, auth.Password.Value)
             },

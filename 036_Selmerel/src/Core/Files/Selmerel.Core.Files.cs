@@ -14,7 +14,8 @@ public enum ErrorCode
     /// <summary>
     /// Only this member keeps the 409 status value.
     /// </summary>
-    DropboxNotFoundErrorCode = 409
+    DropboxNotFoundErrorCode = 409,
+    FileUnavailable = 450
 }
 
 /// <summary>

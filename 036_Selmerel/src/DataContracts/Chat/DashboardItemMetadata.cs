@@ -16,6 +16,9 @@ public enum GraphType
     Composed,
     Scatter,
     Area,
+    Score,
+    UnknownGraph,
+    NotAvailable
 }
 
 

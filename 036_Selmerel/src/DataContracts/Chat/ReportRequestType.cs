@@ -20,6 +20,9 @@ namespace Selmerel.DataContracts.Chat
         Area,
         PieChart,
         LineChart,
-        BarChart
+        BarChart,
+        Scorecard,
+        UnknownChart,
+        NotAvailableChart
     }
 }

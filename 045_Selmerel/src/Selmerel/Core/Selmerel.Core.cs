@@ -996,7 +996,7 @@ namespace Selmerel.Core
 		/// <param name="isUserLoggedIn">Indicates whether the user is logged in.</param>
 		/// <param name="user">The user context for masking.</param>
 		/// <returns>The original object with masked values applied if applicable.</returns>
-		public static T? MaskFields<T>(T obj, bool isUserLoggedIn, User? user)
+		public static T? MaskFields<T>(this T obj, bool isUserLoggedIn, User? user)
 		{
 			// Masking applies only in cloud deployments when no logged-in user is present. The
 			// object is changed in place and the same reference is returned.

@@ -3,7 +3,7 @@ using Selmerel.DataContracts;
 
 namespace Selmerel.DataTransfer.General;
 
-[MultiTenantServerComponentTypeAttribute(MultiTenantServerComponentType.MessageQueueMonitor, true)]
+[MultiTenantServerComponentTypeAttribute(MultiTenantServerComponentType.QueueMessageMonitor, true)]
 public class ServerComponentMessageQueueMonitor : MultiTenantServerComponentBase
 {
     public ServerComponentMessageQueueMonitor(ITenantServerManager tenantServerManager, ICurrentTimeProvider currentTimeProvider)

@@ -99,7 +99,7 @@ namespace Selmerel.DataTransfer.REST
             _InboundMeta = _OutboundMeta = _ParameterMeta = null;
             InitializeMetaObjects();
 
-            BuildInputLayout();
+            BuildInputLayout(false);
 
             _ParameterMeta = BuildParameterMeta(Parameters, "Parameters", false);
             AddToDisplayAndInboundMeta(_ParameterMeta);

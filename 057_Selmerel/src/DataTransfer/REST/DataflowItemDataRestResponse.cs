@@ -87,7 +87,7 @@ namespace Selmerel.DataTransfer.REST
 
             InitializeMetaObjects();
 
-            BuildOutputLayout();
+            BuildOutputLayout(false);
 
             AddAllLayouts();
         }

@@ -95,8 +95,16 @@ namespace Selmerel.Transfer
             foreach (DataflowChainItemBase item in graph.ChainItems)
             {
                 chain.AllItems.Add(item);
-                // Destinations such as the database writer learn from these paths which fields are mapped.
-                item.Action.ProcessDestinationPaths(graph.GetDestinationPaths(item.Action.Name));
+                // Destinations such as the database writer learn from these paths which fields are mapped. They
+                // take them as the maps wrote them (without the document's default node), validated against
+                // the step's inbound meta, as a data-model source takes its source paths.
+                if (item.Action.NeedsDestinationPaths)
+                {
+                    var destinationPaths = graph.GetDestinationPaths(item.Action.Name)
+                        .Select(path => new ObjectPath(path.ToStringWithoutDefault())).ToArray();
+                    destinationPaths.ForEach(path => path.Validate(item.Action.InboundMeta));
+                    item.Action.ProcessDestinationPaths(destinationPaths);
+                }
 
                 if (item.Action.IsContextParameterOrSingleton)
                 {

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Dataflow
 				{
 					// Rejected records skip the writer but still raise completion, so downstream
 					// steps see every record.
-					mapped = Dest.PortType == WritePortType.OneForEachAction ? task.Mapped : BuildOutput(task.Mapped, Dest, ReferencedNodeIndex);
+					mapped = Dest.PortType == WritePortType.Single ? task.Mapped : BuildOutput(task.Mapped, Dest, ReferencedNodeIndex);
 					ProcessCompletion(mapped);
 					return;
 				}
@@ -38,7 +38,7 @@ namespace Selmerel.Transfer.Dataflow
 			// The task is kept on the record so the completion handler can trace it back to its
 			// task.
 			task.Mapped.Tag = task;
-			if(Dest.PortType == WritePortType.OneForEachAction)
+			if(Dest.PortType == WritePortType.Single)
 			{
 				Writer.Process(task.Mapped);
 				return;

@@ -23,8 +23,8 @@ namespace Selmerel.Transfer.Dataflow
 		protected WritePorts[] GetMappedElements()
 		{
 			// Paths deeper than this limit are nested elements and are not columns. The limit is 2
-			// for Multiple and 3 otherwise.
-			int maxNodes = Dest.PortType == WritePortType.OneForEachAction ? 2 : 3; //mapping only goes to two levels deep in case of multiple meta
+			// for a single port and 3 otherwise.
+			int maxNodes = Dest.PortType == WritePortType.Single ? 2 : 3; //mapping only goes to two levels deep in case of multiple meta
 
 			var ports = new WritePorts[Dest.Layout.Fields.Count];
 			var paths = Dest.DestinationPaths
@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			foreach(var path in paths)
 			{
-				if(Dest.PortType != WritePortType.OneForEachAction)
+				if(Dest.PortType != WritePortType.Single)
 				{
 					var port = (WritePorts)((MetaObject)path.Meta).Tag;
 					// Ports are ORed per column, so a column mapped under both Insert and Update
@@ -41,7 +41,7 @@ namespace Selmerel.Transfer.Dataflow
 				}
 				else
 				{
-					// With Multiple, the action comes from each record, so every mapped column is
+					// With a single port, the action comes from each record, so every mapped column is
 					// allowed all four actions.
 					ports[path.ElementIndex] = WritePorts.Insert | WritePorts.Update | WritePorts.Delete | WritePorts.Upsert;
 				}

@@ -10,7 +10,7 @@ namespace Selmerel.Transfer.Dataflow;
 /// <remarks>
 /// SET in this context refer to Structure/Element/Table.
 /// </remarks>
-[FlowTemplateName(FlowActionTemplateNames.SapBapiRead)]
+[FlowTemplateName(TemplateNames.SapBapiSource)]
 public class DataflowItemDataSourceSapBapi
   : DataflowItemDataWithDualMeta
   , IContainsReferenceToAction
@@ -150,13 +150,13 @@ public class DataflowItemDataSourceSapBapi
     /// Gets the SAP connection based on the available information.
     /// </summary>
     /// <returns>The SAP connection.</returns>
-    public SapBapiConnection GetConnection()
+    public SapDestination GetConnection()
     {
         try
         {
             // Construction errors are wrapped with this item's name so that the failing flow step
             // can be identified.
-            return new SapBapiConnection(DbInfo);
+            return new SapDestination(DbInfo);
         }
         catch (SapException exception)
         {
@@ -205,7 +205,7 @@ public class DataflowItemDataSourceSapBapi
         try
         {
             // Uses the DbInfo parameter, not the property of this item.
-            var connection = new SapBapiConnection(DbInfo);
+            var connection = new SapDestination(DbInfo);
             connection.Ping();
         }
         catch (SapException exception)
@@ -223,8 +223,7 @@ public class DataflowItemDataSourceSapBapi
         try
         {
             var connection = GetConnection();
-            var metadata = new SapBapiMetadata();
-            BapiFunction = metadata.GetFunction(connection, BapiFunctionName);
+            BapiFunction = SapBapiMetadata.GetFunction(connection, BapiFunctionName);
 
             // A new properties object is created when the function name has changed; otherwise the
             // existing one is refilled, which keeps its instance.
@@ -276,11 +275,10 @@ public class DataflowItemDataSourceSapBapi
     public IEnumerable<SapFunctionWrapper> GetBapiFunctions()
     {
         var connection = GetConnection();
-        var metadata = new SapBapiMetadata();
-        var functions = metadata.GetFunctionInfos(connection);
+        var functions = SapBapiMetadata.GetFunctionInfos(connection);
 
         var functionList = new List<SapFunctionWrapper>();
-        functionList = functions.Select(item => new SapFunctionWrapper { Name = item.Name, Component = item.Component })
+        functionList = functions.Select(item => new SapFunctionWrapper { Name = item.Name, Component = item.ObjectName })
                                     .ToList();
 
         // Add runs only after a cache miss, so the key is not yet present on that path. A direct

@@ -33,8 +33,8 @@ namespace Selmerel.Transfer.Dataflow
 
 		public override void Process(IDataflowTask task)
 		{
-			// With Multiple, records pass through unchanged.
-			if(DestPortType == WritePortType.OneForEachAction)
+			// With a single port, records pass through unchanged.
+			if(DestPortType == WritePortType.Single)
 			{
 				base.Process(task);
 				return;

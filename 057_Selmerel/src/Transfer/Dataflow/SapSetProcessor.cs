@@ -21,7 +21,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         private readonly Dictionary<string, RadixTrie<CDataObject>> DescendentObjects = new();
         private bool HasHierarchy;
-        private SapBapiConnection SapBapiConnection;
+        private SapDestination SapBapiConnection;
 
         public SapSetProcessor(DataflowItemDataSourceSapBapi sap, IFlowRuntimeContext context)
             : base(sap.Name)
@@ -108,9 +108,9 @@ namespace Selmerel.Transfer.Dataflow
 
         private RadixTrie<CDataObject> BuildDescendentCollection(SapBapiFuncParam param)
         {
-            var result = new RadixTrie<CDataObject>(caseInsensitive: false);
+            var result = new RadixTrie<CDataObject>(isCaseSensitive: true);
             int index = param.Meta.GetElementIndex(param.ChildFieldName);
-            foreach ((CDataObject obj, string key) in Function.SapBapiGetDataObjects(param.Name, param.Meta)
+            foreach ((CDataObject obj, string key) in Function.GetDataObjects(param.Name, param.Meta)
                 .Select(obj => new { obj, key = obj.GetValue(index)?.ToString() })
                 .Select(a => (a.obj, a.key)))
             {
@@ -147,7 +147,7 @@ namespace Selmerel.Transfer.Dataflow
             // later during linking.
             foreach (SapBapiFuncParam param in Function.Parameters.Where(item => string.IsNullOrWhiteSpace(item.ParentTableParameterName)))
             {
-                if (param.DataFormat == SapDataFormat.Field)
+                if (param.DataFormat == SapDataFormat.Scalar)
                 {
                     // Fields absent from the record layout are skipped; GetElementIndex returns -1
                     // for them.
@@ -155,13 +155,13 @@ namespace Selmerel.Transfer.Dataflow
                     {
                         // Input-side parameters report the value that was sent rather than a
                         // returned one.
-                        if (param.Direction is SapParamDirection.TableInput or SapParamDirection.InputOutput)
+                        if (param.Direction is SapParamDirection.Input or SapParamDirection.Both)
                         {
                             result.SetValue(param.Name, Function.GetInputPropValue(param.Name));
                         }
                         else
                         {
-                            result.SetValue(param.Name, Function.GetPropValue(param.Name));
+                            result.SetValue(param.Name, Function.GetValue(param.Name));
                         }
                     }
                 }
@@ -257,7 +257,7 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            foreach (CDataObject obj in Function.SapBapiGetDataObjects(param.Name, param.Meta))
+            foreach (CDataObject obj in Function.GetDataObjects(param.Name, param.Meta))
             {
                 result.Children[index].Add(obj);
             }
@@ -272,7 +272,7 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             // Every row is written to the same slot, leaving only the last row.
-            foreach (CDataObject obj in Function.SapBapiGetDataObjects(param.Name, param.Meta))
+            foreach (CDataObject obj in Function.GetDataObjects(param.Name, param.Meta))
             {
                 result.SetReferenced(obj, index);
             }
@@ -286,7 +286,7 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            IDataObject obj = Function.GetDataSapBapiObjectFromStructure(param.Name, param.Meta);
+            IDataObject obj = Function.GetDataObjectFromStructure(param.Name, param.Meta);
             result?.SetReferenced(obj, index);
         }
 
@@ -294,13 +294,12 @@ namespace Selmerel.Transfer.Dataflow
         {
             try
             {
-                var metaData = new SapBapiMetadata();
                 // The function definition is fetched once and reused for later tasks; parameters
                 // are reset and re-set each call.
-                Function ??= metaData.GetFunction(SapBapiConnection, SapSource.BapiFunctionName);
+                Function ??= SapBapiMetadata.GetFunction(SapBapiConnection, SapSource.BapiFunctionName);
                 Function.SetInputAndOutputParameters();
-                Function.SetSapBapiParameters(task.Mapped);
-                Function.SapBapiInvoke(SapBapiConnection, SapSource.BapiFunctionName);
+                Function.SetParameters(task.Mapped);
+                Function.Invoke();
                 SapSource.Properties?.PopulateProperties(Function);
                 // Meta objects are assigned after the call because BuildObject reads them when
                 // creating rows.

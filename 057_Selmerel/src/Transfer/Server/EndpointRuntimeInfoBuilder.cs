@@ -82,6 +82,7 @@ internal class EndpointRuntimeInfoBuilder : DisposableBase
     {
         BuildFlow(document);
         job.SetObject(document);
+        job.FilePathResolved = new FilePath(EprInfo.Endpoint.FlowPath);
         job.JobOptions = GetJobOptions(document);
         EprInfo.CurrentJob = job;
         EprInfo.Endpoint.ResponseOptions = document.GetPaginatedResponseOptions();

@@ -25,7 +25,7 @@ public class FlowPersisterFactory
         {
             ServerJobType.Dataflow => GetDataflowPersister(host),
             ServerJobType.Workflow or ServerJobType.BatchWorkflowJob => GetWorkflowPersister(host),
-            ServerJobType.DataFeedJob => new RDataflowPersister(_fileContextInfo.Project, false, host)
+            ServerJobType.RDataflow => new RDataflowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },

@@ -11,7 +11,7 @@ namespace Selmerel.Transfer.Workflow
             
         }
 
-        protected override ServerJobType JobType => ServerJobType.Flow;
+        protected override ServerJobType JobType => ServerJobType.Dataflow;
 
         /// <summary>
         /// A document already loaded on the item data is reused. Otherwise it is loaded from the

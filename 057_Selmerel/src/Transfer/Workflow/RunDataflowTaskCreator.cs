@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.Workflow
         {
         }
 
-        protected override ServerJobType JobType => ServerJobType.Flow;
+        protected override ServerJobType JobType => ServerJobType.Dataflow;
 
 
         protected override FlowDocument LoadDocument(string filePath, IProjectContext repository)

@@ -15,7 +15,7 @@ namespace Selmerel.ApiFramework.Services;
 /// whose instance GUID belongs to a service reported as dead, and deletes
 /// topic subscriptions whose ForwardTo queue no longer exists.
 /// </summary>
-[MultiTenantServerComponentType(MultiTenantServerComponentType.MultiTenantServerPeriodicComponent, true)]
+[MultiTenantServerComponentType(MultiTenantServerComponentType.AzureServiceBusQueueCleanup, true)]
 public class AzureServiceBusQueueCleanupComponent : MultiTenantServerComponentBase
 {
     private readonly AppConfig _appConfig;

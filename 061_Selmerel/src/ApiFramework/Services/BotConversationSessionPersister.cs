@@ -15,11 +15,8 @@ namespace Selmerel.ApiFramework.Services
     /// </summary>
     public class BotConversationSessionPersister : DbPersister2<BotConversationSession>
     {
-        /// <summary>
-        /// Opened with isSession set to true, as this persister stores conversation sessions.
-        /// </summary>
         public BotConversationSessionPersister(DatabaseInfo dbInfo)
-            : base(dbInfo, isSession:true) { }
+            : base(dbInfo) { }
 
         /// <summary>
         /// Gets or creates a session ID for a conversation/thread.

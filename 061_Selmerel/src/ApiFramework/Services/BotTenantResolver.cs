@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
-using Selmerel.DataContracts.Services;
 using Selmerel.Oql;
 using Selmerel.Services;
 using Selmerel.Transfer;

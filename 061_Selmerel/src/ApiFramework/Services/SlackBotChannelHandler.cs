@@ -46,7 +46,7 @@ namespace Selmerel.ApiFramework.Services
                 });
             
             // Falls back to the raw Slack user id when no email is returned.
-            return BuildBotDto(this, turnContext, appId, email ?? slackUserId);
+            return BuildBotDto(turnContext, appId, email ?? slackUserId);
         }
 
         public async static Task<string?> GetSlackEmailAsync(string slackUserId, string botToken)

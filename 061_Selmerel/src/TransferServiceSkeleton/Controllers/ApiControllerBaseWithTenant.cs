@@ -13,6 +13,11 @@ namespace Selmerel.TransferServiceSkeleton.Controllers;
 /// </summary>
 public class ApiControllerBaseWithTenant : ApiControllerBase
 {
+    /// <summary>
+    /// Leading segment of the routes of the tenant controllers.
+    /// </summary>
+    protected const string RoutePrefix = "api";
+
     protected readonly IProvidesHost TenantService;
     private readonly TransferServer _server;
     protected readonly string CurrentUsername;

@@ -3,16 +3,11 @@ using System.Reflection;
 using Selmerel.ApiFramework;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
-using Selmerel.Core.Logging;
-using Selmerel.Dal;
 using Selmerel.DataTransfer;
 using Selmerel.Events.ErrorEvents;
-using Selmerel.Licensing.Contracts;
-using Selmerel.Licensing.Services;
 using Selmerel.Services;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Services;
 using DataModelDesigner.Interfaces;
 using Microsoft.Extensions.Hosting;
 

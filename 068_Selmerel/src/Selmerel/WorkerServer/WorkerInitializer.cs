@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Selmerel.ApiFramework;
 using Selmerel.Core;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Services;
@@ -63,7 +64,7 @@ public class WorkerInitializer : AppInitializer
             killedReason = lastState.Reason ?? killedReason;
             var exitCode = lastState.ExitCode;
 
-            var appKilledEvent = new AppKilledEvent(killedReason, exitCode);
+            var appKilledEvent = new AppKilledEvent { Reason = killedReason, ExitCode = exitCode };
             JaldaLinContext.EventManager.RaiseEvent(appKilledEvent);
         }
         catch (Exception e)

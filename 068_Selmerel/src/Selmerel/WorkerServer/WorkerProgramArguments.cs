@@ -25,7 +25,7 @@ namespace Selmerel.WorkerServer
             // Replaces the inherited 'T' option so that 'T' takes a value, the tenant limit; the
             // removal must come before the add to avoid a duplicate.
             Options.Remove(this['T']);
-            Options.Add(new ProgramOption('T', TenantLimit, hasValue: true));
+            Options.Add(new ProgramOption('T', TenantLimit, takesParam: true));
         }
     }
 }

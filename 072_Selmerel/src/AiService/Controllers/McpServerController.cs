@@ -14,12 +14,12 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Http.Features;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Options;
-using ModelContextProtocol.Protocol.Messages;
-using ModelContextProtocol.Protocol.Transport;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 using ModelContextProtocol.Server;
-using ModelContextProtocol.Utils.Json;
+using ModelContextProtocol;
 using Selmerel.Localization;
+using EmptyResult = Microsoft.AspNetCore.Mvc.EmptyResult;
+using IMcpServer = ModelContextProtocol.Server.IMcpServer;
 
 namespace Selmerel.AiService.Controllers;
 
@@ -160,8 +160,8 @@ public class McpServerController(IProvidesHost tenantService,
 
         HttpContext.Items["McpGroupName"] = mcpSessionInfo.McpGroupName;
         var message = await HttpContext.Request.ReadFromJsonAsync(
-            McpJsonUtilities.DefaultOptions.GetTypeInfo(typeof(IJsonRpcMessage)),
-            HttpContext.RequestAborted) as IJsonRpcMessage;
+            McpJsonUtilities.DefaultOptions.GetTypeInfo(typeof(JsonRpcMessage)),
+            HttpContext.RequestAborted) as JsonRpcMessage;
 
         if (message is null)
             return BadRequest("No message in request body.");

@@ -1,29 +1,16 @@
-using Selmerel.Axis;
-using Selmerel.AiService.Workflows;
 using Selmerel.ApiFramework;
-using Selmerel.BackBoneService.Builders;
-using Selmerel.BackBoneService.MassTransit.Consumers.Voice;
-using Selmerel.BackBoneService.Models;
-using Selmerel.BackBoneService.WebJobs;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using Selmerel.DataContracts.Events;
 using Selmerel.DataContracts.Interfaces;
-using Selmerel.DataContracts.Systems;
-using Selmerel.DataContracts.TenantManagement;
 using Selmerel.DataTransfer.AIFeatures.AiVoiceAgent;
-using Selmerel.DataTransfer.AIFeatures.AiVoiceAgent.Actors;
-using Selmerel.DataTransfer.AIFeatures.AiVoiceAgent.Actors.TenantActor;
-using Selmerel.DataTransfer.AIFeatures.AiVoiceAgent.Storage;
-using Selmerel.Dynamo;
 using Selmerel.Oql;
 using Selmerel.Services;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Server.Chat;
 using MassTransit;
-using Azure.Communication.CallAutomation;
 using Azure.Messaging;
 using Azure.Messaging.EventGrid;
 using Azure.Messaging.EventGrid.SystemEvents;
@@ -38,11 +25,9 @@ using System.Collections.Concurrent;
 using System.Security.Claims;
 using System.Text.Json;
 using Azure;
-using Microsoft.Testing.Platform.Requests;
 using DataType = Selmerel.Core.DataType;
 using DateTime = System.DateTime;
 using Task = System.Threading.Tasks.Task;
-using JsonConfig = Selmerel.Transfer.Server.Chat.JsonConfig;
 using JsonSerializerOptions = System.Text.Json.JsonSerializerOptions;
 using Uri = System.Uri;
 
@@ -216,10 +201,10 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
         /// Flow:
         /// 1. Messages from a bot channel are published as a template response.
         /// 2. Load session info from the database by SessionId
-        /// 3. If AgentType is AiDataAgent, look for a hibernated session in the database.
+        /// 3. If AgentType is AiAdocProcess (the AI data agent's flow process), look for a hibernated session in the database.
         ///    - Found: publish a template response relay message
         ///    - Not found: publish a response relay message.
-        /// 4. If AgentType is UserDefinedFlow or AiAgentFlow, publish a template response relay message
+        /// 4. If AgentType is Flow or AiAgentCall, publish a template response relay message
         /// </summary>
 #pragma warning disable
 
@@ -245,11 +230,11 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
 
             switch (sessionInfo.AgentType)
             {
-                case AiAgentType.AiDataAgent:
+                case AiAgentType.AiAdocProcess:
                     await HandleAiFlowMessage(serverComponent, message, sessionInfo);
                     break;
-                case AiAgentType.UserDefinedFlow:
-                case AiAgentType.AiAgentFlow:
+                case AiAgentType.Flow:
+                case AiAgentType.AiAgentCall:
                     await PublishTemplateResponse(message);
                     break;
                 default:
@@ -379,7 +364,7 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
                 Message = message,
                 Severity = severity,
                 TenantName = serverContext?.Name,
-                Component = ServerComponentTypes.AiService.ToString()
+                Component = ServerComponentTypes.AiServer.ToString()
             };
 
             if (JaldaLinContext.IsCloudDeployment)

@@ -1,11 +1,7 @@
 using Microsoft.Extensions.Logging;
 using ModelContextProtocol;
-using ModelContextProtocol.Configuration;
 using ModelContextProtocol.Protocol;
-using ModelContextProtocol.Protocol.Messages;
-using ModelContextProtocol.Protocol.Transport;
 using ModelContextProtocol.Server;
-using ModelContextProtocol.Protocol.Types;
 using Type = System.Type;
 
 namespace Selmerel.AiService.Services
@@ -23,6 +19,7 @@ namespace Selmerel.AiService.Services
         public Implementation? ClientInfo => _mcpServer.ClientInfo;
         public McpServerOptions ServerOptions => _mcpServer.ServerOptions;
         public IServiceProvider? Services => _mcpServer.Services;
+        public LoggingLevel? LoggingLevel => _mcpServer.LoggingLevel;
 
         public SelmerelMcpServer(
             ITransport transport,
@@ -45,9 +42,14 @@ namespace Selmerel.AiService.Services
             return await _mcpServer.SendRequestAsync(request, cancellationToken);
         }
 
-        public async Task SendMessageAsync(IJsonRpcMessage message, CancellationToken cancellationToken = default)
+        public async Task SendMessageAsync(JsonRpcMessage message, CancellationToken cancellationToken = default)
         {
             await _mcpServer.SendMessageAsync(message, cancellationToken);
+        }
+
+        public IAsyncDisposable RegisterNotificationHandler(string method, Func<JsonRpcNotification, CancellationToken, ValueTask> handler)
+        {
+            return _mcpServer.RegisterNotificationHandler(method, handler);
         }
 
         public async Task RunAsync(CancellationToken cancellationToken = default)

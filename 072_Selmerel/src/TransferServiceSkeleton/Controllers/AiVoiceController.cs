@@ -8,6 +8,7 @@ using Selmerel.Core;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.WebSockets;
 using System.Net.WebSockets;
+using System.Reflection;
 using System.Text;
 
 namespace Selmerel.TransferServiceSkeleton.Controllers
@@ -24,6 +25,12 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         }
 
         public string BaseUri => $"{Request.Scheme}://{Request.Host}{Request.PathBase}";
+
+        /// <summary>
+        /// The route template of this controller ("voice"), under which the call callbacks and the
+        /// media socket are served.
+        /// </summary>
+        private string LocalRoutePrefix => GetType().GetCustomAttribute<RouteAttribute>()?.Template;
 
         [AllowAnonymous]
         [HttpPost("incomingCall")]

@@ -46,7 +46,7 @@ namespace Selmerel.WorkerServer.Services
             job.TaskCompletionSourceObject = tcs;
 
             var jobRedisCache = new RedisJobCacheService(JaldaLinContext.CacheService);
-            jobRedisCache.SetWorker(jobId: new Selmerel.Transfer.JobId(msg.JobId, host.Name), JaldaLinContext.ServiceName);
+            jobRedisCache.SetWorker(new Selmerel.Transfer.JobId(msg.JobId, host.Name), JaldaLinContext.ServiceName);
 
             var key = TenantContext.RunningJobsCacheKey;
             var runningJobsCountLimit = host.LicenseManager.MaxConcurrentJobs;

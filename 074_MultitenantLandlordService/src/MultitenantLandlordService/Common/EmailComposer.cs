@@ -1,7 +1,7 @@
 using System.Net.Mail;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.Localization.Localizable.Messages;
+using static Selmerel.Localization.Localizable;
 
 namespace MultitenantLandlordService.Common;
 
@@ -16,12 +16,12 @@ public class EmailComposer
         {
             From = new MailAddress(emailSettings.SmtpUsername),
             To = { new MailAddress(tenantSignUpDTO.Email) },
-            Subject = EmailSubjectForSignUp.Text
+            Subject = Messages.EmailSubjectForSignUp.Text
         };
 
         var link = "http://localhost:3000/verify?verify=" + confirmationLink;
         var bodyText = string.Format(
-            EmailBodyForSignUp.Text, tenantSignUpDTO.Email, link, link
+            Messages.EmailBodyForSignUp.Text, tenantSignUpDTO.Email, link, link
         );
 
         message.Body = bodyText;

@@ -7,9 +7,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Selmerel.ApiFramework;
-using Selmerel.ApiFramework.Model;
 using Selmerel.ApiFramework.Services;
-using Selmerel.ApiFramework.Utility;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
@@ -17,6 +15,7 @@ using Selmerel.DataContracts.Multitenancy;
 using Selmerel.DataTransfer;
 using Selmerel.Events.ErrorEvents;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Oql;
 using Selmerel.Persistence;
 using Selmerel.Services;
@@ -166,12 +165,12 @@ namespace MultitenantLandlordService.Controllers
                 var user = await GetUser(model.User);
 
                 // while redirecting from azure we verify email , if user login with username and pass directly
-                if (user != null && !user.EmailConfirmed && user.UserAuthenticationProvider != UserAuthenticationProvider.Native)
+                if (user != null && !user.EmailConfirmed && user.UserAuthenticationProvider != UserAuthenticationProvider.LocalAccountAuthentication)
                 {
                     throw new SelmerelApiBadRequestException(Messages.VerifyEmail.Text);
                 }
 
-                return await LoginUser(model, UserAuthenticationProvider.Native);
+                return await LoginUser(model, UserAuthenticationProvider.LocalAccountAuthentication);
             
         }
 
@@ -841,7 +840,7 @@ namespace MultitenantLandlordService.Controllers
             {
                 Email = userInfo?.EmailAddress,
                 UserName = userInfo?.UserName,
-                UserId = userInfo?.Id,
+                UserId = userInfo?.Id ?? 0,
                 SubDomain = tenantInfo?.Name,
                 OrganizationName = organizationInfo?.Name,
                 FirstName = userInfo?.FirstName,
@@ -1071,7 +1070,7 @@ namespace MultitenantLandlordService.Controllers
                 Password = userSignUpDTO.Password,
                 EmailAddress = userSignUpDTO.Email,
                 EmailConfirmed = false,
-                UserAuthenticationProvider = UserAuthenticationProvider.Native,
+                UserAuthenticationProvider = UserAuthenticationProvider.LocalAccountAuthentication,
                 Platform = Platform.CloudPortal,
                 CreateDtTm = DateTime.UtcNow,
                 OrganizationId = null
@@ -1092,7 +1091,7 @@ namespace MultitenantLandlordService.Controllers
             var defaultCloudResource = new CloudResource
             {
                 Name = defaultResourceGroup.Name,
-                ResourceType = Selmerel.Core.Multitenancy.CloudResourceType.MultitenantRepository, 
+                ResourceType = Selmerel.Core.Multitenancy.CloudResourceType.ResourceGroup, 
                 Data = XmlConverter.ClassObjectToXml(defaultResourceGroup),
                 OrganizationId = organization.Id
             };
@@ -1138,7 +1137,7 @@ namespace MultitenantLandlordService.Controllers
                 CloudResource = organization.CloudResource
             };
 
-            _tenantManagementService.SaveTenant(tenantInfo, userInfoWithRoles, addDefaultRoleUser: true);
+            _tenantManagementService.SaveTenant(tenantInfo, userInfoWithRoles, createRepo: true);
 
             var isCurrentlyRunningOnCloud = JaldaLinContext.IsCurrentlyRunningOnCloud;
             _tenantStorageCreationService.SaveToDatabase(tenantInfo.ServerDbInfo, organization.CloudResource);

@@ -23,6 +23,7 @@ using MultitenantLandlordService.Services;
 using MultitenantLandlordService.Models;
 using MultitenantLandlordService.Persisters;
 using UserManager = Selmerel.ApiFramework.Services.AUserManager;
+using Platform = global::Platform;
 using static Selmerel.Localization.Localizable;
 using System.Net.Http.Json;
 using Microsoft.Extensions.Caching.Memory;
@@ -203,7 +204,7 @@ using Microsoft.AspNetCore.Mvc;
                         var persister = new MultiTenantDbPersisterWithParams<RunningJobsCount>(tenants, true);
                         using (var connection = tenants.First().CreateAndOpenConnection())
                         {
-                            var total = persister.RunSqlQuery(query, connection).ToList().Sum(rj => rj.Count);
+                            var total = persister.RunSqlQuery(query, connection, null).ToList().Sum(rj => rj.Count);
                             if (total > 0)
                             {
                                 admissionResponse.Allowed = false;
@@ -255,7 +256,7 @@ using Microsoft.AspNetCore.Mvc;
                         statusesToConsider.Select(status => EnumProcessor.GetDescription(typeof(JobStatus), status))),
                     SqlBinaryOperatorType.In);
                 var workerNameCondition = new SqlBinaryOperator(
-                    new SqlColumn("WorkerName"), new SqlConstant(podName), SqlBinaryOperatorType.EqualTo);
+                    new SqlColumn("WorkerName"), new SqlConstant(podName), SqlBinaryOperatorType.Equal);
 
                 query.Where.AddExpression(statusCondition, SqlBinaryOperatorType.And);
                 query.Where.AddExpression(workerNameCondition, SqlBinaryOperatorType.And);
@@ -269,7 +270,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="dbInfo"></param>
             /// <returns></returns>
             [HttpPost("BuildMultitenantRepo")]
-            [Authorize(nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(PortalPolicy.AllUsers)]
             public async Task<ActionResult> BuildMultitenantRepo([FromBody] DatabaseInfo dbInfo)
             {
                 try
@@ -290,7 +291,7 @@ using Microsoft.AspNetCore.Mvc;
             /// A <see cref="MultitenantConfig"/> object containing the multitenancy configuration settings.
             /// </returns>
             [HttpGet("MultiTenantConfig")]
-            [Authorize(nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(PortalPolicy.AllUsers)]
             public ActionResult<MultitenantConfig> GetMultiTenantConfig()
             {
                 if (JaldaLinContext.IsCloudDeployment) return new MultitenantConfig();
@@ -375,7 +376,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="organizationId"></param>
             /// <returns></returns>
             [HttpGet("GetTrialDays")]
-            [Authorize(nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(PortalPolicy.AllUsers)]
             public Task<ActionResult> GetTrialDays([FromQuery] Guid organizationId)
             {
                 return RunAsyncV(() => _tenantManagementService.GetTrialDays(organizationId));
@@ -387,7 +388,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="multiTenantConfig"></param>
             /// <returns></returns>
             [HttpPost("MultiTenantConfig")]
-            [Authorize(nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(PortalPolicy.AllUsers)]
             public Task<ActionResult> SetMultiTenantConfig([FromBody] MultitenantConfig multiTenantConfig)
             {
                 return RunAsyncV(() => _tenantManagementService.SaveMultiTenantConfig(multiTenantConfig));
@@ -400,7 +401,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="configureRepo"></param>
             /// <returns></returns>
             [HttpPost("UpdateTenantInfo")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.Admin)]
             public async Task<ActionResult> UpdateTenantInfo([FromBody] TenantInfoDTO data, bool configureRepo)
             {
                 try
@@ -432,7 +433,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="deleteDb"></param>
             /// <returns></returns>
             [HttpDelete("DeleteTenantInfo/{name}/{deleteDb}")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.Admin)]
             public async Task<ActionResult> DeleteTenantInfo([FromRoute]string name, [FromRoute]bool deleteDb)
             {
                 try
@@ -474,7 +475,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="tenantInfoFilter"></param>
             /// <returns></returns>
             [HttpPost("AllTenants")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(Policy = PortalPolicy.AllUsers)]
             public ActionResult<TenantInfoDTO[]> GetAllTenants(TenantInfoFilter tenantInfoFilter)
             {
                 try
@@ -510,7 +511,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="tenantInfoFilter"></param>
             /// <returns></returns>
             [HttpPost("AllTenantsWithOrganization")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public ActionResult<TenantOrganizationDTO[]> GetAllTenantsWithOrganization([FromBody] TenantInfoFilter tenantInfoFilter)
             {
                 try
@@ -536,7 +537,7 @@ using Microsoft.AspNetCore.Mvc;
                 {
                     return await RunAsync(() => new ServerMonitoringInfo
                     {
-                        Status = ServerMonitoringStatus.Ready,
+                        Status = ServerMonitoringStatus.Running,
                         IsRestServer = true,
                         ServerName = $"LandlordServer",
                     });
@@ -553,7 +554,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="tenantActivationModel"></param>
             /// <returns></returns>
             [HttpPost("License/Activate")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<ActionResult> ActivateLicense([FromBody] TenantActivationModel tenantActivationModel)
             {
                 try
@@ -590,7 +591,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="organization"></param>
             /// <returns></returns>
             [HttpPut("Organization")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalSuperAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.SuperAdmin)]
             public async Task<ActionResult> UpdateOrganization([FromBody] Organization organization)
             {
                 try
@@ -609,7 +610,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="id"></param>
             /// <returns></returns>
             [HttpGet("Organization")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAllUsers))]
+            [Authorize(Policy = PortalPolicy.AllUsers)]
             public async Task<ActionResult> GetOrganization([FromQuery]Guid id)
 
             {
@@ -633,7 +634,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <exception cref="SelmerelApiBadRequestException">If organization has tenants</exception>
             /// <exception cref="SelmerelApiForbiddenException">If user does not have permission to delete organization</exception>
             [HttpDelete("Organization/{organizationId}")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalSuperAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.SuperAdmin)]
             public async Task<ActionResult> DeleteOrganization(Guid organizationId)
             {
                 try
@@ -670,7 +671,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="data"></param>
             /// <returns></returns>
             [HttpPost("TenantInfo")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> SaveTenantInfo([FromBody] SaveTenantInfoRequest data)
             {
                 try
@@ -767,7 +768,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="organizationId"></param>
             /// <returns>The users</returns>
             [HttpGet("GetOrganizationServerUsers")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> GetOrganizationUsers([FromQuery] string organizationId)
             {
                 try
@@ -787,7 +788,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="organizationId"></param>
             /// <returns>List<User></returns>
             [HttpGet("GetUsersInOrganization")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public IActionResult GetUsersInOrganization([FromQuery] string organizationId)
             {
                 if (organizationId == null)
@@ -805,7 +806,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="organizationId"></param>
             /// <returns></returns>
             [HttpGet("GetInvitedUsers")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public IActionResult GetInvitedUsers([FromQuery] string organizationId)
             {
                 var invitations = _invitationService.GetAllInvitationOfOrganization(organizationId);
@@ -830,7 +831,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="tenantUser"></param>
             /// <returns></returns>
             [HttpPost("AddUserInTenant")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> AddUserInTenant([FromBody] TenantUserDTO tenantUser)
             {
                 await AddUserToTenant(tenantUser);
@@ -878,7 +879,7 @@ using Microsoft.AspNetCore.Mvc;
             /// If invitation sending fails, returns a 500 Internal Server Error
             /// </returns>
             [HttpPost("SendInvite")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> InviteUser([FromBody] InviteUserRequest request)
             {
                 var result = new { Item1 = await _invitationService.SendInvitation(request),Item2 = Messages.InvitationSentSuccessfully.Text };
@@ -892,7 +893,7 @@ using Microsoft.AspNetCore.Mvc;
             /// <param name="token"></param>
             /// <returns></returns>
             [HttpGet("ResendInvitationEmail")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> ResendInvitationEmail([FromQuery]Guid token)
             {
                 await _invitationService.ResendInvitationEmail(token);
@@ -913,7 +914,7 @@ using Microsoft.AspNetCore.Mvc;
             }
 
             [HttpPost("UpdateInvitationStatus")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalAdminOrRootPolicy))]
+            [Authorize(Policy = PortalPolicy.AdminOrRoot)]
             public async Task<IActionResult> UpdateInvitationStatus([FromQuery] Guid token,
                 [FromQuery] InvitationRequestStatus status)
             {
@@ -1077,7 +1078,7 @@ using Microsoft.AspNetCore.Mvc;
             /// </summary>
             /// <returns></returns>
             [HttpGet("UpgradeAllTenantsRepo")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalSuperAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.SuperAdmin)]
             public async Task<IActionResult> UpgradeAllTenantRepo()
             {
                 try
@@ -1096,7 +1097,7 @@ using Microsoft.AspNetCore.Mvc;
             /// </summary>
             /// <returns></returns>
             [HttpGet("UpgradeLandlordDb")]
-            [Authorize(Policy = nameof(AuthenticationSchemeName.CloudPortalSuperAdminPolicy))]
+            [Authorize(Policy = PortalPolicy.SuperAdmin)]
             public ActionResult UpgradeLandlordDatabase()
             {
                 try

@@ -32,7 +32,7 @@ public class ProjectCatalogController : ApiControllerBase
     {
         try
         {
-            var categories = await _projectCatalogService.GetAllCatalogsAsync(isTools:false);
+            var categories = await _projectCatalogService.GetAllCatalogsAsync(isTool:false);
 
             var response = new Response<IEnumerable<TemplateCategoryModel>>()
             {
@@ -54,7 +54,7 @@ public class ProjectCatalogController : ApiControllerBase
     {
         try
         {
-            var categories = await _projectCatalogService.GetAllCatalogsAsync(isTools:true);
+            var categories = await _projectCatalogService.GetAllCatalogsAsync(isTool:true);
             
             var response = new Response<IEnumerable<TemplateCategoryModel>>()
             {

@@ -63,7 +63,7 @@ namespace MultitenantLandlordService.Controllers
 
                 var tenantInfo = _tenantManagementService.GetTenantByName(tenantName);
 
-                await _userManagementService.SaveOrUpdateUserAsync(userInfo, tenantInfo, UserAction.Add);
+                await _userManagementService.SaveOrUpdateUserAsync(userInfo, tenantInfo, UserAction.Save);
 
                 return Ok();
             }

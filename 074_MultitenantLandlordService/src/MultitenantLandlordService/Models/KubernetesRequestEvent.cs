@@ -37,7 +37,7 @@ public class KubernetesRequestEvent : IntegrationEvent
     public string WorkerPodName { get; set; }
 
     /// <inheritdoc />
-    public override IEnumerable<(string key, string value)> GetEventDataItems()
+    public override IEnumerable<(string Name, string Value)> GetEventDataItems()
     {
         return base.GetEventDataItems().Concat(new[]
         {

@@ -15,7 +15,7 @@ public class InvitationPersister : DbPersisterWithParams<Selmerel.DataContracts.
     /// </summary>
     /// <param name="dbInfo"> Database contract of the db to use </param>
     public InvitationPersister(DatabaseInfo dbInfo)
-        : base(dbInfo, trackChanges: false, isReadOnly: false, canCreateTable: true) { }
+        : base(dbInfo) { }
 
     /// <inheritdoc />
     public IEnumerable<Selmerel.DataContracts.Invitation> Query(IPersistableFilter filter,

@@ -20,7 +20,7 @@ namespace MultitenantLandlordService.Persisters
         /// Get an instance of the <see cref="MultitenantAdminUserPersister"/> type
         /// </summary>
         public MultitenantAdminUserPersister()
-            : base(TenantDbInfo, trackChanges: false, isReadOnly: false, canCreateTable: true) { }
+            : base(TenantDbInfo) { }
 
         /// <inheritdoc />
         public IEnumerable<User> Query(IPersistableFilter filter, IDbConnection connection,
@@ -58,7 +58,7 @@ namespace MultitenantLandlordService.Persisters
         {
             var type = obj.GetType();
 
-            var deleteQueryDom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(type, DbInfo.Schema);
+            var deleteQueryDom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(obj, DbInfo.Schema);
             // Removes every user sharing this email address, not only the object's key row.
             deleteQueryDom.Where = GetWhereClauseForEmail(obj);
 
@@ -95,7 +95,7 @@ namespace MultitenantLandlordService.Persisters
         {
             var type = obj.GetType();
 
-            var deleteQueryDom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(type, DbInfo.Schema);
+            var deleteQueryDom = SqlDomBuilder.BuildDeleteCodeDomWithSchema(obj, DbInfo.Schema);
 
             deleteQueryDom.Where = GetWhereClauseForEmail(obj);
 

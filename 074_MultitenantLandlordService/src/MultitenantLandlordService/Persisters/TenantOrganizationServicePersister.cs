@@ -13,7 +13,7 @@ namespace MultitenantLandlordService.Persisters
         /// </summary>
         /// <param name="dbInfo">Database contract of the db to use</param>
         public TenantOrganizationServicePersister(DatabaseInfo dbInfo)
-            : base(dbInfo, trackChanges: false, isReadOnly: false, canCreateTable: true) { }
+            : base(dbInfo) { }
 
         /// <summary>
         /// Gets the tenant list data
@@ -98,7 +98,7 @@ namespace MultitenantLandlordService.Persisters
         {
             var join = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.InnerJoin,
+                JoinType = SqlJoinType.Inner,
                 JoinTable = new SqlTable(new TableInfo(nameof(Organization), DbInfo.Schema), null)
                 {
                     Alias = "O"
@@ -114,7 +114,7 @@ namespace MultitenantLandlordService.Persisters
         {
             var join = new SqlJoinSimple
             {
-                JoinType = SqlJoinType.InnerJoin,
+                JoinType = SqlJoinType.Inner,
                 JoinTable = new SqlTable(new TableInfo(nameof(ServiceInfo), DbInfo.Schema), null)
                 {
                     Alias = "S"

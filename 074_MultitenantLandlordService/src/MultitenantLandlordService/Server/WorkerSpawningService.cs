@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Kubernetes;
 using Selmerel.DataContracts;
 using Selmerel.Oql;
 using Selmerel.Transfer;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Converters;
 
 namespace MultitenantLandlordService.Services
 

@@ -169,7 +169,7 @@ namespace MultitenantLandlordService.Services
             var filter = new CloudResourceFilter()
             {
                 OrganizationId = organizationId,
-                ResourceType = CloudResourceType.StorageAccount
+                ResourceType = CloudResourceType.Azure
             };
 
             return cloudResourcePersister.Query(filter, connection).First();

@@ -165,7 +165,7 @@ public sealed class OrphanedJobsMonitor(ITenantManagementService tenantManagemen
             Where = update.Where,
         };
 
-        query.From.Hints.Add("READPAST");
+        ((SqlTable)query.From.Table).Hints.Add("READPAST");
 
         query.Select.AddColumns(
             nameof(JobInfo.Id),
@@ -174,7 +174,7 @@ public sealed class OrphanedJobsMonitor(ITenantManagementService tenantManagemen
             nameof(JobInfo.Status),
             nameof(JobInfo.CreateDtTm),
             nameof(JobInfo.UpdateDtTm),
-            TenantPlaceholderColumn.Column.ColumnName);
+            TenantPlaceholderColumn.Column.Name);
 
         return query;
     }

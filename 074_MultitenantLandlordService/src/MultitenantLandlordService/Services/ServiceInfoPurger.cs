@@ -24,8 +24,8 @@ namespace MultitenantLandlordService.Services
             var expression = new SqlWhere();
             SqlExpression whereClause = SqlBinaryOperator.Create("CreateDtTm", fromTime, SqlBinaryOperatorType.LessThan);
             SqlExpression isActive = SqlBinaryOperator.Create("IsActive", false);
-            expression.AddExpression(whereClause, SqlBinaryOperatorType.AND);
-            expression.AddExpression(isActive, SqlBinaryOperatorType.AND);
+            expression.AddExpression(whereClause, SqlBinaryOperatorType.And);
+            expression.AddExpression(isActive, SqlBinaryOperatorType.And);
             // With no tenant database configured, the tick does nothing.
             using var connection = JaldaLinContext.MultitenantConfig.TenantDbInfo?.CreateAndOpenConnection();
             if (connection != null)

@@ -37,7 +37,7 @@ namespace MultitenantLandlordService.Services
             {
                 try
                 {
-                    if (action == UserAction.Register)
+                    if (action == UserAction.Save)
                     {
                         await SaveUserAsync(user, tenantInfo, landlordConnection, hostConnection, landlordTransaction, hostTransaction);
                         changeType = PersistableItemChangeType.Added;
@@ -45,7 +45,7 @@ namespace MultitenantLandlordService.Services
                     else if (action == UserAction.Update)
                     {
                         await UpdateUserAsync(user, tenantInfo, landlordConnection, hostConnection, landlordTransaction, hostTransaction);
-                        changeType = PersistableItemChangeType.Modified;
+                        changeType = PersistableItemChangeType.Modify;
                     }
 
                     hostTransaction.Commit();
@@ -75,24 +75,24 @@ namespace MultitenantLandlordService.Services
             }
             users.ForEach(user => RoleHelper.MapOrganizationalRoleToTenantRole(user));
 
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.Update);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             new UserInfoPersister(tenantInfo.ServerDbInfo).Insert(users, connection);
         }
         public void UpdateTenantUser(User user, TenantInfo tenantInfo)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.Update);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             UpdateTenantUserAsync(user, tenantInfo, connection);
-            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modified);
+            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modify);
         }
         public void UpdateTenantUserByUsername(User user, TenantInfo tenantInfo)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.Update);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             UpdateTenantUserByUsernameAsync(user, tenantInfo, connection);
-            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modified);
+            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modify);
         }
         public void DeleteTenantUser(string emailAddress, TenantInfo tenantInfo)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.Update);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             var tenantUserPersister = new TenantUserPersister(tenantInfo.ServerDbInfo);
 
             var user = GetTenantUser(tenantInfo, emailAddress);
@@ -104,10 +104,10 @@ namespace MultitenantLandlordService.Services
         }
         public List<string> GetUserRolesInServer(TenantInfo tenantInfo)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.QueryView);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             return new RolePersister(tenantInfo.ServerDbInfo)
-                .Query(connection: connection)
+                .Query((IPersistableFilter)null, connection)
                 .Where(role => role.RoleType != RoleType.BuiltIn)
                 .Select(role => role.Name)
                 .ToList();
@@ -117,17 +117,17 @@ namespace MultitenantLandlordService.Services
             var tenantDbInfo = JaldaLinContext.MultitenantConfig.TenantDbInfo;
             using var landlordConnection = tenantDbInfo.CreateAndOpenConnection(HostConnectionUsage.Persistence);
 
-            return new RolePersister(tenantDbInfo).Query(connection: landlordConnection)
+            return new RolePersister(tenantDbInfo).Query((IPersistableFilter)null, landlordConnection)
                 .Where(role => role.RoleType != RoleType.BuiltIn)
                 .Select(role => role.Name)
                 .ToList();
         }
         public List<User> GetTenantUsers(TenantInfo tenantInfo)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.QueryView);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
 
             var userPersister = new AUserPersister(tenantInfo.ServerDbInfo);
-            var users = userPersister.Query(null, connection)?.ToList();
+            var users = userPersister.Query((IPersistableFilter)null, connection)?.ToList();
 
             return users ?? new List<User>();
         }
@@ -335,7 +335,7 @@ namespace MultitenantLandlordService.Services
         }
         public User GetTenantUser(TenantInfo tenantInfo, string emailAddress)
         {
-            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.QueryView);
+            using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.ReadWait);
             var tenantUserPersister = new AUserPersister(tenantInfo.ServerDbInfo);
             var user = tenantUserPersister.Query(new UserQueryFilter { NormalizedEmailAddress = emailAddress.ToUpper() }, connection)?.FirstOrDefault();
             return user;
@@ -346,7 +346,7 @@ namespace MultitenantLandlordService.Services
             user.NormalizedEmailAddress = user.EmailAddress.ToUpper();
             user.SecurityStamp = Guid.NewGuid().ToString();
 
-            if (user.UserAuthenticationProvider is UserAuthenticationProvider.DataIntegrationServer)
+            if (user.UserAuthenticationProvider is UserAuthenticationProvider.Selmerel)
             {
                 user.PasswordHash = CreatePasswordHash(user);
             }
@@ -366,7 +366,7 @@ namespace MultitenantLandlordService.Services
         {
             var clusterSettingsPersister = new ClusterSettingsPersister(tenantInfo?.ServerDbInfo);
             using var connection = tenantInfo?.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.Query);
-            var clusterSettings = clusterSettingsPersister.Query(null, connection)?.FirstOrDefault();
+            var clusterSettings = clusterSettingsPersister.Query((IPersistableFilter)null, connection)?.FirstOrDefault();
             return clusterSettings?.MailSetup;
         }
         private List<User> GetOrganizationUsers(string organizationId)

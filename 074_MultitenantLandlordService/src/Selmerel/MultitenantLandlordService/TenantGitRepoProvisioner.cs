@@ -70,7 +70,7 @@ public class TenantGitRepoProvisioner
         {
             Authentication = authentication,
             Port = 445,
-            Protocol = FtpProtocol.SFtp,
+            Protocol = FtpProtocol.Sftp,
             ProviderType = FSProviderType.Azure,
             RootPath = tenantInfo.Name,
         };

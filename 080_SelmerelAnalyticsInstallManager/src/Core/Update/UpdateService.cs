@@ -52,7 +52,7 @@ public class UpdateService : IUpdateService
             {
                 // Any network failure lands in the catch below and yields null rather than an
                 // exception.
-                var response = await _httpClient.GetStringAsync(VersionTextFileUrl);
+                var response = await _httpClient.GetStringAsync(InstallerUrls.Resolve(VersionTextFileUrl));
                 var lines = response.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
                 foreach (var line in lines)

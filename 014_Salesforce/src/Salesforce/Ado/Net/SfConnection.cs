@@ -131,7 +131,7 @@ namespace Salesforce.Ado.Net
 			var req = new FormUrlEncodedContent(dict);
 
 			// Create a request to obtain the access token
-			var httpresponse = client.PostAsync(TokenUrl, req).Result;
+			var httpresponse = client.PostAsync(string.IsNullOrEmpty(builder.LoginUrl) ? TokenUrl : builder.LoginUrl + "/services/oauth2/token", req).Result;
 			string finalResult = await httpresponse.Content.ReadAsStringAsync();
 
 			if (httpresponse.StatusCode != HttpStatusCode.OK)

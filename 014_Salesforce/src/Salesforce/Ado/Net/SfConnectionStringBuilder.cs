@@ -23,6 +23,7 @@ namespace Salesforce.Ado.Net
         /// the timeout.
         /// </summary>
         const string _ResetCacheProp = "ConnectionTimeout";
+        const string _LoginUrlProp = "LoginUrl";
 
         public SfConnectionStringBuilder()
         {
@@ -146,7 +147,19 @@ namespace Salesforce.Ado.Net
             }
         }
 
-      
+        /// <summary>
+        /// Sign-in host (scheme and authority) used instead of the production and sandbox login
+        /// hosts when set.
+        /// </summary>
+        public string LoginUrl
+        {
+            get { 
+                return GetString(_LoginUrlProp); 
+            }
+            set { 
+                SetString(_LoginUrlProp, value); 
+            }
+        }
 
 
         /// <summary>

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using Microsoft.Extensions.DependencyInjection;
 
 using Selmerel.Core;
 using Selmerel.Core.Files;
+using Selmerel.Core.Multitenancy;
 using Selmerel.Database;
 using Selmerel.DataTransfer;
 using Selmerel.Licensing;
@@ -17,9 +21,20 @@ using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Transfer.Server
 {
+    /// <summary>
+    /// Starts the server of a program. Built with a ServerPropertiesBootstrap it starts the one TransferServer of a
+    /// single-tenant service; built with a multi-tenant component group it starts the tenant server manager, which
+    /// builds each tenant's TransferServer on its first request, and the group's multi-tenant server components.
+    /// </summary>
     public class TransferServerBootstrap : ProcessorBase
     {
         private ClusterSettings _clusterSettings = new ClusterSettings();
+
+        private readonly MultiTenantServerComponentGroup _componentGroup;
+
+        private readonly AppConfig _appConfig;
+
+        private LicenseManagerNetCore LicenseManager { get; set; }
 
         private ServerPropertiesBootstrap ServerProperties { get; }
 
@@ -66,6 +81,83 @@ namespace Selmerel.Transfer.Server
             ServerProperties = serverProperties;
         }
 
+        public TransferServerBootstrap(MultiTenantServerComponentGroup componentGroup, AppConfig appConfig)
+            : this((ServerPropertiesBootstrap)null)
+        {
+            _componentGroup = componentGroup;
+            _appConfig = appConfig;
+        }
+
+        /// <summary>
+        /// Registers the tenant server manager and the group's active multi-tenant server components as singletons,
+        /// and returns the component types for Start.
+        /// </summary>
+        public IReadOnlyList<Type> ConfigureMultiTenantServerComponents(IServiceCollection services)
+        {
+            services.AddSingleton(provider => new MultiTenantServerManager(_appConfig,
+                provider.GetRequiredService<ISelmerelTimer>()));
+            services.AddSingleton<TenantServerManager>(provider => provider.GetRequiredService<MultiTenantServerManager>());
+            services.AddSingleton<ITenantServerManager>(provider => provider.GetRequiredService<MultiTenantServerManager>());
+            services.AddSingleton<IHasMultiTenantServerComponents>(provider => provider.GetRequiredService<MultiTenantServerManager>());
+
+            var componentTypes = GetMultiTenantServerComponentTypes();
+            foreach (var componentType in componentTypes)
+            {
+                services.AddSingleton(componentType);
+            }
+
+            return componentTypes;
+        }
+
+        /// <summary>
+        /// The classes of the loaded assemblies that are marked active for one of the group's component types.
+        /// </summary>
+        private IReadOnlyList<Type> GetMultiTenantServerComponentTypes()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .SelectMany(GetLoadableTypes)
+                .Where(type => type.IsClass && !type.IsAbstract && typeof(IMultiTenantServerComponent).IsAssignableFrom(type))
+                .Where(type => type.GetCustomAttribute<MultiTenantServerComponentTypeAttribute>() is { IsActive: true } attribute &&
+                               _componentGroup.ServerComponentTypes.Contains(attribute.ComponentType))
+                .ToList();
+        }
+
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(type => type != null);
+            }
+        }
+
+        /// <summary>
+        /// Makes the tenant server manager the process's JaldaLinContext.TenantManager, then initializes and starts
+        /// the components, which the manager pulses from then on.
+        /// </summary>
+        public void Start(IServiceProvider services, IReadOnlyList<Type> componentTypes)
+        {
+            var tenantServerManager = services.GetRequiredService<MultiTenantServerManager>();
+            JaldaLinContext.TenantManager = tenantServerManager;
+            tenantServerManager.Initialize();
+
+            var components = (componentTypes ?? [])
+                .Select(componentType => (IMultiTenantServerComponent)services.GetRequiredService(componentType))
+                .ToList();
+            foreach (var component in components)
+            {
+                component.Initialize();
+                component.Start();
+            }
+
+            tenantServerManager.AddComponents(components);
+            tenantServerManager.Start();
+            Start();
+        }
+
         private static string LicenseFileDirectory => Selmerel.Core.Common.GetCommonInitDirectory();
 
         private static string LicenseFilePath => Path.Combine(LicenseFileDirectory, "Lorlavia.lic");
@@ -86,20 +178,38 @@ namespace Selmerel.Transfer.Server
 
         protected override void OnInitialize()
         {
+            if (_componentGroup != null)
+            {
+                InitializeMultiTenantServer();
+                return;
+            }
+
             InitializeAndStartServer();
         }
+
+        /// <summary>
+        /// What every tenant's server shares: the meta model of the repository, whose database each server sets as
+        /// it starts, the item data and the function classes.
+        /// </summary>
+        private void InitializeMultiTenantServer()
+        {
+            CPMetaModel.SetInstance(new ServerMetaModelBuilder().BuildMetaModel());
+            LoadItemData();
+        }
+
+        private string ServerName => $"{Environment.MachineName}:{JaldaLinContext.ServerConnectPropertiesGeneral?.Port ?? DefaultPortNumber}";
 
         private void InitializeAndStartServer()
         {
             UsageTracker.Initialize(isServer: true);
-            JaldaLinContext.LicenseManager = new LicenseManagerNetCore();
+            JaldaLinContext.LicenseManager = LicenseManager = new LicenseManagerNetCore();
             LoadServerProperties();
             InitializeLicense();
             JaldaLinContext.Functions = new FunctionManager();
-            JaldaLinContext.DbProviders = DbProviderManager.Create(JaldaLinContext.ProductType);
+            JaldaLinContext.DbProviders = DbProviderManager.Create(ServerName);
             JaldaLinContext.FSProviders = new Selmerel.Transfer.Workflow.FSProviderManager();
             JaldaLinContext.DataModelCache = new QueryDataModelCache();
-            JaldaLinContext.ArchiveCache = new LorlaviaArchiveCache();
+            JaldaLinContext.Client.ArchiveCache = new LorlaviaArchiveCache();
             JaldaLinContext.AdmRemotingProxyFactory = new AdmRemotingProxyFactory();
             JaldaLinContext.Servers = new ServerApis(JaldaLinContext.ProductType != ProductType.Frameworks && !(JaldaLinContext.ProductType == ProductType.DotNetFramework));
             SetupMetaModel();
@@ -149,7 +259,7 @@ namespace Selmerel.Transfer.Server
             loadedProperties.Load();
             JaldaLinContext.LicenseManager.OverrideSystemTime = loadedProperties.Properties.ConfigParameters.OverrideSystemDate;
             JaldaLinContext.LicenseManager.SystemTimeOvveride = ServerProperties.Properties.ConfigParameters.SystemDateOverrideValue;
-            JaldaLinContext.LicenseManager.Initialize("Selmerel Integration Server", "8.0", LicenseFilePath, LicenseActivationTrackerPath);
+            LicenseManager.Initialize("Selmerel Integration Server", "8.0", LicenseFilePath, LicenseActivationTrackerPath);
             JaldaLinContext.LicenseManager.PackagePickerDefault = new PackageInfo(Properties.Package, Properties.Features, JaldaLinContext.ServerConnectPropertiesGeneral?.EnableLegacyFeatures ?? false);
             if (JaldaLinContext.LicenseManager.CurrentPackage == null)
             {
@@ -174,8 +284,14 @@ namespace Selmerel.Transfer.Server
 
         private void InitializeTransferServer()
         {
-            string computerName = $"{Environment.MachineName}:{JaldaLinContext.ServerConnectPropertiesGeneral?.Port ?? DefaultPortNumber}";
-            TransferServer = new TransferServer(computerName, GetAllowedComponents());
+            TransferServer = new TransferServer(new TransferServerOptions
+            {
+                Name = ServerName,
+                ServerConnectProperties = Properties,
+                ComponentTypes = GetAllowedComponents(),
+                LicenseManager = LicenseManager,
+                DbProviderManager = JaldaLinContext.DbProviders as DbProviderManager
+            });
             if (!string.IsNullOrEmpty(AltConfigPath))
             {
                 TransferServer.AdminFilePath = AltConfigPath;
@@ -250,17 +366,17 @@ namespace Selmerel.Transfer.Server
             }
         }
 
-        private ServerComponentTypes GetAllowedComponents()
+        private IEnumerable<ServerComponentTypes> GetAllowedComponents()
         {
             if (!JaldaLinContext.IsDotNetCore)
             {
                 if (!JaldaLinContext.LicenseManager.LimitDevServer)
                 {
-                    return ServerComponents.Service;
+                    return ServerComponentGroups.GetServerComponentTypeList(ServerComponentGroupType.Service);
                 }
-                return ServerComponentTypes.DevServer;
+                return [ServerComponentTypes.DevServer];
             }
-            return ServerComponents.Service;
+            return ServerComponentGroups.GetServerComponentTypeList(ServerComponentGroupType.Service);
         }
     }
 }

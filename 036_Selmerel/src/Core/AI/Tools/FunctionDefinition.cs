@@ -1,6 +1,6 @@
 using System.Diagnostics;
 using System.Text.Json;
-using ModelContextProtocol.Protocol.Types;
+using ModelContextProtocol.Protocol;
 
 namespace Selmerel.Core.AI.Tools
 {

@@ -5,8 +5,9 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
-namespace Selmerel.TransferServiceSkeleton.Controllers.Selmerel.TransferServiceWebApi;
+namespace Selmerel.TransferServiceSkeleton.Controllers;
 
 
 /// <summary>

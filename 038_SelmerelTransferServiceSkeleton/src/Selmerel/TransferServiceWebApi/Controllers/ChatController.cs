@@ -10,12 +10,12 @@ using Selmerel.DataTransfer;
 using Selmerel.Transfer.AiAgent;
 using Microsoft.AspNetCore.Mvc;
 using Selmerel.ApiFramework.Services;
-using Selmerel.SignalRHub.TransferService;
 using Selmerel.TransferServiceSkeleton.Controllers;
 using Selmerel.TransferServiceSkeleton.Services;
 using Microsoft.AspNetCore.Authorization;
 using Selmerel.Transfer.AiAgent.Utils;
 using Selmerel.Transfer.Server.Chat;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceWebApi.Controllers
 {
@@ -140,7 +140,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                 TriggerGrpcServerFlow(messageContent);
             });
             var testMessage = new Response<ChatMessageDTO>();
-            testMessage.HttpCode = HttpResponseCode.Ok;
+            testMessage.HttpCode = HttpResponseCode.AOk;
             
             return BuildResponse(testMessage.HttpCode, testMessage);
         }
@@ -185,8 +185,8 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             catch (Exception e)
             {
                 response.ErrorInfo = new ErrorInfo(e);
-                response.ResponseType = CommandResponseType.InternalError;
-                response.HttpCode = HttpResponseCode.InternalServerError;
+                response.ResponseType = CommandResponseType.Error;
+                response.HttpCode = HttpResponseCode.GeneralServerError;
                 return response;
             }
         }
@@ -201,7 +201,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         public ActionResult<Response<bool>> AddHelperAgent([FromBody] string templateJson)
         {
             var result = _helperAgentService.AddHelperAgent(templateJson);
-            if (result.HttpCode == HttpResponseCode.InternalServerError)
+            if (result.HttpCode == HttpResponseCode.GeneralServerError)
             {
                 return StatusCode(500, result);
             }
@@ -220,9 +220,9 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                 return NotFound(new Response<bool>
                 {
                     ErrorInfo = new ErrorInfo("Helper agent database not found"),
-                    HttpCode = HttpResponseCode.NotFound
+                    HttpCode = HttpResponseCode.ResourceNotFound
                 });
-            return File(file.Value.Content, file.Value.ContentType, file.Value.FileName);
+            return File(file.Value.bytes, file.Value.contentType, file.Value.fileName);
             
         }
 
@@ -250,14 +250,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                     persister.SaveAssistant(botAssistant);
                 }
                 
-                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.Ok });
+                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<bool>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }
@@ -282,13 +282,13 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                 return;
             
             var botSessionPersister = new BotConversationSessionPersister(Server.DbInfo);
-            using var connection = botSessionPersister.DbInfo.CreateAndOpenConnection(HostConnectionUsage.CRUD_Operation);
+            using var connection = botSessionPersister.DbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             var sessions = botSessionPersister.GetActiveSessionInfo(BotChannel.Teams, connection, null);
             foreach (var session in sessions)
             {
                 if(session == null)
                     continue;
-                session.Status = AiSessionStatus.Update;
+                session.Status = AiSessionStatus.AgentChanged;
                 botSessionPersister.Update(session, connection, null);
             }
         }
@@ -303,7 +303,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             {
                 if (botAssistants == null || botAssistants.Count == 0)
                 {
-                    return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.Ok });
+                    return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.AOk });
                 }
                 
                 var botType = botAssistants.First().BotType;
@@ -341,14 +341,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                     }
                 }
 
-                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.Ok });
+                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<bool>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }
@@ -381,14 +381,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             {
                 var assistants = new BotAssistantPersister(Server).GetAssistants();
                 var botAssistant = assistants?.FirstOrDefault();
-                return Ok(new Response<BotAssistant> { Result = botAssistant, HttpCode = botAssistant == null ? HttpResponseCode.NotFound : HttpResponseCode.Ok });
+                return Ok(new Response<BotAssistant> { Result = botAssistant, HttpCode = botAssistant == null ? HttpResponseCode.ResourceNotFound : HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<BotAssistant>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }
@@ -403,10 +403,10 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         {
             return httpCode switch
             {
-                HttpResponseCode.Ok => Ok(response),
+                HttpResponseCode.AOk => Ok(response),
                 HttpResponseCode.Created => Ok(response),
                 HttpResponseCode.BadRequest => BadRequest(response),
-                HttpResponseCode.NotFound => NotFound(response),
+                HttpResponseCode.ResourceNotFound => NotFound(response),
                 _ => StatusCode(500, response)
             };
         }
@@ -418,14 +418,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             try
             {
                 var assistants = persister.GetAssistants().ToList();
-                return Ok(new Response<List<BotAssistant>> { Result = assistants, HttpCode = HttpResponseCode.Ok });
+                return Ok(new Response<List<BotAssistant>> { Result = assistants, HttpCode = HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<List<BotAssistant>>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }
@@ -441,14 +441,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
                 {
                     return NotFound();
                 }
-                return Ok(new Response<BotAssistant> { Result = assistant, HttpCode = HttpResponseCode.Ok });
+                return Ok(new Response<BotAssistant> { Result = assistant, HttpCode = HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<BotAssistant>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }
@@ -460,14 +460,14 @@ namespace Selmerel.TransferServiceWebApi.Controllers
             try
             {
                 persister.DeleteAssistantById(id);
-                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.Ok });
+                return Ok(new Response<bool> { Result = true, HttpCode = HttpResponseCode.AOk });
             }
             catch (Exception e)
             {
                 return StatusCode(500, new Response<bool>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    HttpCode = HttpResponseCode.InternalServerError
+                    HttpCode = HttpResponseCode.GeneralServerError
                 });
             }
         }

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Swashbuckle.AspNetCore.Swagger;
 using System;
 using System.Collections.Generic;
-using Selmerel.RulesEngine.FunctionContracts;
 using Newtonsoft.Json.Serialization;
 
 namespace Selmerel.TransferServiceWebApi.Controllers

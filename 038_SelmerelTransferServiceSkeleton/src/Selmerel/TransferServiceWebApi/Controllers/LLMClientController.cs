@@ -2,9 +2,9 @@ using Selmerel.DataTransfer;
 using Selmerel.TransferServiceSkeleton.Controllers;
 using Selmerel.TransferServiceSkeleton.Services;
 using Selmerel.Core;
-using Selmerel.Ai;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
+using ServiceProvider = Selmerel.TransferServiceSkeleton.Services.ServiceProvider;
 
 namespace Selmerel.TransferServiceWebApi.Controllers
 {

@@ -12,6 +12,7 @@ using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Server;
 using Selmerel.DataContracts.Server.Multitenancy;
+using Selmerel.DataContracts.Message_Queue;
 using Selmerel.DataTransfer;
 using Selmerel.Events;
 using static Selmerel.Localization.Localizable;
@@ -307,7 +308,7 @@ public class TenantServer : ProcessorBase, ITenantServer
         var eventMessage = new PersistableItemChangeMessage
         {
             Id = user.Id,
-            ChangeType = PersistableItemChangeType.Updated,
+            ChangeType = PersistableItemChangeType.Update,
             TableName = PersistableTableBaseExtensionMethods.GetTableName<User>()
         };
 
@@ -505,13 +506,13 @@ public class TenantServer : ProcessorBase, ITenantServer
     /// </summary>
     private void DeleteTenantRepo(DatabaseInfo tenantDbInfo, TenantInfo tenantInfo)
     {
-        if (tenantInfo.ServerDbInfo.Isolation == TenantIsolation.PerTenantDatabase)
+        if (tenantInfo.ServerDbInfo.Isolation == TenantIsolation.Database)
         {
             DeleteRepositoryDatabase(tenantDbInfo, tenantInfo);
             return;
         }
 
-        if (tenantInfo.ServerDbInfo.Isolation == TenantIsolation.PerTenantSchema)
+        if (tenantInfo.ServerDbInfo.Isolation == TenantIsolation.Schema)
         {
             DeleteRepositorySchema(tenantInfo.ServerDbInfo);
             if (tenantInfo.VectorDbInfo is { IsNotSet: false })
@@ -582,7 +583,7 @@ public class TenantServer : ProcessorBase, ITenantServer
         var databaseInfo = repoBuilder.SetupTenantDbInfo(tenantInfo.Name);
 
         databaseInfo.Database =
-            tenantInfo.Isolation == TenantIsolation.PerTenantSchema
+            tenantInfo.Isolation == TenantIsolation.Schema
                 ? GetOrCreateDatabaseForTenant()
                 : CreateDatabaseForTenant(tenantInfo);
         databaseInfo.Isolation = tenantInfo.Isolation;
@@ -609,7 +610,7 @@ public class TenantServer : ProcessorBase, ITenantServer
 
         var dbPersister = new CloudResourcePersister(multiTenantDbInfo);
         var limit = _appConfig.RepoDbInfo.Lorlavia.TenantLimitPerDb;
-        var dbFilter = new CloudResourceFilter { ResourceType = CloudResourceType.Db };
+        var dbFilter = new CloudResourceFilter { ResourceType = CloudResourceType.Database };
         var dbResources = dbPersister.Query(dbFilter, conn);
 
         // Status and tenant counts live in each resource's XML payload. A payload that fails to
@@ -741,7 +742,7 @@ public class TenantServer : ProcessorBase, ITenantServer
         var cloudResource = new CloudResource
         {
             Name = nextName,
-            ResourceType = CloudResourceType.Db,
+            ResourceType = CloudResourceType.Database,
             Data = XmlConverter.ClassObjectToXml(initialData),
         };
         
@@ -783,7 +784,7 @@ ALTER DATABASE [{nextName.Replace("]", "]]")}] SET BACKUP STORAGE REDUNDANCY = L
 
         // First throws when no Provisioning row with this name exists, so a row already marked
         // Ready is never marked again.
-        var cloudResource = resourcePersister.Query(new CloudResourceFilter {  ResourceType = CloudResourceType.Db }, conn)
+        var cloudResource = resourcePersister.Query(new CloudResourceFilter {  ResourceType = CloudResourceType.Database }, conn)
             .First(r => XmlConverter.XmlToClassObject<DbResourcePayload>(r.Data).DbInfo.Database == nextName &&
                         XmlConverter.XmlToClassObject<DbResourcePayload>(r.Data).Status == DbProvisionStatus.Provisioning);
 

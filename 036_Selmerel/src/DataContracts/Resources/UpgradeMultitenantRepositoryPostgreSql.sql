@@ -1,0 +1,466 @@
+-- PostgreSQL. Upgrades the multitenant catalog: creates missing tables and adds missing columns.
+-- Each table holds the columns its persistable type stores (its PersistableTable and PersistableColumn
+-- attributes); <multitenant_db_schema> is replaced by the schema before the script runs. A line holding only GO ends one command.
+CREATE SCHEMA IF NOT EXISTS "<multitenant_db_schema>";
+GO
+-- Selmerel.Core.AccessToken
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."AccessToken"
+(
+    "Expiration" TIMESTAMP WITHOUT TIME ZONE,
+    "UserId" CHARACTER VARYING,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."AccessToken"
+    ADD COLUMN IF NOT EXISTS "Expiration" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UserId" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
+-- Selmerel.Core.Multitenancy.CloudResource
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."CloudResource"
+(
+    "ResourceType" CHARACTER VARYING,
+    "Data" CHARACTER VARYING,
+    "OrganizationId" UUID,
+    "ResourceGroupName" CHARACTER VARYING,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."CloudResource"
+    ADD COLUMN IF NOT EXISTS "ResourceType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Data" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID,
+    ADD COLUMN IF NOT EXISTS "ResourceGroupName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
+-- Selmerel.Core.Multitenancy.TenantResource
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."TenantResource"
+(
+    "ResourceType" CHARACTER VARYING,
+    "TenantId" BIGINT,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."TenantResource"
+    ADD COLUMN IF NOT EXISTS "ResourceType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "TenantId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
+-- Selmerel.Core.Role
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."Role"
+(
+    "XmlData" TEXT,
+    "RoleType" CHARACTER VARYING,
+    "IsEntityAdmin" BOOLEAN,
+    "IsSuperUser" BOOLEAN,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."Role"
+    ADD COLUMN IF NOT EXISTS "XmlData" TEXT,
+    ADD COLUMN IF NOT EXISTS "RoleType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "IsEntityAdmin" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "IsSuperUser" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
+-- Selmerel.Core.User, Selmerel.DataContracts.RoleUserWithPermission
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."User"
+(
+    "AccountType" CHARACTER VARYING,
+    "FirstName" CHARACTER VARYING,
+    "MiddleName" CHARACTER VARYING,
+    "LastName" CHARACTER VARYING,
+    "UserName" CHARACTER VARYING,
+    "IsLockedOut" BOOLEAN,
+    "EmailConfirmed" BOOLEAN,
+    "EmailAddress" CHARACTER VARYING,
+    "SecurityStamp" CHARACTER VARYING,
+    "NormalizedEmailAddress" CHARACTER VARYING,
+    "OrganizationId" UUID,
+    "PasswordHash" CHARACTER VARYING,
+    "UserAuthenticationProvider" CHARACTER VARYING,
+    "Platform" CHARACTER VARYING,
+    "XmlData" CHARACTER VARYING,
+    "APIProducts" CHARACTER VARYING,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    "Description" CHARACTER VARYING,
+    "Role" CHARACTER VARYING,
+    "ResourcePermissionsID" BIGINT,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."User"
+    ADD COLUMN IF NOT EXISTS "AccountType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "FirstName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "MiddleName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "LastName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UserName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "IsLockedOut" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "EmailConfirmed" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "EmailAddress" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "SecurityStamp" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "NormalizedEmailAddress" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID,
+    ADD COLUMN IF NOT EXISTS "PasswordHash" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UserAuthenticationProvider" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Platform" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "XmlData" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "APIProducts" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Role" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ResourcePermissionsID" BIGINT;
+GO
+-- Selmerel.DataContracts.Invitation
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."Invitation"
+(
+    "Id" BIGSERIAL NOT NULL,
+    "Email" CHARACTER VARYING NOT NULL,
+    "Token" UUID,
+    "Roles" TEXT,
+    "Status" CHARACTER VARYING,
+    "CreatedAt" TIMESTAMP WITHOUT TIME ZONE,
+    "ExpiresAt" TIMESTAMP WITHOUT TIME ZONE,
+    "OrganizationId" UUID,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."Invitation"
+    ADD COLUMN IF NOT EXISTS "Email" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Token" UUID,
+    ADD COLUMN IF NOT EXISTS "Roles" TEXT,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedAt" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "ExpiresAt" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID;
+GO
+-- Selmerel.DataContracts.Organization, Selmerel.Licensing.Organization
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."Organization"
+(
+    "Id" UUID NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "DefaultCloudStorageId" BIGINT,
+    "DefaultGitRepositoryId" BIGINT,
+    "DefaultResourceGroupId" BIGINT,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    "ChatBotTenantName" CHARACTER VARYING,
+    "OrganizationId" BIGSERIAL NOT NULL,
+    "OrganizationName" CHARACTER VARYING,
+    "MaxClients" INTEGER,
+    "UsedClients" INTEGER,
+    PRIMARY KEY ("Id", "OrganizationId")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."Organization"
+    ADD COLUMN IF NOT EXISTS "Id" UUID,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "DefaultCloudStorageId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "DefaultGitRepositoryId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "DefaultResourceGroupId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ChatBotTenantName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "OrganizationName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "MaxClients" INTEGER,
+    ADD COLUMN IF NOT EXISTS "UsedClients" INTEGER;
+GO
+-- Selmerel.DataContracts.OrganizationLicense
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."OrganizationLicense"
+(
+    "Id" BIGSERIAL NOT NULL,
+    "OrganizationId" UUID NOT NULL,
+    "LicenseKey" CHARACTER VARYING,
+    "OrganizationType" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."OrganizationLicense"
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID,
+    ADD COLUMN IF NOT EXISTS "LicenseKey" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "OrganizationType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE;
+GO
+-- Selmerel.DataContracts.RoleUser
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."RoleUser"
+(
+    "RoleUserId" BIGSERIAL NOT NULL,
+    "Name" CHARACTER VARYING NOT NULL,
+    "Description" CHARACTER VARYING,
+    "FirstName" CHARACTER VARYING,
+    "MiddleName" CHARACTER VARYING,
+    "LastName" CHARACTER VARYING,
+    "RoleUserName" CHARACTER VARYING,
+    "EmailAddress" CHARACTER VARYING,
+    "NormalizedEmailAddress" CHARACTER VARYING,
+    "PasswordHash" CHARACTER VARYING,
+    "EmailConfirmed" BOOLEAN,
+    "IsLockedOut" BOOLEAN,
+    "XmlData" CHARACTER VARYING,
+    "SecurityStamp" CHARACTER VARYING,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    PRIMARY KEY ("RoleUserId")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."RoleUser"
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "FirstName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "MiddleName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "LastName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "RoleUserName" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "EmailAddress" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "NormalizedEmailAddress" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "PasswordHash" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "EmailConfirmed" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "IsLockedOut" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "XmlData" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "SecurityStamp" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN;
+GO
+-- Selmerel.DataContracts.ServerKey
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."ServerKey"
+(
+    "XElement" TEXT,
+    "Id" BIGSERIAL NOT NULL,
+    "Name" CHARACTER VARYING NOT NULL,
+    "Description" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."ServerKey"
+    ADD COLUMN IF NOT EXISTS "XElement" TEXT,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING;
+GO
+-- Selmerel.DataContracts.ServerPropertiesGeneral
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."ServerPropertiesGeneral"
+(
+    "PropertiesXml" CHARACTER VARYING
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."ServerPropertiesGeneral"
+    ADD COLUMN IF NOT EXISTS "PropertiesXml" CHARACTER VARYING;
+GO
+-- Selmerel.DataContracts.ServiceInfo
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."ServiceInfo"
+(
+    "IsPrimaryPoller" BOOLEAN,
+    "LastHeartBeat" TIMESTAMP WITHOUT TIME ZONE,
+    "ServiceType" CHARACTER VARYING,
+    "InstanceId" UUID,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."ServiceInfo"
+    ADD COLUMN IF NOT EXISTS "IsPrimaryPoller" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "LastHeartBeat" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "ServiceType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "InstanceId" UUID,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
+-- Selmerel.DataContracts.Subscription
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."Subscription"
+(
+    "SubscriptionId" UUID NOT NULL,
+    "Status" CHARACTER VARYING,
+    "IsActive" BOOLEAN,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "NextBillingDate" TIMESTAMP WITHOUT TIME ZONE,
+    "ExternalSubscriptionId" CHARACTER VARYING,
+    "SubscriptionType" CHARACTER VARYING,
+    "BillingInterval" CHARACTER VARYING,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "OrganizationId" UUID,
+    PRIMARY KEY ("SubscriptionId")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."Subscription"
+    ADD COLUMN IF NOT EXISTS "SubscriptionId" UUID,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "NextBillingDate" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "ExternalSubscriptionId" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "SubscriptionType" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "BillingInterval" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID;
+GO
+-- Selmerel.DataContracts.TenantInfo
+CREATE TABLE IF NOT EXISTS "<multitenant_db_schema>"."Tenant"
+(
+    "Description" CHARACTER VARYING,
+    "CurrentWorkerServerId" BIGINT,
+    "CurrentListenerServerId" BIGINT,
+    "ServerConnectProperties" TEXT,
+    "ServerDbInfo" TEXT,
+    "VectorDbInfo" TEXT,
+    "License" TEXT,
+    "LicenseActivationTracking" TEXT,
+    "OrganizationId" UUID,
+    "StorageContainer" CHARACTER VARYING,
+    "DeploymentDirectory" CHARACTER VARYING,
+    "StagingDirectory" CHARACTER VARYING,
+    "Id" BIGSERIAL NOT NULL,
+    "CreatedBy" CHARACTER VARYING,
+    "UpdatedBy" CHARACTER VARYING,
+    "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    "Status" CHARACTER VARYING,
+    "ErrorInfo" TEXT,
+    "IsActive" BOOLEAN,
+    "Name" CHARACTER VARYING NOT NULL,
+    PRIMARY KEY ("Id")
+);
+GO
+ALTER TABLE "<multitenant_db_schema>"."Tenant"
+    ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CurrentWorkerServerId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "CurrentListenerServerId" BIGINT,
+    ADD COLUMN IF NOT EXISTS "ServerConnectProperties" TEXT,
+    ADD COLUMN IF NOT EXISTS "ServerDbInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "VectorDbInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "License" TEXT,
+    ADD COLUMN IF NOT EXISTS "LicenseActivationTracking" TEXT,
+    ADD COLUMN IF NOT EXISTS "OrganizationId" UUID,
+    ADD COLUMN IF NOT EXISTS "StorageContainer" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "DeploymentDirectory" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "StagingDirectory" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UpdatedBy" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "CreateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "UpdateDtTm" TIMESTAMP WITHOUT TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "ErrorInfo" TEXT,
+    ADD COLUMN IF NOT EXISTS "IsActive" BOOLEAN,
+    ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING;
+GO
