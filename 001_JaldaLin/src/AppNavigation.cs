@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Plugin.Maui.DebugRainbows;
 
 namespace JaldaLin;
 

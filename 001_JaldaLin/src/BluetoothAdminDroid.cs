@@ -172,7 +172,7 @@ public class BluetoothAdminDroid : BluetoothAdmin, SelmerelBluetoothBroadcastRec
         {
             string id = bd.Address;
             string name = BridgeName.FixName(bd.Name);
-            PK pk = BridgeHelper.GetProductKey(name);
+            ProductKey pk = BridgeHelper.GetProductKey(name);
             bool isBridge = pk.ProdId != 0;
             if (!isBridge) continue;
 

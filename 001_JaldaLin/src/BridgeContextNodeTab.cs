@@ -187,10 +187,10 @@ public class BridgeContextNodeTab : BridgeContextTab {
             _cache.Artnet = artnet;
             _cache.SACN = sacn;
             // Both switches off sends NONE, which turns off both Artnet and sACN.
-            var mode = NodeProtocol.NONE;
-            if (artnet) mode |= NodeProtocol.ARTNET;
+            var mode = NodeProtocol.OutputOff_0;
+            if (artnet) mode |= NodeProtocol.ArtNet_1;
 
-            if (sacn) mode |= NodeProtocol.SACN;
+            if (sacn) mode |= NodeProtocol.SACN_2;
 
             NodeSender.SendProtocolSync(mode);
 

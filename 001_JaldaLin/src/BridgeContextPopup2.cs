@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls;
 
 namespace JaldaLin;

@@ -122,7 +122,7 @@ namespace JaldaLin
 			{
 				Data = new Dictionary<WifiProtocol, string>
 				{
-					{ WifiProtocol.NONE, "---" },
+					{ WifiProtocol.Undefined, "---" },
 					{ WifiProtocol.STANDARD_802_11b, "802.11b" },
 					{ WifiProtocol.STANDARD_802_11b | WifiProtocol.STANDARD_802_11g, "802.11bg" },
 					{ WifiProtocol.STANDARD_802_11b | WifiProtocol.STANDARD_802_11g | WifiProtocol.STANDARD_802_11n, "802.11bgn" }
@@ -164,8 +164,8 @@ namespace JaldaLin
 				// The configured mode is a flag set, so access point and station can both be on at
 				// once.
 				var mode = (WifiMode)st.GetConfiguredMode();
-				var apEnabled = mode.HasFlag(WifiMode.AccessPoint);
-				var staEnabled = mode.HasFlag(WifiMode.Station);
+				var apEnabled = mode.HasFlag(WifiMode.AP);
+				var staEnabled = mode.HasFlag(WifiMode.STA);
 				var protocol = (WifiProtocol)st.wifi_standard;
 				Logger.Info(TAG, $"ap:{apEnabled}, sta:{staEnabled}, protocol:{protocol}");
 
@@ -236,15 +236,15 @@ namespace JaldaLin
 
 			_ipMode.IsEnabled = sta;
 			var mode = _currentIpSetting!.ip_mode;
-			_ipMode.Text = WifiTools.WebIpModeToString(mode);
+			_ipMode.Text = WifiTools.WebIpModeToString((WifiIpMode)mode);
 
 			// Only one of the static IP and current IP rows is visible at a time, and neither is
 			// visible when the station is not connected. Both rows show the same formatted
 			// address.
-			_staStaticIpRow.IsVisible = sta && _currentIpSetting.ip_mode == wifi_ip_mode_e.WIFI_IP_MODE_STATICIP;
+			_staStaticIpRow.IsVisible = sta && _currentIpSetting.ip_mode == wifi_ip_mode_e.Static;
 			_staStaticIp.Text = WifiTools.FormatStaIp(st);
 
-			_staCurrentIpRow.IsVisible = sta && !(_currentIpSetting.ip_mode == wifi_ip_mode_e.WIFI_IP_MODE_STATICIP);
+			_staCurrentIpRow.IsVisible = sta && !(_currentIpSetting.ip_mode == wifi_ip_mode_e.Static);
 			_staCurrentIp.Text = WifiTools.FormatStaIp(st);
 		}
 
@@ -267,9 +267,9 @@ namespace JaldaLin
 
 				WifiMode mode = 0;
 				if (ap)
-					mode |= WifiMode.AccessPoint;
+					mode |= WifiMode.AP;
 				if (sta)
-					mode |= WifiMode.Station;
+					mode |= WifiMode.STA;
 
 				WifiSender.SendControlCommandSync(mode);
 

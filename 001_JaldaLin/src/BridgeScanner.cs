@@ -183,12 +183,12 @@ public class BridgeScanner : IBridgeScanner
     {
         if (serviceData == null)
         {
-            return WifiMode.None;
+            return WifiMode.Off;
         }
 
         byte data = serviceData.ElementAtOrDefault(0);
 
-        WifiMode wifiMode = WifiMode.None;
+        WifiMode wifiMode = WifiMode.Off;
 
         if ((data & 0b00000001) == 0b00000001)
         {

@@ -1,13 +1,15 @@
 namespace JaldaLin
 {
     /// <summary>
-    /// The values are implicit, 0 to 3. Reordering the members changes them.
+    /// The values are implicit, 0 to 5. Reordering the members changes them.
     /// </summary>
     public enum BridgeUpdateDelay
     {
         Later,
         ReminIn1Hour,
         RemindIn24Hours,
-        Install
+        Install,
+        None,
+        Undefined
     }
 }

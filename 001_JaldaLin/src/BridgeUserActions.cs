@@ -55,7 +55,7 @@ public class BridgeUserActions
 
         // The radio region must be chosen before the first connection; if the user dismisses the
         // region popup, no connection is attempted.
-        if (SelmerelPref.sp_rf_region == RadioFreqRegion.Undefined)
+        if (SelmerelPref.sp_rf_region == RadioFreqRegion.DEFAULT_255)
         {
             var result = await RadioFreqRegionTools.ShowPopup();
             if (result != PopupResult.OK)

@@ -101,8 +101,8 @@ public class BridgeView : Grid
                    };
         // The battery is hidden until battery data exists. A null BatteryUpdate hides the view
         // instead of showing an empty gauge.
-        _battery.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(BatteryUpdate), converter: new FuncConverter<BatteryUpdateData, bool>(data => data != null)));
-        _battery.SetBinding(BatteryView.BatteryUpdateProperty, nameof(BatteryUpdate));
+        _battery.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(BridgeRuntime.BatteryUpdate), converter: new FuncConverter<BatteryUpdateData, bool>(data => data != null)));
+        _battery.SetBinding(BatteryView.BatteryUpdateProperty, nameof(BridgeRuntime.BatteryUpdate));
         this.Children_Add(_battery, 4, 0);
 
         _activity = new ActivityIndicator
@@ -143,7 +143,7 @@ public class BridgeView : Grid
         }
 
         var crmxHeight = height*0.68;
-        _crmx = new SelmerelImageButton("crmx_logo.png", inverse: false, withoutFeedback: false)
+        _crmx = new SelmerelImageButton("crmx_logo.png", false, false)
                 {
                     HeightRequest = SelmerelSizes.StandardHeight,
                     WidthRequest = crmxHeight,

@@ -142,8 +142,8 @@ public class ColorWheelSheet : Grid, IColorSelectorSheet, ISizeAllocatedMixinCli
         this.Children_Add(_rgbValues, 3, 2);
         
         this.Children_Add(_colorWheel, 3, 0);
-        SetRowSpan(_colorWheel, 3);
-        SetColumnSpan(_colorWheel, 1);
+        Grid.SetRowSpan(_colorWheel, 3);
+        Grid.SetColumnSpan(_colorWheel, 1);
 
         for (int i = 0; i < 3; i++)
         {
@@ -183,11 +183,11 @@ public class ColorWheelSheet : Grid, IColorSelectorSheet, ISizeAllocatedMixinCli
         
         // Row0
         this.Children_Add(_rgbValues, 0, 0);
-        SetColumnSpan(_rgbValues, n);
+        Grid.SetColumnSpan(_rgbValues, n);
         
         this.Children_Add(_colorWheel, 0, 0);
-        SetColumnSpan(_colorWheel, n);
-        SetRowSpan(_colorWheel, 1);
+        Grid.SetColumnSpan(_colorWheel, n);
+        Grid.SetRowSpan(_colorWheel, 1);
 
         // Row1 and Row2
         for (int i = 0; i < n; i++)
@@ -197,12 +197,12 @@ public class ColorWheelSheet : Grid, IColorSelectorSheet, ISizeAllocatedMixinCli
             // Children_Add places the item at 0,0 and it is then moved with SetColumn and SetRow;
             // the button goes in row 1 and its label directly below in row 2.
             this.Children_Add(item.Button, 0, 0);
-            SetColumn(item.Button, i);
-            SetRow(item.Button, 1);
+            Grid.SetColumn(item.Button, i);
+            Grid.SetRow(item.Button, 1);
 
             this.Children_Add(item.Label, 0, 0);
-            SetColumn(item.Label, i);
-            SetRow(item.Label, 2);
+            Grid.SetColumn(item.Label, i);
+            Grid.SetRow(item.Label, 2);
         }
     }
 

@@ -150,7 +150,7 @@ namespace JaldaLin
             }
         }
 
-        protected void OnResponse(string response)
+        protected internal void OnResponse(string response)
         {
             _client?.OnResponse(response);
         }

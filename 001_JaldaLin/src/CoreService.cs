@@ -1525,7 +1525,7 @@ namespace JaldaLin
 
             // FCC, IC and ANZ regions, or any bridge that is not a box, force talkback on. Nothing
             // is forced while disconnected.
-            return region == RadioFreqRegion.FCC || region == RadioFreqRegion.IC || region == RadioFreqRegion.ANZ || !BridgeData.Current.IsBox();
+            return region == RadioFreqRegion.US_1 || region == RadioFreqRegion.IC || region == RadioFreqRegion.ANZ || !BridgeData.Current.IsBox();
         }
 
         public void ValidateTalkback()

@@ -46,7 +46,7 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
         });
 
         _grid = new CanvasGrid(_view);
-        grid.Children.Add(_grid, 0, 0);
+        grid.Children_Add(_grid, 0, 0);
 
         // Virtual devices get zoom buttons as a substitute for pinch gestures.
         if (SystemInfo.Current.VirtualDevice)
@@ -77,11 +77,11 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
             };
             btn1.Clicked += (_, _) =>
             {
-                _grid.ChangeScale();
+                _grid.ChangeScale(true);
             };
             sl.Children.Add(btn1);
 
-            grid.Children.Add(sl, 0, 1);
+            grid.Children_Add(sl, 0, 1);
         }
 
         Content = grid;
@@ -138,7 +138,7 @@ public class CrmxCoexistenceSettingsPopup : CrmxBasePopup, IScrollPopup
         // link.
         if (connectedWifi)
         {
-            BridgeService.Current.SetOffline();
+            BridgeService.Current.SetOffline(true);
         }
 
         WifiSender.SendControlCommand(WifiMode.Off);

@@ -57,8 +57,8 @@ public class CrmxContentTx : CrmxContent
             Text = Localization.Current.todo_crmx_link_with_lights!
         };
         linkWithLightsButton.Clicked += LinkWithLightsClickedHandler;
-        grid.Children.Add(linkWithLightsButton, 0, 0);
-        grid.Children.Add(linkButtonImage, 0, 0);
+        grid.Children_Add(linkWithLightsButton, 0, 0);
+        grid.Children_Add(linkButtonImage, 0, 0);
         elementGrid.AddElementControls(elementIndex++, grid);
 
         SelmerelButton unlinkAllLightsButton = new(false)

@@ -195,7 +195,7 @@ public class DmxConfiguratorPage : SelmerelPage
 
 
         var minimumRuntimeLabel = new PageLabel(Localization.Current.sidebar_minimum_runtime);
-        _runtime = new RuntimeComboBox(showInfinity: true);
+        _runtime = new RuntimeComboBox();
         AddElementControls(minimumRuntimeLabel, _runtime);
 
         var inputSourceLabel = new PageLabel(Localization.Current.dmx_settings_input_source_title);

@@ -4,7 +4,7 @@ using Android.Content;
 namespace JaldaLin
 {
     [BroadcastReceiver(Enabled = true, Exported = true)]
-    [IntentFilter(new[] { DownloadManager.ActionDownloadComplete })]
+    [IntentFilter(new[] { Android.App.DownloadManager.ActionDownloadComplete })]
     public class DownloadCompletedBroadcastReceiver : BroadcastReceiver
     {
         public override void OnReceive(Context context, Intent intent)

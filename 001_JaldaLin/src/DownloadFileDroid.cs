@@ -1,11 +1,10 @@
 using System.Diagnostics;
 using Android.App;
 using Android.Database;
-using Android.Icu.Text;
 
 namespace JaldaLin
 {
-    public class DownloadFileDroid : DownloadFile
+    public class DownloadFileDroid : DownloadFile, IDownloadFile
     {
         private const string TAG = "Downloads/DownloadFileDroid";
 
@@ -88,28 +87,28 @@ namespace JaldaLin
             {
                 if (restore)
                 {
-                    Id = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnId));
-                    Url = cursor.GetString(cursor.GetColumnIndex(DownloadManager.ColumnUri));
+                    Id = cursor.GetLong(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnId));
+                    Url = cursor.GetString(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnUri));
                     Logger.Info(TAG, $"this(restored):{this}");
                 }
 
-                var downloadStatus = (DownloadStatus)cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus));
+                var downloadStatus = (DownloadStatus)cursor.GetInt(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnStatus));
 
-                var totalBytesWritten = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnBytesDownloadedSoFar));
-                var totalBytesExpected = cursor.GetLong(cursor.GetColumnIndex(DownloadManager.ColumnTotalSize));
+                var totalBytesWritten = cursor.GetLong(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnBytesDownloadedSoFar));
+                var totalBytesExpected = cursor.GetLong(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnTotalSize));
 
                 Logger.Info(TAG, $"status:{downloadStatus}, totalBytesWritten:{totalBytesWritten}, totalBytesExpected:{totalBytesExpected}");
 
                 switch (downloadStatus)
                 {
                     case DownloadStatus.Successful:
-                        _localUri = cursor.GetString(cursor.GetColumnIndex(DownloadManager.ColumnLocalUri));
+                        _localUri = cursor.GetString(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnLocalUri));
                         StatusDetails = null;
                         Status = DownloadFileStatus.COMPLETED;
                         break;
 
                     case DownloadStatus.Failed:
-                        var failedReason = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnReason));
+                        var failedReason = cursor.GetInt(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnReason));
                         if (failedReason < 600)
                         {
                             StatusDetails = $"Error.HttpCode: {failedReason}";
@@ -122,7 +121,7 @@ namespace JaldaLin
                         break;
 
                     case DownloadStatus.Paused:
-                        var pausedReason = cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnReason));
+                        var pausedReason = cursor.GetInt(cursor.GetColumnIndex(Android.App.DownloadManager.ColumnReason));
                         StatusDetails = $"Paused.{(DownloadPausedReason)pausedReason}";
                         Status = DownloadFileStatus.PAUSED;
                         break;
@@ -147,14 +146,14 @@ namespace JaldaLin
             }
         }
 
-        public void StartDownload(DownloadManager downloadManager)
+        public void StartDownload(Android.App.DownloadManager downloadManager)
         {
             Logger.Info(TAG, $"this:{this}");
             try
             {
                 using (var uri = Android.Net.Uri.Parse((Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop ? "https" : "http") + "://" + Url))
                 {
-                    using (var request = new DownloadManager.Request(uri))
+                    using (var request = new Android.App.DownloadManager.Request(uri))
                     {
                         var directory = System.IO.Path.Combine(Microsoft.Maui.ApplicationModel.Platform.CurrentActivity.GetExternalFilesDir(null).AbsolutePath, "firmwares");
                         Logger.Info(TAG, "path(1):" + directory);

@@ -25,7 +25,7 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
     #endregion
     #region Private
     private const string TAG = $"Downloads/{nameof(DownloadServicePlatform)}";
-    private readonly DownloadManager _downloadManager;
+    private readonly Android.App.DownloadManager _downloadManager;
     private readonly List<DownloadFileDroid> _pendingFiles;
     private readonly DownloadWatcher _watcher;
     #endregion
@@ -34,7 +34,7 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
     public DownloadServicePlatform() : base()
     {
         Logger.Info(TAG);
-        _downloadManager = (DownloadManager)Android.App.Application.Context.GetSystemService(Context.DownloadService);
+        _downloadManager = (Android.App.DownloadManager)Android.App.Application.Context.GetSystemService(Context.DownloadService);
         // Runs before the pending list and watcher exist, so it must not touch them; it only uses
         // the download manager set just above.
         CleanStoredDownloads();
@@ -108,7 +108,7 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
     private void CleanStoredDownloads()
     {
         Logger.Info(TAG);
-        DownloadManager.Query query = new DownloadManager.Query();
+        Android.App.DownloadManager.Query query = new Android.App.DownloadManager.Query();
         // The status flags are combined, so one query matches any of the three states.
         query.SetFilterByStatus(DownloadStatus.Pending | DownloadStatus.Running | DownloadStatus.Paused);
         try
@@ -120,7 +120,7 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
                     // A blank file is enough here; only the id read from the cursor is needed for
                     // removal.
                     var f = new DownloadFileDroid(null, null);
-                    f.UpdateFromCursor(cursor, updateProgress:true);
+                    f.UpdateFromCursor(cursor, restore:true);
                     OnAbort(f);
                 }
                 cursor?.Close();
@@ -199,7 +199,7 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
         Logger.Info(TAG, $"file:{file}");
         try
         {
-            DownloadManager.Query query = new DownloadManager.Query();
+            Android.App.DownloadManager.Query query = new Android.App.DownloadManager.Query();
             query.SetFilterById(file.Id);
             using (ICursor cursor = _downloadManager.InvokeQuery(query))
             {

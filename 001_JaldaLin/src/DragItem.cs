@@ -1,5 +1,6 @@
 using Android.Views;
 using Java.Lang;
+using View = Android.Views.View;
 
 namespace JaldaLin;
 

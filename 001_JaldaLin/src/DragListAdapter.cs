@@ -5,6 +5,8 @@ using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using Microsoft.Maui.Graphics.Platform;
+using View = Android.Views.View;
+using ListView = Android.Widget.ListView;
 
 namespace JaldaLin;
 

@@ -15,8 +15,16 @@ namespace JaldaLin
     {
         readonly double SPACING = SelmerelSizes.StandardSpacing;
 
-        public ElementGrid(int maxRowIndex, int lw = 2, int cw = 5, double width = -1) : base()
+        /// <summary>
+        /// elementSpacing, when given, replaces the standard spacing added to each row height.
+        /// </summary>
+        public ElementGrid(int maxRowIndex, int lw = 2, int cw = 5, double width = -1, double elementSpacing = -1) : base()
         {
+            if (elementSpacing >= 0)
+            {
+                SPACING = elementSpacing;
+            }
+
             RowSpacing = 0;
             ColumnSpacing = 2;
             RowDefinitions = new RowDefinitionCollection();

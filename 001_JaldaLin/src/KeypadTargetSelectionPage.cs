@@ -65,7 +65,7 @@ namespace JaldaLin
             };
             grid.Children_Add(_collection, 0, 1);
 
-            _okButton = new SelmerelButton(withShadows: false)
+            _okButton = new SelmerelButton()
             {
                 Text = Localization.Current.general_ok,
                 IsEnabled = false

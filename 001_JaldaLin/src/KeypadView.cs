@@ -38,17 +38,17 @@ namespace JaldaLin
             Grid.SetColumnSpan(_inputLabel, 4);
             this.Children_Add(_inputLabel, 0, 0);
 
-            var whereAgents = new SelmerelButton(withShadows: false)
+            var whereAgents = new SelmerelButton()
             {
                 FontSize = SelmerelSizes.Micro,
                 Text = "<magic wand>"
             };
-            var highlight = new SelmerelButton(withShadows: false)
+            var highlight = new SelmerelButton()
             {
                 FontSize = SelmerelSizes.Micro,
                 Text = "<highlight>"
             };
-            var highlightClear = new SelmerelButton(withShadows: false)
+            var highlightClear = new SelmerelButton()
             {
                 FontSize = SelmerelSizes.Micro,
                 Text = "<highlight strikethrough>"

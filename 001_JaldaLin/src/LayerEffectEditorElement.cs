@@ -393,7 +393,7 @@ namespace JaldaLin
 
             var label = new LayerDoubleLabel("");
 
-            _colorGradient_Direction = new LayerDirectionView()
+            _colorGradient_Direction = new LayerDirectionView(false)
             {
                 IsStopped = LayerElement.Layer.FxParam0 == 0,
                 Value = LayerElement.Layer.FxParam1

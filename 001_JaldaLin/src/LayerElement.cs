@@ -29,8 +29,8 @@ namespace JaldaLin
         }
 
         /// <summary>
-        /// Redraws only the part that depends on the changed parameter. Colour values and colour
-        /// modes share one update.
+        /// Redraws only the part that depends on the changed parameter. The colour count and the
+        /// colour values share one update.
         /// </summary>
         public void OnLayerChanged(LayerParam layerParam)
         {
@@ -42,18 +42,18 @@ namespace JaldaLin
                 case LayerParam.Length:
                     UpdateLength();
                     break;
-                case LayerParam.LayerEffect:
-                case LayerParam.Effect:
+                case LayerParam.Fx:
                     UpdateLayerEffect();
                     break;
-                case LayerParam.Colors1:
-                case LayerParam.Colors2:
-                case LayerParam.Colors3:
-                case LayerParam.Colors4:
-case LayerParam.Colors1Mode:
-case LayerParam.Colors2Mode:
-case LayerParam.Colors3Mode:
-case LayerParam.Colors4Mode:
+                case LayerParam.ColorCount:
+                case LayerParam.RGB0:
+                case LayerParam.RGB1:
+                case LayerParam.RGB2:
+                case LayerParam.RGB3:
+                case LayerParam.RGB4:
+                case LayerParam.RGB5:
+                case LayerParam.RGB6:
+                case LayerParam.RGB7:
                     UpdateColorsFromLayer();
                     break;
                 case LayerParam.Brightness:

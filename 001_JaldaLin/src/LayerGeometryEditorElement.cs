@@ -80,7 +80,7 @@ public class LayerGeometryEditorElement : LayerEditorElement {
 		_edge.ValueChanged += EdgeValueChangedHandler;
 		ElementGrid.AddElementControls(LayerGeometryEditorElementIndex.Edge, _edgeLabel, _edge);
 
-		AddSliderControl(LayerGeometryEditorElementIndex.EdgeFade, Localization.Current.layers_edge_fade, LayerParam.Fade, new PercentSliderValueConverter(0));
+		AddSliderControl(LayerGeometryEditorElementIndex.EdgeFade, Localization.Current.layers_edge_fade, LayerParam.EdgeFade, new PercentSliderValueConverter(0));
 		AddSliderControl(LayerGeometryEditorElementIndex.PostDelay, Localization.Current.layers_post_delay, LayerParam.PostDelay, new PercentSliderValueConverter(0) {PercentMax = 400});
 		// This runs last because UpdateSpeedLabel reads _direction.IsStopped, which does not exist
 		// until the direction view has been created.

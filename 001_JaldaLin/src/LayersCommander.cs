@@ -68,79 +68,79 @@ public static class LayersCommander
         string value = "";
         switch (parameter)
         {
-            case LayerParam.BRIGHTNESSIO:
+            case LayerParam.Brightness:
                 value = $"{layer.BrightnessIO:X2}";
                 break;
-            case LayerParam.FX:
+            case LayerParam.Fx:
                 value = $"{(int)layer.Fx:X2}";
                 break;
-            case LayerParam.FX_PARAM_0:
+            case LayerParam.FxParam0:
                 value = $"{layer.FxParam0:X2}";
                 break;
-            case LayerParam.FX_PARAM_1:
+            case LayerParam.FxParam1:
                 value = $"{layer.FxParam1:X2}";
                 break;
-            case LayerParam.FX_PARAM_2:
+            case LayerParam.FxParam2:
                 value = $"{layer.FxParam2:X2}";
                 break;
-            case LayerParam.FX_PARAM_3:
+            case LayerParam.FxParam3:
                 value = $"{layer.FxParam3:X2}";
                 break;
-            case LayerParam.COLORS_NUM:
+            case LayerParam.ColorCount:
                 value = $"{layer.ColorCount:X2}";
                 break;
-            case LayerParam.COLOR_1:
+            case LayerParam.RGB0:
                 value = FormatRGB2(layer.GetColor(0));
                 break;
-            case LayerParam.COLOR_2:
+            case LayerParam.RGB1:
                 value = FormatRGB2(layer.GetColor(1));
                 break;
-            case LayerParam.COLOR_3:
+            case LayerParam.RGB2:
                 value = FormatRGB2(layer.GetColor(2));
                 break;
-            case LayerParam.COLOR_4:
+            case LayerParam.RGB3:
                 value = FormatRGB2(layer.GetColor(3));
                 break;
-            case LayerParam.COLOR_5:
+            case LayerParam.RGB4:
                 value = FormatRGB2(layer.GetColor(4));
                 break;
-            case LayerParam.COLOR_6:
+            case LayerParam.RGB5:
                 value = FormatRGB2(layer.GetColor(5));
                 break;
-            case LayerParam.COLOR_7:
+            case LayerParam.RGB6:
                 value = FormatRGB2(layer.GetColor(6));
                 break;
-            case LayerParam.COLOR_8:
+            case LayerParam.RGB7:
                 value = FormatRGB2(layer.GetColor(7));
                 break;
-            case LayerParam.START:
+            case LayerParam.Start:
                 value = $"{layer.Start:X2}";
                 break;
-            case LayerParam.LENGTH:
+            case LayerParam.Length:
                 value = $"{layer.Length:X2}";
                 break;
-            case LayerParam.SPEED:
+            case LayerParam.Speed:
                 value = $"{layer.Speed:X2}";
                 break;
-            case LayerParam.DIRECTION:
+            case LayerParam.Direction:
                 value = $"{(int) layer.Direction:X2}";
                 break;
-            case LayerParam.LOOP:
+            case LayerParam.Loop:
                 value = $"{layer.Loop:X2}";
                 break;
-            case LayerParam.REPEAT:
+            case LayerParam.Repeat:
                 value = $"{layer.Repeat:X2}";
                 break;
-            case LayerParam.EDGE:
+            case LayerParam.Edge:
                 value = $"{(int) layer.Edge:X2}";
                 break;
-            case LayerParam.EDGE_FADE:
+            case LayerParam.EdgeFade:
                 value = $"{layer.EdgeFade:X2}";
                 break;
-            case LayerParam.POST_DELAY:
+            case LayerParam.PostDelay:
                 value = $"{layer.PostDelay:X2}";
                 break;
-            case LayerParam.PRE_DELAY:
+            case LayerParam.PreDelay:
                 value = $"{layer.PreDelay:X2}";
                 break;
             case LayerParam.CHANNEL:

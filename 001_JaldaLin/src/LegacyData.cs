@@ -51,7 +51,7 @@ namespace JaldaLin
             if (Info.IsArm)
             {
                 transmitCount = 4;
-                if (SelmerelPref.sp_rf_region != RadioFreqRegion.North)
+                if (SelmerelPref.sp_rf_region != RadioFreqRegion.US_1)
                 {
                     transmitCount = 2;
                 }
@@ -68,11 +68,11 @@ namespace JaldaLin
             var region = SelmerelPref.sp_rf_region;
             if (Info.IsArm)
             {
-                region = region == RadioFreqRegion.North ? RadioFreqRegion.North_AndroidLegacy : RadioFreqRegion.EU_AndroidLegacy;
+                region = region == RadioFreqRegion.US_1 ? RadioFreqRegion.North_AndroidLegacy : RadioFreqRegion.EU_AndroidLegacy;
             }
             else
             {
-                region = region == RadioFreqRegion.North ? RadioFreqRegion.NorthLegacy : RadioFreqRegion.EULegacy;
+                region = region == RadioFreqRegion.US_1 ? RadioFreqRegion.NorthLegacy : RadioFreqRegion.EULegacy;
             }
             region = transmitCount > 0 ? region : SelmerelPref.sp_rf_region;
             return region;

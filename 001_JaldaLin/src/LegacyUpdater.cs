@@ -243,9 +243,9 @@ namespace JaldaLin
             var region = _data.GetSendRegion(transmitCount);
             var cmd = new BoxCommand();
             cmd.IsNoTargetCommand = true;
-            cmd.AddParam(BoxCommand.ATTR_BROADCAST_RF_REGION, (int)region);
-            cmd.AddParam(BoxCommand.ATTR_BCAST_LEGACY_UPDATE_RESPONSE, null);
-            cmd.AddParam(BoxCommand.ATTR_BCAST_LEGACY_UPDATE, payload);
+            cmd.AddParam(BoxCommandParam.RF_REGION_2031, (int)region);
+            cmd.AddParam(BoxCommandParam.FIRMWARE_UPDATE_STATUS_3001, null);
+            cmd.AddParam(BoxCommandParam.FIRMWARE_UPDATE_3000, payload);
             return cmd;
         }
 
@@ -300,7 +300,7 @@ namespace JaldaLin
                         var cmd = CreateSendCommand(payload.Hex, 128);
                         Logger.Info(TAG, ">>>>>>>>>>>>>>>>>> Sending magic packet... >>>>>>>>>>>>>>>>>>>>");
 
-                        var response = await CoreService.Current.Async_SendCommand(BoxCommand.ATTR_BCAST_LEGACY_UPDATE, cmd, _cts, 10000);
+                        var response = await CoreService.Current.Async_SendCommand(BoxCommandParam.FIRMWARE_UPDATE_3000, cmd, _cts, 10000);
                         if (response == null)
                         {
                             Progress.RetryCount++;
@@ -308,7 +308,7 @@ namespace JaldaLin
                         else
                         {
                             Progress.RetryCount = 0;
-                            String crc = response.Get(BoxCommand.ATTR_BCAST_LEGACY_UPDATE);
+                            String crc = response.Get(BoxCommandParam.FIRMWARE_UPDATE_3000);
                             Logger.Info(TAG, "crc:" + crc);
                             Progress.MagicIndex++;
                         }
@@ -332,11 +332,11 @@ namespace JaldaLin
                         {
                             cmd = new BoxCommand();
                             cmd.IsNoTargetCommand = true;
-                            cmd.AddParam(BoxCommand.ATTR_BCAST_LEGACY_UPDATE_RESPONSE, null);
+                            cmd.AddParam(BoxCommandParam.FIRMWARE_UPDATE_STATUS_3001, null);
                         }
 
                         // 5 seconds
-                        var response = await CoreService.Current.Async_SendCommand(BoxCommand.ATTR_BCAST_LEGACY_UPDATE_RESPONSE, cmd, _cts, 5000);
+                        var response = await CoreService.Current.Async_SendCommand(BoxCommandParam.FIRMWARE_UPDATE_STATUS_3001, cmd, _cts, 5000);
                         if (response == null)
                         {
                             Progress.RetryCount++;
@@ -347,7 +347,7 @@ namespace JaldaLin
                             Progress.RetryCount = 0;
                             if (!wasSettingChunkIndex)
                             {
-                                int progress = response.Get(BoxCommand.ATTR_BCAST_LEGACY_UPDATE_RESPONSE, -1);
+                                int progress = response.Get(BoxCommandParam.FIRMWARE_UPDATE_STATUS_3001, -1);
                                 Logger.Info(TAG, $"status:{progress}");
                                 if (progress >= 0)
                                 {
@@ -365,7 +365,7 @@ namespace JaldaLin
                                 // wait for fw to be processed on slave
                                 await Task.Delay(300, _cts.Token);
 
-                                int crc = response.Get(BoxCommand.ATTR_BCAST_LEGACY_UPDATE, 0);
+                                int crc = response.Get(BoxCommandParam.FIRMWARE_UPDATE_3000, 0);
                                 Logger.Info(TAG, $"crc:{crc}");
                                 // A CRC match moves to the next chunk; a mismatch resends the same
                                 // chunk with a flush.

@@ -18,35 +18,35 @@ namespace JaldaLin
         public static void CrmxUnpair(object uuids)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.CrmxUnpair);
+            command.AddParam(BoxCommandParam.CRMX_UNPAIR);
             Send(uuids, command);
         }
 
         public static void TurnBy180(object uuids, bool toggled)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.BacklightLock, toggled ? 1 : 0);
+            command.AddParam(BoxCommandParam.TURN_BY_180_OR_LEGACY_WHITE_COLOR_2_26, toggled ? 1 : 0);
             Send(uuids, command);
         }
 
         public static void Fresnel_BatteryPriority(object uuids, intext_batt_mode_e value)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.ConfigBatteryMode, (int)value);
+            command.AddParam(BoxCommandParam.BATTERY_PRIORITY_OR_LEGACY_WHITE_COLOR_1_25, (int)value);
             Send(uuids, command);
         }
 
         public static void Fresnel_FanMode(object uuids, fan_ctrl_mode_e value)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.ConfigFanMode, (int)value);
+            command.AddParam(BoxCommandParam.FAN_MODE_OR_LEGACY_WHITE_COLOR_3_27, (int)value);
             Send(uuids, command);
         }
 
         public static void Fresnel_DmxFan(object uuids, bool value)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.FanDmxEnabled, value ? 1 : 0);
+            command.AddParam(BoxCommandParam.DMX_FAN_OR_WHITE_COLOR_4, value ? 1 : 0);
             Send(uuids, command);
         }
 
@@ -54,7 +54,7 @@ namespace JaldaLin
         {
             var command = new BoxCommand();
             // The two constants are sent as the values for enabled and disabled, not as 1 and 0.
-            command.AddParam(BoxCommandParam.KeypadIgnoreLock, value ? 0x193DF5 : 0x122F12);
+            command.AddParam(BoxCommandParam.ENABLE_BLUE_MODE_BY_IR, value ? 0x193DF5 : 0x122F12);
             Send(uuids, command);
         }
 
@@ -66,7 +66,7 @@ namespace JaldaLin
         {
             var command = new BoxCommand();
             command.AddTarget(TargetFactory.Create(TargetTypes.Box, 0));
-            command.AddParam(BoxCommandParam.ConfigFanMode, (int)mode);
+            command.AddParam(BoxCommandParam.FAN_MODE_OR_LEGACY_WHITE_COLOR_3_27, (int)mode);
             CoreService.Current.StopTransmit();
             CoreService.Current.SendCommand(command);
         }
@@ -75,7 +75,7 @@ namespace JaldaLin
         public static void ResetBluetooth(object uuids)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.BluetoothReset);
+            command.AddParam(BoxCommandParam.RESET_BLUETOOTH);
             Send(uuids, command);
         }
 
@@ -83,7 +83,7 @@ namespace JaldaLin
         public static void Reset(object uuids)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.SystemReset);
+            command.AddParam(BoxCommandParam.RESET_LIGHTS);
             Send(uuids, command);
             // Lights that were reset are expected to need layer broadcasting again, which is
             // scheduled for one minute later.
@@ -95,7 +95,7 @@ namespace JaldaLin
             var command = new BoxCommand();
             // Runtime is scaled into the same 1/32768 fixed point as the PWM values. For example 2
             // becomes 65536. Large values can overflow int.
-            command.AddParam(BoxCommandParam.LedRuntime, runtime * 32768);
+            command.AddParam(BoxCommandParam.LED_RUNTIME, runtime * 32768);
             Send(uuids, command);
         }
 
@@ -115,42 +115,42 @@ namespace JaldaLin
         public static void Power(object uuids)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.Power, 0xAA76);
+            command.AddParam(BoxCommandParam.POWER_COMMAND, 0xAA76);
             Send(uuids, command);
         }
 
         public static void DmxInputSelect(object uuids, int mode)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.DmxInputSelect, mode);
+            command.AddParam(BoxCommandParam.DMX_INPUT_SELECT, mode);
             Send(uuids, command);
         }
 
         public static void DmxFailure(object uuids, DmxFailure failureValue)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.DmxFailure, (int)failureValue);
+            command.AddParam(BoxCommandParam.DMX_FAILURE, (int)failureValue);
             Send(uuids, command);
         }
 
         public static void DmxDimmerCurve(object uuids, DmxDimmerCurve dimmerCurveValue)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.DmxDimmerCurve, (int)dimmerCurveValue);
+            command.AddParam(BoxCommandParam.DIMMER_CURVE, (int)dimmerCurveValue);
             Send(uuids, command);
         }
 
         public static void DmxACFailure(object uuids, DmxAcFailure value)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.DmxAcFailure, (int)value);
+            command.AddParam(BoxCommandParam.AC_FAILURE, (int)value);
             Send(uuids, command);
         }
 
         public static void DmxAddress(object uuids, int addressValue)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.DmxAddress, addressValue);
+            command.AddParam(BoxCommandParam.DMX_ADDRESS, addressValue);
             Send(uuids, command);
         }
 
@@ -160,13 +160,13 @@ namespace JaldaLin
             // Only fields that are not NOT_SET are added, so a profile can change a single DMX
             // field and leave the others untouched.
             if (pixels != DmxPixels.NOT_SET)
-                command.AddParam(BoxCommandParam.DmxPixels, (int)pixels);
+                command.AddParam(BoxCommandParam.DMX_PIXELS, (int)pixels);
             if (strobe != DmxStrobe.NOT_SET)
-                command.AddParam(BoxCommandParam.DmxStrobe, (int)strobe);
+                command.AddParam(BoxCommandParam.DMX_STROBE, (int)strobe);
             if (table != DmxTable.NOT_SET)
-                command.AddParam(BoxCommandParam.DmxTable, (int)table);
+                command.AddParam(BoxCommandParam.DMX_TABLE, (int)table);
             if (fan != DmxFan.NOT_SET)
-                command.AddParam(BoxCommandParam.FanDmxEnabled, (int)fan);
+                command.AddParam(BoxCommandParam.DMX_FAN_OR_WHITE_COLOR_4, (int)fan);
 
             // An empty command still gets sent. The debugger break only flags the case when one is
             // attached.
@@ -179,7 +179,7 @@ namespace JaldaLin
         public static void OutputGain(object uuids, bool value)
         {
             var command = new BoxCommand();
-            command.AddParam(BoxCommandParam.OutputGain, value ? 1 : 0);
+            command.AddParam(BoxCommandParam.OUTPUT_GAIN_44, value ? 1 : 0);
             Send(uuids, command);
         }
 

@@ -89,7 +89,7 @@ public class LightItemTemplate: Grid
         };
         infoLabel.SetBinding(Label.TextProperty, nameof(LightVM.Light), converter: addInfoConverter);
 
-        var alarmIcon = new SelmerelImageButton("icon_alarm_armed.png", isTransparentColor: false, backgroundStyled: false)
+        var alarmIcon = new SelmerelImageButton("icon_alarm_armed.png", false, false)
         {
             WidthRequest = 50,
             Aspect = Aspect.AspectFill
@@ -99,7 +99,7 @@ public class LightItemTemplate: Grid
         // Disabled so the alarm icon only shows state and never reacts to taps.
         alarmIcon.IsEnabled = false;
 
-        var standByButton = new SelmerelImageButton("icon_power_standby_small.png", isTransparentColor: false, backgroundStyled: false)
+        var standByButton = new SelmerelImageButton("icon_power_standby_small.png", false, false)
         {
             WidthRequest = 50,
             Aspect = Aspect.AspectFill
@@ -107,7 +107,7 @@ public class LightItemTemplate: Grid
         standByButton.SetBinding(IsVisibleProperty, nameof(LightVM.IsStandBy));
         standByButton.Clicked += StandbyOrPowerOnButtonClickedHandler;
 
-        var poweredOnButton = new SelmerelImageButton("icon_poweron_small.png", isTransparentColor: false, backgroundStyled: false)
+        var poweredOnButton = new SelmerelImageButton("icon_poweron_small.png", false, false)
         {
             WidthRequest = 50,
             Aspect = Aspect.AspectFill
@@ -160,7 +160,7 @@ public class LightItemTemplate: Grid
         temperatureIcon.Clicked += TemperatureIconClickedHandler;
 
 
-        var identifyButton = new SelmerelImageButton("icon_identify_small.png", true, backgroundStyled: false)
+        var identifyButton = new SelmerelImageButton("icon_identify_small.png", true, false)
         {
             AutomationId = "light_item_template_identify",
             UnselectedColor = Colors.Transparent
@@ -209,10 +209,10 @@ public class LightItemTemplate: Grid
         Grid.SetRowSpan(poweredOnButton, 3);
 
         // Temperature icon must span 3 rows
-        SetRowSpan(temperatureIcon, 3);
+        Grid.SetRowSpan(temperatureIcon, 3);
 
         // Battery Icon must span 3 rows
-        SetRowSpan(batteryState, 3);
+        Grid.SetRowSpan(batteryState, 3);
 
         // Battery Type Icon must span 3 rows
         Grid.SetRowSpan(batteryTypeImage, 3);

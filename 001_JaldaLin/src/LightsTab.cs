@@ -63,7 +63,7 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 			    );
 	    // Row 1 is shared with the filter bar added by AddLightsFilterBarLayout, so both can
 	    // occupy the same cell.
-	    _layout.Children_Add(_lightsCountLabel, row: 1);
+	    _layout.Children_Add(_lightsCountLabel, 0, 1);
 
 
 	    // Lights View
@@ -104,7 +104,7 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 				)
 			);
 
-		_layout.Children_Add(_lightsView, row: 2);
+		_layout.Children_Add(_lightsView, 0, 2);
 
 
 		var allowsSelectionEffect = new AllowsSelectionEffect();
@@ -287,7 +287,7 @@ public class LightsTab : CoreTab, IFilteredLightsView, INavigationOnlineElement,
 
     public void AddLightsFilterBarLayout(View view)
 	{
-		_layout.Children_Add(view, row: 1);
+		_layout.Children_Add(view, 0, 1);
 	}
 
     public void RemoveLightsFilterBarLayout(View view)

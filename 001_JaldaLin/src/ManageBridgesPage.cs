@@ -467,7 +467,7 @@ namespace JaldaLin
 			persistentBridge.SetLastConnectionMethod(scan.ConnectionMethod);
 
             //we make sure this is not SelmerelBox Access Point bridge, that doesn't have address
-            if (!scan.Flags.HasFlag(BridgeScanFlags.AP))
+            if (!scan.Flags.HasFlag(BridgeScanFlags.WifiAccessPoint))
 			{
 				switch (scan.Flags)
 				{

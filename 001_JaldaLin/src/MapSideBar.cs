@@ -30,7 +30,7 @@ public class MapSideBar : ScrollView {
     }
 
     private void SetItemsSource() {
-        var targets = DataService.Instance.GetTargets().Where(target => target.Type == TargetTypes.AmplifiedSpeaker).ToList();
+        var targets = DataService.Instance.GetTargets().Where(target => target.Type == TargetTypes.Set).ToList();
         var vms = new List< MapSideBarItemViewModel>();
         foreach (var target in targets) {
             var vm = new MapSideBarItemViewModel(target);

@@ -74,7 +74,7 @@ public class MapView : Grid
         _hideButton.Clicked += OnHideButtonClickedHandler;
 
         this.Children_Add(toolbar, 0, 0);
-        SetColumnSpan(toolbar, 2);
+        Grid.SetColumnSpan(toolbar, 2);
         this.Children_Add(_canvasGrid, 1, 1);
         // The background toolbar shares the canvas cell; it sits at the bottom of that cell and is
         // only visible in EditBackground mode.
@@ -83,7 +83,7 @@ public class MapView : Grid
         this.Children_Add(_sideBar, 0, 1);
         // Added after the side list and canvas and spanning both columns, so a dragged target is
         // drawn above both panes as it crosses from one to the other.
-        this.Children_Add(_overlay, 0, 1);            SetColumnSpan(_overlay, 2);
+        this.Children_Add(_overlay, 0, 1);            Grid.SetColumnSpan(_overlay, 2);
         this.Children_Add(_hideButton,   1, 1);
 
         _dragging = new  MapDragging(this);

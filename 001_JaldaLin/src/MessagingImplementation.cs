@@ -3,7 +3,8 @@ using CommunityToolkit.Mvvm.Messaging;
 namespace JaldaLin
 {
     /// <summary>
-    /// Messaging implementation using MAUI's MessagingCenter
+    /// Messaging implementation on channels, as MAUI's MessagingCenter had (MessagingCenter is no
+    /// longer public in MAUI 10): the toolkit's weak-reference messenger with a channel token.
     /// </summary>
     public class SelmerelMessagingImplementation : ISelmerelMessaging
     {
@@ -11,23 +12,17 @@ namespace JaldaLin
         {
             // The message type's full name is the channel key, so Send and Unregister must use the
             // same TMessage type.
-            MessagingCenter.Subscribe<DummySender, TMessage>(recipient, typeof(TMessage).FullName!, (s,m) => { handler(recipient, m); });
+            WeakReferenceMessenger.Default.Register<object, TMessage, string>(recipient, typeof(TMessage).FullName!, (r, m) => { handler(recipient, m); });
         }
 
         public void Send<TMessage>(TMessage message) where TMessage : class
         {
-            MessagingCenter.Send(_sender, typeof(TMessage).FullName!, message);
+            WeakReferenceMessenger.Default.Send(message, typeof(TMessage).FullName!);
         }
 
         public void Unregister<TMessage>(object recipient) where TMessage : class
         {
-            MessagingCenter.Unsubscribe<DummySender, TMessage>(recipient, typeof(TMessage).FullName!);
-        }
-
-        private readonly DummySender _sender = new DummySender();
-
-        private class DummySender
-        {
+            WeakReferenceMessenger.Default.Unregister<TMessage, string>(recipient, typeof(TMessage).FullName!);
         }
     }
 

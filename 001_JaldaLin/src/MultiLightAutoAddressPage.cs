@@ -675,13 +675,13 @@ namespace JaldaLin
 
             public void Add(ILight light, int fixtureNumber)
             {
-                // The fixture number is passed as the item's text, with the hidden and
-                // fixture-number flags set so the helper applies it.
+                // The fixture number is passed as the item's text, as the fixture-number
+                // assistant does: fixture-number flag and locked set, no master PIN.
                 var item = new LightChangeNameItem(light,
                     fixtureNumber.ToString(),
-                    isHiddenChanged: true,
-                    isFixtureNumberChanged: true,
-                    hiddenParent: 0);
+                    isFixtureNumber: true,
+                    locked: true,
+                    masterPin: 0);
 
                 _items.Add(item);
             }

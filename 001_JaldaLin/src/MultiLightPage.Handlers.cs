@@ -174,7 +174,7 @@ namespace JaldaLin
         {
             // Locked means the siren is Silent and the alarm is armed, read from preferences, and
             // the call requests the opposite state.
-            bool islocked = SelmerelPref.alarm_siren_state == silent_state_t.Silent && SelmerelPref.alarm_armed;
+            bool islocked = SelmerelPref.alarm_siren_state == silent_state_t.A_SILENT_ALWAYS && SelmerelPref.alarm_armed;
             AlarmHelper.SetControlPanelLock(!islocked, SelectedUuids);
         }
 

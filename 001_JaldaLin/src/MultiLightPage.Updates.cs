@@ -139,7 +139,7 @@ namespace JaldaLin
                     _theftAlarmButton.IsSelected = state;
                 }
             }
-            var islocked = _data.AlarmSilent.Value == silent_state_t.Silent && _data.IsArmed.Get();
+            var islocked = _data.AlarmSilent.Value == silent_state_t.A_SILENT_ALWAYS && _data.IsArmed.Get();
             if (BridgeData.Current.CheckFirmwareVersion_5_14_0())
             {
                 if (SelectedLights.Any(l => l.CheckFirmwareVersion_5_14_0()))

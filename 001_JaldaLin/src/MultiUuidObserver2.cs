@@ -31,9 +31,9 @@ public class MultiUuidObserver2 : IMultiUuidObserver, IAckObserver, IAckObserver
             foreach (var c in commands)
             {
                 var target = c.TargetList?.FirstOrDefault();
-                // Every command must target a single heartbeat light; otherwise the whole queue is
+                // Every command must target a single light (Uuid target); otherwise the whole queue is
                 // refused and CreateQueue returns null.
-                if (target == null || target.Type != ClassType.TYPE_HEARTBEAT)
+                if (target == null || target.Type != TargetTypes.Uuid)
                 {
                     throw new Exception();
                 }

@@ -114,7 +114,7 @@ namespace JaldaLin
         /// Takes the first two characters of the locale, for example "de_DE" gives "de"; a locale
         /// string shorter than two characters throws.
         /// </summary>
-        public string? GetSystemLanguage() => Locale.Default.ToString()?[..2];
+        public string? GetSystemLanguage() => Java.Util.Locale.Default.ToString()?[..2];
 
         public void SetGlobalTouchHandler(IGlobalTouchHandler? handler)
         {

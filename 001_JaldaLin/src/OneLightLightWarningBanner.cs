@@ -24,7 +24,7 @@ namespace JaldaLin
             // taps.
             if (clicked != null)
             {
-                var touchEffect = new TouchEffect(useScale: false);
+                var touchEffect = new TouchEffect();
                 touchEffect.Clicked += clicked;
                 Effects.Add(touchEffect);
             }

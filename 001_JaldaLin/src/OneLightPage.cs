@@ -160,7 +160,7 @@ namespace JaldaLin
             };
             _content.Children.Add(_header);
 
-            _image = new LightImageView(displayDetailImage: false)
+            _image = new LightImageView(inputTransparent: false)
             {
                 Margin = SelmerelSizes.Spacing * 1.5
             };
@@ -515,7 +515,7 @@ namespace JaldaLin
 
         private void CreateGridControls()
         {
-            _elementGrid = new ElementGrid(rows: 18, columns: 2, spacing: 5)
+            _elementGrid = new ElementGrid(maxRowIndex: 18, elementSpacing: 5)
             {
                 BackgroundColor = SelmerelColors.DarkGrayColor,
                 Padding = new Thickness(SelmerelSizes.Spacing, 0, SelmerelSizes.Spacing, SelmerelSizes.Spacing)
@@ -559,7 +559,7 @@ namespace JaldaLin
             {
                 var addressLabel = CreateLabel(Localization.Current.lights_dmx_address);
 
-                _addressControl = new DmxAddressEntry(maxValue: 512)
+                _addressControl = new DmxAddressEntry(max: 512)
                 {
                     SelectAllOnFocus = true,
                     BackgroundColor = SelmerelColors.GrayColor,
@@ -713,19 +713,19 @@ namespace JaldaLin
 
             _content.Children.Add(_elementGrid);
 
-            _dmxController = new DmxController(dmxStrobe: dmxStrobe, 
-                dmxAddress: _addressControl, 
-                dmxTableCombo: dmxTable, 
-                dmxSearchButton: dmxSearchProfileButton, 
-                dmxInputImage: _dmxInputSelectImageComboBox,
-                dmxFailureCombo: failure, 
-                dmxAcFailureCombo: _acFailureControl,
-                dimmerCurveRow: dimmerRow,
-                dimmerCurveComboBox: dimmerControl,
-                dmxPixelsRow: dmxPixelsRow,
-                dmxPixels: dmxPixels,
-                dmxFanRow: _dmxFanRow,
-                dmxFan: _dmxFan);
+            _dmxController = new DmxController(strobeControl: dmxStrobe, 
+                addressControl: _addressControl, 
+                tableControl: dmxTable, 
+                searchControl: dmxSearchProfileButton, 
+                inputSelectControl: _dmxInputSelectImageComboBox,
+                failureControl: failure, 
+                acFailureControl: _acFailureControl,
+                dimmerRow: dimmerRow,
+                dimmerControl: dimmerControl,
+                pixelsRow: dmxPixelsRow,
+                pixelsControl: dmxPixels,
+                fanRow: _dmxFanRow,
+                fanControl: _dmxFan);
             // AX is set after the controller exists, since the fields it is built from are only
             // created in the blocks above.
             _dmxController.AX = true;
@@ -778,35 +778,35 @@ namespace JaldaLin
                 cache.DmxAddress = address;
             };
 
-            // NotConnected fields leave the cached value unchanged but are still passed to
+            // NOT_SET fields leave the cached value unchanged but are still passed to
             // DmxProfile as they are. Strobe is also saved to the data service so other views see
             // it.
             _dmxController.ProfileChanged += (pixels, strobe, table, fan) =>
             {
                 var cache = CachedLight;
-                if (pixels != DmxPixels.NotConnected)
+                if (pixels != DmxPixels.NOT_SET)
                 {
                     cache.DmxPixels = pixels;
                 }
 
-                if (strobe != DmxStrobe.NotConnected)
+                if (strobe != DmxStrobe.NOT_SET)
                 {
                     cache.DmxStrobe = strobe;
                 }
 
-                if (table != DmxTable.NotConnected)
+                if (table != DmxTable.NOT_SET)
                 {
                     cache.DmxTable = table;
                 }
 
-                if (fan != DmxFan.NotConnected)
+                if (fan != DmxFan.NOT_SET)
                 {
                     cache.FanByDmx = fan;
                 }
                 
                 LightCommandSender.DmxProfile(Light.Uuid, pixels, strobe, table, fan);
 
-                if(strobe != DmxStrobe.NotConnected)
+                if(strobe != DmxStrobe.NOT_SET)
                 {
                     DataService.Instance.UpdateLightsDmxStrobe(new[] { Light.Uuid }, strobe);
                 }
@@ -874,11 +874,11 @@ namespace JaldaLin
 
             var cache = CachedLight;
             cache.DmxAddress = 1;
-            cache.DmxStrobe = DmxStrobe.Sync;
+            cache.DmxStrobe = DmxStrobe.SINGLE_0;
             cache.DmxTable = default(DmxTable);
-            cache.DmxFail = DmxFailure.LastLevel;
-            cache.DmxDimmer = DmxDimmerCurve.Sqrt;
-            cache.DmxAcFailure = DmxAcFailure.TurnOff;
+            cache.DmxFail = DmxFailure.HOLD_0;
+            cache.DmxDimmer = DmxDimmerCurve.STANDARD_1;
+            cache.DmxAcFailure = DmxAcFailure.POWER_OFF_3;
             cache.PwmHighSpeed = false;
             cache.PwmFps = 0.0f;
             // The default PWM setting is 599.4 Hz, not high speed, with an fps of 0.
@@ -1524,9 +1524,9 @@ namespace JaldaLin
             var fps = CachedLight.PwmFps.Value;
             var freq = CachedLight.PwmFreq.Value;
 
-            // The Casta Fresnel product gets a PWM data set flagged for Fresnel. PwmFps and
+            // Fresnel products get a PWM data set flagged for Fresnel. PwmFps and
             // PwmFreq must hold values.
-            var isFresnel = Light.ProdId == (int)eProductID.PRODID_CASTA_FRESNEL;
+            var isFresnel = Light.IsFresnel();
 
             var pwmData = new PwmData(isFresnel, highSpeed, fps, freq);
             return pwmData;
@@ -1547,11 +1547,11 @@ namespace JaldaLin
             var product = ProductRepository.GetProduct(Light.ProdId, Light.HwRev);
             
             // Leo lights hide the AC failure row and get a different battery display.
-            var isLeo = Light.ProdId == (int)eProductID.PRODID_LEO;
+            var isLeo = Light.ProdId == ProductId.LEO_FRESNEL_43;
 
             _image.Update(Light);
             
-            _dmxController.IsTitan = Light.ProdId == (int)eProductID.PRODID_TITAN;
+            _dmxController.IsTitan = Light.ProdId == ProductId.TITAN1_38;
             
             _acFailureRow.IsVisible = !isLeo;
 
@@ -1578,7 +1578,7 @@ namespace JaldaLin
             _fresnelFanModeLabel.IsVisible = _fresnelFanModeComboBox.IsVisible = _fresnelFanModeRow.IsVisible;
 
             _fresnelExtBatteryStatus.SetImage(ExternalBatteryStateHelper.StateToImage(CachedLight.ExtBattStatus.Value));
-            _fresnelExtBatteryStatus.IsVisible = Light.IsLeoFresnel() && CachedLight.ExtBattStatus.Value != ext_batt_state_e.EXT_BATT_ST_INVALID;
+            _fresnelExtBatteryStatus.IsVisible = Light.IsLeoFresnel() && CachedLight.ExtBattStatus.Value != intext_batt_type_e.UNDEFINED;
             _unbondBluetoothButton.IsVisible = CachedLight.BluetoothBonded.Value;
             
             _nameLabel.Text = Light.Name;
@@ -1684,7 +1684,7 @@ namespace JaldaLin
             var half = 1;
             var all = 1;
 
-            var rawMode = (int)eDmxChannelProfile.DCP_DMX;
+            var rawMode = DmxInputSelect.XLR;
             if (product != null)
             {
                 _productWarningBanner.IsVisible = false;
@@ -1698,11 +1698,6 @@ namespace JaldaLin
                 _dmxInputSelectImageComboBox.IsVisible = true;
 
                 rawMode = DmxInputSelect.FromInputSelectRaw(CachedLight.DmxInputSelect.Value).InputSelect;
-                // DTAP input select is shown as the custom no-dim profile in the DMX controls.
-                if (rawMode == (int)eDmxChannelProfile.DCP_DTAP)
-                {
-                    rawMode = (int)eDmxChannelProfile.DCP_CUST_NODIM;
-                }
             }
             else
             {
@@ -1717,8 +1712,8 @@ namespace JaldaLin
             // If the light itself reports Sync, Sync always wins. Otherwise the cached strobe is
             // used only for products with more than one pixel, and single-pixel products get the
             // default strobe.
-            var dmxStrobe = Light.DmxStrobe == DmxStrobe.Sync
-                    ? DmxStrobe.Sync
+            var dmxStrobe = Light.DmxStrobe == DmxStrobe.SINGLE_0
+                    ? DmxStrobe.SINGLE_0
                     : all > 1
                         ? CachedLight.DmxStrobe.Value
                         : default(DmxStrobe);

@@ -17,7 +17,7 @@ public class PeerView : Grid
         {
             HorizontalOptions = LayoutOptions.End
         }.Bind(Label.TextProperty, nameof(Peer.BluetoothAddress));
-        var sendButton = new SelmerelButton().Padding(SelmerelSizes.StandardHeight, 0);
+        var sendButton = new SelmerelButton { Padding = new Thickness(SelmerelSizes.StandardHeight, 0) };
         sendButton.Text = ">";
         sendButton.Clicked += SendButtonOnClickedHandler;
         RowDefinitions = new RowDefinitionCollection

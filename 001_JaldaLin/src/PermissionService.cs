@@ -51,16 +51,16 @@ class PermissionService : SelmerelPermissionServiceBase
 
         switch (selmerelPermission)
         {
-            case SelmerelPermission.BluetoothClient:
+            case SelmerelPermission.Bluetooth:
                 permissionToCheck = new BluetoothClientPermission();
                 break;
             case SelmerelPermission.BluetoothAdmin:
                 permissionToCheck = new BluetoothAdminPermission();
                 break;
-            case SelmerelPermission.WifiConnections:
+            case SelmerelPermission.Location:
                 permissionToCheck = new Permissions.LocationWhenInUse();
                 break;
-            case SelmerelPermission.StorageRead:
+            case SelmerelPermission.Storage:
                 permissionToCheck = new Permissions.StorageRead();
                 break;
         }
@@ -69,7 +69,7 @@ class PermissionService : SelmerelPermissionServiceBase
         // On API 29 and above, scoped storage makes legacy read permission unnecessary for this
         // app's access, so StorageRead is reported as granted without asking.
         var missingStoragePermImportant = sdk >= 29;
-        if (selmerelPermission == SelmerelPermission.StorageRead && missingStoragePermImportant)
+        if (selmerelPermission == SelmerelPermission.Storage && missingStoragePermImportant)
             return true;
 
         return await CheckResult(permissionToCheck, request);

@@ -5,6 +5,7 @@ using Android.Widget;
 using Microsoft.Maui;
 using Microsoft.Maui.Handlers;
 using Microsoft.Maui.Platform;
+using Paint = Android.Graphics.Paint;
 
 namespace JaldaLin
 {

@@ -25,7 +25,7 @@ namespace JaldaLin
                     Tiamat.Track(Tiamat.Events.LightUpdate_Start_Latest);
                     break;
                 case 2:
-                    type = FirmwareUpdateTypes.Old;
+                    type = FirmwareUpdateTypes.Last;
                     version = info.Last;
                     Tiamat.Track(Tiamat.Events.LightUpdate_Start_Last);
                     break;
@@ -109,7 +109,7 @@ namespace JaldaLin
                     overwrite = false;
                 }
             }
-            else if (type == FirmwareUpdateTypes.Old)
+            else if (type == FirmwareUpdateTypes.Last)
             {
                 if (!await SelmerelNavigation.Current.CreateAlert()
                         .SetTitle("WARNING!")
@@ -130,17 +130,17 @@ namespace JaldaLin
                 }
             }
 
-            // Hybrid mode is not handled by this path, so the action stops without scheduling
+            // Auto mode is not handled by this path, so the action stops without scheduling
             // anything.
             var mode = UpdateTools.UpdateMode(FirmwareUpdateMode.Unknown);
-            if (mode == FirmwareUpdateMode.Hybrid)
+            if (mode == FirmwareUpdateMode.Auto)
             {
                 Debugger.Break();
                 return;
             }
 
             bool installImmediately = false;
-            if (mode == FirmwareUpdateMode.Original)
+            if (mode == FirmwareUpdateMode.Manual)
             {
                 if (SystemInfo.Current.DeveloperMode)
                 {
@@ -161,12 +161,12 @@ namespace JaldaLin
                 }
             }
 
-            // In Sextett mode the task is scheduled for editing of the update IDs and the page is
+            // In Batch mode the task is scheduled for editing of the update IDs and the page is
             // popped afterwards.
-            bool editingCustomUpdateIds = mode == FirmwareUpdateMode.Sextett;
+            bool editingCustomUpdateIds = mode == FirmwareUpdateMode.Batch;
             FirmwareBroadcastScheduler.Current.ScheduleNewTask(info.Key, version, overwrite, editingCustomUpdateIds, installImmediately);
 
-            if (mode == FirmwareUpdateMode.Sextett)
+            if (mode == FirmwareUpdateMode.Batch)
             {
                 await SelmerelNavigation.Current.PopAsync();
             }
@@ -179,11 +179,11 @@ namespace JaldaLin
                 return;
             }
 
-            // In Hybrid mode stopping means switching back to Original mode instead of stopping
+            // In Auto mode stopping means switching back to Manual mode instead of stopping
             // the broadcaster directly.
-            if (UpdateTools.UpdateMode(FirmwareUpdateMode.Unknown) == FirmwareUpdateMode.Hybrid)
+            if (UpdateTools.UpdateMode(FirmwareUpdateMode.Unknown) == FirmwareUpdateMode.Auto)
             {
-                UpdateTools.UpdateMode(FirmwareUpdateMode.Original);
+                UpdateTools.UpdateMode(FirmwareUpdateMode.Manual);
             }
             else
             {

@@ -21,6 +21,29 @@ namespace JaldaLin
         public const int EFFECT_LAYERS = 999;
         public const int COLOR_COUNT = 4;
 
+        /// <summary>
+        /// Two programs are equal when they send the same command: the same function, layers and
+        /// params. The program brightness (10001) is left out, since a scene sends it per target.
+        /// </summary>
+        public static bool AreEqual(IProgram a, IProgram b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null)
+                return false;
+            if (a.FunctionType != b.FunctionType)
+                return false;
+            if (!(a.Layers ?? new List<int>()).SequenceEqual(b.Layers ?? new List<int>()))
+                return false;
+
+            var keysA = a.GetParamKeys().Where(k => k != BoxCommandParam.S_PROGRAM_BRIGHTNESS).OrderBy(k => k).ToList();
+            var keysB = b.GetParamKeys().Where(k => k != BoxCommandParam.S_PROGRAM_BRIGHTNESS).OrderBy(k => k).ToList();
+            if (!keysA.SequenceEqual(keysB))
+                return false;
+
+            return keysA.All(k => a.GetParamStr(k) == b.GetParamStr(k));
+        }
+
         private readonly Dictionary<int, string> _params = new Dictionary<int, string>();
         private readonly List<ITarget> _targets = new List<ITarget>();
 

@@ -137,21 +137,21 @@ namespace JaldaLin
                 // Any latched flash tile is released first, whatever this tap then does.
                 UnLatch(tile);
 
-                // Flash tiles other than quick flash are driven by touch down and up, so a click
+                // Flash tiles other than strobe flash are driven by touch down and up, so a click
                 // does nothing more for them.
-                if (tile.IsFlash && tile.Program.FunctionType != ProgramFunction.QuickFlash)
+                if (tile.IsFlash && tile.Program.FunctionType != ProgramFunction.StrobeFlash)
                 {
                     return;
                 }
 
                 if (tile.Program.EffectId >= 101 && tile.Program.EffectId <= 143)
                 {
-                    SelmerelNavigation.Current.ShowHint(Hint.ProgramEffectPath);
+                    SelmerelNavigation.Current.ShowHint(Hint.TapSync);
                 }
 
-                var isSpecialTile       = tile.Program.FunctionType == ProgramFunction.Autoprogram ||
-                                          tile.Program.FunctionType == ProgramFunction.QuickOff    ||
-                                          tile.Program.FunctionType == ProgramFunction.QuickFlash;
+                var isSpecialTile       = tile.Program.FunctionType == ProgramFunction.TapSync ||
+                                          tile.Program.FunctionType == ProgramFunction.Blackout    ||
+                                          tile.Program.FunctionType == ProgramFunction.StrobeFlash;
 
                 if (!isSpecialTile && tile.IsFlash)
                 {
@@ -174,27 +174,27 @@ namespace JaldaLin
         {
             if (program.Position == 0)
             {           // highlight editor button only at the 1. program
-                SelmerelNavigation.Current.ShowHint(Hint.ProgramEditorButton, HintAnchors.EditorButton);
+                SelmerelNavigation.Current.ShowHint(Hint.UseEditor, HintAnchors.EditorButton);
                 return;
             }
 
-            if (program.FunctionType == ProgramFunction.Autoprogram)
+            if (program.FunctionType == ProgramFunction.TapSync)
             {
-                SelmerelNavigation.Current.ShowHint(Hint.ProgramEffectPath);
+                SelmerelNavigation.Current.ShowHint(Hint.TapSync);
 
                 return;
             }
 
-            if (program.FunctionType == ProgramFunction.Normal && program.EffectId == 999)
+            if (program.FunctionType == ProgramFunction.Program && program.EffectId == 999)
             {
                 if (!SelmerelPref.talkbackplus)
                 {
-                    SelmerelNavigation.Current.ShowHint(Hint.ProgramCapturedDeactivatedTalkbackPlus);
+                    SelmerelNavigation.Current.ShowHint(Hint.LayersTalkback);
                 }
 
                 if (!DataService.Instance.AreAllLightsSupportLayers())
                 {
-                    SelmerelNavigation.Current.ShowHint(Hint.ProgramCapturedNotAllLightSupportLayers);
+                    SelmerelNavigation.Current.ShowHint(Hint.LayersFirmware);
                 }
             }
         }
@@ -212,7 +212,7 @@ namespace JaldaLin
             }
 
             // only the normal-tile is added directly to the page
-            if (tile.Program.FunctionType != ProgramFunction.Normal)
+            if (tile.Program.FunctionType != ProgramFunction.Program)
             {
                 return;
             }
@@ -225,7 +225,7 @@ namespace JaldaLin
         {
             SelmerelPref.sp_tap_sync_interval = TapSyncHelper.TapSyncInterval;
 
-            foreach (var program in Items.Where(x => x.FunctionType == ProgramFunction.Autoprogram))
+            foreach (var program in Items.Where(x => x.FunctionType == ProgramFunction.TapSync))
             {
                 GetItemView(program)?.UpdateTexts();
             }
@@ -252,7 +252,7 @@ namespace JaldaLin
 
             tile.Program.IsSelected     = true;
 
-            if (tile.Program.FunctionType == ProgramFunction.Normal)
+            if (tile.Program.FunctionType == ProgramFunction.Program)
             {
                 DataService.Instance.SelectProgram(tile.Program);
             }
@@ -290,11 +290,11 @@ namespace JaldaLin
                 ||
                 CoreService.Current.IsDelayedReleaseDone())
             {
-                if (tile.Program.FunctionType == ProgramFunction.Normal && !tile.IsLatched)
+                if (tile.Program.FunctionType == ProgramFunction.Program && !tile.IsLatched)
                 {
                     TransmitProgramHelper.TransmitProgram(tile.Program);
                 }
-                else if (tile.Program.FunctionType == ProgramFunction.QuickFlash)
+                else if (tile.Program.FunctionType == ProgramFunction.StrobeFlash)
                 {
                     TransmitProgramHelper.TransmitStrobe(tile.Program.Strobe);
                 }
@@ -314,10 +314,10 @@ namespace JaldaLin
                 return;
             }
 
-            // Quick off and autoprogram tiles never latch, so touching them leaves any latched
+            // Blackout and tap sync tiles never latch, so touching them leaves any latched
             // tile alone.
-            if (tile.Program.FunctionType == ProgramFunction.QuickOff ||
-                tile.Program.FunctionType == ProgramFunction.Autoprogram)
+            if (tile.Program.FunctionType == ProgramFunction.Blackout ||
+                tile.Program.FunctionType == ProgramFunction.TapSync)
             {
                 return;
             }
@@ -374,7 +374,7 @@ namespace JaldaLin
         {
             var dy                          = Math.Abs(deltaY);
 
-            if (tile.Program.FunctionType == ProgramFunction.QuickFlash)
+            if (tile.Program.FunctionType == ProgramFunction.StrobeFlash)
             {
                 // Only whole pan distances divisible by 10 send a strobe, keeping transmits sparse
                 // while dragging.

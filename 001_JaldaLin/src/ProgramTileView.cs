@@ -134,7 +134,7 @@ public class ProgramTileView : TileView
 
     public void LongPressHandler()
     {
-        _header.Text = this.Program?.FunctionType == ProgramFunction.Preset
+        _header.Text = this.Program?.FunctionType == ProgramFunction.TapSync
             ? Localization.Current.program_tile_swipe_to_change_speed
             : Localization.Current.program_tile_swipe_to_latch;
     }
@@ -173,8 +173,8 @@ public class ProgramTileView : TileView
             _icon.TitleText = text[0];
             _icon.SubTitleText = text[1];
         }
-        else if (this.Program?.FunctionType == ProgramFunction.Static ||
-                 this.Program?.FunctionType == ProgramFunction.Dmx512)
+        else if (this.Program?.FunctionType == ProgramFunction.Program ||
+                 this.Program?.FunctionType == ProgramFunction.Scene)
         {
             _icon.SubTitleText = string.Empty;
             _icon.TitleText = Localization.Localize(this.Program!.Name);

@@ -63,11 +63,11 @@ namespace JaldaLin
 
             if (SystemInfo.Current.IsOnline)
             {
-                SelmerelNavigation.Current.ShowHint(Hint.ProgramBase);
+                SelmerelNavigation.Current.ShowHint(Hint.Launcher);
             }
             else
             {
-                SelmerelNavigation.Current.ShowHint(Hint.LightBouncePath, HintAnchors.Hamburger);
+                SelmerelNavigation.Current.ShowHint(Hint.ConnectBridge, HintAnchors.Hamburger);
             }
         }
 
@@ -139,7 +139,7 @@ namespace JaldaLin
             // any single tile.
             if (selectedProgramsCount == 1)
             {
-                if (selectedProgram.FunctionType == ProgramFunction.Normal
+                if (selectedProgram.FunctionType == ProgramFunction.Program
                     ||
                     selectedProgram.FunctionType == ProgramFunction.Scene)
                 {

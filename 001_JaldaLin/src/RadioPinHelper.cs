@@ -108,7 +108,7 @@ public static class RadioPinHelper
                 // The bridge is told to stop transmitting and disconnect before the app drops its
                 // link. The one-second delay gives the command time to go out.
                 BoxCommand command = new BoxCommand{IsNoTargetCommand = true};
-                command.AddParam((int) BoxCommandParameter.RADIO_TX_STOP, (int) RadioTXStopType.RADIO_TX_STOP_DISCONNECT);
+                command.AddParam(BoxCommandParam.STOP_TRANSMITTER, (int) RadioTXStopType.RADIO_TX_STOP_DISCONNECT);
                 CoreService.Current.SendCommand(command);
 
                 await Task.Delay(1000);

@@ -49,7 +49,7 @@ public class RadioPinMoveLightsPopup : SelmerelPopup
         CoreService.Current.StopTransmit();
         
         BoxCommand command = new BoxCommand{IsNoTargetCommand = true};
-        command.AddParam((int) BoxCommandParameter.RADIO_TX_STOP_TEMPORARILY, _pin);
+        command.AddParam(BoxCommandParam.RADIOPIN_MOVE_LIGHTS_2009, _pin);
         CoreService.Current.SendCommand(command);
 
         // Progress is updated every 16 ms over 6000 ms. The popup closes when the animation ends.

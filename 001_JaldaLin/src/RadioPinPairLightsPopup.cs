@@ -69,7 +69,7 @@ public class RadioPinPairLightsPopup : SelmerelPopup
         CoreService.Current.StopTransmit();
         
         BoxCommand command = new BoxCommand{IsNoTargetCommand = true};
-        command.AddParam((int) BoxCommandParameter.RADIO_TX_STOP_AND_RETRY_START, SelmerelPref.sp_radiopin);
+        command.AddParam(BoxCommandParam.PAIR_WITH_LAMPS, SelmerelPref.sp_radiopin);
         CoreService.Current.SendCommand(command);
 
         _progress.Opacity = 1;

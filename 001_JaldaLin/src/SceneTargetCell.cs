@@ -80,9 +80,9 @@ namespace JaldaLin
 
 			// The negative margin stretches the background over the cell's own 5 px margin.
 			var backbgBox = new Microsoft.Maui.Controls.BoxView { BackgroundColor = SelmerelColors.DefaultBackgroundColor, Margin = -5 };
-			Children_Add(backbgBox, 0, 0);
-			SetColumnSpan(backbgBox, 3);
-			SetRowSpan(backbgBox, 2);
+			this.Children_Add(backbgBox, 0, 0);
+			Grid.SetColumnSpan(backbgBox, 3);
+			Grid.SetRowSpan(backbgBox, 2);
 
 			// Transparent tap layer covering the first two columns; the labels and icon on top
 			// have InputTransparent set so taps reach this layer.
@@ -90,23 +90,23 @@ namespace JaldaLin
 			var backTapGesture = new Microsoft.Maui.Controls.TapGestureRecognizer();
 			backTapGesture.Tapped += TargetTappedHandler;
 			backTap.GestureRecognizers.Add(backTapGesture);
-			Children_Add(backTap, 0, 0);
-			SetColumnSpan(backTap, 2);
-			SetRowSpan(backTap, 2);
+			this.Children_Add(backTap, 0, 0);
+			Grid.SetColumnSpan(backTap, 2);
+			Grid.SetRowSpan(backTap, 2);
 
 			_targetIcon = new SkiaTargetIcon { FontSize = 11, TitleBoxSize = 32, InputTransparent = true, IsFillFrame = true, WithTitle = true, IsSelected = false, BorderSize = SelmerelSizes.EffectRendererBorder, IsIconStretched = true };
-			Children_Add(_targetIcon, 0, 0);
-			SetRowSpan(_targetIcon, 2);
+			this.Children_Add(_targetIcon, 0, 0);
+			Grid.SetRowSpan(_targetIcon, 2);
 
 			_linkedProgramLabel = new SelmerelLabel { InputTransparent = true, HorizontalTextAlignment = Microsoft.Maui.TextAlignment.End, VerticalTextAlignment = Microsoft.Maui.TextAlignment.Center };
-			Children_Add(_linkedProgramLabel, 1, 0);
+			this.Children_Add(_linkedProgramLabel, 1, 0);
 
 			_linkedBrightnessLabel = new SelmerelLabel { InputTransparent = true, HorizontalTextAlignment = Microsoft.Maui.TextAlignment.End, VerticalTextAlignment = Microsoft.Maui.TextAlignment.Center };
-			Children_Add(_linkedBrightnessLabel, 1, 1);
+			this.Children_Add(_linkedBrightnessLabel, 1, 1);
 
 			_brightnessButton = new SelmerelImageButton("ic_action_brightness_high.png", false, false);
 			_brightnessButton.Clicked += BrightnessButtonClickedHandler;
-			Children_Add(_brightnessButton, 2, 1);
+			this.Children_Add(_brightnessButton, 2, 1);
 
 			// Separate tap layer under the program icon, so tapping it toggles the last program
 			// instead of the target.
@@ -114,10 +114,10 @@ namespace JaldaLin
 			var programTapGesture = new Microsoft.Maui.Controls.TapGestureRecognizer();
 			programTapGesture.Tapped += ProgramTappedHandler;
 			programBack.GestureRecognizers.Add(programTapGesture);
-			Children_Add(programBack, 2, 0);
+			this.Children_Add(programBack, 2, 0);
 
 			_programIcon = new SkiaEffectIcon { WithTitle = false, InputTransparent = true, BorderSize = SelmerelSizes.EffectRendererBorder, IsIconStretched = true };
-			Children_Add(_programIcon, 2, 0);
+			this.Children_Add(_programIcon, 2, 0);
 		}
 
 		protected override void OnBindingContextChanged()

@@ -88,12 +88,12 @@ namespace JaldaLin
 		}
 
 		/// <summary>
-		/// Only blinds get a percentage text, and P0 formats it with no decimals, e.g. 0.5 becomes
+		/// Only sets get a percentage text, and P0 formats it with no decimals, e.g. 0.5 becomes
 		/// " 50 %". The " (linked)" suffix is added when brightness is selected.
 		/// </summary>
 		private void UpdateDetail()
 		{
-			if (Target.Type != TargetTypes.Blind)
+			if (Target.Type != TargetTypes.Set)
 				Detail = "";
 			else
 			{

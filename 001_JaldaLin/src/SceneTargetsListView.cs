@@ -52,9 +52,9 @@ namespace JaldaLin
             ItemsSource = null;
 
             // Get list of lights
-            var activeLights = DataService.Instance.FindTargets(x => x.Type == TargetTypes.Fixture);
+            var activeLights = DataService.Instance.FindTargets(x => x.Type == TargetTypes.Set);
             var deleteLights = DataService.Instance.GetDeletedTargets(); // only existing scenes can have deleted targets.
-            // Deleted targets are appended after the active fixtures, so they still show and keep
+            // Deleted targets are appended after the active sets, so they still show and keep
             // their selection when an existing scene refers to them.
             var viewModels = activeLights.Concat(deleteLights).Select(target => new SceneTargetCellViewModel(this, target)).ToList();
 
@@ -63,9 +63,9 @@ namespace JaldaLin
             // New scene, get all targets from recent lighting.
             if (_program.Id == 0)
             {
-                // A new scene (Id 0) starts from fixtures selected in recent lighting; LastProgram
+                // A new scene (Id 0) starts from sets selected in recent lighting; LastProgram
                 // > 0 limits it to ones already used by a program, and none have a submaster.
-                selectedIds = DataService.Instance.FindTargets(x => x.IsSelected && x.Type == TargetTypes.Fixture && x.LastProgram > 0)
+                selectedIds = DataService.Instance.FindTargets(x => x.IsSelected && x.Type == TargetTypes.Set && x.LastProgram > 0)
                     .Select(x => new Selection { TargetId = x.Id, HasSubmaster = false }).ToList();
             }
             // Existing scene, get lights have associated with program.

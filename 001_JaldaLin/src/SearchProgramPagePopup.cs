@@ -96,7 +96,7 @@ public class SearchProgramPagePopup : EntryPopup
                 // Stores the new current page first, then notifies the programs tab so it can
                 // navigate there.
                 SelmerelPref.programs_current_page = p.Position;
-                SelmerelNavigation.Current.FindFirst<ProgramsTab>()?.OnMessage();
+                (SelmerelNavigation.Current.FindFirst<ProgramsTab>() as INavigationDataElement)?.OnMessage();
             }
         }
 

@@ -279,6 +279,6 @@ public class SetHeaderView : Grid
         Children.Add(_name);
 
         // The label stays in column 0 by default.
-        SetColumn(_name, 1);
+        Grid.SetColumn(_name, 1);
     }
 }

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Application = Android.App.Application;
 
 namespace JaldaLin
 {

@@ -279,7 +279,7 @@ namespace JaldaLin
 
             // remove the desired light
             BoxCommand c = new BoxCommand();
-            c = SetHelper.CreateSetupSetsCommand(lightToRemove, index, 0, 0, -1);
+            c = SetHelper.CreateSetupSetsCommand(lightToRemove, index, 0, 0, -1, false);
             _commands.Add(c);
 
             // Positions are only collapsed for sets larger than 2, and only when asked and the

@@ -96,7 +96,7 @@ namespace JaldaLin
                 return;
             }
 
-            var page = new JaldaLin.Pages.DmxConfiguratorPage();
+            var page = new DmxConfiguratorPage();
             SelmerelNavigation.Current.PushAsync(page);
         }
 

@@ -87,7 +87,7 @@ namespace JaldaLin
 			{
 				TextColor = SelmerelColors.LinkColor,
 				TextDecorations = TextDecorations.Underline
-			}.Bind(Label.TextProperty, nameof(LightManager.Count), BindingMode.Default, null, null, "{0} " + Localization.Current.sidebar_lights_in_range_link, DataService.Instance.LightsVmCollection);
+			}.Bind(Label.TextProperty, nameof(LightsVMCollection.Count), BindingMode.Default, null, null, "{0} " + Localization.Current.sidebar_lights_in_range_link, DataService.Instance.LightsVmCollection);
 
 			var tgr2 = new TapGestureRecognizer();
 			tgr2.Tapped += LightCountHandler;

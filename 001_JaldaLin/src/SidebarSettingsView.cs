@@ -262,9 +262,9 @@ public class SidebarSettingsView : SidebarVerticalStackLayout
         HintsTracking.Reset(true);
         SelmerelNavigation.Current.ShowTab(2);
         if (BridgeData.Current.IsConnected)
-            SelmerelNavigation.Current.ShowHint(Hint.Connect);
+            SelmerelNavigation.Current.ShowHint(Hint.OpenLauncher);
         else
-            SelmerelNavigation.Current.ShowHint(Hint.Sidebar, HintAnchors.Hamburger);
+            SelmerelNavigation.Current.ShowHint(Hint.ConnectBridge, HintAnchors.Hamburger);
     }
 
     private async void FactoryResetButtonHandler(object sender, EventArgs e)
@@ -273,18 +273,18 @@ public class SidebarSettingsView : SidebarVerticalStackLayout
                 .SetMessage(AppInfo.ToNext(Localization.Current.sidebar_factory_reset_description))
                 .DisplayConfirmationOkCancel())
             return;
-        // Prefs and both filters are cleared before the splash page reloads data in FactoryReset
-        // mode.
+        // Prefs and both filters are cleared before the splash page reloads everything (ALL) from
+        // the bundled settings.
         SelmerelPref.ResetTodo();
         DataService.Instance.LightFilter.ResetFilter();
         DataService.Instance.TargetFilter.ResetFilter();
-        var config = new BackupConfig {LoadMode = BackupMode.FactoryReset};
+        var config = new BackupConfig {LoadMode = BackupMode.ALL};
         StartSplash(config);
     }
 
     private void BackupAndRestoreButtonHandler(object sender, EventArgs e)
     {
-        BackupUI.ShowBackupAndRestorePage();
+        BackupUI.ShowBackupAndRestorePage(null);
     }
 
     private async void ChangeRegionButtonHandler(object sender, EventArgs e)
@@ -304,7 +304,7 @@ public class SidebarSettingsView : SidebarVerticalStackLayout
         await SelmerelNavigation.Current.CreateActionSheet()
             .SetTitle("UI")
             .AddCancel()
-            .AddItem("Auto", () => SetDeviceIdiom(SelmerelDeviceIdiom.Detect))
+            .AddItem("Auto", () => SetDeviceIdiom(SelmerelDeviceIdiom.Auto))
             .AddItem("Phone", () => SetDeviceIdiom(SelmerelDeviceIdiom.Phone))
             .AddItem("Tablet", () => SetDeviceIdiom(SelmerelDeviceIdiom.Tablet))
             .Display();
@@ -329,8 +329,8 @@ public class SidebarSettingsView : SidebarVerticalStackLayout
 
         SelmerelDeviceIdiom di = SelmerelPref.device_idiom;
         string text, mode;
-        // In Detect mode the label shows the idiom the device reports, marked "auto".
-        if (di == SelmerelDeviceIdiom.Detect)
+        // In Auto mode the label shows the idiom the device reports, marked "auto".
+        if (di == SelmerelDeviceIdiom.Auto)
         {
             text = SystemInfo.Current.IsPhone ? phoneText : tabletText;
             mode = "auto";

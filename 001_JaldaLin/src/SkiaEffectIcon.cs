@@ -129,7 +129,7 @@ public class SkiaEffectIcon : SkiaIconBase
             IsSelected = program.IsSelected;
         }
 
-        if (program.FunctionType == ProgramFunction.Effect)
+        if (program.FunctionType == ProgramFunction.Program)
         {
             ApplyProgram(program);
         }
@@ -144,7 +144,7 @@ public class SkiaEffectIcon : SkiaIconBase
         }
 
         _strobeEnabled = program.Strobe != 0;
-        _flashEnabled = program.Flash != 0 && program.FunctionType != ProgramFunction.FlashTile;
+        _flashEnabled = program.Flash != 0 && program.FunctionType != ProgramFunction.StrobeFlash;
 
         ReDraw();
     }
@@ -240,13 +240,13 @@ public class SkiaEffectIcon : SkiaIconBase
             case ProgramFunction.Fader:
                 imagePath = ImageNames.ic_tile_brightness_high;
                 break;
-            case ProgramFunction.Direct:
+            case ProgramFunction.DirectControl:
                 imagePath = ImageNames.direct_control_function_icon2;
                 break;
-            case ProgramFunction.Tap:
+            case ProgramFunction.TapSync:
                 imagePath = ImageNames.tap_icon_big;
                 break;
-            case ProgramFunction.FlashTile:
+            case ProgramFunction.StrobeFlash:
                 imagePath = ImageNames.flash;
                 break;
             case ProgramFunction.Scene:
@@ -379,7 +379,7 @@ public class SkiaEffectIcon : SkiaIconBase
         }
 
         var verticalOffset = 0f;
-        if(layer.Fx == LayerFx.Gradient3 || layer.Fx == LayerFx.GradientFluorescent || (layer.Fx == LayerFx.Solid && layer.ColorCount == 1))
+        if(layer.Fx == LayerFx.LineChase || layer.Fx == LayerFx.Fluorescent || (layer.Fx == LayerFx.Chase && layer.ColorCount == 1))
         {
             verticalOffset = (rect.Height - barHeight) /2 ;
         }
@@ -395,12 +395,12 @@ public class SkiaEffectIcon : SkiaIconBase
             IsAntialias = true,
             FilterQuality = SKFilterQuality.High
         };
-        if (layer.Fx == LayerFx.Solid)
+        if (layer.Fx == LayerFx.Chase)
         {
             SkiaLayerBarHelper.DrawChaser(bezierIconRect, paint, true, 0.05f);
             return;
         }
-        if (layer.Fx == LayerFx.GradientFluorescent)
+        if (layer.Fx == LayerFx.Fluorescent)
         {
             SkiaLayerBarHelper.DrawFluorescent(bezierIconRect, paint);
             return;
@@ -420,11 +420,11 @@ public class SkiaEffectIcon : SkiaIconBase
 
         if (gradientLayersIcon)
         {
-            var colorList = (layer.Fx == LayerFx.Gradient3 && layer.UsePallet == 0) ? SkiaLayerBarHelper.RainbowColors.ToList() : layer.GetColorsFromLayer();
+            var colorList = (layer.Fx == LayerFx.LineChase && layer.UsePallet == 0) ? SkiaLayerBarHelper.RainbowColors.ToList() : SkiaLayerBarHelper.GetColorsFromLayer(layer);
             var miltiplier = 0.1f;
             var leftTopOffset = new SKPoint(path.Bounds.Left + path.Bounds.Width * miltiplier, path.Bounds.Top + path.Bounds.Height * miltiplier);
             var rightBottomOffset = new SKPoint(path.Bounds.Right - path.Bounds.Width * miltiplier, path.Bounds.Bottom - path.Bounds.Height * miltiplier);
-            if (layer.Fx == LayerFx.GradientFluorescent || layer.Fx == LayerFx.Flicker || layer.Fx == LayerFx.Gradient4)
+            if (layer.Fx == LayerFx.Fluorescent || layer.Fx == LayerFx.Twinkles || layer.Fx == LayerFx.Beat)
             {
                 leftTopOffset = new SKPoint(path.Bounds.Left + path.Bounds.Width * miltiplier, path.Bounds.Bottom - path.Bounds.Height * miltiplier);
                 rightBottomOffset = new SKPoint(path.Bounds.Right - path.Bounds.Width * miltiplier, path.Bounds.Top + path.Bounds.Height * miltiplier);

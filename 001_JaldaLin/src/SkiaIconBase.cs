@@ -1,3 +1,7 @@
+using SkiaSharp;
+using SkiaSharp.Views.Maui;
+using SkiaSharp.Views.Maui.Controls;
+
 namespace JaldaLin;
 
 /// <summary>

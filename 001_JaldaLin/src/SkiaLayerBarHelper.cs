@@ -1,4 +1,5 @@
 using SkiaSharp;
+using SkiaSharp.Views.Maui;
 
 namespace JaldaLin;
 

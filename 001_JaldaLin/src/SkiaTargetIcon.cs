@@ -119,7 +119,7 @@ public class SkiaTargetIcon : SkiaIconBase
                 }
                 break;
 
-            case TargetTypes.TappingKnockout:
+            case TargetTypes.TappingWithInfo:
             case TargetTypes.Tapping:
                 resourceName = ImageNames.target_tapping;
                 break;

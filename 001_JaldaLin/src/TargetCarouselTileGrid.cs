@@ -171,7 +171,7 @@ namespace JaldaLin
         {
         }
 
-        protected override void SaveData(IEnumerable<ITarget> items) => DataService.Instance.UpdateTargets(items, DataService.TargetUpdateType.Position);
+        protected override void SaveData(IEnumerable<ITarget> items) => DataService.Instance.UpdateTargets(items);
 
         protected override void RemoveItems(IEnumerable<ITarget> items) => DataService.Instance.DeleteTargets(items);
     }

@@ -31,7 +31,7 @@ namespace JaldaLin
             ColumnDefinitions.Add(new ColumnDefinition {Width = new GridLength(0)});
 
             var bg = new BoxView {BackgroundColor = SelmerelColors.DefaultBackgroundColor};
-            Children_Add(bg, 0, 0);
+            this.Children_Add(bg, 0, 0);
             Grid.SetColumnSpan(bg, 7);
             Grid.SetRowSpan(bg, 3);
 
@@ -45,7 +45,7 @@ namespace JaldaLin
                 IsIconStretched = true
             };
             icon.SetBinding(SkiaIconBase.IsSelectedProperty, "IsSelected");
-            Children_Add(icon, 1, 1);
+            this.Children_Add(icon, 1, 1);
 
             var textHit = new BoxView {BackgroundColor = Colors.Transparent, InputTransparent = false};
             var textTap = new TapGestureRecognizer();
@@ -53,14 +53,14 @@ namespace JaldaLin
             textHit.GestureRecognizers.Add(textTap);
             // Added after the icon so it sits above it and receives taps meant for the icon and
             // the name, since both of those are input transparent.
-            Children_Add(textHit, 1, 1);
+            this.Children_Add(textHit, 1, 1);
             Grid.SetColumnSpan(textHit, 5);
             // In arrange mode the tap area shrinks to the icon column so the rest of the row stays
             // free for dragging; otherwise it covers columns 1 to 5.
             textHit.SetBinding(Grid.ColumnSpanProperty, nameof(TargetCellViewModel.IsArranging), converter: new FuncConverter<bool, int>(value => value ? 1 : 5));
 
             var label = new DoubleLabel {InputTransparent = true};
-            Children_Add(label, 2, 1);
+            this.Children_Add(label, 2, 1);
 
             var brightnessButton = new SelmerelImageButton("ic_action_brightness_high.png", false);
             brightnessButton.SetBinding(IsVisibleProperty, "IsIconsVisible");
@@ -68,7 +68,7 @@ namespace JaldaLin
             brightnessButton.Clicked += BrightnessButtonClickedHandler;
             // Starts in row 0 and spans two rows so the button sits above the detail text placed
             // in rows 1 and 2 of the same column.
-            Children_Add(brightnessButton, 3, 0);
+            this.Children_Add(brightnessButton, 3, 0);
             Grid.SetRowSpan(brightnessButton, 2);
 
             var microLabel = new SelmerelMicroLabel
@@ -79,7 +79,7 @@ namespace JaldaLin
             };
             microLabel.SetBinding(Label.TextProperty, "Detail");
             microLabel.SetBinding(IsVisibleProperty, "IsIconsVisible");
-            Children_Add(microLabel, 3, 1);
+            this.Children_Add(microLabel, 3, 1);
             Grid.SetRowSpan(microLabel, 2);
 
             // A transparent hit area sits under the program icon, which is input transparent, so
@@ -89,7 +89,7 @@ namespace JaldaLin
             programTap.Tapped += ProgramTappedHandler;
             programHit.GestureRecognizers.Add(programTap);
             programHit.SetBinding(IsVisibleProperty, "IsIconsVisible");
-            Children_Add(programHit, 4, 1);
+            this.Children_Add(programHit, 4, 1);
             var programIcon = new ProgramIconView
             {
                 WithTitle = false,
@@ -100,7 +100,7 @@ namespace JaldaLin
             programIcon.SetBinding(IsVisibleProperty, "IsIconsVisible");
             programIcon.SetBinding(SkiaIconBase.IsSelectedProperty, "IsLastProgramSelected");
             programIcon.SetBinding(ProgramIconView.ProgramProperty, "ExistingLastProgram");
-            Children_Add(programIcon, 4, 1);
+            this.Children_Add(programIcon, 4, 1);
 
             var identifyButton = new SelmerelImageButton("icon_identify.png", true, true)
             {
@@ -108,7 +108,7 @@ namespace JaldaLin
             };
             identifyButton.SetBinding(IsVisibleProperty, "IsIconsVisible");
             identifyButton.SetBinding(SelmerelImageButton.IsSelectedProperty, "IsIdentifyActive");
-            Children_Add(identifyButton, 5, 1);
+            this.Children_Add(identifyButton, 5, 1);
             identifyButton.Clicked += IdentifyButtonClickedHandler;
             identifyButton.LongPress += IdentifyButtonLongPressHandler;
 
@@ -127,7 +127,7 @@ namespace JaldaLin
             };
             restoreButton.SetBinding(IsVisibleProperty, "IsDeleted");
             restoreButton.Clicked += RestoreButtonClickedHandler;
-            Children_Add(restoreButton, 3, 1);
+            this.Children_Add(restoreButton, 3, 1);
             Grid.SetColumnSpan(restoreButton, 3);
 
             // Deleted rows take no taps for selection, leaving the restore button as the only
@@ -136,7 +136,7 @@ namespace JaldaLin
 
             // Target must not be null here, because the converter reads Type and Name without a
             // check.
-            label.SetBinding(DoubleLabel.TitleProperty, "Target", converter: new FuncConverter<ITarget, string>(target => (target.Type == TargetTypes.AllTarget ? Localization.Current.all_target_prefix + " " : string.Empty) + Localization.Localize(target.Name)));
+            label.SetBinding(DoubleLabel.TitleProperty, "Target", converter: new FuncConverter<ITarget, string>(target => (target.Type == TargetTypes.All ? Localization.Current.all_target_prefix + " " : string.Empty) + Localization.Localize(target.Name)));
             label.SetBinding(DoubleLabel.DetailProperty, "IsDeleted", converter: new FuncConverter<bool, string>(deleted => deleted ? "(" + Localization.Current.targets_deleted + ")" : string.Empty));
             label.SetBinding(Label.TextColorProperty, "IsDeleted", converter: new FuncConverter<bool, Color>(deleted => deleted ? Colors.DarkGray : Colors.White));
 

@@ -72,7 +72,7 @@ namespace JaldaLin
         /// Computed without change notification, so it is read when the row binds; a later
         /// IsDeleted change does not refresh bindings to it.
         /// </summary>
-        public bool IsIconsVisible => Target.Type == TargetTypes.RegularTarget && !IsDeleted;
+        public bool IsIconsVisible => Target.Type == TargetTypes.Set && !IsDeleted;
 
         public bool IsDeleted
         {
@@ -111,16 +111,16 @@ namespace JaldaLin
 
         public void UpdateDetail()
         {
-            // Non-regular targets show no percentage.
-            if (Target.Type != TargetTypes.RegularTarget)
+            // Targets other than sets show no percentage.
+            if (Target.Type != TargetTypes.Set)
             {
                 Detail = ""; 
                 return;
             }
 
-            // This branch sees only regular targets, so the comparison with MasterTarget never
+            // This branch sees only set targets, so the comparison with All never
             // holds and Submaster is used.
-            var target = Target.Type == TargetTypes.MasterTarget ? TargetsObserver.CurrentMaster : Target.Submaster;
+            var target = Target.Type == TargetTypes.All ? TargetsObserver.CurrentMaster : Target.Submaster;
 
             // P0 formats a fraction as a whole percentage with a leading space, for example 0.75
             // becomes " 75 %" depending on culture.
@@ -169,7 +169,7 @@ namespace JaldaLin
                 return;
             }
 
-            var targets = listSource.Where(vm => vm.Target.Type == TargetTypes.RegularTarget).Select(vm => vm.Target);
+            var targets = listSource.Where(vm => vm.Target.Type == TargetTypes.Set).Select(vm => vm.Target);
             LightIdentifyHelper.SetIdentifyForTargets(targets, !IsIdentifyActive);
         }
     }

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Mvvm.Input;
 
 namespace JaldaLin

@@ -39,7 +39,7 @@ namespace JaldaLin
 
             _icon.SetTarget(Target);
             _icon.WithTitle = true;
-            var groupPrefix = Target.Type == TargetTypes.Group ? Localization.Current.all_target_prefix + " " : string.Empty;
+            var groupPrefix = Target.Type == TargetTypes.Product ? Localization.Current.all_target_prefix + " " : string.Empty;
             _icon.TitleText = groupPrefix + Localization.Localize(Target.Name);
             // Deleted targets are drawn at half opacity.
             _icon.Opacity = IsDeleted ? 0.5f : 1;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.Maui.Extensions;
-using CommunityToolkit.Maui.Alerts;
 
 namespace JaldaLin
 {
@@ -69,10 +67,10 @@ namespace JaldaLin
 
                 switch (type)
                 {
-                    case DataService.TargetUpdateType.Type:
+                    case DataService.TargetUpdateType.LastProgram:
                         vm.UpdateLastProgram();
                         break;
-                    case DataService.TargetUpdateType.Detail:
+                    case DataService.TargetUpdateType.Brightness:
                         vm.UpdateDetail();
                         break;
                     case DataService.TargetUpdateType.Selection:
@@ -81,7 +79,7 @@ namespace JaldaLin
                     case DataService.TargetUpdateType.Identify:
                         vm.IsIdentifyActive = target.IsIdentifyActive;
                         break;
-                    case DataService.TargetUpdateType.Delete:
+                    case DataService.TargetUpdateType.Deleted:
                         vm.IsDeleted = target.IsDeleted;
                         break;
                     default:
@@ -200,7 +198,7 @@ namespace JaldaLin
                 return;
             }
 
-            LightIdentifyHelper.SetIdentifyForTargets(_listSource.Where(vm => vm.Target.Type == TargetTypes.RegularTarget).Select(vm => vm.Target), enabled);
+            LightIdentifyHelper.SetIdentifyForTargets(_listSource.Where(vm => vm.Target.Type == TargetTypes.Set).Select(vm => vm.Target), enabled);
         }
     }
 }

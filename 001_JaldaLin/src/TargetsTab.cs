@@ -227,7 +227,7 @@ namespace JaldaLin
             }
             UpdateToolbarButtons();
 
-            SelmerelNavigation.Current.ShowHint(Hint.TargetsTab2, _addButton);
+            SelmerelNavigation.Current.ShowHint(Hint.Targets, _addButton);
             Tiamat.Track(Tiamat.Events.TargetsTab_Appeared);
         }
 
@@ -369,8 +369,8 @@ namespace JaldaLin
         void EditTarget(ITarget target)
         {
             ISelmerelPage page;
-            // Targets other than modules can only be renamed.
-            if (target.Type != TargetTypes.Module)
+            // Targets other than sets can only be renamed.
+            if (target.Type != TargetTypes.Set)
             {
                 EditTargetName(target);
                 return;

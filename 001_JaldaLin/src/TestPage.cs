@@ -28,7 +28,7 @@ public class TestPage : SelmerelPage
         {
             try
             {
-                var file = BackupWriter.Create("hello", includeProjectData: true, includeSceneData: true);
+                var file = BackupWriter.Create("hello", withRuntime: true);
                 XmlSerializer serializer = new XmlSerializer(typeof(jaldalin_backup));
                 _path = SelmerelFileTools.GenerateBackupFilePath();
                 // UTF8Encoding(false) writes no byte order mark; FileMode.Create overwrites an

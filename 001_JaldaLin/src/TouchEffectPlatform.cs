@@ -3,6 +3,7 @@ using Microsoft.Maui.Graphics;
 using System.ComponentModel;
 using Microsoft.Maui.Platform;
 using Platform = Microsoft.Maui.Controls.Platform;
+using View = Android.Views.View;
 
 namespace JaldaLin;
 
@@ -20,7 +21,7 @@ public class TouchEffectPlatform : Platform.PlatformEffect
     protected override void OnAttached()
     {
         // Falls back to the container when the effect target has no native control.
-        _view = Control ?? Container;
+        _view = (View)(Control ?? Container);
         var effect = (TouchEffect?)Element.Effects.FirstOrDefault(e => e is TouchEffect);
         if (effect != null && _view != null)
         {

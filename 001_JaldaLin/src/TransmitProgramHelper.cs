@@ -12,7 +12,7 @@ public static class TransmitProgramHelper
     {
         switch (program.FunctionType)
         {
-            case ProgramFunction.Static:
+            case ProgramFunction.Program:
                 // Sends a release with no program and delay -1 before the new program, so any held
                 // flash is released first.
                 TransmitReleaseFlash(null, -1);
@@ -35,7 +35,7 @@ public static class TransmitProgramHelper
 
                 break;
 
-            case ProgramFunction.Dmx512:
+            case ProgramFunction.Scene:
                 TransmitReleaseFlash(null, -1);
                 TransmitScene(program);
                 break;

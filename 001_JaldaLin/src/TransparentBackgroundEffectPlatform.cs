@@ -1,5 +1,6 @@
 using Android.Graphics;
 using Platform = Microsoft.Maui.Controls.Platform;
+using Color = Android.Graphics.Color;
 namespace JaldaLin;
 
 public class TransparentBackgroundEffectPlatform : Platform.PlatformEffect
@@ -7,7 +8,7 @@ public class TransparentBackgroundEffectPlatform : Platform.PlatformEffect
     protected override void OnAttached()
     {
         // Does nothing when there is no native control.
-        Control?.SetBackgroundColor(Color.Transparent);
+        (Control as Android.Views.View)?.SetBackgroundColor(Color.Transparent);
     }
 
     protected override void OnDetached()

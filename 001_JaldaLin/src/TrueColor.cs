@@ -178,6 +178,175 @@ namespace JaldaLin
             ? $"RGB:{GetRGBInt():X6}, HSI:{HSI_CCT}K/{HSI_Green}/{HSI_HUE}/{HSI_Saturation}/{HSI_Brightness}"
             : $"RGB:{GetRGBInt():X6}";
 
+        /// <summary>
+        /// CIE lightness L* of the colour, from 0 to 1.
+        /// </summary>
+        public float GetLightness()
+        {
+            var y = GetXYZ()[1];
+            var l = y > 216f / 24389f ? 116f * (float)Math.Cbrt(y) - 16f : 24389f / 27f * y;
+            return Clamp(l / 100f);
+        }
+
+        /// <summary>
+        /// Scales the colour to the given CIE lightness (0..1), keeping its chromaticity; a black
+        /// colour becomes a grey of that lightness.
+        /// </summary>
+        public void SetLightness(float lightness)
+        {
+            var l = Clamp(lightness) * 100f;
+            var targetY = l > 8f ? (float)Math.Pow((l + 16f) / 116f, 3) : l * 27f / 24389f;
+            var y = GetXYZ()[1];
+            if (y <= 0f)
+            {
+                _r = _g = _b = Clamp(targetY);
+            }
+            else
+            {
+                var factor = targetY / y;
+                _r = Clamp(_r * factor);
+                _g = Clamp(_g * factor);
+                _b = Clamp(_b * factor);
+            }
+
+            HSI_IsValid = false;
+        }
+
+        /// <summary>
+        /// Correlated colour temperature in kelvin (McCamy's approximation from the CIE xy
+        /// chromaticity).
+        /// </summary>
+        public float GetCCT()
+        {
+            var xy = GetXY();
+            var n = (xy[0] - 0.3320f) / (0.1858f - xy[1]);
+            return 449f * n * n * n + 3525f * n * n + 6823.3f * n + 5520.33f;
+        }
+
+        /// <summary>
+        /// Distance of the colour from the Planckian locus in the CIE 1960 uv plane, positive above
+        /// the locus (towards green), negative below (towards magenta).
+        /// </summary>
+        public float GetDuv()
+        {
+            var xy = GetXY();
+            var d = -2f * xy[0] + 12f * xy[1] + 3f;
+            var u = 4f * xy[0] / d;
+            var v = 6f * xy[1] / d;
+            var locus = PlanckianUV(GetCCT());
+            var distance = (float)Math.Sqrt((u - locus[0]) * (u - locus[0]) + (v - locus[1]) * (v - locus[1]));
+            return v >= locus[1] ? distance : -distance;
+        }
+
+        /// <summary>
+        /// Sets the white of the colour temperature (kelvin), moved off the Planckian locus by duv
+        /// (CIE 1960 uv, positive towards green), at the given CIE lightness (0..1).
+        /// </summary>
+        public void SetCCT(float cct, float duv, float lightness)
+        {
+            var t = Math.Max(1000f, Math.Min(20000f, cct));
+            var p0 = PlanckianUV(t - 1f);
+            var p1 = PlanckianUV(t + 1f);
+            var tu = p1[0] - p0[0];
+            var tv = p1[1] - p0[1];
+            var len = (float)Math.Sqrt(tu * tu + tv * tv);
+            var locus = PlanckianUV(t);
+            // The normal turned to the left of the locus direction (rising temperature) points
+            // towards green.
+            var u = locus[0] - duv * tv / len;
+            var v = locus[1] + duv * tu / len;
+
+            var d = 2f * u - 8f * v + 4f;
+            SetXYZFromXY(3f * u / d, 2f * v / d, 1f);
+            SetLightness(lightness);
+        }
+
+        /// <summary>
+        /// Sets the colour from gamma-encoded sRGB components (0..1).
+        /// </summary>
+        public void SetSRGB(float[] srgb)
+        {
+            SetRGB(new[] { SrgbToLinear(srgb[0]), SrgbToLinear(srgb[1]), SrgbToLinear(srgb[2]) }, true);
+        }
+
+        /// <summary>
+        /// Sets the colour from CIE xy chromaticity and luminance Y; the colour is scaled down to
+        /// fit when a component would pass 1. Throws for a chromaticity outside the sRGB gamut.
+        /// </summary>
+        public void SetCIE(float x, float y, float luminance)
+        {
+            SetXYZFromXY(x, y, luminance);
+        }
+
+        private void SetXYZFromXY(float x, float y, float luminance)
+        {
+            if (y <= 0f || x < 0f || x + y > 1f)
+                throw new ArgumentException($"Invalid chromaticity x:{x}, y:{y}");
+
+            var bigX = x * luminance / y;
+            var bigZ = (1f - x - y) * luminance / y;
+            var r = 3.2404542f * bigX - 1.5371385f * luminance - 0.4985314f * bigZ;
+            var g = -0.9692660f * bigX + 1.8760108f * luminance + 0.0415560f * bigZ;
+            var b = 0.0556434f * bigX - 0.2040259f * luminance + 1.0572252f * bigZ;
+
+            const float tolerance = -0.001f;
+            if (r < tolerance || g < tolerance || b < tolerance)
+                throw new ArgumentException($"x:{x}, y:{y} is outside the colour gamut");
+
+            var max = Math.Max(r, Math.Max(g, b));
+            if (max > 1f)
+            {
+                r /= max;
+                g /= max;
+                b /= max;
+            }
+
+            _r = Clamp(r);
+            _g = Clamp(g);
+            _b = Clamp(b);
+            HSI_IsValid = false;
+        }
+
+        private float[] GetXYZ()
+        {
+            return new[]
+            {
+                0.4124564f * _r + 0.3575761f * _g + 0.1804375f * _b,
+                0.2126729f * _r + 0.7151522f * _g + 0.0721750f * _b,
+                0.0193339f * _r + 0.1191920f * _g + 0.9503041f * _b
+            };
+        }
+
+        /// <summary>
+        /// CIE xy chromaticity; black gives the D65 white point.
+        /// </summary>
+        private float[] GetXY()
+        {
+            var xyz = GetXYZ();
+            var sum = xyz[0] + xyz[1] + xyz[2];
+            if (sum <= 0f)
+                return new[] { 0.3127f, 0.3290f };
+
+            return new[] { xyz[0] / sum, xyz[1] / sum };
+        }
+
+        /// <summary>
+        /// The Planckian locus in the CIE 1960 uv plane (Krystek's approximation, 1000..15000 K).
+        /// </summary>
+        private static float[] PlanckianUV(float t)
+        {
+            double T = t;
+            var u = (0.860117757 + 1.54118254e-4 * T + 1.28641212e-7 * T * T) / (1 + 8.42420235e-4 * T + 7.08145163e-7 * T * T);
+            var v = (0.317398726 + 4.22806245e-5 * T + 4.20481691e-8 * T * T) / (1 - 2.89741816e-5 * T + 1.61456053e-7 * T * T);
+            return new[] { (float)u, (float)v };
+        }
+
+        private static float SrgbToLinear(float v)
+        {
+            v = Clamp(v);
+            return v <= 0.04045f ? v / 12.92f : (float)Math.Pow((v + 0.055) / 1.055, 2.4);
+        }
+
         private static float Clamp(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
 
         private static int ToByte(float v) => (int)Math.Round(Clamp(v) * 255f);

@@ -68,7 +68,7 @@ public static class UIUtils
     /// <summary>
     /// Depth-first, parent before its descendants; the starting element itself is never yielded.
     /// </summary>
-    public static IEnumerable<T> Find<T>(Element element)
+    public static IEnumerable<T> Find<T>(this Element element)
     {
         foreach (var child in element.LogicalChildren)
         {
@@ -147,7 +147,7 @@ public static class UIUtils
     /// <summary>
     /// Returns the nearest ancestor of type T, never the element itself, or null.
     /// </summary>
-    public static T GetSuperParent<T>(Element element) where T : Element
+    public static T GetSuperParent<T>(this Element element) where T : Element
     {
         while (element?.Parent != null)
         {

@@ -193,7 +193,7 @@ namespace JaldaLin
 
 			// The bridge is expected to be idle outside this page, so leaving always resets the
 			// observer mode.
-			AckReceiver.Current.SetLightsObserverMode(Idle);
+			AckReceiver.Current.SetLightsObserverMode(LightsObserverMode.On);
 		}
 
 		/// <summary>
@@ -239,7 +239,7 @@ namespace JaldaLin
 
 				// Snapshot taken before downloading, so the result dialog can tell new firmwares
 				// from ones already present.
-				var existing = ProductRepository.GetAllFileFirmwares().Where(f => f.Type is not FirmwareType.BuiltIn).ToList();
+				var existing = ProductRepository.GetAllFileFirmwares().Where(f => !f.Type.IsResource()).ToList();
 
 				List<ProductFirmware> downloaded = null;
 
@@ -374,14 +374,15 @@ namespace JaldaLin
 
 			Logger.Info(TAG, $"working:{working}, waitingForRebooting:{waitingForRebooting}");
 
-			// Waiting for a reboot overrides both Working and Idle.
+			// A running broadcast slows the light polls (On2), idle keeps them normal (On); waiting
+			// for a reboot overrides both with polls every 5 s (Off).
 			var mode = working && !waitingForRebooting
-				? Working
-				: Idle;
+				? LightsObserverMode.On2
+				: LightsObserverMode.On;
 
 			if (waitingForRebooting)
 			{
-				mode = WaitingForLightsRebooting;
+				mode = LightsObserverMode.Off;
 			}
 
 			Logger.Info(TAG, $"mode:{mode}");

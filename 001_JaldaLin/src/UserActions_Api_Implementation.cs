@@ -56,13 +56,13 @@ namespace JaldaLin
         {
             if (program.IsFlash)
             {
-                if (program.FunctionType == ProgramFunction.Flash)
+                if (program.FunctionType == ProgramFunction.Program)
                     TransmitProgramHelper.TransmitProgram(program);
-                else if (program.FunctionType == ProgramFunction.Strobe)
+                else if (program.FunctionType == ProgramFunction.StrobeFlash)
                     TransmitProgramHelper.TransmitStrobe(program.Strobe);
-                TransmitProgramHelper.TransmitReleaseFlash(program);
+                TransmitProgramHelper.TransmitReleaseFlash(program, 0);
             }
-            else if (program.FunctionType == ProgramFunction.Hypnosis)
+            else if (program.FunctionType is ProgramFunction.TapSync or ProgramFunction.Blackout or ProgramFunction.Scene)
             {
                 TransmitProgramHelper.RunTileFunction(program);
             }
@@ -96,7 +96,7 @@ namespace JaldaLin
             var value = brightness / 100f;
             if (target.Type == TargetTypes.Logogram)
             {
-                MasterBrightnessHelper.SetMaster(value);
+                MasterBrightnessHelper.SetMaster(value, false);
             }
             else
             {
@@ -138,7 +138,7 @@ namespace JaldaLin
         public object GetBrightnessTargets()
         {
             var list = new List<TargetDto>();
-            var brightness = (float)Math.Round(MasterBrightnessHelper.GetMasterOrSubmaster(), 2);
+            var brightness = (float)Math.Round(MasterBrightnessHelper.GetMasterOrSubmaster(null), 2);
             var all = new TargetDto()
             {
                 Id = 0,

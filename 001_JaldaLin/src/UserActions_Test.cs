@@ -28,7 +28,7 @@ namespace JaldaLin
         }
         public object List()
         {
-            return UIUtils.Find(GetTopPage() as Page).Select(e => e.AutomationId).ToList();
+            return UIUtils.Find<Element>(GetTopPage() as Page).Select(e => e.AutomationId).ToList();
         }
         public void Start(string lang, bool smallTiles, bool namePages, float scaleFactor)
         {

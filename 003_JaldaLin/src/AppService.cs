@@ -16,7 +16,7 @@ namespace JaldaLin
     public static class Tiamat
     {
         static ITiamatService Current => SelmerelContainer.Current.Resolve<ITiamatService>();
-        public static void ShitHappens(Exception ex, string log = null)
+        public static void ShitHappens(this Exception ex, string log = null)
         {
             Current.ShitHappens(ex, log);
         }

@@ -265,5 +265,19 @@ namespace JaldaLin
         public const int FLOW_SET_CURRENT_LIGHTS_FOUND_PAGE = 10005;// showing found light on App ui
         public const int REQUEST_FLOW_SET_LIGHTS_INFO = 10006;
         public const int ENABLE_BLUE_MODE_BY_IR = 14002;
+
+        // The app uses the commands below but their firmware numbers are not in the app. Negative
+        // codes, as in the simulated bridge's Command, keep them apart from every known code.
+        public const int Standby = -10;
+        public const int Time1 = -11;
+        public const int AntennatestPosition = -12;
+        public const int AntennatestLed0Red = -13;
+        public const int AntennatestLed0Green = -14;
+        public const int AntennatestLed0Blue = -15;
+        public const int AntennatestTxAmplitude = -16;
+        public const int AntennatestSpectrum = -17;
+        public const int AntennatestGauge = -18;
+        public const int AntennatestBlinkDifference = -19;
+        public const int BluetoothFeatures = -20;
     }
 }

@@ -20,5 +20,7 @@ namespace JaldaLin
         BLACKOUT_2 = 2,
         [XmlEnum("3")]
         POWER_OFF_3 = 3,
+        [XmlEnum("4")]
+        Delayed = 4
     }
 }

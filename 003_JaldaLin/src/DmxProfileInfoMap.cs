@@ -33,12 +33,8 @@ namespace JaldaLin {
 			};
 			// A repeated profile never replaces the stored entry, so the first added info stays.
 			if (ContainsKey(profile)) {
-				if (profile == DmxProfile.i15_Effect_Mode_FIX || profile == DmxProfile.i16_Effect_Mode_RGB
-						|| profile == DmxProfile.Add1_Technology_DMX32_L64_1channel || profile == DmxProfile.Proof1
-						|| profile == DmxProfile.D14_CCT_GM_CRO_XY || profile == DmxProfile.D16_16bit_CCT_GM_C_XY) {
+				if (profile == DmxProfile.i15_Effect_Mode_FIX || profile == DmxProfile.i16_Effect_Mode_RGB) {
 					// effect modes intentionally appear twice -- once for Fix and once for RGB
-					// additional profiles appear in several drivers (last one wins)
-					// new 16-bit profile are common across drivers (last one wins)
 				} else {
 					// Any other repeated profile breaks into the debugger.
 					Debugger.Break();

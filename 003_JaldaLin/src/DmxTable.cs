@@ -50,5 +50,13 @@ namespace JaldaLin
         D_CCT_GM_CRO_XY_S_15 = 15,
         [XmlEnum("16")]
         D16_CCT_GM_C_XY_S_16 = 16,
+        [XmlEnum("17")]
+        DmxComponentWidescreen = 17,
+        [XmlEnum("18")]
+        DmxComponentHdFilliris = 18,
+        [XmlEnum("19")]
+        BlinderAndStrobe19_10_5_3 = 19,
+        [XmlEnum("20")]
+        RGBWA_15Channels = 20
     }
 }

@@ -10,6 +10,16 @@ namespace JaldaLin
   {
     private static Dictionary<string, EffectGroup> _repo;
 
+    /// <summary>
+    /// Values of Effect.SpeedMode: 1 for effects without speed (the static colours, which take a
+    /// crossfade instead), 2 for the random fades, whose speed is a fade-in time.
+    /// </summary>
+    public static class SpeedMode
+    {
+      public const int Disabled = 1;
+      public const int Fade = 2;
+    }
+
     static EffectsRepository()
     {
     }

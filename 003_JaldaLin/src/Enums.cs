@@ -38,7 +38,12 @@ namespace JaldaLin
     {
         Fast = 0,
         Normal = 1,
-        Slow = 2
+        Slow = 2,
+        Off = 3,
+        On = 4,
+        On2 = 5,
+        Initial = 6,
+        Update = 7
     }
 
     /// <summary>
@@ -57,7 +62,8 @@ namespace JaldaLin
     public enum ProductPlatform
     {
         Other = 0,
-        Esp32 = 1
+        Esp32 = 1,
+        Voll4 = 2
     }
 
     public enum ProductType
@@ -97,7 +103,21 @@ namespace JaldaLin
         [XmlEnum("15")]
         JP_15 = 15,
         [XmlEnum("255")]
-        DEFAULT_255 = 255
+        DEFAULT_255 = 255,
+        [XmlEnum("257")]
+        IC = 257,
+        [XmlEnum("258")]
+        ANZ = 258,
+        [XmlEnum("259")]
+        EULegacy = 259,
+        [XmlEnum("260")]
+        EU_AndroidLegacy = 260,
+        [XmlEnum("262")]
+        NorthLegacy = 262,
+        [XmlEnum("263")]
+        North_AndroidLegacy = 263,
+        [XmlEnum("264")]
+        RFXXX = 264
     }
 
     public enum TemperatureColor

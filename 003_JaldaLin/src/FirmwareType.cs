@@ -15,6 +15,8 @@ namespace JaldaLin
 
         FileLast = 4,
 
-        FileCustom = 5
+        FileCustom = 5,
+        CURRENT_TEST = 6,
+        byData = 7
     }
 }

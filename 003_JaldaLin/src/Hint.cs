@@ -20,6 +20,8 @@ namespace JaldaLin
         LayersRefresh,
         LayersTalkback,
         LayersFirmware,
-        ManageBridgesAddBridge
+        ManageBridgesAddBridge,
+        BrightnessSlider,
+        ConsiderSelectingColor
     }
 }

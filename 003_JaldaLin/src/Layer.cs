@@ -12,7 +12,11 @@ namespace JaldaLin
         [XmlEnum("1")]
         Added = 1,
         [XmlEnum("2")]
-        Volatile = 2
+        Volatile = 2,
+        [XmlEnum("3")]
+        Saved = 3,
+        [XmlEnum("4")]
+        ChildDefault = 4
     }
 
     /// <summary>
@@ -91,7 +95,9 @@ namespace JaldaLin
         [XmlEnum("26")]
         Beat = 26,
         [XmlEnum("-1")]
-        None = -1
+        None = -1,
+        [XmlEnum("27")]
+        Static = 27
     }
 
     /// <summary>
@@ -129,7 +135,19 @@ namespace JaldaLin
         RGB6 = 23,
         RGB7 = 24,
         Extra_ResetLayer = 254,
-        Extra_CopyLayer = 255
+        Extra_CopyLayer = 255,
+        CHANNEL = 25,
+        Priority = 26,
+        StartNod = 27,
+        EndNod = 28,
+        StartDist = 29,
+        EndDist = 30,
+        StartOffset = 31,
+        EndOffset = 32,
+        Highlight = 33,
+        Geometry = 34,
+        Tilt = 35,
+        Speedfine = 36
     }
 
     /// <summary>

@@ -12,7 +12,10 @@ namespace JaldaLin
         Undefined = 0,
         None = 1,
         Cancel = 2,
-        OK = 3
+        OK = 3,
+        Apply = 4,
+        Button2 = 5,
+        Ok2 = 6
     }
 
     public interface IPopup

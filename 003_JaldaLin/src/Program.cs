@@ -20,7 +20,11 @@ namespace JaldaLin
         [XmlEnum("4")]
         StrobeFlash = 4,
         [XmlEnum("5")]
-        Scene = 5
+        Scene = 5,
+        [XmlEnum("6")]
+        Autoprogram = 6,
+        [XmlEnum("7")]
+        Fader = 7
     }
 
     /// <summary>

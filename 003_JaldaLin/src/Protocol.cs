@@ -105,6 +105,11 @@ namespace JaldaLin
         battery_8V8  = 5,
         battery_11V4 = 6,
         UNDEFINED  = 255,
+        REMOVED = 7,
+        P3_1400_44_228 = 8,
+        P3_3600_66_220 = 9,
+        SONY_V_MOUNT_BATTERY = 10,
+        BATTERY_INFO_MAX = 11
     }
 
     public enum intext_batt_mode_e : byte
@@ -166,6 +171,9 @@ namespace JaldaLin
         B   = 1,
         BG  = 3,
         BGN = 7,
+        STANDARD_802_11b = 1,
+        STANDARD_802_11g = 2,
+        STANDARD_802_11n = 4
     }
     public enum WifiIpMode : int
     {
@@ -186,6 +194,12 @@ namespace JaldaLin
         STA   = 1,
         AP    = 2,
         Query = 255,
+        Blue = 4,
+        Ready = 8,
+        // Flag bits sent together with a mode; their firmware values are not in the app, so the
+        // next free bits are used.
+        WIFI_MODE_FLAG_SAVE = 16,
+        WIFI_MODE_FLAG_DEFAULT = 32
     }
     public enum UpdateInstruction
     {
@@ -201,7 +215,8 @@ namespace JaldaLin
         US        = 1,
         EU        = 2,
         None      = 3,
-        RU        = 4, 
+        RU        = 4,
+        Beta = 5 
     }
 
     /// <summary>
@@ -427,7 +442,9 @@ namespace JaldaLin
         IDENTIFY_NONE = 0x00,
         IDENTIFY_FLASHING = 0x01,
         IDENTIFY_CONSTANT_ON = 0x02,
-        IDENTIFY_SIREN = 0x04
+        IDENTIFY_SIREN = 0x04,
+        STANDALONE_IDENTIFY_MODE_ORIGINAL = 0x08,
+        STANDALONE_IDENTIFY_MODE_CUSTOM = 0x10
     }
 
     /// <summary>
@@ -443,7 +460,11 @@ namespace JaldaLin
         [XmlEnum("2")]
         A_SILENT_ALWAYS = 2,
         [XmlEnum("3")]
-        A_SILENT_NO_BLINKING = 3
+        A_SILENT_NO_BLINKING = 3,
+        [XmlEnum("4")]
+        THEFT_STATE_OFF = 4,
+        [XmlEnum("5")]
+        THEFT_STATE_HOST_O = 5
     }
 
     public enum standalone_identify_color_e : byte

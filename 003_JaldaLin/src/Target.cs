@@ -91,7 +91,27 @@ namespace JaldaLin
         [XmlEnum("313")]
         LoadPreset = 313,
         [XmlEnum("314")]
-        Logogram = 314
+        Logogram = 314,
+        [XmlEnum("400")]
+        Box = 400,
+        [XmlEnum("401")]
+        L21D = 401,
+        [XmlEnum("402")]
+        Led = 402,
+        [XmlEnum("403")]
+        SoloSet = 403,
+        [XmlEnum("404")]
+        Tuning = 404,
+        [XmlEnum("405")]
+        BlueToothTask = 405,
+        [XmlEnum("406")]
+        Wtc_Box = 406,
+        [XmlEnum("407")]
+        Wtc_Master = 407,
+        [XmlEnum("408")]
+        Wtc_MasterSlot = 408,
+        [XmlEnum("409")]
+        Wtc_Str100 = 409
     }
 
     /// <summary>

@@ -30,6 +30,7 @@ namespace JaldaLin
         Target = 1,
         Program = 2,
         Brightness = 3,
-        Identify = 4
+        Identify = 4,
+        Edit = 5
     }
 }

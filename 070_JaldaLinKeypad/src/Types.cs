@@ -51,6 +51,8 @@ namespace JaldaLin.Keypad
 		Digit_0,
 		ENTER,
 		Action_HELP,
+		LAYER,
+		PRESET
 	}
 
 	public enum Part

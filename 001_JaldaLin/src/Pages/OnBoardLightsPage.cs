@@ -27,8 +27,8 @@ public static class OnBoardLightsHelper
         var payload = $"{oldPin:x8}{newPin:x8}{encodedName}";
 
         var cmd = new BoxCommand();
-        cmd.AddParam((int)CommandId.ChangeLightNames, payload);
-        cmd.AddTarget(TargetFactory.Create(TargetTypes.LocalAddress, 0));
+        cmd.AddParam(BoxCommandParam.CHANGE_LIGHT_NAME, payload);
+        cmd.AddTarget(TargetFactory.Create(TargetTypes.Box, 0));
 
         // The current transmission is stopped before the new command is sent. Both calls take true
         // and 1500, while Stop passes 0.

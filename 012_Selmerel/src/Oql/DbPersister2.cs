@@ -640,7 +640,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     /// </summary>
     private object GetEnumValue(object value, PropertyInfo info)
     {
-        var builder = new PersisterSqlCodeDomBuilder(typeof(T));
+        var builder = SqlDomBuilder;
         return builder.IsUseEnumValue(info)
             ? Enum.ToObject(info.PropertyType, Convert.ToInt32(value))
             : Enum.Parse(info.PropertyType, value.ToString());

@@ -22,9 +22,8 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
     public ServiceInfoPersister(
         DatabaseInfo dbInfo
     ) : base(
-        dbInfo: null)
+        dbInfo: dbInfo)
     {
-        // The base class is given null; setting the database info here overrides that.
         DbInfo = dbInfo;
     }
 

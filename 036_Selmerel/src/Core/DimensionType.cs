@@ -25,4 +25,9 @@ public enum DimensionType
     AllDateTime = Date + Time + Week + Month + Quarter + Year,
     LookupTable = 1024,
     Composite = 2048,
+    Flexible = 4096,
+    InferredMember = 8192,
+    Scd1 = 16384,
+    Scd2 = 32768,
+    Scd4 = 65536,
 }

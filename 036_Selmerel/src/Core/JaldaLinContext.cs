@@ -237,6 +237,7 @@ public static class JaldaLinContext
                 case ProductType.Agent:
                 case ProductType.AiServer:
                 case ProductType.AiApiProxy:
+                case ProductType.Landlord:
                     return true;
 
                 default: 

@@ -262,16 +262,7 @@ namespace JaldaLin
             {
                 light.DmxPixels = DmxPixels;
             }
-            // The universe table needs pixel mode, so it falls back to Lite. This uses the pixel
-            // value decided just above, so it must come after that step.
-            if ((light.DmxPixels == DmxPixels.ONE_0) && (DmxTable == DmxTable.DmxTableUniverse))
-            {
-                light.DmxTable = DmxTable.DmxTableLite;
-            }
-            else
-            {
-                light.DmxTable = DmxTable;
-            }
+            light.DmxTable = DmxTable;
             light.DmxStrobe = DmxStrobe;
             light.DmxFail = DmxFail;
             light.AcFailure = AcFail;

@@ -29,7 +29,7 @@ namespace JaldaLin
             // Remembers the timestamp of the backup just written.
             SelmerelPref.last_autobackup_timestamp = BackupManager.CreateBackup(SelmerelFileTools.GenerateBackupFilePath(), "Auto Backup", false, true).timestamp;
         }
-        public static JaldaLin.Backup.jaldalin_backup CreateBackup(string destinationPath, string name, bool withRuntime, bool autobackup = false)
+        public static JaldaLin.Backup.jaldalin_backup CreateBackup(string destinationPath, string name, bool withRuntime = false, bool autobackup = false)
         {
             var xmlBackup = BackupWriter.Create(name, withRuntime, autobackup);
             XmlSerializer xml = new XmlSerializer(typeof(JaldaLin.Backup.jaldalin_backup));
@@ -43,7 +43,7 @@ namespace JaldaLin
             }
             return xmlBackup;
         }
-        public static BackupInfo ReadXml(Stream stream, BackupMode load_mode, BackupMode overwrite_mode, List<ProgramPage> programPages = null)
+        public static BackupInfo ReadXml(Stream stream, BackupMode load_mode = BackupMode.NONE, BackupMode overwrite_mode = BackupMode.NONE, List<ProgramPage> programPages = null)
         {
             JaldaLin.Backup.jaldalin_backup backup;
             // Disposing the reader also closes the caller's stream.

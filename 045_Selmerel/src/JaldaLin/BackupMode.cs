@@ -20,6 +20,7 @@ namespace JaldaLin
         /// <summary>
         /// 0xffff &amp; ~0x8 = 0xfff7.
         /// </summary>
-        ALL_EXCEPT_RADIO_PIN = ALL & ~RADIOPIN
+        ALL_EXCEPT_RADIO_PIN = ALL & ~RADIOPIN,
+        PIN = 1 << 7
     }
 }

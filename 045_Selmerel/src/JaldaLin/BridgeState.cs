@@ -12,7 +12,8 @@ namespace JaldaLin
         Broadcasted,
         ReadyForReboot,
         Rebooting,
-        Rebooted
+        Rebooted,
+        Completed
     }
 
     public enum FirmwareBroadcastResultState

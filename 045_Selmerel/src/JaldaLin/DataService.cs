@@ -1854,7 +1854,10 @@ namespace JaldaLin
 			Brightness,
 			Selection,
 			Identify,
-			Deleted
+			Deleted,
+			Full,
+			FullUpdate,
+			DontCalculateBrightnessForWtcBoxes
 		}
 
 		public event Action<List<ITarget>, TargetUpdateType> TargetsUpdated;

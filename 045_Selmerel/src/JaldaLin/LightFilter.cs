@@ -322,15 +322,14 @@ namespace JaldaLin
                     switch (other)
                     {
                         case OtherTypes.InputDetecting:
-                            o = dmxInputSelect.InputSelect != DmxInputSelect.Values.AutoOfCrmxMain;
+                            o = dmxInputSelect.InputSelect != DmxInputSelect.AUTO;
                             break;
                         case OtherTypes.APPControled:
-                            o = dmxInputSelect.InputSelect != DmxInputSelect.Values.App
-                                && dmxInputSelect.InputSelect != DmxInputSelect.Values.AppRF;
+                            o = dmxInputSelect.InputSelect != DmxInputSelect.REMOTE
+                                && dmxInputSelect.InputSelect != DmxInputSelect.SELMEREL_WIRELESS_DMX;
                             break;
                         case OtherTypes.CRMXControled:
-                            o = dmxInputSelect.InputSelect != DmxInputSelect.Values.Crmx
-                                && dmxInputSelect.InputSelect != DmxInputSelect.Values.CrmxAndAlarm;
+                            o = dmxInputSelect.InputSelect != DmxInputSelect.CRMX;
                             break;
                         case OtherTypes.ActiveAlarm:
                             o = !light.IsArmed;

@@ -12,7 +12,8 @@ namespace JaldaLin
         RuntimeScanFlags,
         RuntimeBatteryUpdate,
         RuntimeEsp32Uuid,
-        RuntimeState
+        RuntimeState,
+        NODE_STATUS
     }
 
     /// <summary>
@@ -26,6 +27,14 @@ namespace JaldaLin
         Connecting = 4,
         Connected = 8,
         Disconnecting = 16,
+        Available = 32,
+        Busy = 64,
+        ConnectedAsBluetooth = 128,
+        Guessed = 256,
+        Paired = 512,
+        Pairing = 1024,
+        ReadingFirmware = 2048,
+        Tappable = 4096
     }
 
     public enum BridgeActionType

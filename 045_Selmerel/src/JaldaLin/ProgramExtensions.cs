@@ -7,11 +7,9 @@ namespace JaldaLin {
             switch (program.FunctionType) {
                 case ProgramFunction.Blackout:
                     return Localization.Current.program_tile_blackout;
-                case ProgramFunction.None:
-                    return string.Empty;
                 case ProgramFunction.TapSync:
-                    // The tap-sync label carries the current BPM on a second line. None and
-                    // unknown functions give an empty label.
+                    // The tap-sync label carries the current BPM on a second line. Other
+                    // functions give an empty label.
                     return Localization.Current.program_tile_tapsync + "\n" + TapSyncHelper.GetBPM();
 
                 case ProgramFunction.StrobeFlash:

@@ -226,6 +226,14 @@ namespace JaldaLin
         }
 
         /// <summary>
+        /// The tapping target of a set with the given control, carrying the caption the lights show.
+        /// </summary>
+        public static ITarget GetTarget(TARGET_SET set, string caption)
+        {
+            return GetTarget((int)set, caption);
+        }
+
+        /// <summary>
         /// A Uuid target is addressed by LightUuid alone. IsSystemCommand stays false.
         /// </summary>
         public static ITarget Create(long uuid)

@@ -41,12 +41,30 @@ namespace JaldaLin {
             public const int Name = 6;
             public const int TypeName = 9;
             public const int Position = 10;
+
+            public static string GetImageName(int value) {
+                switch (value) {
+                    case Name: return "icon_sort_alphabet.png";
+                    case TypeName: return "icon_sort_model.png";
+                    case Position: return "icon_sort_position.png";
+                    default: throw new Exception(string.Format("Unknown sort value:{0}", value));
+                }
+            }
         }
 
         public static class TargetType {
             public const int SyncSet = 1;
             public const int FlowSet = 5;
             public const int IndividualLights = 0;
+
+            public static string GetImageName(int value) {
+                switch (value) {
+                    case SyncSet: return "icon_target_syncset.png";
+                    case FlowSet: return "icon_target_flowset.png";
+                    case IndividualLights: return "icon_target_individual.png";
+                    default: throw new Exception(string.Format("Unknown target type value:{0}", value));
+                }
+            }
         }
 
         const int DefaultSortType = TargetFilter.Sorting.Position;

@@ -29,5 +29,6 @@ namespace Selmerel.RulesEngine
         IsNot = 20,
         NotLessThanEqual = 21,
         NotGreaterThan = 22,
+        In = 23,
     }
 }

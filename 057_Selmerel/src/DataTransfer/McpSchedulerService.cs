@@ -1451,6 +1451,90 @@ public partial class McpSchedulerService : McpServiceServer
             out deployment, out archiveStartItem, out errorResponse);
     }
 
+    /// <summary>
+    /// Matches deployments whose name equals or contains the name fragment (case-insensitive).
+    /// Returns false when none match, so the caller falls back to a cross match; returns true with
+    /// an error response when several match.  The file name fragment becomes the archive start item.
+    /// </summary>
+    private bool TryResolveByName(
+        string deploymentNameFragment,
+        string? fileNameFragment,
+        Deployment[] allDeployments,
+        out Deployment? deployment,
+        out string? archiveStartItem,
+        out McpToolResponse? errorResponse)
+    {
+        deployment       = null;
+        archiveStartItem = null;
+        errorResponse    = null;
+
+        var matches = allDeployments
+            .Where(d => d.Name != null && d.Name.Contains(deploymentNameFragment, StringComparison.OrdinalIgnoreCase))
+            .ToArray();
+
+        if (matches.Length == 0)
+        {
+            return false;
+        }
+
+        if (matches.Length > 1)
+        {
+            // An exact name match wins over partial matches.
+            var exact = matches.Where(d => d.Name.Equals(deploymentNameFragment, StringComparison.OrdinalIgnoreCase)).ToArray();
+            if (exact.Length != 1)
+            {
+                errorResponse = BuildErrorResponse(
+                    $"Multiple deployments match '{deploymentNameFragment}'. Please be more specific. " +
+                    $"Matches: {string.Join(", ", matches.Select(d => $"{d.Name} (ID: {d.Id})"))}");
+                return true;
+            }
+            matches = exact;
+        }
+
+        deployment       = matches[0];
+        archiveStartItem = string.IsNullOrWhiteSpace(fileNameFragment) ? null : fileNameFragment;
+        return true;
+    }
+
+    /// <summary>
+    /// Matches the fragment against the archive file name of each deployment (case-insensitive).
+    /// Exactly one match resolves the deployment and the whole archive runs; otherwise an error
+    /// response is set and false is returned.
+    /// </summary>
+    private bool TryCrossMatch(
+        string fragment,
+        Deployment[] allDeployments,
+        out Deployment? deployment,
+        out string? archiveStartItem,
+        out McpToolResponse? errorResponse)
+    {
+        deployment       = null;
+        archiveStartItem = null;
+        errorResponse    = null;
+
+        var matches = allDeployments
+            .Where(d => !string.IsNullOrEmpty(d.ClusterArchiveFilePath)
+                     && Path.GetFileName(d.ClusterArchiveFilePath).Contains(fragment, StringComparison.OrdinalIgnoreCase))
+            .ToArray();
+
+        if (matches.Length == 0)
+        {
+            errorResponse = BuildErrorResponse($"No deployment found matching '{fragment}'");
+            return false;
+        }
+
+        if (matches.Length > 1)
+        {
+            errorResponse = BuildErrorResponse(
+                $"Multiple deployments match '{fragment}'. Please be more specific. " +
+                $"Matches: {string.Join(", ", matches.Select(d => $"{d.Name} (ID: {d.Id})"))}");
+            return false;
+        }
+
+        deployment = matches[0];
+        return true;
+    }
+
     /// <summary>Loads all deployments from the server, or an empty array when none are returned.</summary>
     private Deployment[] LoadAllDeployments() =>
         Host.Admin.LoadDeployments().Result ?? Array.Empty<Deployment>();

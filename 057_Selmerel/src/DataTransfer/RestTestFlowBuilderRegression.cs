@@ -56,7 +56,7 @@ namespace Selmerel.DataTransfer
             // The constant's element is added to Input_2 and marked as the primary key for
             // matching.
             var referencedId = reconcileItemData.AddElement(pathOfReferencedId, constId.OutboundMeta.Elements[0], null);
-            referencedId.IsPrimaryKey = true;
+            ((IMetaElementWithSettableKey)referencedId).IsPrimaryKey = true;
 
             foreach (IMetaObject obj in restItemData.OutboundMeta.Referenced[STR_Output].Referenced)
             {

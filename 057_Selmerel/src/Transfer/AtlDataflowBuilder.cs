@@ -97,6 +97,12 @@ namespace Selmerel.Transfer
 
         protected AtlDataset CurrentDataset { get; private set; }
 
+        /// <summary>
+        /// The dataset that was current before the last dataset was added: the left side of a join
+        /// or union, whose right side is read just before it.
+        /// </summary>
+        protected AtlDataset PreviousDataset { get; private set; }
+
         public string CurrentDatasetName => CurrentDataset?.Name;
 
         protected FlowDocumentItemAction CurrentAction { get; private set; }
@@ -266,7 +272,7 @@ namespace Selmerel.Transfer
                 visualizationAction.previewType = analyticsContext.PreviewType;
             }
 
-            _dataflow.AddAction(action, analyticsContext.ActionName);
+            _dataflow.AddAction(action, analyticsContext.ActionName, true);
 
             AddMaps(action.ItemData as IHasLayout);
             AddPrerequisites(action.ItemData);
@@ -306,7 +312,7 @@ namespace Selmerel.Transfer
         {
             if (itemData is INeedsDependentVariable depVarItemData)
             {
-                ((IHasLayout)itemData).Layout.Fields[depVarItemData.Yindex].IsDependent = true;
+                ((IHasLayout)itemData).Layout.Fields[depVarItemData.DependentVariableIndex].IsDependent = true;
             }
 
             if (itemData is INeedsTimeSeriesVariable timeSeriesItemData)
@@ -328,15 +334,12 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataDestinationExcel)CurrentAction.ItemData;
             var atlFileInfo = (AtlExcelFileInfo)command.FileInfo;
 
-            itemData.FilePath = atlFileInfo.FilePath.Path.Value.ToString();
+            itemData.FilePath = atlFileInfo.FilePath.ComputedValue?.ToString();
             var excelLayout = (ExcelLayout)itemData.Layout;
             itemData.FirstRowContainsHeaders = true;
-            itemData.Worksheet = atlFileInfo.Worksheet?.Value?.ToString();
+            itemData.Worksheet = atlFileInfo.Worksheet?.ComputedValue?.ToString();
             excelLayout.WriterOptions.StartAddress = atlFileInfo.StartAddress?.Value?.ToString();
-            if (atlFileInfo.FilePath is AtlDestinationFilePath destinationFile)
-            {
-                excelLayout.WriterOptions.Append = destinationFile.IsAppend;
-            }
+            excelLayout.WriterOptions.Append = atlFileInfo.IsAppend;
         }
 
         public override void WriteToDelimited(AtlWriteToDelimited command)
@@ -348,16 +351,13 @@ namespace Selmerel.Transfer
             var atlFileInfo = (AtlDelimitedFileInfo)command.FileInfo;
             var fileDelimiters = atlFileInfo.FileDelimiters ?? FileDelimiters.GetDefaultDelimiters();
 
-            itemData.FilePath = atlFileInfo.FilePath.Path.Value.ToString();
+            itemData.FilePath = atlFileInfo.FilePath.ComputedValue?.ToString();
             itemData.FirstRowContainsHeaders = true;
             itemData.FieldDelimiter = fileDelimiters.GetColumnDelimiterValue();
             itemData.RecordDelimiter = fileDelimiters.GetRowDelimiterValue();
 
             var delimitedLayout = (DelimitedLayout)itemData.Layout;
-            if (atlFileInfo.FilePath is AtlDestinationFilePath destinationFile)
-            {
-                delimitedLayout.WriterOptions.Append = destinationFile.IsAppend;
-            }
+            delimitedLayout.WriterOptions.Append = atlFileInfo.IsAppend;
         }
 
         public override void WriteToRecordLevelLog(AtlWriteToRecordLevelLog command)
@@ -379,7 +379,7 @@ namespace Selmerel.Transfer
                 };
             }
 
-            actionItemData.FilePath = new FilePath(recordLevelFileInfo.FilePath.Path.Value.ToString(), true);
+            actionItemData.FilePath = new SharedResourceFilePath(recordLevelFileInfo.FilePath.ComputedValue?.ToString());
             // A null limit converts to 0.
             actionItemData.StopAfterErrorCount = Convert.ToInt32(recordLevelFileInfo.Limit.Value);
             actionItemData.LogLevel = GetLogType();
@@ -448,12 +448,12 @@ namespace Selmerel.Transfer
 
             void PopulateSourceParameters()
             {
-                var parametersProcessor = new ActionParameterProcessor(itemData, DesignerContext?.DocumentContext);
+                var parametersProcessor = new ActionParameterProcessor((IHasResolvableParameters)itemData, DesignerContext?.DocumentContext);
                 var parameters = parametersProcessor.BuildParameters();
 
                 command.Parameters.ForEach(parameter =>
                 {
-                    string title = parameter.Name.Expression.Token;
+                    string title = parameter.Name.Token;
                     string value = (parameter.Value.Expression as AeConstant)?.Value.ToString();
                     var path = new ObjectPath(parametersProcessor.Meta.Name + "." + title);
                     path.Validate(parametersProcessor.Meta);
@@ -516,7 +516,7 @@ namespace Selmerel.Transfer
 
                 layout.Fields.Add(field);
 
-                _dataflow.AddMap(GetMapForPaths(path, $"{layout.Name}.{field.Name}"), AutoMapperMatchType.FuzzyMatch);
+                _dataflow.AddMap(GetMapForPaths(path, $"{layout.Name}.{field.Name}"), null, AutoMapperMatchType.FuzzyMatch).Wait();
             }
         }
 
@@ -633,6 +633,7 @@ namespace Selmerel.Transfer
 
             void UpdateCurrentDataset()
             {
+                PreviousDataset = CurrentDataset;
                 CurrentDataset = dataset;
             }
         }
@@ -681,7 +682,7 @@ namespace Selmerel.Transfer
             field.Header = destinationColumn.Header?.Token ?? field.Name;
 
             // A missing index converts to 0, which inserts the new column first.
-            layout.Fields.Insert(Convert.ToInt32(destinationColumn.Index?.Index?.Value), field);
+            layout.Fields.Insert(Convert.ToInt32(destinationColumn.Index?.Value), field);
 
             AddAndUpdateCurrentDataset(command.DestinationDataset?.Token);
         }
@@ -866,11 +867,17 @@ namespace Selmerel.Transfer
         /// </summary>
         public override void Join(AtlJoin command)
         {
-            var leftDatasetName = command.LeftDataset.Name.Value.Token;
-            var rightDatasetName = command.RightDataset.Name.Value.Token;
+            // The data source has just been read. Read into a dataset of its own, it is the current
+            // dataset and the join's left side is the dataset that was current before it; read
+            // without one, it is the current action and the current dataset is the left side.
+            var rightAction = command.DataSource.DestinationDataset?.Token == null ? CurrentAction : null;
+            var leftDatasetName = rightAction == null ? PreviousDataset?.Name : CurrentDatasetName;
+            var rightDatasetName = rightAction?.Name ?? command.DataSource.DestinationDataset.Token;
 
             var leftDataset = GetDatasetLastActionWithPassthroughAttached(leftDatasetName);
-            var rightDataset = GetDatasetLastActionWithPassthroughAttached(rightDatasetName);
+            var rightDataset = rightAction == null
+                ? GetDatasetLastActionWithPassthroughAttached(rightDatasetName)
+                : AddPassthroughToAction(rightAction);
 
             // Throws only when neither side has a layout. A join with just one layout-bearing side
             // is allowed through.
@@ -881,7 +888,7 @@ namespace Selmerel.Transfer
 
             // The join is wired from the left passthrough by name and from the right passthrough
             // action.
-            CurrentAction = _dataflow.AddJoin(leftDataset.Name, rightDataset, new FlowDocumentTransaction());
+            CurrentAction = _dataflow.AddJoin(leftDataset.Name, rightDataset, new FlowDocumentTransaction()).Result;
             ResetMetaWithActionRename();
 
             var itemData = (DataflowItemDataRelationalJoin)CurrentAction.ItemData;
@@ -908,10 +915,10 @@ namespace Selmerel.Transfer
                 }
 
                 //If we did not throw exception in above code then it means there are at most 3 keys which could be used for join 
-                command.JoinKeys = new AtlSelectedJoinKeys();
+                command.JoinKeys = new AtlSelectedKeys();
                 similarJoinColumns.ForEach(item =>
                 {
-                    command.JoinKeys.Nodes.Add(new AtlJoinKey(new AeIdentifier(item.Name)));
+                    command.JoinKeys.Nodes.Add(new AtlKey(new AeIdentifier(item.Name)));
                 });
             }
             else
@@ -921,7 +928,7 @@ namespace Selmerel.Transfer
                 command.JoinKeys.Nodes.Where(IsDataTypeNotMatching)
                     .ForEach(key =>
                     {
-                        throw new AtlException(EditorTextRange.CreateRange(key.LeftJoinKey.Column.Name.Value.TextRange, key.RightJoinKey.Column.Name.Value.TextRange),
+                        throw new AtlException(EditorTextRange.CreateRange(key.LeftSelectedKey.Column.Name.TextRange, key.RightSelectedKey.Column.Name.TextRange),
                             Messages.KeysDataTypeShouldBeSame.Text);
                     });
             }
@@ -929,8 +936,8 @@ namespace Selmerel.Transfer
             //If we are not throwing exception then it means about code has taken care of all the situations
             itemData.JoinKeys.AddRange(command.JoinKeys.Nodes.Select(key =>
             {
-                var leftKeyName = key.LeftJoinKey.Column.Name.Text;
-                var rightKeyName = key.RightJoinKey.Column.Name.Text;
+                var leftKeyName = key.LeftSelectedKey.Column.Name.Token;
+                var rightKeyName = key.RightSelectedKey.Column.Name.Token;
                 var dataflowMaps = _dataflow.Maps.GetMapsBySource();
 
                 var leftMap = dataflowMaps[((INamed)leftDataset.ItemData).Name + "." + leftKeyName].First();
@@ -943,12 +950,12 @@ namespace Selmerel.Transfer
                 };
             }));
 
-            bool IsDataTypeNotMatching(AtlJoinKey key)
+            bool IsDataTypeNotMatching(AtlKey key)
             {
                 var leftKey = leftDatasetFields
-                    .FirstOrDefault(field => field.Name == key.LeftJoinKey.Column.Name.Text);
+                    .FirstOrDefault(field => field.Name == key.LeftSelectedKey.Column.Name.Token);
                 var rightKey = rightDatasetFields
-                    .FirstOrDefault(field => field.Name == key.RightJoinKey.Column.Name.Text);
+                    .FirstOrDefault(field => field.Name == key.RightSelectedKey.Column.Name.Token);
 
                 var dataTypesMatch = leftKey?.DataType == rightKey?.DataType;
                 return !dataTypesMatch;
@@ -956,7 +963,7 @@ namespace Selmerel.Transfer
 
             void ThrowMultipleKeysWithTheSameNameException(int similarColumnsCount)
             {
-                var textRange = EditorTextRange.CreateRange(command.LeftDataset.Name.Value.TextRange, command.RightDataset.Name.Value.TextRange);
+                var textRange = EditorTextRange.CreateRange(CurrentCommandTextRange, command.DataSource.TextRange);
 
                 //Some key columns found but there are more than 3 of them. We can only have composite keys of at max length = 3
                 var exceptionMessage = similarColumnsCount > 3 ? Messages.MultipleKeysWithSameNameFound.Text : Messages.KeysWithSameNameNotFound.Text;
@@ -1012,7 +1019,7 @@ namespace Selmerel.Transfer
                 passthruLayout.Fields.Add(recordField);
                 passthruMapperField.Name = aggregateLayout.GetUniqueName(passthruMapperField.Name);
                 AddFieldToAggregateFields(passthruMapperField);
-                _dataflow.AddMap(GetMapForPaths($"{passthruLayout.Name}.{uniqueName}", $"{CurrentAction.Name}.{passthruMapperField.Name}"), AutoMapperMatchType.FuzzyMatch);
+                _dataflow.AddMap(GetMapForPaths($"{passthruLayout.Name}.{uniqueName}", $"{CurrentAction.Name}.{passthruMapperField.Name}"), null, AutoMapperMatchType.FuzzyMatch).Wait();
             });
 
             void AddFieldToAggregateFields(AggregateMapperField field)
@@ -1095,7 +1102,7 @@ namespace Selmerel.Transfer
 
             // Called after the conditions are added, so the route rebuilds its outbound nodes
             // before branches are attached to them by name.
-            itemData.ActionModified();
+            itemData.ActionModified(null);
 
             outboundPath.ForEach(item =>
             {
@@ -1104,7 +1111,7 @@ namespace Selmerel.Transfer
                 CurrentAction = routeAction;
                 var newAction = InsertAndAutoMapAction("Passthru2", item);
                 var name = item == "Default" ? command.DefaultRule.Dataset.Token : item;
-                AddDataset(new AtlDataset(name, newAction));
+                AddDataset(new AtlDataset(name, newAction, null));
             });
 
             CurrentAction = initialAction; 
@@ -1116,7 +1123,7 @@ namespace Selmerel.Transfer
         /// group by group. Group i maps to inbound node "Input_i", and its column expressions map
         /// in order onto the output columns. The key maps into every group.
         /// </summary>
-        public override void Normalize(AtlNormalize command)
+        public override void Stack(AtlStack command)
         {
             CurrentAction = InsertAndAutoMapAction("Passthru2"); // auto-map
 
@@ -1133,11 +1140,9 @@ namespace Selmerel.Transfer
 
             itemDataNormalize.MappingGroupCount = command.GroupMappings;
 
-            itemDataNormalize.Layout.Fields.Add(GetNewField(command.Key));
-
             command.Columns.Nodes?.ForEach(outputColumn => itemDataNormalize.Layout.Fields.Add(GetNewField(outputColumn)));
 
-            command.Values.Nodes.ForEach(value => value.Nodes.ForEach(expressions =>
+            command.ValueGroups.Nodes.ForEach(value => value.Nodes.ForEach(expressions =>
             {
                 int inputColIndex = 0;
                 string sourceMetaName = string.Empty;
@@ -1160,13 +1165,10 @@ namespace Selmerel.Transfer
                         sourcePath = CurrentAction.Name + "." + expr.Expression.Expression;
                     }
 
-                    string targetPath = $"{normalizeAction.Name}.{sourceMetaName}." + command.Columns.Nodes?[inputColIndex++].Name.Value.Token;
+                    string targetPath = $"{normalizeAction.Name}.{sourceMetaName}." + command.Columns.Nodes?[inputColIndex++].Name.Token;
                     _maps.Add(GetMapForPaths(sourcePath, targetPath));
                 }
 
-                string sourceKeyPath = CurrentAction.Name + "." + command.Key.Name.Value.Token;
-
-                _maps.Add(GetMapForPaths(sourceKeyPath, $"{normalizeAction.Name}.{sourceMetaName}.{command.Key.Name.Value.Token}"));
                 metaIndex++;
             }));
 
@@ -1180,24 +1182,23 @@ namespace Selmerel.Transfer
             return new RecordField { Name = name, Expression = expr.Expression.Expression };
         }
 
-        public override void LookUp(AtlLookUp command)
+        public void LookUp(AtlColumn destinationColumn, AtlExpression lookUpExpression, AeIdentifier destinationDataset)
         {
             var layout = GetLayoutForNewActionTemplate("Passthru2");
 
             BaseField GetField()
             {
-                var destinationColumn = command.DestinationColumn;
                 var field = layout.CreateField();
-                field.Name = destinationColumn.Name.Value.Token;
-                field.Expression = command.LookUpExpression.GetExpressionText();
-                field.DataType = GetExpressionReturnType(command.LookUpExpression.Expression);
+                field.Name = destinationColumn.Name.Token;
+                field.Expression = lookUpExpression.GetExpressionText();
+                field.DataType = GetExpressionReturnType(lookUpExpression.Expression);
                 return field;
             }
 
             BaseField field = GetField();
             layout.Fields.Add(field);
 
-            AddAndUpdateCurrentDataset(command.DestinationDataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(destinationDataset?.Token);
         }
 
         /// <summary>
@@ -1207,18 +1208,26 @@ namespace Selmerel.Transfer
         /// </summary>
         public override void Union(AtlUnion command)
         {
-            var datasetsTextRange = EditorTextRange.CreateRange(command.LeftDataset.TextRange, command.RightDataset.TextRange);
+            // The right dataset has just been read. Read into a dataset of its own, it is the current
+            // dataset and the left one is the dataset that was current before it; read without one,
+            // it is the current action and the current dataset is the left one.
+            var rightAction = command.RightDataset.DestinationDataset?.Token == null ? CurrentAction : null;
+            var leftDatasetName = rightAction == null ? PreviousDataset?.Name : CurrentDatasetName;
+            var rightDatasetName = command.RightDataset.DestinationDataset?.Token;
+            var datasetsTextRange = EditorTextRange.CreateRange(CurrentCommandTextRange, command.RightDataset.TextRange);
 
             // The left dataset with a passthrough attached becomes current, so the union is
             // inserted after it and takes it as its first input.
-            CurrentAction = GetDatasetLastActionWithPassthroughAttached(command.LeftDataset.Name.Text);
+            CurrentAction = GetDatasetLastActionWithPassthroughAttached(leftDatasetName);
 
             GetLayoutForNewActionTemplate("Union");
             if (CurrentAction == null) return;
 
             var itemData = (DataflowItemDataUnion)CurrentAction.ItemData;
 
-            var unionOutboundAction = GetDatasetLastActionWithPassthroughAttached(command.RightDataset.Name.Text);
+            var unionOutboundAction = rightAction == null
+                ? GetDatasetLastActionWithPassthroughAttached(rightDatasetName)
+                : AddPassthroughToAction(rightAction);
             // The second referenced inbound meta is the right-hand input. A union without one
             // cannot take the right dataset.
             var referencedRightMeta = itemData.InboundMeta.Referenced.OfType<IMetaObject>().Skip(1).FirstOrDefault();
@@ -1259,15 +1268,15 @@ namespace Selmerel.Transfer
 
                 IEnumerable<IMetaElement> GetDatasetFields(string datasetName)
                 {
-                    return GetDatasetLastAction(datasetName)
+                    return (datasetName == null ? rightAction : GetDatasetLastAction(datasetName))
                         .OutboundMeta.Elements.OfType<IMetaElement>().ToList();
                 }
 
-                var leftDatasetField = GetDatasetFields(command.LeftDataset.Name.Text)
+                var leftDatasetField = GetDatasetFields(leftDatasetName)
                         .Where(item => unionFields.Contains(item.Name))
                         .OrderBy(item => item.Name);
 
-                var rightDatasetField = GetDatasetFields(command.RightDataset.Name.Text)
+                var rightDatasetField = GetDatasetFields(rightDatasetName)
                     .Where(item => unionFields.Contains(item.Name))
                     .OrderBy(item => item.Name);
 
@@ -1291,23 +1300,23 @@ namespace Selmerel.Transfer
         /// name, and it is mapped from the current action to the "PivotAndKeys" node. Explicit
         /// output names are added as string fields after the keys.
         /// </summary>
-        private DataflowItemDataDenormalize DeNormalizeBase(AtlDeNormalizeBase command, FlowDocumentItemAction deNormalizeAction)
+        private DataflowItemDataDenormalize DeNormalizeBase(AtlUnstackBase command, FlowDocumentItemAction deNormalizeAction)
         {
             var itemDataDenormalize = (DataflowItemDataDenormalize)deNormalizeAction.ItemData;
 
             foreach (var column in command.Keys.Nodes)
             {
                 itemDataDenormalize.Layout.Fields.Add(GetNewField(column));
-                itemDataDenormalize.KeyFieldNames.Add(column.Name.Value.Token);
+                itemDataDenormalize.KeyFieldNames.Add(column.Name.Token);
 
-                _maps.Add(GetMapForPaths(CurrentAction.Name + "." + column.Name.Value.Token, $"{deNormalizeAction.Name}.{"PivotAndKeys"}.{column.Name.Value.Token}"));
+                _maps.Add(GetMapForPaths(CurrentAction.Name + "." + column.Name.Token, $"{deNormalizeAction.Name}.{"PivotAndKeys"}.{column.Name.Token}"));
             }
 
-            if (command.Output == null)
+            if (command.Output.Nodes.Count == 0)
                 return itemDataDenormalize;
 
             var outputDestination = command.Output.Nodes;
-            itemDataDenormalize.Layout.Fields.AddRange(outputDestination.Select(output => GetNewField(new AtlDestinationColumn(new AeIdentifier(output.Constant.Value.ToString())))));
+            itemDataDenormalize.Layout.Fields.AddRange(outputDestination.Select(output => GetNewField(new AtlColumn(new AeIdentifier(output.Name.Token)))));
 
             return itemDataDenormalize;
         }
@@ -1317,13 +1326,13 @@ namespace Selmerel.Transfer
         /// dataset. The pending list is cleared afterwards, so _maps never carries maps into the
         /// next command.
         /// </summary>
-        private void AddMapsAndUpdateLayout(Selmerel.Parsers.Atl.AtlDataset dataset, FlowDocumentItemAction action)
+        private void AddMapsAndUpdateLayout(AeIdentifier dataset, FlowDocumentItemAction action)
         {
             _dataflow.AddMaps(_maps, new FlowDocumentTransaction());
             CurrentAction = action;
             CurrentAction = InsertAndAutoMapAction("Passthru2"); // auto-map
 
-            AddAndUpdateCurrentDataset(dataset?.Name?.Value?.Token);
+            AddAndUpdateCurrentDataset(dataset?.Token);
             _maps.Clear();
         }
 
@@ -1337,7 +1346,7 @@ namespace Selmerel.Transfer
         /// "Input_Group{i+1}". Without explicit output, fields are named from the column with a
         /// numeric suffix, for example Amount_1 and Amount_2 for two groups.
         /// </summary>
-        public override void DeNormalizeSequence(AtlDeNormalizeSequence command)
+        public override void UnstackSequence(AtlUnstackSequence command)
         {
             var action = GetNewDisconnectedAction("Denormalize");
 
@@ -1353,12 +1362,12 @@ namespace Selmerel.Transfer
             var columnIndex = command.Keys.Nodes?.Count ?? 0;
             for (var i = 0; i < numberOfGroupsFields; i++)
             {
-                if (command.Output == null)
+                if (command.Output.Nodes.Count == 0)
                 {
                     int outputColumnIndex = i;
                     itemDataDenormalize.Layout.Fields.AddRange(command.Columns.Nodes?.Select(output => GetNewField(
-                        new AtlDestinationColumn(
-                            new AeIdentifier($@"{output.Name.Value.Token}_{outputColumnIndex + 1}")))));
+                        new AtlColumn(
+                            new AeIdentifier($@"{output.Name.Token}_{outputColumnIndex + 1}")))));
                 }
 
                 var outputColumnList = itemDataDenormalize.Layout.Fields.GetNames();
@@ -1367,7 +1376,7 @@ namespace Selmerel.Transfer
 
                 var maps = command.Columns.Nodes?.Select(column =>
                 {
-                    string sourcePath = CurrentAction.Name + "." + column.Name.Value.Token;
+                    string sourcePath = CurrentAction.Name + "." + column.Name.Token;
                     string destinationPath = $"{action.Name}.{meta}.{outputColumnList.ElementAt(columnIndex++)}";
 
                     return GetMapForPaths(sourcePath, destinationPath);
@@ -1376,7 +1385,7 @@ namespace Selmerel.Transfer
                 _maps.AddRange(maps);
             }
 
-            itemDataDenormalize.ActionModified();
+            itemDataDenormalize.ActionModified(null);
 
             AddMapsAndUpdateLayout(command.DestinationDataset, action);
         }
@@ -1386,7 +1395,7 @@ namespace Selmerel.Transfer
         /// output, fields are named by prefixing the value to the column, so value "Q1" with column
         /// Amount gives "Q1Amount".
         /// </summary>
-        public override void DeNormalizePivot(AtlDeNormalizePivot command)
+        public override void UnstackPivot(AtlUnstackPivot command)
         {
             var action = GetNewDisconnectedAction("Denormalize");
 
@@ -1404,18 +1413,18 @@ namespace Selmerel.Transfer
                 var driverValueString = pivot.Constant.Value.ToString();
                 var meta = itemDataDenormalize.InboundMeta.Referenced[$@"Input_{driverValueString}"].Name;
 
-                if (command.Output == null)
+                if (command.Output.Nodes.Count == 0)
                 {
                     itemDataDenormalize.Layout.Fields.AddRange(command.Columns.Nodes?.Select(output => GetNewField(
-                        new AtlDestinationColumn(
-                            new AeIdentifier($@"{driverValueString}{output.Name.Value.Token}")))));
+                        new AtlColumn(
+                            new AeIdentifier($@"{driverValueString}{output.Name.Token}")))));
                 }
 
                 var outputColumnList = itemDataDenormalize.Layout.Fields.GetNames();
 
                 var maps = command.Columns.Nodes?.Select(column =>
                 {
-                    string sourcePath = CurrentAction.Name + "." + column.Name.Value.Token;
+                    string sourcePath = CurrentAction.Name + "." + column.Name.Token;
                     string destinationPath = $"{action.Name}.{meta}.{outputColumnList.ElementAt(columnIndex++)}";
 
                     return GetMapForPaths(sourcePath, destinationPath);
@@ -1425,9 +1434,9 @@ namespace Selmerel.Transfer
             }
 
             // The pivot column itself feeds the PivotValue field that selects the group.
-            _maps.Add(GetMapForPaths(CurrentAction.Name + "." + command.Pivot.Name.Value.Token, $"{action.Name}.{"PivotAndKeys"}.{"PivotValue"}"));
+            _maps.Add(GetMapForPaths(CurrentAction.Name + "." + command.Pivot.Name.Token, $"{action.Name}.{"PivotAndKeys"}.{"PivotValue"}"));
 
-            itemDataDenormalize.ActionModified();
+            itemDataDenormalize.ActionModified(null);
 
             AddMapsAndUpdateLayout(command.DestinationDataset, action);
         }
@@ -1439,7 +1448,7 @@ namespace Selmerel.Transfer
 
             // Both the new column names and the split expressions are indexed up to Count, so both
             // must hold at least Count items.
-            for (int i = 0; i < Convert.ToInt32(command.Count.Value); i++)
+            for (int i = 0; i < command.Count; i++)
             {
                 var field = layout.CreateField();
                 field.Name = layout.GetUniqueName(command.NewColumns.Nodes?[i].Name.Token);
@@ -1496,7 +1505,7 @@ namespace Selmerel.Transfer
 
             void RenameField()
             {
-                var newName = command.NewColumnName?.Text;
+                var newName = command.Column.Header?.Token;
 
                 if (string.IsNullOrEmpty(newName)) return;
                 
@@ -1513,7 +1522,7 @@ namespace Selmerel.Transfer
             {
                 if (command.Column.Index == null) return;
 
-                layout.Fields.MoveField(field.Index, Convert.ToInt32(command.Column.Index.Index.GetValue()));
+                layout.Fields.MoveField(field.Index, Convert.ToInt32(command.Column.Index.Value));
             }
 
             RenameField();
@@ -1535,9 +1544,9 @@ namespace Selmerel.Transfer
             var itemData = GetVariableActionItemData();
             var parameterInfo = new ParameterInfoSingleValue(parameterName, dataType);
 
-            if (command.Value != null)
+            if (command.ValueExpression != null)
             {
-                parameterInfo.SetCurrentValue(command.Value.Value);
+                parameterInfo.SetCurrentValue(command.ValueExpression.ComputedValue);
             }
 
             if (DynamicParamters.Count > 0)
@@ -1900,7 +1909,7 @@ namespace Selmerel.Transfer
 
         public IAtlIntellisenseContext GetIntellisenseContext()
         {
-            return new AtlIntellisenseContext
+            return new AtlIntellisenseContext(AtlProjectRepository.Instance.ProjectContext)
             {
                 DatasetNames = GetDatasetNames(),
                 FieldNames = GetFieldNames(),

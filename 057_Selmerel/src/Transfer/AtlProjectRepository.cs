@@ -36,13 +36,28 @@ namespace Selmerel.Transfer
         /// </summary>
         public IProjectContext ProjectContext => _ProjectContext ?? (_ProjectContext = GetProjectContext(Path));
 
-        public IEnumerable<SourceMetaData> SharedSourcesName => ProjectContext?.SharedSourcesFiles ?? Enumerable.Empty<SourceMetaData>();
+        public IEnumerable<SourceMetaData> SharedSourcesName => ProjectContext?.SharedItemInfos
+            .Where(info => info.ItemType == SharedItemType.Source)
+            .Select(info => new SourceMetaData { Name = info.ItemName, TemplateName = info.ActionTemplateName, FilePath = info.FilePath })
+            ?? Enumerable.Empty<SourceMetaData>();
 
-        public IEnumerable<FlowDocumentItemAction> SharedActions => ProjectContext?.SharedActions.Where(action => action != null) ?? Enumerable.Empty<FlowDocumentItemAction>();
+        public IEnumerable<FlowDocumentItemAction> SharedActions => GetSharedItemActions(info => info.IsSharedItem) ?? Enumerable.Empty<FlowDocumentItemAction>();
 
-        public IEnumerable<FlowDocumentItemAction> SharedConnections => ProjectContext?.DbConnections ?? Enumerable.Empty<FlowDocumentItemAction>();
+        public IEnumerable<FlowDocumentItemAction> SharedConnections => GetSharedItemActions(info => info.ItemType == SharedItemType.Connection) ?? Enumerable.Empty<FlowDocumentItemAction>();
 
-        public IEnumerable<FlowDocumentItemAction> SharedActionsWithLookUp => ProjectContext?.SharedLookUps ?? Enumerable.Empty<FlowDocumentItemAction>();
+        public IEnumerable<FlowDocumentItemAction> SharedActionsWithLookUp => GetSharedItemActions(info => info.ItemType == SharedItemType.Lookup) ?? Enumerable.Empty<FlowDocumentItemAction>();
+
+        /// <summary>
+        /// The actions of the project's shared items that match, leaving out items whose document
+        /// gives no action; null when there is no project.
+        /// </summary>
+        private IEnumerable<FlowDocumentItemAction> GetSharedItemActions(Func<SharedItemInfo, bool> predicate)
+        {
+            return ProjectContext?.SharedItemInfos
+                .Where(predicate)
+                .Select(info => info.GetSharedAction())
+                .Where(action => action != null);
+        }
 
         public FlowDocumentItemAction GetSharedAction(string token)
         {
@@ -84,9 +99,22 @@ namespace Selmerel.Transfer
             }
 
             UpdateFileTypeAndPath();
-            return ProjectContext
-                ?.GetDocumentAction(documentFilePath, documentType)
+            return GetDocumentAction(documentFilePath, documentType)
                 ?.ItemData;
+        }
+
+        /// <summary>
+        /// Loads the document of the project as an action, by its file type; null when there is
+        /// no project or the file is not a flow, report model or data-prep document.
+        /// </summary>
+        private FlowDocumentItemAction GetDocumentAction(string documentFilePath, FileType documentType)
+        {
+            var projectContext = ProjectContext;
+            if (projectContext == null || documentType == FileType.Unknown) return null;
+
+            var info = projectContext.SharedItemInfos?.FirstOrDefault(item => item.FilePath == documentFilePath)
+                ?? new SharedItemInfo(projectContext) { FilePath = documentFilePath };
+            return DocumentActionLoader.GetDocumentAction(documentFilePath, info, projectContext, null);
         }
 
         public static IProjectContext GetProjectContext(string archiveFilePath = null)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Selmerel.Core;
@@ -35,7 +36,7 @@ namespace Selmerel.Transfer
 		public override void SqlQuery(AtlSqlQuery command)
 		{
 			if (command.SqlStatement == null ||
-				String.IsNullOrWhiteSpace(command.SqlStatement.Value.ToString()))
+				String.IsNullOrWhiteSpace(command.SqlStatement.ComputedValue?.ToString()))
 			{
 				throw new AtlException(command.SqlStatement?.TextRange, Messages.SqlQueryNotFound.Text);
 			}
@@ -46,9 +47,9 @@ namespace Selmerel.Transfer
 			}
 		}
 
-		public override void SourceFilePath(AtlSourceFilePath command)
+		public override void SourceFilePath(AtlFilePath command)
 		{
-			var path = command.Path.Value.ToString();
+			var path = command.Path.ComputedValue?.ToString();
 
 			if (String.IsNullOrWhiteSpace(path))
 			{
@@ -61,9 +62,9 @@ namespace Selmerel.Transfer
 			}
 		}
 
-		public override void DestinationFilePath(AtlDestinationFilePath command)
+		public void DestinationFilePath(AtlFilePath command)
 		{
-			if (String.IsNullOrWhiteSpace(command.Path.Value.ToString()))
+			if (String.IsNullOrWhiteSpace(command.Path.ComputedValue?.ToString()))
 			{
 				RaiseFilePathException(command, Messages.EmptyFilePath.Text);
 			}
@@ -76,44 +77,44 @@ namespace Selmerel.Transfer
 
 		public override void FileInfo(AtlFileInfo command)
 		{
-			var extension = command.FilePath.Path.Value.ToString().GetFileTypeStr();
+			var extension = command.FilePath.ComputedValue?.ToString().GetFileTypeStr();
 			var isValidFileType = command.IsValidFileType();
 
 			if (isValidFileType.HasValue && !isValidFileType.Value)
 			{
 				RaiseFilePathException(
-					command.FilePath,
+					new AtlFilePath(command.FilePath),
 					string.Format(Messages.FileExtensionNotSupported.Text, extension, command.FileTypeGroup.Description
 				));
 			}
 		}
 
-		public override void SharedConnectionName(AtlSharedConnectionName command)
+		public void SharedConnectionName(AeIdentifier command)
 		{
-			if (!SharedConnectionExists(command.Value.Token))
+			if (!SharedConnectionExists(command.Token))
 			{
 				throw new AtlException(
-					command.Value.TextRange,
-					string.Format(Messages.SharedConnectionNotFound.Text, command.Value.Token
+					command.TextRange,
+					string.Format(Messages.SharedConnectionNotFound.Text, command.Token
 				));
 			}
 		}
 
-		public override void SharedLookUpName(AtlSharedLookUpName command)
+		public void SharedLookUpName(AeIdentifier command)
 		{
-			if (!SharedLookUpExists(command.Value.Token))
+			if (!SharedLookUpExists(command.Token))
 			{
 				throw new AtlException(
-					command.Value.TextRange,
-					string.Format(Messages.SharedLookUpNotFound.Text, command.Value.Token
+					command.TextRange,
+					string.Format(Messages.SharedLookUpNotFound.Text, command.Token
 				));
 			}
 
-			if (GetSharedLookUp(command.Value).ItemData is DataflowItemDataLookupMapBase itemData && !itemData.IsDetached)
+			if (GetSharedLookUp(command).ItemData is DataflowItemDataLookupMapBase itemData && !itemData.IsDetached)
 			{
 				throw new AtlException(
-					command.Value.TextRange,
-					string.Format(Messages.SharedLookUpDetached.Text, command.Value.Token
+					command.TextRange,
+					string.Format(Messages.SharedLookUpDetached.Text, command.Token
 				));
 			}
 		}
@@ -216,17 +217,17 @@ namespace Selmerel.Transfer
 			}
 		}
 		
-		public override void SelectedDatasets(AtlSelectedDatasets command)
+		public void SelectedDatasets(IEnumerable<AeIdentifier> command)
 		{
 			// Same rule as for columns: the second occurrence of a repeated dataset name is
 			// reported.
-			IGrouping<string, AtlDataset> firstDuplicateDataset = command.Nodes?
-				.GroupBy(item => item.Name.Text)
+			IGrouping<string, AeIdentifier> firstDuplicateDataset = command?
+				.GroupBy(item => item.Token)
 				.FirstOrDefault(item => item.Count() > 1);
 
 			void RaiseDuplicateColumnException()
 			{
-				var identifier = firstDuplicateDataset.ElementAt(1).Name.Value;
+				var identifier = firstDuplicateDataset.ElementAt(1);
 				throw new AtlException(identifier.TextRange, string.Format(Messages.DuplicateDataset.Text, identifier.Token));
 			}
 
@@ -236,6 +237,19 @@ namespace Selmerel.Transfer
 			}
 		}
 		
+		private void RaiseColumnExistInDatasetException(AtlColumn column)
+		{
+			if (CurrentDataset == null)
+			{
+				throw new AtlException(column.Name.TextRange, Messages.DatasetNotFound.Text);
+			}
+
+			throw new AtlException(
+				column.Name.TextRange,
+				string.Format(Messages.ColumnExistInDataset.Text, column.Name.Token, CurrentDataset.Name)
+			);
+		}
+
 		private void RaiseColumnExistInDatasetException(AtlConstant command)
 		{
 			if (CurrentDataset == null)
@@ -249,24 +263,24 @@ namespace Selmerel.Transfer
 			);
 		}
 
-		public override void SourceColumnName(AtlSourceColumnName command)
+		public void SourceColumnName(AeIdentifier command)
 		{
 			// The error names the current dataset in quotes when it has a name. Otherwise it falls
 			// back to the generic current-layout wording.
 			string GetErrorDescription() => CurrentDataset?.Name != null ? "'" + CurrentDataset.Name + "'" : Strings.CurrentLayout;
 
-			if (!IsColumnInDataset(command.Value.Token))
+			if (!IsColumnInDataset(command.Token))
 			{
 				throw new AtlException(
-					command.Value.TextRange,
+					command.TextRange,
 					string.Format(Messages.ColumnDoesNotExistInDataset.Text,
-						command.Value.Token,
+						command.Token,
 						GetErrorDescription()
 				));
 			}
 		}
 
-		public override void DefaultDestinationColumn(AtlDefaultDestinationColumn command)
+		public override void DefaultDestinationColumn(AeIdentifier command)
 		{
 			var layout = CurrentLayout;
 
@@ -276,14 +290,14 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			var columnName = command.Name.Value.Token;
+			var columnName = command.Token;
 			// This rewrites the script node itself, so later checks and the builder see the
 			// deduplicated name.
 			var uniqueColumnName = layout.GetUniqueName(columnName);
-			command.Name.Value = new AeIdentifier(uniqueColumnName);
+			command.Token = uniqueColumnName;
 		}
 		
-		public override void DestinationColumnName(AtlDestinationColumnName command)
+		public void DestinationColumnName(AeIdentifier command)
 		{
 			var layout = CurrentLayout;
 			if (layout == null)
@@ -292,42 +306,42 @@ namespace Selmerel.Transfer
 				return;
 			}
 
-			if (layout.Fields.Contains(command.Value.Token))
+			if (layout.Fields.Contains(command.Token))
 			{
-				throw new AtlException(command.Value.TextRange, string.Format(
+				throw new AtlException(command.TextRange, string.Format(
 					Messages.ColumnAlreadyExistInCurrentDataset.Text,
-					command.Value.Token)
+					command.Token)
 				);
 			}
 		}
 
-		public override void SourceDataset(AtlSourceDatasetName command)
+		public void SourceDataset(AeIdentifier command)
 		{
 			// Dataset names are compared case-insensitively, here and when checking destination
 			// names.
-			if (DatasetList.All(item => !item.Name.EqualsCi(command.Value.Token)))
+			if (DatasetList.All(item => !item.Name.EqualsCi(command.Token)))
 			{
-				throw new AtlException(command.Value.TextRange,
-					string.Format(Messages.DatasetNameNotExist.Text, command.Value.Token));
+				throw new AtlException(command.TextRange,
+					string.Format(Messages.DatasetNameNotExist.Text, command.Token));
 			}
 		}
 
-		public override void DestinationDatasetName(AtlDestinationDatasetName command)
+		public void DestinationDatasetName(AeIdentifier command)
 		{
-			if (DatasetList.Any(item => item.Name.EqualsCi(command.Value.Token)))
+			if (DatasetList.Any(item => item.Name.EqualsCi(command.Token)))
 			{
-				throw new AtlException(command.Value.TextRange,
-					string.Format(Messages.DatasetNameAlreadyExist.Text, command.Value.Token));
+				throw new AtlException(command.TextRange,
+					string.Format(Messages.DatasetNameAlreadyExist.Text, command.Token));
 			}
 		}
 
-		public override void DestinationDefaultDataset(AtlDefaultDestinationDataset command)
+		public void DestinationDefaultDataset(ISupportDefaultDestinationDataset command)
 		{
-			if (DatasetList.Contains(command.Name.Text))
+			if (DatasetList.Contains(command.DestinationDataset?.Token))
 			{
 				// A clashing default destination dataset is renamed rather than rejected. A null
 				// name is passed to GetUniqueName as an empty string.
-				command.Name.Value = new AeIdentifier(DatasetList.GetUniqueName(command.Name.Text ?? ""));
+				command.DestinationDataset = new AeIdentifier(DatasetList.GetUniqueName(command.DestinationDataset?.Token ?? ""));
 			}
 		}
 
@@ -359,13 +373,13 @@ namespace Selmerel.Transfer
 			throw new AtlException(CurrentCommandTextRange, Messages.LayoutNotFixed.Text);
 		}
 
-		public override void SharedActionName(AtlSharedActionName command)
+		public void SharedActionName(AeIdentifier command)
 		{
-			if (!SharedActionExists(command.Value.Token))
+			if (!SharedActionExists(command.Token))
 			{
 				throw new AtlException(
-					command.Value.TextRange,
-					string.Format(Messages.SharedActionNotFound.Text, command.Value.Token
+					command.TextRange,
+					string.Format(Messages.SharedActionNotFound.Text, command.Token
 				));
 			}
 		}
@@ -460,7 +474,7 @@ namespace Selmerel.Transfer
 			base.DataQualityRule(command);
 		}
 
-		public override void DeNormalizeSequence(AtlDeNormalizeSequence command)
+		public override void UnstackSequence(AtlUnstackSequence command)
 		{
 			// Convert.ToInt32(null) returns 0, so when GroupCount is absent, groupCount is 0 and
 			// the group-count check is skipped.
@@ -471,7 +485,7 @@ namespace Selmerel.Transfer
 				RaiseGroupCountException(command.GroupCount.TextRange);
 			}
 
-			if (command.Output != null)
+			if (command.Output.Nodes.Count > 0)
 			{
 				// The output count must be exactly columns times groups. For example, 3 columns
 				// with a group count of 2 need 6 output names.
@@ -479,19 +493,19 @@ namespace Selmerel.Transfer
 				
 				if (command.Output.Nodes.Count() != maxOutputs)
 				{
-					RaiseOutputLimitExceedException(command.Output.Nodes.Last().Constant.TextRange, maxOutputs);
+					RaiseOutputLimitExceedException(command.Output.Nodes.Last().Name.TextRange, maxOutputs);
 				}
 
 				// Output names must be new: any name already in the current layout is rejected.
 				command.Output.Nodes
-					.Where(output => IsColumnInDataset(output.Constant.Value.ToString()))
+					.Where(output => IsColumnInDataset(output.Name.Token))
 					.ForEach(RaiseColumnExistInDatasetException);
 			}
 
-			base.DeNormalizeSequence(command);
+			base.UnstackSequence(command);
 		}
 
-		public override void DeNormalizePivot(AtlDeNormalizePivot command)
+		public override void UnstackPivot(AtlUnstackPivot command)
 		{
 
 			// A pivot needs at least 2 driver values. The error is placed on the last one given.
@@ -500,7 +514,7 @@ namespace Selmerel.Transfer
 				RaiseGroupCountException(command.DriverValues.Nodes.Last().Constant.TextRange);
 			}
 
-			if (command.Output != null)
+			if (command.Output.Nodes.Count > 0)
 			{
 				// Outputs must equal columns times driver values. For example, 2 columns with 3
 				// driver values need 6 outputs.
@@ -508,22 +522,22 @@ namespace Selmerel.Transfer
 
 				if (command.Output.Nodes.Count() != maxOutputs)
 				{
-					RaiseOutputLimitExceedException(command.Output.Nodes.Last().Constant.TextRange, maxOutputs);
+					RaiseOutputLimitExceedException(command.Output.Nodes.Last().Name.TextRange, maxOutputs);
 				}
 
 				command.Output.Nodes
-					.Where(output => IsColumnInDataset(output.Constant.Value.ToString()))
+					.Where(output => IsColumnInDataset(output.Name.Token))
 					.ForEach(RaiseColumnExistInDatasetException);
 			}
 
-			base.DeNormalizePivot(command);
+			base.UnstackPivot(command);
 		}
 
-		private void RaiseInvalidFieldNameException(AtlDestinationColumnName column)
+		private void RaiseInvalidFieldNameException(AeIdentifier column)
 		{
 			throw new AtlException(
 				column.TextRange,
-				string.Format(Messages.InvalidColumnNameP0.Text, column.Text)
+				string.Format(Messages.InvalidColumnNameP0.Text, column.Token)
 			);
 		}
 
@@ -539,7 +553,7 @@ namespace Selmerel.Transfer
 			throw new AtlException(groupCountTextRange, Messages.DeNormalizeMappingGroups.Text);
 		}
 
-		public override void Normalize(AtlNormalize command)
+		public override void Stack(AtlStack command)
 		{
 			// When Nodes is null, the lifted comparison is false and no error is raised.
 			if (command.Columns.Nodes?.Count < 2)
@@ -550,18 +564,18 @@ namespace Selmerel.Transfer
 			// At least 2 value mappings are required. The error marks the first value.
 			if (command.GroupMappings < 2)
 			{
-				var range = command.Values.Nodes.First().ValueRange;
+				var range = command.ValueGroups.Nodes.First().ValueRange;
 				RaiseValuesCountException(range);
 			}
 			var columnsCount = command.Columns?.Nodes?.Count;
 
 			// Each value row's nested node counts are summed, and the sum must equal the number of
 			// columns. For example, with 3 columns, a row of 2 + 1 items passes.
-			command.Values.Nodes
+			command.ValueGroups.Nodes
 				.Where(value => value.Nodes.Sum(node => node.Nodes.Count()) != columnsCount)
 				.ForEach(value => RaiseValueCountExceedException(value.ValueRange));
 
-			base.Normalize(command);
+			base.Stack(command);
 		}
 
 		private void RaiseColumnCountExeption(EditorTextRange columnsTextRange)
@@ -602,7 +616,7 @@ namespace Selmerel.Transfer
 						return;
 					case AtlMoveToEnd moveToEnd:
 						// "Move to end" targets the last index, Count - 1.
-						moveToEnd.SetDestinationIndex(layout.Fields.Count - 1);
+						moveToEnd.DestinationIndex = layout.Fields.Count - 1;
 						return;
 				}
 			}
@@ -647,7 +661,7 @@ namespace Selmerel.Transfer
 			var sourceMeta = sharedSource?.Layout?.Meta;
 			var parameterMeta = sharedSource?.ParameterMeta;
 
-			var queryMetaProvider = new AtlFlowBuilder.AtlQueryMetaProvider(sourceMeta);
+			var queryMetaProvider = new AtlQueryMetaProvider(sourceMeta);
 
 			if (command.SelectQuery?.Query?.Select != null)
 			{
@@ -668,7 +682,7 @@ namespace Selmerel.Transfer
 			var invalidParameter = command.Parameters.FirstOrDefault(IsNotParameterOf);
 			if (invalidParameter != null)
 			{
-				throw new AtlException(invalidParameter.TextRange,$"Parameter {invalidParameter.Name.Expression.Token} is not applicable to {System.IO.Path.GetFileNameWithoutExtension(sourceMeta?.Name)}.");
+				throw new AtlException(invalidParameter.TextRange,$"Parameter {invalidParameter.Name.Token} is not applicable to {System.IO.Path.GetFileNameWithoutExtension(sourceMeta?.Name)}.");
 			}
 
 			bool IsNotParameterOf(AtlSourceActionParameter parameter)
@@ -676,7 +690,7 @@ namespace Selmerel.Transfer
 				// The lookup path is the parameter meta name, a dot, and the parameter token. If
 				// there is no parameter meta, the element is null, so every parameter counts as
 				// not applicable.
-				var path = parameterMeta?.Name + "." + parameter.Name.Expression.Token;
+				var path = parameterMeta?.Name + "." + parameter.Name.Token;
 				var element = parameterMeta?.GetMetaFromPath(path);
 
 				return element == null;
@@ -709,11 +723,11 @@ namespace Selmerel.Transfer
 				}
 			}
 
-			if (command.NewColumnName != null)
+			if (command.Column.Header != null)
 			{
-				if (!Selmerel.Core.Common.IsValidName(command.NewColumnName.Text, false))
+				if (!Selmerel.Core.Common.IsValidName(command.Column.Header.Token, false))
 				{
-					RaiseInvalidFieldNameException(command.NewColumnName);
+					RaiseInvalidFieldNameException(command.Column.Header);
 				}
 			}
 
@@ -786,9 +800,9 @@ namespace Selmerel.Transfer
 			}
 		}
 
-		public override void DestinationVariableName(AtlDestinationVariableName command)
+		public void DestinationVariableName(AeIdentifier command)
 		{
-			var varName = command.Text;
+			var varName = command.Token;
 			if (string.IsNullOrWhiteSpace(varName))
 			{
 				throw new AtlException(command.TextRange, "Variable name not found.");
@@ -797,7 +811,7 @@ namespace Selmerel.Transfer
 			// `== true` treats a null result as "does not exist".
 			if (VariableNameExists(varName) == true)
 			{
-				throw new AtlException(command.TextRange, "Variable '" + command.Text + "' already exist.");
+				throw new AtlException(command.TextRange, "Variable '" + command.Token + "' already exist.");
 			}
 		}
 
@@ -807,9 +821,9 @@ namespace Selmerel.Transfer
 			
 			// Only a non-null name token together with a constant value that has a non-null string
 			// form can pass. Every other case falls through to the generic error at the end.
-			if (command.Name.Expression.Token != null && (command.Value.Expression as AeConstant)?.Value?.ToString() != null)
+			if (command.Name.Token != null && (command.Value.Expression as AeConstant)?.Value?.ToString() != null)
 			{
-				var name = command.Name.Expression;
+				AeExpression name = command.Name;
 
 				if (name is not (AeIdentifier or AeMemberAccess))
 				{
@@ -836,22 +850,22 @@ namespace Selmerel.Transfer
 			if (command.DataType == null)
 			{
 				// An undeclared variable type is inferred from its value, as for added columns.
-				command.DataType = new AtlDataType(GetDataTypeFromExpr(command.Value));
+				command.DataType = new AtlDataType(GetDataTypeFromExpr(command.ValueExpression?.Expression));
 			}
 
-			if (command.Value != null && command.DataType != null)
+			if (command.ValueExpression?.Expression != null && command.DataType != null)
 			{
-				VerifyExprTypeConversionToColumnDataType(command.DataType.Type, command.Value);
+				VerifyExprTypeConversionToColumnDataType(command.DataType.Type, command.ValueExpression.Expression);
 				try
 				{
 					// The trial conversion catches values that pass the type-compatibility check
 					// but cannot actually be converted. The result is discarded, and any
 					// conversion error is reported at the value's text range.
-					_ = RulesEngine.Common.Convert(command.Value.Value, command.DataType.Type);
+					_ = RulesEngine.Common.Convert(command.ValueExpression.ComputedValue, command.DataType.Type);
 				}
 				catch (Exception ex)
 				{
-					throw new AtlException(command.Value.TextRange, string.Format(ex.Message));
+					throw new AtlException(command.ValueExpression.TextRange, string.Format(ex.Message));
 				}
 			}
 

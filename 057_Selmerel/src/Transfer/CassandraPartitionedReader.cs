@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
         protected Dataflow.DataflowItemDataSourceCassandra ItemData { get; set; }
 
         public CassandraPartitionedReader(IFlowRuntimeContext context, Dataflow.DataflowItemDataSourceCassandra itemData)
-            : base(itemData.Layout, context, partitionCount: itemData.ReaderOptions.PartitionCount)
+            : base(itemData.Layout as CassandraLayout, context, partitionCount: itemData.ReaderOptions.PartitionCount)
         {
             ItemData = itemData;
         }

@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
 
 			// The stored boundary is converted to the key field's type and then rendered as a CQL
 			// literal.
-			var convertedValue = value.ChangeType(field.DataType);
+			var convertedValue = ValueConverter.ChangeType(value, field.DataType);
 
 			return CassandraTypeMapper.GetDatabaseString(convertedValue, field.DataType);
 		}

@@ -116,7 +116,7 @@ namespace Selmerel.Transfer
             // The wrapper with collected errors is returned only when parsing fully and error
             // collection is on. Note that ItemData is dereferenced here without a null check.
             return !Options.IsParseFully || interchange == null || !ItemData.ShowErrorCollection ? 
-                interchange : new EdiSourceFileInterchangeAndErrors(new EdiFileWithErrorMeta(interchange.Meta), interchange, Errors);
+                interchange : new EdiSourceFileInterchangeAndErrors(new EdiFileWithErrorMeta((Selmerel.Edi.EdiFileMeta)interchange.Meta), interchange, Errors);
         }
 
         public virtual EdiInterchange ReadInterchange()

@@ -566,7 +566,7 @@ public static class FlowItemDataExtensionMethods
             : null;
     }
     
-    private static bool HasReferencedNode(this IFlowItemData data, params string[] nodeNames)
+    public static bool HasReferencedNode(this IFlowItemData data, params string[] nodeNames)
     {
         if (data is not DataflowItemDataWithDualMeta dataItem)
         {

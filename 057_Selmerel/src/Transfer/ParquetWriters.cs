@@ -17,10 +17,10 @@ namespace Selmerel.Transfer
     /// </summary>
     class ParquetWriters : FileWriter
     {
-        private Parquet.Data.Rows.Table _table;
+        private List<object[]> _table;
         private int _index = 0;
-        private Parquet.Data.Schema _schema;
-        protected List<Parquet.Data.DataColumn> dataColumns = new();
+        private Parquet.Schema.ParquetSchema _schema;
+        protected List<Parquet.Schema.DataField> dataColumns = new();
         private List<Type> _colTypes = new();
 
         public ParquetWriters(ParquetLayout layout, IFlowRuntimeContext context)
@@ -70,21 +70,17 @@ namespace Selmerel.Transfer
                 objs.Add(ValidateField(record[i],_colTypes[i]));
             }
 
-            _table?.Add(new Parquet.Data.Rows.Row(objs));
+            _table?.Add(objs.ToArray());
             _index++;
         }
 
         /// <summary>
         /// Converts values to the column type. Nulls stay null unless the options ask for zero or
-        /// false; DateTime becomes DateTimeOffset to fit the column type.
+        /// false.
         /// </summary>
         private object ValidateField(object obj, Type type)
         {
-            if (type == typeof(DateTime))
-            {
-                obj = obj != null ? new DateTimeOffset((DateTime)obj) : obj;
-            }
-            else if (type == typeof(int))
+            if (type == typeof(int))
             {
                 obj = obj != null ? int.Parse(obj.ToString()) : _Options.WriteNullNumericValuesAsZeros ? int.Parse("0") : obj;
             }
@@ -106,51 +102,51 @@ namespace Selmerel.Transfer
 
         private void InitTable(RecordObject record)
         {
-            var schemaFields = new List<Parquet.Data.DataField>();
+            var schemaFields = new List<Parquet.Schema.DataField>();
 
             foreach (ParquetLayoutField field in Layout.Fields.Cast<ParquetLayoutField>().Where(field => field.IsWritable))
             {
                 _colTypes.Add(field.FieldDataType);
                 // All columns are nullable so null values can be written when the zero or false
                 // options are off.
-                var dataFields = new Parquet.Data.DataField(field.Header, ConvertToParquetDataType(field.FieldDataType), true);
+                var dataFields = new Parquet.Schema.DataField(field.Header, ConvertToParquetDataType(field.FieldDataType), true);
                 schemaFields.Add(dataFields);
             }
 
-            _schema = new Parquet.Data.Schema(schemaFields);
-            _table = new Parquet.Data.Rows.Table(_schema);
+            _schema = new Parquet.Schema.ParquetSchema(schemaFields);
+            _table = new List<object[]>();
         }
 
-        private Parquet.Data.DataType ConvertToParquetDataType(Type type)
+        private Type ConvertToParquetDataType(Type type)
         {
-            Parquet.Data.DataType parquetType;
+            Type parquetType;
             if (type == typeof(bool))
             {
-                parquetType = Parquet.Data.DataType.Boolean;
+                parquetType = typeof(bool);
             }
             else if (type == typeof(DateTime) || type == typeof(DateTimeOffset))
             {
-                parquetType = Parquet.Data.DataType.DateTimeOffset;
+                parquetType = typeof(DateTime);
             }
             else if (type == typeof(long))
             {
-                parquetType = Parquet.Data.DataType.Int64;
+                parquetType = typeof(long);
             }
             else if (type == typeof(int))
             {
-                parquetType = Parquet.Data.DataType.Int32;
+                parquetType = typeof(int);
             }
             else if (type == typeof(double))
             {
-                parquetType = Parquet.Data.DataType.Double;
+                parquetType = typeof(double);
             }
             else if (type == typeof(decimal))
             {
-                parquetType = Parquet.Data.DataType.Decimal;
+                parquetType = typeof(decimal);
             }
             else
             {
-                parquetType = Parquet.Data.DataType.String;
+                parquetType = typeof(string);
             }
 
             return parquetType;
@@ -172,12 +168,27 @@ namespace Selmerel.Transfer
             {
                 // Appends only when the file has more than 3 bytes, since a shorter file cannot
                 // hold an existing Parquet structure.
-                using (var writer = new ParquetWriter(_schema, Stream,null, Options.Append && Stream.Length > 3))
+                var writer = Parquet.ParquetWriter.CreateAsync(_schema, Stream,
+                    new ParquetOptions { CompressionMethod = Options.CompressionMethod },
+                    Options.Append && Stream.Length > 3).GetAwaiter().GetResult();
+                using (var rowGroup = writer.CreateRowGroup())
                 {
-                    writer.CompressionMethod = Options.CompressionMethod;
-                    writer.Write(_table);
+                    for (int c = 0; c < _schema.DataFields.Length; c++)
+                        WriteColumnAsync(rowGroup, _schema.DataFields[c], _table.Select(row => row[c]).ToList()).GetAwaiter().GetResult();
                 }
+                writer.DisposeAsync().AsTask().GetAwaiter().GetResult();
             }
+        }
+
+        private static System.Threading.Tasks.Task WriteColumnAsync(ParquetRowGroupWriter rowGroup, Parquet.Schema.DataField field, List<object> values)
+        {
+            if (field.ClrType == typeof(bool)) return rowGroup.WriteAsync<bool>(field, values.Select(v => (bool?)v).ToArray());
+            if (field.ClrType == typeof(DateTime)) return rowGroup.WriteAsync<DateTime>(field, values.Select(v => (DateTime?)v).ToArray());
+            if (field.ClrType == typeof(long)) return rowGroup.WriteAsync<long>(field, values.Select(v => (long?)v).ToArray());
+            if (field.ClrType == typeof(int)) return rowGroup.WriteAsync<int>(field, values.Select(v => (int?)v).ToArray());
+            if (field.ClrType == typeof(double)) return rowGroup.WriteAsync<double>(field, values.Select(v => (double?)v).ToArray());
+            if (field.ClrType == typeof(decimal)) return rowGroup.WriteAsync<decimal>(field, values.Select(v => v == null ? (decimal?)null : Convert.ToDecimal(v)).ToArray());
+            return rowGroup.WriteAsync(field, values.Select(v => v?.ToString()).ToArray());
         }
 
         protected override Stream CreateStream(string filePath)

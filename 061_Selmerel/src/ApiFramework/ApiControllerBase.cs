@@ -91,6 +91,24 @@ public class ApiControllerBase : Controller
     }
 
     /// <summary>
+    /// A value the function gives (a count, a flag) is answered with 200 and that value; a thrown
+    /// exception gives 400.
+    /// </summary>
+    [ApiExplorerSettings(IgnoreApi = true)]
+    public async Task<ActionResult> RunAsyncV<TR>(Func<TR> funcToRun) where TR : struct
+    {
+        try
+        {
+            SetToken();
+            return Ok(await Task.Run(funcToRun));
+        }
+        catch (Exception e)
+        {
+            return BadRequest(new ErrorInfo(e));
+        }
+    }
+
+    /// <summary>
     /// No try/catch and no 403 mapping: exceptions thrown by the function are not turned into
     /// BadRequest here.
     /// </summary>

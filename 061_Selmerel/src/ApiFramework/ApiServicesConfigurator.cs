@@ -79,11 +79,11 @@ public abstract class ApiServicesConfigurator : CloudServiceConfigurator
         // jwt wire up
         services.Configure<JwtIssuerOptions>(options =>
         {
-            byte[] symmetricKey = Encoding.UTF8.GetBytes(@"REPLACE_WITH_JWT_SIGNING_KEY_OF_32_BYTES");
+            byte[] symmetricKey = Encoding.UTF8.GetBytes(@"<JWT_SIGNING_KEY_PLACEHOLDER_AT_LEAST_32_CHARS>");
             options.ValidFor = TimeSpan.FromDays((int)ApiSettings.GetDefault().TokenExpirationDays);
             options.SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(symmetricKey), SecurityAlgorithms.HmacSha256);
-            options.Audience = "https://api.example/";
-            options.Issuer = "https://api.example/";
+            options.Audience = "https://auth.example/";
+            options.Issuer = "https://auth.example/";
         });
 
         ConfigureJwtAuthentication(services);

@@ -23,7 +23,7 @@ public abstract class AtlMoveKeyBase : AtlCommand, ISupportsDestinationDataset
         Column = column;
     }
 
-    private int SourceIndex { get; set; }
+    public int SourceIndex { get; set; }
     public virtual int DestinationIndex { get; set; }
     public AtlColumn Column { get; init; }
     public AeIdentifier DestinationDataset { get; set; }

@@ -35,7 +35,7 @@ public class AtlReadFromSource : AtlRead, ISupportsCommandParameters
 
     public AtlAqlQuery RawSelectQuery { get; set; }
 
-    private IEnumerable<AqlSelectItemBase> SelectedItems => SelectQuery?.Query?.Select?.Items ?? [];
+    public IEnumerable<AqlSelectItemBase> SelectedItems => SelectQuery?.Query?.Select?.Items ?? [];
 
     public string[] SourcePaths = [];
 

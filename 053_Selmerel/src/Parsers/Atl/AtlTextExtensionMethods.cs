@@ -21,6 +21,14 @@ public static class AtlTextExtensionMethods
     }
 
     /// <summary>
+    /// The text followed by one space, e.g. "Parameter" gives "Parameter ".
+    /// </summary>
+    public static string AddSpace(this string text)
+    {
+        return text + " ";
+    }
+
+    /// <summary>
     /// The text between the braces of an interpolation, e.g. "Name" gives "{Name}".
     /// </summary>
     public static string WrapInBraces(this string text)

@@ -9,7 +9,7 @@ using Selmerel.NoSql;
 using Cassandra;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Constants = Selmerel.Core.Plugins.Constants;
+using TableColumn = Cassandra.TableColumn;
 
 namespace Selmerel.Transfer.Dataflow
 {
@@ -28,10 +28,10 @@ namespace Selmerel.Transfer.Dataflow
         public const string KEY = "Key";
         public const string VALUE = "Value";
 
-        [Parameterize(ParameterizedFieldType.Text)]
+        [Parameterize(ParameterValueType.Text)]
         public string TableName { get; set; }
 
-        [ParameterContainer(ParameterizedFieldType.Database)]
+        [ParameterContainer(nameof(ParameterValueType.Database))]
         public DatabaseInfo DbInfo { get; set; } = new DatabaseInfo {IsNoSql = true, NoSqlProvider = NoSqlProviderType.Cassandra};
 
         public DbReaderOptions ReaderOptions { get; set; } = new DbReaderOptions();
@@ -120,7 +120,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public bool SharingConnection { get; set; }
 
-        [Parameterize(ParameterizedFieldType.SharedConnection, ValueType = ParameterValueType.Encrypted)]
+        [Parameterize(ParameterValueType.SharedConnection, ValueType = ParameterValueType.Encrypted)]
         public string SharedConnectionName { get; set; }
 
         /// <summary>

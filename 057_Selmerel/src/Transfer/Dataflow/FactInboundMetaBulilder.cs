@@ -102,7 +102,7 @@ internal class FactInboundMetaBulilder
                 SurrogateKeyInFactTable = field.Name,
             };
         }
-        LoadLookupInfo CreateLookup(IDbRelationship rs)
+        LoadLookupInfo CreateLookup(IRelationship rs)
         {
             var parent = DimModel.MetaObjects[rs.ParentObjectName];
             // Only the first field of the relationship is used, so a composite relationship is

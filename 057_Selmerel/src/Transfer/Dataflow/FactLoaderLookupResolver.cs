@@ -50,7 +50,7 @@ namespace Selmerel.Transfer.Dataflow
             FactTableItemData.IsRuntime = true;  //This is needed so that the item can know if it is being run in Dataflow or not cause the new multi-destination can have different targets
         }
         
-        private DimensionLookupInfoList BuildDimensionLookupInfoList(string name)
+        private LoadLookupList BuildDimensionLookupInfoList(string name)
         {
             // Also sets the FactTableItemData and FactDateMap fields read later by AddLookup, so
             // this has to run before the lookups are added.
@@ -67,10 +67,10 @@ namespace Selmerel.Transfer.Dataflow
 
             var builder = new FactInboundMetaBulilder(FactTableItemData.DataModel, name, FactTableItemData.TableInfo.Name);
             builder.Build();
-            return builder.DimensionLookups;
+            return builder.LoadLookups;
         }
 
-        private void AddLookup(DimensionLookupInfo info)
+        private void AddLookup(LoadLookupInfo info)
         {
             // Dimension types other than General and Date add nothing.
             switch (info.DimensionType)
@@ -85,22 +85,22 @@ namespace Selmerel.Transfer.Dataflow
             }
         }
 
-        private void AddDateDimensionFunction(DimensionLookupInfo info)
+        private void AddDateDimensionFunction(LoadLookupInfo info)
         {
             // Date dimensions get no lookup action; the fact key comes from converting the
             // business date to a YYYYMMDD integer.
             var lookupEntity = DimModel.Actions[info.EntityName]; //ENTITY 
 
-            var newItem = new FlowDocumentItemAction(FlowActionTemplateType.Function.ToString(),
+            var newItem = new FlowDocumentItemAction("Function",
                 lookupEntity.Name + "_" + info.Relationship.Fields.Cast<IDbRelationshipField>().First().ChildElementName);
 
             var itemData = (DataflowItemDataFunctionMap)newItem.ItemData;
 
-            var metaFunction = JaldaLinContext.Functions.Functions.GetFunction(nameof(FunctionList.DateToIntegerYYYYMMDD), true).First();
+            var metaFunction = JaldaLinContext.Functions.Functions.GetFunction("DateToIntegerYYYYMMDD", true).First();
 
             itemData.Function = metaFunction.Display;
 
-            Document.AddAction(newItem, addToScreen: false);
+            Document.AddAction(newItem, new FlowDocumentTransaction());
 
             newItem.NodeBounds.NormalBounds.IsExpanded = true;
             newItem.NodeBounds.NormalBounds.Width = 200f;
@@ -127,9 +127,15 @@ namespace Selmerel.Transfer.Dataflow
             Document.Maps.Add(mapValue);
         }
 
-        private void AddGeneralDimensionLookup(DimensionLookupInfo info)
+        private void AddGeneralDimensionLookup(LoadLookupInfo info)
         {
             var lookupEntity = DimModel.Actions[info.EntityName];
+
+            var dimensionItemData = (DataModelItemDataEntityTable)(lookupEntity.ItemData);
+
+            var layout = dimensionItemData.Layout;
+
+            var dimLookup = CreateLookupAction();
 
             FlowDocumentItemAction CreateLookupAction()
             {
@@ -143,7 +149,7 @@ namespace Selmerel.Transfer.Dataflow
                 setupData.TableInfo = dimensionItemData.TableInfo;
                 setupData.CacheType = LookupCacheType.Static;
 
-                Document.AddAction(action, addToScreen: false);
+                Document.AddAction(action, new FlowDocumentTransaction());
 
                 return action;
             }
@@ -164,12 +170,6 @@ namespace Selmerel.Transfer.Dataflow
 
                 Document.Maps.Add(new FlowDocumentItemMap { Start = FactDateMap.Start, End = dimLookup.Name + ".$FactDate" });
             }
-
-            var dimensionItemData = (DataModelItemDataEntityTable)(lookupEntity.ItemData);
-
-            var layout = dimensionItemData.Layout;
-
-            var dimLookup = CreateLookupAction();
 
             //Map dim table business keys to lookup
             foreach (var item in info.BusinessKeyMaps)

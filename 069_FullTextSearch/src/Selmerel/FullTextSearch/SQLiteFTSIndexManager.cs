@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Transfer;
-using Microsoft.Data.Sqlite;
+using System.Data.SQLite;
 
 namespace Selmerel.FullTextSearch;
 
@@ -69,7 +69,7 @@ internal class SQLiteFTSIndexManager : IHasDbInfo
         var SelectQuery = provider.GetSelectScript(_advancedSearchTableInfo, DbInfo, false);
         SelectQuery = SelectQuery + $"WHERE FilePath = {parameters[0]} AND Name = {parameters[1]} AND Type = {parameters[2]} AND Parent = {parameters[3]}";
         using (var connection = DbInfo.CreateAndOpenConnection())
-        using (var command = (SqliteCommand)provider.CreateCommand(SelectQuery, connection))
+        using (var command = (SQLiteCommand)provider.CreateCommand(SelectQuery, connection))
         {
             foreach (var parameter in parameters)
                 provider.AddParameterType(command, parameter, CoreDbType.NVarChar);
@@ -264,7 +264,7 @@ internal class SQLiteFTSIndexManager : IHasDbInfo
         {
             foreach (var filePath in filePaths)
             {
-                using var command = (SqliteCommand)provider.CreateCommand(deleteQuery, connection, transaction);
+                using var command = (SQLiteCommand)provider.CreateCommand(deleteQuery, connection, transaction);
                 provider.AddParameterType(command, "@filePath", CoreDbType.NVarChar);
                 provider.SetParameterValue(command, 0, filePath, DataType.String);
                 provider.ExecuteNonQuery(command);

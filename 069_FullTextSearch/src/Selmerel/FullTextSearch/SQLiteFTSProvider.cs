@@ -24,10 +24,10 @@ public class SQLiteFTSProvider : IFTSProvider, IHasDbInfo
 
         DbInfo = new DatabaseInfo
         {
-                DataProvider = DataProviderType.SqlLite,
+                DataProvider = DataProviderType.Sqlite,
                 ConnectionString = $@"URI=file:{databasePath}\{databaseName}.db",
                 TableName = tableName,
-                Database = databaseName,
+                Database = $@"{databasePath}\{databaseName}.db",
                 FilePath = $@"{databasePath}\{databaseName}.db",
         };
         _TableManager = new SQLiteFTSTableManager(DbInfo);

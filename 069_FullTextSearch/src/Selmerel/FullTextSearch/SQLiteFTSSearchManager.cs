@@ -2,7 +2,7 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Transfer;
-using Microsoft.Data.Sqlite;
+using System.Data.SQLite;
 
 namespace Selmerel.FullTextSearch;
 
@@ -33,7 +33,7 @@ internal class SQLiteFTSSearchManager : IHasDbInfo
     }
 
     private static Dictionary<int, List<string>> GetSearchedFilenamesArray(
-        SqliteDbProvider provider, SqliteCommand command, string typeFilter, int numResults = -1)
+        SqliteDbProvider provider, SQLiteCommand command, string typeFilter, int numResults = -1)
     {
         Dictionary<int, List<string>> results = new Dictionary<int, List<string>>();
         using (var reader = provider.ExecuteReader(command))
@@ -73,7 +73,7 @@ internal class SQLiteFTSSearchManager : IHasDbInfo
             selectQuery = selectQuery + $"WHERE Name MATCH @phrase\n" + "UNION\n" + provider.GetSelectScript(tableCopy, DbInfo, false) + $"WHERE Keywords MATCH @phrase";
 
         using (var connection = DbInfo.CreateAndOpenConnection())
-        using (var command = (SqliteCommand)provider.CreateCommand(selectQuery, connection))
+        using (var command = (SQLiteCommand)provider.CreateCommand(selectQuery, connection))
         {
             if (!string.IsNullOrEmpty(keyword))
             {
@@ -100,7 +100,7 @@ internal class SQLiteFTSSearchManager : IHasDbInfo
         selectQuery = selectQuery + $"WHERE Name LIKE @phrase";
 
         using (var connection = DbInfo.CreateAndOpenConnection())
-        using (var command = (SqliteCommand)provider.CreateCommand(selectQuery, connection))
+        using (var command = (SQLiteCommand)provider.CreateCommand(selectQuery, connection))
         {
             provider.AddParameterType(command, "@phrase", CoreDbType.NVarChar);
             provider.SetParameterValue(command, 0, modifiedKeyword, DataType.String);
@@ -116,7 +116,7 @@ internal class SQLiteFTSSearchManager : IHasDbInfo
         var selectQuery = provider.GetSelectScript(_advancedSearchTableInfo, DbInfo, false);
 
         using (var connection = DbInfo.CreateAndOpenConnection())
-        using (var command = (SqliteCommand)provider.CreateCommand(selectQuery, connection))
+        using (var command = (SQLiteCommand)provider.CreateCommand(selectQuery, connection))
         using (var reader = provider.ExecuteReader(command))
         {
             while (reader.Read())

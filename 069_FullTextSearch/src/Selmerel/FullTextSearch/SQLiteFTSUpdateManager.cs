@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Transfer;
-using Microsoft.Data.Sqlite;
+using System.Data.SQLite;
 using System.Data;
 
 namespace Selmerel.FullTextSearch;
@@ -46,7 +46,7 @@ internal class SQLiteFTSUpdateManager : IHasDbInfo
 
         using IDbConnection connection = DbInfo.CreateAndOpenConnection();
         using IDbTransaction transaction = connection.BeginTransaction();
-        using SqliteCommand cmd = (SqliteCommand) provider.CreateCommand(sqlUpdateFilePath, connection, transaction);
+        using SQLiteCommand cmd = (SQLiteCommand) provider.CreateCommand(sqlUpdateFilePath, connection, transaction);
 
         foreach (string name in names)
         {
@@ -77,7 +77,7 @@ internal class SQLiteFTSUpdateManager : IHasDbInfo
                                  $"AND Type != {names[2]} " +
                                  $"AND Type != {names[3]}";
 
-        using SqliteCommand cmd = (SqliteCommand)provider.CreateCommand(sqlUpdateParent, connection, transaction);
+        using SQLiteCommand cmd = (SQLiteCommand)provider.CreateCommand(sqlUpdateParent, connection, transaction);
 
         foreach (string name in names)
         {
@@ -99,7 +99,7 @@ internal class SQLiteFTSUpdateManager : IHasDbInfo
                                    $"WHERE FilePath = {names[1]} " +
                                    $"AND Type = {names[2]}";
 
-        using SqliteCommand cmd = (SqliteCommand)provider.CreateCommand(sqlUpdateKeywords, connection, transaction);
+        using SQLiteCommand cmd = (SQLiteCommand)provider.CreateCommand(sqlUpdateKeywords, connection, transaction);
 
         foreach (string name in names)
         {
@@ -135,7 +135,7 @@ internal class SQLiteFTSUpdateManager : IHasDbInfo
                                    $"WHERE FilePath = {names[1]} " +
                                    $"AND Type = {names[2]}";
 
-        using (SqliteCommand cmd = (SqliteCommand)provider.CreateCommand(sqlUpdateFileName, connection, transaction))
+        using (SQLiteCommand cmd = (SQLiteCommand)provider.CreateCommand(sqlUpdateFileName, connection, transaction))
         {
             foreach (string name in names)
             {

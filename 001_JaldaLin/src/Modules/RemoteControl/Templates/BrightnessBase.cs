@@ -10,6 +10,8 @@ namespace JaldaLin.Modules.RemoteControl.Templates
     {
         private System.IO.TextWriter __razor_writer;
 
+        public RemoteControlHtml Html { get; set; } = new RemoteControlHtml();
+
         public abstract void Execute();
 
         public string GenerateString()

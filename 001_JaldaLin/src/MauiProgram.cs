@@ -1,0 +1,41 @@
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Hosting;
+
+namespace JaldaLin;
+
+public static class MauiProgram
+{
+    /// <summary>
+    /// Builds the app: the platform services go into the collection that App hands to
+    /// AppInit.InitServices, then the handlers and effects of the app's own views.
+    /// </summary>
+    public static MauiApp CreateMauiApp()
+    {
+        var services = new ServiceCollection();
+        services.AddSingleton<INativeService, NativeService>();
+        services.AddSingleton<IBluetoothAdmin, BluetoothAdminDroid>();
+        services.AddSingleton<IConnectionFactory, ConnectionFactory>();
+#if ANDROID
+        services.AddSingleton<ISelmerelPermissionService, PermissionService>();
+#endif
+
+        var builder = MauiApp.CreateBuilder();
+        builder
+            .UseMauiApp(_ => new App(services))
+            .ConfigureMauiHandlers(handlers =>
+            {
+#if ANDROID
+                handlers.AddHandler<PickerView, PickerViewRenderer>();
+                handlers.AddHandler<CustomScrollView, CustomScrollViewRenderer>();
+#endif
+            })
+            .ConfigureEffects(effects =>
+            {
+                effects.Add<TouchEffect, TouchEffectPlatform>();
+                effects.Add<ListViewSortableEffect, ListViewSortableEffectPlatform>();
+                effects.Add<TransparentBackgroundEffect, TransparentBackgroundEffectPlatform>();
+            });
+
+        return builder.Build();
+    }
+}
