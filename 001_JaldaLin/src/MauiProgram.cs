@@ -11,6 +11,10 @@ public static class MauiProgram
     /// </summary>
     public static MauiApp CreateMauiApp()
     {
+        // Light names travel in code page 850 (AckParser, LightNameHelper), which .NET serves only
+        // through the code pages provider.
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+
         var services = new ServiceCollection();
         services.AddSingleton<INativeService, NativeService>();
         services.AddSingleton<IBluetoothAdmin, BluetoothAdminDroid>();

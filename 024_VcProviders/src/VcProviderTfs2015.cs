@@ -88,11 +88,11 @@ namespace VcProviders
 				string tfsCollectionTokenUrl = loginInfo.UriString;
 				switch(loginInfo.AuthenticationType)
 				{
-					case tfsAuthenticationType.Windows:
+					case tfsAuthenticationType.WindowsAuthentication:
 						Tfs = TfsTeamProjectCollectionFactory.GetTeamProjectCollection(tfsCollectionUri);
 						tfsCollectionTokenUrl = loginInfo.UriString;
 						break;
-					case tfsAuthenticationType.AccessToken:
+					case tfsAuthenticationType.AlternateAuthentication:
 						VssBasicCredential credentialsPat = new VssBasicCredential(loginInfo.UserName, loginInfo.Password.Value);
 						this.Tfs = new TfsTeamProjectCollection(tfsCollectionUri, (VssCredentials)credentialsPat);
 						// Token logins compare against the address without its port. This makes
@@ -106,10 +106,10 @@ namespace VcProviders
 						// Same as the access-token case: the lookup address drops the port.
 						tfsCollectionTokenUrl = loginInfo.UriStringWithoutPort;
 						break;
-					case tfsAuthenticationType.Vsts:
+					case tfsAuthenticationType.RestAuthentication:
 						// This blocks on the token request. PromptBehavior.Always shows the
 						// sign-in dialog on every login, even when a cached token exists.
-						VssOAuthAccessTokenCredential credentialsVSTSAzure = new VssOAuthAccessTokenCredential(GetAuthenticationContext(null).AcquireTokenAsync(VSTSResourceId, clientId, new Uri(replyUri), new PlatformParameters(PromptBehavior.Always)).Result.AccessToken);
+						VssOAuthAccessTokenCredential credentialsVSTSAzure = new VssOAuthAccessTokenCredential(GetAuthenticationContext(null).AcquireTokenAsync(VSTSResourceId, clientId, new Uri(replyUri), new PlatformParameters(PromptBehavior.Always, null)).Result.AccessToken);
 						this.Tfs = new TfsTeamProjectCollection(tfsCollectionUri, (VssCredentials)credentialsVSTSAzure);
 						// Same as the access-token case: the lookup address drops the port.
 						tfsCollectionTokenUrl = loginInfo.UriStringWithoutPort;
@@ -289,10 +289,10 @@ namespace VcProviders
 				switch(tfConflict.Status)
 				{
 					case OperationStatus.SourceWritable:
-						conflict.ConflictType = Core.Versioning.ConflictType.Get;
+						conflict.ConflictType = Core.Versioning.ConflictType.WritableFile;
 						break;
 					case OperationStatus.Conflict:
-						conflict.ConflictType = Core.Versioning.ConflictType.Merge;
+						conflict.ConflictType = Core.Versioning.ConflictType.Version;
 						break;
 				}
 				yield return conflict;
@@ -557,13 +557,13 @@ namespace VcProviders
 			{
 				switch(conflictAction)
 				{
-					case Core.Versioning.ConflictAction.KeepMine:
+					case Core.Versioning.ConflictAction.KeepLocalVersion:
 						tfsConflict.Resolution = Resolution.AcceptYours;
 						break;
-					case Core.Versioning.ConflictAction.TakeTheirs:
+					case Core.Versioning.ConflictAction.TakeServerVersion:
 						tfsConflict.Resolution = Resolution.AcceptTheirs;
 						break;
-					case Core.Versioning.ConflictAction.Take:
+					case Core.Versioning.ConflictAction.OverwriteWritableFile:
 						tfsConflict.Resolution = Resolution.OverwriteLocal;
 						break;
 					case Core.Versioning.ConflictAction.AutoMerge:
@@ -769,13 +769,13 @@ namespace VcProviders
 			{
 				// Any and unknown item types both map to Item.
 				case ItemType.Any:
-					return Core.Versioning.ProjectItemType.Item;
+					return Core.Versioning.ProjectItemType.Any;
 				case ItemType.File:
 					return Core.Versioning.ProjectItemType.File;
 				case ItemType.Folder:
 					return Core.Versioning.ProjectItemType.Folder;
 				default:
-					return Core.Versioning.ProjectItemType.Item;
+					return Core.Versioning.ProjectItemType.Any;
 			}
 		}
 

@@ -137,6 +137,7 @@ public class FileField : BaseField, IMetaElementWithFormat
                         break;
 
                     case DataType.Integer:
+                    case DataType.Int64: // the file layout builder's integer type
                         var intVal = Convert.ToInt64(data);
                         valueAsString = dateFormat != null ? intVal.ToString(dateFormat) : intVal.ToString();
                         break;

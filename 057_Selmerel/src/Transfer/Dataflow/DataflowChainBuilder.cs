@@ -119,7 +119,8 @@ namespace Selmerel.Transfer
                 AddSharedConnection(chain.AllConnectionChainItems, item);
             }
 
-            foreach (var item in sequence.TopItems)
+            // Context items (a Variables action) are initialized as context items, not fed as readers.
+            foreach (var item in sequence.TopItems.Where(item => !item.Action.IsContextParameterOrSingleton))
             {
                 chain.StartingItems.Add(item);
             }

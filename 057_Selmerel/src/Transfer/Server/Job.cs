@@ -585,7 +585,7 @@ namespace Selmerel.Transfer.Server
                     break;
                   case DataprepFlowDocument document:
                     TransferObjectXml = new DataprepflowPersister(null).GetXmlData(document);
-                    TransferJobType = ServerJobType.ModelBasedDataflow;
+                    TransferJobType = ServerJobType.DataPrep;
                     break;
                   default:
                     TransferObjectXml = new DataflowPersister(null).GetXmlData(dataflow);

@@ -289,7 +289,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
             ServerJobType.Workflow or ServerJobType.WorkflowCollector => job.RegressionType != RegressionType.None
                 ? new WorkflowRegressionProcess(host, job)
                 : new WorkflowServerProcess(host, job),
-            ServerJobType.Dataflow => new DataflowServerProcess(host, job),
+            ServerJobType.Dataflow or ServerJobType.DataPrep => new DataflowServerProcess(host, job),
             ServerJobType.AiTool or ServerJobType.AiToolBatch => new AiToolFlowServerProcess(host, job),
             ServerJobType.AiAgent or ServerJobType.AiAgentBatch or ServerJobType.AiAgentPersistent =>
                 new AiFlowServerProcess(host, job),

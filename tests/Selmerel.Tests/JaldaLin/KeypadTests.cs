@@ -1,0 +1,52 @@
+using global::JaldaLin;
+using global::JaldaLin.Keypad;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Selmerel.Tests.JaldaLinApp;
+
+[TestClass]
+public class KeypadTests
+{
+    private static Input Type(params Token[] tokens)
+    {
+        // As KeypadView feeds its buttons: each press goes through KeypadInput.HandleInput.
+        var input = new Input();
+        foreach (var token in tokens)
+            KeypadInput.HandleInput(input, token);
+        return input;
+    }
+
+    [TestMethod]
+    public async Task AKeypadLineSelectsFixturesOneToFour()
+    {
+        JaldaLinHost.Start();
+        var firmware = new FirmwareVersion(5, 10, 2, VersionType.Beta).VersionNumber;
+        DataService.Instance.AddLights(Enumerable.Range(1, 5).Select(n => new LightEntity
+        {
+            Uuid = 0x7100 + n, Name = n.ToString(), ProdId = 1, HwRev = 1, NameReceived = true,
+            UpdatedAt = Environment.TickCount, FirmwareVersionBuildNumber = firmware,
+        }).ToList());
+        KeypadAdapter.FromApp(); // as KeypadTestPage fills the keypad from the app
+
+        var input = Type(Token.Digit_1, Token.Through, Token.Digit_4, Token.SELECT, Token.ENTER);
+        Assert.IsTrue(input.Validate(strict: true));
+        await CommandExecutorHelper.Execute(new CommandExecutorApp(), InputCompiler.Compile(input));
+
+        var selected = DataService.Instance.GetLights().Where(l => l.Uuid > 0x7100 && l.Uuid <= 0x7105 && l.IsIdentifyActive).Select(l => l.Name);
+        CollectionAssert.AreEquivalent(new[] { "1", "2", "3", "4" }, selected.ToArray());
+    }
+
+    [TestMethod]
+    public void AKeypadLineTheCompilerRejectsIsRefused()
+    {
+        // SELECT with no fixtures matches no pattern: the pad disables SELECT on an empty line,
+        // ENTER after an open "1 +", and the whole line fails the strict check before
+        // InputCompiler (as KeypadTest.CreateCommand refuses it).
+        var pad = new Keypad<ConsoleKeypadButton>();
+        KeypadInput.Validate(pad, new Input());
+        Assert.IsFalse(pad.Tokens[Token.SELECT].IsEnabled);
+        KeypadInput.Validate(pad, Type(Token.Digit_1, Token.Plus));
+        Assert.IsFalse(pad.Tokens[Token.ENTER].IsEnabled);
+        Assert.IsFalse(Type(Token.SELECT, Token.ENTER).Validate(strict: true));
+    }
+}
