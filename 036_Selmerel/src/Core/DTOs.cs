@@ -1029,6 +1029,7 @@ namespace Selmerel.Core
 		/// <summary>
 		/// Roles are cached by name, so two roles with the same name share one cache entry.
 		/// </summary>
+		[PersistableColumn(ColumnName = "Name")]
 		public string CacheKey => Name;
 	}
 

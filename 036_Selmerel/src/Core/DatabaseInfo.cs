@@ -1012,6 +1012,14 @@ public class DatabaseInfo : IVerifiable, ICloneable
         // match exactly, with case-sensitive string equality.
         var isCloudRepo = Server == cloudRepo.Server && Database == cloudRepo.Database && Schema == cloudRepo.Schema;
 
+        // OBJECT_ID and QUOTENAME are SQL Server's: a PostgreSQL repository's table is looked up by its provider.
+        if (!isCloudRepo && DataProvider == DataProviderType.PostgreSql)
+        {
+            if (!GetProvider().DoesTableExist(this, new TableInfo("ScheduledTask", Schema)))
+                throw new DbProviderException($"Table {Schema}.ScheduledTask not found");
+            return;
+        }
+
         var query = !isCloudRepo
             ? $"SELECT 1 WHERE OBJECT_ID(QUOTENAME(@s) + '.ScheduledTask', 'U') IS NOT NULL"
             : $"SELECT schema_name FROM INFORMATION_SCHEMA.SCHEMATA WHERE schema_name = @s";

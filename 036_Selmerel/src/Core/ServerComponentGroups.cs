@@ -44,7 +44,10 @@ public static class ServerComponentGroups
             return GetServerComponentTypeList(ServerComponentGroupType.SingleJobExecutive);
         }
 
-        return GetServerComponentTypeList(ServerComponentGroupType.All);
+        // The single job manager serves only the single-job server: the others would take it for their job manager.
+        return GetServerComponentTypeList(ServerComponentGroupType.All)
+            .Where(t => t != ServerComponentTypes.SingleJobManager)
+            .ToList();
     }
 
     /// <summary>

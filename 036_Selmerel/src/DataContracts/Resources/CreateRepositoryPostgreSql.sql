@@ -3,6 +3,9 @@
 -- attributes); <repo_db_schema> is replaced by the schema before the script runs. A line holding only GO ends one command.
 CREATE SCHEMA IF NOT EXISTS "<repo_db_schema>";
 GO
+-- The job ids: JobQueue and JobBulkWriter reserve them from this sequence (SequenceIdGenerator) before the insert.
+CREATE SEQUENCE IF NOT EXISTS "<repo_db_schema>"."JobQueueSequence";
+GO
 -- Selmerel.Core.AccessToken
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."AccessToken"
 (
@@ -1221,7 +1224,8 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."UsageUser"
     PRIMARY KEY ("Id")
 );
 GO
--- Selmerel.Core.User, Selmerel.DataContracts.RoleUserWithPermission
+-- Selmerel.Core.User, Selmerel.DataContracts.RoleUserWithPermission (Name may be null: a user registered through the
+-- server's account API has only its UserName)
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."User"
 (
     "AccountType" CHARACTER VARYING,
@@ -1248,7 +1252,7 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."User"
     "Status" CHARACTER VARYING,
     "ErrorInfo" TEXT,
     "IsActive" BOOLEAN,
-    "Name" CHARACTER VARYING NOT NULL,
+    "Name" CHARACTER VARYING,
     "Description" CHARACTER VARYING,
     "Role" CHARACTER VARYING,
     "ResourcePermissionsID" BIGINT,

@@ -20,6 +20,7 @@ namespace Selmerel.Transfer.Server
         private int _pulseCount;
         private long _pulseSuspended;
         private int _isPulsing;
+        private bool _isLoadingTenant;
 
         public MultiTenantServerManager(AppConfig appConfig, ISelmerelTimer timer) : base(appConfig)
         {
@@ -141,13 +142,29 @@ namespace Selmerel.Transfer.Server
                     return host;
                 }
 
-                if (!TryLoadTenantInfoBySubdomain(subdomain, out var tenantInfo))
+                // Loading and building the tenant's server open repository connections, which ask for this
+                // tenant's server again: until it is held, they find none.
+                if (_isLoadingTenant)
                 {
                     return null;
                 }
 
-                var server = TransferServerBuilder.BuildTransferServer(subdomain, AppConfig,
-                    tenantInfo.ServerConnectProperties, tenantInfo.ServerDbInfo, tenantInfo.VectorDbInfo);
+                TransferServer server;
+                _isLoadingTenant = true;
+                try
+                {
+                    if (!TryLoadTenantInfoBySubdomain(subdomain, out var tenantInfo))
+                    {
+                        return null;
+                    }
+
+                    server = TransferServerBuilder.BuildTransferServer(subdomain, AppConfig,
+                        tenantInfo.ServerConnectProperties, tenantInfo.ServerDbInfo, tenantInfo.VectorDbInfo);
+                }
+                finally
+                {
+                    _isLoadingTenant = false;
+                }
 
                 // Held before it starts, so that what the start asks of this tenant's server finds it.
                 Instances[subdomain] = server;

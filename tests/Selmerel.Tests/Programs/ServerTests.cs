@@ -1,0 +1,233 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
+using System.Text;
+using Microsoft.Extensions.Configuration;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
+using Selmerel.Database;
+using Selmerel.DataTransfer;
+using Selmerel.Oql;
+using Selmerel.RulesEngine;
+using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.UiSupport;
+using Selmerel.Transfer.Workflow;
+using Selmerel.Transfer;
+using Selmerel.Transfer.Server;
+
+namespace Selmerel.Tests.Programs;
+
+/// <summary>
+/// The integration server (Selmerel.Server) started as the README starts it, on a free loopback port, with the
+/// settings it ships with (appsettings.production.json: InMemory bus, local Redis and PostgreSQL). The
+/// repository it reads (landlord catalog and default tenant) is built first by MultitenantRepositoryBuilder, as
+/// the server manager's "build repository" command builds it.
+/// </summary>
+[TestClass]
+public class ServerTests
+{
+    private static readonly TimeSpan StartTimeout = TimeSpan.FromSeconds(120);
+    private static Process _server;
+    private static readonly StringBuilder ServerOutput = new();
+    private static string _baseUri;
+    private static string _dir;
+    private static AppConfig _appConfig;
+    private static HttpClient _client;
+
+    /// <summary>The server's build output: same configuration and framework as this test assembly.</summary>
+    private static string ServerDll()
+    {
+        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
+        return Path.Combine(root, "projects", "Selmerel.Server", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.Server.dll");
+    }
+
+    private static int FreeLoopbackPort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    [ClassInitialize]
+    public static void StartServer(TestContext context)
+    {
+        var dll = ServerDll();
+        Assert.IsTrue(File.Exists(dll), $"Selmerel.Server is not built: {dll}");
+        _appConfig = new ConfigurationBuilder()
+            .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))
+            .Build().GetSection("AppConfig").Get<AppConfig>();
+        BuildRepositoryIfMissing(_appConfig);
+
+        _dir = Directory.CreateTempSubdirectory("selmerel-server-").FullName;
+        var port = FreeLoopbackPort();
+        _baseUri = $"http://127.0.0.1:{port}/default/";
+        var start = new ProcessStartInfo("dotnet") { WorkingDirectory = _dir, RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var arg in new[] { dll, "-P", port.ToString() })
+            start.ArgumentList.Add(arg);
+        _server = Process.Start(start)!;
+        _server.OutputDataReceived += (_, e) => { lock (ServerOutput) ServerOutput.AppendLine(e.Data); };
+        _server.ErrorDataReceived += (_, e) => { lock (ServerOutput) ServerOutput.AppendLine(e.Data); };
+        _server.BeginOutputReadLine();
+        _server.BeginErrorReadLine();
+
+        _client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        var deadline = DateTime.UtcNow + StartTimeout;
+        while (true)
+        {
+            Assert.IsFalse(_server.HasExited, "The server exited: " + Output());
+            try
+            {
+                if (_client.GetAsync(_baseUri + "api/ServerInfo/Health").Result.StatusCode == HttpStatusCode.OK)
+                    break;
+            }
+            catch (AggregateException) { }
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The server's health URL did not answer: " + Output());
+            Thread.Sleep(1000);
+        }
+    }
+
+    [ClassCleanup]
+    public static void StopServer()
+    {
+        if (_server is { HasExited: false })
+        {
+            _server.Kill(true);
+            _server.WaitForExit(10000);
+        }
+        _server?.Dispose();
+        _client?.Dispose();
+        if (_dir != null)
+            Directory.Delete(_dir, true);
+    }
+
+    private static string Output()
+    {
+        lock (ServerOutput)
+            return ServerOutput.ToString();
+    }
+
+    private static DatabaseInfo CatalogDbInfo(AppConfig appConfig)
+    {
+        var repo = appConfig.RepoDbInfo.Lorlavia;
+        return new DatabaseInfo
+        {
+            Server = repo.Server, Database = repo.LandlordDatabase, User = repo.User, Password = repo.Password,
+            DataProvider = DataProviderType.PostgreSql, Schema = repo.Schema, TableSchema = repo.Schema
+        };
+    }
+
+    /// <summary>
+    /// The landlord catalog and the default tenant's repository, as the server (a cloud deployment) reads them.
+    /// </summary>
+    private static void BuildRepositoryIfMissing(AppConfig appConfig)
+    {
+        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
+        var repo = appConfig.RepoDbInfo.Lorlavia;
+        var wasCloud = JaldaLinContext.IsCloudDeployment;
+        var (oldDefault, oldSchema) = (MultiTenancyConstants.StrSelmerelDefault, MultiTenancyConstants.StrMultiTenantDbSchema);
+        try
+        {
+            JaldaLinContext.IsCloudDeployment = appConfig.IsCloudDeployment;
+            MultiTenancyConstants.StrSelmerelDefault = repo.TenantDefaultDbName;
+            MultiTenancyConstants.StrMultiTenantDbSchema = repo.Schema;
+            var builder = new MultitenantRepositoryBuilder(CatalogDbInfo(appConfig), appConfig);
+            builder.BuildMultiTenantDb();
+            if (new TenantPersister(CatalogDbInfo(appConfig)).GetBySubdomain("default") == null)
+                builder.BuildTenantRepoAndAddToMultiTenantDb();
+        }
+        finally
+        {
+            JaldaLinContext.IsCloudDeployment = wasCloud;
+            (MultiTenancyConstants.StrSelmerelDefault, MultiTenancyConstants.StrMultiTenantDbSchema) = (oldDefault, oldSchema);
+        }
+    }
+
+    private static HttpResponseMessage Send(HttpMethod method, string path, object body = null, string token = null)
+    {
+        var request = new HttpRequestMessage(method, _baseUri + path);
+        if (body != null)
+            request.Content = new StringContent(JsonConvert.SerializeObject(body, SdkJsonSettings), Encoding.UTF8, "application/json");
+        if (token != null)
+            request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        return _client.SendAsync(request).Result;
+    }
+
+    /// <summary>The serializer settings of the SDK's RestClientHelpers, with which clients post jobs.</summary>
+    private static readonly JsonSerializerSettings SdkJsonSettings = new()
+    {
+        ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = true },
+        ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+    };
+
+    private static string Body(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
+
+    /// <summary>
+    /// Registers a user through the API. A registered user starts locked out until an administrator activates
+    /// it; the built-in admin has no usable password here, so the activation is made in the tenant's
+    /// repository, where the server manager's user editor writes it.
+    /// </summary>
+    private static string RegisterAndLogIn(string userName, string password)
+    {
+        var register = Send(HttpMethod.Post, "api/account/Register", new RegisterModel
+        {
+            UserName = userName, Email = userName + "@example.com", Password = password, FirstName = "Job", LastName = "Tester"
+        });
+        Assert.AreEqual(HttpStatusCode.OK, register.StatusCode, Body(register));
+        ActivateUser(userName);
+
+        var login = Send(HttpMethod.Post, "api/account/Login", new LoginModel { User = userName, Password = password });
+        Assert.AreEqual(HttpStatusCode.OK, login.StatusCode, Body(login));
+        var token = (string)JObject.Parse(Body(login))["access_token"];
+        Assert.IsFalse(string.IsNullOrEmpty(token), Body(login));
+        return token;
+    }
+
+    private static void ActivateUser(string userName)
+    {
+        var tenant = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default");
+        var dbInfo = tenant.ServerDbInfo;
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = dbInfo.GetProvider().CreateCommand(
+            $"UPDATE \"{dbInfo.Schema}\".\"User\" SET \"IsLockedOut\" = FALSE, \"XmlData\" = @roles WHERE \"UserName\" = @name", connection);
+        var roles = command.CreateParameter();
+        roles.ParameterName = "roles";
+        roles.Value = Selmerel.DataContracts.UserProcessingUtility.RootRole;
+        command.Parameters.Add(roles);
+        var name = command.CreateParameter();
+        name.ParameterName = "name";
+        name.Value = userName;
+        command.Parameters.Add(name);
+        Assert.AreEqual(1, command.ExecuteNonQuery());
+    }
+
+    [TestMethod]
+    public void AUserRegistersLogsInAndReadsServerInfo()
+    {
+        var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+
+        var info = Send(HttpMethod.Get, "api/ServerInfo", token: token);
+        Assert.AreEqual(HttpStatusCode.OK, info.StatusCode, Body(info));
+        Assert.AreEqual("default", (string)JObject.Parse(Body(info))["serverName"], Body(info));
+    }
+
+    [TestMethod]
+    public void AJobStatusRequestWithoutATokenIsRefusedAndAnUnknownJobIsNeverRun()
+    {
+        var noToken = Send(HttpMethod.Get, "api/Job/1/Status");
+        Assert.AreEqual(HttpStatusCode.Unauthorized, noToken.StatusCode, Body(noToken));
+
+        var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        // GetJobStatus answers NotFound only for JobStatus.Unknown: the job cache gives Never for an id it never held.
+        var unknown = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}/Status", token: token);
+        Assert.AreEqual(HttpStatusCode.OK, unknown.StatusCode, Body(unknown));
+        Assert.AreEqual(JobStatus.Never, JsonConvert.DeserializeObject<JobStatus>(Body(unknown)));
+    }
+}
