@@ -38,7 +38,7 @@ public class JobQueueItem : PersistableBase
     [PersistableColumn(ColumnName = "ScheduledTaskId")]
     public long ScheduleItemId { get; set; }
 
-    [PersistableColumn(ColumnName = "UserId", ColumnFlags = PersistableColumnFlags.Nullable, Length = 100)]
+    [PersistableColumn(ColumnName = "UserId", ColumnFlags = PersistableColumnFlags.Nullable | PersistableColumnFlags.ToString, Length = 100)]
     public UserInfo UserInfo { get; set; }
 
     /// <summary>
