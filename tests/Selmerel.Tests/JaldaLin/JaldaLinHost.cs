@@ -31,19 +31,8 @@ internal static class JaldaLinHost
             mainThread.Start();
             typeof(Microsoft.Maui.ApplicationModel.MainThread).GetMethod("SetCustomImplementation", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(null, new object[] { (Func<bool>)(() => Thread.CurrentThread == mainThread), (Action<Action>)MainQueue.Add });
-            try
-            {
-                // MauiProgram builds the app; resolving it runs App(services): InitServices, Init.
-                global::JaldaLin.MauiProgram.CreateMauiApp().Services.GetService<Microsoft.Maui.IApplication>();
-            }
-            catch (ArgumentNullException) when (global::JaldaLin.ResourceHelper.GetResourceStream("indexedcolor.json") == null)
-            {
-                // indexedcolor.json is not embedded in the JaldaLin assembly yet: the rest of
-                // AppInit.Init, with no indexed colours.
-                global::JaldaLin.DataService.Instance.Initialize(global::JaldaLin.SelmerelFileTools.GetDatabasePath() + ".db3", new());
-                global::JaldaLin.MapService.Instance.Initialize();
-                global::JaldaLin.AppNavigation.Current.StartSplash(new global::JaldaLin.BackupConfig());
-            }
+            // MauiProgram builds the app; resolving it runs App(services): InitServices, Init.
+            global::JaldaLin.MauiProgram.CreateMauiApp().Services.GetService<Microsoft.Maui.IApplication>();
             // As SelmerelSplashPage starts the core.
             global::JaldaLin.AppInit.InitCore();
             global::JaldaLin.AppInit.StartCore(false);
