@@ -187,7 +187,7 @@ namespace JaldaLin
                     _processor.BuildRequestRawString(_currentRequest);
                 }
 
-                _currentRequest.TransmitCount = _currentRequest.TransmitCount++;
+                _currentRequest.TransmitCount++;
 
                 string s = _currentRequest.RawString;
 				

@@ -59,6 +59,8 @@ public class CLClientApis : ServerApis
         embeddedServer.Start();
 
         Embedded = new TransferLocalServerClient(embeddedServer, null);
+        // As the tenant server manager does: the server's own jobs (a workflow's child jobs) reach it through its proxy.
+        embeddedServer.Proxy = Embedded;
         Current = Embedded;
         CurrentServerUri = url;
     }

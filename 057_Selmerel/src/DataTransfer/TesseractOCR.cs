@@ -111,9 +111,9 @@ namespace Selmerel.DataTransfer
                     return outputFilePath;
                 }
 
-                // Blocks on the async script call, because this method must return a plain string.
-                var response = AsyncHelpers.RunAndResult(() => JaldaLinContext.Servers.CurrentAsync.RunOCRPytesseractScript(
-                    SourcePath, outputFilePath, Confidence, RemoveTables, DPI));
+                // The server flow calls the script directly; only the client flow goes through a server proxy.
+                var response = Server.OCRServerHelper.RunOCRPytesseractScript(
+                    SourcePath, outputFilePath, Confidence, RemoveTables, DPI).Result;
 
                 if (helper.InvokeExceptionsIfAny(response.ErrorString))
                 {

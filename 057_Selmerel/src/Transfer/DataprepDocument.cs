@@ -78,6 +78,11 @@ namespace Selmerel.Transfer
         [XmlIgnore]
         public IEnumerable<ParameterInfoBase> Variables => ScriptInfo?.Variables;
 
+        /// <summary>
+        /// The last action of the script's current dataset, saved with the document.
+        /// </summary>
+        public FlowDocumentItemAction PreviewAction { get; set; }
+
         public IEnumerable<FilePath> FilePaths => new FilePath[0];
         public string LicenseCode => this.GetType().ToString();
         public IEnumerable<ILicensedConnector> SourceConnectors => new ILicensedConnector[0];

@@ -238,6 +238,9 @@ namespace Selmerel.Transfer
         [XmlIgnore]
         public FlowDocumentItemAction PreviewAction { get; set; }
 
+        [XmlIgnore]
+        public FlowDocumentItemAction VariableAction { get; set; }
+
         #region Meta property
         private bool IsMetaDirty => _MapEndMeta == null || _MapStartMeta == null;
         #endregion

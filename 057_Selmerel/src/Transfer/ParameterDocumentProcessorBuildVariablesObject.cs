@@ -17,7 +17,7 @@ namespace Selmerel.Transfer
 
         public override void Process(FlowDocument document, DocumentEvents documentEvent, Job job = null, IJobMonitoringInfo info = null)
         {
-            var variablesAction = document.GetVariablesAction(job?.ConfigFile, job?.TraceWriter ?? TraceWriter.Null);
+            var variablesAction = document.GetVariablesAction();
             // Update when an action of that name already exists, otherwise add it, so a document
             // never holds two variables actions with the same name.
             if (document.Actions.Contains(variablesAction.Name))

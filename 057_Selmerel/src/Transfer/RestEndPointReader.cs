@@ -3,13 +3,14 @@ using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Rest;
 using Microsoft.AspNetCore.Http;
+using DataflowItemDataRestRequest = Selmerel.DataTransfer.REST.DataflowItemDataRestRequest;
 
 namespace Selmerel.Transfer
 {
     public class RestEndPointReader : BaseReader
     {
         private bool read;
-        private DataflowItemDataRestInput ItemData { get; set; }
+        private DataflowItemDataRestRequest ItemData { get; set; }
 
         /// <summary>
         /// Reads exactly one record, built from the whole request body; the cast yields null for
@@ -17,7 +18,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public RestEndPointReader(DataflowRuntimeContext context, HttpContext httpContext)
         {
-            ItemData = context.ChainItem.Action.ItemData as DataflowItemDataRestInput;
+            ItemData = context.ChainItem.Action.ItemData as DataflowItemDataRestRequest;
             ItemData.HttpContext = httpContext;
         }
 

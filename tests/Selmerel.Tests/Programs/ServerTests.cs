@@ -114,7 +114,7 @@ public class ServerTests
             return ServerOutput.ToString();
     }
 
-    private static DatabaseInfo CatalogDbInfo(AppConfig appConfig)
+    internal static DatabaseInfo CatalogDbInfo(AppConfig appConfig)
     {
         var repo = appConfig.RepoDbInfo.Lorlavia;
         return new DatabaseInfo
@@ -127,7 +127,7 @@ public class ServerTests
     /// <summary>
     /// The landlord catalog and the default tenant's repository, as the server (a cloud deployment) reads them.
     /// </summary>
-    private static void BuildRepositoryIfMissing(AppConfig appConfig)
+    internal static void BuildRepositoryIfMissing(AppConfig appConfig)
     {
         JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
         var repo = appConfig.RepoDbInfo.Lorlavia;

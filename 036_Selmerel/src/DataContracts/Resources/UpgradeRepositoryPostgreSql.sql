@@ -3,6 +3,9 @@
 -- attributes); <repo_db_schema> is replaced by the schema before the script runs. A line holding only GO ends one command.
 CREATE SCHEMA IF NOT EXISTS "<repo_db_schema>";
 GO
+-- The job ids: JobQueue and JobBulkWriter reserve them from this sequence (SequenceIdGenerator) before the insert.
+CREATE SEQUENCE IF NOT EXISTS "<repo_db_schema>"."JobQueueSequence";
+GO
 -- Selmerel.Core.AccessToken
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."AccessToken"
 (
@@ -2172,7 +2175,7 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."User"
     "Status" CHARACTER VARYING,
     "ErrorInfo" TEXT,
     "IsActive" BOOLEAN,
-    "Name" CHARACTER VARYING NOT NULL,
+    "Name" CHARACTER VARYING,
     "Description" CHARACTER VARYING,
     "Role" CHARACTER VARYING,
     "ResourcePermissionsID" BIGINT,
@@ -2207,6 +2210,10 @@ ALTER TABLE "<repo_db_schema>"."User"
     ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "Role" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "ResourcePermissionsID" BIGINT;
+GO
+-- A user registered by e-mail has no Name yet.
+ALTER TABLE "<repo_db_schema>"."User"
+    ALTER COLUMN "Name" DROP NOT NULL;
 GO
 -- Selmerel.Core.VirtualDataModelInfo
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."VirtualDataModelInfo"

@@ -32,6 +32,18 @@ namespace Selmerel.DataTransfer.REST
 
         public RestFormatType RequestFormat { get; set; }
         public string InputText { get; set; }
+
+        /// <summary>
+        /// Id of the listener whose queued requests the job reads.
+        /// </summary>
+        [XmlIgnore]
+        public long ListenerId { get; set; }
+
+        /// <summary>
+        /// The HTTP request being served.
+        /// </summary>
+        [XmlIgnore]
+        public Microsoft.AspNetCore.Http.HttpContext HttpContext { get; set; }
         public bool IsRequestBodyRequired { get; set; }
 
         public bool HasRequestBody =>

@@ -8,9 +8,9 @@ namespace Selmerel.DataTransfer.REST
    internal class RestEndPointScopedProcessor: ReaderSetProcessorBase
    {
       private DataflowRuntimeContext _FlowRuntimeContext;
-      private DataflowItemDataRestInput _ItemData;
+      private DataflowItemDataRestRequest _ItemData;
 
-      public RestEndPointScopedProcessor(DataflowRuntimeContext context, DataflowItemDataRestInput itemData) : base(context, itemData)
+      public RestEndPointScopedProcessor(DataflowRuntimeContext context, DataflowItemDataRestRequest itemData) : base(context, itemData)
       {
          _ItemData = itemData;
          _FlowRuntimeContext = context;

@@ -84,10 +84,14 @@ namespace Selmerel.DataTransfer.Server
         
         /// <summary>
         /// Finds the Tesseract install through the HKLM SOFTWARE\Tesseract-OCR "path" value. A
-        /// missing key throws a localized dependency error.
+        /// missing key throws a localized dependency error. Off Windows there is no registry: the install
+        /// manager's path is used.
         /// </summary>
         private static string GetTesseractExePath()
         {
+            if (!OperatingSystem.IsWindows())
+                return AnalyticsInstallManager.InstalledPaths.Tesseract;
+
             RegistryKey software = Registry.LocalMachine.OpenSubKey(CONSTR_SOFTWARE);
             RegistryKey pyLocationInReg = software.OpenSubKey(CONSTR_TESSOCR);
 

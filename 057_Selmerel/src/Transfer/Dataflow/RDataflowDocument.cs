@@ -61,6 +61,12 @@ namespace Selmerel.Transfer.Dataflow
         public bool IsDeployed { get; set; }
 
         /// <summary>
+        /// The endpoint's error handler, loaded from its deployment when the flow runs.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public Selmerel.DataTransfer.REST.DataflowItemDataRestEndpointErrorHandler ErrorHandlerAction { get; set; }
+
+        /// <summary>
         /// Only adds messages to the context and never throws; each missing part, request or
         /// response, gets its own message, so an empty flow reports both.
         /// </summary>

@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.Server
     /// Each build writes the __ProjectInfo entry first, then the files, then __FileMap and
     /// __DisplayNameMap, so the maps record every file added before them.
     /// </summary>
-    internal class LorlaviaArchiveBuilder : DataModelOperation
+    public class LorlaviaArchiveBuilder : DataModelOperation
     {
         /// <summary>
         /// Keys are paths relative to the project directory and values are full paths; only items
@@ -369,7 +369,12 @@ namespace Selmerel.Transfer.Server
             if (FilePath.FileExists(ArchivePath)) FilePath.DeleteFile(ArchivePath);
         }
 
-        void AddSelectedFiles(Project project, IReadOnlyList<string> selectedFilePaths, LorlaviaArchive archive, 
+        protected virtual bool IsSelectedFile(string filePath, string[] selectedFilePaths)
+        {
+            return selectedFilePaths.Contains(filePath);
+        }
+
+        void AddSelectedFiles(Project project, string[] selectedFilePaths, LorlaviaArchive archive, 
             LorlaviaArchiveProject archiveProject, SharedResourceEnumerator enumerator, bool verifyFiles)
         {
             var catalogVerifier = new CatalogInfoCollectionVerifier();
@@ -385,7 +390,7 @@ namespace Selmerel.Transfer.Server
 
                 // Agent files are always included; an empty selection includes every project item.
                 if (type == FileType.DTSAgent || type == FileType.DWAgent ||
-                    selectedFilePaths.Count == 0 || selectedFilePaths.Contains(filePath))
+                    selectedFilePaths.Length == 0 || IsSelectedFile(filePath, selectedFilePaths))
                 {
                     ProcessFile(filePath, archive, archiveProject, catalogVerifier, enumerator, verifyFiles);
                 }

@@ -1,0 +1,72 @@
+using global::JaldaLin;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Selmerel.Tests.JaldaLinApp;
+
+/// <summary>
+/// Commands the app sends to lights through the developer "simulated bridge", seen as the bridge
+/// receives them.
+/// </summary>
+[TestClass]
+public class LightCommandTests
+{
+    [TestMethod]
+    public async Task ALightsBrightnessAndColourReachTheBridge()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // As the program editor sends its program to the light it edits.
+        var program = ProgramEntity.Create();
+        program.SetDefaultValues();
+        program.AddTarget(TargetFactory.Create(10001L));
+        program.Brightness = 40;
+        program.SetColor(new TrueColor(1f, 0.5f, 0f), 0);
+
+        var sent = await SimulatedBridge.SendAndCaptureAsync(() => CoreService.Current.SendProgramFromEditor(program, true, true), BoxCommandParam.TARGET_UUID, BoxCommandParam.MACRO_W_CHASER);
+
+        Assert.AreEqual(10001L.ToString("X8"), sent[BoxCommandParam.TARGET_UUID]);
+        // The program goes as one macro (BoxCommand.CheckForMacro): brightness (param 5) at 40 % of 255, then colour 1 as RGB.
+        var macro = sent[BoxCommandParam.MACRO_W_CHASER];
+        Assert.AreEqual("66", macro.Substring(16, 2));
+        Assert.AreEqual("FF8000", macro.Substring(24, 6));
+    }
+
+    [TestMethod]
+    public async Task ASceneIsCreatedAndSent()
+    {
+        await SimulatedBridge.ConnectAsync();
+        var light = DataService.Instance.GetLights().First(l => l.Uuid == 10002);
+        // A set of the one light, lit in blue (so the set has a last program), as the app makes them.
+        var set = SetHelper.CreateSoloTarget(light);
+        var blue = ProgramEntity.Create();
+        blue.SetDefaultValues();
+        blue.SetColor(new TrueColor(0f, 0f, 1f), 0);
+        blue.AddTarget(set);
+        await SimulatedBridge.SendAndCaptureAsync(() => CoreService.Current.SendProgram(blue), BoxCommandParam.TARGET_BY_SET);
+
+        // As ScenePage saves a new scene of that set and the programs tab places its tile.
+        var scene = ProgramEntity.Create();
+        scene.FunctionType = ProgramFunction.Scene;
+        scene.Name = "show";
+        scene.IsTile = true;
+        DataService.Instance.SetNewProgram(scene, new[] { new SceneTarget { Target = set, LinkedTile = true } });
+        DataService.Instance.SaveNewProgram(DataService.Instance.TakeNewProgram());
+        Assert.AreEqual(set.Id, DataService.Instance.GetScenePrograms(scene).Single().SetId);
+
+        // Tapping the scene tile sends it.
+        var sent = await SimulatedBridge.SendAndCaptureAsync(() => TransmitProgramHelper.RunTileFunction(scene), BoxCommandParam.TARGET_BY_SET, BoxCommandParam.MACRO_W_CHASER);
+
+        Assert.AreEqual(set.SetAddress.ToString(), sent[BoxCommandParam.TARGET_BY_SET]);
+        Assert.AreEqual("0000FF", sent[BoxCommandParam.MACRO_W_CHASER].Substring(24, 6));
+    }
+
+    [TestMethod]
+    public async Task ALightsDmxAddressIsSet()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // As OneLightPage sends the address entered for one light.
+        var sent = await SimulatedBridge.SendAndCaptureAsync(() => LightCommandSender.DmxAddress(10003L, 300), BoxCommandParam.TARGET_UUID, BoxCommandParam.DMX_ADDRESS);
+
+        Assert.AreEqual(10003L.ToString("X8"), sent[BoxCommandParam.TARGET_UUID]);
+        Assert.AreEqual("300", sent[BoxCommandParam.DMX_ADDRESS]);
+    }
+}

@@ -1,0 +1,188 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Microsoft.Extensions.Configuration;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using ModelContextProtocol.Client;
+using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
+using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.Server.Components.MCP.Services;
+using Selmerel.Oql;
+using Selmerel.Transfer;
+
+namespace Selmerel.Tests.Programs;
+
+/// <summary>
+/// The AI service (072) as its README starts it: the built Selmerel.AiService.dll under `dotnet`, reading the
+/// appsettings.production.json beside it (InMemory transport, Redis and PostgreSQL on this machine). An MCP client
+/// connects to its SSE endpoint GET /{tenant}/sse/{group} and lists the group's tools: the MCP-tool artifacts of the
+/// tenant's resource catalog that name the group, here the signatures of an MCP service's [McpTool] methods.
+/// </summary>
+[TestClass]
+public class AiServiceTests
+{
+    // The port the AI service's Program passes to its bootstrapper, which serves on it whatever the arguments say.
+    private const int Port = 9093;
+    private static readonly TimeSpan StartTimeout = TimeSpan.FromMinutes(2);
+
+    private static Process _service;
+    private static readonly StringBuilder Output = new();
+    private static DatabaseInfo _tenantDb;
+
+    private static string ServiceDll()
+    {
+        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
+        return Path.Combine(root, "projects", "Selmerel.AiService", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.AiService.dll");
+    }
+
+    [ClassInitialize]
+    public static void StartService(TestContext _)
+    {
+        var dll = ServiceDll();
+        Assert.IsTrue(File.Exists(dll), "The AI service is not built: " + dll);
+        try
+        {
+            using var probe = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            probe.Bind(new IPEndPoint(IPAddress.Any, Port));
+        }
+        catch (SocketException)
+        {
+            Assert.Inconclusive($"Port {Port}, the AI service's own, is taken on this machine.");
+        }
+
+        // The service serves the tenants of the landlord catalog: the default tenant's repository holds the groups.
+        var appConfig = new ConfigurationBuilder()
+            .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))
+            .Build().GetSection("AppConfig").Get<AppConfig>();
+        ServerTests.BuildRepositoryIfMissing(appConfig);
+        _tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(appConfig)).GetBySubdomain("default").ServerDbInfo;
+
+        var start = new ProcessStartInfo("dotnet")
+        {
+            WorkingDirectory = Path.GetDirectoryName(dll)!,
+            UseShellExecute = false,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        start.ArgumentList.Add(dll);
+        start.Environment["ASPNETCORE_ENVIRONMENT"] = "Production";
+        _service = Process.Start(start)!;
+        _service.OutputDataReceived += (_, e) => { lock (Output) Output.AppendLine(e.Data); };
+        _service.ErrorDataReceived += (_, e) => { lock (Output) Output.AppendLine(e.Data); };
+        _service.BeginOutputReadLine();
+        _service.BeginErrorReadLine();
+
+        using var http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        var deadline = DateTime.UtcNow + StartTimeout;
+        while (true)
+        {
+            // The AI service's start URL ("/") answers its welcome text once the host runs.
+            try
+            {
+                if (http.GetAsync($"http://localhost:{Port}/").Result.StatusCode == HttpStatusCode.OK)
+                    return;
+            }
+            catch (AggregateException)
+            {
+            }
+
+            if (_service.HasExited || DateTime.UtcNow > deadline)
+            {
+                var output = ServiceOutput();
+                StopService();
+                Assert.Fail("The AI service did not answer on its port:\n" + output);
+            }
+            Thread.Sleep(500);
+        }
+    }
+
+    [ClassCleanup]
+    public static void StopService()
+    {
+        if (_service is { HasExited: false })
+        {
+            _service.Kill(entireProcessTree: true);
+            _service.WaitForExit(10_000);
+        }
+        _service?.Dispose();
+        _service = null;
+    }
+
+    private static string ServiceOutput()
+    {
+        lock (Output) return Output.ToString();
+    }
+
+    /// <summary>
+    /// A group and one MCP-tool artifact per [McpTool] method of the repository MCP service, as the catalog files
+    /// a published tool under its group.
+    /// </summary>
+    private static string[] AddGroupWithTools(string groupName)
+    {
+        var group = new McpGroup { Id = Guid.NewGuid(), Name = groupName, IsActive = true };
+        var signatures = new McpRepositoryService().GetMethods()
+            .Select(method => new McpMethodInfo { Method = method }.ToFunctionDefinition()).ToArray();
+        using var connection = _tenantDb.CreateAndOpenConnection();
+        new DbPersister2<McpGroup>(_tenantDb, true).Insert([group], connection, null);
+        var artifacts = new ResourceCatalogArtifactPersister(_tenantDb);
+        foreach (var signature in signatures)
+        {
+            artifacts.Save(new ResourceCatalogArtifact
+            {
+                Name = signature.Name, ArtifactPath = $"/{groupName}/{signature.Name}", ArtifactType = CatalogArtifactType.McpTool,
+                Description = signature.Description ?? "", FilePath = new FilePath($"/{groupName}/{signature.Name}"), DataQualityDetails = "",
+                AiCategory = AiCategory.Task, AIToolSignature = signature, McpGroupId = group.Id
+            }, connection);
+        }
+        return signatures.Select(s => s.Name).ToArray();
+    }
+
+    [TestMethod]
+    public void AnMcpClientListsTheToolsOfItsGroup()
+    {
+        var groupName = "AiJob" + Guid.NewGuid().ToString("N")[..8];
+        var expected = AddGroupWithTools(groupName);
+        Assert.IsTrue(expected.Length > 0);
+
+        var transport = new SseClientTransport(new SseClientTransportOptions
+        {
+            Endpoint = new Uri($"http://localhost:{Port}/default/sse/{groupName}"),
+            TransportMode = HttpTransportMode.Sse,
+            // The MCP endpoint's user requirement admits a client that signs in with Basic credentials.
+            AdditionalHeaders = new Dictionary<string, string> { ["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("mcp:client")) }
+        });
+        using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(1));
+        try
+        {
+            var client = McpClientFactory.CreateAsync(transport, cancellationToken: timeout.Token).GetAwaiter().GetResult();
+            try
+            {
+                var tools = client.ListToolsAsync(cancellationToken: timeout.Token).AsTask().GetAwaiter().GetResult();
+                CollectionAssert.AreEquivalent(expected, tools.Select(t => t.Name).ToArray(), ServiceOutput());
+            }
+            finally
+            {
+                client.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            }
+        }
+        catch (Exception e) when (e is not UnitTestAssertException)
+        {
+            throw new AssertFailedException(e + "\n" + ServiceOutput(), e);
+        }
+    }
+
+    [TestMethod]
+    public void AnUnknownGroupIsAnsweredNotFound()
+    {
+        using var http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        var request = new HttpRequestMessage(HttpMethod.Get, $"http://localhost:{Port}/default/sse/NoSuchGroup{Guid.NewGuid():N}");
+        request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("mcp:client")));
+        using var response = http.Send(request);
+        var text = response.Content.ReadAsStringAsync().Result;
+        Assert.AreEqual(HttpStatusCode.NotFound, response.StatusCode, text + "\n" + ServiceOutput());
+        StringAssert.Contains(text, "not found");
+    }
+}
