@@ -176,15 +176,13 @@ namespace Selmerel.Scheduler
             object nextRun = cpo.GetValue("NextRunTimer");
             if (nextRun != null && nextRun != DBNull.Value)
             {
-                obj.NextRunTimer = (DateTime)nextRun;
+                obj.NextRunTimer = (DateTimeOffset)nextRun;
             }
 
             object lastStarted = cpo.GetValue("LastStarted");
             if (lastStarted != null && lastStarted != DBNull.Value)
             {
-                // Stored times carry no kind, so the value is marked UTC using the same ticks with
-                // no conversion.
-                obj.Started = new DateTime(((DateTime)lastStarted).Ticks, DateTimeKind.Utc);
+                obj.Started = (DateTimeOffset)lastStarted;
             }
 
             obj.IsActive = (bool)cpo.GetValue("IsActive");
@@ -205,10 +203,10 @@ namespace Selmerel.Scheduler
             obj.IsFile = traceLevel != null && (bool)traceLevel;
 
             traceLevel = cpo.GetValue("DeploymentId");
-            obj.DeploymentId = traceLevel != null ? (long)traceLevel : 0;
+            obj.DeploymentId = traceLevel != null ? Convert.ToInt64(traceLevel) : 0;
 
             // A NULL model id becomes 0.
-            obj.VirtualModelId = ((long?)cpo.GetValue("VirtualModelId")).GetValueOrDefault();
+            obj.VirtualModelId = Convert.ToInt64(cpo.GetValue("VirtualModelId"));
             obj.VirtualModelEntity = (string)cpo.GetValue("VirtualModelEntity");
             obj.VirtualModelCacheType = (string)cpo.GetValue("VirtualModelCacheType");
         }

@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Oql;
 
@@ -32,6 +33,28 @@ public abstract class UniqueKeyBulkEntityWriter<T, TKey> : BulkEntityWriter<T>  
         var key = GetEntityKey(entity);
         // Last write wins for a key.
         _entityBuffer[key] = entity;
+    }
+
+    /// <summary>
+    /// A key's entity is written again each time it changes, so each one updates its row, or is
+    /// inserted when the row does not exist yet.
+    /// </summary>
+    protected override Task ExecuteBulkFlushAsync(IReadOnlyList<T> entities, CancellationToken cancellationToken)
+    {
+        using var connection = _persister.DbInfo.CreateAndOpenConnection();
+        foreach (var entity in entities)
+        {
+            if (_persister is DbPersisterWithParams<T> persisterWithParams)
+            {
+                persisterWithParams.UpdateElseInsertWithParams(entity, false, connection);
+            }
+            else
+            {
+                _persister.UpdateElseInsert(entity, connection);
+            }
+        }
+
+        return Task.CompletedTask;
     }
 
     protected override IReadOnlyCollection<T> GetAdditionalEntities()

@@ -611,7 +611,7 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
     /// Null and DBNull leave the property at its default. Nullable properties convert to their
     /// underlying type, because Convert.ChangeType cannot target Nullable&lt;&gt;.
     /// </summary>
-    private void SetValue(object obj, IDataReader reader, PropertyInfo info)
+    protected void SetValue(object obj, IDataReader reader, PropertyInfo info)
     {
         var column = SqlDomBuilder.GetColumn(info);
         object val = reader[column.Name];
@@ -626,6 +626,8 @@ public partial class DbPersister2<T> : DisposableBase, IDbPersister2<T>, IObject
             convertedVal = val.ToString();
         else if (info.PropertyType.IsEnum)
             convertedVal = GetEnumValue(val, info);
+        else if (info.PropertyType == typeof(DateTimeOffset) && val is DateTime dateTime)
+            convertedVal = new DateTimeOffset(dateTime);
         else if (info.PropertyType.IsGenericType && info.PropertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
             convertedVal = Convert.ChangeType(val, info.PropertyType.GetGenericArguments()[0]);
         else

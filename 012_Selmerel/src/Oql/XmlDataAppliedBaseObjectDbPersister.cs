@@ -20,9 +20,18 @@ namespace Selmerel.Oql
         
         /// <summary>
         /// Types without the XML attribute, or rows whose XML column is null, load from the plain
-        /// columns. Otherwise the object is rebuilt from the XML in that column.
+        /// columns. Otherwise the object is rebuilt from the XML in that column, and the row's
+        /// columns (the key, the tenant placeholder, ...) are applied over it.
         /// </summary>
         protected override T GetObject(IDataReader reader, Type type, List<PropertyInfo> columnInfos)
+        {
+            var obj = GetObjectFromXml(reader, type, columnInfos);
+            foreach (var column in columnInfos)
+                SetValue(obj, reader, column);
+            return obj;
+        }
+
+        private T GetObjectFromXml(IDataReader reader, Type type, List<PropertyInfo> columnInfos)
         {
             //Check if the object have PersistableColumnOwnObjectXmlAttribute ->  if this class does not have this attribute, then just load the regular object
             var persistableColumnOwnObjectXmlAttribute = type.GetCustomAttributes(typeof(PersistableColumnOwnObjectXmlAttribute), true)

@@ -127,6 +127,7 @@ public static class CoreDbTypeExtensionMethods
             ]
         },
         { DataType.Real, [CoreDbType.Double, CoreDbType.Single] },
+        { DataType.Int32, [CoreDbType.Int32] },
         {
             DataType.String,
             [

@@ -864,7 +864,6 @@ public enum SqlBinaryOperatorType
     /// MATCH operator.
     /// </summary>
     Match,
-    IsNull,
     EqualStrings,
     EqualIgnoreCase,
     StringEqual,
@@ -874,10 +873,11 @@ public enum SqlBinaryOperatorType
     LessThenEqual,
     LessThanEqualTo,
     LargerThanOrEqual,
-    GreaterThanOrEqualTo,
     GreaterThanEqualTo,
     DotSimilarTo,
-    AndString
+    AndString,
+    IsNull = Is,
+    GreaterThanOrEqualTo = GreaterThanEqual
 }
 
 /// <summary>

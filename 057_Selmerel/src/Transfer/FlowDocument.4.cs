@@ -311,6 +311,7 @@ namespace Selmerel.Transfer
             FlowDocument document;
             switch (fileType)
             {
+                case FileType.Df:
                 case FileType.Dataflow:
                 case FileType.LiteDataFlow:
                     {

@@ -44,7 +44,7 @@ public class DataflowTests
     [TestCleanup]
     public void Cleanup() => Directory.Delete(_dir, true);
 
-    private static DataflowDocument BuildFlow(string sourcePath, string outputPath, string flowPath)
+    internal static DataflowDocument BuildFlow(string sourcePath, string outputPath, string flowPath)
     {
         var document = new DataflowDocument();
         var source = new FlowDocumentItemAction("DelimitedSource", "Source");

@@ -7,7 +7,7 @@ namespace Selmerel.Tests.Programs;
 public class LorlaviaclTests
 {
     // lorlaviacl's Program and its Main are internal; the test starts it as the runtime does.
-    private static (int ExitCode, string Out, string Error) RunLorlaviacl(params string[] args)
+    internal static (int ExitCode, string Out, string Error) RunLorlaviacl(params string[] args)
     {
         var main = Type.GetType("lorlaviacl.Program, lorlaviacl", true)
             .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);

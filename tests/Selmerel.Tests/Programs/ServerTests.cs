@@ -38,6 +38,7 @@ public class ServerTests
     private static string _dir;
     private static AppConfig _appConfig;
     private static HttpClient _client;
+    private static readonly List<string> FlowDirs = new();
 
     /// <summary>The server's build output: same configuration and framework as this test assembly.</summary>
     private static string ServerDll()
@@ -106,6 +107,7 @@ public class ServerTests
         _client?.Dispose();
         if (_dir != null)
             Directory.Delete(_dir, true);
+        FlowDirs.ForEach(dir => Directory.Delete(dir, true));
     }
 
     private static string Output()
@@ -208,14 +210,79 @@ public class ServerTests
         Assert.AreEqual(1, command.ExecuteNonQuery());
     }
 
+    /// <summary>
+    /// The engine set-up that DataflowTests makes, with which this process builds and saves the flow file. A cloud
+    /// deployment's writers take only cloud paths or the temp directory (FileWriterBase.VerifyFilePath), so the
+    /// flow and its files go under TempFileManager.TempDirectory, which the server process resolves alike.
+    /// </summary>
+    private static string SaveFlow()
+    {
+        var dir = Directory.CreateDirectory(Path.Combine(TempFileManager.TempDirectory, "server-test-" + Guid.NewGuid().ToString("N"))).FullName;
+        FlowDirs.Add(dir);
+        JaldaLinContext.Functions = new FunctionManager();
+        JaldaLinContext.FSProviders = new FSProviderManager();
+        ItemDataManager.LoadItemDatasForTests();
+        CPMetaModel.SetInstance(new ServerMetaModelBuilder().BuildMetaModel());
+        var flowPath = Path.Combine(dir, "Items.df");
+        File.WriteAllText(Path.Combine(dir, "items.csv"), "Name,Qty\r\nbolt,21\r\nnut,4\r\n");
+        Engine.DataflowTests.BuildFlow(Path.Combine(dir, "items.csv"), Path.Combine(dir, "out.csv"), flowPath).Save(flowPath);
+        return flowPath;
+    }
+
+    private static JobStatus WaitForJob(long jobId, string token)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(60);
+        while (true)
+        {
+            var response = Send(HttpMethod.Get, $"api/Job/{jobId}/Status", token: token);
+            Assert.AreEqual(HttpStatusCode.OK, response.StatusCode, Body(response) + Output());
+            var status = JsonConvert.DeserializeObject<JobStatus>(Body(response));
+            if (status.HasRun() || status == JobStatus.Terminated || DateTime.UtcNow > deadline)
+                return status;
+            Thread.Sleep(500);
+        }
+    }
+
     [TestMethod]
-    public void AUserRegistersLogsInAndReadsServerInfo()
+    public void AUserRegistersLogsInReadsServerInfoAndRunsADataflowJob()
     {
         var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
 
         var info = Send(HttpMethod.Get, "api/ServerInfo", token: token);
         Assert.AreEqual(HttpStatusCode.OK, info.StatusCode, Body(info));
         Assert.AreEqual("default", (string)JObject.Parse(Body(info))["serverName"], Body(info));
+
+        var flowPath = SaveFlow();
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(flowPath), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var jobId = long.Parse(Body(start));
+
+        Assert.AreEqual(JobStatus.Completed, WaitForJob(jobId, token), $"job {jobId}: " + Output());
+        CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(flowPath)!, "out.csv")));
+    }
+
+    /// <summary>
+    /// lorlaviacl logs in to the running server with the registered user and reads the status of the job it ran
+    /// (-S): a completed job exits with 0; it then runs a saved flow itself (-R), waiting until the job completes.
+    /// </summary>
+    [TestMethod]
+    public void LorlaviaclLogsInAndReadsTheStatusOfTheJob()
+    {
+        var (user, password) = ("clitester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = RegisterAndLogIn(user, password);
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(SaveFlow()), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start));
+        var jobId = Body(start);
+        Assert.AreEqual(JobStatus.Completed, WaitForJob(long.Parse(jobId), token));
+
+        var (exitCode, output, error) = LorlaviaclTests.RunLorlaviacl(
+            "-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}", "-S", jobId);
+
+        Assert.AreEqual(0, exitCode, output + error);
+        Assert.AreEqual("", error, output);
+
+        var run = LorlaviaclTests.RunLorlaviacl("-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}", "-R", SaveFlow());
+        Assert.AreEqual(0, run.ExitCode, run.Out + run.Error + Output());
     }
 
     [TestMethod]

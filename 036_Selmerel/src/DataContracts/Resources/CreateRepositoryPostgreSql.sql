@@ -182,7 +182,6 @@ GO
 -- Selmerel.Core.ContinuousScheduledJobTransfer, Selmerel.Core.ScheduledJob, Selmerel.Core.ScheduledJobTransfer
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
 (
-    "ScheduledTaskId" BIGINT NOT NULL,
     "JobId" BIGINT,
     "Status" CHARACTER VARYING,
     "TotalRecordsWritten" INTEGER,
@@ -199,8 +198,8 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
     "ScheduleType" CHARACTER VARYING,
     "ServerName" CHARACTER VARYING,
     "TenantSubdomain" CHARACTER VARYING,
-    "NextRunTimer" TEXT,
-    "LastStarted" TEXT,
+    "NextRunTimer" TIMESTAMP WITH TIME ZONE,
+    "LastStarted" TIMESTAMP WITH TIME ZONE,
     "TraceLevel" CHARACTER VARYING,
     "Priority" INTEGER,
     "UserId" CHARACTER VARYING,
@@ -212,13 +211,17 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
     "RunAllJobsOnSameServer" BOOLEAN,
     "IsCatalogScheduledJob" BOOLEAN,
     "FilePath" CHARACTER VARYING,
+    "UncFilePath" CHARACTER VARYING,
+    "TraceFilePath" CHARACTER VARYING,
+    "TraceUncFilePath" CHARACTER VARYING,
+    "JobGroup" CHARACTER VARYING,
     "Name" CHARACTER VARYING NOT NULL,
     "Description" CHARACTER VARYING,
     "CreatedBy" CHARACTER VARYING,
     "UpdatedBy" CHARACTER VARYING,
     "XmlData" TEXT,
     "Id" BIGSERIAL NOT NULL,
-    PRIMARY KEY ("ScheduledTaskId", "Id")
+    PRIMARY KEY ("Id")
 );
 GO
 -- Selmerel.Core.Deployment
@@ -2145,12 +2148,12 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."JobQueue"
 (
     "JobSubmissionId" UUID,
     "Id" BIGSERIAL,
-    "Priority" CHARACTER VARYING,
+    "Priority" INTEGER,
     "ParentId" BIGINT,
     "Status" CHARACTER VARYING,
     "ScheduledTaskId" BIGINT,
     "UserId" TEXT,
-    "ProcessType" INTEGER,
+    "ProcessType" CHARACTER VARYING,
     "QueuedTime" TIMESTAMP WITHOUT TIME ZONE,
     "JobGroup" CHARACTER VARYING,
     "ServerName" CHARACTER VARYING,

@@ -306,7 +306,6 @@ GO
 -- Selmerel.Core.ContinuousScheduledJobTransfer, Selmerel.Core.ScheduledJob, Selmerel.Core.ScheduledJobTransfer
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
 (
-    "ScheduledTaskId" BIGINT NOT NULL,
     "JobId" BIGINT,
     "Status" CHARACTER VARYING,
     "TotalRecordsWritten" INTEGER,
@@ -323,8 +322,8 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
     "ScheduleType" CHARACTER VARYING,
     "ServerName" CHARACTER VARYING,
     "TenantSubdomain" CHARACTER VARYING,
-    "NextRunTimer" TEXT,
-    "LastStarted" TEXT,
+    "NextRunTimer" TIMESTAMP WITH TIME ZONE,
+    "LastStarted" TIMESTAMP WITH TIME ZONE,
     "TraceLevel" CHARACTER VARYING,
     "Priority" INTEGER,
     "UserId" CHARACTER VARYING,
@@ -336,17 +335,20 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."ScheduledTask"
     "RunAllJobsOnSameServer" BOOLEAN,
     "IsCatalogScheduledJob" BOOLEAN,
     "FilePath" CHARACTER VARYING,
+    "UncFilePath" CHARACTER VARYING,
+    "TraceFilePath" CHARACTER VARYING,
+    "TraceUncFilePath" CHARACTER VARYING,
+    "JobGroup" CHARACTER VARYING,
     "Name" CHARACTER VARYING NOT NULL,
     "Description" CHARACTER VARYING,
     "CreatedBy" CHARACTER VARYING,
     "UpdatedBy" CHARACTER VARYING,
     "XmlData" TEXT,
     "Id" BIGSERIAL NOT NULL,
-    PRIMARY KEY ("ScheduledTaskId", "Id")
+    PRIMARY KEY ("Id")
 );
 GO
 ALTER TABLE "<repo_db_schema>"."ScheduledTask"
-    ADD COLUMN IF NOT EXISTS "ScheduledTaskId" BIGINT,
     ADD COLUMN IF NOT EXISTS "JobId" BIGINT,
     ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "TotalRecordsWritten" INTEGER,
@@ -363,8 +365,8 @@ ALTER TABLE "<repo_db_schema>"."ScheduledTask"
     ADD COLUMN IF NOT EXISTS "ScheduleType" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "ServerName" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "TenantSubdomain" CHARACTER VARYING,
-    ADD COLUMN IF NOT EXISTS "NextRunTimer" TEXT,
-    ADD COLUMN IF NOT EXISTS "LastStarted" TEXT,
+    ADD COLUMN IF NOT EXISTS "NextRunTimer" TIMESTAMP WITH TIME ZONE,
+    ADD COLUMN IF NOT EXISTS "LastStarted" TIMESTAMP WITH TIME ZONE,
     ADD COLUMN IF NOT EXISTS "TraceLevel" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "Priority" INTEGER,
     ADD COLUMN IF NOT EXISTS "UserId" CHARACTER VARYING,
@@ -376,6 +378,10 @@ ALTER TABLE "<repo_db_schema>"."ScheduledTask"
     ADD COLUMN IF NOT EXISTS "RunAllJobsOnSameServer" BOOLEAN,
     ADD COLUMN IF NOT EXISTS "IsCatalogScheduledJob" BOOLEAN,
     ADD COLUMN IF NOT EXISTS "FilePath" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "UncFilePath" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "TraceFilePath" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "TraceUncFilePath" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "JobGroup" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "Name" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "Description" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "CreatedBy" CHARACTER VARYING,
@@ -3734,12 +3740,12 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."JobQueue"
 (
     "JobSubmissionId" UUID,
     "Id" BIGSERIAL,
-    "Priority" CHARACTER VARYING,
+    "Priority" INTEGER,
     "ParentId" BIGINT,
     "Status" CHARACTER VARYING,
     "ScheduledTaskId" BIGINT,
     "UserId" TEXT,
-    "ProcessType" INTEGER,
+    "ProcessType" CHARACTER VARYING,
     "QueuedTime" TIMESTAMP WITHOUT TIME ZONE,
     "JobGroup" CHARACTER VARYING,
     "ServerName" CHARACTER VARYING,
@@ -3755,12 +3761,12 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."JobQueue"
 GO
 ALTER TABLE "<repo_db_schema>"."JobQueue"
     ADD COLUMN IF NOT EXISTS "JobSubmissionId" UUID,
-    ADD COLUMN IF NOT EXISTS "Priority" CHARACTER VARYING,
+    ADD COLUMN IF NOT EXISTS "Priority" INTEGER,
     ADD COLUMN IF NOT EXISTS "ParentId" BIGINT,
     ADD COLUMN IF NOT EXISTS "Status" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "ScheduledTaskId" BIGINT,
     ADD COLUMN IF NOT EXISTS "UserId" TEXT,
-    ADD COLUMN IF NOT EXISTS "ProcessType" INTEGER,
+    ADD COLUMN IF NOT EXISTS "ProcessType" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "QueuedTime" TIMESTAMP WITHOUT TIME ZONE,
     ADD COLUMN IF NOT EXISTS "JobGroup" CHARACTER VARYING,
     ADD COLUMN IF NOT EXISTS "ServerName" CHARACTER VARYING,

@@ -391,7 +391,7 @@ internal class DequeueSqlBuilder
         {
             Left = new SqlColumn {TableAlias = alias, Name = "ProcessType"},
             Operator = binaryOperatorType,
-            Right = new SqlConstant {DataType = DataType.String, Value = ServerJobType.Dataflow}
+            Right = new SqlConstant {DataType = DataType.String, Value = ServerJobType.AsyncApi}
         };
         var operatorCondition = new SqlBinaryOperator
         {

@@ -54,8 +54,8 @@ namespace Selmerel.Transfer.Server
 			var persister = new JobInfoPersister(Host);
 			var infos = persister.GetJobInfoShort(FilterExpression);
 
-			// Running entries are cleared first so jobs that left the filter are not served stale
-			// running statuses; they reload on the next Get.
+			// Entries of jobs that have not ended are cleared first so jobs that left the filter
+			// are not served stale statuses; they reload on the next Get.
 			RemoveActiveJobInfos();
 			Update(infos);
 		}
@@ -166,7 +166,7 @@ namespace Selmerel.Transfer.Server
 
 		public void RemoveActiveJobInfos()
 		{
-			var activeItems = CachedItems.Where(item => item.Value.JobInfo.Status.IsRunning()).ToList();
+			var activeItems = CachedItems.Where(item => !item.Value.JobInfo.Status.HasRun()).ToList();
 			foreach (var item in activeItems)
 			{
 				CachedItems.TryRemove(item.Key, out _);

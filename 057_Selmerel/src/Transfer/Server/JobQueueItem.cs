@@ -23,9 +23,9 @@ public class JobQueueItem : PersistableBase
     public Job Job { get; set; }
 
     /// <summary>
-    /// Stored by name, so renaming an enum member breaks rows that are already stored.
+    /// Stored as its number, as the persister's reader converts it and the dequeue orders by it.
     /// </summary>
-    [PersistableColumn(EnumStorage = EnumStorage.Name)]
+    [PersistableColumn(EnumStorage = EnumStorage.Value)]
     public JobPriority Priority { get; set; }
 
     public long ParentId { get; set; }
@@ -42,9 +42,9 @@ public class JobQueueItem : PersistableBase
     public UserInfo UserInfo { get; set; }
 
     /// <summary>
-    /// Stored as an integer, so changing enum values changes the meaning of existing rows.
+    /// Stored by name, as the dequeue filters and the persister's reader compare and parse it.
     /// </summary>
-    [PersistableColumn(EnumStorage = EnumStorage.Int)]
+    [PersistableColumn(EnumStorage = EnumStorage.Name)]
     public ServerJobType ProcessType { get; set; }
 
     public DateTime QueuedTime { get; set; }

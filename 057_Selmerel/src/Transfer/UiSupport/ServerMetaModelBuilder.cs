@@ -180,11 +180,11 @@ namespace Selmerel.Transfer.UiSupport
             AddElement(jobQueueMeta, "JobSubmissionId", DataType.Guid, 0, false);
             AddElement(jobQueueMeta, "ProcessType");
             AddElement(jobQueueMeta, "Status", DataType.String, 50);
-            AddElement(jobQueueMeta, "ScheduledTaskId", DataType.Int32);
+            AddElement(jobQueueMeta, "ScheduledTaskId", DataType.Integer);
             AddElement(jobQueueMeta, "Priority", DataType.Int32);
             AddElement(jobQueueMeta, "QueuedTime", DataType.DateTime);
             AddElement(jobQueueMeta, "UserId", DataType.String, 100);
-            AddElement(jobQueueMeta, "ParentId", DataType.Int32);
+            AddElement(jobQueueMeta, "ParentId", DataType.Integer);
             AddElement(jobQueueMeta, "JobGroup");
             AddElement(jobQueueMeta, "ServerName");
             AddElement(jobQueueMeta, "Taken", DataType.Boolean);
