@@ -319,6 +319,7 @@ namespace Selmerel.Transfer
                         document = persister.LoadXmlFromFile(filePath, context);
                     }
                     break;
+                case FileType.Wf:
                 case FileType.Workflow:
                 case FileType.ModernWorkflow:
                     {

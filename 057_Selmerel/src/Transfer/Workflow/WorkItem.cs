@@ -122,7 +122,7 @@ internal class WorkItem : Processor, INamed
     /// followers.
     /// </summary>
     protected virtual bool IsReadyToStart => AllPrecedingActionsCompleted &&
-                                             Status is JobStatus.Initial or
+                                             Status is JobStatus.Unknown or
                                                  JobStatus.Ready or
                                                  JobStatus.Skipped;
 
