@@ -45,6 +45,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
             // Two hours ahead. For example, 14:37 gives 16:37 today. Only the hour and minute are
             // kept.
             var startTime = _currentTime.AddHours(2);
+            if (startTime.Date != _currentTime.Date)
+                Assert.Inconclusive("Within two hours of midnight no start later today exists.");
             _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, 
                 _currentTime.Day, startTime.Hour, startTime.Minute, 0);
 

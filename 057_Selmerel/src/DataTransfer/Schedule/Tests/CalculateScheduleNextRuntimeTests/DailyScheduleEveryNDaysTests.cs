@@ -42,6 +42,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         public void GetTimer_FirstRun_BeforeStartTime_SchedulesForToday()
         {
             var startTime = _currentTime.AddHours(2);
+            if (startTime.Date != _currentTime.Date)
+                Assert.Inconclusive("Within two hours of midnight no start later today exists.");
             _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, 
                 _currentTime.Day, startTime.Hour, startTime.Minute, 0);
 

@@ -94,6 +94,8 @@ public class MonthlyScheduleTests
         _schedule.DayOfMonth = daysInCurrentMonth + 5;
         // Hour+2 throws from 22:00 on. It keeps the start later today so the run stays in the
         // current month.
+        if (_currentTime.Hour >= 22)
+            Assert.Inconclusive("From 22:00 on no start two hours later today exists.");
         _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, _currentTime.Day, _currentTime.Hour+2, _currentTime.Minute, _currentTime.Second);
 
         var firstRun = DateTimeOffset.MinValue;
@@ -111,6 +113,8 @@ public class MonthlyScheduleTests
     {
         _schedule.DayOfMonth = 1;
         // Hour-2 throws before 02:00.
+        if (_currentTime.Hour < 2)
+            Assert.Inconclusive("Before 02:00 no start two hours earlier today exists.");
         _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, _currentTime.Day, _currentTime.Hour-2, _currentTime.Minute, _currentTime.Second);
 
         // The last run is midnight on the 1st, which has already passed this month, so the next
