@@ -297,4 +297,78 @@ public class ServerTests
         Assert.AreEqual(HttpStatusCode.OK, unknown.StatusCode, Body(unknown));
         Assert.AreEqual(JobStatus.Never, JsonConvert.DeserializeObject<JobStatus>(Body(unknown)));
     }
+
+    /// <summary>
+    /// A run-once schedule of the flow at flowPath, due a minute ago, saved through the API as the designer saves
+    /// one; unnamed, it takes the flow's file name.
+    /// </summary>
+    private static long SaveDueSchedule(string flowPath, bool isActive, string token)
+    {
+        var startTime = DateTimeOffset.UtcNow.AddMinutes(-1);
+        var schedule = new ScheduledJobTransfer
+        {
+            FilePathResolved = new FilePath(flowPath),
+            IsActive = isActive,
+            Schedule = new RunOnceSchedule { StartTime = startTime }
+        };
+        var saved = Send(HttpMethod.Post, "api/Schedule", schedule, token);
+        Assert.AreEqual(HttpStatusCode.OK, saved.StatusCode, Body(saved));
+        var id = (long)JObject.Parse(Body(saved))["id"];
+        Assert.AreNotEqual(0L, id, Body(saved));
+        return id;
+    }
+
+    /// <summary>The jobs the tenant's job manager recorded for the schedule (JobInfo.ScheduledTaskId), by id and name.</summary>
+    private static List<(long Id, string Name)> JobsOf(long scheduleId)
+    {
+        var dbInfo = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default").ServerDbInfo;
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using var command = dbInfo.GetProvider().CreateCommand(
+            $"SELECT \"Id\", \"Name\" FROM \"{dbInfo.Schema}\".\"JobInfo\" WHERE \"ScheduledTaskId\" = @id", connection);
+        var parameter = command.CreateParameter();
+        parameter.ParameterName = "id";
+        parameter.Value = scheduleId;
+        command.Parameters.Add(parameter);
+        var jobs = new List<(long, string)>();
+        using var reader = command.ExecuteReader();
+        while (reader.Read())
+            jobs.Add((reader.GetInt64(0), reader.GetString(1)));
+        return jobs;
+    }
+
+    /// <summary>
+    /// The scheduler (017) as the server joins it: the monolith's Scheduler component (ServerComponentTemporalScheduler)
+    /// polls the tenant's ScheduledTask table and hands each due schedule to the tenant server's job manager, which
+    /// records the job in JobInfo under the schedule's id. (The program runs no file-drop monitor:
+    /// ServerComponentFileDropMonitor is marked inactive.)
+    /// </summary>
+    [TestMethod]
+    public void ADueScheduleFiresItsJobAndAnInactiveOneDoesNot()
+    {
+        var token = RegisterAndLogIn("scheduler" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var flowName = "nightly-" + Guid.NewGuid().ToString("N")[..8];
+        var inactiveId = SaveDueSchedule(Path.Combine(_dir, "paused-" + Guid.NewGuid().ToString("N")[..8] + ".df"), false, token);
+        var id = SaveDueSchedule(Path.Combine(_dir, flowName + ".df"), true, token);
+
+        List<(long Id, string Name)> fired;
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+        while ((fired = JobsOf(id)).Count == 0)
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The due schedule fired no job: " + Output());
+            Thread.Sleep(1000);
+        }
+
+        // One job, started from the schedule's flow and known to the job manager.
+        Assert.AreEqual(1, fired.Count);
+        Assert.AreEqual(flowName + ".df", fired[0].Name);
+        var job = Send(HttpMethod.Get, $"api/Job/{fired[0].Id}", token: token);
+        Assert.AreEqual(HttpStatusCode.OK, job.StatusCode, Body(job));
+        Assert.AreEqual(fired[0].Name, (string)JObject.Parse(Body(job))["name"], Body(job));
+        // A run-once schedule is switched off once its job started, with the start time written.
+        var reloaded = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Schedule/{id}", token: token)));
+        Assert.IsFalse((bool)reloaded["isActive"], reloaded.ToString());
+        Assert.IsTrue((DateTimeOffset)reloaded["started"] > DateTimeOffset.UtcNow.AddMinutes(-5), reloaded.ToString());
+        // The inactive schedule, as due as the other, was in the same polls and started nothing.
+        Assert.AreEqual(0, JobsOf(inactiveId).Count);
+    }
 }
