@@ -22,7 +22,7 @@ namespace Selmerel.Core
         { }
 
         /// <summary>
-        /// Copies the flow counts and actions. RecordsWritten is not copied. Trace items are copied
+        /// Copies the flow counts and actions. Trace items are copied
         /// only from startTrace onward; a negative startTrace copies none.
         /// </summary>
         public DataflowMonitoringInfo(DataflowMonitoringInfo info, int startTrace = -1)
@@ -32,6 +32,7 @@ namespace Selmerel.Core
             // original.
             Actions.AddRange(info.Actions);
             RecordsRead = info.RecordsRead;
+            RecordsWritten = info.RecordsWritten;
             RecordsWithErrors = info.RecordsWithErrors;
             RecordsWithWarnings = info.RecordsWithWarnings;
             IsPushdown = info.IsPushdown;

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using Selmerel.Core;
+using Selmerel.Core.Files;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Database;
 using Selmerel.DataTransfer;
@@ -66,6 +67,7 @@ public class ServerTests
             .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))
             .Build().GetSection("AppConfig").Get<AppConfig>();
         BuildRepositoryIfMissing(_appConfig);
+        SaveLocalCloudStorage();
 
         _dir = Directory.CreateTempSubdirectory("selmerel-server-").FullName;
         var port = FreeLoopbackPort();
@@ -259,6 +261,15 @@ public class ServerTests
 
         Assert.AreEqual(JobStatus.Completed, WaitForJob(jobId, token), $"job {jobId}: " + Output());
         CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(flowPath)!, "out.csv")));
+
+        // The job's trace as the monitor reads it (api/Job/{id} with maxItems): the counts and JobTrace entries kept for the job.
+        var traceResponse = Send(HttpMethod.Get, $"api/Job/{jobId}?maxItems=100", token: token);
+        Assert.AreEqual(HttpStatusCode.OK, traceResponse.StatusCode, Body(traceResponse));
+        var trace = JObject.Parse(Body(traceResponse));
+        Assert.AreEqual(2, (int)trace["recordsRead"], trace.ToString());
+        Assert.AreEqual(2, (int)trace["recordsWritten"], trace.ToString());
+        var events = trace["traceItems"]!.Where(item => (long)item["jobId"] == jobId).Select(item => (string)item["traceEvent"]).ToList();
+        CollectionAssert.IsSubsetOf(new[] { "JobQueued", "JobStarted", "JobCompleted" }, events, trace.ToString());
     }
 
     /// <summary>
@@ -285,6 +296,89 @@ public class ServerTests
         Assert.AreEqual(0, run.ExitCode, run.Out + run.Error + Output());
     }
 
+    /// <summary>
+    /// A cloud deployment's file tasks take only cloud paths (FileSystemActionsProcessor.ValidateCloudPath), which
+    /// resolve through the tenant's cloud storage: its first CloudResource (TransferLocalServerClient.
+    /// GetCloudStorageConnection). The repository builder gives the tenant an Azure blob storage from the settings,
+    /// which name none (and no cloud store can be had here): it becomes a local file system connection rooted at the temp
+    /// directory where SaveFlow puts the flows.
+    /// </summary>
+    private static void SaveLocalCloudStorage()
+    {
+        var dbInfo = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default").ServerDbInfo;
+        var persister = new CloudResourcePersister(dbInfo);
+        using var connection = dbInfo.CreateAndOpenConnection();
+        var resource = persister.Query(new CloudResourceFilter(), connection).First();
+        var info = new FtpConnectInfo { ProviderType = FSProviderType.FileSystemProviderUnc, sharedConnectionName = "CloudStorage", RootPath = TempFileManager.TempDirectory };
+        (resource.Data, resource.FileConnectInfo) = (info.ClassObjectToXml(), info);
+        Assert.AreEqual(1, persister.Update(resource, connection));
+    }
+
+    private static FlowDocumentItemAction CopyAction(string sourcePath, string destinationPath)
+    {
+        var copy = new FlowDocumentItemAction("FileSystemAction", "CopyOutput");
+        var data = (WorkflowItemDataFile)copy.ItemData;
+        (data.FileTaskType, data.SourcePath, data.DestinationPath) = (FileTaskType.FileCopy, new FilePath(sourcePath), new FilePath(destinationPath));
+        return copy;
+    }
+
+    /// <summary>Saves the workflow beside the flow, posts it as a job and waits for its end.</summary>
+    private static (long Id, JobStatus Status) RunWorkflow(WorkflowDocument workflow, string dir, string token)
+    {
+        var workflowPath = Path.Combine(dir, "Items.wf");
+        workflow.Save(workflowPath);
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(workflowPath), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var jobId = long.Parse(Body(start));
+        return (jobId, WaitForJob(jobId, token));
+    }
+
+    /// <summary>
+    /// A workflow runs the saved dataflow, then a file task copies the dataflow's output (by its cloud storage path)
+    /// into a folder beside it.
+    /// </summary>
+    [TestMethod]
+    public void AWorkflowRunsTheDataflowThenCopiesItsOutput()
+    {
+        var token = RegisterAndLogIn("wftester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var flowPath = SaveFlow();
+        var dir = Path.GetDirectoryName(flowPath)!;
+        var cloudDir = $"cp:/CloudStorage/{Path.GetFileName(dir)}/";
+        Directory.CreateDirectory(Path.Combine(dir, "copies"));
+        var workflow = new WorkflowDocument();
+        var run = new FlowDocumentItemAction("RunDataflow", "Items");
+        ((WorkflowItemDataStartDataflowJobBase)run.ItemData).FilePath = flowPath;
+        workflow.Actions.Add(run);
+        workflow.Actions.Add(CopyAction(cloudDir + "out.csv", cloudDir + "copies"));
+        workflow.Links.Add(new FlowDocumentItemLink("Items", "CopyOutput"));
+
+        var (jobId, status) = RunWorkflow(workflow, dir, token);
+
+        Assert.AreEqual(JobStatus.Completed, status, $"job {jobId}: " + Body(Send(HttpMethod.Get, $"api/Job/{jobId}", token: token)) + Output());
+        CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(dir, "copies", "out.csv")));
+    }
+
+    /// <summary>
+    /// In a cloud deployment a file task given a local source path fails, and the workflow ends with it (the check
+    /// threw outside the task's error handling, on the pool thread that starts tasks, and the workflow stayed Running).
+    /// </summary>
+    [TestMethod]
+    public void AFileTaskWithALocalSourcePathFailsTheWorkflow()
+    {
+        var token = RegisterAndLogIn("wftester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var dir = Path.GetDirectoryName(SaveFlow())!;
+        var workflow = new WorkflowDocument();
+        workflow.Actions.Add(CopyAction(Path.Combine(dir, "items.csv"), Path.Combine(dir, "copies")));
+
+        var (jobId, status) = RunWorkflow(workflow, dir, token);
+
+        var job = Body(Send(HttpMethod.Get, $"api/Job/{jobId}", token: token));
+        Assert.AreEqual(JobStatus.AbortedByUser, status, job);
+        var task = JObject.Parse(job)["tasksStarted"]!.Single();
+        Assert.AreEqual("TerminatedDueToError", (string)task["status"], job);
+        StringAssert.Contains((string)task["errorInfo"]!["message"], Path.Combine(dir, "items.csv"), job);
+    }
+
     [TestMethod]
     public void AJobStatusRequestWithoutATokenIsRefusedAndAnUnknownJobIsNeverRun()
     {
@@ -296,6 +390,10 @@ public class ServerTests
         var unknown = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}/Status", token: token);
         Assert.AreEqual(HttpStatusCode.OK, unknown.StatusCode, Body(unknown));
         Assert.AreEqual(JobStatus.Never, JsonConvert.DeserializeObject<JobStatus>(Body(unknown)));
+        // Its trace is refused: the job manager finds no JobInfo record for it.
+        var unknownTrace = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}?maxItems=100", token: token);
+        Assert.AreEqual(HttpStatusCode.BadRequest, unknownTrace.StatusCode, Body(unknownTrace));
+        StringAssert.Contains((string)JObject.Parse(Body(unknownTrace))["message"], long.MaxValue.ToString());
     }
 
     /// <summary>

@@ -43,8 +43,7 @@ namespace Selmerel.Transfer.Workflow
             DestinationPath = Data.DestinationPath.UncPath;
             OverwriteDestination = Data.OverwriteDestination;
 
-            ValidateCloudPath(SourcePath);
-            RunTask();
+            RunTask(() => ValidateCloudPath(SourcePath));
         }
 
         private void ValidateCloudPath(string path)
@@ -57,10 +56,11 @@ namespace Selmerel.Transfer.Workflow
             throw new CPException(errorMessage);
         }
 
-        private void RunTask()
+        private void RunTask(Action validate = null)
         {
             try
             {
+                validate?.Invoke();
                 PerformFileAction();
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
             var lastRun = DateTimeOffset.MinValue;
             var nextTimer = _schedule.CalculateNextTimerUtc(lastRun);
 
-            var expectedTimer = new DateTime(_currentTime.Year, _currentTime.Month, _currentTime.Day,
+            var expectedTimer = new DateTime(_currentTime.AddHours(1).Year, _currentTime.AddHours(1).Month, _currentTime.AddHours(1).Day,
                 _currentTime.AddHours(1).Hour, _schedule.StartMinute, 0).ToUniversalTime();
 
             Assert.AreEqual(expectedTimer, nextTimer);
