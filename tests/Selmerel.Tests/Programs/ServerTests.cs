@@ -109,7 +109,7 @@ public class ServerTests
         _client?.Dispose();
         if (_dir != null)
             Directory.Delete(_dir, true);
-        FlowDirs.ForEach(dir => Directory.Delete(dir, true));
+        FlowDirs.Where(Directory.Exists).ToList().ForEach(dir => Directory.Delete(dir, true));
     }
 
     private static string Output()
@@ -217,7 +217,7 @@ public class ServerTests
     /// deployment's writers take only cloud paths or the temp directory (FileWriterBase.VerifyFilePath), so the
     /// flow and its files go under TempFileManager.TempDirectory, which the server process resolves alike.
     /// </summary>
-    private static string SaveFlow()
+    internal static string SaveFlow()
     {
         var dir = Directory.CreateDirectory(Path.Combine(TempFileManager.TempDirectory, "server-test-" + Guid.NewGuid().ToString("N"))).FullName;
         FlowDirs.Add(dir);

@@ -806,7 +806,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
     
     private static IJobManager GetJobManagerWorker(IServerComponentHost host)
     {
-        var jobManager = new ServerComponentAiProcessManager(host);
+        var jobManager = new ServerComponentJobManagerWorker(host);
         jobManager.JobStatusChanged += (_, args) =>
         {
             // Temporary fix to prevent workers from waiting forever

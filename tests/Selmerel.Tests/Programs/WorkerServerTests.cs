@@ -1,0 +1,131 @@
+using System.Diagnostics;
+using System.Text;
+using MassTransit;
+using Microsoft.Extensions.Configuration;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
+using Selmerel.Oql;
+using Selmerel.Transfer.Server;
+
+namespace Selmerel.Tests.Programs;
+
+/// <summary>
+/// The worker server (068) as the README starts it: the built Selmerel.WorkerServer.dll under `dotnet`, reading the
+/// appsettings.production.json beside it (InMemory transport, Redis and PostgreSQL on this machine). The worker has
+/// no HTTP API and polls no job table: it takes jobs only as StartJobQueueMessage on its bus endpoint "Job"
+/// (061's JobConsumer). With the InMemory transport that endpoint is reachable only from inside the worker process.
+/// </summary>
+[TestClass]
+public class WorkerServerTests
+{
+    private static string WorkerDll()
+    {
+        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
+        return Path.Combine(root, "projects", "Selmerel.WorkerServer", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.WorkerServer.dll");
+    }
+
+    private static AppConfig ShippedConfig() => new ConfigurationBuilder()
+        .AddJsonFile(Path.Combine(Path.GetDirectoryName(WorkerDll())!, "appsettings.production.json"))
+        .Build().GetSection("AppConfig").Get<AppConfig>();
+
+    /// <summary>Starts the worker with the given environment settings and waits until its bus has started.</summary>
+    private static void RunWorker(Action<string> whileRunning, params (string Name, string Value)[] environment)
+    {
+        var dll = WorkerDll();
+        Assert.IsTrue(File.Exists(dll), "The worker server is not built: " + dll);
+        ServerTests.BuildRepositoryIfMissing(ShippedConfig());
+
+        var dir = Directory.CreateTempSubdirectory("selmerel-worker-").FullName;
+        var start = new ProcessStartInfo("dotnet") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.ArgumentList.Add(dll);
+        foreach (var (name, value) in environment)
+            start.Environment[name] = value;
+        var output = new StringBuilder();
+        using var worker = Process.Start(start)!;
+        worker.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+        worker.ErrorDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+        worker.BeginOutputReadLine();
+        worker.BeginErrorReadLine();
+        string Output() { lock (output) return output.ToString(); }
+        try
+        {
+            var deadline = DateTime.UtcNow.AddMinutes(2);
+            while (!Output().Contains("Transfer server initialized") || !Output().Contains("Bus started: "))
+            {
+                Assert.IsFalse(worker.HasExited, "The worker exited: " + Output());
+                Assert.IsTrue(DateTime.UtcNow < deadline, "The worker did not start: " + Output());
+                Thread.Sleep(500);
+            }
+            whileRunning(Output());
+            Assert.IsFalse(worker.HasExited, Output());
+        }
+        catch (AssertFailedException e)
+        {
+            throw new AssertFailedException(e.Message + Environment.NewLine + "Worker output:" + Environment.NewLine + Output(), e);
+        }
+        finally
+        {
+            worker.Kill(true);
+            worker.WaitForExit(10000);
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [TestMethod]
+    public void TheWorkerStartsItsTenantServerAndListensForJobsOnItsBus()
+    {
+        RunWorker(output =>
+        {
+            StringAssert.Contains(output, "Bus started: loopback://localhost/");
+            StringAssert.Contains(output, "Configured endpoint Job, Consumer: Selmerel.WorkerServer.Services.JobConsumer");
+        });
+    }
+
+    /// <summary>
+    /// A listener queues a job and sends it to the workers as ServerComponentJobManagerMultitenant.StartJob does: the
+    /// tenant's JobQueue row, then StartJobQueueMessage published on the bus (RabbitMQ on this machine, guest/guest).
+    /// The row is pinned to another server's name, so the monolith servers of other tests, which dequeue the same
+    /// tenant's untaken rows, leave it to the worker.
+    /// </summary>
+    [TestMethod]
+    public void TheWorkerTakesADataflowJobFromTheBusAndRunsIt()
+    {
+        var flowPath = ServerTests.SaveFlow();
+        RunWorker(_ =>
+        {
+            var tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(ShippedConfig())).GetBySubdomain("default").ServerDbInfo;
+            var listener = TransferServerBuilder.BuildTransferServer("default", ShippedConfig(), dbInfo: tenantDb);
+            var bus = Bus.Factory.CreateUsingRabbitMq(cfg =>
+            {
+                cfg.Host("localhost", "/", h => { h.Username("guest"); h.Password("guest"); });
+                cfg.UseNewtonsoftJsonSerializer();
+            });
+            bus.Start();
+            var previousBus = JaldaLinContext.MassTransitBus;
+            JaldaLinContext.MassTransitBus = bus;
+            try
+            {
+                var job = new Job(new FilePath(flowPath), null, false, false) { ServerName = "listener-" + Guid.NewGuid().ToString("N")[..8] };
+                var jobId = new ServerComponentJobManagerMultitenant(listener).StartJob(job, new UserInfo("workertester")).Result;
+                Assert.AreNotEqual(0L, jobId);
+
+                var jobInfo = new JobInfoPersister(listener);
+                var deadline = DateTime.UtcNow.AddSeconds(90);
+                JobStatus status;
+                while (!(status = jobInfo.GetJobStatus(jobId)).HasRun() && status != JobStatus.Terminated && DateTime.UtcNow < deadline)
+                    Thread.Sleep(500);
+                Assert.AreEqual(JobStatus.Completed, status, $"job {jobId}");
+                CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(flowPath)!, "out.csv")));
+            }
+            finally
+            {
+                JaldaLinContext.MassTransitBus = previousBus;
+                bus.Stop();
+                Directory.Delete(Path.GetDirectoryName(flowPath)!, true);
+            }
+        }, ("AppConfig__QueueTransport", "RabbitMq"), ("AppConfig__RabbitMqConfig__Host", "localhost"),
+           ("AppConfig__RabbitMqConfig__UserName", "guest"), ("AppConfig__RabbitMqConfig__Password", "guest"));
+    }
+}
