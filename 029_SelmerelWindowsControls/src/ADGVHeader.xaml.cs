@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
-using Selmerel.WindowsControls.Properties;
 using System.ComponentModel;
 using System;
 using System.Runtime.CompilerServices;

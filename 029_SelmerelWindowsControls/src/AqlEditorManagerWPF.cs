@@ -4,7 +4,6 @@ using System.IO;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using Selmerel.Core;
 using Selmerel.Parsers.Aql;
-using Selmerel.Parsers.Base;
 using Selmerel.Transfer;
 using Selmerel.Parser;
 

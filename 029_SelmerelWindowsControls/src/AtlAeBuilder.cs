@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Logging;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Parser_Files.ParserAutoComplete;

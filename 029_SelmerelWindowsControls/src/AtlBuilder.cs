@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine.Parser_Files.ParserAutoComplete;
-using Selmerel.RulesEngine.Symbol;
 using Selmerel.Core;
 
 namespace Selmerel.WindowsControls

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using Selmerel.Core;
-using Selmerel.Core.Logging;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;

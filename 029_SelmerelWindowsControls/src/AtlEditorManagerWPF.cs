@@ -7,7 +7,6 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Primitives;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.Parsers.Base;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Parser;

@@ -5,7 +5,6 @@ using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
-using Selmerel.RulesEngine.Atl.Node;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using QuaneniaSoftware.Text;

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.WindowsControlsWPF;
+using ICloudControl = Selmerel.WindowsControlsWPF.ICloudControl;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 

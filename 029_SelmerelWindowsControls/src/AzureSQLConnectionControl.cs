@@ -10,6 +10,4 @@ namespace Selmerel.WindowsControls
     {
         event AuthListChanged OnAuthListChanged;
     }
-
-    public delegate void AuthListChanged();
 }

@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls;
 /// <summary>
 ///     Interaction logic for AzureSqlActiveDirectoryIntegratedConnectionControlWPF.xaml
 /// </summary>
-public partial class AzureSqlActiveDirectoryIntegratedConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, IAzureSQLConnectionControl
+public partial class AzureSqlActiveDirectoryIntegratedConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, IAzureSQLConnectionControl
 {
     private DatabaseInfo _DbInfo;
 
@@ -99,9 +99,9 @@ public partial class AzureSqlActiveDirectoryIntegratedConnectionControlWPF : Bas
     public bool AskForDatabaseName { get; set; }
     public bool ShowSchema { get; set; }
 
-    public event ConnectionControlEventHandler? DatabaseSelected;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseSelected;
 
-    public event ConnectionControlEventHandler? DatabaseModified;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseModified;
 
     public event AuthListChanged? OnAuthListChanged
     {

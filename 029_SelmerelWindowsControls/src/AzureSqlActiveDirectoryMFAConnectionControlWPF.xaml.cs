@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls;
 /// <summary>
 ///     Interaction logic for AzureSqlActiveDirectoryMFAConnectionControlWPF.xaml
 /// </summary>
-public partial class AzureSqlActiveDirectoryMFAConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, IAzureSQLConnectionControl
+public partial class AzureSqlActiveDirectoryMFAConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, IAzureSQLConnectionControl
 {
     private DatabaseInfo _DbInfo;
 
@@ -107,9 +107,9 @@ public partial class AzureSqlActiveDirectoryMFAConnectionControlWPF : BaseUserCo
     public bool AskForDatabaseName { get; set; }
     public bool ShowSchema { get; set; }
 
-    public event ConnectionControlEventHandler? DatabaseSelected;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseSelected;
 
-    public event ConnectionControlEventHandler? DatabaseModified;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseModified;
 
     /// <summary>
     /// Subscriptions go straight to the shared child control, so this panel keeps no handler list

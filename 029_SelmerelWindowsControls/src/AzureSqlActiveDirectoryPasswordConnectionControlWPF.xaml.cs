@@ -16,7 +16,7 @@ namespace Selmerel.WindowsControls;
 /// <summary>
 /// Interaction logic for AzureSqlActiveDirectoryPasswordConnectionControlWPF.xaml
 /// </summary>
-public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, IAzureSQLConnectionControl
+public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, IAzureSQLConnectionControl
 {
     private DatabaseInfo _DbInfo;
 
@@ -156,8 +156,8 @@ public partial class AzureSqlActiveDirectoryPasswordConnectionControlWPF : BaseU
 
     public bool ShowSchema { get; set; }
 
-    public event ConnectionControlEventHandler DatabaseSelected;
-    public event ConnectionControlEventHandler DatabaseModified;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+    public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
     /// <summary>
     /// Forwards subscriptions to the inner control, which raises the event after a successful token

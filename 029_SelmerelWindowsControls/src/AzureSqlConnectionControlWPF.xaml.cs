@@ -8,7 +8,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls;
 
-public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 {
 	public delegate void AuthListChanged(DatabaseInfo dbInfo);
 
@@ -46,9 +46,9 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, IConnect
 
 	public bool ShowSchema { get; set; }
 
-	public event ConnectionControlEventHandler DatabaseSelected;
+	public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
 
-	public event ConnectionControlEventHandler DatabaseModified;
+	public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
 	public event AuthListChanged OnAuthListChanged;
 
@@ -196,7 +196,7 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, IConnect
 	/// </summary>
 	private DatabaseInfo SaveAuthInfo()
 	{
-		IConnectionDbControl connectionDbControl = authenticationBaseControl as IConnectionDbControl;
+		Selmerel.UserInterface.IConnectionDbControl connectionDbControl = authenticationBaseControl as Selmerel.UserInterface.IConnectionDbControl;
 		DatabaseInfo dbInfo = connectionDbControl.DbInfo;
 		if (!(connectionDbControl is AzureSqlActiveDirectoryIntegratedConnectionControlWPF))
 		{

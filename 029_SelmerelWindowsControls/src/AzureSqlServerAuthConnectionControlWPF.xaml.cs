@@ -6,7 +6,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls;
 
-public partial class AzureSqlServerAuthConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, IAzureSQLConnectionControl
+public partial class AzureSqlServerAuthConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, IAzureSQLConnectionControl
 {
 	private DatabaseInfo _DbInfo;
 
@@ -72,9 +72,9 @@ public partial class AzureSqlServerAuthConnectionControlWPF : BaseUserControlWPF
 
 	public bool ShowSchema { get; set; }
 
-	public event ConnectionControlEventHandler DatabaseSelected;
+	public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
 
-	public event ConnectionControlEventHandler DatabaseModified;
+	public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
 	/// <summary>
 	/// Forwards subscriptions to the inner control so the parent hears its list changes directly.

@@ -10,7 +10,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Interaction logic for AzureSynapseConnectionControlWPF.xaml
     /// </summary>
-    public partial class AzureSynapseConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class AzureSynapseConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         private DatabaseInfo _DbInfo;
         public DatabaseInfo DbInfo
@@ -38,9 +38,9 @@ namespace Selmerel.WindowsControls
 
         public bool ShowSchema { get; set; }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
 
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         public AzureSynapseConnectionControlWPF()
         {

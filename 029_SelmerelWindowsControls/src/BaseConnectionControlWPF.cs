@@ -15,10 +15,10 @@ using ComboBox = System.Windows.Controls.ComboBox;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class BaseConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class BaseConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
         internal bool _ChangingProgrammatically;
         private bool _AskForDatabaseName = true;
         private const string _LOADING = "Loading databases...";

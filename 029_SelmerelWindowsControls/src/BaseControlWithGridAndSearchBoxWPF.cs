@@ -5,7 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Text;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 using Binding = System.Windows.Data.Binding;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Data;
 using System.Windows.Media;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

@@ -12,7 +12,7 @@ using static Selmerel.WindowsControls.InfoBoxWPF;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class CassandraConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, INoSqlControl
+    public partial class CassandraConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, INoSqlControl
     {
         /// <summary>
         /// Backing field; the DbInfo property recreates it as an empty Cassandra info whenever it
@@ -278,8 +278,8 @@ namespace Selmerel.WindowsControls
 
         public IProvidesFileContext FileContextProvider { get; set; }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         protected override void LocalizeStrings()
         {

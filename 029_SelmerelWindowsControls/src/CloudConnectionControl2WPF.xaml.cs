@@ -6,6 +6,7 @@ using Selmerel.Localization;
 using Selmerel.MultitenantLandlordService;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControlsWPF;
+using ICloudControl = Selmerel.WindowsControlsWPF.ICloudControl;
 using System;
 using System.Collections.Generic;
 using System.IO;

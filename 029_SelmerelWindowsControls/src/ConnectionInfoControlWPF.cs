@@ -13,7 +13,7 @@ using Selmerel.IDE;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class ConnectionInfoControlWPF : BaseUserControlWPF, IDatabaseInfoControl
+    public partial class ConnectionInfoControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IDatabaseInfoControl
     {
         /// <summary>
         /// Set while this class moves the combo or rebuilds the editor itself, so the
@@ -21,7 +21,7 @@ namespace Selmerel.WindowsControls
         /// CurrentInstance.
         /// </summary>
         private bool _ChangingProgrammatically;
-        private IConnectionDbControl _CurrentDbConnectionControl;
+        private Selmerel.UserInterface.IConnectionDbControl _CurrentDbConnectionControl;
         private bool _AskForDatabaseName;
         protected List<DataProviderType> _DataProviderTypeFilter;
         private bool _DisableProviderTypeCombo;

@@ -4,7 +4,7 @@ using Selmerel.BaseControls.UIHelper;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
-using IconManager = Selmerel.UserInterface.WPF.IconManager;
+using IconManager = Selmerel.WindowsControls.IconManager;
 using Localizable = Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

@@ -1,11 +1,8 @@
 using System.Linq;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.ImportExport;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.CloudLink;
 using Selmerel.UserInterface;
-using Selmerel.WindowsControls.Developer.Loader;
 
 using System.Windows;
 using System.Windows.Controls;

@@ -5,7 +5,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class DB2ConnectionControlWPF :BaseUserControlWPF, IConnectionDbControl
+    public partial class DB2ConnectionControlWPF :BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Selmerel.WindowsControls
         /// Handlers are added to and removed from the base editor, so the sender they see is that
         /// inner control.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseSelected
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
         {
             add
             {
@@ -108,7 +108,7 @@ namespace Selmerel.WindowsControls
             }
         }
 
-        public event ConnectionControlEventHandler DatabaseModified
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
         {
             add
             {

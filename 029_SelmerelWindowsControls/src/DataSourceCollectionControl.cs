@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Selmerel.Core;
-using Selmerel.Core.Display;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Localization;

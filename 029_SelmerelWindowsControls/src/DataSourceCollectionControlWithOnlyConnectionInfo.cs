@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Resources;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

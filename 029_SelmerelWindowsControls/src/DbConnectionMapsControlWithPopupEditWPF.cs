@@ -6,7 +6,6 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using static Selmerel.BaseControls.Common.DefaultManager;
-using Type = Selmerel.Core.Type;
 using Selmerel.Persistence;
 
 namespace Selmerel.WindowsControls

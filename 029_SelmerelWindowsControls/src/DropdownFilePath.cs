@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Selmerel.WindowsControls
 {

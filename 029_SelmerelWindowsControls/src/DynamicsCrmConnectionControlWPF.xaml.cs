@@ -12,7 +12,7 @@ using Selmerel.Core.RestApi;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class DynamicsCrmConnectionControlWPF : ApiSecurityBaseControlWPF, IConnectionDbControl
+    public partial class DynamicsCrmConnectionControlWPF : ApiSecurityBaseControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
 
         private const string AuthURL = "https://login.windows.net/common/oauth2/authorize";
@@ -213,8 +213,8 @@ namespace Selmerel.WindowsControls
             label8.Content = Localizable.Controls.DynamicsCrmConnection_label8_Text;
         }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         public bool ShowAdditionalInfo { get; set; }
 

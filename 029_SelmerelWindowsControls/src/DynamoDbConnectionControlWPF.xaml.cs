@@ -12,7 +12,7 @@ using System.Windows.Controls;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class DynamoDbConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, INoSqlControl
+    public partial class DynamoDbConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, INoSqlControl
     {
         #region Fields And Variables
 
@@ -337,8 +337,8 @@ namespace Selmerel.WindowsControls
 
         #region Events
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         #endregion
     }

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.RulesEngine;
-using Selmerel.WindowsControls.DataGridViewColumns;
 
 namespace Selmerel.WindowsControls
 {

@@ -5,6 +5,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControlsWPF;
+using ICloudControl = Selmerel.WindowsControlsWPF.ICloudControl;
 
 namespace Selmerel.WindowsControls
 {

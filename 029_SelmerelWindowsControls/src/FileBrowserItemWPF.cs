@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media;
-using Selmerel.BaseControls.Controls.FileBrowser;
 using Selmerel.Core.Files;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.FileBrowser;

@@ -12,7 +12,6 @@ using DragEventArgs = System.Windows.DragEventArgs;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.ImageList;
-using Selmerel.BaseControls.Extensions;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Transfer;
 

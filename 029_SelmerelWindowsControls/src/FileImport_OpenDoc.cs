@@ -3,7 +3,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.WindowsControls.Forms;
 
 namespace Selmerel.WindowsControls
 {

@@ -35,8 +35,8 @@ namespace Selmerel.WindowsControls
             // Reads the saved icon shape description from the user context and maps it back to a
             // CustomView value.
             var value =
-                (CustomView)
-                EnumProcessor.GetValueForDescription(typeof(CustomView),
+                (Selmerel.UserInterface.Interfaces.FileBrowser.CustomView)
+                EnumProcessor.GetValueForDescription(typeof(Selmerel.UserInterface.Interfaces.FileBrowser.CustomView),
                     JaldaLinContext.Client.UserContext.Retrieve("FilePathBrowserDefaultIconShape"));
 
             // Clears first so calling FillCombo again does not duplicate entries.
@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls
             var count = 0;
             // Selected index is the position in the description list; for example, a match on the
             // third description gives index 2.
-            foreach (var description in EnumProcessor.GetDescriptions(typeof(CustomView)))
+            foreach (var description in EnumProcessor.GetDescriptions(typeof(Selmerel.UserInterface.Interfaces.FileBrowser.CustomView)))
             {
                 Items.Add(description);
 
@@ -66,8 +66,8 @@ namespace Selmerel.WindowsControls
             if (SelectedItem is not null)
             {
                 Control.UpdateListStyle(
-                    (CustomView)
-                    EnumProcessor.GetValueForDescription(typeof(CustomView),
+                    (Selmerel.UserInterface.Interfaces.FileBrowser.CustomView)
+                    EnumProcessor.GetValueForDescription(typeof(Selmerel.UserInterface.Interfaces.FileBrowser.CustomView),
                         SelectedItem?.ToString()));
             }
         }

@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.FileBrowser;
-using IconManager = Selmerel.IDE.IconManager;
+using IconManager = Selmerel.WindowsControls.IconManager;
 
 namespace Selmerel.WindowsControls
 {

@@ -6,7 +6,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.FileBrowser;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using Selmerel.WindowsControls.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -172,7 +171,7 @@ namespace Selmerel.WindowsControls
         {
             var view = JaldaLinContext.UserContext.Retrieve("FilePathBrowserDefaultIconShape");
             fileBrowserListControl1.ListStyle =
-                (CustomView)EnumProcessor.GetValueForDescription(typeof(CustomView), view);
+                (Selmerel.UserInterface.Interfaces.FileBrowser.CustomView)EnumProcessor.GetValueForDescription(typeof(Selmerel.UserInterface.Interfaces.FileBrowser.CustomView), view);
         }
 
         /// <summary>
@@ -820,7 +819,7 @@ namespace Selmerel.WindowsControls
             FileBrowserHandler.RefreshConnections();
         }
 
-        public void UpdateListStyle(CustomView view)
+        public void UpdateListStyle(Selmerel.UserInterface.Interfaces.FileBrowser.CustomView view)
         {
             fileBrowserListControl1.ListStyle = view;
         }

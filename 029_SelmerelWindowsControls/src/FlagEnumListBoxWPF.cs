@@ -1,4 +1,3 @@
-using Selmerel.Localization.Extensions;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;

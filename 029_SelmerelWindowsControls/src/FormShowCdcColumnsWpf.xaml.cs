@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
-using Selmerel.AI.Tools.Collections;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Selmerel.Core;
 using Selmerel.BaseControls;
-using Selmerel.Widgets;
 
 namespace Selmerel.WindowsControls
 {

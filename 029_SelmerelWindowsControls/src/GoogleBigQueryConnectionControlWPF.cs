@@ -15,7 +15,7 @@ using static Selmerel.Core.EnumExtensions;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class GoogleBigQueryConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class GoogleBigQueryConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         /// <summary>
         /// When false, selecting an auth method or restoring a saved dataset leaves the dataset
@@ -28,11 +28,11 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private bool _Refreshing;
         
-        public event ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
 
         private DatabaseInfo _DbInfo;
         
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         /// <summary>
         /// One credential object per sign-in method, so switching methods and back restores what

@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.UserInterface;
-using Selmerel.WindowsControls.InfoBox;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -3,7 +3,6 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
-using Selmerel.ImportWizard.ViewModels;
 using Selmerel.Localization;
 using Selmerel.UserInterface;
 using QuaneniaSoftware.Windows.Themes;

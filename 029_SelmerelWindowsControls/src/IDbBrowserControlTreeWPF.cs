@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.IO;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;
 

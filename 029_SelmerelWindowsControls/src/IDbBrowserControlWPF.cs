@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.WindowsControls
 {

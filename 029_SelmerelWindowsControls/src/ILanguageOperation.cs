@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls
         /// <value>
         /// <c>true</c> if [requires complete language parse]; otherwise, <c>false</c>.
         /// </value>
-        bool RequiresCompleteLanguageParse { get; }
+        bool RequiresCompleteLanguageParse => false;
     }
     
     /// <summary>

@@ -7,7 +7,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.RulesEngine;
 using Selmerel.Localization;
-using Selmerel.Localization.Extensions;
 using Selmerel.UserInterface.Factory;
 
 namespace Selmerel.WindowsControls

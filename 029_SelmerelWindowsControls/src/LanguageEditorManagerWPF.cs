@@ -6,7 +6,6 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using QuaneniaSoftware.Text.Implementation;
 using System.Windows.Threading;
-using Selmerel.WindowsControls.Lang;
 using System.ComponentModel;
 using Selmerel.Parser;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;

@@ -1,5 +1,4 @@
 using Selmerel.Parser;
-using Selmerel.Parser.Grammar;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.WindowsControls;

@@ -4,9 +4,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
-using Selmerel.RulesEngine.Parser.Transformations;
 using Selmerel.RulesEngine.Parser_Files.ParserAutoComplete;
-using Selmerel.RulesEngine.Source_generated.Parser.Parser_Files;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.WindowsControls

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.WindowsControlsWPF;
+using ICloudControl = Selmerel.WindowsControlsWPF.ICloudControl;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 

@@ -9,7 +9,7 @@ using Selmerel.BaseControls.Common;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class MSAccessConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class MSAccessConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         private DatabaseInfo _DbInfo;
         public IProvidesFileContext _FileContextProvider;
@@ -212,9 +212,9 @@ namespace Selmerel.WindowsControls
             }
         }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
         
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         /// <summary>
         /// This panel has no extra info, schema or database-name input, so these report false and

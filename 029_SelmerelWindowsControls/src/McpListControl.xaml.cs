@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.AI.Tools;
-using Selmerel.AI.Tools.Collections;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.AI.Tools;

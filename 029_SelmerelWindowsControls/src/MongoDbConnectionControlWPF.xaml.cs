@@ -10,7 +10,6 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.NoSql;
 using MongoDB.Driver;
-using Common;
 using SelmerelString = Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls
@@ -19,7 +18,7 @@ namespace Selmerel.WindowsControls
     /// Interaction logic for MongoDbConnectionControlWPF.xaml
     /// </summary>
 
-    public partial class MongoDbConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl, INoSqlControl
+    public partial class MongoDbConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl, INoSqlControl
     {
         /// <summary>
         /// Used in place of a stored port of 0 when the view is refreshed.
@@ -62,8 +61,8 @@ namespace Selmerel.WindowsControls
 	        get { return FileContextProvider as DesignerContext; }
         }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         #region UI Binding
 

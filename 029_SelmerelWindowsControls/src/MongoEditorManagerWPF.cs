@@ -2,7 +2,6 @@ using Selmerel.Core;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using Selmerel.NoSql;
 using Selmerel.Parsers.Aql;
-using Selmerel.RulesEngine.AE_Types;
 
 namespace Selmerel.WindowsControls
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.DataViewGrid;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;

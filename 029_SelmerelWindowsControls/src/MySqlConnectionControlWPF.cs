@@ -5,7 +5,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls
 {
-	public partial class MySqlConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+	public partial class MySqlConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 	{
 		/// <summary>
 		/// Every property and event here is forwarded to the embedded baseConnectionControl, so
@@ -96,7 +96,7 @@ namespace Selmerel.WindowsControls
 		/// Subscribers attach directly to the inner control's event, so the sender they receive is
 		/// that inner control, not this wrapper.
 		/// </summary>
-		public event ConnectionControlEventHandler DatabaseSelected
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
 		{
 			add
 			{
@@ -108,7 +108,7 @@ namespace Selmerel.WindowsControls
 			}
 		}
 
-		public event ConnectionControlEventHandler DatabaseModified
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
 		{
 			add
 			{

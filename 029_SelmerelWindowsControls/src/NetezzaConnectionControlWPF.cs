@@ -4,7 +4,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls
 {
-	public partial class NetezzaConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+	public partial class NetezzaConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 	{
 		/// <summary>
 		/// Delegates everything to the embedded DB2ConnectionControl, reusing that panel for this
@@ -94,7 +94,7 @@ namespace Selmerel.WindowsControls
 		/// Handlers are attached to the inner control's event, so the sender raised is the inner
 		/// DB2 control.
 		/// </summary>
-		public event ConnectionControlEventHandler DatabaseSelected
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
 		{
 			add
 			{
@@ -106,7 +106,7 @@ namespace Selmerel.WindowsControls
 			}
 		}
 
-		public event ConnectionControlEventHandler DatabaseModified
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
 		{
 			add
 			{

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Core.RestApi.Utility;
 using Selmerel.Localization;
-using Selmerel.WindowsControls.Async;
 
 namespace Selmerel.WindowsControls
 {

@@ -5,7 +5,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.Localization;
-using Selmerel.WindowsControls.Controls.RestAPI.AuthControls;
 
 namespace Selmerel.WindowsControls
 {

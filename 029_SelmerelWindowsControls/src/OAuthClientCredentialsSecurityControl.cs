@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
-using Selmerel.Core.RestApi.APIConfigurationGeneration;
 using Selmerel.Localization;
 
 namespace Selmerel.WindowsControls

@@ -5,11 +5,11 @@ using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using Selmerel.BaseControls;
 using Selmerel.UserInterface;
-using IconManager = Selmerel.UserInterface.WPF.IconManager;
+using IconManager = Selmerel.WindowsControls.IconManager;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class ODataConnectionControlWPF : BaseUserControlWPF,IConnectionDbControl
+    public partial class ODataConnectionControlWPF : BaseUserControlWPF,Selmerel.UserInterface.IConnectionDbControl
     {
         /// <summary>
         /// The object is edited in place, with no copy, so edits apply as they are typed.
@@ -110,8 +110,8 @@ SetAuthControl();
         public bool ShowSchema { get; set; }
         public IProvidesFileContext FileContextProvider { get; set; }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         private void RaiseDatabaseSelected()
         {

@@ -14,7 +14,7 @@ using System.Windows.Controls;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class OdbcConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class OdbcConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         protected bool _ChangingProgrammatically;
         DatabaseInfo _DbInfo = new DatabaseInfo();
@@ -352,7 +352,7 @@ namespace Selmerel.WindowsControls
 
         public IProvidesFileContext FileContextProvider { get; set; }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
     }
 }

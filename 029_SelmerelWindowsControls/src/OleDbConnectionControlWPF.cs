@@ -4,7 +4,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class OleDbConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class OleDbConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
 
         public OleDbConnectionControlWPF()
@@ -28,8 +28,8 @@ namespace Selmerel.WindowsControls
         /// These events are separate from the inner control's, so handlers attached here are never
         /// raised by it.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
     }
 
 }

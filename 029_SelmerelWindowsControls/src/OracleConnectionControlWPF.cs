@@ -9,7 +9,7 @@ namespace Selmerel.WindowsControls
 	/// <summary>
 	/// Interaction logic for OracleConnectionControlWPF.xaml
 	/// </summary>
-	public partial class OracleConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+	public partial class OracleConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 	{
 		/// <summary>
 		/// Oracle panel that forwards every IConnectionDbControl member to the embedded base
@@ -68,13 +68,13 @@ namespace Selmerel.WindowsControls
 			set { baseConnectionControl.AskForDatabaseName = value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseSelected
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
 		{
 			add { baseConnectionControl.DatabaseSelected += value; }
 			remove { baseConnectionControl.DatabaseSelected -= value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseModified
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
 		{
 			add { baseConnectionControl.DatabaseModified += value; }
 			remove { baseConnectionControl.DatabaseModified -= value; }

@@ -9,7 +9,7 @@ namespace Selmerel.WindowsControls
 	/// <summary>
 	/// Interaction logic for PostgreSqlConnectionControlWPF.xaml
 	/// </summary>
-	public partial class PostgreSqlConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+	public partial class PostgreSqlConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 	{
 		/// <summary>
 		/// PostgreSQL panel that forwards every IConnectionDbControl member to the embedded base
@@ -60,13 +60,13 @@ namespace Selmerel.WindowsControls
 			set { baseConnectionControl.AskForDatabaseName = value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseSelected
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
 		{
 			add { baseConnectionControl.DatabaseSelected += value; }
 			remove { baseConnectionControl.DatabaseSelected -= value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseModified
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
 		{
 			add { baseConnectionControl.DatabaseModified += value; }
 			remove { baseConnectionControl.DatabaseModified -= value; }

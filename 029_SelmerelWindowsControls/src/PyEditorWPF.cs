@@ -5,7 +5,6 @@ using QuaneniaSoftware.Text.Implementation;
 using QuaneniaSoftware.Windows;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Outlining;
 using QuaneniaSoftware.Windows.Media;
-using Selmerel.WindowsControls.Editors;
 using Selmerel.WindowsControls.PythonEditor;
 using Selmerel.WindowsControls.Sql_Editor;
 

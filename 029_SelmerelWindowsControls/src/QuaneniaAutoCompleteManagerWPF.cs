@@ -1,8 +1,5 @@
-using Selmerel.RulesEngine.Parser_Files.ParserAnnotations;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
-using Selmerel.WindowsControls.Lang;
-using Selmerel.RulesEngine.Parser_Files.ParserStateMachine;
 using System.Collections.Generic;
 using System.Linq;
 

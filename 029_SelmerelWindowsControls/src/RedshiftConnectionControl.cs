@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.Core.Files.SettingsManager;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 

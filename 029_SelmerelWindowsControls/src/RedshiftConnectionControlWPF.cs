@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
 	/// <summary>
 	/// Interaction logic for RedshiftConnectionControlWPF.xaml
 	/// </summary>
-	public partial class RedshiftConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+	public partial class RedshiftConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 	{
 		/// <summary>
 		/// True once the bucket list has been fetched with the current key and secret, so reopening
@@ -392,13 +392,13 @@ namespace Selmerel.WindowsControls
 			set { baseConnectionControl.AskForDatabaseName = value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseSelected
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
 		{
 			add { baseConnectionControl.DatabaseSelected += value; }
 			remove { baseConnectionControl.DatabaseSelected -= value; }
 		}
 
-		public event ConnectionControlEventHandler DatabaseModified
+		public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
 		{
 			add { baseConnectionControl.DatabaseModified += value; }
 			remove { baseConnectionControl.DatabaseModified -= value; }

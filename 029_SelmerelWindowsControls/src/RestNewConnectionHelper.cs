@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Core.Interfaces;
 using Selmerel.Core.RestApi;
 using Selmerel.Localization;
 using Selmerel.UserInterface;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Selmerel.Core.Interface;
 using Selmerel.Localization;
 
 namespace Selmerel.WindowsControls

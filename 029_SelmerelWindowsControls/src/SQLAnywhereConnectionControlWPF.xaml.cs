@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace Selmerel.WindowsControls
 {
-    public partial class SQLAnywhereConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class SQLAnywhereConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         private const string _LOADING = "Loading databases...";
         protected bool _ChangingProgrammatically = false;
@@ -104,9 +104,9 @@ namespace Selmerel.WindowsControls
 
         public IProvidesFileContext FileContextProvider { get; set; }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
 
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
 
         private void HideControls()

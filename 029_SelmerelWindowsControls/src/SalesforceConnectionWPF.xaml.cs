@@ -8,14 +8,13 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface;
-using Selmerel.WindowsControls.Database_Connection.Connection_Controls;
 
 namespace Selmerel.WindowsControls
 {
     /// <summary>
     /// Interaction logic for SalesforceConnectionWPF.xaml
     /// </summary>
-    public partial class SalesforceConnectionWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class SalesforceConnectionWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
 
@@ -202,8 +201,8 @@ namespace Selmerel.WindowsControls
                 RefreshView();
             }
         }
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
         public DataProviderType ProviderType { get; set; }
         public bool ShowAdditionalInfo { get; set; }
         public bool AskForDatabaseName { get; set; }

@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Interaction logic for SapConnectionControlWPF.xaml
     /// </summary>
-    public partial class SapConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class SapConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
 
@@ -175,8 +175,8 @@ namespace Selmerel.WindowsControls
             }
         }
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
         public DataProviderType ProviderType { get; set; }
         public bool ShowAdditionalInfo { get; set; }
         public bool AskForDatabaseName { get; set; }

@@ -1,5 +1,5 @@
 using Selmerel.Core;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

@@ -6,9 +6,8 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Expression;
 using SharpCifs.Util.Sharpen;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

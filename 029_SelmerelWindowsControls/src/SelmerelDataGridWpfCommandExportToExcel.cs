@@ -7,7 +7,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using GemBox.Spreadsheet;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

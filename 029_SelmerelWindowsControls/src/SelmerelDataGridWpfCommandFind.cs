@@ -1,6 +1,6 @@
 using Selmerel.Core;
 using Selmerel.WindowsControls.Selmerel_Grid;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

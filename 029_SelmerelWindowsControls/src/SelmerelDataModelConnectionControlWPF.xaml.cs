@@ -11,7 +11,7 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls;
 
-public partial class SelmerelDataModelConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+public partial class SelmerelDataModelConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
 {
   private DatabaseInfo _DbInfo;
   public IProvidesFileContext _FileContextProvider;
@@ -262,8 +262,8 @@ public partial class SelmerelDataModelConnectionControlWPF : BaseUserControlWPF,
     }
   }
 
-  public event ConnectionControlEventHandler DatabaseSelected;
-  public event ConnectionControlEventHandler DatabaseModified;
+  public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+  public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
   public bool ShowAdditionalInfo
   {
     get { return false; }

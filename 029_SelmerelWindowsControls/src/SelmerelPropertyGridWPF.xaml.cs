@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
-using Selmerel.BaseControls.Interfaces;
 using Selmerel.Core;
 
 

@@ -1,7 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using SharpCifs.Util.Sharpen;
-using static Selmerel.Core.IconManager;
+using static Selmerel.WindowsControls.IconManager;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.WindowsControls

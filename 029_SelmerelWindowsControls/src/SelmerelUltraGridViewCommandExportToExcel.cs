@@ -10,7 +10,6 @@ using Selmerel.UserInterface;
 using Selmerel.Core;
 using Selmerel.BaseControls.Common;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.WindowsControls.InfoBox;
 
 namespace Selmerel.WindowsControls
 {

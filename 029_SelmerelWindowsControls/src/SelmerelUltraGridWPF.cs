@@ -15,6 +15,7 @@ using Infragistics.Windows.Controls;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.DataPresenter;
 using KeyEventArgs=System.Windows.Input.KeyEventArgs;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 namespace Selmerel.WindowsControls
 {

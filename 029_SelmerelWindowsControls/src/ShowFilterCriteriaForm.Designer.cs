@@ -1,5 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Forms;
 using System.Windows.Forms;
 
 namespace Selmerel.WindowsControls 

@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Interaction logic for SnowflakeConnectionControlWPF.xaml
     /// </summary>
-    public partial class SnowflakeConnectionControlWPF : BaseUserControlWPF, IConnectionDbControl
+    public partial class SnowflakeConnectionControlWPF : BaseUserControlWPF, Selmerel.UserInterface.IConnectionDbControl
     {
         #region Private Fields
 
@@ -29,8 +29,8 @@ namespace Selmerel.WindowsControls
 
         #region Events
 
-        public event ConnectionControlEventHandler DatabaseSelected;
-        public event ConnectionControlEventHandler DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified;
 
         #endregion
 

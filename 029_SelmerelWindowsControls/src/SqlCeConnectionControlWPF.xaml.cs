@@ -10,7 +10,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Sql Ce Connection Control WPF
     /// </summary>
-    public partial class SqlCeConnectionControlWPF: IConnectionDbControl
+    public partial class SqlCeConnectionControlWPF: Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
         
@@ -187,12 +187,12 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database is selected
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseSelected;
 
         /// <summary>
         /// Raised when database information is modified
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseModified;
 
         /// <summary>
         /// Show Additional information

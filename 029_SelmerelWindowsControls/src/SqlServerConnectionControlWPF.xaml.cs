@@ -6,7 +6,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Sql Server Connection Control WPF
     /// </summary>
-    public partial class SqlServerConnectionControlWPF: IConnectionDbControl
+    public partial class SqlServerConnectionControlWPF: Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
         
@@ -84,7 +84,7 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database is selected.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseSelected
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
         {
             // Handlers are attached straight to the inner control, so the sender they see is that
             // control's event data, not this wrapper.
@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database information is modified.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseModified
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
         {
             add { baseConnectionControl.DatabaseModified += value; }
             remove { baseConnectionControl.DatabaseModified -= value; }

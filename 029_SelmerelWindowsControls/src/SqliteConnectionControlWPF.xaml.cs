@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Sqlite Connection Control WPF
     /// </summary>
-    public partial class SqliteConnectionControlWPF: IConnectionDbControl
+    public partial class SqliteConnectionControlWPF: Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
         
@@ -248,12 +248,12 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database is selected
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseSelected;
 
         /// <summary>
         /// Raised when database information is modified
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseModified;
 
         /// <summary>
         /// Show Additional information

@@ -6,7 +6,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Sybase Connection Control WPF
     /// </summary>
-    public partial class SybaseConnectionControlWPF: IConnectionDbControl
+    public partial class SybaseConnectionControlWPF: Selmerel.UserInterface.IConnectionDbControl
     {
         #region Constructors
         
@@ -84,7 +84,7 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database is selected.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseSelected
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseSelected
         {
             // Handlers are attached straight to the inner control, so the events it raises reach
             // subscribers of this wrapper.
@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database information is modified.
         /// </summary>
-        public event ConnectionControlEventHandler DatabaseModified
+        public event Selmerel.UserInterface.ConnectionControlEventHandler DatabaseModified
         {
             add { baseConnectionControl.DatabaseModified += value; }
             remove { baseConnectionControl.DatabaseModified -= value; }

@@ -7,7 +7,7 @@ namespace Selmerel.WindowsControls
     /// <summary>
     /// Interaction logic for TableauConnectionControl.xaml
     /// </summary>
-    public partial class TableauConnectionControlWPF : IConnectionDbControl
+    public partial class TableauConnectionControlWPF : Selmerel.UserInterface.IConnectionDbControl
     {
         #region Ctor
         public TableauConnectionControlWPF()
@@ -128,11 +128,11 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Raised when database is selected
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseSelected;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseSelected;
 
         /// <summary>
         /// Raised when database information is modified
         /// </summary>
-        public event ConnectionControlEventHandler? DatabaseModified;
+        public event Selmerel.UserInterface.ConnectionControlEventHandler? DatabaseModified;
     }
 }

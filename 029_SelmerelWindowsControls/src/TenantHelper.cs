@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.Presenters.Util;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using System;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Selmerel.Core;
 using QuaneniaSoftware.Windows.Controls.Grids;
 using Selmerel.WindowsControlsWPF;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
 
 
 namespace Selmerel.WindowsControls

@@ -4,7 +4,6 @@ using Selmerel.UserInterface;
 using Selmerel.BaseControls;
 using Selmerel.Persistence;
 using Selmerel.Core;
-using Selmerel.BaseControls.Customized_Controls;
 
 
 namespace Selmerel.WindowsControls

@@ -25,7 +25,7 @@ namespace Selmerel.WindowsControls
         private readonly int comboxRecentDefaultWidth = 360;
         private List<DataSource> _RecentlyUsed = new List<DataSource>();
         private bool _DataSourcesVisible = true;
-        protected IDatabaseInfoControl dbInfoControl;
+        protected Selmerel.UserInterface.IDatabaseInfoControl dbInfoControl;
         /// <summary>
         /// Starts with every DataProviderType, so CreateInstance can take element 0 unless the
         /// filter is later set to an empty list.

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
-using MessageBoxButton = Selmerel.Core.MessageBoxButton;
 
 namespace Selmerel.WindowsControls
 {

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Constants.CommandConstants;
 using Selmerel.UserInterface.Interfaces.Commands;
 
 namespace Selmerel.ServerManager;

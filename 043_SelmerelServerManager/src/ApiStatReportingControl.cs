@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Selmerel.BaseControls.Interfaces;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Server;
-using Selmerel.Utilities;
 
 namespace Selmerel.ServerManager
 {

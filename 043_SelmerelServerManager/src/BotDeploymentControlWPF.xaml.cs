@@ -10,10 +10,7 @@ using Selmerel.DataContracts;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Extensions;
-using Selmerel.Integration.Client;
 using Selmerel.Localization;
-using Selmerel.Web;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

@@ -7,10 +7,8 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.ServerManager.Controls;
 using Selmerel.Localization;
-using Selmerel.Windows;
 using Selmerel.WindowsControls;
 
-using NamedArgsLibrary;
 using static Selmerel.Localization.Localizable;
 
 

@@ -4,9 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.ServerManager.Client_Certificates;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.NativeWindow;
 using Selmerel.WindowsControls;
-using Selmerel.UserInterface.Wrappers.Dialogs;
 using Selmerel.Core;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 

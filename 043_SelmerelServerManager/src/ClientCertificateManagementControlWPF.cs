@@ -3,7 +3,6 @@ using Selmerel.Core;
 using System;
 using Selmerel.WindowsControls;
 using System.Threading.Tasks;
-using Selmerel.UserInterface.Wrappers;
 
 namespace Selmerel.ServerManager
 {

@@ -1,21 +1,13 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Wrappers;
 using Selmerel.WindowsControls;
 using System;
 using System.Threading.Tasks;
-using Selmerel.UserInterface.QuaneniaWrappers.Docking;
-using Selmerel.BaseControls.Common.Docking;
-using Selmerel.BaseControls.NativeWindow;
-using Selmerel.BaseControls.Wrappers;
 using System.Windows.Controls;
 using MessageBox = Selmerel.BaseControls.NativeWindow.MessageBox;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
-using Selmerel.UserInterface.Wrappers.Dialogs;
-using Selmerel.UserInterface.QuaneniaWrappers.Docking.Content;
-using Selmerel.UserInterface.Wrappers.Controls;
 
 namespace Selmerel.ServerManager
 {

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Core.Encryption;
 using Selmerel.IDE;
 using static Selmerel.BaseControls.OAuthEventController;
 

@@ -1,9 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.Common;
 using Selmerel.UserInterface.Factory;
-using Selmerel.UserInterface.Interfaces.Views;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using System;

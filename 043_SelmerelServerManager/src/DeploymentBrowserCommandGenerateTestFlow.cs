@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Quanenia.Editors;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;

@@ -3,7 +3,6 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.InputDialogs;
 using Selmerel.BaseControls;
 using Selmerel.IDE;
 using System;

@@ -8,6 +8,7 @@ using Selmerel.WindowsControls.ScheduleUI;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Selmerel.ServerManager
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Services.Api;
 using Selmerel.IDE;
 using System.Windows.Threading;
 using System.Threading.Tasks;

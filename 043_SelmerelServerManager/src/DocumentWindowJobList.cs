@@ -4,7 +4,6 @@ using QuaneniaSoftware.UI.WinForms.Controls.Bars;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Resources;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.UI.WinForms.Controls.Docking;
 using System.Threading.Tasks;

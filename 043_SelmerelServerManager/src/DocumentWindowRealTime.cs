@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Resources;
 
 namespace Selmerel.ServerManager
 {

@@ -2,10 +2,7 @@ using System.Threading.Tasks;
 using Selmerel.Localization;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Services.RestApi;
-using Selmerel.Services.RestApi.Contracts.ReportManagement;
 using Infragistics.Win.UltraWinGrid;
-using Selmerel.Services.RestApi.Contracts;
 using System;
 using Selmerel.WindowsControls.ScheduleUI;
 

@@ -3,7 +3,7 @@ namespace Selmerel.ServerManager
     partial class DocumentWindowServerConnection
     {
         private System.ComponentModel.IContainer components = null;
-        private Selmerel.Transfer.Server.ServerConnection _ServerConnection;
+        private Selmerel.Transfer.ServerConnection _ServerConnection;
 
         /// <summary> 
         /// Clean up any resources being used.
@@ -18,7 +18,7 @@ namespace Selmerel.ServerManager
             base.Dispose(disposing);
         }
 
-        public Selmerel.Transfer.Server.ServerConnection ServerConnection
+        public Selmerel.Transfer.ServerConnection ServerConnection
         {
             get
             {
@@ -74,7 +74,7 @@ namespace Selmerel.ServerManager
             return (serverConnectionControl.Save());
         }
 
-        public void SetServerConnection(Selmerel.Transfer.Server.ServerConnection serverConnection, bool isEditOperation = false)
+        public void SetServerConnection(Selmerel.Transfer.ServerConnection serverConnection, bool isEditOperation = false)
         {
             _ServerConnection = serverConnection;
             serverConnectionControl.ServerConnection = serverConnection;

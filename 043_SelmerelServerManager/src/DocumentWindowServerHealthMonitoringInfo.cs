@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.ServerManager.Controls.ClusterMonitoring;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

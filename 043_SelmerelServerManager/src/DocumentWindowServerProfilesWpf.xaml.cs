@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.IDE;
-using Selmerel.UserInterface.WPF.ViewModels;
 using System.Threading.Tasks;
 
 namespace Selmerel.ServerManager

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.Resources;
 
 namespace Selmerel.ServerManager
 {

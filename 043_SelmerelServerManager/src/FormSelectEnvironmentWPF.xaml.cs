@@ -1,11 +1,11 @@
 using System;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
-using Selmerel.Core.Interactivity;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;

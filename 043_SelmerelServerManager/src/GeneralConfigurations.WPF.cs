@@ -3,15 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.IDE; 
-using Selmerel.ServerManager.Backend;
 using System.Threading.Tasks;
-using Selmerel.Core.ServerData;
-using Selmerel.ServerManager.ServerDataControls;
-using Selmerel.ServerManager.SysProcessControls;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.ServerManager.Commands;
-using Selmerel.BaseControls.Common.Helpers;
 
 namespace Selmerel.ServerManager
 {

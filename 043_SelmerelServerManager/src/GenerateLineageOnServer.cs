@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.UserInterface.Common;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

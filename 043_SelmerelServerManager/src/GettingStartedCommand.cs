@@ -1,6 +1,5 @@
 using Selmerel.BaseControls.Common;
 using Selmerel.IDE;
-using Selmerel.UserInterface.Common;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface.Interfaces;

@@ -1,4 +1,3 @@
-using Selmerel.UserInterface.Common;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

@@ -6,15 +6,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.NativeWindow;
-using Selmerel.BaseControls.Wrappers;
 using Selmerel.Core;
 using Selmerel.ServerManager.Client_Certificates;
-using Selmerel.UserInterface.QuaneniaWrappers.Docking;
-using Selmerel.UserInterface.QuaneniaWrappers.Docking.Content;
-using Selmerel.UserInterface.Wrappers;
-using Selmerel.UserInterface.Wrappers.Controls;
-using Selmerel.UserInterface.Wrappers.Dialogs;
 using Selmerel.WindowsControls;
 
 

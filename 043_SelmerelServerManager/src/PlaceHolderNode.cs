@@ -1,6 +1,5 @@
 using System.Drawing;
 using Selmerel.Transfer.Server;
-using Selmerel.Utilities;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager

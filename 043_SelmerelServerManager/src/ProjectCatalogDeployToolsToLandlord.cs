@@ -1,5 +1,4 @@
 using System;
-using Selmerel.BaseControls.Quanenia.Editors;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

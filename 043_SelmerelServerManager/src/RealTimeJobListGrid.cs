@@ -3,10 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Schedule.Enums;
-using Selmerel.Scheduler.Core;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.WindowsControls.Commands;
 
 namespace Selmerel.ServerManager;
 

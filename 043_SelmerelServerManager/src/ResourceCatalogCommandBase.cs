@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Quanenia.Editors;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;

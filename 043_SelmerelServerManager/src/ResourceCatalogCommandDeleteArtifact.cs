@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Quanenia.Editors;
 using Selmerel.WindowsControls;
 using System;
 using Selmerel.Core;

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Dependencies.REST;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Services;

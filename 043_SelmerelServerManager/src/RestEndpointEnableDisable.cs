@@ -1,4 +1,3 @@
-using Selmerel.Dependencies.REST;
 using Selmerel.Localization;
 using Selmerel.Services;
 using Selmerel.WindowsControls;

@@ -6,6 +6,8 @@ using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
+using SortOrder = System.Windows.Forms.SortOrder;
 
 namespace Selmerel.ServerManager
 {

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.ExpressionParser;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;

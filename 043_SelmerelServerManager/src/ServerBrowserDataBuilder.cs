@@ -2,7 +2,6 @@ using Selmerel.Core;
 using System.Threading.Tasks;
 using Selmerel.DataContracts;
 using Selmerel.Sdk;
-using Selmerel.Versioning.V2;
 
 namespace Selmerel.ServerManager
 {

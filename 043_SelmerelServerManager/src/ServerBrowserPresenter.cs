@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Versioning.V2;
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -10,15 +9,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.BaseControls.Common.Controls.StatusStrip;
 using Selmerel.Localization;
 using Selmerel.Sdk;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.Interfaces.Dialogs;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Dialogs;
-using Selmerel.WindowsControls.Docking;
 using GemBox.Spreadsheet;
 
 namespace Selmerel.ServerManager

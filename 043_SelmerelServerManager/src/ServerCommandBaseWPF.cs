@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Services.Core.Integration;
 using Selmerel.BaseControls;
 using Selmerel.WindowsControls;
 using System;

@@ -4,14 +4,9 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Core.Sockets;
-using Selmerel.Lib.Helpers;
 using Selmerel.Localization;
 using Selmerel.ServerManager.VectorDb;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Dialogs.CredentialDialogs;
-using Selmerel.WindowsControls.General;
-using Selmerel.WindowsControls.Repository;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -27,12 +22,8 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Transfer.Server;
 using System.IO.IsolatedStorage;
-using Selmerel.WindowsControls.Localization;
 using System.Security.AccessControl;
-using Selmerel.Core.SecretVault;
 using System.Data;
-using Selmerel.Lib.Encryption;
-using Selmerel.WindowsControls.Exceptions;
 namespace Selmerel.ServerManager
 {
     /// <summary>

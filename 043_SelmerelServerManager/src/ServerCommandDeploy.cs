@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 
 namespace Selmerel.ServerManager
 {

@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 using Selmerel.Sdk;
 using Selmerel.Core;
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 
 namespace Selmerel.ServerManager
 {

@@ -2,7 +2,6 @@ using System;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 using Selmerel.Sdk;
 
 

@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 using System;
 using Selmerel.Core;
 

@@ -2,7 +2,6 @@ using System;
 using Selmerel.Localization;
 using Selmerel.Sdk;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Repository;
 
 
 namespace Selmerel.ServerManager

@@ -16,7 +16,6 @@ using Selmerel.Services;
 using Selmerel.TransferControls;
 using System.Data;
 using System.Linq;
-using Selmerel.Core.DocumentOutline;
 using Selmerel.Core.Multitenancy;
 
 namespace Selmerel.ServerManager

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;

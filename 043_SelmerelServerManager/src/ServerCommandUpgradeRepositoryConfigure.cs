@@ -1,9 +1,7 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Admin.Server;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Wizard;
 
 
 namespace Selmerel.ServerManager

@@ -1,8 +1,6 @@
 using Selmerel.Core;
-using Selmerel.Core.Authentication.Credentials;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
-using Selmerel.Licensing.Constants;
 using Selmerel.Localization;
 using Selmerel.Packaging;
 using Selmerel.WindowsControls;

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Infrastructure;
 using Selmerel.Localization;
 using Selmerel.Packaging;
 using System.Windows;

@@ -1,9 +1,5 @@
-using AdornedControl;
-using Selmerel.Infrastructure;
 using Selmerel.IDE;
 using Selmerel.TransferControls;
-using Selmerel.Utilities;
-using Selmerel.Analytics;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

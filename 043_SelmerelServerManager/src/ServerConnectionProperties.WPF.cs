@@ -5,9 +5,6 @@ using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Core.Configuration;
-using Selmerel.Core.ServerData;
-using Selmerel.ServerManager.Backend;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Infrastructure.IDE;
 using Selmerel.Transfer.Server;
 using System;
 using System.Threading.Tasks;

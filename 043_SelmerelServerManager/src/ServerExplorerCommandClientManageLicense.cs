@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Infrastructure;
 using Selmerel.Localization;
 using Selmerel.LicensingUI;
 using Selmerel.LicensingUI.ClientRegistration;

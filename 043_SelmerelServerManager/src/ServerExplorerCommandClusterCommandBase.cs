@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Infrastructure.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System;

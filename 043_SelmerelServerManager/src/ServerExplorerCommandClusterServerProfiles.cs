@@ -1,4 +1,3 @@
-using Selmerel.Infrastructure;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System;

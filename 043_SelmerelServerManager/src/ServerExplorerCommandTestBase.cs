@@ -3,7 +3,6 @@ using System.Management;
 using System.Windows.Forms;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Core.GlobalSearch;
 using Selmerel.DataTransfer.IDE;
 using Selmerel.IDE;
 using Selmerel.Localization;

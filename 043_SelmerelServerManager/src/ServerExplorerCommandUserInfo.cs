@@ -1,4 +1,3 @@
-using Selmerel.Core.GlobalSearch;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces;

@@ -2,7 +2,6 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.DataTransfer.ReportUI;
 using Selmerel.IDE;
 using System.Threading.Tasks;
 

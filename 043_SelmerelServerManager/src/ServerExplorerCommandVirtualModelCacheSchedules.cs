@@ -3,7 +3,6 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.DataTransfer.ReportUI;
 
 namespace Selmerel.ServerManager
 {

@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using Selmerel.Sdk;
 

@@ -5,6 +5,7 @@ using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Packaging;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;

@@ -6,8 +6,6 @@ using Selmerel.UserInterface.WPF;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Selmerel.Core;
-using Selmerel.Core.ServerData;
-using Selmerel.ServerManager.ServerDataControls;
 using Selmerel.ServerManager.Controls;
 using Selmerel.Localization;
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
-using Selmerel.ServerManager.Backend;
 using Selmerel.Localization;
 using Selmerel.ServerManager.Commands;
 using Selmerel.WindowsControls;

@@ -2,11 +2,9 @@ namespace Selmerel.ServerManager
 {
     using System;
     using System.Threading.Tasks;
-    using Selmerel.BaseControls.IDE.Versioning;
     using Selmerel.Core;
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using WindowsControls.Common.Versioning.Commands;
 
     /// <summary>
     /// Deletes every selected job in one server call, then reloads the list while keeping the

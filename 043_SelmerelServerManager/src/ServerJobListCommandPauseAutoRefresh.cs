@@ -4,7 +4,6 @@ namespace Selmerel.ServerManager
 {
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using Selmerel.WindowsControls.Editors;
 
     /// <summary>
     /// A toggle whose checked state means auto-refresh is paused.

@@ -4,7 +4,6 @@ namespace Selmerel.ServerManager
     using System.Threading.Tasks;
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using WindowsControls.Common.Versioning.Commands;
 
     /// <summary>
     /// Manual refresh, available only while auto-refresh is paused, since auto-refresh already

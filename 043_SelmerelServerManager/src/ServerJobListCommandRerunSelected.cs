@@ -6,7 +6,6 @@ namespace Selmerel.ServerManager
     using Selmerel.Core;
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using Selmerel.WindowsControls.Editors;
 
     /// <summary>
     /// Reruns a finished, cancelled, paused or failed job, and the server assigns the rerun a new

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Editors;
 
 namespace Selmerel.ServerManager
 {

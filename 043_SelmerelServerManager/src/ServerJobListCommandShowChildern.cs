@@ -8,8 +8,6 @@ namespace Selmerel.ServerManager
     using Selmerel.Core;
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using Selmerel.WindowsControls.Editors;
-    using Selmerel.WindowsControls.Resources;
 
     /// <summary>
     /// Drills into child jobs and keeps a breadcrumb trail of the parent ids visited, shown as a

@@ -4,7 +4,6 @@ namespace Selmerel.ServerManager
     using System.Threading.Tasks;
     using Selmerel.Localization;
     using Selmerel.WindowsControls;
-    using WindowsControls.Common.Versioning.Commands;
 
     /// <summary>
     /// Opens the monitor view for the one selected job.

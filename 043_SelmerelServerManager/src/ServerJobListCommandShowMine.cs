@@ -4,9 +4,7 @@ namespace Selmerel.ServerManager
     using System.Threading.Tasks;
     using Selmerel.Core;
     using Selmerel.Localization;
-    using Selmerel.Localization.ExceptionMessage;
     using Selmerel.WindowsControls;
-    using Selmerel.WindowsControls.Editors;
 
     /// <summary>
     /// Switches between the user's own jobs and all jobs.

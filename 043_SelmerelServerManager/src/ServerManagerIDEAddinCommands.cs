@@ -1,22 +1,14 @@
 using System;
 using System.Windows;
-using Selmerel.Controls.Controls.Common;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.Interfaces.Localization;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Factory.Controls.Common;
 using QuaneniaSoftware.Windows.Controls.Docking;
 using System.Windows.Media;
-using Selmerel.Interfaces;
 using Selmerel.IDE;
-using Selmerel.Interfaces.IOC;
-using Selmerel.Interfaces.ServerManager;
-using Selmerel.Interfaces.ServerManager.DeploymentBrowser;
 using Selmerel.UserInterface.Factory;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPF;
 using ProjectCatalog = Selmerel.DataContracts.Server.ProjectCatalog;
 
 namespace Selmerel.ServerManager

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.ServerManager

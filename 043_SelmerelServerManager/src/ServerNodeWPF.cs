@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Packaging;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using static Selmerel.Localization.Localizable;
 

@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.ServerManager.Properties;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Selmerel.BaseControls;
 using Selmerel.UserInterface.WPFWrappers.Helper;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

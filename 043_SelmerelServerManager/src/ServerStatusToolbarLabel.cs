@@ -5,7 +5,6 @@ using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.Version;
 using Selmerel.UserInterface.Interfaces;
 
 namespace Selmerel.ServerManager

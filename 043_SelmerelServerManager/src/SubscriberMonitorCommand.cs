@@ -1,7 +1,6 @@
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Version;
 
 namespace Selmerel.ServerManager
 {

@@ -3,7 +3,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer.Server;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.Interfaces.Documents;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using System;
 

@@ -7,6 +7,7 @@ using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using System;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 
 namespace Selmerel.ServerManager
 {

@@ -7,7 +7,6 @@ using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
-using Selmerel.Version;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

@@ -1,5 +1,4 @@
 using Selmerel.Localization;
-using Selmerel.UserInterface.Interfaces.Documents;
 using Selmerel.WindowsControls;
 using System;
 

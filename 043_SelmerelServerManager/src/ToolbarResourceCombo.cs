@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.ToolTipLookup;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 
 namespace Selmerel.ServerManager

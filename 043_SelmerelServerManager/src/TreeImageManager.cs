@@ -3,8 +3,6 @@ using System.Windows.Media;
 
 
 using Selmerel.Core;
-using Selmerel.Languages;
-using Selmerel.UserInterface.Themes;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.BaseControls.ImageList;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Selmerel.BaseControls;

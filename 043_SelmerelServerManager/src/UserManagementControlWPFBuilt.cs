@@ -10,8 +10,6 @@ using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPFWrappers.DataStore;
-using Selmerel.WindowsControls.WPFWrappers.ModelMenu;
 using static Selmerel.Core.RoleResourceContants;
 
 namespace Selmerel.ServerManager

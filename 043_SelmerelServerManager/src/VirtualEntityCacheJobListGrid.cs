@@ -1,5 +1,4 @@
 using Selmerel.IDE;
-using Selmerel.IDE.VirtualEntityCache;
 using Selmerel.ServerManager.Controls;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.ScheduleUI;

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Drawing;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
 

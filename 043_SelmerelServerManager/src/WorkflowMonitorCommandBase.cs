@@ -1,6 +1,5 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Persistence.IDE;
 using Selmerel.ServerManager.Controls;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Media;
+using Brush = System.Windows.Media.Brush;
 
 namespace Selmerel.UserInterface
 {

@@ -20,6 +20,7 @@ using QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Primitives;
 using Menu = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Menu;
 using Button = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Button;
 using Separator = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Separator;
+using PopupButton = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.PopupButton;
 
 namespace Selmerel.UserInterface
 {

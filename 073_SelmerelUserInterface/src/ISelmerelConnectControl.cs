@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.UserInterface;
 

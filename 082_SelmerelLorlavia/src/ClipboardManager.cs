@@ -29,6 +29,18 @@ namespace Selmerel.Lorlavia
             }
         }
 
+        public void SetText(string text)
+        {
+            try
+            {
+                ClearData();
+                Clipboard.SetText(text);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
         public object GetData(string format)
         {
             try

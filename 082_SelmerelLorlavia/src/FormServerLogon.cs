@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.ServerManager;
 using Selmerel.Transfer.Server;
+using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using System;
 using System.ComponentModel;

@@ -153,7 +153,7 @@ namespace Selmerel.Lorlavia
             // GemBox requires the license to be set before any spreadsheet API is used.
             SpreadsheetInfo.SetLicense("YOUR-GEMBOX-SPREADSHEET-LICENSE-KEY");
 
-            IdeManager = IdeManager.Instance;
+            IdeManager = Selmerel.IDE.IdeManager.Instance;
             IdeManager.Form = this;
             this.RegisterModules();
             IdeManager.Initialized += IdeManager_Initialized;
@@ -232,12 +232,25 @@ namespace Selmerel.Lorlavia
         }
 
         /// <summary>
+        /// Registers the module only when the current package licenses it.
+        /// </summary>
+        private void CheckLicenseAndAddModule(IIdeModule module)
+        {
+            if (!JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed(module))
+                return;
+
+            module.LicenseVerified = true;
+            Selmerel.IDE.IdeManager.Instance.RegisteredModules.Add(module);
+            module.Init();
+        }
+
+        /// <summary>
         /// Rebuilds the New expander from a fixed licence-driven order. Links not picked are
         /// removed. CurrentPackage must be non-null.
         /// </summary>
         public void ReorderNewMenuCommands()
         {
-            var newExpander = (ToolBarExpanderButtonCommand)IdeManager.Instance.BarManager.Commands["File.NewObjectExpander"];
+            var newExpander = (ToolBarExpanderButtonCommand)Selmerel.IDE.IdeManager.Instance.BarManager.Commands["File.NewObjectExpander"];
             // The array is sized to the current link count, so the number picked must never exceed
             // it.
             var list = new BarCommandLink[newExpander.CommandLinks.Count];
@@ -558,7 +571,7 @@ namespace Selmerel.Lorlavia
             if (JaldaLinContext.LicenseManager.CurrentPackage.IsItemLicensed("ModuleProject"))
             {
                 var projectMenuBuilder = new ProjectMenuBuilder();
-                IdeManager.Instance.AddCommandToMainMenu(projectMenuBuilder.BuildMainMenuItem(), 5);
+                Selmerel.IDE.IdeManager.Instance.AddCommandToMainMenu(projectMenuBuilder.BuildMainMenuItem(), 5);
             }
         }
 

@@ -11,7 +11,6 @@ using Selmerel.Events.CommandEvents;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
-using Selmerel.Extensions;
 
 namespace Selmerel.IDE
 {

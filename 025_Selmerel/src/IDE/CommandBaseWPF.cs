@@ -1,19 +1,12 @@
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.LicenseUI.Commands;
-using Selmerel.Core.Common;
-using Selmerel.Core.Common.Extensions;
 using Selmerel.DataContracts;
 using Selmerel.IDE.WPF;
-using Selmerel.Language.Parser;
 using Selmerel.Localization;
 using Selmerel.Packaging;
 using Selmerel.Persistence;
-using Selmerel.Presentation.Properties;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.ValidationBlock;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;
@@ -25,7 +18,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.IDE.Models;
 using ICommand = Selmerel.Core.ICommand;
 
 namespace Selmerel.IDE

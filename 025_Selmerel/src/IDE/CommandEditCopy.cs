@@ -1,7 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Panels;
-using Selmerel.Core.Common;
-using Selmerel.Transformations.Templates;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 

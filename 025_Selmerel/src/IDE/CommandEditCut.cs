@@ -1,5 +1,3 @@
-using Selmerel.BaseControls.Panels;
-using Selmerel.Core.Common;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 

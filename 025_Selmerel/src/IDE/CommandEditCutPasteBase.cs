@@ -1,5 +1,3 @@
-using Selmerel.Core.Common;
-using Selmerel.IDE.Models;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.IDE

@@ -1,4 +1,3 @@
-using Selmerel.Core.Common;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.IDE

@@ -1,5 +1,6 @@
 using QuaneniaSoftware.WinUICore;
 using Selmerel.Core;
+using Selmerel.UserInterface.Interfaces;
 
 namespace Selmerel.IDE
 {

@@ -29,6 +29,6 @@ public class DockWindowViewFullScreen : StandardCommand
     protected override void Perform()
     {
         // Toggles the mode; any mode other than full screen becomes full screen.
-        IdeManager.Instance.Form.ScreenMode = IdeManager.Instance.Form.ScreenMode == ScreenMode.FullScreen ? ScreenMode.Normal : ScreenMode.FullScreen;
+        IdeManager.Instance.Form.ScreenMode = IdeManager.Instance.Form.ScreenMode == ScreenMode.FullScreen ? ScreenMode.Standard : ScreenMode.FullScreen;
     }
 }

@@ -9,8 +9,6 @@ using Selmerel.Core;
 using Selmerel.IDE.BaseWPF;
 using Selmerel.IDE.WPF;
 using Selmerel.Localization;
-using Selmerel.Localization.Converters;
-using Selmerel.Localization.Enums;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;

@@ -5,8 +5,6 @@ using System.Windows.Threading;
 using Selmerel.BaseControls;
 using Selmerel.IDE.BaseWPF;
 using Selmerel.Localization;
-using Selmerel.Localization.Converters;
-using Selmerel.Localization.Enums;
 using Selmerel.WindowsControls;
 using BarControls = Selmerel.UserInterface.WPFWrappers.BarControls;
 

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using QuaneniaSoftware.Docking;
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;

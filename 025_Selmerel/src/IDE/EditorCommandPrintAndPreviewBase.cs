@@ -1,10 +1,7 @@
 using QuaneniaSoftware.Windows.Documents;
 using Selmerel.Core;
 using Selmerel.Events;
-using Selmerel.Events.FlatFile;
 using Selmerel.Localization;
-using Selmerel.Rdg.Core;
-using Selmerel.Schema.Serialization;
 
 namespace Selmerel.IDE;
 

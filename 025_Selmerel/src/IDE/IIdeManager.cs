@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.IDE.UIDialogManager.Dialogs.Implementations;
-using Selmerel.IDE.UIDialogManager.Dialogs.Interface;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;

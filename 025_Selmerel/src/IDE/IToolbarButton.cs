@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using System.Windows.Forms;
+using Selmerel.UserInterface.Interfaces;
 
 namespace Selmerel.IDE
 {

@@ -16,7 +16,6 @@ using Selmerel.IDE.Properties;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Northwoods.Go;
-using Selmerel.Utilities;
 
 namespace Selmerel.IDE
 {
@@ -174,7 +173,7 @@ namespace Selmerel.IDE
             }
         }
 
-        public IdeManager IdeManager { get; set; }
+        public IIdeManager IdeManager { get; set; }
 
         /// <summary>
         /// Saves the layout data before the form closes.
@@ -513,7 +512,7 @@ namespace Selmerel.IDE
 
                 {
                     var document =
-                        (DocumentWindowStartPage)IdeManager.Instance.CreateDocument(nameof(DocumentWindowStartPage), true);
+                        (DocumentWindowStartPage)Selmerel.IDE.IdeManager.Instance.CreateDocument(nameof(DocumentWindowStartPage), true);
                     document.Text = Localizable.Strings.StartPage;
                 }
 

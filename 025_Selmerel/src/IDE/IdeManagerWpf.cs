@@ -5,18 +5,13 @@ using System.IO.Compression;
 using System.Text;
 using System.Windows;
 using System.Xml;
-using Selmerel.AgentInterface;
-using Selmerel.BuildValidator.DataContracts;
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.SupportingTypes;
 using Selmerel.IDE.BaseWPF;
 using Selmerel.IDE.BaseWPF.Descriptors;
 using Selmerel.IDE.ExtensionMethods;
 using Selmerel.IDE.WPF;
-using Selmerel.IDE.WPF.ToolWindows.ProjectManager;
-using Selmerel.Integrations.Dwh.SDK.Definitions;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
@@ -597,6 +592,11 @@ public class IdeManagerWpf : IIdeManager
     public event EventHandler<DocumentWindowsEventArgs> DocumentSaved;
 
     public event EventHandler<DocumentWindowBarLayoutEventArgs> DocumentWindowDefaultBarLayoutChanged;
+
+    public void RaiseDocumentWindowDefaultBarLayoutChangedEvent(XmlDocument layout, string defaultLayoutFilename)
+    {
+        DocumentWindowDefaultBarLayoutChanged?.Invoke(this, new DocumentWindowBarLayoutEventArgs(layout));
+    }
 
     public event EventHandler<DocumentWindowsEventArgs> SelectedDocumentChanged;
 

@@ -7,7 +7,6 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.WrapperContainers.Commands;
-using Selmerel.UserInterface.WrapperContainers.Windows;
 using IconManager = Selmerel.WindowsControls.IconManager;
 
 namespace Selmerel.IDE

@@ -5,7 +5,6 @@ using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Services;
-using Selmerel.Services.MVVM;
 
 namespace Selmerel.IDE;
 

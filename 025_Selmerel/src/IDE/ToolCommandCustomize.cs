@@ -1,4 +1,4 @@
-using static Selmerel.UserInterface.Enums;
+using Selmerel.UserInterface.Enums;
 using Selmerel.Localization;
 
 namespace Selmerel.IDE

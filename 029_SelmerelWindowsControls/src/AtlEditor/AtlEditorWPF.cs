@@ -17,7 +17,7 @@ using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Widgets;
+using DataPrepTransaction = Selmerel.Transfer.DataPrepTransaction;
 using Selmerel.WindowsControls.Sql_Editor;
 
 namespace Selmerel.WindowsControls.AtlEditor;

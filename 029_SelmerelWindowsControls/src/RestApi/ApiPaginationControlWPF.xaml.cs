@@ -4,6 +4,8 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using System;
 using System.Windows.Controls;
+using PaginationFieldsBase = Selmerel.DataTransfer.REST.PaginationFieldsBase;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
 
 namespace Selmerel.WindowsControls.RestApi
 {

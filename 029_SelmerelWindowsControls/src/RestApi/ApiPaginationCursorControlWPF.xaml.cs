@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Transfer;
 using Selmerel.BaseControls;
+using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
 
 namespace Selmerel.WindowsControls.RestApi
 {

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager.Client_Certificates_Control;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
 
 namespace Selmerel.ServerManager.Client_Certificates;
 

@@ -1,6 +1,5 @@
 using Selmerel.ServerManager.Client_Certificates_Control;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
 
 namespace Selmerel.ServerManager.Client_Certificates;
 

@@ -4,7 +4,6 @@ using Selmerel.IDE;
 using Selmerel.SchedulerUI;
 using Selmerel.Sdk;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager.Client_Certificates;

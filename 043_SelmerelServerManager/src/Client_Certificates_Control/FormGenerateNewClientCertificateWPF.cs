@@ -6,7 +6,6 @@ using Selmerel.ServerManager.Client_Certificates;
 using Selmerel.ServerManager.Client_Certificates_Control;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
 
 namespace Selmerel.ServerManager.Client_Certificates_Control;
 

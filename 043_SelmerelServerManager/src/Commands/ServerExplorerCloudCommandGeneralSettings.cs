@@ -2,9 +2,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
-using Selmerel.ServerManager.Views;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ViewContracts;
 
 namespace Selmerel.ServerManager.Commands;
 

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using System.Collections;

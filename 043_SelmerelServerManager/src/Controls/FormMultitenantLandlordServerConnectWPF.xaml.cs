@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Localization;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

@@ -2,6 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using System;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Selmerel.Shared.Security;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 

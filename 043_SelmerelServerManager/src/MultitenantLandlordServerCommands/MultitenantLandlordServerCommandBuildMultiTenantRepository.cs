@@ -1,11 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
-using Selmerel.Data.SchemaStores;
 using Selmerel.Localization;
-using Selmerel.Services.Implementation.Communication;
-using Selmerel.Services.Implementation.Server;
-using Selmerel.Services.Interface.CommonTypes;
-using Selmerel.Services.Interface.Communication.Request.Server;
 using Selmerel.ServerManager.Controls;
 using Selmerel.Sdk;
 using Selmerel.Transfer.UiSupport;

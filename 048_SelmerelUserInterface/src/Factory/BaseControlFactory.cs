@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.UserInterface.Enums;
+using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.Interfaces.Containers;

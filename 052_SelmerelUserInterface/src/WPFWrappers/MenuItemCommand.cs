@@ -16,7 +16,6 @@ using Selmerel.UserInterface.Interfaces.Wrappers;
 using Selmerel.UserInterface.WPFWrappers.Collections;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.WPFWrappers.Helper;
-using Selmerel.UserInterface.WPF.Interfaces;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using InputBinding = System.Windows.Input.InputBinding;
 using KeyBinding = System.Windows.Input.KeyBinding;

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls
 {

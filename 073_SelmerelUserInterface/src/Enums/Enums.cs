@@ -34,7 +34,8 @@ public enum SelmerelBarCustomizeMode
 {
     None,
     QuickCustomize,
-    DialogCustomize
+    DialogCustomize,
+    AllowUserCustomizeNoStartup
 }
 
 /// <summary>
@@ -52,16 +53,16 @@ public enum SelmerelBarExpanderButtonCommandPopulationStyle
 /// </summary>
 public enum SelmerelCommandType
 {
-    BarButtonCommand,
-    BarPopupButtonCommand,
-    BarRecentRepositoryPopupButtonCommand,
-    BarComboBoxCommand,
-    BarTextBoxCommand,
-    BarLabelCommand,
-    BarExpanderButtonCommand,
-    BarSplitButtonCommand,
-    BarLoginInfoButtonCommand,
-    BarTextAndImageButtonCommand
+    Button,
+    PopupButton,
+    RecentRepositoryPopupButton,
+    ComboBox,
+    TextBox,
+    Label,
+    ExpanderButton,
+    SplitButton,
+    LoginInfoButton,
+    ImageAndTextButton
 }
 
 public enum SelmerelCorner

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.VisualizationDashboard;
-using Selmerel.Workbench;
 
 namespace Selmerel.AnalyticsWorkbench
 {

@@ -10,6 +10,8 @@ using Selmerel.Localization;
 using System.Windows.Controls;
 using Selmerel.WindowsControls;
 using System.Linq;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.AnalyticsWorkbench
 {

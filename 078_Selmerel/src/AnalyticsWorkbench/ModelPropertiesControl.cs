@@ -9,9 +9,9 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.VisualizationDashboard;
-using Selmerel.VisualizationDashboard.Interfaces;
 using Selmerel.WindowsControls;
-using Unit = Selmerel.Core.Unit;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.AnalyticsWorkbench
 {   

@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.VisualizationDashboard;
-using Selmerel.VisualizationDashboard.Interfaces;
-using EditorTheme = Selmerel.WindowsControls.EditorTheme;
 
 namespace Selmerel.AnalyticsWorkbench
 {

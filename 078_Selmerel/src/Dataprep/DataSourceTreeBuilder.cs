@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using System.Linq;
 using Selmerel.BaseControls;
-using Selmerel.Core.Connections.Model;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.QueryEditor;

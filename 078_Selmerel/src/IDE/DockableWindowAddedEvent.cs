@@ -57,8 +57,8 @@ namespace Selmerel.IDE
         /// Extends the base data items; Elapsed is passed as text, or null when no timing was
         /// recorded.
         /// </summary>
-        public override IEnumerable<(string Key, string Value)> GetEventDataItems() =>
-            base.GetEventDataItems().Concat(new (string Key, string Value)[]
+        public override IEnumerable<(string Name, string Value)> GetEventDataItems() =>
+            base.GetEventDataItems().Concat(new (string Name, string Value)[]
             {
                 Item(Key),
                 Item(MenuItemText),

@@ -4,7 +4,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Controls;
 using Infragistics.Win;
 
 namespace Selmerel.QueryEditor

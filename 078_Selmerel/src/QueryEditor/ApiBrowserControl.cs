@@ -465,6 +465,13 @@ namespace Selmerel.QueryEditor
         {
         }
 
+        public bool SuspendAutoSave { get; set; }
+
+        public bool ProjectClosing()
+        {
+            return true;
+        }
+
         public void CheckAdd(ProjectItemFolder container, string[] itemsToAdd)
         {
         }

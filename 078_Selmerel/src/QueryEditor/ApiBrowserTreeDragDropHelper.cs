@@ -1,6 +1,10 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
+using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
+using PaginationFieldsNextUrl = Selmerel.DataTransfer.REST.PaginationFieldsNextUrl;
+using PaginationFieldsOffset = Selmerel.DataTransfer.REST.PaginationFieldsOffset;
+using PaginationFieldsPageNumber = Selmerel.DataTransfer.REST.PaginationFieldsPageNumber;
 
 namespace Selmerel.QueryEditor
 {

@@ -547,6 +547,10 @@ namespace Selmerel.QueryEditor
 
         public void ProjectChanged(Project newProject) { }
 
+        public bool SuspendAutoSave { get; set; }
+
+        public bool ProjectClosing() => true;
+
         public void CheckAdd(ProjectItemFolder container, string[] itemsToAdd) { }
 
         public void CheckDelete(ProjectItem[] items) { }

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Progress;
 using Selmerel.BaseControls.Search_TextBox;
-using Selmerel.ClientModels;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.REST;
@@ -21,9 +20,7 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
-using DataTransfer;
 using QuaneniaIconHelpers = QuaneniaSoftware.Windows.Controls.IconHelpers;
-using AstIconHelpers = Selmerel.WindowsControls.IconHelpers;
 namespace Selmerel.QueryEditor
 {
     /// <summary>

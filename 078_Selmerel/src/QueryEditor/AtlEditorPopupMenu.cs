@@ -2,16 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
-using Selmerel.IDE.PopupMenu;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.Atl.Toolbar;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.Core;
-using Selmerel.UserInterface.Genral;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.WrapperContainers.CommandLinks;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

@@ -8,7 +8,6 @@ using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Sdk;
 using Selmerel.Localization;
 
 namespace Selmerel.QueryEditor;

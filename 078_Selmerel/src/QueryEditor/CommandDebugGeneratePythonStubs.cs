@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Text;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Core;
-using Selmerel.DataContracts.AI.SkFunctions;
 
 namespace Selmerel.QueryEditor;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Selmerel.Core;
-using Selmerel.Core.Xml;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Security;

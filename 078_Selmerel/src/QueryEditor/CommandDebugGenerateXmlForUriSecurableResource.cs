@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.Core.Xml;
 using Selmerel.Localization;
 using Selmerel.Transfer.Security;
 using Selmerel.WindowsControls;

@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.DataTransfer.Sdk;
 using Selmerel.Localization;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;

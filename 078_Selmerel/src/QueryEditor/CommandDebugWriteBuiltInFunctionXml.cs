@@ -1,10 +1,7 @@
 using System.Linq;
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.Core.Function;
-using Selmerel.Core.Xml;
 using Selmerel.Localization;
-using Selmerel.Transfer.Function;
 using Selmerel.WindowsControls;
 using Selmerel.RulesEngine;
 

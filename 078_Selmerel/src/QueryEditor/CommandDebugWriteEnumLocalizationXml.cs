@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.Core.Xml;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.Function;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

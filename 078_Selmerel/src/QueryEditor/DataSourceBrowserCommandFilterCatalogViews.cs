@@ -1,8 +1,6 @@
 using System.Windows.Media;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Transfer.DesignerArtifacts.ExplorerTrees;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor;

@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Core;
 using Selmerel.Dataprep;
 using Selmerel.Localization;

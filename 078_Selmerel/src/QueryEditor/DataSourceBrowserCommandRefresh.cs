@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Threading.Tasks;
-using Selmerel.BaseControls.Dialogs;
-using Selmerel.FlowEditor.Commands;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using DataModel.Common;
 
 namespace Selmerel.QueryEditor
 {

@@ -1,5 +1,3 @@
-using Selmerel.BaseControls.Dialogs;
-using Selmerel.FlowEditor.Commands;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

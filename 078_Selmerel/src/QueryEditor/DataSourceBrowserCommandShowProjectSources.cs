@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Localization;
 using Selmerel.Core;
 

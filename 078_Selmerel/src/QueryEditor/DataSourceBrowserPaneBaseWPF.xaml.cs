@@ -3,11 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls.ImageList;
 using Selmerel.Core;
-using Selmerel.Utilities;
 using Selmerel.BaseControls;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Padding = Selmerel.Core.Padding;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

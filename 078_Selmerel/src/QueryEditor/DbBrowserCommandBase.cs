@@ -6,10 +6,8 @@ using Selmerel.Transfer;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI;
-using Selmerel.UserInterface.Windows.Forms;
 using Selmerel.WindowsControls;
-using Constants = Selmerel.Core.Constants;
-using FileInformation = Selmerel.Transfer.UiSupport.FileInformation;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor;
 

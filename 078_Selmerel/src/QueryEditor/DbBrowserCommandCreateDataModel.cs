@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.Core.JsonFormat;
 using Selmerel.DataModel;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor;
 

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.WindowsControls;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor;
 

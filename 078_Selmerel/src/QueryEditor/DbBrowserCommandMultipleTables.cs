@@ -7,9 +7,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
-using Selmerel.Transfer.Grammar;
 using Selmerel.BaseControls.IDE;
-using Team = Selmerel.Core.Team;
 using System.Windows;
 
 namespace Selmerel.QueryEditor;

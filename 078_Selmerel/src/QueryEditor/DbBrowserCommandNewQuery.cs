@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System.Windows.Forms;
-using Selmerel.UI.Wpf.Values;
 
 namespace Selmerel.QueryEditor;
 

@@ -1,7 +1,6 @@
 using Selmerel.DataContracts;
 using Selmerel.Dataprep;
 using static Selmerel.Localization.Localizable;
-using Selmerel.UserInterface.Controls;
 using Selmerel.WindowsControls;
 using Table = Selmerel.Core.Table;
 

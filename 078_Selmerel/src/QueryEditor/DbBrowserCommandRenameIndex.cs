@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor;
 

@@ -11,6 +11,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor
 {

@@ -11,12 +11,11 @@ using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Selmerel.AnalyticsWorkbench;
-using Selmerel.UI;
+using Selmerel.BaseControls.ImageList;
 
 namespace Selmerel.QueryEditor
 {

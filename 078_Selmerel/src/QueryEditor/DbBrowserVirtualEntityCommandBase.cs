@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
-using Selmerel.QueryEditor.Extensions;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

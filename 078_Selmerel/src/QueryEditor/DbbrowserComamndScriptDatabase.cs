@@ -1,10 +1,7 @@
 using System;
 using System.Windows.Forms;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Dialogs;
-using Selmerel.WindowsControls.IconServices;
 using ToolbarIcon = System.Windows.Media.ImageSource;
 using Selmerel.Localization;
 

@@ -7,10 +7,7 @@ using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ResourceClasses;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.Transfer.Enums;
-using Selmerel.WindowsControls.Common.Analysis;
 using Selmerel.TransferControls;
 
 namespace Selmerel.QueryEditor

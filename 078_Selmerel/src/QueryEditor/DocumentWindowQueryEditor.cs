@@ -12,10 +12,8 @@ using System.Collections.Generic;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
-using Selmerel.TransferControls.Dialogs;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Dialogs;
 using DataProviderType = Selmerel.Core.DataProviderType;
 
 namespace Selmerel.QueryEditor

@@ -20,9 +20,9 @@ using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Sql_Editor;
-using EditorBase = Selmerel.WindowsControls.Sql_Editor.EditorBase;
 using ErrorInfo = Selmerel.Core.ErrorInfo;
 using Timer = System.Windows.Forms.Timer;
+using IDataObject = Selmerel.Core.IDataObject;
 
 namespace Selmerel.QueryEditor
 {

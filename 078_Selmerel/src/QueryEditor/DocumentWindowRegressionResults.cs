@@ -8,7 +8,6 @@ using Selmerel.Localization;
 using Selmerel.IDE;
 using Selmerel.Persistence;
 using System.Xml.Serialization;
-using Selmerel.Database.QueryBuilder;
 using Selmerel.SchedulerUI;
 using Selmerel.WindowsControls;
 

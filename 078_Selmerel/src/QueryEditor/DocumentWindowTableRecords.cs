@@ -1,6 +1,5 @@
 using Selmerel.Core;
 
-using Selmerel.Database.QueryBuilder;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.SchedulerUI;

@@ -7,6 +7,7 @@ using System.Windows.Documents;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.IDE;
+using Table = Selmerel.Core.Table;
 
 namespace Selmerel.QueryEditor
 {

@@ -2,7 +2,6 @@ using Selmerel.IDE;
 using Selmerel.IDE.WPF;
 using Selmerel.Localization;
 using Selmerel.Core;
-using Selmerel.UI.Wpf.Values;
 
 namespace Selmerel.QueryEditor;
 

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using Selmerel.BaseControls.Dialogs;
-using Selmerel.FlowEditor.Resources.Theme;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;

@@ -1,6 +1,4 @@
-using DataModel.Common;
 using System.Windows.Controls;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;

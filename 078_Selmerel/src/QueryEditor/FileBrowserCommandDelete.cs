@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.Core.Files;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;

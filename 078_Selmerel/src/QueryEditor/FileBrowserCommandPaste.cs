@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Localization;

@@ -5,10 +5,7 @@ using Selmerel.UserInterface.WrapperContainers.BarControls;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Controls;
-using Selmerel.Core.Logging;
 
 namespace Selmerel.QueryEditor
 {

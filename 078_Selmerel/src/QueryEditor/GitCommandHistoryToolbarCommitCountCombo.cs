@@ -1,4 +1,3 @@
-using Selmerel.IDE.ToolBar;
 using Selmerel.Localization;
 
 namespace Selmerel.QueryEditor

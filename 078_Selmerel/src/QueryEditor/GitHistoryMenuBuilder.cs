@@ -5,7 +5,6 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 
 namespace Selmerel.QueryEditor

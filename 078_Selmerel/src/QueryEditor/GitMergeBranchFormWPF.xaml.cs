@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Util;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
 using System;

@@ -1,5 +1,4 @@
 using Selmerel.Core.Versioning.Git;
-using Selmerel.UserInterface.Util;
 using Selmerel.Localization;
 using Selmerel.BaseControls;
 using System.Text.RegularExpressions;

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Timers;
 using Selmerel.WindowsControls;
+using FileSystemWatcherWrapper = Selmerel.DataContracts.Files.FileSystemWatcherWrapper;
 
 namespace Selmerel.QueryEditor
 {

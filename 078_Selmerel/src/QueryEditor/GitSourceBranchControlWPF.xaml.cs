@@ -1,7 +1,6 @@
 using System.Linq;
 using Selmerel.Core;
 using System.Windows.Controls;
-using Selmerel.UserInterface.Util;
 using Selmerel.Localization;
 using Selmerel.Core.Versioning.Git;
 using Selmerel.BaseControls;

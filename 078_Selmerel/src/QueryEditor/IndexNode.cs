@@ -2,6 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.QueryEditor;
 

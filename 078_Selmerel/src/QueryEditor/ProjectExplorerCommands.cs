@@ -1,19 +1,14 @@
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
-using Selmerel.Transform;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
-using Selmerel.DataExecution.Commands;
 
-using Selmerel.Universal_Connectivity;
 
 using Selmerel.Transfer.Dataflow;
 
 
-using Selmerel.Universal_Connectivity.SshCommands;
 
-using Selmerel.Universal_Connectivity.TelnetCommands;
 
 using Selmerel.Localization;
 

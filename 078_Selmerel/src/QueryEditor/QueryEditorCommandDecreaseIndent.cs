@@ -1,5 +1,4 @@
 using Selmerel.Localization;
-using Selmerel.UserInterface.Controls;
 using System.Windows.Media;
 
 namespace Selmerel.QueryEditor

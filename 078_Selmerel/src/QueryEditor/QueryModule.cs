@@ -4,7 +4,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControls;
-using Selmerel.QueryEditor.Svn;
 
 namespace Selmerel.QueryEditor
 {

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.QueryEditor;
-using Selmerel.QueryEditor.Controls.ResourceCatalog;
 using Selmerel.ServerManager;
 using Selmerel.TransferControls;
 using Selmerel.Versioning;

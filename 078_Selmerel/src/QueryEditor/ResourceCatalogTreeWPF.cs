@@ -1,5 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Common.Defaults;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -7,7 +6,6 @@ using Selmerel.ServerManager;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
-using Dataflow = Selmerel.Core.Dataflow;
 
 namespace Selmerel.QueryEditor;
 

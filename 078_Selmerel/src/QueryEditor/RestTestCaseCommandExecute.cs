@@ -8,6 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
+using TestCaseDocumentRestApi = Selmerel.DataTransfer.TestCaseDocumentRestApi;
 
 namespace Selmerel.QueryEditor;
 

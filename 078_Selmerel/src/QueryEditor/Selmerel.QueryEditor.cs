@@ -1,12 +1,10 @@
 using System.Windows;
 using System.Xml.Serialization;
-using Selmerel.Utilities;
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
-using Selmerel.Scheduler.Core;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
 

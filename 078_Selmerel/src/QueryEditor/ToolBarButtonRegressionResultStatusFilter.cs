@@ -1,5 +1,4 @@
 using System;
-using Selmerel.ServerController.Clients;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;

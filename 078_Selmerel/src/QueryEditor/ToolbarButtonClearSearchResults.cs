@@ -1,5 +1,4 @@
 using System;
-using Selmerel.ServerController.Clients;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
@@ -7,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
+using Selmerel.ServerManager;
 
 namespace Selmerel.QueryEditor
 {

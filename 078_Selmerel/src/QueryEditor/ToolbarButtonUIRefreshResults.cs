@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Selmerel.QueryEditor;
-using Selmerel.ServerController.Clients;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;

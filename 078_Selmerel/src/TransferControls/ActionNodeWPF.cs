@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.IDE.Project;
-using Selmerel.BaseControls.Project;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;

@@ -1,5 +1,5 @@
 using System;
-using Selmerel.BaseControls.GetFilePathUIWPF;
+using static Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;

@@ -6,7 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
+using Selmerel.BaseControls;
 
 namespace Selmerel.TransferControls
 {

@@ -23,7 +23,6 @@ using IBindingList = System.ComponentModel.IBindingList;
 using IList = System.Collections.IList;
 using ListSortDirection = System.ComponentModel.ListSortDirection;
 using Orientation = System.Windows.Controls.Orientation;
-using Style = Selmerel.WindowsControls.Style;
 namespace Selmerel.TransferControls;
 
 /// <summary>

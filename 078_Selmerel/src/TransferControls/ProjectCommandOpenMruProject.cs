@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Selmerel.TransferControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.Commands;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.QueryEditor;

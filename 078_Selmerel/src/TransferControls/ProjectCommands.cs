@@ -9,24 +9,15 @@ using Selmerel.Versioning;
 using Selmerel.WindowsControls;
 using Selmerel.QueryEditor;
 using Selmerel.IDE;
-using Selmerel.Problems;
-using Selmerel.WindowsControls.DialogForms;
-using Convert = Selmerel.Core.Convert;
 using System.Runtime.Versioning;
-using Selmerel.Documentation;
-using Selmerel.Documentation.QuickReference;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Assemblies;
-using Selmerel.AutoUpdates;
 using Selmerel.Localization;
 using Selmerel.ServerManager;
-using Selmerel.DataModelUI.Editors;
-using Selmerel.DataModelUI.MetaData;
-using Selmerel.Syndication;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
+using Selmerel.Core.Versioning;
 
 namespace Selmerel.TransferControls
 {

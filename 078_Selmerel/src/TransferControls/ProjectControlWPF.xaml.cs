@@ -17,7 +17,6 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Editors;
 
 namespace Selmerel.TransferControls
 {

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Core.Repository;
+using static Selmerel.Core.Repository;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.IDE.Enums;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

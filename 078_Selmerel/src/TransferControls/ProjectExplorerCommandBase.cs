@@ -1,7 +1,7 @@
 using System.Windows.Media;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Core.Repository;
+using static Selmerel.Core.Repository;
 using Selmerel.IDE;
 using Selmerel.QueryEditor;
 using Selmerel.Versioning;

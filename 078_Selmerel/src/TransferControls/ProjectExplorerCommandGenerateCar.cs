@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Versioning;
-using Selmerel.Versioning.Extensions;
 
 using Selmerel.WindowsControls;
 

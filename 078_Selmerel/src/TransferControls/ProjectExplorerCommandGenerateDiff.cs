@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.DataModel.Schema;
 using Selmerel.Versioning;
-using Selmerel.Versioning.Extensions;
 
 using Selmerel.WindowsControls;
 

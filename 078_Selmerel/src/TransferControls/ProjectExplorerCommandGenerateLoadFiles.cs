@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.Versioning;
-using Selmerel.Versioning.Extensions;
 
 using Selmerel.WindowsControls;
 

@@ -6,7 +6,6 @@ using Selmerel.QueryEditor;
 using Selmerel.Versioning;
 using System.Windows;
 using Selmerel.UIRegression.UITEST;
-using Selmerel.WindowsControls.PopUpControl.Regression;
 
 namespace Selmerel.TransferControls
 {

@@ -1,10 +1,8 @@
 using Selmerel.Core;
-using Selmerel.Core.Exceptions;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
 using Selmerel.Localization;
-using Selmerel.Viewer.UI.Extensions;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;

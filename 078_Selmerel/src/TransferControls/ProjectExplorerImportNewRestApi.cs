@@ -1,7 +1,6 @@
 using Selmerel.Localization;
 using Selmerel.QueryEditor;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.RBAC;
 using System;
 using System.Windows;
 using System.Windows.Media;

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using Selmerel.Core;
-using Selmerel.Core.Exceptions;
 using Selmerel.IDE;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
-using Selmerel.Viewer.Localization;
-using Selmerel.Viewer.UI.Extensions;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -6,7 +6,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using System.Windows.Media;
 using Selmerel.IDE;
-using Selmerel.Resources;
 using Selmerel.UserInterface;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;

@@ -15,7 +15,6 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.UIFacades;
 using Selmerel.UserInterface.WPFWrappers;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using TypeExtensions = System.Reflection.TypeExtensions;

@@ -7,8 +7,8 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
-using Selmerel.WindowsControls.MultiSelectTree;
+using static Selmerel.WindowsControls.ObjectTree;
+using Selmerel.BaseControls.Common;
 
 namespace Selmerel.TransferControls
 {

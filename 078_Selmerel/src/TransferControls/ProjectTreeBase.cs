@@ -11,7 +11,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Wizards;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
 
 namespace Selmerel.TransferControls
 {

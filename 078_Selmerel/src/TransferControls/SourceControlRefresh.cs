@@ -1,4 +1,3 @@
-using Selmerel.Core.AbstractFactory.UniversalKeyMap;
 using Selmerel.Core.Versioning;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using QuaneniaSoftware.Shared.Collections;
 using QuaneniaSoftware.Windows;
 using QuaneniaSoftware.Windows.Controls.Docking;
-using Selmerel.IDE.Annotations;
 
 namespace Selmerel.IDE.WPF
 {

@@ -1,6 +1,5 @@
 using QuaneniaSoftware.Windows.Serialization;
 using Selmerel.Core;
-using Selmerel.IDE.Import;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WPF;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
@@ -10,7 +9,6 @@ using QuaneniaSoftware.Windows.Controls.Docking.Serialization;
 using QuaneniaSoftware.Windows.Themes;
 using QuaneniaSoftware.Windows.Themes.Generation;
 using Selmerel.UserInterface.WPFWrappers;
-using Selmerel.Utilities.DesignPatterns.MessageProcessor;
 using System;
 using System.ComponentModel;
 using System.Linq;

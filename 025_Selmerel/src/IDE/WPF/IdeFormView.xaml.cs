@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.IDE.Import;
 using Selmerel.UserInterface.WPF;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using System.Threading.Tasks;

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
 using Selmerel.DataTransfer.Server.Components.Docker;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 

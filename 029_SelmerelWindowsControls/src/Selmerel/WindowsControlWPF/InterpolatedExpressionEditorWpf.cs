@@ -1,5 +1,4 @@
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
-using Selmerel.WindowsControls.Editors;
 
 namespace Selmerel.WindowsControlWPF
 {

@@ -7,7 +7,6 @@ using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Linq.Expressions;
 using System.Windows.Controls;
-using Selmerel.ServerManager.Helpers;
 using System.Windows;
 using System.Windows.Input;
 

@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System.Linq;
-using Selmerel.ServerManager.Helpers;
 
 namespace Selmerel.ServerManager.Controls.WPF
 {

@@ -11,7 +11,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.ServerManager.Helpers;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Windows;

@@ -1,6 +1,7 @@
 using System;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Factory;
+using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;

@@ -6,7 +6,6 @@ using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.Interfaces.Containers;
-using Selmerel.UserInterface.Interfaces.ImageCommands;
 
 namespace Selmerel.UserInterface.WrapperContainers.Commands;
 

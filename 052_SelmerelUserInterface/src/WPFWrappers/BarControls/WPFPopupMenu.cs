@@ -53,7 +53,7 @@ namespace Selmerel.UserInterface.WPFWrappers.BarControls
         {
             // MousePoint is set before ShowFromMouse, and a null owner leaves every control's
             // ContextMenu untouched.
-            if (placementMode == ContextMenuPlacement.CurrentMouseCursorPosition)
+            if (placementMode == ContextMenuPlacement.Mouse)
             {
                 _contextMenu.Placement = PlacementMode.MousePoint;
                 ShowFromMouse(null);

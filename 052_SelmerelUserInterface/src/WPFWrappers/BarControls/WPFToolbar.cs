@@ -2,11 +2,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Selmerel.UserInterface.Interfaces.BarControls;
+using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Wrappers;
 using Selmerel.UserInterface.WPFWrappers.Collections;
-using Selmerel.UserInterface.Events;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces;
 

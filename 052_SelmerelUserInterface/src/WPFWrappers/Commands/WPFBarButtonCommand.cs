@@ -1,9 +1,7 @@
 using System.Windows.Input;
 using Selmerel.Core;
 using Selmerel.UserInterface.EventHandlers;
-using Selmerel.UserInterface.Handlers;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.WPFWrappers.Handlers;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 
 namespace Selmerel.UserInterface.WPFWrappers.Commands

@@ -5,15 +5,9 @@ using System.Windows.Input;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.UserInterface.EventHandlers;
-using Selmerel.UserInterface.Handlers;
-using Selmerel.UserInterface.Interfaces.CommandLinks.Base;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.Interfaces.Controls;
-using Selmerel.UserInterface.Interfaces.Handlers;
 using Selmerel.UserInterface.WPFWrappers.Collections;
-using Selmerel.UserInterface.WPFWrappers.Handlers;
 using Button = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Button;
-using CommandLink = Selmerel.Core.CommandLink;
 
 namespace Selmerel.UserInterface.WPFWrappers.Commands
 {

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.WPFWrappers.Handlers;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 using Selmerel.Localization;
 using Button = System.Windows.Controls.Button;

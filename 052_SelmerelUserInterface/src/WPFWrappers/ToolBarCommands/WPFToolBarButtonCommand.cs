@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces;
-using Selmerel.UserInterface.WPF.Interfaces;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 
 

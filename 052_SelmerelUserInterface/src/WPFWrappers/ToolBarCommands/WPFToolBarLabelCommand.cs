@@ -1,11 +1,8 @@
 using System.Windows.Controls;
 using Selmerel.Core;
-using Selmerel.Core.Extensions;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.Interfaces.Controls;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WPFWrappers.Handlers;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 
 namespace Selmerel.UserInterface.WPFWrappers.ToolBarCommands

@@ -1,9 +1,7 @@
 using Selmerel.Core;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces;
-using Selmerel.UserInterface.WPF.Interfaces;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WPFWrappers.Handlers;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 
 namespace Selmerel.UserInterface.WPFWrappers.ToolBarCommands

@@ -375,8 +375,7 @@ internal class DequeueSqlBuilder
     }
 
     /// <summary>
-    /// With Equal the two tests are joined by AND, so no row can match both unless the two job type
-    /// constants are equal; with NotEqual the AND correctly excludes both types.
+    /// With Equal a row of either job type matches (OR); with NotEqual the AND excludes both types.
     /// </summary>
     private SqlExpression GetEndpointAsyncServerJobTypeFilter(SqlBinaryOperatorType binaryOperatorType,
         string alias = "JobQueue1")
@@ -397,7 +396,8 @@ internal class DequeueSqlBuilder
         {
             Left = leftCondition,
             Right = rightCondition,
-            Operator = SqlBinaryOperatorType.And
+            Operator = binaryOperatorType == SqlBinaryOperatorType.Equal ? SqlBinaryOperatorType.Or : SqlBinaryOperatorType.And,
+            EncloseInParentheses = true
         };
         return operatorCondition;
     }

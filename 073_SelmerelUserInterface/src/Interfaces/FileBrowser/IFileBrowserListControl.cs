@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Selmerel.BaseControls;
-using Selmerel.Core.Interfaces;
 
 namespace Selmerel.UserInterface.Interfaces.FileBrowser
 {

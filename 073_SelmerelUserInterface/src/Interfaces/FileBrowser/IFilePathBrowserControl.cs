@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Core.Interfaces;
-using Selmerel.UserInterface.FileBrowser.Utilities;
 
 namespace Selmerel.UserInterface.Interfaces.FileBrowser
 {

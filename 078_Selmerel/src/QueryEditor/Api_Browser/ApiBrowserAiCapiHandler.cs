@@ -191,7 +191,7 @@ namespace Selmerel.QueryEditor.Api_Browser
             CancellationToken.Token.ThrowIfCancellationRequested();
             EndpointSelectionRequested?.Invoke(CapiBuilderState.AiCapiBuilding);
         }
-        private void SetBaseInfo(CommonAIModels.CapiEndpointsResponse response)
+        private void SetBaseInfo(Core.CommonAIModels.CapiEndpointsResponse response)
         {
             bool isValidUrl = Uri.TryCreate(response.BaseUrl?.Trim(), UriKind.Absolute, out Uri _);
 

@@ -24,13 +24,10 @@ namespace Selmerel.QueryEditor.GitBookChatBot
     {
         /// <summary>
         /// These controls live in the XAML resource dictionary rather than the visual tree, so
-        /// generated fields do not exist for them and they are looked up by name in
+        /// their generated fields are never connected and they are looked up by name in
         /// LoadResourceElements.
         /// </summary>
-        private Grid chatTextBoxPanel;
         private Grid chatBoxTableLayoutPanel;
-        private TextBox chatTextBox;
-        private System.Windows.Controls.Image sendChatTextIcon;
         private ComboBox versionComboBox;
         private GitBookChatBotControlViewModel viewModel;
 

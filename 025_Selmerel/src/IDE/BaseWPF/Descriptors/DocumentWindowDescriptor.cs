@@ -1,4 +1,3 @@
-using Selmerel.Utilities.CommonExtensions;
 using System.Linq;
 using System.Text;
 

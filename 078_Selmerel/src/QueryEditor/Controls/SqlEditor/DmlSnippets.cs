@@ -1,7 +1,6 @@
 using System.Text;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using Selmerel.Core;
-using Selmerel.TransferControls.Sql_Editor;
 
 namespace Selmerel.QueryEditor.Controls.SqlEditor
 {

@@ -5,7 +5,6 @@ using System.Reflection;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using Selmerel.Core;
-using Selmerel.TransferControls.Sql_Editor;
 
 namespace Selmerel.QueryEditor.Controls.SqlEditor
 {

@@ -41,15 +41,22 @@ public class McpToolAttribute : Attribute
 	public bool ShowInMenu { get; set; }
 
 	/// <summary>
-	/// Initializes a new instance of the <see cref="McpToolAttribute"/> class.
+	/// Gets or sets a value indicating whether the tool produces output for the caller.
 	/// </summary>
-	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false, bool isReadOnly = false, bool isDynamic = false, bool showInMenu = true)
+	public bool ProducesOutput { get; set; } = true;
+
+	/// <summary>
+	/// Initializes a new instance of the <see cref="McpToolAttribute"/> class. The tool classes also name
+	/// readOnly (the same as isReadOnly) and further flags that nothing here reads.
+	/// </summary>
+	public McpToolAttribute(bool isClientFunction = false, bool isForInternalUseOnly = false, bool isReadOnly = false, bool isDynamic = false, bool showInMenu = true,
+		bool readOnly = false, bool isAuditMode = false, bool IsClientTool = false, bool ExtendedHelp = false, bool thinking = false, bool isUserFacing = false, bool Manual = false, bool requiresOpenDocument = false, bool pureFunction = false, bool permittedInAskMode = false, bool metaTool = false, bool isAsync = false, bool invokesUIAction = false, bool autoApprove = false, bool SupportsLargeLanguageModels = false, bool isUpdateTool = false, bool autoTrack = false)
 	{
 		// A bare [McpTool] marks a tool that runs on the server, is not internal-only, may change
 		// data, is not dynamic and shows in the menu.
 		IsClientFunction = isClientFunction;
 		IsForInternalUseOnly = isForInternalUseOnly;
-		IsReadOnly = isReadOnly;
+		IsReadOnly = isReadOnly || readOnly;
 		IsDynamic = isDynamic;
 		ShowInMenu = showInMenu;
 	}

@@ -1,0 +1,9 @@
+namespace Selmerel.WindowsControls
+{
+    /// <summary>
+    /// A point on a diagram node where links attach.
+    /// </summary>
+    public interface IDiagramPort
+    {
+    }
+}

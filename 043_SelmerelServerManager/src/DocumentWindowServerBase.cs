@@ -1,0 +1,28 @@
+using Selmerel.Core;
+using Selmerel.IDE;
+
+namespace Selmerel.ServerManager
+{
+    /// <summary>
+    /// Base of the server manager's WinForms document windows: holds the cluster the window shows
+    /// and tells the window when it is set.
+    /// </summary>
+    public class DocumentWindowServerBase : DocumentWindowBase
+    {
+        private ClusterInfo _ClusterInfo;
+
+        public ClusterInfo ClusterInfo
+        {
+            get => _ClusterInfo;
+            set
+            {
+                _ClusterInfo = value;
+                OnClusterInfoSet();
+            }
+        }
+
+        protected virtual void OnClusterInfoSet()
+        {
+        }
+    }
+}
