@@ -5,7 +5,6 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using Selmerel.UserInterface.WPFWrappers.ToolControls;
 using Selmerel.WindowsControls;
 using System;
 using System.ComponentModel;

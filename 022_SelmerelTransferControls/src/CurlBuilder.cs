@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Internals;
 
 namespace Selmerel.TransferControls
 {

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Internals;
 using System.Text;
 
 namespace Selmerel.TransferControls

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Edi.SchemaFactory;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;

@@ -5,7 +5,6 @@ namespace Selmerel.TransferControls
     using System.Xml.Serialization;
     using Selmerel.Core;
     using Selmerel.Transfer;
-    using Selmerel.Transfer.Exceptions;
     using Selmerel.Transfer.UiSupport;
 
     public class DataPreviewControlWPF : DataViewControlBaseWPF

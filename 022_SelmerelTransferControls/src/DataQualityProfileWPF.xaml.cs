@@ -11,7 +11,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Log;
-using Selmerel.WindowsControls.Docking;
 
 namespace Selmerel.TransferControls
 {

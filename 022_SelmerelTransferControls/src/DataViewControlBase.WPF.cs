@@ -24,6 +24,7 @@ using System.Text;
 using Selmerel.DataTransfer.REST;
 using Selmerel.BaseControls;
 using static Selmerel.Transfer.UiSupport.DataViewEngineBase;
+using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
 
 namespace Selmerel.TransferControls
 {

@@ -20,6 +20,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using Infragistics.Shared;
+using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
 
 namespace Selmerel.TransferControls
 {

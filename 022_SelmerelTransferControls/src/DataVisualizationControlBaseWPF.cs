@@ -17,6 +17,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls.Data_Visualize;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.Visualization;
+using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
 
 namespace Selmerel.TransferControls;
 

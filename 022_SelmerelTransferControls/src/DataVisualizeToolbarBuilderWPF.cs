@@ -7,8 +7,6 @@ using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.Visualization;
-using Selmerel.Visualization.Attributes;
-using Selmerel.Visualization.PlotProperties;
 using Selmerel.TransferControls.Data_Preview;
 using Selmerel.TransferControls.Data_Visualize;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Rest_Api;
-using Selmerel.DataContracts.ResourceCatalogActions;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Dialogs;
 using Selmerel.Core;
 using Selmerel.Edi;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Selmerel.Edi;
-using Selmerel.Edi.Enums;
 
 namespace Selmerel.TransferControls
 {           

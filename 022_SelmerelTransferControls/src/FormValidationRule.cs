@@ -10,6 +10,7 @@ using Selmerel.IDE;
 using System.Windows.Forms;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.WindowsControls;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Selmerel.TransferControls
 {

@@ -4,8 +4,6 @@ using Selmerel.Edi;
 using Selmerel.IDE;
 using Selmerel.Licensing;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.LayoutExplorer;
-using Selmerel.Utilities.Helpers;
 using System.Data;
 using DataRow = System.Data.DataRow;
 

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.WindowsControls.WPF.Verification;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,8 +4,6 @@ using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.TransferControls.Common;
-using Selmerel.UI;
 
 namespace Selmerel.TransferControls
 {

@@ -2,7 +2,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
 
 namespace Selmerel.TransferControls
 {

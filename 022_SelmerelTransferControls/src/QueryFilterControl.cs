@@ -1,4 +1,3 @@
-using Selmerel.Combos;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.Interfaces.MenuControls;
 
 namespace Selmerel.TransferControls;
 

@@ -31,6 +31,7 @@ using QuaneniaSoftware.Text.Tagging.Implementation;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Outlining;
 using TraceItem = Selmerel.Core.TraceItem;
+using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
 
 namespace Selmerel.TransferControls
 {

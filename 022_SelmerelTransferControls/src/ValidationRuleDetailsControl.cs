@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.BaseControls;
-using Selmerel.Combos;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -6,6 +6,7 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.BaseControls;
 using Selmerel.WindowsControls;
+using ValidationRule = Selmerel.Transfer.ValidationRule;
 
 namespace Selmerel.TransferControls
 {

@@ -16,6 +16,7 @@ using Application = System.Windows.Application;
 using DataGrid = System.Windows.Controls.DataGrid;
 using DataGridRow = System.Windows.Controls.DataGridRow;
 using UserControl = System.Windows.Controls.UserControl;
+using ValidationRule = Selmerel.Transfer.ValidationRule;
 
 namespace Selmerel.TransferControls
 {

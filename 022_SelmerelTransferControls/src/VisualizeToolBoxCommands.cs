@@ -7,7 +7,6 @@ using Selmerel.IDE;
 using Selmerel.TransferControls.Data_Preview;
 using Selmerel.TransferControls.Data_Visualize;
 using Selmerel.UserInterface.Enums;
-using Selmerel.UserInterface.FileExportControls;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
 

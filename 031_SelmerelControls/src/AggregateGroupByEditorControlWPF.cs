@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.IDE;
 using System.Collections;
-using Selmerel.Transfer.DataflowUI;
 using System.Windows;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.ControlTypes.Event;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 

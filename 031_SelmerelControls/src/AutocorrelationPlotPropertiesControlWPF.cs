@@ -8,7 +8,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls.Common;
-using Selmerel.Transfer.Designer.ViewModels;
 #nullable disable
 namespace Selmerel.Controls;
 

@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.ControlManager;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
@@ -17,6 +16,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Threading;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Controls;
 

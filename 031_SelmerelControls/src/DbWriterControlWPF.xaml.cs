@@ -5,10 +5,7 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.DataContracts.Utility;
-using Selmerel.DataModel.Extensions;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UserInterface.Utilities.Extensions;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 

@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Utility;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Localization.Resources;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

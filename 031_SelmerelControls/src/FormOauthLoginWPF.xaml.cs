@@ -1,6 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Localization;
 using Selmerel.UserInterface;
+using OauthTokenData = Selmerel.TransferControls.OauthTokenData;
 
 namespace Selmerel.Controls
 {

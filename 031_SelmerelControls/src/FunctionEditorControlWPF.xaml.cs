@@ -1,6 +1,5 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.Core.Interpreter;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

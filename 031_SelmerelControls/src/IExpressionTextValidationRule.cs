@@ -7,6 +7,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
+using ValidationRule = System.Windows.Controls.ValidationRule;
 
 namespace Selmerel.Controls;
 

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using Index = Selmerel.Core.Index;
 
 namespace Selmerel.Controls
 {

@@ -41,6 +41,4 @@ namespace Selmerel.Controls
         GPT_4o,
         GPT_4o_mini
     }
-
-    public delegate void MarkerChanged(object sender, FieldPositionsEventsArg e);
 }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.DataTransfer.Transform;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;

@@ -6,7 +6,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;
-using Selmerel.Utilities.DesignPatterns;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls

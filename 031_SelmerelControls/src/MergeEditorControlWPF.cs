@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Controls;
-using Selmerel.ComponentsBase;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;

@@ -10,6 +10,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
+using OauthTokenData = Selmerel.TransferControls.OauthTokenData;
 
 namespace Selmerel.Controls
 {

@@ -4,10 +4,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.BaseControls.DataTransfer.Wizards.FlowWizards.ContainedControls.MapEditors;
-using Selmerel.Core.FileFormats.Delimited;
-using Selmerel.Core.FileFormats.Excel;
-using Selmerel.Core.FileFormats.Fixed_Length;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer;
 

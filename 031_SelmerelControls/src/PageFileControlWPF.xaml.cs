@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using Selmerel.Core.Files;
 using Selmerel.Transfer;
-using Selmerel.Core.Logging;
 
 using Selmerel.Transfer.Dataflow;
 using Selmerel.BaseControls;

@@ -25,7 +25,6 @@ namespace Selmerel.Controls
     using Selmerel.Core;
     using Selmerel.Localization;
     using Selmerel.Transfer;
-    using Selmerel.Transfer.DataFlow;
     using Selmerel.Transfer.Dataflow;
     using Selmerel.WindowsControls;
     

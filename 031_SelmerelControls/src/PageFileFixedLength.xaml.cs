@@ -3,7 +3,6 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.DesignTimeMessage;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

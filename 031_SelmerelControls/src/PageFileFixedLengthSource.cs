@@ -7,7 +7,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UserInterface.WPF.Wizard;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
 

@@ -1,10 +1,7 @@
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.ControlTypes.Event;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Integration;
-using Selmerel.Transfer.Interfaces;
 
 namespace Selmerel.Controls
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.ControlTypes.Event;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 

@@ -1,9 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using Microsoft.Testing.Extensions;
-using Microsoft.Testing.Platform.Builder;
-using Microsoft.Testing.Platform.Extensions;
-using Microsoft.Testing.Platform.MSBuild;
 
 [ExcludeFromCodeCoverage]
 internal sealed class TestingPlatformEntryPoint

@@ -14,7 +14,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Extensions;
 using QuaneniaSoftware.Windows.Controls.Editors.Interop.DataGrid;
 using QuaneniaSoftware.Windows.Controls.Scheduling;
 

@@ -1,9 +1,7 @@
-using Selmerel.BaseControls.ControlTypes.Event;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,6 +1,5 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.UserInterface.CommandIdentifiers;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.WPF.Controls.BaseControls;
 
 namespace Selmerel.Controls
 {

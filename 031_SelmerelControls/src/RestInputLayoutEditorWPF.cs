@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using Selmerel.Controls.DataTransfer.ControlLibrary.Rest;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using static Selmerel.Localization.Localizable;
-using Selmerel.UserInterface.WPF.Controls.BaseControls;
-using Selmerel.Controls.BaseControls;
 
 namespace Selmerel.Controls
 {

@@ -5,7 +5,6 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Interface;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 

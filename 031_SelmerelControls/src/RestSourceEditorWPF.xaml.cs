@@ -11,7 +11,6 @@ using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
 using static Selmerel.Localization.Localizable;
-using Selmerel.WindowsControls.Treeview;
 
 namespace Selmerel.Controls
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Selmerel.Controls.Constants;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Persistence;

@@ -18,13 +18,9 @@ namespace Selmerel.Controls
     using System.Windows.Forms.Integration;
     using System.Collections.Generic;
     using Selmerel.BaseControls;
-    using Selmerel.DataFunctions.FieldAnalyzers;
     using Selmerel.Transfer;
-    using Selmerel.Transfer.DataFlow.ReportSettings;
-    using Selmerel.WindowsControls.ToolBox;
     using Selmerel.WindowsControls;
     using Selmerel.Transfer.Dataflow;
-    using Selmerel.Transfer.Forms;
     using System.Linq;
     
     

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Selmerel.UserInterface.WPF.Controls.BaseControls;
 using Selmerel.Visualization;
 using Selmerel.VisualizationDashboard;
 using static Selmerel.Localization.Localizable;

@@ -5,6 +5,7 @@ using Selmerel.Controls;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.UserInterface;
+using OauthTokenData = Selmerel.TransferControls.OauthTokenData;
 
 namespace Selmerel.Controls;
 

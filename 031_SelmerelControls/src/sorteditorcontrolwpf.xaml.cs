@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.Transfer.Atl;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer;
 using Selmerel.RulesEngine;
 using Selmerel.WindowsControls;
-using Selmerel.Localization.Datatransfer;
 using GridWPF = Selmerel.WindowsControls.SelmerelDataGridWpf;
 
 namespace Selmerel.Controls

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.Atl;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
-using Selmerel.Transfer.Atl;
 using Selmerel.Transfer.Dataflow;
 using NetInterpreter = Selmerel.RulesEngine.NetInterpreter;
 

@@ -12,5 +12,10 @@ public enum StatsPreviewType
     Output,
     Visualize,
     FillOutput,
-    ViewModelInfo
+    ViewModelInfo,
+    None,
+    Attribution,
+    WithChart,
+    Card,
+    Preview
 }

@@ -1,11 +1,10 @@
 using System.Windows.Media;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.TransferFlowUI.ViewModels;
-using AI = Selmerel.TransferFlowUI.AI;
 
 namespace Selmerel.BaseControls
 {
+    using AI = Selmerel.TransferFlowUI.AI;
     /// <summary>
     /// Header node for the tool set of a prompt template; it holds one tool provider, not a list,
     /// so it builds no child nodes.

@@ -1,9 +1,8 @@
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.TransferFlowUI.ViewModels;
-using AI = Selmerel.TransferFlowUI.AI;
 
 namespace Selmerel.BaseControls
 {
+    using AI = Selmerel.TransferFlowUI.AI;
     /// <summary>
     /// Leaf node for one prompt version; its label is the version name and Data holds the version
     /// itself.

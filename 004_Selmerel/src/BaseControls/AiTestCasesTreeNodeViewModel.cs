@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Windows.Media;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.TransferFlowUI.ViewModels;
-using AI = Selmerel.TransferFlowUI.AI;
 
 namespace Selmerel.BaseControls
 {
+    using AI = Selmerel.TransferFlowUI.AI;
     /// <summary>
     /// Header node whose children are one AiTestCaseTreeNodeViewModel per test message.
     /// </summary>

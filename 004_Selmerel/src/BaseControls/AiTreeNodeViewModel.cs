@@ -1,9 +1,8 @@
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.TransferFlowUI.ViewModels;
-using AI = Selmerel.TransferFlowUI.AI;
 
 namespace Selmerel.BaseControls
 {
+    using AI = Selmerel.TransferFlowUI.AI;
     /// <summary>
     /// Base for AI designer nodes: ViewType chooses the document view and Data carries the backing
     /// object.

@@ -3,7 +3,6 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;
-using Selmerel.UserInterface.Misc;
 
 namespace Selmerel.BaseControls
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Input;

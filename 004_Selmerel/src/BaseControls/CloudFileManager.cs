@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.BaseControls.Exception_and_Information_Controls_WPF;

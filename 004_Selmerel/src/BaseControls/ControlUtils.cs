@@ -37,6 +37,30 @@ namespace Selmerel.BaseControls
 			combo.SelectedItem = description;
 		}
 
+		// The same three for WPF combo boxes, also callable as extension methods.
+		public static void FillComboWithType(this System.Windows.Controls.ComboBox comboBox, Type enumType)
+		{
+			comboBox.Items.Clear();
+			foreach (var item in EnumProcessor.GetDescriptions(enumType))
+			{
+				comboBox.Items.Add(item);
+			}
+		}
+
+		public static object GetEnumFromCombo(this System.Windows.Controls.ComboBox comboBox, Type enumType)
+		{
+			var descriptiveValue = (string)comboBox.SelectedItem;
+			if (string.IsNullOrEmpty(descriptiveValue))
+				return null;
+
+			return EnumProcessor.GetValueForDescription(enumType, descriptiveValue);
+		}
+
+		public static void SetComboValue(this System.Windows.Controls.ComboBox combo, Type enumType, object value)
+		{
+			combo.SelectedItem = EnumProcessor.GetDescription(enumType, value);
+		}
+
 		#region integer/string fields
 
 		/// <summary>

@@ -17,7 +17,6 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helper;
 
 #endregion
 

@@ -29,7 +29,7 @@ namespace Selmerel.BaseControls
                 {
                     return string.Empty;
                 }
-                if (Common.IsFilePathValid(FilePath))
+                if (Core.Common.IsFilePathValid(FilePath))
                 {
                     return Core.FilePath.GetDirectoryName(FilePath, true);
                 }
@@ -108,12 +108,12 @@ namespace Selmerel.BaseControls
                 {
                     // Start folder preference: the current FilePath if it exists, then
                     // InitialDirectory, otherwise an empty start folder.
-                    if (!string.IsNullOrEmpty(FilePath) && Common.IsFilePathValid(FilePath) && Core.FilePath.DirectoryExists(FilePath, null))
+                    if (!string.IsNullOrEmpty(FilePath) && Core.Common.IsFilePathValid(FilePath) && Core.FilePath.DirectoryExists(FilePath, null))
                     {
                         currentDirectory = FilePath;
                         result = GetDirectories(currentDirectory);
                     }
-                    else if (!string.IsNullOrEmpty(InitialDirectory) && Common.IsFilePathValid(InitialDirectory) && Core.FilePath.DirectoryExists(InitialDirectory, null))
+                    else if (!string.IsNullOrEmpty(InitialDirectory) && Core.Common.IsFilePathValid(InitialDirectory) && Core.FilePath.DirectoryExists(InitialDirectory, null))
                     {
                         currentDirectory = InitialDirectory;
                         result = GetDirectories(currentDirectory);
@@ -151,7 +151,7 @@ namespace Selmerel.BaseControls
             {
                 // Cloud paths and folders that don't exist locally are never handed to the native
                 // dialog as its start folder.
-                if (!CloudPath.IsCloudPath(InitialDirectory) && !string.IsNullOrEmpty(InitialDirectory) && Common.IsFilePathValid(InitialDirectory) && Core.FilePath.DirectoryExists(InitialDirectory, null))
+                if (!CloudPath.IsCloudPath(InitialDirectory) && !string.IsNullOrEmpty(InitialDirectory) && Core.Common.IsFilePathValid(InitialDirectory) && Core.FilePath.DirectoryExists(InitialDirectory, null))
                 {
                     initialDir = InitialDirectory;
                 }
@@ -190,7 +190,7 @@ namespace Selmerel.BaseControls
                 dialog.ValidateNames = Usage == FileUsage.Save;
                 // Preselects the current file name only when it passes the path check, so an
                 // invalid value never reaches the dialog.
-                if (!string.IsNullOrEmpty(FilePath) && Common.IsFilePathValid(FilePath))
+                if (!string.IsNullOrEmpty(FilePath) && Core.Common.IsFilePathValid(FilePath))
                 {
                     dialog.FileName = FilePath;
                 }

@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.TransferFlow.ViewModels;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.BaseControls

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Selmerel.Core.Compatibility;
 using Selmerel.Localization;
 
 namespace Selmerel.BaseControls

@@ -164,6 +164,11 @@ namespace Selmerel.BaseControls
         public string ImageKey
         {
             get => this.imageKey;
+            set
+            {
+                this.imageKey = value;
+                LoadSourceImage();
+            }
         }
 
         public ImageSource SourceImage

@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
-using Selmerel.WindowsControls.IconsManagement;
 
 namespace Selmerel.BaseControls;
 

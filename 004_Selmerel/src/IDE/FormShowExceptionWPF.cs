@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Selmerel.BaseControls;
@@ -10,7 +11,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.UserInterface;
-using Selmerel.WindowsControls.WPFControls.ButtonControls;
 using MenuItem = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.MenuItem;
 
 namespace Selmerel.IDE

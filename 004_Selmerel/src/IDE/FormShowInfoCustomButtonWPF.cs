@@ -6,7 +6,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core.Support;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPFControls.ButtonControls;
 using MenuItem = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.MenuItem;
 namespace Selmerel.IDE
 {

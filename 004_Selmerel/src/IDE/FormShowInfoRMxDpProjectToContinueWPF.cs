@@ -5,7 +5,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core.Support;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPFControls.ButtonControls;
 using MenuItem = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.MenuItem;
 using Selmerel.WindowsControls;
 

@@ -5,6 +5,13 @@ using System.Windows.Forms;
 
 namespace Selmerel.Win32
 {
+    [StructLayout(LayoutKind.Sequential)]
+    public struct POINT
+    {
+        public int X;
+        public int Y;
+    }
+
     /// <summary>
     /// The caller fills pt in header client coordinates. HDM_HITTEST writes flags
     /// (HeaderControlHitTestFlags bits) and iItem.

@@ -4,12 +4,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Web;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 using Selmerel.Core;
 
-using Selmerel.Presentation;
 using Selmerel.Localization;
 using System.Resources;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls
 {

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Interfaces.TreeNodes;
-using Selmerel.Core.Utilities;
 using System;
 using System.Windows.Forms;
 using static Selmerel.Localization.Localizable;

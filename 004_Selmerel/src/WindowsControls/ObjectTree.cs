@@ -6,7 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Resources.Properties;
+using Selmerel.BaseControls.Common;
 using DrawMode=System.Windows.Forms.TreeViewDrawMode;
 using IMetaElement=Selmerel.Core.IMetaElement;
 using IMetaObject=Selmerel.Core.IMetaObject;

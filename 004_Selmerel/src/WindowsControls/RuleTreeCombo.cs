@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Selmerel.Combos;
 
 namespace Selmerel.WindowsControls
 {

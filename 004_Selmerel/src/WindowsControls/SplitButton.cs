@@ -23,6 +23,8 @@ namespace Selmerel.WindowsControls
     /// Note: To react when the user picks an option from the context menu, set up an
     /// event handler in the container control to process the SplitButtonItemClick event.
     /// </summary>
+    public delegate void SplitButtonItemClick(object sender, string itemSelected);
+
     public class SplitButton : BaseUserControl
     {
         /// <summary>

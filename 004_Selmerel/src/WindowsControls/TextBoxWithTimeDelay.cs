@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Selmerel.WindowsControls
 {

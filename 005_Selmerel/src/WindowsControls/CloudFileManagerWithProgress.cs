@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Progress;
 using Selmerel.Core;

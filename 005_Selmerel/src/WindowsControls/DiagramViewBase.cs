@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Northwoods.Go;
 using Selmerel.Localization;
+using Selmerel.IDE;
 using Northwoods.Go.Layout;
 
 namespace Selmerel.WindowsControls

@@ -11,15 +11,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Common.SettingsManager;
-using Selmerel.BaseControls.Controls.Diagrams;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.IDE.ViewModel;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Factory;
 using Selmerel.WindowsControlsWPF;
-using Selmerel.WindowsControlsWPF.DesignSurface;
 using Point = System.Windows.Point;
 
 namespace Selmerel.WindowsControls

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

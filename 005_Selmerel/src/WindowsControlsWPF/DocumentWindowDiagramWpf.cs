@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Selmerel.BaseControls.NativeWindowsMessageHandling;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using Selmerel.UserInterface.WPFWrappers.ToolStripWrappers;
 using Selmerel.WindowsControls;
 using System.Windows;
 using System.Windows.Controls;

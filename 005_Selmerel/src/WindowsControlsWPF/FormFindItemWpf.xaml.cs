@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.NativeWindowsMessageHandling;
-using Selmerel.BaseControls.WpfToWinforms.Keyboard_Helpers;
 using Selmerel.Core;
 using Selmerel.Localization;
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 
 using Selmerel.Core;
 using Selmerel.DataModel;

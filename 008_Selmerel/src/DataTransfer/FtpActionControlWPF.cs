@@ -10,7 +10,6 @@ using Selmerel.DataTransfer.Wizards;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
-using Selmerel.UserInterface.BaseTypes;
 using Selmerel.WindowsControls;
 using BaseControlsWPF = Selmerel.BaseControls.BaseControlWPF;
 using Controls_GroupBoxTitle = Selmerel.Localization.Localizable.Controls.GroupBoxTitle;

@@ -7,7 +7,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.UserInterface.Resources;
 
 namespace Selmerel.TransferControls
 {

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.Controls;
 using Selmerel.Controls;
-using Selmerel.UserInterface.Resources;
 using Selmerel.VisualizationDashboard;
 
 namespace Selmerel.TransferControls

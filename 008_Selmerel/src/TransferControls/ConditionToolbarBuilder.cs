@@ -5,6 +5,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.UIStudio.Bar;
+using ToolBar = QuaneniaSoftware.UIStudio.Bar.ToolBar;
 
 namespace Selmerel.TransferControls
 {

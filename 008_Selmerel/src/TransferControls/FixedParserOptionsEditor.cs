@@ -4,14 +4,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.IDE.Utility;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Extensions;
 using Selmerel.WindowsControls;
 using BaseView = Selmerel.BaseControls.BaseView;
 using Selmerel.BaseControls.IDE;
-using Selmerel.Interop;
 
 namespace Selmerel.TransferControls
 {

@@ -1,3 +1,4 @@
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.TransferControls;

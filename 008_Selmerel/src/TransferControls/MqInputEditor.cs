@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UI.Controls.Activities;
 using Selmerel.WindowsControls;
 
 

@@ -2,12 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Helpers;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.ItemEditors;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

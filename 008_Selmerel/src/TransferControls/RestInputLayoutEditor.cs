@@ -4,7 +4,6 @@ using Selmerel.Transfer.Wizards;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.EnumComboBox;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Wizards;

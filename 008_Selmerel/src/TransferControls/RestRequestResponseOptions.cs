@@ -1,3 +1,4 @@
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using System;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 

@@ -6,7 +6,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.Layouts;
 
 namespace Selmerel.TransferControls
 {

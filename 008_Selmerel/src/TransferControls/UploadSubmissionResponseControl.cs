@@ -2,9 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using System;
 using Selmerel.Transfer;
-using Selmerel.DataModel.RecordObjectModel;
-using Selmerel.DataModel.ExpressionObjectModel.API.Services;
-using Selmerel.DataModel.ExpressionObjectModel.Services;
 using System.Windows;
 using System.Windows.Forms;
 

@@ -3,7 +3,6 @@ using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Controls;
-using Selmerel.UserInterface.Resources;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.TransferControls

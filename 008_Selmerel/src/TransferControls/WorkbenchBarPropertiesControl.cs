@@ -1,7 +1,6 @@
 using System.Windows;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.Controls;
-using Selmerel.UserInterface.Resources;
 using Selmerel.VisualizationDashboard;
 
 namespace Selmerel.TransferControls

@@ -1,6 +1,5 @@
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.Controls;
-using Selmerel.UserInterface.Resources;
 using Selmerel.VisualizationDashboard;
 
 namespace Selmerel.TransferControls

@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
-using Selmerel.DataTransfer.AssistantModels;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;

@@ -5,6 +5,7 @@ namespace Selmerel.SchedulerUI
 	using Selmerel.WindowsControls.ScheduleUI;
 	using System;
 	using System.Windows.Forms;
+	using ToolBar = QuaneniaSoftware.UIStudio.Bar.ToolBar;
 
 	/// <summary>
 	/// Builds the deployment toolbars; every command it creates is bound to the one control passed

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using QuaneniaSoftware.Windows.Controls.Grids;
+using QuaneniaSoftware.Windows.Controls.Grids.PropertyData;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;

@@ -3,7 +3,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
-using Selmerel.Utilities;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;

@@ -2,12 +2,11 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.IDE;
 using Selmerel.Transfer.UiSupport;
 using Npgsql;
 using System;
 using TelerikReporting.Common.Serialization.Binary;
-using IProjectController = Selmerel.Transfer.IProjectController;
+using IProjectController = Selmerel.Core.IProjectController;
 
 namespace Selmerel.Core
 {

@@ -1,4 +1,3 @@
-using Selmerel.BaseControls.Localization;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;

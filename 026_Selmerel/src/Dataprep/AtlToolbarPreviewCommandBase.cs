@@ -8,9 +8,6 @@ using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 using Selmerel.TransferFlowUI.Atl.Toolbar.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.AtlEditor;
-using Selmerel.WindowsControls.AtlResultGrid;
-using Selmerel.WindowsControls.Common;
-using Selmerel.WindowsControls.Common.Results;
 
 namespace Selmerel.Dataprep;
 

@@ -10,8 +10,6 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.AI;
-using Selmerel.TransferFlowUI.Chat.Components;
-using Selmerel.TransferFlowUI.Dialogs;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.QueryEditor

@@ -6,7 +6,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Visualization;
 using Selmerel.VisualizationDashboard;
-using Selmerel.VisualizationDashboard.Dialogs.Analytics;
 
 namespace Selmerel.QueryEditor;
 

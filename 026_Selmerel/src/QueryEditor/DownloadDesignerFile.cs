@@ -5,10 +5,8 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Progress;
 using Selmerel.Core;
-using Selmerel.DataTransfer.IDE.Foundation;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Transfer.IDE;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 

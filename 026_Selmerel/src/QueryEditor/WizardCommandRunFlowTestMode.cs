@@ -5,15 +5,12 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
-using Selmerel.SpecialServers.Ai.Services.Utility;
 using Selmerel.Transfer.Server;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
-using Selmerel.UserInterface.WPFWrappers.WindowsControls.SchemaBuilder;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Utility;
 using System.ComponentModel;
 using System.Windows;
 

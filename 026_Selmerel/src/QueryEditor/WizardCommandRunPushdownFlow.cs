@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Selmerel.Core;
-using Selmerel.DataConnectivity.UserInterface.Helpers;
 using Selmerel.IDE;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;
@@ -13,8 +12,6 @@ using Selmerel.TransferControls;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
-using Selmerel.WindowsControls.Utility;
 
 namespace Selmerel.QueryEditor;
 

@@ -1,20 +1,15 @@
 using Selmerel.Core;
-using Selmerel.DataConnectivity.UserInterface.Helpers;
 using Selmerel.IDE;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
-using Selmerel.SpecialServers.Ai.Services.Utility;
 using Selmerel.Transfer.Server;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
-using Selmerel.UserInterface.WPFWrappers.WindowsControls.SchemaBuilder;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
-using Selmerel.WindowsControls.Utility;
 
 namespace Selmerel.QueryEditor;
 public class WizardCommandRunTransfer : WizardCommandBase

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Selmerel.Core;
-using Selmerel.DataConnectivity.UserInterface.Helpers;
 using Selmerel.IDE;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Localization;
@@ -12,10 +11,7 @@ using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPFWrappers.Helper;
-using Selmerel.UserInterface.WPFWrappers.WindowsControls.SchemaBuilder;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Helpers;
-using Selmerel.WindowsControls.Utility;
 
 namespace Selmerel.QueryEditor;
 public class WorkflowCommandExecute : WizardCommandBase

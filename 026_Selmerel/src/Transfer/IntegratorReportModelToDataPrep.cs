@@ -4,7 +4,6 @@ using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI.Atl;
-using Selmerel.TransferFlowUI.ControlPanel;
 using Selmerel.WindowsControls;
 
 

@@ -8,8 +8,6 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.Interfaces.Enums;
-using Selmerel.UserInterface.IDE.Document;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;

@@ -2,7 +2,6 @@ using Selmerel.TransferFlowUI;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Ai;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.Ai.TemplateLoaders;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControlsWPF;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Visualization.Definitions;
 using Selmerel.WindowsControls;
 using Color = System.Windows.Media.Color;
 

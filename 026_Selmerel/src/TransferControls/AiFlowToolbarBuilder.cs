@@ -1,7 +1,5 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.UserInterface.IDE.Document;
-using Selmerel.Visualization.Definitions;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls;

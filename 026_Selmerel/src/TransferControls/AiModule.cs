@@ -3,16 +3,12 @@ using TemplateFlags = Selmerel.IDE.DocumentTemplateFlags;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.TransformationModels;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.Interfaces.DockableWindows;
-using Selmerel.UserInterface.Interfaces.UserInterface;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControlsWPF;
 using DataTransfer = Selmerel.Transfer;
 using Selmerel.Persistence;
-using Selmerel.Core.Licensing;
 using Selmerel.Packaging;
 
 namespace Selmerel.TransferControls

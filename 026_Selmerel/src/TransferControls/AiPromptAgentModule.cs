@@ -1,6 +1,5 @@
 using System;
 using Selmerel.Core;
-using Selmerel.Core.Licensing;
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.Packaging;

@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Core.Licensing;
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.Packaging;

@@ -1,4 +1,3 @@
-using Assest;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

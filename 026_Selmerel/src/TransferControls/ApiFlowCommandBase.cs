@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
-using Selmerel.EasyApi;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControlsWPF;

@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Persistence;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Editor.ElementBrowser;
 using System.Linq;
 using System.Windows;
 using DataTransfer = Selmerel.Transfer;

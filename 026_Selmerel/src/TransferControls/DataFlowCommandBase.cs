@@ -34,7 +34,7 @@ namespace Selmerel.TransferControls
             get { return DiagramView as DiagramViewFlowBaseWpf; }
         }
 
-        protected DataTransfer.FlowDocument FlowDocument
+        protected Transfer.FlowDocument FlowDocument
         {
             get
             {

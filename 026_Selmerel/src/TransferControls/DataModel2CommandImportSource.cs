@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Resources;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.DataModel;

@@ -10,7 +10,6 @@ using System.Windows;
 using static Selmerel.Localization.Localizable.Strings;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.Resources;
 
 namespace Selmerel.TransferControls
 {

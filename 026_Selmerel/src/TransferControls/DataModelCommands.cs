@@ -5,10 +5,8 @@ using QuaneniaSoftware.ComponentModel;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Services.Core.RuleEngine;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using IConnectionInfo = Selmerel.Transfer.IConnectionInfo;
 
 namespace Selmerel.TransferControls
 {

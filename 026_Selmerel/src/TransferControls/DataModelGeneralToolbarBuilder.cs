@@ -1,3 +1,13 @@
+using Selmerel.Core;
+using Selmerel.IDE;
+using Selmerel.Localization;
+using Selmerel.Transfer;
+using Selmerel.UserInterface.Interfaces;
+using Selmerel.UserInterface.Interfaces.BarControls;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.UserInterface.WrapperContainers.Commands;
+using Selmerel.WindowsControls;
+
 namespace Selmerel.TransferControls;
 
 /// <summary>

@@ -2,14 +2,12 @@ using System;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.TransferUI;
 using Selmerel.WindowsControls;
 
 using QuaneniaSoftware.Products.SyntaxEditor;
 using QuaneniaSoftware.UIStudio.Bar;
 using QuaneniaSoftware.UIStudio.Dock;
 using Selmerel.Localization;
-using UiMap = Selmerel.Transfer.IUiMap;
 using CommandBase = Selmerel.IDE.CommandBase;
 
 namespace Selmerel.TransferControls

@@ -5,7 +5,6 @@ using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
-using Selmerel.UserInterface.Factory.Menus;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;

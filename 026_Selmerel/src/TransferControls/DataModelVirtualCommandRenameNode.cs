@@ -1,4 +1,3 @@
-using Selmerel.Localization.Extensions;
 using Selmerel.TransferControls;
 using System.Linq;
 

@@ -3,7 +3,6 @@ using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.LayoutControls;
 using System;
 using System.Linq;
 

@@ -11,11 +11,6 @@ using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls
 {
-    public interface IBoundsLink
-    {
-        System.Drawing.PointF[] GetPoints();
-        System.Drawing.PointF[] GetOldPoints();
-    }
     /// <summary>
     /// Real link that keeps its points from before a resize drag and raises a change, with hint
     /// PointsChanged, once the drag ends.

@@ -2,12 +2,10 @@ using System;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Core;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.WPF.Classes.CommandLinks;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls

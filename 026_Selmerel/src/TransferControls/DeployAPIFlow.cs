@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Selmerel.IDE;
-using Selmerel.EasyApi;
 using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.Localization;

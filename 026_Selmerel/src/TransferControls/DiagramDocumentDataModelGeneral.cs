@@ -2,8 +2,8 @@ using Selmerel.Core;
 using System.Windows;
 using Selmerel.Transfer;
 using Selmerel.BaseControls.IDE.Diagram;
-using ColorThemeType = Selmerel.BaseControls.Common.ColorThemeType;
 using System.Windows.Media;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls;
 

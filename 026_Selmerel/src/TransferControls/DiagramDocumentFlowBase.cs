@@ -10,6 +10,8 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Northwoods.Go;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls
 {

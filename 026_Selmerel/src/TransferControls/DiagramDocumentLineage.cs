@@ -11,11 +11,9 @@ using Northwoods.GoXam;
 using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.BaseControls.DiagramTools;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
-using Selmerel.TransferFlowUI.DiagramCommon;
 using Selmerel.TransferFlowUI.DiagramWPF.Links;
 
 namespace Selmerel.TransferControls

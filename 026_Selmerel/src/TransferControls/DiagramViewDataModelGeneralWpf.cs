@@ -6,16 +6,12 @@ using System.Windows.Controls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Diagram.Execution;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF.WPFWrappers.Helper;
 using Selmerel.WindowsControls;
-using LargeArrayExplorer = Selmerel.UserInterface.WPF.WPFWrappers.Explorers.LargeArrayExplorer;
-using WPFExplorer = Selmerel.UserInterface.WPF.WPFWrappers.Explorers.Explorer;
 using Selmerel.UserInterface.Factory;
-using StringResources = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.TransferControls
 {

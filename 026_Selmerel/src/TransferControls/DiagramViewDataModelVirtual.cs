@@ -1,9 +1,6 @@
-using Selmerel.BaseControls.Integration;
-using Selmerel.BaseControls.Integration.DataModel;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.TransferControls.Properties;
 using Selmerel.WindowsControls;
 using Northwoods.Go;
 using System;

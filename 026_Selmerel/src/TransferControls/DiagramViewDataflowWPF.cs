@@ -15,11 +15,9 @@ using Selmerel.TransferFlowUI;
 using Selmerel.TransferControls.Utilities;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.Interfaces.UIDocument;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.Transfer.Types;
 
 namespace Selmerel.TransferControls
 {

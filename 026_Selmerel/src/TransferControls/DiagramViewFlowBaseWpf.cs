@@ -22,7 +22,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Rest;
 using Selmerel.Transfer.Workflow;
 using Selmerel.TransferFlowUI;
-using Selmerel.TransferControls.Properties;
 using Selmerel.TransferControls.Utilities;
 using Selmerel.WindowsControls;
 using Northwoods.GoXam;
@@ -35,9 +34,6 @@ using WindowState = System.Windows.WindowState;
 using ICommand = Selmerel.Core.ICommand;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
-using Selmerel.Core.Hooks.EventBus.Events;
-using Selmerel.Core.Hooks.Wrappers;
-using Selmerel.IDE.Sandbox;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.TransferControls

@@ -1,9 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
-using Selmerel.UserInterface.Interfaces.Canvases;
-using Selmerel.UserInterface.Interfaces.Panels;
-using Selmerel.Utilities.DesignPatterns.Factory.Panels;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

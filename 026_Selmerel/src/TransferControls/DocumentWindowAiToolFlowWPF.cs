@@ -4,11 +4,10 @@ using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Diagram.Model;
-using Selmerel.UserInterface.IDE.Controls;
 using Selmerel.WindowsControls;
 using Selmerel.TransferControls;
 using Selmerel.DataTransfer;
+using AiToolFlowDocument = Selmerel.DataTransfer.REST.AiToolFlowDocument;
 
 namespace Selmerel.TransferControls
 {

@@ -14,6 +14,8 @@ using Selmerel.WindowsControls;
 using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 
 namespace Selmerel.TransferControls

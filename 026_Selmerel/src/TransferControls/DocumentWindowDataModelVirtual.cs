@@ -1,17 +1,16 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataModelUI;
-using Selmerel.Hosting;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.Resources;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferControls
 {

@@ -1,7 +1,6 @@
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Interop;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
@@ -13,11 +12,8 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Selmerel.Core.Tree;
 
-using Cursors = Selmerel.Core.Cursors;
 using Resources = Selmerel.Localization.Localizable;
-using IAutoLocalizable = Selmerel.Core.IAutoLocalizable;
 using WinFormsControl = System.Windows.Forms.Control;
 
 namespace Selmerel.TransferControls

@@ -12,8 +12,6 @@ using Selmerel.Core;
 using Selmerel.IDE.BaseWPF;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.Diagram;
-using Selmerel.UserInterface.UI.Ribbon.CommandBars;
-using Selmerel.UserInterface.UIInterfaces.Interfaces;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.Localization;
 

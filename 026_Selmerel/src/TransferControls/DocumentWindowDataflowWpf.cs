@@ -9,9 +9,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System;
 using System.Threading.Tasks;
-using Selmerel.Transfer.Dataflow.V2;
-using Selmerel.UserInterface.Interfaces.Factories;
-using Selmerel.TransferFlowUI.ViewModel;
 
 namespace Selmerel.TransferControls
 {

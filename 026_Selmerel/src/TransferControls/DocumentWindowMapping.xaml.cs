@@ -7,8 +7,6 @@ using Selmerel.Controls;
 using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Common;
-using Selmerel.TransferControls.ViewModel;
 using Selmerel.UserInterface;
 using System.Windows;
 

@@ -7,15 +7,11 @@ using QuaneniaSoftware.UIStudio.Dock;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
-using Selmerel.Debugging.Logger;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Persistence;
-using Selmerel.Services.Models.Common;
 using Selmerel.Transfer;
-using Selmerel.Transfer.ActionPrecheck;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Templates.Actions;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 

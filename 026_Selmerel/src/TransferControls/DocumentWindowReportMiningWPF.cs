@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataModel.XmlFile;
-using Selmerel.Interop.GoWPF;
 using Selmerel.IDE;
 using Selmerel.IDE.BaseWPF;
 using Selmerel.Localization;
@@ -19,6 +17,7 @@ using System.Windows.Media;
 using SystemColors = System.Windows.SystemColors;
 using Thickness = System.Windows.Thickness;
 using UserControl = System.Windows.Controls.UserControl;
+using Selmerel.Persistence;
 
 
 namespace Selmerel.TransferControls

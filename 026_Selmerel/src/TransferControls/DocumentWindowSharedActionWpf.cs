@@ -3,6 +3,7 @@ using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
+using Selmerel.IDE;
 
 namespace Selmerel.TransferControls;
 

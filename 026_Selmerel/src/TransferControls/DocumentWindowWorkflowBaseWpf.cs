@@ -9,7 +9,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.InfoBoxWPF;
+using static Selmerel.WindowsControls.InfoBoxWPF;
 using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.TransferControls;

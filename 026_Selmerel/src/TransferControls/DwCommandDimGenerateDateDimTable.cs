@@ -1,10 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using Selmerel.ClientUtils;
 using Selmerel.Core;
-using Selmerel.Core.Contracts.Messaging;
-using Selmerel.DataTransferUI;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;

@@ -1,7 +1,4 @@
-using Selmerel.ClientUtils;
 using Selmerel.Core;
-using Selmerel.DataTransferUI;
-using Selmerel.Core.Contracts.Messaging;
 using System;
 using System.IO;
 using System.Threading.Tasks;

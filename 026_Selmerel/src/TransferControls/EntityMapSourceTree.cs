@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Settings;
 using Selmerel.DataModel;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Flow;
 
 namespace Selmerel.TransferControls
 {

@@ -1,8 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Debug.UI;
-using Selmerel.DebugLoggingSystem;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
@@ -12,7 +10,6 @@ using static Selmerel.TransferFlowUI.FindManager;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.WrapperContainers.Controls;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;
@@ -21,7 +18,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows;
-using Selmerel.Core.Extensions;
 
 namespace Selmerel.TransferControls
 {

@@ -8,10 +8,8 @@ using System.Linq;
 using Selmerel.TransferFlowUI;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using Selmerel.EasyApi;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.TransferFlowUI.Dialog;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls

@@ -3,7 +3,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.TransferControls.ComponentModel;
 using Selmerel.Transfer.Workflow;
 
 using Selmerel.WindowsControls;

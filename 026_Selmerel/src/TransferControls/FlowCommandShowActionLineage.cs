@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using Selmerel.Components.Reporting;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -1,7 +1,5 @@
 using Selmerel;
 using Selmerel.Core;
-using Selmerel.IDE.Enum;
-using Selmerel.IDE.Enums;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;

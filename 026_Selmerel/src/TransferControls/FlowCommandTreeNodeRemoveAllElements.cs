@@ -2,7 +2,6 @@ using Selmerel.Localization;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer;
-using Selmerel.IDE.Enums;
 
 namespace Selmerel.TransferControls;
 

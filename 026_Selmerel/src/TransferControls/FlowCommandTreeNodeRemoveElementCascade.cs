@@ -2,8 +2,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.IDE.Enum;
-using Selmerel.IDE.Enums;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
 using Selmerel.TransferFlowUI;

@@ -2,11 +2,8 @@ using Selmerel;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.IDE;
-using Selmerel.IDE.Enum;
-using Selmerel.IDE.Enums;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Document;
 using Selmerel.WindowsControls;
 using System.Linq;
 

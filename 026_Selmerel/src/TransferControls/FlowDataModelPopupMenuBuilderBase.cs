@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.TaskListProviders;
-using Selmerel.WindowsControls.ToastNotification;
+using static Selmerel.WindowsControls.ToastNotification;
 using System.Linq;
 using System;
 using Selmerel.IDE;

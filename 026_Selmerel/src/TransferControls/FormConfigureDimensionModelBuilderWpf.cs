@@ -8,13 +8,13 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
 using Selmerel.Localization;
-using Selmerel.TransferControls.Controls;
 using Selmerel.TransferControls.Utilities;
 using Selmerel.WindowsControls;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
 using Selmerel.DataModel.Diagram;
 using Selmerel.Transfer;
+using Timer = System.Timers.Timer;
 
 namespace Selmerel.TransferControls
 {

@@ -5,7 +5,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.WPF.Common;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

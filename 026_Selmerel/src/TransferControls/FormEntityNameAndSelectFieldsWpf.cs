@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.TransferControls.Controls;
 using Selmerel.WindowsControls;
 using System.Collections.Generic;
 

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using UiDataflowItemDataSharedConnection = Selmerel.Transfer.Dataflow.DataflowItemDataSharedConnection;
+using UiDataflowItemDataSharedConnection = Selmerel.Transfer.DataflowItemDataSharedConnection;
 
 namespace Selmerel.TransferControls
 {

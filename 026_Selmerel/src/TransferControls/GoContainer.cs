@@ -5,14 +5,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Selmerel.Core;
-using Selmerel.Extensions;
 using Selmerel.Transfer;
 using Selmerel.Services;
-using Selmerel.Services.Models;
 using Selmerel.RulesEngine;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
-using Selmerel.Services.Models.Metadata;
 using Northwoods.Go.Layout;
 using Color = System.Drawing.Color;  
 

@@ -11,7 +11,6 @@ using Selmerel.DataContracts.Interfaces;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Services;
-using Selmerel.Services.Interfaces;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Northwoods.Go;

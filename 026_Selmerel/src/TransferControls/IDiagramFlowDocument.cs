@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferControls;
 

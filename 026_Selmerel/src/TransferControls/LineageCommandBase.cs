@@ -1,6 +1,5 @@
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WpfControls;
 
 
 namespace Selmerel.TransferControls;

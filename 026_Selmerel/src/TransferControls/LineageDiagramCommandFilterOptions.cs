@@ -1,5 +1,4 @@
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WpfControls;
 using System.Windows.Media;
 
 

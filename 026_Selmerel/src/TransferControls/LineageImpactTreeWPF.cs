@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Selmerel.ApiDataContracts.Lineage;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.ImageList;
 using Selmerel.Core;

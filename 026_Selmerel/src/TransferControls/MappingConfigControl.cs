@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Descriptors;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.UIStudio;

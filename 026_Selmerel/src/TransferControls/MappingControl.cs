@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Descriptors;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Selmerel.Combos;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 
 using Selmerel.Localization;
-using Selmerel.TransferUI;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Settings;
 using CommandBase = Selmerel.IDE.CommandBase;
 
 namespace Selmerel.TransferControls

@@ -5,7 +5,6 @@ using Selmerel.Transfer;
 
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using UiMap = Selmerel.Transfer.IUiMap;
 using CommandBase = Selmerel.IDE.CommandBase;
 
 namespace Selmerel.TransferControls

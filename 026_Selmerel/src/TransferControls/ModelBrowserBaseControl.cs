@@ -8,6 +8,8 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls
 {

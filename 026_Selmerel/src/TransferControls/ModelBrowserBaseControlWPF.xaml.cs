@@ -15,6 +15,8 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using Northwoods.Go;
 using System.Windows.Forms;
 using Selmerel.Localization;
-using Selmerel.Resources;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Selmerel.Common.Commands.BaseCommands;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
@@ -8,9 +7,7 @@ using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
-using Selmerel.Common.Plugins.DocumentModule;
 using Selmerel.UserInterface.Interfaces;
 
 namespace Selmerel.TransferControls

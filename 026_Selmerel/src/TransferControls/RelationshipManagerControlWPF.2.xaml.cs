@@ -1,12 +1,9 @@
 using Selmerel.BaseControls.Search_TextBox;
-using Selmerel.Common;
 using Selmerel.Core;
 using Selmerel.DataContracts.Base;
 using Selmerel.DataModel;
-using Selmerel.DataModel.Response;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Common.Commands.BaseCommands;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
@@ -7,7 +6,6 @@ using Selmerel.Packaging;
 using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
-using Selmerel.Utilities;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.WindowsControls;
 

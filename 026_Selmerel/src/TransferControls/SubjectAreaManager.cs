@@ -9,11 +9,11 @@ using QuaneniaSoftware.Windows.Controls.Docking;
 
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Models;
 using Selmerel.Transfer;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Shortcuts;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 
 namespace Selmerel.TransferControls

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.WPFWrappers;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Debug.UI;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
@@ -28,7 +26,6 @@ using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.Enums;
 using Selmerel.DataTransfer.REST;
-using Selmerel.IDE.Commands;
 
 namespace Selmerel.TransferControls
 {

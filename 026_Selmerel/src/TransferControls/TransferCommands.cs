@@ -3,20 +3,13 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using Selmerel.ClientUI.Commands.Client.ManageProjects;
-using Selmerel.ClientUI.Commands.Client.RecentlyUsedProjects;
 using Selmerel.Core;
 using Selmerel.DataContracts;
-using Selmerel.DataContracts.Security;
 using Selmerel.IDE;
-using Selmerel.Resources;
 using Selmerel.UserInterface;
-using Selmerel.UserInterface.Commands;
 using Selmerel.Versioning;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Base;
-using Selmerel.WindowsControls.Dialogs;
 using MessageBox = System.Windows.MessageBox;
 
 namespace Selmerel.TransferControls

@@ -7,6 +7,7 @@ using Selmerel.UserInterface;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.TransferControls
 {

@@ -1,23 +1,18 @@
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.FileSelectionControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Serialization.Json;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.IDE.Export;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
-using Selmerel.Transfer.Dataflow.DataFlowControls.Export.ViewModel;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.Utils;
 using Selmerel.UserInterface;
 
 namespace Selmerel.TransferControls

@@ -2,7 +2,6 @@ using System;
 using Selmerel.Packaging;
 using Selmerel.Core;
 using Selmerel.Persistence;
-using Selmerel.UserInterface.Interfaces.FormsCommon;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer.Workflow;

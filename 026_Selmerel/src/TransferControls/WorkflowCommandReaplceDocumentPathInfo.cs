@@ -11,6 +11,8 @@ namespace Selmerel.TransferControls
     /// </summary>
     public class WorkflowCommandReaplceDocumentPathInfo : WorkflowCommandBase
     {
+        protected override Type FlowDocumentType => typeof(WorkflowDocumentBase);
+
         /// <summary>
         /// Initializes the instance of the <see cref="WorkflowCommandReaplceDocumentPathInfo"/> class
         /// </summary>

@@ -4,8 +4,6 @@ using Selmerel.IDE;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Persistence;
-using Selmerel.UserInterface.Interfaces.FormsCommon;
-using Selmerel.UserInterface.Interfaces.Enums;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer.Workflow;

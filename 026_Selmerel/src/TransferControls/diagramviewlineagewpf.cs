@@ -9,7 +9,6 @@ using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.Transfer.Dependencies;
 using Selmerel.UserInterface.Interfaces.BarControls;
 
 namespace Selmerel.TransferControls

@@ -7,7 +7,6 @@ using Selmerel.UserInterface;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.WPFWrappers.Collections;
-using Selmerel.WindowsControls.Helpers;
 using Selmerel.WindowsControlsWPF;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 

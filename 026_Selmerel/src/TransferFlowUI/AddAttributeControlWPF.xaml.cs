@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Database;
-using Selmerel.UserInterface.Factory.PropertyPanel.Designer.XamlResources;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI

@@ -2,8 +2,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Localization;
-using Selmerel.TransferFlowUI.AI.Documents;
-using Selmerel.TransferFlowUI.AI.WPF;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI;

@@ -9,6 +9,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using Microsoft.Extensions.Logging;
 using System.Threading.Tasks;
+using Selmerel.QueryEditor;
 
 namespace Selmerel.TransferFlowUI;
 

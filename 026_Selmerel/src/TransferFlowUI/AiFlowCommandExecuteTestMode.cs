@@ -9,6 +9,7 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using Microsoft.Extensions.Logging;
+using Selmerel.QueryEditor;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -3,7 +3,6 @@ using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.AI;
-using Selmerel.TransferFlowUI.AI.WPF;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI;

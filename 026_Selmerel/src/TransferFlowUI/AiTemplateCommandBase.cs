@@ -1,7 +1,6 @@
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
 using Selmerel.TransferFlowUI.AI;
-using Selmerel.TransferFlowUI.AI.WPF;
 
 namespace Selmerel.TransferFlowUI
 {

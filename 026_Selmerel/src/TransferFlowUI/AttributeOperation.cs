@@ -1,21 +1,16 @@
-using Selmerel.BaseControls.Streaming;
 using Selmerel.Core;
-using Selmerel.Core.AI.H2.References;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.Core.AI.MCP.References;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataContracts.AI.MCP;
-using Selmerel.DataContracts.H2AgentNet;
 using Selmerel.Transfer;
-using Selmerel.TransferControls.EventManager;
 using Selmerel.UserInterface.Factory;
-using Selmerel.UserInterface.Services;
 using DataModelDesigner.Interfaces;
 using Infragistics.Windows.DataPresenter;
 using System.ComponentModel.DataAnnotations;
 using Attribute = DataModelDesigner.Interfaces.Attribute;
 
 using McpToolResponse=Selmerel.Core.AI.MCP.McpToolResponse;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 
 namespace Selmerel.TransferFlowUI

@@ -10,7 +10,6 @@ using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPF;
 using Northwoods.GoXam;
 using ICommand = Selmerel.Core.ICommand;
 

@@ -14,6 +14,7 @@ using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using Northwoods.GoXam.Layout;
 using Northwoods.GoXam.Model;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -6,7 +6,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Versioning;
-using Selmerel.WindowsControls.Security;
 
 
 namespace Selmerel.TransferFlowUI;

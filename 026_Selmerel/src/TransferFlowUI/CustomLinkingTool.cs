@@ -7,6 +7,7 @@ using Selmerel.UserInterface.WPF;
 using System.Windows;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -13,15 +13,10 @@ using Selmerel.BaseControls.Search_TextBox;
 using Selmerel.RulesEngine;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using Selmerel.UserInterface.Controls;
-using Selmerel.UserInterface.Controls.Documents;
-using Selmerel.UserInterface.Controls.FlowLayout.TreeView;
-using Selmerel.UserInterface.Interfaces.BaseContracts;
-using Selmerel.UserInterface.Interfaces.Controls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Controls.Tooltips;
 using QuaneniaSoftware.Windows.Controls.Ribbon;
-using Aster.UserInterface.SelmerelBarControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
  namespace Selmerel.TransferFlowUI;
 

@@ -12,6 +12,8 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -10,6 +10,8 @@ using Selmerel.TransferControls;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using ContentAlignment = System.Drawing.ContentAlignment;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -14,6 +14,7 @@ using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI.Atl;
 using Selmerel.WindowsControls;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI;
 

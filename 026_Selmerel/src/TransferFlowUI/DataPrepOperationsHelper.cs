@@ -1,7 +1,6 @@
 using System.Windows.Threading;
 using Selmerel.Core;
 using Selmerel.TransferFlowUI.Atl;
-using Selmerel.TransferFlowUI.Forms;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 using Selmerel.Transfer;

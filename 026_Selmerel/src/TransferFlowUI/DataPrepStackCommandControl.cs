@@ -7,9 +7,6 @@ using Selmerel.Transfer;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls;
 using Selmerel.Core;
-using Selmerel.Parsers.Atl.AtlCommands;
-using Selmerel.Parsers.Atl.AtlCommands.DataLine;
-using Selmerel.Resources;
 using Selmerel.RulesEngine;
 using SharpCifs.Util.Sharpen;
 

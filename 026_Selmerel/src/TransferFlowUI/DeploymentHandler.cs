@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
-using Selmerel.DataTransfer.Workflow.Activities;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -1,6 +1,4 @@
 using Selmerel.Core;
-using Selmerel.LogHelper;
-using Selmerel.Shared;
 using Selmerel.TransferControls;
 
 namespace Selmerel.TransferFlowUI

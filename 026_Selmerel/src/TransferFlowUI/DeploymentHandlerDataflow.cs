@@ -5,7 +5,6 @@ using Selmerel.TransferFlowUI;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Transfer.Workflow.Activities;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -19,7 +19,6 @@ using Northwoods.GoXam;
 using Northwoods.GoXam.Layout;
 using Northwoods.GoXam.Model;
 using Northwoods.GoXam.Tool;
-using DataFormat = Selmerel.Transfer.DataFormat;
 using DiagramPanel = Northwoods.GoXam.DiagramPanel;
 using DraggingTool = Northwoods.GoXam.Tool.DraggingTool;
 

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using Diagram = Northwoods.GoXam.Diagram;
 
 namespace Selmerel.TransferFlowUI;
 

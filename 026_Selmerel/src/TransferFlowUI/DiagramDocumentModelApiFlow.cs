@@ -13,6 +13,7 @@ using Northwoods.GoXam;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Diagram = Northwoods.GoXam.Diagram;
 
 namespace Selmerel.TransferFlowUI
 {

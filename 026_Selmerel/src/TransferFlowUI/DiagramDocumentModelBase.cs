@@ -14,6 +14,9 @@ using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using Northwoods.GoXam.Model;
 using Selmerel.IDE;
+using Node = Northwoods.GoXam.Node;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI
 {
@@ -1421,6 +1424,25 @@ namespace Selmerel.TransferFlowUI
 
 
         protected BaseNodeData GetNode(string name) => Tasks.FirstOrDefault(node => node.Item != null && node.Item.Name == name);
+
+        /// <summary>
+        /// Builds the link data for a document link, with the link class picked from its type and
+        /// both ports set; models with their own link rules override it.
+        /// </summary>
+        protected virtual BaseLinkData RecreateLink(IFlowDocumentLink itemLink)
+        {
+            var link = (FlowDocumentItemLink)itemLink;
+            BaseLinkData linkData = new FlowLinkFactory().CreateLink(link);
+            linkData.Connector = link;
+            linkData.FromPort = BaseLinkData.GetOutGoingPortId(link, link.LinkType);
+            linkData.ToPort = BaseLinkData.GetIncomingPortId(link);
+            return linkData;
+        }
+
+        public void InvalidateViews()
+        {
+            Diagram?.InvalidateVisual();
+        }
 
         #region Not sure if valid methods...
 

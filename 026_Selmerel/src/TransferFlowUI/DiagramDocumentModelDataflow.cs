@@ -12,6 +12,7 @@ using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using System.Windows.Media;
+using Diagram = Northwoods.GoXam.Diagram;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -11,6 +11,7 @@ using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using System.Linq;
 using System.Windows.Media;
+using Diagram = Northwoods.GoXam.Diagram;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -4,6 +4,8 @@ using Selmerel.Transfer.Server.DiagramWPF;
 using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using Link = Northwoods.GoXam.Link;
+using Diagram = Northwoods.GoXam.Diagram;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI;
 

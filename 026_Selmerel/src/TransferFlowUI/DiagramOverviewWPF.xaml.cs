@@ -8,6 +8,7 @@ using Northwoods.GoXam.Model;
 using Northwoods.GoXam.Tool;
 using Northwoods.GoXam.Layout;
 using Selmerel.TransferControls;
+using Diagram = Northwoods.GoXam.Diagram;
 
 namespace Selmerel.TransferFlowUI
 {

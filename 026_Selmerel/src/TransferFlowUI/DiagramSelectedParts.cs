@@ -7,6 +7,8 @@ using Selmerel.UserInterface.WPF;
 using Northwoods.GoXam;
 using System.Windows;
 using System.Windows.Controls;
+using Diagram = Northwoods.GoXam.Diagram;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using Selmerel.Core.Extensions;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE.WPF;
 using Selmerel.Transfer;

@@ -12,8 +12,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControlsWPF;
-using Selmerel.WindowsControls.IDE;
-using Selmerel.WindowsControls.WPF;
 using Newtonsoft.Json;
 
 namespace Selmerel.TransferFlowUI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Resources;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Resources;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.UserInterface;

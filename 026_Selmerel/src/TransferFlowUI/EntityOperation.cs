@@ -15,9 +15,9 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.DataModel;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
-using Selmerel.TransferFlowUI.Helpers;
 using System.ComponentModel.DataAnnotations;
 using DataModelDesigner.Interfaces;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -7,6 +7,7 @@ using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -12,26 +12,12 @@ using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataTransfer.AIFeatures.MCPs.General;
-using Selmerel.DataTransfer.AIFeatures.ToolKit;
-using Selmerel.DataTransfer.AIFeatures.ToolKit.Requests.Base;
-using Selmerel.DataTransfer.AIFeatures.ToolKit.Requests.V2;
-using Selmerel.Core.AI.AgenticComponents.Actions;
-using Selmerel.Dataflow.AI;
 using Selmerel.DataContracts.AI.MCP;
-using Selmerel.Dataflow.MCPs.DataFlow;
-using Selmerel.Dataflow.MCPs.DataFlow.Destinations;
-using Selmerel.Dataflow.MCPs.DataFlow.Sources;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.TransferFlowUI.ViewModels.AIFlowCopilot.Mcp;
-using Selmerel.TransferFlowUI.Views;
 using Selmerel.WindowsControlsWPF;
-using DataContracts.AI.MCP.Artifacts;
-using DataContracts.AI.MCP.Artifacts.Mappings;
-using DataContracts.AI.MCP.Artifacts.SourcesDestinations;
 using Newtonsoft.Json;
 using Selmerel.RulesEngine;
-using Selmerel.TransferFlowUI.Views.AI.Responses;
 
 
 namespace Selmerel.TransferFlowUI;

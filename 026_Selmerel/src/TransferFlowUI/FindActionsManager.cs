@@ -190,10 +190,3 @@ public class FindManager
 
 }
 
-
-public enum FindModes
-{
-    CurrentDocument,
-    AllOpenDocument,
-    EntireProject
-}

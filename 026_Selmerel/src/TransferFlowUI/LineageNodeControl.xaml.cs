@@ -8,8 +8,6 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
-using GoDataModel = Selmerel.Transfer.GoDataModel;
-using Brushes = Selmerel.WindowsControls.Brushes;
 
 namespace Selmerel.TransferFlowUI
 {

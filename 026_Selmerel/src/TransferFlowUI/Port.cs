@@ -7,6 +7,7 @@ using Selmerel.WindowsControls;
 using Northwoods.GoXam;
 using Northwoods.GoXam.Layout;
 using System.Windows.Media;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -4,7 +4,6 @@ using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.AI;
-using Selmerel.TransferFlowUI.AI.WPF;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI;

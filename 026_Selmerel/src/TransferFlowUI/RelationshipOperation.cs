@@ -8,6 +8,7 @@ using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Transfer;
 using DataModelDesigner.Interfaces;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI;
 

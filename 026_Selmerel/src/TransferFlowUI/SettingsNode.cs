@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Resources;
 using Selmerel.UserInterface;
 
 namespace Selmerel.TransferFlowUI

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Interop;
 using Selmerel.IDE;
-using Selmerel.UserInterface.Logic;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Threading;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Extensions;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;
 using Selmerel.IDE;

@@ -7,6 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using TreeView = System.Windows.Controls.TreeView;
+using Diagram = Northwoods.GoXam.Diagram;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -11,15 +11,14 @@ using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server.DiagramWPF;
-using Selmerel.Transfer.Server.DiagramWPF.DiagramManagers;
-using Selmerel.Transfer.Server.DiagramWPF.Tools.MouseTools;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.DiagramToolbar;
 using Selmerel.WindowsControlsWPF;
 using Northwoods.GoXam;
 using Northwoods.GoXam.Model;
 using ICommand = Selmerel.Core.ICommand;
+using Diagram = Northwoods.GoXam.Diagram;
+using Node = Northwoods.GoXam.Node;
 
 namespace Selmerel.TransferFlowUI;
 

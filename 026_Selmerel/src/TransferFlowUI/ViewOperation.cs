@@ -6,6 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Transfer.DataModel;
 using DataModelDesigner.Interfaces;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -1,9 +1,7 @@
 using Selmerel.Core;
-using Selmerel.Core.ApixEvents;
 using Selmerel.Core.Documents;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.DataPipelineWizard;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls.Primitives;
 using Selmerel.UserInterface.WPF;
-using GoDataModel = Selmerel.Transfer.GoDataModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

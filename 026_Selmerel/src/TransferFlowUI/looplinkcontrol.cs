@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Northwoods.GoXam;
-using Selmerel.BaseControls.Controls.Diagram;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.TransferControls;

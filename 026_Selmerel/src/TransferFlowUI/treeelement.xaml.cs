@@ -69,6 +69,8 @@ namespace Selmerel.TransferFlowUI
         /// </summary>
         public IDiagramDocument Document { get => ((BaseNodeControl)((IDiagramObject)this).TopLevelObject).Document; }
 
+        public bool SuspendsUpdates { get; set; }
+
         /// <summary>
         /// <see cref="IHaveLinks.Links"/>
         /// </summary>

@@ -18,7 +18,6 @@ using Selmerel.IDE.WPF;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.TextReport.AutoLayoutAI;
 using Selmerel.UserInterface;
-using Selmerel.WindowsControls.Model;
 
 namespace Selmerel.WindowsControls;
 

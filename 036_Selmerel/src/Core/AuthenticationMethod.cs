@@ -54,5 +54,7 @@ public enum AuthenticationMethod
     AzureAccountName = 30,
     AzureADV1 = 31,
     Azure = 32,
-    AwsSigV4 = 33
+    AwsSigV4 = 33,
+    CurrentUser = 34,
+    Empty = 35
 }

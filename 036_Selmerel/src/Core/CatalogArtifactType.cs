@@ -165,7 +165,9 @@ namespace Selmerel.Core
         [EnumDescription("API External")]APIExternal,
         [EnumDescription("AI Tool")]AITool,
         [EnumDescription("Rest")]Rest,
-        [EnumDescription("Rest Api")]RestApi
+        [EnumDescription("Rest Api")]RestApi,
+        AgentTemplateResource,
+        AiStudioAgentResource
 
     }
 }

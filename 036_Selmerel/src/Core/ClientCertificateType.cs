@@ -13,6 +13,7 @@ namespace Selmerel.Core
 
         [EnumDescription("Certificate file")]
         cerFile,
-        [EnumDescription("A Symmetric")]ASymmetric
+        [EnumDescription("A Symmetric")]ASymmetric,
+        Partner
     }
 }

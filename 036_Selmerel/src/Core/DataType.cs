@@ -114,7 +114,9 @@ namespace Selmerel.Core{public enum DataType
     BusinessObject,
     BinaryVector,
     Array,
-    AllTypes
+    AllTypes,
+    ParameterList,
+    PythonCodeResult
 
 
 

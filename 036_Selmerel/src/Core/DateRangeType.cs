@@ -21,5 +21,6 @@ public enum DateRangeType
     [EnumDescription("Time In Hours")] TimeInHours,
     [EnumDescription("Custom")]Custom,
     [EnumDescription("All Records")]AllRecords,
-    [EnumDescription("All Dates")]AllDates
+    [EnumDescription("All Dates")]AllDates,
+    None
 }

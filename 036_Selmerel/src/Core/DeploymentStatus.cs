@@ -12,5 +12,6 @@ namespace Selmerel.Core;
         Warning,
         Running,
         [EnumDescription("Deploying")] InProgress,
-        Uploading
+        Uploading,
+        Undeployed
     }

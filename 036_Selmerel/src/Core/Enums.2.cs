@@ -178,7 +178,9 @@ public enum ServerMonitoringStatus
     Offline,
     LooksDead,
     Inactive,
-    ComponentFailure
+    ComponentFailure,
+    Blocked,
+    NotLicensedOrInactive
 }
 
 /// <summary>

@@ -69,7 +69,8 @@ public enum MemberType : byte
     Grouping = 24,
     ComplexElement = 25,
     ComplexArray = 26,
-    Array = 27
+    Array = 27,
+    Template = 28
 }
 #endregion MemberType enum
 
@@ -611,7 +612,8 @@ public enum Product
 	[EnumDescription("ReportMiner Express")]
 	RMExpress,
 	[EnumDescription("DataPrep Express")]
-	DpExpress
+	DpExpress,
+	Express
 }
 #endregion Product enum
 
@@ -822,7 +824,10 @@ public enum PushdownOption
     Never = 11,
     KeepData = 12,
     Enabled = 13,
-    All = 14
+    All = 14,
+    Off = 15,
+    Supported = 16,
+    LocalOnly = 17
 }
 
 #endregion PushdownOption Enum
@@ -1548,7 +1553,8 @@ public enum RestMethod
 	Delete,
 	Patch,
 	Undefined,
-	TRACE
+	TRACE,
+	Auto
 }
 
 #endregion RestMethod

@@ -17,6 +17,7 @@ namespace Selmerel.Core{public enum FactFieldType
     [EnumDescription("SCD Type2")]SCDType2,
     [EnumDescription("Related Field")]RelatedField,
     [EnumDescription("Fact Natural Key")]FactNaturalKey,
-    [EnumDescription("Cdc Audit Field")]CdcAuditField
+    [EnumDescription("Cdc Audit Field")]CdcAuditField,
+    SurrogateKey
 
 }}

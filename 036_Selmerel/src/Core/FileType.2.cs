@@ -360,5 +360,11 @@ public enum FileType
     ASD,
     ADMDL,
     Pac,
-    Acm
+    Acm,
+    AiToolFlowLegacy,
+    AstFlow,
+    Diagram,
+    TransferFlow,
+    Transfer,
+    Object
 }

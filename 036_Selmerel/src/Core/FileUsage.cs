@@ -12,5 +12,10 @@ public enum FileUsage
     General,
     Destination,
     Output,
-    Input
+    Input,
+    Open,
+    Save,
+    None,
+    Undefined,
+    BidirectionalAction
 }

@@ -12,6 +12,8 @@ public enum FilterOrientation
     Last,
     FromMaxBackwards,
     Descending,
-    Ascending
+    Ascending,
+    Top,
+    Bottom
 
 }

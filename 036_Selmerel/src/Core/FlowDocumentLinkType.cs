@@ -21,5 +21,7 @@ public enum FlowDocumentLinkType
     [EnumDescription("None")]None,
     [EnumDescription("False Decision")]FalseDecision,
     [EnumDescription("Default")]Default,
-    [EnumDescription("Data Jump")]DataJump
+    [EnumDescription("Data Jump")]DataJump,
+    Action,
+    DeterminedByRule
 }

@@ -15,4 +15,5 @@ public enum ImageMode
     Auto,
     Warn,
     FieldVerificationMode,
+    MultiColor,
 }

@@ -124,6 +124,10 @@ namespace Selmerel.Core
         [EnumDescription("Warnings")]Warnings,
         [EnumDescription("Failed Records Not Empty")]FailedRecordsNotEmpty,
         [EnumDescription("Added")]Added,
-        [EnumDescription("Confirmed")]Confirmed
+        [EnumDescription("Confirmed")]Confirmed,
+        ResourcesUnavailable,
+        WaitingInQueue,
+        WaitingOnResource,
+        NotRunning
     }
 }

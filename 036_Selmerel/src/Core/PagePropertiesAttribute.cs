@@ -14,7 +14,7 @@ public class PagePropertiesAttribute : Attribute
     /// <summary>
     /// A null tooltip falls back to the title. An empty string is kept as given.
     /// </summary>
-    public PagePropertiesAttribute(string title, string imageName, string tooltip = null, int width = 0)
+    public PagePropertiesAttribute(string title, string imageName = null, string tooltip = null, int width = 0)
     {
         Title = title;
         ImageName = imageName;

@@ -398,6 +398,8 @@ namespace Selmerel.Core
 		ActionException = 4121,
 		ActionEnd = 4122,
 		ACT_WRITE = 4123,
+		Job_Finished = 4124,
+		Job_FinishedWithErrors = 4125,
 		#endregion
 	}
 }

@@ -42,6 +42,7 @@ namespace Selmerel.Core
 		Success = 19,
 		Regular = 20,
 		Exception = 21,
-		Detail = 22
+		Detail = 22,
+		Ignore = 23
 	}
 }

@@ -6,5 +6,6 @@ namespace Selmerel.DataContracts;
 public enum OAuth2Authenticators
 {
     Azure,
-    AzureB2C
+    AzureB2C,
+    None
 }

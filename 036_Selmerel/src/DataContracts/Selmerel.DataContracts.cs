@@ -18,6 +18,7 @@ public enum AccountType
 
     [Core.EnumDescription("Personal and Organizations")]
     PersonalAndOrganizations,
+    WebAuthentication,
 }
 
 public enum AiAgentType
@@ -29,7 +30,9 @@ public enum AiAgentType
     HelperAgent,
     Flow,
     AiAgentCall,
-    AiAdocProcess
+    AiAdocProcess,
+    Stateless,
+    StatelessAgentChat
 }
 
 /// <summary>

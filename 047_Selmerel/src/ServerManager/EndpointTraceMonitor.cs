@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataTransfer.Client;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager;

@@ -1,3 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
 using System.ComponentModel;
 using Selmerel.Core;
 using Selmerel.Packaging;

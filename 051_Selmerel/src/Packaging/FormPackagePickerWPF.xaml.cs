@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+using System.Windows;
 using System.Reflection;
 using System.Text;
 using QuaneniaSoftware.Windows.Extensions;

@@ -17,5 +17,7 @@ public enum DataModelFieldRole
     TxnDate,
     SourceSystem,
     SourceSystemPrimaryKey,
-    SurrogateKey
+    SurrogateKey,
+    Audit,
+    Dimension
 }

@@ -108,5 +108,8 @@ namespace Selmerel.Transfer
         /// An action built from an OpenAPI definition, as REST regression test documents hold.
         /// </summary>
         OpenAPI,
+        AiTasks,
+        ForEachSummaryWriter,
+        Processing,
     }
 }

@@ -9,6 +9,8 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Loads before processing starts.
         /// </summary>
-        LoadAtStart
+        LoadAtStart,
+        None,
+        Once
     }
 }

@@ -8,6 +8,7 @@ namespace Selmerel.Transfer
         Data,
         Scope,
         UserAnchor,
-        Link
+        Link,
+        OneToOne
     }
 }

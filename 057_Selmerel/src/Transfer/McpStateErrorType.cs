@@ -7,6 +7,8 @@ namespace Selmerel.Transfer
     {
         Schema,
         Properties,
-        None
+        None,
+        InvalidFilePath,
+        StateNotValid
     }
 }

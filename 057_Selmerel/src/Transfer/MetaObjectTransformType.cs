@@ -15,6 +15,10 @@ namespace Selmerel.Transfer
         FirstItem,
         LastItem,
         ItemAtIndex,
-        IncomingConditional
+        IncomingConditional,
+        Delete,
+        InsertInBeginning,
+        InsertInEnd,
+        MaskField
     }
 }

@@ -24,6 +24,7 @@ namespace Selmerel.Transfer
         [EnumDescription("Destination Filter Checking")]
         DestinationFilterChecking,
         Writing,
-        Reconcile
+        Reconcile,
+        WaitingToBePrepared
     }
 }

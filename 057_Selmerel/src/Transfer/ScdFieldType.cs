@@ -169,5 +169,7 @@ namespace Selmerel.Transfer
         /// </summary>
         [EnumDescription("Placeholder dimension")]
         PlaceHolderDimension = 22,
+        Audit = 32,
+        ExpiryDate = 64,
     }
 }

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.IDE;
-using Selmerel.WindowsControls.Display;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.BaseControls.IDE

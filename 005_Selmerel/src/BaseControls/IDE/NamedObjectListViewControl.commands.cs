@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Selmerel.WindowsControls.Display;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 

@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Infragistics.Win.DataVisualization;
-using Selmerel.WindowsControls.Charting;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using Northwoods.Go;
 

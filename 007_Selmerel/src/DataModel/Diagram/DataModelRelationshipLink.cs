@@ -1,10 +1,8 @@
 using System.Drawing;
 using Northwoods.Go;
 using Selmerel.Core;
-using Selmerel.Utilities;
 using System.Drawing.Drawing2D;
 using Selmerel.WindowsControls;
-using BaseControls.Controls;
 
 namespace Selmerel.DataModel.Diagram
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using Northwoods.Go;
 

@@ -7,6 +7,8 @@ using Selmerel.Core;
 using Selmerel.DataModelUI;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
+using Selmerel.TransferControls;
+using Index = Selmerel.Core.Index;
 using Northwoods.Go;
 
 namespace Selmerel.DataModel.Diagram

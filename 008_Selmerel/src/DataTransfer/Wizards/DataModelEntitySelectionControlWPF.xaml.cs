@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Extensions;
 using Convert = System.Convert;
 
 namespace Selmerel.DataTransfer.Wizards;

@@ -7,7 +7,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.DataGridUtils;
 
 namespace Selmerel.DataTransfer.Wizards    
 {

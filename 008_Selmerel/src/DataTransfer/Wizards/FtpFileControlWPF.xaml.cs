@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.InterfacesWPF;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Localization;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Selmerel.BaseControls;
 using Selmerel.Core;
-using Selmerel.DataTransfer.Wizards.Classes.Util;
 using Selmerel.Localization;
 using System.Windows;
 using Selmerel.UserInterface;

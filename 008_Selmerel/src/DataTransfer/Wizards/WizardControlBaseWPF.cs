@@ -3,7 +3,6 @@ using Selmerel.BaseControls.IDE;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.IDE.UserInterface;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
@@ -19,8 +18,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Transform;
-using IPage = Selmerel.Transfer.Wizards.IPage;
 
 namespace Selmerel.DataTransfer.Wizards
 {

@@ -6,12 +6,10 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using Selmerel.Common;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Properties;
 
 
 namespace Selmerel.Transfer.Wizards

@@ -4,10 +4,6 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.TransferControls;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DataModels;
-using Selmerel.TransferControls.DataModels;
-using Selmerel.UI.WinForms.BaseControls;
-using Selmerel.UI.WinForms.UserControls;
 using Selmerel.WindowsControls;
 using Interpreter = Selmerel.RulesEngine.NetInterpreter;
 

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
-using Selmerel.Localization.Properties;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -10,11 +10,11 @@ namespace Selmerel.Transfer.Wizards
 	using Selmerel.IDE;
 	using Selmerel.Localization;
 	using Selmerel.TransferControls;
-	using Selmerel.Utilities;
 	using Selmerel.WindowsControls;
 	using static Selmerel.Localization.Localizable;
 	using static Selmerel.Localization.Localizable;
 	using LocalizedControls = Selmerel.Localization.Localizable.Controls;
+	using Index = Selmerel.Core.Index;
 
 	/// <summary>
 	/// This class adds indexes to a table and can also delete them.

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.Transfer.Wizards.Properties;
 using System.Windows.Forms.VisualStyles;
 
 

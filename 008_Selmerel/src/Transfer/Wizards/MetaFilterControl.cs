@@ -9,7 +9,7 @@ using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -5,14 +5,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolTip;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Metadata;
-using Selmerel.Transfer.Metadata.DataModels;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.GridExtender;
-using Selmerel.WindowsControls.ModifiableGrid;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -1,29 +1,18 @@
 namespace Selmerel.Transfer.Wizards
 {
     using Selmerel.Core;
-    using Selmerel.Core.Utilities;
     using Selmerel.DataTransfer.Wizards;
-    using Selmerel.Lib.Facades;
     using static Selmerel.Localization.Localizable;
     using Selmerel.Transfer.Dataflow;
     using Selmerel.TransferControls;    
     using Selmerel.UserInterface;
-    using Selmerel.UserInterface.Commands;
-    using Selmerel.UserInterface.Properties;
-    using Selmerel.UserInterface.Properties.Document;
-    using Selmerel.UserInterface.Services;    
-    using Selmerel.UserInterface.WindowsControls;
-    using Selmerel.UserInterface.WindowsControls.Grid;
     using Selmerel.Visualization;
     using System.Windows.Controls;
     using Selmerel.BaseControls.IDE;
     using Selmerel.IDE;
-    using Selmerel.UserInterface.WindowsControlsWpf;
     using Selmerel.WindowsControlsWPF;
     using Selmerel.WindowsControls;
     using Selmerel.BaseControls;
-    using Selmerel.Visualization.Providers;
-    using Selmerel.Core.Encryption;
 
     /// <summary>
     /// Base for commands that preview the wizard's current item; subclasses set PreviewType.

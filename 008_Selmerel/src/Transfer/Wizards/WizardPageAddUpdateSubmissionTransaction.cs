@@ -9,7 +9,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Wizards;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.UserInputControls;
 
 namespace Selmerel.Transfer.Wizards
 {

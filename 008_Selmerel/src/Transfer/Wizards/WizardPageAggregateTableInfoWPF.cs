@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
 using Selmerel.WindowsControls;
 
 using Selmerel.DataTransfer.Wizards;

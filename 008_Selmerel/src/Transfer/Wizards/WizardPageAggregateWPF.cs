@@ -5,7 +5,6 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -4,9 +4,9 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls;
 using static Selmerel.Localization.Localizable;
+using Selmerel.Core;
 using Selmerel.Transfer.Workflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Transfer.Wizards

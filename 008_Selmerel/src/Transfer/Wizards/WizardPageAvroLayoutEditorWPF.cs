@@ -1,5 +1,6 @@
 using System;
 using Selmerel.BaseControls;
+using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

@@ -153,6 +153,14 @@ namespace Selmerel.Transfer.Wizards
 
         public Selmerel.Transfer.DesignerContext DesignerContext { get; set; }
 
+        public virtual bool EnableOkButton => true;
+
+        public System.Threading.Tasks.Task SetItemDataAsync(FlowItemDataBase value)
+        {
+            ItemData = value;
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)

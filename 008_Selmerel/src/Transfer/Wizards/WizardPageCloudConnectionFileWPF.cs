@@ -1,6 +1,7 @@
 using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

@@ -11,9 +11,8 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Cobol;
-using Selmerel.Transfer.Parse;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
 
 namespace Selmerel.Transfer.Wizards
 {

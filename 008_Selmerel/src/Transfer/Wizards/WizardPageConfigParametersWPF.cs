@@ -7,8 +7,6 @@ using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
-using Selmerel.Utilities;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

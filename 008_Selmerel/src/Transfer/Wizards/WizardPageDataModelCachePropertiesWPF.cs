@@ -4,7 +4,6 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
 
 using Selmerel.DataTransfer.Wizards;
 

@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DecisionTables;
-using Selmerel.Transfer.Layouts;
-using Selmerel.Transfer.Nodes;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -3,8 +3,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
-using Selmerel.Utilities;
 
 using Selmerel.Controls.DataTransfer.Wizards;
 using Selmerel.DataTransfer.Wizards;

@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UserInterface.Interfaces.Manifest;
 using Selmerel.WindowsControls;
 
 using Selmerel.DataTransfer.Wizards;

@@ -3,7 +3,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
 using System.Linq;
 
 using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.DataModel.DataVault;

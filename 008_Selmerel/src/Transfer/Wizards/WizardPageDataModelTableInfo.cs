@@ -1,10 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Selmerel.Transfer.AuditLogs;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Layouts;
-using Selmerel.Transfer.Nodes;
 
 namespace Selmerel.Transfer.Wizards
 {

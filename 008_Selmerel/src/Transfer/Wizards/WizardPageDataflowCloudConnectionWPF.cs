@@ -1,21 +1,15 @@
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Sources_and_Destinations;
-using Selmerel.Controls.SQL.ControlsWPF;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
-using Selmerel.Visualization.WPF;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Controls;
-using Selmerel.WindowsControls.Extensions;
-using Selmerel.WindowsControls.Flow;
 using System;
 using System.ComponentModel;
 using System.Windows;
-using Selmerel.Controls.Wizards.Transfer_Wizard_Pages.Wizard_Pages.General;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.Transfer.Wizards

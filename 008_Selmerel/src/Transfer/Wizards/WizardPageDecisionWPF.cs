@@ -1,7 +1,7 @@
 using System;
 
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Workflow_Controls;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

@@ -10,7 +10,6 @@ using QuaneniaSoftware.UIStudio.Bar;
 using System.Windows.Forms;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer.UiSupport;
-using Selmerel.BaseControls.Controls.IDE;
 using Selmerel.Localization;
 
 namespace Selmerel.Transfer.Wizards

@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Sources_and_Destination_Editors;
-using Selmerel.Controls.SQL.ControlsWPF;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;

@@ -1,6 +1,5 @@
 using System;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NosqlGrid;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

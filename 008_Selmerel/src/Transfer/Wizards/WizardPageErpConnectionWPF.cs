@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.SAP;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Localization;

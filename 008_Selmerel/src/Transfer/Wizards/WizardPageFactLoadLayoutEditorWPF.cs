@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.Utilities;
 
 using Selmerel.Controls.DataTransfer.Wizards;
 

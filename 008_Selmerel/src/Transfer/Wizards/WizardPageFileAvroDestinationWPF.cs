@@ -1,6 +1,7 @@
 using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Source_and_Destination.Avro;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Wizards;
 

@@ -1,6 +1,7 @@
 using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -3,6 +3,7 @@ using System;
 
 using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls.FileSystemControl;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

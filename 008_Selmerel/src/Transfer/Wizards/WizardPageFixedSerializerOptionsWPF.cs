@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Monitoring.Types;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Parser_Editors;
 using Selmerel.Controls;
 using Selmerel.Core;

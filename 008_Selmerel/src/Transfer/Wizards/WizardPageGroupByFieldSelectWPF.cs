@@ -4,8 +4,6 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Interfaces.Manifest;
-using Selmerel.Utilities;
 
 using Selmerel.DataTransfer.Wizards;
 using Selmerel.TransferControls;

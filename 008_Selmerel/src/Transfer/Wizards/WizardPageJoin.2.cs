@@ -1,9 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Datasources;
-using Selmerel.Transfer.Graphs;
-using Selmerel.Transfer.Lookups;
 using Selmerel.Transfer.Workflow;
 using Selmerel.TransferControls;
 

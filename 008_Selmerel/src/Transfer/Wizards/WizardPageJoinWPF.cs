@@ -2,10 +2,10 @@ using System;
 
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 
 namespace Selmerel.Transfer.Wizards
 {

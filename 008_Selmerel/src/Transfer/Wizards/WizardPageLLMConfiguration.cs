@@ -1,6 +1,7 @@
 using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

@@ -1,6 +1,7 @@
 using System;
 using Selmerel.BaseControls;
 using Selmerel.ControlsWPF;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

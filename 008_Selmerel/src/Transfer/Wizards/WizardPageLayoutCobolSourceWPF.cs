@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 using Selmerel.Transfer.Cobol;
 
 namespace Selmerel.Transfer.Wizards;

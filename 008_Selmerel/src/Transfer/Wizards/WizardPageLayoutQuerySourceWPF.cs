@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.DataModels;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

@@ -1,10 +1,9 @@
 using System;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transformation_Editors;
+using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 
 namespace Selmerel.Transfer.Wizards
 {

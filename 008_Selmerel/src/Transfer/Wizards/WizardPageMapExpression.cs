@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Selmerel.Core;
 using Selmerel.TransferControls;
 
 namespace Selmerel.Transfer.Wizards

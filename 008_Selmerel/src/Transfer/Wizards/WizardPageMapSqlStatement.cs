@@ -8,7 +8,6 @@ using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.EditingControls;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
-using Selmerel.Controls.Annotations;
-using Selmerel.Controls.Commands;
 using Selmerel.Controls.DataTransfer.Wizards;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Transfer.Commands;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.ViewModel.Commands;
 using Selmerel.TransferControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.Interfaces.CommandLinks.Commands;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.WindowsControls;
 

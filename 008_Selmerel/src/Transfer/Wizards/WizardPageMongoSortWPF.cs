@@ -1,6 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql;
 using System;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Wizards
 {

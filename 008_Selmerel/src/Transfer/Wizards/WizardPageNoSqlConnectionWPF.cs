@@ -1,6 +1,5 @@
 using System;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.NoSql;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.TransferControls;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Rest;

@@ -7,7 +7,6 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 using Selmerel.WindowsControls;
 using GraphQLParser.Exceptions;
 

@@ -4,9 +4,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Selmerel.DataTransfer.REST.Legacy;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Design.UI.Wizards;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;
 

@@ -5,7 +5,6 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
-using Selmerel.Transfer.Design.UI.Wizards;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;
 

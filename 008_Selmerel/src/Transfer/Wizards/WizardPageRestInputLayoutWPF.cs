@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
-using Selmerel.Transfer.Design.UI.Wizards;
 using System;
 using System.Windows;
 using Selmerel.DataModel;

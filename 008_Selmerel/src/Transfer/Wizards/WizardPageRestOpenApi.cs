@@ -1,5 +1,6 @@
 using System;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;

@@ -7,8 +7,6 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.Interfaces.Factory;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
 using Selmerel.DataTransfer.Wizards;
 using Selmerel.TransferControls;

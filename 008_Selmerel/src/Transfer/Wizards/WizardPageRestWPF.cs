@@ -8,7 +8,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Controls;
 
 namespace Selmerel.Transfer.Wizards
 {

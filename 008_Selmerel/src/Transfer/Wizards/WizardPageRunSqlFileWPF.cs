@@ -1,6 +1,6 @@
 using System;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Workflow_Controls.Run_Sql_Control;
+using Selmerel.Core;
 
 namespace Selmerel.Transfer.Wizards;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.SAP;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Datasources;
 using Selmerel.Transfer.Workflow;
 using Selmerel.TransferControls;
 

@@ -3,13 +3,10 @@ using System.Windows.Forms;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Datasources;
-using Selmerel.Transfer.Lookups;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls.ScheduleUI;
-using Selmerel.Transfer.Exceptions;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -1,6 +1,5 @@
+using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Datasources;
-using Selmerel.Transfer.Lookups;
 using Selmerel.Transfer.Workflow;
 using Selmerel.TransferControls;
 using System;

@@ -2,7 +2,7 @@ using System;
 
 using Selmerel.BaseControls;
 using Selmerel.Controls;
-using Selmerel.Widgets.VisualControls;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Transfer.Wizards

@@ -1,6 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
-using Selmerel.Transfer.Design.UI.Wizards;
+using Selmerel.Core;
 using System;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using System.Windows;

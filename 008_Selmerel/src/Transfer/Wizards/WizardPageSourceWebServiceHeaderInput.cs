@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Selmerel.Core;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;

@@ -2,6 +2,7 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Controls.DataTransfer.Wizards;
+using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 

@@ -2,7 +2,6 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transformation_Editors;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

@@ -1,4 +1,5 @@
 using System;
+using Selmerel.Core;
 using Selmerel.Transfer.Wizards;
 using Selmerel.DataTransfer;
 using Selmerel.TransferControls;

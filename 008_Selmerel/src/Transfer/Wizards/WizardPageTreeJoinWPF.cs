@@ -2,8 +2,8 @@ using System;
 
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 
 namespace Selmerel.Transfer.Wizards
 {

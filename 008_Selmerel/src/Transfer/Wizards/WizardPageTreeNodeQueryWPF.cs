@@ -2,6 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer;
 using System;
 using System.Windows;
+using Selmerel.Core;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using System.Windows.Media.TextFormatting;
 

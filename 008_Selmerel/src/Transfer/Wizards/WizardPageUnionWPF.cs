@@ -3,10 +3,9 @@ using System;
 
 using Selmerel.BaseControls;
 using Selmerel.Controls;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transformation_Editors;
+using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.Widgets.VisualControls;
 
 namespace Selmerel.Transfer.Wizards
 {

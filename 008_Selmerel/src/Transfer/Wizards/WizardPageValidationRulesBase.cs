@@ -8,7 +8,6 @@ using Selmerel.Transfer;
 using QuaneniaSoftware.UIStudio;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.TransferControls;
-using Selmerel.WindowsControls.Services;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -1,17 +1,10 @@
 using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Controls.AI;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Actions.Helpers.Vectors;
-using Selmerel.Transfer.Actions.Vectors.VectorDb;
-using Selmerel.VectorDatabaseActions.HelperClasses;
-using Selmerel.Transfer.Dataflow.Vectors.VectorDb;
-using Selmerel.VectorDatabaseActions;
-using Selmerel.ExtractionActions.HelperClasses;
 
 namespace Selmerel.Transfer.Wizards
 {

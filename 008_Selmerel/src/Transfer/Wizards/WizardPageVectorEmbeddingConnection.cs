@@ -1,18 +1,10 @@
 using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Controls.AI;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Actions.Vectors;
-using Selmerel.Transfer.Actions.Vectors.VectorDb;
-using Selmerel.Transfer.Actions.Vectors.Codecs;
-using Selmerel.Transfer.Actions.Helpers.Vectors;
-using Selmerel.Transfer.Actions.Helpers;
-using Selmerel.Transfer.Dataflow.Vectors.VectorDb;
-using Selmerel.Transfer.Actions.Helpers.Vectors.Codecs;
 
 namespace Selmerel.Transfer.Wizards
 {

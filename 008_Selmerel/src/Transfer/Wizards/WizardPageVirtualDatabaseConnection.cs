@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Transfer;
 using Selmerel.Core;
-using Selmerel.WindowsControls.Properties;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Controls;
+using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Visualization;

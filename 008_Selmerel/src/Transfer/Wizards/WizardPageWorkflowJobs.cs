@@ -1,4 +1,5 @@
 using System;
+using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 

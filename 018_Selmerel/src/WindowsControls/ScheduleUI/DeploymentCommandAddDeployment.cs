@@ -1,6 +1,4 @@
 using Selmerel.Localization;
-using Selmerel.Localization.Resources;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Selmerel.Localization;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.WindowControls;
 using System;
 
 namespace Selmerel.WindowsControls.ScheduleUI;

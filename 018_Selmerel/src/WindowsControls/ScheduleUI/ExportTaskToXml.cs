@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Resources;
 using Selmerel.Transfer;
 
 namespace Selmerel.WindowsControls.ScheduleUI

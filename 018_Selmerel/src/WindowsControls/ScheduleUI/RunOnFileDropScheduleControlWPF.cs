@@ -4,17 +4,11 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Persistence.Repository;
-using Selmerel.Persistence.Repository.Base;
-using Selmerel.Security;
 using Selmerel.Services;
-using Selmerel.UserInterface.Client;
 using Microsoft.Win32;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.BaseControls.VirtuoSoft.Interfaces;
-using Selmerel.BaseControls.Cloud;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

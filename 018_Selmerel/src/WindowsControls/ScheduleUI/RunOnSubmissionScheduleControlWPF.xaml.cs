@@ -6,8 +6,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Scheduler;
 using Selmerel.UserInterface.WPF;
-using Selmerel.WindowsControls.ScheduleUI.Helpers;
-using Selmerel.WindowsControls.ScheduleUI.ScheduleUI.Helpers;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -1,7 +1,5 @@
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Localization.Resources;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Packaging;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {
@@ -61,5 +60,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 					ex.Message));
 			}
 		}
+
+		/// <summary>
+		/// Delegates to the shared handler so that server errors look the same everywhere.
+		/// </summary>
+		public static void HandleServerException(Exception ex)
+			=> Selmerel.BaseControls.BaseUserControlWPF.HandleServerException(ex);
 	}
 }

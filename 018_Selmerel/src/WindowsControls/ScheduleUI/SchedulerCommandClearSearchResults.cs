@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.WindowControls;
 using System;
 using System.Threading.Tasks;
 

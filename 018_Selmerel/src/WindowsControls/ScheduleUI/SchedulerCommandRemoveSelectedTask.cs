@@ -1,6 +1,5 @@
 using System;
 using Selmerel.Localization;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.Resources;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {

@@ -3,7 +3,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.WindowControls;
 using System;
 using System.Windows.Input;
 

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.IO;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WPFWrappers.Commands;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.UserInterface.WPF;
-using Selmerel.WindowsControls.ScheduleUI.Helpers;
 using Selmerel.Localization;
 
 namespace Selmerel.WindowsControls.ScheduleUI

@@ -11,16 +11,14 @@ using Selmerel.Transfer.DataModel;
 using Selmerel.Transfer.DataModel.Schema;
 using Selmerel.Transfer.DataVault;
 using Selmerel.Transfer.Server;
-using Selmerel.Transfer.ServerDataModels;
 using Selmerel.Transfer.Workflow;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
-using Selmerel.WindowsControls.Utility;
-using Selmerel.UserInterface.DataModelDesigner;
 using DataModelDesigner.Interfaces;
 using System.Windows;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.Forms.MessageBox;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace DataModelDesigner.Implementation
 {

@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.Transfer.Wizards;
-using Selmerel.UserInterface.WPF.BaseDesign.IconFactory;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Transfer.Dataflow

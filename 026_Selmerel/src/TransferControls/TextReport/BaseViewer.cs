@@ -7,8 +7,8 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using TD = Selmerel.Transfer;
 using Selmerel.Localization;
-using Selmerel.Localization.Enums;
 using static Selmerel.Localization.Localizable;
+using Selmerel.IDE;
 
 namespace Selmerel.TransferControls.TextReport
 {

@@ -13,6 +13,8 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.SyntaxEditor;
 using Selmerel.TransferFlowUI;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

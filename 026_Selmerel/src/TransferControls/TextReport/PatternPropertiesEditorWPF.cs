@@ -19,6 +19,8 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.TextReport;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

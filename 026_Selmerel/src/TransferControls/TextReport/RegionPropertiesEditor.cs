@@ -3,11 +3,11 @@ using Selmerel.IDE;
 using System.Windows.Forms;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
-using Selmerel.IDE.UIManagers.Bars;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Docking;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 namespace Selmerel.TransferControls.TextReport
 { 
 	public class RegionPropertiesEditor : BaseUserControl, IDocumentObserver, ISideViewControl

@@ -8,11 +8,12 @@ using QuaneniaSoftware.Windows.Controls.Editors.Primitives;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.InfoIconWPF;
 using Selmerel.Localization;
-using Selmerel.UserInterface.Interfaces.Toolbar;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport;
 

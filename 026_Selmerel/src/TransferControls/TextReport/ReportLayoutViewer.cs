@@ -9,12 +9,13 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferControls.Utilities;
-using Selmerel.TransferControls.XmlTree;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.ComponentModel;
 using QuaneniaSoftware.SyntaxEditor;
 using QuaneniaSoftware.UIStudio.Bar;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

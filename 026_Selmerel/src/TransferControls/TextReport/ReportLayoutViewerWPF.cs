@@ -31,6 +31,8 @@ using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
 using Newtonsoft.Json;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport;
 

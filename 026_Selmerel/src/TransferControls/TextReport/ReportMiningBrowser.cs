@@ -13,7 +13,9 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

@@ -12,23 +12,19 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
-using Selmerel.IDE.WPFWrappers.BarControls;
 using Selmerel.Localization;
 using Selmerel.Packaging;
 using Selmerel.ServerManager;
-using Selmerel.Resources;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls;
-using Selmerel.TransferControls.Common;
 using Selmerel.TransferFlowUI;
-using Selmerel.UserInterface.Factory.ControlFactory;
-using Selmerel.UserInterface.Factory.ToolbarFactory;
-using Selmerel.UserInterface.WPF.BarControls;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

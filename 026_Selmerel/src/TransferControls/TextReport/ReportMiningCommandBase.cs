@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.TransferModel;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls.TextReport

@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using Selmerel.Core;
-using Selmerel.Core.Common.Collections;
-using Selmerel.Core.CrossPlatform.Collections;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Packaging;

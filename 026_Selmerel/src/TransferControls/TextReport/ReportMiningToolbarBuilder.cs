@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.DataModel.Connections;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
@@ -15,12 +14,6 @@ using Selmerel.WindowsControls;
 using Template = Selmerel.DataContracts.Template;
 
 using System.Runtime.InteropServices;
-using Selmerel.Transfer.ReportMining.Commands;
-using Selmerel.TransferControls.TextReport.Commands.FieldVerification;
-using Selmerel.TransferControls.TextReport.Commands;
-using Selmerel.TransferControls.TextReport.Commands.Pattern;
-using Selmerel.TransferControls.TextReport.Commands.Style;
-using Selmerel.TransferControls.TextReport.Commands.Layout;
 using Selmerel.IDE;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,9 +9,6 @@ using System;
 using System.Windows.Automation;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.BarControls;
-using Selmerel.BaseControls.InputControls.Buttons;
-using Selmerel.BaseControls.InputControls.TextBox;
 using Selmerel.BaseControls.InfoIconWPF;
 using Selmerel.Core;
 using Selmerel.Localization;
@@ -20,17 +17,14 @@ using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.UserInterface;
-using Selmerel.UserInterface.ChildForms;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.RepositoryServices.Interfaces;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
-using Selmerel.BaseControls.Windows.Forms.Theming;
-using Selmerel.BaseControls.Windows.WPF;
-using Selmerel.BaseControls.Styling.Theming;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferControls.TextReport
 {

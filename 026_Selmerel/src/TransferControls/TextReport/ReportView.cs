@@ -17,6 +17,7 @@ using WordWrapType = QuaneniaSoftware.SyntaxEditor.WordWrapType;
 using System.Collections;
 using QuaneniaSoftware.ComponentModel;
 using Selmerel.Localization;
+using Range = Selmerel.Transfer.Range;
 
 namespace Selmerel.TransferControls.TextReport
 {

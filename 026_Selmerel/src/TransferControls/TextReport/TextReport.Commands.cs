@@ -9,15 +9,12 @@ using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.Resources;
 using Selmerel.Localization;
 using Selmerel.Transfer.Cobol;
 using Selmerel.IDE;
 using Selmerel.Transfer.Dataflow;
 using System.Data;
-using WpfGrid = Selmerel.Controls.DataGrids.WPF.Grid;
 using DataColumn = Selmerel.Core.DataColumn;
-using Selmerel.Controls.DataGrids.WPF;
 
 namespace Selmerel.TransferControls.TextReport;
 

@@ -1,8 +1,6 @@
 using Selmerel.Core;
-using Selmerel.Core.BarControls;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.TransferControls.WPF;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;

@@ -1,4 +1,3 @@
-using Selmerel.Core.BarControls;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls.TextReport

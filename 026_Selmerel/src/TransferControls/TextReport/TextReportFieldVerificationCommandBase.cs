@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.TransferModel;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer;
 using WpfImage = System.Windows.Media.ImageSource;

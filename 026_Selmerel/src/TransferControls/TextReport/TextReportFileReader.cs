@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Transfer.ReportMining;
 
 namespace Selmerel.TransferControls.TextReport
 {

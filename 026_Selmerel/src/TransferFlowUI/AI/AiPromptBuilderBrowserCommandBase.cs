@@ -76,7 +76,7 @@ public class AiPromptBuilderCommandAddTestCase : AiPromptBuilderBrowserCommandBa
         var newName = allNames?.GetUniqueName("Test Case");
         if (!string.IsNullOrWhiteSpace(newName))
         {
-            CurrentWindow?.AiTemplateDocument?.AddTest(newName);
+            CurrentWindow?.AiTemplateDocument?.AddTest(newName, null, null);
         }
     }
 }

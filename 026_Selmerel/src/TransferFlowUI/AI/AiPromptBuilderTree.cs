@@ -7,7 +7,6 @@ using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiTemplates.Tools;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.WindowsControls;
 

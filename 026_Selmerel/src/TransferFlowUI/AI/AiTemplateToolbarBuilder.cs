@@ -1,4 +1,3 @@
-using Selmerel.Core.Attributes;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.AI.Views;

@@ -73,7 +73,7 @@ namespace Selmerel.TransferFlowUI.AI
         private void Init()
         {
             FileType = Localizable.DocDesc.McpTest.NewFilePrefix;
-            FileTypes = new[] { FileType.McpTest };
+            FileTypes = new[] { Selmerel.Core.FileType.McpTest };
             MruTag = "McpTestSequences";
             ImageSource = IconManager.GetImage(Localizable.Images.AiFlowIconSmall);
         }

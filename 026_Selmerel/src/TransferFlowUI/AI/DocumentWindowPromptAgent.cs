@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Persistence;
+using Selmerel.DataTransfer;
 
 namespace Selmerel.TransferFlowUI.AI
 {
@@ -13,7 +14,7 @@ namespace Selmerel.TransferFlowUI.AI
         public DocumentWindowPromptAgent(IDocumentWindow holder) : base(holder)
         {
             base.FileType = Localizable.DocDesc.PromptAgent.NewFilePrefix;
-            FileTypes = new[] { FileType.PromptAgent };
+            FileTypes = new[] { Selmerel.Core.FileType.PromptAgent };
             MruTag = Localizable.Mru.PromptAgent;
         }
 

@@ -7,6 +7,8 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using System.Windows.Controls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI.AI
 {

@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.TransferControls;
-using Selmerel.TransferFlowUI.Controls;
 using Selmerel.WindowsControls;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,5 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.Core.Observable;
 
 namespace Selmerel.TransferFlowUI.AI
 {

@@ -1,5 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.Core.Observable;
 using Selmerel.Transfer.AiAgent;
 
 namespace Selmerel.TransferFlowUI.AI

@@ -13,7 +13,6 @@ using Selmerel.Parsers.Atl;
 using Selmerel.QueryEditor;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
-using Selmerel.RulesEngine.FunctionCalls;
 using Selmerel.TransferFlowUI.Atl.Toolbar;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;

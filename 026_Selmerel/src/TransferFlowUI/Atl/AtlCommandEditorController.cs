@@ -16,11 +16,11 @@ using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.Resources;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Utilities;
 using Selmerel.WindowsControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI.Atl
 {

@@ -3,7 +3,6 @@ using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.WindowsControls.Dataprep;
 using System.Collections.Generic;
 using System.Linq;
 

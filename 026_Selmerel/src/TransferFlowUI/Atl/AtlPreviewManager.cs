@@ -19,9 +19,9 @@ using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.AtlEditor;
 using Selmerel.WindowsControls.Sql_Editor;
 using Selmerel.Parser;
-using Selmerel.Transfer.Resources.File_Support;
 using QuaneniaSoftware.Text.Implementation;
 using QuaneniaSoftware.UI.Xaml.Controls.SyntaxEditor;
+using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation;
 
 namespace Selmerel.TransferFlowUI.Atl;
 

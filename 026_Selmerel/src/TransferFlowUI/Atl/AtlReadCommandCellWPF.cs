@@ -6,7 +6,6 @@ using Selmerel.Parsers.Atl;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.AtlEditor;
 using Selmerel.WindowsControls.Sql_Editor;
-using Selmerel.Transfer.ProjectSupport;
 using Selmerel.Parser;
 
 namespace Selmerel.TransferFlowUI.Atl;

@@ -12,7 +12,6 @@ using System.Data;
 using System.Windows;
 using System.Windows.Threading;
 using Selmerel.TransferFlowUI.Atl.Toolbar;
-using Selmerel.WindowsControls.WPF;
 using static Selmerel.TransferFlowUI.Atl.AtlResultsControlWPF;
 
 namespace Selmerel.TransferFlowUI.Atl

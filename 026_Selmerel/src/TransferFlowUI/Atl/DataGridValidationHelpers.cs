@@ -1,11 +1,9 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.AggregateWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataGridViewModels;
-using DataTransferGeneration;
 using System;
 using System.Collections;
 using System.Collections.Generic;

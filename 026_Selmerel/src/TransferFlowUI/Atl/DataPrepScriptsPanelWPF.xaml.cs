@@ -9,7 +9,6 @@ using System.Windows.Media;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.BaseControls;
-using Selmerel.Common.UI.BarControls;
 using Selmerel.DataTransfer.Atl;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.TransferFlowUI.Atl.DataPrepScriptPanel;

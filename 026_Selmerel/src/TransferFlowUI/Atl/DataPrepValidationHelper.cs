@@ -11,6 +11,8 @@ using Selmerel.Transfer.Metadata;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls;
 using Selmerel.WindowsControls;
+using ValidationRule = System.Windows.Controls.ValidationRule;
+using ValidationResult = System.Windows.Controls.ValidationResult;
 
 namespace Selmerel.TransferFlowUI.Atl;
 

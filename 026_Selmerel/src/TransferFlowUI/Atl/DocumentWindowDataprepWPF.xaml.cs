@@ -20,10 +20,10 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepMainPanel;
 using Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl;
 using Selmerel.TransferFlowUI.Atl.Toolbar;
-using Selmerel.TransferFlowUI.UI.Toolbar;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls.AtlEditor;
 using Selmerel.WindowsControls.Sql_Editor;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI.Atl;
 

@@ -1,10 +1,8 @@
 using Selmerel.Core;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.AggregateWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
-using DataTransferGeneration;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,6 +11,7 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using ValidationResult = System.Windows.Controls.ValidationResult;
 
 namespace Selmerel.TransferFlowUI.Atl
 {

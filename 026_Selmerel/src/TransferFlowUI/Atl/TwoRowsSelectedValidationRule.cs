@@ -1,5 +1,4 @@
 using static Selmerel.Localization.Localizable;
-using DataTransferGeneration;
 using System.Globalization;
 using System.Windows.Controls;
 

@@ -17,6 +17,8 @@ using Selmerel.BaseControls;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ConversationalUI;
 using ThemeManager = QuaneniaSoftware.Windows.Themes.ThemeManager;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI.Chat;
 

@@ -1,6 +1,5 @@
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.TransferFlowUI.Project;
 
 namespace Selmerel.TransferFlowUI.Chat;
 

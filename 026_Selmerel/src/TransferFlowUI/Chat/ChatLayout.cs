@@ -6,20 +6,13 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
-using Selmerel.BaseControls.Dialogs;
-using Selmerel.Commands;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Sdk;
-using Selmerel.Sdk.Controls;
-using Selmerel.Sdk.LocalFileIndex;
-using Selmerel.Sdk.WebIndex;
 using Selmerel.TransferFlowUI.Chat;
-using Selmerel.TransferFlowUI.Chat.LayoutContainers;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Forms;
 
 namespace Selmerel.TransferFlowUI.Chat
 {

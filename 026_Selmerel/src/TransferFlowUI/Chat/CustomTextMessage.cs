@@ -28,10 +28,11 @@ public class CustomTextMessage : TextMessage
         }
     }
 
-    public CustomTextMessage(Author author, string text, DateTime created, AiMessageType type, bool isMarkdown = false)
+    public CustomTextMessage(Author author, string text, DateTime created, AiMessageType type, bool isMarkdown = false, bool isSelected = false)
         : base(author, text, created)
     {
         AiMessageType = type;
         IsMarkdown = isMarkdown;
+        _isSelected = isSelected;
     }
 }

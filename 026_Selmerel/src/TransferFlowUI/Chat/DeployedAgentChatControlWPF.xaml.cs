@@ -16,6 +16,7 @@ using Selmerel.TransferControls;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Diagnostics.CodeAnalysis;
+using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ConversationalUI;
 using System.Collections.Generic;
 using System.Text;
@@ -23,6 +24,8 @@ using System.Windows.Input;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.Chat;
 using System.Collections.ObjectModel;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI.Chat
 {
@@ -1231,7 +1234,7 @@ namespace Selmerel.TransferFlowUI.Chat
             var response = await ServerAsync.GetAiGeneratedTitle(userMessage);
             // The title is applied only on HTTP 200 with a result, and only if a chat is still
             // current.
-            if (response.HttpCode == 200 && response.Result != null && CurrentChat != null)
+            if (response.HttpCode == HttpResponseCode.AOk && response.Result != null && CurrentChat != null)
             {
                 var chatTitle = new ChatTitleDTO
                 {

@@ -5,7 +5,6 @@ using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.WrapperContainers.Commands;
-using Selmerel.UserInterface.WrapperContainers.CommandLinks;
 
 namespace Selmerel.TransferFlowUI.Chat;
 

@@ -21,6 +21,7 @@ using Selmerel.WindowsControls;
 using Markdown.Xaml;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ConversationalUI;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferFlowUI.Chat
 {

@@ -8,7 +8,7 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.WindowsControls;
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.TransferFlowUI.Project;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI.Chat
 {

@@ -1,8 +1,5 @@
-using Selmerel.BaseControls.Viewers;
-using Selmerel.Commands;
 using Selmerel.Core;
 using Selmerel.Localization;
-using Selmerel.TransferFlowUI.Dialogs;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;

@@ -3,9 +3,7 @@ using Selmerel.Localization;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.Transfer.Flow;
 using System.Windows.Forms;
-using Selmerel.WindowsControls.TreeViewAdv.Tree;
 using Selmerel.Core;
 
 namespace Selmerel.TransferFlowUI.DeploymentConfig

@@ -1,5 +1,4 @@
 using Selmerel.TransferControls;
-using Selmerel.WindowsControls.TreeViewAdv.Tree;
 
 namespace Selmerel.TransferFlowUI.DeploymentConfig
 {

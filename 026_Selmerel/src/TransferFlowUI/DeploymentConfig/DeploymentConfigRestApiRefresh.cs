@@ -4,8 +4,6 @@ using Selmerel.TransferControls;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using System.Threading.Tasks;
-using Selmerel.Transfer.Flow;
-using Selmerel.Transfer.Raw;
 using Selmerel.Core;
 using System.Windows.Forms;
 using Selmerel.IDE;

@@ -1,6 +1,7 @@
 using System.Windows.Media;
 using QuaneniaSoftware.Text.Tagging;
 using Selmerel.Transfer;
+using Range = Selmerel.Transfer.Range;
 
 namespace Selmerel.TransferFlowUI.TextReport;
 

@@ -11,6 +11,7 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
+using Range = Selmerel.Transfer.Range;
 
 namespace Selmerel.TransferFlowUI.TextReport;
 

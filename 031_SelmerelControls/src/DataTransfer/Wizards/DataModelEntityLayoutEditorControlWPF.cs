@@ -6,7 +6,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Converters;
 
 namespace Selmerel.Controls.DataTransfer.Wizards
 {

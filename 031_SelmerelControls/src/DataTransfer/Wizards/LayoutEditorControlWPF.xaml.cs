@@ -21,8 +21,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
-using Selmerel.Core.Extensions;
-using Selmerel.Core.Collections;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Cobol;
 using System.Windows.Data;
@@ -30,8 +28,6 @@ using System.Threading;
 using QuaneniaSoftware.Windows.Controls.DataGrid;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
-using Selmerel.Core.ObjectExtensions;
-using Selmerel.Transfer.Cache;
 
 
 namespace Selmerel.Controls.DataTransfer.Wizards

@@ -1,7 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.Controls.Common;
-using Selmerel.Controls.Education;
-using Selmerel.WindowsControls.StringResources;
 using System;
 using System.Windows;
 using System.Windows.Controls;

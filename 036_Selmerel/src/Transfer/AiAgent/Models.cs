@@ -61,7 +61,17 @@ namespace Selmerel.Transfer.AiAgent
         Chat,
         Assistant,
         AiTool,
-        AgentProgress
+        AgentProgress,
+        EnableChat,
+        End,
+        EndSessionResponse,
+        End_WithoutError,
+        FatalError,
+        Info,
+        Prompt,
+        Regular,
+        SystemError,
+        Text
     }
 
     [JsonConverter(typeof(JsonStringEnumConverter))]

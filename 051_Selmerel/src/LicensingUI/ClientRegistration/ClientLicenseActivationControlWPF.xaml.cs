@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;

@@ -8,6 +8,10 @@ namespace Selmerel.Transfer.AiAgent
         Template,
         Agent,
         HelperAgent,
-        DefaultAgent
+        DefaultAgent,
+        External,
+        Prompt,
+        PromptAgent,
+        StatelessAgent
     }
 }

@@ -19,6 +19,7 @@ namespace Selmerel.Transfer.Dataflow
         /// <summary>
         /// Data will be sorted using db and then aggregated on the db.
         /// </summary>
-        InplaceSort
+        InplaceSort,
+        Ascending
     }
 }

@@ -4,7 +4,6 @@ using System.Windows;
 using Selmerel.Localization;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using OKCancelDialogFormWPF = Selmerel.WindowsControls.OKCancelDialogFormWPF;
 
 namespace Selmerel.BaseControls.Web_Connection_Dialogs.Provider
 {

@@ -4,6 +4,7 @@ using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;

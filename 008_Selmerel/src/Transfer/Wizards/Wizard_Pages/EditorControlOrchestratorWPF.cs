@@ -5,7 +5,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 using Selmerel.DataTransfer.Wizards;
-using Selmerel.DataTransfer.Wizards.Wizard_Pages.Configuration;
 
 namespace Selmerel.Transfer.Wizards.Wizard_Pages
 {

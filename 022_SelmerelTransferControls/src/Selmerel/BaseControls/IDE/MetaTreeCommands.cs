@@ -1,11 +1,10 @@
-using Selmerel.BaseControls.Forms;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ObjectTree;
+using static Selmerel.WindowsControls.ObjectTree;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Selmerel.Core;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
@@ -10,6 +11,7 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface.Factory;
 using Selmerel.WindowsControls;
 using Selmerel.Persistence;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferFlowUI.AI.MCP
 {

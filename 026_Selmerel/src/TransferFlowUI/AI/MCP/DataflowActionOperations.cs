@@ -1,3 +1,4 @@
+using System.IO;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Selmerel.Core;
@@ -1297,7 +1298,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
                 });
             }
 
-            itemData.JoinType = config.JoinType;
+            itemData.JoinType = (RelationalJoinType)config.JoinType;
             itemData.SortLeftInput = config.SortLeftInput;
             itemData.SortRightInput = config.SortRightInput;
             document.Update(joinAction);

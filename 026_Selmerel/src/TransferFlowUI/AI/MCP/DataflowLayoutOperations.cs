@@ -7,14 +7,9 @@ using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using System.Linq;
-using Selmerel.Core.AI.MCP.Constants;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.DataContracts.Models;
-using Selmerel.Resources;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.Factory.ActionSettings;
-using Selmerel.UserInterface.Factory.DataflowUI.Settings;
 
 namespace Selmerel.TransferFlowUI.AI.MCP
 {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.ComponentModel;
 using System.Reflection;
 using System.Text.Json.Serialization;
@@ -332,7 +333,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
         try
         {
             var document = GetDocument(filePath);
-            var verifier = FlowDocumentVerifier.Create(document);
+            var verifier = FlowDocumentVerifier.Create(document, null);
             verifier.Verify(null);
             
             return Task.FromResult(BuildSuccessResponse(verifier.Messages));
@@ -387,7 +388,7 @@ public class FlowDocumentOperationsBase : AiClientContext, IFlowDocumentOperatio
     [Obsolete("Use FlowDocumentVerifier.Create() instead. This method is kept for backward compatibility.")]
     protected virtual FlowDocumentVerifier GetDocumentVerifier(FlowDocumentContext documentContext)
     {
-        return FlowDocumentVerifier.Create(documentContext.Document);
+        return FlowDocumentVerifier.Create(documentContext.Document, null);
     }
 
     [McpTool(true, false)]

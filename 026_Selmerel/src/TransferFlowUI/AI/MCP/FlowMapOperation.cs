@@ -8,14 +8,9 @@ using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using System.Linq;
 using System.Collections.Generic;
-using Selmerel.Core.AI.MCP.Constants;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.DataContracts.Models;
-using Selmerel.Resources;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.Factory.ActionSettings;
-using Selmerel.UserInterface.Factory.DataflowUI.Settings;
 
 namespace Selmerel.TransferFlowUI.AI.MCP
 {
@@ -357,7 +352,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
                 // The transaction records the insert so observers, such as undo and the designer,
                 // learn of the new map.
-                transaction.Items.Add(map, TransactionActionType.Insert, null);
+                transaction.Items.Add(map, TransactionActionType.Add, null);
     
                 // Add the map to the flow document
                 document.Maps.Add(map);    

@@ -14,6 +14,7 @@ using Selmerel.Persistence;
 using Selmerel.Transfer;
 using System.Linq;
 using Selmerel.BaseControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferFlowUI.AI.MCP
 {

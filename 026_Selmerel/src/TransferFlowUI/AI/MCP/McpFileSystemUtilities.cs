@@ -1,3 +1,4 @@
+using System.IO;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.DataTransfer;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows;
 using Selmerel.Controls;
 using Selmerel.Core;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Selmerel.DataContracts;
-using Selmerel.TransferFlowUI.AI.MCP.Models;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.TransferControls;
@@ -13,7 +12,6 @@ using System.Text.Json;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
-using Selmerel.Transfer.AI.MCP.Models;
 
 namespace Selmerel.TransferFlowUI.AI.MCP
 {
@@ -60,7 +58,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
                 // The link goes into the transaction as well as the document's link list, so
                 // observers get the same object that now sits in the document.
-                transaction.Items.Add(link);
+                transaction.Items.Add(link, TransactionActionType.Add);
                 document.Links.Add(link);
                 // Observers are told only after the link is in document.Links, so anything
                 // reacting to the transaction already sees the new link.
@@ -127,7 +125,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
                         // A link reaches the document only after its type and both actions have
                         // passed, so failed pairs leave no partial link behind.
-                        transaction.Items.Add(link);
+                        transaction.Items.Add(link, TransactionActionType.Add);
                         document.Links.Add(link);
 
                         successfulLinks.Add(new
@@ -300,7 +298,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                     Description = $"Add error link from {startActionName} to {endActionName}"
                 };
 
-                transaction.Items.Add(link);
+                transaction.Items.Add(link, TransactionActionType.Add);
                 document.Links.Add(link);
                 document.NotifyObservers(transaction);
 

@@ -3,6 +3,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.TransferFlowUI.AI.Views;
 using System.Windows;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

@@ -6,6 +6,7 @@ using Selmerel.TransferFlowUI.AI.Views;
 using Selmerel.WindowsControls;
 using System.Collections.Generic;
 using System.Windows.Media;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

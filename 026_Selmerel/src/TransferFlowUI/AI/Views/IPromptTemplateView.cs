@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

@@ -3,9 +3,9 @@ using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.TransferFlowUI.AI.Views;
-using Selmerel.TransferFlowUI.Factory.Views;
 using System;
 using System.Windows.Controls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

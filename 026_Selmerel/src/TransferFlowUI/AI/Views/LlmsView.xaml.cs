@@ -3,6 +3,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.TransferFlowUI.AI.Views;
 using System.Collections.Generic;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

@@ -2,6 +2,8 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using System.Windows;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI.AI.Views
 {

@@ -5,7 +5,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.UserInterface.ViewModels;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface.WPF;

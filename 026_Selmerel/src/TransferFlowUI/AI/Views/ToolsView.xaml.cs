@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.PromptBuilder;
-using Selmerel.UserInterface.ViewModels;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface.WPF;

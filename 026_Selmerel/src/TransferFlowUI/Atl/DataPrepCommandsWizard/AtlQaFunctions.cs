@@ -3,7 +3,6 @@ using Selmerel.Transfer;
 using Dataset = System.Data.DataTable;
 using System.Collections.Generic;
 using System.Linq;
-using Selmerel.NLogger;
 using System.Windows.Threading;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;

@@ -89,13 +89,13 @@ public class DataPrepSortCommandControl : DataPrepBaseControlWPF
         return isValid;
     }
 
-    internal static AtlSortKey ToAtlSortKey(Core.SortKey key)
+    internal static AtlSortKey ToAtlSortKey(Transfer.SortKey key)
     {
         return new AtlSortKey(new AtlColumn(key.FieldName), key.SortOrder);
     }
 
-    internal static Core.SortKey ToSortKey(AtlSortKey sortKey)
+    internal static Transfer.SortKey ToSortKey(AtlSortKey sortKey)
     {
-        return new Core.SortKey(sortKey.Column.Name.Token, sortKey.SortOrder);
+        return new Transfer.SortKey(sortKey.Column.Name.Token, sortKey.SortOrder);
     }
 }

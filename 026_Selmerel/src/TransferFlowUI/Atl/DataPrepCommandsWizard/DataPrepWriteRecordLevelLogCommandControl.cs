@@ -7,7 +7,6 @@ using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.Dat
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.WPF.Controls.DataGrid;
 using Selmerel.RulesEngine;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;

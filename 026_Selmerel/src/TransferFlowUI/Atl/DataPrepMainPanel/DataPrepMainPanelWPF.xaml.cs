@@ -15,6 +15,8 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
 using Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl;
 using Selmerel.WindowsControls;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepMainPanel;
 

@@ -7,9 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Selmerel.BaseControls;
-using Selmerel.BaseControls.Forms;
 using Selmerel.Core;
-using Selmerel.DataTransfer.BaseControls;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.IDE;
 using Selmerel.Localization;
@@ -23,6 +21,7 @@ using Selmerel.TransferFlowUI.Atl.DataPrepMainPanel;
 using Selmerel.Transfer.Wizards;
 using Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl.ToolBarCommands;
 using Selmerel.WindowsControls;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Selmerel.Core;
-using Selmerel.Dataprep.Extensions;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;

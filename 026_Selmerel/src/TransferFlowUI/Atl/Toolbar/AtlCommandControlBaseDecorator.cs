@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Dataprep.Extensions;
 using Selmerel.IDE;
 using Selmerel.Parsers.Atl;
 

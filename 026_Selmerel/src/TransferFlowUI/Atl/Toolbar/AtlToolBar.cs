@@ -1,29 +1,20 @@
-using Selmerel.UserInterface.BarControls;
 using Selmerel.TransferFlowUI.Atl.Toolbar.Commands;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using Selmerel.Core;
-using Selmerel.DataFlowUI.WPF.Commands.DataflowWizardCommand;
 using Selmerel.Dataprep;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Parsers.Extensions;
-using Selmerel.TransferFlowUI.Atl.Commands;
 using Selmerel.TransferFlowUI.Atl.GridCommands;
-using Selmerel.TransferFlowUI.Atl.Grids;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlEditorToolbarCommands;
-using Selmerel.TransferFlowUI.Atl.Toolbar.AtlToolbarPopupWindowsWPF;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands.AtlJoinControlsCommand;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands.AtlLookUpControlsCommand;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands.AtlModifyCommandControls;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands.AtlUnionControlsCommand;
 using Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands.CleanseDatasetAtlCommandControls;
-using Selmerel.TransferFlowUI.ValidationToolbar.Commands;
-using Selmerel.UserInterface.CommandLinks;
-using Selmerel.UserInterface.Commands;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;
@@ -34,8 +25,6 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
 using Selmerel.Parsers.Atl;
-using Selmerel.Dataprep.Atl.Commands;
-using Selmerel.DataFlowUI.Toolbars;
 using Selmerel.Transfer.Debug_and_Test;
 
 

@@ -1,11 +1,8 @@
-using Selmerel.DataFlowUI.WPF.Commands;
 using Selmerel.Dataprep;
 using Selmerel.IDE;
-using Selmerel.IDE.WPF.Controls.ResultsControls;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using System;
-using Selmerel.Dataprep.Atl.Commands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar
 {

@@ -1,6 +1,5 @@
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI.Atl.Toolbar.Commands;
-using Selmerel.IDE.WPF.Controls.ResultsControls;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar
 {

@@ -6,7 +6,6 @@ using QuaneniaSoftware.Windows.Controls.Docking;
 using Selmerel.Core;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.Factory;
-using Selmerel.UserInterface.Models;
 
 namespace Selmerel.TransferFlowUI.Diagram.Link;
 

@@ -1,6 +1,5 @@
 using Selmerel.TransferControls;
 using Northwoods.GoXam;
-using static Selmerel.TransferControls.AppliedActionsView;
 
 namespace Selmerel.TransferFlowUI.DiagramWPF.PartManager
 {

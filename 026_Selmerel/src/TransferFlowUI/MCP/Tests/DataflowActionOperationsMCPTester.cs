@@ -1,9 +1,9 @@
+using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.Core.AI.MCP.DataModels;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.DataTransfer.ObjectManipulation;
@@ -82,13 +82,13 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
             {
                 // Each step links to an action by the name created in an earlier step, so the
                 // order of these awaits is the order the flow is built in.
-                await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+                await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
                 await MCPDataflowInstance.InsertSortActionAfter("ExcelSource", [new SortKey("Workout", SortOrder.Ascending)]);
                 await MCPDataflowInstance.InsertFilterActionAfter("Sort", "Workout = 'Bench'");
                 await MCPDataflowInstance.AddDestinationFileActionToDataflow(
                     "DelimitedDest",
-                    inputActionLinkKey: "Filter",
-                    objectPath: @"C:\Users\testuser\Documents\lifts.csv");
+                    previousActionLayoutTreePath: "Filter",
+                    destinationFilePath: @"C:\Users\testuser\Documents\lifts.csv");
                 await MCPDataflowInstance.RemoveActionFromDataflow("Filter1");
             });
     }
@@ -171,7 +171,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
             {
-                await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+                await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
                 await MCPDataflowInstance.InsertActionAfterInFlow("Route", "ExcelSource");
 
                 // Route conditions are named by Description, and those names become the output
@@ -206,7 +206,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
             // Key order matters: rows are ordered by Workout first, then by LifterOneTotalWtForSet
             // descending within each workout.
             await MCPDataflowInstance.InsertSortActionAfter("ExcelSource", [new("Workout", SortOrder.Ascending), new("LifterOneTotalWtForSet", SortOrder.Descending)]);
@@ -219,7 +219,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
             await MCPDataflowInstance.InsertActionAfterInFlow("Aggregate", "ExcelSource");
             // Workout is the grouping key; the other two fields are summed and averaged per group.
             // The Int32 field is averaged, so results such as 7.5 depend on how the aggregate
@@ -258,7 +258,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
             await MCPDataflowInstance.InsertActionAfterInFlow("Passthru2", "ExcelSource");
             // The field must exist on the pass-through action before the lookup output can be
             // mapped onto it.
@@ -318,7 +318,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
             await MCPDataflowInstance.InsertActionAfterInFlow("Passthru2", "ExcelSource");
 
             // Meta transforms refer to fields by NodePath, so these fields are added first.
@@ -367,7 +367,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: TestFlowBasePath + @"\SourceFiles\Loans.xls");
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: TestFlowBasePath + @"\SourceFiles\Loans.xls");
             await MCPDataflowInstance.InsertActionAfterInFlow("Passthru2", "ExcelSource");
             await MCPDataflowInstance.AddFieldToAction("Passthru", "PropertyTax", DataType.Double);
 
@@ -409,7 +409,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
     {
         return RunDataflowTest(async () =>
         {
-            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceObjectPath: fileLocation);
+            await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: fileLocation);
             await MCPDataflowInstance.InsertActionAfterInFlow("DataQualityRule", "ExcelSource");
 
             // Rules are addressed by index in RulesList. Each rule is filled in one call per rule,

@@ -8,7 +8,6 @@ using Selmerel.Core.CommonAIModels;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferControls.TextReport.AutoLayoutAI;
-using Selmerel.TransferControls.TextReport.AutoLayoutAI.LayoutConverter;
 using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferFlowUI.TextReport.AutoLayoutAI;

@@ -1,5 +1,4 @@
 using System;
-using Selmerel.Controls.UI;
 using Selmerel.Core;
 using Selmerel.Edi;
 using Selmerel.Localization;

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.Controls.UI;
 using Selmerel.Core;
 using Selmerel.Edi;
 using Selmerel.Localization;

@@ -9,7 +9,9 @@ namespace Selmerel.Transfer.DataModel.Schema
     public enum ForwardEngineerAction
     {
         WriteToScriptFile,
-        ApplyToDatabase
+        ApplyToDatabase,
+        Execute,
+        AnalysisAndLoad
     }
     
     public enum ForwardEngineerOutputType

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Selmerel.Core.Plugins.Models;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.AI.AgentCreation.Services;
 

@@ -15,16 +15,16 @@ using System.Windows;
 using System.Windows.Input;
 using Selmerel.TransferFlowUI.AI.AgentCreation.Models;
 using Selmerel.TransferFlowUI.AI.AgentCreation.Services;
-using Selmerel.TransferFlowUI.AI.AgentCreation.Factories;
 using Selmerel.DataTransfer;
 using System.Windows.Threading;
-using Selmerel.Core.IO;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.IDE;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Nodes;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.WindowsControls.Docking;
+using ICommand = System.Windows.Input.ICommand;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
+using CommandManager = System.Windows.Input.CommandManager;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI.AI.AgentCreation.ViewModels
 {

@@ -17,6 +17,7 @@ using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.DataTransfer;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI.AI.AgentCreation.Views;
 

@@ -22,6 +22,7 @@ using System.Text.Json;
 using Selmerel.Core;
 using Selmerel.TransferControls;
 using JsonSerializer = System.Text.Json.JsonSerializer;
+using ValidationResult = Selmerel.Transfer.AiAgent.ValidationResult;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
 {
@@ -39,7 +40,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
             IdeManager.Instance.ProjectController.OpenFile(filePath);
 
             var document = IdeManager.Instance
-                .GetDocuments(includeDependents: false)
+                .GetDocuments()
                 .OfType<DocumentWindowAiFlowWpf>()
                 .FirstOrDefault(d => d.FileName == filePath)?.AiFlowDocument;
 
@@ -494,7 +495,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
 
                     // The link is recorded in the transaction before it joins document.Links, so
                     // one transaction covers all links added in the call.
-                    transaction.Items.Add(itemLink, TransactionActionType.Insert);
+                    transaction.Items.Add(itemLink, TransactionActionType.Add);
                     document.Links.Add(itemLink);
                     linksAdded.Add(new
                     {
@@ -773,7 +774,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                     return IdeManager.Instance?.SelectedDocument as DocumentWindowAiFlowWpf;
                 }
 
-                var documents = IdeManager.Instance?.GetDocuments(includeDependents: false);
+                var documents = IdeManager.Instance?.GetDocuments();
                 if (documents == null)
                     return null;
 
@@ -869,7 +870,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
 
                 // The open-document lookup compares FileName exactly, so a path differing only in
                 // case opens a second window.
-                var document = IdeManager.Instance.GetDocuments(includeDependents: false).OfType<IDocumentWindowContentControl>().FirstOrDefault(d => d.FileName == aiFlowPath);
+                var document = IdeManager.Instance.GetDocuments().OfType<IDocumentWindowContentControl>().FirstOrDefault(d => d.FileName == aiFlowPath);
 
                 if (document == null)
                 {
@@ -1350,7 +1351,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                     foreach (var foundLink in matchingLinks)
                     {
                         // Create transaction for deleted link
-                        transaction.Items.Add(foundLink, TransactionActionType.Delete);
+                        transaction.Items.Add(foundLink, TransactionActionType.Remove);
 
                         // Remove the found link from document
                         document.Links.Remove(foundLink);
@@ -1409,11 +1410,11 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                         {
                             // Links go into the transaction before the action so that undo can
                             // restore the action before its links.
-                            transaction.Items.Add(link, TransactionActionType.Delete);
+                            transaction.Items.Add(link, TransactionActionType.Remove);
                             document.Links.Remove(link);
                         }
 
-                        transaction.Items.Add(action, TransactionActionType.Delete);
+                        transaction.Items.Add(action, TransactionActionType.Remove);
                         document.Actions.Remove(action);
 
                         deletedActions.Add(new
@@ -1967,7 +1968,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
 
                     foreach (var link in linked)
                     {
-                        transaction.Items.Add(link, TransactionActionType.Delete);
+                        transaction.Items.Add(link, TransactionActionType.Remove);
                         document.Links.Remove(link);
                     }
 
@@ -2199,7 +2200,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                         .ToList();
                     foreach (var link in linked)
                     {
-                        transaction.Items.Add(link, TransactionActionType.Delete);
+                        transaction.Items.Add(link, TransactionActionType.Remove);
                         document.Links.Remove(link);
                     }
 

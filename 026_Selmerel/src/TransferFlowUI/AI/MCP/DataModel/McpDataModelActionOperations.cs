@@ -5,12 +5,10 @@ using System.Threading.Tasks;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
-using Selmerel.Core.Security;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.DataTransfer.AIFeatures.MCPs.Datamodel;
 using Selmerel.ServerManager.VectorDb;
-using Selmerel.TransferFlowUI.Managers.FlowViewManager;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.DataModel
 {

@@ -12,7 +12,6 @@ using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.IDE;
 using Selmerel.Transfer.Actions;
-using DataModelDesigner.Model;
 using DataModelDesigner.Interfaces;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.AI.MCP;
@@ -23,7 +22,6 @@ using Selmerel.Transfer.Actions;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI.AI.MCP.FlowDiagram.Flow;
 using DataModelDesigner.Interfaces;
-using DataModelDesigner.Model;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.DataModel;
 

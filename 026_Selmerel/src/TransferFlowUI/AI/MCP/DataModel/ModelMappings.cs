@@ -8,6 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
+using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.DataModel;
 

@@ -5,7 +5,6 @@ using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
-using Selmerel.Transfer.AiAgent.Nodes;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.Models;
 using Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.Services;
@@ -18,6 +17,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
 {

@@ -12,6 +12,7 @@ using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 
 
 namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels;

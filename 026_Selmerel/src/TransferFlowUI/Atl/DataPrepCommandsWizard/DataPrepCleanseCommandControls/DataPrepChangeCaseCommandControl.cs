@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
-using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.Models;
 using System.Collections.Generic;
 using AtlCommand = Selmerel.Parsers.Atl.AtlCommand;
 using AtlCommandInfo = Selmerel.Parsers.Atl.AtlCommandInfo;

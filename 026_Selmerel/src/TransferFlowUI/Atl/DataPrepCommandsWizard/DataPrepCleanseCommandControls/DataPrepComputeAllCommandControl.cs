@@ -4,7 +4,6 @@ using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
-using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.Models;
 using AtlApplyExpToAll = Selmerel.Parsers.Atl.AtlApplyExpToAll;
 using AtlCommand = Selmerel.Parsers.Atl.AtlCommand;
 using AtlCommandInfo = Selmerel.Parsers.Atl.AtlCommandInfo;

@@ -8,7 +8,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UserInterface.Extensions.EnumExtensions;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF

@@ -1,4 +1,4 @@
-using Selmerel.BaseControls.GetFilePathUIWPF;
+using static Selmerel.BaseControls.GetFilePathUIWPF;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.WindowsControls;

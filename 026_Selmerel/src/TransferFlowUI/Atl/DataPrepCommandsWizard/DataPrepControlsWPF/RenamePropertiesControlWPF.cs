@@ -4,14 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Selmerel.BaseControls.DataFlowEditor.ExpressionMap;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using Selmerel.Transfer.FieldDelimitedOptions;
-using Selmerel.Transfer.Validation;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.Extensions;
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
 
 #nullable disable

@@ -3,8 +3,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core.Localization;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Items;
-using Selmerel.Transfer.Localization.Infrastructure.Localization;
 using Selmerel.UserInterface.Factory;
 using System.ComponentModel;
 using System.Windows;

@@ -11,7 +11,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.WindowsControls;
 using System.Collections.ObjectModel;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;

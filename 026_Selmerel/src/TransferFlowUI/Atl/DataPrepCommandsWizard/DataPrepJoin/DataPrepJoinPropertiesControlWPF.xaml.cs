@@ -3,7 +3,6 @@ using Selmerel.DataTransfer.Atl;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.Visualization.Nodes;
 using Selmerel.WindowsControls;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -13,6 +13,7 @@ using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.Dat
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.ReadFromFileControlsWPF;
 using Selmerel.Localization;
 using Selmerel.DataTransfer.Atl;
+using IDataObject = Selmerel.Core.IDataObject;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
 {

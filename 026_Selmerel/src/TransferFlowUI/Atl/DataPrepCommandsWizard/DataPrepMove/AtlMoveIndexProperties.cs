@@ -1,4 +1,3 @@
-using Selmerel.Parsers.Atl.TypeSystem;
 using Selmerel.Parsers.Atl;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepMove

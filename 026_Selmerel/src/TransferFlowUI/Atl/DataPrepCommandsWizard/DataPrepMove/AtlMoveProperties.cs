@@ -1,5 +1,5 @@
 using Selmerel.Parsers.Atl;
-using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.MoveCommandControlBaseWPF;
+using static Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.MoveCommandControlBaseWPF;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepMove
 {

@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl.ToolBarCommands;
-using Selmerel.TransferFlowUI.Forms.SubForms;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepScriptPanel.ToolBarCommands;

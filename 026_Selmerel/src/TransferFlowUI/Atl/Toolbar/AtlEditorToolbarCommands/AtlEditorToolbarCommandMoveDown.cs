@@ -1,6 +1,5 @@
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.Localization;
-using Selmerel.TransferFlowUI.Forms.SubForms;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlEditorToolbarCommands;

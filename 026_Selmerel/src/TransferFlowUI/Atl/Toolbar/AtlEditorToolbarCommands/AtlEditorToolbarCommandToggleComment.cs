@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.TransferFlowUI.Forms.SubForms;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlEditorToolbarCommands;

@@ -1,7 +1,6 @@
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.BaseControls.IDE.WizardCommands;
 using Selmerel.Core;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;

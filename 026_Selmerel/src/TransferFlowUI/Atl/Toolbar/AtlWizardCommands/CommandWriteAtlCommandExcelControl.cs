@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

@@ -2,7 +2,6 @@ using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.Parsers.Aql;
 using Selmerel.RulesEngine;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

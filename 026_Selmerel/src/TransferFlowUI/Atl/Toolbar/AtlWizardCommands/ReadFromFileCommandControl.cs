@@ -1,6 +1,5 @@
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.BaseControls.IDE.WizardCommands;
 using Selmerel.Core;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;

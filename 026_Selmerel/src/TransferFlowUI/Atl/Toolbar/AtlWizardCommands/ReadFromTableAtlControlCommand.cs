@@ -1,7 +1,6 @@
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

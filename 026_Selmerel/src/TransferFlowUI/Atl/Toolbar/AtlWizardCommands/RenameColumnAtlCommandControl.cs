@@ -2,7 +2,6 @@ using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using System.Linq;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

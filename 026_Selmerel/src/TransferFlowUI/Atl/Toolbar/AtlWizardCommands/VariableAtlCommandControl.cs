@@ -4,7 +4,6 @@ using Selmerel.Core;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
-using Selmerel.BaseControls.IDE.WizardCommands;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.AtlWizardCommands;
 

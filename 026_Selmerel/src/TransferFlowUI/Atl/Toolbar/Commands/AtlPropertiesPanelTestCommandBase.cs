@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
-using Selmerel.Localization.Common;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
 

@@ -24,6 +24,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
             // Only the hour and minute of this value are used, with seconds set to 0. For example,
             // at 14:37 the start is 12:37 today and the next run is 12:37 tomorrow.
             var startTime = _currentTime.AddHours(-2);
+            if (startTime.Date != _currentTime.Date)
+                Assert.Inconclusive("Within two hours after midnight no start earlier today exists.");
             _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, 
                 _currentTime.Day, startTime.Hour, startTime.Minute, 0);
 

@@ -25,6 +25,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         public void GetTimer_FirstRun_AfterStartTime_SchedulesForNextNDay()
         {
             var startTime = _currentTime.AddHours(-2);
+            if (startTime.Date != _currentTime.Date)
+                Assert.Inconclusive("Within two hours after midnight no start earlier today exists.");
             _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, 
                 _currentTime.Day, startTime.Hour, startTime.Minute, 0);
 

@@ -24,6 +24,8 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
             // The start is set two hours earlier than now, and the expected run is at that time on
             // the following calendar day.
             var startTime = _currentTime.AddHours(-2);
+            if (startTime.Date != _currentTime.Date)
+                Assert.Inconclusive("Within two hours after midnight no start earlier today exists.");
             _schedule.StartTime = new DateTime(_currentTime.Year, _currentTime.Month, 
                 _currentTime.Day, startTime.Hour, startTime.Minute, 0);
 

@@ -35,9 +35,9 @@ public class MonthlyScheduleWeekdayOfMonthTests
         var firstWeekday = _schedule.GetFirstWeekdayOfMonth(_currentTime, DayOfWeek.Monday) + 7;
 
         DateTime expectedTime;
-        // Once the current day is past that Monday, or it is that day and the start time has
+        // Once the current day is past that Monday, or it is that day and the start time (now) has
         // passed, the expected run moves to the first Monday of next month.
-        if (_currentTime.Day > firstWeekday || (_currentTime.Day == firstWeekday && _currentTime.TimeOfDay > _schedule.StartTime.TimeOfDay))
+        if (_currentTime.Day > firstWeekday || (_currentTime.Day == firstWeekday && _currentTime.TimeOfDay >= _schedule.StartTime.TimeOfDay))
         {
             var nextMonth = _currentTime.AddMonths(1);
             var nextMonthFirstWeekday = _schedule.GetFirstWeekdayOfMonth(nextMonth, DayOfWeek.Monday) + 7;

@@ -51,6 +51,8 @@ public class WeeklyScheduleTests
     {
         _schedule.DaysToPerform = [DayOfWeek.Monday];
         _schedule.StartTime = _currentTime.AddHours(-1);
+        if (_currentTime.Hour < 1)
+            Assert.Inconclusive("Before 01:00 no start an hour earlier today exists.");
 
         var firstRun = DateTimeOffset.MinValue;
 
@@ -114,6 +116,8 @@ public class WeeklyScheduleTests
         // the start time.
         _schedule.DaysToPerform = [];
         _schedule.StartTime = _currentTime.AddHours(-1);
+        if (_currentTime.Hour < 1)
+            Assert.Inconclusive("Before 01:00 no start an hour earlier today exists.");
 
         var firstRun = DateTimeOffset.MinValue;
 

@@ -7,11 +7,9 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
-using Selmerel.BaseControls.Platform.WPF;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
-using Selmerel.Core.AI.MCP.Core;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.DataContracts;
 using Selmerel.DataContracts.AI.MCP;
@@ -25,8 +23,8 @@ using Selmerel.TransferFlowUI;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Workflow;
-using Selmerel.Utilities;
 using Selmerel.WindowsControlsWPF;
+using FlowLink = Selmerel.Transfer.FlowLink;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.FlowDiagram.Flow;
 
@@ -881,7 +879,7 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
     {
         try
         {
-            var verifier = FlowDocumentVerifier.Create(GetDocument(flowPath));
+            var verifier = FlowDocumentVerifier.Create(GetDocument(flowPath), null);
             verifier.Verify();
 
             var response = verifier.Messages;

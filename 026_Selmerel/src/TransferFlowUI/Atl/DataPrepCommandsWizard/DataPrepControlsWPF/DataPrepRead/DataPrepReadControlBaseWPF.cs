@@ -6,21 +6,17 @@ using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Parsers.Atl;
-using Selmerel.WindowsControls.FileBrowser;
 using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using WpfControls = System.Windows.Controls;
-using Selmerel.Utilities;
 using System.Collections.Generic;
-using Selmerel.Core.Interfaces;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using System;
 using Selmerel.DataModel;
-using Selmerel.FormulaEngine.Formula;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepRead

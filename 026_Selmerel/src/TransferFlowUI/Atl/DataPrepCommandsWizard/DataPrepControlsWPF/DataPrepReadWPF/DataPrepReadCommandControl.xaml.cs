@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Atl.TransferFlowUI.FlowItems.ReadFromDatabaseUI;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepRead;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.ReadFromFileControlsWPF;

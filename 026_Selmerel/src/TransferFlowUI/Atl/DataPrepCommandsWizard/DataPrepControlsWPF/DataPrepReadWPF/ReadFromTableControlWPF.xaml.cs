@@ -6,7 +6,6 @@ using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Atl.TransferFlowUI.FlowItems.ReadFromDatabaseUI;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepRead;
 using Selmerel.WindowsControls;

@@ -5,7 +5,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.UserInterface.Wpf;
 using Selmerel.Visualization;
 using WPF = Selmerel.UserInterface.Wpf.UserControls;
 

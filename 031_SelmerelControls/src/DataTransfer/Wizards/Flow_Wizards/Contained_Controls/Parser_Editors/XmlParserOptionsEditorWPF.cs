@@ -2,12 +2,8 @@ using System;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Core.Interfaces.Metadata;
 using Selmerel.BaseControls;
 using Selmerel.Transfer;
-using Selmerel.UserInterface.Wpf;
-using Selmerel.UserInterface.Wpf.UserControls;
-using Selmerel.WindowsControls.WPF;
 using Selmerel.Localization;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Parser_Editors

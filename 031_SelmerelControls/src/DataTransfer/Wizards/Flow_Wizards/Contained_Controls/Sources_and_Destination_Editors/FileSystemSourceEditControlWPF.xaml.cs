@@ -4,8 +4,6 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Core.Common;
-using Selmerel.Core.Common.Controls;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.Localization;
 using Selmerel.Transfer;

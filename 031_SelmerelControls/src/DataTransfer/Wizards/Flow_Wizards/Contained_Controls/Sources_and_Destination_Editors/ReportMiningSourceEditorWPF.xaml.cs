@@ -1,8 +1,6 @@
 using System;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
-using Selmerel.Core.Common;
-using Selmerel.Core.Common.Controls;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 

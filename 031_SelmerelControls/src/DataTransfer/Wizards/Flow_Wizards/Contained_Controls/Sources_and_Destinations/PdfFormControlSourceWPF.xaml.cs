@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
-using Selmerel.Core.Common.Controls;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 

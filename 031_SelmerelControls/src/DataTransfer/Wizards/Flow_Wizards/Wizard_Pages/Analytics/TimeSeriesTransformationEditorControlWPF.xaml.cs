@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Mapper;
 using Selmerel.WindowsControls;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

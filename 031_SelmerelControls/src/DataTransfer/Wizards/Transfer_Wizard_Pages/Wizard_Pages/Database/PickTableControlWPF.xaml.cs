@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Localization.CodeGen;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.Database
 {

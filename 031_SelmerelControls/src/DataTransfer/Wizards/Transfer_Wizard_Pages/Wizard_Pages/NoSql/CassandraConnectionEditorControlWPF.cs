@@ -1,7 +1,6 @@
 using Cassandra;
 using QuaneniaSoftware.Windows.Extensions;
 using Selmerel.BaseControls;
-using Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql.ViewModel;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.NoSql;

@@ -8,7 +8,6 @@ using Selmerel.Localization;
 using Selmerel.NoSql;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.DbMetadata;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql

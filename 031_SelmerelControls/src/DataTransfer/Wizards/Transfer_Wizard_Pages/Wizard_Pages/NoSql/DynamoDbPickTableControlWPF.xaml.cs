@@ -12,7 +12,6 @@ using Selmerel.NoSql;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.ViewModels;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql
 {

@@ -1,5 +1,4 @@
 using Selmerel.BaseControls;
-using Selmerel.Controls.Education;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

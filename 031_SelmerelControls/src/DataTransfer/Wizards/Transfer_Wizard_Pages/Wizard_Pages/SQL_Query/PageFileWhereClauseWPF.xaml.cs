@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
-using Selmerel.Controls.Education;
 using Selmerel.Core;
-using Selmerel.Encryption;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Selmerel.Core;
 using Selmerel.BaseControls;
-using Selmerel.Controls.Education;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -3,18 +3,14 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepRead;
 using Selmerel.BaseControls;
-using Selmerel.TransferControls.EtlFormat;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Selmerel.WindowsControls.FileBrowser;
-using Selmerel.WindowsControls.Utility;
 using Selmerel.RulesEngine;
 using Selmerel.Parsers.Atl;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;
 using WpfControls = System.Windows.Controls;
-using Selmerel.Utilities;
 using Selmerel.IDE;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls

@@ -5,7 +5,6 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.Core;
 using Selmerel.TransferControls.TextReport;
-using Selmerel.Utilities;
 using Selmerel.Transfer;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

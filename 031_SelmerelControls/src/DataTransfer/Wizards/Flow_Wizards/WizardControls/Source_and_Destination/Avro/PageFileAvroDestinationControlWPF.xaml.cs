@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Mapper;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
-using Selmerel.Transfer.Dataflow.Mapper;
 using System.Windows;
 using Selmerel.Transfer;
 

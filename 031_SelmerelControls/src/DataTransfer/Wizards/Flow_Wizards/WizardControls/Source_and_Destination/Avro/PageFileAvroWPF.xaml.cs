@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Transfer;
 using System.Windows;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Source_and_Destination.Avro

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataModel;
-using Selmerel.Localization.CodeGen;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

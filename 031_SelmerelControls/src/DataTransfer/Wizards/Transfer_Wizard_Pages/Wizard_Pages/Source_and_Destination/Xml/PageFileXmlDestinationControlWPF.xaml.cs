@@ -10,8 +10,6 @@ using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using Selmerel.Controls.DataTransfer.UserInterface.Common;
-using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Transfer_Wizard_Pages.Wizard_Pages.Xml;
 using static Selmerel.Localization.Localizable;
 using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 using BaseDataFlowItemFileEditorControlWPF = Selmerel.BaseControls.BaseDataFlowItemFileEditorControlWPF;
