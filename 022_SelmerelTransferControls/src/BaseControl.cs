@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using Selmerel.BaseControls;
 
 namespace Selmerel.TransferControls
 {

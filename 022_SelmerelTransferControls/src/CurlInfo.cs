@@ -11,7 +11,7 @@ public class CurlInfo
 
     public ISupportsPreviewRawData ItemData { get; set; }
 
-    public CurlInfo(RawTextInfo rawInfo, ISupportsPreviewRawData itemData, QuoteType quotetype = QuoteType.SingleQuote)
+    public CurlInfo(RawTextInfo rawInfo, ISupportsPreviewRawData itemData, QuoteType quotetype = QuoteType.Single)
     {
         RawInfo = rawInfo;
 

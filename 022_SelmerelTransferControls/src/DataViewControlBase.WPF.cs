@@ -628,7 +628,7 @@ namespace Selmerel.TransferControls
                 var t = new TraceItem()
                 {
                     Message = errorInfo.Message,
-                    Severity = TraceSeverity.Information,
+                    Severity = TraceSeverity.Info,
                     ErrorInfo = errorInfo,
                 };
 

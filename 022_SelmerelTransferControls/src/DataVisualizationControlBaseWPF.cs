@@ -414,7 +414,7 @@ public class DataVisualizationControlBaseWPF : VisualizationControlBaseWPF, INot
         }
         else
         {
-            var ti = new TraceItem { Message = errorInfo.Message, Severity = TraceSeverity.Information, ErrorInfo = errorInfo };
+            var ti = new TraceItem { Message = errorInfo.Message, Severity = TraceSeverity.Info, ErrorInfo = errorInfo };
             dataViewLogControl1.AddLine(errorInfo.Message, TraceSeverity.Error, true, ti, true);
 
         }

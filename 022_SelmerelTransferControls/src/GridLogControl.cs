@@ -310,7 +310,7 @@ namespace Selmerel.TransferControls
             {
                 // Any failure while writing is reported to the output window as a notification
                 // rather than thrown out of the timer tick.
-                IdeManager.Instance.OutputWindow.Add(Localizable.Strings.LogsGrid, ex.Message, TraceSeverity.Notification);
+                IdeManager.Instance.OutputWindow.Add(Localizable.Strings.LogsGrid, ex.Message, TraceSeverity.Notice);
             }
         }
 
@@ -595,7 +595,7 @@ namespace Selmerel.TransferControls
         /// Only enqueues; the row appears on a later timer tick on the UI thread. atBottom chooses
         /// the end of the grid the line goes to, and liveFeed reverses a bottom batch.
         /// </summary>
-        public void AddLine(string message, TraceSeverity severity = TraceSeverity.Notification, bool atBottom = true, TraceItem item = null, bool liveFeed = true)
+        public void AddLine(string message, TraceSeverity severity = TraceSeverity.Notice, bool atBottom = true, TraceItem item = null, bool liveFeed = true)
         {
             if (!base.IsDisposed)
             {

@@ -414,7 +414,7 @@ public class SeverityToBrushConverter : IValueConverter
                     return Brushes.Red;
                 case TraceSeverity.Warning:
                     return Brushes.DarkOrange;
-                case TraceSeverity.Information:
+                case TraceSeverity.Info:
                     return Brushes.Blue;
             }
         }

@@ -22,6 +22,6 @@ namespace Selmerel.TransferControls
             MenuImage = ToolbarImage = IconManager.GetImage(Localizable.Images.Transfer16);
         }
 
-        public ProfileViewer Viewer { get; set; }
+        public ProfileViewerWPF Viewer { get; set; }
     }
 }

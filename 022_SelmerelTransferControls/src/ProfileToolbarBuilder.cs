@@ -21,12 +21,12 @@ namespace Selmerel.TransferControls
             BarManager = barManager;
         }
 
-        public ProfileToolbarBuilder(ProfileViewer viewer, BarManager barManager):this(barManager)
+        public ProfileToolbarBuilder(ProfileViewerWPF viewer, BarManager barManager):this(barManager)
         {
             Viewer = viewer;
         }
 
-        public ProfileViewer Viewer { get; set; }
+        public ProfileViewerWPF Viewer { get; set; }
         public BarManager BarManager { get; set; }
 
         /// <summary>

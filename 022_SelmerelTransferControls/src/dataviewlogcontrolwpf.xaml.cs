@@ -110,7 +110,7 @@ public partial class DataViewLogControlWPF : BaseUserControlWPF
         GridLogControl.Clear();
     }
 
-    public void AddLine(string message, TraceSeverity severity = TraceSeverity.Information,
+    public void AddLine(string message, TraceSeverity severity = TraceSeverity.Info,
         bool atBottom = true, TraceItem item = null, bool liveFeed = true)
     {
         GridLogControl.AddLine(message, severity, atBottom, item, liveFeed);

@@ -361,22 +361,22 @@ namespace Selmerel.WindowsControls
                     ((OAuthImplicitSecurityControlWPF)apiSecurityBaseControl).SetSecurity(AuthList);
                     break;
 
-                case OAuthFlowObjectType.Password:
+                case OAuthFlowObjectType.password:
                     apiSecurityBaseControl = new OAuthPasswordCredentialsSecurityControlWPF(restApiAuthFlows, restApiSecurity);
                     ((OAuthPasswordCredentialsSecurityControlWPF)apiSecurityBaseControl).SetSecurity(AuthList);
                     break;
 
-                case OAuthFlowObjectType.AuthorizationCode:
+                case OAuthFlowObjectType.authorization_code:
                     apiSecurityBaseControl = new OAuthAuthorizationCodeSecurityControlWPF(restApiAuthFlows, restApiSecurity);
                     ((OAuthAuthorizationCodeSecurityControlWPF)apiSecurityBaseControl).SetSecurity(AuthList);
                     break;
                 
-                case OAuthFlowObjectType.ClientCredentials:
+                case OAuthFlowObjectType.client_credentials:
                     apiSecurityBaseControl = new OAuthClientCredentialsSecurityControlWPF(restApiAuthFlows, restApiSecurity);
                     ((OAuthClientCredentialsSecurityControlWPF)apiSecurityBaseControl).SetSecurity(AuthList);
                     break;
 
-                case OAuthFlowObjectType.AuthorizationCodePKCE:
+                case OAuthFlowObjectType.authorization_code_PKCE:
                     apiSecurityBaseControl = new OAuthAuthorizationCodePKCESecurityControlWPF(restApiAuthFlows, restApiSecurity);
                     ((OAuthAuthorizationCodePKCESecurityControlWPF)apiSecurityBaseControl).SetSecurity(AuthList);
                     break;
@@ -433,10 +433,10 @@ namespace Selmerel.WindowsControls
             var result = new List<OAuthFlowObject>
             {
                 new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.Implicit, OAuthFlowObjectTypeString = string.Empty },
-                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.AuthorizationCode, OAuthFlowObjectTypeString = string.Empty },
-                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.AuthorizationCodePKCE, OAuthFlowObjectTypeString = string.Empty },
-                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.Password, OAuthFlowObjectTypeString = string.Empty },
-                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.ClientCredentials, OAuthFlowObjectTypeString = string.Empty },
+                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.authorization_code, OAuthFlowObjectTypeString = string.Empty },
+                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.authorization_code_PKCE, OAuthFlowObjectTypeString = string.Empty },
+                new OAuthFlowObject { AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.password, OAuthFlowObjectTypeString = string.Empty },
+                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.client_credentials, OAuthFlowObjectTypeString = string.Empty },
             };
 
             return result;

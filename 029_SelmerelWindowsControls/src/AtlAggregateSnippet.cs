@@ -15,16 +15,15 @@ namespace Selmerel.WindowsControls
         {
             SnippetName = Localizable.Commands.AtlAggregateDataset;
             SnippetCommand = new AtlAggregate(
-                selectedAggregateFunctionsOnColumns:new AtlSelectedAggregateFunctionsOnColumns(
+                columns:new AtlSelectedAggregateFunctionsOnColumns(
                     new[]
                     {
                         new AtlAggregateFunctionOnExpression(
-                            function:AggregateMapFunctionType.None,
+                            functionType:AggregateMapFunctionType.None,
                             expression:AddExpression(Localizable.Strings.Expression),
-                            column: AddColumn()
+                            destinationColumn: AddColumn()
                         )
-                    }),
-                groupingKey:default);
+                    }));
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Selmerel.WindowsControls
         protected AtlSelectedExpressions AddSelectedExpressions(string columnName)
         {
             return new AtlSelectedExpressions(
-                source: new[]
+                expressions: new[]
                 {
                     AddExpression(
                         columnName: columnName
@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
         protected AeIdentifier AddIdentifier(string columnName)
         {
             return new AeIdentifier(
-                id: AddSnippetDeclarationToken(
+                token: AddSnippetDeclarationToken(
                     tokenValue: columnName
                 ));
         }
@@ -104,7 +104,7 @@ namespace Selmerel.WindowsControls
         {
             return new AeConstant(
                 value: AddSnippetDeclarationToken(tokenValue: constantName),
-                dataType: DataType.String
+                type: DataType.String
             );
         }
 
@@ -136,7 +136,7 @@ namespace Selmerel.WindowsControls
         {
             SnippetName = Localizable.Commands.AtlAddField;
             SnippetCommand = new AtlAddColumn(
-                additionalColumns: AddColumn());
+                column: AddColumn());
         }
     }
 }

@@ -13,9 +13,9 @@ namespace Selmerel.WindowsControls
             // Two source columns, a delimiter placeholder and a target column name, all editable
             // fields.
             SnippetCommand = new AtlConcatenateColumns(
-                columnsToConcatenate: new[] { AddColumn("ColumnName1"), AddColumn("ColumnName2") },
+                columns: new[] { AddColumn("ColumnName1"), AddColumn("ColumnName2") },
                 delimiter: AddConstant(Localizable.Strings.Delimiter),
-                newColumn: AddColumn("NewColumnName"));
+                destinationColumn: AddColumn("NewColumnName"));
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Selmerel.WindowsControls
         {
             var atlRead = GetSource(sourceType);
             var atlSelectedKeys = GetJoinKeys(
-                leftKeyName: Localizable.Strings.LeftJoinKey,
-                rightKeyName: Localizable.Strings.RightJoinKey);
+                columnIdentifier1: Localizable.Strings.LeftJoinKey,
+                columnIdentifier2: Localizable.Strings.RightJoinKey);
             return new AtlJoin(atlRead, atlSelectedKeys, AtlJoinType.Inner);
         }
     }
@@ -35,7 +35,7 @@ namespace Selmerel.WindowsControls
         public AtlJoinSourceSnippet()
         {
             SnippetName = Localizable.Commands.AtlJoinSources;
-            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.Transformation);
+            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.SharedSource);
         }
     }
 
@@ -62,7 +62,7 @@ namespace Selmerel.WindowsControls
         public AtlJoinTableSnippet()
         {
             SnippetName = Localizable.Commands.AtlJoinTables;
-            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.Database);
+            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.Table);
         }
     }
 
@@ -71,7 +71,7 @@ namespace Selmerel.WindowsControls
         public AtlJoinAqlQuerySnippet()
         {
             SnippetName = Localizable.Commands.AtlJoinTablesAql;
-            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.AqlQuery);
+            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.Aql);
             // Added after the command is built, so this query placeholder is declared but is not a
             // field in the generated code.
             AddSnippetDeclarationToken(tokenValue: Localizable.Strings.AqlQuery);
@@ -83,7 +83,7 @@ namespace Selmerel.WindowsControls
         public AtlJoinSqlQuerySnippet()
         {
             SnippetName = Localizable.Commands.AtlJoinTablesSql;
-            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.SqlQuery);
+            SnippetCommand = GetAtlJoinInstance(sourceType: AtlSourceType.Sql);
             // As with the AQL variant, this declaration is added after the command has been built.
             AddSnippetDeclarationToken(tokenValue: Localizable.Strings.StringLiteralSqlQuery);
         }

@@ -78,7 +78,7 @@ namespace Selmerel.WindowsControls
         public AtlLookupSourceSnippet()
         {
             SnippetName = Localizable.Commands.AtlLookUpSource;
-            SnippetCommand = GetAtlLookupInstance(AtlSourceType.SharedAction);
+            SnippetCommand = GetAtlLookupInstance(AtlSourceType.SharedSource);
         }
     }
 

@@ -27,8 +27,8 @@ namespace Selmerel.WindowsControls
 
             // The schema and table are separate identifiers, so each one gets its own placeholder.
             var tableInfo = new AtlTableInfo(
-                schemaName: AddIdentifier(Localizable.Strings.Schema1),
-                tableName: AddIdentifier(Localizable.Strings.TableName));
+                schema: AddIdentifier(Localizable.Strings.Schema1),
+                name: AddIdentifier(Localizable.Strings.TableName));
 
             SnippetCommand = new AtlReadFromTable(identifier, tableInfo);
         }
@@ -42,7 +42,7 @@ namespace Selmerel.WindowsControls
             // The query object starts empty, and the query text comes from the declaration token
             // registered below.
             SnippetCommand = new AtlReadFromQuery(
-                identifier: AddIdentifier(Localizable.Strings.SharedConnectionName),
+                connection: AddIdentifier(Localizable.Strings.SharedConnectionName),
                 query: new AtlAqlQuery());
             AddCodeSnippetDeclarationsExplicit();
         }
@@ -60,7 +60,7 @@ namespace Selmerel.WindowsControls
         {
             SnippetName = Localizable.Commands.AtlReadFromSqlQuery;
             SnippetCommand = new AtlReadFromQuery(
-                identifier: AddIdentifier(Localizable.Strings.SharedConnectionName),
+                connection: AddIdentifier(Localizable.Strings.SharedConnectionName),
                 query: new AtlSqlQuery());
             AddCodeSnippetDeclarationsExplicit();
         }
@@ -98,7 +98,7 @@ namespace Selmerel.WindowsControls
             // The file path is an expression placeholder rather than an identifier, so a string
             // literal can be typed in.
             SnippetCommand = new AtlReadFromFile(new AtlDelimitedFileInfo(
-                filePath: AddExpression(Localizable.Strings.StringLiteralFilePath))
+                path: AddExpression(Localizable.Strings.StringLiteralFilePath))
             );
         }
     }

@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
             // old and the new column names.
             if(SnippetCommand is AtlRenameColumn AtlRename)
             {
-                AtlRename.newColumnName = AddColumn(name: "NewColumnName").Name;
+                AtlRename.newColumnName = AddColumn(columnName: "NewColumnName").Name;
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Selmerel.WindowsControls
                     var file = new AtlReadFromFile(new AtlDelimitedFileInfo(
                         new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath)))) { IsEmbedded = true };
                     return file;
-                case AtlSourceType.SharedAction:
+                case AtlSourceType.SharedSource:
                     var sharedAction =
                         new AtlReadFromSource(AddIdentifier(Localizable.Strings.SharedSourceName), null) { IsEmbedded = true };
                     return sharedAction;
@@ -30,17 +30,17 @@ namespace Selmerel.WindowsControls
                     var connection = AddIdentifier(Localizable.Strings.SharedConnectionName);
                     // This uses the Schema string rather than the Schema1 string used by the
                     // standalone table-read snippet.
-                    var schema = new AtlTableInfo(schemaName: AddIdentifier(Localizable.Strings.Schema),
-                        tableName: AddIdentifier(Localizable.Strings.TableName));
-                    var table = new AtlReadFromTable(identifier: connection,
-                        tableInfo: schema) { IsEmbedded = true };
+                    var schema = new AtlTableInfo(schema: AddIdentifier(Localizable.Strings.Schema),
+                        name: AddIdentifier(Localizable.Strings.TableName));
+                    var table = new AtlReadFromTable(connection: connection,
+                        table: schema) { IsEmbedded = true };
                     return table;
                 case AtlSourceType.Aql:
-                    var aql = new AtlReadFromQuery(identifier: AddIdentifier(Localizable.Strings.SharedConnectionName),
+                    var aql = new AtlReadFromQuery(connection: AddIdentifier(Localizable.Strings.SharedConnectionName),
                         query: new AtlAqlQuery()) { IsEmbedded = true };
                     return aql;
                 case AtlSourceType.Sql:
-                    var sql = new AtlReadFromQuery(identifier: AddIdentifier(Localizable.Strings.SharedConnectionName),
+                    var sql = new AtlReadFromQuery(connection: AddIdentifier(Localizable.Strings.SharedConnectionName),
                         query: new AtlSqlQuery()) { IsEmbedded = true };
                     return sql;
                 default:

@@ -50,7 +50,7 @@ namespace Selmerel.WindowsControls
         public AtlUnionSourceSnippet()
         {
             SnippetName = Localizable.Commands.AtlUnionSources;
-            SnippetCommand = GetAtlUnionInstance(AtlSourceType.SharedAction);
+            SnippetCommand = GetAtlUnionInstance(AtlSourceType.SharedSource);
         }
     }
 

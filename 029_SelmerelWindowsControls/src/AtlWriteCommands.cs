@@ -30,8 +30,7 @@ namespace Selmerel.WindowsControls
             SnippetName = Localizable.Commands.AtlWriteToExcel;
             // The file info is set after construction through the property. The delimited and log
             // snippets follow the same shape with their own file info types.
-            var file = new AtlWriteToExcel();
-            file.FileInfo = new AtlExcelFileInfo(new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath)));
+            var file = new AtlWriteToExcel { FileInfo = new AtlExcelFileInfo(new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath))) };
             SnippetCommand = file;
         }
     }
@@ -47,8 +46,7 @@ namespace Selmerel.WindowsControls
         public AtlWriteToDelimitedSnippet()
         {
             SnippetName = Localizable.Commands.AtlWriteToDelimited;
-            var file = new AtlWriteToDelimited();
-            file.FileInfo = new AtlDelimitedFileInfo(new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath)));
+            var file = new AtlWriteToDelimited { FileInfo = new AtlDelimitedFileInfo(new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath))) };
             SnippetCommand = file;
         }
     }
@@ -64,10 +62,9 @@ namespace Selmerel.WindowsControls
         public AtlWriteToRecordLevelLogSnippet()
         {
             SnippetName = Localizable.Commands.AtlWriteToLog;
-            var file = new AtlWriteToRecordLevelLog();
             // The record-level log uses its own file info type but the same file path placeholder.
-            file.FileInfo = new AtlRecordLevelLogFileInfo(
-                new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath)));
+            var file = new AtlWriteToRecordLevelLog { FileInfo = new AtlRecordLevelLogFileInfo(
+                new AtlExpression(AddConstant(Localizable.Strings.StringLiteralFilePath))) };
             SnippetCommand = file;
         }
     }

@@ -10,6 +10,6 @@ public class AuroraMySqlConnectionControlWPF : MySqlConnectionControlWPF
   public AuroraMySqlConnectionControlWPF()
     : base()
   {
-    ProviderType = DataProviderType.AuroraMySql;
+    ProviderType = DataProviderType.AuroraMySQL;
   }
 }

@@ -9,7 +9,6 @@ using System.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using static Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.WindowsControls;
 

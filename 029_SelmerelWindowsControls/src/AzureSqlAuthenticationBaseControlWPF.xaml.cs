@@ -10,7 +10,6 @@ using Selmerel.Database;
 using Selmerel.Localization;
 using Selmerel.UserInterface;
 using Microsoft.Identity.Client;
-using static Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.WindowsControls
 {

@@ -54,7 +54,7 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, Selmerel
 
 	public AzureSqlConnectionControlWPF()
 	{
-		ProviderType = DataProviderType.AzureSqlServer;
+		ProviderType = DataProviderType.AzureSql;
 		InitializeComponent();
 		FillAuthenticationComboBox();
 		baseConnectionControl.panelUser.Visibility = Visibility.Collapsed;

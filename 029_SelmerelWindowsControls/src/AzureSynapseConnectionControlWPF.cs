@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls
         public AzureSynapseConnectionControlWPF()
         {
             InitializeComponent();
-            azureSqlConnection.ProviderType = DataProviderType.AzureSynapseProvider;
+            azureSqlConnection.ProviderType = DataProviderType.AzureSynapse;
             buttonStaging.Click += buttonStaging_Click;
         }
 

@@ -31,7 +31,7 @@ namespace Selmerel.WindowsControls
             // setting IsChecked in RefreshView does not.
             checkBoxWinAuth.Click += new RoutedEventHandler(checkBoxWinAuth_CheckedChanged);
             filePickerForTNSFilePath.FileTypes = new FileType[] { FileType.Ora };
-            filePickerForTNSFilePath.FileUsage = FileUsage.Unspecified;
+            filePickerForTNSFilePath.FileUsage = FileUsage.Undefined;
             filePickerForTNSFilePath.IsDirectory = false;
             filePickerForTNSFilePath.AllowFileEdit = true;
             filePickerForTNSFilePath.AllowSkinning = true;

@@ -93,7 +93,7 @@ public partial class CloudActionProcessorControlWPF : BaseWindowWpf
 
 			// A cut source is deleted only after the paste reports success. For a directory this
 			// is always true, even when files inside it were skipped.
-			if (result && item?.fsAction == CloudFileActions.CUT)
+			if (result && item?.fsAction == CloudFileActions.Cut)
 				await CloudPath.DeleteAsync(CloudPath.Join(item.Directory, item.FSItem.Name), fileBrowserHandler.FileContext, item.FSItem);
 		}
 	}

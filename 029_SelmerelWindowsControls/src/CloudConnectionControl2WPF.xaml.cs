@@ -4,6 +4,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Localization;
 using Selmerel.MultitenantLandlordService;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControlsWPF;
 using ICloudControl = Selmerel.WindowsControlsWPF.ICloudControl;

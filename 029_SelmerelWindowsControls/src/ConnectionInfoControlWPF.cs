@@ -267,10 +267,10 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.PostgreSql:
                     _CurrentDbConnectionControl = new PostgreSqlConnectionControlWPF();
                     break;
-                case DataProviderType.Odbc:
+                case DataProviderType.ODBC:
                     _CurrentDbConnectionControl = new OdbcConnectionControlWPF();
                     break;
-                case DataProviderType.OleDb:
+                case DataProviderType.Oledb:
                     _CurrentDbConnectionControl = new OleDbConnectionControlWPF();
                     break;
                 case DataProviderType.OleDbCustom:
@@ -291,14 +291,14 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.Teradata:
                     _CurrentDbConnectionControl = new TeradataConnectionControlWPF();
                     break;
-                case DataProviderType.DynamicCRM:
+                case DataProviderType.DynamicsCrm:
                     _CurrentDbConnectionControl = new DynamicsCrmConnectionControlWPF();
                     break;
-                case DataProviderType.SqlCe35:
-                    _CurrentDbConnectionControl = new SqlCeConnectionControlWPF() { ProviderType = DataProviderType.SqlCe35 };
+                case DataProviderType.SqlServerCe:
+                    _CurrentDbConnectionControl = new SqlCeConnectionControlWPF() { ProviderType = DataProviderType.SqlServerCe };
                     break;
-                case DataProviderType.SqlCe40:
-                    _CurrentDbConnectionControl = new SqlCeConnectionControlWPF() { ProviderType = DataProviderType.SqlCe40 };
+                case DataProviderType.SqlServerCe4:
+                    _CurrentDbConnectionControl = new SqlCeConnectionControlWPF() { ProviderType = DataProviderType.SqlServerCe4 };
                     break;
                 case DataProviderType.Sqlite:
                     _CurrentDbConnectionControl = new SqliteConnectionControlWPF(FileContextProvider)
@@ -312,10 +312,10 @@ namespace Selmerel.WindowsControls
                         ProviderType = DataProviderType.SelmerelDataModel
                     };
                     break;
-                case DataProviderType.Sap:
+                case DataProviderType.SAP:
                     _CurrentDbConnectionControl = new SapConnectionControlWPF()
                     {
-                        ProviderType = DataProviderType.Sap
+                        ProviderType = DataProviderType.SAP
                     };
                     break;
                 case DataProviderType.Tableau:
@@ -334,10 +334,10 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.SapHana:
                     _CurrentDbConnectionControl = new SapHanaConnectionControlWPF();
                     break;
-                case DataProviderType.SQLAnywhere:
+                case DataProviderType.SapSqlAnywhere:
                     _CurrentDbConnectionControl = new SQLAnywhereConnectionControlWPF();
                     break;
-                case DataProviderType.MariaDB:
+                case DataProviderType.MariaDb:
                     _CurrentDbConnectionControl = new MariaDbConnectionControlWPF();
                     break;
                 case DataProviderType.OData:
@@ -353,7 +353,7 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.Vertica:
                     _CurrentDbConnectionControl = new VerticaConnectionControlWPF();
                     break;
-                case DataProviderType.AuroraMySql:
+                case DataProviderType.AuroraMySQL:
                     _CurrentDbConnectionControl = new AuroraMySqlConnectionControlWPF();
                     break;
                 case DataProviderType.AuroraPostgreSql:
@@ -365,7 +365,7 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.AzureSynapse:
                     _CurrentDbConnectionControl = new AzureSynapseConnectionControlWPF();
                     break;
-                case DataProviderType.GoogleBigquery:
+                case DataProviderType.GoogleBigQuery:
                     _CurrentDbConnectionControl = new GoogleBigQueryConnectionControlWPF();
                     break;
                 default:

@@ -125,7 +125,7 @@ namespace Selmerel.WindowsControls
 		/// Depth-first search returning the first match, which may be deep in the first child
 		/// rather than nearer in a later one.
 		/// </summary>
-		public static T FindVisualChild<T>(DependencyObject parent) where T : DependencyObject
+		public static T FindVisualChild<T>(this DependencyObject parent) where T : DependencyObject
 		{
 			for (var i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
 			{

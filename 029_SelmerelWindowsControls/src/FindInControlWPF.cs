@@ -150,7 +150,7 @@ namespace Selmerel.WindowsControls
         /// <returns></returns>
         protected bool IsMatch(string valueStr)
         {
-            if (Options.SearchType == FindReplaceSearchType.TextSearch)
+            if (Options.SearchType == FindReplaceSearchType.Normal)
             {
                 int index = valueStr.IndexOf(Options.FindText, Options.MatchCase ? JaldaLinContext.Comparers.CaseSensitiveStringComparison : JaldaLinContext.Comparers.CaseInsensitiveStringComparison);
 

@@ -9,7 +9,6 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using Selmerel.Parser;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
-using QuaneniaSoftware.Text.Searching;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Localization;

@@ -159,7 +159,7 @@ public partial class OAuth1SecurityControlWPF
 		if (oAuthInfo is { ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth1 })
 		{
 			OAuthInfo = oAuthInfo;
-			OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.OAuth2ClientCredential;
+			OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.client_credentials;
 			textBoxAccessTokenUrl.Text = OAuthInfo.AccesTokenUrl;
 			textBoxClientId.Text = OAuthInfo.ClientId;
 			textBoxClientSecret.Password = OAuthInfo.ClientSecret.Value;

@@ -24,7 +24,7 @@ public partial class OAuthAuthorizationCodePKCESecurityControlWPF
 		root.Children.Add(OAuthAuthorizationCodeSecurityControlWpf);
 		OAuthInfo = OAuthAuthorizationCodeSecurityControlWpf.OAuthInfo;
 		// Marks the shared settings as PKCE and hides the client secret.
-		OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.OAuth2AuthorizationCodePKCE;
+		OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code_PKCE;
 		OAuthAuthorizationCodeSecurityControlWpf.HideClientSecret();
 	}
 
@@ -35,7 +35,7 @@ public partial class OAuthAuthorizationCodePKCESecurityControlWPF
 
 	protected  OAuthFlowObjectType GetOAuthFlowObjectType()
 	{
-		return OAuthFlowObjectType.OAuth2AuthorizationCodePKCE;
+		return OAuthFlowObjectType.authorization_code_PKCE;
 	}
 
 	/// <summary>
@@ -48,7 +48,7 @@ public partial class OAuthAuthorizationCodePKCESecurityControlWPF
 		// allowed characters.
 		OAuthInfo.CodeVerifier = RandomString(128);
 		OAuthInfo.CodeChallenge = OAuthInfo.CodeVerifier.ToSha256();
-		OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.OAuth2AuthorizationCodePKCE;
+		OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code_PKCE;
 	}
 
 	public static string RandomString(int length)
@@ -72,7 +72,7 @@ public partial class OAuthAuthorizationCodePKCESecurityControlWPF
 	/// </summary>
 	public void SetSecurity(OAuthTokenParam oAuth2Info)
 	{
-		if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.OAuth2AuthorizationCode, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth2 })
+		if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.authorization_code, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth2 })
 		{
 			// The inner panel keeps its own OAuthInfo reference, so after this it and this control
 			// may hold different instances.
@@ -91,7 +91,7 @@ public partial class OAuthAuthorizationCodePKCESecurityControlWPF
 
 			OAuthAuthorizationCodeSecurityControlWpf.expiresIn.Content = GetExpiryDate();
 			OAuthAuthorizationCodeSecurityControlWpf.SetTokenVisibility(OAuthInfo.Token);
-			OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.OAuth2AuthorizationCode;
+			OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code;
 		}
 
 	}

@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
             textBoxAccessTokenUrl.Text = oAuthFlow.TokenUrl ?? string.Empty;
             SchemeType = restApiSecurity.Type;
             OAuthInfo.ApiSecuritySchemeType = SchemeType;
-            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.AuthorizationCode;   
+            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code;   
         }
 
         public OAuthAuthorizationCodeSecurityControlWPF()
@@ -331,7 +331,7 @@ namespace Selmerel.WindowsControls
                 State = state,
                 IgnoreCertificateErrors = ignoreCert,
                 CallbackUrl = callbackUrl ?? "http://localhost:8050/",
-                oAuthFlowObjectType = OAuthFlowObjectType.AuthorizationCode,
+                oAuthFlowObjectType = OAuthFlowObjectType.authorization_code,
                 ResponseType = responseType,
                 OAuth2AdditionalParams = OAuthInfo.OAuth2AdditionalParams
             };
@@ -354,8 +354,8 @@ namespace Selmerel.WindowsControls
             {
                 // With the default browser, only the two authorization-code flow types proceed.
                 // Other flow types do nothing on this path.
-                if (OAuthInfo.oAuthFlowObjectType == Selmerel.Core.OAuthFlowObjectType.AuthorizationCode
-                    || OAuthInfo.oAuthFlowObjectType == Selmerel.Core.OAuthFlowObjectType.AuthorizationCodeWithPKCE)
+                if (OAuthInfo.oAuthFlowObjectType == Selmerel.Core.OAuthFlowObjectType.authorization_code
+                    || OAuthInfo.oAuthFlowObjectType == Selmerel.Core.OAuthFlowObjectType.authorization_code_PKCE)
                 {
                     DefaultBrowserGetOAuth2Token();
                     return;
@@ -731,7 +731,7 @@ namespace Selmerel.WindowsControls
             SetTokenVisibility(OAuthInfo.Token);
         }
 
-        protected virtual OAuthFlowObjectType GetOAuthFlowObjectType() => OAuthFlowObjectType.AuthorizationCode;
+        protected virtual OAuthFlowObjectType GetOAuthFlowObjectType() => OAuthFlowObjectType.authorization_code;
 
         public void HideClientSecret()
         {

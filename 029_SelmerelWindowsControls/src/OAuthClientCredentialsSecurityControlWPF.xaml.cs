@@ -28,7 +28,7 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
         textBoxAccessTokenUrl.Text = oAuthFlow.TokenUrl ?? string.Empty;
         SchemeType = restApiSecurity.Type;
         OAuthInfo.ApiSecuritySchemeType = SchemeType;
-        OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.ClientCredentials;
+        OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.client_credentials;
     }
 
     public OAuthClientCredentialsSecurityControlWPF()
@@ -143,7 +143,7 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
             CallbackUrl = callback ?? "http://localhost:8050/",
             OAuth2AdditionalParams = OAuthInfo.OAuth2AdditionalParams,
             ClientSecret = { Value = textBoxClientSecret.Password },
-            oAuthFlowObjectType = OAuthFlowObjectType.ClientCredentials
+            oAuthFlowObjectType = OAuthFlowObjectType.client_credentials
         };
 
         // Runs synchronously on the UI thread; the window does not respond until the token call
@@ -180,7 +180,7 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
     public void SetSecurity(OAuthTokenParam oAuth2Info)
     {
         // Any other flow or scheme is ignored, and the form keeps its current values.
-        if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.ClientCredentials && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2ClientCredential)
+        if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.client_credentials && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2ClientCredential)
         {
             OAuthInfo = oAuth2Info;
 
@@ -197,7 +197,7 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
             expiresIn.Content = GetExpiryDate();
             SetTokenVisibility(OAuthInfo.Token);
             // Written back again even though the guard has already checked it.
-            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.ClientCredentials;
+            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.client_credentials;
         }
     }
 

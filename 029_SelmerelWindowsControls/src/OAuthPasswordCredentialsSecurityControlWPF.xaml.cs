@@ -26,7 +26,7 @@ public partial class OAuthPasswordCredentialsSecurityControlWPF : ApiSecurityBas
         this.textBoxAccessTokenUrl.Text = oAuthFlow.TokenUrl ?? string.Empty;
         this.SchemeType = restApiSecurity.Type;
         this.OAuthInfo.ApiSecuritySchemeType = SchemeType;
-        this.OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Password;
+        this.OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.password;
     }
 
     public OAuthPasswordCredentialsSecurityControlWPF()
@@ -161,7 +161,7 @@ public partial class OAuthPasswordCredentialsSecurityControlWPF : ApiSecurityBas
         {
             Name                      = SecurityName,
             ApiSecuritySchemeType     = SchemeType,
-            oAuthFlowObjectType       = OAuthFlowObjectType.Password,
+            oAuthFlowObjectType       = OAuthFlowObjectType.password,
             AccesTokenUrl             = textBoxAccessTokenUrl.Text,
             ClientId                  = textBoxClientId.Text,
             Username                  = textBoxUsername.Text,
@@ -211,10 +211,10 @@ public partial class OAuthPasswordCredentialsSecurityControlWPF : ApiSecurityBas
     {
         // Any other flow or scheme is ignored and leaves the current OAuthInfo and fields as they
         // are.
-        if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.Password, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth })
+        if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.password, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth })
         {
             this.OAuthInfo = oAuth2Info;
-           this.OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Password;
+           this.OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.password;
             
             // Setting the text fires the TextChanged handlers, which write the same values back
             // into OAuthInfo and clear error marks.

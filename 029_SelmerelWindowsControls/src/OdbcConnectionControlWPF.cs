@@ -27,7 +27,7 @@ namespace Selmerel.WindowsControls
         {
             InitializeComponent();
 
-            ProviderType = DataProviderType.ODBCDataBase;
+            ProviderType = DataProviderType.ODBC;
             propertyGridDriverAttributes.propertyGrid.Height = 250;
             propertyGridDriverAttributes.propertyGrid.FontFamily = new System.Windows.Media.FontFamily("Microsoft Sans Serif");
             textBoxConnectionString.SqlEditor.Height = 200;

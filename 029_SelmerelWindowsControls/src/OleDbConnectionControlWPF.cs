@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
 
             // The OLE DB wrapper reuses the ODBC control in connection-string-only mode. This must
             // be set before Loaded, because the toolbar is built from it then.
-            this.odbcConnectionControl.ProviderType = ProviderType = DataProviderType.OLEDBDataBase;
+            this.odbcConnectionControl.ProviderType = ProviderType = DataProviderType.Oledb;
             this.odbcConnectionControl.ShowOnlyConnectionString = true;
         }
 

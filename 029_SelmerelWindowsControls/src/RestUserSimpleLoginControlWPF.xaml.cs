@@ -135,14 +135,14 @@ public abstract partial class RestUserSimpleLoginControlWPF
             comboBoxAuthentication.ItemsSource = new[]
             {
                 UserAuthenticationProvider.AzureAuthentication.GetDescription(),
-                UserAuthenticationProvider.IdPAccount.GetDescription()
+                UserAuthenticationProvider.LocalAccountAuthentication.GetDescription()
             };
         }
         else
         {
             var authProviders = new List<string>()
             {
-                UserAuthenticationProvider.SelmerelPortal.GetDescription()
+                UserAuthenticationProvider.Lorlavia.GetDescription()
             };
 
             if (JaldaLinContext.IsWindows)
@@ -189,7 +189,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
             return;
         }
 
-        if (AuthProvider == UserAuthenticationProvider.SelmerelPortal)
+        if (AuthProvider == UserAuthenticationProvider.Lorlavia)
         {
             ToggleControls(true);
             ShowCredentialsRows(true);
@@ -198,7 +198,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
         {
             ToggleControls(false);
 
-            if (AuthProvider is UserAuthenticationProvider.AzureAuthentication or UserAuthenticationProvider.IdPAccount)
+            if (AuthProvider is UserAuthenticationProvider.AzureAuthentication or UserAuthenticationProvider.LocalAccountAuthentication)
             {
                 ShowCredentialsRows(false);
                 buttonLogin.HorizontalAlignment = HorizontalAlignment.Center;
@@ -314,7 +314,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         switch (AuthProvider)
         {
-            case UserAuthenticationProvider.SelmerelPortal:
+            case UserAuthenticationProvider.Lorlavia:
                 PerformLorlaviaAuthentication();
                 break;
 
@@ -326,7 +326,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
                 PerformAzureAuthentication();
                 break;
 
-            case UserAuthenticationProvider.IdPAccount:
+            case UserAuthenticationProvider.LocalAccountAuthentication:
                 PerformLocalAccountAuthentication();
                 break;
 

@@ -12,7 +12,7 @@ namespace Selmerel.WindowsControls
         private const string _LOADING = "Loading databases...";
         protected bool _ChangingProgrammatically = false;
         private bool _Refreshing = false;
-        private DatabaseInfo _DbInfo = new DatabaseInfo { DataProvider = DataProviderType.SqlAnywhere };
+        private DatabaseInfo _DbInfo = new DatabaseInfo { DataProvider = DataProviderType.SapSqlAnywhere };
 
         public bool ShowAdditionalInfo { get; set; } = true;
 
@@ -23,7 +23,7 @@ namespace Selmerel.WindowsControls
         public SQLAnywhereConnectionControlWPF()
         {
             InitializeComponent();
-            ProviderType = DataProviderType.SqlAnywhere;
+            ProviderType = DataProviderType.SapSqlAnywhere;
             enumComboBox1.EnumType = typeof(SqlAnywhereActionEnums);
             sqlAnywhereConnectRunningdbThisComp1.Visibility = Visibility.Visible;
             sqlAnywhereConnectRunningdbAnotherComp1.Visibility = Visibility.Collapsed;

@@ -84,7 +84,7 @@ namespace Selmerel.WindowsControls
                 // the one the caller passed, so the caller does not see those edits.
                 _DbInfo = value != null ? value : new DatabaseInfo()
                 {
-                    DataProvider = DataProviderType.SqlAnywhere
+                    DataProvider = DataProviderType.SapSqlAnywhere
                 };
                 RefreshView();
             }

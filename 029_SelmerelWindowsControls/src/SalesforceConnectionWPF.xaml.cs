@@ -69,7 +69,7 @@ namespace Selmerel.WindowsControls
         {
             // The cache is only cleared while the current server reports Online; a missing server
             // list, current server or info falls through to the failure message.
-            if (JaldaLinContext.Client.Servers?.Current?.GetServerInfo()?.Status == ServerMonitoringStatus.Online)
+            if (JaldaLinContext.Client.Servers?.Current?.GetServerInfo()?.Status == ServerMonitoringStatus.Running)
             {
                 // ResetCache is raised only for the one reopen below and lowered afterwards. If
                 // CreateAndOpenConnection throws, the flag stays true and no message is shown.

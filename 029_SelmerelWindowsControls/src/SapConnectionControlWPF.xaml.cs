@@ -24,7 +24,7 @@ namespace Selmerel.WindowsControls
         public SapConnectionControlWPF()
         {
             // ProviderType is set before InitializeComponent, matching the Salesforce panel.
-            ProviderType = DataProviderType.Sap;
+            ProviderType = DataProviderType.SAP;
             InitializeComponent();
             txtHost.TextChanged += TxtHost_TextChanged;
             txtPassword.PasswordChanged += TxtPassword_TextChanged;

@@ -21,7 +21,7 @@ namespace Selmerel.WindowsControls
         {
             // Set before InitializeComponent, so the provider type is in place before any
             // XAML-built child exists.
-            ProviderType = DataProviderType.SqlCe;
+            ProviderType = DataProviderType.SqlServerCe;
             InitializeComponent();
             fileTextBoxAndButton.FilePathChanged += fileTextBoxAndButton_FilePathChanged;
             fileTextBoxAndButton.SetWidth = 290;

@@ -28,7 +28,7 @@ namespace Selmerel.WindowsControls
             // Kept in a private field, separate from the public FileContextProvider property,
             // which this constructor leaves unset.
             _FileContextProvider = context;
-            ProviderType = DataProviderType.SQLite;
+            ProviderType = DataProviderType.Sqlite;
             InitializeComponent();
             // Only a designer context whose action template is Database marks the file as a
             // source; any other context keeps the default usage.

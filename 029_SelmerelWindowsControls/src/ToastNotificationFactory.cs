@@ -12,7 +12,7 @@ namespace Selmerel.WindowsControls
             {
                 ToastNotificationType.Success => new SuccessToastNotificationControlWPF(model),
                 ToastNotificationType.Warning => new WarningToastNotificationControlWPF(model),
-                ToastNotificationType.Information => new InfoToastNotificationControlWPF(model),
+                ToastNotificationType.Info => new InfoToastNotificationControlWPF(model),
                 ToastNotificationType.Error => new ErrorToastNotificationControlWPF(model),
                 ToastNotificationType.Update => new UpdateToastNotificationControlWPF(model),
                 _ => throw new NotImplementedException(),

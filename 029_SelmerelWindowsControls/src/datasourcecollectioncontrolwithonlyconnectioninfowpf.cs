@@ -155,7 +155,7 @@ namespace Selmerel.WindowsControls
                     // Without checkForDatabase, passing verification is enough; with it, a null
                     // provider or a null table list counts as failure.
                     return !checkForDatabase ||
-                           provider?.GetTables(CurrentInstance.DatabaseInfo, TableObjectTypes.User) != null;
+                           provider?.GetTables(CurrentInstance.DatabaseInfo, TableObjectTypes.Table) != null;
                 }
                 catch (Exception ex)
                 {

@@ -8,7 +8,6 @@ using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System.Windows;
 using static Selmerel.Localization.Localizable;
-using ControlStrings = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.Controls
 {
@@ -359,12 +358,12 @@ namespace Selmerel.Controls
         {
             base.LocalizeStrings();
 
-            radioManuall.Content = ControlStrings.FormProvideTokenManually_GroupText;
-            radioBasic.Content = ControlStrings.Basic_Text;
-            lblToken.Content = ControlStrings.OauthV1CredentialEditor_label2_Text;
+            radioManuall.Content = Selmerel.Localization.Localizable.Controls.FormProvideTokenManually_GroupText;
+            radioBasic.Content = Selmerel.Localization.Localizable.Controls.Basic_Text;
+            lblToken.Content = Selmerel.Localization.Localizable.Controls.OauthV1CredentialEditor_label2_Text;
             // Both token URL labels use the same text.
-            labelTokenUrl.Content = lblTokenUrl.Content = ControlStrings.OauthV2CrednetialEditor_label5_Text;
-            lblRefresh.Content = ControlStrings.OauthV2CrednetialEditor_label4_Text;
+            labelTokenUrl.Content = lblTokenUrl.Content = Selmerel.Localization.Localizable.Controls.OauthV2CrednetialEditor_label5_Text;
+            lblRefresh.Content = Selmerel.Localization.Localizable.Controls.OauthV2CrednetialEditor_label4_Text;
         }
     }
 }

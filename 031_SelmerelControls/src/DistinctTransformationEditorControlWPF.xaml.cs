@@ -12,7 +12,6 @@ using Selmerel.RulesEngine;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.Controls;
 /// <summary>
@@ -241,13 +240,13 @@ public partial class DistinctTransformationEditorControlWPF : BaseDataFlowItemEd
     {
         base.LocalizeStrings();
 
-        checkBoxAddDuplicatePort.Content = LocalizableControls.DistinctTransformationEditorControl_checkBoxAddDuplicatePort_Text;
-        checkBoxIsCaseSensitive.Content = LocalizableControls.DistinctTransformationEditorControl_checkBoxIsCaseSensitive_Text;
-        groupBox1.Header = LocalizableControls.DistinctTransformationEditorControl_groupBox1_Text;
-        radioButtonPresorted.Content = LocalizableControls.DistinctTransformationEditorControl_radioButtonPresorted_Text;
-        radioButtonSortInput.Content = LocalizableControls.DistinctTransformationEditorControl_radioButtonSortInput_Text;
-        radioButtonUnsorted.Content = LocalizableControls.DistinctTransformationEditorControl_radioButtonUnsorted_Text;
-        label1.Content = LocalizableControls.DistinctTransformationEditorControl_label1_Text;
+        checkBoxAddDuplicatePort.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_checkBoxAddDuplicatePort_Text;
+        checkBoxIsCaseSensitive.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_checkBoxIsCaseSensitive_Text;
+        groupBox1.Header = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_groupBox1_Text;
+        radioButtonPresorted.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_radioButtonPresorted_Text;
+        radioButtonSortInput.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_radioButtonSortInput_Text;
+        radioButtonUnsorted.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_radioButtonUnsorted_Text;
+        label1.Content = Selmerel.Localization.Localizable.Controls.DistinctTransformationEditorControl_label1_Text;
     }
 
     /// <summary>

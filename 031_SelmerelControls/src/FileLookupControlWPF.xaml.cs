@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using static Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.Controls
 {
@@ -64,8 +63,8 @@ namespace Selmerel.Controls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            labelSourceType.Content = FileLookupControl_labelSourceType_Text;
-            label1.Content = Label1SepcifySource_Text;
+            labelSourceType.Content = Localizable.Controls.FileLookupControl_labelSourceType_Text;
+            label1.Content = Localizable.Controls.Label1SepcifySource_Text;
         }
     }
 }

@@ -101,7 +101,7 @@ namespace Selmerel.ServerManager
 
         private void Write(string msg)
         {
-            var item = new TraceItem(msg, TraceSeverity.Information)
+            var item = new TraceItem(msg, TraceSeverity.Info)
             {
                 TraceSessionId = SessionId,
                 ServerName = JaldaLinContext.Client.Servers.Current.Name,

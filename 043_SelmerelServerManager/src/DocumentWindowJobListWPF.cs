@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
 using Selmerel.Core;
-using Selmerel.ServerManager.Commands;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

@@ -6,7 +6,6 @@ using Selmerel.IDE;
 using System.Threading.Tasks;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using Selmerel.ServerManager.Commands;
 
 namespace Selmerel.ServerManager
 {

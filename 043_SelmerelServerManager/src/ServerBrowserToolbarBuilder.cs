@@ -5,6 +5,7 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.Commands;

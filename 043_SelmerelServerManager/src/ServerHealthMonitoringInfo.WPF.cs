@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
 using Selmerel.Localization;
-using Selmerel.ServerManager.Commands;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

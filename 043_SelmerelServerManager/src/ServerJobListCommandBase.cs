@@ -36,7 +36,7 @@ namespace Selmerel.ServerManager
 
         protected bool NotEndpointAsyncJob()
         {
-            string endpointAsyncJob = ServerJobType.EndpointAsyncJob.ToString();
+            string endpointAsyncJob = ServerJobType.EndpointRequestAsync.ToString();
 
             // Throws when no job is selected, because CurrentJobInfo is then null.
             return CurrentJobInfo.ProcessType != endpointAsyncJob;

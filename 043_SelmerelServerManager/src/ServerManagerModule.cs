@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Packaging;
-using Selmerel.ServerManager.Commands;
 using Selmerel.ServerManager.IDE_Components.Commands.Server;
 using Selmerel.ServerManager.MultitenantLandlordServerCommands;
 using Selmerel.Transfer;

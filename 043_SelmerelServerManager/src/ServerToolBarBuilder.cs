@@ -16,7 +16,6 @@ using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface;
 using ServerEventsListControlWPF = Selmerel.ServerManager.IDE_Components.ServerEvents.ServerEventsListControlWPF;
-using Selmerel.ServerManager.Commands;
 
 namespace Selmerel.ServerManager
 {

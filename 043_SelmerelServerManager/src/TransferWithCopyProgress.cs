@@ -159,14 +159,14 @@ namespace Selmerel.ServerManager
                     TraceSeverity.Fatal);
             } else {
                 logControl.AddLine(string.Format(Strings.FileP0CopiedToStagingDirectory,
-                    fileCopyProgress.FileCopy.SourceFilePath), TraceSeverity.Information);
+                    fileCopyProgress.FileCopy.SourceFilePath), TraceSeverity.Info);
             }
         }
 
         public void StartCopy(string stagingDirectory) {
             _StagingDirectory = stagingDirectory;
             logControl.AddLine(string.Format(Strings.CopyingSourceFilesToServerStagingDirectoryP0, stagingDirectory),
-                TraceSeverity.Information);
+                TraceSeverity.Info);
             CopyNext();
         }
 

@@ -4,6 +4,7 @@ using Selmerel.ServerManager.Controls;
 using Selmerel.ServerManager.Controls.Windows_Authentication;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
+using Selmerel.BaseControls;
 
 namespace Selmerel.ServerManager
 {

@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using QuaneniaSoftware.UI.WinForms.Controls.Bars;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
+using ToolBar = QuaneniaSoftware.UI.WinForms.Controls.Bars.ToolBar;
 
 namespace Selmerel.ServerManager
 {

@@ -70,6 +70,20 @@ public partial class BarCommandAddedEvent : InternalModuleLoadEvent, ITimedEvent
     [Obsolete("Only for reflection. Do not use.", true)]
     public BarCommandAddedEvent() : this(null, null) { }
 
+    public BarCommandAddedEvent(ISelmerelBarCommand command, string loadedFrom) : base(command?.FullName, loadedFrom)
+    {
+        Category = command?.Category;
+        Name = command?.Name;
+        Text = command?.Text;
+        Enabled = command?.Enabled ?? false;
+        FullName = command?.FullName;
+        StaysOpenOnClick = command?.StaysOpenOnClick ?? false;
+        ToolTipText = command?.ToolTipText;
+        ToolTipEnabled = command?.ToolTipEnabled ?? false;
+        CanCustomizeCreate = command?.CanCustomizeCreate ?? false;
+        EventSource = Selmerel.Events.EventSource.Client;
+    }
+
     /// <summary>
     /// Provides the event payload for AddCommand Events
     /// </summary>

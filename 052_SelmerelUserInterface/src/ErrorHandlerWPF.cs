@@ -61,7 +61,7 @@ namespace Selmerel.UserInterface
 
         private ImageSource GetIconForError()
         {
-            return (ImageSource)JaldaLinContext.Client.IconManager.GetImage(Localizable.Images.ErrorInfo) ?? JaldaLinContext.Client.IconManager.MissingIconImage;
+            return (ImageSource)(JaldaLinContext.Client.IconManager.GetImage(Localizable.Images.ErrorInfo) ?? JaldaLinContext.Client.IconManager.MissingIconImage);
         }
 
         protected override Size MeasureOverride(Size constraint)

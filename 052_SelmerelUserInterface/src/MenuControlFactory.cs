@@ -15,6 +15,7 @@ using Selmerel.UserInterface.WPFWrappers;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.WPFWrappers.ToolBarCommands;
+using Separator = System.Windows.Controls.Separator;
 
 namespace Selmerel.UserInterface;
 

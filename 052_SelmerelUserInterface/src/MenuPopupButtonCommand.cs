@@ -21,6 +21,7 @@ using Menu = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Menu;
 using Button = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Button;
 using Separator = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.Separator;
 using PopupButton = QuaneniaSoftware.Windows.Controls.Ribbon.Controls.PopupButton;
+using Application = System.Windows.Application;
 
 namespace Selmerel.UserInterface
 {
@@ -203,13 +204,13 @@ namespace Selmerel.UserInterface
             foreach (var shortcut in shortcuts)
             {
                 // Shortcuts are round-tripped through their string form to get a WPF gesture.
-                var gesture = shortcut.ToString().ParseKeyGesture();
+                var gesture = WPFUIHelper.ParseKeyGesture(shortcut.ToString());
 
                 _ShortcutTextTooltip ??= $"({gesture.GetDisplayStringForCulture(CultureInfo.CurrentUICulture)})";
 
                 //Prevent duplicates
                 var existing = Application.Current.MainWindow.InputBindings.OfType<KeyBinding>()
-                 .FirstOrDefault(kb => kb.Gesture.CheckIfGestureEqual(gesture));
+                 .FirstOrDefault(kb => WPFUIHelper.CheckIfGestureEqual(kb.Gesture, gesture));
 
                 if (existing != null) continue;
 

@@ -196,6 +196,7 @@ namespace Selmerel.Lorlavia
 			string uiResFile = "Selmerel.Resources.UIResources";
 			Selmerel.WindowsControls.Common.ResMgr = new MultiResourceManager(
 				 "Selmerel.Resources.FlatUIResources", uiResFile, flatUIResAssembly );
+			JaldaLinContext.Client.IconManager = new IconManagerImp();
 		}
 
 		private void DeploySystemFiles()

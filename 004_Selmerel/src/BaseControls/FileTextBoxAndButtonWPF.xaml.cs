@@ -19,7 +19,7 @@ namespace Selmerel.BaseControls
             InitializeComponent();
 
             // localize
-            FilePathLabel.Content = Controls.FileTextBoxAndButton_labelFilePath_Text;
+            FilePathLabel.Content = Selmerel.Localization.Localizable.Controls.FileTextBoxAndButton_labelFilePath_Text;
 
             // setup file types
             FilePathTextboxAndButton.FileTypes = new FileType[] { FileType.Text };

@@ -58,7 +58,7 @@ namespace Selmerel.BaseControls
 			FileTextBoxControl.HorizontalAlignment = HorizontalAlignment.Stretch;
 			FilePathGroupBox.HorizontalAlignment = HorizontalAlignment.Stretch;
 			FilePathGroupBox.Name = $"{nameof(FilePathGroupBox)}";
-			FilePathGroupBox.Header = Controls.FileTextBoxWithButtonControl_groupBoxFilePath_Text;
+			FilePathGroupBox.Header = Selmerel.Localization.Localizable.Controls.FileTextBoxWithButtonControl_groupBoxFilePath_Text;
 			// Setting these to true changes nothing, because the setters act only on false; the
 			// borders and header stay at their defaults.
 			FilePathBorderVisible = true;

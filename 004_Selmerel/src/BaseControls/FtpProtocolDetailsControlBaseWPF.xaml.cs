@@ -138,7 +138,7 @@ namespace Selmerel.BaseControls
         private void textBoxProxyPort_TextChanged(object sender, EventArgs e)
         {
             if(Suspended) return;
-            Details.ProxyPort = textBoxProxyPort.GetInteger();
+            Details.ProxyPort = int.TryParse(textBoxProxyPort.Text, out var proxyPort) ? proxyPort : 0;
         }
 
         private void textBoxProxyPassword_TextChanged(object sender, EventArgs e)

@@ -105,16 +105,16 @@ namespace Selmerel.BaseControls
             switch (account)
             {
                 case AccountType.Personal:
-                    tenant = Tenant.Consumers;
+                    tenant = Tenant.consumers;
                     break;
-                case AccountType.Work:
-                    tenant = Tenant.Organizations;
+                case AccountType.AnyOrganization:
+                    tenant = Tenant.organizations;
                     break;
-                case AccountType.WorkAndPersonals:
-                    tenant = Tenant.Common;
+                case AccountType.PersonalAndOrganizations:
+                    tenant = Tenant.common;
                     break;
                 default:
-                    tenant = Tenant.Common;
+                    tenant = Tenant.common;
                     break;
             }
 

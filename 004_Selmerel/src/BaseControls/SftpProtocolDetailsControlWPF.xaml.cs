@@ -100,7 +100,7 @@ public partial class SftpProtocolDetailsControlWPF
                 ftpAuthControl = new FTPAuthControlPrivateKeyWPF();
                 ftpAuthControl.Details = sftpProtocolDetails;
                 break;
-            case SftpAuthType.Certificate:
+            case SftpAuthType.X509Cert:
                 ftpAuthControl = new FTPAuthControlCertWPF();
                 ftpAuthControl.Details = sftpProtocolDetails;
                 break;

@@ -45,9 +45,7 @@ namespace Selmerel.BaseControls
 
         public TreeViewBaseWPF()
         {
-            // The view is loaded from a packed resource path instead of generated
-            // InitializeComponent code, so the path must match the compiled resource name.
-            this.LoadViewFromUri("/Selmerel.BaseControls;V1.0.0.0;component/base%20controls%20and%20forms/treeview%20controls/treeviewbasewpf.xaml");
+            InitializeComponent();
             MouseUp += TreeViewWPF_MouseUp;
             ContextMenuOpening += TreeViewBaseWPF_ContextMenuOpening;
             PreviewMouseLeftButtonDown += DbObjectTree_PreviewMouseLeftButtonDown;

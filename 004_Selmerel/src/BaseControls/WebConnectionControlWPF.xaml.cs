@@ -500,7 +500,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
         // The factory may return a different info object for the chosen provider. IMAP is always
         // passed here.
         OAuth2AuthenticatorInfo =
-            OAuth2AuthenticatorInfoFactory.GetAuthenticatorInfo(OAuth2AuthenticatorInfo, EmailProtocol.IMAP);
+            OAuth2AuthenticatorInfoFactory.GetAuthenticatorInfo(OAuth2AuthenticatorInfo, EmailProtocol.Imap);
 
         UpdateFormForProvider();
     }

@@ -18,12 +18,12 @@ public partial class WebViewBrowserControlWPF : WebBrowserControlBaseWPF
     public bool ShowScrollbar = true;
 
     /// <summary>
-    /// Loads the XAML through a pack path of its own rather than InitializeComponent; events are
+    /// Events are
     /// wired on Loaded because webView may not exist yet.
     /// </summary>
     public WebViewBrowserControlWPF()
     {
-        this.LoadViewFromUri("/Selmerel.BaseControls;V1.0.0.0;component/web%20connection%20dialogs/provider/webviewbrowsercontrolwpf.xaml");
+        InitializeComponent();
 
         Loaded += WebViewBrowserControlWPF_Loaded;
     }

@@ -38,7 +38,7 @@ public static class EmailConnectionMethods
     /// </summary>
     public static async Task<WebAuthentication> GetSmtpOAuth2Authorization(OAuth2AutheticatorInfoBase OAuth2AutheticatorInfo)
     {
-        var authenticator = OAuth2AuthenticatorFactory.GetAuthenticator(EmailProtocol.SMTP, OAuth2AutheticatorInfo);
+        var authenticator = OAuth2AuthenticatorFactory.GetAuthenticator(EmailProtocol.Smtp, OAuth2AutheticatorInfo);
         var dialog = new OAuth2LoginFormWPF(
             authenticator.OAuth2AutheticatorInfo.AuthorizationUri,
             authenticator.OAuth2AutheticatorInfo.RedirectUrl, true);

@@ -124,9 +124,9 @@ namespace Selmerel.WindowsControls
 	            return;
 	        }
 
-	        // The checkbox maps to two values only: Failure when checked, Always otherwise.
+	        // The checkbox maps to two values only: ErrorOnly when checked, Always otherwise.
 	        NotificationEmail.NotificationType = checkBoxNotifyOnlyOnError.IsChecked == true
-	            ? JobNotificationType.Failure
+	            ? JobNotificationType.ErrorOnly
 	            : JobNotificationType.Always;
 	    }
 
@@ -156,7 +156,7 @@ namespace Selmerel.WindowsControls
 
             if (radioButtonWhenJobEnds.IsChecked == true)
             {
-                NotificationEmail.NotificationTime = JobNotificationTime.Finish;
+                NotificationEmail.NotificationTime = JobNotificationTime.End;
             }
             else if (radioButtonWhenJobStarts.IsChecked == true)
             {
@@ -178,7 +178,7 @@ namespace Selmerel.WindowsControls
 	        // overwrite the choice.
 	        if (radioButtonDetailed.IsChecked == true)
 	        {
-	            NotificationEmail.EmailContentType = EmailContentType.Detailed;
+	            NotificationEmail.EmailContentType = EmailContentType.Detail;
             }
 	    }
 
@@ -216,11 +216,11 @@ namespace Selmerel.WindowsControls
 			// change events.
 			_Refreshing = true;
 			checkBoxEnableNotification.IsChecked = NotificationEmail.IsEnabled;
-		    checkBoxNotifyOnlyOnError.IsChecked = NotificationEmail.NotificationType == JobNotificationType.Failure;
-            radioButtonWhenJobEnds.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.Finish;
+		    checkBoxNotifyOnlyOnError.IsChecked = NotificationEmail.NotificationType == JobNotificationType.ErrorOnly;
+            radioButtonWhenJobEnds.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.End;
 		    radioButtonWhenJobStarts.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.Start;
 		    radioButtonBoth.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.Both;
-		    radioButtonDetailed.IsChecked = NotificationEmail.EmailContentType == EmailContentType.Detailed;
+		    radioButtonDetailed.IsChecked = NotificationEmail.EmailContentType == EmailContentType.Detail;
 		    radioButtonSummary.IsChecked = NotificationEmail.EmailContentType == EmailContentType.Summary;
             textBoxEmailAddresses.Text = NotificationEmail.EmailAddresses;
 
@@ -270,7 +270,7 @@ namespace Selmerel.WindowsControls
 
             foreach (var token in attachmentTokens)
 	        {
-	            AttachmentListBox.AddItem(token);
+	            AttachmentListBox.AddItem(token, false);
             }
         }
 

@@ -68,7 +68,7 @@ namespace Selmerel.WindowsControls
 			// Normal search looks for plain text; any other search type treats FindText as a
 			// regular expression.
 			var valueStr = GetObjectValue(objectToMatch);
-			if (Options.SearchType == SearchType.Normal)
+			if (Options.SearchType == FindReplaceSearchType.Normal)
 			{
 				var index = valueStr.IndexOf(Options.FindText, Options.MatchCase ? JaldaLinContext.CaseSensitiveStringComparison : JaldaLinContext.CaseInsensitiveStringComparison);
 

@@ -19,9 +19,9 @@ public class DocumentCreatedEvent : InternalModuleLoadEvent, ITimedEvent
     /// documentWindowType must not be null, because its Name becomes the event name.
     /// </summary>
     public DocumentCreatedEvent(string loadedFrom, MemberInfo documentWindowType)
-        : base(name: documentWindowType.Name, loadedFrom: loadedFrom)
+        : base(moduleName: documentWindowType.Name, loadedFrom: loadedFrom)
     {
-        EventSource = EventSource.Ux;
+        EventSource = Selmerel.Events.EventSource.Client;
     }
 
     public override IEnumerable<(string Name, string Value)> GetEventDataItems()

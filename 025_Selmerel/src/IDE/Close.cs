@@ -27,7 +27,7 @@ namespace Selmerel.IDE
         protected override void Perform()
         {
             // Closes only after the user answers Yes. Any other answer leaves the document open.
-            if (InfoBoxWPF.ShowWarningYesNo(LocMessages.ConfirmUnsavedDocumentClosure.Text) == MessageBoxResult.Yes)
+            if (InfoBoxWPF.ShowWarningYesNo(Localizable.Messages.ConfirmUnsavedDocumentClosure.Text) == MessageBoxResult.Yes)
             {
                 IdeManager.Instance.CloseSelectedDocument(TabbedMdiWindowCloseReason.User);
             }

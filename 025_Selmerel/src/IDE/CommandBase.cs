@@ -11,6 +11,7 @@ using Selmerel.Events.CommandEvents;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.IDE
 {
@@ -135,7 +136,7 @@ namespace Selmerel.IDE
         /// </summary>
         protected virtual async Task PerformAsync()
         {
-            await AsyncHelpers.Start(new System.Action(PerformInBackground));
+            await AsyncHelpers.Start(new System.Action(Perform));
         }
 
         protected bool IsConfirmed(IdeFormInterface owner, string message)
@@ -360,7 +361,7 @@ namespace Selmerel.IDE
                 // PopupEnabled is shown as an error instead of propagating.
                 if (condition() == false)
                     return;
-                var commandEvent = new CommandExecutingEvent(this) { EventSource = Selmerel.Events.EventSource.Ide, SourceObjectName = "IdeManager", UserName = JaldaLinContext.UserContext.Name };
+                var commandEvent = new CommandExecutingEvent(this) { EventSource = Selmerel.Events.EventSource.Client, SourceObjectName = "IdeManager", UserName = JaldaLinContext.UserContext.Name };
                 JaldaLinContext.EventManager.RaiseEvent(commandEvent);
 
                 await PerformAsync();
@@ -393,7 +394,7 @@ namespace Selmerel.IDE
 
             // On the synchronous path, an exception from Perform propagates to the caller, and the
             // executed event is then not raised.
-            var commandEvent = new CommandExecutingEvent(this){ EventSource = Selmerel.Events.EventSource.Ide, SourceObjectName = "IdeManager", UserName = JaldaLinContext.UserContext.Name };
+            var commandEvent = new CommandExecutingEvent(this){ EventSource = Selmerel.Events.EventSource.Client, SourceObjectName = "IdeManager", UserName = JaldaLinContext.UserContext.Name };
             JaldaLinContext.EventManager.RaiseEvent(commandEvent);
             Perform();
 

@@ -19,6 +19,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Selmerel.Core;
 using ICommand = Selmerel.Core.ICommand;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.IDE
 {

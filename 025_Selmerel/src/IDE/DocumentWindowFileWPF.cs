@@ -13,6 +13,7 @@ using Selmerel.DataContracts;
 using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.IDE
 {
@@ -514,12 +515,12 @@ namespace Selmerel.IDE
                 Context = JaldaLinContext.Client.ResourceCatalogContext,
                 Usage = FileUsage.Read,
                 IsDirectory = false,
-                FileTypes = [FileType.Any],
+                FileTypes = [Selmerel.Core.FileType.All],
                 DirectoryDefaultTag = FileOpenDefaultTag,
                 FilePath = FilePath
             };
 
-            await FileBrowserInvoker.GetFilePathAsync(filePathOptions);
+            await Selmerel.BaseControls.GetFilePathUIWPF.FileBrowserInvoker.GetFilePathAsync(filePathOptions);
         }
 
         protected virtual void OnBeforeWriteToFile(string filePath)

@@ -248,12 +248,12 @@ namespace Selmerel.IDE
             // confirmation, and any other result loads silently.
             var version = supportsVersioning.GetCompatibility(filePath);
 
-            if (version == Compatibility.InCompatible)
+            if (version == Compatibility.Incompatiable)
             {
                 throw new ApplicationException(Messages.ThisDocumentIsIncompatibleWithThisVersionOfTheSoftware.Text);
             }
 
-            if (version == Compatibility.PartiallyCompatible)
+            if (version == Compatibility.Maybe)
             {
                 DisplayErrorOnUiThread(() => DisplayErrorMessage(filePath));
             }

@@ -9,8 +9,8 @@ namespace Selmerel.IDE
     /// </summary>
     public class DocumentWindowProperties
     {
-        public FileType[] AssociatedFileTypes = [FileType.Any];
-        public FileType[] FileTypes = [FileType.Any];
+        public FileType[] AssociatedFileTypes = [FileType.All];
+        public FileType[] FileTypes = [FileType.All];
         public Type DocumentWindowType;
         public string NewFileNamePrefix = string.Empty;
         public string TopXmlElement;

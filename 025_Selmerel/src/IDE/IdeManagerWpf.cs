@@ -238,7 +238,7 @@ public class IdeManagerWpf : IIdeManager
             return;
         }
         string msg = e.ErrorInfo.GetDetailDeep();
-        OutputWindow?.Add("Exceptions", msg, TraceSeverity.VeryLow);
+        OutputWindow?.Add("Exceptions", msg, TraceSeverity.Low);
         IsRecordingException = false;
     }
 
@@ -831,7 +831,7 @@ public class IdeManagerWpf : IIdeManager
 
         var groupedList = grouped.Values.SelectMany(item => item).OrderBy(item => item.MenuItemText).ToList();
 
-        AddGroup(DockWin.ToolWindowsGroup, groupedList);
+        AddGroup(Localizable.DockWin.ToolWindowsGroup, groupedList);
 
         grouped.Keys.ForEach(item =>
         {
@@ -1741,7 +1741,7 @@ public class IdeManagerWpf : IIdeManager
                     button.Command.ResetImage();
                     button.Command.ResetIconDescriptionOnDemand();
 
-                    link.CommandCore.Image = button.Command.ToolbarImage;
+                    link.CommandCore.Image = (System.Windows.Media.ImageSource)button.Command.ToolbarImage;
                 }
             }
             catch (Exception)

@@ -46,7 +46,7 @@ namespace Selmerel.IDE
         {
             // Open window for user to select file
 
-            string[]? filesToUpload = GetLocalFiles("Upload Files", FileType.Any, FileUsage.Read, String.Empty, multiSelect:true, null, "Select Files");
+            string[]? filesToUpload = GetLocalFiles("Upload Files", FileType.All, FileUsage.Read, String.Empty, multiSelect:true, null, "Select Files");
             
             // A cancelled dialog or an empty selection uploads nothing.
             if (filesToUpload == null || filesToUpload.Length == 0)

@@ -29,12 +29,12 @@ namespace Selmerel.ServerManager
             set { _OutputWindow = value; }
         }
 
-        public void Add(string category, string message, TraceItem item, TraceSeverity severity = TraceSeverity.Information)
+        public void Add(string category, string message, TraceItem item, TraceSeverity severity = TraceSeverity.Info)
         {
             OutputWindow?.AddItem(category, message, severity, item);
         }
 
-        public void Add(string category, string message, TraceSeverity severity = TraceSeverity.Information)
+        public void Add(string category, string message, TraceSeverity severity = TraceSeverity.Info)
         {
             // Wraps the plain message in a TraceItem that carries the same text and severity.
             Add(category, message, new TraceItem { Message = message, Severity = severity }, severity);

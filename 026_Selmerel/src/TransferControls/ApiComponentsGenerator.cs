@@ -12,6 +12,8 @@ using System.Net;
 using Selmerel.ServerManager;
 using Newtonsoft.Json;
 using Endpoint = Selmerel.DataContracts.Endpoint;
+using PaginationFieldsBase = Selmerel.DataTransfer.REST.PaginationFieldsBase;
+using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
 
 namespace Selmerel.TransferControls;
 

@@ -2,6 +2,7 @@ using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
+using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 
 namespace Selmerel.TransferControls
 {

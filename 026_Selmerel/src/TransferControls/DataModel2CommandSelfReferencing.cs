@@ -4,7 +4,6 @@ using System.Linq;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable.Commands;
 using static Selmerel.Localization.Localizable.Images;
-using static Selmerel.Localization.Localizable.Messages;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls
@@ -38,7 +37,7 @@ namespace Selmerel.TransferControls
                 // being called directly.
                 if (SelectedActions?.Length != 1)
                 {
-                    InfoBoxWPF.ShowError(SelectSingleEntityForSelfRef.Text);
+                    InfoBoxWPF.ShowError(Selmerel.Localization.Localizable.Messages.SelectSingleEntityForSelfRef.Text);
                     return;
                 }
 

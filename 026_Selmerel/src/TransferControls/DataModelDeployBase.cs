@@ -10,7 +10,6 @@ using Selmerel.Localization;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using WExceptions = Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.TransferControls
 {
@@ -93,7 +92,7 @@ namespace Selmerel.TransferControls
         {
             if (dataModelDocument.CheckIfDirty())
             {
-                throw new CPException(WExceptions.PleaseSaveVirtualModelBeforeDeploying.Text);
+                throw new CPException(Localizable.Messages.PleaseSaveVirtualModelBeforeDeploying.Text);
             }
         }
 
@@ -118,7 +117,7 @@ namespace Selmerel.TransferControls
         {
             if (String.IsNullOrEmpty(((DataModelDocument)Document).DbInfo.Database))
             {
-                InfoBoxWPF.ShowError(WExceptions.PleaseSelectADatabaseConnection.Text);
+                InfoBoxWPF.ShowError(Localizable.Messages.PleaseSelectADatabaseConnection.Text);
                 return false;
             }
 

@@ -23,6 +23,7 @@ using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface.WPF.WPFWrappers.Helper;
 using Selmerel.WindowsControls;
 using ICommand = Selmerel.Core.ICommand;
+using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 
 namespace Selmerel.TransferControls
 {

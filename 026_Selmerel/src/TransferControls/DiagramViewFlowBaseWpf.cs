@@ -1241,7 +1241,7 @@ namespace Selmerel.TransferControls
 			{
 				// Blocks the UI thread with Wait() until the async insert finishes, so the action
 				// is in place before the drop handler returns.
-				FlowDocument.InsertAction(action, objectPath.ToString(), DropAction.Map, asyncMode:true).Wait();
+				FlowDocument.InsertAction(action, objectPath.ToString(), DropAction.InsertAfter, asyncMode:true).Wait();
 			}
 			else
 			{
@@ -2249,7 +2249,7 @@ namespace Selmerel.TransferControls
 		/// Always returns false, whatever the arguments.
 		/// </summary>
 		internal bool CanInsertAction(FlowDocumentItemAction action, string objectPath,
-			DropAction dropAction = DropAction.Insert)
+			DropAction dropAction = DropAction.InsertAfter)
 		{
 			return false;
 		}

@@ -59,7 +59,7 @@ namespace Selmerel.TransferControls
             PositionSpanIndicator = new HighlightColor();
             IndicatorSpan = new HighlightColor();
 
-            Style = FlowColorsTextReportStyle.Modern;
+            Style = FlowColorsTextReportStyle.Default;
 
             SetColors();
         }

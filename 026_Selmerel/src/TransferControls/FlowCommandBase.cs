@@ -149,7 +149,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
     }
 
     protected DataTable GetInputDataTable(
-        DataPreviewType previewType = DataPreviewType.Full,
+        DataPreviewType previewType = DataPreviewType.AllData,
         int count = 10000)
     {
         // The preview engine needs a document name, so an unnamed document takes the text of the
@@ -166,12 +166,12 @@ public abstract class FlowCommandBase : DiagramCommandBase
         return result.rows.Count != 0 ? result.ToDataTable() : null;
     }
 
-    protected AObject GetInputAObject(DataPreviewType previewType = DataPreviewType.Full, int count = 10000)
+    protected AObject GetInputAObject(DataPreviewType previewType = DataPreviewType.AllData, int count = 10000)
     {
         return GetInputAObject(Document, previewType, count);
     }
 
-    protected AObject GetInputAObject(FlowDocument document, DataPreviewType previewType = DataPreviewType.Full, int count = 10000)
+    protected AObject GetInputAObject(FlowDocument document, DataPreviewType previewType = DataPreviewType.AllData, int count = 10000)
     {
         if (string.IsNullOrWhiteSpace(document.Name))
         {

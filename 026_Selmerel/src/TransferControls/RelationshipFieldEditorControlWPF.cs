@@ -265,7 +265,7 @@ namespace Selmerel.TransferControls
                     true, updateSourceTrigger: UpdateSourceTrigger.PropertyChanged);
 
             FillParentObjectComboBox();
-            FillChildObjectComboBox(DataType.Undefined);
+            FillChildObjectComboBox(DataType.Unknown);
 
             // The grid edits a copy of the Elements list; rows added or removed in the grid change
             // DataGridSource, not _relationship.Elements.
@@ -318,10 +318,10 @@ namespace Selmerel.TransferControls
 
 
         /// <summary>
-        /// DataType.Undefined means no filter: every child field is offered. Any other type keeps
+        /// DataType.Unknown means no filter: every child field is offered. Any other type keeps
         /// only child fields whose DataType matches exactly.
         /// </summary>
-        ObservableCollection<string> FillChildObjectComboBox(DataType parentFieldDatatype = DataType.Undefined)
+        ObservableCollection<string> FillChildObjectComboBox(DataType parentFieldDatatype = DataType.Unknown)
         {
             _comboBoxStyle = new Style(typeof(ComboBox));
 
@@ -337,7 +337,7 @@ namespace Selmerel.TransferControls
             {
                 foreach (DbLayoutField field in layout)
                 {
-                    if (parentFieldDatatype == DataType.Undefined || field.DataType == parentFieldDatatype)
+                    if (parentFieldDatatype == DataType.Unknown || field.DataType == parentFieldDatatype)
                         _childFields.Add(field.Name);
                 }
 

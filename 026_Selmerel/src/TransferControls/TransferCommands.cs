@@ -291,7 +291,7 @@ namespace Selmerel.TransferControls
         /// Verification runs against the window's VerifyObject, not the edited instance, and any
         /// error count above zero blocks the command.
         /// </summary>
-        protected async Task<bool> VerifyModel(Selmerel.Transfer.DataModelVerifictionMode verificationMode = Selmerel.Transfer.DataModelVerifictionMode.Default)
+        protected async Task<bool> VerifyModel(Selmerel.Transfer.DataModelVerifictionMode verificationMode = Selmerel.Transfer.DataModelVerifictionMode.ReadAndWriteDeployment)
         {
             // The cast throws rather than returning null if the selected document is not a data
             // model window; only a null window or VerifyObject reaches the false branch.

@@ -318,7 +318,7 @@ public class SetActiveRowIdentifierOperationStrategy : BulkOperationStrategy
         var editedEntity = entity.CloneWithXmlSerialization();
 
         if (editedEntity.ItemData is not DataModelItemDataEntityTable tableInfo ||
-            tableInfo.EntityType != DataModelEntityType.FactTable)
+            tableInfo.EntityType != DataModelEntityType.Fact)
         {
             return editedEntity;
         }

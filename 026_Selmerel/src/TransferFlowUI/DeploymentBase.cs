@@ -99,7 +99,7 @@ namespace Selmerel.TransferFlowUI
             TraceSession traceSession = new TraceSession();
             TraceId = Server.CreateNewTraceSession(traceSession);
         }
-        public void AddTrace(string message, TraceSeverity severity = TraceSeverity.Information)
+        public void AddTrace(string message, TraceSeverity severity = TraceSeverity.Info)
         {
             string serverName = GetServerName();
             var traceItem = new TraceItem(message, severity)

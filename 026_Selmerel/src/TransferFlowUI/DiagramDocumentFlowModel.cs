@@ -22,7 +22,7 @@ internal class DiagramDocumentFlowModel : DiagramDocumentModelBase
     public bool IsSubflowInputChangeAllowed => FlowDocument.IsSubflowInputChangeAllowed;
     private readonly object _lock = new object();
 
-    public DiagramDocumentFlowModel(Diagram diagram) : base(diagram)
+    public DiagramDocumentFlowModel(Northwoods.GoXam.Diagram diagram) : base(diagram)
     {
     }
 

@@ -4,7 +4,7 @@ using Selmerel.DataModel;
 using Selmerel.IDE.WPF;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
-using Selmerel.TransferControls.Assest;
+using static Selmerel.TransferControls.Assest;
 using Selmerel.TransferFlowUI;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.WPF;
@@ -23,7 +23,7 @@ namespace Selmerel.TransferFlowUI
     /// </summary>
     class DiagramDocumentModelApiFlow : DiagramDocumentModelDataflow
     {
-        public DiagramDocumentModelApiFlow(Diagram diagram) : base(diagram)
+        public DiagramDocumentModelApiFlow(Northwoods.GoXam.Diagram diagram) : base(diagram)
         {
         }
 

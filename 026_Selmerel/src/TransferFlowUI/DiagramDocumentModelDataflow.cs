@@ -6,7 +6,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
-using Selmerel.TransferControls.Assest;
+using static Selmerel.TransferControls.Assest;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
@@ -22,7 +22,7 @@ namespace Selmerel.TransferFlowUI
     /// </summary>
     class DiagramDocumentModelDataflow : DiagramDocumentFlowModel
     {
-        public DiagramDocumentModelDataflow(Diagram diagram) : base(diagram)
+        public DiagramDocumentModelDataflow(Northwoods.GoXam.Diagram diagram) : base(diagram)
         {
         }
         public DiagramDocumentModelDataflow(IDiagramViewComponent diagramViewComponent)

@@ -24,7 +24,7 @@ namespace Selmerel.TransferFlowUI
         /// Initializes a new instance of the <see cref="DiagramDocumentModelWorkFlow"/> class.
         /// </summary>
         /// <param name="diagram">Diagram object belonging to the Workflow</param>
-        public DiagramDocumentModelWorkFlow(Diagram diagram) : base(diagram)
+        public DiagramDocumentModelWorkFlow(Northwoods.GoXam.Diagram diagram) : base(diagram)
         {
         }
         /// <summary>

@@ -32,7 +32,7 @@ public class DiagramEventHandler
 
     public void OnSelectionMoved(object sender, EventArgs e)
     {
-        if (sender is Diagram diagram)
+        if (sender is Northwoods.GoXam.Diagram diagram)
         {
             SetSelectedPartsLayer(diagram);
         }
@@ -41,7 +41,7 @@ public class DiagramEventHandler
     /// <summary>
     /// Moved parts go to the foreground layer so they draw above the other parts after a drag.
     /// </summary>
-    private void SetSelectedPartsLayer(Diagram diagram)
+    private void SetSelectedPartsLayer(Northwoods.GoXam.Diagram diagram)
     {
         foreach (var part in diagram.SelectedParts)
         {

@@ -29,7 +29,7 @@ namespace Selmerel.TransferFlowUI
         }
 
         // This property simply assigns a Diagram as the Overview.Observed.
-        public Diagram ObservedDiagram
+        public Northwoods.GoXam.Diagram ObservedDiagram
         {
             set
             {

@@ -18,10 +18,10 @@ namespace Selmerel.TransferFlowUI;
 /// </summary>
 internal class DiagramSelectedParts : IDiagramSelection, IEnumerable<IDiagramObject>, IEnumerable
 {
-	private readonly Diagram Diagram;
+	private readonly Northwoods.GoXam.Diagram Diagram;
 	public List<IDiagramObject> SelectedObjects = new List<IDiagramObject>();
 
-	public DiagramSelectedParts(Diagram diagram)
+	public DiagramSelectedParts(Northwoods.GoXam.Diagram diagram)
 	{
 		this.Diagram = diagram;
 	}

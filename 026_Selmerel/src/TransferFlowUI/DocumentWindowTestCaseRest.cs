@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
+using TestCaseDocumentRestApi = Selmerel.DataTransfer.TestCaseDocumentRestApi;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -106,7 +106,7 @@ namespace Selmerel.TransferFlowUI
             {
                 ImageKey = "ForeignKey";
             }
-            else if (Field.DataType == DataType.Undefined)
+            else if (Field.DataType == DataType.Unknown)
             {
                 ImageKey = "String";
             }

@@ -527,7 +527,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
         {
             foreach (FlowDocumentItemAction action in ((FlowDocument)CurrentDataModelDocument).Actions)
             {
-                if (action.TemplateType != FlowActionTemplateType.DataModel)
+                if (action.TemplateType != FlowActionTemplateType.DataModelEntity)
                 {
                     AddNodeToParent(GetEntityTopNode(), action);
                 }

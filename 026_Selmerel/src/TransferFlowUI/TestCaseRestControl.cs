@@ -10,6 +10,8 @@ using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using TestCaseDocumentRestApi = Selmerel.DataTransfer.TestCaseDocumentRestApi;
+using DataflowItemDataRestOpenApi = Selmerel.DataTransfer.REST.DataflowItemDataRestOpenApi;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Rest;
 using Selmerel.Transfer.Wizards;

@@ -67,7 +67,7 @@ namespace Selmerel.TransferFlowUI
         /// Returns the diagram of the nearest Node ancestor, or null when the tree is not hosted in
         /// a Node.
         /// </summary>
-        Diagram GetDiagramTemp()
+        Northwoods.GoXam.Diagram GetDiagramTemp()
         {
             DependencyObject parent = VisualTreeHelper.GetParent(this);
             while (parent != null)

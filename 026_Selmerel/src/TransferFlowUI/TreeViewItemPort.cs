@@ -224,10 +224,10 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
     {
         var parent = VisualTreeHelper.GetParent(this);
 
-        if (parent != null && !(parent is Diagram))
+        if (parent != null && !(parent is Northwoods.GoXam.Diagram))
             parent = VisualTreeHelper.GetParent(parent);
 
-        if (!(parent is Diagram diagram))
+        if (!(parent is Northwoods.GoXam.Diagram diagram))
             return Enumerable.Empty<IDiagramLink>();
         
         // A link counts when this row is either end of it. Each match is wrapped anew on every
@@ -300,7 +300,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
         if (meta != null)
         {
             //Hardcode to make clear that this node is belongs to Overview.
-            string prefix = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            string prefix = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
             meta.Node.AddToDictionary(prefix+meta.PathString + "InMap", LeftPort as FrameworkElement);
             meta.Node.AddToDictionary(prefix+meta.PathString + "OutMap", RightPort as FrameworkElement);
         }
@@ -553,7 +553,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
         if (meta != null)
         {
             //Hardcode to make clear that this node is belongs to Overview.
-            string prefix = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            string prefix = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
             meta.Node.AddToDictionary(prefix+ meta.PathString + "InMap", LeftPort as FrameworkElement);
             meta.Node.AddToDictionary(prefix+ meta.PathString + "OutMap", RightPort as FrameworkElement);
         }
@@ -615,7 +615,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
             if (metaObj != null && metaObj.MetaElement != null)
             {
                 var parentNode = FrameworkElementExtensionMethods.FindVisualParent<BaseNodeControl>(this);
-                var nodeParentElement = parentNode.FindVisualParent<Diagram>();
+                var nodeParentElement = parentNode.FindVisualParent<Northwoods.GoXam.Diagram>();
 
                 if (nodeParentElement?.Model is not DiagramDocumentFlowModel diagram) return;
 
@@ -779,7 +779,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
     /// Compares only X distances in model coordinates; a tie picks the incoming port. Example:
     /// mouse at X=100, left port at 90, right at 110 gives 10 and 10, so LeftPort.
     /// </summary>
-    private IDiagramPort PickNearstPort(Point point, Diagram diagram)
+    private IDiagramPort PickNearstPort(Point point, Northwoods.GoXam.Diagram diagram)
     {
         var incomingPortPositionAtView = (LeftPort as Port).TransformToAncestor(diagram).Transform(new Point(0, 0));
         var outgoingPortPositionAtView = (RightPort as Port).TransformToAncestor(diagram).Transform(new Point(0, 0));

@@ -1,5 +1,4 @@
 using Selmerel.Core;
-using Selmerel.Core.Documents;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 

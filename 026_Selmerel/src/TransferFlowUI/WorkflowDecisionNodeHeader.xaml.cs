@@ -17,7 +17,7 @@ namespace Selmerel.TransferFlowUI
 
 			// Overview diagrams get a prefix on their port keys so that their ports do not
 			// overwrite the main diagram's ports for the same node.
-			string overview = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+			string overview = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
 			var inputPort = Template.FindName("IncomingPort", this) as FrameworkElement;
 			var outYesPort = Template.FindName("OutYesPort", this) as FrameworkElement;

@@ -15,7 +15,7 @@ namespace Selmerel.TransferFlowUI
         {
             base.OnApplyTemplate();
 
-            string overview = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            string overview = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
             var inputPort = Template.FindName("IncomingPort", this) as FrameworkElement;
             var outputPort = Template.FindName("OutgoingPort", this) as FrameworkElement;

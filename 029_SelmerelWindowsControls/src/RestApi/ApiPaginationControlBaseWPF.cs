@@ -29,19 +29,19 @@ namespace Selmerel.WindowsControls.RestApi
         {
             switch (paginationPattern)
             {
-                case RestPaginationPattern.OffsetPagination:
+                case RestPaginationPattern.Offset:
                     {
                         return new ApiPaginationOffsetControlWPF();
                     }
-                case RestPaginationPattern.CursorPagination:
+                case RestPaginationPattern.Cursor:
                     {
                         return new ApiPaginationCursorControlWPF();
                     }
-                case RestPaginationPattern.NextUrlPagination:
+                case RestPaginationPattern.NextUrl:
                     {
                         return new ApiPaginationNextUrlControlWPF();
                     }
-                case RestPaginationPattern.PageNumberPagination:
+                case RestPaginationPattern.PageNumber:
                     {
                         return new ApiPaginationPageNumberControlWPF();
                     }

@@ -5,6 +5,7 @@ using System.Linq;
 using Selmerel.Transfer;
 using Selmerel.BaseControls;
 using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.WindowsControls.RestApi
 {

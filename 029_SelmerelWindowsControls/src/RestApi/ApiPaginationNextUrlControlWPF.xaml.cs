@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls.RestApi
                 numericUpDownPages.Value = PaginationFields.TotalPagesToRequest;
                 checkBoxReadTillEnd.IsChecked = PaginationFields.ReadTillEnd;
 
-                if (PaginationFields.FieldLocation == FieldLocation.RequestBody)
+                if (PaginationFields.FieldLocation == FieldLocation.Body)
                     radioButtonNextUrlBody.IsChecked = true;
                 else
                     radioButtonNextUrlHeader.IsChecked = true;
@@ -63,7 +63,7 @@ namespace Selmerel.WindowsControls.RestApi
 
             // Header names aren't listed, so the stored path is shown as free text instead of a
             // selection.
-            if (PaginationFields is {FieldLocation: FieldLocation.ResponseHeader})
+            if (PaginationFields is {FieldLocation: FieldLocation.Header})
             {
                 comboBoxNextUrlField.Text = PaginationFields.NextUrlReceivedParameterPath;
                 return;
@@ -89,7 +89,7 @@ namespace Selmerel.WindowsControls.RestApi
 
             radioButtonNextUrlHeader.IsChecked = false;
             if (PaginationFields != null)
-                PaginationFields.FieldLocation = FieldLocation.RequestBody;
+                PaginationFields.FieldLocation = FieldLocation.Body;
 
             FillNextUrlFieldList();
         }
@@ -113,7 +113,7 @@ namespace Selmerel.WindowsControls.RestApi
 
             if (PaginationFields != null)
             {
-                PaginationFields.FieldLocation = FieldLocation.ResponseHeader;
+                PaginationFields.FieldLocation = FieldLocation.Header;
                 // A body element path doesn't carry over to a header, so switching clears it.
                 PaginationFields.NextUrlReceivedParameterPath = null;
             }

@@ -111,7 +111,7 @@ namespace Selmerel.WindowsControls.Sql_Editor
 
         public QuaneniaSoftware.Windows.Controls.SyntaxEditor.SyntaxEditor SyntaxEditor => _Editor;
 
-        public QuaneniaSoftware.Text.IEditorDocument Document => _Editor.Document;
+        public IEditorDocument Document => _Editor.Document;
 
         public virtual void EditorStatusChanged()
         {

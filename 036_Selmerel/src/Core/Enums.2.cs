@@ -180,7 +180,10 @@ public enum ServerMonitoringStatus
     Inactive,
     ComponentFailure,
     Blocked,
-    NotLicensedOrInactive
+    NotLicensedOrInactive,
+    IDE,
+    Down,
+    Connected
 }
 
 /// <summary>

@@ -366,5 +366,8 @@ public enum FileType
     Diagram,
     TransferFlow,
     Transfer,
-    Object
+    Object,
+    Directory,
+    GdeLocalDirectory,
+    AllSupported
 }

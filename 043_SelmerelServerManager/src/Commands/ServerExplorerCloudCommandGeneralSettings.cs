@@ -4,7 +4,7 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 
-namespace Selmerel.ServerManager.Commands;
+namespace Selmerel.ServerManager;
 
 /// <summary>
 /// Menu and toolbar command that opens the cluster general settings document for the current

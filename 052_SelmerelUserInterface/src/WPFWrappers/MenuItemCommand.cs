@@ -20,6 +20,7 @@ using ContextMenu = System.Windows.Controls.ContextMenu;
 using InputBinding = System.Windows.Input.InputBinding;
 using KeyBinding = System.Windows.Input.KeyBinding;
 using MenuItem = System.Windows.Controls.MenuItem;
+using Application = System.Windows.Application;
 
 namespace Selmerel.UserInterface.WPFWrappers
 {

@@ -62,7 +62,10 @@ public enum SelmerelCommandType
     ExpanderButton,
     SplitButton,
     LoginInfoButton,
-    ImageAndTextButton
+    ImageAndTextButton,
+    EmptySpace,
+    ImageButtonCommand,
+    ImageTextButtonCommand
 }
 
 public enum SelmerelCorner
@@ -102,7 +105,14 @@ public enum SelmerelInvalidationLevels
     Parent = 0x00000004,
     Element = 0x00000008,
     Children = 0x00000010,
-    ElementAndChildren = 0x00000018
+    ElementAndChildren = 0x00000018,
+    Structural = 0x00000020,
+    Level1 = 0x00000040,
+    UserInterface = 0x00000080,
+    Menu = 0x00000100,
+    Recursive = 0x00000200,
+    Content = 0x00000400,
+    Visual = 0x00000800
 }
 
 /// <summary>
@@ -115,4 +125,7 @@ public enum SelmerelInvalidationTypes
     Layout = 0x00000004,
     Paint = 0x00000008,
     All = 0x0000000F,
+    DataState = 0x00000010,
+    DefaultCommandCompatibilityTypes = 0x00000020,
+    ReassignCommand = 0x00000040,
 }

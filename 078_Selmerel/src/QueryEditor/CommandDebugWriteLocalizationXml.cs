@@ -99,7 +99,7 @@ namespace Selmerel.QueryEditor
 		//=========================================
 		private void WriteOutput(TranslatorEventArgs args)
 		{
-			_OutputWindow.Add(_OutputCategory, args.Message, TraceSeverity.Information);
+			_OutputWindow.Add(_OutputCategory, args.Message, TraceSeverity.Info);
 		}
 		//=========================================
 	}

@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
         protected DataModelTemplateBase()
         {
             Category = Localizable.TemplateCategories.DataModel;
-            TemplateType = FlowActionTemplateType.DataModel;
+            TemplateType = FlowActionTemplateType.DataModelEntity;
             Image = IconManager.GetImage(Localizable.Images.IconMissing16);
         }
 

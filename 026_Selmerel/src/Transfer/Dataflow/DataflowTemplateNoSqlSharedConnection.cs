@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Dataflow
             Image = IconManager.GetImage("NoSql");
             // Repeats the type already set by DataflowTemplateResource, so changing the base
             // default leaves this item unchanged.
-            TemplateType = FlowActionTemplateType.SharedResource;
+            TemplateType = FlowActionTemplateType.Resource;
         }
 
         public override System.Type[] GetEditorPages()

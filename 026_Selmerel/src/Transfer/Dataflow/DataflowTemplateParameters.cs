@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Dataflow
             Descriptor = Localizable.FlowTemplates.Parameters;
             // Replaces the SharedResource type set by the base, so this item is told apart from
             // connections.
-            TemplateType = FlowActionTemplateType.SharedParameters;
+            TemplateType = FlowActionTemplateType.Parameter;
             Image = IconManager.GetImage("Variables");
             IsStateless = true;
         }

@@ -17,7 +17,7 @@ namespace Selmerel.Transfer.Dataflow
 			Category = Localizable.TemplateCategories.Dataflow;
 			Image = IconManager.GetImage("SubflowInput1");
 			// This template type replaces the type set by the set transformation base.
-			TemplateType = FlowActionTemplateType.RDataflow;
+			TemplateType = FlowActionTemplateType.RDataflowInput;
 		}
 
 		public override Type[] GetEditorPages()

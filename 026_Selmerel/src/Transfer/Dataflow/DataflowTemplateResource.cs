@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.Dataflow
 	    protected DataflowTemplateResource()
 	    {
 	        Category = Localizable.TemplateCategories.Resources;
-	        TemplateType = FlowActionTemplateType.SharedResource;
+	        TemplateType = FlowActionTemplateType.Resource;
             Image = IconManager.GetImage("BatchNew16.Image");
 		}
 

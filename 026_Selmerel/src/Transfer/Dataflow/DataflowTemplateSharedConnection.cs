@@ -18,7 +18,7 @@ namespace Selmerel.Transfer.Dataflow
             Descriptor = Localizable.FlowTemplates.SharedConnection;
             Image = IconManager.GetImage("DatabaseConnection");
             // Repeats the SharedResource type already set by the base.
-            TemplateType = FlowActionTemplateType.SharedResource;
+            TemplateType = FlowActionTemplateType.Resource;
         }
 
         /// <summary>

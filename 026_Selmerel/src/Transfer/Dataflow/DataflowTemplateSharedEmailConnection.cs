@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "SharedEmailConnection";
 			Descriptor = Localizable.FlowTemplates.SharedEmailConnection;
             Image = IconManager.GetImage(Localizable.Images.EmailConnection);		    
-			TemplateType = FlowActionTemplateType.SharedResource;	
+			TemplateType = FlowActionTemplateType.Resource;	
          	// Hides the configuration parameter options, as the web connection does.
          	HideConfigParamOptions = true;
 		}

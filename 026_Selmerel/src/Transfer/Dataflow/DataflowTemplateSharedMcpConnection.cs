@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "SharedMcpConnection";
             Descriptor = Localizable.FlowTemplates.SharedMcpConnection;
             Image = IconManager.GetImage(Localizable.Images.RestConnection);
-            TemplateType = FlowActionTemplateType.SharedResource;
+            TemplateType = FlowActionTemplateType.Resource;
             // Moves the item from Resources into Consumption, next to the REST connection items.
             Category = Localizable.TemplateCategories.Consumption;
         }

@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "SharedRestApiConnection";
             Descriptor = Localizable.FlowTemplates.SharedRestApiConnection;
             Image = IconManager.GetImage(Localizable.Images.RestConnection);
-            TemplateType = FlowActionTemplateType.SharedResource;
+            TemplateType = FlowActionTemplateType.Resource;
             Category = Localizable.TemplateCategories.Consumption;
         }
 

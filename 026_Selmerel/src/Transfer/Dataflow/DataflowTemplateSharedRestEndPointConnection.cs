@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "SharedRestEndPointConnection";
             Descriptor = Localizable.FlowTemplates.SharedRestEndPointConnection;
             Image = IconManager.GetImage("WebServiceCall16");
-            TemplateType = FlowActionTemplateType.SharedRestEndPointConnection;
+            TemplateType = FlowActionTemplateType.Resource;
         }
 
         /// <summary>

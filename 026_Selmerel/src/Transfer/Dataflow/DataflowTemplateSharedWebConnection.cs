@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Dataflow
             // "SharedWebConnection".
             Descriptor = Localizable.FlowTemplates.SharedCloudConnection;
             Image = IconManager.GetImage("CloudConnector");
-            TemplateType = FlowActionTemplateType.SharedResource;
+            TemplateType = FlowActionTemplateType.Resource;
             // Hides the configuration parameter options.
             HideConfigParamOptions = true;
         }

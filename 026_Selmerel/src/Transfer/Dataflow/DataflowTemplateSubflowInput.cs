@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
             Descriptor = Localizable.FlowTemplates.SubflowInput;
             Category = Localizable.TemplateCategories.Subflow;
             Image = IconManager.GetImage("subflowInput");
-            TemplateType = FlowActionTemplateType.LayoutSubflowInput;
+            TemplateType = FlowActionTemplateType.SubflowInput;
         }
 
         public override Type[] GetEditorPages()

@@ -14,7 +14,7 @@ namespace Selmerel.Transfer.Dataflow
 			Category = Localizable.TemplateCategories.Subflow;
             Name = "SubflowOutput";
 			Descriptor = Localizable.FlowTemplates.SubflowOutput;
-			TemplateType = FlowActionTemplateType.LayoutSubflowOutput;
+			TemplateType = FlowActionTemplateType.SubflowOutput;
 			Image = IconManager.GetImage("SubflowOutput");
 		}
 

@@ -28,6 +28,7 @@ using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
+using ProgressEventArgs = Selmerel.Core.ProgressEventArgs;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
 using Newtonsoft.Json;

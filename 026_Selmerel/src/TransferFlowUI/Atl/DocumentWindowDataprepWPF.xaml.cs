@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using QuaneniaSoftware.SyntaxEditor.Commands;
 using QuaneniaSoftware.Text;
 using Selmerel.Core;
 using Selmerel.Core.AI;

@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using System;
 using System.Linq;
-using ast = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls
 {
@@ -89,7 +88,7 @@ namespace Selmerel.TransferControls
 		protected override void LocalizeStrings()
 		{
 			base.LocalizeStrings();
-			labelName.Content = ast.EdiNodeMetaEditor_label3_Text;
+			labelName.Content = Selmerel.Localization.Localizable.Controls.EdiNodeMetaEditor_label3_Text;
 
 		}
 		#endregion

@@ -1,3 +1,4 @@
+using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;

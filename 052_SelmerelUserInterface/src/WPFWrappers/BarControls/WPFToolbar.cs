@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Input;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.Collections;

@@ -40,7 +40,7 @@ namespace Selmerel.UserInterface.WPFWrappers.ToolBarCommands
         private void SetButtonProperties(Selmerel.Core.ICommand command)
         {
             // Prefers the toolbar image and falls back to the menu image, scaled to 20 by 20.
-            Image = JaldaLinContext.Client.IconManager.ResizeImage(command.ToolbarImage ?? command.MenuImage, 20, 20);
+            Image = (System.Windows.Media.ImageSource)JaldaLinContext.Client.IconManager.ResizeImage(command.ToolbarImage ?? command.MenuImage, 20, 20);
             ToolTipText = command.TooltipText;
             ToolTipEnabled = true;
         }

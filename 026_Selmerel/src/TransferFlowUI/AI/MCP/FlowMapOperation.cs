@@ -153,7 +153,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
         public Task<McpToolResponse> AddMapToFlow(
             string sourcePath, 
             string destinationPath, 
-            MapValueType mapValueType = MapValueType.LiveValue)
+            MapValueType mapValueType = MapValueType.Value)
         {
             try
             {
@@ -171,7 +171,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                     });
                 }
 
-                // A one-to-one map carrying the requested value type; LiveValue is the default
+                // A one-to-one map carrying the requested value type; Value is the default
                 // when the caller passes none.
                 var newMap = new FlowDocumentItemMap(sourcePath, destinationPath, MapType.OneToOne)
                 {
@@ -591,9 +591,9 @@ namespace Selmerel.TransferFlowUI.AI.MCP
             // Add detailed mappings for fields with different names
             foreach (var mapping in differentNameMappings)
             {
-                // The type is shown only when it differs from LiveValue, the default, so most
+                // The type is shown only when it differs from Value, the default, so most
                 // lines carry no suffix.
-                var typeIndicator = mapping.MapValueType != MapValueType.LiveValue ? $" [{mapping.MapValueType}]" : "";
+                var typeIndicator = mapping.MapValueType != MapValueType.Value ? $" [{mapping.MapValueType}]" : "";
                 descriptions.Add($"{sourceActionName}.{mapping.SourceField} -> {destActionName}.{mapping.TargetField}{typeIndicator}");
             }
 

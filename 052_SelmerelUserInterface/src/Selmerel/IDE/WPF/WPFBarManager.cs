@@ -293,7 +293,7 @@ namespace Selmerel.IDE.WPF
                 List<ISelmerelBarCommandLink> commands = new List<ISelmerelBarCommandLink>();
                 // Nested links are flattened so the shared CommandManager link list holds every
                 // command in the toolbar.
-                item.CommandLinks.GetDeepCommandLinkList(commands);
+                commands.AddRange(Selmerel.IDE.IdeManager.Instance.GetDeepCommandLinkList(item.CommandLinks));
                 UserInterface.CommandManager.CommandLinks.AddRange(commands.ToArray());
 
                 ToolBar control = MenuControlFactory.ToToolBar(item);

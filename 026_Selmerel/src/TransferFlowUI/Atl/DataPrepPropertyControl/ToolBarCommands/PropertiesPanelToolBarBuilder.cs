@@ -6,7 +6,7 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl.ToolBarCommands;
 
-public class PropertiesPanelToolBarBuilder: DataPrepToolBarBuilderBase
+public class PropertiesPanelToolBarBuilder: DataPrepToolBarBuilderBase.DataPrepToolBarBuilderBase
 {
     /// <summary>
     /// Buttons are added in the order ToolbarCommands returns them, each starting a group where its

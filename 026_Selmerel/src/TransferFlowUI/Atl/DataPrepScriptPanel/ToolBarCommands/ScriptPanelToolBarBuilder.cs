@@ -9,7 +9,7 @@ using Selmerel.UserInterface.Interfaces.CommandLinks;
 using SharpCifs.Util.Sharpen;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepScriptPanel.ToolBarCommands;
-public class ScriptPanelToolBarBuilder : DataPrepToolBarBuilderBase
+public class ScriptPanelToolBarBuilder : DataPrepToolBarBuilderBase.DataPrepToolBarBuilderBase
 {
     /// <summary>
     /// The toolbar starts in Preview mode, and SwitchPreviewOrCancelButton flips it to Cancel

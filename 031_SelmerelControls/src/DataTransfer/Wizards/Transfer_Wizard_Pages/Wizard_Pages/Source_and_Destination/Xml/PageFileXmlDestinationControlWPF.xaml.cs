@@ -11,7 +11,6 @@ using Selmerel.BaseControls.IDE;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using static Selmerel.Localization.Localizable;
-using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 using BaseDataFlowItemFileEditorControlWPF = Selmerel.BaseControls.BaseDataFlowItemFileEditorControlWPF;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.Source_and_Destination.Xml
@@ -376,24 +375,24 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            this.groupBox1.Header = LocalizedControls.WizardPageFileXmlDestination_groupBox1_Text;
-            this.labelRootObject.Content = LocalizedControls.WizardPageFileXmlDestination_labelRootObject_Text;
-            this.label5.Content = LocalizedControls.WizardPageFileXmlDestination_label5_Text;
-            this.label1.Content = LocalizedControls.WizardPageFileXmlDestination_label1_Text;
-            this.label3.Content = LocalizedControls.WizardPageFileXmlDestination_label3_Text;
-            this.buttonCopySchemaToFile.Content = LocalizedControls.WizardPageFileXmlDestination_buttonCopySchemaToFile_Text;
-            this.label2.Content = LocalizedControls.WizardPageFileXmlDestination_label2_Text;
-            this.checkBoxFieldAsAttribute.Content = LocalizedControls.WizardPageFileXmlDestination_checkBoxFieldAsAttribute_Text;
-            this.radioButtonGenerateFromSource.Content = LocalizedControls.WizardPageFileXmlDestination_radioButtonGenerateFromSource_Text;
-            this.radioButtonReadFromSchemaFile.Content = LocalizedControls.WizardPageFileXmlDestination_radioButtonReadFromSchemaFile_Text;
-            this.filePathXmlSchema.Description = LocalizedControls.WizardPageFileXmlDestination_filePathXmlSchema_Description;
-            this.filePathXmlSchema.DirectoryDefaultTag = LocalizedControls.WizardPageFileXmlDestination_filePathXmlSchema_DirectoryDefaultTag;
-            this.filePathXmlSchema.FilePathLabelText = LocalizedControls.WizardPageFileXmlDestination_filePathXmlSchema_FilePathLabelText;
-            this.checkBoxPrettyPrint.Content = LocalizedControls.WizardPageFileXmlDestination_checkBoxPrettyPrint_Text;
-            this.label4.Content = LocalizedControls.WizardPageFileXmlDestination_label4_Text;
-            this.groupBoxFileOptions.Header = LocalizedControls.WizardPageFileXmlDestination_groupBoxFileOptions_Text;
-            this.checkBoxOmitDeclaration.Content = LocalizedControls.WizardPageFileXmlDestination_checkBoxOmitDeclaration_Text;
-            this.checkBoxIsJson.Content = LocalizedControls.WizardPageFileXmlDestination_checkBoxIsJson_Text;       
+            this.groupBox1.Header = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_groupBox1_Text;
+            this.labelRootObject.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_labelRootObject_Text;
+            this.label5.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_label5_Text;
+            this.label1.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_label1_Text;
+            this.label3.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_label3_Text;
+            this.buttonCopySchemaToFile.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_buttonCopySchemaToFile_Text;
+            this.label2.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_label2_Text;
+            this.checkBoxFieldAsAttribute.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_checkBoxFieldAsAttribute_Text;
+            this.radioButtonGenerateFromSource.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_radioButtonGenerateFromSource_Text;
+            this.radioButtonReadFromSchemaFile.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_radioButtonReadFromSchemaFile_Text;
+            this.filePathXmlSchema.Description = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_filePathXmlSchema_Description;
+            this.filePathXmlSchema.DirectoryDefaultTag = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_filePathXmlSchema_DirectoryDefaultTag;
+            this.filePathXmlSchema.FilePathLabelText = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_filePathXmlSchema_FilePathLabelText;
+            this.checkBoxPrettyPrint.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_checkBoxPrettyPrint_Text;
+            this.label4.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_label4_Text;
+            this.groupBoxFileOptions.Header = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_groupBoxFileOptions_Text;
+            this.checkBoxOmitDeclaration.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_checkBoxOmitDeclaration_Text;
+            this.checkBoxIsJson.Content = Selmerel.Localization.Localizable.Controls.WizardPageFileXmlDestination_checkBoxIsJson_Text;       
         }
 
         /// <summary>
