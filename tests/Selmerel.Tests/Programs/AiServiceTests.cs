@@ -31,17 +31,10 @@ public class AiServiceTests
     private static readonly StringBuilder Output = new();
     private static DatabaseInfo _tenantDb;
 
-    private static string ServiceDll()
-    {
-        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
-        return Path.Combine(root, "projects", "Selmerel.AiService", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.AiService.dll");
-    }
-
     [ClassInitialize]
     public static void StartService(TestContext _)
     {
-        var dll = ServiceDll();
+        var dll = ServerTests.ProgramDll("Selmerel.AiService");
         Assert.IsTrue(File.Exists(dll), "The AI service is not built: " + dll);
         try
         {

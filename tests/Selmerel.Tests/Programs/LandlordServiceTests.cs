@@ -31,15 +31,6 @@ public class LandlordServiceTests
     private static HttpClient _http;
     private static readonly StringBuilder Output = new();
 
-    private static string ServiceDirectory()
-    {
-        // tests/Selmerel.Tests/bin/<configuration>/<framework>/ beside projects/MultitenantLandlordService/bin/...
-        var frameworkDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-        var configurationDir = frameworkDir.Parent;
-        var root = configurationDir.Parent.Parent.Parent.Parent.FullName;
-        return Path.Combine(root, "projects", "MultitenantLandlordService", "bin", configurationDir.Name, frameworkDir.Name);
-    }
-
     private static void BuildCatalog(string serviceDir)
     {
         using var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(serviceDir, "appsettings.production.json")));
@@ -62,8 +53,8 @@ public class LandlordServiceTests
     [ClassInitialize]
     public static void StartService(TestContext _)
     {
-        var serviceDir = ServiceDirectory();
-        var dll = Path.Combine(serviceDir, "MultitenantLandlordService.dll");
+        var dll = ServerTests.ProgramDll("MultitenantLandlordService");
+        var serviceDir = Path.GetDirectoryName(dll)!;
         Assert.IsTrue(File.Exists(dll), "The landlord service is not built: " + dll);
         try
         {

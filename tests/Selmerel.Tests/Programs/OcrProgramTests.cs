@@ -17,13 +17,6 @@ public class OcrProgramTests
     private string _dir;
 
     /// <summary>The program's build output: same configuration and framework as this test assembly.</summary>
-    private static string ProgramDll(out string root)
-    {
-        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-        root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
-        return Path.Combine(root, "projects", "Selmerel.OCR", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.OCR.dll");
-    }
-
     private static bool OnPath(string name) =>
         (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator)
             .Any(dir => dir.Length > 0 && File.Exists(Path.Combine(dir, name)));
@@ -43,7 +36,7 @@ public class OcrProgramTests
 
     private (int ExitCode, string Output) RunOcr(string source, string converted)
     {
-        var dll = ProgramDll(out _);
+        var dll = ServerTests.ProgramDll("Selmerel.OCR");
         Assert.IsTrue(File.Exists(dll), $"Selmerel.OCR is not built: {dll}");
         return Run("dotnet", dll, "-I", source, "-O", converted, "-S", "1", "-P", "300");
     }
@@ -59,8 +52,7 @@ public class OcrProgramTests
     {
         if (!OnPath("tesseract"))
             Assert.Inconclusive("tesseract is not on PATH (Debian package tesseract-ocr).");
-        ProgramDll(out var root);
-        var image = Path.Combine(root, "tests", "Selmerel.Tests", "Programs", "Data", "printed-text.png");
+        var image = Path.Combine(ServerTests.RepositoryRoot, "tests", "Selmerel.Tests", "Programs", "Data", "printed-text.png");
         var converted = Path.Combine(_dir, "printed-text.pdf");
 
         var (exitCode, output) = RunOcr(image, converted);

@@ -41,13 +41,14 @@ public class ServerTests
     private static HttpClient _client;
     private static readonly List<string> FlowDirs = new();
 
-    /// <summary>The server's build output: same configuration and framework as this test assembly.</summary>
-    private static string ServerDll()
-    {
-        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
-        return Path.Combine(root, "projects", "Selmerel.Server", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.Server.dll");
-    }
+    private static readonly DirectoryInfo TestOutput = new(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+
+    /// <summary>The checkout's root: tests/Selmerel.Tests/bin/&lt;configuration&gt;/&lt;framework&gt;/ lies five levels down.</summary>
+    internal static string RepositoryRoot => TestOutput.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
+
+    /// <summary>A program's build output: projects/PROJECT, same configuration and framework as this test assembly.</summary>
+    internal static string ProgramDll(string project) =>
+        Path.Combine(RepositoryRoot, "projects", project, "bin", TestOutput.Parent!.Name, TestOutput.Name, project + ".dll");
 
     private static int FreeLoopbackPort()
     {
@@ -61,7 +62,7 @@ public class ServerTests
     [ClassInitialize]
     public static void StartServer(TestContext context)
     {
-        var dll = ServerDll();
+        var dll = ProgramDll("Selmerel.Server");
         Assert.IsTrue(File.Exists(dll), $"Selmerel.Server is not built: {dll}");
         _appConfig = new ConfigurationBuilder()
             .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))

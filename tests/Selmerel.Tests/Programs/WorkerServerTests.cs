@@ -19,12 +19,7 @@ namespace Selmerel.Tests.Programs;
 [TestClass]
 public class WorkerServerTests
 {
-    private static string WorkerDll()
-    {
-        var testDir = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-        var root = testDir.Parent!.Parent!.Parent!.Parent!.Parent!.FullName;
-        return Path.Combine(root, "projects", "Selmerel.WorkerServer", "bin", testDir.Parent.Name, testDir.Name, "Selmerel.WorkerServer.dll");
-    }
+    private static string WorkerDll() => ServerTests.ProgramDll("Selmerel.WorkerServer");
 
     private static AppConfig ShippedConfig() => new ConfigurationBuilder()
         .AddJsonFile(Path.Combine(Path.GetDirectoryName(WorkerDll())!, "appsettings.production.json"))

@@ -43,7 +43,7 @@ namespace Selmerel.Transfer.Workflow
             DestinationPath = Data.DestinationPath.UncPath;
             OverwriteDestination = Data.OverwriteDestination;
 
-            RunTask(() => ValidateCloudPath(SourcePath));
+            RunTask(validateSource: true);
         }
 
         private void ValidateCloudPath(string path)
@@ -56,11 +56,11 @@ namespace Selmerel.Transfer.Workflow
             throw new CPException(errorMessage);
         }
 
-        private void RunTask(Action validate = null)
+        private void RunTask(bool validateSource = false)
         {
             try
             {
-                validate?.Invoke();
+                if (validateSource) ValidateCloudPath(SourcePath);
                 PerformFileAction();
             }
             catch (Exception ex)
