@@ -7,6 +7,7 @@ using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls.Common;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 
 namespace Selmerel.TransferControls

@@ -67,12 +67,12 @@ public class BaseFormatsControlWPF : BaseUserControlWPF
                         strToShow = dt.ToString(formatToUse, DateTimeFormatInfo.InvariantInfo);
                         break;
 
-                    case DataType.Int:
+                    case DataType.Integer:
                         strToShow = SampleForInt(formatToUse, strToShow);
                         break;
 
-                    case DataType.Long:
-                    case DataType.Short:
+                    case DataType.Int64:
+                    case DataType.Int16:
                         strToShow = SampleForInt(formatToUse, strToShow);
                         break;
 
@@ -81,7 +81,7 @@ public class BaseFormatsControlWPF : BaseUserControlWPF
                         strToShow = formatToUse;
                         break;
 
-                    case DataType.DateTimeOffset:
+                    case DataType.DateTimeWithOffset:
                         var offset = DateTimeOffset.Now;
                         if (offset.Day < 13)
                         {

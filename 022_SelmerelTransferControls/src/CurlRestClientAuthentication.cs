@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
                     return "";
                 case AuthenticationMethod.Basic:
                     return ProcessBasicAuthentication(_itemData.AuthInfo);
-                case AuthenticationMethod.ApiKey:
+                case AuthenticationMethod.APIKey:
                     return ProcessAPIKeyAuthentication(_itemData.AuthInfo);
                 case AuthenticationMethod.OAuth2:
                     return ProcessOAuth2Authentication(_itemData.AuthInfo);

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Log;
@@ -98,7 +99,7 @@ namespace Selmerel.TransferControls
                 gridDataQualitySummary.Columns.Clear();
                 gridDataQualitySummary.Columns.Add(new DataGridTextColumn
                 {
-                    Header = Controls.DataQualityProfile_Description_HeaderText,
+                    Header = Localizable.Controls.DataQualityProfile_Description_HeaderText,
                     IsReadOnly = true,
                     FontWeight = FontWeights.Bold,
                     Binding = new Binding
@@ -110,7 +111,7 @@ namespace Selmerel.TransferControls
 
                 gridDataQualitySummary.Columns.Add(new DataGridTextColumn
                 {
-                    Header = Controls.DataQualityProfile_Value_HeaderText,
+                    Header = Localizable.Controls.DataQualityProfile_Value_HeaderText,
                     IsReadOnly = true,
                     Binding = new Binding
                     {
@@ -137,14 +138,14 @@ namespace Selmerel.TransferControls
             void BuildDataQualityRulesGrid()
             {
                 gridDataQualityRules.Columns.Clear();
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_RuleDescription_HeaderText, "Description", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
-                gridDataQualityRules.AddCheckBoxColumn(Controls.DataQualityProfile_Active_HeaderText, "IsActive");
-                gridDataQualityRules.AddCheckBoxColumn(Controls.DataQualityProfile_Warning_HeaderText, "IsWarning");
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_Total_HeaderText, "Ran", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_PassedCount_HeaderText, "Passed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_PassesdPercent_HeaderText, "PercentPassed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_FailedCount_HeaderText, "Failed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
-                gridDataQualityRules.AddTextColumn(Controls.DataQualityProfile_FailedPercentage_HeaderText, "PercentFailed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_RuleDescription_HeaderText, "Description", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddCheckBoxColumn(Localizable.Controls.DataQualityProfile_Active_HeaderText, "IsActive");
+                gridDataQualityRules.AddCheckBoxColumn(Localizable.Controls.DataQualityProfile_Warning_HeaderText, "IsWarning");
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_Total_HeaderText, "Ran", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_PassedCount_HeaderText, "Passed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_PassesdPercent_HeaderText, "PercentPassed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_FailedCount_HeaderText, "Failed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+                gridDataQualityRules.AddTextColumn(Localizable.Controls.DataQualityProfile_FailedPercentage_HeaderText, "PercentFailed", true, DataType.String, UpdateSourceTrigger.PropertyChanged);
             }
 
             // Appends the ViewData value to the label to show whether source or destination rules
@@ -208,8 +209,8 @@ namespace Selmerel.TransferControls
             base.LocalizeStrings();
             // Localization may overwrite the headings set in ShowData, depending on which runs
             // last.
-            nbDataQuality.Text = Controls.DataQualityProfile_nbDataQuality_Text;
-            nbDataQualityDetail.Text = Controls.DataQualityProfile_navigationBarPanel1_Text;
+            nbDataQuality.Text = Localizable.Controls.DataQualityProfile_nbDataQuality_Text;
+            nbDataQualityDetail.Text = Localizable.Controls.DataQualityProfile_navigationBarPanel1_Text;
         }
 
         private void GridDataQualityRules_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -253,19 +254,19 @@ namespace Selmerel.TransferControls
     /// </summary>
     class ValidationRuleStatsViewModel
     {
-        public readonly string _descriptionHeader = Controls.DataQualityProfile_RuleDescription_HeaderText;
-        public readonly string _warningHeader = Controls.DataQualityProfile_Warning_HeaderText;
-        public readonly string _activeHeader = Controls.DataQualityProfile_Active_HeaderText;
-        public readonly string _totalHeader = Controls.DataQualityProfile_Total_HeaderText;
-        public readonly string _passedCountHeader = Controls.DataQualityProfile_PassedCount_HeaderText;
-        public readonly string _passedPercentHeader = Controls.DataQualityProfile_PassesdPercent_HeaderText;
-        public readonly string _failedCountHeader = Controls.DataQualityProfile_FailedCount_HeaderText;
-        public readonly string _failedPercentageHeader = Controls.DataQualityProfile_FailedPercentage_HeaderText;
-        public readonly string _fieldNameHeader = Controls.DataQualityProfile_FieldName_HeaderText;
-        public readonly string _errorCountHeader = Controls.DataQualityProfile_ErrorCount_HeaderText;
-        public readonly string _errorPercentageHeader = Controls.DataQualityProfile_ErrorPercentage_HeaderText;
-        public readonly string _warningCountHeader = Controls.DataQualityProfile_WarningCount_HeaderText;
-        public readonly string _warningPercentageHeader = Controls.DataQualityProfile_WarningPercentage_HeaderText;
+        public readonly string _descriptionHeader = Localizable.Controls.DataQualityProfile_RuleDescription_HeaderText;
+        public readonly string _warningHeader = Localizable.Controls.DataQualityProfile_Warning_HeaderText;
+        public readonly string _activeHeader = Localizable.Controls.DataQualityProfile_Active_HeaderText;
+        public readonly string _totalHeader = Localizable.Controls.DataQualityProfile_Total_HeaderText;
+        public readonly string _passedCountHeader = Localizable.Controls.DataQualityProfile_PassedCount_HeaderText;
+        public readonly string _passedPercentHeader = Localizable.Controls.DataQualityProfile_PassesdPercent_HeaderText;
+        public readonly string _failedCountHeader = Localizable.Controls.DataQualityProfile_FailedCount_HeaderText;
+        public readonly string _failedPercentageHeader = Localizable.Controls.DataQualityProfile_FailedPercentage_HeaderText;
+        public readonly string _fieldNameHeader = Localizable.Controls.DataQualityProfile_FieldName_HeaderText;
+        public readonly string _errorCountHeader = Localizable.Controls.DataQualityProfile_ErrorCount_HeaderText;
+        public readonly string _errorPercentageHeader = Localizable.Controls.DataQualityProfile_ErrorPercentage_HeaderText;
+        public readonly string _warningCountHeader = Localizable.Controls.DataQualityProfile_WarningCount_HeaderText;
+        public readonly string _warningPercentageHeader = Localizable.Controls.DataQualityProfile_WarningPercentage_HeaderText;
         public string Description { get; set; }
         public bool IsActive { get; set; }
         public bool IsWarning { get; set; }

@@ -25,6 +25,7 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.BaseControls;
 using static Selmerel.Transfer.UiSupport.DataViewEngineBase;
 using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferControls
 {

@@ -17,7 +17,7 @@ namespace Selmerel.TransferControls
         {
             InitializeComponent();
 
-            FileTypes = new FileType[] { FileType.Edi };
+            FileTypes = new FileType[] { Selmerel.Core.FileType.Edi };
             Text = Localizable.Strings.EdiCustomRepository;
             MruTag = "Edi Custom Repository";
         }
@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
 
             try
             {
-                var path = GetFilePathUIWPF.GetFilePath(usage: FileUsage.Output, fileTypes: FileType.Edi, currentFilePath: FilePath);
+                var path = GetFilePathUIWPF.GetFilePath(usage: FileUsage.Output, fileTypes: Selmerel.Core.FileType.Edi, currentFilePath: FilePath);
                 if (string.IsNullOrEmpty(path))
                 {
                     return false;
@@ -110,7 +110,7 @@ namespace Selmerel.TransferControls
                 IdeManager.Instance.FileMonitor.DisableAll();
 
                 // Obtain a name for the repsitory
-                var newName = GetFilePathUIWPF.GetFilePath(usage: FileUsage.Output, fileTypes: FileType.Edi, currentFilePath: GetValidText(Text));
+                var newName = GetFilePathUIWPF.GetFilePath(usage: FileUsage.Output, fileTypes: Selmerel.Core.FileType.Edi, currentFilePath: GetValidText(Text));
                 if (string.IsNullOrEmpty(newName))
                 {
                     // On cancel the finally block still runs, and FileName is reset to the

@@ -17,7 +17,7 @@ public partial class DocumentWindowPartnerWpf : DocumentWindowPersistableBaseWPF
     {
         InitializeComponent();
 
-        FileTypes = new FileType[] { FileType.TradePartnerProfile };
+        FileTypes = new FileType[] { Selmerel.Core.FileType.TradePartnerProfile };
         Text = Localizable.Strings.EdiTradePartnerProfile;
         MruTag = "Edi Trade Partner Profile";
     }

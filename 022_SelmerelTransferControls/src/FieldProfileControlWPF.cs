@@ -21,6 +21,7 @@ using FormattedText = System.Windows.Media.FormattedText;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 using VisualTreeHelper = System.Windows.Media.VisualTreeHelper;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

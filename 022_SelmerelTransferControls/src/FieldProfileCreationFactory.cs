@@ -12,7 +12,7 @@ internal class FieldProfileCreationFactory
 		{
 			DataType.String => new StringProfileTable(values),
 			DataType.Boolean => new BooleanProfileTable(values),
-			DataType.DateTime or DataType.Date or DataType.DateTimeOffset or DataType.DateTime3
+			DataType.DateTime or DataType.Date or DataType.DateTimeWithOffset or DataType.DateTime3
 				=> new DateProfileTable(values, Type.ToString()),
 			DataType.Integer or DataType.Real or DataType.Decimal
 				=> new NumericProfileTable(values, invalidCount, missingCount, Type.ToString()),

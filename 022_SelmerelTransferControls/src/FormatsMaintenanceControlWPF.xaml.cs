@@ -124,10 +124,10 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
         {
             DataType.Byte,
             DataType.Date,
-            DataType.Int,
-            DataType.Long,
+            DataType.Integer,
+            DataType.Int64,
             DataType.String,
-            DataType.DateTimeOffset
+            DataType.DateTimeWithOffset
         };
 
         _ModifiedByRefresh = true;

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
                 case RecordType.Delimited:
                     editor = new DelimitedFieldsEditor();
                     break;
-                case RecordType.Excel:
+                case RecordType.ExcelSheet:
                     editor = new ExcelFieldsEditor();
                     break;
                 case RecordType.FixedLength:

@@ -13,6 +13,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Keys = System.Windows.Forms.Keys;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferControls;
 

@@ -2,6 +2,7 @@ using System;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
@@ -92,8 +93,8 @@ namespace Selmerel.TransferControls
             fileTextBoxAndButtonRExe.FileUsage = FileUsage.Import;
             fileTextBoxAndButtonPyExe.FileUsage = FileUsage.Import;
 
-            fileTextBoxAndButtonRExe.FileTypes = new [] { FileType.Folder };
-            fileTextBoxAndButtonPyExe.FileTypes = new [] { FileType.Folder };
+            fileTextBoxAndButtonRExe.FileTypes = new [] { FileType.Directory };
+            fileTextBoxAndButtonPyExe.FileTypes = new [] { FileType.Directory };
         }
 
         private void InitializeTimer()
@@ -333,10 +334,10 @@ namespace Selmerel.TransferControls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            groupBoxRInterpreter.Header = Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlRExe_Description;
-            fileTextBoxAndButtonRExe.FilePathLabelText = Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlRExe_FilePathLabelText;
-            groupBoxPyExecutable.Header = Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlPyExe_Description;
-            fileTextBoxAndButtonPyExe.FilePathLabelText = Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlPyExe_FilePathLabelText;
+            groupBoxRInterpreter.Header = Localizable.Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlRExe_Description;
+            fileTextBoxAndButtonRExe.FilePathLabelText = Localizable.Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlRExe_FilePathLabelText;
+            groupBoxPyExecutable.Header = Localizable.Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlPyExe_Description;
+            fileTextBoxAndButtonPyExe.FilePathLabelText = Localizable.Controls.ServerConnectionPropertiesControl_fileTextBoxWithButtonControlPyExe_FilePathLabelText;
         }
         /// <summary>
         /// A Terminate reply with an empty ErrorString leaves the controls as they are; any other

@@ -2,7 +2,6 @@ using System;
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
 using Selmerel.IDE;
-using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 

@@ -119,15 +119,15 @@ public class PrimaryKeyConflictResolutionTree : TreeViewWPF
         if (profileEntity.CandidatePrimaryKeys.Count == 1 | isPrimaryMarked ||
             profileEntity.SkipPrimaryKeySelection)
         {
-            return PrimaryKeyConflictType.Identified;
+            return PrimaryKeyConflictType.PrimaryKeyIdentified;
         }
 
         if (profileEntity.CandidatePrimaryKeys.Count == 0 && !isPrimaryMarked)
         {
-            return PrimaryKeyConflictType.NotIdentified;
+            return PrimaryKeyConflictType.PrimaryKeyNotIdentified;
         }
 
-        return PrimaryKeyConflictType.Conflicts;
+        return PrimaryKeyConflictType.PrimaryKeyConflict;
     }
 
     /// <summary>
@@ -137,8 +137,8 @@ public class PrimaryKeyConflictResolutionTree : TreeViewWPF
     {
         return primaryKeyConflictType switch
         {
-            PrimaryKeyConflictType.Identified => "KeyIdentified",
-            PrimaryKeyConflictType.Conflicts => "KeyConflicts",
+            PrimaryKeyConflictType.PrimaryKeyIdentified => "KeyIdentified",
+            PrimaryKeyConflictType.PrimaryKeyConflict => "KeyConflicts",
             _ => "KeyNotIdentified"
         };
     }

@@ -9,6 +9,6 @@ namespace Selmerel.TransferControls
     /// </summary>
     internal abstract class ProfileCommandDataQualityBase : ProfileCommandBase
     {
-        public DataQualityProfile DataQualityViewer { get; set; }
+        public DataQualityProfileWPF DataQualityViewer { get; set; }
     }
 }

@@ -165,7 +165,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        private void AddDataQualityLink(BarCommandLinkCollection commands, Type type, DataQualityProfile dqProfile)
+        private void AddDataQualityLink(BarCommandLinkCollection commands, Type type, DataQualityProfileWPF dqProfile)
         {
             var dq = (ProfileCommandDataQualityBase) Activator.CreateInstance(type);
             dq.DataQualityViewer = dqProfile;

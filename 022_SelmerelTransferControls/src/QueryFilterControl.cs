@@ -580,7 +580,7 @@ namespace Selmerel.TransferControls
 			// Boolean criteria start with the Equal operator; other types keep the element's
 			// default operator.
 			if (dataType == DataType.Boolean)
-				filterElement.Operator = Operator.Equal;
+				filterElement.Operator = Operator.EqualTo;
 
 			return filterElement;
 		}

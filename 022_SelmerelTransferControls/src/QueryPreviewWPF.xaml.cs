@@ -3,6 +3,7 @@ using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls.Sql_Editor;
@@ -194,7 +195,7 @@ namespace Selmerel.TransferControls
         {
             base.LocalizeStrings();
 
-            sqlEditorForSQLPreview.BatchTerminatorToken = Controls.QueryPreview_sqlEditorForSQLPreview_BatchTerminatorToken;
+            sqlEditorForSQLPreview.BatchTerminatorToken = Localizable.Controls.QueryPreview_sqlEditorForSQLPreview_BatchTerminatorToken;
         }
 
         #endregion

@@ -170,7 +170,7 @@ public class RawPacketBuilder: DisposableBase
             queryParams.Append("=");
             var queryParamValue = GetValue(field);
 
-            var paramValue = queryParamValue?.ToString().GetEncodedUrl();
+            var paramValue = queryParamValue?.ToString().EncodeURL();
             queryParams.Append($"{paramValue}");
             // Every pair ends in "&"; the trailing one is trimmed in GetFormattedString.
             queryParams.Append("&");
@@ -201,7 +201,7 @@ public class RawPacketBuilder: DisposableBase
     /// <returns>url parameters </returns>
     private string GetUrlParamsStr(string preFix)
     {
-        if (!HasParameterLocType(RestParameterLocationType.URL))
+        if (!HasParameterLocType(RestParameterLocationType.Url))
         {
             return preFix;
         }
@@ -243,14 +243,14 @@ public class RawPacketBuilder: DisposableBase
     private IEnumerable<RecordField> GetUrlParameters()
     {
         return Info.Parameters.Fields.OfType<RecordField>()
-            .Where(x => x.ParameterType == RestParameterLocationType.URL);
+            .Where(x => x.ParameterType == RestParameterLocationType.Url);
     }
 
     private string ResolveUriParamToValue(string fieldName)
     {
         // Find works only when ParamsData has a primary key on the name column; a missing row
         // gives null, which leaves an empty segment.
-        return Info?.ParamsData?.Rows.Find(fieldName)?["Value"]?.ToString()?.GetEncodedUrl();
+        return Info?.ParamsData?.Rows.Find(fieldName)?["Value"]?.ToString()?.EncodeURL();
     }
 
     private bool HasParameterLocType(RestParameterLocationType type)

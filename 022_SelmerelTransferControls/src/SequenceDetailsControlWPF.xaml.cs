@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 
@@ -112,12 +113,12 @@ namespace Selmerel.TransferControls
         {
             base.LocalizeStrings();
 
-            groupBoxDetails.Header = Controls.SequenceDetailsControl_groupBoxDetails_Text;
-            labelName.Content = Controls.SequenceDetailsControl_labelName_Text;
-            labelStartValue.Content = Controls.SequenceDetailsControl_labelStartValue_Text;
-            labelCurrentValue.Content = Controls.SequenceDetailsControl_labelCurrentValue_Text;
+            groupBoxDetails.Header = Localizable.Controls.SequenceDetailsControl_groupBoxDetails_Text;
+            labelName.Content = Localizable.Controls.SequenceDetailsControl_labelName_Text;
+            labelStartValue.Content = Localizable.Controls.SequenceDetailsControl_labelStartValue_Text;
+            labelCurrentValue.Content = Localizable.Controls.SequenceDetailsControl_labelCurrentValue_Text;
 
-            ToolBar.Text = Controls.SequenceDetailsControl_toolBar_Text;
+            ToolBar.Text = Localizable.Controls.SequenceDetailsControl_toolBar_Text;
         }
     }
 }

@@ -70,8 +70,8 @@ namespace Selmerel.TransferControls
                 var grid = Grid;
                 // Limits follow the target format: xlsx limits for Excel 2007 files, otherwise the
                 // smaller xls limits.
-                var maxColumns = filePath.GetFileType() == FileTypes.Excel2007File ? SaveOptions.XlsxDefault.Limitations.MaxColumns : SaveOptions.XlsDefault.Limitations.MaxColumns;
-                var maxRows = filePath.GetFileType() == FileTypes.Excel2007File ? SaveOptions.XlsxDefault.Limitations.MaxRows : SaveOptions.XlsDefault.Limitations.MaxRows;
+                var maxColumns = filePath.GetFileType() == FileTypes.Xlsx ? SaveOptions.XlsxDefault.Limitations.MaxColumns : SaveOptions.XlsDefault.Limitations.MaxColumns;
+                var maxRows = filePath.GetFileType() == FileTypes.Xlsx ? SaveOptions.XlsxDefault.Limitations.MaxRows : SaveOptions.XlsDefault.Limitations.MaxRows;
                 // Row 0 holds headers, so grid row i is written to sheet row i + 1.
                 var excelSheet = workbook.Worksheets.Add(Localizable.Strings.Sheet1);
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Log;
 using Selmerel.WindowsControls;
@@ -104,11 +105,11 @@ namespace Selmerel.TransferControls
             grid.ItemsSource = new ObservableCollection<LogNameValue>(values);
         }
 
-        private string gridPropertiesDescriptionHeaderText = Controls.TransferInfo_Description_HeaderText;
-        private string gridPropertiesValueHeaderText = Controls.TransferInfo_Value_HeaderText;
+        private string gridPropertiesDescriptionHeaderText = Localizable.Controls.TransferInfo_Description_HeaderText;
+        private string gridPropertiesValueHeaderText = Localizable.Controls.TransferInfo_Value_HeaderText;
 
-        private string gridRunInfoDescriptionHeaderText = Controls.TransferInfo_TeiDescription_HeaderText;
-        private string gridRunInfoValueHeaderText = Controls.TransferInfo_TeiValue_HeaderText;
+        private string gridRunInfoDescriptionHeaderText = Localizable.Controls.TransferInfo_TeiDescription_HeaderText;
+        private string gridRunInfoValueHeaderText = Localizable.Controls.TransferInfo_TeiValue_HeaderText;
         private void GetTransferRunInfo(TransferLogReader reader)
         {
             void BuildTransferRunInfoGrid()
@@ -126,8 +127,8 @@ namespace Selmerel.TransferControls
             FillGrid(reader.GetTransferRunInfo(), gridTransferRunInfo);
         }
 
-        private string propertiesTitle = Controls.TransferInfo_nbTransferInfo_Text;
-        private string runInfoTitle = Controls.TransferInfo_nbRunInfo_Text;
+        private string propertiesTitle = Localizable.Controls.TransferInfo_nbTransferInfo_Text;
+        private string runInfoTitle = Localizable.Controls.TransferInfo_nbRunInfo_Text;
         private void GetPropertiesInfo(TransferLogReader reader)
         {
             void BuildTransferPropertiesGrid()
@@ -162,13 +163,13 @@ namespace Selmerel.TransferControls
         {
             base.LocalizeStrings();
 
-            txtBlockProperties.Text = propertiesTitle = Controls.TransferInfo_nbTransferInfo_Text;
-            gridPropertiesDescriptionHeaderText = Controls.TransferInfo_Description_HeaderText;
-            gridPropertiesValueHeaderText = Controls.TransferInfo_Value_HeaderText;
+            txtBlockProperties.Text = propertiesTitle = Localizable.Controls.TransferInfo_nbTransferInfo_Text;
+            gridPropertiesDescriptionHeaderText = Localizable.Controls.TransferInfo_Description_HeaderText;
+            gridPropertiesValueHeaderText = Localizable.Controls.TransferInfo_Value_HeaderText;
 
-            textBlockRunInfo.Text = runInfoTitle = Controls.TransferInfo_nbRunInfo_Text;
-            gridRunInfoDescriptionHeaderText = Controls.TransferInfo_TeiDescription_HeaderText;
-            gridRunInfoValueHeaderText = Controls.TransferInfo_TeiValue_HeaderText;
+            textBlockRunInfo.Text = runInfoTitle = Localizable.Controls.TransferInfo_nbRunInfo_Text;
+            gridRunInfoDescriptionHeaderText = Localizable.Controls.TransferInfo_TeiDescription_HeaderText;
+            gridRunInfoValueHeaderText = Localizable.Controls.TransferInfo_TeiValue_HeaderText;
         }
 
         #endregion

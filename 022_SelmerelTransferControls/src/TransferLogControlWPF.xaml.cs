@@ -609,12 +609,12 @@ namespace Selmerel.TransferControls
         {
             base.LocalizeStrings();
 
-            buttonNext.Content = Controls.BaseLogControl_linkLabelNext_Text;
-            buttonPrev.Content = Controls.BaseLogControl_linkLabelPrev_Text;
-            labelNoErrors.Content = Controls.BaseLogControl_labelNoErrors_Text;
-            groupBoxAggregateOptions.Header = Controls.TransferLogControl_groupBoxAggregateOptions_Text;
-            radioButtonSource.Content = Controls.TransferLogControl_radioButtonSource_Text;
-            radioButtonDestination.Content = Controls.TransferLogControl_radioButtonDestination_Text;
+            buttonNext.Content = Localizable.Controls.BaseLogControl_linkLabelNext_Text;
+            buttonPrev.Content = Localizable.Controls.BaseLogControl_linkLabelPrev_Text;
+            labelNoErrors.Content = Localizable.Controls.BaseLogControl_labelNoErrors_Text;
+            groupBoxAggregateOptions.Header = Localizable.Controls.TransferLogControl_groupBoxAggregateOptions_Text;
+            radioButtonSource.Content = Localizable.Controls.TransferLogControl_radioButtonSource_Text;
+            radioButtonDestination.Content = Localizable.Controls.TransferLogControl_radioButtonDestination_Text;
         }
 
         internal struct PagerInfoWPF

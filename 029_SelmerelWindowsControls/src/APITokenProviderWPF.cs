@@ -1,4 +1,4 @@
-using Selmerel.BaseControls;  using System;  using System.Collections.Generic;  using System.Collections.Specialized;  using System.Linq;  using System.Net; using System.Net.Http; using System.Security.Cryptography.X509Certificates;  using System.Text;   using System.Web;  using System.Windows;  using Selmerel.Core; using Selmerel.Core.RestApi; using Selmerel.DataContracts;  using Selmerel.DataContracts.RestApi;  using Selmerel.Localization;  using Selmerel.UserInterface;  using Newtonsoft.Json;  using RestSharp; using RestSharp.Authenticators; using RestSharp.Authenticators.OAuth; using RestSharp.Deserializers; using OAuthToken = Selmerel.UserInterface.OAuthToken;
+using Selmerel.BaseControls;  using System;  using System.Collections.Generic;  using System.Collections.Specialized;  using System.Linq;  using System.Net; using System.Net.Http; using System.Security.Cryptography.X509Certificates;  using System.Text;   using System.Web;  using System.Windows;  using Selmerel.Core; using Selmerel.Core.RestApi; using Selmerel.DataContracts;  using Selmerel.Localization;  using Selmerel.UserInterface;  using Newtonsoft.Json;  using RestSharp; using RestSharp.Authenticators; using RestSharp.Authenticators.OAuth; using OAuthToken = Selmerel.UserInterface.OAuthToken;
 namespace Selmerel.WindowsControls;
 
 /// <summary>
@@ -76,7 +76,7 @@ public static class APITokenProviderWPF
                 var certificate = FetchCertificateFromServer(requestTokenUrl);
                 client.ClientCertificates.Add(certificate);
             }
-            var request = new RestRequest { Method = Method.GET };
+            var request = new RestRequest { Method = Method.Get };
             var response = client.Execute(request);
             var tokenReq = new OAuthToken();
             // The request-token reply is read as a form-encoded query string. Missing keys leave
@@ -94,7 +94,7 @@ public static class APITokenProviderWPF
 
             var oauth_verifier = "123456";
 
-            request = new RestRequest(tokenParams.AccesTokenUrl, Method.POST);
+            request = new RestRequest(tokenParams.AccesTokenUrl, Method.Post);
 
           
           // The access-token step reuses the same client, so any client certificate added above is

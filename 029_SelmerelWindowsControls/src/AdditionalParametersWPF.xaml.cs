@@ -203,16 +203,16 @@ namespace Selmerel.WindowsControls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            Title = Controls.FormAdditionalParameter_Text;
-            lblResource.Content = Controls.ListenerEditor_label1Resource_Text;
-            lblCallbackUrl.Content = Controls.ListenerEditor_label1CallbackUrl_Text;
-            lblScope.Content = Controls.HourlyScheduleControl_groupBoxScope_Text + ":";
-            lblState.Content = Controls.State_Text + ":";
-            lblIgnoreCertificateErrors.Content = Controls.IgnoreCertificateErrors_Text;
-            groupBox.Header = Controls.FormAdditionalParameter_GroupText;
+            Title = Selmerel.Localization.Localizable.Controls.FormAdditionalParameter_Text;
+            lblResource.Content = Selmerel.Localization.Localizable.Controls.ListenerEditor_label1Resource_Text;
+            lblCallbackUrl.Content = Selmerel.Localization.Localizable.Controls.ListenerEditor_label1CallbackUrl_Text;
+            lblScope.Content = Selmerel.Localization.Localizable.Controls.HourlyScheduleControl_groupBoxScope_Text + ":";
+            lblState.Content = Selmerel.Localization.Localizable.Controls.State_Text + ":";
+            lblIgnoreCertificateErrors.Content = Selmerel.Localization.Localizable.Controls.IgnoreCertificateErrors_Text;
+            groupBox.Header = Selmerel.Localization.Localizable.Controls.FormAdditionalParameter_GroupText;
             labelGuidingText.Text = Strings.AdditionalParameters;
-            label2.Content = Controls.AdditionalParameters;
-            label1.Content = Controls.ResponseType;
+            label2.Content = Selmerel.Localization.Localizable.Controls.AdditionalParameters;
+            label1.Content = Selmerel.Localization.Localizable.Controls.ResponseType;
         }
 
         void chckIgnoreCertificateErrors_CheckedChanged(object sender, EventArgs e)

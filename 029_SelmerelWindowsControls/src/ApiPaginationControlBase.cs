@@ -48,16 +48,16 @@ namespace Selmerel.WindowsControls
         {
             switch (paginationPattern)
             {
-                case RestPaginationPattern.OffsetPagination:
+                case RestPaginationPattern.Offset:
                     return new ApiPaginationOffsetControl();
 
-                case RestPaginationPattern.CursorPagination:
+                case RestPaginationPattern.Cursor:
                     return new ApiPaginationCursorControl();
 
-                case RestPaginationPattern.NextUrlPagination:
+                case RestPaginationPattern.NextUrl:
                     return new ApiPaginationNextUrlControl();
 
-                case RestPaginationPattern.PageNumberPagination:
+                case RestPaginationPattern.PageNumber:
                     return new ApiPaginationPageNumberControl();
 
                 // Unspecified and any unlisted value give null, and the caller then leaves the

@@ -203,10 +203,10 @@ namespace Selmerel.WindowsControls
                     _restApiSecurityControl = new BearerTokenSecurityControl(type);
                     ((BearerTokenSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
-                case ApiSecuritySchemeType.BasicAuth:
+                case ApiSecuritySchemeType.Basic:
                     comboBoxGrantType.Visible = false;
                     labelGrantType.Visible = false;
-                    type.Type = ApiSecuritySchemeType.BasicAuth;
+                    type.Type = ApiSecuritySchemeType.Basic;
                     _restApiSecurityControl = new BasicAuthSecurityControl(type);
                     ((BasicAuthSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
@@ -232,15 +232,15 @@ namespace Selmerel.WindowsControls
                     _restApiSecurityControl = new OAuthImplicitSecurityControl(restApiAuthFlows, restApiSecurity);
                     ((OAuthImplicitSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
-                case OAuthFlowObjectType.Password:
+                case OAuthFlowObjectType.password:
                     _restApiSecurityControl = new OAuthPasswordCredentialsSecurityControl(restApiAuthFlows, restApiSecurity);
                     ((OAuthPasswordCredentialsSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
-                case OAuthFlowObjectType.AuthorizationCode:
+                case OAuthFlowObjectType.authorization_code:
                     _restApiSecurityControl = new OAuthAuthrizationCodeSecurityControl(restApiAuthFlows, restApiSecurity);
                     ((OAuthAuthrizationCodeSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
-                case OAuthFlowObjectType.ClientCredentials:
+                case OAuthFlowObjectType.client_credentials:
                     _restApiSecurityControl = new OAuthClientCredentialsSecurityControl(restApiAuthFlows, restApiSecurity);
                     ((OAuthClientCredentialsSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
@@ -269,7 +269,7 @@ namespace Selmerel.WindowsControls
                 new RestApiSecurity {Type = ApiSecuritySchemeType.None},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.OAuth2, Flows = GetCustomOAuthFlowObjects()},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.ApiKey},
-                new RestApiSecurity {Type = ApiSecuritySchemeType.BasicAuth, Scheme = "basic"},
+                new RestApiSecurity {Type = ApiSecuritySchemeType.Basic, Scheme = "basic"},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.BearerToken, Scheme = "bearer"}
             };
         }
@@ -281,9 +281,9 @@ namespace Selmerel.WindowsControls
             return new List<OAuthFlowObject>
             {
                 new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.Implicit, OAuthFlowObjectTypeString = string.Empty},
-                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.AuthorizationCode, OAuthFlowObjectTypeString = string.Empty},
-                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.Password, OAuthFlowObjectTypeString = string.Empty},
-                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.ClientCredentials, OAuthFlowObjectTypeString = string.Empty}
+                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.authorization_code, OAuthFlowObjectTypeString = string.Empty},
+                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.password, OAuthFlowObjectTypeString = string.Empty},
+                new OAuthFlowObject {AuthorizationUrl = string.Empty, RefreshUrl = string.Empty, TokenUrl = string.Empty, OAuthFlowObjectType = OAuthFlowObjectType.client_credentials, OAuthFlowObjectTypeString = string.Empty}
             };
         }
         #endregion
@@ -350,7 +350,7 @@ namespace Selmerel.WindowsControls
                 basicAuthObj.ApplyValidtion();
                 var info = basicAuthObj.BasicAuthParams;
                 oAuthTokenParam = info;
-                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.BasicAuth;
+                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.Basic;
                 oAuthTokenParam.Name = info.Name;
             }
             else if (baseControl is OAuth1SecurityControl oAuthObj)

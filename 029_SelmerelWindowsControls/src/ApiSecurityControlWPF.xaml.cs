@@ -237,13 +237,13 @@ namespace Selmerel.WindowsControls
                 }
             }
 
-            if (type.Type == ApiSecuritySchemeType.Bearer)
+            if (type.Type == ApiSecuritySchemeType.BearerToken)
             {
                 HideGrantTypeControl();
                 HideAwsSignatureAuthTypeControl();
                 HideAdditionalOptionsControl();
 
-                type.Type = ApiSecuritySchemeType.Bearer;
+                type.Type = ApiSecuritySchemeType.BearerToken;
 
                 apiSecurityBaseControl = new BearerTokenSecurityControlWPF(type);
                 ((BearerTokenSecurityControlWPF) apiSecurityBaseControl).SetSecurity(AuthList);
@@ -415,7 +415,7 @@ namespace Selmerel.WindowsControls
                 },
                 new RestApiSecurity {Type = ApiSecuritySchemeType.ApiKey},
                 new RestApiSecurity { Type = ApiSecuritySchemeType.Http, Scheme = "basic" },
-                new RestApiSecurity { Type = ApiSecuritySchemeType.Bearer, Scheme = "bearer" },
+                new RestApiSecurity { Type = ApiSecuritySchemeType.BearerToken, Scheme = "bearer" },
                 new RestApiSecurity { Type = ApiSecuritySchemeType.AwsSignature },
                 new RestApiSecurity { Type = ApiSecuritySchemeType.OpenIdConnect }
             };
@@ -530,7 +530,7 @@ namespace Selmerel.WindowsControls
                 {
                     var bearerAuthInfo = ((BearerTokenSecurityControlWPF) apiSecurityBaseControl).BearerTokenParams;
                     oAuthTokenParam = bearerAuthInfo;
-                    oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.Bearer;
+                    oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.BearerToken;
                     oAuthTokenParam.Name = bearerAuthInfo.Name;
                     break;
                 }
@@ -651,7 +651,7 @@ namespace Selmerel.WindowsControls
                     ((AwsSignatureSecurityControlWPF) apiSecurityBaseControl).HideAuthTypeControls();
                     break;
                 }
-                case AwsSignatureAuthType.Sagemaker:
+                case AwsSignatureAuthType.SageMaker:
                 {
                     ((AwsSignatureSecurityControlWPF) apiSecurityBaseControl).AddSageMakerControls();
                     break;

@@ -204,8 +204,8 @@ public partial class AzureProviderCloudConnectionControlWPF : BaseUserControlWPF
     {
         base.LocalizeStrings();
 
-        labelSASURL.Content = Controls.SASUrl;
-        labelContainerName.Content = Controls.ContainerName;
-        labelAuthMethod.Content = Controls.AuthenticationMethod;
+        labelSASURL.Content = Selmerel.Localization.Localizable.Controls.SASUrl;
+        labelContainerName.Content = Selmerel.Localization.Localizable.Controls.ContainerName;
+        labelAuthMethod.Content = Selmerel.Localization.Localizable.Controls.AuthenticationMethod;
     }
 }

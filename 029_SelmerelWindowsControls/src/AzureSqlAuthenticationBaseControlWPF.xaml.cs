@@ -194,7 +194,7 @@ namespace Selmerel.WindowsControls
                 // the names differ, so it is reported as a mismatch rather than raising the event.
                 if (result?.Account.Username != _dbInfo?.User && AuthenticationType != AuthenticationType.ActiveDirectoryIntegrated)
                 {
-                    InfoBoxWPF.ShowError(string.Format(AzureSqlServer_UserDoesNotMatch.Text, result?.Account.Username, _dbInfo?.User));
+                    InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AzureSqlServer_UserDoesNotMatch.Text, result?.Account.Username, _dbInfo?.User));
                     return;
                 }
 
@@ -207,7 +207,7 @@ namespace Selmerel.WindowsControls
             }
             catch (Exception ex)
             {
-                InfoBoxWPF.ShowError(string.Format(AzureSqlServer_AuthenticationError.Text, ex.Message));
+                InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AzureSqlServer_AuthenticationError.Text, ex.Message));
             }
             finally
             {

@@ -128,10 +128,10 @@ public partial class BearerTokenProviderCloudConnectionControlWPF : BaseUserCont
 
     protected override void LocalizeStrings()
     {
-        labelKey.Content = Controls.OauthV1CredentialEditor_label2_Text;
-        labelUrl.Content = Controls.URLText;
-        labelPort.Content = Controls.BaseConnectionControl_labelPort_Text;
-        buttonAccessToken.Content = Controls.GenerateAccessToken;
+        labelKey.Content = Selmerel.Localization.Localizable.Controls.OauthV1CredentialEditor_label2_Text;
+        labelUrl.Content = Selmerel.Localization.Localizable.Controls.URLText;
+        labelPort.Content = Selmerel.Localization.Localizable.Controls.BaseConnectionControl_labelPort_Text;
+        buttonAccessToken.Content = Selmerel.Localization.Localizable.Controls.GenerateAccessToken;
     }
 
     public CPServerAccessFormWPF AccessTokenForm;

@@ -275,7 +275,7 @@ public partial class BearerTokenSecurityControlWPF : ApiSecurityBaseControlWPF
         // The guard is raised before anything else. It is lowered on both exits.
         _ModifiedByRefresh = true;
         // Null also returns here, because the null-conditional compares null with Bearer.
-        if (bearerTokenParams?.ApiSecuritySchemeType != ApiSecuritySchemeType.Bearer)
+        if (bearerTokenParams?.ApiSecuritySchemeType != ApiSecuritySchemeType.BearerToken)
         {
             _ModifiedByRefresh = false;
             return;
@@ -437,18 +437,18 @@ public partial class BearerTokenSecurityControlWPF : ApiSecurityBaseControlWPF
     protected override void LocalizeStrings()
     {
         base.LocalizeStrings();
-        radioManuall.Content = Controls.FormProvideTokenManually_GroupText;
-        radioBasic.Content = Controls.Basic_Text;
-        lblToken.Content = Controls.OauthV1CredentialEditor_label2_Text;
+        radioManuall.Content = Selmerel.Localization.Localizable.Controls.FormProvideTokenManually_GroupText;
+        radioBasic.Content = Selmerel.Localization.Localizable.Controls.Basic_Text;
+        lblToken.Content = Selmerel.Localization.Localizable.Controls.OauthV1CredentialEditor_label2_Text;
         // Both token URL labels share one localized text.
-        labelTokenUrl.Content = lblTokenUrl.Content = Controls.OauthV2CrednetialEditor_label5_Text;
-        lblRefresh.Content = Controls.OauthV2CrednetialEditor_label4_Text;
-        labelUserName.Content = Controls.Username;
-        labelPassword.Content = Controls.Password;
-        labelAccessToken.Content = Controls.AccessToken;
-        labelExpiresIn.Content = Controls.ExpiresOn;
-        label1.Content = Controls.ClientID;
-        lblSecret.Content = Controls.ClientSecret;
-        buttonRequestToken.Content = Controls.RequestToken;
+        labelTokenUrl.Content = lblTokenUrl.Content = Selmerel.Localization.Localizable.Controls.OauthV2CrednetialEditor_label5_Text;
+        lblRefresh.Content = Selmerel.Localization.Localizable.Controls.OauthV2CrednetialEditor_label4_Text;
+        labelUserName.Content = Selmerel.Localization.Localizable.Controls.Username;
+        labelPassword.Content = Selmerel.Localization.Localizable.Controls.Password;
+        labelAccessToken.Content = Selmerel.Localization.Localizable.Controls.AccessToken;
+        labelExpiresIn.Content = Selmerel.Localization.Localizable.Controls.ExpiresOn;
+        label1.Content = Selmerel.Localization.Localizable.Controls.ClientID;
+        lblSecret.Content = Selmerel.Localization.Localizable.Controls.ClientSecret;
+        buttonRequestToken.Content = Selmerel.Localization.Localizable.Controls.RequestToken;
     }
 }

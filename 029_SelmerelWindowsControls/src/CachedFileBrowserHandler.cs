@@ -144,7 +144,7 @@ namespace Selmerel.WindowsControls
                 // the base class, which uses only the extension.
                 var ext = !string.IsNullOrEmpty(item.Extension) ? item.Extension.ToLower() : item.Name.ToLower();
                 // Directories always pass the filter.
-                return item.IsDirectory || fileTypeFilter.Any(f => ext.MatchesWildcard(f));
+                return item.IsDirectory || fileTypeFilter.Any(f => CloudHelper.MatchesWildcard(ext, f));
             });
         }
 

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using Application = System.Windows.Application;
 
 namespace Selmerel.WindowsControls;
 
@@ -113,7 +114,7 @@ public partial class CloudActionProcessorControlWPF : BaseWindowWpf
 			{
 				var subFolder = CloudPath.Join(true, destinationFolder, destinationName);
 				var directory = CloudPath.Join(sourceDirectory, fsItem.Name);
-				var directoryList = await fileBrowserHandler.GetListAsync(directory, "*");
+				var directoryList = await fileBrowserHandler.GetListAsync(directory, ["*"]);
 				// An empty source directory is created explicitly, because no child copy would
 				// bring it into being.
 				if (directoryList.Count() < 1)

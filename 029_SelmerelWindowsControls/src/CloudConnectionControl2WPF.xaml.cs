@@ -328,12 +328,12 @@ namespace Selmerel.WindowsControls
                     AddProviderControl(sharepointControl);
                     break;
                 case FSProviderType.Azure:
-                case FSProviderType.AzureBlob:
+                case FSProviderType.MicrosoftAzureBlobStorage:
                     var sasControl = new AzureProviderCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(sasControl);
                     ConnectionTester.IsEnabled = true;
                     break;
-                case FSProviderType.GoogleCloud:
+                case FSProviderType.GoogleCloudStorage:
                     var googleCloudControl = new GoogleCloudProviderCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(googleCloudControl);
                     // For Google Cloud, a change of authentication method clears the root, because
@@ -341,8 +341,8 @@ namespace Selmerel.WindowsControls
                     googleCloudControl.OnAuthicationMethodChanged += WebConnectionControl2_OnAuthenticationMethodChanged;
                     ConnectionTester.IsEnabled = true;
                     break;
-                case FSProviderType.FTP:
-                    Connection.Protocol = FtpProtocol.FTP;
+                case FSProviderType.Ftp:
+                    Connection.Protocol = FtpProtocol.Ftp;
                     var ftpControl = new FTPCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(ftpControl);
                     break;
@@ -350,8 +350,8 @@ namespace Selmerel.WindowsControls
                     var cpControl = new LorlaviaProviderCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(cpControl);
                     break;
-                case FSProviderType.SFTP:
-                    Connection.Protocol = FtpProtocol.SFTP;
+                case FSProviderType.SSHFtp:
+                    Connection.Protocol = FtpProtocol.Sftp;
                     var sftpControl = new SFTPCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(sftpControl);
                     break;
@@ -586,12 +586,12 @@ namespace Selmerel.WindowsControls
             // of this list is the order shown in the Provider combo.
             if (JaldaLinContext.Client.LicenseManager.CurrentPackage.IsQaOrExperimental)
             {
-                gaCloudProviderList.Add(FSProviderType.GoogleCloud);
+                gaCloudProviderList.Add(FSProviderType.GoogleCloudStorage);
             }
 
-            gaCloudProviderList.Add(FSProviderType.AzureBlob);
-            gaCloudProviderList.Add(FSProviderType.FTP);
-            gaCloudProviderList.Add(FSProviderType.SFTP);
+            gaCloudProviderList.Add(FSProviderType.MicrosoftAzureBlobStorage);
+            gaCloudProviderList.Add(FSProviderType.Ftp);
+            gaCloudProviderList.Add(FSProviderType.SSHFtp);
 
             if (JaldaLinContext.Client.LicenseManager.CurrentPackage.IsQaOrExperimental)
             {

@@ -78,13 +78,13 @@ namespace Selmerel.WindowsControls
             get
             {
                 return DbInfo != null && DbInfo.OdbcConnectionInfoType ==
-                    OdbcConnectionInfoType.Dsn && UIHelper.VisibilityToBoolConversion(OdbcConnectionControl.panelDSN.Visibility);
+                    OdbcConnectionInfoType.DSN && UIHelper.VisibilityToBoolConversion(OdbcConnectionControl.panelDSN.Visibility);
             }
         }
 
         protected override void Perform()
         {
-            DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.Dsn;
+            DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.DSN;
             // The mode is set before the panel switch, so the control sees the new mode.
             OdbcConnectionControl.ClearAndMakeDsnPanelVisible();
         }

@@ -26,7 +26,7 @@ namespace Selmerel.WindowsControls
         {
             get
             {
-                if (IdeForm.VisualColorSchemaType != IDE.VisualThemes.Light)
+                if (IdeForm.VisualColorSchemaType != IDE.VisualThemes.LightMode)
                     return "white";
 
                 return "black";
@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
         {
             get
             {
-                if (IdeForm.VisualColorSchemaType != IDE.VisualThemes.Light)
+                if (IdeForm.VisualColorSchemaType != IDE.VisualThemes.LightMode)
                     return "#5b99d7";
 
                 return "#1800ff";

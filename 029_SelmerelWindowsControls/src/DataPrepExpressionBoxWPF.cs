@@ -65,7 +65,7 @@ public class DataPrepExpressionBoxWPF : ExpressionBoxWPF
 
         // The variable rewrite runs on a deep copy, which leaves the parsed tree itself unchanged.
         var formattedAtlText =
-            new ExpressionAtlVariableSyntaxModifier().Process(expression.DeepCopy()).Expression;
+            new ExpressionAtlVariableSyntaxModifier().Process(ObjectCopier.DeepCopy(expression)).Expression;
 
         _LastValidRawExpressionText = formattedAtlText;
 

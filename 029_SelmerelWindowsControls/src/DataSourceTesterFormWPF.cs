@@ -19,7 +19,7 @@ namespace Selmerel.WindowsControls
 		public DataSourceTesterFormWPF(DbConnectionTesterWPF tester)
 		{
 			Tester = tester;
-			Title = Controls.TestConnection;
+			Title = Selmerel.Localization.Localizable.Controls.TestConnection;
 			Width = 500;
 			Height = 350;
 			WindowStartupLocation = WindowStartupLocation.CenterOwner;

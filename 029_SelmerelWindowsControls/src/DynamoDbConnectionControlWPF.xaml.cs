@@ -261,15 +261,15 @@ namespace Selmerel.WindowsControls
         /// </summary>
         protected override void LocalizeStrings()
         {
-            lblRegion.Content = Controls.Region;
-            lblAccessKey.Content = Controls.AccessKey;
-            lblSecretKey.Content = Controls.SecretKey;
-            checkBoxAssumeRole.Content = Controls.AssumeRole_CheckBox;
-            lblARN.Content = Controls.AssumeRole_ARN;
-            lblExternalID.Content = Controls.ExternalID;
-            lblOptional.Content = Controls.Optional;
-            advConnBtn.Content = Controls.SapConnectionControl_buttonAdditionalConnectionInfo_Text;
-            testConnBtn.Content = Controls.BaseConnectionControl_buttonTestConnection_Text;
+            lblRegion.Content = Selmerel.Localization.Localizable.Controls.Region;
+            lblAccessKey.Content = Selmerel.Localization.Localizable.Controls.AccessKey;
+            lblSecretKey.Content = Selmerel.Localization.Localizable.Controls.SecretKey;
+            checkBoxAssumeRole.Content = Selmerel.Localization.Localizable.Controls.AssumeRole_CheckBox;
+            lblARN.Content = Selmerel.Localization.Localizable.Controls.AssumeRole_ARN;
+            lblExternalID.Content = Selmerel.Localization.Localizable.Controls.ExternalID;
+            lblOptional.Content = Selmerel.Localization.Localizable.Controls.Optional;
+            advConnBtn.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_buttonAdditionalConnectionInfo_Text;
+            testConnBtn.Content = Selmerel.Localization.Localizable.Controls.BaseConnectionControl_buttonTestConnection_Text;
 
             base.LocalizeStrings();
         }

@@ -11,6 +11,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using QuaneniaSoftware.Windows.Controls.Ribbon.Controls;
+using Application = System.Windows.Application;
 
 namespace Selmerel.WindowsControls;
 

@@ -102,7 +102,7 @@ namespace Selmerel.WindowsControls
                 // Directories always pass when a filter is given; a non-empty filter matches the
                 // lower-cased extension against each wildcard. An empty filter array lets nothing
                 // through, not even directories, because Any on no elements is false.
-                if(fileTypeFilter == null || fileTypeFilter.Any(f => item.IsDirectory || item.Extension.ToLower().MatchesWildcard(f)))
+                if(fileTypeFilter == null || fileTypeFilter.Any(f => item.IsDirectory || CloudHelper.MatchesWildcard(item.Extension.ToLower(), f)))
                     yield return item;
             }
         }
@@ -126,7 +126,7 @@ namespace Selmerel.WindowsControls
             var filtered = new List<FSItem>();
             foreach (var item in results)
             {
-                if (fileTypeFilter == null || fileTypeFilter.Any(f => item.IsDirectory || item.Extension.ToLower().MatchesWildcard(f)))
+                if (fileTypeFilter == null || fileTypeFilter.Any(f => item.IsDirectory || CloudHelper.MatchesWildcard(item.Extension.ToLower(), f)))
                     filtered.Add(item);
             }
 

@@ -270,7 +270,7 @@ namespace Selmerel.WindowsControls
                 case FileTypeGroup.Database:
                     return FileTypes.SelmerelODBCDataProvider;
                 case FileTypeGroup.Excel:
-                    return FileTypes.XLS;
+                    return FileTypes.Xls;
                 case FileTypeGroup.Json:
                     return FileTypes.Json;
                 case FileTypeGroup.Xml:

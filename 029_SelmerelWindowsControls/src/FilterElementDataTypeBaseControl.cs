@@ -262,7 +262,7 @@ namespace Selmerel.WindowsControls
 				}
 				else 
 				{
-					FilterElement.Operator = Query.Operator.Equal;
+					FilterElement.Operator = Query.Operator.EqualTo;
 				}
 				
 				SetFrom(GetControlValue());
@@ -306,10 +306,10 @@ namespace Selmerel.WindowsControls
 				{
 					if (FilterElement.DataType == DataType.DateTime  ||
 					    FilterElement.DataType == DataType.Double    ||
-					    FilterElement.DataType == DataType.Int       ||
+					    FilterElement.DataType == DataType.Integer       ||
 					    FilterElement.DataType == DataType.Boolean)
 					{
-						FilterElement.Operator = QbeOperatorList.Instance[Query.Operator.LargerThan].Operator;
+						FilterElement.Operator = QbeOperatorList.Instance[Query.Operator.GreaterThan].Operator;
 					}
 				}
 				

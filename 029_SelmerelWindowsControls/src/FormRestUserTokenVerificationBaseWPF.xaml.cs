@@ -161,7 +161,7 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                restUserEmailOtpVerificationControl.EnableDisableOtpButton(isEnabled: false);
+                restUserEmailOtpVerificationControl.EnableDisableOtpButton(doEnable: false);
                 ThrowIfServerNotRunning();
                 // Checks run in order: server running, cluster settings present, mail configured.
                 // Each later check reads state that the earlier one guarantees.
@@ -179,7 +179,7 @@ namespace Selmerel.WindowsControls
             }
             finally
             {
-                restUserEmailOtpVerificationControl.EnableDisableOtpButton(isEnabled: true);
+                restUserEmailOtpVerificationControl.EnableDisableOtpButton(doEnable: true);
 			}
         }
 

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Selmerel.Core;
 using Selmerel.BaseControls;
+using Application = System.Windows.Application;
 
 namespace Selmerel.WindowsControls
 {

@@ -91,7 +91,7 @@ namespace Selmerel.WindowsControls
         public GoogleBigQueryConnectionControlWPF()
         {
             InitializeComponent();
-            ProviderType = DataProviderType.BigQuery;
+            ProviderType = DataProviderType.GoogleBigQuery;
             comboBoxAuthType.SelectionChanged += comboBoxAuthType_SelectedIndexChanged;
             comboBoxDataset.SelectionChanged += ComboBoxDataset_SelectedIndexChanged;
             FillComboBox();

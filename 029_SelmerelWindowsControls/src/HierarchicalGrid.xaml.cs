@@ -54,7 +54,7 @@ namespace Selmerel.WindowsControls
         
         private void ApplyThemeOnGrid()
         {
-            if (IdeForm.VisualColorSchemaType == VisualThemes.Dark)
+            if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
                 PreviewGrid.Theme = "MetroDark";
             else
                 PreviewGrid.Theme = "Metro";

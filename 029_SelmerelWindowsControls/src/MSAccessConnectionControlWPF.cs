@@ -23,7 +23,7 @@ namespace Selmerel.WindowsControls
         {
             // Set before InitializeComponent so the type is already in place during
             // initialization.
-            ProviderType = DataProviderType.Access;
+            ProviderType = DataProviderType.MSAccess;
             InitializeComponent();
             filePathTextBoxAndButtonWithCloudControl.FilePathChanged += filePathTextBoxAndButtonWithCloudControl_FilePathChanged;
             filePathTextBoxAndButtonWithCloudControl.AllowFileEdit = true;

@@ -57,7 +57,7 @@ namespace Selmerel.WindowsControls
                     return;
                 }
 
-                _toastNotificationsController.ChangedVisibility(isNotificationsPanelOpened: true);
+                _toastNotificationsController.ChangedVisibility(notificationRead: true);
 
                 SetScrollBarPosition();
             }

@@ -19,7 +19,7 @@ namespace Selmerel.WindowsControls
             textBoxAccessTokenUrl.Text = oAuthFlow.TokenUrl ?? String.Empty;
             SchemeType = restApiSecurity.Type;
             OAuthInfo.ApiSecuritySchemeType = SchemeType;
-            OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.ClientCredentials;
+            OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.client_credentials;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Selmerel.WindowsControls
                 CallbackUrl = callbackUrl ?? "http://localhost:8050/"
             };
             OAuthInfo.ClientSecret.Value = textBoxClientSecret.Text;
-            OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.ClientCredentials;
+            OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.client_credentials;
 
             var tempToken = APITokenProvider.GetOAuth2Token(this, OAuthInfo);
 
@@ -155,7 +155,7 @@ namespace Selmerel.WindowsControls
             // Only OAuth2 client-credentials parameters are taken over; anything else, or null,
             // leaves the control as it was.
             if (oAuth2Info is not null && oAuth2Info != null &&
-                oAuth2Info.oAuthFlowObjectType is Core.OAuthFlowObjectType.ClientCredentials &&
+                oAuth2Info.oAuthFlowObjectType is Core.OAuthFlowObjectType.client_credentials &&
                 oAuth2Info.ApiSecuritySchemeType is ApiSecuritySchemeType.OAuth2)
             {
                 // The caller's object is kept by reference, so later edits in the panel write into
@@ -170,7 +170,7 @@ namespace Selmerel.WindowsControls
                 expiresIn.Text = GetExpiryDate();
                 SetTokenVisibility(OAuthInfo.Token);
                 checkRefreshTokenText();
-                OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.ClientCredentials;
+                OAuthInfo.oAuthFlowObjectType = Core.OAuthFlowObjectType.client_credentials;
             }
 
         }

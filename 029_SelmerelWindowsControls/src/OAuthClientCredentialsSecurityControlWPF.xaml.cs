@@ -180,7 +180,7 @@ public partial class OAuthClientCredentialsSecurityControlWPF : ApiSecurityBaseC
     public void SetSecurity(OAuthTokenParam oAuth2Info)
     {
         // Any other flow or scheme is ignored, and the form keeps its current values.
-        if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.client_credentials && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2ClientCredential)
+        if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.client_credentials && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuthClientCredentials)
         {
             OAuthInfo = oAuth2Info;
 

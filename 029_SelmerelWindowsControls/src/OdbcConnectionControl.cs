@@ -65,7 +65,7 @@ namespace Selmerel.WindowsControls
         {
             // ProviderType is set before InitializeComponent so it is already in place when the
             // load routine runs.
-            ProviderType = DataProviderType.Odbc;
+            ProviderType = DataProviderType.ODBC;
             InitializeComponent();
             // The load routine runs both here and again on Load; only the combo fill is guarded
             // against repeating, so the toolbar is built and added to the IDE's toolbar list on

@@ -306,15 +306,15 @@ namespace Selmerel.WindowsControls
         {
             base.LocalizeStrings();
 
-            buttonTestConnection.Content = Controls.OdbcConnectionControl_buttonTestConnection_Text;
-            label2.Content = Controls.OdbcConnectionControl_label2_Text;
-            label3.Content = Controls.OdbcConnectionControl_label3_Text;
-            groupBoxConnectionstring.Header = Controls.OdbcConnectionControl_groupBoxConnectionstring_Text;
-            textBoxConnectionString.SqlEditor.BatchTerminatorToken = Controls.OdbcConnectionControl_textBoxConnectionString_BatchTerminatorToken;
-            checkBoxOverrideDefaultDriverAttributes.Content = Controls.OdbcConnectionControl_checkBoxOverrideDefaultDriverAttributes_Text;
-            _toolBar.Text = Controls.OdbcConnectionControl_toolBar_Text;
-            label1.Content = Controls.OdbcConnectionControl_label1_Text;
-            groupBoxUserIdPassword.Header = Controls.OdbcConnectionControl_groupBoxUserIdPassword_Text;
+            buttonTestConnection.Content = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_buttonTestConnection_Text;
+            label2.Content = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_label2_Text;
+            label3.Content = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_label3_Text;
+            groupBoxConnectionstring.Header = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_groupBoxConnectionstring_Text;
+            textBoxConnectionString.SqlEditor.BatchTerminatorToken = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_textBoxConnectionString_BatchTerminatorToken;
+            checkBoxOverrideDefaultDriverAttributes.Content = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_checkBoxOverrideDefaultDriverAttributes_Text;
+            _toolBar.Text = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_toolBar_Text;
+            label1.Content = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_label1_Text;
+            groupBoxUserIdPassword.Header = Selmerel.Localization.Localizable.Controls.OdbcConnectionControl_groupBoxUserIdPassword_Text;
         }
 
         [Browsable(false)]

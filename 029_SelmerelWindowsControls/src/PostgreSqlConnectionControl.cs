@@ -14,7 +14,7 @@ namespace Selmerel.WindowsControls
 		public PostgreSqlConnectionControl()
 			: base()
 		{
-			this.ProviderType = DataProviderType.Postgre;
+			this.ProviderType = DataProviderType.PostgreSql;
 			InitializeComponent();
 		}
 

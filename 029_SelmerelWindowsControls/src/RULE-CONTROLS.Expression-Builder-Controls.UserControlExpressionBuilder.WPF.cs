@@ -17,6 +17,7 @@ using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Parser_Files;
 using Selmerel.WindowsControls.Rule_Controls;
+using Application = System.Windows.Application;
 namespace Selmerel.WindowsControls
 {
     public partial class UserControlExpressionBuilderWPF: BaseUserControlWPF
@@ -345,16 +346,16 @@ namespace Selmerel.WindowsControls
         {
             base.LocalizeStrings();
 
-            labelCompileMessage.Text = Controls.UserControlExpressionBuilder_labelCompileMessage_Text;
-            labelCompileStatus.Text = Controls.UserControlExpressionBuilder_labelCompileStatus_Text;
-            buttonCompile.Content = Controls.UserControlExpressionBuilder_buttonCompile_Text;
+            labelCompileMessage.Text = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_labelCompileMessage_Text;
+            labelCompileStatus.Text = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_labelCompileStatus_Text;
+            buttonCompile.Content = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_buttonCompile_Text;
             // The header depends on IsInterpolated at the time of localization; changing
             // IsInterpolated later does not update the header here.
-            groupBoxExpression.Header = IsInterpolated ? Controls.UserControlExpressionBuilder_labelInterpolatedExpression_Text : Controls.UserControlExpressionBuilder_labelExpression_Text;
-            groupBoxFunctions.Header = Controls.UserControlExpressionBuilder_groupBoxFunctions_Text;
-            listBoxFunctions.MruTag = Controls.UserControlExpressionBuilder_listBoxFunctions_MruTag;
-            groupBoxObjects.Header = Controls.UserControlExpressionBuilder_groupBoxObjects_Text;
-            labelRuntimeErrorMessage.Text = Controls.UserControlExpressionBuilder_labelRuntimeErrorMessage_Text;
+            groupBoxExpression.Header = IsInterpolated ? Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_labelInterpolatedExpression_Text : Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_labelExpression_Text;
+            groupBoxFunctions.Header = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_groupBoxFunctions_Text;
+            listBoxFunctions.MruTag = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_listBoxFunctions_MruTag;
+            groupBoxObjects.Header = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_groupBoxObjects_Text;
+            labelRuntimeErrorMessage.Text = Selmerel.Localization.Localizable.Controls.UserControlExpressionBuilder_labelRuntimeErrorMessage_Text;
         }
 
         private void Init()

@@ -10,7 +10,7 @@ namespace Selmerel.WindowsControls
 
             // Keeps the base labels and only swaps the group box header for the password-reset
             // wording.
-            emailVerificationGroupBox.Header = Controls.RestUserEmailOtpVerificationControl_PasswordReset_Groupbox;
+            emailVerificationGroupBox.Header = Selmerel.Localization.Localizable.Controls.RestUserEmailOtpVerificationControl_PasswordReset_Groupbox;
         }
     }
 }

@@ -104,13 +104,13 @@ namespace Selmerel.WindowsControls
         {
             base.LocalizeStrings();
 
-            emailLabel.Content = Controls.RestUserEmailOtpVerificationControl_Email_Label;
+            emailLabel.Content = Selmerel.Localization.Localizable.Controls.RestUserEmailOtpVerificationControl_Email_Label;
 
-            otpLabel.Content = Controls.RestUserEmailOtpVerificationControl_Otp_Label;
+            otpLabel.Content = Selmerel.Localization.Localizable.Controls.RestUserEmailOtpVerificationControl_Otp_Label;
 
-            sendOtpButton.Content = Controls.RestUserEmailOtpVerificationControl_SendOtp_Button;
+            sendOtpButton.Content = Selmerel.Localization.Localizable.Controls.RestUserEmailOtpVerificationControl_SendOtp_Button;
 
-            emailVerificationGroupBox.Header = Controls.RestUserEmailOtpVerificationControl_Groupbox;
+            emailVerificationGroupBox.Header = Selmerel.Localization.Localizable.Controls.RestUserEmailOtpVerificationControl_Groupbox;
         }
     }
 

@@ -43,11 +43,11 @@ namespace Selmerel.WindowsControls
         {
             base.LocalizeStrings();
 
-            newPassLabel.Content = Controls.RestUserPasswordResetControl_NewPassword_Label + ":";
+            newPassLabel.Content = Selmerel.Localization.Localizable.Controls.RestUserPasswordResetControl_NewPassword_Label + ":";
 
-            confirmPassLabel.Content = Controls.RestUserPasswordResetControl_ConfirmPassword_Label + ":";
+            confirmPassLabel.Content = Selmerel.Localization.Localizable.Controls.RestUserPasswordResetControl_ConfirmPassword_Label + ":";
 
-            resetPassGroupBox.Header = Controls.RestUserPasswordResetControl_Groupbox;
+            resetPassGroupBox.Header = Selmerel.Localization.Localizable.Controls.RestUserPasswordResetControl_Groupbox;
         }
     }
 }

@@ -129,7 +129,7 @@ namespace Selmerel.WindowsControls
 
             // Login succeeded
 
-            JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.LoggedOn;
+            JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.LoggedIn;
             JaldaLinContext.Client.UserContext.LoginTime = DateTime.UtcNow;
             JaldaLinContext.Client.UserContext.Name = server.UserName;
             // Saved from the checkbox, and read back by the constructor the next time this control

@@ -331,7 +331,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
                 break;
 
             default:
-                throw new NotImplementedException(Messages.NoLoginAuthenticationProviderAvailableMessage.Text);
+                throw new NotImplementedException(Localizable.Messages.NoLoginAuthenticationProviderAvailableMessage.Text);
         }
     }
 
@@ -412,19 +412,19 @@ public abstract partial class RestUserSimpleLoginControlWPF
             var authenticated = Server?.AuthenticateUser(UserAuthenticationProvider.AzureAuthentication);
 
             if (authenticated == false)
-                throw new CPException(Messages.UnableToAuthenticateUserLoginFailedMessage.Text);
+                throw new CPException(Localizable.Messages.UnableToAuthenticateUserLoginFailedMessage.Text);
 
             var webAuthentication = await GetWebAuthentication();
 
             var user = webAuthentication.UserName?.Value;
 
             if (string.IsNullOrWhiteSpace(user))
-                throw new CPException(Messages.LoginFailedNoUserExist.Text);
+                throw new CPException(Localizable.Messages.LoginFailedNoUserExist.Text);
 
             var authModel = GetAuthModelActiveDirectoryResult(user, out var model);
 
             if (authModel == null)
-                throw new CPException(Messages.LoginFailed.Text);
+                throw new CPException(Localizable.Messages.LoginFailed.Text);
 
             JaldaLinContext.Client.UserContext.UserAuthenticationProvider = nameof(UserAuthenticationProvider.AzureAuthentication);
 
@@ -637,7 +637,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
                 var authModel = GetAuthModelActiveDirectoryResult(username, out var model);
 
                 if (authModel == null)
-                    throw new CPException(Messages.LoginFailed.Text);
+                    throw new CPException(Localizable.Messages.LoginFailed.Text);
 
                 JaldaLinContext.Client.UserContext.UserAuthenticationProvider = nameof(UserAuthenticationProvider.WindowsAuthentication);
                 HandleSuccessfulLogin(authModel, model);
@@ -669,7 +669,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
             var authModel = JaldaLinContext.MultiTenantServer?.LoginUser(model);
 
             if (authModel == null)
-                throw new CPException(Messages.LoginFailed.Text);
+                throw new CPException(Localizable.Messages.LoginFailed.Text);
 
             // The portal provider is recorded under the fixed name "Lorlavia" rather than the
             // enum name used for the other providers.
@@ -689,7 +689,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         // Whitespace-only input counts as missing and throws before any server call is made.
         if (string.IsNullOrWhiteSpace(textBoxEmail.Text) || string.IsNullOrWhiteSpace(textBoxPassword.Password))
-            throw new CPException(Messages.LoginInfoIncomplete.Text);
+            throw new CPException(Localizable.Messages.LoginInfoIncomplete.Text);
     }
     #endregion Authentication Methods...
 

@@ -176,14 +176,14 @@ namespace Selmerel.WindowsControls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            label1.Content = Controls.SalesforceConnection_label1_Text;
-            label2.Content = Controls.SalesforceConnection_label2_Text;
-            label4.Content = Controls.SalesforceConnection_label4_Text;
-            buttonTestConnection.Content = Controls.SalesforceConnection_buttonTestConnection_Text;
-            buttonResetCache.Content = Controls.SalesforceConnection_buttonResetCache_Text;
-            checkBoxRetrieveDeleted.Content = Controls.SalesforceConnection_checkBoxRetrieveDeleted_Text;
-            buttonAdditionalCOnnectionInfo.Content = Controls.SalesforceConnection_buttonAdditionalCOnnectionInfo_Text;
-            checkBoxUseSandbox.Content = Controls.SalesforceConnection_checkBoxUseSandbox_Text;
+            label1.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_label1_Text;
+            label2.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_label2_Text;
+            label4.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_label4_Text;
+            buttonTestConnection.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_buttonTestConnection_Text;
+            buttonResetCache.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_buttonResetCache_Text;
+            checkBoxRetrieveDeleted.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_checkBoxRetrieveDeleted_Text;
+            buttonAdditionalCOnnectionInfo.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_buttonAdditionalCOnnectionInfo_Text;
+            checkBoxUseSandbox.Content = Selmerel.Localization.Localizable.Controls.SalesforceConnection_checkBoxUseSandbox_Text;
         }
 
         #region IConnectionDbControl Members

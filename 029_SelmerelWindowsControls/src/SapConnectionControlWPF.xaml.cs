@@ -150,13 +150,13 @@ namespace Selmerel.WindowsControls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            lblClient.Content = Controls.SapConnectionControl_lblClient_Text;
-            lblHost.Content = Controls.SapConnectionControl_lblHost_Text;
-            lblPassword.Content = Controls.SapConnectionControl_lblPassword_Text;
-            lblSystemNumber.Content = Controls.SapConnectionControl_lblSystemNumber_Text;
-            lblUser.Content = Controls.SapConnectionControl_lblUser_Text;
-            buttonAdditionalConnectionInfo.Content = Controls.SapConnectionControl_buttonAdditionalConnectionInfo_Text;
-            buttonTestConnection.Content = Controls.SapConnectionControl_buttonTestConnection_Text;
+            lblClient.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_lblClient_Text;
+            lblHost.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_lblHost_Text;
+            lblPassword.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_lblPassword_Text;
+            lblSystemNumber.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_lblSystemNumber_Text;
+            lblUser.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_lblUser_Text;
+            buttonAdditionalConnectionInfo.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_buttonAdditionalConnectionInfo_Text;
+            buttonTestConnection.Content = Selmerel.Localization.Localizable.Controls.SapConnectionControl_buttonTestConnection_Text;
         }
 
         #region IConnectionDbControl Members

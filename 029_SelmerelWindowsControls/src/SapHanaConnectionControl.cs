@@ -9,7 +9,7 @@ namespace Selmerel.WindowsControls
     {
         public SapHanaConnectionControl()
         {
-            ProviderType = DataProviderType.HANA;
+            ProviderType = DataProviderType.SapHana;
             InitializeComponent();
         }
 

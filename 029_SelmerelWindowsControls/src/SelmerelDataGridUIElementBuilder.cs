@@ -22,7 +22,7 @@ namespace Selmerel.WindowsControls
             }
 
             // Runs after either branch so it acts on the header just assigned to the row.
-            row.UpdateErrorIconVisibility();
+            DataGridRowExtensions.UpdateErrorIconVisibility(row);
         }
 
         private static void BuildErrorInfoColumn(DataGridRow row)

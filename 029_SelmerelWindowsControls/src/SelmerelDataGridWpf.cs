@@ -116,7 +116,7 @@ namespace Selmerel.WindowsControls
                     var firstVisualChild = header.FindFirstVisualChild<System.Windows.Controls.Image>();
                     firstVisualChild.Visibility = row.Item == selectedItem ? Visibility.Visible : Visibility.Hidden;
                     if (row.Item == selectedItem)
-                        firstVisualChild.Source = IdeForm.VisualColorSchemaType == VisualThemes.Light
+                        firstVisualChild.Source = IdeForm.VisualColorSchemaType == VisualThemes.LightMode
                             ? IconManager.GetIcon("arrowsright_Dark")
                             : IconManager.GetIcon("arrowsright");
                 }

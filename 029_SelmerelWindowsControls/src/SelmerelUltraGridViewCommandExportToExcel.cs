@@ -86,8 +86,8 @@ namespace Selmerel.WindowsControls
 				{
 					// Limits follow the target format: XLSX limits for .xlsx paths, XLS limits for
 					// everything else.
-					int max_col_count = (filePath.GetFileType() == FileType.XLSX) ? GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxColumns : GemBox.Spreadsheet.SaveOptions.XlsDefault.Limitations.MaxColumns;
-					int max_row_count = (filePath.GetFileType() == FileType.XLSX) ? GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxRows : GemBox.Spreadsheet.SaveOptions.XlsDefault.Limitations.MaxRows;
+					int max_col_count = (filePath.GetFileType() == FileType.Xlsx) ? GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxColumns : GemBox.Spreadsheet.SaveOptions.XlsDefault.Limitations.MaxColumns;
+					int max_row_count = (filePath.GetFileType() == FileType.Xlsx) ? GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxRows : GemBox.Spreadsheet.SaveOptions.XlsDefault.Limitations.MaxRows;
 
 					var currentSheet = FileWorkbook.Worksheets.Add(Localizable.Strings.Sheet + " " + tableNumber.ToString());
 					for (int index = 0; index < dataTable.Columns.Count; index++)

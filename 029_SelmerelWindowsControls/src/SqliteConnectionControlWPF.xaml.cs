@@ -38,7 +38,7 @@ namespace Selmerel.WindowsControls
             }
             fileTextBoxAndButton.FilePathChanged += fileTextBoxAndButton_FilePathChanged;
             //filter out          
-            fileTextBoxAndButton.FileTypes = new[] {FileType.SQLite, FileType.MachInt};
+            fileTextBoxAndButton.FileTypes = new[] {FileType.Sqlite, FileType.MachInt};
             fileTextBoxAndButton.SetWidth = 300;
         }
 

@@ -250,7 +250,7 @@ public class SyntaxHighlightingHelperWPF : EditorHelperWPF
             UnregisterCustomTags();
 
             // Any theme other than Light uses the dark palette.
-            var isLightTheme = IdeForm.VisualColorSchemaType == VisualThemes.Light;
+            var isLightTheme = IdeForm.VisualColorSchemaType == VisualThemes.LightMode;
             CustomTags = isLightTheme ? GetLightCustomTags() : GetDarkCustomTags();
             
             RegisterCustomTags();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Selmerel.Core;
+using Application = System.Windows.Application;
 
 namespace Selmerel.WindowsControls
 {

@@ -39,13 +39,13 @@ namespace Selmerel.WindowsControls
                     return "BoxIcon";
                 case FSProviderType.FtpCloudFileSystem:
                     return Localizable.Images.FtpCloud;
-                case FSProviderType.Sftp:
+                case FSProviderType.SSHFtp:
                     return Localizable.Images.SftpIcon;
                 case FSProviderType.Dropbox:
                     return "DropboxIcon";
                 case FSProviderType.GoogleDrive:
                     return "GoogleDriveIcon";
-                case FSProviderType.GCS:
+                case FSProviderType.GoogleCloudStorage:
                     return Localizable.Images.GoogleCloudPlatform;
                 case FSProviderType.OneDrive:
                     return "OneDriveIcon";

@@ -14,6 +14,7 @@ namespace Selmerel.WindowsControls
         HourDateTimeNode = 6,
         DayDateTimeNode = 7,
         MonthDateTimeNode = 8,
-        YearDateTimeNode = 9
+        YearDateTimeNode = 9,
+        NonLeafDateTimeNode = 10
     }
 }

@@ -20,11 +20,11 @@ namespace Selmerel.WindowsControls
 			return GetTextFieldError(textBox, required);
 		}
 
-		public string VerifyNameField(TextBox textBox, bool required)
+		public string VerifyNameField(TextBox textBox, bool required = true)
 		{
 			return GetNameFieldError(textBox, required);
 		}
-		public string VerifyUsernameField(TextBox textBox, bool required)
+		public string VerifyUsernameField(TextBox textBox, bool required = true)
 		{
 			return GetUsernameFieldError(textBox, required);
 		}

@@ -494,9 +494,9 @@ namespace Selmerel.WindowsControls
         {
             base.LocalizeStrings();
 
-            labelRecentlyUsed.Text = Controls.DataSourceCollectionControl_labelRecentlyUsed_Text;
-            labelAll.Text = Controls.DataSourceCollectionControl_labelAll_Text;
-            checkBoxSpecify.Content = Controls.DataSourceCollectionControl_checkBoxSpecify_Text;
+            labelRecentlyUsed.Text = Selmerel.Localization.Localizable.Controls.DataSourceCollectionControl_labelRecentlyUsed_Text;
+            labelAll.Text = Selmerel.Localization.Localizable.Controls.DataSourceCollectionControl_labelAll_Text;
+            checkBoxSpecify.Content = Selmerel.Localization.Localizable.Controls.DataSourceCollectionControl_checkBoxSpecify_Text;
         }
     }
 }

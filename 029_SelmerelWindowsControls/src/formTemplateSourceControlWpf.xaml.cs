@@ -36,6 +36,6 @@ public partial class  FormTemplateSourceControlWpf : OKCancelDialogFormWPF
         InitializeComponent();
         FilePathControl.FilePathChanged += FilePathControl_FilePathChanged;
         // Limits the picker to PDF files.
-        FilePathControl.FileTypes = [FileType.PDF];
+        FilePathControl.FileTypes = [FileType.Pdf];
     }
 }

@@ -27,7 +27,7 @@ namespace Selmerel.WindowsControls
 		protected override void LocalizeStrings()
 		{
 			// Title is set before the base call so base localisation runs after it.
-			Title = Controls.EditCloudConnection;
+			Title = Selmerel.Localization.Localizable.Controls.EditCloudConnection;
 			base.LocalizeStrings();
 		}
     }

@@ -213,7 +213,7 @@ namespace Selmerel.Controls
             // without a check.
             var validTypes = new[]
             {
-                AggregateMapFunctionType.FIRST, AggregateMapFunctionType.LAST, AggregateMapFunctionType.COUNT
+                AggregateMapFunctionType.First, AggregateMapFunctionType.Last, AggregateMapFunctionType.Count
             };
 
             if (validTypes.Contains(field.AggregateFunction))

@@ -78,7 +78,7 @@ public partial class AggregateGroupByEditorControlWPF
              IsPrimaryKey = false,
              IsForeignKey = false,
              IsSystemGenerated = false,
-             AggregateType = AggregateTypes.GroupBy,
+             AggregateType = AggregateTypes.Groupby,
              AggregateFunction = AggregateMapFunctionType.GroupBy
             };
 

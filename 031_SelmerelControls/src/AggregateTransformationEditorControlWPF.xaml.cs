@@ -114,11 +114,11 @@ namespace Selmerel.Controls
             }
             else if (radioButtonPresorted.IsChecked.Value)
             {
-                CurrentInstance.SortType = AggregateSortType.PreSorted;
+                CurrentInstance.SortType = AggregateSortType.Presorted;
             }
             else if (radioButtonInplaceSort.IsChecked.Value)
             {
-                CurrentInstance.SortType = AggregateSortType.InPlaceSort;
+                CurrentInstance.SortType = AggregateSortType.InplaceSort;
             }
         }
 
@@ -162,8 +162,8 @@ namespace Selmerel.Controls
             _ModifiedByRefresh = true;
             checkBoxIsCaseSensitive.IsChecked = CurrentInstance.IsCaseSensitive;
             radioButtonUnsorted.IsChecked = CurrentInstance.SortType == AggregateSortType.Unsorted;
-            radioButtonPresorted.IsChecked = CurrentInstance.SortType == AggregateSortType.PreSorted;
-            radioButtonInplaceSort.IsChecked = CurrentInstance.SortType == AggregateSortType.InPlaceSort;
+            radioButtonPresorted.IsChecked = CurrentInstance.SortType == AggregateSortType.Presorted;
+            radioButtonInplaceSort.IsChecked = CurrentInstance.SortType == AggregateSortType.InplaceSort;
             checkBoxUseIncrementalAggregate.IsChecked = CurrentInstance.UseIncrementalAggregate;
             // Called here because the UseIncrementalAggregate handler returns early while refresh
             // is in progress, so the group's visibility would not follow the checkbox otherwise.

@@ -14,7 +14,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using GemBox.Spreadsheet;
-using _Strings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.Controls;
 
@@ -363,8 +362,8 @@ public partial class AiLookupResultsControlWpf
     protected override void LocalizeStrings()
     {
         base.LocalizeStrings();
-        SourceValue.Header = _Strings.IncomingValue;
-        FileValue.Header = _Strings.LookupValue;
-        AiWizardProgressBarControl.ProgressBarLabel = _Strings.LoadingFromAi;
+        SourceValue.Header = Strings.IncomingValue;
+        FileValue.Header = Strings.LookupValue;
+        AiWizardProgressBarControl.ProgressBarLabel = Strings.LoadingFromAi;
     }
 }

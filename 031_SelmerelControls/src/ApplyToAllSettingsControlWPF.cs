@@ -153,7 +153,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
             case SearchMode.Extended:
                 radioButtonSearchExtended.IsChecked = true;
                 break;
-            case SearchMode.RegEx:
+            case SearchMode.Regex:
                 radioButtonSearchRegex.IsChecked = true;
                 break;
         }
@@ -356,7 +356,7 @@ public partial class ApplyToAllSettingsControlWPF : BaseDataFlowItemEditorContro
         if (_ModifiedByRefresh)
             return;
 
-        _ItemData.FindAndReplaceSearchMode = SearchMode.RegEx;
+        _ItemData.FindAndReplaceSearchMode = SearchMode.Regex;
     }
 
     private void ExpressionBox1_ExpressionChanged(object? sender, EventArgs e)

@@ -88,7 +88,7 @@ public partial class AutocorrelationPlotPropertiesControlWPF : PlotPropertiesCon
         if (comboBoxDataField.SelectedIndex == (Action as DataflowItemDataTimeSeriesPlots).Tindex)
         {
             // The time field and the data field may not be the same column.
-            var fieldValue = EnumProcessor.GetDescription(FieldPropertyTypes.TimeVariable);
+            var fieldValue = EnumProcessor.GetDescription(FieldPropertyTypes.IsTimeVariable);
             InfoBoxWPF.ShowError(string.Format(Localizable.Messages.ScatterPlotFieldsCannotBeSame.Text, fieldValue, "Data" ));
             return false;
         }

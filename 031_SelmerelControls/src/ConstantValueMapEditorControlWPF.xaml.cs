@@ -1,3 +1,4 @@
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using System;
 using Selmerel.Transfer;
@@ -48,7 +49,7 @@ namespace Selmerel.Controls
         {
             base.LocalizeStrings();
 
-            groupBoxValue.Header = Controls.ConstantValueMapEditorControl_groupBoxValue_Text;
+            groupBoxValue.Header = Localizable.Controls.ConstantValueMapEditorControl_groupBoxValue_Text;
         }
     }
 }

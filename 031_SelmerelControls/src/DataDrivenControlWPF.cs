@@ -299,7 +299,7 @@ namespace Selmerel.Controls
             // handler is attached.
             comboBox1.ItemsSource = EnumProcessor.GetNamesWithFilter(
                 typeof(WriteStrategyAction), WriteStrategyAction.DoNotPerformAction
-                    | WriteStrategyAction.PerformInsert | WriteStrategyAction.PerformUpdate | WriteStrategyAction.PerformUpsert | WriteStrategyAction.AttachErrorMessage);
+                    | WriteStrategyAction.Insert | WriteStrategyAction.Update | WriteStrategyAction.Upsert | WriteStrategyAction.AttachErrorMessage);
             _ModifiedByRefresh = false;
         }
 

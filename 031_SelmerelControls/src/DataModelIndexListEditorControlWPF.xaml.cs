@@ -348,7 +348,7 @@ public partial class DataModelIndexListEditorControlWPF : BaseDataFlowItemEditor
 				return;
 			}
 			DataModelItemDataEntityTable dataModelItemDataEntityTable = Action as DataModelItemDataEntityTable;
-			if (dataModelItemDataEntityTable != null && dataModelItemDataEntityTable.DbInfo.DataProvider == DataProviderType.SQLServer)
+			if (dataModelItemDataEntityTable != null && dataModelItemDataEntityTable.DbInfo.DataProvider == DataProviderType.SqlServer)
 			{
 				CheckBoxColumnStore.Visibility = Visibility.Visible;
 			}

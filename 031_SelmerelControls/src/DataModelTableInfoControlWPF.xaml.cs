@@ -87,7 +87,7 @@ namespace Selmerel.Controls
                 DataModelEntityType.Dimension,
                 DataModelEntityType.Report,
                 DataModelEntityType.View,
-                DataModelEntityType.Hub
+                DataModelEntityType.DvHub
             };
             // A data vault system type is added to the list so it can be shown, but the combo is
             // locked so the user cannot choose another.
@@ -144,7 +144,7 @@ namespace Selmerel.Controls
             // None.
             EntityTable.DimensionType = EntityTable.EntityType == DataModelEntityType.Dimension ? DimensionType.Standard : DimensionType.None;
 
-            if (EntityTable.EntityType == DataModelEntityType.Hub)
+            if (EntityTable.EntityType == DataModelEntityType.DvHub)
                 SetHubRoleForFields();
 
             // Refreshing again updates SCD option visibility and the combo filter for the new

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
@@ -235,13 +236,13 @@ namespace Selmerel.Controls
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            groupBoxDatabaseLookup.Header = Controls.DatabaseLookupControl_groupBoxDatabaseLookup_Text;
-            groupBoxDetached.Header = Controls.DatabaseLookupControl_groupBoxDetached_Text;
-            label6.Content = Controls.DatabaseLookupControl_label6_Text;
-            labelWhereClause.Content = Controls.DatabaseLookupControl_labelWhereClause_Text;
-            checkBoxKeepDbConnectionsOpen.Content = Controls.DatabaseLookupControl_checkBoxKeepDbConnectionsOpen_Text;
-            label7.Content = Controls.DatabaseLookupControl_label7_Text;
-            groupBoxOtherProperties.Content = Controls.DatabaseLookupControl_groupBoxOtherProperties_Text;
+            groupBoxDatabaseLookup.Header = Localizable.Controls.DatabaseLookupControl_groupBoxDatabaseLookup_Text;
+            groupBoxDetached.Header = Localizable.Controls.DatabaseLookupControl_groupBoxDetached_Text;
+            label6.Content = Localizable.Controls.DatabaseLookupControl_label6_Text;
+            labelWhereClause.Content = Localizable.Controls.DatabaseLookupControl_labelWhereClause_Text;
+            checkBoxKeepDbConnectionsOpen.Content = Localizable.Controls.DatabaseLookupControl_checkBoxKeepDbConnectionsOpen_Text;
+            label7.Content = Localizable.Controls.DatabaseLookupControl_label7_Text;
+            groupBoxOtherProperties.Content = Localizable.Controls.DatabaseLookupControl_groupBoxOtherProperties_Text;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Selmerel.Controls
             {
                 return Instance.EntityType != DataModelEntityType.None
                               ? Instance.EntityType
-                              : DataModelEntityType.Hub;
+                              : DataModelEntityType.DvHub;
             }
         }
 
@@ -91,9 +91,9 @@ namespace Selmerel.Controls
             // Matches on the button's Content text; any other text keeps the current entity type.
             Instance.EntityType = radioBtn.Content switch
             {
-                "Hub" => DataModelEntityType.Hub,
-                "Link" => DataModelEntityType.Link,
-                "Satellite" => DataModelEntityType.Satellite,
+                "Hub" => DataModelEntityType.DvHub,
+                "Link" => DataModelEntityType.DvLink,
+                "Satellite" => DataModelEntityType.DvSatellite,
                 _ => Instance.EntityType
             };
 
@@ -114,13 +114,13 @@ namespace Selmerel.Controls
             // None or any other type checks no button.
             switch (Instance.EntityType)
             {
-                case DataModelEntityType.Hub:
+                case DataModelEntityType.DvHub:
                     radioBtnHub.IsChecked = true;
                     break;
-                case DataModelEntityType.Link:
+                case DataModelEntityType.DvLink:
                     radioBtnLink.IsChecked = true;
                     break;
-                case DataModelEntityType.Satellite:
+                case DataModelEntityType.DvSatellite:
                     radioBtnSatellite.IsChecked = true;
                     break;
             }

@@ -183,7 +183,7 @@ namespace Selmerel.Controls
 
 			// A delimited target always writes a new table named after the action. The picker and
 			// the options panels are locked out.
-			if (CurrentInstance.DbWriterOptions.DbInfo.GetProvider().ProviderType == DataProviderType.Delimited)
+			if (CurrentInstance.DbWriterOptions.DbInfo.GetProvider().ProviderType == DataProviderType.FileDelimited)
 			{
 				var extractTable = new TableInfo(Action.Name);
 				CurrentInstance.DbWriterOptions.CreateNewTable = true;

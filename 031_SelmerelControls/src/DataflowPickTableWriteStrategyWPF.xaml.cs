@@ -61,7 +61,7 @@ public partial class DataflowPickTableWriteStrategyWPF : BaseDataFlowItemEditorC
         _Refreshing = false;
         // Only these providers keep the load options visible; every other provider collapses the
         // group.
-        if (CurrentInstance.DbInfo.DataProvider is Core.DataProviderType.Access or Core.DataProviderType.MsSql
+        if (CurrentInstance.DbInfo.DataProvider is Core.DataProviderType.MSAccess or Core.DataProviderType.SqlServer
                 or Core.DataProviderType.Ole or Core.DataProviderType.SapHana)
         {
         }

@@ -575,7 +575,7 @@ namespace Selmerel.Controls
             // A commit radio button is checked only when transactions are on, because
             // SetTransactionOptionsState enables them from UseTransactions. With transactions off,
             // both read as unchecked.
-            radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.AtTheEndOfLoad;
+            radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
             radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.OnConditionalBasis;
         }
 
@@ -750,7 +750,7 @@ namespace Selmerel.Controls
 
             // Both commit radio handlers compute the value from the conditional radio alone.
             // Whichever of the pair fires, the result reflects the final state of the group.
-            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.AtTheEndOfLoad;
+            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.CommitAtEnd;
         }
 
         void radioButtonCommitAtTheEnd_CheckedChanged(object sender, EventArgs e)
@@ -758,7 +758,7 @@ namespace Selmerel.Controls
             if (_Refreshing)
                 return;
 
-            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.AtTheEndOfLoad;
+            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.CommitAtEnd;
         }
 
         void checkBoxUseTransaction_CheckedChanged(object sender, EventArgs e)
@@ -775,7 +775,7 @@ namespace Selmerel.Controls
             // After a transaction toggle the radios are re-synced. Turning transactions off
             // disables and unchecks both, but TransactionCommitAction keeps its last value and is
             // restored when transactions are turned on again.
-            radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.AtTheEndOfLoad;
+            radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
             radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.OnConditionalBasis;
         }
 

@@ -48,7 +48,7 @@ namespace Selmerel.Controls
             InitializeComponent();
 
             SubscribeToEdiSettingControlEventHandlers();
-            PageFileControl.fileTextBoxWithButtonControl.FileTypes = new[] { FileType.EDI, FileType.TXT };
+            PageFileControl.fileTextBoxWithButtonControl.FileTypes = new[] { FileType.Edi, FileType.Txt };
 
             PageFileControl.FilePathChanged += PostProcessFilePathSet;
 

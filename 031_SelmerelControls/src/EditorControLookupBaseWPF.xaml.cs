@@ -127,10 +127,10 @@ namespace Selmerel.Controls
                     textBoxAssignValue.Text = LookupBase.UnmappedValueDefault;
                     EnableAssignValue(true);
                     break;
-                case UnmappedValueOption.AssignNull:
+                case UnmappedValueOption.SetToNull:
                     radioButtonAssignNull.IsChecked = true;
                     break;
-                case UnmappedValueOption.AssignSourceValue:
+                case UnmappedValueOption.SetToOriginal:
                     radioButtonAssignSource.IsChecked = true;
                     break;
                 case UnmappedValueOption.None:
@@ -176,7 +176,7 @@ namespace Selmerel.Controls
             // the check still avoids writing on any other call.
             if (radioButtonAssignNull.IsChecked.Value)
             {
-                LookupBase.UnmappedValueOption = UnmappedValueOption.AssignNull;
+                LookupBase.UnmappedValueOption = UnmappedValueOption.SetToNull;
             }
         }
 
@@ -214,7 +214,7 @@ namespace Selmerel.Controls
 
             if (radioButtonAssignSource.IsChecked.Value)
             {
-                LookupBase.UnmappedValueOption = UnmappedValueOption.AssignSourceValue;
+                LookupBase.UnmappedValueOption = UnmappedValueOption.SetToOriginal;
             }
         }
 

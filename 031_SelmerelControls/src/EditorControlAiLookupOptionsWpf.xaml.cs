@@ -67,7 +67,7 @@ namespace Selmerel.Controls
         {
             switch (CurrentInstance.UnmappedValueOption)
             {
-                case UnmappedValueOption.AssignUserDefaultValue:
+                case UnmappedValueOption.SetToDefault:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonThisValue,
@@ -84,7 +84,7 @@ namespace Selmerel.Controls
 
                         break;
                     }
-                case UnmappedValueOption.AssignNull:
+                case UnmappedValueOption.SetToNull:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonAssignNull,
@@ -92,7 +92,7 @@ namespace Selmerel.Controls
 
                         break;
                     }
-                case UnmappedValueOption.AssignSourceValue:
+                case UnmappedValueOption.SetToOriginal:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonAssignSourceValue,
@@ -194,7 +194,7 @@ namespace Selmerel.Controls
             // IsChecked is false or null.
             if (SelmerelRadioButtonThisValue.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueOption = UnmappedValueOption.AssignUserDefaultValue;
+                CurrentInstance.UnmappedValueOption = UnmappedValueOption.SetToDefault;
                 EnableAssignValueControl(true);
             }
             else
@@ -222,7 +222,7 @@ namespace Selmerel.Controls
             // This Value handler does that.
             if (SelmerelRadioButtonAssignSourceValue.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueOption = UnmappedValueOption.AssignSourceValue;
+                CurrentInstance.UnmappedValueOption = UnmappedValueOption.SetToOriginal;
             }
         }
 
@@ -235,7 +235,7 @@ namespace Selmerel.Controls
 
             if (SelmerelRadioButtonAssignNull.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueOption = UnmappedValueOption.AssignNull;
+                CurrentInstance.UnmappedValueOption = UnmappedValueOption.SetToNull;
             }
         }
 

@@ -35,7 +35,7 @@ public partial class EditorControlAiLoopWPF : BaseDataFlowItemEditorControlWPF
     private void SetLoopTypeControls(AiLoopSourceType type)
     {
         CounterContainer.Visibility = type == AiLoopSourceType.Counter ? Visibility.Visible : Visibility.Collapsed;
-        DatasourceContainer.Visibility = type == AiLoopSourceType.Datasource ? Visibility.Visible : Visibility.Collapsed;
+        DatasourceContainer.Visibility = type == AiLoopSourceType.DataSource ? Visibility.Visible : Visibility.Collapsed;
         // The script editor is shared by both script loop types and is pointed at whichever script
         // object matches the current type.
         PythonCodeContainer.Visibility = type is AiLoopSourceType.ForEachPython or AiLoopSourceType.WhilePython ? Visibility.Visible : Visibility.Collapsed;

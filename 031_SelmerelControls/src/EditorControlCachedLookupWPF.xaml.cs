@@ -95,18 +95,18 @@ namespace Selmerel.Controls
             // null here.
             switch (CachedLookup.CacheType)
             {
-                case LookupCacheType.NoCaching:
+                case LookupCacheType.None:
                     radioButtonNoCaching.IsChecked = true;
                     break;
-                case LookupCacheType.StaticCache:
+                case LookupCacheType.Static:
                     radioButtonStaticCaching.IsChecked = true;
                     RefreshStaticCachingOptions();
                     break;
-                case LookupCacheType.DynamicCache:
+                case LookupCacheType.Dynamic:
                     radioButtonDynamicCaching.IsChecked = true;
                     RefreshDynamicCachingOptions();
                     break;
-                case LookupCacheType.PersistedCache:
+                case LookupCacheType.Persisted:
                     radioButtonPersistentCaching.IsChecked = true;
                     RefreshPersistedCachingOptions();
                     break;
@@ -116,9 +116,9 @@ namespace Selmerel.Controls
         private void ManageGroupBoxVisibility()
         {
             // At most one option group is visible at a time. NoCaching shows none of them.
-            groupBoxDYnamicCacheOptions.Visibility = CachedLookup.CacheType == LookupCacheType.DynamicCache ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-            groupBoxPersistedCache.Visibility = CachedLookup.CacheType == LookupCacheType.PersistedCache ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-            groupBoxStaticCache.Visibility = CachedLookup.CacheType == LookupCacheType.StaticCache ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            groupBoxDYnamicCacheOptions.Visibility = CachedLookup.CacheType == LookupCacheType.Dynamic ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            groupBoxPersistedCache.Visibility = CachedLookup.CacheType == LookupCacheType.Persisted ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            groupBoxStaticCache.Visibility = CachedLookup.CacheType == LookupCacheType.Static ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
         }
 
         private void EnabledAllowedOptions()
@@ -294,19 +294,19 @@ namespace Selmerel.Controls
             // Only one button in the group can be checked, so at most one branch applies.
             if (radioButtonNoCaching.IsChecked.Value)
             {
-                CachedLookup.CacheType = LookupCacheType.NoCaching;
+                CachedLookup.CacheType = LookupCacheType.None;
             }
             else if (radioButtonStaticCaching.IsChecked.Value)
             {
-                CachedLookup.CacheType = LookupCacheType.StaticCache;
+                CachedLookup.CacheType = LookupCacheType.Static;
             }
             else if (radioButtonDynamicCaching.IsChecked.Value)
             {
-                CachedLookup.CacheType = LookupCacheType.DynamicCache;
+                CachedLookup.CacheType = LookupCacheType.Dynamic;
             }
             else if (radioButtonPersistentCaching.IsChecked.Value)
             {
-                CachedLookup.CacheType = LookupCacheType.PersistedCache;
+                CachedLookup.CacheType = LookupCacheType.Persisted;
             }
         }
 

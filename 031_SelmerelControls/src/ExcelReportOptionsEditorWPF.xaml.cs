@@ -235,7 +235,7 @@ namespace Selmerel.Controls
             BaseDataFlowItemEditorControlWPF editor = null;
 
             // Any type other than Summary and Crosstab gets the time series editor.
-            if (_itemData.ReportType == ExcelReportType.Crosstab)
+            if (_itemData.ReportType == ExcelReportType.CrossTab)
             {
                 editor = new CrosstabOptionsEditorWPF();
             }

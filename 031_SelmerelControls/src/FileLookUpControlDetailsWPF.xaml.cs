@@ -47,7 +47,7 @@ namespace Selmerel.Controls
             fileTextBoxWithButtonControl.FilePathLabelText = "File Path:";
             // One array entry holding all four flags combined, so a single filter accepts
             // delimited, fixed-width, Excel and JSON files together.
-            fileTextBoxWithButtonControl.FileTypes = new[] { FileType.Delimited | FileType.FixedWidth | FileType.Excel | FileType.Json };
+            fileTextBoxWithButtonControl.FileTypes = new[] { FileType.Delimited | FileType.FixedWidthFile | FileType.Excel | FileType.Json };
             fileTextBoxWithButtonControl.FileUsage = FileUsage.ReadFile;
             fileTextBoxWithButtonControl.FilePathChanged += fileTextBoxWithButtonControl_FilePathChanged;
             comboBoxFieldDelimiter.SelectionChanged += comboBoxFieldDelimiter_SelectedIndexChanged;

@@ -13,7 +13,7 @@ namespace Selmerel.Controls
     public partial class FormGenerateSampleTextWPF : OKCancelDialogFormWPF
     {
         bool _IsResponse;
-        RestFormatType _RestFormatType = RestFormatType.JSON;
+        RestFormatType _RestFormatType = RestFormatType.Json;
         /// <summary>
         /// Placeholder editor that only lets SampleText work before Loaded. It is discarded on
         /// Loaded, so any text set earlier is lost with it.
@@ -62,7 +62,7 @@ namespace Selmerel.Controls
         private ITextEditorControl GetControl()
         {
             ITextEditorControl textEditor;
-            if (_RestFormatType == RestFormatType.EncodedUrl)
+            if (_RestFormatType == RestFormatType.Urlencoded)
                 textEditor = new EncodedUrlEditorControlWPF() ;
             else
                 textEditor = new JsonEditorControlWPF() { FormatType = _RestFormatType };

@@ -16,7 +16,7 @@ namespace Selmerel.Controls
 {
     public partial class JsonEditorControlWPF : BaseDataFlowItemEditorControlWPF, ITextEditorControl
     {
-        RestFormatType _FormatType = RestFormatType.JSON;
+        RestFormatType _FormatType = RestFormatType.Json;
         public JsonEditorControlWPF()
         {
             InitializeComponent();
@@ -60,7 +60,7 @@ namespace Selmerel.Controls
         IToolBarSampleTextWPF GetBuilder()
         {
             // Only XML gets the XML toolbar; every other format uses the JSON toolbar.
-            IToolBarSampleTextWPF builder = FormatType != RestFormatType.XML ?
+            IToolBarSampleTextWPF builder = FormatType != RestFormatType.Xml ?
                 new ToolbarBuilderJsonVisualizerWPF() :
                 (IToolBarSampleTextWPF)new ToolbarBuilderXmlVisualizerWPF();
             return builder;
@@ -70,7 +70,7 @@ namespace Selmerel.Controls
         {
             try
             {
-                if (FormatType == RestFormatType.XML)
+                if (FormatType == RestFormatType.Xml)
                 {
                     XmlSyntaxLanguage xmlSyntaxLanguage = new XmlSyntaxLanguage();
                     sampleTextEditor.SyntaxEditor.Document.Language = xmlSyntaxLanguage;
@@ -92,7 +92,7 @@ namespace Selmerel.Controls
         internal void Import()
         {
             // Any format other than JSON imports as an XML file.
-            var fileType = FormatType == RestFormatType.JSON ? FileType.Json : FileType.Xml;
+            var fileType = FormatType == RestFormatType.Json ? FileType.Json : FileType.Xml;
             var text = ToolbarVisualizerHandlerWPF.Import(fileType);
             // An empty or null result counts as a cancelled import and leaves the current text
             // unchanged.
@@ -104,7 +104,7 @@ namespace Selmerel.Controls
         internal void Export()
         {
             var text = sampleTextEditor.SyntaxEditor.Document.CurrentSnapshot.Text;
-            if (FormatType == RestFormatType.JSON)
+            if (FormatType == RestFormatType.Json)
             {
                 ToolbarVisualizerHandlerWPF.ExportToFile(text, new FileTypeStr().Json);
             }
@@ -125,7 +125,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            sampleTextEditor.labelVerificationResult.Content = FormatType == RestFormatType.XML
+            sampleTextEditor.labelVerificationResult.Content = FormatType == RestFormatType.Xml
                 ? ToolbarVisualizerHandlerWPF.Verify(text, FormatType)
                 : ToolbarVisualizerHandlerWPF.Verify(text, FormatType);
         }
@@ -155,7 +155,7 @@ namespace Selmerel.Controls
         private bool NoSyntaxErrors()
         {
             // Any format other than JSON is checked as XML parse data.
-            if (FormatType != RestFormatType.JSON)
+            if (FormatType != RestFormatType.Json)
             {
                 // ParseData is null until the language parser has run, and that case counts as an
                 // error.

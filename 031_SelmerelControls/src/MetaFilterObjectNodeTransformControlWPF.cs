@@ -117,7 +117,7 @@ namespace Selmerel.Controls
             if (!radioButtonRoute.IsChecked.GetValueOrDefault()) return;
 
             AddTransform(_transformPath);
-            _transforms[_transformPath].TransformationType = MetaObjectTransformType.Router;
+            _transforms[_transformPath].TransformationType = MetaObjectTransformType.Route;
             DisplayRoute();
         }
         
@@ -127,7 +127,7 @@ namespace Selmerel.Controls
             if (!radioButtonRouteMultiple.IsChecked.GetValueOrDefault()) return;
 
             AddTransform(_transformPath);
-            _transforms[_transformPath].TransformationType = MetaObjectTransformType.RouterMultiple;
+            _transforms[_transformPath].TransformationType = MetaObjectTransformType.RouteMultiple;
             DisplayRouteMultiple();
         }
 
@@ -405,9 +405,9 @@ namespace Selmerel.Controls
             radioButtonFlatten.IsEnabled =
                 !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.Flatten);
             radioButtonRoute.IsEnabled =
-                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.Router);
+                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.Route);
             radioButtonRouteMultiple.IsEnabled =
-                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.RouterMultiple);
+                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.RouteMultiple);
             radioButtonMerge.IsEnabled =
                 !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.MergeWithItemCount);
             radioButtonHide.IsEnabled = IsTransformTypeAllowed(MetaObjectTransformType.Hide);
@@ -430,11 +430,11 @@ namespace Selmerel.Controls
                         radioButtonFlatten.IsChecked = true;
                         DisplayFlatten();
                         break;
-                    case MetaObjectTransformType.Router:
+                    case MetaObjectTransformType.Route:
                         radioButtonRoute.IsChecked = true;
                         DisplayRoute();
                         break;
-                    case MetaObjectTransformType.RouterMultiple:
+                    case MetaObjectTransformType.RouteMultiple:
                         radioButtonRouteMultiple.IsChecked = true;
                         DisplayRouteMultiple();
                         break;

@@ -27,7 +27,7 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         enumComboBoxOuterChartType.SelectionChanged += EnumComboBoxOuterChartType_SelectedIndexChanged;
     }
 
-    public override PlotType PlotType => PlotType.NestedPiePlot;
+    public override PlotType PlotType => PlotType.NestedPie;
 
     /// <summary>
     /// Cast throws unless the current action is a DataflowItemDataDistributionPlots whose

@@ -23,7 +23,7 @@ public partial class PageDocumentMetadataWPF : BaseDataFlowItemEditorControlWPF
         fileTextBoxWithButton.Description = "File Location";
         fileTextBoxWithButton.DirectoryDefaultTag = "GeneralDirectory";
         fileTextBoxWithButton.FilePathLabelText = "File Path:";
-        fileTextBoxWithButton.FileTypes = [FileType.PDF];
+        fileTextBoxWithButton.FileTypes = [FileType.Pdf];
         fileTextBoxWithButton.FileUsage = FileUsage.Source;
         fileTextBoxWithButton.IsDirectory = false;
         fileTextBoxWithButton.TabIndex = 2;

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;

@@ -19,8 +19,8 @@ namespace Selmerel.Controls
         public PageFileJsonDestinationControlWPF()
         {
             InitializeComponent();
-            FileTypes = new[] { FileType.JSON, FileType.NDJSON };
-            PriorityFileType = FileType.NDJSON;
+            FileTypes = new[] { FileType.Json, FileType.Jsonl };
+            PriorityFileType = FileType.Jsonl;
             FileUsage = FileUsage.Destination;
         }
 

@@ -22,8 +22,8 @@ namespace Selmerel.Controls
         public PageFileJsonSourceControlWPF()
         {
             InitializeComponent();
-            FileTypes = new[] { FileType.JSON, FileType.NDJSON };
-            PriorityFileType = FileType.NDJSON;
+            FileTypes = new[] { FileType.Json, FileType.Jsonl };
+            PriorityFileType = FileType.Jsonl;
             FileUsage = FileUsage.Source;
         }
 

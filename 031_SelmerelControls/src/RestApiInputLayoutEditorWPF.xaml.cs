@@ -190,7 +190,7 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
                     }
                     break;
 
-                case RestFormatType.EncodedUrl:
+                case RestFormatType.Urlencoded:
                     {
                         MetaObject metaObject = new EncodedUrlMetaBuilder(OpenApi.InputText, _restOpenApi.GetInputTopMetaName(), false).Build();
                         SetRequestLayout(OpenApi, metaObject);

@@ -392,7 +392,7 @@ namespace Selmerel.Controls
         private bool ConfirmToRunRequest()
         {
             var confirmation = true;
-            if (_restOpenApi.RestMethod == RestMethod.DELETE)
+            if (_restOpenApi.RestMethod == RestMethod.Delete)
             {
                 confirmation = InfoBoxWPF.ShowYesNo(Localizable.Messages.RunningReqCaution.Text) == MessageBoxResult.Yes;
             }

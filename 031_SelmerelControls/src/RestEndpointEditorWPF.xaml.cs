@@ -129,7 +129,7 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
         var BackgroundColor = Brushes.Transparent;
         // The shaded brush is used for a read-only box in the dark theme and for an editable box
         // in the default theme. Every other case gets a transparent background.
-        if ((TextBoxDescription.IsReadOnly && IdeForm.VisualColorSchemaType == VisualThemes.Dark) || (!TextBoxDescription.IsReadOnly && IdeForm.VisualColorSchemaType == VisualThemes.Default))
+        if ((TextBoxDescription.IsReadOnly && IdeForm.VisualColorSchemaType == VisualThemes.DarkMode) || (!TextBoxDescription.IsReadOnly && IdeForm.VisualColorSchemaType == VisualThemes.LightMode))
         {
             BackgroundColor = (SolidColorBrush)Application.Current.FindResource(DarkTheme);
         }
@@ -274,7 +274,7 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
         }
         else
         {
-            RestInputCurrentInstance.RequestProcessingType = RequestProcessingType.ASync;
+            RestInputCurrentInstance.RequestProcessingType = RequestProcessingType.Async;
         }
 
         SetExampleURL();
@@ -477,7 +477,7 @@ public partial class RestEndpointEditorWPF : BaseDataFlowItemEditorControlWPF
         {
             checkBoxEnableSyncExec.IsChecked = true;
         }
-        else if (RestInputCurrentInstance.RequestProcessingType == RequestProcessingType.ASync)
+        else if (RestInputCurrentInstance.RequestProcessingType == RequestProcessingType.Async)
         {
             checkBoxEnableASyncExec.IsChecked = true;
         }

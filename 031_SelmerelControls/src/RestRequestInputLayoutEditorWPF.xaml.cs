@@ -269,7 +269,7 @@ namespace Selmerel.Controls
                         SetRequestLayout(RestInput, new JsonTextMetaBuilder(RestInput!.InputText, "Body", false, false).Build());
                         break;
 
-                    case RestFormatType.UrlEncoded:
+                    case RestFormatType.Urlencoded:
                         SetRequestLayout(RestInput, new EncodedUrlMetaBuilder(RestInput!.InputText, "Body", false).Build());
                         break;
                 }

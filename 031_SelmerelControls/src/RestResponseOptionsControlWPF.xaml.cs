@@ -151,7 +151,7 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
 
         if (enableCursorPagination.IsChecked == true)
         {
-            RestResponseItemData.ResponseOptions.PaginationPattern = RestPaginationPattern.CursorBased;
+            RestResponseItemData.ResponseOptions.PaginationPattern = RestPaginationPattern.Cursor;
         }
         else
         {
@@ -194,7 +194,7 @@ public partial class RestResponseOptionsControlWPF : BaseDataFlowItemEditorContr
     }
     private void SetPaginationInfo()
     {
-        if (RestResponseItemData.ResponseOptions.PaginationPattern  == RestPaginationPattern.CursorBased)
+        if (RestResponseItemData.ResponseOptions.PaginationPattern  == RestPaginationPattern.Cursor)
         {
             numericUpDownPageSize.IsEnabled = true;
             enableCursorPagination.IsChecked = true;

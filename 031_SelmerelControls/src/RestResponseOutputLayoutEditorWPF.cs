@@ -59,7 +59,7 @@ namespace Selmerel.Controls
             get
             {
                 var restOutput = Action as DataflowItemDataApiPublishingBase;
-                return restOutput.ContentType.IsJsonContentType() || restOutput.ContentType.IsSOAPXmlContentType();
+                return ApiContentTypeChecker.IsJsonContentType(restOutput.ContentType) || ApiContentTypeChecker.IsSOAPXmlContentType(restOutput.ContentType);
             }
         }
 
@@ -254,7 +254,7 @@ namespace Selmerel.Controls
                 case LayoutGenerateOption.GenerateUsingSample:
                     GenerateUsingSample();
                     break;
-                case LayoutGenerateOption.GenerateUsingDefaultLayout:
+                case LayoutGenerateOption.DefaultLayout:
                     GenerateDefaultLayout();
                     break;
                 default:

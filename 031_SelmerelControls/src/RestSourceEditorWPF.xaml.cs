@@ -166,7 +166,7 @@ namespace Selmerel.Controls
 					return new BasicCredentialEditorWPF();
 				case AuthenticationMethod.Bearer:
 					return new BearerCredentialEditorWPF();
-				case AuthenticationMethod.ApiKey:
+				case AuthenticationMethod.APIKey:
 					return new ApiKeyCredentialEditorWPF();
 				case AuthenticationMethod.OAuth:
 					return new OauthV1CredentialEditorWPF();

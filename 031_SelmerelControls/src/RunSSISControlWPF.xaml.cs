@@ -19,7 +19,7 @@ public partial class RunSSISControlWPF : FlowActionControlBaseWPF
     public RunSSISControlWPF()
     {
         InitializeComponent();
-        textBoxExecutable.FileTypes = [FileType.Executable];
+        textBoxExecutable.FileTypes = [FileType.Exe];
         textBoxFilePath.FileTypes = [FileType.SSISPackage];
         textBoxExecutable.FilePathChanged += TextBoxExecutable_FilePathChanged;
         textBoxFilePath.FilePathChanged += TextBoxFilePath_FilePathChanged;

@@ -30,8 +30,8 @@ namespace Selmerel.Controls
 
         private void CustomInitialization()
         {
-            OverrideFilePathControl.FileTypes = [FileType.ExcelWorkbook];
-            ExtractionTemplateFilePathControl.FileTypes = [FileType.ExcelWorkbook];
+            OverrideFilePathControl.FileTypes = [FileType.Xlsx];
+            ExtractionTemplateFilePathControl.FileTypes = [FileType.Xlsx];
         }
 
         private void SmartSourceAdvancePropertiesEditorControl_Loaded(object sender, RoutedEventArgs e)

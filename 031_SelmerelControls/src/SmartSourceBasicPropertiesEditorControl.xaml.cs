@@ -32,22 +32,22 @@ namespace Selmerel.Controls
         {
             FilePathControl.FileTypes =
             [
-                FileType.ExcelWorkbook
+                FileType.Xlsx
             ];
 
             WriteSourceFileLayoutControl.FileTypes =
             [
-                FileType.JSON
+                FileType.Json
             ];
 
             WriteFieldMapsToFileControl.FileTypes =
             [
-                FileType.JSON
+                FileType.Json
             ];
 
             SynonymDictionaryFilePathControl.FileTypes =
             [
-                FileType.CSV
+                FileType.Csv
             ];
         }
 

@@ -13,7 +13,7 @@ public class WizardPagePlotPropertiesControlFactory : PlotPropertiesControlFacto
             PlotType.Line                      => new LinePropertiesControlWPF(),
             PlotType.Scatter                   => new ScatterPropertiesControlWPF(),
             PlotType.Histogram                 => new HistogramPropertiesControlWPF(),
-            PlotType.Boxplot                   => new HistogramPropertiesControlWPF { PlotType = PlotType.Boxplot },
+            PlotType.Box                   => new HistogramPropertiesControlWPF { PlotType = PlotType.Box },
             PlotType.Violin                    => new HistogramPropertiesControlWPF { PlotType = PlotType.Violin },
             PlotType.Bar                       => new BarPropertiesControlBaseWPF(),
             PlotType.StackedBar                => new BarPropertiesControlBaseWPF { PlotType = PlotType.StackedBar },
@@ -21,10 +21,10 @@ public class WizardPagePlotPropertiesControlFactory : PlotPropertiesControlFacto
             PlotType.NestedPie                 => new NestedPiePropertiesControlWPF(),
             PlotType.Symmetry                  => new SymmetryPropertiesControlWPF(),
             PlotType.Radar                     => new RadarPropertiesControlWPF(),
-            PlotType.SeasonalPlot              => new SeasonalPlotPropertiesControlWPF(),
+            PlotType.Seasonal              => new SeasonalPlotPropertiesControlWPF(),
             PlotType.Decomposition             => new DecompositionPlotPropertiesControlWPF(),
             PlotType.Autocorrelation           => new AutocorrelationPlotPropertiesControlWPF(),
-            PlotType.TimeSeriesLinePlot        => new TimeSeriesLinePropertiesControlWPF(),
+            PlotType.TimeSeriesLine        => new TimeSeriesLinePropertiesControlWPF(),
             PlotType.GanttChartBar             => new BarPropertiesControlBaseWPF { PlotType = PlotType.GanttChartBar },
             _                                  => throw new NotImplementedException()
         };

@@ -30,7 +30,7 @@ public partial class CapiToDatabaseCopyControlWPF
 		InitializeComponent();
 
 		TargetModelFilePath.FileTypes = new[] { FileType.Model };
-		SourceJsonFilePath.FileTypes = new[] { FileType.JSON };
+		SourceJsonFilePath.FileTypes = new[] { FileType.Json };
 
 		TargetModelFilePath.FilePathChanged += TargetModelFilePath_FilePathChanged;
 		SourceJsonFilePath.FilePathChanged += SourceJsonFilePath_FilePathChanged;

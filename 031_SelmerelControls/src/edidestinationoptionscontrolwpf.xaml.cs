@@ -88,7 +88,7 @@ namespace Selmerel.Controls
             filePathTextBoxAndButtonControl2.FileContext = null;
             filePathTextBoxAndButtonControl2.FilePathLabelText = "File Path:";
             filePathTextBoxAndButtonControl2.IsDirectory = false;
-            filePathTextBoxAndButtonControl2.FileTypes = new FileType[2] { FileType.EDI, FileType.All };
+            filePathTextBoxAndButtonControl2.FileTypes = new FileType[2] { FileType.Edi, FileType.All };
             // Marked as a source because the partner file is read, while PageFileControl below is
             // the written destination.
             filePathTextBoxAndButtonControl2.FileUsage = FileUsage.Source;

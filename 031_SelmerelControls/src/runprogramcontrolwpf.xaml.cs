@@ -63,7 +63,7 @@ namespace Selmerel.Controls
 				fileTextBoxAndButtonStartUpDirectory.FilePath = Action.StartupDirectory;
 				// Directory mode and the executable file filter are reapplied on every refresh.
 				fileTextBoxAndButtonStartUpDirectory.IsDirectory = true;
-				textBoxExecutable.FileTypes = [FileType.Executable];
+				textBoxExecutable.FileTypes = [FileType.Exe];
 				textBoxRunAs.Text = Action.RunAs;
 				textBoxSuccessValue.Text = Action.SuccessValue.ToString();
 				textBoxTimeout.Text = Action.Timeout.ToString();

@@ -12,6 +12,14 @@ namespace Selmerel.Versioning
 		Virtualization,
 		RestApi,
 		RestApiClient,
-		Deployment
+		Deployment,
+		DataIntegration,
+		DataWarehouse,
+		DeveloperWorkflowAdapter,
+		ETL,
+		FileSystem,
+		FixedWidth,
+		RestClient,
+		RestDeployment
 	}
 }

@@ -5,5 +5,10 @@ public enum RoleType
     CloudPortalRole,
     Static,
     ApiProduct,
-    BuiltIn
+    BuiltIn,
+    Admin,
+    Client,
+    Internal,
+    Regular,
+    System
 }

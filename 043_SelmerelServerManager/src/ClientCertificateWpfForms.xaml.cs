@@ -5,7 +5,6 @@ using Selmerel.WindowsControls;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using MessageBox = Selmerel.BaseControls.NativeWindow.MessageBox;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 
@@ -102,7 +101,7 @@ namespace Selmerel.ServerManager
             }
             else
             {
-                certificateFilePathControl.FileTypes = new[] { FileType.PFX };
+                certificateFilePathControl.FileTypes = new[] { FileType.Pfx };
             }
         }
         

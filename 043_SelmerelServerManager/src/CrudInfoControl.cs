@@ -164,7 +164,7 @@ namespace Selmerel.ServerManager
             groupBoxMain.Height = visible ? 400 : 290;
 
             // Create and ReadAll take no key in the URL, so the key cannot be chosen for them.
-            comboBoxKeys.Enabled = EndpointInfo.Crudtype is not (CrudOperationType.Create or CrudOperationType.ReadAll);
+            comboBoxKeys.Enabled = EndpointInfo.Crudtype is not (CrudOperationType.Post or CrudOperationType.GetAll);
         }
 
         private void RefreshView()

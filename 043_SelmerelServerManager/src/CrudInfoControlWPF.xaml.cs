@@ -138,7 +138,7 @@ namespace Selmerel.ServerManager
             // for them.
             comboBoxKeys.IsEnabled = EndpointInfo.Crudtype switch
             {
-                CrudOperationType.Create or CrudOperationType.Get => false,
+                CrudOperationType.Post or CrudOperationType.GetAll => false,
                 _ => true
             };
         }

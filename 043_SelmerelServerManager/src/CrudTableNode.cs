@@ -43,11 +43,11 @@ namespace Selmerel.ServerManager
                 Nodes.Clear();
                 // New operation nodes take the table's current tick; setting Checked before the
                 // node is in a tree raises no AfterCheck.
-                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.Create) { Checked = Checked });
-                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.Read) { Checked = Checked });
-                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.ReadAll) { Checked = Checked });
-                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.Update) { Checked = Checked });
-                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.Delete) { Checked = Checked });
+                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.Post) { Checked = Checked });
+                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.GetById) { Checked = Checked });
+                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.GetAll) { Checked = Checked });
+                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.PutById) { Checked = Checked });
+                Nodes.Add(new CrudMethodNode(CrudInfo, CrudOperationType.DeleteById) { Checked = Checked });
                 NeedsFilling = false;
             }
             catch (Exception ex)

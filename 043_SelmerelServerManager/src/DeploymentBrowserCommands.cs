@@ -8,7 +8,6 @@ using Selmerel.IDE;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ResourceCatalogTreeNode = Selmerel.BaseControls.ResourceCatalogTreeNode;
 
 namespace Selmerel.ServerManager;
 
@@ -369,7 +368,7 @@ public class DeploymentBrowserCommandViewRestAPIDeployments : DeploymentBrowserC
 
     protected override void Perform()
     {
-        _CurrentDeploymentBrowser.View = DeploymentBrowserView.REST;
+        _CurrentDeploymentBrowser.View = DeploymentBrowserView.Rest;
         _CurrentDeploymentBrowser.RefreshView();
     }
 }

@@ -7,10 +7,6 @@ using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
-using BaseCommandId = Selmerel.Core.BaseCommandId;
-using CommandId = Selmerel.Core.CommandId;
-using ServerBrowserCommandCreateDeploymentMenuItem = Selmerel.Core.ServerBrowserCommandCreateDeploymentMenuItem;
-using ServerBrowserCommandOpenDeploymentDesigner = Selmerel.Core.ServerBrowserCommandOpenDeploymentDesigner;
 using static Selmerel.ServerManager.ServerBrowserControlWPF;
 
 namespace Selmerel.ServerManager

@@ -42,7 +42,7 @@ namespace Selmerel.ServerManager
                     // Cancel keeps the window open, No closes without saving, and Yes closes only
                     // if Save returns true.
                     string messageBoxHeader = string.Format(Localizable.Messages.DoYouWantToSaveChangesToP0.Text, Text);
-                    var result = InfoBoxWPF.ShowYesNoWithCancel(null, messageBoxHeader);
+                    var result = InfoBoxWPF.ShowYesNoWithCancel(messageBoxHeader, MessageBoxResult.Cancel);
                     return result != MessageBoxResult.Cancel && (result == MessageBoxResult.No || Save());
                 }
                 return true;

@@ -6,6 +6,7 @@ using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 

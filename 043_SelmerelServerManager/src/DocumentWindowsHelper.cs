@@ -48,7 +48,7 @@ public static class DocumentWindowsHelper
         // The prefix is the display text here, while CreateDocumentWithoutActivation uses the
         // derived name.
         var prop = new DocumentWindowProperties(documentWindowType: type) { NewFileNamePrefix = text, DocumentWindowType = type };
-        var document = IdeManager.Instance.CreateDocument(typeName: prop.DocumentWindowType.Name, activate: true);
+        var document = IdeManager.Instance.CreateDocument(documentType: prop.DocumentWindowType.Name, activate: true);
         document.Name = name;
         document.Text = text;
 
@@ -58,7 +58,7 @@ public static class DocumentWindowsHelper
     private static IDocumentWindowContentControl CreateDocumentWithoutActivation(Type type, string name, string text, bool activate)
     {
         var prop = new DocumentWindowProperties(documentWindowType: type) { NewFileNamePrefix = name, DocumentWindowType = type };
-        var document = IdeManager.Instance.CreateDocument(typeName: prop.DocumentWindowType.Name, activate: activate);
+        var document = IdeManager.Instance.CreateDocument(documentType: prop.DocumentWindowType.Name, activate: activate);
         document.Name = name;
         document.Text = text;
 

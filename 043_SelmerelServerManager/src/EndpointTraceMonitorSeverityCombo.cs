@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
-using TransferMonitor = Selmerel.TransferControls.TransferMonitor;
 
 namespace Selmerel.ServerManager;
 /// <summary>

@@ -90,7 +90,7 @@ namespace Selmerel.ServerManager
 		private void Instance_FormClosing(object sender, CancelEventArgs e)
 		{
 			var fileCopy = this.FileCopy;
-			if (fileCopy != null && fileCopy.State == CopyState.InProgress)
+			if (fileCopy != null && fileCopy.State == CopyState.Running)
 			{
 				FileCopy.Cancel();
 			}
@@ -110,7 +110,7 @@ namespace Selmerel.ServerManager
 		private void buttonStop_Click(object sender, EventArgs e)
 		{
 			var copy = _FileCopy;
-			if (copy != null && copy.State == CopyState.InProgress)
+			if (copy != null && copy.State == CopyState.Running)
 			{
 				_FileCopy.Cancel();
 			}
@@ -124,19 +124,19 @@ namespace Selmerel.ServerManager
 		{
 			// Nothing is shown until the copy leaves Uninitialized. A null copy keeps the timer
 			// ticking harmlessly.
-			if (_FileCopy == null || _FileCopy.State == CopyState.Uninitialized) return;
+			if (_FileCopy == null || _FileCopy.State == CopyState.None) return;
 
 			UpdateValues();
 
 			// The final state is rendered before the timer stops, so the user sees the completed,
 			// cancelled or error text. CopyEnded fires once, because the timer stops here.
-			if (_FileCopy.State != CopyState.InProgress)
+			if (_FileCopy.State != CopyState.Running)
 			{
 				_Timer.Stop();
 				if (CopyEnded != null)
 					CopyEnded(this, EventArgs.Empty);
 			}
-			buttonStop.Visible = _FileCopy.State == CopyState.InProgress;
+			buttonStop.Visible = _FileCopy.State == CopyState.Running;
 		}
 		#endregion
 
@@ -155,11 +155,11 @@ namespace Selmerel.ServerManager
 		}
 		private void DisplayDescription()
 		{
-			if (FileCopy.State == CopyState.Cancelled)
+			if (FileCopy.State == CopyState.Canceled)
 			{
 				this.labelDescription.Text = "Copy was cancelled by user.";
 			}
-			else if (FileCopy.State == CopyState.TerminatedWithError)
+			else if (FileCopy.State == CopyState.Error)
 			{
 				this.labelDescription.Text = String.Format("Terminated with error. {0}", FileCopy.ErrorInfo.Message);
 			}

@@ -62,7 +62,7 @@ namespace Selmerel.ServerManager
         {
             FileCopy copy = FileCopy;
 
-            if (copy != null && copy.State == CopyState.InProgress)
+            if (copy != null && copy.State == CopyState.Running)
             {
                 FileCopy.Cancel();
             }
@@ -76,7 +76,7 @@ namespace Selmerel.ServerManager
         {
             FileCopy copy = _FileCopy;
 
-            if (copy != null && copy.State == CopyState.InProgress)
+            if (copy != null && copy.State == CopyState.Running)
             {
                 _FileCopy.Cancel();
             }
@@ -98,13 +98,13 @@ namespace Selmerel.ServerManager
 
             // Any state other than InProgress is final: polling stops and CopyEnded is raised
             // once, after the last values are shown.
-            if (_FileCopy.State != CopyState.InProgress)
+            if (_FileCopy.State != CopyState.Running)
             {
                 _Timer.Stop();
                 CopyEnded?.Invoke(this, EventArgs.Empty);
             }
 
-            buttonStop.Visibility = _FileCopy.State == CopyState.InProgress ? Visibility.Visible : Visibility.Collapsed;
+            buttonStop.Visibility = _FileCopy.State == CopyState.Running ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void UpdateValues()
@@ -121,7 +121,7 @@ namespace Selmerel.ServerManager
 
         private void DisplayDescription()
         {
-            if (FileCopy.State == CopyState.Cancelled)
+            if (FileCopy.State == CopyState.Canceled)
             {
                 labelDescription.Content = "Copy was cancelled by user.";
             }
@@ -129,7 +129,7 @@ namespace Selmerel.ServerManager
             {
                 labelDescription.Content = $"Terminated with error. {FileCopy.ErrorInfo.Message}";
             }
-            else if (FileCopy.State == CopyState.Ended)
+            else if (FileCopy.State == CopyState.Completed)
             {
                 labelDescription.Content = "Copy completed.";
             }

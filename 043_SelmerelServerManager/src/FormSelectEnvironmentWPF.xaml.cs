@@ -12,7 +12,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
-using UserAccess = Selmerel.DataContracts.UserAccess;
 
 namespace Selmerel.ServerManager
 {

@@ -12,7 +12,6 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager.Controls;
 using Selmerel.WindowsControls;
 using RestSharp;
-using ConnectionMode = Selmerel.Core.ConnectionMode;
 using TextBox = System.Windows.Controls.TextBox;
 
 

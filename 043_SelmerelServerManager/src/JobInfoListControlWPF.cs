@@ -23,6 +23,7 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.ServerManager;
 

@@ -7,9 +7,9 @@ namespace Selmerel.ServerManager
     /// <summary>
     /// A scheduler window fixed to realtime mode that handles only realtime job files.
     /// </summary>
-    public class DocumentWindowRealTimeWpf : DocumentWindowSchedulerWPF
+    public class DocumentWindowRealTimeWPF : DocumentWindowSchedulerWPF
     {
-        public DocumentWindowRealTimeWpf(IDocumentWindow holder) : base(holder)
+        public DocumentWindowRealTimeWPF(IDocumentWindow holder) : base(holder)
         {
             FileTypes = new FileType[] { FileType.RtJobVal };
         }

@@ -3,6 +3,7 @@ using System.Windows;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls.Common;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.ServerManager
 {

@@ -8,8 +8,6 @@ using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using DataMappingBaseType = Selmerel.Core.DataMappingBaseType;
-using DataMappingBaseTypeIcon = Selmerel.Core.DataMappingBaseTypeIcon;
 using static Selmerel.ServerManager.ServerBrowserCommand;
 using TreeNodeRestOperation = Selmerel.ServerManager.TreeNodeRestOperation;
 

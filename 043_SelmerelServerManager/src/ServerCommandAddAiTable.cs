@@ -109,7 +109,7 @@ namespace Selmerel.ServerManager
                 // "Selmerel.DataContracts.Resources.AddAiTableX.sql" the result is "AddAiTableX"
                 // plus the SQL script extension.
                 var tableFileName = script.Split(".");
-                return tableFileName[tableFileName.Length - 2]+"."+ FileType.SQLScript.GetDescription();
+                return tableFileName[tableFileName.Length - 2]+"."+ FileType.SqlScript.GetDescription();
             }
 
             return GetRepoDetails("Selmerel.DataContracts.Resources.AddAiTable" + dbInfo.DataProvider + ".sql");

@@ -251,7 +251,7 @@ namespace Selmerel.ServerManager
         /// </summary>
         public async Task GenerateEmbeddingsFile(string outputPath = "TemplateEmbeddings.json") //for faster performance, generate the embeddings file only once and use that file everytime
         {   
-            var vaultSecret = AiServiceVaultSecrets.GetVaultSecret(AiServiceType.OpenAI);
+            var vaultSecret = AiServiceVaultSecrets.GetVaultSecret(AiServiceType.OpenAi);
             var apiKey = vaultSecret is not null ? KeyVaultHelper.Decrypt(vaultSecret?.Key) : AzureVaultContext.OpenAiKey;
             // Without an OpenAI key nothing is generated and no file is written.
             if (string.IsNullOrEmpty(apiKey))
@@ -302,7 +302,7 @@ namespace Selmerel.ServerManager
                 BaseUrl = "https://api.openai.com/v1",
                 AuthenticationInfo =
                 {
-                    ApiSecuritySchemeType = ApiSecuritySchemeType.BasicAuthentication,
+                    ApiSecuritySchemeType = ApiSecuritySchemeType.Basic,
                     ApiKeyValue = new EncryptedString {Value = apiKey }
                 }
             };

@@ -173,7 +173,7 @@ internal class ServerCommandUpgradeRepository : ServerCommandRepositoryBase
 	{
 		// AllComponents maps to the whole current component group; any other flag combination goes
 		// through the converter.
-		if (componentTypes == LegacyServerComponentTypes.AllComponents)
+		if (componentTypes == LegacyServerComponentTypes.All)
 		{
 			return ServerComponentGroups.GetServerComponentTypeList(
 				ServerComponentGroupType.AllComponents).ToList();

@@ -36,7 +36,7 @@ namespace Selmerel.ServerManager
 				// Enabled only for a signed-in admin who still has the default e-mail, on a
 				// running server that is not a cluster node.
 				if (JaldaLinContext.IsUserLoggedIn && JaldaLinContext.UserContext.IsAdminUser &&
-				    string.Equals(JaldaLinContext.UserContext.Email, "admin@product.example", StringComparison.OrdinalIgnoreCase) && Server?.ServerInfo?.Status == ServerMonitoringStatus.ServerRunning)
+				    string.Equals(JaldaLinContext.UserContext.Email, "admin@product.example", StringComparison.OrdinalIgnoreCase) && Server?.ServerInfo?.Status == ServerMonitoringStatus.Running)
 				{
 					return JaldaLinContext.ProductType != ProductType.ClusterNode;
 				}

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using System.Windows;
 

@@ -1,6 +1,7 @@
 using Selmerel.IDE;
 using Selmerel.TransferControls;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace  Selmerel.ServerManager

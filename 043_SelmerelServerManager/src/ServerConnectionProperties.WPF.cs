@@ -6,6 +6,7 @@ using Selmerel.UserInterface.WPF;
 using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

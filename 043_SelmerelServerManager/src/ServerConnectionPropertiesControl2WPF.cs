@@ -127,7 +127,7 @@ namespace Selmerel.ServerManager
             this.certificateTextbox.OverrideLocalRestriction = true;
             this.certificateTextbox.AllowFileEdit = false;
             this.certificateTextbox.IsDirectory = false;
-            this.certificateTextbox.FileTypes = new Core.FileType[] { Core.FileType.PFX };
+            this.certificateTextbox.FileTypes = new Core.FileType[] { Core.FileType.Pfx };
 
             this.fileTextBoxWithButtonControlServerTempFile.OverrideLocalRestriction = true;
             this.fileTextBoxWithButtonControlServerTempFile.AllowFileEdit = false;
@@ -518,7 +518,7 @@ namespace Selmerel.ServerManager
                 var provider = db.GetProvider();
                 // For Access with no schema, "dbo" is used. Any other blank schema falls back to
                 // the provider default.
-                var schema = string.IsNullOrEmpty(db.Schema) && db.DataProvider == DataProviderType.Access ? "dbo" : db.Schema;
+                var schema = string.IsNullOrEmpty(db.Schema) && db.DataProvider == DataProviderType.MSAccess ? "dbo" : db.Schema;
                 schema = string.IsNullOrWhiteSpace(schema) ? db.GetProvider().GetDefaultSchema(db) : schema;
 
                 tbl = provider.GetTableSchema(new TableInfo("ClusterSettings", schema, db.Database), db);

@@ -3,6 +3,7 @@ using Selmerel.TransferControls;
 using Selmerel.Core;
 using System;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace  Selmerel.ServerManager

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.LicensingUI;
 using Selmerel.LicensingUI.ClientRegistration;
 using Selmerel.WindowsControls;

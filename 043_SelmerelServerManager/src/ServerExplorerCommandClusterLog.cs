@@ -1,5 +1,6 @@
 using Selmerel.DataContracts;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
 using System.Windows.Media;

@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer.UiSupport;
 using System.Windows.Media;

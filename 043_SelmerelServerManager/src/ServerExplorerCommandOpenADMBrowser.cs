@@ -47,7 +47,7 @@ namespace Selmerel.ServerManager
                 if (dbInfo == null)
                     return;
 
-                var admProviderLicensed = JaldaLinContext.Client.DbProviders.IsProviderLicensed(DataProviderType.ADM.ToString());
+                var admProviderLicensed = JaldaLinContext.Client.DbProviders.IsProviderLicensed(DataProviderType.Adm.ToString());
 
                 // A missing ADM license only produces a message; the source is still added.
                 if (!admProviderLicensed)
@@ -80,10 +80,10 @@ namespace Selmerel.ServerManager
 
             var dbInfo = new DatabaseInfo
                          {
-                             DataProvider = DataProviderType.ADM,
+                             DataProvider = DataProviderType.Adm,
                          };
 
-            var changedCloseArgs = connInfoUi.GetDbInfo(dbInfo, showUI: true, new List<DataProviderType> { DataProviderType.ADM });
+            var changedCloseArgs = connInfoUi.GetDbInfo(dbInfo, showUI: true, new List<DataProviderType> { DataProviderType.Adm });
             return changedCloseArgs.Item1;
         }
     }

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 

@@ -20,10 +20,6 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using DockingManager = Selmerel.UserInterface.WPF.DockingManager;
-using TabContentControl = Selmerel.UserInterface.WPFWrappers.TabContentControl;
-using TabMenuPlacement = Selmerel.UserInterface.WPFWrappers.DockControls.TabMenuPlacement;
-using TabStripDisplayOptions = Selmerel.UserInterface.WPFWrappers.DockControls.TabStripDisplayOptions;
 using Timer = System.Windows.Forms.Timer;
 
 namespace Selmerel.ServerManager

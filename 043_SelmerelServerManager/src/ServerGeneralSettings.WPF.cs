@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using Selmerel.Core;
 using Selmerel.ServerManager.Controls;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.ServerManager
 {

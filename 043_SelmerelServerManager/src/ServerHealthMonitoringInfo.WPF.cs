@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.WPF;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

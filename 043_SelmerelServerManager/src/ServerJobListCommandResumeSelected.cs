@@ -29,7 +29,7 @@ namespace Selmerel.ServerManager
                 // status.
                 if (JobListGrid.SelectedItems.Count == 1 &&
                     CurrentJobInfo is not null &&
-                    CurrentJobInfo.ProcessType == nameof(TransferType.Workflow) &&
+                    CurrentJobInfo.ProcessType == nameof(ServerJobType.Workflow) &&
                     NotEndpointAsyncJob())
                 {
                     return (CurrentJobInfo.Status == JobStatus.Paused.GetDescription() ||

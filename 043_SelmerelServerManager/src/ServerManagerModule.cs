@@ -7,9 +7,6 @@ using Selmerel.ServerManager.MultitenantLandlordServerCommands;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.UserInterface.WrapperContainers.Commands;
-using static Selmerel.BaseControls.Common.Shortcut;
-using static Selmerel.Localization.Localizable.DocDesc;
-using static Selmerel.Localization.Localizable.DockWin;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
@@ -94,7 +91,7 @@ public class ServerManagerModule : IdeModuleBase, ILicensedModule
 				AKeys.Control | AKeys.Alt | AKeys.E
 			)
 			{
-				SubMenuName = ServerGroup,
+				SubMenuName = DockWin.ServerGroup,
 				GroupName = "All",
 				CanBecomeDocument = false
 			};
@@ -107,7 +104,7 @@ public class ServerManagerModule : IdeModuleBase, ILicensedModule
 				{
 					GroupName = "All",
 					CanBecomeDocument = false,
-					SubMenuName = ServerGroup
+					SubMenuName = DockWin.ServerGroup
 				});
 		}
 	}
@@ -498,9 +495,9 @@ class DocumentTemplateSubscriber : DocumentTemplateServerBase
 	public DocumentTemplateSubscriber() : base()
 	{
 		Name = "Subscriber";
-		Description = Subscriber.Description;
+		Description = DocDesc.Subscriber.Description;
 		DocumentWindowClass = typeof(DocumentTemplateSubscriber);
-		NewFileNamePrefix = Subscriber.NewFilePrefix;
+		NewFileNamePrefix = DocDesc.Subscriber.NewFilePrefix;
 		TemplateFlags = DocumentTemplateFlags.AllowRename
 			| DocumentTemplateFlags.AllowCopy
 			| DocumentTemplateFlags.AllowMove
@@ -537,9 +534,9 @@ class DocumentTemplateListener : DocumentTemplateServerBase
 	public DocumentTemplateListener() : base()
 	{
 		Name = "Listener";
-		Description = Listener.Description;
+		Description = DocDesc.Listener.Description;
 		DocumentWindowClass = typeof(DocumentTemplateListener);
-		NewFileNamePrefix = Listener.NewFilePrefix;
+		NewFileNamePrefix = DocDesc.Listener.NewFilePrefix;
 		TemplateFlags = DocumentTemplateFlags.AllowRename
 					| DocumentTemplateFlags.AllowCopy
 					| DocumentTemplateFlags.AllowMove
@@ -571,7 +568,6 @@ class DocumentTemplateSchedule : DocumentTemplateServerBase
 	public DocumentTemplateSchedule() : base()
 	{
 		Name = "Schedule";
-		// DocDesc.Schedule is named in full here, while the other templates use the static import.
 		Description = DocDesc.Schedule.Description;
 		FileType = FileType.ScheduleFile;
 		DocumentWindowClass = typeof(DocumentTemplateSchedule);

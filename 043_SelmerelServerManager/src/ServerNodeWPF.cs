@@ -6,6 +6,7 @@ using Selmerel.Packaging;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using static Selmerel.Localization.Localizable;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ServerManager;
 
@@ -75,6 +76,12 @@ public partial class ServerNodeWPF : BaseNodeWPF
     private ServerConnection _Connection;
     public bool IsServerListening { get; set; }
     public ServerMonitoringStatus Status;
+
+    public ServerNodeWPF(ServerConnection connection, TreeViewBaseWPF treeView) : base(connection.ToString(), treeView)
+    {
+        Connection = connection;
+        AssignImages();
+    }
 
     public ServerConnection Connection
     {

@@ -219,7 +219,7 @@ namespace Selmerel.ServerManager
 
             // On failure the dialog stays open and the button is re-enabled with the Connect
             // caption rather than the saved one.
-            if (serverInfo.Status == ServerMonitoringStatus.NoConnection)
+            if (serverInfo.Status == ServerMonitoringStatus.Disconnected)
             {
                 string errorText = string.Format(Localizable.Messages.CouldNotConnectToServerP0OnPortP1_P2DoYouWantToTryAnotherServer.Text,
                                                 ServerConnection.Host,

@@ -15,7 +15,6 @@ using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface;
-using ServerEventsListControlWPF = Selmerel.ServerManager.IDE_Components.ServerEvents.ServerEventsListControlWPF;
 
 namespace Selmerel.ServerManager
 {

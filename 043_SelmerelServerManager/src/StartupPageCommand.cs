@@ -32,7 +32,7 @@ namespace Selmerel.ServerManager
             {
                 // Failures to open the window are shown as a toast notification instead of being
                 // thrown.
-                IDocumentWindow window = DocumentWindowsHelper.OpenWithType(typeof(DocumentWindowStartPageWPF), Localizable.Strings.StartPageDocumentName);
+                IDocumentWindowContentControl window = DocumentWindowsHelper.OpenWithType(typeof(DocumentWindowStartPageWPF), Localizable.Strings.StartPageDocumentName);
                 window.Text = Localizable.Strings.StartPage;
             }
             catch (Exception ex)

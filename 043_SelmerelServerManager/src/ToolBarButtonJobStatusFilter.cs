@@ -139,11 +139,11 @@ namespace Selmerel.ServerManager
       }
       else if (selectedItem == Localization.Localizable.Menu.QUEDEDJOBS)
       {
-        return JobStatusGroups.Queded;
+        return JobStatusGroups.Queued;
       }
       else if (selectedItem == Localization.Localizable.Menu.SUCCESSJOBS)
       {
-        return JobStatusGroups.Successful;
+        return JobStatusGroups.Success;
       }
       else if (selectedItem == Localization.Localizable.Menu.ERRORJOBS)
       {
@@ -174,14 +174,14 @@ namespace Selmerel.ServerManager
       {
         case JobStatusGroups.All:
           return Localization.Localizable.Menu.ALLJOBS;
-        case JobStatusGroups.Queded:
+        case JobStatusGroups.Queued:
           return Localization.Localizable.Menu.QUEDEDJOBS;
         case JobStatusGroups.Running:
           return Localization.Localizable.Menu.RUNNINGJOBS;
         case JobStatusGroups.Error:
           return Localization.Localizable.Menu.ERRORJOBS;
-        case JobStatusGroups.Complete:
-        case JobStatusGroups.Successful:
+        case JobStatusGroups.CompletedJobs:
+        case JobStatusGroups.Success:
           return Localization.Localizable.Menu.SUCCESSJOBS;
         case JobStatusGroups.Hibernated:
           return Localization.Localizable.Menu.HIBERNATEDJOBS;

@@ -20,7 +20,7 @@ namespace Selmerel.ServerManager
         readonly ToolbarJobsServerCombo? _toolbarJobsServerCombo;
 
 		public ToolBarButtonServersFrJobsManagerCombo(JobInfoListControlWPF jobInfoListControl)
-			: base("Servers", "Servers", Menu.Servers, true)
+			: base("Servers", "Servers", Localizable.Menu.Servers, true)
 		{
 			// The nested command exists only so Command can return a command object, and the
 			// setter below refuses to replace it.
@@ -29,7 +29,7 @@ namespace Selmerel.ServerManager
 			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
             this.SelectedItemChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
-			ToolTipText = Menu.Servers;
+			ToolTipText = Localizable.Menu.Servers;
 			FillCombo();
 		}
 

@@ -20,16 +20,16 @@ namespace Selmerel.ServerManager
 		readonly ToolbarSeverityCombo? _toolbarSeverityCombo;
 
 		public ToolBarButtonSeverityCombo(ServerEventsListControlWPF serverEventsListControl)
-			: base("ServerLog", "SeverityCombo", Menu.Severity, true)
+			: base("ServerLog", "SeverityCombo", Localizable.Menu.Severity, true)
 		{
 			_toolbarSeverityCombo = new ToolbarSeverityCombo(this);
 			ServerEventsListControl = serverEventsListControl;
 			Category = "Views";
-			Text = Menu.Severity;
+			Text = Localizable.Menu.Severity;
 			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
 			SelectedItemChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
-			ToolTipText = Menu.Severity;
+			ToolTipText = Localizable.Menu.Severity;
 			FillCombo();
 		}
 

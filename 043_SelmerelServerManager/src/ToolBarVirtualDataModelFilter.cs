@@ -19,13 +19,13 @@ namespace Selmerel.ServerManager
         public ToolBarVirtualDataModelFilter(JobInfoListControlWPF jobInfoListControl)
             : base(
                 Strings.JobStatusFilter,
-                    Strings.JobStatusFilter, Menu.VirtualModelFilter, -1)
+                    Strings.JobStatusFilter, Localizable.Menu.VirtualModelFilter, -1)
         {
 	        JobInfoListControl = jobInfoListControl;
 			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
 			SelectedIndexChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
-			ToolTipText = Menu.VirtualModelFilter;
+			ToolTipText = Localizable.Menu.VirtualModelFilter;
 			FillCombo();
 		}
 

@@ -53,7 +53,7 @@ namespace Selmerel.ServerManager
                 {
                     var jobListFilter = DocumentWindowjobList.jobInfoListControl.JobListFilter;
                     jobListFilter.SearchText = string.Empty; // Reset search text.
-                    jobListFilter.JobStatus = JobStatusGroups.AllJobs; // Reset job status filter (for AllJobs).
+                    jobListFilter.JobStatus = JobStatusGroups.All; // Reset job status filter (for AllJobs).
                     jobListFilter.JobType = BatchJobType.AllTypes; // Reset job type filter.
                     jobListFilter.JobStartDateRange = DateRangeType.AllDates; // Reset job start date filter.
                     jobListFilter.ServerName = string.Empty; // Reset server filter.

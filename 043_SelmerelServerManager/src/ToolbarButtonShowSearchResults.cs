@@ -21,15 +21,15 @@ namespace Selmerel.ServerManager
         readonly ToolbarButtonJobSearchResults? _toolbarButtonJobSearchResults;
 
         public ToolbarButtonShowSearchResults(DocumentWindowJobListWPF window)
-            : base("Views", "Go", Menu.Go)
+            : base("Views", "Go", Localizable.Menu.Go)
         {
             _toolbarButtonJobSearchResults = new ToolbarButtonJobSearchResults(this);
 			Category = "Views";
-			Text = Menu.Go;
+			Text = Localizable.Menu.Go;
 			Image = IconManager.GetImage("SearchResults");
             Click += ToolbarButtonSearch_Click;
             ToolTipEnabled = true;
-			ToolTipText = Menu.ShowSearchResults;
+			ToolTipText = Localizable.Menu.ShowSearchResults;
 			DocumentWindowjobList = window;
         }
 

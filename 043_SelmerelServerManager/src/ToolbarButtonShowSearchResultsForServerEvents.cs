@@ -23,14 +23,14 @@ namespace Selmerel.ServerManager
 		/// No Click handler is attached; the search runs only through the nested command.
 		/// </summary>
 		public ToolbarButtonShowSearchResultsForServerEvents(ServerEventsListControlWPF serverEventsListControl)
-			: base("ServerLog", "ShowSearch", Menu.Go)
+			: base("ServerLog", "ShowSearch", Localizable.Menu.Go)
 		{
 			_toolbarButtonShowResults = new ToolbarButtonSearchResults(this, serverEventsListControl);
 			Category = "Servers";
-			Text = Menu.Go;
+			Text = Localizable.Menu.Go;
 			Image = IconManager.GetImage("SearchResults");
 			ToolTipEnabled = true;
-			ToolTipText = Menu.ShowSearchResults;
+			ToolTipText = Localizable.Menu.ShowSearchResults;
 			ServerEventsListControl = serverEventsListControl;
 		}
 

@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
 	public class ToolbarCacheJobFilterlabel : ToolBarLabelCommand
 	{
         public ToolbarCacheJobFilterlabel()
-			: base("Cache Job Filter", "Cache job Filter", Menu.CacheJobFilter, -1)
+			: base("Cache Job Filter", "Cache job Filter", Localizable.Menu.CacheJobFilter, -1)
         {
 			
 		}

@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
 	public class ToolbarDateRangeLabel : ToolBarLabelCommand
     {
         public ToolbarDateRangeLabel()
-            : base("ServerLog", "Date Range:", Menu.DateRange, -1)
+            : base("ServerLog", "Date Range:", Localizable.Menu.DateRange, -1)
         {
         }
     }

@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
     public class ToolbarJobStatusLabel : ToolBarLabelCommand
 	{
         public ToolbarJobStatusLabel()
-			: base("Status", "Status:", Menu.Status, -1)
+			: base("Status", "Status:", Localizable.Menu.Status, -1)
         {
 		}
 	}

@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
 	public class ToolbarSearchLabel : ToolBarLabelCommand
     {
         public ToolbarSearchLabel()
-            : base("Views", "Search:", Menu.Search, -1)
+            : base("Views", "Search:", Localizable.Menu.Search, -1)
         {
 
 		}

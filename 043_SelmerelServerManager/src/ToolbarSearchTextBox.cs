@@ -20,15 +20,15 @@ namespace Selmerel.ServerManager
         readonly ToolbarJobsSearchTextBox? _toolbarJobsSearchTextBox;
 
         public ToolbarSearchTextBox(DocumentWindowJobListWPF documentWindowjobList)
-            : base("Views", "JobViews", Menu.JobListViews, true)
+            : base("Views", "JobViews", Localizable.Menu.JobListViews, true)
         {
             _toolbarJobsSearchTextBox = new ToolbarJobsSearchTextBox(this);
             DocumentWindowjobList = documentWindowjobList;
             Category = "Views";
-            Text = Menu.SearchJobs;
+            Text = Localizable.Menu.SearchJobs;
             ControlValueChanged += ToolbarSearchTextBox_ControlValueChanged;
             ToolTipEnabled = true;
-            ToolTipText = Menu.SearchJobsByIdOrParentJobId;
+            ToolTipText = Localizable.Menu.SearchJobsByIdOrParentJobId;
         }
 
         DocumentWindowJobListWPF DocumentWindowjobList { get; }

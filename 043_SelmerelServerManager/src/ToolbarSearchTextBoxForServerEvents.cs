@@ -21,15 +21,15 @@ namespace Selmerel.ServerManager
 		readonly ToolbarSearchTextBox? _toolbarSearchTextBox;
 
 		public ToolbarSearchTextBoxForServerEvents(ServerEventsListControlWPF serverEventsListControl)
-			: base("ServerLog", "ServerLogSearchBox", Menu.ServerLogSearch, true)
+			: base("ServerLog", "ServerLogSearchBox", Localizable.Menu.ServerLogSearch, true)
 		{
 			_toolbarSearchTextBox = new ToolbarSearchTextBox(this);
 			ServerEventsListControl = serverEventsListControl;
 			Category = "Servers";
-			Text = Menu.SearchServerEvents;
+			Text = Localizable.Menu.SearchServerEvents;
 			ControlValueChanged += ToolbarSearchTextBoxForServerEvents_ControlValueChanged;
 			ToolTipEnabled = true;
-			ToolTipText = Menu.SearchServerEvents;
+			ToolTipText = Localizable.Menu.SearchServerEvents;
 		}
 
         public override async void HandleEnterKey(KeyEventArgs e)

@@ -11,7 +11,7 @@ namespace Selmerel.ServerManager
     public class ToolbarServersLabel : ToolBarLabelCommand
 	{
         public ToolbarServersLabel()
-			: base("ServerLog", "Servers:", Menu.Servers, -1)
+			: base("ServerLog", "Servers:", Localizable.Menu.Servers, -1)
         {
 		}
 	}

@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
     public class ToolbarSeverityLabel : ToolBarLabelCommand
 	{
         public ToolbarSeverityLabel()
-			: base("ServerLog", "Severity:", Menu.Severity, -1)
+			: base("ServerLog", "Severity:", Localizable.Menu.Severity, -1)
         {
 		}
 	}

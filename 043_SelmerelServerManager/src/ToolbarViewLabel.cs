@@ -10,7 +10,7 @@ namespace Selmerel.ServerManager
 	public class ToolbarViewLabel : ToolBarLabelCommand
     {
         public ToolbarViewLabel()
-            : base("Views","Views:", Menu.Views, -1)
+            : base("Views","Views:", Localizable.Menu.Views, -1)
         {
 
         }

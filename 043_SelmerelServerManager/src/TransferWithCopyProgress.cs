@@ -152,7 +152,7 @@ namespace Selmerel.ServerManager
         }
 
         private void WriteLogMessage() {
-            if (fileCopyProgress.CopyState == CopyState.Cancelled) {
+            if (fileCopyProgress.CopyState == CopyState.Canceled) {
                 logControl.AddLine(Strings.CopyTerminatedByUser_TransferNotStarted, TraceSeverity.Fatal);
             } else if (fileCopyProgress.CopyState == CopyState.Error) {
                 logControl.AddLine(string.Format(Strings.CopyTerminatedDueToError_P0, fileCopyProgress.ErrorInfo.Message),

@@ -54,9 +54,9 @@ public class TreeNodeResourceCatalogArtifact : TreeNodeWithPopupMenu
                 return "Subflow";
             case CatalogArtifactType.Workflow:
                 return "Workflow";
-            case CatalogArtifactType.DataModel:
+            case CatalogArtifactType.Datamodel:
                 return "DataModel";
-            case CatalogArtifactType.DataModelEntity:
+            case CatalogArtifactType.DatamodelEntity:
                 return "DataModelEntity";
             case CatalogArtifactType.DelimitedSource:
                 return "DelimitedSource";
@@ -76,7 +76,7 @@ public class TreeNodeResourceCatalogArtifact : TreeNodeWithPopupMenu
                 return "Template";
             case CatalogArtifactType.PromptAgent:
                 return "PromptAgent";
-            case CatalogArtifactType.AiTool:
+            case CatalogArtifactType.AITool:
                 return "AiToolFlow";
             default:
                 return "Deployment";

@@ -7,7 +7,7 @@ namespace Selmerel.ServerManager
 	public class UpdateCheckerLabel : ToolBarLabelCommand
     {
         public UpdateCheckerLabel()
-            : base("UpdateStatus", "Check for Updates", Menu.UpdateCheck, -1)
+            : base("UpdateStatus", "Check for Updates", Localizable.Menu.UpdateCheck, -1)
         {
 	    }
 	}

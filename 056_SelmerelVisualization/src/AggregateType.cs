@@ -19,5 +19,8 @@ public enum AggregateType
     Range,
     Heatmap,
     None,
-    Density
+    Density,
+    AggregatedData,
+    Count,
+    Missing
 }

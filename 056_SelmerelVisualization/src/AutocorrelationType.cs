@@ -12,6 +12,7 @@ public enum AutocorrelationType
     [EnumDescription("Covariance")]
     covariance,
     [EnumDescription("Partial")]
-    partial
+    partial,
+    Unscaled
 
 }

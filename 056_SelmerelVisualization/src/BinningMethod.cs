@@ -12,4 +12,5 @@ public enum BinningMethod
     SturgesFormula,
     RiceRule,
     None,
+    SquareRootChoice
 }

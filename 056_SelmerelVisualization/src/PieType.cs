@@ -10,5 +10,7 @@ public enum PieType
     /// </summary>
     Pie,
     Doughnut,
-    Nightingale
+    Nightingale,
+    Nested,
+    Standard
 }

@@ -59,5 +59,10 @@ public enum PlotType
     Pareto,
     PolarBar,
     Probability,
-    Step
+    Step,
+    CustomStackBar,
+    Custom_Stack_Bar,
+    GanttChartBar,
+    Image,
+    Violin
 }

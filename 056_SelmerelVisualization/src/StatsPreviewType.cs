@@ -17,5 +17,8 @@ public enum StatsPreviewType
     Attribution,
     WithChart,
     Card,
-    Preview
+    Preview,
+    Before,
+    DisplayPlot,
+    Full
 }

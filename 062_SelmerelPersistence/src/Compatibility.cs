@@ -11,4 +11,6 @@ public enum Compatibility
     Maybe,
     NeedsUpgrade,
     Incompatiable,
+    CurrentOutdated,
+    FullyIncompatible
 }

@@ -718,7 +718,7 @@ namespace Selmerel.Lorlavia
 
 			JaldaLinContext.AuthToken = null;
 
-			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.UserNotLoggedIn;
+			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.NotLoggedIn;
 			JaldaLinContext.Client.UserContext.Name = string.Empty;
 			JaldaLinContext.Client.UserContext.UserLogin = string.Empty;
 
@@ -971,7 +971,7 @@ namespace Selmerel.Lorlavia
 					new ClientEventPersister(
 						new DatabaseInfo
 						{
-							DataProvider = DataProviderType.SQLite,
+							DataProvider = DataProviderType.Sqlite,
 							Database = ClientEventPersister.EventFilePath
 						} );
 			}

@@ -78,6 +78,8 @@ namespace QuaneniaSoftware.Windows.Controls.Docking
         public Side DefaultDockSide { get; set; }
         public void Attach(ToolWindow target) { State = target?.State ?? State; Open(); }
         public void AutoHide() { State = DockingWindowState.AutoHide; Open(); }
+        public void AutoHide(Side side) { DefaultDockSide = side; AutoHide(); }
+        public bool CanBecomeDocument { get; set; } = true;
     }
 
     public class DocumentWindow : DockingWindow
@@ -88,6 +90,16 @@ namespace QuaneniaSoftware.Windows.Controls.Docking
     }
 
     public class Workspace : ContentControl { }
+
+    // The site's main host: the Workspace that the site's content holds (found in its logical tree).
+    public class DockHost
+    {
+        private readonly DockSite _site;
+        internal DockHost(DockSite site) { _site = site; }
+        public Workspace Workspace => Find(_site.Child);
+        private static Workspace Find(object node) =>
+            node as Workspace ?? (node is DependencyObject d ? LogicalTreeHelper.GetChildren(d).Cast<object>().Select(Find).FirstOrDefault(w => w != null) : null);
+    }
     public class TabbedMdiHost : Control { }
 
     public class DockSite : Decorator
@@ -96,6 +108,7 @@ namespace QuaneniaSoftware.Windows.Controls.Docking
         public DockingWindowCollection<DocumentWindow> DocumentWindows { get; } = new DockingWindowCollection<DocumentWindow>();
         public List<DockingWindow> Documents => DocumentWindows.Where(w => w.IsOpen).Cast<DockingWindow>().ToList();
         public DocumentWindow PrimaryDocument { get; private set; }
+        public DockHost PrimaryDockHost => new DockHost(this);
         public bool AreNewTabsInsertedBeforeExistingTabs { get; set; }
         public double FloatingWindowSnapToScreenThreshold { get; set; }
         public bool IsFloatingWindowSnapToScreenEnabled { get; set; }

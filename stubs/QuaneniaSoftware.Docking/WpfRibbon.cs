@@ -47,6 +47,8 @@ namespace QuaneniaSoftware.Windows.Controls.Ribbon.Controls
         private Popup _popup;
         public object PopupContent { get; set; }
         public PopupButtonDisplayMode DisplayMode { get; set; }
+        public bool StaysOpen { get; set; } = true;
+        public CornerRadius CornerRadius { get; set; }
         public event EventHandler<CancelRoutedEventArgs> PopupOpening;
         protected override void OnClick()
         {
@@ -55,10 +57,11 @@ namespace QuaneniaSoftware.Windows.Controls.Ribbon.Controls
             var e = new CancelRoutedEventArgs();
             PopupOpening?.Invoke(this, e);
             if (e.Cancel) return;
-            if (PopupContent is System.Windows.Controls.ContextMenu menu) { menu.PlacementTarget = this; menu.IsOpen = true; }
+            if (PopupContent is System.Windows.Controls.ContextMenu menu) { menu.PlacementTarget = this; menu.StaysOpen = StaysOpen; menu.IsOpen = true; }
             else if (PopupContent is UIElement element)
             {
-                _popup ??= new Popup { PlacementTarget = this, Placement = PlacementMode.Bottom, StaysOpen = false };
+                _popup ??= new Popup { PlacementTarget = this, Placement = PlacementMode.Bottom };
+                _popup.StaysOpen = StaysOpen;
                 if (_popup.Child != element) _popup.Child = element;
                 _popup.IsOpen = true;
             }

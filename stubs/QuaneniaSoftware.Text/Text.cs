@@ -135,6 +135,7 @@ namespace QuaneniaSoftware.Text
         ITextSnapshotLineCollection Lines { get; }
         char this[int offset] { get; }
         string GetText(LineTerminator lineTerminator);
+        string GetText() => Text;
         string GetSubstring(int offset, int length);
         string GetSubstring(TextRange textRange);
         string GetSubstring(TextRange textRange, LineTerminator lineTerminator);

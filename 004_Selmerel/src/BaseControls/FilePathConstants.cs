@@ -25,23 +25,4 @@ namespace Selmerel.BaseControls
         public const string OneDriveIcon = "OneDriveIcon";
 
     }
-
-    /// <summary>
-    /// The numeric values are explicit, so stored or compared values stay stable. EnumDescription
-    /// carries the display text.
-    /// </summary>
-    public enum CloudFileActions
-    {
-        [EnumDescription("Copy")]
-        Copy = 0,
-
-        [EnumDescription("Cut")]
-        Cut = 1,
-
-        [EnumDescription("Paste")]
-        Paste = 2,
-
-        [EnumDescription("Delete")]
-        Delete = 3,
-    }
 }

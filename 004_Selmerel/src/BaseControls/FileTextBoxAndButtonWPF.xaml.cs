@@ -70,7 +70,7 @@ namespace Selmerel.BaseControls
             {
                 // RemoveLeftMargin must be set before SetWidth; it is read only at the moment the
                 // width is assigned.
-                if (Strings.RTL || RemoveLeftMargin)
+                if (RTL || RemoveLeftMargin)
                 {
                     FilePathTextboxAndButton.Width = value + 10;
                 }

@@ -7,6 +7,9 @@ namespace Selmerel.IDE
 		/// </summary>
 		LightMode,
 		ReportMinorMode,
-		DarkMode
+		DarkMode,
+		Dark_Blue,
+		Light_Blue,
+		BrightGold
 	}
 }

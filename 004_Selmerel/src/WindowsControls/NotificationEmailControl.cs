@@ -126,7 +126,7 @@ public class NotificationEmailControl : BaseUserControl
             }
             else
             {
-                NotificationEmail.NotificationType = JobNotificationType.All;
+                NotificationEmail.NotificationType = JobNotificationType.Always;
             }
         }
 
@@ -159,15 +159,15 @@ public class NotificationEmailControl : BaseUserControl
 
             if (radioButtonWhenJobEnds.Checked)
             {
-                NotificationEmail.NotificationTime = JobNotificationTime.JobEnds;
+                NotificationEmail.NotificationTime = JobNotificationTime.End;
             }
             else if (radioButtonWhenJobStarts.Checked)
             {
-                NotificationEmail.NotificationTime = JobNotificationTime.JobStarts;
+                NotificationEmail.NotificationTime = JobNotificationTime.Start;
             }
             else
             {
-                NotificationEmail.NotificationTime = JobNotificationTime.JobStartsAndEnds;
+                NotificationEmail.NotificationTime = JobNotificationTime.Both;
             }
         }
 
@@ -184,7 +184,7 @@ public class NotificationEmailControl : BaseUserControl
 
             if (radioButtonDetailed.Checked)
             {
-                NotificationEmail.EmailContentType = EmailContentType.Detailed;
+                NotificationEmail.EmailContentType = EmailContentType.Detail;
             }
         }
 
@@ -247,11 +247,11 @@ public class NotificationEmailControl : BaseUserControl
             checkBoxEnableNotification.Checked = NotificationEmail.IsEnabled;
             checkBoxNotifyOnlyOnError.Checked = NotificationEmail.NotificationType == JobNotificationType.AbnormalTermination;
 
-            radioButtonWhenJobEnds.Checked = NotificationEmail.NotificationTime == JobNotificationTime.JobEnds;
-            radioButtonWhenJobStarts.Checked = NotificationEmail.NotificationTime == JobNotificationTime.JobStarts;
-            radioButtonBoth.Checked = NotificationEmail.NotificationTime == JobNotificationTime.JobStartsAndEnds;
+            radioButtonWhenJobEnds.Checked = NotificationEmail.NotificationTime == JobNotificationTime.End;
+            radioButtonWhenJobStarts.Checked = NotificationEmail.NotificationTime == JobNotificationTime.Start;
+            radioButtonBoth.Checked = NotificationEmail.NotificationTime == JobNotificationTime.Both;
 
-            radioButtonDetailed.Checked = NotificationEmail.EmailContentType == EmailContentType.Detailed;
+            radioButtonDetailed.Checked = NotificationEmail.EmailContentType == EmailContentType.Detail;
             radioButtonSummary.Checked = NotificationEmail.EmailContentType == EmailContentType.Summary;
 
             textBoxEmailAddresses.Text = NotificationEmail.EmailAddresses;

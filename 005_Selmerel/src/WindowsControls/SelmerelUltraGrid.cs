@@ -323,7 +323,7 @@ namespace Selmerel.WindowsControls
                     int maxRows;
                     // Row and column limits follow the chosen file type, since the xlsx format
                     // allows far more rows and columns than the older xls format.
-                    if (StringExtensionMethods.GetFileType(filePath) == FileTypes.Excel2007Workbook)
+                    if (StringExtensionMethods.GetFileType(filePath) == FileTypes.Xlsx)
                     {
                         maxColumns = GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxColumns;
                         maxRows = GemBox.Spreadsheet.SaveOptions.XlsxDefault.Limitations.MaxRows;

@@ -11,8 +11,6 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
-using BaseControlsWPF = Selmerel.BaseControls.BaseControlWPF;
-using Controls_GroupBoxTitle = Selmerel.Localization.Localizable.Controls.GroupBoxTitle;
 
 // ReSharper disable LocalizableElement
 
@@ -64,7 +62,7 @@ namespace Selmerel.DataTransfer
 			
 			// The connection editor here is always used for FTP, so the provider type is forced
 			// before the URL is shown.
-			Action.Connection.ProviderType = FSProviderType.FTP;
+			Action.Connection.ProviderType = FSProviderType.Ftp;
 			textBoxConnectionInfo.Text = Action.Connection != null || !string.IsNullOrEmpty(Action.Connection.Url) ? Action.Connection.Url : string.Empty;
 
 			fileTextBoxAndButtonLocal.FilePath = Action.LocalPath;

@@ -8,8 +8,6 @@ using Selmerel.DataTransfer.Wizards;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using BaseControlsWPF = Selmerel.BaseControls.BaseControlWPF;
-using Controls_GroupBoxTitle = Selmerel.Localization.Localizable.Controls.GroupBoxTitle;
 
 namespace Selmerel.DataTransfer
 {

@@ -91,7 +91,7 @@ namespace Selmerel.TransferControls
             }
             else if (radioButtonPresorted.Checked)
             {
-                CurrentInstance.SortType = AggregateSortType.PreSorted;
+                CurrentInstance.SortType = AggregateSortType.Presorted;
             }
             else if (radioButtonInplaceSort.Checked)
             {
@@ -135,7 +135,7 @@ namespace Selmerel.TransferControls
             checkBoxIsCaseSensitive.Checked = CurrentInstance.IsCaseSensitive;
 
             radioButtonUnsorted.Checked = CurrentInstance.SortType == AggregateSortType.Unsorted;
-            radioButtonPresorted.Checked = CurrentInstance.SortType == AggregateSortType.PreSorted;
+            radioButtonPresorted.Checked = CurrentInstance.SortType == AggregateSortType.Presorted;
             radioButtonInplaceSort.Checked = CurrentInstance.SortType == AggregateSortType.RuntimeSort;
 
             checkBoxUseIncrementalAggregate.Checked = CurrentInstance.UseIncrementalAggregate;

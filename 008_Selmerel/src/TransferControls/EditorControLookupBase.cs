@@ -105,10 +105,10 @@ namespace Selmerel.TransferControls
 					textBoxAssignValue.Text = LookupBase.UnmappedValueDefault;
 					EnableAssignValue(true);
 					break;
-				case UnmappedValueOption.AssignNull:
+				case UnmappedValueOption.SetToNull:
 					radioButtonAssignNull.Checked = true;
 					break;
-				case UnmappedValueOption.UseSourceValue:
+				case UnmappedValueOption.SetToOriginal:
 					radioButtonAssignSource.Checked = true;
 					break;
 				case UnmappedValueOption.NoAssignment:
@@ -150,7 +150,7 @@ namespace Selmerel.TransferControls
 			if (_ModifiedByRefresh) return;
 			if (radioButtonAssignNull.Checked)
 			{
-				LookupBase.UnmappedValueOption = UnmappedValueOption.AssignNull;
+				LookupBase.UnmappedValueOption = UnmappedValueOption.SetToNull;
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace Selmerel.TransferControls
 			if (_ModifiedByRefresh) return;
 			if (radioButtonAssignSource.Checked)
 			{
-				LookupBase.UnmappedValueOption = UnmappedValueOption.UseSourceValue;
+				LookupBase.UnmappedValueOption = UnmappedValueOption.SetToOriginal;
 			}
 		}
 

@@ -80,13 +80,13 @@ namespace Selmerel.TransferControls
 
             switch (fileTaskType)
             {
-                case FileTaskType.Copy:
+                case FileTaskType.FileCopy:
                     return new FileSystemActionCopyFileControl();
-                case FileTaskType.Delete:
+                case FileTaskType.FileDelete:
                     return new FileSystemActionDeleteFileControl();
-                case FileTaskType.Move:
+                case FileTaskType.FileMove:
                     return new FileSystemActionMoveFileControl();
-                case FileTaskType.Rename:
+                case FileTaskType.FileRename:
                     return new FileSystemActionFileRenameControl();
                 case FileTaskType.DirectoryDelete:
                     return new FileSystemActionDirectoryDeleteControl();

@@ -80,7 +80,7 @@ namespace Selmerel.TransferControls
         protected virtual void Init()
         {
             fileTextBoxAndButtonSource.FilePathChanged += fileTextBoxAndButtonSource_FilePathChanged;
-            fileTextBoxAndButtonSource.FileTypes = FileTypes.AllFiles;
+            fileTextBoxAndButtonSource.FileTypes = FileTypes.All;
         }
 
         /// <summary>

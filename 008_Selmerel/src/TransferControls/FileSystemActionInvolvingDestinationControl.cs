@@ -47,8 +47,8 @@ namespace Selmerel.TransferControls
             InitializeComponent();
             fileTextBoxAndButtonDestination.FilePathChanged += fileTextBoxAndButtonDestination_FilePathChanged;
             checkBoxOverwriteDestination.CheckedChanged += checkBoxOverwriteDestination_CheckedChanged;
-            fileTextBoxAndButtonDestination.FileTypes = FileTypes.AllFiles;
-            fileTextBoxAndButtonSource.FileTypes = FileTypes.AllFiles;
+            fileTextBoxAndButtonDestination.FileTypes = FileTypes.All;
+            fileTextBoxAndButtonSource.FileTypes = FileTypes.All;
         }
 
         private void fileTextBoxAndButtonDestination_FilePathChanged(object sender, EventArgs e)

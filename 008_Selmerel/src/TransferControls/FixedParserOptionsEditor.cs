@@ -8,7 +8,6 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Extensions;
 using Selmerel.WindowsControls;
-using BaseView = Selmerel.BaseControls.BaseView;
 using Selmerel.BaseControls.IDE;
 
 namespace Selmerel.TransferControls

@@ -104,7 +104,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonLocal.DirectoryDefaultTag = "GeneralDirectory";
             this.fileTextBoxAndButtonLocal.FileContext = null;
             this.fileTextBoxAndButtonLocal.FilePathLabelText = "Path";
-            this.fileTextBoxAndButtonLocal.FileTypes = Selmerel.Core.FileTypes.AllFiles;
+            this.fileTextBoxAndButtonLocal.FileTypes = Selmerel.Core.FileTypes.All;
             this.fileTextBoxAndButtonLocal.FileUsage = Selmerel.Core.FileUsage.Input;
             this.fileTextBoxAndButtonLocal.IsDirectory = false;
             this.fileTextBoxAndButtonLocal.Location = new System.Drawing.Point(6, 20);

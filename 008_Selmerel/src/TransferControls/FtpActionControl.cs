@@ -99,7 +99,7 @@ namespace Selmerel.TransferControls
             if (Action.FileAction == FtpFileAction.Download)
             {
                 fileTextBoxAndButtonLocal.IsDirectory = true;
-                fileTextBoxAndButtonLocal.FileUsage = FileUsage.OutPut;
+                fileTextBoxAndButtonLocal.FileUsage = FileUsage.Output;
             }
             else
             {

@@ -537,7 +537,7 @@ namespace Selmerel.TransferControls
         private List<string> GetTypes()
         {
             List<string> list = new List<string>();
-            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Bool | DataType.Double | DataType.Object | DataType.Int | DataType.String | DataType.LongInt));
+            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Double | DataType.Object | DataType.Integer | DataType.String | DataType.LongInteger));
             if (DesignerContext.DocumentContext.IsWorkflow)
             {
                 list.Add(WebConnectInfoString);

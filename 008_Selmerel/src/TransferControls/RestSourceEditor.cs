@@ -191,7 +191,7 @@ namespace Selmerel.TransferControls
                 case AuthenticationMethod.OldOauth:
                     return new BearerCredentialEditor();
 
-                case AuthenticationMethod.ApiKey:
+                case AuthenticationMethod.APIKey:
                     return new ApiKeyCredentialEditor();
 
                 case AuthenticationMethod.Oauth1:

@@ -163,7 +163,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonSource.DirectoryDefaultTag = "GeneralDirectory";
             this.fileTextBoxAndButtonSource.FileContext = null;
             this.fileTextBoxAndButtonSource.FilePathLabelText = "Path";
-            this.fileTextBoxAndButtonSource.FileTypes = Selmerel.Core.FileTypes.Text;
+            this.fileTextBoxAndButtonSource.FileTypes = Selmerel.Core.FileTypes.Txt;
             this.fileTextBoxAndButtonSource.FileUsage = Selmerel.Core.FileUsage.Undefined;
             this.fileTextBoxAndButtonSource.IsDirectory = false;
             this.fileTextBoxAndButtonSource.Location = new System.Drawing.Point(6, 19);

@@ -102,7 +102,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonDelimitedSource.DirectoryDefaultTag = "GeneralDirectory";
             this.fileTextBoxAndButtonDelimitedSource.FileContext = null;
             this.fileTextBoxAndButtonDelimitedSource.FilePathLabelText = "File Path:";
-            this.fileTextBoxAndButtonDelimitedSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.CommaSeperatedValue | Core.FileTypes.Txt)));
+            this.fileTextBoxAndButtonDelimitedSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.Csv | Core.FileTypes.Txt)));
             this.fileTextBoxAndButtonDelimitedSource.FileUsage = Core.FileUsage.Export;
             this.fileTextBoxAndButtonDelimitedSource.IsDirectory = false;
             this.fileTextBoxAndButtonDelimitedSource.Location = new System.Drawing.Point(45, 123);
@@ -122,7 +122,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonExcelSource.DirectoryDefaultTag = "GeneralDirectory";
             this.fileTextBoxAndButtonExcelSource.FileContext = null;
             this.fileTextBoxAndButtonExcelSource.FilePathLabelText = "File Path:";
-            this.fileTextBoxAndButtonExcelSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.ExcelXlsx | Core.FileTypes.Excel2003Xls)));
+            this.fileTextBoxAndButtonExcelSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.Xlsx | Core.FileTypes.Xls)));
             this.fileTextBoxAndButtonExcelSource.FileUsage = Core.FileUsage.Export;
             this.fileTextBoxAndButtonExcelSource.IsDirectory = false;
             this.fileTextBoxAndButtonExcelSource.Location = new System.Drawing.Point(45, 184);

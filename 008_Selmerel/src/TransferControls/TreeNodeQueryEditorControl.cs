@@ -242,17 +242,17 @@ namespace Selmerel.TransferControls
             expressionBoxDistinct.Text = CurrentInstance.DistinctValueExpressionText;
 
             radioButtonReturnAll.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Any;
-            radioButtonReturnFirstN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.FirstN;
-            radioButtonReturnLastN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.LastN;
+            radioButtonReturnFirstN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnFirstN;
+            radioButtonReturnLastN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnLastN;
 
             // FirstN and LastN share MaxItemsToReturn. Only the box for the active mode is loaded,
             // and the other keeps whatever value it last showed.
-            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.FirstN)
+            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnFirstN)
                 numericUpDownFirstNItems.Value = CurrentInstance.MaxItemsToReturn;
 
             numericUpDownFirstNItems.Enabled = radioButtonReturnFirstN.Checked;
 
-            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.LastN)
+            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnLastN)
                 numericUpDownLastNItems.Value = CurrentInstance.MaxItemsToReturn;
 
             numericUpDownLastNItems.Enabled = radioButtonReturnLastN.Checked;
@@ -286,9 +286,9 @@ namespace Selmerel.TransferControls
             else if (radioButtonReturnItemAtPosition.Checked)
                 CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.Position;
             else if (radioButtonReturnFirstN.Checked)
-                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.FirstN;
+                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnFirstN;
             else if (radioButtonReturnLastN.Checked)
-                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.LastN;
+                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnLastN;
 
             numericUpDownFirstNItems.Enabled = radioButtonReturnFirstN.Checked;
             numericUpDownItemPosition.Enabled = radioButtonReturnItemAtPosition.Checked;

@@ -148,7 +148,7 @@ namespace Selmerel.TransferControls
             xmlSchemaOptions.EnableGeneration = false;
             xmlSchemaOptions.FileContext = null;
             xmlSchemaOptions.FilePathLabelText = "File Path:";
-            xmlSchemaOptions.FileTypes = Core.FileTypes.XmlSchema;
+            xmlSchemaOptions.FileTypes = Core.FileTypes.Xsd;
             xmlSchemaOptions.FileUsage = Core.FileUsage.Source;
             xmlSchemaOptions.IsDirectory = false;
             xmlSchemaOptions.IsJson = false;

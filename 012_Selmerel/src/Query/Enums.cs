@@ -63,7 +63,8 @@ namespace Selmerel.Query
         PreviousFiscalYear = 25,
         CurrentFiscalQuarter = 26,
         NextFiscalQuarter = 27,
-        PreviousFiscalQuarter = 28
+        PreviousFiscalQuarter = 28,
+        ToDate = 29
     }
 
     public enum FilterAccessType
@@ -78,7 +79,8 @@ namespace Selmerel.Query
         SingleValue = 0,
         Range = 1,
         List = 2,
-        None = 3
+        None = 3,
+        Simple = 4
     }
 
     /// <summary>
@@ -104,6 +106,9 @@ namespace Selmerel.Query
         IsNull = 14,
         IsNotNull = 15,
         IsEmptyString = 16,
-        IsNotEmptyString = 17
+        IsNotEmptyString = 17,
+        Contain = 18,
+        FlagEqual = 19,
+        Like = 20
     }
 }

@@ -9,6 +9,9 @@ namespace Selmerel.Query
         NoAccess = 0,
         CanProvideValue = 1,
         MustProvideValue = 2,
-        NoRestriction = 3
+        NoRestriction = 3,
+        None = 4,
+        Operational = 5,
+        Optional = 6
     }
 }

@@ -17,7 +17,7 @@ namespace Selmerel.QueryEditor
 
         private void AddCommands()
         {
-            var commands = new CommandList(IdeManager.Instance);
+            var commands = new CommandList();
             // Registers every command in this assembly that derives from SchedulerCommandBase.
             commands.InstantiateCommands(Assembly.GetExecutingAssembly(), typeof(SchedulerCommandBase));
             Commands.AddRange(commands);

@@ -113,7 +113,7 @@ namespace Selmerel.SchedulerUI
             dataGridView1.Rows.Clear();
             int index = 0;
             IProjectController projectController = JaldaLinContext.ProjectController;
-            FileTypes fileType = FileTypes.Dataflow;
+            FileTypes fileType = FileTypes.Df;
             foreach (string path in projectController.FindFilesForExtension(fileType.ToString()).Select(p => p.Path))
             {
                 AddRow(index++, (RDataflowDocument)FlowDocument.Load(path, DesignerContext?.DocumentContext?.Archive, null));

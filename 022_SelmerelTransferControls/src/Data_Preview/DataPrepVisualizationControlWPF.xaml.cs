@@ -132,7 +132,7 @@ namespace Selmerel.TransferControls.Data_Preview
         private void ThemeManager_CurrentThemeChanged(object sender, EventArgs e)
         {
             // The light theme passes false to the page script and every other theme passes true.
-            RunScript(IdeForm.VisualColorSchemaType == VisualThemes.Light
+            RunScript(IdeForm.VisualColorSchemaType == VisualThemes.LightMode
                 ? "ToggleLightMode(false);"
                 : "ToggleLightMode(true);");
         }

@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
@@ -65,8 +66,8 @@ namespace Selmerel.TransferControls.Edi
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            labelName.Content = Controls.FormGroupName_labelName_Text;
-            Title = Controls.FormGroupName_Text;
+            labelName.Content = Localizable.Controls.FormGroupName_labelName_Text;
+            Title = Localizable.Controls.FormGroupName_Text;
         }
     }
 }

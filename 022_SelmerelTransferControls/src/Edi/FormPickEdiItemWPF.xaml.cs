@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Edi;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
@@ -64,7 +65,7 @@ namespace Selmerel.TransferControls.Edi
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            Title = Controls.FormPickEdiItem_Text;
+            Title = Localizable.Controls.FormPickEdiItem_Text;
         }
     }
 }

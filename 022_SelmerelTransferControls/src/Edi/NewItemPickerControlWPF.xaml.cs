@@ -1,6 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Edi;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using System;
 using System.Windows;
@@ -201,8 +202,8 @@ namespace Selmerel.TransferControls.Edi
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            LabelName.Content = Controls.NewItemPickerControl_labelName_Text;
-            Label1.Content = Controls.NewItemPickerControl_label1_Text;
+            LabelName.Content = Localizable.Controls.NewItemPickerControl_labelName_Text;
+            Label1.Content = Localizable.Controls.NewItemPickerControl_label1_Text;
         }
     }
 }

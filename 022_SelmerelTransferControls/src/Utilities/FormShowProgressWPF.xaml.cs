@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
@@ -186,7 +187,7 @@ namespace Selmerel.TransferControls.Utilities
 
             // This default text is replaced by the message passed to ShowForm.
             labelMessage.Text = Messages.PleasewaitwhileSelmerelNorthStarworksonyourtasks.Text;
-            buttonCancel.Content = Controls.CancelButton_Text;
+            buttonCancel.Content = Localizable.Controls.CancelButton_Text;
         }
     }
 }

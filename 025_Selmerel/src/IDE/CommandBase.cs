@@ -297,7 +297,7 @@ namespace Selmerel.IDE
             set
             {
                 if (value != null)
-                    _MenuImage = IconManager.ResizeImage((ImageSource)value);
+                    _MenuImage = IconManager.ResizeImage((ImageSource)value, 16, 16);
             }
         }
 
@@ -309,7 +309,7 @@ namespace Selmerel.IDE
             set
             {
                 if (value != null)
-                    _ToolbarImage = IconManager.ResizeImage((ImageSource)value);
+                    _ToolbarImage = IconManager.ResizeImage((ImageSource)value, 20, 20);
             }
         }
 

@@ -95,7 +95,7 @@ namespace Selmerel.IDE
         private static Dictionary<VisualThemes, Dictionary<string, string>> _ThemeUrlMappings = new()
         {
             {
-                VisualThemes.Dark, new Dictionary<string, string>
+                VisualThemes.DarkMode, new Dictionary<string, string>
                 {
                     { "StartPage", "https://darkstartpage.example/" },
                     { "DefaultPage", "https://darkstartpage.example/" },
@@ -105,7 +105,7 @@ namespace Selmerel.IDE
                 }
             },
             {
-                VisualThemes.Light, new Dictionary<string, string>
+                VisualThemes.LightMode, new Dictionary<string, string>
                 {
                     { "StartPage", "https://data-stack.example/" },
                     { "DefaultPage", "https://data-stack.example/" },

@@ -265,8 +265,8 @@ public class MainMenuBuilder : ToolBarBuilderBase
 		{
 			Text = Commands.VisualThemes.MenuItemText
 		};
-		AddColorSchemaCommandNew(command.DefaultCommandLinks, VisualThemes.Dark, Strings.DarkMode);
-		AddColorSchemaCommandNew(command.DefaultCommandLinks, VisualThemes.Light, Strings.LightMode);
+		AddColorSchemaCommandNew(command.DefaultCommandLinks, VisualThemes.DarkMode, Strings.DarkMode);
+		AddColorSchemaCommandNew(command.DefaultCommandLinks, VisualThemes.LightMode, Strings.LightMode);
 		return command;
 	}
 

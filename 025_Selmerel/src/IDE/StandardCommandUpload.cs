@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Security.Authentication;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Progress;
 using Selmerel.Core;
@@ -46,7 +47,7 @@ namespace Selmerel.IDE
         {
             // Open window for user to select file
 
-            string[]? filesToUpload = GetLocalFiles("Upload Files", FileType.All, FileUsage.Read, String.Empty, multiSelect:true, null, "Select Files");
+            string[]? filesToUpload = GetLocalFiles("Upload Files", new[] { FileType.All }, FileUsage.Read, String.Empty, multiSelect:true, null, "Select Files");
             
             // A cancelled dialog or an empty selection uploads nothing.
             if (filesToUpload == null || filesToUpload.Length == 0)

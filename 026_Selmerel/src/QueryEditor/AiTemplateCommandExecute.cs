@@ -35,7 +35,7 @@ namespace Selmerel.QueryEditor
             {
                 if (IdeManager.Instance.SelectedDocument is DocumentWindowAiTemplate documentWindow &&
                     documentWindow.IsLoading == false &&
-                    documentWindow.AiTemplateDocument?.Template?.TemplateType == AiTemplateType.Helper)
+                    documentWindow.AiTemplateDocument?.Template?.TemplateType == AiTemplateType.HelperAgent)
                 {
                     return string.IsNullOrEmpty(JaldaLinContext.Client.Servers?.CurrentServerUri) == false ||
                            JaldaLinContext.Client.Servers?.Embedded != null;
@@ -59,7 +59,7 @@ namespace Selmerel.QueryEditor
 
                 var template = (window.AiTemplateDocument ?? throw new NullReferenceException(nameof(window.AiTemplateDocument))).Template;
 
-                if (template.TemplateType == AiTemplateType.Helper)
+                if (template.TemplateType == AiTemplateType.HelperAgent)
                 {
                     await ExecuteTemplateAgent(template);
                 }

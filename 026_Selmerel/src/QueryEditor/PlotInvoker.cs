@@ -12,6 +12,7 @@ using Selmerel.DataContracts;
 using Selmerel.DataTransfer.REST;
 using Selmerel.WindowsControls;
 using RestSharp.Authenticators;
+using RestResponse = RestSharp.RestResponse;
 
 namespace Selmerel.QueryEditor
 {
@@ -41,12 +42,12 @@ namespace Selmerel.QueryEditor
         {
             var restClient = GetPlotClient();
             var request = BuildRequest(paramValue);
-            var response = restClient.Get(request);
+            var response = restClient.ExecuteGet(request);
 
             return GetContent(response);
         }
 
-        private string GetContent(IRestResponse response)
+        private string GetContent(RestResponse response)
         {
             // Any status other than 200 goes to the error page, even other 2xx codes. A transport
             // failure comes here too, and GetMessage falls back to the exception text.
@@ -62,7 +63,7 @@ namespace Selmerel.QueryEditor
         /// Prefers the server body as the message. Returns null when both body and exception are
         /// missing, and HtmlEncode then renders nothing.
         /// </summary>
-        private string GetMessage(IRestResponse response)
+        private string GetMessage(RestResponse response)
         {
             if (!string.IsNullOrWhiteSpace(response.Content))
             {
@@ -122,10 +123,9 @@ namespace Selmerel.QueryEditor
                 throw new Exception(Localizable.Strings.ServerNotConnected);
             }
 
-            var client = new RestClient(JaldaLinContext.Client.Servers.CurrentServerUri)
+            var client = new RestClient(new RestClientOptions(JaldaLinContext.Client.Servers.CurrentServerUri) { AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate })
             {
                 Authenticator = new OAuth2AuthorizationRequestHeaderAuthenticator2(JaldaLinContext.AuthToken, "Bearer"),
-                AutomaticDecompression = true,
             };
 
             return client;

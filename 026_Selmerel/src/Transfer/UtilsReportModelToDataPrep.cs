@@ -244,7 +244,7 @@ public static class UtilsReportModelToDataPrep
             FileType.Dataprep => DataPrepScriptsFolderName,
             FileType.ReportModel => ReportMinerFolderName,
             FileType.SharedAction => SharedSourcesFolderName,
-            FileType.CSV => DatasetFolderName,
+            FileType.Csv => DatasetFolderName,
             _ => string.Empty
         };
     }
@@ -266,7 +266,7 @@ public static class UtilsReportModelToDataPrep
     private static string GetFileExtension(FileType fileType, string prevExtension = "")
     {
         // CSV files keep the extension they already had; other types use their type's extension.
-        return fileType == FileType.CSV
+        return fileType == FileType.Csv
             ? "." + prevExtension
             : fileType.GetExtention();
     }

@@ -82,7 +82,7 @@ public class ApiComponentsGenerator
         // reads both without null checks.
         Request = GetRequestObj();
         Response = GetOkOrDefaultRestResponse();
-        IsAsync = DeployedApiEndpoint.RequestType == RequestProcessingType.ASYNC;
+        IsAsync = DeployedApiEndpoint.RequestType == RequestProcessingType.Async;
     }
 
     /// <summary>
@@ -161,7 +161,7 @@ public class ApiComponentsGenerator
     {
         // The name depends only on the request type, so every generated client of the same type
         // shares one connection.
-        return DeployedApiEndpoint.RequestType == RequestProcessingType.ASYNC
+        return DeployedApiEndpoint.RequestType == RequestProcessingType.Async
             ? "AsyncTestFlowConnection"
             : "SyncTestFlowConnection";
     }

@@ -575,7 +575,7 @@ namespace Selmerel.TransferControls
 					}
 					else if (Item.IsSetProcessor)
 					{
-						if ((Selmerel.WindowsControls.BaseColorSchemeFactory.VisualTheme) == VisualThemes.Dark)
+						if ((Selmerel.WindowsControls.BaseColorSchemeFactory.VisualTheme) == VisualThemes.DarkMode)
 							bodyColor = FlowColors.GetColor(FlowColors.DiagramSkin.Bodies["BodySetProcessorDark"].BackgroundColor);
 						else
 							bodyColor = FlowColors.GetColor(FlowColors.DiagramSkin.Bodies["BodySetProcessor"].BackgroundColor);
@@ -586,7 +586,7 @@ namespace Selmerel.TransferControls
 					}
 					else
 					{
-						if ((Selmerel.WindowsControls.BaseColorSchemeFactory.VisualTheme) == VisualThemes.Dark)
+						if ((Selmerel.WindowsControls.BaseColorSchemeFactory.VisualTheme) == VisualThemes.DarkMode)
 							bodyColor = FlowColors.GetColor(FlowColors.DiagramSkin.Bodies["BodyDefaultDark"].BackgroundColor);
 						else
 							bodyColor = FlowColors.GetColor(FlowColors.DiagramSkin.Bodies["BodyDefault"].BackgroundColor);

@@ -65,7 +65,7 @@ namespace Selmerel.TransferControls
 		}
 		private void ApplyThemeOnGrid()
 		{
-			if (IdeForm.VisualColorSchemaType == VisualThemes.Dark)
+			if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
 				selmerelDataGridView1.Theme = "RoyalDark";
 			else
 				selmerelDataGridView1.Theme = "RoyalLight";

@@ -71,7 +71,7 @@ namespace Selmerel.TransferControls
                 {
                     // After CDC is enabled, incremental reads switch to triggers and a full load
                     // is requested once, so that the first run captures the existing rows.
-                    dbLayoutItem.DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.Trigger;
+                    dbLayoutItem.DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.TriggerCDC;
                     dbLayoutItem.DbLayout.ReaderOptions.PerformFullLoad = true;
                     FlowDocument.NotifyObservers(documentTransaction);
                 }
@@ -115,7 +115,7 @@ namespace Selmerel.TransferControls
             {
                 if (EnableTableCDC())
                 {
-                    dbLayoutItem.QueryLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.Trigger;
+                    dbLayoutItem.QueryLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.TriggerCDC;
                     dbLayoutItem.QueryLayout.ReaderOptions.PerformFullLoad = true;
                     FlowDocument.NotifyObservers(documentTransaction);
                 }
@@ -341,7 +341,7 @@ namespace Selmerel.TransferControls
         /// stays hidden under any other strategy.
         /// </summary>
         public override bool PopupEnabled => IsTriggerCdcSelected() && ((DataflowItemDataSourceDatabase) ItemData)
-            .DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.Trigger;
+            .DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC;
 
         private bool IsFullReadStrategyEnabled()
         {
@@ -365,7 +365,7 @@ namespace Selmerel.TransferControls
         }
         
         public override bool PopupEnabled => IsTriggerCdcSelected() && ((DataflowItemDataSourceDataModel) ItemData)
-            .QueryLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.Trigger;
+            .QueryLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC;
         public override bool Checked => IsFullReadStrategyEnabled();
         
         private bool IsFullReadStrategyEnabled()

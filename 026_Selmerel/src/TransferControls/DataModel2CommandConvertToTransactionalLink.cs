@@ -23,9 +23,9 @@ namespace Selmerel.TransferControls
 		/// </summary>
 		private IEnumerable<DataModelItemDataEntityTable> ActionItems => SelectedActions.Select(action => action.ItemData).OfType<DataModelItemDataEntityTable>();
 
-		private DataModelItemDataEntityTable Link => ActionItems.FirstOrDefault(item => item.EntityType == DataModelEntityType.Link);
+		private DataModelItemDataEntityTable Link => ActionItems.FirstOrDefault(item => item.EntityType == DataModelEntityType.DvLink);
 
-		private DataModelItemDataEntityTable Hub => ActionItems.FirstOrDefault(item => item.EntityType == DataModelEntityType.Hub);
+		private DataModelItemDataEntityTable Hub => ActionItems.FirstOrDefault(item => item.EntityType == DataModelEntityType.DvHub);
 
 
 		public DataModel2CommandConvertToTransactionalLink()
@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
 			Traverser = new DataModelTraverser<DataModelItemDataEntityTable>(DataModelDocument);
 			var relationships = DataModelDocument.Relationships;
 
-			var connectedHubs = Traverser.GetConnectedEntities(Hub, DataModelEntityType.Link).ToList();
+			var connectedHubs = Traverser.GetConnectedEntities(Hub, DataModelEntityType.DvLink).ToList();
 			// The Hub must reach exactly one Link and it must be the selected one; zero links also
 			// fails because FirstOrDefault then gives null.
 			if (connectedHubs.Count > 1 || connectedHubs.FirstOrDefault() != Link)
@@ -55,7 +55,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 
-			var satellites = Traverser.GetConnectedEntities(Hub, DataModelEntityType.Satellite).ToList();
+			var satellites = Traverser.GetConnectedEntities(Hub, DataModelEntityType.DvSatellite).ToList();
 			var relationship = relationships.GetAllForParentAction(Hub.Name).FirstOrDefault(rel => rel.ChildActionName == Link.Name);
 
 			// This shouldn't really happen anyway.

@@ -56,7 +56,7 @@ namespace Selmerel.TransferControls
         private bool HasCDCField(DataModelItemDataEntityTable itemData)
         {
             return itemData.DbLayout.DbFields.Cast<DbLayoutField>()
-                .Any(field => field.FactFieldType == FactFieldType.CDCAudit);
+                .Any(field => field.FactFieldType == FactFieldType.CdcAudit);
         }
 
         protected override void Perform()

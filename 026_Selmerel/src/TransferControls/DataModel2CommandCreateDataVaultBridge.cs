@@ -63,7 +63,7 @@ internal class DataModel2CommandCreateDataVaultBridge : DataModel2CommandBase
       SelectedActions.Where(item
           => item.ItemData as DataModelItemDataEntityTable is
           {
-              EntityType: DataModelEntityType.Hub
+              EntityType: DataModelEntityType.DvHub
           })
           .Count()
       == SelectedActions.Count();

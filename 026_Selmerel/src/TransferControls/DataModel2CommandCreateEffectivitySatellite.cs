@@ -47,7 +47,7 @@ internal class DataModel2CommandCreateEffectivitySatellite : DataModel2CommandBa
 		// A Link carrying a RelatedEntitySk field, such as one made transactional, gets no
 		// Effectivity Satellite.
 		return 
-			entity is { EntityType: DataModelEntityType.Link } 
+			entity is { EntityType: DataModelEntityType.DvLink } 
 			&& !entity.DbFields.Any(field => field.ScdFieldType is ScdFieldType.RelatedEntitySk);
 	}
 }

@@ -57,7 +57,7 @@ internal class DataModel2CommandCreatePointInTimeTable : DataModel2CommandWithTr
 		var entity = SelectedActions.First().ItemData as DataModelItemDataEntityTable;
 
 		// The null check is included here: a non-entity item fails the pattern as well.
-		if (entity is not { EntityType: DataModelEntityType.Hub or DataModelEntityType.Link })
+		if (entity is not { EntityType: DataModelEntityType.DvHub or DataModelEntityType.DvLink })
 		{
 			return false;
 		}

@@ -67,7 +67,7 @@ namespace Selmerel.TransferControls
             Traverser = new DataModelTraverser<DataModelItemDataEntityTable>(DataModelDocument);
 
             var satelliteTable = Traverser
-                .GetBusinessVaultEntity(itemData, DataModelEntityType.DataVaultSatelliteWithStatusTracking)
+                .GetBusinessVaultEntity(itemData, DataModelEntityType.StatusTrackingSatellite)
                 .FirstOrDefault();
 
             // Returns false when a status-tracking satellite already exists, so a second one

@@ -89,7 +89,7 @@ namespace Selmerel.TransferControls
         /// <summary>
         /// No date-time dimension check here either.
         /// </summary>
-        public override DataModelEntityType EntityType => DataModelEntityType.Hub;
+        public override DataModelEntityType EntityType => DataModelEntityType.DvHub;
     }
 
     internal class DataModel2CommandModelTypeDvLink : DataModel2CommandModelEntityTypeBase
@@ -99,7 +99,7 @@ namespace Selmerel.TransferControls
             Descriptor = Localizable.Commands.DatamodelEntityTypeDvLink;
         }
 
-        public override DataModelEntityType EntityType => DataModelEntityType.Link;
+        public override DataModelEntityType EntityType => DataModelEntityType.DvLink;
 
         /// <summary>
         /// Every field of the clone becomes a LinkedEntityKey, overwriting its previous role.
@@ -126,7 +126,7 @@ namespace Selmerel.TransferControls
             Descriptor = Localizable.Commands.DatamodelEntitySatellite;
         }
 
-        public override DataModelEntityType EntityType => DataModelEntityType.Satellite;
+        public override DataModelEntityType EntityType => DataModelEntityType.DvSatellite;
 
         protected override FlowDocumentItemAction CloneAction(FlowDocumentItemAction action)
         {
@@ -143,7 +143,7 @@ namespace Selmerel.TransferControls
             {
                 // The reset runs only when the clone's type really is Satellite after the base
                 // clone step.
-                if (dataEntity.EntityType == DataModelEntityType.Satellite)
+                if (dataEntity.EntityType == DataModelEntityType.DvSatellite)
                 {
                     dataEntity.DbLayout.DbFields.ForEach(field =>
                     {

@@ -30,9 +30,9 @@ namespace Selmerel.TransferControls
             // Point-in-time, aggregate and Data Vault tables cannot have fields extracted.
             return entityType != DataModelEntityType.PointInTime
                 && entityType != DataModelEntityType.Aggregate
-                && entityType != DataModelEntityType.DataVaultLink
-                && entityType != DataModelEntityType.DataVaultHub
-                && entityType != DataModelEntityType.DataVaultSatellite;
+                && entityType != DataModelEntityType.DvLink
+                && entityType != DataModelEntityType.DvHub
+                && entityType != DataModelEntityType.DvSatellite;
         }
 
         protected override void Perform()

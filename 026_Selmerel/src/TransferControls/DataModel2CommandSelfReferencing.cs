@@ -2,8 +2,7 @@ using Selmerel.WindowsControls;
 using System;
 using System.Linq;
 using Selmerel.Core;
-using static Selmerel.Localization.Localizable.Commands;
-using static Selmerel.Localization.Localizable.Images;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls
@@ -15,8 +14,8 @@ namespace Selmerel.TransferControls
     {
         public DataModel2CommandSelfReferencing()
         {
-            Descriptor = DatamodelCommandSelfReferencing;
-            MenuImage = ToolbarImage = IconManager.GetImage(SelfIdentifuingRelationship);
+            Descriptor = Commands.DatamodelCommandSelfReferencing;
+            MenuImage = ToolbarImage = IconManager.GetImage(Images.SelfIdentifuingRelationship);
             ShortcutKeys.Add(AKeys.Control | AKeys.Shift | AKeys.S);
         }
 

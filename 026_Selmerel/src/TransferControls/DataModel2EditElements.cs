@@ -7,7 +7,6 @@ using Selmerel.DataTransfer;
 using Selmerel.Transfer.DataModel;
 using System.Linq;
 using System.Windows;
-using static Selmerel.Localization.Localizable.Strings;
 using Selmerel.DataTransfer.Dataflow;
 using Selmerel.WindowsControls;
 

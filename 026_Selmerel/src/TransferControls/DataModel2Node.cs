@@ -311,7 +311,7 @@ namespace Selmerel.TransferControls
 			HeaderBorderColor = HeaderColor;
             // The body colour depends on the theme: the dark gray Office 2016 theme gets the dark
             // default and every other theme gets the light one.
-            if(BaseColorSchemeFactory.VisualTheme != VisualThemes.Office2016DarkGray)
+            if(BaseColorSchemeFactory.VisualTheme != VisualThemes.DarkMode)
                 BodyColor = flowColors.OuterBoxDefaultColor;
             else
                 BodyColor = flowColors.OuterBoxDarkDefaultColor; 

@@ -327,7 +327,7 @@ namespace Selmerel.TransferControls
             this.filePathUserCreateFlowPath.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.filePathUserCreateFlowPath.ApplyControlFormatting = false;
             this.filePathUserCreateFlowPath.BackColor = SystemColors.Window;
-            this.filePathUserCreateFlowPath.FileTypes = FileTypes.Dataflow;
+            this.filePathUserCreateFlowPath.FileTypes = FileTypes.Df;
             this.filePathUserCreateFlowPath.FileUsage = FileUsage.Open;
             this.filePathUserCreateFlowPath.IsDirectory = false;
             this.filePathUserCreateFlowPath.Location = new Point(8, 52);

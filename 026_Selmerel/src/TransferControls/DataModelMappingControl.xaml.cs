@@ -40,8 +40,8 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         InitializeComponent();
 
         // Configure file selection controls BEFORE data binding
-        txtSourceDataModelPath.FileTypes = [FileType.MDL];
-        txtTargetDataModelPath.FileTypes = [FileType.MDL];
+        txtSourceDataModelPath.FileTypes = [FileType.Mdl];
+        txtTargetDataModelPath.FileTypes = [FileType.Mdl];
 
         // The timers must exist before the handlers are wired, because the path-change handlers
         // call Stop and Start on them straight away.
@@ -168,7 +168,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             return false;
         }
 
-        var isFactTable = entityTable.EntityType == DataModelEntityType.FactTable;
+        var isFactTable = entityTable.EntityType == DataModelEntityType.Fact;
 
         var targetField = entityTable.Layout.Fields
             .Cast<DbLayoutField>()
@@ -296,7 +296,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
     private bool IsMdlFile(string path)
     {
-        return FilePath.GetExtensionWithoutDot(path).Equals(FileType.MDL.ToString(), StringComparison.OrdinalIgnoreCase);
+        return FilePath.GetExtensionWithoutDot(path).Equals(FileType.Mdl.ToString(), StringComparison.OrdinalIgnoreCase);
     }
 
     private void LoadSourceMdl()
@@ -308,7 +308,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
         // Cached for the source entity list, the lookup grid and the interpreters. Files without
         // an .mdl extension leave the previous model in place.
-        _sourceMdl = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.MDL, null, null);
+        _sourceMdl = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.Mdl, null, null);
         PopulateSourceEntityComboBox();
     }
 
@@ -319,7 +319,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             return;
         }
 
-        _targetMdl = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.MDL, null, null);
+        _targetMdl = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.Mdl, null, null);
         if (populateEntityMapping)
         {
             PopulateEntityMappingGroups();
@@ -659,7 +659,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         }
         // Both models are reloaded from disk rather than reusing _sourceMdl and _targetMdl, so
         // changes saved in the model designer are picked up.
-        var latestTargetModel = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.MDL, null, null);
+        var latestTargetModel = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.Mdl, null, null);
         if (latestTargetModel?.Entities == null)
         {
             return false;
@@ -668,7 +668,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         DataModelDocument latestSourceModel = null;
         if (!string.IsNullOrEmpty(Document.SourceDataModelPath) && FilePath.FileExists(Document.SourceDataModelPath))
         {
-            latestSourceModel = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.MDL, null, null);
+            latestSourceModel = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.Mdl, null, null);
         }
 
         // Target sync runs first so that the source check below only sees groups and fields that
@@ -721,7 +721,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             return false;
         }
 
-        var latestTargetModel = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.MDL, null, null);
+        var latestTargetModel = (DataModelDocument)FlowDocument.Load(Document.TargetDataModelPath, FileType.Mdl, null, null);
         if (latestTargetModel?.Entities == null)
         {
             return false;
@@ -730,7 +730,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         DataModelDocument latestSourceModel = null;
         if (!string.IsNullOrEmpty(Document.SourceDataModelPath) && FilePath.FileExists(Document.SourceDataModelPath))
         {
-            latestSourceModel = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.MDL, null, null);
+            latestSourceModel = (DataModelDocument)FlowDocument.Load(Document.SourceDataModelPath, FileType.Mdl, null, null);
         }
 
         // Entities are matched ignoring case here, but groups are matched case-sensitively in
@@ -1375,7 +1375,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         var fileName = (IdeManager.Instance.SelectedDocument as DocumentWindowMapping)?.FilePath ?? Document.Name;
 
         var saveFileDialog = new FileSelectionDialogWPF(
-            FileType.CSV,
+            FileType.Csv,
             FileUsage.File,
             FilePath.GetFileNameWithoutExtension(fileName) + ".csv",
             false);

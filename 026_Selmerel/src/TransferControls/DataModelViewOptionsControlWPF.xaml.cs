@@ -92,9 +92,9 @@ public partial class DataModelViewOptionsControlWpf : BaseUserControlWPF
         checkBoxDimension.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Dimension);
         checkBoxGeneral.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.General);
 
-        checkBoxHub.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Hub);
-        checkBoxLink.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Link);
-        checkBoxSatellite.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Satellite);
+        checkBoxHub.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.DvHub);
+        checkBoxLink.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.DvLink);
+        checkBoxSatellite.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.DvSatellite);
 
         checkBoxPit.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.PointInTime);
         checkBoxBridge.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Bridge);
@@ -102,7 +102,7 @@ public partial class DataModelViewOptionsControlWpf : BaseUserControlWPF
         // no entry in OkToProceed.
         checkBoxEfSat.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Efficient);
         CheckBoxAggregates.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.Aggregate);
-        checkBoxStatTrakSat.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.StatusTracking);
+        checkBoxStatTrakSat.IsEnabled = IsThisDataModelEntityTypeAvailable(DataModelEntityType.StatusTrackingSatellite);
     }
 
     /// <summary>
@@ -131,13 +131,13 @@ public partial class DataModelViewOptionsControlWpf : BaseUserControlWPF
         HiddenEntityTypes.Clear();
 
         if (!Options.ShowHubs)
-            HiddenEntityTypes.Add(DataModelEntityType.Hub);
+            HiddenEntityTypes.Add(DataModelEntityType.DvHub);
 
         if (!Options.ShowLinks)
-            HiddenEntityTypes.Add(DataModelEntityType.Link);
+            HiddenEntityTypes.Add(DataModelEntityType.DvLink);
 
         if (!Options.ShowSatellites)
-            HiddenEntityTypes.Add(DataModelEntityType.Satellite);
+            HiddenEntityTypes.Add(DataModelEntityType.DvSatellite);
 
         if (!Options.ShowPointInTimeTables)
             HiddenEntityTypes.Add(DataModelEntityType.PointInTime);
@@ -158,7 +158,7 @@ public partial class DataModelViewOptionsControlWpf : BaseUserControlWPF
             HiddenEntityTypes.Add(DataModelEntityType.Aggregate);
 
         if (!Options.ShowStatusTrackingSatellites)
-            HiddenEntityTypes.Add(DataModelEntityType.StatusTracking);
+            HiddenEntityTypes.Add(DataModelEntityType.StatusTrackingSatellite);
 
         // Fails only when every vault type is hidden; Fact, Dimension, General and Aggregate are
         // not part of this test.

@@ -144,11 +144,11 @@ namespace Selmerel.TransferControls
             EntityTypesAllowed = new[]
             {
                 DataModelEntityType.Table,
-                DataModelEntityType.DimensionTable,
+                DataModelEntityType.Dimension,
                 DataModelEntityType.UserDefined,
                 DataModelEntityType.Computed,
                 DataModelEntityType.SourceQuery,
-                DataModelEntityType.FactTable
+                DataModelEntityType.Fact
             };
         }
 

@@ -1028,7 +1028,7 @@ namespace Selmerel.TransferControls
 			}
 			// A point-in-time entity is refreshed against its connected hub, or against a link if
 			// there is no hub. If neither is found, nothing happens.
-			DataModelItemDataEntityTable dataModelItemDataEntityTable2 = DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.Hub).FirstOrDefault() ?? DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.Link).FirstOrDefault();
+			DataModelItemDataEntityTable dataModelItemDataEntityTable2 = DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.DvHub).FirstOrDefault() ?? DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.DvLink).FirstOrDefault();
 			if (dataModelItemDataEntityTable2 == null)
 			{
 				return;
@@ -1052,7 +1052,7 @@ namespace Selmerel.TransferControls
 			{
 				return;
 			}
-			DataModelItemDataEntityTable dataModelItemDataEntityTable2 = DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.Hub).FirstOrDefault() ?? DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.Link).FirstOrDefault();
+			DataModelItemDataEntityTable dataModelItemDataEntityTable2 = DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.DvHub).FirstOrDefault() ?? DataModelTraverser.GetConnectedEntities(dataModelItemDataEntityTable, DataModelEntityType.DvLink).FirstOrDefault();
 			if (dataModelItemDataEntityTable2 == null)
 			{
 				return;
@@ -1073,7 +1073,7 @@ namespace Selmerel.TransferControls
 		{
 			DataModelDocument dataModelDocument = (DataModelDocument)(object)DataModelDiagramDocument.FlowDocument;
 			// A bridge with no connected hubs is left unchanged.
-			List<DataModelItemDataEntityTable> list = DataModelTraverser.GetConnectedEntities(bridge, DataModelEntityType.Hub).ToList();
+			List<DataModelItemDataEntityTable> list = DataModelTraverser.GetConnectedEntities(bridge, DataModelEntityType.DvHub).ToList();
 			if (list.Count == 0)
 			{
 				return;

@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
         {
             Document = (Northwoods.Go.GoDocument)new DiagramDocumentDataModelGeneral();
             EntityTypesAllowed = new DataModelEntityType[] { DataModelEntityType.TableSource,
-                DataModelEntityType.TableDestination,DataModelEntityType.LookupTable,
+                DataModelEntityType.TableDestination,DataModelEntityType.Lookup,
                 DataModelEntityType.CalculationEntity,DataModelEntityType.UnstructuredLayout,
                 DataModelEntityType.StructuredFormattedLayout };
         }

@@ -43,9 +43,9 @@ namespace Selmerel.TransferControls
                 DataModelEntityType.XmlTable,
                 DataModelEntityType.BsonTable,
                 DataModelEntityType.YamlTable,
-                DataModelEntityType.Hub,
-                DataModelEntityType.Link,
-                DataModelEntityType.Satellite,
+                DataModelEntityType.DvHub,
+                DataModelEntityType.DvLink,
+                DataModelEntityType.DvSatellite,
                 DataModelEntityType.SystemTable
             };
         }

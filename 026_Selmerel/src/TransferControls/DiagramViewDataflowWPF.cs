@@ -148,7 +148,7 @@ namespace Selmerel.TransferControls
 
 						var itemMap = new FlowDocumentItemMap(from.PathString, to.PathString, MapType.ObjectToObject) { MapLinkType = mapType };
 
-						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.UseAiModel : AutoMapperMatchType.NameSimilarity;
+						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.NameSimilarity;
 						var flowDocument = ((IContainsFlowDocument)DiagramDocument).FlowDocument;
 					// The map is added on a worker thread so that the modal progress dialog below
 					// does not block it. Errors other than AI mapping errors are ignored.
@@ -175,7 +175,7 @@ namespace Selmerel.TransferControls
 
 					// The progress dialog is shown only for AI matching. ShowDialog blocks here
 					// until the task or the user closes it.
-					if (automapType == AutoMapperMatchType.UseAiModel)
+					if (automapType == AutoMapperMatchType.AiMatch)
 					{
 						IsMappingAllowed = false;
 						ShowProgressForm(progressForm);

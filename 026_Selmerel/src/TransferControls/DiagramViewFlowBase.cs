@@ -479,7 +479,7 @@ namespace Selmerel.TransferControls
 
 						// Holding Shift while linking two tree nodes switches auto-mapping from
 						// exact matching to looser multi-word matching.
-						AutoMapperMatchType matchType = FirstInput.Modifiers == Keys.Shift ? AutoMapperMatchType.MultiWordAnyOrderNoDot : AutoMapperMatchType.Exact;
+						AutoMapperMatchType matchType = FirstInput.Modifiers == Keys.Shift ? AutoMapperMatchType.MultiWordAnyOrderNoDot : AutoMapperMatchType.ExactName;
 						DiagramDocument.FlowDocument.AddMap(map, matchType);
 					}
 					else
@@ -1663,11 +1663,11 @@ namespace Selmerel.TransferControls
                     DropExcel(pt, path, null, fileDropType);
                     break;
 
-                case FileTypes.Dataflow:
+                case FileTypes.Df:
                     DropDataflow(pt, path);
                     break;
 
-                case FileTypes.Workflow:
+                case FileTypes.Wf:
                     DropWorkflow(pt, path);
                     break;
 
@@ -2010,7 +2010,7 @@ namespace Selmerel.TransferControls
 
 				if (model != null)
 				{
-					var templateName = model.EntityType == DataModelEntityType.SCDTable ? "SCD" : "FactLoad";
+					var templateName = model.EntityType == DataModelEntityType.SlowlyChangingDimension ? "SCD" : "FactLoad";
 
 					dataDropped = BuildSourceOrDestAction(pt, tableList, templateName, false);
 				}

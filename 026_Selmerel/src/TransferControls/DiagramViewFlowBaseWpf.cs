@@ -782,11 +782,11 @@ namespace Selmerel.TransferControls
 			{
 				case FileType.Excel:
 				case FileType.ExcelXml:
-				case FileType.ExcelMacro:
-				case FileType.ExcelBinary:
+				case FileType.Xlsm:
+				case FileType.Xlsb:
 					DropExcel(pt, path, null, fileDropType);
 					return;
-				case FileType.CSV:
+				case FileType.Csv:
 					DropCsv(pt, path, fileDropType);
 					return;
 				case FileType.Dataflow:
@@ -2397,8 +2397,8 @@ namespace Selmerel.TransferControls
 
 					// Throws CPException for hierarchical layouts when AI mapping is on; the outer
 					// catch shows it.
-					var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.Ai : 
-						AutoMapperMatchType.Exact;
+					var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : 
+						AutoMapperMatchType.ExactName;
 
 					var flowDocument = DiagramDocument.FlowDocument;
 					
@@ -2419,7 +2419,7 @@ namespace Selmerel.TransferControls
 
                     // Only AI mapping shows the modal progress form. ShowDialog blocks here, with
                     // mapping locked, until the task's finally closes it.
-                    if (automapType == AutoMapperMatchType.Ai)
+                    if (automapType == AutoMapperMatchType.AiMatch)
                     {
 	                    IsMappingAllowed = false;
 	                    ShowProgressForm(progressForm);

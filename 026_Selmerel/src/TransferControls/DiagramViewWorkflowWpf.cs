@@ -53,7 +53,7 @@ namespace Selmerel.TransferControls
         {
             var action= base.CreateNewAction(actionTemplate);
             // Set-based templates create actions flagged as singletons.
-            if (actionTemplate.TemplateType == FlowActionTemplateType.SetBased)
+            if (actionTemplate.TemplateType == FlowActionTemplateType.SetTransformation)
                 action.IsSingleton = true;
             return action;
         }

@@ -260,11 +260,11 @@ public class DimensionalModelEntitySelectControlWpf : GridViewWithFilterWpf<Enti
         // through to GeneralTable.
         if (updatedGridEntity.Dimension && originalGridEntityType != DataModelEntityType.Dimension)
         {
-            options.EntityOptionType = DimensionModelBuilderEntityOptionType.ConvertToDimension;
+            options.EntityOptionType = DimensionModelBuilderEntityOptionType.SetToDimension;
         }
         else if (updatedGridEntity.Fact && originalGridEntityType != DataModelEntityType.Fact)
         {
-            options.EntityOptionType = DimensionModelBuilderEntityOptionType.ConvertToFact;
+            options.EntityOptionType = DimensionModelBuilderEntityOptionType.SetToFact;
         }
         else
         {

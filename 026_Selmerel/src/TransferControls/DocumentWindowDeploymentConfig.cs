@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
         {
             switch (DeploymentConfig.Instance.ConfigType)
             {
-                case DeploymentConfigType.RestApi:
+                case DeploymentConfigType.RestAPI:
                     EditorControl = new RestApiDeploymentConfigControl();
                     break;
                 case DeploymentConfigType.PostgreSql:
@@ -77,7 +77,7 @@ namespace Selmerel.TransferControls
         protected override IObjectPersister CreatePersister()
         {
             // The persister is always built for RestApi, whatever type the current instance has.
-            return new DeploymentConfigDocumentPersister(DeploymentConfigType.RestApi);
+            return new DeploymentConfigDocumentPersister(DeploymentConfigType.RestAPI);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
         {
             InitializeComponent();
 
-            this.FileTypes = FileTypes.Schedule;
+            this.FileTypes = FileTypes.Sched;
             this.FileType = Localizable.Strings.ScheduleFile;
             this.CurrentInstanceChanged += this.DocumentWindowSchedule_CurrentInstanceChanged;
             // A static event subscription. No unsubscribe appears in Dispose, so this window stays

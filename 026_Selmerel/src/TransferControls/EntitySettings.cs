@@ -105,7 +105,7 @@ namespace Selmerel.TransferControls
                     DataModelEntitySyncDestType.AppendToExisting,
                     DataModelEntitySyncDestType.DropAndCreate,
                     DataModelEntitySyncDestType.BulkInsert,
-                    DataModelEntitySyncDestType.InsertUpdate
+                    DataModelEntitySyncDestType.Upsert
                 };
 
                 enumComboBoxDestinationType.EnumFilter = list;
@@ -305,7 +305,7 @@ namespace Selmerel.TransferControls
             // ApplyChanges or InsertUpdate.
             var auditKeyVisibility = !(radioCustom.Checked ||
                                        (Entity.DestinationType != DataModelEntitySyncDestType.ApplyChanges &&
-                                        Entity.DestinationType != DataModelEntitySyncDestType.InsertUpdate));
+                                        Entity.DestinationType != DataModelEntitySyncDestType.Upsert));
             labelKeyFields.Visible = auditKeyVisibility;
             checkedListBoxKeyFields.Visible = auditKeyVisibility;
 
@@ -474,7 +474,7 @@ namespace Selmerel.TransferControls
             this.filePathUserCreateFlowPath.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.filePathUserCreateFlowPath.ApplyControlFormatting = false;
             this.filePathUserCreateFlowPath.BackColor = SystemColors.Window;
-            this.filePathUserCreateFlowPath.FileTypes = FileTypes.Dataflow;
+            this.filePathUserCreateFlowPath.FileTypes = FileTypes.Df;
             this.filePathUserCreateFlowPath.FileUsage = FileUsage.Open;
             this.filePathUserCreateFlowPath.IsDirectory = false;
             this.filePathUserCreateFlowPath.Location = new Point(203, 225);

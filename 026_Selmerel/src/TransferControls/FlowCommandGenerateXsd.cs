@@ -33,7 +33,7 @@ public class FlowCommandGenerateXsd : FlowCommandViewBase, ICommandDocumentSpeci
 		try
 		{
 			// A blank path means the save dialog was cancelled and nothing is written.
-			string filePath = GetFileToWrite(Selmerel.Localization.Localizable.Strings.XSDFilePath, FileType.XsdSchema, "XsdFilePath");
+			string filePath = GetFileToWrite(Selmerel.Localization.Localizable.Strings.XSDFilePath, FileType.Xsd, "XsdFilePath");
 			if (string.IsNullOrWhiteSpace(filePath))
 			{
 				return;

@@ -483,7 +483,7 @@ namespace Selmerel.TransferControls
                 if (base.PopupEnabled && ItemData is IHasDbInfo dbInfo)
                 {
                     // Excel workbook destinations cannot have a table created.
-                    return !(dbInfo?.DbInfo.DataProvider == DataProviderType.ExcelWorkbook);    
+                    return !(dbInfo?.DbInfo.DataProvider == DataProviderType.Excel);    
                 }
                 
                 return false;

@@ -215,7 +215,7 @@ namespace Selmerel.TransferControls
 
                     // A table that is already a warehouse bridge is offered a refresh; the
                     // create-bridge command is built anyway but not used in that case.
-                    _Commands.Add(entityTable.EntityType == DataModelEntityType.DataWarehouseBridge ? new DataModel2CommandRefreshBridgeTable() : bridgeCommand);
+                    _Commands.Add(entityTable.EntityType == DataModelEntityType.Bridge ? new DataModel2CommandRefreshBridgeTable() : bridgeCommand);
                 }
             }
             return;
@@ -250,7 +250,7 @@ namespace Selmerel.TransferControls
             // Entity types with no case here add no business vault commands.
             switch (entityType)
             {
-                case DataModelEntityType.PointInTimeSatellite:
+                case DataModelEntityType.PointInTime:
                     _Commands.Add(new DataModel2CommandRefreshPointInTimeTable());
                     _Commands.Add(new DataModel2CommandCreateStatusTrackingSatellite());
                     break;

@@ -45,7 +45,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         public override bool Checked =>
             LinkType == SelectedConnector.LinkType ||
-            (SelectedConnector.LinkType == FlowDocumentLinkType.Conditional && LinkType == FlowDocumentLinkType.Normal);
+            (SelectedConnector.LinkType == FlowDocumentLinkType.ConditionalTrue && LinkType == FlowDocumentLinkType.Normal);
 
         protected override void Perform()
         {
@@ -57,7 +57,7 @@ namespace Selmerel.TransferControls
                 ((selection.Primary as NormalFlowLinkControl)?.FromNode as WorkflowDecisionNodeHeader).FindVisualParent<BaseNodeControl>() is WorkflowDecisionNodeControl &&
                 LinkType == FlowDocumentLinkType.Normal)
             {
-                linkType = FlowDocumentLinkType.Conditional;
+                linkType = FlowDocumentLinkType.ConditionalTrue;
             }
 
             // Builds a new link object rather than mutating the old one, and raises the change

@@ -84,8 +84,8 @@ namespace Selmerel.TransferControls
             {
                 // A second date type after the first one means both dates were selected; e.g.
                 // [EffectiveStartDate, ExpirationEndDate] ends with the combined button checked.
-                if ((scdFieldType == ScdFieldType.ExpirationEndDate ||
-                    scdFieldType == ScdFieldType.EffectiveStartDate) && foundExpiringType)
+                if ((scdFieldType == ScdFieldType.ExpirationDate ||
+                    scdFieldType == ScdFieldType.EffectiveDate) && foundExpiringType)
                 {
                     radioButtonEffectiveAndExpirationDate.IsChecked = true;
                     continue;
@@ -97,12 +97,12 @@ namespace Selmerel.TransferControls
                         radioButtonCurrentRecordDesignator.IsChecked = true;
                         break;
 
-                    case ScdFieldType.EffectiveStartDate:
+                    case ScdFieldType.EffectiveDate:
                         foundExpiringType = true;
                         radioButtonEffectiveDate.IsChecked = true;
                         break;
 
-                    case ScdFieldType.ExpirationEndDate:
+                    case ScdFieldType.ExpirationDate:
                         foundExpiringType = true;
                         radioButtonExpirationDate.IsChecked = true;
                         break;
@@ -124,7 +124,7 @@ namespace Selmerel.TransferControls
             ClearSelection();
             // Each choice replaces the list so it holds only the types for the current radio
             // button.
-            SelectedScdFieldTypes.Add(ScdFieldType.EffectiveStartDate);
+            SelectedScdFieldTypes.Add(ScdFieldType.EffectiveDate);
             // Setting the text fires TextChanged, which copies the proposed default name into
             // FieldNames[0].
             textBoxFieldName.Text = Localizable.Strings.SuffixEffectiveDate;
@@ -134,7 +134,7 @@ namespace Selmerel.TransferControls
         void radioButtonExpirationDate_Checked(object sender, RoutedEventArgs e)
         {
             ClearSelection();
-            SelectedScdFieldTypes.Add(ScdFieldType.ExpirationEndDate);
+            SelectedScdFieldTypes.Add(ScdFieldType.ExpirationDate);
             textBoxFieldName.Text = Localizable.Strings.SuffixExpirationDate;
         }
 
@@ -144,8 +144,8 @@ namespace Selmerel.TransferControls
             // The second box is shown only for the combined choice; its name goes into
             // FieldNames[1].
             textBoxFieldName2.Visibility = Visibility.Visible;
-            SelectedScdFieldTypes.Add(ScdFieldType.EffectiveStartDate);
-            SelectedScdFieldTypes.Add(ScdFieldType.ExpirationEndDate);
+            SelectedScdFieldTypes.Add(ScdFieldType.EffectiveDate);
+            SelectedScdFieldTypes.Add(ScdFieldType.ExpirationDate);
             textBoxFieldName.Text = Localizable.Strings.SuffixEffectiveDate;
             textBoxFieldName2.Text = Localizable.Strings.SuffixExpirationDate;
         }

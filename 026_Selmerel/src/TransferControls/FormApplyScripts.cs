@@ -75,9 +75,9 @@ namespace Selmerel.TransferControls
         {
             switch (operation)
             {
-                case DDLOperation.DropCreate:
+                case DDLOperation.DROP_CREATE:
                     return "DROP CREATE";
-                case DDLOperation.CreateIf:
+                case DDLOperation.CREATE_IF:
                     return "CREATE IF";
                 default:
                     return operation.ToString();
@@ -135,7 +135,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
-                var filePath = GetFilePath(Localizable.Strings.SQLScriptFile, FileTypes.SQLScript, Localizable.Strings.SQLScriptFile);
+                var filePath = GetFilePath(Localizable.Strings.SQLScriptFile, FileTypes.Sql, Localizable.Strings.SQLScriptFile);
 
                 // A cancelled or blank selection gives no generator, so nothing is written and no
                 // saved message appears.

@@ -304,7 +304,7 @@ namespace Selmerel.TransferControls
         {
             return primaryKeyConflictType switch
             {
-                PrimaryKeyConflictType.Conflict => Localizable.Messages.MultipleCandidateKeysIdentified.Text,
+                PrimaryKeyConflictType.PrimaryKeyConflict => Localizable.Messages.MultipleCandidateKeysIdentified.Text,
                 PrimaryKeyConflictType.Missing => Localizable.Messages.NoCandidateKeysHaveBeenIdentified.Text,
                 _ => string.Empty,
             };
@@ -314,7 +314,7 @@ namespace Selmerel.TransferControls
         {
             return primaryKeyConflictType switch
             {
-                PrimaryKeyConflictType.Conflict => Localizable.Messages
+                PrimaryKeyConflictType.PrimaryKeyConflict => Localizable.Messages
                     .PleaseResolveTheConflictBySelectingPrimaryKey.Text,
                 _ => string.Empty,
             };

@@ -36,9 +36,9 @@ namespace Selmerel.TransferControls
 
 			// Types without a dedicated icon fall back to the generic filter icon.
 			var image =
-				_conflictType == PrimaryKeyConflictType.Conflicts
+				_conflictType == PrimaryKeyConflictType.PrimaryKeyConflict
 				? IconManager.GetImage(Localizable.Images.KeyConflicts)
-				: _conflictType == PrimaryKeyConflictType.Identified
+				: _conflictType == PrimaryKeyConflictType.PrimaryKeyIdentified
 				? IconManager.GetImage(Localizable.Images.KeyIdentified)
 				: _conflictType == PrimaryKeyConflictType.NoKeyOrNotMappedField
 				? IconManager.GetImage(Localizable.Images.KeyNotIdentified)

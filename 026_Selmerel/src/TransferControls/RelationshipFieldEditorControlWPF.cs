@@ -13,7 +13,6 @@ using static System.ComponentModel.DesignerSerializationVisibility;
 using System.Windows.Documents;
 using Selmerel.TransferControls;
 using System.Runtime.CompilerServices;
-using Styles = Selmerel.UserInterface.Factory.Styles;
 using System.ComponentModel;
 using System.Xml.Linq;
 using System.Windows.Data;

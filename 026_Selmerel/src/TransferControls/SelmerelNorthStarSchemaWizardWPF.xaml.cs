@@ -400,6 +400,7 @@ namespace Selmerel.TransferControls
             FieldPropertyTypes.ActualNullValue,
             FieldPropertyTypes.SubstitutedNullValue
         ];
+        public IReadOnlyList<Core.DataType> SupportedDataTypes => Core.DataTypeExtensionMethods.AllTypes.ToArray();
 
         public void BuildLayout(IFlowContext context, LayoutBuildingModes mode = LayoutBuildingModes.Smart)
         {

@@ -174,7 +174,7 @@ namespace Selmerel.TransferControls
             this.filePathUserCreateFlowPath.AllowSkinning = true;
             this.filePathUserCreateFlowPath.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.filePathUserCreateFlowPath.BackColor = System.Drawing.SystemColors.Window;
-            this.filePathUserCreateFlowPath.FileTypes = Selmerel.Core.FileTypes.Dataflow;
+            this.filePathUserCreateFlowPath.FileTypes = Selmerel.Core.FileTypes.Df;
             this.filePathUserCreateFlowPath.FileUsage = Selmerel.Core.FileUsage.Read;
             this.filePathUserCreateFlowPath.IsDirectory = false;
             this.filePathUserCreateFlowPath.Location = new System.Drawing.Point(13, 48);

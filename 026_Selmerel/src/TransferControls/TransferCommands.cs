@@ -453,7 +453,7 @@ namespace Selmerel.TransferControls
                     ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Static,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
-                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.GenerateScript,
+                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.WriteToScriptFile,
                         TargetConnectionName = DataModelDocument?.DbInfo?.Database,
                         OutputScriptFilePath = new FilePath(fileToWrite)
                     }
@@ -521,7 +521,7 @@ namespace Selmerel.TransferControls
                     ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Static,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
-                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToTarget,
+                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToDatabase,
                         TargetConnectionName = DataModelDocument?.DbInfo?.Database,
                         OutputScriptFilePath = new FilePath(DataModelDocument?.Name)
                     }
@@ -663,7 +663,7 @@ namespace Selmerel.TransferControls
                     ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Delta,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
-                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.GenerateScript,
+                        Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.WriteToScriptFile,
                         TargetConnectionName = DataModelDocument?.DbInfo?.Database,
                         OutputScriptFilePath = new FilePath(fileToWrite),
                         OutputType = Selmerel.Transfer.DataModel.Schema.ForwardEngineerOutputType.Script,
@@ -759,7 +759,7 @@ namespace Selmerel.TransferControls
                 ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Delta,
                 ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                 {
-                    Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToTarget,
+                    Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToDatabase,
                     TargetConnectionName = DataModelDocument?.DbInfo?.Database,
                     OutputType = Selmerel.Transfer.DataModel.Schema.ForwardEngineerOutputType.Script,
                 }

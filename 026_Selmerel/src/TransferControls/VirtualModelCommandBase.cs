@@ -85,7 +85,7 @@ namespace Selmerel.TransferControls
             }
             sqlStream.Close();
 
-            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.SQL, FileUsage.Saving)
+            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.Sql, FileUsage.Saving)
             {
                 IsDirectory = false,
                 MultiSelect = false

@@ -7,7 +7,7 @@ namespace Selmerel.TransferControls
     {
         public LineageImpactBrowserCommandShowLineage()
         {
-            Descriptor = new LocalizableText(LocalizationScope.Command, nameof(LineageImpactBrowserCommandShowLineage));
+            Descriptor = Commands.LineageImpactBrowserCommandShowLineage;
             ToolbarImage = MenuImage = null;
         }
 

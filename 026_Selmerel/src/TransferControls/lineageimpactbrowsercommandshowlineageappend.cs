@@ -7,7 +7,7 @@ namespace Selmerel.TransferControls
     {
         public LineageImpactBrowserCommandShowLineageAppend()
         {
-            Descriptor = new LocalizableText(LocalizationScope.Command, nameof(LineageImpactBrowserCommandShowLineageAppend));
+            Descriptor = Commands.LineageImpactBrowserCommandShowLineageAppend;
             ToolbarImage = MenuImage = null;
         }
 

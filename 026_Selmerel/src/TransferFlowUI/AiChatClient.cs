@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.IDE;
 using Selmerel.TransferControls;
 using Selmerel.Events;
@@ -133,7 +134,7 @@ namespace Selmerel.TransferFlowUI
                 // The server call runs outside the lock, so the lock is never held across an
                 // await.
                 var result = await this._transferServerProxy.GetChatByChatId(chatId).ConfigureAwait(false);
-                if (result.HttpCode == 200 && result.Result != null)
+                if (result.HttpCode == HttpResponseCode.AOk && result.Result != null)
                 {
                     var populated = ChatMapper.ToAiChatWindow(result.Result);
                     ((AiChatWindow)chat).SetMessages(populated.Messages);
@@ -367,7 +368,7 @@ namespace Selmerel.TransferFlowUI
                     // The list is cleared even when the server reply is not usable, so a failed
                     // load leaves the list empty rather than stale.
                     this._chats.Clear();
-                    if (transferServerProxyResponse.HttpCode != 200 || transferServerProxyResponse.Result == null)
+                    if (transferServerProxyResponse.HttpCode != HttpResponseCode.AOk || transferServerProxyResponse.Result == null)
                     {
                         shouldNotifyEmpty = true;
                     }
@@ -558,7 +559,7 @@ namespace Selmerel.TransferFlowUI
             try
             {
                 var result = await this._transferServerProxy.GetChatBySessionId(sessionId).ConfigureAwait(false);
-                if (result.HttpCode == 200 && result.Result != null)
+                if (result.HttpCode == HttpResponseCode.AOk && result.Result != null)
                 {
                     var chat = ChatMapper.ToAiChatWindow(result.Result);
                     return (chat, false);
@@ -611,7 +612,7 @@ namespace Selmerel.TransferFlowUI
             try
             {
                 var result = await this._transferServerProxy.CreateNewChatWithSessionId(sessionId).ConfigureAwait(false);
-                if (result.HttpCode == 200 && result.Result != null)
+                if (result.HttpCode == HttpResponseCode.AOk && result.Result != null)
                 {
                     var chat = ChatMapper.ToAiChatWindow(result.Result);
                     return (chat, false);

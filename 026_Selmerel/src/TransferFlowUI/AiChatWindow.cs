@@ -122,15 +122,15 @@ namespace Selmerel.TransferFlowUI
         /// </summary>
         public void SetMessage(AiAgentMessage message)
         {
-            if (message.StreamingState == MessageStreamingState.NotStarted ||
-                message.StreamingState == MessageStreamingState.Started)
+            if (message.StreamingState == MessageStreamingState.None ||
+                message.StreamingState == MessageStreamingState.Start)
             {
                 var msgExists = this._messages.Any(m => m.MessageId == message.MessageId);
                 if (!msgExists)
                     this._messages.Add(message);
             }
             else if (message.StreamingState == MessageStreamingState.Streaming ||
-                     message.StreamingState == MessageStreamingState.Endded)
+                     message.StreamingState == MessageStreamingState.End)
             {
                 var msgExists = this._messages.LastOrDefault(m => m.MessageId == message.MessageId);
                 if (msgExists != null)

@@ -5,6 +5,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Windows;
 using System.Windows.Threading;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -23,7 +23,7 @@ public class AiListElementPort:Control
         {
             // Ports inside an overview diagram get an "overview" key prefix so they do not
             // overwrite the main diagram's entries.
-            var overview = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            var overview = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
             if (RightPort != null)
                 dataContext.Data.AddToDictionary(overview + dataContext.PathString + "OutMap", RightPort);
@@ -43,7 +43,7 @@ public class AiListElementPort:Control
         if (DataContext is AiListElement dataContext)
         {
 
-            var overview = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            var overview = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
             if (RightPort != null)
                 dataContext.Data.AddToDictionary(overview + dataContext.PathString + "OutMap", RightPort);

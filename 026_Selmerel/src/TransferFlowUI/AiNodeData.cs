@@ -87,7 +87,7 @@ namespace Selmerel.TransferFlowUI
 
             // Fallback header colour for step types not listed below depends on the theme: dark
             // for Candy, white otherwise.
-            var color = IdeForm.VisualColorSchemaType == IDE.VisualThemes.Candy ? "272830" : "ffffff";
+            var color = IdeForm.VisualColorSchemaType == IDE.VisualThemes.DarkMode ? "272830" : "ffffff";
 
             // Each call builds a new brush, so the header never shares a mutable brush with
             // another node.

@@ -7,6 +7,7 @@ using Selmerel.UserInterface.Factory;
 using DataModelDesigner.Interfaces;
 using Infragistics.Windows.DataPresenter;
 using System.ComponentModel.DataAnnotations;
+using System.IO;
 using Attribute = DataModelDesigner.Interfaces.Attribute;
 
 using McpToolResponse=Selmerel.Core.AI.MCP.McpToolResponse;
@@ -414,7 +415,7 @@ namespace Selmerel.TransferFlowUI
             {
                 // Checked before the document lookup, so an unsupported type is rejected even with
                 // no document open.
-                if (scdType != ScdFieldType.Type1 && scdType != ScdFieldType.Type2)
+                if (scdType != ScdFieldType.Scd1 && scdType != ScdFieldType.Scd2)
                 {
                     return BuildErrorResponse("Only SCD Type 1 and Type 2 are supported");
                 }
@@ -510,7 +511,7 @@ namespace Selmerel.TransferFlowUI
                 }
 
                 // Verify it's a fact table
-                if (entityTable.EntityType != DataModelEntityType.FactTable)
+                if (entityTable.EntityType != DataModelEntityType.Fact)
                 {
                     return BuildErrorResponse($"Entity '{factTableName}' is not a fact table. Current type: {entityTable.EntityType}");
                 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using JetBrains.Annotations;
 
 
@@ -123,9 +124,9 @@ namespace Selmerel.TransferFlowUI
 
         private static bool IsApiFile(string filePath) => FilePath.GetFileType(filePath) == FileType.API;
         private static bool IsSubFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.SubFlow;
-        private static bool IsDataFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.DataFlow;
-        private static bool IsCapiFile(string filePath) => FilePath.GetFileType(filePath) == FileType.CApi;
+        private static bool IsDataFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Dataflow;
+        private static bool IsCapiFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Capi;
         private static bool IsSharedActionFile(string filePath) => FilePath.GetFileType(filePath) == FileType.SharedAction;
-        private static bool IsWorkFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.WorkFlow;
+        private static bool IsWorkFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Workflow;
     }
 }

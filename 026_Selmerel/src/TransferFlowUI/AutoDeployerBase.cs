@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Project = Selmerel.Versioning.Project;
 
 namespace Selmerel.TransferFlowUI
 {

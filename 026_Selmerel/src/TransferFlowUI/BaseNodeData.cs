@@ -1153,7 +1153,7 @@ namespace Selmerel.TransferFlowUI
         
         private void ApplyHeadersColors()
         {
-            var darkSuffix = IdeForm.VisualColorSchemaType == VisualThemes.Dark ? "Dark" : string.Empty;
+            var darkSuffix = IdeForm.VisualColorSchemaType == VisualThemes.DarkMode ? "Dark" : string.Empty;
 
 		    (HeaderColorWin, HeaderGradientColor) = DocumentNodeColorHelper.GetColors(Item, darkSuffix);
 	    }
@@ -1222,7 +1222,7 @@ namespace Selmerel.TransferFlowUI
             }
             else if (Item.IsSetProcessor)
             {
-                FlowColors.GetColor(BaseColorSchemeFactory.VisualTheme != VisualThemes.Dark ? FlowColors.DiagramSkin.Bodies["BodySetProcessor"].BackgroundColor : FlowColors.DiagramSkin.Bodies["BodySetProcessorDark"].BackgroundColor);
+                FlowColors.GetColor(BaseColorSchemeFactory.VisualTheme != VisualThemes.DarkMode ? FlowColors.DiagramSkin.Bodies["BodySetProcessor"].BackgroundColor : FlowColors.DiagramSkin.Bodies["BodySetProcessorDark"].BackgroundColor);
 			}
             else if (Item.IsWorkflowTask)
             {
@@ -1230,7 +1230,7 @@ namespace Selmerel.TransferFlowUI
 			}
 			else
             {
-                FlowColors.GetColor(BaseColorSchemeFactory.VisualTheme != VisualThemes.Dark ? FlowColors.DiagramSkin.Bodies["BodyDefault"].BackgroundColor : FlowColors.DiagramSkin.Bodies["BodyDefaultDark"].BackgroundColor);
+                FlowColors.GetColor(BaseColorSchemeFactory.VisualTheme != VisualThemes.DarkMode ? FlowColors.DiagramSkin.Bodies["BodyDefault"].BackgroundColor : FlowColors.DiagramSkin.Bodies["BodyDefaultDark"].BackgroundColor);
                 ShowsOutputTreeInParameterMode = false;
             }
 

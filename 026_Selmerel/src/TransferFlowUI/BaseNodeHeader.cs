@@ -63,12 +63,12 @@ namespace Selmerel.TransferFlowUI
         {
             DependencyObject parent = VisualTreeHelper.GetParent(this);
             //if any control is attached to task e.g. tooltip or Task name textbox etc, get the parent of which is not diagram
-            if (parent != null && !(parent is Diagram))
+            if (parent != null && !(parent is Northwoods.GoXam.Diagram))
             {
                 parent = VisualTreeHelper.GetParent(parent); //datatemplate of node goes to diagram nav
             }
 
-            Diagram d = parent as Diagram;
+            Northwoods.GoXam.Diagram d = parent as Northwoods.GoXam.Diagram;
             if (d == null)
             {
                 return Enumerable.Empty<IDiagramLink>();
@@ -300,7 +300,7 @@ namespace Selmerel.TransferFlowUI
             // Headers inside the Overview diagram are stored under a separate "overview" key
             // prefix, so they do not replace the main diagram's entry. For example, key "N1" gives
             // "overviewN1Header" there and "N1Header" in the main diagram.
-            string prefix = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            string prefix = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
             nodeData.AddToDictionary(prefix + nodeData.Key + "Header", this);
 
         }

@@ -346,7 +346,7 @@ public class SetActiveRowIdentifierOperationStrategy : BulkOperationStrategy
         {
             RowIdentifier.ActiveFlag => ScdFieldType.ActiveFlag,
             RowIdentifier.ActiveYear => ScdFieldType.RunYear,
-            RowIdentifier.RecordVersion => ScdFieldType.RecordVersion,
+            RowIdentifier.RecordVersion => ScdFieldType.VersionNumber,
             RowIdentifier.VersionNumber => ScdFieldType.VersionNumber,
             _ => ScdFieldType.None
         };

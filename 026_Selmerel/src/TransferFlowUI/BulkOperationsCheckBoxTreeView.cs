@@ -291,8 +291,8 @@ namespace Selmerel.TransferFlowUI
                 or DataModelEntityType.Fact
                 or DataModelEntityType.Aggregate
                 or DataModelEntityType.Hierarchy
-                or DataModelEntityType.DateDim
-                or DataModelEntityType.TimeDim => true,
+                or DataModelEntityType.DateDimension
+                or DataModelEntityType.TimeDimension => true,
                 _ => false
             };
 

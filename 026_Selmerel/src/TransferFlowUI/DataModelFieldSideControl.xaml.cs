@@ -42,13 +42,13 @@ namespace Selmerel.TransferFlowUI
                 case DataModelEntityType.Dimension:
                     ShowDimensionFieldOptions();
                     break;
-                case DataModelEntityType.Hub:
+                case DataModelEntityType.DvHub:
                     ShowHubFieldOptions();
                     break;
-                case DataModelEntityType.Link:
+                case DataModelEntityType.DvLink:
                     ShowLinkFieldOptions();
                     break;
-                case DataModelEntityType.Satellite:
+                case DataModelEntityType.DvSatellite:
                     ShowSatelliteFieldOptions();
                     break;
                 case DataModelEntityType.Entity:
@@ -142,7 +142,7 @@ namespace Selmerel.TransferFlowUI
             // the list.
             comboBox3.EnumFilter =
                 ScdFieldTypeHelper.GetApplicableFieldTypes(Field.DataType, !scdOption).Cast<object>().ToList();
-            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotAScdField;
+            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotUsed;
 
             var entityType = GetEntityFromField();
             var isDateTimeEntity = IsDateTimeEntity(entityType);
@@ -186,7 +186,7 @@ namespace Selmerel.TransferFlowUI
             comboBox3.EnumType = typeof(ScdFieldType);
             comboBox3.EnumFilter =
                 ScdFieldTypeHelper.GetHubFieldTypes(Field.DataType).Cast<object>().ToList();
-            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotAScdField;
+            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotUsed;
             label4.Visibility = Visibility.Collapsed;
             comboBox4.Visibility = Visibility.Collapsed;
             label4.IsEnabled = false;
@@ -204,7 +204,7 @@ namespace Selmerel.TransferFlowUI
             comboBox3.EnumType = typeof(ScdFieldType);
             comboBox3.EnumFilter =
                 ScdFieldTypeHelper.GetLinkFieldTypes(Field.DataType).Cast<object>().ToList();
-            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotAScdField;
+            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotUsed;
             label4.Visibility = Visibility.Collapsed;
             comboBox4.Visibility = Visibility.Collapsed;
             label4.IsEnabled = false;
@@ -223,7 +223,7 @@ namespace Selmerel.TransferFlowUI
             comboBox3.EnumFilter =
                 ScdFieldTypeHelper.GetSatelliteFieldTypes(Field.DataType).Cast<object>()
                     .ToList();
-            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotAScdField;
+            comboBox3.CurrentEnumValue = _field?.ScdFieldType ?? ScdFieldType.NotUsed;
             label4.Visibility = Visibility.Collapsed;
             comboBox4.Visibility = Visibility.Collapsed;
             label4.IsEnabled = false;

@@ -66,7 +66,7 @@ namespace Selmerel.TransferFlowUI
             }
 
             // Other items get the source header colours and the template's own image.
-            if (IdeForm.VisualColorSchemaType == VisualThemes.Office2010Black)
+            if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
             {
                 HeaderColorWin = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderSourceHDark"].BackgroundColor);
                 HeaderGradientColor = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderSourceGDark"].BackgroundColor);
@@ -86,7 +86,7 @@ namespace Selmerel.TransferFlowUI
             var flowColors = FlowColors.Instance;
             // Appending "Dark" selects the dark-theme variant of each skin header key. For
             // example, "HeaderCyanH" becomes "HeaderCyanHDark".
-            var isDark = IdeForm.VisualColorSchemaType == VisualThemes.Office2010Black ? "Dark" : string.Empty;
+            var isDark = IdeForm.VisualColorSchemaType == VisualThemes.DarkMode ? "Dark" : string.Empty;
 
             if (
                 itemData is DataModelItemDataDateMonthDimension
@@ -110,7 +110,7 @@ namespace Selmerel.TransferFlowUI
         {
             var itemData = (DataModelItemDataEntityTable)(Item.ItemData);
             var flowColors = FlowColors.Instance;
-            var isDark = IdeForm.VisualColorSchemaType == VisualThemes.Office2010Black ? "Dark" : string.Empty;
+            var isDark = IdeForm.VisualColorSchemaType == VisualThemes.DarkMode ? "Dark" : string.Empty;
 
             switch (itemData.EntityType)
             {

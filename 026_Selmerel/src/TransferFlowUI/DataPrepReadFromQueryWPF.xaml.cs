@@ -226,7 +226,7 @@ namespace Selmerel.TransferFlowUI
             _ModifiedByRefresh = true;
             SetEventsToControls();
             ProjectSourceComboBox.SharedItemType = SharedItemType.Connection;
-            AdjustDatasetPanelAlignmentandParent(ReadFromQueryGrid, startColumn: 0, columnSpan: 3, rowSpan: 3, new Thickness(left: 5, top: 5, right: 0, bottom: 15));
+            AdjustDatasetPanelAlignmentandParent(ReadFromQueryGrid, 0, 3, 3, new Thickness(left: 5, top: 5, right: 0, bottom: 15));
             _ModifiedByRefresh = false;
         }
 

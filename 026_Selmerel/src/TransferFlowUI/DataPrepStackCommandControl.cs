@@ -185,19 +185,19 @@ namespace Selmerel.TransferFlowUI
                 return temp.FirstOrDefault();
             }
 
-            if (temp.All(s => s == DataType.Double || s == DataType.Int))
+            if (temp.All(s => s == DataType.Double || s == DataType.Integer))
             {
                 return DataType.Double;
             }
             
-            if (temp.All(s => s == DataType.Double || s == DataType.Long))
+            if (temp.All(s => s == DataType.Double || s == DataType.Int64))
             {
                 return DataType.Double;
             }
             
-            if (temp.All(s => s == DataType.Long || s == DataType.Int))
+            if (temp.All(s => s == DataType.Int64 || s == DataType.Integer))
             {
-                return DataType.Long;
+                return DataType.Int64;
             }
             
             // This compares against all elements, repeat columns included. The list holds only

@@ -176,7 +176,7 @@ internal abstract class DeploymentHandler
         {
             Name = Localizable.FlowTemplates.RestInput.Prefix,
             Description = name,
-            RestMethod = RestMethod.GET,
+            RestMethod = RestMethod.Get,
             Resource = name,
             Parameters = GetRequestMeta(action),
             RequestProcessingType = RequestProcessingType.Job

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Localization;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

@@ -730,7 +730,7 @@ namespace Selmerel.TransferFlowUI
                     return;
                 }
 
-                if (!Common.IsValidName(text, false))
+                if (!global::Selmerel.Core.Common.IsValidName(text, false))
                 {
                     InfoBoxWPF.ShowError(string.Format(Messages.P0IsNotAValidName_AValidNameMustStartWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacters.Text, text));
                 }
@@ -777,7 +777,7 @@ namespace Selmerel.TransferFlowUI
                 // that succeeds clears it.
                 bool forceRefreshNode = true;
 
-                if (!Common.IsValidName(text, false))
+                if (!global::Selmerel.Core.Common.IsValidName(text, false))
                 {
                     InfoBoxWPF.ShowError(string.Format(Messages.P0P1IsNotAValidName_AValidNameMustStartWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacters.Text, description, text));
                 }

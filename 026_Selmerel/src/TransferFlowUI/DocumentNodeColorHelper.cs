@@ -13,7 +13,7 @@ namespace Selmerel.TransferFlowUI;
 /// </summary>
 public class DocumentNodeColorHelper
 {
-    public static bool IsDark => IdeForm.VisualColorSchemaType == IDE.VisualThemes.Dark;
+    public static bool IsDark => IdeForm.VisualColorSchemaType == IDE.VisualThemes.DarkMode;
     /// <summary>
     /// darkColor is appended to every skin key, so "HeaderProfileH" plus darkColor must name an
     /// existing header entry for each theme suffix passed in; a missing key fails at the indexer

@@ -43,7 +43,7 @@ public class DocumentWindowAiFlowWpf : DocumentWindowDiagramWpf, ISupportsVerify
     {
         InitializeDiagramControl();
         FileType = Localizable.DocDesc.AiFlow.DocWinStr;
-        FileTypes = new[] { Core.FileType.Aiflow };
+        FileTypes = new[] { Core.FileType.AiFlow };
         MruTag = "AiFlow";
         BuildToolbar(DiagramView);
         IdeManager.Instance.SelectedDocumentChanged += Instance_SelectedDocumentChanged;

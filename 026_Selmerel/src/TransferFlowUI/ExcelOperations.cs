@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Threading.Tasks;
+using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
 using Selmerel.DataContracts.AI.MCP;
@@ -30,8 +31,8 @@ public class ExcelOperations : McpServiceBase, IExcelOperations
             {
                 case Core.FileType.Excel:
                 case Core.FileType.Excel2007:
-                case Core.FileType.ExcelBinary:
-                case Core.FileType.ExcelMacroEnabled:
+                case Core.FileType.Xlsb:
+                case Core.FileType.Xlsm:
                     break;
                 // The message lists the accepted extensions so the calling model can correct the
                 // path and retry.
@@ -47,7 +48,7 @@ public class ExcelOperations : McpServiceBase, IExcelOperations
                     "Filepath does not exists: " + excelFilePath);
             }
             
-            var sheets = ExcelLayout.EnumerateSheets(excelFilePath);
+            var sheets = ExcelLayout.EnumerateSheets(excelFilePath, null);
             // Sheets is enumerated twice, once for Count and once for Join.
             var response = $"Excel File Path: {excelFilePath}" + Environment.NewLine +
                                    $"Available Sheets Count: {sheets.Count()}" + Environment.NewLine +

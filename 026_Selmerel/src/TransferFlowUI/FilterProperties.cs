@@ -104,8 +104,8 @@ namespace Selmerel.TransferFlowUI
             ContainsBusinessKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.BusinessKey);
             ContainsForeignKey = entityTable.DbFields.Any(field => field.IsForeignKey);
             ContainsPrimaryKey = entityTable.DbFields.Any(field => field.IsPrimaryKey);
-            ContainsSCD = entityTable.DbFields.All(field => field.ScdFieldType != ScdFieldType.NONE);
-            ContainsSurrogateKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.Surrogate);
+            ContainsSCD = entityTable.DbFields.All(field => field.ScdFieldType != ScdFieldType.NotUsed);
+            ContainsSurrogateKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.SurrogateKey);
             ContainsSystemGeneratedField = entityTable.DbFields.Any(field => field.IsSystemGenerated);
             ContainsTransactionDateKey = entityTable.DbFields.Any(field => field.ScdFieldType == ScdFieldType.TransactionDate);
             EntitySchema = entityTable.TableInfo?.Schema;
@@ -113,7 +113,7 @@ namespace Selmerel.TransferFlowUI
             ActiveRowIdentifierType = entityTable.DbLayout.CurrentRowIdentificationType;
             // Relies on the enum's declared order: any value ordered after NONE counts as an SCD
             // field. Reordering ScdFieldType members changes this count.
-            SCDFieldCount = entityTable.DbFields.Count(field => field.ScdFieldType > ScdFieldType.NONE);
+            SCDFieldCount = entityTable.DbFields.Count(field => field.ScdFieldType > ScdFieldType.NotUsed);
             FieldName = dbField?.Name;
             // These keep the whole field name when it matches the fixed text, and null otherwise,
             // so an expression can test them for null or read the name back.
@@ -136,10 +136,10 @@ namespace Selmerel.TransferFlowUI
             // Comparing a null-propagated value to a constant gives false when dbField is null, so
             // these flags need no ?? fallback.
             FieldIsBusinessKey = dbField?.ScdFieldType == ScdFieldType.BusinessKey;
-            FieldIsSurrogateKey = dbField?.ScdFieldType == ScdFieldType.Surrogate;
+            FieldIsSurrogateKey = dbField?.ScdFieldType == ScdFieldType.SurrogateKey;
             FieldIsTransactionDateKey = dbField?.ScdFieldType == ScdFieldType.TransactionDate;
-            FieldContainsSCD = dbField?.ScdFieldType != ScdFieldType.NONE;
-            FieldSCDType = dbField?.ScdFieldType ?? ScdFieldType.NONE;
+            FieldContainsSCD = dbField?.ScdFieldType != ScdFieldType.NotUsed;
+            FieldSCDType = dbField?.ScdFieldType ?? ScdFieldType.NotUsed;
             FieldIsActiveRowIdentifier = dbField?.ScdFieldType == ScdFieldType.ActiveRowIdentifierField;
             // Same source as ActiveRowIdentifierType, but null-tolerant, so it falls back to None
             // if DbLayout is missing.
@@ -213,7 +213,7 @@ namespace Selmerel.TransferFlowUI
         {
             var metaObject = new MetaObject(nameof(FilterProperties));
             metaObject.AddElement(nameof(EntityName), DataType.String);
-            metaObject.AddElement(nameof(AttributeCount), DataType.Long);
+            metaObject.AddElement(nameof(AttributeCount), DataType.Int64);
             metaObject.AddElement(nameof(ContainsActiveRowIdentifier), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsBusinessKey), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsForeignKey), DataType.Boolean);
@@ -225,13 +225,13 @@ namespace Selmerel.TransferFlowUI
             metaObject.AddElement(nameof(ContainsSystemGeneratedField), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsTransactionDateKey), DataType.Boolean);
             metaObject.AddElement(nameof(EntitySchema), DataType.String);
-            metaObject.AddElement(nameof(SCDFieldCount), DataType.Long);
+            metaObject.AddElement(nameof(SCDFieldCount), DataType.Int64);
             metaObject.AddElement(nameof(EntityType), DataType.String);
 
             metaObject.AddElement(nameof(FieldName), DataType.String);
             metaObject.AddElement(nameof(FieldDataType), DataType.String);
-            metaObject.AddElement(nameof(FieldLength), DataType.Long);
-            metaObject.AddElement(nameof(FieldScale), DataType.Long);
+            metaObject.AddElement(nameof(FieldLength), DataType.Int64);
+            metaObject.AddElement(nameof(FieldScale), DataType.Int64);
             metaObject.AddElement(nameof(FieldContainsDefaultValue), DataType.Boolean);
             metaObject.AddElement(nameof(FieldDefaultValue), DataType.String);
             metaObject.AddElement(nameof(FieldAllowsNull), DataType.Boolean);

@@ -85,7 +85,7 @@ namespace Selmerel.TransferFlowUI
         private void InitializeForm()
         {
             configFilePathControl.FileUsage = FileUsage.Read;
-            configFilePathControl.FileTypes = new []{ FileType.CONFIG };
+            configFilePathControl.FileTypes = new []{ FileType.Config };
             
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Icon = IconManager.GetImage(Images.DeployApi);

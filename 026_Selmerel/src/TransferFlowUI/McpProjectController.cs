@@ -13,9 +13,11 @@ using Selmerel.IDE;
 using Selmerel.ServerManager;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer;
+using DataprepPersister = Selmerel.Transfer.DataprepPersister;
 using Selmerel.Persistence;
 using Selmerel.WindowsControls;
 using System.Windows;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI
 {
@@ -1304,7 +1306,7 @@ namespace Selmerel.TransferFlowUI
 
             if (!LorlaviaArchive.DependentsAreAccessible(path))
             {
-                flowDocument = FlowDocument.Load(path, archive: null, fileContext: null);
+                flowDocument = FlowDocument.Load(path, archive: null, context: null);
             }
 
             var archive = LorlaviaArchive.BuildArchiveForFlowAndDependencies(path, flowDocument);

@@ -149,7 +149,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
     private void treeView1_AfterLabelEdit(object sender, RenameNodeEventArgs e)
     {
         var selectedNode = (BaseNode)e.Node;
-        if (!Common.IsValidName(e.Label, false))
+        if (!global::Selmerel.Core.Common.IsValidName(e.Label, false))
         {
             InfoBoxWPF.ShowError(
                 string.Format(

@@ -143,8 +143,8 @@ public partial class ModifyEntityControlWpf : BaseUserControlWPF, IDataModelBulk
       ModificationActionType.FieldSetDefaultValue => new ModifyDefaultValueControlWpf(),
       ModificationActionType.FieldSetScale => new ModifyScaleControlWpf(),
       ModificationActionType.FieldSetLength => new ModifyLengthControlWpf(),
-      ModificationActionType.FieldSuffix => new ModifyPrefixSuffixControlWpf(isPrefixControl: false),
-      ModificationActionType.FieldPrefix => new ModifyPrefixSuffixControlWpf(isPrefixControl: true),
+      ModificationActionType.FieldSuffix => new ModifyPrefixSuffixControlWpf(isPrefix: false),
+      ModificationActionType.FieldPrefix => new ModifyPrefixSuffixControlWpf(isPrefix: true),
       ModificationActionType.FieldSetDataType => new ModifyDataTypeControlWpf(DbProvider),
         
       _ => throw new ArgumentOutOfRangeException(Localizable.Messages.UnkownControlForAction.Text)

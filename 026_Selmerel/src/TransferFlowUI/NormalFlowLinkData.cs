@@ -23,7 +23,7 @@ public class NormalFlowLinkData : FlowLinkData
         base.Refresh();
         // Success and Failure links keep the colour base.Refresh gave them. Only the other link
         // types are recoloured here.
-        if (Connector?.LinkType is not (FlowDocumentLinkType.Success or FlowDocumentLinkType.Failure))
+        if (Connector?.LinkType is not (FlowDocumentLinkType.OnSuccess or FlowDocumentLinkType.Failure))
         {
             if (Connector?.LinkType == FlowDocumentLinkType.ErrorSink)
             {

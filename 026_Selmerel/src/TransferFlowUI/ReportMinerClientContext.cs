@@ -1,5 +1,8 @@
+using System.Windows.Controls;
+using Selmerel.Core;
 using Selmerel.Core.AI;
 using Selmerel.Transfer.AiAgent;
+using Selmerel.TransferControls;
 
 namespace Selmerel.TransferFlowUI;
 
@@ -18,4 +21,15 @@ public class ReportMinerClientContext : AiClientContext, IReportMinerClientConte
 	public override string Category => base.Category + ".Report Miner";
 
 	#endregion
+
+	public AiReportMinerWindowInfo GetAiReportMinerWindowInfo(AiReportMinerWindowOptions options)
+	{
+		if (SelectedDocument is UserControl windowControl && !windowControl.Dispatcher.CheckAccess())
+			return windowControl.Dispatcher.Invoke(() => GetAiReportMinerWindowInfo(options));
+
+		if (SelectedDocument is DocumentWindowReportMiningWPF reportWindow)
+			return ((IReportMinerDocumentWindowDescriptor)reportWindow.GetDescriptor()).GetAiReportMinerWindowInfo();
+
+		return new AiReportMinerWindowInfo();
+	}
 }

@@ -53,8 +53,8 @@ namespace Selmerel.TransferFlowUI
                 SourceType.Excel => new ExcelSource(),
                 SourceType.Database => new DatabaseSource(),
                 SourceType.Connection => new DatabaseConnection(),
-                SourceType.DataPrep => new DataprepSource(),
-                SourceType.Xml => new XmlSource(),
+                SourceType.Dataprep => new DataprepSource(),
+                SourceType.XML => new XmlSource(),
                 SourceType.SharedWebConnection => new SharedWebConnection(),
                 SourceType.Looker => new LookupSource(),
                 SourceType.SharedVMConnection => new SharedVMConnection(),
@@ -114,10 +114,10 @@ namespace Selmerel.TransferFlowUI
             return fileTypes switch
             {
                 FileType.Report => SourceType.Report,
-                FileType.Excel2010 or FileType.Excel97 or FileType.ExcelR2 or FileType.ExcelRNoHeader => SourceType.Excel,
+                FileType.Xlsx or FileType.Xls or FileType.ExcelR2 or FileType.ExcelRNoHeader => SourceType.Excel,
                 FileType.ChunkedJson or FileType.Delimited => SourceType.Delimited,
-                FileType.Dataprep => SourceType.DataPrep,
-                FileType.Layout or FileType.LayoutXsd or FileType.Json => SourceType.Xml,
+                FileType.Dataprep => SourceType.Dataprep,
+                FileType.Layout or FileType.LayoutXsd or FileType.Json => SourceType.XML,
                 FileType.Shared => SourceType.Shared,
                 _ => throw new ArgumentOutOfRangeException(nameof(fileTypes), fileTypes, null)
             };

@@ -7,7 +7,6 @@ using Selmerel.IDE;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.PromptBuilder;
 using Selmerel.TransferControls;
-using Peter;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -719,7 +719,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
         {
             return null;
         }
-        else if (dropAction == DropAction.AddBefore)
+        else if (dropAction == DropAction.InsertBefore)
         {
             return LeftPort;
         }
@@ -743,11 +743,11 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
         
         if (incomingPortVisible && !outgoingPortVisible)
         {
-            dropAction = DropAction.AddBefore;
+            dropAction = DropAction.InsertBefore;
         }
         else if (!incomingPortVisible && outgoingPortVisible)
         {
-            dropAction = DropAction.AddAfter;
+            dropAction = DropAction.InsertAfter;
         }
         else if (incomingPortVisible && outgoingPortVisible)
         {
@@ -757,13 +757,13 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode
                 var point = diagram.LastMousePointInModel;
 
                 if (PickNearstPort(point, diagram) == LeftPort)
-                    dropAction = DropAction.AddBefore;
+                    dropAction = DropAction.InsertBefore;
                 else
-                    dropAction = DropAction.AddAfter;
+                    dropAction = DropAction.InsertAfter;
             }
             else
             {
-                dropAction = DropAction.AddBefore;
+                dropAction = DropAction.InsertBefore;
             }
         }
 

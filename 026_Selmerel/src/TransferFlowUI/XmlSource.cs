@@ -13,7 +13,7 @@ namespace Selmerel.TransferFlowUI
 
         public string TemplateName => "XmlSource";
 
-        public SourceType Type => SourceType.Xml;
+        public SourceType Type => SourceType.XML;
 
         public object GetAction()
         {

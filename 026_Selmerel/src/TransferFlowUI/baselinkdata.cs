@@ -352,7 +352,7 @@ namespace Selmerel.TransferFlowUI
 			if(connector is FlowDocumentItemLink link)
 			{
 				string outValue = string.Empty;
-				if(link.LinkType == FlowDocumentLinkType.Success)
+				if(link.LinkType == FlowDocumentLinkType.OnSuccess)
 				{
 					outValue = "Yes";
 				}

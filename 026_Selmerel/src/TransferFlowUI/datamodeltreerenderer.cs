@@ -74,7 +74,7 @@ namespace Selmerel.TransferFlowUI
                 {
                     displayText.Image = DefaultImages[IMAGE_FOREIGNKEY];
                 }
-                else if (field.DataType == DataType.DateTimeOffset)
+                else if (field.DataType == DataType.DateTimeWithOffset)
                 {
                     displayText.Image = IconManager.GetImage(Localizable.Images.DateTimeWithOffset);
                 }

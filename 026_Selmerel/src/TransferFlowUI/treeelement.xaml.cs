@@ -112,12 +112,12 @@ namespace Selmerel.TransferFlowUI
             // Only climbs two levels of the visual tree; if the Diagram sits deeper, no links are
             // returned.
             var parent = VisualTreeHelper.GetParent(this);
-            if (parent != null && !(parent is Diagram))
+            if (parent != null && !(parent is Northwoods.GoXam.Diagram))
             {
                 parent = VisualTreeHelper.GetParent(parent);
             }
 
-            var diagram = parent as Diagram;
+            var diagram = parent as Northwoods.GoXam.Diagram;
             if (diagram == null)
             {
                 return Enumerable.Empty<IDiagramLink>();

@@ -485,7 +485,7 @@ public class StatusToBrushConverter : System.Windows.Data.IValueConverter
         var theme = Colors.Black;
 
         // Cancelled uses wheat in the light theme and black in any other.
-        if (IdeForm.VisualColorSchemaType is VisualThemes.Light)
+        if (IdeForm.VisualColorSchemaType is VisualThemes.LightMode)
         {
             theme = Colors.Wheat;
         }

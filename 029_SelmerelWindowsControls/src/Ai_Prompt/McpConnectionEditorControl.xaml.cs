@@ -185,14 +185,14 @@ namespace Selmerel.WindowsControls.Ai_Prompt
             switch (authInfo.ApiSecuritySchemeType)
             {
                 case Core.ApiSecuritySchemeType.OAuth2:
-                case Core.ApiSecuritySchemeType.Bearer:
+                case Core.ApiSecuritySchemeType.BearerToken:
                     if (authInfo.Token?.AccessToken is not null)
                     {
                         // Both OAuth2 and Bearer send the access token as a Bearer header.
                         options["header.Authorization"] = $"Bearer {authInfo.Token.AccessToken.Value}";
                     }
                     break;
-                case Core.ApiSecuritySchemeType.BasicAuth:
+                case Core.ApiSecuritySchemeType.Basic:
                     // Example: user "a" with password "b" encodes "a:b" as "YTpi". A null password
                     // becomes an empty string.
                     var credentials = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes($"{authInfo.Username}:{authInfo.Password?.Value ?? string.Empty}"));
@@ -242,7 +242,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                         break;
 
                     case Core.ApiSecuritySchemeType.OAuth2:
-                    case Core.ApiSecuritySchemeType.Bearer:
+                    case Core.ApiSecuritySchemeType.BearerToken:
                         if (_mcpConnectInfo.AuthenticationInfo.Token?.AccessToken is null ||
                             string.IsNullOrEmpty(_mcpConnectInfo.AuthenticationInfo.Token.AccessToken.Value))
                         {
@@ -251,7 +251,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                         }
                         break;
 
-                    case Core.ApiSecuritySchemeType.BasicAuth:
+                    case Core.ApiSecuritySchemeType.Basic:
                         // Only the username is required. An empty password is allowed.
                         if (string.IsNullOrEmpty(_mcpConnectInfo.AuthenticationInfo.Username))
                         {

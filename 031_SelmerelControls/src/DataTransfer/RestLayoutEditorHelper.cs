@@ -249,7 +249,7 @@ public class RestLayoutEditorHelper
         FieldPropertyTypes.Username,
         FieldPropertyTypes.MethodType,
         FieldPropertyTypes.InheritedParameter,
-        FieldPropertyTypes.IsRequired
+        FieldPropertyTypes.Required
     ];
 
     /// <summary>

@@ -241,12 +241,12 @@ namespace Selmerel.Controls.DataTransfer
                     break;
 
                 case "Item at Position":
-                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ItemAtPosition;
+                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnNthRecord;
                     SetNumericUpDownEnableDisable(First: false, Last: false, ItemAtPosition: true, All: false);
                     break;
 
                 case "All Items":
-                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.AllItems;
+                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnAll;
                     SetNumericUpDownEnableDisable(First: false, Last: false, ItemAtPosition: false, All: true);
                     break;
 
@@ -308,7 +308,7 @@ namespace Selmerel.Controls.DataTransfer
             expressionBoxDistinct.Text = CurrentInstance.DistinctValueExpressionText;
 
             //Numeric
-            radioButtonReturnAll.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.AllItems;
+            radioButtonReturnAll.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnAll;
             radioButtonReturnFirstN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.First;
             radioButtonReturnLastN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Last;
 
@@ -332,7 +332,7 @@ namespace Selmerel.Controls.DataTransfer
 
 
             //Position
-            radioButtonReturnItemAtPosition.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ItemAtPosition;
+            radioButtonReturnItemAtPosition.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnNthRecord;
             numericUpDownItemPosition.Value = CurrentInstance.ItemPosition;
             numericUpDownItemPosition.IsEnabled = radioButtonReturnItemAtPosition.IsChecked.Value;
 

@@ -40,7 +40,7 @@ namespace Selmerel.Controls.TransferControls
             fileTextBoxWithButtonXsd.DirectoryDefaultTag = "GeneralDirectory";
             fileTextBoxWithButtonXsd.FileContext = null;
             fileTextBoxWithButtonXsd.FilePathLabelText = "File Path:";
-            fileTextBoxWithButtonXsd.FileTypes = new[]{FileType.Excel, FileType.CSV};
+            fileTextBoxWithButtonXsd.FileTypes = new[]{FileType.Excel, FileType.Csv};
             fileTextBoxWithButtonXsd.FileUsage = FileUsage.Input;
             fileTextBoxWithButtonXsd.IsDirectory = false;
             fileTextBoxWithButtonXsd.SuspendFocusBasedNotification = false;

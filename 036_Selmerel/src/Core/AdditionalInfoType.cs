@@ -16,6 +16,11 @@ namespace Selmerel.Core
         Query,
         ProcessedData,
         LlmResult,
-        LlmContext
+        LlmContext,
+        FileContent,
+        HtmlRequest,
+        JsonRequest,
+        Python,
+        Response
     }
 }

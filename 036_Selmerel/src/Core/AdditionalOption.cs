@@ -3,6 +3,8 @@ namespace Selmerel.Core
     public enum AdditionalOption
     {
         None,
-        WithOrganizationKey
+        WithOrganizationKey,
+        NotSelected,
+        OrganizationId
     }
 }

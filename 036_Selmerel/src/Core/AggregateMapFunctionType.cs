@@ -32,6 +32,10 @@ namespace Selmerel.Core
         AggregateLast,
         AggregateFirst,
         AggregateCount,
-        AggregateAvg
+        AggregateAvg,
+        ExpressionBased,
+        Median,
+        SumByGroup,
+        Verbatim
     }     
 }

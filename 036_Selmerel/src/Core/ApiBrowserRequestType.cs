@@ -3,6 +3,8 @@ namespace Selmerel.Core
     public enum ApiBrowserRequestType
     {
         ManualEntry,
-        CurlCommand
+        CurlCommand,
+        Request,
+        Rest
     }
 }

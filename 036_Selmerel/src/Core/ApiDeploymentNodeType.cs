@@ -11,6 +11,19 @@ namespace Selmerel.Core
         ActiveEndpoint,
         ResourceCatalog,
         ResourceCatalogFolder,
-        ProjectCatalog
+        ProjectCatalog,
+        ArtifactCatalogFolderNode,
+        ArtifactCatalogNode,
+        CatalogFolder,
+        CatalogRoot,
+        Configuration,
+        Endpoint,
+        EndpointOperation,
+        Folder,
+        Folder_Control,
+        Node,
+        ProjectCatalogNode,
+        Rest,
+        WebClient
     }
 }

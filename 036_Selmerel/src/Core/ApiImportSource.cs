@@ -18,6 +18,11 @@ namespace Selmerel.Core
         [EnumDescription("WSDL File")]
         WSDLFile,
         [EnumDescription("WSDL Url")]
-        WSDLUrl
+        WSDLUrl,
+        Custom,
+        File,
+        LiveApi,
+        Odata,
+        Url
     }
 }

@@ -36,6 +36,11 @@ namespace Selmerel.Core
         [EnumDescription("Token")]Token,
         [EnumDescription("Selmerel Training Service")]SelmerelTrainingService,
         [EnumDescription("O Auth")]OAuth,
-        [EnumDescription("None")]None
+        [EnumDescription("None")]None,
+        AccessToken,
+        Login,
+        OAuth1Token,
+        SelmerelMuleClientId,
+        Token_Renewal
     }
 }

@@ -56,5 +56,20 @@ public enum AuthenticationMethod
     Azure = 32,
     AwsSigV4 = 33,
     CurrentUser = 34,
-    Empty = 35
+    Empty = 35,
+    AccountName = 36,
+    AuthenticationNotRequired = 37,
+    AzureSASUrl = 38,
+    Bearer = 39,
+    GoogleAccessToken = 40,
+    GoogleOAuth2 = 41,
+    GoogleServiceFile = 42,
+    Integrated = 43,
+    JwtWebToken = 44,
+    Key = 45,
+    OAuth2 = 46,
+    Oauth1 = 47,
+    Oauth2 = 48,
+    OldOauth = 49,
+    SAS = 50
 }

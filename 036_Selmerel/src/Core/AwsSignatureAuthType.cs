@@ -16,5 +16,7 @@ public enum AwsSignatureAuthType
     /// derivation, regardless of the actual URL host used. Required for SageMaker endpoints
     /// whose parent shared connection uses service name "sagemaker".
     /// </summary>
-    SageMaker
+    SageMaker,
+    IAMCredentials,
+    Role
 }

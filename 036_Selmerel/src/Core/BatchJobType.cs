@@ -25,5 +25,7 @@ public enum BatchJobType
     /// <summary>
     /// No job type is known, so no job matches.
     /// </summary>
-    Unknown = -1
+    Unknown = -1,
+    AllTypes = 5,
+    None = 6
 }

@@ -13,6 +13,10 @@ namespace Selmerel.Core
         Json,
         Csv,
         Parquet,
-        Unknown
+        Unknown,
+        CsvFixedWidth,
+        DelimitedFile,
+        None,
+        RegularDelimited
     }
 }

@@ -18,6 +18,10 @@ namespace Selmerel.Core
         [EnumDescription("Faulted")]Faulted,
         [EnumDescription("Cached")]Cached,
         [EnumDescription("Cache In Progress")]CacheInProgress,
-        [EnumDescription("Available")]Available
+        [EnumDescription("Available")]Available,
+        Initialized,
+        None,
+        Ready,
+        Updating
     }
 }

@@ -12,6 +12,8 @@ namespace Selmerel.Core
         [EnumDescription("Caching is paused for this entity")]
         Paused,
         [EnumDescription("Inactive")]Inactive,
-        [EnumDescription("Enabled")]Enabled
+        [EnumDescription("Enabled")]Enabled,
+        On,
+        OutOfDate
     }
 }

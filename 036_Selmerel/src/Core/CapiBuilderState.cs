@@ -13,5 +13,13 @@ public enum CapiBuilderState
     Finished,
     Started,
     Endpoints,
-    Categories
+    Categories,
+    AiCapiBuilding,
+    BuildCompleted,
+    Completed,
+    Identification,
+    ParsingCurlCommands,
+    RetrievingBaseUrl,
+    RetrievingCategories,
+    RetrievingCurlCommands
 }

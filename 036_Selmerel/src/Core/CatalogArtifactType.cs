@@ -167,7 +167,19 @@ namespace Selmerel.Core
         [EnumDescription("Rest")]Rest,
         [EnumDescription("Rest Api")]RestApi,
         AgentTemplateResource,
-        AiStudioAgentResource
+        AiStudioAgentResource,
+        AiFlow_Deprecated,
+        CloudShareConnection,
+        DbShareConnection,
+        FolderResource,
+        PdfModel,
+        Project,
+        RagFlow,
+        RestShareConnection,
+        SolutionExplorerFolder,
+        SourceTemplate,
+        UncFile,
+        WorkflowV2
 
     }
 }

@@ -14,6 +14,9 @@ namespace Selmerel.Core
         [EnumDescription("Certificate file")]
         cerFile,
         [EnumDescription("A Symmetric")]ASymmetric,
-        Partner
+        Partner,
+        FtpImplicit,
+        Pfx,
+        X509
     }
 }

@@ -12,5 +12,6 @@ namespace Selmerel.Core
 
         [EnumDescription("Row Stored Table")]
         RowStoredTable = 2,
+        Both = 4
     }
 }

@@ -30,6 +30,20 @@ public static class Common
         return typeof(Common).Assembly.GetName().Version?.ToString() ?? CoreConstants.LorlaviaMajorVersionNumber;
     }
 
+    /// <summary>
+    /// A file name or path cut to at most maxLength characters for a label: its start and end around
+    /// "..."; a shorter one comes back as it is.
+    /// </summary>
+    public static string GetShortDisplayFileName(string fileName, int maxLength)
+    {
+        const string ellipsis = "...";
+        if (string.IsNullOrEmpty(fileName) || fileName.Length <= maxLength)
+            return fileName;
+        var keep = Math.Max(maxLength - ellipsis.Length, 0);
+        var head = keep / 2;
+        return fileName[..head] + ellipsis + fileName[^(keep - head)..];
+    }
+
     public static string GetProductName()
     {
         return CoreConstants.ProductName;

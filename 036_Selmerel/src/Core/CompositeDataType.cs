@@ -13,6 +13,14 @@ namespace Selmerel.Core
         DateTime,
         Time,
         PersonName,
-        CompanyName
+        CompanyName,
+        ArchCharacters,
+        Day,
+        FullName,
+        LastFirst,
+        LeftCharacters,
+        Month,
+        Normal,
+        RightCharacters
     }
 }

@@ -138,6 +138,7 @@ namespace Selmerel.Core
         BlobLong = 128,
         BitVector = 129,
         BinaryVector = 130,
-        AnsiStringMax = 131
+        AnsiStringMax = 131,
+        BigInt = 132
     }
 }

@@ -10,6 +10,7 @@ namespace Selmerel.Core
         Post,
         PutById,
         DeleteById,
-        Select
+        Select,
+        Upsert
     }
 }

@@ -18,6 +18,21 @@ namespace Selmerel.Core
         Outbound,
         Meta,
         AfterOriginalAction,
-        ActionPreview
+        ActionPreview,
+        Complete,
+        Data,
+        DefaultSorted,
+        FirstLines,
+        FirstRecord,
+        FullPreview,
+        InMemoryPreview,
+        Inbound,
+        MapValidation,
+        NextNRecords,
+        Preview,
+        PreviewGenerateLayout,
+        Sample,
+        SelectedNode,
+        WholeData
     }
 }

@@ -9,6 +9,9 @@ public enum DataSourceBrowserResourceCatalogTreeView
     /// </summary>
     [EnumDescription("Artifact Type")] ArtifactType=0,
     [EnumDescription("Namespace")] ArtifactNamespace=1,
-    [EnumDescription("Project Catalog")] ProjectCatalog=2
+    [EnumDescription("Project Catalog")] ProjectCatalog=2,
+    DataArtifactResourceCatalogTreeView = 3,
+    NamespaceKind = 4,
+    Standard = 5
 
 }

@@ -116,7 +116,29 @@ namespace Selmerel.Core{public enum DataType
     Array,
     AllTypes,
     ParameterList,
-    PythonCodeResult
+    PythonCodeResult,
+    CompoundName,
+    DateAndTime,
+    DateTime2,
+    DateTime3,
+    DateTimePrecision,
+    DateTimePrecisionString,
+    DecimalPrecision,
+    DecimalPrecisionString,
+    Dimension,
+    Document,
+    DocumentNumber,
+    EDIDocument,
+    FixedLengthString,
+    Hierarchy,
+    Increment,
+    Infer,
+    Invalid,
+    Missing,
+    None,
+    Text,
+    UInt16,
+    Unspecified
 
 
 

@@ -22,5 +22,17 @@ public enum DateRangeType
     [EnumDescription("Custom")]Custom,
     [EnumDescription("All Records")]AllRecords,
     [EnumDescription("All Dates")]AllDates,
-    None
+    None,
+    AfterPublishing,
+    AllTime,
+    Any,
+    CurrentDay,
+    CurrentWeek,
+    CustomDate,
+    CustomDateRange,
+    CustomSelect,
+    FullDateRange,
+    Previous24hrs,
+    PreviousWeek,
+    RangeCustom
 }

@@ -13,5 +13,6 @@ namespace Selmerel.Core;
         Running,
         [EnumDescription("Deploying")] InProgress,
         Uploading,
-        Undeployed
+        Undeployed,
+        Deploying
     }

@@ -30,4 +30,17 @@ public enum DimensionType
     Scd1 = 16384,
     Scd2 = 32768,
     Scd4 = 65536,
+    Classic = 131072,
+    DateDimension = 262144,
+    DateTime = 524288,
+    Dimension = 1048576,
+    Fact = 2097152,
+    Hierarchy = 4194304,
+    Level = 8388608,
+    Standard = 16777216,
+    TimeDimension = 33554432,
+    TimeHour = 67108864,
+    TimeMilliSeconds = 134217728,
+    TimeMinute = 268435456,
+    TimeSeconds = 536870912
 }

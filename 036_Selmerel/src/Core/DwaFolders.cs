@@ -13,5 +13,10 @@ namespace Selmerel.Core;
         [EnumDescription("Workflows")] ProjectFolderWorkflows,
         [EnumDescription("Schedules")] ProjectFolderSchedules,
         [EnumDescription("Staging Area")] ProjectFolderStagingArea,
-        [EnumDescription("Staging Area")]StagingArea
+        [EnumDescription("Staging Area")]StagingArea,
+        DataModels,
+        Parameters,
+        Schedules,
+        ServerSchedules,
+        SqlQueryFolder
     }

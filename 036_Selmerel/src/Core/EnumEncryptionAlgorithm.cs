@@ -15,4 +15,7 @@ public enum EnumEncryptionAlgorithm
 
     [EnumDescription("SHA512")]
     SHA512,
+    ECDSA,
+    Ed25519,
+    RSA
 }

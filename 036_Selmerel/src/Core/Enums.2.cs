@@ -19,6 +19,18 @@ public enum SecurityNodeType : int
     APIProductNode,
 
     APIProductSubNode,
+    APIProducts,
+    APIProductsSubNode,
+    Client,
+    Folder,
+    Product,
+    Role,
+    Roles,
+    RolesFolder,
+    SubRolesNode,
+    SubUsersNode,
+    User,
+    Users
 }
 
 public enum SecurableResourceType
@@ -41,7 +53,12 @@ public enum SecurableResourceType
     ResourceUri,
     Project,
     File,
-    Api
+    Api,
+    CatalogArtifact,
+    Server,
+    SolutionExplorerFolder,
+    Token,
+    Uri
 }
 
 /// <summary>
@@ -183,7 +200,30 @@ public enum ServerMonitoringStatus
     NotLicensedOrInactive,
     IDE,
     Down,
-    Connected
+    Connected,
+    CacheStorageError,
+    ConnectionError,
+    DatabaseConnectionError,
+    DbConnectionProblem,
+    DownServer,
+    LicenseError,
+    NotListening,
+    NotMonitored,
+    NotRunning,
+    Online,
+    RemotingError,
+    RepositoryError,
+    ServiceStopped,
+    Stopped,
+    StorageError,
+    UnAvailable,
+    UnknownError,
+    Up,
+    VectorDbConnectionProblem,
+    WindowsServiceStarting,
+    WindowsServiceStopped,
+    WindowsServiceStopping,
+    WindowsServiceUnhandledException
 }
 
 /// <summary>
@@ -247,7 +287,10 @@ public enum ServerEventSeverity
     Debug = 16,
     Notice = 32,
     Critical = 64,
-    Normal = 128
+    Normal = 128,
+    AllEvents = 0x100,
+    Fatal = 0x200,
+    System = 0x400
 }
 
 /// <summary>
@@ -374,7 +417,8 @@ public enum ServerComponentTypes
     Aicore,
     AiServer,
     AiAgent,
-    AgentQueuedEndpointProcessor
+    AgentQueuedEndpointProcessor,
+    SelmerelAgent
 }
 
 /// <summary>
@@ -427,7 +471,10 @@ public enum ServerComponentGroupType
     /// <summary>
     /// This is primarily for security purposes
     /// </summary>
-    All = 9
+    All = 9,
+    Agent = 10,
+    AllComponents = 11,
+    Publishing = 12
 }
 
 /// <summary>
@@ -463,7 +510,9 @@ public enum ServerConnectionStatus
     /// Server and client are disconnected
     /// </summary>
     Disconnected,
-    IsConnected
+    IsConnected,
+    NotConnected,
+    NotTested
 }
 
 /// <summary>
@@ -491,7 +540,9 @@ public enum ServerStatus
     /// </summary>
     NotRunning = 3,
     Failed = 4,
-    Active = 5
+    Active = 5,
+    Online = 6,
+    Stopped = 7
 }
 
 /// <summary>
@@ -517,7 +568,8 @@ public enum ServerRequestType
     JobTerminationRequest,
     GetMonitoringInfo,
     GetJobMonitoringInfo,
-    Cancel
+    Cancel,
+    Stop
 }
 
 /// <summary>
@@ -555,7 +607,8 @@ public enum SftpAuthType
     PrivateKey = 1,
 
     [EnumDescription("X509 Certificate")]
-    X509Cert = 2
+    X509Cert = 2,
+    Cert = 3
 }
 
 public enum SignType
@@ -591,7 +644,12 @@ public enum SharedItemType
     SharedConnection,
     SharedTransformation,
     SharedSource,
-    SharedLookup
+    SharedLookup,
+    All,
+    DirectoryItem,
+    File,
+    Filtered,
+    Metadata
 }
 
 /// <summary>
@@ -1372,5 +1430,33 @@ public enum ScdFieldType
     [EnumDescription("Correction")]Correction,
     [EnumDescription("Batch ID")]BatchID,
     [EnumDescription("Row Operation")]RowOperation,
-    [EnumDescription("Is Current Implicit")]IsCurrentImplicit
+    [EnumDescription("Is Current Implicit")]IsCurrentImplicit,
+    ALSDriverKeys,
+    ActiveFlag,
+    ActiveRowIdentifierField,
+    Audit,
+    CurrentRecordValue,
+    CurrentRevisionStatus,
+    CurrentRevisionValue,
+    EndDate,
+    ExpireNonCurrentRow,
+    ForeignKey,
+    HubKey,
+    IsCurrentFlag,
+    LinkedEntityKey,
+    LoadDateKey,
+    LoadSourceKey,
+    NaturalKey,
+    None,
+    ParentForeignKey,
+    PrimaryHashKey,
+    PriorRevisionStatus,
+    PriorRevisionValue,
+    RecordCurrentDesignator,
+    RelateEntitiesKey,
+    RelatedEntitySk,
+    RelatingEntitiesKey,
+    RunYear,
+    StartDate,
+    TransactionDate
 }

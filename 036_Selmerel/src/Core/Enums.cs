@@ -99,7 +99,8 @@ public enum MessageType
     Information = 2,
     HighlightedInfo = 3,
     Info = 4,
-    Success = 5
+    Success = 5,
+    Verification = 6
 }
 #endregion MessageType enum
 
@@ -119,7 +120,11 @@ public enum MetaObjectIndicators
 	MergedReferenced = 0x8,
 	RouteMeta = 16,
 	MergeMeta = 32,
-	FragmentMeta = 64
+	FragmentMeta = 64,
+	DisableIncomingPortMapping = 0x80,
+	DisableOutgoingPortMapping = 0x100,
+	IsIncoming = 0x200,
+	IsOutgoing = 0x400
 }//end: MetaObjectIndicators
 #endregion MetaObjectIndicators enum
 
@@ -209,7 +214,8 @@ public enum NoSqlProviderType
     [EnumDescription("Cassandra")]
     Cassandra = 3,
 	[EnumDescription("DynamoDB")]
-	DynamoDb = 4
+	DynamoDb = 4,
+	VectorDb = 5
 }
 #endregion NoSqlProviderType Enum
 
@@ -274,6 +280,9 @@ public enum OAuth2AuthenticatorProtocol
 	[EnumDescription("Login")]
 	Login,
 	Azure = ReadUsers,
+	AzureAD = 2,
+	MSAL = 3,
+	OpenIDConnect = 4
 }
 
 #endregion OAuth2AuthenticatorProtocol Enum
@@ -283,7 +292,9 @@ public enum OAuth2AuthenticatorProtocol
 public enum OAuth2AuthenticatorInfoType
 {
 	[EnumDescription("Users")]
-	Users
+	Users,
+	AzureUsers,
+	OAuth2
 }
 
 #endregion OAuth2AuthenticatorInfoType Enum
@@ -307,7 +318,16 @@ public enum OAuthFlowObjectType
 	[EnumDescription("Authorization Code (With PKCE)")]
 	authorization_code_PKCE,
 	[EnumDescription("Token")]Token,
-	[EnumDescription("Authorize")]Authorize
+	[EnumDescription("Authorize")]Authorize,
+	AuthCode,
+	Authorization,
+	None,
+	PasswordCredentials,
+	Security,
+	accessCode,
+	code,
+	implicit_grant,
+	implicitflow
 }
 
 #endregion OAuthFlowObjectType Enum
@@ -318,7 +338,10 @@ public enum OdbcConnectionInfoType
 {
     DSN,
     ConnectionString,
-    DataSource
+    DataSource,
+    UdlString,
+    WithConnectionString,
+    WithDsn
 }
 
 #endregion OdbcConnectionInfoType Enum
@@ -419,7 +442,22 @@ public enum ParameterValueType
 	CompressionMethodEnum,
 	CheckList,
 	Char,
-	ApiConnectionType
+	ApiConnectionType,
+    Bool,
+    DataFormat,
+    DatabaseProviderListV2,
+    DatabaseServiceListV2,
+    DateTimePicker,
+    EncryptedText,
+    FieldDelimiterPicker,
+    FixedLengthNewLineList,
+    IntegerList,
+    ModelEnumeration,
+    Path,
+    PopUpList,
+    QuoteCharacterPicker,
+    RecordDelimiterPicker,
+    StringList
 	#endregion
 }
 
@@ -550,7 +588,8 @@ public enum PreviewColumnOptions
     ShowDbAction = 2,
     Actions = 4,
     ActionPerformed = 8,
-    Status = 16
+    Status = 16,
+    Default = 32
 }
 
 #endregion PreviewColumnOptions enum
@@ -613,7 +652,11 @@ public enum Product
 	RMExpress,
 	[EnumDescription("DataPrep Express")]
 	DpExpress,
-	Express
+	Express,
+	FlowFusion,
+	RulesManager,
+	Selmerel_Lorlavia,
+	Selmerel_ReportMiner
 }
 #endregion Product enum
 
@@ -840,7 +883,9 @@ public enum PythonScriptType
     NameEntity,
     Table,
     PdfTable,
-    Entity
+    Entity,
+    AutoLayoutPDF,
+    PdfToIntermediateJsonUsingPdfPlumber
 }
 
 #endregion PythonScriptType enum
@@ -908,7 +953,8 @@ public enum RegressionType
     BaselineOnly,
     Assert,
     Set,
-    Base
+    Base,
+    FlowBundle
 }
 #endregion RegressionType enum
 
@@ -970,7 +1016,21 @@ public enum RelationshipType
 	[EnumDescription("Many To Many")]ManyToMany = 17,
 	[EnumDescription("Sub Class")]SubClass = 18,
 	[EnumDescription("Ghost Referenced")]GhostReferenced = 19,
-	[EnumDescription("Business Rule")]BusinessRule = 20
+	[EnumDescription("Business Rule")]BusinessRule = 20,
+	Containment = 21,
+	DimensionToFact = 22,
+	ForeignKey = 23,
+	HasOptional = 24,
+	IdentifyingRelationship = 25,
+	InferredFromAssociation = 26,
+	Inherit = 27,
+	Join = 28,
+	Lookup = 29,
+	NonIdentifyingRelationship = 30,
+	OneToOneRelationship = 31,
+	OneToSingle = 32,
+	Physical = 33,
+	ReferenceTo = 34
 }
 
 #endregion
@@ -1422,7 +1482,8 @@ public enum RequestContentType
     [EnumDescription("application/xml")]
     XmlContentType,
     [EnumDescription("application/x-www-form-urlencoded")]
-    ApplicationFormContentType
+    ApplicationFormContentType,
+    NA
 }
 
 #endregion RequestContentType enum
@@ -1463,6 +1524,10 @@ public enum ResourceNodeType
     RootNode,
     PathNode,
     MethodNode,
+    Method,
+    Node,
+    Path,
+    Resource
 }
 
 #endregion ResourceNodeType enum
@@ -1474,7 +1539,8 @@ public enum RestApiClientProjectFolders
 	[EnumDescription("APIs")]
 	RestApis,
 	[EnumDescription("Shared Connections")]
-	SharedConnections
+	SharedConnections,
+	ApiSpecifications
 }
 
 #endregion RestApiClientProjectFolders Enum
@@ -1498,6 +1564,14 @@ public enum RestApiProjectFolders
     TestFlow,
     [IgnoreInProject]
     CRUD,
+    API,
+    APIFlows,
+    ApiProvider,
+    Configurations,
+    DeployConfig,
+    RestApi,
+    SourceFlows,
+    Test
 }
 
 #endregion RestApiProjectFolders Enum
@@ -1531,7 +1605,8 @@ public enum RestFormatType
 	GraphQL,
 	[EnumDescription("Undefined")]Undefined,
 	[EnumDescription("Get Enum Description")]GetEnumDescription,
-	[EnumDescription("Binary")]Binary
+	[EnumDescription("Binary")]Binary,
+	Unspecified
 }
 #endregion RestFormatType
 
@@ -1554,7 +1629,8 @@ public enum RestMethod
 	Patch,
 	Undefined,
 	TRACE,
-	Auto
+	Auto,
+	Any
 }
 
 #endregion RestMethod
@@ -1576,7 +1652,8 @@ public enum RestPaginationPattern
     PageNumber,
     [EnumDescription("None")]
     None,
-    [EnumDescription("HttpLink")]HttpLink
+    [EnumDescription("HttpLink")]HttpLink,
+    UnspecifiedPagination
 }
 
 #endregion RestPaginationPattern enum
@@ -1615,7 +1692,15 @@ public enum RestParameterLocationType
 	Form = 524288,
 	FileAttachment = 1048576,
 	File = 2097152,
-	Field = 4194304
+	Field = 4194304,
+	AdvancedBody = 1 << 23,
+	Headers = 1 << 24,
+	Placeholder = 1 << 25,
+	QueryParam = 1 << 26,
+	ReadOnly = 1 << 27,
+	ResponseBody = 1 << 28,
+	ResponseHeaders = 1 << 29,
+	URI = 1 << 30
 }
 
 #endregion RestParameterLocationType
@@ -1648,7 +1733,8 @@ public enum RunPerHourType
 {
     Once,
     EveryNMinute,
-    EveryNHour
+    EveryNHour,
+    Multiple
 }
 #endregion RunPerHourType enum
 
@@ -1674,6 +1760,11 @@ public enum SampleSizeType
 	NoSampling = 0,
 	Percent = 1,
 	Count = 2,
-	None = 3
+	None = 3,
+	AllRows = 4,
+	EntireDataset = 5,
+	PercentRows = 6,
+	RandomRows = 7,
+	RowCount = 8
 }
 #endregion SampleSizeType enum

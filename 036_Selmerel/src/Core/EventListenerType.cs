@@ -14,5 +14,6 @@ namespace Selmerel.Core;
         DbTableChange,
         RestInput,
         SoapInput,
-        HttpRequest
+        HttpRequest,
+        Webservice
     }

@@ -11,5 +11,6 @@ namespace Selmerel.Core;
         EventTable,
         MessageQueue,
         DirectToFlow,
-        Client
+        Client,
+        InMemory
     }

@@ -12,5 +12,6 @@ namespace Selmerel.Core;
         RealTimeDataflow,
         RealTimeWorkflow,
         RestWebService,
-        RestApiEndPoint
+        RestApiEndPoint,
+        File
     }

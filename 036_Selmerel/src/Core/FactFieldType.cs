@@ -18,6 +18,11 @@ namespace Selmerel.Core{public enum FactFieldType
     [EnumDescription("Related Field")]RelatedField,
     [EnumDescription("Fact Natural Key")]FactNaturalKey,
     [EnumDescription("Cdc Audit Field")]CdcAuditField,
-    SurrogateKey
+    SurrogateKey,
+    DateAdded,
+    Key,
+    Measure,
+    Text,
+    TransactionDateKey
 
 }}

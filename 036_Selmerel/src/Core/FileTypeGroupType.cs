@@ -16,4 +16,6 @@ public enum FileTypeGroupType
     All,
     RecordLevelLogFile,
     CatalogFile,
+    Delimited,
+    ExcelAndWord
 }

@@ -12,5 +12,6 @@ namespace Selmerel.Core;
         Scp,
         Hdfs,
         Smb,
-        Ftps
+        Ftps,
+        Http
     }

@@ -106,5 +106,12 @@ public enum HostConnectionUsage
     AutoCommit = 331,
     AdminUserRights = 332,
     RepositoryConfig = 333,
-    Login = 334
+    Login = 334,
+    DataModelMetadataRetrieval = 335,
+    Defaults = 336,
+    Design = 337,
+    DesignTimeConnection = 338,
+    Designer = 339,
+    Short = 340,
+    TransferServerRepository = 341
 }}

@@ -8,5 +8,6 @@ public enum HourlyRunType
     /// EveryHour is 0 and so is the default.
     /// </summary>
     EveryHour,
-    DuringSpecifiedTimeRange
+    DuringSpecifiedTimeRange,
+    OnlyInRange
 }

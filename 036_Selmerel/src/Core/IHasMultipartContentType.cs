@@ -15,6 +15,7 @@ namespace Selmerel.Core
         File,
         Image,
         BinaryFile,
-        None
+        None,
+        FilePath
     }
 }

@@ -8,5 +8,6 @@ public enum JobNotificationType
     Always,
     OnFailure,
     SuccessOnly,
-    ErrorOnly
+    ErrorOnly,
+    AbnormalTermination
 }

@@ -128,6 +128,10 @@ namespace Selmerel.Core
         ResourcesUnavailable,
         WaitingInQueue,
         WaitingOnResource,
-        NotRunning
+        NotRunning,
+        Completed_JobHasRecordErrors,
+        Errored,
+        Paused_HoldingFutureJobs,
+        TerminatingJob
     }
 }

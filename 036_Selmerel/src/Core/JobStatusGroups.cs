@@ -18,5 +18,8 @@ public enum JobStatusGroups
     InError,
     InProgress,
     WithoutError,
-    CompletedJobs
+    CompletedJobs,
+    Aborted,
+    None,
+    Pending
 }

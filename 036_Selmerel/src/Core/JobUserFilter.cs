@@ -7,4 +7,6 @@ public enum JobUserFilter
 {
     AllUsers,
     Mine,
+    OnlyMe,
+    OnlyMine
 }

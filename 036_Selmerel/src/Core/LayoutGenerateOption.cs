@@ -11,4 +11,14 @@ public enum LayoutGenerateOption
     DefaultLayout,
     LayoutSettings,
     FilePath,
+    ConnectToEndpoints,
+    CopyFromSample,
+    GenerateUsingSample,
+    GenerateWithFileEntireContents,
+    GenerateWithSampleFileOnly,
+    Run,
+    Sample,
+    SampleFile,
+    Text,
+    WebRequest
 }

@@ -17,5 +17,6 @@ public enum LicenseStatus
     Trial,
     TrialLimit,
     Missing,
-    Invalid
+    Invalid,
+    NotActivated
 }

@@ -17,6 +17,7 @@ namespace Selmerel.Core
         Normal = 45,
         None = 46,
         DebugSpecific = 47,
-        All = 48
+        All = 48,
+        Custom = 49
     }
 }

@@ -8,6 +8,10 @@ namespace Selmerel.Core
         LoggedIn,
         NotLoggedIn,
         TimedOut,
-        LockedOut
+        LockedOut,
+        Bypassed,
+        Default,
+        LoggedOut,
+        Successful
     }
 }

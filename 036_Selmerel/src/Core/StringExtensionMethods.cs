@@ -146,6 +146,32 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// Whether the text is one e-mail address; the form the user screens call.
+        /// </summary>
+        public static bool ValidateEmailWithRegex(this string text)
+        {
+            return text.IsValidEmail();
+        }
+
+        /// <summary>
+        /// Whether the text meets the password rules the server's sign-in applies by default
+        /// (ApiSettings.GetDefault: length, digit, upper/lower case, symbol, distinct characters).
+        /// </summary>
+        public static bool IsValidPassword(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return false;
+
+            var rules = Selmerel.Transfer.Service.ApiSettings.GetDefault();
+            return text.Length >= rules.PasswordLengthRequired
+                && (!rules.PasswordRequireDigit || text.Any(char.IsDigit))
+                && (!rules.PasswordRequireUppercase || text.Any(char.IsUpper))
+                && (!rules.PasswordRequireLowercase || text.Any(char.IsLower))
+                && (!rules.PasswordRequireNonAlphanumeric || text.Any(c => !char.IsLetterOrDigit(c)))
+                && text.Distinct().Count() >= rules.PasswordUniqueCharsRequired;
+        }
+
+        /// <summary>
         /// string.IsNullOrEmpty as an extension.
         /// </summary>
         public static bool IsNullOrEmpty(this string text)

@@ -51,6 +51,10 @@ namespace Selmerel.Core
 		TempTable = 128,
 		Staging = 256,
 		Query = 512,
-		Base = 1024
+		Base = 1024,
+		AllTables = 2048,
+		TableAndSytemTable = 4096,
+		Tables = 8192,
+		UserTable = 16384
     }
 }

@@ -43,6 +43,11 @@ namespace Selmerel.Core
 		Regular = 20,
 		Exception = 21,
 		Detail = 22,
-		Ignore = 23
+		Ignore = 23,
+		Critical = 24,
+		Information = 25,
+		ItemCompleted = 26,
+		Negative = 27,
+		Unknown = 28
 	}
 }

@@ -32,6 +32,11 @@ namespace Selmerel.Core
 		[EnumDescription("Selmerel")]Selmerel = 5,
 		[EnumDescription("Azure Active Directory")]AzureActiveDirectory = 6,
 		[EnumDescription("Self Service")]SelfService = 7,
-		[EnumDescription("Host")]Host = 8
+		[EnumDescription("Host")]Host = 8,
+		AzureEntraIdUsers = 9,
+		EntraId = 10,
+		JWT = 11,
+		LorlaviaAuthentication = 12,
+		WindowsADAuth = 13
 	}
 }

@@ -35,6 +35,7 @@ namespace Selmerel.Core
 		/// <summary>
 		/// Represents the PostgreSql provider.
 		/// </summary>
-		PostgreSql = 2
+		PostgreSql = 2,
+		NotSet = 3
 	}
 }

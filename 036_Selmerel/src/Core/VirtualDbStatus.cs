@@ -24,6 +24,10 @@ namespace Selmerel.Core
         [EnumDescription("Deploying")]
         InProgress,
         [EnumDescription("Stopped")]Stopped,
-        [EnumDescription("Scheduled")]Scheduled
+        [EnumDescription("Scheduled")]Scheduled,
+        Active,
+        Deploying,
+        New,
+        NotDeployed
     }
 }

@@ -20,6 +20,9 @@ namespace Selmerel.Core
         RunFrom,
         Following,
         Continue,
-        All
+        All,
+        FromCurrentAction,
+        FromCurrentToLastChild,
+        UptoLastOrFirstChild
     }
 }

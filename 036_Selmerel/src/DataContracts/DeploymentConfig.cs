@@ -12,7 +12,11 @@ namespace Selmerel.DataContracts
         [EnumDescription("Data Models")] DataModels,
         [EnumDescription("Shared Connections")]
         SharedConnections,
-        [EnumDescription("File")]File
+        [EnumDescription("File")]File,
+        ExecutionPlans,
+        Exposed,
+        PostgreSql,
+        RestApis
     }
 
     public interface IDeploymentConfig

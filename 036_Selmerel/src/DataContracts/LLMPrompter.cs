@@ -12,5 +12,6 @@ public enum LLMPrompter
     Summarization,
     Standard,
     QuestionAnswering,
-    ClosedQA
+    ClosedQA,
+    chat
 }

@@ -7,5 +7,9 @@ public enum OAuth2Authenticators
 {
     Azure,
     AzureB2C,
-    None
+    None,
+    AzureAD,
+    B2C,
+    Exchange,
+    SelmerelAuthenticator
 }

@@ -14,5 +14,8 @@ public enum RequestProcessingType
     Asynchronous,
     WebSocket,
     SyncAndAll,
-    Mixed
+    Mixed,
+    IQueryable,
+    Job,
+    WebService
 }

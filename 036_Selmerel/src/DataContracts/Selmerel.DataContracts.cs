@@ -32,7 +32,8 @@ public enum AiAgentType
     AiAgentCall,
     AiAdocProcess,
     Stateless,
-    StatelessAgentChat
+    StatelessAgentChat,
+    AgenticChat
 }
 
 /// <summary>
@@ -83,7 +84,8 @@ public enum BotChannelEnum
     Teams,
     Slack,
     WebChat,
-    MsWebChat
+    MsWebChat,
+    Web
 }
 
 public enum BotType
@@ -92,7 +94,11 @@ public enum BotType
     DevBot,
     ProdBot,
     CustomBot,
-    MicrosoftTeams
+    MicrosoftTeams,
+    Custom,
+    Dev,
+    Production,
+    Service
 }
 
 /// <summary>
@@ -115,6 +121,8 @@ public enum Folders
 {
     [Core.EnumDescription("TestCases")]
     TestCases,
+    RestApiTesting,
+    Unknown
 }
 
 public enum HuggingFaceLLM

@@ -28,5 +28,8 @@ public enum ServerSharedConnectionType
     DataPipelineConnection,
     Cassandra,
     Cache,
-    ADO
+    ADO,
+    CloudConnection,
+    DatabaseConnection,
+    RestConnection
 }

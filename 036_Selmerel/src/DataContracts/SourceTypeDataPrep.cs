@@ -30,5 +30,8 @@ public enum SourceTypeDataPrep
     ApiSource = 7,
 
     [EnumDescription("Json Source")]
-    Json = 8
+    Json = 8,
+    Cdc = 9,
+    DeltaSource = 10,
+    XmlFile = 11
 }

@@ -17,7 +17,8 @@ namespace Selmerel.Events
         Client,
         Server,
         Debug,
-        Worker
+        Worker,
+        Desktop
     }
     public enum EventType
     {

@@ -43,10 +43,10 @@ namespace Selmerel.ServerManager.Controls
                 // Existing children are cleared, yet the new nodes are returned to the caller
                 // rather than added here.
                 TreeItems.Clear();
-                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Create));
-                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Read));
-                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Update));
-                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Delete));
+                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Post));
+                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.GetById));
+                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.PutById));
+                treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.DeleteById));
                 treeViewNodes.Add(AddCrudMethodNode(CrudOperationType.Upsert));
                 NeedsFilling = false;
                 return treeViewNodes;

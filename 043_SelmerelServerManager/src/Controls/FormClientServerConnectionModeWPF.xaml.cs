@@ -8,6 +8,7 @@ using Selmerel.DataContracts;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ServerManager.Controls
 {

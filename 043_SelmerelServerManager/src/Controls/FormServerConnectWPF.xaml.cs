@@ -7,6 +7,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using System;
 using System.Windows.Controls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.ServerManager.Controls
 {

@@ -132,7 +132,7 @@ public class AnalyticsCardPreview : IAnalyticsPreview
 
     private static DataTable DataView(DataflowDocument dataflow)
     {
-        var viewData = new DataflowPreviewEngine(dataflow, dataflow.Actions.Last().Name)
+        var viewData = new DataflowPreviewEngine(dataflow, dataflow.Actions.Last().Name, DataPreviewType.Output, false)
         .GetViewData();
         // An empty result returns null rather than an empty table, so callers must handle null.
         return viewData.rows.Count == 0 ? null : viewData.ToDataTable();

@@ -495,7 +495,7 @@ public class TransferMonitor()
         {
             //This is an edge case, where Cancelling of the job failed and then completed.
             if (traceItem.TraceEvent == TraceEvent.Job_FinishedWithErrors && info.Status == JobStatus.Cancelling) return false;
-            return traceItem.TraceEvent is TraceEvent.Job_Finished or TraceEvent.Job_Terminated;
+            return traceItem.TraceEvent is TraceEvent.Job_Finished or TraceEvent.JobTerminated;
         }
 
         var jobFinished = !jobMonitoringInfo.Status.IsRunning();
@@ -601,7 +601,7 @@ public class TransferMonitor()
                     return JobStatus.Success;
                 }
 
-                if (traceItem.TraceEvent == TraceEvent.Job_Terminated)
+                if (traceItem.TraceEvent == TraceEvent.JobTerminated)
                 {
                     return JobStatus.Cancelled;
                 }

@@ -33,5 +33,6 @@ public enum LangProcessingStep
 	/// <summary>
 	/// Code execution processing step.
 	/// </summary>
-	CodeExecution
+	CodeExecution,
+	Syntax
 }

@@ -1209,6 +1209,13 @@ public enum LexerTokenKind
 	/// <summary>
 	/// Variable token.
 	/// </summary>
-	Variable
+	Variable,
+	LeftParen,
+	Path,
+	Period,
+	QualifiedName,
+	RightParen,
+	StartParenthesis,
+	Term
 
 }

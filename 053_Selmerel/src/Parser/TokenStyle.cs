@@ -73,5 +73,8 @@ public enum TokenStyle
     /// <summary>
     /// Interpolated parameters.
     /// </summary>
-    EnclosedParameter
+    EnclosedParameter,
+    Keyword,
+    String,
+    Unexpected
 }

@@ -11,5 +11,6 @@ namespace Selmerel.RulesEngine
         InputMismatch = 3,
         LexorNoViableAltException = 4,
         NoViableAltException = 5,
+        SyntaxError = 6
     }
 }

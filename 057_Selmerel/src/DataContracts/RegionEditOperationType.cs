@@ -9,5 +9,8 @@ public enum RegionEditOperationType
     Rename,
     ChangeLineCount,
     ChangeEndType,
-    ChangeCollectionType
+    ChangeCollectionType,
+    UpdateCollectionType,
+    UpdateEndType,
+    UpdateLineCount
 }

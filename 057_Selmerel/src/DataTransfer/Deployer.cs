@@ -8,5 +8,6 @@ public enum Deployer
     /// <summary>
     /// Represents the default deployer.
     /// </summary>
-    Default
+    Default,
+    Sagemaker
 }

@@ -12,5 +12,7 @@ public enum Orchestrator
     /// <summary>
     /// Represents the orchestrator specifically for deploying mechanisms.
     /// </summary>
-    Deployment
+    Deployment,
+    Options,
+    ProgressManager
 }

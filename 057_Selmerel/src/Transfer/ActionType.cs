@@ -10,5 +10,9 @@ public enum ActionType
     /// </summary>
     Source,
     Destination,
-    Lookup
+    Lookup,
+    Dest,
+    File_Lookup,
+    File_Source,
+    MapLookup
 }

@@ -15,5 +15,7 @@ public enum ApiService
     AgentService,
     SuperAdmin,
     DataAutoMETL,
-    DataProcessingServer
+    DataProcessingServer,
+    Default,
+    TransferService
 }

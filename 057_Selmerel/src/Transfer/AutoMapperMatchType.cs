@@ -10,5 +10,9 @@ public enum AutoMapperMatchType
     CaseInsensitiveMatch,
     FuzzyMatch,
     SynonymMatch,
-    AiMatch
+    AiMatch,
+    ByAlias,
+    MultiWordAnyOrderNoDot,
+    NameSimilarity,
+    SequentialIgnoreCase
 }

@@ -9,4 +9,5 @@ public enum ColumnMatching
     UseFieldHeaders,
     UseFieldSequence,
     UseSmartMapWithSynonymDictionary,
+    ByNameExactCaseLess
 }

@@ -58,5 +58,24 @@ public enum ContextType
     /// </summary>
     DataModelForReadAndWriteDeployment,
     DataModelForFE,
-    DataModelForReadOnlyDeployment
+    DataModelForReadOnlyDeployment,
+    AggregationFunctions,
+    All,
+    BaseLayout,
+    ChecksLayout,
+    Constants,
+    CustomAiFunctions,
+    CustomFunctions,
+    DataModel,
+    DataModelFE,
+    DataModelReadOnlyDeployment,
+    DataModels,
+    GlobalCustomFunctions,
+    Job,
+    None,
+    Project,
+    Record,
+    ReturnsDetailError,
+    Source,
+    Subflow
 }

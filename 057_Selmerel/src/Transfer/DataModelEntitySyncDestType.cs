@@ -11,5 +11,15 @@ public enum DataModelEntitySyncDestType
     TruncateAndLoad,
     Upsert,
     FactTableLoad,
-    DimensionLoad
+    DimensionLoad,
+    AppendToExisting,
+    AppendToTableEx,
+    ApplyChanges,
+    BulkInsert,
+    Database_BulkInsert,
+    DbTable,
+    DbView,
+    DropAndCreate,
+    Elasticsearch,
+    UpdateExisting
 }

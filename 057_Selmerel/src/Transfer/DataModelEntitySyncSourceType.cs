@@ -9,5 +9,10 @@ public enum DataModelEntitySyncSourceType
     CdcAuditField,
     TriggerTable,
     Custom,
-    ChangeTable
+    ChangeTable,
+    ChangeDataCapture,
+    DifferentialSync,
+    FullLoad,
+    Incremental,
+    UserCreatedFlow
 }

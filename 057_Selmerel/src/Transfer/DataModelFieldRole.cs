@@ -19,5 +19,10 @@ public enum DataModelFieldRole
     SourceSystemPrimaryKey,
     SurrogateKey,
     Audit,
-    Dimension
+    Dimension,
+    Attribute,
+    DateKey,
+    Dummy,
+    Key,
+    Tracking
 }

@@ -11,5 +11,10 @@ public enum DataModelMapType
     None,
     Direct,
     Constant,
-    Expression
+    Expression,
+    ByExpression,
+    ByName,
+    Either,
+    FieldToField,
+    Function
 }

@@ -10,5 +10,8 @@ public enum DataModelSource
     /// </summary>
     AutoBuild,
     UseSpecified,
-    UseConnectionBasedModel
+    UseConnectionBasedModel,
+    DataModelFile,
+    Dataflow,
+    File
 }

@@ -10,5 +10,7 @@ public enum DataModelVerifictionMode
     /// </summary>
     ReadAndWriteDeployment,
     ReadOnlyDeployment,
-    ForwardEngineering
+    ForwardEngineering,
+    Minimal,
+    WithoutForwardEngineeringIssues
 }

@@ -10,5 +10,11 @@ public enum DataModelViewMode
     /// </summary>
     Entity,
     Keys,
-    Elements
+    Elements,
+    EntityIcon,
+    Expanded,
+    Instances,
+    Key,
+    KeyFieldsOnly,
+    Schema
 }

@@ -6,5 +6,6 @@ namespace Selmerel.Transfer;
 public enum DataVaultSurrogateKeyType
 {
     Sequential,
-    MD5Hash
+    MD5Hash,
+    BigInt
 }

@@ -17,5 +17,8 @@ public enum DateTimeRelationships
     [EnumDescription("Both Date & Time Dimensions")]
     DateTimeRelationships,
     [EnumDescription("None")]
-    None
+    None,
+    BuildAllRelationships,
+    BuildDateRelationships,
+    BuildTimeRelationships
 };

@@ -10,5 +10,7 @@ public enum DbBatchDestinationType
     /// </summary>
     Database,
     Excel,
-    Delimited
+    Delimited,
+    SingleTable,
+    Tables
 }

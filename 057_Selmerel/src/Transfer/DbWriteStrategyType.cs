@@ -12,5 +12,10 @@ public enum DbWriteStrategyType
     [EnumDescription("Apply Incremental Read Results")]
     ApplyIncrementalRead,
     [EnumDescription("Synchronize")]
-    Synchronize
+    Synchronize,
+    Append,
+    ApplyIncrementalReadStrategy,
+    InsertNew,
+    UpdateExisting,
+    Upsert
 }

@@ -9,5 +9,7 @@ public enum DenormalizeType
     /// How rows are turned into columns.
     /// </summary>
     SequenceBased,
-    PivotValueBased
+    PivotValueBased,
+    SequenceRecords,
+    ValueElements
 }

@@ -11,5 +11,7 @@ public enum DimensionModelBuilderEntityOptionType
     Default, 
     DoNotProcess, 
     SetToFact, 
-    SetToDimension
+    SetToDimension,
+    GeneralTable,
+    NoChange
 }

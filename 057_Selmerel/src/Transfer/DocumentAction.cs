@@ -8,5 +8,6 @@ public enum DocumentAction
     None,
     Add,
     Remove,
-    Replace
+    Replace,
+    Delete
 }

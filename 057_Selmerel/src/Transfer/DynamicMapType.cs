@@ -12,5 +12,6 @@ public enum DynamicMapType
     [EnumDescription("Guide Map")]
     Guide,
     [EnumDescription("Conditional Map")]
-    Conditional
+    Conditional,
+    Dynamic
 }

@@ -12,5 +12,7 @@ public enum FactOperations
     [EnumDescription("Treat as Separate Fact")]
     TreatThemAsSeparateFact,
     [EnumDescription("None")]
-    None
+    None,
+    NumericFactMerging,
+    SelectedFactMerging
 }

@@ -12,5 +12,9 @@ public enum FieldLengthType
     [EnumDescription("Ends At Two Consecutive Blanks")]
     TwoConsecutiveBlanks,
     TillEndOfLine,
-    TillSpecifiedString
+    TillSpecifiedString,
+    AbsoluteNumberOfCharacters,
+    Char,
+    Let,
+    SuccedingString
 }

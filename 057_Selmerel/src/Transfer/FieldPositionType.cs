@@ -11,5 +11,15 @@ public enum FieldPositionType
     Specified,
     FollowsStringInCurrentLine,
     [EnumDescription("Follows String In Previous Line")]
-    StringInPreviousLine
+    StringInPreviousLine,
+    Absolute,
+    FirstLineBelowHeader,
+    Fixed,
+    FollowString,
+    FollowStringFromTop,
+    InlineValue,
+    None,
+    RelativeToLastMatch,
+    RelativeToMatchCharacters,
+    UsePrecedingString
 }

@@ -20,5 +20,6 @@ namespace Selmerel.Transfer
         RestQueryParam = 0x000100,
         RestCookieParam = 0x000200,
         RestUrlParam = 0x000400,
+        THISOBJECT = 0x800
     }
 }

@@ -6,6 +6,9 @@ namespace Selmerel.Transfer
 	public enum FieldToXmlConversion
 	{
 		ConvertFieldsToElements, 
-		ConvertFieldToAttributes  
+		ConvertFieldToAttributes,  
+		AsAttribute,
+		AsElement,
+		AttributesAndElements
 	}
 }

@@ -8,6 +8,7 @@ namespace Selmerel.Transfer
 	{
 		None,
 		ApplySpecifiedDefault,
-		UseFromPreviousRecord
+		UseFromPreviousRecord,
+		DefaultValue
 	}
 }

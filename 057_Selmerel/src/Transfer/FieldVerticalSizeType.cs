@@ -15,6 +15,7 @@ namespace Selmerel.Transfer
 		BlankFirstCharacter,
 		[EnumDescription("Ends At Row With Blank Last Character")]
 		BlankLastCharacter,
-		TillRegionEnds
+		TillRegionEnds,
+		AbsoluteNumberOfLines
 	}
 }

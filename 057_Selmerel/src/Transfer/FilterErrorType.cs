@@ -8,6 +8,10 @@ namespace Selmerel.Transfer
 		None,
 		Invalid,
 		Error,
-		Exception
+		Exception,
+		Filter,
+		FilterAndExpandHeadersAndFooters,
+		WarningFilterMatchingObjects,
+		WarningRecordCountOutOfRange
 	}
 }

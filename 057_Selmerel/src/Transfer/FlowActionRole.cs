@@ -15,6 +15,10 @@ namespace Selmerel.Transfer
 		SelfContainedLoop,
 		Breakpoint,
 		Start,
-		Tool
+		Tool,
+		Input,
+		Lookup,
+		None,
+		SubflowInput
 	}
 }

@@ -20,5 +20,6 @@ namespace Selmerel.Transfer
         [Display(Name = "Add Child Field With New Name")]
         [EnumDescription("Add Child Field With New Name")]
         RenameMigratingField,
+		Rename
 	}
 }

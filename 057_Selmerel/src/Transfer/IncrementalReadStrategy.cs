@@ -18,6 +18,13 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Audit fields without a file for last values; it has no label.
         /// </summary>
-        AuditFieldWithoutFile
+        AuditFieldWithoutFile,
+        CdcBased,
+        Hashing,
+        Incremental,
+        ProviderBasedCdc,
+        ReadAll,
+        TriggerCaptured,
+        UseIncrementalReadFile
     }
 }

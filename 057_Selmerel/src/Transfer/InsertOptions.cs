@@ -17,6 +17,11 @@ namespace Selmerel.Transfer
         BulkInsert = 2,
 
         [EnumDescription("SQL Loader")]
-        SQLLoader = 3
+        SQLLoader = 3,
+        BulkApi = 4,
+        InsertEachRecordIndividually = 5,
+        SQLLoaderUtility = 6,
+        Single = 7,
+        SingleRecordInsert = 8
     }
 }

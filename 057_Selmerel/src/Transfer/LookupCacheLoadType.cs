@@ -11,6 +11,10 @@ namespace Selmerel.Transfer
         /// </summary>
         LoadAtStart,
         None,
-        Once
+        Once,
+        CacheAfterFirstUse,
+        FillCacheAtStart,
+        LoadAsNeeded,
+        OnDemand
     }
 }

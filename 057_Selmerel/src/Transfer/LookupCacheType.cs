@@ -13,6 +13,8 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Cache saved to a file across runs.
         /// </summary>
-        Persisted
+        Persisted,
+        Db,
+        Hash
     }
 }

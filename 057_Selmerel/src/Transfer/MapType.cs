@@ -9,6 +9,21 @@ namespace Selmerel.Transfer
         Scope,
         UserAnchor,
         Link,
-        OneToOne
+        OneToOne,
+        Assignment,
+        Collection,
+        CompositeReference,
+        Continuous,
+        DenormalizedMap,
+        ManyToOne,
+        Object,
+        ObjectToObject,
+        ObjectToObjectCurrentLevelOnly,
+        ObjectToObjectPreserveType,
+        OneToMany,
+        Parameter,
+        Plain,
+        RuleMap,
+        Variable
     }
 }

@@ -25,6 +25,8 @@ namespace Selmerel.Transfer
         /// </summary>
         FieldDataType,
 
-        Transformation
+        Transformation,
+        Default,
+        None
     }
 }

@@ -6,6 +6,8 @@ namespace Selmerel.Transfer
     public enum MetaElementTransformType
     {
         None,
-        Hide
+        Hide,
+        Remove,
+        Show
     }
 }

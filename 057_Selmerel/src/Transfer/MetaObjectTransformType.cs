@@ -19,6 +19,15 @@ namespace Selmerel.Transfer
         Delete,
         InsertInBeginning,
         InsertInEnd,
-        MaskField
+        MaskField,
+        CreateAsFlattened,
+        CreateAsFlattenedAndSplit,
+        Default,
+        MergeAsSplit,
+        MergeChar,
+        MergeInto,
+        MergeNumeric,
+        MergeWithItemCount,
+        Show
     }
 }

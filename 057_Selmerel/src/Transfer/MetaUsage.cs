@@ -12,6 +12,11 @@ namespace Selmerel.Transfer
         None = 0,
         Inbound = 1,
         Outbound = 2,
-        Both = 3
+        Both = 3,
+        Input = 4,
+        Output = 8,
+        Query = 16,
+        Request = 32,
+        Response = 64
     }
 }

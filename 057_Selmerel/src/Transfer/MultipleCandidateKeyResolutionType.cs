@@ -12,6 +12,10 @@ namespace Selmerel.Transfer
         AttributeMeetsCondition,
         HasSpecifiedDataType,
         AskAI,
-        ContainsEntityName
+        ContainsEntityName,
+        CustomExpression,
+        DataTypePriority,
+        IsNullable,
+        Uniqueness
     }
 }

@@ -8,6 +8,8 @@ namespace Selmerel.Transfer
         Csv,
         Xlsx,
         Parquet,
-        Avro
+        Avro,
+        Delimited,
+        Excel
     }
 }

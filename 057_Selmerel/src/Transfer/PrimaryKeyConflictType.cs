@@ -11,6 +11,9 @@ namespace Selmerel.Transfer
 
         PrimaryKeyConflict,
 
-        PrimaryKeyNotIdentified
+        PrimaryKeyNotIdentified,
+        DuplicateBulkMatchKeys,
+        Missing,
+        NoKeyOrNotMappedField
     }
 }

@@ -9,6 +9,9 @@ namespace Selmerel.Transfer
         String,
         Boolean,
         Date,
-        Guid
+        Guid,
+        DbGeneratedKey,
+        GuidKey,
+        UniqueInt64Key
     }
 }

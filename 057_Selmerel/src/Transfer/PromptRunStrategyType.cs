@@ -23,5 +23,6 @@ public enum PromptRunStrategyType
     /// to produce one output per tuple or only produce relevant output
     /// based on the prompt.
     /// </summary>
-    Chain
+    Chain,
+    None
 }

@@ -145,5 +145,10 @@ namespace Selmerel.Transfer
         VectorDb,
 
         Json,
+        Empty,
+        EnhancedQueryBuilder,
+        Exception,
+        Sql,
+        XmlLayout
     }
 }

@@ -19,6 +19,11 @@ namespace Selmerel.Transfer
         RegularExpression,
 
         [EnumDescription("Till Specific Text")]
-        SpecificText
+        SpecificText,
+        BelowLastHeaderLine,
+        Count,
+        FixedLineCount,
+        PatternInclusive,
+        SpecificCharacters
     }
 }

@@ -11,6 +11,19 @@ namespace Selmerel.Transfer
         PageHeader,
         PageFooter,
         Append,
-        AppendPreceding
+        AppendPreceding,
+        Ado,
+        AdoSkipreead,
+        Container,
+        Detail,
+        Footer,
+        Header,
+        HeaderSection,
+        KeyValue,
+        PreviousLine,
+        Subregion,
+        SubregionMasterDetail,
+        Table,
+        Undefined
     }
 }

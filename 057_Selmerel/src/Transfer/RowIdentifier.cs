@@ -24,6 +24,11 @@ namespace Selmerel.Transfer
         EffectiveExpirationRange,
 
         [EnumDescription("None")]
-        None
+        None,
+        ActiveFlag,
+        ActiveYear,
+        EffectiveAndExpirationDate,
+        ExpirationDate,
+        RecordVersion
     }
 }

@@ -6,6 +6,8 @@ namespace Selmerel.Transfer
     public enum SAJobConfig
     {
         CreateWfs,
-        CreateWfsAndSchd
+        CreateWfsAndSchd,
+        CreateFlowAndProvision,
+        CreateFlowOnly
     }
 }

@@ -8,6 +8,9 @@ namespace Selmerel.Transfer
         CreateDataModel,
         CreateDataModelAndFE,
         FEAndCreateFlows,
-        None
+        None,
+        CreateFlows,
+        CreateProvision,
+        NoDatabase
     }
 }

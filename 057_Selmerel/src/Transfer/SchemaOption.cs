@@ -13,6 +13,8 @@ namespace Selmerel.Transfer
         /// <summary>
         /// This option is used to generate a record definition from source.
         /// </summary>
-        GenerateFromSource = 1
+        GenerateFromSource = 1,
+        FromFile = 2,
+        FromSource = 3
     }
 }

@@ -21,6 +21,8 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Schema is read from the embedded inline schema in file.
         /// </summary>
-        Inline
+        Inline,
+        LayoutObject,
+        XmlTemplateText
     }
 }

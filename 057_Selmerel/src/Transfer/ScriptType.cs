@@ -7,6 +7,8 @@ namespace Selmerel.Transfer
     {
         All,
         ForeignKeys,
-        Indexes
+        Indexes,
+        Constraints,
+        ForeignKey
     }
 }

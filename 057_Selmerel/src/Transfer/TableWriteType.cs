@@ -9,6 +9,7 @@ namespace Selmerel.Transfer
         Bulk,
         Array,
         Single,
-        SQLLoader
+        SQLLoader,
+        ArrayBind
     }
 }

@@ -8,6 +8,11 @@ namespace Selmerel.Transfer
     {
         CommitAtEnd,
         CommitAtEndIfNoRecordErrors,
-        CommitAtEndIfErrorLessThanSpecified
+        CommitAtEndIfErrorLessThanSpecified,
+        Commit,
+        Conditional,
+        ConditionalCommit,
+        KeepOpen,
+        OnConditionalBasis
     }
 }

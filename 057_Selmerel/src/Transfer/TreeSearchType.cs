@@ -18,6 +18,11 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Represents an output meta tree.
         /// </summary>
-        Output
+        Output,
+        ANY,
+        Default,
+        DestinationTree,
+        RootNodeOnly,
+        SourceTree
     }
 }

@@ -9,6 +9,11 @@ namespace Selmerel.Transfer
         Excel,
         Delimited,
         Database,
-        Dataprep
+        Dataprep,
+        CommaSeparatedValues,
+        DbTable,
+        ExcelXlsx,
+        File,
+        Pdf
     }
 }

@@ -7,6 +7,10 @@ namespace Selmerel.Transfer
     {
         None,
         Error,
-        Warning
+        Warning,
+        AddError,
+        AddWarning,
+        DoNotAddMessage,
+        DoNothing
     }
 }

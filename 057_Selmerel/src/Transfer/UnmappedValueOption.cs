@@ -10,6 +10,9 @@ namespace Selmerel.Transfer
         SetToOriginal,
         SetToDefault,
         Error,
-        LeaveEmpty
+        LeaveEmpty,
+        AssignValue,
+        Constant,
+        NoAssignment
     }
 }

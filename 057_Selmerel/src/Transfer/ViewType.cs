@@ -6,6 +6,10 @@ namespace Selmerel.Transfer
     public enum ViewType
     {
         ReportView,
-        LayoutView
+        LayoutView,
+        DataQuality,
+        FieldProfile,
+        RecordDetail,
+        TransferInfo
     }
 }

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Linq;
 using static Selmerel.Localization.Localizable;
 using Selmerel.UIRegression;
-using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.WindowsControls
 {
@@ -76,18 +75,18 @@ namespace Selmerel.WindowsControls
         public static void LogDragDrop(string toolboxItem, string flowToolBoxParent)
         {
             // The toolbox item and its parent are both identified by accessibility id.
-            SetEventLog(toolboxItem, LocalizeControlActionCommand.CommandConstantAddToolboxItemToCanvas, LocalizableControls.ControlIdentifierTypeAccessibilityId, "", flowToolBoxParent, LocalizableControls.ControlIdentifierTypeAccessibilityId);
+            SetEventLog(toolboxItem, LocalizeControlActionCommand.CommandConstantAddToolboxItemToCanvas, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeAccessibilityId, "", flowToolBoxParent, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeAccessibilityId);
         }
 
         public static void LogDoubleClick(string canvasObjectName, string parentName)
         {
             // The canvas object is found by accessibility id and its parent by name id.
-            SetEventLog(canvasObjectName, LocalizeControlActionCommand.CommandConstantDoubleClickCanvasObject, LocalizableControls.ControlIdentifierTypeAccessibilityId, "", parentName, LocalizableControls.ControlIdentifierTypeNameId);
+            SetEventLog(canvasObjectName, LocalizeControlActionCommand.CommandConstantDoubleClickCanvasObject, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeAccessibilityId, "", parentName, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeNameId);
         }
 
         public static void LogMap(string fromToObjectPath, string parentName)
         {
-            SetEventLog(fromToObjectPath, LocalizeControlActionCommand.CommandConstantAddDataflowMap, LocalizableControls.ControlIdentifierTypeAccessibilityId, "", parentName, LocalizableControls.ControlIdentifierTypeNameId);
+            SetEventLog(fromToObjectPath, LocalizeControlActionCommand.CommandConstantAddDataflowMap, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeAccessibilityId, "", parentName, Selmerel.Localization.Localizable.Controls.ControlIdentifierTypeNameId);
         }
 
         public class ParentIdentifier

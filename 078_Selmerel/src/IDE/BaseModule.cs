@@ -163,7 +163,7 @@ namespace Selmerel.IDE
         public void AddDocumentWindowTypes()
         {
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowProfileWPF),
-                new[] { FileType.Profile }, "Profile", "LogFile"));
+                new[] { FileType.profile }, "Profile", "LogFile"));
 
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataFormatsWPF)));
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowSequencesWPF)));
@@ -171,7 +171,7 @@ namespace Selmerel.IDE
 
 			// Hidden template: profile documents open from files, yet the template is not offered
 			// for new documents.
-			DocumentTemplates.Add("Profile", typeof(DocumentWindowProfileWPF), FileType.Profile, DocumentTemplateFlags.Hidden,
+			DocumentTemplates.Add("Profile", typeof(DocumentWindowProfileWPF), FileType.profile, DocumentTemplateFlags.Hidden,
                 "Profile16");
 
             DocumentTemplates.Add("Formats", typeof(DocumentWindowDataFormatsWPF));

@@ -14,8 +14,6 @@ using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI.Common;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using Msg = Selmerel.Localization.Localizable.Messages;
-using Cm = Selmerel.Localization.Localizable.Commands;
 using System.Collections.ObjectModel;
 
 namespace Selmerel.QueryEditor
@@ -209,7 +207,7 @@ namespace Selmerel.QueryEditor
 			{
 				// EmptyTextBlock is only visible while SearchItems is empty, so the message set
 				// here shows exactly in this case.
-				EmptyTextBlock.Text = Msg.AdvancedSearchNoResultsFound.Text;
+				EmptyTextBlock.Text = Localizable.Messages.AdvancedSearchNoResultsFound.Text;
 				return;
 			}
 

@@ -8,7 +8,6 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 
-using MCM = Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.QueryEditor;
 

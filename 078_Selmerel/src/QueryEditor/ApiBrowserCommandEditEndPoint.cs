@@ -4,8 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor {
 	
@@ -20,9 +18,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "EditEndPoint";
 
-			Descriptor = Command.EditRestRequest;
+			Descriptor = Localizable.Commands.EditRestRequest;
 
-			ImageSource btnImage = IconManager.GetImage(Image.Edit);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.Edit);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

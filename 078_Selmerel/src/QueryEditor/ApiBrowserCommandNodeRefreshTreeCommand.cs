@@ -3,8 +3,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor {
 	
@@ -19,9 +17,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "RefreshBrowserTree";
 
-			Descriptor = Command.ApiBrowserCommandRefreshBrowserTree;
+			Descriptor = Localizable.Commands.ApiBrowserCommandRefreshBrowserTree;
 
-			System.Windows.Media.ImageSource btnImage = IconManager.GetImage(Image.Refresh16);
+			System.Windows.Media.ImageSource btnImage = IconManager.GetImage(Localizable.Images.Refresh16);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

@@ -4,8 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor {
 	
@@ -20,9 +18,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "OpenRestApiConnection";
 
-			Descriptor = Command.ApiBrowserCommandOpenRestApiConnection;
+			Descriptor = Localizable.Commands.ApiBrowserCommandOpenRestApiConnection;
 
-			ImageSource btnImage = IconManager.GetImage(Image.RestConnection);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.RestConnection);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

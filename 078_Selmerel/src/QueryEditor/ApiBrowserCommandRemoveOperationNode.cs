@@ -6,9 +6,6 @@ using Selmerel.WindowsControls;
 using System.Windows;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
-using String = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.QueryEditor {
 	
@@ -23,9 +20,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "RemoveApiOperationNode";
 
-			Descriptor = Command.ApiBrowserCommandRemoveOperation;
+			Descriptor = Localizable.Commands.ApiBrowserCommandRemoveOperation;
 
-			ImageSource btnImage = IconManager.GetImage(Image.Remove16);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.Remove16);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}
@@ -49,7 +46,7 @@ namespace Selmerel.QueryEditor {
 
 		protected override void Perform()
 		{
-			MessageBoxResult YesNoResult = InfoBoxWPF.ShowYesNo(String.AreYoutSureYouWantRemove);
+			MessageBoxResult YesNoResult = InfoBoxWPF.ShowYesNo(Localizable.Strings.AreYoutSureYouWantRemove);
 
 			// Any answer except Yes, including closing the box, leaves the node in place.
 			if (YesNoResult != MessageBoxResult.Yes)

@@ -4,8 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor {
 	
@@ -20,9 +18,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "SaveChangesIntoCapi";
 
-			Descriptor = Command.SaveChangeIntoCAPI;
+			Descriptor = Localizable.Commands.SaveChangeIntoCAPI;
 
-			ImageSource btnImage = IconManager.GetImage(Image.SaveCapi);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.SaveCapi);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

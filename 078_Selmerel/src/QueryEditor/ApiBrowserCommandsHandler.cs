@@ -9,8 +9,6 @@ using Selmerel.WindowsControls.RestApi;
 using System;
 using System.IO;
 using System.Windows;
-using Localizable = Selmerel.Localization.Localizable.Strings;
-using AsterMessages = Selmerel.Localization.Localizable.Messages;
 
 namespace Selmerel.QueryEditor {
 	/// <summary>
@@ -74,7 +72,7 @@ namespace Selmerel.QueryEditor {
 		{
 			if (!found)
 			{
-				InfoBoxWPF.ShowValidation(string.Format(AsterMessages.CannotFindRestConnection.Text, apiSet.ApiSharedConnection, apiSet.Fullpath));
+				InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages.CannotFindRestConnection.Text, apiSet.ApiSharedConnection, apiSet.Fullpath));
 			}
 		}
 
@@ -135,7 +133,7 @@ namespace Selmerel.QueryEditor {
 			}
 			else
 			{
-				InfoBoxWPF.ShowValidation(AsterMessages.BaseUrlIsEmpty.Text);
+				InfoBoxWPF.ShowValidation(Localizable.Messages.BaseUrlIsEmpty.Text);
 			}
 		}
 

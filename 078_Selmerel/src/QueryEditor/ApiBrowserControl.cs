@@ -91,7 +91,7 @@ namespace Selmerel.QueryEditor
 
         public bool IsCapiFile(string path)
         {
-            return string.Compare(FilePath.GetExtension(path), FileTypes.Capi.GetExtention(), true) == 0;
+            return string.Compare(FilePath.GetExtension(path), FileTypes.capi.GetExtention(), true) == 0;
         }
 
         public bool IsRemoveTreeCommandApplicable => navigationBar1.SelectedPane != null;

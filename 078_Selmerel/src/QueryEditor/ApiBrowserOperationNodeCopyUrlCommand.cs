@@ -5,8 +5,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System.Windows;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor {
 	
@@ -22,9 +20,9 @@ namespace Selmerel.QueryEditor {
 		{
 			Name = "CopyResourcePathOperationNode";
 
-			Descriptor = Command.ApiBrowserCommandCopyOperationUrl;
+			Descriptor = Localizable.Commands.ApiBrowserCommandCopyOperationUrl;
 
-			ImageSource btnImage = IconManager.GetImage(Image.Copy16);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.Copy16);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

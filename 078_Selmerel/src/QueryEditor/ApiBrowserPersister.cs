@@ -11,7 +11,6 @@ using Selmerel.WindowsControls;
 using System.Linq;
 using System.Windows;
 
-using LocalizationStrings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.QueryEditor
 {

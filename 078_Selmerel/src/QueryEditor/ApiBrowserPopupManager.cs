@@ -16,7 +16,6 @@ using Selmerel.DataTransfer.REST;
 
 using Selmerel.QueryEditor.Api_Browser;
 
-using LocalizationStrings = Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.QueryEditor
 {

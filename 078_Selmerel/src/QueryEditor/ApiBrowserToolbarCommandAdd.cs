@@ -4,8 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor
 {
@@ -21,9 +19,9 @@ namespace Selmerel.QueryEditor
 		{
 			Name = "Add";
 
-			Descriptor = Command.ApiBrowserCommandAdd;
+			Descriptor = Localizable.Commands.ApiBrowserCommandAdd;
 
-			ImageSource btnImage = IconManager.GetImage(Image.AddReq);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.AddReq);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

@@ -4,8 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor
 {
@@ -20,9 +18,9 @@ namespace Selmerel.QueryEditor
 		{
 			Name = "AddRequest";
 
-			Descriptor = Command.ApiBrowserCommandAddRequest;
+			Descriptor = Localizable.Commands.ApiBrowserCommandAddRequest;
 
-			ImageSource btnImage = IconManager.GetImage(Image.AddReq);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.AddReq);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

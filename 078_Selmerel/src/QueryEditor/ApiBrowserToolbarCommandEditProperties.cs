@@ -2,8 +2,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.IDE;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor
 {
@@ -18,9 +16,9 @@ namespace Selmerel.QueryEditor
 		{
 			// No Name or MenuImage is set here, so this command is left at the base defaults for
 			// both.
-			Descriptor = Command.ApiBrowserCommandProperties;
+			Descriptor = Localizable.Commands.ApiBrowserCommandProperties;
 
-			ToolbarImage = IconManager.GetImage(Image.EditProp);
+			ToolbarImage = IconManager.GetImage(Localizable.Images.EditProp);
 		}
 
 		#endregion

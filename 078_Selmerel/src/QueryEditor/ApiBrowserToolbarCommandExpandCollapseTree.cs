@@ -4,8 +4,6 @@ using Selmerel.ServerManager;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor
 {
@@ -27,9 +25,9 @@ namespace Selmerel.QueryEditor
 		{
 			Name = "ExpandCollapseTree";
 
-			Descriptor = Command.DeploymentBrowserCommandExpandTree;
+			Descriptor = Localizable.Commands.DeploymentBrowserCommandExpandTree;
 
-			ImageSource btnImage = IconManager.GetImage(Image.ExpandNode);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.ExpandNode);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 

@@ -5,8 +5,6 @@ using Selmerel.WindowsControls;
 using Selmerel.IDE;
 using Selmerel.Transfer.UiSupport;
 
-using Image = Selmerel.Localization.Localizable.Images;
-using Command = Selmerel.Localization.Localizable.Commands;
 
 namespace Selmerel.QueryEditor
 {
@@ -46,9 +44,9 @@ namespace Selmerel.QueryEditor
 		{
 			Name = "RemoveApiTree";
 
-			Descriptor = Command.ApiBrowserCommandRemoveTree;
+			Descriptor = Localizable.Commands.ApiBrowserCommandRemoveTree;
 
-			ImageSource btnImage = IconManager.GetImage(Image.ApiRemove);
+			ImageSource btnImage = IconManager.GetImage(Localizable.Images.ApiRemove);
 			MenuImage = btnImage;
 			ToolbarImage = btnImage;
 		}

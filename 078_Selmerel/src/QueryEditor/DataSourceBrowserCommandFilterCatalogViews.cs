@@ -53,8 +53,8 @@ internal class DataSourceBrowserCommandFilterCatalogViews : DbBrowserCommandBase
         // ByProject and any other view fall through to the filter icon.
         ImageSource image = View switch
         {
-            DataSourceBrowserResourceCatalogTreeView.ByArtifactType => IconManager.GetImage(Localizable.Images.Catalog),
-            DataSourceBrowserResourceCatalogTreeView.ByNamespace => IconManager.GetImage(Localizable.Images.Catalog),
+            DataSourceBrowserResourceCatalogTreeView.ArtifactType => IconManager.GetImage(Localizable.Images.Catalog),
+            DataSourceBrowserResourceCatalogTreeView.ArtifactNamespace => IconManager.GetImage(Localizable.Images.Catalog),
             _ => IconManager.GetImage(Localizable.Images.FilterIcon)
         };
 
@@ -66,9 +66,9 @@ internal class DataSourceBrowserCommandFilterCatalogViews : DbBrowserCommandBase
     {
         return view switch
         {
-            DataSourceBrowserResourceCatalogTreeView.ByArtifactType => Localizable.Commands.DataSourceBrowserCommandFilterCatalogArtifactTypeView,
-            DataSourceBrowserResourceCatalogTreeView.ByNamespace => Localizable.Commands.DataSourceBrowserCommandFilterCatalogNamespaceView,
-            DataSourceBrowserResourceCatalogTreeView.ByProject => Localizable.Commands.DataSourceBrowserCommandFilterProjectCatalogView,
+            DataSourceBrowserResourceCatalogTreeView.ArtifactType => Localizable.Commands.DataSourceBrowserCommandFilterCatalogArtifactTypeView,
+            DataSourceBrowserResourceCatalogTreeView.ArtifactNamespace => Localizable.Commands.DataSourceBrowserCommandFilterCatalogNamespaceView,
+            DataSourceBrowserResourceCatalogTreeView.ProjectCatalog => Localizable.Commands.DataSourceBrowserCommandFilterProjectCatalogView,
             _ => Localizable.Commands.DataSourceBrowserCommandFilterCatalogViews
         };
     }

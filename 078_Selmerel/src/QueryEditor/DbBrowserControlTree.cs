@@ -565,9 +565,9 @@ namespace Selmerel.QueryEditor
 			string name = dbInfo.Database;
 			// The DbInfo property is used here, not the dbInfo parameter. It resolves from
 			// SelectedNode and falls back to TreeDbInfo.
-			if (DbInfo.DataProvider == DataProviderType.Odbc)
+			if (DbInfo.DataProvider == DataProviderType.ODBC)
 			{
-				if (DbInfo.OdbcConnectionInfoType == OdbcConnectionInfoType.Dsn)
+				if (DbInfo.OdbcConnectionInfoType == OdbcConnectionInfoType.DSN)
 				{
 					// A DSN connection has no database name to show, so the driver's provider name
 					// is opened and read instead.

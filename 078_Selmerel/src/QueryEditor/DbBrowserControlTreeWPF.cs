@@ -544,7 +544,7 @@ namespace Selmerel.QueryEditor
             var text = dbInfo.Database;
             // Uses the DbInfo property, the selected node's info or else TreeDbInfo, not the
             // dbInfo parameter; the CLOUDSOURCE branch uses the parameter.
-            if (DbInfo.DataProvider == DataProviderType.OracleOCI)
+            if (DbInfo.DataProvider == DataProviderType.OracleOci)
             {
                 if (DbInfo.OdbcConnectionInfoType == OdbcConnectionInfoType.UdlString)
                 {
@@ -561,7 +561,7 @@ namespace Selmerel.QueryEditor
                 if (!string.IsNullOrEmpty(DbInfo.NetService))
                     text = DbInfo.NetService;
             }
-            else if (dbInfo.DataProvider is DataProviderType.OleDb or DataProviderType.NetODBC or DataProviderType.NetDataAccess)
+            else if (dbInfo.DataProvider is DataProviderType.Oledb or DataProviderType.NetODBC or DataProviderType.NetDataAccess)
             {
                 text = EnumProcessor.GetDescription(typeof(DataProviderType), dbInfo.DataProvider);
             }

@@ -49,7 +49,7 @@ namespace Selmerel.QueryEditor
             var fileTargetOptions = new ExportDataTargetOptions
             {
                 Directory = new FilePath(directory, isDirectory: true),
-                FileType = fileType == FileType.DelimitedFiles ? OutputFileType.Delimited : OutputFileType.Excel
+                FileType = fileType == FileType.Delimited ? OutputFileType.Delimited : OutputFileType.Excel
             };
             var context = new ExportDataToFilesContext(DbInfo)
             {

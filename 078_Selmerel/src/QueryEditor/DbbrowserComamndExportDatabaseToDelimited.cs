@@ -20,6 +20,6 @@ namespace Selmerel.QueryEditor
             base.PopupEnabled && JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed(
                 "DelimitedDest");
         
-        protected override FileType FileTypes => FileType.DelimitedFiles;
+        protected override FileType FileTypes => FileType.Delimited;
     }
 }

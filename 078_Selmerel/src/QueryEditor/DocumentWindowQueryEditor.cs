@@ -42,7 +42,7 @@ namespace Selmerel.QueryEditor
 			ExecutionControl.Controller.CommandEditorDbInfoChanged += Controller_CommandEditorDbInfoChanged;
 			CurrentMode = "QueryEditor";
 
-			FileTypes = FileTypes.TextFiles | FileTypes.SqlFiles;
+			FileTypes = FileTypes.Txt | FileTypes.Sql;
 			FileType = Localizable.DocDesc.SqlFile.DocWinStr;
 			_Editor = Editor;
 			

@@ -228,7 +228,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var filePath = GetFilePathUI.GetFilePath(this, FileTypes.XSD);
+                var filePath = GetFilePathUI.GetFilePath(this, FileTypes.Xsd);
 
                 if (string.IsNullOrEmpty(filePath))
                 {
@@ -349,7 +349,7 @@ namespace Selmerel.QueryEditor
             var fileName = Selmerel.Core.FilePath.GetFileNameWithoutExtension(FilePath);
             fileName += ".xsd";
 
-            fileName = GetFilePathUI.GetFilePath(this, FileTypes.XSD, FileUsage.Any, fileName);
+            fileName = GetFilePathUI.GetFilePath(this, FileTypes.Xsd, FileUsage.Any, fileName);
             if (string.IsNullOrEmpty(fileName))
                 return;
 

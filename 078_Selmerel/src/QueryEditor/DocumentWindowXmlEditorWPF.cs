@@ -178,7 +178,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var filePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.XmlSchema);
+                var filePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd);
 
                 if (string.IsNullOrEmpty(filePath))
                 {
@@ -291,7 +291,7 @@ namespace Selmerel.QueryEditor
             var fileName = Selmerel.Core.FilePath.GetFileNameWithoutExtension(FilePath);
             fileName += ".xsd";
 
-            fileName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.XmlSchema, FileUsage.Export, fileName);
+            fileName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd, FileUsage.Export, fileName);
 
             if (string.IsNullOrEmpty(fileName))
             {

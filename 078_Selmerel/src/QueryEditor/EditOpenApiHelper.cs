@@ -142,7 +142,7 @@ namespace Selmerel.QueryEditor
         /// </summary>
         private static BaseLayout GetRequestBody (MetaObject reqMeta,RestMethod restMethod)
         {
-            if(reqMeta == null && restMethod!=RestMethod.GET)
+            if(reqMeta == null && restMethod!=RestMethod.Get)
                 reqMeta = RestApiLayoutHelper.CreateRestMetaPlaceHolder ("Body");
             
             if (reqMeta != null)

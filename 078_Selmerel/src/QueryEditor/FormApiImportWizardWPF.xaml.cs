@@ -9,7 +9,6 @@ using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor.Api_Browser;
 using Selmerel.WindowsControls;
-using Strings = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.QueryEditor
 {
@@ -144,7 +143,7 @@ namespace Selmerel.QueryEditor
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            Title = Strings.FormApiImportWizard_Title;
+            Title = Selmerel.Localization.Localizable.Controls.FormApiImportWizard_Title;
         }
     }
 }

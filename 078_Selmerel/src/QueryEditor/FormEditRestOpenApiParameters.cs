@@ -323,7 +323,7 @@ namespace Selmerel.QueryEditor
                 }
 
                 if (this.OpenApiSetting.RestOperation.RestParameterPropertiesList[i].ParameterType ==
-                    RestParameterLocationType.Unknown)
+                    RestParameterLocationType.Undefined)
                 {
                     this.OpenApiSetting.RestOperation.RestParameterPropertiesList[i].ParameterType = RestParameterLocationType.Query;
                 }
@@ -380,7 +380,7 @@ namespace Selmerel.QueryEditor
             var result = new List<string>();
             // Path and Unknown are filtered from the location choices, so a user-added row cannot
             // be made a path parameter.
-            result.AddRange(EnumProcessor.GetNamesWithFilter(typeof(RestParameterLocationType), RestParameterLocationType.Path | RestParameterLocationType.Unknown));
+            result.AddRange(EnumProcessor.GetNamesWithFilter(typeof(RestParameterLocationType), RestParameterLocationType.Path | RestParameterLocationType.Undefined));
             return result;
         }
 

@@ -102,7 +102,7 @@ namespace Selmerel.QueryEditor
         private async Task DisableFeatureForFolderItemsAsync()
         {
             var filePaths = GetFilePaths(CurrentItem)
-                .Where(filePath => filePath.GetFileType() != FileType.Folder)
+                .Where(filePath => filePath.GetFileType() != FileType.Directory)
                 .ToList();
 
             // All files are handled at once. If any of them fails, WhenAll rethrows and

@@ -9,7 +9,7 @@ namespace Selmerel.QueryEditor
     {
         public SqlCommandEditorAccess()
         {
-            ProviderType = DataProviderType.Access;
+            ProviderType = DataProviderType.MSAccess;
         }
     }
 }

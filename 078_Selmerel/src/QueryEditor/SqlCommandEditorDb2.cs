@@ -9,7 +9,7 @@ namespace Selmerel.QueryEditor
     {
         public SqlCommandEditorDb2()
         {
-            ProviderType = DataProviderType.Db2;
+            ProviderType = DataProviderType.DB2;
         }
     }
 }

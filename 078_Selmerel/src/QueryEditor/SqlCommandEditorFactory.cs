@@ -16,11 +16,11 @@ namespace Selmerel.QueryEditor
 
             switch (providerType)
             {
-                case DataProviderType.Access:
+                case DataProviderType.MSAccess:
                     editor = new SqlCommandEditorAccess();
                     break;
 
-                case DataProviderType.Db2:
+                case DataProviderType.DB2:
                     editor = new SqlCommandEditorDb2();
                     break;
 
@@ -28,7 +28,7 @@ namespace Selmerel.QueryEditor
                     editor = new SqlCommandEditorOracle();
                     break;
 
-                case DataProviderType.MsSqlServer:
+                case DataProviderType.SqlServer:
                     editor = new SqlCommandEditorSqlServer();
                     break;
 

@@ -9,7 +9,7 @@ namespace Selmerel.QueryEditor
     {
         public SqlCommandEditorSqlServer()
         {
-            this.ProviderType = DataProviderType.MsSqlServer;
+            this.ProviderType = DataProviderType.SqlServer;
         }
     }
 }

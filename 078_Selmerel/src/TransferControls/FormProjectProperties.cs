@@ -7,7 +7,6 @@ using Selmerel.WindowsControls;
 using Selmerel.Versioning;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
-using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls
 {
@@ -106,13 +105,13 @@ namespace Selmerel.TransferControls
 		{
 			base.LocalizeStrings();
 
-			label1.Text = LocalizedControls.FormProjectProperties_label1_Text;
-			fileTextBoxWithButtonControlRegressionDataDir.Description = LocalizedControls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_Description;
-			fileTextBoxWithButtonControlRegressionDataDir.DirectoryDefaultTag = LocalizedControls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_DirectoryDefaultTag;
-			fileTextBoxWithButtonControlRegressionDataDir.FilePathLabelText = LocalizedControls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_FilePathLabelText;
-			buttonReset.Text = LocalizedControls.FormProjectProperties_buttonReset_Text;
+			label1.Text = Localizable.Controls.FormProjectProperties_label1_Text;
+			fileTextBoxWithButtonControlRegressionDataDir.Description = Localizable.Controls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_Description;
+			fileTextBoxWithButtonControlRegressionDataDir.DirectoryDefaultTag = Localizable.Controls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_DirectoryDefaultTag;
+			fileTextBoxWithButtonControlRegressionDataDir.FilePathLabelText = Localizable.Controls.FormProjectProperties_fileTextBoxWithButtonControlRegressionDataDir_FilePathLabelText;
+			buttonReset.Text = Localizable.Controls.FormProjectProperties_buttonReset_Text;
 
-			Text = LocalizedControls.FormProjectProperties_Text;
+			Text = Localizable.Controls.FormProjectProperties_Text;
 		}
 
 		#region Windows Form Designer generated code

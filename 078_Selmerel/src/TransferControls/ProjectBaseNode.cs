@@ -378,7 +378,7 @@ namespace Selmerel.TransferControls
                         break;
 
                     case FileTypes.None:
-                    case FileTypes.Text:
+                    case FileTypes.Txt:
                     case FileTypes.Excel:
                     case FileTypes.Xml:
                     case FileTypes.Report:
@@ -397,7 +397,7 @@ namespace Selmerel.TransferControls
                     case FileTypes.ApiDefinition:
                     case FileTypes.Certificate:
                     case FileTypes.Script:
-                    case FileTypes.Config:
+                    case FileTypes.Cfg:
                     case FileTypes.Template:
                     case FileTypes.Archive:
                     case FileTypes.Other:

@@ -34,7 +34,7 @@ namespace Selmerel.TransferControls
 			var dbInfo = GetDbInfo("CreateTables");
 			if (dbInfo == null)
 				return;
-			var logFilePath = GetFileToWrite(Localizable.Strings.LogFilePath, FileType.Log, "CreateTableLogFilePath");
+			var logFilePath = GetFileToWrite(Localizable.Strings.LogFilePath, FileType.LOG, "CreateTableLogFilePath");
 			if (string.IsNullOrWhiteSpace(logFilePath))
 				return;
 

@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
                 ComparisonType = ForwardEngineeringComparisonType.LiveComparison,
                 ForwardEngineerTargetOptions = new ForwardEngineerTargetOptions
                 {
-                    Action = ForwardEngineerAction.ApplyDdlToDatabase,
+                    Action = ForwardEngineerAction.ApplyToDatabase,
                     TargetConnectionName = dataModel?.DbInfo?.Database
                 }
             };

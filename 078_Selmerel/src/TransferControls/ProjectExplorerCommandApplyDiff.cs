@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
                     {
                         // A null second argument is passed; the base class decides what that means
                         // for the comparison.
-                        ForwardEngineerModel(filePath, null, ForwardEngineerAction.ApplyDdlToDatabase);
+                        ForwardEngineerModel(filePath, null, ForwardEngineerAction.ApplyToDatabase);
                     });
 
                 InfoBoxWPF.ShowMessage(Localizable.Messages.JobCompletedSuccessfully.Text);

@@ -57,7 +57,7 @@ namespace Selmerel.TransferControls
         private bool IsRmdSupportedFileType()
         {
             var fileType = GetRelativePath(File).GetFileType();
-            return fileType is FileType.PDF or FileType.Excel or FileType.Flatfile or FileType.EDI or FileType.Json or FileType.EdiFileHeaderContent or FileType.Word or FileType.Rtf or FileType.Image or FileType.TemplatePdf;
+            return fileType is FileType.Pdf or FileType.Excel or FileType.Flatfile or FileType.Edi or FileType.Json or FileType.EdiFileHeaderContent or FileType.Word or FileType.Rtf or FileType.Image or FileType.TemplatePdf;
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Selmerel.TransferControls
             AddImage(list, FileType.HttpConfig, Localizable.Images.ConfigFile);
             AddImage(list, FileType.Scheduler, Localizable.Images.Task16);
             AddImage(list, FileType.ReverseEngineering, Localizable.Images.ReverseEngineer);
-            AddImage(list, FileType.Api, Localizable.Images.ApiIcon2);
+            AddImage(list, FileType.API, Localizable.Images.ApiIcon2);
             AddImage(list, FileType.DependencyConfiguration, Localizable.Images.DepConfig2);
             AddImage(list, FileType.Dataprep, Localizable.Images.DataPrep);
             AddImage(list, FileType.Dashboard, Localizable.Images.VisualizationDashboard);
@@ -157,7 +157,7 @@ namespace Selmerel.TransferControls
             AddVcIcon(VcActionType.Add, IconManager.GetImage(Localizable.Images.ItemAdd16));
             AddVcIcon(VcActionType.CheckOut, IconManager.GetImage(Localizable.Images.ItemCheckedOut16));
             AddVcIcon(VcActionType.CheckIn, IconManager.GetImage(Localizable.Images.ItemCheckedIn16));
-            AddVcIcon(VcActionType.Moved, IconManager.GetImage(Localizable.Images.MoveItem12));
+            AddVcIcon(VcActionType.Move, IconManager.GetImage(Localizable.Images.MoveItem12));
             AddVcIcon(VcActionType.CheckedOutToOtherUser, IconManager.GetImage(Localizable.Images.ItemCheckedOutByOther16));
             NotFoundInFileSystemIcon = IconManager.GetImage(Localizable.Images.Warning12);
 
@@ -264,8 +264,8 @@ namespace Selmerel.TransferControls
             if (action.HasFlag(VcActionType.Add))
                 return VcActionType.Add;
 
-            if (action.HasFlag(VcActionType.Moved))
-                return VcActionType.Moved;
+            if (action.HasFlag(VcActionType.Move))
+                return VcActionType.Move;
 
             if (action.HasFlag(VcActionType.CheckOut))
                 return VcActionType.CheckOut;

@@ -67,7 +67,7 @@ namespace Selmerel.TransferControls
                 case FileType.Scheduler:
                     description = Localizable.Messages.SchedulerDescription.Text;
                     break;
-                case FileType.Api:
+                case FileType.API:
                     description = Localizable.Messages.APIDescription.Text;
                     break;
                 case FileType.Dashboard:

@@ -458,7 +458,7 @@ namespace Selmerel.TransferControls
                     case FileType.Tsql:
                     case FileType.Tss:
                     case FileType.Word:
-                    case FileType.XML:
+                    case FileType.Xml:
                     case FileType.Xslt:
                     case FileType.Yaml:
                         break;
@@ -545,7 +545,7 @@ namespace Selmerel.TransferControls
                     case FileType.Tsql:
                     case FileType.Tss:
                     case FileType.Word:
-                    case FileType.XML:
+                    case FileType.Xml:
                     case FileType.Xslt:
                     case FileType.Yaml:
                         break;

@@ -58,7 +58,7 @@ namespace Selmerel.DataTransfer.Wizards
             resultPathTextBoxControl.FileUsage = FileUsage.DataFlow;
             resultPathTextBoxControl.IsDirectory = false;
             resultPathTextBoxControl.OverrideLocalRestriction = false;
-            resultPathTextBoxControl.PriorityFileType = FileType.CSV;
+            resultPathTextBoxControl.PriorityFileType = FileType.Csv;
             resultPathTextBoxControl.SuspendFocusBasedNotification = false;
             resultPathTextBoxControl.FilePathChanged += ResultPathTextBoxControlOnFilePathChanged;
             Unloaded += DetectPrimaryKeyOptionsControlWPF_Unloaded;

@@ -214,6 +214,12 @@ namespace Selmerel.DataTransfer.Wizards
         {
             Show();
         }
+
+        bool IEditor.Back() => BackAsync().GetAwaiter().GetResult();
+
+        bool IEditor.Next() => NextAsync().GetAwaiter().GetResult();
+
+        int IEditor.GoToIndex(int index) => GoToIndexAsync(index).GetAwaiter().GetResult();
     }
 
     [PageProperties(Title = "Database Connection", Tooltip = "Specify your database. Enter the database connection details and credentials for the database you want to use. Or, you can use an existing data source by selecting it from the Data Source dropdown.", ImageName = "DatabaseConnectionPage")]
@@ -225,7 +231,7 @@ namespace Selmerel.DataTransfer.Wizards
     }
 
     [PageProperties(Title = "Email Connection Properties", Tooltip = "", ImageName = "EmailConnectionPage", Width = 900)]
-    public class WizardPageDataflowEmailConnection : WizardPageWebConnectInfo
+    public class WizardPageDataflowEmailConnection : WizardPageFlowBaseWPF
     {
         protected override Type EditorControlType => typeof(SharedEmailConnectionEditorControl);
 

@@ -128,10 +128,10 @@ public class CreateDataSyncJob : OKCancelDialogForm
             case DbBatchDestinationType.Database:
                 AssignDestinationDbTypes();
                 break;
-            case DbBatchDestinationType.ExcelWorksheet:
+            case DbBatchDestinationType.Excel:
                 radioButtonExcelWorksheetDestination.Checked = true;
                 break;
-            case DbBatchDestinationType.DelimitedFile:
+            case DbBatchDestinationType.Delimited:
                 radioButtonDelimitedFileDestination.Checked = true;
                 break;
         }
@@ -155,10 +155,10 @@ public class CreateDataSyncJob : OKCancelDialogForm
             case DataProviderType.Oracle:
                 radioButtonOracleDestination.Checked = true;
                 break;
-            case DataProviderType.IBMDB2:
+            case DataProviderType.DB2IBM:
                 radioButtonIBMDB2Destination.Checked = true;
                 break;
-            case DataProviderType.Access:
+            case DataProviderType.MSAccess:
                 radioButtonAccessDestination.Checked = true;
                 break;
             case DataProviderType.Sybase:
@@ -184,10 +184,10 @@ public class CreateDataSyncJob : OKCancelDialogForm
             case DataProviderType.Oracle:
                 radioButtonOracle.Checked = true;
                 break;
-            case DataProviderType.IBMDB2:
+            case DataProviderType.DB2IBM:
                 radioButtonIBMDB2.Checked = true;
                 break;
-            case DataProviderType.Access:
+            case DataProviderType.MSAccess:
                 radioButtonAccess.Checked = true;
                 break;
             case DataProviderType.Sybase:
@@ -589,14 +589,14 @@ public class CreateDataSyncJob : OKCancelDialogForm
     /// </summary>
     private void HandleUserSelectedSOurceType()
     {
-        if (radioButtonIBMDB2.Checked) SourceDbDataProviderType = DataProviderType.IBMDB2;
+        if (radioButtonIBMDB2.Checked) SourceDbDataProviderType = DataProviderType.DB2IBM;
         else if (radioButtonMySQL.Checked) SourceDbDataProviderType = DataProviderType.MySql;
         else if (radioButtonODBC.Checked) SourceDbDataProviderType = DataProviderType.ODBC;
         else if (radioButtonOracle.Checked) SourceDbDataProviderType = DataProviderType.Oracle;
         else if (radioButtonSQLServer.Checked) SourceDbDataProviderType = DataProviderType.SqlServer;
         else if (radioButtonSybase.Checked) SourceDbDataProviderType = DataProviderType.Sybase;
         else if (radioButtonSalesforce.Checked) SourceDbDataProviderType = DataProviderType.Salesforce;
-        else if (radioButtonAccess.Checked) SourceDbDataProviderType = DataProviderType.Access;
+        else if (radioButtonAccess.Checked) SourceDbDataProviderType = DataProviderType.MSAccess;
 
         // Saved on every change, so the stored default follows the user even if the dialog is
         // cancelled.
@@ -612,7 +612,7 @@ public class CreateDataSyncJob : OKCancelDialogForm
     {
         if (radioButtonIBMDB2Destination.Checked)
         {
-            DestinationDbDataProviderType = DataProviderType.IBMDB2;
+            DestinationDbDataProviderType = DataProviderType.DB2IBM;
             // Each database branch sets both values, so the pair always describes the same button.
             DestinationRecordType = DbBatchDestinationType.Database;
         }
@@ -638,17 +638,17 @@ public class CreateDataSyncJob : OKCancelDialogForm
         }
         else if (radioButtonAccessDestination.Checked)
         {
-            DestinationDbDataProviderType = DataProviderType.Access;
+            DestinationDbDataProviderType = DataProviderType.MSAccess;
             DestinationRecordType = DbBatchDestinationType.Database;
         }
         else if (radioButtonExcelWorksheetDestination.Checked)
         {
             // The database provider is left as it was on purpose so it can be restored later.
-            DestinationRecordType = DbBatchDestinationType.ExcelWorksheet;
+            DestinationRecordType = DbBatchDestinationType.Excel;
         }
         else if (radioButtonDelimitedFileDestination.Checked)
         {
-            DestinationRecordType = DbBatchDestinationType.DelimitedFile;
+            DestinationRecordType = DbBatchDestinationType.Delimited;
         }
 
         // The database provider is saved even when a worksheet or file is picked. Those branches

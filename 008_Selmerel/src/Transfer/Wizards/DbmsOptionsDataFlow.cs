@@ -374,7 +374,7 @@ namespace Selmerel.Transfer.Wizards
                 SetTransactionOptionsState();
                 // A radio is checked only when it is enabled. With transactions off, neither
                 // commit choice appears selected, while the stored action stays as it is.
-                radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.AtTheEnd;
+                radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
                 radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.Conditional;
             }
         }
@@ -506,7 +506,7 @@ namespace Selmerel.Transfer.Wizards
             }
             else
             {
-                Options.TransactionCommitAction = TransactionCommitAction.AtTheEnd;
+                Options.TransactionCommitAction = TransactionCommitAction.CommitAtEnd;
             }
         }
 
@@ -521,7 +521,7 @@ namespace Selmerel.Transfer.Wizards
             }
             else
             {
-                Options.TransactionCommitAction = TransactionCommitAction.AtTheEnd;
+                Options.TransactionCommitAction = TransactionCommitAction.CommitAtEnd;
             }
         }
 
@@ -533,7 +533,7 @@ namespace Selmerel.Transfer.Wizards
             // Setting Checked here raises the radio handlers, which act because _Refreshing is
             // false. Turning transactions off clears the conditional radio, and its handler then
             // stores AtTheEnd, so a Conditional choice does not survive an off/on toggle.
-            radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.AtTheEnd;
+            radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
             radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.Conditional;
         }
 

@@ -244,7 +244,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonExcelWorksheetSource.Checked)
             {
-                _SourceType = RecordType.ExcelWorkSheet;
+                _SourceType = RecordType.ExcelSheet;
                 DisableSourceDatabase();
             }
         }
@@ -355,7 +355,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonQuickBooksSource.Checked)
             {
-                _SourceType = RecordType.Quickbooks;
+                _SourceType = RecordType.QuickBooks;
                 sourceDatabasecomboBox.Visible = false;
                 sqlQueryComboBox.Visible = false;
             }
@@ -368,7 +368,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonQuickBooksDestination.Checked)
             {
-                _DestinationType = RecordType.Quickbooks;
+                _DestinationType = RecordType.QuickBooks;
                 HideDestinationDatabase();
             }
         }
@@ -380,7 +380,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonExcelWorksheetDestination.Checked)
             {
-                _DestinationType = RecordType.ExcelWorkSheet;
+                _DestinationType = RecordType.ExcelSheet;
                 HideDestinationDatabase();
             }
         }
@@ -520,7 +520,7 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.FixedLength:
                     radioButtonFixedLengthFileSource.Checked = true;
                     break;
-                case RecordType.ExcelWorkSheet:
+                case RecordType.ExcelSheet:
                     radioButtonExcelWorksheetSource.Checked = true;
                     break;
                 case RecordType.Sql:
@@ -535,7 +535,7 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.XmlLayout:
                     radioButtonXmlSource.Checked = true;
                     break;
-                case RecordType.Quickbooks:
+                case RecordType.QuickBooks:
                 radioButtonQuickBooksSource.Checked = true;
                 break;
                 case RecordType.Cobol:
@@ -560,7 +560,7 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.Delimited:
                     radioButtonDelimitedFileDestination.Checked = true;
                     break;
-                case RecordType.ExcelWorkSheet:
+                case RecordType.ExcelSheet:
                     radioButtonExcelWorksheetDestination.Checked = true;
                     break;
                 case RecordType.FixedLength:
@@ -575,7 +575,7 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.DataModel:
                     radioButtonDataModelDestination.Checked = true;
                     break;
-                case RecordType.Quickbooks:
+                case RecordType.QuickBooks:
                     radioButtonQuickBooksDestination.Checked = true;
                     break;
             }

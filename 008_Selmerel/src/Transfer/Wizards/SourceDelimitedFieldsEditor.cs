@@ -9,7 +9,6 @@ using Infragistics.Win;
 using System.Windows.Forms;
 using Selmerel.Localization;
 using Selmerel.Core;
-using static Selmerel.Core.HelpConstants.TotalHelpTopics;
 
 namespace Selmerel.Transfer.Wizards
 {

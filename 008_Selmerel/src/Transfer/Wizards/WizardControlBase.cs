@@ -506,9 +506,9 @@ namespace Selmerel.Transfer.Wizards
 		{
 			var commandLinks = new List<BarCommandLink>();
 
-			if (CurrentPage is ISupportCommandLinks)
+			if (CurrentPage is WizardPageBase)
 			{
-				commandLinks.AddRange(((ISupportCommandLinks)CurrentPage).GetPageCommands());
+				commandLinks.AddRange(((WizardPageBase)CurrentPage).GetPageCommands());
 			}
 
 			if (CurrentPage is ISupportCommands)

@@ -9,7 +9,7 @@ using Selmerel.WindowsControls;
 
 namespace Selmerel.Transfer.Wizards
 {
-    public class WizardPageBase : BaseUserControl, IWizardPageTransfer, IEditorPage, IFlowActionEditorPage, ISupportCommandLinks
+    public class WizardPageBase : BaseUserControl, IWizardPageTransfer, IEditorPage, IFlowActionEditorPage
     {
         private IContainer components;
 

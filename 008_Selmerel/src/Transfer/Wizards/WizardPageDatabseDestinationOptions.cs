@@ -237,7 +237,7 @@ namespace Selmerel.Transfer.Wizards
         {
             // Access, and providers without DDL support, cannot create tables. The create flag is
             // forced off and only picking is offered.
-            if (destination.WriterOptions.DbInfo.DataProvider == DataProviderType.Accdb || !destination.WriterOptions.DbInfo.GetProvider().SupportsDdl)
+            if (destination.WriterOptions.DbInfo.DataProvider == DataProviderType.MSAccess || !destination.WriterOptions.DbInfo.GetProvider().SupportsDdl)
             {
                 //cannot create tables for Access
                 destination.WriterOptions.CreateNewTable = false;

@@ -109,13 +109,13 @@ namespace Selmerel.Transfer.Wizards
 
             switch (Batch.IncrementalReadStrategy)
             {
-                case IncrementalReadStrategy.NoIncrementalRead:
+                case IncrementalReadStrategy.None:
                     radioButtonFullLoad.Checked = true;
                     ShowNoReadStrategyOptions();
                     FilterWriteStrategyForDestination(false);
                     break;
 
-                case IncrementalReadStrategy.AuditField:
+                case IncrementalReadStrategy.AuditFields:
                     radioButtonAuditFields.Checked = true;
                     ShowAuditFieldsControl();
                     FilterWriteStrategyForDestination(false);
@@ -258,7 +258,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonFullLoad.Checked)
             {
-                Batch.IncrementalReadStrategy = IncrementalReadStrategy.NoIncrementalRead;
+                Batch.IncrementalReadStrategy = IncrementalReadStrategy.None;
                 FilterWriteStrategyForDestination(false);
                 AssignDefaults(false);
                 ShowNoReadStrategyOptions();
@@ -267,7 +267,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 // The strategy is stored before AssignDefaults runs, because AssignDefaults reads
                 // it to choose Synchronize for audit fields and Insert All for a full load.
-                Batch.IncrementalReadStrategy = IncrementalReadStrategy.AuditField;
+                Batch.IncrementalReadStrategy = IncrementalReadStrategy.AuditFields;
                 FilterWriteStrategyForDestination(false);
                 AssignDefaults(false);
                 ShowAuditFieldsControl();
@@ -310,7 +310,7 @@ namespace Selmerel.Transfer.Wizards
             radioButtonApplyIncrementalRead.Checked = isIncrementalRead;
             if (!isIncrementalRead)
             {
-                if (Batch.IncrementalReadStrategy == IncrementalReadStrategy.AuditField)
+                if (Batch.IncrementalReadStrategy == IncrementalReadStrategy.AuditFields)
                 {
                     RadioButtonSynchronize.Checked = true;
                 }

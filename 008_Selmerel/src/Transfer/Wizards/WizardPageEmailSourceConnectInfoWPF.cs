@@ -88,7 +88,7 @@ namespace Selmerel.Transfer.Wizards
 		private void ConnectUsingBasicAuthentication(IHasWebInfo itemData)
 		{
 			// Any protocol other than IMAP goes to POP3.
-			if (((DataflowItemDataSourceEmailBase) ItemData).Protocol == EmailProtocol.IMAP)
+			if (((DataflowItemDataSourceEmailBase) ItemData).Protocol == EmailProtocol.Imap)
 			{
 				ConnectImapProvider(itemData);
 			}

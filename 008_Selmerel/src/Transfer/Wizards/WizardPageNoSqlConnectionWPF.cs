@@ -52,7 +52,7 @@ namespace Selmerel.Transfer.Wizards
 		{
 			// DynamoDB has no server or user, so its entry is built from the access key, region
 			// and ARN.
-			if (Control.SharedConnectionItemData.DbInfo.NoSqlProvider == NoSqlProviderType.DynamoDB)
+			if (Control.SharedConnectionItemData.DbInfo.NoSqlProvider == NoSqlProviderType.DynamoDb)
 			{
 				return
 					$"Provider:{Control.SharedConnectionItemData.DbInfo.NoSqlProvider}; AccessKey:{Control.SharedConnectionItemData.DbInfo.DynamoDBAccessKey}; SecretKey: {Control.SharedConnectionItemData.DbInfo.DynamoDBSecretKey}; Region: {Control.SharedConnectionItemData.DbInfo.RegionEndpoint}; ARN: {Control.SharedConnectionItemData.DbInfo.DynamoDBARN};";

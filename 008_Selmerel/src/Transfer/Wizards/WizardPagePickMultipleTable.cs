@@ -87,7 +87,7 @@ namespace Selmerel.Transfer.Wizards
 
 				// File exports need their file options pushed to every transfer before the page is
 				// left, in either direction.
-				if (Batch.DbBatchDestinationType != DbBatchDestinationType.DirectlyToDatabase)
+				if (Batch.DbBatchDestinationType != DbBatchDestinationType.Database)
 				{
 					Batch.ApplyFileOptionsToTransfers();
 				}
@@ -104,7 +104,7 @@ namespace Selmerel.Transfer.Wizards
 			get
 			{
 				if (!CanStopRunning()) return false;
-				if (Batch.DbBatchDestinationType != DbBatchDestinationType.DirectlyToDatabase)
+				if (Batch.DbBatchDestinationType != DbBatchDestinationType.Database)
 				{
 					Batch.ApplyFileOptionsToTransfers();
 				}
@@ -300,7 +300,7 @@ namespace Selmerel.Transfer.Wizards
 				TableCopyFromBase transfer = null;
 				switch (Batch.DbBatchDestinationType)
 				{
-					case DbBatchDestinationType.DirectlyToDatabase:
+					case DbBatchDestinationType.Database:
 						var tableInfoDest = new TableInfo(tableInfo);
 						// The destination table copy carries no schema; a schema chosen on the
 						// destination page is applied in UpdateDestinationDb.
@@ -311,12 +311,12 @@ namespace Selmerel.Transfer.Wizards
 
 						transfer = new TableCopyToTable(dbInfo, tableInfo, dbInfoDest, tableInfoDest);
 						break;
-					case DbBatchDestinationType.AsExcelFiles:
+					case DbBatchDestinationType.Excel:
                         // One file per table, named from the table's full name inside the
                         // destination directory.
                         transfer = new TableExportToExcel(dbInfo, tableInfo, Batch.DestinationDirectory.UncPath + @"\" + tableInfo.FullName + ".xls");
                         break;
-					case DbBatchDestinationType.AsFlatFiles:
+					case DbBatchDestinationType.Delimited:
                         transfer = new TableExportToDelimited(dbInfo, tableInfo, Batch.DestinationDirectory.UncPath + @"\" + tableInfo.FullName + ".csv");
                         break;
 				}

@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.Wizards
 			base.OnSettingChanged();
 			this.sqlEditor.Text = this.QueryLayout.SqlStatement;
 			this.checkBoxUseTransaction.Checked = this.QueryLayout.WriterOptions.UseTransactions;
-			this.radioButtonCommitAtTheEnd.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtTheEnd;
+			this.radioButtonCommitAtTheEnd.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
 			this.radioButtonConditionalCOmmit.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.ConditionalCommit;
 			this.SetControlVisibility();
 			this._ChangedProgrammatically = false;
@@ -148,7 +148,7 @@ namespace Selmerel.Transfer.Wizards
 			// checked one writes, so the other cannot overwrite the action.
 			if (this.radioButtonCommitAtTheEnd.Checked)
 			{
-				this.QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.CommitAtTheEnd;
+				this.QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.CommitAtEnd;
 			}
 		}
 

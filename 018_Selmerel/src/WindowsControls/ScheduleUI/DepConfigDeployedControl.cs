@@ -59,7 +59,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 		private void CreateDeployedControl()
 		{
-			if (DeploymentConfig.ConfigType == DeploymentConfigType.RestApi)
+			if (DeploymentConfig.ConfigType == DeploymentConfigType.RestAPI)
 			{
 				DeployedControl      = new DepConfigDeployedControlRestApi();
 				DeployedControl.Dock = System.Windows.Forms.DockStyle.Fill;

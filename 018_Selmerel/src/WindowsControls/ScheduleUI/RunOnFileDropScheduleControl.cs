@@ -205,8 +205,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		{
 			textBoxMoveDirectory.Enabled = buttonMoveDirectory.Enabled =
 			                               _Schedule.SourceFileAction == SourceFileAction.MoveFile ||
-			                               _Schedule.SourceFileAction == SourceFileAction.RenameAppendDateTimeAndMove ||
-			                               _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobIdAndMove;
+			                               _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendDateTime ||
+			                               _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendJobId;
 			numericUpDownPollingInterval.Enabled = _Schedule.UsePolling;
 			checkBoxWatchSubdirectories.Enabled = !_Schedule.UsePolling;
 			// The previous flag is saved and restored rather than cleared, because RefreshView
@@ -219,11 +219,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 			// Clearing a rename checkbox here would otherwise raise its CheckedChanged handler,
 			// which calls SetControlState again. _Refreshing being true stops that re-entry.
-			if (_Schedule.SourceFileAction != SourceFileAction.RenameAppendJobIdAndMove)
+			if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameFileAppendJobId)
 			{
 				checkBoxRenameWithJobId.Checked = false;
 			}
-            if (_Schedule.SourceFileAction != SourceFileAction.RenameAppendDateTimeAndMove)
+            if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameFileAppendDateTime)
 			{
 				checkBoxRenameWithDateTime.Checked = false;
 			}
@@ -268,7 +268,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			if (_Refreshing) return;
 			if (radioButtonNoAction.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.Nothing;
+				_Schedule.SourceFileAction = SourceFileAction.NoAction;
 			}
 			SetControlState();
 		}
@@ -290,7 +290,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			// RenameAppendJobIdAndMove until another option is chosen.
 			if (checkBoxRenameWithJobId.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendJobIdAndMove;
+				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendJobId;
 			}
 			SetControlState();
 		}
@@ -302,7 +302,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			// RenameAppendDateTimeAndMove until another option is chosen.
 			if (checkBoxRenameWithDateTime.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendDateTimeAndMove;
+				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendDateTime;
 			}
 			SetControlState();
 		}
@@ -393,17 +393,17 @@ namespace Selmerel.WindowsControls.ScheduleUI
             checkBoxBuildDestinationFilePath.Checked = _Schedule.BuildDestinationFilePath;
             textBoxDestinationDirectory.Text = _Schedule.DestinationFileDirectory;
             textBoxDestinationFileExtension.Text = _Schedule.DestinationFileExtension;
-            radioButtonNoAction.Checked = _Schedule.SourceFileAction == SourceFileAction.Nothing;
+            radioButtonNoAction.Checked = _Schedule.SourceFileAction == SourceFileAction.NoAction;
             radioButtonDeleteFile.Checked = _Schedule.SourceFileAction == SourceFileAction.Delete;
             radioButtonRenameApendDateTime.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendDateTime;
             radioButtonRenameAppendJobId.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobId;
             radioButtonMoveFile.Checked = _Schedule.SourceFileAction == SourceFileAction.MoveFile ||
                                           _Schedule.SourceFileAction ==
-                                          SourceFileAction.RenameAppendDateTimeAndMove || _Schedule.SourceFileAction ==
-                                          SourceFileAction.RenameAppendJobIdAndMove;
+                                          SourceFileAction.MoveAndRenameFileAppendDateTime || _Schedule.SourceFileAction ==
+                                          SourceFileAction.MoveAndRenameFileAppendJobId;
             textBoxMoveDirectory.Text = _Schedule.MoveSourceFileDirectory;
-            checkBoxRenameWithDateTime.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendDateTimeAndMove;
-            checkBoxRenameWithJobId.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobIdAndMove;
+            checkBoxRenameWithDateTime.Checked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendDateTime;
+            checkBoxRenameWithJobId.Checked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendJobId;
             checkBoxUsePolling.Checked = _Schedule.UsePolling;
             // The interval is copied only when it is above zero and below the spinner's Maximum of
             // 10000, so out-of-range values never throw on assignment. A stored value of exactly

@@ -163,14 +163,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			radioButtonRenameAppendJobId.IsChecked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobId;
 			// A single Move radio button stands for three enum values. The two "rename" check
 			// boxes below tell the move variants apart.
-			radioButtonMoveFile.IsChecked = _Schedule.SourceFileAction == SourceFileAction.Move || 
-                                            _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendJobId ||
-                                            _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendDateTime;
+			radioButtonMoveFile.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveFile || 
+                                            _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendJobId ||
+                                            _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendDateTime;
 
 			textBoxMoveDirectory.Text = _Schedule.MoveSourceFileDirectory;
 
-			checkBoxRenameWithDateTime.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendDateTime;
-			checkBoxRenameWithJobId.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendJobId;
+			checkBoxRenameWithDateTime.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendDateTime;
+			checkBoxRenameWithJobId.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendJobId;
             checkBoxUsePolling.IsChecked = _Schedule.UsePolling;
             // Zero, negative or out-of-range stored intervals are ignored, so the box keeps its
             // previous value. Example: a stored 0 leaves 30 showing, while the schedule still
@@ -357,9 +357,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		private void SetControlState()
 		{
 			textBoxMoveDirectory.IsEnabled = buttonMoveDirectory.IsEnabled =
-                _Schedule.SourceFileAction == SourceFileAction.Move ||
-                _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendJobId ||
-                _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameAppendDateTime;
+                _Schedule.SourceFileAction == SourceFileAction.MoveFile ||
+                _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendJobId ||
+                _Schedule.SourceFileAction == SourceFileAction.MoveAndRenameFileAppendDateTime;
             // With polling on, the interval is editable and the subdirectory option is disabled.
             numericUpDownPollingInterval.IsEnabled = _Schedule.UsePolling;
             checkBoxWatchSubdirectories.IsEnabled = !_Schedule.UsePolling;
@@ -376,12 +376,12 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 			// Keeps at most one rename check box ticked, matching the single SourceFileAction
 			// value. For example, choosing MoveAndRenameAppendDateTime clears the job-id box.
-			if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameAppendJobId)
+			if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameFileAppendJobId)
 			{
 				checkBoxRenameWithJobId.IsChecked = false;
 			}
 
-			if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameAppendDateTime)
+			if (_Schedule.SourceFileAction != SourceFileAction.MoveAndRenameFileAppendDateTime)
 			{
 				checkBoxRenameWithDateTime.IsChecked = false;
 			}
@@ -463,7 +463,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			{
 				// Selecting Move always starts with plain Move. Any previously chosen rename
 				// variant is dropped, and SetControlState then clears both rename boxes.
-				_Schedule.SourceFileAction = SourceFileAction.Move;
+				_Schedule.SourceFileAction = SourceFileAction.MoveFile;
 			}
 
             SetControlState();
@@ -480,7 +480,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			// switches the move variant.
 			if (checkBoxRenameWithJobId.IsChecked ?? false)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameAppendJobId;
+				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendJobId;
 			}
 
             SetControlState();
@@ -495,7 +495,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 			if (checkBoxRenameWithDateTime.IsChecked ?? false)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameAppendDateTime;
+				_Schedule.SourceFileAction = SourceFileAction.MoveAndRenameFileAppendDateTime;
 			}
 
             SetControlState();

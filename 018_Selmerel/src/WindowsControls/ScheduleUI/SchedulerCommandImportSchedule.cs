@@ -35,7 +35,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 		protected override async System.Threading.Tasks.Task PerformAsync()
 		{
-			var fileType = FileTypes.Schedule;
+			var fileType = FileTypes.Sched;
 
 			var files =
 				GetFilesToRead(Localizable.Strings.SchedulerFiles, fileType, "_FileOpenDefaltTag");

@@ -113,7 +113,7 @@ public DockSite DockSite { get; set; }
 
         switch (visualColorSchemaType)
         {
-            case VisualThemes.Dark:
+            case VisualThemes.DarkMode:
                 // The opposite platform theme and the Docspire dark styles are both removed first,
                 // so repeated switches never stack dictionaries; removal is a no-op when nothing
                 // matches.
@@ -125,7 +125,7 @@ public DockSite DockSite { get; set; }
                 AddTheme(ThemeIntent.Dark);
                 break;
 
-            case VisualThemes.Light:
+            case VisualThemes.LightMode:
                 RemoveResourceDictionary(darkThemeKey);
                 RemoveResourceDictionary("SelmerelDocspireDarkThemeStyles.xaml");
                 AddResourceDictionary(lightThemeKey);
@@ -137,7 +137,7 @@ public DockSite DockSite { get; set; }
     private static void ApplyAvaloniaTheme(VisualThemes theme)
     {
         if (!JaldaLinContext.IsMac || Avalonia.Application.Current is not { } app) return;
-        app.RequestedThemeVariant = theme == VisualThemes.Light
+        app.RequestedThemeVariant = theme == VisualThemes.LightMode
             ? Avalonia.Styling.ThemeVariant.Light
             : Avalonia.Styling.ThemeVariant.Dark;
     }

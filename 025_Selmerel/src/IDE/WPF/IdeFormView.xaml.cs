@@ -148,7 +148,7 @@ namespace Selmerel.IDE.WPF
             {
                 if (ToolbarConstantsHelpers.ToolbarPositions.TryGetValue(presentationToolscapeToolBar.Name, out var toolbarSettings))
                 {
-                    Grid.SetColumn(presentationToolscapeToolBar, toolbarSettings.gridColumnIndex);
+                    Grid.SetColumn(presentationToolscapeToolBar, toolbarSettings.Column);
                 }
             }
         }

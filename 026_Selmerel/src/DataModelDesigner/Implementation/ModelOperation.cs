@@ -211,12 +211,12 @@ namespace DataModelDesigner.Implementation
                                 {
                                     Name = t,
                                     EntityType = DataModelEntityType.Table,
-                                    EntityOptionType = DimensionModelBuilderEntityOptionType.Dimension
+                                    EntityOptionType = DimensionModelBuilderEntityOptionType.SetToDimension
                                 }).Concat(factTables.Select(t => new DimensionModelBuilderEntityOptions
                             {
                                 Name = t,
                                 EntityType = DataModelEntityType.Table,
-                                EntityOptionType = DimensionModelBuilderEntityOptionType.Fact
+                                EntityOptionType = DimensionModelBuilderEntityOptionType.SetToFact
                             })),
                             true),
 
@@ -826,7 +826,7 @@ namespace DataModelDesigner.Implementation
                     ComparisonType = createOnly ? ForwardEngineeringComparisonType.BlankDatabase : ForwardEngineeringComparisonType.NonBlankDatabase,
                     ForwardEngineerTargetOptions = new ForwardEngineerTargetOptions
                     {
-                        Action = ForwardEngineerAction.ApplyToTarget,
+                        Action = ForwardEngineerAction.ApplyToDatabase,
                         TargetConnectionName = dataModelDocument?.DbInfo?.Database,
                         OutputType = ForwardEngineerOutputType.ToSql,
                         GeneratePrimaryKeys = true,

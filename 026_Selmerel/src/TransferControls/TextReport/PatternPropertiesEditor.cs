@@ -374,14 +374,14 @@ namespace Selmerel.TransferControls.TextReport
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns = patterns;
-            Report.ChangePattern(prop, UdActionType.PatternPropertiesChanged);
+            Report.ChangePattern(prop, UdActionType.LinePatternPropertiesChanged);
         }
 
         private void RaisePatternAddedEvent(LinePattern pattern)
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns.Add(pattern);
-            Report.ChangePattern(prop, UdActionType.PatternAdded);
+            Report.ChangePattern(prop, UdActionType.LinePatternAdded);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace Selmerel.TransferControls.TextReport
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns.RemoveAt(prop.Patterns.Count - 1);
-            Report.ChangePattern(prop, UdActionType.PatternRemoved);
+            Report.ChangePattern(prop, UdActionType.LinePatternRemoved);
         }
 
         public event EventHandler<CurrentPatternLineEventArgs> CurrentPatternLineChanged;
@@ -1156,9 +1156,9 @@ namespace Selmerel.TransferControls.TextReport
                 {
                     switch (actionTransaction.ActionType)
                     {
-                        case UdActionType.PatternPropertiesChanged:
-                        case UdActionType.PatternAdded:
-                        case UdActionType.PatternRemoved:
+                        case UdActionType.LinePatternPropertiesChanged:
+                        case UdActionType.LinePatternAdded:
+                        case UdActionType.LinePatternRemoved:
                             SetPatternText();
                             break;
                         default:

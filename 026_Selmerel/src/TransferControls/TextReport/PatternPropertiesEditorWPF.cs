@@ -423,21 +423,21 @@ namespace Selmerel.TransferControls.TextReport
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns = patterns;
-            Report.ChangePattern(prop, UdActionType.PatternPropertiesChanged);
+            Report.ChangePattern(prop, UdActionType.LinePatternPropertiesChanged);
         }
 
         private void RaisePatternAddedEvent(LinePattern pattern)
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns.Add(pattern);
-            Report.ChangePattern(prop, UdActionType.PatternAdded);
+            Report.ChangePattern(prop, UdActionType.LinePatternAdded);
         }
 
         private void RaisePatternRemovedEvent(LinePattern pattern)
         {
             var prop = CurrentLayout.GetKeyProperties();
             prop.Patterns.RemoveAt(prop.Patterns.Count - 1);
-            Report.ChangePattern(prop, UdActionType.PatternRemoved);
+            Report.ChangePattern(prop, UdActionType.LinePatternRemoved);
         }
 
         public event EventHandler<CurrentPatternLineEventArgs> CurrentPatternLineChanged;
@@ -1371,7 +1371,7 @@ namespace Selmerel.TransferControls.TextReport
                 {
                     var prop = CurrentLayout.GetKeyProperties();
                     prop.Patterns = HandleAddingPatternInBetweenPatterns(prop);
-                    Report.ChangePattern(prop, UdActionType.PatternAdded);
+                    Report.ChangePattern(prop, UdActionType.LinePatternAdded);
                     RefreshView();
                     RearrangeEditors();
                 }
@@ -1420,7 +1420,7 @@ namespace Selmerel.TransferControls.TextReport
                     {
                         var prop = CurrentLayout.GetKeyProperties();
                         prop.Patterns.RemoveAt(CurrentLayout.Patterns.IndexOf(CurrentPattern));
-                        Report.ChangePattern(prop, UdActionType.PatternRemoved);
+                        Report.ChangePattern(prop, UdActionType.LinePatternRemoved);
                         RefreshView();
                     }
                     RearrangeEditors();
@@ -1516,9 +1516,9 @@ namespace Selmerel.TransferControls.TextReport
                             checkBoxMultiCOlumn.IsChecked = CurrentLayout?.IsMultiColumnRegion ?? false;
                             break;
                         }
-                        case UdActionType.PatternPropertiesChanged:
-                        case UdActionType.PatternAdded:
-                        case UdActionType.PatternRemoved:
+                        case UdActionType.LinePatternPropertiesChanged:
+                        case UdActionType.LinePatternAdded:
+                        case UdActionType.LinePatternRemoved:
                         {
                             SetPatternText();
                             break;

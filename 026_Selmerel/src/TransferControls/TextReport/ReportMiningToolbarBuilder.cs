@@ -11,7 +11,6 @@ using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
-using Template = Selmerel.DataContracts.Template;
 
 using System.Runtime.InteropServices;
 using Selmerel.IDE;

@@ -819,7 +819,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 	{
 		get
 		{
-			return Path.GetExtension(FilePath).EqualsCi(FileType.PDF.GetExtention());
+			return Path.GetExtension(FilePath).EqualsCi(FileType.Pdf.GetExtention());
 		}
 	}
 

@@ -17,13 +17,13 @@ public class AiToolFlowTemplateInput : DataflowTemplateSource
     {
         Category = Localizable.TemplateCategories.AiTool;
         
-        Name = nameof(FlowActionTemplateType.AiToolInput);
+        Name = nameof(FlowActionTemplateType.AiToolFlowInput);
         
         Descriptor = Localizable.FlowTemplates.AiToolInput;
         
         Image = IconManager.GetImage("Request");
         
-        TemplateType = FlowActionTemplateType.AiToolInput;
+        TemplateType = FlowActionTemplateType.AiToolFlowInput;
         
         // Hides the configuration parameter options for this step.
         HideConfigParamOptions = true;

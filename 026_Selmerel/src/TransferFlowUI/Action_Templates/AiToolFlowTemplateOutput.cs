@@ -18,7 +18,7 @@ public class AiToolFlowTemplateOutput : DataflowTemplateSource
         Category = Localizable.TemplateCategories.AiTool;
         
         // Name is the enum's text, which is the same as nameof for the input template.
-        Name = FlowActionTemplateType.AiToolOutput.ToString();
+        Name = FlowActionTemplateType.AiToolFlowOutput.ToString();
         
         Descriptor = Localizable.FlowTemplates.AiToolOutput;
         
@@ -26,7 +26,7 @@ public class AiToolFlowTemplateOutput : DataflowTemplateSource
         
         IsStateless = true;
         
-        TemplateType = FlowActionTemplateType.AiToolOutput;
+        TemplateType = FlowActionTemplateType.AiToolFlowOutput;
     }
     
     public override System.Type[] GetEditorPages()

@@ -20,7 +20,7 @@ using Selmerel.WindowsControls.AtlEditor;
 using Selmerel.WindowsControls.Sql_Editor;
 using Selmerel.Parser;
 using QuaneniaSoftware.Text.Implementation;
-using QuaneniaSoftware.UI.Xaml.Controls.SyntaxEditor;
+using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation;
 
 namespace Selmerel.TransferFlowUI.Atl;

@@ -15,6 +15,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
+using DataprepPersister = Selmerel.Transfer.DataprepPersister;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI.Atl.DataPrepMainPanel;
 using Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl;

@@ -10,6 +10,6 @@ public class ThemeManager
     public string GetThemeBasedUrl()
     {
         // Every scheme other than Dark, not only Light, gets the light start page.
-        return IdeForm.VisualColorSchemaType != Selmerel.IDE.VisualThemes.Dark ? LightThemeUrl : DarkThemeUrl;
+        return IdeForm.VisualColorSchemaType != Selmerel.IDE.VisualThemes.DarkMode ? LightThemeUrl : DarkThemeUrl;
     }
 }

@@ -113,7 +113,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
 
     private void SetupChatTheme()
     {
-        if (IdeForm.VisualColorSchemaType == VisualThemes.DarkBlue)
+        if (IdeForm.VisualColorSchemaType == VisualThemes.Dark_Blue)
         {
             StyleManager.SetTheme(ChatBot, new Expression_DarkTheme());
         }
@@ -466,16 +466,16 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
 
         // A repeated id is dropped only for non-streaming messages; streaming chunks of one reply
         // may share an id and must all pass through to extend the open message.
-        if (!_processedMessageIds.Add(message.MessageId) && message.StreamingState == MessageStreamingState.NotStreaming)
+        if (!_processedMessageIds.Add(message.MessageId) && message.StreamingState == MessageStreamingState.None)
             return;
 
         switch (message.StreamingState)
         {
-            case MessageStreamingState.Starting:
+            case MessageStreamingState.Start:
                 _currentStreamingMessage = CreateNewMessage(message);
                 break;
 
-            case MessageStreamingState.InProgress:
+            case MessageStreamingState.Streaming:
                 // InProgress and Complete chunks that arrive without a preceding Starting chunk
                 // are dropped, since there is no open message to append to.
                 if (_currentStreamingMessage != null)
@@ -494,7 +494,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
                 }
                 break;
 
-            case MessageStreamingState.NotStreaming:
+            case MessageStreamingState.None:
                 AddMessage(message);
                 break;
         }

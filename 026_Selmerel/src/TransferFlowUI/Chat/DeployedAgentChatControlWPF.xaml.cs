@@ -156,7 +156,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
         private void SetupChatTheme()
         {
-            if (IdeForm.VisualColorSchemaType == VisualThemes.Dark)
+            if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
             {
                 Telerik.Windows.Controls.StyleManager.SetTheme(ChatBot, new Telerik.Windows.Controls.Expression_DarkTheme());
             }
@@ -928,7 +928,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
                 // StreamingStart opens the bubble that later Streaming and StreamingEnd chunks
                 // append to. A chunk that arrives with no open bubble is discarded.
-                case MessageStreamingState.StreamingStart:
+                case MessageStreamingState.Start:
                     _currentStreamingMessage = CreateNewMessage(message);
                     break;
                 case MessageStreamingState.Streaming:
@@ -938,7 +938,7 @@ namespace Selmerel.TransferFlowUI.Chat
                     }
                     break;
 
-                case MessageStreamingState.StreamingEnd:
+                case MessageStreamingState.End:
                     if (_currentStreamingMessage != null)
                     {
                         _currentStreamingMessage.Text += message.Message;

@@ -91,7 +91,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
         private void SetupChatTheme()
         {
-            if (IdeForm.VisualColorSchemaType == VisualThemes.Dark)
+            if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
             {
                 StyleManager.SetTheme(ChatBot, new Expression_DarkTheme());
             }

@@ -44,9 +44,9 @@ namespace Selmerel.TransferFlowUI.Common
             AddImage(FileType.DataModelOld, Localizable.Images.DataModel16);
             AddImage(FileType.MapDocument, Localizable.Images.DataModelMappings16);
             AddImage(FileType.TransferFromTemplate, Localizable.Images.Transfer16);
-            AddImage(FileType.XML, Localizable.Images.XmlFile16);
-            AddImage(FileType.XMLSchema, Localizable.Images.Schema16);
-            AddImage(FileType.SQL, Localizable.Images.SQL16);
+            AddImage(FileType.Xml, Localizable.Images.XmlFile16);
+            AddImage(FileType.Xsd, Localizable.Images.Schema16);
+            AddImage(FileType.Sql, Localizable.Images.SQL16);
             AddImage(FileType.Text, Localizable.Images.TextFile16);
             AddImage(FileType.Project, Localizable.Images.Project16);
             AddImage(FileType.Edi, Localizable.Images.EdiPartner);
@@ -55,7 +55,7 @@ namespace Selmerel.TransferFlowUI.Common
             AddImage(FileType.ConfigFile, Localizable.Images.ConfigFile); 
             AddImage(FileType.ApiflowDocument, Localizable.Images.Apiflow); 
             AddImage(FileType.DepConfig, Localizable.Images.DepConfig2);
-            AddImage(FileType.DataPrep, Localizable.Images.DataPrep);
+            AddImage(FileType.Dataprep, Localizable.Images.DataPrep);
             AddImage(FileType.VisualizationDashboard, Localizable.Images.VisualizationDashboard);
             AddImage(FileType.DataAnalyticsDocument, Localizable.Images.DataAnalyticsDocument); 
             AddImage(FileType.SharedAction, Localizable.Images.SharedAction); 

@@ -12,6 +12,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Range = Selmerel.Transfer.Range;
+using TextPosition = QuaneniaSoftware.Text.TextPosition;
 
 namespace Selmerel.TransferFlowUI.TextReport;
 

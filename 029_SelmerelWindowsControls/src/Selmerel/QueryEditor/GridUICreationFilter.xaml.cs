@@ -120,7 +120,7 @@ namespace Selmerel.QueryEditor
                 case DataType.String:
                     return Localizable.Images.DataprepDataTypeString;
                 case DataType.DateTime:
-                case DataType.Timestamp:
+                case DataType.TimeStamp:
                     return Localizable.Images.DataprepDataTypeTimeStamp;
                 case DataType.Real:
                 case DataType.Float:
@@ -130,7 +130,7 @@ namespace Selmerel.QueryEditor
                 case DataType.Image:
                     return Localizable.Images.DataprepDataTypeImage;
 
-                case DataType.DateTimeOffset:
+                case DataType.DateTimeWithOffset:
                     return Localizable.Images.DataprepDataTypeDateTimeWithOffset;             
                 
                 default:

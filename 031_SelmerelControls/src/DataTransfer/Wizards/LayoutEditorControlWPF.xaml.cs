@@ -604,7 +604,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
         public void GenerateLayoutViaSampleTextOptionSelected()
         {
-            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.GenerateViaSampleText);
+            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.InputSampleText);
             ShowHidePanelTree();
         }
 
@@ -937,7 +937,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
         public void GenerateLayoutViaFilePath()
         {
-            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.GenerateViaFilePath);
+            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.FilePath);
             ShowHidePanelTree();
         }
 
@@ -1566,7 +1566,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                             .Cast<object>().ToArray();
                     }
                     break;
-                case FieldPropertyTypes.TimeSeriesNullTreatMent:
+                case FieldPropertyTypes.TimeSeriesNullTreatment:
                     List<object> _nullItems = new List<object>();
 
                     string[] enumVals = EnumProcessor.GetDescriptions(typeof(NullTreatment));
@@ -1686,7 +1686,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                             field.DataType != DataType.DateTime &&
                             field.DataType != DataType.Byte &&
                             field.DataType != DataType.Decimal &&
-                            field.DataType != DataType.Sbyte &&
+                            field.DataType != DataType.SByte &&
                             field.DataType != DataType.String;
                     }
                     else
@@ -1780,7 +1780,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.AccessPermission:
                         BuildAccessPermissionColumn(info);
                         break;
-                    case FieldPropertyTypes.TimeSeriesNullTreatMent:
+                    case FieldPropertyTypes.TimeSeriesNullTreatment:
                         BuildTimeSeriesNullTreatmentColumn(info);
                         break;
                     case FieldPropertyTypes.Expression:
@@ -1858,7 +1858,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.FileExtensionTimestampGeneration:
                         BuildBooleanColumn(info);
                         break;
-                    case FieldPropertyTypes.IsRequired:
+                    case FieldPropertyTypes.Required:
                         BuildBooleanColumn(info);
                         break;
                     case FieldPropertyTypes.AmbiguousFilteringExpression:
@@ -2516,7 +2516,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         {
             if (OnLayoutGenerateOptionSelected != null)
             {
-                await OnLayoutGenerateOptionSelected(LayoutGenerateOption.GenerateViaRunRequest);
+                await OnLayoutGenerateOptionSelected(LayoutGenerateOption.RunRequest);
             }
             ShowHidePanelTree();
         }
@@ -2528,7 +2528,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
         public void GenerateDefaultLayout()
         {
-            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.GenerateDefaultLayout);
+            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.DefaultLayout);
             ShowHidePanelTree();
         }
     }

@@ -249,7 +249,7 @@ namespace Selmerel.BaseControls
                 return;
             }
 
-            WriterOptions.WriteStrategyAction = WriteStrategyAction.InsertOrUpdate;
+            WriterOptions.WriteStrategyAction = WriteStrategyAction.Upsert;
             checkBoxUpdate.IsChecked = checkBoxDelete.IsChecked = false;
         }
 
@@ -381,7 +381,7 @@ namespace Selmerel.BaseControls
             base.RefreshView();
             // These assignments fire the Checked handlers. The write-action handlers have no
             // refresh guard, so they store the same value back.
-            checkBoxUpsert.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.InsertOrUpdate;
+            checkBoxUpsert.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.Upsert;
             checkBoxUpdate.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.Update;
             checkBoxDelete.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.Delete;
             numericUpDownBatchSize.Value = WriterOptions.BulkInsertBatchSize;

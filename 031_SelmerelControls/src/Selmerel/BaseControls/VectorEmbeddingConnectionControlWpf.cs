@@ -134,13 +134,13 @@ namespace Selmerel.BaseControls
 						ProviderSelected?.Invoke(this, EventArgs.Empty);
 						return;
 
-					case EmbeddingProviderType.OpenAi:
+					case EmbeddingProviderType.OpenAI:
 						control = new OpenAiConnectionControl
 						{
 							EmbeddingInfo = currentInstance.VectorEmbeddingInfo,
 							DisplayModernUi = DisplayModernUi
 						};
-						currentInstance.VectorEmbeddingInfo.EmbeddingProviderType = EmbeddingProviderType.OpenAi;
+						currentInstance.VectorEmbeddingInfo.EmbeddingProviderType = EmbeddingProviderType.OpenAI;
 						break;
 
 					default:

@@ -16,7 +16,7 @@ namespace Selmerel.Transfer
         /// </summary>
         public static string GenerateText(RestFormatType format, bool isResponse, string? initialText = null)
         {
-            return format == RestFormatType.Encoded
+            return format == RestFormatType.Urlencoded
                 ? ShowUrlEncodedTextEditor(format, initialText, isResponse)
                 : ShowJsonTextEditor(format, initialText, isResponse);
         }
@@ -108,7 +108,7 @@ namespace Selmerel.Transfer
 
                         // Any format that is not JSON gets the XML message, which matches this
                         // path being used only for non-Encoded formats.
-                        InfoBoxWPF.ShowValidation(formatType == RestFormatType.JSON
+                        InfoBoxWPF.ShowValidation(formatType == RestFormatType.Json
                             ? Messages.WrongSampleJSONLayout.Text
                             : Messages.WrongSampleXMLLayout.Text);
                     }

@@ -16,7 +16,7 @@ namespace Selmerel.Transfer
     {
         public static string GenerateText(RestFormatType format, bool isResponse, string? initialText = null)
         {
-            return format == RestFormatType.Encoded
+            return format == RestFormatType.Urlencoded
                 ? ShowUrlEncodedTextEditor(format, initialText, isResponse)
                 : ShowJsonTextEditor(format, initialText, isResponse);
         }
@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
                         e.Cancel = true;
 
                         // Any format other than JSON is reported with the XML message.
-                        InfoBoxWPF.ShowValidation(formatType == RestFormatType.JSON
+                        InfoBoxWPF.ShowValidation(formatType == RestFormatType.Json
                             ? Messages.WrongSampleJSONLayout.Text
                             : Messages.WrongSampleXMLLayout.Text);
                     }

@@ -71,7 +71,7 @@ namespace Selmerel.TransferControls
 			// a folder back to the model.
 			_ModifiedByRefresh = true;
 
-			if (currentInstance.Protocol == EmailProtocol.IMAP)
+			if (currentInstance.Protocol == EmailProtocol.Imap)
 			{
 				// For IMAP the folder list is fetched from the server each time the view is
 				// refreshed; a failure shows an error and leaves the combo empty.
@@ -216,7 +216,7 @@ namespace Selmerel.TransferControls
 		{
 			try
 			{
-				if (currentInstance.Protocol == EmailProtocol.IMAP)
+				if (currentInstance.Protocol == EmailProtocol.Imap)
 				{
 					return GetImapClientFolderList();
 				}

@@ -19,7 +19,7 @@ namespace Selmerel.TransferFlowUI
         {
             // true selects the response form of the sample editor. An empty result means the
             // dialog was cancelled or the text was invalid.
-            var text = LayoutTextBuilder.GenerateText(RestFormatType.JSON, true);
+            var text = LayoutTextBuilder.GenerateText(RestFormatType.Json, true);
 
             if (!string.IsNullOrWhiteSpace(text))
             {

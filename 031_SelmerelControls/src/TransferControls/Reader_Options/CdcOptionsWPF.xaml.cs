@@ -150,7 +150,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
                     (ItemData.Layout.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.UpdateExisting;
             }
                 break;
-            case IncrementalReadStrategy.Audit:
+            case IncrementalReadStrategy.AuditFields:
             case IncrementalReadStrategy.ProviderBasedCdc:
             {
                 if (DbLayout.WriterOptions.WriteStrategy == DbWriteStrategyType.InsertNew)
@@ -190,7 +190,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
 
         if (radioButtonAuditFields.IsChecked == true)
         {
-            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.Audit;
+            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.AuditFields;
             RefreshView();
         }
     }
@@ -203,7 +203,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
         _Refreshing = true;
 
         radioButtonReadAll.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.None;
-        radioButtonAuditFields.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.Audit;
+        radioButtonAuditFields.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.AuditFields;
         radioButtonChangesSinceLastRead.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.Hashing;
         radioButtonProviderBasedCDC.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.ProviderBasedCdc;
 
@@ -227,7 +227,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
         // Read-all (None) has no panel, so the body stays empty.
         switch (DbLayout.ReaderOptions.IncrementalReadStrategy)
         {
-            case IncrementalReadStrategy.Audit:
+            case IncrementalReadStrategy.AuditFields:
                 ctrl = new CdcAuditFieldsWPF { DesignerContext = DesignerContext };
                 break;
             case IncrementalReadStrategy.Hashing:

@@ -28,7 +28,10 @@ public enum FSConnectionType
 
     [EnumDescription("Local Connection")]
     Local,
-    [EnumDescription("Direct")]Direct
+    [EnumDescription("Direct")]Direct,
+    FtpServer,
+    Other,
+    WEBSERVICE
 }
 
 /// <summary>
@@ -75,7 +78,21 @@ public enum FSProviderType
     [EnumDescription("Mailkit")]Mailkit = 29,
     [EnumDescription("Google Drive2")]GoogleDrive2 = 30,
     [EnumDescription("Data Sources")]DataSources = 31,
-    [EnumDescription("Data Models")]DataModels = 32
+    [EnumDescription("Data Models")]DataModels = 32,
+    AzureDataLakeStorageGen1 = 33,
+    AzureDataLakeStorageGen2 = 34,
+    Copied = 35,
+    DataCatalog = 36,
+    File = 37,
+    Filesystem = 38,
+    FtpCloudFileSystem = 39,
+    LocalFileSystem = 40,
+    Microsoft = 41,
+    MyPC = 42,
+    SelmerelServer = 43,
+    ServerDrive = 44,
+    Undefined = 45,
+    disk = 46
 }
 
 public enum FtpAuthenticationMethod

@@ -71,7 +71,8 @@ namespace Selmerel.Transfer.AiAgent
         Prompt,
         Regular,
         SystemError,
-        Text
+        Text,
+        Segment
     }
 
     [JsonConverter(typeof(JsonStringEnumConverter))]
@@ -141,7 +142,8 @@ namespace Selmerel.Transfer.AiAgent
         ClientAgent,
         System,
         Human,
-        ExternalService
+        ExternalService,
+        ClientSession
     }
 
     /// <summary>
@@ -183,6 +185,7 @@ namespace Selmerel.Transfer.AiAgent
     {
         Progress,
         Start,
-        End
+        End,
+        Completed
     }
 }

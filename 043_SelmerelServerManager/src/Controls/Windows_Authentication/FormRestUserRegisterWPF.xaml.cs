@@ -8,8 +8,6 @@ using System.Windows.Controls.Primitives;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
-using static Selmerel.Localization.Localizable.Messages;
-using static Selmerel.Localization.Localizable.Strings;
 
 namespace Selmerel.ServerManager.Controls.Windows_Authentication
 {
@@ -24,9 +22,9 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
         public override bool ShowMaximizeButton => false;
         public override bool ShowMinimiseButton => false;
         public override bool ShowRestoreButton => false;
-        private readonly string _windowsAuthenticationUserRegistration = WindowsAuthenticationUserRegistration;
-        private readonly string _lorlaviaUserRegistration = LorlaviaUserRegistration;
-        private readonly string _azureAuthenticationUserRegistration = AzureAuthenticationUserRegistration;
+        private readonly string _windowsAuthenticationUserRegistration = Strings.WindowsAuthenticationUserRegistration;
+        private readonly string _lorlaviaUserRegistration = Strings.LorlaviaUserRegistration;
+        private readonly string _azureAuthenticationUserRegistration = Strings.AzureAuthenticationUserRegistration;
         private int _currentRegisterModeComboBoxIndex;
         private const string StringSpace = " ";
 
@@ -285,7 +283,7 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
         {
             // The prompt text is matched as a substring, so any message that contains it gets the
             // Yes/No dialog.
-            if (message.Contains(UserRegistrationUnConfiguredPrompt.Text))
+            if (message.Contains(Messages.UserRegistrationUnConfiguredPrompt.Text))
             {
                 var messageBoxResult = InfoBoxWPF.ShowYesNo(message);
                 // When the user chooses Yes this window is already closed, so resetting the
@@ -333,7 +331,7 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
         {
             try
             {
-                loadingLabel.Text = WindowAuthFetchingUserData.Text;
+                loadingLabel.Text = Messages.WindowAuthFetchingUserData.Text;
                 loadingPanel.Visibility = Visibility.Visible;
                 restUserRegisterControl1.Visibility = Visibility.Collapsed;
             }

@@ -472,7 +472,7 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
             // Both checks read the current server's status; a missing server list or status counts
             // as available.
             var isServerNotConnected = JaldaLinContext.Client.Servers is { } &&
-                                       JaldaLinContext.Client.Servers.Current?.ServerInfo?.Status == ServerMonitoringStatus.NotConnected;
+                                       JaldaLinContext.Client.Servers.Current?.ServerInfo?.Status == ServerMonitoringStatus.Disconnected;
 
             var isServerUnAvailable = JaldaLinContext.Client.Servers is { } &&
                                       JaldaLinContext.Client.Servers.Current?.ServerInfo?.Status ==

@@ -366,9 +366,9 @@ public partial class AzureAuthenticationSetupControlWpf : IAuthControlAdditionHa
     {
         return account switch
         {
-            AccountType.Org => Tenant.Organizations,
-            AccountType.Common => Tenant.Common,
-            _ => Tenant.Consumers
+            AccountType.AnyOrganization => Tenant.organizations,
+            AccountType.PersonalAndOrganizations => Tenant.common,
+            _ => Tenant.consumers
         };
     }
 

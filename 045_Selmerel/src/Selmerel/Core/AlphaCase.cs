@@ -16,5 +16,8 @@ namespace Selmerel.Core
         Lower,
         [XmlEnum("TITLE")]
         Title,
+        LowerCase,
+        TitleCase,
+        UpperCase
     }
 }

@@ -6,6 +6,9 @@ namespace Selmerel.Core
     public enum DestinationFormat
     {
         Direct,
-        SeparateFolders
+        SeparateFolders,
+        CSV,
+        Database,
+        File
     }
 }

@@ -10,6 +10,8 @@ namespace Selmerel.Core
         ReturnAll,
         ThrowException,
         ReportError,
-        Concatenate
+        Concatenate,
+        Error,
+        ReturnError
     }
 }

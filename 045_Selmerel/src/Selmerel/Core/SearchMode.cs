@@ -20,6 +20,8 @@ namespace Selmerel.Core
         /// Defines regex search mode, which uses customizeable regex patter, that has the same behavior as a
         /// LIKE [%$_[]-^SEARCH_PATTERN] in SQL, but optionaly can search in files for patter occurrence
         /// </summary>
-        Regex = 2
+        Regex = 2,
+        None = 3,
+        RegularExpressions = 4
     }
 }

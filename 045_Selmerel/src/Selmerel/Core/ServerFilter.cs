@@ -11,5 +11,6 @@ namespace Selmerel.Core
         /// </summary>
         [EnumDescription("All Servers")]
         AllServers,
+        All
     }
 }

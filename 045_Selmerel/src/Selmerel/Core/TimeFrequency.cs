@@ -14,6 +14,8 @@ namespace Selmerel.Core
         Monthly,
         Quarterly,
         Yearly,
-        Secondly
+        Secondly,
+        Month,
+        Quarter
     }
 }

@@ -16,6 +16,11 @@ namespace Selmerel.Transfer.Dataflow
         Sentence = 3,
 
         Paragraph = 4,
+        CharacterText = 5,
+        HtmlHeader = 6,
+        MarkdownHeader = 7,
+        NltkText = 8,
+        RecursiveCharacter = 9
     }
 
     /// <summary>

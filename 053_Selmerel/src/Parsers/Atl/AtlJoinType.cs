@@ -29,4 +29,5 @@ public enum AtlJoinType
 	/// </summary>
 	[EnumDescription("Right Outer")]
 	RightOuter,
+	InnerJoin
 }

@@ -30,5 +30,8 @@ public enum LogType
 	/// Indicates that Error and Warning should be shown after validating records.
 	/// </summary>
 	[EnumDescription("Errors And Warnings")]
-	ErrorAndWarning
+	ErrorAndWarning,
+	Complete,
+	Information,
+	None
 }

@@ -18,5 +18,6 @@ public enum UnionReturnType
 	/// <summary>
 	///  Remaining rows.
 	/// </summary>
-	Remaining
+	Remaining,
+	AllRows
 }

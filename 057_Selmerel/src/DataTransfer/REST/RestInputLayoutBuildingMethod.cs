@@ -13,5 +13,8 @@ public enum RestInputLayoutBuildingMethod
     /// </summary>
     UseSampleText,
     FromXsd,
-    NoLayout
+    NoLayout,
+    JsonCSharp,
+    PlainText,
+    XsdSchema
 }

@@ -13,5 +13,7 @@ public enum RestOutputLayoutBuildingMethod
     /// </summary>
     UseSampleText,
     FromXsd,
-    RunRequest
+    RunRequest,
+    FromHttpResponse,
+    FromXmlSample
 }

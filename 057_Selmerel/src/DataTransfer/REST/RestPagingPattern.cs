@@ -11,5 +11,6 @@ public enum RestPagingPattern
     NoPaging = 0,
     NextPageNumber = 1,
     ItemNumRange = 2,
-    NextPageUrl = 3
+    NextPageUrl = 3,
+    Custom = 4
 }

@@ -9,6 +9,10 @@ namespace Selmerel.Transfer.AiAgent
         ForEach,
         Counter,
         While,
-        None
+        None,
+        Children,
+        Dataflow,
+        ForEachPython,
+        WhilePython
     }
 }

@@ -12,6 +12,8 @@ namespace Selmerel.Transfer.AiAgent
         External,
         Prompt,
         PromptAgent,
-        StatelessAgent
+        StatelessAgent,
+        HelperAgentTemplate,
+        Invoke
     }
 }

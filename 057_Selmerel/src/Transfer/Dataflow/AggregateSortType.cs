@@ -20,6 +20,7 @@ namespace Selmerel.Transfer.Dataflow
         /// Data will be sorted using db and then aggregated on the db.
         /// </summary>
         InplaceSort,
-        Ascending
+        Ascending,
+        RuntimeSort
     }
 }

@@ -11,6 +11,8 @@ namespace Selmerel.Transfer.Dataflow
         PreEstimation,
         [EnumDescription("Post-estimation Test")]
         PostEstimation,
-        Both
+        Both,
+        PostEstimationTest,
+        PreEstimationTest
     }
 }

@@ -7,6 +7,11 @@ namespace Selmerel.Transfer.Dataflow
     {
         Unknown,
         Excel,
-        Delimited
+        Delimited,
+        Database,
+        LookupFile,
+        None,
+        NotSelected,
+        ScriptFile
     }
 }

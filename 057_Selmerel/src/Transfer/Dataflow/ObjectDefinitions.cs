@@ -14,7 +14,11 @@ namespace Selmerel.Transfer.Dataflow
         [EnumDescription("Multiple Record")]
         MultipleRecords,
         [EnumDescription("Field Arrays")]
-        FieldArrays
+        FieldArrays,
+        Array,
+        MultipleRows,
+        SimpleRow,
+        SingleRecordArray
     }
 
     /// <summary>

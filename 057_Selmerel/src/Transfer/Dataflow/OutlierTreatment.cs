@@ -9,6 +9,8 @@ namespace Selmerel.Transfer.Dataflow
     {
         NoOutlierTreatment,
         ReplacementValues,
-        Custom
+        Custom,
+        CustomFactor,
+        NStandardDeviations
     }
 }

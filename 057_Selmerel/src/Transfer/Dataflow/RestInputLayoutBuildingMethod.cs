@@ -13,6 +13,9 @@ namespace Selmerel.Transfer.Dataflow
         [Description("From JSON Schema")]
         FromXsd,
         [Description("No Input Schema")]
-        NoLayout
+        NoLayout,
+        ManualLayoutDesign,
+        SampleText,
+        XmlSchema
     }
 }

@@ -14,6 +14,9 @@ namespace Selmerel.Transfer.Dataflow
         [Description("From JSON Schema")]
         FromXsd,
         [Description("Build Layout From Sample Json")]
-        RunRequest
+        RunRequest,
+        Manual,
+        Sample,
+        XsdSchema
     }
 }

@@ -20,6 +20,7 @@ namespace Selmerel.Transfer.Dataflow
         [Description("Item Number Range")]
         ItemNumRange,
         [Description("Next Page Url")]
-        NextPageUrl
+        NextPageUrl,
+        UrlPaging
     }
 }

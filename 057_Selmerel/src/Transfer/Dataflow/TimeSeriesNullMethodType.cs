@@ -3,6 +3,8 @@ namespace Selmerel.Transfer.Dataflow
     public enum TimeSeriesNullMethodType
     {
         NonTimeSeries = 0,
-        TimeSeries = 1
+        TimeSeries = 1,
+        Conservative = 2,
+        Local = 3
     }
 }

@@ -10,6 +10,14 @@ namespace Selmerel.Transfer.Dataflow
         NOCB,
         LinearInterpolation,
         SplineInterpolation,
-        Contiguous
+        Contiguous,
+        Constant,
+        Copy,
+        Cubic,
+        Index,
+        Nearest,
+        Time,
+        Values,
+        Zero
     }
 }

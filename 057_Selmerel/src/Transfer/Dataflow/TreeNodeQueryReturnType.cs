@@ -7,6 +7,10 @@ namespace Selmerel.Transfer.Dataflow
         ReturnAll,
         ReturnFirstN,
         ReturnNthRecord,
-        ReturnLastN
+        ReturnLastN,
+        Any,
+        First,
+        Last,
+        Position
     }
 }

@@ -5,6 +5,8 @@ namespace Selmerel.Transfer.Dataflow
     public enum UnmappedOutputFieldAction
     {
         WarnAndIgnore,
-        ThrowError
+        ThrowError,
+        Ignore,
+        MarkAsError
     }
 }

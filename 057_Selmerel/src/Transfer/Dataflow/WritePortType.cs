@@ -7,5 +7,8 @@ namespace Selmerel.Transfer.Dataflow
         Single,
         OneForEachAction,
         NoOutput,
+        Individual,
+        Multi,
+        None
     }
 }

@@ -8,5 +8,7 @@ namespace Selmerel.Transfer.Descriptions
         DataElement = 1,
         SingleObject = 2,
         RepeatingObject = 3,
+        method = 4,
+        path = 5
     }
 }

@@ -6,6 +6,10 @@ namespace Selmerel.Transfer.Log
     {
         Complete,
         RecordLog,
-        FieldStatistics        
+        FieldStatistics,        
+        DataFlowProfile,
+        DataFlowRecordLevelLog,
+        Dataflow,
+        Transfer
     }
 }

@@ -7,6 +7,8 @@ namespace Selmerel.Transfer.UiSupport
     {
         UseFieldLength,
         UseFieldEndPosition,
-        DetermineLengthUsingStartPosition
+        DetermineLengthUsingStartPosition,
+        FieldLengthColumn,
+        UsePositionToDetermineLengthOfRows
     }
 }

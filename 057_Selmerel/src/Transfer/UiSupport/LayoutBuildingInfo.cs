@@ -11,7 +11,10 @@ namespace Selmerel.Transfer.UiSupport
         ConvertFromExistingDataFlowLayout,
         BuildFromSampleFile,
         BuildFromDbInfo,
-        BuildFromSpecFile
+        BuildFromSpecFile,
+        DbSchema,
+        LoadPersistedFile,
+        SampleClassFile
     }
 
     /// <summary>
@@ -22,6 +25,8 @@ namespace Selmerel.Transfer.UiSupport
         SourceDefault,
         DestinationDefaultTransfer,
         DestinationDefaultDataFlow,
-        SourceDefaultTransfer
+        SourceDefaultTransfer,
+        Default,
+        QuickBuildLayout
     }
 }

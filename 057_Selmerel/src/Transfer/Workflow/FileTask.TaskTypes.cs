@@ -12,6 +12,9 @@ namespace Selmerel.Transfer.Workflow
         DatabaseTable,
         DelimitedFile,
         ExcelFile,
-        FixedLengthFile
+        FixedLengthFile,
+        Database,
+        Delimited,
+        Excel
     }
 }

@@ -37,5 +37,6 @@ namespace Selmerel.Transfer.Workflow
         Reading,
         Processing,
         Disposed,
+        Connected
     }
 }

@@ -51,6 +51,8 @@ namespace Selmerel.Transfer.Workflow
         /// Delete all the files and the subdirectories in the specified source path.
         /// </summary>
         [EnumDescription("Directory Content Delete")]
-        DirectoryContentDelete
+        DirectoryContentDelete,
+        CopyDirectory,
+        DirectoryDeleteRecursive
     }
 }

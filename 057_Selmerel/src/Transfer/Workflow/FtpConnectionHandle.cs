@@ -138,7 +138,19 @@ namespace Selmerel.Transfer.Workflow
         DeleteFile,
         UploadFileWithUniqueName,
         GetFileList,
-        ChangeDirectory
+        ChangeDirectory,
+        Delete,
+        Download,
+        DownloadDeleteHttp,
+        DownloadMulti,
+        Exists,
+        GetRemoteFileNames,
+        LocalDirList,
+        MakeRemoteDir,
+        RemoteDirList,
+        Remove,
+        Upload,
+        UploadMulti
     }
 
     /// <summary>

@@ -27,6 +27,10 @@ namespace Selmerel.Transfer.Workflow
     {
         ReverseEngineer,
         UnionOfDataModels,
-        DataModelConsolidation
+        DataModelConsolidation,
+        ConsolidateDataModel,
+        Consolidation,
+        SynchronizationDis,
+        Union
     }
 }

@@ -126,7 +126,7 @@ namespace Selmerel.QueryEditor.AI
         /// </summary>
         private bool IsHelperAgentTemplate(ProjectItemFile file)
         {
-            if (!file.Name.EndsWith(FileType.AI_Template.GetExtention()))
+            if (!file.Name.EndsWith(FileType.AiTemplate.GetExtention()))
             {
                 return false;
             }
@@ -230,7 +230,7 @@ namespace Selmerel.QueryEditor.AI
             return new DatabaseInfo
             {
                 FilePath = dbFilePath,
-                DataProvider = DataProviderType.SQLite
+                DataProvider = DataProviderType.Sqlite
             };
         }
 

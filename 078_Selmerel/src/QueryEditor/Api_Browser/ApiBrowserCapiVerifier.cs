@@ -6,7 +6,6 @@ using Selmerel.Core;
 using Selmerel.Core.RestApi;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
-using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.QueryEditor.Api_Browser;
 
@@ -59,7 +58,7 @@ internal class ApiBrowserCapiVerifier
 
     private IEnumerable<string> RetrieveCapis()
     {
-        var files = JaldaLinContext.ProjectController.FindFilesForExtension(FileType.Api.GetExtention());
+        var files = JaldaLinContext.ProjectController.FindFilesForExtension(FileType.API.GetExtention());
 
         return files == null ? Enumerable.Empty<string>() : files.Select(capi => FilePath.GetFileNameWithoutExtension(((FilePath)capi).Path));
     }
@@ -165,7 +164,7 @@ internal class ApiBrowserCapiVerifier
 
     private MessageBoxResult ShowExisting(string msg, bool returnsOk)
     {
-        var result = InfoBoxWPF.ShowYesNoWithCaption(msg, LocalizedControls.FormApiImportWizard_Title);
+        var result = InfoBoxWPF.ShowYesNoWithCaption(msg, Selmerel.Localization.Localizable.Controls.FormApiImportWizard_Title);
         return HandleResult(result, returnsOk);
     }
 

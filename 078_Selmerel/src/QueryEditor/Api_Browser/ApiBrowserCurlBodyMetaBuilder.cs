@@ -31,7 +31,7 @@ internal class ApiBrowserCurlBodyMetaBuilder
         {
             // When the body fails to parse as JSON, it is treated as form data and the request's
             // content type is rewritten to match.
-            _bodyMeta = ApiBrowserCurlBodyMetaBuilderFactory.GetCurlBodyMetaBuilder(RestFormatType.UrlEncoded, curlRequest.Body)?.Build();
+            _bodyMeta = ApiBrowserCurlBodyMetaBuilderFactory.GetCurlBodyMetaBuilder(RestFormatType.Urlencoded, curlRequest.Body)?.Build();
             
             curlRequest.ContentType = "application/x-www-form-urlencoded";
 
@@ -49,8 +49,8 @@ public class ApiBrowserCurlBodyMetaBuilderFactory
     {
         return contentType switch
         {
-            RestFormatType.UrlEncoded => new EncodedUrlMetaBuilder(text, "Body", false),
-            RestFormatType.MultipartFormData => new MultipartMetaBuilder(text, "Body", false),
+            RestFormatType.Urlencoded => new EncodedUrlMetaBuilder(text, "Body", false),
+            RestFormatType.Multipart => new MultipartMetaBuilder(text, "Body", false),
             RestFormatType.Json => new JsonTextMetaBuilder(text, "Body", false, false),
             RestFormatType.Xml => new XmlTextMetaBuilder(text, "Body", false),
             _ => null,

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using Selmerel.BaseControls;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
-using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.QueryEditor.Api_Browser;
 
@@ -105,9 +104,9 @@ public partial class ApiProgressWPF : BaseWindowWpf
     protected override void LocalizeStrings()
     {
         base.LocalizeStrings();
-        buttonCancel.Content = LocalizedControls.CancelButton_Text;
-        labelLoading.Text = LocalizedControls.LoadingText;
-        Title = LocalizedControls.Progress;
+        buttonCancel.Content = Selmerel.Localization.Localizable.Controls.CancelButton_Text;
+        labelLoading.Text = Selmerel.Localization.Localizable.Controls.LoadingText;
+        Title = Selmerel.Localization.Localizable.Controls.Progress;
     }
 
     private void SetInitialProperties()

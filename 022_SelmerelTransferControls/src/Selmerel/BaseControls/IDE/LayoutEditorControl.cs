@@ -1348,7 +1348,7 @@ namespace Selmerel.BaseControls.IDE
                     case FieldPropertyTypes.FieldAggregateType:
                         column = BuildAggregateColumn();
                         break;
-                    case FieldPropertyTypes.Regresssion:
+                    case FieldPropertyTypes.Regression:
                         column = BuildRegressionColumn();
                         break;
                     case FieldPropertyTypes.SurvivorValueType:

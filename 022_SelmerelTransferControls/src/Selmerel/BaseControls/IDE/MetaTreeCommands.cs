@@ -106,7 +106,7 @@ namespace Selmerel.BaseControls.IDE
 		public MetaTreeCommandDeleteMeta1()
 		{
 			Descriptor = Localizable.Commands.MetaTreeCommandDeleteMeta;
-			MenuImage = ToolbarImage = IconManager.GetImage(Localizable.Images.RuleObject16, ImageMode.Error);
+			MenuImage = ToolbarImage = IconManager.GetImage(Localizable.Images.RuleObject16, ImageMode.InError);
 		}
 
 		public override bool Enabled

@@ -455,7 +455,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
                 {
                     // The value type is shown only when it is not a plain field mapping, for
                     // example "A.x -> B.y [Constant]"-style suffixes.
-                    string mapValueTypeDisplay = map.MapValueType != MapValueType.Field ? $" [{map.MapValueType}]" : "";
+                    string mapValueTypeDisplay = map.MapValueType != MapValueType.Value ? $" [{map.MapValueType}]" : "";
                     return $"{map.Start} -> {map.End}{mapValueTypeDisplay}";
                 })
                 .ToArray();
@@ -754,7 +754,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
 
             // The new action goes after the given node, which may be null. Item2 is the position
             // text returned in the response.
-            var result = PositionAndInsertAction(action, previousActionLayoutTreePath, DropAction.After, document, transaction);
+            var result = PositionAndInsertAction(action, previousActionLayoutTreePath, DropAction.InsertAfter, document, transaction);
 
             CompleteTransaction(document, transaction);
 
@@ -1144,7 +1144,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
         configureAction(itemData);
 
         // Insert action using the PositionAndInsertAction method
-        var insertResult = PositionAndInsertAction(action, config.NodePath, DropAction.After, document, transaction);
+        var insertResult = PositionAndInsertAction(action, config.NodePath, DropAction.InsertAfter, document, transaction);
 
         // Complete transaction
         CompleteTransaction(document, transaction);
@@ -1799,7 +1799,7 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
 
                 // Pivot values are replaced only for the Pivot type. For other types the existing
                 // pivot values are kept.
-                if (denormalizeConfig.DenormalizeType == DenormalizeType.Pivot)
+                if (denormalizeConfig.DenormalizeType == DenormalizeType.PivotValueBased)
                 {
                     itemData.PivotFieldValues.Clear();
                     foreach (var pivotValue in denormalizeConfig.PivotValues)

@@ -213,10 +213,10 @@ namespace Selmerel.TransferFlowUI.AI.MCP
             {
                 FlowDocumentLinkType.Normal => "Normal link - Run on success",
                 FlowDocumentLinkType.Error => "Error path link - Run on error",
-                FlowDocumentLinkType.LoopPath => "Loop path link - Creates a loop in the workflow",
-                FlowDocumentLinkType.Conditional => "Conditional true link - Executes when condition is true",
+                FlowDocumentLinkType.Loop => "Loop path link - Creates a loop in the workflow",
+                FlowDocumentLinkType.ConditionalTrue => "Conditional true link - Executes when condition is true",
                 FlowDocumentLinkType.ConditionalFalse => "Conditional false link - Executes when condition is false",
-                FlowDocumentLinkType.Always => "Run always - Run if success or failure",
+                FlowDocumentLinkType.Unconditional => "Run always - Run if success or failure",
                 _ => $"Link type: {linkType}"
             };
         }

@@ -105,11 +105,11 @@ namespace Selmerel.TransferFlowUI.AI.Views
                 ConfigureHeaderText(showGlobalMasterPromptToggle);
 
                 // Show "Is Helper Agent" checkbox only in debug or QA builds when TemplateType is Default or Helper
-                bool showHelperAgentCheckbox = (adt.Template.TemplateType == AiTemplateType.Default || adt.Template.TemplateType == AiTemplateType.Helper);
+                bool showHelperAgentCheckbox = (adt.Template.TemplateType == AiTemplateType.DefaultAgent || adt.Template.TemplateType == AiTemplateType.HelperAgent);
                 if ((JaldaLinContext.IsDebug || JaldaLinContext.IsQaPackage) && showHelperAgentCheckbox)
                 {
                     IsHelperAgentCheckBox.Visibility = Visibility.Visible;
-                    IsHelperAgentCheckBox.IsChecked = adt.Template.TemplateType == AiTemplateType.Helper;
+                    IsHelperAgentCheckBox.IsChecked = adt.Template.TemplateType == AiTemplateType.HelperAgent;
                 }
                 else
                 {
@@ -281,7 +281,7 @@ namespace Selmerel.TransferFlowUI.AI.Views
 
         private bool IsAgentType(DataTransfer.AiTemplateDocument doc)
         {
-            return doc.TemplateType != AiTemplateType.Default;
+            return doc.TemplateType != AiTemplateType.DefaultAgent;
         }
 
         private void ConfigureAdvancedFeaturesVisibility(bool isAgentType)
@@ -335,7 +335,7 @@ namespace Selmerel.TransferFlowUI.AI.Views
             // Unchecking turns a Helper template back into Default; the checkbox is only shown for
             // those two types.
             var isHelper = IsHelperAgentCheckBox.IsChecked == true;
-            adt.Template.TemplateType = isHelper ? AiTemplateType.Helper : AiTemplateType.Default;
+            adt.Template.TemplateType = isHelper ? AiTemplateType.HelperAgent : AiTemplateType.DefaultAgent;
         }
     }
 }

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AutoLayout;
 using Newtonsoft.Json;
+using System.IO;
 
 namespace Selmerel.TransferFlowUI.TextReport.AutoLayout;
 

@@ -77,7 +77,7 @@ public class AutoLayoutDirectoryManager
 		var jsonFolder = FilePath.Combine(path, JsonDirectoryName);
 		if (!FilePath.DirectoryExists(jsonFolder, context)) return;
 
-		FilePath.DeleteDirectory(jsonFolder);
+		FilePath.DeleteDirectory(jsonFolder, true);
 	}
 
 	/// <summary>

@@ -212,11 +212,11 @@ public class LayoutAdjuster
     {
         foreach (BaseField field in generatedLayout.Fields)
         {
-            if (!Common.IsValidName(field.Name, false))
+            if (!global::Selmerel.Core.Common.IsValidName(field.Name, false))
             {
                 var path = new ObjectPath(ObjectPath.GetPathForObject(Report.ReportLayout, generatedLayout),
                     field.Name);
-                RenameItem(path, Common.MakeValidName(field.Name));
+                RenameItem(path, global::Selmerel.Core.Common.MakeValidName(field.Name));
             }
         }
     }

@@ -5,6 +5,8 @@ using Index = Selmerel.Core.Index;
 
 namespace Selmerel.DataTransfer.Wizards;
 
+using Selmerel.Localization;
+
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 
@@ -86,8 +88,8 @@ public partial class DataModelAggregateTableInfoControlWPF : BaseDataFlowItemEdi
     {
         base.LocalizeStrings();
 
-        GroupBoxTableInfo.Header = Controls.TableInfo;
-        SchemaLabel.Content = Controls.BaseConnectionControl_labelSchema_Text;
-        TableNameLabel.Content = Controls.Table;
+        GroupBoxTableInfo.Header = Localizable.Controls.TableInfo;
+        SchemaLabel.Content = Localizable.Controls.BaseConnectionControl_labelSchema_Text;
+        TableNameLabel.Content = Localizable.Controls.Table;
     }
 }

@@ -10,7 +10,7 @@ internal class RestResponseContentTextWPF
         _content = content;
         // Only this exact content-type string selects XML. Any other value, including null or
         // different casing or spacing, is treated as JSON.
-        _format = outputContentType == "text/xml;charset=utf-8" ? RestFormatType.XML : RestFormatType.JSON;
+        _format = outputContentType == "text/xml;charset=utf-8" ? RestFormatType.Xml : RestFormatType.Json;
     }
 
     private string _content;

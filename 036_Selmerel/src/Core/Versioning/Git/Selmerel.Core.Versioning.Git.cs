@@ -48,7 +48,9 @@ public enum GitChangeKind
     Untracked = 1298,
 
     [EnumDescription("Modified")]
-    TypeChanged = 4132
+    TypeChanged = 4132,
+    New = 4133,
+    RenamedAndModified = 4134
 }
 
 /// <summary>
@@ -59,7 +61,8 @@ public enum GitCommitType
     None = 1,
     MergeCommit = 2,
     InitialCommit = 4,
-    NormalCommit = 8
+    NormalCommit = 8,
+    Merge = 9
 }
 
 /// <summary>
@@ -78,7 +81,8 @@ public enum GitCurrentOperation
     RebaseInteractive = 8,
     RebaseMerge = 9,
     ApplyMailbox = 10,
-    ApplyMailboxOrRebase = 11
+    ApplyMailboxOrRebase = 11,
+    Merging = 12
 }
 
 /// <summary>
@@ -118,7 +122,13 @@ public enum GitFileStatus
     Unaltered = 1298,
 
     [EnumDescription("Conflicted")]
-    Conflicted = 4132
+    Conflicted = 4132,
+    AddedAndModified = 4133,
+    New = 4134,
+    RemovedAndModified = 4135,
+    Renamed = 4136,
+    RenamedAndModified = 4137,
+    RenamedAndModifiedInWorkDir = 4138
 }
 
 public enum GitMergeOption
@@ -126,7 +136,10 @@ public enum GitMergeOption
     Ours = 1,
     Theirs = 2,
     Ancestor = 4,
-    CurrentBranchVersion = 8
+    CurrentBranchVersion = 8,
+    ExcludeOurs = 9,
+    Manual = 10,
+    Nothing = 11
 }
 
 public interface IConflictRootNode

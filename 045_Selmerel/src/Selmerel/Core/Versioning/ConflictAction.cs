@@ -13,6 +13,10 @@ namespace Selmerel.Core.Versioning
         AutoMerge,
         Merge,
         KeepLocalVersion,
-        TakeServerVersion
+        TakeServerVersion,
+        KeepLocalItem,
+        MergeConflictingChanges,
+        OverwriteLocalItem,
+        TakeServerItem
     }
 }

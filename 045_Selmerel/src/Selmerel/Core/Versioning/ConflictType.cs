@@ -6,6 +6,8 @@ namespace Selmerel.Core.Versioning
         /// WritableFile means a local writable file blocks the get.
         /// </summary>
         WritableFile = 0,
-        Version = 1
+        Version = 1,
+        Local = 2,
+        Remote = 3
     }
 }

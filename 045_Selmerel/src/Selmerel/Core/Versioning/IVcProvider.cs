@@ -9,7 +9,8 @@ namespace Selmerel.Core.Versioning
     {
         Any,
         File,
-        Folder
+        Folder,
+        Item
     }
 
     /// <summary>

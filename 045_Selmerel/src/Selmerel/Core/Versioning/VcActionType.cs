@@ -22,6 +22,11 @@ namespace Selmerel.Core.Versioning
         Lock = 512,
         Rollback = 1024,
         SourceRename = 2048,
-        Move = 4096
+        Move = 4096,
+        CheckIn = 8192,
+        CheckOut = 16384,
+        CheckedOutToOtherUser = 32768,
+        Ignored = 65536,
+        MissingOnDisk = 131072
     }
 }

@@ -17,7 +17,9 @@ namespace Selmerel.Transfer.DataModel.Schema
     public enum ForwardEngineerOutputType
     {
         DropAndCreate,
-        CreateOnly
+        CreateOnly,
+        Script,
+        ToSql
     }
     
     public enum CompareItemType
@@ -30,7 +32,13 @@ namespace Selmerel.Transfer.DataModel.Schema
     public enum ForwardEngineeringComparisonType
     {
         NoComparison,
-        DataModelToDatabase
+        DataModelToDatabase,
+        BlankDatabase,
+        Delta,
+        LiveComparison,
+        NonBlankDatabase,
+        Rescpc,
+        Static
     }
     
     /// <summary>

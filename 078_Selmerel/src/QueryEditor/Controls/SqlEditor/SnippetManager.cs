@@ -60,7 +60,7 @@ namespace Selmerel.QueryEditor.Controls.SqlEditor
 			snippets.AddRange(common);
 			snippets.AddRange(sybase);
 			snippets.AddRange(sqlServer);
-			Instance._ProviderSpecificSnippets[DataProviderType.SybaseAse] = snippets.ToArray();
+			Instance._ProviderSpecificSnippets[DataProviderType.Sybase] = snippets.ToArray();
 
 			//SQL Server
 			snippets = new List<ICodeSnippet>();
@@ -80,7 +80,7 @@ namespace Selmerel.QueryEditor.Controls.SqlEditor
 			// common snippets stay unchanged.
 			snippets.AddRange(LoadCommonSnippets());
 			snippets.AddRange(access);
-			Instance._ProviderSpecificSnippets[DataProviderType.MsAccess] = snippets.ToArray();
+			Instance._ProviderSpecificSnippets[DataProviderType.MSAccess] = snippets.ToArray();
 
 			//ODBC
 			snippets = new List<ICodeSnippet>();

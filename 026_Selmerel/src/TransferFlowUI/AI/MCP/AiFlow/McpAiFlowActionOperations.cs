@@ -983,7 +983,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
             {
                 DataType.String => "return \"\"",
                 DataType.Integer => "return 0",
-                DataType.Bool => "return False",
+                DataType.Boolean => "return False",
                 DataType.ParameterList => "return TemplateParams()",
                 DataType.AiDataResult => "return AiDataResult()",
                 DataType.PythonCodeResult => "return {}",

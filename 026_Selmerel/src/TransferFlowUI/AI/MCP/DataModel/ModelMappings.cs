@@ -508,7 +508,7 @@ public class ModelMappings : AiClientContext, IModelMappings
             // Check if field is system-generated
             var isSystemGenerated = targetField.DataModelRole == DataModelFieldRole.Audit ||
                                     targetField.ScdFieldType == ScdFieldType.Audit ||
-                                    targetField.ScdFieldType == ScdFieldType.ExpiryDate ||
+                                    targetField.ScdFieldType == ScdFieldType.ExpirationDate ||
                                     targetField.ScdFieldType == ScdFieldType.EffectiveDate ||
                                     targetField.ScdFieldType == ScdFieldType.VersionNumber ||
                                     targetField.ScdFieldType == ScdFieldType.SurrogateKey ||
@@ -747,7 +747,7 @@ public class ModelMappings : AiClientContext, IModelMappings
     {
         // Exclude auditing columns
         if (targetField.DataModelRole == DataModelFieldRole.Audit ||
-            targetField.ScdFieldType == ScdFieldType.ExpiryDate ||
+            targetField.ScdFieldType == ScdFieldType.ExpirationDate ||
             targetField.ScdFieldType == ScdFieldType.EffectiveDate ||
             targetField.ScdFieldType == ScdFieldType.VersionNumber ||
             targetField.ScdFieldType == ScdFieldType.SurrogateKey)

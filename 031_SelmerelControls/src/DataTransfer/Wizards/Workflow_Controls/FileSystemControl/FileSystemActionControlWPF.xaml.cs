@@ -92,22 +92,22 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls.FileSystemCon
         {
             switch (fileTaskType)
             {
-                case FileTaskType.Copy:
+                case FileTaskType.FileCopy:
                     return new FileSystemActionCopyFileControlWPF(Action, DesignerContext);
 
-                case FileTaskType.Delete:
+                case FileTaskType.FileDelete:
                     return new FileSystemActionDeleteFileControlWPF(Action, DesignerContext);
 
-                case FileTaskType.Move:
+                case FileTaskType.FileMove:
                     return new FileSystemActionMoveFileControlWPF(Action, DesignerContext);
 
-                case FileTaskType.Rename:
+                case FileTaskType.FileRename:
                     return new FileSystemActionFileRenameControlWPF(Action, DesignerContext);
 
-                case FileTaskType.DeleteDirectory:
+                case FileTaskType.DirectoryDelete:
                     return new FileSystemActionDirectoryDeleteControlWPF(Action, DesignerContext);
 
-                case FileTaskType.MoveDirectory:
+                case FileTaskType.DirectoryMove:
                     return new FileSystemActionDirectoryMoveControlWPF(Action, DesignerContext);
 
                 // CopyDirectory is handed the directory delete control, which shows only a source

@@ -2250,9 +2250,9 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
 
                 if (hasOutgoingLinkPorts)
                 {
-                    availableLinkTypes.Add(FlowDocumentLinkType.Success.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.OnSuccess.GetDescription());
                     availableLinkTypes.Add(FlowDocumentLinkType.Failover.GetDescription());
-                    availableLinkTypes.Add(FlowDocumentLinkType.Regular.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.Normal.GetDescription());
                 }
             }
             else if (template.TemplateType == FlowActionTemplateType.ForEachSummaryWriter)
@@ -2272,9 +2272,9 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
 
                 if (hasOutgoingLinkPorts)
                 {
-                    availableLinkTypes.Add(FlowDocumentLinkType.Success.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.OnSuccess.GetDescription());
                     availableLinkTypes.Add(FlowDocumentLinkType.Failover.GetDescription());
-                    availableLinkTypes.Add(FlowDocumentLinkType.Regular.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.Normal.GetDescription());
                 }
             }
 

@@ -17,7 +17,7 @@ public partial class DataPrepReadFromDatasetWPF : DataPrepReadControlBaseWPF
         InitializeComponent();
 
         CustomInitialization();
-        AdjustDatasetPanelAlignmentandParent(DataSetReadGrid, rowIndex:0, parentIndex:3, colIndex:2, new  System.Windows.Thickness(0,10,0,10));
+        AdjustDatasetPanelAlignmentandParent(DataSetReadGrid, 0, 3, 2, new  System.Windows.Thickness(0,10,0,10));
 
     }
 

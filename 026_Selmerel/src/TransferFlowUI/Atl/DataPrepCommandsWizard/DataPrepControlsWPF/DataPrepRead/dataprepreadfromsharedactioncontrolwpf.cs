@@ -77,7 +77,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                 if (!value) return;
                 
                 HideFilterOptions();
-                ProjectSourceComboBox.SharedItemType = SharedItemType.LookUp;
+                ProjectSourceComboBox.SharedItemType = SharedItemType.Lookup;
             }
         }
         private List<object> _variableValues = new List<object>();
@@ -369,11 +369,11 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             FilterSourceComboBox.EnumFilter = new List<object>
             {
                 SourceTypeDataPrep.All,
-                SourceTypeDataPrep.JsonFile,
+                SourceTypeDataPrep.Json,
                 SourceTypeDataPrep.Cdc,
-                SourceTypeDataPrep.Database,
+                SourceTypeDataPrep.DatabaseTable,
                 SourceTypeDataPrep.DeltaSource,
-                SourceTypeDataPrep.ExcelFile,
+                SourceTypeDataPrep.Excel,
                 SourceTypeDataPrep.XmlFile,
                 SourceTypeDataPrep.ReportModel
             };
@@ -400,15 +400,15 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                     return SourceType.Changes;
                 case SourceTypeDataPrep.ReportModel:
                     return SourceType.ReportModel;
-                case SourceTypeDataPrep.Database:
+                case SourceTypeDataPrep.DatabaseTable:
                     return SourceType.Database;
-                case SourceTypeDataPrep.ExcelFile:
+                case SourceTypeDataPrep.Excel:
                     return SourceType.ExcelFile;
                 case SourceTypeDataPrep.XmlFile:
                     return SourceType.XmlFile;
                 case SourceTypeDataPrep.DeltaSource:
                     return SourceType.Delta;
-                case SourceTypeDataPrep.JsonFile:
+                case SourceTypeDataPrep.Json:
                     return SourceType.JsonFile;
                 default:
                     return SourceType.Unknown;

@@ -246,9 +246,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             // empty string.
             var extensionWithoutDot = extension.ToLower().Substring(1);
             var xlsExtension = FileType.Excel.ToString().ToLower();
-            var xlsmExtension = FileType.ExcelWithMacrosAndVisualBasicCode.ToString().ToLower();
-            var xlsbExtension = FileType.Excel2007BinaryWorkbook.ToString().ToLower();
-            var xlsxExtension = FileType.ExcelWorkbook.ToString().ToLower();
+            var xlsmExtension = FileType.Xlsm.ToString().ToLower();
+            var xlsbExtension = FileType.Excel2007Binary.ToString().ToLower();
+            var xlsxExtension = FileType.Xlsx.ToString().ToLower();
 
             return extensionWithoutDot == xlsbExtension ||
                    extensionWithoutDot == xlsExtension ||

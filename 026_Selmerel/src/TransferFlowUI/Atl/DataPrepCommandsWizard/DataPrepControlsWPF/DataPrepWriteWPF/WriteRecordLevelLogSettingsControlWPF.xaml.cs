@@ -213,7 +213,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         private void SetFileTextBoxProperties()
         {
             DataPrepReadFromFileControl.FileTypes = FileTypeGroups.RecordLevelLogFile.FileTypeList;
-            DataPrepReadFromFileControl.PriorityFileType = FileType.Log;
+            DataPrepReadFromFileControl.PriorityFileType = FileType.LOG;
             DataPrepReadFromFileControl.FileUsage = FileUsage.Destination;
         }
 
@@ -325,7 +325,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             // The first character is dropped on the assumption that it is the leading dot. For
             // example, ".LOG" becomes "log".
             var fileExtension = extension.ToLower().Substring(1);
-            var fileType = FileType.Log.ToString().ToLower();
+            var fileType = FileType.LOG.ToString().ToLower();
 
             // The comparison is against the lowercase name of FileType.Log.
             return fileExtension == fileType;

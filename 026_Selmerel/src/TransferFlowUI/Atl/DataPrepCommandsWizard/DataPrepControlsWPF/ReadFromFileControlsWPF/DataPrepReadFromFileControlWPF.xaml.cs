@@ -808,9 +808,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
           CreateDelimitedOptionsControls();
           break;
         case FileType.Excel:
-        case FileType.Excel2003:
+        case FileType.Xls:
         case FileType.Excel2007:
-        case FileType.Excel2010:
+        case FileType.Xlsx:
           CreateExcelOptionsControls();
           break;
       }
@@ -1171,9 +1171,9 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
       switch (fileType)
       {
         case FileType.Excel:
-        case FileType.Excel2003:
+        case FileType.Xls:
         case FileType.Excel2007:
-        case FileType.Excel2010:
+        case FileType.Xlsx:
           return CreateExcelFileInfo(filePathExpression);
         default:
           return CreateDelimitedFileInfo(filePathExpression);

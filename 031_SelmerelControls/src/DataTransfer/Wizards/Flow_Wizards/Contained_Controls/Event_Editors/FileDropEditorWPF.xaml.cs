@@ -4,6 +4,8 @@ using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Event_Editors;
 
+using Selmerel.Localization;
+
 using static Selmerel.Localization.Localizable;
 
 /// <summary>
@@ -94,13 +96,13 @@ public partial class FileDropEditorWPF
     {
         base.LocalizeStrings();
 
-        groupBoxDroppedFileName.Header = Controls.FileDropEditor_groupBoxDroppedFileName_Text;
-        label5.Content = Controls.FileDropEditor_label5_Text;
-        labelDirectory.Content = Controls.FileDropEditor_labelDirectory_Text;
-        labelFilter.Content = Controls.FileDropEditor_labelFilter_Text;
-        label3.Content = Controls.FileDropEditor_label3_Text;
-        label2.Content = Controls.FileDropEditor_label2_Text;
-        checkBoxUsePolling.Content = Controls.FileDropEditor_checkBoxUsePolling_Text;
-        checkBoxWatchSubdirectories.Content = Controls.FileDropEditor_checkBoxWatchSubdirectories_Text;
+        groupBoxDroppedFileName.Header = Localizable.Controls.FileDropEditor_groupBoxDroppedFileName_Text;
+        label5.Content = Localizable.Controls.FileDropEditor_label5_Text;
+        labelDirectory.Content = Localizable.Controls.FileDropEditor_labelDirectory_Text;
+        labelFilter.Content = Localizable.Controls.FileDropEditor_labelFilter_Text;
+        label3.Content = Localizable.Controls.FileDropEditor_label3_Text;
+        label2.Content = Localizable.Controls.FileDropEditor_label2_Text;
+        checkBoxUsePolling.Content = Localizable.Controls.FileDropEditor_checkBoxUsePolling_Text;
+        checkBoxWatchSubdirectories.Content = Localizable.Controls.FileDropEditor_checkBoxWatchSubdirectories_Text;
     }
 }

@@ -5,6 +5,8 @@ using DesignerContext = Selmerel.Transfer.DesignerContext;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Log_and_Profile_Editors;
 
+using Selmerel.Localization;
+
 using static Selmerel.Localization.Localizable;
 
 /// <summary>
@@ -96,15 +98,15 @@ public partial class DataProfileEditorControlWPF
     {
         base.LocalizeStrings();
 
-        label3.Content = Controls.DataProfileEditorControl_label3_Text;
+        label3.Content = Localizable.Controls.DataProfileEditorControl_label3_Text;
 
         filePathTextBoxAndButtonWithCloudControl1.DirectoryDefaultTag =
-            Controls.DataProfileEditorControl_fileTextBoxAndButton_DirectoryDefaultTag;
+            Localizable.Controls.DataProfileEditorControl_fileTextBoxAndButton_DirectoryDefaultTag;
         filePathTextBoxAndButtonWithCloudControl1.FilePathLabelText =
-            Controls.DataProfileEditorControl_fileTextBoxAndButton_FilePathLabelText;
+            Localizable.Controls.DataProfileEditorControl_fileTextBoxAndButton_FilePathLabelText;
 
-        groupBox.Header = Controls.DataProfileEditorControl_groupBox_Text;
+        groupBox.Header = Localizable.Controls.DataProfileEditorControl_groupBox_Text;
 
-        checkBoxAutoAppend.Content = Controls.DataProfileEditorControl_checkBoxAutoAppend_Text;
+        checkBoxAutoAppend.Content = Localizable.Controls.DataProfileEditorControl_checkBoxAutoAppend_Text;
     }
 }

@@ -5,6 +5,8 @@ using Selmerel.Transfer;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Map_Editors;
 
+using Selmerel.Localization;
+
 using static Selmerel.Localization.Localizable;
 
 /// <summary>
@@ -103,8 +105,8 @@ public partial class ListLookupControlWPF
     {
         base.LocalizeStrings();
 
-        checkBoxIsCaseSensitive.Content = Controls.ListLookupControl_checkBoxIsCaseSensitive_Text;
+        checkBoxIsCaseSensitive.Content = Localizable.Controls.ListLookupControl_checkBoxIsCaseSensitive_Text;
 
-        groupBoxListLookup.Header = Controls.ListLookupControl_groupBoxListLookup_Text;
+        groupBoxListLookup.Header = Localizable.Controls.ListLookupControl_groupBoxListLookup_Text;
     }
 }

@@ -68,9 +68,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
         {
             // This fixed list limits which types a user can pick.
             comboBoxDataTypes.Items.Add(DataType.Byte);
-            comboBoxDataTypes.Items.Add(DataType.Short);
+            comboBoxDataTypes.Items.Add(DataType.Int16);
             comboBoxDataTypes.Items.Add(DataType.Integer);
-            comboBoxDataTypes.Items.Add(DataType.Long);
+            comboBoxDataTypes.Items.Add(DataType.Int64);
             comboBoxDataTypes.Items.Add(DataType.Boolean);
             comboBoxDataTypes.Items.Add(DataType.Currency);
             comboBoxDataTypes.Items.Add(DataType.Single);

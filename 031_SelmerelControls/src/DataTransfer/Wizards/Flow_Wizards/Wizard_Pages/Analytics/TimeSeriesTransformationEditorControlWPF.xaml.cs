@@ -269,7 +269,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
                 switch (tsnmt)
                 {
                     case TimeSeriesNullMethodType.Conservative:
-                        fList.Add(TimeSeriesNullType.Linear);
+                        fList.Add(TimeSeriesNullType.LinearInterpolation);
                         fList.Add(TimeSeriesNullType.Constant);
                         fList.Add(TimeSeriesNullType.Zero);
                         fList.Add(TimeSeriesNullType.Copy);
@@ -282,7 +282,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
                         fList.Add(TimeSeriesNullType.Cubic);
                         break;
                     default:
-                        fList.Add(TimeSeriesNullType.Linear);
+                        fList.Add(TimeSeriesNullType.LinearInterpolation);
                         fList.Add(TimeSeriesNullType.Constant);
                         fList.Add(TimeSeriesNullType.Zero);
                         fList.Add(TimeSeriesNullType.Copy);
@@ -291,7 +291,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
             }
             else
             {
-                fList.Add(TimeSeriesNullType.Linear);
+                fList.Add(TimeSeriesNullType.LinearInterpolation);
                 fList.Add(TimeSeriesNullType.Constant);
                 fList.Add(TimeSeriesNullType.Zero);
                 fList.Add(TimeSeriesNullType.Copy);

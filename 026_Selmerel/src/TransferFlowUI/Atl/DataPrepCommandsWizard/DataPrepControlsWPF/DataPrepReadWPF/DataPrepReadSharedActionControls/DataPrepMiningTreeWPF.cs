@@ -1207,15 +1207,15 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
 			imageList.Images.Add(
 				fieldImageKey + ErrorKeyAppend,
-				IconManager.GetImage(fieldImage, ImageMode.Error));
+				IconManager.GetImage(fieldImage, ImageMode.InError));
 
 			imageList.Images.Add(
 				fieldImageKey + "FxWithError",
-				IconManager.GetImage(expressionFieldImage, ImageMode.Error));
+				IconManager.GetImage(expressionFieldImage, ImageMode.InError));
 
 			imageList.Images.Add(
 				fieldImageKey + WarnKeyAppend,
-				IconManager.GetImage(fieldImage, ImageMode.Warning));
+				IconManager.GetImage(fieldImage, ImageMode.Warn));
 		}
 
 		/// <summary>
@@ -1626,7 +1626,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 			ImageList.Images.Add(FieldVerificationError, IconManager.GetImage(Localizable.Images.FieldVerificationError, ImageMode.Normal));
 			ImageList.Images.Add(AppendObjectName, IconManager.GetImage(Localizable.Images.RmAppendRegion));
 			ImageList.Images.Add(RecordNodeWithWarning,
-				IconManager.GetImage(Localizable.Images.RmRecordRegion, ImageMode.Warning));
+				IconManager.GetImage(Localizable.Images.RmRecordRegion, ImageMode.Warn));
 
 			CreateDataTypeImageList(ImageList);
 		}

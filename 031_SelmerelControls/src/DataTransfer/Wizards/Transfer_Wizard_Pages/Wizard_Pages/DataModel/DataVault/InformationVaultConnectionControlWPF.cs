@@ -173,7 +173,7 @@ public partial class InformationVaultConnectionControlWPF : BaseDataFlowItemEdit
     private static bool IsLinkOrBridge(IDbMetaObject obj)
     {
         var entityType = obj.EntityType;
-        var isLinkOrBridge = entityType is DataModelEntityType.Link or DataModelEntityType.Bridge;
+        var isLinkOrBridge = entityType is DataModelEntityType.DvLink or DataModelEntityType.Bridge;
 
         return isLinkOrBridge;
     }

@@ -138,7 +138,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 var addedFactTreeViewItem = HubsSelectionTree.AddNode(fact.Name, fact, null);
 
                 var connectedHubs = DataModel
-                    .GetConnectedObjects(fact, DataModelEntityType.Hub, false);
+                    .GetConnectedObjects(fact, DataModelEntityType.DvHub, false);
 
                 foreach (IDbMetaObject connectedHub in connectedHubs)
                 {
