@@ -9,7 +9,7 @@ namespace Selmerel.WindowsControls
 			DependencyProperty.RegisterAttached("RowErrorMessage", typeof(string), typeof(DataGridRowExtensions),
 				new PropertyMetadata(null, OnRowErrorMessageChanged));
 
-		public static void SetRowErrorMessage(UIElement element, string value)
+		public static void SetRowErrorMessage(this UIElement element, string value)
 		{
 			element.SetValue(RowErrorMessageProperty, value);
 		}

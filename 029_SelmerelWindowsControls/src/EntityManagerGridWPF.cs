@@ -1,5 +1,4 @@
 using Selmerel.IDE;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using System;
 
 namespace Selmerel.WindowsControls

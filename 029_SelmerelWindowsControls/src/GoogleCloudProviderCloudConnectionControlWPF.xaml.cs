@@ -70,7 +70,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         void FillComboBox()
         {
-            comboBoxAuthType.Items.Add(AuthenticationMethod.Oauth2.GetDescription());
+            comboBoxAuthType.Items.Add(AuthenticationMethod.OAuth2.GetDescription());
             comboBoxAuthType.Items.Add(AuthenticationMethod.JwtWebToken.GetDescription());
             comboBoxAuthType.Items.Add(AuthenticationMethod.AccessToken.GetDescription());
 
@@ -117,9 +117,9 @@ namespace Selmerel.WindowsControls
                         AddAuthenticationControl(serviceFilePathControl);
                         break;
                     }
-                    case AuthenticationMethod.Oauth2:
+                    case AuthenticationMethod.OAuth2:
                     {
-                        UpdateConnection(AuthenticationMethod.Oauth2);
+                        UpdateConnection(AuthenticationMethod.OAuth2);
 						Outh2FilePathControlWPF oauth2Control = new() { Connection = _Connection };
 						AddAuthenticationControl(oauth2Control);
                         break;
@@ -149,7 +149,7 @@ namespace Selmerel.WindowsControls
 					case AuthenticationMethod.JwtWebToken:
 						_ConnectService = Connection.Authentication;
 						break;
-                    case AuthenticationMethod.Oauth2:
+                    case AuthenticationMethod.OAuth2:
 						_ConnectOAuth = Connection.Authentication;
 						break;
 					case AuthenticationMethod.AccessToken:
@@ -162,9 +162,9 @@ namespace Selmerel.WindowsControls
 
 			switch (methodCase)
 			{
-				case AuthenticationMethod.Oauth2:
+				case AuthenticationMethod.OAuth2:
 					{
-						_ConnectOAuth.AuthenticationMethod = AuthenticationMethod.Oauth2;
+						_ConnectOAuth.AuthenticationMethod = AuthenticationMethod.OAuth2;
 						Connection.Authentication = _ConnectOAuth;
 						break;
 					}

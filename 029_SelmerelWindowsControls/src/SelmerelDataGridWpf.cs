@@ -305,7 +305,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private void HandleColumnResizing()
         {
-            if (ColumnSizingType == ColumnInitialSizing.AsDefined || HasLoaded)
+            if (ColumnSizingType == ColumnInitialSizing.None || HasLoaded)
             {
                 return;
             }

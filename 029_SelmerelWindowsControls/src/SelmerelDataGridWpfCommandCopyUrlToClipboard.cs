@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace Selmerel.WindowsControls
 {
-    public class SelmerelDataGridWpfCommandCopyUrlToClipboard : SelmerelDataGridViewCommandsBase
+    public class SelmerelDataGridWpfCommandCopyUrlToClipboard : SelmerelDataGridWpfCommandsBase
     {
         public SelmerelDataGridWpfCommandCopyUrlToClipboard()
         {

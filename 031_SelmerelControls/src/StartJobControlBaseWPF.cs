@@ -37,6 +37,19 @@ namespace Selmerel.Controls
             InitializeEventHandlers();
         }
 
+        private void InitializeControls()
+        {
+            filePathWithButtonFileLocation = new FilePathTextBoxAndButtonWithCloudControlWPF();
+            parameterSupportMarker = new ParameterSupportMarkerWPF();
+            var jobInfoPanel = new DockPanel();
+            DockPanel.SetDock(parameterSupportMarker, Dock.Right);
+            jobInfoPanel.Children.Add(parameterSupportMarker);
+            jobInfoPanel.Children.Add(filePathWithButtonFileLocation);
+            groupBoxJobInfo = new GroupBox { Content = jobInfoPanel };
+            checkBoxWaitForExecution = new CheckBox();
+            groupBoxAiRunJobProperties = new GroupBox { Content = checkBoxWaitForExecution };
+        }
+
         private void InitializeEventHandlers()
         {
             filePathWithButtonFileLocation.FilePathChanged += filePathWithButtonFileLocation_FilePathChanged;

@@ -6,7 +6,6 @@ using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.ScheduleUI;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using QuaneniaSoftware.Windows.Extensions;

@@ -178,7 +178,7 @@ namespace Selmerel.ServerManager
             }
             catch (Exception exception)
             {
-                exception.ShowError();
+                InfoBoxWPF.ShowError(exception);
             }
             return list;
         }
@@ -349,7 +349,7 @@ namespace Selmerel.ServerManager
             }
             catch (Exception ex)
             {
-                ex.ShowError();
+                InfoBoxWPF.ShowError(ex);
             }
         }
 

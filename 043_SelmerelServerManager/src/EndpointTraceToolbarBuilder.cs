@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.Collections;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 
 namespace Selmerel.ServerManager;
 /// <summary>

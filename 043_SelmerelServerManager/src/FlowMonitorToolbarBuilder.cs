@@ -3,7 +3,6 @@ using Selmerel.IDE;
    using Selmerel.ServerManager.Controls;
    using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.Collections;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 
 

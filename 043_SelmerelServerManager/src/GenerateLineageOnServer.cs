@@ -48,7 +48,7 @@ namespace Selmerel.ServerManager
             }
             catch (ServerException ex)
             {
-                ex.ShowError();
+                InfoBoxWPF.ShowError(ex);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Selmerel.ServerManager
                 }
                 catch (System.Exception ex)
                 {
-                    ex.ShowError();
+                    InfoBoxWPF.ShowError(ex);
                 }
             }
         }

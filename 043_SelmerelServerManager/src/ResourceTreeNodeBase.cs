@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Selmerel.Core;
+using Selmerel.Transfer.Descriptions;
 
 namespace Selmerel.ServerManager
 {

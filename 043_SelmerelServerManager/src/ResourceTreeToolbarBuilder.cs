@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.IDE;
 using Selmerel.Core;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 
 namespace Selmerel.ServerManager
 {

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
+using Selmerel.Transfer.Descriptions;
 
 namespace Selmerel.ServerManager
 {

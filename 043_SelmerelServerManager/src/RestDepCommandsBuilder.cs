@@ -4,8 +4,6 @@ using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using static Selmerel.ServerManager.ServerBrowserTreeWPF;
 using static Selmerel.ServerManager.ServerBrowserControlWPF;

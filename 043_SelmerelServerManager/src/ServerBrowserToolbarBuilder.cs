@@ -9,8 +9,6 @@ using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 
 #pragma warning disable 108
 

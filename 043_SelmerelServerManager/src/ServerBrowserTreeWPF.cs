@@ -8,7 +8,6 @@ using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
-using static Selmerel.ServerManager.ServerBrowserCommand;
 using TreeNodeRestOperation = Selmerel.ServerManager.TreeNodeRestOperation;
 
 

@@ -2,7 +2,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using System.Threading.Tasks;
 using System.Windows;
-using static Selmerel.Core.ApplicationLicense;
 
 namespace Selmerel.ServerManager
 {

@@ -6,11 +6,11 @@ using Selmerel.ServerManager.IDE_Components.Commands.Server;
 using Selmerel.ServerManager.MultitenantLandlordServerCommands;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
+using ScheduledJobTransferPersister = Selmerel.Transfer.Server.ScheduledJobTransferPersister;
 
 namespace Selmerel.ServerManager;
 

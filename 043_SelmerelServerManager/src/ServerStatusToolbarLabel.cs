@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.Interfaces;
 

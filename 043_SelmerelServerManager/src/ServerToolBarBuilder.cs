@@ -11,8 +11,6 @@ using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.UserInterface;
 

@@ -6,7 +6,6 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.Commands;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

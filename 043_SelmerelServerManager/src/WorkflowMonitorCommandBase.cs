@@ -1,7 +1,6 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.ServerManager.Controls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager

@@ -28,6 +28,8 @@ using Selmerel.WindowsControls;
 using Northwoods.Go;
 using Microsoft.Win32;
 using Common = Selmerel.Core.Common;
+using Application = System.Windows.Forms.Application;
+using EdiTestFileBuilder = Selmerel.Transfer.EdiTestFileBuilder;
 
 namespace Selmerel.Lorlavia
 {

@@ -23,6 +23,11 @@ using Selmerel.ServerManager;
 using GemBox.Spreadsheet;
 using InfoBox = Selmerel.WindowsControls.InfoBox;
 using StandardModule = Selmerel.IDE.StandardModule;
+using Application = System.Windows.Forms.Application;
+using Selmerel.VisualizationDashboard;
+using Selmerel.Dataprep;
+using Selmerel.AnalyticsWorkbench;
+using Selmerel.QueryEditor.IDE;
 
 namespace Selmerel.Lorlavia
 {
@@ -228,6 +233,18 @@ namespace Selmerel.Lorlavia
             CheckLicenseAndAddModule(new EdiModule());
             CheckLicenseAndAddModule(new ScheduleModule());
             CheckLicenseAndAddModule(new DeploymentConfigModule());
+            CheckLicenseAndAddModule(new AiModule());
+            CheckLicenseAndAddModule(new AiTemplateModule());
+            CheckLicenseAndAddModule(new AiPromptAgentModule());
+            CheckLicenseAndAddModule(new AiToolFlowModule());
+            CheckLicenseAndAddModule(new SessionModule());
+            CheckLicenseAndAddModule(new VisualizationDashboardModule());
+            CheckLicenseAndAddModule(new DataPrepModule());
+            CheckLicenseAndAddModule(new CatalogModule());
+            CheckLicenseAndAddModule(new AnalyticsWorkbenchModule());
+            CheckLicenseAndAddModule(new McpTestingModule());
+            CheckLicenseAndAddModule(new TransferModule());
+            CheckLicenseAndAddModule(new DataModelModuleWithTransfer());
             ReorderNewMenuCommands();
         }
 

@@ -1,28 +1,29 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.WindowsControls
 {
     /// <summary>
     /// Base for diagram commands, enabled only while the selected document is a diagram window.
     /// </summary>
-    public abstract class DiagramCommandBase : CommandBase
+    public abstract class DiagramCommandBase : CommandBaseWPF
     {
         protected DiagramCommandBase()
         {
             Category = "Diagram";
         }
 
-        private DiagramViewBase _DiagramView;
+        private DiagramViewBaseWPF _DiagramView;
 
-        public DiagramViewBase DiagramView
+        public DiagramViewBaseWPF DiagramView
         {
             get
             {
 	            // Always reads the selected document, so the value given to the setter never
 	            // affects this getter.
-	            return (IdeManager.SelectedDocument as DocumentWindowDiagram)?.DiagramView;
+	            return (IdeManager.Instance.SelectedDocument as DocumentWindowDiagramWpf)?.DiagramView;
             }
             set
             {

@@ -5,6 +5,7 @@ using QuaneniaSoftware.UIStudio.Common;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.WindowsControls
 {
@@ -23,9 +24,9 @@ namespace Selmerel.WindowsControls
         /// Resolved on every read from the selected document, so it is null whenever the selected
         /// document is not a diagram window.
         /// </summary>
-        protected DocumentWindowDiagram DocumentWindow
+        protected DocumentWindowDiagramWpf DocumentWindow
         {
-            get { return IdeManager.Instance.SelectedDocument as DocumentWindowDiagram; }
+            get { return IdeManager.Instance.SelectedDocument as DocumentWindowDiagramWpf; }
         }
 
         protected virtual string PopupCategory
@@ -47,7 +48,7 @@ namespace Selmerel.WindowsControls
         /// Order on the toolbar: undo/redo, auto layout (starting a group), the zoom label, the
         /// zoom combo box, print; the BarManager is attached only after all links are added.
         /// </summary>
-        public virtual void BuildToolbar(ToolBar toolBar, DiagramViewBase diagram)
+        public virtual void BuildToolbar(ToolBar toolBar, DiagramViewBaseWPF diagram)
         {
             var manager = new BarManager();
 
@@ -77,7 +78,7 @@ namespace Selmerel.WindowsControls
         /// The type needs a public parameterless constructor and must implement ICommand or the
         /// cast throws; only DiagramCommandBase instances get the view assigned.
         /// </summary>
-        public BarCommandLink MakeLink(Type type, BarManager barManager, DiagramViewBase diagram)
+        public BarCommandLink MakeLink(Type type, BarManager barManager, DiagramViewBaseWPF diagram)
         {
             var cmd = (ICommand)Activator.CreateInstance(type);
             if (cmd is DiagramCommandBase)
@@ -89,13 +90,13 @@ namespace Selmerel.WindowsControls
         }
 
         public void AddLink(BarCommandLinkCollection commandLinks, Type type, BarManager barManager,
-            DiagramViewBase diagram)
+            DiagramViewBaseWPF diagram)
         {
             commandLinks.Add(MakeLink(type, barManager, diagram));
         }
 
         public void AddLink(BarCommandLinkCollection commandLinks, Type type, bool beginAGroup, BarManager barManager,
-            DiagramViewBase diagram)
+            DiagramViewBaseWPF diagram)
         {
             BarCommandLink link = MakeLink(type, barManager, diagram);
             link.BeginAGroup = beginAGroup;

@@ -165,14 +165,4 @@ namespace Selmerel.WindowsControls
 		protected abstract IEnumerable<object> GetObjectsDown(SearchPosition position);
 		protected abstract IEnumerable<object> GetObjectsUp(SearchPosition position);
 	}
-
-	public class SearchPosition
-	{
-		public SearchPosition(int index)
-		{
-			Index = index;
-		}
-
-		public int Index { get; set; }
-	}
 }

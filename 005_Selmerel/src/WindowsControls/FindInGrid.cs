@@ -110,15 +110,4 @@ namespace Selmerel.WindowsControls
         }
 
     }
-
-    internal class GridSearchPosition : SearchPosition
-    {
-        public GridSearchPosition(int rowIndex, int columnIndex)
-            : base(rowIndex)
-        {
-            ColumnIndex = columnIndex;
-        }
-
-        public int ColumnIndex { get; set; }
-    }
 }

@@ -197,7 +197,7 @@ namespace Selmerel.TransferControls
                 case AuthenticationMethod.Oauth1:
                     return new OauthV1CredentialEditor();
 
-                case AuthenticationMethod.Oauth2:
+                case AuthenticationMethod.OAuth2:
                     return new OauthV2CrednetialEditor();
                 default:
                     return null;

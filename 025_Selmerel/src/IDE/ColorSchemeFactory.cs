@@ -15,6 +15,7 @@ namespace Selmerel.IDE
         public void ChangeCurrentRenderer()
         {
             _Current = BaseColorSchemeFactory.VisualTheme == VisualThemes.DarkMode ? new DarkModeRender() : new LightModeRender();
+            BaseColorSchemeFactory.current = _Current;
         }
 
         public MetroLightNavigationBarRenderer GetColorMode()

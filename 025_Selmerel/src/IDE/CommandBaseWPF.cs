@@ -412,8 +412,8 @@ namespace Selmerel.IDE
 			{
 				UsageTracker.UpdateCommandUsage(FullName);
 				// Assumes Form is an IdeForm; any other form makes this throw.
-				var prevCursor = (Form as IdeForm).Window.Cursor;
-				(Form as IdeForm).Window.Cursor = Cursors.Wait;
+				var prevCursor = (Form as WPF.IdeForm).Window.Cursor;
+				(Form as WPF.IdeForm).Window.Cursor = Cursors.Wait;
 				try
 				{
 					// The command is counted as used even when it does not run because of these
@@ -425,7 +425,7 @@ namespace Selmerel.IDE
 				}
 				finally
 				{
-					(Form as IdeForm).Window.Cursor = prevCursor;
+					(Form as WPF.IdeForm).Window.Cursor = prevCursor;
 				}
 			}
 		}
@@ -471,8 +471,8 @@ namespace Selmerel.IDE
 			else
 			{
 				UsageTracker.UpdateCommandUsage(FullName);
-				var prevCursor = (Form as IdeForm).Window.Cursor;
-				(Form as IdeForm).Window.Cursor = Cursors.Wait;
+				var prevCursor = (Form as WPF.IdeForm).Window.Cursor;
+				(Form as WPF.IdeForm).Window.Cursor = Cursors.Wait;
 				try
 				{
 					if (Enabled)
@@ -482,7 +482,7 @@ namespace Selmerel.IDE
 				}
 				finally
 				{
-					(Form as IdeForm).Window.Cursor = prevCursor;
+					(Form as WPF.IdeForm).Window.Cursor = prevCursor;
 				}
 			}
 		}

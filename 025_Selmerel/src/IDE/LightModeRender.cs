@@ -182,6 +182,14 @@ namespace Selmerel.IDE
             return renderer; 
         }
         /// <summary>
+        /// Tool window tab strips keep the renderer's own colours in the light theme; DarkModeRender
+        /// recolours their text.
+        /// </summary>
+        public virtual MetroLightToolWindowTabStripRenderer Assigncolors(MetroLightToolWindowTabStripRenderer renderer)
+        {
+            return renderer;
+        }
+        /// <summary>
         /// The menu and toolbar fills use one background for idle states and the tool box highlight
         /// for hover and press. Borders use the hairline colour. When a fill is assigned twice, the
         /// later assignment is the one that stays. The direct .Color writes on borders need no

@@ -10,5 +10,7 @@ namespace Selmerel.IDE
     {
         public bool IsMaximized;
         public ScreenMode ScreenMode;
+        public System.Drawing.Rectangle Bounds;
+        public QuaneniaSoftware.WinUICore.WindowsColorSchemeType ColorSchemeType;
     }
 }

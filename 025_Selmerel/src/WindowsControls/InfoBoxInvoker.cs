@@ -2,6 +2,7 @@ using System.Windows;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.WindowsControls;
 

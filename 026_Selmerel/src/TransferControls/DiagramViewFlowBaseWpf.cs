@@ -803,7 +803,7 @@ namespace Selmerel.TransferControls
 				case FileType.Job:
 					DropTransfer(pt, path);
 					break;
-				case FileType.Subflow:
+				case FileType.SubFlow:
 					DropSubflow(pt, path);
 					break;
 				case FileType.UDR:
@@ -847,7 +847,7 @@ namespace Selmerel.TransferControls
 				case FileType.Workflow:
 					DropWorkflow(pt, artifactPath);
 					break;
-				case FileType.Subflow:
+				case FileType.SubFlow:
 					DropSubflow(pt, artifactPath);
 					break;
 				case FileType.UDR:

@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
         {
             FileTextBoxWithButtonControlWpf.OverrideLocalRestriction = true;
             FileTextBoxWithButtonControlWpf.FileTypes = [FileType.All];
-            FileTextBoxWithButtonControlWpf.FileUsage = FileUsage.Dataflow;
+            FileTextBoxWithButtonControlWpf.FileUsage = FileUsage.DataFlow;
             FileTextBoxWithButtonControlWpf.IsDirectory = false;
             // The file context uses the current server and the document set just before this call,
             // so Document must be assigned first.

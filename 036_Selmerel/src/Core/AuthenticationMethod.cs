@@ -69,7 +69,6 @@ public enum AuthenticationMethod
     Key = 45,
     OAuth2 = 46,
     Oauth1 = 47,
-    Oauth2 = 48,
     OldOauth = 49,
     SAS = 50
 }

@@ -580,7 +580,6 @@ public enum FileType
     SubDataflowFile,
     SubFlow,
     SubWorkflow,
-    Subflow,
     SubflowFile,
     SynonymGroup,
     TDS,

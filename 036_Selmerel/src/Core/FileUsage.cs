@@ -24,7 +24,6 @@ public enum FileUsage
     CadenceSettingsAddressFields,
     DataFlow,
     DataTransfer,
-    Dataflow,
     Export,
     File,
     ForRead,

@@ -5,6 +5,8 @@ namespace Selmerel.WindowsControls
 {
     public class BaseColorSchemeFactory
     {
+        public static Renderer current;
+
         /// <summary>
         /// Process-wide theme setting; it starts as DarkMode, the enum's zero value.
         /// </summary>

@@ -3,7 +3,6 @@ using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.WPFWrappers.BarControls;

@@ -17,7 +17,6 @@ using Selmerel.TransferControls;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Sql_Editor;
 using ErrorInfo = Selmerel.Core.ErrorInfo;

@@ -1,7 +1,6 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.UserInterface.Interfaces.BarControls;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

@@ -3,7 +3,6 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
 using Selmerel.Core.Versioning.Git;

@@ -4,6 +4,7 @@ using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System;
 using System.Windows;
+using Application = System.Windows.Application;
 
 namespace Selmerel.QueryEditor;
 

@@ -1,4 +1,5 @@
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 
 namespace Selmerel.QueryEditor

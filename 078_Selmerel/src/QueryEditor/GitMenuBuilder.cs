@@ -5,7 +5,6 @@ using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using ICommand = Selmerel.Core.ICommand;
 

@@ -8,7 +8,6 @@ using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Commands;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.Core;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;

@@ -172,7 +172,7 @@ namespace Selmerel.QueryEditor
                 }
                 catch (DbProviderException ex)
                 {
-                    ex.ShowError(); // we don't want to continue here if we can't connect to the database
+                    InfoBoxWPF.ShowError(ex); // we don't want to continue here if we can't connect to the database
                     context.Message = ex.Message;
                     return;
                 }
@@ -181,7 +181,7 @@ namespace Selmerel.QueryEditor
             }
             catch (Exception exception)
             {
-                exception.ShowError();
+                InfoBoxWPF.ShowError(exception);
                 context.Message = exception.Message;
             }
             finally

@@ -8,8 +8,6 @@ using Selmerel.Localization;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.Interfaces.Collections;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
-using Selmerel.UserInterface.WrapperContainers.Commands;
 
 namespace Selmerel.QueryEditor
 {

@@ -7,6 +7,7 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using FileBrowserOptions = Selmerel.DataContracts.FileBrowserOptions;
 using FileUsage = Selmerel.Core.FileUsage;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferControls
 {

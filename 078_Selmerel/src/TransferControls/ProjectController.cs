@@ -133,6 +133,8 @@ namespace Selmerel.TransferControls
             }
         }
 
+        public FileType[] ExpandableFileTypes { get; set; } = [];
+
         public string ProjectFilePath
         {
             // Falls back to the project's Name, which OpenProject and CreateNewProject set to the

@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
                 }
                 else if (monitor is CatalogArtifactMonitor catalogMonitor)
                 {
-                    await catalogMonitor.MonitorCatalogArtifactInsertion(deployment);
+                    await catalogMonitor.MonitorCatalogArtifactInsertion(deployment, MonitorableItemTypes.CatalogArtifact);
                 }
             }
             catch (System.Exception e)

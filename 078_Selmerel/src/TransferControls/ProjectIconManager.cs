@@ -71,7 +71,7 @@ namespace Selmerel.TransferControls
             AddImage(list, FileType.AiTemplate, Localizable.Images.AiTemplateIconSmall);
             AddImage(list, FileType.DataModel, Localizable.Images.DataModel16);
             AddImage(list, FileType.DataModelMapping, Localizable.Images.DataModelMappings16);
-            AddImage(list, FileType.Subflow, Localizable.Images.Subflow16);
+            AddImage(list, FileType.SubFlow, Localizable.Images.Subflow16);
             AddImage(list, FileType.ReportModel, Localizable.Images.DataModel16);
             AddImage(list, FileType.Task, Localizable.Images.Transfer16);
             AddImage(list, FileType.Xml, Localizable.Images.XmlFile16);

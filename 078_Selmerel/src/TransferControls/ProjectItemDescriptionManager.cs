@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
                 case FileType.Workflow:
                     description = Localizable.Messages.WorkflowDescription.Text;
                     break;
-                case FileType.Subflow:
+                case FileType.SubFlow:
                     description = Localizable.Messages.SubflowDescription.Text;
                     break;
                 case FileType.ReportMinerFile:

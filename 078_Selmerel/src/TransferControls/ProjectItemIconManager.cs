@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
             return fileType switch
             {
                 FileType.Dataflow => IconManager.GetImage(Localizable.Images.DataFlow50),
-                FileType.Subflow => IconManager.GetImage(Localizable.Images.SubFlow50),
+                FileType.SubFlow => IconManager.GetImage(Localizable.Images.SubFlow50),
                 FileType.Workflow or FileType.WorkTask => IconManager.GetImage(Localizable.Images.WorkFlow50),
                 FileType.Txt => IconManager.GetImage(Localizable.Images.TXT50),
                 FileType.Query => IconManager.GetImage(Localizable.Images.SQLQuery50),

@@ -14,7 +14,7 @@ using Selmerel.Transfer.Cobol;
 using Selmerel.IDE;
 using Selmerel.Transfer.Dataflow;
 using System.Data;
-using DataColumn = Selmerel.Core.DataColumn;
+using Selmerel.TransferFlowUI;
 
 namespace Selmerel.TransferControls.TextReport;
 

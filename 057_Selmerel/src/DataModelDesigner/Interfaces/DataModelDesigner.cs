@@ -133,4 +133,31 @@ namespace DataModelDesigner.Interfaces
     {
         public Task<McpToolResponse> LearnCreatingFilterExpression(FilterExpressionContext context, string naturalLanguageInstruction);
     }
+
+    /// <summary>
+    /// Relationship tools offered to an MCP client (RelationshipOperation implements them).
+    /// </summary>
+    public interface IRelationshipOperations
+    {
+        public Task<McpToolResponse> AddRelationships([Required] Relationship[] relationships);
+        public Task<McpToolResponse> DeleteRelationships([Required] string relationshipFilterExpression, [Required] string parentFieldName, [Required] string childFieldName);
+        public Task<McpToolResponse> GetRelationshipsBetweenEntities([Required] string parentEntityName, [Required] string childEntityName);
+        public Task<McpToolResponse> GetRelationshipsByFilter(string relationshipFilterExpression = null);
+        public Task<McpToolResponse> SuggestRelationshipsByFieldNames(string entityFilterExpression = null);
+        public Task<McpToolResponse> ToggleRelationshipIdentifyingStatus([Required] string relationshipFilterExpression, [Required] string parentFieldName, [Required] string childFieldName, [Required] bool makeIdentifying);
+        public Task<McpToolResponse> ToggleRelationshipMandatoryStatus([Required] string relationshipFilterExpression, [Required] string parentFieldName, [Required] string childFieldName, [Required] bool makeMandatory);
+    }
+
+    /// <summary>
+    /// View tools offered to an MCP client (ViewOperation implements them).
+    /// </summary>
+    public interface IViewOperations
+    {
+        public Task<McpToolResponse> GetViewList();
+        public Task<McpToolResponse> AddView([Required] string viewName, string description = null);
+        public Task<McpToolResponse> DeleteView([Required] string viewName);
+        public Task<McpToolResponse> AutoLayoutView(string viewName = null);
+        public Task<McpToolResponse> GetViewInfo([Required] string viewName);
+        public Task<McpToolResponse> CreateViewFromLogicalGroup([Required] string groupName, [Required] string[] entityNames);
+    }
 }

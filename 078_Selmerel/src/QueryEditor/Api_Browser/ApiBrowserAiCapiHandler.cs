@@ -8,6 +8,7 @@ using Selmerel.WindowsControls;
 using System.Timers;
 using System.Threading;
 using System.Windows;
+using Application = System.Windows.Application;
 using System;
 
 using Timer = System.Timers.Timer;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Application = System.Windows.Application;
 using Selmerel.Core;
 using Selmerel.Core.CommonAIModels;
 using Selmerel.Core.RestApi;

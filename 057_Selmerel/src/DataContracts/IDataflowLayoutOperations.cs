@@ -1,0 +1,10 @@
+using Selmerel.Core.AI.MCP;
+namespace Selmerel.DataContracts;
+
+/// <summary>
+/// Layout tools for dataflow documents (DataflowLayoutOperations implements them).
+/// </summary>
+public interface IDataflowLayoutOperations
+{
+    Task<McpToolResponse> CopyLayoutAndPaste(string sourcePath, string targetPath);
+}
