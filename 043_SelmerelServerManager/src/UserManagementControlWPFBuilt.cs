@@ -418,7 +418,7 @@ namespace Selmerel.ServerManager
                 return false;
 
             }
-            else if(!StringExtensionMethods.ValidateEmailWithRegex(email))
+            else if(!StringExtensionMethods.IsValidEmail(email))
             {
                 OutputWindow.Add(_APIProductName, Messages.ImportUserWithCorrectEmailFormat.Text, TraceSeverity.Verbose);
                 return false;

@@ -31,7 +31,7 @@ namespace Selmerel.ServerManager
                 return false;
             }
 
-            if (!emailAddress.ValidateEmailWithRegex())
+            if (!emailAddress.IsValidEmail())
             {
                 InfoBoxWPF.ShowError(Messages.InvalidEmailAddress.Text);
                 return false;

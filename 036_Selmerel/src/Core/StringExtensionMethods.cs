@@ -146,14 +146,6 @@ namespace Selmerel.Core
         }
 
         /// <summary>
-        /// Whether the text is one e-mail address; the form the user screens call.
-        /// </summary>
-        public static bool ValidateEmailWithRegex(this string text)
-        {
-            return text.IsValidEmail();
-        }
-
-        /// <summary>
         /// Whether the text meets the password rules the server's sign-in applies by default
         /// (ApiSettings.GetDefault: length, digit, upper/lower case, symbol, distinct characters).
         /// </summary>
