@@ -191,26 +191,26 @@ namespace QuaneniaSoftware.UIStudio.Bar
         public QuaneniaSoftware.Drawing.Padding DockableToolBarFloatingTitleBarPadding { get; set; }
         public BackgroundFill MenuDefaultAddRemoveButtonsColumnBackgroundFill { get; set; } = new SolidColorBackgroundFill();
         public BackgroundFill MenuDefaultBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border MenuDefaultBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder MenuDefaultBorder { get; set; } = new SimpleBorder();
         public BackgroundFill MenuDefaultCommandLinkCheckedBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border MenuDefaultCommandLinkCheckedBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder MenuDefaultCommandLinkCheckedBorder { get; set; } = new SimpleBorder();
         public BackgroundFill MenuDefaultCommandLinkHotBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border MenuDefaultCommandLinkHotBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder MenuDefaultCommandLinkHotBorder { get; set; } = new SimpleBorder();
         public BackgroundFill MenuDefaultCommandLinkHotPressedBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border MenuDefaultCommandLinkHotPressedBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder MenuDefaultCommandLinkHotPressedBorder { get; set; } = new SimpleBorder();
         public BackgroundFill MenuDefaultImageColumnBackgroundFill { get; set; } = new SolidColorBackgroundFill();
         public BackgroundFill MenuDefaultLabelLinkBackgroundFill { get; set; } = new SolidColorBackgroundFill();
         public BackgroundFill ToolBarDefaultBackgroundFill { get; set; } = new SolidColorBackgroundFill();
         public BackgroundFill ToolBarDefaultCommandLinkCheckedBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border ToolBarDefaultCommandLinkCheckedBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder ToolBarDefaultCommandLinkCheckedBorder { get; set; } = new SimpleBorder();
         public BackgroundFill ToolBarDefaultCommandLinkHotBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border ToolBarDefaultCommandLinkHotBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder ToolBarDefaultCommandLinkHotBorder { get; set; } = new SimpleBorder();
         public BackgroundFill ToolBarDefaultCommandLinkHotPressedBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border ToolBarDefaultCommandLinkHotPressedBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder ToolBarDefaultCommandLinkHotPressedBorder { get; set; } = new SimpleBorder();
         public BackgroundFill ToolBarDefaultCommandLinkSelectedBackgroundFill { get; set; } = new SolidColorBackgroundFill();
-        public Border ToolBarDefaultCommandLinkSelectedBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder ToolBarDefaultCommandLinkSelectedBorder { get; set; } = new SimpleBorder();
         public Color ToolBarDefaultFloatingBackColor { get; set; }
-        public Border ToolBarDefaultFloatingBorder { get; set; } = new SimpleBorder();
+        public SimpleBorder ToolBarDefaultFloatingBorder { get; set; } = new SimpleBorder();
         public BackgroundFill ToolBarDefaultFloatingTitleBarBackgroundFill { get; set; } = new SolidColorBackgroundFill();
         public Font ToolBarDefaultFloatingTitleBarFont { get; set; }
         public BackgroundFill ToolBarDefaultOptionsButtonBackgroundFill { get; set; } = new SolidColorBackgroundFill();
