@@ -8,6 +8,7 @@ using System.Collections;
 using Selmerel.Localization;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferControls
 {

@@ -254,7 +254,7 @@ namespace Selmerel.TransferControls
                 return;
             }
 
-            Logs = new ObservableCollection<LogNameValue>(fieldStats.GetNameValueList());
+            Logs = new ObservableCollection<LogNameValue>(fieldStats.GetNameValueList(false));
             gridFieldDetail.ItemsSource = Logs;
         }
 

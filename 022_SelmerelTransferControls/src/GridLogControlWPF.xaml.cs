@@ -310,7 +310,7 @@ namespace Selmerel.TransferControls
             columnValue += string.IsNullOrEmpty(item.RecordText) ? "" : "R";
             columnValue += string.IsNullOrEmpty(item.SqlStatement) ? "" : "S";
             columnValue += string.IsNullOrEmpty(item.RestRequestBody) ? "" : "B";
-            columnValue += item.TraceEvent == TraceEventType.ProcessStatus ? "P" : "";
+            columnValue += item.TraceEvent == TraceEvent.TraceWithSubProcess ? "P" : "";
             columnValue += item.ErrorInfo == null ? "" : "E";
             
             // The later parts start with " | ", so without record text the tooltip begins with

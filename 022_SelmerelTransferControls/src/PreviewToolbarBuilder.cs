@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 
             // Create label
             var label = new ToolBarLabelCommand("DataPreview", 
-                "PreviewLabel", Menu.SourceRecordCount);
+                "PreviewLabel", Menu.SourceRecordCount, -1);
             label.ToolTipText = Menu.SourceRecordCountWarning;
             label.ToolTipEnabled = true;
             var link = label.CreateCommandLink();

@@ -225,7 +225,7 @@ namespace Selmerel.TransferControls
 
         private BarCommandLink AddFilterLogLabel(BarCommandLinkCollection commands)
         {
-            var label = new ToolBarLabelCommand("LogFilterLabel", "LogFilterLabel");
+            var label = new ToolBarLabelCommand("LogFilterLabel", "LogFilterLabel", "", -1);
             // When no filter is set the label starts without text.
             if (Viewer.LogFilter!=null)
                 label.Text = Viewer.LogFilter.ToString();

@@ -15,6 +15,7 @@ namespace Selmerel.TransferControls
         #region Constructors
 
         public const string DockableWindowName = "SQLPreview";
+        private TransferSetting _CurrentInstance;
 
         /// <summary>
         /// The editor is read-only because it only shows generated SQL or an error message.

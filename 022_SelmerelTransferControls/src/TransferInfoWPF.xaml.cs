@@ -9,6 +9,7 @@ using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Log;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

@@ -70,12 +70,13 @@ public static class APITokenProviderWPF
                 , tokenParams.CallbackUrl);
 
 
-            var client = new RestClient(requestTokenUrl);
+            var clientOptions = new RestClientOptions(requestTokenUrl);
             if (tokenParams.IncludeSSLCertificate)
             {
                 var certificate = FetchCertificateFromServer(requestTokenUrl);
-                client.ClientCertificates.Add(certificate);
+                clientOptions.ClientCertificates = new X509CertificateCollection { certificate };
             }
+            var client = new RestClient(clientOptions);
             var request = new RestRequest { Method = Method.Get };
             var response = client.Execute(request);
             var tokenReq = new OAuthToken();

@@ -59,7 +59,7 @@ namespace Selmerel.WindowsControls
             // parameter info.
             var tokenIsInParams = currentToken.IsInsideAFunction(FunctionStartToken?.Previous?.Text ?? string.Empty);
 
-            if (!tokenIsInParams.Inside)
+            if (!tokenIsInParams.found)
                 response.AddOperation(HideParameterInfo());
 
             var operation = GetOperationBasedOnToken(currentToken);

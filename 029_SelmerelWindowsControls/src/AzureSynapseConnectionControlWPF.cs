@@ -4,6 +4,7 @@ using Selmerel.Localization;
 using Selmerel.UserInterface;
 using System.Windows;
 using Selmerel.Transfer;
+using Application = System.Windows.Application;
 
 namespace Selmerel.WindowsControls
 {

@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
             ControlTemplate controlTemplate = new ControlTemplate(typeof(Button));
 
             FrameworkElementFactory image = new FrameworkElementFactory(typeof(SelmerelDynamicImage));
-            var imageSrc = IconManager.GetImage(Localizable.Images.FolderIcon).ResizeImage(18, 18);
+            var imageSrc = IconManager.ResizeImage(IconManager.GetImage(Localizable.Images.FolderIcon), 18, 18);
             image.SetValue(System.Windows.Controls.Image.SourceProperty, imageSrc);
 
             controlTemplate.VisualTree = image;

@@ -194,4 +194,23 @@ namespace Selmerel.WindowsControls
             throw new NotSupportedException();
         }
     }
+
+    /// <summary>
+    /// Int32 cells: empty text is written back as the default integer (0) instead of failing the binding.
+    /// </summary>
+    internal class NullableStringtoDefaultIntConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var text = value as string;
+            if (string.IsNullOrWhiteSpace(text))
+                return default(int);
+            return int.TryParse(text, NumberStyles.Integer, culture, out var result) ? result : value;
+        }
+    }
 }

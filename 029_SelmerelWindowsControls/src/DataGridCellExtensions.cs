@@ -25,7 +25,7 @@ namespace Selmerel.WindowsControls
 			return (bool)cell.GetValue(IsInEditModeProperty);
 		}
 
-		public static void SetIsInEditMode(DataGridCell cell, bool value)
+		public static void SetIsInEditMode(this DataGridCell cell, bool value)
 		{
 			cell.SetValue(IsInEditModeProperty, value);
 		}
@@ -62,7 +62,7 @@ namespace Selmerel.WindowsControls
 		/// Walks up the visual tree only, so elements reached only through the logical tree, such
 		/// as popup content, are not found.
 		/// </summary>
-		public static T FindParent<T>(DependencyObject child) where T : DependencyObject
+		public static T FindParent<T>(this DependencyObject child) where T : DependencyObject
 		{
 			if (child == null) return null;
 			DependencyObject parentObject = VisualTreeHelper.GetParent(child);

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Selmerel.WindowsControls;
 
 /// <summary>

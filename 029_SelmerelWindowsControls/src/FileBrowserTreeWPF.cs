@@ -75,9 +75,7 @@ public class FileBrowserTreeWPF : TreeViewWPF, IDataSourceTree
 
         await projectController.OpenProjectAsync(
             filePath,
-            projectController.GetProjectContext(),
-            isOpeningFromFileBrowser: true,
-            ignorePersistedSettings: true);
+            projectController.GetProjectContext());
 
         // Recorded in the recent list only after OpenProjectAsync completes without throwing.
         JaldaLinContext.Client.UserContext.AddMruInstance(Localizable.Strings.Project, filePath, filePath);

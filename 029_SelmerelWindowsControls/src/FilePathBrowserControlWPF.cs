@@ -464,7 +464,7 @@ namespace Selmerel.WindowsControls
                 }
 
                 var path = new Uri(filePath);
-                labelCurrentPath.Text = filePath.RemoveCPIfLocalPath(FileContext);
+                labelCurrentPath.Text = PathAndConnection.RemoveCPIfLocalPath(filePath, FileContext);
                 if (filebrowserTreeControl1.TreeView1?.Nodes is { Count: > 0 })
                 {
                     filebrowserTreeControl1.BrowseTo(path.LocalPath);
@@ -496,7 +496,7 @@ namespace Selmerel.WindowsControls
                 }
 
                 var path = new Uri(filePath);
-                labelCurrentPath.Text = filePath.RemoveCPIfLocalPath(FileContext);
+                labelCurrentPath.Text = PathAndConnection.RemoveCPIfLocalPath(filePath, FileContext);
                 if (filebrowserTreeControl1.TreeView1?.Nodes is { Count: > 0 })
                 {
                     filebrowserTreeControl1.BrowseToAsync(path.LocalPath);
@@ -546,8 +546,8 @@ namespace Selmerel.WindowsControls
                 return;
             }
 
-            if (!CurrentDirectory.GetProvider(FileContext).CanModifyRootFolder(
-                    CurrentDirectory.GetRootPath(FileContext),
+            if (!PathAndConnection.GetProvider(CurrentDirectory, FileContext).CanModifyRootFolder(
+                    PathAndConnection.GetRootPath(CurrentDirectory, FileContext),
                     CurrentDirectory))
             {
                 InfoBoxWPF.ShowError(Localizable.Messages.CreatingFolderNotAllowed.Text);
@@ -556,7 +556,7 @@ namespace Selmerel.WindowsControls
             }
 
             var folderName = Selmerel.BaseControls.Web_Connection_Dialogs.Provider.FormNewFolderWPF.Execute(
-                CurrentDirectory.RemoveCPIfLocalPath(FileContext));
+                PathAndConnection.RemoveCPIfLocalPath(CurrentDirectory, FileContext));
 
             if (!string.IsNullOrEmpty(folderName))
             {
@@ -665,7 +665,7 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                labelCurrentPath.Text = path.RemoveCPIfLocalPath(FileContext);
+                labelCurrentPath.Text = PathAndConnection.RemoveCPIfLocalPath(path, FileContext);
                 comboBoxFilePath.Text = string.Empty;
             }
             catch (Exception e)
@@ -680,7 +680,7 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                labelCurrentPath.Text = CurrentDirectory.RemoveCPIfLocalPath(FileContext);
+                labelCurrentPath.Text = PathAndConnection.RemoveCPIfLocalPath(CurrentDirectory, FileContext);
             }
             catch (Exception e)
             {
@@ -957,7 +957,7 @@ namespace Selmerel.WindowsControls
                 return false;
             }
 
-            return CurrentDirectory.GetPathWithoutCp()
+            return PathAndConnection.GetPathWithoutCp(CurrentDirectory)
                 .Split(Path.DirectorySeparatorChar)
                 .Length > 1;
         }
@@ -972,7 +972,7 @@ namespace Selmerel.WindowsControls
                 return false;
             }
 
-            return CurrentDirectory.GetPathWithoutCp()
+            return PathAndConnection.GetPathWithoutCp(CurrentDirectory)
                 .Split(@"\")
                 .Length == 1;
         }

@@ -13,6 +13,7 @@ using Infragistics.Windows.DataPresenter.ExcelExporter;
 using Infragistics.Windows.DataPresenter;
 using System;
 using System.Data;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 // ReSharper disable InconsistentNaming
 
 namespace Selmerel.WindowsControls
@@ -99,7 +100,7 @@ namespace Selmerel.WindowsControls
 
         private string GetFilePath()
         {
-            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Output);
+            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Output, string.Empty);
 
             var lastUsedDirectory = DefaultManager.GetDefault(_DefaultPathTag);
 

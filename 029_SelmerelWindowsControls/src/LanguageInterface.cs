@@ -297,7 +297,7 @@ namespace Selmerel.WindowsControls
 
         protected static bool HasValidDataType(IMetaElement element)
         {
-            return Common.IsValidElementDataType(element.DataType);
+            return RulesEngine.Common.IsValidElementDataType(element.DataType);
         }
 
         private static IEnumerable<CompletionOperationItem> GetReferencedCompletionItems(IMetaObject metaObject)

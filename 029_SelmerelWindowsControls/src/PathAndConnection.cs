@@ -64,7 +64,7 @@ namespace Selmerel.WindowsControls
                 return new CloudConnection { SharedConnectionName = connectionName , WebInfo = new FtpConnectInfo { ProviderType = FSProviderType.SelmerelServer } };
 
 
-            var connectInfo = context.TryGetConnectionWithContext(connectionName);
+            var connectInfo = CloudPath.TryGetConnectionWithContext(context, connectionName);
             if (connectInfo != null)
                 return new CloudConnection { SharedConnectionName = connectionName , WebInfo = connectInfo };
 
@@ -80,7 +80,7 @@ namespace Selmerel.WindowsControls
         {
             var connectionName = GetConnectionName(fullPath);
 
-            var connectInfo = context.TryGetConnectionWithContext(connectionName);
+            var connectInfo = CloudPath.TryGetConnectionWithContext(context, connectionName);
             if (connectInfo != null)
                 return ((WebConnectInfo)connectInfo).RootPath;
 
@@ -91,7 +91,7 @@ namespace Selmerel.WindowsControls
         {
             var connectionName = GetConnectionName(fullPath);
 
-            var connectInfo = context.TryGetConnectionWithContext(connectionName);
+            var connectInfo = CloudPath.TryGetConnectionWithContext(context, connectionName);
             if (connectInfo != null)
                 return connectInfo.GetProvider();
 

@@ -21,6 +21,7 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
 using System.Xml.Serialization;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.WindowsControls
 {
@@ -729,7 +730,7 @@ namespace Selmerel.WindowsControls
                 // Stores Width.Value, which is unit-less. A star width of 1 is saved as 1, and on
                 // restore values of 5 or less are ignored, so star columns keep their current
                 // width.
-                _GridLayoutProperties.ColumnWidths.Add(column.Width.Value);
+                _GridLayoutProperties.ColumnWidths.Add((int)column.Width.Value);
             }
         }
 

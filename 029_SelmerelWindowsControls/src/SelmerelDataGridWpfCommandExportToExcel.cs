@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls
 			var formFileSelection = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Output, string.Empty);
 			string filePath = DefaultManager.GetDefault(_DefaultPathTag);
 			// The last path is used for the start folder only when it is still a valid file path.
-			if (!string.IsNullOrEmpty(filePath) && filePath.IsFilePathValid())
+			if (!string.IsNullOrEmpty(filePath) && Core.Common.IsFilePathValid(filePath))
 			{
 				formFileSelection.InitialDirectory = FilePath.GetDirectoryName(filePath);
 			}

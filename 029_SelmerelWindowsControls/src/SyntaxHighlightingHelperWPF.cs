@@ -16,6 +16,7 @@ using Selmerel.Parser;
 using Selmerel.RulesEngine;
 
 using EditorTextRange = Selmerel.RulesEngine.EditorTextRange;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.WindowsControls;
 

@@ -112,6 +112,8 @@ namespace Selmerel.WindowsControls
             RetriveSortDefaults();
         }
 
+        private static T GetVisualParent<T>(DependencyObject child) where T : DependencyObject => DataGridCellExtensions.FindParent<T>(child);
+
         private void DetailsGrid_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             var grid = sender as DataGrid;
@@ -1673,6 +1675,42 @@ namespace Selmerel.WindowsControls
                 {
                     listObjects.SelectedItem = item;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Sorts the file browser items by column (0 Name, 1 Type, 2 Size, 3 DateModified), folders before files.
+        /// </summary>
+        private class ListViewItemComparer : IComparer
+        {
+            public int Column { get; }
+            public bool Assending { get; }
+            private readonly Type _type;
+
+            public ListViewItemComparer(int column, bool assending, Type type)
+            {
+                Column = column;
+                Assending = assending;
+                _type = type;
+            }
+
+            public int Compare(object x, object y)
+            {
+                if (x is not FileBrowserItemWPF itemX)
+                    return 1;
+                if (y is not FileBrowserItemWPF itemY)
+                    return -1;
+                bool dirX = itemX.FSItem?.IsDirectory ?? false, dirY = itemY.FSItem?.IsDirectory ?? false;
+                if (dirX != dirY)
+                    return dirX ? -1 : 1;
+                int result;
+                if (_type == typeof(long))
+                    result = (itemX.Size ?? 0).CompareTo(itemY.Size ?? 0);
+                else if (_type == typeof(DateTime))
+                    result = Nullable.Compare(itemX.ModifiedTime, itemY.ModifiedTime);
+                else
+                    result = string.Compare(Column == 1 ? itemX.Type : itemX.Name, Column == 1 ? itemY.Type : itemY.Name, StringComparison.CurrentCultureIgnoreCase);
+                return Assending ? result : -result;
             }
         }
     }

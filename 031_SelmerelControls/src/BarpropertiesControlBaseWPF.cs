@@ -149,8 +149,8 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
                 // Need to update the data index accordingly.
                 
                 var tuple = GetFieldNameAndIndex(dataFieldName);
-                PlotProperties.DataIndex = tuple.index;
-                PlotProperties.DataFieldName = tuple.name;
+                PlotProperties.DataIndex = tuple.Index;
+                PlotProperties.DataFieldName = tuple.Name;
                 // Set after the properties so both hold the index found for the stored name.
                 comboBoxDataField.SelectedIndex = PlotProperties.DataIndex;
             }

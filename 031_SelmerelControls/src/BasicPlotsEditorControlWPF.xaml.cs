@@ -71,7 +71,7 @@ namespace Selmerel.Controls
             {
                 // The old panel is looked up by its fixed name before removal, so a panel that was
                 // never added is not removed.
-                if (rootPanel.FindChild<PlotPropertiesControlWPF>(plotPropertiesControl?.Name) != null)
+                if (UIHelper.FindChild<PlotPropertiesControlWPF>(rootPanel, plotPropertiesControl?.Name) != null)
                 {
                     rootPanel.Children.Remove(plotPropertiesControl);
                 }

@@ -25,7 +25,7 @@ namespace Selmerel.Controls
         }
         public DataModelLayoutBase DataModelLayout
         {
-            get { return DataflowItemDataSourceDataModel.Layout; }
+            get { return (DataModelLayoutBase)DataflowItemDataSourceDataModel.Layout; }
         }
 
         public DataModelLayoutQuerySourceEditorControlWPF()

@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.DataVault;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;

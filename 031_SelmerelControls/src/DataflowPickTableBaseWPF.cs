@@ -4,6 +4,7 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using DbLayoutBuilder = Selmerel.Transfer.UiSupport.DbLayoutBuilder;
+using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
 
 namespace Selmerel.Controls
 {
@@ -43,7 +44,7 @@ namespace Selmerel.Controls
 		{
 			try
 			{
-				return new DbLayoutBuilder(dbInfo, tableInfo).BuildRecordLayout();
+				return (DbLayout)new DbLayoutBuilder(dbInfo, tableInfo).BuildRecordLayout();
 			}
 			catch (Core.CPException e)
 			{

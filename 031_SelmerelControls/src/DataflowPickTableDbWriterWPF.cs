@@ -9,6 +9,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using DbLayoutBuilder = Selmerel.Transfer.UiSupport.DbLayoutBuilder;
+using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
 
 namespace Selmerel.Controls
 {
@@ -92,7 +93,7 @@ namespace Selmerel.Controls
 				// For a new table, failures never touch _ContainsFields.
 				try
 				{
-					DbLayout layout = new DbLayoutBuilder(CurrentInstance.DbWriterOptions.DbInfo, CurrentInstance.DbWriterOptions.TableInfo).BuildRecordLayout();
+					DbLayout layout = (DbLayout)new DbLayoutBuilder(CurrentInstance.DbWriterOptions.DbInfo, CurrentInstance.DbWriterOptions.TableInfo).BuildRecordLayout();
 
 					if (layout != null)
 					{
@@ -125,7 +126,7 @@ namespace Selmerel.Controls
 		{
 			try
 			{
-				var layout = new DbLayoutBuilder(dbInfo, tableInfo).BuildRecordLayout();
+				var layout = (DbLayout)new DbLayoutBuilder(dbInfo, tableInfo).BuildRecordLayout();
 				_ContainsFields = true;
 				return layout;
 			}

@@ -111,7 +111,7 @@ namespace Selmerel.Controls
         {
             if (plotPropertiesControl == null || plotPropertiesControl.PlotType != CurrentInstance.PlotProperties.plotType)
             {
-                if (rootPanel.FindChild<PlotPropertiesControlWPF>(plotPropertiesControl?.Name) != null)
+                if (UIHelper.FindChild<PlotPropertiesControlWPF>(rootPanel, plotPropertiesControl?.Name) != null)
                 {
                     rootPanel.Children.Remove(plotPropertiesControl);
                 }

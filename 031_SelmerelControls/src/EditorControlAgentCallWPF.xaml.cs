@@ -1,4 +1,5 @@
 using Selmerel.BaseControls;
+using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
 using System;
 using System.ComponentModel;

@@ -15,7 +15,6 @@ using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
-using Group = Selmerel.UserInterface.Interfaces.BarControls.Group;
 
 
 namespace Selmerel.Controls;

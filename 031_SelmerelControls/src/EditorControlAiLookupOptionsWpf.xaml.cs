@@ -55,7 +55,7 @@ namespace Selmerel.Controls
             catch (Exception ex)
             {
                 // If an exception is shown here, _ModifiedByRefresh also stays true.
-                InfoBoxWPF.ShowError(exception: ex);
+                InfoBoxWPF.ShowError(ex);
             }
         }
 

@@ -18,13 +18,11 @@ using Selmerel.BaseControls;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Cobol;
 using Selmerel.WindowsControls;
-using DocumentVersionInformation = QuaneniaSoftware.Text.DocumentVersionInformation;
 using Encoding = System.Text.Encoding;
 using TextRange = QuaneniaSoftware.Text.TextRange;
 using Orientation = System.Windows.Controls.Orientation;
 using ScrollBar = System.Windows.Controls.Primitives.ScrollBar;
 using Selmerel.Core;
-using FileDescriptor = Selmerel.Transfer.FileDescriptor;
 
 namespace Selmerel.Controls
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

@@ -59,11 +59,11 @@ namespace Selmerel.Controls
             if (sender is FormRestApiConnectionEditorWPF { DialogResult : true })
             {
                 var result = CurrentInstance.Validate();
-                if (!result.IsValid)
+                if (!result.Item1)
                 {
                     // Marks invalid fields, shows the message, and keeps the dialog open.
                     Editor.ApplyValidation();
-                    InfoBoxWPF.ShowWarning(result.ErrorMessage);
+                    InfoBoxWPF.ShowWarning(result.Item2);
                     e.Cancel = true;
                 }
             }

@@ -4,6 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
+using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer;

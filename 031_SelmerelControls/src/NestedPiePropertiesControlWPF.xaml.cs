@@ -114,8 +114,8 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         }
 
         var fieldNameIndex = GetFieldNameAndIndex(graphLabel);
-        PlotProperties.OuterDataIndex = fieldNameIndex.index;
-        PlotProperties.OuterGraphLabel = fieldNameIndex.fieldName;
+        PlotProperties.OuterDataIndex = fieldNameIndex.Index;
+        PlotProperties.OuterGraphLabel = fieldNameIndex.Name;
 
         comboBoxOuterDataField.SelectedIndex = PlotProperties.OuterDataIndex;
     }
@@ -136,8 +136,8 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         }
 
         var fieldNameIndex = GetFieldNameAndIndex(graphLabel);
-        PlotProperties.InnerDataIndex = fieldNameIndex.index;
-        PlotProperties.InnerGraphLabel = fieldNameIndex.fieldName;
+        PlotProperties.InnerDataIndex = fieldNameIndex.Index;
+        PlotProperties.InnerGraphLabel = fieldNameIndex.Name;
 
         comboBoxInnerDataField.SelectedIndex = PlotProperties.InnerDataIndex;
     }

@@ -1,6 +1,7 @@
 using System.Linq;
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;

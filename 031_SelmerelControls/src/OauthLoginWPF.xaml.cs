@@ -11,6 +11,7 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using OauthTokenData = Selmerel.TransferControls.OauthTokenData;
+using OauthRequestTokenProperties = Selmerel.TransferControls.OauthRequestTokenProperties;
 
 namespace Selmerel.Controls
 {

@@ -6,7 +6,7 @@ using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
-using DataTransfer.Wizards;
+using Selmerel.DataTransfer.Wizards;
 using Selmerel.Localization;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;

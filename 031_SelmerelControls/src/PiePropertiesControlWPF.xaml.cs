@@ -88,7 +88,7 @@ namespace Selmerel.Controls
             // CurrentEnumValue is set to Standard first, and only then is the stored type selected
             // by its description.
             enumComboBoxPieChartType.CurrentEnumValue = PieType.Standard;
-            enumComboBoxPieChartType.SelectedItem = typeof(PieType).GetDescription((object)PlotProperties.PieType);
+            enumComboBoxPieChartType.SelectedItem = EnumProcessor.GetDescription(typeof(PieType), (object)PlotProperties.PieType);
 
             checkBoxShowLabels.IsChecked = PlotProperties.ShowLabels;
 
@@ -98,7 +98,7 @@ namespace Selmerel.Controls
         private List<object> FilterPieType()
         {
             var pieTypeList = new List<object>();
-            foreach (var enumValue in typeof(PieType).GetAllValues())
+            foreach (var enumValue in EnumProcessor.GetAllValues(typeof(PieType)))
             {
                 // Skips only Nested; every other PieType value is offered.
                 if (enumValue is PieType val && val == PieType.Nested) continue;

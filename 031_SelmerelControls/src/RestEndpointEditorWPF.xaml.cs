@@ -15,6 +15,9 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.DataTransfer.REST.REST_Flows;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
+using Application = System.Windows.Application;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
+using RestInputValidator = Selmerel.Transfer.RestInputValidator;
 
 namespace Selmerel.Controls;
 

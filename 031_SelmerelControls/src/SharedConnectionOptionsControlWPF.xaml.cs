@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 
 namespace Selmerel.Controls

@@ -427,7 +427,7 @@ namespace Selmerel.ServerManager
                 var events = await GetItemsIncremental(FromId);
                 if (events != null)
                 {
-                    ApiLogItems.AddRange(events);
+                    foreach (var item in events) ApiLogItems.Add(item);
                 }
                 isLoadingData = false;
             }

@@ -54,7 +54,7 @@ namespace Selmerel.ServerManager
             try
             {
                 // Exceptions from generation are caught and not shown to the user.
-                DeploymentControl.GenerateDocumentationFromDeployment(technicalDocumentation:true);
+                DeploymentControl.GenerateDocumentationFromDeployment(isTechnical:true);
             }
             catch (Exception)
             {
@@ -88,7 +88,7 @@ namespace Selmerel.ServerManager
         {
             try
             {
-                DeploymentControl.GenerateDocumentationFromDeployment(technicalDocumentation: false);
+                DeploymentControl.GenerateDocumentationFromDeployment(isTechnical: false);
             }
             catch (Exception)
             {

@@ -155,7 +155,7 @@ namespace Selmerel.ServerManager
                 if (ext == FileType.Project.GetExtention().ToLower())
                 {
                     var project = Project.Load(projectPath);
-                    var modelItems = project.GetPathItems(null);
+                    var modelItems = project.GetPathItems();
                     foreach (var projectItem in modelItems)
                     {
                         if (Path.GetExtension(projectItem.Key).ToLower() == FileType.VirtualDataModel.GetExtention().ToLower())

@@ -288,7 +288,7 @@ public class DeploymentBrowserCommandActiveInactiveEndpoint : DeploymentBrowserC
         // selection changes.
         Descriptor = _CurrentRestEndpointEnableDisable.GetDescrpitionActiveInactiveCommand(true);
         var actDeactImage =
-            IconManager.GetImage(_CurrentRestEndpointEnableDisable.GetActiveDeActiveImageKey(inverse: true));
+            IconManager.GetImage(_CurrentRestEndpointEnableDisable.GetActiveDeActiveImageKey(fromSubmenu: true));
         MenuImage = actDeactImage;
         ToolbarImage = actDeactImage;
     }

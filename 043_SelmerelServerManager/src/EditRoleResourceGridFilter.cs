@@ -52,7 +52,7 @@ public class EditRoleResourceGridFilter
 
 	private string Getkeyword()
 	{
-		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.Lorlavia))
+		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.Uri))
 		{
 			return "Url://";
 		}

@@ -23,7 +23,7 @@ public class EndpointTraceMonitorSeverityCombo : UiBarComboBoxCommand
         _toolbarSeverityCombo = new ToolbarSeverityComboBox(this);
         Category = "Views";
         Text = Selmerel.Localization.Localizable.Menu.Severity;
-        Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.ComboBoxList;
+        Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDownList;
         SelectedIndexChanged += EndpointTraceMonitorSeverityCombo_SelectedIndexChanged;
         ToolTipEnabled = true;
         ToolTipText = Selmerel.Localization.Localizable.Menu.Severity;

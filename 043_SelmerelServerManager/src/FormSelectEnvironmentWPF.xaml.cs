@@ -12,6 +12,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ServerManager
 {

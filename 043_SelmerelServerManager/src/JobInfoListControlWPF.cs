@@ -1209,7 +1209,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
             using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(90));
             // The server call runs on the thread pool. Every field write in the catch blocks below
             // is therefore marshalled back through the Dispatcher.
-            var task = Task.Run(async () => await Server.GetJobsAsync(filter), cts.Token);
+            var task = Task.Run(async () => await ServerAsync.GetJobInfosAsync(filter), cts.Token);
             return await task.WaitAsync(cts.Token);
         }
         catch (OperationCanceledException)

@@ -57,7 +57,7 @@ public partial class PythonEnvironmentSetupControlWPF
         {
             // Neither call is awaited, so the catch only sees exceptions thrown before each call
             // returns, not failures of the work it starts.
-            JaldaLinContext.PythonEnvironmentManager.InitializeEnvironmentAsync(forceSetup: true);
+            JaldaLinContext.PythonEnvironmentManager.InitializeEnvironmentAsync(isUserRequest: true);
             JaldaLinContext.Client.Servers.CurrentAsync.RefreshPythonEnvironmentAsync();
         }
         catch (System.Exception ex)

@@ -11,7 +11,7 @@ namespace Selmerel.ServerManager
     {
         public DocumentWindowRealTimeWPF(IDocumentWindow holder) : base(holder)
         {
-            FileTypes = new FileType[] { FileType.RtJobVal };
+            FileTypes = new FileType[] { Selmerel.Core.FileType.RtJobVal };
         }
 
         public override bool IsRealTimeMode => true; 

@@ -14,7 +14,7 @@ namespace Selmerel.ServerManager
 
             // Blocks on the task result, so the report window exists before the subscriber is
             // assigned to it.
-            var clientDataDocument = ServerDocumentWindowHelper.OpenClusterDocument(typeof(DocumentWindowApiReporting)).Result as DocumentWindowApiReporting;
+            var clientDataDocument = ServerDocumentWindowHelper.OpenClusterDocument(typeof(DocumentWindowApiReporting), JaldaLinContext.Client.Servers.Current.ClusterInfo).Result as DocumentWindowApiReporting;
             clientDataDocument.SubscriberId = id;
         }
     }

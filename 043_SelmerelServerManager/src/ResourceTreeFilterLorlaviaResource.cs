@@ -17,7 +17,7 @@ public class ResourceTreeFilterLorlaviaResource : ResourceTreeFilterBase
 
 	protected override void Perform()
 	{
-		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.Lorlavia;
+		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.Uri;
 		_EditRoleResource.BuildTree();
 		_EditRoleResource.CheckAlreadyAssignedResource();
 	}

@@ -104,7 +104,7 @@ public class ResourceTreeNode : TreeViewNodeViewModel
 
 			template.Methods.ForEach(method =>
 			{
-				var treeNode = new ResourceTreeNode(method.method, ResourceNodeType.Method, method.description, TreeView);
+				var treeNode = new ResourceTreeNode(method.Method, ResourceNodeType.Method, method.description, TreeView);
 				TreeItems.Add(treeNode);
 				foundinany = true;
 			});

@@ -41,9 +41,8 @@ namespace Selmerel.ServerManager
             };
 
             System.Windows.Clipboard.Clear();
-            // GetFullUrl is called with encodeUrl set to false, so the URL is copied to the
-            // clipboard unencoded.
-            System.Windows.Clipboard.SetText(urlObject?.GetFullUrl(encodeUrl: false));
+            // GetFullUrl does not encode, so the URL is copied to the clipboard unencoded.
+            System.Windows.Clipboard.SetText(urlObject?.GetFullUrl());
         }
         public void SaveAllJsonDescription()
         {

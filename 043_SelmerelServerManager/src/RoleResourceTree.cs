@@ -104,7 +104,7 @@ namespace Selmerel.ServerManager
                 case RoleResourceContants.ResourceTypes.Service:
                     filter = "REST://";
                     break;
-                case RoleResourceContants.ResourceTypes.Command:
+                case RoleResourceContants.ResourceTypes.Commands:
                     filter = "Cmd://";
                     break;
                 case RoleResourceContants.ResourceTypes.Connection:

@@ -181,9 +181,9 @@ namespace Selmerel.ServerManager
         {
             return Filter switch
             {
-                RoleResourceContants.ResourceTypes.Rest => "REST://",
-                RoleResourceContants.ResourceTypes.Command => "Cmd://",
-                RoleResourceContants.ResourceTypes.Catalog => "Catalog://",
+                RoleResourceContants.ResourceTypes.DeployedResource => "REST://",
+                RoleResourceContants.ResourceTypes.Commands => "Cmd://",
+                RoleResourceContants.ResourceTypes.CatalogArtifacts => "Catalog://",
                 _ => "Url://",
             };
         }

@@ -29,7 +29,7 @@ namespace Selmerel.ServerManager
 		protected override void Perform()
 		{
 			// Each call opens a new listener document around a fresh ListenerDocument.
-			var newDoc = (DocumentWindowListener)IdeManager.CreateNewFileDocument("DocumentWindowListener", new ListenerDocument());
+			var newDoc = (DocumentWindowListener)IdeManager.Instance.CreateNewFileDocument("DocumentWindowListener", new ListenerDocument());
 		}
 	}
 }

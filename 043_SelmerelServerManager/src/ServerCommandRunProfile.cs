@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.IDE;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;

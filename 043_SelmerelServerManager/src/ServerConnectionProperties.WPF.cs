@@ -31,7 +31,7 @@ namespace Selmerel.ServerManager
                 {
                     string question = String.Format(Messages.DoYouWantToSaveChangesToP0.Text, Text);
 
-                    var result = InfoBoxWPF.ShowYesNoWithCancel(Window.GetWindow(this), question);
+                    var result = InfoBoxWPF.ShowYesNoWithCancel(Window.GetWindow(this), question, MessageBoxResult.Cancel);
 
                     // Cancel keeps the window open and No closes it without saving. Yes closes
                     // only if the save succeeds, reboot warning included.

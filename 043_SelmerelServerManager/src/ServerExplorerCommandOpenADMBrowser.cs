@@ -83,7 +83,7 @@ namespace Selmerel.ServerManager
                              DataProvider = DataProviderType.Adm,
                          };
 
-            var changedCloseArgs = connInfoUi.GetDbInfo(dbInfo, showUI: true, new List<DataProviderType> { DataProviderType.Adm });
+            var changedCloseArgs = connInfoUi.GetDbInfo(dbInfo, restrictProvider: true, new List<DataProviderType> { DataProviderType.Adm });
             return changedCloseArgs.Item1;
         }
     }

@@ -49,7 +49,7 @@ namespace Selmerel.ServerManager
 
                 // Details are fetched even for an existing window, but only a new window receives
                 // them.
-                var serverInfo = await serverProxy.GetServerInfoDetailedAsync();
+                var serverInfo = await serverProxy.GetServerInfoDetailedAsync(null);
 
                 if (isNewWindow)
                     serverInfoWindow.ServerInfo = serverInfo;

@@ -71,7 +71,7 @@ namespace Selmerel.ServerManager
                 // CurrentJobInfo, and the message needs the old id.
                 var idBefore = CurrentJobInfo.Id;
                 // Passing adminJobId 0 is the value every caller here uses.
-                var jobId = await ServerProxyAsync.RerunJobAsync(CurrentJobInfo.Id, adminJobId: 0);
+                var jobId = await ServerProxyAsync.RerunJobAsync(CurrentJobInfo.Id, parentId: 0);
                 await JobInfoListControl.ApplyFilterAsync(true);
                 // The message reports both ids, the old one first and the new one second.
                 InfoBoxWPF.ShowMessage(string.Format(Localizable.Messages.JobP0Restarted_NewJobIdP1.Text, idBefore, jobId));

@@ -59,7 +59,7 @@ namespace Selmerel.ServerManager
                     // The old id is kept before the reload replaces the current row, so the
                     // message can show both the old and new ids.
                     var idBefore = CurrentJobInfo.Id;
-                    var jobId = await ServerProxyAsync.ResumeJobAsync(CurrentJobInfo.Id, adminJobId: 0);
+                    var jobId = await ServerProxyAsync.ResumeJobAsync(CurrentJobInfo.Id, parentId: 0);
                     await JobInfoListControl.ApplyFilterAsync(true);
                     InfoBoxWPF.ShowMessage(string.Format(Localizable.Messages.JobP0Restarted_NewJobIdP1.Text, idBefore, jobId));
                 }

@@ -99,7 +99,7 @@ public class ServerManagerModule : IdeModuleBase, ILicensedModule
 			DockableWindows.Add(serverExplorerWindowProperties);
 
 			DockableWindows.Add(new DockableWindowProperties("ServerBrowser",
-					DockWin.DeploymentBrowser, DockPosition.LeftBottom,
+					DockWin.DeploymentBrowser, DockPosition.Left,
 					typeof(ServerBrowserControlWPF), AKeys.Control | AKeys.Alt | AKeys.B)
 				{
 					GroupName = "All",

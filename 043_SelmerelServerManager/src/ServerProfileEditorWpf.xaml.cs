@@ -47,7 +47,7 @@ namespace Selmerel.ServerManager
 
         private Action<ServerComponentTypes> AddToList()
         {
-            return component => CheckboxListComponents.AddItem(component.ToString());
+            return component => CheckboxListComponents.AddItem(component.ToString(), false);
         }
 
         private ServerProfile ServerProfile => CurrentInstance as ServerProfile;

@@ -26,7 +26,7 @@ namespace Selmerel.ServerManager
     {
       _toolBarDateRangeCombo = new ToolbarDateRangeCombo(this);
       ServerEventsListControl = serverEventsListControl;
-      Style = SelmerelBarComboBoxCommandStyle.List;
+      Style = SelmerelBarComboBoxCommandStyle.DropDownList;
       // Handler is wired before FillCombo, so FillCombo guards its initial selection with
       // _ModifiedByRefresh to avoid an early filter reload.
       SelectedItemChanged += combo_SelectedIndexChanged;

@@ -30,7 +30,7 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
         _toolBarDateRangeCombo = new ApiClientLogToolbarDateRangeCombo(this);
         ApiLogListControl = apiLogListControl;
 
-        Style = SelmerelBarComboBoxCommandStyle.DropdownList;
+        Style = SelmerelBarComboBoxCommandStyle.DropDownList;
         SelectedIndexChanged += combo_SelectedIndexChanged;
         ToolTipEnabled = true;
         ToolTipText = Localizable.Menu.DateRange;

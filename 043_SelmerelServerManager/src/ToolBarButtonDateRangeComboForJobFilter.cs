@@ -23,7 +23,7 @@ namespace Selmerel.ServerManager
     {
       _toolbarJobDateRangeCombo = new ToolbarJobDateRangeCombo(this);
       JobInfoListControl = jobInfoListControl;
-      Style = SelmerelBarComboBoxCommandStyle.List;
+      Style = SelmerelBarComboBoxCommandStyle.DropDownList;
       SelectedItemChanged += combo_SelectedIndexChanged;
       ToolTipEnabled = true;
       ToolTipText = Localization.Localizable.Menu.DateRange;

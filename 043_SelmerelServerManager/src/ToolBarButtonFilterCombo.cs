@@ -21,7 +21,7 @@ namespace Selmerel.ServerManager
     {
       Category = "Views";
       Text = Localizable.Menu.JobListViews;
-      Style = SelmerelBarComboBoxCommandStyle.List;
+      Style = SelmerelBarComboBoxCommandStyle.DropDownList;
       SelectedIndexChanged += combo_SelectedIndexChanged;
       ToolTipEnabled = true;
       ToolTipText = Localizable.Menu.CreateANewViewOrSelectAnExistingView;

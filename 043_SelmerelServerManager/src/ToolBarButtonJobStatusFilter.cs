@@ -26,7 +26,7 @@ namespace Selmerel.ServerManager
       _toolbarJobStatusCombo = new ToolbarJobStatusCombo(this);
 
       JobInfoListControl = jobInfoListControl;
-      Style = SelmerelBarComboBoxCommandStyle.List;
+      Style = SelmerelBarComboBoxCommandStyle.DropDownList;
       SelectedItemChanged += combo_SelectedIndexChanged;
       ToolTipEnabled = true;
       ToolTipText = "Job Status Filter";

@@ -27,7 +27,7 @@ public class ToolBarButtonLogTypeComboForApiClientLog : UiBarComboBoxCommand, IT
         _toolBarDateRangeCombo = new ApiClientLogToolbarLogTypeCombo(this);
         ApiLogListControl = apiLogListControl;
 
-        Style = SelmerelBarComboBoxCommandStyle.DropdownList;
+        Style = SelmerelBarComboBoxCommandStyle.DropDownList;
         SelectedIndexChanged += combo_SelectedIndexChanged;
         ToolTipEnabled = true;
         ToolTipText = Localizable.Menu.DisplayLogs;

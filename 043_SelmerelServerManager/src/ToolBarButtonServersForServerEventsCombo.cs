@@ -22,7 +22,7 @@ namespace Selmerel.ServerManager
     {
       _toolbarServersCombo = new ToolbarServersCombo(this);
       ServerEventsListControl = serverEventsListControl;
-      Style = SelmerelBarComboBoxCommandStyle.List;
+      Style = SelmerelBarComboBoxCommandStyle.DropDownList;
       SelectedItemChanged += combo_SelectedIndexChanged;
       ToolTipEnabled = true;
       ToolTipText = Localization.Localizable.Menu.Servers;

@@ -26,7 +26,7 @@ namespace Selmerel.ServerManager
 			// setter below refuses to replace it.
 			_toolbarJobsServerCombo = new ToolbarJobsServerCombo(this);
 			JobInfoListControl = jobInfoListControl;
-			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
+			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.Normal;
             this.SelectedItemChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
 			ToolTipText = Localizable.Menu.Servers;

@@ -26,7 +26,7 @@ namespace Selmerel.ServerManager
 			ServerEventsListControl = serverEventsListControl;
 			Category = "Views";
 			Text = Localizable.Menu.Severity;
-			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
+			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.Normal;
 			SelectedItemChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
 			ToolTipText = Localizable.Menu.Severity;

@@ -22,7 +22,7 @@ public class ToolbarButtonShowSearchResultsForApiClientLog : UiBarButtonCommand,
     /// The base arguments give category, name and caption; the button runs the filter through its
     /// Click handler, while Command only exposes a placeholder.
     /// </summary>
-    public ToolbarButtonShowSearchResultsForApiClientLog(ApiClientLogListControlWPF apiClientLogListControl) : base("ApiLog", "ShowSearch", Localizable.Menu.Go)
+    public ToolbarButtonShowSearchResultsForApiClientLog(ApiClientLogListControlWPF apiClientLogListControl) : base("ApiLog", "ShowSearch", Localizable.Menu.Go, -1)
     {
         _toolbarButtonShowResults = new ApiClientLogToolbarButtonSearchResults(this);
         Category = "ApiLog";

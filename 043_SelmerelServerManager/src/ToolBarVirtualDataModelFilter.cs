@@ -22,7 +22,7 @@ namespace Selmerel.ServerManager
                     Strings.JobStatusFilter, Localizable.Menu.VirtualModelFilter, -1)
         {
 	        JobInfoListControl = jobInfoListControl;
-			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.DropDown;
+			Style = UserInterface.Enums.SelmerelBarComboBoxCommandStyle.Normal;
 			SelectedIndexChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
 			ToolTipText = Localizable.Menu.VirtualModelFilter;

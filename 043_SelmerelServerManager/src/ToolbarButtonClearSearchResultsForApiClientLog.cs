@@ -24,7 +24,7 @@ public class ToolbarButtonClearSearchResultsForApiClientLog : UiBarButtonCommand
 
     #region Constructor
 
-    public ToolbarButtonClearSearchResultsForApiClientLog(ApiClientLogListControlWPF apiClientLogListControl) : base("ApiLog", "ClearSearch", Localizable.Menu.Go)
+    public ToolbarButtonClearSearchResultsForApiClientLog(ApiClientLogListControlWPF apiClientLogListControl) : base("ApiLog", "ClearSearch", Localizable.Menu.Go, -1)
     {
         _toolbarButtonClearResults = new ApiClientLogToolbarButtonClearResults(this);
         Category = "ApiLog";

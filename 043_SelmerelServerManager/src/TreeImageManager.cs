@@ -205,20 +205,20 @@ namespace Selmerel.ServerManager
         }
 
         /// <summary>
-        /// Returns an image resource name rather than a key; ResourceType and any unlisted type
+        /// Returns an image resource name rather than a key; All and any unlisted type
         /// both show the "all" filter icon.
         /// </summary>
         internal static string GetResourceFilterImage(RoleResourceContants.ResourceTypes viewFilter)
         {
             switch (viewFilter)
             {
-                case RoleResourceContants.ResourceTypes.Lorlavia:
+                case RoleResourceContants.ResourceTypes.Uri:
                     return Localizable.Images.FilterLorlavia;
-                case RoleResourceContants.ResourceTypes.Command:
+                case RoleResourceContants.ResourceTypes.Commands:
                     return Localizable.Images.FilterCommand;
-                case RoleResourceContants.ResourceTypes.Flow:
+                case RoleResourceContants.ResourceTypes.DeployedResource:
                     return Localizable.Images.FilterDeployed;
-                case RoleResourceContants.ResourceTypes.ResourceType:
+                case RoleResourceContants.ResourceTypes.All:
                     return Localizable.Images.FilterAll;
                 default:
                     return Localizable.Images.FilterAll;

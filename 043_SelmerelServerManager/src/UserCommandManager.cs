@@ -147,7 +147,7 @@ namespace Selmerel.ServerManager
 			{
 				// The server gets a modified copy; the tagged user changes only after the calls
 				// return, so a failed call leaves the tree's data as it was.
-				var user = (node.Tag as User).DeepCopy();
+				var user = ObjectCopier.DeepCopy(node.Tag as User);
 				user.IsActive = true;
 				user.IsLockedOut = false;
 				JaldaLinContext.Client.Servers.Current.ActivateUser(user);
@@ -159,7 +159,7 @@ namespace Selmerel.ServerManager
 			}
 			else
 			{
-				var user = (node.Tag as User).DeepCopy();
+				var user = ObjectCopier.DeepCopy(node.Tag as User);
 				user.IsActive = false;
 				user.IsLockedOut = true;				
                 // Deactivation sends to only one target, chosen by deployment type.

@@ -13,7 +13,7 @@ internal class WorkflowMonitorCompletedJobStatus: ToolBarLabelCommand, IAllowsSe
 {
     public FlowMonitorControlWPF MonitorControl { get; set; }
     
-    public WorkflowMonitorCompletedJobStatus() : base("JobStatus", @"Status", Localizable.Commands.WorkflowMonitorSubmittedJobStatus.MenuItemText)
+    public WorkflowMonitorCompletedJobStatus() : base("JobStatus", @"Status", Localizable.Commands.WorkflowMonitorSubmittedJobStatus.MenuItemText, -1)
     {
     }
     

@@ -11,7 +11,7 @@ internal class WorkflowMonitorDurationLabel: ToolBarLabelCommand, IAllowsSetting
 {
     public FlowMonitorControlWPF MonitorControl { get; set; }
 
-    public WorkflowMonitorDurationLabel() : base("JobStatus", @"JobDuration", @"Job Duration: 00:00:00.000")
+    public WorkflowMonitorDurationLabel() : base("JobStatus", @"JobDuration", @"Job Duration: 00:00:00.000", -1)
     {
     }
 

@@ -25,6 +25,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.Transfer.Workflow;
 using Selmerel.Tools;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControls.Authentication_and_Authorization;
 using Northwoods.Go;
 using Microsoft.Win32;
 using Common = Selmerel.Core.Common;
@@ -140,12 +141,12 @@ namespace Selmerel.Lorlavia
 																  "PackagePickerData",
 																  typeof( PackagePickerData ) );
 					
-					var packagePicker = new FormPackagePicker {Data = data}; 
-					packagePicker.StartPosition = FormStartPosition.CenterScreen;
+					var packagePicker = new FormPackagePickerWPF {Data = data}; 
+					packagePicker.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
 					
 					// Only OK applies the dialog's choice. Cancel keeps the stored data applied
 					// above.
-					if ( packagePicker.ShowDialog() == DialogResult.OK )
+					if ( packagePicker.ShowDialog() == true )
 					{
 						SetPackagePickerData( packagePicker.Data );
 					}
@@ -196,7 +197,7 @@ namespace Selmerel.Lorlavia
 			Assembly flatUIResAssembly =
 				Assembly.Load( "Selmerel.Resources" );
 			string uiResFile = "Selmerel.Resources.UIResources";
-			Selmerel.WindowsControls.Common.ResMgr = new MultiResourceManager(
+			Selmerel.Resources.Common.ResMgr = new MultiResourceManager(
 				 "Selmerel.Resources.FlatUIResources", uiResFile, flatUIResAssembly );
 			JaldaLinContext.Client.IconManager = new IconManagerImp();
 		}
@@ -228,7 +229,7 @@ namespace Selmerel.Lorlavia
 			JaldaLinContext.Client.DataViewer = new DataViewerImp();
 			JaldaLinContext.Client.ReportViewer = new ReportViewerImp();
 			JaldaLinContext.DataModelCache = new QueryDataModelCache();
-			JaldaLinContext.ArchiveCache = new LorlaviaArchiveCache();
+			JaldaLinContext.Client.ArchiveCache = new LorlaviaArchiveCache();
 			JaldaLinContext.Client.JobStarter = new JobStarter();
 
 			JaldaLinContext.Client.StartPageURL = "http://www.vendor.example/product/getting-started";
@@ -431,7 +432,7 @@ namespace Selmerel.Lorlavia
 				if ( !initializer.Initialize( LicenseFilePath, settings.FormType ) )
 					return;
 
-				JaldaLinContext.DbProviders = DbProviderManager.Create( JaldaLinContext.ProductType );
+				JaldaLinContext.DbProviders = DbProviderManager.CreateClientProviderManager();
 				JaldaLinContext.FSProviders = new FSProviderManager();
 
 				// If this fails, ClientEventPersister stays null and the first-chance handler
@@ -484,7 +485,7 @@ namespace Selmerel.Lorlavia
 
 				JaldaLinContext.ErrorEventLgger = LogErrorEvent;
 				JaldaLinContext.DbProviders =
-					DbProviderManager.Create( JaldaLinContext.ProductType );
+					DbProviderManager.CreateClientProviderManager();
 
 				// Created before LoadFlowTemplatesAndItems, which adds classes to it.
 				JaldaLinContext.Functions = new FunctionManager();
@@ -530,7 +531,7 @@ namespace Selmerel.Lorlavia
 
 		private static void InitializeLiteClient( ApplicationDifferentiatorSettings settings )
 		{
-			JaldaLinContext.ConnectAgain = false;
+			JaldaLinContext.Client.ConnectAgain = false;
 			// A login failure sets ConnectAgain. That makes the next ConnectToServer skip
 			// auto-connect and show the logon dialog again.
 			do
@@ -546,10 +547,10 @@ namespace Selmerel.Lorlavia
 					catch ( Exception ex )
 					{
 						InfoBox.ShowError( ex );
-						JaldaLinContext.ConnectAgain = true;
+						JaldaLinContext.Client.ConnectAgain = true;
 					}
 				}
-			} while ( JaldaLinContext.ConnectAgain );
+			} while ( JaldaLinContext.Client.ConnectAgain );
 
 			InitializeServerLicense( settings );
 		}
@@ -578,7 +579,7 @@ namespace Selmerel.Lorlavia
 
 		private static void SetThirdPartyLicense()
 		{
-			GoView.LicenseKey = Common.DiagramLicense;
+			DiagramLicense.SetLicense();
 
 			GemBox.Spreadsheet.SpreadsheetInfo.SetLicense(
 				 "YOUR-GEMBOX-SPREADSHEET-LICENSE-KEY" );
@@ -588,7 +589,7 @@ namespace Selmerel.Lorlavia
 
 		private static void LoadCommandPermissions()
 		{
-			JaldaLinContext.LoadCommandPermissions();
+			Task.Run( () => JaldaLinContext.UserAccess.LoadCommandPermissions() ).GetAwaiter().GetResult();
 		}
 
 		private static void InitializeServerLicense( ApplicationDifferentiatorSettings settings )
@@ -600,9 +601,9 @@ namespace Selmerel.Lorlavia
 				var info = JaldaLinContext.Servers.Current.GetServerLicenseInfo();
 
 				JaldaLinContext.LicenseManager.OverrideSystemTime =
-					JaldaLinContext.OverrideSystemDate;
+					JaldaLinContext.ConfigParameters.OverrideSystemDate;
 				JaldaLinContext.LicenseManager.SystemTimeOvveride =
-					JaldaLinContext.SystemDateOverrideValue;
+					JaldaLinContext.ConfigParameters.SystemDateOverrideValue;
 				JaldaLinContext.LicenseManager
 							 .InitializeClientLicense(
 								  info.License,
@@ -639,13 +640,13 @@ namespace Selmerel.Lorlavia
 					
 					if ( org != null || !reachable )
 					{
-						var activationForm = new FormClientLicenseActivation
+						var activationForm = new FormClientLicenseActivationWPF
 						   {
 							   ShowSkip = true,
 							   Org = org
 						   };
 
-						if ( activationForm.ShowDialog() == DialogResult.OK )
+						if ( activationForm.ShowDialog() == true )
 						{
 							// Skipping reloads a license that keeps only the key and switches to
 							// the "UnactivatedClient" package. Closing the dialog any other way
@@ -677,7 +678,7 @@ namespace Selmerel.Lorlavia
 		{
 			try
 			{
-				JaldaLinContext.LicenseManager.Initialize(
+				((LicenseManagerNetCore)JaldaLinContext.LicenseManager).Initialize(
 					 settings.ApplicationText, "8.0", LicenseFilePath,
 					 LicenseActivationTrackerPath );
 
@@ -716,9 +717,9 @@ namespace Selmerel.Lorlavia
 			// Auto-connect only when the option is on, a host is stored, and this is not a retry
 			// after a failed login.
 			if ( UserOptions.Instance.AutoConnectToServer && !string.IsNullOrWhiteSpace( connection.Host )
-				  && !JaldaLinContext.ConnectAgain && ConnectToServer( connection ) ) return true;
+				  && !JaldaLinContext.Client.ConnectAgain && ConnectToServer( connection ) ) return true;
 
-			JaldaLinContext.AuthToken = null;
+			JaldaLinContext.UserAccess.AuthToken = null;
 
 			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.NotLoggedIn;
 			JaldaLinContext.Client.UserContext.Name = string.Empty;
@@ -750,8 +751,8 @@ namespace Selmerel.Lorlavia
 			if ( JaldaLinContext.IsUserLoggedIn ) return;
 
 			_Splash?.Close();
-			Form formServer = new FormUserLogon();
-			formServer.StartPosition = FormStartPosition.CenterScreen;
+			var formServer = new FormRestUserLoginWPF();
+			formServer.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
 			formServer.ShowDialog();
 		}
 

@@ -24,13 +24,13 @@ namespace Selmerel.Lorlavia
             // For any other product, the designer's icon and image stay.
             if (JaldaLinContext.Product == Product.Lorlavia)
             {
-                Icon = IconManager.GetIcon(Localizable.Images.LorlaviaMulti);
-                pictureBox1.Image = Resources.comp2centConnect;
+                Icon = BitmapButton.FindResourceImage(Localizable.Images.LorlaviaMulti);
+                pictureBox1.Image = TransferUISkeleton.Properties.Resources.comp2centConnect;
             }
             else if (JaldaLinContext.Product == Product.RulesManager)
             {
-                Icon = IconManager.GetIcon(Localizable.Images.RMIcon);
-                pictureBox1.Image = Resources.comp2rmConnect;
+                Icon = BitmapButton.FindResourceImage(Localizable.Images.RMIcon);
+                pictureBox1.Image = TransferUISkeleton.Properties.Resources.comp2rmConnect;
             }
             // This overrides the designer's false.
             serverRegistrationControl.MustConnect = true;

@@ -28,6 +28,7 @@ using Selmerel.VisualizationDashboard;
 using Selmerel.Dataprep;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.QueryEditor.IDE;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
 
 namespace Selmerel.Lorlavia
 {
@@ -118,7 +119,7 @@ namespace Selmerel.Lorlavia
             if (JaldaLinContext.LicenseManager.CurrentPackage != null)
                 this.Text += " - " + JaldaLinContext.LicenseManager.CurrentPackage.PackageNameDisplay;
 
-            this.Icon = IconManager.GetIcon("ApplicationIcon");
+            this.Icon = BitmapButton.FindResourceImage("ApplicationIcon");
             helpProvider.HelpNamespace = "Lorlavia.chm";
         }
 
@@ -146,7 +147,7 @@ namespace Selmerel.Lorlavia
             if (settings.ApplicationIcon != null)
                 this.Icon = settings.ApplicationIcon;
             else
-                this.Icon = IconManager.GetIcon("ApplicationIcon");
+                this.Icon = BitmapButton.FindResourceImage("ApplicationIcon");
         }
 
         /// <summary>
@@ -270,7 +271,7 @@ namespace Selmerel.Lorlavia
             var newExpander = (ToolBarExpanderButtonCommand)Selmerel.IDE.IdeManager.Instance.BarManager.Commands["File.NewObjectExpander"];
             // The array is sized to the current link count, so the number picked must never exceed
             // it.
-            var list = new BarCommandLink[newExpander.CommandLinks.Count];
+            var list = new ISelmerelBarCommandLink[newExpander.CommandLinks.Count];
             int i = 0;
 
             // In ReportMiner packages the report model comes before the dataflow, and the dataflow
@@ -361,9 +362,9 @@ namespace Selmerel.Lorlavia
         /// Side effect: sets BeginAGroup on the found link. Throws CPException if no link has that
         /// command name.
         /// </summary>
-        private BarCommandLink GetLink(ToolBarExpanderButtonCommand button, string commandName, bool startGroup)
+        private ISelmerelBarCommandLink GetLink(ToolBarExpanderButtonCommand button, string commandName, bool startGroup)
         {
-            foreach (BarCommandLink link in button.CommandLinks)
+            foreach (ISelmerelBarCommandLink link in button.CommandLinks)
             {
                 if(link.CommandCore.Name == commandName)
                 {

@@ -95,6 +95,11 @@ namespace Northwoods.GoXam
         internal void RemoveLink(Link l) => _links.Remove(l);
         public virtual FrameworkElement FindPort(string portid, bool from) => VisualElement;
         public IEnumerable<FrameworkElement> Ports { get { if (VisualElement != null) yield return VisualElement; } }
+        public static readonly DependencyProperty PortIdProperty = DependencyProperty.RegisterAttached("PortId", typeof(string), typeof(Node));
+        public static string GetPortId(DependencyObject d) => (string)d.GetValue(PortIdProperty);
+        public double ZOrder { get; set; }
+        public IEnumerable<Link> FindLinksConnectedWithPort(string portid) => _links.Where(l => (l.FromNode == this && l.FromPortId == portid) || (l.ToNode == this && l.ToPortId == portid)).ToArray();
+        public Point GetElementPoint(FrameworkElement elt, Spot spot) => spot.PointInRect(GetElementBounds(elt));
     }
 
     public class Link : Part
@@ -562,6 +567,7 @@ namespace Northwoods.GoXam.Tool
         public virtual FrameworkElement FindLinkablePort(FrameworkElement elt, bool toEnd) => elt;
         protected virtual FrameworkElement FindLinkablePort() => StartElement;
         public virtual FrameworkElement FindTargetPort(bool toEnd) => null;
+        protected virtual Link CreateTemporaryLink() => new Link();
     }
     public class LinkingTool : LinkingBaseTool { }
     public class PanningTool : DiagramTool { }

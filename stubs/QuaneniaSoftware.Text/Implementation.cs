@@ -103,6 +103,7 @@ namespace QuaneniaSoftware.Text
             public int Length => EndOffset - StartOffset;
             public string Text => s.Text.Substring(StartOffset, Length);
             public TextRange TextRange => new TextRange(StartOffset, EndOffset);
+            public TextRange TextRangeIncludingLineTerminator => new TextRange(StartOffset, Index + 1 < s.Lines.Count ? s.LineStart(Index + 1) : EndOffset);
             public TextSnapshotRange SnapshotRange => new TextSnapshotRange(s, TextRange);
             public TextSnapshotOffset EndSnapshotOffset => new TextSnapshotOffset(s, EndOffset);
             public TextPosition StartPosition => new TextPosition(Index, 0);
@@ -368,6 +369,20 @@ namespace QuaneniaSoftware.Text.Implementation
         public override bool Equals(object obj) => obj is IClassificationType c && c.Key == Key;
         public override int GetHashCode() => Key?.GetHashCode() ?? 0;
         public override string ToString() => Key;
+    }
+
+    /// <summary>
+    /// Reads a language definition. The stand-in has no lexer to build from it, so the language it gives is plain
+    /// (no colouring).
+    /// </summary>
+    public class SyntaxLanguageDefinitionSerializer
+    {
+        public ISyntaxLanguage LoadFromStream(System.IO.Stream stream)
+        {
+            using (var reader = new System.IO.StreamReader(stream ?? throw new ArgumentNullException(nameof(stream))))
+                reader.ReadToEnd();
+            return new SyntaxLanguage("PlainText");
+        }
     }
 
     public class SyntaxLanguage : ISyntaxLanguage

@@ -114,6 +114,7 @@ namespace QuaneniaSoftware.Text
         int Length { get; }
         string Text { get; }
         TextRange TextRange { get; }
+        TextRange TextRangeIncludingLineTerminator { get; }
         TextSnapshotRange SnapshotRange { get; }
         TextSnapshotOffset EndSnapshotOffset { get; }
         TextPosition StartPosition { get; }
@@ -136,6 +137,7 @@ namespace QuaneniaSoftware.Text
         char this[int offset] { get; }
         string GetText(LineTerminator lineTerminator);
         string GetText() => Text;
+        bool HasContent => Length > 0;
         string GetSubstring(int offset, int length);
         string GetSubstring(TextRange textRange);
         string GetSubstring(TextRange textRange, LineTerminator lineTerminator);

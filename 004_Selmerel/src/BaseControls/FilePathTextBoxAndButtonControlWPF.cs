@@ -601,7 +601,7 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
             return false;
         }
 
-        if (!FilePathTextBox.Text.IsFilePathValid())
+        if (!Core.Common.IsFilePathValid(FilePathTextBox.Text))
         {
             InfoBoxWPF.Show(Localizable.Messages.FilePathIsInvalid.Text);
             return false;
@@ -649,7 +649,7 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
             return false;
         }
 
-        if (!fileSelector.FilePath.IsFilePathValid())
+        if (!Core.Common.IsFilePathValid(fileSelector.FilePath))
         {
             InfoBoxWPF.Show(Localizable.Messages.InvalidFilePath.Text);
             return false;
@@ -677,7 +677,7 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
         if (String.IsNullOrWhiteSpace(filePath))
             return false;
 
-        if (!filePath.IsFilePathValid())
+        if (!Core.Common.IsFilePathValid(filePath))
         {
             InfoBoxWPF.Show(Localizable.Messages.InvalidFilePath.Text);
             return false;
@@ -696,13 +696,13 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
         // so that the initial directory falls back to the stored default.
         FilePath.Path = FilePath?.Path?.Trim();
 
-        var fileSelector = new FileSelectionDialogWPF(FileTypes, FileUsage);
+        var fileSelector = new FileSelectionDialogWPF(FileTypes, FileUsage, string.Empty);
 
         fileSelector.MultiSelect = MultiSelect;
         fileSelector.IsDirectory = IsDirectory;
 
         // if path contains illegal characters - use default initial directory
-        if (FilePath.Path.ContainsIllegalChars())
+        if (CloudHelper.ContainsIllegalChars(FilePath.Path))
             FilePath.Path = String.Empty;
 
         return fileSelector;

@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls
             if (_ChangedProgrammatically)
                 return;
 
-            var combo = (QuaneniaSoftware.UIStudio.Bar.BarComboBoxCommand)sender;
+            var combo = (Selmerel.UserInterface.Interfaces.Commands.ISelmerelBarComboBoxCommand)sender;
 
             if (string.IsNullOrEmpty(combo.ControlValue))
             {
@@ -113,7 +113,7 @@ namespace Selmerel.WindowsControls
         {
             var amount = ZoomAmount;
             // The scale is clamped by the view before use, whatever ZoomAmount holds.
-            DiagramViewBase.EnsureScaleBounds(ref amount);
+            DiagramViewBaseWPF.EnsureScaleBounds(ref amount);
             DiagramView.DocScale = amount;
         }
     }

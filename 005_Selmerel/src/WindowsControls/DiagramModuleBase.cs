@@ -42,7 +42,7 @@ namespace Selmerel.WindowsControls
             if (CommandType == null)
                 return;
 
-            var cmdList = new CommandList(IdeManager.Instance);
+            var cmdList = new CommandList();
             // Creates every command type in CommandType's assembly related to CommandType.
             cmdList.InstantiateCommands(CommandType.Assembly, CommandType);
             Commands.AddRange(cmdList.ToArray());

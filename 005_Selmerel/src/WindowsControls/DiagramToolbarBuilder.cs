@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
-using QuaneniaSoftware.UIStudio.Bar;
-using QuaneniaSoftware.UIStudio.Common;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.Transfer;
+using Selmerel.UserInterface.Factory;
+using Selmerel.UserInterface.Interfaces;
+using Selmerel.UserInterface.Interfaces.BarControls;
+using Selmerel.UserInterface.Interfaces.Collections;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.WindowsControls
@@ -21,12 +26,17 @@ namespace Selmerel.WindowsControls
         public bool OmitUndoCommands;
 
         /// <summary>
+        /// The action whose node opened the popup menu.
+        /// </summary>
+        public FlowDocumentItemAction SelectedAction { get; set; }
+
+        /// <summary>
         /// Resolved on every read from the selected document, so it is null whenever the selected
         /// document is not a diagram window.
         /// </summary>
         protected DocumentWindowDiagramWpf DocumentWindow
         {
-            get { return IdeManager.Instance.SelectedDocument as DocumentWindowDiagramWpf; }
+            get { return IdeManager.SelectedDocument as DocumentWindowDiagramWpf; }
         }
 
         protected virtual string PopupCategory
@@ -48,9 +58,9 @@ namespace Selmerel.WindowsControls
         /// Order on the toolbar: undo/redo, auto layout (starting a group), the zoom label, the
         /// zoom combo box, print; the BarManager is attached only after all links are added.
         /// </summary>
-        public virtual void BuildToolbar(ToolBar toolBar, DiagramViewBaseWPF diagram)
+        public virtual void BuildToolbar(ISelmerelToolBar toolBar, DiagramViewBaseWPF diagram)
         {
-            var manager = new BarManager();
+            var manager = BaseControlFactory.CreateBarManager();
 
             if (!OmitUndoCommands)
             {
@@ -62,12 +72,12 @@ namespace Selmerel.WindowsControls
 
             // The label and combo box links go straight into the collection without passing
             // through MakeLink or the BarManager.
-            var label = new ToolBarLabelCommand("Diagram", "ZoomLabel", Localizable.Menu.Zoom);
-            BarCommandLink labelLink = label.CreateCommandLink();
+            var label = new ToolBarLabelCommand("Diagram", "ZoomLabel", Localizable.Menu.Zoom, -1);
+            ISelmerelBarCommandLink labelLink = label.CreateCommandLink();
             toolBar.CommandLinks.Add(labelLink);
 
             var zoomBox = new DiagramCommandZoomCustom();
-            BarCommandLink comboBoxLink = zoomBox.ComboBox.CreateCommandLink();
+            ISelmerelBarCommandLink comboBoxLink = zoomBox.ComboBox.CreateCommandLink();
             toolBar.CommandLinks.Add(comboBoxLink);
 
             AddLink(toolBar.CommandLinks, typeof(CommandPrint), manager, diagram);
@@ -78,7 +88,13 @@ namespace Selmerel.WindowsControls
         /// The type needs a public parameterless constructor and must implement ICommand or the
         /// cast throws; only DiagramCommandBase instances get the view assigned.
         /// </summary>
-        public BarCommandLink MakeLink(Type type, BarManager barManager, DiagramViewBaseWPF diagram)
+        /// <summary>
+        /// The grid toolbar of a diagram window; the base diagram has none.
+        /// </summary>
+        public virtual void BuildToolBar(ISelmerelToolBar toolBar)
+        { }
+
+        public ISelmerelBarCommandLink MakeLink(Type type, ISelmerelBarManager barManager, DiagramViewBaseWPF diagram)
         {
             var cmd = (ICommand)Activator.CreateInstance(type);
             if (cmd is DiagramCommandBase)
@@ -89,17 +105,33 @@ namespace Selmerel.WindowsControls
             return MakeLink(cmd, barManager);
         }
 
-        public void AddLink(BarCommandLinkCollection commandLinks, Type type, BarManager barManager,
+        public void AddLink(ISelmerelBarCommandLinkCollection commandLinks, Type type, ISelmerelBarManager barManager,
             DiagramViewBaseWPF diagram)
         {
             commandLinks.Add(MakeLink(type, barManager, diagram));
         }
 
-        public void AddLink(BarCommandLinkCollection commandLinks, Type type, bool beginAGroup, BarManager barManager,
+        public void AddLink(ISelmerelBarCommandLinkCollection commandLinks, Type type, bool beginAGroup, ISelmerelBarManager barManager,
             DiagramViewBaseWPF diagram)
         {
-            BarCommandLink link = MakeLink(type, barManager, diagram);
+            ISelmerelBarCommandLink link = MakeLink(type, barManager, diagram);
             link.BeginAGroup = beginAGroup;
+            commandLinks.Add(link);
+        }
+
+        /// <summary>
+        /// A check-style link shows its command as a toggle button.
+        /// </summary>
+        public void AddLink(ISelmerelBarCommandLinkCollection commandLinks, Type type, bool isNewGroup = false,
+            ISelmerelBarManager barManager = null, bool checkStyle = false)
+        {
+            var link = MakeLink(type, barManager);
+            link.BeginAGroup = isNewGroup;
+            if (checkStyle && link.CommandCore is ISelmerelBarCheckableCommand checkable)
+            {
+                checkable.Checkable = true;
+            }
+
             commandLinks.Add(link);
         }
 
@@ -109,8 +141,24 @@ namespace Selmerel.WindowsControls
         /// </summary>
         public virtual PopupMenuBase BuildPopupMenu(List<ICommand> contextSpecificCommands)
         {
-            var popup = new PopupMenuBase("DiagramPopupMenu", IdeManager);
-            var manager = new BarManager();
+            BuildMenuWithContextSpecificCommands(contextSpecificCommands, out var popup);
+            var manager = BaseControlFactory.CreateBarManager();
+
+            AddPopupLink(popup.CommandLinks, new StandardCommandEditDeleteSelected(), true);
+            AddPopupLink(popup.CommandLinks, new CommandEditCut());
+            AddPopupLink(popup.CommandLinks, new CommandEditCopy());
+            AddPopupLink(popup.CommandLinks, new StandardCommandEditPaste());
+
+            manager.PopupMenus.Add(popup);
+            return popup;
+        }
+
+        /// <summary>
+        /// A new popup menu holding the context-specific commands only.
+        /// </summary>
+        protected void BuildMenuWithContextSpecificCommands(List<ICommand> contextSpecificCommands, out PopupMenuBase popup)
+        {
+            popup = PopupMenuBase.CreateInstance("DiagramPopupMenu", IdeManager);
 
             bool beginAGroup = false;
             if (contextSpecificCommands.Count > 0)
@@ -129,22 +177,53 @@ namespace Selmerel.WindowsControls
                     beginAGroup = false;
                 }
             }
+        }
 
-            AddPopupLink(popup.CommandLinks, new StandardCommandEditDeleteSelected(), true);
-            AddPopupLink(popup.CommandLinks, new CommandEditCut());
-            AddPopupLink(popup.CommandLinks, new CommandEditCopy());
-            AddPopupLink(popup.CommandLinks, new StandardCommandEditPaste());
+        /// <summary>
+        /// Toolbar or menu links for the command types in order; a CommandSeparator type adds no
+        /// link, it makes the next command begin a group.
+        /// </summary>
+        protected void AddCommands(ISelmerelBarCommandLinkCollection commandLinks, IEnumerable<Type> commandTypes)
+        {
+            bool beginAGroup = false;
+            foreach (Type type in commandTypes)
+            {
+                if (type == typeof(CommandSeparator))
+                {
+                    beginAGroup = true;
+                    continue;
+                }
 
-            manager.PopupMenus.Add(popup);
-            return popup;
+                AddLink(commandLinks, type, beginAGroup);
+                beginAGroup = false;
+            }
+        }
+
+        /// <summary>
+        /// A CommandSeparator type adds no link; it makes the next command begin a group.
+        /// </summary>
+        protected void AddPopupCommands(ISelmerelBarCommandLinkCollection commandLinks, IEnumerable<Type> commandTypes)
+        {
+            bool beginAGroup = false;
+            foreach (Type type in commandTypes)
+            {
+                if (type == typeof(CommandSeparator))
+                {
+                    beginAGroup = true;
+                    continue;
+                }
+
+                AddPopupLink(commandLinks, (ICommand)Activator.CreateInstance(type), beginAGroup);
+                beginAGroup = false;
+            }
         }
 
         public PopupMenuBase BuildNodePopupMenu(List<ICommand> commands)
         {
-            var popup = new PopupMenuBase("DiagramPopupNodeMenu", IdeManager);
-            var manager = new BarManager();
+            var popup = PopupMenuBase.CreateInstance("DiagramPopupNodeMenu", IdeManager);
+            var manager = BaseControlFactory.CreateBarManager();
 
-            BarCommandLinkCollection commandLinks = popup.CommandLinks;
+            ISelmerelBarCommandLinkCollection commandLinks = popup.CommandLinks;
 
             AddLinks(commands, commandLinks);
 
@@ -156,7 +235,7 @@ namespace Selmerel.WindowsControls
         /// Same separator rule as BuildPopupMenu: a null marks the next command as beginning a
         /// group.
         /// </summary>
-        private void AddLinks(List<ICommand> commands, BarCommandLinkCollection links)
+        private void AddLinks(List<ICommand> commands, ISelmerelBarCommandLinkCollection links)
         {
             bool beginAGroup = false;
             foreach (ICommand cmd in commands)
@@ -172,16 +251,16 @@ namespace Selmerel.WindowsControls
             }
         }
 
-        protected void AddPopupLink(BarCommandLinkCollection commandLinks, ICommand command)
+        protected void AddPopupLink(ISelmerelBarCommandLinkCollection commandLinks, ICommand command)
         {
             AddPopupLink(commandLinks, command, false);
         }
 
-        protected void AddPopupLink(BarCommandLinkCollection commandLinks, ICommand command, bool beginAGroup)
+        protected void AddPopupLink(ISelmerelBarCommandLinkCollection commandLinks, ICommand command, bool beginAGroup)
         {
             // A command with sub-commands becomes a popup button holding them; otherwise it
             // becomes a plain menu link.
-            BarCommandLink link = command.SubCommands.Count > 0 ?
+            ISelmerelBarCommandLink link = command.SubCommands.Count > 0 ?
                 MakeCompositeCommandLink(command) :
                 MakePopupMenuLink(command);
 
@@ -194,7 +273,7 @@ namespace Selmerel.WindowsControls
         /// Recurses through AddPopupLink, so nested sub-command lists turn into nested popups, with
         /// nulls acting as separators at each level.
         /// </summary>
-        private BarCommandLink MakeCompositeCommandLink(ICommand command)
+        private ISelmerelBarCommandLink MakeCompositeCommandLink(ICommand command)
         {
             bool beginAGroup = false;
 
@@ -237,18 +316,18 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// A FlowSub or Sact file type replaces the default diagram menu with one whose category,
+        /// A sub-dataflow or shared action file type replaces the default diagram menu with one whose category,
         /// name and text all use that type's string; any other type keeps the default.
         /// </summary>
-        public ToolBarPopupButtonCommand BuildMenu(FileTypes ft)
+        public ToolBarPopupButtonCommand BuildMenu(FileType ft)
         {
             var menu = new ToolBarPopupButtonCommand(PopupCategory, PopupName, PopupText);
-            if (ft == FileTypes.FlowSub)
+            if (ft == FileType.SubDataflowFile)
             {
                 menu = new ToolBarPopupButtonCommand(
                     Localizable.Strings.Subflow, Localizable.Strings.Subflow, Localizable.Strings.Subflow);
             }
-            if (ft == FileTypes.Sact)
+            if (ft == FileType.SharedAction)
             {
                 menu = new ToolBarPopupButtonCommand(
                     Localizable.Strings.Sact, Localizable.Strings.Sact, Localizable.Strings.Sact);

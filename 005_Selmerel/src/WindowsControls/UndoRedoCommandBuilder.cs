@@ -1,9 +1,9 @@
 using System;
-using QuaneniaSoftware.UIStudio.Bar;
-using QuaneniaSoftware.UIStudio.Common;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.UserInterface.Interfaces;
+using Selmerel.UserInterface.Interfaces.Collections;
 
 namespace Selmerel.WindowsControls
 {
@@ -19,7 +19,7 @@ namespace Selmerel.WindowsControls
         private ToolBarSplitButtonCommand undoCommand;
         private ToolBarExpanderButtonCommand undoExpandable;
 
-        public void BuildUndoCommands(BarCommandLinkCollection commandLinks, IUndoRedoCommandObserver observer, BarManager barManager)
+        public void BuildUndoCommands(ISelmerelBarCommandLinkCollection commandLinks, IUndoRedoCommandObserver observer, ISelmerelBarManager barManager)
         {
             undoCommand = new ToolBarSplitButtonCommand(new StandardCommandEditUndo());
             if (barManager != null)
@@ -27,7 +27,7 @@ namespace Selmerel.WindowsControls
                 barManager.Commands.Add(undoCommand);
             }
             
-            undoExpandable = new ToolBarExpanderButtonCommand("Flow", "Undo", "Undo");
+            undoExpandable = new ToolBarExpanderButtonCommand("Flow", "Undo", "Undo", -1);
             undoCommand.DefaultCommandLinks.Add(undoExpandable.CreateCommandLink());
             var link = undoCommand.CreateCommandLink();
             link.BeginAGroup = true;
@@ -39,7 +39,7 @@ namespace Selmerel.WindowsControls
                 barManager.Commands.Add(redoCommand);
             }
 
-            redoExpandable = new ToolBarExpanderButtonCommand("Flow", "Redo", "Redo");
+            redoExpandable = new ToolBarExpanderButtonCommand("Flow", "Redo", "Redo", -1);
             redoCommand.DefaultCommandLinks.Add(redoExpandable.CreateCommandLink());
             commandLinks.Add(redoCommand.CreateCommandLink());
 

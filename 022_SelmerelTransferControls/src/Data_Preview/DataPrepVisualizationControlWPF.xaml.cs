@@ -3,6 +3,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Selmerel.BaseControls;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.Collections;
 using Selmerel.Visualization;
-using Constants = Selmerel.Utilities.Constants;
 using Selmerel.IDE;
 using System.Windows.Threading;
 

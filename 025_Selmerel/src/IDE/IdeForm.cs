@@ -22,7 +22,7 @@ namespace Selmerel.IDE
     /// <summary>
     /// This form is the base form for all Selmerel IDE derived forms.
     /// </summary>
-    public class IdeForm : Selmerel.WindowsControls.BaseForm
+    public class IdeForm : Selmerel.WindowsControls.BaseForm, IdeFormInterface
     {
         private const string _DockData = "DockData";
         private const string _BarData = "BarData";
@@ -41,6 +41,7 @@ namespace Selmerel.IDE
         public IdeForm()
         {
             InitializeComponent();
+            InitializeStatusBar();
 
             Load += new EventHandler(IdeForm_Load);
             Resize += IdeForm_Resize;
@@ -89,7 +90,7 @@ namespace Selmerel.IDE
                 panel.Renderer = ColorScheme.GetColorMode();
             }
 
-            foreach (var Toolbar in SelmerelToolbar.ListToolBarRenderers)
+            foreach (var Toolbar in SelmerelToolbar.ListToolBarRenderers.OfType<QuaneniaSoftware.UIStudio.Bar.ToolBar>())
             {
                 Toolbar.Renderer = ColorScheme.GetColorModeStatusBarRenderer();
             }
@@ -325,7 +326,7 @@ namespace Selmerel.IDE
         {
             try
             {
-                return IdeManager?.DockManager?.ToolWindowLayoutData;
+                return IdeManager == null ? null : dockManager?.ToolWindowLayoutData;
             }
             catch (Exception)
             {
@@ -417,6 +418,101 @@ namespace Selmerel.IDE
             SetAsDefaultDockManagerLayout(dockManager.ToolWindowLayoutData);
         }
 
+        void IdeFormInterface.SetDefaultLayout() => SetDefaultLayout();
+
+        /// <summary>
+        /// The status bar's items sit at the positions StatusBarPanelsIndexConstant names. The progress
+        /// and activity controllers drive them as they drive the WPF view's status bar.
+        /// </summary>
+        private void InitializeStatusBar()
+        {
+            statusBar = new StatusStrip();
+            statusBar.Items.AddRange(new ToolStripItem[]
+            {
+                new ToolStripStatusLabel { Spring = true },
+                new ToolStripStatusLabel { Visible = false },
+                new ToolStripProgressBar { Visible = false },
+                new ToolStripProgressBar { Visible = false }
+            });
+            Controls.Add(statusBar);
+
+            var progressBar = ProgressBarController.GetInstance();
+            progressBar.ProgressUpdated += (message, progress) => OnStatusBar(() =>
+            {
+                StatusText.Text = message;
+                ProgressBarItem.Value = progress;
+            });
+            progressBar.HideProgress += message => OnStatusBar(() => HideStatusBarItem(StatusBarPanelsIndexConstant.ProgressBarPanelIndex, message));
+
+            var activityIndicator = ActivityIndicatorController.GetInstance();
+            activityIndicator.ProgressUpdated += (message, progress) => OnStatusBar(() => StatusText.Text = message);
+            activityIndicator.HideProgress += message => OnStatusBar(() => HideStatusBarItem(StatusBarPanelsIndexConstant.ActivityIndicatorPanelIndex, message));
+        }
+
+        private ToolStripStatusLabel StatusText => (ToolStripStatusLabel)statusBar.Items[StatusBarPanelsIndexConstant.TextPanelIndex];
+
+        private ToolStripProgressBar ProgressBarItem => (ToolStripProgressBar)statusBar.Items[StatusBarPanelsIndexConstant.ProgressBarPanelIndex];
+
+        private ToolStripProgressBar ActivityIndicatorItem => (ToolStripProgressBar)statusBar.Items[StatusBarPanelsIndexConstant.ActivityIndicatorPanelIndex];
+
+        /// <summary>
+        /// Must be called on the UI thread.
+        /// </summary>
+        public void ShowProgressBar()
+        {
+            ProgressBarItem.Visible = true;
+            StatusText.Visible = true;
+        }
+
+        public void ShowActivityIndicator()
+        {
+            ActivityIndicatorItem.Style = ProgressBarStyle.Marquee;
+            ActivityIndicatorItem.Visible = true;
+            StatusText.Visible = true;
+        }
+
+        private void OnStatusBar(Action action)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(action);
+            }
+            else
+            {
+                action();
+            }
+        }
+
+        /// <summary>
+        /// The message stays for DelayTime before the item is hidden, as in the WPF view.
+        /// </summary>
+        private async void HideStatusBarItem(int index, string message)
+        {
+            StatusText.Text = message;
+            if (index == StatusBarPanelsIndexConstant.ProgressBarPanelIndex)
+            {
+                ProgressBarItem.Value = 100;
+            }
+            else
+            {
+                ActivityIndicatorItem.Style = ProgressBarStyle.Blocks;
+            }
+
+            await Task.Delay(StatusBarPanelsIndexConstant.DelayTime);
+            statusBar.Items[index].Visible = false;
+            StatusText.Visible = false;
+            if (index == StatusBarPanelsIndexConstant.ProgressBarPanelIndex)
+            {
+                ProgressBarItem.Value = 0;
+            }
+        }
+
+        System.Windows.Size IdeFormInterface.Size
+        {
+            get => new System.Windows.Size(Size.Width, Size.Height);
+            set => Size = new Size((int)value.Width, (int)value.Height);
+        }
+
         /// <summary>
         /// Shows the about box.
         /// </summary>
@@ -492,7 +588,7 @@ namespace Selmerel.IDE
                 // The live layout is captured as the startup default before any saved layout is
                 // applied. Full screen starts from the same layout unless a derived form overrides
                 // the getters.
-                _StartupDockManagerLayout = IdeManager.DockManager.ToolWindowLayoutData;
+                _StartupDockManagerLayout = dockManager.ToolWindowLayoutData;
                 _StartupFullScreenDockManagerLayout = _StartupDockManagerLayout;
 
                 // Baseline layouts are applied first, so the stored differential bar data below is
@@ -595,6 +691,7 @@ namespace Selmerel.IDE
         }
 
         private System.ComponentModel.IContainer components;
+        private StatusStrip statusBar;
         private QuaneniaSoftware.UIStudio.Bar.BarDockArea barDockAreaBottom;
         private QuaneniaSoftware.UIStudio.Bar.BarDockArea barDockAreaLeft;
         private QuaneniaSoftware.UIStudio.Bar.BarDockArea barDockAreaRight;

@@ -12,6 +12,7 @@ using Selmerel.WindowsControls;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 
 namespace Selmerel.QueryEditor
 {

@@ -13,6 +13,7 @@ using Selmerel.WindowsControls;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Threading;
 
 namespace Selmerel.QueryEditor

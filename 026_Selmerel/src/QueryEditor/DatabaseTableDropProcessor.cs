@@ -3,6 +3,7 @@ using Selmerel.DataContracts;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.TransferFlowUI;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.QueryEditor
 {

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
+using Application = System.Windows.Application;
 
 namespace Selmerel.QueryEditor
 {
@@ -67,7 +68,8 @@ namespace Selmerel.QueryEditor
                         {
                             FullName = filePath // full path of the file
                         } },
-                        directoryToUpload);
+                        directoryToUpload,
+                        CancellationToken.None);
 
                     // Toasts are marshalled to the UI thread; Application.Current may be null
                     // while shutting down.

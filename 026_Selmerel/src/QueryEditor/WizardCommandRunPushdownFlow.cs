@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
+using Application = System.Windows.Application;
 using System.Windows.Input;
 using Selmerel.Core;
 using Selmerel.IDE;

@@ -60,7 +60,7 @@ namespace Selmerel.Transfer
 
             // The final panel text replaces the API flow text set just before.
             control?.SetPanelText(string.Format(Localization.Localizable.Strings.VerifyingApiFlow, DocumentName));
-            control?.SetVerification(messages);
+            control?.SetVerification(messages, false);
             control?.SetPanelText(string.Format(Localization.Localizable.Strings.VerifiedSharedConnection, DocumentName));
 
             IdeManager.Instance.ActivateDockableWindow("VerifyOutput");

@@ -517,10 +517,10 @@ public class ApiComponentsGenerator
         {
             // The connection action is added locally only when it is not registered with the
             // project; it goes in before the client that references it.
-            _FlowDocument.AddAction(_RestConnAction, GetSharedConnectionName());
+            _FlowDocument.AddAction(_RestConnAction, GetSharedConnectionName(), true);
         }
 
-        _FlowDocument.AddAction(_RestClientAction, _restOpenApi.Name);
+        _FlowDocument.AddAction(_RestClientAction, _restOpenApi.Name, true);
     }
 
     private bool IsProjectOpen() =>

@@ -6,6 +6,7 @@ using Selmerel.BaseControls;
 using Selmerel.DataContracts.Rest_Api;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using static Selmerel.Localization.Localizable;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;

@@ -6,6 +6,7 @@ using Selmerel.WindowsControls;
 using System.Linq;
 using System.Windows;
 using DataTransfer = Selmerel.Transfer;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

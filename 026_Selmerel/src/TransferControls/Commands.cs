@@ -740,12 +740,11 @@ namespace Selmerel.TransferControls
             try
             {
                 var flow = (DataflowDocument)GetDocument();
-                // Validation runs first. After that, unsaved changes are checked, and returning
-                // false aborts without deploying. Cluster validation follows. Each step reports
-                // through the catch below if it throws.
+                // Validation runs first. After that, unsaved changes are checked (saving is
+                // optional). Cluster validation follows. Each step reports through the catch below
+                // if it throws.
                 PlotDeploymentValidator.Validate(flow);
-                if (!PlotDeploymentValidator.ValidatedDirtyFlag(IdeManager.Instance.SelectedDocument as DocumentWindowDataflowWpf))
-                    return;
+                PlotDeploymentValidator.ValidatedDirtyFlag(IdeManager.Instance.SelectedDocument as DocumentWindowDataflowWpf);
                 PlotDeploymentValidator.ValidateCluster();
                 var manager = new PlotDeploymentManager(flow)
                 {

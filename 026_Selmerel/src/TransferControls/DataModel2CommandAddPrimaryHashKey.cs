@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
 			
 			Builder.AddField(
 				field: hashField,
-				entity: table,
+				itemData: table,
 				options: new FieldOptions(true, ScdFieldType.PrimaryHashKey, false, hashField.Name));
 			
 			// The builder's changes appear only after the observers are notified.

@@ -82,5 +82,22 @@ namespace Selmerel.TransferControls
 
             return true;
         }
+
+        /// <summary>
+        /// The row identifier types (those the dialog offers; the modifier stores the current-record
+        /// designator as WhetherActive) already on the selected entities' layouts.
+        /// </summary>
+        private IEnumerable<ScdFieldType> DoesActionsContainAnyRowIdentifier()
+        {
+            var rowIdentifierTypes = new[] { ScdFieldType.RecordCurrentDesignator, ScdFieldType.WhetherActive, ScdFieldType.EffectiveDate, ScdFieldType.ExpirationDate, ScdFieldType.VersionNumber };
+
+            return SelectedActions
+                .Select(act => act.ItemData)
+                .OfType<DataModelItemDataEntityTable>()
+                .SelectMany(table => table.DbLayout.DbFields)
+                .Select(field => field.ScdFieldType)
+                .Where(rowIdentifierTypes.Contains)
+                .Distinct();
+        }
     }
 }

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls;
 
@@ -248,7 +249,7 @@ public abstract class DataModel2CommandBase : DocumentSpecificCommandBase
 
             if (string.IsNullOrEmpty(filePath))
             {
-                InfoBoxWPF.ShowMessage(Messages.PleaseSaveVirtualModelBeforeDeploying.Text);
+                InfoBoxWPF.ShowMessage(Localizable.Messages.PleaseSaveVirtualModelBeforeDeploying.Text);
                 return false;
             }
         }

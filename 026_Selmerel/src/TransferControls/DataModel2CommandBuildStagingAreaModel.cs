@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
                     throw new StagingAreaException(Localizable.Messages.PleaseSelectDataModelWithValidDatabaseConnectionStaging.Text);
                 }
 
-                var formConfigureBuildStagingModel = new FormConfigureBuildStagingModelWPF(FlowView, options)
+                var formConfigureBuildStagingModel = new FormConfigureBuildStagingModelWPF(DataFlowView, options)
                 {
                     WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen,
                 };

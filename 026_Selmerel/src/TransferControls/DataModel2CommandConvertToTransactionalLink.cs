@@ -70,7 +70,7 @@ namespace Selmerel.TransferControls
 			var modifier = new DataModelModifier(DataModelDocument, "Convert to transactional link");
 			
 			// Remove Hub to Link relationship
-			modifier.Remove(relationship, removeFieldsFromDependents: true);
+			modifier.Remove(relationship, deleteForeignKeys: true);
 
 			// RelatedEntity Sk toggle mitigation.
 			foreach (var field in Hub.DbFields.Where(f => f.ScdFieldType == ScdFieldType.RelatingEntitiesKey))
@@ -133,7 +133,7 @@ namespace Selmerel.TransferControls
 				if (rel is null)
 					return;
 				
-				modifier.Remove(rel, removeFieldsFromDependents: true);
+				modifier.Remove(rel, deleteForeignKeys: true);
 			}
 		}
 

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.DataVault;
 using Selmerel.Transfer;
+using Selmerel.WindowsControls;
 using System.Linq;
 
 namespace Selmerel.TransferControls

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;

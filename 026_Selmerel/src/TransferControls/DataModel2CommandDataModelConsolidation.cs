@@ -1,5 +1,6 @@
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using Selmerel.WindowsControls;
 using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.TransferControls

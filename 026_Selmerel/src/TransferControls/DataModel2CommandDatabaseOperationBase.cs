@@ -87,7 +87,7 @@ namespace Selmerel.TransferControls
         {
             // Fixed dialog size of 760 by 630.
             var formSize = new Size(760, 630);
-            var editorForm = new ActionEditorFormWPF(DiagramView)
+            var editorForm = new ActionEditorFormWPF((DiagramViewFlowBaseWpf)DiagramView)
             {
                 Height = formSize.Height,
                 Width = formSize.Width,

@@ -56,7 +56,7 @@ public class DataModel2CommandImportExcelBulk : DataModel2CommandImportSource
         };
 
         // The layout is built here, so the caller gets fields ready without a separate step.
-        sourceFlowItem.BuildLayout();
+        sourceFlowItem.BuildLayout(null);
 
         return sourceFlowItem;
     }

@@ -36,7 +36,7 @@ namespace Selmerel.TransferControls
                 var aiForm = new FormAIProgressBarWPF((DataModelDocument)DataModelView.DataModelDiagramDocument.FlowDocument);
                 // The diagram is redrawn only after the AI form has finished, so the inferred
                 // relationships are included.
-                await aiForm.Start();
+                await aiForm.Start(CancellationToken.None);
 
                 ((IDiagramDocument)DataModelView.DiagramDocument).RefreshDiagram(false);
             }

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
+using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

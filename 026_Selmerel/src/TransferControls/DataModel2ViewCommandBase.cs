@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
             var selectedViewInfosList = new List<ActionViewInfo>();
             // The cast throws if ContextControl is not the browser tree, so callers must check
             // that first.
-            foreach (EntityNode entityNode in ((DataModelBrowserTreeGeneralWPF)ContextControl).SelectedItems)
+            foreach (TransferFlowUI.EntityNode entityNode in ((DataModelBrowserTreeGeneralWPF)ContextControl).SelectedItems)
             {
                 selectedViewInfosList.Add(new ActionViewInfo
                 {

@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
         {
             // The selected entity's action is added to the current subject area, then the view
             // jumps to it by node text.
-            var selectedEntityNode = ((EntityNode)BrowserBaseControl.EntityNode);
+            var selectedEntityNode = ((TransferFlowUI.EntityNode)BrowserBaseControl.EntityNode);
             List<FlowDocumentItemAction> actionsToAdd = new();
             actionsToAdd.Add(selectedEntityNode.Action);
             ((DiagramViewDataModelBaseWpf)DiagramView).FlowDocument.AddToView(actionsToAdd, DataModelView.DataModelDiagramDocument.GetSubjectArea().Name);

@@ -10,6 +10,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
+using BaseNode = Selmerel.TransferFlowUI.BaseNode;
 using PopupMenuBase = Selmerel.IDE.PopupMenuBase;
 using Task = System.Threading.Tasks.Task;
 using TreeViewNode = Selmerel.BaseControls.TreeViewNode;

@@ -20,7 +20,7 @@ namespace Selmerel.TransferControls
 			if (MessageBox.Show(string.Format(Messages.DeleteP01.Text, BrowserBaseControl.SelectedNode.Text), Strings.Delete, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
 			{
 				// The cast assumes the selected node is a MapsNode.
-				DataModelDocument.DataModelMaps.Remove(((MapsNode)BrowserBaseControl.SelectedNode).Map);
+				DataModelDocument.DataModelMaps.Remove(((TransferFlowUI.MapsNode)BrowserBaseControl.SelectedNode).Map);
 				BrowserBaseControl.RefreshTree();
 			}
 		}

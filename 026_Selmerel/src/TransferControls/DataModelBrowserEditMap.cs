@@ -19,7 +19,7 @@ namespace Selmerel.TransferControls
 		}
 		protected override void Perform()		
 		{
-			var map = XmlConverter.CloneWithXmlSerialization(((MapsNode)BrowserBaseControl.SelectedNode).Map);
+			var map = XmlConverter.CloneWithXmlSerialization(((TransferFlowUI.MapsNode)BrowserBaseControl.SelectedNode).Map);
 
             var formMapping = new FormMapping { Map = map, StartPosition = FormStartPosition.CenterParent };
             if (formMapping.ShowDialog()==DialogResult.OK)

@@ -48,7 +48,7 @@ namespace Selmerel.TransferControls
 
             foreach (TreeViewItem item in BrowserBaseControl.Tree.SelectedItems)
             {
-                if (item is ElementNode elementNode)
+                if (item is TransferFlowUI.ElementNode elementNode)
                 {
                     paths.Add(elementNode.FullPath);
                 }
@@ -65,11 +65,11 @@ namespace Selmerel.TransferControls
         protected bool CheckIfSelectedItemsAreDeletable()
         {
             // Only the first selected item decides which rule applies.
-            if (((DataModelBrowserControl)BrowserBaseControl).Tree.SelectedItems[0] is EntityNode)
+            if (((DataModelBrowserControl)BrowserBaseControl).Tree.SelectedItems[0] is TransferFlowUI.EntityNode)
             {
                 foreach (TreeViewItem item in BrowserBaseControl.Tree.SelectedItems)
                 {
-                    if (item is ElementNode)
+                    if (item is TransferFlowUI.ElementNode)
                     {
                         return false;
                     }
@@ -79,16 +79,16 @@ namespace Selmerel.TransferControls
             {
                 foreach (TreeViewItem item in BrowserBaseControl.Tree.SelectedItems)
                 {
-                    if (item is EntityNode || item is EntityTypeNode)
+                    if (item is TransferFlowUI.EntityNode || item is TransferFlowUI.EntityTypeNode)
                         return false;
 
                     // Built-in date or time dimension fields cannot be deleted from here.
-                    if (((ElementNode)item).Action.ItemData is IDateTimeDimension)
+                    if (((TransferFlowUI.ElementNode)item).Action.ItemData is IDateTimeDimension)
                     {
                         return false;
                     }
 
-                    if (!((ElementNode)item).Renamable)
+                    if (!((TransferFlowUI.ElementNode)item).Renamable)
                     {
                         return false;
                     }

@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
             // The cast assumes the selected node is a SyncSettingsNode, and it runs before the
             // project check. Any other selection throws here, before the command can show its
             // message.
-            var generator = new DataModelSyncGenerator(((SyncSettingsNode)BrowserBaseControl.SelectedNode).SyncSetting);
+            var generator = new DataModelSyncGenerator(((TransferFlowUI.SyncSettingsNode)BrowserBaseControl.SelectedNode).SyncSetting);
             // Generation needs an open project. Without one, the user gets an error box and
             // nothing is generated.
             if (IdeManager.Instance.ProjectController?.CurrentProjectPath == null)

@@ -34,7 +34,7 @@ public abstract class DataModelBrowserReplaceWithBuiltinDimension : DataModelBro
 		List<string> list = new List<string>();
 		// Every selected item is cast to ElementNode, so any other node type throws
 		// InvalidCastException.
-		foreach (ElementNode selectedItem in BrowserBaseControl.Tree.SelectedItems)
+		foreach (TransferFlowUI.ElementNode selectedItem in BrowserBaseControl.Tree.SelectedItems)
 		{
 			list.Add(selectedItem.FullPath);
 		}
@@ -59,7 +59,7 @@ public abstract class DataModelBrowserReplaceWithBuiltinDimension : DataModelBro
 		foreach (TreeViewItem selectedItem in BrowserBaseControl.Tree.SelectedItems)
 		{
 			// Each item's first path segment (its table) must match the first selected item's.
-			if (((ElementNode)selectedItem).FullPath.Split('.')[0] != (BrowserBaseControl.Tree.SelectedItems[0] as TreeViewNode)?.FullPath?.Split('.')[0])
+			if (((TransferFlowUI.ElementNode)selectedItem).FullPath.Split('.')[0] != (BrowserBaseControl.Tree.SelectedItems[0] as TreeViewNode)?.FullPath?.Split('.')[0])
 			{
 				return false;
 			}

@@ -53,14 +53,14 @@ namespace Selmerel.TransferControls
             {
                 // Dimension tables themselves cannot be linked, and with no table or document the
                 // command stays disabled before the document is asked.
-                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocument == null)
+                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocumentBase == null)
                 {
                     return false;
                 }
 
                 // The document decides whether this table and field can take the relationship; a
                 // null field name is passed through to it.
-                return ((DataModelDocument)DataModelDocument).CanCreateDateDimRelationship(Table.Name, Elements[0]?.Name);
+                return ((DataModelDocument)DataModelDocumentBase).CanCreateDateDimRelationship(Table.Name, Elements[0]?.Name);
             }
         }
         
@@ -71,7 +71,7 @@ namespace Selmerel.TransferControls
             // If the generator is not a DataModelIndexGenerator, the as cast passes null on to the
             // document.
             var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
-            ((DataModelDocument)DataModelDocument)?.CreateDateDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+            ((DataModelDocument)DataModelDocumentBase)?.CreateDateDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
         }
     }
 
@@ -90,12 +90,12 @@ namespace Selmerel.TransferControls
         {
             get
             {
-                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocument == null)
+                if (Table == null || Table is DataModelItemDataDateDimension || Table is DataModelItemDataTimeDimension || DataModelDocumentBase == null)
                 {
                     return false;
                 }
 
-                return ((DataModelDocument)DataModelDocument).CanCreateTimeDimRelationship(Table.Name, Elements[0]?.Name);
+                return ((DataModelDocument)DataModelDocumentBase).CanCreateTimeDimRelationship(Table.Name, Elements[0]?.Name);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Selmerel.TransferControls
         {
             var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
 
-			((DataModelDocument)DataModelDocument).CreateTimeDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+			((DataModelDocument)DataModelDocumentBase).CreateTimeDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
         }
     }
 }

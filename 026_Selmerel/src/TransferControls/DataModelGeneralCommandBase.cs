@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
 				throw new System.Exception("Please open a relevant project or specify an output location.");
 
 			var docName = FilePath.GetFileNameWithoutExtension(Document.Name) + addendum;
-			var docDir = GetDirectory(System.IO.Path.GetDirectoryName(Document.Name));
+			var docDir = GetDirectory(System.IO.Path.GetDirectoryName(Document.Name), FileUsage.Write);
 
 			if (string.IsNullOrEmpty(docDir))
 				throw new System.Exception("Please open a relevant project or specify an output location.");

@@ -13,7 +13,7 @@ namespace Selmerel.TransferControls
         string _ScheduleToAddTo;
         public DataModelVirtualCommandApplyScheduleToCaching()
         {
-            Descriptor = Localizable.Commands.DataModelVirtualCommandetCacheSchedule;
+            Descriptor = Localizable.Commands.DataModelVirtualCommandSetCacheSchedule;
             IsCheckable = true;
         }
         public string ScheduleToAddTo

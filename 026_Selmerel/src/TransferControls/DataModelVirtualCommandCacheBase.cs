@@ -31,7 +31,7 @@ namespace Selmerel.TransferControls
                 {
                     foreach (var selectedNode in treeControl.Tree.SelectedItems)
                     {
-                        if (selectedNode is EntityNode action &&
+                        if (selectedNode is TransferFlowUI.EntityNode action &&
                             items.All(o => o.Name != action.Name))
                         {
                             items.Add(action.Action);

@@ -47,7 +47,7 @@ public class DataModelVirtualCommandRefreshLayouts : DataModelVirtualCommandCach
         if (SelectedItems.GetCount() > 0)
         {
             ((DiagramViewDataModelVirtualWpf?)DiagramView)?.AddTransaction(flowTransaction);
-            ((DiagramViewDataModelVirtualWpf?)DiagramView)?.RefreshDiagram(updateRoutes: false);
+            ((DiagramViewDataModelVirtualWpf?)DiagramView)?.RefreshDiagram(false);
         }
     }
 

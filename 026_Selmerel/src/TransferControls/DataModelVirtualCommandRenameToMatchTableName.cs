@@ -53,7 +53,7 @@ public class DataModelVirtualCommandRenameToMatchTableName : DataModelVirtualCom
             // the current name even when they already match.
             newNodeName = Document.Actions.GetUniqueName(newNodeName);
             Document.ObjectRenamed(newNodeName, currentNodeName, DiagramView.Name);
-            ((DiagramViewDataModelVirtualWpf?)DiagramView)?.RefreshDiagram(updateRoutes: false);
+            ((DiagramViewDataModelVirtualWpf?)DiagramView)?.RefreshDiagram(false);
         }
         catch (Exception ex)
         {

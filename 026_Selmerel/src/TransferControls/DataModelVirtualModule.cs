@@ -65,8 +65,8 @@ public class DataModelVirtualModule : DiagramModuleBase, ILicensedModule
 
         var linkCollection = IdeManager.Instance.BarManager.MenuBar.CommandLinks;
 
-        _ = toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelDeploymentForStudioToolbar));
-        _ = toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelCacheSchedulesStudioToolbar));
+        toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelDeploymentForStudioToolbar));
+        toolbarBuilder.AddLink (toolbar.DefaultCommandLinks, typeof (ServerExplorerCommandVirtualModelCacheSchedulesStudioToolbar));
 
         ((IList<ISelmerelBarCommandLink>)linkCollection).Insert (3, toolbar.CreateCommandLink());
         IdeManager.Instance.AddCommandToMainMenu (toolbar.Wrapper, 3);

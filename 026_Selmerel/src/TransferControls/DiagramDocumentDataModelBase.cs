@@ -369,7 +369,7 @@ namespace Selmerel.TransferControls
                 return null;
             }
 
-            link.FromPort = BaseLinkData.GetOutGoingPortId(childLink);
+            link.FromPort = BaseLinkData.GetOutGoingPortId(childLink, FlowDocumentLinkType.Common);
             link.ToPort = BaseLinkData.GetIncomingPortId(childLink);
 
             return link;

@@ -15,6 +15,7 @@ using Selmerel.DataTransfer.REST;
 using Selmerel.Events;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent;
@@ -878,7 +879,7 @@ namespace Selmerel.TransferControls
 		/// </summary>
 		protected virtual FlowDocumentItemAction DropFileSharedAction(Point pt, string path)
 		{
-			var sharedAction = (SharedAction) FlowDocument.Load(path, FileType.DataflowAction);
+			var sharedAction = (SharedAction) FlowDocument.Load(path, FileType.DataflowAction, null);
 
 			var itemData = sharedAction.ItemData;
 
@@ -906,7 +907,7 @@ namespace Selmerel.TransferControls
 			{
 				NormalBounds = new NodeBounds((float) pt.X, (float) pt.Y, childAction.NodeBounds.NormalBounds.Height, childAction.NodeBounds.NormalBounds.Width) { IsExpanded = childAction.NodeBounds.NormalBounds.IsExpanded }
 			};
-			DiagramDocument.FlowDocument.AddAction(action, Name);
+			DiagramDocument.FlowDocument.AddAction(action, Name, true);
 
 			return action;
 		}

@@ -27,7 +27,7 @@ public class DocumentWindowRDataflowWpf : DocumentWindowDataflowBaseWpf,
 		InitializeDiagramControl();
 
 		FileType = Localizable.DocDesc.RealTimeDataflow.DocWinStr;
-		FileTypes = [FileType.RdataflowFile];
+		FileTypes = [Selmerel.Core.FileType.RdataflowFile];
 
 		MruTag = Localization.Localizable.Mru.RestApi;
 		ImageSource = WindowsControls.IconManager.GetImage(Localizable.Images.Apiflow);

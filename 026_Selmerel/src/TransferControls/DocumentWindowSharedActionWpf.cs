@@ -16,7 +16,7 @@ public class DocumentWindowSharedActionWpf : DocumentWindowDataflowBaseWpf
 		: base(holder)
 	{
 		FileType = Localization.Localizable.DocDesc.SharedAction.DocWinStr;
-		FileTypes = [FileType.SharedActionsFile];
+		FileTypes = [Selmerel.Core.FileType.SharedActionsFile];
 		// This literal is used as the MRU tag directly, not taken from the localized resources.
 		MruTag = "&Shared Action";
 		ImageSource = WindowsControls.IconManager.GetImage(Localization.Localizable.Images.SharedAction);

@@ -17,7 +17,7 @@ public class DocumentWindowSubDataflowWpf : DocumentWindowDataflowBaseWpf, ISupp
 		: base(holder)
 	{
 		FileType = Localizable.DocDesc.Subflow.DocWinStr;
-		FileTypes = [FileType.SubflowFile];
+		FileTypes = [Selmerel.Core.FileType.SubflowFile];
 		// Subflows share the "Dataflow" MRU tag rather than having one of their own.
 		MruTag = "Dataflow";
 		ImageSource = WindowsControls.IconManager.GetImage(Localizable.Images.Subflow16);

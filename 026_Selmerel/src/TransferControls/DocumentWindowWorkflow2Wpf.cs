@@ -14,7 +14,7 @@ public class DocumentWindowWorkflow2Wpf : DocumentWindowWorkflowBaseWpf
 	public DocumentWindowWorkflow2Wpf(Selmerel.IDE.IDocumentWindow holder)
 		: base(holder)
 	{
-		FileTypes = [FileType.Workflow2File];
+		FileTypes = [Selmerel.Core.FileType.Workflow2File];
 		// Here the toolbar is built even in design mode, unlike the dataflow windows.
 		BuildToolbar(DiagramView);
 

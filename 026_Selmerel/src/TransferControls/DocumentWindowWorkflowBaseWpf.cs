@@ -33,7 +33,7 @@ public class DocumentWindowWorkflowBaseWpf : DocumentWindowDiagramWpf,
 		InitializeDiagramControl();
 
 		FileType = Localization.Localizable.DocDesc.Workflow.DocWinStr;
-		FileTypes = [FileType.WorkflowFile];
+		FileTypes = [Selmerel.Core.FileType.WorkflowFile];
 		MruTag = "Workflow";
 	}
 

@@ -17,7 +17,7 @@ public class FlowCommandActionProperties : FlowCommandBase
     public FlowCommandActionProperties()
     {
         Descriptor = Commands.FlowCommandActionProperties;
-        ToolbarImage = Localizable.Images.Edit16.GetImage();
+        ToolbarImage = IconManager.GetImage(Localizable.Images.Edit16);
     }
 
     public override bool Enabled

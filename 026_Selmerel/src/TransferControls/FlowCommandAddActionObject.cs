@@ -48,7 +48,7 @@ internal class FlowCommandAddActionObject : FlowCommandBase
         // refreshed either way.
         try
         {
-            Document.AddAction(action, Name);
+            Document.AddAction(action, Name, true);
         }
         catch (DbProviderException e)
         {

@@ -12,7 +12,7 @@ public class FlowCommandAutoExpandMenu : FlowCommandBase
     public FlowCommandAutoExpandMenu()
     {
         Descriptor = Commands.FlowCommandAutoExpandMenu;
-        ToolbarImage = Images.Autosize16.GetImage();
+        ToolbarImage = IconManager.GetImage(Images.Autosize16);
     }
 
     public override bool Visible

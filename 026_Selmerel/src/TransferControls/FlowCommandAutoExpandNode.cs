@@ -11,7 +11,7 @@ public class FlowCommandAutoExpandNode : FlowCommandBase
     public FlowCommandAutoExpandNode()
     {
         Descriptor = Commands.FlowCommandAutoExpandNode;
-        ToolbarImage = Images.Autosize16.GetImage();
+        ToolbarImage = IconManager.GetImage(Images.Autosize16);
     }
 
     public override bool PopupEnabled

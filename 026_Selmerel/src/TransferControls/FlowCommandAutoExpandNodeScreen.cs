@@ -13,7 +13,7 @@ public class FlowCommandAutoExpandNodeScreen : FlowCommandBase
     public FlowCommandAutoExpandNodeScreen()
     {
         Descriptor = Commands.FlowCommandAutoExpandNodeScreen;
-        ToolbarImage = Images.Autosize16.GetImage();
+        ToolbarImage = IconManager.GetImage(Images.Autosize16);
     }
 
     public override bool PopupEnabled

@@ -56,7 +56,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
         get
         {
             // Selection in the model browser tree takes priority over the diagram selection.
-            if (ContextControl is ModelBrowserBaseTreeWPF { SelectedNode: EntityNode entityNode })
+            if (ContextControl is ModelBrowserBaseTreeWPF { SelectedNode: TransferFlowUI.EntityNode entityNode })
             {
                 return entityNode.Action;
             }
@@ -95,7 +95,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
 
                 foreach (var item in modelBrowserTree.SelectedItems)
                 {
-                    if (item as TreeViewItem is EntityNode entityNode)
+                    if (item as TreeViewItem is TransferFlowUI.EntityNode entityNode)
                     {
                         actions.Add(entityNode.Action);
                     }

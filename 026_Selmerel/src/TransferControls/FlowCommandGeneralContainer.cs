@@ -33,7 +33,7 @@ public class FlowCommandGeneralContainer : FlowCommandBase
 	            return false;
             }
 			
-			if (SelectedFlowNode?.TaskTemplate?.ContextCommandTypes.Count > 0)
+			if ((SelectedFlowNode?.TaskTemplate as Transfer.IProvidesContextCommand)?.ContextCommandTypes.Count > 0)
 			{
 				// For nodes with context commands, an incoming-port tree node hides the submenu.
 				var selectedLink = DiagramView.Selection.Primary as IFlowTreeNode;

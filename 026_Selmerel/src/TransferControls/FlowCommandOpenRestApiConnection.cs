@@ -1,3 +1,4 @@
+using System.IO;
 using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;

@@ -57,6 +57,21 @@ namespace Selmerel.TransferControls
                 InfoBoxWPF.ShowError(ex);
             }
         }
+        private void DataflowPreview()
+        {
+            var selectedAction = SelectedAction;
+
+            if (selectedAction == null) return;
+
+            var dataPreviewControl = GetControl();
+
+            if (dataPreviewControl != null)
+            {
+                dataPreviewControl.PerformPreview((DataflowDocument)Document, selectedAction.Name, PreviewType);
+
+                IdeManager.Instance.ActivateDockableWindow(DockWindows.Preview);
+            }
+        }
         private void WorkflowPrview()
         {
             var selectedAction = SelectedAction;
@@ -74,13 +89,13 @@ namespace Selmerel.TransferControls
             {
                 dataPreviewControl.PerformPreview(flowDocument, selectedAction.Name, PreviewType);
 
-                IdeManager.Instance.ActivateDockableWindow(WindowKey.DataPreview);
+                IdeManager.Instance.ActivateDockableWindow(DockWindows.Preview);
             }
         }
 
         protected DataPreviewTabControlWPF GetPreviewControl()
         {
-            return (DataPreviewTabControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(WindowKey.DataPreview);
+            return (DataPreviewTabControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(DockWindows.Preview);
         }
     }
 }

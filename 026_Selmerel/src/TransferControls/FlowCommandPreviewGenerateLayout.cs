@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
                 document.Update(selectedActionClone);
             }
 
-            IdeManager.Instance.ActivateDockableWindow(WindowKey.DataPreview);
+            IdeManager.Instance.ActivateDockableWindow(DockWindows.Preview);
         }
     }
 }

@@ -25,14 +25,14 @@ namespace Selmerel.TransferControls
 
         private void ProcessShowRawData(FlowDocumentItemAction selectedAction)
         {
-            var rawDataControl = (RawDataPreviewControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(WindowKey.RawDataPreview);
+            var rawDataControl = (RawDataPreviewControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(DockWindows.PreviewRawData);
 
             // Shared connection fields are refreshed before the raw data is read, so the preview
             // uses the current connection settings.
             UpdateConnectionInfo();
             rawDataControl.ShowRawData((DataflowDocument)Document, (ISupportsPreviewRawData)selectedAction.ItemData, PreviewType, _IsRestOpenAPiRespone);
 
-            IdeManager.Instance.ActivateDockableWindow(WindowKey.RawDataPreview);
+            IdeManager.Instance.ActivateDockableWindow(DockWindows.PreviewRawData);
         }
         private void UpdateConnectionInfo()
         {

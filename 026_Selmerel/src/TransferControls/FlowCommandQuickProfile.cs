@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
 
         protected override void PerformView()
         {
-            var control = (DataStatisticsControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(WindowKey.DataStatistics);
+            var control = (DataStatisticsControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(DockWindows.Statistics);
             // Outside a dataflow document, a throwaway dataflow holding only the selected step is
             // profiled.
             var doc = Document as DataflowDocument ?? new DataflowDocument { Actions = { SelectedAction } };
@@ -36,7 +36,7 @@ namespace Selmerel.TransferControls
             {
                 control.ShowProfile(doc, SelectedAction.Name);
                 
-                IdeManager.Instance.ActivateDockableWindow(WindowKey.DataStatistics);
+                IdeManager.Instance.ActivateDockableWindow(DockWindows.Statistics);
             }
         }
     }

@@ -79,9 +79,9 @@ namespace Selmerel.TransferControls
                     lineageWindow = (DocumentWindowLineageWpf)(IdeManager.Instance.CreateDocument("DocumentWindowLineageWpf", true));
 
                 lineageWindow.LineageGraph = graph;
-                lineageWindow.ItemPath = string.Join(LineageEntryExtensions.ObjectPathSeparator, objectPathElements);
+                lineageWindow.ItemPath = string.Join(LineageGraph.STR_Separator, objectPathElements);
 
-                LineageImpactBrowserControlWPF.ShowLineage(string.Join(LineageEntryExtensions.ObjectPathSeparator, objectPathElements));
+                LineageImpactBrowserControlWPF.ShowLineage(string.Join(LineageGraph.STR_Separator, objectPathElements));
             }
             catch (TransferException tx)
             {
@@ -90,7 +90,7 @@ namespace Selmerel.TransferControls
                 // A lineage graph that is not ready yet also opens the lineage builder, so the
                 // user can build it.
                 if (tx is NotReadyException)
-                    IdeManager.Instance.ActivateDockableWindow(WindowKey.LineageBuilder);
+                    IdeManager.Instance.ActivateDockableWindow(DockWindows.LineageBuilder);
             }
         }
 

@@ -66,16 +66,16 @@ namespace Selmerel.TransferControls
                 var objectPathElements = ObjectPath.Split('.');
                 var str1 = Document.Name + ".Root";
                 var str2 = ObjectPath.StripFirstNode('.');
-                lineageWindow.ItemPath = string.Join(LineageEntryExtensions.ObjectPathSeparator, str1, objectPathElements[0], str2);
+                lineageWindow.ItemPath = string.Join(LineageGraph.STR_Separator, str1, objectPathElements[0], str2);
 
-                LineageImpactBrowserControlWPF.ShowLineage(string.Join(LineageEntryExtensions.ObjectPathSeparator, str1, objectPathElements[0], str2));
+                LineageImpactBrowserControlWPF.ShowLineage(string.Join(LineageGraph.STR_Separator, str1, objectPathElements[0], str2));
             }
             catch (TransferException tx)
             {
                 InfoBoxWPF.ShowError(tx);
 
                 if (tx is NotReadyException)
-                    IdeManager.Instance.ActivateDockableWindow(WindowKey.LineageBuilder);
+                    IdeManager.Instance.ActivateDockableWindow(DockWindows.LineageBuilder);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
         }
         protected override void Perform()
         {
-            var control = (DataStatisticsControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(WindowKey.DataStatistics);
+            var control = (DataStatisticsControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(DockWindows.Statistics);
             // Outside a dataflow document, a dataflow holding only the selected step is used.
             var doc = Document as DataflowDocument ?? new DataflowDocument
                 { Actions = { SelectedAction } };
@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
             {
                 control.ShowProfile(doc, SelectedAction.Name);
 
-                IdeManager.Instance.ActivateDockableWindow(WindowKey.DataStatistics);
+                IdeManager.Instance.ActivateDockableWindow(DockWindows.Statistics);
             }
         }
     }

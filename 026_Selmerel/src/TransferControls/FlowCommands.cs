@@ -495,7 +495,7 @@ namespace Selmerel.TransferControls
             try
             {
                 // This calls the overload with arguments, not the parameterless GetDbInfo.
-                var dbAndTableInfo = this.GetDbInfo("CreateTable", null, useSimpleProvider: false, enableCreateTable: false, showLabel: false);
+                var dbAndTableInfo = this.GetDbInfo("CreateTable", null);
                 if (dbAndTableInfo is null)
                 {
                     return;

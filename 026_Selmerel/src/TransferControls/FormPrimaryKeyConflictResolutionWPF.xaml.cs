@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 
 namespace Selmerel.TransferControls;

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 
@@ -44,6 +45,6 @@ public partial class FormReverseEngineeringWpf : OKCancelDialogFormWPF
     {
         base.LocalizeStrings();
 
-        Title = Strings.ReverseEngineering;
+        Title = Localizable.Strings.ReverseEngineering;
     }
 }

@@ -117,7 +117,7 @@ namespace Selmerel.TransferControls
             // reloaded from the newly chosen file.
             Action.SharedItemPath.SetPath(FilePath.UncPath);
 
-            Action.RefreshSharedAction();
+            Action.RefreshSharedAction(null);
 
             // After the reload the view is filled again, which also refreshes the connection list
             // and the check box.

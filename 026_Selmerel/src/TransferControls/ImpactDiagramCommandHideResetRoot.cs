@@ -37,7 +37,7 @@ internal class ImpactDiagramCommandHideResetRoot : LineageDiagramNodeCommandBase
             var openLineageWindow = GetOpenLineageWindow() as DocumentWindowLineageWpf;
             // The grid is pointed at the item without reloading the document, and nothing happens
             // if no lineage window is open.
-            openLineageWindow?.SetGridView (actionName, refreshDocument: false);
+            openLineageWindow?.SetGridView (actionName);
         }
         catch (Exception ex)
         {

@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataModel;

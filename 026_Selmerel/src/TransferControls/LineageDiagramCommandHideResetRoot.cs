@@ -33,7 +33,7 @@ internal class LineageDiagramCommandHideResetRoot : LineageDiagramNodeCommandBas
             var openLineageWindow = GetOpenLineageWindow() as DocumentWindowLineageWpf;
             // Re-roots the grid on the chosen item without reloading; nothing happens if no
             // lineage window is open.
-            openLineageWindow?.SetGridView(actionName, refreshDocument: false);
+            openLineageWindow?.SetGridView(actionName);
         }
         catch (Exception ex)
         {

@@ -168,7 +168,7 @@ namespace Selmerel.TransferControls
                 if (HideAllTransformations || HideContextAndSingleton || HideSetTransformations || ConsolidateDataSources)
                     return Graph.FilterGraph(new LineageFilter
                     {
-                        ConsolidateDataSourecs = ConsolidateDataSources,
+                        ConsolidateDataSources = ConsolidateDataSources,
                         HideAllTransformations = HideAllTransformations,
                         HideContext = HideContextAndSingleton,
                         HideSetTransformations = HideSetTransformations

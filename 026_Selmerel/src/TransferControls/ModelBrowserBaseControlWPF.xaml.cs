@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI;
+using BaseNode = Selmerel.TransferFlowUI.BaseNode;
 using Selmerel.UserInterface.EventHandlers;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;

@@ -180,7 +180,7 @@ namespace Selmerel.TransferControls
             ToolTipText = command.TooltipText;
             DiagramView = view;
             Width = 150;
-            Style = SelmerelBarComboBoxCommandStyle.BarComboBox;
+            Style = SelmerelBarComboBoxCommandStyle.DropDownList;
             DropDownWidth = 150;
             // FillCombo already ran when DiagramView was set above, so this fills the list a
             // second time; Items.Clear keeps it from holding duplicates.

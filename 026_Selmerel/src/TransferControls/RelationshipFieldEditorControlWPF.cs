@@ -261,7 +261,7 @@ namespace Selmerel.TransferControls
             dataGridViewRelationshipFields.ItemsSource = null;
       
             dataGridViewRelationshipFields.AddTextColumn(ParentField, "ParentElement",
-                    true, updateSourceTrigger: UpdateSourceTrigger.PropertyChanged);
+                    true, trigger: UpdateSourceTrigger.PropertyChanged);
 
             FillParentObjectComboBox();
             FillChildObjectComboBox(DataType.Unknown);

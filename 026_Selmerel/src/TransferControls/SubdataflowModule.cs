@@ -73,7 +73,7 @@ namespace Selmerel.TransferControls
                 
                 // IsSubflow switches the standard dataflow verifier into its subflow rules;
                 // leaving it out would check the file as a top-level dataflow.
-                var dataflowVerifier = new DataflowVerifier(new FlowDocumentContext(subflow, Source())) { IsSubflow = true };
+                var dataflowVerifier = new DataflowVerifier(new FlowDocumentContext(subflow, "SubdataflowModule:76")) { IsSubflow = true };
                 
                 messages = GetMessages(dataflowVerifier);
                 return messages;

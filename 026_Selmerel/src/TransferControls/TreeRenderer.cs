@@ -21,9 +21,9 @@ namespace Selmerel.TransferControls
 
             // These font colours are assigned in every case, so they replace the values set in the
             // block above.
-            DarkNoteColor = GetColor(DiagramSkin.Fonts["TreeNote"].Color);
-            MemberColor = GetColor(DiagramSkin.Fonts["TreeDefault"].Color);
-            NoteColor = GetColor(DiagramSkin.Fonts["TreeNote"].Color);
+            DarkNoteColor = GetColor(FlowColors.DiagramSkin.Fonts["TreeNote"].Color);
+            MemberColor = GetColor(FlowColors.DiagramSkin.Fonts["TreeDefault"].Color);
+            NoteColor = GetColor(FlowColors.DiagramSkin.Fonts["TreeNote"].Color);
 
 
             //load default images here, load them once in constructor rather than i getting image fresh every time.

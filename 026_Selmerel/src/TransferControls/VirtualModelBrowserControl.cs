@@ -7,6 +7,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.TransferFlowUI;
+using BaseNode = Selmerel.TransferFlowUI.BaseNode;
 using Selmerel.UserInterface;
 
 // ReSharper disable once CheckNamespace

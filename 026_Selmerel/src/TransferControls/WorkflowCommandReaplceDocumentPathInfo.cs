@@ -18,7 +18,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         public WorkflowCommandReaplceDocumentPathInfo()
         {
-            Descriptor = Localizable.Commands.WorkflowCommandReaplceDocumentPathInfo;
+            Descriptor = Localizable.Commands.WorkflowCommandReplaceDocumentPathInfo;
             MenuImage = ToolbarImage = IconManager.GetImage(Localizable.Images.Replace);
         }
 

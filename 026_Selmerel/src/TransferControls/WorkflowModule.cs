@@ -89,12 +89,12 @@ namespace Selmerel.TransferControls
 		/// </summary>
 		public override void CreateAndSaveEmptyDocument(string filePath)
 		{
-			new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).CreateAndSaveInstance(filePath);
+			new WorkflowPersister(repository: null).CreateAndSaveInstance(filePath);
 		}
 
 		public override VerificationMessageList Verify(string filePath)
 		{
-			FlowDocument document = (FlowDocument)new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).LoadXmlFromFile(filePath);
+			FlowDocument document = (FlowDocument)new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 			// The string is passed as a context label for the verifier; both templates pass the
 			// same label.
 			WorkflowDocumentVerifier workflowDocumentVerifier = new WorkflowDocumentVerifier(new Transfer.Dataflow.FlowDocumentContext(document, "WorkflowModule:69", null, null));
@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
 
 		public override object Load(string filePath)
 		{
-			return new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).LoadXmlFromFile(filePath);
+			return new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 		}
 	}
 	internal class DocumentTemplateWorkflow2 : DocumentTemplateFlowBase
@@ -121,19 +121,19 @@ namespace Selmerel.TransferControls
 
 		public override void CreateAndSaveEmptyDocument(string filePath)
 		{
-			new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).CreateAndSaveInstance(filePath);
+			new WorkflowPersister(repository: null).CreateAndSaveInstance(filePath);
 		}
 
 		public override VerificationMessageList Verify(string filePath)
 		{
-			FlowDocument document = (FlowDocument)new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).LoadXmlFromFile(filePath);
+			FlowDocument document = (FlowDocument)new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 			WorkflowDocumentVerifier workflowDocumentVerifier = new WorkflowDocumentVerifier(new Transfer.Dataflow.FlowDocumentContext(document, "WorkflowModule:69", null, null));
 			return GetMessages(workflowDocumentVerifier);
 		}
 
 		public override object Load(string filePath)
 		{
-			return new WorkflowPersister(null, illegalCharactersRemovalNeeded: false).LoadXmlFromFile(filePath);
+			return new WorkflowPersister(repository: null).LoadXmlFromFile(filePath);
 		}
 	}
 }

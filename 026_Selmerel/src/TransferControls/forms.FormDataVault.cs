@@ -3,6 +3,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.DataVault;
+using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;

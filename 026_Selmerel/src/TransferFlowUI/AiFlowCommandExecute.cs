@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;

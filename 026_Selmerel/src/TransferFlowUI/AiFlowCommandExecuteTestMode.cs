@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Packaging;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;

@@ -36,7 +36,7 @@ namespace Selmerel.TransferFlowUI
                     this);
             // Overview copies use a prefixed key so they do not overwrite the main diagram's
             // ports; for example the key "A1" gives "overviewA1Out".
-            var keyPrefix = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            var keyPrefix = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
             if (outgoingPort != null)
             {
@@ -61,7 +61,7 @@ namespace Selmerel.TransferFlowUI
                 (Port)Template.FindName("IncomingPort",
                     this);
 
-            var keyPrefix = this.FindVisualParent<Diagram>() is Overview ? "overview" : string.Empty;
+            var keyPrefix = this.FindVisualParent<Northwoods.GoXam.Diagram>() is Overview ? "overview" : string.Empty;
 
             if (outgoingPort != null)
             {

@@ -201,7 +201,7 @@ public abstract class BaseLinkControl : LinkPanel, IFlowLink, IDiagramLink
     private Link GetLink()
     {
         var parent = VisualTreeHelper.GetParent(this);
-        while (parent is not null && parent is not Link)
+        while (parent is not null && parent is not Northwoods.GoXam.Link)
         {
             parent = VisualTreeHelper.GetParent(parent);
         }

@@ -26,6 +26,7 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Threading;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 
 namespace Selmerel.TransferFlowUI

@@ -20,7 +20,7 @@ namespace Selmerel.TransferFlowUI
             // Called from the constructor, so overrides run before derived fields and BulkVerifier
             // are set.
             Initialize();
-            BulkVerifier = new BulkAPIFlowVerifier(flowpaths);
+            BulkVerifier = new BulkAPIFlowVerifier(flowpaths, false);
             _ApiVersionVerifier = new ApiVersionVerifier(this);
         }
 

@@ -124,7 +124,7 @@ public class EntityPrefixOperationStrategy : BulkOperationStrategy
             tableinfo.TableInfo.Name = prefix + tableinfo.TableInfo.Name;
         }
 
-        if (Context.ApplyType is ApplyType.Entity or ApplyType.Both)
+        if (Context.ApplyType is ApplyType.Logical or ApplyType.Both)
         {
             tableClone.Name = prefix + entity.Name;
         }
@@ -153,7 +153,7 @@ public class EntitySuffixOperationStrategy : BulkOperationStrategy
             tableinfo.TableInfo.Name = tableinfo.TableInfo.Name + suffix;
         }
 
-        if (Context.ApplyType is ApplyType.Entity or ApplyType.Both)
+        if (Context.ApplyType is ApplyType.Logical or ApplyType.Both)
         {
             tableClone.Name += suffix;
         }
@@ -183,7 +183,7 @@ public class LetterCaseOperationStrategy : BulkOperationStrategy
                 : tableinfo.TableInfo.Name.ToLower();
         }
 
-        if (Context.ApplyType is ApplyType.Entity or ApplyType.Both)
+        if (Context.ApplyType is ApplyType.Logical or ApplyType.Both)
         {
             // Case uses the current culture, so results can differ by locale, for example with the
             // Turkish dotted i.
@@ -233,7 +233,7 @@ public class ReplaceOperationStrategy : BulkOperationStrategy
             tableinfo.TableInfo.Name = tableinfo.TableInfo.Name.Replace(Context.CharToRemove, string.Empty);
         }
 
-        if (Context.ApplyType is ApplyType.Entity or ApplyType.Both)
+        if (Context.ApplyType is ApplyType.Logical or ApplyType.Both)
         {
             tableClone.Name = tableClone.Name.Replace(Context.CharToRemove, string.Empty);
         }

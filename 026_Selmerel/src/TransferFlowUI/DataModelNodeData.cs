@@ -3,6 +3,7 @@ using Selmerel.IDE;
 using Selmerel.IDE.WPF;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferFlowUI
 {

@@ -22,7 +22,7 @@ namespace Selmerel.TransferFlowUI
         /// <summary>
         /// This constructor calls the base without workflowMaps, so the base's default applies.
         /// </summary>
-        public DataModelVirtualNodeData(DataModelDocumentVirtual document, IFlowActionTemplate taskTemplate, string name, DiagramViewFlowBaseWpf view) : base(taskTemplate, name, view)
+        public DataModelVirtualNodeData(DataModelDocumentVirtual document, IFlowActionTemplate taskTemplate, string name, DiagramViewFlowBaseWpf view) : base(taskTemplate, name, view, false)
         {
             VirtualDocument = document;
         }

@@ -180,7 +180,7 @@ namespace Selmerel.TransferFlowUI
         {
             if (string.IsNullOrWhiteSpace(SqlEditorControl.Text))
             {
-                QueryErrorProvider.SetError("Query cannot be empty");
+                QueryErrorProvider.SetToolTipErrorText("Query cannot be empty");
                 return false;
             }
 
@@ -192,7 +192,7 @@ namespace Selmerel.TransferFlowUI
         {
             if (string.IsNullOrEmpty(CurrentConnectionName))
             {
-                ConnectionErrorProvider.SetError("Connection must be selected");
+                ConnectionErrorProvider.SetToolTipErrorText("Connection must be selected");
                 return false;
             }
 

@@ -41,7 +41,7 @@ internal class DeploymentHandlerDataflow
         if (source.InboundMeta?.Referenced.Count > 0 &&
             source.InboundMeta.Referenced[0] is MetaObject inMeta)
         {
-            foreach (var column in inMeta.GetAllFields())
+            foreach (IMetaElement column in inMeta.GetAllFields())
             {
                 if(IsInputVariable(column))
                 {
@@ -59,7 +59,7 @@ internal class DeploymentHandlerDataflow
         // Map Dataflow output parameters to the response headers
         if (source.InboundMeta?.Referenced["Output"] is MetaObject outMeta)
         {
-            foreach (var column in outMeta.GetAllFields())
+            foreach (IMetaElement column in outMeta.GetAllFields())
             {
                 doc.Maps.Add(new FlowDocumentItemMap
                 {
@@ -79,7 +79,7 @@ internal class DeploymentHandlerDataflow
            source.InboundMeta.Referenced[0] as MetaObject is { } inMeta)
         {
             // Map only root lvl request params to Dataflow. (Ignoring all complex fields)
-            foreach (var column in inMeta.GetAllFields())
+            foreach (IMetaElement column in inMeta.GetAllFields())
             {
                 if (IsInputVariable(column))
                 {
@@ -105,7 +105,7 @@ internal class DeploymentHandlerDataflow
 
         if (action.InboundMeta?.Referenced.Count > 0 && action.InboundMeta.Referenced[0] is MetaObject inMeta)
         {
-            foreach (var column in inMeta.GetAllFields())
+            foreach (IMetaElement column in inMeta.GetAllFields())
             {
                 if (IsInputVariable(column))
                 {
@@ -131,7 +131,7 @@ internal class DeploymentHandlerDataflow
             if (action.ItemData.GetInboundMeta()?.Referenced.Count > 0
                 && action.ItemData.GetInboundMeta().Referenced[0] is MetaObject responseMeta)
             {
-                foreach (var column in responseMeta.GetAllFields())
+                foreach (IMetaElement column in responseMeta.GetAllFields())
                 {
                     if (!IsInputVariable(column))
                     {
@@ -171,7 +171,7 @@ internal class DeploymentHandlerDataflow
         
         if (itemData.GetInboundMeta()?.Referenced["Output"] is MetaObject outMeta)
         {
-            foreach (var column in outMeta.GetAllFields())
+            foreach (IMetaElement column in outMeta.GetAllFields())
             {
                 // Every header is typed Int64 and marked as a header parameter so the response
                 // sends it as an HTTP header.

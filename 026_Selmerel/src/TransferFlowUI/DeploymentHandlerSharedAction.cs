@@ -28,7 +28,7 @@ namespace Selmerel.TransferFlowUI
         {
             // A missing file, a file that is not a SharedAction, or one with no actions all end in
             // the same error.
-            var flow = FlowDocument.Load(flowPath, FileType.Shared) as SharedAction;
+            var flow = FlowDocument.Load(flowPath, FileType.Shared, null) as SharedAction;
             if (flow is null || flow.Actions.Count==0)
             {
                 throw new TransferException(Localizable.Messages.NoShareConnectionFound.Text);

@@ -349,7 +349,7 @@ namespace Selmerel.TransferFlowUI
 			myDiagram.LinkingTool = new CustomLinkingTool();
 			// Resizing and dragging are not realtime: parts move only when the gesture ends, so
 			// size and move events fire once per gesture.
-			myDiagram.ResizingTool = new NonRealTimeResizingTool(realtime: false);
+			myDiagram.ResizingTool = new NonRealTimeResizingTool(isRealtime: false);
 			myDiagram.DraggingTool.IsRealtime = false;
 		}
 

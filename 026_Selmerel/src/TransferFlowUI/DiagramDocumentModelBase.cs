@@ -33,6 +33,14 @@ namespace Selmerel.TransferFlowUI
 
         #endregion
 
+        protected DiagramDocumentModelBase(Northwoods.GoXam.Diagram diagram)
+        {
+            Diagram = diagram;
+            NodeDictionary = new Dictionary<string, BaseNodeData>();
+            LinksList = new List<BaseLinkData>();
+            Changed += OnChanged;
+        }
+
         #region Interface methods
 
         #region RefreshDiagram
@@ -1346,7 +1354,7 @@ namespace Selmerel.TransferFlowUI
 
             var nodes = Diagram.PartManager.Nodes.Select(node => BaseNodeControl.CreateDiagramNode(node));
             var links = Diagram.PartManager.Links.Select(link => BaseLinkControl.CreateDiagramLink(link));
-            return nodes.Concat(links);
+            return nodes.Concat<IDiagramObject>(links);
         }
 
         public IEnumerable<FlowDocumentItemAction> GetActions()

@@ -153,10 +153,10 @@ public class DocumentWindowAiTemplate : DocumentWindowPersistableBaseWPF, ISuppo
     private void BuildViews()
     {
         var templateView = new TemplateView();
-        Views[DocumentTemplateViewType.Templates] = templateView;
+        Views[DocumentTemplateViewType.Template] = templateView;
 
         var templateBuilderView = new TemplateBuilderView();
-        Views[DocumentTemplateViewType.System] = templateBuilderView;
+        Views[DocumentTemplateViewType.TemplateBuilder] = templateBuilderView;
 
         var promptView = new PromptView();
         Views[DocumentTemplateViewType.Prompt] = promptView;
@@ -165,19 +165,19 @@ public class DocumentWindowAiTemplate : DocumentWindowPersistableBaseWPF, ISuppo
         Views[DocumentTemplateViewType.Llm] = llmView;
 
         var testCaseView = new TestCaseView();
-        Views[DocumentTemplateViewType.Dataset] = testCaseView;
+        Views[DocumentTemplateViewType.TestCaseResult] = testCaseView;
 
         var versionView = new VersionsView();
-        Views[DocumentTemplateViewType.Version] = versionView;
+        Views[DocumentTemplateViewType.Versions] = versionView;
 
         var evaluationView = new EvaluationView();
         Views[DocumentTemplateViewType.Evaluation] = evaluationView;
 
         var structuredOutputView = new StructuredOutputView();
-        Views[DocumentTemplateViewType.StructureOutput] = structuredOutputView;
+        Views[DocumentTemplateViewType.StructuredOutput] = structuredOutputView;
 
         var testsView = new TestsView();
-        Views[DocumentTemplateViewType.Tests] = testsView;
+        Views[DocumentTemplateViewType.TestCases] = testsView;
 
         var gridView = new PromptVersionsView();
         Views[DocumentTemplateViewType.PromptVersions] = gridView;

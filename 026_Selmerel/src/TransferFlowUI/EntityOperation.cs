@@ -92,7 +92,7 @@ namespace Selmerel.TransferFlowUI
 				// save.
 				modifier.NotifyObservers();
 				DiagramViewDataModelBaseWpf diagramView = DataModelOperationHelper.GetDiagramView();
-				diagramView?.RefreshDiagram(fullRefresh: true);
+				diagramView?.RefreshDiagram(needsLayoutRefresh: true);
 				diagramView?.AutoLayout();
 				document.Save(document.Name);
 				return BuildSuccessResponse($"Added {num} entities to the data model");
@@ -373,7 +373,7 @@ namespace Selmerel.TransferFlowUI
 				{
 					document.NotifyObservers(transaction);
 					DiagramViewDataModelBaseWpf diagramView = DataModelOperationHelper.GetDiagramView();
-					diagramView?.RefreshDiagram(fullRefresh: true);
+					diagramView?.RefreshDiagram(needsLayoutRefresh: true);
 					diagramView?.AutoLayout();
 					document.Save(document.Name);
 					return BuildSuccessResponse(deletedEntities);

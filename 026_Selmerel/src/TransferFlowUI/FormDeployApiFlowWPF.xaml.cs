@@ -416,7 +416,7 @@ namespace Selmerel.TransferFlowUI
             if (HasVerificationErrors)
             {
                 var helper = new ApiFlowVerificationWindowHelper(_DocumentPath, Verifier);
-                helper.SetVerficationWindow();
+                helper.SetVerficationWindow(false);
 
                 AddTrace(new TraceItem(string.Format(Localizable.Strings.OpenVerificationTab, "file://View_verification_logs"), TraceSeverity.Info)
                 {

@@ -8,6 +8,8 @@ namespace Selmerel.TransferFlowUI
     public interface IDiagramTreeNodeWithPorts : IDiagramTreeNode
     {
         PortDirection PortDirection { get; set; }
+
+        IDiagramPort RightPort { get; }
     }
 
     /// <summary>

@@ -92,8 +92,8 @@ namespace Selmerel.TransferFlowUI
                 }
 
                 IdeManager.Instance.ProjectController.OpenProject(
-                    filePath: projectFilePath,
-                    context: JaldaLinContext.Client.ResourceCatalogContext);
+                    projectFilePath: projectFilePath,
+                    fileContext: JaldaLinContext.Client.ResourceCatalogContext);
 
                 return Task.FromResult(BuildSuccessResponse($"Project opened successfully: {projectFilePath}"));
             }

@@ -77,7 +77,7 @@ namespace Selmerel.TransferFlowUI
 
             var editorForm = new ActionEditorFormWPF(new DiagramViewDataflowWpf { FlowDocument = flowDocument })
             {
-                Icon = IconManager.MakeIcon(action.ActionTemplate.Image, 16),
+                Icon = IconManager.MakeIcon((System.Windows.Media.ImageSource)action.ActionTemplate.Image, 16),
                 TaskItem = action,
                 WindowStartupLocation = WindowStartupLocation.CenterScreen
             };

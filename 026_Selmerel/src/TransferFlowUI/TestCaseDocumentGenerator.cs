@@ -90,7 +90,7 @@ public class TestCaseDocumentGenerator
         itemData.IsReadOnlyMode = false;
         itemData.SharingConnection = !string.IsNullOrEmpty(itemData.SharedConnectionName);
         // An unparsable method falls back to GET.
-        itemData.RestMethod = operation.Method.ParseOrDefault(RestMethod.Get);
+        itemData.RestMethod = EnumProcessor.ParseOrDefault(operation.Method, RestMethod.Get);
         itemData.Resource = operation.ResourcePath;
         itemData.RestApiResponses = operation.Responses;
         itemData.RequestLayout = new LayoutConverter().CreateRestLayout(operation.RequestMeta);

@@ -26,7 +26,7 @@ namespace Selmerel.TransferFlowUI;
 /// Tree row inside a flow diagram node: one incoming port (LeftPort) and one outgoing port
 /// (RightPort), bound to a TreeItem DataContext that most members cast without a null check.
 /// </summary>
-public class TreeViewItemPort : Control, IFlowDiagramTreeNode
+public class TreeViewItemPort : Control, IFlowDiagramTreeNode, IDiagramTreeNodeWithPorts
 {
     /// <summary>
     /// One tooltip instance shared by every row; hiding it from any row hides it for all.

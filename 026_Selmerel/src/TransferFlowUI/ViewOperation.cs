@@ -170,7 +170,7 @@ public class ViewOperation : AiClientContext, IViewOperations
             if (diagramView != null)
             {
                 // Refresh the diagram to ensure all entities are visible
-                diagramView.RefreshDiagram(refreshNodeInfo: true);
+                diagramView.RefreshDiagram(needsLayoutRefresh: true);
                 
                 // Apply auto-layout arrangement
                 diagramView.AutoLayout();

@@ -278,7 +278,7 @@ namespace Selmerel.TransferFlowUI
         {
             if (meta.Referenced != null)
             {
-                var referencedItems = IsSorted ? meta.GetReferencedSorted() : meta.Referenced;
+                var referencedItems = IsSorted ? (IList)meta.GetReferencedSorted() : meta.Referenced;
                 for (int i = 0; i < referencedItems.Count; ++i)
                 {
                     AddNode(meta, (IMetaObject)referencedItems[i], MemberType.Referenced);
@@ -287,7 +287,7 @@ namespace Selmerel.TransferFlowUI
 
             if (ShowChildren && meta.Children != null)
             {
-                var childItems = IsSorted ? meta.GetChildrenSorted() : meta.Children;
+                var childItems = IsSorted ? (IList)meta.GetChildrenSorted() : meta.Children;
                 for (int i = 0; i < childItems.Count; ++i)
                 {
                     AddNode(meta, (IMetaObject)childItems[i], MemberType.Child);

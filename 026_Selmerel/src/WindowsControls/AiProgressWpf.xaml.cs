@@ -15,6 +15,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using Selmerel.Localization;
 using Selmerel.TransferFlowUI.TextReport.AutoLayoutAI;
 using Selmerel.UserInterface;

@@ -656,7 +656,7 @@ namespace Selmerel.WindowsControls.Sql_Editor
             if (IsDirty && _Editor.Document.CurrentSnapshot.HasContent)
             {
                 var message = string.Format(Localizable.Messages.DoYouWishToSaveChangesToP0.Text, FilePath);
-                var dialogResult = InfoBoxWPF.ShowYesNoWithCancel(Window.GetWindow(Parent), message);
+                var dialogResult = InfoBoxWPF.ShowYesNoWithCancel(Window.GetWindow(Parent), message, MessageBoxResult.Cancel);
 
                 // Yes closes only if the save succeeds; No falls through and drops the changes.
                 if (dialogResult == MessageBoxResult.Yes)

@@ -54,7 +54,7 @@ public partial class ClientServerConnectionModeControlWPF
 
         // Monolith is dropped when cloud mode is on; for example monolith and cloud mode both
         // checked yields isMonolith false, runningInCloud true.
-        return new ClientServerConnectionSettings(isMonolith && !cloudMode, runningInCloud: connectionModeManual,
+        return new ClientServerConnectionSettings(isMonolith && !cloudMode, RunningInCloud: connectionModeManual,
             cloudMode,
             azureAuth, ConnectionEnvironment);
     }

@@ -69,7 +69,7 @@ namespace Selmerel.ServerManager.Controls
 		{
 			try
 			{
-				ServerInfo = await ServerAsync.GetServerInfoDetailedAsync();
+				ServerInfo = await ServerAsync.GetServerInfoDetailedAsync(null);
 
 				LicenseInfoControl1.LicenseInfo      = ServerInfo?.LicenseInfo;
 				LicenseInfoControl1.DiagnosticInfo = ServerInfo?.ProviderDiagnosticInfo;
@@ -124,7 +124,7 @@ namespace Selmerel.ServerManager.Controls
 		{
 			// With no cached value, blocks on the server proxy's async call via Result each time,
 			// and returns null when the current server is not an ITransferServerProxyAsync.
-			get => _ServerInfo ?? (JaldaLinContext.Client.Servers.Current as ITransferServerProxyAsync)?.GetServerInfoDetailedAsync()?.Result;
+			get => _ServerInfo ?? (JaldaLinContext.Client.Servers.Current as ITransferServerProxyAsync)?.GetServerInfoDetailedAsync(null)?.Result;
 			set => _ServerInfo = value;
 		}
 

@@ -131,10 +131,10 @@ namespace Selmerel.ServerManager.Controls
             // means the password is kept as it is.
             if (ArePasswordFieldsChanged())
             {
-                passwordError = verifier.VerifyPasswordField(txtNewPassword, isMandatory: false);
+                passwordError = verifier.VerifyPasswordField(txtNewPassword, update: true);
                 NewPasswordErrorProvider.SetToolTipErrorText(passwordError);
 
-                confirmPasswordError = verifier.VerifyConfirmPasswordField(txtNewPassword, txtConfirmPassword, isMandatory: false);
+                confirmPasswordError = verifier.VerifyConfirmPasswordField(txtNewPassword, txtConfirmPassword, update: true);
                 ConfirmPasswordErrorProvider.SetToolTipErrorText(confirmPasswordError);
             }
 

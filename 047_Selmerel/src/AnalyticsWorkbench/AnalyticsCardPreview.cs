@@ -119,7 +119,7 @@ public class AnalyticsCardPreview : IAnalyticsPreview
 
             // The appended pass-through is the last action, so the preview shows only the card's
             // fields.
-            dataPreview.ShowData(dataflow, dataflow.Actions.Last().Name);
+            dataPreview.ShowData(dataflow, dataflow.Actions.Last().Name, DataPreviewType.Output);
             IdeManager.Instance.ActivateDockableWindow("DataPreview");
         }
     }

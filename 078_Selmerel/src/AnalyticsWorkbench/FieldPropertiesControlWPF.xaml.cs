@@ -207,10 +207,9 @@ namespace Selmerel.AnalyticsWorkbench
             // selection then comes from the layout's entry for the current field.
             enumComboBoxDataType.EnumType = typeof(DataType);
             enumComboBoxDataType.Items.Clear();
-            DataType
+            EnumProcessor.GetNames(DataType
                 .Double
-                .GetDbDataTypes()
-                .GetNames()
+                .GetDbDataTypes())
                 .ForEach(type => enumComboBoxDataType.Items.Add(type));
 
             if (CurrentField != null && CurrentModelWithLayout != null)

@@ -25,7 +25,7 @@ namespace Selmerel.Dataprep
         /// <summary>
         /// Null when no project is open; every caller must check before use.
         /// </summary>
-        private IProjectContext ProjectContext => JaldaLinContext.ProjectController?.GetArchive();
+        private IProjectContext ProjectContext => JaldaLinContext.ProjectController?.GetArchive() as IProjectContext;
 
         /// <summary>
         /// Only shared source entries get a menu; parent nodes and other nodes get null.

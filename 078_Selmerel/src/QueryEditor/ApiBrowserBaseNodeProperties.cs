@@ -3,12 +3,13 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
+using Selmerel.IDE;
 
 namespace Selmerel.QueryEditor
 {
     internal class ApiBrowserBaseNodeProperties : ApiBrowserCommandBase
     {
-        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
 
         public ApiBrowserBaseNodeProperties()
         {
@@ -20,12 +21,12 @@ namespace Selmerel.QueryEditor
         {
             // Editing properties requires an open project; otherwise a message is shown and
             // nothing changes.
-            if (IdeManager.ProjectController?.CurrentProjectPath == null)
+            if (IdeManager.Instance.ProjectController?.CurrentProjectPath == null)
             {
                 InfoBox.ShowValidation(Localizable.Messages.AProjectMustBeOpenToExecuteThisCommand.Text);
                 return;
             }
-            var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+            var apiBrowserControl = (ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser");
             var apiSet = apiBrowserControl.GetSelectedPaneApiSet();
 
             var apiPropertiesForm = new FormRestApiProperties();
@@ -52,14 +53,14 @@ namespace Selmerel.QueryEditor
         private void UpdateApiInBrowser(RestApiSet restApiSet)
         {
             // If the browser window is not registered there is nothing to refresh.
-            if (!IdeManager.DockableWindows.ContainsKey("RESTApiBrowser"))
+            if (!IdeManager.Instance.DockableWindows.ContainsKey("RESTApiBrowser"))
                 return;
-            var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+            var apiBrowserControl = (ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser");
             // The old tree is removed by path before the set is added again, so no duplicate tree
             // appears.
             apiBrowserControl.RemoveApiTree(restApiSet.Fullpath);
             apiBrowserControl.AddRestApiSet(restApiSet);
-            IdeManager.ActivateDockableWindow("RESTApiBrowser", false);
+            IdeManager.Instance.ActivateDockableWindow("RESTApiBrowser", false);
         }
     }
 }

@@ -3,12 +3,13 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
+using Selmerel.IDE;
 
 namespace Selmerel.QueryEditor
 {
     internal class ApiBrowserCommandAddRequest : ApiBrowserCommandBase
     {
-        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
         public ApiBrowserCommandAddRequest()
         {
             Name = "AddRequest";
@@ -22,7 +23,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+                var apiBrowserControl = (ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser");
                 var apiSet = apiBrowserControl.GetSelectedPaneApiSet();
                 // Requests can only be added to an API that has a shared connection, because its
                 // base URL is needed to extract parameters.

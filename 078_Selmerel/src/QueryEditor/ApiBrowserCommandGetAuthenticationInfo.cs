@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
+using Selmerel.IDE;
 
 namespace Selmerel.QueryEditor
 {
@@ -14,7 +15,7 @@ namespace Selmerel.QueryEditor
     /// </summary>
     internal class ApiBrowserCommandGetAuthenticationInfo : ApiBrowserCommandBase
     {
-        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
         public ApiBrowserCommandGetAuthenticationInfo()
         {
             Name = "SaveAuthenticationInfoToCapi";
@@ -26,8 +27,8 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var apiBrowserControl = (ApiBrowsersControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
-                var sharedApiInfo = IdeManager.ProjectController.GetApiSharedConnection(apiBrowserControl?.SelectedControlTree?.ApiSet?.ApiSharedConnection);
+                var apiBrowserControl = (ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser");
+                var sharedApiInfo = IdeManager.Instance.ProjectController.GetApiSharedConnection(apiBrowserControl?.SelectedControlTree?.ApiSet?.ApiSharedConnection);
                 var parentApiSet = apiBrowserControl.GetSelectedPaneApiSet();
 
                 if (sharedApiInfo == null)
@@ -54,7 +55,7 @@ namespace Selmerel.QueryEditor
                     parentApiSet.AuthInfo.Value = null;
                     parentApiSet.AuthInfo.Token = null;
                     // The API set is persisted with the stripped authentication settings.
-                    IdeManager.ProjectController.AddUpdateRestApi(parentApiSet, false);
+                    IdeManager.Instance.ProjectController.AddUpdateRestApi(parentApiSet, false);
                     UserOptions.NeedsSaving = true;
                 }
             }

@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
+using Selmerel.IDE;
 
 namespace Selmerel.QueryEditor
 {
@@ -19,7 +20,7 @@ namespace Selmerel.QueryEditor
             // Nothing is touched unless the user confirms.
             if (InfoBox.ShowYesNo("Are you sure you want to remove this Path?") == DialogResult.Yes)
             {
-                var apiBrowserControl = (ApiBrowserControl)IdeManager.GetDockableWindowInnerControl("RESTApiBrowser");
+                var apiBrowserControl = (ApiBrowserControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser");
                 // The set is captured before removal. RemovePathNode edits this same selected set,
                 // so the persisted copy no longer holds the path.
                 var apiSet = apiBrowserControl.GetSelectedPaneApiSet();

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;

@@ -182,12 +182,12 @@ namespace Selmerel.QueryEditor
         {
             // Handled by the separate unique pass: sole path under its first segment and deeper
             // than one level.
-            return (CountUniqueStartingPath(iterator) == 1 && SlashCount(ListOfNodeNames[iterator]) != 1 && ApiBrowserSearch.IsSearch(keywordForSearch, item));
+            return (CountUniqueStartingPath(iterator) == 1 && SlashCount(ListOfNodeNames[iterator]) != 1 && ApiBrowserSearch.IsPathMatched(keywordForSearch, item));
         }
 
         internal bool IsTreeNode(int iterator, string keywordForSearch, RestPath item)
         {
-            return (CountUniqueStartingPath(iterator) != 1 || SlashCount(CurrentNodeName) == 1) && ApiBrowserSearch.IsSearch(keywordForSearch, item);
+            return (CountUniqueStartingPath(iterator) != 1 || SlashCount(CurrentNodeName) == 1) && ApiBrowserSearch.IsPathMatched(keywordForSearch, item);
         }
     }
 }

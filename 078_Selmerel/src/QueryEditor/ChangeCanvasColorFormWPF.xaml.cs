@@ -7,6 +7,7 @@ using Selmerel.BaseControls.IDE.Diagram;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 

@@ -1,5 +1,6 @@
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor;
 

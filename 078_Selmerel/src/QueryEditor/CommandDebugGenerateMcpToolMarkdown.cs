@@ -1,3 +1,4 @@
+using System.IO;
 using Selmerel.WindowsControls;
 using Selmerel.DataTransfer.Utils;
 

@@ -99,7 +99,7 @@ public abstract class DbBrowserCommandBase : QueryEditorCommandBase
     protected override DatabaseInfo GetDbInfo(bool includeDatabaseName)
     {
         var ui = new ConnectionInfoUIWPF() { AskForDatabaseName = includeDatabaseName };
-        return ui.GetDbInfo().Item1;
+        return ui.GetDbInfo();
     }
 
     /// <summary>

@@ -73,7 +73,7 @@ namespace Selmerel.QueryEditor
 				var mappingPath		= resolver.GetColumnPath(clonedInfo, column);
 				
 				// Called with no flags; the impact variants pass true as the second argument.
-				DocumentWindowLineageWpf.ShowLineage(mappingPath);
+				DocumentWindowLineageWpf.ShowLineage(mappingPath, false);
 			}
 			catch (Exception ex)
 			{

@@ -69,7 +69,7 @@ namespace Selmerel.QueryEditor
 
 				var mappingPath	= resolver.GetTablePath(clonedInfo);
 				// Called with no flags, the same as the column lineage command.
-				DocumentWindowLineageWpf.ShowLineage(mappingPath);
+				DocumentWindowLineageWpf.ShowLineage(mappingPath, false);
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ using Selmerel.BaseControls.ImageList;
 
 namespace Selmerel.QueryEditor
 {
-    public class DbBrowserControlTreeWPF : TreeViewBaseWPF, IDbBrowserControlTreeWPF
+    public class DbBrowserControlTreeWPF : TreeViewBaseWPF, IDbBrowserControlTreeWPF, IDataSourceTree
     {
         /// <summary>
         /// Public field, defaulting to true; nothing in this class reads it.

@@ -48,7 +48,7 @@ namespace Selmerel.QueryEditor
 
             var fileTargetOptions = new ExportDataTargetOptions
             {
-                Directory = new FilePath(directory, isDirectory: true),
+                Directory = new FilePath(directory),
                 FileType = fileType == FileType.Delimited ? OutputFileType.Delimited : OutputFileType.Excel
             };
             var context = new ExportDataToFilesContext(DbInfo)

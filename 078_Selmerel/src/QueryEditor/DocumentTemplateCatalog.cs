@@ -37,7 +37,7 @@ internal class DocumentTemplateCatalog : DocumentTemplateBase
     {
         // _Note_		: This function is called without current project context, hence passed `projectContext` will be null.
         // _Situation_  : `CreateAndSaveInstance` creates new instance of `CatalogDocument` and by invoking `CatalogDocumentPersister` will assume `projectContext` to be null.
-        var document = new CatalogDocumentPersister().CreateAndSaveInstance(filePath);
+        new CatalogDocumentPersister().CreateAndSaveInstance(filePath);
     }
     
     /// <summary>

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using Selmerel.Core;
+using Selmerel.Localization;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Persistence;

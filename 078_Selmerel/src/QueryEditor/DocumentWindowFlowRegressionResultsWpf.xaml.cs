@@ -240,7 +240,7 @@ namespace Selmerel.QueryEditor
 
 			// The grid is declared with details collapsed, so each row's details are toggled here,
 			// one row at a time.
-			var parentRow = toggleButton.FindParent<DataGridRow>();
+			var parentRow = DataGridCellExtensions.FindParent<DataGridRow>(toggleButton);
 			parentRow.DetailsVisibility = parentRow.DetailsVisibility == System.Windows.Visibility.Visible
 				? System.Windows.Visibility.Collapsed
 				: System.Windows.Visibility.Visible;

@@ -130,7 +130,7 @@ namespace Selmerel.QueryEditor
 					// The current editor text, including unsaved edits, is stashed in a temp file
 					// so that switching back can restore it exactly.
 					TempFilePath = TempFileManager.GetTempFileName("DocumentWindowGeneralEditor");
-					TempFilePath.WriteAllText(Editor.Text, null);
+					Selmerel.Core.FilePath.WriteAllText(TempFilePath, Editor.Text, null);
 					Editor.Text = GetBinaryText(Editor.Text);
 					// The hex view is read-only so its text can never be saved over the real file.
 					Editor.Document.IsReadOnly = true;

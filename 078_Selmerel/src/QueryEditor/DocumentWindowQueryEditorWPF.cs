@@ -46,7 +46,7 @@ namespace Selmerel.QueryEditor
             ExecutionControl.Controller.CommandEditorDbInfoChanged += Controller_CommandEditorDbInfoChanged;
 
             CurrentMode = "QueryEditor";
-            FileTypes = new[] { FileType.SQLFile, FileType.AQLFile };
+            FileTypes = new[] { Selmerel.Core.FileType.SQLFile, Selmerel.Core.FileType.AQLFile };
             FileType = Localizable.DocDesc.SqlFile.DocWinStr;
             ImageSource = IconManager.GetImage(Localizable.Images.SQL16);
             _Editor = Editor;

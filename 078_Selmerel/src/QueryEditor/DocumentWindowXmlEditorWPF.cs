@@ -178,7 +178,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var filePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd);
+                var filePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd, FileUsage.Read);
 
                 if (string.IsNullOrEmpty(filePath))
                 {
@@ -273,7 +273,7 @@ namespace Selmerel.QueryEditor
             // first; answering No generates from the last saved version.
             if (_Editor.IsDirty)
             {
-                var result = InfoBoxWPF.ShowYesNoWithCancel(null, Localizable.Messages.SchemaBuilderUsesFileOnDisk_DoYouWishToSaveThisFileBeforeGeneratingSchema.Text);
+                var result = InfoBoxWPF.ShowYesNoWithCancel(Localizable.Messages.SchemaBuilderUsesFileOnDisk_DoYouWishToSaveThisFileBeforeGeneratingSchema.Text, MessageBoxResult.Yes);
 
                 if (result == MessageBoxResult.Yes)
                 {

@@ -1,6 +1,12 @@
 using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer;
 using Selmerel.Core;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
+using PaginationFieldsBase = Selmerel.DataTransfer.REST.PaginationFieldsBase;
+using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
+using PaginationFieldsNextUrl = Selmerel.DataTransfer.REST.PaginationFieldsNextUrl;
+using PaginationFieldsOffset = Selmerel.DataTransfer.REST.PaginationFieldsOffset;
+using PaginationFieldsPageNumber = Selmerel.DataTransfer.REST.PaginationFieldsPageNumber;
 using System.Collections.Generic;
 
 namespace Selmerel.QueryEditor

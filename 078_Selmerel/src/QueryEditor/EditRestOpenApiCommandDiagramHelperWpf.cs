@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using Selmerel.Localization;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;

@@ -40,7 +40,7 @@ namespace Selmerel.QueryEditor
             };
 
             // Errors during delete are reported as an error toast.
-            CloudFileManager cloudFileManager = new CloudFileManager(toastMessage: ToastNotification.ShowError);
+            CloudFileManager cloudFileManager = new CloudFileManager(errorDelegate: ToastNotification.ShowError);
             await cloudFileManager.Delete(fsItem);
             // Refresh only after the delete finishes so the deleted node disappears from the tree.
             await DataSourceBrowserControl.RefreshDataSource();

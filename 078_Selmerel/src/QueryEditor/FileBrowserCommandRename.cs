@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;
+using Selmerel.Core;
 
 namespace Selmerel.QueryEditor
 {

@@ -153,17 +153,17 @@ namespace Selmerel.QueryEditor
             var valid = true;
             if (string.IsNullOrEmpty(textBoxRequestName.Text) || !textBoxRequestName.Text.Any(x => char.IsLetterOrDigit(x)))
             {
-                ErrorHandlerWPF.SetError(textBoxRequestName, Localizable.Messages.ValidRequestName.Text, showProvider: true);
+                ErrorHandlerWPF.SetError(textBoxRequestName, Localizable.Messages.ValidRequestName.Text, showMessageInTooltip: true);
                 valid = false;
             }
             if (string.IsNullOrEmpty(textBoxRequestUrl.Text) || RestApiHelper.InvalidResourcePath(textBoxRequestUrl.Text))
             {
-                ErrorHandlerWPF.SetError(textBoxRequestUrl, Localizable.Messages.InvalidResourceUrl.Text, showProvider: true);
+                ErrorHandlerWPF.SetError(textBoxRequestUrl, Localizable.Messages.InvalidResourceUrl.Text, showMessageInTooltip: true);
                 valid = false;
             }
             if (string.IsNullOrEmpty(Method))
             {
-                ErrorHandlerWPF.SetError(enumComboBoxRestMethod, Localizable.Messages.SelectHttpMethod.Text, showProvider: true);
+                ErrorHandlerWPF.SetError(enumComboBoxRestMethod, Localizable.Messages.SelectHttpMethod.Text, showMessageInTooltip: true);
                 valid = false;
             }
 

@@ -402,30 +402,30 @@ namespace Selmerel.QueryEditor
         {
             base.LocalizeStrings();
 
-            tabPageTransfer.Header = Controls.FormUserOptions_tabPageTransfer_Text;
-            checkBoxSendUsageData.Content = Controls.FormUserOptions_checkBoxSendUsageData_Text;
-            fileTextBoxWithButtonControlStagingDir.DirectoryDefaultTag = Controls.FormUserOptions_fileTextBoxWithButtonControlStagingDir_DirectoryDefaultTag;
+            tabPageTransfer.Header = Localization.Localizable.Controls.FormUserOptions_tabPageTransfer_Text;
+            checkBoxSendUsageData.Content = Localization.Localizable.Controls.FormUserOptions_checkBoxSendUsageData_Text;
+            fileTextBoxWithButtonControlStagingDir.DirectoryDefaultTag = Localization.Localizable.Controls.FormUserOptions_fileTextBoxWithButtonControlStagingDir_DirectoryDefaultTag;
 
-            groupBoxImportFromFile.Header = Controls.FormUserOptions_groupBoxImportFromFile_Text;
-            radioButtonEntireFile.Content = Controls.FormUserOptions_radioButtonEntireFile_Text;
-            label8.Content = Controls.FormUserOptions_label8_Text;
+            groupBoxImportFromFile.Header = Localization.Localizable.Controls.FormUserOptions_groupBoxImportFromFile_Text;
+            radioButtonEntireFile.Content = Localization.Localizable.Controls.FormUserOptions_radioButtonEntireFile_Text;
+            label8.Content = Localization.Localizable.Controls.FormUserOptions_label8_Text;
 
-            tabPageQuery.Header = Controls.FormUserOptions_tabPageQuery_Text;
+            tabPageQuery.Header = Localization.Localizable.Controls.FormUserOptions_tabPageQuery_Text;
 
-            groupBoxBatchTerminators.Header = Controls.FormUserOptions_groupBoxBatchTerminators_Text;
-            label6.Content = Controls.FormUserOptions_label6_Text;
-            label5.Content = Controls.FormUserOptions_label5_Text;
-            label4.Content = Controls.FormUserOptions_label4_Text;
-            label3.Content = Controls.FormUserOptions_label3_Text;
-            label2.Content = Controls.FormUserOptions_label2_Text;
+            groupBoxBatchTerminators.Header = Localization.Localizable.Controls.FormUserOptions_groupBoxBatchTerminators_Text;
+            label6.Content = Localization.Localizable.Controls.FormUserOptions_label6_Text;
+            label5.Content = Localization.Localizable.Controls.FormUserOptions_label5_Text;
+            label4.Content = Localization.Localizable.Controls.FormUserOptions_label4_Text;
+            label3.Content = Localization.Localizable.Controls.FormUserOptions_label3_Text;
+            label2.Content = Localization.Localizable.Controls.FormUserOptions_label2_Text;
 
-            groupBoxGeneral.Header = Controls.FormUserOptions_groupBoxGeneral_Text;
-            labelMaxResultRows.Content = Controls.FormUserOptions_labelMaxResultRows_Text;
+            groupBoxGeneral.Header = Localization.Localizable.Controls.FormUserOptions_groupBoxGeneral_Text;
+            labelMaxResultRows.Content = Localization.Localizable.Controls.FormUserOptions_labelMaxResultRows_Text;
 
-            Title = Controls.FormUserOptions_Text;
-            checkBoxInstrumentation.Content = Controls.ServerConnectionPropertiesControl_checkBoxInstrumentation_Text;
-            tabPageClientStartup.Header = Controls.FormUserOptions_tabPageClientStartup_Text;
-            checkBoxAutoConnectServer.Content = Controls.FormUserOptions_checkBoxAutoConnectServer_Text;
+            Title = Localization.Localizable.Controls.FormUserOptions_Text;
+            checkBoxInstrumentation.Content = Localization.Localizable.Controls.ServerConnectionPropertiesControl_checkBoxInstrumentation_Text;
+            tabPageClientStartup.Header = Localization.Localizable.Controls.FormUserOptions_tabPageClientStartup_Text;
+            checkBoxAutoConnectServer.Content = Localization.Localizable.Controls.FormUserOptions_checkBoxAutoConnectServer_Text;
         }
 
         #endregion

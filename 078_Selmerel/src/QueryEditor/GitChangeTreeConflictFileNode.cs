@@ -9,5 +9,10 @@ namespace Selmerel.QueryEditor
 	public class GitChangeTreeConflictFileNode : GitChangeTreeFileNode
 	{
         public readonly GitConflict Conflict;
+
+        public GitChangeTreeConflictFileNode(GitConflict conflict) : base(new GitStatusEntry(conflict.GetFilePath(), GitFileStatus.Conflicted))
+        {
+            Conflict = conflict;
+        }
 	}
 }

@@ -161,7 +161,7 @@ namespace Selmerel.QueryEditor
             {Enabled = true};
 
             var image = IconManager.GetImage(Localizable.Images.GitResolve);
-            resolveCommand.Image = IconManager.ResizeImage(image);
+            resolveCommand.Image = IconManager.ResizeImage(image, 16, 16);
 
             // An ExcludeOurs conflict resolves against the ancestor path; every other conflict
             // type offers take ours or take theirs.
@@ -189,7 +189,7 @@ namespace Selmerel.QueryEditor
             {Enabled = true};
 
             var image = IconManager.GetImage(Localizable.Images.GitPreview);
-            previewCommand.Image = IconManager.ResizeImage(image);
+            previewCommand.Image = IconManager.ResizeImage(image, 16, 16);
 
             // Passed to both preview commands so they can tell an ExcludeOurs conflict from a
             // normal one.

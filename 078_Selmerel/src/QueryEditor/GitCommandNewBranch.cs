@@ -55,7 +55,7 @@ internal class GitCommandNewBranch : GitBranchCommandBase
 
             // The checkout runs only when the user asks for it in the form, and a failure there
             // leaves the new branch in place.
-            await GitController.CheckOutBranch(form.NewBranchName);
+            await GitController.CheckOutBranch(form.NewBranchName, false);
             await _BrowsersManager.RefreshGitDockWindows();
         }
         catch (Exception exc)

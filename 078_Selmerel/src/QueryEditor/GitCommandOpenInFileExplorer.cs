@@ -24,6 +24,6 @@ internal class GitCommandOpenInFileExplorer : GitCommandBase
     {
         var repoPath = GitController.GetWorkingDirectory();
 
-        IdeManager.Instance.OpenFolderInExplorer(repoPath, shouldSelect: true);
+        IdeManager.Instance.OpenFolderInExplorer(repoPath, isDirectory: false);
     }
 }

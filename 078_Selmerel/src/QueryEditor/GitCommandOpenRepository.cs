@@ -25,7 +25,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var folderPath = GetDirectory(Localizable.Strings.BrowseGitRepository);
+                var folderPath = GetDirectory(Localizable.Strings.BrowseGitRepository, Core.FileUsage.Read);
                 // A cancelled or empty folder choice ends the command without touching the current
                 // repository.
                 if (string.IsNullOrEmpty(folderPath))

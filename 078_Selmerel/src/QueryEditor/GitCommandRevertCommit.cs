@@ -39,7 +39,7 @@ namespace Selmerel.QueryEditor
             {
                 IdeManager.Instance.Form.ShowActivityIndicator();
                 _activityIndicatorUpdate
-                    .UpdateProgress(Localizable.Strings.Reverting);
+                    .UpdateProgress(Localizable.Strings.Reverting, 0);
                 // The revert runs before any refresh so the views show its result.
                 GitController.Revert(_Commit.CommitSha);
 

@@ -36,8 +36,8 @@ namespace Selmerel.QueryEditor
             // Recent repositories sit right after the open, create and clone commands.
             AddRecentRepositoryCommand(links);
             AddLink(links, typeof(GitCommandFetch), true);
-            AddLink(links, new GitCommandNewBranch(), true);
-            AddLink(links, new GitCommandMergeBranch());
+            AddLink(links, new GitCommandNewBranch(null), true);
+            AddLink(links, new GitCommandMergeBranch(null));
             AddLink(links, new GitCommandViewBranchHistory());
             AddLink(links, typeof(GitCommandCloseRepository), true);
             AddLink(links, typeof(GitCommandOpenInFileExplorer), true);
@@ -78,7 +78,7 @@ namespace Selmerel.QueryEditor
         private void AddMruMenuGroupItemCommand(ISelmerelBarCommandLinkCollection commandLinks)
         {
             var mruGroupItem =
-                new ToolBarExpanderButtonCommand("Git", "GitRecentRepositoryMruList", "GitMru")
+                new ToolBarExpanderButtonCommand("Git", "GitRecentRepositoryMruList", "GitMru", -1)
                 {
                     CanCustomizeCreate = false
                 };

@@ -1,6 +1,7 @@
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Index = Selmerel.Core.Index;
 using Selmerel.Localization;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;

@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

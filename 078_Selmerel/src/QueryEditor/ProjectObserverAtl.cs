@@ -243,12 +243,13 @@ namespace Selmerel.QueryEditor
             // has already started.
             await _semaphore.WaitAsync();
             
+            System.Collections.Generic.Dictionary<string, Core.Files.FSItem> files;
             try
             {
                 var directoryInfo = DirectoryInfoFactory.Create(project.Directory, fileContext);
                 // ToDictionary throws if two entries share a FullName. The exception reaches the
                 // catch in ProjectChanged and is logged there.
-                var files = directoryInfo.GetFiles("*.*", SearchOption.AllDirectories).ToDictionary(key => key.FullName, value => value);
+                files = directoryInfo.GetFiles("*.*", SearchOption.AllDirectories).ToDictionary(key => key.FullName, value => value);
 
                 // Only files that have a project path, exist in the enumerated set and are a
                 // shared source type are refreshed, so the lookup into files below cannot miss.

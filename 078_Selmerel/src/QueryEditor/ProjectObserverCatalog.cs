@@ -1,7 +1,9 @@
+using System.IO;
 using System.Text;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
@@ -325,6 +327,8 @@ public class ProjectObserverCatalog : ProjectObserverBase
 
     private void MoveCatalogFile(string sourcePath, string destinationPath, ProjectItemFolder container, ProjectItemFolder previousContainer)
     {
+        var sourceCatalogPath = ResourceCatalogPathHandler.GetCatalogFilePath(sourcePath);
+
         void UpdateProjectTree()
         {
             // Looks the item up by the source catalog path. It runs after the disk move, and the
@@ -334,7 +338,6 @@ public class ProjectObserverCatalog : ProjectObserverBase
             container.AddMember(catalogFile);
         }
         
-        var sourceCatalogPath = ResourceCatalogPathHandler.GetCatalogFilePath(sourcePath);
         
         if (!FilePath.FileExists(sourceCatalogPath))
         {

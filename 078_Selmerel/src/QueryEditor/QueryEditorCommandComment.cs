@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Selmerel.Core;
 
 namespace Selmerel.QueryEditor
 {
@@ -15,7 +16,7 @@ namespace Selmerel.QueryEditor
             // Ctrl+Shift+C is registered as the shortcut.
             Name = "Comment";
             Descriptor = Localization.Localizable.Commands.QueryEditorCommandComment;
-            ShortcutKeys.Add(Keys.C | Keys.Shift | Keys.Control);
+            ShortcutKeys.Add(AKeys.C | AKeys.Shift | AKeys.Control);
             ToolbarImage = MenuImage = GetImage(Localization.Localizable.Images.Comment16_Image);
         }
 

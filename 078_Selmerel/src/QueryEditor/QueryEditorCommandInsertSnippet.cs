@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Selmerel.Core;
 
 namespace Selmerel.QueryEditor
 {
@@ -15,7 +16,7 @@ namespace Selmerel.QueryEditor
             // Ctrl+K is registered as the shortcut.
             Name = "InsertSnippet";
             Descriptor = Localization.Localizable.Commands.QueryEditorCommandInsertSnippet;
-            ShortcutKeys.Add(Keys.K | Keys.Control);
+            ShortcutKeys.Add(AKeys.K | AKeys.Control);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Selmerel.Core;
 
 namespace Selmerel.QueryEditor
 {
@@ -15,7 +16,7 @@ namespace Selmerel.QueryEditor
             // Ctrl+Shift+U is registered as the shortcut; Comment uses Ctrl+Shift+C.
             Name = "Uncomment";
             Descriptor = Localization.Localizable.Commands.QueryEditorCommandUncomment;
-            ShortcutKeys.Add(Keys.U | Keys.Shift | Keys.Control);
+            ShortcutKeys.Add(AKeys.U | AKeys.Shift | AKeys.Control);
             ToolbarImage = MenuImage = GetImage(Localization.Localizable.Images.Uncomment16_Image);
         }
 

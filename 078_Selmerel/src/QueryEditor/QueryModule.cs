@@ -49,6 +49,14 @@ namespace Selmerel.QueryEditor
             Commands.AddRange(commands);
         }
 
+        private void AddDocumentWindows()
+        {
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowQueryEditorWPF), new[] { FileType.SQLFile, FileType.AQLFile }, Localizable.DocDesc.SqlFile.NewFilePrefix));
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowGeneralEditorWPF)));
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowXmlEditorWPF)));
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowTableStructureWPF)));
+        }
+
         private void AddToolbars()
         {
             
@@ -68,8 +76,8 @@ namespace Selmerel.QueryEditor
             BarManagerModes.AddRange(new []
             {
                 "QueryEditor",
-                nameof(Editor.TableSchemaViewer),
-                nameof(Editor.TableDataViewer),
+                "TableSchemaViewer",
+                "TableDataViewer",
             });
         }
 

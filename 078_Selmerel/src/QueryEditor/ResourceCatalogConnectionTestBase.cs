@@ -64,7 +64,7 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		static bool TryGetProjectPath(out string projectPath)
 		{
-			var dialog = new BaseControls.FileSelectionDialogWPF(FileType.LorlaviaProject);
+			var dialog = new BaseControls.FileSelectionDialogWPF(FileType.LorlaviaProject, FileUsage.Read, null);
 
 			if (dialog.Show() != MessageBoxResult.OK)
 			{

@@ -1,5 +1,6 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
+using Selmerel.QueryEditor.Controls.SqlEditor;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
 using System;

@@ -25,7 +25,7 @@ namespace Selmerel.QueryEditor
         private DocumentWindowRegressionResultsWpf DocumentWindowRegressionResult { get; set; }
 
         public ToolbarButtonClearSearchResults(DocumentWindowRegressionResultsWpf window)
-            : base("Regression", Localizable.Menu.ClearSearchResults, Localizable.Menu.ClearSearchResults)
+            : base("Regression", Localizable.Menu.ClearSearchResults, Localizable.Menu.ClearSearchResults, -1)
         {
             _toolbarButtonRegressionResultClearSearchResults = new ToolbarButtonRegressionResultClearSearchResults(this);
             Image = IconManager.GetImage(Localizable.Images.clearSearch);

@@ -24,7 +24,7 @@ namespace Selmerel.QueryEditor
         private readonly ToolbarButtonRefreshRegressionResults _toolbarButtonRefreshRegressionResults;
 
         public ToolbarButtonRefreshResults(DocumentWindowRegressionResultsWpf window)
-            : base("Regression", "RefreshRegressionResults", Localizable.Menu.Refresh)
+            : base("Regression", "RefreshRegressionResults", Localizable.Menu.Refresh, -1)
         {
             _toolbarButtonRefreshRegressionResults = new ToolbarButtonRefreshRegressionResults(this);
 

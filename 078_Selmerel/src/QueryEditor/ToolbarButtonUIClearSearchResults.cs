@@ -21,7 +21,7 @@ namespace Selmerel.QueryEditor
         private readonly ToolbarButtonRegressionResultUIClearSearchResults _toolbarButtonUiRegressionResultClearSearchResults;
 
         public ToolbarButtonUIClearSearchResults(DocumentWindowUiRegressionResultsWpf documentWindowUIRegressionResults)
-            : base("UI Automation Regression", "ClearSearchResults", Localizable.Menu.Go)
+            : base("UI Automation Regression", "ClearSearchResults", Localizable.Menu.Go, -1)
         {
             _toolbarButtonUiRegressionResultClearSearchResults = new ToolbarButtonRegressionResultUIClearSearchResults(this);
             Text = Localizable.Menu.Go;

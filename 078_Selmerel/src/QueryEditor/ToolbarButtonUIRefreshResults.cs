@@ -24,7 +24,7 @@ namespace Selmerel.QueryEditor
         private readonly ToolbarButtonUIRefreshRegressionResults _toolbarButtonRefreshUIRegressionResults;
 
         public ToolbarButtonUIRefreshResults(DocumentWindowUiRegressionResultsWpf documentWindowUIRegressionResults)
-            : base("Regression", "RefreshRegressionResults", Localizable.Menu.Refresh)
+            : base("Regression", "RefreshRegressionResults", Localizable.Menu.Refresh, -1)
         {
             _toolbarButtonRefreshUIRegressionResults = new ToolbarButtonUIRefreshRegressionResults(this);
 

@@ -18,7 +18,7 @@ namespace Selmerel.QueryEditor
         readonly ToolbarButtonUIRegressionResultSearchResults _toolbarButtonRegressionResultSearchResults;
 
         public ToolbarButtonUIShowSearchResults(DocumentWindowUiRegressionResultsWpf documentWindowUIRegressionResults)
-            : base("UI Automation Regression", "ShowSearchResults", Localizable.Menu.Go)
+            : base("UI Automation Regression", "ShowSearchResults", Localizable.Menu.Go, -1)
         {
             _toolbarButtonRegressionResultSearchResults = new ToolbarButtonUIRegressionResultSearchResults(this);
             Text = Localizable.Menu.Go;

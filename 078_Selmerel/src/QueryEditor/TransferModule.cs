@@ -41,7 +41,7 @@ namespace Selmerel.QueryEditor
             var transferNavigation = new DockableWindowProperties("TransferNavigation",
                                                                   Localizable.DockWin.TransferNavigation,
                                                                   DockPosition.Left, typeof (TransferNavigation),
-                                                                  WinFormsKeys.N | WinFormsKeys.Control | WinFormsKeys.Alt)
+                                                                  AKeys.N | AKeys.Control | AKeys.Alt)
             {
                 GroupName = "Transfer"
             };

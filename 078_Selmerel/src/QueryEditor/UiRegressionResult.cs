@@ -28,12 +28,12 @@ namespace Selmerel.QueryEditor
         /// The double-click handler compares the column header against this text, so the grid's
         /// header has to use exactly this string.
         /// </summary>
-        public static readonly string FilePathHeader = Controls.FilePath;
-        public static readonly string RegressionResultHeader = Controls.RegressionResult;
-        public static readonly string JobDurationHeader = Controls.JobDuration;
-        public static readonly string StartTimeHeader = Controls.ScheduleLogViewer_StartTime_HeaderText;
-        public static readonly string ErrorMessageHeader = Controls.ErrorMessage;
-        public static readonly string ErrorTraceHeader = Controls.ErrorTrace;
+        public static readonly string FilePathHeader = Localization.Localizable.Controls.FilePath;
+        public static readonly string RegressionResultHeader = Localization.Localizable.Controls.RegressionResult;
+        public static readonly string JobDurationHeader = Localization.Localizable.Controls.JobDuration;
+        public static readonly string StartTimeHeader = Localization.Localizable.Controls.ScheduleLogViewer_StartTime_HeaderText;
+        public static readonly string ErrorMessageHeader = Localization.Localizable.Controls.ErrorMessage;
+        public static readonly string ErrorTraceHeader = Localization.Localizable.Controls.ErrorTrace;
         public string ErrorTrace { get; set; }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 using Selmerel.BaseControls.Search_TextBox;
 using Selmerel.Core;
 using Selmerel.IDE;
@@ -489,7 +490,7 @@ namespace Selmerel.QueryEditor
 
         private void AddSourceActionInDocument(string fullpath, string templateName)
         {
-            var flowDocument = FlowDocument.Load(fullpath, FileType.Database);
+            var flowDocument = FlowDocument.Load(fullpath, FileType.Database, null);
             var actionTemplate = FlowTemplateLoader.Instance.Get(templateName);
             // The action is placed at (100,100) on the canvas and named after the file without its
             // extension, so "Sales.Db" gives "Sales".
@@ -578,9 +579,9 @@ namespace Selmerel.QueryEditor
         protected override void LocalizeStrings()
         {
             base.LocalizeStrings();
-            presetDetailsLabel.Content = Controls.FormAddNewProjectItem_labelName_Text;
-            closeButton.Content = Controls.FormAddNewProjectItem_buttonClose_Text;
-            addButton.Content = Controls.FormAddNewProjectItem_buttonAdd_Text;
+            presetDetailsLabel.Content = Localization.Localizable.Controls.FormAddNewProjectItem_labelName_Text;
+            closeButton.Content = Localization.Localizable.Controls.FormAddNewProjectItem_buttonClose_Text;
+            addButton.Content = Localization.Localizable.Controls.FormAddNewProjectItem_buttonAdd_Text;
         }
 
         private void searchItemTextBox_TextChanged(object sender, EventArgs e)

@@ -21,7 +21,7 @@ namespace Selmerel.QueryEditor
 		{
 			Name = "RunProfiler";
             Descriptor = Localization.Localizable.Commands.WizardCommandRunProfiler;
-            ShortcutKeys.Add(Keys.R | Keys.Control);
+            ShortcutKeys.Add(AKeys.R | AKeys.Control);
             // If the resource is missing, the icon and so the images are null.
             Bitmap bitmap = ((Icon)Common.ResMgr.GetObject(Localization.Localizable.Images.Watch16))?.ToBitmap();
             Image img;

@@ -31,7 +31,7 @@ namespace Selmerel.TransferControls
 		{
 			// The key string keeps the last-used connection separate per command; a null result
 			// means the user cancelled, so nothing is created.
-			var dbInfo = GetDbInfo("CreateTables");
+			var dbInfo = new ConnectionInfoUIWPF().GetDbInfo(null, "CreateTables");
 			if (dbInfo == null)
 				return;
 			var logFilePath = GetFileToWrite(Localizable.Strings.LogFilePath, FileType.LOG, "CreateTableLogFilePath");
@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
 				return;
 
 			// Any old log is deleted first so the file only holds lines from this run.
-			if (await logFilePath.FileExistsAsync())
+			if (await FilePath.FileExistsAsync(logFilePath))
 				logFilePath.DeleteFile();
 
 			using (var sw = new System.IO.StreamWriter(logFilePath))

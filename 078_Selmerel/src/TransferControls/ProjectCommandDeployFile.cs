@@ -101,7 +101,7 @@ namespace Selmerel.TransferControls
 				var publishToCatalog = document.PublishToCatalog;
 				// An empty PublishToCatalog array, or a false first entry, means the file is not
 				// published, so nothing can be overwritten.
-				if (publishToCatalog.Length < 1 || !publishToCatalog[0].Value)
+				if (publishToCatalog.Count < 1 || !publishToCatalog[0].Value)
 				{
 					return System.Windows.MessageBoxResult.Yes;
 				}

@@ -1,5 +1,6 @@
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls
 {

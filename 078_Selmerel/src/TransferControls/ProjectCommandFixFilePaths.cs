@@ -124,7 +124,7 @@ internal class ProjectCommandFixFilePaths : ProjectCommandBase
             if (IsFlowFile(file))
                 actions = FlowDocument.Load(file);
             else
-                actions = UdDocument.Load(file);
+                actions = UdDocument.Load(file, null);
 
             WriteToOutput("Processing file: " + file);
 
@@ -178,7 +178,7 @@ internal class ProjectCommandFixFilePaths : ProjectCommandBase
         // Step 1: Collect all UNC paths
         List<string> uncPaths = Controller.Project.GetFilePaths()
             .Where(IsSharedItem)
-            .Select(file => IsFlowFile(file) ? (IHasFilePaths)FlowDocument.Load(file) : UdDocument.Load(file))
+            .Select(file => IsFlowFile(file) ? (IHasFilePaths)FlowDocument.Load(file) : UdDocument.Load(file, null))
             .SelectMany(action => action.FilePaths)
             .Where(path => !string.IsNullOrEmpty(path.UncPath))
             .Where(path => !IsSharedItem(path.UncPath))

@@ -51,7 +51,7 @@ namespace Selmerel.TransferControls
                 // Deleting after the whole walk means Controller.Delete never changes a Members
                 // collection while it is being enumerated.
                 DeleteCatalogFiles();
-                await Controller.RefreshProjectAsync(forceRefresh:true);
+                await Controller.RefreshProjectAsync(true);
             }
             catch (Exception exception)
             {

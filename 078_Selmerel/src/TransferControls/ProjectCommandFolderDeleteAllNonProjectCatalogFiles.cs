@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
             try
             {
                 await DeleteCatalogFilesFromFolder(SelectedFolder);
-                await Controller.RefreshProjectAsync(forceRefresh: true);
+                await Controller.RefreshProjectAsync(true);
             }
             catch (Exception exception)
             {

@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
                 // An exception stops the walk partway through. Items already processed stay
                 // disabled.
                 await DisableFolderItemsForCatalog(SelectedFolder);
-                await Controller.RefreshProjectAsync(forceRefresh: true);
+                await Controller.RefreshProjectAsync(true);
             }
             catch (Exception exception)
             {

@@ -51,7 +51,7 @@ namespace Selmerel.TransferControls
                 // Registration waits until every file has been enabled, so a failure during the
                 // walk leaves nothing registered.
                 AddCatalogFilesInProject();
-                await Controller.RefreshProjectAsync(forceRefresh: true);
+                await Controller.RefreshProjectAsync(true);
             }
             catch (Exception exception)
             {

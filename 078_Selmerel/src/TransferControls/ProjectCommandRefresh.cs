@@ -45,7 +45,7 @@ namespace Selmerel.TransferControls
 
                 Refreshing = true;
 
-                await Controller.RefreshProjectAsync(forceRefresh: true);
+                await Controller.RefreshProjectAsync(true);
             }
             finally
             {

@@ -19,6 +19,7 @@ using Selmerel.FullTextSearch;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.QueryEditor;
+using Selmerel.QueryEditor.Services.Versioning;
 using Selmerel.Scheduler;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.Atl;
@@ -91,6 +92,10 @@ namespace Selmerel.TransferControls
         // any moves of any files or folders can be disallowed
         // till the complete project has loaded.
         public bool ProjectLoading { get; private set; }
+
+        public Core.Versioning.IVcProvider VcProvider { get; set; }
+
+        public void ResolveConflict(Core.Versioning.VcConflict conflict, Core.Versioning.ConflictAction action) => VcProvider.ResolveConflict(conflict, action);
 
         private ProjectTreeWPF ProjectTree => _ProjectTree ??= ((ProjectControlWPF)IdeManager.Instance.GetDockableWindowInnerControl(
             "ProjectExplorer"))?.ProjectTree;
@@ -847,6 +852,8 @@ namespace Selmerel.TransferControls
             FilePath.DeleteFile(url);
         }
 
+        private static FlowDocument GetDocumentFromObject(object fileObj, FileType fileType) => fileObj as FlowDocument;
+
         private void CreateDirectoryIfNotExists(string directoryPath)
         {
             if (!FilePath.IsDirectoryExists(directoryPath, JaldaLinContext.Client.ResourceCatalogContext, false))
@@ -929,7 +936,7 @@ namespace Selmerel.TransferControls
             var folderItem = (ProjectItemFolder)GetProjectItem(folder);
             await AddExistingAsync(folderItem, [filePath]);
 
-            var fileItem = folderItem?.FindItem(FilePath.GetFileName(filePath));
+            var fileItem = folderItem?.FindItem(FilePath.GetFileName(filePath), false);
             if (fileItem == null)
             {
                 return string.Empty;
@@ -1466,7 +1473,7 @@ namespace Selmerel.TransferControls
                 var counter = 1;
                 string name = null;
 
-                var existingFolders = container.GetAllFolders(includeSubfolders: false);
+                var existingFolders = container.GetAllFolders(recursive: false);
 
                 do
                 {
@@ -2342,7 +2349,7 @@ namespace Selmerel.TransferControls
             if (ProjectLoading)
                 return;
 
-            var result = InfoBoxWPF.ShowYesNo(Application.Current.MainWindow,
+            var result = InfoBoxWPF.ShowYesNo(System.Windows.Application.Current.MainWindow,
                 string.Format(Messages.ProjectP0WasModifiedByAnotherProgramDoYouWishToReloadTheDocument.Text, ProjectFilePath),
                 MessageBoxResult.Yes);
             if (result != MessageBoxResult.Yes)

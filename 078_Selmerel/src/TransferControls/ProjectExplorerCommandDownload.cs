@@ -49,7 +49,7 @@ namespace Selmerel.TransferControls
 
             var cloudItems = new List<FSItem>();
             IEnumerable<KeyValuePair<string, ProjectItem>> projectItems = projectController.Project.
-                GetPathItems(null, false);
+                GetPathItems((ProjectItem)null, false);
 
             foreach (KeyValuePair<string, ProjectItem> projectItem in projectItems)
             {

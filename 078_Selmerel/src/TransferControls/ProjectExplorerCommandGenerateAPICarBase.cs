@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.Versioning;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 
 

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.DataModel.Schema;
 using Selmerel.Versioning;
 

@@ -1,5 +1,7 @@
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
+using Selmerel.IDE;
 
 using Selmerel.WindowsControls;
 

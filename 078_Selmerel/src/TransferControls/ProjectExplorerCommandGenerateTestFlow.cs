@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

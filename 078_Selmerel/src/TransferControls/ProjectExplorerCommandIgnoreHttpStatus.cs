@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
 

@@ -1,7 +1,9 @@
 using System;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.WindowsControls;
+using Selmerel.Versioning;
 using System.Threading.Tasks;
 
 namespace Selmerel.TransferControls

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.BaseControls;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Versioning;
 
 using Selmerel.WindowsControls;

@@ -3,6 +3,7 @@ using System.IO;
 
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
 

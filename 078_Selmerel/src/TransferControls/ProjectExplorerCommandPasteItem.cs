@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.WindowsControls;
 using Selmerel.Versioning;

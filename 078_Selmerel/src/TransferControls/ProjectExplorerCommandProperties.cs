@@ -1,4 +1,7 @@
+using Selmerel.Core;
+using Selmerel.Transfer;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.WindowsControls;
 

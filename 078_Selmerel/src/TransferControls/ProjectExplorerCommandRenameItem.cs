@@ -1,4 +1,5 @@
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.WindowsControls;
 

@@ -1,6 +1,7 @@
 using System;
 
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 
 using Selmerel.WindowsControls;
 

@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
             {
                 // The item's project path is converted into the qualified form that the lineage
                 // browser expects.
-                var subPath = new LineageImpactGenerator().GetQualifiedPath(Selmerel.Versioning.Project.Current.GetPath(CurrentItem));
+                var subPath = new LineageImpactGenerator(null).GetQualifiedPath(Selmerel.Versioning.Project.Current.GetPath(CurrentItem));
                 LineageImpactBrowserControlWPF.ShowLineage(subPath);
                 
             }

@@ -89,10 +89,10 @@ namespace Selmerel.TransferControls
             {
                 // Lineage key is the file's qualified path and the action name joined by "||",
                 // e.g. path "P/F" and action "A" give "P/F||A".
-                var valuesToBePassed = string.Join("||", new LineageImpactGenerator().GetQualifiedPath(ActionNode.FilePath), ActionName);
+                var valuesToBePassed = string.Join("||", new LineageImpactGenerator(null).GetQualifiedPath(ActionNode.FilePath), ActionName);
 
                 // Both the document lineage window and the lineage browser are fed the same key.
-                DocumentWindowLineageWpf.ShowLineage(valuesToBePassed, parentIsGotItem: false, parentIsRelation: false);
+                DocumentWindowLineageWpf.ShowLineage(valuesToBePassed, false);
                 LineageImpactBrowserControlWPF.ShowLineage(valuesToBePassed);
             }
             catch (Exception ex)
@@ -360,7 +360,7 @@ namespace Selmerel.TransferControls
                 return false;
             }
 
-            if (!NewItemFileName.IsFilePathValid())
+            if (!Common.IsFilePathValid(NewItemFileName))
             {
                 InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages.FileNameIsNotValid.Text));
                 return false;

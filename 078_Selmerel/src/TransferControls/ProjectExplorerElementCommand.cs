@@ -15,7 +15,7 @@ internal abstract class ProjectExplorerElementCommandBase : ProjectExplorerComma
 {
     private ActionNodeWPF _ActionNode;
 
-    protected ElementNode ElementNode => ProjectTree.SelectedNode as ElementNode;
+    protected BaseControls.ElementNode ElementNode => ProjectTree.SelectedNode as BaseControls.ElementNode;
     /// <summary>
     /// Cached after first use, so the value stays tied to the element that was selected at that
     /// moment.
@@ -35,7 +35,7 @@ internal abstract class ProjectExplorerElementCommandBase : ProjectExplorerComma
     /// Returns null if there is no ActionNodeWPF ancestor, and FilePath and ActionName will then
     /// throw.
     /// </summary>
-    private ActionNodeWPF GetActionNode(ElementNode elementNode)
+    private ActionNodeWPF GetActionNode(BaseControls.ElementNode elementNode)
     {
         TreeViewNodeViewModel parent = elementNode.ParentNode;
         ActionNodeWPF actionNode = default;

@@ -27,11 +27,11 @@ internal class ProjectExplorerElementCommandShowLineage : ProjectExplorerElement
                 StringSplitOptions.RemoveEmptyEntries);
 
             var item = string.Join("||",
-                new LineageImpactGenerator()
+                new LineageImpactGenerator(null)
                     .GetQualifiedPath(ActionNode.FilePath),
                 parts[0], parts[parts.Length - 1]);
             // Both the lineage document window and the browser control are given the same item.
-            DocumentWindowLineageWpf.ShowLineage(item);
+            DocumentWindowLineageWpf.ShowLineage(item, false);
             LineageImpactBrowserControlWPF.ShowLineage(item);
         }
         catch (Exception ex)

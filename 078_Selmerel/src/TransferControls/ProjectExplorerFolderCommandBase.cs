@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
             foreach (var path in GetFilePaths(item))
             {
                 var filePath = new FilePath();
-                filePath.SetPath(path, isUncPath: true);
+                filePath.SetPath(path, updateUnc: true);
 
                 var fileType = path.GetFileType();
                 if (fileType == FileType.None)
@@ -283,7 +283,7 @@ namespace Selmerel.TransferControls
                 return false;
             }
 
-            if (!newItemFileName.IsFilePathValid())
+            if (!Common.IsFilePathValid(newItemFileName))
             {
                 InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages.FileNameIsNotValid.Text));
                 return false;

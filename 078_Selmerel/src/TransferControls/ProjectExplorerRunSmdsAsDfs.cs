@@ -54,7 +54,7 @@ namespace Selmerel.TransferControls
             foreach (var path in GetFilePaths(item))
             {
                 var filePath = new FilePath();
-                filePath.SetPath(path, isUncPath: true);
+                filePath.SetPath(path, updateUnc: true);
 
                 if (path.GetFileType() != FileType.SavedDfsFile)
                 {

@@ -62,7 +62,7 @@ namespace Selmerel.TransferControls
             {
 				menu = BuildActionMenu();
 			}
-			else if (data is ElementNode)
+			else if (data is BaseControls.ElementNode)
             {
 				menu = BuildElementMenu();
             }

@@ -130,16 +130,14 @@ namespace Selmerel.TransferControls
             // added so the type can also be created as a new document.
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(Selmerel.ServerManager.DocumentWindowConfigFileEditorWPF),
                     new[] { FileType.ConfigFile },
-                    Localizable.DocDesc.ConfigFile.NewFilePrefix,
-                    imageName: null
+                    Localizable.DocDesc.ConfigFile.NewFilePrefix
                     ));
             DocumentTemplates.Add(new DocumentTemplateConfigFile());
 
             // Project files open in the base document window with no image.
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowBaseWPF),
                     new[] { FileType.Project },
-                    Localizable.DocDesc.ProjectFile.NewFilePrefix,
-                    imageName: null
+                    Localizable.DocDesc.ProjectFile.NewFilePrefix
                     ));
 
             // Synonym groups are created as text templates and edited in the general editor.

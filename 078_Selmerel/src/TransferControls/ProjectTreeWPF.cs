@@ -727,7 +727,7 @@ namespace Selmerel.TransferControls
                     supportsFill.Fill();
                     break;
                 case ObjectNode { Meta: not null, NeedsFilling: true } oNode:
-                    TreeView?.Dispatcher?.Invoke(() => oNode.FillNode(TreeView));
+                    TreeView?.Dispatcher?.Invoke(() => oNode.FillNode(TreeView as BaseControls.Common.IObjectTree));
                     break;
             }
         }

@@ -303,7 +303,7 @@ internal abstract class ProjectExplorerCommandUpdateFileExtensionBase : ProjectE
             return FlowDocument.Load(filePath);
         }
 
-        return UdDocument.Load(filePath);
+        return UdDocument.Load(filePath, null);
     }
 
     /// <summary>

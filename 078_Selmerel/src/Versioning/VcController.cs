@@ -46,7 +46,7 @@ namespace Selmerel.Versioning
 			if (Provider.GetServerPath(projectFolder) == null)
 				Provider.MapPath(serverPath, projectFolder);
 
-			var projectItems = Project.GetPathItems(null, false);
+			var projectItems = Project.GetPathItems((ProjectItem)null, false);
 
 			var allItems = new List<string>(projectItems.Keys);
 			Provider.Add(allItems.ToArray());
@@ -64,7 +64,7 @@ namespace Selmerel.Versioning
 
 		private void UpdateStatus()
 		{
-			var projectItems = Project.GetPathItems(null, false);
+			var projectItems = Project.GetPathItems((ProjectItem)null, false);
 			UpdateStatus(projectItems);
 		}
 

@@ -16,6 +16,7 @@ using QuaneniaSoftware.Text.Tagging;
 using QuaneniaSoftware.Text.Tagging.Implementation;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Primitives;
+using QuaneniaSoftware.Text.Implementation;
 
 namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation
 {
@@ -35,6 +36,37 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation
         public void FillRoundedRectangle(Rect bounds, double radius, Color color) => DrawingContext?.DrawRoundedRectangle(new SolidColorBrush(color), null, bounds, radius, radius);
         public void DrawImage(ImageSource image, Rect bounds) => DrawingContext?.DrawImage(image, bounds);
         public void DrawLine(Point start, Point end, Color color, LineKind kind, double thickness) => DrawingContext?.DrawLine(P(color, thickness), start, end);
+    }
+}
+
+namespace QuaneniaSoftware.Text.Implementation
+{
+    using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
+    using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Outlining;
+
+    public class EditorDocument : CodeDocument, IEditorDocument
+    {
+        public EditorDocument() { IndicatorManager = new IndicatorManager(this); }
+        public IndicatorManager IndicatorManager { get; }
+        public OutliningManager Outlining { get; } = new OutliningManager();
+        public OutliningMode OutliningMode { get => Outlining.Mode; set => Outlining.Mode = value; }
+        public int LineNumberOrigin { get; set; } = 1;
+        public string Text { get => CurrentSnapshot.Text; set => SetText(value); }
+        public string HeaderText { get; private set; }
+        public void SetHeaderAndFooterText(string header, string footer) => HeaderText = header;
+        public void LoadFile(System.IO.Stream stream, System.Text.Encoding encoding)
+        {
+            using var r = new System.IO.StreamReader(stream, encoding ?? System.Text.Encoding.UTF8, true, 4096, true);
+            SetText(r.ReadToEnd());
+            IsModified = false;
+        }
+        public void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding) => SaveFile(stream, encoding, LineTerminator.Unchanged);
+        public void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding, LineTerminator lineTerminator)
+        {
+            using var w = new System.IO.StreamWriter(stream, encoding ?? System.Text.Encoding.UTF8, 4096, true);
+            w.Write(CurrentSnapshot.GetText(lineTerminator));
+            IsModified = false;
+        }
     }
 }
 
@@ -70,31 +102,9 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
         void SetHeaderAndFooterText(string header, string footer);
         void LoadFile(System.IO.Stream stream, System.Text.Encoding encoding);
         void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding);
+        void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding, LineTerminator lineTerminator);
     }
 
-    public class EditorDocument : CodeDocument, IEditorDocument
-    {
-        public EditorDocument() { IndicatorManager = new IndicatorManager(this); }
-        public IndicatorManager IndicatorManager { get; }
-        public OutliningManager Outlining { get; } = new OutliningManager();
-        public OutliningMode OutliningMode { get => Outlining.Mode; set => Outlining.Mode = value; }
-        public int LineNumberOrigin { get; set; } = 1;
-        public string Text { get => CurrentSnapshot.Text; set => SetText(value); }
-        public string HeaderText { get; private set; }
-        public void SetHeaderAndFooterText(string header, string footer) => HeaderText = header;
-        public void LoadFile(System.IO.Stream stream, System.Text.Encoding encoding)
-        {
-            using var r = new System.IO.StreamReader(stream, encoding ?? System.Text.Encoding.UTF8, true, 4096, true);
-            SetText(r.ReadToEnd());
-            IsModified = false;
-        }
-        public void SaveFile(System.IO.Stream stream, System.Text.Encoding encoding)
-        {
-            using var w = new System.IO.StreamWriter(stream, encoding ?? System.Text.Encoding.UTF8, 4096, true);
-            w.Write(CurrentSnapshot.Text);
-            IsModified = false;
-        }
-    }
 
     public class IndicatorManager
     {
@@ -305,7 +315,18 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
 
     public class EditorViewOverlayPanes : List<object>
     {
-        public void AddSearch() { }
+        public void AddSearch() { if (this["Search"] == null) Add(new SearchOverlayPane()); }
+        public object this[string key] => this.OfType<SearchOverlayPane>().FirstOrDefault(p => p.Key == key);
+    }
+
+    /// <summary>The view's find/replace pane: it keeps its settings; nothing is drawn.</summary>
+    public class SearchOverlayPane
+    {
+        public string Key => "Search";
+        public bool IsReplaceVisible { get; set; }
+        public bool CanToggleReplace { get; set; }
+        public EditorSearchOptions SearchOptions { get; set; }
+        public void Activate() { }
     }
 
     public class EditorViewTextChangeActions
@@ -542,6 +563,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Primitives
         public void CutToClipboard() => SyntaxEditor.Cut();
         public void PasteFromClipboard() => SyntaxEditor.Paste();
         public void DeleteSelectedText() => ReplaceSelectedText(TextChangeTypes.Delete, string.Empty);
+        public void DeleteSelectedText(ITextChangeType type) => ReplaceSelectedText(type, string.Empty);
         public void Indent() => ShiftLines(true);
         public void Outdent() => ShiftLines(false);
         void ShiftLines(bool indent)

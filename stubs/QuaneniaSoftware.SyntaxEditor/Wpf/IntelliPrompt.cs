@@ -270,7 +270,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implement
         public IList<ICompletionFilter> Filters { get; } = new List<ICompletionFilter>();
         public object Context { get; set; }
         public bool CanHighlightMatchedText { get; set; }
-        public string AllowedCharacters { get; set; }
+        public QuaneniaSoftware.Text.RegularExpressions.CharClass AllowedCharacters { get; set; }
         public bool CanCommitWithoutPopup { get; set; }
         public bool CanFilterUnmatchedItems { get; set; }
         public CompletionMatchOptions MatchOptions { get; set; }

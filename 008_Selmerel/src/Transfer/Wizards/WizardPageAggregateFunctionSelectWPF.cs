@@ -4,6 +4,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 

@@ -4,6 +4,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Transfer.AiAgent;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 using System.Linq;
 

@@ -7,6 +7,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 using System;
 using System.ComponentModel;
 using System.Windows;

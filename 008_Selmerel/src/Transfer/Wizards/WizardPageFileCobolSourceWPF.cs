@@ -9,6 +9,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.Transfer.Wizards;
 

@@ -8,7 +8,6 @@ using Selmerel.Transfer;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.IDE;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using Selmerel.WindowsControls;
 using Selmerel.BaseControls;
 using Selmerel.Controls;

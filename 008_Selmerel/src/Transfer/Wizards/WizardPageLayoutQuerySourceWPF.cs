@@ -2,6 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System;

@@ -3,6 +3,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Workflow;
 using Selmerel.WindowsControls;
 

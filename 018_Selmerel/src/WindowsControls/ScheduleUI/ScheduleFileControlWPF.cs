@@ -7,6 +7,7 @@ using Selmerel.Scheduler;
 using Selmerel.SchedulerUI;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Extensions;
 using Selmerel.Transfer.Server;
 using Selmerel.UserInterface.WPF;
 

@@ -3,6 +3,7 @@ using Selmerel.Scheduler;
 using Selmerel.Transfer;
 using Selmerel.Core;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer.Extensions;
 using Selmerel.Transfer.Server;
 using System;
 using System.Collections.Generic;

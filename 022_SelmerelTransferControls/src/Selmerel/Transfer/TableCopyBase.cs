@@ -54,7 +54,7 @@ namespace Selmerel.Transfer
             transferSettings.Source = source;
             transferSettings.Destination = destination;
             var mapper = new AutoMapper(AutoMapperMatchType.ByAlias);
-            transferSettings.Mapper = mapper.Build(transferSettings.Source, transferSettings.Destination);
+            transferSettings.Mapper = mapper.Build(transferSettings.Source, transferSettings.Destination).GetAwaiter().GetResult();
 
             transferSettings.LogOptions.LogLevel = LogLevelType.Info;
             // The empty log path is set explicitly rather than left as whatever TransferSetting

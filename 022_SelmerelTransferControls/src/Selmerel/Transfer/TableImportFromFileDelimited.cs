@@ -32,8 +32,8 @@ namespace Selmerel.Transfer
                 NumberOfRecordsToReadForLayoutBuilding = NumberOfRecordsToScanForDataTypes
             };
 
-            // FilePath is given both here and in the reader options.
-            var delimitedLayout = new DelimitedLayoutBuilder(FilePath, readerOptions);
+            // FilePath reaches the builder through the reader options.
+            var delimitedLayout = new DelimitedLayoutBuilder(readerOptions);
             return (DelimitedLayout)delimitedLayout.Build();
         }
 

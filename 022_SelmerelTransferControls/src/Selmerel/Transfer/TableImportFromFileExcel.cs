@@ -22,7 +22,7 @@ namespace Selmerel.Transfer
 				FilePathResolved = { UncPath = FilePath }
 			};
 
-			var excelBuilder = new ExcelLayoutBuilder(FilePath, readerOptions, Context);
+			var excelBuilder = new ExcelSingleSheetLayoutBuilder(FilePath, readerOptions, Context);
 			var excelLayout = (ExcelLayout)excelBuilder.Build();
 			// Set after building, so columns are matched by exact name ignoring case when rows are
 			// read, not during type scanning.

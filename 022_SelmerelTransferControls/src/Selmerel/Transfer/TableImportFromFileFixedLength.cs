@@ -33,7 +33,7 @@ namespace Selmerel.Transfer
             };
 
             var fixedFileBuilder = new FixedLayoutBuilder(FilePath, readerOptions);
-            return (FixedLayout)fixedFileBuilder.Build();
+            return (FixedLayout)fixedFileBuilder.Build(null);
         }
 
         public override BaseLayout GetDestination()

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Windows.Input;
 using QuaneniaSoftware.Text;
+using TextPosition = QuaneniaSoftware.Text.TextPosition;
 using QuaneniaSoftware.Text.Implementation;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;

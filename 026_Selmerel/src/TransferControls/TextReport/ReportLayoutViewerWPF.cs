@@ -27,7 +27,6 @@ using Selmerel.UserInterface;
 using Selmerel.UserInterface.Enums;
 using Selmerel.UserInterface.Interfaces.BarControls;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
-using Selmerel.UserInterface.WrapperContainers.BarControls;
 using ProgressEventArgs = Selmerel.Core.ProgressEventArgs;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;

@@ -85,8 +85,8 @@ namespace Selmerel.TransferControls.TextReport
             // The viewer may be null when no document window is set; the builder receives null in
             // that case.
             FieldLinks = buildr.GetFieldCommands(
-                currentFileViewer: CurrentDocumentWindow?.udLayoutViewer,
-                barManager: links);
+                control: CurrentDocumentWindow?.udLayoutViewer,
+                manager: links);
             toolBarFieldEditor.CommandLinks.Clear();
             // The array is sized from FieldLinks but filled with exactly six entries. Fewer than
             // six links throws IndexOutOfRangeException, and more than six leaves the later slots

@@ -30,6 +30,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using Application = System.Windows.Application;
 using Color = System.Windows.Media.Color;
 using Range = Selmerel.Transfer.Range;
 using TextPosition = QuaneniaSoftware.Text.TextPosition;

@@ -122,7 +122,7 @@ public class AiPromptBuilderTree : TreeViewBaseWPF
         {
             var outputNode = new AiTreeNodeViewModel("Output Layout", this) { ImageKey = "outputKey" };
             outputNode.Data = llm;
-            outputNode.ViewType = DocumentTemplateViewType.Output;
+            outputNode.ViewType = DocumentTemplateViewType.StructuredOutput;
             currentTemplateNode.TreeItems.Add(outputNode);
         }
 

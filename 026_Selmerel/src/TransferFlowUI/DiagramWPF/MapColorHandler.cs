@@ -31,7 +31,7 @@ namespace Selmerel.TransferFlowUI.DiagramWPF
                         l.NormalColor = GetAnchorColor();
                         break;
                     default:
-                        l.NormalColor = new SolidColorBrush(DocumentNodeColorHelper.GetColors(n.Item).Item1);
+                        l.NormalColor = new SolidColorBrush(DocumentNodeColorHelper.GetColors(n.Item, DocumentNodeColorHelper.IsDark ? "Dark" : string.Empty).Item1);
                         break;
                 }
             }

@@ -107,7 +107,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             Timer = new DispatcherTimer();
             InitializeComponent();
             metaObjectTree.MetaObjectTreeBuilder = new MetaObjectTreeToolbarBuilderWPF(metaObjectTree);
-            dataGridView.ColumnSizingType = WindowsControls.ColumnInitialSizing.ColumnHeader;
+            dataGridView.ColumnSizingType = WindowsControls.ColumnInitialSizing.None;
             // Handlers are wired on Loaded and removed on Unloaded, so the control can be loaded
             // again and it holds no field or collection subscriptions while unloaded.
             Unloaded += LayoutEditorControlWPF_Unloaded;

@@ -1,6 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Server.Components.Docker;
+using Selmerel.DataTransfer.Server.Components.LLMSupportComponents;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;

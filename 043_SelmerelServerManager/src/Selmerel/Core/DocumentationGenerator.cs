@@ -454,7 +454,7 @@ border-bottom: 1px solid #e9e9e9;
             var Imageview = new SelmerelDynamicImage
             {
                 Source = diag.DiagramView.GetBitmapFromDocument(diag.DiagramView.DiagramDocument,
-                    (diag.DiagramView.DiagramDocument.Bounds), 1.0f)
+                    (diag.DiagramView.DiagramDocument.Bounds), 1.0f, false)
             };
 
             var dmDoc = DMCache[item];

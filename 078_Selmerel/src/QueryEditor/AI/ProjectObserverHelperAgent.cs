@@ -174,7 +174,7 @@ namespace Selmerel.QueryEditor.AI
                 var catalogDocument = catalogPersister.LoadXmlFromFile(catalogFilePath);
 
                 var agent = new HelperAgent(
-                                            artifactPath: handler.GetArtifactPath(catalogDocument.Name,catalogDocument.Namespace),
+                                            name: handler.GetArtifactPath(catalogDocument.Name,catalogDocument.Namespace),
                                             filePath: path,
                                             template: templateDocument.Template);
 
@@ -240,7 +240,7 @@ namespace Selmerel.QueryEditor.AI
 
             var projectPath = Project.Name;
 
-            var projectDir = FilePath.GetDirectoryName(projectPath, checkIfRooted: true);
+            var projectDir = FilePath.GetDirectoryName(projectPath);
             var projectFileName = FilePath.GetFileNameWithoutExtension(projectPath);
 
             // The database sits next to the project file with the same base name and the
@@ -267,7 +267,7 @@ namespace Selmerel.QueryEditor.AI
                 // The create script is read from the directory of this assembly, so it must ship
                 // beside it.
                 string createTableQuery = File.ReadAllText(
-                    FilePath.Combine(FilePath.GetDirectoryName(GetType().Assembly.Location, checkIfRooted: true), CreateTableScript));
+                    FilePath.Combine(FilePath.GetDirectoryName(GetType().Assembly.Location), CreateTableScript));
                 using (var createTableCommand = databaseConnection.CreateCommand())
                 {
                     createTableCommand.CommandText = createTableQuery;

@@ -72,7 +72,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
 
             // The CSV and the completion message are written even when every file failed or was
             // skipped.
-            FunctionOuput.ToCSV(FileOutputPath);
+            System.IO.File.WriteAllText(FileOutputPath, Selmerel.Transfer.Server.DataTableExtensions.ToCSV(FunctionOuput));
             InfoBoxWPF.Show(MethodName + " Executed Sucessfully \n Result Stored in " + FileOutputPath);
         }
 

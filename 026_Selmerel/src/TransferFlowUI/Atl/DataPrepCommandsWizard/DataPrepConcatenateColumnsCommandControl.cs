@@ -112,7 +112,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
         var delimiter = (string)settings.Delimiter.Value;
 
         // Value and text are both the selected delimiter string.
-        var formattedLiteralSelectedString = new AeConstant(delimiter, delimiter);
+        var formattedLiteralSelectedString = new AeConstant(delimiter, delimiter, false);
         var delimiterMappedToAtl = MapDelimiterCasesToAtl(formattedLiteralSelectedString);
 
         // Regex.Escape adds backslashes, and doubled backslashes are then collapsed; e.g. a tab
@@ -133,7 +133,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
     {
         var escapedDelimiter = Regex.Escape((string)mappedDelimiter.Value).Replace("\\\\", "\\");
 
-        return new AeConstant(escapedDelimiter, escapedDelimiter);
+        return new AeConstant(escapedDelimiter, escapedDelimiter, false);
     }
 
     private AeConstant MapDelimiterCasesToAtl(AeConstant literallyFormattedDelimiter)
@@ -143,13 +143,13 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
         // The marker set on load stands for an empty delimiter.
         if (literalSelectedString.Equals("\uFFFF\uFFFF"))
         {
-            return new AeConstant("", "");
+            return new AeConstant("", "", false);
         }
 
         var delimiterCollection = ConcatenateColumnsSettingsControl
                                  .DelimiterComboBoxControl.Items;
 
-        var delimiterConstant = new AeConstant("", "");
+        var delimiterConstant = new AeConstant("", "", false);
 
         var matchFound = false;
 
@@ -164,7 +164,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
                 continue;
             }
 
-            delimiterConstant = new AeConstant(item, item);
+            delimiterConstant = new AeConstant(item, item, false);
             matchFound = true;
 
             break;
@@ -172,7 +172,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
 
         if (!matchFound)
         {
-            delimiterConstant = new AeConstant(literalSelectedString, literalSelectedString);
+            delimiterConstant = new AeConstant(literalSelectedString, literalSelectedString, false);
         }
 
         return delimiterConstant;

@@ -75,7 +75,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
             AeIdentifier aeIdentifier = new(rule.Description);
             // A condition with empty text becomes the constant "true", so that rule matches every
             // row.
-            var atlExpresion = new AtlExpression(new AeConstant(string.IsNullOrEmpty(rule.ExpressionText) ? "true" : rule.ExpressionText, DataType.Boolean));
+            var atlExpresion = new AtlExpression(new AeConstant(string.IsNullOrEmpty(rule.ExpressionText) ? "true" : rule.ExpressionText, Selmerel.Core.DataType.Boolean));
             var atlRouteRule  = new AtlRouteRule(aeIdentifier, atlExpresion);
             return atlRouteRule;
         }

@@ -526,7 +526,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
             // triggers this split.
             if (lineIndex > minimumTableLine && minimumTableLine != 0)
             {
-                AGLNameValueInstance.AddNameValueFields(Viewer.Report, Viewer.Report.CurrentLayout, Lines);
+                AGLNameValueInstance.AddNameValueFields(Viewer.Report, Viewer.Report.CurrentLayout, Lines, false);
 
                 if (!update)
                     IsNameValueDataRegionRepeat();

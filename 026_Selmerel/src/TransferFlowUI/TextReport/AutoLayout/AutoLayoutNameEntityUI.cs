@@ -458,7 +458,7 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
 
         foreach (var field in layoutFields)
         {
-            var lineNo = layout.AutoLayoutFields.StartingLineNumber + field.StartLine;
+            var lineNo = layout.autoLayoutFields.StartingLineNumber + field.StartLine;
 
             var lineText = lines[lineNo].Text;
 
@@ -489,7 +489,7 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
                     // No value follows the separator, so the value is expected on the next line
                     // below the label. This reads one line past the field, which must exist in
                     // lines.
-                    var nextLine = lines[layout.AutoLayoutFields.StartingLineNumber + field.StartLine + 1].Text;
+                    var nextLine = lines[layout.autoLayoutFields.StartingLineNumber + field.StartLine + 1].Text;
 
                     UseFollowStringInPreviousLine(layout, lineText, nextLine, field);
                 }

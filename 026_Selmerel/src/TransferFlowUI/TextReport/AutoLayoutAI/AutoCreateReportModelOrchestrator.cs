@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;

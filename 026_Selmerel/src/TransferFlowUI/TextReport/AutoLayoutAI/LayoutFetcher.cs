@@ -55,7 +55,7 @@ public class LayoutFetcher
         // The error is shown here, but null is still returned to the caller.
         if (fetchedLayout == null)
         {
-            _reportModelCreator.ShowError();
+            _reportModelCreator.ShowError(null);
         }
 
         ProgressTokenSource = null;

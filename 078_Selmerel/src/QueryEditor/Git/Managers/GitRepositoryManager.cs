@@ -79,12 +79,11 @@ namespace Selmerel.QueryEditor.Git.Managers
 
                 var readMeFile = await CreateReadMeFileAsync(path);
 
-                await _ControllerFactory
-                               .CreateLibGit2SharpInstance(path)
-                               .DoAsyncExecution(engine =>
+                IGitProvider provider = new GitProvider(ConnectInfo, path);
+                await new GitAsyncEngineNoParamMethod().PerformAsync(() =>
                                {
-                                   var provider = engine.GetProvider();
-                                   provider.StageFile(readMeFile);
+                                   provider.Init();
+                                   provider.Stage(new[] { readMeFile });
                                    provider.Commit("Initial Commit");
 
                                }, Strings.GitCreatingEmptyRepository);

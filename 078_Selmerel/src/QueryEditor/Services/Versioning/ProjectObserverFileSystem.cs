@@ -2,6 +2,7 @@
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.TransferControls;
 using Selmerel.Versioning;

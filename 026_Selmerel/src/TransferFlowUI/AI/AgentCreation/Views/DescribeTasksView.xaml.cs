@@ -26,7 +26,7 @@ public partial class DescribeTasksView : BaseUserControlWPF
     {
         if (DataContext is AgentCreationWizardViewModel viewModel)
         {
-            if (viewModel.Context.SelectedAgentType == AgentType.FromScratch)
+            if (viewModel.Context.SelectedAgentType == AgentType.Custom)
             {
                 SuggestionsControl.Visibility = Visibility.Collapsed;
             }

@@ -9,6 +9,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;
 using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
+using MappingType = Selmerel.TransferControls.MappingType;
 
 namespace Selmerel.TransferFlowUI.AI.MCP.DataModel;
 

@@ -313,7 +313,7 @@ namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
                             // Renames the function to the catalog path of the local copy, so the
                             // call targets the project's tool.
                             updatedFunctionName.Add(GetUpdatedFunctionName(newToolFlowFilePath));
-                            IdeManager.Instance.ProjectController?.AddExisting(projectDir, filePaths: new[] { newToolFlowFilePath });
+                            IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newToolFlowFilePath });
                         }
                     }
                 }
@@ -329,7 +329,7 @@ namespace Selmerel.TransferFlowUI.AI.PreBuiltTemplatesAndTools.ViewModels
                 // Saved after the function rewrite, so the project file holds the local names.
                 flowDocument.Save(newFlowFilePath);
 
-                IdeManager.Instance.ProjectController?.AddExisting(projectDir, filePaths: new[] { newFlowFilePath });
+                IdeManager.Instance.ProjectController?.AddExisting(projectDir, null, new[] { newFlowFilePath });
                 // Added to the project before opening so the editor sees it as a project item.
                 IdeManager.Instance.ProjectController?.OpenFile(newFlowFilePath);
             }

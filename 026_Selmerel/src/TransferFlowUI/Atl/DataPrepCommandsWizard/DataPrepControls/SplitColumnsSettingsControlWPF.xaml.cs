@@ -154,7 +154,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             var literalDelim = DelimiterComboBox.Delimiter;
             // The delimiter text is used for both arguments of the constant, so the combo's value
             // is stored as it stands, with no quoting.
-            SplitColumnProperties.Delimiter = new AeConstant(literalDelim, literalDelim);
+            SplitColumnProperties.Delimiter = new AeConstant(literalDelim, literalDelim, false);
             
             OnDelimiterChange?.Invoke(this, EventArgs.Empty);
         }
@@ -341,7 +341,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                 newString = newString.Substring(1, newString.Length - 2);
             }
 
-            return new AeConstant(newString, newString);
+            return new AeConstant(newString, newString, false);
         }
 
         /// <summary>

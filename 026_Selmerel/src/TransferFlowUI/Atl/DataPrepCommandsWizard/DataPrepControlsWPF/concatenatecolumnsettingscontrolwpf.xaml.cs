@@ -222,7 +222,7 @@ public partial class ConcatenateColumnSettingsControlWPF : BaseDataFlowItemEdito
 
     private AeConstant BuildAeConstant(string literallyFormattedDelimiter)
     {
-        return new AeConstant(literallyFormattedDelimiter, literallyFormattedDelimiter);
+        return new AeConstant(literallyFormattedDelimiter, literallyFormattedDelimiter, false);
     }
 
     public bool ValidateFirstSecondRow()

@@ -196,7 +196,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepJoin
             CurrentReadControl.HorizontalAlignment = HorizontalAlignment.Stretch;
             CurrentReadControl.Height = Double.NaN;
             Controls.Add(CurrentReadControl);
-            Grid.SetRow(element: CurrentReadControl, row: 0);
+            Grid.SetRow(element: CurrentReadControl, value: 0);
 
             //update dataset label to be the second dataset.
             CurrentReadControl.DatasetLabel = Localizable.Controls.JoinDataset;

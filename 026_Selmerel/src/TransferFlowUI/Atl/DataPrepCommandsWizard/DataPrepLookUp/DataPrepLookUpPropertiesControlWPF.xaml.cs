@@ -413,7 +413,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepLookUp
             }
             
             // If there is an error message for this row, then clear it
-            if (row.GetRowErrorMessage() == Localizable.Messages.ErrorKeysRequired.Text)
+            if (DataGridRowExtensions.GetRowErrorMessage(row) == Localizable.Messages.ErrorKeysRequired.Text)
             {
                 row.SetRowErrorMessage(string.Empty);
             }

@@ -90,7 +90,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
             GroupsOfExpressions.Add(expressions);
         }
 
-        public void RemoveLastExpressionGroup() => GroupsOfExpressions.RemoveLast();
+        public void RemoveLastExpressionGroup() => GroupsOfExpressions.RemoveAt(GroupsOfExpressions.Count - 1);
 
         /// <summary>
         /// controlIndex is one-based for groups; zero and negative values are ignored. Example:
@@ -104,7 +104,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
             var expressions = GroupsOfExpressions[controlIndex - 1];
 
             var identifier = new AeIdentifier(cellValue);
-            var expression = new AeFunction(identifier);
+            var expression = new AeFunction(identifier, new AeExpression[0]);
 
             expressions[rowIndex] = new AtlExpression(expression.Left);
         }

@@ -389,7 +389,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
       try
       {
-        var expr = new Expression(expression.Expression.Expression, false);
+        var expr = new Selmerel.RulesEngine.Expression(expression.Expression.Expression, false);
         expr.Initialize(VariableInterpreter);
         return expr.Run(VariableInterpreter);
       }

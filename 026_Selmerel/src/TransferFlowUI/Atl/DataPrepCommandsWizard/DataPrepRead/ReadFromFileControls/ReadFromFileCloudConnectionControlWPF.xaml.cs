@@ -125,7 +125,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead.ReadFr
         {
             // With no project controller the archive context is null, and validation runs without
             // it.
-            var fileContext = JaldaLinContext.ProjectController?.GetArchive();
+            var fileContext = JaldaLinContext.ProjectController?.GetProjectContext();
             return DataPrepValidations.ValidateFilePath(CurrentFilePath, FileErrorProvider, fileContext);
         }
 

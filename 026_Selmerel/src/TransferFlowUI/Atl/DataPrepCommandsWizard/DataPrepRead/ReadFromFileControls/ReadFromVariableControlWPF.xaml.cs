@@ -124,7 +124,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead.ReadFr
         {
             // The label shows a shortened value of at most 43 characters, while the tooltip keeps
             // the full value.
-            VariableValueLabel.Content = Common.GetShortDisplayFileName(CurrentVariableValue, 43);
+            VariableValueLabel.Content = Selmerel.Core.Common.GetShortDisplayFileName(CurrentVariableValue, 43);
             VariableValueLabel.ToolTip = CurrentVariableValue;
         }
         

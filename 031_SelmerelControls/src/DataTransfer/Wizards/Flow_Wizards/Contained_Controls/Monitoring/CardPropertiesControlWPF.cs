@@ -6,7 +6,6 @@ using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
-using WPF = Selmerel.UserInterface.Wpf.UserControls;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Monitoring
 {

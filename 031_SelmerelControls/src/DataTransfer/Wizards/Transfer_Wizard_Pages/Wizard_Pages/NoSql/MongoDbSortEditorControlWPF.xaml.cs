@@ -7,6 +7,7 @@ using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.RulesEngine;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using SortOrder = Selmerel.Core.SortOrder;
 

@@ -1,0 +1,10 @@
+namespace Selmerel.TransferControls
+{
+	public enum StatisticsControlMode
+	{
+		None,
+		RecordStats,
+		ValidationRulesStats,
+		DataProfile
+	}
+}
