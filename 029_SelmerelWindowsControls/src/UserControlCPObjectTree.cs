@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Common = Selmerel.Resources.Common;
 
 
 namespace Selmerel.WindowsControls;
