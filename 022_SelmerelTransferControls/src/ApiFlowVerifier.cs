@@ -28,9 +28,9 @@ internal class ApiFlowVerifier : FlowVerifierBase
     protected override object RunVerify()
     {
         var context = new FlowDocumentContext(Document, "Verifiers:313");
-        // Pushdown verification turns off expression resolution; otherwise the runtime dataflow
+        // Pushdown verification uses the pushdown verifier, which resolves no expressions; otherwise the runtime dataflow
         // verifier runs with default settings.
-        FlowDocumentVerifier verifier = IsPushdown ? new PushdownVerifier(context) { ResolveExpressions = false } : new RtDataflowVerifier(context);
+        FlowDocumentVerifier verifier = IsPushdown ? new PushdownVerifier(context) : new RtDataflowVerifier(context);
         verifier.Verify(ActionName);
         return GetMessages(verifier);
     }

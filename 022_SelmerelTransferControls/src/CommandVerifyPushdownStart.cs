@@ -20,6 +20,6 @@ namespace Selmerel.TransferControls
         /// Also requires the selected document to support pushdown, so the command is disabled for
         /// other document types.
         /// </summary>
-        public override bool Enabled => base.Enabled && IdeManager.SelectedDocument is ISupportsPushdown;
+        public override bool Enabled => base.Enabled && IdeManager.Instance.SelectedDocument is ISupportsPushdown;
     }
 }

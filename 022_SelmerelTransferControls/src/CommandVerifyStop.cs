@@ -19,7 +19,7 @@ namespace Selmerel.TransferControls
             {
                 // The cast throws if the VerifyOutput window holds another control type. A missing
                 // window gives null, which is handled.
-                var ctl = (VerificationMessagesControl)IdeManager.GetDockableWindowInnerControl("VerifyOutput");
+                var ctl = (VerificationMessagesControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("VerifyOutput");
 
                 return ctl != null && ctl.IsVerificationRunning;
             }
@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
         protected override void Perform()
         {
             // Assumes the window exists, which Enabled requires before the command can run.
-            var ctl = (VerificationMessagesControl)IdeManager.GetDockableWindowInnerControl("VerifyOutput");
+            var ctl = (VerificationMessagesControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("VerifyOutput");
             ctl.Stop();
         }
     }

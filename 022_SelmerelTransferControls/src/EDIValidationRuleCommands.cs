@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
@@ -16,7 +17,7 @@ namespace Selmerel.TransferControls
             this.MenuImage = this.ToolbarImage = IconManager.GetImage(Selmerel.Localization.Localizable.Images.Transfer16);
         }
 
-        public FormValidationRule Control { get; set; }
+        public FormValidationRuleWPF Control { get; set; }
 
 		public override bool PopupEnabled
 		{

@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls
         /// Flattens the verifier's per-document messages into one list and passes each document's
         /// key along with its messages.
         /// </summary>
-        protected static object GetMessages(FlowDocumentVerifier verifier)
+        protected static VerificationMessageList GetMessages(FlowDocumentVerifier verifier)
         {
             var messages = new VerificationMessageList();
             foreach (var document in verifier.Messages)

@@ -17,6 +17,7 @@ using Selmerel.UserInterface;
 using Selmerel.UserInterface.WPF;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControls.Sql_Editor;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferControls
 {
@@ -432,7 +433,7 @@ namespace Selmerel.TransferControls
                 HandleClick(value, traceItem);                
             }
 
-            string errorMessage = QuaneniaSoftware.Windows.Controls.DataGrid.DataGridExtensions.GetRow(dataGridView, item).GetRowErrorMessage();
+            string errorMessage = DataGridRowExtensions.GetRowErrorMessage(QuaneniaSoftware.Windows.Controls.DataGrid.DataGridExtensions.GetRow(dataGridView, item));
             if (!string.IsNullOrEmpty(errorMessage))
             {
                 ShowErrorInfo();
@@ -656,7 +657,7 @@ namespace Selmerel.TransferControls
 
         protected virtual void dataGridView_PopupMenuRequested(object sender, MouseEventArgs e)
         {
-            BuildMenu().Show(dataGridView, ContextMenuPlacement.Pointer);
+            BuildMenu().Show(dataGridView, ContextMenuPlacement.Mouse);
         }
 
         private void dataGridView_KeyDown(object sender, KeyEventArgs e)

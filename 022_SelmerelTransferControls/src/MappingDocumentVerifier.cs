@@ -252,7 +252,7 @@ namespace Selmerel.TransferControls
             try
             {
                 if (!ValueConverter.IsValueValidForType(_mappingDocument.SourceSystemKey,
-                        sourceSystemField.DataType, false))
+                        sourceSystemField.DataType.GetSystemType(), false))
                 {
                     AddError(context, sourceSystemFieldEntityName ?? string.Empty,
                         $"Source System Key value '{_mappingDocument.SourceSystemKey}' is not compatible with " +

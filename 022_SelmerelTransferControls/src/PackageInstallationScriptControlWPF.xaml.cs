@@ -214,7 +214,7 @@ namespace Selmerel.TransferControls
             }
             // Picks up a run still in progress, for example one started before the view was
             // reopened, so polling resumes and the inputs stay locked.
-            if (PackageInstall.GetRScriptProgress("Packages.R").executionType == ExecutionType.Continue)
+            if (PackageInstall.GetRScriptProgress("Packages.R").executionType == ExecutionType.InProgress)
             {
                 _rScriptRunning = true; // Set status to indicate that the internal file with r script is running
                 SetButtonREnabled(false);
@@ -229,7 +229,7 @@ namespace Selmerel.TransferControls
                 SetButtonPyEnabled(true);
                JaldaLinContext.ServerConnectPropertiesGeneral.PyExeDirectory = PackageInstall.PyExeDirectory;
             }
-            if (PackageInstall.GetPyScriptProgress("Packages.py").executionType == ExecutionType.Continue)
+            if (PackageInstall.GetPyScriptProgress("Packages.py").executionType == ExecutionType.InProgress)
             {
                 _pyScriptRunning = true; // Set status to indicate that the internal file with python script is running
                 SetButtonPyEnabled(false);
@@ -348,7 +348,7 @@ namespace Selmerel.TransferControls
             if (PackageInstall != null)
             {
                 RunRResponse response = PackageInstall.RunPackageInstallRScript("Packages.R");
-                if (response.executionType == ExecutionType.Terminate)
+                if (response.executionType == ExecutionType.Terminated)
                 {
                     if (!string.IsNullOrEmpty(response.ErrorString))
                     {
@@ -374,7 +374,7 @@ namespace Selmerel.TransferControls
             if (PackageInstall != null)
             {
                 RunPyResponse response = PackageInstall.RunPackageInstallPyScript("Packages.py");
-                if (response.executionType == ExecutionType.Terminate)
+                if (response.executionType == ExecutionType.Terminated)
                 {
                     if (!string.IsNullOrEmpty(response.ErrorString))
                     {
@@ -439,7 +439,7 @@ namespace Selmerel.TransferControls
                 }
                 RunRResponse response = PackageInstall.GetRScriptProgress("Packages.R");
                 // Check if the script has completed
-                if (response.executionType == ExecutionType.Terminate)
+                if (response.executionType == ExecutionType.Terminated)
                 {
                     // The script is finished, enable the button and text box
                     if (!string.IsNullOrEmpty(response.ErrorString))
@@ -476,7 +476,7 @@ namespace Selmerel.TransferControls
                 }
                 RunPyResponse response = PackageInstall.GetPyScriptProgress("Packages.py");
                 // Check if the script has completed
-                if (response.executionType == ExecutionType.Terminate)
+                if (response.executionType == ExecutionType.Terminated)
                 {
                     // The script is finished, enable the button and text box
                     if (!string.IsNullOrEmpty(response.ErrorString))

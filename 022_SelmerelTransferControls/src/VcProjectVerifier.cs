@@ -31,6 +31,7 @@ namespace Selmerel.TransferControls
 
         public string ProjectFilePath { get; set; }
         public Project Project { get; set; }
+        public ProjectItem[] ProjectItems { get; set; }
 
         protected override void BuildGrid(System.Windows.Forms.DataGridView view)
         {
@@ -105,7 +106,11 @@ namespace Selmerel.TransferControls
         {
             // ProjectFilePath only labels the result; the Project instance is what gets checked.
             var verifier = new ProjectVerifier(this.ProjectFilePath);
-            verifier.VerifyProject(this.Project);
+            // Given items (a folder) are checked alone; without them the whole project is.
+            if (this.ProjectItems != null)
+                verifier.VerifyItems(this.Project, this.ProjectItems);
+            else
+                verifier.VerifyProject(this.Project);
 
             return verifier.Result;
         }

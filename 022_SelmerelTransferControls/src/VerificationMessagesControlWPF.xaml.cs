@@ -68,7 +68,7 @@ public partial class VerificationMessagesControlWPF
         // The grid is bound to the observable collection, so Clear and Add show up without
         // rebinding.
         gridViewMessages.ItemsSource = VerificationMessagesList;
-        gridViewMessages.ColumnSizingType = ColumnInitialSizing.Star;
+        gridViewMessages.ColumnSizingType = ColumnInitialSizing.SizeToFit;
     }
     #endregion
 
@@ -272,7 +272,7 @@ public partial class VerificationMessagesControlWPF
     /// </summary>
     private void FillToolBar()
     {
-        var links = new ToolbarBuilder();
+        var links = new ToolBarBuilderBase();
 
         ISelmerelBarManager barManager = IdeManager.Instance.BarManager;
         links.AddLink(_toolBar.CommandLinks, typeof(CommandVerifyStart), barManager);

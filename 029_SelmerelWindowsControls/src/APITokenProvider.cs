@@ -1,6 +1,7 @@
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.Core.RestApi;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Newtonsoft.Json;
@@ -116,7 +117,7 @@ namespace Selmerel.WindowsControls
                                                        tokenParams.ClientSecret.ToString(),
                                                        tokenParams.CallbackUrl));
                     
-                var request = new RestRequest(Method.GET);
+                var request = new RestRequest(Method.Get);
                 var response = client.Execute(request);
                 var oAuthToken = new OAuthToken();
                 var kvp = HttpUtility.ParseQueryString(response.Content);
@@ -133,7 +134,7 @@ namespace Selmerel.WindowsControls
                 // preset verification code
                 var verifier = "123456";
 
-                request = new RestRequest(tokenParams.AccesTokenUrl, Method.POST);
+                request = new RestRequest(tokenParams.AccesTokenUrl, Method.Post);
 
                 client.Authenticator = OAuth1Authenticator
                     .ForAccessToken(tokenParams.ClientId, tokenParams.ClientSecret.ToString(), oAuthToken.Token, oAuthToken.Secret, verifier);

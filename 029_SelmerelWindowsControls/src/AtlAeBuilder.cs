@@ -77,7 +77,7 @@ namespace Selmerel.WindowsControls
         private IEnumerable<CompletionOperationItem> AddVariables(IMetaObject meta, string prependText = "")
         {
             return meta.Elements.Cast<IMetaElement>().Where(HasValidDataType).Select(item => new CompletionOperationItem(
-                item.Name, ImageType.Tag, CreateDescription(item), InsertText(item.Name), string.Empty));
+                item.Name, ImageType.Variable, CreateDescription(item), InsertText(item.Name), string.Empty));
 
             string CreateDescription(IMetaElement item)
             {

@@ -298,7 +298,7 @@ namespace Selmerel.WindowsControls
                 interpreter = lastCommandInfo?.CreateInterpreter() ?? new NetInterpreter();
             }
 
-            builder = new AtlAeBuilder(interpreter);
+            builder = new AtlAeBuilder(interpreter, false);
             expserver = new AeLanguageIntellisenseHelper(builder);
             // If the command list is null, the old count is kept, so this does not force a
             // rebuild.

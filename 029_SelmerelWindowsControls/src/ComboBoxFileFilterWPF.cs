@@ -30,6 +30,16 @@ public class ComboBoxFileFilterWPF : SelmerelComboBoxWPF
 		OnFilterUpdated(filterItem.GetFilter());
 	}
 
+	/// <summary>
+	/// One entry a file type; a directory browser lists all files only.
+	/// </summary>
+	public void Fill(FileType[] fileTypes, bool isDirectory)
+	{
+		Items.Clear();
+		foreach (var fileType in isDirectory ? [FileType.AllFiles] : fileTypes ?? [])
+			AddFilterItem(fileType);
+	}
+
 	private void AddFilterItem(FileType fileType)
 	{
 		Items.Add(new FileFilterItemFileTypeWPF(fileType));

@@ -169,7 +169,7 @@ namespace Selmerel.WindowsControls
                                                          System.Collections.IEnumerable itemsSource,
                                                          string bindingPath, int width)
         {
-            var result = dataGridConflicts.AddComboBoxColumn(header, itemsSource, bindingPath, isReadOnly: false);
+            var result = dataGridConflicts.AddComboBoxColumn(header, itemsSource, bindingPath);
             result.Width = width;
             return result;
         }

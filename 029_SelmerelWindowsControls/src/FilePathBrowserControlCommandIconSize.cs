@@ -19,7 +19,7 @@ namespace Selmerel.WindowsControls
             : base("IconSize", "IconSize", "IconSize", -1)
         {
             Control = control;
-            Style = SelmerelBarComboBoxCommandStyle.ComboBox;
+            Style = SelmerelBarComboBoxCommandStyle.Normal;
             // Subscribes before FillCombo, so setting SelectedIndex while filling also applies the
             // saved style to the control.
             SelectedIndexChanged += combo_SelectedIndexChanged;

@@ -219,9 +219,7 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Downloads every selected list item into downloadDir. Folders go through
-        /// DownloadDirectoryAsync; files are addressed by joining CurrentDirectory with the item
-        /// name, and "/" + name is passed as both relative paths.
+        /// Downloads every selected list item, folders with their contents, into downloadDir.
         /// </summary>
         public async Task DownloadCommand(string downloadDir)
         {
@@ -235,39 +233,25 @@ namespace Selmerel.WindowsControls
 
             var selectedItems = fileBrowserListControl1.SelectedItems;
 
-            var bgWorker = new CloudFileManager(FileContext, downloadDir);
+            var bgWorker = new CloudFileManager(null, null, FileContext);
 
             // One token source is shared by the progress window and every transfer, so cancelling
-            // in the window stops the remaining items. The first failure or cancellation ends the
-            // loop, and the items after it are not downloaded.
+            // in the window stops the remaining items.
             var cancellationTokenSource = new System.Threading.CancellationTokenSource();
             ShowProgressWindow(cancellationTokenSource);
             Cursor = System.Windows.Input.Cursors.Wait;
             InitializeOutputWindow(Localizable.DocDesc.FileBrowser.OutputWindow);
             try
             {
-                foreach (var selectedItem in selectedItems)
-                {
-                    if (selectedItem.IsDirectory)
-                    {
-                        await bgWorker.DownloadDirectoryAsync(selectedItem.FullName, selectedItem.Name,
-                            cancellationTokenSource.Token);
-                    }
-                    else
-                    {
-                        await bgWorker.DownloadAsync(
-                            Path.Combine(CurrentDirectory, selectedItem.Name).AddURIType(FileContext),
-                            "/" + selectedItem.Name, "/" + selectedItem.Name, cancellationTokenSource.Token);
-                    }
-                }
+                await bgWorker.DownloadAsync(downloadDir, selectedItems, cancellationTokenSource.Token);
 
                 // Status and output messages are written only after all items finished; any
                 // exception goes to the catch and reports a failure for the whole batch.
                 IdeManager.Instance.ShowStatus(_OutputWindow ?? default, Localizable.Messages.DownloadSuccessful.Text);
                 _OutputWindow?.MakeActive(_errorCategory);
 
-                _OutputWindow?.Write(_errorCategory,
-                    string.Format(Localizable.Messages.DownloadSuccessfulP0.Text, FileContext.ProjectDirectory), true);
+                _OutputWindow?.Add(_errorCategory,
+                    string.Format(Localizable.Messages.DownloadSuccessfulP0.Text, downloadDir));
             }
             catch (Exception ex)
             {
@@ -297,7 +281,7 @@ namespace Selmerel.WindowsControls
                 return;
             }
 
-            var bgWorker = new CloudFileManager(FileContext, folderToUpload);
+            var bgWorker = new CloudFileManager(null, null, FileContext);
 
             var cancellationTokenSource = new CancellationTokenSource();
             ShowProgressWindow(cancellationTokenSource);
@@ -306,18 +290,13 @@ namespace Selmerel.WindowsControls
 
             try
             {
-                var cloudDirectoryUrl = Path.Combine(CurrentDirectory, Path.GetFileName(folderToUpload));
-
-                await bgWorker.UploadDirectoryAsync(
-                    cloudDirectoryUrl.AddURIType(FileContext),
-                    cloudDirectoryUrl,
-                    folderToUpload,
+                await bgWorker.UploadAsync(new[] { new FSItem { FullName = folderToUpload, IsDirectory = true } }, CurrentDirectory,
                     cancellationTokenSource.Token);
 
                 IdeManager.Instance.ShowStatus(_OutputWindow ?? default, Localizable.Messages.UploadSuccessful.Text);
                 _OutputWindow?.MakeActive(_errorCategory);
-                _OutputWindow?.Write(_errorCategory,
-                    string.Format(Localizable.Messages.UploadSuccessfulP0.Text, folderToUpload), true);
+                _OutputWindow?.Add(_errorCategory,
+                    string.Format(Localizable.Messages.UploadSuccessfulP0.Text, folderToUpload));
             }
             catch (Exception ex)
             {
@@ -335,8 +314,7 @@ namespace Selmerel.WindowsControls
         }
 
         /// <summary>
-        /// Uploads each file under its own name into CurrentDirectory. The loop stops at the first
-        /// failure, and files that were already sent stay uploaded.
+        /// Uploads each file under its own name into CurrentDirectory.
         /// </summary>
         public async Task UploadCommand(string[] filesToUpload)
         {
@@ -346,7 +324,7 @@ namespace Selmerel.WindowsControls
                 return;
             }
 
-            var bgWorker = new CloudFileManager(FileContext);
+            var bgWorker = new CloudFileManager(null, null, FileContext);
 
             var cancellationTokenSource = new CancellationTokenSource();
             ShowProgressWindow(cancellationTokenSource);
@@ -355,23 +333,17 @@ namespace Selmerel.WindowsControls
 
             try
             {
-                foreach (var file in filesToUpload)
-                {
-                    var fileName = Path.GetFileName(file);
-                    var destinationPath = Path.Combine(CurrentDirectory, fileName);
-
-                    await bgWorker.UploadAsync(destinationPath.AddURIType(FileContext), file, CurrentDirectory,
-                        cancellationTokenSource.Token);
-                }
+                await bgWorker.UploadAsync(filesToUpload.Select(file => new FSItem { FullName = file, IsDirectory = false }), CurrentDirectory,
+                    cancellationTokenSource.Token);
 
                 IdeManager.Instance.ShowStatus(_OutputWindow ?? default, Localizable.Messages.UploadSuccessful.Text);
                 _OutputWindow?.MakeActive(_errorCategory);
                 // The success message lists file names only; FSItem derives Name from FullName.
-                _OutputWindow?.Write(_errorCategory,
+                _OutputWindow?.Add(_errorCategory,
                     string.Format(Localizable.Messages.UploadSuccessfulP0.Text,
                         string.Join(", ", filesToUpload
                             .Select(file => new FSItem { FullName = file, IsDirectory = false })
-                            .Select(x => x.Name))), true);
+                            .Select(x => x.Name))));
             }
             catch (Exception ex)
             {

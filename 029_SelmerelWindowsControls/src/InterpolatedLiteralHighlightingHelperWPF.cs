@@ -1,6 +1,5 @@
 using System.Windows.Media;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Highlighting.Implementation;
-using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Highlighting.Tagging;
 using QuaneniaSoftware.Text;
 using QuaneniaSoftware.Text.Implementation;
 using QuaneniaSoftware.Text.Tagging;

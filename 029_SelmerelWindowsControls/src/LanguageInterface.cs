@@ -179,7 +179,7 @@ namespace Selmerel.WindowsControls
                     pathStr = pathStr.RemoveLastChar();
                 }
 
-                var path = new ObjectPath(pathStr, useAlternateNamespacePrefix: true);
+                var path = new ObjectPath(pathStr, true);
 
                 // Paths that do not resolve in the context give null, which the caller turns into
                 // an empty list.
@@ -280,7 +280,7 @@ namespace Selmerel.WindowsControls
 
                 var description = GetElementDescription();
 
-                return new CompletionOperationItem(element.Name, ImageType.Property, description, null, null);
+                return new CompletionOperationItem(element.Name, ImageType.Field, description, null, null);
             }
         }
 
@@ -326,7 +326,7 @@ namespace Selmerel.WindowsControls
                     $"{Localizable.Strings.Child} <b>{child.Name}</b>";
 
                 var description = GetChildDescription();
-                return new CompletionOperationItem(child.Name, ImageType.Children, description, null, null);
+                return new CompletionOperationItem(child.Name, ImageType.Collection, description, null, null);
             }
         }
 

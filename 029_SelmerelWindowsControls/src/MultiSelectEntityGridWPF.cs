@@ -11,6 +11,9 @@ namespace Selmerel.WindowsControls
 {
     public class MultiSelectEntityGridWPF :MultiSelectGridBaseWPF
     {
+        // DtSource column order: the base grid's select, name and tag columns, then the entity type.
+        private enum Columns { IsSelected, Name, Entities, EntityType }
+
         private List<object> _allItems = new();
         public MultiSelectEntityGridWPF()
         {

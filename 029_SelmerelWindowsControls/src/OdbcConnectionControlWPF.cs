@@ -59,7 +59,7 @@ namespace Selmerel.WindowsControls
                 // A non-empty combo is left as it is, so a second Loaded event does not
                 // re-enumerate the DSNs.
                 if (comboBoxDataSources.Items.Count == 0) LoadDataSourcesCombo();
-                IdeManager ideManager = IdeManager.Instance;
+                IIdeManager ideManager = IdeManager.Instance;
                 var builder = new OdbcConnectionControlToolbarBuilderWPF
                 {
                     ShowOnlyConnectionString = this.ShowOnlyConnectionString,

@@ -373,7 +373,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
                 // A null MultiTenantServer makes this await throw NullReferenceException, reported
                 // as a login failure. The policy name is set before this call, so it is already
                 // changed if the portal call fails.
-                await JaldaLinContext.MultiTenantServer?.AuthenticateUserForPortalAsync(azureAuthentication.AccessToken);
+                await JaldaLinContext.MultiTenantServer?.AuthenticateUserForPortalAsync(azureAuthentication.AccessToken, global::Platform.Lorlavia);
             }
             else
             {
@@ -483,7 +483,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
 
             // With the null-conditional, a null MultiTenantServer yields a null task, and awaiting
             // it throws NullReferenceException, which the catch below reports as a login failure.
-            await JaldaLinContext.MultiTenantServer?.AuthenticateUserForPortalAsync(azureAuthentication.AccessToken);
+            await JaldaLinContext.MultiTenantServer?.AuthenticateUserForPortalAsync(azureAuthentication.AccessToken, global::Platform.Lorlavia);
 
             //We needed to perform server auth in OAuth flow to create Admin in the system, hence moved this step before LoginHelper
             LoginHelper.PerformPostLoginOperations(azureAuthentication);

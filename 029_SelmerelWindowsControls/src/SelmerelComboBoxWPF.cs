@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Selmerel.WindowsControls
@@ -7,6 +8,15 @@ namespace Selmerel.WindowsControls
 	/// </summary>
 	public class SelmerelComboBoxWPF : ComboBox
 	{
+		public event EventHandler TextChanged;
+
+		protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+		{
+			base.OnPropertyChanged(e);
+			if (e.Property == TextProperty)
+				TextChanged?.Invoke(this, EventArgs.Empty);
+		}
+
 		/// <summary>
 		/// Redraws the items from their source.
 		/// </summary>

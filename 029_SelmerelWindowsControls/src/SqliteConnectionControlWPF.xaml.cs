@@ -130,7 +130,7 @@ namespace Selmerel.WindowsControls
 
                 // The file must exist and its extension must match the filter before the tester
                 // opens; otherwise the invalid-path error is shown.
-                if (await FilePath.FileExistsAsync(fileTextBoxAndButton.FilePath.UncPath) && extention.MatchesWildcard(filter))
+                if (await FilePath.FileExistsAsync(fileTextBoxAndButton.FilePath.UncPath) && Selmerel.Core.Files.CloudHelper.MatchesWildcard(extention, filter))
                 {
                     var frm = new DataSourceTesterFormWPF() { DatabaseInfo = DbInfo };
                     frm.ShowDialog();

@@ -102,7 +102,7 @@ public partial class TemplateEditor : BaseUserControlWPF
     Dictionary<string, Core.SharedResourceFilePath> SharedTemplates = new
         Dictionary<string, Core.SharedResourceFilePath>();
 
-    private AiTemplate currentTemplate = AiTemplate.FromText("Template", string.Empty, new());
+    private AiTemplate currentTemplate = AiTemplate.FromText("Template", string.Empty, new List<string>());
     public bool HasContainerGroupBox
     {
         // IsVisible is false until the control is loaded and shown, even when Visibility is

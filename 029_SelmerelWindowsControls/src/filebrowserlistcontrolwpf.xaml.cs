@@ -963,6 +963,15 @@ namespace Selmerel.WindowsControls
             }
         }
 
+        private async Task PasteAsync(string directory, List<CloudClipboardObject> results)
+        {
+            var cancellationToken = new CancellationTokenSource();
+            ShowProgressWindow(cancellationToken);
+            await FileBrowserHandler.PasteFromClipboardAsync(directory, results, cancellationToken.Token, ProgressForm.SetLoadingText);
+            HideProgressWindow();
+            await RefreshViewAsync();
+        }
+
         private void ShowProgressWindow(CancellationTokenSource cancellationToken)
         {
             // Any earlier progress window is closed first, so only one is ever owned by this
@@ -993,26 +1002,8 @@ namespace Selmerel.WindowsControls
 
             // Deletion runs off the UI thread. Cancellation is checked only between items, so an
             // item already being removed finishes first.
-            await Task.Run(() =>
-            {
-                foreach (var item in items)
-                {
-                    if (cancellationToken.Token.IsCancellationRequested)
-                    {
-                        break;
-                    }
-
-                    var itemPath = CloudPath.Join(directory, item.Name);
-
-                    if (item.FSItem.IsDirectory)
-                    {
-                        FileBrowserHandler.RemoveDirectory(itemPath);
-                        continue;
-                    }
-
-                    FileBrowserHandler.DeleteFileFromParsedSourceIfExists(itemPath);
-                }
-            }, cancellationToken.Token);
+            await Task.Run(() => FileBrowserHandler.Delete(items.Select(i => i.FSItem), directory, ProgressForm.SetLoadingText, cancellationToken.Token),
+                cancellationToken.Token);
 
             HideProgressWindow();
         }

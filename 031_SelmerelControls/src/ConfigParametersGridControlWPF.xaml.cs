@@ -29,7 +29,7 @@ namespace Selmerel.Controls
 
 			dataGridView.CellEditEnding += SelmerelDataGridWpf_CellEditEnding;
 			dataGridView.CurrentCellChanged += DataGridView_CurrentCellChanged;
-			dataGridView.ColumnSizingType = ColumnInitialSizing.FitToContent;
+			dataGridView.ColumnSizingType = ColumnInitialSizing.LastColumnFill;
 
 			labelNoParameters.Content = Localizable.Controls.NoConfigParametersareavailableforthisaction;
 			labelNoParameters.Visibility = Visibility.Collapsed;

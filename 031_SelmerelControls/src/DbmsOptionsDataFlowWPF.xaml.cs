@@ -434,7 +434,7 @@ namespace Selmerel.Controls
 
             SetSQLLoaderLogState();
 
-            if (Options.DbInfo.GetProvider().ProviderType == DataProviderType.PrimaryTechnologyNetezza)
+            if (Options.DbInfo.GetProvider().ProviderType == DataProviderType.Netezza)
             {
                 checkBoxGenerateStats.Visibility = Visibility.Collapsed;
             }
@@ -1048,7 +1048,7 @@ namespace Selmerel.Controls
             if (Options?.DbInfo?.GetProvider() == null)
                 return;
 
-            var netezzaProvider = Options.DbInfo.GetProvider().ProviderType == DataProviderType.PrimaryTechnologyNetezza;
+            var netezzaProvider = Options.DbInfo.GetProvider().ProviderType == DataProviderType.Netezza;
             groupBoxEncoding.Visibility = netezzaProvider ? Visibility.Visible : Visibility.Collapsed;
             if (!netezzaProvider)
                 return;

@@ -65,7 +65,7 @@ namespace Selmerel.Controls
             // The data field must differ from the time field, which is identified by Tindex.
             if (comboBoxDataField.SelectedIndex == ((DataflowItemDataTimeSeriesPlots)Action).Tindex)
             {
-                var timeFieldName = EnumProcessor.GetDescription(FieldPropertyTypes.IsTime);
+                var timeFieldName = EnumProcessor.GetDescription(FieldPropertyTypes.IsTimeVariable);
                 InfoBoxWPF.ShowError(string.Format(Messages.ScatterPlotFieldsCannotBeSame.Text, timeFieldName, "Data"));
                 return false;
             }

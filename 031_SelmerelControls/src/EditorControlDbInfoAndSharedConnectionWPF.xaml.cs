@@ -128,7 +128,7 @@ namespace Selmerel.Controls
         private bool VerifyDbInfo(out DatabaseInfo dbInfo)
         {
             dbInfo = CurrentInstance.DbInfo;
-            if (dbInfo?.DataProvider is DataProviderType.Undefined)
+            if (dbInfo?.DataProvider is DataProviderType.None)
             {
                 InfoBoxWPF.Show(Localizable.Messages.DatabaseInfoNotSet.Text);
                 return false;

@@ -271,5 +271,14 @@ namespace Selmerel.Controls
 			var canWriteToUniqueFiles = documentContext?.Document is RDataflowDocument;
 			return canWriteToUniqueFiles;
 		}
+
+		/// <summary>
+		/// The configured folder for this usage with a trailing backslash, or C:\ when none is set.
+		/// </summary>
+		public string GetDefaultDestinationFileName()
+		{
+			var defaultExportDirectory = Selmerel.BaseControls.Common.DefaultManager.GetDefault(DirectoryTag);
+			return string.IsNullOrEmpty(defaultExportDirectory) ? @"C:\" : defaultExportDirectory + @"\";
+		}
 	}
 }

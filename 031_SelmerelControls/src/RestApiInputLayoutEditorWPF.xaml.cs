@@ -66,7 +66,7 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
             LayoutBuilderControl.AllowUserToAddRows = false;
             LayoutBuilderControl.IsReadOnlyMode = true;
             LayoutBuilderControl.EnableSampleAndDefaultLayoutCommand = false;
-            _ = new GraphQLLayoutBuilder(instance).GenerateGraphQLLayout();
+            new GraphQLLayoutBuilder(instance).GenerateGraphQLLayout();
             PopulateLayoutBuilderControl(instance);
         }
     }
@@ -86,7 +86,7 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
     private void GenerateUsingSample()
     {
         var instance = Action as DataflowItemDataRestOpenApi;
-        var format = instance.InputContentType.GetValueFromDescription<RestFormatType>();
+        var format = EnumProcessor.GetValueFromDescription<RestFormatType>(instance.InputContentType);
         var text = LayoutTextBuilderWPF.GenerateText(format, false, instance.InputText);
         // If the sample dialog returns blank text, the stored InputText and layout stay as they
         // were.

@@ -99,7 +99,7 @@ namespace Selmerel.Controls
 
             // Starts the text builder from the current InputText; an empty or null result means
             // nothing to build, so the layout stays as it was.
-            var text = LayoutTextBuilderWPF.GenerateText(restRequest?.ContentType.GetValueFromDescription<RestFormatType>(), false, _RestInput.InputText);
+            var text = LayoutTextBuilderWPF.GenerateText(EnumProcessor.GetValueFromDescription<RestFormatType>(restRequest?.ContentType), false, _RestInput.InputText);
             if(string.IsNullOrEmpty(text))
             {
                 return;
@@ -262,7 +262,7 @@ namespace Selmerel.Controls
             {
                 // Only JSON and URL-encoded bodies are parsed; for other content types the body
                 // layout is left as it was and only the input layout is rebuilt.
-                var restType = RestInput?.ContentType.GetValueFromDescription<RestFormatType>();
+                var restType = EnumProcessor.GetValueFromDescription<RestFormatType>(RestInput?.ContentType);
                 switch (restType)
                 {
                     case RestFormatType.Json:

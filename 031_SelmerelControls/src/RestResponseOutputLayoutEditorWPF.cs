@@ -97,7 +97,7 @@ namespace Selmerel.Controls
         {
             if (IsResettingLayout) return;
             IsResettingLayout = true;
-            if (layoutInfo.ContentType.IsMultipartContentType())
+            if (ApiContentTypeChecker.IsMultipartContentType(layoutInfo.ContentType))
             {
                 int rootIndex = layoutInfo.Layout.GetReferencedIndex("root");
 

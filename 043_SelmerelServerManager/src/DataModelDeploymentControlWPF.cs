@@ -128,7 +128,7 @@ namespace Selmerel.ServerManager
             VirtualDataModelInfo deployment;
             try
             {
-                deployment = ModelDeploymentSupport.CreateDeployment();
+                deployment = ModelDeploymentSupport.CreateDeployment(null, null, null);
                 await RefreshItems(deployment);
                 await Dispatcher.BeginInvoke(new Action(() =>
                 {

@@ -1222,7 +1222,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
         {
             // A bad-tenant error marks the async server as disconnected and clears its name before
             // the generic disconnection check runs.
-            if (ex.ErrorInfo?.ExceptionClassName == typeof(BadTenantException).FullName)
+            if (ex.ErrorInfo?.ExceptionClassName == typeof(Selmerel.DataContracts.Server.TenantNotFoundException).FullName)
             {
                 if (ServerAsync != null)
                     ServerAsync.IsConnected = false;

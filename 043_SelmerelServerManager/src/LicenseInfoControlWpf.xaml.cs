@@ -15,6 +15,8 @@ namespace Selmerel.ServerManager
     /// </summary>
     public partial class LicenseInfoControlWpf
     {
+        // Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+        private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
         public LicenseInfoControlWpf()
         {
             InitializeComponent();

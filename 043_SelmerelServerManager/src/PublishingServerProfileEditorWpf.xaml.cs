@@ -10,6 +10,7 @@ using Selmerel.WindowsControls;
 using Selmerel.Localization;
 using Selmerel.Transfer.Server;
 using RestSharp;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ServerManager;
 public partial class PublishingServerProfileEditorWpf : BaseUserControlWPF
@@ -287,7 +288,7 @@ public partial class PublishingServerProfileEditorWpf : BaseUserControlWPF
     {
         // A GET request is sent to the portal URL exactly as typed.
         var client = new RestClient(TextBoxDevPortalLink.Text);
-        var request = new RestRequest(Method.GET);
+        var request = new RestRequest(string.Empty, Method.Get);
 
         var response = client.Execute(request);
 

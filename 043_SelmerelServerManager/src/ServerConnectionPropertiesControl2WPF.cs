@@ -18,6 +18,8 @@ namespace Selmerel.ServerManager
 {
     public partial class ServerConnectionPropertiesControl2WPF
     {
+        // Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+        private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
         public bool AnyChanges = false;
         /// <summary>
         /// Set true while FillData writes server values into the controls, so change handlers skip
@@ -205,7 +207,7 @@ namespace Selmerel.ServerManager
             // Unlike the R path, a Py run that stops is reset only when it reports error text. A
             // run that completes with no error keeps PyScriptRunning true, so polling goes on
             // every second.
-            if (res.executionType != ExecutionType.Started)
+            if (res.executionType != ExecutionType.InProgress)
             {
                 HandleScriptError(res.ErrorString, res.executionType);
             }
@@ -233,7 +235,7 @@ namespace Selmerel.ServerManager
             // there was an error.
             var res = Server.GetRProgress("Packages.R");
 
-            if (res.executionType != ExecutionType.Started)
+            if (res.executionType != ExecutionType.InProgress)
             {
                 if (!string.IsNullOrEmpty(res.ErrorString))
                 {
@@ -257,7 +259,7 @@ namespace Selmerel.ServerManager
             // Anything but Started means the run never began, so the running flag stays false and
             // no polling starts.
             var res = Server.RunPyScript("Packages.py");
-            if (res.executionType != ExecutionType.Started)
+            if (res.executionType != ExecutionType.InProgress)
             {
                 HandleScriptError(res.ErrorString, res.executionType);
                 return;
@@ -292,7 +294,7 @@ namespace Selmerel.ServerManager
 
             // A failed start leaves no error shown, and the R controls are put back to their idle
             // state.
-            if (res.executionType != ExecutionType.Started)
+            if (res.executionType != ExecutionType.InProgress)
             {
                 RScriptRunning = false;
                 packageInstallControl.SetButtonREnabled(true);
@@ -634,7 +636,7 @@ namespace Selmerel.ServerManager
             packageInstallControl.SetButtonREnabled(!string.IsNullOrEmpty(ServerConnectionPropertiesGeneral.RExeDirectory.UncPath));
             var res = Server.GetRProgress("Packages.R");
 
-            if (res.executionType == ExecutionType.Started)
+            if (res.executionType == ExecutionType.InProgress)
             {
                 RScriptRunning = true;
                 packageInstallControl.SetButtonREnabled(false);

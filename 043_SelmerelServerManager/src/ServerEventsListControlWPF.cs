@@ -166,7 +166,7 @@ namespace Selmerel.ServerManager
 			// A column with no sort direction counts as descending. The result is inverted: the
 			// grid showing ascending maps to SortOrder.Desc, and anything else maps to
 			// SortOrder.Asc.
-			return SelmerelDataGridView.Columns[0].SortDirection.GetValueOrDefault(ListSortDirection.Descending) != ListSortDirection.Ascending ? SortOrder.Asc : SortOrder.Desc;
+			return SelmerelDataGridView.Columns[0].SortDirection.GetValueOrDefault(ListSortDirection.Descending) != ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Desc;
 		}
 
 		private SortOrder GridSortOrder => GetSortOrder();
@@ -188,7 +188,7 @@ namespace Selmerel.ServerManager
 			// not the clone's.
 			if (filter.OrderByList.Count > 0 && ServerEventFilter.OrderByList[0].FieldName == IdColumnName)
 			{
-				if (GridSortOrder == SortOrder.Asc)
+				if (GridSortOrder == SortOrder.Ascending)
 				{
 					filter.FromId = startAt;
 				}
@@ -225,7 +225,7 @@ namespace Selmerel.ServerManager
 			// In ascending order the bound from the last row is sent as FromIdDescending, and in
 			// descending order as FromId. This is the opposite of the pairing used in
 			// GetItemsStartingAt.
-			if (GridSortOrder == SortOrder.Asc)
+			if (GridSortOrder == SortOrder.Ascending)
 			{
 				filter.FromIdDescending = FromId;
 			}
@@ -238,7 +238,7 @@ namespace Selmerel.ServerManager
 				// Rows are only fetched at the end of the list that grows in the current
 				// direction. Ascending while the view started from the bottom, or descending while
 				// it started from the top, returns null and adds no rows.
-				if ((GridSortOrder == SortOrder.Asc && !isScrollToTop) || (GridSortOrder == SortOrder.Desc && isScrollToTop))
+				if ((GridSortOrder == SortOrder.Ascending && !isScrollToTop) || (GridSortOrder == SortOrder.Desc && isScrollToTop))
 				{
 					return null;
 				}
@@ -425,7 +425,7 @@ namespace Selmerel.ServerManager
 				var IdOrder = new OrderBy
 				{
 					FieldName = e.Column.Header.ToString(),
-					SortOrder = SortOrder.Asc
+					SortOrder = SortOrder.Ascending
 				};
 				ServerEventFilter.OrderByList.Add(IdOrder);
 				return;
@@ -513,7 +513,7 @@ namespace Selmerel.ServerManager
 		private void BuildDefaultFilter(bool sortDescending = true)
 		{
 			ServerEventFilter = new ServerEventFilter();
-			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, sortDescending ? SortOrder.Desc: SortOrder.Asc));
+			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, sortDescending ? SortOrder.Desc: SortOrder.Ascending));
 			ServerEventFilter.DataRange = DateRangeType.None;
 			ServerEventFilter.StartAt = 0;
 			ServerEventFilter.MaxItems = 50;

@@ -10,6 +10,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ServerConstants = Selmerel.DataContracts.ServerConstants;
 
 namespace Selmerel.ServerManager;
 
@@ -277,7 +278,7 @@ public class ServerExplorerTreeWPF : TreeViewBaseWPF
                     return;
                 }
                 
-                var tooltipText = node.Status.GetMessage();
+                var tooltipText = node.Status.GetDescription();
 
                 if (isDbConfigured)
                 {

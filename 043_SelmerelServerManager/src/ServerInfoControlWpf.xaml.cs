@@ -13,6 +13,8 @@ namespace Selmerel.ServerManager
 {
     public partial class ServerInfoControlWpf : BaseUserControlWPF
     {
+        // Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+        private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
         /// <summary>
         /// Backing field for ServerInfo. It is null until a caller assigns one, and RefreshView
         /// reads it without a null check.

@@ -10,6 +10,8 @@ namespace Selmerel.ServerManager
 {
     public partial class ServerProfileEditorWpf : BaseUserControlWPF
     {
+        // Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+        private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
         /// <summary>
         /// Raised with the new checked state only when the Agent component is toggled by the user,
         /// never during a refresh.
@@ -170,7 +172,7 @@ namespace Selmerel.ServerManager
 
         public bool IsAgentEnabled()
         {
-            return ServerProfile.ComponentTypes.IsAgentEnabled();
+            return ServerProfile.ComponentTypes.Contains(ServerComponentTypes.Agent);
         }
 
         /// <summary>

@@ -18,6 +18,8 @@ namespace Selmerel.ServerManager
 	/// </summary>
 	public partial class ServerProfilesControlWpf : BaseUserControlWPF
 	{
+		// Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+		private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
 		private ServerProfile[] ServerProfiles = Array.Empty<ServerProfile>();
 		private bool _modifiedByRefresh;
 		private DispatcherTimer _timer = new();
@@ -400,7 +402,7 @@ namespace Selmerel.ServerManager
 					PublishingServerProfileEditor.ResetDirtyStatus();
 					ServerProfileEditor.ResetDirtyStatus();
 
-					ServerAsync.SaveServerProfile(CurrentProfile);
+					Server.SaveServerProfile(CurrentProfile);
 
 					OriginalProfile = CurrentProfile;
 

@@ -62,7 +62,7 @@ namespace Selmerel.ServerManager
             navigationBarPanel1.Name = "navigationBarPanel1";
             navigationBarPanel1.Renderer = metroLightNavigationBarRenderer;
             navigationBarPanel1.Size = new System.Drawing.Size(669, 471);
-            navigationBarPanel1.Style = NavigationBarPanelStyle.VisualStudio2012;
+            navigationBarPanel1.Style = QuaneniaSoftware.UIStudio.NavigationBar.NavigationBarPanelStyle.VisualStudio2012;
             navigationBarPanel1.TabIndex = 0;
             navigationBarPanel1.Text = "Server Connection";
             // 

@@ -12,6 +12,8 @@ namespace Selmerel.ServerManager;
 
 public partial class TransferProgressControlBatchWPF : BaseUserControlWPF, IJobMonitoringControl
 {
+    // Inside Selmerel.ServerManager the name Controls means the namespace; the strings are Localizable.Controls.
+    private static Selmerel.Localization.LocControls Controls => Selmerel.Localization.Localizable.Controls;
     private TransferMonitor _Monitor;
     public TransferProgressControlBatchWPF()
     {

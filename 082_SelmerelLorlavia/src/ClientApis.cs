@@ -21,7 +21,7 @@ namespace Selmerel.Lorlavia
 
 		public override ITransferServerProxy CreateTransfer(string url, int timeout)
 		{
-			if (!IsInproc(url))
+			if (!IsInprocUrl(url))
 			{
                 return base.CreateTransfer(url, timeout);
 			}
@@ -43,7 +43,7 @@ namespace Selmerel.Lorlavia
 			embeddedServer.UnhandledException += Server_UnhandledException;
 			embeddedServer.ConfigInfoModified += ServerOnConfigInfoModified;
 			embeddedServer.Start();
-			Embedded = new TransferRemotingProxy(ServerConstants.InprocServerName, embeddedServer);
+			Embedded = new TransferLocalServerClient(embeddedServer);
 			// Current is reset to the embedded server on every rebuild, including after a config
 			// change.
 			Current = Embedded; //since Embedded server is the first server created, it should be the current server
@@ -59,7 +59,7 @@ namespace Selmerel.Lorlavia
 
         public override IAdmServerProxy CreateAdm(string url, int timeout)
 		{
-			if (!IsInproc(url))
+			if (!IsInprocUrl(url))
 			{
 				return new AdmClient(url, timeout, Compressed);
 			}
@@ -75,7 +75,7 @@ namespace Selmerel.Lorlavia
 
 		private void Server_UnhandledException(object sender, UnhandledErrorEventArgs e)
 		{
-			InfoBox.ShowError(IdeManager.Instance.Form, e.ErrorInfo);
+			InfoBox.ShowError(IdeManager.Instance.Form as System.Windows.Forms.IWin32Window, e.ErrorInfo);
 		}
 	}
 }

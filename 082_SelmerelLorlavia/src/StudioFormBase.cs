@@ -145,7 +145,7 @@ namespace Selmerel.Lorlavia
 
 
             if (settings.ApplicationIcon != null)
-                this.Icon = settings.ApplicationIcon;
+                this.Icon = WinFormsIconManager.ToIcon(settings.ApplicationIcon);
             else
                 this.Icon = BitmapButton.FindResourceImage("ApplicationIcon");
         }
@@ -568,18 +568,18 @@ namespace Selmerel.Lorlavia
             StandardToolbarBuilder barBuilder = new StandardToolbarBuilder();
             barBuilder.AddItemsToMainMenu();
 
-            ToolBarExpanderButtonCommand toolsCommand = (ToolBarExpanderButtonCommand)((ToolBarPopupButtonCommand)((DockableToolBar)barManager.MenuBar).CommandLinks["Main.Tools"].CommandCore).DefaultCommandLinks["Tools.PlaceHolder"].CommandCore;
+            ToolBarExpanderButtonCommand toolsCommand = (ToolBarExpanderButtonCommand)((ToolBarPopupButtonCommand)IdeManager.BarManager.MenuBar.CommandLinks["Main.Tools"].CommandCore).DefaultCommandLinks["Tools.PlaceHolder"].CommandCore;
 
             // manage license
             ManageLicense manageLicense = new ManageLicense(GetType());
-            barManager.Commands.Add(new ToolBarButtonCommand(manageLicense));
+            IdeManager.BarManager.Commands.Add(new ToolBarButtonCommand(manageLicense));
             barBuilder.AddLink(toolsCommand.CommandLinks, "Tools.ManageLicense");
 
             // Client licence management exists only in the server product.
             if (JaldaLinContext.ProductType == ProductType.Server)
             {
                 var manageClientLicense = new ManageClientLicense(GetType());
-                barManager.Commands.Add(new ToolBarButtonCommand(manageClientLicense));
+                IdeManager.BarManager.Commands.Add(new ToolBarButtonCommand(manageClientLicense));
                 barBuilder.AddLink(toolsCommand.CommandLinks, "Tools.ManageClientLicense");
             }
             barBuilder.AddLink(toolsCommand.CommandLinks, typeof(SequenceMaintenanceCommand));

@@ -233,6 +233,9 @@ namespace QuaneniaSoftware.UIStudio.Dock
     public class DocumentWindow : ContainerControl
     {
         public string FileName { get; set; }
+
+        /// <summary>Raised by the host's tabbed MDI when the window's tab closes.</summary>
+        protected virtual void OnClosed(TabbedMdiWindowEventArgs e) { }
     }
 
     public class DockRenderer

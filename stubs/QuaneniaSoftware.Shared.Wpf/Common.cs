@@ -16,6 +16,12 @@ namespace QuaneniaSoftware.Windows.Extensions
                 if (match(list[i])) { list.RemoveAt(i); removed++; }
             return removed;
         }
+
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
     }
 }
 

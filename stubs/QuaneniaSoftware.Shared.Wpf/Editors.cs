@@ -31,6 +31,9 @@ namespace QuaneniaSoftware.Windows.Controls.Editors.Primitives
         public string CurrentText { get => Text; set => Text = value; }
         public event EventHandler ValueChanged;
 
+        /// <summary>The text is parsed into Value as it changes, so nothing is left to commit.</summary>
+        public void Commit() { }
+
         private void OnValueChanged()
         {
             if (!syncing) { syncing = true; Text = Value is IFormattable f ? f.ToString(Format, CultureInfo.CurrentCulture) : Value?.ToString() ?? string.Empty; syncing = false; }

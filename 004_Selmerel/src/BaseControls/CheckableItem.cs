@@ -137,7 +137,7 @@ public class CheckableItem : INotifyPropertyChanged
 		Items.Clear();
 	}
 
-	public CheckableItem AddItem(string value, bool isChecked)
+	public CheckableItem AddItem(string value, bool isChecked = false)
 	{
 		// Children share the list as Parent so their changes also reach the list.
 		var item = new CheckableItem(value, isChecked, Parent);

@@ -57,6 +57,30 @@ public class CheckedListBoxWPF : TreeListBox
 		(parent ?? RootCheckableItem).AddItem(value, isChecked);
 	}
 
+	public void ExpandAll() => SetIsExpandedAll(Items, true);
+
+	public void CollapseAll() => SetIsExpandedAll(Items, false);
+
+	private void SetIsExpandedAll(IEnumerable<CheckableItem> items, bool value)
+	{
+		foreach (var item in items.Where(item => item.Items.Count > 0))
+		{
+			SetIsExpandedAll(item.Items, value);
+			ItemAdapter.SetIsExpanded(this, item, value);
+		}
+	}
+
+	/// <summary>
+	/// Walks down one PathSeparator-delimited segment at a time, matching each level by the adapter's path.
+	/// </summary>
+	public CheckableItem GetItemByFullPath(string fullPath)
+	{
+		var item = RootCheckableItem;
+		foreach (var segment in fullPath.Split(PathSeparator))
+			item = item?.Items.FirstOrDefault(child => ItemAdapter.GetPath(this, child) == segment);
+		return item;
+	}
+
 	public void RemoveItem(string value, CheckableItem parent = null)
 	{
 		// Looks only among top-level items, even when a parent is given, so a child is found only

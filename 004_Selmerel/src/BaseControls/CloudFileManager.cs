@@ -94,6 +94,43 @@ public class CloudFileManager
             throw;
         }
     }
+
+    /// <summary>
+    /// Uploads one local file to the cloud file path <paramref name="destination"/> (folder and name);
+    /// <paramref name="progress"/> receives the bytes sent. Errors reach the caller.
+    /// </summary>
+    public async Task UploadFile(string localFile, string destination, Action<double> progress, CancellationToken token)
+    {
+        token.ThrowIfCancellationRequested();
+        var index = destination.LastIndexOfAny(new[] { '/', '\\' });
+        progress?.Invoke(0);
+        await CloudPath.UploadAsync(localFile, destination.Substring(0, index), destination.Substring(index + 1), _context);
+        progress?.Invoke(new FileInfo(localFile).Length);
+    }
+
+    /// <summary>
+    /// Uploads a local folder with its subfolders into the cloud folder <paramref name="destination"/>;
+    /// <paramref name="progress"/> receives the percentage of files sent. Errors reach the caller.
+    /// </summary>
+    public async Task UploadFolder(string localFolder, string destination, Action<double> progress, CancellationToken token)
+    {
+        string CloudFolder(string folder) => Path.GetRelativePath(localFolder, folder) is var relative && relative != "." ? FilePath.Combine(destination, relative) : destination;
+        var files = Directory.GetFiles(localFolder, "*", SearchOption.AllDirectories);
+        progress?.Invoke(0);
+        // Empty folders would upload nothing, so they are created as UploadDirectoryAsync does.
+        foreach (var folder in Directory.GetDirectories(localFolder, "*", SearchOption.AllDirectories).Prepend(localFolder)
+                     .Where(folder => !Directory.EnumerateFileSystemEntries(folder).Any()))
+        {
+            token.ThrowIfCancellationRequested();
+            await CloudPath.CreateDirectoryAsync(CloudFolder(folder), _context);
+        }
+        for (var i = 0; i < files.Length; i++)
+        {
+            token.ThrowIfCancellationRequested();
+            await CloudPath.UploadAsync(files[i], CloudFolder(Path.GetDirectoryName(files[i])), Path.GetFileName(files[i]), _context);
+            progress?.Invoke((i + 1) * 100d / files.Length);
+        }
+    }
     #endregion
 
     #region Download

@@ -50,7 +50,7 @@ namespace Selmerel.WindowsControls
 						{
 							try
 							{
-								_Icon = IconManager.GetImage(value);
+								_Icon = WinFormsIconManager.GetImage(value);
 								// An unresolved name drops the image and centres the text. A
 								// resolved one goes on the left with the text on the right.
 								if (_Icon != null)
@@ -95,7 +95,7 @@ namespace Selmerel.WindowsControls
 				{
 					if (!value.Equals(""))
 					{
-						_DisabledIcon = IconManager.GetImage(value);
+						_DisabledIcon = WinFormsIconManager.GetImage(value);
 					}
 				}
 				else

@@ -31,8 +31,8 @@ namespace Selmerel.WindowsControls
         public CollapsibleGroupBox()
 		{
 			InitializeComponent();
-            Collapse = IconManager.GetImage("CollapseSmall");
-            Expand = IconManager.GetImage("ExpandSmall");
+            Collapse = WinFormsIconManager.GetImage("CollapseSmall");
+            Expand = WinFormsIconManager.GetImage("ExpandSmall");
         }
 
         #region Properties

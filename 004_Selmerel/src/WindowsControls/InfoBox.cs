@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using Newtonsoft.Json.Linq;
 using static Selmerel.Localization.Localizable;
+using FormShowException = Selmerel.IDE.FormShowExceptionWPF;
 
 namespace Selmerel.WindowsControls
 {
@@ -54,7 +55,10 @@ namespace Selmerel.WindowsControls
 
 		public static DialogResult ShowFatalError(Exception ex)
 		{
-			return FormShowException.ShowFatalException(ex, GetCaption());
+			// The WPF dialog's Quit gives Cancel; the callers end the program on Abort.
+			return FormShowException.ShowFatalException(ex, GetCaption()) == System.Windows.MessageBoxResult.Cancel
+				? DialogResult.Abort
+				: DialogResult.Ignore;
 		}
 
 		private static string GetCaption()
@@ -76,7 +80,7 @@ namespace Selmerel.WindowsControls
 
 		private static void PerformShowError(IWin32Window owner, Exception ex)
 		{
-			FormShowException.ShowException(owner, ex, GetCaption(), false);
+			FormShowException.ShowException(null, ex, GetCaption(), false);
 		}
 
 		public static void ShowError(Exception ex, string message)
@@ -266,7 +270,7 @@ namespace Selmerel.WindowsControls
 			// Focus is taken once the handle exists so the prompt gets keyboard input as it opens.
 			prompt.HandleCreated += (sender, e) => { prompt.Focus();};
 			prompt.StartPosition = FormStartPosition.CenterScreen;
-			prompt.Icon = IconManagerImp.GetIcon("Info16");
+			prompt.Icon = WinFormsIconManager.GetIcon("Info16");
 			prompt.Width = 650;
 			prompt.Height = 160;
 			prompt.Text = caption;

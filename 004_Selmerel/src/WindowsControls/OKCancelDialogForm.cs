@@ -37,11 +37,11 @@ namespace Selmerel.WindowsControls
 				// Products other than these two keep the form's default icon.
 				if (JaldaLinContext.Product == Product.Selmerel_Lorlavia)
 				{
-					Icon = IconManager.GetIcon(Localizable.Images.LorlaviaMulti);
+					Icon = WinFormsIconManager.GetIcon(Localizable.Images.LorlaviaMulti);
 				}
 				else if(JaldaLinContext.Product == Product.Selmerel_ReportMiner)
 				{
-					Icon = IconManager.GetIcon(Localizable.Images.RMIcon);
+					Icon = WinFormsIconManager.GetIcon(Localizable.Images.RMIcon);
 				}
 			}
 		}

@@ -549,13 +549,13 @@ namespace Selmerel.WindowsControls
         {
             // NOTE: Order of added images should comform to key const values - used to assign image keys for nodes
 
-            imageList.Images.Add(ELEMENT_NAME, IconManager.GetImage(Localizable.Images.RuleElement16));
-            imageList.Images.Add(COMPOSITE_COMPONENT_NAME, IconManager.GetImage(Localizable.Images.RuleSubElement16));
-            imageList.Images.Add(OBJECT_NAME, IconManager.GetImage(Localizable.Images.RuleObject16));
+            imageList.Images.Add(ELEMENT_NAME, WinFormsIconManager.GetImage(Localizable.Images.RuleElement16));
+            imageList.Images.Add(COMPOSITE_COMPONENT_NAME, WinFormsIconManager.GetImage(Localizable.Images.RuleSubElement16));
+            imageList.Images.Add(OBJECT_NAME, WinFormsIconManager.GetImage(Localizable.Images.RuleObject16));
             // The "__Parent" key has no constant; DrawNode matches the same literal text.
-            imageList.Images.Add("__Parent", IconManager.GetImage(Localizable.Images.RuleParentObject16));
-            imageList.Images.Add(REF_OBJECT_NAME, IconManager.GetImage(Localizable.Images.RuleReferencedObject16));
-            imageList.Images.Add(CHILD_OBJECT_NAME, IconManager.GetImage(Localizable.Images.RuleObjectCollection16));
+            imageList.Images.Add("__Parent", WinFormsIconManager.GetImage(Localizable.Images.RuleParentObject16));
+            imageList.Images.Add(REF_OBJECT_NAME, WinFormsIconManager.GetImage(Localizable.Images.RuleReferencedObject16));
+            imageList.Images.Add(CHILD_OBJECT_NAME, WinFormsIconManager.GetImage(Localizable.Images.RuleObjectCollection16));
         }
 
         /// <summary>

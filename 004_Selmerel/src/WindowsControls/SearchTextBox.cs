@@ -306,8 +306,8 @@ namespace Selmerel.WindowsControls
             {
                 this.searchImage.Visible = true;
                 // The icon reflects whether text exists, switching between search and clear.
-                this.searchImage.Image = TextEntered ? Localization.IconManager.GetImage("Search") : Localization.IconManager.GetImage("InActiveSearch");
-                this.searchImage.Image = Localization.IconManager.ResizeImage(searchImage.Image, 20, 20);
+                this.searchImage.Image = TextEntered ? WinFormsIconManager.GetImage("Search") : WinFormsIconManager.GetImage("InActiveSearch");
+                this.searchImage.Image = WinFormsIconManager.ResizeImage(searchImage.Image, 20, 20);
             }
             else
             {
@@ -406,7 +406,7 @@ namespace Selmerel.WindowsControls
             this.searchImage.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.searchImage.Cursor = System.Windows.Forms.Cursors.Arrow;
-            this.searchImage.Image = Localization.IconManager.ResizeImage(Localization.IconManager.GetImage("InActiveSearch"),20,20);
+            this.searchImage.Image = WinFormsIconManager.ResizeImage(WinFormsIconManager.GetImage("InActiveSearch"),20,20);
             this.searchImage.Location = new System.Drawing.Point(120, 5);
             this.searchImage.Margin = new System.Windows.Forms.Padding(0);
             this.searchImage.Name = "searchImage";

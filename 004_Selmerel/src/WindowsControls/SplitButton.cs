@@ -111,7 +111,7 @@ namespace Selmerel.WindowsControls
         {
             // Only a null count is skipped by the check below: a null TextItems makes the lifted
             // comparison false and takes the else branch.
-            buttonGlyph.Image = IconManager.GetImage(Localizable.Images.arrow);
+            buttonGlyph.Image = WinFormsIconManager.GetImage(Localizable.Images.arrow);
 
             buttonGlyph.ImageAlign = System.Drawing.ContentAlignment.MiddleCenter;
             if (TextItems?.Count < 1)               // if there are no menu items

@@ -232,7 +232,7 @@ namespace Selmerel.SchedulerUI
 			this.AddTextColumnWithBinding(Strings.Updated, "UpdateDtTm");
 			this.AddTextColumnWithBinding(Strings.Comment, "Comment");
 			selmerelDataGridView1.GridLinesVisibility = DataGridGridLinesVisibility.All;
-			selmerelDataGridView1.ColumnSizingType = ColumnInitialSizing.SimpleFillLastColumnFixedSize;
+			selmerelDataGridView1.ColumnSizingType = ColumnInitialSizing.LastColumnFill;
 			if (JaldaLinContext.IsWindows)
 			{
 				selmerelDataGridView1.RowHeight = 20;

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.SchedulerUI
 {

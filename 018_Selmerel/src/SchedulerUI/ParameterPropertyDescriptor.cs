@@ -5,6 +5,7 @@ using System.Drawing.Design;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.SchedulerUI
 {
@@ -25,7 +26,7 @@ namespace Selmerel.SchedulerUI
         /// </summary>
         private object _OriginalValue;
         public ParameterPropertyDescriptor(ParameterInfoBase parameterInfo)
-            : base(parameterInfo.Name)
+            : base(parameterInfo.Name, null)
         {
             ParameterInfo = parameterInfo;
             ReadOnly = false;

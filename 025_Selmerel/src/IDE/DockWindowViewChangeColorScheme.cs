@@ -51,7 +51,7 @@ public class DockWindowViewChangeColorScheme : StandardCommand
     /// <summary>
     /// Checked is read from the form each time, so it follows theme changes made elsewhere.
     /// </summary>
-    public override bool Checked => IdeForm.VisualColorSchemaType == VisualColorSchemeType;
+    public override bool Checked => WPF.IdeForm.VisualColorSchemaType == VisualColorSchemeType;
 
     #endregion
 
@@ -63,6 +63,6 @@ public class DockWindowViewChangeColorScheme : StandardCommand
 
     protected override void Perform()
     {
-        IdeForm.VisualColorSchemaType = VisualColorSchemeType;
+        WPF.IdeForm.VisualColorSchemaType = VisualColorSchemeType;
     }
 }

@@ -85,6 +85,10 @@ namespace Selmerel.IDE
         void RaiseDocumentWindowDefaultBarLayoutChangedEvent(XmlDocument layout, string defaultLayoutFilename);
         IOutputWindow OutputWindow { get; set; }
         /// <summary>
+        /// Shows the message in the status bar; the caller writes any details to the output window itself.
+        /// </summary>
+        void ShowStatus(IOutputWindow outputWindow, string message);
+        /// <summary>
         /// Gets a popup menu by name.
         /// </summary>
         /// <param name="name">The popup menu name.</param>

@@ -203,6 +203,11 @@ public class IdeManagerWpf : IIdeManager
         get; set;
     }
 
+    public void ShowStatus(IOutputWindow outputWindow, string message)
+    {
+        ProgressBarController.GetInstance().HideProgressBar(message);
+    }
+
     public List<IDocumentWindowContentControl> ActiveDocuments
     {
         get

@@ -87,12 +87,10 @@ namespace Selmerel.IDE
                     if (itemToUpload.IsDirectory)
                     {
                         // The folder callback reports progress already as a percentage, so it is
-                        // shown directly against a maximum of 100.
+                        // shown directly in the progress window's text.
                         await Task.Run(() => cloudFileManager.UploadFolder(itemToUpload.FullName, destination, progress =>
                         {
-                            ProgressForm.progressControl1.OverAllCurrent = (int)progress;
-                            ProgressForm.progressControl1.OverAllMax = 100;
-                            ProgressForm.progressControl1.CurrentStatus = String.Format(Localizable.Strings.UploadProgressMessage, progress);
+                            ProgressForm.SetLoadingText(String.Format(Localizable.Strings.UploadProgressMessage, progress));
                         }, cts.Token)); 
                     }
                     else
@@ -106,10 +104,7 @@ namespace Selmerel.IDE
                             // For example, 512 bytes sent of a 2048-byte file gives 512 / 2048 *
                             // 100 = 25.
                             int progress = (int)(prog /size  * 100);
-                            ProgressForm.progressControl1.OverAllCurrent = progress;
-                            ProgressForm.progressControl1.OverAllMax = 100;
-                            ProgressForm.progressControl1.SetProgressCurrent(0, 0);
-                            ProgressForm.progressControl1.CurrentStatus = String.Format(Localizable.Strings.UploadProgressMessage, progress);
+                            ProgressForm.SetLoadingText(String.Format(Localizable.Strings.UploadProgressMessage, progress));
                         }, cts.Token));
                     }
                 }

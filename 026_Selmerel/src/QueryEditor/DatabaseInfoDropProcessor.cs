@@ -32,7 +32,7 @@ namespace Selmerel.QueryEditor
                 Name = name,
                 DbInfo = _dbInfo,
                 SourceType = SourceType.SelmerelServer
-            }, openFile: false, autoLayout: false);
+            });
 
             // Null means no shared source file was produced, so nothing is inserted.
             if (string.IsNullOrEmpty(newFile))

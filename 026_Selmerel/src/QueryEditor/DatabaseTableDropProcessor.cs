@@ -40,7 +40,7 @@ namespace Selmerel.QueryEditor
             {
                 sourceInformation.SourceType = SourceType.Lookup;
             }
-            var newFile = SharedSourceGenerationHelper.Generate(sourceInformation, openFile: false, autoLayout: false);
+            var newFile = SharedSourceGenerationHelper.Generate(sourceInformation);
 
             if (string.IsNullOrEmpty(newFile))
             {

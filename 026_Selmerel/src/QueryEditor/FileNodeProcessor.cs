@@ -60,7 +60,7 @@ namespace Selmerel.QueryEditor
         {
             var filePath = GetFilePath();
             return new AtlExpression(
-                new AeIdentifier($"@\"{(filePath.IsMappedNetworkDrive() ? filePath.ConvertMappedPathToUnc() : filePath)}\"")
+                new AeIdentifier($"@\"{(FilePath.IsMappedNetworkDrive(filePath) ? FilePath.ConvertMappedPathToUnc(filePath) : filePath)}\"")
             );
         }
     }

@@ -39,7 +39,7 @@ namespace Selmerel.QueryEditor
             string newFile;
             if (IsNewSharedActionRequired())
             {
-                newFile = SharedSourceGenerationHelper.Generate(sourceInformation, openFile: false, autoLayout: true);
+                newFile = SharedSourceGenerationHelper.Generate(sourceInformation);
             }
             else
                 newFile = sourceInformation.Name;

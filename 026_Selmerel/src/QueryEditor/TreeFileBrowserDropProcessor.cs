@@ -67,10 +67,10 @@ namespace Selmerel.QueryEditor
             // Local providers with a root path prefix it, joined with a backslash.
             if (!string.IsNullOrEmpty(_cloudConnection.WebInfo.RootPath) && _cloudConnection.WebInfo.ProviderType == FSProviderType.Local)
             {
-                return $@"{_cloudConnection.WebInfo.RootPath}\{_fileName.RemoveCPIfLocalPath()}";
+                return $@"{_cloudConnection.WebInfo.RootPath}\{WindowsControls.PathAndConnection.RemoveCPIfLocalPath(_fileName)}";
             }
 
-            return _fileName.RemoveCPIfLocalPath();
+            return WindowsControls.PathAndConnection.RemoveCPIfLocalPath(_fileName);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Selmerel.QueryEditor
         {
             if (!string.IsNullOrEmpty(_cloudConnection.WebInfo.RootPath) && _cloudConnection.WebInfo.ProviderType == FSProviderType.Local)
             {
-                return $@"{_cloudConnection.WebInfo.RootPath}\{_fileName.RemoveCPIfLocalPath()}";
+                return $@"{_cloudConnection.WebInfo.RootPath}\{WindowsControls.PathAndConnection.RemoveCPIfLocalPath(_fileName)}";
             }
 
             return _fileName;
@@ -109,7 +109,7 @@ namespace Selmerel.QueryEditor
                 SourceType = SourceType.CloudConnection
             };
 
-            SharedSourceGenerationHelper.Generate(connectionInformation, openFile: false, autoLayout: true);
+            SharedSourceGenerationHelper.Generate(connectionInformation);
         }
 
         private void CreateSharedSource()
@@ -141,7 +141,7 @@ namespace Selmerel.QueryEditor
                 SourceType = sourceType,
             };
 
-            _sharedSourceFilePath = SharedSourceGenerationHelper.Generate(sourceInformation, openFile: false, autoLayout: false);
+            _sharedSourceFilePath = SharedSourceGenerationHelper.Generate(sourceInformation);
         }
     }
 }

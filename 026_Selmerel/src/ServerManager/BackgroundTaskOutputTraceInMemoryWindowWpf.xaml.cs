@@ -45,7 +45,7 @@ public partial class BackgroundTaskOutputTraceInMemoryWindowWpf : BaseUserContro
 
     private static void OpenVerificationTab()
     {
-        IdeManager.Instance.ActivateDockableWindow(nameof(VerifyOutput), true);
+        IdeManager.Instance.ActivateDockableWindow(DockWindows.Verify, true);
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace Selmerel.ServerManager
     public class ChangeOutputLabel : ToolBarLabelCommand
     {
         public ChangeOutputLabel()
-            : base("Output", "ChangeOutput:", Commands.ProgramOutputCategory.MenuItemText)
+            : base("Output", "ChangeOutput:", Commands.ProgramOutputCategory.MenuItemText, -1)
         {
             // This is only a caption beside the output selector, so it shows no tooltip.
             ToolTipEnabled = false;

@@ -12,7 +12,7 @@ namespace Selmerel.ServerManager
             : base(Strings.Output, Strings.ChangeOutput, Commands.ProgramOutputCategory.MenuItemText)
         {
             OutputControl = outputControl;
-            Style = SelmerelBarComboBoxCommandStyle.TextEdit;
+            Style = SelmerelBarComboBoxCommandStyle.Normal;
             ToolTipEnabled = true;
             ToolTipText = Commands.ProgramOutputCategory.TooltipText;
             // Subscribed in the constructor, so only categories added after this command exists

@@ -137,7 +137,7 @@ public static class UtilsReportModelToDataPrep
             SourceType = SourceType.ReportMining
         };
 
-        return SharedSourceGenerationHelper.Generate(sourceInformation, autoGenerateShared: false);
+        return SharedSourceGenerationHelper.Generate(sourceInformation);
     }
 
     public static string CreateScriptLayoutPath(IMetaObject reportLayout, IMetaObject prepLayout)
@@ -185,7 +185,7 @@ public static class UtilsReportModelToDataPrep
         // controlling file name on disk
         var uniqueSystemFolderName = ProjectController.GetUniqueDirectoryName(projectFolderPath, folderName);
 
-        ProjectController.AddFolder(uniqueSystemFolderName, addToSecureStore: false);
+        ProjectController.AddFolder(uniqueSystemFolderName);
         return uniqueSystemFolderName;
     }
 

@@ -32,7 +32,7 @@ namespace Selmerel.TransferControls
         private bool _isAllEntityNodes;
 
         // Per-node state: what data to populate when the node is expanded
-        private readonly Dictionary<BaseNode, FlowDocumentItemAction> _pendingNodes = new Dictionary<BaseNode, FlowDocumentItemAction>();
+        private readonly Dictionary<TransferFlowUI.BaseNode, FlowDocumentItemAction> _pendingNodes = new Dictionary<TransferFlowUI.BaseNode, FlowDocumentItemAction>();
 
         // Build-time lookup: category or schema → tree node index
         private readonly Dictionary<DataModelEntityType, int> _entityTypeVals = new Dictionary<DataModelEntityType, int>();
@@ -70,11 +70,11 @@ namespace Selmerel.TransferControls
             // Collect the metadata for all selected nodes
             foreach (var node in nodes)
             {
-                if (node is EntityNode entityNode)
+                if (node is TransferFlowUI.EntityNode entityNode)
                 {
                     actions.Add(entityNode.Action);
                 }
-                else if (node is ElementNode elementNode)
+                else if (node is TransferFlowUI.ElementNode elementNode)
                 {
                     metaElementsWithInDegree.Add(elementNode.Field);
                 }
@@ -92,7 +92,7 @@ namespace Selmerel.TransferControls
                 var generalElementPopupMenu = new DataModelGeneralElementPopupMenuBrowser();
                 // The element menu is built from the focused node's table, not from every selected
                 // element. If the focused node is not an ElementNode, no menu is shown.
-                var dataModelItem = SelectedNode is ElementNode elementNode ? elementNode.Table as DataModelItemDataEntityTable : null;
+                var dataModelItem = SelectedNode is TransferFlowUI.ElementNode elementNode ? elementNode.Table as DataModelItemDataEntityTable : null;
 
                 if (dataModelItem != null)
                 {
@@ -115,8 +115,8 @@ namespace Selmerel.TransferControls
             // Check for the precense of 'EntityNode' and/or 'ElementNode' in the selected nodes list
             foreach (TreeViewNode node in nodes)
             {
-                if (node is EntityNode) hasEntityNode = true;
-                else if (node is ElementNode) hasElementNode = true;
+                if (node is TransferFlowUI.EntityNode) hasEntityNode = true;
+                else if (node is TransferFlowUI.ElementNode) hasElementNode = true;
 
                 if (hasEntityNode && hasElementNode)
                 {
@@ -157,7 +157,7 @@ namespace Selmerel.TransferControls
                 {
                     // The array is sized to the number of distinct schemas. Index i in TreeNodes
                     // matches the value stored in _schemaVals, and GetNode relies on that.
-                    tree.TreeNodes = new BaseNode[tablesBySchema.Schemas.Count];
+                    tree.TreeNodes = new TransferFlowUI.BaseNode[tablesBySchema.Schemas.Count];
 
                     for (var i = 0; i < tablesBySchema.Schemas.Count; i++)
                     {
@@ -203,7 +203,7 @@ namespace Selmerel.TransferControls
                     // Step 2a: create the category nodes
                     Dispatcher.InvokeAsync(() =>
                     {
-                        tree.TreeNodes = new BaseNode[visibleTypes.Length];
+                        tree.TreeNodes = new TransferFlowUI.BaseNode[visibleTypes.Length];
                         _entityTypeVals.Clear();
 
                         for (var i = 0; i < visibleTypes.Length; i++)
@@ -352,21 +352,21 @@ namespace Selmerel.TransferControls
             }
         }
 
-        protected override BaseNode GetEntityNode(IFlowItemData itemData)
+        protected override TransferFlowUI.BaseNode GetEntityNode(IFlowItemData itemData)
         {
             if (itemData is DataModelItemDataEntityTable dbItem && Tree.TreeNodes != null)
                 return GetNode(_entityTypeVals, dbItem.EntityType);
             return null;
         }
 
-        protected override BaseNode GetSchemaNode(IFlowItemData itemData)
+        protected override TransferFlowUI.BaseNode GetSchemaNode(IFlowItemData itemData)
         {
             if (itemData is DataModelItemDataEntityTable dbItem && Tree.TreeNodes != null)
                 return GetNode(_schemaVals, dbItem.TableInfo.Schema);
             return null;
         }
 
-        private BaseNode GetNode<T>(IReadOnlyDictionary<T, int> dict, T key)
+        private TransferFlowUI.BaseNode GetNode<T>(IReadOnlyDictionary<T, int> dict, T key)
         {
             // The bounds check protects against a lookup table from a previous build that is
             // longer than the current TreeNodes array.
@@ -409,7 +409,7 @@ namespace Selmerel.TransferControls
 
         private async void EntityNode_Expanded(object sender, RoutedEventArgs e)
         {
-            var entityNode = sender as EntityNode;
+            var entityNode = sender as TransferFlowUI.EntityNode;
             if (entityNode == null || !_pendingNodes.ContainsKey(entityNode)) return;
             if (entityNode.IsLoading) return;
             entityNode.IsLoading = true; // Prevent overlapping expansion operations
@@ -438,7 +438,7 @@ namespace Selmerel.TransferControls
                                 // element nodes. All others are skipped.
                                 if (o is IMetaElementWithKey field)
                                 {
-                                    entityNode.Items.Add(new ElementNode(Tree.CurrentDataModelDocument, action, field));
+                                    entityNode.Items.Add(new TransferFlowUI.ElementNode(Tree.CurrentDataModelDocument, action, field));
                                 }
                             }
                         }

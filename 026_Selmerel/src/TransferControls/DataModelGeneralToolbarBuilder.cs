@@ -406,6 +406,14 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
         return modifyExpander;
     }
 
+    public ToolBarPopupButtonCommand BuildZoomPopupCommand()
+    {
+        var zoomPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.Zoom);
+        AddCommands(zoomPopupButton.DefaultCommandLinks,
+            new[] { typeof(DiagramCommandZoomIn), typeof(DiagramCommandZoomOut), typeof(DiagramCommandZoomFit) });
+        return zoomPopupButton;
+    }
+
     private ToolBarPopupButtonCommand BuilodAppearanceCommand()
     {
 

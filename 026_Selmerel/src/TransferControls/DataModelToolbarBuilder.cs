@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls;
 public class DataModelToolbarBuilder : DiagramToolbarBuilder
 {
     protected override string PopupCategory => "Data Model";
-    protected override string PopupText => Strings.DataModel1;
+    protected override string PopupText => Localizable.Strings.DataModel1;
 
     public override void BuildToolbar(ISelmerelToolBar toolBar, DiagramViewBaseWPF view)
     {
@@ -45,7 +45,7 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
 
     private void AddProviderCommands(ISelmerelToolBar toolBar)
     {
-        var providerLabel = new ToolBarLabelCommand("Diagram", "ProviderLabel", Menu.Provider);
+        var providerLabel = new ToolBarLabelCommand("Diagram", "ProviderLabel", Menu.Provider, -1);
 
         toolBar.CommandLinks.Add(providerLabel.CreateCommandLink());
 
@@ -59,7 +59,7 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
     private void AddLayoutCommandToToolbar(ISelmerelToolBar toolBar, DiagramViewBaseWPF diagram, ISelmerelBarManager barManager)
     {
         AddLink(toolBar.CommandLinks, typeof(DiagramCommandAutoLayout), true, barManager, diagram);
-        var zoomLabel = new ToolBarLabelCommand("Diagram", "ZoomLabel", Menu.Zoom);
+        var zoomLabel = new ToolBarLabelCommand("Diagram", "ZoomLabel", Menu.Zoom, -1);
 
         toolBar.CommandLinks.Add(zoomLabel.CreateCommandLink());
 

@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
             var dockablePropertyBrowser = new DockableWindowProperties(
                 "PropertiesBrowser",
                 Localizable.DockWin.Properties,
-                DockPosition.AllSidesButTop,
+                DockPosition.Right,
                 typeof(DocumentPropertiesControlWPF),
                 AKeys.Control | AKeys.Alt | AKeys.C)
             {

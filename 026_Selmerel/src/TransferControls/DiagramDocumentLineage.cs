@@ -172,7 +172,7 @@ namespace Selmerel.TransferControls
             lock (AutoLayoutlocker)
             {
                 // Add following condition to resolve a threading issue in move next and prev
-                if (DefaultView.InvokeRequired)
+                if (!DiagramControl.Dispatcher.CheckAccess())
                 {
                     DefaultView.AutoLayout();
                     HighLightRoot();

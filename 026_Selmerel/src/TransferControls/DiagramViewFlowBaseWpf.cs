@@ -708,6 +708,17 @@ namespace Selmerel.TransferControls
 		}
 
 		/// <summary>
+		/// A dropped folder becomes a file-system source that lists it.
+		/// </summary>
+		private void DropFolder(Point pt, string folder)
+		{
+			var template = FlowTemplateLoader.Instance.Get("FileSystem");
+			var action = CreateAction(pt, template, Common.MakeValidName(FilePath.GetFileName(folder.TrimEnd('\\', '/'))));
+			((DataflowItemDataSourceFileSystem)action.ItemData).FilePath = folder;
+			DiagramDocument.FlowDocument.AddAction(action);
+		}
+
+		/// <summary>
 		/// Same role-to-template rule as DropCsv. The context may be null, and DropFile always
 		/// passes null.
 		/// </summary>

@@ -14,6 +14,7 @@ using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.Diagram;
 using Selmerel.UserInterface.Interfaces.Commands;
 using Selmerel.Localization;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferControls
 {

@@ -430,7 +430,7 @@ namespace Selmerel.TransferControls
 			if (TextReport.DataLayoutCount == 0)
 			{
 				TextReport.SetCurrentLayoutAndBroadcast(viewer.Report.ReportLayout);
-				layoutViewer.AddTableRegion(reinfer: false, regenerate: false, table: true);
+				layoutViewer.AddTableRegion(isCollection: false, isContainer: false, isParent: true);
 				layoutViewer.StartAglTableGeneration(false, existingLayout, startLine, endLine);
 			}
 			else
@@ -505,7 +505,7 @@ namespace Selmerel.TransferControls
 
 		protected DataSet GetDataset(DataflowDocument document, string actionName)
 		{
-			var engine = new DataflowPreviewEngine(document, actionName, DataPreviewType.Sample);
+			var engine = new DataflowPreviewEngine(document, actionName, DataPreviewType.Sample, false);
 
 			return engine.GetViewData().ToDataSet();
 		}

@@ -122,7 +122,7 @@ public class DocumentWindowWorkflowBaseWpf : DocumentWindowDiagramWpf,
 		base.AddCommandsToMainMenu();
 
 		var workflowBuilder = new WorkflowToolbarBuilder();
-		AddCommandToMenu(workflowBuilder.BuildWorkflowMenu());
+		AddCommandToMenu(workflowBuilder.BuildWorkflowMenu(), 4);
 	}
 
 	protected override void RemoveCommandsFromMainMenu()

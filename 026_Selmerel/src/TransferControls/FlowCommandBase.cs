@@ -159,7 +159,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
             Document.Name = IdeManager.Instance.SelectedDocument.Text;
         }
 
-        var engine = new DataflowPreviewEngine(Document as DataflowDocument, SelectedAction.Name, previewType, estimateSources: false, recordCount: count);
+        var engine = new DataflowPreviewEngine(Document as DataflowDocument, SelectedAction.Name, previewType, false, count);
         AObject result = engine.GetViewData();
 
         // Returns null rather than an empty table when the preview has no rows.
@@ -180,7 +180,7 @@ public abstract class FlowCommandBase : DiagramCommandBase
 
         // Previews the data flowing into the selected action, up to count rows, without estimating
         // sources.
-        var engine = new DataflowPreviewEngine(document as DataflowDocument, SelectedAction.Name, previewType, estimateSources: false, recordCount: count);
+        var engine = new DataflowPreviewEngine(document as DataflowDocument, SelectedAction.Name, previewType, false, count);
         return engine.GetViewData();
     }
 

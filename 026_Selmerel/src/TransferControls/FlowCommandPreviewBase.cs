@@ -81,7 +81,7 @@ namespace Selmerel.TransferControls
 
             // The preview document is built from a clone, so trimming the flow for the preview
             // leaves the open document unchanged.
-            var flowDocument = Document.Clone().BuildPreviewDocument(selectedAction.Name, PreviewType);
+            var flowDocument = ((WorkflowDocumentBase)Document).CloneWithXmlSerialization().BuildPreviewDocument(selectedAction.Name, PreviewType);
 
             var dataPreviewControl = GetControl();
 

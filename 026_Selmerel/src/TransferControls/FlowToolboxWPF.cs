@@ -656,8 +656,8 @@ namespace Selmerel.TransferControls
             // Plug-in files come first; Distinct removes only identical paths, so a plug-in and an
             // embedded template with the same name both appear.
             return fileList.Length > 0 
-                ? fileList.Concat(LlmResourceProvider.GetEmbeddedTemplateFiles("")).Distinct().ToArray() 
-                : LlmResourceProvider.GetEmbeddedTemplateFiles("");
+                ? fileList.Concat(DataContracts.LlmResourceProvider.GetEmbeddedTemplateFiles("")).Distinct().ToArray() 
+                : DataContracts.LlmResourceProvider.GetEmbeddedTemplateFiles("");
         }
 
         private static string[] GetFilesFromDirectory(string directory)

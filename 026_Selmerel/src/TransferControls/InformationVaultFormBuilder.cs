@@ -13,6 +13,7 @@ using Selmerel.Transfer.Wizards.Wizard_Pages;
 using Selmerel.TransferFlowUI;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControlsWPF;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferControls;
 

@@ -48,7 +48,7 @@ namespace Selmerel.TransferControls
         /// If this is an entity child node (column node, constraint node, etc), it will return its parent
         /// Otherwise, it will be returned itself
         /// </summary>
-        public TreeViewNode EntityNode => Tree?.SelectedNode is not ElementNode ? Tree?.SelectedNode : Tree?.SelectedNode?.ParentNode;
+        public TreeViewNode EntityNode => Tree?.SelectedNode is not TransferFlowUI.ElementNode ? Tree?.SelectedNode : Tree?.SelectedNode?.ParentNode;
         public bool IsObserving => CurrentDocument != null;
 
         public ModelBrowserBaseControlWPF()
@@ -149,7 +149,7 @@ namespace Selmerel.TransferControls
                 Tree.SelectTreeNode(entityNode);
 
                             
-                entityNode.Items.Add(new ElementNode(Tree.CurrentDataModelDocument, action, element));
+                entityNode.Items.Add(new TransferFlowUI.ElementNode(Tree.CurrentDataModelDocument, action, element));
             }
         }
 
@@ -244,7 +244,7 @@ namespace Selmerel.TransferControls
 
             // The parent node is looked up by the current grouping mode. The base implementations
             // return null, so subclasses supply real nodes.
-            BaseNode node = Tree.NodesGroupBy == ModelBrowserBaseTreeWPF.GroupBy.Schema
+            TransferFlowUI.BaseNode node = Tree.NodesGroupBy == ModelBrowserBaseTreeWPF.GroupBy.Schema
                 ? GetSchemaNode(value.ItemData)
                 : GetEntityNode(value.ItemData);
 
@@ -335,12 +335,12 @@ namespace Selmerel.TransferControls
         {
         }
 
-        protected virtual BaseNode GetEntityNode(IFlowItemData itemData)
+        protected virtual TransferFlowUI.BaseNode GetEntityNode(IFlowItemData itemData)
         {
             return null;
         }
 
-        protected virtual BaseNode GetSchemaNode(IFlowItemData itemData)
+        protected virtual TransferFlowUI.BaseNode GetSchemaNode(IFlowItemData itemData)
         {
             return null;
         }

@@ -288,7 +288,7 @@ namespace Selmerel.TransferControls
 
         public PopupMenuBase BuildDatasetMenu()
         {
-            PopupMenuBase popupMenu = PopupMenuBase.CreateInstance("DatasetPopupMenu", this.IdeManager);
+            PopupMenuBase popupMenu = PopupMenuBase.CreateInstance("DatasetPopupMenu", IdeManager);
 
             // This menu is added to a new bar manager from the factory, not the IDE bar manager,
             // and has no commands.

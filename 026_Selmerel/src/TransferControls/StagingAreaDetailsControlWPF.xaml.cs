@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
 
             BuilderOptions.DbInfo = new DatabaseInfo
             {
-                DataProvider = DataProviderType.Undefined
+                DataProvider = DataProviderType.None
             };
 
             _previous = options.CloneWithXmlSerialization();

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using Selmerel.Core;
 using Selmerel.DataContracts;
+using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.UserInterface;
 using Selmerel.Versioning;

@@ -89,14 +89,14 @@ namespace Selmerel.TransferControls
             DisplayText result = new DisplayText();
             switch (memberType)
             {
-                case MemberType.ReferencedObject:
+                case MemberType.Referenced:
                     // Member types not listed here leave Image unset.
                     result.Image = DefaultImages[REF_OBJECT_NAME];
                     break;
                 case MemberType.Child:
                     result.Image = DefaultImages[CHILD_OBJECT_NAME];
                     break;
-                case MemberType.RootObject:
+                case MemberType.Object:
                     result.Image = DefaultImages[OBJECT_NAME];
                     break;
             }

@@ -43,13 +43,13 @@ namespace Selmerel.TransferControls
 
             foreach (TreeViewItem item in nodes)
             {
-                if (item is EntityNode entityNode)
+                if (item is TransferFlowUI.EntityNode entityNode)
                 {
                     flowDocumentItemActions.Add(entityNode.Action);
                     continue;
                 }
 
-                if (item is ElementNode elementNode)
+                if (item is TransferFlowUI.ElementNode elementNode)
                 {
                     metaElements.Add(elementNode.Field);
                 }
@@ -77,9 +77,9 @@ namespace Selmerel.TransferControls
             // toward either type.
             foreach (TreeViewNode node in nodes)
             {
-                if (node is EntityNode)
+                if (node is TransferFlowUI.EntityNode)
                     hasEntityNode = true;
-                else if (node is ElementNode)
+                else if (node is TransferFlowUI.ElementNode)
                     hasElementNode = true;
 
                 if (hasEntityNode && hasElementNode)
@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
             var vals = (DataModelVirtualEntityType[])System.Enum.GetValues(typeof(DataModelVirtualEntityType));
             if (tree != null)
             {
-                tree.TreeNodes = new BaseNode[vals.Length];
+                tree.TreeNodes = new TransferFlowUI.BaseNode[vals.Length];
 
                 // Cleared before refilling because Dictionary.Add throws on a duplicate key when
                 // the tree is rebuilt.
@@ -144,7 +144,7 @@ namespace Selmerel.TransferControls
         }
 
 
-        protected override BaseNode GetEntityNode(IFlowItemData itemData)
+        protected override TransferFlowUI.BaseNode GetEntityNode(IFlowItemData itemData)
         {
             if (itemData is IHasVirtualModelEntityType item && Tree.TreeNodes != null)
             {
@@ -253,7 +253,7 @@ namespace Selmerel.TransferControls
                 if (column != null)
                 {
                     Tree.SelectTreeNode(node);
-                    node.Items.Add(new ElementNode(Tree.CurrentDataModelDocument, action, column));
+                    node.Items.Add(new TransferFlowUI.ElementNode(Tree.CurrentDataModelDocument, action, column));
                 }
             }
         }

@@ -2,6 +2,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.IDE;
+using Selmerel.Persistence;
 using static Selmerel.Localization.Localizable;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;

@@ -438,7 +438,7 @@ namespace Selmerel.TransferFlowUI
 
                 var transaction = new FlowDocumentTransaction
                 {
-                    Description = $"Set SCD Type {(scdType == ScdFieldType.Type1 ? "1" : "2")} attributes",
+                    Description = $"Set SCD Type {(scdType == ScdFieldType.Scd1 ? "1" : "2")} attributes",
                 };
                 var modifier = new DataModelModifier(currentDataModelDocument, transaction);
                 int modifiedTables = 0;
@@ -472,7 +472,7 @@ namespace Selmerel.TransferFlowUI
 
                 modifier.NotifyObservers();
                 currentDataModelDocument.Save(currentDataModelDocument.Name);
-                return BuildSuccessResponse($"SCD Type {(scdType == ScdFieldType.Type1 ? "1" : "2")} attributes set for {modifiedTables} dimension tables");
+                return BuildSuccessResponse($"SCD Type {(scdType == ScdFieldType.Scd1 ? "1" : "2")} attributes set for {modifiedTables} dimension tables");
             }
             catch (Exception ex)
             {

@@ -132,7 +132,7 @@ namespace Selmerel.TransferFlowUI
 
             middlePanel.Visibility = Visibility.Visible;
             label3.Visibility = Visibility.Visible;
-            label3.Content = GetDescription(typeof(FieldPropertyTypes), FieldPropertyTypes.Scd);
+            label3.Content = GetDescription(typeof(FieldPropertyTypes), FieldPropertyTypes.ScdFieldType);
             comboBox3.Visibility = Visibility.Visible;
             label3.IsEnabled = true;
             comboBox3.IsEnabled = true;

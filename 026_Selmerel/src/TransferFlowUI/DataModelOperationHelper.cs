@@ -181,13 +181,12 @@ namespace Selmerel.TransferFlowUI
                     }
                 }
                 
-                // The file is referenced in place, not copied, and opened with write access
-                // required.
-                JaldaLinContext.Client.ProjectController.AddFile(filePath: dataModelFilePath,
-                    parentFolder: relativeParentFolder,
-                    makeCopy: false,
-                    progId: "",
-                    isWriteAccessRequired: true,
+                // An existing file is not replaced; the browser and project are refreshed.
+                JaldaLinContext.Client.ProjectController.AddFile(dataModelFilePath,
+                    relativeParentFolder,
+                    false,
+                    "",
+                    true,
                     true);
             }
         }

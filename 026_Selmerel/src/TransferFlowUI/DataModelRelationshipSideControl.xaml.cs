@@ -50,7 +50,7 @@ namespace Selmerel.TransferFlowUI
             // Only one-to-many and one-to-one can be picked; a many-to-many relationship instead
             // disables the editors in ToggleEnableDisable.
             relTypeComboBox.EnumFilter = new List<Object> { RelationshipType.OneToMany, RelationshipType.OneToOne };
-            dataGridViewRelationshipFields.ColumnSizingType = ColumnInitialSizing.Equally;
+            dataGridViewRelationshipFields.ColumnSizingType = ColumnInitialSizing.SizeToFit;
             BuildGrid();
             AddDelegates();
         }

@@ -769,8 +769,8 @@ namespace Selmerel.TransferFlowUI
 					element = port;
 				}
 
-				// Items whose direction is SourceToTarget cannot start a link from this side.
-				if (element?.DataContext is TreeItem treeItem && treeItem.Direction == LinkDirection.SourceToTarget)
+				// Items whose port only takes incoming links cannot start a link from this side.
+				if (element?.DataContext is TreeItem treeItem && treeItem.Direction == PortDirection.Incoming)
 				{
 					return;
 				}

@@ -1461,8 +1461,8 @@ namespace Selmerel.TransferFlowUI
 
         public void CenterDiagram(IDiagramNode node)
         {
-            if (node is BaseNodeControl baseNode) DiagramControl.myDiagram.Panel.CenterPart(baseNode.Node, null);
-            if (node is BaseLinkControl baseLink) DiagramControl.myDiagram.Panel.CenterPart(baseLink.Link, null);
+            if (node is BaseNodeControl baseNode) DiagramControl.myDiagram.Panel.CenterPart(baseNode.Node);
+            if (node is BaseLinkControl baseLink) DiagramControl.myDiagram.Panel.CenterPart(baseLink.Link);
         }
 
         #region Search Methods from InterFaces

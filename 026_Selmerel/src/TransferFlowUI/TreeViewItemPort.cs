@@ -482,7 +482,7 @@ public class TreeViewItemPort : Control, IFlowDiagramTreeNode, IDiagramTreeNodeW
     {
         commands.Add(new FlowCommandTreeNodeLocateParent(this));
 
-        if (PortDirection is PortDirection.Ingoing or PortDirection.Both)
+        if (PortDirection is PortDirection.Incoming or PortDirection.Both)
             commands.Add(new FlowCommandTreeNodeLocateMappedSource(this));
         if (PortDirection is PortDirection.Outgoing or PortDirection.Both)
             commands.Add(new FlowCommandTreeNodeLocateMappedDestinations(this));

@@ -404,17 +404,17 @@ namespace Selmerel.TransferFlowUI
                     {
                         memberType = MemberType.Child;
                     }
-                    AddNode(meta, o, memberType);
+                    AddNode((IMetaObject)meta, o, memberType);
                 }
                 else if (element is IMetaElement metaElement)
                 {
                     if(metaElement is IMultipleInstanceElement multipleInstanceElement && multipleInstanceElement.IsCollection)
                     {
-                        AddNode(meta, multipleInstanceElement.MultiInstanceMeta, MemberType.Child);
+                        AddNode((IMetaObject)meta, multipleInstanceElement.MultiInstanceMeta, MemberType.Child);
                     }
                     else
                     {
-                        AddElement(meta, metaElement, PortDirection);
+                        AddElement((IMetaObject)meta, metaElement, PortDirection);
                     }
                 }
                 else

@@ -8,8 +8,6 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Highlighting;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
-using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Operations;
-using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Utility;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.IDE;
@@ -18,6 +16,8 @@ using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
 using DataPrepTransaction = Selmerel.Transfer.DataPrepTransaction;
+using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
+using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 using Selmerel.WindowsControls.Sql_Editor;
 
 namespace Selmerel.WindowsControls.AtlEditor;

@@ -52,7 +52,7 @@ namespace Selmerel.WindowsControls.AtlEditor
 
             // Drawn at a fixed x of 3, using the top of the bounds shrunk by 1. The image is
             // resized to 16 by 16 on every draw.
-            context.DrawImage(new Point(3, bounds.Y), Selmerel.WindowsControls.AtlEditor.IconManager.ResizeImage(Selmerel.WindowsControls.AtlEditor.IconManager.GetImage(Selmerel.Localization.Localizable.Images.DataPrepArrow), 16, 16));
+            context.DrawImage(new Point(3, bounds.Y), Selmerel.WindowsControls.IconManager.ResizeImage(Selmerel.WindowsControls.IconManager.GetImage(Selmerel.Localization.Localizable.Images.DataPrepArrow), 16, 16));
         }
     }
 }

@@ -90,6 +90,7 @@ public class ClientContext
     }
 
     public IDataViewer DataViewer { get; set; }
+    public Selmerel.DataContracts.IReportViewer ReportViewer { get; set; }
 
     public ConnectionEnvironment ConnectionEnvironment { get; set; } = ConnectionEnvironment.Local;
 

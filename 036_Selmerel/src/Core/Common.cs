@@ -410,6 +410,22 @@ public static class Common
     }
 
     /// <summary>
+    /// A SHA-256 hash of the object's XML form, to tell whether it changed; null for a null object.
+    /// </summary>
+    public static byte[] ComputeHash(object value)
+    {
+        return value == null ? null : System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(value.GetXml()));
+    }
+
+    /// <summary>
+    /// True when both hashes hold the same bytes, or both are null.
+    /// </summary>
+    public static bool AreEqualHash(this byte[] first, byte[] second)
+    {
+        return first == null ? second == null : second != null && first.AsSpan().SequenceEqual(second);
+    }
+
+    /// <summary>
     /// Copies the file to a new file in the temporary folder and gives its path, so the original is not
     /// held open while it is read; null when the copy cannot be made.
     /// </summary>

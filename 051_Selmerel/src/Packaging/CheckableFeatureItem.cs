@@ -9,5 +9,5 @@ public record CheckableFeatureItem
 
     public bool IsChecked { get; set; }
 
-    public IPackageFeatureGroup Package { get; set; }
+    internal IPackageFeatureGroup Package { get; set; }
 }

@@ -10,6 +10,7 @@ using Selmerel.IDE.WPF;
 using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControlsWPF;
 
 namespace Selmerel.QueryEditor
 {
@@ -194,6 +195,11 @@ namespace Selmerel.QueryEditor
             }
 
             Close();
+        }
+
+        private static void RefreshCanvas(IDocumentWindowContentControl document)
+        {
+            (document as DocumentWindowDiagramWpf)?.SetDiagramColor();
         }
 
         protected void ProcessDialogKey(object sender, KeyEventArgs e)

@@ -427,7 +427,7 @@ namespace Selmerel.QueryEditor
         private DataSet BuildDataTable(IMetaObject meta, List<IDataObject> records)
         {
             var recordsArray = records.ToArray();
-            IEnumerable<ObjectPath> pathsUsed = ObjectPath.GetPathsUsed(recordsArray);
+            var pathsUsed = ObjectPath.GetPathsUsed(recordsArray);
             var builder = new TreeDataSetBuilder(pathsUsed, PreviewColumnOptions.None);
             foreach (IDataObject record in recordsArray)
             {

@@ -25,7 +25,7 @@ namespace Selmerel.QueryEditor
                 Title = Common.MakeValidName(ItemData.DisplayName),
                 IsCustomApiSet = true,
                 BaseUrl = ItemData.BaseUrl,
-                SecuritySchemes = new List<RestApi.RestApiSecurity>()
+                SecuritySchemes = new List<Core.RestApi.RestApiSecurity>()
             };
 
             return ValidateExistance(restApiSet);

@@ -55,7 +55,7 @@ namespace Selmerel.QueryEditor
             // Paging is set up only for operations that have paging info with a pattern other than
             // no pagination.
             if (operation?.PaginationInfo != null
-                && operation?.PaginationInfo?.RestPaginationPattern != Core.RestPaginationPattern.NoPagination)
+                && operation?.PaginationInfo?.RestPaginationPattern != Core.RestPaginationPattern.None)
             {
                 EditOpenApiHelper.SetUpPaginationInItemData(commandAction.ItemData as CommandEditRestOpenApi, operation);
             }

@@ -13,6 +13,7 @@ using Selmerel.Transfer;
 using Selmerel.TransferControls;
 using Selmerel.Versioning;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControlsWPF;
 using Localizable = Selmerel.Localization.Localizable;
 
 namespace Selmerel.QueryEditor
@@ -255,6 +256,41 @@ namespace Selmerel.QueryEditor
 
             // If the drop holds no string[], paths is null and is passed on as it is.
             Controller.AddExisting(folder.ItemFolder, paths, true, null, true);
+        }
+
+        /// <summary>
+        /// Gives each selected action not yet shared its own file in the folder, adds the files to
+        /// the project and switches the active flow to reference them. A drag carrying no
+        /// selection object uses the active diagram's selection.
+        /// </summary>
+        private void ProcessDiagramActionDragDrop(DragEventArgs drgevent, FolderNodeWPF folderNode)
+        {
+            try
+            {
+                var document = IdeManager.Instance.SelectedDocument as DocumentWindowDiagramWpf;
+                var selection = drgevent.Data.GetData(typeof(IDiagramSelection)) as IDiagramSelection ?? document?.DiagramView?.Selection;
+                if (selection == null || document?.CurrentInstance is not FlowDocument flowDocument)
+                    return;
+
+                var fileList = new List<string>();
+                var nodeList = new List<FlowDocumentItemAction>();
+                foreach (var item in selection)
+                {
+                    var action = (item as IFlowNode)?.Item;
+                    if (action != null && !action.IsSharedItem)
+                    {
+                        fileList.Add(CreateActionFile(folderNode.ItemFolder, action));
+                        nodeList.Add(action);
+                    }
+                }
+
+                Controller.AddExisting(folderNode.ItemFolder, fileList.ToArray());
+                flowDocument.ChangeToSharedAction(nodeList.ToArray(), fileList.ToArray());
+            }
+            catch (Exception ex)
+            {
+                InfoBoxWPF.ShowError(this, ex);
+            }
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Selmerel.QueryEditor
                 Localizable.Strings.ConnectionCombo1, -1)
             {
                 Text = Localizable.Strings.SelectConnection;
-                Style = SelmerelBarComboBoxCommandStyle.Edit;
+                Style = SelmerelBarComboBoxCommandStyle.Normal;
                 SelectedIndexChanged += ComboSelectedIndexChanged;
                 ToolTipEnabled = true;
                 ToolTipText = Localizable.Strings.SelectConnection;

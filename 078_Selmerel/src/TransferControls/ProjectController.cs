@@ -140,6 +140,13 @@ namespace Selmerel.TransferControls
 
         public FileType[] ExpandableFileTypes { get; set; } = [];
 
+        /// <summary>
+        /// The file types the designer has a document template for, offered when adding existing
+        /// items to a project.
+        /// </summary>
+        public static FileType[] SupportedFiles =>
+            IdeManager.Instance.DocumentTemplates.Select(template => template.FileType).Distinct().ToArray();
+
         public string ProjectFilePath
         {
             // Falls back to the project's Name, which OpenProject and CreateNewProject set to the

@@ -200,7 +200,7 @@ namespace Selmerel.TransferControls
             // Cloud deployments resolve files against the current server's resource catalog for
             // the user; desktop uses the local project context.
             var context = JaldaLinContext.IsCloudDeployment
-                ? new ResourceCatalogContext(UserInfo.CurrentUser.UserName,
+                ? (IFileContext)new ResourceCatalogContext(UserInfo.CurrentUser.UserName,
                     JaldaLinContext.Client.Servers.Current)
                 : ProjectController.Instance.GetProjectContext();
 

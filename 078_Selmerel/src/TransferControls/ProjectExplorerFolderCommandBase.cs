@@ -68,7 +68,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected (bool IsOpen, IDocumentWindowContentControl Document) IsDocumentOpen(string filePath)
         {
-            IDocumentWindowContentControl[] documents = IdeManager.Instance.GetDocuments(excludeDesigner: true);
+            IDocumentWindowContentControl[] documents = IdeManager.Instance.GetDocuments();
 
             if (string.IsNullOrEmpty(filePath))
             {
@@ -251,11 +251,11 @@ namespace Selmerel.TransferControls
         {
             // Any description other than API provider or configurations falls back to the shared
             // action template.
-            if (RestApiProjectFolders.ApiProvider.GetDescription().ToLower() == restApiProjectfoldername.ToLower().CamelCaseWithSpace())
+            if (RestApiProjectFolders.ApiProvider.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
             {
                 return "API Flow";
             }
-            else if (RestApiProjectFolders.Configurations.GetDescription().ToLower() == restApiProjectfoldername.ToLower().CamelCaseWithSpace())
+            else if (RestApiProjectFolders.Configurations.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
             {
                 return "DeploymentConfig";
             }

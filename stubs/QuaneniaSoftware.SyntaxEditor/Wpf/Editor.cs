@@ -35,6 +35,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation
         public void DrawRoundedRectangle(Rect bounds, double radius, Color color, LineKind kind, double thickness) => DrawingContext?.DrawRoundedRectangle(null, P(color, thickness), bounds, radius, radius);
         public void FillRoundedRectangle(Rect bounds, double radius, Color color) => DrawingContext?.DrawRoundedRectangle(new SolidColorBrush(color), null, bounds, radius, radius);
         public void DrawImage(ImageSource image, Rect bounds) => DrawingContext?.DrawImage(image, bounds);
+        public void DrawImage(Point location, ImageSource image) => DrawingContext?.DrawImage(image, new Rect(location, new Size(image.Width, image.Height)));
         public void DrawLine(Point start, Point end, Color color, LineKind kind, double thickness) => DrawingContext?.DrawLine(P(color, thickness), start, end);
     }
 }

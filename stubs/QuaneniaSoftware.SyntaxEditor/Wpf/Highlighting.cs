@@ -230,3 +230,11 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation
         public virtual int GetIndentAmount(TextSnapshotOffset snapshotOffset, int defaultAmount) => defaultAmount;
     }
 }
+
+namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
+{
+    public static class OutlinerLanguageExtensions
+    {
+        public static void RegisterOutliner(this QuaneniaSoftware.Text.ISyntaxLanguage language, Outlining.IOutliner outliner) => language.RegisterService(outliner);
+    }
+}

@@ -680,6 +680,31 @@ namespace Selmerel.DataTransfer.Wizards
             return [];
         }
 
+        protected List<ICommand> GetCommandsFromLinks(List<ISelmerelBarCommandLink> commandLinks)
+        {
+            var commands = new List<ICommand>();
+
+            foreach (var link in commandLinks)
+            {
+                if (link.CommandCore is ToolBarPopupButtonCommand popupCommand)
+                {
+                    var parentCommand = popupCommand.Command;
+
+                    foreach (ISelmerelBarCommandLink commandLink in popupCommand.DefaultCommandLinks)
+                    {
+                        parentCommand.SubCommands.Add(((ToolBarButtonCommand)commandLink.CommandCore).Command);
+                    }
+
+                    commands.Add(parentCommand);
+                }
+                else if (link.CommandCore is ToolBarButtonCommand buttonCommand)
+                {
+                    commands.Add(buttonCommand.Command);
+                }
+            }
+            return commands;
+        }
+
         /// <summary>
         /// Starts the wizard by resetting it and creating its pages.
         /// </summary>

@@ -299,13 +299,13 @@ namespace Selmerel.DataTransfer.Wizards
             get
             {
                 if (!WizardFilePathValidator.IsValid
-            (((ItemData as Selmerel.Transfer.AiAgent.AiFlowItemDataAgentCall).AgentFilePath as FilePath)?.Path, FileType.Flow))
+            (((ItemData as AiFlowItemDataAgentCall).AgentFilePath as FilePath)?.Path, [FileType.Flow]))
                 {
                     InfoBoxWPF.ShowValidation(Messages.PleaseSpecifyAValidAiFlowFilePath.Text);
                     return false;
                 }
 
-                ((Selmerel.Transfer.AiAgent.AiFlowItemDataAgentCall)ItemData).BuildLayout();
+                ((AiFlowItemDataAgentCall)ItemData).BuildLayout();
                 return true;
             }
         }

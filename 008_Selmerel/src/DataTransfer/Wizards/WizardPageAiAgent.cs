@@ -24,7 +24,7 @@ namespace Selmerel.DataTransfer.Wizards
             {
                 // The agent file path must point to a valid agent file before the page lets the
                 // user advance.
-                if (!WizardFilePathValidator.IsValid(((DataflowItemDataAiAgent)ItemData).AgentFilePath.UncPath, FileType.AgentFile))
+                if (!WizardFilePathValidator.IsValid(((DataflowItemDataAiAgent)ItemData).AgentFilePath.UncPath, [FileType.AgentFile]))
                 {
                     InfoBoxWPF.ShowValidation(Messages.PleaseSpecifyAValidAiFlowFilePath.Text);
                     return false;

@@ -5,6 +5,7 @@ using Selmerel.Transfer.AiAgent;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Transfer.Wizards;

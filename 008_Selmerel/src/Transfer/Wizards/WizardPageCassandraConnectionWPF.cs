@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Wizards
 						// marked NoSql.
 						data.DbInfo = ((CassandraConnectionEditorControlWPF)editorControl).GetConnectInfo();
 						data.DbInfo.IsNoSql = true;
-						if (!((CassandraConnectionEditorControlWPF)editorControl).AreCredentialsValid(data.DbInfo))
+						if (!((CassandraConnectionEditorControlWPF)editorControl).AreCredentialsValid(data.DbInfo, true))
 							return false;
 						TestConnection(data.DbInfo);
 						// The connection is stored in the recent list only after the connection

@@ -41,7 +41,7 @@ namespace Selmerel.Transfer.Wizards
                             source.DbInfo.IsNoSql = true;
                             if (!(editorControl as
                                 Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.NoSql.
-                                    DynamoDbConnectionEditorControlWPF).AreCredentialsValid(source.DbInfo))
+                                    DynamoDbConnectionEditorControlWPF).AreCredentialsValid(source.DbInfo, true))
                                 return false;
 
                             // The ping runs before the recent-list entry is saved, so a connection

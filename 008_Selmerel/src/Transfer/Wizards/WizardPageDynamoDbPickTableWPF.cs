@@ -3,6 +3,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.NoSql;
+using DynamoDbEnums = Selmerel.NoSql.DynamoDbEnums;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System;

@@ -3,6 +3,7 @@ using Selmerel.BaseControls;
 using Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Source_and_Destination.Avro;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 
@@ -29,7 +30,7 @@ public class WizardPageFileAvroSourceWPF : WizardPageFlowBaseWPF
 
             // The comparison is exact and case-sensitive, so "AVRO" fails when the default is
             // "avro".
-            if (!itemData.FilePath.ToString().GetExtensionWithoutDot()
+            if (!FilePath.GetExtensionWithoutDot(itemData.FilePath.ToString())
                 .Equals(editor.DefaultExtension))
             {
                 InfoBoxWPF.ShowError(Messages.ErrorNotAvroFile.Text);

@@ -6,6 +6,7 @@ using Selmerel.BaseControls.Common;
 using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer.Cobol;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

@@ -52,7 +52,7 @@ namespace Selmerel.Transfer.Wizards
         {
             try
             {
-                SapSource.LoadFunction(force: true);
+                SapSource.LoadFunction(true);
             }
             catch (TransferException ex)
             {

@@ -36,7 +36,7 @@ public class WizardPageSendMailWPF : WizardPageFlowBaseWPF
             // The current mail settings are serialised and stored as a most-recently-used entry on
             // every CanMoveNext query, even if the base validation then fails.
             var xml = XmlConverter.ClassObjectToXml((editorControl as SendMailControlWPF).Action, 
-                null);
+                (Type)null);
             
             JaldaLinContext.Client.UserContext.AddMruInstance((editorControl as SendMailControlWPF).MruTagName, xml, string.Empty);
             return base.CanMoveNext;

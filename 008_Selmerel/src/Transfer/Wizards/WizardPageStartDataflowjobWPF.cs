@@ -5,6 +5,7 @@ using Selmerel.Controls;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 
@@ -24,7 +25,7 @@ public class WizardPageStartDataflowjobWPF : WizardPageFlowBaseWPF
         {
             // The cast throws if the item data is not a start-job item, and the path must be valid
             // as a dataflow file.
-            if (!WizardFilePathValidator.IsValid(((IFlowItemDataStartJob)ItemData).JobFilePath.Path, FileType.Dataflow))
+            if (!WizardFilePathValidator.IsValid(((IFlowItemDataStartJob)ItemData).JobFilePath.Path, [FileType.Dataflow]))
             {
                 InfoBoxWPF.ShowValidation(Messages.PleaseSpecifyAValidDataflowFilePath.Text);
                 return false;

@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.Transfer.Wizards
 {
@@ -23,7 +24,7 @@ namespace Selmerel.Transfer.Wizards
                 var itemData = ItemData as DataflowItemDataSubflow;
 
                 // The path must be valid for a dataflow before the file is looked up on disk.
-                if (!WizardFilePathValidator.IsValid(itemData?.SubflowFilePath.UncPath, FileType.Dataflow))
+                if (!WizardFilePathValidator.IsValid(itemData?.SubflowFilePath.UncPath, [FileType.Dataflow]))
                 {
                     InfoBoxWPF.ShowValidation(Localization.Localizable.Messages.PleaseSpecifyAValidSubflowFilePath.Text);
                     return false;
@@ -36,7 +37,7 @@ namespace Selmerel.Transfer.Wizards
                 }
 
                 // The subflow document is loaded only after the file is known to exist.
-                var subflow = itemData?.GetSubflowDocument();
+                var subflow = itemData?.RuntimeDocument;
                 var subflowInput = subflow?.GetInboundMeta();
 
                 // Blocks when either the subflow input or its inbound metadata is missing.

@@ -117,6 +117,11 @@ public partial class WizardPageVisibilityCheckerForApi
         return !IsGetRestMethod() && !IsRawContentType();
     }
 
+    private bool EditRestOpenApiVisible()
+    {
+        return _itemData is DataflowItemDataRestOpenApi;
+    }
+
     private bool RestRequestInputLayoutVisible()
     {
         return ((DataflowItemDataRestRequest)_itemData).HasRequestBody;

@@ -43,14 +43,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			{
                 // The cloned job gets Id 0 so the target server stores it as a new job instead of
                 // overwriting an existing one.
-                var jobInformation = new ScheduledJobTransferPersister().CloneObject(ScheduleFileControl.CurrentTask);
+                var jobInformation = new ScheduledJobTransferPersister((IServerComponentHost)null).CloneObject(ScheduleFileControl.CurrentTask);
                 jobInformation.Id = 0;
                 server.SaveScheduledJob(jobInformation);
-                InfoBox.ShowMessage(Localizable.Messages.JobCopiedSuccessfully.Text);
+                InfoBoxWPF.ShowMessage(Localizable.Messages.JobCopiedSuccessfully.Text);
 			}
 			catch (ServerException ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
     }

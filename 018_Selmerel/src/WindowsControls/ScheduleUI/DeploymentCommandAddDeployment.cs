@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.Localization;
 
 namespace Selmerel.WindowsControls.ScheduleUI

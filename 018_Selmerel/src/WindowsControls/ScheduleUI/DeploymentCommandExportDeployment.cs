@@ -38,7 +38,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// </summary>
 		protected override void Perform()
 		{
-			var directory = GetDirectory();
+			var directory = GetDirectory(null);
 
 			if (string.IsNullOrEmpty(directory))
 			{
@@ -48,11 +48,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			try
 			{
 				DeploymentControl.ExportDeployments(directory);
-				InfoBox.ShowMessage(Localizable.Strings.FileExportedSuccessfully);
+				InfoBoxWPF.ShowMessage(Localizable.Strings.FileExportedSuccessfully);
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(ex);
+				InfoBoxWPF.ShowError(ex);
 			}
 		}
 	}

@@ -56,7 +56,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(ex);
+				InfoBoxWPF.ShowError(ex);
 			}
 		}
 	}

@@ -49,7 +49,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
 	}

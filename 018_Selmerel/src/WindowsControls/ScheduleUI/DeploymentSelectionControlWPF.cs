@@ -45,6 +45,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
         private IScheduledJob _ScheduleItem;
 
         /// <summary>
+        /// The start items offered are those of the file types the job's schedule allows.
+        /// </summary>
+        private FileType[] DisplayItemFileTypes => _ScheduleItem?.Schedule?.AllowedFileTypes ?? Array.Empty<FileType>();
+
+        /// <summary>
         /// Records that the start item changed while the drop-down was open, so the change is
         /// applied once on close.
         /// </summary>

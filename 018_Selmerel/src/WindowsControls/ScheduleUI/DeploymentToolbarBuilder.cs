@@ -1,5 +1,6 @@
-using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.IDE;
+using Selmerel.SchedulerUI;
+using Selmerel.UserInterface.WPFWrappers.BarControls;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {
@@ -9,9 +10,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
 	/// </summary>
 	public class DeploymentToolbarBuilder : ToolBarBuilderBase
 	{
-		private readonly DeploymentControl _Control;
+		private readonly DeploymentControlWPF _Control;
 
-		public DeploymentToolbarBuilder(DeploymentControl control)
+		public DeploymentToolbarBuilder(DeploymentControlWPF control)
 		{
 			_Control = control;
 		}
@@ -20,24 +21,25 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// The type must derive from DeploymentCommandBase. Any other type fails the cast at
 		/// runtime.
 		/// </summary>
-		private BarCommandLink CreateSchedulerLink(System.Type commandClass, BarManager barManager)
+		private void AddSchedulerLink(WPFToolbar toolBar, System.Type commandClass)
 		{
 			var command = (DeploymentCommandBase)System.Activator.CreateInstance(commandClass);
 			command.ContextControl = _Control;
 
-			return MakePopupMenuLink(command, barManager);
+			AddLink(toolBar.CommandLinks, command, false);
 		}
 
 		/// <summary>
-		/// List-level toolbar with only import and export. Each build creates its own BarManager
-		/// and assigns it to the toolbar after all links are added.
+		/// List-level toolbar: refresh, log, import and export.
 		/// </summary>
-		public void BuildToolbar(ToolBar toolBar)
+		public void BuildToolbar(WPFToolbar toolBar)
 		{
-			BarManager barManager = new BarManager();
+			var barManager = IdeManager.BarManager;
 
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(DeploymentCommandImportDeployment), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(DeploymentCommandExportDeployment), barManager));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandRefreshDeploymentList));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandShowDeploymentLog));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandImportDeployment));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandExportDeployment));
 
 			toolBar.BarManager = barManager;
 		}
@@ -45,13 +47,13 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// <summary>
 		/// Item-level toolbar, with links in the order add, save, remove.
 		/// </summary>
-		public void BuildItemToolbar(ToolBar toolBar)
+		public void BuildItemToolbar(WPFToolbar toolBar)
 		{
-			BarManager barManager = new BarManager();
+			var barManager = IdeManager.BarManager;
 
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(DeploymentCommandAddDeployment), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(DeploymentCommandSaveDeployment), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(DeploymentCommandRemoveDeployment), barManager));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandAddDeployment));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandSaveDeployment));
+			AddSchedulerLink(toolBar, typeof(DeploymentCommandRemoveDeployment));
 
 			toolBar.BarManager = barManager;
 		}

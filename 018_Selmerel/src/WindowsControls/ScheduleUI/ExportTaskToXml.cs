@@ -36,7 +36,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		protected override void Perform()
 		{
 			var awf =
-				GetFileToWrite(Localizable.Strings.TaskInformationFile, FileTypes.ScheduledJob);
+				GetFileToWrite(Localizable.Strings.TaskInformationFile, FileTypes.Sched);
 
 			if (string.IsNullOrEmpty(awf))
 			{
@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 
 			// Only CPException is caught while saving. Other exceptions propagate.
-			var persister = new ScheduledJobTransferPersister();
+			var persister = new ScheduledJobTransferPersister((IServerComponentHost)null);
 
 			try
 			{
@@ -52,7 +52,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (CPException ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
 	}

@@ -35,14 +35,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		protected override void Perform()
 		{
 			var awf =
-				GetFileToRead(Localizable.Strings.TaskInformationFile, FileTypes.ScheduledJob);
+				GetFileToRead(Localizable.Strings.TaskInformationFile, FileTypes.Sched);
 
 			if (string.IsNullOrEmpty(awf))
 			{
 				return;
 			}
 
-			var persister = new ScheduledJobTransferPersister();
+			var persister = new ScheduledJobTransferPersister((IServerComponentHost)null);
 
 			try
 			{
@@ -51,7 +51,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (CPException ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
 	}

@@ -407,24 +407,24 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             base.LocalizeStrings();
             // These strings replace the English Content set in the XAML.
-            label2.Content = Controls.MonthlyScheduleControl_label2_Text;
-            cbDec.Content = Controls.MonthlyScheduleControl_cbDec_Text;
-            cbNov.Content = Controls.MonthlyScheduleControl_cbNov_Text;
-            cbOct.Content = Controls.MonthlyScheduleControl_cbOct_Text;
-            cbSep.Content = Controls.MonthlyScheduleControl_cbSep_Text;
-            cbAug.Content = Controls.MonthlyScheduleControl_cbAug_Text;
-            cbJul.Content = Controls.MonthlyScheduleControl_cbJul_Text;
-            cbJun.Content = Controls.MonthlyScheduleControl_cbJun_Text;
-            cbMay.Content = Controls.MonthlyScheduleControl_cbMay_Text;
-            cbApr.Content = Controls.MonthlyScheduleControl_cbApr_Text;
-            cbMar.Content = Controls.MonthlyScheduleControl_cbMar_Text;
-            cbFeb.Content = Controls.MonthlyScheduleControl_cbFeb_Text;
-            cbJan.Content = Controls.MonthlyScheduleControl_cbJan_Text;
-            label1.Content = Controls.MonthlyScheduleControl_label1_Text;
-            rbWeekdayOfMonth.Content = Controls.MonthlyScheduleControl_rbWeekdayOfMonth_Text;
-            rbDay.Content = Controls.MonthlyScheduleControl_rbDay_Text;
+            label2.Content = Localizable.Controls.MonthlyScheduleControl_label2_Text;
+            cbDec.Content = Localizable.Controls.MonthlyScheduleControl_cbDec_Text;
+            cbNov.Content = Localizable.Controls.MonthlyScheduleControl_cbNov_Text;
+            cbOct.Content = Localizable.Controls.MonthlyScheduleControl_cbOct_Text;
+            cbSep.Content = Localizable.Controls.MonthlyScheduleControl_cbSep_Text;
+            cbAug.Content = Localizable.Controls.MonthlyScheduleControl_cbAug_Text;
+            cbJul.Content = Localizable.Controls.MonthlyScheduleControl_cbJul_Text;
+            cbJun.Content = Localizable.Controls.MonthlyScheduleControl_cbJun_Text;
+            cbMay.Content = Localizable.Controls.MonthlyScheduleControl_cbMay_Text;
+            cbApr.Content = Localizable.Controls.MonthlyScheduleControl_cbApr_Text;
+            cbMar.Content = Localizable.Controls.MonthlyScheduleControl_cbMar_Text;
+            cbFeb.Content = Localizable.Controls.MonthlyScheduleControl_cbFeb_Text;
+            cbJan.Content = Localizable.Controls.MonthlyScheduleControl_cbJan_Text;
+            label1.Content = Localizable.Controls.MonthlyScheduleControl_label1_Text;
+            rbWeekdayOfMonth.Content = Localizable.Controls.MonthlyScheduleControl_rbWeekdayOfMonth_Text;
+            rbDay.Content = Localizable.Controls.MonthlyScheduleControl_rbDay_Text;
             // The time box shows its value in this localized custom format.
-            dtpStartTime.Format = Controls.MonthlyScheduleControl_dtpStartTime_CustomFormatWPF;
+            dtpStartTime.Format = Localizable.Controls.MonthlyScheduleControl_dtpStartTime_CustomFormatWPF;
         }
 
         #endregion

@@ -829,6 +829,58 @@ public partial class ScheduleControlWithFilePathWPF : BaseUserControlWPF
         _Refreshing                             = false;
     }
 
+    /// <summary>
+    /// The browse box reads from the global file context.
+    /// </summary>
+    void SetFileLocationProperties()
+    {
+        fileTextBoxFileLocation.FileContext = new GlobalFileContext();
+    }
+
+    /// <summary>
+    /// The file types are narrowed only when real-time mode is turned on, to those a real-time
+    /// schedule runs. Turning it off does not restore the wider list.
+    /// </summary>
+    void ConfigureControls()
+    {
+        if (IsRealTimeMode)
+            fileTextBoxFileLocation.FileTypes = new RealTimeJobScheduleRest().AllowedFileTypes;
+    }
+
+    /// <summary>
+    /// Only an archive carries start items: its items of the file types the job's schedule allows.
+    /// For any other file the start item row stays hidden and empty.
+    /// </summary>
+    void FillStartItems()
+    {
+        try
+        {
+            labelStartItem.Visibility = comboBoxStartItem.Visibility = Visibility.Hidden;
+            comboBoxStartItem.Items.Clear();
+
+            var filePath = _ScheduleItem.FilePathResolved?.UncPath;
+            if (string.IsNullOrEmpty(filePath) || filePath.GetFileType() != FileType.SelmerelArchive)
+                return;
+
+            using (var archive = LorlaviaArchive.Create(filePath))
+            {
+                _ArchiveStartItemMap = archive.GetDisplayItemList(_ScheduleItem.Schedule?.AllowedFileTypes ?? Array.Empty<FileType>());
+                foreach (var item in _ArchiveStartItemMap.Keys.OrderBy(key => key))
+                {
+                    comboBoxStartItem.Items.Add(item);
+                }
+                archive.Close();
+            }
+
+            labelStartItem.Visibility = comboBoxStartItem.Visibility = Visibility.Visible;
+            SelectStartItem();
+        }
+        catch (CPException ex)
+        {
+            InfoBoxWPF.ShowError(ex);
+        }
+    }
+
     void InitializeFileTextBoxControl()
     {
         fileTextBoxFileLocation.AllowFileEdit = true;

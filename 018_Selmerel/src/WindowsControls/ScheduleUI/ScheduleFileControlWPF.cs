@@ -530,7 +530,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // shown while the document is updated.
             tabStripPageDbConnections.Content = null;
             //Update document parameter list with scheduled job parameters                       
-            CurrentFlowDocumentParameterInfo.RefreshFlowDocument(flowDocument, isBatchSaveAs: false);
+            CurrentFlowDocumentParameterInfo.RefreshFlowDocument(flowDocument, false);
 
             parameterInfoReplacementControl = new ParameterInfoReplacementControlWPF();
             parameterInfoReplacementControl.ParametersChanged += parameterInfoReplacementControl_ParametersChanged;
@@ -1223,7 +1223,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 return false;
             }
 
-            if (!Common.IsFileExtensionInFileTypes(filePath, FileTypes))
+            if (!FileTypes.ContainsFlag(filePath.GetFileType()))
             {
                 InfoBoxWPF.Show(string.Format(Localizable.Messages.InvalidFileTypeSpecified.Text));
                 return false;

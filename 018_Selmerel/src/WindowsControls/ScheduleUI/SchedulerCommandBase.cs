@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.Xml.Serialization;
 using Selmerel.Core;
 using Selmerel.IDE;
@@ -24,11 +23,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// Null when the context control is not a ScheduleFileControl. For this reason the commands
 		/// test this property in PopupEnabled.
 		/// </summary>
-		protected ScheduleFileControl ScheduleFileControl
+		protected ScheduleFileControlWPF ScheduleFileControl
 		{
 			get
 			{
-				return ContextControl as ScheduleFileControl;
+				return ContextControl as ScheduleFileControlWPF;
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(ex);
+				InfoBoxWPF.ShowError(ex);
 			}
 		}
 	}

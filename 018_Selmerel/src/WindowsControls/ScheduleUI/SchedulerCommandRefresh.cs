@@ -39,7 +39,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(ex);
+				InfoBoxWPF.ShowError(ex);
 			}
 		}
 	}

@@ -45,7 +45,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (ServerException licenseException)
 			{
-				InfoBox.ShowError(Form, licenseException);
+				InfoBoxInvoker.ShowError(Form, licenseException);
 				return;
 			}
 
@@ -79,13 +79,13 @@ namespace Selmerel.WindowsControls.ScheduleUI
 				VerificationContext context = new VerificationContext();
 				// Job options are cloned through serialization so the copy shares no option
 				// objects with the current task.
-				task.JobOptions = currentTask.JobOptions.CloneWithSerialization();
+				task.JobOptions = currentTask.JobOptions.CloneWithXmlSerialization();
 				task.Verify(context);
 
 				// Only the first verification message is shown, and nothing is submitted.
 				if (context.Messages.Count > 0)
 				{
-					InfoBox.Show(string.Format(Localizable.Messages.
+					InfoBoxWPF.Show(string.Format(Localizable.Messages.
 						TaskWasNotStartedDueToErrors_P0.Text, context.Messages[0].Message));
 					return;
 				}
@@ -93,7 +93,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 				await ScheduleFileControl.ServerAsync.SaveScheduledJobAsync(task);
 				// A task with an empty server name was submitted to the cluster, so the success
 				// message does not name a server.
-				InfoBox.Show(Form,!string.IsNullOrEmpty(ScheduleFileControl.CurrentTask.ServerName)
+				InfoBoxInvoker.Show(Form,!string.IsNullOrEmpty(ScheduleFileControl.CurrentTask.ServerName)
 										? string.Format(
 											Localizable.Messages.TaskSuccessfullySubmittedToRunAtServerP0.Text,
 											ScheduleFileControl.CurrentTask.ServerName)
@@ -102,7 +102,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			}
 			catch (Exception ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
 	}

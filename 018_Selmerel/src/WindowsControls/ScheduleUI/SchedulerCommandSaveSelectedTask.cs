@@ -71,7 +71,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 				if (!FilePath.FileExists(ScheduleFileControl.CurrentTask.FilePathResolved.UncPath))
 				{
-					InfoBox.ShowError(
+					InfoBoxWPF.ShowError(
 						string.Format(Localizable.Strings.File0DoesNotExist,
 						              ScheduleFileControl.CurrentTask.FilePathResolved.UncPath));
 					return;
@@ -86,23 +86,23 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 				if (context.Messages.Count > 0)
 				{
-					InfoBox.Show(context.Messages[0].Message);
+					InfoBoxWPF.Show(context.Messages[0].Message);
 					return;
 				}
 
 				// Warning that the file is on a drive accessible from Host Machine but not remote server
 				if (ScheduleFileControl.Server.IsRemote &&
 					FilePath.IsLocalDrive(ScheduleFileControl.CurrentTask.FilePath) &&
-					!(InfoBox.ShowYesNo(
+					!(InfoBoxWPF.ShowYesNo(
 						Localizable.Messages.ScheduledJobFileIsLocatedOnALocalDrive_ThisMayNotBeAccessibleToTheRemoteServer_DoYouWishToProceed.Text) ==
-					  DialogResult.Yes))
+					  System.Windows.MessageBoxResult.Yes))
 					return;
 				
 				ScheduleFileControl.SaveCurrentTask();
 			}
 			catch (ServerException ex)
 			{
-				InfoBox.ShowError(Form, ex);
+				InfoBoxInvoker.ShowError(Form, ex);
 			}
 		}
 	}

@@ -1,5 +1,5 @@
-using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.IDE;
+using Selmerel.UserInterface.WPFWrappers.BarControls;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {
@@ -8,9 +8,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
 	/// </summary>
 	public class SchedulerToolbarBuilder : ToolBarBuilderBase
 	{
-		private readonly ScheduleFileControl _Control;
+		private readonly ScheduleFileControlWPF _Control;
 
-		public SchedulerToolbarBuilder(ScheduleFileControl control)
+		public SchedulerToolbarBuilder(ScheduleFileControlWPF control)
 		{
 			_Control = control;
 		}
@@ -18,25 +18,25 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// <summary>
 		/// The type must derive from SchedulerCommandBase, or the cast throws.
 		/// </summary>
-		private BarCommandLink CreateSchedulerLink(System.Type commandClass, BarManager barManager)
+		private void AddSchedulerLink(WPFToolbar toolBar, System.Type commandClass)
 		{
 			var command = (SchedulerCommandBase) System.Activator.CreateInstance(commandClass);
 			command.ContextControl = _Control;
 
-			return MakePopupMenuLink(command, barManager);
+			AddLink(toolBar.CommandLinks, command, false);
 		}
 
 		/// <summary>
-		/// List-level toolbar. Each call builds its own BarManager.
+		/// List-level toolbar.
 		/// </summary>
-		public void BuildToolbar(ToolBar toolBar)
+		public void BuildToolbar(WPFToolbar toolBar)
 		{
-			BarManager barManager = new BarManager();
+			var barManager = IdeManager.BarManager;
 
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandRefresh), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandImportSchedule), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandExportSchedule), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandShowVirtualModelSchedules), barManager));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandRefresh));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandImportSchedule));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandExportSchedule));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandShowVirtualModelSchedules));
 
 			toolBar.BarManager = barManager;
 		}
@@ -44,14 +44,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// <summary>
 		/// Item-level toolbar, with links in the order add, save, remove, run now.
 		/// </summary>
-		public void BuildItemToolbar(ToolBar toolBar)
+		public void BuildItemToolbar(WPFToolbar toolBar)
 		{
-			BarManager barManager = new BarManager();
+			var barManager = IdeManager.BarManager;
 
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandAddTask), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandSaveSelectedTask), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandRemoveSelectedTask), barManager));
-			toolBar.CommandLinks.Add(CreateSchedulerLink(typeof(SchedulerCommandRunTaskNow), barManager));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandAddTask));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandSaveSelectedTask));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandRemoveSelectedTask));
+			AddSchedulerLink(toolBar, typeof(SchedulerCommandRunTaskNow));
 
 			toolBar.BarManager = barManager;
 		}

@@ -189,7 +189,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
 
         // Per-call settings on the AGL instance are reset, so the next table or header-span run
         // starts from defaults.
-        AGLInstance.ResetInnerMethodParameter();
+        AGLInstance.ResetInnerMethodParameter(null);
     }
 
     private void InitializeAutoCreateTableOptions(int startLine, int endLine)

@@ -25,6 +25,7 @@ using Selmerel.WindowsControls;
 using System.Windows.Controls;
 using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferControls.TextReport
 {

@@ -26,6 +26,19 @@ namespace Selmerel.TransferControls.TextReport
             MenuImage = image;
         }
 
+        /// <summary>
+        /// The sample file types a report can be mined from.
+        /// </summary>
+        protected FileType[] ReportFileTypes { get; } = new[] { FileType.Text, FileType.Pdf, FileType.All };
+
+        /// <summary>
+        /// Asks for a sample file; a cancelled dialog gives an empty path.
+        /// </summary>
+        protected FilePath GetFilePath()
+        {
+            return new FilePath(GetFileToRead(Descriptor.MenuItemText, ReportFileTypes, Name), true);
+        }
+
 
 
         /// <summary>

@@ -226,7 +226,7 @@ namespace Selmerel.TransferControls.TextReport
 
             var cmd = MakeReportLink(textReport, typeof(TextReportCommandResetToolbar));
             // Reset is shown as text only, setting it apart from the per-button toggles.
-            cmd.DisplayStyle = SelmerelBarCommandLinkDisplayStyle.Text;
+            cmd.DisplayStyle = SelmerelBarCommandLinkDisplayStyle.TextOnly;
             popup.DefaultCommandLinks.Add(cmd);
 
             commands.Add(popup.CreateCommandLink());

@@ -1517,7 +1517,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     _items = EditorSupport.GetApplicableFactItems(field as DbLayoutField)
                         .Cast<object>().ToArray();
                     break;
-                case FieldPropertyTypes.RelatedScdFieldNames:
+                case FieldPropertyTypes.RelatedScdFieldName:
                     var relatedField = GetRelatedFieldCandidates(field).ToArray();
                     _items = relatedField;
                     break;
@@ -1789,7 +1789,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.Format:
                         BuildFormatColumn(info);
                         break;
-                    case FieldPropertyTypes.SurvivedValueType:
+                    case FieldPropertyTypes.SurvivorValue:
                         BuildEnumComboColumn(info, typeof(SurvivedValueType));
                         break;
                     case FieldPropertyTypes.VectorDbRoleType:
@@ -1807,7 +1807,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.AggregateMapFunction:
                         BuildAggregateTypeColumn(info);
                         break;
-                    case FieldPropertyTypes.RelatedScdFieldNames:
+                    case FieldPropertyTypes.RelatedScdFieldName:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, false, nameof(DbLayoutField.RelatedScdFieldNameList));
                         break;
                     case FieldPropertyTypes.Scd1FieldItem:
@@ -1882,7 +1882,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.FieldName:
                         BuildTextColumn(info);
                         break;
-                    case FieldPropertyTypes.Default:
+                    case FieldPropertyTypes.DefaultValue:
                         BuildDefaultColumn(info);
                         break;
                     default:

@@ -172,7 +172,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
             if (string.IsNullOrWhiteSpace(currentVarType)
                 || (ParameterDirection)Enum.Parse(typeof(ParameterDirection), currentVarType) !=
-                ParameterDirection.Out)
+                ParameterDirection.Output)
             {
                 dataGridView.CancelEdit();
             }
@@ -269,15 +269,15 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 // A missing direction defaults to In before it is parsed below, because parsing
                 // needs a non-null description.
                 if (row.VariableType == null)
-                    row.VariableType = ParameterDirection.In.ToString();
+                    row.VariableType = ParameterDirection.Input.ToString();
                 if (!(paramInfo is ParameterInfoSingleValue))
                 {
                     // Only single-value parameters can be Out. The user is told, and the row is
                     // forced back to In.
-                    if (row?.VariableType?.ToString() == ParameterDirection.Out.ToString())
+                    if (row?.VariableType?.ToString() == ParameterDirection.Output.ToString())
                     {
                         InfoBoxWPF.ShowValidation(Messages.OutputDirectionIsAllowedOnlyForASingleValueVariable1.Text);
-                        row.VariableType = ParameterDirection.In.ToString();
+                        row.VariableType = ParameterDirection.Input.ToString();
                     }
                 }
 
@@ -316,7 +316,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
                 // A path is kept only for Out parameters. For In parameters it is also cleared
                 // from the row, so a stale path does not show.
-                paramInfo.ParameterPath = row.VariableType?.ToString() == ParameterDirection.Out.ToString()
+                paramInfo.ParameterPath = row.VariableType?.ToString() == ParameterDirection.Output.ToString()
                     ? row.ParameterPath?.ToString()
                     : null;
 

@@ -172,7 +172,7 @@ internal class CurlBodyParser : ICurlParser
         // Drops the first and last character. For example, "'{}'" of length 4 gives the 2
         // characters "{}".
         int queryLength = str.Length - 2;
-        return str.Substring(RestConstants.One, queryLength);
+        return str.Substring(1, queryLength);
     }
 
     private string GetQuotedBody(string body)
@@ -185,7 +185,7 @@ internal class CurlBodyParser : ICurlParser
         body = SeparateBody(body);
         int start = body.IndexOfAny(new[] { '\'', '"' });
 
-        if (start < RestConstants.Zero) return string.Empty;
+        if (start < 0) return string.Empty;
 
         char quoteChar = body[start];
         int end = body.LastIndexOf(quoteChar);
@@ -195,9 +195,9 @@ internal class CurlBodyParser : ICurlParser
         return GetSubstringWithQuotes(body, start, end);
     }
 
-    private bool IsValidIndex(int start, int end) => end >= RestConstants.Zero && end > start;
+    private bool IsValidIndex(int start, int end) => end >= 0 && end > start;
 
-    private string GetSubstringWithQuotes(string body, int start, int end) => body.Substring(start, end - start + RestConstants.One);
+    private string GetSubstringWithQuotes(string body, int start, int end) => body.Substring(start, end - start + 1);
 
     private string SeparateBody(string body)
     {
@@ -209,7 +209,7 @@ internal class CurlBodyParser : ICurlParser
             return body;
         }
         
-        return matchCollection[RestConstants.Zero].Value;
+        return matchCollection[0].Value;
     }
 
     private string ExtractBodyUsingRegex(string body)

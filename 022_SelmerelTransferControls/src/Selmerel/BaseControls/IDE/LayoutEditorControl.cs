@@ -836,7 +836,7 @@ namespace Selmerel.BaseControls.IDE
                 {
                     // Toggle Read Only Mode
                     var overrideInheritedParameterHeading = FieldPropertyTypes.OverrideInheritedParameter.GetDescription();
-                    var parameterLocationHeader = FieldPropertyTypes.RestParameterLocationType.GetDescription();
+                    var parameterLocationHeader = FieldPropertyTypes.RestParameterLocation.GetDescription();
                     var fieldNamePropDesc = FieldPropertyTypes.FieldMemberName.GetDescription();
 
                     var overrideProperty = dataGridView.Rows[e.RowIndex].Cells[overrideInheritedParameterHeading]
@@ -939,9 +939,9 @@ namespace Selmerel.BaseControls.IDE
                 }
             }
 
-            if (EditorSupport.ColumnInfos[e.ColumnIndex].FieldPropertyType == FieldPropertyTypes.SurvivorValueType)
+            if (EditorSupport.ColumnInfos[e.ColumnIndex].FieldPropertyType == FieldPropertyTypes.SurvivorValue)
             {
-                var survivorValueDesc = FieldPropertyTypes.SurvivorValueType.GetDescription();
+                var survivorValueDesc = FieldPropertyTypes.SurvivorValue.GetDescription();
                 var survivorExpressionDesc = FieldPropertyTypes.SurvivorExpression.GetDescription();
 
                 // The survivor expression becomes editable only when the survivor value type is
@@ -1129,7 +1129,7 @@ namespace Selmerel.BaseControls.IDE
                     scdTypes.Sort();
                     combo.DataSource = scdTypes;
                     break;
-                case FieldPropertyTypes.FieldAggregateType:
+                case FieldPropertyTypes.AggregateType:
                     var items = new List<object>();
 
                     foreach (var item in (object[]) EditorSupport.GetAggregateTypes(field))
@@ -1345,25 +1345,25 @@ namespace Selmerel.BaseControls.IDE
                     case FieldPropertyTypes.Alignment:
                         column = BuildAlignmentColumn();
                         break;
-                    case FieldPropertyTypes.FieldAggregateType:
+                    case FieldPropertyTypes.AggregateType:
                         column = BuildAggregateColumn();
                         break;
                     case FieldPropertyTypes.Regression:
                         column = BuildRegressionColumn();
                         break;
-                    case FieldPropertyTypes.SurvivorValueType:
+                    case FieldPropertyTypes.SurvivorValue:
                         column = BuildComboColumn(typeof(SurvivedValueType));
                         break;
-                    case FieldPropertyTypes.MergeSurvivorValueType:
+                    case FieldPropertyTypes.MergeSurvivorValue:
                         column = BuildMergeSurvivorValueColumn();
                         break;
-                    case FieldPropertyTypes.SyncSurvivorValueType:
+                    case FieldPropertyTypes.SyncSurvivorValue:
                         column = BuildSyncSurvivorValueColumn();
                         break;
-                    case FieldPropertyTypes.Usage:
+                    case FieldPropertyTypes.CobolUsage:
                         column = BuildCObolUsageColumn();
                         break;
-                    case FieldPropertyTypes.RestParameterLocationType:
+                    case FieldPropertyTypes.RestParameterLocation:
                         column = BuildRestParameterLocationColumn();
                         break;
                     case FieldPropertyTypes.FieldType:

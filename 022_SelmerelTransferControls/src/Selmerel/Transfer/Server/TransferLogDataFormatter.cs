@@ -108,7 +108,7 @@ namespace Selmerel.Transfer.Server
 			tbl.Columns.Add(ViewDetails).Caption = Strings.ViewDetails;
 			// Hidden column holding the key into LogItemsDictionary, used to look up the full
 			// record instead of showing its fields.
-			tbl.Columns.Add(LogItemIdentifier).ColumnMapping = MappingType.Hidden;
+			tbl.Columns.Add(LogItemIdentifier).ColumnMapping = System.Data.MappingType.Hidden;
 
 			tbl.PrimaryKey = new DataColumn[] { destinationIdColumn };
 			return tbl;

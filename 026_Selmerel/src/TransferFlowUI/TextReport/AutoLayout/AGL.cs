@@ -579,7 +579,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
 
             // A region is deleted when it is empty, has no pattern text, matches no lines, or
             // duplicates an existing region.
-            if (Viewer.Report.CurrentLayout.IsEmpty() == true || string.IsNullOrWhiteSpace(Viewer.Report.CurrentLayout.Pattern.PatternText) || Viewer.Report.GetLayoutRanges(Viewer.Report.CurrentLayout, Lines, true).Count == 0 || AGLNameValueInstance.IsDuplicate(Viewer.Report.CurrentLayout))
+            if (Viewer.Report.CurrentLayout.IsEmpty() == true || string.IsNullOrWhiteSpace(((LinePattern)Viewer.Report.CurrentLayout.Pattern).PatternText) || Viewer.Report.GetLayoutRanges(Viewer.Report.CurrentLayout, Lines, true).Count == 0 || AGLNameValueInstance.IsDuplicate(Viewer.Report.CurrentLayout))
             {
                 Viewer.Report.DeleteAGLRegion(Viewer.Report.CurrentLayout, AGLNameValueInstance.IsAGLRunningInnerMethods);
             }

@@ -16,6 +16,7 @@ using System.Windows.Input;
 using Selmerel.TransferFlowUI.AI.AgentCreation.Models;
 using Selmerel.TransferFlowUI.AI.AgentCreation.Services;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.REST;
 using System.Windows.Threading;
 using Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes;
 using Selmerel.IDE;

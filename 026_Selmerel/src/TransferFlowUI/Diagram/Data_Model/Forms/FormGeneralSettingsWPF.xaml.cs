@@ -10,6 +10,7 @@ using Selmerel.Localization;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.TransferFlowUI.Diagram.Data_Model.Forms
 {

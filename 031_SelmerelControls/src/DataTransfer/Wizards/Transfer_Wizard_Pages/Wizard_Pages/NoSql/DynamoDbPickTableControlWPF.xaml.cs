@@ -9,6 +9,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.NoSql;
+using DynamoDbEnums = Selmerel.NoSql.DynamoDbEnums;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;

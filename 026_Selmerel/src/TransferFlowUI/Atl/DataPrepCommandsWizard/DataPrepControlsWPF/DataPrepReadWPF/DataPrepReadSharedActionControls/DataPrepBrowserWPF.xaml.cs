@@ -13,6 +13,7 @@ using Selmerel.Transfer.UiSupport;
 
 #nullable enable
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls;
+using ElementNode = Selmerel.BaseControls.ElementNode;
 
 public partial class DataPrepBrowserWPF : BaseUserControlWPF
 {

@@ -22,6 +22,7 @@ using Selmerel.BaseControlsWPF;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls
 {
+	using ElementNode = Selmerel.BaseControls.ElementNode;
 
 	public class DataPrepMiningTreeWPF : ObjectTreeWPF
 	{

@@ -60,7 +60,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Sou
             comboBoxCompressionMethod.Items.Add(global::Avro.File.Codec.Type.Null.ToString().Proper());
             comboBoxCompressionMethod.Items.Add(global::Avro.File.Codec.Type.Deflate.ToString().Proper());
             comboBoxCompressionMethod.Items.Add(global::Avro.File.Codec.Type.Snappy.ToString().Proper());
-            comboBoxCompressionMethod.Items.Add(global::Avro.File.Codec.Type.ZStandard.ToString().Proper());
+            comboBoxCompressionMethod.Items.Add(global::Avro.File.Codec.Type.Zstandard.ToString().Proper());
         }
 
         protected override void RefreshView()
