@@ -65,7 +65,7 @@ namespace Selmerel.TransferControls
             IdeManager.ActivateDockableWindow("DataPreview", false);
 
             ((DataPreviewControl)IdeManager.GetDockableWindowInnerControl("DataPreview"))
-                .ShowData((IdeManager.SelectedDocument as ITransferWindow).Setting, DataViewEngineBase.DataViewType.MapDestination, MapViewManager.CurrentMapper.DestinationFieldPath);
+                .ShowData((IdeManager.SelectedDocument as ITransferWindow).Setting, DataViewEngineBase.DataViewType.Field, MapViewManager.CurrentMapper.DestinationFieldPath);
         }
     }
 }

@@ -685,9 +685,9 @@ namespace Selmerel.TransferControls
             builder.AddPopupMenuLink(traceControlMenu.CommandLinks, typeof(TraceCommandShowErrorInfo), false);
             builder.AddPopupMenuLink(traceControlMenu.CommandLinks, typeof(TraceCommandFindNextError), true);            
             builder.AddPopupMenuLink(traceControlMenu.CommandLinks, typeof(TraceCommandExportToTextFile1), true);
-            builder.AddPopupMenuLink(traceControlMenu.CommandLinks, typeof(TraceCommandExportToExcel), true);
+            builder.AddPopupMenuLink(traceControlMenu.CommandLinks, typeof(SelmerelDataGridWpfCommandExportToExcel), true);
 
-            // Drops the grid's own Excel export, because TraceCommandExportToExcel above already
+            // Drops the grid's own Excel export, because the same command added above already
             // covers it; only the first entry of this array is compared.
             var excludedCommands = new[] { "SelmerelDataGridWpfCommandExportToExcel" };
             var commandsToCopy = baseMenu.CommandLinks

@@ -4,7 +4,6 @@ using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.Transfer;
 using Selmerel.Transfer.UiSupport;
-using System.Windows.Forms;
 
 namespace Selmerel.TransferControls
 {
@@ -18,7 +17,7 @@ namespace Selmerel.TransferControls
 		public PreviewCommandBase()
 		{
 			Category = "Preview";
-			MenuImage = (ToolbarImage = GetImage(Localizable.Images.TransferNew16));
+			MenuImage = (ToolbarImage = IconManager.GetImage(Localizable.Images.TransferNew16));
 		}
 
 		/// <summary>
@@ -30,13 +29,13 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				if (previewControl == null)
 				{
 					return false;
 				}
 
-				if (!(base.IdeManager.SelectedDocument is ITransferWindow))
+				if (!(IdeManager.Instance.SelectedDocument is ITransferWindow))
 				{
 					return false;
 				}
@@ -62,7 +61,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				if (base.IdeManager.SelectedDocument is ITransferWindow transferWindow)
+				if (IdeManager.Instance.SelectedDocument is ITransferWindow transferWindow)
 				{
 					return transferWindow.Setting;
 				}
@@ -70,20 +69,20 @@ namespace Selmerel.TransferControls
 			}
 		}
 
-		protected DataPreviewControl GetPreviewControl()
+		protected DataPreviewControlWPF GetPreviewControl()
 		{
 			// The cast throws if the "DataPreview" window hosts some other control type; a missing
-			// window returns whatever the manager gives back, which callers test for null.
-			return (DataPreviewControl)base.IdeManager.GetDockableWindowInnerControl("DataPreview");
+			// window or no open tab gives null, which callers test for.
+			return ((DataPreviewTabControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("DataPreview"))?.CurrentControl;
 		}
 
 		/// <summary>
 		/// Mode None leaves the window's current mode untouched, so Enabled checks can fetch the
 		/// control without switching what it displays; only Perform passes a real mode.
 		/// </summary>
-		protected DataStatisticsControl GetStatisticsControl(StatisticsControlMode mode)
+		protected DataStatisticsControlWPF GetStatisticsControl(StatisticsControlMode mode)
 		{
-			DataStatisticsControl dataStatisticsControl = (DataStatisticsControl)base.IdeManager.GetDockableWindowInnerControl("DataStatistics");
+			DataStatisticsControlWPF dataStatisticsControl = (DataStatisticsControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("DataStatistics");
 			if (dataStatisticsControl != null && mode != StatisticsControlMode.None)
 			{
 				dataStatisticsControl.StatisticsControlMode = mode;
@@ -91,7 +90,7 @@ namespace Selmerel.TransferControls
 			return dataStatisticsControl;
 		}
 
-		protected DataStatisticsControl GetStatisticsControl()
+		protected DataStatisticsControlWPF GetStatisticsControl()
 		{
 			return GetStatisticsControl(StatisticsControlMode.None);
 		}
@@ -103,12 +102,12 @@ namespace Selmerel.TransferControls
 
 		protected void ActivateStatistics()
 		{
-			base.IdeManager.ActivateDockableWindow("DataStatistics", false);
+			IdeManager.Instance.ActivateDockableWindow("DataStatistics", false);
 		}
 
 		protected void ActivatePreview()
 		{
-			base.IdeManager.ActivateDockableWindow("DataPreview", false);
+			IdeManager.Instance.ActivateDockableWindow("DataPreview", false);
 		}
 	}
 
@@ -129,7 +128,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				if (previewControl != null)
 				{
 					return previewControl.IsPreviewRunning;
@@ -140,7 +139,7 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
 				previewControl.Stop();
@@ -166,7 +165,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				return previewControl != null && previewControl.RecordsWithMessagesOnly;
 			}
 		}
@@ -179,14 +178,14 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				return previewControl != null && !previewControl.IsPreviewRunning;
 			}
 		}
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
 				// Toggles the filter; nothing here restarts the preview.
@@ -208,7 +207,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				// base.Enabled has already returned false when Setting or its Mapper is null, so
 				// the short-circuit keeps Setting.Source and WorkingVariables from being read on a
 				// null Setting; keep base.Enabled as the first operand.
@@ -218,7 +217,7 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
 				previewControl.ShowData(Setting, DataViewEngineBase.DataViewType.Source);
@@ -242,7 +241,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				// Destination preview is not offered for an aggregate mapper, even when a
 				// destination layout is set.
 				return base.Enabled && LayoutOK(Setting.Destination) && !(Setting.Mapper is AggregateMapper) && previewControl != null && !previewControl.IsPreviewRunning && !Setting.WorkingVariables.IsSettingLocked;
@@ -251,7 +250,7 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
 				previewControl.ShowData(Setting, DataViewEngineBase.DataViewType.Destination);
@@ -273,7 +272,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				// This check does not call base.Enabled, so it repeats the null test on Setting
 				// itself; only a one-to-one mapper over a non-tree source layout can preview a
 				// single field, and a field must be selected.
@@ -283,10 +282,10 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
-				previewControl.ShowData(Setting, DataViewEngineBase.DataViewType.FieldDestination);
+				previewControl.ShowData(Setting, DataViewEngineBase.DataViewType.Field);
 				ActivatePreview();
 			}
 		}
@@ -305,7 +304,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataStatisticsControl statisticsControl = GetStatisticsControl();
+				DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 				// The statistics window has its own running flag, separate from the preview
 				// window; base.Enabled also requires the preview window to be present and idle, so
 				// either one running disables this command.
@@ -322,10 +321,10 @@ namespace Selmerel.TransferControls
 		{
 			// The mode is set before ShowData so the window shows record statistics and not the
 			// validation-rule view a previous command may have left.
-			DataStatisticsControl statisticsControl = GetStatisticsControl(StatisticsControlMode.RecordStats);
+			DataStatisticsControlWPF statisticsControl = GetStatisticsControl(StatisticsControlMode.RecordStats);
 			if (statisticsControl != null)
 			{
-				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.SourceStats);
+				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.SourceProfile);
 				ActivateStatistics();
 			}
 		}
@@ -344,7 +343,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataStatisticsControl statisticsControl = GetStatisticsControl();
+				DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 				return base.Enabled && LayoutOK(Setting.Destination) && !(Setting.Mapper is AggregateMapper) && statisticsControl != null && !statisticsControl.IsPreviewRunning && !Setting.WorkingVariables.IsSettingLocked;
 			}
 		}
@@ -353,10 +352,10 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataStatisticsControl statisticsControl = GetStatisticsControl(StatisticsControlMode.RecordStats);
+			DataStatisticsControlWPF statisticsControl = GetStatisticsControl(StatisticsControlMode.RecordStats);
 			if (statisticsControl != null)
 			{
-				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.DestinationStats);
+				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.DestinationProfile);
 				ActivateStatistics();
 			}
 		}
@@ -375,7 +374,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataStatisticsControl statisticsControl = GetStatisticsControl();
+				DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 				// Validation-rule statistics need at least one rule on the source layout; with
 				// zero rules the command stays disabled.
 				return base.Enabled && LayoutOK(Setting.Source) && statisticsControl != null && !statisticsControl.IsPreviewRunning && !Setting.WorkingVariables.IsSettingLocked && Setting.Source.ValidationRules.Count > 0;
@@ -388,10 +387,10 @@ namespace Selmerel.TransferControls
 		{
 			// Switches the shared statistics window to rule statistics before loading the source
 			// validation results.
-			DataStatisticsControl statisticsControl = GetStatisticsControl(StatisticsControlMode.ValidationRulesStats);
+			DataStatisticsControlWPF statisticsControl = GetStatisticsControl(StatisticsControlMode.ValidationRulesStats);
 			if (statisticsControl != null)
 			{
-				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.SourceValidation);
+				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.SourceDataQuality);
 				ActivateStatistics();
 			}
 		}
@@ -410,7 +409,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataStatisticsControl statisticsControl = GetStatisticsControl();
+				DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 				// Same rule as the source variant, plus the aggregate-mapper exclusion that the
 				// destination commands share.
 				return base.Enabled && LayoutOK(Setting.Destination) && statisticsControl != null && !statisticsControl.IsPreviewRunning && !(Setting.Mapper is AggregateMapper) && !Setting.WorkingVariables.IsSettingLocked && Setting.Destination.ValidationRules.Count > 0;
@@ -421,10 +420,10 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataStatisticsControl statisticsControl = GetStatisticsControl(StatisticsControlMode.ValidationRulesStats);
+			DataStatisticsControlWPF statisticsControl = GetStatisticsControl(StatisticsControlMode.ValidationRulesStats);
 			if (statisticsControl != null)
 			{
-				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.DestinationValidation);
+				statisticsControl.ShowData(Setting, DataViewEngineBase.DataViewType.DestinationDataQuality);
 				ActivateStatistics();
 			}
 		}
@@ -446,7 +445,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataStatisticsControl statisticsControl = GetStatisticsControl();
+				DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 				if (statisticsControl != null)
 				{
 					return statisticsControl.IsPreviewRunning;
@@ -459,7 +458,7 @@ namespace Selmerel.TransferControls
 
 		protected override void Perform()
 		{
-			DataStatisticsControl statisticsControl = GetStatisticsControl();
+			DataStatisticsControlWPF statisticsControl = GetStatisticsControl();
 			if (statisticsControl != null)
 			{
 				statisticsControl.Stop();
@@ -483,7 +482,7 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				// Shown as checked only when the toggle is also enabled, so a running preview or
 				// no error text clears the check mark even while error traces are on.
 				return previewControl != null && !previewControl.IsPreviewRunning && previewControl.CanShowErrorText() && previewControl.IsShowingErrorTrace();
@@ -494,14 +493,14 @@ namespace Selmerel.TransferControls
 		{
 			get
 			{
-				DataPreviewControl previewControl = GetPreviewControl();
+				DataPreviewControlWPF previewControl = GetPreviewControl();
 				return previewControl != null && !previewControl.IsPreviewRunning && previewControl.CanShowErrorText();
 			}
 		}
 
 		protected override void Perform()
 		{
-			DataPreviewControl previewControl = GetPreviewControl();
+			DataPreviewControlWPF previewControl = GetPreviewControl();
 			if (previewControl != null)
 			{
 				previewControl.ToggleShowErrorText();

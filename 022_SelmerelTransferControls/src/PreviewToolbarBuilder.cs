@@ -4,6 +4,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
+using Selmerel.UserInterface.Interfaces.BarControls;
 
 namespace Selmerel.TransferControls
 {
@@ -15,9 +16,9 @@ namespace Selmerel.TransferControls
     {
         const string _PreviewCountTag = "PreviewCountTag";
 
-        public void BuildPreviewToolbar(SelmerelToolbar toolBar)
+        public void BuildPreviewToolbar(ISelmerelToolBar toolBar)
         {
-            var barManager = new BarManager();
+            var barManager = IdeManager.BarManager;
 
             // Create label
             var label = new ToolBarLabelCommand("DataPreview", 
@@ -27,7 +28,7 @@ namespace Selmerel.TransferControls
             var link = label.CreateCommandLink();
             toolBar.CommandLinks.Add(link);
 
-            var preCountLink = CreatePreviewCountCommand();
+            var preCountLink = BarTextBoxCommandInstance.GetInstance();
             toolBar.CommandLinks.Add(preCountLink);
 
             AddLink(toolBar.CommandLinks, typeof (PreviewCommandStop), true, barManager);
@@ -36,9 +37,9 @@ namespace Selmerel.TransferControls
             toolBar.BarManager = barManager;
         }
         
-        public void BuildProfileToolbar(SelmerelToolbar toolBar)
+        public void BuildProfileToolbar(ISelmerelToolBar toolBar)
         {
-            var barManager = new BarManager();
+            var barManager = IdeManager.BarManager;
             AddLink(toolBar.CommandLinks, typeof(PreviewCommandStopStatistics), true, barManager);
             toolBar.BarManager = barManager;
         }
@@ -121,7 +122,7 @@ namespace Selmerel.TransferControls
             textBoxCommand.ControlValue = count.ToString();
             DefaultManager.SetDefault(_PreviewCountTag, count.ToString());
 
-            var lastPreview = (DataPreviewControl)IdeManager.GetDockableWindowInnerControl("DataPreview");
+            var lastPreview = (DataPreviewTabControlWPF)IdeManager.GetDockableWindowInnerControl("DataPreview");
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
@@ -14,21 +13,21 @@ namespace Selmerel.TransferControls
 
         /// <summary>
         /// Resolves to null unless the context control is a grid whose direct parent is a
-        /// GridLogControl, so every caller must tolerate null.
+        /// GridLogControlWPF, so every caller must tolerate null.
         /// </summary>
-        protected GridLogControl LogControl =>
-            (ContextControl as SelmerelDataGridView)?.Parent as GridLogControl;
+        protected GridLogControlWPF LogControl =>
+            (ContextControl as SelmerelDataGridWpf)?.Parent as GridLogControlWPF;
 
         /// <summary>
         /// Null when no context control is set or it is not a grid.
         /// </summary>
-        public SelmerelDataGridView Grid
+        public SelmerelDataGridWpf Grid
         {
             get
             {
-                if (ContextControl != null && ContextControl is SelmerelDataGridView)
+                if (ContextControl != null && ContextControl is SelmerelDataGridWpf)
                 {
-                    return (SelmerelDataGridView) ContextControl;
+                    return (SelmerelDataGridWpf) ContextControl;
                 }
 
                 return null;

@@ -39,5 +39,17 @@ namespace Selmerel.WindowsControls
                 Localizable.Delimiters.NoneDelimiter)
         {
         }
+
+        public bool HasNoDelimiterOption
+        {
+            get => Items.Contains(Localizable.Delimiters.NoneDelimiter);
+            set { if (value != HasNoDelimiterOption) { if (value) Items.Add(Localizable.Delimiters.NoneDelimiter); else Items.Remove(Localizable.Delimiters.NoneDelimiter); } }
+        }
+
+        public bool HasAutoDelimiterOption
+        {
+            get => Items.Contains(Localizable.Delimiters.AutoDelimiter);
+            set { if (value != HasAutoDelimiterOption) { if (value) Items.Insert(0, Localizable.Delimiters.AutoDelimiter); else Items.Remove(Localizable.Delimiters.AutoDelimiter); } }
+        }
     }
 }

@@ -532,7 +532,7 @@ namespace Selmerel.WindowsControls
 			{
 				//Set some text
 				string messageText = string.Format(Selmerel.Localization.Localizable.Messages.DoYouWishToSaveChangesToP0.Text, FilePath);
-				DialogResult response = InfoBox.ShowYesNoWithCancel(_Editor.FindForm(), messageText);
+				DialogResult response = InfoBox.ShowYesNoWithCancel(_Editor.FindForm(), messageText, MessageBoxDefaultButton.Button3);
 
 				if (response == DialogResult.Yes)
 				{

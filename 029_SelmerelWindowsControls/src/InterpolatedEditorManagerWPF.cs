@@ -65,7 +65,7 @@ namespace Selmerel.WindowsControls
                     var messages = PromptVerifier.Verify(Text, 
                         TopMeta, 
                         Interpreter, 
-                        promptGenerationInfo: null);
+                        itemData: null);
 
                     foreach (var errorInfo in messages)
                     {

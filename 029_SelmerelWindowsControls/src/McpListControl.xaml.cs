@@ -10,6 +10,7 @@ using Selmerel.Core;
 using Selmerel.Core.AI.Tools;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.REST;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
 using Selmerel.Transfer.AiAgent.Utils;
@@ -217,7 +218,7 @@ namespace Selmerel.WindowsControls
             try
             {
                 var availableTools = await
-                    AiAgentFunctionHelper.GetAllAvailableFunctions();
+                    AiAgentFunctionHelper.GetAllAvailableFunctions(Selmerel.Transfer.AiAgent.AiAgentSession.BuildDummySession());
 
                 // The tree and Functions are touched only on the UI thread, whatever thread the
                 // awaited call resumes on.

@@ -75,5 +75,11 @@ public enum MultiSelectGridTypes
     /// <summary>
     /// This type is currently not being used
     /// </summary>
-    Flow
+    Flow,
+    /// <summary>
+    /// The names the data model entity page uses: entities of a data model, or tables of the
+    /// connection being validated.
+    /// </summary>
+    DataModel = Entity,
+    DbValidation = Table
 }

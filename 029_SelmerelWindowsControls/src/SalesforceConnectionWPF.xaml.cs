@@ -74,7 +74,7 @@ namespace Selmerel.WindowsControls
                 // ResetCache is raised only for the one reopen below and lowered afterwards. If
                 // CreateAndOpenConnection throws, the flag stays true and no message is shown.
                 DbInfo.ResetCache = true;
-                Salesforce.Ado.Net.SfConnection.ClearCache();
+                global::Salesforce.Ado.Net.SfConnection.ClearCache();
                 DbInfo.CreateAndOpenConnection(HostConnectionUsage.Designer);
                 DbInfo.ResetCache = false;
             

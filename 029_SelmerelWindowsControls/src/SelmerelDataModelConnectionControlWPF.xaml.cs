@@ -8,6 +8,7 @@ using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.DataContracts;
 using Selmerel.UserInterface;
+using NullDbProvider = Selmerel.Transfer.NullDbProvider;
 
 namespace Selmerel.WindowsControls;
 

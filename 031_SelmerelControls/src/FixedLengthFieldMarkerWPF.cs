@@ -149,7 +149,7 @@ namespace Selmerel.Controls
                 isSync = true;
                 if (e.NewValue > -1)
                 {
-                    TextViewScrollState tvsOld = new TextViewScrollState(new TextPosition(0, 0, false), e.NewValue);
+                    TextViewScrollState tvsOld = new TextViewScrollState(new QuaneniaSoftware.Text.TextPosition(0, 0, false), e.NewValue);
                     ruler.ActiveView.Scroller.ScrollTo(tvsOld);
                 }
                 isSync = false;

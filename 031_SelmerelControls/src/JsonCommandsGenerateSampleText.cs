@@ -63,4 +63,132 @@ namespace Selmerel.Controls
         }
     }
 
+    public class JsonVisualizerCommandCopy : CommandsGenerateSampleText
+    {
+        public JsonVisualizerCommandCopy(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.JsonVisualizerCommandCopy;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Copy16);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable;
+
+        protected override void Perform()
+        {
+            Control?.sampleTextEditor.CopyToClipBoard();
+        }
+    }
+
+    public class JsonVisualizerCommandVerify : CommandsGenerateSampleText
+    {
+        public JsonVisualizerCommandVerify(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.JsonVisualizerCommandVerify;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.VerifyJson);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable;
+
+        protected override void Perform()
+        {
+            Control?.Verify();
+        }
+    }
+
+    /// <summary>
+    /// Minify and Beautify parse the text as JSON, so they are offered only without parse errors.
+    /// </summary>
+    public class JsonVisualizerCommandMinify : CommandsGenerateSampleText
+    {
+        public JsonVisualizerCommandMinify(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.JsonVisualizerCommandMinify;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.MinifyJson);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable && NoSyntaxErrors;
+
+        protected override void Perform()
+        {
+            Control?.RemoveIndentation();
+        }
+    }
+
+    public class JsonVisualizerCommandBeautify : CommandsGenerateSampleText
+    {
+        public JsonVisualizerCommandBeautify(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.JsonVisualizerCommandBeautify;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.BeautifyJson);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable && NoSyntaxErrors;
+
+        protected override void Perform()
+        {
+            Control?.AddIndentation();
+        }
+    }
+
+    public class XmlVisualizerCommandImport : CommandsGenerateSampleText
+    {
+        public XmlVisualizerCommandImport(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.XmlVisualizerCommandImport;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.ImportJson);
+        }
+
+        protected override void Perform()
+        {
+            Control?.Import();
+        }
+    }
+
+    public class XmlVisualizerCommandExport : CommandsGenerateSampleText
+    {
+        public XmlVisualizerCommandExport(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.XmlVisualizerCommandExport;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.ExportJson);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable && NoSyntaxErrors;
+
+        protected override void Perform()
+        {
+            Control?.Export();
+        }
+    }
+
+    public class XmlVisualizerCommandCopy : CommandsGenerateSampleText
+    {
+        public XmlVisualizerCommandCopy(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.XmlVisualizerCommandCopy;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Copy16);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable;
+
+        protected override void Perform()
+        {
+            Control?.sampleTextEditor.CopyToClipBoard();
+        }
+    }
+
+    public class XmlVisualizerCommandVerify : CommandsGenerateSampleText
+    {
+        public XmlVisualizerCommandVerify(JsonEditorControlWPF control) : base(control)
+        {
+            Descriptor = Localizable.Commands.XmlVisualizerCommandVerify;
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.VerifyJson);
+        }
+
+        public override bool Enabled => base.Enabled && CanEnable;
+
+        protected override void Perform()
+        {
+            Control?.Verify();
+        }
+    }
 }

@@ -81,7 +81,7 @@ namespace Selmerel.Controls
         {
             LayoutBuilderControl.Visible = true;
             // With no file to read, the layout is built from a fixed sample text.
-            GenerateLayoutFromText(DataTransfer.REST.RestConstants.STR_DefaultErrorLayoutSample);
+            GenerateLayoutFromText(Selmerel.DataTransfer.REST.RestConstants.STR_DefaultErrorLayoutSample);
         }
 
         public void Clean()

@@ -91,12 +91,12 @@ namespace Selmerel.Controls
 
             switch (dto.SelectedCommand)
             {
-                case SelectedLayoutCommand.AddReference:
-                case SelectedLayoutCommand.AddChild:
+                case SelectedLayoutCommand.Reference:
+                case SelectedLayoutCommand.Child:
                     AddTreeLayoutNode(dto);
                     break;
 
-                case SelectedLayoutCommand.RemoveNode:
+                case SelectedLayoutCommand.Delete:
                     DeleteTreeLayoutNode(dto);
                     break;
             }
@@ -488,10 +488,10 @@ namespace Selmerel.Controls
         {
             switch (dto.SelectedCommand)
             {
-                case SelectedLayoutCommand.AddReference:
+                case SelectedLayoutCommand.Reference:
                     selectedMeta.Referenced.Add(new MetaObject(form.ObjectName));
                     break;
-                case SelectedLayoutCommand.AddChild:
+                case SelectedLayoutCommand.Child:
                     selectedMeta.Children.Add(new MetaObject(form.ObjectName));
                     break;
             }

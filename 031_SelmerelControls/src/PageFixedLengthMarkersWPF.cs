@@ -12,6 +12,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using FileLayout = Selmerel.Transfer.FileLayout;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls
 {

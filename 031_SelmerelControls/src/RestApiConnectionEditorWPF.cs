@@ -56,7 +56,7 @@ namespace Selmerel.Controls
             if (string.IsNullOrWhiteSpace(textBoxBaseUrl.Text) ||
                 !Uri.IsWellFormedUriString(textBoxBaseUrl.Text, UriKind.Absolute))
             {
-                ErrorHandlerWPF.SetError(textBoxBaseUrl, Localizable.Strings.BaseUrlIsNotValidUrl, showIcon: true);
+                ErrorHandlerWPF.SetError(textBoxBaseUrl, Localizable.Strings.BaseUrlIsNotValidUrl);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace Selmerel.Controls
             // programmatic during construction.
             _ModifiedByRefresh = true;
             apiSecurityControl.OnSecuritySchemeChanged += apiSecurityControl_OnSecuritySchemeChanged;
-            apiSecurityControl.FillCombo(apiSecurityControl.GetCustomRestApiSecurities());
+            apiSecurityControl.FillCombo(apiSecurityControl.GetCustomRestApiSecurities(), null);
             _ModifiedByRefresh = false;
         }
 

@@ -223,7 +223,7 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
         parser.ParseNodes();
         itemData.XmlNodes = parser.Nodes;
         var xmlText = XmlParserForSOAP.RemoveReferencesFromXML(itemData.InputText);
-        return new XmlTextMetaBuilder(new XmlSchemaBuilder().BuildFromXml(xmlText).GetXml(), _restOpenApi.GetInputTopMetaName()).Build();
+        return new XmlTextMetaBuilder(new XmlSchemaBuilder().BuildFromXml(xmlText, false).GetXml(), _restOpenApi.GetInputTopMetaName()).Build();
     }
 
     protected override IHasLayout SetLayoutInfo(IHasLayout itemData, DataflowItemDataRestOpenApi restOpenApi)

@@ -221,7 +221,7 @@ namespace Selmerel.Controls
                                                HttpCode = 200
                                            }
                                        };
-            openApi.BuildOutputLayout(buildForResponse: true);
+            openApi.BuildOutputLayout(forceRebuild: true);
         }
 
         /// <summary>
@@ -240,7 +240,7 @@ namespace Selmerel.Controls
                     meta.Name = _restOpenApi.GetOutputTopMetaName();
                     _restOpenApi.RestApiResponses[0].ResponseMeta = meta;
                     _restOpenApi.RestApiResponses[0].HttpCode = 200;
-                    _restOpenApi.BuildOutputLayout(buildForResponse: true);
+                    _restOpenApi.BuildOutputLayout(forceRebuild: true);
                 }
             }
         }
@@ -303,7 +303,7 @@ namespace Selmerel.Controls
                 {
                     ResponseMeta = RestApiLayoutHelper.CreateRestMetaPlaceHolder(dataflowItemDataRestOpenApi.GetOutputTopMetaName())
                 });
-                dataflowItemDataRestOpenApi.BuildOutputLayout(buildForResponse: true);
+                dataflowItemDataRestOpenApi.BuildOutputLayout(forceRebuild: true);
             }
 
             // Handlers are attached again on every generation, so repeated generations add the

@@ -231,7 +231,7 @@ public partial class RestParametersEditorWPF
         // the saved parameters.
         dataflowDataRestOpenApi?.RestParameters.Clear();
 
-        foreach (var item in MetaObjectBuilderControl.SelectedLayout.Fields)
+        foreach (RecordField item in MetaObjectBuilderControl.SelectedLayout.Fields)
         {
             if (item != null && item.ParameterType == RestParameterLocationType.None)
             {
@@ -305,7 +305,7 @@ public partial class RestParametersEditorWPF
         // pagination and the plain-text flag are kept; the OpenApi-only properties are not saved.
         dfParameters.Clear();
 
-        foreach (var item in MetaObjectBuilderControl.SelectedLayout.Fields)
+        foreach (RecordField item in MetaObjectBuilderControl.SelectedLayout.Fields)
         {
             ValidateParameter(item);
 

@@ -270,7 +270,7 @@ namespace Selmerel.Controls
         /// </summary>
         private void GenerateUsingSample()
         {
-            var sampleText = LayoutTextBuilderWPF.GenerateText(RestFormatType.Json, responseText: _RestResponse.ResponseText);
+            var sampleText = LayoutTextBuilderWPF.GenerateText(RestFormatType.Json, true, _RestResponse.ResponseText);
 
             if (string.IsNullOrEmpty(sampleText))
                 return;

@@ -127,7 +127,7 @@ namespace Selmerel.Controls
 
 			// Declares the output meta as "Record" so the tree lists the layout's nodes, with
 			// child paths allowed.
-			var interpreter = new NetInterpreter(hasBaseScope: false) { Options = { AllowChildrenInPaths = true } };
+			var interpreter = new NetInterpreter(false) { Options = { AllowChildrenInPaths = true } };
 			interpreter.Declare("Record", DataflowItemDataRest.OutputLayout.Meta, false);
 			PopulateFieldNames(interpreter);
 		}
@@ -191,7 +191,7 @@ namespace Selmerel.Controls
 		/// </summary>
 		private void SetDefaultAuthentication()
 		{
-			if (OauthRequestTokenPropertyManager.Instance.TokenPropertyCollection.Find(p => p.BaseUrl == DataflowItemDataRest.BaseUrl) != null)
+			if (Selmerel.TransferControls.OauthRequestTokenPropertyManager.Instance.TokenPropertyCollection.Find(p => p.BaseUrl == DataflowItemDataRest.BaseUrl) != null)
 			{
 				DataflowItemDataRest.AuthenticationMethod = AuthenticationMethod.OAuth;
 				enumAuthMethod.CurrentEnumValue = DataflowItemDataRest.AuthenticationMethod;

@@ -754,7 +754,7 @@ namespace Selmerel.Controls
         }
 
         private async Task<string> GetResolvedPromptInternal(
-            Func<LlmTemplateRunProcessor, System.Collections.Generic.IEnumerable<IDataObject>, string> resolver)
+            Func<LlmTemplateRunProcessor, System.Collections.Generic.IEnumerable<Selmerel.Core.IDataObject>, string> resolver)
         {
             if (this.ItemData == null)
             {

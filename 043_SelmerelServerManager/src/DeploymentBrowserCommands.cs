@@ -212,7 +212,7 @@ public class DeploymentBrowserCommandView : DeploymentBrowserCommandBase
             IDocumentWindowContentControl fileWindow = await ServerDocumentWindowHelper.OpenClusterDocument(typeof(DocumentWindowDeploymentWPF), ServerAsync.ClusterInfo);
             if (!fileWindow.IsDisposed)
             {
-                (fileWindow as DocumentWindowDeploymentWPF).deploymentControl1.FocusSelected(deploymentNode.Deployment);
+                (fileWindow as DocumentWindowDeploymentWPF).deploymentControl1.deploymentListControl1.SelectDeployment(deploymentNode.Deployment);
             }
         }
         catch (Exception e)

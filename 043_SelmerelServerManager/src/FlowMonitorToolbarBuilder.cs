@@ -89,7 +89,7 @@ namespace Selmerel.ServerManager
                 var first1 = true;
                 foreach (var view in _MonitorControl.MonitoringViews)
                 {
-                    var command = new WorkflowMonitorCommandActivateView(view);
+                    var command = new WorkflowMonitorCommandActivateView((IJobMonitoringControlView)view);
                     command.MonitorControl = _MonitorControl;
                     AddLink(commandLinks, command, first1, barManager);
                     first1 = false;

@@ -238,7 +238,7 @@ namespace Selmerel.ServerManager
         {
             if (String.IsNullOrEmpty(_configurations.Name))
             {
-                AddError(Messages.PleaseProvideAValidClusterNameAndTryAgain.Text);
+                AddError(Selmerel.Localization.Localizable.Messages.PleaseProvideAValidClusterNameAndTryAgain.Text);
             }
 
             foreach (LlmConfiguration llmConfiguration in _configurations.LlmConfigurations)

@@ -260,7 +260,7 @@ namespace Selmerel.ServerManager
 		internal static string GetFileName(string script)
 		{
 			string[] split = script.Split(".");
-			return $"{split[split.Length - 2]}.{FileType.SqlScriptFile.GetDescription()}";
+			return $"{split[split.Length - 2]}.{FileType.SqlScript.GetDescription()}";
 		}
 	}
 }

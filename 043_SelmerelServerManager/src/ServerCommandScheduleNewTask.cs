@@ -6,6 +6,7 @@ using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
+using Selmerel.TransferControls;
 
 namespace Selmerel.ServerManager
 {

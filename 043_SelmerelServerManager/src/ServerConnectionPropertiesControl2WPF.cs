@@ -13,6 +13,8 @@ using System.Windows;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using CertificateSettings = Selmerel.Core.CertificateSettings;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.ServerManager
 {
@@ -341,7 +343,7 @@ namespace Selmerel.ServerManager
                     return;
                 }
 
-                var certificateSettings = new CertificateSettings(certificateTextbox.FilePath.Path, textBoxCertificatePassword.Password);
+                var certificateSettings = new CertificateSettings { fileName = certificateTextbox.FilePath.Path, password = textBoxCertificatePassword.Password };
 
                 Server.SetCertificateSetting(certificateSettings);
 

@@ -16,6 +16,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.UserInterface.WPFWrappers.Commands;
 using Selmerel.WindowsControls;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.ServerManager
 {

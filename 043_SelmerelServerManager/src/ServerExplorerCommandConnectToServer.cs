@@ -34,7 +34,7 @@ namespace Selmerel.ServerManager
         /// <summary>
         /// Shown in the popup only for the DataStudio2024 product type.
         /// </summary>
-        public override bool PopupEnabled => JaldaLinContext.ProductType == ProductType.DataStudio2024;
+        public override bool PopupEnabled => JaldaLinContext.ProductType == ProductType.DataStudio;
 
         protected override async Task PerformAsync()
         {

@@ -45,13 +45,13 @@ namespace Selmerel.ServerManager
                     InfoBox.ShowMessage(Localizable.Messages.AdmProviderIsNotLicenced.Text);
                 }
 
-                var browser = IdeManager.GetDockableWindowInnerControl("DbBrowser") as Selmerel.IDE.ISupportsDataBrowsing;
+                var browser = IdeManager.Instance.GetDockableWindowInnerControl("DbBrowser") as Selmerel.IDE.ISupportsDataBrowsing;
 
                 // If the browser window's control does not support data browsing, nothing is added
                 // but the window is still activated.
                 browser?.AddDataSource(db, true);
 
-                IdeManager.ActivateDockableWindow("DbBrowser", false);
+                IdeManager.Instance.ActivateDockableWindow("DbBrowser", false);
             }
             catch (Exception exc)
             {

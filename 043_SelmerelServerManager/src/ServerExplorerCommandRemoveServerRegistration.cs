@@ -21,7 +21,7 @@ namespace Selmerel.ServerManager
 
         public override bool PopupEnabled => SelectedServer != null && SelectedServer.Text != ServerConstants.InprocServerName;
 
-        public override bool Visible => JaldaLinContext.ProductType != ProductType.DataStudio2024;
+        public override bool Visible => JaldaLinContext.ProductType != ProductType.DataStudio;
 
         /// <summary>
         /// Running this command throws NotSupportedException.

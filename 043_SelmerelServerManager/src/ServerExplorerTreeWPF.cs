@@ -378,9 +378,9 @@ public class ServerExplorerTreeWPF : TreeViewBaseWPF
 
         var popupMenu = node.DataContext switch
         {
-            ServerNodeWPF serverNode => serverToolbarBuilder.BuildServerMenu(serverNode),
+            ServerNodeWPF serverNode => serverToolbarBuilder.BuildServerMenu(),
             TopNodeWPF topNode => serverToolbarBuilder.BuildTopNodeMenu(),
-            ClusterNodeWPF clusterNode => serverToolbarBuilder.BuildClusterMenu(clusterNode),
+            ClusterNodeWPF clusterNode => serverToolbarBuilder.BuildClusterMenu(),
             _ => null
         };
 

@@ -47,6 +47,14 @@ public class MongoDbConnection
     }
 
     /// <summary>
+    /// The names of the server's databases, which the connection control offers to pick from.
+    /// </summary>
+    public List<string> GetCollectionsList()
+    {
+        return MongoClient.ListDatabaseNames().ToList();
+    }
+
+    /// <summary>
     /// A "host:port" entry keeps its own port; a bare host gets the connection's port.
     /// </summary>
     private static MongoServerAddress GetAddress(string server, int port)

@@ -3840,5 +3840,9 @@ namespace Selmerel.Localization
         public LocalizableMessage VerifyEmail = new("Please verify your email address.");
         public LocalizableMessage EmailSubjectForSignUp = new("Confirm your email address");
         public LocalizableMessage EmailBodyForSignUp = new("<p>Welcome {0}.</p><p>Please confirm your email address by opening this link: <a href=\"{1}\">{2}</a></p>");
+        public LocalizableMessage ConfirmLogoutUser = new("Are you sure you want to log out?");
+        public LocalizableMessage LogoutUserAndLicenseChanged = new("You have been logged out. The license has changed, so the application will now close.");
+        public LocalizableMessage LogoutUserSuccess = new("You have been logged out successfully.");
+        public LocalizableMessage UnableToConnectRemoteServer = new("Unable to connect to the remote server.");
     }
 }

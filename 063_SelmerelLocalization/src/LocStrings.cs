@@ -15,6 +15,7 @@ namespace Selmerel.Localization
         public DocDesc DocDesc = new();
         public DockWin DockWin = new();
         public LocEnumList Enums = new();
+        public EntityEditor EntityEditor = new();
         public FileTypeStr FileTypes = new();
         public Templates FlowTemplates = new();
         public LocFunctions Functions= new();

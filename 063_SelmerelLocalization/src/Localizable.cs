@@ -93,6 +93,7 @@ namespace Selmerel.Localization
         public static LocLiterals Strings => LocalizedStrings.Strings;
         public static LocImages Images { get; }
         public static LocEnumList Enums => LocalizedStrings.Enums;
+        public static EntityEditor EntityEditor => LocalizedStrings.EntityEditor;
 
         public static void SetLanguage(string language)
         {

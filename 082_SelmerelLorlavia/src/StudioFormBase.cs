@@ -168,7 +168,7 @@ namespace Selmerel.Lorlavia
 
 
 
-            IdeManager.DefaultDocumentWindowType = typeof(DocumentWindowGeneralEditor);
+            IdeManager.DefaultDocumentWindowType = typeof(DocumentWindowGeneralEditorWPF);
             SetFormProperties();
             Notifier.Instance.NotificationReceived += Instance_NotificationReceived;
         }

@@ -320,7 +320,7 @@ namespace Northwoods.GoXam
         public IEnumerable<Link> Links => PartManager?.Links ?? Enumerable.Empty<Link>();
         public ObservableCollection<Part> SelectedParts { get; } = new ObservableCollection<Part>();
         public Part SelectedPart => SelectedParts.FirstOrDefault();
-        public Node SelectedNode => SelectedParts.OfType<Node>().FirstOrDefault();
+        public Node SelectedNode { get => SelectedParts.OfType<Node>().FirstOrDefault(); set => Select(value); }
         public Link SelectedLink { get => SelectedParts.OfType<Link>().FirstOrDefault(); set => Select(value); }
         public Point LastMousePointInModel { get; set; }
         public Point FirstMousePointInModel { get; set; }

@@ -233,9 +233,27 @@ namespace QuaneniaSoftware.UIStudio.Dock
     public class DocumentWindow : ContainerControl
     {
         public string FileName { get; set; }
+        public string ToolTipText { get; set; }
+
+        public event EventHandler<TabbedMdiWindowEventArgs> Initializing;
+        public event EventHandler<TabbedMdiWindowEventArgs> Closed;
+
+        /// <summary>Raised when the window is first shown in its tab.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            Initializing?.Invoke(this, new TabbedMdiWindowEventArgs());
+        }
+
+        /// <summary>Takes the window out of its tab and raises Closed.</summary>
+        public void Close()
+        {
+            Parent?.Controls.Remove(this);
+            OnClosed(new TabbedMdiWindowEventArgs());
+        }
 
         /// <summary>Raised by the host's tabbed MDI when the window's tab closes.</summary>
-        protected virtual void OnClosed(TabbedMdiWindowEventArgs e) { }
+        protected virtual void OnClosed(TabbedMdiWindowEventArgs e) { Closed?.Invoke(this, e); }
     }
 
     public class DockRenderer

@@ -55,6 +55,7 @@ namespace QuaneniaSoftware.Windows.Controls.Grids
     public class PropertyGrid : TreeListBox
     {
         private object dataObject;
+        public bool IsCategorized { get; set; } = true;
         public bool IsFilterActive { get; set; }
         public bool IsSummaryVisible { get; set; }
         public bool IsTextSearchEnabled { get; set; }

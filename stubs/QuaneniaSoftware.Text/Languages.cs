@@ -48,6 +48,15 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation
     {
         public XmlSchemaSet SchemaSet { get; } = new XmlSchemaSet();
         public XmlSchema AddSchemaFromStream(Stream stream) => stream == null ? null : SchemaSet.Add(XmlSchema.Read(stream, null));
+        public void AddSchema(XmlSchema schema) => SchemaSet.Add(schema);
+        public void LoadSchema(XmlSchema schema)
+        {
+            var loaded = new XmlSchema[SchemaSet.Count];
+            SchemaSet.CopyTo(loaded, 0);
+            foreach (var old in loaded)
+                SchemaSet.Remove(old);
+            AddSchema(schema);
+        }
     }
 
     public class XmlParseData : IParseData, IParseErrorProvider

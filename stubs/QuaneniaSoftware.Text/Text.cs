@@ -43,6 +43,7 @@ namespace QuaneniaSoftware.Text
         public int Line { get; set; }
         public int Character { get; set; }
         public bool IsEmpty => Line < 0;
+        public int DisplayLine => Line + 1;
         public int CompareTo(TextPosition other) => Line != other.Line ? Line.CompareTo(other.Line) : Character.CompareTo(other.Character);
         public bool Equals(TextPosition other) => Line == other.Line && Character == other.Character;
         public override bool Equals(object obj) => obj is TextPosition p && Equals(p);

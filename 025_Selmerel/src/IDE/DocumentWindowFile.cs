@@ -130,7 +130,7 @@ namespace Selmerel.IDE
 
 		private void RegisterMonitor(string filePath)
 		{
-            IdeManager.FileMonitor.AddMonitor(filePath);
+            IdeManager.Instance.FileMonitor.AddMonitor(filePath);
 		}
 
 		public virtual bool Open(string filePath, IFileContext context = null)
@@ -314,7 +314,7 @@ namespace Selmerel.IDE
 				OnSaving();
 				// Monitoring is paused during the write so the window does not report its own save
 				// as an outside change; the finally block re-enables it on every path.
-				IdeManager.FileMonitor.DisableAll();
+				IdeManager.Instance.FileMonitor.DisableAll();
 				filePath = GetFilePathUI.GetFilePath(FindForm(), FileTypes, FileUsage.Save, filePath, false);
 
 				if (string.IsNullOrEmpty(filePath))
@@ -339,7 +339,7 @@ namespace Selmerel.IDE
 			}
 			finally
 			{
-				IdeManager.FileMonitor.EnableAll();
+				IdeManager.Instance.FileMonitor.EnableAll();
 				// Saved is raised even after a cancel or a failure, so handlers cannot take it to
 				// mean success.
 				OnSaved();
@@ -351,7 +351,7 @@ namespace Selmerel.IDE
 			base.OnClosed(e);
 			if (string.IsNullOrWhiteSpace(FilePath))
 				return;
-            IdeManager.FileMonitor.RemoveMonitor(FilePath);
+            IdeManager.Instance.FileMonitor.RemoveMonitor(FilePath);
 		}
 
 		protected virtual bool WriteToFile(string filePath, IFileContext context = null)
@@ -369,7 +369,7 @@ namespace Selmerel.IDE
 			{
 				ChangingFile = true;
 				OnSaving();
-				IdeManager.FileMonitor.DisableAll();
+				IdeManager.Instance.FileMonitor.DisableAll();
 
 				if (string.IsNullOrEmpty(FilePath))
 				{
@@ -395,7 +395,7 @@ namespace Selmerel.IDE
 			}
 			finally
 			{
-				IdeManager.FileMonitor.EnableAll();
+				IdeManager.Instance.FileMonitor.EnableAll();
 				OnSaved();
                 ChangingFile = false;
             }

@@ -65,7 +65,7 @@ namespace Selmerel.IDE
                 if (IsDirty && !IsDeleting)
                 {
                     string question = string.Format(Localizable.Messages.DoYouWantToSaveChangesToP0.Text, Text);
-                    DialogResult result = InfoBox.ShowYesNoWithCancel(FindForm(), question);
+                    DialogResult result = InfoBox.ShowYesNoWithCancel(FindForm(), question, MessageBoxDefaultButton.Button3);
                     if (result == DialogResult.Cancel)
                         return false;
                     if (result == DialogResult.No)
@@ -145,7 +145,7 @@ namespace Selmerel.IDE
             {
                 // Compares exact path strings; a path that differs only in case or form counts as
                 // outside the project.
-                var projectResourcePaths = IdeManager.ProjectController?.FindFilesForExtension(Selmerel.Core.FilePath.GetExtension(filePath));
+                var projectResourcePaths = IdeManager.Instance.ProjectController?.FindFilesForExtension(Selmerel.Core.FilePath.GetExtension(filePath));
 
                 var findOutOfProject = true;
                 if (projectResourcePaths != null)

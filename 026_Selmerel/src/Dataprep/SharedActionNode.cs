@@ -50,7 +50,7 @@ public class SharedActionNode : AtlSharedItemNode, ISupportsFill
             // Children are built on a temporary ObjectNode, then moved under this node with their
             // parent reset, so they do not keep pointing at the throwaway node.
             var node = new ObjectNode(Key, item, TreeView);
-            node.FillNode(TreeView);
+            node.FillNode();
 
             TreeItems.Clear();
             var items = new List<TreeViewNodeViewModel>();

@@ -72,8 +72,7 @@ namespace Selmerel.QueryEditor
                                         string.Empty,
                                         relativePath,
                                         [newFilePath],
-                                        true,
-                                        isDependentProjectItem: true);
+                                        true);
 
                 IdeManager.Instance.CreateFileDocumentAndOpen(newFilePath);
             }

@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.QueryEditor;

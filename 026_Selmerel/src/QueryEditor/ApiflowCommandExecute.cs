@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.QueryEditor;

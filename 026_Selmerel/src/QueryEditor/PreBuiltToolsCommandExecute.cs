@@ -2,6 +2,7 @@ using System;
 using Selmerel.IDE;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
+using Selmerel.TransferFlowUI.AI;
 namespace Selmerel.QueryEditor;
 
 public class PreBuiltToolsCommandExecute: WizardCommandBase

@@ -34,7 +34,7 @@ public class WizardCommandRunPushdownFlow : WizardCommandBase
         {
             var keyGesture = WPFUIHelper.ParseKeyGesture(shortcutKey.ToString());
             var inputBinding = Application.Current.MainWindow.InputBindings.OfType<KeyBinding>()
-                .FirstOrDefault(kb => kb.Gesture.CheckIfGestureEqual(keyGesture));
+                .FirstOrDefault(kb => WPFUIHelper.CheckIfGestureEqual(kb.Gesture, keyGesture));
 
             if (inputBinding == null)
             {

@@ -3,6 +3,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferControls;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using SharedActionVerifier = Selmerel.Transfer.Dataflow.SharedActionVerifier;
 
 namespace Selmerel.Transfer
 {

@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
             if (ContextControl is not DataModelBrowserTreeGeneralWPF dataModelBrowserTree)
                 return true;
 
-            foreach (var selectedItem in dataModelBrowserTree.SelectedItems)
+            foreach (BaseControls.TreeViewNode selectedItem in dataModelBrowserTree.SelectedItems)
             {
                 // With a non-empty selection the default subject area always passes; an empty
                 // selection also returns true.

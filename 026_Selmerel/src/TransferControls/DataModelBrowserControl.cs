@@ -51,7 +51,7 @@ namespace Selmerel.TransferControls
             RefreshEnabledDisabled();
         }
 
-        private void Tree_PopupMenuOpen(DataModelBrowserTreeEventArgs e)
+        private void Tree_PopupMenuOpen(TransferFlowUI.DataModelBrowserTreeEventArgs e)
         {
             DataModelBrowserTreeNodeClick();
             ShowPopupMenuForDataModels(e.Nodes);
@@ -209,7 +209,7 @@ namespace Selmerel.TransferControls
                         for (var i = 0; i < visibleTypes.Length; i++)
                         {
                             var entityType = visibleTypes[i];
-                            var entityTypeNode = new EntityTypeNode(entityType);
+                            var entityTypeNode = new TransferFlowUI.EntityTypeNode(entityType);
 
                             var entityNodeTop = tree.GetEntityTopNode();
                             if (entityNodeTop != null)
@@ -252,7 +252,7 @@ namespace Selmerel.TransferControls
 
         private async void EntityTypeNode_Expanded(object sender, RoutedEventArgs e)
         {
-            var entityTypeNode = sender as EntityTypeNode;
+            var entityTypeNode = sender as TransferFlowUI.EntityTypeNode;
             // Only nodes still pending load. After the first expansion the entry and the handler
             // are both removed, so later expansions are no-ops.
             if (entityTypeNode == null || !_pendingNodes.ContainsKey(entityTypeNode)) return;
@@ -393,7 +393,7 @@ namespace Selmerel.TransferControls
             DockWindows.Activate(IdeName);
         }
 
-        protected override void Tree_ElementsAdding(DataModelBrowserTreeEventArgs args)
+        protected override void Tree_ElementsAdding(TransferFlowUI.DataModelBrowserTreeEventArgs args)
         {
             var action = args.Action;
             var entityNode = args.EntityNode;

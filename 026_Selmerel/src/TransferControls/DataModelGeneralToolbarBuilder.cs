@@ -77,14 +77,14 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     {
         // The popup's tooltip reuses the infer-from-names command's text, so changing that
         // command's tooltip changes this button's tooltip too.
-        var inferRelationshipsPopupButton = new ToolBarPopupButtonCommand("Infer Relationships", Localize.Menu.InferRelationships)
+        var inferRelationshipsPopupButton = new ToolBarPopupButtonCommand("Infer Relationships", Localizable.Menu.InferRelationships)
         {
             Image = IconManager
-                .GetImage(Localize.Images.InferRelationships)
+                .GetImage(Localizable.Images.InferRelationships)
                 .ResizeImage(),
 
             ToolTipEnabled = true,
-            ToolTipText = Localize.Commands.DataModelCommandInferRelationshipsFromNames.TooltipText
+            ToolTipText = Localizable.Commands.DataModelCommandInferRelationshipsFromNames.TooltipText
         };
 
         // Both entries pass true, so each inner command begins its own group within the dropdown.
@@ -123,14 +123,14 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     private void AddForwardEngineeringCommands(ISelmerelToolBar toolBar,
         ISelmerelBarManager barManager)
     {
-        var forwardEngineeringPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.ForwardEngineer)
+        var forwardEngineeringPopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.ForwardEngineer)
         {
             Image = IconManager
-                .GetImage(Localize.Images.ForwardEngineer)
+                .GetImage(Localizable.Images.ForwardEngineer)
                 .ResizeImage(20, 20),
 
             ToolTipEnabled = true,
-            ToolTipText = Localize.Commands.DatamodelCommandForwardEngineerModel.TooltipText
+            ToolTipText = Localizable.Commands.DatamodelCommandForwardEngineerModel.TooltipText
         };
 
         AddLink(
@@ -168,14 +168,14 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     /// </summary>
     private void AddImportFileCommands(ISelmerelToolBar toolBar)
     {
-        var importPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.ImportFiles)
+        var importPopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.ImportFiles)
         {
             Image = IconManager
-                .GetImage(Localize.Images.addfiles)
+                .GetImage(Localizable.Images.addfiles)
                 .ResizeImage(20, 20),
 
             ToolTipEnabled = true,
-            Text = Localize.Commands.CommandDataModelCommandImportFile.TooltipText
+            Text = Localizable.Commands.CommandDataModelCommandImportFile.TooltipText
         };
 
         AddCommands(importPopupButton.DefaultCommandLinks, GetImportFileCommands());
@@ -275,10 +275,10 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
 
     private void AddModifyCommands(ToolBarPopupButtonCommand command)
     {
-        var modifyPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.Modify)
+        var modifyPopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.Modify)
         {
             Image = IconManager
-                .GetImage(Localize.Images.IconMissing16)
+                .GetImage(Localizable.Images.IconMissing16)
                 .ResizeImage()
         };
 
@@ -293,10 +293,10 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     /// </summary>
     private void AddCreateSpecializedModelCommands(ToolBarPopupButtonCommand command)
     {
-        var popupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.SpecializedModels)
+        var popupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.SpecializedModels)
         {
             Image = IconManager
-                .GetImage(Localize.Images.IconMissing16)
+                .GetImage(Localizable.Images.IconMissing16)
                 .ResizeImage(),
         };
 
@@ -328,10 +328,10 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
 
     private void AddForwardEngineerCommands(ToolBarPopupButtonCommand command)
     {
-        var forwardEngineerPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.ForwardEngineer)
+        var forwardEngineerPopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.ForwardEngineer)
         {
             Image = IconManager
-                .GetImage(Localize.Images.ForwardEngineer)
+                .GetImage(Localizable.Images.ForwardEngineer)
                 .ResizeImage()
         };
 
@@ -357,10 +357,10 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
 
     private void AddReverseEngineerOrImportCommands(ToolBarPopupButtonCommand command)
     {
-        var popupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.ReverseEngineerOrImport)
+        var popupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.ReverseEngineerOrImport)
         {
             Image = IconManager
-                .GetImage(Localize.Images.ReverseEngineer)
+                .GetImage(Localizable.Images.ReverseEngineer)
                 .ResizeImage()
         };
 
@@ -385,9 +385,9 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     public ToolBarExpanderButtonCommand BuildAppearanceForViewMenu()
     {
         var appearanceExpander = new ToolBarExpanderButtonCommand(
-            Localize.Menu.Appearance,
-            Localize.Menu.Appearance, 
-            Localize.Menu.Appearance, -1);
+            Localizable.Menu.Appearance,
+            Localizable.Menu.Appearance, 
+            Localizable.Menu.Appearance, -1);
 
         AddCommands(appearanceExpander.CommandLinks, GetAppearanceCommands());
         
@@ -397,9 +397,9 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     public ToolBarExpanderButtonCommand BuildEditForViewMenu()
     {
         var modifyExpander = new ToolBarExpanderButtonCommand(
-            Localize.Menu.Modify,
-            Localize.Menu.Modify, 
-            Localize.Menu.Modify, -1);
+            Localizable.Menu.Modify,
+            Localizable.Menu.Modify, 
+            Localizable.Menu.Modify, -1);
 
         AddCommands(modifyExpander.CommandLinks, GetEditCommands());
         
@@ -408,7 +408,7 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
 
     public ToolBarPopupButtonCommand BuildZoomPopupCommand()
     {
-        var zoomPopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.Zoom);
+        var zoomPopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.Zoom);
         AddCommands(zoomPopupButton.DefaultCommandLinks,
             new[] { typeof(DiagramCommandZoomIn), typeof(DiagramCommandZoomOut), typeof(DiagramCommandZoomFit) });
         return zoomPopupButton;
@@ -417,10 +417,10 @@ public class DataModelGeneralToolbarBuilder : DataModelToolbarBuilder
     private ToolBarPopupButtonCommand BuilodAppearanceCommand()
     {
 
-        var appearancePopupButton = new ToolBarPopupButtonCommand("DataModel", Localize.Menu.Appearance)
+        var appearancePopupButton = new ToolBarPopupButtonCommand("DataModel", Localizable.Menu.Appearance)
         {
             Image = IconManager
-                .GetImage(Localize.Images.IconMissing16)
+                .GetImage(Localizable.Images.IconMissing16)
                 .ResizeImage(),
         };
 

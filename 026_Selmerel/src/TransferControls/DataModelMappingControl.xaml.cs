@@ -2268,7 +2268,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
     /// Called as the tree adds an entity. A placeholder child makes the node expandable, and the
     /// fields are built on first expand from the action kept in _pendingNodes.
     /// </summary>
-    private void Tree_ElementsAdding(DataModelBrowserTreeEventArgs args)
+    private void Tree_ElementsAdding(TransferFlowUI.DataModelBrowserTreeEventArgs args)
     {
         var action = args.Action;
         var entityNode = args.EntityNode;

@@ -15,6 +15,7 @@ using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI;
 using Selmerel.TransferFlowUI.DiagramWPF.Links;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

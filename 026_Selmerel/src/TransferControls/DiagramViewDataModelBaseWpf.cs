@@ -23,6 +23,7 @@ using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface.WPF.WPFWrappers.Helper;
 using Selmerel.WindowsControls;
 using ICommand = Selmerel.Core.ICommand;
+using IDataObject = System.Windows.IDataObject;
 using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 
 namespace Selmerel.TransferControls
@@ -711,7 +712,7 @@ namespace Selmerel.TransferControls
 
 		private void LayoutDiagram()
 		{
-			base.DiagramViewComponent.AutoLayout(animated: false);
+			base.DiagramViewComponent.AutoLayout(false);
 		}
 
 		internal void LayoutAndStore()
@@ -769,7 +770,7 @@ namespace Selmerel.TransferControls
 		private void DiagramViewDataModel2_FlowDocumentReplaced(object sender, EventArgs e)
 		{
 			((ObservedDocument)base.FlowDocument).UndoManager.UndoRedoStackChanged += UndoManager_UndoRedoStackChanged;
-			DataModelTraverser = new DataModelTraverser<DataModelItemDataEntityTable>(((IContainsFlowDocument)base.DiagramDocument).FlowDocument);
+			DataModelTraverser = new DataModelTraverser<DataModelItemDataEntityTable>((IDataModel)((IContainsFlowDocument)base.DiagramDocument).FlowDocument);
 		}
 
 		private void DiagramViewDataModel_ObjectDoubleClicked(object sender, DiagramObjectEventArgs evt)
@@ -890,7 +891,7 @@ namespace Selmerel.TransferControls
 			}
 			DataModelDiagramDocument.FlowDocument = formPrimaryKeyConflictResolutionWPF.DataModel;
 			DataModelProfilerContextBase primaryKeyModifiedContext = formPrimaryKeyConflictResolutionWPF.GetPrimaryKeyModifiedContext();
-			DataModelProfilerOperation dataModelProfilerOperation = new DataModelProfilerOperation(DataModelDiagramDocument.FlowDocument, primaryKeyModifiedContext);
+			DataModelProfilerOperation dataModelProfilerOperation = new DataModelProfilerOperation((DataModelDocument)DataModelDiagramDocument.FlowDocument, primaryKeyModifiedContext);
 			IEnumerable<ProfileEntity> enumerable = Enumerable.Where(primaryKeyModifiedContext.ProfileEntities, (ProfileEntity x) => x.IsProfileEntityModified && !x.SkipPrimaryKeySelection);
 			if (Enumerable.Any(enumerable))
 			{
@@ -965,7 +966,7 @@ namespace Selmerel.TransferControls
 
 		public void AddPointInTimeEntity(string selectedActionName)
 		{
-			PointInTimeBuilder pointInTimeBuilder = new PointInTimeBuilder(DataModelDiagramDocument.FlowDocument, selectedActionName, Strings.AddPointInTimeEntity);
+			PointInTimeBuilder pointInTimeBuilder = new PointInTimeBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, selectedActionName, Strings.AddPointInTimeEntity);
 			try
 			{
 				SetupOutputWindowAndStart(pointInTimeBuilder, null, true);
@@ -979,7 +980,7 @@ namespace Selmerel.TransferControls
 
 		public void AddStatusTrackingSatellite(string selectedActionName)
 		{
-			StatusSatelliteBuilder statusSatelliteBuilder = new StatusSatelliteBuilder(DataModelDiagramDocument.FlowDocument, selectedActionName);
+			StatusSatelliteBuilder statusSatelliteBuilder = new StatusSatelliteBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, selectedActionName);
 			try
 			{
 				SetupOutputWindowAndStart(statusSatelliteBuilder, null, true);
@@ -993,7 +994,7 @@ namespace Selmerel.TransferControls
 
 		public void AddEffectiveSatellite(FlowDocumentItemAction linkAction, IEnumerable<DbLayoutField> driverKeys)
 		{
-			EffectivitySatelliteBuilder effectivitySatelliteBuilder = new EffectivitySatelliteBuilder(DataModelDiagramDocument.FlowDocument, linkAction.ItemData as DataModelItemDataEntityTable, driverKeys);
+			EffectivitySatelliteBuilder effectivitySatelliteBuilder = new EffectivitySatelliteBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, linkAction.ItemData as DataModelItemDataEntityTable, driverKeys);
 			try
 			{
 				SetupOutputWindowAndStart(effectivitySatelliteBuilder, null, true);
@@ -1007,7 +1008,7 @@ namespace Selmerel.TransferControls
 
 		public void AddDataVaultBridgeEntity(IEnumerable<FlowDocumentItemAction> actions)
 		{
-			BridgeBuilder bridgeBuilder = new BridgeBuilder(DataModelDiagramDocument.FlowDocument, actions.Select((FlowDocumentItemAction action) => action.ItemData).Cast<DataModelItemDataEntityTable>().ToList(), Strings.AddDataVaultBridgeEntity);
+			BridgeBuilder bridgeBuilder = new BridgeBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, actions.Select((FlowDocumentItemAction action) => action.ItemData).Cast<DataModelItemDataEntityTable>().ToList(), Strings.AddDataVaultBridgeEntity);
 			try
 			{
 				SetupOutputWindowAndStart(bridgeBuilder, null, true);
@@ -1190,7 +1191,7 @@ namespace Selmerel.TransferControls
 			if (args.Task?.ResultXml != null)
 			{
 				DataModelProfilerOperation dataModelProfilerOperation = XmlConverter.XmlToClassObject<DataModelProfilerOperation>(args.Task.ResultXml);
-				dataModelProfilerOperation.SetDataModel(DataModelDiagramDocument.FlowDocument);
+				dataModelProfilerOperation.SetDataModel((DataModelDocument)DataModelDiagramDocument.FlowDocument);
 				dataModelProfilerOperation.ApplyPrimaryKeys();
 			}
 		}
@@ -1255,7 +1256,7 @@ namespace Selmerel.TransferControls
 			if (args.Task?.ResultXml != null)
 			{
 				DataModelProfilerOperation dataModelProfilerOperation = XmlConverter.XmlToClassObject<DataModelProfilerOperation>(args.Task.ResultXml);
-				dataModelProfilerOperation.SetDataModel(DataModelDiagramDocument.FlowDocument);
+				dataModelProfilerOperation.SetDataModel((DataModelDocument)DataModelDiagramDocument.FlowDocument);
 				dataModelProfilerOperation.ApplyForeignKeys();
 			}
 		}
@@ -1305,7 +1306,7 @@ namespace Selmerel.TransferControls
 
 		private void PerformBuildDimensionalModel(DimensionalModelBuilderOptions options)
 		{
-			DimensionalModelBuilder dimensionalModelBuilder = new DimensionalModelBuilder(DataModelDiagramDocument.FlowDocument, options);
+			DimensionalModelBuilder dimensionalModelBuilder = new DimensionalModelBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, options);
 			SetupOutputWindowAndStartSafe(dimensionalModelBuilder);
 		}
 
@@ -1319,7 +1320,7 @@ namespace Selmerel.TransferControls
 
 		private void PerformCreateDataflows(DatabaseInfo sourceDatabaseInfo, DatabaseInfo destinationDatabaseInfo)
 		{
-			CreateDataflows action = new CreateDataflows(DataModelDiagramDocument.FlowDocument, sourceDatabaseInfo, destinationDatabaseInfo);
+			CreateDataflows action = new CreateDataflows((DataModelDocument)DataModelDiagramDocument.FlowDocument, sourceDatabaseInfo, destinationDatabaseInfo);
 			SetupOutputWindowAndStartSafe(action);
 		}
 
@@ -1333,7 +1334,7 @@ namespace Selmerel.TransferControls
 
 		private void PerformBuildMultivaluedAttributeBridge(string selectedEntityName, string unSelectedEntityName, string selectedActionName)
 		{
-			MultivaluedAttributeBridgeBuilder multivaluedAttributeBridgeBuilder = new MultivaluedAttributeBridgeBuilder(DataModelDiagramDocument.FlowDocument, selectedEntityName, unSelectedEntityName, selectedActionName);
+			MultivaluedAttributeBridgeBuilder multivaluedAttributeBridgeBuilder = new MultivaluedAttributeBridgeBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, selectedEntityName, unSelectedEntityName, selectedActionName);
 			SetupOutputWindowAndStartSafe(multivaluedAttributeBridgeBuilder);
 		}
 
@@ -1347,7 +1348,7 @@ namespace Selmerel.TransferControls
 
 		private void PerformBuildMultivaluedDimensionBridge(string selectedEntity, string nonSelectedEntity, string selectedActionName)
 		{
-			MultivaluedDimensionBridgeBuilder multivaluedDimensionBridgeBuilder = new MultivaluedDimensionBridgeBuilder(DataModelDiagramDocument.FlowDocument, selectedEntity, nonSelectedEntity, selectedActionName);
+			MultivaluedDimensionBridgeBuilder multivaluedDimensionBridgeBuilder = new MultivaluedDimensionBridgeBuilder((DataModelDocument)DataModelDiagramDocument.FlowDocument, selectedEntity, nonSelectedEntity, selectedActionName);
 			SetupOutputWindowAndStartSafe(multivaluedDimensionBridgeBuilder);
 		}
 

@@ -322,11 +322,11 @@ namespace Selmerel.TransferControls
 
 			var sharedConnectionName = connectionInfo.SharedConnectionName;
 
-			var source = new SourceInformation
+			var source = new Selmerel.DataContracts.SourceInformation
 			{
 				Name = sharedConnectionName,
 				CloudConnection = connectionInfo,
-				SourceType = SourceType.CloudConnection
+				SourceType = Selmerel.DataContracts.SourceType.CloudConnection
 			};
 
 			return SharedSourceGenerationHelper.Generate(source);
@@ -400,7 +400,7 @@ namespace Selmerel.TransferControls
 			var pt = evt.GetPosition(this);
 			var docPoint = GetDocumentPointF(pt.X, pt.Y);
 
-			var goObject = PickObject(true, false, new Point(docPoint.X, docPoint.Y));
+			var goObject = PickObject(true, false, new Point(docPoint.X, docPoint.Y), true);
 
 			// Hitting a collection redirects to its header node, so a drop anywhere on a
 			// collection targets the header.
@@ -473,7 +473,7 @@ namespace Selmerel.TransferControls
 			{
 				var pt = args.GetPosition(this);
 				var docPoint = GetDocumentPointF(pt.X, pt.Y);
-				var goObject = PickObject(true, false, new Point(docPoint.X, docPoint.Y));
+				var goObject = PickObject(true, false, new Point(docPoint.X, docPoint.Y), true);
 				return goObject as IFlowDiagramTreeNode;
 			}
 
@@ -782,7 +782,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 
-			if (FilePath.IsDirectoryExists(file))
+			if (FilePath.IsDirectoryExists(file, JaldaLinContext.Client.ResourceCatalogContext))
 			{
 				DropFolder(pt, file);
 				return;
@@ -1227,6 +1227,25 @@ namespace Selmerel.TransferControls
 			DiagramDocument.FlowDocument.AddAction(newAction);
 		}
 
+		private void DropLookup(Point pt, DatabaseTableInfoList tableList)
+		{
+			var tableInfo = tableList[0];
+			var lookupTemplate = FlowTemplateLoader.Instance.Get("DBLookup");
+			if (!DiagramDocument.FlowDocument.IsTemplateAllowedInDesigner(lookupTemplate))
+				return;
+
+			var lookup = CreateAction(pt, lookupTemplate, Common.MakeValidName(tableInfo.Name));
+			var lookupItemData = new DataflowItemDataDbLookupMap { TableInfo = tableInfo, DbInfo = tableList.DbInfo };
+			var lookupTable = tableList.DbInfo.GetProvider().GetTableSchema(tableInfo, tableList.DbInfo);
+			var lookupMetaObject = new LookupMetaObject(lookupItemData, lookupTable, lookup.Name);
+
+			lookupItemData.Name = lookupMetaObject.Name;
+			lookupItemData.LookupMeta = lookupMetaObject;
+			lookup.ItemData = lookupItemData;
+
+			DiagramDocument.FlowDocument.AddAction(lookup, true);
+		}
+
 		protected virtual void DropSource(Point pt, DatabaseTableInfoList tableList)
 		{
 			var action = this.BuildSourceOrDestAction(pt, tableList, "DatabaseSource", true);
@@ -1242,7 +1261,7 @@ namespace Selmerel.TransferControls
 		{
 			var viewPt = ((DiagramControl) DiagramViewComponent).myDiagram.Panel.TransformModelToView(pt);
 
-			var goObject = PickObject(true, false, new Point(viewPt.X, viewPt.Y));
+			var goObject = PickObject(true, false, new Point(viewPt.X, viewPt.Y), true);
 			var treeNode = (goObject as IFlowDiagramTreeNodeCollection)?.Header ??
 			               goObject as IFlowDiagramTreeNode;
 			// With no tree node the ObjectPath gets a null string. The && below keeps it from
@@ -1253,7 +1272,7 @@ namespace Selmerel.TransferControls
 			{
 				// Blocks the UI thread with Wait() until the async insert finishes, so the action
 				// is in place before the drop handler returns.
-				FlowDocument.InsertAction(action, objectPath.ToString(), DropAction.InsertAfter, asyncMode:true).Wait();
+				FlowDocument.InsertAction(action, objectPath.ToString(), DropAction.InsertAfter).Wait();
 			}
 			else
 			{
@@ -1274,7 +1293,7 @@ namespace Selmerel.TransferControls
 				Common.MakeValidName(tableList[0].Name));
 
 			var layout = (DbLayout) new DbLayoutBuilder(tableList.DbInfo, tableList[0])
-				.BuildRecordLayout(isSource: isSource);
+				.BuildRecordLayout(IsSource: isSource);
 
 			layout.ReaderOptions.TableName = layout.WriterOptions.TableInfo.Name = tableList[0].Name;
 			layout.ReaderOptions.DbInfo.TableSchema = layout.WriterOptions.TableInfo.Schema = tableList[0].Schema;
@@ -1467,7 +1486,7 @@ namespace Selmerel.TransferControls
 		{
 			var viewPt = ((DiagramControl) DiagramViewComponent).myDiagram.Panel.TransformModelToView(pt);
 
-			var goObject = PickObject(true, false, new Point(viewPt.X, viewPt.Y));
+			var goObject = PickObject(true, false, new Point(viewPt.X, viewPt.Y), true);
 			var treeNode = (goObject as IFlowDiagramTreeNodeCollection)?.Header ??
 			               goObject as IFlowDiagramTreeNode;
 
@@ -1476,7 +1495,7 @@ namespace Selmerel.TransferControls
 				var tree = treeNode?.Tree;
 				if (tree == null) return;
 
-				FlowDocument.InsertAction(action, tree.GetObjectPath(treeNode), treeNode.GetDropAction(this.GetView()), Name, asyncMode:true).Wait();
+				FlowDocument.InsertAction(action, tree.GetObjectPath(treeNode), treeNode.GetDropAction(this.GetView()), Name).Wait();
 			}
 			else
 			{
@@ -1594,7 +1613,7 @@ namespace Selmerel.TransferControls
 			if (dragData.RestOperation.PaginationInfo != null)
 			{
 				itemData.PaginationFields =
-					PaginationFieldsBase.CreateInstance(dragData.RestOperation.PaginationInfo);
+					Selmerel.DataTransfer.REST.PaginationFieldsBase.CreateInstance(dragData.RestOperation.PaginationInfo);
 			}
 
 			itemData.Summary = dragData.RestOperation.Summary;
@@ -2110,7 +2129,7 @@ namespace Selmerel.TransferControls
 		{
 			if (string.IsNullOrWhiteSpace(objectPath)) return;
 
-			var diagramObj = DiagramDocument.FindFlowNode(objectPath.GetNode())?.GetTreeNode(objectPath);
+			var diagramObj = DiagramDocument.FindFlowNode(objectPath.GetNode())?.GetTreeNode(objectPath, false);
 			if (diagramObj == null)
 				return;
 
@@ -2617,7 +2636,7 @@ namespace Selmerel.TransferControls
 
 			if(evt.Key == Key.F1)
 			{
-				(((Selection?.Primary as BaseNodeControl)?.TaskTemplate as ISupportsHelp)?.ShowHelp());
+				((Selection?.Primary as BaseNodeControl)?.TaskTemplate as ISupportsHelp)?.ShowHelp();
 			}
 		}
 
@@ -2643,7 +2662,7 @@ namespace Selmerel.TransferControls
 			base.OnBackgroundContextClicked(e);
 			var list = GetContextSpecificCommands(e.DocPoint);
 			BuildPopupMenu(list);
-			((Selmerel.UserInterface.WrapperContainers.BarControls.UiPopupMenu) PopupMenu)?.Show(ContextControl, Selmerel.UserInterface.ContextMenuPlacement.PointerBottomLeft);
+			((Selmerel.UserInterface.WrapperContainers.BarControls.UiPopupMenu) PopupMenu)?.Show(ContextControl, Selmerel.UserInterface.ContextMenuPlacement.Mouse);
 		}
 
 		protected virtual List<ICommand> GetContextSpecificCommands(Point docPoint)
@@ -3271,11 +3290,11 @@ namespace Selmerel.TransferControls
 				myDiagram.SelectedNode = ((BaseNodeControl)node).Node;
 			}
 			
-			if (path.Mode == LineagePath.SearchMode.NodeAndElement)
+			if (path.Mode == LineageMode.Element)
 			{
 				var elementPath = new LineagePath(null, path.ActionName, path.ElementName);
 
-				var elem = node?.GetTreeNode(elementPath.ToString());
+				var elem = node?.GetTreeNode(elementPath.ToString(), false);
 
 				if (elem == null)
 				{

@@ -353,9 +353,9 @@ namespace Selmerel.TransferControls
 
             // Both View items use InsertBefore at the same anchor, so the appearance menu ends up
             // between the zoom popup and "Main.View".
-            _mainMenuModifier.Add("Main.View", CommandAddType.InsertBefore, zoomPopupCommand);
-            _mainMenuModifier.Add("Main.View", CommandAddType.InsertBefore, commandBuilder.BuildAppearanceForViewMenu());
-            _mainMenuModifier.Add("Main.Edit", CommandAddType.InsertAfter, commandBuilder.BuildEditForViewMenu());
+            _mainMenuModifier.Add("Main.View", CommandAddType.Before, zoomPopupCommand);
+            _mainMenuModifier.Add("Main.View", CommandAddType.Before, commandBuilder.BuildAppearanceForViewMenu());
+            _mainMenuModifier.Add("Main.Edit", CommandAddType.After, commandBuilder.BuildEditForViewMenu());
 
             _mainMenuModifier.ApplyChanges();
         }

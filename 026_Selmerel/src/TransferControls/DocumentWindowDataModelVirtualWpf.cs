@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
 
         public override ModelBrowserBaseTreeWPF CreateDataModelBrowserTree()
         {
-            return new DataModelBrowserTreeVirtual();
+            return new TransferFlowUI.DataModelBrowserTreeVirtual();
         }
 
 		protected override IObjectPersister CreatePersister()

@@ -771,7 +771,7 @@ namespace Selmerel.TransferControls
 				return "Unknown context";
 			}
 
-			if (contextType != CpContextType.ReportMiner)
+			if (contextType != CpContextType.cp_context_reportminer)
 			{
 				return "Cannot provide other context than ReportMiner";
 			}

@@ -68,10 +68,10 @@ namespace Selmerel.TransferControls
             // of the provider.
             if (IsInproc(dbInfo.Server))
             {
-                return JaldaLinContext.AdmDbServer.GetDataModelInfo(dbInfo.Database);
+                return (DataModelInfo)JaldaLinContext.AdmDbServer.GetDataModelInfo(dbInfo.Database);
             }
 
-            return admDba.GetDataModelInfo(dbInfo);
+            return (DataModelInfo)admDba.GetDataModelInfo(dbInfo);
         }
 
         protected void ResetCDC()

@@ -124,7 +124,7 @@ internal class LineageDiagramCollapseAtLevel : LineageCommandBase
         // 0.
         if (ExpandLevel == 0)
         {
-            LineageView.ExpandAll(expand: true);
+            LineageView.ExpandAll();
         }
         LineageView.ExpandToLevel(ExpandLevel);
     }
@@ -145,7 +145,7 @@ public class LineageDiagramCollapseAtLevelCombo : UiBarComboBoxCommand, IToolBar
         FillItems();
         Width = 50;
         ControlValue = Localization.Localizable.Strings.All;
-        Style = Selmerel.UserInterface.Enums.SelmerelBarComboBoxCommandStyle.ComboBox;
+        Style = Selmerel.UserInterface.Enums.SelmerelBarComboBoxCommandStyle.Normal;
     }
 
     ICommand IToolBarButton.Command

@@ -132,7 +132,7 @@ namespace Selmerel.TransferControls
         /// Adds one child node under the entity for each outbound element that has a key. Elements
         /// without a key are skipped. A null OutboundMeta adds nothing.
         /// </summary>
-        protected virtual void Tree_ElementsAdding(DataModelBrowserTreeEventArgs args)
+        protected virtual void Tree_ElementsAdding(TransferFlowUI.DataModelBrowserTreeEventArgs args)
         {
             var action = args.Action;
             var entityNode = args.EntityNode;

@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

@@ -22,7 +22,7 @@ namespace Selmerel.TransferControls
         private readonly Dictionary<DataModelVirtualEntityType, int> _entityTypeVals =
                new Dictionary<DataModelVirtualEntityType, int>();
 
-        private void Tree_PopupMenuOpen(DataModelBrowserTreeEventArgs e)
+        private void Tree_PopupMenuOpen(TransferFlowUI.DataModelBrowserTreeEventArgs e)
         {
             DataModelBrowserTreeNodeClick();
             ShowPopupMenuForDataModels(e.Nodes);
@@ -112,7 +112,7 @@ namespace Selmerel.TransferControls
                 for (int i = 0; i < vals.Length; i++)
                 {
                     var val = vals[i];
-                    var addNode = new VirtualEntityTypeNode(val);
+                    var addNode = new TransferFlowUI.VirtualEntityTypeNode(val);
                     // Type nodes go under the entity top node when the tree has one, otherwise
                     // directly at the tree root.
                     var node = tree.GetEntityTopNode();
@@ -133,7 +133,7 @@ namespace Selmerel.TransferControls
                     // the resolver returns a type not in the enum values registered above.
                     var node =
                         tree.TreeNodes[_entityTypeVals[DataModelVirtualEntityTypeResolver.GetEntityType(itemData)]]
-                            as VirtualEntityTypeNode;
+                            as TransferFlowUI.VirtualEntityTypeNode;
                     if (node != null)
                     {
                         node.Action = action;
@@ -233,7 +233,7 @@ namespace Selmerel.TransferControls
             Tree = null;
         }
 
-        protected override void Tree_ElementsAdding(DataModelBrowserTreeEventArgs args)
+        protected override void Tree_ElementsAdding(TransferFlowUI.DataModelBrowserTreeEventArgs args)
         {
             var action = args.Action;
             var node = args.EntityNode;

@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 using Selmerel.Transfer.Server;
 using Selmerel.UserInterface;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls
 {
@@ -220,7 +221,7 @@ namespace Selmerel.TransferControls
 
             if (verifier.Messages.ErrorCount <= 0) return;
 
-            throw new CPException(Localizable.Messages.VirtualModelVerificationErrorsFound.Text,
+            throw new CPException(Localization.Localizable.Messages.VirtualModelVerificationErrorsFound.Text,
                 new CPException(
                     verifier.Messages.ErrorMessages.Select(item => item.Message).ToDelimitedString("\n")));
         }

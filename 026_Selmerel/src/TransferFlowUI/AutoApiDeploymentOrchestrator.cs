@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Transfer;
+using Selmerel.WindowsControls;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -181,7 +181,7 @@ namespace Selmerel.TransferFlowUI
             middlePanel.Visibility = Visibility.Visible;
             label3.Visibility = Visibility.Visible;
             comboBox3.Visibility = Visibility.Visible;
-            label3.Content = FieldPropertyTypes.HubDateKey.GetDescription();
+            label3.Content = FieldPropertyTypes.HubFieldType.GetDescription();
             comboBox3.Items.Clear();
             comboBox3.EnumType = typeof(ScdFieldType);
             comboBox3.EnumFilter =
@@ -199,7 +199,7 @@ namespace Selmerel.TransferFlowUI
             middlePanel.Visibility = Visibility.Visible;
             label3.Visibility = Visibility.Visible;
             comboBox3.Visibility = Visibility.Visible;
-            label3.Content = FieldPropertyTypes.LinkDateKey.GetDescription();
+            label3.Content = FieldPropertyTypes.LinkFieldType.GetDescription();
             comboBox3.Items.Clear();
             comboBox3.EnumType = typeof(ScdFieldType);
             comboBox3.EnumFilter =
@@ -217,7 +217,7 @@ namespace Selmerel.TransferFlowUI
             middlePanel.Visibility = Visibility.Visible;
             label3.Visibility = Visibility.Visible;
             comboBox3.Visibility = Visibility.Visible;
-            label3.Content =  FieldPropertyTypes.SatelliteDateKey.GetDescription();
+            label3.Content =  FieldPropertyTypes.SatelliteFieldType.GetDescription();
             comboBox3.Items.Clear();
             comboBox3.EnumType = typeof(ScdFieldType);
             comboBox3.EnumFilter =

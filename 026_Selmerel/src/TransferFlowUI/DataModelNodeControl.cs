@@ -229,7 +229,7 @@ namespace Selmerel.TransferFlowUI
 
             // Starts linking from this node whenever the view allows it, even right after the
             // selection has changed.
-            Diagram tempLink = GetDiagramTemp();
+            Northwoods.GoXam.Diagram tempLink = GetDiagramTemp();
 
             if (diagram.DiagramViewComponent.AllowLink && tempLink != null)
             {

@@ -3,6 +3,7 @@ using Selmerel.IDE;
 using Selmerel.IDE.WPF;
 using Selmerel.Transfer;
 using Selmerel.TransferControls;
+using Selmerel.WindowsControls;
 using IdeForm = Selmerel.IDE.WPF.IdeForm;
 
 namespace Selmerel.TransferFlowUI
@@ -78,7 +79,7 @@ namespace Selmerel.TransferFlowUI
                 HeaderGradientColor = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderSourceG"].BackgroundColor);
             }
 
-            Image = TaskTemplate.Image;
+            Image = (System.Windows.Media.ImageSource)TaskTemplate.Image;
         }
 
         private void AssignDateDimensionHeaderColor()

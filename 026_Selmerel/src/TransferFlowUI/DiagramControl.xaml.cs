@@ -789,7 +789,7 @@ namespace Selmerel.TransferFlowUI
 
 		private void myDiagram_ContextMenuOpening(object sender, ContextMenuEventArgs e)
 		{
-			var diagram = sender as Diagram;
+			var diagram = sender as Northwoods.GoXam.Diagram;
 			var diagramPanel = diagram?.Panel;
 
 			if (diagramPanel == null)

@@ -13,6 +13,7 @@ using Selmerel.TransferControls;
 using Selmerel.WindowsControls;
 using Selmerel.WindowsControlsWPF;
 using Newtonsoft.Json;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferFlowUI;
 

@@ -741,7 +741,7 @@ namespace Selmerel.TransferFlowUI
             var layoutRanges = tokenParser.Report.GetLayoutRanges(layout, tokenParser.Lines, true);
             // The reader starts at line 0 of the viewer's lines, so ranges are resolved against
             // the whole report text, not against the region alone.
-            var reader = new ReportArrayReader(tokenParser.Lines, 0);
+            var reader = new Selmerel.DataProvider.ReportFile.ReportArrayReader(tokenParser.Lines, 0);
             // One value is returned per occurrence of the field across all layout ranges, so a
             // tabular region yields one entry per row. The array is empty when the field matches
             // nowhere in the current text.

@@ -23,7 +23,11 @@ namespace Selmerel.TransferFlowUI
         
         SingleInstanceObject,
         
-        MultiInstanceObject
+        MultiInstanceObject,
+
+        ReferencedObject,
+
+        ChildObject
     }
 
     /// <summary>

@@ -303,7 +303,7 @@ namespace Selmerel.TransferFlowUI
 
 		private bool ParentAliasOK()
 		{
-			if (String.IsNullOrEmpty(textBoxParentAlias.Text) || !Common.IsValidName(textBoxParentAlias.Text, false))
+			if (String.IsNullOrEmpty(textBoxParentAlias.Text) || !Selmerel.Core.Common.IsValidName(textBoxParentAlias.Text, false))
 			{
 				InfoBoxWPF.Show(Localizable.Messages.AliasIsInvalid_ParentAliasMustBeginWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacter.Text);
 				return false;
@@ -324,7 +324,7 @@ namespace Selmerel.TransferFlowUI
 
 		private bool ChildAliasOK()
 		{
-			if (String.IsNullOrEmpty(textBoxChildAlias.Text) || !Common.IsValidName(textBoxChildAlias.Text, false))
+			if (String.IsNullOrEmpty(textBoxChildAlias.Text) || !Selmerel.Core.Common.IsValidName(textBoxChildAlias.Text, false))
 			{
 				InfoBoxWPF.Show(Localizable.Messages.AliasIsInvalid_ChildAliasMustBeginWithALetterAndMayOnlyContainLettersDigitsAndUnderscoreCharacter.Text);
 				return false;

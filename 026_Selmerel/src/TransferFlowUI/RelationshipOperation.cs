@@ -208,7 +208,7 @@ public class RelationshipOperation : AiClientContext, IRelationshipOperations
 
         // IsIdentifying selects the relationship type. Any other property of the incoming
         // relationship is not passed on here.
-        DbRelationship dbRelationship = DataModelOperationHelper.CreateRelationship(
+        Selmerel.DataModel.DbRelationship dbRelationship = DataModelOperationHelper.CreateRelationship(
             relationship.ParentEntity,
             relationship.ChildEntity,
             relationship.FieldMappings,

@@ -10,6 +10,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.TransferControls;
 using System.Data;
+using MappingType = System.Data.MappingType;
 
 namespace Selmerel.TransferFlowUI
 {

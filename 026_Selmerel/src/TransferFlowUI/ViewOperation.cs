@@ -269,7 +269,7 @@ public class ViewOperation : AiClientContext, IViewOperations
                         Name = entity.Name,
                         ActionId = entity.UniqueId,
                         IsVisible = true,
-                        BoundsInfo = new NodeBoundsInfo(new NodeBounds(0, 0, 50, 100))
+                        BoundsInfo = new Selmerel.Core.NodeBoundsInfo(new Selmerel.Core.NodeBounds(0, 0, 50, 100))
                     };
                     
                     newView.Actions.Add(actionViewInfo);

@@ -173,7 +173,7 @@ public partial class DataModelEntitySideControl : BaseUserControlWPF, IDataModel
 
         // Hashes taken before and after the dialog detect a confirmed dialog that changed nothing,
         // so no update or redraw is issued; if either hash is null the update always goes ahead.
-        byte[] bytesBeforeEdit = Common.ComputeHash(itemData);
+        byte[] bytesBeforeEdit = Selmerel.Core.Common.ComputeHash(itemData);
 
         var form = new FormModifyElementWpf
         {
@@ -190,7 +190,7 @@ public partial class DataModelEntitySideControl : BaseUserControlWPF, IDataModel
             return;
         }
 
-        byte[] bytesAfterEdit = Common.ComputeHash(itemData);
+        byte[] bytesAfterEdit = Selmerel.Core.Common.ComputeHash(itemData);
 
         if (bytesBeforeEdit != null && bytesAfterEdit != null && bytesBeforeEdit.SequenceEqual(bytesAfterEdit))
         {

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.DataContracts.AI.MCP;
 using Selmerel.Transfer.AiAgent;
+using Selmerel.Transfer.Dataflow;
 using Selmerel.BaseControls;
 using ModelContextProtocol;
 
@@ -119,16 +120,17 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                 // Test connection by attempting to get server capabilities
                 var fullUri = _mcpConnectInfo.FullUri.ToString();
 
-                // A fresh GUID gives each test its own server id. The connection uses the SSE
-                // transport with the full URI.
-                var config = new McpServerConfig
+                // The connection uses the SSE transport with the full URI; "header." options
+                // become HTTP headers.
+                var options = CreateTransportOptionsWithAuthentication(_mcpConnectInfo.AuthenticationInfo);
+                var config = new ModelContextProtocol.Client.SseClientTransport(new ModelContextProtocol.Client.SseClientTransportOptions
                 {
-                    Id = $"mcp-server-{Guid.NewGuid()}",
                     Name = "MCP Server " + _mcpConnectInfo.HostName,
-                    TransportType = "sse",
-                    Location = fullUri,
-                    TransportOptions = CreateTransportOptionsWithAuthentication(_mcpConnectInfo.AuthenticationInfo)
-                };
+                    Endpoint = new Uri(fullUri),
+                    ConnectionTimeout = TimeSpan.FromSeconds(int.Parse(options["connectionTimeout"])),
+                    AdditionalHeaders = options.Where(o => o.Key.StartsWith("header.", StringComparison.Ordinal))
+                        .ToDictionary(o => o.Key.Substring("header.".Length), o => o.Value)
+                });
 
                 ModelContextProtocol.Client.IMcpClient client = null;
                 try

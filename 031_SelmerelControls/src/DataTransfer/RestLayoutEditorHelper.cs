@@ -16,6 +16,11 @@ public class RestLayoutEditorHelper
 {
     private RestLayoutEditorControlWPF? _restLayoutEditorControl;
 
+    public RestLayoutEditorHelper(RestLayoutEditorControlWPF restLayoutEditorControl)
+    {
+        _restLayoutEditorControl = restLayoutEditorControl;
+    }
+
     private SelmerelDataGridWpf? dataGridView
     {
         get { return _restLayoutEditorControl?.dataGridView; }

@@ -836,14 +836,28 @@ namespace Selmerel.Controls.TransferControls
 
 
         /// <summary>
-        /// Collects every descendant of type T, using a GetVisualChildCollection overload defined
-        /// elsewhere.
+        /// Collects every descendant of type T.
         /// </summary>
         public List<T> GetVisualChildCollection<T>(object parent) where T : Visual
         {
             List<T> visualCollection = new List<T>();
             this.GetVisualChildCollection(parent as DependencyObject, visualCollection);
             return visualCollection;
+        }
+
+        private void GetVisualChildCollection<T>(DependencyObject parent, List<T> visualCollection) where T : Visual
+        {
+            int count = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < count; i++)
+            {
+                var child = VisualTreeHelper.GetChild(parent, i);
+                if (child is T visualChild)
+                {
+                    visualCollection.Add(visualChild);
+                }
+
+                GetVisualChildCollection(child, visualCollection);
+            }
         }
         #endregion
 

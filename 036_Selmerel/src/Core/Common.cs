@@ -184,6 +184,22 @@ public static class Common
     }
 
     /// <summary>
+    /// The SQLite file that keeps the AI agent sessions run from the designer, in GetInitDirectory.
+    /// </summary>
+    public static string GetAiAgentSessionFilePath()
+    {
+        return Path.Combine(GetInitDirectory(), AI.AiConstants.AiAgentSessionFileName + FileType.Sqlite.GetExtention());
+    }
+
+    /// <summary>
+    /// The SQLite file that keeps the helper agents, in GetInitDirectory.
+    /// </summary>
+    public static string GetHelperAgentsFilePath()
+    {
+        return Path.Combine(GetInitDirectory(), AI.AiConstants.HelperAgentFileName + FileType.Sqlite.GetExtention());
+    }
+
+    /// <summary>
     /// A catalog artifact name follows the rules of IsValidName.
     /// </summary>
     public static bool IsValidCatalogName(string name)

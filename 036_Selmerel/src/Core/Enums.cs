@@ -70,7 +70,8 @@ public enum MemberType : byte
     ComplexElement = 25,
     ComplexArray = 26,
     Array = 27,
-    Template = 28
+    Template = 28,
+    Entity = 29
 }
 #endregion MemberType enum
 

@@ -623,5 +623,6 @@ public enum FileType
     Xslt,
     Zip,
     ddarchive,
-    ddconfig
+    ddconfig,
+    PSqlcfg
 }

@@ -5,12 +5,26 @@ namespace Selmerel.Core;
 
 /// <summary>
 /// Converts incoming values (mostly text read from files, databases and requests) to the .NET type a
-/// field or element holds. Text is read with the current culture unless a format is given.
+/// field or element holds. Text is read with the culture set by SetPreservedCulture, else the current
+/// culture, unless a format is given.
 /// </summary>
 public static class ValueConverter
 {
     private static readonly HashSet<string> TrueTexts = new(StringComparer.OrdinalIgnoreCase) { "true", "t", "yes", "y", "on", "1" };
     private static readonly HashSet<string> FalseTexts = new(StringComparer.OrdinalIgnoreCase) { "false", "f", "no", "n", "off", "0" };
+
+    private static CultureInfo _PreservedCulture;
+
+    private static CultureInfo Culture => _PreservedCulture ?? CultureInfo.CurrentCulture;
+
+    /// <summary>
+    /// Keeps the culture in effect when a grid is built, so later conversions follow it even if the
+    /// thread's culture changes.
+    /// </summary>
+    public static void SetPreservedCulture(CultureInfo culture)
+    {
+        _PreservedCulture = culture;
+    }
 
     /// <summary>
     /// True for true, "true", "t", "yes", "y", "on" and any non-zero number; false for null, DBNull,
@@ -44,7 +58,7 @@ public static class ValueConverter
         if (FalseTexts.Contains(text))
             return false;
 
-        if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out var number))
+        if (double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, Culture, out var number))
             return number != 0;
 
         throw new FormatException($"'{text}' is not a valid Boolean value.");
@@ -71,9 +85,9 @@ public static class ValueConverter
                 return s;
 
             if (!string.IsNullOrEmpty(format) && value is IFormattable formattable)
-                return formattable.ToString(format, CultureInfo.CurrentCulture);
+                return formattable.ToString(format, Culture);
 
-            return value is byte[] bytes ? Convert.ToBase64String(bytes) : Convert.ToString(value, CultureInfo.CurrentCulture);
+            return value is byte[] bytes ? Convert.ToBase64String(bytes) : Convert.ToString(value, Culture);
         }
 
         if (type == typeof(object) || type.IsInstanceOfType(value))
@@ -106,7 +120,7 @@ public static class ValueConverter
         if (IsNumeric(type) && value is bool flag)
             return Convert.ChangeType(flag ? 1 : 0, type, CultureInfo.InvariantCulture);
 
-        return Convert.ChangeType(value, type, CultureInfo.CurrentCulture);
+        return Convert.ChangeType(value, type, Culture);
     }
 
     private static object ConvertText(string text, Type type, string format)
@@ -115,7 +129,7 @@ public static class ValueConverter
             return null;
 
         text = text.Trim();
-        var culture = CultureInfo.CurrentCulture;
+        var culture = Culture;
 
         if (type == typeof(bool))
             return ParseBoolean(text);

@@ -256,5 +256,7 @@ namespace Selmerel.Transfer
 
         [EnumDescription("Interpolated Prompt")]
         InterpolatedPrompt      =  FieldPropertyTypes.ReportRole + 2,
+        [EnumDescription("Refresh Expression")]
+        RefreshExpression       =  FieldPropertyTypes.ReportRole + 3,
     }
 }

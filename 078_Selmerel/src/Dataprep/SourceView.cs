@@ -18,6 +18,7 @@ namespace Selmerel.Dataprep
         [EnumDescription("Dataprep")]
         Dataprep,
         Database,
+        None,
 
     }
 }

@@ -231,10 +231,10 @@ namespace Selmerel.QueryEditor
                     // are included.
                     foreach (var filePath in Controller.GetFilePaths(CurrentProjectItem))
                     {
-                        if (filePath.GetFileType() == FileType.Dataflow ||
-                            filePath.GetFileType() == FileType.Workflow ||
-                            filePath.GetFileType() == FileType.QueryFile ||
-                            filePath.GetFileType() == FileType.MapFile)
+                        if (filePath.GetFileType() == Selmerel.Core.FileType.Dataflow ||
+                            filePath.GetFileType() == Selmerel.Core.FileType.Workflow ||
+                            filePath.GetFileType() == Selmerel.Core.FileType.QueryFile ||
+                            filePath.GetFileType() == Selmerel.Core.FileType.MapFile)
                         {
                             filePaths.Add(filePath);
                         }
@@ -279,7 +279,7 @@ namespace Selmerel.QueryEditor
         {
             try
             {
-                var jmtc = IdeManager.Instance.GetDockableWindowInnerControl(DockControlName.Get(WindowNames.TransferProgressAndLogViewer)) as JobMonitoringTabControl;
+                var jmtc = IdeManager.Instance.GetDockableWindowInnerControl("TransferProgressAndLog") as JobMonitoringTabControl;
                 var info = RegressionProperties.GetTrace(regressionType, filePath);
 
                 // If the log viewer window is not available, nothing is shown and no error is
@@ -290,7 +290,7 @@ namespace Selmerel.QueryEditor
                 }
                 jmtc.ShowRegressionResults(info, regressionType);
 
-                IdeManager.Instance.ActivateDockableWindow(DockControlName.Get(WindowNames.TransferProgressAndLogViewer));
+                IdeManager.Instance.ActivateDockableWindow("TransferProgressAndLog");
             }
             catch (CPException cpex)
             {
@@ -386,7 +386,7 @@ namespace Selmerel.QueryEditor
 
         private bool InspectWorkflowSupport(string filePath)
         {
-            if(filePath.GetFileType() != FileType.Workflow && filePath.GetFileType() != FileType.Dataflow) { return false; }
+            if(filePath.GetFileType() != Selmerel.Core.FileType.Workflow && filePath.GetFileType() != Selmerel.Core.FileType.Dataflow) { return false; }
             InfoBoxWPF.ShowMessage(Messages.WorkflowRegressionUnsupported.Text);
             return true;
         }

@@ -48,7 +48,7 @@ namespace Selmerel.QueryEditor
             : base("CommitCount", "CommitCount", Localizable.Menu.CommitCount, true)
         {
             _CommandToolbarCommitCountCombo = new GitCommandHistoryToolbarCommitCountCombo();
-            Style = SelmerelBarComboBoxCommandStyle.Combo;
+            Style = SelmerelBarComboBoxCommandStyle.Normal;
             SelectedIndexChanged += combo_SelectedIndexChanged;
             ToolTipEnabled = true;
             ToolTipText = Localizable.Menu.CommitCount;

@@ -64,9 +64,9 @@ namespace Selmerel.QueryEditor
 
         private void AddDockableWindows()
         {
-            DockableWindows.Add(new DockableWindowProperties("DataSourceBrowser", Localizable.DockWin.DataSourceBrowser, DockPosition.LeftMiddle, typeof(DataSourceBrowserControlWPF), AKeys.Control | AKeys.Alt | AKeys.U)
+            DockableWindows.Add(new DockableWindowProperties("DataSourceBrowser", Localizable.DockWin.DataSourceBrowser, DockPosition.Left, typeof(DataSourceBrowserControlWPF), AKeys.Control | AKeys.Alt | AKeys.U)
             { GroupName = "Database", SubMenuName = Localizable.DockWin.DataSourceGroup });
-            DockableWindows.Add(new DockableWindowProperties("SqlSnippets", Localizable.DockWin.SqlSnippets, DockPosition.LeftMiddle, typeof(SnippetTreeContainerWPF), AKeys.Control | AKeys.Alt | AKeys.S)
+            DockableWindows.Add(new DockableWindowProperties("SqlSnippets", Localizable.DockWin.SqlSnippets, DockPosition.Left, typeof(SnippetTreeContainerWPF), AKeys.Control | AKeys.Alt | AKeys.S)
             { GroupName = "Database", SubMenuName = Localizable.DockWin.DataSourceGroup });
         }
 

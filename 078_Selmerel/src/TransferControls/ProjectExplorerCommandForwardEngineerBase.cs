@@ -87,7 +87,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
-                this.Verifier.RunVerify(
+                Verifier.RunVerify(
                     this.Controller.Project,
                     string.Format(Localizable.Strings.VerificationResultForP0, this.Controller.ProjectFilePath),
                     this.Controller.ProjectFilePath,

@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataModel;
 using Selmerel.IDE;
 using Selmerel.IDE.WPF;
+using Selmerel.QueryEditor;
 using Selmerel.Transfer.Debug_and_Test;
 using Selmerel.UserInterface;
 using Selmerel.UserInterface.EventHandlers;

@@ -671,7 +671,9 @@ namespace QuaneniaSoftware.SyntaxEditor
         public void Print(bool showDialog) { }
         public void PrintPreview() { }
         public void ShowPageSetupForm() { }
+        public void ShowPageSetupForm(IWin32Window owner) { }
         public void ShowGoToLineForm() { }
+        public void ShowGoToLineForm(IWin32Window owner) { }
     }
 }
 

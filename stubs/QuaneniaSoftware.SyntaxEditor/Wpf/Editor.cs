@@ -170,8 +170,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
     public sealed class TextViewScrollState
     {
         public TextViewScrollState(TextPosition verticalAnchorTextPosition, double horizontalAmount) : this(verticalAnchorTextPosition, TextViewVerticalAnchorPlacement.Top, 0, horizontalAmount) { }
-        public TextViewScrollState(TextPosition verticalAnchorTextPosition, TextViewVerticalAnchorPlacement verticalAnchorPlacement) : this(verticalAnchorTextPosition, verticalAnchorPlacement, 0, 0) { }
-        public TextViewScrollState(TextPosition verticalAnchorTextPosition, TextViewVerticalAnchorPlacement verticalAnchorPlacement, double verticalAnchorOffset) : this(verticalAnchorTextPosition, verticalAnchorPlacement, verticalAnchorOffset, 0) { }
+        public TextViewScrollState(TextPosition verticalAnchorTextPosition, TextViewVerticalAnchorPlacement verticalAnchorPlacement, double verticalAnchorOffset = 0) : this(verticalAnchorTextPosition, verticalAnchorPlacement, verticalAnchorOffset, 0) { }
         public TextViewScrollState(TextPosition verticalAnchorTextPosition, TextViewVerticalAnchorPlacement verticalAnchorPlacement, double verticalAnchorOffset, double horizontalAmount)
         { VerticalAnchorTextPosition = verticalAnchorTextPosition; VerticalAnchorPlacement = verticalAnchorPlacement; VerticalAnchorOffset = verticalAnchorOffset; HorizontalAmount = horizontalAmount; }
         public TextPosition VerticalAnchorTextPosition { get; }
@@ -396,7 +395,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
         public EditorView ActiveView { get; }
         public IEditorView SelectedView => ActiveView;
         public IntelliPromptManager IntelliPrompt { get; }
-        public ObservableCollection<ColumnGuide> ColumnGuides { get; } = new ObservableCollection<ColumnGuide>();
+        public ColumnGuideCollection ColumnGuides { get; } = new ColumnGuideCollection();
         public bool AreLineModificationMarksVisible { get; set; }
         public bool AreIndentationGuidesVisible { get; set; }
         public bool AreWordWrapGlyphsVisible { get; set; }
@@ -493,6 +492,16 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
     {
         public SyntaxEditor SyntaxEditor { get; set; }
         public bool AreMemberSymbolsSupported { get; set; }
+    }
+
+    public class ColumnGuideCollection : ObservableCollection<ColumnGuide>
+    {
+        public ColumnGuide Add(ColumnGuidePlacement placement, double value, LineKind lineKind, int width, Color color)
+        {
+            var guide = new ColumnGuide(ColumnGuideValueType.Column, value) { LineKind = lineKind, Color = color };
+            Add(guide);
+            return guide;
+        }
     }
 
     public class ColumnGuide

@@ -40,7 +40,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		/// </summary>
 		protected override async Task PerformAsync()
 		{
-			var fileType = FileTypes.AllSupportedServices;
+			var fileType = FileType.Deploy;
 
 			var fileNames =
 				GetFilesToRead(Localizable.Strings.DeploymentFiles, fileType, "_FileOpenDefaltTag");

@@ -36,7 +36,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		protected override void Perform()
 		{
 			var awf =
-				GetFileToWrite(Localizable.Strings.TaskInformationFile, FileTypes.Sched);
+				GetFileToWrite(Localizable.Strings.TaskInformationFile, FileType.Sched, "TaskInformationFile");
 
 			if (string.IsNullOrEmpty(awf))
 			{

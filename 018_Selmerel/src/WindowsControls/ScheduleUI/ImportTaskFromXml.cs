@@ -35,7 +35,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		protected override void Perform()
 		{
 			var awf =
-				GetFileToRead(Localizable.Strings.TaskInformationFile, FileTypes.Sched);
+				GetFileToRead(Localizable.Strings.TaskInformationFile, FileType.Sched, "TaskInformationFile");
 
 			if (string.IsNullOrEmpty(awf))
 			{

@@ -1264,7 +1264,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 task.Name = Regex.Replace(task.Name, @"[^\w\d\s]", "");
                 // The timestamp includes milliseconds so that several jobs with the same cleaned
                 // name still get separate files; hh is the 12-hour clock.
-                string name = $"{path}/{task.Name}_{DateTime.Now:MMddyyyy_hhmmssfff}.{FileType.Schedule62}";
+                string name = $"{path}/{task.Name}_{DateTime.Now:MMddyyyy_hhmmssfff}.{FileType.Sched}";
 
                 ExportSchedule(task, name);
             }

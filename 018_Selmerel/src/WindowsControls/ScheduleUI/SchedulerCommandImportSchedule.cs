@@ -35,7 +35,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 		protected override async System.Threading.Tasks.Task PerformAsync()
 		{
-			var fileType = FileTypes.Sched;
+			var fileType = FileType.Sched;
 
 			var files =
 				GetFilesToRead(Localizable.Strings.SchedulerFiles, fileType, "_FileOpenDefaltTag");

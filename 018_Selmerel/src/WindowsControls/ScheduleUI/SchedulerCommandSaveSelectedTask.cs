@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 				if ((task.DeploymentId == 0 && !task.IsFile) ||
 					(string.IsNullOrEmpty(task.ArchiveStartItem) && !task.IsFile) || (
 						 task.ArchiveStartItem == null &&
-						 task.FilePath.GetFileType() == FileTypes.Dfx && task.IsFile))
+						 task.FilePath.GetFileType() == FileType.Dfx && task.IsFile))
 					return false;
 
 				return true;

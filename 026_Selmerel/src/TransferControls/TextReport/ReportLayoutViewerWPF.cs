@@ -33,6 +33,8 @@ using Selmerel.WindowsControls;
 using Newtonsoft.Json;
 using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
+using TextPosition = QuaneniaSoftware.Text.TextPosition;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls.TextReport;
 
@@ -234,8 +236,8 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         {
             // The key region pattern is built from the lines that match table tableNo and from the
             // lines that must not match. This throws if that table number was not detected.
-            keyRegionProperties.SetPatternLines(Report.CreateRegionPattern(
-                _aglPatternBuilder.TablePositiveLines[tableNo].ToArray(), _aglPatternBuilder.NegativeLines.ToArray()));
+            keyRegionProperties.SetPatternLines(new[] { Report.CreateRegionPattern(
+                _aglPatternBuilder.TablePositiveLines[tableNo].ToArray(), _aglPatternBuilder.NegativeLines.ToArray()) });
         }
 
         Report.ChangePattern(keyRegionProperties, UdActionType.ChangeLayout);
@@ -2010,8 +2012,8 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         // negative.
         field.StartLine = Math.Max(ReportViewer.SelectionStartLine - ReportViewer.RangeForLayoutAtSelection.Start.Line, 0);
 
-        var ranges = Report.CurrentLayout.GetFieldRanges(new ReportArrayReader(ReportViewer.Lines), fRange);
-        Report.CurrentLayout.ComputeRangeEnd(new ReportArrayReader(ReportViewer.Lines), Report, fRange, ranges);
+        var ranges = Report.CurrentLayout.GetFieldRanges(new Selmerel.DataProvider.ReportFile.ReportArrayReader(ReportViewer.Lines), fRange);
+        Report.CurrentLayout.ComputeRangeEnd(new Selmerel.DataProvider.ReportFile.ReportArrayReader(ReportViewer.Lines), Report, fRange, ranges);
 
         // The line count is clamped to what is left of the region instance below the field's
         // start, and it is never less than 1. Example: a 5-line instance with the field starting
@@ -2082,8 +2084,8 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
 
         field.StartLine = index - startEntitySkipLines + Math.Max(ReportViewer.SelectionStartLine - ReportViewer.RangeForLayoutAtSelection.Start.Line, 0);
 
-        var ranges = Report.CurrentLayout.GetFieldRanges(new ReportArrayReader(ReportViewer.Lines), fRange);
-        Report.CurrentLayout.ComputeRangeEnd(new ReportArrayReader(ReportViewer.Lines), Report, fRange, ranges);
+        var ranges = Report.CurrentLayout.GetFieldRanges(new Selmerel.DataProvider.ReportFile.ReportArrayReader(ReportViewer.Lines), fRange);
+        Report.CurrentLayout.ComputeRangeEnd(new Selmerel.DataProvider.ReportFile.ReportArrayReader(ReportViewer.Lines), Report, fRange, ranges);
         field.LineCount = Math.Max(1, Math.Min(field.LineCount, fRange.End.Line - fRange.Start.Line + 1));
 
         FieldRange fieldRange = field.GetRange();
@@ -2901,8 +2903,8 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         if (CurrentLayout != null)
         {
             var keyRegionProperties = CurrentLayout.GetKeyProperties();
-            keyRegionProperties.SetPatternLines(Report
-                .CreateRegionPattern(GetPositiveLines(), GetNegativeLines()));
+            keyRegionProperties.SetPatternLines(new[] { Report
+                .CreateRegionPattern(GetPositiveLines(), GetNegativeLines()) });
             // The pattern is changed without recording an undo step on every click.
             Report.ChangePattern(keyRegionProperties, UdActionType.ChangeLayout, false);
             Report.SetCurrentLayoutAndBroadcast(CurrentLayout);

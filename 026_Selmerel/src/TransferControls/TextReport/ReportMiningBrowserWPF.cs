@@ -26,6 +26,7 @@ using System.Windows.Controls;
 using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 using IdeForm = Selmerel.IDE.WPF.IdeForm;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls.TextReport
 {
@@ -675,7 +676,7 @@ namespace Selmerel.TransferControls.TextReport
 
 		private void RenameElementNode(string oldName, ReportLayoutField field)
 		{
-			ElementNode node = this.ReportTree.FindNode(oldName) as ElementNode;
+			Selmerel.BaseControls.ElementNode node = this.ReportTree.FindNode(oldName) as Selmerel.BaseControls.ElementNode;
 			if (node != null)
 			{
 				node.Meta = field;
@@ -703,10 +704,10 @@ namespace Selmerel.TransferControls.TextReport
 			if (!field.Layout.LayoutMatches(this.Report.CurrentLayout))
 				return;
 
-			if (!(this.ReportTree.SelectedNode is ElementNode))
+			if (!(this.ReportTree.SelectedNode is Selmerel.BaseControls.ElementNode))
 				return;
 
-			var selectedNode = this.ReportTree.SelectedNode as ElementNode;
+			var selectedNode = this.ReportTree.SelectedNode as Selmerel.BaseControls.ElementNode;
 			var currentMeta = selectedNode.Meta;
 			selectedNode.Meta = field;
 			ReportTree.VerifyAndShowError(this.ReportTree.SelectedNode);
@@ -791,7 +792,7 @@ namespace Selmerel.TransferControls.TextReport
 		private ReportLayout GetLayout(TreeViewNodeViewModel node)
 		{
 			ReportLayout layout = null;
-			if (node is ElementNode)
+			if (node is Selmerel.BaseControls.ElementNode)
 			{
 				layout = ((ObjectNode)node.ParentNode).Meta as ReportLayout;
 			}
@@ -813,9 +814,9 @@ namespace Selmerel.TransferControls.TextReport
 			ReportLayoutField currentField = null;
 			ReportLayoutField selectedField = null;
 
-			if (node is ElementNode)
+			if (node is Selmerel.BaseControls.ElementNode)
 			{
-				var elementNode = (ElementNode)node;
+				var elementNode = (Selmerel.BaseControls.ElementNode)node;
 				//this means that text is something like Name (OtherLayout.OtherName)
 				//$ is not allowed as field name
 				if (elementNode.Text.Contains("$"))
@@ -825,7 +826,7 @@ namespace Selmerel.TransferControls.TextReport
 					{
 						if (virtualFieldNode.Text == selectedFieldName)
 						{
-							currentField = ((ElementNode)virtualFieldNode).Meta as ReportLayoutField;
+							currentField = ((Selmerel.BaseControls.ElementNode)virtualFieldNode).Meta as ReportLayoutField;
 						}
 					}
 				}

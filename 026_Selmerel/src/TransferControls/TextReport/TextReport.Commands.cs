@@ -24,7 +24,7 @@ class ToolbarButtonCommandFontFamilyCombo : UiBarComboBoxCommand
 {
 	public ToolbarButtonCommandFontFamilyCombo() : base("Font", "FontFamily", "Fonts", -1)
 	{
-        this.Style = SelmerelBarComboBoxCommandStyle.FormattingStyle;
+        this.Style = SelmerelBarComboBoxCommandStyle.Normal;
 		this.Image = IconManager.MissingIconImage;
 		this.SelectedIndexChanged += new EventHandler<EventArgs>(combo_SelectedIndexChanged);
         ToolTipEnabled = true;

@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls.TextReport
 			_Command = command;
 			// Default width of 100; subclasses may override it.
 			Width = 100;
-			Style = SelmerelBarComboBoxCommandStyle.StandAloneComboBox;
+			Style = SelmerelBarComboBoxCommandStyle.Normal;
 			EnumType = enumType;
 
 			// Items are filled once when the combo is built, in the order GetDescriptions returns

@@ -56,7 +56,7 @@ namespace Selmerel.TransferControls.TextReport
 				doc.TextReport.Options.PdfOptions.IsNewlyLoaded = true;
 				
 				doc.ReportFilePath = filePath;
-				DockWindows.Activate(nameof(SideControlViewType.ReportBrowser), true);
+				DockWindows.Activate("ReportBrowser", true);
 				doc.CurrentSideControlViewType = SideControlViewType.ReportOptions;
 				doc.Activate();
 			}

@@ -188,8 +188,8 @@ namespace Selmerel.TransferFlowUI.Atl
             ResetColourToDefault();
 
             // The properties window takes focus, while the deployed-agent window is only shown.
-            DockWindows.Activate("DataPrepProperties", makeMeActive: true);
-            DockWindows.Activate("SelmerelDeployedAgent", makeMeActive: false);
+            DockWindows.Activate("DataPrepProperties", focus: true);
+            DockWindows.Activate("SelmerelDeployedAgent", focus: false);
         }
 
         #endregion

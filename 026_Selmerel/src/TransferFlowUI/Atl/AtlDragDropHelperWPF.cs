@@ -88,7 +88,7 @@ namespace Selmerel.TransferFlowUI.Atl
                 string[] files => new FileDropProcessor(files.First()),
                 SharedActionNode dflow => new ShareActionDropProcessor(dflow),
                 DatabaseInfo connectionInfo => new DatabaseInfoDropProcessor(connectionInfo),
-                ElementNode elementNode => new ElementNodeProcessor(elementNode),
+                Selmerel.BaseControls.ElementNode elementNode => new ElementNodeProcessor(elementNode),
                 ChildObjectNode childNode => new ObjectNodeProcessor(childNode),
                 ReferencedObjectNode refNode => new ObjectNodeProcessor(refNode),
                 List<FSItem> filesDroppedItems => new FileDropProcessor(

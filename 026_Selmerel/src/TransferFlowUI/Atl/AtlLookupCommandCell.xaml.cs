@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.WindowsControls;

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer.Dataflow_and_Workflow.Dataprep;
+using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.ServerManager;
 using Selmerel.Transfer;
@@ -154,7 +155,7 @@ public class AtlPreviewManager
 
             // This blocks until the sink has been inserted after the function output.
             // PreviewAction is read from the action list after this.
-            testFlowDocument.InsertAction(actionPassthru, $"{testFunctionName}.Output").Wait();
+            testFlowDocument.InsertAction(actionPassthru, $"{testFunctionName}.Output", DropAction.InsertAfter).Wait();
 
             testFlowDocument.PreviewAction = testFlowDocument.Actions.LastOrDefault();
             // The flow is always named under the test-data folder but written to disk only when
@@ -327,7 +328,7 @@ public class AtlPreviewManager
     private void RaisePreviewCompleted(string text = "", int? rows = 0, ErrorInfo error = null, DataSet dataset = null)
     {
         // Only a null text falls back to the editor text. The default "" is kept as it is.
-        var scriptText = text.IsNotNull() ? text : EditorDocument.Text;
+        var scriptText = text != null ? text : EditorDocument.Text;
         var rowsAffected = rows.GetValueOrDefault();
 
         // Previews usually run on a worker thread, so grid updates are marshalled to the UI

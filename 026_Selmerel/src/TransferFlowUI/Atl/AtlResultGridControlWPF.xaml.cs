@@ -206,7 +206,7 @@ namespace Selmerel.TransferFlowUI.Atl
 
         public void RaisePreviewStarted()
         {
-            Controller?.RaiseCommandStarted();
+            Controller?.RaiseCommandStarted(null);
             Controller?.SetQueryRunning(true);
         }
 

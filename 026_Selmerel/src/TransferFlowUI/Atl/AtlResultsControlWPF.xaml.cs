@@ -690,10 +690,10 @@ namespace Selmerel.TransferFlowUI.Atl
 
             var width = command switch
             {
-                ToolBarSplitButtonCommand splitButton              => splitButton.Command.ToolbarImage.Width,
+                ToolBarSplitButtonCommand splitButton              => ((ImageSource)splitButton.Command.ToolbarImage).Width,
                 ToolBarButtonCommand button                        => GetStringScreenSize(button.Text).Width,
                 UiBarComboBoxCommand comboBoxCommand               => comboBoxCommand.Width,
-                AtlToolbarCommandBase toolbarCommand               => toolbarCommand.MenuImage.Width,
+                AtlToolbarCommandBase toolbarCommand               => ((ImageSource)toolbarCommand.MenuImage).Width,
                 ISelmerelBarCommandLink selmerelBarCommand             => GetWidthForToolBarButton(selmerelBarCommand),
                 _                                                  => 0
             };

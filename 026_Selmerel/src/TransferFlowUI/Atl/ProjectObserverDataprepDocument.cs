@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;

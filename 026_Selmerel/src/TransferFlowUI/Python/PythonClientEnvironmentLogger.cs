@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Selmerel.Core;
 using Selmerel.IDE;
+using Selmerel.DataTransfer.PythonNet;
 using Microsoft.Extensions.Logging;
 using ILogger = Microsoft.Extensions.Logging.ILogger;
 using ListView = System.Windows.Controls.ListView;

@@ -13,6 +13,8 @@ using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 {
+    using ITableInfoControl = Selmerel.UserInterface.ITableInfoControl;
+
     /// <summary>
     /// Interaction logic for BothOptionsWithDefaultOptionsWPF.xaml
     /// </summary>

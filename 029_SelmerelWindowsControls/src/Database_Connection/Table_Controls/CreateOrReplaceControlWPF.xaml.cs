@@ -9,6 +9,8 @@ using Button = System.Windows.Controls.Button;
 
 namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 {
+    using ITableInfoControl = Selmerel.UserInterface.ITableInfoControl;
+
     /// <summary>
     /// Interaction logic for CreateOrReplaceControlWPF.xaml
     /// </summary>

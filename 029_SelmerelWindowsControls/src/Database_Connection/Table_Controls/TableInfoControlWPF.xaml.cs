@@ -12,6 +12,9 @@ using Selmerel.UserInterface;
 
 namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
 {
+    using ITableInfoControl = Selmerel.UserInterface.ITableInfoControl;
+    using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
+
     /// <summary>
     /// Interaction logic for TableInfoControl.
     /// </summary>
@@ -64,25 +67,25 @@ namespace Selmerel.WindowsControls.Database_Connection.Table_Controls
             // Any usage not listed leaves the previous control in place.
             switch (TableControlUsage)
             {
-                case TableControlUsage.WriteData:
+                case TableControlUsage.None:
                     // With no inner control, the panel is left empty and the truncate properties
                     // read false.
                     connectionControl = null;
                     break;
-                case TableControlUsage.CreateNewTable:
+                case TableControlUsage.PickExisting:
                     connectionControl = new SelectExistingTableControlWPF
                     {
                         FilteredEntityTypes = DataModelEntityFilteredTypes.ToList(),
                         AllowedEntityType = DataModelEntityAllowedTypes.ToList()
                     };
                     break;
-                case TableControlUsage.CreateNewTableWithDefaultOptions:
+                case TableControlUsage.CreateOrReplace:
                     connectionControl = new CreateOrReplaceControlWPF();
                     break;
-                case TableControlUsage.CreateNewTableWithBothOptions:
+                case TableControlUsage.BothWithExistingAsDeafult:
                     connectionControl = new BothOptionsWithDefaultOptionsWPF(true);
                     break;
-                case TableControlUsage.CreateNewTableWithBothOptionsWithoutDefault:
+                case TableControlUsage.BothWithCreateOrReplaceAsDefault:
                     connectionControl = new BothOptionsWithDefaultOptionsWPF(false);
                     break;
                 default:

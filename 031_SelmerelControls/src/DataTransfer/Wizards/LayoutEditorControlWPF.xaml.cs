@@ -1702,6 +1702,21 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             }
         }
 
+        /// <summary>
+        /// Packs the fields of a fixed-width layout back to back by their lengths; the grid shows
+        /// the new start positions after the current edit is committed.
+        /// </summary>
+        private void RefreshStartPositions()
+        {
+            if (SelectedLayout is not FixedLayout fixedLayout)
+            {
+                return;
+            }
+
+            fixedLayout.MoveFieldPositions();
+            Dispatcher.BeginInvoke(new Action(dataGridView.Items.Refresh), DispatcherPriority.Background);
+        }
+
         private void RefreshGridLayout(TreeViewNodeViewModel node)
         {
             ShowLayout(node);
@@ -2015,7 +2030,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 return selectedValue.ToString();
             }
 
-            return type.GetDescription(selectedValue);
+            return EnumProcessor.GetDescription(type, selectedValue);
         }
 
         /// <summary>
@@ -2057,6 +2072,28 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             return dataGridView.AddComboBoxColumn(
                 new WindowsControls.ColumnHeaderWithTag(info.Header, info),
                 Enum.GetValues(type), info.FieldMemberName);
+        }
+
+        private DataGridColumn BuildRestParameterLocationColumn(FieldPropertyInfo info)
+        {
+            // The parameter locations offered depend on the item kind: shared REST connections use
+            // the Undefined filter, REST outputs the Placeholder filter, and all others ReadOnly.
+            var paramFilter = RestParameterLocationType.ReadOnly;
+
+            if (ItemData is Selmerel.DataTransfer.REST.DataflowItemDataSharedRestApiConnection)
+            {
+                paramFilter = RestParameterLocationType.Undefined;
+            }
+
+            if (ItemData is Selmerel.DataTransfer.REST.DataflowItemDataRestResponse)
+            {
+                paramFilter = RestParameterLocationType.Placeholder;
+            }
+
+            return dataGridView.AddComboBoxColumn(
+                new WindowsControls.ColumnHeaderWithTag(info.Header, info),
+                EnumProcessor.GetNamesWithFilter(typeof(RestParameterLocationType), paramFilter).ToArray(),
+                info.FieldMemberName);
         }
 
         private DataGridColumn BuildSyncSurvivorValueColumn(FieldPropertyInfo info)

@@ -15,6 +15,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using DataType = Selmerel.Core.DataType;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls.DataTransfer.Wizards
 {

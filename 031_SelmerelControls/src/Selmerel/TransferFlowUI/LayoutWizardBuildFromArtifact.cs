@@ -76,6 +76,18 @@ namespace Selmerel.TransferFlowUI
             }
         }
 
+        /// <summary>
+        /// Asks for a file of one of the types GetArtifact accepts; empty when the dialog is cancelled.
+        /// </summary>
+        private string GetFilePath()
+        {
+            var dialogTitle = string.Format(Strings.LorlaviaFiles, Selmerel.Core.Common.GetProductName());
+            var fileTypes = new[] { FileType.Dataflow, FileType.RestApi, FileType.DataModel };
+            const string recentKey = "RMLayoutArtifactFile";
+
+            return GetFileToRead(dialogTitle, fileTypes, recentKey);
+        }
+
         private IProvidesLayout GetArtifact(string filePathOfArtifact)
         {
             // Only these three file types are accepted; every other type raises TransferException,

@@ -81,7 +81,7 @@ namespace Selmerel.TransferFlowUI
         
         private string GetFilePath()
         {
-            var dialogTitle = string.Format(Strings.LorlaviaFiles, Common.GetProductName());
+            var dialogTitle = string.Format(Strings.LorlaviaFiles, Selmerel.Core.Common.GetProductName());
             var fileTypes = new[] { FileType.Json };
             const string recentKey = "RMJsonLayoutDestinationFile";
 

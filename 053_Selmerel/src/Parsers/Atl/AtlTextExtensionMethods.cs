@@ -49,6 +49,15 @@ public static class AtlTextExtensionMethods
     }
 
     /// <summary>
+    /// The text as a verbatim string, e.g. C:\Data\a.csv gives @"C:\Data\a.csv"; the reverse of
+    /// IfVerbatimRemoveDoubleQuotes.
+    /// </summary>
+    public static string TurnIntoVerbatimString(this string text)
+    {
+        return "@" + text.SurroundWithDoubleQuotes();
+    }
+
+    /// <summary>
     /// Words separated by spaces or underscores joined in camel case: "CHARACTERS" gives
     /// "characters", "START_ADDRESS" gives "startAddress".
     /// </summary>

@@ -1,5 +1,6 @@
 // Stand-in for SharpCifs.Util.Sharpen, written from the product's calls: IsEmpty() on lists and arrays,
-// Get(key) on dictionaries (Java Map.get: the default value when the key is missing) and AddItem(item).
+// Get(key) on dictionaries (Java Map.get: the default value when the key is missing), AddItem(item) and
+// Sort(comparer) on lists (Java Collections.sort: sorts the list in place).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -22,6 +23,14 @@ namespace SharpCifs.Util.Sharpen
         {
             list.Add(item);
             return true;
+        }
+
+        public static void Sort<T>(this IList<T> list, IComparer<T> comparer)
+        {
+            var sorted = new List<T>(list);
+            sorted.Sort(comparer);
+            for (var i = 0; i < sorted.Count; i++)
+                list[i] = sorted[i];
         }
     }
 }

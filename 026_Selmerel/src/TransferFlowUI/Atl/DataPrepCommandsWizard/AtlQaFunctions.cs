@@ -57,7 +57,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard
 
                     // Only the first row of the first result table is used; its second and third
                     // cells become Item1 and Item2.
-                    var row = AtlPreviewManager.RunAtlTestQaFunction(test: MethodName, document as DataprepDocument, selectedDirectory).Tables[0].Rows[0];
+                    var row = AtlPreviewManager.RunAtlTestQaFunction(functionName: MethodName, document as DataprepDocument, selectedDirectory).Tables[0].Rows[0];
                     
                     var fileNameF = file.GetFileName();
 

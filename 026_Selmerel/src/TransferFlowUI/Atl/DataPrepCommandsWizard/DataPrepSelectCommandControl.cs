@@ -3,6 +3,7 @@ using Selmerel.Parsers.Atl;
 using Selmerel.RulesEngine;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.SelectColumnWPF;
+using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.HelperClasses;
 using System;
 using System.Linq;
 

@@ -115,11 +115,10 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 
     private static AtlWriteToRecordLevelLog BuildRecordLevelLogCommandFromFileInfo(DataflowItemDataRecordLevelLog dataflowItemDataRecordLevelLog, AtlRecordLevelLogFileInfo atlRecordLeveLogFileInfo)
 	{
-		var writeToRecordLevelLogCommand = new AtlWriteToRecordLevelLog();
+		var writeToRecordLevelLogCommand = new AtlWriteToRecordLevelLog { FileInfo = atlRecordLeveLogFileInfo };
 
 		writeToRecordLevelLogCommand.UsesVariables = false;
         writeToRecordLevelLogCommand.IsEmbedded = dataflowItemDataRecordLevelLog.Layout.IsEmbeddedMember();
-		writeToRecordLevelLogCommand.FileInfo = atlRecordLeveLogFileInfo;
 		return writeToRecordLevelLogCommand;
 	}
 

@@ -27,7 +27,7 @@ using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl
 {
-    public partial class DataPrepPropertiesControlWPF : BaseUserControlWPF, IAtlCommandObserver
+    public partial class DataPrepPropertiesControlWPF : BaseUserControlWPF, IAtlCommandObserver, Selmerel.Transfer.IDocumentObserver
     {
         #region Properties
 

@@ -151,14 +151,14 @@ namespace Selmerel.TransferFlowUI.Atl.Toolbar
 		{
 			if (JaldaLinContext.IsCloudDeployment)
 			{
-				return new(string.Empty, string.Empty, isQuoted: false);
+				return new(string.Empty, string.Empty, removeQuotes: false);
 			}
 			var myDocumentsPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 
 			// Emitted unquoted as a verbatim string literal, so backslashes in the path need no
 			// escaping in the script text.
 			var pathString = $"@\"{myDocumentsPath}\"";
-			return new(pathString, pathString, isQuoted: false);
+			return new(pathString, pathString, removeQuotes: false);
 		}
 
 		public void TriggerPerform()

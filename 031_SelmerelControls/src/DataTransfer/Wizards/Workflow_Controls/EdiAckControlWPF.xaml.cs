@@ -117,7 +117,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Workflow_Controls
 				return;
 
 			// The dialect is found by the name of the partner's EdiDialectType enum value.
-			var dialect = EdiDialectProvider.Create(Partner.EdiDialectType.ToString(), false);
+			var dialect = EdiDialectProvider.Create(Partner.EdiDialectType.ToString());
 
 			comboBoxTransactionSets.Items.Clear();
 

@@ -40,6 +40,15 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             _ModifiedByRefresh = false;
         }
 
+        private void FillDataTypeCombo()
+        {
+            DataTypeComboBox.EnumType = typeof(DataType);
+            DataTypeComboBox.EnumFilter = new List<object>
+            {
+                DataType.Int32, DataType.Decimal, DataType.String, DataType.DateTime, DataType.Boolean, DataType.Object
+            };
+        }
+
         private void SetValuesToControls()
         {
             RefreshVariables();
@@ -107,7 +116,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             var variable = allVariables?.FirstOrDefault(element => element.Name == VariableProperties.Name);
 
             if (variable != null)
-                VariableProperties?.Variables?.Elements.Remove(variable);
+                VariableProperties?.Variables?.Elements.Remove(variable.Name);
         }
 
         private bool ValidateName()

@@ -19,6 +19,7 @@ using Selmerel.WindowsControls;
 using System.Collections.ObjectModel;
 using System.Windows.Documents;
 using Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard;
+using DataType = Selmerel.Core.DataType;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
 {
@@ -371,7 +372,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                     columnIdentifiers.Add(new AtlExpression(new AeIdentifier(FormatCategory(item.Category))));
                     columnIdentifiers.Add(new AtlExpression(new AeIdentifier(item.Name)));
 
-                    var columnFunctionParameters = new AtlValueGroup(new AtlSelectedExpressions(columnIdentifiers));
+                    var columnFunctionParameters = new AtlValueGroup(new[] { new AtlSelectedExpressions(columnIdentifiers) });
                     valueGroups.Add(columnFunctionParameters);
                 }
             }
@@ -448,7 +449,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                     columnIdentifiers.Add(new AtlExpression(new AeIdentifier(FormatCategory(item.Category))));
                     columnIdentifiers.Add(new AtlExpression(new AeIdentifier(item.Name)));
 
-                    var columnFunctionParameters = new AtlValueGroup(new AtlSelectedExpressions(columnIdentifiers));
+                    var columnFunctionParameters = new AtlValueGroup(new[] { new AtlSelectedExpressions(columnIdentifiers) });
                     valueGroups.Add(columnFunctionParameters);
                 }
             }
@@ -478,7 +479,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                 }
 
 
-                var columnFunctionParameters = new AtlValueGroup(new AtlSelectedExpressions(columnIdentifiers));
+                var columnFunctionParameters = new AtlValueGroup(new[] { new AtlSelectedExpressions(columnIdentifiers) });
 
                 valueGroups.Add(columnFunctionParameters);
             }

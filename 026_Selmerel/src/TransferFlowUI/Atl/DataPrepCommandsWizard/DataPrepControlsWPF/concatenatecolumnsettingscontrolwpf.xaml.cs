@@ -99,7 +99,7 @@ public partial class ConcatenateColumnSettingsControlWPF : BaseDataFlowItemEdito
         {
             string delimiter = DelimiterComboBox.Delimiter;
             // The same delimiter string is used as both arguments of the constant.
-            _ConcatenateColumnsProperties.Delimiter = new Constant(delimiter, delimiter);
+            _ConcatenateColumnsProperties.Delimiter = new Constant(delimiter, delimiter, false);
         }
     }
 

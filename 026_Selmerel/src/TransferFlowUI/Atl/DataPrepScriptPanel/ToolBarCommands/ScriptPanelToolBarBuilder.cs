@@ -80,7 +80,7 @@ public class ScriptPanelToolBarBuilder : DataPrepToolBarBuilderBase.DataPrepTool
         };
         // The copy button is added only for QA or experimental license packages.
         if (JaldaLinContext.Client.LicenseManager?.CurrentPackage?.IsQaOrExperimental == true)
-            commandList.AddLast(new CopyScriptToClipboardPanelCommand());
+            commandList.Add(new CopyScriptToClipboardPanelCommand());
             
         foreach (var item in commandList)
         {

@@ -54,7 +54,7 @@ public class AtlEditorToolbarCommandCancelQuery : AtlEditorToolbarCommandBase
 	/// </summary>
 	private void Controller_CommandBatchCompleted(object sender, CommandMonitoringEventArgs e)
 	{
-		CurrentDocumentWindow?.ScriptPanel?.SwitchPreviewCancelButtonsHandler(value: true);
+		CurrentDocumentWindow?.ScriptPanel?.SwitchPreviewCancelButtonsHandler(showPreview: true);
 	}
 
 	protected override void Perform()
@@ -62,6 +62,6 @@ public class AtlEditorToolbarCommandCancelQuery : AtlEditorToolbarCommandBase
 		// Stops the grid preview first, then switches the buttons, so the UI does not offer
 		// preview while the stop is still pending.
 		CurrentDocumentWindow?.AtlResultGridControl.StopGridPreview(true);
-		CurrentDocumentWindow?.ScriptPanel?.SwitchPreviewCancelButtonsHandler(value: true);
+		CurrentDocumentWindow?.ScriptPanel?.SwitchPreviewCancelButtonsHandler(showPreview: true);
 	}
 }

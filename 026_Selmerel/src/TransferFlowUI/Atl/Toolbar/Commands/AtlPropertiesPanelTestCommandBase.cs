@@ -3,6 +3,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Parsers.Atl;
 using Selmerel.Transfer.Dataflow;
+using System.IO;
 
 namespace Selmerel.TransferFlowUI.Atl.Toolbar.Commands;
 

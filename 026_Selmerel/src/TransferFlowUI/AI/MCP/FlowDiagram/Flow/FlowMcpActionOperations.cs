@@ -1651,10 +1651,10 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                     newDocument = new WorkflowDocument2();
                     break;
                 case FileType.AiToolFlowLegacy:
-                    newDocument = new AiToolFlowDocument();
+                    newDocument = new Selmerel.DataTransfer.REST.AiToolFlowDocument();
                     break;
                 case FileType.AiTool:
-                    newDocument = new AiToolFlowDocument();
+                    newDocument = new Selmerel.DataTransfer.REST.AiToolFlowDocument();
                     break;
                 default:
                     throw new ArgumentException("Invalid file type. Use .df extension for Dataflow or .wfs extension for Workflow. or .AiTool for AiToolFlow");

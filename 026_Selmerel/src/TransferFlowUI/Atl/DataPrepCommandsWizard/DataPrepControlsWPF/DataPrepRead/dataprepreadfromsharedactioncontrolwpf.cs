@@ -673,7 +673,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         private void CurrentVariableValueChanged()
         {
             // The label shows at most 43 characters of the path. The tooltip keeps the full value.
-            VariableValueLabel.Content = Common.GetShortDisplayFileName(CurrentVariableValue, 43);
+            VariableValueLabel.Content = Selmerel.Core.Common.GetShortDisplayFileName(CurrentVariableValue, 43);
             VariableValueLabel.ToolTip = CurrentVariableValue;
         }
 

@@ -193,7 +193,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead.ReadFr
         
         public bool ValidateSelectedVariable()
         {
-            var fileContext = JaldaLinContext.ProjectController?.GetArchive();
+            var fileContext = JaldaLinContext.ProjectController?.GetArchive() as IFileContext;
             return DataPrepValidations.ValidateSelectedVariable
                 (VariablesComboBox, CurrentVariableValue, VariableErrorProvider, fileContext);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
+using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 

@@ -19,10 +19,12 @@ using System.Windows.Input;
 using Selmerel.TransferControls.TextReport;
 using Selmerel.TransferControls;
 using Selmerel.BaseControlsWPF;
+using IDataObject = System.Windows.IDataObject;
 
 namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF.DataPrepReadWPF.DataPrepReadSharedActionControls
 {
 	using ElementNode = Selmerel.BaseControls.ElementNode;
+	using BaseNode = Selmerel.BaseControls.BaseNode;
 
 	public class DataPrepMiningTreeWPF : ObjectTreeWPF
 	{

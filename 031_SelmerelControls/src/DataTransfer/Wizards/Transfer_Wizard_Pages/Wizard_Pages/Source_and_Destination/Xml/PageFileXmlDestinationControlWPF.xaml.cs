@@ -12,6 +12,7 @@ using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using static Selmerel.Localization.Localizable;
 using BaseDataFlowItemFileEditorControlWPF = Selmerel.BaseControls.BaseDataFlowItemFileEditorControlWPF;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.Source_and_Destination.Xml
 {
@@ -269,7 +270,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 
                 _SchemaOK = true;
                 // Reads from the path stored in the options.
-                _XmlLayout.BuildMetaObjectFromFile(path: _Options.XmlSchemaFilePath.UncPath, DesignerContext.DocumentContext);
+                _XmlLayout.BuildMetaObjectFromFile(_Options.XmlSchemaFilePath.UncPath, DesignerContext.DocumentContext);
                 _SchemaDirty = false;
                 return _SchemaOK;
             }
@@ -516,7 +517,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         private void buttonCopySchemaToFile_Click(object sender, EventArgs e)
         {
             // An empty result means the dialog was cancelled and nothing is saved.
-            var filePath = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(fileTypes: new[] { FileType.Xml }, fileUsage: FileUsage.Source);
+            var filePath = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(Window.GetWindow(this), new[] { FileType.Xml }, FileUsage.Source);
             if (string.IsNullOrEmpty(filePath))
                 return;
             SaveSchemaToFile(filePath);
