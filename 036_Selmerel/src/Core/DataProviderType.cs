@@ -144,15 +144,7 @@ namespace Selmerel.Core{public enum DataProviderType
     [EnumDescription("Amazon Aurora")]AmazonAurora,
     [EnumDescription("Access Xml")]AccessXml,
     [EnumDescription("Access Ole Db")]AccessOleDb,
-    [EnumDescription("ADONET")]ADONET,
-    [EnumDescription("Oracle Service Name")]OracleServiceName,
-    [EnumDescription("DB2 Custom")]DB2Custom,
-    [EnumDescription("OLE DB Custom")]OleDbCustom,
-    [EnumDescription("MS Access Mdb Custom")]MsAccessMdbCustom,
-    [EnumDescription("Salesforce Wsdl")]SalesforceWsdl,
-    [EnumDescription("Command Line")]CommandLine,
-    [EnumDescription("Paylocity OData Api")]PaylocityODataApi,
-    [EnumDescription("Server Data")]ServerData
+    [EnumDescription("ADONET")]ADONET
 
 
 }}
