@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
 
             HtmlFilePath = TempFileManager.GetTempFileName("Temp", "html");
             var htmlWriter = new HTMLWriter(HtmlFilePath, new System.Text.StringBuilder());
-            var plotProvider = new EChartsPlotProvider(helper.PlotProperties, id: "1");
+            var plotProvider = new EChartsPlotProvider(helper.PlotProperties, num: "1");
             htmlWriter.Open();
             AddHtmlRenderer(htmlWriter, plotProvider, helper.PlotProperties);
             htmlWriter.Close();
@@ -73,7 +73,7 @@ namespace Selmerel.TransferControls
 
                 }
             };
-            var plotProvider = new EChartsPlotProvider(helper.PlotProperties, id: "2");
+            var plotProvider = new EChartsPlotProvider(helper.PlotProperties, num: "2");
 
             AddHtmlRendererHeatMap(htmlWriter, plotProvider, helper.PlotProperties, correlation, NumericColumnIndexes);
         }
@@ -147,7 +147,7 @@ namespace Selmerel.TransferControls
 
         private void AddHtmlRenderer(HTMLWriter htmlWriter, EChartsPlotProvider plotProvider, PlotPropertiesBase plotProperties)
         {
-            htmlWriter.Write(plotProvider.GetInitialRendererCode(columnIndex: null, true, Columns.Length));
+            htmlWriter.Write(plotProvider.GetInitialRendererCode(plotProperties: null, true, Columns.Length));
             htmlWriter.Write(plotProvider.GetIDScriptStartCode(plotProperties, Columns.Length, IsLightMode));
             AddStartingOptions(htmlWriter, plotProvider);
             // Counting has to finish before AddSeriesData, because the series are written straight
@@ -183,7 +183,7 @@ namespace Selmerel.TransferControls
             htmlWriter.Write(plotProvider.StartSeries());
             htmlWriter.Write(plotProvider.AddSeries(Localizable.Strings.HealthyData, VisualizationControl.healthyCount));
             htmlWriter.Write(plotProvider.AddSeries(Localizable.Strings.MissingData, VisualizationControl.missingCount));
-            htmlWriter.Write(plotProvider.AddSeries(Localizable.Strings.InvalidData, VisualizationControl.invalidCount, isLast: true));
+            htmlWriter.Write(plotProvider.AddSeries(Localizable.Strings.InvalidData, VisualizationControl.invalidCount, final: true));
         }
 
         private void AddEndingOptions(HTMLWriter htmlWriter, EChartsPlotProvider plotProvider)

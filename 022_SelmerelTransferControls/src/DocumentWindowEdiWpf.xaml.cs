@@ -86,7 +86,7 @@ namespace Selmerel.TransferControls
         {
             Dialect = EdiMaintenanceControl.Dialect,
             Version = EdiMaintenanceControl.Version,
-            RepositoryPath = EdiMaintenanceControl.CustomRepositoryPath,
+            RepositoryPath = EdiMaintenanceControl.CustomRepositoryPath?.Path,
             VerifiableObject = (EdiBase)EdiMaintenanceControl.CurrentInstance
         };
 

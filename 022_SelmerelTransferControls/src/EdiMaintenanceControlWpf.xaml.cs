@@ -773,7 +773,7 @@ namespace Selmerel.TransferControls
             {
                 // A new persister is created only when a dialect, a version and a repository path
                 // are all known; otherwise the previous persister stays in use.
-                _ediPersister = new EdiPersister(Dialect, Version, _customRepositoryPath.UncPath, true, false);
+                _ediPersister = new EdiPersister(Dialect, Version, _customRepositoryPath.UncPath, true);
             }
 
             // Every list belongs to the old dialect and version, so all four tabs are flagged for
@@ -800,7 +800,7 @@ namespace Selmerel.TransferControls
                 // An unset path throws here, and that exception is caught below. The body then
                 // stays disabled and nothing is loaded.
                 LabelRepositoryPath.Content = _customRepositoryPath.UncPath;
-                _ediPersister = new EdiPersister(Dialect, Version, _customRepositoryPath.UncPath, true, false);
+                _ediPersister = new EdiPersister(Dialect, Version, _customRepositoryPath.UncPath, true);
                 // The editing area is enabled only once a persister exists for the path.
                 GroupBoxBody.IsEnabled = true;
                 PopulateCurrentTab(true);

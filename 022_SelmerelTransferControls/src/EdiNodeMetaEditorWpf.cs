@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

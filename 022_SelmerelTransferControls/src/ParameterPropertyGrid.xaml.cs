@@ -13,6 +13,8 @@ using System.Windows.Input;
 using QuaneniaSoftware.Windows.Controls.Grids;
 using QuaneniaSoftware.Windows.Controls.Grids.PropertyData;
 using QuaneniaSoftware.Windows.Extensions;
+using Application = System.Windows.Application;
+using Selmerel.UserInterface.WPF;
 
 public sealed partial class ParameterPropertyGrid : BaseDataFlowItemEditorControlWPF
 {

@@ -95,6 +95,11 @@ namespace Selmerel.TransferControls
 			return GetStatisticsControl(StatisticsControlMode.None);
 		}
 
+		protected virtual Data_Visualize.VisualizationControlBaseWPF GetVisualizeControl()
+		{
+			return (Data_Visualize.VisualizationControlBaseWPF)IdeManager.Instance.GetDockableWindowInnerControl("DataVisualization");
+		}
+
 		protected bool LayoutOK(BaseLayout layout)
 		{
 			return layout != null;

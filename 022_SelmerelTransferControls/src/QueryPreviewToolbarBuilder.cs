@@ -1,15 +1,16 @@
 using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.IDE;
+using Selmerel.UserInterface.Interfaces.BarControls;
 
 namespace Selmerel.TransferControls
 {
     public class QueryPreviewToolbarBuilder : ToolBarBuilderBase
     {
-        public void BuildPreviewToolbar(ToolBar toolBar)
+        public void BuildPreviewToolbar(ISelmerelToolBar toolBar)
         {
-            // Each toolbar gets its own BarManager, which the refresh and copy links are
-            // registered with before it is attached.
-            BarManager barManager = new BarManager();
+            // The refresh and copy links are registered with the IDE's bar manager, which is then
+            // attached to the toolbar.
+            var barManager = IdeManager.BarManager;
 
             AddLink(toolBar.CommandLinks, typeof(QueryPreviewCommandRefresh), barManager);
             AddLink(toolBar.CommandLinks, typeof(QueryPreviewCommandCopy), barManager);

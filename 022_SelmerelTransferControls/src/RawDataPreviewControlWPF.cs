@@ -32,6 +32,8 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Outlining;
 using TraceItem = Selmerel.Core.TraceItem;
 using ProgressEventArgs = Selmerel.Transfer.UiSupport.ProgressEventArgs;
+using DataflowItemDataApiPublishingBase = Selmerel.DataTransfer.REST.DataflowItemDataApiPublishingBase;
+using HttpStatusCodeLookup = Selmerel.DataTransfer.REST.HttpStatusCodeLookup;
 
 namespace Selmerel.TransferControls
 {
@@ -696,7 +698,7 @@ namespace Selmerel.TransferControls
             // GraphQL. Every other item is treated as JSON.
             if (_ItemData is DataflowItemDataRestOpenApi openApiData && _ItemData is DataflowItemDataRestOpenApi restOpenApiTest)
             {
-                if (openApiData.InputContentType?.IsGraphQLContentType() == true)
+                if (ApiContentTypeChecker.IsGraphQLContentType(openApiData.InputContentType))
                     return RawPreviewType.GraphQL;
             }
 

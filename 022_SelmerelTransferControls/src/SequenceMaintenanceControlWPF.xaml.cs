@@ -13,6 +13,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
+using DefaultManager = Selmerel.BaseControls.Common.DefaultManager;
 
 namespace Selmerel.TransferControls
 {

@@ -13,7 +13,7 @@ public abstract class VisualizeCommandToolboxBaseWPF : PreviewCommandBase
     public VisualizeCommandToolboxBaseWPF()
     {
         Name = "VisualizeCommandToolboxBase";
-        ToolbarImage = base.GetImage(Selmerel.Localization.Localizable.Images.TransferNew16);
+        ToolbarImage = Selmerel.WindowsControls.IconManager.GetImage(Selmerel.Localization.Localizable.Images.TransferNew16);
         MenuImage = ToolbarImage;
     }
 
@@ -96,11 +96,16 @@ public abstract class VisualizeCommandToolboxBaseWPF : PreviewCommandBase
     {
         return VisualizationControlBase;
     }
+
+    protected Data_Preview.DataPrepVisualizationControlWPF GetDataPrepVisualizeControlWPF()
+    {
+        return VisualizationControl ?? IdeManager.Instance.GetDockableWindowInnerControl("DataPrepVisualization") as Data_Preview.DataPrepVisualizationControlWPF;
+    }
 }
 
 public abstract class VisualizeCommandToolboxComboBaseWPF : UiBarComboBoxCommand
 {
-	public VisualizeCommandToolboxComboBaseWPF(string category, string name, string text, int imageIndex) : base(category, name, text, imageIndex)
+	public VisualizeCommandToolboxComboBaseWPF(string category, string name, string text, int imageIndex = -1) : base(category, name, text, imageIndex)
 	{
 	}
 

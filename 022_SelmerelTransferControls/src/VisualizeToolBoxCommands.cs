@@ -728,7 +728,7 @@ namespace Selmerel.TransferControls
 	public class VisualizeCommandToolboxTrendLineLabelWPF : ToolBarLabelCommand
 	{
 		public VisualizeCommandToolboxTrendLineLabelWPF()
-			: base("Trend Line", "Trend Line", Localization.Localizable.Menu.TrendLine)
+			: base("Trend Line", "Trend Line", Localization.Localizable.Menu.TrendLine, -1)
 		{
 		}
 	}
@@ -744,7 +744,7 @@ namespace Selmerel.TransferControls
 		public VisualizeCommandToolboxTrendLineComboWPF()
 			: base("Trend Line", "Trend Line", Localization.Localizable.Menu.TrendLine)
 		{
-			Style = SelmerelBarComboBoxCommandStyle.ComboBox;
+			Style = SelmerelBarComboBoxCommandStyle.Normal;
 			SelectedIndexChanged += combo_SelectedIndexChanged;
 			ToolTipEnabled = true;
 			Enabled = true;

@@ -3844,5 +3844,6 @@ namespace Selmerel.Localization
         public LocalizableMessage LogoutUserAndLicenseChanged = new("You have been logged out. The license has changed, so the application will now close.");
         public LocalizableMessage LogoutUserSuccess = new("You have been logged out successfully.");
         public LocalizableMessage UnableToConnectRemoteServer = new("Unable to connect to the remote server.");
+        public LocalizableMessage AiMappingDoesnotSupportHierarchicalLayout = new("AI mapping does not support hierarchical layouts.");
     }
 }

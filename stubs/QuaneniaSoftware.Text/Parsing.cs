@@ -156,6 +156,7 @@ namespace QuaneniaSoftware.Text.Lexing
         TextPosition EndPosition { get; }
         TextPositionRange PositionRange { get; }
         ILexicalState LexicalState { get; }
+        int LexicalStateId => LexicalState?.Id ?? 0;
         bool IsZeroLength { get; }
         bool Contains(int offset);
     }

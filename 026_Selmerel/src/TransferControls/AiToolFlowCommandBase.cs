@@ -1,5 +1,6 @@
 using System;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.REST;
 using Selmerel.UserInterface.Interfaces.Commands;
 
 namespace Selmerel.TransferControls

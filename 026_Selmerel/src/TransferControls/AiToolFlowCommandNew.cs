@@ -1,6 +1,7 @@
 using System.Windows.Media;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
+using Selmerel.DataTransfer.REST;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;

@@ -401,7 +401,7 @@ namespace Selmerel.TransferControls
             
             try
             {
-                var sql = (DataflowView?.DataflowDocument.FlowDocument as DataflowDocument)
+                var sql = (DataflowView?.FlowDocument as DataflowDocument)
                     .GetDataModelSql((ItemData as INamed).Name);
                 sqlPreviewWindow.SetSqlText(sql);
 
@@ -567,7 +567,7 @@ namespace Selmerel.TransferControls
 	        {
 		        MultiGroupTransformation.CurrentMappingGroupIndex = GroupIndex;
 		        // The diagram is redrawn so it shows the mappings of the newly selected group.
-		        DataflowView?.DataflowDocument.RefreshDiagram();
+		        DataflowView?.RefreshDiagram();
 	        }
         }
     }

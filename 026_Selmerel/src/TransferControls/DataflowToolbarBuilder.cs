@@ -6,6 +6,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 using Selmerel.TransferFlowUI;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.BarControls;

@@ -44,7 +44,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private bool CanDeploy()
         {
-            DataTransfer.Dataflow.DataflowDocument flowDocument = GetDocument() as DataTransfer.Dataflow.DataflowDocument;
+            DataflowTransfer.DataflowDocument flowDocument = GetDocument() as DataflowTransfer.DataflowDocument;
             if (flowDocument == null)
                 return false;
 

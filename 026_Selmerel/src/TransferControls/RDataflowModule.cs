@@ -85,7 +85,7 @@ namespace Selmerel.TransferControls
 
                 // API flows use the realtime verifier, not the plain dataflow verifier used for
                 // subflows.
-                var r = new RtDataflowVerifier(new FlowDocumentContext(dataflow, Source()));
+                var r = new RtDataflowVerifier(new FlowDocumentContext(dataflow, "RDataflowModule:88"));
 
                 messages = GetMessages(r);
                 return messages;

@@ -1,3 +1,4 @@
+using Selmerel.Core;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
 

@@ -9,7 +9,7 @@ using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
 
 namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
-
+	using SyntaxEditor = global::QuaneniaSoftware.Windows.Controls.SyntaxEditor.SyntaxEditor;
 
 	/// <summary>
 	/// Represents a <see cref="Python"/> <see cref="ICompletionProvider">completion provider</see>.

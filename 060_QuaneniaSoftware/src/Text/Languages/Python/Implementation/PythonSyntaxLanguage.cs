@@ -22,6 +22,14 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 		/// </summary>
 		private static AssemblyLicenseType assemblyLicenseType;
 
+		/// <summary>Initializes a new instance of the <see cref="PythonSyntaxLanguage"/> class with its project and default providers.</summary>
+		public PythonSyntaxLanguage() : base("Python")
+		{
+			this.RegisterService<IProject>(new Reflection.Implementation.Project());
+			this.RegisterService(new PythonQuickInfoProvider());
+			this.RegisterService(new PythonParameterInfoProvider());
+		}
+
 		void ICodeDocumentLifecycleEventSink.NotifyDocumentAttached(ICodeDocument? document)
 		{
 			this.OnDocumentAttached(document);
