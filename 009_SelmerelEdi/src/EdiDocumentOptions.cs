@@ -34,6 +34,11 @@ public class EdiDocumentOptions
 	/// </summary>
 	public bool UsePartnerProfile { get; set; }
 
+	/// <summary>
+	/// True when no partner file is named, so Partner is a new default EdiPartner.
+	/// </summary>
+	public bool IsPartnerDefault => string.IsNullOrWhiteSpace(PartnerFilePath?.UncPath);
+
 	public EdiDialects EdiDialectType { get; set; }
 
 	public bool PrettyPrint { get; set; }

@@ -550,6 +550,24 @@ namespace Selmerel.Sdk
             return await Helpers.GetAsync<IEnumerable<Deployment>>(UriTemplates.BuildUri("LoadNonAPIDeployments"));
         }
 
+        // Explicit, so that TransferClient's own public members of these names serve its instances.
+        async Task<Deployment2[]> ITransferServerProxyAsync.LoadDeployments2Async()
+        {
+            return await Helpers.GetAsync<Deployment2[]>(UriTemplates.BuildUri("Deployments2"));
+        }
+
+        async Task ITransferServerProxyAsync.DeployAsync(Deployment2 deployment)
+        {
+            deployment.ArchivePath = await Helpers.PostFileAsync<string>(UriTemplates.BuildUri("UploadCarFile"), deployment.ArchivePath, null);
+
+            await Helpers.PostAsync(UriTemplates.BuildUri("Deployment2"), deployment);
+        }
+
+        async Task ITransferServerProxyAsync.DeleteDeployment2Async(long id)
+        {
+            await Helpers.DeleteAsync(UriTemplates.BuildUri("Deployment2/{id}", id), null);
+        }
+
         public async Task<Deployment> LoadDeploymentAsync(string name)
         {
             return await Helpers.GetAsync<Deployment>(UriTemplates.BuildUri("Deployment/{name}", name));

@@ -64,7 +64,7 @@ namespace Selmerel.TransferControls
 
         public static List<FileComboItem> GetAllSharedDbConnections()
         {
-            var connections = JaldaLinContext.ProjectController.GetAllSharedDbConnections();
+            var connections = Task.Run(() => JaldaLinContext.ProjectController.GetAllSharedDbConnectionsAsync()).GetAwaiter().GetResult();
             return GetAllSharedConnections(connections);
         }
 

@@ -9,9 +9,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Visualization;
-using ChartColor = Selmerel.Visualization.ChartColor;
 using DataType = Selmerel.Core.DataType;
-using LabelStyle = Selmerel.Visualization.LabelStyle;
 using Localizable = Selmerel.Localization.Localizable;
 
 namespace Selmerel.TransferControls;

@@ -184,7 +184,7 @@ public class DataVisualizeToolbarBuilderWPF : ToolBarBuilderBase
     {
         // PlotType is compared against enum member names, so it must hold the exact name text, for
         // example "Bar".
-        if (PlotType == nameof(VisualizationType.Bar))
+        if (PlotType == nameof(Selmerel.Visualization.PlotType.Bar))
         {
             // The boolean argument to AddLink differs between these two links (true then false),
             // so the same command can receive a different flag depending on the plot type.
@@ -202,7 +202,7 @@ public class DataVisualizeToolbarBuilderWPF : ToolBarBuilderBase
     
     private void AddHistogramCommands(ISelmerelToolBar toolBar, ISelmerelBarManager barManager)
     {
-        if (PlotType == nameof(VisualizationType.Histogram))
+        if (PlotType == nameof(Selmerel.Visualization.PlotType.Histogram))
         {
                 AddLink(toolBar.CommandLinks, 
                     new VisualizeCommandToggleDataLabelsDataPrepWPF(VisualizationControlDataPrep), 
@@ -215,7 +215,7 @@ public class DataVisualizeToolbarBuilderWPF : ToolBarBuilderBase
     {
         // Stacked bars get both stack tile and data label toggles, with the data label link passed
         // true here instead of false as for Bar.
-        if (PlotType == nameof(VisualizationType.StackedBarDataPrep))
+        if (PlotType == nameof(Selmerel.Visualization.PlotType.StackedBarDataPrep))
         {
             AddLink(toolBar.CommandLinks, 
                 new VisualizeCommandToggleStackTileWPF(VisualizationControlDataPrep), 

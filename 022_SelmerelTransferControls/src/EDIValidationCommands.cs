@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls
             this.MenuImage = this.ToolbarImage = IconManager.GetImage(Selmerel.Localization.Localizable.Images.Transfer16);
         }
 
-        public EdiSegmentEditor Control { get; set; }
+        public EdiSegmentEditorWpf Control { get; set; }
 
 		public override bool PopupEnabled
 		{

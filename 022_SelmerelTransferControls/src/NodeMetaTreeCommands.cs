@@ -2,7 +2,7 @@ using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
-using static Selmerel.WindowsControls.ObjectTree;
+using Selmerel.BaseControls;
 
 namespace Selmerel.TransferControls
 {
@@ -18,9 +18,9 @@ namespace Selmerel.TransferControls
             this.MenuImage = this.ToolbarImage = IconManager.GetImage(Localizable.Images.Transfer16);
         }
 
-		public NodeMetaTree Tree { get; set; }
+		public NodeMetaTreeWpf Tree { get; set; }
 
-		public EdiNodeMetaEditor EdiNodeMetaEditor { get; set; }
+		public EdiNodeMetaEditorWpf EdiNodeMetaEditor { get; set; }
 
         public IMetaObject SelectedMeta { get; set; }
 
@@ -170,7 +170,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				return base.Enabled
-					&& this.Tree.SelectedNode.Parent != null;
+					&& this.Tree.SelectedNode.ParentNode != null;
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace Selmerel.TransferControls
             get
             {
                 return base.Enabled
-                    && this.Tree.SelectedNode.Parent != null
+                    && this.Tree.SelectedNode.ParentNode != null
                     && this.Tree.CanMoveUp();
             }
         }
@@ -224,7 +224,7 @@ namespace Selmerel.TransferControls
             get
             {
                 return base.Enabled
-                    && this.Tree.SelectedNode.Parent != null
+                    && this.Tree.SelectedNode.ParentNode != null
                     && this.Tree.CanMoveDown();
             }
         }

@@ -3,7 +3,7 @@ using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Log;
 using Selmerel.WindowsControls;
-using QuaneniaSoftware.UIStudio.Bar;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.Core;
 
 namespace Selmerel.TransferControls
@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls
     {
         private readonly LogLevelType _LogLevel;
 
-        public BarCommandLink FilterLabel { get; set; }
+        public ISelmerelBarCommandLink FilterLabel { get; set; }
 
         public ProfileCommandChangeDetailLogLevel()
         {

@@ -25,7 +25,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        protected override void Perform()
+        protected override async void Perform()
         {
             string fileName = GetFileToWrite(Localizable.Strings.ExportSourceRecordsToExcel,
                 Core.FileTypes.Unspecified, Localizable.Strings.ProfileExportExcel);
@@ -36,7 +36,7 @@ namespace Selmerel.TransferControls
                 var exporter = new Selmerel.Transfer.UiSupport.ProfileExporter(Viewer.FilePath);
                 // Passes the current log filter, so only the records selected by level and search
                 // are exported.
-                exporter.ExportSourceRecordsToExcel(fileName, Viewer.LogFilter);
+                await exporter.ExportSourceRecordsToExcelAsync(fileName, Viewer.LogFilter);
             }
             catch (System.Exception ex)
             {

@@ -34,7 +34,7 @@ namespace Selmerel.TransferControls
                     // filter.
                     Viewer.LogFilter = new LogFilter
                     {
-                        LogLevel = LogFilter.DefaultLogLevelAllOptions,
+                        LogLevel = Transfer.LogLevelType.All,
                         SearchString = Viewer.SearchKeyword,
                         IsRegularExpression = Viewer.IsRegularExpression
                     };

@@ -1,8 +1,13 @@
 using System.Collections.Generic;
-using QuaneniaSoftware.UIStudio.Bar;
+using Selmerel.UserInterface.Interfaces;
+using Selmerel.UserInterface.Interfaces.Collections;
+using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.UserInterface.Interfaces.Commands;
+using Selmerel.UserInterface.WrapperContainers.Commands;
 using System;
 using Selmerel.IDE;
 using Selmerel.Localization;
+using Selmerel.Transfer;
 using Selmerel.Transfer.Log;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
@@ -16,29 +21,29 @@ namespace Selmerel.TransferControls
     /// </summary>
     internal class ProfileToolbarBuilder : ToolBarBuilderBase
     {
-        public ProfileToolbarBuilder(BarManager barManager)
+        public ProfileToolbarBuilder(ISelmerelBarManager barManager)
         {
             BarManager = barManager;
         }
 
-        public ProfileToolbarBuilder(ProfileViewerWPF viewer, BarManager barManager):this(barManager)
+        public ProfileToolbarBuilder(ProfileViewerWPF viewer, ISelmerelBarManager barManager):this(barManager)
         {
             Viewer = viewer;
         }
 
         public ProfileViewerWPF Viewer { get; set; }
-        public BarManager BarManager { get; set; }
+        public ISelmerelBarManager BarManager { get; set; }
 
         /// <summary>
         /// Clears the collection first, so calling this again after a mode change rebuilds it
         /// instead of adding duplicates.
         /// </summary>
-        public void BuildProfileViewerToolbar(BarCommandLinkCollection commands)
+        public void BuildProfileViewerToolbar(ISelmerelBarCommandLinkCollection commands)
         {
             commands.Clear();
             AddProfileLink(commands, typeof(ProfileCommandRefresh), false);
 
-            BarCommandLink logFilterLabel = null;
+            ISelmerelBarCommandLink logFilterLabel = null;
             List<ProfileCommandChangeDetailLogLevel> filterCommands = null;
 
             // Each mode gets its own command set: transfer gets all of them, data flow profiles
@@ -103,7 +108,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        private void AddExportItems(BarCommandLinkCollection commands)
+        private void AddExportItems(ISelmerelBarCommandLinkCollection commands)
         {
             // The three export commands are grouped under one popup button.
             var popup = new ToolBarPopupButtonCommand("Profile", "ExportPopup")
@@ -122,9 +127,9 @@ namespace Selmerel.TransferControls
             commands.Add(popupLink);
         }
 
-        private void AddSearchTextCommand(BarCommandLinkCollection commands)
+        private void AddSearchTextCommand(ISelmerelBarCommandLinkCollection commands)
         {
-            var searchTextBox = new BarTextBoxCommand("Profile", "Search", "Search Profile", -1)
+            var searchTextBox = new UiBarTextBoxCommand("Profile", "Search", "Search Profile", -1)
             {
                 Width = 90
             };
@@ -146,14 +151,14 @@ namespace Selmerel.TransferControls
                 if (Viewer == null || Viewer.IsDisposed) return;
 
                 // Stores the keyword even outside record detail, so a later search uses it.
-                Viewer.SearchKeyword = ((sender as BarTextBoxCommand)).ControlValue;
+                Viewer.SearchKeyword = ((sender as ISelmerelBarTextBoxCommand)).ControlValue;
                 
                 // Filters live while the user types, as Perform on the search command does.
                 if (Viewer.ViewType == ViewType.RecordDetail)
                 {
                     Viewer.LogFilter = new LogFilter
                     {
-                        LogLevel = LogFilter.DefaultLogLevelAllOptions,
+                        LogLevel = Transfer.LogLevelType.All,
                         SearchString = Viewer.SearchKeyword,
                         IsRegularExpression = Viewer.IsRegularExpression
                     };
@@ -165,14 +170,14 @@ namespace Selmerel.TransferControls
             }
         }
 
-        private void AddDataQualityLink(BarCommandLinkCollection commands, Type type, DataQualityProfileWPF dqProfile)
+        private void AddDataQualityLink(ISelmerelBarCommandLinkCollection commands, Type type, DataQualityProfileWPF dqProfile)
         {
             var dq = (ProfileCommandDataQualityBase) Activator.CreateInstance(type);
             dq.DataQualityViewer = dqProfile;
             AddLink(commands, dq, BarManager);
         }
 
-        private void AddProfileLink(BarCommandLinkCollection commands, Type commandType, bool beginAGroup)
+        private void AddProfileLink(ISelmerelBarCommandLinkCollection commands, Type commandType, bool beginAGroup)
         {
             // Command types must have a parameterless constructor and derive from
             // ProfileCommandBase, or the cast throws.
@@ -183,7 +188,7 @@ namespace Selmerel.TransferControls
             commands.Add(link);
         }
 
-        private List<ProfileCommandChangeDetailLogLevel> AddFilterCommands(BarCommandLinkCollection commands)
+        private List<ProfileCommandChangeDetailLogLevel> AddFilterCommands(ISelmerelBarCommandLinkCollection commands)
         {
             var filterButton = new ToolBarSplitButtonCommand("Profiler", "DetailFilter")
             {
@@ -223,7 +228,7 @@ namespace Selmerel.TransferControls
             return filterCommands;
         }
 
-        private BarCommandLink AddFilterLogLabel(BarCommandLinkCollection commands)
+        private ISelmerelBarCommandLink AddFilterLogLabel(ISelmerelBarCommandLinkCollection commands)
         {
             var label = new ToolBarLabelCommand("LogFilterLabel", "LogFilterLabel", "", -1);
             // When no filter is set the label starts without text.

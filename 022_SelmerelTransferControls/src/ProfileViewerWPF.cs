@@ -143,6 +143,11 @@ namespace Selmerel.TransferControls
             InitializeComponent();
         }
 
+        /// <summary>
+        /// A WPF control is never disposed, as in DocumentWindowBaseWPF.
+        /// </summary>
+        public bool IsDisposed => false;
+
         public void Clean()
         {
             if ((_CurrentControl as IProfileViewControl) is IProfileViewControl c)

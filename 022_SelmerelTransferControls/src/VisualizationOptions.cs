@@ -2,10 +2,7 @@ using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Visualization;
-using ChartColor = Selmerel.Visualization.ChartColor;
 using DataType = Selmerel.Core.DataType;
-using FieldProfileType = Selmerel.Visualization.FieldProfileType;
-using LabelStyle = Selmerel.Visualization.LabelStyle;
 
 namespace Selmerel.TransferControls;
 

@@ -133,14 +133,14 @@ namespace Selmerel.WindowsControls
 			};
 			splitButton.SplitButtonItemClick += splitButton_SplitButtonItemClick;
 			splitButton.ButtonClick += splitButton_ButtonClick;
-			splitButton.Image = IconManager.GetImage(Localizable.Images.PreviewDataField16);
+			splitButton.Image = WinFormsIconManager.GetImage(Localizable.Images.PreviewDataField16);
 			splitButtonCreate.TextItems = new List<string>
 			{
 				VIEWTABLE, VIEWSCHEMA, VIEWINBROWSER
 			};
 			splitButtonCreate.SplitButtonItemClick += splitButton_SplitButtonItemClick;
 			splitButtonCreate.ButtonClick += splitButton_ButtonClick;
-			splitButtonCreate.Image = IconManager.GetImage(Localizable.Images.PreviewDataField16);
+			splitButtonCreate.Image = WinFormsIconManager.GetImage(Localizable.Images.PreviewDataField16);
 		}
 
 		private void splitButton_ButtonClick(object sender, EventArgs e)

@@ -215,7 +215,7 @@ namespace Selmerel.WindowsControls
         {
             // Elements whose data type fails IsValidElementDataType are hidden from completion.
             return meta.Elements.Cast<IMetaElement>()
-                       .Where(element => element.DataType.IsValidElementDataType())
+                       .Where(element => RulesEngine.Common.IsValidElementDataType(element.DataType))
                        .Select(CreateElementItem);
         }
 

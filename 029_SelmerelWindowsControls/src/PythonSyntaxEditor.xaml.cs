@@ -211,7 +211,7 @@ namespace Selmerel.WindowsControls
 
             Editor.DocumentTextChanged += DocumentTextChanged;
             btnResetPythonCode.Click += BtnResetPythonCode_Click;
-            imageError.Source = JaldaLinContext.Client.IconManager.GetImage(Localizable.Images.ErrorInfo);
+            imageError.Source = IconManager.GetImage(Localizable.Images.ErrorInfo);
             
             _Timer = new();
             

@@ -246,7 +246,7 @@ namespace Selmerel.WindowsControls
                 };
 				var keys = ftpInfo.Authentication;
 				keys.ConsumerKey.Value = DbInfo.S3ConsumerKey;
-				keys.ConsuerSecret.Value = DbInfo.S3ConsumerSecret;
+				keys.ConsumerSecret.Value = DbInfo.S3ConsumerSecret;
 
 				return ftpInfo;
 			}
@@ -328,7 +328,7 @@ namespace Selmerel.WindowsControls
 			};
 			var keys = ftpInfo.Authentication;
 			keys.ConsumerKey.Value = DbInfo.S3ConsumerKey;
-			keys.ConsuerSecret.Value = DbInfo.S3ConsumerSecret;
+			keys.ConsumerSecret.Value = DbInfo.S3ConsumerSecret;
 
 			FSFileProviderAmazonS3 fileProvider = new FSFileProviderAmazonS3();
 			using (var connection = (FSConnectionAmazonS3)fileProvider.CreateConnection(ftpInfo, false))

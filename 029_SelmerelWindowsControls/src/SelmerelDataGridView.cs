@@ -55,6 +55,11 @@ namespace Selmerel.WindowsControls
 
 		public bool DisplayDeleteCommand { get; set; } = true;
 
+		/// <summary>
+		/// The cell under the last right click; null when the click hit no cell.
+		/// </summary>
+		public DataGridViewCell LastRightClickCell { get; private set; }
+
 		public PopupMenuBase GetPopupMenu()
 		{
 			return new SelmerelDataGridWpfMenuBuilder().BuildGridContextMenu(DisplayDeleteCommand);
@@ -64,7 +69,11 @@ namespace Selmerel.WindowsControls
 		{
 			base.OnMouseUp(e);
 			if (e.Button == MouseButtons.Right)
+			{
+				var hit = HitTest(e.X, e.Y);
+				LastRightClickCell = hit.RowIndex >= 0 && hit.ColumnIndex >= 0 ? this[hit.ColumnIndex, hit.RowIndex] : null;
 				PopupMenuRequested?.Invoke(this, e);
+			}
 		}
 
 		private void SelmerelDataGridView_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)

@@ -185,7 +185,7 @@ namespace Selmerel.WindowsControls
 		{
 			if (DatabaseModified != null)
 			{
-				DatabaseInfoEventArgs e = new DatabaseInfoEventArgs(flag: true)
+				DatabaseInfoEventArgs e = new DatabaseInfoEventArgs(isValid: true)
 				{
 					DataBaseInfo = _DbInfo
 				};
@@ -204,7 +204,7 @@ namespace Selmerel.WindowsControls
 				{
 					throw new DbProviderException(string.Format(Localizable.Messages.PleaseCheckTransferServiceIsRunningAndTryAgain.Text, _DbInfo.DataProvider));
 				}
-				string[] databases = provider.GetDatabases(_DbInfo);
+				var databases = provider.GetDatabases(_DbInfo);
 				foreach (string text in databases)
 				{
 					if (text != null)

@@ -276,7 +276,7 @@ namespace Selmerel.WindowsControls
 
 			var amazonS3Info = ftpInfo.Authentication;
 			amazonS3Info.ConsumerKey.Value = DbInfo.S3ConsumerKey;
-			amazonS3Info.ConsuerSecret.Value = DbInfo.S3ConsumerSecret;
+			amazonS3Info.ConsumerSecret.Value = DbInfo.S3ConsumerSecret;
 
 			FSConnectionAmazonS3 s3Connection;
 			var provider = new FSFileProviderAmazonS3();
@@ -306,7 +306,7 @@ namespace Selmerel.WindowsControls
 
             var azureAuthentication = ftpInfo.Authentication;
             azureAuthentication.ConsumerKey.Value = DbInfo.AzureAccountName;
-            azureAuthentication.ConsuerSecret.Value = DbInfo.AzureAccessKey;
+            azureAuthentication.ConsumerSecret.Value = DbInfo.AzureAccessKey;
             azureAuthentication.AuthenticationMethod = AuthenticationMethod.OAuth;
             ftpInfo.ProviderType = FSProviderType.Microsoft;
 
@@ -402,7 +402,7 @@ namespace Selmerel.WindowsControls
 
                 var amazonS3info = ftpConntection.Authentication;
                 amazonS3info.ConsumerKey.Value = DbInfo.S3ConsumerKey;
-                amazonS3info.ConsuerSecret.Value = DbInfo.S3ConsumerSecret;
+                amazonS3info.ConsumerSecret.Value = DbInfo.S3ConsumerSecret;
 
                 return ftpConntection;
             }

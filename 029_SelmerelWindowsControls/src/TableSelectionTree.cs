@@ -78,6 +78,15 @@ namespace Selmerel.WindowsControls
 		}
 
 		/// <summary>
+		/// Adds every table node to the selection.
+		/// </summary>
+		public void SelectAll()
+		{
+			foreach (TreeNode node in Nodes)
+				SelectNode(node, true);
+		}
+
+		/// <summary>
 		/// Replaces all nodes with one per table, checked when checkedTables contains that table.
 		/// </summary>
 		public void BuildTree(TableInfoList selectedTables, TableInfoList checkedTables)

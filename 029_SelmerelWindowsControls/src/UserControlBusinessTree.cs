@@ -64,8 +64,8 @@ namespace Selmerel.WindowsControls
 		{
 			imageList = new ImageList();
 			// Create an image list and load the associated image.
-			imageList.Images.Add( COLUMN_NAME, IconManager.GetImage( STR_RuleElement16 ) );		
-			imageList.Images.Add( TABLE_NAME,  IconManager.GetImage( STR_RuleObject16 ) );
+			imageList.Images.Add( COLUMN_NAME, WinFormsIconManager.GetImage( STR_RuleElement16 ) );		
+			imageList.Images.Add( TABLE_NAME,  WinFormsIconManager.GetImage( STR_RuleObject16 ) );
 			imageList.TransparentColor = Color.Transparent;
 			// Key names are set again by index, so index 0 must stay the column image and index 1
 			// the table image, matching the order of the two Add calls.

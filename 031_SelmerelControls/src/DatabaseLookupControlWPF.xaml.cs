@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Controls;
 using ComboBox = System.Windows.Controls.ComboBox;
 using TextBox = System.Windows.Controls.TextBox;
+using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
 
 namespace Selmerel.Controls
 {

@@ -6,6 +6,7 @@ using Selmerel.Persistence;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.WindowsControls;
+using Selmerel.WindowsControls.Database_Connection.Table_Controls;
 
 namespace Selmerel.Controls
 {

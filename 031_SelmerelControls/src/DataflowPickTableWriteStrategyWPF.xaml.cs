@@ -62,7 +62,7 @@ public partial class DataflowPickTableWriteStrategyWPF : BaseDataFlowItemEditorC
         // Only these providers keep the load options visible; every other provider collapses the
         // group.
         if (CurrentInstance.DbInfo.DataProvider is Core.DataProviderType.MSAccess or Core.DataProviderType.SqlServer
-                or Core.DataProviderType.Ole or Core.DataProviderType.SapHana)
+                or Core.DataProviderType.Oledb or Core.DataProviderType.SapHana)
         {
         }
         else

@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls
 {

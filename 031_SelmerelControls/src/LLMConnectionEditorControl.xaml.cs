@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Selmerel.BaseControls;
+using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
@@ -82,8 +83,7 @@ namespace Selmerel.Controls
                 ErrorHandlerWPF.SetError(
                     textBoxEndpoint,
                     Localizable.Strings.BaseUrlIsNotValidUrl,
-                    false,
-                    neutralCondition: false
+                    false
                 );
 
                 return;

@@ -162,13 +162,13 @@ namespace Selmerel.Controls
             }
             switch (dto.SelectedNodeControl)
             {
-                case SelectedNodeControl.RecordLayout:
+                case SelectedNodeControl.LayoutEditorControl:
                     LayoutEditorControl.TreeVisible = false;
                     LayoutEditorControl.ItemData = LlmGenerationTemplateItemData;
                     SetLayoutMeta(dto);
                     break;
-                case SelectedNodeControl.InterpolatedPromptExpression:
-                case SelectedNodeControl.PromptOptionsControl:
+                case SelectedNodeControl.InterpolatedPrompt:
+                case SelectedNodeControl.PromptPropertyControl:
                     // A negative PromptIndex means no prompt is selected, and every panel is
                     // hidden rather than left showing a stale prompt.
                     if (!HandlePromptSelection(dto))
@@ -192,7 +192,7 @@ namespace Selmerel.Controls
         {
             switch (selectedNodeControl)
             {
-                case SelectedNodeControl.RecordLayout:
+                case SelectedNodeControl.LayoutEditorControl:
                     SetControlVisibility(LayoutEditorControl, Visibility.Visible);
                     SetControlVisibility(InterpolatedPromptExpressionControl, Visibility.Hidden);
                     SetControlVisibility(PromptOptionsControlHolder, Visibility.Hidden);
@@ -202,7 +202,7 @@ namespace Selmerel.Controls
                     }
                     LayoutEditorControl.TreeVisible = false;
                     return;
-                case SelectedNodeControl.InterpolatedPromptExpression:
+                case SelectedNodeControl.InterpolatedPrompt:
                     SetControlVisibility(InterpolatedPromptExpressionControl, Visibility.Visible);
                     SetControlVisibility(LayoutEditorControl, Visibility.Hidden);
                     SetControlVisibility(PromptOptionsControlHolder, Visibility.Hidden);
@@ -214,7 +214,7 @@ namespace Selmerel.Controls
                     }
 
                     break;
-                case SelectedNodeControl.PromptOptionsControl:
+                case SelectedNodeControl.PromptPropertyControl:
                     SetControlVisibility(PromptOptionsControlHolder,Visibility.Visible);
                     SetControlVisibility(InterpolatedPromptExpressionControl, Visibility.Hidden);
                     SetControlVisibility(LayoutEditorControl, Visibility.Hidden);

@@ -10,6 +10,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using Selmerel.Localization;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls
 {
@@ -124,11 +125,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.FilePathResolved;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.FilePathResolved;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.FilePathResolved = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.FilePathResolved = value;
 			}
 		}
 
@@ -142,11 +143,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.RecordDelimiter;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.RecordDelimiter;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.RecordDelimiter = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.RecordDelimiter = value;
 			}
 		}
 
@@ -154,11 +155,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.FieldDelimiter;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.FieldDelimiter;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.FieldDelimiter = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.FieldDelimiter = value;
 			}
 		}
 
@@ -166,11 +167,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.QuoteChar;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.QuoteChar;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.QuoteChar = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.QuoteChar = value;
 			}
 		}
 
@@ -178,11 +179,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.Encoding;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.Encoding;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.Encoding = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.Encoding = value;
 			}
 		}
 
@@ -190,11 +191,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.FirstRowContainsHeaders;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.FirstRowContainsHeaders;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.FirstRowContainsHeaders = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.FirstRowContainsHeaders = value;
 			}
 		}
 
@@ -202,11 +203,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return DelimitedData.Layout.WriterOptions.NullText;
+				return ((DelimitedLayout)DelimitedData.Layout).WriterOptions.NullText;
 			}
 			set
 			{
-				DelimitedData.Layout.WriterOptions.NullText = value;
+				((DelimitedLayout)DelimitedData.Layout).WriterOptions.NullText = value;
 			}
 		}
 
@@ -443,7 +444,7 @@ namespace Selmerel.Controls
 		/// </summary>
 		public void SaveDefaults()
 		{
-			var writerOptions = DelimitedData.Layout.WriterOptions;
+			var writerOptions = ((DelimitedLayout)DelimitedData.Layout).WriterOptions;
 
 			DefaultManager.FieldDelimiterDestination = writerOptions.FieldDelimiterString;
 			DefaultManager.RecordDelimiterDestination = writerOptions.RecordDelimiter;
@@ -472,7 +473,7 @@ namespace Selmerel.Controls
 
 			// Sequence and append are set only when the writer options are FileWriterOptions; for
 			// any other options type the check change is ignored.
-			if (DelimitedData.Layout.WriterOptions is FileWriterOptions writerOptions)
+			if (((DelimitedLayout)DelimitedData.Layout).WriterOptions is FileWriterOptions writerOptions)
 			{
 				writerOptions.MaintainOriginalSequenceForWriting = delimitedDestinationOptions.checkBoxWriteInSequence.IsChecked.Value;
 			}
@@ -492,7 +493,7 @@ namespace Selmerel.Controls
 				delimitedDestinationOptions.checkBoxMultipleFiles.IsChecked = false;
 			}
 
-			if (DelimitedData.Layout.WriterOptions is FileWriterOptions writerOptions)
+			if (((DelimitedLayout)DelimitedData.Layout).WriterOptions is FileWriterOptions writerOptions)
 			{
 				writerOptions.Append = delimitedDestinationOptions.checkBoxAppend.IsChecked.Value;
 			}
@@ -505,7 +506,7 @@ namespace Selmerel.Controls
 				return;
 			}
 
-			DelimitedData.Layout.WriterOptions.AlwaysWriteQuoteChar = this.delimitedDestinationOptions.checkBoxForceQuote.IsChecked.Value;
+			((DelimitedLayout)DelimitedData.Layout).WriterOptions.AlwaysWriteQuoteChar = this.delimitedDestinationOptions.checkBoxForceQuote.IsChecked.Value;
 		}
 
 		/// <summary>

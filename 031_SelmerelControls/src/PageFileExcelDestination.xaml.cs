@@ -75,11 +75,11 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-				return ExcelData.Layout.WriterOptions.FilePathResolved;
+				return ((ExcelLayout)ExcelData.Layout).WriterOptions.FilePathResolved;
 			}
 			set
 			{
-                ExcelData.Layout.WriterOptions.FilePathResolved = value;
+                ((ExcelLayout)ExcelData.Layout).WriterOptions.FilePathResolved = value;
             }
         }
 
@@ -95,11 +95,11 @@ namespace Selmerel.Controls
         {
             get
             {
-                return ExcelData.Layout.WriterOptions.FirstRowContainsHeaders;
+                return ((ExcelLayout)ExcelData.Layout).WriterOptions.FirstRowContainsHeaders;
             }
             set
             {
-                ExcelData.Layout.WriterOptions.FirstRowContainsHeaders = value;
+                ((ExcelLayout)ExcelData.Layout).WriterOptions.FirstRowContainsHeaders = value;
             }
         }
 
@@ -115,7 +115,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            ExcelData.Layout.WriterOptions.StartAddress = pageFileExcel.textBoxAddress.Text;
+            ((ExcelLayout)ExcelData.Layout).WriterOptions.StartAddress = pageFileExcel.textBoxAddress.Text;
         }
 
         void textBoxWorksheet_TextChanged(object sender, EventArgs e)
@@ -126,9 +126,9 @@ namespace Selmerel.Controls
             }
             // The comparison ignores case, so a change that only alters letter case, such as
             // "Sheet1" to "SHEET1", is not written to the model.
-            if (string.Compare(ExcelData.Layout.WriterOptions.Sheet, pageFileExcel.textBoxWorksheet.Text, true) != 0)
+            if (string.Compare(((ExcelLayout)ExcelData.Layout).WriterOptions.Sheet, pageFileExcel.textBoxWorksheet.Text, true) != 0)
             {
-                ExcelData.Layout.WriterOptions.Sheet = pageFileExcel.textBoxWorksheet.Text;
+                ((ExcelLayout)ExcelData.Layout).WriterOptions.Sheet = pageFileExcel.textBoxWorksheet.Text;
             }
         }
 
@@ -203,7 +203,7 @@ namespace Selmerel.Controls
             }
             // Sequence and append exist only on file writer options. With any other writer options
             // the change is dropped without notice.
-            if (ExcelData.Layout.WriterOptions is FileWriterOptions fileWriterOptions)
+            if (((ExcelLayout)ExcelData.Layout).WriterOptions is FileWriterOptions fileWriterOptions)
             {
                 // An indeterminate check box state counts as false.
                 fileWriterOptions.MaintainOriginalSequenceForWriting = pageFileExcel.checkBoxWriteInSequence.IsChecked.GetValueOrDefault(false);
@@ -225,7 +225,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            if (ExcelData.Layout.WriterOptions is FileWriterOptions fileWriterOptions)
+            if (((ExcelLayout)ExcelData.Layout).WriterOptions is FileWriterOptions fileWriterOptions)
             {
                 fileWriterOptions.Append = pageFileExcel.checkBoxAppend.IsChecked.GetValueOrDefault(false);
             }

@@ -129,11 +129,11 @@ namespace Selmerel.Controls
         {
             get 
             {
-                return this.ExcelData.Layout.ReaderOptions.FilePathResolved;
+                return ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.FilePathResolved;
             }
             set 
             {
-                this.ExcelData.Layout.ReaderOptions.FilePathResolved = value;
+                ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.FilePathResolved = value;
                 
             }
         }
@@ -142,11 +142,11 @@ namespace Selmerel.Controls
         {
             get
             {
-                return this.ExcelData.Layout.ReaderOptions.FirstRowContainsHeaders;
+                return ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.FirstRowContainsHeaders;
             }
             set
             {
-                this.ExcelData.Layout.ReaderOptions.FirstRowContainsHeaders = value;
+                ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.FirstRowContainsHeaders = value;
             }
         }
         
@@ -171,8 +171,8 @@ namespace Selmerel.Controls
             if (this.pageFileExcel._ChangingProgrammatically)
                 return;
 
-            if (String.Compare(this.ExcelData.Layout.ReaderOptions.Sheet, (string)this.pageFileExcel.comboBoxWorksheet.SelectedItem, true) != 0)
-                this.ExcelData.Layout.ReaderOptions.Sheet = (string)this.pageFileExcel.comboBoxWorksheet.SelectedItem;
+            if (String.Compare(((ExcelLayout)this.ExcelData.Layout).ReaderOptions.Sheet, (string)this.pageFileExcel.comboBoxWorksheet.SelectedItem, true) != 0)
+                ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.Sheet = (string)this.pageFileExcel.comboBoxWorksheet.SelectedItem;
         }
         
         private void comboBoxWorksheet_DropDown(object sender, EventArgs e)
@@ -209,9 +209,9 @@ namespace Selmerel.Controls
 
             this.pageFileExcel.pageFileControl.SetControlFilePath(FilePath);
             
-            this.pageFileExcel.textBoxAddress.Text = this.ExcelData.Layout.ReaderOptions.StartAddress;
-            this.pageFileExcel.WorksheetControl = this.ExcelData.Layout.ReaderOptions.Sheet;
-            this.pageFileExcel.checkBoxHeaderRow.IsChecked = this.ExcelData.Layout.ReaderOptions.FirstRowContainsHeaders;
+            this.pageFileExcel.textBoxAddress.Text = ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.StartAddress;
+            this.pageFileExcel.WorksheetControl = ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.Sheet;
+            this.pageFileExcel.checkBoxHeaderRow.IsChecked = ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.FirstRowContainsHeaders;
             
             this.advancedFileOptions.FileLayout = this.ExcelData.Layout as Selmerel.Transfer.FileLayout;
 
@@ -235,7 +235,7 @@ namespace Selmerel.Controls
             if (this.pageFileExcel._ChangingProgrammatically)
                 return;
             
-            this.ExcelData.Layout.ReaderOptions.StartAddress = this.pageFileExcel.textBoxAddress.Text;
+            ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.StartAddress = this.pageFileExcel.textBoxAddress.Text;
         }
         
         private void numericUpDownEOF_ValueChanged(object sender, EventArgs e)
@@ -243,7 +243,7 @@ namespace Selmerel.Controls
             if (this.pageFileExcel._ChangingProgrammatically)
                 return;
             
-            this.ExcelData.Layout.ReaderOptions.ConsecutiveBlankRowsToMarkEOF = (int)this.pageFileExcel.numericUpDownEOF.Value.Value;
+            ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.ConsecutiveBlankRowsToMarkEOF = (int)this.pageFileExcel.numericUpDownEOF.Value.Value;
         }
         
         private void numericUpDownEOF_TextChanged(object sender, EventArgs e)
@@ -251,7 +251,7 @@ namespace Selmerel.Controls
             if (this.pageFileExcel._ChangingProgrammatically)
                 return;
             
-            this.ExcelData.Layout.ReaderOptions.ConsecutiveBlankRowsToMarkEOF = (int)this.pageFileExcel.numericUpDownEOF.Value.Value;
+            ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.ConsecutiveBlankRowsToMarkEOF = (int)this.pageFileExcel.numericUpDownEOF.Value.Value;
         }
 
         private void CheckBoxMakeAllFieldsAsStringInBuildLayout_CheckedChanged(object sender, EventArgs e)

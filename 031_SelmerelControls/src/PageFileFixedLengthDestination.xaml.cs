@@ -9,6 +9,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using MessageBox = System.Windows.MessageBox;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls
 {
@@ -74,46 +75,46 @@ namespace Selmerel.Controls
         
         public override FilePath FilePath
         {
-            get => FixedData.Layout.WriterOptions.FilePathResolved;
-            set => FixedData.Layout.WriterOptions.FilePathResolved = value;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.FilePathResolved;
+            set => ((FixedLayout)FixedData.Layout).WriterOptions.FilePathResolved = value;
         }
 
         public override FileUsage FileUsage => pageFileFixedLength.pageFileControl.FileUsage;
 
         public bool TruncateToLength
         {
-            get => FixedData.Layout.WriterOptions.TruncateToLength;
-            set => FixedData.Layout.WriterOptions.TruncateToLength = value;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.TruncateToLength;
+            set => ((FixedLayout)FixedData.Layout).WriterOptions.TruncateToLength = value;
         }
 
         public long RecordLength
         {
-            get => FixedData.Layout.WriterOptions.RecordLength;
-            set => FixedData.Layout.WriterOptions.RecordLength = value;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.RecordLength;
+            set => ((FixedLayout)FixedData.Layout).WriterOptions.RecordLength = value;
         }
 
         public string RecordDelimiter 
         { 
-            get => FixedData.Layout.WriterOptions.RecordDelimiter;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.RecordDelimiter;
             // Changing the delimiter redraws the page, which also re-runs
             // ToggleRecordLengthTextBox and may clear the record length.
             set
             {
-                FixedData.Layout.WriterOptions.RecordDelimiter = value;
+                ((FixedLayout)FixedData.Layout).WriterOptions.RecordDelimiter = value;
                 RefreshView();
             }
         }
         
         public string Encoding
         {
-            get => FixedData.Layout.WriterOptions.Encoding;
-            set => FixedData.Layout.WriterOptions.Encoding = value;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.Encoding;
+            set => ((FixedLayout)FixedData.Layout).WriterOptions.Encoding = value;
         }
         
         public bool FirstRowContainsHeaders 
         { 
-            get => FixedData.Layout.WriterOptions.FirstRowContainsHeaders;
-            set => FixedData.Layout.WriterOptions.FirstRowContainsHeaders = value;
+            get => ((FixedLayout)FixedData.Layout).WriterOptions.FirstRowContainsHeaders;
+            set => ((FixedLayout)FixedData.Layout).WriterOptions.FirstRowContainsHeaders = value;
         }
 
         /// <summary>
@@ -252,7 +253,7 @@ namespace Selmerel.Controls
         /// </summary>
         public void SaveDefaults()
         {
-            var options = FixedData.Layout.WriterOptions;
+            var options = ((FixedLayout)FixedData.Layout).WriterOptions;
            
             DefaultManager.RecordDelimiterDestination = options.RecordDelimiter;
             DefaultManager.EncodingDestination = options.Encoding;
@@ -265,7 +266,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (FixedData.Layout.WriterOptions as FileWriterOptions).MaintainOriginalSequenceForWriting =
+            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).MaintainOriginalSequenceForWriting =
                 pageFileFixedLength.checkBoxWriteInSequence.IsChecked.Value;
         }
 
@@ -276,7 +277,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (FixedData.Layout.WriterOptions as FileWriterOptions).Append =
+            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).Append =
                 pageFileFixedLength.checkBoxAppend.IsChecked.Value;
         }
 
@@ -287,7 +288,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (FixedData.Layout.WriterOptions as FileWriterOptions).OmitBOM =
+            (((FixedLayout)FixedData.Layout).WriterOptions as FileWriterOptions).OmitBOM =
                 pageFileFixedLength.checkBoxOmitBOM.IsChecked.Value;
         }
 
@@ -341,7 +342,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (FixedData.Layout.WriterOptions as FixedWriterOptions).TruncateToLength =
+            (((FixedLayout)FixedData.Layout).WriterOptions as FixedWriterOptions).TruncateToLength =
                 pageFileFixedLength.checkBoxTruncateToLength.IsChecked.Value;
         }
 

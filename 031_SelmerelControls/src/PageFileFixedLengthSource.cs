@@ -9,6 +9,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System.Windows.Controls;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.Controls
 {
@@ -80,16 +81,16 @@ namespace Selmerel.Controls
 
         public override FilePath FilePath
         {
-            get => FixedData.Layout.ReaderOptions.FilePathResolved;
-            set => FixedData.Layout.ReaderOptions.FilePathResolved = value;
+            get => ((FixedLayout)FixedData.Layout).ReaderOptions.FilePathResolved;
+            set => ((FixedLayout)FixedData.Layout).ReaderOptions.FilePathResolved = value;
         }
 
         public string RecordDelimiter
         {
-            get => FixedData.Layout.ReaderOptions.RecordDelimiter;
+            get => ((FixedLayout)FixedData.Layout).ReaderOptions.RecordDelimiter;
             set
             {
-                FixedData.Layout.ReaderOptions.RecordDelimiter = value;
+                ((FixedLayout)FixedData.Layout).ReaderOptions.RecordDelimiter = value;
                 // A non-empty delimiter means records are split by that delimiter, so the record
                 // length box is turned off and reset to zero.
                 ToggleRecordLengthTextBox(value);
@@ -100,20 +101,20 @@ namespace Selmerel.Controls
 
         public long RecordLength
         {
-            get => FixedData.Layout.ReaderOptions.RecordLength;
-            set => FixedData.Layout.ReaderOptions.RecordLength = value;
+            get => ((FixedLayout)FixedData.Layout).ReaderOptions.RecordLength;
+            set => ((FixedLayout)FixedData.Layout).ReaderOptions.RecordLength = value;
         }
 
         public string Encoding
         {
-            get => FixedData.Layout.ReaderOptions.Encoding;
-            set => FixedData.Layout.ReaderOptions.Encoding = value;
+            get => ((FixedLayout)FixedData.Layout).ReaderOptions.Encoding;
+            set => ((FixedLayout)FixedData.Layout).ReaderOptions.Encoding = value;
         }
 
         public bool FirstRowContainsHeaders
         {
-            get => FixedData.Layout.ReaderOptions.FirstRowContainsHeaders;
-            set => FixedData.Layout.ReaderOptions.FirstRowContainsHeaders = value;
+            get => ((FixedLayout)FixedData.Layout).ReaderOptions.FirstRowContainsHeaders;
+            set => ((FixedLayout)FixedData.Layout).ReaderOptions.FirstRowContainsHeaders = value;
         }
 
         /// <summary>
@@ -182,7 +183,7 @@ namespace Selmerel.Controls
             SetControlState();
             // The layout is given to the advanced options again so they pick up the changed
             // hierarchical setting.
-            advancedFileOptions.FileLayout = FixedData.Layout;
+            advancedFileOptions.FileLayout = FixedData.Layout as FileLayout;
             
             pageFileFixedLength.checkBoxHeaderRow.IsEnabled = !FixedData.Layout.IsHierarchicalFile;
         }
@@ -242,7 +243,7 @@ namespace Selmerel.Controls
             pageFileFixedLength.Action = Action;
             pageFileFixedLength.pageFileControl.Action = Action;
             
-            var fixedLayout = FixedData.Layout;
+            var fixedLayout = (FixedLayout)FixedData.Layout;
 
             pageFileFixedLength.pageFileControl.SetControlFilePath(FilePath);
             

@@ -1,6 +1,8 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.Models;
+using JsonWriterOptions = Selmerel.DataTransfer.Models.JsonWriterOptions;
 
 namespace Selmerel.Controls
 {

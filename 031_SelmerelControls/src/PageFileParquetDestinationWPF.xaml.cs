@@ -48,19 +48,19 @@ namespace Selmerel.Controls
 
             // The box value is double?; the cast truncates toward zero, e.g. 1000.9 becomes 1000.
             // A null value throws here.
-            ItemData.Layout.WriterOptions.RowGroupSize = (int)(((double)rowGroupNumericUpDown.Value!));
+            ((ParquetLayout)ItemData.Layout).WriterOptions.RowGroupSize = (int)(((double)rowGroupNumericUpDown.Value!));
         }
         
         public override FilePath FilePath
         {
-            get => ItemData.Layout.WriterOptions.FilePathResolved;
-            set => ItemData.Layout.WriterOptions.FilePathResolved = value;
+            get => ((ParquetLayout)ItemData.Layout).WriterOptions.FilePathResolved;
+            set => ((ParquetLayout)ItemData.Layout).WriterOptions.FilePathResolved = value;
         }
 
         public CompressionMethod CompressionMethod
         {
-            get => ItemData.Layout.WriterOptions.CompressionMethod;
-            set => ItemData.Layout.WriterOptions.CompressionMethod = value;
+            get => ((ParquetLayout)ItemData.Layout).WriterOptions.CompressionMethod;
+            set => ((ParquetLayout)ItemData.Layout).WriterOptions.CompressionMethod = value;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Selmerel.Controls
             }
             PageFileParquet.pageFileControl.SetControlFilePath(parquetLayout.WriterOptions.FilePathResolved);
 
-            CompressionMethod = ItemData.Layout.WriterOptions.CompressionMethod;
+            CompressionMethod = ((ParquetLayout)ItemData.Layout).WriterOptions.CompressionMethod;
             comboBoxCompressionMethod.SelectedItem = CompressionMethod;
             checkBoxAppend.IsChecked = parquetLayout.WriterOptions.Append;
             checkBoxNumericNull.IsChecked = parquetLayout.WriterOptions.WriteNullNumericValuesAsZeros;
@@ -135,7 +135,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (ItemData.Layout.WriterOptions as FileWriterOptions).Append = checkBoxAppend.IsChecked.Value;
+            (((ParquetLayout)ItemData.Layout).WriterOptions as FileWriterOptions).Append = checkBoxAppend.IsChecked.Value;
         }
 
         private void checkBoxNumericNull_CheckedChanged(object sender, EventArgs e)
@@ -144,7 +144,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            (ItemData.Layout.WriterOptions as FileWriterOptions).WriteNullNumericValuesAsZeros = checkBoxNumericNull.IsChecked.Value;
+            (((ParquetLayout)ItemData.Layout).WriterOptions as FileWriterOptions).WriteNullNumericValuesAsZeros = checkBoxNumericNull.IsChecked.Value;
         }
         private void checkBoxBooleanNull_CheckedChanged(object sender, EventArgs e)
         {
@@ -152,7 +152,7 @@ namespace Selmerel.Controls
             {
                 return;
             }
-            (ItemData.Layout.WriterOptions as ParquetWriterOptions).WriteNullBooleanAsFalse = checkBoxBooleanNull.IsChecked.Value;
+            (((ParquetLayout)ItemData.Layout).WriterOptions as ParquetWriterOptions).WriteNullBooleanAsFalse = checkBoxBooleanNull.IsChecked.Value;
         }
     }
 }

@@ -75,8 +75,8 @@ namespace Selmerel.Controls
 
         public override FilePath FilePath
         {
-            get => ItemData.Layout.ReaderOptions.FilePathResolved;
-            set => ItemData.Layout.ReaderOptions.FilePathResolved = value;
+            get => ((ParquetLayout)ItemData.Layout).ReaderOptions.FilePathResolved;
+            set => ((ParquetLayout)ItemData.Layout).ReaderOptions.FilePathResolved = value;
         }
 
         public override FileUsage FileUsage => PageFileParquet.pageFileControl.FileUsage;
@@ -92,7 +92,7 @@ namespace Selmerel.Controls
                 return;
             }
 
-            (ItemData.Layout.ReaderOptions as ParquetReaderOptions).BatchReadSize =
+            (((ParquetLayout)ItemData.Layout).ReaderOptions as ParquetReaderOptions).BatchReadSize =
 	            (int)(((double)batchSizeNumericUpDown.Value!));
         }
 

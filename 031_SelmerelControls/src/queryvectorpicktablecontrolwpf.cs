@@ -8,6 +8,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
+using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
 
 namespace Selmerel.Controls
 {

@@ -603,16 +603,14 @@ namespace Selmerel.ServerManager
             finally
             {
                 _Refreshing = false;
-                if (OnRowSelectionChange is null)
+                if (OnRowSelectionChange is not null)
                 {
-                    return;
-                }
-
                 // After every apply, listeners get the first item, or null when the list is empty.
                 var selectedRow = (ApiClientLogItem) _apiLogItems?.FirstOrDefault();
 
               
                 OnRowSelectionChange(selectedRow);
+                }
             }
         }
 
@@ -769,7 +767,7 @@ namespace Selmerel.ServerManager
 
         private void AddNewColumn(string columnName)
         {
-            this.SelmerelDatagridView.AddTextColumn(columnName, columnName, visible: true);
+            this.SelmerelDatagridView.AddTextColumn(columnName, columnName);
         }
 
         public async Task ExportApiLogs(string filepath)

@@ -15,7 +15,7 @@ public class DisplayLogTypeLabel : ToolBarLabelCommand
     /// <summary>
     /// Label only; it carries no action and only sits beside the log type combo.
     /// </summary>
-    public DisplayLogTypeLabel() : base(nameof(MenuCategory.ApiLog), "Show Logs:", Localizable.Menu.DisplayLogs)
+    public DisplayLogTypeLabel() : base("ApiLog", "Show Logs:", Localizable.Menu.DisplayLogs, -1)
     { }
 
     #endregion

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using System;
+using TimeZone = System.TimeZone;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -315,7 +316,7 @@ namespace Selmerel.ServerManager
                     //name equal. adding numbers to it
                     if (Code == code.ToString())
                     {
-                        return code != HttpStatusCode.OK ? (int)code + " " + code.ToString().CamelCaseWithSpace() : (int)code + " " + code.ToString();
+                        return code != HttpStatusCode.OK ? (int)code + " " + code.ToString().BuildDescriptionFromCamelCase(false) : (int)code + " " + code.ToString();
                     }
                 }
                 return null;

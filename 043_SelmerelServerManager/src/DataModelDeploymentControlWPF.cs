@@ -209,13 +209,13 @@ namespace Selmerel.ServerManager
         private async Task CreateCarFileAndDeploy()
         {
             var model = GetCurrentDataModel();
-            var deploymentList = await ModelDeploymentSupport.CreateDeploymentsAndSaveCarFile(CurrentDeployment.VirtualDataModelName, model);
+            var deploymentList = await ModelDeploymentSupport.CreateDeploymentsAndSaveCarFile(CurrentDeployment.VirtualDataModelName, model, null);
 
             // Every created deployment receives the current deployment's name and id.
             deploymentList.ForEach(deployment => deployment.Name = CurrentDeployment.Name);
             deploymentList.ForEach(deployment => deployment.Id = CurrentDeployment.Id);
 
-            ModelDeploymentSupport.StartDeployments(deploymentList, CurrentDeployment.VirtualDataModelName);
+            ModelDeploymentSupport.StartDeployments(deploymentList, CurrentDeployment.VirtualDataModelName, model);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace Selmerel.ServerManager
             {
                 var deployment = DeploymentListControl1.CurrentDeployment;
                 DeploymentListControl1.MonitorDeployment(deployment.TraceSessionId,
-                    $"{deployment.TraceSessionId} - Deployment log for {deployment.Name}");
+                    $"{deployment.TraceSessionId} - Deployment log for {deployment.Name}", "");
             }
             catch (Exception ex)
             {

@@ -168,7 +168,7 @@ namespace Selmerel.ServerManager
                 }
                 else if (ext.ToLower() == FileType.Archive.GetExtention().ToLower())
                 {
-                    using var archive = LorlaviaArchive.Create(projectPath, isReadOnly: true);
+                    using var archive = LorlaviaArchive.Create(projectPath, isReadonly: true);
                     foreach (var kvp in archive.GetDisplayItemList([FileType.VirtualDataModel, FileType.VirtualDataModelFolder]))
                     {
                         list.Add(kvp.Key);
@@ -264,7 +264,7 @@ namespace Selmerel.ServerManager
         /// </summary>
         private void AssignVmdlNameToDeployment(string archivePath, string documentPath)
         {
-            using (var archive = LorlaviaArchive.Create(archivePath, isReadOnly: true))
+            using (var archive = LorlaviaArchive.Create(archivePath, isReadonly: true))
             {
                 foreach (var displayItem in archive.GetDisplayItemList([FileType.VirtualDataModel]))
                 {

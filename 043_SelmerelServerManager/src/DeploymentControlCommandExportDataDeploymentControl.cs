@@ -28,7 +28,7 @@ namespace Selmerel.ServerManager
 
         protected override void Perform()
         {
-            var filePath = GetDirectory();
+            var filePath = GetDirectory(null, Core.FileUsage.Write);
 
             // A cancelled folder dialog gives no path, so nothing is exported.
             if (string.IsNullOrEmpty(filePath))

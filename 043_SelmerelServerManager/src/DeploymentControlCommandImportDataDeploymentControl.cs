@@ -26,7 +26,7 @@ namespace Selmerel.ServerManager
 
         protected override async Task PerformAsync()
         {
-            var filesToRead = GetFilesToRead(Localizable.Strings.DeploymentFiles, Core.FileType.JsonOrXmlFile);
+            var filesToRead = GetFilesToRead(Localizable.Strings.DeploymentFiles, Core.FileType.JsonOrXmlFile, "_FileOpenDefaltTag");
             // Cancelling the file dialog or choosing nothing yields null or an empty array; either
             // ends the command with no import.
             if (filesToRead == null || filesToRead.Length == 0)

@@ -11,6 +11,16 @@ namespace Selmerel.ServerManager
     {
         private ClusterInfo _ClusterInfo;
 
+        /// <summary>
+        /// Message bar at the bottom of the window; the windows position or hide it.
+        /// </summary>
+        protected readonly System.Windows.Forms.ToolStrip selmerelToolbarMesg = new() { Dock = System.Windows.Forms.DockStyle.Bottom };
+
+        public DocumentWindowServerBase()
+        {
+            Controls.Add(selmerelToolbarMesg);
+        }
+
         public ClusterInfo ClusterInfo
         {
             get => _ClusterInfo;

@@ -48,7 +48,7 @@ namespace Selmerel.ServerManager
 
             if (itemIndex > -1)
             {
-                _View.currentDataGrid.SetCellValue(selectedRow, nameof(RoleResourceHelper.GridResourceField.URLComplete), updateUri);
+                _View.currentDataGrid.SetCellValue(selectedRow, nameof(ResourceGridRow.URLComplete), updateUri);
                 // This reads the grid row at the list's index, so it assumes the grid items are in
                 // the same order as the resource list.
                 var gridRow = _View.currentDataGrid.Items.GetItemAt(itemIndex) as ResourceGridRow;

@@ -57,12 +57,12 @@ public class EditRoleResourceGridFilter
 			return "Url://";
 		}
 
-		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.LorlaviaCommands))
+		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.Commands))
 		{
 			return "Cmd://";
 		}
 
-		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.Deployed))
+		if (_View.ResourceTypeFilter == Core.EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.DeployedResource))
 		{
 			return "REST://";	
 		}

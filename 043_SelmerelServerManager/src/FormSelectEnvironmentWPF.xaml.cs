@@ -13,6 +13,7 @@ using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;
 using Selmerel.WindowsControls;
 using ServerConstants = Selmerel.DataContracts.ServerConstants;
+using DefaultManager = Selmerel.WindowsControls.DefaultManager;
 
 namespace Selmerel.ServerManager
 {

@@ -17,7 +17,7 @@ public class ResourceTreeFilterLorlaviaCommands : ResourceTreeFilterBase
 
 	protected override void Perform()
 	{
-		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.LorlaviaCommands;
+		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.Commands;
 		_EditRoleResource.BuildTree();
 		_EditRoleResource.CheckAlreadyAssignedResource();
 	}

@@ -16,7 +16,7 @@ public class ResourceTreeFilterLorlaviaDeployed : ResourceTreeFilterBase
 
 	protected override void Perform()
 	{
-		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.Deployed;
+		_EditRoleResource.ViewFilter = RoleResourceContants.ResourceTypes.DeployedResource;
 		_EditRoleResource.BuildTree();
 		_EditRoleResource.CheckAlreadyAssignedResource();
 	}

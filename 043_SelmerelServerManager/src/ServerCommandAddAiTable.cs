@@ -45,7 +45,7 @@ namespace Selmerel.ServerManager
                     dbInfo.GetProvider().ExecuteNonQuery(script, conn);
 
                     //Add AI Prompts in the table
-                    AddDefaultAiPrompts();
+                    JaldaLinContext.Client.Servers.Current.AddDefaultAiPrompts();
 
                     InfoBoxWPF.ShowMessage(Localizable.Messages.AiPromptTableSuccessfullyBuilt.Text);
                 }

@@ -68,7 +68,7 @@ namespace Selmerel.ServerManager
 		/// in.
 		/// </summary>
 		public override bool Enabled => !JaldaLinContext.IsUserLoggedIn
-		                                && !JaldaLinContext.IsCloudDeployment && Server.IsServerOnline()
+		                                && !JaldaLinContext.IsCloudDeployment && Server.IsConnected
 		                                || (!JaldaLinContext.IsUserLoggedIn
 		                                    && (JaldaLinContext.Client?.LicenseManager.AllowClientPreview ?? false)
 		                                    || (JaldaLinContext.Client?.LicenseManager.IsEmbeddedServer() ?? false));

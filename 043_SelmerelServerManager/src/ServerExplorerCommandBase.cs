@@ -1,5 +1,6 @@
 using Selmerel.DataContracts;
 using System.ServiceProcess;
+using Selmerel.IDE;
 
 namespace  Selmerel.ServerManager
 {
@@ -40,6 +41,14 @@ namespace  Selmerel.ServerManager
 		{
 			var serviceController = new ServiceController(_ServiceName, hostName);
 			return serviceController.Status == ServiceControllerStatus.Running;
+		}
+
+		/// <summary>
+		/// The server explorer tool window; null when it is not open.
+		/// </summary>
+		protected static ServerExplorerWPF GetServerExplorer()
+		{
+			return IdeManager.Instance.GetDockableWindowInnerControl("ServerExplorer") as ServerExplorerWPF;
 		}
 	}
 }

@@ -7,6 +7,7 @@ using Selmerel.DataContracts;
 using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Persistence;
+using Selmerel.Transfer;
 using Selmerel.ServerManager.Controls;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.UiSupport;

@@ -38,7 +38,7 @@ namespace Selmerel.ServerManager
                 if (procInfo == null)
                     throw new TransferException(Localizable.Messages.CouldNotFindSelectedServer.Text);
 
-                Process.GetProcessById(procInfo.PID).Kill();
+                Process.GetProcessById((int)procInfo.PID).Kill();
             }
             catch (Exception ex)
             {

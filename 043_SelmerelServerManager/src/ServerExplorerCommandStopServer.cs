@@ -82,7 +82,7 @@ namespace Selmerel.ServerManager
                 // Server info is fetched first so the user can be warned before running jobs are
                 // terminated.
                 ITransferServerProxy server = JaldaLinContext.Client.Servers.CreateTransfer(SelectedServer.Connection.URI, SelectedServer.Connection.Timeout);
-                ServerInfo info = server.GetServerInfo();
+                ServerMonitoringInfo info = server.GetServerInfo();
 
                 // Declining the confirmation leaves the service untouched.
                 if (info.RunningProcessesCount > 0 && !IsConfirmed(Form, "Server currently has jobs running. These jobs will be terminated if you stop the server. Do you wish to continue?"))

@@ -128,6 +128,21 @@ namespace Selmerel.ServerManager
         }
 
         /// <summary>
+        /// The running test server processes, found by the service executable's name.
+        /// </summary>
+        protected List<TestProcessInfo> GetServiceProcesses()
+        {
+            var processes = new List<TestProcessInfo>();
+            using var searcher = new ManagementObjectSearcher($"SELECT Name, CommandLine, ProcessId FROM Win32_Process WHERE Name = '{ServieName}{Extension}'");
+            foreach (ManagementObject process in searcher.Get())
+            {
+                processes.Add(new TestProcessInfo((string)process["Name"], (string)process["CommandLine"], (uint)process["ProcessId"]));
+            }
+
+            return processes;
+        }
+
+        /// <summary>
         /// Recursive ancestor search with a case-insensitive name match; reaching the root returns
         /// empty.
         /// </summary>

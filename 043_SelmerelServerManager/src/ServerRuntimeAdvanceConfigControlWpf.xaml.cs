@@ -135,8 +135,8 @@ namespace Selmerel.ServerManager
                 var editorPanel = new StackPanel { Orientation = Orientation.Horizontal };
                 editorPanel.Children.Add(editor);
 
-                var descInfoIcon = new InfoIconWPF.InfoIconWPF();
-                descInfoIcon.SetToolTipText(attribute.Description, toolTipMaxWidth: 300);
+                var descInfoIcon = new BaseControls.InfoIconWPF.InfoIconWPF();
+                descInfoIcon.SetToolTipText(attribute.Description, maxWidth: 300);
                 descInfoIcon.VerticalAlignment = VerticalAlignment.Center;
                 descInfoIcon.Margin = new Thickness(10, 0, 0, 0);
                 editorPanel.Children.Add(descInfoIcon);

@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.ServerManager.Controls;
 using System;
+using TimeZone = System.TimeZone;
 using System.Windows.Forms;
 
 

@@ -39,3 +39,23 @@ public enum DynamoSortKeyOptions
     [Selmerel.Core.EnumDescription("Begins with")]
     BeginsWith
 }
+
+/// <summary>
+/// The sort key conditions offered where Begins with does not apply (a numeric sort key);
+/// the numbers match DynamoSortKeyOptions, so a value converts between the two.
+/// </summary>
+public enum DynamoSortKeyOptionsWithoutBeginsWith
+{
+    [Selmerel.Core.EnumDescription("=")]
+    Equal,
+    [Selmerel.Core.EnumDescription("<")]
+    LessThan,
+    [Selmerel.Core.EnumDescription("<=")]
+    LessThanOrEqual,
+    [Selmerel.Core.EnumDescription(">")]
+    GreaterThan,
+    [Selmerel.Core.EnumDescription(">=")]
+    GreaterThanOrEqual,
+    [Selmerel.Core.EnumDescription("Between")]
+    Between
+}

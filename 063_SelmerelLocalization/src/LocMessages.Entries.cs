@@ -989,6 +989,7 @@ namespace Selmerel.Localization
         public LocalizableMessage DoYouWantToSaveTheNewProfileP0 = new("Do you want to save the new profile {0}?");
         public LocalizableMessage DoYouWantToSaveThisDeployedJob = new("Do you want to save this deployed job?");
         public LocalizableMessage DoYouWishToSaveChangesToP0 = new("Do you wish to save changes to {0}?");
+        public LocalizableMessage DTExecNotFound = new("DTExec not found.");
         public LocalizableMessage DublicateApiOperation = new("Dublicate API operation.");
         public LocalizableMessage DuplicateColumn = new("Duplicate column: {0}.");
         public LocalizableMessage DuplicateColumnNameP0 = new("Duplicate column name {0}.");
@@ -1300,6 +1301,7 @@ namespace Selmerel.Localization
         public LocalizableMessage ErrorLoadingVirtualDatabaseP0 = new("Error loading virtual database {0}.");
         public LocalizableMessage ErrorMakingCallToP0 = new("Error making call to {0}.");
         public LocalizableMessage ErrorMessage1 = new("Error message.");
+        public LocalizableMessage ErrorNotAvroFile = new("Error not Avro file.");
         public LocalizableMessage ErrorNotParquetFile = new("Error not Parquet file.");
         public LocalizableMessage ErrorObtainingColumnsForTableP0_P1 = new("Error obtaining columns for table {0}: {1}.");
         public LocalizableMessage ErrorObtainingFolderListFromServer_P0 = new("Error obtaining folder list from server: {0}.");
@@ -2614,6 +2616,8 @@ namespace Selmerel.Localization
         public LocalizableMessage PivotFieldValueP0AppearsInMultipleMappingGroups = new("Pivot field value {0} appears in multiple mapping groups.");
         public LocalizableMessage PivotFieldValueP0IsInvalid = new("Pivot field value {0} is invalid.");
         public LocalizableMessage PleaseAddAFormulaForThisField = new("Please add a formula for this field.");
+        public LocalizableMessage PleaseAddAtleastOneConditionToContinue = new("Please add at least one condition to continue.");
+        public LocalizableMessage PleaseAddAtleastOneSwitchStatementToContinue = new("Please add at least one switch statement to continue.");
         public LocalizableMessage PleaseAddAtLeastOneTableToTheBatch = new("Please add at least one table to the batch.");
         public LocalizableMessage PleaseAuthenticateWithPowerBIAndProvideDatasetAndTableNameBeforeProceeding = new("Please authenticate with power BI and provide dataset and table name before proceeding.");
         public LocalizableMessage PleaseCheckTheDeploymentNameForInvalidCharacters = new("Please check the deployment name for invalid characters.");
@@ -2669,6 +2673,7 @@ namespace Selmerel.Localization
         public LocalizableMessage PleaseProvideChannelName = new("Please provide channel name.");
         public LocalizableMessage PleaseProvideConnectionName = new("Please provide connection name.");
         public LocalizableMessage PleaseProvideDataModelFilePath = new("Please provide data model file path.");
+        public LocalizableMessage PleaseProvideDistinctDBInfo = new("Please provide distinct database info.");
         public LocalizableMessage PleaseProvideDynamoDbARN = new("Please provide dynamo DB ARN.");
         public LocalizableMessage PleaseProvideDynamoDbRegion = new("Please provide dynamo DB region.");
         public LocalizableMessage PleaseProvideEitherRecordDelimiterOrRecordLength = new("Please provide either record delimiter or record length.");
@@ -2689,6 +2694,7 @@ namespace Selmerel.Localization
         public LocalizableMessage PleaseProvidevalidAPIname = new("Please providevalid AP iname.");
         public LocalizableMessage PleaseProvideValidHostName = new("Please provide valid host name.");
         public LocalizableMessage PleaseProvideValidPort = new("Please provide valid port.");
+        public LocalizableMessage PleaseProvideValidTableName = new("Please provide valid table name.");
         public LocalizableMessage PleaseRefreshAggregateLayout = new("Please refresh aggregate layout: {0} {1}.");
         public LocalizableMessage PleaseRegisterYourself = new("Please register yourself.");
         public LocalizableMessage PleaseResolveTheConflictBySelectingPrimaryKey = new("Please resolve the conflict by selecting primary key.");
@@ -3695,6 +3701,7 @@ namespace Selmerel.Localization
         public LocalizableMessage VerificationFailedStartingEngine = new("Verification failed starting engine.");
         public LocalizableMessage VerificationForReadAndWriteDeploymentFailed = new("Verification for read and write deployment failed.");
         public LocalizableMessage VerificationMessageCannotBeNull_ContextTypeP0 = new("Verification message cannot be null. Context type {0}.");
+        public LocalizableMessage VerifyingAPIFlowsForArchiveGeneration = new("Verifying API flows for archive generation.");
         public LocalizableMessage VerifyingDataMOdelFOrDeployment = new("Verifying data m odel f or deployment.");
         public LocalizableMessage VerifyingDataModelForDeployment = new("Verifying data model for deployment.");
         public LocalizableMessage VerifyingDataModelForForwardEngineering = new("Verifying data model for forward engineering.");

@@ -31,5 +31,10 @@ public enum TableControlUsage
     CreateOrReplace,
     BothWithExistingAsDeafult,
     BothWithCreateOrReplaceAsDefault,
-    None
+    None,
+    Source,
+    ListTables,
+    EditTable,
+    AddTable,
+    ExtendedTextBox
 }

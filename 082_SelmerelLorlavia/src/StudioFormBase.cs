@@ -244,8 +244,6 @@ namespace Selmerel.Lorlavia
             CheckLicenseAndAddModule(new CatalogModule());
             CheckLicenseAndAddModule(new AnalyticsWorkbenchModule());
             CheckLicenseAndAddModule(new McpTestingModule());
-            CheckLicenseAndAddModule(new TransferModule());
-            CheckLicenseAndAddModule(new DataModelModuleWithTransfer());
             ReorderNewMenuCommands();
         }
 
@@ -535,7 +533,7 @@ namespace Selmerel.Lorlavia
                 var fileType = filePath.GetFileType();
                 if (fileType == FileType.Project)
                 {
-                    ProjectController.Instance.OpenProject(filePath, true);
+                    ProjectController.Instance.OpenProject(filePath, context, true);
 
                     JaldaLinContext.UserContext.AddMruInstance(Localizable.Strings.Project, filePath, filePath, null, null);
                 }

@@ -277,6 +277,16 @@ namespace QuaneniaSoftware.Text.Languages.Python.Ast
     }
 
     public enum ArgumentKind { }
+
+    public enum LiteralExpressionKind
+    {
+        AnsiStringLiteral, BinaryInteger, ByteStringLiteral, Bytes, ConcatenatedString, DecimalInteger,
+        DoubleQuoteLongString, DoubleQuoteString, FormattedStringLiteral, HexadecimalInteger, Imaginary,
+        ImplicitStringLiteral, OctalInteger, Real, SingleQuoteLongString, SingleQuoteString, StringLiteral,
+        TripleQuotedStringLiteral, UnicodeStringLiteral, Url, VerbatimStringLiteral, VerbatimTripleQuotedStringLiteral
+    }
+
+    public enum ParameterKind { Normal, Array, Dictionary, Reference, Tuple }
 }
 
 namespace QuaneniaSoftware.Text.Languages.Python

@@ -50,6 +50,13 @@ namespace QuaneniaSoftware.Text.Tagging
 
 namespace QuaneniaSoftware.Text.Tagging.Implementation
 {
+    /// <summary>A read-only region: the edges say whether typing at its start or end is refused too.</summary>
+    public class ReadOnlyRegionTag : IReadOnlyRegionTag
+    {
+        public bool IncludeFirstEdge { get; set; }
+        public bool IncludeLastEdge { get; set; }
+    }
+
     public abstract class TaggerBase<T> : ITagger<T>, IKeyedObject where T : ITag
     {
         protected TaggerBase(string key, IEnumerable<Ordering> orderings, ICodeDocument document)

@@ -9,7 +9,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Localization;
 using Selmerel.Transfer;
-using static Selmerel.Localization.Localizable.Strings;
+using static Selmerel.Localization.Localizable;
 using EnumProcessor = Selmerel.Core.EnumProcessor;
 
 namespace Selmerel.WindowsControls
@@ -188,7 +188,7 @@ namespace Selmerel.WindowsControls
             }
 
             splitButton.TextItems = dropdownItem;
-            splitButton.Image = IconManager.ResizeImage(IconManager.GetImage(Localizable.Images.OpenFolder16), 16, 16);
+            splitButton.Image = WinFormsIconManager.ResizeImage(WinFormsIconManager.GetImage(Localizable.Images.OpenFolder16), 16, 16);
             splitButton.Refresh();
         }
 
@@ -355,7 +355,7 @@ namespace Selmerel.WindowsControls
             // of the local file dialog.
             if (CloudPath.IsCloudPath(textBoxFilePath.Text))
             {
-                splitButton_SplitButtonItemClick(this, BrowseFiles);
+                splitButton_SplitButtonItemClick(this, Strings.BrowseFiles);
                 return;
             }
 

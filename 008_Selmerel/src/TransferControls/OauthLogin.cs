@@ -1,5 +1,6 @@
 using Selmerel.Localization;
 using Selmerel.Transfer;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 using System;

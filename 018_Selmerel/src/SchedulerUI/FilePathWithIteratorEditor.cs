@@ -28,9 +28,9 @@ namespace Selmerel.SchedulerUI
             var edSvc = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
             if (edSvc != null)
             {
-                var filePathOrDirectoryWithFilterPicker = new FilePathOrDirectoryWithFilter
+                var filePathOrDirectoryWithFilterPicker = new Selmerel.BaseControls.FilePathOrDirectoryWithFilterWPF
                 {
-                    StartPosition = System.Windows.Forms.FormStartPosition.CenterParent
+                    WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner
                 };
 
                 // A value of null or of another type starts the dialog from an empty option.
@@ -46,7 +46,7 @@ namespace Selmerel.SchedulerUI
                 // Runs after every field is set, so the form shows the seeded state.
                 filePathOrDirectoryWithFilterPicker.RefreshUI();
 
-                if (edSvc.ShowDialog(filePathOrDirectoryWithFilterPicker) == System.Windows.Forms.DialogResult.OK)
+                if (filePathOrDirectoryWithFilterPicker.ShowDialog() == true)
                 {
                     // Path is taken from Directory in iterator mode and from FilePath otherwise; a
                     // cancel keeps the old value.

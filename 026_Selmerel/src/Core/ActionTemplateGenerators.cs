@@ -5,7 +5,6 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.UiSupport;
 using Npgsql;
 using System;
-using TelerikReporting.Common.Serialization.Binary;
 using IProjectController = Selmerel.Core.IProjectController;
 
 namespace Selmerel.Core

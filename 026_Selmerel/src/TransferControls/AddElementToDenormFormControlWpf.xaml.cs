@@ -84,8 +84,8 @@ namespace Selmerel.TransferControls
 		{
 			base.LocalizeStrings();
 
-			btnSelect.Content = Controls.ElementSelection_btnSelect_Text;
-			btnDeselect.Content = Controls.ElementSelection_btnDeselect_Text;
+			btnSelect.Content = Localizable.Controls.ElementSelection_btnSelect_Text;
+			btnDeselect.Content = Localizable.Controls.ElementSelection_btnDeselect_Text;
 		}
 	}
 }

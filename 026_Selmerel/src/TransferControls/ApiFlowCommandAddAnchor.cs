@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
             get
             {
                 // Reads false when there is no such diagram.
-                return Diagram?.ControlMapType == ControlMapType.Anchor;
+                return Diagram?.ControlMapType == Assest.ControlMapType.Anchor;
             }
         }
 
@@ -51,7 +51,7 @@ namespace Selmerel.TransferControls
         protected override void Perform()
         {
             // Flips the mapping type: anchor becomes field, any other type becomes anchor.
-            Diagram.ControlMapType = Checked ? ControlMapType.Field : ControlMapType.Anchor;
+            Diagram.ControlMapType = Checked ? Assest.ControlMapType.None : Assest.ControlMapType.Anchor;
         }
     }
 }

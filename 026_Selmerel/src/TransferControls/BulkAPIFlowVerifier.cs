@@ -133,7 +133,7 @@ namespace Selmerel.TransferControls
         private static FilePath GetDefaultConfigPath()
         {
             var pathString = JaldaLinContext.ProjectController?
-                .FindFilesForExtension($".{FileType.ConfigurationSettings}")?
+                .FindFilesForExtension($".{FileType.ConfigurationJson}")?
                 .Select(s => s.Path)
                 .FirstOrDefault();
 

@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
                 // Entities are refreshed first, then RepairModel runs over the whole model to tidy
                 // up after the refresh.
                 DataFlowViewBase.RefreshDataModelEntities(SelectedActions);
-                DataFlowViewBase.DataModelDiagramDocument.FlowDocument.RepairModel();
+                ((DataModelDocument)DataFlowViewBase.DataModelDiagramDocument.FlowDocument).RepairModel();
             }
         }
 

@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
 
 			IdeManager.Instance.CreateNewFileDocument("DocumentWindowDataModelGeneralWpf", datamodelDocument);
 			// Brings the model browser forward without giving it focus.
-			IdeManager.Instance.ActivateDockableWindow(Strings.DatamodelBrowser, false);
+			IdeManager.Instance.ActivateDockableWindow("DatamodelBrowser", false);
 		}
 	}
 

@@ -68,10 +68,7 @@ namespace Selmerel.TransferControls
 
         protected override void Perform()
         {
-            // If the generator is not a DataModelIndexGenerator, the as cast passes null on to the
-            // document.
-            var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
-            ((DataModelDocument)DataModelDocumentBase)?.CreateDateDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+            ((DataModelDocument)DataModelDocumentBase)?.CreateDateDimRelationship(Table.Name, new List<string> { Elements[0]?.Name }, DiagramView.Name, Localizable.Strings.ConnectToDateDimension);
         }
     }
 
@@ -103,9 +100,7 @@ namespace Selmerel.TransferControls
 
         protected override void Perform()
         {
-            var indexGenerator = GetIndexGenerator() as DataModelIndexGenerator;
-
-			((DataModelDocument)DataModelDocumentBase).CreateTimeDimRelationship(Table.Name, Elements[0]?.Name, indexGenerator, DiagramView.Name);
+			((DataModelDocument)DataModelDocumentBase).CreateTimeDimRelationship(Table.Name, new List<string> { Elements[0]?.Name }, DiagramView.Name, Localizable.Strings.ConnectToTimeDimension);
         }
     }
 }

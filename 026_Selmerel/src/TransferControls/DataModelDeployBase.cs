@@ -79,7 +79,7 @@ namespace Selmerel.TransferControls
 
         private void AddTraceWindow(VirtualDataModelInfo deployment)
         {
-            var traceWindow = (JobMonitoringTabControl)IdeManager.Instance.GetDockableWindowInnerControl(Strings.TransferProgressAndLog);
+            var traceWindow = (JobMonitoringTabControl)IdeManager.Instance.GetDockableWindowInnerControl(Localizable.Strings.TransferProgressAndLog);
             var header = $"{deployment.TraceSessionId} - Deploying {deployment.Name}";
             traceWindow.AddTraceProcess(deployment.TraceSessionId, header, String.Empty);
         }

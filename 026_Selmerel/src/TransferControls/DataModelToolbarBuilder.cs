@@ -45,7 +45,7 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
 
     private void AddProviderCommands(ISelmerelToolBar toolBar)
     {
-        var providerLabel = new ToolBarLabelCommand("Diagram", "ProviderLabel", Menu.Provider, -1);
+        var providerLabel = new ToolBarLabelCommand("Diagram", "ProviderLabel", Localizable.Menu.Provider, -1);
 
         toolBar.CommandLinks.Add(providerLabel.CreateCommandLink());
 
@@ -59,7 +59,7 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
     private void AddLayoutCommandToToolbar(ISelmerelToolBar toolBar, DiagramViewBaseWPF diagram, ISelmerelBarManager barManager)
     {
         AddLink(toolBar.CommandLinks, typeof(DiagramCommandAutoLayout), true, barManager, diagram);
-        var zoomLabel = new ToolBarLabelCommand("Diagram", "ZoomLabel", Menu.Zoom, -1);
+        var zoomLabel = new ToolBarLabelCommand("Diagram", "ZoomLabel", Localizable.Menu.Zoom, -1);
 
         toolBar.CommandLinks.Add(zoomLabel.CreateCommandLink());
 
@@ -159,35 +159,35 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
 
     public ToolBarPopupButtonCommand BuildDataModelDiscoverMenu()
     {
-        var command = new ToolBarPopupButtonCommand(PopupCategory, Menu.Discover, "&Discover");
+        var command = new ToolBarPopupButtonCommand(PopupCategory, Localizable.Menu.Discover, "&Discover");
         CreateDataModelMenuDiscover(command);
         return command;
     }
 
     public ToolBarPopupButtonCommand BuildDataModelAutomationMenu()
     {
-        var command = new ToolBarPopupButtonCommand(PopupCategory, Menu.Automation, "&Automation");
+        var command = new ToolBarPopupButtonCommand(PopupCategory, Localizable.Menu.Automation, "&Automation");
         CreateDataModelMenuAutomation(command);
         return command;
     }
 
     public ToolBarPopupButtonCommand BuildDataModelImportExportMenu()
     {
-        var command = new ToolBarPopupButtonCommand(PopupCategory, Menu.ImportExport, "&Import/Export");
+        var command = new ToolBarPopupButtonCommand(PopupCategory, Localizable.Menu.ImportExport, "&Import/Export");
         CreateDataModelMenuImportExport(command);
         return command;
     }
 
     public ToolBarPopupButtonCommand BuildDataModelDatabaseMenu()
     {
-        var command = new ToolBarPopupButtonCommand(PopupCategory,  Menu.Database, "&Database");
+        var command = new ToolBarPopupButtonCommand(PopupCategory,  Localizable.Menu.Database, "&Database");
         CreateDataModelMenuDatabase(command);
         return command;
     }
 
     public ToolBarPopupButtonCommand BuildDataModelWarehouseMenu()
     {
-        var command = new ToolBarPopupButtonCommand(PopupCategory, Menu.Warehouse, "&Warehouse");
+        var command = new ToolBarPopupButtonCommand(PopupCategory, Localizable.Menu.Warehouse, "&Warehouse");
         CreateDataModelMenuWarehouse(command);
         return command;
     }
@@ -257,7 +257,7 @@ public class DataModelToolbarBuilder : DiagramToolbarBuilder
 
     public ToolBarPopupButtonCommand GetDataModelNewCommands()
     {
-        var newDataModelSubCommands = new ToolBarPopupButtonCommand("Datamodel", "NewDatamodel3", Menu.DataModelAmp);
+        var newDataModelSubCommands = new ToolBarPopupButtonCommand("Datamodel", "NewDatamodel3", Localizable.Menu.DataModelAmp);
         return newDataModelSubCommands;
     }
 

@@ -59,7 +59,7 @@ namespace Selmerel.TransferControls
             {
                 // Shown as checked only when every selected entity already uses this schedule
                 // file; a mixed selection shows unchecked.
-                return base.Checked && SelectedItems.All(item => ((DiagramViewDataModelVirtual)FlowView).IsUsingSchedule(item, ScheduleFileName));
+                return base.Checked && SelectedItems.All(item => ((DiagramViewDataModelVirtualWpf)FlowView).IsUsingSchedule(item, ScheduleFileName));
             }
         }
 
@@ -74,10 +74,10 @@ namespace Selmerel.TransferControls
 
             foreach (FlowDocumentItemAction item in SelectedItems)
             {
-                ((DiagramViewDataModelVirtual)FlowView).SetCacheSchedule(item, ScheduleFileName, transaction);
+                ((DiagramViewDataModelVirtualWpf)FlowView).SetCacheSchedule(item, ScheduleFileName, transaction);
             }
 
-            ((DiagramViewDataModelVirtual)FlowView).NotifyObservers(transaction);
+            ((DiagramViewDataModelVirtualWpf)FlowView).NotifyObservers(transaction);
         }
     }
 }

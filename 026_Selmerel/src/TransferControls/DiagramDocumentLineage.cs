@@ -175,13 +175,13 @@ namespace Selmerel.TransferControls
                 // Add following condition to resolve a threading issue in move next and prev
                 if (!DiagramControl.Dispatcher.CheckAccess())
                 {
-                    DefaultView.AutoLayout();
+                    ((DiagramViewBaseWPF)DefaultView).AutoLayout();
                     HighLightRoot();
                     CenterDiagram(rootNode);
                 }
                 else
                 {
-                    DefaultView.AutoLayout();
+                    ((DiagramViewBaseWPF)DefaultView).AutoLayout();
                     HighLightRoot();
                     CenterDiagram(rootNode);
                 }
@@ -570,9 +570,9 @@ namespace Selmerel.TransferControls
                 LineageLinkData linkData = (LineageLinkData)link.Data;
                 HighLightLink(linkData);
                 if (link.FromNode != rootNode)
-                    link.FromNode.SecondaryHighlight();
+                    ((LineageNodeData)((LineageNodeControl)link.FromNode).Data).SecondaryHighlight();
                 if (link.ToNode != rootNode)
-                    link.ToNode.SecondaryHighlight();
+                    ((LineageNodeData)((LineageNodeControl)link.ToNode).Data).SecondaryHighlight();
             }
         }
 

@@ -50,9 +50,9 @@ namespace Selmerel.TransferControls
             };
         }
 
-        internal IDiagramFlowDocument DataModel
+        internal DiagramDocumentDataModelGeneral DataModel
         {
-            get { return DiagramDocument; }
+            get { return DiagramDocument as DiagramDocumentDataModelGeneral; }
         }
 
         internal override void DeleteRelationship()
@@ -239,7 +239,7 @@ namespace Selmerel.TransferControls
                 // no modification.
                 bool HasModification()
                 {
-                    return GetXml(editor.Modified) != GetXml(relationship);
+                    return XmlConverter.GetXml(editor.Modified) != XmlConverter.GetXml(relationship);
                 }
 
                 if (HasForeignKeyCollision())
@@ -425,7 +425,7 @@ namespace Selmerel.TransferControls
             var selectedActions = GetSelectedItems(TransactionActionType.Delete, Selmerel.Localization.Localizable.Strings.DeleteWithCache);
             // In a flow diagram view the delete removes actions from the view only, not from the
             // document, so the items are rewritten first.
-            var isFlowDiagramView = FlowDocument.CurrentView is FlowDiagramView; // deleting item in flow diagram view so reflect this change in the action view info
+            var isFlowDiagramView = ((DataModelDocument)FlowDocument).CurrentView is FlowDiagramView; // deleting item in flow diagram view so reflect this change in the action view info
 
             // The transaction is filled before ProcessDelete so that it sees the final item list.
             txn.Items.AddRange(isFlowDiagramView ? ReplaceWithActionViewInfo(selectedActions) : selectedActions.Items);

@@ -180,7 +180,7 @@ namespace Selmerel.TransferControls
 		{
 			// Switches the side panel to the data-model view only when no view type has been
 			// chosen yet, so a selection the user already made is kept.
-			if (this.CurrentSideControlViewType == DataModelSideViewType.Unknown)
+			if (this.CurrentSideControlViewType == DataModelSideViewType.None)
 			{
 				CurrentSideControlViewType = DataModelSideViewType.DataModel;
 			}

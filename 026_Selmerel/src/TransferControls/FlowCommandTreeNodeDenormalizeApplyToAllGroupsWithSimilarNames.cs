@@ -32,7 +32,7 @@ namespace Selmerel.TransferControls
 
         protected override void Perform()
         {
-            Document.ApplyMapToAllGroups(ObjectPath, FlowDocument.ApplyToAllGroupsType.ApplyToAllRelevantCommonFields );
+            Document.ApplyMapToAllGroups(ObjectPath, FlowDocument.ApplyToAllGroupsType.ApplyEndSimilar );
         }
     }
 }

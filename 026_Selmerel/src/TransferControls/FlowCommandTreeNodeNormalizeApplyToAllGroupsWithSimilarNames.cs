@@ -42,6 +42,6 @@ internal class FlowCommandTreeNodeNormalizeApplyToAllGroupsWithSimilarNames : Fl
     /// </summary>
     protected override void Perform()
     {
-        Document.ApplyMapToAllGroups(ObjectPath, FlowDocument.ApplyToAllGroupsType.SimilarNames);
+        Document.ApplyMapToAllGroups(ObjectPath, FlowDocument.ApplyToAllGroupsType.ApplyStartSimilar);
     }
 }

@@ -52,7 +52,7 @@ internal class FlowCommandTreeNodePasteLayout : FlowCommandTreeNodeBase
         try
         {
             // Document errors from the paste are shown to the user instead of being thrown.
-            Document.PasteLayout(ObjectPath, FlowDocument.LayoutPasteType.ReplaceLayout);
+            Document.PasteLayout(ObjectPath, FlowDocument.LayoutPasteType.Replace);
         }
         catch (Exception e)
         {

@@ -52,7 +52,7 @@ internal class FlowCommandTreeNodePasteLayoutReplace : FlowCommandTreeNodeBase
         try
         {
             // Existing elements are replaced by the pasted ones.
-            Document.PasteLayout(ObjectPath, FlowDocument.LayoutPasteType.ReplaceElements);
+            Document.PasteLayout(ObjectPath, FlowDocument.LayoutPasteType.Replace);
         }
         catch (Exception e)
         {

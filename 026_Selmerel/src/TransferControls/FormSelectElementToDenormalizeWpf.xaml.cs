@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -1,5 +1,6 @@
 using Selmerel.Core;
 using Selmerel.Localization;
+using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.TransferControls

@@ -466,13 +466,13 @@ namespace Selmerel.TransferControls
         {
             base.LocalizeStrings();
 
-            labelCardinality.Content = Controls.labelRelationshipType;
-            labelRelationship.Content = Controls.labelRelationship;
-            labelAlias.Content = Controls.labelParentAlias;
-            labelChildAlias.Content = Controls.labelChildAlias;
-            labelConstraints.Content = Controls.labelConstraintName;
-            labelVerb.Content = Controls.labelRelationshipVerb;
-            labelChildVerb.Content = Controls.labelRelationshipChildVerb;
+            labelCardinality.Content = Localization.Localizable.Controls.labelRelationshipType;
+            labelRelationship.Content = Localization.Localizable.Controls.labelRelationship;
+            labelAlias.Content = Localization.Localizable.Controls.labelParentAlias;
+            labelChildAlias.Content = Localization.Localizable.Controls.labelChildAlias;
+            labelConstraints.Content = Localization.Localizable.Controls.labelConstraintName;
+            labelVerb.Content = Localization.Localizable.Controls.labelRelationshipVerb;
+            labelChildVerb.Content = Localization.Localizable.Controls.labelRelationshipChildVerb;
         }
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -259,6 +259,15 @@ namespace Selmerel.TransferControls
         }
 
         /// <summary>
+        /// Takes the relationships out of the edited list; their grid rows are the ones being
+        /// deleted.
+        /// </summary>
+        void DeleteRelationships(List<FlowDocumentItemRelationship> relationships)
+        {
+            relationships.ForEach(relationship => Relationships.Remove(relationship));
+        }
+
+        /// <summary>
         /// Maps selected grid rows to relationships through the hidden id column. Rows whose id no
         /// longer matches are dropped, so the result can be empty.
         /// </summary>

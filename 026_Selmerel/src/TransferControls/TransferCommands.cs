@@ -9,9 +9,11 @@ using Selmerel.DataTransfer;
 using Selmerel.IDE;
 using Selmerel.UserInterface;
 using Selmerel.Versioning;
+using Selmerel.Transfer;
 using Selmerel.Visualization;
 using Selmerel.WindowsControls;
 using MessageBox = System.Windows.MessageBox;
+using Application = System.Windows.Application;
 
 namespace Selmerel.TransferControls
 {

@@ -236,10 +236,10 @@ namespace Selmerel.TransferFlowUI
 
             // When the document has no database info, the data type names come from a default list
             // built from Float.
-            dataTypeCombo.ItemsSource = (Document.DbInfo
+            dataTypeCombo.ItemsSource = EnumProcessor.GetNames(Document.DbInfo
                                          ?.GetProvider()
                                          .GetSupportedDataTypes() ?? DataTypeExtensionMethods.GetDbDataTypes(DataType.Float))
-                .GetNames().ToArray();
+                .ToArray();
             dataTypeCombo.SelectedItem = Field.DataType.GetDescription();
 
             // Items are added directly, so the list is emptied first to avoid duplicates across

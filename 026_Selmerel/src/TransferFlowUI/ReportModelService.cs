@@ -322,7 +322,7 @@ namespace Selmerel.TransferFlowUI
 
                 ReportInfoDescriptor reportInfoDescriptor = new ReportInfoDescriptor
                 {
-                    CurrentRegionPath = udDocument.ReportLayout.GetPathForObject(udDocument.CurrentLayout).ToString(),
+                    CurrentRegionPath = ObjectPath.GetPathForObject(udDocument.ReportLayout, udDocument.CurrentLayout).ToString(),
                     Options = new ReportOptionsDescriptor
                     {
                         SampleFilePath = udDocument.Options.SampleFilePath.Path,

@@ -151,7 +151,7 @@ public class RestLayoutEditorHelper
 
         string apiKeyHeader = GetRestClientParameterHeaders(FieldPropertyTypes.AddApiKeyTo);
 
-        string locationHeader = GetRestClientParameterHeaders(FieldPropertyTypes.Location);
+        string locationHeader = GetRestClientParameterHeaders(FieldPropertyTypes.RestParameterLocation);
 
 
 
@@ -181,7 +181,7 @@ public class RestLayoutEditorHelper
 
         string apiKeyHeader = GetRestClientParameterHeaders(FieldPropertyTypes.AddApiKeyTo);
 
-        string locationHeader = GetRestClientParameterHeaders(FieldPropertyTypes.Location);
+        string locationHeader = GetRestClientParameterHeaders(FieldPropertyTypes.RestParameterLocation);
 
 
 
@@ -229,7 +229,7 @@ public class RestLayoutEditorHelper
             FieldPropertyTypes.Username => FieldPropertyTypes.Username.GetDescription(),
             FieldPropertyTypes.InheritedParameter => FieldPropertyTypes.InheritedParameter.GetDescription(),
             FieldPropertyTypes.ParameterType => FieldPropertyTypes.ParameterType.GetDescription(),
-            FieldPropertyTypes.Location => FieldPropertyTypes.Location.GetDescription(),
+            FieldPropertyTypes.RestParameterLocation => FieldPropertyTypes.RestParameterLocation.GetDescription(),
             FieldPropertyTypes.OverrideInheritedParameter => FieldPropertyTypes.OverrideInheritedParameter.GetDescription(),
             FieldPropertyTypes.JsonSample => FieldPropertyTypes.JsonSample.GetDescription(),
             FieldPropertyTypes.SharedConnectionEnvironmentParameterName => FieldPropertyTypes.SharedConnectionEnvironmentParameterName.GetDescription(),
@@ -339,11 +339,11 @@ public class RestLayoutEditorHelper
         DataGridColumn jsonSampleColumn = dataGridView.GetColumn(FieldPropertyTypes.JsonSample.GetDescription());
         if (parameterTypeColumn != null && jsonSampleColumn != null)
         {
-            if (columnInfo.FieldPropertyType == FieldPropertyTypes.Location ||
+            if (columnInfo.FieldPropertyType == FieldPropertyTypes.RestParameterLocation ||
                columnInfo.FieldPropertyType == FieldPropertyTypes.JsonSample ||
                columnInfo.FieldPropertyType == FieldPropertyTypes.ParameterType)
             {
-                DataGridCell? dataGridCell = GetDataGridCell(FieldPropertyTypes.Location.GetDescription());
+                DataGridCell? dataGridCell = GetDataGridCell(FieldPropertyTypes.RestParameterLocation.GetDescription());
 
                 if (dataGridCell == null)
                 {
@@ -355,7 +355,7 @@ public class RestLayoutEditorHelper
                 if (recordField.ParameterType == RestParameterLocationType.Body)
                 {
                     ToggleCellReadOnly(FieldPropertyTypes.JsonSample.GetDescription(), true);
-                    ToggleCellReadOnly(FieldPropertyTypes.Location.GetDescription(), true);
+                    ToggleCellReadOnly(FieldPropertyTypes.RestParameterLocation.GetDescription(), true);
 
                     dataGridCell.Background = LightGrayBrushColor;
                     recordField.DefaultValue = string.Empty;

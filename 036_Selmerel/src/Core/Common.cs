@@ -371,6 +371,26 @@ public static class Common
     }
 
     /// <summary>
+    /// The providers whose provider object says it supports forward engineering
+    /// (creating the data model's tables in the database).
+    /// </summary>
+    public static List<DataProviderType> GetForwardEngineeringSupportedProviders()
+    {
+        var providers = JaldaLinContext.Client.DbProviders;
+        return providers.GetProviders(false).Where(p => providers.GetDbProvider(p).SupportsForwardEngineering).ToList();
+    }
+
+    /// <summary>
+    /// The providers whose provider object says it supports reverse engineering (reading
+    /// a data model from the database).
+    /// </summary>
+    public static List<DataProviderType> GetReverseEngineeringSupportedProviders()
+    {
+        var providers = JaldaLinContext.Client.DbProviders;
+        return providers.GetProviders(false).Where(p => providers.GetDbProvider(p).SupportsReverseEngineering).ToList();
+    }
+
+    /// <summary>
     /// The providers that a synchronisation (sync, slowly changing dimension) can write to: the
     /// relational databases that take updates.
     /// </summary>

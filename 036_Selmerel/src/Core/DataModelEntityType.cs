@@ -135,3 +135,15 @@ public enum DataModelEntityType
     XmlTable = 2115,
     YamlTable = 2116
 }
+
+/// <summary>
+/// The entity types a user may set on a data-model entity (data vault system types excluded).
+/// </summary>
+public static class DataModelEntityTypeExtensions
+{
+    public static DataModelEntityType[] GetCoreDataModelEntities(this DataModelEntityType _) =>
+    [
+        DataModelEntityType.Table, DataModelEntityType.View, DataModelEntityType.Dimension,
+        DataModelEntityType.Structure, DataModelEntityType.HubSatellite, DataModelEntityType.LinkSatellite
+    ];
+}

@@ -550,6 +550,8 @@ namespace Selmerel.Core
 
         void AddAiPrompt(AIPromptInfo aiPrompt);
 
+        void AddDefaultAiPrompts();
+
         List<AIPromptInfo> GetAllAiPrompts();
 
         AiCacheResponseModel GetCacheResult(string key);

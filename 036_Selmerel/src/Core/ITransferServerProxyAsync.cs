@@ -170,6 +170,15 @@ public interface ITransferServerProxyAsync : ITransferProxyBase, ISchedulerServe
 
     Task<IEnumerable<Deployment>> LoadNonAPIDeploymentsAsync();
 
+    Task<Deployment2[]> LoadDeployments2Async();
+
+    /// <summary>
+    /// Uploads the deployment's archive, then saves the deployment pointing at the uploaded copy.
+    /// </summary>
+    Task DeployAsync(Deployment2 deployment);
+
+    Task DeleteDeployment2Async(long id);
+
     /// <summary>
     /// Only items of the given FileType values are returned, as a string-to-string map.
     /// </summary>

@@ -188,6 +188,17 @@ namespace Selmerel.Core
         }
 
         /// <summary>
+        /// The run of digits the text ends with ("Pattern12" gives "12"); empty when it ends with none.
+        /// </summary>
+        public static string GetTrailingDigits(this string text)
+        {
+            var start = text.Length;
+            while (start > 0 && char.IsDigit(text[start - 1]))
+                start--;
+            return text.Substring(start);
+        }
+
+        /// <summary>
         /// Whether the path names a folder, that is ends with a slash or backslash.
         /// </summary>
         public static bool IsDirectory(this string path)

@@ -275,6 +275,12 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             return await RunAsyncV(Server.AddApiPublishingDefaultGraphs);
         }
 
+        [HttpPost("WriteDefaultAiPrompts")]
+        public async Task<ActionResult> AddDefaultAiPrompts()
+        {
+            return await RunAsyncV(() => new AiPromptsInfoManager(Server).AddDefaultAiPrompts());
+        }
+
         [HttpPost("GeneratePlot")]
         public async Task<ActionResult<PlotGenerationResponse>> GeneratePlot(
             [FromBody] PlotGenerationConfiguration configuration)

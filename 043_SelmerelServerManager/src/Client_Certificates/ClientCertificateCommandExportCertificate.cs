@@ -34,7 +34,7 @@ public class ClientCertificateCommandExportCertificate : ClientCertificateComman
         {
             // An empty path means the directory choice was cancelled, which ends the command
             // quietly.
-            var path = GetDirectory();
+            var path = GetDirectory(null, FileUsage.Write);
 
             if (string.IsNullOrEmpty(path))
             {

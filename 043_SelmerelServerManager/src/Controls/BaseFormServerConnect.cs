@@ -21,7 +21,7 @@ namespace Selmerel.ServerManager.Controls
 			this._ModifiedByRefresh = true;
 			recentConnectionComboBox.Items.Clear();
 
-			ArrayList recentConnectionList = JaldaLinContext.Client.UserContext.GetListForDisplay("ServerLogon");
+			var recentConnectionList = JaldaLinContext.Client.UserContext.GetListForDisplay("ServerLogon");
 			foreach (MruItem item in recentConnectionList)
 			{
 				try

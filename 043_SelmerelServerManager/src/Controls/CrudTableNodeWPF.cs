@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Selmerel.Core;
 using Selmerel.BaseControls;
+using Selmerel.WindowsControls;
 
 namespace Selmerel.ServerManager.Controls
 {

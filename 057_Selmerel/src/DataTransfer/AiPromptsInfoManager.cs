@@ -46,4 +46,19 @@ public class AiPromptsInfoManager
     {
         return _aiPromptsPersister.GetAllAiPrompts();
     }
+
+    /// <summary>
+    /// Adds every prompt of the AiPrompts resources (string entries only) to the repository.
+    /// </summary>
+    public void AddDefaultAiPrompts()
+    {
+        var resourceSet = AIPromptInfo.GetAIPromptInfoResourceSet();
+        if (resourceSet == null) return;
+
+        foreach (System.Collections.DictionaryEntry entry in resourceSet)
+        {
+            if (entry.Value is string promptXml)
+                AddAiPrompt(new AIPromptInfo(entry.Key.ToString(), promptXml));
+        }
+    }
 }

@@ -258,5 +258,51 @@ namespace Selmerel.Transfer
         InterpolatedPrompt      =  FieldPropertyTypes.ReportRole + 2,
         [EnumDescription("Refresh Expression")]
         RefreshExpression       =  FieldPropertyTypes.ReportRole + 3,
+        [EnumDescription("Pre Sync Delete Condition")]
+        PreSyncDeleteCondition = FieldPropertyTypes.ReportRole + 4,
+        [EnumDescription("Event Time Index")]
+        IsEventTimeIndex = FieldPropertyTypes.ReportRole + 5,
+        [EnumDescription("Actual Null Value")]
+        ActualNullValue = FieldPropertyTypes.ReportRole + 6,
+        [EnumDescription("Substituted Null Value")]
+        SubstitutedNullValue = FieldPropertyTypes.ReportRole + 7,
+        [EnumDescription("Rest Parameter Include")]
+        RestParameterInclude = FieldPropertyTypes.ReportRole + 8,
+        [EnumDescription("Rest Parameter Is Override")]
+        RestParameterIsOverride = FieldPropertyTypes.ReportRole + 9,
+        [EnumDescription("Add Api Key To")]
+        AddApiKeyTo = FieldPropertyTypes.ReportRole + 10,
+        [EnumDescription("Values Setter")]
+        ValuesSetter = FieldPropertyTypes.ReportRole + 11,
+        [EnumDescription("Parameter Type")]
+        ParameterType = FieldPropertyTypes.ReportRole + 12,
+        [EnumDescription("Username")]
+        Username = FieldPropertyTypes.ReportRole + 13,
+        [EnumDescription("Method Type")]
+        MethodType = FieldPropertyTypes.ReportRole + 14,
+        [EnumDescription("Json Sample")]
+        JsonSample = FieldPropertyTypes.ReportRole + 15,
+        [EnumDescription("Shared Connection Environment Parameter Name")]
+        SharedConnectionEnvironmentParameterName = FieldPropertyTypes.ReportRole + 16,
+        [EnumDescription("Record Field Shared Connection Response Status")]
+        RecordFieldSharedConnectionResponseStatus = FieldPropertyTypes.ReportRole + 17,
+        [EnumDescription("File Text Content")]
+        FileTextContent = FieldPropertyTypes.ReportRole + 18,
+        [EnumDescription("File Text Content Encodings")]
+        FileTextContentEncodings = FieldPropertyTypes.ReportRole + 19,
+        [EnumDescription("Schema Status Mode")]
+        SchemaStatusMode = FieldPropertyTypes.ReportRole + 20,
+        [EnumDescription("File Name Timestamp Generation")]
+        FileNameTimestampGeneration = FieldPropertyTypes.ReportRole + 21,
+        [EnumDescription("File Extension Timestamp Generation")]
+        FileExtensionTimestampGeneration = FieldPropertyTypes.ReportRole + 22,
+        [EnumDescription("Ambiguous Filtering Expression")]
+        AmbiguousFilteringExpression = FieldPropertyTypes.ReportRole + 23,
+        [EnumDescription("Rest Field Type")]
+        RestFieldType = FieldPropertyTypes.ReportRole + 24,
+        [EnumDescription("File Path Selection")]
+        FilePathSelection = FieldPropertyTypes.ReportRole + 25,
+        [EnumDescription("Field Names For Api Response Code")]
+        FieldNamesForApiResponseCode = FieldPropertyTypes.ReportRole + 26,
     }
 }

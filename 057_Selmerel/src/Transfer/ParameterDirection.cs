@@ -22,6 +22,11 @@ namespace Selmerel.Transfer
         /// Represents an global parameter.
         /// Gloabl parameters are available to all the transfers.
         /// </summary>
-        Global
+        Global,
+
+        /// <summary>
+        /// Represents a system parameter, set by the product and not offered to the user.
+        /// </summary>
+        System
     }
 }

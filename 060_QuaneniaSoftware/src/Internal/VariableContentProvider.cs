@@ -7,6 +7,8 @@ using QuaneniaSoftware.Text.Languages.Python.Reflection;
 using QuaneniaSoftware.Text.Languages.Python.Resolution;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.Highlighting;
 using QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implementation;
+using SR = QuaneniaSoftware.Products.SyntaxEditor.Addons.Python.SR;
+using SRName = QuaneniaSoftware.Products.SyntaxEditor.Addons.Python.SRName;
 
 namespace QuaneniaSoftware.Internal {
 

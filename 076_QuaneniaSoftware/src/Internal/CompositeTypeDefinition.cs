@@ -106,13 +106,13 @@ namespace QuaneniaSoftware.Internal
                         {
                             continue;
                         }
-                        foreach (IFieldDefinition field in definition.Fields)
+                        foreach (IFieldDefinition @field in definition.Fields)
                         {
-                            if (((field == null) || String.IsNullOrEmpty(field.Name)) || fields.ContainsKey(field.Name))
+                            if (((@field == null) || String.IsNullOrEmpty(@field.Name)) || fields.ContainsKey(@field.Name))
                             {
                                 continue;
                             }
-                            fields[field.Name] = field;
+                            fields[@field.Name] = @field;
                         }
                     }
                     this.fields = FieldDefinitionCollection.FromEnumerable(fields.Values);

@@ -71,7 +71,7 @@ namespace QuaneniaSoftware.Internal {
 										// The document's own source file is never added as a child
 										// module, so a file cannot import itself; the path match
 										// ignores case.
-										if (!String.IsNullOrEmpty(builder.SourceModulePath()) && (String.Compare(file.FullName, builder.SourceModulePath(), StringComparison.OrdinalIgnoreCase) == 0))
+										if (!String.IsNullOrEmpty(builder.SourceModulePath) && (String.Compare(file.FullName, builder.SourceModulePath, StringComparison.OrdinalIgnoreCase) == 0))
 											continue;
 
 										if (childNameRestrictions != null) {
@@ -118,13 +118,13 @@ namespace QuaneniaSoftware.Internal {
 			IDictionary<string, FileInfo> filesByModuleName;
 			// The cache keys files by full file name, with the extension, using the default
 			// comparer, so lookups are case-sensitive even on case-insensitive file systems.
-			if (!builder.Files().TryGetValue(folderDI.FullName, out filesByModuleName)) {
+			if (!builder.Files.TryGetValue(folderDI.FullName, out filesByModuleName)) {
 				// Build the initial cache entry
 				filesByModuleName = folderDI.EnumerateFiles("*.py")
 					.ToDictionary(f => f.Name);
 
 				// Store the cached value
-				builder.Files()[folderDI.FullName] = filesByModuleName;
+				builder.Files[folderDI.FullName] = filesByModuleName;
 			}
 
 			// An empty specificModuleName is treated like null and returns every cached file.
@@ -194,7 +194,7 @@ namespace QuaneniaSoftware.Internal {
 						// "a" is a file and not a folder fails.
 						if ((IsPythonFile(moduleReferenceDI, false)) && (moduleNamePartIndex == moduleNameParts.Count - 1)) {
 							// Add the module only if not the same file as the owning document
-							if (String.IsNullOrEmpty(builder.SourceModulePath()) || (String.Compare(moduleReferenceDI.FullName, builder.SourceModulePath(), StringComparison.OrdinalIgnoreCase) != 0)) {
+							if (String.IsNullOrEmpty(builder.SourceModulePath) || (String.Compare(moduleReferenceDI.FullName, builder.SourceModulePath, StringComparison.OrdinalIgnoreCase) != 0)) {
 								builder.AddModuleByName(moduleReferenceDI.FullName, moduleNamePrefix, deferResolve, allowModulesInSearchPathFolder);
 								return true;
 							}
@@ -215,7 +215,7 @@ namespace QuaneniaSoftware.Internal {
 		/// <returns>The child <see cref="DirectoryInfo"/> if found; otherwise, null.</returns>
 		private static DirectoryInfo GetDirectoryChild(PythonScopeBuilder builder, DirectoryInfo parent, string name) {
 			// Get the cache entry
-			if (!builder.Directories().TryGetValue(parent.FullName, out IDictionary<string, DirectoryInfo> childDIsByName)) {
+			if (!builder.Directories.TryGetValue(parent.FullName, out IDictionary<string, DirectoryInfo> childDIsByName)) {
 				// Build the initial cache entry
 				childDIsByName = parent
 					.EnumerateDirectories()
@@ -223,7 +223,7 @@ namespace QuaneniaSoftware.Internal {
 					.ToDictionary(d => d.Name);
 
 				// Store the cached value
-				builder.Directories()[parent.FullName] = childDIsByName;
+				builder.Directories[parent.FullName] = childDIsByName;
 			}
 
 			// The child cache holds only valid package folders, so a plain folder with a
@@ -363,11 +363,11 @@ namespace QuaneniaSoftware.Internal {
 			// no path cannot resolve them.
 			if (moduleNameRelativeCount > 0) {
 				// Relative module check
-				if (String.IsNullOrEmpty(builder.SourceModulePath()))
+				if (String.IsNullOrEmpty(builder.SourceModulePath))
 					return false;
 
 				try {
-					string parentPath = System.IO.Path.GetDirectoryName(builder.SourceModulePath());
+					string parentPath = System.IO.Path.GetDirectoryName(builder.SourceModulePath);
 					if (!String.IsNullOrEmpty(parentPath) && Directory.Exists(parentPath)) {
 						// Each additional leading dot moves up one folder
 						while (--moduleNameRelativeCount > 0)

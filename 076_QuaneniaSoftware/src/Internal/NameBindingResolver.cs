@@ -301,6 +301,17 @@ namespace QuaneniaSoftware.Internal
 
 		#endregion
 
+		/// <summary>
+		/// Node Id values compared against; each is the Id its node class returns.
+		/// </summary>
+		private static class SyntaxAstNodeIDs {
+			internal const int BinaryOperatorExpression = 14006;
+			internal const int InvocationExpression = 14033;
+			internal const int ParenthesizedExpression = 14040;
+			internal const int SimpleName = 14046;
+			internal const int TupleExpression = 14055;
+		}
+
 	}
 
 }

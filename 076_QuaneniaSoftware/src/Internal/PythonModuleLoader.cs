@@ -955,7 +955,7 @@ internal class PythonModuleLoader
             if (classDeclaration.Body != null && classDeclaration.Body.HasChildStatements)
             {
                 typeDefinition.docstring       = GetDocstring(classDeclaration.Body);
-                typeDefinition.moduleReference = moduleReference;
+                typeDefinition.declaringModule = moduleReference;
 
                 // This dictionary is shared by class-level assignments and every method's "self.x"
                 // assignments. The first name seen, in statement order, keeps its definition.

@@ -2430,6 +2430,45 @@ namespace QuaneniaSoftware.Internal {
 
     #endregion
 
+    /// <summary>
+    /// The node switches compare node Id values against these; each is the Id its node class returns.
+    /// </summary>
+    private enum NodeId {
+      CompilationUnit = 14000,
+      AssertStatement = 14002,
+      AssignmentStatement = 14003,
+      AttributeReferenceExpression = 14004,
+      BinaryOperatorExpression = 14006,
+      BlockStatement = 14007,
+      BoundName = 14008,
+      ClassDeclaration = 14010,
+      ConditionalExpression = 14015,
+      DictionaryExpression = 14020,
+      ForStatement = 14025,
+      FromImportStatement = 14026,
+      FunctionDeclaration = 14027,
+      IfStatement = 14030,
+      ImportStatement = 14032,
+      InvocationExpression = 14033,
+      LambdaExpression = 14035,
+      ListExpression = 14036,
+      LiteralExpression = 14037,
+      ParenthesizedExpression = 14040,
+      SetExpression = 14045,
+      SimpleName = 14046,
+      StarExpression = 14049,
+      StringConversionExpression = 14051,
+      SubscriptionExpression = 14052,
+      TryStatement = 14053,
+      TryStatementExceptClause = 14054,
+      TupleExpression = 14055,
+      TypeAnnotationExpression = 14056,
+      UnaryOperatorExpression = 14057,
+      WhileStatement = 14058,
+      WithStatement = 14059,
+      YieldExpression = 14060,
+    }
+
   }
   
 }

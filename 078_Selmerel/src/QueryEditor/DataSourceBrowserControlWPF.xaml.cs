@@ -23,6 +23,7 @@ using Selmerel.ServerManager;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
+using Application = System.Windows.Application;
 
 namespace Selmerel.QueryEditor;
 
@@ -124,7 +125,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
         // If the selected document is a dataprep, activate the DataSourceBrowser window
         if (IdeManager.Instance.SelectedDocument is DocumentWindowDataprepWPF)
         {
-            DockWindows.Activate(nameof(DataSourceBrowser), true);
+            DockWindows.Activate("DataSourceBrowser", true);
         }
     }
 
@@ -316,7 +317,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             var cloudFileManager = new CloudFileManager();
             foreach (var path in filesToUpload)
             {
-                var targetPath = CloudPath.Combine(destinationFolder, PathHelper.GetFileName(path));
+                var targetPath = CloudPath.Combine(destinationFolder, Path.GetFileName(path));
 
                 if (JaldaLinContext.Client.Servers.Exists(f => f.Host == path))
                 {
@@ -324,13 +325,13 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
                     continue;
                 }
 
-                if (DirectoryUtil.IsDirectory(path))
+                if (Directory.Exists(path))
                 {
-                    await cloudFileManager.CopyFolderAsync(path, targetPath, cancellationToken.Token);
+                    await cloudFileManager.UploadFolder(path, targetPath, null, cancellationToken.Token);
                 }
                 else
                 {
-                    await cloudFileManager.CopyFileAsync(path, targetPath, cancellationToken.Token);
+                    await cloudFileManager.UploadFile(path, targetPath, null, cancellationToken.Token);
                 }
             }
 
@@ -352,7 +353,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
             if (foldersCopyException?.CopiedFiles > 0)
             {
-                MessageBoxHelper.Information(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
+                InfoBoxWPF.Show(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
             }
         }
         catch (Exception ex)
@@ -363,7 +364,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             InitializeOutputWindow("Copy Error");
             AddErrorLogToOutputWindow(ex);
 
-            MessageBoxHelper.Error($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
+            InfoBoxWPF.ShowError($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
         }
         finally
         {
@@ -436,9 +437,9 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
         var sourceDir = GetSelectedDirectory();
         // The item is marked as a directory from the path's own form, since the selected node may
         // be a file or a folder.
-        var sourceObject = new FSItem { FullName = sourceDir, IsDirectory = sourceDir.IsDirectoryPath() };
+        var sourceObject = new FSItem { FullName = sourceDir, IsDirectory = sourceDir.IsDirectory() };
 
-        var selectedNode = (SelectedControlTree as FileBrowserTreeBaseWPF)?.SelectedNode as BaseFilesNode;
+        var selectedNode = (SelectedControlTree as FileBrowserTreeWPF)?.SelectedNode as TreeNodeFileBrowserWPF;
         // With no selected node, no local provider, or a node that lists no children, the whole
         // selected directory is downloaded as one item; otherwise each child is downloaded
         // individually.
@@ -449,13 +450,13 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
         }
 
         // Local file system node, copy file(s) using regular manner.
-        if (selectedNode.FSProvider is LocalFSProvider)
+        if (selectedNode.GetConnection()?.GetProvider() is FileSystemProviderLocal)
         {
             await DownloadFiles(new[] { sourceObject }, downloadDir);
             return;
         }
 
-        var files = selectedNode.GetFilesAndFolders();
+        var files = selectedNode.FileBrowserHandler?.GetList(selectedNode.FullPath)?.ToList() ?? [];
         if (files.Count == 0)
         {
             await DownloadFiles(new[] { sourceObject }, downloadDir);
@@ -477,10 +478,10 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
         // Pastes are ignored unless this panel is the active document, so a paste aimed at another
         // window does not copy files here.
-        if (!this.IsActiveDocument())
+        if (!IdeManager.Instance.IsDockableWindowFocused("DataSourceBrowser"))
             return;
 
-        var copiedFilesCollection = Common.ClipboardContainsFile()
+        var copiedFilesCollection = Clipboard.ContainsFileDropList()
             ? Clipboard.GetFileDropList().OfType<string>().ToArray()
             : [];
 
@@ -489,7 +490,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
         // never copied onto itself.
         if (copiedFilesCollection.Any(sourcePath => string.Equals(CloudPath.GetDirectoryName(sourcePath), destinationNodeName)))
         {
-            MessageBox.Show(Localizable.Controls.CannotCopyCutPasteSameFolder, Localizable.Common.MessageBoxHeading, MessageBoxButton.OK, MessageBoxImage.Information);
+            MessageBox.Show(Localizable.Controls.CannotCopyCutPasteSameFolder, JaldaLinContext.ApplicationName, MessageBoxButton.OK, MessageBoxImage.Information);
             return;
         }
 
@@ -516,7 +517,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             var cloudFileManager = new CloudFileManager();
             foreach (var sourcePath in copiedFileCollection)
             {
-                var targetPath = CloudPath.Combine(destinationFolder, PathHelper.GetFileName(sourcePath));
+                var targetPath = CloudPath.Combine(destinationFolder, Path.GetFileName(sourcePath));
 
                 // A source path that matches a known server host is skipped with a message, and
                 // the remaining items still upload.
@@ -526,13 +527,13 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
                     continue;
                 }
 
-                if (DirectoryUtil.IsDirectory(sourcePath))
+                if (Directory.Exists(sourcePath))
                 {
-                    await cloudFileManager.CopyFolderAsync(sourcePath, targetPath, cancellationToken.Token);
+                    await cloudFileManager.UploadFolder(sourcePath, targetPath, null, cancellationToken.Token);
                 }
                 else
                 {
-                    await cloudFileManager.CopyFileAsync(sourcePath, targetPath, cancellationToken.Token);
+                    await cloudFileManager.UploadFile(sourcePath, targetPath, null, cancellationToken.Token);
                 }
             }
 
@@ -550,7 +551,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
             if (foldersCopyException?.CopiedFiles > 0)
             {
-                MessageBoxHelper.Information(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
+                InfoBoxWPF.Show(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
             }
         }
         catch (Exception ex)
@@ -559,7 +560,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             InitializeOutputWindow("Copy Error");
             AddErrorLogToOutputWindow(ex);
 
-            MessageBoxHelper.Error($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
+            InfoBoxWPF.ShowError($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
         }
         finally
         {
@@ -576,7 +577,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             ShowProgressWindow(cancellationToken);
 
             var cloudFileManager = new CloudFileManager();
-            await cloudFileManager.DownloadAsync(copiedFilesCollection, destinationFolder, cancellationToken.Token);
+            await cloudFileManager.DownloadAsync(destinationFolder, copiedFilesCollection, cancellationToken.Token);
         }
         catch (OperationCanceledException e)
         {
@@ -588,7 +589,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
             if (foldersCopyException?.CopiedFiles > 0)
             {
-                MessageBoxHelper.Information(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
+                InfoBoxWPF.Show(string.Format(Localizable.Controls.PartialCopyFinished, foldersCopyException.CopiedFiles, foldersCopyException.TotalFiles));
             }
         }
         catch (Exception ex)
@@ -597,7 +598,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
             InitializeOutputWindow("Copy Error");
             AddErrorLogToOutputWindow(ex);
 
-            MessageBoxHelper.Error($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
+            InfoBoxWPF.ShowError($"{Localizable.Controls.DataSourceBrowserControlWPF_FileCopyError}{Environment.NewLine}Error: {ex.Message}");
         }
         finally
         {
@@ -760,6 +761,19 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
         }
     }
 
+    private void CreateNewPanel(DatabaseInfo dbInfo, bool makeCurrent = false)
+    {
+        var num = TablePanel.RowCount;
+        var name = RemovePortNumber(GetAccessFileWithoutPath(dbInfo.GetDetail()));
+        var pane = new DbSourcePaneWPF { Text = name, ScriptLabel = name, IsExpanded = makeCurrent };
+        pane.AddDataSource(dbInfo);
+        pane.RaiseEventOnTileSelected += PaneOnRaiseEventOnTileSelected;
+        pane.RaiseEventOnCollapseTile += Pane_RaiseEventOnCollapseTile;
+        TablePanel.AddRow(pane, num);
+        TablePanel.RowCount = num + 1;
+        if (makeCurrent) TablePanel.SelectedPane = num;
+    }
+
     private int GetExistingPane(DatabaseInfo dbInfo)
     {
         // The returned index is a row counter that advances for every child, matching or not, so
@@ -833,7 +847,7 @@ public partial class DataSourceBrowserControlWPF : BaseDockableControlWithBanner
 
         TablePanel.SelectedPane = CurrentSelectedPaneIndex;
 
-        IdeManager.Instance.ActivateDockableWindow(nameof(DataSourceBrowser));
+        IdeManager.Instance.ActivateDockableWindow("DataSourceBrowser");
     }
 
     private async Task<TableNode> GetTableNode(DatabaseInfo dbInfo, TableInfo tableInfo)

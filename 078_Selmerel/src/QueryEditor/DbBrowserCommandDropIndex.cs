@@ -1,3 +1,4 @@
+using Selmerel.WindowsControls;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Index = Selmerel.Core.Index;

@@ -1,3 +1,4 @@
+using Selmerel.WindowsControls;
 using static Selmerel.Localization.Localizable;
 using Selmerel.Core;
 

@@ -27,7 +27,7 @@ namespace Selmerel.QueryEditor
                 case RestPaginationPattern.NextUrl:
                     SetUpNextUrlPagination(itemData, operation);
                     break;
-                case RestPaginationPattern.OffsetLengthBased:
+                case RestPaginationPattern.Offset:
                     SetUpOffsetPagination(itemData, operation);
                     break;
                 case RestPaginationPattern.PageNumber:

@@ -2,6 +2,7 @@ using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
+using Selmerel.IDE;
 using Selmerel.ServerManager;
 using Selmerel.TransferControls;
 using Selmerel.TransferFlowUI;

@@ -197,6 +197,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
         TextPosition EndPosition { get; }
         TextRange TextRange { get; }
         TextSnapshotRange SnapshotRange { get; }
+        TextSnapshotRange SnapshotRangeIncludingLineTerminator { get; }
         int CharacterCount { get; }
         Rect Bounds { get; }
         double Top { get; }

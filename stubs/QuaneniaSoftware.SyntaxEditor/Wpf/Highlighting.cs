@@ -79,6 +79,14 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Highlighting.Implementa
         public double FontSize { get; set; }
     }
 
+    /// <summary>The classification types of the editor's own display items, which a highlighting style can be registered for.</summary>
+    public class DisplayItemClassificationTypeProvider
+    {
+        public IClassificationType SelectedText { get; } = new QuaneniaSoftware.Text.Implementation.ClassificationType(nameof(SelectedText));
+        public IClassificationType InactiveSelectedText { get; } = new QuaneniaSoftware.Text.Implementation.ClassificationType(nameof(InactiveSelectedText));
+        public IClassificationType LineNumbers { get; } = new QuaneniaSoftware.Text.Implementation.ClassificationType(nameof(LineNumbers));
+    }
+
     public abstract class IndicatorClassificationTagBase : IIndicatorTag, IClassificationTag
     {
         public abstract IClassificationType ClassificationType { get; }

@@ -144,6 +144,22 @@ namespace Selmerel.DataModel
 			return mo.GetTable();
 		}
 
+		/// <summary>
+		/// Returns the objects of the given entity type joined to metaObject by a relationship: its
+		/// children when searchChild is true, else its parents. Names missing from the model are skipped.
+		/// </summary>
+		public IEnumerable<DbMetaObject> GetConnectedObjects(DbMetaObject metaObject, DataModelEntityType ofType, bool searchChild)
+		{
+			var relationships = searchChild ? Relationships.GetChildren(metaObject.Name) : Relationships.GetReferencedOrParents(metaObject.Name);
+			return relationships
+				.Select(relationship => searchChild ? relationship.ChildObjectName : relationship.ParentObjectName)
+				.Where(name => MetaObjects.IndexOf(name) >= 0)
+				.Select(name => MetaObjects[name])
+				.Where(item => ofType == DataModelEntityType.All || item.EntityType == ofType)
+				.Distinct()
+				.ToList();
+		}
+
 		public static DbDataModel Load(string filePath)
 		{
 			return new ModelPersister().LoadXmlFromFile(filePath);

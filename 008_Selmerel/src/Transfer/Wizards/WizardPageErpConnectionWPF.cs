@@ -36,7 +36,7 @@ namespace Selmerel.Transfer.Wizards
 					try
 					{
 						// The connection is remembered only after the ping succeeds.
-						new SapBapiConnection(erpDataflowItemData.DbInfo).Ping();
+						new SapDestination(erpDataflowItemData.DbInfo).Ping();
 						SaveSapConnectionMru(erpDataflowItemData.DbInfo);
 
 						return true;

@@ -41,7 +41,7 @@ namespace Selmerel.Transfer.Wizards
 				// they are dropped.
 				if (this.FixedData.Layout.Fields.Count == 0)
 				{
-					this.FixedData.Layout.ReaderOptions.FieldStartMarkers.Clear();
+					((FixedLayout)this.FixedData.Layout).ReaderOptions.FieldStartMarkers.Clear();
 				}
 				if (!base.CanMoveNext)
 					return false;
@@ -57,16 +57,16 @@ namespace Selmerel.Transfer.Wizards
 
 				// A negative length and a zero length get separate messages; with no delimiter, -1
 				// reads as missing and 0 reads as invalid.
-				if (string.IsNullOrEmpty(this.FixedData.Layout.ReaderOptions.RecordDelimiter) &&
-					this.FixedData.Layout.ReaderOptions.RecordLength < 0)
+				if (string.IsNullOrEmpty(((FixedLayout)this.FixedData.Layout).ReaderOptions.RecordDelimiter) &&
+					((FixedLayout)this.FixedData.Layout).ReaderOptions.RecordLength < 0)
 				{
 					InfoBoxWPF.Show(
 						Window.GetWindow(this), 
 						Messages.PleaseProvideEitherRecordDelimiterOrRecordLength.Text);
 					return false;
 				}
-				if (string.IsNullOrEmpty(this.FixedData.Layout.ReaderOptions.RecordDelimiter) &&
-					this.FixedData.Layout.ReaderOptions.RecordLength <= 0)
+				if (string.IsNullOrEmpty(((FixedLayout)this.FixedData.Layout).ReaderOptions.RecordDelimiter) &&
+					((FixedLayout)this.FixedData.Layout).ReaderOptions.RecordLength <= 0)
 				{
 					InfoBoxWPF.Show(
 						Window.GetWindow(this),

@@ -1,5 +1,6 @@
 using System;
 using Selmerel.BaseControls;
+using Selmerel.Controls;
 using Selmerel.Core;
 
 namespace Selmerel.Transfer.Wizards;

@@ -73,7 +73,7 @@ namespace Selmerel.Transfer
             DbLayout destinationLayout;
             if (!dbInfo.CreateNewTable)
             {
-                var layoutBuilder = new DbLayoutBuilder(dbInfo.Clone(), tableInfo);
+                var layoutBuilder = new DbLayoutBuilder((DatabaseInfo)dbInfo.Clone(), tableInfo);
                 destinationLayout = (DbLayout)layoutBuilder.BuildRecordLayout();
             }
             else
@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
         /// </summary>
         protected DbLayout BuildSourceDbLayout(DatabaseInfo dbInfo, TableInfo tableInfo)
         {
-            var layoutBuilder = new DbLayoutBuilder(dbInfo.Clone(), tableInfo);
+            var layoutBuilder = new DbLayoutBuilder((DatabaseInfo)dbInfo.Clone(), tableInfo);
             var sourceLayout = (DbLayout)layoutBuilder.BuildRecordLayout();
             sourceLayout.ReaderOptions.DbInfo.TableSchema = tableInfo.Schema;
             sourceLayout.ReaderOptions.DbInfo.TableName = tableInfo.Name;

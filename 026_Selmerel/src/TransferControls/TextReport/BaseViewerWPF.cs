@@ -372,7 +372,7 @@ namespace Selmerel.TransferControls.TextReport
 					var field = AGLCreateField(i, startNullEntitySkip);
 					if (field != null)
 					{
-						Report.AddField(field, Report.CurrentLayout, applyPatternText: true);
+						Report.AddField(field, Report.CurrentLayout);
 						numberOfFieldsSuccessfullyAdded++;
 						fieldWasAdded = true;
 					}
@@ -568,7 +568,7 @@ namespace Selmerel.TransferControls.TextReport
 				region.IsContainer = isContainer;
 				// Header, footer and append regions are always added directly under the root
 				// layout, whatever layout is current.
-				Report.AddRegion(Report.ReportLayout, region);
+				Report.AddRegion(Report.ReportLayout, region, true);
 			}
 			catch (TransferException ex)
 			{

@@ -701,7 +701,7 @@ namespace Selmerel.TransferControls.TextReport
             var lines = new List<string>();
             foreach (var pattern in CurrentLayout.Patterns)
             {
-                lines.Add(pattern.PatternText);
+                lines.Add(((LinePattern)pattern).PatternText);
             }
             return lines;
         }
@@ -938,7 +938,7 @@ namespace Selmerel.TransferControls.TextReport
         {
             //  Cut, Copy, Paste undo, redo, zoom
             var list = new List<CommandBinding>();
-            foreach (var commandBinding in PatternLineEditor.CommandBindings)
+            foreach (CommandBinding commandBinding in PatternLineEditor.CommandBindings)
             {
                 if ((commandBinding.Command as RoutedUICommand)?.Name == @"Undo")
                     list.Add(commandBinding);

@@ -640,7 +640,7 @@ namespace Selmerel.TransferControls.TextReport
 					{
 						field = (ReportLayoutField)currentLayout.Fields[rdt.Current.Name];
 					}
-					else if (currentLayout.GetMemberType(rdt.Current.Name) == MemberType.Ref)
+					else if (currentLayout.GetMemberType(rdt.Current.Name) == MemberType.Referenced)
 					{
 						currentLayout = (ReportLayout)currentLayout.Referenced[rdt.Current.Name];
 					}
@@ -1024,7 +1024,7 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			ActionEditorFormWPF editor = new ActionEditorFormWPF(new DiagramViewVisualMonitorWpf())
 			{
-				Icon = IconManager.MakeIcon(destination.ActionTemplate.Image, 16, true),
+				Icon = IconManager.MakeIcon((ImageSource)destination.ActionTemplate.Image, 16, true),
 				TaskItem = destination,
 				WindowStartupLocation = WindowStartupLocation.CenterScreen,
 				Width = 800,

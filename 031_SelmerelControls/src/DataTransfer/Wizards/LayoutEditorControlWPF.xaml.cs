@@ -1072,7 +1072,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             // type moves every later field.
             if (basefield is FixedLayoutField
                 && EditorSupport.ColumnInfos[e.Column.DisplayIndex]
-                    .FieldPropertyType == FieldPropertyTypes.LengthType)
+                    .FieldPropertyType == FieldPropertyTypes.Length)
             {
                 RefreshStartPositions();
             }
@@ -1161,12 +1161,12 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 return;
 
             // The indexer is evaluated only for its side effects, and the result is discarded.
-            _ = EditorSupport[FieldPropertyTypes.FieldName];
+            _ = EditorSupport[FieldPropertyTypes.Name];
 
             var columnIndex = dataGridView.CurrentCell.Column.DisplayIndex;
             await UpdateField(field, columnIndex > -1 &&
                 (EditorSupport.ColumnInfos[columnIndex].FieldPropertyType == FieldPropertyTypes.DataType ||
-                EditorSupport.ColumnInfos[columnIndex].FieldPropertyType == FieldPropertyTypes.DbDataType));
+                EditorSupport.ColumnInfos[columnIndex].FieldPropertyType == FieldPropertyTypes.DbType));
 
             if (IsNameOrHeaderColumn(columnIndex))
             {
@@ -1261,7 +1261,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         {
             return
                dataGridView.Columns[columnIndex].Header.ToString()
-               != FieldPropertyTypes.FieldName.ToString()
+               != FieldPropertyTypes.Name.ToString()
                &&
                dataGridView.Columns[columnIndex].Header.ToString()
                 != FieldPropertyTypes.Header.ToString()
@@ -1310,7 +1310,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         /// </summary>
         private void HandleDuplicateName(BaseField field, int columnIndex)
         {
-            var fieldNameInfo = EditorSupport[FieldPropertyTypes.FieldName];
+            var fieldNameInfo = EditorSupport[FieldPropertyTypes.Name];
 
             if (dataGridView.Columns[columnIndex] is not { Header: WindowsControls.ColumnHeaderWithTag colHeader } ||
                 (colHeader.Title != fieldNameInfo.Header))
@@ -1375,7 +1375,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         /// </summary>
         private void HandleColumnNameChanges(string propertyName, BaseField field)
         {
-            var fieldNameDescription = FieldPropertyTypes.FieldName.GetDescription();
+            var fieldNameDescription = FieldPropertyTypes.Name.GetDescription();
 
             if (field == null)
                 field = dataGridView.CurrentCell.Item as BaseField;
@@ -1506,14 +1506,14 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             var fieldPropertyType = columnInfo.FieldPropertyType;
             switch (fieldPropertyType)
             {
-                case FieldPropertyTypes.DbDataType:
+                case FieldPropertyTypes.DbType:
                     _items = EditorSupport.GetDbTypeNames(field);
                     break;
 
                 case FieldPropertyTypes.Format:
                     _items = EditorSupport.GetFormats(field);
                     break;
-                case FieldPropertyTypes.Scd1FieldItem:
+                case FieldPropertyTypes.FactFieldType:
                     _items = EditorSupport.GetApplicableFactItems(field as DbLayoutField)
                         .Cast<object>().ToArray();
                     break;
@@ -1521,7 +1521,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     var relatedField = GetRelatedFieldCandidates(field).ToArray();
                     _items = relatedField;
                     break;
-                case FieldPropertyTypes.AggregateMapType:
+                case FieldPropertyTypes.AggregateType:
 
                     List<object> aggregateTypes = new List<object>();
 
@@ -1539,27 +1539,27 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     _items = aggregateTypes.ToArray();
 
                     break;
-                case FieldPropertyTypes.AggregateMapFunction:
+                case FieldPropertyTypes.AggregateFunction:
 
                     _items = EnumProcessor.GetNames(typeof(AggregateTypes))
                         .Cast<object>().ToArray();
                     break;
 
-                case FieldPropertyTypes.Scd2FieldItem:
+                case FieldPropertyTypes.HubFieldType:
                     if (field is DbLayoutField hubField)
                     {
                         _items = EditorSupport.GetHubFieldItems(hubField)
                             .Cast<object>().ToArray();
                     }
                     break;
-                case FieldPropertyTypes.NaturalKeyHubFieldItem:
+                case FieldPropertyTypes.LinkFieldType:
                     if (field is DbLayoutField linkField)
                     {
                         _items = EditorSupport.GetLinkFieldItems(linkField)
                             .Cast<object>().ToArray();
                     }
                     break;
-                case FieldPropertyTypes.NaturalKeyHubFieldId:
+                case FieldPropertyTypes.SatelliteFieldType:
                     if (field is DbLayoutField satelliteField)
                     {
                         _items = EditorSupport.GetSatelliteFieldItems(satelliteField)
@@ -1666,7 +1666,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             var fieldPropertyType = columnInfo.FieldPropertyType;
             switch (fieldPropertyType)
             {
-                case FieldPropertyTypes.FieldName:
+                case FieldPropertyTypes.Name:
                 case FieldPropertyTypes.DataType:
 
                     if (IsReadOnly)
@@ -1807,25 +1807,25 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.SurvivorValue:
                         BuildEnumComboColumn(info, typeof(SurvivedValueType));
                         break;
-                    case FieldPropertyTypes.VectorDbRoleType:
+                    case FieldPropertyTypes.VectorDatabaseFieldRole:
                         BuildVectorDbRoleTypeColumn(info);
                         break;
                     case FieldPropertyTypes.Alignment:
                         BuildAlignmentColumn(info);
                         break;
-                    case FieldPropertyTypes.DbDataType:
+                    case FieldPropertyTypes.DbType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded);
                         break;
-                    case FieldPropertyTypes.AggregateMapType:
+                    case FieldPropertyTypes.AggregateType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
-                    case FieldPropertyTypes.AggregateMapFunction:
+                    case FieldPropertyTypes.AggregateFunction:
                         BuildAggregateTypeColumn(info);
                         break;
                     case FieldPropertyTypes.RelatedScdFieldName:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, false, nameof(DbLayoutField.RelatedScdFieldNameList));
                         break;
-                    case FieldPropertyTypes.Scd1FieldItem:
+                    case FieldPropertyTypes.FactFieldType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
                     case FieldPropertyTypes.RefreshExpression:
@@ -1834,7 +1834,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.PreSyncDeleteCondition:
                         BuildExpressionColumn(info);
                         break;
-                    case FieldPropertyTypes.Scd2FieldItem:
+                    case FieldPropertyTypes.HubFieldType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
                     case FieldPropertyTypes.FieldRole:
@@ -1843,19 +1843,19 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.SchemaStatusMode:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
-                    case FieldPropertyTypes.NaturalKeyHubFieldItem:
+                    case FieldPropertyTypes.LinkFieldType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
-                    case FieldPropertyTypes.NaturalKeyHubFieldId:
+                    case FieldPropertyTypes.SatelliteFieldType:
                         BuildDynamicComboBoxColumn(info, DynamicComboBox_Loaded, true);
                         break;
-                    case FieldPropertyTypes.MergeConflictResolutionType:
+                    case FieldPropertyTypes.MergeSurvivorValue:
                         BuildMergeSurvivorValueColumn(info);
                         break;
-                    case FieldPropertyTypes.SyncConflictResolutionType:
+                    case FieldPropertyTypes.SyncSurvivorValue:
                         BuildSyncSurvivorValueColumn(info);
                         break;
-                    case FieldPropertyTypes.CoreType:
+                    case FieldPropertyTypes.CobolUsage:
                         BuildCObolUsageColumn(info);
                         break;
                     case FieldPropertyTypes.RestParameterLocation:
@@ -1864,7 +1864,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.SourceFieldPath:
                         BuildSourceFieldPathColumn(info);
                         break;
-                    case FieldPropertyTypes.RegressionComparison:
+                    case FieldPropertyTypes.Regression:
                         BuildRegressionColumn(info);
                         break;
                     case FieldPropertyTypes.FileNameTimestampGeneration:
@@ -1894,7 +1894,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     case FieldPropertyTypes.Description:
                         BuildTextColumn(info);
                         break;
-                    case FieldPropertyTypes.FieldName:
+                    case FieldPropertyTypes.Name:
                         BuildTextColumn(info);
                         break;
                     case FieldPropertyTypes.DefaultValue:
@@ -1987,7 +1987,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                 return value;
             }
 
-            if (fieldPropertyInfo.FieldPropertyType == FieldPropertyTypes.DbDataType)
+            if (fieldPropertyInfo.FieldPropertyType == FieldPropertyTypes.DbType)
             {
                 if (field is DbLayoutField dbField)
                 {
@@ -2253,7 +2253,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         {
             isAddingorModifyingField = true;
             var field = e.NewItem as BaseField;
-            CreateLayoutField(field, EditorSupport[FieldPropertyTypes.FieldName]);
+            CreateLayoutField(field, EditorSupport[FieldPropertyTypes.Name]);
             isAddingorModifyingField = false;
         }
 

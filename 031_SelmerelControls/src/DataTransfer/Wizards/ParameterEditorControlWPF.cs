@@ -629,6 +629,23 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         public DataGridTextColumn ParamNameColumn { get; set; }
 
         /// <summary>
+        /// Only these DataType values can be picked. The web connection type is offered only in
+        /// workflows.
+        /// </summary>
+        private List<string> GetTypes()
+        {
+            List<string> list = new List<string>();
+            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Double | DataType.Object | DataType.Integer | DataType.String | DataType.LongInteger));
+            if (DesignerContext != null && DesignerContext.DocumentContext.IsWorkflow)
+            {
+                list.Add(WebConnectInfoString);
+            }
+            list.Add(DatabaseInfoString);
+            list.Add(FtpConnectInfoString);
+            return list;
+        }
+
+        /// <summary>
         /// Columns are recreated on every refresh. Data constant lists get no direction, path or
         /// clear columns.
         /// </summary>

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
 
 			// The data type column is recreated as a read-only text column, replacing the one set
 			// read-only above.
-			DataTypeColumn = dataGridView.AddTextColumn(_DataType, nameof(ParameterModel.DataType), true, DataType.String, UpdateSourceTrigger.PropertyChanged);
+			DataTypeColumn = dataGridView.AddTextColumn(_DataType, nameof(ObservableParameter.DataType), true, DataType.String, UpdateSourceTrigger.PropertyChanged);
 
             // These columns are no longer in the grid; they are hidden too in case any base code
             // re-adds them.

@@ -41,6 +41,26 @@ namespace Selmerel.Transfer.Server
                 ServerInfo = info
             };
 
+            diagnostics.WriteTo(filePath);
+        }
+
+        /// <summary>
+        /// Writes this client's diagnostics (machine, OS and user; no server part) to filePath.
+        /// </summary>
+        public static void SaveClientInfoTo(UserInfo user, string filePath)
+        {
+            new DiagnosticsInfo
+            {
+                Type = DiagnosticsInfoType.Client,
+                CreatedOn = DateTime.UtcNow,
+                MachineName = Environment.MachineName,
+                OSVersion = Environment.OSVersion.ToString(),
+                UserName = user?.UserName ?? Environment.UserName
+            }.WriteTo(filePath);
+        }
+
+        private void WriteTo(string filePath)
+        {
             var directory = Path.GetDirectoryName(filePath);
             if (!string.IsNullOrEmpty(directory))
             {
@@ -48,7 +68,7 @@ namespace Selmerel.Transfer.Server
             }
 
             using var stream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-            XmlConverter.ClassObjectToXml(diagnostics, stream);
+            XmlConverter.ClassObjectToXml(this, stream);
         }
     }
 }

@@ -1237,6 +1237,11 @@ namespace Selmerel.Transfer.Server
 	        return aiPromptInfoManager.GetAllAiPrompts();
         }
 
+        public void AddDefaultAiPrompts()
+        {
+	        aiPromptInfoManager.AddDefaultAiPrompts();
+        }
+
         public AiCacheResponseModel GetCacheResult(string key)
         {
 	        return _aiCacheManager.TryGetCacheResult(key);

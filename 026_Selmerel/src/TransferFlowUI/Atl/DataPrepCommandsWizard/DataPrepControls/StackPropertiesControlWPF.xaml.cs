@@ -102,7 +102,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             // cleared.
             if(LayoutGrid.Items.Count <= 1)
             {
-                LayoutGrid.ClearNewItemPlaceHolderError();
+                DataGridValidationHelpers.ClearNewItemPlaceHolderError(LayoutGrid);
             }
         }
 
@@ -493,7 +493,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             // Duplicate column names are checked on their own first, and the general rules run
             // only when that check passes. The rules added in SetValidationRules are dropped here,
             // so this method works from the rule set it builds itself.
-            bool validateGridRow = LayoutGrid.TriggerSpecificGridRule(new DuplicateRowsSpecificIndexValidationRule(LayoutGrid,
+            bool validateGridRow = DataGridValidationHelpers.TriggerSpecificGridRule(LayoutGrid, new DuplicateRowsSpecificIndexValidationRule(LayoutGrid,
                 Selmerel.Localization.Localizable.Messages.ErrorDuplicateColumn.Text, DataPrepConstants.Name), "");
             if (validateGridRow)
             {
@@ -501,10 +501,10 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
                 LayoutGrid.RowValidationRules.Add(new NoRowsSelectedValidationRule(LayoutGrid, ""));
                 LayoutGrid.RowValidationRules.Add(new IsEmptyColumnValidationRule(LayoutGrid, new List<string>() { DataPrepConstants.Name , DataPrepConstants.StackingOption }, ""));
                 LayoutGrid.RowValidationRules.Add(new IsValidColumnValidationRule(LayoutGrid, new List<string>() { DataPrepConstants.Name, DataPrepConstants.Category, DataPrepConstants.StackingOption }));
-                validateGridRow = LayoutGrid.TriggerGridRules(DataPrepConstants.Stack);
+                validateGridRow = DataGridValidationHelpers.TriggerGridRules(LayoutGrid, DataPrepConstants.Stack);
                 if (validateGridRow)
                 {
-                    validateGridRow = LayoutGrid.TriggerSpecificGridRule(new StackValidationRule(LayoutGrid), DataPrepConstants.Stack, printMessage:true);
+                    validateGridRow = DataGridValidationHelpers.TriggerSpecificGridRule(LayoutGrid, new StackValidationRule(LayoutGrid), DataPrepConstants.Stack, isGeneralRule: true);
                 }
                 // The rules are cleared again after validation, so per-row validation does not
                 // keep firing while the user edits the grid.

@@ -110,5 +110,10 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
                 Items[^2].Datatype = datatype.ToString();
             }
         }
+
+        /// <summary>
+        /// The types offered for an output column: the base types, all of which ATL scripts name.
+        /// </summary>
+        private static DataType[] GetDataTypes() => DataTypeExtensionMethods.GetBaseTypes();
     }
 }

@@ -18,6 +18,8 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 		/// Initializes a new instance of the <see cref="PythonParser"/> class.
 		/// </summary>
 		/// <param name="grammar">A <see cref="Grammar"/>.</param>
+		public PythonParser() : this(new PythonGrammar()) {}
+
 		public PythonParser(Grammar grammar) : base(grammar) {}
 		#endregion
 		

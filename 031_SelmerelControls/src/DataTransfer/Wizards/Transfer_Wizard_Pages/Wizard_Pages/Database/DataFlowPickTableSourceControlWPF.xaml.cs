@@ -13,6 +13,7 @@ using Selmerel.Transfer.Dataflow;
 using Selmerel.UserInterface;
 using Selmerel.WindowsControls;
 using System;
+using TableControlUsage = Selmerel.UserInterface.TableControlUsage;
 
 namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pages.Database
 {
