@@ -118,7 +118,7 @@ public class MainViewModel : INotifyPropertyChanged
             return DatabaseInfo.DataProvider switch
             {
                 DataProviderType.SqlServer => "SQL Server Authentication",
-                DataProviderType.PostgreSQL => "PostgreSQL Authentication",
+                DataProviderType.PostgreSql => "PostgreSQL Authentication",
                 _ => "Password Authentication"
             };
         }
@@ -255,7 +255,7 @@ public class MainViewModel : INotifyPropertyChanged
     private void ExecuteClose(object? parameter)
     {
         // Ends the whole application, not just this view.
-        Application.Current.Shutdown();
+        System.Windows.Application.Current.Shutdown();
     }
 
     private void ExecuteNavigateToAdvisories(object? parameter)

@@ -1,0 +1,7 @@
+using System.Windows;
+
+namespace RepositoryUpgrade;
+
+public partial class App : Application
+{
+}
