@@ -17,19 +17,7 @@ namespace Selmerel.WindowsControls
         {
             var types = ToFileTypes(fileTypes);
             if (JaldaLinContext.IsCloudDeployment)
-            {
-                var fileBrowserOptions = new FileBrowserOptions
-                {
-                    Context = JaldaLinContext.Client.ResourceCatalogContext,
-                    Usage = usage,
-                    IsDirectory = isDirectory,
-                    PriorityFileType = FileType.AllSupported,
-                    FileTypes = types,
-                    DirectoryDefaultTag = "_FileOpenDefaultTag",
-                    FilePath = filePath
-                };
-                return GetFilePathUIWPF.FileBrowserInvoker.GetFilePath(fileBrowserOptions);
-            }
+                return GetFilePathUIWPF.GetFilePath(null, types, usage, filePath, isDirectory, startDirectory);
 
             try
             {
