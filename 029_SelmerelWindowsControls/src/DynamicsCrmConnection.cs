@@ -59,7 +59,7 @@ namespace Selmerel.WindowsControls
         {
             // Set before InitializeComponent so the provider type is already Crm while the
             // designer controls are built.
-            ProviderType = DataProviderType.Crm;
+            ProviderType = DataProviderType.DynamicsCrm;
             InitializeComponent();
             textBoxUser.TextChanged += textBoxUser_TextChanged;
             textBoxPassword.TextChanged += textBoxPassword_TextChanged;

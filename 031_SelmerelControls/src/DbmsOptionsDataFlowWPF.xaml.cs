@@ -439,7 +439,7 @@ namespace Selmerel.Controls
                 checkBoxGenerateStats.Visibility = Visibility.Collapsed;
             }
 
-            if (Options.DbInfo.GetProvider().ProviderType == DataProviderType.RedshiftConnection)
+            if (Options.DbInfo.GetProvider().ProviderType == DataProviderType.Redshift)
             {
                 checkBoxGenerateStats.Visibility = Visibility.Collapsed;
             }

@@ -443,7 +443,7 @@ namespace Selmerel.QueryEditor
         public bool CheckTreeDbInfoCredentials()
         {
             // These two providers never count as missing credentials.
-            if (TreeDbInfo.DataProvider == DataProviderType.ASTERADYNAMICS || TreeDbInfo.DataProvider == DataProviderType.EMAIL)
+            if (TreeDbInfo.DataProvider == DataProviderType.ASTERADYNAMICS || TreeDbInfo.DataProvider == DataProviderType.Email)
             {
                 return false;
             }
