@@ -51,8 +51,9 @@ public class EdiDocumentOptions
 
 	/// <summary>
 	/// Created lazily on first use and then cached, so a later change of partner or dialect does
-	/// not replace it. Stays null while no dialect is known.
+	/// not replace it, unless it is set back to null. Stays null while no dialect is known.
 	/// </summary>
+	[XmlIgnore]
 	public IEdiDialectProvider DialectProvider
 	{
 		get
@@ -63,6 +64,7 @@ public class EdiDocumentOptions
 			}
 			return _DialectProvider;
 		}
+		set => _DialectProvider = value;
 	}
 
 	private EdiPartner _Partner;

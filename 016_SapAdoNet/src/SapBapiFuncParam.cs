@@ -30,6 +30,7 @@ namespace Sap.Ado.Net {
 		public SapDataFormat DataFormat { get; set; }
 		public string SapReturnTypeStr { get; set; }
 		public bool IsOptional { get; set; }
+		public string Default { get; set; }
 		public int Length { get; set; }
 		public int Decimal { get; set; }
 		/// <summary>

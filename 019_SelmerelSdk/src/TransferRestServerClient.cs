@@ -609,6 +609,21 @@ namespace Selmerel.Sdk
             return await Helpers.GetAsync<Dictionary<string, string>>(UriTemplates.BuildUri("StartItemsForDeployment/{deploymentId}/{fileTypes}", deploymentId, fileTypes));
         }
 
+        /// <summary>
+        /// No route lists every file of a deployment (the start item route takes job file types
+        /// only), so the deployment's archive is read through this server, as the server reads
+        /// it for its start items. Null when no deployment has the id.
+        /// </summary>
+        public async Task<Dictionary<string, string>> GetFileMappingAsync(long deploymentId)
+        {
+            var deployment = (await LoadDeploymentsAsync())?.FirstOrDefault(item => item.Id == deploymentId);
+            if (deployment == null)
+                return null;
+
+            using var archive = Selmerel.Transfer.Server.LorlaviaArchive.Create(deployment.ClusterArchiveFilePath, null, true, false, null, new CloudResourceContext(this));
+            return archive.GetDisplayItemList();
+        }
+
         public async Task<long> LoadIdForEndpointPath(Endpoint endpoint)
         {
             return await Helpers.PostAsync<long, Endpoint>(UriTemplates.BuildUri("SubscriberEndpointId"), endpoint);

@@ -8,6 +8,7 @@ using Selmerel.UserInterface;
 using Selmerel.RulesEngine;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
+using ElementNode = Selmerel.BaseControls.ElementNode;
 using QuaneniaSoftware.Windows.Controls.Ribbon.Controls;
 using System;
 using System.Collections.Generic;

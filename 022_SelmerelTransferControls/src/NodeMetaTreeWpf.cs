@@ -9,6 +9,7 @@ using Selmerel.Edi;
 using Selmerel.TransferControls.Edi;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
+using ElementNode = Selmerel.BaseControls.ElementNode;
 
 namespace Selmerel.TransferControls
 {

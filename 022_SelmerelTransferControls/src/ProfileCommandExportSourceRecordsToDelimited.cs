@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
         protected override void Perform()
         {
             string fileName = GetFileToWrite(Localizable.Strings.ExportSourceRecordsToCSVFile,
-                Core.FileTypes.Csv, Localizable.Strings.ProfileExportCsv);
+                Core.FileType.Csv, Localizable.Strings.ProfileExportCsv);
             if (string.IsNullOrEmpty(fileName)) return;
 
             try

@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
         protected override async void Perform()
         {
             string fileName = GetFileToWrite(Localizable.Strings.ExportSourceRecordsToExcel,
-                Core.FileTypes.Unspecified, Localizable.Strings.ProfileExportExcel);
+                Core.FileType.Unspecified, Localizable.Strings.ProfileExportExcel);
             if (string.IsNullOrEmpty(fileName)) return;
 
             try

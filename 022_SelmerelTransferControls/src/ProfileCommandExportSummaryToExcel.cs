@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
         {
             // An empty or null file name means the user cancelled the dialog, so nothing is
             // written.
-            string fileName = GetFileToWrite(Localizable.Strings.ExportProfileToExcel, Core.FileTypes.Unspecified,
+            string fileName = GetFileToWrite(Localizable.Strings.ExportProfileToExcel, Core.FileType.Unspecified,
                 Localizable.Strings.ProfileExport);
             if (string.IsNullOrEmpty(fileName)) return;
 

@@ -126,7 +126,7 @@ namespace Selmerel.WindowsControls
                         {
                             ArtifactFileType:
                             (
-                            FileType)FileExtension.ImporterComponent
+                            FileType)FileType.Sact
                         })
                     {
                         ShowWarning();

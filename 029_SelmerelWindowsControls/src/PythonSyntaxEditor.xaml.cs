@@ -440,7 +440,7 @@ namespace Selmerel.WindowsControls
                                 _Verifier?.Verify(
                                     designerContext.Action.Name,
                                     verifier,
-                                    verifyChildItems: false);
+                                    performFullVerification: false);
 
                                 var sb = new StringBuilder();
                                 foreach (var message in verifier.Messages.AllMessages)

@@ -115,7 +115,7 @@ namespace Selmerel.WindowsControls
                 // connection is built fresh. If the open throws, the flag is left true and the
                 // success message is not shown.
                 DbInfo.ResetCache = true;
-                Salesforce.Ado.Net.SfConnection.ClearCache();
+                global::Salesforce.Ado.Net.SfConnection.ClearCache();
                 // Reopens with -1 and metadata retrieval usage right after the driver cache is
                 // cleared, so the cache is refilled here rather than on the next use.
                 DbInfo.CreateAndOpenConnection(-1, HostConnectionUsage.DataModelMetadataRetrieval);

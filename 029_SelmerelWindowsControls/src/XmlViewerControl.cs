@@ -2,7 +2,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Persistence;
 using System;
-using System.Windows;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

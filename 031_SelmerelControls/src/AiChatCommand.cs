@@ -14,7 +14,7 @@ namespace Selmerel.Controls
     {
         public AiChatCommand()
         {
-            Category = CommandCategories.AiChatCategory;
+            Category = "AiChat";
             Name = nameof(AiChatCommand);
             var image = IconManager.GetImage(Localizable.Images.SelmerelAiAssistButtonIcon);
             MenuImage = image;

@@ -367,6 +367,20 @@ namespace Selmerel.Controls
         }
 
         /// <summary>
+        /// Shows Excel file options: the delimiter and encoding panels do not apply to a sheet.
+        /// </summary>
+        private void ShowExcelOptions()
+        {
+            selmerelGroupBoxLookupFileOptions.Header = Selmerel.Localization.Localizable.Strings.Options1;
+
+            fieldPanel.Visibility = System.Windows.Visibility.Collapsed;
+            recordPanel.Visibility = System.Windows.Visibility.Collapsed;
+            encodingPanel.Visibility = System.Windows.Visibility.Collapsed;
+
+            filePathTextBox.FileTypes = new[] { FileType.Excel, FileType.Delimited };
+        }
+
+        /// <summary>
         /// Populates controls of Excel file option.
         /// </summary>
         private void PopulateExcelControl()
@@ -415,7 +429,7 @@ namespace Selmerel.Controls
 
                 comboBoxFileField.Items.Clear();
 
-                var itemData = CurrentInstance.LookupFileType switch
+                DataflowItemDataSourceFile itemData = CurrentInstance.LookupFileType switch
                 {
                     LookupFileType.Excel => DataflowItemDataAiMatch.BuildExcelLookupItemData(CurrentInstance, null),
                     LookupFileType.Delimited => DataflowItemDataAiMatch.BuildDelimitedLookupItemData(CurrentInstance, null),

@@ -150,7 +150,7 @@ internal class AiLookupInputRecordsHandler
     {
         var inputViewName = GetStartActionName(GetStartMapElements(itemMap));
 
-        DataViewEngineBase dataView = new DataflowPreviewEngine(GetCurrentDataflowDocument(currentDocument), inputViewName);
+        DataViewEngineBase dataView = new DataflowPreviewEngine(GetCurrentDataflowDocument(currentDocument), inputViewName, DataPreviewType.Output, false);
         return dataView.GetViewData();
     }
 }

@@ -170,7 +170,7 @@ public partial class AiLookupResultsControlWpf
 
     private List<string> GetOutputRecordsFromCsv()
     {
-        var csvItemData = DataflowItemDataAiMatch.BuildDelimitedLookupItemData(_CurrentInstance);
+        var csvItemData = DataflowItemDataAiMatch.BuildDelimitedLookupItemData(_CurrentInstance, null);
         var records = DataflowItemDataAiMatch.GetDelimitedRecords(_CurrentInstance, csvItemData.Layout as DelimitedLayout);
         return records.ToList();
     }

@@ -10,6 +10,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.TransferControls;
 using Selmerel.Transfer;
+using Selmerel.Transfer.Dataflow;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.Controls

@@ -81,9 +81,9 @@ namespace Selmerel.Controls
 
         public bool ValueChanged { get; set; }
 
-        public EdiDocumentOptions Options
+        public EdiTransactionOptions Options
         {
-            get { return (EdiDocumentOptions)CurrentInstance; }
+            get { return (EdiTransactionOptions)CurrentInstance; }
             set { CurrentInstance = value; }
         }
 

@@ -239,7 +239,7 @@ namespace Selmerel.Controls
 
             var toolBarBuilder = new IDE.ToolBarBuilderBase();
 
-            toolBarBuilder.AddPopupMenuLink(newMenu.CommandLinks, typeof(TransferControls.CopyThisValueToAllFields), true);
+            toolBarBuilder.AddPopupMenuLink(newMenu.CommandLinks, typeof(Selmerel.TransferControls.CopyThisValueToAllFields), true);
 
             // Every call adds a new menu to the shared bar manager.
             IDE.IdeManager.Instance.BarManager.PopupMenus.Add(newMenu);

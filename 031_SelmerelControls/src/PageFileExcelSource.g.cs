@@ -216,7 +216,7 @@ namespace Selmerel.Controls
             this.advancedFileOptions.FileLayout = this.ExcelData.Layout as Selmerel.Transfer.FileLayout;
 
 
-            this.pageFileExcel.numericUpDownEOF.Value = ExcelData.Layout.ReaderOptions.ConsecutiveBlankRowsToMarkEOF;
+            this.pageFileExcel.numericUpDownEOF.Value = ((ExcelLayout)this.ExcelData.Layout).ReaderOptions.ConsecutiveBlankRowsToMarkEOF;
 
             this.dynamicLayoutControl1.Item = this.ExcelData;
 

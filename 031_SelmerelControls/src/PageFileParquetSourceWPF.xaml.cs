@@ -133,7 +133,7 @@ namespace Selmerel.Controls
             {
                 var dataTable = new DataTable();
                 using var stream = CPFileStream.CreateRead(FilePath.ToString(), DesignerContext.DocumentContext);
-                using var reader = new ParquetReader(stream);
+                var reader = ParquetReader.CreateAsync(stream, null, true).GetAwaiter().GetResult();
                 var fields = reader.Schema.GetDataFields();
 
                 foreach (var field in fields)
@@ -145,7 +145,8 @@ namespace Selmerel.Controls
                 // Reads the first column of row group 0 to force actual data decoding, not just
                 // the schema; a file with no fields fails at fields[0].
                 using var rowGroupReader0 = reader.OpenRowGroupReader(0);
-                _ = rowGroupReader0.ReadColumn(fields[0]).Data.Length;
+                _ = rowGroupReader0.ReadRawColumnDataBaseAsync(fields[0]).GetAwaiter().GetResult();
+                reader.DisposeAsync().AsTask().GetAwaiter().GetResult();
             }
             catch (DuplicateNameException)
             {

@@ -281,7 +281,7 @@ public partial class QueryVectorSearchOptionsEditorControlWpf : BaseDataFlowItem
 
         SearchFieldsGrid.AddExpressionColumn(_gridHeaderFilterClauseColumn,
             nameof(VectorSearchField.Expression),
-            ItemData.CreateInterpreter(DesignerContext), isReadOnly: false);
+            ItemData.CreateInterpreter(DesignerContext));
     }
 
     /// <summary>
@@ -349,6 +349,21 @@ public partial class QueryVectorSearchOptionsEditorControlWpf : BaseDataFlowItem
             return;
 
         UpdateSearchMethodItemsSource(comboBox);
+    }
+
+    /// <summary>
+    /// Embedding columns are matched by a vector distance, text and tsvector columns by full-text
+    /// search; a field not chosen yet offers no method.
+    /// </summary>
+    private IEnumerable<SearchMethod> GetFilteredSearchMethods(VectorSearchField field)
+    {
+        var layoutField = GetInputVectorField().FirstOrDefault(item => item.Name == field.VectorFieldName);
+        if (layoutField == null)
+            return [];
+
+        return layoutField.DataType.IsEmbeddingVectorType()
+            ? [SearchMethod.CosineSimilar, SearchMethod.L2Distance]
+            : [SearchMethod.FTSSearch];
     }
 
     private void UpdateSearchMethodItemsSource(System.Windows.Controls.ComboBox comboBox)

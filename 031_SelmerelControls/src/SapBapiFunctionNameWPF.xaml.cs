@@ -334,7 +334,7 @@ namespace Selmerel.Controls
             {
                 var rdInterpreter = new NetInterpreter(false);
 
-                FunctionParameters = SapSource.BapiFunction.GetParameters();
+                FunctionParameters = SapSource.BapiFunction.Parameters;
                 rdInterpreter.Declare(SapSource.BapiFunction.Name, SapSource.DisplayMeta, true);
                 treeView.NetContext = rdInterpreter.Context;
             }

@@ -152,7 +152,7 @@ namespace Selmerel.Controls
             string repoPath = EdiTransactionOptions.Partner.CustomRepositoryPath ?? "";
 
             return new EdiPersister(EdiTransactionOptions.Partner.EdiDialectType.ToString(), version,
-                    repoPath, true, false)
+                    repoPath, true)
                 .GetMessageInfos(false)
                 .ToList();
         }

@@ -6,6 +6,7 @@ using Selmerel.Core;
 public interface ISharedItemsProvider
 {
     IEnumerable<ISharedItemInfo> Items { get; }
+    IEnumerable<ISharedItemInfo> AtlItems { get; }
     bool TryGetValue(string name, out ISharedItemInfo item);
     bool TryGetValueByFilePath(string filePath, out ISharedItemInfo item);
     IEnumerable<string> GetParameters(string fullName, DependencyTracker tracker = null);

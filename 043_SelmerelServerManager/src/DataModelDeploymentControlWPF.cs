@@ -542,7 +542,7 @@ namespace Selmerel.ServerManager
             {
                 // The file name comes from the deployment name, so selected deployments with the
                 // same name overwrite each other.
-                var filename = Path.Combine(path, $"{deployment.Name}.{FileType.VirtualModelInfo}");
+                var filename = Path.Combine(path, $"{deployment.Name}.{FileType.VirtualDeploy}");
                 ExportDeployment(deployment, filename);
             }
         }

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Threading;
+using Selmerel.Core;
 
 namespace Selmerel.ServerManager
 {
@@ -24,6 +25,16 @@ namespace Selmerel.ServerManager
         public void AddTraceProcess(long traceSessionId, string title, string toolTip)
         {
             AddMonitor(new TransferMonitor(0, traceSessionId) { MonitoringTraceSession = true }, title, toolTip);
+        }
+
+        /// <summary>
+        /// Shows a stored regression trace (read from its file) in a tab of its own; nothing is polled.
+        /// </summary>
+        public void ShowRegressionResults(FlowMonitoringInfoBase info, RegressionType regressionType)
+        {
+            var monitor = new TransferMonitor { RegressionInfo = info };
+            AddMonitor(monitor, regressionType.ToString(), info?.Name);
+            monitor.ShowRegressionTrace();
         }
 
         private void AddMonitor(TransferMonitor monitor, string title, string toolTip)

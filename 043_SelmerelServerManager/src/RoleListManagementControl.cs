@@ -143,7 +143,7 @@ namespace Selmerel.ServerManager
                     // manager; later clicks reuse it.
                     if (!IdeManager.Instance.BarManager.PopupMenus.Contains(_MenuName))
                     {
-                        var newMenu = new PopupMenuBase(_MenuName, IdeManager.Instance);
+                        var newMenu = PopupMenuBase.CreateInstance(_MenuName, IdeManager.Instance);
                         IdeManager.Instance.BarManager.PopupMenus.Add(newMenu);
 
                         var builder = new ServerToolbarBuilder();

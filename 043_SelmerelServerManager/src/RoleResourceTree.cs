@@ -101,7 +101,7 @@ namespace Selmerel.ServerManager
             string filter;
             switch (Filter)
             {
-                case RoleResourceContants.ResourceTypes.Service:
+                case RoleResourceContants.ResourceTypes.DeployedResource:
                     filter = "REST://";
                     break;
                 case RoleResourceContants.ResourceTypes.Commands:

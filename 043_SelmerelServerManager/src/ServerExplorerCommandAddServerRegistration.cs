@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server;
 using Selmerel.Localization;
+using Selmerel.IDE;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Server;
 using Selmerel.WindowsControls;
@@ -23,16 +24,16 @@ namespace Selmerel.ServerManager
 			get
 			{
 				// Adding a server registration is offered in every product type except Studio.
-				bool enabled = JaldaLinContext.ProductType != ProductTypes.Studio;
+				bool enabled = JaldaLinContext.ProductType != ProductType.Studio;
 				return enabled;
 			}
 		}
 
 		protected override void Perform()
 		{
-			var documentWindowServerConnection = (DocumentWindowServerConnection)IdeManager.CreateDocument(nameof(DocumentWindowServerConnection), true);
+			var documentWindowServerConnection = (DocumentWindowServerConnection)IdeManager.Instance.CreateDocument(nameof(DocumentWindowServerConnection), true);
 			// The window starts with an empty connection, so the user fills in a new registration.
-			documentWindowServerConnection.ServerConnection = new Transfer.Server.ServerConnection();
+			documentWindowServerConnection.ServerConnection = new Transfer.ServerConnection();
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace Selmerel.ServerManager
 			DocumentWindowServerConnection documentWindow = (DocumentWindowServerConnection)OpenServerDocument(typeof(DocumentWindowServerConnection), out alreadyOpen);
 			// For an already open window, a clone is passed so edits there do not change the
 			// registered connection until saved.
-			if (alreadyOpen) documentWindow.SetServerConnection(SelectedServer.Connection.Clone() as Transfer.Server.ServerConnection, true);
+			if (alreadyOpen) documentWindow.SetServerConnection(SelectedServer.Connection.Clone() as Transfer.ServerConnection, true);
 
 		}
 	}

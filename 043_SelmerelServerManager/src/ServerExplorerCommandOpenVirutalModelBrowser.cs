@@ -29,7 +29,7 @@ namespace Selmerel.ServerManager
                 var serverProxy = JaldaLinContext.Servers.Current;
                 if (serverProxy == null) return;
 
-                var properties = serverProxy.LoadServerConnectProperties();
+                var properties = serverProxy.LoadServerConnectPropertiesGeneral();
 
                 var db = new DatabaseInfo
                 {

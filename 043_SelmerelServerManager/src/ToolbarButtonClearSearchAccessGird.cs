@@ -46,7 +46,7 @@ namespace Selmerel.ServerManager
                 // These reset values match the first item of each combo: "All" for permissions,
                 // and the first resource type description.
                 EditRoleResource.PermissionFilter = "All";
-                EditRoleResource.ResourceTypeFilter = EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.Connection);
+                EditRoleResource.ResourceTypeFilter = EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.All);
 
                 // Changing the combo indexes may raise their change handlers and filter again with
                 // the values reset above.

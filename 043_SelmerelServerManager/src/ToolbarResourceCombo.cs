@@ -33,7 +33,7 @@ namespace Selmerel.ServerManager
             // catalog item.
             foreach (var desc in EnumProcessor.GetDescriptions(typeof(RoleResourceContants.ResourceTypes)))
             {
-                if (desc == EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.CloudConnections)
+                if (desc == EnumProcessor.GetDescription(RoleResourceContants.ResourceTypes.CatalogArtifacts)
                     && !JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed("Catalog"))
                     continue;
 

@@ -14,7 +14,7 @@ namespace Selmerel.ServerManager
 		/// </summary>
 		protected override void RestoreView()
 		{
-			ViewFilter = RoleResourceContants.ResourceTypes.RestEndPoint;
+			ViewFilter = RoleResourceContants.ResourceTypes.DeployedResource;
 		}
 
 		protected override void BuildTreeToolbar()

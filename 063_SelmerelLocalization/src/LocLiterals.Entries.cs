@@ -11,6 +11,7 @@ namespace Selmerel.Localization
         public string JobHistoryDeleted_ByUserP0 = "Job history deleted by user {0}.";
         public string LineageForP0 = "Lineage for '{0}'";
         public string NameString = "Name";
+        public string PickCollection = "Pick Collection";
         public string RecentCloudPaths = "RecentCloudPaths";
         public string ResetPassword = "Reset Password";
         public string ServerRunning = "Running";

@@ -2264,6 +2264,7 @@ namespace Selmerel.Localization
         public LocalizableMessage MoreThanOneDefaultCasesAreNotAllowed = new("More than one default cases are not allowed.");
         public LocalizableMessage MoreThanOneFieldIsMarkedAsP0_OnlyOneFieldIsAllowed = new("More than one field is marked as {0}. Only one field is allowed.");
         public LocalizableMessage MoreThanOneFieldShouldBeMapped = new("More than one field should be mapped: {0}.");
+        public LocalizableMessage MoreThanOneSwitchStatementExistsWithTheNameP0 = new("More than one switch statement exists with the name {0}.");
         public LocalizableMessage MoveDirectoryP0 = new("Move directory {0}.");
         public LocalizableMessage MoveFileP0ToP1 = new("Move file {0} to {1}.");
         public LocalizableMessage MultiActiveIdentifierMustBePrimaryKey = new("Multi active identifier must be primary key.");
@@ -2491,6 +2492,7 @@ namespace Selmerel.Localization
         public LocalizableMessage P0DidNotContainAnActionWithALayout = new("{0} did not contain an action with a layout.");
         public LocalizableMessage P0DidWasNotAnExpectedLineagePath = new("{0} did was not an expected lineage path.");
         public LocalizableMessage P0DoesNotHaveAChildNamedP1 = new("{0} does not have a child named {1}.");
+        public LocalizableMessage P0FlowHasErrorsArchiveGenerationAborted = new("{0} flow has errors. Archive generation aborted.");
         public LocalizableMessage P0HasDifferentP1ThanCorrespondingFieldP2InP3 = new("{0} has different {1} than corresponding field {2} in {3}.");
         public LocalizableMessage P0InValidatingP1P2_P3 = new("{0} in validating {1} {2}: {3}.");
         public LocalizableMessage P0IsNotAMemberOfP1 = new("{0} is not a member of {1}.");
@@ -2628,6 +2630,7 @@ namespace Selmerel.Localization
         public LocalizableMessage PleaseEnterAUniqueName = new("Please enter a unique name.");
         public LocalizableMessage PleaseEnterEntityName = new("Please enter entity name.");
         public LocalizableMessage PleaseEnterNameDoesntIncludeCharacter = new("Please enter name doesnt include character.");
+        public LocalizableMessage PleaseEnterPrefix = new("Please enter a prefix.");
         public LocalizableMessage PleaseEnterSQLStatement = new("Please enter SQL statement.");
         public LocalizableMessage PleaseEnterValidServerName = new("Please enter valid server name.");
         public LocalizableMessage PleaseEnterValidSystemNumber = new("Please enter valid system number.");
@@ -2694,6 +2697,7 @@ namespace Selmerel.Localization
         public LocalizableMessage PleaseProvidevalidAPIname = new("Please providevalid AP iname.");
         public LocalizableMessage PleaseProvideValidHostName = new("Please provide valid host name.");
         public LocalizableMessage PleaseProvideValidPort = new("Please provide valid port.");
+        public LocalizableMessage PleaseProvideValidSchemaName = new("Please provide valid schema name.");
         public LocalizableMessage PleaseProvideValidTableName = new("Please provide valid table name.");
         public LocalizableMessage PleaseRefreshAggregateLayout = new("Please refresh aggregate layout: {0} {1}.");
         public LocalizableMessage PleaseRegisterYourself = new("Please register yourself.");
@@ -3271,6 +3275,7 @@ namespace Selmerel.Localization
         public LocalizableMessage SurrogateKeyFieldP0MustHaveAnAssociatedSequenceObject = new("Surrogate key field {0} must have an associated sequence object.");
         public LocalizableMessage SwitchFieldIsNotSpecified = new("Switch field is not specified.");
         public LocalizableMessage SwitchFieldP0DoesNotExistInTheLayout = new("Switch field {0} does not exist in the layout.");
+        public LocalizableMessage SwitchNameShouldNotBeEmpty = new("Switch name should not be empty.");
         public LocalizableMessage SwitchP0GivenButNoValidValueWasFound = new("Switch {0} given but no valid value was found.");
         public LocalizableMessage SybaseBulkInsertDoesNotSupportTransactions = new("Sybase bulk insert does not support transactions.");
         public LocalizableMessage SynchronizationBatchSizeMustBeGreaterThanZero = new("Synchronization batch size must be greater than zero.");

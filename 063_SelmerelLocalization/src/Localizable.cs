@@ -91,6 +91,7 @@ namespace Selmerel.Localization
         public static LocCalendar Calendar => LocalizedStrings.Calendar;
         public static LocMessages Messages => LocalizedStrings.Messages;
         public static LocLiterals Strings => LocalizedStrings.Strings;
+        public static string PickCollection => Strings.PickCollection;
         public static LocImages Images { get; }
         public static LocEnumList Enums => LocalizedStrings.Enums;
         public static EntityEditor EntityEditor => LocalizedStrings.EntityEditor;

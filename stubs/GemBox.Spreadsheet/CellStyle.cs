@@ -259,6 +259,25 @@ namespace GemBox.Spreadsheet
                 ApplyTo(_target());
         }
 
+        public FillPatternStyle PatternStyle
+        {
+            get => _pattern ?? FillPatternStyle.None;
+            set => SetPattern(value, _background, _patternColor);
+        }
+
+        public SpreadsheetColor PatternBackgroundColor
+        {
+            get => _background;
+            set => SetPattern(PatternStyle, value, _patternColor);
+        }
+
+        /// <summary>The colour the pattern is drawn in.</summary>
+        public SpreadsheetColor PatternForegroundColor
+        {
+            get => _patternColor;
+            set => SetPattern(PatternStyle, _background, value);
+        }
+
         internal void ApplyTo(IXLStyle style)
         {
             if (!_pattern.HasValue)
@@ -286,6 +305,11 @@ namespace GemBox.Spreadsheet
         private SpreadsheetColor(XLColor color)
         {
             Color = color;
+        }
+
+        public static SpreadsheetColor FromArgb(int red, int green, int blue)
+        {
+            return new SpreadsheetColor(XLColor.FromArgb(red, green, blue));
         }
 
         public static SpreadsheetColor FromName(ColorName name)

@@ -217,6 +217,14 @@ namespace GemBox.Spreadsheet
             set => value.ApplyTo(_style());
         }
 
+        /// <summary>Clears what the options name (the formatting) from every cell of the range.</summary>
+        public void Clear(ClearOptions options)
+        {
+            if (options == ClearOptions.Formatting)
+                _sheet.Range(FirstRowIndex + 1, FirstColumnIndex + 1, LastRowIndex + 1, LastColumnIndex + 1)
+                    .Clear(XLClearOptions.AllFormats);
+        }
+
         /// <summary>The range's address, e.g. "A1:C2".</summary>
         public override string ToString()
         {
@@ -225,5 +233,10 @@ namespace GemBox.Spreadsheet
                 return first;
             return first + ":" + XLHelper.GetColumnLetterFromNumber(LastColumnIndex + 1) + (LastRowIndex + 1);
         }
+    }
+
+    public enum ClearOptions
+    {
+        Formatting
     }
 }

@@ -31,7 +31,8 @@ namespace QuaneniaSoftware.Text.Parsing
         int Id { get; }
         string Value { get; }
         IAstNode Parent { get; set; }
-        IEnumerable<IAstNode> Children { get; }
+        IAstNode Root { get; }
+        IList<IAstNode> Children { get; }
         bool HasChildren { get; }
         int? StartOffset { get; set; }
         int? EndOffset { get; set; }
@@ -40,7 +41,11 @@ namespace QuaneniaSoftware.Text.Parsing
         IAstNode FindDescendantNode(int offset);
     }
 
-    public interface IAstNodeMatchCollection : IList<IAstNode> { }
+    public interface IAstNodeMatchCollection : IList<IAstNodeMatch>
+    {
+        int StartOffset { get; }
+        int EndOffset { get; }
+    }
 
     public interface ICompilationUnit : IAstNode
     {
@@ -56,9 +61,10 @@ namespace QuaneniaSoftware.Text.Parsing.Implementation
         public abstract int Id { get; }
         public virtual string Value { get; set; }
         public IAstNode Parent { get; set; }
-        public IEnumerable<IAstNode> Children
+        public IAstNode Root { get { IAstNode node = this; while (node.Parent != null) node = node.Parent; return node; } }
+        public virtual IList<IAstNode> Children
         {
-            get { var e = GetChildrenEnumerator(); if (e == null) yield break; while (e.MoveNext()) if (e.Current != null) yield return e.Current; }
+            get { var list = new List<IAstNode>(); var e = GetChildrenEnumerator(); if (e != null) while (e.MoveNext()) if (e.Current != null) list.Add(e.Current); return list; }
         }
         public bool HasChildren => Children.Any();
         public int? StartOffset { get; set; }

@@ -111,6 +111,7 @@ namespace QuaneniaSoftware.Text
             public ITextSnapshotLine PreviousLine => Index > 0 ? s.Lines[Index - 1] : null;
             public bool IsEmpty => Length == 0;
             public int IndentAmount => Text.Length - Text.TrimStart(' ', '\t').Length;
+            public int FirstNonWhitespaceCharacterOffset => StartOffset + Text.Length - Text.TrimStart().Length;
             public override string ToString() => Text;
         }
     }
@@ -385,7 +386,7 @@ namespace QuaneniaSoftware.Text.Implementation
         }
     }
 
-    public class SyntaxLanguage : ISyntaxLanguage
+    public class SyntaxLanguage : ISyntaxLanguage, Utility.IServiceLocator
     {
         readonly List<(Type type, object key, object service)> services = new();
         public SyntaxLanguage(string key) { Key = key; }

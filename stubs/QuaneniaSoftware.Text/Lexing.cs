@@ -18,6 +18,10 @@ namespace QuaneniaSoftware.Text.RegularExpressions
 
 namespace QuaneniaSoftware.Text.Lexing
 {
+    public static class LexicalKeyConstants
+    {
+        public const string Python = "Python";
+    }
     public interface ILexicalStateTransition { ILexicalState LexicalState { get; } }
     public interface ILexicalStateCollection : IList<ILexicalState> { }
     public interface IMergableLexer : ILexer
@@ -119,6 +123,15 @@ namespace QuaneniaSoftware.Text.Parsing.LLParser.Implementation
         public IToken Read() { var t = Peek(); peeked = null; Token = t; return t; }
         public IToken LookAheadToken => Peek();
         public IToken Advance() => Read();
+        public bool AdvanceTo(params int[] tokenIds)
+        {
+            for (var t = Peek(); t != null; t = Peek())
+            {
+                if (tokenIds != null && Array.IndexOf(tokenIds, t.Id) != -1) return true;
+                Read();
+            }
+            return false;
+        }
         public string GetTokenText(IToken token) => token == null ? null : reader.GetSubstring(token.StartOffset, token.Length);
         public virtual void Push() => saved.Push((reader.Offset, Token, peeked));
         public virtual bool Pop()

@@ -16,6 +16,7 @@ namespace QuaneniaSoftware.Text
         bool IsAtStart { get; }
         char Peek();
         char Peek(int distance);
+        char PeekReverse();
         char Read();
         char ReadReverse();
         string GetSubstring(int offset, int length);
@@ -51,6 +52,9 @@ namespace QuaneniaSoftware.Text
         bool GoToPreviousToken();
         bool GoToNextToken(int count);
         bool GoToPreviousToken(int count);
+        bool GoToPreviousTokenWithId(params int[] tokenIds);
+        bool GoToNextToken(Func<IToken, bool> predicate);
+        bool GoToPreviousToken(Func<IToken, bool> predicate);
         bool GoToPreviousMatchingTokenById(int openingTokenId, int closingTokenId);
         bool GoToNextMatchingTokenById(int openingTokenId, int closingTokenId);
         void GoToSnapshotStart();
@@ -70,6 +74,7 @@ namespace QuaneniaSoftware.Text.Implementation
         public bool IsAtStart => Offset <= 0;
         public char Peek() => Peek(1);
         public char Peek(int distance) { int i = Offset + distance - 1; return i >= 0 && i < text.Length ? text[i] : '\0'; }
+        public char PeekReverse() => IsAtStart ? '\0' : text[Offset - 1];
         public char Read() => IsAtEnd ? '\0' : text[Offset++];
         public char ReadReverse() => IsAtStart ? '\0' : text[--Offset];
         public string GetSubstring(int offset, int length) => text.Substring(offset, length);
@@ -116,6 +121,27 @@ namespace QuaneniaSoftware.Text
         public bool GoToPreviousToken() { var t = PeekTokenReverse(); if (t == null) return false; Offset = t.StartOffset; return true; }
         public bool GoToNextToken(int count) { bool ok = true; while (ok && count-- > 0) ok = GoToNextToken(); return ok; }
         public bool GoToPreviousToken(int count) { bool ok = true; while (ok && count-- > 0) ok = GoToPreviousToken(); return ok; }
+        public bool GoToNextToken(Func<IToken, bool> predicate)
+        {
+            int start = Offset;
+            while (GoToNextToken())
+                if (predicate == null || predicate(Token)) return true;
+            Offset = start; return false;
+        }
+        public bool GoToPreviousToken(Func<IToken, bool> predicate)
+        {
+            int start = Offset;
+            while (GoToPreviousToken())
+                if (predicate == null || predicate(Token)) return true;
+            Offset = start; return false;
+        }
+        public bool GoToPreviousTokenWithId(params int[] tokenIds)
+        {
+            int start = Offset;
+            while (GoToPreviousToken())
+                if (tokenIds != null && Array.IndexOf(tokenIds, Token.Id) != -1) return true;
+            Offset = start; return false;
+        }
         public bool GoToPreviousMatchingTokenById(int openingTokenId, int closingTokenId)
         {
             int depth = 0, start = Offset;
@@ -185,6 +211,10 @@ namespace QuaneniaSoftware.Text.Parsing.LLParser
         IToken Peek();
         IToken Read();
         IToken Advance();
+        bool AdvanceTo(params int[] tokenIds);
+        string GetTokenText(IToken token);
+        void Push();
+        bool Pop();
     }
 }
 
@@ -216,6 +246,13 @@ namespace QuaneniaSoftware.Text.Parsing
         {
             Uri = uri; TextBufferReader = textBufferReader; Language = language; Document = document;
         }
+        public ParseRequest(string uri, ITextBufferReader textBufferReader, IParser parser, ICodeDocument document)
+        {
+            Uri = uri; TextBufferReader = textBufferReader; Parser = parser; Document = document;
+        }
+        public IParser Parser { get; }
+        public int Priority { get; set; }
+        public int RepeatedRequestPause { get; set; }
         public string Uri { get; }
         public ITextBufferReader TextBufferReader { get; }
         public ISyntaxLanguage Language { get; }

@@ -20,6 +20,13 @@ namespace QuaneniaSoftware.Internal
     {
         public static string I4y(int id) => id.ToString();
     }
+
+    // The header of a cached package file: the package path and the hash of the folder listing it was built from.
+    public class PackageHeader
+    {
+        public virtual string Path { get; set; }
+        public virtual int GetListingHash() => 0;
+    }
 }
 
 namespace QuaneniaSoftware.Text.Languages.Python
@@ -50,6 +57,7 @@ namespace QuaneniaSoftware.Text.Languages.Python
         IProject Project { get; }
         IResolverResultSet Resolve();
         TextSnapshotOffset SnapshotOffset { get; }
+        IAstNode TargetExpression { get; }
         TextSnapshotOffset? TargetSnapshotOffset { get; }
     }
 }
@@ -78,6 +86,8 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
     {
         bool IsBuiltin { get; }
         string Name { get; }
+        string PackagePath { get; }
+        string Path { get; }
     }
 
     public interface IPackageReference
@@ -115,8 +125,9 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
     public interface ITypeReferenceCollection : IObservableCollection<ITypeReference> { ITypeReference this[string name] { get; } }
     public interface IVariableDefinitionCollection : IObservableCollection<IVariableDefinition> { IVariableDefinition this[string type] { get; } }
 
-    public interface ITypeDefinition : ITypeReference
+    public interface ITypeDefinition : ITypeReference, IReflectionDefinition
     {
+        new string Name { get; }
         ITypeReferenceCollection BaseTypes { get; }
         string Docstring { get; }
         IFieldDefinitionCollection Fields { get; }
@@ -126,7 +137,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
         TextRange TextRange { get; }
     }
 
-    public interface IFunctionDefinition
+    public interface IFunctionDefinition : IReflectionDefinition
     {
         IModuleReference DeclaringModule { get; }
         ITypeDefinition DeclaringType { get; }
@@ -142,7 +153,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
         TextRange TextRange { get; }
     }
 
-    public interface IParameterDefinition
+    public interface IParameterDefinition : IReflectionDefinition
     {
         bool IsDictionary { get; }
         bool IsOptional { get; }
@@ -152,7 +163,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
         TextRange TypeExpressionTextRange { get; }
     }
 
-    public interface IFieldDefinition
+    public interface IFieldDefinition : IReflectionDefinition
     {
         IModuleReference DeclaringModule { get; }
         ITypeDefinition DeclaringType { get; }
@@ -164,7 +175,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
         TextRange TypeExpressionTextRange { get; }
     }
 
-    public interface IVariableDefinition
+    public interface IVariableDefinition : IReflectionDefinition
     {
         IModuleReference DeclaringModule { get; }
         bool IsConstant { get; }
@@ -177,8 +188,8 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
     public interface IModuleDefinition : IModuleReference, IKeyedObject
     {
         IEnumerable<string> ExternalPublicNameReferences { get; }
-        DateTime? FileLastModifiedDateTime { get; }
-        long? FileSize { get; }
+        DateTime? FileLastModifiedDateTime { get; set; }
+        long? FileSize { get; set; }
         IFunctionDefinitionCollection Functions { get; }
         IImportDefinitionCollection Imports { get; }
         IEnumerable<string> PublicNames { get; }
@@ -186,7 +197,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Reflection
         IVariableDefinitionCollection Variables { get; }
     }
 
-    public interface IPackageDefinition
+    public interface IPackageDefinition : IPackageReference
     {
         string Path { get; }
         IPackageReferenceCollection ChildPackages { get; }
@@ -307,10 +318,11 @@ namespace QuaneniaSoftware.Text.Ast { internal static class NamespaceMarker { } 
 
 namespace QuaneniaSoftware.Text.Parsing.LLParser.Implementation
 {
-    public class LLParseData : IParseData
+    public class LLParseData : IParseData, IParseErrorProvider
     {
         public IAstNode Ast { get; set; }
         public ITextSnapshot Snapshot { get; set; }
+        public IEnumerable<IParseError> Errors { get; set; } = new List<IParseError>();
     }
 }
 

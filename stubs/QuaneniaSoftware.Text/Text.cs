@@ -123,6 +123,7 @@ namespace QuaneniaSoftware.Text
         ITextSnapshotLine PreviousLine { get; }
         bool IsEmpty { get; }
         int IndentAmount { get; }
+        int FirstNonWhitespaceCharacterOffset { get; }
     }
 
     public interface ITextSnapshotLineCollection : IReadOnlyList<ITextSnapshotLine> { }
@@ -160,6 +161,7 @@ namespace QuaneniaSoftware.Text
         public bool IsDeleted => Snapshot == null;
         public TextPosition Position => Snapshot.OffsetToPosition(Offset);
         public ITextSnapshotLine Line => Snapshot.Lines[Position.Line];
+        public int Column => Position.Character;
         public char Character => Offset < Snapshot.Length ? Snapshot[Offset] : '\0';
         public ITextSnapshotReader GetReader() => Snapshot.GetReader(Offset);
         public bool Equals(TextSnapshotOffset other) => Snapshot == other.Snapshot && Offset == other.Offset;

@@ -7,6 +7,13 @@ using QuaneniaSoftware.Text;
 namespace QuaneniaSoftware.Text.Utility
 {
     public interface IKeyedObject { string Key { get; } }
+
+    public interface IServiceLocator
+    {
+        T GetService<T>() where T : class;
+        void RegisterService<T>(T service) where T : class;
+        void UnregisterService<T>() where T : class;
+    }
     public class StringPropertyChangedEventArgs : EventArgs
     {
         public StringPropertyChangedEventArgs(string oldValue, string newValue) { OldValue = oldValue; NewValue = newValue; }

@@ -256,7 +256,7 @@ namespace Selmerel.WindowsControls
 
                 // Quotes are stripped before resolving the physical path, but the fallback below
                 // uses the unstripped text.
-                var physicalPath = FilePath.GetWindowsPhysicalPath(textBoxFilePath.Text.Replace("\"", ""), DesignerContext?.DocumentContext);
+                var physicalPath = FilePath.GetPhysicalPath(textBoxFilePath.Text.Replace("\"", ""), DesignerContext?.DocumentContext);
                 FilePath.SetPath(string.IsNullOrEmpty(physicalPath) ? textBoxFilePath.Text : physicalPath);
 
                 RefreshLabelInfoOnUnc();
@@ -486,7 +486,7 @@ namespace Selmerel.WindowsControls
         {
             // The physical path comes from the text already in the box, not from the new path; the
             // new path is used only when that lookup returns nothing.
-            var physicalPath = FilePath.GetWindowsPhysicalPath(textBoxFilePath.Text, DesignerContext?.DocumentContext);
+            var physicalPath = FilePath.GetPhysicalPath(textBoxFilePath.Text, DesignerContext?.DocumentContext);
             textBoxFilePath.Text = string.IsNullOrEmpty(physicalPath) ? path : physicalPath;
             // Replacing FilePath resets the stored copy and writes the box again, so the box ends
             // up holding path itself.

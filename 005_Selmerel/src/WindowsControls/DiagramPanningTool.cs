@@ -36,7 +36,7 @@ namespace Selmerel.WindowsControls
 		{
 			get
 			{
-				return IconManager.GetCursor(Localizable.Images.Grabbing24);
+				return WinFormsIconManager.GetIcon(Localizable.Images.Grabbing24) is { } icon ? new System.Windows.Forms.Cursor(icon.Handle) : Cursors.Default;
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls
 		{
 			get
 			{
-				return IconManager.GetCursor(Localizable.Images.Grab24);
+				return WinFormsIconManager.GetIcon(Localizable.Images.Grab24) is { } icon ? new System.Windows.Forms.Cursor(icon.Handle) : Cursors.Default;
 			}
 		}
 

@@ -155,6 +155,35 @@ namespace Selmerel.WindowsControls
             Redo(1);
         }
 
+        public virtual void Undo(int commandCount)
+        {
+            for (var i = 0; i < commandCount && CanUndo(); i++)
+            {
+                UndoManager.Undo();
+            }
+        }
+
+        public virtual void Redo(int commandCount)
+        {
+            for (var i = 0; i < commandCount && CanRedo(); i++)
+            {
+                UndoManager.Redo();
+            }
+        }
+
+        /// <summary>
+        /// The Go undo manager names only its next edit, so the list holds at most one entry.
+        /// </summary>
+        public virtual string[] GetUndoCommands()
+        {
+            return CanUndo() ? new[] { UndoManager.UndoPresentationName } : new string[0];
+        }
+
+        public virtual string[] GetRedoCommands()
+        {
+            return CanRedo() ? new[] { UndoManager.RedoPresentationName } : new string[0];
+        }
+
         public event EventHandler<EventArgs> UndoRedoUpdated;
 
         protected void RaiseUndoRedoUpdatedEvent()

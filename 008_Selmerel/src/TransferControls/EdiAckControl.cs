@@ -90,7 +90,7 @@ namespace Selmerel.TransferControls
                 {
                     try
                     {
-                        if (ItemData.Partner.DoesFileExist)
+                        if (ItemData.Partner.FileExists())
                         {
                             _Partner = new EdiPartnerPersister().Load(ItemData.Partner.UncPath);
                         }

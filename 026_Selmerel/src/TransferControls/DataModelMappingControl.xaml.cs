@@ -239,7 +239,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
                 // Setting FilePath raises FilePathChanged. That only starts the debounce timer, so
                 // the models are loaded synchronously below and the later timer tick finds the
                 // path unchanged.
-                txtSourceDataModelPath.FilePath = new FilePath(Document.SourceDataModelPath, isDirty: true);
+                txtSourceDataModelPath.FilePath = new FilePath(Document.SourceDataModelPath, true);
                 if (FilePath.FileExists(Document.SourceDataModelPath))
                 {
                     LoadSourceMdl();
@@ -248,7 +248,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
             if (!string.IsNullOrEmpty(Document.TargetDataModelPath))
             {
-                txtTargetDataModelPath.FilePath = new FilePath(Document.TargetDataModelPath, isDirty: true);
+                txtTargetDataModelPath.FilePath = new FilePath(Document.TargetDataModelPath, true);
                 if (FilePath.FileExists(Document.TargetDataModelPath))
                 {
                     // populateEntityMapping is false so that opening a document keeps its saved
@@ -274,7 +274,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             {
                 // Selecting a node raises TreeTargetModel_SelectedItemChanged, which binds that
                 // entity's mapping group to the grid.
-                var firstEntityNode = treeTargetModel.Items.OfType<EntityNode>().FirstOrDefault();
+                var firstEntityNode = treeTargetModel.Items.OfType<TransferFlowUI.EntityNode>().FirstOrDefault();
                 if (firstEntityNode != null)
                 {
                     firstEntityNode.IsSelected = true;
@@ -424,7 +424,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         // Auto-select first entity node after tree is populated
         if (_targetMdl?.Actions?.Any() == true)
         {
-            var firstEntityNode = treeTargetModel.Items.OfType<EntityNode>().FirstOrDefault();
+            var firstEntityNode = treeTargetModel.Items.OfType<TransferFlowUI.EntityNode>().FirstOrDefault();
             if (firstEntityNode != null)
             {
                 firstEntityNode.IsSelected = true;
@@ -539,7 +539,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
         // The tree selection takes precedence over the entity remembered above, so the grid always
         // shows the entity the user sees selected.
-        if (selectedItem is EntityNode selectedNode)
+        if (selectedItem is TransferFlowUI.EntityNode selectedNode)
         {
             _currentMappingGroup = Document.EntityMappingGroups
                 .FirstOrDefault(g => g.TargetEntity == selectedNode.HeaderText);
@@ -683,7 +683,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 		// Update current grid for the selected item in the tree
 		var selectedItem = treeTargetModel.SelectedItem;
 
-        if (selectedItem is EntityNode selectedNode)
+        if (selectedItem is TransferFlowUI.EntityNode selectedNode)
         {
             _currentMappingGroup = Document.EntityMappingGroups
                 .FirstOrDefault(g => g.TargetEntity == selectedNode.HeaderText);
@@ -754,7 +754,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         }
 
         var selectedItem = treeTargetModel.SelectedItem;
-        if (selectedItem is EntityNode selectedNode && string.Equals(selectedNode.HeaderText, targetEntityName, StringComparison.OrdinalIgnoreCase))
+        if (selectedItem is TransferFlowUI.EntityNode selectedNode && string.Equals(selectedNode.HeaderText, targetEntityName, StringComparison.OrdinalIgnoreCase))
         {
             _currentMappingGroup = Document.EntityMappingGroups
                 .FirstOrDefault(g => g.TargetEntity == targetEntityName);
@@ -1228,7 +1228,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
         if (sourcePath != null)
         {
-            txtSourceDataModelPath.FilePath = new FilePath(sourcePath, isDirty: true);
+            txtSourceDataModelPath.FilePath = new FilePath(sourcePath, true);
         }
 
         if (sourceSystemKey != null)
@@ -1238,7 +1238,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
         if (targetModelPath != null)
         {
-            txtTargetDataModelPath.FilePath = new FilePath(targetModelPath, isDirty: true);
+            txtTargetDataModelPath.FilePath = new FilePath(targetModelPath, true);
         }
     }
 
@@ -2050,7 +2050,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             }
 
             // Generate workflow file path in same folder as DMAP file
-            var targetFolder = FilePath.GetDirectoryName(dmapFilePath, includeTrailingDelimiter: true);
+            var targetFolder = FilePath.GetDirectoryName(dmapFilePath, true);
 
             // Determine workflow name based on use case
             var useCase = Document.UseCase == MappingUseCase.Migration ? "Migration" : "Dimensional_Modelling";
@@ -2146,8 +2146,8 @@ public partial class DataModelMappingControl : BaseUserControlWPF
             if (!string.IsNullOrEmpty(projectPath))
             {
                 // Calculate relative path from project file's location to target folder
-                var projectDirectory = FilePath.GetDirectoryName(workflowFilePath, includeTrailingDelimiter: true);
-                var projectFolder = FilePath.GetDirectoryName(projectPath, includeTrailingDelimiter: true);
+                var projectDirectory = FilePath.GetDirectoryName(workflowFilePath, true);
+                var projectFolder = FilePath.GetDirectoryName(projectPath, true);
 
                 // Null means the workflow already lies in the project folder. Otherwise the
                 // relative path points from the workflow's folder to the project folder.
@@ -2155,12 +2155,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
                     ? FilePath.GetRelativePath(projectDirectory, projectFolder)
                     : null;
 
-                IdeManager.Instance.ProjectController.AddExisting(
-                    subFolder: "",
-                    relativeTargetPath: relativePath,
-                    paths: new[] { workflowFilePath },
-                    replaceIfExists: true,
-                    open: true);
+                IdeManager.Instance.ProjectController.AddExisting("", relativePath, new[] { workflowFilePath }, true, true);
             }
         }
         catch (Exception ex)
@@ -2230,7 +2225,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
 
         // Only entity nodes change the bound group; selecting a field node keeps the current group
         // in the grid.
-        if (newValue is EntityNode selectedItem)
+        if (newValue is TransferFlowUI.EntityNode selectedItem)
         {
             txtTargetEntity.Text = selectedItem.HeaderText;
 
@@ -2286,8 +2281,8 @@ public partial class DataModelMappingControl : BaseUserControlWPF
     }
 
     // Track nodes that need loading later
-    private readonly Dictionary<EntityNode, FlowDocumentItemAction> _pendingNodes =
-        new Dictionary<EntityNode, FlowDocumentItemAction>();
+    private readonly Dictionary<TransferFlowUI.EntityNode, FlowDocumentItemAction> _pendingNodes =
+        new Dictionary<TransferFlowUI.EntityNode, FlowDocumentItemAction>();
 
     // Prevent concurrent lazy loads
     private bool _isLoading;
@@ -2308,7 +2303,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         // not pending.
         _isLoading = true;
 
-        var entityNode = sender as EntityNode;
+        var entityNode = sender as TransferFlowUI.EntityNode;
         if (entityNode == null || !_pendingNodes.ContainsKey(entityNode))
         {
             return;

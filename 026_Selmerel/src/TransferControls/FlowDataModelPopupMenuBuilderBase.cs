@@ -374,7 +374,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        private void AddVirtualEntityCacheMenu()
+        protected void AddVirtualEntityCacheMenu()
         {
             var parentMenu = new DwCommandVirtualModelCache();
 
@@ -386,7 +386,7 @@ namespace Selmerel.TransferControls
             _Commands.Add(parentMenu);
         }
 
-        private void AddVirtualEntityForwardEngineerMenu()
+        protected void AddVirtualEntityForwardEngineerMenu()
         {
             var parentMenu = new DwCommandVirtualModelForwardEngineer();
 

@@ -55,7 +55,7 @@ namespace Selmerel.TransferControls
                 var map = new FlowDocumentItemMap(
                     SelectedMap.Start,
                     SelectedMap.End,
-                    TransferMapType.Normal)
+                    TransferMapType.Data)
                 {
                     MapValueType = MapType
                 };                

@@ -1,3 +1,4 @@
+using Selmerel.BaseControls;
 using Selmerel.BaseControls.Common;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
@@ -87,7 +88,7 @@ namespace Selmerel.TransferControls
             }
             sqlStream.Close();
 
-            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.Sql, FileUsage.Saving)
+            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.Sql, FileUsage.Saving, string.Empty)
             {
                 IsDirectory = false,
                 MultiSelect = false

@@ -211,6 +211,20 @@ namespace Selmerel.TransferFlowUI
             return NonCompatibleDataTypes(temp);
         }
 
+        /// <summary>
+        /// Type of a value column whose sources differ: numbers widen to Double, any other mix is
+        /// held as String, and no source at all gives Object.
+        /// </summary>
+        private DataType NonCompatibleDataTypes(List<DataType> list)
+        {
+            if (list.Count == 0)
+                return DataType.Object;
+
+            return list.All(s => s == DataType.Double || s == DataType.Integer || s == DataType.Int64)
+                ? DataType.Double
+                : DataType.String;
+        }
+
         private bool AreAllElementsSame(List<DataType> list)
         {
             // An empty list counts as not all the same. In GetColumnDataTypeForCategories this

@@ -59,7 +59,7 @@ namespace Selmerel.TransferFlowUI
 			var dataFlow = (RDataflowDocument)Archive.LoadFlowDocument(fullPath);
 			// The parameters shown come from the input item of the endpoint's flow document, so
 			// they are reloaded on every refresh.
-			CurrentInstance.RestParameterProperties = ((DataflowItemDataRestOpenApi)dataFlow.GetInputItem()).RestParameters;
+			CurrentInstance.Parameters = ((DataflowItemDataRestOpenApi)dataFlow.GetInputItem()).RestParameters;
            textBoxApiPathPrefix.Text = CurrentInstance.ApiPath.Prefix;
 			labelParameters.Text = RestApiHelper.JoinPath(false, CurrentInstance.ApiPath.Parameters, CurrentInstance.ApiPath.QueryParameters);
 

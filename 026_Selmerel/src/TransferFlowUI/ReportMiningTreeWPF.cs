@@ -108,7 +108,7 @@ namespace Selmerel.TransferFlowUI
                 }
                 else
                 {
-                    valid = RenameField(e.Node as ElementNode, e.Label);
+                    valid = RenameField(e.Node as BaseControls.ElementNode, e.Label);
                 }
 
                 if (!valid)
@@ -188,7 +188,7 @@ namespace Selmerel.TransferFlowUI
 
         internal event EventHandler<MetaMoveArgs> MetaMoved;
 
-        private bool RenameField(ElementNode elementNode, string newLabel)
+        private bool RenameField(BaseControls.ElementNode elementNode, string newLabel)
         {
             try
             {
@@ -304,7 +304,7 @@ namespace Selmerel.TransferFlowUI
             var parent = GetNodeAt(this, e.GetPosition(this));
             var draggedNode = GetDraggedNode(e);
 
-            if (draggedNode is ElementNode elementNode)
+            if (draggedNode is BaseControls.ElementNode elementNode)
             {
                 ProcessElementDragDrop(elementNode, parent?.DataContext as TreeViewNodeViewModel);
                 return;
@@ -418,7 +418,7 @@ namespace Selmerel.TransferFlowUI
             }
         }
 
-        private void ProcessElementDragDrop(ElementNode draggedNode, TreeViewNodeViewModel destinationNode)
+        private void ProcessElementDragDrop(BaseControls.ElementNode draggedNode, TreeViewNodeViewModel destinationNode)
         {
             if (!CanDropElement(draggedNode, destinationNode))
             {
@@ -428,7 +428,7 @@ namespace Selmerel.TransferFlowUI
             // sourceNode is the field that was dropped onto and destNode is the dragged field.
             // Indexes are taken from the model's field list of the shared container, not from the
             // tree items.
-            var sourceNode = (ElementNode)destinationNode;
+            var sourceNode = (BaseControls.ElementNode)destinationNode;
             var destNode = draggedNode;
 
             var report = (ReportLayout)draggedNode.Container;
@@ -443,11 +443,11 @@ namespace Selmerel.TransferFlowUI
             RaiseFieldMovedEvent(GetPath(parentNode), sourceIndex, destIndex);
         }
 
-        private bool CanDropElement(ElementNode draggedNode, TreeViewNodeViewModel destinationNode)
+        private bool CanDropElement(BaseControls.ElementNode draggedNode, TreeViewNodeViewModel destinationNode)
         {
             // Fields can only be reordered among siblings of the same container layout. Dropping
             // onto a region or onto a field of another region is refused.
-            return destinationNode is ElementNode && ((ElementNode)destinationNode).Container == draggedNode.Container;
+            return destinationNode is BaseControls.ElementNode && ((BaseControls.ElementNode)destinationNode).Container == draggedNode.Container;
         }
 
         private void RaiseMetaMoved(ObjectPath source, ObjectPath destination)
@@ -477,7 +477,7 @@ namespace Selmerel.TransferFlowUI
 
             // Over a node that is neither a region nor a field, the drop is refused. When there is
             // no node under the pointer at all, Effects is left unchanged.
-            if (target.DataContext is not ObjectNode && target.DataContext is not ElementNode)
+            if (target.DataContext is not ObjectNode && target.DataContext is not BaseControls.ElementNode)
             {
                 e.Effects = DragDropEffects.None;
                 return;
@@ -486,7 +486,7 @@ namespace Selmerel.TransferFlowUI
             e.Effects = DragDropEffects.Move;
             var draggedNode = GetDraggedNode(e);
 
-            if (draggedNode is ElementNode elementNode)
+            if (draggedNode is BaseControls.ElementNode elementNode)
             {
                 e.Effects = CanDropElement(elementNode, target.DataContext as TreeViewNodeViewModel) ? DragDropEffects.Move : DragDropEffects.None;
             }
@@ -553,7 +553,7 @@ namespace Selmerel.TransferFlowUI
             {
                 var builder = new ReportTreeToolbarBuilder(this) { ReportMiningBrowser = ReportMiningBrowser };
 
-                if (node.DataContext is ElementNode n && n.ImageKey == Localization.Localizable.Images.CompositeFieldComponent)
+                if (node.DataContext is BaseControls.ElementNode n && n.ImageKey == Localization.Localizable.Images.CompositeFieldComponent)
                 {
                     return;
                 }
@@ -677,7 +677,7 @@ namespace Selmerel.TransferFlowUI
                 }
             }
 
-            if (node is ElementNode elemNode)
+            if (node is BaseControls.ElementNode elemNode)
             {
                 var meta = elemNode.Meta as ReportLayoutField;
                 // Each field is verified against a fresh context built from its parent region's
@@ -698,10 +698,10 @@ namespace Selmerel.TransferFlowUI
                         AssignImageToAppendRegion(objectNode);
                     }
 
-                    else if (internalNode is ElementNode)
+                    else if (internalNode is BaseControls.ElementNode)
                     {
-                        var meta = ((ElementNode)internalNode).Meta as ReportLayoutField;
-                        var context = new LayoutVerificationContext((ReportLayout)((ObjectNode)((ElementNode)internalNode).ParentNode).Meta);
+                        var meta = ((BaseControls.ElementNode)internalNode).Meta as ReportLayoutField;
+                        var context = new LayoutVerificationContext((ReportLayout)((ObjectNode)((BaseControls.ElementNode)internalNode).ParentNode).Meta);
                         meta.Verify(context, internalNode.Index);
                         AssignImagesAndError(meta, context, internalNode);
                     }
@@ -723,7 +723,7 @@ namespace Selmerel.TransferFlowUI
                 }
             }
 
-            if (node is ElementNode elemNode)
+            if (node is BaseControls.ElementNode elemNode)
             {
                 var meta = elemNode.Meta as ReportLayoutField;
                 var context = new LayoutVerificationContext((ReportLayout)((ObjectNode)elemNode.ParentNode).Meta);
@@ -746,7 +746,7 @@ namespace Selmerel.TransferFlowUI
                 // direct field children of the node are updated.
                 foreach (var internalNode in node.TreeItems)
                 {
-                    if (internalNode is ElementNode elementNode)
+                    if (internalNode is BaseControls.ElementNode elementNode)
                     {
                         var meta = elementNode.Meta as ReportLayoutField;
                         var context = new LayoutVerificationContext((ReportLayout)((ObjectNode)elementNode.ParentNode).Meta);

@@ -24,8 +24,10 @@ public class PythonLanguageManager
         // kind is active.
         Language.UnregisterService<PythonQuickInfoProvider>();
         Language.UnregisterService<PythonParameterInfoProvider>();
+        Language.UnregisterService<PythonCompletionProvider>();
         Language.RegisterService(new CustomPythonQuickInfoProvider());
         Language.RegisterService(new CustomPythonParameterInfoProvider());
+        Language.RegisterService(new CustomPythonCompletionProvider());
         var project = Language.GetService<IProject>();
 
         // Stubs are searched before site-packages because paths are added in this order.

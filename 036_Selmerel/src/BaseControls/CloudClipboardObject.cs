@@ -14,5 +14,7 @@ namespace Selmerel.BaseControls
         public FSItem FSItem { get; set; }
 
         public CloudFileActions fsAction { get; set; }
+
+        public string FullPath { get; set; }
     }
 }

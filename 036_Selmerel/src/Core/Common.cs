@@ -465,7 +465,7 @@ public static class Common
     /// Copies the file to a new file in the temporary folder and gives its path, so the original is not
     /// held open while it is read; null when the copy cannot be made.
     /// </summary>
-    public static string GetLocalCopy(string filePath)
+    public static string GetLocalCopy(this string filePath)
     {
         try
         {

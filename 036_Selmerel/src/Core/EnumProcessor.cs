@@ -107,7 +107,7 @@ namespace Selmerel.Core
             return Enum.Parse(enumType, value);
         }
 
-        public static T ParseOrDefault<T>(string value, T defaultValue = default) where T : struct
+        public static T ParseOrDefault<T>(this string value, T defaultValue = default) where T : struct
         {
             CheckForEnum(typeof(T));
             if (string.IsNullOrWhiteSpace(value))

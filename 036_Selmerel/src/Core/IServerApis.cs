@@ -103,6 +103,11 @@ namespace Selmerel.Core
         void CheckConnectivity(bool forceUpdateProxy = false);
 
         /// <summary>
+        /// Whether a server known here (the current one, by its connection) matches.
+        /// </summary>
+        bool Exists(Predicate<Selmerel.Transfer.ServerConnection> match);
+
+        /// <summary>
         /// Occurs when change is made to the current server.
         /// </summary>
         event EventHandler<EventArgs> CurrentServerChanged;

@@ -133,6 +133,8 @@ public interface ITransferServerProxyAsync : ITransferProxyBase, ISchedulerServe
     
     Task<ServerEvent[]> GetEventsAsync(ServerEventFilter filter);
 
+    Task<RtEventInfo[]> GetRtEventsAsync(RtEventInfoFilter filter);
+
     Task<VisualMonitorDocumentInfo> GetJobMonitoringVisualInfoAsync(long jobId);
 
     Task<DatabaseInfo> LoadServerDatabaseInfoAsync();
@@ -183,6 +185,11 @@ public interface ITransferServerProxyAsync : ITransferProxyBase, ISchedulerServe
     /// Only items of the given FileType values are returned, as a string-to-string map.
     /// </summary>
     Task<Dictionary<string, string>> LoadStartItemsInDeployment(long deploymentId, FileType[] fileTypes);
+
+    /// <summary>
+    /// Every file of the deployment: display name to archive path (what ArchiveStartItem holds).
+    /// </summary>
+    Task<Dictionary<string, string>> GetFileMappingAsync(long deploymentId);
 
     Task UpdateActiveEndpointStatus(Endpoint endpoint);
 

@@ -52,6 +52,7 @@ namespace Selmerel.Core
             DeployedResource = 4,
             [EnumDescription("Catalog Artifacts")]
             CatalogArtifacts = 5,
+            SSO = 6,
         }
     }
 }

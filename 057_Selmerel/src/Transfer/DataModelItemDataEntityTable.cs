@@ -244,6 +244,23 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
+        /// The entity types outside the data vault that entities are given: the plain entity and
+        /// table, the types the data model descriptor names, and the dimension kinds the field
+        /// editor knows.
+        /// </summary>
+        public static DataModelEntityType[] GetDimensionalEntityTypes()
+        {
+            return new[]
+            {
+                DataModelEntityType.Entity, DataModelEntityType.Table, DataModelEntityType.General,
+                DataModelEntityType.Fact, DataModelEntityType.Dimension, DataModelEntityType.SlowlyChangingDimension,
+                DataModelEntityType.DateDimension, DataModelEntityType.TimeDimension, DataModelEntityType.WeekDimension,
+                DataModelEntityType.Aggregate, DataModelEntityType.Master, DataModelEntityType.Snowflake,
+                DataModelEntityType.Transaction
+            };
+        }
+
+        /// <summary>
         /// The raw vault entity types: hubs, links and satellites.
         /// </summary>
         public static DataModelEntityType[] GetRawVaultEntityTypes()

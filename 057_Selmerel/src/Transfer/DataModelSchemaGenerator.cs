@@ -124,6 +124,39 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
+        /// AddDelta is the sync above. No other kind (foreign keys, indexes, constraints) is built
+        /// here, so those throw NotSupportedException.
+        /// </summary>
+        public DataModelSchemaScripts GenerateSync(IEnumerable<string> actionNames, ScriptType scriptType)
+        {
+            if (scriptType != ScriptType.AddDelta)
+            {
+                throw new NotSupportedException(scriptType.ToString());
+            }
+
+            return GenerateSync(actionNames);
+        }
+
+        /// <summary>
+        /// Writes the sync scripts' SQL to FilePath, one statement after another; returns false and
+        /// writes nothing when nothing differs.
+        /// </summary>
+        public bool GenerateSyncToFile(IEnumerable<string> actionNames, ScriptType scriptType)
+        {
+            var scripts = GenerateSync(actionNames, scriptType).Scripts
+                .Select(script => script.Command == null ? script.CommandText : DbInfo.CreateSqlCodeGenerator(script.Command).GenerateSql())
+                .ToArray();
+
+            if (scripts.Length == 0)
+            {
+                return false;
+            }
+
+            File.WriteAllText(FilePath, string.Join(Environment.NewLine + Environment.NewLine, scripts));
+            return true;
+        }
+
+        /// <summary>
         /// Runs the scripts in order in one transaction; any failure rolls all of them back. With
         /// traceToSession each statement is also traced to the given trace session.
         /// </summary>

@@ -24,6 +24,7 @@ namespace Selmerel.Transfer
         Parameter,
         Plain,
         RuleMap,
-        Variable
+        Variable,
+        Dynamic
     }
 }

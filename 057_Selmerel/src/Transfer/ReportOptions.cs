@@ -157,6 +157,16 @@ public class PdfOptions
 
 	public int OCRResolution { get; set; } = 2;
 
+	/// <summary>
+	/// The OCRResolution values, as the reading options' resolution combo sets them (its index + 1).
+	/// </summary>
+	public static class OCRResolutionType
+	{
+		public const int Low = 1;
+		public const int Medium = 2;
+		public const int High = 3;
+	}
+
 	public bool MaintainOriginalLayout { get; set; } = true;
 
 	/// <summary>

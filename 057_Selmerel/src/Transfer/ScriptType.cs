@@ -9,6 +9,7 @@ namespace Selmerel.Transfer
         ForeignKeys,
         Indexes,
         Constraints,
-        ForeignKey
+        ForeignKey,
+        AddDelta
     }
 }

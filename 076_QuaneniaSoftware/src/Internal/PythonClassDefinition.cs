@@ -14,7 +14,7 @@ namespace QuaneniaSoftware.Internal
 			this.name = name;
 			docstring = documentation;
 			// Every class defined here belongs to the built-in module.
-			module = ModuleLoader.GetBuiltinModule();
+			declaringModule = ModuleLoader.GetBuiltinModule();
 			if (baseType != null)
 			{
 				baseTypeList = TypeReferenceCollection.Create(new ITypeReference[] { baseType });

@@ -190,6 +190,8 @@ namespace QuaneniaSoftware.Internal
 			internal set { this.targetExpression = value; }
 		}
 
+		IAstNode IPythonContext.TargetExpression => this.TargetExpression;
+
 		/// <summary>
 		/// Gets the <see cref="TextSnapshotOffset" /> of the start of the expression around the target.
 		/// </summary>

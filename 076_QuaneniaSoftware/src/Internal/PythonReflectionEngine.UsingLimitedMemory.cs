@@ -42,9 +42,14 @@ internal class ReflectionItem : PackageHeader
 	}
 
 	/// <summary>
+	/// Gets the hash of the folder listing, stored as the position.
+	/// </summary>
+	public override int GetListingHash() => _position;
+
+	/// <summary>
 	/// Gets or sets the path.
 	/// </summary>
-	public string Path
+	public override string Path
 	{
 		get => _path;
 		set => _path = value;

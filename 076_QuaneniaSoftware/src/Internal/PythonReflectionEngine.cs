@@ -43,7 +43,7 @@ internal class ModuleReference : IModuleReference
 		}
 		catch (ArgumentException ex)
 		{
-			Name = SR.UnknownText;
+			Name = QuaneniaSoftware.Products.Text.Addons.Python.SR.GetString("UnknownText");
 			PackagePath = path;
 		}
 
@@ -178,7 +178,7 @@ internal class PackageReference : IPackageReference
 		}
 		catch (ArgumentException ex)
 		{
-			Name = SR.UnknownText;
+			Name = QuaneniaSoftware.Products.Text.Addons.Python.SR.GetString("UnknownText");
 		}
 	}
 

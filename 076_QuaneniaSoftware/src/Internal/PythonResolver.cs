@@ -68,13 +68,13 @@ namespace QuaneniaSoftware.Internal {
         bool lastNewScopeIsMethodDef = false;
 
         // Cascade up searching for all relationships
-        IAstNode containingScope = contextualRequest.Expression?.Parent ?? contextualRequest.Context?.ContainingAstNode;
+        IAstNode containingScope = (contextualRequest as ResolverRequest)?.Expression?.Parent ?? contextualRequest.Context?.ContainingAstNode;
         if (containingScope != null) {
 
           // Offset that bounds the backward scan. It comes from the expression start, else the
           // caret snapshot offset. When both are null, ResolveStatementSequence scans every
           // statement.
-          int? contextOffset = contextualRequest.Expression?.StartOffset ?? contextualRequest.Context?.TargetSnapshotOffset?.Offset;
+          int? contextOffset = (contextualRequest as ResolverRequest)?.Expression?.StartOffset ?? contextualRequest.Context?.TargetSnapshotOffset?.Offset;
 
           // Track container
           IAstNode lastScope = null;
@@ -88,7 +88,7 @@ namespace QuaneniaSoftware.Internal {
               case (int)NodeId.CompilationUnit:
                 if (containingScope is CompilationUnit compilationUnitNode) {
                   if (compilationUnitNode.HasStatements) {
-                    result |= ResolveStatementSequence(context, compilationUnitNode.Statements, lastScope, contextOffset, targetName, lastNewScopeIsMethodDef);
+                    result |= ResolveStatementSequence(context, compilationUnitNode.Statements.OfType<Statement>().ToList(), lastScope, contextOffset, targetName, lastNewScopeIsMethodDef);
                     if ((result) && (targetName != null)) return result;
                   }
                 }
@@ -1754,7 +1754,7 @@ namespace QuaneniaSoftware.Internal {
     /// </summary>
     private CompilationUnit GetModuleCompilationUnit(PythonScopeBuilder context, string modulePath) {
       if (!String.IsNullOrEmpty(modulePath) && (modulePath == context.Request?.SourceModulePath)) {
-        Expression requestExpression = context.Request.Expression;
+        Expression requestExpression = (context.Request as ResolverRequest)?.Expression;
         return ((requestExpression != null) ? requestExpression.Root : null) as CompilationUnit;
       }
 
@@ -2158,7 +2158,7 @@ namespace QuaneniaSoftware.Internal {
             if ((recursionLevel != 0) && (text != null) && (functionResult.Function.Name != text)) break;
 
             // ...or constrain based on explicity defined type
-            ITypeDefinition returnTypeDefinition = RefineFunctionInvocationType(context, functionResult.Function.ReturnType ?? ModuleLoader.GetTypeFactory().GetUnknownType(), functionResult.Function, functionResult.InvocationArguments);
+            ITypeDefinition returnTypeDefinition = RefineFunctionInvocationType(context, functionResult.Function.ReturnType ?? ModuleLoader.GetTypeFactory().GetUnknownType(), functionResult.Function, (functionResult as FunctionResult)?.InvocationArguments);
             if (returnTypeDefinition == null) break;
             context.AddType(returnTypeDefinition, null, true);
             result |= ResolveNamedTextFromReflectionDefinition(context, text, recursionLevel + 1);
@@ -2397,8 +2397,8 @@ namespace QuaneniaSoftware.Internal {
       IResolverResultSet resultSet = null;
       lock (syncRoot) {
         PythonScopeBuilder scope = new PythonScopeBuilder(request, new PythonModuleLoader(), null, request.SourceModulePath, 0);
-        if (request.Expression != null) {
-          if (ContextualResolveType(scope, request.Expression)) {
+        if ((request as ResolverRequest)?.Expression != null) {
+          if (ContextualResolveType(scope, ((ResolverRequest)request).Expression)) {
             if ((request.Context != null) && (request.Context.Kind == PythonContextKind.SelfAndSiblings)) {
               ResolveNamedTextFromReflectionDefinition(scope, null, 0);
               resultSet = scope.GetResultSet();

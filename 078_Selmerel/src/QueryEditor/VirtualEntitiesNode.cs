@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using Selmerel.BaseControls;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
@@ -18,7 +19,7 @@ namespace Selmerel.QueryEditor
 	{
 		#region Constructors
 
-		public VirtualEntitiesNode() : base(DbBrowser.VirtualEntities, TableObjectTypes.Table)
+		public VirtualEntitiesNode(TreeViewBaseWPF treeView) : base(DbBrowser.VirtualEntities, TableObjectTypes.Table, treeView)
 		{
 			base.TableObjectTpes = TableObjectTypes.Table;
 		}
@@ -42,13 +43,11 @@ namespace Selmerel.QueryEditor
 
 		public override void Fill(DatabaseInfo dbInfo)
 		{
-			TreeView.BeginUpdate();
-
 			IDbProvider provider = dbInfo.GetProvider();
 
 			try
 			{
-				Nodes.Clear();
+				TreeItems.Clear();
 				TableInfoList tableInfoList = provider.GetTableObjects(dbInfo, TableObjectTpes);
 
 				Dictionary<string, EntityCacheInfo> cacheInfoList = GetCacheInfos(dbInfo);
@@ -65,17 +64,12 @@ namespace Selmerel.QueryEditor
 					{
 						cacheInfoList.TryGetValue(item.Name, out cacheInfo);
 					}
-					Nodes.Add(new VirtualEntityNode(item, cacheInfo, dbInfo));
+					Add(new VirtualEntityNode(item, TreeView, cacheInfo, dbInfo));
 				}
 			}
 			catch (DbProviderException ex)
 			{
 				InfoBox.ShowError(ex);
-			}
-			finally
-			{
-				// Runs whether or not filling fails, so the tree is always unfrozen.
-				TreeView.EndUpdate();
 			}
 		}
 
@@ -89,7 +83,7 @@ namespace Selmerel.QueryEditor
 
 		protected override void AddNode(TableInfo tableInfo)
 		{
-			Nodes.Add(new VirtualEntityNode(tableInfo, null, null));
+			Add(new VirtualEntityNode(tableInfo, TreeView));
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Selmerel.TransferControls
 	{
 		public SourceCotrolUndoCheckOut()
 		{
-			Descriptor = Localizable.Commands.SourceCotrolUndoCheckOut;
+			Descriptor = Localizable.Commands.SourceControlUndoCheckOut;
 			ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Undo16_Image);
 		}
 

@@ -224,9 +224,16 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Outlining.Implementatio
     {
         readonly List<(TextRange, IOutliningNodeDefinition)> nodes = new List<(TextRange, IOutliningNodeDefinition)>();
         protected RangeOutliningSourceBase(ITextSnapshot snapshot) { Snapshot = snapshot; }
-        public ITextSnapshot Snapshot { get; }
+        public ITextSnapshot Snapshot { get; private set; }
         public IEnumerable<(TextRange Range, IOutliningNodeDefinition Definition)> Nodes => nodes;
         protected void AddNode(TextRange textRange, IOutliningNodeDefinition nodeDefinition) => nodes.Add((textRange, nodeDefinition));
+        protected void AddOpenNode(int startOffset, IOutliningNodeDefinition nodeDefinition) => nodes.Add((new TextRange(startOffset, Math.Max(startOffset, Snapshot?.Length ?? startOffset)), nodeDefinition));
+        public void TranslateTo(ITextSnapshot snapshot)
+        {
+            if (snapshot == null || Snapshot == null || snapshot == Snapshot) return;
+            for (int i = 0; i < nodes.Count; i++) nodes[i] = (Snapshot.CreateRange(nodes[i].Item1, TextRangeTrackingModes.Default).Translate(snapshot), nodes[i].Item2);
+            Snapshot = snapshot;
+        }
     }
 }
 
@@ -235,6 +242,12 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.Implementation
     public class DelimiterIndentProvider
     {
         public virtual IndentMode Mode => IndentMode.Block;
+        public bool CanAutoIndentSquareBraces { get; set; }
+        public int OpenCurlyBraceTokenId { get; set; }
+        public int CloseCurlyBraceTokenId { get; set; }
+        public int OpenSquareBraceTokenId { get; set; }
+        public int CloseSquareBraceTokenId { get; set; }
+        public int CloseDelimiterIndentLevel { get; set; }
         public virtual int GetIndentAmount(TextSnapshotOffset snapshotOffset, int defaultAmount) => defaultAmount;
     }
 }
@@ -244,5 +257,6 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor
     public static class OutlinerLanguageExtensions
     {
         public static void RegisterOutliner(this QuaneniaSoftware.Text.ISyntaxLanguage language, Outlining.IOutliner outliner) => language.RegisterService(outliner);
+        public static void UnregisterIndentProvider(this QuaneniaSoftware.Text.ISyntaxLanguage language) => language.UnregisterService<Implementation.DelimiterIndentProvider>();
     }
 }

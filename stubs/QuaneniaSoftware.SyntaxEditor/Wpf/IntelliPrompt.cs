@@ -62,7 +62,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt
         bool CanCommitWithoutPopup { get; set; }
         bool CanFilterUnmatchedItems { get; set; }
         CompletionMatchOptions MatchOptions { get; set; }
-        string CommitCharacters { get; set; }
+        QuaneniaSoftware.Text.RegularExpressions.CharClass CommitCharacters { get; set; }
         void Open(IEditorView view);
         void SortItems();
         void SortItems(IComparer<ICompletionItem> comparer);
@@ -239,7 +239,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implement
         public CompletionItem(string text, IImageSourceProvider imageSourceProvider, string description) : this(text, imageSourceProvider, description == null ? null : new PlainTextContentProvider(description)) { }
         public CompletionItem(string text, IImageSourceProvider imageSourceProvider, IContentProvider descriptionProvider, string autoCompletePreText, string autoCompletePostText)
             : this(text, imageSourceProvider, descriptionProvider) { AutoCompletePreText = autoCompletePreText; AutoCompletePostText = autoCompletePostText; }
-        public CompletionItem(string text, IImageSourceProvider imageSourceProvider, IContentProvider descriptionProvider, string autoCompletePreText, string autoCompletePostText, string tag)
+        public CompletionItem(string text, IImageSourceProvider imageSourceProvider, IContentProvider descriptionProvider, string autoCompletePreText, string autoCompletePostText, object tag)
             : this(text, imageSourceProvider, descriptionProvider, autoCompletePreText, autoCompletePostText) { Tag = tag; }
         public string Text { get; set; }
         public string AutoCompletePreText { get; set; }
@@ -274,7 +274,7 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implement
         public bool CanCommitWithoutPopup { get; set; }
         public bool CanFilterUnmatchedItems { get; set; }
         public CompletionMatchOptions MatchOptions { get; set; }
-        public string CommitCharacters { get; set; }
+        public QuaneniaSoftware.Text.RegularExpressions.CharClass CommitCharacters { get; set; }
         public ICompletionItem Selection { get; set; }
         public void SortItems() => SortItems(Comparer<ICompletionItem>.Create((a, b) => string.Compare(a?.Text, b?.Text, StringComparison.OrdinalIgnoreCase)));
         public void SortItems(IComparer<ICompletionItem> comparer)
@@ -348,7 +348,8 @@ namespace QuaneniaSoftware.Windows.Controls.SyntaxEditor.IntelliPrompt.Implement
         protected virtual IEnumerable<Type> ContextTypes => Enumerable.Empty<Type>();
         public virtual object GetContext(IEditorView view, int offset) => null;
         protected abstract bool RequestSession(IEditorView view, object context);
-        public bool RequestSession(IEditorView view, object context, bool canTrackMouse) => RequestSession(view, context);
+        protected bool CanTrackPointerInput { get; private set; }
+        public bool RequestSession(IEditorView view, object context, bool canTrackMouse) { CanTrackPointerInput = canTrackMouse; return RequestSession(view, context); }
     }
 
     public class SquiggleTagQuickInfoProvider : QuickInfoProviderBase

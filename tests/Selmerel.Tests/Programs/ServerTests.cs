@@ -463,9 +463,14 @@ public class ServerTests
         var job = Send(HttpMethod.Get, $"api/Job/{fired[0].Id}", token: token);
         Assert.AreEqual(HttpStatusCode.OK, job.StatusCode, Body(job));
         Assert.AreEqual(fired[0].Name, (string)JObject.Parse(Body(job))["name"], Body(job));
-        // A run-once schedule is switched off once its job started, with the start time written.
-        var reloaded = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Schedule/{id}", token: token)));
-        Assert.IsFalse((bool)reloaded["isActive"], reloaded.ToString());
+        // A run-once schedule is switched off once its job started, with the start time written (the scheduler
+        // writes both after the job is recorded).
+        JObject reloaded;
+        while ((bool)(reloaded = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Schedule/{id}", token: token))))["isActive"])
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The schedule stayed active: " + reloaded);
+            Thread.Sleep(500);
+        }
         Assert.IsTrue((DateTimeOffset)reloaded["started"] > DateTimeOffset.UtcNow.AddMinutes(-5), reloaded.ToString());
         // The inactive schedule, as due as the other, was in the same polls and started nothing.
         Assert.AreEqual(0, JobsOf(inactiveId).Count);

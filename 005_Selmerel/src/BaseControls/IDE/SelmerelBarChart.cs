@@ -63,7 +63,7 @@ namespace Selmerel.BaseControls.IDE
                 // The maximum starts at 0, so negative values never raise it. An empty array
                 // leaves it at 0, which gives an axis maximum of 10.
                 double _MaxValue = 0;
-                for (int i = 0; i < data.Data.Length; i++)
+                for (int i = 0; i < data.Data.Count; i++)
                 {
                     if (data.Data[i].Value > _MaxValue)
                         _MaxValue = (double)data.Data[i].Value;

@@ -220,7 +220,7 @@ namespace Selmerel.DataModel.Diagram
             if (!(this.Last is GoImage))
             {
                 GoImage image = new GoImage();
-                image.Image = IconManager.GetImage("ProcessError");
+                image.Image = WinFormsIconManager.GetImage("ProcessError");
                 image.Height = 16;
                 image.Width = 16;
                 image.Editable = false;

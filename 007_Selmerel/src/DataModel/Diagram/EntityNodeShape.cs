@@ -628,7 +628,7 @@ namespace Selmerel.DataModel.Diagram
         public void Init(string imgname, string s)
         {
             var image = new GoImage();
-            image.Image = Selmerel.WindowsControls.IconManager.GetImage(imgname);
+            image.Image = Selmerel.WindowsControls.WinFormsIconManager.GetImage(imgname);
             image.Selectable = false;
             // The icon is held at 16x16 and does not rescale.
             image.AutoRescales = false;

@@ -17,7 +17,6 @@ using Selmerel.Persistence;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
 using Selmerel.Transfer.Wizards;
-using Selmerel.Transfer.Wizards.Wizard_Pages;
 using Selmerel.UserInterface.Factory;
 using Selmerel.UserInterface.Interfaces;
 using Selmerel.UserInterface.Interfaces.CommandLinks;

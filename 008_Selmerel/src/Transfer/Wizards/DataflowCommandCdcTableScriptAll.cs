@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Wizards
 
         protected override void Perform()
         {
-            var filePath = GetFileToWrite(Localizable.Strings.ScriptFile, FileTypes.Sql, "TriggerSql");
+            var filePath = GetFileToWrite(Localizable.Strings.ScriptFile, FileType.Sql, "TriggerSql");
             // A blank path means the user cancelled the dialog.
             if (String.IsNullOrWhiteSpace(filePath))
             {

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 // Shows a validation message and keeps the wizard on this page while the job file
                 // is not found on disk.
-                if (!(ItemData as WorkflowItemDataStartJobBase).JobFilePath.DoesFileExist)
+                if (!(ItemData as WorkflowItemDataStartJobBase).JobFilePath.FileExists())
                 {
                     InfoBox.ShowValidation(Selmerel.Localization.Localizable.Messages.PleaseSpecifyAValidDataflowFilePath.Text);
                     return false;
@@ -85,7 +85,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 // This is the same file-existence check as the dataflow page, but with the
                 // workflow-specific message.
-                if (!(ItemData as WorkflowItemDataStartJobBase).JobFilePath.DoesFileExist)
+                if (!(ItemData as WorkflowItemDataStartJobBase).JobFilePath.FileExists())
                 {
                     InfoBox.ShowValidation(Selmerel.Localization.Localizable.Messages.PleaseSpecifyAValidWorkflowFilePath.Text);
                     return false;

@@ -27,7 +27,7 @@ namespace Selmerel.Transfer.Wizards
                 // Next is allowed only for an existing file whose extension equals "." plus the
                 // SubFlow file-type description. The extension comparison ignores case, so
                 // differently cased extensions are accepted.
-                if (action is null || !action.SubflowFilePath.DoesFileExist || !extension.Equals("." + EnumProcessor.GetDescription(typeof(FileTypes), FileTypes.SubFlow), JaldaLinContext.CaseInsensitiveStringComparison))
+                if (action is null || !action.SubflowFilePath.FileExists() || !extension.Equals("." + EnumProcessor.GetDescription(typeof(FileTypes), FileTypes.SubFlow), JaldaLinContext.CaseInsensitiveStringComparison))
                 {
                     InfoBox.ShowValidation(Selmerel.Localization.Localizable.Messages.PleaseSpecifyAValidSubflowFilePath.Text);
                     return false;

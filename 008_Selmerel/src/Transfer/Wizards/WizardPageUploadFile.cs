@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 // A null local path passes; only a path that is set but names a missing file
                 // blocks Next. The item must be a WorkflowItemDataUploadFile, or the cast throws.
-                if (((WorkflowItemDataUploadFile)ItemData).LocalPath != null && !((WorkflowItemDataUploadFile)ItemData).LocalPath.DoesFileExist)
+                if (((WorkflowItemDataUploadFile)ItemData).LocalPath != null && !((WorkflowItemDataUploadFile)ItemData).LocalPath.FileExists())
                 {
                     InfoBox.ShowValidation(Selmerel.Localization.Localizable.Messages.PleaseSpecifyAValidDataflowFilePath.Text);
                     return false;

@@ -557,7 +557,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             // The transfer flag is updated only for a path that exists. Otherwise the frequency
             // control keeps its previous setting.
-            if (!string.IsNullOrEmpty(ScheduleItem.FilePathResolved.UncPath) && ScheduleItem.FilePathResolved.DoesFileExist)
+            if (!string.IsNullOrEmpty(ScheduleItem.FilePathResolved.UncPath) && ScheduleItem.FilePathResolved.FileExists())
                 ((ScheduleControlWithFrequency)scheduleControl).IsShowingTransfer = (ScheduleItem.FilePathResolved.UncPath.GetFileType() == FileTypes.TransferFile);
         }
 

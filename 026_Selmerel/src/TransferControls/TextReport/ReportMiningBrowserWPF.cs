@@ -1273,7 +1273,7 @@ namespace Selmerel.TransferControls.TextReport
 
 				if (previewer != null)
 				{
-					previewer.ShowData(flowDocument, tabLabel);
+					previewer.ShowData(flowDocument, tabLabel, DataPreviewType.Preview);
 					IdeManager.Instance.ActivateDockableWindow("DataPreview");
 				}
 			}

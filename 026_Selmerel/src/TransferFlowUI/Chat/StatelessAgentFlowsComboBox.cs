@@ -75,7 +75,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
         private AiTemplate[] GetHelperAgents()
         {
-            var dbInfo = SqliteDbProvider.CreateDbInfoWithFilePath(Common.GetHelperAgentsFilePath());
+            var dbInfo = SqliteDbProvider.CreateDbInfoWithFilePath(Selmerel.Core.Common.GetHelperAgentsFilePath());
             var sqliteHelperAgentProvider = new SqliteHelperAgentProvider(dbInfo);
             return sqliteHelperAgentProvider.GetHelperAgents();
         }

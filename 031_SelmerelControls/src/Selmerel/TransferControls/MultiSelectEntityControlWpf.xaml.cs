@@ -104,7 +104,7 @@ public partial class MultiSelectEntityControlWpf : BaseDataFlowItemEditorControl
             .Where(x => 
             {
                 return x.ItemData is DataModelItemAggregateWizard aggregator &&
-                       GetSelectedFact(aggregator, document).Name == AggregateTable.TableInfo.ActionName;
+                       aggregator.GetSelectedFact(document).Name == AggregateTable.TableInfo.ActionName;
             })
             .Select(a => a.ItemData)
             .Cast<DataModelItemAggregateWizard>()

@@ -59,4 +59,5 @@ public enum AKeys
     ShiftF5 = Shift | F5,
     ALT_F7 = Alt | F7,
     ALT_F10 = Alt | F10,
+    K = 75,
 }

@@ -142,6 +142,13 @@ namespace Selmerel.Transfer.Server
                 });
             }
         }
+        /// <summary>
+        /// The one server known here is the current one; with no URI set nothing matches.
+        /// </summary>
+        public bool Exists(Predicate<ServerConnection> match)
+        {
+            return !string.IsNullOrWhiteSpace(CurrentServerUri) && match(new ServerConnection(CurrentServerUri));
+        }
         public virtual ITransferServerProxy CreateTransfer(string url, int timeout)
         {
             var proxy = new TransferRestServerClient(url, timeout, Compressed);

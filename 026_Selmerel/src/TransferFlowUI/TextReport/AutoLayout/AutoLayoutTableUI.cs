@@ -435,7 +435,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                                                   default);
             if (FilePath.FileExists(fileToProcess, fileContext) && !CloudPath.IsCloudPath(fileToProcess))
             {
-                fileToProcess = fileToProcess.GetLocalCopy() ?? fileToProcess;
+                fileToProcess = Selmerel.Core.Common.GetLocalCopy(fileToProcess) ?? fileToProcess;
             }
             else if (CloudPath.IsCloudPath(fileToProcess))
             {

@@ -29,5 +29,13 @@ namespace Selmerel.Core.Versioning
 				return split.Last();
 			}
 		}
+
+		/// <summary>
+		/// The same rule as ProjectItem.IsCheckedOut: a pending edit, add, rename, delete or move.
+		/// </summary>
+		public bool IsCheckedOut()
+		{
+			return (VcAction & (VcActionType.Edit | VcActionType.Add | VcActionType.Rename | VcActionType.Delete | VcActionType.Move)) != 0;
+		}
 	}
 }

@@ -17,6 +17,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
         public DataPrepInputControlWPF()
         {
             InitializeComponent();
+            // x:Static cannot reach a member of the Controls instance, so the header is set here.
+            InputLayoutDynamicGroupBox.Header = Selmerel.Localization.Localizable.Controls.Input;
         }
 
         private InputOutputProperties _InputOutputProperties;

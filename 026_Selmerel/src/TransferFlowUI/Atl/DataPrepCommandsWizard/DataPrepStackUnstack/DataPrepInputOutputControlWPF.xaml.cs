@@ -180,6 +180,12 @@ private void OutputColumnDataGridOnCellValueChanged(object sender, PropertyChang
         inputAtRowIndex.Name.Token = value;
     }
 
+    // The row's name, as the grid holds it, becomes the name of the output column.
+    void SetNewColumnNameForSelectedRow()
+    {
+        InputOutputProperties.Columns[rowIndex].Name.Token = OutputControl.Items[rowIndex].Name;
+    }
+
     void ChangeOutputDataType()
     {
         var defaultDataType = DataType.String;

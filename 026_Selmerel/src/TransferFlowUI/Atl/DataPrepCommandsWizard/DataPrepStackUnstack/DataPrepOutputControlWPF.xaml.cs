@@ -24,6 +24,8 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepStackUnstac
         public DataPrepOutputControlWPF()
         {
             InitializeComponent();
+            // x:Static cannot reach a member of the Controls instance, so the header is set here.
+            OutputPropertiesDynamicGroupBoxControl.Header = Selmerel.Localization.Localizable.Controls.Output;
         }
 
         protected override void RefreshView()

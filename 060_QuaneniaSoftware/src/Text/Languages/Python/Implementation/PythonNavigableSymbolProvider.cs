@@ -75,7 +75,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			// Class and function nodes are listed only when they have a name, a body and both
 			// offsets; otherwise the node is skipped along with its children.
 			if (node != null) {
-				IList<Statement> children = null;
+				IEnumerable<IAstNode> children = null;
 				switch (node.Id) {
 					case CompilationUnitNodeId:
 						CompilationUnit compilationUnit = node as CompilationUnit;

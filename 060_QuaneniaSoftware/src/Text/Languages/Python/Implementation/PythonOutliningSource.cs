@@ -17,6 +17,8 @@ using QuaneniaSoftware.Text.Languages.Python;
 /// </summary>
 public class PythonOutliningSource : RangeOutliningSourceBase {
 
+	private enum PythonNonterminalId { ClassDeclaration = 14010, FunctionDeclaration = 14027 }
+
 	/// <summary>
 	/// Built once in the static constructor and shared by every instance, so all sources agree on
 	/// the same class and function node definitions.

@@ -78,16 +78,16 @@ public class PythonParameterInfoProvider : ParameterInfoProviderBase, IEditorDoc
 		ITextSnapshotReader reader = editor.ActiveView.GetReader();
 		IToken? token = reader.Token;
 		// The token at the caret must be in the normal lexical state before a request is made.
-		if ((token is null) || (token.LexicalStateId != (int)PythonLexicalState.Normal))
+		if ((token is null) || (token.LexicalStateId != PythonLexicalStateId.Default))
 			return;
 
 		switch (token.Id) {
-			case (int)PythonTokenType.Comment:
-			case (int)PythonTokenType.MultiLineStringText:
-			case (int)PythonTokenType.StringEndDelimiter:
-			case (int)PythonTokenType.StringStartDelimiter:
-			case (int)PythonTokenType.StringText:
-			case (int)PythonTokenType.StringEscapedCharacter:
+			case PythonTokenId.CommentSingleLine:
+			case PythonTokenId.LiteralDoubleQuoteLongString:
+			case PythonTokenId.LiteralSingleQuoteLongString:
+			case PythonTokenId.LiteralDoubleQuoteString:
+			case PythonTokenId.LiteralSingleQuoteString:
+			case PythonTokenId.LiteralBytes:
 				// Inside comments and string tokens the request goes ahead only when the caret is
 				// at the token's start, so typing within a string or comment does not open a
 				// tooltip.

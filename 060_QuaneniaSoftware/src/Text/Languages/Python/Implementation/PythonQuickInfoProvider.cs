@@ -157,7 +157,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 						
 						// Value is safe to read because InitializationSnapshotRange was checked
 						// for null above.
-						session.Open(view, pythonContext.InitializationSnapshotRange.Value);
+						session.Open(view, pythonContext.InitializationSnapshotRange.Value.TextRange);
 						return true;
 					}
 				}

@@ -25,7 +25,15 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 		/// <summary>Initializes a new instance of the <see cref="PythonSyntaxLanguage"/> class with its project and default providers.</summary>
 		public PythonSyntaxLanguage() : base("Python")
 		{
+			this.RegisterService<Text.Lexing.ILexer>(new PythonLexer());
+			this.RegisterService<IParser>(new PythonParser());
+			this.RegisterService(new PythonTokenTaggerProvider(new PythonClassificationTypeProvider()));
 			this.RegisterService<IProject>(new Reflection.Implementation.Project());
+			this.RegisterService(new PythonCompletionProvider());
+			this.RegisterService<Windows.Controls.SyntaxEditor.Outlining.IOutliner>(new PythonOutliner());
+			this.RegisterService(new PythonIndentProvider());
+			this.RegisterService<Windows.Controls.SyntaxEditor.IntelliPrompt.INavigableSymbolProvider>(new PythonNavigableSymbolProvider());
+			this.RegisterService(new PythonCodeBlockFinder());
 			this.RegisterService(new PythonQuickInfoProvider());
 			this.RegisterService(new PythonParameterInfoProvider());
 		}

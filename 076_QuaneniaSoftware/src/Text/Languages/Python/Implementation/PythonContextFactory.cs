@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using QuaneniaSoftware.Internal;
 using QuaneniaSoftware.Text.Implementation;
+using QuaneniaSoftware.Text.Languages.Python.Ast;
 using QuaneniaSoftware.Text.Languages.Python.Ast.Implementation;
 using QuaneniaSoftware.Text.Languages.Python.Implementation;
 using QuaneniaSoftware.Text.Lexing;
@@ -71,12 +72,12 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 						// such as an operator, means a parenthesized expression or a list display
 						// rather than a call.
 						switch (token.Id) {
-							case PythonTokenId.String:
-							case PythonTokenId.LongString:
-							case PythonTokenId.BytesString:
-							case PythonTokenId.LongBytesString:
+							case PythonTokenId.LiteralDoubleQuoteString:
+							case PythonTokenId.LiteralDoubleQuoteLongString:
+							case PythonTokenId.LiteralSingleQuoteString:
+							case PythonTokenId.LiteralSingleQuoteLongString:
+							case PythonTokenId.LiteralBytes:
 							case PythonTokenId.Identifier:
-							case PythonTokenId.SoftKeyword:
 								return true;
 							default:
 								return false;
@@ -143,7 +144,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 				foreach (IAstNode childNode in node.Children) {
 					if (childNode != null) {
 						// Is this the best match?
-						if (childNode.Contains(offset))
+						if (childNode.ContainsOffset(offset))
 							return childNode;
 
 						// Default to the last node if a node that ends exactly at the intersecting offset is found
@@ -180,7 +181,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 				// A real-number token can absorb a trailing character, so a member dot typed after
 				// a number is lexed as part of the number. In that case the number token itself is
 				// the target.
-				if ((token.Id == PythonTokenId.RealNumber) &&
+				if ((token.Id == PythonTokenId.LiteralReal) &&
 					reader.TokenText.EndsWith(CryptoHelper.DecodeResourceString(65462), StringComparison.Ordinal))
 					return token;
 
@@ -218,38 +219,37 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 								case PythonTokenId.OpenCurlyBrace:
 								case PythonTokenId.Comma:
 								case PythonTokenId.Colon:
-								case PythonTokenId.Semicolon:
-								case PythonTokenId.At:
-								case PythonTokenId.Addition:
-								case PythonTokenId.Subtraction:
-								case PythonTokenId.Multiplication:
-								case PythonTokenId.Division:
-								case PythonTokenId.FloorDivision:
-								case PythonTokenId.Modulo:
-								case PythonTokenId.Exponentiation:
-								case PythonTokenId.MatrixMultiplication:
-								case PythonTokenId.BitwiseAnd:
-								case PythonTokenId.BitwiseOr:
-								case PythonTokenId.ExclusiveOr:
-								case PythonTokenId.LeftShift:
-								case PythonTokenId.RightShift:
-								case PythonTokenId.LessThan:
-								case PythonTokenId.GreaterThan:
-								case PythonTokenId.LessThanEqual:
-								case PythonTokenId.GreaterThanEqual:
-								case PythonTokenId.Equality:
-								case PythonTokenId.Inequality:
-								case PythonTokenId.Assignment:
-								case PythonTokenId.AdditionAssignment:
-								case PythonTokenId.SubtractionAssignment:
-								case PythonTokenId.MultiplicationAssignment:
-								case PythonTokenId.DivisionAssignment:
-								case PythonTokenId.FloorDivisionAssignment:
-								case PythonTokenId.ModuloAssignment:
-								case PythonTokenId.ExponentiationAssignment:
-								case PythonTokenId.BitwiseAndAssignment:
-								case PythonTokenId.BitwiseOrAssignment:
-								case PythonTokenId.ExclusiveOrAssignment:
+								case PythonTokenId.SemiColon:
+								case PythonTokenId.OperatorAddition:
+								case PythonTokenId.OperatorSubtraction:
+								case PythonTokenId.OperatorMultiplication:
+								case PythonTokenId.OperatorDivision:
+								case PythonTokenId.OperatorFloorDivision:
+								case PythonTokenId.OperatorModulus:
+								case PythonTokenId.OperatorPower:
+								case PythonTokenId.OperatorMatrixMultiplication:
+								case PythonTokenId.OperatorBitwiseAnd:
+								case PythonTokenId.OperatorBitwiseOr:
+								case PythonTokenId.OperatorExclusiveOr:
+								case PythonTokenId.OperatorLeftShift:
+								case PythonTokenId.OperatorRightShift:
+								case PythonTokenId.OperatorLessThan:
+								case PythonTokenId.OperatorGreaterThan:
+								case PythonTokenId.OperatorLessThanOrEqual:
+								case PythonTokenId.OperatorGreaterThanOrEqual:
+								case PythonTokenId.OperatorEquality:
+								case PythonTokenId.OperatorInequality:
+								case PythonTokenId.OperatorAssignment:
+								case PythonTokenId.OperatorAdditionAssignment:
+								case PythonTokenId.OperatorSubtractionAssignment:
+								case PythonTokenId.OperatorMultiplicationAssignment:
+								case PythonTokenId.OperatorDivisionAssignment:
+								case PythonTokenId.OperatorFloorDivisionAssignment:
+								case PythonTokenId.OperatorModulusAssignment:
+								case PythonTokenId.OperatorPowerAssignment:
+								case PythonTokenId.OperatorBitwiseAndAssignment:
+								case PythonTokenId.OperatorBitwiseOrAssignment:
+								case PythonTokenId.OperatorExclusiveOrAssignment:
 								case PythonTokenId.Indent:
 								case PythonTokenId.Dedent:
 									// A parenthesized expression that is not an invocation
@@ -261,6 +261,16 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			}
 
 			return null;
+		}
+
+		/// <summary>
+		/// Translates an offset to the snapshot that the parse data was built from, so it lines up with AST offsets.
+		/// </summary>
+		private TextSnapshotOffset TranslateToParseDataSnapshot(IPythonParseData parseData, TextSnapshotOffset snapshotOffset) {
+			if ((parseData?.Snapshot == null) || (snapshotOffset.Snapshot == null) || (parseData.Snapshot == snapshotOffset.Snapshot))
+				return snapshotOffset;
+			TextRange range = snapshotOffset.Snapshot.CreateRange(new TextRange(snapshotOffset.Offset, snapshotOffset.Offset), TextRangeTrackingModes.Default).Translate(parseData.Snapshot);
+			return new TextSnapshotOffset(parseData.Snapshot, range.StartOffset);
 		}
 
 		[SuppressMessage("Microsoft.Naming", "CA1704:IdentifiersShouldBeSpelledCorrectly", MessageId = "Ast")]
@@ -319,7 +329,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			switch (token.Id) {
 				case PythonTokenId.Whitespace:
 				case PythonTokenId.LineContinuation:
-				case PythonTokenId.Comment:
+				case PythonTokenId.CommentSingleLine:
 				case PythonTokenId.Indent:
 				case PythonTokenId.Dedent:
 					return false;
@@ -335,29 +345,29 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 		/// </summary>
 		private static bool IsExpressionTokenId(int tokenId) {
 			switch (tokenId) {
-				case PythonTokenId.Semicolon:
-				case PythonTokenId.As:
-				case PythonTokenId.Assert:
-				case PythonTokenId.Break:
-				case PythonTokenId.Class:
-				case PythonTokenId.Continue:
-				case PythonTokenId.Def:
-				case PythonTokenId.Del:
-				case PythonTokenId.Elif:
-				case PythonTokenId.Else:
-				case PythonTokenId.Except:
-				case PythonTokenId.Finally:
-				case PythonTokenId.For:
-				case PythonTokenId.Global:
-				case PythonTokenId.If:
-				case PythonTokenId.Import:
-				case PythonTokenId.Nonlocal:
-				case PythonTokenId.Pass:
-				case PythonTokenId.Raise:
-				case PythonTokenId.Return:
-				case PythonTokenId.Try:
-				case PythonTokenId.While:
-				case PythonTokenId.With:
+				case PythonTokenId.SemiColon:
+				case PythonTokenId.KeywordAs:
+				case PythonTokenId.KeywordAssert:
+				case PythonTokenId.KeywordBreak:
+				case PythonTokenId.KeywordClass:
+				case PythonTokenId.KeywordContinue:
+				case PythonTokenId.KeywordDef:
+				case PythonTokenId.KeywordDel:
+				case PythonTokenId.KeywordElIf:
+				case PythonTokenId.KeywordElse:
+				case PythonTokenId.KeywordExcept:
+				case PythonTokenId.KeywordFinally:
+				case PythonTokenId.KeywordFor:
+				case PythonTokenId.KeywordGlobal:
+				case PythonTokenId.KeywordIf:
+				case PythonTokenId.KeywordImport:
+				case PythonTokenId.KeywordNonLocal:
+				case PythonTokenId.KeywordPass:
+				case PythonTokenId.KeywordRaise:
+				case PythonTokenId.KeywordReturn:
+				case PythonTokenId.KeywordTry:
+				case PythonTokenId.KeywordWhile:
+				case PythonTokenId.KeywordWith:
 					return false;
 
 				default:
@@ -616,7 +626,6 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			int currentId = intersectingToken.Id;
 			switch (currentId) {
 				case PythonTokenId.Identifier:
-				case PythonTokenId.SoftKeyword:
 					ignoreToken = true;
 					break;
 
@@ -658,9 +667,8 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 							case PythonTokenId.Dot:
 								continue;
 							case PythonTokenId.Identifier:
-							case PythonTokenId.SoftKeyword:
 								continue;
-							case PythonTokenId.As:
+							case PythonTokenId.KeywordAs:
 								continue;
 						}
 
@@ -678,25 +686,25 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 
 						break;
 
-					case PythonTokenId.As:
+					case PythonTokenId.KeywordAs:
 						context.Location = PythonContextLocations.BoundName;
 						break;
 
-					case PythonTokenId.From:
+					case PythonTokenId.KeywordFrom:
 						if (context.Location == null)
 							context.Location = PythonContextLocations.FromImportName;
 
 						break;
 
-					case PythonTokenId.Import: {
+					case PythonTokenId.KeywordImport: {
 							if (context.Location == null) {
 								context.Location = PythonContextLocations.ImportName;
 								// After "import", the walk skips back over names, dots and
 								// spacing. Finding "from" there means the caret is on a name
 								// imported from a module rather than on a module name.
-								if (reader.GoToPreviousToken(static t => (t != null) && (t.Id != PythonTokenId.Identifier) && (t.Id != PythonTokenId.SoftKeyword) &&
+								if (reader.GoToPreviousToken(static t => (t != null) && (t.Id != PythonTokenId.Identifier) && (t.Id != PythonTokenId.Identifier) &&
 										(t.Id != PythonTokenId.Dot) && (t.Id != PythonTokenId.Whitespace) && (t.Id != PythonTokenId.LineContinuation)) &&
-									reader.Token != null && reader.Token.Id == PythonTokenId.From)
+									reader.Token != null && reader.Token.Id == PythonTokenId.KeywordFrom)
 									context.Location = PythonContextLocations.FromImportIdentifier;
 							}
 
@@ -715,18 +723,18 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			// Special cases for comments and strings
 			if (intersectingToken.LexicalStateId == PythonLexicalStateId.Default) {
 				switch (intersectingToken.Id) {
-					case PythonTokenId.Invalid:
+					case -1:
 					case PythonTokenId.LineTerminator: {
 							// Peek
 							IToken? intersectingPreviousToken = reader.PeekTokenReverse();
-							if ((intersectingPreviousToken != null) && (intersectingPreviousToken.Id == PythonTokenId.Comment)) {
+							if ((intersectingPreviousToken != null) && (intersectingPreviousToken.Id == PythonTokenId.CommentSingleLine)) {
 								context.Location = PythonContextLocations.Comment;
 								return;
 							}
 
 							break;
 						}
-					case PythonTokenId.Comment:
+					case PythonTokenId.CommentSingleLine:
 						// A caret at the very start of a comment or string is outside it, so it
 						// falls through to normal handling.
 						if (!reader.IsAtTokenStart) {
@@ -735,10 +743,11 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 						}
 						break;
 
-					case PythonTokenId.String:
-					case PythonTokenId.LongString:
-					case PythonTokenId.BytesString:
-					case PythonTokenId.LongBytesString:
+					case PythonTokenId.LiteralDoubleQuoteString:
+					case PythonTokenId.LiteralDoubleQuoteLongString:
+					case PythonTokenId.LiteralSingleQuoteString:
+					case PythonTokenId.LiteralSingleQuoteLongString:
+					case PythonTokenId.LiteralBytes:
 						if (!reader.IsAtTokenStart) {
 							context.Location = PythonContextLocations.LiteralString;
 							return;
@@ -752,7 +761,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 			// was typed before the caret.
 			if ((context.Kind == PythonContextKind.SelfAndSiblings) && (reader.IsAtTokenStart || reader.IsAtSnapshotEnd)) {
 				switch (intersectingToken.Id) {
-					case PythonTokenId.Invalid:
+					case -1:
 					case PythonTokenId.Whitespace:
 					case PythonTokenId.LineTerminator:
 					case PythonTokenId.LineContinuation:
@@ -765,50 +774,49 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 					case PythonTokenId.Comma:
 					case PythonTokenId.Colon:
 					case PythonTokenId.Dot:
-					case PythonTokenId.Semicolon:
-					case PythonTokenId.At:
-					case PythonTokenId.Comment:
-					case PythonTokenId.Addition:
-					case PythonTokenId.Subtraction:
-					case PythonTokenId.Multiplication:
-					case PythonTokenId.Division:
-					case PythonTokenId.FloorDivision:
-					case PythonTokenId.Modulo:
-					case PythonTokenId.Exponentiation:
-					case PythonTokenId.MatrixMultiplication:
-					case PythonTokenId.BitwiseAnd:
-					case PythonTokenId.BitwiseOr:
-					case PythonTokenId.ExclusiveOr:
-					case PythonTokenId.LeftShift:
-					case PythonTokenId.RightShift:
-					case PythonTokenId.LessThan:
-					case PythonTokenId.GreaterThan:
-					case PythonTokenId.LessThanEqual:
-					case PythonTokenId.GreaterThanEqual:
-					case PythonTokenId.Equality:
-					case PythonTokenId.Inequality:
-					case PythonTokenId.Assignment:
-					case PythonTokenId.AdditionAssignment:
-					case PythonTokenId.SubtractionAssignment:
-					case PythonTokenId.MultiplicationAssignment:
-					case PythonTokenId.DivisionAssignment:
-					case PythonTokenId.FloorDivisionAssignment:
-					case PythonTokenId.ModuloAssignment:
-					case PythonTokenId.ExponentiationAssignment:
-					case PythonTokenId.BitwiseAndAssignment:
-					case PythonTokenId.BitwiseOrAssignment:
-					case PythonTokenId.ExclusiveOrAssignment:
-					case PythonTokenId.BinaryNumber:
-					case PythonTokenId.HexNumber:
-					case PythonTokenId.OctalNumber:
-					case PythonTokenId.String:
-					case PythonTokenId.LongString:
-					case PythonTokenId.ImaginaryNumber:
-					case PythonTokenId.IntegerNumber:
-					case PythonTokenId.LongNumber:
-					case PythonTokenId.RealNumber:
-					case PythonTokenId.BytesString:
-					case PythonTokenId.LongBytesString:
+					case PythonTokenId.SemiColon:
+					case PythonTokenId.CommentSingleLine:
+					case PythonTokenId.OperatorAddition:
+					case PythonTokenId.OperatorSubtraction:
+					case PythonTokenId.OperatorMultiplication:
+					case PythonTokenId.OperatorDivision:
+					case PythonTokenId.OperatorFloorDivision:
+					case PythonTokenId.OperatorModulus:
+					case PythonTokenId.OperatorPower:
+					case PythonTokenId.OperatorMatrixMultiplication:
+					case PythonTokenId.OperatorBitwiseAnd:
+					case PythonTokenId.OperatorBitwiseOr:
+					case PythonTokenId.OperatorExclusiveOr:
+					case PythonTokenId.OperatorLeftShift:
+					case PythonTokenId.OperatorRightShift:
+					case PythonTokenId.OperatorLessThan:
+					case PythonTokenId.OperatorGreaterThan:
+					case PythonTokenId.OperatorLessThanOrEqual:
+					case PythonTokenId.OperatorGreaterThanOrEqual:
+					case PythonTokenId.OperatorEquality:
+					case PythonTokenId.OperatorInequality:
+					case PythonTokenId.OperatorAssignment:
+					case PythonTokenId.OperatorAdditionAssignment:
+					case PythonTokenId.OperatorSubtractionAssignment:
+					case PythonTokenId.OperatorMultiplicationAssignment:
+					case PythonTokenId.OperatorDivisionAssignment:
+					case PythonTokenId.OperatorFloorDivisionAssignment:
+					case PythonTokenId.OperatorModulusAssignment:
+					case PythonTokenId.OperatorPowerAssignment:
+					case PythonTokenId.OperatorBitwiseAndAssignment:
+					case PythonTokenId.OperatorBitwiseOrAssignment:
+					case PythonTokenId.OperatorExclusiveOrAssignment:
+					case PythonTokenId.LiteralBinaryInteger:
+					case PythonTokenId.LiteralHexadecimalInteger:
+					case PythonTokenId.LiteralOctalInteger:
+					case PythonTokenId.LiteralDoubleQuoteString:
+					case PythonTokenId.LiteralDoubleQuoteLongString:
+					case PythonTokenId.LiteralSingleQuoteString:
+					case PythonTokenId.LiteralSingleQuoteLongString:
+					case PythonTokenId.LiteralImaginary:
+					case PythonTokenId.LiteralDecimalInteger:
+					case PythonTokenId.LiteralReal:
+					case PythonTokenId.LiteralBytes:
 					case PythonTokenId.Indent:
 					case PythonTokenId.Dedent: {
 							// Peek
@@ -834,14 +842,14 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 									reader.Offset = currentOffset;
 
 									// Make context specific
-									if (fromImportPreviousToken?.Id == PythonTokenId.From) {
+									if (fromImportPreviousToken?.Id == PythonTokenId.KeywordFrom) {
 										context.Location = PythonContextLocations.FromImportName;
 										string typeName = reader.Snapshot.GetSubstring(new TextRange(fromImportPreviousToken.EndOffset, interceptingPreviousToken.EndOffset)).Trim();
 										BoundName? boundNameIdentifier = PythonContextFactory.ParseToBoundName(typeName);
 
 										this.ApplyAstNode(context, boundNameIdentifier, new TextSnapshotOffset(reader.Snapshot, currentOffset));
 									}
-								} else if ((interceptingPreviousToken.Id == PythonTokenId.Identifier) || (interceptingPreviousToken.Id == PythonTokenId.SoftKeyword)) {
+								} else if ((interceptingPreviousToken.Id == PythonTokenId.Identifier) || (interceptingPreviousToken.Id == PythonTokenId.Identifier)) {
 									// Push down one level
 									intersectingToken = interceptingPreviousToken;
 									// The reader steps back into the name before the caret, so the
@@ -877,7 +885,6 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 						break;
 
 					case PythonTokenId.Identifier:
-					case PythonTokenId.SoftKeyword:
 						this.ApplyNameExpressionNodes(context, reader, offset);
 						return;
 
@@ -948,7 +955,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 				if (targetNameToken == null)
 					break;
 
-				if (targetNameToken.Id == PythonTokenId.From) {
+				if (targetNameToken.Id == PythonTokenId.KeywordFrom) {
 					tokenStartOffset = dotToken.StartOffset;
 					context.Location = PythonContextLocations.FromImportName;
 					break;
@@ -960,7 +967,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 					break;
 
 				if ((targetNameToken.Id == PythonTokenId.Identifier) ||
-					(targetNameToken.Id == PythonTokenId.SoftKeyword)) {
+					(targetNameToken.Id == PythonTokenId.Identifier)) {
 					tokenStartOffset = targetNameToken.StartOffset;
 					continue;
 				}
@@ -993,37 +1000,37 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 					case PythonTokenId.OpenCurlyBrace:
 					case PythonTokenId.Comma:
 					case PythonTokenId.Colon:
-					case PythonTokenId.Semicolon:
-					case PythonTokenId.Addition:
-					case PythonTokenId.Subtraction:
-					case PythonTokenId.Multiplication:
-					case PythonTokenId.Division:
-					case PythonTokenId.FloorDivision:
-					case PythonTokenId.Modulo:
-					case PythonTokenId.Exponentiation:
-					case PythonTokenId.MatrixMultiplication:
-					case PythonTokenId.BitwiseAnd:
-					case PythonTokenId.BitwiseOr:
-					case PythonTokenId.ExclusiveOr:
-					case PythonTokenId.LeftShift:
-					case PythonTokenId.RightShift:
-					case PythonTokenId.LessThan:
-					case PythonTokenId.GreaterThan:
-					case PythonTokenId.LessThanEqual:
-					case PythonTokenId.GreaterThanEqual:
-					case PythonTokenId.Equality:
-					case PythonTokenId.Inequality:
-					case PythonTokenId.Assignment:
-					case PythonTokenId.AdditionAssignment:
-					case PythonTokenId.SubtractionAssignment:
-					case PythonTokenId.MultiplicationAssignment:
-					case PythonTokenId.DivisionAssignment:
-					case PythonTokenId.FloorDivisionAssignment:
-					case PythonTokenId.ModuloAssignment:
-					case PythonTokenId.ExponentiationAssignment:
-					case PythonTokenId.BitwiseAndAssignment:
-					case PythonTokenId.BitwiseOrAssignment:
-					case PythonTokenId.ExclusiveOrAssignment:
+					case PythonTokenId.SemiColon:
+					case PythonTokenId.OperatorAddition:
+					case PythonTokenId.OperatorSubtraction:
+					case PythonTokenId.OperatorMultiplication:
+					case PythonTokenId.OperatorDivision:
+					case PythonTokenId.OperatorFloorDivision:
+					case PythonTokenId.OperatorModulus:
+					case PythonTokenId.OperatorPower:
+					case PythonTokenId.OperatorMatrixMultiplication:
+					case PythonTokenId.OperatorBitwiseAnd:
+					case PythonTokenId.OperatorBitwiseOr:
+					case PythonTokenId.OperatorExclusiveOr:
+					case PythonTokenId.OperatorLeftShift:
+					case PythonTokenId.OperatorRightShift:
+					case PythonTokenId.OperatorLessThan:
+					case PythonTokenId.OperatorGreaterThan:
+					case PythonTokenId.OperatorLessThanOrEqual:
+					case PythonTokenId.OperatorGreaterThanOrEqual:
+					case PythonTokenId.OperatorEquality:
+					case PythonTokenId.OperatorInequality:
+					case PythonTokenId.OperatorAssignment:
+					case PythonTokenId.OperatorAdditionAssignment:
+					case PythonTokenId.OperatorSubtractionAssignment:
+					case PythonTokenId.OperatorMultiplicationAssignment:
+					case PythonTokenId.OperatorDivisionAssignment:
+					case PythonTokenId.OperatorFloorDivisionAssignment:
+					case PythonTokenId.OperatorModulusAssignment:
+					case PythonTokenId.OperatorPowerAssignment:
+					case PythonTokenId.OperatorBitwiseAndAssignment:
+					case PythonTokenId.OperatorBitwiseOrAssignment:
+					case PythonTokenId.OperatorExclusiveOrAssignment:
 						// A parenthesized expression follows an operator or delimiter
 						tokenStartOffset = targetNameToken.EndOffset;
 						break;
@@ -1080,52 +1087,33 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation {
 				switch (node.Id) {
 					case PythonAstNodeId.AssertStatement:
 					case PythonAstNodeId.AssignmentStatement:
-					case PythonAstNodeId.AugmentedAssignmentStatement:
 					case PythonAstNodeId.BreakStatement:
-					case PythonAstNodeId.ClassDefinition:
-					case PythonAstNodeId.ContinueStatement:
+					case PythonAstNodeId.ClassDeclaration:
 					case PythonAstNodeId.CompilationUnit:
 					case PythonAstNodeId.Decorator:
-					case PythonAstNodeId.DelStatement:
+					case PythonAstNodeId.DeleteStatement:
 					case PythonAstNodeId.ExpressionStatement:
 					case PythonAstNodeId.ForStatement:
 					case PythonAstNodeId.FromImportStatement:
-					case PythonAstNodeId.FunctionDefinition:
+					case PythonAstNodeId.FunctionDeclaration:
 					case PythonAstNodeId.GlobalStatement:
 					case PythonAstNodeId.IfStatement:
 					case PythonAstNodeId.ImportStatement:
 					case PythonAstNodeId.LambdaExpression:
-					case PythonAstNodeId.NonlocalStatement:
-					case PythonAstNodeId.PassStatement:
-					case PythonAstNodeId.RaiseStatement:
 					case PythonAstNodeId.ReturnStatement:
 					case PythonAstNodeId.TryStatement:
 					case PythonAstNodeId.WhileStatement:
 					case PythonAstNodeId.WithStatement:
-					case PythonAstNodeId.ExceptClause:
-					case PythonAstNodeId.ElseClause:
-					case PythonAstNodeId.ElifClause:
-					case PythonAstNodeId.FinallyClause:
-					case PythonAstNodeId.AsyncStatement:
-					case PythonAstNodeId.ListComprehension:
-					case PythonAstNodeId.SetComprehension:
-					case PythonAstNodeId.DictionaryComprehension:
+					case PythonAstNodeId.TryStatementExceptClause:
+					case PythonAstNodeId.IfStatementCondition:
 					case PythonAstNodeId.GeneratorExpression:
-					case PythonAstNodeId.Block:
-					case PythonAstNodeId.MatchStatement:
-					case PythonAstNodeId.CaseClause:
-					case PythonAstNodeId.TypeAliasStatement:
-					case PythonAstNodeId.ExecStatement:
+					case PythonAstNodeId.BlockStatement:
+					case PythonAstNodeId.ExecuteStatement:
 						node = null;
 						break;
 
-					case PythonAstNodeId.DottedName:
+					case PythonAstNodeId.BoundName:
 					case PythonAstNodeId.Parameter:
-					case PythonAstNodeId.ImportAlias:
-					case PythonAstNodeId.ParameterList:
-					case PythonAstNodeId.StarParameter:
-					case PythonAstNodeId.TypeParameter:
-					case PythonAstNodeId.WithItem:
 						node = null;
 						keepTarget = false;
 						break;

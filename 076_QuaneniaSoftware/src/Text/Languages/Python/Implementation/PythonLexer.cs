@@ -66,7 +66,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			this.lexicalStates = new LexicalStateCollection(this);
 
 			// Create the default state
-			var stateDefault = new ProgrammaticLexicalState((int)PythonLexicalStateId.Default, Resources.StateDefaultCaption);
+			var stateDefault = new ProgrammaticLexicalState((int)PythonLexicalStateId.Default, this.LexicalStateIdProviderCore.GetKey(PythonLexicalStateId.Default));
 			this.LexicalStates.Add(stateDefault);
 			this.DefaultLexicalStateCore = stateDefault;
 		}
@@ -105,7 +105,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 					while ((Array.IndexOf<char>(newLineCharacters, reader.Peek()) == -1) && Char.IsWhiteSpace(reader.Peek()))
 						reader.Read();
 
-					matchedTokenId = (int)PythonTokenId.WhiteSpace;
+					matchedTokenId = (int)PythonTokenId.Whitespace;
 				}
 				else
 				{
@@ -126,31 +126,31 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							matchedTokenId = (int)PythonTokenId.Comma;
 							break;
 						case '(':
-							matchedTokenId = (int)PythonTokenId.LeftParanthesis;
+							matchedTokenId = (int)PythonTokenId.OpenParenthesis;
 							break;
 						case ')':
-							matchedTokenId = (int)PythonTokenId.RightParanthesis;
+							matchedTokenId = (int)PythonTokenId.CloseParenthesis;
 							break;
 						case ';':
-							matchedTokenId = (int)PythonTokenId.Semicolon;
+							matchedTokenId = (int)PythonTokenId.SemiColon;
 							break;
 						case '\n':
 						case '\u0085':
 						case '\u2028':
 						case '\u2029':
-							matchedTokenId = (int)PythonTokenId.NewLine;
+							matchedTokenId = (int)PythonTokenId.LineTerminator;
 							break;
 						case '{':
-							matchedTokenId = (int)PythonTokenId.LeftBrace;
+							matchedTokenId = (int)PythonTokenId.OpenCurlyBrace;
 							break;
 						case '}':
-							matchedTokenId = (int)PythonTokenId.RightBrace;
+							matchedTokenId = (int)PythonTokenId.CloseCurlyBrace;
 							break;
 						case '[':
-							matchedTokenId = (int)PythonTokenId.LeftSquareBracket;
+							matchedTokenId = (int)PythonTokenId.OpenSquareBrace;
 							break;
 						case ']':
-							matchedTokenId = (int)PythonTokenId.RightSquareBracket;
+							matchedTokenId = (int)PythonTokenId.CloseSquareBrace;
 							break;
 						case '#':
 							matchedTokenId = LexComment(reader);
@@ -159,11 +159,11 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.AtAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorMatrixMultiplicationAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.At;
+								matchedTokenId = (int)PythonTokenId.OperatorMatrixMultiplication;
 							}
 							break;
 						case '"':
@@ -180,11 +180,11 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.Eq;
+								matchedTokenId = (int)PythonTokenId.OperatorEquality;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.Asn;
+								matchedTokenId = (int)PythonTokenId.OperatorAssignment;
 							}
 							break;
 						// A lone '!' leaves the id at -2, so it falls through to NoMatch and the
@@ -193,7 +193,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.NotEq;
+								matchedTokenId = (int)PythonTokenId.OperatorInequality;
 							}
 							break;
 						case ':':
@@ -201,24 +201,24 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.Walrus;
+								matchedTokenId = (int)PythonTokenId.OperatorWalrus;
 							}
 							break;
 						case '+':
-							matchedTokenId = (int)PythonTokenId.Plus;
+							matchedTokenId = (int)PythonTokenId.OperatorAddition;
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.PlusAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorAdditionAssignment;
 							}
 							break;
 						case '-':
-							matchedTokenId = (int)PythonTokenId.Minus;
+							matchedTokenId = (int)PythonTokenId.OperatorSubtraction;
 							switch (reader.Peek())
 							{ 
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.MinusAsn;
+									matchedTokenId = (int)PythonTokenId.OperatorSubtractionAssignment;
 									break;
 								case '>':
 									reader.Read();
@@ -227,7 +227,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							}
 							break;
 						case '<':
-							matchedTokenId = (int)PythonTokenId.Lt;
+							matchedTokenId = (int)PythonTokenId.OperatorLessThan;
 							switch (reader.Peek())
 							{
 								case '<':
@@ -235,43 +235,43 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.LtLtAsn;
+										matchedTokenId = (int)PythonTokenId.OperatorLeftShiftAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.LtLt;
+										matchedTokenId = (int)PythonTokenId.OperatorLeftShift;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.Lte;
+									matchedTokenId = (int)PythonTokenId.OperatorLessThanOrEqual;
 									break;
 							}
 							break;
 						case '>':
-							matchedTokenId = (int)PythonTokenId.Gt;
+							matchedTokenId = (int)PythonTokenId.OperatorGreaterThan;
 							switch (reader.Peek())
 							{
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.Gte;
+									matchedTokenId = (int)PythonTokenId.OperatorGreaterThanOrEqual;
 									break;
 								case '>':
 									reader.Read();
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.GtGtAsn;
+										matchedTokenId = (int)PythonTokenId.OperatorRightShiftAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.GtGt;
+										matchedTokenId = (int)PythonTokenId.OperatorRightShift;
 									}
 									break;
 							}
 							break;
 						case '*':
-							matchedTokenId = (int)PythonTokenId.Star;
+							matchedTokenId = (int)PythonTokenId.OperatorMultiplication;
 							switch (reader.Peek())
 							{
 								case '*':
@@ -279,21 +279,21 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.ExponentAsn;
+										matchedTokenId = (int)PythonTokenId.OperatorPowerAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.Exponent;
+										matchedTokenId = (int)PythonTokenId.OperatorPower;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.StarAsn;
+									matchedTokenId = (int)PythonTokenId.OperatorMultiplicationAssignment;
 									break;
 							}
 							break;
 						case '/':
-							matchedTokenId = (int)PythonTokenId.Slash;
+							matchedTokenId = (int)PythonTokenId.OperatorDivision;
 							switch (reader.Peek())
 							{
 								case '/':
@@ -301,16 +301,16 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 									if (reader.Peek() == '=')
 									{ 
 										reader.Read();
-										matchedTokenId = (int)PythonTokenId.DblSlashAsn;
+										matchedTokenId = (int)PythonTokenId.OperatorFloorDivisionAssignment;
 									}
 									else
 									{ 
-										matchedTokenId = (int)PythonTokenId.DblSlash;
+										matchedTokenId = (int)PythonTokenId.OperatorFloorDivision;
 									}
 									break;
 								case '=':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.SlashAsn;
+									matchedTokenId = (int)PythonTokenId.OperatorDivisionAssignment;
 									break;
 							}
 							break;
@@ -318,45 +318,45 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.PercentAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorModulusAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.Percent;
+								matchedTokenId = (int)PythonTokenId.OperatorModulus;
 							}
 							break;
 						case '&':
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.AmpAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorBitwiseAndAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.Amp;
+								matchedTokenId = (int)PythonTokenId.OperatorBitwiseAnd;
 							}
 							break;
 						case '|':
-							matchedTokenId = (int)PythonTokenId.Pipe;
+							matchedTokenId = (int)PythonTokenId.OperatorBitwiseOr;
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.PipeAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorBitwiseOrAssignment;
 							}
 							break;
 						case '^':
 							if (reader.Peek() == '=')
 							{
 								reader.Read();
-								matchedTokenId = (int)PythonTokenId.HatAsn;
+								matchedTokenId = (int)PythonTokenId.OperatorExclusiveOrAssignment;
 							}
 							else
 							{
-								matchedTokenId = (int)PythonTokenId.Hat;
+								matchedTokenId = (int)PythonTokenId.OperatorExclusiveOr;
 							}
 							break;
 						case '~':
-							matchedTokenId = (int)PythonTokenId.Tilde;
+							matchedTokenId = (int)PythonTokenId.OperatorOnesComplement;
 							break;
 						case '\\':
 							// A backslash not followed by a line break is left unmatched and
@@ -368,7 +368,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								case '\u2028':
 								case '\u2029':
 									reader.Read();
-									matchedTokenId = (int)PythonTokenId.BackslashNewLine;
+									matchedTokenId = (int)PythonTokenId.LineContinuation;
 									break;
 							}
 							break;
@@ -620,7 +620,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// The bytes id replaces whatever start or end id the string scan returned, so
 				// bytes literals stay a single token kind.
 				if (isBytesLiteral)
-					return (int)PythonTokenId.BytesLiteral;
+					return (int)PythonTokenId.LiteralBytes;
 				return tokenId;
 			}
 
@@ -648,7 +648,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				bool isFinalAndEnd = reader.PeekReverse() == '_';
 				reader.Read();
 				if (isFinalAndEnd)
-					return (int)PythonTokenId.WordReserved;
+					return (int)PythonTokenId.SystemIdentifier;
 			}
 
 			// Check to see if word is a keyword
@@ -660,7 +660,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				{
 					// "True" or "False" right after a dot is an attribute name, so it lexes as an
 					// identifier.
-					if ((keywordId == (int)PythonTokenId.True || keywordId == (int)PythonTokenId.False) && start > 0 && reader.GetSubstring(start - 1, 1) == ".")
+					if ((keywordId == (int)PythonTokenId.KeywordTrue || keywordId == (int)PythonTokenId.KeywordFalse) && start > 0 && reader.GetSubstring(start - 1, 1) == ".")
 						return (int)PythonTokenId.Identifier;
 
 					return keywordId;
@@ -675,7 +675,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 		[SuppressMessage("Microsoft.Globalization", "CA1304:SpecifyCultureInfo", MessageId = "System.Char.ToLower(System.Char)")]
 		private int LexNumericLiteral(ITextBufferReader reader, char ch)
 		{
-			int tokenId = (int)PythonTokenId.DoubleLiteral;
+			int tokenId = (int)PythonTokenId.LiteralDecimalInteger;
 			if (ch == '0')
 			{
 				// The char is upper-cased so one switch handles both "0x" and "0X", and likewise b
@@ -697,7 +697,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 							}
 						}
 
-						tokenId = (int)PythonTokenId.BinaryLiteral;
+						tokenId = (int)PythonTokenId.LiteralBinaryInteger;
 						break;
 					case 'O':
 						reader.Read();
@@ -710,7 +710,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								break;
 							}
 						}
-						tokenId = (int)PythonTokenId.OctalLiteral;
+						tokenId = (int)PythonTokenId.LiteralOctalInteger;
 						break;
 					// Leading zeros such as "000" are consumed, and the literal then goes on
 					// through the decimal integer, fraction and exponent parsing.
@@ -731,12 +731,12 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 								break;
 							}
 						}
-						tokenId = (int)PythonTokenId.HexLiteral;
+						tokenId = (int)PythonTokenId.LiteralHexadecimalInteger;
 						break;
 				}
 			}
 
-			if (tokenId == (int)PythonTokenId.DoubleLiteral)
+			if (tokenId == (int)PythonTokenId.LiteralDecimalInteger)
 			{
 				// Integer part
 				if (ch != '.')
@@ -752,7 +752,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// Fractional part
 				if (ch == '.' || reader.Peek() == '.')
 				{
-					tokenId = (int)PythonTokenId.FractionalLiteral;
+					tokenId = (int)PythonTokenId.LiteralReal;
 
 					if (ch != '.')
 						reader.Read();
@@ -773,7 +773,7 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// Exponential part
 				if (Char.ToUpperInvariant(reader.Peek()) == 'E')
 				{
-					tokenId = (int)PythonTokenId.FractionalLiteral;
+					tokenId = (int)PythonTokenId.LiteralReal;
 
 					reader.Read();
 					// When the 'e' is not followed by a sign or a digit it is un-read, so "1e"
@@ -801,14 +801,14 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			}
 
 			// Literal suffix
-			if (tokenId == (int)PythonTokenId.DoubleLiteral || tokenId == (int)PythonTokenId.FractionalLiteral)
+			if (tokenId == (int)PythonTokenId.LiteralDecimalInteger || tokenId == (int)PythonTokenId.LiteralReal)
 			{
 				// Only decimal and fractional forms take an imaginary suffix; "3j" and "1.5J"
 				// become ImaginaryLiteral.
 				if (("Jj").IndexOf(reader.Peek()) != -1)
 				{
 					reader.Read();
-					tokenId = (int)PythonTokenId.ImaginaryLiteral;
+					tokenId = (int)PythonTokenId.LiteralImaginary;
 				}
 			}
 			return tokenId;
@@ -821,10 +821,10 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 				// A comment runs to the end of the text or up to a line break, leaving that break
 				// for the next token.
 				if (reader.IsAtEnd)
-					return (int)PythonTokenId.LineComment;
+					return (int)PythonTokenId.CommentSingleLine;
 
 				if (Array.IndexOf<char>(newLineCharacters, reader.Peek()) != -1)
-					return (int)PythonTokenId.LineComment;
+					return (int)PythonTokenId.CommentSingleLine;
 
 				reader.Read();
 			}
@@ -1037,9 +1037,9 @@ namespace QuaneniaSoftware.Text.Languages.Python.Implementation
 			// Triple-quoted strings return the End ids and single-line ones the Start ids; both
 			// must stay inside the string range that IsStringTokenId tests.
 			if (tripleQuote)
-				return quoteChar == '"' ? (int)PythonTokenId.VerbatimStringLiteralEnd : (int)PythonTokenId.VerbatimSingleQuotedStringLiteralEnd;
+				return quoteChar == '"' ? (int)PythonTokenId.LiteralDoubleQuoteLongString : (int)PythonTokenId.LiteralSingleQuoteLongString;
 
-			return quoteChar == '"' ? (int)PythonTokenId.VerbatimStringLiteralStart : (int)PythonTokenId.VerbatimSingleQuotedStringLiteralStart;
+			return quoteChar == '"' ? (int)PythonTokenId.LiteralDoubleQuoteString : (int)PythonTokenId.LiteralSingleQuoteString;
 		}
 	}
 }

@@ -149,7 +149,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 var itemDataLayout = (DbLayout)ItemData.Layout;
                 var readerOptions = itemDataLayout.ReaderOptions;
 
-                var result = new DbLayoutBuilder(itemDataLayout.DbInfo, 
+                var result = (DbLayout)new DbLayoutBuilder(itemDataLayout.DbInfo, 
                     pickTableControl.tableInfoControl.TableInfo).BuildRecordLayout(); 
                 result.ReaderOptions = readerOptions;
                 result.ReaderOptions.DbInfo.TableInfo = pickTableControl.tableInfoControl.TableInfo;

@@ -1,0 +1,62 @@
+using System.Text;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
+using Selmerel.Transfer.Rest;
+
+namespace Selmerel.Tests.Engine;
+
+/// <summary>
+/// An OpenAPI 3 document imported as the designer's API import does: OpenApiReader (057) reads it through
+/// OpenAPI.NET and builds the RestApiSet with its base URL, paths, operations and parameters.
+/// </summary>
+[TestClass]
+public class OpenApiReaderTests
+{
+    private const string Document = """
+        openapi: 3.0.1
+        info:
+          title: Pet Store
+          version: 1.0.0
+        servers:
+          - url: http://127.0.0.1:5050/api/
+        paths:
+          /pets:
+            get:
+              operationId: listPets
+              parameters:
+                - name: limit
+                  in: query
+                  required: true
+                  schema:
+                    type: integer
+              responses:
+                '200':
+                  description: The pets
+                  content:
+                    application/json:
+                      schema:
+                        type: array
+                        items:
+                          type: object
+                          properties:
+                            name:
+                              type: string
+        """;
+
+    [TestMethod]
+    public void BuildApiSet_ReadsServerPathAndParameter()
+    {
+        using var stream = new MemoryStream(Encoding.UTF8.GetBytes(Document));
+        var apiSet = new OpenApiReader().BuildApiSet(stream, "http://127.0.0.1:5050/openapi.yaml");
+
+        Assert.AreEqual("http://127.0.0.1:5050/api", apiSet.BaseUrl);
+        var operation = apiSet.Paths["/pets"].Operations.Single();
+        Assert.AreEqual("listPets", operation.OperationId);
+        Assert.AreEqual("application/json", operation.OutputContentType);
+        var parameter = operation.RestParameterPropertiesList.Single();
+        Assert.AreEqual("limit", parameter.ParameterKey);
+        Assert.AreEqual(RestParameterLocationType.Query, parameter.ParameterType);
+        Assert.AreEqual(DataType.Integer, parameter.DataType);
+        Assert.IsTrue(parameter.IsRequired);
+    }
+}
