@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
         private int _RowsWithError;
 
         private IContainer components;
-        protected SelmerelToolbar toolBarDataReview;
+        protected QuaneniaSoftware.UIStudio.Bar.ToolBar toolBarDataReview;
         protected SelmerelNavigationBarPanel headerPanel;
         protected System.Windows.Forms.Panel panelError;
         private System.Windows.Forms.Label labelError;
@@ -829,7 +829,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        protected virtual void BuildToolbar(IdeManager value)
+        protected virtual void BuildToolbar(IIdeManager value)
         {
         }
 
@@ -886,7 +886,7 @@ namespace Selmerel.TransferControls
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle2 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.toolBarDataReview = new SelmerelToolbar();
+            this.toolBarDataReview = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.headerPanel = new SelmerelNavigationBarPanel();
             this.treeDataGrid = new SelmerelUltraGrid();
             this.panelError = new System.Windows.Forms.Panel();

@@ -8,7 +8,6 @@ using Selmerel.UserInterface;
 using Selmerel.RulesEngine;
 using Selmerel.UserInterface.WPFWrappers.BarControls;
 using Selmerel.WindowsControls;
-using ElementNode = Selmerel.BaseControls.ElementNode;
 using QuaneniaSoftware.Windows.Controls.Ribbon.Controls;
 using System;
 using System.Collections.Generic;
@@ -148,7 +147,7 @@ namespace Selmerel.TransferControls
 			}
 			else
 			{
-				_currentElementRef = (EdiElementRef)(NodeMetaTree.SelectedNode as ElementNode)?.Meta;
+				_currentElementRef = (EdiElementRef)(NodeMetaTree.SelectedNode as BaseControls.ElementNode)?.Meta;
 			}
 			ShowNodeDetails();
 		}

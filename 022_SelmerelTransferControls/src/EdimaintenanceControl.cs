@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 		private bool _MessagesTabPendingRefresh;
 		private bool _ModifiedByInit;
 		private bool _SegmentsTabPendingRefresh;
-		private SelmerelToolbar selmerelToolbar;
+		private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar;
 		private ComboBox comboBoxDialects;
 		private ComboBox comboBoxVersions;
 		private EdiNodeMetaEditor EdiCOmpositeElementEditor;
@@ -891,7 +891,7 @@ namespace Selmerel.TransferControls
 			this.listBoxCompositeElements = new System.Windows.Forms.ListBox();
 			this.tabPageEDIElements = new System.Windows.Forms.TabPage();
 			this.listBoxElements = new System.Windows.Forms.ListBox();
-			this.selmerelToolbar = new Selmerel.IDE.SelmerelToolbar();
+			this.selmerelToolbar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
 			this.groupBoxCustomRepository.SuspendLayout();
 			this.groupBoxBody.SuspendLayout();
 			this.tabControl.SuspendLayout();

@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
 		private BitmapButton bitmapButtonAdd;
 		private GroupBox groupBox2;
 		private ListBox listBoxSelected;
-		private SelmerelToolbar selmerelToolbar;
+		private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar;
 		private GroupBox groupBox1;
 		private ListBox listBoxAll;
 		private EnumComboBox enumComboBoxRuleType;
@@ -173,7 +173,7 @@ namespace Selmerel.TransferControls
 			this.listBoxAll = new System.Windows.Forms.ListBox();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
 			this.listBoxSelected = new System.Windows.Forms.ListBox();
-			this.selmerelToolbar = new Selmerel.IDE.SelmerelToolbar();
+			this.selmerelToolbar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
 			this.bitmapButtonAdd = new Selmerel.WindowsControls.BitmapButton();
 			this.bitmapButtonRemove = new Selmerel.WindowsControls.BitmapButton();
 			this.timer1 = new System.Windows.Forms.Timer(this.components);

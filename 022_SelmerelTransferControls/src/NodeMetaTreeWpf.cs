@@ -9,7 +9,6 @@ using Selmerel.Edi;
 using Selmerel.TransferControls.Edi;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using ElementNode = Selmerel.BaseControls.ElementNode;
 
 namespace Selmerel.TransferControls
 {
@@ -87,7 +86,7 @@ namespace Selmerel.TransferControls
 
                 // Only an ElementNode under the pointer counts as a drop target. Hovering anywhere
                 // else shows a drop shadow to signal that no drop is possible.
-                if (hitTreeViewItem?.DataContext is ElementNode)
+                if (hitTreeViewItem?.DataContext is BaseControls.ElementNode)
                 {
                     treeView.Effect = null;
                     return;
@@ -117,7 +116,7 @@ namespace Selmerel.TransferControls
 
                 // Must use the same target test as Tree_DragOver, so that the drop shadow and
                 // actual drops agree.
-                if (hitTreeViewItem?.DataContext is ElementNode)
+                if (hitTreeViewItem?.DataContext is BaseControls.ElementNode)
                 {
                     // GetDraggedNode returns null if the data carries none of the known node
                     // formats. ProcessObjectDragDrop does not check for null.
@@ -367,7 +366,7 @@ namespace Selmerel.TransferControls
             }
             else
             {
-                var element = (EdiBase)((ElementNode)SelectedNode).Meta;
+                var element = (EdiBase)((BaseControls.ElementNode)SelectedNode).Meta;
                 var nodeMeta = ((ObjectNode)SelectedNode.ParentNode).Meta as EdiNodeMeta;
                 nodeMeta.Nodes.Remove(element);
             }
@@ -409,7 +408,7 @@ namespace Selmerel.TransferControls
 
             // A node that is not an ObjectNode is treated as an ElementNode. The cast throws for
             // any other type.
-            var elementForMove = ((ElementNode)SelectedNode).Meta;
+            var elementForMove = ((BaseControls.ElementNode)SelectedNode).Meta;
             var parentMeta = ((ObjectNode)SelectedNode.ParentNode).Meta as EdiNodeMeta;
             var index = parentMeta.Nodes.IndexOf((EdiBase) elementForMove);
 
@@ -450,7 +449,7 @@ namespace Selmerel.TransferControls
             }
             else
             {
-                var element = (EdiBase)((ElementNode)SelectedNode).Meta;
+                var element = (EdiBase)((BaseControls.ElementNode)SelectedNode).Meta;
                 var parentNodeMeta = ((ObjectNode)SelectedNode.ParentNode).Meta as EdiNodeMeta;
                 // This branch looks up the index by element.Name, not by the element object used
                 // by Remove and Insert below.

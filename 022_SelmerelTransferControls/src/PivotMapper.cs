@@ -7,7 +7,6 @@ using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using static Selmerel.Localization.Localizable;
 using static Selmerel.Localization.Localizable;
-using LocalizableControls = Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.TransferControls
 {
@@ -252,16 +251,16 @@ namespace Selmerel.TransferControls
 		{
 			base.LocalizeStrings();
 
-			groupBoxPivotFieldGroups.Text = LocalizableControls.PivotMapper_groupBoxPivotFieldGroups_Text;
-			buttonFillPivotFieldValues.Text = LocalizableControls.PivotMapper_buttonFillPivotFieldValues_Text;
-			labelDriverFieldName.Text = LocalizableControls.PivotMapper_labelDriverFieldName_Text;
-			GroupIndex.HeaderText = LocalizableControls.PivotMapper_GroupIndex_HeaderText;
-			PivotFieldValue.HeaderText = LocalizableControls.PivotMapper_PivotFieldValue_HeaderText;
-			groupBox1.Text = LocalizableControls.PivotMapper_groupBox1_Text;
-			labelPivotSetCount.Text = LocalizableControls.PivotMapper_labelPivotSetCount_Text;
-			groupBoxPivotData.Text = LocalizableControls.PivotMapper_groupBoxPivotData_Text;
-			multiSelectDropDownButtonForKeys.PopupItemKey = LocalizableControls.PivotMapper_multiSelectDropDownButtonForKeys_PopupItemKey;
-			labelSourceKeyFields.Text = LocalizableControls.PivotMapper_labelSourceKeyFields_Text;
+			groupBoxPivotFieldGroups.Text = Localizable.Controls.PivotMapper_groupBoxPivotFieldGroups_Text;
+			buttonFillPivotFieldValues.Text = Localizable.Controls.PivotMapper_buttonFillPivotFieldValues_Text;
+			labelDriverFieldName.Text = Localizable.Controls.PivotMapper_labelDriverFieldName_Text;
+			GroupIndex.HeaderText = Localizable.Controls.PivotMapper_GroupIndex_HeaderText;
+			PivotFieldValue.HeaderText = Localizable.Controls.PivotMapper_PivotFieldValue_HeaderText;
+			groupBox1.Text = Localizable.Controls.PivotMapper_groupBox1_Text;
+			labelPivotSetCount.Text = Localizable.Controls.PivotMapper_labelPivotSetCount_Text;
+			groupBoxPivotData.Text = Localizable.Controls.PivotMapper_groupBoxPivotData_Text;
+			multiSelectDropDownButtonForKeys.PopupItemKey = Localizable.Controls.PivotMapper_multiSelectDropDownButtonForKeys_PopupItemKey;
+			labelSourceKeyFields.Text = Localizable.Controls.PivotMapper_labelSourceKeyFields_Text;
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 		private IContainer components;
 		private SplitContainer splitContainer1;
 		private Panel panel1;
-		public SelmerelToolbar toolBarFitlerDetail;
+		public QuaneniaSoftware.UIStudio.Bar.ToolBar toolBarFitlerDetail;
 		private Panel panel2;
 		private FilterElementDetailsPanel filterDetails;
 		private RuleTreeCombo treeComboElement;
@@ -647,7 +647,7 @@ namespace Selmerel.TransferControls
 			groupBoxElementPath = new GroupBox();
 			labelPath = new Label();
 			treeComboElement = new RuleTreeCombo();
-			toolBarFitlerDetail = new SelmerelToolbar();
+			toolBarFitlerDetail = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
 			((ISupportInitialize)splitContainer1).BeginInit();
 			splitContainer1.Panel2.SuspendLayout();
 			splitContainer1.SuspendLayout();

@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private void InitializeComponent()
         {
-            this.toolbarPreview = new Selmerel.IDE.SelmerelToolbar();
+            this.toolbarPreview = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.sqlEditorForSQLPreview = new Selmerel.WindowsControls.SqlEditor();
             this.SuspendLayout();
             // 
@@ -69,7 +69,7 @@ namespace Selmerel.TransferControls
 
         #endregion
 
-        private IDE.SelmerelToolbar toolbarPreview;        
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolbarPreview;        
         private WindowsControls.SqlEditor sqlEditorForSQLPreview;
     }
 }

@@ -108,7 +108,7 @@ namespace Selmerel.TransferControls
             }
         }
 
-        protected virtual void BuildToolbar(IdeManager value)
+        protected virtual void BuildToolbar(IIdeManager value)
         {
             var builder = new QueryPreviewToolbarBuilder();
             builder.BuildPreviewToolbar(toolbarPreview);

@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
         private Panel panelAttributes;
         private TextBox textBoxName;
         private SelmerelNavigationBarPanel navigationBarPanel;
-        internal SelmerelToolbar toolBar;
+        internal QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar;
 
         public SequenceDetailsControl()
         {
@@ -151,7 +151,7 @@ namespace Selmerel.TransferControls
             maskedTextBoxStart = new TextBox();
             labelStartValue = new Label();
             labelCurrentValue = new Label();
-            toolBar = new SelmerelToolbar();
+            toolBar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             ((System.ComponentModel.ISupportInitialize)navigationBarPanel).BeginInit();
             navigationBarPanel.SuspendLayout();
             panelAttributes.SuspendLayout();

@@ -211,7 +211,7 @@ namespace Selmerel.TransferControls
             this.selmerelDataGridView1 = new Selmerel.WindowsControls.SelmerelDataGridView();
             this.ColumnExternal = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ColumnInternal = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.selmerelToolbar = new Selmerel.IDE.SelmerelToolbar();
+            this.selmerelToolbar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.TransactionMapControl = new TransactionMapControl();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
             this.splitContainer1.Panel1.SuspendLayout();
@@ -346,7 +346,7 @@ namespace Selmerel.TransferControls
         private DataGridViewTextBoxColumn ColumnExternal;
         private DataGridViewTextBoxColumn ColumnInternal;
         private TransactionMapControl TransactionMapControl;
-        private SelmerelToolbar selmerelToolbar;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar;
 
         protected override void LocalizeStrings()
         {

@@ -31,7 +31,7 @@ namespace Selmerel.TransferControls
 		private Panel panelAttributes;
 		private TextBox textBoxDescription;
 		private TextBox textBoxErrorMesg;
-		internal SelmerelToolbar toolBar;
+		internal QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar;
 
 		#endregion
 
@@ -243,7 +243,7 @@ namespace Selmerel.TransferControls
 			this.checkBoxActive = new System.Windows.Forms.CheckBox();
 			this.textBoxDescription = new System.Windows.Forms.TextBox();
 			this.labelDescription = new System.Windows.Forms.Label();
-			this.toolBar = new Selmerel.IDE.SelmerelToolbar();
+			this.toolBar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
 			((System.ComponentModel.ISupportInitialize)(this.navigationBarPanel)).BeginInit();
 			this.navigationBarPanel.SuspendLayout();
 			this.groupBoxExpression.SuspendLayout();

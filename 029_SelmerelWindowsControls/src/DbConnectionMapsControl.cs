@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
 
 		private Splitter splitter;
 
-		private SelmerelToolbar toolBar;
+		private QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar;
 
 		public DbConnectionMapsControl()
 		{
@@ -299,7 +299,7 @@ namespace Selmerel.WindowsControls
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle3 = new System.Windows.Forms.DataGridViewCellStyle();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle4 = new System.Windows.Forms.DataGridViewCellStyle();
             this.panelTop = new System.Windows.Forms.Panel();
-            this.toolBar = new Selmerel.IDE.SelmerelToolbar();
+            this.toolBar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.labelDatabaseConnectionDescription = new System.Windows.Forms.Label();
             this.dataGridView = new Selmerel.IDE.SelmerelDataGridView();
             this.splitter = new System.Windows.Forms.Splitter();

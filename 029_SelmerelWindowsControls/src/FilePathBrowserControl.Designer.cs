@@ -47,9 +47,9 @@ namespace Selmerel.WindowsControls
             this.panelCloud = new System.Windows.Forms.Panel();
             this.splitContainer = new System.Windows.Forms.SplitContainer();
             this.fsFileProviderPickBucketControl1 = new FSFileProviderPickBucketControl();
-            this.toolbarLeft = new Selmerel.IDE.SelmerelToolbar();
+            this.toolbarLeft = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.fsFileProviderPickFileControl1 = new FSFileProviderPickFileControl();
-            this.toolbarRight = new Selmerel.IDE.SelmerelToolbar();
+            this.toolbarRight = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.labelRecent = new System.Windows.Forms.Label();
             this.panelLocal = new System.Windows.Forms.Panel();
             this.listViewLocal = new System.Windows.Forms.ListView();
@@ -315,9 +315,9 @@ namespace Selmerel.WindowsControls
         private EnumComboBox enumComboBoxFilter;
         private Label labelRecent;
         private File_Browser.RecentCloudPathControl recentCloudPathControl1;
-        private SelmerelToolbar toolbarLeft;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolbarLeft;
         private Panel panelFileName;
-        private SelmerelToolbar toolbarRight;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolbarRight;
         private Panel panelRecent;
     }
 }

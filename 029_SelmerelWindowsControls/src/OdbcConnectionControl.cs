@@ -52,7 +52,7 @@ namespace Selmerel.WindowsControls
         public ConnectionStringEditor textBoxConnectionString;
         public TextBox textBoxPwd;
         public TextBox textBoxUser;
-        private SelmerelToolbar toolBar;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar;
 
         #endregion
 
@@ -559,7 +559,7 @@ namespace Selmerel.WindowsControls
             this.propertyGridDriverAttributes = new System.Windows.Forms.PropertyGrid();
             this.panelDriverAttributesHeader = new System.Windows.Forms.Panel();
             this.checkBoxOverrideDefaultDriverAttributes = new System.Windows.Forms.CheckBox();
-            this.toolBar = new Selmerel.IDE.SelmerelToolbar();
+            this.toolBar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.panelDSN.SuspendLayout();
             this.groupBoxUserIdPassword.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.navigationBarPanel)).BeginInit();

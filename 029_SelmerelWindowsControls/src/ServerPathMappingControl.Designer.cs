@@ -15,7 +15,7 @@ namespace Selmerel.WindowsControls
         private TextBox textBoxSmbPath;
         private GroupBox groupBox1;
         private Selmerel.BaseControls.SplitControl splitControl2;
-        private IDE.SelmerelToolbar toolBar;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar;
         private CheckBox IsLinuxMappedPathCtrl;
 
         protected override void Dispose(bool disposing)
@@ -31,7 +31,7 @@ namespace Selmerel.WindowsControls
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.dataGridViewPathMappings = new System.Windows.Forms.DataGridView();
             this.splitControl2 = new Selmerel.BaseControls.SplitControl();
-            this.toolBar = new Selmerel.IDE.SelmerelToolbar();
+            this.toolBar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.IsLinuxMappedPathCtrl = new System.Windows.Forms.CheckBox();
             this.textBoxSmbPath = new System.Windows.Forms.TextBox();

@@ -15,6 +15,7 @@ using System.Linq.Expressions;
 using System.Text.RegularExpressions;
 using Selmerel.Localization;
 using Selmerel.Transfer.AiAgent;
+using Selmerel.Transfer;
 
 
 namespace Selmerel.Controls;

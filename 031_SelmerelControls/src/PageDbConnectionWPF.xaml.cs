@@ -5,6 +5,7 @@ using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
+using Selmerel.Transfer;
 
 namespace Selmerel.Controls
 {

@@ -20,9 +20,9 @@ namespace Selmerel.ServerManager
         }
         
         /// <summary>
-        /// Null when the context control is not a VirtualModelDeploymentControl.
+        /// Null when the context control is not a DataModelDeploymentControlWPF.
         /// </summary>
-        protected VirtualModelDeploymentControl DeploymentControl 
-            => ContextControl as VirtualModelDeploymentControl;
+        protected DataModelDeploymentControlWPF DeploymentControl 
+            => ContextControl as DataModelDeploymentControlWPF;
     }
 }

@@ -90,6 +90,13 @@ namespace GemBox.Spreadsheet
                             ?? _file.Workbook.Worksheets.FirstOrDefault();
                 return sheet == null ? null : new ExcelWorksheet(sheet);
             }
+            set
+            {
+                foreach (var sheet in _file.Workbook.Worksheets)
+                    sheet.TabActive = false;
+                if (value != null)
+                    value.Sheet.TabActive = true;
+            }
         }
 
         public ExcelWorksheet Add(string name)

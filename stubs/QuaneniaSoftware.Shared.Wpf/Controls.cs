@@ -52,7 +52,12 @@ namespace QuaneniaSoftware.Windows.Controls
 
 namespace QuaneniaSoftware.Windows.Controls.Navigation
 {
-    public class NavigationPane : TabItem { }
+    public class NavigationPane : TabItem
+    {
+        public string Title { get; set; }
+        public System.Windows.Media.ImageSource ImageSourceLarge { get; set; }
+        public System.Windows.Media.ImageSource ImageSourceSmall { get; set; }
+    }
 
     public class NavigationBar : TabControl
     {

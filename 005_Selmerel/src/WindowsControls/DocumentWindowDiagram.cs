@@ -15,13 +15,13 @@ namespace Selmerel.WindowsControls
     /// </summary>
     public class DocumentWindowDiagram : DocumentWindowPersistableBase, ISupportsPrintAndPreview, ISupportsPrint, ISupportsFind
     {
-        protected SelmerelToolbar Toolbar { get { return toolBarDiagram; } }
+        protected QuaneniaSoftware.UIStudio.Bar.ToolBar Toolbar { get { return toolBarDiagram; } }
 
         private IContainer components;
         protected Timer timerDiagram;
         private Label labelLoadTime;
 
-        protected SelmerelToolbar toolBarDiagram;
+        protected QuaneniaSoftware.UIStudio.Bar.ToolBar toolBarDiagram;
 
         public DocumentWindowDiagram()
         {
@@ -166,7 +166,7 @@ namespace Selmerel.WindowsControls
         /// <summary>
         /// Returning null means BuildToolbar adds nothing.
         /// </summary>
-        protected virtual DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected virtual DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return null;
         }
@@ -180,7 +180,7 @@ namespace Selmerel.WindowsControls
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.toolBarDiagram = new Selmerel.IDE.SelmerelToolbar();
+            this.toolBarDiagram = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.timerDiagram = new System.Windows.Forms.Timer(this.components);
             this.labelLoadTime = new System.Windows.Forms.Label();
             this.SuspendLayout();

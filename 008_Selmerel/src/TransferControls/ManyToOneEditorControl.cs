@@ -177,7 +177,7 @@ namespace Selmerel.TransferControls
 
             var dataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn = (DataGridViewTextBoxColumn)SetColumnFormatting(dataGridViewTextBoxColumn,
-               _DriverFieldValue, typeof(string));
+               _DriverFieldValue, typeof(string), 0);
             dataGridViewTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             dataGridView.Columns.Add(dataGridViewTextBoxColumn);
         }

@@ -2,6 +2,7 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.RulesEngine;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.Transfer;
 using Selmerel.WindowsControls;
 using QuaneniaSoftware.Bars.WinForms;
 using static Selmerel.Localization.Localizable;

@@ -7,6 +7,7 @@ using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
 using Selmerel.WindowsControls;
 
 namespace Selmerel.SchedulerUI

@@ -1068,10 +1068,10 @@ namespace Selmerel.TransferControls
         /// </summary>
         private int CompareY(LineageNodeControl node1, LineageNodeControl node2)
         {
-            if (node1.Y < node2.Y)
+            if (node1.ContainerBounds.Y < node2.ContainerBounds.Y)
                 return -1;
 
-            if (node2.Y < node1.Y)
+            if (node2.ContainerBounds.Y < node1.ContainerBounds.Y)
                 return 1;
 
             return 0;

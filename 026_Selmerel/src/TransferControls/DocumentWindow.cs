@@ -174,7 +174,7 @@ namespace Selmerel.TransferControls
             DefaultView.IsDimDataModel = true;
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataModelDimToolbarBuilder();
         }

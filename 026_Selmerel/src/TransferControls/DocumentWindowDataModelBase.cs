@@ -85,7 +85,7 @@ namespace Selmerel.TransferControls
             return new ModelBrowserBaseTree();
         }
 
-        public virtual DatamodelBrowserToolbarBuilder CreateDataModelBrowserToolbarBuilder(IdeManager manager, ModelBrowserBaseControl control)
+        public virtual DatamodelBrowserToolbarBuilder CreateDataModelBrowserToolbarBuilder(IIdeManager manager, ModelBrowserBaseControl control)
         {
             return new DatamodelBrowserToolbarBuilder(control);
         }
@@ -700,7 +700,7 @@ namespace Selmerel.TransferControls
             RemoveCommandFromMenu("Data Model.Data Model");
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataModelToolbarBuilder();
         }

@@ -53,7 +53,7 @@ namespace Selmerel.TransferControls
 
         public override ModelBrowserBaseTree CreateDataModelBrowserTree() => new DataModelBrowserTreeGeneral();
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(Selmerel.IDE.IdeManager ideManager) =>
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager) =>
             new DataModelGeneralToolbarBuilder();
 
         public override bool Open(string filePath, IFileContext fileContext = null)

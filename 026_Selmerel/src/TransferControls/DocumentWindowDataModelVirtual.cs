@@ -73,7 +73,7 @@ namespace Selmerel.TransferControls
 
         protected override IObjectPersister CreatePersister() => new DataModelDocumentVirtualPersister(null, false);
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager) =>
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager) =>
             new DataModelVirtualToolbarBuilder();
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Selmerel.TransferControls
             return b;
         }
 
-        public VirtualModelBrowserToolbarBuilder CreateVirtualModelBrowserToolbarBuilder(IdeManager manager,
+        public VirtualModelBrowserToolbarBuilder CreateVirtualModelBrowserToolbarBuilder(IIdeManager manager,
             ModelBrowserBaseControl control)
         {
             return new VirtualModelBrowserToolbarBuilder(manager, control);

@@ -238,7 +238,7 @@ namespace Selmerel.TransferControls
 			this.diagramViewDataflow.IsFrozen = true;
 		}
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataflowToolbarBuilder();
         }

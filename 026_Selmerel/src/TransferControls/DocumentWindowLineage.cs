@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
 			}
 		}
 
-		protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+		protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
 		{
 			return new LineageToolbarBuilder();
 		}

@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
             AttachCommand("Wizard.RunSetting", "Dataflow.RunDataflow");
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataflowToolbarBuilder();
         }

@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
             return new SharedActionPersister(null, false);
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataflowToolbarBuilder();
         }

@@ -37,7 +37,7 @@ namespace Selmerel.TransferControls
             return new SubDataflowPersister(null, false);
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new DataflowToolbarBuilder();
         }

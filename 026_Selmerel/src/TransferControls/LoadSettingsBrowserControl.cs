@@ -428,7 +428,7 @@ namespace Selmerel.TransferControls
 
             // Buttons from an earlier build are cleared before the toolbar is rebuilt.
             ClearToolbar();
-            CurrentDocument.CreateDataModelBrowserToolbarBuilder(IdeManager.Instance, this).BuildLoadSettingsToolbar(toolbarDatamodelBrowser);
+            CurrentDocument.CreateDataModelBrowserToolbarBuilder(IdeManager, this).BuildLoadSettingsToolbar(toolbarDatamodelBrowser);
             RefreshEnabledDisabled();
         }
 

@@ -19,7 +19,7 @@ namespace Selmerel.TransferControls
 
 		public DocumentWindowDataModelBase CurrentDocument { get; set; }
 
-		public IdeManager IdeManager => IdeManager.Instance;
+		public IIdeManager IdeManager => Selmerel.IDE.IdeManager.Instance;
 
 		public ModelBrowserBaseTree Tree { get; set; }
 
@@ -52,7 +52,7 @@ namespace Selmerel.TransferControls
 
             // This subscription is never removed here, so the IDE keeps the control alive for as
             // long as it keeps the handler.
-            IdeManager.Instance.SelectedDocumentChanged += IdeManager_SelectedDocumentChanged;
+            IdeManager.SelectedDocumentChanged += IdeManager_SelectedDocumentChanged;
 
             //double buffering to stop flickering while updating nodes
             int exStyle = NativeWinAPI.GetWindowLong(panelTree.Handle, NativeWinAPI.GWL_EXSTYLE);
@@ -167,7 +167,7 @@ namespace Selmerel.TransferControls
 
 		public void RefreshEnabledDisabled()
 		{
-			IdeManager.Instance.RefreshEnabledDisabled(toolbarDatamodelBrowser.CommandLinks);
+			IdeManager.RefreshEnabledDisabled(toolbarDatamodelBrowser.CommandLinks);
 
 			toolbarDatamodelBrowser.Refresh();
 		}

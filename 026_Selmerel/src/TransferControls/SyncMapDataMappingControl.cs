@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
 
         private void BuildToolbar()
         {
-            IdeManager ideMananger = IdeManager.Instance;
+            var ideMananger = IdeManager.Instance;
             DataModelSyncMapToolbarBuilder builder = new DataModelSyncMapToolbarBuilder();
             builder.BuildFieldsGridToolBar(ToolBar, this);
             ideMananger.ToolBars.Add(ToolBar);

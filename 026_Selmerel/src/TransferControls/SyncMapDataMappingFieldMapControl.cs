@@ -56,7 +56,7 @@ namespace Selmerel.TransferControls
 
         private void BuildToolbar()
         {
-            IdeManager ideMananger = IdeManager.Instance;
+            var ideMananger = IdeManager.Instance;
             DataModelMappingToolbarBuilder builder = new DataModelMappingToolbarBuilder();
             builder.BuildFieldsMapToolbar(this.selmerelToolbar1, this);
             ideMananger.ToolBars.Add(this.selmerelToolbar1);

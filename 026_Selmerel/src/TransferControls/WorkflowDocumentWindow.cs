@@ -136,7 +136,7 @@ namespace Selmerel.TransferControls
             AttachCommand("Wizard.RunSetting", "Workflow.RunWorkflow");
         }
 
-        protected override DiagramToolbarBuilder GetToolbarBuilder(IdeManager ideManager)
+        protected override DiagramToolbarBuilder GetToolbarBuilder(IIdeManager ideManager)
         {
             return new WorkflowToolbarBuilder();
         }

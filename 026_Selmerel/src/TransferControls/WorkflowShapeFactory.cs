@@ -52,7 +52,7 @@ namespace Selmerel.TransferControls
 		protected override BaseNodeData CreateShape(FlowDocumentItemAction task)
 		{
 			WorkflowNodeData workflowNodeData = null;
-			IFlowActionTemplate actionTemplate = ((FlowDocumentItem)task).ActionTemplate;
+			IFlowActionTemplate actionTemplate = task.ActionTemplate;
 			// The decision check must precede the template-type check, or decision tasks would be
 			// built as generic nodes.
 			if (actionTemplate is WorkflowActionTemplateDecision)

@@ -70,7 +70,7 @@ public class DataModelClientContext : AiClientContext, IDataModelClientContext
 					IsPrimaryKey = field.IsPrimaryKey,
 					IsForeignKey = field.IsForeignKey,
 					IsNullable = field.AllowsNull,
-					Length = field.Length,
+					Length = (int)field.Length,
 					Precision = field.DecimalLength
 				}));
 			}

@@ -305,7 +305,7 @@ namespace Selmerel.TransferFlowUI
             dataGridViewRelationshipFields.AddTextColumn(PARENTFIELD, nameof(FlowDocumentRelationshipElement.ParentElement), isReadOnly: true, dataType: DataType.String);
             // The child column lists _childFields; its lost focus handler writes the chosen key
             // back.
-            dataGridViewRelationshipFields.AddComboBoxColumnWithStaticTemplate(new ColumnHeaderWithTag(Localizable.Strings.ForeignKeyOrKeys), _childFields, nameof(FlowDocumentRelationshipElement.ChildElement), isBindingReadonly: true, DataGridComboBox_LostFocus);
+            dataGridViewRelationshipFields.AddComboBoxColumnWithStaticTemplate(new ColumnHeaderWithTag(Localizable.Strings.ForeignKeyOrKeys), _childFields, nameof(FlowDocumentRelationshipElement.ChildElement), isEditable: true, DataGridComboBox_LostFocus);
 
             SetColumnWidth();
         }

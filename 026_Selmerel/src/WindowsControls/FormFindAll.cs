@@ -32,7 +32,7 @@ namespace Selmerel.WindowsControls
 
             // Each entry shows the value's EnumDescriptionAttribute text, or the enum name when
             // the attribute is absent.
-            comboFindMode.DataSource = Enum.GetValues(typeof(FindModes)).Cast<Enum>()
+            comboFindMode.DataSource = Enum.GetValues(typeof(TransferFlowUI.FindModes)).Cast<Enum>()
                 .Select(value => new
                 {
                     Description = (Attribute.GetCustomAttribute(value.GetType().GetField(value.ToString()),
@@ -44,7 +44,7 @@ namespace Selmerel.WindowsControls
 
             // Binding the DataSource selects the first item and raises SelectedIndexChanged, which
             // writes FindMode; this line then sets EntireProject whatever that first item was.
-            _findProperties.FindMode = FindModes.EntireProject;
+            _findProperties.FindMode = TransferFlowUI.FindModes.EntireProject;
         }
 
         private void FormFindItem_FormClosing(object sender, FormClosingEventArgs e)
@@ -115,7 +115,7 @@ namespace Selmerel.WindowsControls
         {
             // Goes through the text of SelectedValue, so the value must still parse as a FindModes
             // name.
-            _findProperties.FindMode = (FindModes)Enum.Parse(typeof(FindModes), comboFindMode.SelectedValue.ToString());
+            _findProperties.FindMode = (TransferFlowUI.FindModes)Enum.Parse(typeof(TransferFlowUI.FindModes), comboFindMode.SelectedValue.ToString());
         }
 
         private void checkBoxMatchCase_CheckedChanged(object sender, EventArgs e)

@@ -2303,4 +2303,10 @@ public class UdDocument : ObservedDocument, ILicensedObject, IHasFilePaths
     public string LicenseCode => GetType().ToString();
 
     #endregion
+
+    /// <summary>The report's top-level regions.</summary>
+    [XmlIgnore] public BaseLayoutList Layouts => ReportLayout.Children;
+
+    /// <summary>How the report's records are defined; set by automatic layout creation.</summary>
+    [XmlIgnore] public RecordDefinitionSingle RecordDefinitionSingle { get; set; }
 }

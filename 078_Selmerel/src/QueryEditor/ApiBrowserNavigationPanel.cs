@@ -35,7 +35,7 @@ namespace Selmerel.QueryEditor
 
         public ApiBrowserTree TreeControl { get; private set; }
 
-        public ApiBrowsersControlWPF browsersControl => IdeManager.Instance.GetDockableWindowInnerControl(nameof(DockableWindows.RESTApiBrowser)) as ApiBrowsersControlWPF;
+        public ApiBrowsersControlWPF browsersControl => IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser") as ApiBrowsersControlWPF;
 
         /// <summary>
         /// Builds a fresh tree each call, so calling it again replaces Content and adds the key,

@@ -29,7 +29,7 @@ namespace Selmerel.QueryEditor
 		protected override void AddDocumentWindowTypes()
 		{
 			DocumentWindowTypes.Add(new DocumentWindowProperties(
-				typeof(DocumentWindowDataModelWithContextMenu), FileTypes.DataModel, "DataModel", "DbDataModel"));
+				typeof(DocumentWindowDataModelWithContextMenu), Core.FileTypes.DataModel, "DataModel", "DbDataModel"));
 		}
 
 		protected override void AddCommands()
@@ -57,7 +57,7 @@ namespace Selmerel.QueryEditor
 			{
 				Name = "DataModel";
 				Description = DocDesc.DataModel.Description;
-				FileType = FileTypes.DataModel;
+				FileType = Core.FileTypes.DataModel;
 				NewFileNamePrefix = DocDesc.DataModel.NewFilePrefix;
 				ImageName = "DataModel";
 				// Must match the window class registered in AddDocumentWindowTypes, so that new

@@ -1,3 +1,4 @@
+using Keys = System.Windows.Forms.Keys;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
 using Selmerel.TransferFlowUI.Atl;

@@ -35,7 +35,7 @@ namespace Selmerel.QueryEditor
             _EditorFormWPF = new ActionEditorFormWPF(currentDiagram as DiagramViewFlowBaseWpf);
             _EditorFormWPF.ControlAdded += _EditorForm_ControlAdded1;
             _EditorFormWPF.Closing += _EditorForm_FormClosed;
-            _EditorFormWPF.Icon = IconManager.MakeIcon(flowDocumentItem.ActionTemplate.Image, 16, true);
+            _EditorFormWPF.Icon = IconManager.MakeIcon((System.Windows.Media.ImageSource)flowDocumentItem.ActionTemplate.Image, 16, true);
             _EditorFormWPF.TaskItem = flowDocumentItem;
             _EditorFormWPF.OKClicked += _EditorForm_OKClicked;
             _EditorFormWPF.CancelClicked += _EditorForm_CancelClicked;

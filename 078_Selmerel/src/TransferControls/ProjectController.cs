@@ -2377,7 +2377,7 @@ namespace Selmerel.TransferControls
         {
             if (IdeManager.Instance.DockableWindows.ContainsKey("RESTApiBrowser"))
             {
-               ((ApiBrowsersControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).SafelyRemoveall();
+               ((ApiBrowsersControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).SafelyRemoveall(true);
             }
         }
 

@@ -14,7 +14,7 @@ namespace Selmerel.BaseControls.IDE
 	public class MultipleTableSelectionWithToolbar : Selmerel.WindowsControls.BaseUserControl
 	{
 		private System.ComponentModel.IContainer components;
-		private Selmerel.IDE.SelmerelToolbar toolBarTableSelection;
+		private QuaneniaSoftware.UIStudio.Bar.ToolBar toolBarTableSelection;
         private MultipleTableSelection multipleTableSelection;
 
 		public MultipleTableSelectionWithToolbar()
@@ -77,7 +77,7 @@ namespace Selmerel.BaseControls.IDE
 		/// </summary>
 		private void InitializeComponent()
 		{
-            this.toolBarTableSelection = new Selmerel.IDE.SelmerelToolbar();
+            this.toolBarTableSelection = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.multipleTableSelection = new MultipleTableSelection();
             this.SuspendLayout();
             // 

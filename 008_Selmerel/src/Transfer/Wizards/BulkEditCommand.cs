@@ -70,7 +70,7 @@ namespace Selmerel.Transfer.Wizards
             }
             catch (CPException ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBoxInvoker.ShowError(Form, ex);
             }
         }
     }

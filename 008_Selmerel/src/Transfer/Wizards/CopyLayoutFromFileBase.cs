@@ -112,7 +112,7 @@ namespace Selmerel.Transfer.Wizards
             }
             catch (CPException ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBoxInvoker.ShowError(Form, ex);
                 return null;
             }
 
@@ -215,7 +215,7 @@ namespace Selmerel.Transfer.Wizards
             }
             catch(CPException ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBoxInvoker.ShowError(Form, ex);
             }
         }
     }

@@ -13,7 +13,6 @@ namespace Selmerel.Transfer.Wizards
 	using Selmerel.WindowsControls;
 	using static Selmerel.Localization.Localizable;
 	using static Selmerel.Localization.Localizable;
-	using LocalizedControls = Selmerel.Localization.Localizable.Controls;
 	using Index = Selmerel.Core.Index;
 
 	/// <summary>
@@ -707,16 +706,16 @@ namespace Selmerel.Transfer.Wizards
 		protected  override void LocalizeStrings()
 		{
 			base.LocalizeStrings();
-			groupBox1.Text = LocalizedControls.DataModelIndexList_Group_Text;
-			labelIndexSelect.Text = LocalizedControls.DataModelIndexList_LabelIndex_Text;
-			groupBoxIndexIncludeColumns.Text = LocalizedControls.DataModelIndexList_GroupIndex_Text;
-			groupBoxIndexColumns.Text = LocalizedControls.DataModelIndexList_IndexColumns_Text;
-			groupBoxIndexProperties.Text = LocalizedControls.DataModelIndexList_IndexProperties_Text;
-			checkBoxIsUniqueConstraint.Text = LocalizedControls.DataModelIndexList_IsUniqueConstraint_Text;
-			checkBoxIsPrimaryKey.Text = LocalizedControls.DataModelIndexList_IsPrimaryKey_Text;
-			checkBoxIsUnique.Text = LocalizedControls.DataModelIndexList_IsUnique_Text;
-			checkBoxIsClustered.Text = LocalizedControls.DataModelIndexList_IsClustered_Text;
-			CheckBoxColumnStore.Text = LocalizedControls.DataModelIndexList_IsColumnStore_Text;
+			groupBox1.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_Group_Text;
+			labelIndexSelect.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_LabelIndex_Text;
+			groupBoxIndexIncludeColumns.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_GroupIndex_Text;
+			groupBoxIndexColumns.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IndexColumns_Text;
+			groupBoxIndexProperties.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IndexProperties_Text;
+			checkBoxIsUniqueConstraint.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IsUniqueConstraint_Text;
+			checkBoxIsPrimaryKey.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IsPrimaryKey_Text;
+			checkBoxIsUnique.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IsUnique_Text;
+			checkBoxIsClustered.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IsClustered_Text;
+			CheckBoxColumnStore.Text = Selmerel.Localization.Localizable.Controls.DataModelIndexList_IsColumnStore_Text;
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Selmerel.Transfer.Wizards
             }
             catch (Exception e)
             {
-                InfoBox.ShowError(Form, e);
+                InfoBoxInvoker.ShowError(Form, e);
             }
         }
     }

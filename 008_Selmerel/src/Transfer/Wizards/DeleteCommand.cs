@@ -53,7 +53,7 @@ namespace Selmerel.Transfer.Wizards
             }
             catch (Exception ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBoxInvoker.ShowError(Form, ex);
             }
         }
 	}

@@ -7,8 +7,6 @@ using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.WindowsControls;
-using TRUEIDE;
-using WinStyler;
 
 namespace Selmerel.Transfer.Wizards
 {

@@ -1,8 +1,6 @@
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Infragistics.Win.UltraWinGrid;
-using ContextBusinessLogic.ContextBLL;
-using ContextCommandsLibrary;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -1,9 +1,7 @@
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Infragistics.Win.UltraWinGrid;
-using ContextCommandsLibrary;
 using System.ComponentModel;
-using ContextWizard;
 using Selmerel.DataModel;
 using Selmerel.Persistence;
 using QuaneniaSoftware.UIStudio.Bar;

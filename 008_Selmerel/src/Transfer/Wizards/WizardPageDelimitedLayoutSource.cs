@@ -1,11 +1,8 @@
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Infragistics.Win.UltraWinGrid;
-using ContextBusinessLogic.ContextBLL;
-using ContextCommandsLibrary;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ContextWizard;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Selmerel.DataModel;

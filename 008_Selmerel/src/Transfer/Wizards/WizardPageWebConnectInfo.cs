@@ -50,7 +50,7 @@ namespace Selmerel.Transfer.Wizards
                         if (((DataflowItemDataSourceEmailBase)ItemData).Protocol == EmailProtocol.IMAPv4)
                         {
                             iHasWebInfo.WebInfo = webConnectionControl.Connection;
-                            JaldaLinContext.UserContext.Personalizer.MruManager.AddInstance(webConnectionControl.MruTagName, XmlConverter.ClassObjectToXml(webConnectionControl.Connection));
+                            JaldaLinContext.UserContext.Personalizer.MruManager.AddInstance(webConnectionControl.MruTagName, XmlConverter.ClassObjectToXml(webConnectionControl.Connection), string.Empty);
                             // RequireSSL selects implicit TLS at connect time; otherwise the
                             // connection is plain.
                             SslMode ssl = iHasWebInfo.WebInfo.RequireSSL ? SslMode.Implicit : SslMode.None;
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer.Wizards
                         else
                         {
                             iHasWebInfo.WebInfo = webConnectionControl.Connection;
-                            JaldaLinContext.UserContext.Personalizer.MruManager.AddInstance(webConnectionControl.MruTagName, XmlConverter.ClassObjectToXml(webConnectionControl.Connection));
+                            JaldaLinContext.UserContext.Personalizer.MruManager.AddInstance(webConnectionControl.MruTagName, XmlConverter.ClassObjectToXml(webConnectionControl.Connection), string.Empty);
                             SslMode ssl = iHasWebInfo.WebInfo.RequireSSL ? SslMode.Implicit : SslMode.None;
                             var pop = new Pop3();
                             pop.Connect(iHasWebInfo.WebInfo.Url, iHasWebInfo.WebInfo.Port, ssl);

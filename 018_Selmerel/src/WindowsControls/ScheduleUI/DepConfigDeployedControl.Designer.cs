@@ -16,7 +16,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 		private void InitializeComponent()
 		{
 			Selmerel.IDE.NewMetroLightBarRenderer newMetroLightBarRenderer1 = new Selmerel.IDE.NewMetroLightBarRenderer();
-			this.selmerelToolbarSettings = new Selmerel.IDE.SelmerelToolbar();
+			this.selmerelToolbarSettings = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.navigationBarPanelDepDetails = new QuaneniaSoftware.UIStudio.NavigationBar.NavigationBarPanel();
 			this.panel1.SuspendLayout();
@@ -99,7 +99,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			this.ResumeLayout(false);
 		}
 
-		private Selmerel.IDE.SelmerelToolbar selmerelToolbarSettings;
+		private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbarSettings;
 		private System.Windows.Forms.Panel panel1;
 		private QuaneniaSoftware.UIStudio.NavigationBar.NavigationBarPanel navigationBarPanelDepDetails;
 	}

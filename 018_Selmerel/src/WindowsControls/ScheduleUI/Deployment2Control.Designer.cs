@@ -17,11 +17,11 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             QuaneniaSoftware.UIStudio.Bar.MetroLightBarRenderer metroLightBarRenderer1 = new QuaneniaSoftware.UIStudio.Bar.MetroLightBarRenderer();
             this.deployment2SettingsControl = new Selmerel.SchedulerUI.Deployment2SettingsControl();
-            this.selmerelToolbar1 = new Selmerel.IDE.SelmerelToolbar();
+            this.selmerelToolbar1 = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.deployment2ListControl = new Selmerel.SchedulerUI.Deployment2ListControl();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.selmerelToolbar2 = new Selmerel.IDE.SelmerelToolbar();
+            this.selmerelToolbar2 = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
@@ -150,8 +150,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
         }
 
         private Selmerel.SchedulerUI.Deployment2ListControl deployment2ListControl;
-        private Selmerel.IDE.SelmerelToolbar selmerelToolbar1;
-        private Selmerel.IDE.SelmerelToolbar selmerelToolbar2;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar1;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar2;
         private System.Windows.Forms.Panel panel1;
         private Selmerel.SchedulerUI.Deployment2SettingsControl deployment2SettingsControl;
         private System.Windows.Forms.SplitContainer splitContainer1;

@@ -255,7 +255,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             navigationBarPanelTree = new SelmerelNavigationBarPanel();
             metaObjectTree = new MetaObjectTree();
-            selmerelToolbar1 = new SelmerelToolbar();
+            selmerelToolbar1 = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             navigationBarPanelEditor = new SelmerelNavigationBarPanel();
             panelPlaceHolder = new Panel();
             propertyGridParameters = new PropertyGrid();
@@ -396,7 +396,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
         #endregion
 
-        private SelmerelToolbar selmerelToolbar1;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar1;
         private MetaObjectTree metaObjectTree;
         private SelmerelNavigationBarPanel navigationBarPanelEditor;
         private SelmerelNavigationBarPanel navigationBarPanelTree;

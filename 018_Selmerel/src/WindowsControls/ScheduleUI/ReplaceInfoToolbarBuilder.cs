@@ -15,14 +15,14 @@ namespace Selmerel.WindowsControls.ScheduleUI
         /// <summary>
         /// Builds a separate toolbar holding only the Discard command.
         /// </summary>
-        public void BuildToolbar(SelmerelToolbar toolBar)
+        public void BuildToolbar(QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar)
         {
             var barManager = new BarManager();
             AddCommandLink(toolBar.CommandLinks, typeof(PathInfoReplacementCommandsDiscard), barManager);
             toolBar.BarManager = barManager;
         }
 
-        public void BuildTopToolbar(SelmerelToolbar toolBar)
+        public void BuildTopToolbar(QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar)
         {
             var barManager = new BarManager();
             AddCommandLink(toolBar.CommandLinks, typeof(PathInfoReplacementCommandsSwitchModeToGrouped), barManager);

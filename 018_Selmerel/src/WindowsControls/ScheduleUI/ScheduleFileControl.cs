@@ -60,8 +60,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
         private TabStripPage tabStripPageScheduleDetail;
         private TabStripPage tabStripPageTrace;
         private TextBox textBoxPushdownHints;
-        public SelmerelToolbar toolBar1;
-        public SelmerelToolbar toolBarScheduleItem;
+        public QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar1;
+        public QuaneniaSoftware.UIStudio.Bar.ToolBar toolBarScheduleItem;
         private GroupBox groupBox1;
         private CheckBox checkboxEnableFlowOptimizations;
 
@@ -1064,8 +1064,8 @@ namespace Selmerel.WindowsControls.ScheduleUI
             panelJobRunOptions = new Panel();
             labelPushdownHints = new Label();
             textBoxPushdownHints = new TextBox();
-            toolBarScheduleItem = new SelmerelToolbar();
-            toolBar1 = new SelmerelToolbar();
+            toolBarScheduleItem = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
+            toolBar1 = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             groupBox1 = new GroupBox();
             checkboxEnableFlowOptimizations = new CheckBox();
             ((ISupportInitialize)splitContainer1).BeginInit();

@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         public override Type[] GetEditorPages()
         {
-            return new[] {typeof (WizardPageDataModelTableInfo), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditor), typeof(WizardPageDimensionTableInfo) };
+            return new[] {typeof(WizardPageDataModelTableInfoWPF), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditorWPF), typeof(WizardPageDimensionTableInfo) };
         }
     }
 
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override Type[] GetEditorPages()
         {
-            return new[] { typeof(WizardPageDataModelTableInfo), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditor), typeof(WizardPageDimensionTableInfo) };
+            return new[] { typeof(WizardPageDataModelTableInfoWPF), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditorWPF), typeof(WizardPageDimensionTableInfo) };
         }
     }
 
@@ -60,7 +60,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public override Type[] GetEditorPages()
         {
-            return new[] { typeof(WizardPageDataModelTableInfo), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditor), typeof(WizardPageDimensionTableInfo) };
+            return new[] { typeof(WizardPageDataModelTableInfoWPF), typeof(WizardPageDataModelLayout), typeof(WizardPageDataModelIndexListEditorWPF), typeof(WizardPageDimensionTableInfo) };
         }
     }
 

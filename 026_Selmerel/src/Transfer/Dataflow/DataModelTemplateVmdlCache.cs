@@ -33,9 +33,9 @@ namespace Selmerel.Transfer.Dataflow
             return new Type[]
                    {
                        typeof(WizardPageDataModelAdmDbLayout),
-                       typeof(WizardPageDataModelCacheTableInfo),
+                       typeof(WizardPageDataModelCacheTableInfoWPF),
                        typeof(WizardPageDataModelCacheDbLayout),
-                       typeof(WizardPageDataModelCacheProperties),
+                       typeof(WizardPageDataModelCachePropertiesWPF),
                        typeof(WizardPageDataModelCacheIndexListEditor)
                    };
         }

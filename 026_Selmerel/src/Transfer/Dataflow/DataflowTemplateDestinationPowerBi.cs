@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Dataflow
 			return new Type[]
 			{
 				typeof(WizardPagePowerBIDestination),
-				typeof(WizardPageLayoutEditor),
+				typeof(WizardPageLayoutEditorWPF),
 			};
 		}
 	}

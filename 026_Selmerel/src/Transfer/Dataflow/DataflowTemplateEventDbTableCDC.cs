@@ -33,7 +33,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			return new[]
 				   {
-					   typeof(WizardPageDataflowDbInfoBase),
+					   typeof(WizardPageDataflowDbInfoBaseWPF),
 					   typeof(WizardPageDbTableCdcEvent),
 					   typeof(WizardPageCdcTableCdcEvent)
 				   };

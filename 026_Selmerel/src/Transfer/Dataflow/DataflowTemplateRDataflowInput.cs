@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			return new Type[]
 			{
-				typeof(WizardPageLayoutEditor),
+				typeof(WizardPageLayoutEditorWPF),
 			};
 		}
 	}

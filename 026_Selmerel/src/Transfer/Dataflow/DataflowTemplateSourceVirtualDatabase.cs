@@ -34,9 +34,9 @@ namespace Selmerel.Transfer.Dataflow
 			return new[]
 			{
 				typeof(WizardPageVirtualDatabaseConnection),
-				typeof(WizardPageDataFlowPickTableSource),
-				typeof(WizardPageLayoutEditor),
-				typeof(WizardPageWhereClause)
+				typeof(WizardPageDataFlowPickTableSourceWPF),
+				typeof(WizardPageLayoutEditorWPF),
+				typeof(WizardPageWhereClauseWPF)
 			};
 		}
 	}

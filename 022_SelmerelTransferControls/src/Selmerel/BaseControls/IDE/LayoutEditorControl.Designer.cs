@@ -40,7 +40,7 @@ namespace Selmerel.BaseControls.IDE
             this.groupBoxLayoutEditor = new System.Windows.Forms.GroupBox();
             this.dataGridView = new SelmerelDataGridView();
             this.navigationBarPanelTree = new Selmerel.IDE.SelmerelNavigationBarPanel();
-            this.toolbar = new Selmerel.IDE.SelmerelToolbar();
+            this.toolbar = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.panelTree = new System.Windows.Forms.Panel();
             this.labelTreeHeading = new System.Windows.Forms.Label();
@@ -341,7 +341,7 @@ namespace Selmerel.BaseControls.IDE
         private System.Windows.Forms.GroupBox groupBoxLayoutEditor;
         private SelmerelDataGridView dataGridView;
         private Selmerel.IDE.SelmerelNavigationBarPanel navigationBarPanelTree;
-        private Selmerel.IDE.SelmerelToolbar toolbar;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar toolbar;
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.Panel panelTree;
         private System.Windows.Forms.Splitter splitter;
