@@ -33,7 +33,7 @@ namespace Selmerel.ServerManager
 
         protected override void Perform()
         {
-            var folderName = GetDirectory();
+            var folderName = GetDirectory(null);
 
             // A null or empty folder name means the user cancelled the picker, so nothing is
             // exported.

@@ -45,7 +45,7 @@ namespace Selmerel.ServerManager
             }
             catch (Exception ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBox.ShowError(Form as System.Windows.Forms.IWin32Window, ex);
             }
         }
     }
@@ -91,7 +91,7 @@ namespace Selmerel.ServerManager
             }
             catch (Exception ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBox.ShowError(Form as System.Windows.Forms.IWin32Window, ex);
             }
         }
     }

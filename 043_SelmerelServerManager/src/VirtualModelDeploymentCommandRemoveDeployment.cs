@@ -44,7 +44,7 @@ namespace Selmerel.ServerManager
             }
             catch (Exception ex)
             {
-                InfoBox.ShowError(Form, ex);
+                InfoBox.ShowError(Form as System.Windows.Forms.IWin32Window, ex);
             }
         }
     }

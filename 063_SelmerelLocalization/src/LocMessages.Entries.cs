@@ -3857,5 +3857,6 @@ namespace Selmerel.Localization
         public LocalizableMessage LogoutUserSuccess = new("You have been logged out successfully.");
         public LocalizableMessage UnableToConnectRemoteServer = new("Unable to connect to the remote server.");
         public LocalizableMessage AiMappingDoesnotSupportHierarchicalLayout = new("AI mapping does not support hierarchical layouts.");
+        public LocalizableMessage APIArchiveBuildFailed = new("API archive build failed.");
     }
 }

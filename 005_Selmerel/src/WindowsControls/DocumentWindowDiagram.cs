@@ -158,9 +158,9 @@ namespace Selmerel.WindowsControls
             builder?.BuildToolbar(Toolbar, view);
         }
 
-        protected override void OnTimeLogged(EventArgs e)
+        protected override void OnTimerTick()
         {
-            base.OnTimeLogged(e);
+            base.OnTimerTick();
         }
 
         /// <summary>

@@ -66,9 +66,7 @@ public class WizardPageLLMTemplateLayout : WizardPageFlowBaseWPF
             MetaObjectBuilderControl = MetaObjectBuilderControl,
         };
 
-        // The tree-visibility command is requested here, so it appears in the menu regardless of
-        // ShowTreeVisibilityCommand.
-        var commandsToAdd = builder.BuildCommands(false, isFlat: false, allowTreeVisibilityCommand: true);
+        var commandsToAdd = builder.BuildCommands(false, false, true);
 
         if (commandsToAdd != null && commandsToAdd.Count > 0)
         {

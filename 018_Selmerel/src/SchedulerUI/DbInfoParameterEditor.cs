@@ -31,14 +31,14 @@ namespace Selmerel.SchedulerUI
 			// unchanged.
 			if (edSvc != null)
 			{
-                var FmConnectionDialog = new FormConnectionColl
+                var FmConnectionDialog = new FormConnectionCollWPF
                 {
                     DataProviderTypeFilter = Common.GetFilterForSupportedProviders(),
 					MruTag = DefaultManager.ConnectionMru
 				};
 				FmConnectionDialog.LoadRecentItems();
                 FmConnectionDialog.AskForDatabaseName = true;
-				FmConnectionDialog.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+				FmConnectionDialog.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
                 FmConnectionDialog.TestConnectionBeforeClosing = false;
 
                 DataSource currentInstance = null;
@@ -65,7 +65,7 @@ namespace Selmerel.SchedulerUI
 				
 				FmConnectionDialog.CurrentInstance = currentInstance;
 				FmConnectionDialog.ShowSchema = true;
-				if (edSvc.ShowDialog(FmConnectionDialog) == System.Windows.Forms.DialogResult.OK)
+				if (FmConnectionDialog.ShowDialog() == true)
 				{
 					// Only an OK result updates the stored default; the caller gets a new
 					// DatabaseInfo built from the dialog's one.

@@ -33,11 +33,11 @@ namespace Selmerel.SchedulerUI
 				// A null value is not a string, so it takes the local picker branch.
 				if (CloudPath.IsCloudPath(value as string))
 				{
-					path = GetCloudPath(FileTypes.Directory, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
+					path = GetCloudPath(new[] { FileType.Directory }, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
 				}
 				else
 				{
-					path = GetFilePathUI.GetFilePath(null, FileTypes.Directory, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
+					path = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(null, FileType.Directory, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
 				}
 
 				// Paths containing "$" are kept out of the stored default, though they are still
@@ -59,28 +59,26 @@ namespace Selmerel.SchedulerUI
 
 		// Private Methods (1) 
 
-		private string GetCloudPath(FileTypes fileTypes, FileUsage usage, string filePath,
+		private string GetCloudPath(FileType[] fileTypes, FileUsage usage, string filePath,
 			bool isDirectory = false, string startDirectory = null)
 		{
-			var browserCtl = new FormFilePathBrowserControl
+			var browserCtl = new FormFilePathBrowserControlWPF
 			{
-				StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen
+				WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
 			};
-			browserCtl.FilePathBrowserControl.DesignerContext = null;
 
 			// The dialog is shown before the path, file types, usage and directory flag are set on
 			// its control, so those settings do not affect what the user sees.
-			if (browserCtl.ShowDialog() != System.Windows.Forms.DialogResult.OK) return null;
+			if (browserCtl.ShowDialog() != true) return null;
 
 			var filter = browserCtl.FilePathString;
-			browserCtl.FilePathBrowserControl.FilePath = new FilePath(filePath, true);
+			browserCtl.FilePathBrowserControl.SetFilePath(filePath);
 			browserCtl.FilePathBrowserControl.FileTypes = fileTypes;
 			browserCtl.FilePathBrowserControl.FileUsage = usage;
 			browserCtl.FilePathBrowserControl.IsDirectory = isDirectory;
 			if (filter != null)
 			{
-				// A non-null selection is added to the MRU list before it is returned.
-				browserCtl.AddToMru(filter);
+				// The WPF dialog adds the selection to the MRU list itself on OK.
 				return filter;
 			}
 

@@ -35,7 +35,7 @@ namespace Selmerel.SchedulerUI
 					.ParameterInfo;
 				var usage = parameter.FileUsage;
 				// The result is returned even when it is null, with no fallback to the old value.
-				return GetFilePathUI.GetFilePath(null, FileTypes.Directory, usage, (value == null ? string.Empty : value.ToString()), false, null);
+				return Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(null, FileType.Directory, usage, (value == null ? string.Empty : value.ToString()), false, null);
 			}
 
 			return value;

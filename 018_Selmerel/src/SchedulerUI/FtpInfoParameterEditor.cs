@@ -18,7 +18,7 @@ namespace Selmerel.SchedulerUI
             IWindowsFormsEditorService editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
             if (editorService != null)
             {
-                FormEditWebConnection form = new FormEditWebConnection();
+                FormEditWebConnectionWPF form = new FormEditWebConnectionWPF();
                 if (value != null)
                 {
                     // A value that is not an FtpConnectInfo gives a null Connection here.
@@ -28,7 +28,7 @@ namespace Selmerel.SchedulerUI
                 {
                     form.Connection = new FtpConnectInfo();
                 }
-                if (editorService.ShowDialog(form) == DialogResult.OK)
+                if (form.ShowDialog() == true)
                 {
                     // Copied so the grid receives a new instance, which it sees as a changed
                     // value.

@@ -32,6 +32,18 @@ namespace Selmerel.IDE
         {
         }
 
+        protected virtual void AttachCommonCommands()
+        {
+        }
+
+        protected virtual void AddCommandsToMainMenu()
+        {
+        }
+
+        protected virtual void RemoveCommandsFromMainMenu()
+        {
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

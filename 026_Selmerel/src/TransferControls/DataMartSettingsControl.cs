@@ -14,6 +14,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Wizards;
 using Selmerel.WindowsControls;
 using FilePath = Selmerel.Core.FilePath;
+using Common = Selmerel.Core.Common;
 
 namespace Selmerel.TransferControls
 {

@@ -128,7 +128,7 @@ namespace Selmerel.TransferControls
             ImageList imageList = new ImageList
             {
                 ColorDepth = ColorDepth.Depth32Bit,
-                Images = { { Strings.DataModel12, IconManager.GetImage("Database16") } }
+                Images = { { Strings.DataModel12, WinFormsIconManager.GetImage("Database16") } }
             };
 
             return imageList;
@@ -147,7 +147,7 @@ namespace Selmerel.TransferControls
             ControlDataMart.DataMartSettings.DataMarts.Add(dataMart);
             SelectedNode = dataMartNode;
             LabelEdit = true;
-            StartLabelEdit();
+            BeginEdit();
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Selmerel.TransferControls
 
             _oldValue = SelectedNode.Text;
             LabelEdit = true;
-            StartLabelEdit();
+            BeginEdit();
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
     {
         public DataMartRemoveCommand()
         {
-            ToolbarImage = MenuImage = IconManager.GetImage(Resources.Images.RemoveDatabase16);
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.RemoveDatabase16);
         }
         protected override void Perform()
         {
@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
     {
         public DataMartRenameCommand()
         {
-            ToolbarImage = MenuImage = IconManager.GetImage(Resources.Images.Rename16);
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.Rename16);
         }
         protected override void Perform()
         {
@@ -54,7 +54,7 @@ namespace Selmerel.TransferControls
     {
         public DataMartAddCommand()
         {
-            ToolbarImage = MenuImage = IconManager.GetImage(Resources.Images.AddDatabase16);
+            ToolbarImage = MenuImage = IconManager.GetImage(Localizable.Images.AddDatabase16);
         }
         protected override void Perform()
         {

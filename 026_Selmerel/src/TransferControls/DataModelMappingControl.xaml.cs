@@ -2332,7 +2332,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
                         {
                             if (element is IMetaElementWithKey overModel)
                             {
-                                var elementNode = new ElementNode(treeTargetModel.CurrentDataModelDocument,
+                                var elementNode = new Selmerel.TransferFlowUI.ElementNode(treeTargetModel.CurrentDataModelDocument,
                                     action, overModel);
                                 entityNode.Items.Add(elementNode);
                             }

@@ -14,6 +14,7 @@ using Selmerel.WindowsControls;
 using Selmerel.IDE;
 using Selmerel.Persistence;
 using Selmerel.Transfer;
+using Selmerel.UserInterface;
 using IDocumentObserver = Selmerel.Transfer.IDocumentObserver;
 using DocumentTransactionBase = Selmerel.Transfer.DocumentTransactionBase;
 
@@ -64,7 +65,7 @@ namespace Selmerel.TransferControls
             AddDefaultPage();
             if (FlowColors.USE_NEW_COLORS)
             {
-                DiagramView.Document.PaperColor = FlowColors.GetColor(FlowColors.DiagramSkin.Canvas["DataModel"].BackgroundColor);
+                DiagramView.Document.PaperColor = FlowColors.GetColor(FlowColors.DiagramSkin.Canvas["DataModel"].BackgroundColor).ColorToColor();
             }
             else
             {

@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 			FileType = Resources.DocDesc.RealTimeDataflow.DocWinStr;
 			FileTypes = FileTypes.RDataflow;
 			MruTag = "Dataflow";
-			Image = IconManager.GetImage(Resources.Images.Subflow16);
+			Image = IconManager.GetImage(Localizable.Images.Subflow16);
 		}
 
         protected override IObjectPersister CreatePersister()

@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 			// The tag keeps its access-key ampersand, matching the menu key removed in the base
 			// class.
 			MruTag = "&Shared Action";
-			Image = IconManager.GetImage(Resources.Images.Subflow16);
+			Image = IconManager.GetImage(Localizable.Images.Subflow16);
 		}
 
 		protected override IObjectPersister CreatePersister()

@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
 			FileTypes = FileTypes.Subflow;
 			// This shares the "Dataflow" MRU tag with the main dataflow window.
 			MruTag = "Dataflow";
-			Image = IconManager.GetImage(Resources.Images.Subflow16);
+			Image = IconManager.GetImage(Localizable.Images.Subflow16);
 
         }
 

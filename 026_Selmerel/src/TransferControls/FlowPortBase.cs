@@ -1,5 +1,6 @@
 using Northwoods.Go;
 using System.Drawing;
+using Selmerel.UserInterface;
 
 namespace Selmerel.TransferControls
 {
@@ -18,7 +19,7 @@ namespace Selmerel.TransferControls
             BrushColor = Color.White;
             if (FlowColors.USE_NEW_COLORS)
             {
-                PenColor = FlowColors.Instance.DefaultPortBorderColor;
+                PenColor = FlowColors.Instance.DefaultPortBorderColor.ColorToColor();
             }
             else
             { 

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Northwoods.Go;
 using Selmerel.WindowsControls;
+using Selmerel.UserInterface;
 
 namespace Selmerel.TransferControls
 {
@@ -70,7 +71,7 @@ namespace Selmerel.TransferControls
             // The node itself is not selectable; DragsNode lets a drag on it move the node.
             Selectable = false;
             DragsNode = true;
-            Dropdown = IconManager.GetImage("Dropdown");
+            Dropdown = WinFormsIconManager.GetImage("Dropdown");
         }
 
         #endregion
@@ -446,7 +447,7 @@ namespace Selmerel.TransferControls
         {
             if (FlowColors.USE_NEW_COLORS)
             {
-                textObj.TextColor = FlowColors.Instance.HeaderDefaultTextColor;
+                textObj.TextColor = FlowColors.Instance.HeaderDefaultTextColor.ColorToColor();
                 textObj.Font = new Font("Arial", 10, FontStyle.Bold);
             }
             else

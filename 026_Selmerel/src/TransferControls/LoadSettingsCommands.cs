@@ -1,3 +1,4 @@
+using Selmerel.IDE;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.Transfer;
@@ -40,8 +41,8 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected override void Perform()
         {
-            IdeManager.CreateNewFileDocument(typeof(DocumentWindowLoadSettings).Name, new DataModelSyncSetting());
-            IdeManager.ActivateDockableWindow("DatamodelBrowser", false);
+            IdeManager.Instance.CreateNewFileDocument(typeof(DocumentWindowLoadSettings).Name, new DataModelSyncSetting());
+            IdeManager.Instance.ActivateDockableWindow("DatamodelBrowser", false);
         }
     }
 }

@@ -157,7 +157,7 @@ namespace Selmerel.TransferControls
 
         private void treeView1_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
-            var action = (BaseNode)SelectedRenamingNode;
+            var action = (BaseNode)e.Node;
 
             if (!Common.IsValidName(e.Label))
             {

@@ -34,7 +34,7 @@ namespace Selmerel.TransferControls
         {
 	        base.OnLoad(e);
 
-	        pictureBox1.Image = IconManager.GetImage(Localizable.Images.Warning16);
+	        pictureBox1.Image = WinFormsIconManager.GetImage(Localizable.Images.Warning16);
         }
 
         public RelationshipAdd Relationship { get; private set; }

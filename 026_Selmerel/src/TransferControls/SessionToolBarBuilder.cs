@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
         /// <summary>
         /// Intentionally left empty so that the session window gets no diagram toolbar items.
         /// </summary>
-        public override void BuildToolbar(ToolBar toolBar, DiagramViewBase diagram)
+        public override void BuildToolbar(Selmerel.UserInterface.Interfaces.BarControls.ISelmerelToolBar toolBar, DiagramViewBaseWPF diagram)
         {
         }
     }

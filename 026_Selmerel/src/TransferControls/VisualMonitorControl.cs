@@ -83,7 +83,7 @@ namespace Selmerel.TransferControls
             get => _Monitor;
         }
 
-        public Image Image => IconManager.GetImage(Localization.Localizable.Images.Diagram16);
+        public System.Windows.Media.ImageSource Image => IconManager.GetImage(Localization.Localizable.Images.Diagram16);
 
         public string Description => "diagram";
 

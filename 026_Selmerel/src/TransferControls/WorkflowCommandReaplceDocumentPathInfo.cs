@@ -1,3 +1,4 @@
+using Selmerel.IDE;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
@@ -28,12 +29,12 @@ namespace Selmerel.TransferControls
         protected override void Perform()
         {
             // Does nothing unless the active document is a workflow window.
-            if (!(IdeManager.SelectedDocument is DocumentWindowWorkflowBase))
+            if (!(IdeManager.Instance.SelectedDocument is DocumentWindowWorkflowBase))
             {
                 return;
             }
 
-            var documentEditor = (DocumentWindowWorkflowBase)IdeManager.SelectedDocument;
+            var documentEditor = (DocumentWindowWorkflowBase)IdeManager.Instance.SelectedDocument;
             // The dialog edits the path parameters of the document that is open in the editor.
             var documentParamInfo = new FlowDocumentParameterInfo(documentEditor.WorkflowDocument);
 

@@ -8,6 +8,7 @@ using Selmerel.DataContracts;
 using Selmerel.Localization;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
 using Selmerel.Transfer.Server;
 
 namespace Selmerel.TransferFlowUI

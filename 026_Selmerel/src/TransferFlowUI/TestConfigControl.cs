@@ -2,6 +2,7 @@ using Selmerel;
 using Selmerel.Core;
 using Selmerel.Transfer;
 using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
 using System;
 using System.Windows.Forms;
 using Selmerel.WindowsControls;

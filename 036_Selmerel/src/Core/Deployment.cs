@@ -84,6 +84,13 @@ namespace Selmerel.Core
             UserConfigFilePathResolved,
             ClusterConfigFilePathResolved
         ];
+
+        /// <summary>
+        /// The file type of the deployed archive, from its extension; None when no archive is set.
+        /// </summary>
+        [PersistableColumnIgnore]
+        [JsonIgnore]
+        public FileType FileType => string.IsNullOrEmpty(UserArchiveFilePath) ? FileType.None : UserArchiveFilePath.GetFileType();
     }
 
     public static class DeploymentExtensionMethod

@@ -76,5 +76,26 @@ namespace Selmerel.DataContracts
 			return Method == details.Method &&
 			       RequestType == details.RequestType && GetResource() == details.GetResource();
 		}
+
+		/// <summary>
+		/// The route as its editable prefix and the resource path that follows it.
+		/// </summary>
+		[XmlIgnore]
+		public ApiPrefixAndParameters ApiPath => new() { Prefix = Prefix, Parameters = GetResource() };
+
+		public string GetFullPath() => ApiPath.GetFullPath();
+
+		/// <summary>
+		/// Throws when the prefix is not a valid resource path; otherwise sets it.
+		/// </summary>
+		public void VerifyAndSetPrefix(string prefix)
+		{
+			if (!string.IsNullOrEmpty(prefix) && RestApiHelper.InvalidResourcePath(prefix))
+			{
+				throw new ArgumentException(Selmerel.Localization.Localizable.Messages.InvalidResourceUrl.Text);
+			}
+
+			Prefix = prefix;
+		}
 	}
 }

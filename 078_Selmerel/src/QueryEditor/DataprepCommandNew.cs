@@ -65,7 +65,7 @@ public class DataprepCommandNew : AtlEditorCommandBase
             }
             
             var documentPath = dataprepDocumentWindow.FilePath;
-            var documentPathDirectory = Path.GetDirectoryName(documentPath);
+            var documentPathDirectory = System.IO.Path.GetDirectoryName(documentPath);
             if (documentPathDirectory is null)
             {
                 return;

@@ -34,7 +34,7 @@ namespace Selmerel.TransferControls
         private DescendantsPathsInfo GetItems()
         {
             var currentFolder = (ProjectItemFolder)CurrentItem;
-            var files = Versioning.Project.Current.GetApisWithFolderName(currentFolder);
+            var files = Versioning.Project.Current.GetApisWithFolderName(currentFolder, FileType.API);
             
             //Check if there are any API flows
             if(files.Count == 0)

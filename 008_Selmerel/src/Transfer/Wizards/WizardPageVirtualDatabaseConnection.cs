@@ -1,8 +1,6 @@
+using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Drawing;
-using System.Linq;
-using System.Windows.Forms;
+using Selmerel.Controls;
 using Selmerel.Transfer;
 using Selmerel.Core;
 
@@ -15,10 +13,16 @@ namespace Selmerel.Transfer.Wizards
         Title = "Database Connection", 
         Tooltip = "Specify your database. Enter the database connection details and credentials for the database you want to use. " +
             "Or, you can use an existing data source by selecting it from the Data Source dropdown.")]
-    public class WizardPageVirtualDatabaseConnection : WizardpageDataflowDbInfoAndSharedConnection
+    public class WizardPageVirtualDatabaseConnection : WizardpageDataflowDbInfoAndSharedConnectionWPF
     {
-        private IContainer components;
+        protected override Type EditorControlType => typeof(PageDataflowVirtualDbInfoAndSharedConnectionWPF);
+    }
 
+    /// <summary>
+    /// Connection editor of the virtual database page.
+    /// </summary>
+    public class PageDataflowVirtualDbInfoAndSharedConnectionWPF : PageDataflowDbInfoAndSharedConnectionWPF
+    {
         protected override void AssignDbInfo(DatabaseInfo dbInfo)
         {
             // This replaces any provider filter already on dbInfo, and it is set before dbInfo is
@@ -29,30 +33,7 @@ namespace Selmerel.Transfer.Wizards
                 DataProviderType.Oracle
             };
 
-            base.AssignDbInfoToControl(dbInfo);
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        private void InitializeComponent()
-        {
-            this.SuspendLayout();
-            // 
-            // WizardPageVirtualDatabaseConnection
-            // 
-            this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = AutoScaleMode.Font;
-            this.Margin = new Padding(4);
-            this.Name = "WizardPageVirtualDatabaseSource";
-            this.Size = new Size(635, 556);
-            this.ResumeLayout(false);
+            base.AssignDbInfo(dbInfo);
         }
     }
 }

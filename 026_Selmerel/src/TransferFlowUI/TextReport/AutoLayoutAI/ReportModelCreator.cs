@@ -88,19 +88,19 @@ public class ReportModelCreator
 			{
 				// The report name is saved first and restored afterwards because the AI fetch and
 				// layout generation can overwrite it.
-				Successful = CreateLayouts(await ReportLayoutCreator.CreateLayoutsWithRetry(Report, () => new ReportLayoutsAiOptimizer(ProgressManager, Options.TokenSource, Options.LlmModelDefinition).FetchLayouts(Layout, Report, Lines, Options), Options.TokenSource));
+				Successful = CreateLayouts(await ReportLayoutCreator.CreateLayoutsWithRetry(Report, _layoutFetcher.GetData, Options.TokenSource));
 				Report.Name = name;
 				if (Successful)
 				{
 					ApplyChangesToOriginalLayout(Report.SampleFilePath.UncPath, layout);
-					return ReportModelCreationResponse.Successful();
+					return ReportModelCreationResponse.Success;
 				}
-				return ReportModelCreationResponse.Failed();
+				return ReportModelCreationResponse.Failed;
 			}
 			catch (Exception ex2)
 			{
 				ShowError(ex2);
-				return ReportModelCreationResponse.Failed();
+				return ReportModelCreationResponse.Failed;
 			}
 		}
 		finally
@@ -208,7 +208,7 @@ public class ReportModelCreator
 		{
 			return;
 		}
-		DataLayout dataLayout = Report.DataLayout;
+		ReportLayout dataLayout = Report.DataLayout;
 		if (dataLayout == null)
 		{
 			return;
@@ -299,7 +299,7 @@ public class ReportModelCreator
 		{
 			return false;
 		}
-		return ((PersistableBase)field).Name.Equals(regionField.Name, StringComparison.OrdinalIgnoreCase);
+		return field.Name.Equals(regionField.Name, StringComparison.OrdinalIgnoreCase);
 	}
 
 	protected void StoreUsedLines(List<LayoutRange>? layoutRanges, ReportLine[] candidateLines)
