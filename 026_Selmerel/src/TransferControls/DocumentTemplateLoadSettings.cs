@@ -15,7 +15,7 @@ namespace Selmerel.TransferControls
             Name = "Load Setting";
             Description = Selmerel.Localization.Localizable.DocDesc.LoadSettings.Description;
             ImageName = Selmerel.Localization.Localizable.Strings.Load_Settings;
-            FileType = FileTypes.DataSyncFiles;
+            FileType = FileType.Dls;
             DocumentWindowClass = typeof(DocumentWindowLoadSettings);
             NewFileNamePrefix = Selmerel.Localization.Localizable.DocDesc.LoadSettings.NewFilePrefix;
             // AutoVerifyOnSave means Verify below runs on every save, so it must not change the

@@ -18,7 +18,7 @@ namespace Selmerel.TransferControls
         {
             InitializeComponent();
 
-            FileTypes = FileTypes.DataSyncFiles;
+            FileTypes = FileTypes.dls;
             FileType = Localizable.Strings.LoadSetting;
 
             CurrentInstanceChanged += DocumentWindowLoadSettings_CurrentInstanceChanged;

@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
         {
             // The document window type and the template must use the same file type and new-file
             // prefix so new and opened files map to the same window.
-            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowLoadSettings), FileTypes.DataSyncFiles,
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowLoadSettings), FileType.Dls,
                 Selmerel.Localization.Localizable.DocDesc.LoadSettings.NewFilePrefix , "LoadSettingsDocument"));
             DocumentTemplates.Add(new DocumentTemplateLoadSettings());
         }

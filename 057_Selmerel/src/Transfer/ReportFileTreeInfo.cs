@@ -8,7 +8,7 @@ namespace Selmerel.Transfer
 	/// </summary>
 	public class ReportFileTreeInfo
 	{
-		public List<RecordLayout> RecordLayouts { get; set; } = new List<RecordLayout>();
+		public List<ReportLayout> RecordLayouts { get; set; } = new List<ReportLayout>();
 
 		/// <summary>
 		/// One layout that holds each record layout as a referenced layout, ready to be added to the
@@ -16,7 +16,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public BaseLayout BuildLayouts()
 		{
-			var layout = new RecordLayout { Name = "Records" };
+			var layout = new ReportLayout { Name = "Records" };
 			foreach (var recordLayout in RecordLayouts)
 			{
 				layout.Referenced.Add(recordLayout);

@@ -240,7 +240,7 @@ public class DataprepCommandNew : AtlEditorCommandBase
     private static string? AddDocumentToProjectFolder(ProjectItemFolder folder, string documentFilePath)
     {
         var files = new[] { documentFilePath };
-        var addFilesResults = ProjectController.Instance.AddExisting(folder, files, recursive: true);
+        var addFilesResults = ProjectController.Instance.AddExisting(folder, files);
         
         return addFilesResults?.Cast<ProjectItemFile>().FirstOrDefault()?.FileInfo.Path;
     }
