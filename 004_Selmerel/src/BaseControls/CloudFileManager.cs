@@ -136,6 +136,13 @@ public class CloudFileManager
     #region Download
 
     /// <summary>
+    /// Downloads one cloud file to the local file path <paramref name="localPath"/> (folder and name).
+    /// Errors reach the caller.
+    /// </summary>
+    public Task DownloadFile(string cloudFile, string localPath) =>
+        CloudPath.DownloadAsync(cloudFile, Path.GetDirectoryName(localPath), Path.GetFileName(localPath), _context);
+
+    /// <summary>
     /// Downloads an item (file or directory) from the specified cloud directory path to the local computer.
     /// </summary>
     /// <param name="localDownloadDirectory">The local file system path where the file or directory will be downloaded.</param>

@@ -41,13 +41,13 @@ public class DownloadDesignerFile: WizardCommandBase
     protected override async Task PerformAsync()
     {
         var designerFile = ((DocumentWindowFileWPF)IdeManager.Instance.SelectedDocument).FileName;
-        var cloudPath = designerFile.Path;
-        var localPath=designerFile.LocalPath;
+        var cloudPath = designerFile;
+        var localPath = FilePath.Combine(TempFileManager.TempDirectory, FilePath.GetFileName(cloudPath));
         
         var cancellationTokenSource = new CancellationTokenSource();
         ShowProgress(cancellationTokenSource);
 
-        InitOutput(Localizable.Category.Download);
+        InitOutput(Localizable.Strings.Download);
         var manager = new CloudFileManager();
         
         try
