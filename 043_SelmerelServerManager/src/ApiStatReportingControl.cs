@@ -19,7 +19,7 @@ namespace Selmerel.ServerManager
         private ClusterInfo _clusterInfo;
         private ApiStatReportingAdapter _Data;
         private IContainer components;
-        private SelmerelToolbar selmerelToolbar1;
+        private QuaneniaSoftware.UIStudio.Bar.ToolBar selmerelToolbar1;
         private ApiStatReportingDisplayControl apiStatReportingDisplayControl1;
         public DateRangeType DateRange { get; set; }
         public DateTime? FromDate { get; set; }
@@ -180,11 +180,11 @@ namespace Selmerel.ServerManager
 
             // Caps follow the target format: .xlsx limits when the path is an Excel file,
             // otherwise the older .xls limits.
-            var columnsCount = filePath.GetFileType() == FileTypes.Excel
+            var columnsCount = filePath.GetFileType() == FileType.Xlsx
                                         ? SaveOptions.XlsxDefault.Limitations.MaxColumns
                                         : SaveOptions.XlsDefault.Limitations.MaxColumns;
 
-            var rowsCount = filePath.GetFileType() == FileTypes.Excel
+            var rowsCount = filePath.GetFileType() == FileType.Xlsx
                                    ? SaveOptions.XlsxDefault.Limitations.MaxRows
                                    : SaveOptions.XlsDefault.Limitations.MaxRows;
 
@@ -239,7 +239,7 @@ namespace Selmerel.ServerManager
         {
             var barRenderer = new NewMetroLightBarRenderer();
             apiStatReportingDisplayControl1 = new ApiStatReportingDisplayControl();
-            selmerelToolbar1 = new SelmerelToolbar();
+            selmerelToolbar1 = new QuaneniaSoftware.UIStudio.Bar.ToolBar();
             SuspendLayout();
             // 
             // apiStatReportingDisplayControl1

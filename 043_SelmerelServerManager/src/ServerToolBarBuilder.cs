@@ -228,6 +228,23 @@ namespace Selmerel.ServerManager
 		}
 
 
+		/// <summary>
+		/// The API report's WinForms toolbar: Refresh, the date-range combo, Clear Filter (which
+		/// resets that combo) and Export, each bound to the report control.
+		/// </summary>
+		public void BuildApiStatReportingToolBar(QuaneniaSoftware.UIStudio.Bar.ToolBar toolBar, ApiStatReportingControl control)
+		{
+			var toolBarButtonGenericDateRangeCombo = new ToolBarButtonGenericDateRangeCombo(control);
+
+			toolBar.CommandLinks.Add(new ToolbarButtonRefreshApiReport(control).CreateCommandLink());
+			toolBar.CommandLinks.Add(toolBarButtonGenericDateRangeCombo.CreateCommandLink());
+			toolBar.CommandLinks.Add(new ToolbarButtonClearFilterApiReport(control)
+			{
+				ToolBarButtonGenericDateRangeCombo = toolBarButtonGenericDateRangeCombo
+			}.CreateCommandLink());
+			toolBar.CommandLinks.Add(new ToolbarButtonExportApiReport(control).CreateCommandLink());
+		}
+
 		public void BuildServerHealthToolBar(ISelmerelToolBar toolBar, DocumentWindowServerHealthMonitoringInfoWPF documentWindowServerHealthMonitoringInfo)
 		{
 			var barManager = IdeManager.BarManager;

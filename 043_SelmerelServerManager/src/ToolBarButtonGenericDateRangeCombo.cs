@@ -65,9 +65,9 @@ namespace Selmerel.ServerManager
 
                 if (HasDateRange.DateRange == DateRangeType.Custom)
                 {
-                    var dlg = new FormCustomDateRangeFilter
+                    var dlg = new FormCustomDateRangeFilterWPF
                     {
-                        StartPosition = FormStartPosition.CenterParent
+                        WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
                     };
 
                     // The dialog's default dates are applied before it is shown, so a cancelled
@@ -75,13 +75,13 @@ namespace Selmerel.ServerManager
                     HasDateRange.FromDate = dlg.StartDate;
                     HasDateRange.ToDate = dlg.EndDate;
 
-                    if (dlg.ShowDialog() == DialogResult.OK)
+                    if (dlg.ShowDialog() == true)
                     {
-                        HasDateRange.FromDate = dlg.monthCalendar1.SelectionRange.Start;
+                        HasDateRange.FromDate = dlg.StartDate;
                         // If the range ends today, the current time is used as the end; any other
                         // end day is extended to 23:59:59.
-                        HasDateRange.ToDate = dlg.monthCalendar1.SelectionRange.End.Date == DateTime.Now.Date ? DateTime.Now.ToUniversalTimeWithMinMaxCheck() :
-                                                        dlg.monthCalendar1.SelectionRange.End.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
+                        HasDateRange.ToDate = dlg.EndDate.Date == DateTime.Now.Date ? DateTime.Now.ToUniversalTimeWithMinMaxCheck() :
+                                                        dlg.EndDate.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
                         // Only the current-time case can have minutes below 59, so only that value
                         // is converted back to local time.
                         if (HasDateRange.ToDate.Minute < 59)

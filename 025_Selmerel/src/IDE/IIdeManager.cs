@@ -267,6 +267,12 @@ namespace Selmerel.IDE
         void SetDockableWindowTitles();
 
         void RefreshEnabledDisabled(ISelmerelBarCommandLinkCollection commandLinks);
+
+        /// <summary>
+        /// Re-evaluates the links of a WinForms toolbar: a link whose command is a toolbar button
+        /// takes its enabled and checked state from it.
+        /// </summary>
+        void RefreshEnabledDisabled(QuaneniaSoftware.UIStudio.Bar.BarCommandLinkCollection commandLinks);
         /// <summary>
         /// Forces every link in the collection to the given state, whereas RefreshEnabledDisabled
         /// re-evaluates each link.

@@ -1645,6 +1645,18 @@ public class IdeManagerWpf : IIdeManager
         }
     }
 
+    public void RefreshEnabledDisabled(QuaneniaSoftware.UIStudio.Bar.BarCommandLinkCollection commandLinks)
+    {
+        foreach (var link in commandLinks)
+        {
+            if (link.CommandCore is IToolBarButton button)
+            {
+                button.SetEnabled();
+                button.SetChecked();
+            }
+        }
+    }
+
     private void SetButtonProperties(IToolBarButton button, ISelmerelBarCommandLink link)
     {
         button.SetEnabled();

@@ -6,6 +6,7 @@ using Selmerel.BaseControls;
 using System.Drawing.Drawing2D;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
+using Selmerel.TransferControls;
 using Infragistics.Win.DataVisualization;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -48,7 +49,7 @@ namespace Selmerel.BaseControls.IDE
         /// Call this only after Load. Before then the axes are null, and the exception goes to
         /// HandleServerException instead of the caller.
         /// </summary>
-        public void AddDataSet(MeasureValueDataSet data)
+        public void AddDataSet(Selmerel.Core.MeasureValueDataSet data)
         {
             try
             {
@@ -63,7 +64,7 @@ namespace Selmerel.BaseControls.IDE
                 // The maximum starts at 0, so negative values never raise it. An empty array
                 // leaves it at 0, which gives an axis maximum of 10.
                 double _MaxValue = 0;
-                for (int i = 0; i < data.Data.Count; i++)
+                for (int i = 0; i < data.Data.Length; i++)
                 {
                     if (data.Data[i].Value > _MaxValue)
                         _MaxValue = (double)data.Data[i].Value;

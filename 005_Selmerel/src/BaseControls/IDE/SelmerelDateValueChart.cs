@@ -7,6 +7,7 @@ using Selmerel.BaseControls;
 using System.Drawing.Drawing2D;
 using Selmerel.WindowsControls;
 using Selmerel.Core;
+using Selmerel.TransferControls;
 using Infragistics.Win.DataVisualization;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -80,7 +81,7 @@ namespace Selmerel.BaseControls.IDE
         /// HitsOrAvgResponse is matched exactly against "Hits" and "Average Response". Any other
         /// value gets the +100 headroom and keeps the previous y-axis title.
         /// </summary>
-        public void AddDataSet(MeasureTimedDataSet dataSet, string HitsOrAvgResponse)
+        public void AddDataSet(Selmerel.Core.MeasureTimedDataSet dataSet, string HitsOrAvgResponse)
         {
             DateTimeMemberPath = "Date";
             ValueMemberPath = "Value";
