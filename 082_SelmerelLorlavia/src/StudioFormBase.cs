@@ -224,7 +224,6 @@ namespace Selmerel.Lorlavia
             CheckLicenseAndAddModule(new WorkflowModule());
             CheckLicenseAndAddModule(new WorkflowModule2());
             CheckLicenseAndAddModule(new DataModelModule2());
-            CheckLicenseAndAddModule(new LoadSettingsModule());
             CheckLicenseAndAddModule(new DataModelVirtualModule());
             CheckLicenseAndAddModule(new ServerManagerModule());
             CheckLicenseAndAddModule(new RDataflowModule());

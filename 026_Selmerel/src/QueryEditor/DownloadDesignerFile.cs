@@ -54,11 +54,11 @@ public class DownloadDesignerFile: WizardCommandBase
         {
             await manager.DownloadFile(cloudPath, localPath);
 
-            IdeManager.Instance.OpenDocument(localPath);
+            IdeManager.Instance.CreateFileDocumentAndOpen(localPath);
             
             HideProgress();
             
-            InfoBoxWPF.ShowInfo(Localizable.Messages.OperationCompleted.Text);
+            InfoBoxWPF.ShowMessage(Localizable.Messages.OperationCompleted.Text);
         }
         catch (Exception e)
         {

@@ -1,7 +1,6 @@
 extern alias IDE;
 using IDE::Selmerel.IDE;
-using IDE::Selmerel.IDE.Logging;
-using Selmerel.Lorlavia.WPF;
+using Selmerel.Lorlavia;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.ReportMiner.Client;
@@ -15,6 +14,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using FileManagerUtil = Selmerel.Core.FilePath;
+using Application = System.Windows.Application;
 
 namespace ReportMinerClient
 {
@@ -64,7 +64,7 @@ namespace ReportMinerClient
 				// The resolver is hooked before the steps below, so any assembly they fail to find
 				// can still come from the plugin directory.
 				SetupAssemblyLoader();
-				Selmerel.Core.JaldaLinContext.Product = Product.RM;
+				Selmerel.Core.JaldaLinContext.Product = Product.ReportMiner;
 				// The full client runs as the Community edition. Otherwise the product is
 				// stand-alone, which also chooses the form's default layout files.
 				if (Selmerel.Core.JaldaLinContext.Settings.IsFullClient)
@@ -76,8 +76,8 @@ namespace ReportMinerClient
 					Selmerel.Core.JaldaLinContext.ProductType = ProductType.ReportMinerStandAlone;
 				}
 				// Both licence files sit in the common init directory.
-				global::Selmerel.Lorlavia.WPF.TransferProgram.LicenseFilePath = LicenseFilePath;
-				global::Selmerel.Lorlavia.WPF.TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
+				global::Selmerel.Lorlavia.TransferProgram.LicenseFilePath = LicenseFilePath;
+				global::Selmerel.Lorlavia.TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
 				FirstChanceExceptionListener.FirstChanceException += new EventHandler<UnhandledErrorEventArgs>(FirstChanceExceptionListener_FirstChanceException);
 				JaldaLinContext.Client.ClipboardManager = new ClipboardManager();
 				JaldaLinContext.Client.IconManager = new IconManagerImp();
@@ -88,7 +88,7 @@ namespace ReportMinerClient
 				// along with the command-line arguments.
 				WhitelabelContext.Instance.Settings = new ApplicationDifferentiatorSettings();
 				FillSettings(WhitelabelContext.Instance.Settings);
-				await global::Selmerel.Lorlavia.WPF.TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
+				global::Selmerel.Lorlavia.TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
 			}
 			catch (TargetInvocationException ex)
 			{
