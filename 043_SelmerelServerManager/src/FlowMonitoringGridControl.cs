@@ -15,7 +15,7 @@ namespace Selmerel.ServerManager
 			InitializeComponent();
 		}
 
-		public override System.Drawing.Image Image
+		public override System.Windows.Media.ImageSource Image
 		{
 			get { return IconManager.GetImage(Localizable.Images.MonitorGrid16); }
 		}

@@ -37,6 +37,11 @@ namespace Selmerel.ServerManager
 
 		}
 
+		public bool ShowingActionLevelDetails()
+		{
+			return true;
+		}
+
 		/// <summary>
 		/// Override to subscribe to monitor events.
 		/// </summary>
@@ -62,7 +67,7 @@ namespace Selmerel.ServerManager
 			MonitorUpdated?.Invoke(this, e);
 		}
 
-		public virtual Image Image
+		public virtual System.Windows.Media.ImageSource Image
 		{
 			get { return IconManager.GetImage(Selmerel.Localization.Localizable.Images.Transfer16); }
 		}

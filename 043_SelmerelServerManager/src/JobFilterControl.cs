@@ -173,12 +173,12 @@ namespace Selmerel.ServerManager
             // goes ahead.
             if (CurrentInstance != null && CurrentInstance.IsDirty)
             {
-                FormViewName dlg = new FormViewName
+                FormViewNameWPF dlg = new FormViewNameWPF
                 {
                     ViewName = CurrentInstance.Name
                 };
-                dlg.StartPosition = FormStartPosition.CenterParent;
-                if (dlg.ShowDialog() == DialogResult.OK)
+                dlg.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+                if (dlg.ShowDialog().GetValueOrDefault())
                 {
                     CurrentInstance.Name = dlg.ViewName;
                 }

@@ -145,14 +145,14 @@ namespace Selmerel.ServerManager
 
     private void linkLabelProviderInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      var diagnosticForm = new DiagnosticsForm();
+      var diagnosticForm = new DiagnosticsFormWPF();
 	    diagnosticForm.DiagnosticInfo = DiagnosticInfo;
 			diagnosticForm.ShowDialog();
     }
 
     private void linkLabelManageLicense_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      FormLicenseRegistration formLicenseRegistration = new FormLicenseRegistration();
+      FormLicenseRegistrationWPF formLicenseRegistration = new FormLicenseRegistrationWPF();
       formLicenseRegistration.ShowDialog();
     }
     #endregion Event Handlers

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using SortOrder = System.Windows.Forms.SortOrder;
 
 namespace Selmerel.ServerManager;
 
@@ -152,11 +153,11 @@ public class ListViewResourceControl : UserControl
 
             if (string.IsNullOrEmpty(details.Item?.Text)) return;
 
-            var f = new FormRoleAuthParams(new SecurableUriTemplate(details.Item.Text))
+            var f = new FormRoleAuthParamsWPF(new SecurableUriTemplate(details.Item.Text))
             {
-                StartPosition = FormStartPosition.CenterScreen
+                WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen
             };
-            if (f.ShowDialog() == DialogResult.OK)
+            if (f.ShowDialog().GetValueOrDefault())
             {
                 // Keep the old text before it is overwritten, so subscribers get both the old and
                 // the new URI.
@@ -328,7 +329,7 @@ public class ListViewResourceControl : UserControl
         navigationBarPanel1.Renderer = metroLightNavigationBarRenderer1;
         navigationBarPanel1.Size = new Size(518, 865);
         navigationBarPanel1.Style =
-            QuaneniaSoftware.UI.WinForms.Controls.Navigation.NavigationBarPanelStyle.MicrosoftOffice2003;
+            QuaneniaSoftware.UIStudio.NavigationBar.NavigationBarPanelStyle.Office2003;
         navigationBarPanel1.TabIndex = 4;
         navigationBarPanel1.Text = "Head";
         //

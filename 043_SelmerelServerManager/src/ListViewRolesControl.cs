@@ -99,7 +99,7 @@ public class ListViewRolesControl : UserControl
         navigationBarPanel1.Name = "navigationBarPanel1";
         navigationBarPanel1.Size = new System.Drawing.Size(345, 562);
         navigationBarPanel1.Style =
-            QuaneniaSoftware.UI.WinForms.Controls.Navigation.NavigationBarPanelStyle.MicrosoftOffice2003;
+            QuaneniaSoftware.UIStudio.NavigationBar.NavigationBarPanelStyle.Office2003;
         navigationBarPanel1.TabIndex = 4;
         navigationBarPanel1.Text = "Head";
         //

@@ -57,7 +57,7 @@ namespace Selmerel.ServerManager
         {
          
             InitializeComponent();
-            SelectionsChanged += ResourceTreeView_SelectionsChanged;
+            AfterSelect += ResourceTreeView_SelectionsChanged;
         }
 
         void ResourceTreeView_SelectionsChanged(object sender, EventArgs e)

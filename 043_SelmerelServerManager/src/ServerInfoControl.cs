@@ -67,7 +67,7 @@ namespace Selmerel.ServerManager
 			// the designer.
 			if (!DesignMode)
 			{
-				pictureBoxWarn.Image = IconManager.GetImage(Localizable.Images.Warning16);
+				pictureBoxWarn.Image = WinFormsIconManager.GetImage(Localizable.Images.Warning16);
 			}
 		}
 
@@ -129,19 +129,19 @@ namespace Selmerel.ServerManager
 
 		private void buttonDbConnectionDetail_Click(object sender, EventArgs e)
 		{
-			var activeConnectionDetailForm = new ActiveConnectionDetailForm();
-			// The dialog is modal and owned by this control. The table is built at click time from
+			var activeConnectionDetailForm = new ActiveConnectionDetailFormWPF();
+			// The dialog (the WPF form) is modal. The table is built at click time from
 			// the ServerInfo held then.
 			activeConnectionDetailForm.SetData(ServerInfo.ActiveConnectionDetail.ToDataTable());
-			activeConnectionDetailForm.ShowDialog(this);
+			activeConnectionDetailForm.ShowDialog();
 		}
 
 		private void buttonOpenFileDetail_Click(object sender, EventArgs e)
 		{
 			// The connection-detail form is reused for open files, with only its title changed.
-			var activeConnectionDetailForm = new ActiveConnectionDetailForm { Text = Localizable.Strings.OpenFileDetails };
+			var activeConnectionDetailForm = new ActiveConnectionDetailFormWPF { Title = Localizable.Strings.OpenFileDetails };
 			activeConnectionDetailForm.SetData(ServerInfo.OpenFileDetail.ToDataTable());
-			activeConnectionDetailForm.ShowDialog(this);
+			activeConnectionDetailForm.ShowDialog();
 		}
 
 		/// <summary>

@@ -187,7 +187,7 @@ namespace Selmerel.DataModelUI
 		#region Button Event Handler
 		private void bitmapButtonDBCOnnect_Click(object sender, System.EventArgs e)
 		{
-            FormConnectionColl connForm = new FormConnectionColl();
+            FormConnectionCollWPF connForm = new FormConnectionCollWPF();
 			connForm.DataProviderTypeFilter = Common.GetFilterForSupportedProviders();
 			connForm.AskForDatabaseName = true;
 			connForm.LoadDataSourcesFromRepository();
@@ -216,10 +216,10 @@ namespace Selmerel.DataModelUI
 				connForm.CurrentInstance = new DataSource(new DatabaseInfo());
 			}
 
-			connForm.StartPosition = FormStartPosition.CenterParent;
+			connForm.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
 			connForm.MruTag = DefaultManager.ConnectionMru;
 
-			if(connForm.ShowDialog() == DialogResult.OK)
+			if(connForm.ShowDialog() == true)
 			{
 				DbInfo = connForm.CurrentInstance.DatabaseInfo;
 

@@ -27,16 +27,16 @@ namespace Selmerel.TransferControls
             base.Visible = false;
             // The handler is attached to a singleton, so it keeps this panel reachable for as long
             // as it stays attached.
-            IdeManager.Instance.SelectedDocumentChanged += new EventHandler<DocumentWindowsEventArgs>(IdeManager_SelectedDocumentChanged);
+            Selmerel.IDE.IdeManager.Instance.SelectedDocumentChanged += new EventHandler<DocumentWindowsEventArgs>(IdeManager_SelectedDocumentChanged);
 
         }
 
         /// <summary>
         /// Every instance returns the same shared IDE object.
         /// </summary>
-        public IdeManager IdeManager
+        public IIdeManager IdeManager
         {
-            get { return IdeManager.Instance; }
+            get { return Selmerel.IDE.IdeManager.Instance; }
         }
 
         void IdeManager_SelectedDocumentChanged(object sender, DocumentWindowsEventArgs e)

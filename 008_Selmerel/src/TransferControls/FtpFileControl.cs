@@ -8,6 +8,7 @@ using Selmerel.Transfer;
 using Selmerel.Transfer.Workflow;
 using Selmerel.BaseControls;
 using Selmerel.WindowsControls;
+using SortOrder = System.Windows.Forms.SortOrder;
 
 namespace Selmerel.TransferControls{
     /// <summary>
@@ -24,7 +25,7 @@ namespace Selmerel.TransferControls{
             
             if (!DesignMode)
             {
-                toolStripButtonUpDirectory.Image                = IconManager.GetImage("UpFolder16");
+                toolStripButtonUpDirectory.Image                = WinFormsIconManager.GetImage("UpFolder16");
             }
 
             // When ShowFiles is false, only folders are listed.
@@ -41,8 +42,8 @@ namespace Selmerel.TransferControls{
 
             if (!DesignMode)
             {
-                imgList.Images.Add("Folder", IconManager.GetIcon("FolderIcon"));
-                imgList.Images.Add("File",   IconManager.GetIcon("TextFile"));
+                imgList.Images.Add("Folder", WinFormsIconManager.GetIcon("FolderIcon"));
+                imgList.Images.Add("File",   WinFormsIconManager.GetIcon("TextFile"));
             }
 
             // The keys "Folder" and "File" must match the ImageKey values set in

@@ -83,10 +83,10 @@ namespace Selmerel.TransferControls
 		#region Ftp
 		private void buttonModelConnection_Click(object sender, EventArgs e)
 		{
-			var form = new FormFtpConnection();
+			var form = new FormFtpConnectionWPF();
 			form.CurrentInstance = Action.Connection;
 
-			if (form.ShowDialog() == DialogResult.OK)
+			if (form.ShowDialog() == true)
 			{
 				// Only on OK. RefreshView then shows the new connection text without echoing the
 				// fields back into Action.

@@ -123,7 +123,7 @@ namespace Selmerel.SchedulerUI
         private void AddRow(int index, RDataflowDocument document)
         {
             string flowName = FilePath.GetFileNameWithoutExtension(document.Name);
-            string apiPath = ((DataflowItemDataRestBase)document.GetInputItem()).Resource;
+            string apiPath = document.GetInputItem().Resource;
             dataGridView1.Rows.Add(index, flowName, apiPath, "Sticky note", false, document.Name);
         }
 

@@ -24,7 +24,7 @@ namespace Selmerel.TransferControls
             // name, so nodes with the same template share the image.
             if (!imageList.Images.ContainsKey(Transformation.ActionTemplate.Name))
             {
-                imageList.Images.Add(Transformation.ActionTemplate.Name, Transformation.ActionTemplate.Image);
+                imageList.Images.Add(Transformation.ActionTemplate.Name, WinFormsIconManager.ToImage(Transformation.ActionTemplate.Image));
             }
 
             ImageKey = SelectedImageKey = Transformation.ActionTemplate.Name;

@@ -5,8 +5,7 @@ using System.Windows.Forms;
 using Selmerel.Core;
 using static Selmerel.Localization.Localizable;
 using Selmerel.WindowsControls;
-using LocalizedControls = Selmerel.Localization.Localizable.Controls;
-using LocalizedMenu = Selmerel.Localization.Localizable.Menu;
+using Selmerel.Localization;
 
 namespace Selmerel.ServerManager.Controls
 {
@@ -213,16 +212,16 @@ namespace Selmerel.ServerManager.Controls
     protected override void LocalizeStrings()
     {
       base.LocalizeStrings();
-      OKButtonText = LocalizedControls.FormJobGridAdvanceSearch_buttonSearch_Text;
-      lblJobName.Text = LocalizedControls.FormJobGridAdvanceSearch_lblJobName_Text + ":";
-      lblJobType.Text = LocalizedControls.JobFilterControl_labelJobType_Text;
-      lblServers.Text = LocalizedMenu.Servers + ":";
-      recentSearchLabel.Text = LocalizedControls.RecentSearch_Text;
-      labelStatus.Text = LocalizedControls.JobFilterControl_labelStatus_Text;
-      labelDateRange.Text = LocalizedControls.JobFilterControl_labelDateRange_Text;
-      checkBoxOnlyMyJobs.Text = LocalizedControls.JobFilterControl_checkBoxOnlyMyJobs_Text;
-      checkBoxShowParentJobOnly.Text = LocalizedControls.FormJobGridAdvanceSearch_checkBoxShowParentJobOnly_Text;
-      labelUser.Text = LocalizedControls.AdvanceSearch_labelUser_Text;
+      OKButtonText = Localizable.Controls.FormJobGridAdvanceSearch_buttonSearch_Text;
+      lblJobName.Text = Localizable.Controls.FormJobGridAdvanceSearch_lblJobName_Text + ":";
+      lblJobType.Text = Localizable.Controls.JobFilterControl_labelJobType_Text;
+      lblServers.Text = Localizable.Menu.Servers + ":";
+      recentSearchLabel.Text = Localizable.Controls.RecentSearch_Text;
+      labelStatus.Text = Localizable.Controls.JobFilterControl_labelStatus_Text;
+      labelDateRange.Text = Localizable.Controls.JobFilterControl_labelDateRange_Text;
+      checkBoxOnlyMyJobs.Text = Localizable.Controls.JobFilterControl_checkBoxOnlyMyJobs_Text;
+      checkBoxShowParentJobOnly.Text = Localizable.Controls.FormJobGridAdvanceSearch_checkBoxShowParentJobOnly_Text;
+      labelUser.Text = Localizable.Controls.AdvanceSearch_labelUser_Text;
     }
 
     private void InitUI()
@@ -266,7 +265,7 @@ namespace Selmerel.ServerManager.Controls
       // This is attached only after the loaded filter has set the date range, so loading a
       // CustomDateRange filter does not open the date picker.
       enumComboBoxDateRange.SelectedIndexChanged += EnumComboBoxDateRange_SelectedIndexChanged;
-      Icon = IconManager.GetIcon("toolStripButtonDownloadLog.Image");
+      Icon = WinFormsIconManager.GetIcon("toolStripButtonDownloadLog.Image");
     }
 
     private void CheckBoxOnlyMyJobs_CheckedChanged(object sender, EventArgs e)
@@ -430,19 +429,19 @@ namespace Selmerel.ServerManager.Controls
     private void EnumComboBoxDateRange_SelectedIndexChanged(object sender, EventArgs e)
     {
       DateRangeType selectedItem =
-        (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), enumComboBoxDateRange.SelectedItem as string, false);
+        (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), enumComboBoxDateRange.SelectedItem as string);
 
       if (selectedItem == DateRangeType.CustomDateRange && IsAdvanceSearchApplied == false)
       {
-        FormCustomDateRangeFilter filterForm = new FormCustomDateRangeFilter
+        FormCustomDateRangeFilterWPF filterForm = new FormCustomDateRangeFilterWPF
         {
-          StartPosition = FormStartPosition.CenterParent
+          WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner
         };
 
-        if (filterForm.ShowDialog() == DialogResult.OK)
+        if (filterForm.ShowDialog().GetValueOrDefault())
         {
-          _startDateForCustomDateRangeFilter = filterForm.monthCalendar1.SelectionRange.Start;
-          _endDateForCustomDateRangeFilter = filterForm.monthCalendar1.SelectionRange.End;
+          _startDateForCustomDateRangeFilter = filterForm.StartDate;
+          _endDateForCustomDateRangeFilter = filterForm.EndDate;
         }
         else
         {

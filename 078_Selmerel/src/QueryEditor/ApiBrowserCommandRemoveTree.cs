@@ -13,7 +13,7 @@ namespace Selmerel.QueryEditor
         /// The popup entry follows the browser control's applicability flag; the lookup is repeated
         /// on each query so it reflects the current selection.
         /// </summary>
-        public override bool PopupEnabled => ((ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
+        public override bool PopupEnabled => ((ApiBrowsersControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser")).IsRemoveTreeCommandApplicable;
 
         public ApiBrowserCommandRemoveTree()
         {
@@ -24,7 +24,7 @@ namespace Selmerel.QueryEditor
 
         protected override void Perform()
         {
-            var apiBrowserControl = ((ApiBrowsersControl)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser"));
+            var apiBrowserControl = ((ApiBrowsersControlWPF)IdeManager.Instance.GetDockableWindowInnerControl("RESTApiBrowser"));
             // The current tree is removed from the browser, and the options are flagged so the
             // change is saved.
             apiBrowserControl.RemoveCurrentApiTree();

@@ -18,7 +18,7 @@ namespace Selmerel.QueryEditor
             // If the form is not an IdeForm, the namespace passed to Help is null.
             var ns = (Form as IdeForm)?.helpProvider.HelpNamespace;
             // Opens the help index tab.
-            Help.ShowHelp(Form, ns, HelpNavigator.Index);
+            Help.ShowHelp(Form as IdeForm, ns, HelpNavigator.Index);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Selmerel.QueryEditor
             // If the form is not an IdeForm, ns is null and Help.ShowHelp receives no help file.
             var ns = (Form as IdeForm)?.helpProvider.HelpNamespace;
             // Opens the help search pane with the given keyword.
-            Help.ShowHelp(Form, ns, HelpNavigator.Find, "Product Overview");
+            Help.ShowHelp(Form as IdeForm, ns, HelpNavigator.Find, "Product Overview");
         }
     }
 }

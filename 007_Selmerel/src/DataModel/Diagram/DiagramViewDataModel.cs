@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Selmerel.BaseControls.IDE;
 using Selmerel.Core;
 using Selmerel.DataModelUI;
+using FormRelationshipFieldEditorWPF = Selmerel.DataModelUI.Diagram.FormRelationshipFieldEditorWPF;
 using Selmerel.Localization;
 using Selmerel.WindowsControls;
 using Selmerel.TransferControls;
@@ -460,10 +461,10 @@ namespace Selmerel.DataModel.Diagram
 			int Index = DataModelDocument.DataModel.Relationships.IndexOf(link.Relationship);
 			// The position is taken before the dialog so the edited relationship replaces the
 			// original in place. This requires the link's relationship to be in the model's list.
-			FormRelationshipFieldEditor F = new FormRelationshipFieldEditor(DataModelDocument.DataModel, link.Relationship);
-			F.StartPosition = FormStartPosition.CenterParent;
+			FormRelationshipFieldEditorWPF F = new FormRelationshipFieldEditorWPF(DataModelDocument.DataModel, link.Relationship);
+			F.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
 
-			if (F.ShowDialog(this) != DialogResult.OK)
+			if (F.ShowDialog() != true)
 				return;
 
 			// store the  result and update the link
@@ -493,8 +494,8 @@ namespace Selmerel.DataModel.Diagram
 			e.Relationship.RelationshipType = LinkMode == LinkMode.Containment
 												? RelationshipType.Containment
 												: RelationshipType.ForeignKey;
-			FormRelationshipFieldEditor F = new FormRelationshipFieldEditor(DataModelDocument.DataModel, e.Relationship);
-			if (F.ShowDialog(this) != DialogResult.OK)
+			FormRelationshipFieldEditorWPF F = new FormRelationshipFieldEditorWPF(DataModelDocument.DataModel, e.Relationship);
+			if (F.ShowDialog() != true)
 			{
 				e.Cancel = true;
 				return;
@@ -584,7 +585,7 @@ namespace Selmerel.DataModel.Diagram
 			if (Dm == null)
 				return;
 
-			FormConnectionColl F = new FormConnectionColl
+			FormConnectionCollWPF F = new FormConnectionCollWPF
 			{
 				AskForDatabaseName = true,
 				DataProviderTypeFilter = Common.GetFilterForSupportedProviders()
@@ -616,11 +617,11 @@ namespace Selmerel.DataModel.Diagram
 			else
 				F.CurrentInstance = new Selmerel.Persistence.DataSource(new DatabaseInfo());
 			F.ShowSchema = false;
-			F.StartPosition = FormStartPosition.CenterParent;
+			F.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
 
 			F.MruTag = DefaultManager.ConnectionMru;
 
-			if (F.ShowDialog(this) != DialogResult.OK)
+			if (F.ShowDialog() != true)
 				return;
 
 			// Only a confirmed dialog replaces the connection. The diagram is not refreshed here;

@@ -61,7 +61,7 @@ public class CreateDataSyncJob : OKCancelDialogForm
     {
         InitializeComponent();
 
-        // Images are loaded through IconManager only at run time, so the designer can open the
+        // Images are loaded through WinFormsIconManager only at run time, so the designer can open the
         // form without it.
         if (!DesignMode) SetImages();
 
@@ -256,16 +256,16 @@ public class CreateDataSyncJob : OKCancelDialogForm
             ImageSize = new System.Drawing.Size(16, 16),
             Images =
             {
-                {MSSqlServerImage, IconManager.GetImage(Localizable.Images.Windows16)},
-                {OracleImage, IconManager.GetImage(Localizable.Images.Oracle16)},
-                {SybaseImage, IconManager.GetImage(Localizable.Images.Sybase16)},
-                {DB2Image, IconManager.GetImage(Localizable.Images.IBM16)},
-                {MySqlImage, IconManager.GetImage(Localizable.Images.MySQL16)},
-                {ODBCImage, IconManager.GetImage(Localizable.Images.ODBC16)},
-                {DelimitedImage, IconManager.GetImage(Localizable.Images.CSV16_Image)},
-                {ExcelImage, IconManager.GetImage(Localizable.Images.Excel16)},
-                {SalesforceImage, IconManager.GetImage(Localizable.Images.Salesforce16)},
-                {AccessImage, IconManager.GetImage(Localizable.Images.Access16)},
+                {MSSqlServerImage, WinFormsIconManager.GetImage(Localizable.Images.Windows16)},
+                {OracleImage, WinFormsIconManager.GetImage(Localizable.Images.Oracle16)},
+                {SybaseImage, WinFormsIconManager.GetImage(Localizable.Images.Sybase16)},
+                {DB2Image, WinFormsIconManager.GetImage(Localizable.Images.IBM16)},
+                {MySqlImage, WinFormsIconManager.GetImage(Localizable.Images.MySQL16)},
+                {ODBCImage, WinFormsIconManager.GetImage(Localizable.Images.ODBC16)},
+                {DelimitedImage, WinFormsIconManager.GetImage(Localizable.Images.CSV16_Image)},
+                {ExcelImage, WinFormsIconManager.GetImage(Localizable.Images.Excel16)},
+                {SalesforceImage, WinFormsIconManager.GetImage(Localizable.Images.Salesforce16)},
+                {AccessImage, WinFormsIconManager.GetImage(Localizable.Images.Access16)},
             }
         };
     }

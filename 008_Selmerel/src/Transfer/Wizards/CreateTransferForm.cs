@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (!DesignMode)
             {
-                Icon = IconManager.GetIcon(Images.TransferNew16);
+                Icon = WinFormsIconManager.GetIcon(Images.TransferNew16);
             }
         }
 

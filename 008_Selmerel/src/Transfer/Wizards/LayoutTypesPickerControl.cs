@@ -166,16 +166,16 @@ namespace Selmerel.Transfer.Wizards
                 ImageSize = new Size(16, 16),
                 Images =
                 {
-                    { DatabaseImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.Database16) },
-                    { ExcelImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.Excel16) },
-                    { PowerBIImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.PowerBI16) },
-                    { FixedImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.FixedFile16) },
-                    { SQLImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.SQL16) },
-                    { CSVImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.CSV16_Image) },
-                    { XMLImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.XmlFile16) },
-                    { CobolImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.Cobol16) },
-                    { DataModelImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.DataModel16) },
-                    { QuickBooksImage, IconManager.GetImage(Selmerel.Localization.Localizable.Images.Quickbooks16) }
+                    { DatabaseImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.Database16) },
+                    { ExcelImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.Excel16) },
+                    { PowerBIImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.PowerBI16) },
+                    { FixedImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.FixedFile16) },
+                    { SQLImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.SQL16) },
+                    { CSVImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.CSV16_Image) },
+                    { XMLImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.XmlFile16) },
+                    { CobolImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.Cobol16) },
+                    { DataModelImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.DataModel16) },
+                    { QuickBooksImage, WinFormsIconManager.GetImage(Selmerel.Localization.Localizable.Images.Quickbooks16) }
                 }
             };
         }

@@ -30,7 +30,7 @@ namespace Selmerel.Transfer.Wizards
         /// Action must work as both a REST input and an OpenAPI item for these handlers and
         /// RefreshView.
         /// </summary>
-        DataflowItemDataRestInput RestInputCurrentInstance => Action as DataflowItemDataRestInput;
+        DataflowItemDataRestRequest RestInputCurrentInstance => Action as DataflowItemDataRestRequest;
 
 		DataflowItemDataRestOpenApi CurrentInstance =>
 			Action as DataflowItemDataRestOpenApi;

@@ -157,21 +157,21 @@ namespace Selmerel.WindowsControls.ScheduleUI
             var taskid  = row.Cells[TaskId.Name].Value;
 
             // The cell may hold an int64 or a boxed value from another path, so it is converted
-            // before comparing with ItemId.
-            if (taskid == null || Convert.ToInt64(taskid) != jobs.ItemId)
+            // before comparing with Id.
+            if (taskid == null || Convert.ToInt64(taskid) != jobs.Id)
             {
-                row.Cells[TaskId.Name].Value = jobs.ItemId;
+                row.Cells[TaskId.Name].Value = jobs.Id;
             }
 
             // Next Run
-            var nextrun = jobs.NextRunTimer.ToLocalTimeWithMinMaxCheck();
+            var nextrun = jobs.NextRunTimer.UtcDateTime.ToLocalTimeWithMinMaxCheck();
             // A DateTimeMaxValue or MinValue timer means there is no next run, so the cell is
             // cleared. A run-once job whose time is already past keeps whatever the cell showed
             // before.
             if (nextrun != Schedule.DateTimeMaxValue && nextrun != DateTime.MinValue)
             {
                 if (!(jobs.Schedule is RunOnceSchedule) || jobs.NextRunTimer > DateTime.Now.ToUniversalTime())
-                    row.Cells[NextRun.Name].Value = jobs.NextRunTimer.ToLocalTimeWithMinMaxCheck();
+                    row.Cells[NextRun.Name].Value = jobs.NextRunTimer.UtcDateTime.ToLocalTimeWithMinMaxCheck();
             }
             else
             {
@@ -184,7 +184,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // Last Run
             if (jobs.Started.Date != DateTime.MinValue)
             {
-                row.Cells[LastRun.Name].Value = jobs.Started.ToLocalTimeWithMinMaxCheck();
+                row.Cells[LastRun.Name].Value = jobs.Started.UtcDateTime.ToLocalTimeWithMinMaxCheck();
             }
             else
             {
@@ -241,7 +241,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             object lastRun;
             if (item.Started.Date != DateTime.MinValue)
             {
-                lastRun = item.Started.ToLocalTimeWithMinMaxCheck();
+                lastRun = item.Started.UtcDateTime.ToLocalTimeWithMinMaxCheck();
             }
             else
             {
@@ -255,7 +255,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // left blank.
             if (item.NextRunTimer != Schedule.DateTimeMaxValue && !(item.Schedule is RunOnceSchedule && item.NextRunTimer < DateTime.Now.ToUniversalTime()) ) // SCH-1814: Not to rely on Next Run for RunOnceSchedule if NextRunTimer is updated locally
             {
-                nextRun = item.NextRunTimer.ToLocalTimeWithMinMaxCheck();
+                nextRun = item.NextRunTimer.UtcDateTime.ToLocalTimeWithMinMaxCheck();
 
             }
             else
@@ -283,7 +283,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
             object[] values = {
                 item.IsActive,
-                item.ItemId,
+                item.Id,
                 item.IsVirtualModelCacheJob ? Localizable.Strings.VirtualCache : Localizable.Strings.UserJob,
                 item.VirtualModelId,
                 item.VirtualModelEntity,

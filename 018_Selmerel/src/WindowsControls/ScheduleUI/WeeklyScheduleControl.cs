@@ -1,7 +1,6 @@
 using System;
 using Selmerel.Core;
 using Selmerel.Localization;
-using static Selmerel.Localization.Localizable.Controls;
 
 namespace Selmerel.WindowsControls.ScheduleUI
 {
@@ -78,7 +77,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
         private void UpdateControls(WeeklySchedule schedule)
         {
             if (schedule.StartTime > dtpStartTime.MinDate && schedule.StartTime < dtpStartTime.MaxDate)
-                dtpStartTime.Value = schedule.StartTime;
+                dtpStartTime.Value = schedule.StartTime.LocalDateTime;
 
             // Each assignment that changes a box raises CheckedChanged, which runs DayChecked
             // against this same schedule. The state written back always matches the list, so the
@@ -137,16 +136,16 @@ namespace Selmerel.WindowsControls.ScheduleUI
         {
             base.LocalizeStrings();
 
-            dtpStartTime.CustomFormat = WeeklyScheduleControl_dtpStartTime_CustomFormat;
-            label2.Text = WeeklyScheduleControl_label2_Text;
-            groupBox1.Text = WeeklyScheduleControl_groupBox1_Text;
-            cbSunday.Text = WeeklyScheduleControl_cbSunday_Text;
-            cbSaturday.Text = WeeklyScheduleControl_cbSaturday_Text;
-            cbFriday.Text = WeeklyScheduleControl_cbFriday_Text;
-            cbThursday.Text = WeeklyScheduleControl_cbThursday_Text;
-            cbWednesday.Text = WeeklyScheduleControl_cbWednesday_Text;
-            cbTuesday.Text = WeeklyScheduleControl_cbTuesday_Text;
-            cbMonday.Text = WeeklyScheduleControl_cbMonday_Text;
+            dtpStartTime.CustomFormat = Localizable.Controls.WeeklyScheduleControl_dtpStartTime_CustomFormat;
+            label2.Text = Localizable.Controls.WeeklyScheduleControl_label2_Text;
+            groupBox1.Text = Localizable.Controls.WeeklyScheduleControl_groupBox1_Text;
+            cbSunday.Text = Localizable.Controls.WeeklyScheduleControl_cbSunday_Text;
+            cbSaturday.Text = Localizable.Controls.WeeklyScheduleControl_cbSaturday_Text;
+            cbFriday.Text = Localizable.Controls.WeeklyScheduleControl_cbFriday_Text;
+            cbThursday.Text = Localizable.Controls.WeeklyScheduleControl_cbThursday_Text;
+            cbWednesday.Text = Localizable.Controls.WeeklyScheduleControl_cbWednesday_Text;
+            cbTuesday.Text = Localizable.Controls.WeeklyScheduleControl_cbTuesday_Text;
+            cbMonday.Text = Localizable.Controls.WeeklyScheduleControl_cbMonday_Text;
         }
     }
 }

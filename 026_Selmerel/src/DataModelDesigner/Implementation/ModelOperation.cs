@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using System.IO;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Attributes;
@@ -19,6 +20,7 @@ using System.Windows;
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.Forms.MessageBox;
 using RequiredAttribute = System.ComponentModel.DataAnnotations.RequiredAttribute;
+using DataVaultModelBuilderOptions = Selmerel.Transfer.DataVault.DataVaultModelBuilderOptions;
 
 namespace DataModelDesigner.Implementation
 {
@@ -255,9 +257,9 @@ namespace DataModelDesigner.Implementation
 
                 if (diagram != null)
                 {
-                    // The diagram is refreshed in building mode and laid out again because the
+                    // The diagram is refreshed with a layout refresh and laid out again because the
                     // builder adds new entities and columns.
-                    diagram.RefreshDiagram(isBuilding: true);
+                    diagram.RefreshDiagram(needsLayoutRefresh: true);
                     diagram.AutoLayout();
                 }
 
@@ -375,7 +377,7 @@ namespace DataModelDesigner.Implementation
                         .Where(action => action.IsEntity)
                         .Select(action => action.ItemData)
                         .OfType<DataModelItemDataEntityTable>()
-                        .Select(entityData => DataModelOperationHelper.ConvertToInterfaceEntity(entityData, includeColumns: true))
+                        .Select(entityData => DataModelOperationHelper.ConvertToInterfaceEntity(entityData))
                         .ToList();
                 }
                 else if (dataModel.Views.Contains(viewName))
@@ -397,7 +399,7 @@ namespace DataModelDesigner.Implementation
                                 currentView.Actions.Any(viewAction => viewAction.Name == action.Name))
                         .Select(action => action.ItemData)
                         .OfType<DataModelItemDataEntityTable>()
-                        .Select(entityData => DataModelOperationHelper.ConvertToInterfaceEntity(entityData, includeColumns: true))
+                        .Select(entityData => DataModelOperationHelper.ConvertToInterfaceEntity(entityData))
                         .ToList();
                 }
                 else
@@ -649,7 +651,7 @@ namespace DataModelDesigner.Implementation
                 var diagram = DataModelOperationHelper.GetDiagramView();
                 if (diagram != null)
                 {
-                    diagram.RefreshDiagram(isBuilding: false);
+                    diagram.RefreshDiagram(needsLayoutRefresh: false);
                     diagram.AutoLayout();
                 }
 
@@ -777,7 +779,7 @@ namespace DataModelDesigner.Implementation
                 var diagram = DataModelOperationHelper.GetDiagramView();
                 if (diagram != null)
                 {
-                    diagram.RefreshDiagram(isBuilding: false);
+                    diagram.RefreshDiagram(needsLayoutRefresh: false);
                     diagram.AutoLayout();
                 }
 
@@ -1181,7 +1183,7 @@ namespace DataModelDesigner.Implementation
 
                 if (diagram != null)
                 {
-                    diagram.RefreshDiagram(isBuilding: false);
+                    diagram.RefreshDiagram(needsLayoutRefresh: false);
                     diagram.AutoLayout();
                 }
 
@@ -1338,9 +1340,9 @@ namespace DataModelDesigner.Implementation
 
                 var deployments = await ModelDeploymentSupport.CreateDeploymentsAndSaveCarFile(
                     deploymentName: deploymentName,
-                    dataModelDocument: dataModelDocument,
+                    model: dataModelDocument,
                     projectPath: projectPath,
-                    selectedViews: selectedViewNames);
+                    views: selectedViewNames);
 
                 if (deployments == null || !deployments.Any())
                 {
@@ -1505,9 +1507,9 @@ namespace DataModelDesigner.Implementation
 
                 var deployments = await ModelDeploymentSupport.CreateDeploymentsAndSaveCarFile(
                     deploymentName: deploymentName,
-                    dataModelDocument: dataModel,
+                    model: dataModel,
                     projectPath: projectPath,
-                    selectedViews: selectedViewNames);
+                    views: selectedViewNames);
 
                 if (deployments == null || !deployments.Any())
                 {

@@ -160,4 +160,32 @@ namespace DataModelDesigner.Interfaces
         public Task<McpToolResponse> GetViewInfo([Required] string viewName);
         public Task<McpToolResponse> CreateViewFromLogicalGroup([Required] string groupName, [Required] string[] entityNames);
     }
+
+    /// <summary>
+    /// Data-model tools offered to an MCP client (ModelOperation implements them).
+    /// </summary>
+    public interface IModelOperations
+    {
+        public Task<McpToolResponse> AddModelDescription([Required] string description);
+        public Task<McpToolResponse> GetModelDescription();
+        public Task<McpToolResponse> GetDataModelDatabaseInfo(string dataModelPath = null);
+        public Task<McpToolResponse> CreateDimensionalModel(string[] dimensionTables, string[] factTables);
+        public Task<McpToolResponse> CreateDataVaultModel();
+        public Task<McpToolResponse> GetDataModelSchema();
+        public Task<McpToolResponse> GetDeploymentList();
+        public Task<McpToolResponse> VerifyDataModel(string dataModelPath = null, string viewName = null);
+        public Task<McpToolResponse> OpenDatabaseConnectionDialog();
+        public Task<McpToolResponse> ReverseEngineerEntities();
+        public Task<McpToolResponse> UnionOfDataModels([Required] string unionFromDataModelPath, [Required] string UnionInToDataModelPath, [Required] string OutputDataModelPath);
+        public Task<McpToolResponse> ConsolidateDataModel();
+        public Task<McpToolResponse> ForwardEngineerEntities(bool createOnly = true);
+        public Task<McpToolResponse> CreateDataModelCopy(string postfix = null);
+        public Task<McpToolResponse> DetectPrimaryKeysWithProfiling([Required] Entity[] entities);
+        public Task<McpToolResponse> DetectRelationshipsWithProfiling([Required] Entity[] entities, EntityPairForProfiling[] entityPairsToProfile = null);
+        public Task<McpToolResponse> BindDataModelToConnection([Required] string relativeConnectionName);
+        public Task<McpToolResponse> ChangeSchema([Required] string[] entityNames, [Required] string newSchemaName);
+        public Task<McpToolResponse> DeployDataModel(string deploymentName = null);
+        public Task<McpToolResponse> PopulateDateDimension();
+        public Task<McpToolResponse> DeployDataModel(string deploymentName = null, string dataModelPath = null);
+    }
 }
