@@ -2,7 +2,9 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
+using PaginationFieldsBase = Selmerel.DataTransfer.REST.PaginationFieldsBase;
+using RestPaginationPattern = Selmerel.Core.RestPaginationPattern;
 
 namespace Selmerel.WindowsControls
 {

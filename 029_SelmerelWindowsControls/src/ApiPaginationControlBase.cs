@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
-using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
 
 namespace Selmerel.WindowsControls
 {

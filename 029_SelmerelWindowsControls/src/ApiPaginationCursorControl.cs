@@ -3,6 +3,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Transfer;
+using PaginationFieldsCursor = Selmerel.DataTransfer.REST.PaginationFieldsCursor;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.WindowsControls
 {

@@ -2,7 +2,9 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
+using PaginationFieldsNextUrl = Selmerel.DataTransfer.REST.PaginationFieldsNextUrl;
+using FieldLocation = Selmerel.Core.FieldLocation;
 
 namespace Selmerel.WindowsControls
 {

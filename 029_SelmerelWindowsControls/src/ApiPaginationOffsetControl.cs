@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Transfer;
+using Selmerel.Core;
+using PaginationFieldsOffset = Selmerel.DataTransfer.REST.PaginationFieldsOffset;
 
 namespace Selmerel.WindowsControls
 {

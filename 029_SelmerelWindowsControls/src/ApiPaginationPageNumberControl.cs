@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Selmerel.Transfer;
+using Selmerel.Core;
+using PaginationFieldsPageNumber = Selmerel.DataTransfer.REST.PaginationFieldsPageNumber;
 
 namespace Selmerel.WindowsControls
 {

@@ -30,9 +30,10 @@ namespace Selmerel.WindowsControls
         {
             // The modal dialog receives the panel's own OAuthInfo object, so the panel sees the
             // object the dialog was given.
-            AdditionalParameters additionalParameters = new AdditionalParameters();
+            AdditionalParametersWPF additionalParameters = new AdditionalParametersWPF();
             additionalParameters.Parameter = OAuthInfo;
-            additionalParameters.StartPosition = FormStartPosition.CenterParent;
+            additionalParameters.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+            new System.Windows.Interop.WindowInteropHelper(additionalParameters).Owner = Handle;
             additionalParameters.ShowDialog();
         }
 

@@ -9,7 +9,8 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Transfer;
-using Selmerel.Transfer.Dataflow;
+using Selmerel.DataTransfer.REST;
+using Selmerel.WindowsControls.RestApi;
 
 namespace Selmerel.WindowsControls
 {
@@ -175,14 +176,14 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private string AddNewConnection()
         {
-            FormAddNewRestApiConnection apiConnection = new FormAddNewRestApiConnection();
+            FormAddNewRestApiConnectionWPF apiConnection = new FormAddNewRestApiConnectionWPF();
             // Same condition as SharedConnPropCommand: no designer context but an open project.
             if ((DesignerContext == null && !string.IsNullOrEmpty(JaldaLinContext.ProjectController?.CurrentProjectPath)))
-                apiConnection.StartPosition = FormStartPosition.WindowsDefaultLocation;
+                apiConnection.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
             else
-                apiConnection.StartPosition = FormStartPosition.CenterScreen;
+                apiConnection.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
 
-            if (apiConnection.ShowDialog() == DialogResult.OK)
+            if (apiConnection.ShowDialog() == true)
             {
                 _ApiSharedConnection = apiConnection.ConnectionName;
                 //Reload Connections for Shared Connections

@@ -80,14 +80,14 @@ namespace Selmerel.WindowsControls
 			ImageList imageList = new ImageList { ImageSize = new Size(18, 18) };
 			if (!DesignMode)
 			{
-                imageList.Images.Add(Images.FolderSmall, IconManager.GetImage(Images.FolderSmall));
-				imageList.Images.Add(Images.FolderOpenSmall, IconManager.GetImage(Images.FolderOpenSmall));
-				imageList.Images.Add(Images.Azure, IconManager.GetImage(Images.Azure));
-				imageList.Images.Add(Images.AmazonS3, IconManager.GetImage(Images.AmazonS3));
-				imageList.Images.Add(nameof(FSProviderType.None), IconManager.GetImage("CancelIcon"));
-                imageList.Images.Add(Images.TextFile16, IconManager.GetImage(Images.TextFile16));
-                imageList.Images.Add(Images.ThisPCIcon,IconManager.GetImage(Images.ThisPCIcon));
-				imageList.Images.Add(Images.ServerDriveIcon, IconManager.GetImage(Images.ServerDriveIcon));
+                imageList.Images.Add(Images.FolderSmall, WinFormsIconManager.GetImage(Images.FolderSmall));
+				imageList.Images.Add(Images.FolderOpenSmall, WinFormsIconManager.GetImage(Images.FolderOpenSmall));
+				imageList.Images.Add(Images.Azure, WinFormsIconManager.GetImage(Images.Azure));
+				imageList.Images.Add(Images.AmazonS3, WinFormsIconManager.GetImage(Images.AmazonS3));
+				imageList.Images.Add(nameof(FSProviderType.None), WinFormsIconManager.GetImage("CancelIcon"));
+                imageList.Images.Add(Images.TextFile16, WinFormsIconManager.GetImage(Images.TextFile16));
+                imageList.Images.Add(Images.ThisPCIcon,WinFormsIconManager.GetImage(Images.ThisPCIcon));
+				imageList.Images.Add(Images.ServerDriveIcon, WinFormsIconManager.GetImage(Images.ServerDriveIcon));
             }
 			treeView1.ImageList = imageList;
 			treeView1.AfterSelect += TreeView1_AfterSelect;

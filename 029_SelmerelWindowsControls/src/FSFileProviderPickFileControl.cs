@@ -121,26 +121,26 @@ namespace Selmerel.WindowsControls
             // Images are keyed by name; the ImageKey values set in CreateList and GetFileImageKey
             // must match these keys.
             imageList.Images.Add(Localizable.Images.FolderLarge,
-                IconManager.GetImage(Localizable.Images.FolderLarge));
+                WinFormsIconManager.GetImage(Localizable.Images.FolderLarge));
 
             imageList.Images.Add(Localizable.Images.BigFileIcon,
-                IconManager.GetImage(Localizable.Images.BigFileIcon));
+                WinFormsIconManager.GetImage(Localizable.Images.BigFileIcon));
 
             imageList.Images.Add(Localizable.Images.CsvFile,
-                IconManager.GetImage(Localizable.Images.CsvFile));
+                WinFormsIconManager.GetImage(Localizable.Images.CsvFile));
             imageList.Images.Add(Localizable.Images.TxtFile,
-                IconManager.GetImage(Localizable.Images.TxtFile));
+                WinFormsIconManager.GetImage(Localizable.Images.TxtFile));
 
             imageList.Images.Add(Localizable.Images.XlsFile,
-                IconManager.GetImage(Localizable.Images.XlsFile));
+                WinFormsIconManager.GetImage(Localizable.Images.XlsFile));
             imageList.Images.Add(Localizable.Images.XlsxFile,
-                IconManager.GetImage(Localizable.Images.XlsxFile));
+                WinFormsIconManager.GetImage(Localizable.Images.XlsxFile));
 
             imageList.Images.Add(Localizable.Images.JsonFile,
-                IconManager.GetImage(Localizable.Images.JsonFile));
+                WinFormsIconManager.GetImage(Localizable.Images.JsonFile));
 
             imageList.Images.Add(Localizable.Images.XmlFile,
-                IconManager.GetImage(Localizable.Images.XmlFile));
+                WinFormsIconManager.GetImage(Localizable.Images.XmlFile));
 
             return imageList;
         }
@@ -293,11 +293,11 @@ namespace Selmerel.WindowsControls
             }
             if (Assending)
             {
-                this.listObjects.SetSortIcon(e.Column, SortOrder.Descending);
+                this.listObjects.SetSortIcon(e.Column, System.Windows.Forms.SortOrder.Descending);
             }
             else
             {
-                this.listObjects.SetSortIcon(e.Column, SortOrder.Ascending);
+                this.listObjects.SetSortIcon(e.Column, System.Windows.Forms.SortOrder.Ascending);
             }
         }
 

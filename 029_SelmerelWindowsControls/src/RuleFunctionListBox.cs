@@ -24,7 +24,7 @@ namespace Selmerel.WindowsControls
 
         private readonly Dictionary<string, string> _RecentFunctions = new Dictionary<string, string>();
 
-        private List<DataProviderType> _DataProviderTypeFilter = Common.GetFilterForSupportedProviders();
+        private List<DataProviderType> _DataProviderTypeFilter = Selmerel.Core.Common.GetFilterForSupportedProviders();
 
         private readonly ToolTip toolTip;
 
@@ -331,7 +331,7 @@ namespace Selmerel.WindowsControls
                 return;
             // get recently used functions
             _RecentFunctions.Clear();
-            IList<MruItem> mruItems = JaldaLinContext.UserContext.GetListForDisplay(MruTag);
+            IEnumerable<MruItem> mruItems = JaldaLinContext.UserContext.GetListForDisplay(MruTag);
             // populate hash set
             foreach (MruItem mru in mruItems)
             {
@@ -416,7 +416,7 @@ namespace Selmerel.WindowsControls
             }
             catch (Exception ex)
             {
-                FormShowError.ShowError(ex);
+                FormShowErrorWPF.ShowError(ex);
             }
 
         }

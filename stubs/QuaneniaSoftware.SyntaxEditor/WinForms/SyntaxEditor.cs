@@ -144,6 +144,7 @@ namespace QuaneniaSoftware.SyntaxEditor
         public bool Secure { get; set; }
         public LexicalStateCollection LexicalStates { get; } = new LexicalStateCollection();
         public virtual void FormatDocument(Document document) { }
+        public virtual bool IntelliPromptCodeSnippetsSupported => false;
     }
 
     public class UndoRedoManager
