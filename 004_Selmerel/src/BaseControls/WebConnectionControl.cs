@@ -197,9 +197,9 @@ namespace Selmerel.BaseControls
 
 		private void buttonTestConnection_Click(object sender, EventArgs e)
 		{
-			FormSendTestEmail formSendTestEmail = new FormSendTestEmail();
+			FormSendTestEmailWPF formSendTestEmail = new FormSendTestEmailWPF();
 			formSendTestEmail.MailSetup = CreateMailSetup();
-			formSendTestEmail.ShowDialog(this);
+			formSendTestEmail.ShowDialog();
 		}
 
 		private MailSetup CreateMailSetup()

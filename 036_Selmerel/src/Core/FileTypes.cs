@@ -83,6 +83,10 @@ namespace Selmerel.Core
         /// This is bit 62; the only bit left is 63, the sign bit of long, so another member would
         /// make the value negative.
         /// </summary>
-        ctst = 0x4000000000000000L
+        ctst = 0x4000000000000000L,
+        /// <summary>
+        /// Every kind above but Csv, without the All bit: a combination of those members, taking no bit of its own.
+        /// </summary>
+        AllKnownTypesExcludingCsv = ~(Csv | All) & 0x7FFFFFFFFFFFFFFFL
     }
 }
