@@ -462,6 +462,7 @@ namespace Selmerel.Lorlavia
 				if ( JaldaLinContext.ProductType == ProductType.Client )
 				{
 					InitializeLiteClient( settings );
+					Selmerel.TransferFlowUI.McpMethodHandlerInstantiatorClient.Instantiate();
 				}
 				else
 				{
@@ -469,6 +470,7 @@ namespace Selmerel.Lorlavia
 					// Servers.Current.
 					JaldaLinContext.Servers.Start();
 					InitializeInProcLicense( settings );
+					Selmerel.TransferFlowUI.McpMethodHandlerInstantiatorClient.InstantiateInProc();
 				}
 
 				// Set after licensing so the edition name is the final package.

@@ -19,9 +19,9 @@ public static class McpMethodHandlerInstantiatorClient
     public static void InstantiateInProc()
     {
         var executingAssembly = Assembly.GetExecutingAssembly();
-        // Also adds the referenced Selmerel.DataTransfer assembly as a function source; First
-        // throws if this assembly does not reference it.
-        var assembly = Assembly.Load(executingAssembly.GetReferencedAssemblies().First(a => a.Name == "Selmerel.DataTransfer"));
+        // Also adds the referenced library assembly (Selmerel, which holds Selmerel.DataTransfer and the client
+        // tools' interfaces) as a function source; First throws if this assembly does not reference it.
+        var assembly = Assembly.Load(executingAssembly.GetReferencedAssemblies().First(a => a.Name == "Selmerel"));
         McpMethodHandler.Instantiate(new McpServiceBuilder(new McpServiceBuilderOptions { IncludeInternal = false, IncludeExternal = true, Host = null, ClientId = Guid.Empty, ExecutionAssemblies = [executingAssembly], AdditionalFunctionAssemblies = [assembly] }));
     }
 }

@@ -5,7 +5,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// Data prep tools acting on the open data prep document (DataPrepOperations implements them).
 /// </summary>
-public interface IDataPrepMcpOperations
+public interface IDataPrepMcpOperations : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> ReplaceAtlScriptInDocument([Required] string updatedAtlScript);
     Task<McpToolResponse> PreviewAtlScript(int? commandIndex = null);

@@ -4,7 +4,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// Shared database connection tools (DatabaseConnectionOperations implements them).
 /// </summary>
-public interface IDatabaseConnectionOperations
+public interface IDatabaseConnectionOperations : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> CreateSharedDatabaseConnection(string? connectionName = null);
     Task<McpToolResponse> ListSharedDatabaseConnections();

@@ -4,6 +4,6 @@ namespace Selmerel.DataContracts;
 /// Flow document editing tools shared by the agent's workflow and dataflow tool sets
 /// (FlowDocumentOperationsBase implements them).
 /// </summary>
-public interface IFlowDocumentOperations
+public interface IFlowDocumentOperations : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
 }

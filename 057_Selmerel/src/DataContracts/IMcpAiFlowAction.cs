@@ -4,7 +4,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// AI flow editing tools exposed to an agent (McpAiFlowActionOperations implements them).
 /// </summary>
-public interface IMcpAiFlowAction
+public interface IMcpAiFlowAction : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> GetAvailableAiFlowActions(string searchString = null);
     Task<McpToolResponse> SearchAiFlowActionsAsync(string queryText, int count = 5);

@@ -8,7 +8,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// Dataflow editing tools exposed to an agent (DataflowActionOperations implements them).
 /// </summary>
-public interface IMcpDataflowAction
+public interface IMcpDataflowAction : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> ModifyAction(string actionName, PropertyModification[] modifications, string dataflowPath = null);
     Task<McpToolResponse> GetDataflowOverviewStructure(string dataflowPath = null);

@@ -4,7 +4,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// Test tools that build reference dataflows through the dataflow tools (DataflowActionOperationsMCPTester implements them).
 /// </summary>
-public interface IMcpDataflowActionMCPTester
+public interface IMcpDataflowActionMCPTester : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> TestCreateSimpleFlow();
     Task<McpToolResponse> TestRemoveActionsFromFlow();

@@ -5,7 +5,7 @@ namespace Selmerel.DataContracts;
 /// <summary>
 /// Map tools for flow documents (FlowMapOperation implements them).
 /// </summary>
-public interface IMcpFlowMaps
+public interface IMcpFlowMaps : Selmerel.DataContracts.AI.MCP.IMcpClientService
 {
     Task<McpToolResponse> GetMaps(string searchString);
     Task<McpToolResponse> GetMapFromSource(string sourcePath);

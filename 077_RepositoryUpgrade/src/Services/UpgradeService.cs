@@ -245,7 +245,8 @@ namespace RepositoryUpgrade.Services
             scripts.Add($"Selmerel.DataContracts.Resources.UpgradeDefaultRepositoryData{type}.sql");
 
             var scriptStreams = new List<Stream>();
-            var resourceAssembly = Assembly.Load("Selmerel.DataContracts");
+            // The scripts are embedded in the library assembly (Selmerel), which holds Selmerel.DataContracts.
+            var resourceAssembly = typeof(Repository).Assembly;
 
             if (resourceAssembly != null)
             {

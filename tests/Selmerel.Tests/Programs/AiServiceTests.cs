@@ -6,6 +6,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using ModelContextProtocol.Client;
 using Selmerel.Core;
+using Selmerel.Core.AI.MCP;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server.Components.MCP.Services;
@@ -177,5 +178,39 @@ public class AiServiceTests
         var text = response.Content.ReadAsStringAsync().Result;
         Assert.AreEqual(HttpStatusCode.NotFound, response.StatusCode, text + "\n" + ServiceOutput());
         StringAssert.Contains(text, "not found");
+    }
+}
+
+/// <summary>
+/// The designer's MCP tools run in the designer; the AI service knows them as client functions, built as 072's Program
+/// builds them: McpServiceBuilder reads each interface of the assembly holding IAttributeOperations that derives from
+/// IMcpClientService, and describes each method's parameters as a JSON schema.
+/// </summary>
+[TestClass]
+public class AiClientFunctionTests
+{
+    [TestMethod]
+    public void TheAiServiceKnowsTheDesignersToolsAsClientFunctions()
+    {
+        var builder = new McpServiceBuilderServer(new McpServiceBuilderOptions
+        {
+            IncludeInternal = true,
+            IncludeExternal = true,
+            ExecutionAssemblies = [],
+            AdditionalFunctionAssemblies = [typeof(DataModelDesigner.Interfaces.IAttributeOperations).Assembly]
+        }, null);
+
+        var functions = builder.GetAdditionalFunctionDefinitions().ToArray();
+
+        var names = functions.Select(f => f.Name).ToHashSet();
+        foreach (var tool in new[] { "InsertSortActionAfter", "AddSourceActionToDataflow", "AddRelationships", "GetViewList", "DeployDataModel" })
+            Assert.IsTrue(names.Contains(tool), tool);
+        // A sort key's run-time path is no parameter: the schema holds the field and its order only.
+        var sortKeys = System.Text.Json.JsonDocument.Parse(functions.First(f => f.Name == "InsertSortActionAfter").ParametersSchema)
+            .RootElement.GetProperty("properties").GetProperty("sortKeys");
+        Assert.AreEqual("array", sortKeys.GetProperty("type").GetString());
+        var keyProperties = sortKeys.GetProperty("items").GetProperty("properties");
+        Assert.IsTrue(keyProperties.TryGetProperty("FieldName", out _));
+        Assert.IsFalse(keyProperties.TryGetProperty("Path", out _));
     }
 }

@@ -137,7 +137,7 @@ namespace DataModelDesigner.Interfaces
     /// <summary>
     /// Relationship tools offered to an MCP client (RelationshipOperation implements them).
     /// </summary>
-    public interface IRelationshipOperations
+    public interface IRelationshipOperations : IMcpClientService
     {
         public Task<McpToolResponse> AddRelationships([Required] Relationship[] relationships);
         public Task<McpToolResponse> DeleteRelationships([Required] string relationshipFilterExpression, [Required] string parentFieldName, [Required] string childFieldName);
@@ -151,7 +151,7 @@ namespace DataModelDesigner.Interfaces
     /// <summary>
     /// View tools offered to an MCP client (ViewOperation implements them).
     /// </summary>
-    public interface IViewOperations
+    public interface IViewOperations : IMcpClientService
     {
         public Task<McpToolResponse> GetViewList();
         public Task<McpToolResponse> AddView([Required] string viewName, string description = null);
@@ -164,7 +164,7 @@ namespace DataModelDesigner.Interfaces
     /// <summary>
     /// Data-model tools offered to an MCP client (ModelOperation implements them).
     /// </summary>
-    public interface IModelOperations
+    public interface IModelOperations : IMcpClientService
     {
         public Task<McpToolResponse> AddModelDescription([Required] string description);
         public Task<McpToolResponse> GetModelDescription();

@@ -25,10 +25,11 @@ namespace Selmerel.Transfer
         public SortOrder SortOrder { get; set; }
 
         /// <summary>
-        /// The field as a path, set when the key is verified against its layout.
+        /// The field as a path, set when the key is verified against its layout. A field, not a property: it is
+        /// run-time state, and an MCP tool's parameter schema (built from properties) leaves it out.
         /// </summary>
         [XmlIgnore]
-        public ObjectPath Path { get; set; }
+        public ObjectPath Path;
 
         public bool IsDescending => SortOrder == SortOrder.Descending;
 
