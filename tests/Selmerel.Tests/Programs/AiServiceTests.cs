@@ -203,7 +203,7 @@ public class AiClientFunctionTests
         var functions = builder.GetAdditionalFunctionDefinitions().ToArray();
 
         var names = functions.Select(f => f.Name).ToHashSet();
-        foreach (var tool in new[] { "InsertSortActionAfter", "AddSourceActionToDataflow", "AddRelationships", "GetViewList", "DeployDataModel" })
+        foreach (var tool in new[] { "InsertSortActionAfter", "AddSourceActionToDataflow", "AddActionToFlowDocument", "AddRelationships", "GetViewList", "DeployDataModel" })
             Assert.IsTrue(names.Contains(tool), tool);
         // A sort key's run-time path is no parameter: the schema holds the field and its order only.
         var sortKeys = System.Text.Json.JsonDocument.Parse(functions.First(f => f.Name == "InsertSortActionAfter").ParametersSchema)
