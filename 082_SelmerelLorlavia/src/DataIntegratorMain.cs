@@ -194,8 +194,8 @@ namespace Selmerel.Lorlavia
 
 		private void InitializeResourceManager()
 		{
-			Assembly flatUIResAssembly =
-				Assembly.Load( "Selmerel.Resources" );
+			// This build compiles the Selmerel.Resources namespace into the designer's assembly.
+			Assembly flatUIResAssembly = typeof( MultiResourceManager ).Assembly;
 			string uiResFile = "Selmerel.Resources.UIResources";
 			Selmerel.Resources.Common.ResMgr = new MultiResourceManager(
 				 "Selmerel.Resources.FlatUIResources", uiResFile, flatUIResAssembly );
@@ -221,6 +221,8 @@ namespace Selmerel.Lorlavia
 
 			InitializeResourceManager();
 
+			// The meta model's default DbInfo looks its provider up here, as the servers' initializers set it.
+			JaldaLinContext.DbProvidersFreeToUse = new DbProviderManagerFreeToUse();
 			SetupMetaModel();
 			// Subscribed before the IDE initialises. The handler hooks server errors only for
 			// products other than Client.

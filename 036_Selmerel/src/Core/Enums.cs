@@ -778,7 +778,7 @@ public enum ProductType
 	Monolith = MonolithServer,
 	TransferServer = MonolithServer,
 	Transfer = MonolithServer,
-	Client = ClientFull,
+	Client = ClientLite,
 	FullClient = ClientFull,
 	Worker = ServerWorkerOnly,
 	WorkerServer = ServerWorkerOnly,

@@ -13,7 +13,7 @@ namespace Selmerel.Resources
 {
     /// <summary>
     /// The WPF IIconManager the clients set on JaldaLinContext.Client: images and cursors are read by name
-    /// from the resource sets of the Selmerel.Resources assembly (as the designer's resource manager reads
+    /// from the resource sets of the Selmerel.Resources namespace (as the designer's resource manager reads
     /// them) and handed out as ImageSource. A name that is not found gives null.
     /// </summary>
     public class IconManagerImp : IIconManager
@@ -23,7 +23,7 @@ namespace Selmerel.Resources
 
         public IconManagerImp()
             : this(new MultiResourceManager("Selmerel.Resources.FlatUIResources", "Selmerel.Resources.UIResources",
-                Assembly.Load("Selmerel.Resources")))
+                typeof(MultiResourceManager).Assembly))
         {
         }
 
