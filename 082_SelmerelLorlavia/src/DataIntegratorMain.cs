@@ -199,7 +199,6 @@ namespace Selmerel.Lorlavia
 			string uiResFile = "Selmerel.Resources.UIResources";
 			Selmerel.Resources.Common.ResMgr = new MultiResourceManager(
 				 "Selmerel.Resources.FlatUIResources", uiResFile, flatUIResAssembly );
-			JaldaLinContext.Client.IconManager = new IconManagerImp();
 		}
 
 		private void DeploySystemFiles()
