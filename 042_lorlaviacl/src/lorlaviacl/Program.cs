@@ -585,7 +585,7 @@ namespace lorlaviacl
                 if (Arguments.Length < 2 || Arguments.Any(token => String.IsNullOrWhiteSpace(token)))
                 {
                     throw new CPException("At least one required argument was not present.\n" +
-                                          "Command to run UIAutomation: -X <LorlaviaExePath>::<TestDir>");
+                                          "Command to run UIAutomation: -Y <LorlaviaExePath>::<TestDir>");
                 }
 
                 RunTestCasesCommandLine.RunUITestToCompareDocumentXml(Arguments[0], Arguments[1]);

@@ -50,4 +50,13 @@ public class LorlaviaclTests
         StringAssert.Contains(error, "At least one required argument was not present.");
         StringAssert.Contains(output, "Use the question mark switch to view help.");
     }
+
+    [TestMethod]
+    public void UiAutomationWithOneArgumentNamesItsOwnSwitch()
+    {
+        var (exitCode, _, error) = RunLorlaviacl("-Y", "Lorlavia.exe");
+
+        Assert.AreEqual(-1, exitCode);
+        StringAssert.Contains(error, "Command to run UIAutomation: -Y <LorlaviaExePath>::<TestDir>");
+    }
 }
