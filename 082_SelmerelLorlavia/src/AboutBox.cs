@@ -1,5 +1,6 @@
 using System.Reflection;
-using System.Windows.Forms;
+using System.Windows;
+using System.Windows.Controls;
 using Selmerel.IDE;
 
 namespace Selmerel.Lorlavia
@@ -8,26 +9,29 @@ namespace Selmerel.Lorlavia
     /// The designer's about box: application name and version, then the copyright and disclaimer
     /// texts the application's settings give.
     /// </summary>
-    public class AboutBox : Form
+    public class AboutBox : Window
     {
         public AboutBox(ApplicationDifferentiatorSettings settings)
         {
-            Text = settings.ApplicationText;
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            ClientSize = new System.Drawing.Size(420, 240);
+            Title = settings.ApplicationText;
+            ResizeMode = ResizeMode.NoResize;
+            ShowInTaskbar = false;
+            Width = 420;
+            Height = 240;
 
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            var info = new Label
+            var ok = new Button { Content = "OK", IsDefault = true, IsCancel = true };
+            DockPanel.SetDock(ok, Dock.Bottom);
+            var info = new TextBlock
             {
-                Dock = DockStyle.Fill,
-                Padding = new Padding(12),
+                Margin = new Thickness(12),
+                TextWrapping = TextWrapping.Wrap,
                 Text = settings.ApplicationText + " " + Assembly.GetEntryAssembly()?.GetName().Version + "\n\n"
                        + settings.AboutBoxCopyRightText + "\n\n" + settings.AboutBoxDisclaimerText
             };
-            Controls.Add(info);
-            Controls.Add(ok);
-            AcceptButton = ok;
+            var panel = new DockPanel();
+            panel.Children.Add(ok);
+            panel.Children.Add(info);
+            Content = panel;
         }
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Selmerel.Core;
 
-namespace Selmerel.Lorlavia
+namespace Selmerel.Lorlavia.WPF
 {
     public class ClipboardManager : IClipboardManager
     {

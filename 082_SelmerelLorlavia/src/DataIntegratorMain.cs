@@ -10,6 +10,7 @@ using Selmerel.BaseControls;
 using Selmerel.Core;
 using Selmerel.DataTransfer;
 using Selmerel.IDE;
+using Selmerel.IDE.WPF;
 using Selmerel.Licensing;
 using Selmerel.LicensingUI.ClientRegistration;
 using Selmerel.Localization;
@@ -32,7 +33,7 @@ using Common = Selmerel.Core.Common;
 using Application = System.Windows.Forms.Application;
 using EdiTestFileBuilder = Selmerel.Transfer.EdiTestFileBuilder;
 
-namespace Selmerel.Lorlavia
+namespace Selmerel.Lorlavia.WPF
 {
 	internal class NativeMethods
 	{
@@ -388,9 +389,10 @@ namespace Selmerel.Lorlavia
 		#region Methods
 
 		/// <summary>
-		/// Runs the application.
+		/// Runs the application. The task ends when the main window has closed and the shutdown
+		/// steps have run.
 		/// </summary>
-		public static void RunApplication(
+		public static async Task RunApplication(
 			 string[] args, ApplicationDifferentiatorSettings settings )
 		{
 			// Third-party licenses are set before any code uses those libraries.
@@ -498,7 +500,7 @@ namespace Selmerel.Lorlavia
 				
 				
 				_Splash?.Close();
-				RunWindowApplication( args );
+				await RunWindowApplication( args );
 			}
 			catch ( Exception ex )
 			{
@@ -953,13 +955,20 @@ namespace Selmerel.Lorlavia
 			Localizable.SetLanguage( currentLanguage );
 		}
 
-		private static void RunWindowApplication( string[] args )
+		/// <summary>
+		/// Shows the IDE window over the form; the task ends when that window has closed.
+		/// </summary>
+		private static Task RunWindowApplication( string[] args )
 		{
 			var filename = GetStartingFile( args );
 			// ApplicationForm must derive from StudioFormBase and have a constructor taking
 			// (string, ApplicationDifferentiatorSettings). The file name is empty when there are
 			// no arguments.
-			Application.Run( (StudioFormBase)Activator.CreateInstance( ApplicationForm, filename, _Settings ) );
+			var window = new IdeFormView( (StudioFormBase)Activator.CreateInstance( ApplicationForm, filename, _Settings ) );
+			var closed = new TaskCompletionSource<bool>();
+			window.Closed += ( sender, e ) => closed.SetResult( true );
+			window.Show();
+			return closed.Task;
 		}
 
 		private static string GetStartingFile( string[] args )

@@ -5,9 +5,10 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows;
 using System.Windows.Forms;
+using System.Windows.Interop;
 using System.Xml;
-using QuaneniaSoftware.UIStudio.Bar;
 using Selmerel.Core;
 using Selmerel.Licensing;
 using Selmerel.Localization;
@@ -24,13 +25,16 @@ using GemBox.Spreadsheet;
 using InfoBox = Selmerel.WindowsControls.InfoBox;
 using StandardModule = Selmerel.IDE.StandardModule;
 using Application = System.Windows.Forms.Application;
+using IdeForm = Selmerel.IDE.WPF.IdeForm;
 using Selmerel.VisualizationDashboard;
 using Selmerel.Dataprep;
 using Selmerel.AnalyticsWorkbench;
 using Selmerel.QueryEditor.IDE;
 using Selmerel.UserInterface.Interfaces.CommandLinks;
+using Selmerel.UserInterface.Interfaces.BarControls;
+using Selmerel.UserInterface.Interfaces.Commands;
 
-namespace Selmerel.Lorlavia
+namespace Selmerel.Lorlavia.WPF
 {
     /// <summary>
     /// Main studio window. It registers licensed modules, orders the New menu, keeps the default
@@ -45,7 +49,7 @@ namespace Selmerel.Lorlavia
 
         private AutoSaver AutoSaver;
         private readonly string _DefaultOpenFilePath;
-        protected string WindowsLayoutFileName = "DefaultWindowLayout.xml";
+        protected string WindowsLayoutFileName = "DefaultWPFWindowLayout.xml";
         protected string WindowsbarLayoutFileName = "DefaultBarLayout.xml";
         private XmlDocument _DefaultBarLayoutDocument;
         private XmlDocument _DefaultLayoutDocument;
@@ -80,47 +84,43 @@ namespace Selmerel.Lorlavia
 
         private ApplicationDifferentiatorSettings _Settings;
 
+        public IIdeManager IdeManager { get; set; }
+
+        /// <summary>
+        /// The shell (IdeFormView) initializes this form through StudioFormInit, so the constructors
+        /// only keep what that reads.
+        /// </summary>
         public StudioFormBase()
         {
             InitializeComponent();
-
-            if (DesignMode) return;
-            this.Init();
         }
 
         /// <summary>
-        /// _DefaultOpenFilePath is set after Init has run. This works because it is first read in
-        /// OnLoad.
+        /// _DefaultOpenFilePath is first read when the window has loaded.
         /// </summary>
         public StudioFormBase(string defaultFilePath)
             : this()
         {
-            if (DesignMode) return;
-
             this._DefaultOpenFilePath = defaultFilePath;
         }
 
         /// <summary>
-        /// Runs after Init, which already called the parameterless SetFormProperties, so these
-        /// settings override that title and icon.
+        /// StudioFormInit applies these settings after the parameterless SetFormProperties, so they
+        /// override that title and icon.
         /// </summary>
         public StudioFormBase(string defaultFilePath, ApplicationDifferentiatorSettings settings) : this(defaultFilePath)
         {
             _Settings = settings;
-            SetFormProperties(settings);
         }
 
         protected virtual void SetFormProperties()
         {
-            if (DesignMode) return;
-
-            this.Text = Application.ProductName;
+            this.Text = Core.Common.GetProductName();
 
             if (JaldaLinContext.LicenseManager.CurrentPackage != null)
                 this.Text += " - " + JaldaLinContext.LicenseManager.CurrentPackage.PackageNameDisplay;
 
-            this.Icon = BitmapButton.FindResourceImage("ApplicationIcon");
-            helpProvider.HelpNamespace = "Lorlavia.chm";
+            this.Icon = IconManager.GetIcon("ApplicationIcon");
         }
 
         /// <summary>
@@ -129,14 +129,12 @@ namespace Selmerel.Lorlavia
         /// </summary>
         protected virtual void SetFormProperties(ApplicationDifferentiatorSettings settings)
         {
-            if (DesignMode) return;
-
             string appTitle = null;
 
             if (settings.ApplicationText != null)
                 appTitle = settings.ApplicationText;
             else
-                appTitle = Application.ProductName;
+                appTitle = Core.Common.GetProductName();
 
             if (JaldaLinContext.LicenseManager?.CurrentPackage != null)
                 this.Text = appTitle + " - " + JaldaLinContext.LicenseManager.CurrentPackage.PackageNameDisplay;
@@ -145,21 +143,25 @@ namespace Selmerel.Lorlavia
 
 
             if (settings.ApplicationIcon != null)
-                this.Icon = WinFormsIconManager.ToIcon(settings.ApplicationIcon);
+                this.Icon = settings.ApplicationIcon;
             else
-                this.Icon = BitmapButton.FindResourceImage("ApplicationIcon");
+                this.Icon = IconManager.GetIcon("ApplicationIcon");
         }
 
         /// <summary>
-        /// Order matters. IdeManager.Form must be set before modules register, and RegisterModules
+        /// Runs as the shell's StudioFormInit, once it has made its dock site, bar manager and
+        /// window and before IdeManager initializes. Order matters. The IDE manager gets the shell's
+        /// bar and dock managers and IdeManager.Form before modules register, and RegisterModules
         /// reorders the New menu, so the module commands must exist first.
         /// </summary>
-        protected virtual void Init()
+        protected override void StudioFormInit()
         {
             // GemBox requires the license to be set before any spreadsheet API is used.
             SpreadsheetInfo.SetLicense("YOUR-GEMBOX-SPREADSHEET-LICENSE-KEY");
 
             IdeManager = Selmerel.IDE.IdeManager.Instance;
+            IdeManager.BarManager = BarManager;
+            ((IdeManagerWpf)IdeManager).DockManager = DockSite;
             IdeManager.Form = this;
             this.RegisterModules();
             IdeManager.Initialized += IdeManager_Initialized;
@@ -170,7 +172,14 @@ namespace Selmerel.Lorlavia
 
             IdeManager.DefaultDocumentWindowType = typeof(DocumentWindowGeneralEditorWPF);
             SetFormProperties();
+            if (_Settings != null)
+                SetFormProperties(_Settings);
             Notifier.Instance.NotificationReceived += Instance_NotificationReceived;
+
+            // The window's own handle, load and close stand where the WinForms form's did.
+            Window.SourceInitialized += (sender, e) => HwndSource.FromHwnd(new WindowInteropHelper(Window).Handle).AddHook(WndProc);
+            Window.Loaded += Window_Loaded;
+            Window.Closed += (sender, e) => Dispose(true);
         }
 
 
@@ -187,7 +196,7 @@ namespace Selmerel.Lorlavia
 
         private void ShowNotification(string subject, string message)
         {
-            notifyIcon.Icon = Icon;
+            notifyIcon.Icon = WinFormsIconManager.ToIcon(Icon);
             notifyIcon.Visible = true;
 
             var title = subject ?? Localizable.Strings.SelmerelNotification;
@@ -379,29 +388,30 @@ namespace Selmerel.Lorlavia
         private void IdeManager_Initialized(object sender, EventArgs e)
         {
             this.AddToMainMenu();
-            foreach (DockableToolBar item in barManager.DockableToolBars)
+            foreach (ISelmerelDockableToolBar item in IdeManager.BarManager.DockableToolBars)
                 item.Active = true;
         }
 
         /// <summary>
-        /// Both messages still go on to base.WndProc after being handled here.
+        /// The window's message hook. Both messages still go on to the window after being handled
+        /// here (handled stays false).
         /// </summary>
-        protected override void WndProc(ref Message m)
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (m.Msg == NativeMethods.WM_SHOWME)
+            if (msg == NativeMethods.WM_SHOWME)
             {
                 // Sent by another instance. WParam is the key under which that instance stored its
                 // command-line arguments.
-                OpenFiles(ParamKeeper.RetrieveArgs(m.WParam.ToInt32()));
+                OpenFiles(ParamKeeper.RetrieveArgs(wParam.ToInt32()));
                 this.ShowMe();
             }
-            else if (m.Msg == WM_QUERYENDSESSION)
+            else if (msg == WM_QUERYENDSESSION)
             {
-                // Closing through Close runs OnFormClosing, so running jobs can still veto the end
+                // Closing through Close runs OnClosing, so running jobs can still veto the end
                 // of the session.
                 Close();
             }
-            base.WndProc(ref m);
+            return IntPtr.Zero;
         }
 
         /// <summary>
@@ -414,29 +424,27 @@ namespace Selmerel.Lorlavia
             {
                 Application.OpenForms[0].Close();
             }
-            if (WindowState == FormWindowState.Minimized)
+            if (Window.WindowState == WindowState.Minimized)
             {
-                WindowState = FormWindowState.Normal;
+                Window.WindowState = WindowState.Normal;
             }
-            // Setting TopMost true and back raises the window without leaving it topmost.
-            bool TopMost = this.TopMost;
-            this.TopMost = true;
-            this.TopMost = TopMost;
+            // Setting Topmost true and back raises the window without leaving it topmost.
+            bool TopMost = Window.Topmost;
+            Window.Topmost = true;
+            Window.Topmost = TopMost;
         }
 
         /// <summary>
         /// The startup file opens before ShowMe, so it is already loading when the window comes
         /// forward.
         /// </summary>
-        protected override void OnLoad(EventArgs e)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            base.OnLoad(e);
-
             if (!string.IsNullOrEmpty(this._DefaultOpenFilePath))
             {
                 this.OpenFile(this._DefaultOpenFilePath, null);
             }
-            // Recorded here because OnLoad runs on the UI thread.
+            // Recorded here because Loaded is raised on the UI thread.
             JaldaLinContext.MainThread = Thread.CurrentThread;
             ShowMe();
             AutoSaver = new AutoSaver(10);
@@ -444,37 +452,45 @@ namespace Selmerel.Lorlavia
 
         public override void ShowAboutBox()
         {
-            Form aboutBox = new AboutBox(_Settings);
-            aboutBox.StartPosition = FormStartPosition.CenterParent;
+            Window aboutBox = new AboutBox(_Settings);
+            aboutBox.Owner = Window;
+            aboutBox.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             aboutBox.ShowDialog();
         }
 
-        protected override XmlDocument GetDefaultDockManagerLayout()
+        protected override string GetDefaultDockManagerLayout()
         {
-            return this.DefaultLayoutDocument;
+            return this.DefaultLayoutDocument.OuterXml;
         }
 
-        protected override XmlDocument GetDefaultBarmMnagerLayout()
+        protected override string GetDefaultBarmMnagerLayout()
         {
-            return this.DefaultBarLayoutDocument;
+            return this.DefaultBarLayoutDocument.OuterXml;
         }
 
         /// <summary>
         /// The cache is updated so later default requests return this layout. The file name matches
         /// the embedded resource name.
         /// </summary>
-        protected override void SetAsDefaultBarManagerLayout(XmlDocument layout)
+        protected override void SetAsDefaultBarManagerLayout(string layout)
         {
             base.SetAsDefaultBarManagerLayout(layout);
-            this._DefaultBarLayoutDocument = layout;
-            SaveLayoutToDisk("DefaultBarLayout.xml", layout);
+            this._DefaultBarLayoutDocument = ToXmlDocument(layout);
+            SaveLayoutToDisk("DefaultBarLayout.xml", this._DefaultBarLayoutDocument);
         }
 
-        protected override void SetAsDefaultDockManagerLayout(XmlDocument layout)
+        protected override void SetAsDefaultDockManagerLayout(string layout)
         {
             base.SetAsDefaultDockManagerLayout(layout);
-            this._DefaultLayoutDocument = layout;
-            SaveLayoutToDisk("DefaultWindowLayout.xml", layout);
+            this._DefaultLayoutDocument = ToXmlDocument(layout);
+            SaveLayoutToDisk("DefaultWindowLayout.xml", this._DefaultLayoutDocument);
+        }
+
+        private static XmlDocument ToXmlDocument(string layout)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(layout);
+            return doc;
         }
 
         /// <summary>
@@ -565,7 +581,7 @@ namespace Selmerel.Lorlavia
             StandardToolbarBuilder barBuilder = new StandardToolbarBuilder();
             barBuilder.AddItemsToMainMenu();
 
-            ToolBarExpanderButtonCommand toolsCommand = (ToolBarExpanderButtonCommand)((ToolBarPopupButtonCommand)IdeManager.BarManager.MenuBar.CommandLinks["Main.Tools"].CommandCore).DefaultCommandLinks["Tools.PlaceHolder"].CommandCore;
+            var toolsCommand = (ISelmerelBarExpanderButtonCommand)IdeManager.FindMainMenuCommandLink("Main.Tools", "Tools.PlaceHolder").CommandCore;
 
             // manage license
             ManageLicense manageLicense = new ManageLicense(GetType());
@@ -594,7 +610,7 @@ namespace Selmerel.Lorlavia
         /// Asks before closing while embedded-server jobs run. If the server query fails, it counts
         /// as no jobs and closing is not blocked.
         /// </summary>
-        protected override void OnFormClosing(FormClosingEventArgs e)
+        public override void OnClosing(CancelEventArgs e)
         {
             ServerMonitoringInfo serverInfo = null;
             try
@@ -610,15 +626,15 @@ namespace Selmerel.Lorlavia
             {
 
 
-                if (InfoBox.ShowYesNo(this, Localizable.Messages.JobsAreStillRunning_DoYouWishToTerminateThemAndCloseTheApplication.Text, MessageBoxDefaultButton.Button3) ==
-                    DialogResult.No)
+                if (InfoBoxWPF.ShowYesNo(Window, Localizable.Messages.JobsAreStillRunning_DoYouWishToTerminateThemAndCloseTheApplication.Text, MessageBoxResult.None) ==
+                    MessageBoxResult.No)
                 {
                     e.Cancel = true;
                     return;
                 }
             }
 
-            base.OnFormClosing(e);
+            base.OnClosing(e);
             // TerminationRequested is set only if neither the prompt nor the base handler
             // cancelled the close.
             if (!e.Cancel)
@@ -632,7 +648,6 @@ namespace Selmerel.Lorlavia
         {
             base.LocalizeStrings();
 
-            helpProvider.HelpNamespace = Localizable.Controls.StudioFormBase_helpProvider_HelpNamespace;
             notifyIcon.BalloonTipText = Localizable.Controls.StudioFormBase_notifyIcon_BalloonTipText;
             notifyIcon.BalloonTipTitle = Localizable.Controls.StudioFormBase_notifyIcon_BalloonTipTitle;
             notifyIcon.Text = Localizable.Controls.StudioFormBase_notifyIcon_Text;
@@ -643,9 +658,9 @@ namespace Selmerel.Lorlavia
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.NotifyIcon notifyIcon;
         /// <summary>
-        /// Clean up any resources being used.
+        /// Clean up any resources being used. Called when the window has closed.
         /// </summary>
-        protected override void Dispose( bool disposing )
+        protected virtual void Dispose( bool disposing )
         {
             if( disposing )
             {
@@ -654,7 +669,6 @@ namespace Selmerel.Lorlavia
                     components.Dispose();
                 }
             }
-            base.Dispose( disposing );
         }
 
         /// <summary>
@@ -665,13 +679,6 @@ namespace Selmerel.Lorlavia
         {
             components = new System.ComponentModel.Container();
             notifyIcon = new System.Windows.Forms.NotifyIcon(components);
-            ((System.ComponentModel.ISupportInitialize)(barManager)).BeginInit();
-            SuspendLayout();
-            // 
-            // dockableWindowWrapper1
-            // 
-            dockableWindowWrapper1.Location = new System.Drawing.Point(0, 0);
-            dockableWindowWrapper1.Size = new System.Drawing.Size(1992, 1183);
             // 
             // notifyIcon
             // 
@@ -683,17 +690,8 @@ namespace Selmerel.Lorlavia
             // 
             // StudioFormBase
             // 
-            AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);
-            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            ClientSize = new System.Drawing.Size(1992, 1183);
-            helpProvider.SetHelpNavigator((System.Windows.Forms.Control)this, System.Windows.Forms.HelpNavigator.Topic);
-            Margin = new System.Windows.Forms.Padding(9, 12, 9, 12);
-            MinimumSize = new System.Drawing.Size(2014, 1239);
             Name = "StudioFormBase";
-            helpProvider.SetShowHelp((System.Windows.Forms.Control)this, true);
             Text = "Lorlavia Data Integrator";
-            ((System.ComponentModel.ISupportInitialize)(barManager)).EndInit();
-            ResumeLayout(false);
 
         }
     }

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using Selmerel.Lorlavia;
+using Selmerel.Lorlavia.WPF;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
@@ -73,7 +73,7 @@ namespace ReportMinerFull
 				// Settings are filled completely before RunApplication receives them.
 				WhitelabelContext.Instance.Settings = (new ApplicationDifferentiatorSettings());
 				FillSettings(WhitelabelContext.Instance.Settings);
-				TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
+				await TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
 			}
 			catch (System.Reflection.TargetInvocationException tx)
 			{ 

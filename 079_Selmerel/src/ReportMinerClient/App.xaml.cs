@@ -1,6 +1,6 @@
 extern alias IDE;
 using IDE::Selmerel.IDE;
-using Selmerel.Lorlavia;
+using Selmerel.Lorlavia.WPF;
 using Selmerel.Core;
 using Selmerel.Localization;
 using Selmerel.ReportMiner.Client;
@@ -76,8 +76,8 @@ namespace ReportMinerClient
 					Selmerel.Core.JaldaLinContext.ProductType = ProductType.ReportMinerStandAlone;
 				}
 				// Both licence files sit in the common init directory.
-				global::Selmerel.Lorlavia.TransferProgram.LicenseFilePath = LicenseFilePath;
-				global::Selmerel.Lorlavia.TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
+				global::Selmerel.Lorlavia.WPF.TransferProgram.LicenseFilePath = LicenseFilePath;
+				global::Selmerel.Lorlavia.WPF.TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
 				FirstChanceExceptionListener.FirstChanceException += new EventHandler<UnhandledErrorEventArgs>(FirstChanceExceptionListener_FirstChanceException);
 				JaldaLinContext.Client.ClipboardManager = new ClipboardManager();
 				JaldaLinContext.Client.IconManager = new IconManagerImp();
@@ -88,7 +88,7 @@ namespace ReportMinerClient
 				// along with the command-line arguments.
 				WhitelabelContext.Instance.Settings = new ApplicationDifferentiatorSettings();
 				FillSettings(WhitelabelContext.Instance.Settings);
-				global::Selmerel.Lorlavia.TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
+				await global::Selmerel.Lorlavia.WPF.TransferProgram.RunApplication(e.Args, WhitelabelContext.Instance.Settings);
 			}
 			catch (TargetInvocationException ex)
 			{

@@ -1,4 +1,4 @@
-using Selmerel.Lorlavia;
+using Selmerel.Lorlavia.WPF;
 using Selmerel.Core;
 using Selmerel.IDE;
 using Selmerel.Localization;
@@ -21,7 +21,7 @@ namespace Selmerel.ReportMiner.Client
 			// Base properties are applied first, so the icon and layout names set below take
 			// precedence.
 			base.SetFormProperties();
-			this.Icon = WinFormsIconManager.GetIcon("RM-icon");
+			this.Icon = IconManager.GetIcon("RM-icon");
 			// Express uses the default layout files; every other product type uses the RM-suffixed
 			// ones. ProductType must be set before this form is built.
 			if (JaldaLinContext.ProductType == ProductType.ReportMinerExpress)

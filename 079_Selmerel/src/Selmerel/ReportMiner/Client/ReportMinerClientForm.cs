@@ -1,6 +1,6 @@
 extern alias IDE;
 using IDE::Selmerel.IDE;
-using Selmerel.Lorlavia;
+using Selmerel.Lorlavia.WPF;
 using Selmerel.Core;
 using Selmerel.WindowsControls;
 
@@ -25,7 +25,7 @@ namespace Selmerel.ReportMiner.Client
 		protected override void SetFormProperties()
 		{
 			base.SetFormProperties();
-			Icon = WinFormsIconManager.GetIcon("RM-icon");
+			Icon = IconManager.GetIcon("RM-icon");
 			// Only the stand-alone edition uses the default layout files. Every other product type
 			// gets the RM-suffixed layouts.
 			if (Selmerel.Core.JaldaLinContext.ProductType == ProductType.ReportMinerStandAlone)
