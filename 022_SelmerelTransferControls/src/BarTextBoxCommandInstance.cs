@@ -86,7 +86,7 @@ namespace Selmerel.TransferControls
                 count > JaldaLinContext.Client.LicenseManager.MaxNumberOfRecordsAllowed)
             {
                 var message = "";
-                if (JaldaLinContext.Client.LicenseManager.Status == LicenseStatus.Trial)
+                if (JaldaLinContext.Client.LicenseManager.Status == LicenseStatus.RestrictedTrial)
                 {
                     message = string.Format(Localizable.Messages.PreviewCountIsLimitedToP0RecordsInTrialMode.Text, JaldaLinContext.Client.LicenseManager.MaxNumberOfRecordsAllowed);
                 }

@@ -99,9 +99,9 @@ namespace Selmerel.TransferControls
                 count > JaldaLinContext.LicenseManager.MaxNumberOfRecordsAllowed)
             {
                 string message = "";
-                // An unactivated licence gets the trial-mode wording; any other status gets the
+                // A restricted trial licence gets the trial-mode wording; any other status gets the
                 // plain limit message, both showing the same maximum.
-                if (JaldaLinContext.LicenseManager.Status == LicenseStatus.NotActivated)
+                if (JaldaLinContext.LicenseManager.Status == LicenseStatus.RestrictedTrial)
                 {
                     message = string.Format(Messages.PreviewCountIsLimitedToP0RecordsInTrialMode.Text,
                         JaldaLinContext.LicenseManager.MaxNumberOfRecordsAllowed);

@@ -47,11 +47,11 @@ namespace Selmerel.ServerManager
                 NotEndpointAsyncJob())
             {
                 return (CurrentJobInfo.Status == JobStatus.Completed.GetDescription() ||
-                    CurrentJobInfo.Status == JobStatus.Cancelled.GetDescription() ||
+                    CurrentJobInfo.Status == JobStatus.AbortedByUser.GetDescription() ||
                     CurrentJobInfo.Status == JobStatus.Paused.GetDescription() ||
                     CurrentJobInfo.Status == JobStatus.Paused_HoldingFutureJobs.GetDescription() ||
                     CurrentJobInfo.Status == JobStatus.Completed_JobHasRecordErrors.GetDescription() ||
-                    CurrentJobInfo.Status == JobStatus.Failed.GetDescription()) &&
+                    CurrentJobInfo.Status == JobStatus.TerminatedDueToError.GetDescription()) &&
                     !IsServerDown();
             }
 

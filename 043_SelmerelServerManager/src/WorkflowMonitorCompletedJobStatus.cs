@@ -42,12 +42,12 @@ internal class WorkflowMonitorCompletedJobStatus: ToolBarLabelCommand, IAllowsSe
             case JobStatus.Queued:
             case JobStatus.Running:
             case JobStatus.Completed:
-            case JobStatus.TerminatingJob:
-            case JobStatus.Terminated:
-            case JobStatus.Errored:
+            case JobStatus.Terminating:
+            case JobStatus.AbortedByUser:
+            case JobStatus.TerminatedDueToError:
             case JobStatus.Hibernated:
             case JobStatus.TerminatedServerShutdown:
-            case JobStatus.Expired:
+            case JobStatus.JobExpired:
                 return true;
             default:
                 return false;
@@ -75,7 +75,7 @@ internal class WorkflowMonitorCompletedJobStatus: ToolBarLabelCommand, IAllowsSe
                 Descriptor = Localizable.Commands.WorkflowMonitorCompletedJobStatus;
                 break;
 
-            case JobStatus.Errored:
+            case JobStatus.TerminatedDueToError:
                 Descriptor = Localizable.Commands.WorkflowMonitorErroredJobStatus;
                 break;
 
@@ -83,7 +83,7 @@ internal class WorkflowMonitorCompletedJobStatus: ToolBarLabelCommand, IAllowsSe
                 Descriptor = Localizable.Commands.WorkflowMonitorQueuedJobStatus;
                 break;
 
-            case JobStatus.Terminated:
+            case JobStatus.AbortedByUser:
                 Descriptor = Localizable.Commands.WorkflowMonitorTerminatedJobStatus;
                 break;
 
@@ -99,11 +99,11 @@ internal class WorkflowMonitorCompletedJobStatus: ToolBarLabelCommand, IAllowsSe
                 Descriptor = Localizable.Commands.WorkflowMonitorHibernatedJobStatus;
                 break;
 
-            case JobStatus.Expired:
+            case JobStatus.JobExpired:
                 Descriptor = Localizable.Commands.WorkflowMonitorExpiredJobStatus;
                 break;
 
-            case JobStatus.TerminatingJob:
+            case JobStatus.Terminating:
                 Descriptor = Localizable.Commands.WorkflowMonitorTerminatingJob;
                 break;
         }

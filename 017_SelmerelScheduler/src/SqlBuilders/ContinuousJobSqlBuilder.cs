@@ -173,7 +173,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
     {
         var finishedStatuses = new[]
         {
-            JobStatus.Completed, JobStatus.Failed, JobStatus.Stopped,
+            JobStatus.Completed, JobStatus.TerminatedDueToError, JobStatus.AbortedByUser,
             JobStatus.Held
         };
 

@@ -113,7 +113,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         public async Task<ActionResult<JobStatus>> GetJobStatus (long jobId)
         {
             var status = await Task.Run (() => Server.GetJobStatus (jobId));
-            return status == JobStatus.None ? ( ActionResult<JobStatus> )NotFound () : status;
+            return status == JobStatus.Unknown ? ( ActionResult<JobStatus> )NotFound () : status;
         }
 
         [HttpGet ("Job/{jobId}/Error")]

@@ -786,7 +786,7 @@ namespace Selmerel.TransferControls
 			// Monitoring colours replace the header colour: blue for not run, green for completed,
 			// and red for any other status. Only the red case can set a tooltip, from the error
 			// info.
-			if (taskInfo.Status == JobStatus.NotRun)
+			if (taskInfo.Status == JobStatus.Unknown)
 			{
 				HeaderColor = Color.Blue;
 				return;

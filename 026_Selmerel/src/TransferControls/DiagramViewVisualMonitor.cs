@@ -49,7 +49,7 @@ namespace Selmerel.TransferControls
         protected override void HandleGoObjectDoubleClick(GoObject goObject)
         {
             if (!(goObject.TopLevelObject is FlowMonitoringNode node)) return;
-            if (node.CurrentStatus == JobStatus.Failed && node.UserObject is TaskMonitoringInfo)
+            if (node.CurrentStatus == JobStatus.TerminatedDueToError && node.UserObject is TaskMonitoringInfo)
             {
                 InfoBox.ShowError(FindForm(), 
                     ((TaskMonitoringInfo)node.UserObject).ErrorInfo);

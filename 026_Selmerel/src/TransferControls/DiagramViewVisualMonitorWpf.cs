@@ -40,7 +40,7 @@ namespace Selmerel.TransferControls
             var flowMonitoringNodeData = goObject.TopLevelObject as FlowMonitoringNodeData;
             // Only a node whose status is Failed shows an error; double-clicks on other objects or
             // statuses do nothing.
-            if (flowMonitoringNodeData != null && flowMonitoringNodeData.CurrentStatus == JobStatus.Failed)
+            if (flowMonitoringNodeData != null && flowMonitoringNodeData.CurrentStatus == JobStatus.TerminatedDueToError)
             {
                 var taskInfo = flowMonitoringNodeData.UserObject as TaskMonitoringInfo;
                 if (taskInfo != null)

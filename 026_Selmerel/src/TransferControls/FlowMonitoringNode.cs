@@ -240,7 +240,7 @@ namespace Selmerel.TransferControls
                     SetStatusImage(Localizable.Images.Check16, false);
                     break;
 
-                case JobStatus.Failed:
+                case JobStatus.TerminatedDueToError:
                     // Only the Failed status animates its image.
                     SetStatusImage(Localizable.Images.progress, true);
                     break;

@@ -14,9 +14,4 @@ public enum LicenseStatus
     Unregistered,
     Restricted,
     Expired,
-    Trial,
-    TrialLimit,
-    Missing,
-    Invalid,
-    NotActivated
 }

@@ -311,9 +311,9 @@ namespace lorlaviacl
 
         private static int GetExitCode(CommandLineClientResponse response)
         {
-            // Completed, Passed and Other map to exit code 0. Unknown maps to 10. Any other status
+            // Completed and Other map to exit code 0. Unknown maps to 10. Any other status
             // uses its enum value as the exit code.
-            if (response.Status == JobStatus.Completed || response.Status == JobStatus.Passed
+            if (response.Status == JobStatus.Completed
                     || response.Status == JobStatus.Other)
             {
                 return 0;
@@ -395,9 +395,8 @@ namespace lorlaviacl
             switch (status)
             {
                 case JobStatus.Completed:
-                case JobStatus.Passed:
-                case JobStatus.Stopped:
-                case JobStatus.Failed:
+                case JobStatus.AbortedByUser:
+                case JobStatus.TerminatedDueToError:
                 case JobStatus.UnableToStop:
                 case JobStatus.Warnings:
                 case JobStatus.Other:
@@ -407,7 +406,7 @@ namespace lorlaviacl
                     break;
             }
 
-            return false;
+            return status.HasRun();
         }
 
         private static bool IsBlocking(LorlaviaCommandLineProgramArguments parsedArgs)

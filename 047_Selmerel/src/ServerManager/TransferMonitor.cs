@@ -551,14 +551,14 @@ public class TransferMonitor()
         SessionId = info.SessionId;
 
         LastTraceFetched = LastJobTraceFetched(info);
-        // The server reports NotRunning both for finished and for unknown jobs. The job's own end
-        // event in the trace decides between Success and Cancelled. If no such event is found, the
-        // status stays NotRunning.
-        if (info.Status == JobStatus.NotRunning && LastTraceFetched)
+        // The server reports Unknown both for finished and for unknown jobs. The job's own end
+        // event in the trace decides between Completed and AbortedByUser. If no such event is found, the
+        // status stays Unknown.
+        if (info.Status == JobStatus.Unknown && LastTraceFetched)
         {
             var state = GetCompletionStatusFromTraceEvents(info);
 
-            if (state is not JobStatus.NotRunning)
+            if (state is not JobStatus.Unknown)
             {
                 info.Status = state;
             }
@@ -598,17 +598,17 @@ public class TransferMonitor()
             {
                 if (traceItem.TraceEvent == TraceEvent.Job_Finished)
                 {
-                    return JobStatus.Success;
+                    return JobStatus.Completed;
                 }
 
                 if (traceItem.TraceEvent == TraceEvent.JobTerminated)
                 {
-                    return JobStatus.Cancelled;
+                    return JobStatus.AbortedByUser;
                 }
             }
         }
 
-        return JobStatus.NotRunning;
+        return JobStatus.Unknown;
     }
 
     protected IJobMonitoringInfo BuildMonitoringInfoWithError(string text)
@@ -938,9 +938,9 @@ public class TransferMonitor()
             var processId = CurrentProcessId;
             
             // No job is being followed, so the caller is told it completed. A server error clears
-            // the job and yields NotRunning.
+            // the job and yields Unknown.
             if(processId < 0)
-                return JobStatus.Success;
+                return JobStatus.Completed;
 
             return Server.GetJobStatus(processId);
         }
@@ -950,7 +950,7 @@ public class TransferMonitor()
             RaiseUnhandledException(ex);
         }
 
-        return JobStatus.NotRunning;
+        return JobStatus.Unknown;
     }
 
     protected virtual async Task<IJobMonitoringInfo> GetTraceInfoNextPage(long traceSessionId)

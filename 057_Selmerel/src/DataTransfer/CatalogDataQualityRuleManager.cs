@@ -162,7 +162,7 @@ public class CatalogDataQualityRuleManager
         // the stored error.
         if (ResourceCatalogArtifactManager.GetJobStatusEnumFromDescription(jobInfo.Status).HasTerminated())
         {
-            return (JobStatus.Terminated.ToString(), null, _DQ_INVALID);
+            return (JobStatus.AbortedByUser.GetDescription(), null, _DQ_INVALID);
         }
 
         DateTime? convertedDt = null;

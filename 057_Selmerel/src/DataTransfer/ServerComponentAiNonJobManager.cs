@@ -477,11 +477,10 @@ namespace Selmerel.DataTransfer
 
 		private bool IsJobInTerminalState(JobStatus status)
 		{
-			return status == JobStatus.Failed ||
-				   status == JobStatus.Cancelled ||
+			return status == JobStatus.TerminatedDueToError ||
+				   status == JobStatus.AbortedByUser ||
 				   status == JobStatus.Completed ||
 				   status == JobStatus.Deleted ||
-				   status == JobStatus.Stopped ||
 				   status == JobStatus.Skipped;
 		}
 

@@ -286,7 +286,7 @@ namespace Selmerel.Transfer
         private static JobStatus ParseJobStatus(string status)
         {
             return string.IsNullOrWhiteSpace(status)
-                ? JobStatus.Success
+                ? JobStatus.Completed
                 : (JobStatus)EnumProcessor.GetValueForDescription(typeof(JobStatus), status);
         }
 

@@ -19,7 +19,7 @@ namespace Selmerel.Transfer
         /// Counts as cancelled once cancel is requested or the job has finished in any way.
         /// </summary>
         public bool CancelRequested =>
-            Context.MonitoringInfo.Status == JobStatus.CancelRequested || Context.MonitoringInfo.Status.HasTerminated();
+            Context.MonitoringInfo.Status == JobStatus.Terminating || Context.MonitoringInfo.Status.HasTerminated();
 
         public event EventHandler<ProgressEventArgs> Progress;
 

@@ -72,12 +72,12 @@ namespace Selmerel.Transfer
                 }
 
                 // A job the batch did not return is read on its own; if still missing it is
-                // reported as NotRun rather than null.
+                // reported as Unknown rather than null.
                 result[i] = new JobInfoPersister(GetDatabaseInfo(jobId.TenantSubdomain)).GetJobInfoShort(jobId.Id) ??
                             new JobInfoShort
                             {
                                 Id = jobId.Id,
-                                Status = JobStatus.NotRun,
+                                Status = JobStatus.Unknown,
                                 TenantSubdomain = jobId.TenantSubdomain
                             };
             }

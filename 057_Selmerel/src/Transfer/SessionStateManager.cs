@@ -60,7 +60,7 @@ internal class SessionStateManager : ISessionStateManager
         try
         {
             var sessionData = DeserializeSessionState(hibernatedSession.SessionState);
-            return sessionData.Status == JobStatus.Inactive;
+            return sessionData.Status == JobStatus.Hibernated;
         }
         catch
         {
@@ -88,9 +88,9 @@ internal class SessionStateManager : ISessionStateManager
                 return null; 
             }
 
-            // Marking the row Waiting stops a second activation from finding it Inactive again;
+            // Marking the row Waiting stops a second activation from finding it Hibernated again;
             // stored times and ids are kept.
-            if (sessionData.Status == JobStatus.Inactive)
+            if (sessionData.Status == JobStatus.Hibernated)
             {
                 sessionData.Status = JobStatus.Waiting;
                 UpdateSessionState(sessionData, hibernatedSession, false);
@@ -103,8 +103,8 @@ internal class SessionStateManager : ISessionStateManager
     private bool IsJobInTerminalState(JobStatus status)
     {
         return status is JobStatus.Completed 
-            or JobStatus.Failed 
-            or JobStatus.Cancelled 
+            or JobStatus.TerminatedDueToError 
+            or JobStatus.AbortedByUser 
             or JobStatus.PreviewCompleted 
             or JobStatus.Ready 
             or JobStatus.ReadyForExecution;
@@ -114,8 +114,8 @@ internal class SessionStateManager : ISessionStateManager
     {
         lock (_writeLock)
         {
-            // Status is set before serialising, so the stored state always reads Inactive.
-            sessionState.Status = JobStatus.Inactive;
+            // Status is set before serialising, so the stored state always reads Hibernated.
+            sessionState.Status = JobStatus.Hibernated;
 
             if (!TryUpdateExistingSession(sessionState))
             {

@@ -31,7 +31,7 @@ public class StartJobFaultHandler : IConsumer<Fault<StartJobQueueMessage>>
             var jobInfo = jobPersister.GetJobInfoById(jobId);
 
             jobInfo.ErrorInfo = errorInfo;
-            jobInfo.Status = JobStatus.Aborted.GetDescription();
+            jobInfo.Status = JobStatus.AbortedByUser.GetDescription();
 
             var persister = new JobInfoPersisterWithParams(server.DbInfo);
 

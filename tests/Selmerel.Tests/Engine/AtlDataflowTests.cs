@@ -69,7 +69,7 @@ public class AtlDataflowTests
             var id = server.JobManager.StartJob(new Job(document, flowPath), user).Result;
             var deadline = DateTime.Now.AddSeconds(60);
             JobStatus status;
-            while (!(status = server.JobManager.GetJobStatus(id)).HasRun() && status != JobStatus.Terminated && DateTime.Now < deadline)
+            while (!(status = server.JobManager.GetJobStatus(id)).HasRun() && DateTime.Now < deadline)
                 Thread.Sleep(200);
             var info = server.JobManager.GetJobMonitoringInfo(new MonitoringRequestInfo { ProcessId = id, UserInfo = user }).Result;
             return (status, info?.ErrorInfo);

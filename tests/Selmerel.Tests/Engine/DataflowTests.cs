@@ -93,7 +93,7 @@ public class DataflowTests
             var id = server.JobManager.StartJob(new Job(document, flowPath), user).Result;
             var deadline = DateTime.Now.AddSeconds(60);
             JobStatus status;
-            while (!(status = server.JobManager.GetJobStatus(id)).HasRun() && status != JobStatus.Terminated && DateTime.Now < deadline)
+            while (!(status = server.JobManager.GetJobStatus(id)).HasRun() && DateTime.Now < deadline)
                 Thread.Sleep(200);
             var info = server.JobManager.GetJobMonitoringInfo(new MonitoringRequestInfo { ProcessId = id, UserInfo = user }).Result;
             return (status, info?.ErrorInfo);
@@ -221,7 +221,7 @@ public class DataflowTests
 
         var (status, error) = Run(document, flowPath);
 
-        Assert.AreEqual(JobStatus.Terminated, status);
+        Assert.AreEqual(JobStatus.AbortedByUser, status);
         var expected = table + ": " + string.Format(Localizable.Messages.ErrorAccessingDatabaseTableP0ForVerification_P1.Text,
             $"{dbInfo.Database}.public.{table}", string.Empty).TrimEnd('.');
         StringAssert.StartsWith(error?.Message, expected);
@@ -239,7 +239,7 @@ public class DataflowTests
 
         var (status, error) = Run(document, flowPath);
 
-        Assert.AreEqual(JobStatus.Terminated, status);
+        Assert.AreEqual(JobStatus.AbortedByUser, status);
         Assert.AreEqual("Source: " + string.Format(Localizable.Messages.InvalidPathOrFileDoesNotExistP0.Text, sourcePath), error?.Message);
         Assert.IsFalse(File.Exists(outputPath));
     }

@@ -240,7 +240,7 @@ public class ServerTests
             var response = Send(HttpMethod.Get, $"api/Job/{jobId}/Status", token: token);
             Assert.AreEqual(HttpStatusCode.OK, response.StatusCode, Body(response) + Output());
             var status = JsonConvert.DeserializeObject<JobStatus>(Body(response));
-            if (status.HasRun() || status == JobStatus.Terminated || DateTime.UtcNow > deadline)
+            if (status.HasRun() || DateTime.UtcNow > deadline)
                 return status;
             Thread.Sleep(500);
         }
@@ -295,6 +295,25 @@ public class ServerTests
 
         var run = LorlaviaclTests.RunLorlaviacl("-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}", "-R", SaveFlow());
         Assert.AreEqual(0, run.ExitCode, run.Out + run.Error + Output());
+    }
+
+    /// <summary>
+    /// lorlaviacl runs (-R) a flow whose input file is missing: the job ends as the engine ends a job whose verifier
+    /// fails (AbortedByUser), and the client returns instead of polling on, with that status as its exit code.
+    /// </summary>
+    [TestMethod]
+    public void LorlaviaclReturnsTheStatusOfAFailedRunAsItsExitCode()
+    {
+        var (user, password) = ("clitester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        RegisterAndLogIn(user, password);
+        var flowPath = SaveFlow();
+        File.Delete(Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv"));
+
+        var run = Task.Run(() => LorlaviaclTests.RunLorlaviacl("-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}", "-R", flowPath));
+
+        Assert.IsTrue(run.Wait(TimeSpan.FromSeconds(90)), "lorlaviacl did not return: " + Output());
+        Assert.AreEqual((int)JobStatus.AbortedByUser, run.Result.ExitCode, run.Result.Out + run.Result.Error + Output());
+        StringAssert.Contains(run.Result.Out, Localization.Localizable.Messages.JobIdP0.Text.Split("{0}")[0], run.Result.Error);
     }
 
     /// <summary>
@@ -381,16 +400,15 @@ public class ServerTests
     }
 
     [TestMethod]
-    public void AJobStatusRequestWithoutATokenIsRefusedAndAnUnknownJobIsNeverRun()
+    public void AJobStatusRequestWithoutATokenIsRefusedAndAnUnknownJobIsNotFound()
     {
         var noToken = Send(HttpMethod.Get, "api/Job/1/Status");
         Assert.AreEqual(HttpStatusCode.Unauthorized, noToken.StatusCode, Body(noToken));
 
         var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        // GetJobStatus answers NotFound only for JobStatus.Unknown: the job cache gives Never for an id it never held.
+        // GetJobStatus answers NotFound for JobStatus.Unknown, which the job cache gives for an id it never held.
         var unknown = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}/Status", token: token);
-        Assert.AreEqual(HttpStatusCode.OK, unknown.StatusCode, Body(unknown));
-        Assert.AreEqual(JobStatus.Never, JsonConvert.DeserializeObject<JobStatus>(Body(unknown)));
+        Assert.AreEqual(HttpStatusCode.NotFound, unknown.StatusCode, Body(unknown));
         // Its trace is refused: the job manager finds no JobInfo record for it.
         var unknownTrace = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}?maxItems=100", token: token);
         Assert.AreEqual(HttpStatusCode.BadRequest, unknownTrace.StatusCode, Body(unknownTrace));

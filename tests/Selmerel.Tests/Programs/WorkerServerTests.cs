@@ -78,49 +78,104 @@ public class WorkerServerTests
         });
     }
 
+    private static readonly (string Name, string Value)[] RabbitMq =
+    {
+        ("AppConfig__QueueTransport", "RabbitMq"), ("AppConfig__RabbitMqConfig__Host", "localhost"),
+        ("AppConfig__RabbitMqConfig__UserName", "guest"), ("AppConfig__RabbitMqConfig__Password", "guest")
+    };
+
     /// <summary>
     /// A listener queues a job and sends it to the workers as ServerComponentJobManagerMultitenant.StartJob does: the
     /// tenant's JobQueue row, then StartJobQueueMessage published on the bus (RabbitMQ on this machine, guest/guest).
     /// The row is pinned to another server's name, so the monolith servers of other tests, which dequeue the same
-    /// tenant's untaken rows, leave it to the worker.
+    /// tenant's untaken rows, leave it to the worker. The action is given a job starter and the wait for a job's end.
     /// </summary>
-    [TestMethod]
-    public void TheWorkerTakesADataflowJobFromTheBusAndRunsIt()
+    private static void WithListener(Action<Func<string, long>, Func<long, JobStatus>> jobs)
     {
-        var flowPath = ServerTests.SaveFlow();
-        RunWorker(_ =>
+        var tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(ShippedConfig())).GetBySubdomain("default").ServerDbInfo;
+        var listener = TransferServerBuilder.BuildTransferServer("default", ShippedConfig(), dbInfo: tenantDb);
+        var bus = Bus.Factory.CreateUsingRabbitMq(cfg =>
         {
-            var tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(ShippedConfig())).GetBySubdomain("default").ServerDbInfo;
-            var listener = TransferServerBuilder.BuildTransferServer("default", ShippedConfig(), dbInfo: tenantDb);
-            var bus = Bus.Factory.CreateUsingRabbitMq(cfg =>
-            {
-                cfg.Host("localhost", "/", h => { h.Username("guest"); h.Password("guest"); });
-                cfg.UseNewtonsoftJsonSerializer();
-            });
-            bus.Start();
-            var previousBus = JaldaLinContext.MassTransitBus;
-            JaldaLinContext.MassTransitBus = bus;
-            try
+            cfg.Host("localhost", "/", h => { h.Username("guest"); h.Password("guest"); });
+            cfg.UseNewtonsoftJsonSerializer();
+        });
+        bus.Start();
+        var previousBus = JaldaLinContext.MassTransitBus;
+        JaldaLinContext.MassTransitBus = bus;
+        try
+        {
+            long Start(string flowPath)
             {
                 var job = new Job(new FilePath(flowPath), null, false, false) { ServerName = "listener-" + Guid.NewGuid().ToString("N")[..8] };
                 var jobId = new ServerComponentJobManagerMultitenant(listener).StartJob(job, new UserInfo("workertester")).Result;
                 Assert.AreNotEqual(0L, jobId);
+                return jobId;
+            }
 
+            JobStatus WaitForEnd(long jobId)
+            {
                 var jobInfo = new JobInfoPersister(listener);
                 var deadline = DateTime.UtcNow.AddSeconds(90);
                 JobStatus status;
-                while (!(status = jobInfo.GetJobStatus(jobId)).HasRun() && status != JobStatus.Terminated && DateTime.UtcNow < deadline)
+                while (!(status = jobInfo.GetJobStatus(jobId)).HasRun() && DateTime.UtcNow < deadline)
                     Thread.Sleep(500);
-                Assert.AreEqual(JobStatus.Completed, status, $"job {jobId}");
+                return status;
+            }
+
+            jobs(Start, WaitForEnd);
+        }
+        finally
+        {
+            JaldaLinContext.MassTransitBus = previousBus;
+            bus.Stop();
+        }
+    }
+
+    [TestMethod]
+    public void TheWorkerTakesADataflowJobFromTheBusAndRunsIt()
+    {
+        var flowPath = ServerTests.SaveFlow();
+        RunWorker(_ => WithListener((start, waitForEnd) =>
+        {
+            try
+            {
+                var jobId = start(flowPath);
+                Assert.AreEqual(JobStatus.Completed, waitForEnd(jobId), $"job {jobId}");
                 CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(flowPath)!, "out.csv")));
             }
             finally
             {
-                JaldaLinContext.MassTransitBus = previousBus;
-                bus.Stop();
                 Directory.Delete(Path.GetDirectoryName(flowPath)!, true);
             }
-        }, ("AppConfig__QueueTransport", "RabbitMq"), ("AppConfig__RabbitMqConfig__Host", "localhost"),
-           ("AppConfig__RabbitMqConfig__UserName", "guest"), ("AppConfig__RabbitMqConfig__Password", "guest"));
+        }), RabbitMq);
+    }
+
+    /// <summary>
+    /// The worker takes one job at a time (QueueConcurrentMessageLimit 1). A job whose input file is missing ends
+    /// AbortedByUser (stored as "Terminated"); JobConsumer's wait for it is released and its message acknowledged,
+    /// so the good job sent after it is taken and runs to Completed.
+    /// </summary>
+    [TestMethod]
+    public void AJobWithAMissingInputEndsAndReleasesTheWorkerForTheNextJob()
+    {
+        var missingInputFlow = ServerTests.SaveFlow();
+        File.Delete(Path.Combine(Path.GetDirectoryName(missingInputFlow)!, "items.csv"));
+        var flowPath = ServerTests.SaveFlow();
+        RunWorker(_ => WithListener((start, waitForEnd) =>
+        {
+            try
+            {
+                var failingId = start(missingInputFlow);
+                var goodId = start(flowPath);
+                Assert.AreEqual(JobStatus.AbortedByUser, waitForEnd(failingId), $"job {failingId}");
+                Assert.AreEqual(JobStatus.Completed, waitForEnd(goodId), $"job {goodId}");
+                CollectionAssert.AreEqual(new[] { "BOLT:42", "NUT:8" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(flowPath)!, "out.csv")));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(missingInputFlow)!, true);
+                Directory.Delete(Path.GetDirectoryName(flowPath)!, true);
+            }
+        }), RabbitMq.Append(("AppConfig__QueueConcurrentMessageLimit", "1")).Append(("AppConfig__QueuePrefetchCount", "1")).ToArray());
     }
 }

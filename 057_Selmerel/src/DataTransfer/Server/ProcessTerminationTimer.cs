@@ -47,7 +47,7 @@ public class ProcessTerminationTimer : IDisposable
     {
         return process.Status switch
         {
-            JobStatus.Success or JobStatus.Terminated or JobStatus.Failed or JobStatus.FinishedWithErrors => true,
+            JobStatus.Completed or JobStatus.AbortedByUser or JobStatus.TerminatedDueToError or JobStatus.FinishedWithErrors => true,
             _ => false
         };
     }

@@ -301,7 +301,7 @@ namespace Selmerel.Transfer.AdmServer
 
                 // An aborted job reports DateTime.MinValue as its last update instead of its end
                 // time.
-                status.LastUpdated = cacheStatus == global::Selmerel.Core.JobStatus.Aborted.GetDescription() ? DateTime.MinValue : reader.GetDateTimeSafe(3);
+                status.LastUpdated = cacheStatus == global::Selmerel.Core.JobStatus.AbortedByUser.GetDescription() ? DateTime.MinValue : reader.GetDateTimeSafe(3);
                 SetStatus(status, cacheStatus);
                 status.ErrorMessage = reader.GetStringSafe(4);
                 yield return status;
@@ -325,8 +325,8 @@ namespace Selmerel.Transfer.AdmServer
             {
                 status.SystemStatus = CacheSystemStatus.CacheInProgress;
             }
-            else if (cacheStatus == JobStatus.Stopping.GetDescription()
-                     || cacheStatus == JobStatus.Stopped.GetDescription())
+            else if (cacheStatus == JobStatus.Terminating.GetDescription()
+                     || cacheStatus == JobStatus.AbortedByUser.GetDescription())
             {
                 status.SystemStatus = CacheSystemStatus.NotCached;
             }

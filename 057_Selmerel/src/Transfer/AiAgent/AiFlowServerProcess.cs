@@ -288,7 +288,7 @@ internal class AiFlowServerProcess : FlowProcessBase
         // Output is saved and "Session Ended" sent only for normal completion; faulted, cancelled,
         // hibernated and limit-terminated jobs skip this but still get their end time set and the
         // session closed.
-        if (Status != JobStatus.Faulted && Status != JobStatus.Cancelled && Status != JobStatus.TerminatedForcefully &&
+        if (Status != JobStatus.TerminatedDueToError && Status != JobStatus.AbortedByUser &&
             Status != JobStatus.Hibernated && Status != JobStatus.JobLimitTermination)
         {
             SaveSerializedOutput();
@@ -309,7 +309,7 @@ internal class AiFlowServerProcess : FlowProcessBase
             {
                 // A cancelled job returns here without messaging, persisting or closing the
                 // session; the finally block still runs.
-                if (Status == JobStatus.Cancelled)
+                if (Status == JobStatus.AbortedByUser)
                 {
                    
                     return;
@@ -319,7 +319,7 @@ internal class AiFlowServerProcess : FlowProcessBase
                 var errorText = string.Empty;
                 // Checked in order: an error on a non-faulted job, then the job limit, then a user
                 // stop; hibernation, and a faulted job without a limit status, send no message.
-                if (Status != JobStatus.Faulted && ErrorInfo is not null)
+                if (Status != JobStatus.TerminatedDueToError && ErrorInfo is not null)
                     errorText = $"Session terminated due to error : {ErrorInfo.Message}";
                 else if (Status == JobStatus.JobLimitTermination)
                     errorText = "Session terminated due to error : Job Limit Termination";

@@ -119,7 +119,7 @@ internal class SqliteSessionStateManager : ISessionStateManager
         return status switch
         {
             JobStatus.Completed or JobStatus.Deleted or JobStatus.Disabled or
-            JobStatus.Cancelled or JobStatus.Aborted or JobStatus.Expired => true,
+            JobStatus.AbortedByUser or JobStatus.JobExpired => true,
             _ => false
         };
     }

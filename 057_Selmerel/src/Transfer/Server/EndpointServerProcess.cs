@@ -91,7 +91,7 @@ internal class EndpointServerProcess(IServerComponentHost host, Job job)
     {
         Pipeline.Start();
 
-        Status = JobStatus.Processing;
+        Status = JobStatus.Running;
     }
 
     protected override DataflowPipelineBase CreatePipeline(DataflowChain chain)

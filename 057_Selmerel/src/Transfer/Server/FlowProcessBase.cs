@@ -317,7 +317,7 @@ public abstract class FlowProcessBase : ProcessBase, IFlowProcessBase, IProcess,
         }
 
         // For ErrorOnly notification, the end mail goes out only when the final status is Error.
-        if (Job.NotificationEmail.NotificationType == JobNotificationType.ErrorOnly && Status != JobStatus.Error)
+        if (Job.NotificationEmail.NotificationType == JobNotificationType.ErrorOnly && Status != JobStatus.TerminatedDueToError)
         {
             return;
         }

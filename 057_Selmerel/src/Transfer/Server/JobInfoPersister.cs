@@ -616,7 +616,7 @@ namespace Selmerel.Transfer.Server
 			// is left for a later pass or a later call rather than blocking startup.
 			update.AddHints(MssqlTableHint.RowLock, MssqlTableHint.UpdateLock, MssqlTableHint.ReadPast);
 
-			var terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.Terminated);
+			var terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.AbortedByUser);
 			update.AddSet("Status", new SqlConstant { DataType = DataType.String, Value = terminatedStatus });
 
 			// Subquery: ids of terminated jobs
@@ -649,7 +649,7 @@ namespace Selmerel.Transfer.Server
 
 		private SqlUpdate BuildChangeRunningToTerminatedSqlCodeDom(string currentWorkerName)
 		{
-			string terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.Terminated);
+			string terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.AbortedByUser);
 			SqlUpdate update = new SqlUpdate { Table = new SqlTable { Name = "JobInfo" } };
 			update.AddHints(MssqlTableHint.RowLock, MssqlTableHint.UpdateLock, MssqlTableHint.ReadPast);
 			update.AddSet("Status", new SqlConstant { DataType = DataType.String, Value = terminatedStatus });
@@ -680,7 +680,7 @@ namespace Selmerel.Transfer.Server
 
 		public static SqlUpdate BuildChangeRunningToTerminatedSqlCodeDom(IReadOnlyList<string> aliveWorkers)
 		{
-			string terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.Terminated);
+			string terminatedStatus = EnumProcessor.GetDescription(typeof(JobStatus), JobStatus.AbortedByUser);
 			SqlUpdate update = new SqlUpdate { Table = new SqlTable { Name = "JobInfo" } };
 
 			//Apply few locking table-hints , required for this query
@@ -853,8 +853,8 @@ namespace Selmerel.Transfer.Server
 		private static SqlExpression CompletedJobFilter(bool exclude)
 		{
 			return BuildStatusFilter(exclude,
-				JobStatus.Completed, JobStatus.Failed, JobStatus.CompletedWithErrors, JobStatus.Terminated,
-				JobStatus.Cancelled, JobStatus.CompletedWithoutData, JobStatus.Draft);
+				JobStatus.Completed, JobStatus.TerminatedDueToError, JobStatus.CompletedWithErrors, JobStatus.AbortedByUser,
+				JobStatus.CompletedWithoutData, JobStatus.Draft);
 		}
 
 		/// <summary>
@@ -1270,7 +1270,7 @@ namespace Selmerel.Transfer.Server
 			
 			// Only Completed and Failed get an EndTime here; Terminated, Canceled and the other
 			// end states keep whatever EndTime was stored before.
-			if(status == JobStatus.Completed || status == JobStatus.Failed)
+			if(status == JobStatus.Completed || status == JobStatus.TerminatedDueToError)
 			{
 				update.AddSet("EndTime", DateTime.UtcNow);
 			}

@@ -117,9 +117,9 @@ namespace Selmerel.Transfer.Server
 				}
 				else
 				{
-					// A job absent from the database is reported as Never, not null, so callers
+					// A job absent from the database is reported as Unknown, not null, so callers
 					// always get one entry per id.
-					infos[i] = new JobInfoPersister(Host).GetJobInfoShort(id) ?? new JobInfoShort { Id = id, Status = JobStatus.Never };
+					infos[i] = new JobInfoPersister(Host).GetJobInfoShort(id) ?? new JobInfoShort { Id = id, Status = JobStatus.Unknown };
 				}
 			}
 

@@ -179,9 +179,9 @@ namespace Selmerel.Transfer.Server
 			MonitoringInfo.Name = Name;
 			MonitoringInfo.StartTime = DateTime.UtcNow;
             TerminationTimer?.StartTimer();
-            // The termination timer starts before the status becomes Initialized, so status
+            // The termination timer starts before the status becomes Initializing, so status
             // handlers see a running timer.
-            Status = JobStatus.Initialized;
+            Status = JobStatus.Initializing;
 		}
 
 		protected override void OnStart()
@@ -210,7 +210,7 @@ namespace Selmerel.Transfer.Server
 		/// </summary>
 		private bool IsJobStatusNotTerminal()
 		{
-			return !(Status is JobStatus.FatalError or JobStatus.Cancelled or JobStatus.Terminated 
+			return !(Status is JobStatus.TerminatedDueToError or JobStatus.AbortedByUser 
 				     or JobStatus.Skipped or JobStatus.Cancelling or JobStatus.CancelPending);
 		}
 
@@ -227,17 +227,17 @@ namespace Selmerel.Transfer.Server
 
 		protected override void OnTerminate()
 		{
-			// Returning early on Terminated keeps EndTime and the completion event from being set
+			// Returning early on AbortedByUser keeps EndTime and the completion event from being set
 			// and raised a second time.
-			if (Status is JobStatus.Terminated)
+			if (Status is JobStatus.AbortedByUser)
 				return;
 			
 			MonitoringInfo.EndTime = DateTime.UtcNow;
 
-			// An error wins over everything except Cancelled; a pending cancel ends as Cancelling,
-			// and Skipped stays Skipped.
-			if (Status != JobStatus.Cancelled && ErrorInfo != null)
-				Status = JobStatus.Terminated;
+			// An error wins over everything; a pending cancel ends as Cancelling, and Skipped stays
+			// Skipped.
+			if (ErrorInfo != null)
+				Status = JobStatus.AbortedByUser;
 			else
 			{
 				if (Status is JobStatus.Cancelling or JobStatus.CancelPending)
@@ -245,7 +245,7 @@ namespace Selmerel.Transfer.Server
 				else if (Status == JobStatus.Skipped)
 					Status = JobStatus.Skipped;
 				else
-					Status = JobStatus.Cancelled;
+					Status = JobStatus.AbortedByUser;
 			}
 
 			RaiseCompleted();

@@ -81,9 +81,9 @@ namespace Selmerel.Transfer.Server
         private bool IsJobStatusTerminal(JobStatus status)
         {
             return status == JobStatus.Completed
-                || status == JobStatus.Failed
+                || status == JobStatus.TerminatedDueToError
                 || status == JobStatus.Acknowledging
-                || status == JobStatus.Terminated
+                || status == JobStatus.AbortedByUser
                 || status == JobStatus.Unknown;
         }
 
@@ -108,7 +108,7 @@ namespace Selmerel.Transfer.Server
 
             // After a failure, leaked resources are released without being traced; otherwise each
             // one is reported. Open connections are reported in both cases.
-            if (status == JobStatus.Failed)
+            if (status == JobStatus.TerminatedDueToError)
             {
                 DisposeLeakedResources(leakedResources);
             }
@@ -233,7 +233,7 @@ namespace Selmerel.Transfer.Server
 				return;
 			}
 
-			if (Host.LicenseManager.Status == LicenseStatus.TrialLimit)
+			if (Host.LicenseManager.Status == LicenseStatus.RestrictedTrial)
 			{
 				int jobLimit = Host.LicenseManager.MaxNumberOfRecordsAllowed;
 				TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, jobLimit), TraceSeverity.Info, TraceEvent.JobInit);

@@ -240,7 +240,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
 
         EndpointRequest ExtractEpInfo()
         {
-            JobInfoPersister.UpdateStatus(info.Id, JobStatus.Initialized);
+            JobInfoPersister.UpdateStatus(info.Id, JobStatus.Initializing);
             var epInfo = ExtractProcessingInfo(info);
             epInfo.BuildQueryParameters();
 
@@ -271,7 +271,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
 
             var epName = endpointRequest.EndpointInfo?.GetName();
 
-            JobInfoPersister.UpdateStatus(endpointRequest.JobQueueItemId, JobStatus.Processing, epName);
+            JobInfoPersister.UpdateStatus(endpointRequest.JobQueueItemId, JobStatus.Running, epName);
 
             Run(endpointRequest);
         }
@@ -279,7 +279,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
         {
             DecrementPendingCount();
 
-            JobInfoPersister.UpdateStatus(info.Id, JobStatus.Error);
+            JobInfoPersister.UpdateStatus(info.Id, JobStatus.TerminatedDueToError);
 
             response.SetException(e);
         }

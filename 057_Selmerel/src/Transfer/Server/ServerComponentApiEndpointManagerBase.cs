@@ -96,7 +96,7 @@ namespace Selmerel.Transfer.Server
                 Process(req);
 
                 var name = req.EndpointInfo?.GetName();
-                JobInfoPersister.UpdateStatus(req.JobQueueItemId, JobStatus.Processing, name);
+                JobInfoPersister.UpdateStatus(req.JobQueueItemId, JobStatus.Running, name);
                 Run(req);
             }
             catch (Exception e)
@@ -105,9 +105,9 @@ namespace Selmerel.Transfer.Server
                 // is released by EpRequestOnCompleted, so each job is counted down once on either
                 // path.
                 DecrementPendingCount();
-                JobInfoPersister.UpdateStatus(info.Id, JobStatus.Faulted);
+                JobInfoPersister.UpdateStatus(info.Id, JobStatus.TerminatedDueToError);
                 // This result is never stored or returned, so the exception recorded here does not
-                // leave this method; the Faulted status is the visible outcome.
+                // leave this method; the error status is the visible outcome.
                 cachedResponse.SetException(e);
             }
         }

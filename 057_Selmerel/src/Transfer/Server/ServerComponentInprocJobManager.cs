@@ -329,8 +329,8 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
         
         process = GetCompletedProcess(processId);
 
-        // An unknown or already disposed process reports Inactive rather than an error.
-        return process == null ? JobStatus.Inactive : process.Status;
+        // An unknown or already disposed process reports Unknown rather than an error.
+        return process == null ? JobStatus.Unknown : process.Status;
     }
 
     public override Response<long> DisposePreviewJob(long jobId)

@@ -812,9 +812,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             // Temporary fix to prevent workers from waiting forever
             IProcess? process = (IProcess) args.Process!;
 
-            if (!process.Status.HasRun() &&
-                process.Status != JobStatus.Killed &&
-                process.Status != JobStatus.Cancelled)
+            if (!process.Status.HasRun())
                 return;
 
             //release the hold on the job

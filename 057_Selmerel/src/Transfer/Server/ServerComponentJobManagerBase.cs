@@ -92,7 +92,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
 
     public virtual JobStatus GetJobStatus(long processId)
     {
-        return JobStatus.NotYetStarted;
+        return JobStatus.NotStarted;
     }
 
     public virtual JobInfoShort[] GetJobInfosShort(long[] processIds)
@@ -462,7 +462,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
     private static bool IsProcessStatusTerminate(IProcess process)
     {
         // Any of these statuses ends the process's life in the manager and triggers cleanup.
-        return process.Status is JobStatus.Terminated or JobStatus.Crashed or JobStatus.Aborted or JobStatus.Completed;
+        return process.Status is JobStatus.AbortedByUser or JobStatus.Crashed or JobStatus.Completed;
     }
 
     private void HandleProcessCompletedEvent(object sender, EventArgs args)

@@ -189,7 +189,7 @@ namespace Selmerel.Transfer.Server
             // caller already reported.
             if (jobInfo == null) return;
 
-            jobInfo.Status = JobStatus.Failed.GetDescription();
+            jobInfo.Status = JobStatus.TerminatedDueToError.GetDescription();
             jobInfo.ErrorInfo = errorInfo;
 
             var traceItem = new TraceItem(errorInfo.Message, TraceSeverity.Error);
@@ -273,13 +273,13 @@ namespace Selmerel.Transfer.Server
 
         public override Response<long> TerminateProcess(long processId, UserInfo userInfo)
         {
-            return Terminate(processId, userInfo, JobStatus.Terminated,
+            return Terminate(processId, userInfo, JobStatus.AbortedByUser,
                 "Job {0} terminated by user {1}.");
         }
         
         private Response<long> TerminateProcessDueToError(long processId, UserInfo userInfo)
         {
-            return Terminate(processId, userInfo, JobStatus.TerminatedWithError,
+            return Terminate(processId, userInfo, JobStatus.TerminatedDueToError,
                 "Job {0} terminated due to error by user {1}.");
         }
 
@@ -295,8 +295,8 @@ namespace Selmerel.Transfer.Server
 
             // Status is set in both the queue and the job info before the session cleanup, so a
             // failing cleanup still leaves the job terminated.
-            JobQueue.UpdateJobStatus(processId, JobStatus.Terminated);
-            JobInfoPersister.UpdateStatus(processId, JobStatus.Terminated);
+            JobQueue.UpdateJobStatus(processId, JobStatus.AbortedByUser);
+            JobInfoPersister.UpdateStatus(processId, JobStatus.AbortedByUser);
 
             try
             {

@@ -628,7 +628,7 @@ namespace Selmerel.Transfer.Server
                 // overwritten on the next line; swapping the two lines would log Terminated/Failed
                 // instead.
                 monitoring.AddEndTraceEntry(monitoring.Status);
-                monitoring.Status = error == null ? JobStatus.Terminated : JobStatus.Failed;
+                monitoring.Status = error == null ? JobStatus.AbortedByUser : JobStatus.TerminatedDueToError;
                 if (error != null)
                 {
                     monitoring.ErrorInfo = new ErrorInfo(error);

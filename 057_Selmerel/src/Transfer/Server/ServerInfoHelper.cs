@@ -106,7 +106,7 @@ public class ServerInfoHelper
             info.LicenseInfo.ExpirationGracePeriod = licensingInfo.ExpiredGracePeriod;
             // Trial wins over the other branches. Its text is the limit number placed between two
             // localized strings.
-            if (server.LicenseManager.Status == LicenseStatus.Trial)
+            if (server.LicenseManager.Status == LicenseStatus.RestrictedTrial)
             {
                 info.LicenseInfo.TrialRestriction = Strings.RestrictedTo +
                     licensingInfo.TransferCountLimit + Strings.RecordsAtATime;

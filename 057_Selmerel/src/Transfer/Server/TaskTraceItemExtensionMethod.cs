@@ -12,7 +12,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         public static void AddLicenseWarning(this TraceHelper helper, ILicenseManager licenseManager)
         {
-            if (licenseManager.Status == LicenseStatus.Trial)
+            if (licenseManager.Status == LicenseStatus.RestrictedTrial)
             {
                 var records = licenseManager.MaxNumberOfRecordsAllowed;
                 helper.Add(String.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, records), TraceSeverity.Standard, TraceEvent.JobInformation);

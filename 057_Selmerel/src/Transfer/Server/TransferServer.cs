@@ -1036,7 +1036,7 @@ namespace Selmerel.Transfer.Server
         {
             IProcess process = args.Process as IProcess;
             var status = process.Status;
-            if (!status.HasRun() && status != JobStatus.Terminated) return;
+            if (!status.HasRun()) return;
             if (process is not FlowProcessBase flowProcess) return; // Publish to RESHub is not supported (yet) for other process types
             
             if (!JaldaLinContext.IsCloudDeployment)
@@ -1167,9 +1167,9 @@ namespace Selmerel.Transfer.Server
 
         public void CheckLicensing(UserInfo userInfo)
         {
-            if (LicenseManager.Status == LicenseStatus.Missing)
+            if (LicenseManager.Status == LicenseStatus.LicenseMissing)
                 throw new ServerException(Localization.Localizable.Messages.LicenseMissing.Text);
-            if (LicenseManager.Status == LicenseStatus.Invalid)
+            if (LicenseManager.Status == LicenseStatus.InvalidLicense)
                 throw new ServerException(Localization.Localizable.Messages.LicenseInvalid.Text);
             if (LicenseManager.Status == LicenseStatus.Expired)
                 throw new ServerException(Localization.Localizable.Messages.LicenseExpired.Text);

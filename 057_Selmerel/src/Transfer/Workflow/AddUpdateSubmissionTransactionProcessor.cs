@@ -74,7 +74,7 @@ internal class AddUpdateSubmissionTransactionProcessor : TaskProcessorBase
         catch (Exception ex)
         {
             TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
         finally
         {

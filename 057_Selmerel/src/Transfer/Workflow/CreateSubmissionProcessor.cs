@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Workflow
             catch (Exception ex)
             {
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
             finally
             {
@@ -93,7 +93,7 @@ namespace Selmerel.Transfer.Workflow
                             if (!apiResponse.IsSuccessStatusCode)
                             {
                                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(apiResponse.ReasonPhrase);
-                                TaskMonitoringInfo.Status = JobStatus.Failed;
+                                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                             }
                         }
                         // Each part's buffer is released once its request has completed. The
@@ -106,7 +106,7 @@ namespace Selmerel.Transfer.Workflow
             catch (Exception ex)
             {
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex.Message);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
             finally
             {

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Workflow
             catch (Exception ex)
             {
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
             finally
             {
@@ -75,14 +75,14 @@ namespace Selmerel.Transfer.Workflow
                     else
                     {
                         TaskMonitoringInfo.ErrorInfo = new ErrorInfo(apiResponse.ReasonPhrase);
-                        TaskMonitoringInfo.Status = JobStatus.Failed;
+                        TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                     }
                 }
             }
             catch (Exception ex)
             {
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex.Message);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
             finally
             {

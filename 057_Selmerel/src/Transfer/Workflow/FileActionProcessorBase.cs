@@ -29,15 +29,15 @@ internal abstract class FileActionProcessorBase : TaskProcessorBase
         if (_Copy.ErrorInfo != null)
         {
             TaskMonitoringInfo.ErrorInfo = _Copy.ErrorInfo;
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
         else if (_Copy.State == CopyState.Completed)
         {
-            TaskMonitoringInfo.Status = JobStatus.Success;
+            TaskMonitoringInfo.Status = JobStatus.Completed;
         }
         else if (_Copy.State == CopyState.Canceled)
         {
-            TaskMonitoringInfo.Status = JobStatus.Cancelled;
+            TaskMonitoringInfo.Status = JobStatus.AbortedByUser;
         }
 
         RaiseCompleted();

@@ -124,7 +124,7 @@ internal class GetOrganizationFileServerDetailsProcessor : TaskProcessorBase
         catch (Exception ex)
         {
             TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(ex);
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
         finally
         {
@@ -181,19 +181,19 @@ internal class GetOrganizationFileServerDetailsProcessor : TaskProcessorBase
                     Context.AddTrace(Messages.FileServerDetails0Found.Text, Selmerel.Core.TraceSeverity.Info);
                     TaskMonitoringInfo.ErrorInfo =
                         new Selmerel.Core.ErrorInfo(Messages.NoDataFound.Text);
-                    TaskMonitoringInfo.Status = JobStatus.Cancelled;
+                    TaskMonitoringInfo.Status = JobStatus.AbortedByUser;
                 }
             }
             else
             {
                 TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(response.ReasonPhrase);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
         }
         catch (Exception exp)
         {
             TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(exp.Message);
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
     }
 

@@ -33,7 +33,7 @@ internal class GetPortalUserDetailsProcessor : TaskProcessorBase
         catch (Exception ex)
         {
             TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(ex);
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
         finally
         {
@@ -70,13 +70,13 @@ internal class GetPortalUserDetailsProcessor : TaskProcessorBase
             else
             {
                 TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(response.ReasonPhrase);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
         }
         catch (Exception exp)
         {
             TaskMonitoringInfo.ErrorInfo = new Selmerel.Core.ErrorInfo(exp.Message);
-            TaskMonitoringInfo.Status = JobStatus.Failed;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
     }
 

@@ -37,7 +37,7 @@ internal class GetSubmissionDetailsProcessor : TaskProcessorBase
         catch (Exception ex)
         {
             TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-            TaskMonitoringInfo.Status = JobStatus.Error;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
         finally
         {
@@ -78,14 +78,14 @@ internal class GetSubmissionDetailsProcessor : TaskProcessorBase
                     // A non-success reply is not an exception, so the error is set here from the
                     // reason phrase only. The body is not read.
                     TaskMonitoringInfo.ErrorInfo = new ErrorInfo(response.ReasonPhrase);
-                    TaskMonitoringInfo.Status = JobStatus.Error;
+                    TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                 }
             }
         }
         catch (Exception ex)
         {
             TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-            TaskMonitoringInfo.Status = JobStatus.Error;
+            TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
         }
     }
 

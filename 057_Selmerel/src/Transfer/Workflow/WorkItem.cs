@@ -235,7 +235,7 @@ internal class WorkItem : Processor, INamed
         // starting still gets a start and end time.
         info.StartTime = info.StartTime == DateTime.MinValue ? DateTime.UtcNow : info.StartTime;
         info.EndTime = info.EndTime == DateTime.MinValue ? DateTime.UtcNow : info.EndTime;
-        info.Status = JobStatus.Error;
+        info.Status = JobStatus.TerminatedDueToError;
         return info;
     }
 

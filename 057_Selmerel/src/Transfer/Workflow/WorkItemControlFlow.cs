@@ -27,11 +27,11 @@ namespace Selmerel.Transfer.Workflow
                 {
                     Name = Name
                 };
-                TaskMonitoringInfo.Status = Status = JobStatus.Success;
+                TaskMonitoringInfo.Status = Status = JobStatus.Completed;
             }
             catch (Exception ex)
             {
-                TaskMonitoringInfo.Status = Status = JobStatus.Error;
+                TaskMonitoringInfo.Status = Status = JobStatus.TerminatedDueToError;
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
             }
         }

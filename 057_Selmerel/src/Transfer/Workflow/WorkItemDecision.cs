@@ -38,7 +38,7 @@ namespace Selmerel.Transfer.Workflow
         internal void SetDecision(bool value)
         {
             DecisionResult = value;
-            Status = JobStatus.Success;
+            Status = JobStatus.Completed;
             RaiseCompleted();
         }
 

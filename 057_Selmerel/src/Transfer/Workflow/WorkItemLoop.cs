@@ -127,7 +127,7 @@ namespace Selmerel.Transfer.Workflow
         {       
             TaskMonitoringInfo ??= new LoopTaskMonitoringInfo(this);
             // Terminated becomes Error when an error has already been recorded.
-            TaskMonitoringInfo.Status = TaskMonitoringInfo.ErrorInfo == null ? JobStatus.Terminated : JobStatus.Error;
+            TaskMonitoringInfo.Status = TaskMonitoringInfo.ErrorInfo == null ? JobStatus.AbortedByUser : JobStatus.TerminatedDueToError;
             base.OnTerminate();
             RaiseCompleted();
         }

@@ -219,7 +219,7 @@ namespace Selmerel.Transfer.Workflow
                 // instead of a normal close.
                 if (Orchestrator.IsCompleted || 
                     Orchestrator.IsWorkflowCompleted() ||
-                    MonitoringInfo.Status == JobStatus.Stopped)
+                    MonitoringInfo.Status == JobStatus.AbortedByUser)
                 {
                     if (errorInfo is not null)
                     {
@@ -419,7 +419,7 @@ namespace Selmerel.Transfer.Workflow
             }
             catch (Exception ex)
             {
-                MonitoringInfo.Status = JobStatus.Failed;
+                MonitoringInfo.Status = JobStatus.TerminatedDueToError;
                 MonitoringInfo.ErrorInfo = new ErrorInfo(ex);
                 RaiseUnhandledException(ex);
             }
@@ -450,7 +450,7 @@ namespace Selmerel.Transfer.Workflow
 
             WorkItem item = WorkflowChain.AllItems[name];
             // A failed task's output is not built; its error message is thrown instead.
-            if ( item.TaskMonitoringInfo?.Status == JobStatus.Failed)
+            if ( item.TaskMonitoringInfo?.Status == JobStatus.TerminatedDueToError)
             {
                 throw new Exception(item.TaskMonitoringInfo.ErrorInfo.Message);
             }

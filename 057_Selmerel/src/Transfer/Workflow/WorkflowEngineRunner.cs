@@ -181,7 +181,7 @@ namespace Selmerel.Transfer.Workflow
             else
             {
                 MonitoringInfo.ErrorInfo = errorInfo;
-                MonitoringInfo.Status = JobStatus.Error;
+                MonitoringInfo.Status = JobStatus.TerminatedDueToError;
             }
         }
     }

@@ -234,7 +234,7 @@ public class WorkflowItemDataDecision : WorkflowItemDataBase, IHasExpression, IS
                 // The failure is recorded on the monitoring info before the exception is rethrown
                 // wrapped.
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
 
                 throw new TransferException(ex);
             }

@@ -51,7 +51,7 @@ namespace Selmerel.Transfer.Workflow
             }
             catch (Exception ex)
             {
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
                 throw;
             }
@@ -151,7 +151,7 @@ namespace Selmerel.Transfer.Workflow
             }
             catch (Exception ex)
             {
-                TaskMonitoringInfo.Status = JobStatus.Failed;
+                TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                 TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
                 throw;
             }
@@ -186,7 +186,7 @@ namespace Selmerel.Transfer.Workflow
                 // Failures while starting the next item are put on the loop's own work item and
                 // announced, not rethrown, because this also runs from completion handling.
                 var workItem = Context.WorkItem;
-                workItem.Status   = workItem.TaskMonitoringInfo.Status = JobStatus.Failed;
+                workItem.Status   = workItem.TaskMonitoringInfo.Status = JobStatus.TerminatedDueToError;
                 workItem.TaskMonitoringInfo.ErrorInfo = new ErrorInfo(ex);
                 Engine.AnnounceTaskCompletion(workItem, workItem.TaskMonitoringInfo.ErrorInfo);
             }
@@ -339,7 +339,7 @@ namespace Selmerel.Transfer.Workflow
 
             // A failed or terminated previous item passes its status and error to the loop and
             // stops new starts.
-            if (prevItem.Status == JobStatus.Failed || prevItem.Status == JobStatus.Terminated)
+            if (prevItem.Status == JobStatus.TerminatedDueToError || prevItem.Status == JobStatus.AbortedByUser)
             {
                 TaskMonitoringInfo.ErrorInfo = prevItem.ErrorInfo;
                 TaskMonitoringInfo.Status = prevItem.Status;
@@ -553,7 +553,7 @@ namespace Selmerel.Transfer.Workflow
 
         private void Reader_Terminated(object sender, UnhandledErrorEventArgs e)
         {
-            TaskMonitoringInfo.Status = e.ErrorInfo == null ? JobStatus.Terminated : JobStatus.Failed;
+            TaskMonitoringInfo.Status = e.ErrorInfo == null ? JobStatus.AbortedByUser : JobStatus.TerminatedDueToError;
             // Keeps an earlier error rather than replacing it with the reader's.
             if (TaskMonitoringInfo.ErrorInfo == null)
             {

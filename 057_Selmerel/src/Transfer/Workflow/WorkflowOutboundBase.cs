@@ -32,8 +32,8 @@ namespace Selmerel.Transfer.Workflow
             {
                 return;
             }
-            // An error alone always counts as Failed, and CompletedSuccessfully stays false.
-            Status = JobStatus.Failed.ToString();
+            // An error alone always counts as TerminatedDueToError, and CompletedSuccessfully stays false.
+            Status = JobStatus.TerminatedDueToError.ToString();
             ErrorMessage = errorInfo.Message;
             ErrorStack = errorInfo.StackTrace;
         }

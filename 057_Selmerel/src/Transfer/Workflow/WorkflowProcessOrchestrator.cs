@@ -27,7 +27,7 @@ internal class WorkflowProcessOrchestrator : WorkflowHelperBase
     private void RunSubsequentTasks(WorkItem item)
     {
         // A cancelled item ends the whole workflow instead of following any path.
-        if (item.Status == JobStatus.Cancelled)
+        if (item.Status == JobStatus.AbortedByUser)
         {
             MessagePump.UserAbortedWorkflow();
             RaiseCompleted();
@@ -121,13 +121,13 @@ internal class WorkflowProcessOrchestrator : WorkflowHelperBase
             // the reported error.
             if (!item.Status.HasRun())
             {
-                item.TaskMonitoringInfo.Status = item.TaskMonitoringInfo.Status = errorInfo is null ? JobStatus.Completed : JobStatus.Error;
+                item.TaskMonitoringInfo.Status = item.TaskMonitoringInfo.Status = errorInfo is null ? JobStatus.Completed : JobStatus.TerminatedDueToError;
                 item.TaskMonitoringInfo.ErrorInfo = item.TaskMonitoringInfo.ErrorInfo = errorInfo;
             }
 
             switch (item.Status)
             {
-                case JobStatus.Error or JobStatus.PendingError:
+                case JobStatus.TerminatedDueToError or JobStatus.PendingError:
                     TraceWriter.WriteActionTrace(TraceEvent.Errored, item.Name, $"Task {item.Name} has terminated with error.", item.TaskMonitoringInfo.ErrorInfo?.Message ?? "none");
 
                     if (item.FollowingErrorItems.Count == 0)

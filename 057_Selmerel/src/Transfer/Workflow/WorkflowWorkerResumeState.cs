@@ -50,7 +50,7 @@ class WorkflowWorkerResumeState : WorkflowWorker
         }
 
         bool IsStatusError(WorkItem item)
-            => item.PriorState?.Status is JobStatus.Error or JobStatus.ReadFailed or JobStatus.WriteFailed
+            => item.PriorState?.Status is JobStatus.TerminatedDueToError or JobStatus.ReadFailed or JobStatus.WriteFailed
                 or JobStatus.ProductionVerificationError;
 
         if (runOptions == null

@@ -237,7 +237,7 @@ public class CommonApplicationInsightService
             //
             // Track failed jobs
             //
-            if (jobEvent.Status == JobStatus.FailedToStart || jobEvent.Status == JobStatus.Failed)
+            if (jobEvent.Status == JobStatus.FailedToStart || jobEvent.Status == JobStatus.TerminatedDueToError)
             {
                 // The raw error message becomes a label value, so each distinct message creates
                 // its own series.
@@ -403,13 +403,11 @@ public class CommonApplicationInsightService
         {
             return false;
         }
-        return status == JobStatus.Finished
-               || status == JobStatus.Cancelled
+        return status == JobStatus.Completed
+               || status == JobStatus.AbortedByUser
                || status == JobStatus.Skipped
-               || status == JobStatus.Failed
-               || status == JobStatus.TimedOut
-               || status == JobStatus.Stopped
-               || status == JobStatus.Terminated;
+               || status == JobStatus.TerminatedDueToError
+               || status == JobStatus.TimedOut;
     }
 
     #endregion

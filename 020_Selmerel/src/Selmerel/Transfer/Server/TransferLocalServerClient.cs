@@ -1428,10 +1428,10 @@ namespace Selmerel.Transfer.Server
 		{
 			try
 			{
-				// With no server, this reports None instead of throwing.
+				// With no server, this reports Unknown instead of throwing.
 				if (Server == null)
 				{
-					return JobStatus.None;
+					return JobStatus.Unknown;
 				}
 
 				return Server.JobManager.GetJobStatus(processId);
