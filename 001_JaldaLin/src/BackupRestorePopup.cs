@@ -232,7 +232,7 @@ namespace JaldaLin
                     loadMode |= BackupMode.BRIGHTNESS;
 
                 if (_data.RestorePin)
-                    loadMode |= BackupMode.PIN;
+                    loadMode |= BackupMode.RADIOPIN;
 
                 if (_data.RestoreSettings)
                     loadMode |= BackupMode.SETTINGS;

@@ -15,7 +15,7 @@ public class BlePeerScanner : IPeerScanner
     public BlePeerScanner()
     {
         var connectionFactory = SelmerelContainer.Current.Resolve<IConnectionFactory>();
-        var scanners = connectionFactory.CreateBridgeScanners(BridgeScanFlags.NotSoundShieldBLE);
+        var scanners = connectionFactory.CreateBridgeScanners(BridgeScanFlags.PassControl);
         // When no scanner is created this is null, and Start or Stop will throw.
         _scanner = scanners.FirstOrDefault();
     }

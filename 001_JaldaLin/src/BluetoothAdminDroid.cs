@@ -176,7 +176,7 @@ public class BluetoothAdminDroid : BluetoothAdmin, SelmerelBluetoothBroadcastRec
             bool isBridge = pk.ProdId != 0;
             if (!isBridge) continue;
 
-            BridgeScan bridge = new BridgeScan(id, name, BridgeScanFlags.BT, 0, BridgeConnectionMethod.Bluetooth);
+            BridgeScan bridge = new BridgeScan(id, name, BridgeScanFlags.Bluetooth, 0, BridgeConnectionMethod.Bluetooth);
             bridges.Add(bridge);
         }
 

@@ -123,9 +123,9 @@ namespace JaldaLin
 				Data = new Dictionary<WifiProtocol, string>
 				{
 					{ WifiProtocol.Undefined, "---" },
-					{ WifiProtocol.STANDARD_802_11b, "802.11b" },
-					{ WifiProtocol.STANDARD_802_11b | WifiProtocol.STANDARD_802_11g, "802.11bg" },
-					{ WifiProtocol.STANDARD_802_11b | WifiProtocol.STANDARD_802_11g | WifiProtocol.STANDARD_802_11n, "802.11bgn" }
+					{ WifiProtocol.B, "802.11b" },
+					{ WifiProtocol.BG, "802.11bg" },
+					{ WifiProtocol.BGN, "802.11bgn" }
 				}
 			};
 			_protocol.ValueChanged += ProtocolHandler;

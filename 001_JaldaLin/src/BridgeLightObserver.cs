@@ -20,7 +20,7 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
     public BridgeLightObserver()
     {
         Logger.Info(TAG, "");
-        _mode = LightsObserverMode.On;
+        _mode = LightsObserverMode.Normal;
     }
 
     void ILightsObserver.Start()
@@ -153,17 +153,17 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
     }
 
     /// <summary>
-    /// Off polls every 5 s. Otherwise the first run waits 1 s, then 60, 45 or 30 s for processing
-    /// times up to 5 s, up to 15 s and above. On2 multiplies by 4, 4 or 10; for example, 20 s of
+    /// Fast polls every 5 s. Otherwise the first run waits 1 s, then 60, 45 or 30 s for processing
+    /// times up to 5 s, up to 15 s and above. Slow multiplies by 4, 4 or 10; for example, 20 s of
     /// processing gives 300 s.
     /// </summary>
     int GetDelay()
     {
         int delay = 5000;
 
-        if (_mode != LightsObserverMode.Off)
+        if (_mode != LightsObserverMode.Fast)
         {
-            var mode = _mode == LightsObserverMode.On2;
+            var mode = _mode == LightsObserverMode.Slow;
 
             // test delay
             if (_lastProcessingTime < 0)

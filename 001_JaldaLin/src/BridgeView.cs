@@ -84,8 +84,8 @@ public class BridgeView : Grid
                      WidthRequest = h * 1.3,
                  };
         // Keeps IsConnected live from State between ChangedAt refreshes. UpdateImage also sets it
-        // directly, so both paths must agree on the Available flag.
-        _image.SetBinding(ProductImageView.IsConnectedProperty, "State", converter: new FuncConverter<BridgeState, bool>(s => s.HasFlag(BridgeState.Available)));
+        // directly, so both paths must agree on the Connected flag.
+        _image.SetBinding(ProductImageView.IsConnectedProperty, "State", converter: new FuncConverter<BridgeState, bool>(s => s.HasFlag(BridgeState.Connected)));
         this.Children_Add(_image, 1, 0);
 
         _extra = new SelmerelLabel();
@@ -214,7 +214,7 @@ public class BridgeView : Grid
 
     private void UpdateImage(BridgeViewModel bridge)
     {
-        _image.IsConnected       = bridge.Runtime.State.HasFlag(BridgeState.Available);
+        _image.IsConnected       = bridge.Runtime.State.HasFlag(BridgeState.Connected);
         _image.ConnectionMethod  = bridge.ConnectionMethod;
         _image.CanBluetooth      = bridge.CanBluetooth;
         _image.CanWifi           = bridge.CanWifi;
@@ -229,7 +229,7 @@ public class BridgeView : Grid
     {
         var state = bridge.Runtime.State;
         var readingFirmwareInfo = state.HasFlag(BridgeState.ReadingFirmware);
-        var available           = state.HasFlag(BridgeState.Available);
+        var available           = state.HasFlag(BridgeState.Connected);
         var disconnecting       = state.HasFlag(BridgeState.Disconnecting);
         var tappable            = state.HasFlag(BridgeState.Tappable);
         var paired              = state.HasFlag(BridgeState.Paired);

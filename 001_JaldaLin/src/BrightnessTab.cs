@@ -33,7 +33,7 @@ namespace JaldaLin
         {
             base.OnAppearing();
             Refresh();
-            SelmerelNavigation.Current.ShowHint(Hint.BrightnessSlider, _masterElement.Slider);
+            SelmerelNavigation.Current.ShowHint(Hint.Slider, _masterElement.Slider);
 
         }
 

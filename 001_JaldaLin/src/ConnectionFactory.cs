@@ -16,24 +16,29 @@ public class ConnectionFactory : IConnectionFactory
             scanners.Add(new BridgeScannerSimulation(flags));
         }
 
+        if (flags.HasFlag(BridgeScanFlags.PassControl))
+        {
+            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.PassControl));
+        }
+
         if (flags.HasFlag(BridgeScanFlags.BLE))
         {
             scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BLE));
         }
 
         // Only one classic or BT20 scanner is created; BT20 takes precedence over BLE20, and BLE20
-        // over plain BT. The BT flag is always added alongside.
+        // over plain Bluetooth. The Bluetooth flag is always added alongside.
         if (flags.HasFlag(BridgeScanFlags.BT20))
         {
-            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BT20 | BridgeScanFlags.BT));
+            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BT20 | BridgeScanFlags.Bluetooth));
         }
         else if (flags.HasFlag(BridgeScanFlags.BLE20))
         {
-            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BLE20 | BridgeScanFlags.BT));
+            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BLE20 | BridgeScanFlags.Bluetooth));
         }
-        else if (flags.HasFlag(BridgeScanFlags.BT))
+        else if (flags.HasFlag(BridgeScanFlags.Bluetooth))
         {
-            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.BT));
+            scanners.Add(new BridgeScannerBluetooth_android(BridgeScanFlags.Bluetooth));
         }
 
         if (flags.HasFlag(BridgeScanFlags.ArtNet))

@@ -99,7 +99,7 @@ namespace JaldaLin
 			EnableDisableColorButtons(!hasRandom || !randomEnabled);
 			if (!randomEnabled)
 			{
-				SelmerelNavigation.Current.ShowHint(Hint.ConsiderSelectingColor, _colorButtons.First());
+				SelmerelNavigation.Current.ShowHint(Hint.Editor, _colorButtons.First());
 			}
 			if (hasRandom && randomEnabled && _currentColorButton != null)
 			{
@@ -218,7 +218,7 @@ namespace JaldaLin
 			RandomButtonClicked?.Invoke(_randomButton.IsSelected, _backgroundButton.IsSelected);
 			if (!_randomButton.IsSelected)
 			{
-				SelmerelNavigation.Current.ShowHint(Hint.ConsiderSelectingColor, _colorButtons.First());
+				SelmerelNavigation.Current.ShowHint(Hint.Editor, _colorButtons.First());
 			}
 		}
 

@@ -50,7 +50,7 @@ namespace JaldaLin
                 Title = Localization.Current.editor_chaser_emphasis,
             };
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Button2)
+            if (result != PopupResult.OK)
             {
                 return;
             }

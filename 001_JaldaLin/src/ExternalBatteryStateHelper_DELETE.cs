@@ -9,9 +9,9 @@ namespace JaldaLin
         {
             return type switch
             {
-                intext_batt_type_e.REMOVED => "ext_battery_empty.png",
-                intext_batt_type_e.P3_1400_44_228 => "ext_battery_small.png",
-                intext_batt_type_e.P3_3600_66_220 => "ext_battery_large.png",
+                intext_batt_type_e.INTEXT_BATT_TYPE_EMPTY => "ext_battery_empty.png",
+                intext_batt_type_e.INTEXT_BATT_TYPE_LOW_POWER => "ext_battery_small.png",
+                intext_batt_type_e.INTEXT_BATT_TYPE_HIGH_POWER => "ext_battery_large.png",
 
                 _ => null
             };

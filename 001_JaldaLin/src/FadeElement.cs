@@ -103,7 +103,7 @@ namespace JaldaLin
                 Title = Localization.Current.editor_crossfade,
             };
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Button2)
+            if (result != PopupResult.OK)
             {
                 return;
             }

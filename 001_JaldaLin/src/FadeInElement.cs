@@ -55,7 +55,7 @@ namespace JaldaLin
             // the slider holds.
             var popup = TimeValueEntryPopup.CreateFor16Bit(Localization.Current.editor_fadein, i, 0, 10);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if (result != PopupResult.Button2)
+            if (result != PopupResult.OK)
             {
                 return;
             }

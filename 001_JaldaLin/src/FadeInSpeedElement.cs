@@ -100,7 +100,7 @@ namespace JaldaLin
             // The popup limits entry to 0.09 to 561 seconds.
             var popup = TimeValueEntryPopup.CreateFor16Bit(Localization.Current.editor_fadein, speed16, 0.09, 561);
             var result = await SelmerelNavigation.Current.ShowPopup(popup);
-            if ( result != PopupResult.Button2)
+            if ( result != PopupResult.OK)
             {
                 return;
             }

@@ -38,7 +38,7 @@ public class FilteredLightsViewHelper
         var result = await SelmerelNavigation.Current.ShowPopup(popup);
 
         // Cancelling or closing the popup leaves the list and the bar as they are.
-        if (result != PopupResult.Apply)
+        if (result != PopupResult.OK)
         {
             return;
         }

@@ -110,7 +110,7 @@ public class LayerGeometryEditorElement : LayerEditorElement {
 	}
 
 	/// <summary>
-	/// The 16-bit speed is split little-endian into Speed (low byte) and Speedfine (high byte);
+	/// The 16-bit speed is split little-endian into Speed (low byte) and PreDelay (high byte);
 	/// while the layer is stopped both are sent as 0.
 	/// </summary>
 	private void UpdateSpeed() {
@@ -120,7 +120,7 @@ public class LayerGeometryEditorElement : LayerEditorElement {
 		byte speed = _direction.IsStopped ? (byte)0 : speedBytes[0];
 		byte speedfine = _direction.IsStopped ? (byte)0 : speedBytes[1];
 		ChangeLayer(LayerParam.Speed, speed);
-		ChangeLayer(LayerParam.Speedfine, speedfine);
+		ChangeLayer(LayerParam.PreDelay, speedfine);
 	}
 
 	private async void SliderDoubleTappedHandler() {

@@ -188,9 +188,9 @@ namespace JaldaLin
                 // Waits one second before loading, so the page is visible first.
                 await Task.Delay(1000);
 
-                // The region must be known before anything is sent over radio; RFXXX is treated as
-                // unknown.
-                if (SelmerelPref.sp_rf_region == RadioFreqRegion.RFXXX)
+                // The region must be known before anything is sent over radio; DEFAULT_255 is
+                // treated as unknown.
+                if (SelmerelPref.sp_rf_region == RadioFreqRegion.DEFAULT_255)
                 {
                     throw new Exception("RF Region unknown");
                 }

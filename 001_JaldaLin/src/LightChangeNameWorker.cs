@@ -174,7 +174,7 @@ namespace JaldaLin
         {
             var soloSet = DataService.Instance.FindTarget(t =>
             {
-                return (t.Type == TargetTypes.SoloSet) &&
+                return (t.Type == TargetTypes.Set) &&
                        (t.ProdId == light.ProdId) &&
                        (t.LightUuid == light.Uuid);
             });

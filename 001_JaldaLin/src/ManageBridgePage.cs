@@ -39,7 +39,7 @@ public class ManageBridgePage : SelmerelPage
                         CanBluetooth = _bridge.CanBluetooth(),
                         CanWifi = _bridge.CanWifi(),
                         ConnectionMethod = _bridge.Runtime.ConnectionMethod,
-                        IsConnected = bridge.Runtime.State.HasFlag(BridgeState.Available),
+                        IsConnected = bridge.Runtime.State.HasFlag(BridgeState.Connected),
                     };
         grid.AddElementControls(index++, 0, image);
         var nameLabel = new MyLabel($"{Localization.Current.general_name}");

@@ -22,6 +22,12 @@ public class SelmerelNavigationImplementation : ISelmerelNavigation
         var stack = Navigation.NavigationStack;
         foreach (var page in stack)
         {
+            // A page of the stack may be what is looked for (the core page for ISelmerelCorePage).
+            if (page is T self)
+            {
+                yield return self;
+            }
+
             var elements = UIUtils.Find<T>(page);
             foreach (var item in elements)
             {

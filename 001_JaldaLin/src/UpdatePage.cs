@@ -193,7 +193,7 @@ namespace JaldaLin
 
 			// The bridge is expected to be idle outside this page, so leaving always resets the
 			// observer mode.
-			AckReceiver.Current.SetLightsObserverMode(LightsObserverMode.On);
+			AckReceiver.Current.SetLightsObserverMode(LightsObserverMode.Normal);
 		}
 
 		/// <summary>
@@ -374,15 +374,15 @@ namespace JaldaLin
 
 			Logger.Info(TAG, $"working:{working}, waitingForRebooting:{waitingForRebooting}");
 
-			// A running broadcast slows the light polls (On2), idle keeps them normal (On); waiting
-			// for a reboot overrides both with polls every 5 s (Off).
+			// A running broadcast slows the light polls (Slow), idle keeps them normal (Normal);
+			// waiting for a reboot overrides both with polls every 5 s (Fast).
 			var mode = working && !waitingForRebooting
-				? LightsObserverMode.On2
-				: LightsObserverMode.On;
+				? LightsObserverMode.Slow
+				: LightsObserverMode.Normal;
 
 			if (waitingForRebooting)
 			{
-				mode = LightsObserverMode.Off;
+				mode = LightsObserverMode.Fast;
 			}
 
 			Logger.Info(TAG, $"mode:{mode}");

@@ -23,7 +23,6 @@ namespace JaldaLin
         WifiAccessPoint = 1 << 7,
 
         LunaCase = 1 << 8,
-        BT = 1 << 9,
         BLE = 1 << 10,
         BT20 = 1 << 11,
         BLE20 = 1 << 12,
@@ -31,7 +30,6 @@ namespace JaldaLin
         Pairing = 1 << 14,
         PureBluetooth = 1 << 15,
         PureZk = 1 << 16,
-        NotSoundShieldBLE = 1 << 17,
         /// <summary>
         /// The scan was asked for from the add-bridge page: with Bluetooth off it is aborted
         /// rather than run without the Bluetooth scanner.

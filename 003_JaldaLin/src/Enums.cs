@@ -39,9 +39,6 @@ namespace JaldaLin
         Fast = 0,
         Normal = 1,
         Slow = 2,
-        Off = 3,
-        On = 4,
-        On2 = 5,
         Initial = 6,
         Update = 7
     }
@@ -115,9 +112,7 @@ namespace JaldaLin
         [XmlEnum("262")]
         NorthLegacy = 262,
         [XmlEnum("263")]
-        North_AndroidLegacy = 263,
-        [XmlEnum("264")]
-        RFXXX = 264
+        North_AndroidLegacy = 263
     }
 
     public enum TemperatureColor

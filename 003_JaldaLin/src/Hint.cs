@@ -20,8 +20,6 @@ namespace JaldaLin
         LayersRefresh,
         LayersTalkback,
         LayersFirmware,
-        ManageBridgesAddBridge,
-        BrightnessSlider,
-        ConsiderSelectingColor
+        ManageBridgesAddBridge
     }
 }

@@ -146,8 +146,7 @@ namespace JaldaLin
         EndOffset = 32,
         Highlight = 33,
         Geometry = 34,
-        Tilt = 35,
-        Speedfine = 36
+        Tilt = 35
     }
 
     /// <summary>

@@ -13,8 +13,6 @@ namespace JaldaLin
         None = 1,
         Cancel = 2,
         OK = 3,
-        Apply = 4,
-        Button2 = 5,
         Ok2 = 6
     }
 

@@ -105,9 +105,6 @@ namespace JaldaLin
         battery_8V8  = 5,
         battery_11V4 = 6,
         UNDEFINED  = 255,
-        REMOVED = 7,
-        P3_1400_44_228 = 8,
-        P3_3600_66_220 = 9,
         SONY_V_MOUNT_BATTERY = 10,
         BATTERY_INFO_MAX = 11
     }
@@ -170,10 +167,7 @@ namespace JaldaLin
         Undefined = -1,
         B   = 1,
         BG  = 3,
-        BGN = 7,
-        STANDARD_802_11b = 1,
-        STANDARD_802_11g = 2,
-        STANDARD_802_11n = 4
+        BGN = 7
     }
     public enum WifiIpMode : int
     {

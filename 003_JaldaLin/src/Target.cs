@@ -98,8 +98,6 @@ namespace JaldaLin
         L21D = 401,
         [XmlEnum("402")]
         Led = 402,
-        [XmlEnum("403")]
-        SoloSet = 403,
         [XmlEnum("404")]
         Tuning = 404,
         [XmlEnum("405")]

@@ -20,7 +20,6 @@ namespace JaldaLin
         /// <summary>
         /// 0xffff &amp; ~0x8 = 0xfff7.
         /// </summary>
-        ALL_EXCEPT_RADIO_PIN = ALL & ~RADIOPIN,
-        PIN = 1 << 7
+        ALL_EXCEPT_RADIO_PIN = ALL & ~RADIOPIN
     }
 }

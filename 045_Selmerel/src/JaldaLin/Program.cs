@@ -27,7 +27,6 @@ namespace JaldaLin
         Connecting = 4,
         Connected = 8,
         Disconnecting = 16,
-        Available = 32,
         Busy = 64,
         ConnectedAsBluetooth = 128,
         Guessed = 256,

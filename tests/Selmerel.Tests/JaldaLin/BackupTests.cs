@@ -1,4 +1,5 @@
 using global::JaldaLin;
+using global::JaldaLin.Host;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.Tests.JaldaLinApp;
@@ -6,6 +7,19 @@ namespace Selmerel.Tests.JaldaLinApp;
 [TestClass]
 public class BackupTests
 {
+    [TestMethod]
+    public void AtFirstStartTheBundledSettingsAreRestoredAndTheCorePageShows()
+    {
+        // The host opens the app as the phone does: on a fresh database the splash restores the
+        // bundled settings.jaldalin, then hands over to the core page.
+        JaldaLinHost.Start();
+
+        // What the app showed until its core page: the pages, no alert or error.
+        var shown = JaldaLinHost.History.TakeWhile(s => s != "page: SelmerelCorePage").ToList();
+        CollectionAssert.AreEqual(new[] { "page: SelmerelSplashPage" }, shown, string.Join(" | ", JaldaLinHost.History));
+        Assert.IsInstanceOfType<SelmerelCorePage>(JaldaLinHost.CurrentPage);
+    }
+
     [TestMethod]
     public void SettingsAreBackedUpAndRestored()
     {
@@ -36,5 +50,19 @@ public class BackupTests
         JaldaLinHost.Start();
         using var stream = new MemoryStream("<settings/>"u8.ToArray());
         Assert.ThrowsException<InvalidOperationException>(() => BackupManager.ReadXml(stream, BackupMode.ALL));
+    }
+
+    [TestMethod]
+    public void ThePassControlGiversPeerScannerIsTheBluetoothScanner()
+    {
+        JaldaLinHost.Start();
+
+        // PassControlGiverPage makes its BLE peer scanner first: it asks the app's connection
+        // factory for the pass-control scan, which the Bluetooth scanner does (this phone has no
+        // Bluetooth adapter, so it would find no peer).
+        _ = new BlePeerScanner();
+        var scanners = SelmerelContainer.Current.Resolve<IConnectionFactory>().CreateBridgeScanners(BridgeScanFlags.PassControl);
+
+        Assert.IsInstanceOfType<BridgeScannerBluetooth_android>(scanners.Single());
     }
 }

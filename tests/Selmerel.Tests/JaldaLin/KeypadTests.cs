@@ -1,4 +1,5 @@
 using global::JaldaLin;
+using global::JaldaLin.Host;
 using global::JaldaLin.Keypad;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 

@@ -69,4 +69,29 @@ public class LightCommandTests
         Assert.AreEqual(10003L.ToString("X8"), sent[BoxCommandParam.TARGET_UUID]);
         Assert.AreEqual("300", sent[BoxCommandParam.DMX_ADDRESS]);
     }
+
+    [TestMethod]
+    public async Task MasterBrightnessAtHalfReachesTwoSelectedLights()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // Two one-light sets, selected as the targets view selects them.
+        var sets = new[] { 10003L, 10004L }.Select(uuid => SetHelper.CreateSoloTarget(DataService.Instance.GetLights().First(l => l.Uuid == uuid))).ToList();
+        foreach (var set in sets)
+            DataService.Instance.SelectTarget(set);
+        try
+        {
+            // As the master slider sets 50 %: with talkback+ (the bundled setting) the sets' levels
+            // go as one brightness list (param 804: address, then the inverted level; 50 % of the
+            // sets' 0.99 program brightness is 126, sent as 81).
+            var sent = await SimulatedBridge.SendAndCaptureAsync(() => MasterBrightnessHelper.SetMaster(0.5f, false), 804);
+
+            foreach (var set in sets)
+                StringAssert.Contains(sent[804], set.SetAddress.ToString("X2") + "81");
+        }
+        finally
+        {
+            foreach (var set in sets)
+                DataService.Instance.SelectTarget(set);
+        }
+    }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using global::JaldaLin;
+using global::JaldaLin.Host;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.Tests.JaldaLinApp;

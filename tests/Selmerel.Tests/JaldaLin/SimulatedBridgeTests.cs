@@ -1,4 +1,5 @@
 using global::JaldaLin;
+using global::JaldaLin.Host;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.Tests.JaldaLinApp;
@@ -17,5 +18,24 @@ public class SimulatedBridgeTests
         Assert.IsTrue(BridgeData.Current.IsConnected);
         Assert.AreEqual(CoreServiceState.Online, CoreService.Current.State);
         CollectionAssert.IsSubsetOf(expected, DataService.Instance.GetLights().Select(l => l.Uuid).ToArray());
+    }
+
+    [TestMethod]
+    public async Task TheWerkstattPageOpensAsTheBridgeLog()
+    {
+        await SimulatedBridge.ConnectAsync();
+
+        // As a developer opens the bridge log: the page loads its log view and, shown, takes the
+        // bridge traffic.
+        var page = await JaldaLinHost.Open(() => new WerkstattPage());
+        try
+        {
+            Assert.AreSame(page, JaldaLinHost.CurrentPage);
+            Assert.AreSame(page, CoreService.Current.CoreServiceLogger);
+        }
+        finally
+        {
+            await JaldaLinHost.Back();
+        }
     }
 }
