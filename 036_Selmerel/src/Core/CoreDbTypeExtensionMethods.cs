@@ -146,6 +146,7 @@ public static class CoreDbTypeExtensionMethods
             ]
         },
         { DataType.TimeSpan, [CoreDbType.TimeSpan, CoreDbType.Time, CoreDbType.DateTime] },
+        { DataType.Time, [CoreDbType.TimeSpan, CoreDbType.Time] },
         { DataType.TimeStamp, [CoreDbType.Timestamp, CoreDbType.TimestampWithoutTimezone] },
         { DataType.Boolean, [CoreDbType.Boolean] },
         { DataType.Vector, [CoreDbType.Vector] },

@@ -223,13 +223,14 @@ namespace Selmerel.Core
 			if (compatibleTypes.Length == 0)
 			{
 				// With no compatible candidates, an enabled VarChar type is preferred, then any
-				// VarChar type. The indexer throws if VarChar was never registered, and First
-				// throws if no type matches the requested data type either.
-				var defaultDataType = _providerTypes[CoreDbType.VarChar]
-						.Where(item => item.CanConvertTo)
+				// VarChar type, then the first enabled string type of a list that registers its
+				// text type under another string member (PostgreSQL, SQLite). First throws if no
+				// type matches the requested data type either.
+				var defaultDataType = GetTypes(CoreDbType.VarChar, true)
 						.FirstOrDefault() ??
-						_providerTypes[CoreDbType.VarChar]
+						GetTypes(CoreDbType.VarChar)
 						.FirstOrDefault() ??
+						GetCompatibleTypes(CoreDbType.VarChar, true).FirstOrDefault() ??
 						_providerTypes.Values.SelectMany(item => item).First(item => item.DataType == dataType);
 
 				return defaultDataType;

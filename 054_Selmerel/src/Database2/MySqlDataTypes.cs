@@ -25,7 +25,9 @@ namespace Selmerel.Database2
             bit.MaxLengthOrPrecision = 64;
             bit.IsLengthOrPrecisionRequired = false;
             bit.IsLengthOrPrecisionSupported = true;
-            Add("char", CoreDbType.NVarChar, MySqlDbType.String, 255, true, 0, 0);
+            // Char is fixed-length and, like timestamp below, not a type columns are converted to:
+            // a string column moved to MySQL becomes varchar.
+            Add("char", CoreDbType.Char, MySqlDbType.String, 255, false, 0, 0);
             Add("date", CoreDbType.Date, MySqlDbType.Date, 0, true, 0, 0);
             var datetime = Add("datetime", CoreDbType.DateTime, MySqlDbType.DateTime, 0, true, 0, 0)[0];
             // Only fractional-second precision from 0 to 6 is accepted, so the 0 passed to Add is

@@ -142,6 +142,32 @@ namespace Selmerel.Database2
             return new MySqlTypeProcessor(types);
         }
 
+        /// <summary>
+        /// A system-generated integer key is MySQL's AUTO_INCREMENT column; other columns take the
+        /// base script.
+        /// </summary>
+        protected override string GetCreateColumnScript(TableColumn column)
+        {
+            if (!column.IsSystemGenerated || column.DataType != DataType.Integer)
+                return base.GetCreateColumnScript(column);
+
+            return $"\t{BuildColumnName(column.Name)} {GetColumnTypeString(column)} NOT NULL AUTO_INCREMENT";
+        }
+
+        /// <summary>
+        /// An AUTO_INCREMENT column must be a key when the table is created, so the primary key is
+        /// written inside CREATE TABLE (as SqlCodeGeneratorMySql writes it) rather than added after.
+        /// </summary>
+        public override string[] GetCreateTableScript(Table table, bool isTemp, bool generatePrimaryKey = true)
+        {
+            var scripts = base.GetCreateTableScript(table, isTemp, false);
+            if (isTemp || !generatePrimaryKey || !table.ContainsPrimaryKey)
+                return scripts;
+
+            var keyColumns = string.Join(", ", table.PrimaryKeyColumns.Select(column => BuildColumnName(column.Name)));
+            return new[] { scripts[0].Insert(scripts[0].LastIndexOf(')'), $",\nPRIMARY KEY ({keyColumns})\n") };
+        }
+
         public override string GetParameterMarker(string name)
         {
             return ParameterPrefix + name;

@@ -77,6 +77,46 @@ public class PostgreSqlProviderTests
     }
 
     [TestMethod]
+    public void CreatesAndWritesDateTimeAndGuidColumnsThroughThePostgreSqlProvider()
+    {
+        var dbInfo = Connect();
+        var provider = dbInfo.GetProvider();
+        const string name = "h29_shipments";
+        var table = new Selmerel.Core.Table { Name = name, Schema = "public" };
+        table.AddColumn("ShippedOn", DataType.Date, 0, true);
+        table.AddColumn("ShipTime", DataType.Time, 0, true);
+        table.AddColumn("TrackingId", DataType.Guid, 0, true);
+        table.ChangeProvider(provider);
+
+        using var connection = dbInfo.CreateAndOpenConnection();
+        provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        try
+        {
+            Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
+            var trackingId = Guid.NewGuid();
+            using (var insert = provider.CreateCommand(
+                $"INSERT INTO public.\"{name}\" (\"ShippedOn\", \"ShipTime\", \"TrackingId\") VALUES (@on, @at, @id)", connection))
+            {
+                insert.Parameters.Add(provider.CreateParameter("@on", new DateTime(2024, 1, 31)));
+                insert.Parameters.Add(provider.CreateParameter("@at", new TimeSpan(10, 20, 30)));
+                insert.Parameters.Add(provider.CreateParameter("@id", trackingId));
+                insert.ExecuteNonQuery();
+            }
+
+            using var command = provider.CreateCommand($"SELECT \"ShippedOn\", \"ShipTime\", \"TrackingId\" FROM public.\"{name}\"", connection);
+            using var reader = provider.ExecuteReader(command);
+            Assert.IsTrue(reader.Read());
+            Assert.AreEqual(new DateTime(2024, 1, 31), reader.GetDateTime(0));
+            Assert.AreEqual(new TimeOnly(10, 20, 30), reader.GetValue(1));
+            Assert.AreEqual(trackingId, reader.GetGuid(2));
+        }
+        finally
+        {
+            provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+        }
+    }
+
+    [TestMethod]
     public void AWrongPasswordGivesTheProvidersError()
     {
         var dbInfo = Connect(password: "not-the-password");

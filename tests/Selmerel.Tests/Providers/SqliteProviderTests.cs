@@ -97,6 +97,39 @@ public class SqliteProviderTests
     }
 
     [TestMethod]
+    public void CreatesAndWritesDateTimeAndGuidColumnsThroughTheSqliteProvider()
+    {
+        var path = Path.Combine(_dir, "sales.sqlite");
+        var driver = LoadSqliteDriver();
+        ((ICreatesDatabase)driver.Provider).CreateDatabase(path, null, false);
+        var dbInfo = Connect(driver, path);
+        var provider = dbInfo.GetProvider();
+        var table = new Selmerel.Core.Table { Name = "Shipments" };
+        table.AddColumn("ShippedOn", DataType.Date, 0, true);
+        table.AddColumn("ShipTime", DataType.Time, 0, true);
+        table.AddColumn("TrackingId", DataType.Guid, 0, true);
+        table.ChangeProvider(provider);
+        Assert.IsTrue(provider.CreateTableIfDoesNotExist(dbInfo, table));
+
+        var trackingId = Guid.NewGuid();
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using (var insert = provider.CreateCommand("INSERT INTO Shipments (ShippedOn, ShipTime, TrackingId) VALUES (@on, @at, @id)", connection))
+        {
+            insert.Parameters.Add(provider.CreateParameter("@on", new DateTime(2024, 1, 31)));
+            insert.Parameters.Add(provider.CreateParameter("@at", new TimeSpan(10, 20, 30)));
+            insert.Parameters.Add(provider.CreateParameter("@id", trackingId));
+            insert.ExecuteNonQuery();
+        }
+
+        using var command = provider.CreateCommand("SELECT ShippedOn, ShipTime, TrackingId FROM Shipments", connection);
+        using var reader = provider.ExecuteReader(command);
+        Assert.IsTrue(reader.Read());
+        Assert.AreEqual(new DateTime(2024, 1, 31), reader.GetDateTime(0));
+        Assert.AreEqual(new TimeSpan(10, 20, 30), TimeSpan.Parse(Convert.ToString(reader.GetValue(1))));
+        Assert.AreEqual(trackingId, reader.GetGuid(2));
+    }
+
+    [TestMethod]
     public void AFileInAMissingFolderGivesTheProvidersError()
     {
         var dbInfo = Connect(LoadSqliteDriver(), Path.Combine(_dir, "no-such-folder", "sales.sqlite"));
