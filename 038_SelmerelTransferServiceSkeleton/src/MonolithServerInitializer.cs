@@ -2,6 +2,10 @@ using System;
 using Selmerel.AiService;
 using Selmerel.ApiFramework;
 using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
+using Selmerel.DataContracts;
+using Selmerel.DataTransfer;
+using Selmerel.Oql;
 using Selmerel.Transfer.Server;
 using Selmerel.WorkerServer;
 using Microsoft.Extensions.Configuration;
@@ -42,8 +46,12 @@ namespace Selmerel.TransferServiceSkeleton
             AiServiceInitializer.PreconfigureSetup();
         }
 
+        /// <summary>
+        /// The repository is built first, so that the service registers in a catalog that exists.
+        /// </summary>
         public override void Setup(IConfiguration config)
         {
+            BuildRepositoryIfMissing();
             base.Setup(config);
             LandlordInitializer.Setup(config);
             ListenerInitializer.Setup(config);
@@ -58,6 +66,34 @@ namespace Selmerel.TransferServiceSkeleton
             ListenerInitializer.SetupServices(serviceProvider);
             WorkerInitializer.SetupServices(serviceProvider);
             AiServiceInitializer.SetupServices(serviceProvider);
+        }
+
+        /// <summary>
+        /// A new installation's repository: on databases that hold no default tenant yet, the landlord
+        /// catalog and the default tenant's repository are built with the product's builder, as the
+        /// server manager's "Build repository and configure" command and the upgrade tool build them.
+        /// </summary>
+        private static void BuildRepositoryIfMissing()
+        {
+            var catalogDbInfo = SetupMultitenantConfig(JaldaLinContext.IsCloudDeployment)?.TenantDbInfo;
+            if (catalogDbInfo == null)
+                return;
+
+            try
+            {
+                if (new TenantPersister(catalogDbInfo).GetBySubdomain(TenantInfo.CreateDefaultTenant(AppConfig).Name) != null)
+                    return;
+            }
+            catch (DbProviderException)
+            {
+                // No catalog yet.
+            }
+
+            StartUpHelper.LogInfo("Building the repository");
+            var builder = new MultitenantRepositoryBuilder(catalogDbInfo, AppConfig);
+            builder.BuildMultiTenantDb();
+            builder.BuildTenantRepoAndAddToMultiTenantDb();
+            StartUpHelper.LogInfo("Repository built");
         }
 
         /// <summary>

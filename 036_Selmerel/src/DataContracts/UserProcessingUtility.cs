@@ -11,8 +11,9 @@ public static class UserProcessingUtility
     public static string RootRole = @"<?xml version=""1.0"" encoding=""utf-16""?>  <ArrayOfString xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" xmlns:xsd=""http://www.w3.org/2001/XMLSchema"">    <string>ROOT</string>  </ArrayOfString>";
 
     /// <summary>
-    /// Builds the built-in admin account for the local provider, with a fixed password hash and the
-    /// ROOT role.
+    /// Builds the built-in admin account for the local provider, with the ROOT role and the fixed
+    /// password hash of the password "admin" (ASP.NET Identity's V3 format), which the first sign-in
+    /// of a new repository uses.
     /// </summary>
     public static User BuildDefaultUser(Guid? organizationId = null)
     {
@@ -28,7 +29,7 @@ public static class UserProcessingUtility
                    NormalizedEmailAddress = "ADMIN@COMPANY.EXAMPLE",
                    OrganizationId = organizationId,
                    Password = null,
-                   PasswordHash = "<ADMIN_PASSWORD_HASH>",
+                   PasswordHash = "AQAAAAIAAYagAAAAEDAljKi1WxJtQG8opuZVWaHz6GEWO/K9km3cA3lxrfBTgqvQOCHuvT1tV7zJaoPgcw==",
                    UserAuthenticationProvider = UserAuthenticationProvider.Lorlavia,
                    Platform = Platform.Lorlavia,
                    XmlData = RootRole,

@@ -181,7 +181,7 @@ public class AuthorizationApis : ApiControllerBaseWithTenant
     public async Task<ActionResult> ActivateUser([FromBody] User user)
     {
         if (!Server.LimitAllows())
-            throw new(Messages.MaxClientActivationError.Text);
+            throw new SelmerelApiBadRequestException(Messages.MaxClientActivationError.Text);
         user.IsLockedOut = false;
         user.UpdatedBy = HttpContext?.User?.Identity?.Name;
         user.UpdateDtTm = DateTime.UtcNow;

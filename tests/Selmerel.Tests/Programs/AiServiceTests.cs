@@ -47,11 +47,12 @@ public class AiServiceTests
             Assert.Inconclusive($"Port {Port}, the AI service's own, is taken on this machine.");
         }
 
-        // The service serves the tenants of the landlord catalog: the default tenant's repository holds the groups.
+        // The service serves the tenants of the landlord catalog, which the integration server builds: the default
+        // tenant's repository holds the groups.
         var appConfig = new ConfigurationBuilder()
             .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))
             .Build().GetSection("AppConfig").Get<AppConfig>();
-        ServerTests.BuildRepositoryIfMissing(appConfig);
+        ServerTests.StartServerIfNoRepository();
         _tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(appConfig)).GetBySubdomain("default").ServerDbInfo;
 
         var start = new ProcessStartInfo("dotnet")

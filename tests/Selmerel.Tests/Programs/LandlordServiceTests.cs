@@ -2,23 +2,17 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Selmerel.Core;
-using Selmerel.Core.Multitenancy;
-using Selmerel.Database;
-using Selmerel.DataTransfer;
-using Selmerel.Packaging;
 
 namespace Selmerel.Tests.Programs;
 
 /// <summary>
 /// The multitenant landlord service (074) as its README starts it: the built MultitenantLandlordService.dll under
 /// `dotnet`, reading the appsettings.production.json beside it (InMemory transport, Redis and PostgreSQL on this
-/// machine, which .ci/run starts). Its catalog is built first through the product's MultitenantRepositoryBuilder,
-/// since the service registers itself in the catalog's ServiceInfo table while it starts.
+/// machine, which .ci/run starts), on the catalog the integration server builds as it first starts (the README starts
+/// the server first), since the service registers itself in the catalog's ServiceInfo table while it starts.
 /// </summary>
 [TestClass]
 public class LandlordServiceTests
@@ -30,25 +24,6 @@ public class LandlordServiceTests
     private static Process _service;
     private static HttpClient _http;
     private static readonly StringBuilder Output = new();
-
-    private static void BuildCatalog(string serviceDir)
-    {
-        using var settings = JsonDocument.Parse(File.ReadAllText(Path.Combine(serviceDir, "appsettings.production.json")));
-        var repo = settings.RootElement.GetProperty("AppConfig").GetProperty("RepoDbInfo").GetProperty("Lorlavia");
-        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
-            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
-            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.PostgreSql);
-        var dbInfo = new DatabaseInfo
-        {
-            DataProvider = DataProviderType.PostgreSql, Server = repo.GetProperty("Server").GetString(),
-            Database = repo.GetProperty("LandlordDatabase").GetString(), User = repo.GetProperty("User").GetString(),
-            Password = repo.GetProperty("Password").GetString(), Schema = repo.GetProperty("Schema").GetString()
-        };
-        dbInfo.TableSchema = dbInfo.Schema;
-        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
-        var vector = new VectorRepoConfig(dbInfo.Server, dbInfo.User, dbInfo.Password, dbInfo.Database, "PostgreSQL");
-        new MultitenantRepositoryBuilder(dbInfo, new AppConfig(), vector).BuildMultiTenantDb();
-    }
 
     [ClassInitialize]
     public static void StartService(TestContext _)
@@ -66,7 +41,7 @@ public class LandlordServiceTests
             Assert.Inconclusive($"Port {Port}, the landlord's own, is taken on this machine.");
         }
 
-        BuildCatalog(serviceDir);
+        ServerTests.StartServerIfNoRepository();
 
         var start = new ProcessStartInfo("dotnet")
         {

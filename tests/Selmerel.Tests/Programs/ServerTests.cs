@@ -11,6 +11,7 @@ using Newtonsoft.Json.Serialization;
 using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Core.Multitenancy;
+using Selmerel.DataContracts;
 using Selmerel.Database;
 using Selmerel.DataTransfer;
 using Selmerel.Oql;
@@ -25,9 +26,9 @@ namespace Selmerel.Tests.Programs;
 
 /// <summary>
 /// The integration server (Selmerel.Server) started as the README starts it, on a free loopback port, with the
-/// settings it ships with (appsettings.production.json: InMemory bus, local Redis and PostgreSQL). The
-/// repository it reads (landlord catalog and default tenant) is built first by MultitenantRepositoryBuilder, as
-/// the server manager's "build repository" command builds it.
+/// settings it ships with (appsettings.production.json: InMemory bus, local Redis and PostgreSQL), on the databases
+/// those settings name emptied first, as a new machine has them: the server builds its repository (landlord
+/// catalog and default tenant) on its first start, and its users sign in as the README says.
 /// </summary>
 [TestClass]
 public class ServerTests
@@ -59,42 +60,70 @@ public class ServerTests
         return port;
     }
 
+    /// <summary>The settings the server program ships with (appsettings.production.json beside it).</summary>
+    internal static AppConfig ShippedConfig() => new ConfigurationBuilder()
+        .AddJsonFile(Path.Combine(Path.GetDirectoryName(ProgramDll("Selmerel.Server"))!, "appsettings.production.json"))
+        .Build().GetSection("AppConfig").Get<AppConfig>();
+
     [ClassInitialize]
     public static void StartServer(TestContext context)
     {
         var dll = ProgramDll("Selmerel.Server");
         Assert.IsTrue(File.Exists(dll), $"Selmerel.Server is not built: {dll}");
-        _appConfig = new ConfigurationBuilder()
-            .AddJsonFile(Path.Combine(Path.GetDirectoryName(dll)!, "appsettings.production.json"))
-            .Build().GetSection("AppConfig").Get<AppConfig>();
-        BuildRepositoryIfMissing(_appConfig);
-        SaveLocalCloudStorage();
+        _appConfig = ShippedConfig();
+        EmptyDatabases(_appConfig);
 
         _dir = Directory.CreateTempSubdirectory("selmerel-server-").FullName;
-        var port = FreeLoopbackPort();
-        _baseUri = $"http://127.0.0.1:{port}/default/";
-        var start = new ProcessStartInfo("dotnet") { WorkingDirectory = _dir, RedirectStandardOutput = true, RedirectStandardError = true };
-        foreach (var arg in new[] { dll, "-P", port.ToString() })
-            start.ArgumentList.Add(arg);
-        _server = Process.Start(start)!;
-        _server.OutputDataReceived += (_, e) => { lock (ServerOutput) ServerOutput.AppendLine(e.Data); };
-        _server.ErrorDataReceived += (_, e) => { lock (ServerOutput) ServerOutput.AppendLine(e.Data); };
-        _server.BeginOutputReadLine();
-        _server.BeginErrorReadLine();
-
         _client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        (_server, _baseUri) = StartServerProgram(_dir, ServerOutput, _client);
+        SaveLocalCloudStorage();
+    }
+
+    /// <summary>
+    /// The server program started as the README starts it (`-P` a free loopback port), in workingDirectory; returns
+    /// once its health URL answers, with the base URI of the default tenant.
+    /// </summary>
+    private static (Process Server, string BaseUri) StartServerProgram(string workingDirectory, StringBuilder output, HttpClient client)
+    {
+        var port = FreeLoopbackPort();
+        var baseUri = $"http://127.0.0.1:{port}/default/";
+        var start = new ProcessStartInfo("dotnet") { WorkingDirectory = workingDirectory, RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var arg in new[] { ProgramDll("Selmerel.Server"), "-P", port.ToString() })
+            start.ArgumentList.Add(arg);
+        var server = Process.Start(start)!;
+        server.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+        server.ErrorDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+        server.BeginOutputReadLine();
+        server.BeginErrorReadLine();
+
+        string Text() { lock (output) return output.ToString(); }
         var deadline = DateTime.UtcNow + StartTimeout;
         while (true)
         {
-            Assert.IsFalse(_server.HasExited, "The server exited: " + Output());
+            Assert.IsFalse(server.HasExited, "The server exited: " + Text());
             try
             {
-                if (_client.GetAsync(_baseUri + "api/ServerInfo/Health").Result.StatusCode == HttpStatusCode.OK)
-                    break;
+                if (client.GetAsync(baseUri + "api/ServerInfo/Health").Result.StatusCode == HttpStatusCode.OK)
+                    return (server, baseUri);
             }
             catch (AggregateException) { }
-            Assert.IsTrue(DateTime.UtcNow < deadline, "The server's health URL did not answer: " + Output());
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The server's health URL did not answer: " + Text());
             Thread.Sleep(1000);
+        }
+    }
+
+    /// <summary>
+    /// The landlord, default tenant and vector databases the settings name, emptied of what the settings' user made
+    /// in them, as .ci/run creates them on a new machine.
+    /// </summary>
+    private static void EmptyDatabases(AppConfig appConfig)
+    {
+        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
+        foreach (var database in new[] { appConfig.RepoDbInfo.Lorlavia.LandlordDatabase, appConfig.RepoDbInfo.Lorlavia.TenantDefaultDbName, appConfig.RepoDbInfo.Vector.DefaultDbName })
+        {
+            var dbInfo = new DatabaseInfo(CatalogDbInfo(appConfig)) { Database = database };
+            using var connection = dbInfo.CreateAndOpenConnection();
+            dbInfo.GetProvider().ExecuteNonQuery("DROP OWNED BY CURRENT_USER", connection, dbInfo);
         }
     }
 
@@ -129,30 +158,38 @@ public class ServerTests
         };
     }
 
-    /// <summary>
-    /// The landlord catalog and the default tenant's repository, as the server (a cloud deployment) reads them.
-    /// </summary>
-    internal static void BuildRepositoryIfMissing(AppConfig appConfig)
+    /// <summary>The default tenant of the landlord catalog; null while no repository has been built.</summary>
+    internal static TenantInfo DefaultTenant(AppConfig appConfig)
     {
         JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
-        var repo = appConfig.RepoDbInfo.Lorlavia;
-        var wasCloud = JaldaLinContext.IsCloudDeployment;
-        var (oldDefault, oldSchema) = (MultiTenancyConstants.StrSelmerelDefault, MultiTenancyConstants.StrMultiTenantDbSchema);
         try
         {
-            JaldaLinContext.IsCloudDeployment = appConfig.IsCloudDeployment;
-            MultiTenancyConstants.StrSelmerelDefault = repo.TenantDefaultDbName;
-            MultiTenancyConstants.StrMultiTenantDbSchema = repo.Schema;
-            var builder = new MultitenantRepositoryBuilder(CatalogDbInfo(appConfig), appConfig);
-            builder.BuildMultiTenantDb();
-            if (new TenantPersister(CatalogDbInfo(appConfig)).GetBySubdomain("default") == null)
-                builder.BuildTenantRepoAndAddToMultiTenantDb();
+            return new TenantPersister(CatalogDbInfo(appConfig)).GetBySubdomain("default");
         }
-        finally
+        catch (DbProviderException)
         {
-            JaldaLinContext.IsCloudDeployment = wasCloud;
-            (MultiTenancyConstants.StrSelmerelDefault, MultiTenancyConstants.StrMultiTenantDbSchema) = (oldDefault, oldSchema);
+            return null;
         }
+    }
+
+    /// <summary>
+    /// The other server programs start on the repository the integration server builds, as the README says: where
+    /// none is built yet, the server is started once, as the README starts it, and stopped when it serves.
+    /// </summary>
+    internal static void StartServerIfNoRepository()
+    {
+        if (DefaultTenant(ShippedConfig()) != null)
+            return;
+
+        var dir = Directory.CreateTempSubdirectory("selmerel-server-").FullName;
+        var output = new StringBuilder();
+        using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        var (server, _) = StartServerProgram(dir, output, client);
+        server.Kill(true);
+        server.WaitForExit(10000);
+        server.Dispose();
+        Directory.Delete(dir, true);
+        Assert.IsNotNull(DefaultTenant(ShippedConfig()), "The server built no repository: " + output);
     }
 
     private static HttpResponseMessage Send(HttpMethod method, string path, object body = null, string token = null)
@@ -174,43 +211,75 @@ public class ServerTests
 
     private static string Body(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 
-    /// <summary>
-    /// Registers a user through the API. A registered user starts locked out until an administrator activates
-    /// it; the built-in admin has no usable password here, so the activation is made in the tenant's
-    /// repository, where the server manager's user editor writes it.
-    /// </summary>
-    private static string RegisterAndLogIn(string userName, string password)
-    {
-        var register = Send(HttpMethod.Post, "api/account/Register", new RegisterModel
-        {
-            UserName = userName, Email = userName + "@example.com", Password = password, FirstName = "Job", LastName = "Tester"
-        });
-        Assert.AreEqual(HttpStatusCode.OK, register.StatusCode, Body(register));
-        ActivateUser(userName);
+    /// <summary>The README's first sign-in: the built-in administrator of a new repository, admin / admin.</summary>
+    private const string AdminUser = "admin", AdminPassword = "admin";
 
-        var login = Send(HttpMethod.Post, "api/account/Login", new LoginModel { User = userName, Password = password });
-        Assert.AreEqual(HttpStatusCode.OK, login.StatusCode, Body(login));
+    private static HttpResponseMessage LogIn(string userName, string password) =>
+        Send(HttpMethod.Post, "api/account/Login", new LoginModel { User = userName, Password = password });
+
+    /// <summary>The administrator's bearer token.</summary>
+    private static string AdminToken()
+    {
+        var login = LogIn(AdminUser, AdminPassword);
+        Assert.AreEqual(HttpStatusCode.OK, login.StatusCode, Body(login) + Output());
         var token = (string)JObject.Parse(Body(login))["access_token"];
         Assert.IsFalse(string.IsNullOrEmpty(token), Body(login));
         return token;
     }
 
-    private static void ActivateUser(string userName)
+    /// <summary>
+    /// On the emptied databases the server built the landlord catalog and the default tenant's repository as it
+    /// started (it answered its health URL), without an Azure storage resource that the settings do not name; the
+    /// built-in administrator signs in with the README's password and reads the server's info.
+    /// </summary>
+    [TestMethod]
+    public void TheServerBuildsItsRepositoryOnFreshDatabasesAndTheAdminSignsIn()
     {
-        var tenant = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default");
-        var dbInfo = tenant.ServerDbInfo;
-        using var connection = dbInfo.CreateAndOpenConnection();
-        using var command = dbInfo.GetProvider().CreateCommand(
-            $"UPDATE \"{dbInfo.Schema}\".\"User\" SET \"IsLockedOut\" = FALSE, \"XmlData\" = @roles WHERE \"UserName\" = @name", connection);
-        var roles = command.CreateParameter();
-        roles.ParameterName = "roles";
-        roles.Value = Selmerel.DataContracts.UserProcessingUtility.RootRole;
-        command.Parameters.Add(roles);
-        var name = command.CreateParameter();
-        name.ParameterName = "name";
-        name.Value = userName;
-        command.Parameters.Add(name);
-        Assert.AreEqual(1, command.ExecuteNonQuery());
+        var tenant = DefaultTenant(_appConfig);
+        Assert.IsNotNull(tenant, Output());
+        using (var connection = tenant.ServerDbInfo.CreateAndOpenConnection())
+            Assert.AreEqual(0, new CloudResourcePersister(tenant.ServerDbInfo)
+                .Query(new CloudResourceFilter { ResourceType = CloudResourceType.AzureBlobStorage }, connection).Count());
+
+        var info = Send(HttpMethod.Get, "api/ServerInfo", token: AdminToken());
+
+        Assert.AreEqual(HttpStatusCode.OK, info.StatusCode, Body(info));
+        Assert.AreEqual("default", (string)JObject.Parse(Body(info))["serverName"], Body(info));
+    }
+
+    /// <summary>
+    /// A registered user is locked out until the administrator activates it through api/auth/ActivateUser, the
+    /// route the server manager's Activate command calls. Activation counts against the licence's client limit: the
+    /// trial licence of a new repository allows one active user, the administrator, so the activation is refused
+    /// with the licence's message and the user stays locked out.
+    /// </summary>
+    [TestMethod]
+    public void ARegisteredUserWaitsForActivationWhichTheTrialsClientLimitRefuses()
+    {
+        var (userName, password) = ("second" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var register = Send(HttpMethod.Post, "api/account/Register", new RegisterModel
+        {
+            UserName = userName, Email = userName + "@example.com", Password = password, FirstName = "Second", LastName = "User"
+        });
+        Assert.AreEqual(HttpStatusCode.OK, register.StatusCode, Body(register));
+        Assert.AreEqual(HttpStatusCode.BadRequest, LogIn(userName, password).StatusCode);
+
+        var token = AdminToken();
+        var users = Send(HttpMethod.Get, "api/auth/Users", token: token);
+        Assert.AreEqual(HttpStatusCode.OK, users.StatusCode, Body(users));
+        var user = JArray.Parse(Body(users)).Single(u => (string)u["userName"] == userName);
+        Assert.IsTrue((bool)user["isLockedOut"], user.ToString());
+
+        var activate = new HttpRequestMessage(HttpMethod.Post, _baseUri + "api/auth/ActivateUser")
+        {
+            Content = new StringContent(user.ToString(), Encoding.UTF8, "application/json")
+        };
+        activate.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        var activated = _client.SendAsync(activate).Result;
+
+        Assert.AreEqual(HttpStatusCode.BadRequest, activated.StatusCode, Body(activated));
+        Assert.AreEqual("Max client activation error.", (string)JObject.Parse(Body(activated))["Message"], Body(activated));
+        Assert.AreEqual(HttpStatusCode.BadRequest, LogIn(userName, password).StatusCode);
     }
 
     /// <summary>
@@ -247,13 +316,9 @@ public class ServerTests
     }
 
     [TestMethod]
-    public void AUserRegistersLogsInReadsServerInfoAndRunsADataflowJob()
+    public void TheAdminRunsADataflowJob()
     {
-        var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-
-        var info = Send(HttpMethod.Get, "api/ServerInfo", token: token);
-        Assert.AreEqual(HttpStatusCode.OK, info.StatusCode, Body(info));
-        Assert.AreEqual("default", (string)JObject.Parse(Body(info))["serverName"], Body(info));
+        var token = AdminToken();
 
         var flowPath = SaveFlow();
         var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(flowPath), null, false, false), token);
@@ -274,14 +339,14 @@ public class ServerTests
     }
 
     /// <summary>
-    /// lorlaviacl logs in to the running server with the registered user and reads the status of the job it ran
+    /// lorlaviacl logs in to the running server as the administrator and reads the status of the job it ran
     /// (-S): a completed job exits with 0; it then runs a saved flow itself (-R), waiting until the job completes.
     /// </summary>
     [TestMethod]
     public void LorlaviaclLogsInAndReadsTheStatusOfTheJob()
     {
-        var (user, password) = ("clitester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        var token = RegisterAndLogIn(user, password);
+        var (user, password) = (AdminUser, AdminPassword);
+        var token = AdminToken();
         var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(SaveFlow()), null, false, false), token);
         Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start));
         var jobId = Body(start);
@@ -300,19 +365,18 @@ public class ServerTests
     /// <summary>
     /// A cloud deployment's file tasks take only cloud paths (FileSystemActionsProcessor.ValidateCloudPath), which
     /// resolve through the tenant's cloud storage: its first CloudResource (TransferLocalServerClient.
-    /// GetCloudStorageConnection). The repository builder gives the tenant an Azure blob storage from the settings,
-    /// which name none (and no cloud store can be had here): it becomes a local file system connection rooted at the temp
-    /// directory where SaveFlow puts the flows.
+    /// GetCloudStorageConnection). The repository builder makes one only from a blob storage the settings name
+    /// (FilePathSubstitution); the shipped settings name none, and no cloud store can be had here, so the test gives
+    /// the tenant a local file system connection rooted at the temp directory where SaveFlow puts the flows.
     /// </summary>
     private static void SaveLocalCloudStorage()
     {
-        var dbInfo = new TenantPersister(CatalogDbInfo(_appConfig)).GetBySubdomain("default").ServerDbInfo;
-        var persister = new CloudResourcePersister(dbInfo);
-        using var connection = dbInfo.CreateAndOpenConnection();
-        var resource = persister.Query(new CloudResourceFilter(), connection).First();
+        var dbInfo = DefaultTenant(_appConfig).ServerDbInfo;
         var info = new FtpConnectInfo { ProviderType = FSProviderType.FileSystemProviderUnc, sharedConnectionName = "CloudStorage", RootPath = TempFileManager.TempDirectory };
-        (resource.Data, resource.FileConnectInfo) = (info.ClassObjectToXml(), info);
-        Assert.AreEqual(1, persister.Update(resource, connection));
+        MultitenantRepositoryBuilder.SaveCloudResourceToDatabase(dbInfo, new CloudResource
+        {
+            Name = "CloudStorage", ResourceType = CloudResourceType.CloudStorage, Data = info.ClassObjectToXml(), FileConnectInfo = info
+        });
     }
 
     private static FlowDocumentItemAction CopyAction(string sourcePath, string destinationPath)
@@ -341,7 +405,7 @@ public class ServerTests
     [TestMethod]
     public void AWorkflowRunsTheDataflowThenCopiesItsOutput()
     {
-        var token = RegisterAndLogIn("wftester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = AdminToken();
         var flowPath = SaveFlow();
         var dir = Path.GetDirectoryName(flowPath)!;
         var cloudDir = $"cp:/CloudStorage/{Path.GetFileName(dir)}/";
@@ -366,7 +430,7 @@ public class ServerTests
     [TestMethod]
     public void AFileTaskWithALocalSourcePathFailsTheWorkflow()
     {
-        var token = RegisterAndLogIn("wftester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = AdminToken();
         var dir = Path.GetDirectoryName(SaveFlow())!;
         var workflow = new WorkflowDocument();
         workflow.Actions.Add(CopyAction(Path.Combine(dir, "items.csv"), Path.Combine(dir, "copies")));
@@ -386,7 +450,7 @@ public class ServerTests
         var noToken = Send(HttpMethod.Get, "api/Job/1/Status");
         Assert.AreEqual(HttpStatusCode.Unauthorized, noToken.StatusCode, Body(noToken));
 
-        var token = RegisterAndLogIn("jobtester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = AdminToken();
         // GetJobStatus answers NotFound only for JobStatus.Unknown: the job cache gives Never for an id it never held.
         var unknown = Send(HttpMethod.Get, $"api/Job/{long.MaxValue}/Status", token: token);
         Assert.AreEqual(HttpStatusCode.OK, unknown.StatusCode, Body(unknown));
@@ -444,7 +508,7 @@ public class ServerTests
     [TestMethod]
     public void ADueScheduleFiresItsJobAndAnInactiveOneDoesNot()
     {
-        var token = RegisterAndLogIn("scheduler" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = AdminToken();
         var flowName = "nightly-" + Guid.NewGuid().ToString("N")[..8];
         var inactiveId = SaveDueSchedule(Path.Combine(_dir, "paused-" + Guid.NewGuid().ToString("N")[..8] + ".df"), false, token);
         var id = SaveDueSchedule(Path.Combine(_dir, flowName + ".df"), true, token);

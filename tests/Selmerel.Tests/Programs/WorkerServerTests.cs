@@ -30,7 +30,7 @@ public class WorkerServerTests
     {
         var dll = WorkerDll();
         Assert.IsTrue(File.Exists(dll), "The worker server is not built: " + dll);
-        ServerTests.BuildRepositoryIfMissing(ShippedConfig());
+        ServerTests.StartServerIfNoRepository();
 
         var dir = Directory.CreateTempSubdirectory("selmerel-worker-").FullName;
         var start = new ProcessStartInfo("dotnet") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };

@@ -142,9 +142,9 @@ namespace Selmerel.Core.Multitenancy
         {
             get
             {
-                // When nothing was set, each read returns a new empty instance, so two reads are
-                // never the same reference.
-                return _filePathSubstitution ?? new();
+                // Null when the settings hold no FilePathSubstitution section: no blob storage is
+                // configured.
+                return _filePathSubstitution;
             }
             init
             {
