@@ -52,6 +52,14 @@ namespace Selmerel.OCR
             double minPPI = double.Parse(ocrCmdArguments[OCRCommandLineArguments.MinPPI].Value);
 
             OcrManager ocr = new OcrManager();
+            // The engine reports its error only through progress: print it and end with a failure code.
+            ocr.OcrProgress += (sender, e) =>
+            {
+                if (string.IsNullOrEmpty(e.Exceptions))
+                    return;
+                Console.Error.WriteLine(e.Exceptions);
+                Environment.ExitCode = 1;
+            };
             // Runs synchronously; the engine writes its own result file, which is then copied to the
             // converted file. The Tesseract engine takes no scaling factor, so scale is only parsed.
             string ocred = ocr.GetTesseractOcredFile(new OcrOptions { SourceFilePath = source, DestinationFilePath = converted, Resolution = (int)minPPI, IsAsync = false });

@@ -64,13 +64,30 @@ public class OcrProgramTests
     }
 
     [TestMethod]
-    public void AMissingImageGivesNoConvertedFile()
+    public void AMissingImageGivesTheEnginesErrorAndNoConvertedFile()
     {
+        if (!OnPath("tesseract"))
+            Assert.Inconclusive("tesseract is not on PATH (Debian package tesseract-ocr).");
         var converted = Path.Combine(_dir, "missing.pdf");
 
         var (exitCode, output) = RunOcr(Path.Combine(_dir, "missing.png"), converted);
 
-        Assert.AreEqual(0, exitCode, output);
+        Assert.AreNotEqual(0, exitCode, output);
+        StringAssert.Contains(output, "cannot read input file");
         Assert.IsFalse(File.Exists(converted));
+    }
+
+    [TestMethod]
+    public void AFailedRunLeavesNoResultForTheNextRun()
+    {
+        if (!OnPath("tesseract"))
+            Assert.Inconclusive("tesseract is not on PATH (Debian package tesseract-ocr).");
+        var converted = Path.Combine(_dir, "missing.pdf");
+        RunOcr(Path.Combine(_dir, "missing.png"), converted);
+
+        var (exitCode, output) = RunOcr(Path.Combine(_dir, "missing.png"), converted);
+
+        Assert.AreNotEqual(0, exitCode, output);
+        Assert.IsFalse(File.Exists(converted), "The second run served the failed run's file. " + output);
     }
 }

@@ -12,6 +12,8 @@ args = parser.parse_args()
 run = subprocess.run([args.TesseractPath, args.SourceFilePath, os.path.splitext(args.OutputFilePath)[0],
                       "--dpi", args.DPI, "pdf"], capture_output=True, text=True)
 if run.returncode != 0 or not os.path.exists(args.OutputFilePath):
+    if os.path.exists(args.OutputFilePath):
+        os.remove(args.OutputFilePath)
     sys.stderr.write(run.stderr or "tesseract wrote no output")
     sys.exit(1)
 print(args.OutputFilePath)
