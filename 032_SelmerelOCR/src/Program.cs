@@ -61,8 +61,9 @@ namespace Selmerel.OCR
                 Environment.ExitCode = 1;
             };
             // Runs synchronously; the engine writes its own result file, which is then copied to the
-            // converted file. The Tesseract engine takes no scaling factor, so scale is only parsed.
-            string ocred = ocr.GetTesseractOcredFile(new OcrOptions { SourceFilePath = source, DestinationFilePath = converted, Resolution = (int)minPPI, IsAsync = false });
+            // converted file. The engine runs in the program's folder, so the source goes as a full path. The Tesseract
+            // engine takes no scaling factor, so scale is only parsed.
+            string ocred = ocr.GetTesseractOcredFile(new OcrOptions { SourceFilePath = Path.GetFullPath(source), DestinationFilePath = converted, Resolution = (int)minPPI, IsAsync = false });
             if (ocred != null && converted != null)
                 File.Copy(ocred, converted, true);
         }
