@@ -17,10 +17,6 @@ namespace Selmerel.Scheduler
 		Dropped,
 		DropCompleted,
 		JobQueued,
-		/// <summary>
-		/// Found by the file drop monitor; waits for the copy watcher to see the file complete.
-		/// </summary>
-		ReadyForCopy,
 	}
 
 	public class ServerComponentDroppedFileProcessor<T> : JobAutomationComponentBase<T> where T : ScheduledJob
@@ -41,7 +37,7 @@ namespace Selmerel.Scheduler
 
 		protected override ServerComponentTypes ComponentType
 		{
-			get { return ServerComponentTypes.RunOnFileDrop; }
+			get { return ServerComponentTypes.DroppedFileProcessor; }
 		}
 
 		protected override DateTime TableLastModified
@@ -276,7 +272,7 @@ namespace Selmerel.Scheduler
 
 				ScheduleItemFileDrop eventArgs = new ScheduleItemFileDrop(item, fileDrop);
 				// Stores the id of the created job on the drop record before it is saved.
-				fileDrop.JobId = RaiseManageJobEvent(eventArgs, JobManagementAction.Create);
+				fileDrop.JobId = RaiseManageJobEvent(eventArgs, JobManagementAction.Start);
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ namespace Selmerel.Scheduler
         /// </summary>
         protected override bool ShouldPulse => false;
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ScheduleFileDropListenerMultitenant;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.FileDropListenerMultitenant;
 
         protected override void Pulse()
         {

@@ -269,7 +269,7 @@ namespace Selmerel.Scheduler
                 if (job.Schedule is RunContinuouslySchedule)
                     job.SkipIfRunning = true;
 
-                var action = job.SkipIfRunning ? JobManagementAction.Skip : JobManagementAction.Run;
+                var action = job.SkipIfRunning ? JobManagementAction.StartIfNotRunning : JobManagementAction.Start;
                 // Started is set only after the event returns; if an exception is thrown, Started
                 // is not set and -1 is returned.
                 var result = RaiseManageJobEvent(job, action);

@@ -108,7 +108,7 @@ namespace Selmerel.Sdk
 
         /// <summary>
         /// Any failure, including a timeout or a deserialization error, is reported as an
-        /// Unresponsive status instead of being thrown, so callers polling server health do not
+        /// NotReachable status instead of being thrown, so callers polling server health do not
         /// need a try block.
         /// </summary>
         public override async Task<ServerMonitoringInfo> GetServerInfoAsync()
@@ -121,7 +121,7 @@ namespace Selmerel.Sdk
             {
                 return new ServerMonitoringInfo
                 {
-                    Status = ServerMonitoringStatus.Unresponsive,
+                    Status = ServerMonitoringStatus.NotReachable,
                     ErrorInfo = new ErrorInfo(ex)
                 };
             }

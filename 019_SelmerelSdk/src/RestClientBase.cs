@@ -316,7 +316,7 @@ namespace Selmerel.Sdk
         }
 
         /// <summary>
-        /// Never throws: a failure comes back as an Initializing status with ErrorInfo, and
+        /// Never throws: a failure comes back as a NotReachable status with ErrorInfo, and
         /// ClusterInfo is reset.
         /// </summary>
         public virtual async Task<ServerMonitoringInfo> GetServerInfoAsync()
@@ -354,7 +354,7 @@ namespace Selmerel.Sdk
                 return new ServerMonitoringInfo
                 {
                     ErrorInfo = errorInfo,
-                    Status = ServerMonitoringStatus.Initializing
+                    Status = ServerMonitoringStatus.NotReachable
                 };
             }
             catch (Exception ex)
@@ -374,7 +374,7 @@ namespace Selmerel.Sdk
 
                 return new ServerMonitoringInfo
                 {
-                    Status = ServerMonitoringStatus.Initializing,
+                    Status = ServerMonitoringStatus.NotReachable,
                     ErrorInfo = errorInfo,
                 };
             }

@@ -536,7 +536,7 @@ namespace Selmerel.Sdk
             await Helpers.PostAsync("Event", new ServerEvent
             {
                 ErrorInfo = errorInfo,
-                Severity = ServerEventSeverity.Error, Verbosity = (errorInfo != null ? EventVerbosity.Info : EventVerbosity.Debug),
+                Severity = ServerEventSeverity.Error, Verbosity = (errorInfo != null ? EventVerbosity.Information : EventVerbosity.Debug),
             });
         }
 
@@ -1644,19 +1644,19 @@ namespace Selmerel.Sdk
 
             switch (info.UserAuthenticationProvider)
             {
-                case UserAuthenticationProvider.Selmerel:
+                case UserAuthenticationProvider.Lorlavia:
                     {
                         response = AccountHelpers.Post(UriTemplates.BuildUri("Register"), info);
                         break;
                     }
 
-                case UserAuthenticationProvider.WindowsActiveDirectory:
+                case UserAuthenticationProvider.WindowsAuthentication:
                     {
                         response = AccountHelpers.Post(UriTemplates.BuildUri("RegisterActiveDirectoryUser"), info);
                         break;
                     }
 
-                case UserAuthenticationProvider.AzureActiveDirectory:
+                case UserAuthenticationProvider.AzureAuthentication:
                     {
                         response = AccountHelpers.Post(UriTemplates.BuildUri("RegisterActiveDirectoryUser"), info);
                         break;
@@ -2194,7 +2194,7 @@ namespace Selmerel.Sdk
             Helpers.Post("Event", new ServerEvent
             {
                 ErrorInfo = errorInfo,
-                Severity = ServerEventSeverity.Error, Verbosity = (errorInfo != null ? EventVerbosity.Info : EventVerbosity.Debug),
+                Severity = ServerEventSeverity.Error, Verbosity = (errorInfo != null ? EventVerbosity.Information : EventVerbosity.Debug),
             });
         }
 

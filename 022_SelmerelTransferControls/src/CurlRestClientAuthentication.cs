@@ -32,11 +32,11 @@ namespace Selmerel.TransferControls
                     return ProcessBasicAuthentication(_itemData.AuthInfo);
                 case AuthenticationMethod.APIKey:
                     return ProcessAPIKeyAuthentication(_itemData.AuthInfo);
-                case AuthenticationMethod.OAuth2:
+                case AuthenticationMethod.OauthV2:
                     return ProcessOAuth2Authentication(_itemData.AuthInfo);
-                case AuthenticationMethod.Bearer:
+                case AuthenticationMethod.BearerToken:
                     return ProcessBearerAuthentication(_itemData.AuthInfo);
-                case AuthenticationMethod.Integrated:
+                case AuthenticationMethod.IntegratedAuth:
                     return ProcessIntegratedAuthentication();
                 default:
                     // Unlisted methods throw instead of producing a command without auth.

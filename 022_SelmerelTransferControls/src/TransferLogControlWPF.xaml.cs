@@ -128,7 +128,7 @@ namespace Selmerel.TransferControls
         private void FillComboBoxes()
         {
             comboBoxLogOptions.EnumType = typeof(LogLevelType);
-            comboBoxLogOptions.CurrentEnumValue = LogLevelType.ErrorsOnly;
+            comboBoxLogOptions.CurrentEnumValue = LogLevelType.Error;
         }
 
         private void textBoxFilePath_TextChanged(object sender, EventArgs e)

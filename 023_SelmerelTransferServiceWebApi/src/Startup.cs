@@ -66,7 +66,7 @@ namespace Selmerel.TransferServiceWebApi
                 });
             }
 
-            JaldaLinContext.ProductType = ProductType.TransferServer;
+            JaldaLinContext.ProductType = ProductType.MonolithServer;
             JaldaLinContext.EventLogWriter = EventLogWriter.Create("Selmerel Integration Server 8");
 
             Bootstrap = new TransferServerBootstrap();

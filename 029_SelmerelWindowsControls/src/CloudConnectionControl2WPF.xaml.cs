@@ -508,8 +508,8 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                // Browsing for a root is not offered with SAS authentication.
-                if (Connection.Authentication.AuthenticationMethod == AuthenticationMethod.SAS)
+                // Browsing for a root is not offered with SharedAccessSignature authentication.
+                if (Connection.Authentication.AuthenticationMethod == AuthenticationMethod.SharedAccessSignature)
                 {
                     InfoBoxWPF.ShowError(Localizable.Messages.FeatureNotAvailableAuthenticatonSAS.Text);
                     return;

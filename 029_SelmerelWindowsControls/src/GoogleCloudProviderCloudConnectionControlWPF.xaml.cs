@@ -70,7 +70,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         void FillComboBox()
         {
-            comboBoxAuthType.Items.Add(AuthenticationMethod.OAuth2.GetDescription());
+            comboBoxAuthType.Items.Add(AuthenticationMethod.OauthV2.GetDescription());
             comboBoxAuthType.Items.Add(AuthenticationMethod.JwtWebToken.GetDescription());
             comboBoxAuthType.Items.Add(AuthenticationMethod.AccessToken.GetDescription());
 
@@ -97,7 +97,7 @@ namespace Selmerel.WindowsControls
 
             // The combo box holds description strings, so the method is recovered by reverse
             // lookup from the description.
-            var selectedItem = (AuthenticationMethod)AuthenticationMethod.Empty.GetValueForDescription(comboBoxAuthType.SelectedItem.ToString());
+            var selectedItem = (AuthenticationMethod)AuthenticationMethod.None.GetValueForDescription(comboBoxAuthType.SelectedItem.ToString());
 
             // Raised before UpdateConnection replaces the authentication, so listeners still see
             // the old method.
@@ -117,9 +117,9 @@ namespace Selmerel.WindowsControls
                         AddAuthenticationControl(serviceFilePathControl);
                         break;
                     }
-                    case AuthenticationMethod.OAuth2:
+                    case AuthenticationMethod.OauthV2:
                     {
-                        UpdateConnection(AuthenticationMethod.OAuth2);
+                        UpdateConnection(AuthenticationMethod.OauthV2);
 						Outh2FilePathControlWPF oauth2Control = new() { Connection = _Connection };
 						AddAuthenticationControl(oauth2Control);
                         break;
@@ -136,20 +136,20 @@ namespace Selmerel.WindowsControls
 		}
 
 		/// <summary>
-		/// With the default Empty argument, only saves the connection's current authentication into
+		/// With the default None argument, only saves the connection's current authentication into
 		/// the slot for its method; with a specific method, makes that slot the connection's
 		/// authentication and stamps the method on it.
 		/// </summary>
-		private void UpdateConnection(AuthenticationMethod methodCase = AuthenticationMethod.Empty)
+		private void UpdateConnection(AuthenticationMethod methodCase = AuthenticationMethod.None)
 		{
-			if (methodCase == AuthenticationMethod.Empty)
+			if (methodCase == AuthenticationMethod.None)
 			{
 				switch (Connection.Authentication.AuthenticationMethod)
 				{
 					case AuthenticationMethod.JwtWebToken:
 						_ConnectService = Connection.Authentication;
 						break;
-                    case AuthenticationMethod.OAuth2:
+                    case AuthenticationMethod.OauthV2:
 						_ConnectOAuth = Connection.Authentication;
 						break;
 					case AuthenticationMethod.AccessToken:
@@ -162,9 +162,9 @@ namespace Selmerel.WindowsControls
 
 			switch (methodCase)
 			{
-				case AuthenticationMethod.OAuth2:
+				case AuthenticationMethod.OauthV2:
 					{
-						_ConnectOAuth.AuthenticationMethod = AuthenticationMethod.OAuth2;
+						_ConnectOAuth.AuthenticationMethod = AuthenticationMethod.OauthV2;
 						Connection.Authentication = _ConnectOAuth;
 						break;
 					}

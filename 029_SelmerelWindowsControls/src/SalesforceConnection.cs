@@ -107,9 +107,9 @@ namespace Selmerel.WindowsControls
         {
             var serverInfo= JaldaLinContext.Servers?.Current?.GetServerInfo();
 
-            // The cache is cleared only when the current server reports Online. A missing server
+            // The cache is cleared only when the current server reports Running. A missing server
             // list, current server or server info all fall to the failure message.
-            if (serverInfo?.Status == ServerMonitoringStatus.Online)
+            if (serverInfo?.Status == ServerMonitoringStatus.Running)
             {
                 // ResetCache stays set only around the reopen below, so that this single metadata
                 // connection is built fresh. If the open throws, the flag is left true and the

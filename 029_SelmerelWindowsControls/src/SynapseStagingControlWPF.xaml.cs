@@ -104,7 +104,7 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 	/// </summary>
 	private void AuthChanged(object sender, EventArgs e)
 	{
-		if (FtpConnectInfo.Authentication.AuthenticationMethod == AuthenticationMethod.AuthenticationNotRequired)
+		if (FtpConnectInfo.Authentication.AuthenticationMethod == AuthenticationMethod.None)
 		{
 			labelContainer.Visibility = Visibility.Collapsed;
 			comboBoxContainer.Visibility = Visibility.Collapsed;
@@ -151,7 +151,7 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 	{
 		try
 		{
-			if (string.IsNullOrEmpty(FtpConnectInfo.Authentication.ConsumerKey.Value) || string.IsNullOrEmpty(FtpConnectInfo.Authentication.ConsumerSecret.Value) || (checkContainer && string.IsNullOrEmpty(FtpConnectInfo.RootPath) && FtpConnectInfo.Authentication.AuthenticationMethod != AuthenticationMethod.AuthenticationNotRequired))
+			if (string.IsNullOrEmpty(FtpConnectInfo.Authentication.ConsumerKey.Value) || string.IsNullOrEmpty(FtpConnectInfo.Authentication.ConsumerSecret.Value) || (checkContainer && string.IsNullOrEmpty(FtpConnectInfo.RootPath) && FtpConnectInfo.Authentication.AuthenticationMethod != AuthenticationMethod.None))
 			{
 				throw new Exception(Localizable.Messages.ConnectionInformationMustBeProvided.Text);
 			}

@@ -164,13 +164,13 @@ namespace Selmerel.Controls
 			{
 				case AuthenticationMethod.Basic:
 					return new BasicCredentialEditorWPF();
-				case AuthenticationMethod.Bearer:
+				case AuthenticationMethod.BearerToken:
 					return new BearerCredentialEditorWPF();
 				case AuthenticationMethod.APIKey:
 					return new ApiKeyCredentialEditorWPF();
 				case AuthenticationMethod.OAuth:
 					return new OauthV1CredentialEditorWPF();
-				case AuthenticationMethod.OAuth2:
+				case AuthenticationMethod.OauthV2:
 					return new OauthV2CredentialEditorWPF();
 			}
 			return null;

@@ -85,7 +85,7 @@ namespace Selmerel.Controls
 
             foreach (var item in EnumProcessor.GetAllValues(typeof(TimeFrequency)))
             {
-                if (!(item is TimeFrequency value && (value == TimeFrequency.Month || value == TimeFrequency.Quarter)))
+                if (!(item is TimeFrequency value && (value == TimeFrequency.Monthly || value == TimeFrequency.Quarterly)))
                 {
                     result.Add(item);
                 }

@@ -11,7 +11,7 @@ namespace Selmerel.TransferServiceSkeleton
     public class ListenerServiceInitializer : CloudServiceInitializer
     {
         public ListenerServiceInitializer(ProgramArguments programArguments, string serviceName)
-            : base(ProductType.Listener, programArguments, serviceName)
+            : base(ProductType.ServerListenerOnly, programArguments, serviceName)
         {
         }
 

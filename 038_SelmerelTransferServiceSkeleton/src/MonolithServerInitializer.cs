@@ -18,11 +18,11 @@ namespace Selmerel.TransferServiceSkeleton
         /// <summary>
         /// All component initializers share the monolith's program arguments and service name.
         /// </summary>
-        public MonolithServerInitializer(ProgramArguments programArguments, string serviceName = "Monolith Server") : base(ProductType.Monolith, programArguments, serviceName)
+        public MonolithServerInitializer(ProgramArguments programArguments, string serviceName = "Monolith Server") : base(ProductType.MonolithServer, programArguments, serviceName)
         {
             ListenerInitializer = new ListenerServiceInitializer(programArguments, serviceName);
             // The worker initializer is told it runs as the monolith product type.
-            WorkerInitializer = new WorkerInitializer(ProductType.Monolith, programArguments);
+            WorkerInitializer = new WorkerInitializer(ProductType.MonolithServer, programArguments);
             LandlordInitializer = new LandlordServiceInitializer(programArguments, serviceName);
             AiServiceInitializer = new AiServiceInitializer(programArguments, serviceName);
         }

@@ -10,8 +10,8 @@ public class Program
     {
         // The service type is set on both static contexts before bootstrapping, since
         // configuration and initialization read it during startup.
-        JaldaLinContext.ProductServiceType = ProductServiceType.TransferService;
-        ServerConstants.ProductServiceType = ProductServiceType.TransferService;
+        JaldaLinContext.ProductServiceType = ProductServiceType.IntegrationServer;
+        ServerConstants.ProductServiceType = ProductServiceType.IntegrationServer;
 
         var bootstrapper = new MonolithServerBootstrapper<MonolithAppConfigurator>(
             new MonolithServerInitializer(new ProgramArguments(args)),

@@ -8,7 +8,7 @@ public class ActiveEndpointTreeRestOperationNode : RestOperationNodeServerExplor
 {
     private readonly Endpoint _Endpoint;
 
-    protected override ApiDeploymentNodeType GetNodeType() => ApiDeploymentNodeType.EndpointOperation;
+    protected override ApiDeploymentNodeType GetNodeType() => ApiDeploymentNodeType.ActiveEndpoint;
     
     public ActiveEndpointTreeRestOperationNode(RestOperation restOperation) : base(ActiveEndpointTreeDecorateOperationNode.GetDescription(restOperation), restOperation.Endpoint)
     {

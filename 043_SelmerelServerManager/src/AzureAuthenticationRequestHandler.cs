@@ -14,7 +14,7 @@ public class AzureAuthenticationRequestHandler : UserAuthenticationRequestHandle
 
     public AzureAuthenticationRequestHandler()
     {
-        UserAuthenticationProvider = UserAuthenticationProvider.AzureEntraIdUsers;
+        UserAuthenticationProvider = UserAuthenticationProvider.AzureAuthentication;
     }
 
     public override async Task<IEnumerable<string>> GetAllUsersInActiveDirectoryAsync()
@@ -73,7 +73,7 @@ public class AzureAuthenticationRequestHandler : UserAuthenticationRequestHandle
             EmailAddress = email,
             NormalizedEmailAddress = email.ToUpper(),
             UserName = username,
-            UserAuthenticationProvider = UserAuthenticationProvider.AzureEntraIdUsers,
+            UserAuthenticationProvider = UserAuthenticationProvider.AzureAuthentication,
             OrganizationId = JaldaLinContext.UserContext.Organization.Id,
             IsActive = true,
             MiddleName = string.Empty,
@@ -93,7 +93,7 @@ public class AzureAuthenticationRequestHandler : UserAuthenticationRequestHandle
             FirstName = username,
             MiddleName = string.Empty,
             LastName = string.Empty,
-            UserAuthenticationProvider = UserAuthenticationProvider.AzureEntraIdUsers,
+            UserAuthenticationProvider = UserAuthenticationProvider.AzureAuthentication,
             OrganizationId = JaldaLinContext.UserContext?.Organization.Id
         };
     }

@@ -45,7 +45,7 @@ namespace Selmerel.ServerManager
 		{
 			// The visual control view groups every matching dashboard under one top node; other
 			// views give each dashboard its own deployment node.
-			if (view == DeploymentBrowserView.VisualControlView)
+			if (view == DeploymentBrowserView.PlotView)
 			{
 				BuildPlotView();
 				return;

@@ -382,10 +382,10 @@ namespace Selmerel.ServerManager
 				var cacheInfos = Server?.GetCacheInfos(deployment.Name);
 				var entityCount = cacheInfos?.Count();
 				var userEnabledCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Enabled).Count();
-				var systemReadyCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Ready).Count();
+				var systemReadyCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Current).Count();
 				var systemErrorCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Error).Count();
-				var systemInitializedCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Enabled && entity.SystemStatus == CacheSystemStatus.Initialized).Count();
-				var systemUpdatingCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Updating).Count();
+				var systemInitializedCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Enabled && entity.SystemStatus == CacheSystemStatus.Disabled).Count();
+				var systemUpdatingCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.InProgress).Count();
 
 				//Not enabled 
 				if (userEnabledCount == 0 && entityCount > 0)

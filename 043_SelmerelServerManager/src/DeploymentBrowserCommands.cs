@@ -328,7 +328,7 @@ public class DeploymentBrowserCommandFilterDeployments : DeploymentBrowserComman
 
     protected override void Perform()
     {
-        _CurrentDeploymentBrowser.View = DeploymentBrowserView.Deployment;
+        _CurrentDeploymentBrowser.View = DeploymentBrowserView.All;
         _CurrentDeploymentBrowser.RefreshView();
     }
 }
@@ -387,7 +387,7 @@ public class DeploymentBrowserCommandViewPlots : DeploymentBrowserCommandBase
 
     protected override void Perform()
     {
-        _CurrentDeploymentBrowser.View = DeploymentBrowserView.Visualize;
+        _CurrentDeploymentBrowser.View = DeploymentBrowserView.PlotView;
         _CurrentDeploymentBrowser.RefreshView();
     }
 }
@@ -418,13 +418,13 @@ public class DeploymentBrowserCommandViewResourceCatalogByArtifactType : Deploym
     /// Checked mirrors the browser's current view, so the menu check follows view changes made by
     /// any command.
     /// </summary>
-    public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.ResourceCatalogByArtifactType;
+    public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.ResourceCatalogArtifactType;
 
     protected override void Perform()
     {
         try
         {
-            _CurrentDeploymentBrowser.View = DeploymentBrowserView.ResourceCatalogByArtifactType;
+            _CurrentDeploymentBrowser.View = DeploymentBrowserView.ResourceCatalogArtifactType;
             _CurrentDeploymentBrowser.RefreshView();
         }
         catch (Exception e)
@@ -443,13 +443,13 @@ public class DeploymentBrowserCommandViewResourceCatalogByNamespace : Deployment
         IsCheckable = true;
     }
 
-    public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.ResourceCatalogByNamespace;
+    public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.ResourceCatalogNamespace;
 
     protected override void Perform()
     {
         try
         {
-            _CurrentDeploymentBrowser.View = DeploymentBrowserView.ResourceCatalogByNamespace;
+            _CurrentDeploymentBrowser.View = DeploymentBrowserView.ResourceCatalogNamespace;
             _CurrentDeploymentBrowser.RefreshView();
         }
         catch (Exception e)

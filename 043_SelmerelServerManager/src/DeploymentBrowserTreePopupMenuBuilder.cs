@@ -32,11 +32,11 @@ namespace Selmerel.ServerManager
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandGenerateBulkTestFlow(control)));
 					return menu;
 
-				case ApiDeploymentNodeType.Folder:
+				case ApiDeploymentNodeType.RestPath:
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandActiveInactiveEndpoint(control)));
 					return menu;
 
-				case ApiDeploymentNodeType.Rest:
+				case ApiDeploymentNodeType.RestEndpoint:
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandCopyURL(control)));
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandShowEndpointTrace(control)));
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandActiveInactiveEndpoint(control)));
@@ -44,7 +44,7 @@ namespace Selmerel.ServerManager
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandGenerateTestFlow(control)));
 					return menu;
 
-				case ApiDeploymentNodeType.WebClient:
+				case ApiDeploymentNodeType.ActiveEndpoint:
 					menu.CommandLinks.Add(MakeLink(new DeploymentBrowserCommandCopyURL(control)));
 					return menu;
 				case ApiDeploymentNodeType.Plot:
@@ -53,13 +53,13 @@ namespace Selmerel.ServerManager
 				case ApiDeploymentNodeType.Dashboard:
 					menu.CommandLinks.Add(MakeLink(new ServerBrowserCommandOpenDashboard(control)));
 					return menu;
-				// Folder_Control nodes are single catalog artifacts, so only the single-item
+				// ResourceCatalog nodes are single catalog artifacts, so only the single-item
 				// delete applies; catalog root and folder nodes get the delete-all command
 				// instead.
-				case ApiDeploymentNodeType.Folder_Control:
+				case ApiDeploymentNodeType.ResourceCatalog:
 					menu.CommandLinks.Add(MakeLink(new ResourceCatalogCommandDeleteArtifact(control)));
 					return menu;
-				case ApiDeploymentNodeType.CatalogRoot:
+				case ApiDeploymentNodeType.ProjectCatalog:
 					menu.CommandLinks.Add(MakeLink(new ResourceCatalogCommandDeleteAllFolderArtifacts(control)));
 					// Landlord deployment commands are offered only for QA or experimental license
 					// packages.
@@ -70,7 +70,7 @@ namespace Selmerel.ServerManager
 					}
 					return menu;
 
-				case ApiDeploymentNodeType.CatalogFolder:
+				case ApiDeploymentNodeType.ResourceCatalogFolder:
 					menu.CommandLinks.Add(MakeLink(new ResourceCatalogCommandDeleteAllFolderArtifacts(control)));
 					return menu;
 			}

@@ -44,7 +44,7 @@ namespace Selmerel.ServerManager
 
 		private void LoadView()
 		{
-			if (CurrentView == DeploymentBrowserView.ActiveEndpointsView)
+			if (CurrentView == DeploymentBrowserView.ActiveEndpointView)
 				AddActiveEndpointsToTree();
 			else
 			{

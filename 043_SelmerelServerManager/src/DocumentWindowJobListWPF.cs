@@ -100,7 +100,7 @@ namespace Selmerel.ServerManager
                            v.FilterUser == null)
                            && v.IsParentChecked == false
                            && v.IsChildChecked == false
-                           && v.JobType == BatchJobType.None
+                           && v.JobType == BatchJobType.All
                            && (v.JobStatusAdvanceSearch?.Count <= 0))
                     {
                         flag = false;

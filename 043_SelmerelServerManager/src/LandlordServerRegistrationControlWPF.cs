@@ -49,7 +49,7 @@ public class LandlordServerRegistrationControlWPF : TransferServerRegistrationCo
             cancellationToken.ThrowIfCancellationRequested();
 
             // Only a not-responding status blocks saving; every other status is saved.
-            if (info.Status == ServerMonitoringStatus.Unresponsive)
+            if (info.Status == ServerMonitoringStatus.NotReachable)
             {
                 var connectionFailureText = string.Format(Messages.CouldNotConnectToServerP0OnPortP1_P2DoYouWantToTryAnotherServer.Text, 
                     host, port, info == null ? string.Empty : " " + info.ErrorInfo.Message + " ");

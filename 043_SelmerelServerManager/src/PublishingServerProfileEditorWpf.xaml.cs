@@ -149,10 +149,10 @@ public partial class PublishingServerProfileEditorWpf : BaseUserControlWPF
 
     private static string[] GetLoggingLevelOptions()
     {
-        // Enum names are compared with descriptions, so Trace and Off are excluded only while
-        // their descriptions equal their names. Trace is offered instead as the "All" entry.
+        // Enum names are compared with descriptions, so Verbose and Off are excluded only while
+        // their descriptions equal their names. Verbose is offered instead as the "All" entry.
         return Enum.GetNames(typeof(LoggingLevel)).Where(loglevel =>
-                loglevel != LoggingLevel.Trace.GetDescription() &&
+                loglevel != LoggingLevel.Verbose.GetDescription() &&
                 loglevel != LoggingLevel.Off.GetDescription())
             .ToArray();
     }
@@ -430,17 +430,17 @@ public partial class PublishingServerProfileEditorWpf : BaseUserControlWPF
 
     private LoggingLevel StringToLogLevel(string logItem)
     {
-        // The "All" entry stands for Trace, so all logs are kept. Trace itself is not listed as an
+        // The "All" entry stands for Verbose, so all logs are kept. Verbose itself is not listed as an
         // option.
-        if (logItem == AllLogs) return LoggingLevel.Trace;
+        if (logItem == AllLogs) return LoggingLevel.Verbose;
         return (LoggingLevel)EnumProcessor.Parse(typeof(LoggingLevel), logItem);
     }
 
     private string LogLevelToString(LoggingLevel loggingLevel)
     {
-        // This is the reverse of StringToLogLevel. Trace shows as "All", and every other level
+        // This is the reverse of StringToLogLevel. Verbose shows as "All", and every other level
         // shows by its description, which must match an item added in FillLogComboBoxes.
-        return loggingLevel == LoggingLevel.Trace ? AllLogs : loggingLevel.GetDescription();
+        return loggingLevel == LoggingLevel.Verbose ? AllLogs : loggingLevel.GetDescription();
     }
 
     private void FilePathTextBoxAndButtonControl1_FilePathChanged(object sender, EventArgs e)

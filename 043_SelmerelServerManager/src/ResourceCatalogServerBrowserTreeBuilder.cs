@@ -31,11 +31,11 @@ namespace Selmerel.ServerManager
 
             TreeNodeResourceCatalogView rootNode;
 
-            if(view == DeploymentBrowserView.ResourceCatalogNamespaceView)
+            if(view == DeploymentBrowserView.ResourceCatalogNamespace)
             {
                 rootNode = AddResourceCatalogNamespaceViewRootNode();
             }
-            else if (view == DeploymentBrowserView.ProjectCatalogView)
+            else if (view == DeploymentBrowserView.ProjectCatalog)
             {
                 rootNode = AddProjectCatalogRootNode();
             }

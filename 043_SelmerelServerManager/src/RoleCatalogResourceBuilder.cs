@@ -23,14 +23,14 @@ namespace Selmerel.ServerManager
         /// </summary>
         public override void Clear()
         {
-            _AllResources.RemoveAll(resource => resource.ResourceType == SecurableResourceType.CatalogArtifact);
+            _AllResources.RemoveAll(resource => resource.ResourceType == SecurableResourceType.Catalog);
         }
 
         private void BuildArtifactResource(ResourceCatalogArtifact artifact)
         {
             _AllResources.Add(new SecurableResource()
             {
-                ResourceType = SecurableResourceType.CatalogArtifact,
+                ResourceType = SecurableResourceType.Catalog,
                 Name = artifact.ArtifactPath,
                 Uri = new ResourceCatalogPathHandler().GetRoleResourceArtifactUri(artifact),
                 Description = artifact.Description

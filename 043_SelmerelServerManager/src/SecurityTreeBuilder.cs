@@ -56,8 +56,8 @@ public class SecurityTreeBuilder : IBuildTree, IBuildTreeResource
         _RoleList = Task.Run(() => _DataBuilder.LoadRoleListAsync()).Result;
         // Client roles must be split out before the role list is narrowed to internal roles on the
         // next line; reversing the order would leave no clients.
-        _ClientList = _RoleList?.Where(x => x.RoleType == RoleType.Client).ToArray();
-        _RoleList = _RoleList?.Where(x => x.RoleType == RoleType.Internal).ToArray();
+        _ClientList = _RoleList?.Where(x => x.RoleType == RoleType.ClientRole).ToArray();
+        _RoleList = _RoleList?.Where(x => x.RoleType == RoleType.LorlaviaRole).ToArray();
     }
 
     /// <summary>

@@ -169,7 +169,7 @@ namespace Selmerel.ServerManager
             // depBrowserTree
             // 
             this.serverBrowserTree.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.serverBrowserTree.CurrentView = Selmerel.Core.DeploymentBrowserView.Default;
+            this.serverBrowserTree.CurrentView = Selmerel.Core.DeploymentBrowserView.All;
             this.serverBrowserTree.HideSelection = false;
             this.serverBrowserTree.ItemHeight = 22;
             this.serverBrowserTree.KeywordForSearch = "";

@@ -216,7 +216,7 @@ namespace Selmerel.ServerManager
 
             // A missing or empty stored value falls back to the default view. Otherwise the stored
             // description is mapped back to its enum value.
-            View = string.IsNullOrEmpty(viewDesc ) ? DeploymentBrowserView.Default : (DeploymentBrowserView)EnumProcessor.GetValueForDescription(typeof(DeploymentBrowserView), viewDesc, false);
+            View = string.IsNullOrEmpty(viewDesc ) ? DeploymentBrowserView.All : (DeploymentBrowserView)EnumProcessor.GetValueForDescription(typeof(DeploymentBrowserView), viewDesc, false);
             RefreshFilterDetails();
         }
 
@@ -314,7 +314,7 @@ namespace Selmerel.ServerManager
         private void ChangeView(bool loadLatest)
         {
             if(loadLatest)
-                View = DeploymentBrowserView.Default;
+                View = DeploymentBrowserView.All;
         }
 
         #endregion

@@ -208,10 +208,10 @@ namespace Selmerel.ServerManager
         {
             var viewString = JaldaLinContext.UserContext.Retrieve(BrowserView);
 
-            // An empty stored value falls back to AllDeployments. Otherwise the stored text is
+            // An empty stored value falls back to All. Otherwise the stored text is
             // mapped back to the enum by its description.
             View = string.IsNullOrEmpty(viewString)
-                ? DeploymentBrowserView.AllDeployments
+                ? DeploymentBrowserView.All
                 : (DeploymentBrowserView)EnumProcessor.GetValueForDescription(typeof(DeploymentBrowserView),
                     viewString);
             RefreshFilterDetails();
@@ -405,7 +405,7 @@ namespace Selmerel.ServerManager
         private void ChangeView(bool loadLatest)
         {
             if (loadLatest)
-                View = DeploymentBrowserView.AllDeployments;
+                View = DeploymentBrowserView.All;
         }
 
         public void RemoveDeploymentNode(Deployment deployment)

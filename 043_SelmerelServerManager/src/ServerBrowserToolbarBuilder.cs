@@ -60,7 +60,7 @@ namespace Selmerel.ServerManager
             switch (nodeType)
             {
                 //Users node and security folder
-                case SecurityNodeType.Folder:
+                case SecurityNodeType.UsersNode:
                     // Cloud deployments offer no user registration here; user accounts are handled
                     // elsewhere.
                     if (!JaldaLinContext.IsCloudDeployment)
@@ -70,7 +70,7 @@ namespace Selmerel.ServerManager
                     break;
 
                 //User node
-                case SecurityNodeType.User:
+                case SecurityNodeType.UsersSubNode:
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new UserCommandEditRoles(control)));
 
                     // In cloud deployments only role editing is offered for a user; account edits
@@ -85,26 +85,26 @@ namespace Selmerel.ServerManager
                     break;
 
                 //Roles node
-                case SecurityNodeType.RolesFolder:
+                case SecurityNodeType.RoleNode:
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new RoleCommandAddNewRole(control)));
                     break;
 
                 //Role node
-                case SecurityNodeType.Role:
+                case SecurityNodeType.RolesSubNode:
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new RoleCommandEditRoleResources(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new RoleCommandCreateCopyOfRole(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new RoleCommandDeleteRole(control)));
                     break;
 
                 // Client Application Node
-                case SecurityNodeType.Client:
+                case SecurityNodeType.APIProductNode:
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new RolecommandAddNewClientApplication(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new ClientRequestPermissionCommand(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new ClientUserListCommand(control)));
                     break;
 
                 // API Products Node
-                case SecurityNodeType.Product:
+                case SecurityNodeType.APIProductSubNode:
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new EditUsersAndResourcesCommand(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new CopyAPIProductCommand(control)));
                     deploymentTreeMenu.CommandLinks.Add(MakeLink(new DeleteAPIProductCommand(control)));
@@ -189,7 +189,7 @@ namespace Selmerel.ServerManager
         internal void AddViewSpecificCommands(ISelmerelToolBar selmerelToolbar1, DeploymentBrowserView view, ServerBrowserControlWPF control)
         {
             // Only the endpoint view adds extra commands; other views leave the toolbar as built.
-            if (view == DeploymentBrowserView.Endpoint)
+            if (view == DeploymentBrowserView.Rest)
             {
                 new RestDepCommandsBuilder().Build(selmerelToolbar1, control);
             }

@@ -35,13 +35,13 @@ namespace Selmerel.ServerManager
                 switch ( selectedNode.DepDisp )
                 {
                     case DeploymentConfigRestApiDisplayObject: 
-                        builder.BuildDepSpecificCommands( _View, DeploymentConfigType.RestApis, selmerelToolbar1 ); 
+                        builder.BuildDepSpecificCommands( _View, DeploymentConfigType.RestAPI, selmerelToolbar1 ); 
                         break;
                     case DeploymentConfigDataModelDisplayObject: 
-                        builder.BuildDepSpecificCommands( _View, DeploymentConfigType.Exposed, selmerelToolbar1 ); 
+                        builder.BuildDepSpecificCommands( _View, DeploymentConfigType.DataModels, selmerelToolbar1 ); 
                         break;
                     case DeploymentConfigSchedulesDisplayObject: 
-                        builder.BuildDepSpecificCommands(_View, DeploymentConfigType.ExecutionPlans, selmerelToolbar1 ); 
+                        builder.BuildDepSpecificCommands(_View, DeploymentConfigType.Schedule, selmerelToolbar1 ); 
                         break;
                     default: return;
                 }

@@ -94,7 +94,7 @@ namespace Selmerel.ServerManager
                 case DeploymentBrowserView.Security:
                     _SecurityTreeBuilder.BuildTree(CurrentView);
                     break;
-                case DeploymentBrowserView.Default:
+                case DeploymentBrowserView.All:
                 case DeploymentBrowserView.QuickApiManager:
                 case DeploymentBrowserView.ApiUsage:
                 case DeploymentBrowserView.DeploymentStatus:
@@ -441,7 +441,7 @@ namespace Selmerel.ServerManager
         }
         protected override ApiDeploymentNodeType GetNodeType()
         {
-            return ApiDeploymentNodeType.Configuration;
+            return ApiDeploymentNodeType.DepConfig;
         }
     }
 
@@ -460,7 +460,7 @@ namespace Selmerel.ServerManager
 
         protected override ApiDeploymentNodeType GetNodeType()
         {
-            return ApiDeploymentNodeType.Endpoint;
+            return ApiDeploymentNodeType.RestPath;
         }
 
         public void AddRestOperationNode(EndpointDetailsDisplayObject detail, bool viewMode)

@@ -140,12 +140,12 @@ namespace Selmerel.ServerManager
 				case DeploymentBrowserView.Security:
 					_SecurityTreeBuilder.BuildTree(CurrentView);
 					break;
-				case DeploymentBrowserView.Permissions:
-				case DeploymentBrowserView.RestEndpoints:
+				case DeploymentBrowserView.All:
+				case DeploymentBrowserView.Rest:
 					_DefaultBuilder.BuildTree(CurrentView);
 					break;
 				// The plots view also lists dashboards so charts can be dragged onto them.
-				case DeploymentBrowserView.Plots:
+				case DeploymentBrowserView.PlotView:
 					var plotsBuilder = new PlotsTreeBuilder(this);
 					plotsBuilder.BuildPlotView(TreeDataSource.GetPlots());
 					PopulateDashboardView();
@@ -153,7 +153,7 @@ namespace Selmerel.ServerManager
 				case DeploymentBrowserView.Dashboards:
 				// Dashboards and catalog views need the Catalog license item; without it the tree
 				// stays empty.
-				case DeploymentBrowserView.ResourceCatalog:
+				case DeploymentBrowserView.ResourceCatalogArtifactType:
 					if(JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed("Catalog"))
 						_resourceCatalogServerBrowserTreeBuilder.BuildTree(CurrentView);
 					break;

@@ -187,12 +187,12 @@ public class ServerExplorer : BaseDockableControlWithBanner
 			transferServerProxyAsync.IsConnected = serverNode.Connection.IsConnected;
 			if (!transferServerProxyAsync.IsConnected)
 			{
-				serverNode.SetTextAndToolTipText(serverNode.Connection.ToString(), Localizable.Strings.ServerIsDisconnected, ServerMonitoringStatus.ConnectionError);
+				serverNode.SetTextAndToolTipText(serverNode.Connection.ToString(), Localizable.Strings.ServerIsDisconnected, ServerMonitoringStatus.Disconnected);
 				return;
 			}
 			ServerMonitoringInfo serverInfoAsync2 = await transferServerProxyAsync.GetServerInfoAsync();
-			// A null reply counts as not listening, as does a NotListening status.
-			serverNode.IsServerListening = serverInfoAsync2 != null && serverInfoAsync2.Status != ServerMonitoringStatus.NotListening;
+			// A null reply counts as not listening, as does a NotReachable status.
+			serverNode.IsServerListening = serverInfoAsync2 != null && serverInfoAsync2.Status != ServerMonitoringStatus.NotReachable;
 			if (serverInfoAsync2 != null)
 			{
 				if (serverInfoAsync2.ErrorInfo != null)
@@ -232,7 +232,7 @@ public class ServerExplorer : BaseDockableControlWithBanner
 	{
 		if (!JaldaLinContext.Client.Servers.Current.IsRepositoryConfigured())
 		{
-			serverNode.SetTextAndToolTipText(serverNode.Text, Localizable.Messages.ErrorConnectingToRepositoryDatabaseRepoNotConfigured.Text, ServerMonitoringStatus.RepositoryError);
+			serverNode.SetTextAndToolTipText(serverNode.Text, Localizable.Messages.ErrorConnectingToRepositoryDatabaseRepoNotConfigured.Text, ServerMonitoringStatus.RepositoryUnavailable);
 			return false;
 		}
 		return true;

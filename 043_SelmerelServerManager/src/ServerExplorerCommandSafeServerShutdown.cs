@@ -47,7 +47,7 @@ namespace Selmerel.ServerManager
 
                     // The inner catch swallows every failure, so the outer error box is never
                     // reached from here.
-                    serverProxy.ServerOperation(ServerRequestType.Stop);
+                    serverProxy.ServerOperation(ServerRequestType.SafeServerShutdown);
                 }
                 catch (Exception)
                 {

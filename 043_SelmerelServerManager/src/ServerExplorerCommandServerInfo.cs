@@ -31,7 +31,7 @@ namespace Selmerel.ServerManager
         /// </summary>
         private bool CanEnableCommand() =>
             SelectedServer != null
-            && (SelectedServer.Connection.Host == ServerConstants.InprocServerName || (SelectedServer.IsServerListening && SelectedServer.Status != ServerMonitoringStatus.Down))
+            && (SelectedServer.Connection.Host == ServerConstants.InprocServerName || (SelectedServer.IsServerListening && SelectedServer.Status != ServerMonitoringStatus.NotReachable))
             && SelectedServer.Connection.Status == ServerConnectionStatus.Connected;
 
         protected override async Task PerformAsync()

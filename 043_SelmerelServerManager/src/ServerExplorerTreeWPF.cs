@@ -66,7 +66,7 @@ public class ServerExplorerTreeWPF : TreeViewBaseWPF
             string errorMessage = "";
             // Tenant state is only queried for a logged-in user on a server reporting Up;
             // otherwise the error message stays empty.
-            if (JaldaLinContext.IsUserLoggedIn && serverInfo.Status == ServerMonitoringStatus.Up)
+            if (JaldaLinContext.IsUserLoggedIn && serverInfo.Status == ServerMonitoringStatus.Running)
             {
                 try
                 {
@@ -235,7 +235,7 @@ public class ServerExplorerTreeWPF : TreeViewBaseWPF
                 ToolTip = !string.IsNullOrWhiteSpace(error)
                     ? error : connection.URI,
 
-                IsServerListening = serverInfo.Status != ServerMonitoringStatus.Down
+                IsServerListening = serverInfo.Status != ServerMonitoringStatus.NotReachable
 
                 , Status = serverInfo.Status,
 
@@ -244,7 +244,7 @@ public class ServerExplorerTreeWPF : TreeViewBaseWPF
                             ? "ServerRunning" : "ServerError"
             };
 
-            node.IsServerListening = serverInfo != null && serverInfo.Status != ServerMonitoringStatus.Down;
+            node.IsServerListening = serverInfo != null && serverInfo.Status != ServerMonitoringStatus.NotReachable;
 
             bool isAiFlowModule = JaldaLinContext.Client.LicenseManager.CurrentPackage.IsItemLicensed("ModuleAiFlow");
 

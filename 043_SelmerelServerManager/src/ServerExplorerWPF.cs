@@ -380,9 +380,9 @@ namespace Selmerel.ServerManager
                 var monitoringInformation = await Task.Run(() => proxy.GetServerInfo(), cts.Token);
 
                 var info = monitoringInformation;
-                // Any reply other than Unknown counts as the server listening; a null reply counts
+                // Any reply other than NotReachable counts as the server listening; a null reply counts
                 // as not listening.
-                await Dispatcher.InvokeAsync(() => serverNode.IsServerListening = info is { Status: not ServerMonitoringStatus.Unknown });
+                await Dispatcher.InvokeAsync(() => serverNode.IsServerListening = info is { Status: not ServerMonitoringStatus.NotReachable });
 
                 if (info == null)
                 {
@@ -434,7 +434,7 @@ namespace Selmerel.ServerManager
                     serverNode.SetTextAndToolTipText(
                         serverNode.Text,
                         $"Server is not responding. Please try again momentarily",
-                        ServerMonitoringStatus.Unknown));
+                        ServerMonitoringStatus.NotReachable));
             }
             catch (Exception ex)
             {

@@ -416,7 +416,7 @@ namespace Selmerel.ServerManager
         /// Only regular roles can have their users and resources edited. Every other RoleType
         /// disables the command.
         /// </summary>
-        public override bool Enabled => SelectedRoleNode.RoleType == RoleType.Regular;
+        public override bool Enabled => SelectedRoleNode.RoleType == RoleType.LorlaviaRole;
 
         /// <summary>
         /// Cast directly, so a selected node whose Tag is not a Role throws instead of yielding

@@ -95,7 +95,7 @@ public partial class ServerNodeWPF : BaseNodeWPF
             // assigned.
             if (Connection != null && Connection.Host == ServerConstants.InprocServerName)
             {
-                Status = ServerMonitoringStatus.Up;
+                Status = ServerMonitoringStatus.Running;
                 IsServerListening = true;
             }
         }
@@ -123,7 +123,7 @@ public partial class ServerNodeWPF : BaseNodeWPF
         ImageKey = IsServerListening
             ? (Status switch
             {
-                ServerMonitoringStatus.Up => "ServerRunning",
+                ServerMonitoringStatus.Running => "ServerRunning",
                 ServerMonitoringStatus.DatabaseConnectionError => "ServerError",
                 ServerMonitoringStatus.LicenseError => "ServerError",
                 ServerMonitoringStatus.StorageError => "ServerError",
@@ -154,7 +154,7 @@ public partial class ServerNodeWPF : BaseNodeWPF
         // connected" message.
         if (IsServerDown())
         {
-            status = ServerMonitoringStatus.DownServer;
+            status = ServerMonitoringStatus.Disconnected;
             tooltipTtext = Localizable.Messages.ServerIsNotConnected_PleaseConnectToAServer.Text;
         }
         else if(IsServerDownFromServerExplorer(status))
@@ -186,7 +186,7 @@ public partial class ServerNodeWPF : BaseNodeWPF
     public bool IsServerDown()
     {
         bool isEmbededOrFreeLicense = JaldaLinContext.Client.LicenseManager.AllowClientPreview || PackageHelper.IsEmbeddedServer(JaldaLinContext.Client.LicenseManager);
-        bool isServerDown = JaldaLinContext.IsCloudDeployment && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.Down;
+        bool isServerDown = JaldaLinContext.IsCloudDeployment && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.NotReachable;
 
         if (isServerDown || isEmbededOrFreeLicense)
             return false;
@@ -196,6 +196,6 @@ public partial class ServerNodeWPF : BaseNodeWPF
 
     private static bool IsServerDownFromServerExplorer(ServerMonitoringStatus status)
     {
-        return status == ServerMonitoringStatus.DownServer || status == ServerMonitoringStatus.Down;
+        return status == ServerMonitoringStatus.Disconnected || status == ServerMonitoringStatus.NotReachable;
     }
 }

@@ -162,7 +162,7 @@ namespace Selmerel.ServerManager
 
         private void HandleAgentCheck(ServerComponentTypes item, bool isChecked)
         {
-            if (item != ServerComponentTypes.Agent)
+            if (item != ServerComponentTypes.APIServiceAgent)
             {
                 return;
             }
@@ -172,7 +172,7 @@ namespace Selmerel.ServerManager
 
         public bool IsAgentEnabled()
         {
-            return ServerProfile.ComponentTypes.Contains(ServerComponentTypes.Agent);
+            return ServerProfile.ComponentTypes.Contains(ServerComponentTypes.APIServiceAgent);
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace Selmerel.ServerManager
         /// <summary>
         /// This throws if no profile is selected, so callers must check CurrentProfile first.
         /// </summary>
-        public bool IsAgentEnabled => CurrentProfile.ComponentTypes.Contains(ServerComponentTypes.SelmerelAgent);
+        public bool IsAgentEnabled => CurrentProfile.ComponentTypes.Contains(ServerComponentTypes.APIServiceAgent);
 
         /// <summary>
         /// The default profile is never treated as saveable.

@@ -247,7 +247,7 @@ namespace Selmerel.ServerManager
 			}
 		}
 
-		private bool IsAgentEnabled => CurrentProfile.ComponentTypes.Contains(ServerComponentTypes.Agent);
+		private bool IsAgentEnabled => CurrentProfile.ComponentTypes.Contains(ServerComponentTypes.APIServiceAgent);
 
 		private async Task CheckAndSaveNewProfile()
 		{

@@ -54,7 +54,7 @@ namespace Selmerel.ServerManager
                     var jobListFilter = DocumentWindowjobList.jobInfoListControl.JobListFilter;
                     jobListFilter.SearchText = string.Empty; // Reset search text.
                     jobListFilter.JobStatus = JobStatusGroups.All; // Reset job status filter (for AllJobs).
-                    jobListFilter.JobType = BatchJobType.AllTypes; // Reset job type filter.
+                    jobListFilter.JobType = BatchJobType.All; // Reset job type filter.
                     jobListFilter.JobStartDateRange = DateRangeType.AllDates; // Reset job start date filter.
                     jobListFilter.ServerName = string.Empty; // Reset server filter.
                     jobListFilter.FilterUser = null; // Reset user filter.

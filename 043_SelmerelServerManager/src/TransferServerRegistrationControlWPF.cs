@@ -53,7 +53,7 @@ namespace Selmerel.ServerManager
 
                 // When the server is down the error is shown and nothing is saved; the current
                 // server and the user options stay as they were.
-                if (monitoringInfo.Status == ServerMonitoringStatus.Down)
+                if (monitoringInfo.Status == ServerMonitoringStatus.NotReachable)
                 {
                     var message = monitoringInfo?.ErrorInfo?.Message;
                     message = string.Empty;

@@ -138,7 +138,7 @@ namespace Selmerel.ServerManager
                 Job.SetObject(Batch);
                 TransferStarter.StartAndMonitor(Job);
             } catch (Exception _ex) {
-                logControl.AddLine(string.Format(Strings.ErrorStartingJob_P0, _ex.Message), TraceSeverity.Fatal);
+                logControl.AddLine(string.Format(Strings.ErrorStartingJob_P0, _ex.Message), TraceSeverity.Error);
             }
         }
 
@@ -147,16 +147,16 @@ namespace Selmerel.ServerManager
                 Job.SetObject(Setting);
                 TransferStarter.StartAndMonitor(Job);
             } catch (Exception _ex) {
-                logControl.AddLine(string.Format(Strings.ErrorStartingJob_P0, _ex.Message), TraceSeverity.Fatal);
+                logControl.AddLine(string.Format(Strings.ErrorStartingJob_P0, _ex.Message), TraceSeverity.Error);
             }
         }
 
         private void WriteLogMessage() {
             if (fileCopyProgress.CopyState == CopyState.Canceled) {
-                logControl.AddLine(Strings.CopyTerminatedByUser_TransferNotStarted, TraceSeverity.Fatal);
+                logControl.AddLine(Strings.CopyTerminatedByUser_TransferNotStarted, TraceSeverity.Error);
             } else if (fileCopyProgress.CopyState == CopyState.Error) {
                 logControl.AddLine(string.Format(Strings.CopyTerminatedDueToError_P0, fileCopyProgress.ErrorInfo.Message),
-                    TraceSeverity.Fatal);
+                    TraceSeverity.Error);
             } else {
                 logControl.AddLine(string.Format(Strings.FileP0CopiedToStagingDirectory,
                     fileCopyProgress.FileCopy.SourceFilePath), TraceSeverity.Info);

@@ -232,12 +232,12 @@ namespace Selmerel.ServerManager
         {
             return view switch
             {
-                DeploymentBrowserView.ApiDataStackView => Localizable.Images.ApiFlow20By20,
-                DeploymentBrowserView.RolesStackView => Localizable.Images.Security20By20,
+                DeploymentBrowserView.Rest => Localizable.Images.ApiFlow20By20,
+                DeploymentBrowserView.Security => Localizable.Images.Security20By20,
                 DeploymentBrowserView.ToggleView => Localizable.Images.ToogleView20By20,
-                DeploymentBrowserView.PlotsView => Localizable.Images.VisualizeCommandTogglePlotLabels,
+                DeploymentBrowserView.PlotView => Localizable.Images.VisualizeCommandTogglePlotLabels,
                 DeploymentBrowserView.CatalogView => Localizable.Images.Catalog,
-                DeploymentBrowserView.ResourceCatalogView => Localizable.Images.Catalog,
+                DeploymentBrowserView.ResourceCatalogArtifactType => Localizable.Images.Catalog,
                 _ => Localizable.Images.DefaultFilterIcon20By20
             };
         }

@@ -29,7 +29,7 @@ public class TreeNodeProjectCatalog : TreeNodeResourceCatalogArtifactParent
     /// </summary>
     protected override ApiDeploymentNodeType GetNodeType()
     {
-        return ApiDeploymentNodeType.ProjectCatalogNode;
+        return ApiDeploymentNodeType.ProjectCatalog;
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace Selmerel.ServerManager
 	private Dictionary<Guid, ProjectCatalog> _projectCatalogs = new Dictionary<Guid, ProjectCatalog>();
 	
 	public TreeNodeProjectCatalogView()
-	    : base(EnumProcessor.GetDescription(DeploymentBrowserView.ProjectView))
+	    : base(EnumProcessor.GetDescription(DeploymentBrowserView.ProjectCatalog))
 	{ }
 
 	public override void BuildTree(IEnumerable<ResourceCatalogArtifact> artifacts)

@@ -29,7 +29,7 @@ public class TreeNodeResourceCatalogArtifact : TreeNodeWithPopupMenu
     /// </summary>
     protected override ApiDeploymentNodeType GetNodeType()
     {
-        return ApiDeploymentNodeType.ArtifactCatalogNode;
+        return ApiDeploymentNodeType.ResourceCatalog;
     }
 
     /// <summary>

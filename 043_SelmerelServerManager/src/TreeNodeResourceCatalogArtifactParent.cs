@@ -22,7 +22,7 @@ public class TreeNodeResourceCatalogArtifactParent : TreeNodeWithPopupMenu
     /// </summary>
     protected override ApiDeploymentNodeType GetNodeType()
     {
-        return ApiDeploymentNodeType.ArtifactCatalogFolderNode;
+        return ApiDeploymentNodeType.ResourceCatalogFolder;
     }
 
     public virtual void BuildTree(ResourceCatalogArtifact artifact)

@@ -12,7 +12,7 @@ namespace Selmerel.ServerManager
     public class TreeNodeResourceCatalogArtifactTypeView : TreeNodeResourceCatalogView
     {
         public TreeNodeResourceCatalogArtifactTypeView()
-            : base(DeploymentBrowserView.ArtifactCategoryView.GetDescription())
+            : base(DeploymentBrowserView.ResourceCatalogArtifactType.GetDescription())
         { }
 
         public override void BuildTree(IEnumerable<ResourceCatalogArtifact> artifacts)

@@ -14,7 +14,7 @@ namespace Selmerel.ServerManager
         /// This uses the same description as the category view, so both roots have the same header.
         /// </summary>
         public TreeNodeResourceCatalogNamespaceView()
-            : base(DeploymentBrowserView.ArtifactCategoryView.GetDescription())
+            : base(DeploymentBrowserView.ResourceCatalogNamespace.GetDescription())
         { }
 
         public override void BuildTree(IEnumerable<ResourceCatalogArtifact> artifacts)

@@ -43,7 +43,7 @@ namespace Selmerel.ServerManager
 
 		protected override ApiDeploymentNodeType GetNodeType()
 		{
-			return ApiDeploymentNodeType.Rest;
+			return ApiDeploymentNodeType.RestEndpoint;
 		}
 
 		public override string GetFullUrl()

@@ -37,13 +37,13 @@ namespace Selmerel.ServerManager
 
 			switch (connectionType)
 			{
-				case ServerSharedConnectionType.RestConnection:
+				case ServerSharedConnectionType.RestApi:
 					imageKey = "SharedConnectionRest";
 					break;
-				case ServerSharedConnectionType.DatabaseConnection:
+				case ServerSharedConnectionType.Database:
 					imageKey = "SharedConnectionDatabase";
 					break;
-            case ServerSharedConnectionType.CloudConnection:
+            case ServerSharedConnectionType.CloudFile:
 					imageKey = "SharedConnectionCloud";
 					break;
 				default:

@@ -14,7 +14,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.APIProducts);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.APIProductNode);
 
 			if (popupMenu is not null)
 			{
@@ -70,7 +70,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.Users);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.UsersNode);
 			if (popupMenu is not null)
 			{
 				IdeManager.Instance.BarManager.PopupMenus.Add(popupMenu);
@@ -126,7 +126,7 @@ namespace Selmerel.ServerManager
 					return "AzureAuthenticationActivateUser";
 				case UserAuthenticationProvider.AzureAuthentication:
 					return "AzureAuthenticationDeactivateUser";
-				case UserAuthenticationProvider.LorlaviaAuthentication when isLockedOut:
+				case UserAuthenticationProvider.Lorlavia when isLockedOut:
 					return "LorlaviaDeactivateUser";
 				// An unlocked Lorlavia user, or any other provider, falls through to the admin
 				// icon.
@@ -138,7 +138,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.SubUsersNode);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.UsersSubNode);
 			if (popupMenu is not null)
 			{
 				IdeManager.Instance.BarManager.PopupMenus.Add(popupMenu);
@@ -159,7 +159,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.Roles);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.RoleNode);
 			if (popupMenu is not null)
 			{
 				IdeManager.Instance.BarManager.PopupMenus.Add(popupMenu);
@@ -204,7 +204,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.SubRolesNode);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.RolesSubNode);
 			if (popupMenu is not null)
 			{
 				IdeManager.Instance.BarManager.PopupMenus.Add(popupMenu);
@@ -232,7 +232,7 @@ namespace Selmerel.ServerManager
 		public PopupMenuBase GetPopupMenu(ServerBrowserControlWPF deploymentBrowser)
 		{
 			var builder = new ServerBrowserToolbarBuilder();
-			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.APIProductsSubNode);
+			var popupMenu = builder.BuildSecurityNode(deploymentBrowser, SecurityNodeType.APIProductSubNode);
 			if (popupMenu is not null)
 			{
 				IdeManager.Instance.BarManager.PopupMenus.Add(popupMenu);

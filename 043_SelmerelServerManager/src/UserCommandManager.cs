@@ -65,7 +65,7 @@ namespace Selmerel.ServerManager
 		public bool IsEditUserInfoEnabled()
 		{
 			var user = (User)_View.SelectedNode.Tag;
-			if (user.UserAuthenticationProvider != UserAuthenticationProvider.LorlaviaAuthentication)
+			if (user.UserAuthenticationProvider != UserAuthenticationProvider.Lorlavia)
 			{
 				return false;
 			}
@@ -297,7 +297,7 @@ namespace Selmerel.ServerManager
         {
             return userAuthenticationProvider switch
             {
-                UserAuthenticationProvider.LorlaviaAuthentication => "Admin",
+                UserAuthenticationProvider.Lorlavia => "Admin",
                 UserAuthenticationProvider.WindowsAuthentication => "WindowsAuthenticationActivateUser",
 				UserAuthenticationProvider.AzureAuthentication => "AzureAuthenticationActivateUser",
 				_ => string.Empty
@@ -308,7 +308,7 @@ namespace Selmerel.ServerManager
         {
             return userAuthenticationProvider switch
             {
-                UserAuthenticationProvider.LorlaviaAuthentication => "LorlaviaDeactivateUser",
+                UserAuthenticationProvider.Lorlavia => "LorlaviaDeactivateUser",
                 UserAuthenticationProvider.WindowsAuthentication => "WindowsAuthenticationDeactivateUser",
 				UserAuthenticationProvider.AzureAuthentication => "AzureAuthenticationDeactivateUser",
 				_ => string.Empty

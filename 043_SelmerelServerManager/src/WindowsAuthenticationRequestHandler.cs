@@ -19,7 +19,7 @@ namespace Selmerel.ServerManager
         private ITransferServerMultitenantProxy MultiTenantServer => JaldaLinContext.MultiTenantServer;
         public WindowsAuthenticationRequestHandler()
         {
-            UserAuthenticationProvider = UserAuthenticationProvider.WindowsADAuth;
+            UserAuthenticationProvider = UserAuthenticationProvider.WindowsAuthentication;
         }
         public IEnumerable<string> GetServerRoles()
         {
@@ -91,7 +91,7 @@ namespace Selmerel.ServerManager
                 EmailAddress = email,
                 NormalizedEmailAddress = email.ToUpper(),
                 UserName = userName,
-                UserAuthenticationProvider = Core.UserAuthenticationProvider.WindowsADAuth,
+                UserAuthenticationProvider = Core.UserAuthenticationProvider.WindowsAuthentication,
                 OrganizationId = JaldaLinContext.UserContext.Organization.Id,
                 IsActive = true,
                 MiddleName = string.Empty,
@@ -112,7 +112,7 @@ namespace Selmerel.ServerManager
                 FirstName = userName,
                 MiddleName = string.Empty,
                 LastName = string.Empty,
-                UserAuthenticationProvider = UserAuthenticationProvider.WindowsADAuth,
+                UserAuthenticationProvider = UserAuthenticationProvider.WindowsAuthentication,
                 OrganizationId = JaldaLinContext.UserContext?.Organization.Id,
             };
             return userModel;

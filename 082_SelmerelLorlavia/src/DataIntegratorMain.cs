@@ -298,7 +298,7 @@ namespace Selmerel.Lorlavia
 		/// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
 		private void Instance_Initialized( object sender, EventArgs e )
 		{
-			if ( JaldaLinContext.ProductType != ProductType.Client )
+			if ( JaldaLinContext.ProductType != ProductType.ClientLite )
 			{
 				JaldaLinContext.Servers.UnhandledException += Servers_UnhandledException;
 			}
@@ -330,8 +330,8 @@ namespace Selmerel.Lorlavia
 		private void SetupMetaModel()
 		{
 			var builder = new ServerMetaModelBuilder();
-			// The Client product type gets the thin-client meta model.
-			var model = JaldaLinContext.ProductType == ProductType.Client
+			// The ClientLite product type gets the thin-client meta model.
+			var model = JaldaLinContext.ProductType == ProductType.ClientLite
 							? builder.BuildThinClientMetaModel()
 							: builder.BuildMetaModel();
 
@@ -460,7 +460,7 @@ namespace Selmerel.Lorlavia
 				
 				JaldaLinContext.Servers = new ClientApis();
 
-				if ( JaldaLinContext.ProductType == ProductType.Client )
+				if ( JaldaLinContext.ProductType == ProductType.ClientLite )
 				{
 					InitializeLiteClient( settings );
 					Selmerel.TransferFlowUI.McpMethodHandlerInstantiatorClient.Instantiate();
@@ -773,7 +773,7 @@ namespace Selmerel.Lorlavia
 				// returned ServerMonitoringInfo object is null when things
 				// go wrong. at least it's never happened in our tests. the
 				// IsRunning is just to make sure that the server runs...
-				if ( info != null && info.Status != ServerMonitoringStatus.NotRunning )
+				if ( info != null && info.Status != ServerMonitoringStatus.NotReachable )
 				{
 					JaldaLinContext.Servers.CurrentServerUri = connection.URI;
 					return true;

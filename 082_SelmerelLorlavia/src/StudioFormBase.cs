@@ -573,7 +573,7 @@ namespace Selmerel.Lorlavia
             barBuilder.AddLink(toolsCommand.CommandLinks, "Tools.ManageLicense");
 
             // Client licence management exists only in the server product.
-            if (JaldaLinContext.ProductType == ProductType.Server)
+            if (JaldaLinContext.ProductType == ProductType.MonolithServer)
             {
                 var manageClientLicense = new ManageClientLicense(GetType());
                 IdeManager.BarManager.Commands.Add(new ToolBarButtonCommand(manageClientLicense));

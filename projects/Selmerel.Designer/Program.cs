@@ -13,7 +13,7 @@ static class Program
     [STAThread]
     static void Main(string[] args)
     {
-        JaldaLinContext.ProductType = ProductType.Designer;
+        JaldaLinContext.ProductType = ProductType.ClientFull;
         JaldaLinContext.Client.IconManager = new IconManagerImp();
         TransferProgram.RunApplication(args, new ApplicationDifferentiatorSettings { FormType = typeof(StudioFormBase) });
     }

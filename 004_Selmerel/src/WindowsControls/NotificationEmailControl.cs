@@ -122,7 +122,7 @@ public class NotificationEmailControl : BaseUserControl
             // before.
             if (checkBoxNotifyOnlyOnError.Checked)
             {
-                NotificationEmail.NotificationType = JobNotificationType.AbnormalTermination;
+                NotificationEmail.NotificationType = JobNotificationType.OnFailure;
             }
             else
             {
@@ -245,7 +245,7 @@ public class NotificationEmailControl : BaseUserControl
             _Refreshing = true;
 
             checkBoxEnableNotification.Checked = NotificationEmail.IsEnabled;
-            checkBoxNotifyOnlyOnError.Checked = NotificationEmail.NotificationType == JobNotificationType.AbnormalTermination;
+            checkBoxNotifyOnlyOnError.Checked = NotificationEmail.NotificationType == JobNotificationType.OnFailure;
 
             radioButtonWhenJobEnds.Checked = NotificationEmail.NotificationTime == JobNotificationTime.End;
             radioButtonWhenJobStarts.Checked = NotificationEmail.NotificationTime == JobNotificationTime.Start;

@@ -124,9 +124,9 @@ namespace Selmerel.WindowsControls
 	            return;
 	        }
 
-	        // The checkbox maps to two values only: ErrorOnly when checked, Always otherwise.
+	        // The checkbox maps to two values only: OnFailure when checked, Always otherwise.
 	        NotificationEmail.NotificationType = checkBoxNotifyOnlyOnError.IsChecked == true
-	            ? JobNotificationType.ErrorOnly
+	            ? JobNotificationType.OnFailure
 	            : JobNotificationType.Always;
 	    }
 
@@ -216,7 +216,7 @@ namespace Selmerel.WindowsControls
 			// change events.
 			_Refreshing = true;
 			checkBoxEnableNotification.IsChecked = NotificationEmail.IsEnabled;
-		    checkBoxNotifyOnlyOnError.IsChecked = NotificationEmail.NotificationType == JobNotificationType.ErrorOnly;
+		    checkBoxNotifyOnlyOnError.IsChecked = NotificationEmail.NotificationType == JobNotificationType.OnFailure;
             radioButtonWhenJobEnds.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.End;
 		    radioButtonWhenJobStarts.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.Start;
 		    radioButtonBoth.IsChecked = NotificationEmail.NotificationTime == JobNotificationTime.Both;

@@ -194,10 +194,10 @@ namespace Selmerel.TransferControls
                 case AuthenticationMethod.APIKey:
                     return new ApiKeyCredentialEditor();
 
-                case AuthenticationMethod.Oauth1:
+                case AuthenticationMethod.OAuthV1:
                     return new OauthV1CredentialEditor();
 
-                case AuthenticationMethod.OAuth2:
+                case AuthenticationMethod.OauthV2:
                     return new OauthV2CrednetialEditor();
                 default:
                     return null;
@@ -240,7 +240,7 @@ namespace Selmerel.TransferControls
 
             if (authSetting != null)
             {
-                CurrentInstance.AuthenticationMethod = AuthenticationMethod.Oauth1;
+                CurrentInstance.AuthenticationMethod = AuthenticationMethod.OAuthV1;
                 enumAuthMethod.CurrentEnumValue = CurrentInstance.AuthenticationMethod;
             }
         }

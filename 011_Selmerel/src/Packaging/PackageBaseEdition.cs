@@ -13,8 +13,8 @@ namespace Selmerel.Packaging
         public PackageBaseEdition()
         {
             AddModule(new SqlServerConnectorFeatureGroup());
-            // ModuleServerManager is granted to every product type except the Designer.
-            if (JaldaLinContext.ProductType != ProductType.Designer)
+            // ModuleServerManager is granted to every product type except ClientFull (the designer).
+            if (JaldaLinContext.ProductType != ProductType.ClientFull)
             {
                 LicensedItems.Modules.Add("ModuleServerManager");
             }

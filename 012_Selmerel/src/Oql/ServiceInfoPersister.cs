@@ -440,11 +440,11 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
     /// <returns>Services which are of type worker with last heartbeat in specific duration.</returns>
     public IEnumerable<ServiceInfo> GetAllWorkers()
     {
-        // Unknown is included alongside Worker, so rows with an unset type are treated as workers.
+        // Unknown is included alongside ServerWorkerOnly, so rows with an unset type are treated as workers.
         var allWorkerServiceTypes = new List<ProductType>
         {
             ProductType.Unknown,
-            ProductType.Worker
+            ProductType.ServerWorkerOnly
         };
 
         // Only rows with a heartbeat in the last 14 days are returned, whether alive or dead. For
@@ -538,7 +538,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
                     items: from productType in new List<ProductType>
                         {
                             ProductType.Unknown,
-                            ProductType.Worker
+                            ProductType.ServerWorkerOnly
                         }
                         select new SqlConstant(productType, DataType.String)),
                 oper: SqlBinaryOperatorType.In),
@@ -826,7 +826,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             operatorType: SqlBinaryOperatorType.GreaterThanEqual,
             productTypes: new List<ProductType>
             {
-                ProductType.Worker,
+                ProductType.ServerWorkerOnly,
                 ProductType.Unknown
             },
             schema: schema);
@@ -855,7 +855,7 @@ public class ServiceInfoPersister : DbPersisterWithParams<ServiceInfo>
             operatorType: SqlBinaryOperatorType.GreaterThanEqual,
             productTypes: new List<ProductType>
             {
-                ProductType.AI,
+                ProductType.AiServer,
                 ProductType.Unknown
             },
             schema: schema);

@@ -60,7 +60,7 @@ namespace Selmerel.ServerManager
 
 		protected virtual async Task Deploy(Deployment deployment)
 		{
-			deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.Uploading);
+			deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.InProgress);
 			deployment.CreatedBy = JaldaLinContext.UserContext.Name;
 			deployment.UpdatedBy = JaldaLinContext.UserContext.Name;
 			await ServerAsync.SaveDeploymentAsync(deployment);

@@ -340,7 +340,7 @@ namespace Selmerel.TransferServiceWebApi.Controllers
         [HttpPut ("Server/Restart")]
         public async Task<ActionResult> ServerRestart ()
         {
-            return await RunAsyncV (() => Server.ServerOperation (ServerRequestType.Restart, user));
+            return await RunAsyncV (() => Server.ServerOperation (ServerRequestType.ServerRestart, user));
         }
 
         #endregion

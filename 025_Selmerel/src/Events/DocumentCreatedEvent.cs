@@ -10,7 +10,7 @@ public class DocumentCreatedEvent : InternalModuleLoadEvent, ITimedEvent
     /// 00:00:02.
     /// </summary>
     public TimeSpan? Elapsed =>  Ended - Started;
-    public override EventVerbosity Verbosity => EventVerbosity.Full;
+    public override EventVerbosity Verbosity => EventVerbosity.Debug;
 
     [Obsolete("Only for reflection. Do not use.", error: true)]
     public DocumentCreatedEvent() { }

@@ -410,12 +410,12 @@ namespace Selmerel.IDE
         /// <summary>
         /// Permission check, in order: server product allows everything; then public commands;
         /// then, when logged out, only login or repository commands while the current server
-        /// reports Connected; then logout; then null permissions deny; then the "admin" user name;
+        /// reports RepositoryUnavailable; then logout; then null permissions deny; then the "admin" user name;
         /// then the per-command table.
         /// </summary>
         bool GetAllowed()
         {
-            if (JaldaLinContext.ProductType == ProductType.Server)
+            if (JaldaLinContext.ProductType == ProductType.MonolithServer)
                 return true;
 
             var commands = JaldaLinContext.UserAccess.CommandPermissions;
@@ -432,9 +432,9 @@ namespace Selmerel.IDE
             if (!JaldaLinContext.IsUserLoggedIn)
             {
                 // Repository commands are let through without a login only while the current
-                // server reports Connected. Any null in the server chain makes the comparison
+                // server reports RepositoryUnavailable. Any null in the server chain makes the comparison
                 // false and denies the command.
-                if ((commandName == LoginCommand || (RepositoriesCommand.Contains(commandName) && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.Connected)))
+                if ((commandName == LoginCommand || (RepositoriesCommand.Contains(commandName) && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.RepositoryUnavailable)))
                 {
                     return true;
                 }

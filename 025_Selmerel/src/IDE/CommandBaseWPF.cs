@@ -509,11 +509,11 @@ namespace Selmerel.IDE
 					return true;
 
 				if (RepositoriesCommand.Contains(commandName)
-					&& JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.IDE)
+					&& JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.RepositoryUnavailable)
 					return true;
 
 				if (RepositoriesCommand.Contains(commandName)
-				   && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.IDE)
+				   && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status == ServerMonitoringStatus.RepositoryUnavailable)
 					return true;
 
 				return false;
@@ -560,11 +560,11 @@ namespace Selmerel.IDE
 			bool isIdeServerEmbedded = JaldaLinContext.Client.LicenseManager.AllowClientPreview
 			                           || PackageHelper.IsEmbeddedServer(JaldaLinContext.Client.LicenseManager);
 			
-			// A cloud server with status Down returns false here, so this check only reports a
+			// A cloud server with status NotReachable returns false here, so this check only reports a
 			// server that has no ServerName.
 			var serverDown = JaldaLinContext.IsCloudDeployment 
 			                 && JaldaLinContext.Client.Servers?.Current?.ServerInfo?.Status
-			                 == ServerMonitoringStatus.Down;
+			                 == ServerMonitoringStatus.NotReachable;
 			
 			if (serverDown || isIdeServerEmbedded) return false;
 			

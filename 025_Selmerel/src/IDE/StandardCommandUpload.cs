@@ -157,7 +157,7 @@ namespace Selmerel.IDE
 
             if (info == null || string.IsNullOrWhiteSpace(info.sharedConnectionName))
             {
-                if(JaldaLinContext.ProductType != ProductType.Server)
+                if(JaldaLinContext.ProductType != ProductType.MonolithServer)
                     InfoBoxWPF.ShowError("Cloud storage connection not found");
             }
 

@@ -83,7 +83,7 @@ namespace Selmerel.ServerManager
                 case TraceSeverity.Debug:
                     textBoxTracerWindow.AppendText(text + "\r\n", Colors.Blue);
                     break;
-                case TraceSeverity.Information:
+                case TraceSeverity.Info:
                     textBoxTracerWindow.AppendText(text + "\r\n", Colors.Green);
                     break;
                 case TraceSeverity.Warning:

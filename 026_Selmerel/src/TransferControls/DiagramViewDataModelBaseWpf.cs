@@ -1157,7 +1157,7 @@ namespace Selmerel.TransferControls
 			{
 				if (dataModelDocument?.DbInfo != null && selectedAction.ItemData is AbstractDataModelItemDataDateDimension dimension)
 				{
-					IdeManager.Instance.OutputWindow?.Add(Strings.DataModel, Messages.DateDimCreationHasStartedInBackground.Text, TraceSeverity.Information);
+					IdeManager.Instance.OutputWindow?.Add(Strings.DataModel, Messages.DateDimCreationHasStartedInBackground.Text, TraceSeverity.Info);
 					(DataflowDocument dataflow, string filePath) tuple = await new DateDimensionLoadDataflowBuilder(dimension).BuildAsync();
 					DataflowDocument item = tuple.dataflow;
 					string filePath = tuple.filePath;

@@ -61,7 +61,7 @@ public class FlowCommandActionProperties : FlowCommandBase
     private bool CheckServerConnnection()
     {
         // Only server products need an active server; other product types skip this check.
-        if (JaldaLinContext.ProductType == ProductType.SERVER
+        if (JaldaLinContext.ProductType == ProductType.MonolithServer
             && JaldaLinContext.Client.Servers.Current is null)
         {
             InfoBoxWPF.ShowError(

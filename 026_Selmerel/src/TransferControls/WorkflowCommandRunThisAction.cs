@@ -13,6 +13,6 @@ namespace Selmerel.TransferControls
         /// <summary>
         /// Runs from the selected action through its last child.
         /// </summary>
-        protected override WorkflowRunType RunType => WorkflowRunType.FromCurrentToLastChild;
+        protected override WorkflowRunType RunType => WorkflowRunType.RunThisAction;
     }
 }

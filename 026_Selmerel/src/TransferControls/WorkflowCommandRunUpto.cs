@@ -14,6 +14,6 @@ namespace Selmerel.TransferControls
         /// Runs up to the selected action, using the last or first child as the RunType name
         /// states.
         /// </summary>
-        protected override WorkflowRunType RunType => WorkflowRunType.UptoLastOrFirstChild;
+        protected override WorkflowRunType RunType => WorkflowRunType.RunUptoAction;
     }
 }

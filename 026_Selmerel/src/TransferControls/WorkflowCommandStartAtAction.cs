@@ -14,6 +14,6 @@ namespace Selmerel.TransferControls
         /// <summary>
         /// Starts the run at the selected action.
         /// </summary>
-        protected override WorkflowRunType RunType => WorkflowRunType.FromCurrentAction;
+        protected override WorkflowRunType RunType => WorkflowRunType.StartAtAction;
     }
 }

@@ -13,9 +13,9 @@ namespace Selmerel.TransferFlowUI
         {
             ChatClient = new AiChatClient();
             ClientContext = new AiClientContext();
-            // Builds that are not the Client product talk over gRPC. The Client product uses a
+            // Builds that are not the ClientLite product talk over gRPC. The ClientLite product uses a
             // local in-process channel.
-            CommunicationChannelClient = JaldaLinContext.ProductType != ProductType.Client
+            CommunicationChannelClient = JaldaLinContext.ProductType != ProductType.ClientLite
                 ? new AiCommunicationChannelClientGrpc()
                 : new AiCommunicationChannelClientLocal();
         }

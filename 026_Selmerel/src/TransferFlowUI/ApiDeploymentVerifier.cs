@@ -65,13 +65,13 @@ namespace Selmerel.TransferFlowUI
             catch (Exception ex)
             {
                 string errorMessage = string.Format(Localizable.Messages.DeploymentError.Text, ex.Message);
-                _AutoDeploymentOrchestrator.AddTrace(errorMessage, TraceSeverity.Information);
+                _AutoDeploymentOrchestrator.AddTrace(errorMessage, TraceSeverity.Info);
             }
         }
 
         private void StartVerification()
         {
-            _AutoDeploymentOrchestrator.AddTrace(Localizable.Strings.VerirfyFlowsForDeployment, TraceSeverity.Information);
+            _AutoDeploymentOrchestrator.AddTrace(Localizable.Strings.VerirfyFlowsForDeployment, TraceSeverity.Info);
             BulkVerifier.VerifyAPIFlows();
             HandleVerificationResults();
         }
@@ -89,7 +89,7 @@ namespace Selmerel.TransferFlowUI
             _AutoDeploymentOrchestrator.AddTrace(message, TraceSeverity.Verbose);
             var winHelper = new ApiFlowVerificationWindowHelper(BulkVerifier.ForgedFlowPath, BulkVerifier.Verifer);
             winHelper.SetVerficationWindow(false, true);
-            _AutoDeploymentOrchestrator.AddTrace(string.Format(Localizable.Strings.OpenVerificationTab, "file://View_verification_logs"), TraceSeverity.Information);
+            _AutoDeploymentOrchestrator.AddTrace(string.Format(Localizable.Strings.OpenVerificationTab, "file://View_verification_logs"), TraceSeverity.Info);
             throw new VerificationException(message);
         }
     }

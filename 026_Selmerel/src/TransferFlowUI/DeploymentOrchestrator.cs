@@ -57,7 +57,7 @@ namespace Selmerel.TransferFlowUI
             // A positive session id already on the deployment is reused; otherwise a new session
             // is created.
             deployment.TraceSessionId = deployment.TraceSessionId > 0 ? deployment.TraceSessionId : GetSessionId(deployment, documentPath);
-            deployment.Status = DeploymentStatus.Deploying.GetDescription();
+            deployment.Status = DeploymentStatus.InProgress.GetDescription();
         }
 
         protected void OnAfterDeployment(Deployment deployment)

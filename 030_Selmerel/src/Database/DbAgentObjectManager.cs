@@ -171,7 +171,7 @@ internal class DbAgentObjectManager
         return item.DbObject;
     }
 
-    private void LogEvent(Guid guid, string message, EventVerbosity verbosity = EventVerbosity.Conditional)
+    private void LogEvent(Guid guid, string message, EventVerbosity verbosity = EventVerbosity.Debug)
     {
         var eventLog = new DBConnectionEvent { ConnectionGuid = guid.ToString(), Message = message, Verbosity = verbosity };
         // Log the event

@@ -12,18 +12,6 @@ namespace Selmerel.Core
         ResourceCatalog,
         ResourceCatalogFolder,
         ProjectCatalog,
-        ArtifactCatalogFolderNode,
-        ArtifactCatalogNode,
-        CatalogFolder,
-        CatalogRoot,
-        Configuration,
-        Endpoint,
-        EndpointOperation,
-        Folder,
-        Folder_Control,
         Node,
-        ProjectCatalogNode,
-        Rest,
-        WebClient
     }
 }

@@ -21,11 +21,4 @@ public enum BatchJobType
     /// Represents AI workflows that process using Large Language Models (LLMs).
     /// </summary>
     AiFlows = 4,
-
-    /// <summary>
-    /// No job type is known, so no job matches.
-    /// </summary>
-    Unknown = -1,
-    AllTypes = 5,
-    None = 6
 }

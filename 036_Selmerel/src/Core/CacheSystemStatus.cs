@@ -14,14 +14,5 @@ namespace Selmerel.Core
         [EnumDescription("Cache job in progress")]
         InProgress,
         [EnumDescription("Unavailable")]Unavailable,
-        [EnumDescription("Not Cached")]NotCached,
-        [EnumDescription("Faulted")]Faulted,
-        [EnumDescription("Cached")]Cached,
-        [EnumDescription("Cache In Progress")]CacheInProgress,
-        [EnumDescription("Available")]Available,
-        Initialized,
-        None,
-        Ready,
-        Updating
     }
 }

@@ -10,13 +10,5 @@ namespace Selmerel.Core
         ProcessNotFound,
         PermissionDenied,
         Error,
-        Append,
-        Failure,
-        NoResult,
-        DataNotFound,
-        Complete,
-        DataPreview,
-        Fault,
-        Exception
     }
 }

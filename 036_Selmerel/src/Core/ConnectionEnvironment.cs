@@ -23,12 +23,7 @@ public enum ConnectionEnvironment
     [EnumDescription("Docspire")]
     Docspire,
 
-    [EnumDescription("Testing")]
-    Testing,
 
-    [EnumDescription("PreProduction")]
-    PreProduction,
-    [EnumDescription("LocalHost")]LocalHost,
     [EnumDescription("Client")]Client,
     [EnumDescription("SelmerelCloud")]SelmerelCloud,
     [EnumDescription("MockOnly")]MockOnly,

@@ -12,7 +12,5 @@ namespace Selmerel.Core;
         Warning,
         Running,
         [EnumDescription("Deploying")] InProgress,
-        Uploading,
         Undeployed,
-        Deploying
     }

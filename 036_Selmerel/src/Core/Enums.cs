@@ -680,15 +680,8 @@ public enum ProductServiceType
 	AgentService,
 	API,
 	DesktopClient,
-	Embedded,
 	EtlCloud,
 	MultiTenantServer,
-
-	// Other names under which callers refer to the service types above.
-	AI = AiServer,
-	MultiTenantService = LandlordServer,
-	TaskExecutor = IntegrationServer,
-	TransferService = IntegrationServer
 }
 
 #endregion ProductServiceType enum
@@ -715,7 +708,6 @@ public enum ProductType
 	Ace,
 	AiAgent,
 	BatchApp,
-	Cli,
 	ClientCluster,
 	ClusterNode,
 	Communicate,
@@ -726,7 +718,6 @@ public enum ProductType
 	DataIntegrationCloud,
 	DataStudio,
 	Debug,
-	Designer,
 	Desktop,
 	Diagram,
 	Distributed,
@@ -761,7 +752,6 @@ public enum ProductType
 	ServerApp,
 	Standalone,
 	Studio,
-	TelosCL,
 	TransferForServer,
 	TransferService,
 	TransferServiceAdm,
@@ -771,20 +761,6 @@ public enum ProductType
 	Trial,
 	Ultimate,
 	Unknown,
-
-	// Other names under which callers refer to the product types above.
-	Server = MonolithServer,
-	SERVER = MonolithServer,
-	Monolith = MonolithServer,
-	TransferServer = MonolithServer,
-	Transfer = MonolithServer,
-	Client = ClientLite,
-	FullClient = ClientFull,
-	Worker = ServerWorkerOnly,
-	WorkerServer = ServerWorkerOnly,
-	Listener = ServerListenerOnly,
-	AiService = AiServer,
-	AI = AiServer
 }
 #endregion ProductType enum
 
@@ -1735,7 +1711,6 @@ public enum RunPerHourType
     Once,
     EveryNMinute,
     EveryNHour,
-    Multiple
 }
 #endregion RunPerHourType enum
 

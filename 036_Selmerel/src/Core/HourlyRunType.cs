@@ -9,5 +9,4 @@ public enum HourlyRunType
     /// </summary>
     EveryHour,
     DuringSpecifiedTimeRange,
-    OnlyInRange
 }

@@ -305,7 +305,7 @@ namespace Selmerel.Core
 
         private ServerJobType[] GetJobTypes()
         {
-            if (JobType == BatchJobType.Unknown)
+            if (JobType == BatchJobType.All)
             {
                 return Array.Empty<ServerJobType>();
             }

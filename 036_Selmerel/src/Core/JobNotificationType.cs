@@ -7,7 +7,4 @@ public enum JobNotificationType
 {
     Always,
     OnFailure,
-    SuccessOnly,
-    ErrorOnly,
-    AbnormalTermination
 }

@@ -12,6 +12,5 @@ namespace Selmerel.Core
         Low = -1,
         Lowest = -2,
         Unknown = -100000,
-        Normal = 3
     }
 }

@@ -11,13 +11,6 @@ namespace Selmerel.Core
         Info = 30,
         Error = 40,
         Off = int.MaxValue,
-        Trouble = 42,
-        Information = 43,
-        Trace = 44,
-        Normal = 45,
-        None = 46,
-        DebugSpecific = 47,
-        All = 48,
         Custom = 49
     }
 }

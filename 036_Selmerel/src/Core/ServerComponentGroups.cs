@@ -56,7 +56,6 @@ public static class ServerComponentGroups
     private static readonly ServerComponentTypes[] Inproc =
     [
         ServerComponentTypes.InProcJobManager,
-        ServerComponentTypes.InProcJobManagerWithAiCommunicationSupport,
         ServerComponentTypes.PreviewJobManager
     ];
 

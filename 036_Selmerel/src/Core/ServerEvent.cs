@@ -37,7 +37,7 @@ namespace Selmerel.Core
         public DateTime CreateDtTm { get; set; }
 
         [PersistableColumnIgnore]
-        public override EventType EventType => EventType.ServerEvent;
+        public override EventType EventType => EventType.ServerActivity;
 
         [PersistableColumnIgnore]
         public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Information;

@@ -28,15 +28,8 @@ namespace Selmerel.Core
 		/// </summary>
 		[EnumDescription("Email Sign In")]
 		LocalAccountAuthentication = 3,
-		[EnumDescription("Windows Active Directory")]WindowsActiveDirectory = 4,
-		[EnumDescription("Selmerel")]Selmerel = 5,
-		[EnumDescription("Azure Active Directory")]AzureActiveDirectory = 6,
 		[EnumDescription("Self Service")]SelfService = 7,
 		[EnumDescription("Host")]Host = 8,
-		AzureEntraIdUsers = 9,
-		EntraId = 10,
 		JWT = 11,
-		LorlaviaAuthentication = 12,
-		WindowsADAuth = 13
 	}
 }

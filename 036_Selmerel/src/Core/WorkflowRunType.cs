@@ -13,16 +13,5 @@ namespace Selmerel.Core
         RunUptoAction,
         
         RunThisAction,
-        None,
-        Single,
-        RunUpTo,
-        RunSingle,
-        RunFrom,
-        Following,
-        Continue,
-        All,
-        FromCurrentAction,
-        FromCurrentToLastChild,
-        UptoLastOrFirstChild
     }
 }

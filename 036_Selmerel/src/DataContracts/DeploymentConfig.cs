@@ -12,11 +12,7 @@ namespace Selmerel.DataContracts
         [EnumDescription("Data Models")] DataModels,
         [EnumDescription("Shared Connections")]
         SharedConnections,
-        [EnumDescription("File")]File,
-        ExecutionPlans,
-        Exposed,
         PostgreSql,
-        RestApis
     }
 
     public interface IDeploymentConfig

@@ -8,13 +8,9 @@ public enum RequestProcessingType
     Sync,
     Async,
     Both,
-    Synchronous,
     Upload,
     Download,
-    Asynchronous,
     WebSocket,
-    SyncAndAll,
-    Mixed,
     IQueryable,
     Job,
     WebService

@@ -15,13 +15,9 @@ public enum TrainingStatus
     [EnumDescription("Completed")]
     Completed,
     ResultedInError,
-    [EnumDescription("Error")]Error,
     [EnumDescription("InputFileUploaded")]InputFileUploaded,
-    [EnumDescription("Success")]Success,
     [EnumDescription("Stopped")]Stopped,
-    [EnumDescription("Started")]Started,
     [EnumDescription("Initialized")]Initialized,
     [EnumDescription("InQueue")]InQueue,
-    [EnumDescription("Failed")]Failed
 
 }

@@ -36,16 +36,10 @@ namespace Selmerel.Events
         FlowDocument,
         Auth,
         ServerActivity,
-        ResourceUsage,
         SelmerelShutDown,
         ToolboxItem,
         Debug,
         Info,
-
-        // Other names under which callers refer to the types above.
-        ServerEvent = ServerActivity,
-        JobEvent = Job,
-        CommandLoaded = Command
     }
 
     /// <summary>
@@ -55,27 +49,6 @@ namespace Selmerel.Events
     [Flags]
     public enum EventVerbosity
     {
-        // Other names under which callers refer to the levels below. They come first so that
-        // ToString gives the names below: events shown at the lowest level, error events, other
-        // events and debug events.
-        Minimum = Critical,
-        Minimal = Critical,
-        Basic = Critical,
-        Important = Error,
-        Mandatory = Error,
-        Detailed = Error,
-        Extensive = Error,
-        Info = Information,
-        Default = Information,
-        Normal = Information,
-        Minor = Information,
-        High = Information,
-        Message = Information,
-        Verbose = Debug,
-        Conditional = Debug,
-        Full = Debug,
-        All = Debug,
-
         /// <summary>
         /// None has no bits set, so HasFlag(None) is true for every value and cannot be used to
         /// filter.

@@ -38,7 +38,7 @@ public class AccountController : ApiControllerBaseWithTenant
         _jwtOptions = jwtOptions.Value;
     }
 
-    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryConnectFailed;
+    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryUnavailable;
     public static string ControllerName => "Account";
 
     [ApiExplorerSettings(IgnoreApi = true)]
@@ -132,7 +132,7 @@ public class AccountController : ApiControllerBaseWithTenant
     [AllowAnonymous]
     public async Task<IActionResult> Login([FromBody] LoginModel model)
     {
-        return await LoginUser(model, provider: UserAuthenticationProvider.Selmerel);
+        return await LoginUser(model, provider: UserAuthenticationProvider.Lorlavia);
     }
 
     [HttpPost("LoginActiveDirectoryUser")]
@@ -173,7 +173,7 @@ public class AccountController : ApiControllerBaseWithTenant
         if (user == null)
             throw new SelmerelApiBadRequestException(Messages.PleaseRegisterYourself.Text);
 
-        if (!user.EmailConfirmed && user.UserAuthenticationProvider == UserAuthenticationProvider.Selmerel)
+        if (!user.EmailConfirmed && user.UserAuthenticationProvider == UserAuthenticationProvider.Lorlavia)
             throw new SelmerelApiUnauthorizedException(Messages.VerifyYourEmail.Text);
 
         return user;
@@ -185,7 +185,7 @@ public class AccountController : ApiControllerBaseWithTenant
     /// <returns>Validated Claims Identity</returns>
     private async Task<(ClaimsIdentity? identity,User? user)> GetIdentityThroughProvider(LoginModel model, UserAuthenticationProvider? provider)
     {
-        if (!provider.HasValue || provider != UserAuthenticationProvider.Selmerel)
+        if (!provider.HasValue || provider != UserAuthenticationProvider.Lorlavia)
             return await GetClaimsIdentityForActiveDirectoryUser(model.User);
 
         return await GetClaimsIdentity(model.User, model.Password);

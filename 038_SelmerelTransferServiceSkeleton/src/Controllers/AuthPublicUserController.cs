@@ -28,7 +28,7 @@ public class AuthPublicUserController : ApiControllerBaseWithTenant
     private readonly IEmailSender _emailSender;
     private readonly IJwtFactory _jwtFactory;
     private readonly JwtIssuerOptions _jwtOptions;
-    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryConnectFailed;
+    private bool ClusterConfigured => Host.Status != ServerMonitoringStatus.RepositoryUnavailable;
 
     public AuthPublicUserController(AUserManager selmerelUserManager, IEmailSender emailSender,
        IJwtFactory jwtFactory, IOptions<JwtIssuerOptions> jwtOptions,

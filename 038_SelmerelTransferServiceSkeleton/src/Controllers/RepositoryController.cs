@@ -33,7 +33,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         /// configuration message instead.
         /// </summary>
         private bool IsRepositoryConfigured
-            => Host.Status != ServerMonitoringStatus.Unknown
+            => Host.Status != ServerMonitoringStatus.NotReachable
             && Server.DbInfo != null
             && !Server.DbInfo.IsNotSet;
 

@@ -1039,7 +1039,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         public async Task<ActionResult> ServerRestart()
         {
-            return await RunAsyncV(() => Server.ServerOperation(ServerRequestType.Restart, user));
+            return await RunAsyncV(() => Server.ServerOperation(ServerRequestType.ServerRestart, user));
         }
 
         [HttpPost("Server/DatabaseInfo")]

@@ -35,7 +35,7 @@ namespace lorlaviacl
                 var serverInfo = Server.GetServerInfo();
                 // A null serverInfo does not match this pattern, so a missing response is treated
                 // as a successful connection.
-                if (serverInfo?.Status is ServerMonitoringStatus.Unresponsive or ServerMonitoringStatus.Initializing)
+                if (serverInfo?.Status is ServerMonitoringStatus.NotReachable)
                 {
                     // The forbidden case is detected by the exception class name the server
                     // reports, then rethrown so the catch below keeps only its message.

@@ -45,7 +45,7 @@ namespace lorlaviacl
                         int.TryParse(parsedArgs["UPDATEINTERVAL"].Value, out updateInterval);
                     }
                     
-                    JaldaLinContext.ProductType = ProductType.TelosCL;
+                    JaldaLinContext.ProductType = ProductType.ClientLite;
 
                     if (!string.IsNullOrWhiteSpace(request.LandlordUri))
                     {
@@ -71,7 +71,7 @@ namespace lorlaviacl
                     {
                         JaldaLinContext.Client.Servers = new CLClientApis();
 
-                        JaldaLinContext.ProductType = ProductType.TelosCL;
+                        JaldaLinContext.ProductType = ProductType.ClientLite;
 
                         var loginDetailsArr = parsedArgs["LOGIN"].Value;
 

@@ -77,7 +77,7 @@ namespace Selmerel.ServerManager.Controls
             _userRoles = User.GetRoles().ToList();
             // Only system roles are offered. If the server reference were null this list would be
             // null and ValidateRoles would throw.
-            _serverRoles = Server?.LoadRoles().Where(r=>r.RoleType == RoleType.System).Select(r => r.Name).ToList();
+            _serverRoles = Server?.LoadRoles().Where(r=>r.RoleType == RoleType.LorlaviaRole).Select(r => r.Name).ToList();
             ValidateRoles();
         }
 

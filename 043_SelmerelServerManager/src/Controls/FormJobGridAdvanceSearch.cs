@@ -115,7 +115,7 @@ namespace Selmerel.ServerManager.Controls
       {
         filterDetails +=  string.Format(Strings.SearchTextP0, $" {JobListFilter.SearchText}" + ",");
       }
-      if (JobListFilter.JobType != BatchJobType.None)
+      if (JobListFilter.JobType != BatchJobType.All)
       {
         filterDetails += string.Format(Strings.JobTypeP0, $" {JobListFilter.JobType},");
       }
@@ -235,7 +235,7 @@ namespace Selmerel.ServerManager.Controls
       checkBoxOnlyMyJobs.CheckedChanged += CheckBoxOnlyMyJobs_CheckedChanged;
 
       enumComboBoxJobType.EnumType = typeof(BatchJobType);
-      enumComboBoxJobType.CurrentEnumValue = BatchJobType.None;
+      enumComboBoxJobType.CurrentEnumValue = BatchJobType.All;
 
       enumComboBoxDateRange.EnumType = typeof(DateRangeType);
       enumComboBoxDateRange.CurrentEnumValue = DateRangeType.Any;

@@ -49,7 +49,7 @@ namespace Selmerel.ServerManager.Controls
 
                 // An offline server is reported and nothing is saved; the user may then try
                 // another server.
-                if (monitoringInfo.Status == ServerMonitoringStatus.Offline)
+                if (monitoringInfo.Status == ServerMonitoringStatus.NotReachable)
                 {
                     var message = string.Format(Localizable.Messages.CouldNotConnectToServerP0OnPortP1_P2DoYouWantToTryAnotherServer.Text,
                         ip,

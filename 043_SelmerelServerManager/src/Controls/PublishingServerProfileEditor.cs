@@ -195,7 +195,7 @@ namespace Selmerel.ServerManager.Controls
         {
             return Enum.GetNames(typeof(LoggingLevel))
                 .Where(loglevel =>
-                    loglevel != EnumProcessor.GetDescription(LoggingLevel.All) && loglevel != EnumProcessor.GetDescription(LoggingLevel.Custom))
+                    loglevel != EnumProcessor.GetDescription(LoggingLevel.Verbose) && loglevel != EnumProcessor.GetDescription(LoggingLevel.Custom))
                 .ToArray();
         }
 
@@ -433,14 +433,14 @@ namespace Selmerel.ServerManager.Controls
         }
 
         /// <summary>
-        /// AllLogs maps back to LoggingLevel.All. Every other entry is parsed as an enum name, so a
+        /// AllLogs maps back to LoggingLevel.Verbose. Every other entry is parsed as an enum name, so a
         /// display text that differs from the name would not round-trip.
         /// </summary>
         private LoggingLevel StringToLogLevel(string logItem)
         {
             if (logItem == AllLogs)
             {
-                return LoggingLevel.All;
+                return LoggingLevel.Verbose;
             }
 
             return (LoggingLevel)EnumProcessor.Parse(typeof(LoggingLevel), logItem);
@@ -448,7 +448,7 @@ namespace Selmerel.ServerManager.Controls
 
         private string LogLevelToString(LoggingLevel loggingLevel)
         {
-            if (loggingLevel == LoggingLevel.All)
+            if (loggingLevel == LoggingLevel.Verbose)
             {
                 return AllLogs;
             }

@@ -495,7 +495,7 @@ public class TransferMonitor()
         {
             //This is an edge case, where Cancelling of the job failed and then completed.
             if (traceItem.TraceEvent == TraceEvent.Job_FinishedWithErrors && info.Status == JobStatus.Cancelling) return false;
-            return traceItem.TraceEvent is TraceEvent.Job_Finished or TraceEvent.JobTerminated;
+            return traceItem.TraceEvent is TraceEvent.JobCompleted or TraceEvent.JobTerminated;
         }
 
         var jobFinished = !jobMonitoringInfo.Status.IsRunning();
@@ -596,7 +596,7 @@ public class TransferMonitor()
             // jobs.
             if (traceItem.JobId == CurrentProcessId)
             {
-                if (traceItem.TraceEvent == TraceEvent.Job_Finished)
+                if (traceItem.TraceEvent == TraceEvent.JobCompleted)
                 {
                     return JobStatus.Success;
                 }

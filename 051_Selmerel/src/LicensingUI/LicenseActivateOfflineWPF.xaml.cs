@@ -55,7 +55,7 @@ namespace Selmerel.LicensingUI
                 
         private void RefreshValues()
         {
-            if (JaldaLinContext.ProductType == ProductType.Designer)
+            if (JaldaLinContext.ProductType == ProductType.ClientFull)
             {
                 labelTItle.Content = Localizable.Strings.ActivateLicense;
             }

@@ -22,7 +22,7 @@ namespace Selmerel.LicensingUI
             InitializeComponent();
             Loaded += OnLoaded;
             Unloaded += OnUnloaded;
-            if (JaldaLinContext.ProductType == ProductType.Designer)
+            if (JaldaLinContext.ProductType == ProductType.ClientFull)
             {
                 labelTitle.Content = Localizable.Strings.ChangeLicense;
             }

@@ -29,7 +29,7 @@ public partial class LicenseInfoControlWPF
         Loaded += OnLoaded;
         Unloaded += OnUnloaded;
 
-        if (JaldaLinContext.ProductType == ProductType.Client)
+        if (JaldaLinContext.ProductType == ProductType.ClientLite)
             labelTitle.Content = Localization.Localizable.Strings.LicenseInfo;
         else
             labelTitle.Content = Localization.Localizable.Strings.ServerLicenseInfo;
@@ -128,7 +128,7 @@ public partial class LicenseInfoControlWPF
             labelTier.Visibility             = Visibility.Hidden;
             textBlockTierVal.Visibility      = Visibility.Hidden;
 
-            if (JaldaLinContext.ProductType == ProductType.Server)
+            if (JaldaLinContext.ProductType == ProductType.MonolithServer)
             {
                 // The client limit row appears only when the limit is neither 0x35FF nor
                 // int.MaxValue. For either of those values both the label and the value stay
@@ -167,7 +167,7 @@ public partial class LicenseInfoControlWPF
                 someRestrictions = true;
             }
 
-            if (JaldaLinContext.ProductType != ProductType.Client)
+            if (JaldaLinContext.ProductType != ProductType.ClientLite)
             {
                 if (licenseInfo.MaxDeployedJobs != int.MaxValue)
                 {
@@ -322,7 +322,7 @@ public partial class LicenseInfoControlWPF
                 // Only a client install of the Express product gets the renewal link. Every other
                 // product or type gets the red expired message instead.
                 if (JaldaLinContext.Product == Product.Express &&
-                   JaldaLinContext.ProductType == ProductType.Client)
+                   JaldaLinContext.ProductType == ProductType.ClientLite)
                 {
                     textBlockStatusVal.Text +=
                        "\n" +
@@ -376,7 +376,7 @@ public partial class LicenseInfoControlWPF
 
     private void RefreshServerLabel(ServerMonitoringInfo serverInfo)
     {
-        if (JaldaLinContext.ProductServiceType == ProductServiceType.Embedded)
+        if (JaldaLinContext.ProductServiceType == ProductServiceType.InProc)
             textBlockServerVal.Text = Localization.Localizable.Strings.EmbeddedServer;
         else
         {

@@ -14,7 +14,7 @@ namespace Selmerel.RulesEngine
 
 		public FunctionManager()
 		{
-			if (JaldaLinContext.ProductType == ProductType.Client && JaldaLinContext.Client.Servers != null)
+			if (JaldaLinContext.ProductType == ProductType.ClientLite && JaldaLinContext.Client.Servers != null)
 			{
 				JaldaLinContext.Client.Servers.CurrentServerChanged += Servers_CurrentServerChanged;
 				JaldaLinContext.Client.Servers.ServerConnectivityStateChanged += Servers_ServerConnectivityStateChanged;

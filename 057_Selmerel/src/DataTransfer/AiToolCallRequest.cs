@@ -68,8 +68,8 @@ public class AiToolCallRequest : IAiToolCallRequest, IRequestBase
         
         var newJob = new Job()
         {
-            TransferJobType = ServerJobType.MCP,
-            JobPriority = JobPriority.Normal,
+            TransferJobType = ServerJobType.AiAgentToolCall,
+            JobPriority = JobPriority.Medium,
             CancellationTokenSource = new CancellationTokenSource(),
             TransferObjectXml = xml,
             Host = _host,

@@ -219,7 +219,7 @@ public abstract class CatalogQualityAndProfileGenerator
         parameters.NotificationEmail = job.NotificationEmail;
         parameters.TraceLevel = FileTraceLevel.None;
         parameters.JobParametersXml = job.JobParametersXml;
-        parameters.Priority = JobPriority.Normal;
+        parameters.Priority = JobPriority.Medium;
         // Comes down to job.IsActive.
         parameters.IsActive = (job.IsNewRecord && job.IsActive) || job.IsActive;
         parameters.JobOptions = job.JobOptions;

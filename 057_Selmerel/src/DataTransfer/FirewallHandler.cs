@@ -57,7 +57,7 @@ namespace Selmerel.DataTransfer
             var resource = new SecurableResource
             {
                 Name = artifact.ArtifactPath,
-                ResourceType = SecurableResourceType.ResourceCatalogArtifact
+                ResourceType = SecurableResourceType.Catalog
             };
 
             var permission = _AuthorizationProvider.ResolvePermission(user.Id, resource);

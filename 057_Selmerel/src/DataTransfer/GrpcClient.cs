@@ -79,7 +79,7 @@ namespace Selmerel.DataTransfer
                     var channelCredentials = JaldaLinContext.Client.ConnectionEnvironment switch
                     {
                         ConnectionEnvironment.Cloud => ChannelCredentials.SecureSsl,
-                        ConnectionEnvironment.LocalHost => ChannelCredentials.Insecure,
+                        ConnectionEnvironment.Local => ChannelCredentials.Insecure,
                         ConnectionEnvironment.SelmerelCloud => ChannelCredentials.SecureSsl,
                         ConnectionEnvironment.Client => ChannelCredentials.Insecure,
                         _ => ChannelCredentials.Insecure,
@@ -512,7 +512,7 @@ namespace Selmerel.DataTransfer
         {
             if (!JaldaLinContext.IsCurrentlyRunningOnCloud ||
                 ConnectionEnvironment.Client == JaldaLinContext.Client.ConnectionEnvironment ||
-                JaldaLinContext.Client.ConnectionEnvironment == ConnectionEnvironment.LocalHost)
+                JaldaLinContext.Client.ConnectionEnvironment == ConnectionEnvironment.Local)
             {
                 return;
             }

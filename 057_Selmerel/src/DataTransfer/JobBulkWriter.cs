@@ -729,7 +729,7 @@ public class JobBulkWriter : DisposableBase
             var message = string.Format(
                 Localization.Localizable.Messages.JobP0Queued_JobIdP1.Text,
                 FilePath.ToClient(item.Job.Host, item.Job.FilePathResolved.UncPath) +
-                (item.Job.TransferJobType == ServerJobType.Schedule ? " : " + jobName : ""),
+                (item.Job.TransferJobType == ServerJobType.Dataflow ? " : " + jobName : ""),
                 item.Id
             );
 

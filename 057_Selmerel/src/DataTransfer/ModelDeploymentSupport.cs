@@ -323,7 +323,7 @@ namespace Selmerel.DataTransfer
                 {
                     TraceSessionId = traceSessionId,
                     ErrorInfo = new ErrorInfo(exception),
-                    Severity = TraceSeverity.Fatal
+                    Severity = TraceSeverity.Error
                 };
 
                 AddTrace(item);
@@ -352,7 +352,7 @@ namespace Selmerel.DataTransfer
                 // batch, and nothing is saved.
                 if (document != null && !VerifyDocumentAndAddTrace(document, deployments))
                 {
-                    AddTracesToDeployments(deployments, Messages.VerificationForReadAndWriteDeploymentFailed.Text, TraceSeverity.Fatal);
+                    AddTracesToDeployments(deployments, Messages.VerificationForReadAndWriteDeploymentFailed.Text, TraceSeverity.Error);
                     SavingDeployment = false;
                     return;
                 }
@@ -370,12 +370,12 @@ namespace Selmerel.DataTransfer
             catch (VirtualModelDeploymentException ex)
             {
                 SavingDeployment = false;
-                deployments.ForEach(dep => AddTrace(new TraceItem(ex.Message, TraceSeverity.Fatal) { TraceSessionId = dep.TraceSessionId, ErrorInfo = new ErrorInfo(ex) }));
+                deployments.ForEach(dep => AddTrace(new TraceItem(ex.Message, TraceSeverity.Error) { TraceSessionId = dep.TraceSessionId, ErrorInfo = new ErrorInfo(ex) }));
             }
             catch (ServerException ex)
             {
                 SavingDeployment = false;
-                deployments.ForEach(dep => AddTrace(new TraceItem(ex.Message, TraceSeverity.Fatal) { TraceSessionId = dep.TraceSessionId, ErrorInfo = new ErrorInfo(ex) }));
+                deployments.ForEach(dep => AddTrace(new TraceItem(ex.Message, TraceSeverity.Error) { TraceSessionId = dep.TraceSessionId, ErrorInfo = new ErrorInfo(ex) }));
             }
         }
 
@@ -390,7 +390,7 @@ namespace Selmerel.DataTransfer
                 if (verifier.Messages.Count > 0)
                 {
                     verifier.Messages.WarningMessages.ForEach(item => AddTrace(new TraceItem(item.FullPath + " : " + item.Message, TraceSeverity.Warning) { TraceSessionId = deployment.TraceSessionId }));
-                    verifier.Messages.ErrorMessages.ForEach(item => AddTrace(new TraceItem(item.FullPath + " : " + item.Message, TraceSeverity.Fatal) { TraceSessionId = deployment.TraceSessionId }));
+                    verifier.Messages.ErrorMessages.ForEach(item => AddTrace(new TraceItem(item.FullPath + " : " + item.Message, TraceSeverity.Error) { TraceSessionId = deployment.TraceSessionId }));
 
                     if (verifier.Messages.ErrorCount > 0)
                     {

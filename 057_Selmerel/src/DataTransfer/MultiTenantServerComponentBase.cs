@@ -193,7 +193,7 @@ namespace Selmerel.DataTransfer
                 ErrorInfo = errorInfo,
                 Message = errorInfo.Message,
                 Severity = ServerEventSeverity.Error,
-                Verbosity = errorInfo != null ? EventVerbosity.Important : EventVerbosity.Default
+                Verbosity = errorInfo != null ? EventVerbosity.Error : EventVerbosity.Information
             };
 
             if (host != null)
@@ -259,7 +259,7 @@ namespace Selmerel.DataTransfer
                 ErrorInfo = errorInfo,
                 Message = errorInfo.Message,
                 Severity = ServerEventSeverity.Error,
-                Verbosity = errorInfo != null ? EventVerbosity.Important : EventVerbosity.Default
+                Verbosity = errorInfo != null ? EventVerbosity.Error : EventVerbosity.Information
             };
 
             RaiseEvent(host, serverEvent);

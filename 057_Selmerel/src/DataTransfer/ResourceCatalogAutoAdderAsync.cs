@@ -46,10 +46,10 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
     {
         var licensed = _Host.LicenseManager.CurrentPackage.IsItemLicensed(LicConstants.Catalog);
 
-        // Adding requires a license. Beyond that it is allowed on the primary poller, on Server,
+        // Adding requires a license. Beyond that it is allowed on the primary poller, on MonolithServer,
         // or on any product type other than EU.
         return licensed && (JaldaLinContext.IsPrimaryPoller ||
-                            JaldaLinContext.ProductType == ProductType.Server ||
+                            JaldaLinContext.ProductType == ProductType.MonolithServer ||
                             JaldaLinContext.ProductType != ProductType.EU);
     }
 

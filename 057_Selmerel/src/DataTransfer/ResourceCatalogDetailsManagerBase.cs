@@ -114,7 +114,7 @@ namespace Selmerel.DataTransfer
             {
                 // Errors are raised as events and not rethrown, so one bad file does not stop the
                 // rest of the deployment.
-                Host.RaiseErrorEvent(new ErrorInfo(e), ServerComponentTypes.Deployment.ToString());
+                Host.RaiseErrorEvent(new ErrorInfo(e), ServerComponentTypes.ProjectDeployment.ToString());
             }
         }
 
@@ -160,7 +160,7 @@ namespace Selmerel.DataTransfer
                 // Other failures go to the job trace and are raised as a deployment error event.
                 // They are not rethrown to the caller.
                 WriteJobTrace(exception.Message, deployment.TraceSessionId, TraceSeverity.Error);
-                Host.RaiseErrorEvent(new ErrorInfo(exception), ServerComponentTypes.Deployment.ToString());
+                Host.RaiseErrorEvent(new ErrorInfo(exception), ServerComponentTypes.ProjectDeployment.ToString());
             }
         }
 

@@ -82,7 +82,7 @@ namespace Selmerel.DataTransfer
 
                 switch (job.TransferJobType)
                 {
-                    case ServerJobType.AI:
+                    case ServerJobType.AiFlow:
                     case ServerJobType.AiChat:
                     {
                         // Id 0 means a new job to insert as taken; any other id updates the
@@ -372,7 +372,7 @@ namespace Selmerel.DataTransfer
 				QueuedTime = jobInfo.QueuedTime,
 				Host = Host,
 				ClientId = sessionState.ClientId,
-				TransferJobType = Enum.TryParse<ServerJobType>(jobInfo.MonitoringInfo?.ProcessType, out var jobType) ? jobType : ServerJobType.AI,
+				TransferJobType = Enum.TryParse<ServerJobType>(jobInfo.MonitoringInfo?.ProcessType, out var jobType) ? jobType : ServerJobType.AiFlow,
 			};
 
 			return job;

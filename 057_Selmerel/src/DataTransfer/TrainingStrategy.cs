@@ -26,7 +26,7 @@ namespace Selmerel.DataTransfer
                 System.Threading.Thread.Sleep(2000);
                 monitoringInfo = Core.JaldaLinContext.Client.Servers.Current.MonitorLLM(id);
 
-                if (monitoringInfo != null && monitoringInfo.Status == DataContracts.TrainingStatus.Error)
+                if (monitoringInfo != null && monitoringInfo.Status == DataContracts.TrainingStatus.ResultedInError)
                 {
                     context.TraceWriter.Write(new Core.TraceItem(Localizable.Messages.FinetuningError.Text + " : " + monitoringInfo.Error, _trainingInfo.LlmModelName));
                     return;

@@ -44,7 +44,7 @@ public class AiToolFlowPreprocessor : IDocumentProcessor
         }
 
         // Handle Run
-        if (job?.TransferJobType != ServerJobType.AiToolRun)
+        if (job?.TransferJobType != ServerJobType.AiToolFlow)
             return;
 
         FlowDocumentItemAction outputAction = FindOutputAction(document);

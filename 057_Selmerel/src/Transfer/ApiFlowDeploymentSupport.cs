@@ -95,7 +95,7 @@ namespace Selmerel.Transfer
 			CurrentProject.Save();
 			// Only the given path is archived; the files in GraphsToDeploy are still deleted
 			// afterwards.
-			Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.Uploading);
+			Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.InProgress);
 
 			var deploymentPath = GetDeploymentPath();
 			var projectFilePath = new FilePath(CurrentProject.Name, true).UncPath;
@@ -119,7 +119,7 @@ namespace Selmerel.Transfer
 		
 		private void DeployItems()
 		{
-			Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.Uploading);
+			Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.InProgress);
 			AddTrace(new TraceItem(Messages.BuildingProjectArchiveFileForDeployment.Text)
 			{
 				TraceSessionId = Deployment.TraceSessionId

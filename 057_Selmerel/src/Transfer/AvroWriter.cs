@@ -489,7 +489,7 @@ internal class AvroWriter : FileWriter
         // Append opens the file without truncating it. Otherwise any existing file is replaced.
         FileMode fileMode = Options?.Append == true ? FileMode.OpenOrCreate : FileMode.Create;
         var retval = CreateStream(filePath, fileMode, FileAccess.ReadWrite, FileShare.Read, null, Context?.DocumentContext);
-        TraceWriter.WriteActionTrace(TraceEvent.FileDestinationOpen, Name, filePath);
+        TraceWriter.WriteActionTrace(TraceEvent.FileOpened, Name, filePath);
         if (Context?.HasEvents != true)
         {
             // Buffering with 64 KB is used only when no events are attached.

@@ -56,7 +56,7 @@ namespace Selmerel.Transfer
         protected void ThrowTransferException(string message, Exception inner)
         {
             var ex = new TransferException(message, inner);
-            TraceWriter.WriteActionTrace(TraceEvent.ActionException, Name, ex);
+            TraceWriter.WriteActionTrace(TraceEvent.ExceptionThrown, Name, ex);
             ThrowException(ex);
         }
 
@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
 
         protected override void OnTerminate()
         {
-            TraceWriter.WriteActionTrace(TraceEvent.ActionTerminating, Name);
+            TraceWriter.WriteActionTrace(TraceEvent.ActionTerminated, Name);
             _Terminating = true;
             base.OnTerminate();
         }

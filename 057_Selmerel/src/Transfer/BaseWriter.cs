@@ -191,7 +191,7 @@ namespace Selmerel.Transfer
                 WriteRecordErrorTrace(record, e.Message, e);
             }
 
-            TraceWriter.WriteRecordTrace(TraceEvent.WriterWroteRecord, Name, record);
+            TraceWriter.WriteRecordTrace(TraceEvent.RecordsWritten, Name, record);
         }
 
         protected virtual void WriteRecordErrorTrace(RecordObject record, string message = null, Exception ex = null)
@@ -215,7 +215,7 @@ namespace Selmerel.Transfer
                     ActionName = Name,
                     Message = message,
                     Severity = TraceSeverity.Error,
-                    TraceEvent = TraceEvent.TransferRecordLevelError
+                    TraceEvent = TraceEvent.RecordError
                 };
 
                 TraceWriter.Write(traceItem);
@@ -227,7 +227,7 @@ namespace Selmerel.Transfer
                     ActionName = Name,
                     Message = $"{Name}: Record level errors found. First {maxErrorTracesToWrite} errors were written to trace. Please use Record Level Log transformation to get detailed error information for each record. ",
                     Severity = TraceSeverity.Error,
-                    TraceEvent = TraceEvent.TransferRecordLevelError
+                    TraceEvent = TraceEvent.RecordError
                 };
 
                 TraceWriter.Write(traceItem);

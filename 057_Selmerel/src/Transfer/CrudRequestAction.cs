@@ -39,12 +39,12 @@ public class CrudRequestAction : CrudActionBase
     private RequestProcessingType GetProcessingType(bool isSync, bool isAsync)
     {
         if (isSync && isAsync)
-            return RequestProcessingType.Mixed;
+            return RequestProcessingType.Both;
 
         if (!isSync)
-            return RequestProcessingType.Asynchronous;
+            return RequestProcessingType.Async;
 
-        return RequestProcessingType.Synchronous;
+        return RequestProcessingType.Sync;
     }
 
     private void SetInputLayout(DataflowItemDataRestRequest request)

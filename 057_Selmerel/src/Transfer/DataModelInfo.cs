@@ -149,7 +149,7 @@ public class DataModelInfo
                     {
                         Name = item.Name,
                         UserStatus = userStatus,
-                        SystemStatus = Status == VirtualDbStatus.Stopped ? CacheSystemStatus.Unavailable : CacheSystemStatus.NotCached
+                        SystemStatus = Status == VirtualDbStatus.Stopped ? CacheSystemStatus.Unavailable : CacheSystemStatus.Disabled
                     };
                 }
 
@@ -397,7 +397,7 @@ public class DataModelInfo
                         Selmerel.Localization.Localizable.Messages.EntityP0IsNotAvailableForQuerying_ItHasCachingErrors.Text,
                         cacheInfo.Name));
 
-            case CacheSystemStatus.Available:
+            case CacheSystemStatus.Current:
             {
                 var cachedAction = new FlowDocumentItemAction("DatabaseSource", actionName);
                 var dataModelSource = (DataflowItemDataSourceDatabase)cachedAction.ItemData;

@@ -127,7 +127,7 @@ namespace Selmerel.Transfer
 
         public bool SharingConnection { get; set; }
         public string SharedConnectionName { get; set; }
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Destination;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
         public override void Verify(string name, FlowDocumentVerifier verifier)
         {

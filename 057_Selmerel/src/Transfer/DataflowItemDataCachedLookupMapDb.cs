@@ -65,7 +65,7 @@ public abstract class DataflowItemDataCachedLookupMapDb : DataflowItemDataCached
 
     public bool SharingConnection { get; set; }
     public string SharedConnectionName { get; set; }
-    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Cache;
+    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
     /// <summary>
     /// Number of database command to create in pool, so that we need not to create them repeatedly many times.

@@ -28,9 +28,9 @@ namespace Selmerel.Transfer
 
 		public bool SharingConnection { get; set; }
         /// <summary>
-        /// Shared connections for this step are always of the DatabaseInfo type.
+        /// Shared connections for this step are always of the Database type.
         /// </summary>
-        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.DatabaseInfo;
+        public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
 		#region FilePaths
 		public override IEnumerable<FilePath> FilePaths =>

@@ -272,7 +272,7 @@ namespace Selmerel.Transfer
 			}
 		}
 
-		public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.PostgreSQL;
+		public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 
 		protected override void OnParameterValueChanged(IPropertyEditorHelper sender, ParameterPropertyInfo parameter, object newValue, object oldValue)
 		{

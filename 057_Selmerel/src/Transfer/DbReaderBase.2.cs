@@ -296,7 +296,7 @@ internal abstract class DbReaderBase : BaseReader
 
             Connection = CreateAndOpenConnection(dbInfo);
 
-            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpen, Name, dbInfo.GetDetail());
+            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionOpened, Name, dbInfo.GetDetail());
         }
         catch (DbProviderException ex)
         {
@@ -349,7 +349,7 @@ internal abstract class DbReaderBase : BaseReader
             }
 
             TraceWriter.WriteActionTrace(TraceEvent.ReaderProcessClose, Name);
-            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionClose, Name);
+            TraceWriter.WriteActionTrace(TraceEvent.DbConnectionClosed, Name);
         }
         catch (Exception)
         {

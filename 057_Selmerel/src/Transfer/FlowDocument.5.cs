@@ -36,7 +36,7 @@ public abstract partial class FlowDocument : ObservedDocument, ILicensedObject, 
                 foreach (var connectionName in filePathsProvider.GetSharedConnectionNames())
                 {
                     // File-path connections are always recorded as data pipeline connections.
-                    references.Add(ServerSharedConnectionType.DataPipelineConnection, connectionName);
+                    references.Add(ServerSharedConnectionType.CloudFile, connectionName);
                 }
             }
 

@@ -170,7 +170,7 @@ namespace Selmerel.Transfer
                 DatabaseInfo dbConnection => CheckParameterAuthorization(dbConnection.SharedConnectionName,
                     ServerSharedConnectionType.Database),
                 FtpConnectInfo ftpConnection => CheckParameterAuthorization(ftpConnection.sharedConnectionName,
-                    ServerSharedConnectionType.File),
+                    ServerSharedConnectionType.CloudFile),
                 RestApiConnectInfo restApiConnection => CheckParameterAuthorization(
                     restApiConnection.SharedConnectionName,
                     ServerSharedConnectionType.RestApi),
@@ -195,7 +195,7 @@ namespace Selmerel.Transfer
                 {
                     ServerSharedConnectionType.Database => _DocumentContext.DeployedDbConnections.ContainsKey(
                         sharedConnectionName),
-                    ServerSharedConnectionType.File => _DocumentContext.DeployedFileConnections.ContainsKey(
+                    ServerSharedConnectionType.CloudFile => _DocumentContext.DeployedFileConnections.ContainsKey(
                         sharedConnectionName),
                     ServerSharedConnectionType.RestApi => _DocumentContext.DeployedRestApiApiConnections.ContainsKey(
                         sharedConnectionName),

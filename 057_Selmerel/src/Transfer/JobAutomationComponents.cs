@@ -42,11 +42,11 @@ namespace Selmerel.Transfer
                     AddComponent(new ServerComponentJobScheduler<T>(Host, ItemPersister, LogPersister));
                 }
 
-                if ((ChildProcesses.HasFlag(ServerComponentTypes.FileDropMonitoringListener)))
+                if ((ChildProcesses.HasFlag(ServerComponentTypes.FileDropListener)))
                 {
                     AddComponent(new ServerComponentFileDropListener<T>(Host, ItemPersister, LogPersister));
                 }
-                else if ((ChildProcesses.HasFlag(ServerComponentTypes.FileDropMonitoringListenerMultitenant)))
+                else if ((ChildProcesses.HasFlag(ServerComponentTypes.FileDropListenerMultitenant)))
                 {
                     AddComponent(new ServerComponentFileDropListenerMultitenant<T>(Host, ItemPersister, LogPersister));
                 }
@@ -55,7 +55,7 @@ namespace Selmerel.Transfer
                     AddComponent(new ServerComponentRealTime<T>(Host, ItemPersister, LogPersister));
                 }
 
-                if (ChildProcesses.HasFlag(ServerComponentTypes.DroppedFileListener))
+                if (ChildProcesses.HasFlag(ServerComponentTypes.DroppedFileProcessor))
                 {
                     AddComponent(new ServerComponentDroppedFileProcessor<T>(Host, ItemPersister, LogPersister));
                 }

@@ -35,7 +35,6 @@ public enum LogLevelType
     Audit = 7,
     Complete = 8,
     Debug = 9,
-    ErrorsOnly = 10,
     Info = 11,
     Information = 12,
     Level3 = 13,
@@ -44,13 +43,8 @@ public enum LogLevelType
     NoFilter = 16,
     None = 17,
     Normal = 18,
-    OnlyErrors = 19,
-    OnlyValidRecords = 20,
-    OnlyWarnings = 21,
     PreviewReadSize = 22,
     Statistics = 23,
-    ValidationErrors = 24,
-    ValidationWarnings = 25,
     Verbose = 26,
     Warning = 27
 }

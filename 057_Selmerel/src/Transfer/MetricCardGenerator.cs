@@ -55,7 +55,7 @@ namespace Selmerel.Transfer
 
             Card.DeployedPlot.DeploymentId = 1;
 
-            Card.DeployedPlot.RequestType = RequestProcessingType.Synchronous;
+            Card.DeployedPlot.RequestType = RequestProcessingType.Sync;
         }
 
         protected virtual void AddPlotDetails()

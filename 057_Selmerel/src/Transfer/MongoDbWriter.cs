@@ -89,7 +89,7 @@ namespace Selmerel.Transfer
                     ActionName = Name,
                     Message = message,
                     Severity = TraceSeverity.Error,
-                    TraceEvent = TraceEvent.InternalRecordError
+                    TraceEvent = TraceEvent.RecordError
                 });
             }
             else
@@ -101,7 +101,7 @@ namespace Selmerel.Transfer
                         ActionName = Name,
                         Message = $"{Name}: Record level errors found. First {maxErrorTracesToWrite} errors were written to trace. Please use Record Level Log transformation to get detailed error information for each record. ",
                         Severity = TraceSeverity.Error,
-                        TraceEvent = TraceEvent.InternalRecordError
+                        TraceEvent = TraceEvent.RecordError
                     });
                 }
             }

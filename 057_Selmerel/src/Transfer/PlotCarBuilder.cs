@@ -81,7 +81,7 @@ namespace Selmerel.Transfer
 
         void PopulateDepConfig(string depPath, string basePath)
         {
-            var persister = new DeploymentConfigDocumentPersister(DataContracts.DeploymentConfigType.File);
+            var persister = new DeploymentConfigDocumentPersister(DataContracts.DeploymentConfigType.RestAPI);
             persister.CreateAndSaveInstance(depPath, null);
             var instance = persister.LoadXmlFromFile(depPath);
             // If the persisted instance is not a REST API config, nothing is deployed and the temp

@@ -78,7 +78,7 @@ namespace Selmerel.Transfer
 			{
 				TransferJobType = ServerJobType.RTEventDataflow,
 				Subscriber = processor.Processor,
-				JobPriority = JobPriority.Normal,
+				JobPriority = JobPriority.Medium,
 				CancellationTokenSource = new()
 			};
 		}

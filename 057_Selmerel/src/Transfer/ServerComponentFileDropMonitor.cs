@@ -331,7 +331,7 @@ public class ServerComponentFileDropMonitor : ServerComponentSchedulerBase<FileD
             {
                 ScheduledTaskId = item.Id,
                 DroppedFilePath = FilePath.ToClient(null, file),
-                Status = DroppedFileStatus.ReadyForCopy,
+                Status = DroppedFileStatus.Dropped,
                 LastMonitored = DateTime.UtcNow,
                 CreatedBy = item.CreatedBy,
                 UniqueKey = $"{file}_{item.CreateDtTm}",

@@ -80,7 +80,7 @@ public class ServerComponentProjectDeployment : ServerComponentBase
         return dep;
     }
 
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.Deployment;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ProjectDeployment;
 
     public IArchive this[long deploymentId]
     {

@@ -171,7 +171,7 @@ namespace Selmerel.Transfer
 			var response = new ServerConnections();
 			response.AddRange(connections);
 
-			if (JaldaLinContext.ProductType == ProductType.Designer && JaldaLinContext.Client.LicenseManager.AllowEmbeddedServer)
+			if (JaldaLinContext.ProductType == ProductType.ClientFull && JaldaLinContext.Client.LicenseManager.AllowEmbeddedServer)
 			{
 				response.Add(_InprocConnection);
 			}

@@ -179,8 +179,8 @@ namespace Selmerel.Transfer
                     return new SharedConnectionRestAccessVerifier(sharer, verifier);
                 case ServerSharedConnectionType.Database:
                     return new SharedConnectionDatabaseAccessVerifier(sharer, verifier);
-                // S3Cloud is checked against the NoSQL connection set.
-                case ServerSharedConnectionType.S3Cloud:
+                // NoSql is checked against the NoSQL connection set.
+                case ServerSharedConnectionType.NoSql:
                     return new SharedConnectionNoSqlAccessVerifier(sharer, verifier);
                 case ServerSharedConnectionType.CloudFile:
                     return new SharedConnectionCloudAccessVerifier(sharer, verifier);

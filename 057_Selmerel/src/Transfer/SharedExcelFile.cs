@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
                             ExcelFile = ExcelFile.Load(stream, LoadOptions.XlsxDefault);
                         }
 
-                        TraceWriter?.WriteActionTrace(TraceEvent.FileOpen, string.Empty, FilePath);
+                        TraceWriter?.WriteActionTrace(TraceEvent.FileOpened, string.Empty, FilePath);
                     }
                 }
                 catch (Exception ex)

@@ -73,7 +73,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     /// <summary>
     /// Shared connections count as shared items even when their source type is Default.
     /// </summary>
-    public bool IsSharedItem => SourceType != SourceType.Default || ItemType == SharedItemType.SharedConnection;
+    public bool IsSharedItem => SourceType != SourceType.Default || ItemType == SharedItemType.Connection;
     public bool ShowInSourceBrowser => SourceType != SourceType.Default;
 
     public string ItemName => Path.GetFileNameWithoutExtension(FilePath);
@@ -269,14 +269,14 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
                 "SharedRestApiConnection" or "SharedEmailConnection" or
                 "SharedNoSqlConnection" or "SharedConnection" or
                 "SharedVMConnection"
-                => SharedItemType.SharedConnection,
+                => SharedItemType.Connection,
 
             "DBLookup" or "FileLookup" or "SQLLookup2" or
                 "ListLookup" or "SQLLookup"
-                => SharedItemType.SharedLookup,
+                => SharedItemType.Lookup,
 
             _ when SourceType == SourceType.Default => SharedItemType.SharedTransformation,
-            _ => SharedItemType.SharedSource
+            _ => SharedItemType.Source
         };
     }
 

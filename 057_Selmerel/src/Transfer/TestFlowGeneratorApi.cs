@@ -34,7 +34,7 @@ namespace Selmerel.Transfer
 		public Deployment DeployCarFile(string carFilePath, UserInfo userInfo)
 		{
 			_Deployment = GetNewDeploymentObject(userInfo.UserName);
-			_Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.Uploading);
+			_Deployment.Status = EnumProcessor.GetDescription(DeploymentStatus.InProgress);
 			_Deployment.UserArchiveFilePath = _Deployment.ClusterArchiveFilePath = carFilePath;
 			// Blocks on the save; the id it returns is not used.
 			var id = _Server.Admin.SaveDeployment(_Deployment, userInfo).Result;

@@ -79,8 +79,8 @@ public class ApiControllerBase : Controller
             {
                 return Forbid();
             }
-            // Only Exception gives 400 here; any other non-403 type is answered with 200.
-            if (result.ResponseType == CommandResponseType.Exception)
+            // Only Error gives 400 here; any other non-403 type is answered with 200.
+            if (result.ResponseType == CommandResponseType.Error)
                 return BadRequest(result.ErrorInfo);
             return Ok();
         }

@@ -64,7 +64,7 @@ public class ClaimsTransformer : IClaimsTransformation
         // When the tenant repository is down, the user lookup is skipped instead of failing the
         // request.
         if (string.IsNullOrEmpty(usernameOrEmail) || _server?.IsRepositoryWorking is false ||
-            _server?.Status == ServerMonitoringStatus.RepositoryConnectivityFailed)
+            _server?.Status == ServerMonitoringStatus.RepositoryUnavailable)
             return principal;
 
         // A value that parses as an email is looked up by email, anything else by user name.

@@ -42,13 +42,13 @@ namespace Selmerel.ApiFramework
 
         private long Enqueue(EndpointRequest epRequest)
         {
-            // The job name is the AsyncApi description followed by the request id, so each request
+            // The job name is the EndpointRequestAsync description followed by the request id, so each request
             // gets a distinct name.
             var job = new Job
             {
-                Name = ServerJobType.AsyncApi.GetDescription<ServerJobType>() + epRequest.RequestId,
-                TransferJobType = ServerJobType.AsyncApi,
-                JobPriority = JobPriority.Normal,
+                Name = ServerJobType.EndpointRequestAsync.GetDescription<ServerJobType>() + epRequest.RequestId,
+                TransferJobType = ServerJobType.EndpointRequestAsync,
+                JobPriority = JobPriority.Medium,
                 CancellationTokenSource = new CancellationTokenSource(),
                 JobOptions = new JobOptions { PushdownOption = PushdownOption.Sequential },
                 IsApiRuntimeJob = true,

@@ -139,7 +139,7 @@ namespace Selmerel.ApiFramework
 
         protected virtual string GetPathPrefix()
         {
-            return SecurableResourceType.Api.GetDescription<SecurableResourceType>();
+            return SecurableResourceType.Url.GetDescription<SecurableResourceType>();
         }
 
         public EndpointRequestAuthorizer(IServerComponentHost host) : base(host)

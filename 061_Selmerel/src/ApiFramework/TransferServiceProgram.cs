@@ -115,10 +115,10 @@ namespace Selmerel.ApiFramework
             JaldaLinContext.FSProviders = new FSProviderManager();
             JaldaLinContext.Client.AdmClientModelCache = new AdemClientModelInfoCache();
             JaldaLinContext.AdmRemotingProxyFactory = new AdmRemotingProxyFactory();
-            // The flag is true for every product except Transfer, TransferForServer and
+            // The flag is true for every product except MonolithServer, TransferForServer and
             // EnterpriseServer, so it is true for TransferService.
             JaldaLinContext.Client.Servers = new ServerApis(
-                !(productType is ProductType.Transfer or ProductType.TransferForServer or ProductType.EnterpriseServer),
+                !(productType is ProductType.MonolithServer or ProductType.TransferForServer or ProductType.EnterpriseServer),
                 30000);
         }
 

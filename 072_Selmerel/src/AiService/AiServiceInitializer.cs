@@ -12,7 +12,7 @@ namespace Selmerel.AiService
 {
     public class AiServiceInitializer : CloudServiceInitializer
     {
-        public AiServiceInitializer(ProgramArguments programArguments, string serviceName) : base(ProductType.AiService, programArguments, serviceName)
+        public AiServiceInitializer(ProgramArguments programArguments, string serviceName) : base(ProductType.AiServer, programArguments, serviceName)
         {
           
         }

@@ -22,8 +22,8 @@ public class Program
     /// </summary>
     public static void Main(string[] args)
     {
-        JaldaLinContext.ProductServiceType = ProductServiceType.AI;
-        ServerConstants.ProductServiceType = ProductServiceType.AI;
+        JaldaLinContext.ProductServiceType = ProductServiceType.AiServer;
+        ServerConstants.ProductServiceType = ProductServiceType.AiServer;
 
         // Initialize MCP handler with server implementation
         InstantiateMcpMethodHandler();

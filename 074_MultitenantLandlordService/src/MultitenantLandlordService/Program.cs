@@ -17,8 +17,8 @@ public class Program
         var programArguments = new ProgramArguments(args);
         // The service type is set on both static contexts before bootstrapping, since
         // configuration and initialization read it during startup.
-        JaldaLinContext.ProductServiceType = ProductServiceType.MultiTenantService;
-        ServerConstants.ProductServiceType = ProductServiceType.MultiTenantService;
+        JaldaLinContext.ProductServiceType = ProductServiceType.LandlordServer;
+        ServerConstants.ProductServiceType = ProductServiceType.LandlordServer;
 
         // Serves the API on port 9092 with no HTTPS port.
         var host = new LandlordBootstrapper<LandlordServiceConfigurator>(

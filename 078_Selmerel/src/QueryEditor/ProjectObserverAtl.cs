@@ -151,7 +151,7 @@ namespace Selmerel.QueryEditor
                 }
                 catch (Exception e)
                 {
-                    IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Failure), TraceSeverity.Failure);
+                    IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Error), TraceSeverity.Error);
                 }
             }, _cancellationTokenSource.Token);
         }
@@ -267,7 +267,7 @@ namespace Selmerel.QueryEditor
                     }
                     catch (Exception e)
                     {
-                        IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Failure), TraceSeverity.Failure);
+                        IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Error), TraceSeverity.Error);
                     }
                     
                     var restItems = itemsWithSharedInfo.Skip(1);
@@ -289,7 +289,7 @@ namespace Selmerel.QueryEditor
                 }
                 catch (Exception e)
                 {
-                    IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Failure), TraceSeverity.Failure);
+                    IdeManager.Instance.OutputWindow?.Add(Localizable.Strings.Atl, e.Message, new TraceItem(e.Message, TraceSeverity.Error), TraceSeverity.Error);
                 }
             }
 

@@ -55,7 +55,7 @@ namespace Selmerel.QueryEditor
             {
                 // Errors go to the output window as Fatal and are not rethrown. If OutputWindow is
                 // null, the error is dropped.
-                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Fatal), Core.TraceSeverity.Fatal);
+                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Error), Core.TraceSeverity.Error);
                 return false;
             }
         }
@@ -78,7 +78,7 @@ namespace Selmerel.QueryEditor
             }
             catch (Exception ex)
             {
-                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Fatal), Core.TraceSeverity.Fatal);
+                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Error), Core.TraceSeverity.Error);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Selmerel.QueryEditor
             }
             catch (Exception ex)
             {
-                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Fatal), Core.TraceSeverity.Fatal);
+                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Error), Core.TraceSeverity.Error);
                 return false;
             }
         }
@@ -126,7 +126,7 @@ namespace Selmerel.QueryEditor
             }
             catch (Exception ex)
             {
-                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Fatal), Core.TraceSeverity.Fatal);
+                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Error), Core.TraceSeverity.Error);
                 return false;
             }
         }
@@ -150,7 +150,7 @@ namespace Selmerel.QueryEditor
             }
             catch (Exception ex)
             {
-                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Fatal), Core.TraceSeverity.Fatal);
+                IdeManager.Instance.OutputWindow?.Add(Localization.Localizable.Strings.DataSourceBrowser, ex.Message, new Core.TraceItem(ex.Message, Core.TraceSeverity.Error), Core.TraceSeverity.Error);
                 return false;
             }
         }

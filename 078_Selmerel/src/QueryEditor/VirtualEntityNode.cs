@@ -64,9 +64,9 @@ public class VirtualEntityNode : TableNode
 
     private void UpdateStatus()
     {
-        // Up to date when cache info exists and the system status is None or the user status is
+        // Up to date when cache info exists and the system status is Current or the user status is
         // not OutOfDate. With no cache info, the node shows the warning icon.
-        IsCacheUpToDate = CacheInfo is not null && (CacheInfo.SystemStatus == CacheSystemStatus.None ||
+        IsCacheUpToDate = CacheInfo is not null && (CacheInfo.SystemStatus == CacheSystemStatus.Current ||
                            CacheInfo.UserStatus != CacheUserStatus.OutOfDate);
 
         // With no cache info this comparison is false, so a missing cache does not count as an

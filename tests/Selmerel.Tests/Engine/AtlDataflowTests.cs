@@ -3,6 +3,7 @@ using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.Licensing;
 using Selmerel.Packaging;
+using Selmerel.Parser;
 using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
 using Selmerel.Transfer;
@@ -118,5 +119,20 @@ public class AtlDataflowTests
 
         var error = info.Messages.Errors.Single();
         Assert.AreEqual($"File '{missingPath}' does not exist.", error.Message);
+    }
+
+    /// <summary>
+    /// A script with an error builds no dataflow: BuildDataflow, which FlowDocument.CreateDataprep calls, throws the
+    /// script's error.
+    /// </summary>
+    [TestMethod]
+    public void AScriptWithAnErrorBuildsNoDataflow()
+    {
+        var missingPath = Path.Combine(_dir, "missing.csv");
+        var info = Compile($"READ FILE '{missingPath}';");
+
+        var exception = Assert.ThrowsException<LangException>(() => info.BuildDataflow());
+
+        StringAssert.Contains(exception.Message, $"File '{missingPath}' does not exist.");
     }
 }

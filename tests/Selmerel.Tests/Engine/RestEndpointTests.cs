@@ -114,7 +114,7 @@ public class RestEndpointTests
         }
         var job = new Job
         {
-            TransferJobType = ServerJobType.EndPoint, JobPriority = JobPriority.Low,
+            TransferJobType = ServerJobType.APIflow, JobPriority = JobPriority.Low,
             CancellationTokenSource = new CancellationTokenSource(), IsApiRuntimeJob = true
         };
         job.SetObject(document);
@@ -184,6 +184,33 @@ public class RestEndpointTests
             Assert.AreEqual(200, result.StatusCode, result.Content);
             Assert.AreEqual("application/json", result.ContentType);
             Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
+        }
+        finally
+        {
+            manager.Dispose();
+            server.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// The request-type check that EndpointRequestValidator runs after the licence check: a GET that does not ask for
+    /// asynchronous processing, to an endpoint published for synchronous requests (the endpoint's RequestType, Sync),
+    /// goes on to the next check.
+    /// </summary>
+    [TestMethod]
+    public void ASynchronousRequestToASynchronousEndpointPassesTheRequestTypeCheck()
+    {
+        var (server, manager) = BuildServer();
+        try
+        {
+            Publish(manager, BuildFlow());
+            var request = Receive(server, "/api/publishing/greet", "?name=Ada").EndpointRequest;
+            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
+            Assert.AreEqual(RequestProcessingType.Sync, request.EndpointInfo.Endpoint.RequestType);
+
+            var response = new RequestTypeValidator().Validate(request);
+
+            Assert.IsTrue(response.CanProcessNext(), response.ErrorInfo?.Message);
         }
         finally
         {

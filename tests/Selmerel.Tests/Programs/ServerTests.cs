@@ -274,6 +274,27 @@ public class ServerTests
     }
 
     /// <summary>
+    /// A finished job run again as the job monitor's "rerun" asks for it (PUT api/Job/{id}/Rerun): the answer is the
+    /// new job's id, and that job runs to Completed.
+    /// </summary>
+    [TestMethod]
+    public void AFinishedJobRerunsUnderANewId()
+    {
+        var token = RegisterAndLogIn("reruntester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(SaveFlow()), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+        var jobId = long.Parse(Body(start));
+        Assert.AreEqual(JobStatus.Completed, WaitForJob(jobId, token), $"job {jobId}: " + Output());
+
+        var rerun = Send(HttpMethod.Put, $"api/Job/{jobId}/Rerun", token: token);
+
+        Assert.AreEqual(HttpStatusCode.OK, rerun.StatusCode, Body(rerun) + Output());
+        var rerunId = long.Parse(Body(rerun));
+        Assert.AreNotEqual(jobId, rerunId);
+        Assert.AreEqual(JobStatus.Completed, WaitForJob(rerunId, token), $"job {rerunId}: " + Output());
+    }
+
+    /// <summary>
     /// lorlaviacl logs in to the running server with the registered user and reads the status of the job it ran
     /// (-S): a completed job exits with 0; it then runs a saved flow itself (-R), waiting until the job completes.
     /// </summary>

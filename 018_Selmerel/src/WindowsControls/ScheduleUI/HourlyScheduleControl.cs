@@ -67,17 +67,17 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // or 45 can be selected.
             comboBoxStartMinute.SelectedItem = Convert.ToString(_Schedule.StartMinute);
             radioButtonEveryHour.Checked = _Schedule.HourlyRunType == HourlyRunType.EveryHour;
-            radioButtonOnlyInRange.Checked = _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+            radioButtonOnlyInRange.Checked = _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
 
             numericUpDownFromHour.Enabled = numericUpDownToHours.Enabled =
-                _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+                _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
             // NumericUpDown.Value throws ArgumentOutOfRangeException outside the designer limits:
             // 0–23 here, 0–24 for the end hour and 0–59 for the interval.
             numericUpDownFromHour.Value = _Schedule.RangeStartHour;
             numericUpDownToHours.Value = _Schedule.RangeEndHour;
 
             radioButtonOnce.Checked = _Schedule.RunPerHourType == RunPerHourType.Once;
-            radioButtonMultiple.Checked = _Schedule.RunPerHourType == RunPerHourType.Multiple;
+            radioButtonMultiple.Checked = _Schedule.RunPerHourType == RunPerHourType.EveryNMinute;
 
             comboBoxStartMinute.Enabled = radioButtonOnce.Checked;
             numericUpDownInterval.Enabled = radioButtonMultiple.Checked;
@@ -119,10 +119,10 @@ namespace Selmerel.WindowsControls.ScheduleUI
             // UpdateControls.
             _Schedule.HourlyRunType = radioButtonEveryHour.Checked ? 
                 HourlyRunType.EveryHour : 
-                HourlyRunType.OnlyInRange;
+                HourlyRunType.DuringSpecifiedTimeRange;
 
             numericUpDownFromHour.Enabled = numericUpDownToHours.Enabled =
-                _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+                _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
         }
 
         private void radioButtonOnlyInRange_CheckedChanged(object sender, EventArgs e)
@@ -141,7 +141,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
             // The minute list is for the once-an-hour mode and the interval box for the multiple
             // mode, so each is enabled only in its own mode.
-            _Schedule.RunPerHourType = radioButtonOnce.Checked ? RunPerHourType.Once : RunPerHourType.Multiple;
+            _Schedule.RunPerHourType = radioButtonOnce.Checked ? RunPerHourType.Once : RunPerHourType.EveryNMinute;
 
             comboBoxStartMinute.Enabled = radioButtonOnce.Checked;
             numericUpDownInterval.Enabled = radioButtonMultiple.Checked;

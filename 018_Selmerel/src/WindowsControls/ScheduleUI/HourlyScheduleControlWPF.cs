@@ -95,15 +95,15 @@ namespace Selmerel.WindowsControls.ScheduleUI
             _ModifiedByRefresh = true;
             comboBoxStartMinute.SelectedItem = Convert.ToString(_Schedule.StartMinute);
             radioButtonEveryHour.IsChecked = _Schedule.HourlyRunType == HourlyRunType.EveryHour;
-            radioButtonOnlyInRange.IsChecked = _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+            radioButtonOnlyInRange.IsChecked = _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
 
             numericUpDownFromHour.IsEnabled = numericUpDownToHours.IsEnabled =
-                _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+                _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
             numericUpDownFromHour.Value = _Schedule.RangeStartHour;
             numericUpDownToHours.Value = _Schedule.RangeEndHour;
 
             radioButtonOnce.IsChecked = _Schedule.RunPerHourType == RunPerHourType.Once;
-            radioButtonMultiple.IsChecked = _Schedule.RunPerHourType == RunPerHourType.Multiple;
+            radioButtonMultiple.IsChecked = _Schedule.RunPerHourType == RunPerHourType.EveryNMinute;
 
             comboBoxStartMinute.IsEnabled = radioButtonOnce.IsChecked == true;
             numericUpDownInterval.IsEnabled = radioButtonMultiple.IsChecked == true;
@@ -117,17 +117,17 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
             _Schedule.HourlyRunType = radioButtonEveryHour.IsChecked == true ?
                 HourlyRunType.EveryHour :
-                HourlyRunType.OnlyInRange;
+                HourlyRunType.DuringSpecifiedTimeRange;
 
             numericUpDownFromHour.IsEnabled = numericUpDownToHours.IsEnabled =
-                _Schedule.HourlyRunType == HourlyRunType.OnlyInRange;
+                _Schedule.HourlyRunType == HourlyRunType.DuringSpecifiedTimeRange;
         }
 
         private void HandleFrequency()
         {
             if (_ModifiedByRefresh) return;
 
-            _Schedule.RunPerHourType = radioButtonOnce.IsChecked == true ? RunPerHourType.Once : RunPerHourType.Multiple;
+            _Schedule.RunPerHourType = radioButtonOnce.IsChecked == true ? RunPerHourType.Once : RunPerHourType.EveryNMinute;
 
             comboBoxStartMinute.IsEnabled = radioButtonOnce.IsChecked == true;
             numericUpDownInterval.IsEnabled = radioButtonMultiple.IsChecked == true;

@@ -9,7 +9,7 @@ public class QueueOldestMessageAgeEvent(DateTime oldestMessageCreatedAt) : Integ
 {
     public DateTime OldestMessageCreatedAt { get; set; } = oldestMessageCreatedAt;
 
-    public override EventType EventType => EventType.ResourceUsage;
+    public override EventType EventType => EventType.Resource;
 
     /// <summary>
     /// The error flag makes any compiled call a build error; only reflection can reach this

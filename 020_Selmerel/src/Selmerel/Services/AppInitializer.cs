@@ -82,7 +82,7 @@ namespace Selmerel.Services
                 throw new Exception("AppConfig is null");
             }
 
-            if (JaldaLinContext.ProductServiceType == ProductServiceType.TransferService)
+            if (JaldaLinContext.ProductServiceType == ProductServiceType.IntegrationServer)
             {
                 // A transfer service on InMemory transport must run the monolith server in the
                 // same process, so this combination is rejected at startup.

@@ -3,12 +3,12 @@ using Selmerel.Core;
 namespace Selmerel.Events.CommandEvents;
 public class CommandLoadedEvent : CommandEvent, ITimedEvent
 {
-    public override EventType EventType => EventType.CommandLoaded;
+    public override EventType EventType => EventType.Command;
     /// <summary>
     /// Unlike the fixed Verbosity on DocumentCreatedEvent, this one can be changed per instance. It
-    /// starts at Minimal.
+    /// starts at Critical.
     /// </summary>
-    public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Minimal;
+    public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Critical;
 
     public DateTime? Started { get; init; }
     public DateTime? Ended { get; init; }

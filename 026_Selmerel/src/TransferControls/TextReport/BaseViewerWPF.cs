@@ -396,7 +396,7 @@ namespace Selmerel.TransferControls.TextReport
 					var explanation = string.Format(Strings.AutoLayoutCreateSingleFields, numberOfFieldsSuccessfullyAdded);
 
 					IdeManager.Instance.OutputWindow?.Add(Strings.AutoGenerateLayout, explanation,
-						TraceSeverity.Information);
+						TraceSeverity.Info);
 				}
 			}
 			catch (TransferException ex)

@@ -173,7 +173,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
             {
                 _OutputWindow?.Add(Strings.AutoCreateTable,
                     string.Format(Messages.AutoCreateTableP0PatternGenerationError.Text, Report.CurrentLayout.Name),
-                    TraceSeverity.Critical);
+                    TraceSeverity.Error);
             }
         }
 

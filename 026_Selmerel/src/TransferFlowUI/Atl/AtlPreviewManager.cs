@@ -361,16 +361,16 @@ public class AtlPreviewManager
         // Callers skip this method for NoFilter. Any other unlisted value throws.
         switch (type)
         {
-            case LogLevelType.OnlyErrors:
+            case LogLevelType.Error:
                 previewData = GetErroneousRecords(previewData);
                 break;
-            case LogLevelType.OnlyWarnings:
+            case LogLevelType.Warnings:
                 previewData = GetWarningRecords(previewData);
                 break;
             case LogLevelType.ErrorsAndWarnings:
                 previewData = GetErrorAndWarningRecords(previewData);
                 break;
-            case LogLevelType.OnlyValidRecords:
+            case LogLevelType.Success:
                 previewData = GetValidRecords(previewData);
                 break;
             default:

@@ -89,9 +89,9 @@ namespace Selmerel.ServerManager.Controls.WPF
                 return;
             }
 
-            // Every product saved here becomes an Admin role.
+            // Every product saved here becomes a ClientRole role.
             Role.Name = apiProductName;
-            Role.RoleType = RoleType.Admin;
+            Role.RoleType = RoleType.ClientRole;
             SaveRole();
         }
 

@@ -476,7 +476,7 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
 
             var isServerUnAvailable = JaldaLinContext.Client.Servers is { } &&
                                       JaldaLinContext.Client.Servers.Current?.ServerInfo?.Status ==
-                                      ServerMonitoringStatus.UnAvailable;
+                                      ServerMonitoringStatus.NotReachable;
 
             return isServerNotConnected || isServerUnAvailable;
         }
@@ -488,9 +488,9 @@ namespace Selmerel.ServerManager.Controls.Windows_Authentication
 
         public string GetServerUri()
         {
-            // For EntraId the address comes from the cluster settings instead of the current
+            // For AzureAuthentication the address comes from the cluster settings instead of the current
             // server URI.
-            if (Handler.UserAuthenticationProvider == UserAuthenticationProvider.EntraId)
+            if (Handler.UserAuthenticationProvider == UserAuthenticationProvider.AzureAuthentication)
             {
                return JaldaLinContext.Client.Servers?.Current?.ClusterSettings.WindowsAuthAddress;
             }

@@ -70,8 +70,8 @@ public static class DeploymentConfiguration
     {
         return JaldaLinContext.ServerConnectionEnvironment switch
         {
-            ConnectionEnvironment.Testing => "https://downloads.vendor.example/Downloads/Builds/Cloud/12/0/0/Testing/120.txt",
-            ConnectionEnvironment.PreProduction => "https://downloads.vendor.example/Downloads/Builds/Cloud/12/0/0/Production/120.txt",
+            ConnectionEnvironment.UAT => "https://downloads.vendor.example/Downloads/Builds/Cloud/12/0/0/Testing/120.txt",
+            ConnectionEnvironment.Production => "https://downloads.vendor.example/Downloads/Builds/Cloud/12/0/0/Production/120.txt",
             _ => "https://downloads.vendor.example/Downloads/Builds/Cloud/12/0/0/Staging/120.txt"
         };
     }

@@ -15,7 +15,5 @@ namespace Selmerel.Core
         Quarterly,
         Yearly,
         Secondly,
-        Month,
-        Quarter
     }
 }

@@ -46,9 +46,9 @@ public class PythonEnvironmentManager : PythonEnvironmentManagerBase
             JaldaLinContext.PythonEnvironmentOptions = PythonNetEnvironmentOptions.CreatePaths();
         }
 
-        // Only the Designer, and only when it has a server list, re-initializes on a server switch
+        // Only ClientFull (the designer), and only when it has a server list, re-initializes on a server switch
         // or reconnection.
-        if (JaldaLinContext.ProductType is ProductType.Designer && JaldaLinContext.Client.Servers is not null)
+        if (JaldaLinContext.ProductType is ProductType.ClientFull && JaldaLinContext.Client.Servers is not null)
         {
             JaldaLinContext.Client.Servers.CurrentServerChanged += Servers_CurrentServerChanged;
             JaldaLinContext.Client.Servers.ServerConnectivityStateChanged += Servers_ServerConnectivityStateChanged;

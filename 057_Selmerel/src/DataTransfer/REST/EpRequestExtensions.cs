@@ -42,15 +42,15 @@ namespace Selmerel.DataTransfer.REST
                 return false;
             var loggingLevel = request.Host?.ServerProfile.PublishingProperties.LogAndTraceSettings.ProcessorLogs;
 
-            return (loggingLevel == severity || loggingLevel == LoggingLevel.DebugSpecific)
-                   && loggingLevel != LoggingLevel.All;
+            return (loggingLevel == severity || loggingLevel == LoggingLevel.Verbose)
+                   && loggingLevel != LoggingLevel.Off;
         }
 
         private static LoggingLevel ToServerEventSeverity(this TraceSeverity severity)
             => severity switch
             {
-                TraceSeverity.Debug => LoggingLevel.Information,
-                TraceSeverity.Info => LoggingLevel.Information,
+                TraceSeverity.Debug => LoggingLevel.Info,
+                TraceSeverity.Info => LoggingLevel.Info,
                 TraceSeverity.Error => LoggingLevel.Error,
                 _ => LoggingLevel.Error
             };

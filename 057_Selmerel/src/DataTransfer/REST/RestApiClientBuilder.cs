@@ -149,7 +149,7 @@ namespace Selmerel.DataTransfer.REST
                     var token = ItemData.AuthInfo.Token?.AccessToken.Value ?? string.Empty;
                     authenticator = new OAuth2AuthorizationRequestHeaderAuthenticator2(token, "Bearer");
                     break;
-                case AuthenticationMethod.NetworkCredentials:
+                case AuthenticationMethod.IntegratedAuth:
                     authenticator = new IntegratedAuthenticator();
                     break;
                 case AuthenticationMethod.NTLM:

@@ -112,7 +112,7 @@ namespace Selmerel.DataTransfer.REST
         {
             // Only AWS SigV4 requests are signed here; other methods are expected to carry their
             // credentials another way.
-            if (ItemData.AuthenticationMethod != AuthenticationMethod.AwsSigV4) return;
+            if (ItemData.AuthenticationMethod != AuthenticationMethod.AwsSignature) return;
 
             var authInfo = ItemData.AuthInfo.AwsSignature;
 

@@ -153,7 +153,7 @@ namespace Selmerel.DataTransfer.Server
             };
         }
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ServerComponentDbItemCache;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.DbItemCache;
 
 
         private DateTime _lastDeploymentLoadTime = DateTime.UtcNow.AddYears(-30);

@@ -630,7 +630,7 @@ namespace Selmerel.DataTransfer.Tests
 				QueuedTime = utcCreateDtTm,
 				Status = status.GetDescription(),
 				Taken = status != Selmerel.Core.JobStatus.Waiting && status != Selmerel.Core.JobStatus.Running, // false for Waiting or Running
-				Priority = Selmerel.Core.JobPriority.Normal,
+				Priority = Selmerel.Core.JobPriority.Medium,
 				CreatedBy = "PerformanceTest",
 				UpdatedBy = "PerformanceTest"
 			};

@@ -13,7 +13,7 @@ namespace Selmerel.Events.ServerEvents
     /// </summary>
     public class JobManagementEvent : ServerComponentEvent, ITimedEvent
     {       
-        public override EventType EventType => EventType.JobEvent;
+        public override EventType EventType => EventType.Job;
 
         /// <summary>
         /// JobID
@@ -78,7 +78,7 @@ namespace Selmerel.Events.ServerEvents
         /// <summary>
         /// Error/Warning/Info
         /// </summary>
-        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Info;
+        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Information;
 
         /// <summary>
         /// Job Type

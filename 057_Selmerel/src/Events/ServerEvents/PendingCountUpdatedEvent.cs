@@ -11,11 +11,11 @@ namespace Selmerel.Events.ServerEvents
     /// </summary>
     public class PendingCountUpdatedEvent : ServerEvent
     {
-        public override EventType EventType => EventType.ServerEvent;
+        public override EventType EventType => EventType.ServerActivity;
 
         public int UpdatedPendingCount { get; init; }
 
-        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Verbose;
+        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Debug;
 
         [Obsolete("Only for reflection. Do not use.", true)]
         public PendingCountUpdatedEvent()

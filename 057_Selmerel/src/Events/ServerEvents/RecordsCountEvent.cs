@@ -13,11 +13,11 @@ namespace Selmerel.Events.ServerEvents
     /// </summary>
     public class RecordsCountEvent : ServerEvent
     {
-        public override EventType EventType => EventType.ServerEvent;
+        public override EventType EventType => EventType.ServerActivity;
         public RecordType RecordType { get; init; }
         public UserInfo UserInfo { get; init; }
         public long UpdatedRecordsCount { get; init; }
-        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Verbose;
+        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Debug;
 
 
         [Obsolete("Only for reflection. Do not use.", true)]

@@ -9,11 +9,11 @@ namespace Selmerel.Events.ServerEvents
     /// </summary>
     public class RunningProcessesUpdatedEvent : ServerEvent
     {
-        public override EventType EventType => EventType.ServerEvent;
+        public override EventType EventType => EventType.ServerActivity;
 
         public int UpdatedRunningProcesses { get; init; }
 
-        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Verbose;
+        public override EventVerbosity Verbosity { get; set; } = EventVerbosity.Debug;
 
         [Obsolete("Only for reflection. Do not use.", true)]
         public RunningProcessesUpdatedEvent()

@@ -596,9 +596,9 @@ namespace Selmerel.Transfer.AdmServer
 
             foreach (var cacheInfo in cacheInfos)
             {
-                // Only entities whose cache is Faulted are refilled. Each refill failure is
+                // Only entities whose cache is in Error are refilled. Each refill failure is
                 // rethrown, which stops the remaining entities.
-                if (cacheInfo.SystemStatus != CacheSystemStatus.Faulted) continue;
+                if (cacheInfo.SystemStatus != CacheSystemStatus.Error) continue;
 
                 PopulateCacheTables(newModel, traceWriter, cacheInfo.Name);
             }

@@ -109,7 +109,7 @@ namespace Selmerel.Transfer.AdmServer
                 return new EntityCacheInfo()
                 {
                     Name = entityName,
-                    SystemStatus = CacheSystemStatus.NotCached,
+                    SystemStatus = CacheSystemStatus.Disabled,
                     UserStatus = CacheUserStatus.Inactive
                 };
             }
@@ -317,18 +317,18 @@ namespace Selmerel.Transfer.AdmServer
         {
             if (cacheStatus == JobStatus.Cached.GetDescription())
             {
-                status.SystemStatus = CacheSystemStatus.Cached;
+                status.SystemStatus = CacheSystemStatus.Current;
             }
             else if (cacheStatus == JobStatus.Running.GetDescription()
                      || cacheStatus == JobStatus.Pausing.GetDescription()
                      || cacheStatus == JobStatus.Paused.GetDescription())
             {
-                status.SystemStatus = CacheSystemStatus.CacheInProgress;
+                status.SystemStatus = CacheSystemStatus.InProgress;
             }
             else if (cacheStatus == JobStatus.Stopping.GetDescription()
                      || cacheStatus == JobStatus.Stopped.GetDescription())
             {
-                status.SystemStatus = CacheSystemStatus.NotCached;
+                status.SystemStatus = CacheSystemStatus.Disabled;
             }
             else
             {

@@ -61,7 +61,7 @@ public partial class AiAgentSession : AiAgentSessionBase
             ToolCalls = toolCalls,
             ToolCallId = toolCallId,
             MessageType = aiMessageType,
-            IsDeployedAgent = ProcessContext.Job.TransferJobType == ServerJobType.AiDeployedAgent
+            IsDeployedAgent = ProcessContext.Job.TransferJobType == ServerJobType.DeployedAiFlow
         };
 
         return outputMessage;

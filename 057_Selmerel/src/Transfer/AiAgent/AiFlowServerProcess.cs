@@ -405,7 +405,7 @@ internal class AiFlowServerProcess : FlowProcessBase
         return new JobMonitoringInfo // intentionally using JobMonitoringInfo instead of JobMonitoringInfoBase
         {
             Host = Host,
-            ProcessType = ServerJobType.AiAgentJob.ToString(),
+            ProcessType = ServerJobType.AiFlow.ToString(),
             Status = Status,
             Name = Name,
             Id = Id,

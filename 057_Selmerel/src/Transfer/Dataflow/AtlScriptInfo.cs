@@ -45,7 +45,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             // Only fatal messages stop the build; warnings and other severities still let a
             // dataflow be produced.
-            var error = Messages.FirstOrDefault(item => item.Severity == TraceSeverity.Fatal);
+            var error = Messages.FirstOrDefault(item => item.Severity == TraceSeverity.Error);
             if (error != null)
                 throw new LangException(error.TextRange, error.Message);
 

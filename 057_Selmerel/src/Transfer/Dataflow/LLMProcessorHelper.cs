@@ -149,7 +149,7 @@ namespace Selmerel.Transfer.Dataflow
                 Thread.Sleep(2000);
                 monitorInfo = JaldaLinContext.Client.Servers.Current.MonitorLLM(trainingId);
 
-                if (monitorInfo != null && monitorInfo.Status == TrainingStatus.Failed)
+                if (monitorInfo != null && monitorInfo.Status == TrainingStatus.ResultedInError)
                 {
                     context.TraceWriter.Write(new TraceItem($"{Messages.FinetuningError.Text} : {monitorInfo.Error}",
                         LlmModel.Name));
@@ -163,13 +163,13 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                // Progress is only traced for Started, and it reads the first training log entry.
-                if (monitorInfo is { Status: TrainingStatus.Started })
+                // Progress is only traced for Running, and it reads the first training log entry.
+                if (monitorInfo is { Status: TrainingStatus.Running })
                     context.TraceWriter.Write(
                         new TraceItem(
                             $"Epochs: {monitorInfo?.TrainingLogs[0].Epoch} - Steps: {monitorInfo?.TrainingLogs[0].Step}",
                             LlmModel.Name));
-            } while (monitorInfo?.Status == TrainingStatus.Started || monitorInfo?.Status == TrainingStatus.Running);
+            } while (monitorInfo?.Status == TrainingStatus.Running);
         }
     }
 }

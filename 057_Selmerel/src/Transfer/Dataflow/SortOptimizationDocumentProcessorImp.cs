@@ -203,12 +203,12 @@ namespace Selmerel.Transfer.Dataflow
 						Job?.TraceWriter.WriteJobTrace (
 							$"{sourceItem.Name}: Reordering keys to match key order in {chainItem.Name} ({keyString}) can speed up dataflow by eliminating sorting in {chainItem.Name}.",
 							TraceSeverity.Suggestion,
-							TraceEvent.OptimizerJobTrace);
+							TraceEvent.JobOptimizer);
 					else if (IsCurrentItemEligibleAction ())
 						Job?.TraceWriter.WriteJobTrace (
 							$"{chainItem.Name}: Reordering keys to match key order in {sourceItem.Name} can speed up dataflow by eliminating sorting.",
 							TraceSeverity.Suggestion,
-							TraceEvent.OptimizerJobTrace);
+							TraceEvent.JobOptimizer);
 				}
 			}
 
@@ -239,7 +239,7 @@ namespace Selmerel.Transfer.Dataflow
 				if (orderable.SetOrderBy (elements))
 				{
 					Job?.TraceWriter.WriteActionTrace (
-						TraceEvent.OptimizerJobTrace,
+						TraceEvent.JobOptimizer,
 						sourceItem.Name,
 						Messages.ORDERBYP0ClauseWillBeAddedByJobOptimizer.Text,
 						keyString);
@@ -250,7 +250,7 @@ namespace Selmerel.Transfer.Dataflow
 				Job?.TraceWriter.WriteJobTrace (
 					string.Format (Messages.AddingORDERBYP2ClauseToP0AndRemovingSortIncomingDataFromP1CanSpeedUpPerformance.Text, sourceItem.Name, chainItem.Name, keyString),
 					TraceSeverity.Suggestion,
-					TraceEvent.OptimizerJobTrace);
+					TraceEvent.JobOptimizer);
 
 				return false;
 			}
@@ -304,7 +304,7 @@ namespace Selmerel.Transfer.Dataflow
 					Job?.TraceWriter.WriteJobTrace (
 						$"{chainItem.Name} indirectly depends on {indirect} for both left and right input. That requires dataflow to sort data to avoid a deadlock. To improve performance, modify your flow.",
 						TraceSeverity.Suggestion,
-						TraceEvent.OptimizerJobTrace);
+						TraceEvent.JobOptimizer);
 
 				SetInplaceSortFlag (chainItem, index, true);
 
@@ -322,7 +322,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			SetInplaceSortFlag (chainItem, index, false);
 
-			Job?.TraceWriter.WriteActionTrace (TraceEvent.OptimizerJobTrace, chainItem.Name, "Inplace sort will be removed from {0} by Job Optimizer. {1}", chainItem.Name, reason);
+			Job?.TraceWriter.WriteActionTrace (TraceEvent.JobOptimizer, chainItem.Name, "Inplace sort will be removed from {0} by Job Optimizer. {1}", chainItem.Name, reason);
 		}
 
 		private static void SetInplaceSortFlag (DataflowChainItemBase chainItem, int index, bool flag)

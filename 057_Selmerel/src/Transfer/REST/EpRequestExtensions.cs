@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.REST
                 Message = ex.Message,
                 ServerName = JaldaLinContext.ServerName,
                 TraceSessionId = GetTraceSessionId(request),
-                Severity = TraceSeverity.Failure,
+                Severity = TraceSeverity.Error,
                 ErrorInfo = new ErrorInfo(ex),
             };
         }
@@ -69,16 +69,16 @@ namespace Selmerel.Transfer.REST
             
             // The Off check cannot change the result once either equality holds, unless Off equals
             // the mapped severity.
-            return (logSeverity == severity || logSeverity == LoggingLevel.Trace) && logSeverity != LoggingLevel.Off;
+            return (logSeverity == severity || logSeverity == LoggingLevel.Verbose) && logSeverity != LoggingLevel.Off;
         }
 
         private static LoggingLevel ToServerEventSeverity(this TraceSeverity severity)
         {
-            // Warning maps to Information, and any unlisted severity is treated as an error.
+            // Warning maps to Info, and any unlisted severity is treated as an error.
             return severity switch
             {
-                TraceSeverity.Info or TraceSeverity.Warning => LoggingLevel.Information,
-                TraceSeverity.Failure => LoggingLevel.Error,
+                TraceSeverity.Info or TraceSeverity.Warning => LoggingLevel.Info,
+                TraceSeverity.Error => LoggingLevel.Error,
                 _ => LoggingLevel.Error
             };
         }

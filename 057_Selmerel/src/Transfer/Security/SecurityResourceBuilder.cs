@@ -46,7 +46,7 @@ public abstract class SecurityResourceBuilder : ClassLoaderBase
         {
             CommandsWithNoCategory.Add(command.GetType().Name);
         }
-        var template = new SecurableUriTemplate($"{EnumProcessor.GetDescription(SecurableResourceType.Command)}://{command.Category}/{command.GetType().Name}");
+        var template = new SecurableUriTemplate($"{EnumProcessor.GetDescription(SecurableResourceType.Cmd)}://{command.Category}/{command.GetType().Name}");
         
         // A second instance is created only to read the descriptor; the tooltip is preferred, then
         // the menu text, then an empty string.
@@ -60,7 +60,7 @@ public abstract class SecurityResourceBuilder : ClassLoaderBase
                 Uri = template.RebuildUri(),
                 Description = description,
                 Name = command.GetType().Name,
-                ResourceType = SecurableResourceType.Command
+                ResourceType = SecurableResourceType.Cmd
             });
         }
 
@@ -75,7 +75,7 @@ public abstract class SecurityResourceBuilder : ClassLoaderBase
             // Adds a leading slash only when the route lacks one, so "api/x" and "/api/x" produce
             // the same URI.
             var v = route.StartsWith("/") ? string.Empty : "/";
-            var template = new SecurableUriTemplate(EnumProcessor.GetDescription(SecurableResourceType.ResourceUri) + ":/" + v + route);
+            var template = new SecurableUriTemplate(EnumProcessor.GetDescription(SecurableResourceType.Url) + ":/" + v + route);
             
             template.Methods.Add((methodType.Replace(Localizable.Strings.Attribute1, string.Empty), description));
 

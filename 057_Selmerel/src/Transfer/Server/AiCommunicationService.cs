@@ -89,18 +89,18 @@ namespace Selmerel.Transfer.Server
 				else if (await TryDeliveringToStatelessSession(message))
 				{
 					response.Result = true;
-					response.ResponseType = CommandResponseType.DataPreview;
+					response.ResponseType = CommandResponseType.Success;
 				}
 				else
 				{
 					response.ErrorInfo = new ErrorInfo($"No active AI process found for SessionId: {message.AiAgentJobId}");
-					response.ResponseType = CommandResponseType.Fault;
+					response.ResponseType = CommandResponseType.Error;
 				}
 			}
 			catch (Exception ex)
 			{
 				response.ErrorInfo = new ErrorInfo(ex);
-				response.ResponseType = CommandResponseType.Fault;
+				response.ResponseType = CommandResponseType.Error;
 			}
 
 			return response;
@@ -119,7 +119,7 @@ namespace Selmerel.Transfer.Server
 			{
 				await aiFlowProcess.ProcessMessage(message);
 				response.Result = true;
-				response.ResponseType = CommandResponseType.DataPreview;
+				response.ResponseType = CommandResponseType.Success;
 			}
 			// Job is not active
 			// Could have been activated due to tiemout
@@ -132,7 +132,7 @@ namespace Selmerel.Transfer.Server
 				{
 					await aiFlowProcess2.ProcessMessage(message);
 					response.Result = true;
-					response.ResponseType = CommandResponseType.DataPreview;
+					response.ResponseType = CommandResponseType.Success;
 				}
 			}
 		}

@@ -89,7 +89,7 @@ public class AuthorizationProvider
 
     private bool IsRepoUnavailable()
     {
-        return Host is null || Host.Status == ServerMonitoringStatus.LooksDead;
+        return Host is null || Host.Status == ServerMonitoringStatus.RepositoryUnavailable;
     }
 
     /// <summary>

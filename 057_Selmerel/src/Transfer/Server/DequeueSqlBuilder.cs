@@ -390,7 +390,7 @@ internal class DequeueSqlBuilder
         {
             Left = new SqlColumn {TableAlias = alias, Name = "ProcessType"},
             Operator = binaryOperatorType,
-            Right = new SqlConstant {DataType = DataType.String, Value = ServerJobType.AsyncApi}
+            Right = new SqlConstant {DataType = DataType.String, Value = ServerJobType.EndpointRequestAsync}
         };
         var operatorCondition = new SqlBinaryOperator
         {

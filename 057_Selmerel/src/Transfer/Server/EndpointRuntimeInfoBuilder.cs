@@ -57,7 +57,7 @@ internal class EndpointRuntimeInfoBuilder : DisposableBase
     {
         return new Job
         {
-            TransferJobType = ServerJobType.EndPoint,
+            TransferJobType = ServerJobType.APIflow,
             JobPriority = JobPriority.Low,
             CancellationTokenSource = new CancellationTokenSource(),
             IsApiRuntimeJob = true,

@@ -29,16 +29,16 @@ public class FlowPersisterFactory
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
-            ServerJobType.UnstructuredJob => new UdDocumentPersister(host, _fileContextInfo.Project, false),
+            ServerJobType.ReportMiningExport => new UdDocumentPersister(host, _fileContextInfo.Project, false),
             ServerJobType.DataPrep => new DataprepflowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
-            ServerJobType.AiToolJob or ServerJobType.AiContextToolJob => new AiToolFlowPersister(_fileContextInfo.Project, false, host)
+            ServerJobType.AiToolFlow or ServerJobType.AiAgentToolCall => new AiToolFlowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },
-            ServerJobType.AiJob or ServerJobType.AiBatchJob or ServerJobType.AiTableJob => new AiFlowPersister(_fileContextInfo.Project, false, host)
+            ServerJobType.AiFlow or ServerJobType.BatchedAiFlow or ServerJobType.AiTableJob => new AiFlowPersister(_fileContextInfo.Project, false, host)
             {
                 UserInfo = _fileContextInfo.UserInfo,
             },

@@ -316,8 +316,8 @@ public abstract class FlowProcessBase : ProcessBase, IFlowProcessBase, IProcess,
             return;
         }
 
-        // For ErrorOnly notification, the end mail goes out only when the final status is Error.
-        if (Job.NotificationEmail.NotificationType == JobNotificationType.ErrorOnly && Status != JobStatus.Error)
+        // For OnFailure notification, the end mail goes out only when the final status is Error.
+        if (Job.NotificationEmail.NotificationType == JobNotificationType.OnFailure && Status != JobStatus.Error)
         {
             return;
         }

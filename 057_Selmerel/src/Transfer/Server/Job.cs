@@ -520,7 +520,7 @@ namespace Selmerel.Transfer.Server
 
         private void SetObject(TransferBatchTableCopy batch)
         {
-            TransferJobType = ServerJobType.TransferBatchDb;
+            TransferJobType = ServerJobType.DbBatch;
             TransferObjectXml = new TransferDbBatchPersister().GetXmlData(batch);
             TransferObject = batch;
         }
@@ -555,7 +555,7 @@ namespace Selmerel.Transfer.Server
         public void SetObject(UdDocument document)
         {
             TransferObjectXml = new UdDocumentPersister(repository: null).GetXmlData(document);
-            TransferJobType = ServerJobType.Report;
+            TransferJobType = ServerJobType.ReportMiningExport;
         }
 
         public void SetObject(TestCaseDocumentRestApi document)
@@ -620,7 +620,7 @@ namespace Selmerel.Transfer.Server
                     break;
                 case AiFlowDocument aiFlow:
                     TransferObjectXml = new AiFlowPersister(null).GetXmlData(aiFlow);
-                    TransferJobType = ServerJobType.AiJob;
+                    TransferJobType = ServerJobType.AiFlow;
                     break;
                 default:
                     TransferObject = document;
@@ -632,7 +632,7 @@ namespace Selmerel.Transfer.Server
         {
             ThrowIfArtifactIsInaccessible(FilePathResolved.UncPath);
 
-            if (TransferJobType == ServerJobType.Report)
+            if (TransferJobType == ServerJobType.ReportMiningExport)
             {
                 return LoadReportDocument();
             }

@@ -280,7 +280,7 @@ internal class JobQueue
         string traceMessage = string.Format(
             Localization.Localizable.Messages.JobP0Queued_JobIdP1.Text,
             FilePath.ToClient(item.Job.Host, item.Job.FilePathResolved.UncPath) +
-            ( item.Job.TransferJobType == ServerJobType.Tpp ? " : " + jobName : "" ),
+            ( item.Job.TransferJobType == ServerJobType.Dataflow ? " : " + jobName : "" ),
             item.Id);
 
         var queueTraceItem = new TraceItem
@@ -288,7 +288,7 @@ internal class JobQueue
             Message = traceMessage,
             CreateDtTm = item.QueuedTime,
             Severity = TraceSeverity.Info,
-            TraceEvent = TraceEvent.JobHasBeenQueued
+            TraceEvent = TraceEvent.JobQueued
         };
 
         traceWriter.Write(queueTraceItem);
@@ -296,7 +296,7 @@ internal class JobQueue
         // Also records the trace file location. This depends on the item's job having a
         // TraceWriter.
         traceWriter.WriteTraceWithFilePath(
-            TraceEvent.JobHasBeenQueued,
+            TraceEvent.JobQueued,
             Localization.Localizable.Messages.JobTraceFilePath.Text,
             info.MonitoringInfo.TraceWriter.FilePath);
     }

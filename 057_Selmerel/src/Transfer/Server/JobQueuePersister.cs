@@ -707,7 +707,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 
 		// Only accepted asynchronous requests are removed. The cutoff is inclusive and comes from
 		// the caller, so the one-day window is not enforced here.
-		deleteAsyncJobsSql.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.ProcessTypeProperty), ServerJobType.AsyncRequestAccepted.ToString(), SqlBinaryOperatorType.Equal);
+		deleteAsyncJobsSql.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.ProcessTypeProperty), ServerJobType.EndpointRequestAsync.ToString(), SqlBinaryOperatorType.Equal);
 		deleteAsyncJobsSql.Where.AddBinaryExpression(new SqlColumn(JobQueueModel.CreateDtTmProperty), deleteJobsOlderThan,
 			SqlBinaryOperatorType.LessThanOrEqual);
 		return GenerateSql(deleteAsyncJobsSql);

@@ -65,11 +65,11 @@ namespace Selmerel.Transfer.Server
                 var jobName = _MonitoringInfo.Name;
                 var jobId = _MonitoringInfo.Id;
 
-                TraceWriter.WriteJobTrace($"{jobName} : JobId {jobId} Initialization started.", TraceSeverity.None, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace($"{jobName} : JobId {jobId} Initialization started.", TraceSeverity.None, TraceEvent.JobInitialized);
             }
             else if (newStatus is JobStatus.Terminating or JobStatus.Closing)
             {
-                TraceWriter.WriteJobTrace(TraceEvent.JobTerminationInitiated, Localizable.Messages.JobTerminationInitiated_ThisMayTakeAFewMoments.Text);
+                TraceWriter.WriteJobTrace(TraceEvent.JobTerminationRequested, Localizable.Messages.JobTerminationInitiated_ThisMayTakeAFewMoments.Text);
             }
 
         }
@@ -126,7 +126,7 @@ namespace Selmerel.Transfer.Server
             {
                 // Each item goes to the job trace and is also raised as a server event, both at
                 // warning level.
-                TraceWriter.WriteJobTrace(message, TraceSeverity.Warning, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(message, TraceSeverity.Warning, TraceEvent.JobInitialized);
 
                 var messageWithId = string.Format(Localizable.Messages.JobTraceWithIdAndMessage.Text, _MonitoringInfo.Id, message);
 
@@ -137,7 +137,7 @@ namespace Selmerel.Transfer.Server
                     Severity = ServerEventSeverity.Warning,
                     Message = messageWithId,
                     ErrorInfo = errorInfo,
-                    Verbosity = errorInfo != null ? EventVerbosity.Extensive : EventVerbosity.High
+                    Verbosity = errorInfo != null ? EventVerbosity.Error : EventVerbosity.Information
                 };
                 Host?.RaiseServerEvent(serverEvent);
                 JaldaLinContext.EventManager.RaiseEvent(serverEvent);
@@ -236,26 +236,26 @@ namespace Selmerel.Transfer.Server
 			if (Host.LicenseManager.Status == LicenseStatus.TrialLimit)
 			{
 				int jobLimit = Host.LicenseManager.MaxNumberOfRecordsAllowed;
-				TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, jobLimit), TraceSeverity.Info, TraceEvent.JobInit);
+				TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.ThisIsATrialVersionAndIsLimitedToP0RecordsPerTransfer.Text, jobLimit), TraceSeverity.Info, TraceEvent.JobInitialized);
 			}
 			else if (Host.LicenseManager.MaxNumberOfRecordsAllowed != -1)
 			{
-                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LimitedToP0RecordsPerTransfer.Text, Host.LicenseManager.MaxNumberOfRecordsAllowed), TraceSeverity.Info, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LimitedToP0RecordsPerTransfer.Text, Host.LicenseManager.MaxNumberOfRecordsAllowed), TraceSeverity.Info, TraceEvent.JobInitialized);
 			}
 
 			if (Host.LicenseManager.IsNonProduction)
 			{
-                TraceWriter.WriteJobTrace(Localizable.Messages.ThisIsANONPRODUCTIONServerAndIsNotToBeUsedInAProductionEnvironment.Text, TraceSeverity.Info, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(Localizable.Messages.ThisIsANONPRODUCTIONServerAndIsNotToBeUsedInAProductionEnvironment.Text, TraceSeverity.Info, TraceEvent.JobInitialized);
 			}
 
 			if (Host.LicenseManager.IsOem)
 			{
-                TraceWriter.WriteJobTrace(Host.LicenseManager.CurrentLicensingInfo.RestrictionText, TraceSeverity.Info, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(Host.LicenseManager.CurrentLicensingInfo.RestrictionText, TraceSeverity.Info, TraceEvent.JobInitialized);
 			}
 
 			if (Host.LicenseManager.IsTrial)
 			{
-                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LicenseIsTrialItExpiresOnP0.Text, Host.LicenseManager.CurrentLicensingInfo.TrialPeriod.ToString()), TraceSeverity.Info, TraceEvent.JobInit);
+                TraceWriter.WriteJobTrace(string.Format(Localizable.Messages.LicenseIsTrialItExpiresOnP0.Text, Host.LicenseManager.CurrentLicensingInfo.TrialPeriod.ToString()), TraceSeverity.Info, TraceEvent.JobInitialized);
 			}
 
 			// The soft-expiry note is written only for licences that are not trial licences.
@@ -263,7 +263,7 @@ namespace Selmerel.Transfer.Server
 			{
 				if (Host.LicenseManager.IsSoftExpired())
 				{
-                    TraceWriter.WriteJobTrace(Localizable.Messages.LicenseSoftExpiredMessage.Text, TraceSeverity.Info, TraceEvent.JobInit);
+                    TraceWriter.WriteJobTrace(Localizable.Messages.LicenseSoftExpiredMessage.Text, TraceSeverity.Info, TraceEvent.JobInitialized);
 				}
 			}
 		}

@@ -97,7 +97,7 @@ internal class LLMManager : ILLMComponent
 
             if (string.IsNullOrEmpty(filePathOnCloud))
             {
-                trainingStatus = TrainingStatus.Error;
+                trainingStatus = TrainingStatus.ResultedInError;
                 ErrorMessage = Localization.Localizable.Messages.ErrorUploadingSource.Text;
                 return new Response<long>
                 {
@@ -140,7 +140,7 @@ internal class LLMManager : ILLMComponent
                 // settings id. A null result throws here and is reported by the outer catch.
                 if (result.Contains("Model finetuning already in progress"))
                 {
-                    trainingStatus = TrainingStatus.Error;
+                    trainingStatus = TrainingStatus.ResultedInError;
                     ErrorMessage = result;
                     properties.ID = _lastProcessId - 1;
 
@@ -155,7 +155,7 @@ internal class LLMManager : ILLMComponent
                 if (result.Contains("Error"))
                 {
                     ErrorMessage = result;
-                    trainingStatus = TrainingStatus.Error;
+                    trainingStatus = TrainingStatus.ResultedInError;
 
                     return new Response<long>
                     {
@@ -170,13 +170,13 @@ internal class LLMManager : ILLMComponent
                 return new Response<long>
                 {
                     Result = _lastProcessId,
-                    ResponseType = CommandResponseType.Append
+                    ResponseType = CommandResponseType.Success
                 };
             }
         }
         catch (Exception exception)
         {
-            trainingStatus = TrainingStatus.Error;
+            trainingStatus = TrainingStatus.ResultedInError;
             ErrorMessage = exception.Message;
 
             return new Response<long>
@@ -201,7 +201,7 @@ internal class LLMManager : ILLMComponent
             return new Response<string>
             {
                 Result = inferenceResult.Result,
-                ResponseType = CommandResponseType.Append
+                ResponseType = CommandResponseType.Success
             };
         }
         catch (Exception e)
@@ -219,28 +219,28 @@ internal class LLMManager : ILLMComponent
         /* The MonitoringInfoLLM object is stored in the dictionary after training request is submitted.
         This function stops the timer if training is completed or error occurs */
         
-        if (trainingStatus == TrainingStatus.Success)
+        if (trainingStatus == TrainingStatus.Completed)
         {
             _timer?.Stop();
 
             var result = new MonitoringInfoLLM
             {
-                Status = TrainingStatus.Success
+                Status = TrainingStatus.Completed
             };
 
             return new Response<MonitoringInfoLLM>
             {
                 Result = result,
-                ResponseType = CommandResponseType.Append,
+                ResponseType = CommandResponseType.Success,
             };
         }
 
-        if (trainingStatus == TrainingStatus.Error)
+        if (trainingStatus == TrainingStatus.ResultedInError)
         {
 
             var result = new MonitoringInfoLLM
             {
-                Status = TrainingStatus.Error,
+                Status = TrainingStatus.ResultedInError,
                 Error = ErrorMessage
             };
 
@@ -270,14 +270,14 @@ internal class LLMManager : ILLMComponent
             return new Response<MonitoringInfoLLM>
             {
                 Result = result,
-                ResponseType = CommandResponseType.Append
+                ResponseType = CommandResponseType.Success
             };
         }
 
         return new Response<MonitoringInfoLLM>
         {
             Result = MonitoringInfoTrace[id],
-            ResponseType = CommandResponseType.Append
+            ResponseType = CommandResponseType.Success
         };
     }
 
@@ -295,7 +295,7 @@ internal class LLMManager : ILLMComponent
             return new Response<string>
             {
                 Result = outputFilePath,
-                ResponseType = CommandResponseType.Append
+                ResponseType = CommandResponseType.Success
             };
         }
         catch (Exception exception)
@@ -396,14 +396,14 @@ internal class LLMManager : ILLMComponent
         if (result.Contains("Error"))
         {
             ErrorMessage = result;
-            trainingStatus = TrainingStatus.Error;
+            trainingStatus = TrainingStatus.ResultedInError;
             Global_Epoch_For_Current_Training = null;
             return;
         }
 
         if (result.Contains("Model Finetuning Completed"))
         {
-            trainingStatus = TrainingStatus.Success;
+            trainingStatus = TrainingStatus.Completed;
             Global_Epoch_For_Current_Training = null;
             return;
         }
@@ -565,7 +565,7 @@ internal class LLMManager : ILLMComponent
         return new Response<string>
         {
             Result = deploymentResult.Result,
-            ResponseType = CommandResponseType.Append
+            ResponseType = CommandResponseType.Success
         };
     }
     
@@ -637,7 +637,7 @@ internal class LLMManager : ILLMComponent
             return new Response<VMSystemInfo>
             {
                 Result = result,
-                ResponseType = CommandResponseType.Append
+                ResponseType = CommandResponseType.Success
             };
         }
         catch

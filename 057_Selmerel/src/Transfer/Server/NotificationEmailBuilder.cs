@@ -426,23 +426,23 @@ namespace Selmerel.Transfer.Server
                 case "XFER":
                     return ServerJobType.Transfer;
                 case "BATCH":
-                    return ServerJobType.Batch;
+                    return ServerJobType.TransferBatch;
                 case "DBBATCH":
-                    return ServerJobType.DatabaseBatch;
+                    return ServerJobType.DbBatch;
                 case "DF":
                     return ServerJobType.Dataflow;
                 case "WF":
                 case "WFS":
                     return ServerJobType.Workflow;
                 case "RMD":
-                    return ServerJobType.Model;
+                    return ServerJobType.ReportMiningExport;
                 case "RTDF":
                     return ServerJobType.RunTimeDataflow;
                 case "DP":
-                    return ServerJobType.DataPipeline;
+                    return ServerJobType.DataPrep;
                 case "AI":
                 case "ATEM":
-                    return ServerJobType.RulesEngine;
+                    return ServerJobType.AiFlow;
                 default:
                     return result;
             }
@@ -450,7 +450,7 @@ namespace Selmerel.Transfer.Server
 
         public static bool IsFlowJob(this ServerJobType jobType)
         {
-            if (jobType == ServerJobType.RulesEngine ||
+            if (jobType == ServerJobType.AiFlow ||
                 jobType == ServerJobType.WebService ||
                 jobType == ServerJobType.Dataflow ||
                 jobType == ServerJobType.Workflow ||

@@ -86,9 +86,9 @@ namespace Selmerel.Transfer.Server
             if (!_Notification.IsEnabled)
                 return;
 
-            // With SuccessOnly no notice is sent when every setting has a monitoring entry and the
+            // With OnFailure no notice is sent when every setting has a monitoring entry and the
             // last one completed; an empty monitoringInfos throws here.
-            if (_Notification.NotificationType == JobNotificationType.SuccessOnly
+            if (_Notification.NotificationType == JobNotificationType.OnFailure
                 && monitoringInfos.Length == settings.Length
                 && monitoringInfos[monitoringInfos.Length - 1].Status == JobStatus.Completed) return;
 

@@ -9,7 +9,7 @@ namespace Selmerel.Transfer.Server
     {
         public NullScheduledJobManager(IServerComponentHost host, ErrorInfo errorInfo = null) : base(host, errorInfo) { }       
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.UtilityComponent;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ScheduledJobManager;
         
         public Response<ScheduledJobTransfer> SaveScheduledJob(ScheduledJobTransfer job, UserInfo userInfo)
         {
@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Server
         {
             return new Response<ScheduledJobTransfer[]>
             {
-                ResponseType = CommandResponseType.Failure,
+                ResponseType = CommandResponseType.Error,
                 ErrorInfo = GetNotStartedErrorInfo()
             };
         }
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Server
         {
             return new Response<ScheduledJobTransfer>
             {
-                ResponseType = CommandResponseType.Failure,
+                ResponseType = CommandResponseType.Error,
                 ErrorInfo = GetNotStartedErrorInfo()
             };
         }

@@ -96,7 +96,7 @@ internal class NullServerComponentConfigUiSupport : NullServerComponent, IServer
         return GetResponse<ServerConnectProperties>();
     }
 
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ServerManagement;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ConfigUiSupport;
 
     public Response<Deployment> LoadDeployment(string name)
     {

@@ -20,56 +20,56 @@ public static class PublicResource
             {
                 Description = @"Get the Requested APIs",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/auth/getclientpermissions/{Id}?METHOD=Get&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Request the subscription",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/auth/requestapiproduct?METHOD=Post&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"View the resources accessible to a Client Role.",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/auth/ClientRoles?METHOD=Get&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Get Access Tokens of User",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/GetAccessTokens/{userId}?METHOD=Get&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Save Access Token.",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/SaveAccessToken?METHOD=Post&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Delete Access Token.",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/DeleteAccessToken/{accessTokenId}?METHOD=Delete&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Generate Access Token for a user.",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/account/GenerateAccessToken?METHOD=Post&PERMISSION=YES"
             },
             new SecurableResource
             {
                 Description = @"Get cloud file connection of the tenant.",
                 Name = null,
-                ResourceType = SecurableResourceType.ApiResource,
+                ResourceType = SecurableResourceType.Url,
                 Uri = @"Url://api/GetCloudFileConnection?METHOD=Get&PERMISSION=YES"
             }
         };

@@ -42,7 +42,7 @@ internal class PythonManager : PythonManagerBase, IPythonComponent
         return new Response<long>
         {
             Result = (long)process.Id,
-            ResponseType = CommandResponseType.Append
+            ResponseType = CommandResponseType.Success
         };
     }
     
@@ -59,7 +59,7 @@ internal class PythonManager : PythonManagerBase, IPythonComponent
             {
                 StopProcess(process);
                 CompletedProcesses.TryAdd(process.Id, process);
-                response.ResponseType = CommandResponseType.Append;
+                response.ResponseType = CommandResponseType.Success;
                 response.Result = processId;
             }
         }

@@ -38,12 +38,12 @@ namespace Selmerel.Transfer.Server
 
 		private static bool IsSync(EndpointRequest request, RequestProcessingType type)
 		{
-			return !request.IsAsync && type == RequestProcessingType.Synchronous;
+			return !request.IsAsync && type == RequestProcessingType.Sync;
 		}
 
 		private static bool IsAsync(EndpointRequest request, RequestProcessingType type)
 		{
-			return request.IsAsync && type == RequestProcessingType.Asynchronous;
+			return request.IsAsync && type == RequestProcessingType.Async;
 		}
 	}
 }

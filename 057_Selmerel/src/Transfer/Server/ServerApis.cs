@@ -223,7 +223,7 @@ namespace Selmerel.Transfer.Server
         {
             // Only the designer product with an embedded-server license gets an in-process host;
             // otherwise null.
-            if (JaldaLinContext.ProductType == ProductType.Designer && JaldaLinContext.Client.LicenseManager.AllowEmbeddedServer)
+            if (JaldaLinContext.ProductType == ProductType.ClientFull && JaldaLinContext.Client.LicenseManager.AllowEmbeddedServer)
             {
                 var host = TransferServerBuilder.BuildInProcTransferServer();
 
@@ -235,7 +235,7 @@ namespace Selmerel.Transfer.Server
         protected TransferServer CreatePreviewServer()
         {
             // Preview host carries only the preview data provider component.
-            List<ServerComponentTypes> list = new() { ServerComponentTypes.PreviewDataProvider };
+            List<ServerComponentTypes> list = new() { ServerComponentTypes.PreviewJobManager };
             var options = new TransferServerOptions
             {
                 ComponentTypes = list,

@@ -26,7 +26,7 @@ internal class ServerComponentAgent : ServerComponentApiEndpointManager
         Helper.Configure();
     }
 
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.AgentQueuedEndpointProcessor;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.APIServiceAgent;
 
     protected override void PollJobs()
     {

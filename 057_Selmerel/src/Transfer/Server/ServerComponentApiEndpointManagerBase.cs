@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Server
             PipelineManager = new PipelineManager(this);
         }
 
-        protected override ServerComponentTypes ComponentType => ServerComponentTypes.ApiEndPoints;
+        protected override ServerComponentTypes ComponentType => ServerComponentTypes.EndpointManager;
 
         protected override void Pulse()
         {

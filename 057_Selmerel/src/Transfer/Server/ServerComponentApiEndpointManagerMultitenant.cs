@@ -17,7 +17,7 @@ class ServerComponentApiEndpointManagerMultitenant : ServerComponentApiEndpointM
     /// <summary>
     /// Registers as the assigner type, not the plain endpoint type.
     /// </summary>
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ApiEndPointsAssigner;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.EndpointManagerMultitenant;
     protected override void Pulse()
     {
         //noop      

@@ -120,9 +120,9 @@ namespace Selmerel.Transfer.Server
         {
             using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Temporary))
             {
-                // Only ApiProduct roles are offered. Static roles never appear in the client role
+                // Only ClientRole roles are offered. LorlaviaRole roles never appear in the client role
                 // lists.
-                var allRoles = new RolePersister(Host).Query(new RoleQueryFilter { RoleType = RoleType.ApiProduct }, connection).ToArray();
+                var allRoles = new RolePersister(Host).Query(new RoleQueryFilter { RoleType = RoleType.ClientRole }, connection).ToArray();
                 var user = LoadUser(id);
 
                 // A missing user throws, so callers can tell an unknown id apart from a user with
@@ -423,7 +423,7 @@ namespace Selmerel.Transfer.Server
             var securableResource = new SecurableResource
             {
                 Name = artifactPath,
-                ResourceType = SecurableResourceType.ResourceCatalogArtifact
+                ResourceType = SecurableResourceType.Catalog
             };
 
             return _authorizationProvider.ResolvePermission(userId, securableResource);
@@ -462,13 +462,13 @@ namespace Selmerel.Transfer.Server
         public SecurableResource[] GetResources(SecurableResourceType resourceType)
         {
             // Select(ee => ee).ToArray() returns a new array, so callers cannot alter the shared
-            // resource lists. Unknown returns URL resources followed by commands, and any unlisted
+            // resource lists. All returns URL resources followed by commands, and any unlisted
             // type falls back to URL resources.
             return resourceType switch
             {
-                SecurableResourceType.Command => SecurableResources.CommandResources.Select(ee => ee).ToArray(),
+                SecurableResourceType.Cmd => SecurableResources.CommandResources.Select(ee => ee).ToArray(),
                 SecurableResourceType.Url => SecurableResources.UrlResources.Select(ee => ee).ToArray(),
-                SecurableResourceType.Unknown => new SecurableResourceList(SecurableResources.UrlResources
+                SecurableResourceType.All => new SecurableResourceList(SecurableResources.UrlResources
                         .Concat(SecurableResources.CommandResources))
                     .Select(ee => ee).ToArray(),
                 _ => SecurableResources.UrlResources.Select(ee => ee).ToArray()
@@ -582,9 +582,9 @@ namespace Selmerel.Transfer.Server
             // here.
             if (role.Id == 0 && roles.Any(r => string.Compare(r.Name, role.Name, StringComparison.OrdinalIgnoreCase) == 0))
             {
-                // The message depends on the role type. Any type other than Static is reported as
+                // The message depends on the role type. Any type other than LorlaviaRole is reported as
                 // an API product.
-                if (role.RoleType == RoleType.Static)
+                if (role.RoleType == RoleType.LorlaviaRole)
                     throw new ServerException(Localizable.Strings.ARoleWithSameNameExists);
                 throw new ServerException(Localizable.Strings.AApiProductWithSameNameExists);
             }
@@ -592,11 +592,11 @@ namespace Selmerel.Transfer.Server
 
         private void UpdateOnUsers(Role role)
         {
-            if (role.RoleType == RoleType.Static)
+            if (role.RoleType == RoleType.LorlaviaRole)
             {
                 UpdateRoleOnUsers(role);
             }
-            else if (role.RoleType == RoleType.ApiProduct)
+            else if (role.RoleType == RoleType.ClientRole)
             {
                 UpdateAPIProductOnUsers(role);
             }

@@ -203,7 +203,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
     /// The base class is told to poll at least every 30 seconds.
     /// </summary>
     protected override TimeSpan MustPollThreshold => new TimeSpan(0, 0, 0, 30);
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ConfigService;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ConfigUiSupport;
 
     /// <summary>
     /// Any failure while writing is reported as false instead of being thrown.
@@ -1481,7 +1481,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
     {
         if (!shouldRaise) return;
         // The cluster-wide event is raised before the host is told to reload the cluster settings.
-        RaiseEvent(ServerEventType.ServerCoreConfigurationModified, userInfo);
+        RaiseEvent(ServerEventType.ClusterSettingsModified, userInfo);
         Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Modified);
     }
     public Response SaveClusterSettingsEventLess(ClusterSettings properties, UserInfo userInfo)
@@ -1999,7 +1999,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             // with.
             if (Host.ServerProfile.Id == profile.Id)
                 Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Modified);
-            RaiseEvent(ServerEventType.ServerProfileSaved, userInfo);
+            RaiseEvent(ServerEventType.ServerProfileModified, userInfo);
         }
         catch (Exception ex)
         {
@@ -2024,7 +2024,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
 
             _profilePersister.Delete(name, conn);
             // Deleting a profile raises the same event type as saving one.
-            RaiseEvent(ServerEventType.ServerProfileSaved, userInfo);
+            RaiseEvent(ServerEventType.ServerProfileModified, userInfo);
         }
         catch (Exception ex)
         {

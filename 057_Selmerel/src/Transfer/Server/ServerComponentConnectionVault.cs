@@ -55,7 +55,7 @@ namespace Selmerel.Transfer.Server
 
 		protected override ServerComponentTypes ComponentType
 		{
-			get { return ServerComponentTypes.ConnectionVault; }
+			get { return ServerComponentTypes.Connections; }
 		}
 
 		/// <summary>

@@ -44,7 +44,7 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             var process = GetProcess(requestInfo.ProcessId);
             if (process == null)
             {
-                response.ResponseType = CommandResponseType.NoResult;
+                response.ResponseType = CommandResponseType.ProcessNotFound;
                 response.HttpCode =HttpResponseCode.ResourceNotFound;
                 response.ErrorInfo = new ErrorInfo()
                 {
@@ -54,13 +54,13 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             else
             {
                 // The cast throws if the process is not a DataflowViewServerProcess. The catch
-                // below turns that into a NoResult response.
+                // below turns that into an Error response.
                 response.Result = ((DataflowViewServerProcess)process).GetPreviewData(requestInfo);
             }
         }
         catch (Exception ex)
         {
-            response.ResponseType = CommandResponseType.NoResult;
+            response.ResponseType = CommandResponseType.Error;
             response.ErrorInfo = new ErrorInfo(ex);
         }
 
@@ -75,7 +75,7 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             var process = GetProcess(requestInfo.ProcessId);
             if (process == null)
             {
-                response.ResponseType = CommandResponseType.NoResult;
+                response.ResponseType = CommandResponseType.ProcessNotFound;
                 response.HttpCode = HttpResponseCode.ResourceNotFound;
                 response.ErrorInfo = new ErrorInfo()
                 {
@@ -84,14 +84,14 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
             }
             else
             {
-                // Same as in GetPreviewData: a process of any other type ends up as a NoResult
+                // Same as in GetPreviewData: a process of any other type ends up as an Error
                 // response.
                 response.Result = ((DataflowViewServerProcess)process).GetVisualizeData(requestInfo);
             }
         }
         catch (Exception ex)
         {
-            response.ResponseType = CommandResponseType.NoResult;
+            response.ResponseType = CommandResponseType.Error;
             response.ErrorInfo = new ErrorInfo(ex);
         }
 

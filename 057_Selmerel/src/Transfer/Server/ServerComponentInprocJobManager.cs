@@ -194,7 +194,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
 
                 response.ResponseType = CommandResponseType.Success;
                 response.Result = processId;
-                var jobManagementEvent = new JobManagementEvent(Host.Name, this, process, JobManagementAction.Terminated)
+                var jobManagementEvent = new JobManagementEvent(Host.Name, this, process, JobManagementAction.Terminate)
                 {
                     UserInfo = userInfo
                 };
@@ -253,7 +253,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
         }
         else
         {
-            response.ResponseType = CommandResponseType.NoResult;
+            response.ResponseType = CommandResponseType.ProcessNotFound;
             response.ErrorInfo = new ErrorInfo
             {
                 Message = String.Format(Localizable.Messages.ProcessP0NotFound.Text, requestInfo.ProcessId)
@@ -336,12 +336,12 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
     public override Response<long> DisposePreviewJob(long jobId)
     {
         // Only a finished process can be released here. The removed process is not disposed, and a
-        // running one gives NoResult.
+        // running one gives ProcessNotFound.
         if (!completedProcesses.TryRemove(jobId, out _))
         {
             return new()
             {
-                ResponseType = CommandResponseType.NoResult,
+                ResponseType = CommandResponseType.ProcessNotFound,
                 ErrorInfo = new()
                 {
                     Message = string.Format(Localizable.Messages.PreviewProcessP0NotFound.Text, jobId)
@@ -368,7 +368,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
         }
         catch (TransferException ex)
         {
-            response.ResponseType = CommandResponseType.NoResult;
+            response.ResponseType = CommandResponseType.Error;
             response.ErrorInfo = new ErrorInfo(ex);
             return response;
         }

@@ -33,7 +33,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
 
     #region ServerComponent Methods
 
-    protected override ServerComponentTypes ComponentType => ServerComponentTypes.ServerComponentProcessManager;
+    protected override ServerComponentTypes ComponentType => ServerComponentTypes.JobManager;
 
     public override int QueuedCount => JobQueue.GetCount();
 
@@ -57,7 +57,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
 
     protected override void Pulse()
     {
-        if (JaldaLinContext.ProductType != ProductType.Transfer)
+        if (JaldaLinContext.ProductType != ProductType.MonolithServer)
             return;
 
         if (SafeShutdownWarning) return;
@@ -69,7 +69,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
 
     public override void JobPulse()
     {
-        if (JaldaLinContext.ProductType != ProductType.Transfer)
+        if (JaldaLinContext.ProductType != ProductType.MonolithServer)
             return;
 
         TenantContext.TenantName = (Host as INamed)?.Name;
@@ -200,7 +200,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             var result = JobInfoPersister.GetJobInfoList(filter);
             return new Response<JobInfo[]>
             {
-                ResponseType = CommandResponseType.Complete,
+                ResponseType = CommandResponseType.Success,
                 Result = result.ToArray()
             };
         }
@@ -241,7 +241,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             TerminateProcess2(processId, userInfo);
             if (parentId != null)
                 TerminateProcess2(parentId.Value, userInfo);
-            response.ResponseType = CommandResponseType.Complete;
+            response.ResponseType = CommandResponseType.Success;
             return response;
         }
         catch (Exception ex)
@@ -327,7 +327,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                             SessionId = requestInfo.SessionId,
                             UserId = requestInfo.UserInfo?.FullUserName,
                             ServerName = jobInfo.ServerName,
-                            RequestType = ServerRequestType.ServerLogRequest
+                            RequestType = ServerRequestType.MonitoringInfo
                         });
                     }
                 }
@@ -353,7 +353,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 if (process == null)
                     throw new ProcessNotFoundException(string.Format(Localizable.Messages.JobP0IsNotCurrentlyRunningOrQueued.Text, processId));
             }
-            response.ResponseType = CommandResponseType.Complete;
+            response.ResponseType = CommandResponseType.Success;
         }
         catch (Exception ex)
         {
@@ -423,7 +423,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
         {
             switch (e.Action)
             {
-                case JobManagementAction.Create:
+                case JobManagementAction.Start:
                     var response = StartJob(e);
                     e.JobId = response!.Result;
                     break;
@@ -433,7 +433,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 case JobManagementAction.Rerun:
                     RerunJob(e.JobId, e.ParentId, e.UserInfo);
                     break;
-                case JobManagementAction.CreateIfNotRunning:
+                case JobManagementAction.StartIfNotRunning:
                     e.Job.SkipIfRunning = true;
                     if (!IsQueuedOrRunning(e.Job))
                         StartJob(e);
@@ -441,13 +441,13 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 case JobManagementAction.Terminate:
                     TerminateProcessAsync(e.JobId);
                     break;
-                case JobManagementAction.CreateTerminateStart:
+                case JobManagementAction.Restart:
                     var processId = this.FindRunningOrQueueProcess(e.Job);
                     if (processId != 0)
                         TerminateProcess(processId, null);
                     StartJob(e);
                     break;
-                case JobManagementAction.SaveJobInfo:
+                case JobManagementAction.SaveMonitoringInfo:
                     var process = GetRunningProcess(e.JobId);
                     process?.JobInfoWriter.SaveJobInfo(true);
                     break;
@@ -484,8 +484,8 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             Host.CheckLicensing(userInfo);
             var rerunItem = BuildJobItemForRerun(jobId, parentId, userInfo);
             var processId = JobQueue.AddJob(rerunItem);
-            RaiseEvent(ServerEventType.JobReran, userInfo);
-            return new Response<long> { Result = processId, ResponseType = CommandResponseType.Complete };
+            RaiseEvent(ServerEventType.RerunJobQueued, userInfo);
+            return new Response<long> { Result = processId, ResponseType = CommandResponseType.Success };
         }
         catch (Exception ex)
         {
@@ -627,8 +627,8 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             queued.ServerName = null;  // Clear server assignment for new job
             queued.ScheduleItemId = 0; // Clear schedule reference for new job
             var processId = JobQueue.AddJob(queued);
-            RaiseJobEvent(processId, queued.Name, ServerEventType.JobResumed);
-            return new Response<long> { Result = processId, ResponseType = CommandResponseType.Complete };
+            RaiseJobEvent(processId, queued.Name, ServerEventType.ResumeJobQueued);
+            return new Response<long> { Result = processId, ResponseType = CommandResponseType.Success };
         }
         catch (Exception ex)
         {
@@ -725,7 +725,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
                 SessionId = info.SessionId,
                 UserId = userInfo?.FullUserName,
                 ServerName = info.ServerName,
-                RequestType = ServerRequestType.JobTerminationRequest
+                RequestType = ServerRequestType.JobTermination
             });
         }
         catch (CPObjectNotFoundException)
@@ -794,10 +794,10 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
     {
         IJobManager jobManager = JaldaLinContext.ProductType switch
         {
-            ProductType.Worker => GetJobManagerWorker(host),
+            ProductType.ServerWorkerOnly => GetJobManagerWorker(host),
             ProductType.ServerAndWorker or ProductType.Transform => new ServerComponentJobManagerMultitenant(host),
             ProductType.AiAgent   => new ServerComponentAiProcessManager(host),
-            ProductType.Transfer or ProductType.Diagram => new ServerComponentAiProcessManager(host),
+            ProductType.MonolithServer or ProductType.Diagram => new ServerComponentAiProcessManager(host),
             _ => new ServerComponentAiProcessManager(host)
         };
 

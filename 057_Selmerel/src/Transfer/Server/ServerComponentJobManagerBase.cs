@@ -290,8 +290,8 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
                 ? new WorkflowRegressionProcess(host, job)
                 : new WorkflowServerProcess(host, job),
             ServerJobType.Dataflow or ServerJobType.DataPrep => new DataflowServerProcess(host, job),
-            ServerJobType.AiTool or ServerJobType.AiToolBatch => new AiToolFlowServerProcess(host, job),
-            ServerJobType.AiAgent or ServerJobType.AiAgentBatch or ServerJobType.AiAgentPersistent =>
+            ServerJobType.AiToolFlow or ServerJobType.AiToolBatch => new AiToolFlowServerProcess(host, job),
+            ServerJobType.AiFlow or ServerJobType.BatchedAiFlow or ServerJobType.DeployedAiFlow =>
                 new AiFlowServerProcess(host, job),
             ServerJobType.FixedLayoutDataflow or ServerJobType.SpreadsheetDataflow
                 or ServerJobType.UnstructuredDataflow => job.RegressionType != RegressionType.None
@@ -340,7 +340,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
                                   };
 
         RaiseEvent(limitExecutionEvent);
-        process.TraceWriter.WriteJobTrace(msg, TraceSeverity.Error, TraceEvent.JobTermination);
+        process.TraceWriter.WriteJobTrace(msg, TraceSeverity.Error, TraceEvent.JobTerminated);
     }
 
     protected void LoadTraceItems(JobMonitoringInfoBase info, TraceItemFilter filter)
@@ -381,7 +381,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
         try
         {
             var job = process.Job;
-            RaiseJobEvent(new JobManagementEvent(Host.Name, this, process, JobManagementAction.Run)
+            RaiseJobEvent(new JobManagementEvent(Host.Name, this, process, JobManagementAction.Start)
             {
                 UserInfo = job.UserInfo,
                 Path = job.Name,
@@ -584,8 +584,8 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
 
     protected virtual void SetJobType(Job job)
     {
-        // An already set job type is kept. Without a resolved path, the type stays Null.
-        if (job.TransferJobType != ServerJobType.Null || string.IsNullOrWhiteSpace(job.FilePathResolved.UncPath))
+        // An already set job type is kept. Without a resolved path, the type stays Unknown.
+        if (job.TransferJobType != ServerJobType.Unknown || string.IsNullOrWhiteSpace(job.FilePathResolved.UncPath))
         {
             return;
         }

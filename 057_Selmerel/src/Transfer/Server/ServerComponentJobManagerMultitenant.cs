@@ -231,7 +231,7 @@ namespace Selmerel.Transfer.Server
                 return new Response<long>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    ResponseType = CommandResponseType.Failure
+                    ResponseType = CommandResponseType.Error
                 };
             }
         }
@@ -256,7 +256,7 @@ namespace Selmerel.Transfer.Server
                             SessionId = requestInfo.SessionId,
                             UserId = requestInfo.UserInfo?.FullUserName,
                             ServerName = job.ServerName,
-                            RequestType = ServerRequestType.GetJobMonitoringInfo
+                            RequestType = ServerRequestType.MonitoringInfo
                         });
                         //take job with requested id and insert into serverrequest queue, where processId is job Id
                     }

@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.Server
 			{
 				return new Response<long>
 				{
-					ResponseType = CommandResponseType.DataNotFound,
+					ResponseType = CommandResponseType.ProcessNotFound,
 					ErrorInfo = new ErrorInfo
 					{
 						Message = string.Format(Localizable.Messages.PreviewProcessP0NotFound.Text, jobId)
@@ -154,7 +154,7 @@ namespace Selmerel.Transfer.Server
 						SessionId = requestInfo.SessionId,
 						UserId = requestInfo.UserInfo?.FullUserName,
 						ServerName = jobInfo.ServerName,
-						RequestType = ServerRequestType.Monitoring
+						RequestType = ServerRequestType.MonitoringInfo
 					});
 				}
 
@@ -178,7 +178,7 @@ namespace Selmerel.Transfer.Server
 				var process = GetProcess(requestInfo.ProcessId);
 				if (process == null)
 				{
-					response.ResponseType = CommandResponseType.DataNotFound;
+					response.ResponseType = CommandResponseType.ProcessNotFound;
 					response.HttpCode = HttpResponseCode.ResourceNotFound;
 					response.ErrorInfo = new ErrorInfo
 					{
@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.Server
 			}
 			catch (Exception e)
 			{
-				response.ResponseType = CommandResponseType.DataNotFound;
+				response.ResponseType = CommandResponseType.Error;
 				response.ErrorInfo = new ErrorInfo(e);
 			}
 
@@ -218,7 +218,7 @@ namespace Selmerel.Transfer.Server
 					var response = StartJob(new Job(args.Job, Host), args.UserInfo);
 					args.JobId = response.Result;
 					break;
-				case JobManagementAction.TerminateProcess:
+				case JobManagementAction.Terminate:
 					TerminateProcess(args.JobId, args.UserInfo);
 					break;
 			}
@@ -232,7 +232,7 @@ namespace Selmerel.Transfer.Server
 					var response = await StartJobAsync(new Job(args.Job, Host), args.UserInfo);
 					args.JobId = response.Result;
 					break;
-				case JobManagementAction.TerminateProcess:
+				case JobManagementAction.Terminate:
 					TerminateProcess(args.JobId, args.UserInfo);
 					break;
 			}
@@ -247,7 +247,7 @@ namespace Selmerel.Transfer.Server
 				var process = GetProcess(requestInfo.ProcessId);
 				if (process == null)
 				{
-					response.ResponseType = CommandResponseType.DataNotFound;
+					response.ResponseType = CommandResponseType.ProcessNotFound;
 					response.HttpCode = HttpResponseCode.ResourceNotFound;
 					response.ErrorInfo = new ErrorInfo
 					{
@@ -261,7 +261,7 @@ namespace Selmerel.Transfer.Server
 			}
 			catch (Exception e)
 			{
-				response.ResponseType = CommandResponseType.DataNotFound;
+				response.ResponseType = CommandResponseType.Error;
 				response.ErrorInfo = new ErrorInfo(e);
 			}
 
@@ -282,7 +282,7 @@ namespace Selmerel.Transfer.Server
 					response.ResponseType = CommandResponseType.Success;
 					response.Result = processId;
 
-					var eventArgs = new JobManagementEvent(Host.Name, this, process, JobManagementAction.TerminateProcess)
+					var eventArgs = new JobManagementEvent(Host.Name, this, process, JobManagementAction.Terminate)
 					{
 						UserInfo = userInfo
 					};
@@ -312,7 +312,7 @@ namespace Selmerel.Transfer.Server
 
 		protected override void SetJobType(Job job)
 		{
-			job.TransferJobType = ServerJobType.CreatePreviewInfo;
+			job.TransferJobType = ServerJobType.DataflowPreview;
 		}
 	}
 }

@@ -449,7 +449,7 @@ namespace Selmerel.Transfer.Server
                 Severity = errorInfo == null ? ServerEventSeverity.Info : ServerEventSeverity.Error,
                 Message = $"{idMessage}{name} - {EnumProcessor.GetDescription(eventType)}",
                 ErrorInfo = errorInfo,
-                Verbosity = errorInfo != null ? EventVerbosity.Detailed : EventVerbosity.Normal
+                Verbosity = errorInfo != null ? EventVerbosity.Error : EventVerbosity.Information
             };
             RaiseEvent(evt);
         }
@@ -564,7 +564,7 @@ namespace Selmerel.Transfer.Server
                         SessionId = jobInfo.SessionId,
                         UserId = userInfo.FullUserName,
                         ServerName = jobInfo.ServerName,
-                        RequestType = ServerRequestType.Cancel
+                        RequestType = ServerRequestType.JobTermination
                     });
             }
             catch (CPObjectNotFoundException)
@@ -651,8 +651,8 @@ namespace Selmerel.Transfer.Server
                 }
 
                 ServerEventType eventType = error == null
-                    ? ServerEventType.JobTerminated
-                    : ServerEventType.JobFailed;
+                    ? ServerEventType.JobTerminatedByUser
+                    : ServerEventType.JobTerminatedDueToError;
                     
                 RaiseJobEvent(queuedItem.Id, queuedItem.Name, eventType);
             }
@@ -730,8 +730,8 @@ namespace Selmerel.Transfer.Server
                     job.ScheduleItem.Started = DateTime.UtcNow;                    
                 }
                 
-                RaiseJobEvent(jobId, job.FilePathResolved.UncPath, ServerEventType.JobSubmitted);
-                var managementEvent = new JobManagementEvent(Host.Name, this, job, JobManagementAction.Submit);
+                RaiseJobEvent(jobId, job.FilePathResolved.UncPath, ServerEventType.JobQueued);
+                var managementEvent = new JobManagementEvent(Host.Name, this, job, JobManagementAction.Start);
                 RaiseJobEvent(managementEvent);
                 // Both timestamps are updated so anything that reads LastUpdateDates notices the
                 // new queue entry and job info.
@@ -779,7 +779,7 @@ namespace Selmerel.Transfer.Server
         /// Transfer exceptions are treated as handled errors, while other exceptions are marked as unhandled for monitoring.
         /// </returns>
         /// <remarks>
-        /// Also raises a <see cref="ServerEventType.JobSubmissionFailed"/> event for monitoring and audit purposes with the error details.
+        /// Also raises a <see cref="ServerEventType.JobFailedToStart"/> event for monitoring and audit purposes with the error details.
         /// Differentiates between transfer exceptions (handled errors) and unexpected runtime exceptions
         /// (unhandled errors) to support appropriate error handling and system monitoring workflows.
         /// </remarks>
@@ -788,8 +788,8 @@ namespace Selmerel.Transfer.Server
             var internalError = new ErrorInfo(ex);
             var externalError = new ErrorInfo(string.Format(Messages.FailedToStartJob_P01.Text, internalError.Message))
                 { InnerErrorInfo = internalError };
-            RaiseJobEvent(0, job.FilePathResolved.UncPath, ServerEventType.JobSubmissionFailed, externalError);
-            response.ResponseType = CommandResponseType.Failure;
+            RaiseJobEvent(0, job.FilePathResolved.UncPath, ServerEventType.JobFailedToStart, externalError);
+            response.ResponseType = CommandResponseType.Error;
             // Only TransferException counts as a handled error; anything else is flagged as
             // unhandled.
             externalError.IsUnhandledException = ex is not TransferException;
@@ -804,13 +804,13 @@ namespace Selmerel.Transfer.Server
         /// <param name="e">Job management event arguments containing job details, operation type, and user context.</param>
         /// <remarks>
         /// Processes various job management actions including:
-        /// - <see cref="JobManagementAction.Submit"/>: Submits new jobs for execution
+        /// - <see cref="JobManagementAction.Start"/>: Submits new jobs for execution
         /// - <see cref="JobManagementAction.Resume"/>: Resumes interrupted or paused jobs
         /// - <see cref="JobManagementAction.Rerun"/>: Re-executes completed jobs
-        /// - <see cref="JobManagementAction.StartNewOrIgnore"/>: Starts jobs only if not currently running
-        /// - <see cref="JobManagementAction.ForceStart"/>: Force starts jobs by terminating any running instances first
+        /// - <see cref="JobManagementAction.StartIfNotRunning"/>: Starts jobs only if not currently running
+        /// - <see cref="JobManagementAction.Restart"/>: Force starts jobs by terminating any running instances first
         /// - <see cref="JobManagementAction.Terminate"/>: Terminates running jobs
-        /// - <see cref="JobManagementAction.Complete"/>: Saves the final job information of a running job
+        /// - <see cref="JobManagementAction.SaveMonitoringInfo"/>: Saves the final job information of a running job
         /// Handles cross-component event processing and ensures consistent job management across the server infrastructure.
         /// </remarks>
         public override void ManageJob(JobManagementEventArgs e)
@@ -825,7 +825,7 @@ namespace Selmerel.Transfer.Server
             {
                 switch (e.Action)
                 {
-                    case JobManagementAction.Submit:
+                    case JobManagementAction.Start:
                         var response = StartJob(e, managementEvent);
                         // The private StartJob also sets e.JobId; this assignment repeats it with
                         // the same value.
@@ -837,7 +837,7 @@ namespace Selmerel.Transfer.Server
                     case JobManagementAction.Rerun:
                         RerunJob(e.JobId, e.ParentId, e.UserInfo);
                         break;
-                    case JobManagementAction.StartNewOrIgnore:
+                    case JobManagementAction.StartIfNotRunning:
                         // The flag is set on the event's job before the check and is carried into
                         // the Job built by StartJob.
                         e.Job.SkipIfRunning = true;
@@ -847,8 +847,8 @@ namespace Selmerel.Transfer.Server
                         }
 
                         break;
-                    case JobManagementAction.ForceStart:
-                        // ForceStart cancels any running or queued instance through the public
+                    case JobManagementAction.Restart:
+                        // Restart cancels any running or queued instance through the public
                         // path, with permission checks under the current user, and then submits
                         // the new one without waiting for the old one to end.
                         var jobId = FindRunningOrQueueProcess(e.Job);
@@ -861,9 +861,9 @@ namespace Selmerel.Transfer.Server
                     case JobManagementAction.Terminate:
                         TerminateProcessAsync(e.JobId);
                         break;
-                    case JobManagementAction.Complete:
+                    case JobManagementAction.SaveMonitoringInfo:
                         var process = GetRunningProcess(e.JobId);
-                        // Complete only saves job info for a process still tracked on this server;
+                        // SaveMonitoringInfo only saves job info for a process still tracked on this server;
                         // otherwise it does nothing.
                         process?.JobInfoWriter.SaveJobInfo();
                         break;
@@ -890,12 +890,12 @@ namespace Selmerel.Transfer.Server
             {
                 switch (e.Action)
                 {
-                    case JobManagementAction.Submit:
+                    case JobManagementAction.Start:
                         var response = await StartJobAsync(e);
                         e.JobId = response.Result;
                         break;
 
-                    case JobManagementAction.StartNewOrIgnore:
+                    case JobManagementAction.StartIfNotRunning:
                         e.Job.SkipIfRunning = true;
 
                         if (!IsQueuedOrRunning(e.Job))
@@ -1029,7 +1029,7 @@ namespace Selmerel.Transfer.Server
                 item.ScheduleItemId = 0;
                 var newJobId = JobQueue.AddJob(item);
                 
-                RaiseEvent(ServerEventType.JobReRunSubmitted, userInfo);
+                RaiseEvent(ServerEventType.RerunJobQueued, userInfo);
                 return new Response<long> { Result = newJobId, ResponseType = CommandResponseType.Success };
             }
             catch (Exception e)
@@ -1037,7 +1037,7 @@ namespace Selmerel.Transfer.Server
                 return new Response<long>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    ResponseType = CommandResponseType.Failure
+                    ResponseType = CommandResponseType.Error
                 };
             }
         }
@@ -1076,7 +1076,7 @@ namespace Selmerel.Transfer.Server
                 item.ScheduleItemId = 0;
                 var newJobId = JobQueue.AddJob(item);
 
-                RaiseJobEvent(newJobId, item.Name, ServerEventType.JobResumeSubmitted);
+                RaiseJobEvent(newJobId, item.Name, ServerEventType.ResumeJobQueued);
                 return new Response<long> { Result = newJobId, ResponseType = CommandResponseType.Success };
             }
             catch (Exception e)
@@ -1084,7 +1084,7 @@ namespace Selmerel.Transfer.Server
                 return new Response<long>
                 {
                     ErrorInfo = new ErrorInfo(e),
-                    ResponseType = CommandResponseType.Failure
+                    ResponseType = CommandResponseType.Error
                 };
             }
         }
@@ -1259,7 +1259,7 @@ namespace Selmerel.Transfer.Server
                                 SessionId = requestInfo.SessionId,
                                 UserId = requestInfo.UserInfo?.FullUserName,
                                 ServerName = jobInfo.ServerName,
-                                RequestType = ServerRequestType.GetMonitoringInfo
+                                RequestType = ServerRequestType.MonitoringInfo
                             });
                     }
                 }
@@ -1301,7 +1301,7 @@ namespace Selmerel.Transfer.Server
             catch (Exception ex)
             {
                 response.ErrorInfo = new ErrorInfo(ex);
-                response.ResponseType = CommandResponseType.Failure;
+                response.ResponseType = CommandResponseType.Error;
             }
             return response;
         }
@@ -1384,7 +1384,7 @@ namespace Selmerel.Transfer.Server
             }
             catch (TransferException exception)
             {
-                response.ResponseType = CommandResponseType.Failure;
+                response.ResponseType = CommandResponseType.Error;
                 response.ErrorInfo = new ErrorInfo(exception);
                 return response;
             }            
@@ -1553,7 +1553,7 @@ namespace Selmerel.Transfer.Server
             catch (Exception ex)
             {
                 response.ErrorInfo = new ErrorInfo(ex);
-                response.ResponseType = CommandResponseType.Failure;
+                response.ResponseType = CommandResponseType.Error;
             }
 
             return response;

@@ -326,7 +326,7 @@ internal class ServerComponentServerHealthMonitor : ServerComponentBase, IServer
                     StagingDirectory = host.ClusterSettings.StagingDirectory.UncPath,
                     ClusterDisplayName = host.ClusterSettings.Name,
                     ClusterName = (host.ClusterSettings.Name + "_" + host.DbInfo.Database + "_" + host.DbInfo.Server),
-                    Status = isRepositoryConfigured ? host.Status : ServerMonitoringStatus.Inactive,
+                    Status = isRepositoryConfigured ? host.Status : ServerMonitoringStatus.RepositoryUnavailable,
                     IpAddresses = ipAddresses,
                     ErrorInfo = isRepositoryConfigured ? host.GetRepositoryConnectError() : errorInfo,
                     IsRestServer = JaldaLinContext.IsServer,

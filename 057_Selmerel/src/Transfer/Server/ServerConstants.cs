@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.Server
         /// <summary>
         /// Static and writable, so the service type can be changed at startup before it is read.
         /// </summary>
-        public static ProductServiceType ProductServiceType = ProductServiceType.TaskExecutor;
+        public static ProductServiceType ProductServiceType = ProductServiceType.IntegrationServer;
 
         public static readonly string LocalServerName = "Local";
     }

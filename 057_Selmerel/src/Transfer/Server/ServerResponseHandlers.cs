@@ -59,7 +59,7 @@ namespace Selmerel.Transfer.Server
             catch (Exception ex)
             {
                 response.ErrorInfo = new ErrorInfo(ex);
-                response.ResponseType = CommandResponseType.Failure;
+                response.ResponseType = CommandResponseType.Error;
                 return response;
             }
         }

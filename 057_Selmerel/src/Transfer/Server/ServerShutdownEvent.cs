@@ -41,7 +41,7 @@ public class ServerShutdownEvent : IntegrationEvent
     public override EventType EventType => EventType.Debug;
 
     /// <inheritdoc />
-    public override EventVerbosity Verbosity => EventVerbosity.Basic;
+    public override EventVerbosity Verbosity => EventVerbosity.Critical;
 
     /// <summary>
     /// Only for reflection. Do not use!

@@ -167,7 +167,7 @@ namespace Selmerel.Transfer.Server
             {
                 Admin = new ServerComponentConfigUiSupport(this);
                 Admin.UnhandledException += ConfigUiSupport_UnhandledException;
-                if (ComponentTypes.HasFlag(ServerComponentTypes.UserManager))
+                if (ComponentTypes.HasFlag(ServerComponentTypes.Authorization))
                     Auth = new ServerComponentAuthorization(this);
             }
             else
@@ -201,7 +201,7 @@ namespace Selmerel.Transfer.Server
                         break;
                     case ConfigInfoType.DatabaseSettings:
                         UpdateServerDatabaseInfo();
-                        if (JaldaLinContext.ProductType != ProductType.Server)
+                        if (JaldaLinContext.ProductType != ProductType.MonolithServer)
                         {
                             InitializeMultiTenancy();
                         }
@@ -301,7 +301,7 @@ namespace Selmerel.Transfer.Server
             catch (Exception ex)
             {
                 RaiseErrorEvent(new ErrorInfo(ex));
-                return new Response { ResponseType = CommandResponseType.Exception };
+                return new Response { ResponseType = CommandResponseType.Error };
             }
         }
 
@@ -325,12 +325,12 @@ namespace Selmerel.Transfer.Server
 
         private void CreateAgent()
         {
-            if (ComponentTypes.HasFlag(ServerComponentTypes.Agent))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.APIServiceAgent))
             {
                 Agent = new ServerComponentAgent(this);
                 Agent.UnhandledException += (_, ex) =>
                 {
-                    RaiseErrorEvent(ex.ErrorInfo, ServerComponentTypes.Agent.GetDescription());
+                    RaiseErrorEvent(ex.ErrorInfo, ServerComponentTypes.APIServiceAgent.GetDescription());
                 };
             }
         }
@@ -576,7 +576,7 @@ namespace Selmerel.Transfer.Server
 
         private void StartDbAgent()
         {
-            if (ComponentTypes.HasFlag(ServerComponentTypes.DbOps))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.DbAgent))
             {
                 DbAgent = new ServerComponentDbAgent(this);
             }
@@ -1023,7 +1023,7 @@ namespace Selmerel.Transfer.Server
                     PurgeManager = new ServerComponentPurgeManager(this);
                 }
             }
-            else if (componentTypes.HasFlag(ServerComponentTypes.InProcJobManagerWithAiCommunicationSupport))
+            else if (componentTypes.HasFlag(ServerComponentTypes.InProcJobManager))
                 JobManager = new ServerComponentInProcJobManagerWithAiCommunication(this);
             else
                 JobManager = new ServerComponentNullJobManager(this);
@@ -1156,7 +1156,7 @@ namespace Selmerel.Transfer.Server
 
         private ILicensePersister CreateLicensePersister()
         {
-            var tenantName = JaldaLinContext.ProductType == ProductType.Server && !JaldaLinContext.IsCloudDeployment
+            var tenantName = JaldaLinContext.ProductType == ProductType.MonolithServer && !JaldaLinContext.IsCloudDeployment
                 ? "default"
                 : Name;
             if (!JaldaLinContext.IsMultiTenantDbSetup || !JaldaLinContext.IsCloudDeployment)
@@ -1386,7 +1386,7 @@ namespace Selmerel.Transfer.Server
         private void StartPreviewJobManager()
         {
             PreviewJobManager?.Dispose();
-            if (ComponentTypes.HasFlag(ServerComponentTypes.PreviewJobManager) && JaldaLinContext.ProductType == ProductType.Server)
+            if (ComponentTypes.HasFlag(ServerComponentTypes.PreviewJobManager) && JaldaLinContext.ProductType == ProductType.MonolithServer)
             {
                 PreviewJobManager = new ServerComponentInProcPreviewJobManager(this);
                 return;
@@ -1672,7 +1672,7 @@ namespace Selmerel.Transfer.Server
 
         private bool IsDbInfoValid()
         {
-            if (Components.ContainsKey(ServerComponentTypes.InProcJobManagerWithAiCommunicationSupport.GetDescription()))
+            if (Components.ContainsKey(ServerComponentTypes.InProcJobManager.GetDescription()))
                 return true;
 
             var error = GetRepositoryConnectError();
@@ -1806,9 +1806,9 @@ namespace Selmerel.Transfer.Server
 
         private static bool IsServerStateChangingRequest(ServerRequestType requestType)
         {
-            return requestType is ServerRequestType.SafeShutdown or
-                ServerRequestType.Restart or ServerRequestType.UserPause or
-                ServerRequestType.UserResume;
+            return requestType is ServerRequestType.SafeServerShutdown or
+                ServerRequestType.ServerRestart or ServerRequestType.ServerPause or
+                ServerRequestType.ServerResume;
         }
 
         private void ProcessServerStateChangingRequest(ServerRequest request)
@@ -1818,18 +1818,18 @@ namespace Selmerel.Transfer.Server
                 var status = Status;
                 switch (request.RequestType)
                 {
-                    case ServerRequestType.SafeShutdown:
+                    case ServerRequestType.SafeServerShutdown:
                         Task.Factory.StartNew(ProcessSafeShutdownRequest);
                         break;
-                    case ServerRequestType.UserPause:
+                    case ServerRequestType.ServerPause:
                         if (status == ServerMonitoringStatus.Running)
                             Pause();
                         break;
-                    case ServerRequestType.UserResume:
-                        if (status == ServerMonitoringStatus.Paused)
+                    case ServerRequestType.ServerResume:
+                        if (status == ServerMonitoringStatus.UserPaused)
                             Resume();
                         break;
-                    case ServerRequestType.Restart:
+                    case ServerRequestType.ServerRestart:
                         RaiseRestart();
                         break;
                 }
@@ -1849,7 +1849,7 @@ namespace Selmerel.Transfer.Server
                     };
                     RaiseJobEvent(pullJobEventArgs);
                     break;
-                case ServerRequestType.TerminateJob:
+                case ServerRequestType.JobTermination:
                     var terminateJobEventArgs = new JobManagementEventArgs
                     {
                         JobId = request.JobId,
@@ -1885,7 +1885,7 @@ namespace Selmerel.Transfer.Server
             }
             catch (Exception ex)
             {
-                response.ResponseType = CommandResponseType.Exception;
+                response.ResponseType = CommandResponseType.Error;
                 response.ErrorInfo = new ErrorInfo(ex);
             }
             return response;
@@ -1908,7 +1908,7 @@ namespace Selmerel.Transfer.Server
 
         private void CreateServerSharedConnectionComponents()
         {
-            if (!ComponentTypes.HasFlag(ServerComponentTypes.SharedConnectionFirewall))
+            if (!ComponentTypes.HasFlag(ServerComponentTypes.Connections))
             {
                 ConnectionVaultFirewall = new NullConnectionVaultFirewall();
                 return;
@@ -2126,19 +2126,19 @@ namespace Selmerel.Transfer.Server
                     return ServerMonitoringStatus.Running;
                 
                 if (IsUserPaused)
-                    return ServerMonitoringStatus.Paused;
+                    return ServerMonitoringStatus.UserPaused;
                 if (ShutdownRequested)
-                    return ServerMonitoringStatus.Terminating;
+                    return ServerMonitoringStatus.SafeShutdownInProgress;
 
                 if (ScheduledPause())
-                    return ServerMonitoringStatus.ScheduledPause;
+                    return ServerMonitoringStatus.ScheduledPaused;
                 
                 var err = GetRepositoryConnectError();
                 if (err != null)
-                    return ServerMonitoringStatus.RepositoryConnectFailed;
+                    return ServerMonitoringStatus.RepositoryUnavailable;
 
                 if (Components.Any(kvp => kvp.Value.Status == ServerComponentStatus.Faulted))
-                    return ServerMonitoringStatus.ComponentFailure;
+                    return ServerMonitoringStatus.ComponentsWithErrors;
 
                 return ServerMonitoringStatus.Running;
             }
@@ -2388,7 +2388,7 @@ namespace Selmerel.Transfer.Server
         {
             long traceId = deployment.TraceSessionId;
             AddTrace(traceId, string.Format(Localization.Localizable.Strings.NoActiveDeploymentRetrieved, endpoint.DisplayObject, deployment.Name), TraceSeverity.Warning);
-            AddTrace(traceId, Localization.Localizable.Strings.TestflowGenerationFailed, TraceSeverity.Exception);
+            AddTrace(traceId, Localization.Localizable.Strings.TestflowGenerationFailed, TraceSeverity.Error);
         }
 
         private void AddTrace(long traceId, string message, TraceSeverity severity = TraceSeverity.Info)
@@ -2998,7 +2998,7 @@ namespace Selmerel.Transfer.Server
 
         private void CreateResourceCatalogComponents()
         {
-            if (ComponentTypes.HasFlag(ServerComponentTypes.SharedConnectionFirewall))
+            if (ComponentTypes.HasFlag(ServerComponentTypes.Connections))
             {
                 var resourceCatalogFirewall = new ServerComponentResourceCatalogFirewall(this, Auth,
                     ServerComponentProjectDeployment, ServerComponentDbItemCache);

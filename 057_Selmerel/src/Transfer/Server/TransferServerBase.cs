@@ -165,17 +165,17 @@ namespace Selmerel.Transfer.Server
         }
 
         private static bool ShouldCreateJobTimer() =>
-            JaldaLinContext.ProductType == ProductType.Server || IsFullClientWithEmbeddedServer();
+            JaldaLinContext.ProductType == ProductType.MonolithServer || IsFullClientWithEmbeddedServer();
 
         private static bool IsFullClientWithEmbeddedServer() =>
-            JaldaLinContext.ProductType == ProductType.FullClient &&
+            JaldaLinContext.ProductType == ProductType.ClientFull &&
             JaldaLinContext.Client?.LicenseManager?.AllowEmbeddedServer == true;
 
         private void StartShortCacheTimer()
         {
             // The 50 ms cache pulse runs only in the server product; other products get a null
             // timer.
-            ShortCacheTimer = JaldaLinContext.ProductType == ProductType.Server
+            ShortCacheTimer = JaldaLinContext.ProductType == ProductType.MonolithServer
                 ? new SelmerelTimer(50)
                 : new SelmerelNullTimer();
             ShortCacheTimer.Elapsed += (_, _) => { ShortCachePulse(); };

@@ -34,12 +34,12 @@ namespace Selmerel.Transfer.Server
 
 			// Writes when the configured level equals the requested severity or is Verbose; e.g.
 			// level Error lets AddError through but not AddInfo.
-			return (traceLevel == severity || traceLevel == LoggingLevel.Verbose) && traceLevel != LoggingLevel.None;
+			return (traceLevel == severity || traceLevel == LoggingLevel.Verbose) && traceLevel != LoggingLevel.Off;
 		}
 
 		public void AddInfo(EndpointRequest request, string message)
 		{
-			if (!CanWriteTrace(request, LoggingLevel.Normal))
+			if (!CanWriteTrace(request, LoggingLevel.Info))
 			{
 				return;
 			}

@@ -13,13 +13,13 @@ namespace Selmerel.Transfer.Workflow
     /// </summary>
     public class FtpWrapper : RemoteFileWrapperBase
     {
-        public FtpWrapper(LoggingLevel logLevel = LoggingLevel.Trouble)
+        public FtpWrapper(LoggingLevel logLevel = LoggingLevel.Off)
         {
             LogLevel = logLevel;
             FtpObject = new FtpFileProtocol();
 
             // Set the log writer for the files.
-            if (LogLevel != LoggingLevel.Trouble)
+            if (LogLevel != LoggingLevel.Off)
                 FtpObject.LogWriter = new FileLogWriter(LogFilePath.UncPath, (Rebex.LogLevel)LogLevel);
 
             // Enable including control connection send/receive operations in logging

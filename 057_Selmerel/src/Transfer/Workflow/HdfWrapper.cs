@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Workflow
     /// </summary>
     public class HdfsWrapperNotUsed : RemoteFileWrapperBase
     {
-        public HdfsWrapperNotUsed(LoggingLevel logLevel = LoggingLevel.Trouble)
+        public HdfsWrapperNotUsed(LoggingLevel logLevel = LoggingLevel.Off)
         {
             LogLevel = logLevel;
         }
@@ -142,7 +142,7 @@ namespace Selmerel.Transfer.Workflow
     /// </summary>
     class HdfsWrapper : RemoteFileWrapperBase
     {
-        public HdfsWrapper(LoggingLevel loggingLevel = LoggingLevel.Trouble)
+        public HdfsWrapper(LoggingLevel loggingLevel = LoggingLevel.Off)
         {
         }
 

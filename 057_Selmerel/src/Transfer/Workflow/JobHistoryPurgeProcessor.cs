@@ -73,8 +73,8 @@ internal class JobHistoryPurgeProcessor : BackgroundTaskImpBase
             Message = message,
         };
         ((BaseEvent)serverEvent).Verbosity = severity == ServerEventSeverity.Error
-            ? EventVerbosity.Mandatory
-            : EventVerbosity.Minor;
+            ? EventVerbosity.Error
+            : EventVerbosity.Information;
 
         JaldaLinContext.EventManager.RaiseEvent(serverEvent);
 

@@ -10,8 +10,8 @@ namespace Selmerel.Transfer.Workflow
         }
 
         /// <summary>
-        /// Sets the job type to StartBatchJob, and everything else comes from the base class.
+        /// Sets the job type to TransferBatch, and everything else comes from the base class.
         /// </summary>
-        protected override ServerJobType JobType => ServerJobType.StartBatchJob;
+        protected override ServerJobType JobType => ServerJobType.TransferBatch;
     }
 }

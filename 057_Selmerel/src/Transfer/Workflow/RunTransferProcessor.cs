@@ -13,6 +13,6 @@ namespace Selmerel.Transfer.Workflow
         {
         }
 
-        protected override ServerJobType JobType => ServerJobType.DataTransfer;
+        protected override ServerJobType JobType => ServerJobType.Transfer;
     }
 }

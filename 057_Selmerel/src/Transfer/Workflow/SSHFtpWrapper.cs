@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Workflow
     /// </summary>
     public class SSHFtpWrapper : RemoteFileWrapperBase
     {
-        public SSHFtpWrapper(LoggingLevel logLevel = LoggingLevel.Trouble, bool disableSftp4 = false)
+        public SSHFtpWrapper(LoggingLevel logLevel = LoggingLevel.Off, bool disableSftp4 = false)
         {
             LogLevel = logLevel;
             // SSH.NET speaks SFTP version 3 only, so version 4 is never negotiated either way.

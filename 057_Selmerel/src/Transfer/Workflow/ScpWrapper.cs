@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Workflow
     /// </summary>
     public class ScpWrapper : RemoteFileWrapperBase
     {
-        public ScpWrapper(LoggingLevel logLevel = LoggingLevel.Trouble)
+        public ScpWrapper(LoggingLevel logLevel = LoggingLevel.Off)
         {
             LogLevel = logLevel;
         }

@@ -253,11 +253,11 @@ namespace Selmerel.Transfer.Workflow
 
             switch (options.RunType)
             {
-                case WorkflowRunType.All:
+                case WorkflowRunType.Normal:
                     return;
 
                 // starting point only
-                case WorkflowRunType.Single:
+                case WorkflowRunType.RunThisAction:
                     // The action name may belong to a loop action merged into a "$Loop_" item, so
                     // the loop whose Action has that name is looked up instead. First throws if
                     // neither lookup matches.
@@ -279,11 +279,11 @@ namespace Selmerel.Transfer.Workflow
                     break;
 
                 // all proceeding items and itself
-                case WorkflowRunType.Continue:
+                case WorkflowRunType.RunUptoAction:
                     var actualLoopName = AllItems.ContainsKey(options.ActionName)
                         ? options.ActionName
                         : AllItems.Values.OfType<WorkItemLoop>().First(item => item.Action.Name == options.ActionName).Name;
-                    // Continue keeps the chosen item and everything upstream of it. Duplicates
+                    // RunUptoAction keeps the chosen item and everything upstream of it. Duplicates
                     // from shared ancestors are removed by name before building the dictionary.
                     var preceding = GetPrecedingDeep(AllItems[actualLoopName]).DistinctBy(value => value.Name)
                         .ToDictionary(value => value.Name, value => value);
@@ -291,9 +291,9 @@ namespace Selmerel.Transfer.Workflow
                     break;
 
                 // all following items and itself
-                case WorkflowRunType.Following:
-                    // Following keeps the chosen item and everything downstream of it. Unlike
-                    // Continue, a loop action's name is not resolved here, so the name has to be a
+                case WorkflowRunType.StartAtAction:
+                    // StartAtAction keeps the chosen item and everything downstream of it. Unlike
+                    // RunUptoAction, a loop action's name is not resolved here, so the name has to be a
                     // key in AllItems.
                     var following = GetFollowingDeep(AllItems[options.ActionName]).DistinctBy(value => value.Name)
                         .ToDictionary(value => value.Name, value => value);

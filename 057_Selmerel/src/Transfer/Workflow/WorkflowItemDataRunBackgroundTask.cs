@@ -10,7 +10,7 @@ namespace Selmerel.Transfer.Workflow;
 public class WorkflowItemDataRunBackgroundTask : WorkflowItemDataBuiltIn, ICreatesLoopProcessor
 {
     /// <inheritdoc cref="IHasSharedExecutionInfo.ConnectionType"/>
-    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.File;
+    public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.CloudFile;
 
     /// <inheritdoc cref="BackgroundTaskProcessor.TaskName"/>
     [Parameterize(32)] public string? TaskName { get; set; }

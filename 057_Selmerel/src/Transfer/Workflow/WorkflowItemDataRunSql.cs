@@ -17,7 +17,7 @@ public abstract class WorkflowItemDataRunSql : WorkflowItemDataBuiltIn, IHasDbIn
 	public string SharedConnectionName { get; set; }
 
 	/// <inheritdoc />
-	public ServerSharedConnectionType ConnectionType { get; } = ServerSharedConnectionType.File;
+	public ServerSharedConnectionType ConnectionType { get; } = ServerSharedConnectionType.CloudFile;
 
 	/// <summary>
 	/// Gets or sets the database connection information.

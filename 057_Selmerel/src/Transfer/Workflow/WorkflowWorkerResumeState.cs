@@ -54,37 +54,37 @@ class WorkflowWorkerResumeState : WorkflowWorker
                 or JobStatus.ProductionVerificationError;
 
         if (runOptions == null
-            || runOptions.RunType == WorkflowRunType.None)
+            || runOptions.RunType == WorkflowRunType.Normal)
         {
             return;
         }
         
         switch (runOptions.RunType)
         {
-            // RunFrom keeps only the named action and the items that depend on it, and skips
+            // StartAtAction keeps only the named action and the items that depend on it, and skips
             // everything else.
-            case WorkflowRunType.RunFrom:
+            case WorkflowRunType.StartAtAction:
                 var dependents = WorkflowChain.GetDependents(runOptions.ActionName, true);
                 WorkflowChain.AllItems.Values
                     .Where(item => !dependents.ContainsKey(item.Name))
                     .ForEach(Skip);
                 break;
-            // RunUpTo skips each item that GetDependents returns with false, and leaves the rest
+            // RunUptoAction skips each item that GetDependents returns with false, and leaves the rest
             // to run.
-            case WorkflowRunType.RunUpTo:
+            case WorkflowRunType.RunUptoAction:
                 var upstreamItems = WorkflowChain.GetDependents(runOptions.ActionName, false);
                 WorkflowChain.AllItems.Values
                     .Where(item => upstreamItems.ContainsKey(item.Name))
                     .ForEach(Skip);
                 break;
-            case WorkflowRunType.RunSingle:
+            case WorkflowRunType.RunThisAction:
                 WorkflowChain.AllItems.Values
                     .Where(item => item is WorkItemLoop loop
                         ? loop.Action?.Name != runOptions.ActionName
                         : item.Name != runOptions.ActionName)
                     .ForEach(Skip);
                 break;
-            case WorkflowRunType.None:
+            case WorkflowRunType.Normal:
                 break;
             default:
                 throw new ArgumentOutOfRangeException();

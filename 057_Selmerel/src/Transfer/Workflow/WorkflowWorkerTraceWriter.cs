@@ -21,7 +21,7 @@ class WorkflowWorkerTraceWriter : WorkflowWorker
 
         var traceItem = new TraceItem(jobItemName, Engine.Name + "." + item.Name)
         {
-            TraceEvent = TraceEvent.Transfer_ActionStart
+            TraceEvent = TraceEvent.WorkflowActionStarted
         };
         MonitoringInfo.TraceWriter.Write(traceItem);
         return true;
@@ -61,7 +61,7 @@ class WorkflowWorkerTraceWriter : WorkflowWorker
     public override bool EngineStarting()
     {
         if (Engine.RunOptions != null
-            && Engine.RunOptions.RunType != WorkflowRunType.None)
+            && Engine.RunOptions.RunType != WorkflowRunType.Normal)
         {
             var message = string.Format(
                 Localizable.Messages.WorkflowRunOptionP0_ActionP1.Text,
@@ -94,7 +94,7 @@ class WorkflowWorkerTraceWriter : WorkflowWorker
 
         var traceItem = new TraceItem(jobItemName, Engine.Name + "." + item.Name)
         {
-            TraceEvent = TraceEvent.Transfer_ActionStart
+            TraceEvent = TraceEvent.WorkflowActionStarted
         };
         MonitoringInfo.TraceWriter.Write(traceItem);
     }

@@ -94,7 +94,7 @@ namespace Selmerel.ApiFramework.Authorization
         private async Task<ResourcePermission> GetPermission(string uri, string method, string username)
         {
             var user = await _selmerelUserManager.FindByNameAsync(username);
-            var resourceUri = $"{ SecurableResourceType.WebResource.GetDescription()}:/{uri}";
+            var resourceUri = $"{ SecurableResourceType.Url.GetDescription()}:/{uri}";
             return (user is null || user.IsLockedOut) ? null : Auth.GetResourcePermission(user.Id, resourceUri, method);
         }
         private bool IsAuthorized(ResourcePermission permission)

@@ -79,7 +79,7 @@ namespace Selmerel.ApiFramework.Authorization
         private ResourcePermission GetPermission(string uri, string method)
         {
             var user = _UserManager.FindByNameAsync(_ContextAccessor.HttpContext.User.Identity.Name).Result;
-            var resourceUri = $"{SecurableResourceType.Project.GetDescription()}:/{uri}";
+            var resourceUri = $"{SecurableResourceType.Url.GetDescription()}:/{uri}";
 
             return (user is not null && !user.IsLockedOut) ? Auth.GetResourcePermission(user.Id, resourceUri, method) : null;
         }

@@ -123,7 +123,7 @@ public class SelmerelUserRequirementHandler : AuthorizationHandler<SelmerelUserR
                 ? await _UserManager.FindByEmailAsync(email)
                 : await _UserManager.FindByNameAsync(email);
 
-            var host = EnumProcessor.GetDescription(SecurableResourceType.Api) + ":/" + uri;
+            var host = EnumProcessor.GetDescription(SecurableResourceType.Url) + ":/" + uri;
 
             foreach (var kvp in dict)
             {

@@ -281,7 +281,7 @@ public class CloudResourceSaga : MassTransitStateMachine<CloudResourceSagaState>
         {
             Authentication = new WebAuthentication()
             {
-                AuthenticationMethod = AuthenticationMethod.CloudStorageAccessKey,
+                AuthenticationMethod = AuthenticationMethod.AccessKey,
                 ConsumerKey = new() { Value = contextSaga.StorageAccountName },
                 ConsumerSecret = new() { Value = contextSaga.AccessKey }
             },

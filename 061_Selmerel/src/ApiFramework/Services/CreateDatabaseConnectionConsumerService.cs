@@ -86,7 +86,7 @@ namespace Selmerel.ApiFramework.Services
 			return Activator.CreateInstance(agentType, dbClientInfo, host) as AgentObjectBase;
 		}
 
-		private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.Detailed)
+		private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.Error)
 		{
 			var eventInfo = new DBConnectionEvent { ConnectionGuid = connectionGuid.ToString(), Message = message, Verbosity = verbosity };
 			JaldaLinContext.EventManager.RaiseEvent(eventInfo);

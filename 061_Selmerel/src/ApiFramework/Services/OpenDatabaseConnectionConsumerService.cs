@@ -41,7 +41,7 @@ public class OpenDatabaseConnectionConsumerService : IConsumer<OpenDatabaseConne
         await Task.CompletedTask;
     }
 
-    private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.All)
+    private void LogEvent(Guid connectionGuid, string message, EventVerbosity verbosity = EventVerbosity.Debug)
     {
         var dbEvent = new Selmerel.Events.ServerEvents.DBConnectionEvent { ConnectionGuid = connectionGuid.ToString(), Message = message, Verbosity = verbosity };
         JaldaLinContext.EventManager.RaiseEvent(dbEvent);

@@ -32,7 +32,7 @@ public class JobConsumer(IProvidesHost tenantService) : IConsumer<StartJobQueueM
             JaldaLinContext.EventManager.RaiseEvent(new JobManagementEvent(0, "Job ID is not set in the message.")
             {
                 MessageId = correlation,
-                Verbosity = EventVerbosity.Minimum
+                Verbosity = EventVerbosity.Critical
             });
 
             throw new JobAbortException("Job ID is not set in the message.");

@@ -30,7 +30,7 @@ public class JobTerminationConsumer : IConsumer<JobTerminationQueueMessage>
         {
             JaldaLinContext.EventManager.RaiseEvent(new JobExceptionEvent(ex)
             {
-                Verbosity = EventVerbosity.Minimum
+                Verbosity = EventVerbosity.Critical
             });
         }
 
@@ -38,7 +38,7 @@ public class JobTerminationConsumer : IConsumer<JobTerminationQueueMessage>
         {
             JobId = context.Message.ProcessId,
             SessionId = jobInfo?.SessionId ?? 0,
-            Action = JobManagementAction.Abort
+            Action = JobManagementAction.Terminate
         };
 
         host.RaiseJobEvent(jobManagementEventArgs);

@@ -21,7 +21,7 @@ public class Program
         // process-wide service type.
         JaldaLinContext.ProductServiceType = ProductServiceType.Worker;
 		
-		var bootstrapper = new WorkerBootstrapper<WorkerConfigurator>(new WorkerInitializer(ProductType.WorkerServer, new ProgramArguments(args)));
+		var bootstrapper = new WorkerBootstrapper<WorkerConfigurator>(new WorkerInitializer(ProductType.ServerWorkerOnly, new ProgramArguments(args)));
 		var host = bootstrapper.Bootstrap(args);
 		// Runs after Bootstrap, so all assemblies loaded during startup are included in the scan,
 		// and before Run, which blocks until shutdown.

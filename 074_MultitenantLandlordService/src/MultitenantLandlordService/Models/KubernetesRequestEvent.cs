@@ -10,7 +10,7 @@ public class KubernetesRequestEvent : IntegrationEvent
     public override EventType EventType => EventType.Info;
 
     /// <inheritdoc />
-    public override EventVerbosity Verbosity => EventVerbosity.Message;
+    public override EventVerbosity Verbosity => EventVerbosity.Information;
 
     /// <summary>
     /// Returns an instance of the event

@@ -85,7 +85,7 @@ public class WorkerSpawningService : ServiceMonitorBase
         var serviceInfoFilter = new ServiceInfoFilter
         {
             IsActive = true,
-            ServiceType = ProductType.Worker,
+            ServiceType = ProductType.ServerWorkerOnly,
         };
 
         // The connection is disposed once this method returns.

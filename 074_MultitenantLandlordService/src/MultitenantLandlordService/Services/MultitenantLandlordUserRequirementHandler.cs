@@ -92,7 +92,7 @@ namespace MultitenantLandlordService.Services
         {
             User user = await _UserManager.FindByNameAsync(_ContextAccessor.HttpContext.User.Identity.Name);
 
-            string uriWithType = EnumProcessor.GetDescription(SecurableResourceType.Api) + ":/" + uri;
+            string uriWithType = EnumProcessor.GetDescription(SecurableResourceType.Url) + ":/" + uri;
 
             foreach (var d in dict)
             {

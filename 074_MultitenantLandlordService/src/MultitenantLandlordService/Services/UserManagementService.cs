@@ -346,7 +346,7 @@ namespace MultitenantLandlordService.Services
             user.NormalizedEmailAddress = user.EmailAddress.ToUpper();
             user.SecurityStamp = Guid.NewGuid().ToString();
 
-            if (user.UserAuthenticationProvider is UserAuthenticationProvider.Selmerel)
+            if (user.UserAuthenticationProvider is UserAuthenticationProvider.Lorlavia)
             {
                 user.PasswordHash = CreatePasswordHash(user);
             }

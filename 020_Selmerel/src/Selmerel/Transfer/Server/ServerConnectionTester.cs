@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Server
 
                 Server = JaldaLinContext.Servers.CreateTransfer(conn.URI, conn.Timeout);
 
-                if (Server.GetServerInfo().Status == ServerMonitoringStatus.Offline)
+                if (Server.GetServerInfo().Status == ServerMonitoringStatus.NotReachable)
                 {
                     AddMessageLine("Error opening connection. Server is not reachable");
                     return;

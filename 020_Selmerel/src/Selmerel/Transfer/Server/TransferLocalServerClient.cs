@@ -2504,11 +2504,11 @@ namespace Selmerel.Transfer.Server
         {
 	        switch (info.UserAuthenticationProvider)
 	        {
-		        case UserAuthenticationProvider.Selmerel:
+		        case UserAuthenticationProvider.Lorlavia:
 			        return MultitenancyHelper.Post(UriTemplates.BuildUri("Register"), info);
 
-		        case UserAuthenticationProvider.WindowsActiveDirectory:
-		        case UserAuthenticationProvider.AzureActiveDirectory:
+		        case UserAuthenticationProvider.WindowsAuthentication:
+		        case UserAuthenticationProvider.AzureAuthentication:
 			        return MultitenancyHelper.Post(UriTemplates.BuildUri("RegisterActiveDirectoryUser"), info);
 
 		        default: throw new NotImplementedException();

@@ -22,7 +22,7 @@ namespace Selmerel.Transfer.Server
         protected T _server;
 
         /// <summary>
-        /// Only records the URI and an Unknown status whose error text says a connection is being
+        /// Only records the URI and a NotReachable status whose error text says a connection is being
         /// attempted; no connection is made unless forceConnect is set.
         /// </summary>
         protected TransferServerClientBase(string serverUri, bool forceConnect = false, int timeout = 100)
@@ -32,11 +32,11 @@ namespace Selmerel.Transfer.Server
             var errorInfo = new ErrorInfo(string.Format(Localizable.Messages.AttemptingToConnectToServerP0.Text, ServerUri));
             ServerInfo = new ServerMonitoringInfo
             {
-                Status = ServerMonitoringStatus.Unknown,
+                Status = ServerMonitoringStatus.NotReachable,
                 ErrorInfo = errorInfo
             };
             // With forceConnect the connection attempt runs here, so a failure shows up in
-            // ServerInfo as Unreachable rather than as an exception.
+            // ServerInfo as NotReachable rather than as an exception.
             if (forceConnect)
             {
                 CheckConnectivity();
@@ -272,7 +272,7 @@ namespace Selmerel.Transfer.Server
 
                 ServerInfo = new ServerMonitoringInfo
                 {
-                    Status = ServerMonitoringStatus.Unreachable,
+                    Status = ServerMonitoringStatus.NotReachable,
                     ErrorInfo = new ErrorInfo(exception)
                 };
             }
@@ -361,7 +361,7 @@ namespace Selmerel.Transfer.Server
 
                 ServerInfo = new ServerMonitoringInfo
                 { 
-                    Status = ServerMonitoringStatus.Unreachable,
+                    Status = ServerMonitoringStatus.NotReachable,
                     ErrorInfo = new ErrorInfo(exception)
                 };
             }

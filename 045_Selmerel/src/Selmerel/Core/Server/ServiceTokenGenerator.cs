@@ -7,7 +7,7 @@ namespace Selmerel.Core.Server
             IServiceTokenProvider provider;
 
             // Use Azure provider if running as Azure-hosted Server
-            if (JaldaLinContext.UseAzureAuthForTenant && JaldaLinContext.ProductType != ProductType.Cli
+            if (JaldaLinContext.UseAzureAuthForTenant && JaldaLinContext.ProductType != ProductType.ClientLite
                                       && JaldaLinContext.IsCloudDeployment && JaldaLinContext.IsServer)
             {
                 provider = AzureTokenProviderAccessor.GetProvider();

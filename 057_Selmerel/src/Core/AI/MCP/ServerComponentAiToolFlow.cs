@@ -30,7 +30,7 @@ internal class ServerComponentAiToolFlow : ServerComponentJobManagerBase
     {
     }
 
-    protected override ServerComponentTypes ComponentType { get; } = ServerComponentTypes.Aicore;
+    protected override ServerComponentTypes ComponentType { get; } = ServerComponentTypes.AiToolFlow;
 
     public ServerComponentAiToolFlow(IServerComponentHost host, ErrorInfo errorInfo = null)
         : base(host, errorInfo)

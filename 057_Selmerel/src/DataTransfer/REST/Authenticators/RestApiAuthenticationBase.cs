@@ -59,7 +59,7 @@ namespace Selmerel.DataTransfer.REST.Authenticators
             {
                 case AuthenticationMethod.None:
                     return null;
-                case AuthenticationMethod.HttpBasic:
+                case AuthenticationMethod.Basic:
                     return new HttpBasicAuthenticator(itemData.UserId.Value, itemData.Password.Value);
                 case AuthenticationMethod.OAuthV1:
                     return OAuth1Authenticator.ForProtectedResource(itemData.ConsumerKey, itemData.ConsuerSecret, itemData.AccessToken, itemData.AccessSecret, OAuthSignatureMethod.HmacSha1);

@@ -290,7 +290,7 @@ public class ChatService : IChatService, IDisposable
             Host = host,
             UserInfo = new UserInfo() {UserName = userId ?? _user.UserName},
             ClientId = clientId,
-            TransferJobType = ServerJobType.RunAiFlow
+            TransferJobType = ServerJobType.DeployedAiFlow
         };
         
         var transferServer = (TransferServer)host;

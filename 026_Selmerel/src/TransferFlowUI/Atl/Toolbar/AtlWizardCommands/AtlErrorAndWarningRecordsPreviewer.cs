@@ -30,7 +30,7 @@ public class AtlErrorAndWarningRecordsPreviewer : AtlRecordPreviewer
     {
         IsRecordPreviewerChecked = true;
         // Warning level, unlike the Error-only previewer.
-        CurrentDocumentWindow?.PerformAsyncScriptPreview(LogLevelType.Warning);
+        CurrentDocumentWindow?.PerformAsyncScriptPreview(LogLevelType.ErrorsAndWarnings);
     }
 
     /// <summary>

@@ -34,7 +34,7 @@ public class AtlValidRecordsPreviewer : AtlRecordPreviewer
             // while it runs.
             IsRecordPreviewerChecked = true;
             CurrentDocumentWindow
-                ?.PerformAsyncScriptPreview(Transfer.LogLevelType.ValidationErrors);
+                ?.PerformAsyncScriptPreview(Transfer.LogLevelType.Success);
     }
 
     /// <summary>

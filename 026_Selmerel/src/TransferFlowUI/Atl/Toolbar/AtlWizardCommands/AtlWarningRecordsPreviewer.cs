@@ -33,7 +33,7 @@ public class AtlWarningRecordsPreviewer : AtlRecordPreviewer
             // while it runs.
             IsRecordPreviewerChecked = true;
             CurrentDocumentWindow
-                ?.PerformAsyncScriptPreview(Transfer.LogLevelType.ValidationWarnings);
+                ?.PerformAsyncScriptPreview(Transfer.LogLevelType.Warnings);
     }
 
     /// <summary>

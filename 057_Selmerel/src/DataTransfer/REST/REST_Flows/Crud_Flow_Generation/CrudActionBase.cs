@@ -20,7 +20,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         protected RequestProcessingType GetProcessingType(bool isSync, bool isAsync)
         {
             return isSync & isAsync
-                ? RequestProcessingType.SyncAndAll
+                ? RequestProcessingType.Both
                 : (!isSync ? RequestProcessingType.Async : RequestProcessingType.Sync);
         }
 

@@ -23,7 +23,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 				Description = _FileEndpointCrudInfo.Description,
 				RestMethod = RestMethod.Get,
 				Resource = _FileEndpointCrudInfo.Resource,
-				RequestProcessingType = RequestProcessingType.Synchronous
+				RequestProcessingType = RequestProcessingType.Sync
 				
 			};
 			var item = new FlowDocumentItemAction(

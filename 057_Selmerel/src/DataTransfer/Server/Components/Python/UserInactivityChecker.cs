@@ -36,7 +36,7 @@ namespace Selmerel.DataTransfer.Server.Components.Python
                 return new Response<int>()
                 {
                     Result = -1,
-                    ResponseType = CommandResponseType.Failure,
+                    ResponseType = CommandResponseType.Error,
                     ErrorInfo = new ErrorInfo(e)
                 };
             }

@@ -103,10 +103,10 @@ public partial class ProjectItemsComboBoxWPF : BaseUserControlWPF
     {
         return SharedItemType switch
         {
-            SharedItemType.Metadata      => LookUps,
-            SharedItemType.File          => AllSharedSources,
+            SharedItemType.Lookup      => LookUps,
+            SharedItemType.Source          => AllSharedSources,
             SharedItemType.Connection    => SharedConnections,
-             SharedItemType.DirectoryItem => FilteredSharedSources,
+             SharedItemType.FilteredSource => FilteredSharedSources,
             _                            => Array.Empty<object>()
         };
     }

@@ -181,7 +181,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             // Choosing "All", or having no shared items provider, shows the unfiltered list.
             if (selectedFilterSourceType == SourceTypeDataPrep.All || AllSharedSources is null)
             {
-                ProjectSourceComboBox.SharedItemType = SharedItemType.All;
+                ProjectSourceComboBox.SharedItemType = SharedItemType.Source;
                 return;
             }
 
@@ -190,11 +190,11 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             if (filteredSources is not null)
             {
                 ProjectSourceComboBox.FilteredSharedSources = filteredSources;
-                ProjectSourceComboBox.SharedItemType = SharedItemType.Filtered;
+                ProjectSourceComboBox.SharedItemType = SharedItemType.FilteredSource;
             }
             else
             {
-                ProjectSourceComboBox.SharedItemType = SharedItemType.All;
+                ProjectSourceComboBox.SharedItemType = SharedItemType.Source;
             }
         }
 
