@@ -26,7 +26,7 @@ class App : Application
         {
             // Windows open and close before the IDE window (splash, licence screens): only Shutdown ends the process.
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
-            JaldaLinContext.ProductType = ProductType.Designer;
+            JaldaLinContext.ProductType = ProductType.ClientFull;
             TransferProgram.LicenseFilePath = LicenseFilePath;
             TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
             JaldaLinContext.Client.IconManager = new IconManagerImp();
