@@ -186,11 +186,11 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
             statusInList.InItems.Add(new SqlConstant(statusString, DataType.String));
         }
 
-        var inActiveJobCondition = new SqlBinaryOperator(new SqlColumn("Status"), statusInList, SqlBinaryOperatorType.In);
+        var inActiveJobCondition = new SqlBinaryOperator(new SqlColumn("Status", "JobInfo"), statusInList, SqlBinaryOperatorType.In);
 
         // A null Status comes from the left join when a task has never run, and such tasks must
         // count as idle.
-        return new SqlBinaryOperator(new SqlBinaryOperator(new SqlColumn("Status"), new SqlNull(),
+        return new SqlBinaryOperator(new SqlBinaryOperator(new SqlColumn("Status", "JobInfo"), new SqlNull(),
                 SqlBinaryOperatorType.IsNull), inActiveJobCondition,
             SqlBinaryOperatorType.Or);
     }

@@ -87,6 +87,8 @@ namespace Selmerel.Core
 
         public int RecordsRead { get; set; }
 
+        public int TotalRecordsWritten { get; set; }
+
         /// <summary>
         /// The priority is stored as its numeric value, so renumbering the enum changes how stored
         /// rows read.
@@ -194,6 +196,7 @@ namespace Selmerel.Core
             {
                 RecordsWithErrors = jobInfo.RecordsWithErrors;
                 RecordsRead = jobInfo.RecordsRead;
+                TotalRecordsWritten = jobInfo.RecordsWritten;
                 RecordsWithWarnings = jobInfo.RecordsWithWarnings;
             }
         }

@@ -10,8 +10,9 @@ namespace Selmerel.TransferServiceSkeleton.Services;
 
 /// <summary>
 /// Serves the requests of the command-line client against the tenant's transfer server: it runs
-/// a job file, terminates a job, and reports a job's status and its trace from the index the
-/// client has already printed.
+/// a job file or a regression, terminates a job, reports a job's status and its trace from the index
+/// the client has already printed, saves deployments and data model deployments, and schedules a
+/// deployed item.
 /// </summary>
 public class CommandLineRequestProcessor
 {
@@ -41,14 +42,32 @@ public class CommandLineRequestProcessor
                 case CommandLineRequestType.Run:
                     await RunJob(request, response);
                     break;
+                case CommandLineRequestType.RegressionRun:
+                    RunRegression(request, response);
+                    break;
                 case CommandLineRequestType.Terminate:
                     TerminateJob(request, response);
                     break;
                 case CommandLineRequestType.Status:
+                case CommandLineRequestType.RegressionStatus:
                     response.Status = _server.JobManager.GetJobStatus(request.JobId);
+                    response.OutputText = EnumProcessor.GetDescription(response.Status);
                     break;
                 case CommandLineRequestType.Info:
+                case CommandLineRequestType.RegressionMaxTraceEntryIndex:
                     AddJobInfo(request, response);
+                    break;
+                case CommandLineRequestType.Deploy:
+                    Deploy(request.DeploymentName, request.FilePath, request, response);
+                    break;
+                case CommandLineRequestType.DeployFromDeploymentDirectory:
+                    Deploy(FilePath.GetFileNameWithoutExtension(request.FilePath), request.FilePath, request, response);
+                    break;
+                case CommandLineRequestType.DeployDataModel:
+                    DeployDataModel(request, response);
+                    break;
+                case CommandLineRequestType.Schedule:
+                    Schedule(request, response);
                     break;
                 default:
                     response.ErrorInfo = new ErrorInfo(new CPException(
@@ -81,6 +100,72 @@ public class CommandLineRequestProcessor
         response.OutputText = string.Format(Localizable.Messages.JobIdP0.Text, response.JobId);
     }
 
+    /// <summary>
+    /// Runs the file as a regression test job, as the server's TestCaseJob call starts it.
+    /// </summary>
+    private void RunRegression(CommandLineClientRequest request, CommandLineClientResponse response)
+    {
+        var job = new Job(new FilePath(request.FilePath), request.UserInfo, false, false) { RegressionType = RegressionType.Regression };
+        var startResponse = _server.StartTestCaseJob(job, request.UserInfo);
+        if (startResponse.ResponseType != CommandResponseType.Success)
+        {
+            response.ErrorInfo = startResponse.ErrorInfo;
+            return;
+        }
+
+        response.JobId = startResponse.Result;
+        response.Status = _server.JobManager.GetJobStatus(response.JobId);
+        response.OutputText = string.Format(Localizable.Messages.JobIdP0.Text, response.JobId);
+    }
+
+    /// <summary>
+    /// Saves a deployment of the archive at archivePath, as the server's deployment call saves one.
+    /// </summary>
+    private void Deploy(string name, string archivePath, CommandLineClientRequest request, CommandLineClientResponse response)
+    {
+        var deployment = new Deployment { Name = name, UserArchiveFilePath = archivePath, ClusterArchiveFilePath = archivePath, IsActive = true };
+        var saveResponse = _server.Admin.SaveDeployment(deployment, request.UserInfo);
+        response.ErrorInfo = saveResponse.ErrorInfo;
+        response.OutputText = Localizable.Messages.Deployment2HasBeenSuccessfullyCreated.Text;
+    }
+
+    /// <summary>
+    /// Saves a data model deployment of the archive, as the server's virtual model call saves one.
+    /// </summary>
+    private void DeployDataModel(CommandLineClientRequest request, CommandLineClientResponse response)
+    {
+        var name = FilePath.GetFileNameWithoutExtension(request.FilePath);
+        var model = new VirtualDataModelInfo { Name = name, VirtualDataModelName = name, ArchiveFilePath = new FilePath(request.FilePath), IsActive = true };
+        var saveResponse = _server.Admin.SaveVirtualDataModelInfo(model, request.UserInfo);
+        response.ErrorInfo = saveResponse.ErrorInfo;
+        response.OutputText = string.Format(Localizable.Messages.VirtualModelDeploymentForP0.Text, name);
+    }
+
+    /// <summary>
+    /// Saves the schedule file of a deployed item (a scheduled job written as XML, as a deployment's
+    /// schedule configuration reads it) for the named deployment, through the server's schedule call.
+    /// </summary>
+    private void Schedule(CommandLineClientRequest request, CommandLineClientResponse response)
+    {
+        var deployment = _server.Admin.LoadDeployment(request.DeploymentName);
+        if (deployment.ErrorInfo != null || deployment.Result == null)
+        {
+            response.ErrorInfo = deployment.ErrorInfo ?? new ErrorInfo(new CPException(Localizable.Messages.DeploymentNotFound.Text));
+            return;
+        }
+
+        var schedule = (ScheduledJobTransfer)XmlConverter.XmlFileToClassObject(request.DeployedItem, typeof(ScheduledJobTransfer));
+        schedule.DeploymentId = deployment.Result.Id;
+        var saveResponse = _server.ScheduledJobManager.SaveScheduledJob(schedule, request.UserInfo);
+        if (saveResponse.ErrorInfo != null)
+        {
+            response.ErrorInfo = saveResponse.ErrorInfo;
+            return;
+        }
+
+        response.OutputText = string.Format(Localizable.Messages.ScheduledJobP0WasSavedByUserP1.Text, saveResponse.Result?.Name ?? schedule.Name, request.UserInfo?.FullUserName);
+    }
+
     private void TerminateJob(CommandLineClientRequest request, CommandLineClientResponse response)
     {
         var terminateResponse = _server.JobManager.TerminateProcess(request.JobId, request.UserInfo);
@@ -101,7 +186,8 @@ public class CommandLineRequestProcessor
         {
             ProcessId = request.JobId,
             UserInfo = request.UserInfo,
-            TraceFilter = new TraceItemFilter()
+            // The entries before InfoIndex are read too (and skipped below); 500 more at most, as the job monitor reads them.
+            TraceFilter = new TraceItemFilter { MaxItems = Math.Max(0, request.InfoIndex) + 500 }
         });
 
         if (monitoringResponse.ResponseType != CommandResponseType.Success || monitoringResponse.Result == null)

@@ -225,11 +225,11 @@ namespace Selmerel.DataTransfer
                 TableInfo = new TableInfo()
             };
 
-            // The schema is already set to the default in the initializer, so the else branch only
-            // matters when that default is empty.
+            // With schema isolation, each tenant gets a schema named after itself. Otherwise the
+            // default schema; the new TableInfo above cleared the copied TableSchema, so both are set.
             if (newDbInfo.Isolation == TenantIsolation.Schema)
                 newDbInfo.Schema = newDbInfo.TableSchema = tenantName;
-            else if (string.IsNullOrEmpty(newDbInfo.Schema))
+            else
                 newDbInfo.Schema = newDbInfo.TableSchema = defaultSchema;
 
             return newDbInfo;

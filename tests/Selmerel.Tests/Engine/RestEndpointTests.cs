@@ -50,14 +50,15 @@ public class RestEndpointTests
     public void Cleanup() => Directory.Delete(_dir, true);
 
     /// <summary>
-    /// GET greet?name=…: the request's query parameter goes through an expression into the response body.
+    /// GET greet?name=… (or another resource): the request's query parameter goes through an expression into the
+    /// response body.
     /// </summary>
-    private static RDataflowDocument BuildFlow()
+    internal static RDataflowDocument BuildFlow(string resource = "greet")
     {
         var document = new RDataflowDocument { Name = "Greet.rdf" };
         var request = new DataflowItemDataRestRequest
         {
-            Name = "Request", RestMethod = RestMethod.Get, Resource = "greet",
+            Name = "Request", RestMethod = RestMethod.Get, Resource = resource,
             Parameters = new RecordLayout { Name = "Parameters" }
         };
         request.Parameters.Fields.Add(new RecordField(new MetaElement("name", DataType.String))

@@ -292,9 +292,93 @@ public class ServerTests
 
         Assert.AreEqual(0, exitCode, output + error);
         Assert.AreEqual("", error, output);
+        // After the sign-in's own line, the job's status as the server describes it.
+        Assert.AreEqual(JobStatus.Completed.GetDescription(), output.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Last(), output);
 
         var run = LorlaviaclTests.RunLorlaviacl("-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}", "-R", SaveFlow());
         Assert.AreEqual(0, run.ExitCode, run.Out + run.Error + Output());
+    }
+
+    private static (int ExitCode, string Out, string Error) RunLorlaviacl(string user, string password, params string[] args) =>
+        LorlaviaclTests.RunLorlaviacl(new[] { "-H", _baseUri.Replace("/default/", ""), "-L", $"{user}::{password}" }.Concat(args).ToArray());
+
+    /// <summary>
+    /// lorlaviacl -I prints the job's trace: the messages that the job monitor reads for it (api/Job/{id}).
+    /// </summary>
+    [TestMethod]
+    public void LorlaviaclPrintsTheTraceOfAJob()
+    {
+        var (user, password) = ("clitester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = RegisterAndLogIn(user, password);
+        var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(SaveFlow()), null, false, false), token);
+        Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start));
+        var jobId = Body(start);
+        Assert.AreEqual(JobStatus.Completed, WaitForJob(long.Parse(jobId), token));
+        var trace = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Job/{jobId}?maxItems=100", token: token)));
+        var messages = trace["traceItems"]!.Select(item => (string)item["message"]).ToList();
+        Assert.AreNotEqual(0, messages.Count, trace.ToString());
+
+        var (exitCode, output, error) = RunLorlaviacl(user, password, "-I", jobId);
+
+        Assert.AreEqual(0, exitCode, output + error);
+        Assert.AreEqual("", error, output);
+        foreach (var message in messages)
+            StringAssert.Contains(output, message);
+    }
+
+    /// <summary>
+    /// The REST flow of RestEndpointTests (GET greet?name=…) in a deployment archive, built as the server's
+    /// ApiFlowDeploymentSupport builds one: a deployment project with the flow in its top folder, archived by
+    /// LorlaviaArchive.BuildSelectedFiles.
+    /// </summary>
+    private static string SaveRestFlowArchive(string resource)
+    {
+        var dir = Path.GetDirectoryName(SaveFlow())!;
+        // The archive is a SQLite file, written through the server's provider list (as RestEndpointTests loads it).
+        DbProviderInfoSupplier.ProviderInfos = new DbProviderManagerLoaderServer().LoadProviderInfos();
+        JaldaLinContext.DbProvidersFreeToUse = new DbProviderManagerFreeToUse();
+        var projectPath = Path.Combine(dir, "Greet" + FileType.CProject.GetExtention());
+        var flowPath = Path.Combine(dir, "Greet" + FileType.TaskFlowChart.GetExtention());
+        Engine.RestEndpointTests.BuildFlow(resource).Save(flowPath);
+        var project = new Selmerel.Versioning.Project
+        {
+            ProjectFile = new Selmerel.Versioning.ProjectItemFile(Path.GetFileName(projectPath)) { ProjectType = Selmerel.Versioning.ProjectType.Deployment },
+            Name = projectPath
+        };
+        project.TopFolder.AddMember(new Selmerel.Versioning.ProjectItemFile { Name = Path.GetFileName(flowPath) });
+        project.Save();
+        var archivePath = Path.Combine(dir, "Greet" + FileType.Car.GetExtention());
+        LorlaviaArchive.BuildSelectedFiles(projectPath, archivePath, new[] { flowPath });
+        return archivePath;
+    }
+
+    /// <summary>
+    /// lorlaviacl -D deploys an archive with a REST flow; the flow's path then answers under the publishing API, or
+    /// the trial licence (the Data Integrator package, without Data Services) refuses it with its message.
+    /// </summary>
+    [TestMethod]
+    public void LorlaviaclDeploysARestFlowWhosePathAnswers()
+    {
+        var (user, password) = ("deployer" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        RegisterAndLogIn(user, password);
+        var resource = "greet" + Guid.NewGuid().ToString("N")[..8];
+        var name = "Greet" + Guid.NewGuid().ToString("N")[..8];
+
+        var (exitCode, output, error) = RunLorlaviacl(user, password, "-D", $"{name};{SaveRestFlowArchive(resource)}");
+
+        Assert.AreEqual(0, exitCode, output + error);
+        Assert.AreEqual("", error, output + Output());
+        HttpResponseMessage answer;
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(60);
+        while ((answer = Send(HttpMethod.Get, $"api/publishing/{resource}?name=Ada")).StatusCode == HttpStatusCode.NotFound)
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The deployed path was not found: " + Body(answer) + Output());
+            Thread.Sleep(1000);
+        }
+        if (answer.StatusCode == HttpStatusCode.PaymentRequired)
+            StringAssert.Contains(Body(answer), Selmerel.Localization.Localizable.Strings.DataservicePkgRequired);
+        else
+            Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", Body(answer), answer.StatusCode + Output());
     }
 
     /// <summary>
@@ -415,6 +499,70 @@ public class ServerTests
         var id = (long)JObject.Parse(Body(saved))["id"];
         Assert.AreNotEqual(0L, id, Body(saved));
         return id;
+    }
+
+    /// <summary>
+    /// lorlaviacl -X schedules a deployed item: the schedule file (a scheduled job written as XML, as a deployment's
+    /// schedule configuration holds it) of a due run-once schedule of the flow is saved for the deployment, and fires.
+    /// </summary>
+    [TestMethod]
+    public void LorlaviaclSchedulesADeployedItem()
+    {
+        var (user, password) = ("clischeduler" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = RegisterAndLogIn(user, password);
+        var flowPath = SaveFlow();
+        var deploymentName = "Items" + Guid.NewGuid().ToString("N")[..8];
+        var deployment = Send(HttpMethod.Post, "api/Deployment", new Deployment { Name = deploymentName, UserArchiveFilePath = SaveRestFlowArchive("items"), IsActive = true }, token);
+        Assert.AreEqual(HttpStatusCode.OK, deployment.StatusCode, Body(deployment));
+        var scheduleName = "items-" + Guid.NewGuid().ToString("N")[..8];
+        var schedulePath = Path.Combine(Path.GetDirectoryName(flowPath)!, scheduleName + ".xml");
+        File.WriteAllText(schedulePath, new ScheduledJobTransfer
+        {
+            Name = scheduleName, FilePathResolved = new FilePath(flowPath), IsActive = true,
+            Schedule = new RunOnceSchedule { StartTime = DateTimeOffset.UtcNow.AddMinutes(-1) }
+        }.ClassObjectToXml());
+
+        var (exitCode, output, error) = RunLorlaviacl(user, password, "-X", $"{deploymentName};{schedulePath}");
+
+        Assert.AreEqual(0, exitCode, output + error);
+        Assert.AreEqual("", error, output + Output());
+        var schedules = JArray.Parse(Body(Send(HttpMethod.Get, "api/Schedules", token: token)));
+        var saved = schedules.Single(schedule => (string)schedule["name"] == scheduleName);
+        var deployments = JArray.Parse(Body(Send(HttpMethod.Get, "api/Deployments", token: token)));
+        Assert.AreEqual((long)deployments.Single(d => (string)d["name"] == deploymentName)["id"], (long)saved["deploymentId"], saved.ToString());
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+        while (JobsOf((long)saved["id"]).Count == 0)
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The schedule fired no job: " + Output());
+            Thread.Sleep(1000);
+        }
+    }
+
+    /// <summary>
+    /// A continuous schedule is polled by the monolith's continuous scheduler (ContinuousJobSqlBuilder), which reads
+    /// the latest job's records written from JobInfo: the polls leave no SQL error in the server's output, and its job runs.
+    /// </summary>
+    [TestMethod]
+    public void AContinuousScheduleRunsItsJobWithoutSqlErrors()
+    {
+        var token = RegisterAndLogIn("continuous" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var schedule = new ScheduledJobTransfer
+        {
+            FilePathResolved = new FilePath(SaveFlow()), IsActive = true, Schedule = new RunContinuouslySchedule()
+        };
+        var saved = Send(HttpMethod.Post, "api/Schedule", schedule, token);
+        Assert.AreEqual(HttpStatusCode.OK, saved.StatusCode, Body(saved));
+        var id = (long)JObject.Parse(Body(saved))["id"];
+
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+        while (JobsOf(id).Count == 0)
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The continuous schedule fired no job: " + Output());
+            Thread.Sleep(1000);
+        }
+        Thread.Sleep(5000);
+        Assert.AreEqual(HttpStatusCode.OK, Send(HttpMethod.Delete, $"api/Schedule/{id}", token: token).StatusCode);
+        StringAssert.DoesNotMatch(Output(), new System.Text.RegularExpressions.Regex("42703|TotalRecordsWritten"));
     }
 
     /// <summary>The jobs the tenant's job manager recorded for the schedule (JobInfo.ScheduledTaskId), by id and name.</summary>

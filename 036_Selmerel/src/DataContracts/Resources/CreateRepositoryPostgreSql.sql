@@ -605,6 +605,7 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."JobInfo"
     "JobGroup" CHARACTER VARYING,
     "QueuedTime" TIMESTAMP WITHOUT TIME ZONE,
     "RecordsRead" INTEGER,
+    "TotalRecordsWritten" INTEGER,
     "Priority" INTEGER,
     "RecordsWithErrors" INTEGER,
     "RecordsWithWarnings" INTEGER,

@@ -103,6 +103,7 @@ namespace Selmerel.Transfer.Server
 			cpo.SetValue("Status", EnumProcessor.GetDescription(typeof(JobStatus), EnumProcessor.GetValueForDescription(typeof(JobStatus), obj.Status)));
 			cpo.SetValue("UserId", obj.UserInfo.FullUserName);
 			cpo.SetValue("RecordsRead", obj.RecordsRead);
+			cpo.SetValue("TotalRecordsWritten", obj.TotalRecordsWritten);
 			cpo.SetValue("ScheduledTaskId", obj.ScheduleItemId);
 
 			// new entries

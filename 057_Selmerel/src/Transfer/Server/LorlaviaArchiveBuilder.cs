@@ -433,7 +433,7 @@ namespace Selmerel.Transfer.Server
 
         LorlaviaArchive CreateArchive()
         {
-            return LorlaviaArchive.Create(this.ArchivePath);
+            return LorlaviaArchive.Create(this.ArchivePath, isReadonly: false);
         }
 
         /// <summary>

@@ -157,6 +157,7 @@ namespace Selmerel.Transfer.UiSupport
             AddElement(jobInfoMeta, "ErrorMessage", DataType.String, 1024);
             AddElement(jobInfoMeta, "ErrorDetail", DataType.String, ErrorDetailMaxLength);
             AddElement(jobInfoMeta, "RecordsRead", DataType.Int32);
+            AddElement(jobInfoMeta, "TotalRecordsWritten", DataType.Int32);
             AddElement(jobInfoMeta, "MonitoringInfo");
             AddElement(jobInfoMeta, "ParentId", DataType.Int32);
             AddElement(jobInfoMeta, "SessionId", DataType.Int32);
