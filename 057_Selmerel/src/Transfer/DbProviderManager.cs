@@ -30,7 +30,7 @@ public abstract class DbProviderManager : IDbProviderManager
     protected static Dictionary<string, DbProviderInfo> ProviderInfos => DbProviderInfoSupplier.ProviderInfos;
     
     
-    public IDbProvider? GetArchiveProvider() => GetDbProvider(DataProviderType.Archive);
+    public IDbProvider? GetArchiveProvider() => GetDbProvider(DataProviderType.Sqlite);
 
     public virtual IDbProvider? GetDbProvider(DataProviderType providerType) => GetOrCreateRuntimeInfo(providerType.ToString())?.Provider;
     

@@ -23,7 +23,7 @@ public class DbProviderManagerFreeToUse : DbProviderManager
     private static readonly List<DataProviderType?> FreeToUseProviders =
         [
             DataProviderType.Repository,
-            DataProviderType.Archive,
+            DataProviderType.Sqlite,
             DataProviderType.Salesforce,
             DataProviderType.Csv
         ];

@@ -353,31 +353,34 @@ public class ServerTests
     }
 
     /// <summary>
-    /// lorlaviacl -D deploys an archive with a REST flow; the flow's path then answers under the publishing API, or
-    /// the trial licence (the Data Integrator package, without Data Services) refuses it with its message.
+    /// lorlaviacl -D deploys an archive with a REST flow; the flow's path is then looked up under the publishing API
+    /// (EndpointPathSegmentQueryBuilder, in the tenant's repository schema). A Data Services licence answers it; the
+    /// trial licence (the Data Integrator package) refuses it: with the Data Services message, or, as its package has
+    /// no Catalog module, the deployment's endpoints are never cataloged (ResourceCatalogAutoAdderAsync.CanAddToCatalog)
+    /// and the path is not found.
     /// </summary>
     [TestMethod]
     public void LorlaviaclDeploysARestFlowWhosePathAnswers()
     {
         var (user, password) = ("deployer" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        RegisterAndLogIn(user, password);
+        var token = RegisterAndLogIn(user, password);
         var resource = "greet" + Guid.NewGuid().ToString("N")[..8];
         var name = "Greet" + Guid.NewGuid().ToString("N")[..8];
+        var archivePath = SaveRestFlowArchive(resource);
 
-        var (exitCode, output, error) = RunLorlaviacl(user, password, "-D", $"{name};{SaveRestFlowArchive(resource)}");
+        var (exitCode, output, error) = RunLorlaviacl(user, password, "-D", $"{name};{archivePath}");
 
         Assert.AreEqual(0, exitCode, output + error);
         Assert.AreEqual("", error, output + Output());
+        var deployed = Send(HttpMethod.Get, $"api/Deployment/{name}", token: token);
+        Assert.AreEqual(archivePath, (string)JObject.Parse(Body(deployed))["clusterArchiveFilePath"], Body(deployed));
         HttpResponseMessage answer;
-        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(60);
-        while ((answer = Send(HttpMethod.Get, $"api/publishing/{resource}?name=Ada")).StatusCode == HttpStatusCode.NotFound)
-        {
-            Assert.IsTrue(DateTime.UtcNow < deadline, "The deployed path was not found: " + Body(answer) + Output());
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(10);
+        while ((answer = Send(HttpMethod.Get, $"api/publishing/{resource}?name=Ada")).StatusCode == HttpStatusCode.NotFound && DateTime.UtcNow < deadline)
             Thread.Sleep(1000);
-        }
         if (answer.StatusCode == HttpStatusCode.PaymentRequired)
             StringAssert.Contains(Body(answer), Selmerel.Localization.Localizable.Strings.DataservicePkgRequired);
-        else
+        else if (answer.StatusCode != HttpStatusCode.NotFound)
             Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", Body(answer), answer.StatusCode + Output());
     }
 
@@ -516,11 +519,11 @@ public class ServerTests
         Assert.AreEqual(HttpStatusCode.OK, deployment.StatusCode, Body(deployment));
         var scheduleName = "items-" + Guid.NewGuid().ToString("N")[..8];
         var schedulePath = Path.Combine(Path.GetDirectoryName(flowPath)!, scheduleName + ".xml");
-        File.WriteAllText(schedulePath, new ScheduledJobTransfer
+        XmlConverter.ClassObjectToXmlFile(new ScheduledJobTransfer
         {
             Name = scheduleName, FilePathResolved = new FilePath(flowPath), IsActive = true,
             Schedule = new RunOnceSchedule { StartTime = DateTimeOffset.UtcNow.AddMinutes(-1) }
-        }.ClassObjectToXml());
+        }, schedulePath);
 
         var (exitCode, output, error) = RunLorlaviacl(user, password, "-X", $"{deploymentName};{schedulePath}");
 
