@@ -394,8 +394,8 @@ public class ServerTests
     [TestMethod]
     public void LorlaviaclPrintsTheTraceOfAJob()
     {
-        var (user, password) = ("clitester" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        var token = RegisterAndLogIn(user, password);
+        var (user, password) = (AdminUser, AdminPassword);
+        var token = AdminToken();
         var start = Send(HttpMethod.Post, "api/Job", new Job(new FilePath(SaveFlow()), null, false, false), token);
         Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start));
         var jobId = Body(start);
@@ -448,8 +448,8 @@ public class ServerTests
     [TestMethod]
     public void LorlaviaclDeploysARestFlowWhosePathAnswers()
     {
-        var (user, password) = ("deployer" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        var token = RegisterAndLogIn(user, password);
+        var (user, password) = (AdminUser, AdminPassword);
+        var token = AdminToken();
         var resource = "greet" + Guid.NewGuid().ToString("N")[..8];
         var name = "Greet" + Guid.NewGuid().ToString("N")[..8];
         var archivePath = SaveRestFlowArchive(resource);
@@ -613,8 +613,8 @@ public class ServerTests
     [TestMethod]
     public void LorlaviaclSchedulesADeployedItem()
     {
-        var (user, password) = ("clischeduler" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
-        var token = RegisterAndLogIn(user, password);
+        var (user, password) = (AdminUser, AdminPassword);
+        var token = AdminToken();
         var flowPath = SaveFlow();
         var deploymentName = "Items" + Guid.NewGuid().ToString("N")[..8];
         var deployment = Send(HttpMethod.Post, "api/Deployment", new Deployment { Name = deploymentName, UserArchiveFilePath = SaveRestFlowArchive("items"), IsActive = true }, token);
@@ -650,7 +650,7 @@ public class ServerTests
     [TestMethod]
     public void AContinuousScheduleRunsItsJobWithoutSqlErrors()
     {
-        var token = RegisterAndLogIn("continuous" + Guid.NewGuid().ToString("N")[..8], "Secret-123!");
+        var token = AdminToken();
         var schedule = new ScheduledJobTransfer
         {
             FilePathResolved = new FilePath(SaveFlow()), IsActive = true, Schedule = new RunContinuouslySchedule()
