@@ -336,7 +336,7 @@ namespace Selmerel.Query
             if (_OQLCountStatement.Trim() == String.Empty)
             {
                 var query = new StringBuilder();
-                query.Append("select count() ");
+                query.Append("select count(*) ");
                 BuildCQLFrom(query);
                 BuildCQLWhere(query);
                 _OQLCountStatement = query.ToString();

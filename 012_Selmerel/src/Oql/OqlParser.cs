@@ -315,10 +315,15 @@ namespace Selmerel.Oql
 			// Create production pattern 2025: Condition
 			pattern = new ProductionPattern(2025, "Condition");
 			alt = new ProductionPatternAlternative();
-			// A condition always starts with an identifier on the left. A literal on the left, or
-			// a parenthesised sub-expression, is not part of this grammar.
+			// A condition starts with an identifier on the left, or is a parenthesised
+			// sub-expression. A literal on the left is not part of this grammar.
 			alt.AddProduction(2011, 1, 1);
 			alt.AddProduction(2029, 1, 1);
+			pattern.AddAlternative(alt);
+			alt = new ProductionPatternAlternative();
+			alt.AddToken(1011, 1, 1);
+			alt.AddProduction(2020, 1, 1);
+			alt.AddToken(1012, 1, 1);
 			pattern.AddAlternative(alt);
 			AddPattern(pattern);
 

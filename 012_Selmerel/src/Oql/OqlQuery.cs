@@ -180,7 +180,7 @@ namespace Selmerel.Oql
 
         public override string GetSQL(OqlDom oql)
         {
-            return GetSQL(oql, false);
+            return GetSQL(oql, Select.IsCount);
         }
 
         /// <summary>

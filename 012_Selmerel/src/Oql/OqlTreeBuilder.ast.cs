@@ -393,7 +393,7 @@ namespace Selmerel.Oql {
         /// <summary>
         /// Child 0 is the left-hand identifier and child 1 is the operator part. A leading NOT
         /// shifts the operator to index 1, which makes atom the index of the first operand: 2 after
-        /// NOT, otherwise 1.
+        /// NOT, otherwise 1. A bracketed condition holds its expression at child 1.
         /// </summary>
         private OqlBase BuildCondition (Node node) {
             var not = false;    
@@ -404,6 +404,11 @@ namespace Selmerel.Oql {
             OqlConstants     type;
             string  value;
             int     atom;
+
+            if ((OqlConstants)node.GetChildAt(0).GetId() == OqlConstants.LP)
+            {
+                return new OqlParantheses(BuildExpression(node.GetChildAt(1)));
+            }
 
             element = BuildElement(node.GetChildAt(0));
 

@@ -243,8 +243,9 @@ public static class Common
 
     /// <summary>
     /// Writes a value as a literal for query text: null gives null, text is put in single quotes
-    /// with its own single quotes doubled (O'Brien gives 'O''Brien'), and any other value is
-    /// written as its ToString.
+    /// with its own single quotes doubled (O'Brien gives 'O''Brien'), a date is quoted as
+    /// '2024-01-31 00:00:00.000' (the providers' default date-time literal), and any other value
+    /// is written as its ToString.
     /// </summary>
     public static string GetDatabaseString(object val)
     {
@@ -254,6 +255,8 @@ public static class Common
                 return "null";
             case string text:
                 return "'" + text.Replace("'", "''") + "'";
+            case DateTime dateTime:
+                return "'" + dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) + "'";
             default:
                 return val.ToString();
         }

@@ -5,6 +5,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Oql;
 using Selmerel.Packaging;
+using Selmerel.Query;
 using Selmerel.Transfer.UiSupport;
 
 namespace Selmerel.Tests.Languages;
@@ -20,6 +21,7 @@ public class OqlTests
 {
     private IDbProviderManager _providers;
     private CPMetaModel _model;
+    private string _dir;
 
     [TestInitialize]
     public void UseTheServerModelOnSqlite()
@@ -40,6 +42,47 @@ public class OqlTests
     {
         JaldaLinContext.DbProviders = _providers;
         CPMetaModel.SetInstance(_model);
+        if (_dir != null)
+        {
+            Selmerel.Database.SqliteDbProvider.ClearPoolForFile(Path.Combine(_dir, "jobs.sqlite"));
+            Directory.Delete(_dir, true);
+        }
+    }
+
+    /// <summary>
+    /// Points the model at a SQLite file in a temp folder holding a JobInfo table with three jobs:
+    /// RecordsRead 1, 2 and 3, created and queued on 30 Jan 2024 23:00, 31 Jan 2024 09:00 and
+    /// 1 Feb 2024 10:00.
+    /// </summary>
+    private void UseAJobInfoTable()
+    {
+        _dir = Directory.CreateTempSubdirectory("selmerel-oql-").FullName;
+        CPMetaModel.Instance.DbInfo.Database = Path.Combine(_dir, "jobs.sqlite");
+        using var connection = CPMetaModel.Instance.CreateConnection();
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = "CREATE TABLE JobInfo (Id INTEGER, RecordsRead INTEGER, CreateDtTm DATETIME, QueuedTime DATETIME)";
+        command.ExecuteNonQuery();
+        command.CommandText = "INSERT INTO JobInfo VALUES (@id, @read, @created, @created)";
+        foreach (var (id, created) in new[] { (1, new DateTime(2024, 1, 30, 23, 0, 0)), (2, new DateTime(2024, 1, 31, 9, 0, 0)), (3, new DateTime(2024, 2, 1, 10, 0, 0)) })
+        {
+            command.Parameters.Clear();
+            foreach (var (name, value) in new (string, object)[] { ("@id", id), ("@read", id), ("@created", created) })
+            {
+                var parameter = command.CreateParameter();
+                parameter.ParameterName = name;
+                parameter.Value = value;
+                command.Parameters.Add(parameter);
+            }
+            command.ExecuteNonQuery();
+        }
+    }
+
+    private static CPQueryObject JobsWhere(string path, string qbe)
+    {
+        var query = new CPQueryObject("JobInfo", "select JobInfo.Id from JobInfo");
+        query.WhereClauses.Add(CPQueryObject.GetWhereClause(path, qbe));
+        return query;
     }
 
     [TestMethod]
@@ -62,6 +105,34 @@ public class OqlTests
 
         Assert.AreEqual(1, error.Line, error.Message);
         Assert.AreEqual(32, error.Column, error.Message);
+    }
+
+    [TestMethod]
+    public void ACountQueryCountsTheRows()
+    {
+        UseAJobInfoTable();
+
+        Assert.AreEqual("SELECT COUNT(*) FROM JobInfo [JobInfo]",
+            Regex.Replace(Selmerel.Oql.Oql.GetSQL("select count(*) from JobInfo"), @"\s+", " ").Trim());
+        Assert.AreEqual(3L, new CPQueryObject("JobInfo", "select JobInfo.Id from JobInfo").RowCount);
+    }
+
+    [TestMethod]
+    public void AQbeListSelectsTheListedValues()
+    {
+        UseAJobInfoTable();
+
+        Assert.AreEqual(2L, JobsWhere("JobInfo.RecordsRead", "1,3").RowCount);
+    }
+
+    [TestMethod]
+    [DataRow("JobInfo.CreateDtTm")]
+    [DataRow("JobInfo.QueuedTime")]
+    public void AQbeDateSelectsTheRowsFromThatDate(string path)
+    {
+        UseAJobInfoTable();
+
+        Assert.AreEqual(2L, JobsWhere(path, ">=01/31/2024").RowCount);
     }
 
     /// <summary>
