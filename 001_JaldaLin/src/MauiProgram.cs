@@ -18,6 +18,8 @@ public static class MauiProgram
         var services = new ServiceCollection();
         services.AddSingleton<INativeService, NativeService>();
         services.AddSingleton<IBluetoothAdmin, BluetoothAdminDroid>();
+        // One GATT link for each BleController (bridge or pass-control peer), so not shared.
+        services.AddTransient<IBlePeripheral, BlePeripheralDroid>();
         services.AddSingleton<IConnectionFactory, ConnectionFactory>();
 #if ANDROID
         services.AddSingleton<ISelmerelPermissionService, PermissionService>();

@@ -11,13 +11,13 @@ namespace JaldaLin.Host;
 
 /// <summary>
 /// Does the phone's part for the JaldaLin app, once per process. The portable net10.0 MAUI package
-/// has no platform behind Preferences, AppInfo, FileSystem, DeviceInfo, named font sizes, the main
-/// thread or the screen, so the host sets them through the package's own hooks (in memory, a temp
-/// dir, a virtual Android phone, one main thread with its dispatcher). MauiProgram builds the app
-/// (App(services) runs AppInit.InitServices and AppInit.Init, which sets the splash); the host then
-/// opens its window as the phone does, so the splash appears and runs on to the core page. What the
-/// app shows (each page as it appears, each alert) goes to <see cref="Shown"/>; alerts are answered
-/// with their cancel button.
+/// has no platform behind Preferences, AppInfo, FileSystem, DeviceInfo, Connectivity, named font
+/// sizes, the main thread or the screen, so the host sets them through the package's own hooks (in
+/// memory, a temp dir, a virtual Android phone with no network, one main thread with its
+/// dispatcher). MauiProgram builds the app (App(services) runs AppInit.InitServices and
+/// AppInit.Init, which sets the splash); the host then opens its window as the phone does, so the
+/// splash appears and runs on to the core page. What the app shows (each page as it appears, each
+/// alert) goes to <see cref="Shown"/>; alerts are answered with their cancel button.
 /// </summary>
 public static class JaldaLinHost
 {
@@ -51,6 +51,7 @@ public static class JaldaLinHost
             SetPlatform(typeof(Microsoft.Maui.ApplicationModel.AppInfo), "SetCurrent", new HostAppInfo());
             SetPlatform(typeof(Microsoft.Maui.Storage.FileSystem), "SetCurrent", new HostFileSystem());
             SetPlatform(typeof(Microsoft.Maui.Devices.DeviceInfo), "SetCurrent", new HostDeviceInfo());
+            SetPlatform(typeof(Microsoft.Maui.Networking.Connectivity), "SetCurrent", new HostConnectivity());
 #pragma warning disable CS0612, CS0618
             DependencyService.RegisterSingleton<IFontNamedSizeService>(new FontNamedSizes());
 #pragma warning restore CS0612, CS0618
@@ -313,6 +314,14 @@ public static class JaldaLinHost
         public Microsoft.Maui.Devices.DevicePlatform Platform => Microsoft.Maui.Devices.DevicePlatform.Android;
         public Microsoft.Maui.Devices.DeviceIdiom Idiom => Microsoft.Maui.Devices.DeviceIdiom.Phone;
         public Microsoft.Maui.Devices.DeviceType DeviceType => Microsoft.Maui.Devices.DeviceType.Virtual;
+    }
+
+    /// <summary>The phone's network: none (the simulated bridge is in the app; no run reaches another host).</summary>
+    private sealed class HostConnectivity : Microsoft.Maui.Networking.IConnectivity
+    {
+        public IEnumerable<Microsoft.Maui.Networking.ConnectionProfile> ConnectionProfiles => [];
+        public Microsoft.Maui.Networking.NetworkAccess NetworkAccess => Microsoft.Maui.Networking.NetworkAccess.None;
+        public event EventHandler<Microsoft.Maui.Networking.ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
     }
 
 #pragma warning disable CS0612, CS0618

@@ -78,6 +78,15 @@ namespace Android.Bluetooth
         public BluetoothSocket CreateInsecureRfcommSocketToServiceRecord(Java.Util.UUID uuid) =>
             throw new Java.IO.IOException("no Bluetooth on this host");
 
+        /// <summary>The device can't be reached on this host: the callback hears (on the thread pool, as Android
+        /// calls it on a binder thread) that the connection failed.</summary>
+        public BluetoothGatt ConnectGatt(Android.Content.Context context, bool autoConnect, BluetoothGattCallback callback)
+        {
+            var gatt = new BluetoothGatt(this);
+            System.Threading.Tasks.Task.Run(() => callback.OnConnectionStateChange(gatt, GattStatus.Failure, ProfileState.Disconnected));
+            return gatt;
+        }
+
         public override string ToString() => Address;
     }
 

@@ -53,16 +53,27 @@ public class BackupTests
     }
 
     [TestMethod]
-    public void ThePassControlGiversPeerScannerIsTheBluetoothScanner()
+    public async Task ThePassControlGiverPageOpens()
     {
         JaldaLinHost.Start();
+        var before = JaldaLinHost.History.Count;
 
-        // PassControlGiverPage makes its BLE peer scanner first: it asks the app's connection
-        // factory for the pass-control scan, which the Bluetooth scanner does (this phone has no
-        // Bluetooth adapter, so it would find no peer).
-        _ = new BlePeerScanner();
-        var scanners = SelmerelContainer.Current.Resolve<IConnectionFactory>().CreateBridgeScanners(BridgeScanFlags.PassControl);
-
-        Assert.IsInstanceOfType<BridgeScannerBluetooth_android>(scanners.Single());
+        // As the sidebar's "Give Control" opens it: the page makes its BLE peer scanner (the
+        // factory's Bluetooth scanner for the pass-control scan) and its BLE sender (a BleController
+        // on the app's GATT peripheral). Shown, it backs up the setup to send; this phone has no
+        // Bluetooth adapter, so it finds no peer.
+        var page = await JaldaLinHost.Open(() => new PassControlGiverPage());
+        try
+        {
+            await Task.Delay(2000);
+            Assert.AreSame(page, JaldaLinHost.CurrentPage);
+            var shown = JaldaLinHost.History.Skip(before).ToList();
+            CollectionAssert.AreEqual(new[] { "page: PassControlGiverPage" }, shown, string.Join(" | ", shown));
+            Assert.IsTrue(File.Exists(SelmerelFileTools.GetPassOnControlPath(true)));
+        }
+        finally
+        {
+            await JaldaLinHost.Back();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using global::JaldaLin;
+using global::JaldaLin.Host;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.Tests.JaldaLinApp;
@@ -74,24 +75,40 @@ public class LightCommandTests
     public async Task MasterBrightnessAtHalfReachesTwoSelectedLights()
     {
         await SimulatedBridge.ConnectAsync();
-        // Two one-light sets, selected as the targets view selects them.
+        // Two one-light sets, then talkback+ off as the sidebar's switch turns it off (the lights
+        // are deleted, then the mode changes), then the sets selected as the targets view selects them.
         var sets = new[] { 10003L, 10004L }.Select(uuid => SetHelper.CreateSoloTarget(DataService.Instance.GetLights().First(l => l.Uuid == uuid))).ToList();
+        await SetTalkbackAsTheSidebarDoes(false);
+        Assert.IsFalse(SelmerelPref.talkbackplus);
         foreach (var set in sets)
-            DataService.Instance.SelectTarget(set);
+            await JaldaLinHost.OnMainThread(() => DataService.Instance.SelectTarget(set).ToList());
         try
         {
-            // As the master slider sets 50 %: with talkback+ (the bundled setting) the sets' levels
-            // go as one brightness list (param 804: address, then the inverted level; 50 % of the
-            // sets' 0.99 program brightness is 126, sent as 81).
-            var sent = await SimulatedBridge.SendAndCaptureAsync(() => MasterBrightnessHelper.SetMaster(0.5f, false), 804);
+            // As the master slider sets 50 % (the brightness tab's throttler): without talkback+
+            // each set gets its own command in one batch, its address (param 88) and its level in
+            // percent (param 5: 50 % of the sets' 0.99 program brightness).
+            var sent = await SimulatedBridge.SendAndCaptureRawAsync(() => JaldaLinHost.OnMainThread(() =>
+            {
+                new BrightnessTab().SendValue(null, 0.5f);
+                return true;
+            }), BoxCommandParam.TARGET_BY_SET, BoxCommandParam.BRIGHTNESS);
 
             foreach (var set in sets)
-                StringAssert.Contains(sent[804], set.SetAddress.ToString("X2") + "81");
+                StringAssert.Contains(sent, $"s88={set.SetAddress}&s5=50%");
         }
         finally
         {
             foreach (var set in sets)
-                DataService.Instance.SelectTarget(set);
+                await JaldaLinHost.OnMainThread(() => DataService.Instance.SelectTarget(set).ToList());
+            await SetTalkbackAsTheSidebarDoes(true);
         }
     }
+
+    /// <summary>What SidebarSettingsView's talkback switch does once the user confirms.</summary>
+    private static Task<bool> SetTalkbackAsTheSidebarDoes(bool enabled) => JaldaLinHost.OnMainThread(() =>
+    {
+        DataService.Instance.DeleteAllLights();
+        CoreService.Current.SetTalkback(enabled);
+        return true;
+    });
 }

@@ -44,7 +44,11 @@ internal sealed class SimulatedBridge : ICoreServiceLogger
     }
 
     /// <summary>Runs the action with the bridge log attached and returns the first request (as sent) that carries every given param.</summary>
-    public static async Task<IDictionary<int, string>> SendAndCaptureAsync(Action send, params int[] parameters)
+    public static async Task<IDictionary<int, string>> SendAndCaptureAsync(Action send, params int[] parameters) =>
+        Parse(await SendAndCaptureRawAsync(send, parameters));
+
+    /// <summary>As <see cref="SendAndCaptureAsync"/>, the request string itself.</summary>
+    public static async Task<string> SendAndCaptureRawAsync(Action send, params int[] parameters)
     {
         var log = new SimulatedBridge();
         CoreService.Current.CoreServiceLogger = log;
@@ -55,8 +59,7 @@ internal sealed class SimulatedBridge : ICoreServiceLogger
             {
                 foreach (var request in log._requests)
                 {
-                    var values = Parse(request);
-                    if (parameters.All(values.ContainsKey)) return values;
+                    if (parameters.All(Parse(request).ContainsKey)) return request;
                 }
                 await Task.Delay(100);
             }
