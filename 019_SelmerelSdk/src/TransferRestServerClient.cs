@@ -1717,6 +1717,9 @@ namespace Selmerel.Sdk
         /// </summary>
         public AuthModel LoadPermissions(AuthModel result)
         {
+            // The token is stored first: loading the organization needs an authenticated context.
+            JaldaLinContext.UserAccess.AuthToken = result.AuthToken;
+
             Organization organization = null;
             if (result.OrganizationId != null)
             {

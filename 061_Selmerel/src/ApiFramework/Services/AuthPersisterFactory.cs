@@ -1,4 +1,5 @@
 using Selmerel.Core;
+using Selmerel.Core.Multitenancy;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server.Components.Authorization;
 using Selmerel.Transfer;
@@ -7,7 +8,9 @@ namespace Selmerel.ApiFramework.Services;
 
 /// <summary>
 /// The landlord keeps its administrators in the tenant database; every other service, and an
-/// unknown one, works on the users of the current tenant's server. No server gives no persister.
+/// unknown one, works on the users of the current tenant's server. The monolith serves the
+/// landlord's routes too, whose path names no tenant: they work on the users of the default
+/// tenant, the one a cloud deployment manages its tenants from. No server gives no persister.
 /// </summary>
 public class AuthPersisterFactory : IAuthPersisterFactory
 {
@@ -19,6 +22,9 @@ public class AuthPersisterFactory : IAuthPersisterFactory
         }
 
         var host = tenantService.GetCurrentServer();
+        if (host == null && serviceType == ApiService.Platform)
+            host = tenantService.GetHost(MultiTenancyConstants.StrDefault);
+
         return host == null ? null : new AuthPersister(host);
     }
 }
