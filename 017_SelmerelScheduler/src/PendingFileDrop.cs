@@ -44,6 +44,7 @@ namespace Selmerel.Scheduler
         /// </summary>
         [PersistableColumnIgnore]
         [System.Xml.Serialization.XmlIgnore]
+        [System.Text.Json.Serialization.JsonIgnore]
         public IFileContext FileContext { get; set; }
 
         [PersistableColumn(ColumnFlags =PersistableColumnFlags.Serializable)]

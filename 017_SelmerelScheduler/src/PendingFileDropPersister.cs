@@ -23,7 +23,7 @@ namespace Selmerel.Scheduler
         /// picked again.
         /// </summary>
         public PendingFileDropPersister(IServerComponentHost host, int pollingSeconds = 10)
-            : base(null, true)
+            : base(host?.DbInfo, true)
         {
             Host = host;
             PollingSeconds = pollingSeconds;

@@ -184,8 +184,7 @@ public enum MongoReadPreferenceMode
 		QueueMessageMonitor,
 		FailOverMonitor,
 		EventLogPurge,
-		AzureServiceBusQueueCleanup,
-		SingleTenant
+		AzureServiceBusQueueCleanup
 	}
 	#endregion MultiTenantServerComponentType enum
 	

@@ -90,10 +90,11 @@ namespace Selmerel.Core
             if (update.Table is not null)
             {
                 // update and output entity name conflict check
-                if (update.Output?.Table is not null)
+                if (update.Output?.Table is not null ||
+                    update.From?.Table is SqlTable { Alias: null } fromTable && update.Table is SqlTable table && fromTable.Name == table.Name)
                 {
-                    // When the OUTPUT refers to a table, the FROM is cleared so the same entity
-                    // name is not declared twice.
+                    // When the OUTPUT refers to a table, or the FROM names the updated table itself,
+                    // the FROM is cleared so the same entity name is not declared twice.
                     update.From = null;
                 }
             }

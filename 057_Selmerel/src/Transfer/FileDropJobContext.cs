@@ -3,6 +3,7 @@ using System.Data;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
 using Selmerel.Scheduler;
+using Selmerel.Scheduler.SqlBuilders;
 
 namespace Selmerel.Transfer;
 
@@ -23,7 +24,9 @@ public class FileDropJobContext : IDisposable
 
     private ScheduledJobTransfer LoadScheduledItem()
     {
-        var item = Persister.Load(ScheduledItemId, Connection);
+        // The schedule lives in the row's XML data, which the file-drop select reads.
+        var query = new FileDropSqlBuilder(Host.DbInfo).BuildSelectQuery(SqlBinaryOperator.Create(nameof(ScheduledJob.Id), ScheduledItemId));
+        var item = Persister.RunSqlQuery(query, Connection, null).FirstOrDefault();
 
         if (item?.Schedule is not IFileDropSchedule fileDropSchedule)
             throw new InvalidOperationException("Scheduled item is not a file drop job");

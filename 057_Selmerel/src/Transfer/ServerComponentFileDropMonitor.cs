@@ -15,7 +15,7 @@ using ICurrentTimeProvider = Selmerel.Core.ICurrentTimeProvider;
 
 namespace Selmerel.Transfer;
 
-[MultiTenantServerComponentType(MultiTenantServerComponentType.SingleTenant, false)]
+[MultiTenantServerComponentType(MultiTenantServerComponentType.Scheduler)]
 public class ServerComponentFileDropMonitor : ServerComponentSchedulerBase<FileDropSqlBuilder, ScheduledJobTransfer>
 {
     #region Fields & Properties

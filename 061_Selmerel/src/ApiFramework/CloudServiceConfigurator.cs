@@ -2,6 +2,7 @@ using Selmerel.ApiFramework.Consumers;
 using Selmerel.ApiFramework.Services;
 using Selmerel.Core;
 using Selmerel.Core.Multitenancy;
+using Selmerel.Transfer;
 using MassTransit;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -70,6 +71,7 @@ public abstract class CloudServiceConfigurator : IServiceConfigurator
 
         services.AddSingleton<ISelmerelTimer>(new SelmerelTimer((long)_timerInterval.TotalMilliseconds));
         services.AddSingleton<ICurrentTimeProvider, CurrentTimeProvider>();
+        services.AddSingleton<IFileCopyWatcher, FileCopyWatcher>();
     }
 
     protected virtual void AddConsumerConfigurationsService(IServiceCollection services)

@@ -119,12 +119,13 @@ internal class McpServerConfigurator(IServiceCollection services)
         // Execute using the group
         ArgumentNullException.ThrowIfNull(request.Params?.Name);
         // Every argument is passed through with its name and value unchanged; no arguments gives
-        // an empty parameter list.
+        // an empty parameter list. The tool's method arguments are bound from the raw values.
         var functionDefinition = new FunctionDefinition
         {
             Name = request.Params!.Name!,
             Parameters = request.Params.Arguments?.Select(kvp => new FunctionParameter()
-            { Name = kvp.Key, Value = kvp.Value }).ToList() ?? []
+            { Name = kvp.Key, Value = kvp.Value }).ToList() ?? [],
+            ParameterValuesRaw = JsonSerializer.Serialize(request.Params.Arguments)
         };
 
         var result = await mcpGroup.ExecuteToolAsync(functionDefinition);

@@ -7,6 +7,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 using ModelContextProtocol.Client;
 using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
+using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server.Components.MCP.Services;
@@ -19,7 +20,8 @@ namespace Selmerel.Tests.Programs;
 /// The AI service (072) as its README starts it: the built Selmerel.AiService.dll under `dotnet`, reading the
 /// appsettings.production.json beside it (InMemory transport, Redis and PostgreSQL on this machine). An MCP client
 /// connects to its SSE endpoint GET /{tenant}/sse/{group} and lists the group's tools: the MCP-tool artifacts of the
-/// tenant's resource catalog that name the group, here the signatures of an MCP service's [McpTool] methods.
+/// tenant's resource catalog that name the group, here the signatures of an MCP service's [McpTool] methods; it calls
+/// one, which the tenant server's MCP server runs.
 /// </summary>
 [TestClass]
 public class AiServiceTests
@@ -54,6 +56,7 @@ public class AiServiceTests
             .Build().GetSection("AppConfig").Get<AppConfig>();
         ServerTests.StartServerIfNoRepository();
         _tenantDb = new TenantPersister(ServerTests.CatalogDbInfo(appConfig)).GetBySubdomain("default").ServerDbInfo;
+        SaveOpenAiKey();
 
         var start = new ProcessStartInfo("dotnet")
         {
@@ -106,19 +109,39 @@ public class AiServiceTests
         _service = null;
     }
 
+    /// <summary>
+    /// The tenant server's MCP server runs tools in an agent session, whose language-model clients are built as it
+    /// starts, with the OpenAI key of the tenant's general configurations (KeyVaultHelper.GetApiConfigFromCluster),
+    /// where the server manager's AI settings write it. No tool called here asks the model, so a placeholder serves.
+    /// </summary>
+    private static void SaveOpenAiKey()
+    {
+        var persister = new Selmerel.Transfer.Server.GeneralConfigurationsPersister(_tenantDb);
+        using var connection = _tenantDb.CreateAndOpenConnection();
+        var configurations = persister.Query((SqlExpression)null, connection).FirstOrDefault() ?? GeneralConfigurations.CreateDefaultConfiguration();
+        if (!string.IsNullOrEmpty(configurations.ApiConfig?.OpenAIApiKey))
+            return;
+        configurations.ApiConfig ??= new ApiConfig();
+        configurations.ApiConfig.OpenAIApiKey = "placeholder-key";
+        if (configurations.Id == 0)
+            persister.InsertWithParameters(configurations, false, connection);
+        else
+            persister.UpdateWithParameters(configurations, connection);
+    }
+
     private static string ServiceOutput()
     {
         lock (Output) return Output.ToString();
     }
 
     /// <summary>
-    /// A group and one MCP-tool artifact per [McpTool] method of the repository MCP service, as the catalog files
-    /// a published tool under its group.
+    /// A group and one MCP-tool artifact per [McpTool] method of an MCP service, as the catalog files a published
+    /// tool under its group.
     /// </summary>
-    private static string[] AddGroupWithTools(string groupName)
+    private static string[] AddGroupWithTools(string groupName, IMcpService service)
     {
         var group = new McpGroup { Id = Guid.NewGuid(), Name = groupName, IsActive = true };
-        var signatures = new McpRepositoryService().GetMethods()
+        var signatures = service.GetMethods()
             .Select(method => new McpMethodInfo { Method = method }.ToFunctionDefinition()).ToArray();
         using var connection = _tenantDb.CreateAndOpenConnection();
         new DbPersister2<McpGroup>(_tenantDb, true).Insert([group], connection, null);
@@ -135,13 +158,9 @@ public class AiServiceTests
         return signatures.Select(s => s.Name).ToArray();
     }
 
-    [TestMethod]
-    public void AnMcpClientListsTheToolsOfItsGroup()
+    /// <summary>An MCP client of the group's SSE endpoint, handed to the action.</summary>
+    private static void WithClient(string groupName, Action<ModelContextProtocol.Client.IMcpClient, CancellationToken> action)
     {
-        var groupName = "AiJob" + Guid.NewGuid().ToString("N")[..8];
-        var expected = AddGroupWithTools(groupName);
-        Assert.IsTrue(expected.Length > 0);
-
         var transport = new SseClientTransport(new SseClientTransportOptions
         {
             Endpoint = new Uri($"http://localhost:{Port}/default/sse/{groupName}"),
@@ -155,8 +174,7 @@ public class AiServiceTests
             var client = McpClientFactory.CreateAsync(transport, cancellationToken: timeout.Token).GetAwaiter().GetResult();
             try
             {
-                var tools = client.ListToolsAsync(cancellationToken: timeout.Token).AsTask().GetAwaiter().GetResult();
-                CollectionAssert.AreEquivalent(expected, tools.Select(t => t.Name).ToArray(), ServiceOutput());
+                action(client, timeout.Token);
             }
             finally
             {
@@ -167,6 +185,40 @@ public class AiServiceTests
         {
             throw new AssertFailedException(e + "\n" + ServiceOutput(), e);
         }
+    }
+
+    [TestMethod]
+    public void AnMcpClientListsTheToolsOfItsGroup()
+    {
+        var groupName = "AiJob" + Guid.NewGuid().ToString("N")[..8];
+        var expected = AddGroupWithTools(groupName, new McpRepositoryService());
+        Assert.IsTrue(expected.Length > 0);
+
+        WithClient(groupName, (client, token) =>
+        {
+            var tools = client.ListToolsAsync(cancellationToken: token).AsTask().GetAwaiter().GetResult();
+            CollectionAssert.AreEquivalent(expected, tools.Select(t => t.Name).ToArray(), ServiceOutput());
+        });
+    }
+
+    /// <summary>
+    /// A tool of the group is run by the tenant server's MCP server (McpGroup.ExecuteToolAsync): the job service's
+    /// GetJobStatus reads the tenant's job manager, which reports a job it never held as Unknown.
+    /// </summary>
+    [TestMethod]
+    public void AnMcpClientCallsAToolOfItsGroup()
+    {
+        var groupName = "AiJob" + Guid.NewGuid().ToString("N")[..8];
+        CollectionAssert.Contains(AddGroupWithTools(groupName, new McpJobService()), "GetJobStatus");
+
+        WithClient(groupName, (client, token) =>
+        {
+            var response = client.CallToolAsync("GetJobStatus", new Dictionary<string, object> { ["jobId"] = int.MaxValue },
+                cancellationToken: token).AsTask().GetAwaiter().GetResult();
+            var text = response.Content.Single().Text;
+            Assert.AreNotEqual(true, response.IsError, text + "\n" + ServiceOutput());
+            Assert.AreEqual(System.Text.Json.JsonSerializer.Serialize(nameof(JobStatus.Unknown)), text, ServiceOutput());
+        });
     }
 
     [TestMethod]

@@ -691,8 +691,7 @@ public class ServerTests
     /// <summary>
     /// The scheduler (017) as the server joins it: the monolith's Scheduler component (ServerComponentTemporalScheduler)
     /// polls the tenant's ScheduledTask table and hands each due schedule to the tenant server's job manager, which
-    /// records the job in JobInfo under the schedule's id. (The program runs no file-drop monitor:
-    /// ServerComponentFileDropMonitor is marked inactive.)
+    /// records the job in JobInfo under the schedule's id.
     /// </summary>
     [TestMethod]
     public void ADueScheduleFiresItsJobAndAnInactiveOneDoesNot()
@@ -727,5 +726,58 @@ public class ServerTests
         Assert.IsTrue((DateTimeOffset)reloaded["started"] > DateTimeOffset.UtcNow.AddMinutes(-5), reloaded.ToString());
         // The inactive schedule, as due as the other, was in the same polls and started nothing.
         Assert.AreEqual(0, JobsOf(inactiveId).Count);
+    }
+
+    /// <summary>
+    /// A file-drop schedule saved through the API. The monolith's Scheduler group runs ServerComponentFileDropMonitor,
+    /// which watches the schedule's folder; a file dropped there is queued (FileDropJobQueueMessage) once its copy
+    /// completed, and the file-drop job consumer starts the schedule's job, recorded in JobInfo under the schedule's id.
+    /// </summary>
+    [TestMethod]
+    public void AFileDroppedInAWatchedFolderStartsTheSchedulesJob()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        var dropDir = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(flowPath)!, "drop")).FullName;
+        var saved = Send(HttpMethod.Post, "api/Schedule", new ScheduledJobTransfer
+        {
+            FilePathResolved = new FilePath(flowPath),
+            IsActive = true,
+            Schedule = new RunOnFileDropSchedule { DirectoryToWatch = dropDir, Filter = "*.csv" }
+        }, token);
+        Assert.AreEqual(HttpStatusCode.OK, saved.StatusCode, Body(saved));
+        var id = (long)JObject.Parse(Body(saved))["id"];
+
+        File.WriteAllText(Path.Combine(dropDir, "dropped.csv"), "Name,Qty\r\nbolt,1\r\n");
+
+        try
+        {
+            List<(long Id, string Name)> fired;
+            var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+            while ((fired = JobsOf(id)).Count == 0)
+            {
+                Assert.IsTrue(DateTime.UtcNow < deadline, "The dropped file started no job: " + Output());
+                Thread.Sleep(1000);
+            }
+            Assert.AreEqual("Items.df", fired.Single().Name, Output());
+        }
+        finally
+        {
+            // The folder goes with the test's flows: the schedule goes too.
+            Send(HttpMethod.Delete, $"api/Schedule/{id}", token: token);
+        }
+    }
+
+    /// <summary>
+    /// The designer's tools that the server knows as client functions (read by the AI agent's function batches), from
+    /// the MCP method handler that the server's Program builds as 068's and 072's do.
+    /// </summary>
+    [TestMethod]
+    public void TheServerAnswersItsLlmClientFunctions()
+    {
+        var response = Send(HttpMethod.Get, "api/GetLlmClientFunctions");
+        Assert.AreEqual(HttpStatusCode.OK, response.StatusCode, Body(response) + Output());
+        var names = JArray.Parse(Body(response)).Select(f => (string)f["name"]).ToList();
+        CollectionAssert.Contains(names, "AddSourceActionToDataflow", Body(response));
     }
 }

@@ -1932,7 +1932,7 @@ GO
 -- Selmerel.Scheduler.PendingFileDrop
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."PendingFileDrop"
 (
-    "Id" BIGINT,
+    "Id" BIGSERIAL NOT NULL,
     "JobId" BIGINT,
     "SubmissionId" BIGINT,
     "DroppedFilePath" CHARACTER VARYING,
@@ -1945,7 +1945,8 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."PendingFileDrop"
     "IsFileMissing" BOOLEAN,
     "CreatedBy" CHARACTER VARYING,
     "UniqueKey" CHARACTER VARYING,
-    "ErrorInfo" TEXT
+    "ErrorInfo" TEXT,
+    PRIMARY KEY ("Id")
 );
 GO
 -- Selmerel.Transfer.AiHibernatedSessionInfo

@@ -3364,7 +3364,7 @@ GO
 -- Selmerel.Scheduler.PendingFileDrop
 CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."PendingFileDrop"
 (
-    "Id" BIGINT,
+    "Id" BIGSERIAL NOT NULL,
     "JobId" BIGINT,
     "SubmissionId" BIGINT,
     "DroppedFilePath" CHARACTER VARYING,
@@ -3377,11 +3377,11 @@ CREATE TABLE IF NOT EXISTS "<repo_db_schema>"."PendingFileDrop"
     "IsFileMissing" BOOLEAN,
     "CreatedBy" CHARACTER VARYING,
     "UniqueKey" CHARACTER VARYING,
-    "ErrorInfo" TEXT
+    "ErrorInfo" TEXT,
+    PRIMARY KEY ("Id")
 );
 GO
 ALTER TABLE "<repo_db_schema>"."PendingFileDrop"
-    ADD COLUMN IF NOT EXISTS "Id" BIGINT,
     ADD COLUMN IF NOT EXISTS "JobId" BIGINT,
     ADD COLUMN IF NOT EXISTS "SubmissionId" BIGINT,
     ADD COLUMN IF NOT EXISTS "DroppedFilePath" CHARACTER VARYING,

@@ -677,7 +677,7 @@ public partial class AiAgentSession : AiAgentSessionBase
             job.ClientId = clientId.Value;
         }
 
-        var processCtx = new AiProcessContext(job, new DataflowMonitoringInfo());
+        var processCtx = new AiProcessContext(job, new DataflowMonitoringInfo(), document);
 
         return new AiAgentSession(processCtx, host, new AiSessionInfo());
     }

@@ -492,6 +492,7 @@ namespace Selmerel.Transfer.Server
             CreateLLMManager();
             CreateVectorDbResources();
             CreateResourceCatalogArtifactRequests();
+            CreateMcpServer();
         }
 
         private void Component_UnhandledException(object sender, UnhandledErrorEventArgs e)
@@ -1030,6 +1031,8 @@ namespace Selmerel.Transfer.Server
 
             JobManager.UnhandledException += JobManager_UnhandledException;
             JobManager.JobStatusChanged += JobManager_JobStatusChanged;
+            // Started with the host's components: its start subscribes it to the host's job management events.
+            Register(JobManager);
         }
 
         private void SendCompletedMessage(JobStatusEventArgs args)
