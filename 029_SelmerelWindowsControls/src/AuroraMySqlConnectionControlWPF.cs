@@ -10,6 +10,6 @@ public class AuroraMySqlConnectionControlWPF : MySqlConnectionControlWPF
   public AuroraMySqlConnectionControlWPF()
     : base()
   {
-    ProviderType = DataProviderType.AuroraMySQL;
+    ProviderType = DataProviderType.AmazonAuroraMySql;
   }
 }

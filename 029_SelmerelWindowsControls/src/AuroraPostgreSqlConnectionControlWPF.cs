@@ -10,6 +10,6 @@ public class AuroraPostgreSqlConnectionControlWPF : PostgreSqlConnectionControlW
   public AuroraPostgreSqlConnectionControlWPF()
     : base()
   {
-    ProviderType = DataProviderType.AuroraPostgreSql;
+    ProviderType = DataProviderType.AmazonAuroraPostgreSql;
   }
 }

@@ -306,10 +306,10 @@ namespace Selmerel.WindowsControls
                         ProviderType = DataProviderType.Sqlite
                     };
                     break;
-                case DataProviderType.SelmerelDataModel:
+                case DataProviderType.Adm:
                     _CurrentDbConnectionControl = new SelmerelDataModelConnectionControlWPF()
                     {
-                        ProviderType = DataProviderType.SelmerelDataModel
+                        ProviderType = DataProviderType.Adm
                     };
                     break;
                 case DataProviderType.SAP:
@@ -353,10 +353,10 @@ namespace Selmerel.WindowsControls
                 case DataProviderType.Vertica:
                     _CurrentDbConnectionControl = new VerticaConnectionControlWPF();
                     break;
-                case DataProviderType.AuroraMySQL:
+                case DataProviderType.AmazonAuroraMySql:
                     _CurrentDbConnectionControl = new AuroraMySqlConnectionControlWPF();
                     break;
-                case DataProviderType.AuroraPostgreSql:
+                case DataProviderType.AmazonAuroraPostgreSql:
                     _CurrentDbConnectionControl = new AuroraPostgreSqlConnectionControlWPF();
                     break;
                 case DataProviderType.AzureSql:

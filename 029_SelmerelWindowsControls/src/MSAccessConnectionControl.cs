@@ -18,7 +18,7 @@ namespace Selmerel.WindowsControls
 
 		public MSAccessConnectionControl()
 		{
-			this.ProviderType = DataProviderType.OLEDBJetMdb;
+			this.ProviderType = DataProviderType.MSAccess;
 
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();

@@ -24,7 +24,7 @@ namespace Selmerel.WindowsControls
         {
             InitializeComponent();
             // A fixed provider type, set before any DbInfo is assigned.
-            ProviderType = DataProviderType.PaylocityODataApi;
+            ProviderType = DataProviderType.OData;
             textboxServer.TextChanged += TextboxUrl_TextChanged;
             textBoxServiceUri.TextChanged += TextBoxServiceUri_TextChanged;
             this.numericUpDownTimeout.ValueChanged += NumericUpDownTimeout_ValueChanged;

@@ -58,9 +58,9 @@ namespace Selmerel.WindowsControls
 			set
 			{
 				_DbInfo = value;
-				// The provider is forced to SelmerelDataModel whatever the caller set. A null
+				// The provider is forced to Adm whatever the caller set. A null
 				// value throws here, before the view is refreshed.
-				_DbInfo.DataProvider = DataProviderType.SelmerelDataModel;
+				_DbInfo.DataProvider = DataProviderType.Adm;
 				RefreshView();
 			}
 		}
@@ -108,7 +108,7 @@ namespace Selmerel.WindowsControls
 
 		public SelmerelDataModelConnectionControl()
 		{
-			ProviderType = DataProviderType.SelmerelDataModel;
+			ProviderType = DataProviderType.Adm;
 			InitializeComponent();
 		}
 

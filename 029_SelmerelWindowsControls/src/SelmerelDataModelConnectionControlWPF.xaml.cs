@@ -24,7 +24,7 @@ public partial class SelmerelDataModelConnectionControlWPF : BaseUserControlWPF,
   /// </summary>
   public SelmerelDataModelConnectionControlWPF()
   {
-    ProviderType = DataProviderType.SelmerelDataModel;
+    ProviderType = DataProviderType.Adm;
     InitializeComponent();
     // These handlers are attached in code rather than in XAML; each one respects
     // _IsChangingProgrammatically, so RefreshView can fill the fields without writing them back
@@ -253,12 +253,12 @@ public partial class SelmerelDataModelConnectionControlWPF : BaseUserControlWPF,
   public DatabaseInfo DbInfo
   {
     get { return _DbInfo; }
-    // Setting the info always forces the provider to SelmerelDataModel and redraws the controls,
+    // Setting the info always forces the provider to Adm and redraws the controls,
     // so the value must not be null.
     set
     {
       _DbInfo = value;
-      _DbInfo.DataProvider = DataProviderType.SelmerelDataModel;
+      _DbInfo.DataProvider = DataProviderType.Adm;
       RefreshView();
     }
   }

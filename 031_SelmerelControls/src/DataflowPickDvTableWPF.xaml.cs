@@ -153,7 +153,7 @@ namespace Selmerel.Controls
         {
             if (Instance.DbInfo == null) return;
 
-            if (Instance.DbInfo.DataProvider != DataProviderType.SelmerelDataModel) return;
+            if (Instance.DbInfo.DataProvider != DataProviderType.Adm) return;
 
             TableInfoControl.DataModelEntityAllowedTypes = [EntityType];
             TableInfoControl.CurrentInstance = new DataSource(Instance.DbInfo);

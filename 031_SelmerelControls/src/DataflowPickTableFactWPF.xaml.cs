@@ -54,7 +54,7 @@ namespace Selmerel.Controls
                 controlWpf.SetLabelContent(DropdownLabel);
                 // The dropdown label is only shown for data-model providers, where the fact filter
                 // applies.
-                controlWpf.SetLabelVisibility(CurrentInstance.DbInfo.DataProvider == DataProviderType.SelmerelDataModel);
+                controlWpf.SetLabelVisibility(CurrentInstance.DbInfo.DataProvider == DataProviderType.Adm);
             }
 
             _Refreshing = false;
@@ -68,7 +68,7 @@ namespace Selmerel.Controls
         /// </summary>
         protected virtual void AssignFilter()
         {
-            if (CurrentInstance.DbInfo.DataProvider == DataProviderType.SelmerelDataModel)
+            if (CurrentInstance.DbInfo.DataProvider == DataProviderType.Adm)
             {
                 flowPickTableCommon.baseTable.pickTableControl.tableInfoControl.DataModelEntityAllowedTypes = new DataModelEntityType[]
                                                                                                               {

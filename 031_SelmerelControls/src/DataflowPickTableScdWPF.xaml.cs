@@ -35,7 +35,7 @@ namespace Selmerel.Controls
             AssignFilter();
 
             // The SCD3/SCD6 option is offered only for providers other than the data model.
-            checkBoxAllowSCD3AndSCD6.Visibility = CurrentInstance.DbInfo.DataProvider != DataProviderType.SelmerelDataModel
+            checkBoxAllowSCD3AndSCD6.Visibility = CurrentInstance.DbInfo.DataProvider != DataProviderType.Adm
                                                   ? System.Windows.Visibility.Visible
                                                   : System.Windows.Visibility.Collapsed;
 
@@ -46,7 +46,7 @@ namespace Selmerel.Controls
             if (controlWpf != null)
             {
                 controlWpf.SetLabelContent(Strings.DataModelThisDropdownShowsTablesMarkedAsDimensions);
-                controlWpf.SetLabelVisibility(CurrentInstance.DbInfo.DataProvider == DataProviderType.SelmerelDataModel);
+                controlWpf.SetLabelVisibility(CurrentInstance.DbInfo.DataProvider == DataProviderType.Adm);
             }
 
             // Assigning IsChecked raises Checked or Unchecked, which writes the same value back to
@@ -64,7 +64,7 @@ namespace Selmerel.Controls
         /// </summary>
         protected virtual void AssignFilter()
         {
-            if (CurrentInstance.DbInfo.DataProvider == DataProviderType.SelmerelDataModel)
+            if (CurrentInstance.DbInfo.DataProvider == DataProviderType.Adm)
             {
                 flowPickTableCommon.baseTable.pickTableControl.tableInfoControl.DataModelEntityAllowedTypes = new DataModelEntityType[]
                                                                                                               {

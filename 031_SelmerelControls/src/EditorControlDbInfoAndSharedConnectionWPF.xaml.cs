@@ -128,7 +128,7 @@ namespace Selmerel.Controls
         private bool VerifyDbInfo(out DatabaseInfo dbInfo)
         {
             dbInfo = CurrentInstance.DbInfo;
-            if (dbInfo?.DataProvider is DataProviderType.None)
+            if (dbInfo?.DataProvider is DataProviderType.NullProvider)
             {
                 InfoBoxWPF.Show(Localizable.Messages.DatabaseInfoNotSet.Text);
                 return false;

@@ -107,7 +107,7 @@ public partial class PageDataflowDbInfoBaseWPF : BaseDataFlowItemEditorControlWP
     }
 
     /// <summary>
-    /// Data-model documents drop Kafka, Dynamo, None and DataModel. Database templates replace the
+    /// Data-model documents drop Kafka, Dynamo, NullProvider and Adm. Database templates replace the
     /// whole list with the client's destination providers.
     /// </summary>
     private List<DataProviderType> GetSupportedProviders()
@@ -119,7 +119,7 @@ public partial class PageDataflowDbInfoBaseWPF : BaseDataFlowItemEditorControlWP
         {
 	        supportedProviders = supportedProviders.Where(provider => provider switch
 		        {
-			        DataProviderType.Kafka or DataProviderType.Dynamo or DataProviderType.None or DataProviderType.DataModel => false,
+			        DataProviderType.Kafka or DataProviderType.Dynamo or DataProviderType.NullProvider or DataProviderType.Adm => false,
 			        _ => true
 		        }).ToList();
         }

@@ -131,7 +131,7 @@ namespace Selmerel.Controls
         {
             comboBoxSequenceName.Items.Clear();
 
-            if (SequenceGenerator.DbInfo.DataProvider == DataProviderType.None)
+            if (SequenceGenerator.DbInfo.DataProvider == DataProviderType.NullProvider)
             {
                 throw new Transfer.TransferException(Localizable.Messages.DatabaseInfoNotSet.Text);
             }

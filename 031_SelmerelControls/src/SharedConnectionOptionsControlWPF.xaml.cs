@@ -30,7 +30,7 @@ namespace Selmerel.Controls
 
             // A shared connection with no data provider turns the whole panel off; nothing here
             // turns it back on.
-            if (Action is DataflowItemDataSharedConnection { DbInfo.DataProvider: DataProviderType.None }) this.IsEnabled = false;
+            if (Action is DataflowItemDataSharedConnection { DbInfo.DataProvider: DataProviderType.NullProvider }) this.IsEnabled = false;
 
             FillCombo();
             

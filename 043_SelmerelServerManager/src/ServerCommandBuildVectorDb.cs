@@ -93,7 +93,7 @@ namespace Selmerel.ServerManager
             {
                 var serverDatabaseInfo = await JaldaLinContext.Client.Servers.CurrentAsync.LoadServerDatabaseInfoAsync();
 
-                var isVectorDb = serverDatabaseInfo.DataProvider == DataProviderType.PostgreSqlWithPgVector;
+                var isVectorDb = serverDatabaseInfo.DataProvider == DataProviderType.PostgreSql;
 
                 var continueWithSameDb = true;
 
@@ -226,7 +226,7 @@ namespace Selmerel.ServerManager
         {
             var dbInfo = new ConnectionInfoUIWPF();
             dbInfo.AskForDatabaseName = true;
-            var dataProvider = new List<DataProviderType> { DataProviderType.PostgreSqlWithPgVector };
+            var dataProvider = new List<DataProviderType> { DataProviderType.PostgreSql };
             // The vector database dialog lists only PostgreSqlWithPgVector as a provider.
             return dbInfo.GetDbInfo(null, "ServerVectorDbInfo", false, dataProvider.ToList());
         }

@@ -103,7 +103,7 @@ namespace Selmerel.ServerManager
 		{
 			// An empty schema with an undefined provider falls back to "dbo"; any other blank
 			// schema uses the provider's default.
-			var schema = string.IsNullOrEmpty(dbInfo.Schema) && dbInfo.DataProvider == DataProviderType.None ? @"dbo" : dbInfo.Schema;
+			var schema = string.IsNullOrEmpty(dbInfo.Schema) && dbInfo.DataProvider == DataProviderType.NullProvider ? @"dbo" : dbInfo.Schema;
 			schema = string.IsNullOrWhiteSpace(schema) ? dbInfo.GetProvider().GetDefaultSchema(dbInfo) : schema;
 			return schema;
 		}

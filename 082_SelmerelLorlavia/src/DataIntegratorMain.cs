@@ -345,7 +345,7 @@ namespace Selmerel.Lorlavia
 		{
 			var result = new DatabaseInfo();
 
-			result.DataProvider = DataProviderType.None;
+			result.DataProvider = DataProviderType.NullProvider;
 
 			result.CommandTimeOut = 0;
 

@@ -2002,7 +2002,7 @@ namespace Selmerel.TransferControls
 
 			// For this provider, an SCD table becomes an SCD action and any other model entity a
 			// fact load; a table with no model drops nothing.
-			if (tableList.DbInfo.DataProvider == DataProviderType.Selmerel)
+			if (tableList.DbInfo.DataProvider == DataProviderType.Adm)
 			{
 				var databaseModel = tableList.DbInfo.GetProvider() as ISupportsInternalDataModel;
 

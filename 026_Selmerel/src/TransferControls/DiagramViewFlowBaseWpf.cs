@@ -1341,7 +1341,7 @@ namespace Selmerel.TransferControls
 
 			dbInfo.CreateNewTable = false;
 
-			if (dbInfo.DataProvider == DataProviderType.DataModel)
+			if (dbInfo.DataProvider == DataProviderType.Adm)
 			{
 				var metaObject =
 					((ISupportsInternalDataModel) dbInfo.GetProvider()).GetModel(dbInfo).MetaObjects[tableList[0].Name];

@@ -104,7 +104,7 @@ namespace Selmerel.TransferControls
 
             BuilderOptions.DbInfo = new DatabaseInfo
             {
-                DataProvider = DataProviderType.None
+                DataProvider = DataProviderType.NullProvider
             };
 
             _previous = options.CloneWithXmlSerialization();

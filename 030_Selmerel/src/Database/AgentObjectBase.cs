@@ -8,18 +8,18 @@ namespace Selmerel.Database
     public class AgentObjectBase : DisposableBase
     {
         public Guid Guid;
-        private DataProviderType _ProviderType = DataProviderType.None;
+        private DataProviderType _ProviderType = DataProviderType.NullProvider;
         public Guid ClientSessionId { get; set; }
 
         /// <summary>
         /// Looked up from the object manager on first read and kept; if the id is not cached it
-        /// stays None and is looked up again next time.
+        /// stays NullProvider and is looked up again next time.
         /// </summary>
         public DataProviderType ProviderType
         {
             get
             {
-                if(_ProviderType == DataProviderType.None)
+                if(_ProviderType == DataProviderType.NullProvider)
                 {
                     _ProviderType = DbAgentServer.ObjectManager.GetProviderType(Guid);
                 }

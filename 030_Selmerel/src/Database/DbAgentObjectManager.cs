@@ -113,7 +113,7 @@ internal class DbAgentObjectManager
 
     public DataProviderType GetProviderType(Guid guid)
     {
-        return Items.TryGetValue(guid, out var item) ? item.ProviderType : DataProviderType.None;
+        return Items.TryGetValue(guid, out var item) ? item.ProviderType : DataProviderType.NullProvider;
     }
 
     public DbTransaction GetTransaction(Guid guid)

@@ -360,12 +360,12 @@ public static class Common
 
     /// <summary>
     /// The providers offered when a database source, lookup or staging table picks its connection:
-    /// every provider but None and the null provider.
+    /// every provider but the null provider.
     /// </summary>
     public static List<DataProviderType> GetFilterForSupportedProviders()
     {
         return Enum.GetValues<DataProviderType>()
-            .Where(p => p != DataProviderType.None && p != DataProviderType.NullProvider)
+            .Where(p => p != DataProviderType.NullProvider)
             .Distinct()
             .ToList();
     }

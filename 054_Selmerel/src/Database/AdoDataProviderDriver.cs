@@ -10,7 +10,7 @@ namespace Selmerel.Database
     /// Registered under the "ADONET" key with IsActive set to false, using the default factory
     /// location.
     /// </summary>
-    [Selmerel.Packaging.DbProvider("ADONET", DataProviderType.ADONET, "ADO Provider",
+    [Selmerel.Packaging.DbProvider("ADONET", DataProviderType.Ado, "ADO Provider",
     FactoryLocationType = DbProviderFactoryLocationType.Default,
     IsActive = false)]
     public class AdoDataProviderDriver :

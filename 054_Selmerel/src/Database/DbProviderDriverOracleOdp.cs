@@ -7,7 +7,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Selmerel.Database;
 
-[DbProvider("Oracle", DataProviderType.OracleOdp, "Oracle - ODP", FactoryLocationType = DbProviderFactoryLocationType.Default, FactoryClassName = "Oracle.ManagedDataAccess.Client.OracleClientFactory")]
+[DbProvider("Oracle", DataProviderType.OracleODPNet, "Oracle - ODP", FactoryLocationType = DbProviderFactoryLocationType.Default, FactoryClassName = "Oracle.ManagedDataAccess.Client.OracleClientFactory")]
 public class DbProviderDriverOracleOdp : DbProviderDriverBase
 {
 	public DbProviderDriverOracleOdp()

@@ -5,7 +5,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Selmerel.Database;
 
-[DbProvider("Oracle", DataProviderType.OracleOdpManaged, "Oracle - ODP.NET Managed")]
+[DbProvider("Oracle", DataProviderType.OracleODPNetManaged, "Oracle - ODP.NET Managed")]
 public class OracleDbProviderDriverOdpManaged : DbProviderDriverBase
 {
 	public OracleDbProviderDriverOdpManaged()

@@ -28,7 +28,7 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
     /// Only these two providers support a tree layout.
     /// </summary>
     public override bool SupportsTreeLayout => DbInfo.DataProvider == 
-        DataProviderType.Dynamics365 || DbInfo.DataProvider == DataProviderType.MicrosoftGraph;
+        DataProviderType.DynamicsCrm || DbInfo.DataProvider == DataProviderType.MicrosoftGraph;
     
     /// <summary>
     /// Implements interface <see cref="IHasDbInfo"/> for this class.

@@ -12,7 +12,7 @@ public class PathResolver
     public string? GetColumnPath(DatabaseInfo dbInfoClone, TableColumn column)
     {
         // For ADM entities, different logic is used to get the Data Source path
-        if (dbInfoClone.DataProvider == DataProviderType.SelmerelDataModel)
+        if (dbInfoClone.DataProvider == DataProviderType.Adm)
         {
             // Data model entities resolve through the model's own table and DB info, not the given
             // connection.
@@ -27,7 +27,7 @@ public class PathResolver
     public string? GetTablePath(DatabaseInfo dbInfoClone)
     {
         // For ADM entities, different logic is used to get the Data Source path
-        if (dbInfoClone.DataProvider == DataProviderType.SelmerelDataModel)
+        if (dbInfoClone.DataProvider == DataProviderType.Adm)
         {
             return this.ResolvePathForADMEntity(dbInfoClone);
         }

@@ -22,7 +22,7 @@ namespace Selmerel.Transfer
             {
                 // ODBC DSN, SQL Server, the custom Oracle provider and Teradata all share the
                 // data-reader bulk writer.
-                case DataProviderType.OdbcDsn:
+                case DataProviderType.ODBC:
                     return new DbWriterCommandBulkLoadWithTableWriterDataReader(commandSet);
                 // OleDb is handled by the Access-specific insert command.
                 case DataProviderType.Oledb:
@@ -59,7 +59,7 @@ namespace Selmerel.Transfer
                     return new DBWriterCommandBulkInsertSqlAnywhere(commandSet);
                 case DataProviderType.MariaDb:
                     return new DBWriterCommandBulkInsertMariaDb(commandSet);
-                case DataProviderType.AmazonAurora:
+                case DataProviderType.AmazonAuroraMySql:
                     return new DbWriterCommandBulkLoadAuroraMySql(commandSet);
                 case DataProviderType.AmazonAuroraPostgreSql:
                     return new DbWriterCommandBulkLoadAuroraPostgreSql(commandSet);

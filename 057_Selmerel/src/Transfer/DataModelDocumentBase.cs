@@ -153,7 +153,7 @@ public abstract class DataModelDocumentBase : FlowDocument, IDataModel, IHasDbIn
         {
             var info = _dbInfo ??= new()
             {
-                DataProvider = DataProviderType.None
+                DataProvider = DataProviderType.NullProvider
             };
 
 

@@ -45,7 +45,7 @@ namespace Selmerel.Transfer
             var model = CreateInstance();
             // A new model gets database info with no provider, so DbInfo is never null on a blank
             // file.
-            model.DbInfo = new DatabaseInfo() { DataProvider = DataProviderType.None };
+            model.DbInfo = new DatabaseInfo() { DataProvider = DataProviderType.NullProvider };
             SaveXmlToFile(model, filePath, context);
         }
     }

@@ -565,7 +565,7 @@ namespace Selmerel.Transfer
                 {
                     dbInfo = new DatabaseInfo()
                     {
-                        DataProvider = DataProviderType.DataModel,
+                        DataProvider = DataProviderType.Adm,
                         Database = selectedDeployment.Name,
                         Server = selectedDeployment.ServerName ?? ""
                     };

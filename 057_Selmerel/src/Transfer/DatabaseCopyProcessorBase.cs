@@ -351,8 +351,8 @@ namespace Selmerel.Transfer
             var action = DataModel.Actions[entityName].CloneWithXmlSerialization();
             var dbLayout = ((DataModelItemDataEntityTable)action.ItemData).DbLayout;
 
-            // With an Unknown target provider the layout keeps the source provider's types.
-            if (TargetDbInfo.DataProvider != DataProviderType.Unknown)
+            // With no target provider the layout keeps the source provider's types.
+            if (TargetDbInfo.DataProvider != DataProviderType.NullProvider)
             {
                 dbLayout.ChangeProvider(TargetDbInfo.DataProvider, sourceTableInfo);
             }

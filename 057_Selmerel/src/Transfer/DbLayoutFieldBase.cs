@@ -97,7 +97,7 @@ namespace Selmerel.Transfer
         private void Init(IMetaElement element)
         {
             DataType = element.DataType;
-            DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.None;
+            DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.NullProvider;
             Length = (element as IHasLength)?.Length ?? 0;
             DecimalLength = (element as IHasScale)?.DecimalLength ?? 0;
             CoreDbType = (element as IMetaElementWithCoreDbType)?.CoreDbType ?? Core.CoreDbType.Undefined;

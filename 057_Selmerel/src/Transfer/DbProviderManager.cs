@@ -39,7 +39,7 @@ public abstract class DbProviderManager : IDbProviderManager
     public IEnumerable<DataProviderType> GetProviders(bool installedOnly = false) => GetProviderTypes(item => !installedOnly || item.IsInstalled);
 
     /// <summary>
-    /// The None type always counts as installed and licensed, with no runtime info created for it.
+    /// The NullProvider type always counts as installed and licensed, with no runtime info created for it.
     /// </summary>
     public bool IsProviderInstalled(string providerType) => IsNullProvider(providerType) || GetOrCreateRuntimeInfo(providerType).IsInstalled;
                                                                                        
@@ -143,7 +143,7 @@ public abstract class DbProviderManager : IDbProviderManager
     /// lookups.
     /// </summary>
     protected bool IsNullProvider(string providerType) => 
-        (DataProviderType) EnumProcessor.Parse(typeof(DataProviderType), providerType) == DataProviderType.None;
+        (DataProviderType) EnumProcessor.Parse(typeof(DataProviderType), providerType) == DataProviderType.NullProvider;
 
     protected virtual Dictionary<string, DbProviderInfo> LoadProviders()
     {

@@ -10,7 +10,7 @@ internal static class DbWriterCommandInsertFactory
 
         switch (provider.ProviderType)
         {
-            case DataProviderType.MSAccess or DataProviderType.AccessOleDb:
+            case DataProviderType.MSAccess:
                 return new DbWriterCommandInsertAccess(commandSet);
             case DataProviderType.GoogleBigQuery:
                 return new DbWriterCommandInsertBigQuery(commandSet);

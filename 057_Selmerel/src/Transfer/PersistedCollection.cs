@@ -119,7 +119,7 @@ public abstract class PersistedCollection: ProcessorBase
         SqliteDbInfo = new DatabaseInfo()
         {
             Database      = FilePath,
-            DataProvider  = DataProviderType.SQLiteOLE,
+            DataProvider  = DataProviderType.Sqlite,
             IsReadOnly    = IsReadOnly,
         };
 

@@ -12,7 +12,7 @@ public class QueryDataModelCache : IDataModelCache
     /// </summary>
     public IDbDataModel GetDataModel(IDbConnection connection)
     {
-        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.SQLiteODBC };
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.Sqlite };
 
         return GetDataModel(connection, dbInfo);
     }

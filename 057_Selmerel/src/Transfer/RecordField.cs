@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
 		private void Init(IMetaElement element)
 		{
 			DataType = element.DataType;
-			DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.Unknown;
+			DbProviderType = (element as IHasDbProvider)?.DbProviderType ?? DataProviderType.NullProvider;
 			// Elements of other types start with zero length and decimals and an undefined core
 			// type.
 			Length = (element as BaseField)?.Length ?? 0;

@@ -194,7 +194,7 @@ namespace Selmerel.Transfer
             if (rel.ConstraintName != null 
                 && verifier.VerificationMode == DataModelVerifictionMode.ForwardEngineering 
                 && rel.ConstraintName.Length >= 64  
-                && DataModel.DataProvider == DataProviderType.PostgreSql41)
+                && DataModel.DataProvider == DataProviderType.PostgreSql)
             {
                 verifier.AddError(rel.ParentAlias,
                     Localizable.Messages.PostgreErrorInRelationship_ConstraintNameTooLong.Text, rel.ConstraintName);

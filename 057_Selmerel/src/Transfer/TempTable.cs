@@ -323,12 +323,12 @@ internal abstract class TempTable : ProcessorBase
         }
 
         // A key index is added only when keys exist, the provider supports indexes, and the
-        // provider is not Redshift, Oracle, Db2 or Jet.
+        // provider is not Redshift, Oracle, Db2 or Access.
         if (KeyFields is { Length: > 0 } && Provider.SupportsIndexes &&
             Provider.ProviderType != DataProviderType.Redshift &&
             Provider.SqlProvider != DataProviderType.Oracle &&
             Provider.SqlProvider != DataProviderType.DB2 &&
-            Provider.ProviderType != DataProviderType.Jet)
+            Provider.ProviderType != DataProviderType.MSAccess)
         {
             createTableScript.Add(new SqlCommandWithDescription
             {
@@ -541,7 +541,7 @@ internal abstract class TempTable : ProcessorBase
         return provider.SqlProvider switch
         {
             DataProviderType.SqlServer => new TempTableWithBulkCopyDataReader(writerContext),
-            DataProviderType.AzureSQLDb => new TempTableWithBulkCopyDataReader(writerContext),
+            DataProviderType.AzureSql => new TempTableWithBulkCopyDataReader(writerContext),
             DataProviderType.AzureSynapse => new TempTableAzureSynapse(writerContext),
             DataProviderType.PostgreSql => new TempTablePostgreSql(writerContext),
             DataProviderType.MySql => new TempTableMySql(writerContext),
@@ -554,8 +554,8 @@ internal abstract class TempTable : ProcessorBase
             DataProviderType.Snowflake => new TempTableSnowflake(writerContext),
             DataProviderType.MariaDb => new TempTableMariaDb(writerContext),
             DataProviderType.Vertica => new TempTableVertica(writerContext),
-            DataProviderType.AuroraMySQL => new TempTableAuroraMySql(writerContext),
-            DataProviderType.AuroraPostgreSql => new TempTableAuroraPostgreSql(writerContext),
+            DataProviderType.AmazonAuroraMySql => new TempTableAuroraMySql(writerContext),
+            DataProviderType.AmazonAuroraPostgreSql => new TempTableAuroraPostgreSql(writerContext),
             _ => provider is { SupportsBulkInsert: true, SupportsSynchronization: true }
                 ? new TempTableWithBulkCopyDataReader(writerContext)
                 : new TempTableWithArray(writerContext)

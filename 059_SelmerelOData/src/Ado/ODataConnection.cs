@@ -96,7 +96,7 @@ namespace Selmerel.OData.Ado
                 {
                     // A CPException from the model cache is turned into a provider exception.
                     var model = JaldaLinContext.DataModelCache.GetDataModel(this, DbInfo);
-                    return new DataModelContext() { Model = model, DataProviderType = DataProviderType.ODataApi };
+                    return new DataModelContext() { Model = model, DataProviderType = DataProviderType.OData };
                 }
                 catch(CPException e)
                 {

@@ -562,7 +562,7 @@ namespace Selmerel.QueryEditor
                 if (!string.IsNullOrEmpty(DbInfo.NetService))
                     text = DbInfo.NetService;
             }
-            else if (dbInfo.DataProvider is DataProviderType.Oledb or DataProviderType.NetODBC or DataProviderType.NetDataAccess)
+            else if (dbInfo.DataProvider is DataProviderType.Oledb or DataProviderType.ODBC or DataProviderType.NetDataAccess)
             {
                 text = EnumProcessor.GetDescription(typeof(DataProviderType), dbInfo.DataProvider);
             }

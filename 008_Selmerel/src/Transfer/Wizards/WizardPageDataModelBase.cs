@@ -157,7 +157,7 @@ namespace Selmerel.Transfer.Wizards
 			if ( DataModelLayout.DataModelSource == DataModelSource.File && ( ( QueryReaderOptions )( ( IHasLayout )ItemData ).Layout.ReaderOptions ).OverrideDataModelDbInfo )
 				return new List<DataProviderType> { DataModelLayout.DbInfo.GetProvider().ProviderType};
 
-			return dbProviders.GetProviderInfos().Where(item => item.ProviderType == DataProviderType.DataModel).Select(item => item.ProviderType).ToList();
+			return dbProviders.GetProviderInfos().Where(item => item.ProviderType == DataProviderType.Adm).Select(item => item.ProviderType).ToList();
         }
 
         public override List<BarCommandLink> GetPageCommands()

@@ -162,7 +162,7 @@ internal class DataModelSourcePreprocessor
     private DataflowItemDataWithLayout Source => (DataflowItemDataWithLayout)Action.ItemData;
 
     private bool IsAdmQuery => Action.ItemData is DataflowItemDataSourceSqlQuery adm && adm.DbInfo.DataProvider ==
-        DataProviderType.SelmerelData;
+        DataProviderType.Adm;
 
     private bool AllowsCollections
     {
@@ -306,9 +306,9 @@ internal class DataModelSourcePreprocessor
                     queryLayout.ProcessSourcePaths(ProcessSourcePaths());
                     return queryLayout.GetAQL();
                 case DataflowItemDataSourceSqlQuery query:
-                    return query.DbInfo.DataProvider == DataProviderType.SelmerelData ? query.SqlStatement : null;
+                    return query.DbInfo.DataProvider == DataProviderType.Adm ? query.SqlStatement : null;
                 case DataflowItemDataSourceDatabase database
-                    when database.DbInfo.DataProvider == DataProviderType.SelmerelData:
+                    when database.DbInfo.DataProvider == DataProviderType.Adm:
                     return database.DbLayout.GetSql();
                 default:
                     return null;

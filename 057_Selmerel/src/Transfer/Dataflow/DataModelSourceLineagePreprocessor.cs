@@ -8,7 +8,7 @@ using Selmerel.DataContracts;
 namespace Selmerel.Transfer.Dataflow
 {
     /// <summary>
-    /// Replaces a data-model source (or a database source on the PervasiveAdm provider) with the
+    /// Replaces a data-model source (or a database source on the Adm provider) with the
     /// table sources behind it and rewires the maps that read from it.
     /// </summary>
     internal class DataModelSourceLineagePreprocessor
@@ -28,14 +28,14 @@ namespace Selmerel.Transfer.Dataflow
         private DataflowItemDataWithLayout Source => (DataflowItemDataWithLayout) Action.ItemData;
 
         /// <summary>
-        /// True only for a SQL query source whose provider is PervasiveAdm; any other item data
+        /// True only for a SQL query source whose provider is Adm; any other item data
         /// gives false.
         /// </summary>
-        private bool IsAdmQuery => (Action.ItemData as DataflowItemDataSourceSqlQuery)?.DbInfo.DataProvider == DataProviderType.PervasiveAdm;
+        private bool IsAdmQuery => (Action.ItemData as DataflowItemDataSourceSqlQuery)?.DbInfo.DataProvider == DataProviderType.Adm;
 
         /// <summary>
         /// A data-model source uses its own AllowCollections setting; any other source allows
-        /// collections only when it is a PervasiveAdm query.
+        /// collections only when it is a Adm query.
         /// </summary>
         private bool AllowsCollections => Action.ItemData is DataflowItemDataSourceDataModel dataModelSource ? dataModelSource.AllowCollections : IsAdmQuery;
 
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                // Any other source, such as a PervasiveAdm database table, is swapped for a single
+                // Any other source, such as a Adm database table, is swapped for a single
                 // table source.
                 ReplaceADMSourceWithTableSource(action, outMaps);
                 Document.Actions.Remove(action);
@@ -265,7 +265,7 @@ namespace Selmerel.Transfer.Dataflow
 
         /// <summary>
         /// Builds the query text for the source; it returns null for sources that are not
-        /// data-model or PervasiveAdm ones.
+        /// data-model or Adm ones.
         /// </summary>
         private string GetAql(List<FlowDocumentItemMap> outMaps)
         {
@@ -275,9 +275,9 @@ namespace Selmerel.Transfer.Dataflow
                     // The query layout is limited to the mapped paths before the AQL is generated.
                     modelSource.QueryLayout.ProcessSourcePaths(GetSourcePaths(outMaps));
                     return modelSource.QueryLayout.GetAQL();
-                case DataflowItemDataSourceSqlQuery query when query.DbInfo.DataProvider == DataProviderType.PervasiveAdm:
+                case DataflowItemDataSourceSqlQuery query when query.DbInfo.DataProvider == DataProviderType.Adm:
                     return query.SqlStatement;
-                case DataflowItemDataSourceDatabase dataSource when dataSource.DbInfo.DataProvider == DataProviderType.PervasiveAdm:
+                case DataflowItemDataSourceDatabase dataSource when dataSource.DbInfo.DataProvider == DataProviderType.Adm:
                     return dataSource.DbLayout.GetSql();
                 default:
                     return null;

@@ -24,7 +24,7 @@ public class DataflowItemDataSourceSapBapi
     /// Gets or sets the database information associated with this data flow item.
     /// </summary>
     [ParameterContainer]
-    public DatabaseInfo DbInfo { get; set; } = new DatabaseInfo { DataProvider = DataProviderType.ODP_SAP_BAPI };
+    public DatabaseInfo DbInfo { get; set; } = new DatabaseInfo { DataProvider = DataProviderType.SAP };
 
     /// <summary>
     /// Gets or sets the properties associated with the SAP function call.

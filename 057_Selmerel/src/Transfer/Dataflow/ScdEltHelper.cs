@@ -772,7 +772,7 @@ namespace Selmerel.Transfer.Dataflow
                 // in FROM with the alias and join the main table to it.
                 if (Provider.SqlProvider == DataProviderType.SqlServer ||
                     Provider.SqlProvider == DataProviderType.Greenplum ||
-                    Provider.SqlProvider == DataProviderType.AzureSqlDw)
+                    Provider.SqlProvider == DataProviderType.AzureSynapse)
                 {
                     ((SqlTable)update.Table).Alias = TempAlias;
                 }

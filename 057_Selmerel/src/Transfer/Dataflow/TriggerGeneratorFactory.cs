@@ -21,7 +21,7 @@ namespace Selmerel.Transfer.Dataflow
 					return new TriggerGeneratorMySql(options);
 				case DataProviderType.Oracle:
 					return new TriggerGeneratorOracle(options);
-				case DataProviderType.SybaseIQ:
+				case DataProviderType.Sybase:
 					return new TriggerGeneratorSybase(options);
 				default:
 					throw new TransferException(string.Format(
@@ -57,7 +57,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		public override DataProviderType DbProviderType
 		{
-			get { return DataProviderType.SybaseIQ; }
+			get { return DataProviderType.Sybase; }
 		}
 	}
 	/// <summary>

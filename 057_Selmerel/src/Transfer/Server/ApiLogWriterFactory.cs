@@ -9,7 +9,7 @@ public class ApiLogWriterFactory
     /// </summary>
     public static IWritesApiClientLogs Create(IServerComponentHost host)
     {
-        return host.DbInfo.DataProvider != DataProviderType.None
+        return host.DbInfo.DataProvider != DataProviderType.NullProvider
             ? new ApiClientLogWriter(host)
             : new ApiClientWriterBulk(host);
     }

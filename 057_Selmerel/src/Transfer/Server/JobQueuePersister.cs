@@ -761,10 +761,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		string query = Provider.SqlProvider switch
 		{
 			DataProviderType.SqlServer => BuildJobQueueChangePriorityupdateWithFrom(jobIds, priority),
-			DataProviderType.SqlServerNative => BuildJobQueueChangePriorityupdateWithFrom(jobIds, priority),
 			DataProviderType.MySql => BuildJobQueueChangePriorityUpdateWithJoin(jobIds, priority),
-			DataProviderType.MySqlClient => BuildJobQueueChangePriorityUpdateWithJoin(jobIds, priority),
-			DataProviderType.MySqlClientConnector => BuildJobQueueChangePriorityUpdateWithJoin(jobIds, priority),
 			_ => BuildJobQueueChangePriorityWithExists(jobIds, priority),
 		};
 		return query;

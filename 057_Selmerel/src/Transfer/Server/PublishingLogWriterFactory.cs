@@ -8,7 +8,7 @@ namespace Selmerel.Transfer.Server
         {
             // When no data provider is configured, the bulk writer is used instead of the per-row
             // insert writer.
-            if (host.DbInfo.DataProvider != DataProviderType.None)
+            if (host.DbInfo.DataProvider != DataProviderType.NullProvider)
                 return new PublishingLogWriter(host);
             return new PublishingWriterBulk(host);
         }

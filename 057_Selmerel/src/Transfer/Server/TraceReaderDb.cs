@@ -226,10 +226,8 @@ public abstract class TraceReaderDb
                 return new TraceReaderSqlServer(dbInfo);
             case Core.DataProviderType.MySql:
             case Core.DataProviderType.MariaDb:
-            case Core.DataProviderType.MySqlInternal:
                 return new TraceReaderMySql(dbInfo);
             case Core.DataProviderType.PostgreSql:
-            case Core.DataProviderType.RdsPostgreSql:
                 return new TraceReaderPostgreSql(dbInfo);
             case Core.DataProviderType.Sqlite:
                 return new TraceReaderSqlite(dbInfo);

@@ -2037,7 +2037,7 @@ namespace Selmerel.Transfer.Server
 	            }
 	            
                 JaldaLinContext.DatabaseTypeExcelFilePath = _connectProperties.ConfigParameters.DatabaseTypeExcelFilePath;
-                JaldaLinContext.ApiTraceWriter = !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.None
+                JaldaLinContext.ApiTraceWriter = !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.NullProvider
                     ? new RtTraceWriter(this) //CPNext does not work with this option. Should be using REST endpoints.
                     : new RtTraceWriterBulkInsert(this);
                 Provider = DbInfo.IsNotSet ? null : DbInfo.GetProvider();
@@ -2064,7 +2064,7 @@ namespace Selmerel.Transfer.Server
         
         private IJobTraceWriter CreateBulkWriter()
         {
-            return !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.None 
+            return !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.NullProvider 
                 ? new JobTraceBulkWriter(this) 
                 : new JobTraceBulkWriter(this);
         }

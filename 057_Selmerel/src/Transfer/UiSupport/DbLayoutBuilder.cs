@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.UiSupport;
                 String columnName = column.Name;
                 // Flat layouts reject names that would be read as a hierarchy rather than build
                 // fields that could not be mapped back.
-                if (columnName.ContainsAnyChar('[', '.') || provider.ProviderType == DataProviderType.Google && column.HasCollections)
+                if (columnName.ContainsAnyChar('[', '.') || provider.ProviderType == DataProviderType.GoogleBigQuery && column.HasCollections)
                 {
                     throw new LayoutBuilderException(Selmerel.Localization.Localizable.Messages.HierarchicalLayoutNotSupported.Text);
                 }

@@ -153,7 +153,7 @@ public class HelperAgentService
 
             var dbInfo = GetDatabaseInfo();
 
-            // The cast holds only while GetDatabaseInfo uses the Sqlite3 provider.
+            // The cast holds only while GetDatabaseInfo uses the Sqlite provider.
             var provider = (SqliteDbProvider)dbInfo.GetProvider();
             provider.CreateDatabase(dbPath, dbInfo, true);
         }
@@ -168,7 +168,7 @@ public class HelperAgentService
         return new DatabaseInfo
         {
             FilePath = GetHelperAgentDbPath(),
-            DataProvider = DataProviderType.Sqlite3
+            DataProvider = DataProviderType.Sqlite
         };
     }
 

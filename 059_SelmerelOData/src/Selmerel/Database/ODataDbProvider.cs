@@ -21,7 +21,7 @@ namespace Selmerel.Database
             RunsOqlDirectly = true;
             SupportsParameterizedQuery = false;
             SupportsTableRename = false;
-            _ProviderType = DataProviderType.ODataApi;
+            _ProviderType = DataProviderType.OData;
             AqlProperties = BuildAqlProperties();
             SupportsSequence = false;
             SupportsDestination = false;

@@ -51,7 +51,7 @@ namespace Selmerel.Core.Database
             var existingPartitions = new HashSet<DateTime>();
 
             // PostgreSQL: Query pg_tables for partition table names
-            if (_provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning)
+            if (_provider.ProviderType == DataProviderType.PostgreSql)
             {
                 // Partition table names end in yyyyMMdd, so comparing the names as strings also
                 // orders them by date.
@@ -136,7 +136,7 @@ namespace Selmerel.Core.Database
             DateTime endDate = startDate.AddDays(1);
 
             // PostgreSQL: Create a new table for this day
-            if (_provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning)
+            if (_provider.ProviderType == DataProviderType.PostgreSql)
             {
                 // Each day partition covers [start, start + 1 day), so neighbouring days never
                 // overlap.
@@ -205,7 +205,7 @@ namespace Selmerel.Core.Database
                             {
                                 onEvent?.Invoke($"Dropping partition {currentPartition}/{partitionsToDrop.Count} ({boundaryDate:yyyy-MM-dd}) for table {tableInfo.Name}");
                             
-                                string sql = _provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning
+                                string sql = _provider.ProviderType == DataProviderType.PostgreSql
                                     ? GetPostgreSqlDropPartitionSql(tableInfo, partitionIdentifier)
                                     : GetSqlServerDropPartitionSql(tableInfo, boundaryDate, cutoffDate);
                             
@@ -259,7 +259,7 @@ namespace Selmerel.Core.Database
         /// </summary>
         private void DropPartition(TableInfo tableInfo, string identifier, DateTime boundaryDate, DateTime cutoffDate)
         {
-            string sql = _provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning
+            string sql = _provider.ProviderType == DataProviderType.PostgreSql
                 ? GetPostgreSqlDropPartitionSql(tableInfo, identifier)
                 : GetSqlServerDropPartitionSql(tableInfo, boundaryDate, cutoffDate);
 
@@ -277,7 +277,7 @@ namespace Selmerel.Core.Database
             var partitions = new List<(string, DateTime)>();
 
             // PostgreSQL: Query pg_tables for partition tables
-            if (_provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning)
+            if (_provider.ProviderType == DataProviderType.PostgreSql)
             {
                 // On PostgreSQL the cutoff is exclusive (<), while the SQL Server query below uses
                 // <=.
@@ -346,7 +346,7 @@ namespace Selmerel.Core.Database
             string partitionName = GetPartitionName(tableInfo, partitionDate);
 
             // PostgreSQL: Check if the partition table exists
-            if (_provider.ProviderType == DataProviderType.PostgreSql || _provider.ProviderType == DataProviderType.PgSqlPartitioning)
+            if (_provider.ProviderType == DataProviderType.PostgreSql)
             {
                 string schema = string.IsNullOrWhiteSpace(tableInfo.Schema) ? "public" : tableInfo.Schema;
                 string checkSql = $@"

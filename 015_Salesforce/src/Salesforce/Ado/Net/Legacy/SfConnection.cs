@@ -40,7 +40,7 @@ namespace Salesforce.Ado.Net.Legacy
                     // Cache failures are rethrown as SfException so callers see the provider's own
                     // exception type.
                     var model = JaldaLinContext.DataModelCache.GetDataModel(this);
-                    return new DataModelContext { Model = model, DataProviderType = DataProviderType.Salesforce11 };
+                    return new DataModelContext { Model = model, DataProviderType = DataProviderType.SalesforceLegacy };
                 }
                 catch (CPException e)
                 {

@@ -120,9 +120,9 @@ namespace Selmerel.TransferFlowUI.Diagram.Data_Model.Forms
         private void buttonSpecifySourceConnection_Click(object sender, EventArgs e)
         {
             var form = new FormConnectionCollWPF();
-            // Restricts the picker to the SelmerelDataModel provider, and only if
+            // Restricts the picker to the Adm provider, and only if
             // GetFilterForSupportedProviders includes it.
-            form.DataProviderTypeFilter = global::Selmerel.Core.Common.GetFilterForSupportedProviders().Where(provider => provider == DataProviderType.SelmerelDataModel).ToList();
+            form.DataProviderTypeFilter = global::Selmerel.Core.Common.GetFilterForSupportedProviders().Where(provider => provider == DataProviderType.Adm).ToList();
             form.TestConnectionBeforeClosing = true;
             form.MruTag = DefaultManager.ConnectionMru;
             form.LoadRecentItems();
@@ -143,7 +143,7 @@ namespace Selmerel.TransferFlowUI.Diagram.Data_Model.Forms
             {
                 dbInfo = new DatabaseInfo()
                 {
-                    DataProvider = DataProviderType.SelmerelDataModel
+                    DataProvider = DataProviderType.Adm
                 };
             }
 
@@ -181,7 +181,7 @@ namespace Selmerel.TransferFlowUI.Diagram.Data_Model.Forms
         private void buttonSpecifyDestinationConnection_Click(object sender, EventArgs e)
         {
             var form = new FormConnectionCollWPF();
-            form.DataProviderTypeFilter = global::Selmerel.Core.Common.GetFilterForSupportedProviders().Where(provider => provider == DataProviderType.SelmerelDataModel).ToList();
+            form.DataProviderTypeFilter = global::Selmerel.Core.Common.GetFilterForSupportedProviders().Where(provider => provider == DataProviderType.Adm).ToList();
             form.TestConnectionBeforeClosing = true;
             form.MruTag = DefaultManager.ConnectionMru;
             form.LoadRecentItems();
@@ -202,7 +202,7 @@ namespace Selmerel.TransferFlowUI.Diagram.Data_Model.Forms
             {
                 dbInfo = new DatabaseInfo()
                 {
-                    DataProvider = DataProviderType.SelmerelDataModel
+                    DataProvider = DataProviderType.Adm
                 };
             }
 

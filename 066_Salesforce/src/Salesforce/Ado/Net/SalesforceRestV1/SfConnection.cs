@@ -45,7 +45,7 @@ namespace Salesforce.Ado.Net.SalesforceRestV1
                     var dataModelContext = new DataModelContext
                     {
                         Model = dataModel,
-                        DataProviderType = DataProviderType.SalesforceRest
+                        DataProviderType = DataProviderType.SalesforceRestV1
                     };
 
                     return dataModelContext;
