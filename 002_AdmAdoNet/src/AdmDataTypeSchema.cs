@@ -121,7 +121,7 @@ namespace Adm.Ado.Net
 
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 DatabaseTypeName = Integer
             });
             // Decimals default to a total length of 16 with 6 decimal places.
@@ -134,12 +134,12 @@ namespace Adm.Ado.Net
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.Single,
+                DataType = DataType.Real,
                 DatabaseTypeName = Real
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.DateTime,
+                DataType = DataType.Date,
                 DatabaseTypeName = Date
             });
             defaultTypeSpecs.Add(new DbTypeSpec
@@ -161,13 +161,13 @@ namespace Adm.Ado.Net
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.Variant,
+                DataType = DataType.Any,
                 DatabaseTypeName = String,
                 Length = 50
             });
             defaultTypeSpecs.Add(new DbTypeSpec
             {
-                DataType = DataType.DateTime,
+                DataType = DataType.Date,
                 DatabaseTypeName = Date
             });
             defaultTypeSpecs.Add(new DbTypeSpec

@@ -38,7 +38,7 @@ namespace Selmerel.Edi
 											Name = "IntegerElement",
 											IsRequired = false,
 											EdiDataType = "N",
-											DataType = Core.DataType.Int32,
+											DataType = Core.DataType.Integer,
 											Description = "General Integer"
 										};
             

@@ -236,16 +236,16 @@ namespace Sap.Ado.Net {
 			switch (rfcType) {
 				case RfcDataType.BCD:
 				case RfcDataType.FLOAT:
-					return DataType.Float;
+					return DataType.Real;
 				case RfcDataType.NUM:
 					// The 9-digit and 19-digit branches both return Int64. Above 19 digits the
 					// result is Float, while GetNetType returns string for the same length.
 					if (length <= 9) {
-						return DataType.Int64;
+						return DataType.Integer;
 					} else if (length <= 19) {
-						return DataType.Int64;
+						return DataType.Integer;
 					} else {
-						return DataType.Float;
+						return DataType.Real;
 					}
 				case RfcDataType.CHAR:
 					return DataType.String;
@@ -260,19 +260,19 @@ namespace Sap.Ado.Net {
 				case RfcDataType.TSECOND:
 				case RfcDataType.TMINUTE:
 				case RfcDataType.CDAY:
-					return DataType.DateTime;
+					return DataType.Date;
 				case RfcDataType.INT1:
 				case RfcDataType.INT2:
 				case RfcDataType.INT4:
 				case RfcDataType.INT8:
-					return DataType.Int64;
+					return DataType.Integer;
 				case RfcDataType.BYTE:
 				case RfcDataType.STRING:
 				case RfcDataType.XSTRING:
 					return DataType.ByteArray;
 				case RfcDataType.DECF16:
 				case RfcDataType.DECF34:
-					return DataType.Float;
+					return DataType.Real;
 				case RfcDataType.STRUCTURE:
 				case RfcDataType.TABLE:
 					return DataType.Entity;

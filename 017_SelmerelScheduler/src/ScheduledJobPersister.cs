@@ -98,7 +98,7 @@ namespace Selmerel.Scheduler
                 var provider = JaldaLinContext.Host.DbInfo.GetProvider();
 
                 var update = new SqlUpdate("ScheduledTask");
-                update.AddSet("LastStarted", new SqlConstant(job.Started, DataType.DateTime));
+                update.AddSet("LastStarted", new SqlConstant(job.Started, DataType.Date));
                 // Run-once jobs turn inactive after this update; every other schedule stays
                 // active.
                 update.AddSet("IsActive", !(job.Schedule is RunOnceSchedule));

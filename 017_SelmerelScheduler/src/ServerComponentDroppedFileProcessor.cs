@@ -187,7 +187,7 @@ namespace Selmerel.Scheduler
 		{
 			// Matching on both Id and Dropped stops this update from overwriting a row that has
 			// already moved on.
-			SqlBinaryOperator byIdClause = new SqlBinaryOperator(new SqlColumn("Id"), new SqlConstant(pending.Id, DataType.Int64), SqlBinaryOperatorType.Equal);
+			SqlBinaryOperator byIdClause = new SqlBinaryOperator(new SqlColumn("Id"), new SqlConstant(pending.Id, DataType.Integer), SqlBinaryOperatorType.Equal);
 			SqlBinaryOperator byStatusClause = new SqlBinaryOperator(new SqlColumn("Status"), new SqlConstant(DroppedFileStatus.Dropped.ToString(), DataType.String), SqlBinaryOperatorType.Equal);
 			SqlBinaryOperator whereClause = new SqlBinaryOperator(byIdClause, byStatusClause, SqlBinaryOperatorType.And);
 

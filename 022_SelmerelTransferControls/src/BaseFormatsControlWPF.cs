@@ -71,13 +71,7 @@ public class BaseFormatsControlWPF : BaseUserControlWPF
                         strToShow = SampleForInt(formatToUse, strToShow);
                         break;
 
-                    case DataType.Int64:
-                    case DataType.Int16:
-                        strToShow = SampleForInt(formatToUse, strToShow);
-                        break;
-
                     case DataType.String:
-                    case DataType.Byte:
                         strToShow = formatToUse;
                         break;
 

@@ -93,7 +93,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
     {
         DistributionPlotsModel.PlotProperties.AggregateType = AggregateType.Count;
         DistributionPlotsModel.PlotProperties.DataPrep = true;
-        if (dataType is DataType.Decimal or DataType.Double or DataType.Int32)
+        if (dataType is DataType.Decimal or DataType.Real or DataType.Integer)
         {
             PlotHandler = new PlotHandlerHistogramDataPrep();
 
@@ -102,7 +102,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
                 DataPrep = true,
             };
         }
-        else if (dataType is DataType.String or DataType.DateTime or DataType.Date or DataType.Time or DataType.Guid or DataType.Char)
+        else if (dataType is DataType.String or DataType.Date or DataType.Time or DataType.Guid)
         {
             DistributionPlotsModel.PlotProperties = new BarProperties()
             {
@@ -162,7 +162,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
         // same instance adds the rows again.
         AddValuesInLists(c1);
         string[] c2;
-        if (DataType is DataType.Decimal or DataType.Double or DataType.Int32)
+        if (DataType is DataType.Decimal or DataType.Real or DataType.Integer)
             c2 = ValuesWithoutNan.ToArray();
         else
             c2 = ValuesWithNull.ToArray();
@@ -199,7 +199,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
 
     public void VisualizeDataBox()
     {
-        if (DataType is DataType.Decimal or DataType.Double or DataType.Int32)
+        if (DataType is DataType.Decimal or DataType.Real or DataType.Integer)
         {
             InitializeMembersBox();
             InitializeBoxCode();
@@ -212,7 +212,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
 
     public void VisualizeDataScatter()
     {
-        if (DataType is DataType.Decimal or DataType.Double or DataType.Int32)
+        if (DataType is DataType.Decimal or DataType.Real or DataType.Integer)
         {
             // The scatter plot needs this column plus at least one other numeric column to pair it
             // with.
@@ -304,12 +304,12 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
 
     private bool IsNumericContainNAN(string value)
     {
-        return (DataType is DataType.Decimal or DataType.Double or DataType.Int32) && value.Equals(Localizable.Strings.NaN);
+        return (DataType is DataType.Decimal or DataType.Real or DataType.Integer) && value.Equals(Localizable.Strings.NaN);
     }
 
     private bool IsDataAbnormal()
     {
-        return DataType is DataType.Boolean or DataType.Binary or DataType.ByteArray or DataType.Object;
+        return DataType is DataType.Boolean or DataType.Binary or DataType.ByteArray or DataType.Any;
     }
 
     private void AddDataForPieChart(int count, List<string> dataSummary, PlotHandlerBase plotHandler2, string category)

@@ -98,8 +98,8 @@ namespace Selmerel.TransferControls
                 var field = (MetaElement)meta[i];
                 switch (field.DataType)
                 {
-                    case DataType.Int32:
-                    case DataType.Double:
+                    case DataType.Integer:
+                    case DataType.Real:
                     case DataType.Decimal:
                         numericColumnIndexes.Add(i);
                         break;

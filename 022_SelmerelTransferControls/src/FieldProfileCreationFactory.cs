@@ -12,11 +12,11 @@ internal class FieldProfileCreationFactory
 		{
 			DataType.String => new StringProfileTable(values),
 			DataType.Boolean => new BooleanProfileTable(values),
-			DataType.DateTime or DataType.Date or DataType.DateTimeWithOffset or DataType.DateTime3
+			DataType.Date or DataType.DateTimeWithOffset or DataType.DateTime3
 				=> new DateProfileTable(values, Type.ToString()),
 			DataType.Integer or DataType.Real or DataType.Decimal
 				=> new NumericProfileTable(values, invalidCount, missingCount, Type.ToString()),
-			DataType.Byte or DataType.Variant or DataType.FixedLengthString or DataType.EDIDocument
+			DataType.Integer or DataType.Any or DataType.FixedLengthString or DataType.EDIDocument
 				=> new AbnormalDataProfileTable(values, Type.ToString())
 		};
 		return result;

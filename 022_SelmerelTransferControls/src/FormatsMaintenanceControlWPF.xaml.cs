@@ -122,10 +122,10 @@ public partial class FormatsMaintenanceControlWPF : BaseFormatsControlWPF
     {
         var filterData = new List<object>
         {
-            DataType.Byte,
+            DataType.Integer,
             DataType.Date,
             DataType.Integer,
-            DataType.Int64,
+            DataType.Integer,
             DataType.String,
             DataType.DateTimeWithOffset
         };

@@ -991,7 +991,7 @@ namespace Selmerel.TransferControls
 				if (this.dataGridView.CurrentRow.Cells[_DataType].Value != null && (string)this.dataGridView.CurrentRow
 					   .Cells[_DataType]
 					   .Value == EnumProcessor
-							   .GetDescription(typeof(DataType), DataType.DateTime))
+							   .GetDescription(typeof(DataType), DataType.Date))
 				{
 					this.dataGridView.CurrentRow.Cells[_Format]
 						.ReadOnly = false;

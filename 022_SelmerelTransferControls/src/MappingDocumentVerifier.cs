@@ -507,7 +507,7 @@ namespace Selmerel.TransferControls
                 {
                     if (relationship.Elements.Any(e => e.ChildElement == targetField.Name))
                     {
-                        if (sourceField != null && sourceField.DataType != DataType.DateTime)
+                        if (sourceField != null && sourceField.DataType != DataType.Date)
                         {
                             context.Messages.Add(factEntityName + "." + targetField.Name,
                                 $"Field '{targetField.Name}' is related to a date dimension but is mapped to non-date field '{sourceField.Name}' ({sourceField.DataType})",

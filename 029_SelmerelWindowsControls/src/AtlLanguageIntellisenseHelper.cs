@@ -324,7 +324,7 @@ namespace Selmerel.WindowsControls
         {
             var applyToAllMeta = new MetaObject { Name = name };
             // The field-value element name takes a "$" prefix, for example "$" + FieldValue.
-            applyToAllMeta.AddElement("$" + Localizable.Strings.FieldValue, DataType.Object, null);
+            applyToAllMeta.AddElement("$" + Localizable.Strings.FieldValue, DataType.Any, null);
             return applyToAllMeta;
         }
     }

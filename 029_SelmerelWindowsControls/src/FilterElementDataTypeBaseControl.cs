@@ -304,8 +304,8 @@ namespace Selmerel.WindowsControls
 				}
 				else if (comboBoxOtherOperator.SelectedIndex < 0)
 				{
-					if (FilterElement.DataType == DataType.DateTime  ||
-					    FilterElement.DataType == DataType.Double    ||
+					if (FilterElement.DataType == DataType.Date  ||
+					    FilterElement.DataType == DataType.Real    ||
 					    FilterElement.DataType == DataType.Integer       ||
 					    FilterElement.DataType == DataType.Boolean)
 					{

@@ -846,7 +846,7 @@ namespace Selmerel.WindowsControls
 
             // The Int32 converter turns empty text into a default integer instead of leaving a
             // binding error on the cell.
-            if (dataType == DataType.Int32)
+            if (dataType == DataType.Integer)
                 ((column.Binding as Binding)!).Converter = new NullableStringtoDefaultIntConverter();
 
             // Set column as read-only
@@ -878,7 +878,7 @@ namespace Selmerel.WindowsControls
             BindToolTip(column);
             SetEditingElementStyle(column);
 
-            if (dataType == DataType.Int32 && column.Binding is Binding intBinding)
+            if (dataType == DataType.Integer && column.Binding is Binding intBinding)
                 intBinding.Converter = new NullableStringtoDefaultIntConverter();
 
             // The multiline style is based on the same resource SetEditingElementStyle picks, and

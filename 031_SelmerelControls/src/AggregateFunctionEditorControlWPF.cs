@@ -196,7 +196,6 @@ namespace Selmerel.Controls
                 switch (type)
                 {
                     case DataType.String:
-                    case DataType.DateTime:
                     case DataType.Date:
                         if (!VerifyStringAndDateFunctions(field))
                             return false;

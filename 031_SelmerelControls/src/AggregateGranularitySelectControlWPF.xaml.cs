@@ -51,7 +51,7 @@ namespace Selmerel.Controls
 			// validation. One identical message is added per offending field, so two bad fields
 			// give two entries.
 			var hasCountAggregateAppliedToOtherThanIntegerFields = AggregateWizardInstance.Layout.GetAllFields().Cast<DbLayoutField>()
-				.Where(field => field.AggregateType == AggregateTypes.Count && field.DataType != DataType.Int32);
+				.Where(field => field.AggregateType == AggregateTypes.Count && field.DataType != DataType.Integer);
 
 			foreach (var field in hasCountAggregateAppliedToOtherThanIntegerFields)
 			{

@@ -98,8 +98,8 @@ public partial class AutocorrelationPlotPropertiesControlWPF : PlotPropertiesCon
         var dataType = (Action as DataflowItemDataWithLayout).Layout.Fields[comboBoxDataField.SelectedIndex].DataType;
 
         // Data field must be numeric type
-        if (!(dataType.Equals(DataType.Byte)
-              || dataType.Equals(DataType.Double)
+        if (!(dataType.Equals(DataType.Integer)
+              || dataType.Equals(DataType.Real)
               || dataType.Equals(DataType.Decimal)))
         {
             var dataField = LayoutFields[comboBoxDataField.SelectedIndex];

@@ -95,7 +95,7 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
 
     private bool ValidateTimeDataType(DataType dt)
     {
-        if (!(dt.Equals(DataType.DateTime)
+        if (!(dt.Equals(DataType.Date)
               || dt.Equals(DataType.DateTime2)))
         {
             var dataField = LayoutFields[comboBoxDataField.SelectedIndex];
@@ -108,8 +108,8 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
 
     private bool ValidateNumericDataType(DataType dt)
     {
-        if (!(dt.Equals(DataType.Byte)
-              || dt.Equals(DataType.Double)
+        if (!(dt.Equals(DataType.Integer)
+              || dt.Equals(DataType.Real)
               || dt.Equals(DataType.Decimal)))
         {
             var dataField = LayoutFields[comboBoxDataField.SelectedIndex];

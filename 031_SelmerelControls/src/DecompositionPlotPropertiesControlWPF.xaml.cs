@@ -73,9 +73,9 @@ namespace Selmerel.Controls
             // Only Int32, Int64 and Double fields count as numeric; any other type blocks the next
             // step and shows an error.
             var dataTypeToCheckFrom = ((DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType;
-            if (!dataTypeToCheckFrom.Equals(DataType.Int64)
-                && !dataTypeToCheckFrom.Equals(DataType.Double)
-                && !dataTypeToCheckFrom.Equals(DataType.Int32))
+            if (!dataTypeToCheckFrom.Equals(DataType.Integer)
+                && !dataTypeToCheckFrom.Equals(DataType.Real)
+                && !dataTypeToCheckFrom.Equals(DataType.Integer))
             {
                 var fieldName = LayoutFields[comboBoxDataField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Messages.AnalyticsNonNumericData.Text, fieldName));

@@ -192,7 +192,7 @@ namespace Selmerel.Controls
                 foreach (TableColumn tableColumn in table.Columns)
                 {
                     // Only Int32 columns are offered as dynamic cache keys.
-                    if (tableColumn.DataType == DataType.Int32)
+                    if (tableColumn.DataType == DataType.Integer)
                     {
                         comboBoxKeyColumn.Items.Add(tableColumn.Name);
                     }

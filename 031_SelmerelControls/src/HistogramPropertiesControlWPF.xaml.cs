@@ -245,8 +245,8 @@ namespace Selmerel.Controls
             // index addresses the field directly.
             var dataType = ((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType;
 
-            if (!dataType.Equals(DataType.Int32)
-                && !dataType.Equals(DataType.Double)
+            if (!dataType.Equals(DataType.Integer)
+                && !dataType.Equals(DataType.Real)
                 && !dataType.Equals(DataType.Decimal))
             {
                 var nonNumericField = LayoutFields[comboBoxDataField.SelectedIndex];

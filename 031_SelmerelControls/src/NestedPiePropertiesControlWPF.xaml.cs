@@ -164,14 +164,14 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         var innerDataType = ((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxInnerDataField.SelectedIndex].DataType;
         var outerDataType = ((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxOuterDataField.SelectedIndex].DataType;
 
-        if (!innerDataType.Equals(DataType.Double) && !innerDataType.Equals(DataType.Int32) && !innerDataType.Equals(DataType.Decimal))
+        if (!innerDataType.Equals(DataType.Real) && !innerDataType.Equals(DataType.Integer) && !innerDataType.Equals(DataType.Decimal))
         {
             var message = LayoutFields[comboBoxInnerDataField.SelectedIndex];
             InfoBoxWPF.ShowError(String.Format(Localizable.Messages.AnalyticsNonNumericData.Text, message));
             return false;
         }
 
-        if (!outerDataType.Equals(DataType.Double) && !outerDataType.Equals(DataType.Int32) && !outerDataType.Equals(DataType.Decimal))
+        if (!outerDataType.Equals(DataType.Real) && !outerDataType.Equals(DataType.Integer) && !outerDataType.Equals(DataType.Decimal))
         {
             var message = LayoutFields[comboBoxOuterDataField.SelectedIndex];
             InfoBoxWPF.ShowError(String.Format(Localizable.Messages.AnalyticsNonNumericData.Text, message));

@@ -127,9 +127,9 @@ namespace Selmerel.Controls
 
             // The combo box index is used directly as an index into Layout.Fields. This relies on
             // LayoutFields listing the fields in the same order.
-            if (!((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType.Equals(DataType.Int32) &&
+            if (!((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType.Equals(DataType.Integer) &&
                 !((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType.Equals(DataType.Decimal) &&
-                !((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType.Equals(DataType.Double))
+                !((DataflowItemDataDistributionPlots)Action).Layout.Fields[comboBoxDataField.SelectedIndex].DataType.Equals(DataType.Real))
             {
                 var currentField = LayoutFields[comboBoxDataField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Messages.AnalyticsNonNumericData.Text, currentField));

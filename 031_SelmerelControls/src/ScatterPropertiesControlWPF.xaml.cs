@@ -208,7 +208,7 @@ namespace Selmerel.Controls
             var fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxXAxisField.SelectedIndex].DataType;
             // Only Int32, Double and Decimal count as numeric here. Every other data type is
             // rejected for an axis.
-            if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+            if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
             {
                 string fieldName = LayoutFields[comboBoxXAxisField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));
@@ -216,7 +216,7 @@ namespace Selmerel.Controls
             }
 
             fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxYAxisField.SelectedIndex].DataType;
-            if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+            if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
             {
                 string fieldName = LayoutFields[comboBoxYAxisField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));
@@ -285,7 +285,7 @@ namespace Selmerel.Controls
 
                 //ensure that Size field type is numeric, otherwise return false 
                 fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxCircleSizeField.SelectedIndex].DataType;
-                if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+                if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
                 {
                     string fieldName = LayoutFields[comboBoxCircleSizeField.SelectedIndex];
                     InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));
@@ -313,7 +313,7 @@ namespace Selmerel.Controls
 
             //ensure that XAxis is numeric, otherwise return false 
             var fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxXAxisField.SelectedIndex].DataType;
-            if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+            if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
             {
                 string fieldName = LayoutFields[comboBoxXAxisField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));
@@ -321,7 +321,7 @@ namespace Selmerel.Controls
             }
 
             fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxYAxisField.SelectedIndex].DataType;
-            if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+            if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
             {
                 string fieldName = LayoutFields[comboBoxYAxisField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));
@@ -378,7 +378,7 @@ namespace Selmerel.Controls
                 }
 
                 fieldType = ((DataflowItemDataWithLayout)Action).Layout.Fields[comboBoxCircleSizeField.SelectedIndex].DataType;
-                if (fieldType != DataType.Int32 && fieldType != DataType.Double && fieldType != DataType.Decimal)
+                if (fieldType != DataType.Integer && fieldType != DataType.Real && fieldType != DataType.Decimal)
                 {
                     string fieldName = LayoutFields[comboBoxCircleSizeField.SelectedIndex];
                     InfoBoxWPF.ShowError(string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName));

@@ -164,7 +164,7 @@ namespace Selmerel.Controls
                 var list = new List<string>();
                 foreach (BaseField field in _itemData.Layout.Fields)
                 {
-                    if (field.DataType == DataType.DateTime)
+                    if (field.DataType == DataType.Date)
                         list.Add(field.Name);
                 }
     

@@ -56,7 +56,7 @@ public partial class SymmetryPropertiesControlWPF : PlotPropertiesControlWPF
         var fieldDataType = ((DataflowItemDataWithLayout)(DataflowItemDataDistributionPlots)Action).Layout.Fields[
             comboBoxDataField.SelectedIndex].DataType;
 
-        if (!fieldDataType.Equals(DataType.Double) && !fieldDataType.Equals(DataType.Int32) &&
+        if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
         {
             var currentField = LayoutFields[comboBoxDataField.SelectedIndex];

@@ -111,7 +111,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         var fieldDataType =
             ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxDataField.SelectedIndex].DataType;
-        if (!fieldDataType.Equals(DataType.Double) && !fieldDataType.Equals(DataType.Int32) &&
+        if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
         {
             var currentField = LayoutFields[comboBoxDataField.SelectedIndex];
@@ -122,7 +122,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         fieldDataType =
             ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxLowerBoundField.SelectedIndex].DataType;
-        if (!fieldDataType.Equals(DataType.Double) && !fieldDataType.Equals(DataType.Int32) &&
+        if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
         {
             var currentField = LayoutFields[comboBoxLowerBoundField.SelectedIndex];
@@ -133,7 +133,7 @@ public partial class TimeSeriesLinePropertiesControlWPF : PlotPropertiesControlW
         fieldDataType =
             ((DataflowItemDataWithLayout)(DataflowItemDataTimeSeriesPlots)Action).Layout.Fields[
                 comboBoxUpperBoundField.SelectedIndex].DataType;
-        if (!fieldDataType.Equals(DataType.Double) && !fieldDataType.Equals(DataType.Int32) &&
+        if (!fieldDataType.Equals(DataType.Real) && !fieldDataType.Equals(DataType.Integer) &&
             !fieldDataType.Equals(DataType.Decimal))
         {
             var currentField = LayoutFields[comboBoxUpperBoundField.SelectedIndex];

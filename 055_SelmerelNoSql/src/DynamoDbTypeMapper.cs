@@ -12,7 +12,7 @@ public static class DynamoDbTypeMapper
     {
         return dynamoDataType switch
         {
-            DynamoDataTypes.Num => DataType.Double,
+            DynamoDataTypes.Num => DataType.Real,
             DynamoDataTypes.Binary => DataType.Binary,
             DynamoDataTypes.Bool => DataType.Boolean,
             _ => DataType.String
@@ -47,11 +47,9 @@ public static class DynamoDbTypeMapper
             case DataType.Binary:
                 listDbTypes.Add(DynamoDataTypes.Binary.ToString());
                 break;
-            case DataType.Double:
+            case DataType.Real:
             case DataType.Decimal:
-            case DataType.Int16:
-            case DataType.Int32:
-            case DataType.Int64:
+            case DataType.Integer:
                 listDbTypes.Add(DynamoDataTypes.Num.ToString());
                 break;
         }

@@ -38,9 +38,8 @@ public class NoSqlDataTypes
             case DataType.Boolean:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Boolean.ToString());
                 break;
-            case DataType.DateTime:
-            // Both DateTime and Date map to the single Mongo Date type.
             case DataType.Date:
+            // Both DateTime and Date map to the single Mongo Date type.
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Date.ToString());
                 break;
             case DataType.TimeStamp:
@@ -49,18 +48,15 @@ public class NoSqlDataTypes
             case DataType.Decimal:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Decimal128.ToString());
                 break;
-            case DataType.Double:
+            case DataType.Real:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Double.ToString());
                 break;
             case DataType.Binary:
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Binary.ToString());
                 break;
-            case DataType.Int32:
+            case DataType.Integer:
                 // Int maps to Int64, not Int32.
                 listDbTypes.Add(MongoDbEnums.MongoDataTypes.Int64.ToString());
-                break;
-            case DataType.Int64:
-            case DataType.Int16:
                 break;
         }
     }

@@ -70,7 +70,7 @@ namespace Selmerel.TransferControls
         {
             // Only Boolean, Date and Int32 pass this check; every other type is reported as
             // non-numeric.
-            if (!dt.Equals(DataType.Boolean) && !dt.Equals(DataType.Date) && !dt.Equals(DataType.Int32))
+            if (!dt.Equals(DataType.Boolean) && !dt.Equals(DataType.Date) && !dt.Equals(DataType.Integer))
             {
                 string currentFieldName = LayoutFields[ComboBoxDataField.SelectedIndex];
                 InfoBoxWPF.ShowError(string.Format(Messages.AnalyticsNonNumericData.Text, currentFieldName));

@@ -197,7 +197,7 @@ namespace Selmerel.TransferControls
                 {
                     // Only Int64 columns can be chosen as the dynamic cache key. A table with none
                     // leaves the list empty.
-                    if (column.DataType != DataType.Int64)
+                    if (column.DataType != DataType.Integer)
                     {
                         continue;
                     }

@@ -113,14 +113,14 @@ namespace Selmerel.TransferControls
                     continue;
                 }
 
-                var selectedType = DataType.Object;
+                var selectedType = DataType.Any;
                 string strType = string.Empty;
 
                 // An empty type cell is filled with Object so the row shows the type it is stored
                 // with. selectedType already defaults to Object.
                 if (string.IsNullOrEmpty(row.Cells[_DataType].FormattedValue.ToString()))
                 {
-                    row.Cells[_DataType].Value = DataType.Object.ToString();
+                    row.Cells[_DataType].Value = DataType.Any.ToString();
                 }
                 else
                 {
@@ -537,7 +537,7 @@ namespace Selmerel.TransferControls
         private List<string> GetTypes()
         {
             List<string> list = new List<string>();
-            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Double | DataType.Object | DataType.Integer | DataType.String | DataType.LongInteger));
+            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Real | DataType.Any | DataType.Integer | DataType.String));
             if (DesignerContext.DocumentContext.IsWorkflow)
             {
                 list.Add(WebConnectInfoString);

@@ -560,7 +560,7 @@ namespace Selmerel.Oql {
                     element = new OqlConstant(value, DataType.String);
                     break;
                 case OqlConstants.RCON:
-                    element = new OqlConstant(value, DataType.Double);
+                    element = new OqlConstant(value, DataType.Real);
                     break;
                 case OqlConstants.NULL:
                     element = new OqlNullKeyword();

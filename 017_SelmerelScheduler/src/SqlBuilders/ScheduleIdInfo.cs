@@ -10,7 +10,7 @@ public static class ScheduleIdInfo
     public static Table GetTable(IDbProvider dbProvider)
     {
         var etls = new Table { Name = "ScheduleIdInfo" };
-        etls.AddColumn("Id", DataType.Int32);
+        etls.AddColumn("Id", DataType.Integer);
         etls.AddColumn("TenantSubdomain", DataType.String, 128, false);
         etls.ChangeProvider(dbProvider);
         return etls;

@@ -69,10 +69,10 @@ namespace Selmerel.TransferControls
 			// Calculated fields are limited to these five data types.
 			var filterList = new List<object>();
 			filterList.Add(DataType.Boolean);
-			filterList.Add(DataType.DateTime);
+			filterList.Add(DataType.Date);
 			filterList.Add(DataType.String);
-			filterList.Add(DataType.Double);
-			filterList.Add(DataType.Int32);
+			filterList.Add(DataType.Real);
+			filterList.Add(DataType.Integer);
 			enumComboBoxDataType.EnumType = typeof(DataType);
 			enumComboBoxDataType.EnumFilter = filterList;
 		}

@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls
 		/// <summary>
 		/// Calculated fields are limited to these five data types.
 		/// </summary>
-		static readonly DataType[] CalculatedFieldDataTypes = { DataType.Boolean, DataType.DateTime, DataType.String, DataType.Double, DataType.Int32 };
+		static readonly DataType[] CalculatedFieldDataTypes = { DataType.Boolean, DataType.Date, DataType.String, DataType.Real, DataType.Integer };
 
 		bool _ModifiedByRefresh;
 		AllRegionFieldProperties _TextReportLayoutFieldProperties;

@@ -197,16 +197,16 @@ namespace Selmerel.TransferControls
 			{
 				return 
 					DataType.Boolean
-					| DataType.Byte
-					| DataType.SByte
-					| DataType.DateTime
+					| DataType.Integer
+					| DataType.Integer
+					| DataType.Date
 					| DataType.Decimal
-					| DataType.Double
-					| DataType.Float
-					| DataType.Int16
-					| DataType.Int32
-					| DataType.UInt16
-					| DataType.Int64
+					| DataType.Real
+					| DataType.Real
+					| DataType.Integer
+					| DataType.Integer
+					| DataType.Integer
+					| DataType.Integer
 					| DataType.String;
 			}
 		}

@@ -226,7 +226,7 @@ namespace Selmerel.TransferFlowUI
             {
                 try
                 {
-                    if (dataType == DataType.Hierarchy || dataType == DataType.Array || dataType == DataType.Object)
+                    if (dataType == DataType.Hierarchy || dataType == DataType.Array || dataType == DataType.Any)
                     {
                         imgList.Images.Add(dataType.ToString(), IconManager.GetImage(dataType.ToString()));
                     }

@@ -238,7 +238,7 @@ namespace Selmerel.TransferFlowUI
             // built from Float.
             dataTypeCombo.ItemsSource = EnumProcessor.GetNames(Document.DbInfo
                                          ?.GetProvider()
-                                         .GetSupportedDataTypes() ?? DataTypeExtensionMethods.GetDbDataTypes(DataType.Float))
+                                         .GetSupportedDataTypes() ?? DataTypeExtensionMethods.GetDbDataTypes(DataType.Real))
                 .ToArray();
             dataTypeCombo.SelectedItem = Field.DataType.GetDescription();
 

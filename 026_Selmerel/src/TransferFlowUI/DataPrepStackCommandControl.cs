@@ -150,7 +150,7 @@ namespace Selmerel.TransferFlowUI
             }
 
             // A name missing from the metadata falls back to Object rather than failing.
-            return DataType.Object;
+            return DataType.Any;
         }
 
         private List<DataType> FillDataTypeListWithElements(IMetaElement[] elements,
@@ -185,19 +185,19 @@ namespace Selmerel.TransferFlowUI
                 return temp.FirstOrDefault();
             }
 
-            if (temp.All(s => s == DataType.Double || s == DataType.Integer))
+            if (temp.All(s => s == DataType.Real || s == DataType.Integer))
             {
-                return DataType.Double;
+                return DataType.Real;
             }
             
-            if (temp.All(s => s == DataType.Double || s == DataType.Int64))
+            if (temp.All(s => s == DataType.Real || s == DataType.Integer))
             {
-                return DataType.Double;
+                return DataType.Real;
             }
             
-            if (temp.All(s => s == DataType.Int64 || s == DataType.Integer))
+            if (temp.All(s => s == DataType.Integer))
             {
-                return DataType.Int64;
+                return DataType.Integer;
             }
             
             // This compares against all elements, repeat columns included. The list holds only
@@ -205,7 +205,7 @@ namespace Selmerel.TransferFlowUI
             // type is distinct.
             if (temp.Distinct().Count() == elements.Count())
             {
-                return DataType.Object;
+                return DataType.Any;
             }
 
             return NonCompatibleDataTypes(temp);
@@ -218,10 +218,10 @@ namespace Selmerel.TransferFlowUI
         private DataType NonCompatibleDataTypes(List<DataType> list)
         {
             if (list.Count == 0)
-                return DataType.Object;
+                return DataType.Any;
 
-            return list.All(s => s == DataType.Double || s == DataType.Integer || s == DataType.Int64)
-                ? DataType.Double
+            return list.All(s => s == DataType.Real || s == DataType.Integer)
+                ? DataType.Real
                 : DataType.String;
         }
 
@@ -279,7 +279,7 @@ namespace Selmerel.TransferFlowUI
             }
             else
             {
-                return DataType.Object;
+                return DataType.Any;
             }
         }
 
@@ -293,7 +293,7 @@ namespace Selmerel.TransferFlowUI
                 }
             }
 
-            return DataType.Object;
+            return DataType.Any;
         }
 
         private List<AtlColumn> GenerateColumnsForAllDistinctCategories(List<AtlExpression> repeatColumns)
@@ -302,7 +302,7 @@ namespace Selmerel.TransferFlowUI
 
             foreach (AtlExpression node in repeatColumns)
             {
-                DataType dataType = DataType.Object;
+                DataType dataType = DataType.Any;
 
                 if (DataPrepCommandInfo != null)
                 {
@@ -319,7 +319,7 @@ namespace Selmerel.TransferFlowUI
             // Category is always typed Object. Its position after the repeat columns and before
             // the value columns fixes the output column order.
             columns.Add(new AtlColumn(new AeIdentifier("Category"))
-                { DataType = new AtlDataType(DataType.Object) });
+                { DataType = new AtlDataType(DataType.Any) });
 
             if (DataPrepCommandInfo != null)
             {
@@ -346,7 +346,7 @@ namespace Selmerel.TransferFlowUI
         {
             List<AtlColumn> columns = new List<AtlColumn>();
 
-            var dataType = DataType.Object;
+            var dataType = DataType.Any;
 
             foreach (AtlExpression node in repeatedColumns)
             {
@@ -361,9 +361,9 @@ namespace Selmerel.TransferFlowUI
             }
 
             columns.Add(new AtlColumn(new AeIdentifier("Category"))
-                { DataType = new AtlDataType(DataType.Object) });
+                { DataType = new AtlDataType(DataType.Any) });
 
-            dataType = DataType.Object;
+            dataType = DataType.Any;
 
             for (int i = 0; i < distinctCategoryCount; i++)
             {
@@ -384,7 +384,7 @@ namespace Selmerel.TransferFlowUI
                 // typed Object, whatever was computed for it above.
                 if (CheckIfAllDataTypesOfGridAreSame(valueGroups, distinctValues, repeatedColumns.Count) == false)
                     columns.Add(new AtlColumn(new AeIdentifier("Column" + (i + 1)))
-                        { DataType = new AtlDataType(DataType.Object) });
+                        { DataType = new AtlDataType(DataType.Any) });
                 else
                     columns.Add(new AtlColumn(new AeIdentifier("Column" + (i + 1)))
                         { DataType = new AtlDataType(dataType) });

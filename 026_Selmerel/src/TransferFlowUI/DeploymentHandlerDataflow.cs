@@ -110,7 +110,7 @@ internal class DeploymentHandlerDataflow
                 if (IsInputVariable(column))
                 {
                     // Every parameter is typed Int64 whatever the type of the dataflow field.
-                    var param = new MetaElement(column.Name, DataType.Int64);
+                    var param = new MetaElement(column.Name, DataType.Integer);
                     headers.Fields.Add(new RecordField(param));
                 }
             }
@@ -135,7 +135,7 @@ internal class DeploymentHandlerDataflow
                 {
                     if (!IsInputVariable(column))
                     {
-                        body.Referenced[0].Elements.Add(new MetaElement(column.Name, DataType.Int64));
+                        body.Referenced[0].Elements.Add(new MetaElement(column.Name, DataType.Integer));
                     }
                 }
             }
@@ -175,7 +175,7 @@ internal class DeploymentHandlerDataflow
             {
                 // Every header is typed Int64 and marked as a header parameter so the response
                 // sends it as an HTTP header.
-                var param = new MetaElement(column.Name, DataType.Int64);
+                var param = new MetaElement(column.Name, DataType.Integer);
                 headers.Fields.Add(
                     new RecordField(param)
                     {

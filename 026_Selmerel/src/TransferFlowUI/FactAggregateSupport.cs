@@ -110,7 +110,7 @@ namespace Selmerel.TransferFlowUI
                 IsPrimaryKey     = true,
                 AllowsNull       = false,
                 IsSystemGenerated= true,
-                DataType         = DataType.Int64,
+                DataType         = DataType.Integer,
                 CoreDbType       = CoreDbType.BigInt,
                 DbDataTypeName   = "BIGINT",
             };

@@ -213,7 +213,7 @@ namespace Selmerel.TransferFlowUI
         {
             var metaObject = new MetaObject(nameof(FilterProperties));
             metaObject.AddElement(nameof(EntityName), DataType.String);
-            metaObject.AddElement(nameof(AttributeCount), DataType.Int64);
+            metaObject.AddElement(nameof(AttributeCount), DataType.Integer);
             metaObject.AddElement(nameof(ContainsActiveRowIdentifier), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsBusinessKey), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsForeignKey), DataType.Boolean);
@@ -225,13 +225,13 @@ namespace Selmerel.TransferFlowUI
             metaObject.AddElement(nameof(ContainsSystemGeneratedField), DataType.Boolean);
             metaObject.AddElement(nameof(ContainsTransactionDateKey), DataType.Boolean);
             metaObject.AddElement(nameof(EntitySchema), DataType.String);
-            metaObject.AddElement(nameof(SCDFieldCount), DataType.Int64);
+            metaObject.AddElement(nameof(SCDFieldCount), DataType.Integer);
             metaObject.AddElement(nameof(EntityType), DataType.String);
 
             metaObject.AddElement(nameof(FieldName), DataType.String);
             metaObject.AddElement(nameof(FieldDataType), DataType.String);
-            metaObject.AddElement(nameof(FieldLength), DataType.Int64);
-            metaObject.AddElement(nameof(FieldScale), DataType.Int64);
+            metaObject.AddElement(nameof(FieldLength), DataType.Integer);
+            metaObject.AddElement(nameof(FieldScale), DataType.Integer);
             metaObject.AddElement(nameof(FieldContainsDefaultValue), DataType.Boolean);
             metaObject.AddElement(nameof(FieldDefaultValue), DataType.String);
             metaObject.AddElement(nameof(FieldAllowsNull), DataType.Boolean);

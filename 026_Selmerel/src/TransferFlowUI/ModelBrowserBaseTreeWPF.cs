@@ -1044,7 +1044,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
         {
             try
             {
-                if (dataType is DataType.Dimension or DataType.Date or DataType.DateTime)
+                if (dataType is DataType.Dimension or DataType.Date)
                 {
                     images.Images.Add(dataType.ToString(), IconManager.GetImage(dataType.ToString()));
                 }

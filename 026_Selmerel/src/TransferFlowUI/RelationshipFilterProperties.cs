@@ -212,7 +212,7 @@ namespace Selmerel.TransferFlowUI
             metaObject.AddElement(nameof(IsOptional), DataType.Boolean);
             metaObject.AddElement(nameof(IsOneToMany), DataType.Boolean);
             metaObject.AddElement(nameof(IsOneToOne), DataType.Boolean);
-            metaObject.AddElement(nameof(FieldCount), DataType.Int64);
+            metaObject.AddElement(nameof(FieldCount), DataType.Integer);
             metaObject.AddElement(nameof(HasMultipleFields), DataType.Boolean);
             metaObject.AddElement(nameof(HasSingleField), DataType.Boolean);
             metaObject.AddElement(nameof(ConstraintName), DataType.String);

@@ -781,7 +781,6 @@ namespace Selmerel.TransferFlowUI
                 DataType.String => STRING_NAME,
                 DataType.Boolean => BOOLEAN_NAME,
                 DataType.Date => DATE_NAME,
-                DataType.DateTime => DATE_NAME,
                 _ => throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null)
             };
 

@@ -652,7 +652,7 @@ namespace Selmerel.Controls.TransferControls
             foreach (DataType enumDataType in EnumProcessor.GetAllValues(typeof(DataType)))
             {
                 // The type combo offers only these five DataType values.
-                if (enumDataType == DataType.Byte || enumDataType == DataType.Double || enumDataType == DataType.Integer || enumDataType == DataType.LongInteger || enumDataType == DataType.Object)
+                if (enumDataType == DataType.Integer || enumDataType == DataType.Real || enumDataType == DataType.Any)
                 {
                     DataGridComboBoxSource.Add(EnumProcessor.GetName(typeof(DataType), enumDataType));
                 }

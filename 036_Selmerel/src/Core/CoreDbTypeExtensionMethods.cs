@@ -127,7 +127,6 @@ public static class CoreDbTypeExtensionMethods
             ]
         },
         { DataType.Real, [CoreDbType.Double, CoreDbType.Single] },
-        { DataType.Int32, [CoreDbType.Int32] },
         {
             DataType.String,
             [

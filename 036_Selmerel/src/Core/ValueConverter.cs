@@ -251,14 +251,12 @@ public static class ValueConverter
 
     private static readonly HashSet<DataType> NumericDataTypes =
     [
-        DataType.Integer, DataType.Real, DataType.Decimal, DataType.Int32, DataType.Double, DataType.Byte,
-        DataType.SByte, DataType.Int16, DataType.Int64, DataType.Float, DataType.Single, DataType.UInt32,
-        DataType.UInt64, DataType.Number, DataType.Numeric, DataType.LongDouble, DataType.Currency
+        DataType.Integer, DataType.Real, DataType.Decimal
     ];
 
     private static readonly HashSet<DataType> DateDataTypes =
     [
-        DataType.Date, DataType.TimeStamp, DataType.DateTime, DataType.DateTimeWithOffset, DataType.DateOnly
+        DataType.Date, DataType.TimeStamp, DataType.DateTimeWithOffset, DataType.DateOnly
     ];
 
     /// <summary>

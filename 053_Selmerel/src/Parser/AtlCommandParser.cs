@@ -239,10 +239,10 @@ namespace Selmerel.Parser
             {
                 throw new LangException(token.TextRange,
                     string.Format(Localizable.Messages.DataConversionError_CannotConvertP0ToTypeP1.Text, token.Text,
-                        DataType.Int32.GetDescription()));
+                        DataType.Integer.GetDescription()));
             }
 
-            return new AeConstant(intValue, DataType.Int32) { TextRange = token.TextRange };
+            return new AeConstant(intValue, DataType.Integer) { TextRange = token.TextRange };
         }
 
         protected virtual AtlExpression ParseAtlExpression()

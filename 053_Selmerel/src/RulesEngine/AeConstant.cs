@@ -162,7 +162,7 @@ namespace Selmerel.RulesEngine
                         break;
                     case RulesConstants.RCON:
                         value = Convert.ChangeType(token, typeof(double));
-                        dataType = DataType.Double;
+                        dataType = DataType.Real;
                         break;
                     case RulesConstants.DCON:
                         value = DateTime.Parse(token);
@@ -186,7 +186,7 @@ namespace Selmerel.RulesEngine
                         dataType = DataType.Integer;
                         break;
                     case RulesConstants.NULLREAL:
-                        dataType = DataType.Double;
+                        dataType = DataType.Real;
                         break;
                     case RulesConstants.NULLSTRING:
                         dataType = DataType.String;

@@ -260,11 +260,11 @@ public class AeTypeCheckVisitor : AeVisitorBase
 
         // When the left side is a DateTime, string constants in the bounds are parsed as dates, so
         // the same-type check below sees DateTime rather than String.
-        if (leftType == DataType.DateTime && aqlBetween.From is AeConstant { DataType:DataType.String } aeConstantFrom2)
+        if (leftType == DataType.Date && aqlBetween.From is AeConstant { DataType:DataType.String } aeConstantFrom2)
         {
             aeConstantFrom2.ParseDateTime();
         }
-        if (leftType == DataType.DateTime && aqlBetween.To is AeConstant { DataType:DataType.String } aeConstantTo)
+        if (leftType == DataType.Date && aqlBetween.To is AeConstant { DataType:DataType.String } aeConstantTo)
         {
             aeConstantTo.ParseDateTime();
         }

@@ -48,23 +48,23 @@ namespace Selmerel.RulesEngine
         private static readonly List<DataType> _ValidDataTypes =
             new()
             {
-                DataType.Byte,
-                DataType.Float,
-                DataType.Single,
-                DataType.SByte,
-                DataType.Int32,
-                DataType.UInt32,
-                DataType.Int64,
-                DataType.UInt64,
-                DataType.Double,
+                DataType.Integer,
+                DataType.Real,
+                DataType.Real,
+                DataType.Integer,
+                DataType.Integer,
+                DataType.Integer,
+                DataType.Integer,
+                DataType.Integer,
+                DataType.Real,
                 DataType.Boolean,
-                DataType.Object,
+                DataType.Any,
                 DataType.String,
-                DataType.DateTime,
+                DataType.Date,
                 DataType.TimeSpan,
-                DataType.Char,
+                DataType.String,
                 DataType.Guid,
-                DataType.AnsiString,
+                DataType.String,
                 DataType.DateTimeWithOffset,
                 DataType.Binary,
                 DataType.Decimal,
@@ -134,7 +134,7 @@ namespace Selmerel.RulesEngine
         /// <returns>The converted value.</returns>
         public static object Convert(object val, DataType newType)
         {
-            // For DataType.Object this is null, and ChangeType with a null type throws
+            // For DataType.Any this is null, and ChangeType with a null type throws
             // ArgumentNullException.
             var otType = GetSystemType(newType);
 
@@ -156,37 +156,16 @@ namespace Selmerel.RulesEngine
         {
             switch (type)
             {
-                case DataType.Int64:
                 case DataType.Integer:
                     return typeof(long);
-                case DataType.Int32:
-                    return typeof(int);
-                case DataType.Int16:
-                    return typeof(short);
-                case DataType.Byte:
-                    return typeof(byte);
-                case DataType.SByte:
-                    return typeof(sbyte);
-                case DataType.UInt32:
-                    return typeof(uint);
-                case DataType.UInt64:
-                    return typeof(ulong);
-                case DataType.Single:
-                case DataType.Float:
-                    return typeof(float);
-                case DataType.Char:
-                    return typeof(char);
-                case DataType.Double:
                 case DataType.Real:
                     return typeof(double);
                 case DataType.Decimal:
                     return typeof(decimal);
                 case DataType.String:
-                case DataType.AnsiString:
                     return typeof(string);
                 case DataType.Boolean:
                     return typeof(bool);
-                case DataType.DateTime:
                 case DataType.Date:
                 case DataType.TimeStamp:
                 // Time has no dedicated type and is carried as a DateTime.
@@ -196,7 +175,7 @@ namespace Selmerel.RulesEngine
                     return typeof(TimeSpan);
                 case DataType.DateTimeWithOffset:
                     return typeof(DateTimeOffset);
-                case DataType.Object:
+                case DataType.Any:
                 // An untyped null constant has no system type either.
                 case DataType.Null:
                     // Object has no fixed system type, so callers must handle null.

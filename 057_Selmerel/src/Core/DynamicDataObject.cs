@@ -357,11 +357,10 @@ namespace Selmerel.Core
             return element.DataType switch
             {
                 DataType.Boolean => ("bool", "False"),
-                DataType.Int32 => ("int", "0"),
-                DataType.Float => ("float", "0.0"),
-                DataType.Double => ("float", "0.0"),
+                DataType.Integer => ("int", "0"),
+                DataType.Real => ("float", "0.0"),
                 DataType.String => ("str", "\"\""),
-                DataType.DateTime => ("str", "\"\""),
+                DataType.Date => ("str", "\"\""),
                 DataType.Guid => ("str", "\"\""),
                 _ => ("object", "None") // Fallback for unknown types
             };

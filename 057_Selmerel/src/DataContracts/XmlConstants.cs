@@ -48,19 +48,19 @@ public class XmlConstants
 
             case double_const:
             case "float":
-                return DataType.Double;
+                return DataType.Real;
 
             // "duration" is also treated as DateTime.
             case "duration":
             case "datetime":
             case "date":
-                return DataType.DateTime;
+                return DataType.Date;
 
             case "time":
                 return DataType.Time;
 
             case "byte":
-                return DataType.Byte;
+                return DataType.Integer;
 
             default:
                 return DataType.Unknown;

@@ -232,8 +232,8 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
             Name = "QueryParams",
             Elements =
             {
-                new MetaElement("$StartItem", DataType.Int16){ CanRead = false },
-                new MetaElement("$MaxItems", DataType.Int16){ CanRead = false },
+                new MetaElement("$StartItem", DataType.Integer){ CanRead = false },
+                new MetaElement("$MaxItems", DataType.Integer){ CanRead = false },
                 new MetaElement("$WhereClause", DataType.String){ CanRead = false }
             }
         };
@@ -315,7 +315,7 @@ public class DataflowItemDataDatabase : DataflowItemDataSource, IContainsReferen
         }
     }
 
-    public override IReadOnlyList<DataType> SupportedDataTypes => DataTypeExtensionMethods.GetDbDataTypes(DataType.Object);
+    public override IReadOnlyList<DataType> SupportedDataTypes => DataTypeExtensionMethods.GetDbDataTypes(DataType.Any);
 
     public ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.Database;
 

@@ -291,9 +291,7 @@ namespace Selmerel.DataTransfer
         {
             var fieldDataType = type switch
             {
-                DataType.Integer => DataType.Int32.GetDescription(),
-                DataType.Int64 => DataType.Real.GetDescription(),
-                DataType.LongInteger => "number",
+                DataType.Integer => DataType.Integer.GetDescription(),
                 _ => type.GetDescription(),
             };
 

@@ -103,7 +103,7 @@ public static class DataModelItemEntityAggregateFactSupport
 
                 if (field.DataType is
                     DataType.Decimal or
-                    DataType.Double or
+                    DataType.Real or
                     DataType.Integer)
                 {
                     // These fields are the fact's own layout objects, so the default function is
@@ -112,7 +112,7 @@ public static class DataModelItemEntityAggregateFactSupport
                 }
                 else if (field.DataType is
                          not DataType.Boolean and
-                         not DataType.DateTime)
+                         not DataType.Date)
                 {
                     field.AggregateFunction = AggregateMapFunctionType.Max;
                 }

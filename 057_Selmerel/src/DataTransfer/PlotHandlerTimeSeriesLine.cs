@@ -30,7 +30,7 @@ namespace Selmerel.DataTransfer
 			var upperBoundIndex = (tsm.PlotProperties as TimeSeriesLineProperties).UpperBoundIndex;
 
 			var layout = new DelimitedLayout();
-			layout.AddField("Data", DataType.Double);
+			layout.AddField("Data", DataType.Real);
 			indices = new[] { dataIndex, lowerBoundIndex, upperBoundIndex };
 			keys = new[] { "Data", "Lower_Bound", "Upper_Bound" };
 

@@ -225,9 +225,8 @@ namespace Selmerel.DataTransfer
 
             var formatHint = field.DataType switch
             {
-                DataType.DateTime => " Format: YYYY-MM-DD (e.g., 2024-01-15)",
+                DataType.Date => " Format: YYYY-MM-DD (e.g., 2024-01-15)",
                 DataType.DateTimeWithOffset => " Format: ISO 8601 date-time (e.g., 2024-01-15T10:30:00Z)",
-                DataType.OffsetTime => " Format: ISO 8601 with timezone (e.g., 2024-01-15T10:30:00+05:00)",
                 DataType.TimeSpan => " Format: HH:MM:SS or duration (e.g., 01:30:00 for 1.5 hours, or 2.03:00:00 for 2 days 3 hours)",
                 _ => string.Empty
             };
@@ -250,12 +249,11 @@ namespace Selmerel.DataTransfer
             {
                 DataType.String => "string",
                 DataType.Boolean => "boolean",
-                DataType.Double => "number",
-                DataType.Int32 => "integer",
-                DataType.Numeric => "number",
-                DataType.DateTime => "string",
+                DataType.Real => "number",
+                DataType.Integer => "integer",
+                DataType.Decimal => "number",
+                DataType.Date => "string",
                 DataType.DateTimeWithOffset => "string",
-                DataType.OffsetTime => "string",
                 DataType.TimeSpan => "string",
                 DataType.Null => "null",
                 _ => "string"

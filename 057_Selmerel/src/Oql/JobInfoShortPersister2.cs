@@ -85,7 +85,7 @@ namespace Selmerel.Oql
 				query.From.AddHints("NOLOCK");
 				query.Where.AddBinaryExpression(new SqlColumn("Id"), new SqlConstant
 				{
-					DataType = DataType.Int64,
+					DataType = DataType.Integer,
 					Value = jobId
 				});
 
@@ -113,7 +113,7 @@ namespace Selmerel.Oql
 			var dateClause = new SqlBinaryOperator(new SqlColumn("UpdateDtTm"), new SqlSnippetExpression(Provider.GetUtcNowMinusIntervalScript(10)), SqlBinaryOperatorType.LargerThanOrEqual);
 			var statusClause = new SqlParantheses(new SqlBinaryOperator(clause, dateClause, SqlBinaryOperatorType.And));
 			var parentIdCheckClause = new SqlBinaryOperator(new SqlColumn("ParentId"), 
-				new SqlConstant(0, DataType.Int32), SqlBinaryOperatorType.Equal);
+				new SqlConstant(0, DataType.Integer), SqlBinaryOperatorType.Equal);
 			var finalExpression = new SqlBinaryOperator(statusClause, parentIdCheckClause, SqlBinaryOperatorType.Or);
 			return finalExpression;
 		}

@@ -68,7 +68,7 @@ namespace Selmerel.Transfer
             {
                 foreach (ParameterInfoBase item in ruleData.DynamicParameters)
                 {
-                    MetaElement element = new MetaElement(item.Name, DataType.Object);
+                    MetaElement element = new MetaElement(item.Name, DataType.Any);
                     element.DataType = item.DataType;
                     obj.Elements.Add(element);
                 }
@@ -142,7 +142,7 @@ namespace Selmerel.Transfer
             if (prop.PropertyType == typeof(FilePath))
             {
                 // A FilePath is kept as one element rather than a referenced object.
-                var element = new MetaElement(name, DataType.Object) { Tag = prop };
+                var element = new MetaElement(name, DataType.Any) { Tag = prop };
                 meta.Elements.Add(element);
                 return;
             }
@@ -172,7 +172,7 @@ namespace Selmerel.Transfer
 
         private void AddElement(MetaObject meta, PropertyInfo prop, string name)
         {
-            MetaElement element = new MetaElement(name, DataType.Object);
+            MetaElement element = new MetaElement(name, DataType.Any);
             element.DataType = prop.PropertyType.GetDataTypeForNetType();
             // The tag lets resolution find the property without looking it up by name.
             element.Tag = prop;

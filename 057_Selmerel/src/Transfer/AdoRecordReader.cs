@@ -107,7 +107,7 @@ internal abstract class AdoRecordReader : AdoReader
             // fields.
             if (NullNumberTreatment != NullNumberTreatment.None)
             {
-                if (dataType == DataType.Int32 ||
+                if (dataType == DataType.Integer ||
                     dataType == DataType.Decimal)
                 {
                     return 0;

@@ -132,7 +132,7 @@ internal class AggregateFunctionCount : AggregateFunctionBase
     private readonly bool _CountNulls;
     private long _Count;
 
-    public AggregateFunctionCount(bool countNulls) : base(DataType.Double)
+    public AggregateFunctionCount(bool countNulls) : base(DataType.Real)
     {
         RawValues = new List<object>();
         _CountNulls = countNulls;

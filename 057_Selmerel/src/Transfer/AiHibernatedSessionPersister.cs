@@ -64,7 +64,7 @@ public class AiHibernatedSessionPersister : HostDbPersisterWithParams<AiHibernat
         query.Where.AddExpression(
             new SqlBinaryOperator(
                 new SqlColumn("HibernatedTime"),
-                new SqlConstant(cutoff, DataType.DateTime),
+                new SqlConstant(cutoff, DataType.Date),
                 SqlBinaryOperatorType.LessThan
             ),
             SqlBinaryOperatorType.And
@@ -105,7 +105,7 @@ public class AiHibernatedSessionPersister : HostDbPersisterWithParams<AiHibernat
         delete.Where.AddExpression(
             new SqlBinaryOperator(
                 new SqlColumn("HibernatedTime"),
-                new SqlConstant(cutoffDate, DataType.DateTime),
+                new SqlConstant(cutoffDate, DataType.Date),
                 SqlBinaryOperatorType.LessThan
             ),
             SqlBinaryOperatorType.And

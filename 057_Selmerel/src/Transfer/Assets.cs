@@ -16,7 +16,7 @@ namespace Selmerel.Transfer
 			{
 			case DataType.Integer:
 			case DataType.Real:
-			case DataType.DateTime:
+			case DataType.Date:
 				return false;
 			}
 			return datatype != DataType.Boolean;

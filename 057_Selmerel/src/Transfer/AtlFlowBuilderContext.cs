@@ -49,7 +49,7 @@ public class AtlFlowBuilderContext
         {
             string name = variable.Name.Token;
 
-            DataType dataType = variable.DataType?.Type ?? DataType.Object;
+            DataType dataType = variable.DataType?.Type ?? DataType.Any;
 
             var parameter = new ParameterInfoSingleValue(name, dataType);
             // Only In stays Input. Every other script direction becomes Output.

@@ -306,7 +306,7 @@ public class AtlScriptCache
 	{
 		return dataType switch
 		{
-			DataType.Double => "REAL",
+			DataType.Real => "REAL",
 			DataType.Integer => "INTEGER",
 			DataType.Boolean => "INTEGER",
 			_ => "TEXT", 

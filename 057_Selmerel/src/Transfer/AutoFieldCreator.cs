@@ -294,7 +294,7 @@ namespace Selmerel.Transfer
 			}
 			foreach (var item in fields2)
 			{
-				if (Common.IsDataValidForType(item, DataType.Double)
+				if (Common.IsDataValidForType(item, DataType.Real)
 					|| ValueConverter.TryConvertIncomingData(item, typeof(DateTime), out _))
 				{
 					return none;
@@ -326,7 +326,7 @@ namespace Selmerel.Transfer
 				// Falls back to Int32 when the guessed type is not supported for report fields.
 				if (!ReportLayoutField.IsDataTypeSupported(field.DataType))
 				{
-					field.DataType = DataType.Int32;
+					field.DataType = DataType.Integer;
 				}
 
 				result.Add(field);

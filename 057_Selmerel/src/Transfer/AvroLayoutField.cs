@@ -29,7 +29,7 @@ public class AvroLayoutField : FileField
     public override void Verify(VerificationContext context, int contextIndex = -1, object contextType = null)
     {
         base.Verify(context, contextIndex, contextType);
-        if (DataType == DataType.Decimal || DataType == DataType.Byte)
+        if (DataType == DataType.Decimal || DataType == DataType.Integer)
         {
             string msg = string.Format(Localizable.Messages.DataTypeP0IsNotSupportedByAvro.Text, DataType);
 

@@ -143,7 +143,7 @@ internal static class CdcAuditFieldInfoRetriever
         var cdcFieldPredicate = GetCdcFieldPredicate(dataModelEntityType);
 
         var tableColumnsDate = GetCdcColumnsByDataType(entities, cdcFieldPredicate, DataType.Date);
-        var tableColumnsInt = GetCdcColumnsByDataType(entities, cdcFieldPredicate, DataType.Int32);
+        var tableColumnsInt = GetCdcColumnsByDataType(entities, cdcFieldPredicate, DataType.Integer);
 
         return (tableColumnsDate, tableColumnsInt);
     }

@@ -38,28 +38,28 @@ namespace Selmerel.Transfer
                 AddItem(result, DataType.String, DwFieldType.RecordChecksum,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.DateTime, DwFieldType.EffectiveDate,
+                AddItem(result, DataType.Date, DwFieldType.EffectiveDate,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.DateTime, DwFieldType.ExpirationDate,
+                AddItem(result, DataType.Date, DwFieldType.ExpirationDate,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.DateTime, DwFieldType.VersionEffectiveDate,
+                AddItem(result, DataType.Date, DwFieldType.VersionEffectiveDate,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
                 // The check and update timestamps apply to all tables.
-                AddItem(result, DataType.DateTime, DwFieldType.LastCheckDatetime,
+                AddItem(result, DataType.Date, DwFieldType.LastCheckDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.AllTables, restrictTo: CommonDimensionFieldInclusion.AllTables);
 
-                AddItem(result, DataType.DateTime, DwFieldType.LastUpdatedDatetime,
+                AddItem(result, DataType.Date, DwFieldType.LastUpdatedDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.AllTables, restrictTo: CommonDimensionFieldInclusion.AllTables);
 
                 // The source change time is tied to tables with SCD1 fields, unlike its SCD2
                 // siblings.
-                AddItem(result, DataType.DateTime, DwFieldType.SourceChangeDatetime,
+                AddItem(result, DataType.Date, DwFieldType.SourceChangeDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd1Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd1Fields);
 
-                AddItem(result, DataType.DateTime, DwFieldType.SourceSavedDatetime,
+                AddItem(result, DataType.Date, DwFieldType.SourceSavedDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
                 AddItem(result, DataType.String, DwFieldType.CurrentRecordDesignator,

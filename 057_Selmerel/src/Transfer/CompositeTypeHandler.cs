@@ -168,7 +168,7 @@ namespace Selmerel.Transfer
                 is CompositeDataType.Date
                 or CompositeDataType.Time
                 or CompositeDataType.DateTime
-                ? DataType.DateTime
+                ? DataType.Date
                 : DataType.String;
 
             newField.Length = 100;

@@ -165,7 +165,7 @@ public class ConsolidationDataModelBuilder : DataModelModifier
             var surrogateKey = new DbLayoutField
             {
                 Name = $"{keyName}_{_context.SurrogateKeySuffix ?? "SKey"}",
-                DataType = _context.SurrogateKeyType == SurrogateKeyType.Integer ? DataType.Int32 : DataType.Guid,
+                DataType = _context.SurrogateKeyType == SurrogateKeyType.Integer ? DataType.Integer : DataType.Guid,
                 CoreDbType = _context.SurrogateKeyType == SurrogateKeyType.Integer ? CoreDbType.Int32 : CoreDbType.Guid,
                 AllowsNull = false,
                 IsPrimaryKey = true,

@@ -51,8 +51,8 @@ public class ContextMetaObjects
 		AddElement(meta, "SourceFileDirectory", DataType.String);
 		AddElement(meta, "SourceFilePath", DataType.String);
 		AddElement(meta, "ExcelWorksheet", DataType.String);
-		AddElement(meta, "RecordIndex", DataType.Int32);
-		AddElement(meta, "FieldCount", DataType.Int32);
+		AddElement(meta, "RecordIndex", DataType.Integer);
+		AddElement(meta, "FieldCount", DataType.Integer);
 		return meta;
     }
 
@@ -62,7 +62,7 @@ public class ContextMetaObjects
 		// Indexes 0 to 2 are written by ContextObjectBuilder.BuildFieldInfo.
 		AddElement(meta, "Name", DataType.String);
 		AddElement(meta, "DataType", DataType.String);
-		AddElement(meta, "Length", DataType.Int32);
+		AddElement(meta, "Length", DataType.Integer);
 		return meta;
     }
 }

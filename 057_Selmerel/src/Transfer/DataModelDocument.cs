@@ -373,7 +373,7 @@ namespace Selmerel.Transfer
 
             // Int32 is accepted alongside the date types. Facts always qualify; other entities
             // qualify only when the field allows a date dimension.
-            var dataTypes = new List<DataType>{DataType.Date, DataType.DateTime, DataType.DateTimeWithOffset, DataType.Int32};
+            var dataTypes = new List<DataType>{DataType.Date, DataType.DateTimeWithOffset, DataType.Integer};
             return dataTypes.Contains(element.DataType) && (GetItemData(actionName).EntityType == DataModelEntityType.Fact || dbLayoutField.IsCreateableDateDim);
         }
 
@@ -382,7 +382,7 @@ namespace Selmerel.Transfer
             var element = GetElement(actionName, elementName);
             var dbLayoutField = (DbLayoutFieldBase)element;
 
-            var dataTypes = new List<DataType> { DataType.Date, DataType.DateTime, DataType.DateTimeWithOffset, DataType.Int32};
+            var dataTypes = new List<DataType> { DataType.Date, DataType.DateTimeWithOffset, DataType.Integer};
             return dataTypes.Contains(element.DataType) && (GetItemData(actionName).EntityType == DataModelEntityType.Fact || dbLayoutField.IsCreateableTimeDim);
         }
 

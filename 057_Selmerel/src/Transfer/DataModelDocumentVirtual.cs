@@ -431,9 +431,9 @@ public class DataModelDocumentVirtual : DataModelDocumentBase
 
         // When the layout has a primary key, only Date or DateTime key fields are considered.
         var name = after.DbLayout.HasPrimaryKey
-            ? after.DbLayout.DbFields.FirstOrDefault(fld => fld.IsPrimaryKey && (fld.DataType is DataType.Date or DataType.DateTime))
+            ? after.DbLayout.DbFields.FirstOrDefault(fld => fld.IsPrimaryKey && (fld.DataType is DataType.Date))
                 ?.Name
-            : after.DbLayout.DbFields.FirstOrDefault(fld => fld.DataType is DataType.Date or DataType.DateTime)?.Name;
+            : after.DbLayout.DbFields.FirstOrDefault(fld => fld.DataType is DataType.Date)?.Name;
         return name;
     }
 

@@ -388,7 +388,7 @@ public class DataModelEntityMerger : DataModelModifier
         var pk = new DbLayoutField
         {
             Name                = afterItemData.TableInfo.Name.Replace(" ", "_") + suffix,
-            DataType            = DataType.Number,
+            DataType            = DataType.Real,
             DbDataTypeName      = Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name,
             IsPrimaryKey        = true,
             IsSystemGenerated   = true

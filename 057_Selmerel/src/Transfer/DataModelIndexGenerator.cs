@@ -249,7 +249,7 @@ public class DataModelIndexGenerator
         // Only the first qualifying field is used; a table with several createable DateTime fields
         // still gets a single date index.
         var td = itemData.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item =>
-            item.IsCreateableDateDim && item.DataType == DataType.DateTime && !item.IsPrimaryKey);
+            item.IsCreateableDateDim && item.DataType == DataType.Date && !item.IsPrimaryKey);
 
         if (td == null) return;
 

@@ -205,7 +205,7 @@ namespace Selmerel.Transfer
             return Name.GetHashCode();
         }
 
-        public override IReadOnlyList<DataType> SupportedDataTypes => DataType.Number.GetDbDataTypes();
+        public override IReadOnlyList<DataType> SupportedDataTypes => DataType.Real.GetDbDataTypes();
 
         public void AddToLayout(DbLayoutField field)
 		{

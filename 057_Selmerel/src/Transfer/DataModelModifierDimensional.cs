@@ -420,7 +420,7 @@ namespace Selmerel.Transfer
                 return new DbLayoutField
                 {
                     Name = tableName.Replace(" ", "_") + suffix,
-                    DataType = DataType.Int32,
+                    DataType = DataType.Integer,
                     DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int64].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int64].Name),
                     ScdFieldType = ScdFieldType.SurrogateKey,
                     IsPrimaryKey = true
@@ -578,7 +578,7 @@ namespace Selmerel.Transfer
             new DbLayoutField
             {
                 Name = (action.Name + Strings.SuffixVersionNumber),
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name),
                 ScdFieldType = ScdFieldType.VersionNumber,
                 Length = 10
@@ -591,7 +591,7 @@ namespace Selmerel.Transfer
             new DbLayoutField
             {
                 Name = (action.Name + Strings.SuffixCurrentRecordDesignator),
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Boolean].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Boolean].Name),
                 ScdFieldType = ScdFieldType.WhetherActive,
                 Length = 10,
@@ -665,7 +665,7 @@ namespace Selmerel.Transfer
 
                 // The child column takes the provider's Int type and its length, scale and
                 // nullability rules, so that it matches the built-in key.
-                element.DataType = DataType.Int32;
+                element.DataType = DataType.Integer;
                 var dataType = DbInfo.GetProvider().DbTypeProcessor[CoreDbType.Int32];
                 element.DbDataTypeName = dataType.Name;
                 element.IsLengthRequired = dataType.IsLengthOrPrecisionRequired;
@@ -931,7 +931,7 @@ namespace Selmerel.Transfer
                 return new DbLayoutField
                 {
                     Name = tableName.Replace(" ", "_") + suffix,
-                    DataType = DataType.Int32,
+                    DataType = DataType.Integer,
                     DbDataTypeName = (Document.DbInfo == null ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int64].Name : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int64].Name),
                     IsPrimaryKey = true,
                     IsSystemGenerated = true

@@ -501,7 +501,7 @@ namespace Selmerel.Transfer
             // CDC map.
             if (!FieldExistsInExpression(expressionAction, sourceFieldName))
             {
-                resultingExpFieldName = CreateExpressionField(expressionAction, sourceFieldName, DataType.DateTime);
+                resultingExpFieldName = CreateExpressionField(expressionAction, sourceFieldName, DataType.Date);
 
                 // The old maps must be removed before the new ones are added. If they stayed, the
                 // transaction date and CDC columns would each receive two incoming maps.

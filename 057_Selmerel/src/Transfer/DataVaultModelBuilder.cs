@@ -244,7 +244,7 @@ namespace Selmerel.Transfer
 			// character hash of HashSurrogateKeyLength characters.
 			if (Options.SurrogateKeyType == DataVaultSurrogateKeyType.Sequential)
 			{
-				field.DataType = DataType.Int64;
+				field.DataType = DataType.Integer;
 				field.CoreDbType = CoreDbType.Int16;
 				field.IsSystemGenerated = true;
 			}

@@ -245,7 +245,7 @@ namespace Selmerel.Transfer
         {
             switch (pk.Column.DataType)
             {
-                case var _ when pk.Column.DataType == DataType.Int32:
+                case var _ when pk.Column.DataType == DataType.Integer:
                     {
                         // Int32 keys must span the child's range; with pk 1..500 and child 3..800
                         // the child maximum lies outside, so the pair is rejected.
@@ -359,7 +359,7 @@ namespace Selmerel.Transfer
                     return true;
                 }
 
-                if (col.DataType == DataType.Int32
+                if (col.DataType == DataType.Integer
                     || col.DataType == DataType.String && allowedCharTypes.Contains(col.CoreDbType)
                    )
                 {
@@ -370,7 +370,7 @@ namespace Selmerel.Transfer
             }
 
             var table = tableAnalysis.Table;
-            foreach (var column in table.Columns.Where(item => item.DataType == DataType.Int32 || item.DataType == DataType.String))
+            foreach (var column in table.Columns.Where(item => item.DataType == DataType.Integer || item.DataType == DataType.String))
             {
                 tableAnalysis.Columns.Add(new ColumnAnalysis(tableAnalysis.Name, table, column));
             }
@@ -455,7 +455,7 @@ namespace Selmerel.Transfer
             {
                 var condition = new SqlBinaryOperator(new SqlColumn(column.Name), new SqlNull(), SqlBinaryOperatorType.Equal);
                 var trueValue = new SqlColumn(TotalCount, InnerQuery);
-                var falseValue = new SqlConstant(0, DataType.Int32);
+                var falseValue = new SqlConstant(0, DataType.Integer);
                 return Provider.PushdownInfo.BuildIf(DbInfo, condition, trueValue, falseValue);
             }
 

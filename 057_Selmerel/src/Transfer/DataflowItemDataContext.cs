@@ -62,14 +62,14 @@ namespace Selmerel.Transfer
         {
             var parameters = new ParameterInfoList();
             Add(ParameterConstants.Name);
-            Add(ParameterConstants.JobId, DataType.Int32);
-            Add(ParameterConstants.ScheduledJobId, DataType.Int32);
+            Add(ParameterConstants.JobId, DataType.Integer);
+            Add(ParameterConstants.ScheduledJobId, DataType.Integer);
             Add(ParameterConstants.ServerName);
             Add(ParameterConstants.UserName);
             Add(ParameterConstants.DroppedFilePath);
             Add(nameof(EmailEventArgs.BodyType));
-            Add(nameof(EmailEventArgs.SequenceNum), DataType.Int32);
-            Add(nameof(EmailEventArgs.SentOn), DataType.DateTime);
+            Add(nameof(EmailEventArgs.SequenceNum), DataType.Integer);
+            Add(nameof(EmailEventArgs.SentOn), DataType.Date);
             Add(nameof(EmailEventArgs.MessageId));
             Add(nameof(EmailEventArgs.UniqueId));
             Add(nameof(EmailEventArgs.From));

@@ -104,7 +104,7 @@ namespace Selmerel.Transfer
                 var lastValue = provider.ExecuteScalar(columnSpec, DbInfo);
                 // A null result, such as from an empty table, starts keys from 0.
                 if (lastValue == null) return 0;
-                var type = DataType.Int64.GetSystemType();
+                var type = DataType.Integer.GetSystemType();
                 // The maximum must fit a 64-bit integer, so a text or fractional column is
                 // rejected rather than converted.
                 if (!ValueConverter.IsValueValidForType(lastValue, type))

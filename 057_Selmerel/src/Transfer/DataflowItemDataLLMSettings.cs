@@ -48,17 +48,17 @@ public partial class DataflowItemDataLLMSettings : DataflowItemDataExpressionLis
         layout.AddField("Name", DataType.String);
         layout.AddField("LLMAdapter", DataType.String);
         layout.AddField("DestinationDirectory", DataType.String, "output_dir", null);
-        layout.AddField("LearningRate", DataType.Float, "learning_rate", null);
-        layout.AddField("Epochs", DataType.Int16, "num_epochs", null);
-        layout.AddField("BatchSize", DataType.Int16);
+        layout.AddField("LearningRate", DataType.Real, "learning_rate", null);
+        layout.AddField("Epochs", DataType.Integer, "num_epochs", null);
+        layout.AddField("BatchSize", DataType.Integer);
         layout.AddField("LoadInBits", DataType.Boolean, "load_in_8bit", null);
 
         // LearningRate and Epochs are added a second time below without config names, so the
         // layout holds two fields of each name.
         layout.AddField("OverwriteWeights", DataType.Boolean);
-        layout.AddField("ID", DataType.Int16);
-        layout.AddField("LearningRate", DataType.Float);
-        layout.AddField("Epochs", DataType.Int16);
+        layout.AddField("ID", DataType.Integer);
+        layout.AddField("LearningRate", DataType.Real);
+        layout.AddField("Epochs", DataType.Integer);
 
         // Dataset entries are a child layout named Datasets, one record per dataset with its
         // data_files, path and type.

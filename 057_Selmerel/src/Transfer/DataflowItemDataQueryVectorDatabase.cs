@@ -60,8 +60,8 @@ public class DataflowItemDataQueryVectorDatabase : DataflowItemDataDatabase
         var auxFields = new[]
         {
             ("SearchBasedOn", DataType.String),
-            ("SimilarityScore", DataType.Float),
-            ("Ranking", DataType.Int16)
+            ("SimilarityScore", DataType.Real),
+            ("Ranking", DataType.Integer)
         };
 
         foreach (var item in auxFields)

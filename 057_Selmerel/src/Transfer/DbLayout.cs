@@ -599,7 +599,7 @@ namespace Selmerel.Transfer
         protected override bool IsNull(BaseField field, object data)
         {
             if (WriterOptions.WriteNullNumericValuesAsZeros
-                && field.DataType is DataType.Integer or DataType.Decimal or DataType.Double)
+                && field.DataType is DataType.Integer or DataType.Decimal or DataType.Real)
                 return false;
 
             if (WriterOptions.WriteNullStringAsEmptyString && field.DataType == DataType.String)
@@ -695,7 +695,7 @@ namespace Selmerel.Transfer
             if (timestampField != null)
                 return timestampField;
 
-            return Fields.Cast<BaseField>().FirstOrDefault(dateField => dateField.DataType == DataType.DateTime && dateField.Name.ToLower().Contains(last));
+            return Fields.Cast<BaseField>().FirstOrDefault(dateField => dateField.DataType == DataType.Date && dateField.Name.ToLower().Contains(last));
         }
 
         /// <summary>

@@ -418,7 +418,7 @@ public class DbLayoutField : DbLayoutFieldBase, IColumn
         VerifyLength(context, contextIndex, contextType, providerDataType);
 
         // System-generated fields must be Int16 or Int32, except on a source record.
-        if (IsSystemGenerated && DataType != DataType.Int16 && DataType != DataType.Int32)
+        if (IsSystemGenerated && DataType != DataType.Integer)
         {
             if (contextType?.ToString() != ContextType.SourceRecord.ToString())
             {

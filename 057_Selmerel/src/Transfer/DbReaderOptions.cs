@@ -433,10 +433,10 @@ namespace Selmerel.Transfer
                 // Only integer, 64-bit integer, date/time, date/time offset and byte columns can
                 // track changes this way.
                 if (column.DataType != DataType.Integer && 
-                    column.DataType != DataType.Int64 && 
-                    column.DataType != DataType.DateTime &&
+                    column.DataType != DataType.Integer && 
+                    column.DataType != DataType.Date &&
                     column.DataType != DataType.DateTimeWithOffset && 
-                    column.DataType != DataType.Byte)
+                    column.DataType != DataType.Integer)
                 {
                     context.Errors.Add(
                         new VerificationMessage(

@@ -58,11 +58,11 @@ internal abstract class DbWriteStrategyBase : FlowProcessor, IDbWriteStrategy, I
             {
                 record[i] = string.Empty;
             }
-            else if (Options.WriteNullNumericValuesAsZeros && dataType is DataType.Int32 or DataType.Double or DataType.Decimal)
+            else if (Options.WriteNullNumericValuesAsZeros && dataType is DataType.Integer or DataType.Real or DataType.Decimal)
             {
                 // Ints become Int64 zero, decimals decimal zero, and doubles double zero, to match
                 // the column type.
-                if (dataType == DataType.Int32)
+                if (dataType == DataType.Integer)
                 {
                     record[i] = Convert.ToInt64(0);
                 }

@@ -32,12 +32,12 @@ internal abstract class DbWriterCommandSingle : DbWriterCommandBase
         // A system-generated key is preferred over a sequence; either one is used only when the
         // field is Int64 and the provider supports it.
         if (Provider.SupportsSystemGeneratedKeys && layout.SystemGeneratedKeyIndex >= 0 &&
-            layout.Fields[layout.SystemGeneratedKeyIndex].DataType == DataType.Int64)
+            layout.Fields[layout.SystemGeneratedKeyIndex].DataType == DataType.Integer)
         {
             SystemGeneratedKeyIndex = layout.SystemGeneratedKeyIndex;
         }
         else if (Provider.SupportsSequenceObjects && layout.SequenceObjectFieldIndex >= 0 &&
-                 layout.Fields[layout.SequenceObjectFieldIndex].DataType == DataType.Int64)
+                 layout.Fields[layout.SequenceObjectFieldIndex].DataType == DataType.Integer)
         {
             SequenceObjectFieldIndex = layout.SequenceObjectFieldIndex;
         }

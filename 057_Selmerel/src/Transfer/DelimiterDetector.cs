@@ -115,16 +115,16 @@ public class DelimiterDetector
     }
 
     /// <summary>
-    /// <b>DataType.Int32</b> and <b>DataType.Int64</b> are treated as being identical
+    /// <b>DataType.Integer</b> and <b>DataType.Real</b> are treated as being identical
     /// </summary>
     private static bool HeaderTypeMatchesFieldTypeForColumn(DataType headerType, DataType fieldType)
     {
-        // Int32, Int64 and Number are mutually compatible, so a numeric header row over numeric
+        // Integer and Real are mutually compatible, so a numeric header row over numeric
         // data still counts as matching.
         return headerType switch
         {
-            DataType.Int32 or DataType.Int64 or DataType.Number =>
-                fieldType is DataType.Int32 or DataType.Int64 or DataType.Number,
+            DataType.Integer or DataType.Real =>
+                fieldType is DataType.Integer or DataType.Real,
             _ => headerType == fieldType
         };
     }

@@ -514,7 +514,7 @@ namespace Selmerel.Transfer
                 {
                     Name = Options.PlaceholderFieldName,
                     ColumnName = Options.PlaceholderFieldName,
-                    DataType = DataType.Int32,
+                    DataType = DataType.Integer,
                     CoreDbType = CoreDbType.Int32,
                     ScdFieldType = ScdFieldType.Placeholder,
                 };
@@ -567,8 +567,8 @@ namespace Selmerel.Transfer
                 // Non-numeric fields are removed by qualified name, "Entity.Field", which is the
                 // form RemoveElements is given.
                 var nonNumericFields = itemData.DbLayout.DbFields
-                    .Where(item => item.DataType == DataType.Boolean || item.DataType == DataType.DateTime || item.DataType == DataType.DateTimeWithOffset
-                        || item.DataType == DataType.Guid || item.DataType == DataType.String || item.DataType == DataType.Byte)
+                    .Where(item => item.DataType == DataType.Boolean || item.DataType == DataType.Date || item.DataType == DataType.DateTimeWithOffset
+                        || item.DataType == DataType.Guid || item.DataType == DataType.String || item.DataType == DataType.Integer)
                     .Select(item => string.Format("{0}.{1}", action.Name, item.Name));
 
                 if (!nonNumericFields.Any())

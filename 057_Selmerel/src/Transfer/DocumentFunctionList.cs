@@ -99,7 +99,7 @@ internal class DocumentFunctionList : FunctionList
         var itemData = (ISupportsDetached)action.ItemData;
 
         // An Object return type is reported as string rather than mapped to a system type.
-        if (itemData.DetachedReturnDataType != DataType.Object)
+        if (itemData.DetachedReturnDataType != DataType.Any)
         {
             function.ReturnType = itemData.DetachedReturnDataType.GetSystemType();
         }

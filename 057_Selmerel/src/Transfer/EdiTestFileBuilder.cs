@@ -193,12 +193,8 @@ namespace Selmerel.Transfer
             object value;
             switch (elementRef.DataType)
             {
-                case DataType.Int32:
+                case DataType.Integer:
                     value = GetRandomInt(elementRef);
-                    break;
-                case DataType.Int64:
-                    // Int64 values use the same implied-decimal generator as Decimal.
-                    value = GetRandomReal(elementRef);
                     break;
                 case DataType.Decimal:
                     value = GetRandomReal(elementRef);

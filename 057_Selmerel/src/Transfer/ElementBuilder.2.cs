@@ -91,7 +91,7 @@ namespace Selmerel.Transfer
         {
             return jsonName switch
             {
-                "number" => DataType.Double,
+                "number" => DataType.Real,
                 "boolean" => DataType.Boolean,
                 _ => DataType.String, //We use string always for null since we make use of the sample values for building
                 //the datatype. Samples with null values while others have valid values will throw exceptions.

@@ -367,7 +367,7 @@ namespace Selmerel.Transfer
                 if (Layout != null && index != -1)
                 {
                     var dataType = Layout.Fields[index].DataType;
-                    if (dataType == DataType.Number)
+                    if (dataType == DataType.Real)
                     {
                         // A date cell read into a Number field becomes its OLE Automation serial
                         // value.

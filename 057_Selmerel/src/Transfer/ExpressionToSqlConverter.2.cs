@@ -56,7 +56,7 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 		{
 			Left = sql,
 			Operator = SqlBinaryOperatorType.Equal,
-			Right = new SqlConstant { DataType = DataType.Int32, Value = 1 }
+			Right = new SqlConstant { DataType = DataType.Integer, Value = 1 }
 		};
 	}
 
@@ -209,11 +209,11 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 				// the literal into 1 or 0 to match the integer result.
 				if (node.Left is AeFunction { DataType: DataType.Boolean } && node.Right is AeConstant { DataType: DataType.Boolean, Value: bool value })
 				{
-					binary.Right = new SqlConstant { DataType = DataType.Int32, Value = value ? 1 : 0 };
+					binary.Right = new SqlConstant { DataType = DataType.Integer, Value = value ? 1 : 0 };
 				}
 				else if (node.Right is AeFunction { DataType: DataType.Boolean } && node.Left is AeConstant { DataType: DataType.Boolean, Value: bool value2 })
 				{
-					binary.Left = new SqlConstant { DataType = DataType.Int32, Value = value2 ? 1 : 0 };
+					binary.Left = new SqlConstant { DataType = DataType.Integer, Value = value2 ? 1 : 0 };
 				}
 			}
 
@@ -252,7 +252,7 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 					{
 						Left = operand,
 						Operator = SqlBinaryOperatorType.NotEqual,
-						Right = new SqlConstant { DataType = DataType.Int32, Value = 1 }
+						Right = new SqlConstant { DataType = DataType.Integer, Value = 1 }
 					};
 					Stack.Push(binary);
 					break;
@@ -262,18 +262,18 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 					{
 						Stack.Push(new SqlBinaryOperator
 						{
-							Left = new SqlConstant { DataType = DataType.Int32, Value = 0 },
+							Left = new SqlConstant { DataType = DataType.Integer, Value = 0 },
 							Operator = SqlBinaryOperatorType.Equal,
-							Right = new SqlConstant { DataType = DataType.Int32, Value = 0 }
+							Right = new SqlConstant { DataType = DataType.Integer, Value = 0 }
 						});
 					}
 					else
 					{
 						Stack.Push(new SqlBinaryOperator
 						{
-							Left = new SqlConstant { DataType = DataType.Int32, Value = 1 },
+							Left = new SqlConstant { DataType = DataType.Integer, Value = 1 },
 							Operator = SqlBinaryOperatorType.Equal,
-							Right = new SqlConstant { DataType = DataType.Int32, Value = 0 }
+							Right = new SqlConstant { DataType = DataType.Integer, Value = 0 }
 						});
 					}
 
@@ -282,9 +282,9 @@ internal class ExpressionToSqlConverter : AeVisitorBase
 				case AeIdentifier:
 					Stack.Push(new SqlBinaryOperator
 					{
-						Left = new SqlConstant { DataType = DataType.Int32, Value = 1 },
+						Left = new SqlConstant { DataType = DataType.Integer, Value = 1 },
 						Operator = SqlBinaryOperatorType.Equal,
-						Right = new SqlConstant { DataType = DataType.Int32, Value = 0 }
+						Right = new SqlConstant { DataType = DataType.Integer, Value = 0 }
 					});
 					break;
 			}

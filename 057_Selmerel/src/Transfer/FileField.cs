@@ -132,17 +132,15 @@ public class FileField : BaseField, IMetaElementWithFormat
                 switch (DataType)
                 {
                     case DataType.String:
-                    case DataType.Memo:  // Memo is a synonym for string
                         valueAsString = data as string ?? data.ToString();
                         break;
 
                     case DataType.Integer:
-                    case DataType.Int64: // the file layout builder's integer type
                         var intVal = Convert.ToInt64(data);
                         valueAsString = dateFormat != null ? intVal.ToString(dateFormat) : intVal.ToString();
                         break;
 
-                    case DataType.Double:
+                    case DataType.Real:
                         var doubleValue = Convert.ToDouble(data);
                         // Turns NaN and negative zero into 0, so neither "NaN" nor "-0" is
                         // written.
@@ -161,7 +159,7 @@ public class FileField : BaseField, IMetaElementWithFormat
                         valueAsString = FormatBoolean(ValueConverter.ConvertBoolean(data.ToString()), dateFormat);
                         break;
 
-                    case DataType.DateTime:
+                    case DataType.Date:
                         var dateTime = Convert.ToDateTime(data);
                         // With a format, the invariant culture fixes month names and separators;
                         // without one, the current culture applies.
@@ -187,11 +185,6 @@ public class FileField : BaseField, IMetaElementWithFormat
                         valueAsString = dateFormat != null ? timeSpan.ToString(dateFormat) : timeSpan.ToString();
                         break;
 
-                    case DataType.Date:
-                        var date = Convert.ToDateTime(data);
-                        valueAsString = dateFormat != null ? date.ToString(dateFormat, DateTimeFormatInfo.InvariantInfo) : date.ToString();
-                        break;
-
                     case DataType.Guid:
                         // A direct cast, so the value must already be a boxed Guid; a Guid in
                         // string form throws and is wrapped.
@@ -209,9 +202,8 @@ public class FileField : BaseField, IMetaElementWithFormat
                         valueAsString = geometry.ToString();
                         break;
 
-                    case DataType.Object:
+                    case DataType.Any:
                     case DataType.Array:
-                    case DataType.Variant:
                         var jsonValue = data?.ToString() ?? string.Empty;
 
                         // Wraps a scalar in brackets so the output starts like a JSON array or
@@ -253,12 +245,12 @@ public class FileField : BaseField, IMetaElementWithFormat
 
                 // For Int and Double, the null text is used only when zeros are not wanted.
                 // Otherwise the result stays empty here.
-                if (DataType is DataType.Integer or DataType.Double && Layout.WriterOptions.WriteNullNumericValuesAsZeros == false)
+                if (DataType is DataType.Integer or DataType.Real && Layout.WriterOptions.WriteNullNumericValuesAsZeros == false)
                 {
                     valueAsString = nullReplacementText;
                 }
 
-                if (DataType != DataType.String && DataType != DataType.Integer && DataType != DataType.Double)
+                if (DataType != DataType.String && DataType != DataType.Integer && DataType != DataType.Real)
                 {
                     valueAsString = nullReplacementText;
                 }
@@ -306,16 +298,6 @@ public class FileField : BaseField, IMetaElementWithFormat
         //verify if datatype used in file is allowed
         if (!DataType.GetFileDataTypes().Contains(DataType))
         {
-            // Memo is reported only as a warning, with an early return, because it is written as a
-            // string.
-            if (DataType is DataType.Memo)
-            {
-                var message = string.Format(Localizable.Messages.DataTypeP0HasBeenDepreciatedAndReplacedWithString.Text,
-                    EnumProcessor.GetDescription(DataType));
-
-                context.Errors.Add(new VerificationMessage(message, Name, contextIndex, contextType){MessageType = MessageType.Warning});
-                return;
-            }
             var errorMessage = string.Format(Localizable.Messages.DataTypeP0IsNotAllowed.Text, DataType);
             context.Errors.Add(new VerificationMessage(errorMessage,  Name, contextIndex, contextType));
         }

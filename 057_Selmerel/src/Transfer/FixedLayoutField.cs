@@ -156,7 +156,7 @@ public class FixedLayoutField : FileField
     {
         // A picture clause is expected only for Int and Double fields, and a missing one is only a
         // warning.
-        if (DataType is not DataType.Integer and not DataType.Double) return;
+        if (DataType is not DataType.Integer and not DataType.Real) return;
 
         if (string.IsNullOrWhiteSpace(CobolPicture))
         {

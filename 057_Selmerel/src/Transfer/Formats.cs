@@ -29,7 +29,7 @@ namespace Selmerel.Transfer
 					return DateFormats;
 				case DataType.Integer:
 					return IntegerFormats;
-				case DataType.Float:
+				case DataType.Real:
 					return RealFormats;
 				case DataType.String:
 					return StringFormats;
@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
 					return DateTimeOffsetFormats;
 				// Variant gets a new merged list each call, so adding to it changes nothing
 				// stored, and duplicates across types are kept.
-				case DataType.Variant:
+				case DataType.Any:
 					List<string> variantFormats = new List<string>();
 					variantFormats.AddRange(RealFormats);
 					variantFormats.AddRange(IntegerFormats);

@@ -57,10 +57,10 @@ namespace Selmerel.Transfer
 					DataType.Boolean, [CoreDbType.Boolean]
 				},
 				{
-					DataType.Byte, [CoreDbType.UByte, CoreDbType.SByte]
+					DataType.Integer, [CoreDbType.UByte, CoreDbType.SByte]
 				},
 				{
-					DataType.Int32,
+					DataType.Integer,
 					[
 						CoreDbType.Int16, CoreDbType.Int32, CoreDbType.UInt16, CoreDbType.Single, CoreDbType.Decimal
 					]
@@ -79,7 +79,7 @@ namespace Selmerel.Transfer
 					]
 				},
 				{
-					DataType.Single,
+					DataType.Real,
 					[
 						CoreDbType.Single, CoreDbType.Decimal
 					]
@@ -91,7 +91,7 @@ namespace Selmerel.Transfer
 					]
 				},
 				{
-					DataType.Double, [CoreDbType.Double, CoreDbType.Decimal]
+					DataType.Real, [CoreDbType.Double, CoreDbType.Decimal]
 				},
 				{
 					DataType.DoubleNullable,
@@ -109,7 +109,7 @@ namespace Selmerel.Transfer
 					]
 				},
 				{
-					DataType.Int64, [CoreDbType.Int64, CoreDbType.UInt32, CoreDbType.Decimal]
+					DataType.Integer, [CoreDbType.Int64, CoreDbType.UInt32, CoreDbType.Decimal]
 				},
 				{
 					DataType.Int64Nullable,
@@ -124,7 +124,7 @@ namespace Selmerel.Transfer
 					DataType.Date, [CoreDbType.Date, CoreDbType.DateTime, CoreDbType.Timestamp, CoreDbType.Time]
 				},
 				{
-					DataType.DateTime,
+					DataType.Date,
 					[
 						CoreDbType.Date, CoreDbType.DateTime, CoreDbType.Timestamp, CoreDbType.Time
 					]

@@ -306,9 +306,9 @@ namespace Selmerel.Transfer
             {
                 if (field.Length == -1)
                 {
-                    field.Length = field.DataType is DataType.String or DataType.Byte ? 100 : 0;
+                    field.Length = field.DataType is DataType.String or DataType.Integer ? 100 : 0;
 
-                    if (field.DataType == DataType.Byte)
+                    if (field.DataType == DataType.Integer)
                         field.DecimalLength = 50;
                 }
 
@@ -405,15 +405,13 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Narrows types that these file formats do not keep. Short and Byte become LongInteger,
-        /// DbTimeStamp becomes DateTime, and spatial values become String.
+        /// Narrows types that these file formats do not keep. TimeStamp becomes Date, and spatial
+        /// values become String.
         /// </summary>
         private static void MakeDataTypesCompatibleWithFiles(BaseField field)
         {
-            if (field.DataType is DataType.Int16 or DataType.Byte)
-                field.DataType = DataType.LongInteger;
-            else if (field.DataType == DataType.DbTimeStamp)
-                field.DataType = DataType.DateTime;
+            if (field.DataType == DataType.TimeStamp)
+                field.DataType = DataType.Date;
             else if (field.DataType == DataType.SpatialType)
                 field.DataType = DataType.String;
         }
@@ -475,7 +473,7 @@ namespace Selmerel.Transfer
             // field already has.
             delimitedField.Format = field.DataType switch
             {
-                DataType.DbTimeStamp => formats.TimeStampFormat,
+                DataType.TimeStamp => formats.TimeStampFormat,
                 DataType.Boolean => formats.BooleanFormat,
                 DataType.Decimal => GetDecimalFormat(field),
                 DataType.DateTimeWithOffset => formats.DateTimeOffsetFormat,
@@ -690,8 +688,8 @@ namespace Selmerel.Transfer
 
                 // Parquet does not have DbTimeStamp, so it is stored as DateTime. No other types
                 // are narrowed here.
-                if (parquetField.DataType == DataType.DbTimeStamp)
-                    parquetField.DataType = DataType.DateTime;
+                if (parquetField.DataType == DataType.TimeStamp)
+                    parquetField.DataType = DataType.Date;
 
                 layout.Fields.Add(parquetField);
             }
@@ -734,8 +732,8 @@ namespace Selmerel.Transfer
 
                 var fixedLayoutField = CreateFixedLayoutField(field);
 
-                if (fixedLayoutField.DataType == DataType.DbTimeStamp)
-                    fixedLayoutField.DataType = DataType.DateTime;
+                if (fixedLayoutField.DataType == DataType.TimeStamp)
+                    fixedLayoutField.DataType = DataType.Date;
 
                 layout.Fields.Add(fixedLayoutField);
             }
@@ -765,10 +763,8 @@ namespace Selmerel.Transfer
         }
         private static bool IsDataTypeSupportedInFixedLengthFiles(DataType dataType)
         {
-            // This relies on the DataType enum order. Every value from Int through DateTime, plus
-            // Char, counts as supported, so reordering the enum changes which fields fixed-length
-            // files accept.
-            return dataType is >= DataType.Int32 and <= DataType.DateTime || dataType == DataType.Char;
+            // Integer, Real and Date, plus String, count as supported.
+            return dataType is DataType.Integer or DataType.Real or DataType.Date || dataType == DataType.String;
         }
 
         private static void SetNumericDataType(IMetaElement field, DbLayoutField dbField)
@@ -776,7 +772,7 @@ namespace Selmerel.Transfer
             // If the measured maximum of an Int field is above long.MaxValue, it cannot fit a
             // 64-bit integer, so the field becomes Decimal. Note that dbField is dereferenced
             // after this check without a null test, so callers must pass a non-null field.
-            if (dbField != null && dbField.DataType == DataType.Int32 && dbField.MaxNumericValueInLayoutBuilding > long.MaxValue)
+            if (dbField != null && dbField.DataType == DataType.Integer && dbField.MaxNumericValueInLayoutBuilding > long.MaxValue)
             {
                 dbField.DataType = DataType.Decimal;
             }
@@ -832,8 +828,8 @@ namespace Selmerel.Transfer
                 DataType.String => 40,
                 DataType.Boolean => 1,
                 DataType.Decimal => 30,
-                DataType.Int32 => 20,
-                DataType.DateTime => 25,
+                DataType.Integer => 20,
+                DataType.Date => 25,
                 _ => 20,
             };
         }
@@ -844,7 +840,7 @@ namespace Selmerel.Transfer
         {
             return field.DataType switch
             {
-                DataType.Int32 or DataType.Decimal => Alignment.Right,
+                DataType.Integer or DataType.Decimal => Alignment.Right,
                 _ => Alignment.Left
             };
         }
@@ -1104,7 +1100,7 @@ namespace Selmerel.Transfer
                         break;
                     default:
                     {
-                        if (field.DataType == DataType.DateTime)
+                        if (field.DataType == DataType.Date)
                         {
                             fixedLayoutField.Length = 30;
                         }

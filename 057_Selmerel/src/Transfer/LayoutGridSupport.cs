@@ -305,8 +305,8 @@ namespace Selmerel.Transfer
         {
             var formats = Formats.Load();
 
-            // DataType.Object is passed to get the full format list, not one filtered by a type.
-            return formats.GetDataFormatList(DataType.Object).Cast<object>().ToArray();
+            // DataType.Any is passed to get the full format list, not one filtered by a type.
+            return formats.GetDataFormatList(DataType.Any).Cast<object>().ToArray();
         }
 
         public virtual IDbProvider GetProvider()
@@ -558,7 +558,7 @@ namespace Selmerel.Transfer
 
             //CDC Audit Action can only be set for the following types
 
-            if (role == DataModelFieldRole.CdcAudit && field.DataType != DataType.Integer && field.DataType != DataType.Int16 && field.DataType != DataType.SByte && field.DataType != DataType.Byte)
+            if (role == DataModelFieldRole.CdcAudit && field.DataType != DataType.Integer)
                 return false;
 
             // Every other role is offered whatever the field's type.

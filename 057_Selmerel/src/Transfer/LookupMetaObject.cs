@@ -83,7 +83,7 @@ public class LookupMetaObject : MetaBase<LookupMetaElement>
         return new LookupMetaElement
                {
                    Name = "SimilarityScore",
-                   DataType = DataType.Int32,
+                   DataType = DataType.Integer,
                    CoreDbType = CoreDbType.Int32,
                    CanWrite = false
                };

@@ -313,7 +313,7 @@ public abstract class FlowItemDataBase : IFlowItemData, ICloneable, ISupportsLin
                 // Object, or when a conversion between them is allowed. Only a type the value
                 // cannot convert to is reported.
                 if (expressionDataType != dataType
-                    && dataType != DataType.Object
+                    && dataType != DataType.Any
                     && !ValueConverter.IsConversionAllowed(expressionDataType, dataType))
                 {
                     return $"{name} - Expression does not evaluate to data type {dataType}.";

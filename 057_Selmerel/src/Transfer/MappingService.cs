@@ -349,7 +349,7 @@ internal class MappingService
         catch (Exception)
         {
             // If there's any error getting the data type, return Unknown so the type is not used by TransferValuesInExpression.
-            // If we use DataType.Int32 for example, any source int value that overflows would throw an exception.
+            // If we use DataType.Integer for example, any source int value that overflows would throw an exception.
             // For other DataType values, if the runtime value can't be converted, we get a null value instead.
             return DataType.Unknown;
         }

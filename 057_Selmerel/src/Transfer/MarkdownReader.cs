@@ -359,9 +359,9 @@ namespace Selmerel.Transfer
                 return element.DataType switch
                 {
                     DataType.Boolean => bool.Parse(stringValue),
-                    DataType.Int32 => long.Parse(stringValue),
-                    DataType.Double => double.Parse(stringValue),
-                    DataType.DateTime => DateTime.Parse(stringValue),
+                    DataType.Integer => long.Parse(stringValue),
+                    DataType.Real => double.Parse(stringValue),
+                    DataType.Date => DateTime.Parse(stringValue),
                     DataType.Guid => Guid.Parse(stringValue),
                     _ => stringValue
                 };

@@ -38,7 +38,7 @@ internal class MetadataFunctions
     public static MetaObject GetOutboundMeta(string actionName, string functionName)
     {
         // FieldLength returns an Int64 value; the other functions return a string.
-        DataType dataType = functionName == _FieldLength ? DataType.Int64 : DataType.String;
+        DataType dataType = functionName == _FieldLength ? DataType.Integer : DataType.String;
         return GetMeta(actionName, functionName, "Value", dataType);
     }
 

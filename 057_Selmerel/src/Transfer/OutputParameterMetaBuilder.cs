@@ -120,14 +120,14 @@ public class OutputParameterMetaBuilder (FlowDocument document)
         MetaElement? element = null;
         if (action.InboundMeta is not null)
         {
-            element = actionMeta.AddElement("$InputCount", DataType.Int64);
+            element = actionMeta.AddElement("$InputCount", DataType.Integer);
             element.Tag = CounterType.InputCount;
         }
-        element = actionMeta.AddElement("$ProcessedCount", DataType.Int64);
+        element = actionMeta.AddElement("$ProcessedCount", DataType.Integer);
         element.Tag = CounterType.ProcessedCount;
-        element = actionMeta.AddElement("$ErrorCount", DataType.Int64);
+        element = actionMeta.AddElement("$ErrorCount", DataType.Integer);
         element.Tag = CounterType.ErrorCount;
-        element = actionMeta.AddElement("$WarningCount", DataType.Int64);
+        element = actionMeta.AddElement("$WarningCount", DataType.Integer);
         element.Tag = CounterType.WarningCount;
     }
 
@@ -138,9 +138,9 @@ public class OutputParameterMetaBuilder (FlowDocument document)
     private void AddJobLevelInfo(MetaObject meta)
     {
         var jobMeta = new MetaObject(JobName);
-        var element = jobMeta.AddElement("JobId", DataType.Int64);
+        var element = jobMeta.AddElement("JobId", DataType.Integer);
         element.Tag = JobStatusInfoType.JobId;
-        element = jobMeta.AddElement("ParentId", DataType.Int64);
+        element = jobMeta.AddElement("ParentId", DataType.Integer);
         element.Tag = JobStatusInfoType.ParentId;
         element = jobMeta.AddElement("Status", DataType.String);
         element.Tag = JobStatusInfoType.Status;

@@ -103,7 +103,7 @@ namespace Selmerel.Transfer
                     return tableInfo.FullName;
             }
 
-            if (DataType == DataType.Object) return value;
+            if (DataType == DataType.Any) return value;
             if (!ValueConverter.IsValueValidForType(value, DataType.GetSystemType(), true)) return value;
             return ValueConverter.ChangeType(value, DataType);
         }

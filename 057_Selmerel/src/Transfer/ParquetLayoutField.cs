@@ -46,7 +46,7 @@ public class ParquetLayoutField : FileField
         base.Verify(context, contextIndex, contextType);
 
         //Parquet layouts don't allow decimal or currency fields.
-        if (DataType == DataType.Decimal || DataType == DataType.Currency)
+        if (DataType == DataType.Decimal)
         {
             var message = string.Format(Localization.Localizable.Messages.DataTypeP0IsNotSupportedByParquet.Text, DataType);
             // The error is added per field, so a layout with several decimal fields reports each

@@ -122,7 +122,7 @@ public class PersistedBag<TValue> : PersistedCollection, IEnumerable<TValue>, IC
 
         // A non-simple TValue is stored as XML, so it must implement ISerializable; other object
         // types are rejected when the bag is constructed.
-        if (ValueDataType == DataType.Object && !typeof(TValue).ImplementsInterface(typeof(ISerializable)))
+        if (ValueDataType == DataType.Any && !typeof(TValue).ImplementsInterface(typeof(ISerializable)))
         {
 
             throw new ArgumentException(Localizable.Messages.TValueInBagMustEitherBeAValueTypeStringOrMustBeSerializable.Text);
@@ -142,7 +142,7 @@ public class PersistedBag<TValue> : PersistedCollection, IEnumerable<TValue>, IC
     protected void AddParameter(IDbCommand? command, string name, Type type)
     {
         var dataType = GetDataType(type);
-        var coreDbType = dataType == DataType.Object
+        var coreDbType = dataType == DataType.Any
             ? typeof(byte[]).GetCoreDbType()
             : type.GetCoreDbType();
 

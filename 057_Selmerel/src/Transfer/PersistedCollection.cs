@@ -269,7 +269,7 @@ public abstract class PersistedCollection: ProcessorBase
             return null;
         }
 
-        if (dataType != DataType.Object)
+        if (dataType != DataType.Any)
         {
             return value;
         }
@@ -352,7 +352,7 @@ public abstract class PersistedCollection: ProcessorBase
         if (dataType == DataType.Unknown)
         {
             // Any type without a direct mapping is treated as Object and stored as XML.
-            dataType = DataType.Object;
+            dataType = DataType.Any;
         }
 
         return dataType;
@@ -360,7 +360,7 @@ public abstract class PersistedCollection: ProcessorBase
 
     protected object? BuildObject(object? value, DataType dataType)
     {
-        if (dataType != DataType.Object)
+        if (dataType != DataType.Any)
         {
             return value;
         }

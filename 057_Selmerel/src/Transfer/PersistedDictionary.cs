@@ -716,7 +716,7 @@ namespace Selmerel.Transfer
                 : CoreDbType.Object;
 
             // Object-typed values are stored as byte arrays.
-            if (valueColumn.DataType == DataType.Object)
+            if (valueColumn.DataType == DataType.Any)
             {
                 valueColumn.DataType = DataType.ByteArray;
             }

@@ -32,7 +32,7 @@ namespace Selmerel.Transfer
 
             var layout = new DelimitedLayout();
 
-            layout.AddField("Data", dataType: DataType.Double);
+            layout.AddField("Data", dataType: DataType.Real);
 
             indices = new int[] { dataindex, lowerBoundindex, upperBoundindex };
             keys = new string[] { "Data", "Lower_Bound", "Upper_Bound" };

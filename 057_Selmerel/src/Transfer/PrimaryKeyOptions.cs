@@ -49,7 +49,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Default preferred key types are Int32, String and Int64, in that order.
         /// </summary>
-        public List<DataType> KeyTypes { get; set; } = [DataType.Int32, DataType.String,DataType.Int64];
+        public List<DataType> KeyTypes { get; set; } = [DataType.Integer, DataType.String];
 
         [Parameterize]
         public string PrefixSuffix { get; set; } = string.Empty;

@@ -178,7 +178,7 @@ namespace Selmerel.Transfer
 			meta.AddElement("EntityName", DataType.String);
 			meta.AddElement("AttributeName", DataType.String);
 			meta.AddElement("AttributeType", DataType.String);
-			meta.AddElement("AttributeSize", DataType.Int32);
+			meta.AddElement("AttributeSize", DataType.Integer);
 			meta.AddElement("AttributeAllowsNull", DataType.Boolean);
 			return meta;
 		}

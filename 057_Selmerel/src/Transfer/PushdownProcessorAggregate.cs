@@ -172,7 +172,7 @@ internal class PushdownProcessorAggregate : PushdownActionProcessorBase
             // With Db2, AVG returns a NUMBER type, and while filling the output data in BigQuery,
             // the Db2 driver fails with the field being a decimal, and not a number.
             // This is solved by casting the value just for the AVG aggregate.
-            if (field.DataType == DataType.Numeric && aggrName.Equals("AVG", StringComparison.CurrentCultureIgnoreCase))
+            if (field.DataType == DataType.Decimal && aggrName.Equals("AVG", StringComparison.CurrentCultureIgnoreCase))
             {
                 // AVG over a numeric field converts its argument to numeric first.
                 value = Provider.PushdownInfo.Convert(value, field.DataType, field.DataType);

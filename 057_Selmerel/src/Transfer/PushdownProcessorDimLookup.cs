@@ -134,7 +134,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private void AddExpression(SqlExpression expression)
 		{
-			expression = Provider.PushdownInfo.Convert(expression, DataType.String, DataType.Int32);
+			expression = Provider.PushdownInfo.Convert(expression, DataType.String, DataType.Integer);
 
 			var key = $"{TableAlias}.{STR_Key}";
 			var lookup = (DataflowItemDataDimLookup) ChainItem.Action.ItemData;
@@ -520,7 +520,7 @@ namespace Selmerel.Transfer
 				surrogateKeySqlColumn = new SqlFunction(
 					"COALESCE", 
 					surrogateKeySqlColumn, 
-					new SqlConstant(notFoundValue, DataType.Int32)
+					new SqlConstant(notFoundValue, DataType.Integer)
 				);
 			}
 			

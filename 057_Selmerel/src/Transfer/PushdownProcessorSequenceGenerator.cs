@@ -112,7 +112,7 @@ namespace Selmerel.Transfer
 				var sqlBinaryOp = new SqlBinaryOperator
 				{
 					Left = GetNextValueSql(createSeq.Name.Name),
-					Right = new SqlConstant { Value = 1, DataType = DataType.Int32 },
+					Right = new SqlConstant { Value = 1, DataType = DataType.Integer },
 					Operator = SqlBinaryOperatorType.Minus,
 				};
 

@@ -453,7 +453,7 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
         };
         notExists.ExistsQuery.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant()
         {
-            DataType = DataType.Int32,
+            DataType = DataType.Integer,
             Value = 1
         }));
 

@@ -314,7 +314,7 @@ namespace Selmerel.Transfer
 
             var dt = cell.Value.GetType().GetDataTypeForNetType();
 
-            if (dt == DataType.Decimal || dt == DataType.Int32)
+            if (dt == DataType.Decimal || dt == DataType.Integer)
                 return Alignment.Right;
 
             return GetAlignment(cell.Style.HorizontalAlignment);

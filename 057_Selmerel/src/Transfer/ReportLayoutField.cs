@@ -34,10 +34,10 @@ namespace Selmerel.Transfer
         public static readonly DataType[] SupportedDataTypes =
         [
             DataType.Date,
-            DataType.DateTime,
-            DataType.Double,
+            DataType.Date,
+            DataType.Real,
             DataType.Integer,
-            DataType.LongInteger
+            DataType.Integer
         ];
 
         public FieldPositionType PositionType { get; set; }

@@ -112,7 +112,7 @@ namespace Selmerel.Transfer
 
 			MetaObject meta = new ();
 			meta.Name = "TestMeta";
-			meta.AddElement( "TestElement", DataType.Int64, null );
+			meta.AddElement( "TestElement", DataType.Integer, null );
 
 			var record = new RecordObject( meta as IMetaObject );
 			

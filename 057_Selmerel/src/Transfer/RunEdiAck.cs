@@ -51,12 +51,12 @@ namespace Selmerel.Transfer
 
             // Result fields, filled in by the processor.
             retVal.AddReadOnlyElement(STR_FunctionalAcknowledgementFilePath, DataType.String);
-            retVal.AddReadOnlyElement(STR_TotalFunctionalGroups, DataType.Int32);
-            retVal.AddReadOnlyElement(STR_FunctionalGroupsAccepted, DataType.Int32);
-            retVal.AddReadOnlyElement(STR_FunctionalGroupsRejected, DataType.Int32);
-            retVal.AddReadOnlyElement(STR_TotalTransactionSets, DataType.Int32);
-            retVal.AddReadOnlyElement(STR_TransactionSetsAccepted, DataType.Int32);
-            retVal.AddReadOnlyElement(STR_TransactionSetsRejected, DataType.Int32);
+            retVal.AddReadOnlyElement(STR_TotalFunctionalGroups, DataType.Integer);
+            retVal.AddReadOnlyElement(STR_FunctionalGroupsAccepted, DataType.Integer);
+            retVal.AddReadOnlyElement(STR_FunctionalGroupsRejected, DataType.Integer);
+            retVal.AddReadOnlyElement(STR_TotalTransactionSets, DataType.Integer);
+            retVal.AddReadOnlyElement(STR_TransactionSetsAccepted, DataType.Integer);
+            retVal.AddReadOnlyElement(STR_TransactionSetsRejected, DataType.Integer);
             retVal.AddReadOnlyElement(STR_FileRejected, DataType.Boolean);
 
             // Success and ErrorMessage are set by RunEdiAckSingleProcessor.

@@ -151,16 +151,16 @@ namespace Selmerel.Transfer
 
 			if (DataType == DataType.Integer)
 			{
-				if (NewType == DataType.Double)
+				if (NewType == DataType.Real)
 				{
-					DataType = DataType.Double;
+					DataType = DataType.Real;
 					return;
 				}
 				else
 					NewType = DataType.String;
 			}
 
-			if (DataType == DataType.Double)
+			if (DataType == DataType.Real)
 			{
 				// A later Int sample keeps Double; anything else turns it into String.
 				if (NewType != DataType.Integer)
@@ -180,9 +180,9 @@ namespace Selmerel.Transfer
 				return DataType.Integer;
 			}
 
-			if (IsValueValidForDataType(data, DataType.Double))
+			if (IsValueValidForDataType(data, DataType.Real))
 			{
-				return DataType.Double;
+				return DataType.Real;
 			}
 
 			if (IsValueValidForDataType(data, DataType.Boolean))
@@ -190,9 +190,9 @@ namespace Selmerel.Transfer
 				return DataType.Boolean;
 			}
 
-			if (IsValueValidForDataType(data, DataType.DateTime))
+			if (IsValueValidForDataType(data, DataType.Date))
 			{
-				return DataType.DateTime;
+				return DataType.Date;
 			}
 
 			return DataType.String;
@@ -206,10 +206,10 @@ namespace Selmerel.Transfer
 					// Parsed as long, so values beyond the 32-bit range still count as Int.
 					return long.TryParse(data, out _);
 
-				case DataType.Double:
+				case DataType.Real:
 					return double.TryParse(data, out _);
 
-				case DataType.DateTime:
+				case DataType.Date:
 					return DateTime.TryParseExact(data,
 						_dateStandardFormat,
 						new System.Globalization.CultureInfo("EN-us"),

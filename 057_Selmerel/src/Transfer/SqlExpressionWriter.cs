@@ -50,7 +50,7 @@ internal class SqlExpressionWriter : AeRewriterBase
 		{
 			// Boolean constants become integer 1 or 0 for databases without a boolean type.
 			var constant = new AeConstant { Value = (bool)node.Value == true ? 1 : 0 };
-			constant.DataType = DataType.Int32;
+			constant.DataType = DataType.Integer;
 			return constant;
 		}
 

@@ -77,7 +77,7 @@ namespace Selmerel.Transfer
                 Nullable = field.AllowsNull,
             };
 
-            if (field.DataType != DataType.Object)
+            if (field.DataType != DataType.Any)
             {
                 schemaField.Type = MapDataTypeToOpenApiType(field.DataType);
             }
@@ -137,9 +137,6 @@ namespace Selmerel.Transfer
                 case DataType.Boolean:
                     return "boolean";
 
-                case DataType.DateTime:
-                    return "string";
-
                 case DataType.Date:
                     return "string";
 
@@ -152,14 +149,8 @@ namespace Selmerel.Transfer
                 case DataType.Guid:
                     return "string";
 
-                case DataType.Char:
-                    return "string";
-
-                case DataType.Object:
+                case DataType.Any:
                     return "object";
-
-                case DataType.LongText:
-                    return "string";
 
                 case DataType.Binary:
                     return "string";
@@ -176,7 +167,6 @@ namespace Selmerel.Transfer
                 case DataType.Int64Array:
                     return "array";
 
-                case DataType.Variant:
                 case DataType.ComplexVariant:
                 case DataType.Record:
                 case DataType.Collection:

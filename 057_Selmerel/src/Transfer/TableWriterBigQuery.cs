@@ -339,7 +339,7 @@ namespace Selmerel.Transfer
             options.FirstRowContainsHeaders = false;
             // Dates use the sortable "s" format and datetimes use the universal "u" format.
             layout.SetFormat(DataType.Date, "s");
-            layout.SetFormat(DataType.DateTime, "u");
+            layout.SetFormat(DataType.Date, "u");
             options.QuoteChar = '"';
             options.QuoteEscape = '"';
             options.AlwaysWriteQuoteChar = false;

@@ -160,7 +160,7 @@ namespace Selmerel.Transfer
                 options.FirstRowContainsHeaders = true;
                 // The "s" format writes DateTime values as sortable ISO 8601 text, for example
                 // 2024-01-05T13:45:00.
-                layout.SetFormat(DataType.DateTime, "s");
+                layout.SetFormat(DataType.Date, "s");
             }
         }
     }

@@ -304,7 +304,7 @@ internal class TextPositionProcessor
         // Check if values are left-aligned or right-aligned by analyzing numeric instances
         // Left if: at least one value doesn't start with $ or isn't numeric
         var allInstancesAreNumericValues = instances.All(f =>
-            !string.IsNullOrEmpty(f.Value) && (f.Value.StartsWith("$") || ValueConverter.IsValueValidForType(f.Value, DataType.Double.GetSystemType())));
+            !string.IsNullOrEmpty(f.Value) && (f.Value.StartsWith("$") || ValueConverter.IsValueValidForType(f.Value, DataType.Real.GetSystemType())));
 
         if (allInstancesAreNumericValues)
         {

@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
         {
             // Only Byte and Currency columns compute a median on demand; other types return only a
             // value that was set.
-            get =>  DataType is DataType.Byte or DataType.Currency ? _Median ?? CalculateMedian() : _Median;
+            get =>  DataType is DataType.Integer or DataType.Decimal ? _Median ?? CalculateMedian() : _Median;
             set { _Median = value; }
         }
 

@@ -105,9 +105,9 @@ internal class PostgreSqlVectorExpressionBuilder : IVectorExpressionBuilder
 
         return searchField.LayoutField.DataType switch
         {
-            DataType.FloatVector => BuildVectorExpression(vectorColumnName, vector, oper),
-            DataType.BinaryVector => BuildBVectorExpression(vectorColumnName, vector, oper),
-            DataType.SparseVector => BuildSparseVectorExpression(vectorColumnName, vector, oper),
+            DataType.Vector => BuildVectorExpression(vectorColumnName, vector, oper),
+            DataType.BVector => BuildBVectorExpression(vectorColumnName, vector, oper),
+            DataType.SVector => BuildSparseVectorExpression(vectorColumnName, vector, oper),
             _ => throw new NotSupportedException(string.Format(Localizable.Messages.DataTypeP0IsNotSupported.Text,
                              searchField.LayoutField.CoreDbType
                          ))

@@ -787,11 +787,11 @@ namespace Selmerel.Transfer
                 case XmlTypeCode.DateTime:
                 case XmlTypeCode.Time:
                 case XmlTypeCode.Date:
-                    return DataType.DateTime;
+                    return DataType.Date;
                 case XmlTypeCode.Decimal:
                 case XmlTypeCode.Float:
                 case XmlTypeCode.Double:
-                    return Core.DataType.Double;
+                    return Core.DataType.Real;
                 case XmlTypeCode.GYearMonth:
                 case XmlTypeCode.GYear:
                 case XmlTypeCode.GMonthDay:
@@ -809,7 +809,7 @@ namespace Selmerel.Transfer
                 case XmlTypeCode.UnsignedShort:
                 case XmlTypeCode.UnsignedByte:
                 case XmlTypeCode.PositiveInteger:
-                    return DataType.Int32;
+                    return DataType.Integer;
                 default:
                     throw new XmlObjectBuilderException(string.Format(Localizable.Messages.InvalidOrUnsupportedXmlTypeCodeP0.Text, typeCode));
             }

@@ -598,8 +598,8 @@ internal class XmlRecordWriterImp
         var dataType = element.DataType;
         switch (dataType)
         {
-            case DataType.Int32:
-            case DataType.Float:
+            case DataType.Integer:
+            case DataType.Real:
             case DataType.Decimal:
                 return "number";
             case DataType.Boolean:

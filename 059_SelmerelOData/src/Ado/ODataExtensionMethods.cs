@@ -62,13 +62,13 @@ internal static class ODataExtensionMethods
     {
         switch (dataType)
         {
-            case DataType.Int32:
+            case DataType.Integer:
                 return EdmPrimitiveTypeKind.Int32;
-            case DataType.Double:
+            case DataType.Real:
                 return EdmPrimitiveTypeKind.Double;
             case DataType.Decimal:
                 return EdmPrimitiveTypeKind.Decimal;
-            case DataType.DateTime:
+            case DataType.Date:
                 return EdmPrimitiveTypeKind.Date;
             case DataType.TimeSpan:
                 return EdmPrimitiveTypeKind.Duration;
@@ -84,7 +84,7 @@ internal static class ODataExtensionMethods
                 return EdmPrimitiveTypeKind.Guid;
             case DataType.DateTimeWithOffset:
                 return EdmPrimitiveTypeKind.DateTimeOffset;
-            case DataType.Object:
+            case DataType.Any:
                 return EdmPrimitiveTypeKind.None;
             default:
                 throw new ODataException(string.Format(Messages.InvalidDataTypeP0.Text, dataType));
@@ -92,7 +92,7 @@ internal static class ODataExtensionMethods
     }
 
     /// <summary>
-    /// The storage type only refines integer width. For example, DataType.Int32 with
+    /// The storage type only refines integer width. For example, DataType.Integer with
     /// CoreDbType.Int64 gives Int64. Every other storage type falls back to the DataType mapping.
     /// </summary>
     public static EdmPrimitiveTypeKind GetEdmTypeKind(this DataType dataType, CoreDbType coreDbType)
@@ -134,29 +134,29 @@ internal static class ODataExtensionMethods
             case EdmPrimitiveTypeKind.Decimal:
                 return DataType.Decimal;
             case EdmPrimitiveTypeKind.Double:
-                return DataType.Double;
+                return DataType.Real;
             case EdmPrimitiveTypeKind.Guid:
                 return DataType.Guid;
             case EdmPrimitiveTypeKind.Int16:
-                return DataType.Int32;
+                return DataType.Integer;
             case EdmPrimitiveTypeKind.Int32:
-                return DataType.Int32;
+                return DataType.Integer;
             case EdmPrimitiveTypeKind.Int64:
-                return DataType.Int32;
+                return DataType.Integer;
             case EdmPrimitiveTypeKind.SByte:
                 return DataType.String;
             case EdmPrimitiveTypeKind.Single:
-                return DataType.Double;
+                return DataType.Real;
             case EdmPrimitiveTypeKind.String:
                 return DataType.String;
             case EdmPrimitiveTypeKind.Duration:
                 return DataType.TimeSpan;
             case EdmPrimitiveTypeKind.Date:
-                return DataType.DateTime;
+                return DataType.Date;
             case EdmPrimitiveTypeKind.DateTimeOffset:
                 return DataType.DateTimeWithOffset;
             case EdmPrimitiveTypeKind.TimeOfDay:
-                return DataType.DateTime;
+                return DataType.Date;
 
             default:
                 throw new ODataException(string.Format(Messages.DataTypeP0IsNotSupported.Text, edmType));
@@ -169,7 +169,7 @@ internal static class ODataExtensionMethods
     /// </summary>
     public static bool RequiresUriQuotes(this DataType dataType) => dataType switch
     {
-        DataType.Int32 or DataType.Double or DataType.Boolean => false,
+        DataType.Integer or DataType.Real or DataType.Boolean => false,
         _ => true,
     };
 

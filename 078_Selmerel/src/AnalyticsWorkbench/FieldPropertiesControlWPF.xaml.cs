@@ -167,7 +167,7 @@ namespace Selmerel.AnalyticsWorkbench
                 // checked and locked.
                 checkBoxCategorical.IsChecked
                     = CurrentModelWithLayout.Layout.Fields[CurrentField.Name, true].IsCategorical
-                      || CurrentField.DataType is not (DataType.String or DataType.Boolean or DataType.DateTime);
+                      || CurrentField.DataType is not (DataType.String or DataType.Boolean or DataType.Date);
             }
 
             PopulateDataTypesComboBox();
@@ -208,7 +208,7 @@ namespace Selmerel.AnalyticsWorkbench
             enumComboBoxDataType.EnumType = typeof(DataType);
             enumComboBoxDataType.Items.Clear();
             EnumProcessor.GetNames(DataType
-                .Double
+                .Real
                 .GetDbDataTypes())
                 .ForEach(type => enumComboBoxDataType.Items.Add(type));
 
@@ -302,7 +302,7 @@ namespace Selmerel.AnalyticsWorkbench
                 return;
 
             // Only String, Boolean and DateTime fields can have their categorical flag toggled.
-            checkBoxCategorical.IsEnabled = CurrentField.DataType is DataType.String or DataType.Boolean or DataType.DateTime;
+            checkBoxCategorical.IsEnabled = CurrentField.DataType is DataType.String or DataType.Boolean or DataType.Date;
         }
 
         private void EnumComboBoxDataType_SelectedValueChanged(object sender, EventArgs e)

@@ -371,7 +371,7 @@ namespace Selmerel.QueryEditor
             var result = new List<string>();
             // Byte and Unknown are filtered out of the choices; Unknown is still handled in
             // GetParameters.
-            result.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Byte | DataType.Unknown));
+            result.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Integer | DataType.Unknown));
             return result;
         }
 

@@ -70,8 +70,8 @@ public class SchemaDataTableBuilder
 
         // For Int32, Int64 and Decimal the column length is shown as precision and Length stays
         // empty; other types fill Length instead.
-        var isNumeric = column.DataType is DataType.Int32
-                              or DataType.Int64
+        var isNumeric = column.DataType is DataType.Integer
+                              or DataType.Integer
                               or DataType.Decimal;
         if (isNumeric)
             row[_NumericPrecision] = column.Length;

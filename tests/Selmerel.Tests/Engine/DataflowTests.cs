@@ -51,9 +51,6 @@ public class DataflowTests
         var sourceData = (DataflowItemDataSourceDelimited)source.ItemData;
         sourceData.FilePath = sourcePath;
         sourceData.BuildLayout(new DesignerContext { DocumentContext = new FlowDocumentContext(document, flowPath) });
-        // The layout builder types Qty as DataType.Int64, which the file verifier refuses (GetFileDataTypes holds
-        // Integer): the type is set as the designer's layout grid sets it.
-        sourceData.Layout.Fields.Cast<BaseField>().Single(f => f.Name == "Qty").DataType = DataType.Integer;
 
         var expression = new FlowDocumentItemAction("Expression", "Transform");
         var expr = (DataflowItemDataExpressionList)expression.ItemData;

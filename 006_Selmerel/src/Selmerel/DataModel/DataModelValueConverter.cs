@@ -23,14 +23,14 @@ namespace Selmerel.DataModel
 
             switch (source)
             {
-                case DataType.Int32:
-                    return destination is DataType.Int32 or DataType.Double or DataType.Decimal or DataType.Boolean;
+                case DataType.Integer:
+                    return destination is DataType.Integer or DataType.Real or DataType.Decimal or DataType.Boolean;
 
-                case DataType.Double:
-                    return destination is DataType.Int32 or DataType.Double or DataType.Decimal or DataType.Boolean;
+                case DataType.Real:
+                    return destination is DataType.Integer or DataType.Real or DataType.Decimal or DataType.Boolean;
 
                 case DataType.Decimal:
-                    return destination is DataType.Int32 or DataType.Double or DataType.Decimal or DataType.Boolean;
+                    return destination is DataType.Integer or DataType.Real or DataType.Decimal or DataType.Boolean;
 
                 // String and Unknown sources accept every destination.
                 case DataType.String:
@@ -41,34 +41,20 @@ namespace Selmerel.DataModel
 
                 case DataType.Boolean:
                     // Boolean is the only numeric-like source that may also become a String;
-                    // Int32, Double and Decimal may not.
-                    return destination is DataType.String or DataType.Int32 or DataType.Double or DataType.Decimal or DataType.Boolean;
+                    // Integer, Real and Decimal may not.
+                    return destination is DataType.String or DataType.Integer or DataType.Real or DataType.Decimal or DataType.Boolean;
 
-                case DataType.DateTime:
+                case DataType.Date:
                     return destination is DataType.String or DataType.Date or DataType.Time;
 
                 case DataType.Time:
-                    return destination is DataType.String or DataType.DateTime;
+                    return destination is DataType.String or DataType.Date;
 
                 case DataType.Guid:
                     return destination == DataType.String;
 
-                // The small integer types convert only among themselves, and only Int16 may also
-                // become a String.
-                case DataType.Byte:
-                    return destination is DataType.SByte or DataType.Int16;
-
-                case DataType.Int16:
-                    return destination is DataType.Byte or DataType.SByte or DataType.String;
-
-                case DataType.SByte:
-                    return destination is DataType.Int16 or DataType.Byte;
-
                 case DataType.Binary:
                     return destination == DataType.String;
-
-                case DataType.Date:
-                    return destination is DataType.String or DataType.DateTime;
 
                 // Source types with no case here allow no conversion except to themselves or to
                 // Unknown.

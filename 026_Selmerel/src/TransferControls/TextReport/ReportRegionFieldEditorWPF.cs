@@ -481,7 +481,7 @@ namespace Selmerel.TransferControls.TextReport
                 var defaultValueIsEnabled = TextReportLayoutFieldProperties.ValueIfNull == FieldValueIfNullType.DefaultValue ? Visibility.Visible : Visibility.Collapsed;
                 textBoxDefaultValue.Visibility = labelDefaultValue.Visibility = defaultValueIsEnabled;
 
-                var formatIsEnabled = TextReportLayoutFieldProperties.DataType == DataType.DateTime ? Visibility.Visible : Visibility.Collapsed;
+                var formatIsEnabled = TextReportLayoutFieldProperties.DataType == DataType.Date ? Visibility.Visible : Visibility.Collapsed;
                 comboBoxFormat.Visibility = labelFormat.Visibility = formatIsEnabled;
                 checkBoxRegularExpression.Visibility = adjacentPosition ? Visibility.Visible : Visibility.Collapsed;
                 // Overwritten at line 392, so this assignment has no lasting effect.
@@ -734,7 +734,7 @@ namespace Selmerel.TransferControls.TextReport
         {
             if (_ModifiedByRefresh) return;
             TextReportLayoutFieldProperties.DataType = (DataType)enumComboBoxDataType.CurrentEnumValue;
-            var formatIsEnabled = TextReportLayoutFieldProperties.DataType == DataType.DateTime ? Visibility.Visible : Visibility.Collapsed;
+            var formatIsEnabled = TextReportLayoutFieldProperties.DataType == DataType.Date ? Visibility.Visible : Visibility.Collapsed;
             comboBoxFormat.Visibility = labelFormat.Visibility = formatIsEnabled;
             FilterComposites();
             TextReportLayoutFieldProperties.CompositeType = enumComboBoxComposite.CurrentEnumValue as CompositeDataType? ?? default;
@@ -756,7 +756,7 @@ namespace Selmerel.TransferControls.TextReport
                 case DataType.String:
                     filter = _stringFilter;
                     break;
-                case DataType.DateTime:
+                case DataType.Date:
                     filter = _dateTimeFilter;
                     break;
                 default:
@@ -795,7 +795,7 @@ namespace Selmerel.TransferControls.TextReport
             // A null selection is ignored; it can occur while the filter is being swapped.
             if (_ModifiedByRefresh || enumComboBoxComposite.CurrentEnumValue == null) return;
             TextReportLayoutFieldProperties.CompositeType = (CompositeDataType)enumComboBoxComposite.CurrentEnumValue;
-            this.labelFormat.Visibility = this.comboBoxFormat.Visibility = TextReportLayoutFieldProperties.DataType == DataType.DateTime ? Visibility.Visible : Visibility.Collapsed;
+            this.labelFormat.Visibility = this.comboBoxFormat.Visibility = TextReportLayoutFieldProperties.DataType == DataType.Date ? Visibility.Visible : Visibility.Collapsed;
             AllPropertiesRefresh();
         }
 

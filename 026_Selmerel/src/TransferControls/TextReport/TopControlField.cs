@@ -176,8 +176,8 @@ namespace Selmerel.TransferControls.TextReport
 			{
 				DataType.Boolean,
 				DataType.String,
-				DataType.DateTime,
-				DataType.Numeric,
+				DataType.Date,
+				DataType.Decimal,
 				DataType.Integer
 			};
 			comboBoxDataType.EnumType = typeof(DataType);

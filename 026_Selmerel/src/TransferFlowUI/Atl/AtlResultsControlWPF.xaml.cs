@@ -753,7 +753,7 @@ namespace Selmerel.TransferFlowUI.Atl
         private void DataGrid_OnHeaderDragged(string columnName, int index)
         {
             // The new position is passed to the script command as an Int32 constant.
-            AeConstant position = new(index, DataType.Int32);
+            AeConstant position = new(index, DataType.Integer);
             var moveColumn = new AtlMoveColumn(new AtlMoveToSpecifiedIndex(new AtlColumn(columnName), position));
 
             DepositTransaction(moveColumn);

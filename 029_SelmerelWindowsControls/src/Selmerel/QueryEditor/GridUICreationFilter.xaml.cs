@@ -119,11 +119,9 @@ namespace Selmerel.QueryEditor
                     return Localizable.Images.DataprepDataTypeInteger;
                 case DataType.String:
                     return Localizable.Images.DataprepDataTypeString;
-                case DataType.DateTime:
                 case DataType.TimeStamp:
                     return Localizable.Images.DataprepDataTypeTimeStamp;
                 case DataType.Real:
-                case DataType.Float:
                     return Localizable.Images.DataprepDataTypeReal;
                 case DataType.Boolean:
                     return Localizable.Images.DataprepDataTypeBoolean;

@@ -66,7 +66,7 @@ public class CollectionPropertyDescriptor : PropertyDescriptor
     public override object GetValue(object component)
     {
         //Check which DataType 
-        if (_MetaElement.DataType == DataType.DateTime)
+        if (_MetaElement.DataType == DataType.Date)
         {
             DateTime date = DateTime.FromOADate(0);
             if (date.Equals(_Element.Value))
@@ -77,7 +77,7 @@ public class CollectionPropertyDescriptor : PropertyDescriptor
         {
             if (_Element.Value != null && _Element.Value.ToString().Trim().Length > 0)
             {
-                if (_MetaElement.DataType == DataType.Double)
+                if (_MetaElement.DataType == DataType.Real)
                 {
                     double num = Convert.ToDouble(_Element.Value);
                     // With no Format set, "N2" is used, e.g. 1234.5 becomes "1,234.50" under an
@@ -89,14 +89,14 @@ public class CollectionPropertyDescriptor : PropertyDescriptor
                     decimal num = Convert.ToDecimal(_Element.Value);
                     return num.ToString(_MetaElement.Format != null && _MetaElement.Format.Trim().Length > 0 ? _MetaElement.Format : "N2");
                 }
-                else if (_MetaElement.DataType == DataType.Int32)
+                else if (_MetaElement.DataType == DataType.Integer)
                 {
                     long num = Convert.ToInt64(_Element.Value);
                     // The value is read as a long despite the Int32 type; "#" prints 0 as an empty
                     // string.
                     return num.ToString(_MetaElement.Format != null && _MetaElement.Format.Trim().Length > 0 ? _MetaElement.Format : "#");
                 }
-                else if (_MetaElement.DataType == DataType.DateTime)
+                else if (_MetaElement.DataType == DataType.Date)
                 {
                     // Keeps only the date part by round-tripping through the short date string, so
                     // the time of day is dropped.
@@ -172,13 +172,13 @@ public class CollectionPropertyDescriptor : PropertyDescriptor
     {
         switch (dt)
         {
-            case DataType.Int32:
+            case DataType.Integer:
                 return typeof(int);
             case DataType.String:
                 return typeof(string);
-            case DataType.DateTime:
+            case DataType.Date:
                 return typeof(DateTime);
-            case DataType.Double:
+            case DataType.Real:
                 return typeof(double);
             case DataType.Decimal:
                 return typeof(decimal);

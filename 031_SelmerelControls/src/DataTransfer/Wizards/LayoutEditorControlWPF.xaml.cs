@@ -1683,10 +1683,10 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     if (((ISupportsFieldEditor)ItemData).IsDestination)
                     {
                         col.IsReadOnly = field.DataType != DataType.Boolean &&
-                            field.DataType != DataType.DateTime &&
-                            field.DataType != DataType.Byte &&
+                            field.DataType != DataType.Date &&
+                            field.DataType != DataType.Integer &&
                             field.DataType != DataType.Decimal &&
-                            field.DataType != DataType.SByte &&
+                            field.DataType != DataType.Integer &&
                             field.DataType != DataType.String;
                     }
                     else

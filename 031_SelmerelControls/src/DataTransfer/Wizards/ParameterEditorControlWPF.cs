@@ -635,7 +635,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
         private List<string> GetTypes()
         {
             List<string> list = new List<string>();
-            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Double | DataType.Object | DataType.Integer | DataType.String | DataType.LongInteger));
+            list.AddRange(EnumProcessor.GetNamesWithFilter(typeof(DataType), DataType.Boolean | DataType.Real | DataType.Any | DataType.Integer | DataType.String));
             if (DesignerContext != null && DesignerContext.DocumentContext.IsWorkflow)
             {
                 list.Add(WebConnectInfoString);

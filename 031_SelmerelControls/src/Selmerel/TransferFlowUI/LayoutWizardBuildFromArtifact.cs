@@ -17,9 +17,9 @@ namespace Selmerel.TransferFlowUI
         private static readonly List<Selmerel.Core.DataType> SupportedDataTypes = new()
             {
                 DataType.String,
-                DataType.Int32,
-                DataType.DateTime,
-                DataType.Byte,
+                DataType.Integer,
+                DataType.Date,
+                DataType.Integer,
                 DataType.Boolean
             };
 

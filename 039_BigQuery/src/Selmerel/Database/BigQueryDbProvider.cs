@@ -412,7 +412,7 @@ namespace Selmerel.Database
 
             // An Int system-generated column gets IDENTITY and never NOT NULL, so nullability is
             // ignored for it.
-            if (column.IsSystemGenerated && (column.DataType == DataType.Int32))
+            if (column.IsSystemGenerated && (column.DataType == DataType.Integer))
             {
                 sb.Append(" IDENTITY ");
             }

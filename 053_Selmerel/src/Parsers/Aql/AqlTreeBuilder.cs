@@ -312,7 +312,7 @@ public class AqlTreeBuilder : AqlBaseVisitor<AlBase>
         {
             item = new AeConstant
             {
-                DataType = DataType.Double,
+                DataType = DataType.Real,
                 Value = double.Parse(context.real.Text),
                 Token = context.real.Text,
                 NetType = typeof(double)
@@ -380,11 +380,11 @@ public class AqlTreeBuilder : AqlBaseVisitor<AlBase>
         }
         else if (context.NULLREAL() != null)
         {
-            item.DataType = DataType.Double;
+            item.DataType = DataType.Real;
         }
         else if (context.NULLDATE() != null)
         {
-            item.DataType = DataType.DateTime;
+            item.DataType = DataType.Date;
         }
         else if (context.NULLSTRING() != null)
         {

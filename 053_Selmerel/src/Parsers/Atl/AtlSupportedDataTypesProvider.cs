@@ -4,7 +4,7 @@ namespace Selmerel.Parsers.Atl;
 
 /// <summary>
 /// Maps engine data types to the upper-case type names used in scripts. A type the engine holds
-/// under two names (Real and Double, TimeStamp and DateTime ...) maps to the one script name.
+/// under two names (Binary and ByteArray, Time and TimeSpan) maps to the one script name.
 /// </summary>
 public static class AtlSupportedDataTypesProvider
 {
@@ -17,13 +17,10 @@ public static class AtlSupportedDataTypesProvider
         { DataType.Date, "Date" },
         { DataType.DateTimeWithOffset, "DateTimeWithOffset" },
         { DataType.Decimal, "Decimal" },
-        { DataType.DateTime, "TimeStamp" },
         { DataType.TimeStamp, "TimeStamp" },
         { DataType.Guid, "Guid" },
         { DataType.Image, "Image" },
         { DataType.Integer, "Integer" },
-        { DataType.Int32, "Integer" },
-        { DataType.Double, "Real" },
         { DataType.Real, "Real" },
         { DataType.String, "String" },
         { DataType.Time, "TimeSpan" },
@@ -34,7 +31,7 @@ public static class AtlSupportedDataTypesProvider
     {
         if (SupportedDataTypes.TryGetValue(dataType, out var name))
         {
-            // Names are returned in upper case, for example DataType.DateTime gives TIMESTAMP.
+            // Names are returned in upper case, for example DataType.TimeStamp gives TIMESTAMP.
             return name.ToUpper();
         }
 

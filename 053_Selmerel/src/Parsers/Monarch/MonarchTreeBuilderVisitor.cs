@@ -209,7 +209,7 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         {
             return new AeConstant()
             {
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 Value = long.Parse(context.integer.Text),
                 Token = context.integer.Text
             };
@@ -219,7 +219,7 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         {
             return new AeConstant()
             {
-                DataType = DataType.Double,
+                DataType = DataType.Real,
                 Value = double.Parse(context.real.Text),
                 Token = context.real.Text
             };
@@ -293,9 +293,9 @@ internal class MonarchTreeBuilderVisitor : MonarchBaseVisitor<AeExpression>
         constant.DataType = context.literal1.Type switch
         {
 	        MonarchParser.NULLBOOLEAN => DataType.Boolean,
-	        MonarchParser.NULLDATE => DataType.DateTime,
-	        MonarchParser.NULLREAL => DataType.Double,
-	        MonarchParser.NULLINTEGER => DataType.Int32,
+	        MonarchParser.NULLDATE => DataType.Date,
+	        MonarchParser.NULLREAL => DataType.Real,
+	        MonarchParser.NULLINTEGER => DataType.Integer,
 	        MonarchParser.NULLSTRING => DataType.String,
 	        _ => constant.DataType
         };

@@ -722,11 +722,11 @@ namespace Selmerel.DataTransfer.REST
 		private static readonly IReadOnlyList<DataType> SupportedTypes = new[]
 									{
 										DataType.String,
-										DataType.Int32,
-										DataType.Int64,
+										DataType.Integer,
+										DataType.Integer,
 										DataType.Decimal,
 										DataType.Boolean,
-										DataType.DateTime,
+										DataType.Date,
 										DataType.DateOnly,
 										DataType.TimeOnly,
 										DataType.DateTimeWithOffset,

@@ -35,14 +35,14 @@ public class AiToolFlowItemDataOutput : DataflowItemDataWithLayout, ISupportsAct
 			return new[]
 			{
 				DataType.Boolean,
-				DataType.Byte,
+				DataType.Integer,
 				DataType.Date,
-				DataType.DateTime,
+				DataType.Date,
 				DataType.Decimal,
-				DataType.Double,
-				DataType.Float,
+				DataType.Real,
+				DataType.Real,
 				DataType.Guid,
-				DataType.Int16,
+				DataType.Integer,
 				DataType.String,
 			};
 		}

@@ -15,8 +15,8 @@ public class EmptyResponseWithMessage : EmptyResponseInfoBuilder
     public override RecordObject GetDefaultResponse()
     {
         var metaObject = new MetaObject("EmptyResponseInfo");
-        metaObject.Elements.Add(new MetaElement("HttpStatusCode", DataType.Int32));
-        metaObject.Elements.Add(new MetaElement("CustomMessage", DataType.Int32));
+        metaObject.Elements.Add(new MetaElement("HttpStatusCode", DataType.Integer));
+        metaObject.Elements.Add(new MetaElement("CustomMessage", DataType.Integer));
 
         return SetData(metaObject);
     }

@@ -152,7 +152,7 @@ namespace Selmerel.DataTransfer.REST
             requestMeta.AddElement("HTTPMethod", DataType.String);
             requestMeta.AddElement("Content", DataType.String);
             requestMeta.AddElement(STR_ContentType, DataType.String);
-            requestMeta.AddElement("ContentLength", DataType.Int64);
+            requestMeta.AddElement("ContentLength", DataType.Integer);
             requestMeta.AddElement(STR_Time, DataType.String);
             requestMeta.AddElement("UserName", DataType.String);
         }
@@ -164,9 +164,9 @@ namespace Selmerel.DataTransfer.REST
             requestMeta.AddElement(STR_IPAddress, DataType.String);
             requestMeta.AddElement("Connection", DataType.String);
             requestMeta.AddElement("LocalIPAddress", DataType.String);
-            requestMeta.AddElement("LocalPort", DataType.Int64);
+            requestMeta.AddElement("LocalPort", DataType.Integer);
             requestMeta.AddElement("Protocol", DataType.String);
-            requestMeta.AddElement("RemotePort", DataType.Int64);
+            requestMeta.AddElement("RemotePort", DataType.Integer);
             requestMeta.AddElement("Scheme", DataType.String);
             requestMeta.AddElement(STR_ApplicationName, DataType.String);
         }

@@ -207,7 +207,7 @@ namespace Selmerel.DataTransfer.REST
                 // the long or int set in BuildDataObject.
                 meta.Elements.Add(new MetaElement("ContentLength", DataType.String)
                 {
-                    DataType = DataType.Int32,
+                    DataType = DataType.Integer,
                     CanWrite = canInbound
                 });
             }

@@ -77,7 +77,7 @@ namespace Selmerel.DataTransfer.REST
                         result = FileField.FormatBoolean(ValueConverter.ConvertBoolean(currentValue.ToString()), format);
 
                         return true;
-                    case DataType.DateTime:
+                    case DataType.Date:
                         DateTime asDateTime = Convert.ToDateTime(currentValue);
                         // The invariant culture keeps date text the same whatever the machine's
                         // locale is.
@@ -96,7 +96,7 @@ namespace Selmerel.DataTransfer.REST
                         result = asDateTimeOffset.ToString(format, DateTimeFormatInfo.InvariantInfo);
 
                         return true;
-                    case DataType.Double:
+                    case DataType.Real:
                         var asDouble = Convert.ToDouble(currentValue);
                         // NaN and both positive and negative zero become 0, so the output is never
                         // "NaN" or "-0".
@@ -120,12 +120,6 @@ namespace Selmerel.DataTransfer.REST
                         result = asTime.ToString(format);
 
                         return true;
-                    case DataType.Date:
-                        var asTimeStamp = Convert.ToDateTime(currentValue);
-                        result = asTimeStamp.ToString(format, DateTimeFormatInfo.InvariantInfo);
-
-                        return true;
-
                     default:
                         // Remaining types go to the general converter, and only this branch can
                         // return false without an exception.

@@ -122,13 +122,12 @@ public class AiAgentStateBuilder
         {
             DataType.Boolean => (object)false,
             DataType.Integer => 0,
-            DataType.Double => 0.0,
+            DataType.Real => 0.0,
             DataType.Decimal => 0m,
             DataType.Guid => Guid.Empty,
             DataType.TimeSpan => TimeSpan.Zero,
             DataType.Date => DateTime.Today,
             DataType.DateTimeWithOffset => DateTimeOffset.UtcNow,
-            DataType.DateTime => DateTime.UtcNow,
             DataType.String => "<Dynamic Value>",
             _ => "<Dynamic Value>",
         };

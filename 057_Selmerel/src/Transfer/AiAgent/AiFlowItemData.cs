@@ -22,8 +22,8 @@ namespace Selmerel.Transfer.AiAgent
         /// </summary>
         private static readonly IReadOnlyList<DataType> SupportedTypes = new[]
         { 
-            DataType.Int16, DataType.Decimal, DataType.Object, DataType.List, 
-            DataType.Boolean, DataType.Byte, DataType.String, DataType.Json, 
+            DataType.Integer, DataType.Decimal, DataType.Any, DataType.List, 
+            DataType.Boolean, DataType.Integer, DataType.String, DataType.Json, 
         };
 
         /// <summary>

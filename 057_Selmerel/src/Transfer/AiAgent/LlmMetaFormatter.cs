@@ -754,7 +754,7 @@ public static class LlmMetaFormatter
             if (hasScale != null && hasScale.DecimalLength > 0)
             {
                 // JSON Schema represents decimal constraints as multipleOf
-                if (element.DataType == DataType.Decimal || element.DataType == DataType.Float)
+                if (element.DataType == DataType.Decimal || element.DataType == DataType.Real)
                 {
                     // This re-sets "number" for Decimal or Float elements;
                     // MapDataTypeToJsonSchemaType already maps both to "number".
@@ -785,7 +785,7 @@ public static class LlmMetaFormatter
                 // Schema date and date-time string forms.
                 property["format"] = "date";
             }
-            else if (element.DataType == DataType.DateTime)
+            else if (element.DataType == DataType.Date)
             {
                 property["format"] = "date-time";
             }
@@ -843,11 +843,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "boolean",
-            DataType.Int32 => "integer",
-            DataType.Float => "number",
+            DataType.Integer => "integer",
+            DataType.Real => "number",
             DataType.Decimal => "number",
             DataType.Date => "string",
-            DataType.DateTime => "string",
             DataType.Null => "null",
             DataType.ByteArray => "string",
             _ => "string"
@@ -868,8 +867,8 @@ public static class LlmMetaFormatter
         return dataType switch
         {
             DataType.Boolean => bool.TryParse(defaultValue, out bool boolVal) ? boolVal : null,
-            DataType.Int32 => int.TryParse(defaultValue, out int intVal) ? intVal : null,
-            DataType.Float => double.TryParse(defaultValue, out double floatVal) ? floatVal : null,
+            DataType.Integer => int.TryParse(defaultValue, out int intVal) ? intVal : null,
+            DataType.Real => double.TryParse(defaultValue, out double floatVal) ? floatVal : null,
             DataType.Decimal => decimal.TryParse(defaultValue, out decimal decVal) ? decVal : null,
             _ => defaultValue // For string and date types, keep as string
         };
@@ -1161,11 +1160,11 @@ public static class LlmMetaFormatter
                     statusFields.Add(element);
                 }
                 else if (element.Name.Contains("Date") || element.Name.Contains("Time") || 
-                         element.DataType == DataType.Date || element.DataType == DataType.DateTime)
+                         element.DataType == DataType.Date)
                 {
                     dateFields.Add(element);
                 }
-                else if (element.DataType == DataType.Int32 || element.DataType == DataType.Float || element.DataType == DataType.Decimal)
+                else if (element.DataType == DataType.Integer || element.DataType == DataType.Real || element.DataType == DataType.Decimal)
                 {
                     numericFields.Add(element);
                 }
@@ -1420,7 +1419,7 @@ public static class LlmMetaFormatter
                 
                 var dateFields = meta.Elements.Cast<IMetaElement>().Where(e => 
                     e.Name.Contains("Date") || e.Name.Contains("Time") || 
-                    e.DataType == DataType.Date || e.DataType == DataType.DateTime).ToList();
+                    e.DataType == DataType.Date).ToList();
                 
                 if (dateFields.Any())
                 {
@@ -2057,11 +2056,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "bool",
-            DataType.Int32 => "int",
-            DataType.Float => "double",
+            DataType.Integer => "int",
+            DataType.Real => "double",
             DataType.Decimal => "decimal",
             DataType.Date => "DateTime",
-            DataType.DateTime => "DateTime",
             DataType.ByteArray => "byte[]",
             _ => "object"
         };
@@ -2081,11 +2079,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => $"\"{defaultValue.Replace("\"", "\\\"")}\"",
             DataType.Boolean => defaultValue.ToLower() == "true" ? "true" : "false",
-            DataType.Int32 => defaultValue,
-            DataType.Float => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
+            DataType.Integer => defaultValue,
+            DataType.Real => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Decimal => defaultValue + "m",
             DataType.Date => $"DateTime.Parse(\"{defaultValue}\")",
-            DataType.DateTime => $"DateTime.Parse(\"{defaultValue}\")",
             _ => $"\"{defaultValue}\""
         };
     }
@@ -2327,11 +2324,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => "string",
             DataType.Boolean => "boolean",
-            DataType.Int32 => "number",
-            DataType.Float => "number",
+            DataType.Integer => "number",
+            DataType.Real => "number",
             DataType.Decimal => "number",
             DataType.Date => "string",
-            DataType.DateTime => "string",
             DataType.ByteArray => "string",
             _ => "any"
         };
@@ -2369,11 +2365,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => "Text",
             DataType.Boolean => "True/False",
-            DataType.Int32 => "Whole Number",
-            DataType.Float => "Decimal Number",
+            DataType.Integer => "Whole Number",
+            DataType.Real => "Decimal Number",
             DataType.Decimal => "Decimal Number",
             DataType.Date => "Date",
-            DataType.DateTime => "Date and Time",
             DataType.ByteArray => "Binary Data",
             _ => "Unknown"
         };
@@ -2671,11 +2666,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => "str",
             DataType.Boolean => "bool",
-            DataType.Int32 => "int",
-            DataType.Float => "float",
+            DataType.Integer => "int",
+            DataType.Real => "float",
             DataType.Decimal => "float",
             DataType.Date => "datetime",
-            DataType.DateTime => "datetime",
             DataType.ByteArray => "bytes",
             _ => "Any"
         };
@@ -2695,11 +2689,10 @@ public static class LlmMetaFormatter
         {
             DataType.String => $"\"{defaultValue.Replace("\"", "\\\"")}\"",
             DataType.Boolean => defaultValue.ToLower() == "true" ? "True" : "False",
-            DataType.Int32 => defaultValue,
-            DataType.Float => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
+            DataType.Integer => defaultValue,
+            DataType.Real => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Decimal => defaultValue.Contains(".") ? defaultValue : defaultValue + ".0",
             DataType.Date => $"datetime.fromisoformat(\"{defaultValue}\")",
-            DataType.DateTime => $"datetime.fromisoformat(\"{defaultValue}\")",
             _ => $"\"{defaultValue}\""
         };
     }

@@ -31,11 +31,11 @@ public class PythonMethodSignature
     public static string GetPythonType(DataType type) => type switch
     {
         DataType.Unknown => "None",
-        DataType.Int32 => "int",
-        DataType.Double => "float",
+        DataType.Integer => "int",
+        DataType.Real => "float",
         DataType.Boolean => "bool",
         DataType.String => "str",
-        DataType.DateTime => "datetime",
+        DataType.Date => "datetime",
         DataType.TimeSpan => "timedelta",
         DataType.Dictionary => "dict",
         DataType.TemplateParams => "TemplateParams",
@@ -72,7 +72,7 @@ public class PythonMethodSignature
         // Double or DateTime return type gets "return None" as its body.
         var body = _itemData.PythonCodeReturnType switch
         {
-            DataType.Int32 => "    return 0",
+            DataType.Integer => "    return 0",
             DataType.Decimal => "    return 0.0",
             DataType.Boolean => "    return False",
             DataType.String => "    return \"\"",

@@ -119,7 +119,7 @@ namespace Selmerel.Transfer.DataModel
 
             // Counts only rows with the placeholder flag equal to 1, so more than one placeholder
             // per business key is reported.
-            query.Where.AddBinaryExpression(placeHolderElement.ColumnName, new SqlConstant(1, DataType.Int32));
+            query.Where.AddBinaryExpression(placeHolderElement.ColumnName, new SqlConstant(1, DataType.Integer));
             var errorMessage = string.Format(Messages.DimensionEntityP0SomeBusinessKeysHaveMultiplePlaceholderRecords.Text, Dimension.Name);
 
             RunQueryAndWriteTrace(query,
@@ -150,7 +150,7 @@ namespace Selmerel.Transfer.DataModel
             // Only row existence matters, so a constant column is selected instead of real data.
             query.Select.AddConstantColumn("X");
 
-            query.Where.AddBinaryExpression(surrogacyElement.ColumnName, new SqlConstant(result, DataType.Int32));
+            query.Where.AddBinaryExpression(surrogacyElement.ColumnName, new SqlConstant(result, DataType.Integer));
             var warningMessage = string.Format(Messages.DimensionEntityP0DefaultValueP1IsProvidedForSurrogateKeyP2_HoweverTableDoesNotContainThatValue.Text,
                 Dimension.Name,
                 result,
@@ -257,7 +257,7 @@ namespace Selmerel.Transfer.DataModel
                         new SqlConstant
                         {
                             Value = valueWhenNull,
-                            DataType = DataType.DateTime
+                            DataType = DataType.Date
                         }
                     }
                 };
@@ -396,7 +396,7 @@ namespace Selmerel.Transfer.DataModel
                     Type = type,
                     OrderBy = orderBy,
                     PartitionBy = partitionBy,
-                    Offset = new SqlConstant(1, DataType.Int32)
+                    Offset = new SqlConstant(1, DataType.Integer)
                 };
             }
 
@@ -485,7 +485,7 @@ namespace Selmerel.Transfer.DataModel
             query.Having = new SqlHaving
             {
                 Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction),
-                    new SqlConstant(1, DataType.Int32), SqlBinaryOperatorType.GreaterThan)
+                    new SqlConstant(1, DataType.Integer), SqlBinaryOperatorType.GreaterThan)
             };
 
             return query;
@@ -548,7 +548,7 @@ namespace Selmerel.Transfer.DataModel
             query.AddSelectColumn(new SqlSnippetExpression(CountFunction));
 
             query.GroupBy.AddColumn(surrogateKeyElement.ColumnName);
-            query.Having.Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction), new SqlConstant(1, DataType.Int32), SqlBinaryOperatorType.GreaterThan);
+            query.Having.Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction), new SqlConstant(1, DataType.Integer), SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }

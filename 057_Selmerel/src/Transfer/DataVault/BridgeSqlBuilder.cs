@@ -69,7 +69,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
         // Newest bridge snapshot moved back by the grace minutes. The constant is negated because
         // AddDate adds its offset.
         SqlExpression snapshotDateLessOneMin = PdInfo.AddDate(new SqlSubquery(GetMax(GetSnapshotColumn())), 
-            new SqlConstant(-1 * SnapshotGraceMinutes, DataType.Int32), TimeInterval.Minute);
+            new SqlConstant(-1 * SnapshotGraceMinutes, DataType.Integer), TimeInterval.Minute);
         
         // On an empty bridge MAX yields NULL, so the coalesce falls back to the start date and the
         // first load takes everything from that point on.
@@ -137,7 +137,7 @@ internal sealed class BridgeSqlBuilder : BusinessVaultSqlBuilder
         var exists = new SqlExists() {IsNot = true};
         
         var sql = new SqlQuery(BridgeTableInfo);
-        sql.Select.AddColumn(new SqlSelectItemExpression(new SqlConstant(1, DataType.Int32)));
+        sql.Select.AddColumn(new SqlSelectItemExpression(new SqlConstant(1, DataType.Integer)));
         
         // Correlates the bridge primary key columns with the matching source keys. If the bridge
         // has no primary key columns, the NOT EXISTS subquery is uncorrelated.

@@ -233,7 +233,7 @@ public class DataVaultEntityBuilder : DataModelOperation
             Name            = LoadedDate,
             ColumnName      = LoadedDate,
             AllowsNull      = false,
-            DataType        = DataType.DateTime,
+            DataType        = DataType.Date,
             Length          = 7,
             CoreDbType      = CoreDbType.DateTime,
             UniqueId        = Guid.NewGuid()

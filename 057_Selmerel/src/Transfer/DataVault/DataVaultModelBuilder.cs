@@ -323,7 +323,7 @@ public class DataVaultModelBuilder : DataModelModifier
         {
             Name = name ?? Options.FirstLoadedDateFieldName,
             ScdFieldType =  ScdFieldType.FirstLoadedDate,
-            DataType = DataType.DateTime,
+            DataType = DataType.Date,
             CoreDbType = CoreDbType.DateTime,
             IsPrimaryKey = isPrimaryKeys,
         };
@@ -391,7 +391,7 @@ public class DataVaultModelBuilder : DataModelModifier
         // string whose length comes from the options.
         if (Options.SurrogateKeyType is DataVaultSurrogateKeyType.Sequential)
         {
-            surrogateKey.DataType = DataType.Int32;
+            surrogateKey.DataType = DataType.Integer;
             surrogateKey.CoreDbType = CoreDbType.Int32;
             surrogateKey.IsSystemGenerated = true;
             surrogateKey.ScdFieldType = ScdFieldType.Default;
@@ -457,7 +457,7 @@ public class DataVaultModelBuilder : DataModelModifier
         {
             Name = afterItemData.TableInfo.Name.Replace(" ", "_")
                  + (char.IsUpper(afterItemData.TableInfo.Name[^1]) ? suffix.ToUpper() : suffix),
-            DataType = DataType.Int32,
+            DataType = DataType.Integer,
             DbDataTypeName = Document.DbInfo == null
                                  ? new DatabaseInfo().GetProvider().DbTypeProcessor[CoreDbType.Int32].Name
                                  : Document.DbInfo?.GetProvider().DbTypeProcessor[CoreDbType.Int32].Name,

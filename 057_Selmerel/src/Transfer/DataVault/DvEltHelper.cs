@@ -268,7 +268,7 @@ internal class DvEltHelper : SyncEltHelperBase
         {
             Left     = new SqlColumn("RowNum"),
             Operator = SqlBinaryOperatorType.Equal,
-            Right    = new SqlConstant(1, DataType.Int32),
+            Right    = new SqlConstant(1, DataType.Integer),
         };
 
         joinQuery.Where.AddExpression(rowNumFilter);

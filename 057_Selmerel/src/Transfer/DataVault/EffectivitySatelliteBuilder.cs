@@ -73,7 +73,7 @@ public class EffectivitySatelliteBuilder : BusinessVaultEntityBuilder
                 Name = Strings.SurrogateKey,
                 ColumnName = Strings.SurrogateKey,
                 AllowsNull = false,
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 Length = sizeof(uint),
                 CoreDbType = CoreDbType.Int32
             };
@@ -108,7 +108,7 @@ public class EffectivitySatelliteBuilder : BusinessVaultEntityBuilder
                 DefaultValue = "1",
                 ActiveValue = "1",
                 InactiveValue = "0",
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 Length = 1,
                 CoreDbType = CoreDbType.Int16
             };

@@ -477,7 +477,7 @@ namespace Selmerel.Transfer.DataVault
                 {
                     case ScdFieldType.LoadDateTime:
                     {
-                        if (loadField.DataType is not (DataType.DateTime or DataType.DateTimeWithOffset))
+                        if (loadField.DataType is not (DataType.Date or DataType.DateTimeWithOffset))
                         {
                             Verifier.AddError(
                                 entity.Name,

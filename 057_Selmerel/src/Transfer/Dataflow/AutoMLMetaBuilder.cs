@@ -24,42 +24,42 @@ internal class AutoMLMetaBuilder : MetaBuilderBase
 
 
         summaryModel.AddElement("DependentVariable", DataType.String);
-        summaryModel.AddElement("Number Of Independent Variable", DataType.Int32);
-        summaryModel.AddElement("Number Of Model Selected", DataType.Int32);
-        summaryModel.AddElement("Number Of Observation", DataType.Int32);
+        summaryModel.AddElement("Number Of Independent Variable", DataType.Integer);
+        summaryModel.AddElement("Number Of Model Selected", DataType.Integer);
+        summaryModel.AddElement("Number Of Observation", DataType.Integer);
 
         // Regression gets error and variance metrics. Any other algorithm type is treated as
         // classification.
         if (AutoML.algorithmType == AutoMLAlgorithmType.Regression)
         {
-            summaryModel.AddElement("R-Squared", DataType.Double);
-            summaryModel.AddElement("MeanSquaredError", DataType.Double);
-            summaryModel.AddElement("MeanAbsoluteError", DataType.Double);
-            summaryModel.AddElement("RootMeanSquaredError", DataType.Double);
-            summaryModel.AddElement("MedianAE", DataType.Double);
-            summaryModel.AddElement("MaxError", DataType.Double);
-            summaryModel.AddElement("ExplainedVariance", DataType.Double);
-            summaryModel.AddElement("Adj_R_Squared", DataType.Double);
-            summaryModel.AddElement("Training Time", DataType.Double);
-            summaryModel.AddElement("Searching Time", DataType.Double);
+            summaryModel.AddElement("R-Squared", DataType.Real);
+            summaryModel.AddElement("MeanSquaredError", DataType.Real);
+            summaryModel.AddElement("MeanAbsoluteError", DataType.Real);
+            summaryModel.AddElement("RootMeanSquaredError", DataType.Real);
+            summaryModel.AddElement("MedianAE", DataType.Real);
+            summaryModel.AddElement("MaxError", DataType.Real);
+            summaryModel.AddElement("ExplainedVariance", DataType.Real);
+            summaryModel.AddElement("Adj_R_Squared", DataType.Real);
+            summaryModel.AddElement("Training Time", DataType.Real);
+            summaryModel.AddElement("Searching Time", DataType.Real);
 
 
 
         }
         else
         {
-            summaryModel.AddElement("Accuracy", DataType.Double);
-            summaryModel.AddElement("True Positive Rate", DataType.Double);
-            summaryModel.AddElement("False Positive Rate", DataType.Double);
-            summaryModel.AddElement("Precision", DataType.Double);
-            summaryModel.AddElement("Error Rate", DataType.Double);
-            summaryModel.AddElement("Kappa", DataType.Double);
-            summaryModel.AddElement("MCC", DataType.Double);
-            summaryModel.AddElement("Log Loss", DataType.Double);
-            summaryModel.AddElement("AUC", DataType.Double);
-            summaryModel.AddElement("F1", DataType.Double);
-            summaryModel.AddElement("Training Time", DataType.Double);
-            summaryModel.AddElement("Searching Time", DataType.Double);
+            summaryModel.AddElement("Accuracy", DataType.Real);
+            summaryModel.AddElement("True Positive Rate", DataType.Real);
+            summaryModel.AddElement("False Positive Rate", DataType.Real);
+            summaryModel.AddElement("Precision", DataType.Real);
+            summaryModel.AddElement("Error Rate", DataType.Real);
+            summaryModel.AddElement("Kappa", DataType.Real);
+            summaryModel.AddElement("MCC", DataType.Real);
+            summaryModel.AddElement("Log Loss", DataType.Real);
+            summaryModel.AddElement("AUC", DataType.Real);
+            summaryModel.AddElement("F1", DataType.Real);
+            summaryModel.AddElement("Training Time", DataType.Real);
+            summaryModel.AddElement("Searching Time", DataType.Real);
         }
 
         outbound.Children.Add(summaryModel);

@@ -67,11 +67,11 @@ namespace Selmerel.Transfer.Dataflow
 
             // The first eight fields are hidden from the table but still parsed, so that column
             // positions in the record stay fixed.
-            layout.AddField("Index", DataType.Int32);
+            layout.AddField("Index", DataType.Integer);
             layout.Fields.TryGet("Index", out BaseField index);
             index.IsIncluded = false;
 
-            layout.AddField("identity", DataType.Int32);
+            layout.AddField("identity", DataType.Integer);
             layout.Fields.TryGet("identity", out BaseField identityField);
             identityField.IsIncluded = false;
 
@@ -79,11 +79,11 @@ namespace Selmerel.Transfer.Dataflow
             layout.Fields.TryGet("Pipeline Name", out BaseField pipelineNameField);
             pipelineNameField.IsIncluded = false;
 
-            layout.AddField("Search Option", DataType.Int32);
+            layout.AddField("Search Option", DataType.Integer);
             layout.Fields.TryGet("Search Option", out BaseField searchOptionField);
             searchOptionField.IsIncluded = false;
 
-            layout.AddField("contingencyPercent", DataType.Int32);
+            layout.AddField("contingencyPercent", DataType.Integer);
             layout.Fields.TryGet("contingencyPercent", out BaseField contingencyPercentField);
             contingencyPercentField.IsIncluded = false;
 
@@ -99,10 +99,10 @@ namespace Selmerel.Transfer.Dataflow
             layout.Fields.TryGet("Time", out BaseField timeField);
             timeField.IsIncluded = false;
 
-            layout.AddField("Mean CV Score", DataType.Int32);
-            layout.AddField("Standard Deviation CV Score", DataType.Int32);
-            layout.AddField("Validation Score", DataType.Int32);
-            layout.AddField("High Variance CV", DataType.Int32);
+            layout.AddField("Mean CV Score", DataType.Integer);
+            layout.AddField("Standard Deviation CV Score", DataType.Integer);
+            layout.AddField("Validation Score", DataType.Integer);
+            layout.AddField("High Variance CV", DataType.Integer);
 
             return layout;
         }

@@ -94,14 +94,14 @@ namespace Selmerel.Transfer.Dataflow
             DelimitedLayout layout = new DelimitedLayout();
 
             layout.AddField("Model Name", DataType.String);
-            layout.AddField("Accuracy", DataType.Int32);
-            layout.AddField("Error Rate", DataType.Int32);
-            layout.AddField("Precision", DataType.Int32);
-            layout.AddField("Recall", DataType.Int32);
-            layout.AddField("F1", DataType.Int32);
-            layout.AddField("AUC", DataType.Int32);
-            layout.AddField("Log Loss", DataType.Int32);
-            layout.AddField("MCC", DataType.Int32);
+            layout.AddField("Accuracy", DataType.Integer);
+            layout.AddField("Error Rate", DataType.Integer);
+            layout.AddField("Precision", DataType.Integer);
+            layout.AddField("Recall", DataType.Integer);
+            layout.AddField("F1", DataType.Integer);
+            layout.AddField("AUC", DataType.Integer);
+            layout.AddField("Log Loss", DataType.Integer);
+            layout.AddField("MCC", DataType.Integer);
             // Unlike regression's "Time (ms)", this header takes its unit from localized strings
             // and is typed String.
             layout.AddField("Time" + Localizable.Strings.ms, DataType.String);
@@ -119,23 +119,23 @@ namespace Selmerel.Transfer.Dataflow
             layout.Fields.TryGet("DependentVariable", out BaseField depVar);
             depVar.IsIncluded = false;
 
-            layout.AddField("Number Of Independent Variable", DataType.Int32);
+            layout.AddField("Number Of Independent Variable", DataType.Integer);
             layout.Fields.TryGet("Number Of Independent Variable", out BaseField indVar);
             indVar.IsIncluded = false;
 
-            layout.AddField("Number Of Model Selected", DataType.Int32);
+            layout.AddField("Number Of Model Selected", DataType.Integer);
             layout.Fields.TryGet("Number Of Model Selected", out BaseField modelSelect);
             modelSelect.IsIncluded = false;
 
-            layout.AddField("Number Of Observation", DataType.Int32);
+            layout.AddField("Number Of Observation", DataType.Integer);
             layout.Fields.TryGet("Number Of Observation", out BaseField numObs);
             numObs.IsIncluded = false;
 
-            layout.AddField("False Positive Rate", DataType.Int32);
+            layout.AddField("False Positive Rate", DataType.Integer);
             layout.Fields.TryGet("False Positive Rate", out BaseField fpr);
             fpr.IsIncluded = false;
 
-            layout.AddField("Kappa", DataType.Int32);
+            layout.AddField("Kappa", DataType.Integer);
             layout.Fields.TryGet("Kappa", out BaseField kappa);
             kappa.IsIncluded = false;
 
@@ -146,15 +146,15 @@ namespace Selmerel.Transfer.Dataflow
             DelimitedLayout layout = new DelimitedLayout();
 
             layout.AddField("Model Name", DataType.String);
-            layout.AddField("R^2", DataType.Int32);
-            layout.AddField("MSE", DataType.Int32);
-            layout.AddField("MAE", DataType.Int32);
-            layout.AddField("RMSE", DataType.Int32);
-            layout.AddField("MedianAE", DataType.Int32);
-            layout.AddField("Max Error", DataType.Int32);
-            layout.AddField("Exp Variance", DataType.Int32);
-            layout.AddField("Adjusted R^2", DataType.Int32);
-            layout.AddField("Time (ms)", DataType.Int32);
+            layout.AddField("R^2", DataType.Integer);
+            layout.AddField("MSE", DataType.Integer);
+            layout.AddField("MAE", DataType.Integer);
+            layout.AddField("RMSE", DataType.Integer);
+            layout.AddField("MedianAE", DataType.Integer);
+            layout.AddField("Max Error", DataType.Integer);
+            layout.AddField("Exp Variance", DataType.Integer);
+            layout.AddField("Adjusted R^2", DataType.Integer);
+            layout.AddField("Time (ms)", DataType.Integer);
             layout.AddField("Index", DataType.String);
             layout.Fields.TryGet("Index", out BaseField index);
             index.IsIncluded = false;
@@ -167,15 +167,15 @@ namespace Selmerel.Transfer.Dataflow
             layout.Fields.TryGet("DependentVariable", out BaseField depVar);
             depVar.IsIncluded = false;
 
-            layout.AddField("Number Of Independent Variable", DataType.Int32);
+            layout.AddField("Number Of Independent Variable", DataType.Integer);
             layout.Fields.TryGet("Number Of Independent Variable", out BaseField indVar);
             indVar.IsIncluded = false;
 
-            layout.AddField("Number Of Model Selected", DataType.Int32);
+            layout.AddField("Number Of Model Selected", DataType.Integer);
             layout.Fields.TryGet("Number Of Model Selected", out BaseField modelSelect);
             modelSelect.IsIncluded = false;
 
-            layout.AddField("Number Of Observation", DataType.Int32);
+            layout.AddField("Number Of Observation", DataType.Integer);
             layout.Fields.TryGet("Number Of Observation", out BaseField numObs);
             numObs.IsIncluded = false;
 

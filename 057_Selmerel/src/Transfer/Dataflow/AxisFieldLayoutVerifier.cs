@@ -32,7 +32,7 @@ public class AxisFieldLayoutVerifier : LayoutVerifierBase
             
             var dataType = Layout.Fields[i].DataType;
             // Only Int, Byte and ByteArray count as numeric here. Any other type raises a warning.
-            if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+            if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
             {
                 var fieldName = Layout.Fields[i].Name;
                 verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

@@ -78,8 +78,8 @@ namespace Selmerel.Transfer.Dataflow
 					AddField(layout, table, column.Name);
 				}
 
-				var fieldAction = new DbLayoutField { Name = STR_CdcAction__, DataType = DataType.Char, Length = 1 };
-				var createdDT = new DbLayoutField { Name = STR_CreatedDt__, DataType = DataType.DateTime };
+				var fieldAction = new DbLayoutField { Name = STR_CdcAction__, DataType = DataType.String, Length = 1 };
+				var createdDT = new DbLayoutField { Name = STR_CreatedDt__, DataType = DataType.Date };
 
 				layout.Fields.AddRange(new BaseField[] { fieldAction, createdDT });
 

@@ -21,14 +21,14 @@ internal class ContingencyTableMetaBuilder : MetaBuilderBase
 
         var outbound = new MetaObject("Output");
         var table = new MetaObject("Data");
-        table.AddElement("ID", DataType.Int32);
+        table.AddElement("ID", DataType.Integer);
 
         foreach (var category in categories.Elements)
         {
             table.AddElement(category.Name, DataType.String);
         }
 
-        table.AddElement("Frequency", DataType.Object);
+        table.AddElement("Frequency", DataType.Any);
 
         outbound.Children.Add(table);
         outbound.AddElement("HtmlText", DataType.String);

@@ -24,11 +24,11 @@ internal class CorrelationAnalysisMetaBuilder : MetaBuilderBase
 
         if (CorrelationModel.CorrelationType == CorrelationType.Covariance)
         {
-            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Double, "Covariance");
+            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Real, "Covariance");
         }
         else
         {
-            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Double, "Correlation");
+            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Real, "Correlation");
         }
 
         if (CorrelationModel.CorrelationType is CorrelationType.CorrelationSigValues or CorrelationType.PartialCorrelation
@@ -39,12 +39,12 @@ internal class CorrelationAnalysisMetaBuilder : MetaBuilderBase
 
         if (CorrelationModel.CorrelationType is CorrelationType.PartialCorrelation)
         {
-            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Double, "Statistics");
+            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Real, "Statistics");
         }
 
         if (CorrelationModel.CorrelationType is CorrelationType.HeterogenousCorrelation)
         {
-            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Double, "Standard Errors");
+            outbound = GetChildrenOutbounds(outbound, referencedX, DataType.Real, "Standard Errors");
         }
 
         outbound.AddElement("HtmlText", DataType.String);

@@ -227,7 +227,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 if (columnHeader.IsIncluded)
                 {
-                    outputLayoutMeta.AddField(columnHeader.Name, DataType.Float);
+                    outputLayoutMeta.AddField(columnHeader.Name, DataType.Real);
                 }
             }
 

@@ -27,7 +27,7 @@ public class DataFieldLayoutVerifier : LayoutVerifierBase
         // inside the field list.
         var dataType = Layout.Fields[dataFieldIndex].DataType;
         
-        if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+        if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
         {
             var fieldName = Layout.Fields[dataFieldIndex].Name;
             verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

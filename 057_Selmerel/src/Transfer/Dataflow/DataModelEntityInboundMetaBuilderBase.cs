@@ -94,7 +94,7 @@ namespace Selmerel.Transfer.Dataflow
             // whatever the source field declared.
             var dateDimensionKey = new DbLayoutField(field)
             {
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 CoreDbType = CoreDbType.Int32,
                 IsPrimaryKey = false,
                 IsForeignKey = false

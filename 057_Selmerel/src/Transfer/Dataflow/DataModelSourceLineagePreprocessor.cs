@@ -129,7 +129,7 @@ namespace Selmerel.Transfer.Dataflow
 
                 layout.Layout.AddField(
                     pathNodes[count - 1],
-                    DataType.Object,
+                    DataType.Any,
                     null,
                     null);
 

@@ -120,7 +120,7 @@ namespace Selmerel.Transfer.Dataflow
             Layout.Fields.Add(element);
             // Byte, Boolean and String fields default to First; all other types become group-by
             // keys, which changes GetGroupByFieldIndexes and the processor chosen.
-            element.AggregateFunction = (element.DataType == DataType.Byte || element.DataType == DataType.Boolean || element.DataType == DataType.String) ?
+            element.AggregateFunction = (element.DataType == DataType.Integer || element.DataType == DataType.Boolean || element.DataType == DataType.String) ?
                                         AggregateMapFunctionType.First : AggregateMapFunctionType.GroupBy;
             return element;
         }

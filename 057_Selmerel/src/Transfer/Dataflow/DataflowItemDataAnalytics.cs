@@ -118,9 +118,9 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
             {
                 if (element.IsIncluded)
                 {
-                    if (element.DataType != DataType.Int32 &&
-                        element.DataType != DataType.Int64 &&
-                        element.DataType != DataType.Double &&
+                    if (element.DataType != DataType.Integer &&
+                        element.DataType != DataType.Integer &&
+                        element.DataType != DataType.Real &&
                         element.DataType != DataType.String)
                     {
                         field = element.Name;
@@ -336,22 +336,22 @@ public class DataflowItemDataAnalytics : DataflowItemDataMultiGroupTransformatio
     /// </summary>
     private static IEnumerable<DataType> NumericFields => new[]
     {
-        DataType.Int32  ,
-        DataType.Int64 ,
-        DataType.Double
+        DataType.Integer  ,
+        DataType.Integer ,
+        DataType.Real
     };
 
     private static IEnumerable<DataType> ForbiddenFields => new[]
     {
-        DataType.DateTime ,
         DataType.Date ,
-        DataType.LongDate ,
+        DataType.Date ,
+        DataType.Date ,
         DataType.Boolean
     };
 
     private static IEnumerable<DataType> DatetimeFields => new[]
     {
-        DataType.DateTime ,
+        DataType.Date ,
         DataType.DateTimeWithOffset ,
         DataType.Date
     };

@@ -492,13 +492,13 @@ namespace Selmerel.Transfer.Dataflow
             {
                 return element.DataType switch
                 {
-                    DataType.DateTime or DataType.Date => 
+                    DataType.Date => 
                         DateTime.TryParse(stringResult, out var dt) ? dt : null,
                     
-                    DataType.Int32 => 
+                    DataType.Integer => 
                         int.TryParse(stringResult, out var i) ? i : null,
                     
-                    DataType.Double => 
+                    DataType.Real => 
                         double.TryParse(stringResult, out var d) ? d : null,
                     
                     DataType.Decimal => 

@@ -148,8 +148,8 @@ public class DataflowItemDataAutoML : DataflowItemDataAnalytics,
         foreach (RecordField element in Layout.Meta.Elements)
         {
             var fieldDataType = element.DataType;
-            if (fieldDataType is DataType.Int32 or DataType.Int64 or DataType.String or DataType.Boolean or
-                DataType.Double && element.IsDependent)
+            if (fieldDataType is DataType.Integer or DataType.String or DataType.Boolean or
+                DataType.Real && element.IsDependent)
             {
                 dependentVariableName = element.Name;
                 break;

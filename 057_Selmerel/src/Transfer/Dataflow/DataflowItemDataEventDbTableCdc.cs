@@ -87,7 +87,7 @@ namespace Selmerel.Transfer.Dataflow
 				var fieldCdcKeyField = new DbLayoutField
 				{
 					Name = STR_CdcKeyField__,
-					DataType = DataType.Int64,
+					DataType = DataType.Integer,
 					IsSystemGenerated = true,
 					IsPrimaryKey = true
 				};
@@ -109,13 +109,13 @@ namespace Selmerel.Transfer.Dataflow
 				var fieldCreatedDt = new DbLayoutField
 				{
 					Name = STR_CreatedDt__,
-					DataType = DataType.DateTime
+					DataType = DataType.Date
 				};
 
 				var fieldProcessedDt = new DbLayoutField
 				{
 					Name = STR_ProcessedDt__,
-					DataType = DataType.DateTime,
+					DataType = DataType.Date,
 				};
 
 				// The five CDC bookkeeping fields always come after the data columns. The key

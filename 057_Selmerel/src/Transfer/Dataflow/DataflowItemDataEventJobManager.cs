@@ -23,15 +23,15 @@ namespace Selmerel.Transfer.Dataflow
 			Layout = new RecordLayout();
 
 			AddField("JobName", DataType.String);
-			AddField("JobId", DataType.Int64);
+			AddField("JobId", DataType.Integer);
 			AddField("FilePath", DataType.String);
-			AddField("Started", DataType.DateTime);
-			AddField("Ended", DataType.DateTime);
+			AddField("Started", DataType.Date);
+			AddField("Ended", DataType.Date);
 			AddField("Server", DataType.String);
 			AddField("Status", DataType.String);
 			AddField("ErrorMessage", DataType.String);
 			AddField("FullErrorInfo", DataType.String);
-			AddField("UserId", DataType.Int64);
+			AddField("UserId", DataType.Integer);
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Dataflow
 			Layout = new RecordLayout();
 			Schedule = new RunOnceSchedule();
 
-			AddField("CurrentTime", DataType.DateTime);
+			AddField("CurrentTime", DataType.Date);
 		}
 
 		public Schedule Schedule { get; set; }

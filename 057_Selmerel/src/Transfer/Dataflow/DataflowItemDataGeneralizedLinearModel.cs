@@ -153,7 +153,7 @@ public class DataflowItemDataGeneralizedLinearModel : DataflowItemDataPredictive
     /// </summary>
     private void ValidateInDependentDataType(string name, FlowDocumentVerifier verifier, RecordField item)
     {
-        if (!IsNumericField(item) && item.DataType != DataType.String && item.DataType != DataType.Boolean && item.DataType != DataType.DateTime)
+        if (!IsNumericField(item) && item.DataType != DataType.String && item.DataType != DataType.Boolean && item.DataType != DataType.Date)
         {
             verifier.AddError(name, string.Format(Messages.InDependentVariableShouldBeNumericOrBoolean.Text));
         }

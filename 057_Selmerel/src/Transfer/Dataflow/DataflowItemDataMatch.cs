@@ -249,27 +249,27 @@ public class DataflowItemDataMatch : DataflowItemDataRecordTransformation, IBuil
             // Pairs carry both record IDs, the two records and their score.
             case MatchOutputTypes.MatchingPairs:
                 
-                meta.AddElement("Record1ID", DataType.Int32);
-                meta.AddElement("Record2ID", DataType.Int32);
+                meta.AddElement("Record1ID", DataType.Integer);
+                meta.AddElement("Record2ID", DataType.Integer);
                 meta.Referenced.Add(MetaObjectBuilder.Build(Layout, STR_Record1));
                 meta.Referenced.Add(MetaObjectBuilder.Build(Layout, STR_Record2));
-                meta.AddElement(STR_Score, DataType.Double);
+                meta.AddElement(STR_Score, DataType.Real);
                 break;
 
             case MatchOutputTypes.GroupMatchingPairs:
                 meta.Referenced.Add(MetaObjectBuilder.Build(Layout, STR_Record1));
                 meta.Referenced.Add(MetaObjectBuilder.Build(Layout, STR_Record2));
-                meta.AddElement(STR_Score, DataType.Double);
-                meta.AddElement(STR_Group, DataType.Double);
-                meta.AddElement(STR_BaseScore, DataType.Double);
+                meta.AddElement(STR_Score, DataType.Real);
+                meta.AddElement(STR_Group, DataType.Real);
+                meta.AddElement(STR_BaseScore, DataType.Real);
                 break;
 
             // Group, BaseScore and Table are declared as Double here, as in the grouped pairs
             // output.
             case MatchOutputTypes.MatchingGroups:
-                meta.AddElement(STR_Group, DataType.Double);
-                meta.AddElement(STR_BaseScore, DataType.Double);
-                meta.AddElement(STR_Table, DataType.Double);
+                meta.AddElement(STR_Group, DataType.Real);
+                meta.AddElement(STR_BaseScore, DataType.Real);
+                meta.AddElement(STR_Table, DataType.Real);
                 meta.Referenced.Add(MetaObjectBuilder.Build(Layout, STR_Record));
                 break;
 

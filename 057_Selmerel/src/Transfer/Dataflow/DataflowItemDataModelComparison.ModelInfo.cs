@@ -149,11 +149,11 @@ internal class ModelComparisonModelInfoTransformationProcessor : Selmerel.DataTr
     {
         var DLayout = new DelimitedLayout();
         DLayout.AddField("Model", DataType.String);
-        DLayout.AddField("R_Squared", DataType.Double);
-        DLayout.AddField("RootMeanSquaredError", DataType.Double);
-        DLayout.AddField("MeanAbsoluteError", DataType.Double);
-        DLayout.AddField("MeanSquaredError", DataType.Double);
-        DLayout.AddField("F_Statistic", DataType.Double);
+        DLayout.AddField("R_Squared", DataType.Real);
+        DLayout.AddField("RootMeanSquaredError", DataType.Real);
+        DLayout.AddField("MeanAbsoluteError", DataType.Real);
+        DLayout.AddField("MeanSquaredError", DataType.Real);
+        DLayout.AddField("F_Statistic", DataType.Real);
         return DLayout;
     }
     public void InitializeModelComparisonTable(DelimitedLayout DLayout)

@@ -558,7 +558,7 @@ namespace Selmerel.Transfer.Dataflow
 			// Digits only, so a leading minus sign falls through to String.
 			if (expression.All(char.IsDigit))
 			{
-				return DataType.Int32;
+				return DataType.Integer;
 			}
 
 			return DataType.String; // Default fallback

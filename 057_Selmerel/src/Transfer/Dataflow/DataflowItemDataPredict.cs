@@ -222,13 +222,13 @@ public class DataflowItemDataPredict : DataflowItemDataAnalytics, ISupportsScope
         {
             if (calculateConfidenceInterval)
             {
-                outMeta.AddElement("Predicted_Y", DataType.Double);
-                outMeta.AddElement("Lower_Bound", DataType.Double);
-                outMeta.AddElement("Upper_Bound", DataType.Double);
+                outMeta.AddElement("Predicted_Y", DataType.Real);
+                outMeta.AddElement("Lower_Bound", DataType.Real);
+                outMeta.AddElement("Upper_Bound", DataType.Real);
             }
             else
             {
-                outMeta.AddElement("Predicted_Y", DataType.Double);
+                outMeta.AddElement("Predicted_Y", DataType.Real);
             }
         }
         else if (ModelType == PredictionModelType.GeneralizedLinearModel)
@@ -236,7 +236,7 @@ public class DataflowItemDataPredict : DataflowItemDataAnalytics, ISupportsScope
             outMeta.AddElement(FamilyParamGLM == FamilyParameter.Binomial
                     ? "Predicted_Probability"
                     : "Predicted_Y",
-                DataType.Double);
+                DataType.Real);
         }
         else if (ModelType == PredictionModelType.DecisionTree || ModelType == PredictionModelType.Text)
         {

@@ -144,7 +144,7 @@ namespace Selmerel.Transfer.Dataflow
             requestMeta.AddElement("HTTPMethod", DataType.String);
             requestMeta.AddElement("Content", DataType.String);
             requestMeta.AddElement(STR_ContentType, DataType.String);
-            requestMeta.AddElement("ContentLength", DataType.Int32);
+            requestMeta.AddElement("ContentLength", DataType.Integer);
             requestMeta.AddElement(STR_Time, DataType.String);
             requestMeta.AddElement("UserName", DataType.String);
         }
@@ -156,9 +156,9 @@ namespace Selmerel.Transfer.Dataflow
             requestMeta.AddElement(STR_IPAddress, DataType.String);
             requestMeta.AddElement("Connection", DataType.String);
             requestMeta.AddElement("LocalIPAddress", DataType.String);
-            requestMeta.AddElement("LocalPort", DataType.Int32);
+            requestMeta.AddElement("LocalPort", DataType.Integer);
             requestMeta.AddElement("Protocol", DataType.String);
-            requestMeta.AddElement("RemotePort", DataType.Int32);
+            requestMeta.AddElement("RemotePort", DataType.Integer);
             requestMeta.AddElement("Scheme", DataType.String);
             requestMeta.AddElement(STR_ApplicationName, DataType.String);
         }
@@ -363,7 +363,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 meta.Elements.Add(new MetaElement("ContentLength", DataType.String)
                 {
-                    DataType = DataType.Int32,
+                    DataType = DataType.Integer,
                     CanWrite = canInbound
                 });
             }

@@ -152,8 +152,8 @@ namespace Selmerel.Transfer.Dataflow
         {
             MetaObject = new MetaObject {Name = Name};
             // Both values are exposed as doubles, even though the generators produce longs.
-            MetaObject.AddElement("NextVal", DataType.Double, null);
-            MetaObject.AddElement("CurVal", DataType.Double, null);
+            MetaObject.AddElement("NextVal", DataType.Real, null);
+            MetaObject.AddElement("CurVal", DataType.Real, null);
         }
         
         internal ISequenceGenerator CreateGenerator(bool isPreviewing)
@@ -210,6 +210,6 @@ namespace Selmerel.Transfer.Dataflow
         [XmlIgnore]
         public IMetaElement[] DetachedParameters => Array.Empty<IMetaElement>();
 
-        public DataType DetachedReturnDataType => DataType.Double;
+        public DataType DetachedReturnDataType => DataType.Real;
     }
 }

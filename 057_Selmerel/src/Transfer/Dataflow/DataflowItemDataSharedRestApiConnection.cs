@@ -66,8 +66,8 @@ namespace Selmerel.Transfer.Dataflow
             FieldPropertyTypes.Name, FieldPropertyTypes.RestParameterLocation, FieldPropertyTypes.DataType, FieldPropertyTypes.DefaultValue
         };
 
-        public IReadOnlyList<DataType> SupportedDataTypes => [DataType.String, DataType.Number, DataType.DateTime, DataType.Boolean,
-                                              DataType.Byte];
+        public IReadOnlyList<DataType> SupportedDataTypes => [DataType.String, DataType.Real, DataType.Date, DataType.Boolean,
+                                              DataType.Integer];
 
         public LayoutBuildingModes SupportedLayoutBuildingModes => LayoutBuildingModes.None;
 

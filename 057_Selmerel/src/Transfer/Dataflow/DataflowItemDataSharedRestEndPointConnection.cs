@@ -49,7 +49,7 @@ namespace Selmerel.Transfer.Dataflow
             FieldPropertyTypes.Name, FieldPropertyTypes.RestParameterLocation, FieldPropertyTypes.DataType, FieldPropertyTypes.DefaultValue
         };
 
-        public DataType SupportedDataTypes => DataType.String | DataType.Number | DataType.DateTime | DataType.Boolean | DataType.Byte;
+        public DataType SupportedDataTypes => DataType.String | DataType.Real | DataType.Date | DataType.Boolean | DataType.Integer;
 
         public LayoutBuildingModes SupportedLayoutBuildingModes => LayoutBuildingModes.None;
 

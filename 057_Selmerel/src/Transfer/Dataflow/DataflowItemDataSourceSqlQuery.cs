@@ -172,8 +172,8 @@ public class DataflowItemDataSourceSqlQuery
         _TransformationMeta.Referenced.Add(outbound);
 
         var queryParams = new MetaObject("QueryParams");
-        queryParams.AddElement(new MetaElement("$StartItem", DataType.Int32) { CanRead = false });
-        queryParams.AddElement(new MetaElement("$MaxItems", DataType.Int32) { CanRead = false });
+        queryParams.AddElement(new MetaElement("$StartItem", DataType.Integer) { CanRead = false });
+        queryParams.AddElement(new MetaElement("$MaxItems", DataType.Integer) { CanRead = false });
         queryParams.AddElement(new MetaElement("$WhereClause", DataType.String) { CanRead = false });
         // $ConnectionString is offered only when the provider can map a connection string, and
         // never for BigQuery.

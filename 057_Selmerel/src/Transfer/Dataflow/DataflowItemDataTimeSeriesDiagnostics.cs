@@ -186,11 +186,11 @@ public class DataflowItemDataTimeSeriesDiagnostics : DataflowItemDataAnalytics, 
             Layout.ClearFields();
             if (testsToPerform.Any(x => x.HasResiduals))
             {
-                Layout.AddField("Residuals", DataType.Double);
+                Layout.AddField("Residuals", DataType.Real);
             }
             if (testsToPerform.Any(x => x.HasFitted))
             {
-                Layout.AddField("Fitted", DataType.Double);
+                Layout.AddField("Fitted", DataType.Real);
             }
         }
         
@@ -236,7 +236,7 @@ public class DataflowItemDataTimeSeriesDiagnostics : DataflowItemDataAnalytics, 
         {
             if (field.IsTimeVariable)
             {
-                delimitedLayout.AddField(field.Name, DataType.DateTime);
+                delimitedLayout.AddField(field.Name, DataType.Date);
                 // If several fields are flagged, Tindex keeps the index of the last time field,
                 // and ResponseVariableIndex the last response field. The time field is always
                 // emitted as DateTime whatever its mapped type.

@@ -41,9 +41,9 @@ namespace Selmerel.Transfer.Dataflow
                 // A fresh MetaObject is built on every read, so callers never share or alter one
                 // cached instance.
                 var metaObject = new MetaObject("Lag_Selection");
-                metaObject.AddElement("Optimal_Lag", DataType.Int32, null);
-                metaObject.AddElement("Criterion", DataType.Int32, null);
-                metaObject.AddElement("Criterion_Value", DataType.Int32, null);
+                metaObject.AddElement("Optimal_Lag", DataType.Integer, null);
+                metaObject.AddElement("Criterion", DataType.Integer, null);
+                metaObject.AddElement("Criterion_Value", DataType.Integer, null);
                 return metaObject;
             }
         }
@@ -112,7 +112,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // The object and its single element share the name "Theil_U_Statistic".
                 var metaObject = new MetaObject("Theil_U_Statistic");
-                metaObject.AddElement("Theil_U_Statistic", DataType.Int32, null);
+                metaObject.AddElement("Theil_U_Statistic", DataType.Integer, null);
                 return metaObject;
             }
         }

@@ -87,7 +87,7 @@ public class DataflowItemDataTimeSeriesPlots : DataflowItemDataVisualization, IN
             {
                 // The time field is always emitted as DateTime, whatever type it has in the source
                 // layout.
-                modifiedLayout.AddField(recordField.Name, DataType.DateTime);
+                modifiedLayout.AddField(recordField.Name, DataType.Date);
                 // Records the position of the flagged time field. Verification later compares
                 // plotted indexes against it. If several fields are flagged, the last one wins.
                 Tindex = index;

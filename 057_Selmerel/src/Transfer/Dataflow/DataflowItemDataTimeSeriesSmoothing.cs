@@ -609,7 +609,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 if (o.IsTimeVariable)
                 {
-                    newLayout.AddField(o.Name, DataType.Double, null);
+                    newLayout.AddField(o.Name, DataType.Real, null);
                     Tindex = counter;
                 }
                 else
@@ -631,7 +631,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // LongString is narrowed to String with a length of 100, and the same length is used
             // for layout building.
-            if (field.DataType == DataType.LongString)
+            if (field.DataType == DataType.String)
             {
                 field.DataType = DataType.String;
                 field.Length = field.MaxFieldLengthInLayoutBuilding = 100;

@@ -158,7 +158,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 if (f.IsResponseVariable)
                 {
-                    if (f.DataType == DataType.Numeric || f.DataType == DataType.Double || f.DataType == DataType.Integer)
+                    if (f.DataType == DataType.Decimal || f.DataType == DataType.Real || f.DataType == DataType.Integer)
                     {
                         break;
                     }

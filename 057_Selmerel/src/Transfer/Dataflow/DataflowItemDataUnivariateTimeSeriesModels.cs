@@ -165,27 +165,27 @@ namespace Selmerel.Transfer.Dataflow
                     if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                     {
                         summaryObject.AddElement("Number_Of_Coefficients", DataType.Integer);
-                        summaryObject.AddElement("R-Squared", DataType.Double);
-                        summaryObject.AddElement("Adj_R_Squared", DataType.Double);
-                        summaryObject.AddElement("Residual_Standard_Error", DataType.Double);
-                        summaryObject.AddElement("F-Statistic", DataType.Double);
+                        summaryObject.AddElement("R-Squared", DataType.Real);
+                        summaryObject.AddElement("Adj_R_Squared", DataType.Real);
+                        summaryObject.AddElement("Residual_Standard_Error", DataType.Real);
+                        summaryObject.AddElement("F-Statistic", DataType.Real);
                         // P-Value is typed as String here, not Double.
                         summaryObject.AddElement("P-Value", DataType.String);
-                        summaryObject.AddElement("Den_df", DataType.Double);
-                        summaryObject.AddElement("Loglikelihood", DataType.Double);
-                        summaryObject.AddElement("AIC", DataType.Double);
-                        summaryObject.AddElement("BIC", DataType.Double);
-                        summaryObject.AddElement("Deviance", DataType.Double);
+                        summaryObject.AddElement("Den_df", DataType.Real);
+                        summaryObject.AddElement("Loglikelihood", DataType.Real);
+                        summaryObject.AddElement("AIC", DataType.Real);
+                        summaryObject.AddElement("BIC", DataType.Real);
+                        summaryObject.AddElement("Deviance", DataType.Real);
                         summaryObject.AddElement("Num_df", DataType.Integer);
                         summaryObject.AddElement("Nobs", DataType.Integer);
                     }
                     else
                     {
-                        summaryObject.AddElement("Variance", DataType.Double);
-                        summaryObject.AddElement("Sigma", DataType.Double);
-                        summaryObject.AddElement("Loglikelihood", DataType.Double);
-                        summaryObject.AddElement("AIC", DataType.Double);
-                        summaryObject.AddElement("BIC", DataType.Double);
+                        summaryObject.AddElement("Variance", DataType.Real);
+                        summaryObject.AddElement("Sigma", DataType.Real);
+                        summaryObject.AddElement("Loglikelihood", DataType.Real);
+                        summaryObject.AddElement("AIC", DataType.Real);
+                        summaryObject.AddElement("BIC", DataType.Real);
                         summaryObject.AddElement("Nobs", DataType.Integer);
 
                     }
@@ -193,13 +193,13 @@ namespace Selmerel.Transfer.Dataflow
                     MetaObject modelEstimatesObject = new MetaObject("Model_Estimates");
 
                     modelEstimatesObject.AddElement("Estimators", DataType.String);
-                    modelEstimatesObject.AddElement("Estimates", DataType.Double);
-                    modelEstimatesObject.AddElement("Std_Error", DataType.Double);
+                    modelEstimatesObject.AddElement("Estimates", DataType.Real);
+                    modelEstimatesObject.AddElement("Std_Error", DataType.Real);
 
                     // Only TSLM estimates carry a t statistic and a p-value.
                     if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                     {
-                        modelEstimatesObject.AddElement("T_Statistic", DataType.Double);
+                        modelEstimatesObject.AddElement("T_Statistic", DataType.Real);
                         modelEstimatesObject.AddElement("P-Value", DataType.String);
                     }
 
@@ -212,16 +212,16 @@ namespace Selmerel.Transfer.Dataflow
             {
                 MetaObject pointForecast = new MetaObject("Point_Forecast");
                 pointForecast.AddElement("Time", DataType.String);
-                pointForecast.AddElement("Point_Forecast", DataType.Double);
+                pointForecast.AddElement("Point_Forecast", DataType.Real);
 
                 // Two lower and two upper bound columns are added. They correspond to the two
                 // confidence levels, 85 and 95 by default.
                 if (EnableConfidenceLevel)
                 {
-                    pointForecast.AddElement("Lower_Bound_Lo", DataType.Double);
-                    pointForecast.AddElement("Lower_Bound_Hi", DataType.Double);
-                    pointForecast.AddElement("Upper_Bound_Lo", DataType.Double);
-                    pointForecast.AddElement("Upper_Bound_Hi", DataType.Double);
+                    pointForecast.AddElement("Lower_Bound_Lo", DataType.Real);
+                    pointForecast.AddElement("Lower_Bound_Hi", DataType.Real);
+                    pointForecast.AddElement("Upper_Bound_Lo", DataType.Real);
+                    pointForecast.AddElement("Upper_Bound_Hi", DataType.Real);
                 }
 
                 outputMetaObject.Children.Add(pointForecast);
@@ -231,13 +231,13 @@ namespace Selmerel.Transfer.Dataflow
             {
                 MetaObject adv_diagnostics = new MetaObject("Advance_Diagnostics");
 
-                adv_diagnostics.AddElement("ME", DataType.Double);
-                adv_diagnostics.AddElement("RMSE", DataType.Double);
-                adv_diagnostics.AddElement("MAE", DataType.Double);
-                adv_diagnostics.AddElement("MPE", DataType.Double);
-                adv_diagnostics.AddElement("MAPE", DataType.Double);
-                adv_diagnostics.AddElement("MASE", DataType.Double);
-                adv_diagnostics.AddElement("ACF1", DataType.Double);
+                adv_diagnostics.AddElement("ME", DataType.Real);
+                adv_diagnostics.AddElement("RMSE", DataType.Real);
+                adv_diagnostics.AddElement("MAE", DataType.Real);
+                adv_diagnostics.AddElement("MPE", DataType.Real);
+                adv_diagnostics.AddElement("MAPE", DataType.Real);
+                adv_diagnostics.AddElement("MASE", DataType.Real);
+                adv_diagnostics.AddElement("ACF1", DataType.Real);
 
                 outputMetaObject.Children.Add(adv_diagnostics);
             }
@@ -246,8 +246,8 @@ namespace Selmerel.Transfer.Dataflow
             {
                 MetaObject fitted_residual_object = new MetaObject("Fitted_and_Residuals");
                 fitted_residual_object.AddElement("Time", DataType.String);
-                fitted_residual_object.AddElement("Fitted", DataType.Double);
-                fitted_residual_object.AddElement("Residuals", DataType.Double);
+                fitted_residual_object.AddElement("Fitted", DataType.Real);
+                fitted_residual_object.AddElement("Residuals", DataType.Real);
 
                 outputMetaObject.Children.Add(fitted_residual_object);
             }
@@ -271,26 +271,26 @@ namespace Selmerel.Transfer.Dataflow
                 if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                 {
                     summaryObject.AddElement("Number_Of_Coefficients", DataType.Integer);
-                    summaryObject.AddElement("R-Squared", DataType.Double);
-                    summaryObject.AddElement("Adj_R_Squared", DataType.Double);
-                    summaryObject.AddElement("Residual_Standard_Error", DataType.Double);
-                    summaryObject.AddElement("F-Statistic", DataType.Double);
+                    summaryObject.AddElement("R-Squared", DataType.Real);
+                    summaryObject.AddElement("Adj_R_Squared", DataType.Real);
+                    summaryObject.AddElement("Residual_Standard_Error", DataType.Real);
+                    summaryObject.AddElement("F-Statistic", DataType.Real);
                     summaryObject.AddElement("P-Value", DataType.String);
-                    summaryObject.AddElement("Den_df", DataType.Double);
-                    summaryObject.AddElement("Loglikelihood", DataType.Double);
-                    summaryObject.AddElement("AIC", DataType.Double);
-                    summaryObject.AddElement("BIC", DataType.Double);
-                    summaryObject.AddElement("Deviance", DataType.Double);
+                    summaryObject.AddElement("Den_df", DataType.Real);
+                    summaryObject.AddElement("Loglikelihood", DataType.Real);
+                    summaryObject.AddElement("AIC", DataType.Real);
+                    summaryObject.AddElement("BIC", DataType.Real);
+                    summaryObject.AddElement("Deviance", DataType.Real);
                     summaryObject.AddElement("Num_df", DataType.Integer);
                     summaryObject.AddElement("Nobs", DataType.Integer);
                 }
                 else
                 {
-                    summaryObject.AddElement("Variance", DataType.Double);
-                    summaryObject.AddElement("Sigma", DataType.Double);
-                    summaryObject.AddElement("Loglikelihood", DataType.Double);
-                    summaryObject.AddElement("AIC", DataType.Double);
-                    summaryObject.AddElement("BIC", DataType.Double);
+                    summaryObject.AddElement("Variance", DataType.Real);
+                    summaryObject.AddElement("Sigma", DataType.Real);
+                    summaryObject.AddElement("Loglikelihood", DataType.Real);
+                    summaryObject.AddElement("AIC", DataType.Real);
+                    summaryObject.AddElement("BIC", DataType.Real);
                     summaryObject.AddElement("Nobs", DataType.Integer);
 
                 }
@@ -298,12 +298,12 @@ namespace Selmerel.Transfer.Dataflow
                 MetaObject modelEstimatesObject = new MetaObject("Model_Estimates");
 
                 modelEstimatesObject.AddElement("Estimators", DataType.String);
-                modelEstimatesObject.AddElement("Estimates", DataType.Double);
-                modelEstimatesObject.AddElement("Std_Error", DataType.Double);
+                modelEstimatesObject.AddElement("Estimates", DataType.Real);
+                modelEstimatesObject.AddElement("Std_Error", DataType.Real);
 
                 if (UnivariateModelMethodType == UnivariateModelType.Tslm)
                 {
-                    modelEstimatesObject.AddElement("T_Statistic", DataType.Double);
+                    modelEstimatesObject.AddElement("T_Statistic", DataType.Real);
                     modelEstimatesObject.AddElement("P-Value", DataType.String);
                 }
                 
@@ -480,7 +480,7 @@ namespace Selmerel.Transfer.Dataflow
                     resp = true;
 
                     // Numeric, Double and Integer are the only response types accepted.
-                    if (f.DataType == DataType.Numeric || f.DataType == DataType.Double || f.DataType == DataType.Integer)
+                    if (f.DataType == DataType.Decimal || f.DataType == DataType.Real || f.DataType == DataType.Integer)
                     {
                         correctResp = true;
                         break;

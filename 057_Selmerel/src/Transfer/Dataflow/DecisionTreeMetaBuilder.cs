@@ -40,24 +40,24 @@ internal class DecisionTreeMetaBuilder : MetaBuilderBase, IHasAdvancedDiagnostic
     {
         var meta = new MetaObject("Advance_Diagnostics");
         meta.AddElement("Dataset", DataType.String);
-        meta.AddElement("Observations", DataType.Int32);
-        meta.AddElement("Accuracy", DataType.Double);
-        meta.AddElement("Error-Rate", DataType.Double);
-        meta.AddElement("Precision", DataType.Double);
-        meta.AddElement("Recall", DataType.Double);
-        meta.AddElement("F1", DataType.Double);
+        meta.AddElement("Observations", DataType.Integer);
+        meta.AddElement("Accuracy", DataType.Real);
+        meta.AddElement("Error-Rate", DataType.Real);
+        meta.AddElement("Precision", DataType.Real);
+        meta.AddElement("Recall", DataType.Real);
+        meta.AddElement("F1", DataType.Real);
         return meta;
     }
 
     private MetaObject GetDecisionTreeMetrics()
     {
         var meta = new MetaObject("Model_Metrics");
-        meta.AddElement("Accuracy", DataType.Double);
-        meta.AddElement("HammingLoss", DataType.Double);
-        meta.AddElement("JaccardScore", DataType.Double);
-        meta.AddElement("MathewsCorrecoef", DataType.Double);
-        meta.AddElement("Recall", DataType.Double);
-        meta.AddElement("f1", DataType.Double);
+        meta.AddElement("Accuracy", DataType.Real);
+        meta.AddElement("HammingLoss", DataType.Real);
+        meta.AddElement("JaccardScore", DataType.Real);
+        meta.AddElement("MathewsCorrecoef", DataType.Real);
+        meta.AddElement("Recall", DataType.Real);
+        meta.AddElement("f1", DataType.Real);
         return meta;
     }
 

@@ -37,12 +37,12 @@ namespace Selmerel.Transfer.Dataflow
         {
             var delimitedLayout = new DelimitedLayout();
             delimitedLayout.AddField("Dataset");
-            delimitedLayout.AddField("Observations", DataType.Double);
-            delimitedLayout.AddField("Accuracy", DataType.Double);
-            delimitedLayout.AddField("Error-Rate", DataType.Double);
-            delimitedLayout.AddField("Precision", DataType.Double);
-            delimitedLayout.AddField("Recall", DataType.Double);
-            delimitedLayout.AddField("F1", DataType.Double);
+            delimitedLayout.AddField("Observations", DataType.Real);
+            delimitedLayout.AddField("Accuracy", DataType.Real);
+            delimitedLayout.AddField("Error-Rate", DataType.Real);
+            delimitedLayout.AddField("Precision", DataType.Real);
+            delimitedLayout.AddField("Recall", DataType.Real);
+            delimitedLayout.AddField("F1", DataType.Real);
             return delimitedLayout;
         }
     }

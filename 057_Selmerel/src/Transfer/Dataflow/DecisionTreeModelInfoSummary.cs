@@ -50,10 +50,10 @@ namespace Selmerel.Transfer.Dataflow
         private DelimitedLayout GetOutputLayoutHeadersForSummaryTextual()
         {
             var delimitedLayout = new DelimitedLayout();
-            delimitedLayout.AddField("Accuracy", DataType.Double);
-            delimitedLayout.AddField("HammingLoss", DataType.Double);
-            delimitedLayout.AddField("JaccardScore", DataType.Double);
-            delimitedLayout.AddField("MathewsCorrecoef", DataType.Double);
+            delimitedLayout.AddField("Accuracy", DataType.Real);
+            delimitedLayout.AddField("HammingLoss", DataType.Real);
+            delimitedLayout.AddField("JaccardScore", DataType.Real);
+            delimitedLayout.AddField("MathewsCorrecoef", DataType.Real);
             return delimitedLayout;
         }
 
@@ -94,10 +94,10 @@ namespace Selmerel.Transfer.Dataflow
         {
             var delimitedLayout = new DelimitedLayout();
             delimitedLayout.AddField("Labels");
-            delimitedLayout.AddField("Precision", DataType.Double);
-            delimitedLayout.AddField("Recall", DataType.Double);
-            delimitedLayout.AddField("F1", DataType.Double);
-            delimitedLayout.AddField("Support", DataType.Double);
+            delimitedLayout.AddField("Precision", DataType.Real);
+            delimitedLayout.AddField("Recall", DataType.Real);
+            delimitedLayout.AddField("F1", DataType.Real);
+            delimitedLayout.AddField("Support", DataType.Real);
             return delimitedLayout;
         }
     }

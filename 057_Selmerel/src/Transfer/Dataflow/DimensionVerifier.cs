@@ -175,9 +175,9 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     // A version number must be one of the integer types; each field is checked,
                     // though this branch runs only when there is exactly one.
-                    if (field.DataType != DataType.Byte &&
+                    if (field.DataType != DataType.Integer &&
                         field.DataType != DataType.Integer &&
-                        field.DataType != DataType.Int32)
+                        field.DataType != DataType.Integer)
                     {
                         Verifier.AddMessage(
                             Name,
@@ -636,9 +636,9 @@ namespace Selmerel.Transfer.Dataflow
             // is an error.
             bool IsValidActiveFlagDataType(DbLayoutField field) =>
                 field.DataType == DataType.Boolean ||
-                field.DataType == DataType.Byte ||
                 field.DataType == DataType.Integer ||
-                field.DataType == DataType.Int32 ||
+                field.DataType == DataType.Integer ||
+                field.DataType == DataType.Integer ||
                 field.DataType == DataType.String;
 
             if (GetCountWithScdFieldType(ScdFieldType.WhetherActive) > 1)
@@ -733,7 +733,7 @@ namespace Selmerel.Transfer.Dataflow
         private void VerifyDate(ScdFieldType scdFieldTpe)
         {
             VerifyOneItemAndDataType(scdFieldTpe,
-                DataType.DateTime,
+                DataType.Date,
                 DataType.DateTimeWithOffset);
         }
 
@@ -762,7 +762,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Any date type in the allowed list makes the message say "date or timestamp" rather
             // than naming a single type.
-            if (dataTypes.Contains(DataType.DateTime) ||
+            if (dataTypes.Contains(DataType.Date) ||
                 dataTypes.Contains(DataType.DateTimeWithOffset))
             {
                 typeDescription = Strings.dateOrTimestamp;

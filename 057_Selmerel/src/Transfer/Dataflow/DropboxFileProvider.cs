@@ -101,7 +101,7 @@ namespace Selmerel.Transfer.Dataflow
 
         static FtpFileStruct BuildStruct(DropboxFileStatus status)
         {
-            var type = DataType.Int64.GetSystemType();
+            var type = DataType.Integer.GetSystemType();
             var result = new FtpFileStruct
                              {
                                  Name = status.path,
@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.Dataflow
                              };
 
             //parse date
-            type = DataType.DateTime.GetSystemType();
+            type = DataType.Date.GetSystemType();
             if (ValueConverter.IsValueValidForType(result.CreateTime, type, false))
             {
                 result.CreateTime = DateTimeFunctions.UnixTimeStampToDateTime(Convert.ToDouble(result.CreateTime));

@@ -176,7 +176,7 @@ public class EmbeddingProcessor : AsyncSetProcessorBase, INotifiesCompletion
             {
                 DataType.Vector => string.Join(",", obj.Embedding.Select(v => (float)v).ToArray()),
                 DataType.Binary => string.Join(",", GetBinaryEmbeddings(obj.Embedding)),
-                DataType.SparseVector => string.Join(",", ConvertToSparseVector(obj.Embedding.Select(v => (float)v).ToArray())),
+                DataType.SVector => string.Join(",", ConvertToSparseVector(obj.Embedding.Select(v => (float)v).ToArray())),
                 DataType.ByteArray => SerializeEmbeddingForSQLite(obj.Embedding),
                 _ => throw new NotSupportedException(string.Format(Localizable.Messages.UnsupportedEmbeddingTypeP0.Text, pageDataType))
             };

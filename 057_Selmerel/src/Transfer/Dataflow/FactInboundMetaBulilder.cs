@@ -92,7 +92,7 @@ internal class FactInboundMetaBulilder
         // a 64-bit integer with no business-key lookup.
         LoadLookupInfo Adjacent(IDbMetaElement field, DimensionType dimensionType)
         {
-            var dbLayoutField = new DbLayoutField(field) { DataType = DataType.Int64, IsPrimaryKey = false, IsForeignKey = false };
+            var dbLayoutField = new DbLayoutField(field) { DataType = DataType.Integer, IsPrimaryKey = false, IsForeignKey = false };
             dbLayout.Fields.Add(dbLayoutField);
             fieldsProcessed[field.Name] = field;
 

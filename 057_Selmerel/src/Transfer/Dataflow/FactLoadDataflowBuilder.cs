@@ -230,7 +230,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // The value is fixed in UTC when the dataflow is built, not when each row is
             // processed.
-            var currentDateParameter = new ParameterInfoSingleValue(parameterName, DataType.DateTime) { NewValue = DateTime.UtcNow };
+            var currentDateParameter = new ParameterInfoSingleValue(parameterName, DataType.Date) { NewValue = DateTime.UtcNow };
             currentDateParameter.SetCurrentValue(currentDateParameter.NewValue);
 
             parameterAction.AddParameter(currentDateParameter);

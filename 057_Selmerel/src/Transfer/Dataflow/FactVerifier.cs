@@ -37,7 +37,7 @@ namespace Selmerel.Transfer.Dataflow
             {
                 // The transaction date must be an Int32 key, such as the integer produced by
                 // DateToIntegerYYYYMMDD.
-                if (txnDate.DataType != DataType.Int32)
+                if (txnDate.DataType != DataType.Integer)
                 {
                     Verifier.AddMessage(Name, string.Format(Localizable.Messages.DimKeyFieldP0MustBeInteger.Text, FactFieldType.TransactionDate.GetDescription(FactFieldType.TransactionDate), txnDate.Name), MessageType.Warning);
                 }

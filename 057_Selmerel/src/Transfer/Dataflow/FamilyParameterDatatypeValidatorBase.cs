@@ -83,7 +83,7 @@ internal class BinomialFamilyParameterDatatypeValidator : FamilyParameterDatatyp
     /// </summary>
     public override void Validate(string name, FlowDocumentVerifier verifier, RecordField field)
     {
-        if (field.DataType != DataType.Int32 && field.DataType != DataType.Boolean)
+        if (field.DataType != DataType.Integer && field.DataType != DataType.Boolean)
         {
             verifier.AddError(name, Localizable.Messages.DependentCanBeIntegerOrBooleanBinomial.Text);
         }
@@ -102,7 +102,7 @@ internal class PoissonFamilyParameterDatatypeValidator : FamilyParameterDatatype
     /// </summary>
     public override void Validate(string name, FlowDocumentVerifier verifier, RecordField field)
     {
-        if (field.DataType != DataType.Int32)
+        if (field.DataType != DataType.Integer)
         {
             verifier.AddError(name, Localizable.Messages.DependentVariableShouldBeIntegerPoisson.Text);
         }

@@ -44,10 +44,10 @@ namespace Selmerel.Transfer
             layout.AddField("Extension", DataType.String);
             layout.AddField("Directory", DataType.String);
             layout.AddField("FullName", DataType.String);
-            layout.AddField("Length", DataType.Int64);
-            layout.AddField("CreationTime", DataType.DateTime);
-            layout.AddField("LastWriteTime", DataType.DateTime);
-            layout.AddField("LastAccessTime", DataType.DateTime);
+            layout.AddField("Length", DataType.Integer);
+            layout.AddField("CreationTime", DataType.Date);
+            layout.AddField("LastWriteTime", DataType.Date);
+            layout.AddField("LastAccessTime", DataType.Date);
             layout.AddField("IsDirectory", DataType.Boolean);
             layout.AddField("IsReadOnly", DataType.Boolean);
             layout.AddField("IsHidden", DataType.Boolean);

@@ -35,8 +35,8 @@ namespace Selmerel.Transfer.Dataflow
             var layout = new RecordLayout();
             layout.AddField("Name", DataType.String);
             layout.AddField("Path", DataType.String);
-            layout.AddField("Size", DataType.Int64);
-            layout.AddField("CreateTime", DataType.DateTime);
+            layout.AddField("Size", DataType.Integer);
+            layout.AddField("CreateTime", DataType.Date);
             layout.AddField("IsDirectory", DataType.Boolean);
             layout.AddField("Owner", DataType.String);
             layout.AddField("Group", DataType.String);

@@ -55,12 +55,12 @@ namespace Selmerel.Transfer.Dataflow
         {
             var delimitedLayout = new DelimitedLayout();
             delimitedLayout.AddField("Dataset");
-            delimitedLayout.AddField("Observations", DataType.Double);
-            delimitedLayout.AddField("Accuracy", DataType.Double);
-            delimitedLayout.AddField("Error-Rate", DataType.Double);
-            delimitedLayout.AddField("Precision", DataType.Double);
-            delimitedLayout.AddField("Recall", DataType.Double);
-            delimitedLayout.AddField("F1", DataType.Double);
+            delimitedLayout.AddField("Observations", DataType.Real);
+            delimitedLayout.AddField("Accuracy", DataType.Real);
+            delimitedLayout.AddField("Error-Rate", DataType.Real);
+            delimitedLayout.AddField("Precision", DataType.Real);
+            delimitedLayout.AddField("Recall", DataType.Real);
+            delimitedLayout.AddField("F1", DataType.Real);
             return delimitedLayout;
         }
         
@@ -68,10 +68,10 @@ namespace Selmerel.Transfer.Dataflow
         {
             var delimitedLayout = new DelimitedLayout();
             delimitedLayout.AddField("Dataset");
-            delimitedLayout.AddField("Observations", DataType.Double);
-            delimitedLayout.AddField("RMSE", DataType.Double);
-            delimitedLayout.AddField("MAE", DataType.Double);
-            delimitedLayout.AddField("MSE", DataType.Double);
+            delimitedLayout.AddField("Observations", DataType.Real);
+            delimitedLayout.AddField("RMSE", DataType.Real);
+            delimitedLayout.AddField("MAE", DataType.Real);
+            delimitedLayout.AddField("MSE", DataType.Real);
             return delimitedLayout;
         }
         
@@ -80,11 +80,11 @@ namespace Selmerel.Transfer.Dataflow
             var delimitedLayout = new DelimitedLayout();
             // "Test Name" is declared as Double even though it holds a name, so how it parses
             // depends on DelimitedReader.
-            delimitedLayout.AddField("Test Name", DataType.Double);
-            delimitedLayout.AddField("X-Squared", DataType.Double);
-            delimitedLayout.AddField("Df", DataType.Double);
-            delimitedLayout.AddField("P-Values", DataType.Double);
-            delimitedLayout.AddField("LogLik", DataType.Double);
+            delimitedLayout.AddField("Test Name", DataType.Real);
+            delimitedLayout.AddField("X-Squared", DataType.Real);
+            delimitedLayout.AddField("Df", DataType.Real);
+            delimitedLayout.AddField("P-Values", DataType.Real);
+            delimitedLayout.AddField("LogLik", DataType.Real);
 
             return delimitedLayout;
         }

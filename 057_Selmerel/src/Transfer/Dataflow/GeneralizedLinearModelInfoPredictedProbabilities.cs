@@ -32,10 +32,10 @@ namespace Selmerel.Transfer.Dataflow
         {
             var delimitedLayout = new DelimitedLayout();
             // The row number is read as Numeric, while Actual and Probability are read as Double.
-            delimitedLayout.AddField("S.no", DataType.Numeric);
+            delimitedLayout.AddField("S.no", DataType.Decimal);
             delimitedLayout.AddField("Dataset");
-            delimitedLayout.AddField("Actual", DataType.Double);
-            delimitedLayout.AddField("Probability", DataType.Double);
+            delimitedLayout.AddField("Actual", DataType.Real);
+            delimitedLayout.AddField("Probability", DataType.Real);
             return delimitedLayout;
         }
     }

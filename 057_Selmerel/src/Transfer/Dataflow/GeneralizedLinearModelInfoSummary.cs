@@ -102,17 +102,17 @@ namespace Selmerel.Transfer.Dataflow
         {
             var dLayout = new DelimitedLayout();
             dLayout.AddField("Variables", DataType.String);
-            dLayout.AddField("Estimates", DataType.Double);
-            dLayout.AddField("Standard Errors", DataType.Double);
-            dLayout.AddField("Z-Stats", DataType.Double);
-            dLayout.AddField("P-Values", DataType.Double);
+            dLayout.AddField("Estimates", DataType.Real);
+            dLayout.AddField("Standard Errors", DataType.Real);
+            dLayout.AddField("Z-Stats", DataType.Real);
+            dLayout.AddField("P-Values", DataType.Real);
 
             // Only binomial logit and probit models have the two extra columns; the layout must
             // match what the coefficients file holds for that family and link.
             if(GeneralizedLinearModel.FamilyParam == FamilyParameter.Binomial && (GeneralizedLinearModel.ModelParam == ModelParameter.Logit || GeneralizedLinearModel.ModelParam == ModelParameter.Probit))
             {
-                dLayout.AddField("Odds Ratio", DataType.Double);
-                dLayout.AddField("Marginal Probability", DataType.Double);
+                dLayout.AddField("Odds Ratio", DataType.Real);
+                dLayout.AddField("Marginal Probability", DataType.Real);
 
             }
 
@@ -129,13 +129,13 @@ namespace Selmerel.Transfer.Dataflow
         private DelimitedLayout GetOutputLayoutHeadersForSummary()
         {
             var dLayout = new DelimitedLayout();
-            dLayout.AddField("Column", DataType.Double);
-            dLayout.AddField("Dispersion_Parameter", DataType.Double);            
-            dLayout.AddField("Residual_Deviance", DataType.Double);
-            dLayout.AddField("Null_Deviance", DataType.Double);
-            dLayout.AddField("Akaike_Information_Criterion", DataType.Double);           
-            dLayout.AddField("Pseudo_R_Squared", DataType.Double);
-            dLayout.AddField("Number_of_Fisher_Scoring_Iterations", DataType.Double);
+            dLayout.AddField("Column", DataType.Real);
+            dLayout.AddField("Dispersion_Parameter", DataType.Real);            
+            dLayout.AddField("Residual_Deviance", DataType.Real);
+            dLayout.AddField("Null_Deviance", DataType.Real);
+            dLayout.AddField("Akaike_Information_Criterion", DataType.Real);           
+            dLayout.AddField("Pseudo_R_Squared", DataType.Real);
+            dLayout.AddField("Number_of_Fisher_Scoring_Iterations", DataType.Real);
 
             return dLayout;
         }
@@ -144,10 +144,10 @@ namespace Selmerel.Transfer.Dataflow
         {
             var dLayout = new DelimitedLayout();
             dLayout.AddField("Variables", DataType.String);
-            dLayout.AddField("Df", DataType.Int32);
-            dLayout.AddField("Deviance", DataType.Double);
-            dLayout.AddField("Residual Df", DataType.Double);
-            dLayout.AddField("Residual Deviance", DataType.Double);
+            dLayout.AddField("Df", DataType.Integer);
+            dLayout.AddField("Deviance", DataType.Real);
+            dLayout.AddField("Residual Df", DataType.Real);
+            dLayout.AddField("Residual Deviance", DataType.Real);
 
             return dLayout;
         }      

@@ -55,15 +55,15 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     {
         var estimatesMeta = new MetaObject("Model_Estimates");
         estimatesMeta.AddElement("Estimators", DataType.String);
-        estimatesMeta.AddElement("Estimates", DataType.Double);
-        estimatesMeta.AddElement("Std_Error", DataType.Double);
-        estimatesMeta.AddElement("Z_Statistic", DataType.Double);
+        estimatesMeta.AddElement("Estimates", DataType.Real);
+        estimatesMeta.AddElement("Std_Error", DataType.Real);
+        estimatesMeta.AddElement("Z_Statistic", DataType.Real);
         estimatesMeta.AddElement("P-Value", DataType.String);
         // Odds ratio and marginal columns are added only for logit and probit links.
         if (DataflowItemDataGeneralizedLinearModel.ModelParam is ModelParameter.Logit or ModelParameter.Probit)
         {
-            estimatesMeta.AddElement("Odds_Ratio", DataType.Double);
-            estimatesMeta.AddElement("Marginal", DataType.Double);
+            estimatesMeta.AddElement("Odds_Ratio", DataType.Real);
+            estimatesMeta.AddElement("Marginal", DataType.Real);
         }
 
         return estimatesMeta;
@@ -73,29 +73,29 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     {
         var meta = new MetaObject("AdvanceDiagnostics");
         meta.AddElement("Test_Name", DataType.String);
-        meta.AddElement("X_Squared", DataType.Double);
-        meta.AddElement("Degrees of Freedom", DataType.Int32);
+        meta.AddElement("X_Squared", DataType.Real);
+        meta.AddElement("Degrees of Freedom", DataType.Integer);
         meta.AddElement("P-Value", DataType.String);
-        meta.AddElement("LogLik", DataType.Double);
+        meta.AddElement("LogLik", DataType.Real);
         return meta;
     }
 
     private void AddSummaryElements(MetaObject summary)
     {
-        summary.AddElement("Dispersion_Parameter", DataType.Double);
-        summary.AddElement("Residual_Deviance", DataType.Double);
-        summary.AddElement("Null_Deviance", DataType.Double);
-        summary.AddElement("Akaike_Information_Criterion", DataType.Double);
-        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Int32);
-        summary.AddElement("Pseudo_R_Squared", DataType.Double);
+        summary.AddElement("Dispersion_Parameter", DataType.Real);
+        summary.AddElement("Residual_Deviance", DataType.Real);
+        summary.AddElement("Null_Deviance", DataType.Real);
+        summary.AddElement("Akaike_Information_Criterion", DataType.Real);
+        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Integer);
+        summary.AddElement("Pseudo_R_Squared", DataType.Real);
     }
 
     private MetaObject AddValueElements()
     {
         var valuesMeta = new MetaObject("Fitted_and_Residuals");
-        valuesMeta.AddElement("Y_Value", DataType.Double);
-        valuesMeta.AddElement("Fitted", DataType.Double);
-        valuesMeta.AddElement("Residuals", DataType.Double);
+        valuesMeta.AddElement("Y_Value", DataType.Real);
+        valuesMeta.AddElement("Fitted", DataType.Real);
+        valuesMeta.AddElement("Residuals", DataType.Real);
         return valuesMeta;
     }
 
@@ -103,7 +103,7 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     {
         var valuesMeta = new MetaObject("Probability");
         valuesMeta.AddElement("Y_Value", DataType.String);
-        valuesMeta.AddElement("Predicted_Probability", DataType.Double);
+        valuesMeta.AddElement("Predicted_Probability", DataType.Real);
         return valuesMeta;
     }
 
@@ -124,12 +124,12 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     {
         var meta = new MetaObject("Advance_Diagnostics");
         meta.AddElement("Dataset", DataType.String);
-        meta.AddElement("Observations", DataType.Int32);
-        meta.AddElement("Accuracy", DataType.Double);
-        meta.AddElement("Error-Rate", DataType.Double);
-        meta.AddElement("Precision", DataType.Double);
-        meta.AddElement("Recall", DataType.Double);
-        meta.AddElement("F1", DataType.Double);
+        meta.AddElement("Observations", DataType.Integer);
+        meta.AddElement("Accuracy", DataType.Real);
+        meta.AddElement("Error-Rate", DataType.Real);
+        meta.AddElement("Precision", DataType.Real);
+        meta.AddElement("Recall", DataType.Real);
+        meta.AddElement("F1", DataType.Real);
         meta.AddElement("DependentVariable", DataType.String);
 
         return meta;
@@ -139,10 +139,10 @@ internal class GeneralizedLinearModelMetaBuilder : MetaBuilderBase, IHasAdvanced
     {
         var outbound = new MetaObject("Advance_Diagnostics");
         outbound.AddElement("Dataset", DataType.String);
-        outbound.AddElement("Observations", DataType.Int32);
-        outbound.AddElement("RMSE", DataType.Double);
-        outbound.AddElement("Mean_Absolute_Error", DataType.Double);
-        outbound.AddElement("Mean_Squared_Error", DataType.Double);
+        outbound.AddElement("Observations", DataType.Integer);
+        outbound.AddElement("RMSE", DataType.Real);
+        outbound.AddElement("Mean_Absolute_Error", DataType.Real);
+        outbound.AddElement("Mean_Squared_Error", DataType.Real);
         outbound.AddElement("DependentVariable", DataType.String);
 
         return outbound;

@@ -156,7 +156,7 @@ namespace Selmerel.Transfer.Dataflow
 
             delimitedLayout.AddField(
                 "Probability",
-                DataType.Double);
+                DataType.Real);
             return delimitedLayout;
         }
 

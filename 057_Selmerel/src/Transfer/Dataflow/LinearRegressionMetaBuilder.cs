@@ -73,9 +73,9 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
     {
         var summary = new MetaObject("Model_Estimates");
         summary.AddElement("Estimators", DataType.String);
-        summary.AddElement("Estimates", DataType.Double);
-        summary.AddElement("Std_Error", DataType.Double);
-        summary.AddElement("T_Statistic", DataType.Double);
+        summary.AddElement("Estimates", DataType.Real);
+        summary.AddElement("Std_Error", DataType.Real);
+        summary.AddElement("T_Statistic", DataType.Real);
         // P-Value is a string column, not a double, in this layout.
         summary.AddElement("P-Value", DataType.String);
         return summary;
@@ -86,52 +86,52 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
         var summary = new MetaObject("Model_Estimates");
         summary.AddElement("Estimators", DataType.String);
         summary.AddElement("Step", DataType.String);
-        summary.AddElement("Estimates", DataType.Double);
+        summary.AddElement("Estimates", DataType.Real);
         return summary;
     }
 
     private void AddDiagnosticsMeta(MetaObject summary)
     {
-        summary.AddElement("Number_Of_Coefficients", DataType.Int32);
-        summary.AddElement("Residual_Standard_Error", DataType.Double);
-        summary.AddElement("R-Squared", DataType.Double);
-        summary.AddElement("Adj_R_Squared", DataType.Double);
-        summary.AddElement("F-Statistic", DataType.Double);
-        summary.AddElement("Num_df", DataType.Int32);
+        summary.AddElement("Number_Of_Coefficients", DataType.Integer);
+        summary.AddElement("Residual_Standard_Error", DataType.Real);
+        summary.AddElement("R-Squared", DataType.Real);
+        summary.AddElement("Adj_R_Squared", DataType.Real);
+        summary.AddElement("F-Statistic", DataType.Real);
+        summary.AddElement("Num_df", DataType.Integer);
         // Den_df is a double while Num_df is an int here; the GLS layout uses double for both.
-        summary.AddElement("Den_df", DataType.Double);
+        summary.AddElement("Den_df", DataType.Real);
         summary.AddElement("P-Value", DataType.String);
     }
 
     private void AddDiagnosticsMetaGLS(MetaObject summary)
     {
-        summary.AddElement("Number_Of_Coefficients", DataType.Int32);
-        summary.AddElement("Residual_Standard_Error", DataType.Double);
-        summary.AddElement("AIC", DataType.Double);
-        summary.AddElement("BIC", DataType.Double);
-        summary.AddElement("Loglikelihood", DataType.Double);
-        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Int32);
-        summary.AddElement("Pseudo_R_Squared", DataType.Double);
-        summary.AddElement("Num_df", DataType.Double);
-        summary.AddElement("Den_df", DataType.Double);
+        summary.AddElement("Number_Of_Coefficients", DataType.Integer);
+        summary.AddElement("Residual_Standard_Error", DataType.Real);
+        summary.AddElement("AIC", DataType.Real);
+        summary.AddElement("BIC", DataType.Real);
+        summary.AddElement("Loglikelihood", DataType.Real);
+        summary.AddElement("Number_of_Fisher_Scoring_Iterations", DataType.Integer);
+        summary.AddElement("Pseudo_R_Squared", DataType.Real);
+        summary.AddElement("Num_df", DataType.Real);
+        summary.AddElement("Den_df", DataType.Real);
     }
 
     private void AddDiagnosticsMetaPLS(MetaObject summary)
     {
-        summary.AddElement("Minimum_Lambda", DataType.Double);
-        summary.AddElement("Degrees of Freedom", DataType.Double);
-        summary.AddElement("Residual_Standard_Error", DataType.Double);
-        summary.AddElement("R-Squared", DataType.Double);
-        summary.AddElement("Dev_Ratio", DataType.Double);
-        summary.AddElement("Mean_Squared_Error", DataType.Double);
-        summary.AddElement("Mean_Absolute_Error", DataType.Double);
+        summary.AddElement("Minimum_Lambda", DataType.Real);
+        summary.AddElement("Degrees of Freedom", DataType.Real);
+        summary.AddElement("Residual_Standard_Error", DataType.Real);
+        summary.AddElement("R-Squared", DataType.Real);
+        summary.AddElement("Dev_Ratio", DataType.Real);
+        summary.AddElement("Mean_Squared_Error", DataType.Real);
+        summary.AddElement("Mean_Absolute_Error", DataType.Real);
     }
 
     private MetaObject AddFittedAndResidualValues()
     {
         MetaObject fittedResiduals = new MetaObject("Fitted_and_Residuals");
-        fittedResiduals.AddElement("Fitted", DataType.Double);
-        fittedResiduals.AddElement("Residuals", DataType.Double);
+        fittedResiduals.AddElement("Fitted", DataType.Real);
+        fittedResiduals.AddElement("Residuals", DataType.Real);
 
         return fittedResiduals;
     }
@@ -140,19 +140,19 @@ internal class LinearRegressionMetaBuilder(DataflowItemDataMultiGroupTransformat
     {
         MetaObject advanceDiagnostics = new MetaObject("Advance_Diagnostics");
         advanceDiagnostics.AddElement("Dataset", DataType.String);
-        advanceDiagnostics.AddElement("Observations", DataType.Int32);
+        advanceDiagnostics.AddElement("Observations", DataType.Integer);
         // R-Squared is left out for generalized least squares, whose summary reports
         // Pseudo_R_Squared instead.
         if (DataflowItemDataLinearRegression.ErrorType
             != StandardErrorType.GeneralizedLeastSquare
         )
         {
-            advanceDiagnostics.AddElement("R-Squared", DataType.Double);
+            advanceDiagnostics.AddElement("R-Squared", DataType.Real);
         }
 
-        advanceDiagnostics.AddElement("RMSE", DataType.Double);
-        advanceDiagnostics.AddElement("Mean_Absolute_Error", DataType.Double);
-        advanceDiagnostics.AddElement("Mean_Squared_Error", DataType.Double);
+        advanceDiagnostics.AddElement("RMSE", DataType.Real);
+        advanceDiagnostics.AddElement("Mean_Absolute_Error", DataType.Real);
+        advanceDiagnostics.AddElement("Mean_Squared_Error", DataType.Real);
         advanceDiagnostics.AddElement("DependentVariable", DataType.String);
         // F-Statistic is a string in this table, unlike the double in the summary.
         advanceDiagnostics.AddElement("F-Statistic", DataType.String);

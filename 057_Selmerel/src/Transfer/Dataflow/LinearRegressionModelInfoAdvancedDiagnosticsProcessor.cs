@@ -40,14 +40,14 @@ namespace Selmerel.Transfer.Dataflow
         {
             var dLayout = new DelimitedLayout();
             dLayout.AddField("Dataset", DataType.String);
-            dLayout.AddField("Observations", DataType.Int32);
+            dLayout.AddField("Observations", DataType.Integer);
             // Under generalized least squares the R-squared column is left out, so the file is
             // expected to lack it too; the layout and file columns must agree.
             if(LinearRegressionModel.ErrorType != StandardErrorType.GeneralizedLeastSquare)
-                dLayout.AddField("R-Squared", DataType.Double);
-            dLayout.AddField("RMSE", DataType.Double);
-            dLayout.AddField("MAE", DataType.Double);
-            dLayout.AddField("MSE", DataType.Double);
+                dLayout.AddField("R-Squared", DataType.Real);
+            dLayout.AddField("RMSE", DataType.Real);
+            dLayout.AddField("MAE", DataType.Real);
+            dLayout.AddField("MSE", DataType.Real);
 
             return dLayout;
         }

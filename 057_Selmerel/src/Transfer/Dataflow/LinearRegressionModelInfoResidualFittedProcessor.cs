@@ -41,11 +41,11 @@ namespace Selmerel.Transfer.Dataflow
         private DelimitedLayout GetOutputLayoutHeadersForResidualFitted()
         {
             var dLayout = new DelimitedLayout();
-            dLayout.AddField("S.no", DataType.Int32);
+            dLayout.AddField("S.no", DataType.Integer);
             dLayout.AddField("Dataset", DataType.String);
-            dLayout.AddField("Actual", DataType.Double);
-            dLayout.AddField("Fitted", DataType.Double);
-            dLayout.AddField("Residuals", DataType.Double);
+            dLayout.AddField("Actual", DataType.Real);
+            dLayout.AddField("Fitted", DataType.Real);
+            dLayout.AddField("Residuals", DataType.Real);
 
             return dLayout;
         }

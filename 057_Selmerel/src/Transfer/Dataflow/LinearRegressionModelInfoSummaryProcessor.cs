@@ -321,16 +321,16 @@ namespace Selmerel.Transfer.Dataflow
         {
             var layout = new DelimitedLayout();
 
-            layout.AddField("S.no", DataType.Int32);
-            layout.AddField("Coefficients", DataType.Int32);
-            layout.AddField("Residual_Standard_Error", DataType.LongDouble);
-            layout.AddField("R-Squared", DataType.LongDouble);
-            layout.AddField("Adj_R_Squared", DataType.LongDouble);
-            layout.AddField("F-Statistic", DataType.LongDouble);
-            layout.AddField("Num_df", DataType.Int32);
-            layout.AddField("Pseudo_R_Squared", DataType.LongDouble);
-            layout.AddField("Den_df", DataType.Int32);
-            layout.AddField("P-Value", DataType.LongDouble);
+            layout.AddField("S.no", DataType.Integer);
+            layout.AddField("Coefficients", DataType.Integer);
+            layout.AddField("Residual_Standard_Error", DataType.Real);
+            layout.AddField("R-Squared", DataType.Real);
+            layout.AddField("Adj_R_Squared", DataType.Real);
+            layout.AddField("F-Statistic", DataType.Real);
+            layout.AddField("Num_df", DataType.Integer);
+            layout.AddField("Pseudo_R_Squared", DataType.Real);
+            layout.AddField("Den_df", DataType.Integer);
+            layout.AddField("P-Value", DataType.Real);
 
 
             return layout;
@@ -349,15 +349,15 @@ namespace Selmerel.Transfer.Dataflow
             layout.AddField("Variables", DataType.String);
             if (LinearRegressionModel.ErrorType == StandardErrorType.PenalizedLeastSquare)
             {
-                layout.AddField("Steps", DataType.LongDouble);
-                layout.AddField("Estimates", DataType.LongDouble);
+                layout.AddField("Steps", DataType.Real);
+                layout.AddField("Estimates", DataType.Real);
             }
             else
             {
-                layout.AddField("Estimates", DataType.LongDouble);
-                layout.AddField("Standard Errors", DataType.LongDouble);
-                layout.AddField("T-Stats", DataType.LongDouble);
-                layout.AddField("P-Values", DataType.LongDouble);
+                layout.AddField("Estimates", DataType.Real);
+                layout.AddField("Standard Errors", DataType.Real);
+                layout.AddField("T-Stats", DataType.Real);
+                layout.AddField("P-Values", DataType.Real);
             }
 
             return layout;
@@ -368,16 +368,16 @@ namespace Selmerel.Transfer.Dataflow
             var layout = new DelimitedLayout();
 
             layout.AddField("Variables", DataType.String);
-            layout.AddField("Df", DataType.Int32);
+            layout.AddField("Df", DataType.Integer);
             // GLS residual output has no sum-of-squares or mean-square columns, so the layout has
             // four fields instead of six.
             if (LinearRegressionModel.ErrorType != StandardErrorType.GeneralizedLeastSquare)
             {
-                layout.AddField("Sum Squared", DataType.LongDouble);
-                layout.AddField("Mean Squared", DataType.LongDouble);
+                layout.AddField("Sum Squared", DataType.Real);
+                layout.AddField("Mean Squared", DataType.Real);
             }
-            layout.AddField("F-Value", DataType.LongDouble);
-            layout.AddField("P-Values", DataType.LongDouble);
+            layout.AddField("F-Value", DataType.Real);
+            layout.AddField("P-Values", DataType.Real);
 
             return layout;
         }

@@ -242,11 +242,11 @@ namespace Selmerel.Transfer.Dataflow
 
             delimitedLayout.AddField(
                 "Actual",
-                DataType.Double);
+                DataType.Real);
 
             delimitedLayout.AddField(
                 "Fitted",
-                DataType.Double);
+                DataType.Real);
             return delimitedLayout;
         }
 

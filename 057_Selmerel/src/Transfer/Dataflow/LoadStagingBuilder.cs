@@ -63,9 +63,9 @@ namespace Selmerel.Transfer.Dataflow
             // Looked up by name in the staging layout, which already holds a copy of every source
             // field.
             var stagingLayout = (DbLayoutField)stagingItemData.DbLayout.Fields[field.Name, true];
-            stagingLayout.DataType = DataType.Int64;
+            stagingLayout.DataType = DataType.Integer;
             stagingLayout.CoreDbType = CoreDbType.Int64;
-            stagingLayout.DbDataTypeName = stagingItemData.DbInfo.GetProvider().DbTypeProcessor.GetDefaultDbTypeSpec(DataType.Int64).DatabaseTypeName;
+            stagingLayout.DbDataTypeName = stagingItemData.DbInfo.GetProvider().DbTypeProcessor.GetDefaultDbTypeSpec(DataType.Integer).DatabaseTypeName;
         }
     }
 }

@@ -181,11 +181,11 @@ namespace Selmerel.Transfer.Dataflow
             var layout = new DelimitedLayout();
 
             layout.AddField("Model", DataType.String);
-            layout.AddField("R-Squared", DataType.LongDouble);
-            layout.AddField("RootMeanSquaredError", DataType.LongDouble);
-            layout.AddField("MeanAbsoluteError", DataType.LongDouble);
-            layout.AddField("MeanSquaredError", DataType.LongDouble);
-            layout.AddField("F-Statistic", DataType.LongDouble);
+            layout.AddField("R-Squared", DataType.Real);
+            layout.AddField("RootMeanSquaredError", DataType.Real);
+            layout.AddField("MeanAbsoluteError", DataType.Real);
+            layout.AddField("MeanSquaredError", DataType.Real);
+            layout.AddField("F-Statistic", DataType.Real);
 
             return layout;
         }

@@ -54,7 +54,7 @@ public class NestedPieLayoutVerifier : LayoutVerifierBase
             void ValidateType(int index)
             {
                 var dataType = Layout.Fields[index].DataType;
-                if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+                if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
                 {
                     var fieldName = Layout.Fields[index].Name;
                     verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

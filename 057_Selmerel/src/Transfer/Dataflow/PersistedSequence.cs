@@ -126,7 +126,7 @@ namespace Selmerel.Transfer.Dataflow
             }
             var tableInfo = new TableInfo(TableName, schema);
             Table table = base.GetTableStructure(tableInfo);
-            table.AddColumn(_CurrentValueColumnName, DataType.Double);
+            table.AddColumn(_CurrentValueColumnName, DataType.Real);
             return table;
         }
         
@@ -138,7 +138,7 @@ namespace Selmerel.Transfer.Dataflow
         protected override Table GetTableStructure(TableInfo tableInfo)
         {
             Table table = base.GetTableStructure(tableInfo);
-            table.AddColumn(_CurrentValueColumnName, DataType.Double);
+            table.AddColumn(_CurrentValueColumnName, DataType.Real);
             return table;
         }
 

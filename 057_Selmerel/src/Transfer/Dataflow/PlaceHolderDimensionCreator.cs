@@ -164,17 +164,17 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 break;
 
             case ScdFieldType.EffectiveDate:
-                result = new SqlConstant(MinEffectiveDate, DataType.DateTime);
+                result = new SqlConstant(MinEffectiveDate, DataType.Date);
                 break;
 
             case ScdFieldType.ExpirationDate:
                 // Expiry is set to the same minimum date as the effective date, unlike the
                 // placeholder expiry column, which gets the far-future maximum.
-                result = new SqlConstant(MinEffectiveDate, DataType.DateTime);
+                result = new SqlConstant(MinEffectiveDate, DataType.Date);
                 break;
 
             case ScdFieldType.PlaceHolderExpiryDate:
-                result = new SqlConstant(MaxExpiryDate, DataType.DateTime);
+                result = new SqlConstant(MaxExpiryDate, DataType.Date);
                 break;
 
             case ScdFieldType.CreateDtTm:
@@ -194,14 +194,14 @@ internal class PlaceHolderDimensionCreator : SyncEltHelperBase
                 break;
 
             case ScdFieldType.VersionNumber:
-                result = new SqlConstant(1, DataType.Int32);
+                result = new SqlConstant(1, DataType.Integer);
                 break;
 
             case ScdFieldType.PlaceHolderDimension:
                 // Boolean columns get true; any other data type gets the integer 1.
                 result = element.DataType == DataType.Boolean
                              ? new SqlConstant(true, DataType.Boolean)
-                             : new SqlConstant(1, DataType.Int32);
+                             : new SqlConstant(1, DataType.Integer);
                 break;
 
             // Hierarchy, parent and unclassified columns get no value and are therefore omitted

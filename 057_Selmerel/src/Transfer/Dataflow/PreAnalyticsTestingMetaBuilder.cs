@@ -30,14 +30,14 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         var summary = new MetaObject("Outlier Detection by Random Forest");
         // Row is typed as a double rather than an int in this table.
-        summary.AddElement("Row", DataType.Double);
+        summary.AddElement("Row", DataType.Real);
         summary.AddElement("Column", DataType.String);
-        summary.AddElement("Observed", DataType.Double);
-        summary.AddElement("Predicted", DataType.Double);
-        summary.AddElement("RMSE", DataType.Double);
-        summary.AddElement("Score", DataType.Double);
-        summary.AddElement("Threshold", DataType.Double);
-        summary.AddElement("Replacement", DataType.Double);
+        summary.AddElement("Observed", DataType.Real);
+        summary.AddElement("Predicted", DataType.Real);
+        summary.AddElement("RMSE", DataType.Real);
+        summary.AddElement("Score", DataType.Real);
+        summary.AddElement("Threshold", DataType.Real);
+        summary.AddElement("Replacement", DataType.Real);
 
         return summary;
     }
@@ -47,7 +47,7 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
         var summary = new MetaObject("Variance Inflation Factor Test");
         summary.AddElement("Column", DataType.String);
         // The VIF value column is named "X".
-        summary.AddElement("X", DataType.Double);
+        summary.AddElement("X", DataType.Real);
 
         return summary;
     }
@@ -55,9 +55,9 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
     private MetaObject AddBPMeta()
     {
         var summary = new MetaObject("Studentized Breusch Pagan Test for Heteroscedasticity");
-        summary.AddElement("Breusch Pagan Value", DataType.Double);
-        summary.AddElement("Degrees of Freedom", DataType.Int32);
-        summary.AddElement("P-Values", DataType.Double);
+        summary.AddElement("Breusch Pagan Value", DataType.Real);
+        summary.AddElement("Degrees of Freedom", DataType.Integer);
+        summary.AddElement("P-Values", DataType.Real);
 
         return summary;
     }
@@ -66,8 +66,8 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         var summary = new MetaObject("Normality_Test");
         summary.AddElement("Column", DataType.String);
-        summary.AddElement("Skewness", DataType.Double);
-        summary.AddElement("Kurtosis", DataType.Double);
+        summary.AddElement("Skewness", DataType.Real);
+        summary.AddElement("Kurtosis", DataType.Real);
         return summary;
     }
 
@@ -75,10 +75,10 @@ internal class PreAnalyticsTestingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         var summary = new MetaObject("Anderson_Darling_Normality_Test");
         summary.AddElement("Column", DataType.String);
-        summary.AddElement("Anderson-Darling Statistic", DataType.Double);
-        summary.AddElement("P-Values", DataType.Double);
+        summary.AddElement("Anderson-Darling Statistic", DataType.Real);
+        summary.AddElement("P-Values", DataType.Real);
         // Follows Normal Distribution is an int flag column, not a bool.
-        summary.AddElement("Follows Normal Distribution", DataType.Int32);
+        summary.AddElement("Follows Normal Distribution", DataType.Integer);
         return summary;
     }
 }

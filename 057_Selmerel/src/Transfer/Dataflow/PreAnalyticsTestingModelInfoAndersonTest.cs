@@ -44,11 +44,11 @@ namespace Selmerel.Transfer.Dataflow
             var layout = new DelimitedLayout();
 
             layout.AddField("Field", DataType.String);
-            layout.AddField("AD Statistic", DataType.LongDouble);
-            layout.AddField("P Value", DataType.LongDouble);
+            layout.AddField("AD Statistic", DataType.Real);
+            layout.AddField("P Value", DataType.Real);
             // The normality flag is declared numeric, so it goes through the same rounding as the
             // statistics.
-            layout.AddField("Follows Normal Distribution", DataType.LongDouble);
+            layout.AddField("Follows Normal Distribution", DataType.Real);
 
             return layout;
         }

@@ -44,9 +44,9 @@ namespace Selmerel.Transfer.Dataflow
 
             // Columns must match the order in the OBPT file, since the reader maps fields by
             // position.
-            layout.AddField("Breusch Pagan Value", DataType.LongDouble);
-            layout.AddField("Degrees of Freedom", DataType.Int32);
-            layout.AddField("P Value", DataType.LongDouble);
+            layout.AddField("Breusch Pagan Value", DataType.Real);
+            layout.AddField("Degrees of Freedom", DataType.Integer);
+            layout.AddField("P Value", DataType.Real);
 
             return layout;
         }

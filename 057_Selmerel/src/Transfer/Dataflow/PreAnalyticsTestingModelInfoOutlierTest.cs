@@ -46,14 +46,14 @@ namespace Selmerel.Transfer.Dataflow
             var layout = new DelimitedLayout();
 
             // The row index is declared LongDouble, so it also passes through decimal rounding.
-            layout.AddField("Row", DataType.LongDouble);
+            layout.AddField("Row", DataType.Real);
             layout.AddField("Column", DataType.String);
-            layout.AddField("Observed", DataType.LongDouble);
-            layout.AddField("Predicted", DataType.LongDouble);
-            layout.AddField("RMSE", DataType.LongDouble);
-            layout.AddField("Score", DataType.LongDouble);
-            layout.AddField("Threshold", DataType.LongDouble);
-            layout.AddField("Replacement", DataType.LongDouble);
+            layout.AddField("Observed", DataType.Real);
+            layout.AddField("Predicted", DataType.Real);
+            layout.AddField("RMSE", DataType.Real);
+            layout.AddField("Score", DataType.Real);
+            layout.AddField("Threshold", DataType.Real);
+            layout.AddField("Replacement", DataType.Real);
 
             return layout;
         }

@@ -49,7 +49,7 @@ internal class PreAnalyticsTestingModelInfoVifTest
     {
         var outputLayoutMetaData = new DelimitedLayout();
         outputLayoutMetaData.AddField("Field", DataType.String);
-        outputLayoutMetaData.AddField("VIF", DataType.Double);
+        outputLayoutMetaData.AddField("VIF", DataType.Real);
         return outputLayoutMetaData;
     }
     private void ProcessVifTest(DelimitedLayout delimitedLayout)

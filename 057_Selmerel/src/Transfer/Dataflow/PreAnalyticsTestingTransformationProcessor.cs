@@ -368,7 +368,7 @@ namespace Selmerel.Transfer.Dataflow
 			foreach (RecordField recordField in oldLayout.Meta.Elements)
 			{
 				if (recordField.IsIncluded)
-					layout.AddField(recordField.Name, DataType.Variant);
+					layout.AddField(recordField.Name, DataType.Any);
 			}
 			
 			return layout;

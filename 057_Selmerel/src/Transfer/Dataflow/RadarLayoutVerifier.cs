@@ -41,7 +41,7 @@ public class RadarLayoutVerifier : LayoutVerifierBase
             }
             
             dataType = Layout.Fields[i].DataType;
-            if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+            if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
             {
                 var fieldName = Layout.Fields[i].Name;
                 verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

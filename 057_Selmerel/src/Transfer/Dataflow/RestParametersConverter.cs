@@ -83,7 +83,7 @@ namespace Selmerel.Transfer.Dataflow
                             return true;
                         }
 
-                    case DataType.DateTime:
+                    case DataType.Date:
                         {
                             var value = Convert.ToDateTime(currentValue);
                             // Invariant culture keeps dates stable across server locales; the
@@ -93,9 +93,12 @@ namespace Selmerel.Transfer.Dataflow
                             return true;
                         }
 
-                    case DataType.Number:
+                    case DataType.Real:
                         {
-                            var value = Convert.ToDecimal(currentValue);
+                            var value = Convert.ToDouble(currentValue);
+                            // NaN and negative zero both become 0, so e.g. -0.0 with format "0.0"
+                            // gives "0.0", not "-0.0".
+                            value = double.IsNaN(value) || Math.Sign(value) == 0 ? 0 : value;
                             result = value.ToString(format);
 
                             return true;
@@ -109,16 +112,6 @@ namespace Selmerel.Transfer.Dataflow
                             return true;
                         }
 
-                    case DataType.Double:
-                        {
-                            var value = Convert.ToDouble(currentValue);
-                            // NaN and negative zero both become 0, so e.g. -0.0 with format "0.0"
-                            // gives "0.0", not "-0.0".
-                            value = double.IsNaN(value) || Math.Sign(value) == 0 ? 0 : value;
-                            result = value.ToString(format);
-
-                            return true;
-                        }
                     case DataType.Blob:
                         {
                             // Blob keys are read in full; any other value is sent as its string
@@ -136,13 +129,6 @@ namespace Selmerel.Transfer.Dataflow
                             // fall through to the catch and return false.
                             var value = (TimeSpan)Convert.ChangeType(currentValue, typeof(TimeSpan));
                             result = value.ToString(format);
-
-                            return true;
-                        }
-                    case DataType.Date:
-                        {
-                            var value = Convert.ToDateTime(currentValue);
-                            result = value.ToString(format,DateTimeFormatInfo.InvariantInfo);
 
                             return true;
                         }

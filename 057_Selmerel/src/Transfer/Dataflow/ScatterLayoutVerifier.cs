@@ -35,14 +35,14 @@ public class ScatterLayoutVerifier : LayoutVerifierBase
         else
         {
             var dataType = Layout.Fields[xAxisIndex].DataType;
-            if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+            if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
             {
                 var fieldName = Layout.Fields[xAxisIndex].Name;
                 verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);
             }
 
             dataType = Layout.Fields[yAxisIndex].DataType;
-            if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+            if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
             {
                 var fieldName = Layout.Fields[yAxisIndex].Name;
                 verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);
@@ -95,7 +95,7 @@ public class ScatterLayoutVerifier : LayoutVerifierBase
                 }
 
                 dataType = Layout.Fields[circleSizeIndex].DataType;
-                if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+                if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
                 {
                     var fieldName = Layout.Fields[circleSizeIndex].Name;
                     verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

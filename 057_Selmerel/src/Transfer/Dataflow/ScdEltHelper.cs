@@ -28,9 +28,9 @@ namespace Selmerel.Transfer.Dataflow
             KeyColumns = Fields.Where(field => field.ScdFieldType == ScdFieldType.BusinessKey).Select(field => field.ColumnName).ToArray();
         }
 
-        private static SqlConstant DefaultEffectiveDate => new SqlConstant(new DateTime(1900, 1, 1), DataType.DateTime);
+        private static SqlConstant DefaultEffectiveDate => new SqlConstant(new DateTime(1900, 1, 1), DataType.Date);
 
-        private static SqlConstant DefaultExpirationDate => new SqlConstant(new DateTime(2100, 1, 1), DataType.DateTime);
+        private static SqlConstant DefaultExpirationDate => new SqlConstant(new DateTime(2100, 1, 1), DataType.Date);
 
         private IEnumerable<DbLayoutField> Fields => Scd.Layout.Fields.Cast<DbLayoutField>();
 

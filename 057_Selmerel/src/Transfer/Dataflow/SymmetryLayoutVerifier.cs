@@ -25,7 +25,7 @@ public class SymmetryLayoutVerifier : LayoutVerifierBase
         }
         
         var dataType = Layout.Fields[dataIndex].DataType;
-        if (!dataType.Equals(DataType.Int32) && !dataType.Equals(DataType.Byte) && !dataType.Equals(DataType.ByteArray))
+        if (!dataType.Equals(DataType.Integer) && !dataType.Equals(DataType.ByteArray))
         {
             var fieldName = Layout.Fields[dataIndex].Name;
             verifier.AddMessage(name, string.Format(Localizable.Messages.AnalyticsNonNumericData.Text, fieldName), MessageType.Warning);

@@ -216,7 +216,7 @@ internal abstract class SyncEltHelperBase
         };
 
         select.ExistsQuery.Select.SelectItems.Add(
-            new SqlSelectItemExpression(new SqlConstant() { Value = 1, DataType = DataType.Int64 }));
+            new SqlSelectItemExpression(new SqlConstant() { Value = 1, DataType = DataType.Integer }));
 
         select.ExistsQuery.From = new SqlFrom
         {

@@ -80,16 +80,16 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         MetaObject pointForecast = new MetaObject("Point_Forecast");
         pointForecast.AddElement("Time", DataType.String);
-        pointForecast.AddElement("Point_Forecast", DataType.Double);
+        pointForecast.AddElement("Point_Forecast", DataType.Real);
 
         // Confidence bounds add four columns: low and high values for both the lower and the upper
         // bound.
         if (TimeSeries.EnableConfidenceLevel)
         {
-            pointForecast.AddElement("Lower_Bound_Lo", DataType.Double);
-            pointForecast.AddElement("Lower_Bound_Hi", DataType.Double);
-            pointForecast.AddElement("Upper_Bound_Lo", DataType.Double);
-            pointForecast.AddElement("Upper_Bound_Hi", DataType.Double);
+            pointForecast.AddElement("Lower_Bound_Lo", DataType.Real);
+            pointForecast.AddElement("Lower_Bound_Hi", DataType.Real);
+            pointForecast.AddElement("Upper_Bound_Lo", DataType.Real);
+            pointForecast.AddElement("Upper_Bound_Hi", DataType.Real);
         }
 
         return pointForecast;
@@ -99,8 +99,8 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         MetaObject fittedResiduals = new MetaObject("Fitted_and_Residuals");
         fittedResiduals.AddElement("Time", DataType.String);
-        fittedResiduals.AddElement("Fitted", DataType.Double);
-        fittedResiduals.AddElement("Residuals", DataType.Double);
+        fittedResiduals.AddElement("Fitted", DataType.Real);
+        fittedResiduals.AddElement("Residuals", DataType.Real);
 
         return fittedResiduals;
     }
@@ -109,7 +109,7 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         MetaObject movingAverage = new MetaObject("Moving_Average");
         movingAverage.AddElement("Time", DataType.String);
-        movingAverage.AddElement("Moving_Average", DataType.Double);
+        movingAverage.AddElement("Moving_Average", DataType.Real);
 
         return movingAverage;
     }
@@ -118,12 +118,12 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         MetaObject diagnostics = new MetaObject("Diagnostics");
         diagnostics.AddElement("Field", DataType.String);
-        diagnostics.AddElement("Loglikelihood", DataType.Double);
-        diagnostics.AddElement("AIC", DataType.Double);
-        diagnostics.AddElement("BIC", DataType.Double);
-        diagnostics.AddElement("Corrected_AIC", DataType.Double);
-        diagnostics.AddElement("Mean_Squared_Error", DataType.Double);
-        diagnostics.AddElement("Average_Mean_Squared_Error", DataType.Double);
+        diagnostics.AddElement("Loglikelihood", DataType.Real);
+        diagnostics.AddElement("AIC", DataType.Real);
+        diagnostics.AddElement("BIC", DataType.Real);
+        diagnostics.AddElement("Corrected_AIC", DataType.Real);
+        diagnostics.AddElement("Mean_Squared_Error", DataType.Real);
+        diagnostics.AddElement("Average_Mean_Squared_Error", DataType.Real);
 
         return diagnostics;
     }
@@ -132,13 +132,13 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
     {
         MetaObject advanceDiagnostics = new MetaObject("Advance_Diagnostics");
         advanceDiagnostics.AddElement("Field", DataType.String);
-        advanceDiagnostics.AddElement("ME", DataType.Double);
-        advanceDiagnostics.AddElement("RMSE", DataType.Double);
-        advanceDiagnostics.AddElement("MAE", DataType.Double);
-        advanceDiagnostics.AddElement("MPE", DataType.Double);
-        advanceDiagnostics.AddElement("MAPE", DataType.Double);
-        advanceDiagnostics.AddElement("MASE", DataType.Double);
-        advanceDiagnostics.AddElement("ACF1", DataType.Double);
+        advanceDiagnostics.AddElement("ME", DataType.Real);
+        advanceDiagnostics.AddElement("RMSE", DataType.Real);
+        advanceDiagnostics.AddElement("MAE", DataType.Real);
+        advanceDiagnostics.AddElement("MPE", DataType.Real);
+        advanceDiagnostics.AddElement("MAPE", DataType.Real);
+        advanceDiagnostics.AddElement("MASE", DataType.Real);
+        advanceDiagnostics.AddElement("ACF1", DataType.Real);
 
         return advanceDiagnostics;
     }
@@ -179,7 +179,7 @@ internal class TimeSeriesSmoothingMetaBuilder(DataflowItemDataMultiGroupTransfor
                 && !TimeSeries.Layout.Fields[modelName, true].IsTimeVariable
             )
             {
-                fittedForecast.AddElement(modelName, DataType.Double);
+                fittedForecast.AddElement(modelName, DataType.Real);
             }
         }
 

@@ -194,13 +194,13 @@ namespace Selmerel.Transfer.Dataflow
         public DelimitedLayout GetOutputLayoutHeaders()
         {
             var Headers = new DelimitedLayout();
-            Headers.AddField("Time", DataType.DateTime);
+            Headers.AddField("Time", DataType.Date);
             for (int i = 1; i < TimeSeriesSmoothingModel.Layout.Fields.Count; i++)
             {
-                Headers.AddField(TimeSeriesSmoothingModel.Layout.Fields[i].Name, DataType.Double);
+                Headers.AddField(TimeSeriesSmoothingModel.Layout.Fields[i].Name, DataType.Real);
                 // The ".1" suffix matches the column name the script writes for the second copy of
                 // a field name.
-                Headers.AddField(TimeSeriesSmoothingModel.Layout.Fields[i].Name + "." + Convert.ToString(1), DataType.Double);
+                Headers.AddField(TimeSeriesSmoothingModel.Layout.Fields[i].Name + "." + Convert.ToString(1), DataType.Real);
             }
             return Headers;
         }

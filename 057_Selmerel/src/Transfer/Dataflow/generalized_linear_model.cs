@@ -318,8 +318,8 @@ namespace Selmerel.Transfer.Dataflow
 			// Both plot files are read as two double columns, actual then fitted, in that column
 			// order.
 			DelimitedLayout delimitedLayout = new DelimitedLayout();
-			delimitedLayout.AddField("Actual", DataType.Double);
-			delimitedLayout.AddField("Fitted", DataType.Double);
+			delimitedLayout.AddField("Actual", DataType.Real);
+			delimitedLayout.AddField("Fitted", DataType.Real);
 			return delimitedLayout;
 		}
 

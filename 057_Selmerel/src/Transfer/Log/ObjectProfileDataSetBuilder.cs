@@ -245,7 +245,7 @@ public class ObjectProfileDataSetBuilder
      foreach(var column in profile_columns)
      {
        // The column's dataType is parsed into DataType, and MEMO is used when parsing fails.
-       var type = EnumProcessor.ParseOrDefault<DataType>(column.dataType, DataType.Memo);
+       var type = EnumProcessor.ParseOrDefault<DataType>(column.dataType, DataType.String);
 
        table.Columns.Add(column.Name, type.GetSystemType());
      }
@@ -418,7 +418,7 @@ public class ObjectProfileDataSetBuilder
      foreach(var column in columns)
      {
        // Unlike the record columns, a dataType that fails to parse falls back to INT64 here.
-       var type = EnumProcessor.ParseOrDefault<DataType>(column.dataType, DataType.Int64);
+       var type = EnumProcessor.ParseOrDefault<DataType>(column.dataType, DataType.Integer);
        var name = column.Name;
 
        table.Columns.Add(name, type.GetSystemType());

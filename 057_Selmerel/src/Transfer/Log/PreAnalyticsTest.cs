@@ -98,7 +98,7 @@ public class PreAnalyticsTest
 
 
   AType type = new AType("Test Type");
-  type.AddColumn("Name", DataType.Memo, null);
+  type.AddColumn("Name", DataType.String, null);
   type.members.Add(normalityMember);
   type.members.Add(bptestMember);
   type.members.Add(VIFMember);

@@ -128,7 +128,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_RecordID,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
@@ -142,7 +142,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_QgramCount,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 			});
 
 			foreach (var matchField in Settings.MatchFields)
@@ -194,14 +194,14 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_RecordID,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_FieldIndex,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
@@ -234,7 +234,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_QgramMasterID,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
@@ -249,7 +249,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_QgramPos,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
@@ -356,7 +356,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_QgramMasterID,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 			});
 
 			result.Columns.Add(new TableColumn
@@ -369,7 +369,7 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_QgramCount,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 			});
 
 			Tables.Add(result);
@@ -404,14 +404,14 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_RecordID,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_FieldIndex,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
@@ -447,27 +447,27 @@ namespace Selmerel.Transfer.Match
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_RecordID1,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_RecordID2,
-				DataType = DataType.Int32,
+				DataType = DataType.Integer,
 				IsPrimaryKey = true
 			});
 
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_MatchPassIndex,
-				DataType = DataType.Int32
+				DataType = DataType.Integer
 			});
 
 			result.Columns.Add(new TableColumn
 			{
 				Name = STR_Score,
-				DataType = DataType.Int32
+				DataType = DataType.Integer
 			});
 
 			Tables.Add(result);

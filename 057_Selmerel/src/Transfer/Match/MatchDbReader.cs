@@ -186,7 +186,7 @@ namespace Selmerel.Transfer.Match
                              Text = "COUNT(*) / (0.5 * ((R1.QgramCount + R2.QgramCount) + ABS(R1.QgramCount - R2.QgramCount)) ) * 100"
                          },
                     Operator = SqlBinaryOperatorType.GreaterThanEqual,
-                    Right = new SqlConstant { DataType = DataType.Int32, Value = pass.MinScore }
+                    Right = new SqlConstant { DataType = DataType.Integer, Value = pass.MinScore }
                 }
             };
 
@@ -214,7 +214,7 @@ namespace Selmerel.Transfer.Match
             var existsWhere = new SqlExists { IsNot = true };
             var existsQuery = new SqlQuery();
 
-            existsQuery.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant { Value = 1, DataType = DataType.Int32 }, null));
+            existsQuery.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant { Value = 1, DataType = DataType.Integer }, null));
             existsQuery.From.Table = new SqlTable { Alias = MF, Schema = DbInfo.Schema, Name = "MatchesFound" };
 
             var existsOperator1 =
@@ -253,7 +253,7 @@ namespace Selmerel.Transfer.Match
             {
                 Left = new SqlColumn { TableAlias = Q2, Name = "QgramPos" },
                 Operator = SqlBinaryOperatorType.Plus,//lesserEqual
-                Right = new SqlConstant { DataType = DataType.Int32, Value = Settings.QgramPosDiff }
+                Right = new SqlConstant { DataType = DataType.Integer, Value = Settings.QgramPosDiff }
             };
 
             var upperKey = new SqlJoinKey { Left = left, Right = right, JoinOperator = SqlBinaryOperatorType.LessThenEqual };
@@ -264,7 +264,7 @@ namespace Selmerel.Transfer.Match
             {
                 Left = new SqlColumn { TableAlias = Q2, Name = "QgramPos" },
                 Operator = SqlBinaryOperatorType.Minus,//greaterEqual
-                Right = new SqlConstant { DataType = DataType.Int32, Value = Settings.QgramPosDiff }
+                Right = new SqlConstant { DataType = DataType.Integer, Value = Settings.QgramPosDiff }
             };
             var lowerKey = new SqlJoinKey { Left = left1, Right = right1, JoinOperator = SqlBinaryOperatorType.GreaterThanEqual };
 

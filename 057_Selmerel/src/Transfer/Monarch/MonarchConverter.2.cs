@@ -438,7 +438,7 @@ public class MonarchConverter
             case "N":
                 return DataType.Decimal;
             case "D":
-                return DataType.DateTime;
+                return DataType.Date;
             default:
                 // Any type code outside C, M, N and D stops the import.
                 throw new TransferException(string.Format(Messages.InvalidDataTypeP0.Text, monarchField.type));

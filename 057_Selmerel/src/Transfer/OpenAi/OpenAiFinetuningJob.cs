@@ -116,14 +116,14 @@ public class OpenAiFinetuningJob : IFinetuningJob
         meta.AddElement("Model", DataType.String);
         meta.AddElement("Status", DataType.String);
         meta.AddElement("FineTunedModel", DataType.String);
-        meta.AddElement("CreatedAt", DataType.DateTime);
-        meta.AddElement("FinishedAt", DataType.DateTime);
+        meta.AddElement("CreatedAt", DataType.Date);
+        meta.AddElement("FinishedAt", DataType.Date);
 
         var trainingMetricsMeta = new MetaObject("TrainingMetrics");
-        trainingMetricsMeta.AddElement("TrainingLoss", DataType.Int32);
-        trainingMetricsMeta.AddElement("TrainingSequenceAccuracy", DataType.Int32);
-        trainingMetricsMeta.AddElement("TrainingTokenAccuracy", DataType.Int32);
-        trainingMetricsMeta.AddElement("EpochCount", DataType.Int32);
+        trainingMetricsMeta.AddElement("TrainingLoss", DataType.Integer);
+        trainingMetricsMeta.AddElement("TrainingSequenceAccuracy", DataType.Integer);
+        trainingMetricsMeta.AddElement("TrainingTokenAccuracy", DataType.Integer);
+        trainingMetricsMeta.AddElement("EpochCount", DataType.Integer);
 
         meta.Referenced.Add(trainingMetricsMeta);
 
@@ -145,7 +145,7 @@ public class OpenAiFinetuningJob : IFinetuningJob
 
         trainingFilesMeta.AddElement("TrainingFileId", DataType.String);
         // TrainingFileSize is a long on the record but is declared Int here.
-        trainingFilesMeta.AddElement("TrainingFileSize", DataType.Int32);
+        trainingFilesMeta.AddElement("TrainingFileSize", DataType.Integer);
 
         meta.Referenced.Add(trainingFilesMeta);
 

@@ -165,10 +165,10 @@ public class JsonMetaBuilder : IMetaBuilderRest
         return tokenType switch
         {
             JsonToken.Boolean => DataType.Boolean,
-            JsonToken.Date => DataType.DateTime,
+            JsonToken.Date => DataType.Date,
             JsonToken.String => DataType.String,
             JsonToken.Integer => DataType.Integer,
-            JsonToken.Float => DataType.Double,
+            JsonToken.Float => DataType.Real,
             JsonToken.Bytes => DataType.Binary,
             _ => DataType.Default
         };

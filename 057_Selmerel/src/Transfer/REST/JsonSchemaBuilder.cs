@@ -152,16 +152,15 @@ public class JsonSchemaBuilder
     {
         switch (dataType)
         {
-            case DataType.Int32:
+            case DataType.Integer:
                 return JsonObjectType.Integer;
-            case DataType.Double:
-            case DataType.Float:
+            case DataType.Real:
                 return JsonObjectType.Number;
             case DataType.Boolean:
                 return JsonObjectType.Boolean;
             case DataType.String:
                 return JsonObjectType.String;
-            case DataType.Object:
+            case DataType.Any:
                 return JsonObjectType.Object;
             // Types without a mapping, DateTime among them, come out as String.
             default:

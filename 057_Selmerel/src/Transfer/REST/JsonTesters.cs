@@ -17,15 +17,15 @@ public class JsonTesters
     private MetaObject BuildMeta()
     {
         var meta = new MetaObject("Order");
-        meta.AddElement("id", DataType.Int32);
-        meta.AddElement("itemCount", DataType.Int32);
-        meta.AddElement("date", DataType.DateTime);
-        meta.AddElement("amount", DataType.Double);
+        meta.AddElement("id", DataType.Integer);
+        meta.AddElement("itemCount", DataType.Integer);
+        meta.AddElement("date", DataType.Date);
+        meta.AddElement("amount", DataType.Real);
 
         var orderItems = new MetaObject("orderItems");
         orderItems.AddElement("product", DataType.String);
-        orderItems.AddElement("quantity", DataType.Int32);
-        orderItems.AddElement("unitPrice", DataType.Double);
+        orderItems.AddElement("quantity", DataType.Integer);
+        orderItems.AddElement("unitPrice", DataType.Real);
         orderItems.AddElement("inStock", DataType.Boolean);
 
         meta.Children.Add(orderItems);

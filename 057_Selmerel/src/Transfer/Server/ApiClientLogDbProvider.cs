@@ -281,12 +281,12 @@ namespace Selmerel.Transfer.Server
                 From = new SqlConstant
                 {
                     Value = dateFromAndTo.From,
-                    DataType = DataType.DateTime,
+                    DataType = DataType.Date,
                 },
                 To = new SqlConstant
                 {
                     Value = dateFromAndTo.To,
-                    DataType = DataType.DateTime
+                    DataType = DataType.Date
                 }
             };
         }

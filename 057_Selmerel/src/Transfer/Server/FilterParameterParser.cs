@@ -112,7 +112,7 @@ public class FilterParsedParameterInfo : NamedBase
 
     private static bool IsLiteral(DataType datatype, string value)
     {
-        if (datatype == DataType.Int32)
+        if (datatype == DataType.Integer)
         {
             return long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
         }
@@ -122,7 +122,7 @@ public class FilterParsedParameterInfo : NamedBase
             return bool.TryParse(value, out _);
         }
 
-        if (datatype == DataType.Double)
+        if (datatype == DataType.Real)
         {
             return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var number)
                    && double.IsFinite(number);
@@ -138,9 +138,9 @@ public class FilterParsedParameterInfo : NamedBase
 
     private bool RequireQuotes(DataType datatype)
     {
-        return datatype != DataType.Int32
+        return datatype != DataType.Integer
                && datatype != DataType.Boolean
-               && datatype != DataType.Double
+               && datatype != DataType.Real
                && datatype != DataType.Decimal;
     }
     

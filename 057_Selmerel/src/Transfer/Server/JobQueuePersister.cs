@@ -728,7 +728,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		var sql = new SqlUpdate("JobInfo");
 		sql.AddSet(JobInfoModel.PriorityProperty, (int)priority);
 		sql.Where.AddBinaryExpression(JobInfoModel.StatusProperty, STR_QueuedStatus, SqlBinaryOperatorType.Equal);
-		sql.Where.AddBinaryExpression(JobInfoModel.IdProperty, new SqlInList(jobIds.Cast<object>(), DataType.Int64), SqlBinaryOperatorType.In);
+		sql.Where.AddBinaryExpression(JobInfoModel.IdProperty, new SqlInList(jobIds.Cast<object>(), DataType.Integer), SqlBinaryOperatorType.In);
 		var query = GenerateSql(sql);
 		return query;
 	}
@@ -750,7 +750,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		sql.Joins.Joins.Add(new SqlJoinSimple("JobInfo", JobInfoModel.IdProperty, "JobQueue", JobQueueModel.IdProperty));
 		sql.AddSet(JobQueueModel.PriorityProperty, "JobQueue", (int)priority);
 		sql.Where.AddBinaryExpression(new SqlColumn(JobInfoModel.StatusProperty, "JobInfo"), STR_QueuedStatus, SqlBinaryOperatorType.Equal);
-		sql.Where.AddBinaryExpression(new SqlColumn(JobInfoModel.IdProperty, "JobInfo"), new SqlInList(jobIds.Cast<object>(), DataType.Int64), SqlBinaryOperatorType.In);
+		sql.Where.AddBinaryExpression(new SqlColumn(JobInfoModel.IdProperty, "JobInfo"), new SqlInList(jobIds.Cast<object>(), DataType.Integer), SqlBinaryOperatorType.In);
 		return GenerateSql(sql);
 	}
 	
@@ -814,7 +814,7 @@ public class JobQueuePersister : ObjectPersister<JobQueueItem>
 		where.AddBinaryExpression(new SqlColumn(JobInfoModel.IdProperty, nameof(JobInfo)), new SqlColumn(JobInfoModel.IdProperty, "JobQueue"),
 			SqlBinaryOperatorType.Equal);
 		where.AddBinaryExpression(new SqlColumn(JobInfoModel.StatusProperty, nameof(JobInfo)), STR_QueuedStatus, SqlBinaryOperatorType.Equal);
-		where.AddBinaryExpression(new SqlColumn(JobInfoModel.IdProperty, nameof(JobInfo)), new SqlInList(jobIds.Cast<object>(), DataType.Int64), SqlBinaryOperatorType.In);
+		where.AddBinaryExpression(new SqlColumn(JobInfoModel.IdProperty, nameof(JobInfo)), new SqlInList(jobIds.Cast<object>(), DataType.Integer), SqlBinaryOperatorType.In);
 	}
 
 	protected override void FillCPObjectElements(CPTopObject cpo, JobQueueItem obj, IDbConnection connection)

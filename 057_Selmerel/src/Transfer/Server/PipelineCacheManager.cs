@@ -42,10 +42,10 @@ internal class PipelineCacheManager : PipelineManager
 	{
 		PipelineCachePolicy cachePolicy = Host.ServerProfile.PublishingProperties.CachePolicy;
 		ServerComponentStatusInfo serverComponentStatusInfo = new ServerComponentStatusInfo();
-		serverComponentStatusInfo.AddValue("Non Paginated Cache Size", cachePolicy.NonPaginatedPipelineCapacity, DataType.Int32);
-		serverComponentStatusInfo.AddValue("Paginated Cache Size", cachePolicy.PaginatedPipelineCapacity, DataType.Int32);
-		serverComponentStatusInfo.AddValue("Cached Non Paginated Pipelines", _Processes.Count, DataType.Int32);
-		serverComponentStatusInfo.AddValue("Cached Paginated Pipelines", _ActiveProcesses.Count, DataType.Int32);
+		serverComponentStatusInfo.AddValue("Non Paginated Cache Size", cachePolicy.NonPaginatedPipelineCapacity, DataType.Integer);
+		serverComponentStatusInfo.AddValue("Paginated Cache Size", cachePolicy.PaginatedPipelineCapacity, DataType.Integer);
+		serverComponentStatusInfo.AddValue("Cached Non Paginated Pipelines", _Processes.Count, DataType.Integer);
+		serverComponentStatusInfo.AddValue("Cached Paginated Pipelines", _ActiveProcesses.Count, DataType.Integer);
 		return serverComponentStatusInfo;
 	}
 

@@ -236,7 +236,7 @@ namespace Selmerel.Transfer.Server
                 var parent = new MetaObject("root");
                 responseInfo.AddElement("Response", DataType.String, "AS2 response");
                 responseInfo.AddElement("ContentType", DataType.String, "JSON");
-                responseInfo.AddElement("HttpStatusCode", DataType.Int32, ((int)HttpStatusCode.OK).ToString());
+                responseInfo.AddElement("HttpStatusCode", DataType.Integer, ((int)HttpStatusCode.OK).ToString());
                 // The same fixed metadata is sent on success and failure; only the HTTP status
                 // differs.
                 responseInfo.AddElement("Content", DataType.String, "{a:b}");

@@ -1480,8 +1480,8 @@ namespace Selmerel.Transfer.Server
         public override ServerComponentStatusInfo GetStatusInfo()
         {
             var st = base.GetStatusInfo();
-            st.AddValue("RunningCount", RunningCount, DataType.Int32);
-            st.AddValue("QueuedCount", QueuedCount, DataType.Int32);
+            st.AddValue("RunningCount", RunningCount, DataType.Integer);
+            st.AddValue("QueuedCount", QueuedCount, DataType.Integer);
             return st;
         }
         #endregion

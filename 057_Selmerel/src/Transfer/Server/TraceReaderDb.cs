@@ -93,7 +93,7 @@ public abstract class TraceReaderDb
                     },
                     Right = new Core.SqlConstant()
                     {
-                        DataType = Core.DataType.Int64, Value = filter.MinTraceId
+                        DataType = Core.DataType.Integer, Value = filter.MinTraceId
                     },
                     Operator = Core.SqlBinaryOperatorType.GreaterThan
                 }, Core.SqlBinaryOperatorType.And);
@@ -110,7 +110,7 @@ public abstract class TraceReaderDb
                     },
                     Right = new Core.SqlConstant()
                     {
-                        DataType = Core.DataType.Int64, Value = filter.MaxTraceId
+                        DataType = Core.DataType.Integer, Value = filter.MaxTraceId
                     },
                     Operator = Core.SqlBinaryOperatorType.LessThan
                 }, Core.SqlBinaryOperatorType.And);

@@ -35,7 +35,7 @@ public abstract class GenerationPatternComputedBase : GenerationPatternBase
 
 public class GenerationPatternIntegerBase : GenerationPatternComputedBase
 {
-    public override DataType DataType => DataType.Int32;
+    public override DataType DataType => DataType.Integer;
 
     /// <summary>
     /// Step between sequential values; defaults to 1.
@@ -48,7 +48,7 @@ public class GenerationPatternIntegerBase : GenerationPatternComputedBase
 
 public class GenerationPatternInt32 : GenerationPatternIntegerBase
 {
-    public override DataType DataType => DataType.Int32;
+    public override DataType DataType => DataType.Integer;
 
     /// <summary>
     /// Defaults cover the whole Int32 range, so an unconfigured pattern can produce any int.
@@ -59,7 +59,7 @@ public class GenerationPatternInt32 : GenerationPatternIntegerBase
 
 public class GenerationPatternInt64 : GenerationPatternIntegerBase
 {
-    public override DataType DataType => DataType.Int32;
+    public override DataType DataType => DataType.Integer;
 
     public long MinValue { get; set; } = Int64.MinValue;
     public long MaxValue { get; set; } = Int64.MaxValue;
@@ -67,7 +67,7 @@ public class GenerationPatternInt64 : GenerationPatternIntegerBase
 
 public class GenerationPatternInt16 : GenerationPatternIntegerBase
 {
-    public override DataType DataType => DataType.Int32;
+    public override DataType DataType => DataType.Integer;
 
     public short MinValue { get; set; } = Int16.MinValue;
     public short MaxValue { get; set; } = Int16.MaxValue;
@@ -93,12 +93,12 @@ public class GenerationPatternBoolean : GenerationPatternComputedBase
 
 public class GenerationPatternDateTime : GenerationPatternComputedBase
 {
-    public override DataType DataType => DataType.DateTime;
+    public override DataType DataType => DataType.Date;
 }
 
 public class GenerationPatternRealBase : GenerationPatternComputedBase
 {
-    public override DataType DataType => DataType.Double;
+    public override DataType DataType => DataType.Real;
 }
 
 public class GenerationPatternRealDouble : GenerationPatternRealBase

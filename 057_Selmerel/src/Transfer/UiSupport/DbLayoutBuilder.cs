@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.UiSupport;
 
         private bool IsDataTypeSupportedForOdbc(DataType dataType)
         {
-            return dataType is DataType.Integer or DataType.Real or DataType.Boolean or DataType.Date or DataType.DateTime or DataType.String;
+            return dataType is DataType.Integer or DataType.Real or DataType.Boolean or DataType.Date or DataType.String;
         }
 
         public ILayout BuildRecordLayout(IDbProvider currentProvider = null, Boolean useUpperCase = true, DbLayout oldLayout = null, bool IsSource = false)

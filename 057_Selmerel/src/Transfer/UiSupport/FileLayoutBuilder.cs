@@ -269,7 +269,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
             field.MaxFieldLengthInLayoutBuilding
                 = Math.Max(field.MaxFieldLengthInLayoutBuilding, value.ToString().Length);
         }
-        else if (field.DataType == DataType.Double)
+        else if (field.DataType == DataType.Real)
         {
             field.MaxFieldLengthInLayoutBuilding =
                 Math.Max(field.MaxFieldLengthInLayoutBuilding, value.ToString().Length);
@@ -305,10 +305,10 @@ public partial class FileLayoutBuilder : ILayoutBuilder
             // enough for those values too; a date is given at least 50.
             if (isExcelLayout)
             {
-                if (field.DataType is DataType.Int64 or DataType.Double && dataType == DataType.String)
+                if (field.DataType is DataType.Integer or DataType.Real && dataType == DataType.String)
                     field.MaxFieldLengthInLayoutBuilding = Math.Max(field.MaxFieldLengthInLayoutBuilding,
                         field.MaxNumericValueInLayoutBuilding.ToString().Length);
-                else if (field.DataType == DataType.DateTime && dataType == DataType.String)
+                else if (field.DataType == DataType.Date && dataType == DataType.String)
                     field.MaxFieldLengthInLayoutBuilding = Math.Max(field.MaxFieldLengthInLayoutBuilding, 50);
             }
         }
@@ -340,17 +340,17 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         if (field.IsDataTypeUnknown)
         {
             field.DataType = dataType;
-            if (field.DataType is DataType.Int64 or DataType.Double)
+            if (field.DataType is DataType.Integer or DataType.Real)
             {
                 try
                 {
-                    if (field.DataType == DataType.Int64)
+                    if (field.DataType == DataType.Integer)
                     {
                         field.MaxNumericValueInLayoutBuilding = Math.Abs(ConvertToDouble(value));
                     }
                     else
                     {
-                        SetMaxValue(field, DataType.Double, ConvertToDouble(value));
+                        SetMaxValue(field, DataType.Real, ConvertToDouble(value));
                     }
                 }
                 catch (FormatException)
@@ -368,12 +368,12 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         {
             case DataType.String:
                 return;
-            case DataType.Double when dataType == DataType.Int64:
+            case DataType.Real when dataType == DataType.Integer:
                 SetMaxValue(field, dataType, value);
                 return;
-            case DataType.Int64 when dataType == DataType.Double:
+            case DataType.Integer when dataType == DataType.Real:
                 SetMaxValue(field, dataType, value);
-                field.DataType = DataType.Double;
+                field.DataType = DataType.Real;
                 return;
         }
 
@@ -387,7 +387,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
     /// </summary>
     private static void SetMaxValue(BaseField field, DataType newValueDataType, object newValue)
     {
-        if (newValueDataType is DataType.Int64 or DataType.Double && newValue != null)
+        if (newValueDataType is DataType.Integer or DataType.Real && newValue != null)
         {
             var value = ConvertToDouble(newValue);
 
@@ -469,19 +469,19 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         switch (Type.GetTypeCode(type))
         {
             case TypeCode.Int16:
-                return DataType.Int64;
+                return DataType.Integer;
             case TypeCode.Int32:
-                return DataType.Int64;
+                return DataType.Integer;
             case TypeCode.Int64:
-                return DataType.Int64;
+                return DataType.Integer;
             case TypeCode.Double:
-                return DataType.Double;
+                return DataType.Real;
             case TypeCode.Single:
-                return DataType.Double;
+                return DataType.Real;
             case TypeCode.Decimal:
-                return DataType.Double;
+                return DataType.Real;
             case TypeCode.DateTime:
-                return DataType.DateTime;
+                return DataType.Date;
             case TypeCode.Boolean:
                 return DataType.Boolean;
             case TypeCode.String:
@@ -533,13 +533,13 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         else data = string.Empty;
 
         if (IsValidInteger(field, data))
-            return DataType.Int64;
+            return DataType.Integer;
         
         if (IsValidReal(field, data))
-            return DataType.Double;
+            return DataType.Real;
        
         if (IsValidDate(data))
-            return DataType.DateTime;
+            return DataType.Date;
         
         if (IsValidDateTimeOffset(data))
             return DataType.DateTimeWithOffset;
@@ -595,10 +595,10 @@ public partial class FileLayoutBuilder : ILayoutBuilder
             
             return dataType switch
             {
-                DataType.Int64 => IsValidInteger(field, valueStr),
-                DataType.Double => IsValidReal(field, valueStr),
+                DataType.Integer => IsValidInteger(field, valueStr),
+                DataType.Real => IsValidReal(field, valueStr),
                 DataType.Boolean => IsValidBoolean(valueStr),
-                DataType.DateTime => IsValidDate(valueStr),
+                DataType.Date => IsValidDate(valueStr),
                 DataType.DateTimeWithOffset => IsValidDateTimeOffset(valueStr),
                 _ => false
             };
@@ -608,7 +608,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         if (dataTypeTmp != dataType)
             return false;
         
-        if (dataType is DataType.Int64 or DataType.Double)
+        if (dataType is DataType.Integer or DataType.Real)
             field.MaxNumericValueInLayoutBuilding = Math.Max(
                 field.MaxNumericValueInLayoutBuilding, Math.Abs(ConvertToDouble(value))
             );
@@ -654,7 +654,7 @@ public partial class FileLayoutBuilder : ILayoutBuilder
         );
 
         if (result)
-            SetMaxValue(field, DataType.Double, ConvertToDouble(data));
+            SetMaxValue(field, DataType.Real, ConvertToDouble(data));
 
         return result;
     }

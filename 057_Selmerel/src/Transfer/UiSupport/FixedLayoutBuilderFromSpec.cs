@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.UiSupport
 					break;
 
 				case FieldLengthDeterminationMode.DetermineLengthUsingStartPosition:
-					var type = DataType.Int64.GetSystemType();
+					var type = DataType.Integer.GetSystemType();
 					var value = row.Cells[SpecInfo.StartPositionColumnIndex - 1].Value;
 					
 					// An unparseable start position leaves StartPosition at its default instead of

@@ -123,7 +123,7 @@ namespace Selmerel.Transfer.UiSupport
 			}
 			// Only DateTime fields get the spec's date format; the cast assumes every CreateField
 			// result is a FileField.
-			if (field.DataType == DataType.DateTime)
+			if (field.DataType == DataType.Date)
 			{
 				((FileField)field).Format = SpecInfo.DateFormat;
 			}

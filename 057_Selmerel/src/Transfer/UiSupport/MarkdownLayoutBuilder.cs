@@ -374,19 +374,19 @@ namespace Selmerel.Transfer.UiSupport
             // Try to parse as integer
             if (long.TryParse(value, out _))
             {
-                return DataType.Int64;
+                return DataType.Integer;
             }
 
             // Try to parse as double
             if (double.TryParse(value, out _))
             {
-                return DataType.Double;
+                return DataType.Real;
             }
 
             // Try to parse as date
             if (DateTime.TryParse(value, out _))
             {
-                return DataType.DateTime;
+                return DataType.Date;
             }
 
             // Default to string

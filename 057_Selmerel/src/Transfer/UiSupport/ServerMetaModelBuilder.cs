@@ -65,20 +65,20 @@ namespace Selmerel.Transfer.UiSupport
             var pendingFileDropMeta = new CPMetaObject { Name = "PendingFileDrop" };
 
             pendingFileDropMeta.Elements.Add(PersistableObjectMetaBuilder.BuildId("Id"));
-            AddElement(pendingFileDropMeta, "EventListenerId", DataType.Int32);
+            AddElement(pendingFileDropMeta, "EventListenerId", DataType.Integer);
             AddElement(pendingFileDropMeta, "DroppedFilePath");
             AddElement(pendingFileDropMeta, "RenamedFilePath");
-            AddElement(pendingFileDropMeta, "JobId", DataType.Int32);
-            AddElement(pendingFileDropMeta, "ScheduledTaskId", DataType.Int32);
-            AddElement(pendingFileDropMeta, "CreateDtTm", DataType.DateTime);
+            AddElement(pendingFileDropMeta, "JobId", DataType.Integer);
+            AddElement(pendingFileDropMeta, "ScheduledTaskId", DataType.Integer);
+            AddElement(pendingFileDropMeta, "CreateDtTm", DataType.Date);
             AddElement(pendingFileDropMeta, "Status");
-            AddElement(pendingFileDropMeta, "LastMonitored", DataType.DateTime);
+            AddElement(pendingFileDropMeta, "LastMonitored", DataType.Date);
             AddElement(pendingFileDropMeta, "LastMonitoringServer");
             // Nullable is passed explicitly here because the positional length argument must come
             // first; a length of 0 leaves the size to BuildElement.
             AddElement(pendingFileDropMeta, "IsFileMissing", DataType.Boolean, 0, true);
             AddElement(pendingFileDropMeta, "ErrorInfo");
-            AddElement(pendingFileDropMeta, "SubmissionId", DataType.Int32);
+            AddElement(pendingFileDropMeta, "SubmissionId", DataType.Integer);
 
             Model.MetaObjects.Add(pendingFileDropMeta);
         }
@@ -99,12 +99,12 @@ namespace Selmerel.Transfer.UiSupport
             AddElement(metaObject, "TraceFilePath", DataType.String, 512);
             AddElement(metaObject, "TraceUncFilePath", DataType.String, 512);
             AddElement(metaObject, "TraceLevel", DataType.String, 15);
-            AddElement(metaObject, "Priority", DataType.Int32);
+            AddElement(metaObject, "Priority", DataType.Integer);
             AddElement(metaObject, "JobGroup");
             AddElement(metaObject, "ScheduleType", DataType.String, 15);
             AddElement(metaObject, "IsFile", DataType.Boolean, 0, false);
-            AddElement(metaObject, "DeploymentId", DataType.Int32);
-            AddElement(metaObject, "VirtualModelId", DataType.Int32);
+            AddElement(metaObject, "DeploymentId", DataType.Integer);
+            AddElement(metaObject, "VirtualModelId", DataType.Integer);
             AddElement(metaObject, "VirtualModelEntity");
             AddElement(metaObject, "VirtualModelCacheType");
             AddElement(metaObject, "ServerName");
@@ -146,25 +146,25 @@ namespace Selmerel.Transfer.UiSupport
             // Non-nullable, so every job record must carry a submission Guid.
             AddElement(jobInfoMeta, "JobSubmissionId", DataType.Guid, 0, false);
             AddElement(jobInfoMeta, "ServerName");
-            AddElement(jobInfoMeta, "StartTime", DataType.DateTime);
-            AddElement(jobInfoMeta, "EndTime", DataType.DateTime);
+            AddElement(jobInfoMeta, "StartTime", DataType.Date);
+            AddElement(jobInfoMeta, "EndTime", DataType.Date);
             AddElement(jobInfoMeta, "Status", DataType.String, 50);
             AddElement(jobInfoMeta, "NotificationStatus", DataType.String, 512);
             AddElement(jobInfoMeta, "UserId", DataType.String, 100);
-            AddElement(jobInfoMeta, "ScheduledTaskId", DataType.Int32);
+            AddElement(jobInfoMeta, "ScheduledTaskId", DataType.Integer);
             AddElement(jobInfoMeta, "ProcessType");
             AddElement(jobInfoMeta, "LogFilePath", DataType.String, 1024);
             AddElement(jobInfoMeta, "ErrorMessage", DataType.String, 1024);
             AddElement(jobInfoMeta, "ErrorDetail", DataType.String, ErrorDetailMaxLength);
-            AddElement(jobInfoMeta, "RecordsRead", DataType.Int32);
+            AddElement(jobInfoMeta, "RecordsRead", DataType.Integer);
             AddElement(jobInfoMeta, "MonitoringInfo");
-            AddElement(jobInfoMeta, "ParentId", DataType.Int32);
-            AddElement(jobInfoMeta, "SessionId", DataType.Int32);
-            AddElement(jobInfoMeta, "Priority", DataType.Int32);
+            AddElement(jobInfoMeta, "ParentId", DataType.Integer);
+            AddElement(jobInfoMeta, "SessionId", DataType.Integer);
+            AddElement(jobInfoMeta, "Priority", DataType.Integer);
             AddElement(jobInfoMeta, "JobGroup");
-            AddElement(jobInfoMeta, "RecordsWithErrors", DataType.Int32);
-            AddElement(jobInfoMeta, "RecordsWithWarnings", DataType.Int32);
-            AddElement(jobInfoMeta, "QueuedTime", DataType.DateTime);
+            AddElement(jobInfoMeta, "RecordsWithErrors", DataType.Integer);
+            AddElement(jobInfoMeta, "RecordsWithWarnings", DataType.Integer);
+            AddElement(jobInfoMeta, "QueuedTime", DataType.Date);
 
             Model.MetaObjects.Add(jobInfoMeta);
         }
@@ -181,8 +181,8 @@ namespace Selmerel.Transfer.UiSupport
             AddElement(jobQueueMeta, "ProcessType");
             AddElement(jobQueueMeta, "Status", DataType.String, 50);
             AddElement(jobQueueMeta, "ScheduledTaskId", DataType.Integer);
-            AddElement(jobQueueMeta, "Priority", DataType.Int32);
-            AddElement(jobQueueMeta, "QueuedTime", DataType.DateTime);
+            AddElement(jobQueueMeta, "Priority", DataType.Integer);
+            AddElement(jobQueueMeta, "QueuedTime", DataType.Date);
             AddElement(jobQueueMeta, "UserId", DataType.String, 100);
             AddElement(jobQueueMeta, "ParentId", DataType.Integer);
             AddElement(jobQueueMeta, "JobGroup");
@@ -220,7 +220,7 @@ namespace Selmerel.Transfer.UiSupport
 
             var sequenceMeta = builder.BuildBaseMeta("LorlaviaSequence");
 
-            AddElement(sequenceMeta, "CurrentValue", DataType.Int32);
+            AddElement(sequenceMeta, "CurrentValue", DataType.Integer);
             AddElement(sequenceMeta, "IsActive", DataType.Boolean);
 
             // Falls back to the shared Model when no target model is given, as in BuildMetaModel.

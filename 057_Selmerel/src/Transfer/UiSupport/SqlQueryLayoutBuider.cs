@@ -157,7 +157,7 @@ namespace Selmerel.Transfer.UiSupport
 
                     // A column whose type maps to DbNull is typed as String, so it still gets a
                     // usable type and a length.
-                    if (field.DataType == DataType.DbNull)
+                    if (field.DataType == DataType.Null)
                     {
                         field.DataType = DataType.String;
                     }

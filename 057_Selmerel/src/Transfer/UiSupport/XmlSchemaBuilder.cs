@@ -275,13 +275,13 @@ namespace Selmerel.Transfer.UiSupport
         {
             switch (dataType)
             {
-                case DataType.Int64:
+                case DataType.Integer:
                     return "long";
 
-                case DataType.Double:
+                case DataType.Real:
                     return "double";
 
-                case DataType.DateTime:
+                case DataType.Date:
                     return "dateTime";
 
                 case DataType.Boolean:

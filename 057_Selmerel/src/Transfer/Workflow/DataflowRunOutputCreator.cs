@@ -65,9 +65,9 @@ internal class DataflowRunOutputCreator(bool isStreamlined) : JobRunOutputCreato
 	{
 		var moAction = new MetaObject(action.Name);
 
-		moAction.AddElement(name: STR_Input, dataType: DataType.Int32);
-		moAction.AddElement(name: STR_Output, dataType: DataType.Int32);
-		moAction.AddElement(name: STR_Errors, dataType: DataType.Int32);
+		moAction.AddElement(name: STR_Input, dataType: DataType.Integer);
+		moAction.AddElement(name: STR_Output, dataType: DataType.Integer);
+		moAction.AddElement(name: STR_Errors, dataType: DataType.Integer);
 
 		return moAction;
 	}

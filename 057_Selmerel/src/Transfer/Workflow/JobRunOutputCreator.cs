@@ -34,9 +34,9 @@ internal class JobRunOutputCreator
 		moRet.AddElement(STR_ErrorMessage, DataType.String);
 		moRet.AddElement(STR_ErrorStack, DataType.String);
 		moRet.AddElement(STR_CompletedSuccessfully, DataType.Boolean);
-		moRet.AddElement(STR_JobId, DataType.Int32);
-		moRet.AddElement(STR_ParentJobId, DataType.Int32);
-		moRet.AddElement(STR_SessionId, DataType.Int32);
+		moRet.AddElement(STR_JobId, DataType.Integer);
+		moRet.AddElement(STR_ParentJobId, DataType.Integer);
+		moRet.AddElement(STR_SessionId, DataType.Integer);
 
 		if (document == null)
 		{
@@ -67,7 +67,7 @@ internal class JobRunOutputCreator
 	{
 		if (!meta.Elements.Contains(name))
 		{
-			meta.AddElement(name, DataType.Int32);
+			meta.AddElement(name, DataType.Integer);
 		}
 	}
 

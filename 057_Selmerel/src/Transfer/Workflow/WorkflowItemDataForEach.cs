@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Workflow
                 {
                     _OutboundMeta = MetaObjectBuilder.Build(Layout.Meta, Name, true);
                     _OutboundMeta.Elements.Insert(
-                        0, new MetaElement("LoopIndex", DataType.Int32)
+                        0, new MetaElement("LoopIndex", DataType.Integer)
                     );
                 }
 

@@ -142,7 +142,7 @@ namespace Selmerel.Transfer.Workflow
             var meta = base.CreateOutboundMeta();
 
             // Declared as a 32-bit integer although JobId is a long.
-            meta.AddElement(nameof(JobId), DataType.Int32);
+            meta.AddElement(nameof(JobId), DataType.Integer);
             return meta;
         }
     }

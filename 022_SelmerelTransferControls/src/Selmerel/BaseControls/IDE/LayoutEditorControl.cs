@@ -1167,14 +1167,14 @@ namespace Selmerel.BaseControls.IDE
                         {
                             row.Cells[col.Name].ReadOnly = (field.DataType != DataType.Boolean &&
                                                             field.DataType != DataType.Decimal &&
-                                                            field.DataType != DataType.Int32 &&
-                                                            field.DataType != DataType.DateTime &&
-                                                            field.DataType != DataType.Double &&
+                                                            field.DataType != DataType.Integer &&
+                                                            field.DataType != DataType.Date &&
+                                                            field.DataType != DataType.Real &&
                                                             field.DataType != DataType.String);
                         }
                         else
                         {
-                            row.Cells[col.Name].ReadOnly = !(field.DataType == DataType.DateTime);
+                            row.Cells[col.Name].ReadOnly = !(field.DataType == DataType.Date);
                         }
                     }
 

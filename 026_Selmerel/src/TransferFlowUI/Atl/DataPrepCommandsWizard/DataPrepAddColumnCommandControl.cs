@@ -130,7 +130,7 @@ public class DataPrepAddColumnCommandControl : DataPrepBaseControlWPF
 
     private static AeConstant BuildAeConstant(AddColumnProperties addColumnProperties)
     {
-        return new AeConstant(addColumnProperties?.Index ?? 0, DataType.Int32, false);
+        return new AeConstant(addColumnProperties?.Index ?? 0, DataType.Integer, false);
     }
 
     private static AtlDataType BuildAtlDataType(AddColumnProperties addColumnProperties)
@@ -138,10 +138,10 @@ public class DataPrepAddColumnCommandControl : DataPrepBaseControlWPF
         // Both a null properties object and DataType.Unknown map to Int32, so the rebuilt column
         // always has a concrete type.
         return new AtlDataType(addColumnProperties == null
-                            ? DataType.Int32
+                            ? DataType.Integer
                             : addColumnProperties.ColumnDataType == DataType.Unknown
-                                ? DataType.Int32
-                                : addColumnProperties?.ColumnDataType ?? DataType.Int32
+                                ? DataType.Integer
+                                : addColumnProperties?.ColumnDataType ?? DataType.Integer
         );
     }
 
@@ -201,7 +201,7 @@ public class DataPrepAddColumnCommandControl : DataPrepBaseControlWPF
 public class AddColumnProperties
 {
     public string? ExpressionText { get; set; } = string.Empty;
-    public DataType ColumnDataType { get; set; } = DataType.Int32;
+    public DataType ColumnDataType { get; set; } = DataType.Integer;
     public int Index;
     public string? HeaderText { get; set; } = string.Empty;
     public string? ColumnName;

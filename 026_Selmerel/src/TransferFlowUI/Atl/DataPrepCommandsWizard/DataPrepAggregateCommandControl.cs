@@ -147,11 +147,11 @@ public class DataPrepAggregateCommandControl : DataPrepBaseControlWPF
     private static DataType CoalesceDataType(AtlAggregateFunctionOnExpression atlAggregateFunction)
     {
         // A missing or Unknown argument type falls back to Int32.
-        var dataType = atlAggregateFunction.ArgumentExpression.Expression?.DataType ?? DataType.Int32;
+        var dataType = atlAggregateFunction.ArgumentExpression.Expression?.DataType ?? DataType.Integer;
 
         if (dataType == DataType.Unknown)
         {
-            dataType = DataType.Int32;
+            dataType = DataType.Integer;
         }
 
         return dataType;

@@ -96,7 +96,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
             return value;
         }
 
-        return new AeConstant("\uFFFF\uFFFF", DataType.Int32, false);
+        return new AeConstant("\uFFFF\uFFFF", DataType.Integer, false);
     }
 
     private AtlConcatenateColumns BuildConcatenateColumnsCommand()
@@ -182,7 +182,7 @@ public class DataPrepConcatenateColumnsCommandControl : DataPrepBaseControlWPF
     {
         // A fallback command with no columns, an empty delimiter and a null destination
         // identifier.
-        return new AtlConcatenateColumns(new List<AtlColumn>(), new AeConstant(string.Empty, DataType.Int32, false), new AtlColumn((AeIdentifier)null));
+        return new AtlConcatenateColumns(new List<AtlColumn>(), new AeConstant(string.Empty, DataType.Integer, false), new AtlColumn((AeIdentifier)null));
     }
 
     private void SetSettingsControlConfiguration(ConcatenateColumnsProperties currentInstanceContainer)

@@ -26,7 +26,7 @@ public class DataPrepVariableCommandControl : DataPrepBaseControlWPF
         // Missing values are defaulted so a command can always be built: an empty name, type Int32
         // and an empty expression.
         var aeIdentifier = new AeIdentifier(variableProperties.Name ?? string.Empty);
-        var atlDataType = new AtlDataType(variableProperties.DataType ?? DataType.Int32);
+        var atlDataType = new AtlDataType(variableProperties.DataType ?? DataType.Integer);
         var atlExpression = new AtlExpression(new AeIdentifier(variableProperties.ValueExpression ?? string.Empty));
 
         return new AtlVariable(aeIdentifier) {DataType = atlDataType, ValueExpression = atlExpression};
@@ -48,7 +48,7 @@ public class DataPrepVariableCommandControl : DataPrepBaseControlWPF
         var variableName = ExtractVariableName(variableCommand);
         // A command with no declared type is shown as Int32, which matches the default used when
         // rebuilding.
-        var dataType = variableCommand.DataType?.Type ?? DataType.Int32;
+        var dataType = variableCommand.DataType?.Type ?? DataType.Integer;
         var valueExpression = variableCommand.ValueExpression?.Expression?.Expression ?? string.Empty;
         var variableProperties = new VariableProperties
         {

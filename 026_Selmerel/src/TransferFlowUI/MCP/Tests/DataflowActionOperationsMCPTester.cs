@@ -237,13 +237,13 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
                     new()
                     {
                         Name = "LifterOneTotalWtForSet",
-                        DataType = DataType.Double,
+                        DataType = DataType.Real,
                         Function = AggregateMapFunctionType.Sum
                     },
                     new()
                     {
                         Name = "LifterTwoRep",
-                        DataType = DataType.Int32,
+                        DataType = DataType.Integer,
                         Function = AggregateMapFunctionType.Average
                     },
                 ],
@@ -323,8 +323,8 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
 
             // Meta transforms refer to fields by NodePath, so these fields are added first.
             await MCPDataflowInstance.AddFieldToAction("Passthru", "Workout", DataType.String);
-            await MCPDataflowInstance.AddFieldToAction("Passthru", "LifterOneTotalWtForSet", DataType.Double);
-            await MCPDataflowInstance.AddFieldToAction("Passthru", "LifterTwoRep", DataType.Int32);
+            await MCPDataflowInstance.AddFieldToAction("Passthru", "LifterOneTotalWtForSet", DataType.Real);
+            await MCPDataflowInstance.AddFieldToAction("Passthru", "LifterTwoRep", DataType.Integer);
 
             // Inbound and outbound transforms are applied in two separate calls. Each call carries
             // its own IsInbound flag per entry.
@@ -369,7 +369,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
         {
             await MCPDataflowInstance.AddSourceActionToDataflow("ExcelSource", sourceFilePath: TestFlowBasePath + @"\SourceFiles\Loans.xls");
             await MCPDataflowInstance.InsertActionAfterInFlow("Passthru2", "ExcelSource");
-            await MCPDataflowInstance.AddFieldToAction("Passthru", "PropertyTax", DataType.Double);
+            await MCPDataflowInstance.AddFieldToAction("Passthru", "PropertyTax", DataType.Real);
 
             await MCPDataflowInstance.AddActionToFlowDocument("FileLookup", "FileLookup");
             // Properties are set by path. The value types must match the lookup's properties: a

@@ -152,18 +152,15 @@ namespace DynamicsCrm.Ado.Net
 				case DataType.Boolean:
 					attribute = new BooleanAttributeMetadata();
 					break;
-				case DataType.DateTime:
+				case DataType.Date:
 					attribute = new DateTimeAttributeMetadata() { Format = DateTimeFormat.DateAndTime };
 					break;
 				case DataType.String:
 					// Length is cast to int, so values beyond int range overflow.
 					attribute = new StringAttributeMetadata { MaxLength = (int)column.Length };
 					break;
-				case DataType.Numeric:
+				case DataType.Decimal:
 					attribute = CreateReal(column);
-					break;
-				case DataType.Memo:
-					attribute = new MemoAttributeMetadata();
 					break;
 				default:
 					throw new DynException(string.Format(Messages.UnsupportedDataTypeP0.Text, column.DataType));

@@ -650,8 +650,8 @@ public class AtlOnGenerateCodeTester
             //MODIFY COLUMN TYPE
             AtlModifyColumn command = new AtlModifyColumn(new AtlColumn("ColumnName"));
 
-            // DataType.Int32 prints as INTEGER.
-            command.Column.DataType = new AtlDataType(DataType.Int32);
+            // DataType.Integer prints as INTEGER.
+            command.Column.DataType = new AtlDataType(DataType.Integer);
             //Act
 
 
@@ -786,7 +786,7 @@ public class AtlOnGenerateCodeTester
             AtlModifyColumn command = new AtlModifyColumn(new AtlColumn("ColumnName"));
 
             command.Column.Header = new AeIdentifier("NewHeaderName");
-            command.Column.DataType = new AtlDataType(DataType.Int32);
+            command.Column.DataType = new AtlDataType(DataType.Integer);
             command.Column.Expression = new AtlExpression(new AeConstant("10", DataType.String));
             //Act
 
@@ -811,7 +811,7 @@ public class AtlOnGenerateCodeTester
             AtlModifyColumn command = new AtlModifyColumn(new AtlColumn("ColumnName"));
 
             command.Column.Header = new AeIdentifier("NewHeaderName");
-            command.Column.DataType = new AtlDataType(DataType.Int32);
+            command.Column.DataType = new AtlDataType(DataType.Integer);
             command.Column.Expression = new AtlExpression(new AeConstant("10", DataType.String));
             command.DestinationDataset = new AeIdentifier("DestDataset");
             //Act
@@ -1487,7 +1487,7 @@ public class AtlOnGenerateCodeTester
         }
 
         /// <summary>
-        /// DataType.Double prints as REAL.
+        /// DataType.Real prints as REAL.
         /// </summary>
         [TestMethod]
         public void DeclareVariableWithType()
@@ -1497,7 +1497,7 @@ public class AtlOnGenerateCodeTester
 
             var command = new AtlVariable(new AeIdentifier("VariableName"))
             {
-                DataType = new AtlDataType(DataType.Double)
+                DataType = new AtlDataType(DataType.Real)
             };
             //Act
 
@@ -3020,7 +3020,7 @@ public class AtlOnGenerateCodeTester
             {
                 // Index 1 sets the type on the second of three columns only.
                 DestinationDataset = new AeIdentifier("DestinationDataset"),
-                Columns = { Nodes = { [1] = { DataType = new AtlDataType(DataType.Int32) } } }
+                Columns = { Nodes = { [1] = { DataType = new AtlDataType(DataType.Integer) } } }
             };
 
             //Act
@@ -3053,7 +3053,7 @@ public class AtlOnGenerateCodeTester
             command.Output.Nodes[0].DataType = new AtlDataType(DataType.String);
 
             command.Output.Nodes.Add(new AtlColumn("ColumnName2"));
-            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Double);
+            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Real);
 
             //Act
 
@@ -3116,7 +3116,7 @@ public class AtlOnGenerateCodeTester
             command.Output.Nodes.Add(new AtlColumn("ColumnName1"));
             command.Output.Nodes.Add(new AtlColumn("ColumnName2"));
             // Only the second output gets a type. The first output prints with no TYPE.
-            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Int32);
+            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Integer);
 
             //Act
 
@@ -3232,7 +3232,7 @@ public class AtlOnGenerateCodeTester
 
             command.Output.Nodes.Add(new AtlColumn("ColumnName1"));
             command.Output.Nodes.Add(new AtlColumn("ColumnName2"));
-            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Int32);
+            command.Output.Nodes[1].DataType = new AtlDataType(DataType.Integer);
 
             //Act
 

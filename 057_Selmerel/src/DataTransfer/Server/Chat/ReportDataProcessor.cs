@@ -66,7 +66,7 @@ public class ReportDataProcessor
             layout.AddField(new ExcelLayoutField { Name = "CustomerName",
                 AggregateFunction = ToMapFunctionType(AggregateFunction.Count) });
             layout.AddField(new ExcelLayoutField { Name = "OrderDate",
-                DataType = DataType.DateTime,
+                DataType = DataType.Date,
                 AggregateFunction = ToMapFunctionType(AggregateFunction.None) });
             layout.AddField(new ExcelLayoutField { Name = "Total",
                 DataType = DataType.Integer,
@@ -90,7 +90,7 @@ public class ReportDataProcessor
         return GenerateReportRecords(table, report, layout =>
         {
             layout.AddField(new ExcelLayoutField { Name = req.MeasureField,
-                DataType = DataType.Float,
+                DataType = DataType.Real,
                 AggregateFunction = ToMapFunctionType(req.AggregateFunction) });
             // Group fields are counted; only the field names of the pairs are used.
             foreach (var (fieldName, _) in req.GroupByFields)
@@ -126,7 +126,7 @@ public class ReportDataProcessor
                     // are counted and the rest are left unaggregated.
                     if (col.Item1 == req.MeasureField)
                     {
-                        field.DataType = DataType.Float;
+                        field.DataType = DataType.Real;
                         field.AggregateFunction = ToMapFunctionType(req.AggregateFunction);
                     }
                     else if (req.GroupByFields.Any(item => item.Item1 == col.Item1))

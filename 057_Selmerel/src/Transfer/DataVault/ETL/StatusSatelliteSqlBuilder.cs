@@ -142,7 +142,7 @@ internal abstract class StatusSatelliteColumnResolver
             From = { Table = new SqlTableForCte(table) }
         };
 
-        query.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant(1, DataType.Int32)));
+        query.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant(1, DataType.Integer)));
         return query;
     }
 

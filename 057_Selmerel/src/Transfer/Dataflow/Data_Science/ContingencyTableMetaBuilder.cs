@@ -37,7 +37,7 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             foreach (var element in chartPoints.Elements)
                 output.AddElement(element.Name, DataType.String);
             // Added after the layout columns, so Frequency is always the last element.
-            output.AddElement("Frequency", DataType.Int64);
+            output.AddElement("Frequency", DataType.Integer);
 
             //Add Element to Inbound Meta children
             inbound.Children.Add(output);

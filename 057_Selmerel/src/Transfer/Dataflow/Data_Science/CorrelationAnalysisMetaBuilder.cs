@@ -33,11 +33,11 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             // creates the Covariance Output Meta from the Correlation Meta Class
             if (CorrelationModel.CorrelationType == CorrelationType.Covariance)
             {
-                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Covariance");
+                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Real, "Covariance");
             }
             else
             {
-                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Correlation");
+                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Real, "Correlation");
             }
 
             //creates the Pvalue Output Meta
@@ -51,13 +51,13 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             //creates the Statistics Output Meta
             if (CorrelationModel.CorrelationType == CorrelationType.PartialCorrelation)
             {
-                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Statistics");
+                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Real, "Statistics");
             }
 
             //creates the Standard Errors Output Meta
             if (CorrelationModel.CorrelationType == CorrelationType.HeterogenousCorrelation)
             {
-                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Double, "Standard Errors");
+                newreference = GetChildrenOutbounds(newreference, correlationPoints, DataType.Real, "Standard Errors");
             }
 
             //Add HtmlText

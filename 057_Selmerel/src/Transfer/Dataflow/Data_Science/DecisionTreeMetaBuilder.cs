@@ -27,12 +27,12 @@ namespace Selmerel.Transfer.Dataflow.Data_Science
             var inbound = new MetaObject("Output");
 
             //Children Output Object Creation
-            inbound.AddElement("Accuracy", DataType.Double);
-            inbound.AddElement("HammingLoss", DataType.Double);
-            inbound.AddElement("JaccardScore", DataType.Double);
-            inbound.AddElement("MathewsCorrecoef", DataType.Double);
-            inbound.AddElement("Recall", DataType.Double);
-            inbound.AddElement("f1", DataType.Double);
+            inbound.AddElement("Accuracy", DataType.Real);
+            inbound.AddElement("HammingLoss", DataType.Real);
+            inbound.AddElement("JaccardScore", DataType.Real);
+            inbound.AddElement("MathewsCorrecoef", DataType.Real);
+            inbound.AddElement("Recall", DataType.Real);
+            inbound.AddElement("f1", DataType.Real);
 
             //Adding inbound to meta Referenced.
             meta.Referenced.Add(inbound);

@@ -31,7 +31,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "CustomerID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -64,7 +64,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CitiesHub1_CityID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 },
                 new DbLayoutField
                 {
@@ -72,7 +72,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CitiesHub2_CityID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 },
                 new DbLayoutField
                 {
@@ -80,7 +80,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CustomersHub1_CustomerID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -97,7 +97,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CitiesHub1_CityID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -112,7 +112,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CitiesHub2_CityID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -127,7 +127,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$CustomersHub1_CustomerID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -164,7 +164,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$OrdersHub1_OrderID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 },
                 new DbLayoutField
                 {
@@ -172,7 +172,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$ProductsHub1_ProductID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -187,7 +187,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$OrdersHub1_OrderID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 },
                 new DbLayoutField
                 {
@@ -195,7 +195,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$ProductsHub1_ProductID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -210,7 +210,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$OrdersHub1_OrderID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -225,7 +225,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                     ColumnName = "$ProductsHub1_ProductID",
                     AllowsNull = false,
                     ScdFieldType = ScdFieldType.BusinessKey,
-                    DataType = DataType.Int32
+                    DataType = DataType.Integer
                 }
             }
         };
@@ -244,7 +244,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                         ColumnName = "$OrdersHub1_OrderID",
                         AllowsNull = false,
                         ScdFieldType = ScdFieldType.BusinessKey,
-                        DataType = DataType.Int32
+                        DataType = DataType.Integer
                     },
                     new DbLayoutField
                     {
@@ -260,7 +260,7 @@ public class DvEntityInsertInfoTester : DataModelItemTester
                         ColumnName = "$EmployeesHub1_EmployeeID",
                         AllowsNull = false,
                         ScdFieldType = ScdFieldType.BusinessKey,
-                        DataType = DataType.Int32
+                        DataType = DataType.Integer
                     }
                 }
             };

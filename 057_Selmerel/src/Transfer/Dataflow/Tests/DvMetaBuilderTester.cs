@@ -31,7 +31,7 @@ public class DvMetaBuilderTester : DataModelItemTester
         {
             Fields = new LayoutFieldList
             {
-                new DbLayoutField { Name = "CustomerID", ColumnName = "CustomerID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "CustomerID", ColumnName = "CustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
                 new DbLayoutField { Name = "Customers_Key", ColumnName = "Customers_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
             }
         };
@@ -65,18 +65,18 @@ public class DvMetaBuilderTester : DataModelItemTester
             Fields =
             {
                 new DbLayoutField { Name = "CustomerName", ColumnName = "CustomerName", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "BillToCustomerID", ColumnName = "BillToCustomerID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "CustomerCategoryID", ColumnName = "CustomerCategoryID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "BuyingGroupID", ColumnName = "BuyingGroupID", AllowsNull = true, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "PrimaryContactPersonID", ColumnName = "PrimaryContactPersonID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "AlternateContactPersonID", ColumnName = "AlternateContactPersonID", AllowsNull = true, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "DeliveryMethodID", ColumnName = "DeliveryMethodID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "CreditLimit", ColumnName = "CreditLimit", AllowsNull = true, DataType = DataType.Double, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "AccountOpenedDate", ColumnName = "AccountOpenedDate", AllowsNull = false, DataType = DataType.DateTime,ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "StandardDiscountPercentage", ColumnName = "StandardDiscountPercentage", AllowsNull = false, DataType = DataType.Double, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "BillToCustomerID", ColumnName = "BillToCustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "CustomerCategoryID", ColumnName = "CustomerCategoryID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "BuyingGroupID", ColumnName = "BuyingGroupID", AllowsNull = true, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "PrimaryContactPersonID", ColumnName = "PrimaryContactPersonID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "AlternateContactPersonID", ColumnName = "AlternateContactPersonID", AllowsNull = true, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "DeliveryMethodID", ColumnName = "DeliveryMethodID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "CreditLimit", ColumnName = "CreditLimit", AllowsNull = true, DataType = DataType.Real, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "AccountOpenedDate", ColumnName = "AccountOpenedDate", AllowsNull = false, DataType = DataType.Date,ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "StandardDiscountPercentage", ColumnName = "StandardDiscountPercentage", AllowsNull = false, DataType = DataType.Real, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "IsStatementSent", ColumnName = "IsStatementSent", AllowsNull = false, DataType = DataType.Boolean, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "IsOnCreditHold", ColumnName = "IsOnCreditHold", AllowsNull = false, DataType = DataType.Boolean, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "PaymentDays", ColumnName = "PaymentDays", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "PaymentDays", ColumnName = "PaymentDays", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "PhoneNumber", ColumnName = "PhoneNumber", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "FaxNumber", ColumnName = "FaxNumber", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "DeliveryRun", ColumnName = "DeliveryRun", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
@@ -88,13 +88,13 @@ public class DvMetaBuilderTester : DataModelItemTester
                 new DbLayoutField { Name = "PostalAddressLine1", ColumnName = "PostalAddressLine1", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "PostalAddressLine2", ColumnName = "PostalAddressLine2", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "PostalPostalCode", ColumnName = "PostalPostalCode", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "LastEditedBy", ColumnName = "LastEditedBy", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "ValidFrom", ColumnName = "ValidFrom", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "ValidTo", ColumnName = "ValidTo", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "LoadedDate", ColumnName = "LoadedDate", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.CreatedDate},
+                new DbLayoutField { Name = "LastEditedBy", ColumnName = "LastEditedBy", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "ValidFrom", ColumnName = "ValidFrom", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "ValidTo", ColumnName = "ValidTo", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "LoadedDate", ColumnName = "LoadedDate", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.CreatedDate},
                 new DbLayoutField { Name = "LoadSrc", ColumnName = "LoadSrc", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.RecordSource},
                 new DbLayoutField { Name = "Customers_Key", ColumnName = "Customers_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
-                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference}
+                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference}
             }
         };
 
@@ -126,7 +126,7 @@ public class DvMetaBuilderTester : DataModelItemTester
                 },
                 new DbLayoutField
                 {
-                    Name = "Quantity", ColumnName = "Quantity", AllowsNull = false, DataType = DataType.Int32,
+                    Name = "Quantity", ColumnName = "Quantity", AllowsNull = false, DataType = DataType.Integer,
                     ScdFieldType = ScdFieldType.SCD1
                 },
                 new DbLayoutField
@@ -142,12 +142,12 @@ public class DvMetaBuilderTester : DataModelItemTester
                 new DbLayoutField
                 {
                     Name = "$OrdersHub1_OrderID", ColumnName = "$OrdersHub1_OrderID", AllowsNull = false,
-                    DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference
+                    DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference
                 },
                 new DbLayoutField
                 {
                     Name = "$ProductsHub1_ProductID", ColumnName = "$ProductsHub1_ProductID", AllowsNull = false,
-                    DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference
+                    DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference
                 }
             }
         };
@@ -175,9 +175,9 @@ public class DvMetaBuilderTester : DataModelItemTester
             Fields = new LayoutFieldList
             {
                 new DbLayoutField { Name = "CitiesCitiesCustomers_Key", ColumnName = "CitiesCitiesCustomers_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
-                new DbLayoutField { Name = "$CitiesHub1_CityID", ColumnName = "$CitiesHub1_CityID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$CitiesHub2_CityID", ColumnName = "$CitiesHub2_CityID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$CitiesHub1_CityID", ColumnName = "$CitiesHub1_CityID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$CitiesHub2_CityID", ColumnName = "$CitiesHub2_CityID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
             }
         };
         // Inserting at 0, as in the hub test, gives the metadata order LoadedDate, LoadSrc ahead
@@ -205,8 +205,8 @@ public class DvMetaBuilderTester : DataModelItemTester
             {
                 new DbLayoutField { Name = "CUSTOMERSEMPLOYEESSHIPPERSORDERS_Key", ColumnName = "CUSTOMERSEMPLOYEESSHIPPERSORDERS_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
                 new DbLayoutField { Name = "$CUSTOMERSHub1_CUSTOMERID", ColumnName = "$CUSTOMERSHub1_CUSTOMERID", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$SHIPPERSHub1_SHIPPERID", ColumnName = "$SHIPPERSHub1_SHIPPERID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$EMPLOYEESHub1_EMPLOYEEID", ColumnName = "$EMPLOYEESHub1_EMPLOYEEID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$SHIPPERSHub1_SHIPPERID", ColumnName = "$SHIPPERSHub1_SHIPPERID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$EMPLOYEESHub1_EMPLOYEEID", ColumnName = "$EMPLOYEESHub1_EMPLOYEEID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
                 new DbLayoutField { Name = "ORDERSId", ColumnName = "ORDERSId", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.TransactionNumber},
             }
         };
@@ -231,10 +231,10 @@ public class DvMetaBuilderTester : DataModelItemTester
         {
             Fields = new LayoutFieldList
             {
-                new DbLayoutField { Name = "ORDERDATE", ColumnName = "ORDERDATE", AllowsNull = true, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "REQUIREDDATE", ColumnName = "REQUIREDDATE", AllowsNull = true, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "SHIPPEDDATE", ColumnName = "SHIPPEDDATE", AllowsNull = true, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.SCD1},
-                new DbLayoutField { Name = "FREIGHT", ColumnName = "FREIGHT", AllowsNull = true, DataType = DataType.Double, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "ORDERDATE", ColumnName = "ORDERDATE", AllowsNull = true, DataType = DataType.Date, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "REQUIREDDATE", ColumnName = "REQUIREDDATE", AllowsNull = true, DataType = DataType.Date, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "SHIPPEDDATE", ColumnName = "SHIPPEDDATE", AllowsNull = true, DataType = DataType.Date, ScdFieldType = ScdFieldType.SCD1},
+                new DbLayoutField { Name = "FREIGHT", ColumnName = "FREIGHT", AllowsNull = true, DataType = DataType.Real, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "SHIPNAME", ColumnName = "SHIPNAME", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "SHIPADDRESS", ColumnName = "SHIPADDRESS", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "SHIPCITY", ColumnName = "SHIPCITY", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
@@ -242,8 +242,8 @@ public class DvMetaBuilderTester : DataModelItemTester
                 new DbLayoutField { Name = "SHIPPOSTALCODE", ColumnName = "SHIPPOSTALCODE", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "SHIPCOUNTRY", ColumnName = "SHIPCOUNTRY", AllowsNull = true, DataType = DataType.String, ScdFieldType = ScdFieldType.SCD1},
                 new DbLayoutField { Name = "ORDERSLink_Key", ColumnName = "ORDERSLink_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
-                new DbLayoutField { Name = "$EMPLOYEESHub1_EMPLOYEEID", ColumnName = "$EMPLOYEESHub1_EMPLOYEEID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$SHIPPERSHub1_SHIPPERID", ColumnName = "$SHIPPERSHub1_SHIPPERID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$EMPLOYEESHub1_EMPLOYEEID", ColumnName = "$EMPLOYEESHub1_EMPLOYEEID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$SHIPPERSHub1_SHIPPERID", ColumnName = "$SHIPPERSHub1_SHIPPERID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
                 new DbLayoutField { Name = "CUSTOMERID", ColumnName = "CUSTOMERID", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.TransactionNumber}
             }
         };
@@ -271,10 +271,10 @@ public class DvMetaBuilderTester : DataModelItemTester
             Fields = new LayoutFieldList
             {
                 new DbLayoutField { Name = "CustomersCities_Key", ColumnName = "CustomersCities_Key", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.DvHubKey},
-                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "$CitiesHub1_CityID", ColumnName = "$CitiesHub1_CityID", AllowsNull = false, DataType = DataType.Int32, ScdFieldType = ScdFieldType.Reference},
-                new DbLayoutField { Name = "EffectiveFrom", ColumnName = "EffectiveFrom", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.EffectiveDate},
-                new DbLayoutField { Name = "EffectiveTo", ColumnName = "EffectiveTo", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.ExpiryDate},
+                new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "$CitiesHub1_CityID", ColumnName = "$CitiesHub1_CityID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
+                new DbLayoutField { Name = "EffectiveFrom", ColumnName = "EffectiveFrom", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.EffectiveDate},
+                new DbLayoutField { Name = "EffectiveTo", ColumnName = "EffectiveTo", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.ExpiryDate},
             }
         };
         // The metadata is again placed ahead of the link key.
@@ -296,7 +296,7 @@ public class DvMetaBuilderTester : DataModelItemTester
         return new DbLayoutField[]
         {
             new DbLayoutField { Name = "LoadSrc", ColumnName = "LoadSrc", AllowsNull = false, DataType = DataType.String, ScdFieldType = ScdFieldType.RecordSource},
-            new DbLayoutField { Name = "LoadedDate", ColumnName = "LoadedDate", AllowsNull = false, DataType = DataType.DateTime, ScdFieldType = ScdFieldType.CreatedDate}
+            new DbLayoutField { Name = "LoadedDate", ColumnName = "LoadedDate", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.CreatedDate}
         };
     }
 }

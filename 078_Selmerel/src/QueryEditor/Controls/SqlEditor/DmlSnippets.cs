@@ -153,7 +153,7 @@ namespace Selmerel.QueryEditor.Controls.SqlEditor
 			switch (column.DataType)
 			{
 				case DataType.String:
-				case DataType.DateTime:
+				case DataType.Date:
 					update.Append($"'${prefix + column.Name}$'");
 					break;
 				default:

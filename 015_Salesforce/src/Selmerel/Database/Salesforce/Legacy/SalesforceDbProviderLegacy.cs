@@ -82,17 +82,17 @@ namespace Selmerel.Database.Salesforce.Legacy
         {
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.Int32,
+                DataType = DataType.Integer,
                 DatabaseTypeName = fieldType.@int.ToString()
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.Float,
+                DataType = DataType.Real,
                 DatabaseTypeName = fieldType.@double.ToString()
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.Double,
+                DataType = DataType.Real,
                 DatabaseTypeName = fieldType.@double.ToString()
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
@@ -112,7 +112,7 @@ namespace Selmerel.Database.Salesforce.Legacy
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.DateTime,
+                DataType = DataType.Date,
                 DatabaseTypeName = fieldType.datetime.ToString()
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
@@ -122,12 +122,12 @@ namespace Selmerel.Database.Salesforce.Legacy
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.LongObject,
+                DataType = DataType.Any,
                 DatabaseTypeName = fieldType.base64.ToString()
             });
             DataTypes.DefaultDbTypes.Add(new DbTypeSpec
             {
-                DataType = DataType.Object,
+                DataType = DataType.Any,
                 DatabaseTypeName = fieldType.base64.ToString()
             });
         }

@@ -182,7 +182,7 @@ public partial class AddPropertiesControlWPF : BaseDataFlowItemEditorControlWPF
     {
         List<object> filterList = new()
         {
-            DataType.Int32, DataType.Decimal, DataType.String, DataType.DateTime, DataType.Boolean, DataType.Object
+            DataType.Integer, DataType.Decimal, DataType.String, DataType.Date, DataType.Boolean, DataType.Any
         };
         DataTypeEnumComboBox.EnumType = typeof(DataType);
         DataTypeEnumComboBox.EnumFilter = filterList;

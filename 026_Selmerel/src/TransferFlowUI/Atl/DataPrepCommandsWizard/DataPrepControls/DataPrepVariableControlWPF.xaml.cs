@@ -45,7 +45,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControls
             DataTypeComboBox.EnumType = typeof(DataType);
             DataTypeComboBox.EnumFilter = new List<object>
             {
-                DataType.Int32, DataType.Decimal, DataType.String, DataType.DateTime, DataType.Boolean, DataType.Object
+                DataType.Integer, DataType.Decimal, DataType.String, DataType.Date, DataType.Boolean, DataType.Any
             };
         }
 

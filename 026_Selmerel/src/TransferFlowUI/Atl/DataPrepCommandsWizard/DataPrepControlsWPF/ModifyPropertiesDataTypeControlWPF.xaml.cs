@@ -60,10 +60,10 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             var filtered = new List<object>()
             {
                 DataType.Boolean,
-                DataType.DateTime,
-                DataType.Int32,
-                DataType.Int64,
-                DataType.Double,
+                DataType.Date,
+                DataType.Integer,
+                DataType.Integer,
+                DataType.Real,
                 DataType.Decimal
             };
 
@@ -72,7 +72,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             TypeEnumComboBox.EnumType = typeof(DataType);
             TypeEnumComboBox.EnumFilter = filtered;
             // Int32 is the starting selection until a caller assigns Type.
-            TypeEnumComboBox.CurrentEnumValue = DataType.Int32;
+            TypeEnumComboBox.CurrentEnumValue = DataType.Integer;
         }
 
         /// <summary>

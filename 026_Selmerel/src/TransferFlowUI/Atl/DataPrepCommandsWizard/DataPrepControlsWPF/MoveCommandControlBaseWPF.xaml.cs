@@ -122,13 +122,13 @@ public partial class MoveCommandControlBaseWPF : BaseDataFlowItemEditorControlWP
             case MoveCommandTypes.RightDisplacement:
                 // Index falls back to 0 when unset; the value passed is the zero-based index kept
                 // by MoveIndexControlWPF.
-                atlCommand = new AtlMoveToRight(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Int32, false));
+                atlCommand = new AtlMoveToRight(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Integer, false));
                 break;
             case MoveCommandTypes.LeftDisplacement:
-                atlCommand = new AtlMoveToLeft(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Int32, false));
+                atlCommand = new AtlMoveToLeft(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Integer, false));
                 break;
             case MoveCommandTypes.Index:
-                atlCommand = new AtlMoveToSpecifiedIndex(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Int32, false));
+                atlCommand = new AtlMoveToSpecifiedIndex(_movePropertiesBase.SelectedField, new AeConstant(_movePropertiesBase?.Index ?? 0, DataType.Integer, false));
                 break;
             case MoveCommandTypes.MoveBefore:
                 // An empty-named column stands in when no reference column is chosen.

@@ -138,7 +138,7 @@ public class DataPrepADataRow : ADataRow
             {
                 case DataType.String:
                     return true;
-                case DataType.ConstructedData:
+                case DataType.Image:
                 case DataType.ByteArray:
                     nameValue.value = TryGetBase64String(nameValue);
                     break;

@@ -23,7 +23,7 @@ class CounterReaderLayoutBuilder
             Name = _itemData.Name
         };
 
-        layout.AddField("Counter", DataType.Int64);
+        layout.AddField("Counter", DataType.Integer);
         
         return layout;
     }

@@ -12,8 +12,8 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
         /// </summary>
         public static bool RequireQuotes(this DataType datatype)
         {
-            return !(datatype == DataType.Int32 ||
-                     datatype == DataType.Double ||
+            return !(datatype == DataType.Integer ||
+                     datatype == DataType.Real ||
                      datatype == DataType.Boolean ||
                      datatype == DataType.Decimal);
         }

@@ -118,10 +118,10 @@ public class ResourceCatalogSearchQueryBuilder
         }
 
         var left = new SqlBinaryOperator(new SqlColumn("CreateDtTm", "ResourceCatalogArtifact"),
-            new SqlConstant(artifactWebFilter.From, DataType.DateTime),
+            new SqlConstant(artifactWebFilter.From, DataType.Date),
             SqlBinaryOperatorType.GreaterThanEqual);
         var right = new SqlBinaryOperator(new SqlColumn("CreateDtTm", "ResourceCatalogArtifact"),
-            new SqlConstant(artifactWebFilter.To, DataType.DateTime),
+            new SqlConstant(artifactWebFilter.To, DataType.Date),
             SqlBinaryOperatorType.LessThanOrEqual);
 
         var dateExpression = new SqlBinaryOperator(left, right, SqlBinaryOperatorType.And);

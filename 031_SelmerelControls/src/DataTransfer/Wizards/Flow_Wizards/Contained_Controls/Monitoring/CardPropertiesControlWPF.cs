@@ -66,18 +66,18 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
         private void FillDataTypeCombo()
         {
             // This fixed list limits which types a user can pick.
-            comboBoxDataTypes.Items.Add(DataType.Byte);
-            comboBoxDataTypes.Items.Add(DataType.Int16);
             comboBoxDataTypes.Items.Add(DataType.Integer);
-            comboBoxDataTypes.Items.Add(DataType.Int64);
+            comboBoxDataTypes.Items.Add(DataType.Integer);
+            comboBoxDataTypes.Items.Add(DataType.Integer);
+            comboBoxDataTypes.Items.Add(DataType.Integer);
             comboBoxDataTypes.Items.Add(DataType.Boolean);
-            comboBoxDataTypes.Items.Add(DataType.Currency);
-            comboBoxDataTypes.Items.Add(DataType.Single);
-            comboBoxDataTypes.Items.Add(DataType.Double);
+            comboBoxDataTypes.Items.Add(DataType.Decimal);
+            comboBoxDataTypes.Items.Add(DataType.Real);
+            comboBoxDataTypes.Items.Add(DataType.Real);
             comboBoxDataTypes.Items.Add(DataType.Decimal);
             comboBoxDataTypes.Items.Add(DataType.Date);
             comboBoxDataTypes.Items.Add(DataType.Time);
-            comboBoxDataTypes.Items.Add(DataType.DateTime);
+            comboBoxDataTypes.Items.Add(DataType.Date);
             comboBoxDataTypes.Items.Add(DataType.String);
         }
 

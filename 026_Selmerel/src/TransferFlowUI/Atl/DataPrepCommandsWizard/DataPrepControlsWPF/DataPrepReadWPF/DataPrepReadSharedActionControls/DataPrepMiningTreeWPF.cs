@@ -1889,7 +1889,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 				DataType.String => StringName,
 				DataType.Boolean => BooleanName,
 				DataType.Date => DateName,
-				DataType.DateTime => DateName,
 				_ => throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null)
 			};
 
@@ -1936,10 +1935,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 					break;
 
 				case Selmerel.Core.DataType.Date:
-					fieldType = DateName;
-					break;
-
-				case Selmerel.Core.DataType.DateTime:
 					fieldType = DateName;
 					break;
 
