@@ -111,7 +111,7 @@ namespace Selmerel.TransferFlowUI
                 AllowsNull       = false,
                 IsSystemGenerated= true,
                 DataType         = DataType.Integer,
-                CoreDbType       = CoreDbType.BigInt,
+                CoreDbType       = CoreDbType.Int64,
                 DbDataTypeName   = "BIGINT",
             };
 

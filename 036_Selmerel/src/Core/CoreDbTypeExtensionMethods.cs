@@ -402,21 +402,7 @@ public static class CoreDbTypeExtensionMethods
         { CoreDbType.StructuredString, CoreDbType.VarBinary },
         { CoreDbType.Object, CoreDbType.Text },
         { CoreDbType.LargeVector, CoreDbType.Vector },
-        { CoreDbType.BitVector, CoreDbType.BVector },
-        { CoreDbType.SparseVector, CoreDbType.SVector },
-        { CoreDbType.TextSearchVector, CoreDbType.TsVector },
         { CoreDbType.Float, CoreDbType.Single },
-        { CoreDbType.Int8Unsigned, CoreDbType.UByte },
-        { CoreDbType.Int16Unsigned, CoreDbType.UInt16 },
-        { CoreDbType.Int32Unsigned, CoreDbType.UInt32 },
-        { CoreDbType.Int64Unsigned, CoreDbType.UInt64 },
-        { CoreDbType.BlobTiny, CoreDbType.TinyBlob },
-        { CoreDbType.BlobMedium, CoreDbType.MediumBlob },
-        { CoreDbType.BlobLong, CoreDbType.LongBlob },
-        { CoreDbType.ClobTiny, CoreDbType.TinyText },
-        { CoreDbType.ClobMedium, CoreDbType.MediumText },
-        { CoreDbType.Uuid, CoreDbType.Guid },
-        { CoreDbType.Bool, CoreDbType.Boolean },
     };
 
     private static readonly Dictionary<CoreDbType, CoreDbTypeInfo> CoreDbTypeInfos = [];

@@ -16,7 +16,7 @@ namespace Selmerel.Database2
             // Unsigned variants are listed next to their signed names and map to distinct
             // CoreDbType and MySqlDbType members, so a UInt64 column is not read back as a signed
             // Int64.
-            Add("bigint unsigned", CoreDbType.Int64Unsigned, MySqlDbType.UInt64, 20, true, 0, 0);
+            Add("bigint unsigned", CoreDbType.UInt64, MySqlDbType.UInt64, 20, true, 0, 0);
             Add("bigint", CoreDbType.Int64, MySqlDbType.Int64, 19, true, 0, 0);
             // Add returns a list; the first entry is the one just registered, and its limits are
             // adjusted after the call.
@@ -60,24 +60,24 @@ namespace Selmerel.Database2
             // Json is carried as Text in both the common and the provider type, with a length
             // limit of 1073741823.
             Add("json", CoreDbType.Text, MySqlDbType.Text, 1073741823, false, 0, 0);
-            Add("int unsigned", CoreDbType.Int32Unsigned, MySqlDbType.UInt32, 10, true, 0, 0);
+            Add("int unsigned", CoreDbType.UInt32, MySqlDbType.UInt32, 10, true, 0, 0);
             Add("int", CoreDbType.Int32, MySqlDbType.Int32, 10, true, 0, 0);
             Add("blob", CoreDbType.Blob, MySqlDbType.Blob, 65535, false, 0, 0, null, false, null, false);
-            Add("mediumblob", CoreDbType.BlobMedium, MySqlDbType.MediumBlob, 16777214, false, 0, 0, null, false, null, false);
+            Add("mediumblob", CoreDbType.MediumBlob, MySqlDbType.MediumBlob, 16777214, false, 0, 0, null, false, null, false);
             // The long types take 4294967295 as a length, which needs a long literal; unlike the
             // other blob and text types they pass true for the fifth argument.
-            Add("longblob", CoreDbType.BlobLong, MySqlDbType.LongBlob, 4294967295, true, 0, 0, null, false, null, false);
-            Add("tinyblob", CoreDbType.BlobTiny, MySqlDbType.TinyBlob, 255, false, 0, 0, null, false, null, false);
+            Add("longblob", CoreDbType.LongBlob, MySqlDbType.LongBlob, 4294967295, true, 0, 0, null, false, null, false);
+            Add("tinyblob", CoreDbType.TinyBlob, MySqlDbType.TinyBlob, 255, false, 0, 0, null, false, null, false);
             Add("longtext", CoreDbType.Clob, MySqlDbType.LongText, 4294967295, true, 0, 0);
-            Add("mediumtext", CoreDbType.ClobMedium, MySqlDbType.MediumText, 16777214, false, 0, 0);
+            Add("mediumtext", CoreDbType.MediumText, MySqlDbType.MediumText, 16777214, false, 0, 0);
             Add("text", CoreDbType.Text, MySqlDbType.Text, 65535, false, 0, 0);
-            Add("tinytext", CoreDbType.ClobTiny, MySqlDbType.TinyText, 255, false, 0, 0);
+            Add("tinytext", CoreDbType.TinyText, MySqlDbType.TinyText, 255, false, 0, 0);
             // Mediumint shares the Int32 mappings with int and differs only in its listed length
             // of 7.
-            Add("mediumint unsigned", CoreDbType.Int32Unsigned, MySqlDbType.UInt32, 7, true, 0, 0);
+            Add("mediumint unsigned", CoreDbType.UInt32, MySqlDbType.UInt32, 7, true, 0, 0);
             Add("mediumint", CoreDbType.Int32, MySqlDbType.Int32, 7, true, 0, 0);
             Add("set", CoreDbType.VarChar, MySqlDbType.Set, 0, false, 0, 0, null, false);
-            Add("smallint unsigned", CoreDbType.Int16Unsigned, MySqlDbType.UInt16, 5, true, 0, 0);
+            Add("smallint unsigned", CoreDbType.UInt16, MySqlDbType.UInt16, 5, true, 0, 0);
             Add("smallint", CoreDbType.Int16, MySqlDbType.Int16, 5, true, 0, 0);
             var time = Add("time", CoreDbType.Time, MySqlDbType.Time, 6, true, 0, 0)[0];
             time.MaxLengthOrPrecision = 6;
@@ -91,7 +91,7 @@ namespace Selmerel.Database2
             // CoreDbType.DateTime type available for conversion.
             timestamp.CanConvertTo = false;
             Add("tinyint", CoreDbType.Int8, MySqlDbType.Byte, 3, true, 0, 0);
-            Add("tinyint unsigned", CoreDbType.Int8Unsigned, MySqlDbType.UByte, 3, true, 0, 0);
+            Add("tinyint unsigned", CoreDbType.UByte, MySqlDbType.UByte, 3, true, 0, 0);
             Add("binary", CoreDbType.Binary, MySqlDbType.Binary, 255, true, 0, 0);
             Add("varbinary", CoreDbType.VarBinary, MySqlDbType.VarBinary, 	65535, true, 0, 0);
             Add("varchar", CoreDbType.VarChar, MySqlDbType.VarChar, 65535, true, 0, 0);

@@ -170,7 +170,7 @@ namespace Selmerel.Database2
 					case CoreDbType.VarBinary:
 						serializer.Write(fetchedValue, NpgsqlDbType.Varbit);
 						break;
-					case CoreDbType.Uuid:
+					case CoreDbType.Guid:
 						serializer.Write(fetchedValue, NpgsqlDbType.Uuid);
 						break;
 					case CoreDbType.Duration:

@@ -59,7 +59,7 @@ namespace Selmerel.Database2
             // http://my.vertica.com/docs/7.0.x/HTML/Content/Authoring/ConnectingToHPVertica/DotNet/DataReading/DataTypeMapping.htm
 
             // uuids, binary types
-            Add("Uuid",             CoreDbType.Uuid,           VerticaType.Uuid);
+            Add("Uuid",             CoreDbType.Guid,           VerticaType.Uuid);
             Add("long varbinary",   CoreDbType.Binary,         VerticaType.LongVarBinary);
             Add("varbinary",        CoreDbType.Binary,         VerticaType.VarBinary);
             // Fixed binary maps to a fixed-length ANSI string, not to Binary like the

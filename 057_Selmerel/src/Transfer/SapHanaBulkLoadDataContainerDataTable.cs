@@ -81,16 +81,16 @@ namespace Selmerel.Transfer
         {
             return dbType switch
             {
-                CoreDbType.Int64 or CoreDbType.UnsignedBigInt => typeof(long),
-                CoreDbType.Int32 or CoreDbType.UnsignedInt => typeof(int),
-                CoreDbType.Int16 or CoreDbType.UnsignedSmallInt => typeof(short),
+                CoreDbType.Int64 or CoreDbType.UInt64 => typeof(long),
+                CoreDbType.Int32 or CoreDbType.UInt32 => typeof(int),
+                CoreDbType.Int16 or CoreDbType.UInt16 => typeof(short),
                 CoreDbType.Double => typeof(double),
                 CoreDbType.Single => typeof(float),
                 CoreDbType.Numeric or CoreDbType.Decimal => typeof(decimal),
                 CoreDbType.Date or CoreDbType.DateTime or CoreDbType.TimestampWithTimezone or CoreDbType.SmallDateTime or CoreDbType.DateTime2 or CoreDbType.DateTimeOffset or CoreDbType.Timestamp => typeof(DateTime),
                 CoreDbType.Time => typeof(TimeSpan),
                 CoreDbType.Char or CoreDbType.NChar or CoreDbType.VarChar or CoreDbType.NVarChar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarCharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
-                CoreDbType.TinyInt or CoreDbType.UnsignedTinyInt or CoreDbType.Boolean => typeof(byte),
+                CoreDbType.UByte or CoreDbType.Boolean => typeof(byte),
                 CoreDbType.Image or CoreDbType.Timestamp8 or CoreDbType.VarBinary or CoreDbType.VarBinaryMax => typeof(byte[]),
                 CoreDbType.DbBlobType or CoreDbType.Binary => typeof(byte[]),
                 CoreDbType.Oid => typeof(string),

@@ -63,11 +63,11 @@ namespace Selmerel.Transfer
             return dbType switch
             {
                 CoreDbType.Int64 => typeof(long),
-                CoreDbType.UnsignedBigInt => typeof(ulong),
+                CoreDbType.UInt64 => typeof(ulong),
                 CoreDbType.Int32 => typeof(int),
-                CoreDbType.UnsignedInt => typeof(uint),
+                CoreDbType.UInt32 => typeof(uint),
                 CoreDbType.Int16 => typeof(short),
-                CoreDbType.UnsignedSmallInt => typeof(ushort),
+                CoreDbType.UInt16 => typeof(ushort),
                 CoreDbType.Double => typeof(double),
                 CoreDbType.Single => typeof(float),
                 CoreDbType.Numeric or CoreDbType.Money or CoreDbType.Decimal or CoreDbType.SmallMoney => typeof(decimal),
@@ -75,7 +75,7 @@ namespace Selmerel.Transfer
                 CoreDbType.TimestampWithTimezone or CoreDbType.DateTimeOffset => typeof(DateTimeOffset),
                 CoreDbType.Time or CoreDbType.TimeWithTimeZone => typeof(TimeSpan),
                 CoreDbType.Char or CoreDbType.NChar or CoreDbType.VarChar or CoreDbType.NVarChar or CoreDbType.Text or CoreDbType.NText or CoreDbType.Xml or CoreDbType.VarCharMax or CoreDbType.Json or CoreDbType.EncodedString => typeof(string),
-                CoreDbType.UnsignedTinyInt or CoreDbType.TinyInt => typeof(byte),
+                CoreDbType.UByte => typeof(byte),
                 CoreDbType.Boolean => typeof(bool),
                 CoreDbType.Image or CoreDbType.Timestamp8 or CoreDbType.VarBinary or CoreDbType.VarBinaryMax => typeof(byte[]),
                 CoreDbType.DbBlobType or CoreDbType.Binary or CoreDbType.LongVarBinary => typeof(byte[]),

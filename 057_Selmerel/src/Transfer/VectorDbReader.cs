@@ -395,8 +395,8 @@ internal class VectorDbReader : DbReaderBase
     {
         return coreDbType switch
         {
-            CoreDbType.SparseVector => 0,
-            CoreDbType.BinaryVector => 1,
+            CoreDbType.SVector => 0,
+            CoreDbType.BVector => 1,
             CoreDbType.Vector => 2,
             CoreDbType.TsVector => 3,
             CoreDbType.FullText => 4,

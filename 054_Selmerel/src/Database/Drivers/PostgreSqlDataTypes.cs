@@ -75,10 +75,10 @@ public class PostgreSqlDataTypes : DbDataTypeList
         // vector, bvector and svector each get their own core type, but all of them bind as
         // NpgsqlDbType.TsVector.
         Add("vector",                      CoreDbType.LargeVector,          NpgsqlDbType.TsVector,    0L,          true,  0, 0, null, true, null, false);
-        Add("bvector",                     CoreDbType.BitVector,            NpgsqlDbType.TsVector,    0L,          true,  0, 0, null, true, null, false);
-        Add("svector",                     CoreDbType.SparseVector,         NpgsqlDbType.TsVector,    0L,          true,  0, 0, null, true, null, false);
+        Add("bvector",                     CoreDbType.BVector,            NpgsqlDbType.TsVector,    0L,          true,  0, 0, null, true, null, false);
+        Add("svector",                     CoreDbType.SVector,         NpgsqlDbType.TsVector,    0L,          true,  0, 0, null, true, null, false);
         // tsvector carries a 65535 limit, yet a length is neither required nor supported for it.
-        var npgsqlTSVector=Add("tsvector", CoreDbType.TextSearchVector,     NpgsqlDbType.TsVector,    65535L,      false, 0, 0, null, null, null, null);
+        var npgsqlTSVector=Add("tsvector", CoreDbType.TsVector,     NpgsqlDbType.TsVector,    65535L,      false, 0, 0, null, null, null, null);
         npgsqlTSVector[0].IsLengthOrPrecisionRequired  = false;
         npgsqlTSVector[0].IsLengthOrPrecisionSupported = false;
         Add("uuid",                        CoreDbType.Guid,                 NpgsqlDbType.Uuid,        0L,          true,  0, 0, null, null, null, null);

@@ -25,7 +25,7 @@ public class DataTypeSchema
         dataTable.Rows.Add(fieldType.json.ToString(), SqlDbType.VarChar, typeof(string), (CoreDbType.LongText).ToString());
         dataTable.Rows.Add(fieldType.time.ToString(), SqlDbType.DateTime, typeof(DateTime), (CoreDbType.Time).ToString());
         dataTable.Rows.Add(fieldType.base64.ToString(), SqlDbType.Text, typeof(string), (CoreDbType.Xml).ToString());
-        dataTable.Rows.Add(fieldType.boolean.ToString(), SqlDbType.Bit, typeof(bool), (CoreDbType.Bool).ToString());
+        dataTable.Rows.Add(fieldType.boolean.ToString(), SqlDbType.Bit, typeof(bool), (CoreDbType.Boolean).ToString());
         dataTable.Rows.Add(fieldType.currency.ToString(), SqlDbType.Money, typeof(double), (CoreDbType.Money).ToString());
         dataTable.Rows.Add(fieldType.date.ToString(), SqlDbType.Date, typeof(DateTime), (CoreDbType.Date).ToString());
         dataTable.Rows.Add(fieldType.datetime.ToString(), SqlDbType.DateTime, typeof(DateTime), (CoreDbType.DateTime).ToString());

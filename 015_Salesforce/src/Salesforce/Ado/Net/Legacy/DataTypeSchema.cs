@@ -34,7 +34,7 @@ namespace Salesforce.Ado.Net.Legacy
             dataTable.Rows.Add(fieldType.email.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
             dataTable.Rows.Add(fieldType.id.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
             // The CLR type is long even though the SQL type is Int.
-            dataTable.Rows.Add(fieldType.@int.ToString(), SqlDbType.Int, typeof(long), CoreDbType.INTEGER.ToString());
+            dataTable.Rows.Add(fieldType.@int.ToString(), SqlDbType.Int, typeof(long), CoreDbType.Int32.ToString());
             dataTable.Rows.Add(fieldType.percent.ToString(), SqlDbType.Real, typeof(double), CoreDbType.Float.ToString());
             dataTable.Rows.Add(fieldType.phone.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
             dataTable.Rows.Add(fieldType.@string.ToString(), SqlDbType.VarChar, typeof(string), CoreDbType.NVarChar.ToString());
