@@ -36,7 +36,7 @@ public class ComboBoxFileFilterWPF : SelmerelComboBoxWPF
 	public void Fill(FileType[] fileTypes, bool isDirectory)
 	{
 		Items.Clear();
-		foreach (var fileType in isDirectory ? [FileType.AllFiles] : fileTypes ?? [])
+		foreach (var fileType in isDirectory ? [FileType.All] : fileTypes ?? [])
 			AddFilterItem(fileType);
 	}
 

@@ -9,7 +9,7 @@ public abstract class FileFilterItemBaseWPF
 	{
 		// AllFiles wins over every other type in the set and turns the filter into the single
 		// wildcard "*".
-		if (FileTypes.Contains(FileType.AllFiles))
+		if (FileTypes.Contains(FileType.All))
 			return ["*"];
 		return GetWildCardString();
 	}

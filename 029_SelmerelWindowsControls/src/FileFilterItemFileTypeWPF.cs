@@ -37,7 +37,7 @@ public class FileFilterItemFileTypeWPF : FileFilterItemBaseWPF
 	{
 		// For AllFiles alone, only the description before the first '|' is shown, and the pattern
 		// part is dropped.
-		if(_FileTypes.Length == 1 && _FileTypes[0] == FileType.AllFiles)
+		if(_FileTypes.Length == 1 && _FileTypes[0] == FileType.All)
 			return _FileTypes.GetFilterString().Split('|')[0];
 
 		return _FileTypes.GetFilterString();

@@ -215,8 +215,8 @@ public partial class TemplateEditor : BaseUserControlWPF
         FileBrowserOptions options = new()
         {
             Usage = Core.FileUsage.Save,
-            FileTypes = [Core.FileType.AiTemplate],
-            PriorityFileType = Core.FileType.AiTemplate,
+            FileTypes = [Core.FileType.Agnt],
+            PriorityFileType = Core.FileType.Agnt,
             IsDirectory = false,
             DirectoryDefaultTag = AiTemplatePathMRU
         };
@@ -244,8 +244,8 @@ public partial class TemplateEditor : BaseUserControlWPF
         FileBrowserOptions options = new()
         {
             Usage = Core.FileUsage.Open,
-            FileTypes = [Core.FileType.AiTemplate],
-            PriorityFileType = Core.FileType.AiTemplate,
+            FileTypes = [Core.FileType.Agnt],
+            PriorityFileType = Core.FileType.Agnt,
             IsDirectory = false,
             DirectoryDefaultTag = AiTemplatePathMRU
         };

@@ -18,10 +18,10 @@ namespace Selmerel.Controls
             InitializeComponent();
             // The Excel source accepts both Excel2007 and Excel types. The destination boxes hold
             // the folder written to DestinationDirectory, so they are given only AllFile.
-            fileTextBoxAndButtonDelimitedSource.FileTypes = new FileType[] { FileType.Delimited, FileType.AllFiles };
-            fileTextBoxAndButtonExcelSource.FileTypes = new FileType[] { FileType.Excel2007, FileType.Excel };
-            fileTextBoxAndButtonDelimitedDest.FileTypes = new FileType[] { FileType.AllFiles };
-            fileTextBoxAndButtonExcelDest.FileTypes = new FileType[] { FileType.AllFiles };
+            fileTextBoxAndButtonDelimitedSource.FileTypes = new FileType[] { FileType.Delimited, FileType.All };
+            fileTextBoxAndButtonExcelSource.FileTypes = new FileType[] { FileType.Xlsx, FileType.Excel };
+            fileTextBoxAndButtonDelimitedDest.FileTypes = new FileType[] { FileType.All };
+            fileTextBoxAndButtonExcelDest.FileTypes = new FileType[] { FileType.All };
           
             fileTextBoxAndButtonDelimitedSource.FilePathChanged += fileTextBoxAndButtonDelimitedSource_FilePathChanged;
             fileTextBoxAndButtonExcelSource.FilePathChanged += fileTextBoxAndButtonExcelSource_FilePathChanged;

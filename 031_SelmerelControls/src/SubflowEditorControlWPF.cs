@@ -18,7 +18,7 @@ namespace Selmerel.Controls
 
         public SubflowEditorControlWPF()
         {
-            filePathWithButtonFileLocation = new FileTextBoxAndButtonWPF { FileTypes = [FileType.Dataflow] };
+            filePathWithButtonFileLocation = new FileTextBoxAndButtonWPF { FileTypes = [FileType.Df] };
             groupBoxJobInfo = new GroupBox { Header = "Subflow  Info", Content = filePathWithButtonFileLocation, VerticalAlignment = VerticalAlignment.Top };
             Content = groupBoxJobInfo;
             filePathWithButtonFileLocation.FilePathChanged += filePathWithButtonFileLocation_FilePathChanged;

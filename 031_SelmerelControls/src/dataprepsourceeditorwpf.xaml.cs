@@ -18,8 +18,8 @@ public partial class DataprepSourceEditorWPF
         
         // Restricts the picker to data-preparation files used as a source, and to single files
         // rather than folders.
-        FileTextBoxDataprepFile.FileTypes = new[] { FileType.Dataprep };
-        FileTextBoxDataprepFile.PriorityFileType = FileType.Dataprep;
+        FileTextBoxDataprepFile.FileTypes = new[] { FileType.Dp };
+        FileTextBoxDataprepFile.PriorityFileType = FileType.Dp;
         FileTextBoxDataprepFile.FileUsage = FileUsage.Source;
         FileTextBoxDataprepFile.IsDirectory = false;
         FileTextBoxDataprepFile.FilePathChanged += FilePathWithTextBoxReportDefinition_FilePathChanged;

@@ -158,7 +158,7 @@ namespace Selmerel.ServerManager
                     var modelItems = project.GetPathItems();
                     foreach (var projectItem in modelItems)
                     {
-                        if (Path.GetExtension(projectItem.Key).ToLower() == FileType.VirtualDataModel.GetExtention().ToLower())
+                        if (Path.GetExtension(projectItem.Key).ToLower() == FileType.Vmdl.GetExtention().ToLower())
                         {
                             // Project paths use forward slashes, so they are normalised to
                             // backslashes to match the form used for archive entries.
@@ -169,7 +169,7 @@ namespace Selmerel.ServerManager
                 else if (ext.ToLower() == FileType.Archive.GetExtention().ToLower())
                 {
                     using var archive = LorlaviaArchive.Create(projectPath, isReadonly: true);
-                    foreach (var kvp in archive.GetDisplayItemList([FileType.VirtualDataModel, FileType.VirtualDataModelFolder]))
+                    foreach (var kvp in archive.GetDisplayItemList([FileType.Vmdl, FileType.VirtualDataModelFolder]))
                     {
                         list.Add(kvp.Key);
                     }
@@ -266,7 +266,7 @@ namespace Selmerel.ServerManager
         {
             using (var archive = LorlaviaArchive.Create(archivePath, isReadonly: true))
             {
-                foreach (var displayItem in archive.GetDisplayItemList([FileType.VirtualDataModel]))
+                foreach (var displayItem in archive.GetDisplayItemList([FileType.Vmdl]))
                 {
                     if (Path.GetFileName(displayItem.Key) == Path.GetFileName(documentPath))
                     {

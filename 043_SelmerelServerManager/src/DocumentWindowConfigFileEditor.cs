@@ -18,7 +18,7 @@ namespace Selmerel.ServerManager
             InitializeComponent();
 
             this.FileType = Localizable.DocDesc.Profile.DocWinStr;
-            this.FileTypes = new FileType[] { Selmerel.Core.FileType.Configuration };
+            this.FileTypes = new FileType[] { Selmerel.Core.FileType.Cfg };
             // In menu text an ampersand marks the access key, so ampersands are stripped from the
             // recent-files tag.
             this.MruTag = Localizable.Mru.ConfigFile.Replace("&", "");

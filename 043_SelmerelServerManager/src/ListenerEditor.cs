@@ -478,7 +478,7 @@ namespace Selmerel.ServerManager
             this.filePathTextBoxAndButtonControl.DesignerContext = null;
             this.filePathTextBoxAndButtonControl.FileContext = null;
             this.filePathTextBoxAndButtonControl.FileTypes = new Selmerel.Core.FileType[] {
-        Selmerel.Core.FileType.Dataflow};
+        Selmerel.Core.FileType.Df};
             this.filePathTextBoxAndButtonControl.FileUsage = Selmerel.Core.FileUsage.BI;
             this.filePathTextBoxAndButtonControl.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(48)))), ((int)(((byte)(48)))), ((int)(((byte)(48)))));
             this.filePathTextBoxAndButtonControl.IsDirectory = false;

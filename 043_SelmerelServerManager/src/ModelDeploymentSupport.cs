@@ -117,7 +117,7 @@ namespace Selmerel.ServerManager
 				string remotePath = $@"{settings.DeploymentDirectory}{FilePath.DirectorySeparatorChar}{Guid.NewGuid()}{".cfg"}";
 
 				string configPath = ServerAsync.UploadFileOnCluster(deployment.ConfigFilePath.UncPath, remotePath,
-					FileType.Config, false).Result;
+					FileType.Cfg, false).Result;
 
 				deployment.ConfigFilePath = new FilePath(configPath, true);
 			}

@@ -29,7 +29,7 @@ namespace Selmerel.BaseControls;
 
 public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
 {
-    public FileType[] FileTypes { get; set; } = [FileType.Text];
+    public FileType[] FileTypes { get; set; } = [FileType.Txt];
 
     public FilePathTextBoxAndButtonControlWPF()
     {

@@ -22,7 +22,7 @@ namespace Selmerel.BaseControls
             FilePathLabel.Content = Selmerel.Localization.Localizable.Controls.FileTextBoxAndButton_labelFilePath_Text;
 
             // setup file types
-            FilePathTextboxAndButton.FileTypes = new FileType[] { FileType.Text };
+            FilePathTextboxAndButton.FileTypes = new FileType[] { FileType.Txt };
             FilePathTextboxAndButton.FileUsage = FileUsage.Open;
 
             // re-route File Path events

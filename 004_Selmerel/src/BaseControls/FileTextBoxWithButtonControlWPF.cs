@@ -47,7 +47,7 @@ namespace Selmerel.BaseControls
 			FileTextBoxControl.DirectoryDefaultTag = "GeneralDirectory";
 			FileTextBoxControl.FileContext = null;
 			FileTextBoxControl.FilePathLabelText = "File Path:";
-			FileTextBoxControl.FileTypes = new FileType[] { FileType.Text };
+			FileTextBoxControl.FileTypes = new FileType[] { FileType.Txt };
 			FileTextBoxControl.FileUsage = FileUsage.Open;
 			FileTextBoxControl.IsDirectory = false;
 			FileTextBoxControl.Name = nameof(FileTextBoxControl);

@@ -327,7 +327,7 @@ namespace Selmerel.WindowsControls
                 menu = new ToolBarPopupButtonCommand(
                     Localizable.Strings.Subflow, Localizable.Strings.Subflow, Localizable.Strings.Subflow);
             }
-            if (ft == FileType.SharedAction)
+            if (ft == FileType.Sact)
             {
                 menu = new ToolBarPopupButtonCommand(
                     Localizable.Strings.Sact, Localizable.Strings.Sact, Localizable.Strings.Sact);

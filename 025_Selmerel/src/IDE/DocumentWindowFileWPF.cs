@@ -297,7 +297,7 @@ namespace Selmerel.IDE
                 ? controller.CurrentProjectPath : null;
 
             // Dataprep documents are recorded only when the current project contains the file.
-            if (projectPath is null && filePath.GetFileType() == Selmerel.Core.FileType.Dataprep)
+            if (projectPath is null && filePath.GetFileType() == Selmerel.Core.FileType.Dp)
             {
                 // Do not manage MRU for dataprep files when not in a project
                 return;

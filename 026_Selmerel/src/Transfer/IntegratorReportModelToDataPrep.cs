@@ -47,13 +47,13 @@ public class IntegratorReportModelToDataPrep : IIntegratorReportModelToDataPrep
             return integrationDto.ReportPath;
         }
 
-        var folderName = UtilsReportModelToDataPrep.AddFolder(FileType.ReportModel);
+        var folderName = UtilsReportModelToDataPrep.AddFolder(FileType.Rmd);
         var projectPath = Versioning.Project.Current.GetPath(Versioning.Project.Current.TopFolder);
 
         // An unsaved report gets a name derived from the folder, e.g. "Report Models" becomes
         // "ReportModel" plus the report model extension.
         var projectFile = string.IsNullOrWhiteSpace(integrationDto.ReportPath)
-            ? UtilsReportModelToDataPrep.GetRelativeFileName(FileType.ReportModel, folderName)
+            ? UtilsReportModelToDataPrep.GetRelativeFileName(FileType.Rmd, folderName)
             : FilePath.GetFileName(integrationDto.ReportPath);
 
         var uniqueName = GetUniqueFileName(projectFile, folderName);
@@ -70,8 +70,8 @@ public class IntegratorReportModelToDataPrep : IIntegratorReportModelToDataPrep
 
         // The shared source is created before the script because the script's commands refer to
         // its path.
-        var sharedActionPath = UtilsReportModelToDataPrep.AddFileToProjectExplorer(reportPath, FileType.SharedAction, layout);
-        var dpPath = UtilsReportModelToDataPrep.AddFileToProjectExplorer(reportPath, FileType.Dataprep);
+        var sharedActionPath = UtilsReportModelToDataPrep.AddFileToProjectExplorer(reportPath, FileType.Sact, layout);
+        var dpPath = UtilsReportModelToDataPrep.AddFileToProjectExplorer(reportPath, FileType.Dp);
 
         var activeDocument = OpenDataPrepDocument(dpPath);
 

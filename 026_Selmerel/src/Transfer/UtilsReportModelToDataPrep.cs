@@ -79,7 +79,7 @@ public static class UtilsReportModelToDataPrep
             return string.Empty;
         }
 
-        if (fileType != FileType.SharedAction)
+        if (fileType != FileType.Sact)
         {
             return AddAppropriateFile(onSystemFilePath, fileType, file, reportPath, folderName) == RMxDpSuccessfulFileAddition.Failed
                 ? string.Empty
@@ -158,7 +158,7 @@ public static class UtilsReportModelToDataPrep
 
     public static string AddFolder(FileType fileType)
     {
-        if (fileType == FileType.SharedAction)
+        if (fileType == FileType.Sact)
         {
             return ProjectController.AddSharedFolder(SharedSourcesFolderName, false);
         }
@@ -242,9 +242,9 @@ public static class UtilsReportModelToDataPrep
     {
         return fileType switch
         {
-            FileType.Dataprep => DataPrepScriptsFolderName,
-            FileType.ReportModel => ReportMinerFolderName,
-            FileType.SharedAction => SharedSourcesFolderName,
+            FileType.Dp => DataPrepScriptsFolderName,
+            FileType.Rmd => ReportMinerFolderName,
+            FileType.Sact => SharedSourcesFolderName,
             FileType.Csv => DatasetFolderName,
             _ => string.Empty
         };
@@ -279,7 +279,7 @@ public static class UtilsReportModelToDataPrep
 
     private static RMxDpSuccessfulFileAddition AddFile(string onFileSystem, FileType fileType, string folderName)
     {
-        if (fileType == FileType.Dataprep)
+        if (fileType == FileType.Dp)
         {
             // Only script files are created on disk here; other types must already exist before
             // they are registered.

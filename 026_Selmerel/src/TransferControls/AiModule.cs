@@ -76,10 +76,10 @@ namespace Selmerel.TransferControls
             // Ties the AI flow file type to its WPF window so opening such a file picks this
             // window.
             DocumentWindowTypes.Add(
-                new DocumentWindowProperties(typeof(TransferFlowUI.DocumentWindowAiFlowWpf), FileType.AiFlow,
+                new DocumentWindowProperties(typeof(TransferFlowUI.DocumentWindowAiFlowWpf), FileType.Aif,
                 Localization.Localizable.DocDesc.AiFlow.NewFilePrefix, "AiFlowDocument")
                 {
-                    AssociatedFileTypes = new FileType[] { FileType.AiFlow },
+                    AssociatedFileTypes = new FileType[] { FileType.Aif },
                 });
 
             // The template lists the document in the new-file wizard and creates, saves and loads
@@ -98,7 +98,7 @@ namespace Selmerel.TransferControls
             Name = "AI Flow";
             Description = Localization.Localizable.DocDesc.AiFlow.Description;
             ImageName = Localization.Localizable.Images.AiFlowIconSmall;
-            FileType = FileType.AiFlow;
+            FileType = FileType.Aif;
             DocumentWindowClass = typeof(TransferFlowUI.DocumentWindowAiFlowWpf);
             NewFileNamePrefix = Localization.Localizable.DocDesc.AiFlow.NewFilePrefix;
             // Shown in the new-file wizard, marked as an advanced-platform file and opened in the

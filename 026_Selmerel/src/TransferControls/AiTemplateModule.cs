@@ -67,10 +67,10 @@ namespace Selmerel.TransferControls
         {
             DocumentWindowTypes.Add(
                 new DocumentWindowProperties(typeof(TransferFlowUI.DocumentWindowAiTemplate),
-                FileType.AiTemplate, Localization.Localizable.DocDesc.AiTemplate.NewFilePrefix,
+                FileType.Agnt, Localization.Localizable.DocDesc.AiTemplate.NewFilePrefix,
                 "AiTemplateDocument")
                 {
-                    AssociatedFileTypes = new FileType[] { FileType.AiTemplate }
+                    AssociatedFileTypes = new FileType[] { FileType.Agnt }
                 });
             // No file type or prefix is given, so this window is never chosen when a file is
             // opened.
@@ -122,7 +122,7 @@ namespace Selmerel.TransferControls
             Name = "Prompt Template";
             Description = Localization.Localizable.DocDesc.AiTemplate.Description;
             ImageName = Localization.Localizable.Images.AiTemplateIconSmall;
-            FileType = FileType.AiTemplate;
+            FileType = FileType.Agnt;
             DocumentWindowClass = typeof(TransferFlowUI.DocumentWindowAiTemplate);
             NewFileNamePrefix = Localization.Localizable.DocDesc.AiTemplate.NewFilePrefix;
             // Unlike the flow and agent templates, this one is flagged as not an item template

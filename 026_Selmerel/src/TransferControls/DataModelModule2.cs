@@ -82,8 +82,8 @@ namespace Selmerel.TransferControls
         protected override void AddDocumentWindowTypes()
         {
             // Data-model windows also open generic big files as well as data-model files.
-            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataModelGeneralWpf), FileType.DataModel, Localizable.DocDesc.DataModel.NewFilePrefix, "DatamodelDocument")
-            { AssociatedFileTypes = new[] {FileType.DataModel, FileType.GenericBigFile}});
+            DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataModelGeneralWpf), FileType.Mdl, Localizable.DocDesc.DataModel.NewFilePrefix, "DatamodelDocument")
+            { AssociatedFileTypes = new[] {FileType.Mdl, FileType.GenericBigFile}});
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowMapping), FileType.DataModelMapping, Localizable.DocDesc.DataModelMapping.NewFilePrefix, "MappingDocument")
             { AssociatedFileTypes = new[] {FileType.DataModelMapping}});
             DocumentTemplates.Add(new DocumentTemplateDatamodel());

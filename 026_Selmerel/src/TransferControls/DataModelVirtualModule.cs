@@ -97,7 +97,7 @@ public class DataModelVirtualModule : DiagramModuleBase, ILicensedModule
     {
         // The window type and the template below both tie the virtual data model file type to the
         // same window class and file prefix.
-        DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataModelVirtualWpf), FileType.VirtualDataModel, Localization.Localizable.DocDesc.VirtualDataModel.NewFilePrefix, Localizable.Strings.DataModelDocumentVirtual));
+        DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataModelVirtualWpf), FileType.Vmdl, Localization.Localizable.DocDesc.VirtualDataModel.NewFilePrefix, Localizable.Strings.DataModelDocumentVirtual));
         DocumentTemplates.Add(new DocumentTemplateDatamodelVirtual());
     }
 }

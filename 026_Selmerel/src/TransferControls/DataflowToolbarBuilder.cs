@@ -48,7 +48,7 @@ public class DataflowToolbarBuilder : DiagramToolbarBuilder
     /// Builds the dataflow popup menu; fileTypes picks the extra commands at the end, and any file
     /// type other than the two handled below gets only the shared links.
     /// </summary>
-    public ToolBarPopupButtonCommand BuildDataflowMenu(FileType fileTypes = FileType.Dataflow)
+    public ToolBarPopupButtonCommand BuildDataflowMenu(FileType fileTypes = FileType.Df)
     {
         ToolBarPopupButtonCommand command = BuildMenu(fileTypes);
 
@@ -84,7 +84,7 @@ public class DataflowToolbarBuilder : DiagramToolbarBuilder
             case FileType.RealtimeDataflowFile:
                 AddRealtimeCommands(links);
                 break;
-            case FileType.Dataflow:
+            case FileType.Df:
                 AddDataflowCommands(links);
                 break;
         }

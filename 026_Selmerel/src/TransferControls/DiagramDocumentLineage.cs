@@ -504,7 +504,7 @@ namespace Selmerel.TransferControls
                     action = Graph.DocumentActions[ItemPath];
                 }
 
-                if (action != null && action.DocumentName.GetFileType() == FileType.SharedAction)
+                if (action != null && action.DocumentName.GetFileType() == FileType.Sact)
                 {
                     return AddToDiagram(FilteredGraph.SharedActions[action.DocumentName], true, true, GetAction);
                 }

@@ -801,11 +801,11 @@ namespace Selmerel.TransferControls
 				case FileType.Csv:
 					DropCsv(pt, path, fileDropType);
 					return;
-				case FileType.Dataflow:
+				case FileType.Df:
 					DropDataflow(pt, path);
 					return;
 				case FileType.Workflow2:
-				case FileType.Workflow:
+				case FileType.Wf:
 					DropWorkflow(pt, path);
 					break;
 				case FileType.AiFlowDesigner:
@@ -815,13 +815,13 @@ namespace Selmerel.TransferControls
 				case FileType.Job:
 					DropTransfer(pt, path);
 					break;
-				case FileType.SubFlow:
+				case FileType.Sf:
 					DropSubflow(pt, path);
 					break;
 				case FileType.UDR:
 					DropReportModel(pt, path);
 					break;
-				case FileType.Dataprep:
+				case FileType.Dp:
 					DropDataprep(pt, path);
 					break;
 				case FileType.DataflowAction:
@@ -852,20 +852,20 @@ namespace Selmerel.TransferControls
 
 			switch (fileType)
 			{
-				case FileType.Dataflow:
+				case FileType.Df:
 					DropDataflow(pt, artifactPath);
 					break;
 				case FileType.Workflow2:
-				case FileType.Workflow:
+				case FileType.Wf:
 					DropWorkflow(pt, artifactPath);
 					break;
-				case FileType.SubFlow:
+				case FileType.Sf:
 					DropSubflow(pt, artifactPath);
 					break;
 				case FileType.UDR:
 					DropReportModel(pt, artifactPath);
 					break;
-				case FileType.Dataprep:
+				case FileType.Dp:
 					DropDataprep(pt, artifactPath);
 					break;
 				case FileType.DataflowAction:

@@ -13,7 +13,7 @@ internal class DocumentTemplateDatamodel : DocumentTemplateFlowBase
         Name = "Data Model";
         Description = Localizable.DocDesc.DataModel.Description;
         ImageName = "DataModel";
-        FileType = FileType.DataModel;
+        FileType = FileType.Mdl;
         DocumentWindowClass = typeof(DocumentWindowDataModelGeneralWpf);
         NewFileNamePrefix = Localizable.DocDesc.DataModel.NewFilePrefix;
         TemplateFlags = DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.ShowInProject;

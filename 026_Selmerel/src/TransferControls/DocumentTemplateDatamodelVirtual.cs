@@ -16,7 +16,7 @@ internal class DocumentTemplateDatamodelVirtual : DocumentTemplateFlowBase
         Name = "Virtual Data Model";
         Description = Localization.Localizable.DocDesc.VirtualDataModel.Description;
         ImageName = Localization.Localizable.Images.DataModelVirtualFile;
-        FileType = FileType.VirtualDataModel;
+        FileType = FileType.Vmdl;
         DocumentWindowClass = typeof (DocumentWindowDataModelVirtualWpf);
         NewFileNamePrefix = Localization.Localizable.DocDesc.VirtualDataModel.NewFilePrefix;
         // Shown in the new file dialog and marked for caching.

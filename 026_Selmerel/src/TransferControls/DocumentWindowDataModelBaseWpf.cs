@@ -61,7 +61,7 @@ namespace Selmerel.TransferControls
                 return;
             }
             FileType = Localizable.DocDesc.DataModel.DocWinStr;
-            FileTypes = new[] { Selmerel.Core.FileType.DataModel };
+            FileTypes = new[] { Selmerel.Core.FileType.Mdl };
             MruTag = "Data Model";
             Name = "DocumentWindowDataModelBase";
 

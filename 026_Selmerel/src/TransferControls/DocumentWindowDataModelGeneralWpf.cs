@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			FileType = Localizable.DocDesc.DataModel.DocWinStr;
-			FileTypes = new[] { Selmerel.Core.FileType.DataModel };
+			FileTypes = new[] { Selmerel.Core.FileType.Mdl };
 			MruTag = Localizable.Mru.DataModel.Replace("&", "");
 			ImageSource = IconManager.GetImage(Localizable.Images.DataModel16);
             // The default page is added before the mouse and key handlers are attached, because

@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls
             : base(holder)
         {
             FileType = Localizable.DocDesc.VirtualDataModel.DocWinStr;
-            FileTypes = new[] { Selmerel.Core.FileType.VirtualDataModel };
+            FileTypes = new[] { Selmerel.Core.FileType.Vmdl };
             MruTag = Localizable.Mru.DataModel.Replace("&", "");
 
             // Called after the base constructor so the virtual paper colour replaces whatever the

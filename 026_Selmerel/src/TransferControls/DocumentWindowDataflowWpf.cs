@@ -40,7 +40,7 @@ namespace Selmerel.TransferControls
 
             Name = "DocumentWindowDataflow";
             FileType = Localizable.DocDesc.Dataflow.DocWinStr;
-            FileTypes = new[] { Selmerel.Core.FileType.Dataflow };
+            FileTypes = new[] { Selmerel.Core.FileType.Df };
             ImageSource = IconManager.GetImage(Localizable.Images.Dataflow16);
             MruTag = "Dataflow";
 

@@ -66,7 +66,7 @@ namespace Selmerel.TransferControls
                     var destPath = Path.Combine(server.StagingDirectory.UncPath, FilePath.GetFileName(dataflowPath));
 
                     //upload scripts to server environment staging.
-                    var settings = new FileUploadSettings(dataflowPath, FileType.Dataflow, destPath);
+                    var settings = new FileUploadSettings(dataflowPath, FileType.Df, destPath);
                     await ServerAsync!.UploadFileOnCluster(settings);
 
                     // Starts only after the upload has completed, so the job runs the uploaded

@@ -60,7 +60,7 @@ namespace Selmerel.TransferControls
                     var destPath = Path.Combine(server.StagingDirectory.UncPath, FilePath.GetFileName(dataflowPath));
 
                     //upload scripts to server environment staging.
-                    await ServerAsync.UploadFileOnCluster(dataflowPath, destPath, FileType.Dataflow, false);
+                    await ServerAsync.UploadFileOnCluster(dataflowPath, destPath, FileType.Df, false);
 
                     // Runs after the upload finishes so the cluster has the dataflow file.
                     await TransferStarter.StartAsync(dataflow, dataflow.Name);

@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
 
             Icon = IconManager.GetImage(Localizable.Images.DataModelDeploy);
 
-            configFilePathControl.FileTypes = new[] { FileType.Config };
+            configFilePathControl.FileTypes = new[] { FileType.Cfg };
 
             CurrentDataModelDocument = DataModelDocument;
 

@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
             resultPathTextBoxControl.FileContextProvider = null;
             resultPathTextBoxControl.DirectoryDefaultTag = "GeneralDirectory";
             resultPathTextBoxControl.FilePathLabelText = "Path: ";
-            resultPathTextBoxControl.FileTypes = [Core.FileType.Dataflow];
+            resultPathTextBoxControl.FileTypes = [Core.FileType.Df];
             resultPathTextBoxControl.FileUsage = FileUsage.Input;
             resultPathTextBoxControl.IsDirectory = false;
             resultPathTextBoxControl.OverrideLocalRestriction = false;

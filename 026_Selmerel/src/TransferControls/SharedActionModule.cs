@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
         {
             base.DocumentWindowTypes.Add(new DocumentWindowProperties(
                 typeof(DocumentWindowSharedActionWpf),
-                FileType.SharedAction,
+                FileType.Sact,
                 Localizable.DocDesc.SharedAction.NewFilePrefix,
                 "SharedAction"));
 
@@ -44,7 +44,7 @@ namespace Selmerel.TransferControls
                 Name = "Shared Action";
                 Description = Localizable.DocDesc.SharedAction.Description;
                 ImageName = "Subflow";
-                FileType = FileType.SharedAction;
+                FileType = FileType.Sact;
                 DocumentWindowClass = typeof(DocumentWindowSharedActionWpf);
                 NewFileNamePrefix = Localizable.DocDesc.SharedAction.NewFilePrefix;
                 TemplateFlags = DocumentTemplateFlags.ShowInAddOrOpenMenu |

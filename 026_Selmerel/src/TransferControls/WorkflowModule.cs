@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
 
 		protected override void AddDocumentWindowTypes()
 		{
-			DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowWorkflowWpf), FileType.Workflow, global::Selmerel.Localization.Localizable.DocDesc.Workflow.NewFilePrefix, "WorkflowDocument"));
+			DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowWorkflowWpf), FileType.Wf, global::Selmerel.Localization.Localizable.DocDesc.Workflow.NewFilePrefix, "WorkflowDocument"));
 			DocumentTemplateWorkflow documentTemplateWorkflow = new DocumentTemplateWorkflow();
 			// The legacy template is still registered so existing files open, but it loses
 			// Creatable unless the user option allows new legacy flows.
@@ -77,7 +77,7 @@ namespace Selmerel.TransferControls
 			Name = "Workflow (Legacy)";
 			base.Description = global::Selmerel.Localization.Localizable.DocDesc.Workflow.Description;
 			base.ImageName = "Workflow";
-			base.FileType = FileType.Workflow;
+			base.FileType = FileType.Wf;
 			base.DocumentWindowClass = typeof(DocumentWindowWorkflowWpf);
 			base.NewFileNamePrefix = global::Selmerel.Localization.Localizable.DocDesc.Workflow.NewFilePrefix;
 			base.TemplateFlags = (DocumentTemplateFlags.Creatable | DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.History);

@@ -124,10 +124,10 @@ namespace Selmerel.TransferFlowUI
         }
 
         private static bool IsApiFile(string filePath) => FilePath.GetFileType(filePath) == FileType.API;
-        private static bool IsSubFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.SubFlow;
-        private static bool IsDataFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Dataflow;
+        private static bool IsSubFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Sf;
+        private static bool IsDataFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Df;
         private static bool IsCapiFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Capi;
-        private static bool IsSharedActionFile(string filePath) => FilePath.GetFileType(filePath) == FileType.SharedAction;
-        private static bool IsWorkFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Workflow;
+        private static bool IsSharedActionFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Sact;
+        private static bool IsWorkFlowFile(string filePath) => FilePath.GetFileType(filePath) == FileType.Wf;
     }
 }

@@ -28,7 +28,7 @@ public class ClientProjectTemplateHandler :MessageHandlerBase<AiClientProjectTem
             };
         }
 
-        var templates = IdeManager.Instance.ProjectController.FindFilesForExtension(FileType.AiTemplate.GetExtention()).Select(path =>
+        var templates = IdeManager.Instance.ProjectController.FindFilesForExtension(FileType.Agnt.GetExtention()).Select(path =>
         {
             try
             {

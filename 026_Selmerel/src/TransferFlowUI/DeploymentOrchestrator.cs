@@ -127,7 +127,7 @@ namespace Selmerel.TransferFlowUI
             {
                 return;
             }
-            var cfgSettings = new FileUploadSettings(deployment.UserConfigFilePath, deployment.Name, FileType.Config, deployment.EncryptFiles);
+            var cfgSettings = new FileUploadSettings(deployment.UserConfigFilePath, deployment.Name, FileType.Cfg, deployment.EncryptFiles);
 
             deployment.ClusterConfigFilePath = Task.Run(() => JaldaLinContext.Client.Servers.CurrentAsync.UploadFileOnCluster(cfgSettings)).Result;
         }

@@ -44,7 +44,7 @@ public class DocumentWindowAiFlowWpf : DocumentWindowDiagramWpf, ISupportsVerify
     {
         InitializeDiagramControl();
         FileType = Localizable.DocDesc.AiFlow.DocWinStr;
-        FileTypes = new[] { Core.FileType.AiFlow };
+        FileTypes = new[] { Core.FileType.Aif };
         MruTag = "AiFlow";
         BuildToolbar(DiagramView);
         IdeManager.Instance.SelectedDocumentChanged += Instance_SelectedDocumentChanged;

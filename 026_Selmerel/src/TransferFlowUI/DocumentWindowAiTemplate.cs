@@ -129,7 +129,7 @@ public class DocumentWindowAiTemplate : DocumentWindowPersistableBaseWPF, ISuppo
     private void Init()
     {
         FileType = Selmerel.Localization.Localizable.DocDesc.AiTemplate.NewFilePrefix;
-        FileTypes = new [] { Selmerel.Core.FileType.AiTemplate};
+        FileTypes = new [] { Selmerel.Core.FileType.Agnt};
         MruTag = Selmerel.Localization.Localizable.Mru.AiTemplate;
 
         BuildViews();

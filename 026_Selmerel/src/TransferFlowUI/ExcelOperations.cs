@@ -30,7 +30,7 @@ public class ExcelOperations : McpServiceBase, IExcelOperations
             switch (fileType)
             {
                 case Core.FileType.Excel:
-                case Core.FileType.Excel2007:
+                case Core.FileType.Xlsx:
                 case Core.FileType.Xlsb:
                 case Core.FileType.Xlsm:
                     break;

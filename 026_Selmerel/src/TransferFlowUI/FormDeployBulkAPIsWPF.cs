@@ -85,7 +85,7 @@ namespace Selmerel.TransferFlowUI
         private void InitializeForm()
         {
             configFilePathControl.FileUsage = FileUsage.Read;
-            configFilePathControl.FileTypes = new []{ FileType.Config };
+            configFilePathControl.FileTypes = new []{ FileType.Cfg };
             
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Icon = IconManager.GetImage(Images.DeployApi);

@@ -2549,7 +2549,7 @@ namespace Selmerel.TransferFlowUI
                 fileName = FilePath.GetFileNameWithoutExtension(fileName);
                 var projectPath = FilePath.GetDirectoryName(ProjectController.CurrentProjectPath);
 
-                fileName = FilePath.GetUniqueFileName(FilePath.Combine(projectPath, folderName), fileName, FileType.Dataprep);
+                fileName = FilePath.GetUniqueFileName(FilePath.Combine(projectPath, folderName), fileName, FileType.Dp);
 
                 // A blank folderName places the file in the project file's directory. Otherwise
                 // folderName is taken relative to that directory.
@@ -2562,7 +2562,7 @@ namespace Selmerel.TransferFlowUI
 
                 // Registered in the project before opening, so the opened document belongs to the
                 // project.
-                AddNewDocumentToProject(filePath, FileType.Dataprep);
+                AddNewDocumentToProject(filePath, FileType.Dp);
                 ProjectController.OpenFile(filePath);
 
                 return Task.FromResult(BuildSuccessResponse($"Dataprep document created successfully at: {filePath}"));

@@ -116,7 +116,7 @@ namespace Selmerel.TransferFlowUI
                 FileType.Report => SourceType.Report,
                 FileType.Xlsx or FileType.Xls or FileType.ExcelR2 or FileType.ExcelRNoHeader => SourceType.Excel,
                 FileType.ChunkedJson or FileType.Delimited => SourceType.Delimited,
-                FileType.Dataprep => SourceType.Dataprep,
+                FileType.Dp => SourceType.Dataprep,
                 FileType.Layout or FileType.LayoutXsd or FileType.Json => SourceType.XML,
                 FileType.Shared => SourceType.Shared,
                 _ => throw new ArgumentOutOfRangeException(nameof(fileTypes), fileTypes, null)

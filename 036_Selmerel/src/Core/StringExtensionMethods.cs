@@ -583,7 +583,7 @@ namespace Selmerel.Core
         /// </summary>
         public static bool IsReportDocument(this string path)
         {
-            return path.GetFileType() == FileType.ReportModel;
+            return path.GetFileType() == FileType.Rmd;
         }
 
         /// <summary>
@@ -596,7 +596,7 @@ namespace Selmerel.Core
 
         public static bool IsAiTemplate(this string path)
         {
-            return path.GetFileType() == FileType.AiTemplate;
+            return path.GetFileType() == FileType.Agnt;
         }
 
         public static bool IsPromptAgent(this string path)

@@ -10,8 +10,8 @@ namespace Selmerel.Core
         private static readonly HashSet<FileType> AllowedCatalogFileTypes =
         [
             FileType.MapDefinition, FileType.WorkflowJob, FileType.ProcessFlow, FileType.Module,
-            FileType.SDSA, FileType.Capi, FileType.ReportModel, FileType.TaskFlowChart,
-            FileType.AiTemplate, FileType.Catdsc, FileType.ADMDL, FileType.Flow,
+            FileType.SDSA, FileType.Capi, FileType.Rmd, FileType.TaskFlowChart,
+            FileType.Agnt, FileType.Catdsc, FileType.ADMDL, FileType.Flow,
             FileType.AgentFlow, FileType.AgentChat
         ];
 

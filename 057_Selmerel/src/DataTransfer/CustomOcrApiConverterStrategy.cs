@@ -48,7 +48,7 @@ public class CustomOcrApiConverterStrategy : IConverterStrategy
             apiFlowPath,
             context.DocumentContext?.Archive,
             hostJob,
-            FileType.Dataflow,
+            FileType.Df,
             context.DocumentContext,
             hostJob ? context : null,
             context.Host

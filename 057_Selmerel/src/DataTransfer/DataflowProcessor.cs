@@ -360,7 +360,7 @@ namespace Selmerel.DataTransfer
 		public bool Added(ProjectItem[] items, ProjectItemFolder container)
 		{
 			// Only dataprep, report mining and dataflow files become shared sources.
-			var dsls = items.Where(c => c.Name.GetFileType() == FileType.Dataprep || c.Name.GetFileType() == FileType.ReportMining || c.Name.GetFileType() == FileType.Dataflow).Cast<ProjectItemFile>().ToList();
+			var dsls = items.Where(c => c.Name.GetFileType() == FileType.Dp || c.Name.GetFileType() == FileType.ReportMining || c.Name.GetFileType() == FileType.Df).Cast<ProjectItemFile>().ToList();
 			foreach (var item in dsls)
 			{
 				Repository.AddItem(item);
@@ -374,7 +374,7 @@ namespace Selmerel.DataTransfer
 			// Deleting the shared sources folder removes all its members by name; otherwise only
 			// the deleted source files are removed.
 			var sharedFolder = items.Where(item => item is ProjectItemFolder).Cast<ProjectItemFolder>().FirstOrDefault(item => item.Name.Equals(Localizable.Strings.ProjectFolderSharedSources));
-			var dsls = items.Where(e => e.Name.GetFileType() == FileType.Dataprep || e.Name.GetFileType() == FileType.ReportMining || e.Name.GetFileType() == FileType.Dataflow).Cast<ProjectItemFile>();
+			var dsls = items.Where(e => e.Name.GetFileType() == FileType.Dp || e.Name.GetFileType() == FileType.ReportMining || e.Name.GetFileType() == FileType.Df).Cast<ProjectItemFile>();
 			if (sharedFolder != null)
 			{
 				foreach (ProjectItem folderMember in sharedFolder.Members)
@@ -483,11 +483,11 @@ namespace Selmerel.DataTransfer
 				case FileType.ReportMining:
 					action = LoadReportMiningAction(documentName);
 					break;
-				case FileType.Dataprep:
+				case FileType.Dp:
 					action = LoadDataprepAction(documentName);
 					break;
 				default:
-					if (fileType == FileType.Dataflow)
+					if (fileType == FileType.Df)
 					{
 						action = LoadDataflowAction(documentName);
 					}

@@ -211,7 +211,7 @@ namespace Selmerel.DataTransfer
             // without case. Any other extension, or a null deployment or path, returns null.
             var archiveFileExtension = Path.GetExtension(deployment?.ArchiveFilePath?.Path)?.ToLower();
 
-            if (archiveFileExtension != FileType.DataModel.GetExtention().ToLower())
+            if (archiveFileExtension != FileType.Mdl.GetExtention().ToLower())
             {
                 return null;
             }
@@ -285,7 +285,7 @@ namespace Selmerel.DataTransfer
             var tempDir = TempFileManager.TempDirectory;
             // A GUID base name keeps concurrent builds in the shared temp directory from
             // overwriting each other.
-            var fileName = FilePath.GetUniqueFileName(tempDir, Guid.NewGuid().ToString(), FileType.DataModel);
+            var fileName = FilePath.GetUniqueFileName(tempDir, Guid.NewGuid().ToString(), FileType.Mdl);
             var archiveFile = Path.Combine( tempDir, fileName);
 
             LorlaviaArchive.BuildIndependent(uniqueName, archiveFile, documentPath);
@@ -456,7 +456,7 @@ namespace Selmerel.DataTransfer
             // from colliding.
             var fileName = $"{ClusterSettings.DeploymentDirectory}{FilePath.DirectorySeparatorChar}{Guid.NewGuid()}.Car";
 
-            var settings = new FileUploadSettings(archiveFilePath.UncPath, FileType.DataModel, fileName);
+            var settings = new FileUploadSettings(archiveFilePath.UncPath, FileType.Mdl, fileName);
 
             var file = await ServerAsync.UploadFileOnCluster(settings);
 

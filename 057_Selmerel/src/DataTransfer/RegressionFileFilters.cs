@@ -77,7 +77,7 @@ namespace Selmerel.DataTransfer
                 var type = filepath.GetFileType();
                 if (!(project.RegressionIgnore.Contains(filepath)) && !string.IsNullOrEmpty(filepath))
                 {
-                    if (type == FileType.Workflow || type == FileType.Dataflow || type == FileType.Destination)
+                    if (type == FileType.Wf || type == FileType.Df || type == FileType.Destination)
                     {
                         requiredFilePaths.Add(filepathConstruct.UncPath);
                         continue;
@@ -91,7 +91,7 @@ namespace Selmerel.DataTransfer
 
         public List<string> GetWorkflowFilePaths(IEnumerable<string> filePaths)
         {
-            return filePaths.Where(filepath => ((filepath.GetFileType() is FileType.Dataflow || filepath.GetFileType() is FileType.Workflow))).ToList();
+            return filePaths.Where(filepath => ((filepath.GetFileType() is FileType.Df || filepath.GetFileType() is FileType.Wf))).ToList();
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Selmerel.DataTransfer
         /// </summary>
         private WorkflowDocumentBase GetWorkFlowInstance(string workflowPath)
         {
-            if (workflowPath.GetFileType() == FileType.Workflow)
+            if (workflowPath.GetFileType() == FileType.Wf)
             {
                 var workflow = (WorkflowDocument)XmlConverter.XmlFileToClassObject(workflowPath, typeof(WorkflowDocument));
                 return workflow;
@@ -163,7 +163,7 @@ namespace Selmerel.DataTransfer
         /// </summary>
         public string GetConfigFilePath(IEnumerable<string> filePaths)
         {
-            return filePaths.FirstOrDefault(filepath => filepath.GetFileType() == FileType.Config);
+            return filePaths.FirstOrDefault(filepath => filepath.GetFileType() == FileType.Cfg);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Selmerel.DataTransfer
         }
 
         public override bool CanBeUsedAsAiTool => false;
-        protected override IEnumerable<FileType> FileTypes => [FileType.AiTemplate];
+        protected override IEnumerable<FileType> FileTypes => [FileType.Agnt];
 
         protected override CatalogArtifactType GetArtifactType(string filePath, long deploymentId)
         {

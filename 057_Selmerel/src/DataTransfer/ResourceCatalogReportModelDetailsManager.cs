@@ -11,7 +11,7 @@ namespace Selmerel.DataTransfer
         {
         }
 
-        protected override IEnumerable<FileType> FileTypes => new[] { FileType.ReportModel };
+        protected override IEnumerable<FileType> FileTypes => new[] { FileType.Rmd };
 
         /// <summary>
         /// FileTypes limits this manager to report models, so the throwing branch is only hit when
@@ -23,7 +23,7 @@ namespace Selmerel.DataTransfer
 
             return fileType switch
             {
-                FileType.ReportModel => CatalogArtifactType.ReportModel,
+                FileType.Rmd => CatalogArtifactType.ReportModel,
                 _ => throw new ResourceCatalogException(string.Format(Localizable.Messages.CatalogArtifactNotSupported.Text, fileType))
             };
         }

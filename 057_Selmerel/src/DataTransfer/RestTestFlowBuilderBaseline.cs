@@ -69,7 +69,7 @@ namespace Selmerel.DataTransfer
         {
             // For example, a source named "X" gives "X_Baseline" followed by the dataflow
             // extension.
-            return FilePath.GetFileNameWithoutExtension(_SourceDocument.Name) + "_Baseline" + FileType.Dataflow.GetExtention();
+            return FilePath.GetFileNameWithoutExtension(_SourceDocument.Name) + "_Baseline" + FileType.Df.GetExtention();
         }
     }
 }

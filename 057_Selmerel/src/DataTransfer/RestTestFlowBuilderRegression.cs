@@ -183,7 +183,7 @@ namespace Selmerel.DataTransfer
         protected override string GetGeneratedDocumentName()
         {
             return FilePath.GetFileNameWithoutExtension(_SourceDocument.Name)
-                + "_Regression" + FileType.Dataflow.GetExtention();
+                + "_Regression" + FileType.Df.GetExtention();
         }
     }
 }

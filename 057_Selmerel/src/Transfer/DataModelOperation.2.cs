@@ -397,7 +397,7 @@ namespace Selmerel.Transfer
 
                 var dfd = BuildDataFlow(dbSource, dbDestination);
 
-                ProjectController.SaveFileToProject(dfd, dfPath, FileType.Dataflow);
+                ProjectController.SaveFileToProject(dfd, dfPath, FileType.Df);
             }
         }
 

@@ -62,7 +62,7 @@ public class DatabaseCopyContext : DataModelOperationsContextBase
         TargetDbInfo = targetDbInfo;
     }
 
-    [ParameterizeFilePath(order: 30, FileTypesAllowed = [FileType.DataModel],
+    [ParameterizeFilePath(order: 30, FileTypesAllowed = [FileType.Mdl],
         ParameterLabel = "Source Data Model Path",
         Description =
             "Define your source data's structure using a data model file. This is helpful for complex data relationships, " +

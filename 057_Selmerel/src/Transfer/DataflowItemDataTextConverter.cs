@@ -27,7 +27,7 @@ namespace Selmerel.Transfer
 		[ParameterizeFilePath(164,
 			Required = true,
 			Description = "Specify the file path of the input data source.",
-			FileTypesAllowed = new[] { FileType.Pdf, FileType.Excel, FileType.Excel2007, FileType.Excelb, FileType.Excelm, FileType.Excelx, FileType.Html, FileType.Csv, FileType.Delimited, FileType.FixedLength, FileType.Printreport, FileType.HtmlCSSFile, FileType.StarOfficeSPreadSheet, FileType.StarOfficeSSpreadsheetTemplate, FileType.InternetData, FileType.FlexibleWithSubtypeDelimited, FileType.FlexibleWithSubtypeFixedLength, FileType.FlexibleSubtypeNodeInDelimited, FileType.FlexibleSubtypeNodeInFixedLength, FileType.FlexibleSubtypeNodeInDelimitedWithOccurrence, FileType.FlexibleSubtypeNodeInFixedLengthWithOccurrence, FileType.TabDelimited, FileType.Word, FileType.WordX, FileType.FromClipboard })]
+			FileTypesAllowed = new[] { FileType.Pdf, FileType.Excel, FileType.Xlsx, FileType.Excelb, FileType.Excelm, FileType.Excelx, FileType.Html, FileType.Csv, FileType.Delimited, FileType.FixedLength, FileType.Printreport, FileType.HtmlCSSFile, FileType.StarOfficeSPreadSheet, FileType.StarOfficeSSpreadsheetTemplate, FileType.InternetData, FileType.FlexibleWithSubtypeDelimited, FileType.FlexibleWithSubtypeFixedLength, FileType.FlexibleSubtypeNodeInDelimited, FileType.FlexibleSubtypeNodeInFixedLength, FileType.FlexibleSubtypeNodeInDelimitedWithOccurrence, FileType.FlexibleSubtypeNodeInFixedLengthWithOccurrence, FileType.TabDelimited, FileType.Word, FileType.WordX, FileType.FromClipboard })]
 		public FilePath SourceFilePath { get; set; } = new FilePath();
 
 		[Parameterize(167, ValueType = ParameterValueType.Directory, Description = "Specify the file path where the extracted text will be saved.")]

@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
 				// A random suffix keeps generated flow names from colliding when the same BasePath
 				// is used for several documents.
 				var name = BasePath + Path.GetRandomFileName();
-				var path = deployer.GetPathInProject(name, FileType.Dataflow.GetDescription());
+				var path = deployer.GetPathInProject(name, FileType.Df.GetDescription());
 				
 				document.Save(path);
 				deployer.AddForDeployment(path, document);

@@ -37,7 +37,7 @@ namespace Selmerel.Transfer
             {
                 using var archive = LorlaviaArchive.Create(deployment.ClusterArchiveFilePath);
 
-                foreach (var path in archive.GetFileList(FileType.Configuration))
+                foreach (var path in archive.GetFileList(FileType.Cfg))
                 {
                     var config = (DeploymentConfigPersistable)XmlConverter.XmlToClassObject(
                         archive.CreateArchiveItemReadStream(path, new GlobalFileContext()),

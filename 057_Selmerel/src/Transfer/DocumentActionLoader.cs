@@ -16,8 +16,8 @@ class DocumentActionLoader
         FlowDocumentItemAction sharedAction = documentFilePath.GetFileType() switch
         {
             FileType.AllFlow => LoadFlowAction(documentFilePath, projectContext, fileContext),
-            FileType.ReportModel => CreateReportMiningAction(documentFilePath, info),
-            FileType.Dataprep => CreateDataprepAction(documentFilePath, info, projectContext),
+            FileType.Rmd => CreateReportMiningAction(documentFilePath, info),
+            FileType.Dp => CreateDataprepAction(documentFilePath, info, projectContext),
             _ => null
         };
 

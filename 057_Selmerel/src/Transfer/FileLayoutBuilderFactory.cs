@@ -45,8 +45,8 @@ public static class FileLayoutBuilderFactory
             FileType.Csv => CreateDelimitedReaderOptions(filePath, context),
             FileType.Parquet => new ParquetReaderOptions(filePath),
             FileType.Avro => new AvroReaderOptions(filePath),
-            FileType.Excel2007 or FileType.Excel2007Binary => new ExcelReaderOptions(filePath),
-            FileType.Text => CreateTextFileReaderOptions(filePath, context),
+            FileType.Xlsx or FileType.Excel2007Binary => new ExcelReaderOptions(filePath),
+            FileType.Txt => CreateTextFileReaderOptions(filePath, context),
             FileType.Json => new JsonReaderOptions(filePath) { IsArray = true },
             FileType.Markdown or FileType.MarkdownAlternate => new MarkdownReaderOptions(filePath),
             _ => throw new NotSupportedException($"File type {fileType} is not supported.")

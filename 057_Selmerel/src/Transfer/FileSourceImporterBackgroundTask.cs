@@ -96,7 +96,7 @@ namespace Selmerel.Transfer
                 }
 
                 doc.Name = GetDataFlowName($"{sourceAction.Name}_{destinationAction.Name}");
-                JaldaLinContext.ProjectController.SaveFileToProject(doc, DataflowsFolderPath, FileType.Dataflow);
+                JaldaLinContext.ProjectController.SaveFileToProject(doc, DataflowsFolderPath, FileType.Df);
             }
             catch (Exception)
             {
@@ -143,7 +143,7 @@ namespace Selmerel.Transfer
             var uniqueName = fileName.GetUniqueName(n =>
             {
                 return !fileNames.Contains(n);
-            }) + "." + FileType.Dataflow;
+            }) + "." + FileType.Df;
 
             return Path.Combine(dataflowsFolderLocation, uniqueName);
         }

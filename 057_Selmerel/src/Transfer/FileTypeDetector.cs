@@ -11,14 +11,14 @@ namespace  Selmerel.Transfer
 		 static FileTypeDetector()
 		{
 			KnownTypes = new Dictionary<string, FileType>();
-			KnownTypes.Add("DataflowDocument", FileType.Dataflow);
+			KnownTypes.Add("DataflowDocument", FileType.Df);
 			KnownTypes.Add("RDataflowDocument", FileType.RDataFlow);
-			KnownTypes.Add("WorkflowDocument", FileType.Workflow);
-			KnownTypes.Add("AiflowDocument", FileType.AiFlow);
+			KnownTypes.Add("WorkflowDocument", FileType.Wf);
+			KnownTypes.Add("AiflowDocument", FileType.Aif);
 			KnownTypes.Add("AiflowDocument", FileType.COText);
 			KnownTypes.Add("DataModel", FileType.Rmd);
 			KnownTypes.Add("LogFile", FileType.TransferLog);
-			KnownTypes.Add("SubDataflowDocument", FileType.SubDataflow);
+			KnownTypes.Add("SubDataflowDocument", FileType.Sf);
 			KnownTypes.Add("TransferSetting", FileType.TransferSettings);
 			KnownTypes.Add("Project", FileType.SelmerelProject);
 			KnownTypes.Add("schema", FileType.UmlAssociationSchema);

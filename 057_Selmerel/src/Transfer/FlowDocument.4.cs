@@ -312,7 +312,6 @@ namespace Selmerel.Transfer
             switch (fileType)
             {
                 case FileType.Df:
-                case FileType.Dataflow:
                 case FileType.LiteDataFlow:
                     {
                         DataflowPersister persister = new DataflowPersister(repository, isRuntime, host) { UserInfo = userInfo };
@@ -320,7 +319,6 @@ namespace Selmerel.Transfer
                     }
                     break;
                 case FileType.Wf:
-                case FileType.Workflow:
                 case FileType.ModernWorkflow:
                     {
                         WorkflowPersister persister = new(repository, isRuntime, host) { UserInfo = userInfo };
@@ -331,10 +329,10 @@ namespace Selmerel.Transfer
                 case FileType.AiJob:
                     document = new AiDocumentPersister(repository, isRuntime) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
-                case FileType.DataModel:
+                case FileType.Mdl:
                     document = new DataModelDocumentPersister(repository, isRuntime) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
-                case FileType.SubDataflow:
+                case FileType.Sf:
                 case FileType.AiTool:
                     document = new SubDataflowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
@@ -353,7 +351,7 @@ namespace Selmerel.Transfer
                 case FileType.LlmModeConfiguration:
                     document = new AiToolFlowPersister(repository, isRuntime, host) { UserInfo = userInfo }.LoadXmlFromFile(filePath, context);
                     break;
-                case FileType.SharedAction:
+                case FileType.Sact:
                     document = new SharedActionPersister(repository, isRuntime, host).LoadXmlFromFile(filePath, context);
                     break;
                 default:
@@ -374,16 +372,16 @@ namespace Selmerel.Transfer
         {
             switch (fileType)
             {
-                case FileType.Dataflow:
+                case FileType.Df:
                     return new DataflowPersister().LoadXml(xmlText);
-                case FileType.Workflow:
+                case FileType.Wf:
                 case FileType.ModernWorkflow:
                     return new WorkflowPersister().LoadXml(xmlText);
                 case FileType.R:
                     return new RDataflowPersister().LoadXml(xmlText);
-                case FileType.SubDataflow:
+                case FileType.Sf:
                     return new SubDataflowPersister().LoadXml(xmlText);
-                case FileType.SharedAction:
+                case FileType.Sact:
                     return new SharedActionPersister().LoadXml(xmlText);
                 default:
                     throw new TransferException(Localizable.Messages.XmlTextDoesNotRepresentAFlowDocument.Text);

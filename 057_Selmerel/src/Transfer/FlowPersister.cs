@@ -107,7 +107,7 @@ public class FlowPersister<T> : ObjectPersister<T>, ISupportVersioning where T :
         var fileType = filePath.GetFileType();
 
         // Data model files skip the shared action refresh.
-        if (fileType != FileType.DataModel)
+        if (fileType != FileType.Mdl)
         {
             obj.RefreshSharedActions(ProjectContext);
         }

@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
 			foreach (var document in documentsToDeploy)
 			{
 				// A random suffix keeps flows of functions in the same category from sharing a file.
-				var path = GetPathInProject(document.Name + Path.GetRandomFileName(), FileType.Dataflow.GetDescription());
+				var path = GetPathInProject(document.Name + Path.GetRandomFileName(), FileType.Df.GetDescription());
 
 				document.Save(path);
 				AddForDeployment(path, document);

@@ -105,11 +105,11 @@ public static class ProjectItemFileExtensionMethods
 
         switch (file.FileInfo.FileType)
         {
-            case FileType.Dataprep:
+            case FileType.Dp:
                 file.FileInfo.Properties.SetValue("FlowTemplateName", "Dataprep");
                 break;
 
-            case FileType.ReportModel:
+            case FileType.Rmd:
                 properties.SetValue("FlowTemplateName", "ReportMining");
                 break;
 
@@ -145,8 +145,8 @@ public static class ProjectItemFileExtensionMethods
 
     static bool IsSharedSource(FileType fileType)
     {
-        return fileType   is FileType.Dataprep 
-                          or FileType.ReportModel 
+        return fileType   is FileType.Dp 
+                          or FileType.Rmd 
                           or FileType.AllFlow;
     }
 }

@@ -34,7 +34,7 @@ public class PropertyGridParameterPropertyInfo : ParameterPropertyInfo
     public int HierarchyLevel { get; set; }
     public bool Enabled { get; set; } = true;
     public bool Visible { get; set; } = true;
-    public FileType[] FileTypesAllowed { get; set; } = [FileType.AllFiles];
+    public FileType[] FileTypesAllowed { get; set; } = [FileType.All];
 
     public string HumanLabel
     {

@@ -75,7 +75,7 @@ namespace Selmerel.Transfer
 				// relative path are returned, as full UNC paths.
 				if (!project.RegressionIgnore.Contains(relativePath) && !string.IsNullOrEmpty(relativePath))
 				{
-					if (fileType is FileType.Workflow2 or FileType.Workflow or FileType.Mapping or FileType.CompiledMapping)
+					if (fileType is FileType.Workflow2 or FileType.Wf or FileType.Mapping or FileType.CompiledMapping)
 						regressionFiles.Add(filepath.UncPath);
 				}
 			}
@@ -84,7 +84,7 @@ namespace Selmerel.Transfer
 
 		public List<string> GetWorkflowFilePaths(IEnumerable<string> filePaths)
 		{
-			return new List<string>(from filepath in filePaths where filepath.GetFileType() == FileType.Workflow2 || filepath.GetFileType() == FileType.Workflow select filepath);
+			return new List<string>(from filepath in filePaths where filepath.GetFileType() == FileType.Workflow2 || filepath.GetFileType() == FileType.Wf select filepath);
 		}
 		/// <summary>
 		/// Each start-flow action's target is added to the project's ignore list once; empty
@@ -129,7 +129,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private WorkflowDocumentBase GetWorkFlowInstance(string workflowPath)
 		{
-			if (workflowPath.GetFileType() == FileType.Workflow)
+			if (workflowPath.GetFileType() == FileType.Wf)
 				return (WorkflowDocument)XmlConverter.XmlFileToClassObject(workflowPath, typeof(WorkflowDocument));
 			return (WorkflowDocument2)XmlConverter.XmlFileToClassObject(workflowPath, typeof(WorkflowDocument2));
 		}
@@ -142,7 +142,7 @@ namespace Selmerel.Transfer
 
 		public string GetConfigFilePath(IEnumerable<string> filePaths)
 		{
-			return filePaths.FirstOrDefault(filepath => filepath.GetFileType() == FileType.Config);
+			return filePaths.FirstOrDefault(filepath => filepath.GetFileType() == FileType.Cfg);
 		}
 	}
 }

@@ -294,7 +294,7 @@ internal static class RegressionResultsStringTableBuilder
 
     private static bool InspectWorkflowSupport(string filePath)
     {
-        if (filePath.GetFileType() != FileType.Dataflow && filePath.GetFileType() != FileType.Workflow)
+        if (filePath.GetFileType() != FileType.Df && filePath.GetFileType() != FileType.Wf)
         {
             return false;
         }

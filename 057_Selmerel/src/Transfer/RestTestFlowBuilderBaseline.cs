@@ -65,7 +65,7 @@ namespace Selmerel.Transfer
 
         protected override string GetGeneratedDocumentName()
         {
-            return FilePath.GetFileNameWithoutExtension(_SourceDocument.Name) + "_" + STR_Baseline + FileTypesExtensionMethods.GetExtention(FileType.Dataflow);
+            return FilePath.GetFileNameWithoutExtension(_SourceDocument.Name) + "_" + STR_Baseline + FileTypesExtensionMethods.GetExtention(FileType.Df);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
             // The file type is checked before loading so the cast to RDataflowDocument below only
             // happens on dataflow files.
             var type = path.GetFileType();
-            if (type != FileType.Dataflow)
+            if (type != FileType.Df)
             {
                 throw new TransferException($"{type} is not a real time dataflow.");
             }

@@ -170,7 +170,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
         // Only data-prep templates, report models and shared transformations describe shared
         // items; any other type, or missing info, yields null.
         if (fileInfo?.FileType is not
-            (FileType.DataPrepFlowTemplate or FileType.ReportModel or FileType.SharedTransformation))
+            (FileType.DataPrepFlowTemplate or FileType.Rmd or FileType.SharedTransformation))
         {
             return null;
         }
@@ -247,7 +247,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
                     ((ISupportsParameters2)action.ItemData).ParameterMeta);
                 break;
             }
-            case FileType.ReportModel:
+            case FileType.Rmd:
             {
                 _ReportModel ??= new UdDocumentPersister(ProjectContext).LoadXmlFromFile(FilePath);
                 _sourceInfo = new SourceInfo(_ReportModel.ReportLayout, this, new AtlMetaObject());
@@ -286,7 +286,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     /// </summary>
     private SourceType GetSourceType() => FileType switch
     {
-        FileType.ReportModel => SourceType.ReportModel,
+        FileType.Rmd => SourceType.ReportModel,
         FileType.DataPrepFlowTemplate => SourceType.DataPrepFlow,
         FileType.SharedTransformation => ActionTemplateName switch
         {

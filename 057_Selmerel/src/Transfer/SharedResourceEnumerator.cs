@@ -272,6 +272,6 @@ internal class SharedResourceEnumerator
 
         // Example: for the key "x/Sales.cfg" and the name "Sales", this returns true only when the
         // configuration type's description is "cfg".
-        return itemName == name && ext == $".{FileType.Configuration.GetDescription()}";
+        return itemName == name && ext == $".{FileType.Cfg.GetDescription()}";
     }
 }

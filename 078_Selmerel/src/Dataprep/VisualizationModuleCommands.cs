@@ -74,8 +74,8 @@ namespace Selmerel.Dataprep
             // The document window opens Dataprep files only, and new files use the localized
             // prefix.
             DocumentWindowTypes.Add(new DocumentWindowProperties(typeof(DocumentWindowDataprepWPF),
-                FileType.Dataprep, Localizable.DocDesc.Dataprep.NewFilePrefix, "DataprepDocument")
-            {AssociatedFileTypes = [FileType.Dataprep]});
+                FileType.Dp, Localizable.DocDesc.Dataprep.NewFilePrefix, "DataprepDocument")
+            {AssociatedFileTypes = [FileType.Dp]});
             DocumentTemplates.Add(new DocumentTemplateDataprep());
         }
 
@@ -93,7 +93,7 @@ namespace Selmerel.Dataprep
             Name = Localizable.Strings.Dataprep1;
             Description = Localizable.DocDesc.Dataprep.Description;
             ImageName = Localizable.Images.DataPrep;
-            FileType = FileType.Dataprep;
+            FileType = FileType.Dp;
             NewFileNamePrefix = Localizable.DocDesc.Dataprep.NewFilePrefix;
             // New documents get a data file created and a data file name assigned.
             TemplateFlags = DocumentTemplateFlags.CreateDataFile | DocumentTemplateFlags.HasDataFileName;

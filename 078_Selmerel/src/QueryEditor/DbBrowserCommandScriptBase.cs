@@ -164,7 +164,7 @@ internal abstract class DbBrowserCommandScriptBase : DbBrowserCommandBase
 
 		// The user picks the target path in a save dialog that offers text and SQL file types.
 		filePath = GetFilePathUIWPF.GetFilePath(null,
-			new FileType[] { FileType.Text, FileType.Sql },
+			new FileType[] { FileType.Txt, FileType.Sql },
 			FileUsage.Save);
 
 		// A null or empty path means the dialog was cancelled, and nothing is written.

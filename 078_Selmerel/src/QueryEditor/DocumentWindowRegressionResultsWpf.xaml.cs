@@ -231,8 +231,8 @@ namespace Selmerel.QueryEditor
                     // are included.
                     foreach (var filePath in Controller.GetFilePaths(CurrentProjectItem))
                     {
-                        if (filePath.GetFileType() == Selmerel.Core.FileType.Dataflow ||
-                            filePath.GetFileType() == Selmerel.Core.FileType.Workflow ||
+                        if (filePath.GetFileType() == Selmerel.Core.FileType.Df ||
+                            filePath.GetFileType() == Selmerel.Core.FileType.Wf ||
                             filePath.GetFileType() == Selmerel.Core.FileType.QueryFile ||
                             filePath.GetFileType() == Selmerel.Core.FileType.MapFile)
                         {
@@ -386,7 +386,7 @@ namespace Selmerel.QueryEditor
 
         private bool InspectWorkflowSupport(string filePath)
         {
-            if(filePath.GetFileType() != Selmerel.Core.FileType.Workflow && filePath.GetFileType() != Selmerel.Core.FileType.Dataflow) { return false; }
+            if(filePath.GetFileType() != Selmerel.Core.FileType.Wf && filePath.GetFileType() != Selmerel.Core.FileType.Df) { return false; }
             InfoBoxWPF.ShowMessage(Messages.WorkflowRegressionUnsupported.Text);
             return true;
         }

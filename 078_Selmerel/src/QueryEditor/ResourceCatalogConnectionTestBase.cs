@@ -162,7 +162,7 @@ namespace Selmerel.QueryEditor
 			// Archives go to a temp subfolder per test case, so projects with the same file name
 			// in different cases do not overwrite each other.
 			string tempPath = FilePath.Combine(TempFileManager.TempDirectory, TestCaseId.ToString());
-			string file = FilePath.GetFileNameWithoutExtension(projectPath) + FileType.LorlaviaArchive.GetExtention();
+			string file = FilePath.GetFileNameWithoutExtension(projectPath) + FileType.Car.GetExtention();
 			string archivePath = FilePath.Combine(tempPath, file);
 			FilePath.CreateDirectory(tempPath);
 

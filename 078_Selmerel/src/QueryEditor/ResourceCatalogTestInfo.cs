@@ -69,7 +69,7 @@ namespace Selmerel.QueryEditor
 		string BuildArchivePath()
 		{
 			var projectName = FilePath.GetFileNameWithoutExtension(ProjectPath);
-			return FilePath.Combine(TestDirectory, projectName + FileType.LorlaviaArchive.GetExtention());
+			return FilePath.Combine(TestDirectory, projectName + FileType.Car.GetExtention());
 		}
 
 		string BuildProjectDirectory()

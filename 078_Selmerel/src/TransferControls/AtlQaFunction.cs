@@ -65,7 +65,7 @@ namespace Selmerel.TransferControls
             {
                 // Filtering is lazy, so the file list is only enumerated when the worker thread
                 // runs.
-                var filepaths = Controller.Project.GetFilePaths(SelectedFolder).Where(file => file.GetFileType() == FileType.Dataprep);
+                var filepaths = Controller.Project.GetFilePaths(SelectedFolder).Where(file => file.GetFileType() == FileType.Dp);
 
                 // The output pane is keyed by project name; it is activated and cleared on the UI
                 // thread before the worker starts writing to it.

@@ -24,7 +24,7 @@ namespace Selmerel.TransferControls
 
         protected override void Perform()
         {
-            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.LorlaviaArchive, "CarFile");
+            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.Car, "CarFile");
             // An empty path means the user cancelled.
             if (string.IsNullOrWhiteSpace(archiveFileName)) return;
             try

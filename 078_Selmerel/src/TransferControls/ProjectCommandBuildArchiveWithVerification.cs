@@ -30,7 +30,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         protected override Task PerformAsync()
         {
-            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.LorlaviaArchive, "CarFile");
+            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.Car, "CarFile");
             
             if (string.IsNullOrWhiteSpace(archiveFileName)) 
                 return Task.CompletedTask;

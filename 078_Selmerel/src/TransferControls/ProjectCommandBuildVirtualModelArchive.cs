@@ -57,7 +57,7 @@ namespace Selmerel.TransferControls
                 
             }
             
-            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.LorlaviaArchive, "CarFile");
+            var archiveFileName = GetFileToWrite(Strings.LorlaviaArchiveFile, FileType.Car, "CarFile");
             if (string.IsNullOrWhiteSpace(archiveFileName)) return;
             
             try

@@ -232,7 +232,7 @@ internal class ProjectCommandFixFilePaths : ProjectCommandBase
             FileType.Fsts or
             FileType.Flw or
             FileType.Fbwf or
-            FileType.SubFlow or
+            FileType.Sf or
             FileType.SubWorkflow;
     }
 

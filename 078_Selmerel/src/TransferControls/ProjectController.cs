@@ -229,7 +229,7 @@ namespace Selmerel.TransferControls
                 return generated;
             }
 
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
 
                 if (!FilePath.FileExists(item.Path))
@@ -257,7 +257,7 @@ namespace Selmerel.TransferControls
                 return generated;
             }
 
-            foreach (var item in FindFilesForExtension(FileType.AiTemplate.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Agnt.GetExtention()))
             {
 
                 if (!FilePath.FileExists(item.Path))
@@ -292,9 +292,9 @@ namespace Selmerel.TransferControls
             // extension has it appended, e.g. "Sales" becomes "Sales" plus that extension.
             var fileName = scOptions.FileName == null
                 ? actionName
-                : (scOptions.FileName.EndsWith(FileType.SharedAction.GetExtention())
+                : (scOptions.FileName.EndsWith(FileType.Sact.GetExtention())
                     ? scOptions.FileName
-                    : scOptions.FileName + FileType.SharedAction.GetExtention());
+                    : scOptions.FileName + FileType.Sact.GetExtention());
             
             var path = GetFileLocation(System.IO.Path.Combine(folder, fileName));
             
@@ -311,7 +311,7 @@ namespace Selmerel.TransferControls
         
         public void AddFileConnectionInfo(string key, FtpConnectInfo info)
         {
-            var extension = FileType.SharedAction.GetExtention();
+            var extension = FileType.Sact.GetExtention();
             var folder = JaldaLinContext.Client.ProjectController.AddSharedFolder("Shared Connections");
             // An empty string means no project is open.
             if (folder == string.Empty)
@@ -1121,7 +1121,7 @@ namespace Selmerel.TransferControls
 
         private string GetDatabaseProviderFileName(string folder, DatabaseInfo dbInfo)
         {
-            var extension = FileType.SharedAction.GetExtention();
+            var extension = FileType.Sact.GetExtention();
 
             if (dbInfo is null)
             {
@@ -1976,7 +1976,7 @@ namespace Selmerel.TransferControls
                     : Project.FindItem(path) as ProjectItemFolder;
                 
                 var functions = Project.GetFileItems(topFolder)
-                                       .Where(item => string.Equals(FilePath.GetExtensionWithoutDot(item.Name), EnumProcessor.GetDescription(FileType.ReportModel), StringComparison.InvariantCultureIgnoreCase))
+                                       .Where(item => string.Equals(FilePath.GetExtensionWithoutDot(item.Name), EnumProcessor.GetDescription(FileType.Rmd), StringComparison.InvariantCultureIgnoreCase))
                                        .Select(item => item.GetItemPath());
 
                 if (functions.Any())
@@ -2076,7 +2076,7 @@ namespace Selmerel.TransferControls
             {
                 // Compared with the enum name as extension, case-sensitively; every match is
                 // opened.
-                if (Path.GetFileName(item.Path).Equals(sharedConnectionName + "." + FileType.SharedAction.ToString()))
+                if (Path.GetFileName(item.Path).Equals(sharedConnectionName + "." + FileType.Sact.ToString()))
                 {
                     JaldaLinContext.ProjectController?.OpenFile(item.Path);
                 }
@@ -3256,14 +3256,14 @@ namespace Selmerel.TransferControls
             {
                 return GetUniqueFileName(folder, actionName);
             }
-            string fileName = System.IO.Path.Combine(folder, actionName + FileType.SharedAction.GetExtention());
+            string fileName = System.IO.Path.Combine(folder, actionName + FileType.Sact.GetExtention());
             return fileName;
         }
 
         private string GetUniqueFileName(string folder, string actionName)
         {
             int counter = 0;
-            var fileName = System.IO.Path.Combine(folder, actionName + FileType.SharedAction.GetExtention());
+            var fileName = System.IO.Path.Combine(folder, actionName + FileType.Sact.GetExtention());
 
             // When the user agrees to overwrite, the existing file is deleted and its name reused.
             if (((IProjectController)this).FileExists(fileName) &&
@@ -3278,7 +3278,7 @@ namespace Selmerel.TransferControls
             {
                 counter++;
                 fileName = System.IO.Path.Combine(folder, actionName + counter.ToString() +
-                                                          FileType.SharedAction.GetExtention());
+                                                          FileType.Sact.GetExtention());
             }
 
             return FilePath.GetFileName(fileName);
@@ -3506,7 +3506,7 @@ namespace Selmerel.TransferControls
                 return generated;
             }
             
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {
@@ -3532,7 +3532,7 @@ namespace Selmerel.TransferControls
                 return generated;
             }
             
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {
@@ -3558,7 +3558,7 @@ namespace Selmerel.TransferControls
                 return generated;
             }
             
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {
@@ -3585,7 +3585,7 @@ namespace Selmerel.TransferControls
                 return apiConnectInfo;
             }
 
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {
@@ -3618,7 +3618,7 @@ namespace Selmerel.TransferControls
                 return connection;
             }
 
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {
@@ -3652,7 +3652,7 @@ namespace Selmerel.TransferControls
                 return connection;
             }
 
-            foreach (var item in FindFilesForExtension(FileType.SharedAction.GetExtention()))
+            foreach (var item in FindFilesForExtension(FileType.Sact.GetExtention()))
             {
                 if (!FilePath.FileExists(item.Path))
                 {

@@ -22,7 +22,7 @@ namespace Selmerel.TransferControls
 			MenuImage = IconManager.GetImage(Images.PerformDataPreparation);
 		}
 
-		public override bool Visible => base.Visible && Controller?.Project?.GetPath(File)?.GetFileType() == FileType.ReportModel;
+		public override bool Visible => base.Visible && Controller?.Project?.GetPath(File)?.GetFileType() == FileType.Rmd;
 
 		protected override void Perform()
 		{

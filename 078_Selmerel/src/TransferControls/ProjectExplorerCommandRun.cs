@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
         {
             // Dataprep files take a separate start path, so they never receive the pushdown and
             // monitor settings below.
-            if (path.GetFileType() == FileType.Dataprep)
+            if (path.GetFileType() == FileType.Dp)
             {
                 var archive = Controller.GetProjectContext();
                 // The cast yields null if the loaded document is not a DataprepFlowDocument, and

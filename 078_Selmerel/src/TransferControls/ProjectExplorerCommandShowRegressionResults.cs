@@ -65,7 +65,7 @@ namespace Selmerel.TransferControls
 					// Only server, manager, monitor and dataprep files produce regression output,
 					// so other file types are excluded.
 					if (file.GetFileType() == FileType.Server || file.GetFileType() == FileType.Manager || file.GetFileType() == FileType.Monitor ||
-						file.GetFileType() == FileType.Dataprep)
+						file.GetFileType() == FileType.Dp)
 					{
 						fileList.Add(file);
 					}

@@ -61,25 +61,25 @@ namespace Selmerel.TransferControls
             // AddImage ignores keys already present, so the first registration of a key wins.
             // Several legacy and current types point at the same image.
             AddImage(list, FileType.Unknown, Localizable.Images.UnknownFileType16);
-            AddImage(list, FileType.Workflow, Localizable.Images.Workflow16);
+            AddImage(list, FileType.Wf, Localizable.Images.Workflow16);
             AddImage(list, FileType.WorkflowLegacy, Localizable.Images.Workflow16);
-            AddImage(list, FileType.Dataflow, Localizable.Images.Dataflow16);
-            AddImage(list, FileType.AiFlow, Localizable.Images.AiFlowIconSmall);
+            AddImage(list, FileType.Df, Localizable.Images.Dataflow16);
+            AddImage(list, FileType.Aif, Localizable.Images.AiFlowIconSmall);
             AddImage(list, FileType.LegacyAiFlow, Localizable.Images.AiFlowIconSmall);
             AddImage(list, FileType.PromptAgent, Localizable.Images.PromptAgentIconSmall);
             AddImage(list, FileType.LegacyAiTemplate, Localizable.Images.AiTemplateIconSmall);
-            AddImage(list, FileType.AiTemplate, Localizable.Images.AiTemplateIconSmall);
-            AddImage(list, FileType.DataModel, Localizable.Images.DataModel16);
+            AddImage(list, FileType.Agnt, Localizable.Images.AiTemplateIconSmall);
+            AddImage(list, FileType.Mdl, Localizable.Images.DataModel16);
             AddImage(list, FileType.DataModelMapping, Localizable.Images.DataModelMappings16);
-            AddImage(list, FileType.SubFlow, Localizable.Images.Subflow16);
-            AddImage(list, FileType.ReportModel, Localizable.Images.DataModel16);
+            AddImage(list, FileType.Sf, Localizable.Images.Subflow16);
+            AddImage(list, FileType.Rmd, Localizable.Images.DataModel16);
             AddImage(list, FileType.Task, Localizable.Images.Transfer16);
             AddImage(list, FileType.Xml, Localizable.Images.XmlFile16);
             AddImage(list, FileType.Xsd, Localizable.Images.Schema16);
             AddImage(list, FileType.Sql, Localizable.Images.SQL16);
-            AddImage(list, FileType.Text, Localizable.Images.TextFile16);
+            AddImage(list, FileType.Txt, Localizable.Images.TextFile16);
             AddImage(list, FileType.Project, Localizable.Images.Project16);
-            AddImage(list, FileType.SharedAction, Localizable.Images.SharedAction);
+            AddImage(list, FileType.Sact, Localizable.Images.SharedAction);
             AddImage(list, FileType.ErrorChecker, Localizable.Images.Compile16);
             AddImage(list, FileType.LoadSetting, Localizable.Images.LoadSettings);
             AddImage(list, FileType.Database, Localizable.Images.Database16);
@@ -97,7 +97,7 @@ namespace Selmerel.TransferControls
             AddImage(list, FileType.ReverseEngineering, Localizable.Images.ReverseEngineer);
             AddImage(list, FileType.API, Localizable.Images.ApiIcon2);
             AddImage(list, FileType.DependencyConfiguration, Localizable.Images.DepConfig2);
-            AddImage(list, FileType.Dataprep, Localizable.Images.DataPrep);
+            AddImage(list, FileType.Dp, Localizable.Images.DataPrep);
             AddImage(list, FileType.Dashboard, Localizable.Images.VisualizationDashboard);
             AddImage(list, FileType.AnalyticsWorkbenchFile, Localizable.Images.DataAnalyticsDocument);
             AddImage(list, FileType.CatalogInActive, Localizable.Images.CatalogInActive);

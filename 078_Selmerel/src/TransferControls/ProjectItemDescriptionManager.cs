@@ -15,7 +15,7 @@ namespace Selmerel.TransferControls
             // The Text values are read on every call, and nothing is cached here.
             switch (fileType)
             {
-                case FileType.Dataflow:
+                case FileType.Df:
                     description = Localizable.Messages.DataflowDescription.Text;
                     break;
                 // Legacy and current workflow files share one description, as do the legacy and
@@ -23,19 +23,19 @@ namespace Selmerel.TransferControls
                 case FileType.WorkflowLegacy:
                     description = Localizable.Messages.WorkflowDescription.Text;
                     break;
-                case FileType.Workflow:
+                case FileType.Wf:
                     description = Localizable.Messages.WorkflowDescription.Text;
                     break;
-                case FileType.SubFlow:
+                case FileType.Sf:
                     description = Localizable.Messages.SubflowDescription.Text;
                     break;
                 case FileType.ReportMinerFile:
                     description = Localizable.Messages.ReportModelDescription.Text;
                     break;
-                case FileType.SharedAction:
+                case FileType.Sact:
                     description = Localizable.Messages.SharedActionDescription.Text;
                     break;
-                case FileType.DataModel:
+                case FileType.Mdl:
                     description = Localizable.Messages.DataModelDescription.Text;
                     break;
                 // SynonymDictionary and Xhtml have descriptions here but no entry in the project
@@ -46,7 +46,7 @@ namespace Selmerel.TransferControls
                 case FileType.HttpConfig:
                     description = Localizable.Messages.ConfigFileDescription.Text;
                     break;
-                case FileType.Text:
+                case FileType.Txt:
                     description = Localizable.Messages.TextFileDescription.Text;
                     break;
                 case FileType.Xml:
@@ -73,7 +73,7 @@ namespace Selmerel.TransferControls
                 case FileType.Dashboard:
                     description = Localizable.Messages.DashboardDescription.Text;
                     break;
-                case FileType.Dataprep:
+                case FileType.Dp:
                     description = Localizable.Messages.DataprepDescription.Text;
                     break;
                 case FileType.EdiRepository:
@@ -88,7 +88,7 @@ namespace Selmerel.TransferControls
                 case FileType.LegacyAiFlow:
                     description = Localizable.Messages.AiFlowDescription.Text;
                     break;
-                case FileType.AiFlow:
+                case FileType.Aif:
                     description = Localizable.Messages.AiFlowDescription.Text;
                     break;
                 case FileType.PromptAgent:
@@ -97,7 +97,7 @@ namespace Selmerel.TransferControls
                 case FileType.LegacyAiTemplate:
                     description = Localizable.Messages.AiTemplateDescription.Text;
                     break;
-                case FileType.AiTemplate:
+                case FileType.Agnt:
                     description = Localizable.Messages.AiTemplateDescription.Text;
                     break;
                 case FileType.AiToolFlow:

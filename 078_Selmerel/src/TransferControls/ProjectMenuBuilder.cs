@@ -185,7 +185,7 @@ namespace Selmerel.TransferControls
 			switch (fileType)
 			{
 				case FileType.VirtualModel:
-				case FileType.DataModel:
+				case FileType.Mdl:
 					menu.CommandLinks.Add(CreateTreeCommand(typeof(ProjectCommandBuildVirtualModelArchive)));
 					menu.CommandLinks.Add(CreateTreeCommand(typeof(ProjectExplorerCommandDeployModel)));
 					break;

@@ -454,7 +454,7 @@ namespace Selmerel.TransferControls
                     case FileType.RecordConfiguration:
                     case FileType.Report:
                     case FileType.Sqlite:
-                    case FileType.Text:
+                    case FileType.Txt:
                     case FileType.Tsql:
                     case FileType.Tss:
                     case FileType.Word:
@@ -541,7 +541,7 @@ namespace Selmerel.TransferControls
                     case FileType.RecordConfiguration:
                     case FileType.Report:
                     case FileType.Sqlite:
-                    case FileType.Text:
+                    case FileType.Txt:
                     case FileType.Tsql:
                     case FileType.Tss:
                     case FileType.Word:

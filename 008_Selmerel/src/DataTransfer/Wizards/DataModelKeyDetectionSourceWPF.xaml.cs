@@ -26,11 +26,11 @@ namespace Selmerel.DataTransfer.Wizards
             outputModelPathTextBoxControl.FileContextProvider = null;
             outputModelPathTextBoxControl.DirectoryDefaultTag = "GeneralDirectory";
             outputModelPathTextBoxControl.FilePathLabelText = "Path:                         ";
-            outputModelPathTextBoxControl.FileTypes = [FileType.DataModel];
+            outputModelPathTextBoxControl.FileTypes = [FileType.Mdl];
             outputModelPathTextBoxControl.FileUsage = FileUsage.File;
             outputModelPathTextBoxControl.IsDirectory = false;
             outputModelPathTextBoxControl.OverrideLocalRestriction = false;
-            outputModelPathTextBoxControl.PriorityFileType = FileType.DataModel;
+            outputModelPathTextBoxControl.PriorityFileType = FileType.Mdl;
             outputModelPathTextBoxControl.SuspendFocusBasedNotification = false;
             outputModelPathTextBoxControl.FilePathChanged += OutputModelPathTextBoxControlOnFilePathChanged;
             // Handler is removed on unload so the path control does not keep calling into this

@@ -49,10 +49,10 @@ namespace Selmerel.DataTransfer.Wizards
             dataModelPathTextBoxControl.FileContextProvider = null;
             dataModelPathTextBoxControl.DirectoryDefaultTag = "GeneralDirectory";
             dataModelPathTextBoxControl.FilePathLabelText = "Path:";
-            dataModelPathTextBoxControl.FileTypes = [FileType.DataModel];
+            dataModelPathTextBoxControl.FileTypes = [FileType.Mdl];
             dataModelPathTextBoxControl.FileUsage = FileUsage.File;
             dataModelPathTextBoxControl.IsDirectory = false;
-            dataModelPathTextBoxControl.PriorityFileType = FileType.DataModel;
+            dataModelPathTextBoxControl.PriorityFileType = FileType.Mdl;
             dataModelPathTextBoxControl.SuspendFocusBasedNotification = false;
             dataModelPathTextBoxControl.FilePathChanged += DataModelPathTextBoxControlOnFilePathChanged;
             connectionNameComboBox.SelectionChanged += ComboBoxSharedConnectionsOnSelectedIndexChanged;

@@ -25,7 +25,7 @@ public class WizardPageStartDataflowjobWPF : WizardPageFlowBaseWPF
         {
             // The cast throws if the item data is not a start-job item, and the path must be valid
             // as a dataflow file.
-            if (!WizardFilePathValidator.IsValid(((IFlowItemDataStartJob)ItemData).JobFilePath.Path, [FileType.Dataflow]))
+            if (!WizardFilePathValidator.IsValid(((IFlowItemDataStartJob)ItemData).JobFilePath.Path, [FileType.Df]))
             {
                 InfoBoxWPF.ShowValidation(Messages.PleaseSpecifyAValidDataflowFilePath.Text);
                 return false;

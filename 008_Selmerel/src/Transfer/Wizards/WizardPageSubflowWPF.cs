@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.Wizards
                 var itemData = ItemData as DataflowItemDataSubflow;
 
                 // The path must be valid for a dataflow before the file is looked up on disk.
-                if (!WizardFilePathValidator.IsValid(itemData?.SubflowFilePath.UncPath, [FileType.Dataflow]))
+                if (!WizardFilePathValidator.IsValid(itemData?.SubflowFilePath.UncPath, [FileType.Df]))
                 {
                     InfoBoxWPF.ShowValidation(Localization.Localizable.Messages.PleaseSpecifyAValidSubflowFilePath.Text);
                     return false;

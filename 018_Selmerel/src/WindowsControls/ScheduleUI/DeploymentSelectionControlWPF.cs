@@ -208,7 +208,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 comboBoxStartItem.Items.Clear();
 
                 // Only archive files have start items; any other path leaves the combo empty.
-                if (string.IsNullOrEmpty(CurrentDeployment.ClusterArchiveFilePath) || CurrentDeployment.ClusterArchiveFilePath.GetFileType() != FileType.LorlaviaArchive)
+                if (string.IsNullOrEmpty(CurrentDeployment.ClusterArchiveFilePath) || CurrentDeployment.ClusterArchiveFilePath.GetFileType() != FileType.Car)
                 {
                     return;
                 }

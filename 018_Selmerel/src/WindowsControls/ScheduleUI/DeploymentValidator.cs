@@ -83,7 +83,7 @@ namespace Selmerel.WindowsControls.ScheduleUI;
 
          // The path must exist and be an archive; existence is checked first so a missing file
          // gets its own message.
-         if (FilePath.GetFileType(_CurrentDeployment.UserArchiveFilePath) != FileType.LorlaviaArchive)
+         if (FilePath.GetFileType(_CurrentDeployment.UserArchiveFilePath) != FileType.Car)
          {
              _ErrorMessage = string.Format(Localization.Localizable.Messages.ArchiveFileIsInvalidItIsSupposedToBeArchive.Text, _CurrentDeployment.UserArchiveFilePath);
              return false;
@@ -103,7 +103,7 @@ namespace Selmerel.WindowsControls.ScheduleUI;
              return false;
          }
          // Config path is optional
-         if (!string.IsNullOrWhiteSpace(_CurrentDeployment.UserConfigFilePath) && FilePath.GetFileType(_CurrentDeployment.UserConfigFilePath) != FileType.Config)
+         if (!string.IsNullOrWhiteSpace(_CurrentDeployment.UserConfigFilePath) && FilePath.GetFileType(_CurrentDeployment.UserConfigFilePath) != FileType.Cfg)
          {
              _ErrorMessage = string.Format(Localization.Localizable.Messages.ConfigFileIsInvalidItIsSupposedToBeConfig.Text, _CurrentDeployment.UserConfigFilePath);
              return false;

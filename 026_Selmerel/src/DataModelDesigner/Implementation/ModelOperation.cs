@@ -881,7 +881,7 @@ namespace DataModelDesigner.Implementation
                 var directory = Path.GetDirectoryName(sourceFilePath);
                 var nameWithoutExtension = Path.GetFileNameWithoutExtension(sourceFilePath);
                 var newName = nameWithoutExtension + postfix;
-                var uniqueFileName = FilePath.GetUniqueFileName(directory, newName, FileType.DataModel);
+                var uniqueFileName = FilePath.GetUniqueFileName(directory, newName, FileType.Mdl);
                 var newFilePath = FilePath.Combine(directory , uniqueFileName);
                 copiedModel.Name = newFilePath;
 

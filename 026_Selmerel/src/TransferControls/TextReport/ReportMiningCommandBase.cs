@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls.TextReport
         /// <summary>
         /// The sample file types a report can be mined from.
         /// </summary>
-        protected FileType[] ReportFileTypes { get; } = new[] { FileType.Text, FileType.Pdf, FileType.All };
+        protected FileType[] ReportFileTypes { get; } = new[] { FileType.Txt, FileType.Pdf, FileType.All };
 
         /// <summary>
         /// Asks for a sample file; a cancelled dialog gives an empty path.

@@ -96,7 +96,7 @@ namespace Selmerel.TransferControls.TextReport
                 Description = Localizable.DocDesc.ReportModel.Description;
                 // Same image name as in the MRU info, so both show the same icon.
                 ImageName = "ReportMiningDefinition16";
-                FileType = FileType.ReportModel;
+                FileType = FileType.Rmd;
                 DocumentWindowClass = typeof(DocumentWindowReportMiningWPF);
                 NewFileNamePrefix = Localizable.DocDesc.ReportModel.NewFilePrefix;
                 TemplateFlags = DocumentTemplateFlags.Processable;

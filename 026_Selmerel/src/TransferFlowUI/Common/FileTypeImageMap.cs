@@ -36,18 +36,18 @@ namespace Selmerel.TransferFlowUI.Common
         private static void FillMap()
         {
             AddImage(FileType.Unknown, Localizable.Images.UnknownFileType16);
-            AddImage(FileType.Workflow, Localizable.Images.Workflow16);
+            AddImage(FileType.Wf, Localizable.Images.Workflow16);
             AddImage(FileType.LogicVisualizer, Localizable.Images.Workflow16);
-            AddImage(FileType.Dataflow, Localizable.Images.Dataflow16);
-            AddImage(FileType.SubFlow, Localizable.Images.Subflow16);
-            AddImage(FileType.DataModel, Localizable.Images.DataModel16);
+            AddImage(FileType.Df, Localizable.Images.Dataflow16);
+            AddImage(FileType.Sf, Localizable.Images.Subflow16);
+            AddImage(FileType.Mdl, Localizable.Images.DataModel16);
             AddImage(FileType.DataModelOld, Localizable.Images.DataModel16);
             AddImage(FileType.MapDocument, Localizable.Images.DataModelMappings16);
             AddImage(FileType.TransferFromTemplate, Localizable.Images.Transfer16);
             AddImage(FileType.Xml, Localizable.Images.XmlFile16);
             AddImage(FileType.Xsd, Localizable.Images.Schema16);
             AddImage(FileType.Sql, Localizable.Images.SQL16);
-            AddImage(FileType.Text, Localizable.Images.TextFile16);
+            AddImage(FileType.Txt, Localizable.Images.TextFile16);
             AddImage(FileType.Project, Localizable.Images.Project16);
             AddImage(FileType.Edi, Localizable.Images.EdiPartner);
             AddImage(FileType.Repository, Localizable.Images.Repository16); 
@@ -55,13 +55,13 @@ namespace Selmerel.TransferFlowUI.Common
             AddImage(FileType.ConfigFile, Localizable.Images.ConfigFile); 
             AddImage(FileType.ApiflowDocument, Localizable.Images.Apiflow); 
             AddImage(FileType.DepConfig, Localizable.Images.DepConfig2);
-            AddImage(FileType.Dataprep, Localizable.Images.DataPrep);
+            AddImage(FileType.Dp, Localizable.Images.DataPrep);
             AddImage(FileType.VisualizationDashboard, Localizable.Images.VisualizationDashboard);
             AddImage(FileType.DataAnalyticsDocument, Localizable.Images.DataAnalyticsDocument); 
-            AddImage(FileType.SharedAction, Localizable.Images.SharedAction); 
+            AddImage(FileType.Sact, Localizable.Images.SharedAction); 
             AddImage(FileType.Schema, Localizable.Images.Catalog);
             AddImage(FileType.RestTest, Localizable.Images.RestTest50);
-            AddImage(FileType.AiFlow, Localizable.Images.AiFlowIconSmall);
+            AddImage(FileType.Aif, Localizable.Images.AiFlowIconSmall);
             AddImage(FileType.AgentFlow, Localizable.Images.AiFlowIconSmall);
             
             AddImage(FileType.PromptAgent, Localizable.Images.PromptAgentIconSmall);

@@ -82,7 +82,7 @@ namespace Selmerel.TransferFlowUI
         private string GetFilePath()
         {
             var dialogTitle = string.Format(Strings.LorlaviaFiles, Selmerel.Core.Common.GetProductName());
-            var fileTypes = new[] { FileType.Dataflow, FileType.RestApi, FileType.DataModel };
+            var fileTypes = new[] { FileType.Df, FileType.RestApi, FileType.Mdl };
             const string recentKey = "RMLayoutArtifactFile";
 
             return GetFileToRead(dialogTitle, fileTypes, recentKey);
@@ -94,9 +94,9 @@ namespace Selmerel.TransferFlowUI
             // which Perform shows as a validation message.
             switch (FilePath.GetFileType(filePathOfArtifact))
             {
-                case FileType.Dataflow:
+                case FileType.Df:
                 case FileType.RestApi:
-                case FileType.DataModel:
+                case FileType.Mdl:
                     return LoadArtifact(filePathOfArtifact);
                 default:
                     throw new TransferException(

@@ -289,7 +289,7 @@ border-bottom: 1px solid #e9e9e9;
             // still writes an index and a stylesheet.
             return string.IsNullOrEmpty(TemporaryDataModelDirectory)
                 ? _project.GetFilePaths(_project.TopFolder,
-                      item => item.Name.GetFileType() is FileType.DataModel) ?? Array.Empty<string>()
+                      item => item.Name.GetFileType() is FileType.Mdl) ?? Array.Empty<string>()
                 : FilePath.GetFiles(TemporaryDataModelDirectory, "*.mdl", SearchOption.TopDirectoryOnly);
         }
 

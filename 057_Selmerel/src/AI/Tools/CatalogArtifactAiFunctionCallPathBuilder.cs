@@ -34,9 +34,9 @@ public class CatalogArtifactAiFunctionCallPathBuilder
         var category = type switch
         {
             FileType.Capi => "Agents",
-            FileType.AiFlow => "Agents",
-            FileType.Dataflow => "Dataflows",
-            FileType.Workflow => "Workflows",
+            FileType.Aif => "Agents",
+            FileType.Df => "Dataflows",
+            FileType.Wf => "Workflows",
             FileType.AiToolFlow => "Workflows",
             FileType.ApiEndpoint => "API",
             FileType.DataSource => "Sources",

@@ -139,7 +139,7 @@ namespace Selmerel.DataTransfer.LLM
             {
                 FileType.Delimited => new FlowDocumentItemAction("DelimitedSource", "DelimitedSource"),
                 FileType.Excel or FileType.ExcelStream => new FlowDocumentItemAction("ExcelSource", "ExcelSource"),
-                FileType.Dataprep => new FlowDocumentItemAction("DataPrep", "DataPrep"),
+                FileType.Dp => new FlowDocumentItemAction("DataPrep", "DataPrep"),
                 _ => throw new Exception(string.Format(Localizable.Messages.UnsupportedSourceTypeP0.Text,
                             fileType.ToString()))
             };

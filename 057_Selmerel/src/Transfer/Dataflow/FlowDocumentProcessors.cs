@@ -147,7 +147,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private static string FileType(FlowDocument document)
         {
-            return document is RDataflowDocument ? $".{Selmerel.Core.FileType.Transform}" : $".{Selmerel.Core.FileType.Dataflow}";
+            return document is RDataflowDocument ? $".{Selmerel.Core.FileType.Transform}" : $".{Selmerel.Core.FileType.Df}";
         }
 
         public static void ResolveVariable(FlowDocument document, string configFile)

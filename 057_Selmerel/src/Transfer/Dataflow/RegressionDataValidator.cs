@@ -76,7 +76,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private bool IsFlowEligible(string flowPath)
         {
-            if (flowPath.GetFileType() == FileType.Dataflow)
+            if (flowPath.GetFileType() == FileType.Df)
                 return true;
 
             return false;

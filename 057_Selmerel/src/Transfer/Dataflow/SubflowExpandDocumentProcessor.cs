@@ -249,7 +249,7 @@ namespace Selmerel.Transfer.Dataflow
 
             subflow = (SubDataflowDocument) FlowDocument.Load(
                 filePath,
-                FileType.SubDataflow,
+                FileType.Sf,
                 archive,
                 fileContext
             );

@@ -141,7 +141,7 @@ namespace Selmerel.Transfer.Server
             using var archive = LorlaviaArchive.Create(deployment.ArchivePath);
             using var persitenceContext = Host.CreateAndOpenConnection();
 
-            foreach (var config in archive.GetFileList(FileType.Configuration)
+            foreach (var config in archive.GetFileList(FileType.Cfg)
                 .Select(path => LoadDeploymentConfig(path, archive)))
             {
                 if (config.Instance.Active)

@@ -95,7 +95,7 @@ namespace Selmerel.Transfer.Server
                     yield return sdrInfo;
                 }
 
-                foreach (var item in GetFileList(FileType.Dataprep))
+                foreach (var item in GetFileList(FileType.Dp))
                 {
                     var sdrInfo = new SharedItemInfo(this)
                     {
@@ -618,7 +618,7 @@ namespace Selmerel.Transfer.Server
 
                 // When the archive holds no Config entry, null is returned even if a config was
                 // already read from the external .Cfg file, and nothing is cached.
-                var fileArchiveKey = GetFileList(FileType.Config).FirstOrDefault();
+                var fileArchiveKey = GetFileList(FileType.Cfg).FirstOrDefault();
 
                 if (fileArchiveKey == null)
                 {

@@ -762,7 +762,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                if (filePath.GetFileType() == FileType.LorlaviaArchive)
+                if (filePath.GetFileType() == FileType.Car)
                 {
                     ArchiveCache.RemoveArchive(filePath);
                 }

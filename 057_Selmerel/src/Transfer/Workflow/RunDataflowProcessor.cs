@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Workflow
             }
             else
             {
-                return FlowDocument.Load(filePath, repository, true, FileType.Dataflow, Context.DocumentContext, Context);
+                return FlowDocument.Load(filePath, repository, true, FileType.Df, Context.DocumentContext, Context);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Workflow
                 return null;
             }
 
-            FlowDocument document = FlowDocument.Load(Data.JobFilePath.UncPath, FileType.Workflow, (IProjectContext)Data.JobFilePath.Archive, Data.FileContext);
+            FlowDocument document = FlowDocument.Load(Data.JobFilePath.UncPath, FileType.Wf, (IProjectContext)Data.JobFilePath.Archive, Data.FileContext);
             // Caches the loaded document on the item data, so later jobs from the same item reuse
             // it.
             return Data.Document = document;

@@ -87,7 +87,7 @@ public abstract class WorkflowDocumentBase : FlowDocument
     /// <summary>
     /// Files that can be dropped on a workflow: dataflows and workflows become run tasks.
     /// </summary>
-    public override FileType[] AcceptsFileTypes => [FileType.Dataflow, FileType.Workflow, FileType.ModernWorkflow];
+    public override FileType[] AcceptsFileTypes => [FileType.Df, FileType.Wf, FileType.ModernWorkflow];
 
     /// <summary>
     /// Throws when the action directly or indirectly follows a workflow task, because a preview

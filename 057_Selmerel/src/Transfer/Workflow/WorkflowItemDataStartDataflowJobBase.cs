@@ -32,7 +32,7 @@ public abstract class WorkflowItemDataStartDataflowJobBase : WorkflowItemDataSta
 
 		var doc = FlowDocument.Load(
 			JobFilePath.UncPath,
-			fileType: FileType.Dataflow,
+			fileType: FileType.Df,
 			archive: JobFilePath.Archive as IProjectContext,
 			FileContext);
 

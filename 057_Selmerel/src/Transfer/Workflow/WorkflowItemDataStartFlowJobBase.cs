@@ -216,8 +216,8 @@ namespace Selmerel.Transfer.Workflow
                 // Only Dataflow, Workflow and Workflow2 files can carry metas. Any other type
                 // returns null before the file is opened.
                 var fileType = JobFilePath.UncPath.GetFileType();
-                if (fileType != FileType.Dataflow && fileType != FileType.Workflow2 &&
-                    fileType != FileType.Workflow)
+                if (fileType != FileType.Df && fileType != FileType.Workflow2 &&
+                    fileType != FileType.Wf)
                     return null;
 
                 var fileStream = CPFileStream.CreateRead(JobFilePath.UncPath, FileContext);
@@ -228,13 +228,13 @@ namespace Selmerel.Transfer.Workflow
                 {
                     switch (fileType)
                     {
-                        case FileType.Dataflow:
+                        case FileType.Df:
                             doc = (DataflowDocument)XmlConverter.XmlToClassObject(fileStream, typeof(DataflowDocument));
                             break;
                         case FileType.Workflow2:
                             doc = (WorkflowDocument2) XmlConverter.XmlToClassObject(fileStream, typeof(WorkflowDocument2));
                             break;
-                        case FileType.Workflow:
+                        case FileType.Wf:
                             doc = ((WorkflowDocument)XmlConverter.XmlToClassObject(fileStream, typeof(WorkflowDocument)));
                             break;
                         default:

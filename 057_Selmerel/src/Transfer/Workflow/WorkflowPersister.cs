@@ -55,10 +55,10 @@ public class WorkflowPersister : WorkflowBasePersisterBase<WorkflowDocumentBase>
             return InnerPersister;
         }
 
-        // Only the Workflow file type (.wf, which GetFileType gives as Wf) loads as WorkflowDocument; every other
-        // extension loads as WorkflowDocument2.
+        // Only the Workflow file type (.wf) loads as WorkflowDocument; every other extension loads as
+        // WorkflowDocument2.
         var fileType = filePath.GetFileType();
-        if (fileType != FileType.Workflow && fileType != FileType.Wf)
+        if (fileType != FileType.Wf)
         {
             return new WorkflowBasePersisterBase<WorkflowDocument2>(ProjectContext, IsRuntime, Host)
                 { UserInfo = UserInfo };

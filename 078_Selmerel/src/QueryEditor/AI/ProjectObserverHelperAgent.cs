@@ -126,7 +126,7 @@ namespace Selmerel.QueryEditor.AI
         /// </summary>
         private bool IsHelperAgentTemplate(ProjectItemFile file)
         {
-            if (!file.Name.EndsWith(FileType.AiTemplate.GetExtention()))
+            if (!file.Name.EndsWith(FileType.Agnt.GetExtention()))
             {
                 return false;
             }

@@ -26,7 +26,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
             try
             {
                 // Load expected dataflow document
-                var expectedDocument = FlowDocument.Load(expectedDataflowPath, null, false, FileType.Dataflow, null, null, null) as DataflowDocument;
+                var expectedDocument = FlowDocument.Load(expectedDataflowPath, null, false, FileType.Df, null, null, null) as DataflowDocument;
                 // The as-cast yields null when the file loads as another document type. IsValid
                 // then keeps its default false.
                 if (expectedDocument == null)

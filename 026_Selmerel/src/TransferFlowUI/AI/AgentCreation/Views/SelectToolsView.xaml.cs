@@ -106,11 +106,11 @@ public partial class SelectToolsView : BaseUserControlWPF
             {
                 await GenerateAiFlowDocument(templatePath, context);
             }
-            else if (fileExt == FileType.AiFlow.GetExtention())
+            else if (fileExt == FileType.Aif.GetExtention())
             {
                 await GenerateAiFlowDocument(templatePath, context);
             }
-            else if (fileExt == FileType.AiTemplate.GetExtention())
+            else if (fileExt == FileType.Agnt.GetExtention())
             {
                 await GenerateAiTemplateDocument(templatePath, context);
             }

@@ -573,7 +573,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                 {
                     // Matching is by lowercased file suffix against the enum name, not a dotted
                     // extension, so any name ending in those letters qualifies.
-                    if (filepath.ToLower().EndsWith(FileType.AiFlow.ToString().ToLower()))
+                    if (filepath.ToLower().EndsWith(FileType.Aif.ToString().ToLower()))
                     {
                         // Load the AI Flow document
                         var document = GetAiFlowDocument(filepath);
@@ -820,7 +820,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                 var fileName = FilePath.GetFileNameWithoutExtension(aiFlowPath);
                 // The extension is always replaced with the AI flow extension, e.g.
                 // "C:\\x\\plan.txt" becomes "C:\\x\\plan" plus that extension.
-                var fullFilePath = FilePath.Combine(directoryName, $"{fileName}{FileType.AiFlow.GetExtention()}");
+                var fullFilePath = FilePath.Combine(directoryName, $"{fileName}{FileType.Aif.GetExtention()}");
 
                 // Existing files are never overwritten; the caller must pick a new path.
                 if (FilePath.FileExists(fullFilePath))
@@ -2257,13 +2257,13 @@ namespace Selmerel.TransferFlowUI.AI.MCP.AiFlow
                     }
 
                     if (action.ItemData is Selmerel.DataTransfer.AIFeatures.AiAgent.Nodes.AiFlowItemDataRunWorkflow &&
-                        externalFilePath.GetFileType() != FileType.Workflow)
+                        externalFilePath.GetFileType() != FileType.Wf)
                     {
                         return Task.FromResult(BuildErrorResponse(
                             $"Action '{actionName}' is a Run Workflow action and only accepts .wfs extension file paths."));
                     }
 
-                    if (action.ItemData is AiFlowItemDataAgentCall && externalFilePath.GetFileType() != FileType.AiFlow)
+                    if (action.ItemData is AiFlowItemDataAgentCall && externalFilePath.GetFileType() != FileType.Aif)
                     {
                         return Task.FromResult(BuildErrorResponse(
                             $"Action '{actionName}' is an Agent Call action and only accepts .ai extension file paths."));

@@ -94,7 +94,7 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
 
         var document = filePath.GetFileType() switch
         {
-            FileType.Dataflow or FileType.Workflow or FileType.AiTool or FileType.AiToolFlowLegacy => true,
+            FileType.Df or FileType.Wf or FileType.AiTool or FileType.AiToolFlowLegacy => true,
             _ => throw new InvalidOperationException("Only dataflow (.df), workflow (.wfs) and AiToolFlow (.AiTool) file types are supported.")
         };
 
@@ -1644,10 +1644,10 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
             // the same document type.
             switch (flowPath.GetFileType())
             {
-                case FileType.Dataflow:
+                case FileType.Df:
                     newDocument = new DataflowDocument();
                     break;
-                case FileType.Workflow:
+                case FileType.Wf:
                     newDocument = new WorkflowDocument2();
                     break;
                 case FileType.AiToolFlowLegacy:

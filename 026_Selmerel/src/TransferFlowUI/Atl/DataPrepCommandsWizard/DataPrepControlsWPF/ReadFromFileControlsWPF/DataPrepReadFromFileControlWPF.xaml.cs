@@ -809,7 +809,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
           break;
         case FileType.Excel:
         case FileType.Xls:
-        case FileType.Excel2007:
         case FileType.Xlsx:
           CreateExcelOptionsControls();
           break;
@@ -1172,7 +1171,6 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
       {
         case FileType.Excel:
         case FileType.Xls:
-        case FileType.Excel2007:
         case FileType.Xlsx:
           return CreateExcelFileInfo(filePathExpression);
         default:
