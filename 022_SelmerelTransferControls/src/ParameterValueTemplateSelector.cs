@@ -59,25 +59,25 @@ internal class ParameterValueTemplateSelector : PropertyGridValueTemplateSelecto
 				retVal = FindResource(PropertyGrid, "PropertyGridPopUpList") as DataTemplate;
 				break;
 			case ParameterValueType.Password:
-			case ParameterValueType.EncryptedText:
+			case ParameterValueType.EncryptedString:
 				retVal = FindResource(PropertyGrid, "PropertyGridPasswordBox") as DataTemplate;
 				break;
-			case ParameterValueType.DirectoryPath:
+			case ParameterValueType.Directory:
 				retVal = FindResource(PropertyGrid, "PropertyGridDirectoryPathTemplate") as DataTemplate;
 				break;
 			case ParameterValueType.StringList:
 				retVal = FindResource(PropertyGrid,  IsMac ? "PropertyGridEditableComboBoxMac" : "PropertyGridEditableComboBox") as DataTemplate;
 				break;
-			case ParameterValueType.FieldDelimiterPicker:
+			case ParameterValueType.DelimiterFieldValue:
 				retVal = FindResource(PropertyGrid, "PropertyGridComboBoxFieldDelimiter") as DataTemplate;
 				break;
-			case ParameterValueType.RecordDelimiterPicker:
+			case ParameterValueType.RecordDelimiterValue:
 				retVal = FindResource(PropertyGrid, "PropertyGridComboBoxRecordDelimiter") as DataTemplate;
 				break;
-			case ParameterValueType.QuoteCharacterPicker:
+			case ParameterValueType.TextQualifierValue:
 				retVal = FindResource(PropertyGrid, "PropertyGridComboBoxQuoteChar") as DataTemplate;
 				break;
-			case ParameterValueType.DateTimePicker:
+			case ParameterValueType.DateTime:
 				retVal = FindResource(PropertyGrid, "PropertyGridDateTimeEditBox") as DataTemplate;
 				break;
 			default:

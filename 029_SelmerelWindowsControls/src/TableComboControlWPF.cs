@@ -147,7 +147,7 @@ namespace Selmerel.WindowsControls
                 }
 
                 // None in the allowed list means allow everything except what the filter excludes.
-                if (allowedList?.Contains(DataModelEntityType.None) ?? false)
+                if (allowedList?.Contains(DataModelEntityType.Unknown) ?? false)
                 {
                     return !isInFilter;
                 }

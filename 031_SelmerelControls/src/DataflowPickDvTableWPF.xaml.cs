@@ -43,7 +43,7 @@ namespace Selmerel.Controls
         {
             get
             {
-                return Instance.EntityType != DataModelEntityType.None
+                return Instance.EntityType != DataModelEntityType.Unknown
                               ? Instance.EntityType
                               : DataModelEntityType.DvHub;
             }

@@ -153,7 +153,7 @@ namespace Selmerel.Controls
         {
             try
             {
-                using var _ = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Defaults);
+                using var _ = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             }
             catch (Exception ex)
             {

@@ -74,9 +74,9 @@ public class TreeNodeResourceCatalogArtifact : TreeNodeWithPopupMenu
                 return "AiFlow";
             case CatalogArtifactType.SourceTemplate:
                 return "Template";
-            case CatalogArtifactType.PromptAgent:
+            case CatalogArtifactType.TemplateAgent:
                 return "PromptAgent";
-            case CatalogArtifactType.AITool:
+            case CatalogArtifactType.AiToolFlow:
                 return "AiToolFlow";
             default:
                 return "Deployment";

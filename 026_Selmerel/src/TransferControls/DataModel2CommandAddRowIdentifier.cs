@@ -89,7 +89,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private IEnumerable<ScdFieldType> DoesActionsContainAnyRowIdentifier()
         {
-            var rowIdentifierTypes = new[] { ScdFieldType.RecordCurrentDesignator, ScdFieldType.WhetherActive, ScdFieldType.EffectiveDate, ScdFieldType.ExpirationDate, ScdFieldType.VersionNumber };
+            var rowIdentifierTypes = new[] { ScdFieldType.WhetherActive, ScdFieldType.EffectiveDate, ScdFieldType.ExpirationDate, ScdFieldType.VersionNumber };
 
             return SelectedActions
                 .Select(act => act.ItemData)

@@ -147,7 +147,7 @@ namespace Selmerel.TransferControls
                 {
                     dataEntity.DbLayout.DbFields.ForEach(field =>
                     {
-                        field.ScdFieldType = ScdFieldType.None;
+                        field.ScdFieldType = ScdFieldType.NotUsed;
                     });
                 }
             }

@@ -114,7 +114,7 @@ namespace Selmerel.TransferControls
                     .Cast<DbLayoutField>()
                     .ForEach(field =>
                     {
-                        field.ScdFieldType = ScdFieldType.None;
+                        field.ScdFieldType = ScdFieldType.NotUsed;
                         field.RelatedScdFieldName = null;
                     });
                     break;

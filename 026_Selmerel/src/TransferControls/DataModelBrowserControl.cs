@@ -196,7 +196,7 @@ namespace Selmerel.TransferControls
                     // Step 1: collect the entity type categories
                     var visibleTypes = DataModelItemDataEntityTable.GetDimensionalEntityTypes()
                         .Concat(DataModelItemDataEntityTable.GetDataVaultEntityTypes())
-                        .Append(DataModelEntityType.None)
+                        .Append(DataModelEntityType.Unknown)
                         .Distinct()
                         .ToArray();
 

@@ -1346,7 +1346,7 @@ namespace Selmerel.TransferControls
 				var metaObject =
 					((ISupportsInternalDataModel) dbInfo.GetProvider()).GetModel(dbInfo).MetaObjects[tableList[0].Name];
 
-				var allDataModels = tableList.All(table => table.DataModelEntityType != DataModelEntityType.None);
+				var allDataModels = tableList.All(table => table.DataModelEntityType != DataModelEntityType.Unknown);
 
 				if (metaObject is IDbMetaObject entity && allDataModels)
 				{

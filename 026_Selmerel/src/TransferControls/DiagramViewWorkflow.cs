@@ -60,7 +60,7 @@ namespace Selmerel.TransferControls
         {
             var newAction = base.CreateNewAction(actionTemplate);
 
-            if (actionTemplate.TemplateType == FlowActionTemplateType.WorkflowTask)
+            if (actionTemplate.TemplateType == FlowActionTemplateType.WorkflowAction)
             {
                 // Workflow-task actions are marked singleton; other template types keep the base
                 // setting.

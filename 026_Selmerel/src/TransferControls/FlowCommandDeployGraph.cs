@@ -49,7 +49,7 @@ namespace Selmerel.TransferControls
                 return false;
 
             // Count(...) > 0 walks every action; Any would stop at the first match.
-            return flowDocument.Actions.Count(x => x.TemplateType == FlowActionTemplateType.Plot  || x.ItemData is DataflowTransfer.DataflowItemDataMetricBase) > 0;
+            return flowDocument.Actions.Count(x => x.TemplateType == FlowActionTemplateType.Visualization  || x.ItemData is DataflowTransfer.DataflowItemDataMetricBase) > 0;
         }
 
         /// <summary>

@@ -130,12 +130,12 @@ namespace Selmerel.TransferControls
         /// </summary>
         private DataModelEntityType GetEntityType(FlowDocumentItemAction[] actions)
         {
-            var result = DataModelEntityType.None;
+            var result = DataModelEntityType.Unknown;
             foreach (var tableData in actions.Select(action => ((DataModelItemDataEntityTable)action.ItemData)))
             {
-                if (result != DataModelEntityType.None && result != tableData.EntityType)
+                if (result != DataModelEntityType.Unknown && result != tableData.EntityType)
                 {
-                    return DataModelEntityType.None;
+                    return DataModelEntityType.Unknown;
                 }
 
                 result = tableData.EntityType;

@@ -93,7 +93,7 @@ namespace Selmerel.TransferControls
 
                 switch (scdFieldType)
                 {
-                    case ScdFieldType.RecordCurrentDesignator:
+                    case ScdFieldType.WhetherActive:
                         radioButtonCurrentRecordDesignator.IsChecked = true;
                         break;
 
@@ -160,7 +160,7 @@ namespace Selmerel.TransferControls
         void radioButtonCurrentRecordDesignator_Checked(object sender, RoutedEventArgs e)
         {
             ClearSelection();
-            SelectedScdFieldTypes.Add (ScdFieldType.RecordCurrentDesignator);
+            SelectedScdFieldTypes.Add (ScdFieldType.WhetherActive);
             textBoxFieldName.Text = Localizable.Strings.SuffixCurrentRecordDesignator;
         }
 

@@ -923,7 +923,7 @@ namespace Selmerel.TransferControls
                     case FlowActionTemplateType.XmlDenormalizationTransformation:
                         hdr.HeaderColor = _TreeHeaderColorLightOrange;
                         break;
-                    case FlowActionTemplateType.AnnotationObject:
+                    case FlowActionTemplateType.Annotation:
                         hdr.HeaderColor = _TreeHeaderColorNoteYellow;
                         break;
                     default:

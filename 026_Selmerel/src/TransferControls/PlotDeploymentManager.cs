@@ -131,7 +131,7 @@ namespace Selmerel.TransferControls
         /// </summary>
         private bool IsDeployablePlot(FlowDocumentItemAction action)
         {
-            return action.TemplateType == FlowActionTemplateType.Plot ||
+            return action.TemplateType == FlowActionTemplateType.Visualization ||
                    action.ItemData is DataflowItemDataMetricBase;
         }
 

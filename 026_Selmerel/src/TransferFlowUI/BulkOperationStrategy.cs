@@ -348,7 +348,7 @@ public class SetActiveRowIdentifierOperationStrategy : BulkOperationStrategy
             RowIdentifier.ActiveYear => ScdFieldType.RunYear,
             RowIdentifier.RecordVersion => ScdFieldType.VersionNumber,
             RowIdentifier.VersionNumber => ScdFieldType.VersionNumber,
-            _ => ScdFieldType.None
+            _ => ScdFieldType.NotUsed
         };
     }
 }

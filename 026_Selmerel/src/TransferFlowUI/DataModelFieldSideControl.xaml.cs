@@ -495,7 +495,7 @@ namespace Selmerel.TransferFlowUI
         /// </summary>
         private DataModelEntityType GetEntityType()
         {
-            return GetEntityFromField()?.EntityType ?? DataModelEntityType.Unspecified;
+            return GetEntityFromField()?.EntityType ?? DataModelEntityType.Unknown;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Selmerel.TransferFlowUI
         /// <summary>
         /// shared transformation
         /// </summary>
-        private bool IsTransformation => _TemplateType == FlowActionTemplateType.Transformation;
+        private bool IsTransformation => _TemplateType == FlowActionTemplateType.SingleTransformation;
 
         public DeploymentHandlerSharedAction(StringList path) : base(path)
         {

@@ -45,7 +45,7 @@ public class DocumentNodeColorHelper
                 color = GetHeaderColorSetTransfromation(_Item, "HeaderSetTransformationH" , darkColor);
                 colorGradient = GetHeaderGradientColorSetTransfromation(_Item, "HeaderSetTransformationG", darkColor);
                 break;
-            case FlowActionTemplateType.Tranformation:
+            case FlowActionTemplateType.SingleTransformation:
                 color = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderSingleTransformationH"+ darkColor].BackgroundColor);
                 colorGradient = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderSingleTransformationG" + darkColor].BackgroundColor);
                 break;

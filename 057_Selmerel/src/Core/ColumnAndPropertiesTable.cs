@@ -67,7 +67,7 @@ namespace Selmerel.Core
                 if (field.ActiveValue != null && ActiveIncluded)
                     IsActiveValueAvailable = true;
 
-                if (field.ScdFieldType is ScdFieldType.Placeholder && PlaceHolderIncluded)
+                if (field.ScdFieldType is ScdFieldType.PlaceHolderDimension && PlaceHolderIncluded)
                     IsPlaceHolder = true;
 
                 if (field.RelatedScdFieldName != null && RelatedDimensionFieldIncluded)
@@ -151,7 +151,7 @@ namespace Selmerel.Core
                     htmltext.Append(string.Format("<td style=\"text-align: center; \">{0}</td>\n", string.IsNullOrWhiteSpace(field.ReferencedTable) ? "" : field.ReferencedTable));
 
                 if (IsPlaceHolder)
-                    htmltext.Append(string.Format("<td>{0}</td>\n", field.ScdFieldType is ScdFieldType.Placeholder ? @"<img src=""..\..\Images\correct.png"" />" : ""));
+                    htmltext.Append(string.Format("<td>{0}</td>\n", field.ScdFieldType is ScdFieldType.PlaceHolderDimension ? @"<img src=""..\..\Images\correct.png"" />" : ""));
 
 
                 // This check must match the header test above; an entity type other than Dimension

@@ -581,13 +581,13 @@ public class CatalogDataQualityRuleManager
     {
         switch (type)
         {
-            case CatalogArtifactType.Excel:
+            case CatalogArtifactType.ExcelSource:
                 return new CatalogQualityAndProfileGeneratorExcel(Host);
-            case CatalogArtifactType.Delimited:
+            case CatalogArtifactType.DelimitedSource:
                 return new CatalogQualityAndProfileGeneratorDelimited(Host);
-            case CatalogArtifactType.Database:
+            case CatalogArtifactType.DatabaseSource:
                 return new CatalogQualityAndProfileGeneratorDatabase(Host);
-            case CatalogArtifactType.FixedWidth:
+            case CatalogArtifactType.FixedLengthSource:
                 return new CatalogQualityAndProfileGeneratorFixed(Host);
             case CatalogArtifactType.ReportModel:
                 return new CatalogQualityAndProfileGeneratorReportModel(Host);

@@ -15,7 +15,7 @@ namespace Selmerel.DataTransfer
         private readonly IServerComponentHost _ServerComponentHost;
         protected override CatalogArtifactType SupportedArtifactType
         {
-            get { return CatalogArtifactType.Database; }
+            get { return CatalogArtifactType.DatabaseSource; }
         }
 
         public CatalogQualityAndProfileGeneratorDatabase(IServerComponentHost host) : base(host)

@@ -16,7 +16,7 @@ public class CatalogQualityAndProfileGeneratorDelimited : CatalogQualityAndProfi
 
     protected override CatalogArtifactType SupportedArtifactType
     {
-        get { return CatalogArtifactType.Delimited_File; }
+        get { return CatalogArtifactType.DelimitedSource; }
     }
 
     public CatalogQualityAndProfileGeneratorDelimited(IServerComponentHost host) : base(host)

@@ -14,7 +14,7 @@ namespace Selmerel.DataTransfer
         private readonly IServerComponentHost _ServerComponentHost;
         protected override CatalogArtifactType SupportedArtifactType
         {
-            get { return CatalogArtifactType.Excel; }
+            get { return CatalogArtifactType.ExcelSource; }
         }
 
         public CatalogQualityAndProfileGeneratorExcel(IServerComponentHost host) : base(host)

@@ -14,7 +14,7 @@ namespace Selmerel.DataTransfer
         private readonly IServerComponentHost _ServerComponentHost;
         protected override CatalogArtifactType SupportedArtifactType
         {
-            get { return CatalogArtifactType.FixedLength_File; }
+            get { return CatalogArtifactType.FixedLengthSource; }
         }
 
         public CatalogQualityAndProfileGeneratorFixed(IServerComponentHost host) : base(host)

@@ -21,5 +21,5 @@ class ResourceCatalogCatDscDetailsManager : ResourceCatalogDetailsManagerBase
     /// Descriptor files need no loading to be classified; the type is fixed for every CAT_DSC file.
     /// </summary>
     protected override CatalogArtifactType GetArtifactType(string filePath, long deploymentId) =>
-        CatalogArtifactType.CatalogDescriptor;
+        CatalogArtifactType.CatDsc;
 }

@@ -320,10 +320,10 @@ namespace Selmerel.DataTransfer
             // no fields.
             var fieldSupportedArtifacts = new List<CatalogArtifactType>
                     {
-                        CatalogArtifactType.Delimited_File,
-                        CatalogArtifactType.FixedLength_File,
-                        CatalogArtifactType.Excel,
-                        CatalogArtifactType.Database,
+                        CatalogArtifactType.DelimitedSource,
+                        CatalogArtifactType.FixedLengthSource,
+                        CatalogArtifactType.ExcelSource,
+                        CatalogArtifactType.DatabaseSource,
                         CatalogArtifactType.StoredProcedure                        
                     };
             var hierachialLayoutSupportedArtifacts = new List<CatalogArtifactType>

@@ -22,8 +22,8 @@ namespace Selmerel.DataTransfer
         protected override IEnumerable<FileType> FileTypes => [FileType.PromptAgent];
 
         /// <summary>
-        /// The deployed document is loaded to decide the type. Agent maps to PromptAgent,
-        /// HelperAgent and DefaultAgent map to PromptHelperAgent, and any other template type
+        /// The deployed document is loaded to decide the type. Agent maps to TemplateAgent,
+        /// HelperAgent and DefaultAgent map to HelperAgent, and any other template type
         /// throws.
         /// </summary>
         protected override CatalogArtifactType GetArtifactType(string filePath, long deploymentId)
@@ -32,8 +32,8 @@ namespace Selmerel.DataTransfer
 
             return model.TemplateType switch
             {
-                AiTemplateType.Agent => CatalogArtifactType.PromptAgent,
-                AiTemplateType.HelperAgent or AiTemplateType.DefaultAgent => CatalogArtifactType.PromptHelperAgent,
+                AiTemplateType.Agent => CatalogArtifactType.TemplateAgent,
+                AiTemplateType.HelperAgent or AiTemplateType.DefaultAgent => CatalogArtifactType.HelperAgent,
                 _ => throw new ArgumentOutOfRangeException(),
             };
         }

@@ -24,7 +24,7 @@ public abstract class TemplateFetcher
         var catalog = host.ResourceCatalogAi.GetArtifacts(
                 null, null, new CatalogArtifactFilter()
                 {
-                    ArtifactType = CatalogArtifactType.PromptAgent
+                    ArtifactType = CatalogArtifactType.TemplateAgent
                 })
             .Select(artifact =>
             {

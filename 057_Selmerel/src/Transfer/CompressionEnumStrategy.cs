@@ -17,7 +17,7 @@ public class CompressionEnumStrategy : IPropertyEditorItemSourceStrategy
 
     public virtual bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.CompressionMethodEnum;
+        return valueType == ParameterValueType.CompressionMethodSelect;
     }
 
     public virtual IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

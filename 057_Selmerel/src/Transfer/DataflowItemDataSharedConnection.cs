@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// Shared database connections are listed in the catalog as plain connections.
 		/// </summary>
-		public CatalogArtifactType ArtifactType => CatalogArtifactType.Connection;
+		public CatalogArtifactType ArtifactType => CatalogArtifactType.DatabaseConnection;
 
 		public override FlowActionTemplateType TemplateType => FlowActionTemplateType.Resource;
 

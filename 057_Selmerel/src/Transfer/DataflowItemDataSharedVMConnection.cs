@@ -11,7 +11,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Gets the artifact type of the shared virtual machine connection.
         /// </summary>
-        public new CatalogArtifactType ArtifactType => CatalogArtifactType.VMConnection;
+        public new CatalogArtifactType ArtifactType => CatalogArtifactType.VirtualMachineInstance;
 
         /// <summary>
         /// The VM connect info of the current shared virtual machine connection.

@@ -19,7 +19,7 @@ namespace Selmerel.Transfer
 
         public bool CanHandle(ParameterValueType valueType)
         {
-            return valueType == ParameterValueType.DbConnectionType;
+            return valueType == ParameterValueType.DbConnectionName;
         }
 
         public IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

@@ -1343,7 +1343,7 @@ namespace Selmerel.Transfer
             var dbInfo = new DatabaseInfo(ReaderOptions.DbInfo);
             try
             {
-                using var connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+                using var connection = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             }
             catch (DbProviderException ex)
             {

@@ -516,7 +516,7 @@ namespace Selmerel.Transfer
                     ColumnName = Options.PlaceholderFieldName,
                     DataType = DataType.Integer,
                     CoreDbType = CoreDbType.Int32,
-                    ScdFieldType = ScdFieldType.Placeholder,
+                    ScdFieldType = ScdFieldType.PlaceHolderDimension,
                 };
 
                 AddField(field, actionName);

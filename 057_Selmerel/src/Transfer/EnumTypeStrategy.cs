@@ -16,7 +16,7 @@ public class EnumTypeStrategy : IPropertyEditorItemSourceStrategy
 
     public virtual bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.EnumType;
+        return valueType == ParameterValueType.Enum;
     }
 
     public virtual IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

@@ -43,13 +43,13 @@ public class ExportDataTargetOptions
     /// </summary>
     [Parameterize(
         13,
-        ValueType = ParameterValueType.Delimiter)]
+        ValueType = ParameterValueType.DelimiterFieldValue)]
     public string FieldDelimiter { get; set; } = ",";
     
     /// <summary>
     /// Specifies the row delimiter.
     /// </summary>
-    [Parameterize(14, ValueType = ParameterValueType.RowDelimiter)]
+    [Parameterize(14, ValueType = ParameterValueType.RecordDelimiterValue)]
     public string RowDelimiter { get; set; } = "\r\n";
 
     /// <summary>
@@ -57,7 +57,7 @@ public class ExportDataTargetOptions
     /// </summary>
     [Parameterize(
         15,
-        ValueType = ParameterValueType.TextQualifier)]
+        ValueType = ParameterValueType.TextQualifierValue)]
     public string TextQualifier { get; set; } = "\"";
     
     /// <summary>

@@ -20,7 +20,7 @@ internal sealed class FileConnectionValueTypeStrategy : IPropertyEditorItemSourc
 
     public bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.FileConnectionType;
+        return valueType == ParameterValueType.FileConnectionName;
     }
 
     public IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

@@ -35,7 +35,7 @@ public class FilteredEnumTypeStrategy<TEnum> : IPropertyEditorItemSourceStrategy
 
     public bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.FilteredEnumType;
+        return valueType == ParameterValueType.FilteredEnum;
     }
 
     /// <summary>

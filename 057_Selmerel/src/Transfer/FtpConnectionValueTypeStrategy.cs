@@ -18,7 +18,7 @@ internal sealed partial class FtpConnectionValueTypeStrategy : IPropertyEditorIt
 
     public bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.FtpConnectionType;
+        return valueType == ParameterValueType.FtpConnectionName;
     }
 
     /// <summary>

@@ -99,7 +99,7 @@ namespace Selmerel.Transfer
 		public string RowDelimiter { get; set; }
 
 		[Parameterize(74, Category = FileReaderOptionsLabel,
-			 ValueType = ParameterValueType.TextQualifier)]
+			 ValueType = ParameterValueType.TextQualifierValue)]
 		public string TextQualifier { get; set; } = "\"";
 
 		/// <summary>

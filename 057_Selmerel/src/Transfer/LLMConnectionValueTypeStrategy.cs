@@ -20,7 +20,7 @@ internal sealed class LLMConnectionValueTypeStrategy : IPropertyEditorItemSource
 
     public bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.LLMConnectionType;
+        return valueType == ParameterValueType.LLMConnectionName;
     }
 
     public IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

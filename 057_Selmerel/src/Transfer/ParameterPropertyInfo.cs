@@ -68,10 +68,10 @@ public class ParameterPropertyInfo : IPropertyInfo
             var parameterizeAttr = Info.GetCustomAttribute<ParameterizeAttribute>();
             if (parameterizeAttr == null)
             {
-                return ParameterValueType.None;
+                return ParameterValueType.Default;
             }
 
-            if (parameterizeAttr.ValueType != ParameterValueType.None)
+            if (parameterizeAttr.ValueType != ParameterValueType.Default)
             {
                 return parameterizeAttr.ValueType;
             }
@@ -91,7 +91,7 @@ public class ParameterPropertyInfo : IPropertyInfo
                 return ParameterValueType.Masked;
             }
 
-            return PropertyType.IsEnum ? ParameterValueType.Enumeration : ParameterValueType.None;
+            return PropertyType.IsEnum ? ParameterValueType.Enum : ParameterValueType.Default;
         }
     }
 

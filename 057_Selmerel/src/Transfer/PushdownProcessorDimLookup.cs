@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
 		/// none, so callers that dereference it assume the layout defines one.
 		/// </summary>
 		private DbLayoutField EffectiveDate =>
-			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectiveDate || item.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectiveDate);
 
 		private DbLayoutField ExpirationDate =>
 			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.ExpirationDate);
@@ -270,7 +270,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private SqlJoinKey[] GetEffectiveExpirationJoinKeys()
 		{
-			var effectiveDate = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate || field.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			var effectiveDate = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate);
 
 			if (effectiveDate == null)
 			{
@@ -324,7 +324,7 @@ namespace Selmerel.Transfer
 
 		private void AddEffectiveDateCondition(SqlQuery query)
 		{
-			var date = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate || field.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			var date = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate);
 
 			if (date == null)
 			{

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer
         /// The search string is ignored here; every AI tool artifact is returned from the catalog.
         /// </summary>
         public IEnumerable<ResourceCatalogArtifact> GetAgents(string semanticSearchString)
-            => _serverComponentResourceCatalog.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.AITool });
+            => _serverComponentResourceCatalog.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.AiToolFlow });
 
         public ResourceCatalogArtifact GetArtifactByArtifactPath(string artifactPath)
         {
@@ -153,7 +153,7 @@ namespace Selmerel.Transfer
         /// The search string is ignored here; every template artifact is returned from the catalog.
         /// </summary>
         public IEnumerable<ResourceCatalogArtifact> GetTemplates(string semanticSearchString)
-            => _serverComponentResourceCatalog.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.Template });
+            => _serverComponentResourceCatalog.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.PromptTemplate });
 
         /// <summary>
         /// Yields one signature per artifact, including null signatures for artifacts that have

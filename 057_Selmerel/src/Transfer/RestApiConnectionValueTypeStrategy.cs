@@ -19,7 +19,7 @@ internal sealed class RestApiConnectionValueTypeStrategy : IPropertyEditorItemSo
 
     public bool CanHandle(ParameterValueType valueType)
     {
-        return valueType == ParameterValueType.ApiConnectionType;
+        return valueType == ParameterValueType.WebServiceConnectionName;
     }
 
     public IEnumerable GetItemSource(ParameterPropertyInfo parameter, object dataObject)

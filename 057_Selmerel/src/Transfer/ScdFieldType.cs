@@ -170,6 +170,5 @@ namespace Selmerel.Transfer
         [EnumDescription("Placeholder dimension")]
         PlaceHolderDimension = 22,
         Audit = 32,
-        ExpiryDate = 64,
     }
 }

@@ -113,7 +113,7 @@ namespace Selmerel.Transfer
                 var query = persister.BuildJobInfoShortQuery();
                 var placeholderColumn = GetTenantSubdomainPlaceholderColumn(query);
 
-                using var connection = dbInfos[0].CreateAndOpenConnection(HostConnectionUsage.Default);
+                using var connection = dbInfos[0].CreateAndOpenConnection(HostConnectionUsage.None);
                 var infos = persister.RunSqlQuery(query, connection, null, placeholderColumn);
 
                 // Running jobs are removed before the new results are merged, so a running job

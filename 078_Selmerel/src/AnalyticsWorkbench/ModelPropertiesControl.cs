@@ -146,7 +146,7 @@ namespace Selmerel.AnalyticsWorkbench
 			{
 				switch (CurrentModel?.TemplateType)
 				{
-					case FlowActionTemplateType.Visuals:
+					case FlowActionTemplateType.Visualization:
 						return IAnalyticsSideViewControl.AnalyticsSideViewType.Visualization;
 					case FlowActionTemplateType.ExplanatoryModel:
 						return IAnalyticsSideViewControl.AnalyticsSideViewType.PreAnalyticsTesting;

@@ -101,6 +101,20 @@ public class DataflowTests
         }
     }
 
+    /// <summary>
+    /// A property the item marks [Parameterize(IsMasked = true)] reaches parameter resolution as Masked, which keeps
+    /// its resolved value out of the job trace (ParameterContext writes only unmasked parameters).
+    /// </summary>
+    [TestMethod]
+    public void AParameterMarkedMaskedIsResolvedAsMasked()
+    {
+        var parameters = new WorkflowItemDataCreateSubmission().GetParameters().SingleValueParameters;
+
+        var password = parameters.Single(p => p.Name == nameof(WorkflowItemDataCreateSubmission.Password));
+
+        Assert.AreEqual(ParameterValueType.Masked, password.ValueType);
+    }
+
     [TestMethod]
     public void ADelimitedFlowRunsOnTheInProcServerAndWritesTheTransformedRows()
     {

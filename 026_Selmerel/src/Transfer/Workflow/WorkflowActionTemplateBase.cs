@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Workflow
         public WorkflowActionTemplateBase()
         {
             Category = Localizable.Strings.WorkflowTask;
-            TemplateType = FlowActionTemplateType.WorkflowTask;
+            TemplateType = FlowActionTemplateType.WorkflowAction;
             Image = IconManager.GetIcon("FileStack32");
         }
 

@@ -24,7 +24,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
             // The server call runs on the pool thread; only the list update is marshalled to the
             // UI thread.
-            IEnumerable<ResourceCatalogArtifact> artifacts = server.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.Agent }, null);
+            IEnumerable<ResourceCatalogArtifact> artifacts = server.GetArtifacts(new CatalogArtifactFilter { ArtifactType = CatalogArtifactType.TemplateAgent }, null);
 
             // When no application is running the update is skipped silently.
             Application.Current?.Dispatcher.Invoke(() =>

@@ -65,8 +65,8 @@ public class LLMFunctionExecuter: McpRemoteToolExecuter
         return artifact.ArtifactType switch
         {
             CatalogArtifactType.Dataflow => new DataflowExecuter(artifact, session),
-            CatalogArtifactType.SoapApi => new ApiEndpointExecuter(artifact, session),
-            CatalogArtifactType.RestApi => new CapiEndpointExecuter(artifact, session),
+            CatalogArtifactType.ApiEndpoint => new ApiEndpointExecuter(artifact, session),
+            CatalogArtifactType.CapiEndpoint => new CapiEndpointExecuter(artifact, session),
             CatalogArtifactType.Workflow => new WorkflowExecuter(artifact, session),
             CatalogArtifactType.Datamodel => new DatamodelExecuter(artifact, session),
             CatalogArtifactType.DatabaseSource =>new DatabaseSourceExecuter(artifact, session),
@@ -74,7 +74,7 @@ public class LLMFunctionExecuter: McpRemoteToolExecuter
             CatalogArtifactType.ExcelSource => new ExcelSourceExecuter(artifact, session),
             CatalogArtifactType.FixedLengthSource => new FixedLengthSourceExecuter(artifact, session),
             CatalogArtifactType.AiAgent => new AiAgentExecuter(artifact, session),
-            CatalogArtifactType.PromptAgent => new PromptAgentExecuter(artifact, session),
+            CatalogArtifactType.TemplateAgent => new PromptAgentExecuter(artifact, session),
             _ => throw new NotImplementedException("executer for this artifact type is not implemented")
         };
     }

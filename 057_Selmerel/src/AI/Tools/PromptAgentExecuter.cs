@@ -27,7 +27,7 @@ internal class PromptAgentExecuter : ArtifactExecuterBase
     {
     }
 
-    public override CatalogArtifactType ArtifactType => CatalogArtifactType.PromptAgent;
+    public override CatalogArtifactType ArtifactType => CatalogArtifactType.TemplateAgent;
 
     public override async Task Execute(FunctionDefinition function)
     {

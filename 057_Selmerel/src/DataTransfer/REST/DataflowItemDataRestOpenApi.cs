@@ -84,7 +84,7 @@ namespace Selmerel.DataTransfer.REST
         /// </summary>
         public bool SharingConnection { get { return true; } set { } }
 
-        [Parameterize(ParameterValueType.ApiConnectionType)]
+        [Parameterize(ParameterValueType.WebServiceConnectionName)]
         public string SharedConnectionName { get; set; }
         public DataContracts.ServerSharedConnectionType ConnectionType => ServerSharedConnectionType.RestApi;
 

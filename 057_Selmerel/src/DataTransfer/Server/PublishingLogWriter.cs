@@ -37,7 +37,7 @@ namespace Selmerel.DataTransfer.Server
             if (_Command == null) { return; }
             // Opens a new connection for each item. The shared command is re-bound to it every
             // time, so one writer must not be used concurrently.
-            using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.Default))
+            using (var connection = Host.CreateAndOpenConnection(HostConnectionUsage.None))
             {
                 SetParameters(_Command,item);
                 _Command.Connection = connection;

@@ -19,7 +19,7 @@ namespace Selmerel.DataTransfer.Server
                 // If the insert fails, those logs are not re-queued.
                 var options = GetInsertOptions();
 
-                using (var connection = Provider.CreateAndOpenConnection(DbInfo,Host,HostConnectionUsage.Default))
+                using (var connection = Provider.CreateAndOpenConnection(DbInfo,Host,HostConnectionUsage.None))
                 {
                     Provider.ExecuteBulkCommandInsert(connection, null, options);
                 }

@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.DataModel
 
         private void CheckOnlyOneRecordWithPlaceholderFlag()
         {
-            var placeHolderElement = GetFirstOrDefault(ScdFieldType.Placeholder);
+            var placeHolderElement = GetFirstOrDefault(ScdFieldType.PlaceHolderDimension);
             // Dimensions without a placeholder column skip this check.
             if (placeHolderElement is null) return;
 
@@ -173,7 +173,7 @@ namespace Selmerel.Transfer.DataModel
             // An EffectiveDate field takes precedence; EffectiveDateTime is used only when no
             // EffectiveDate field exists.
             var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                            ?? GetFirstOrDefault(ScdFieldType.EffectiveDateTime);
+                            ?? GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             void CheckMultipleNullValuesForEffectiveOrExpiryDate(DbLayoutField element)
@@ -264,7 +264,7 @@ namespace Selmerel.Transfer.DataModel
             }
 
             var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                                      ?? GetFirstOrDefault(ScdFieldType.EffectiveDateTime);
+                                      ?? GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             // Lists business keys whose effective date is later than their expiry date.
@@ -438,7 +438,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         private void ValidateActiveRowFlag()
         {
-            var whetherActive = GetFirstOrDefault(ScdFieldType.ActiveRow);
+            var whetherActive = GetFirstOrDefault(ScdFieldType.WhetherActive);
             // Missing active-row field or active value means there is nothing to check.
             string activeValue = whetherActive?.ActiveValue;
 
@@ -458,7 +458,7 @@ namespace Selmerel.Transfer.DataModel
 
             var errorMessage = string.Format(
                 Messages.DimensionEntityP0SomeBusinessKeysHaveMoreThanOneRecordsWithActiveValueP1ForFieldP2_ThisWillResultInDataErrorsDuringFactLoad.Text,
-                Dimension.Name, GetFirst(ScdFieldType.ActiveRow).ActiveValue, whetherActive.Name);
+                Dimension.Name, GetFirst(ScdFieldType.WhetherActive).ActiveValue, whetherActive.Name);
 
             RunQueryAndWriteTrace(activeRowFlagQuery,
                 $"Dimension entity '{Dimension.Name}': Active row flag is unique per business key.",

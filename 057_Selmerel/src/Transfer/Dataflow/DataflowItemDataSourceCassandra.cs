@@ -120,7 +120,7 @@ namespace Selmerel.Transfer.Dataflow
 
         public bool SharingConnection { get; set; }
 
-        [Parameterize(ParameterValueType.SharedConnection, ValueType = ParameterValueType.Encrypted)]
+        [Parameterize(ParameterValueType.SharedConnection, ValueType = ParameterValueType.EncryptedString)]
         public string SharedConnectionName { get; set; }
 
         /// <summary>

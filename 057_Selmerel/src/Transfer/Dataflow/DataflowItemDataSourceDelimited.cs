@@ -53,7 +53,7 @@ namespace Selmerel.Transfer.Dataflow
         public CatalogArtifactType ArtifactType => CatalogArtifactType.DelimitedSource;
 
         [XmlIgnore]
-        [Parameterize(ParameterValueType.FieldDelimiter)]
+        [Parameterize(ParameterValueType.DelimiterFieldValue)]
         public string FieldDelimiter
         {
             // The getters tolerate a null layout by returning null or false, but the setters
@@ -63,7 +63,7 @@ namespace Selmerel.Transfer.Dataflow
         }
 
         [XmlIgnore]
-        [Parameterize(ParameterValueType.RecordDelimiter)]
+        [Parameterize(ParameterValueType.RecordDelimiterValue)]
         public string RecordDelimiter
         {
             get => DelimitedLayout?.ReaderOptions.RecordDelimiter;

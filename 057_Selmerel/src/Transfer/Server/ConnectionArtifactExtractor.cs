@@ -26,11 +26,11 @@ public abstract class ConnectionArtifactExtractorBase : IConnectionArtifactExtra
 
     public bool IsArtifactConnection(ResourceCatalogArtifact resourceCatalogArtifact)
     {
-        return resourceCatalogArtifact.ArtifactType is CatalogArtifactType.Database
-            or CatalogArtifactType.Api
-            or CatalogArtifactType.Cloud
-            or CatalogArtifactType.Email
-            or CatalogArtifactType.Llm;
+        return resourceCatalogArtifact.ArtifactType is CatalogArtifactType.DatabaseConnection
+            or CatalogArtifactType.RestApiConnection
+            or CatalogArtifactType.CloudConnection
+            or CatalogArtifactType.EmailConnection
+            or CatalogArtifactType.LLMConnection;
     }
 
     public abstract ServerSharedConnectionInfo CreateSharedConnectionInfo(ResourceCatalogArtifact artifact);

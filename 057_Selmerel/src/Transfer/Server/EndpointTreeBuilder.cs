@@ -59,7 +59,7 @@ internal class EndpointTreeBuilder : DisposableBase
     /// </summary>
     private IEnumerable<ResourceCatalogArtifact> FilterArtifactsForEndpoints(IEnumerable<object> items) 
         => items.OfType<ResourceCatalogArtifact>()
-            .Where(x => x.ArtifactType is CatalogArtifactType.Rest or CatalogArtifactType.CapiEndpoint);
+            .Where(x => x.ArtifactType is CatalogArtifactType.ApiEndpoint or CatalogArtifactType.CapiEndpoint);
 
     void Add(IEnumerable<ResourceCatalogArtifact> newItems)
     {
@@ -140,7 +140,7 @@ internal class EndpointTreeBuilder : DisposableBase
     {
         try
         {
-            artifacts.Where(x => x.ArtifactType == CatalogArtifactType.Rest)
+            artifacts.Where(x => x.ArtifactType == CatalogArtifactType.ApiEndpoint)
                 .ForEach(item => StartEndpointProcessors(item, info));
 
             artifacts.Where(x => x.ArtifactType == CatalogArtifactType.CapiEndpoint)

@@ -71,7 +71,7 @@ public class PreviewDataReader
     public PreviewJobInfo GetPreviewMonitoringInfo(long jobid)
     {
         var monitoringInfoReader = new PreviewJobInfoPersister(_host.DbInfo);
-        using (var context = _host.CreateAndOpenConnection(HostConnectionUsage.Default))
+        using (var context = _host.CreateAndOpenConnection(HostConnectionUsage.None))
         {
             var result = monitoringInfoReader.Load(jobid, context);
 

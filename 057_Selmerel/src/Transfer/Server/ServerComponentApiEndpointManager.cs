@@ -56,7 +56,7 @@ internal class ServerComponentApiEndpointManager : ServerComponentApiEndpointMan
 
         var filter = new CatalogArtifactFilter
         {
-            ArtifactType = CatalogArtifactType.Rest
+            ArtifactType = CatalogArtifactType.ApiEndpoint
         };
 
         // Only Rest artifacts are loaded at startup; Capi artifacts arrive through later change

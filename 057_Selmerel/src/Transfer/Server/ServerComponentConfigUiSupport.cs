@@ -1641,7 +1641,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         DatabaseInfo dbInfo = JaldaLinContext.MultitenantConfig.TenantDbInfo;
         var persister = new TenantPersister(dbInfo);
 
-        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
         // If no tenant row has this host's name, the properties are not stored and no event is
         // raised.
         var tenant = persister.LoadWithNameValue("Name", Host.Name, conn);
@@ -1742,7 +1742,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         {
             Name = host.Name
         };
-        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
         return persister.Query(filter, conn)
             .FirstOrDefault()?.ServerDbInfo;
     }
@@ -1823,7 +1823,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         {
             return new ServerConnectProperties();
         }
-        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+        using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
         var persister = new TenantPersister(dbInfo);
         var tenant = persister.Query(new TenantInfoFilter { Name = host.Name}, conn).FirstOrDefault();
         return tenant?.ServerConnectProperties ?? new ServerConnectProperties();
@@ -2124,7 +2124,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var response = new Response<bool>();
         try
         {
-            using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+            using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             var persister = new LegacyServerProfilePersister(dbInfo);
             response.Result = persister.IsUpgradedRepository();
         }
@@ -2140,7 +2140,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var response = new Response<List<LegacyServerProfile>>();
         try
         {
-            using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+            using var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             var persister = new LegacyServerProfilePersister(dbInfo);
             response.Result = persister.Query(new PersistableFilterBase(), conn).ToList();
         }
@@ -2156,7 +2156,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var response = new Response();
         try
         {
-            using var conn = request.DbInfo.CreateAndOpenConnection(HostConnectionUsage.Default);
+            using var conn = request.DbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             var persister = new ServerProfilePersister(request.DbInfo);
             persister.UpdateWithParameters(request.Profile, conn);
         }

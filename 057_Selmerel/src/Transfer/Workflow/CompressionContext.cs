@@ -28,16 +28,16 @@ public class CompressionContext
         }
     }
 
-    [Parameterize(ValueType = ParameterValueType.OpenFilePath, DisplayIndex = 21)]
+    [Parameterize(ValueType = ParameterValueType.SourceFile, DisplayIndex = 21)]
     public FilePath SourceArchiveFilePath { get; set; } = new FilePath();
 
-    [Parameterize(ValueType = ParameterValueType.SaveFilePath, DisplayIndex = 24)]
+    [Parameterize(ValueType = ParameterValueType.TargetFile, DisplayIndex = 24)]
     public FilePath TargetArchivePath { get; set; } = new FilePath();
 
     [ParameterContainer(DisplayIndex = 28, NoLabel = true)]
     public ImportDataFromFilesContext ImportContext { get; set; } = new ImportDataFromFilesContext();
 
-    [Parameterize(ValueType = ParameterValueType.DirectoryPath, DisplayIndex = 31)]
+    [Parameterize(ValueType = ParameterValueType.Directory, DisplayIndex = 31)]
     public FilePath TargetDirectory { get; set; } = new FilePath();
 
     [XmlIgnore]

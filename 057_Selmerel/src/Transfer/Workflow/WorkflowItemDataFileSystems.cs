@@ -27,7 +27,7 @@ public class WorkflowItemDataFile : WorkflowItemDataBuiltIn, IFlowItemDataFileSy
     [Parameterize(parameterOrder: 23, ValueType = ParameterValueType.FilePath, SupportsInterpolation = true)]
     public FilePath SourcePath { get; set; } = new();
 
-    [Parameterize(parameterOrder: 26, ValueType = ParameterValueType.OutFilePath, SupportsInterpolation = true)]
+    [Parameterize(parameterOrder: 26, ValueType = ParameterValueType.TargetFile, SupportsInterpolation = true)]
     public FilePath DestinationPath { get; set; } = new();
 
     public WorkflowItemDataFile()

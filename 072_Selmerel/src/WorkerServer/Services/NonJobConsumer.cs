@@ -75,7 +75,7 @@ namespace Selmerel.WorkerServer.Services
         {
             var dbInfo = host.DbInfo;
             var persister = new JobQueuePersister(host);
-            using (var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Default))
+            using (var conn = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None))
             {
                 var job = persister.Load(jobId, conn);
                 if (job == null)

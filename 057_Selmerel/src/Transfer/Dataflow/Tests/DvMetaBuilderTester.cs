@@ -274,7 +274,7 @@ public class DvMetaBuilderTester : DataModelItemTester
                 new DbLayoutField { Name = "$CustomersHub1_CustomerID", ColumnName = "$CustomersHub1_CustomerID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
                 new DbLayoutField { Name = "$CitiesHub1_CityID", ColumnName = "$CitiesHub1_CityID", AllowsNull = false, DataType = DataType.Integer, ScdFieldType = ScdFieldType.Reference},
                 new DbLayoutField { Name = "EffectiveFrom", ColumnName = "EffectiveFrom", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.EffectiveDate},
-                new DbLayoutField { Name = "EffectiveTo", ColumnName = "EffectiveTo", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.ExpiryDate},
+                new DbLayoutField { Name = "EffectiveTo", ColumnName = "EffectiveTo", AllowsNull = false, DataType = DataType.Date, ScdFieldType = ScdFieldType.ExpirationDate},
             }
         };
         // The metadata is again placed ahead of the link key.

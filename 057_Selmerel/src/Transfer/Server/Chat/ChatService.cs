@@ -235,9 +235,9 @@ public class ChatService : IChatService, IDisposable
 
         var chat = catalogArtifact.ArtifactType switch
         {
-            CatalogArtifactType.AiFlow or CatalogArtifactType.Subflow =>
+            CatalogArtifactType.AiAgent or CatalogArtifactType.Subflow =>
                 StartAiFlowChat(clientId, userId, catalogArtifact, car, host, deploymentId),
-            CatalogArtifactType.Agent =>
+            CatalogArtifactType.TemplateAgent =>
                 StartTemplateAgentChat(clientId, userId, catalogArtifact, car, host, deploymentId),
             _ => throw new NotSupportedException("Unknown artifact type")
         };
