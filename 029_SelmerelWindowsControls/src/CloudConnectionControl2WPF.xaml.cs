@@ -328,7 +328,6 @@ namespace Selmerel.WindowsControls
                     AddProviderControl(sharepointControl);
                     break;
                 case FSProviderType.Azure:
-                case FSProviderType.MicrosoftAzureBlobStorage:
                     var sasControl = new AzureProviderCloudConnectionControlWPF { Connection = Connection };
                     AddProviderControl(sasControl);
                     ConnectionTester.IsEnabled = true;
@@ -589,7 +588,7 @@ namespace Selmerel.WindowsControls
                 gaCloudProviderList.Add(FSProviderType.GoogleCloudStorage);
             }
 
-            gaCloudProviderList.Add(FSProviderType.MicrosoftAzureBlobStorage);
+            gaCloudProviderList.Add(FSProviderType.Azure);
             gaCloudProviderList.Add(FSProviderType.Ftp);
             gaCloudProviderList.Add(FSProviderType.SSHFtp);
 

@@ -446,7 +446,7 @@ namespace Selmerel.WindowsControls
                     return "OneDriveIcon";
                 case FSProviderType.Local:
                     return Localizable.Images.ThisPCIcon;
-                case FSProviderType.Server:
+                case FSProviderType.TransferServer:
                     return Localizable.Images.ServerDriveIcon;
                 default:
                     return "Cloud";

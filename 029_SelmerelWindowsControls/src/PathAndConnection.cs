@@ -61,7 +61,7 @@ namespace Selmerel.WindowsControls
 
             // "SERVER" is never looked up in the context and always maps to the server provider.
             if (connectionName == "SERVER")
-                return new CloudConnection { SharedConnectionName = connectionName , WebInfo = new FtpConnectInfo { ProviderType = FSProviderType.SelmerelServer } };
+                return new CloudConnection { SharedConnectionName = connectionName , WebInfo = new FtpConnectInfo { ProviderType = FSProviderType.CPServer } };
 
 
             var connectInfo = CloudPath.TryGetConnectionWithContext(context, connectionName);

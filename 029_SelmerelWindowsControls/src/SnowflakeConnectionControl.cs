@@ -308,7 +308,7 @@ namespace Selmerel.WindowsControls
             azureAuthentication.ConsumerKey.Value = DbInfo.AzureAccountName;
             azureAuthentication.ConsumerSecret.Value = DbInfo.AzureAccessKey;
             azureAuthentication.AuthenticationMethod = AuthenticationMethod.OAuth;
-            ftpInfo.ProviderType = FSProviderType.Microsoft;
+            ftpInfo.ProviderType = FSProviderType.Azure;
 
             FSConnectionMicrosoftAzure azureConnection;
             var provider = new FSFileProviderMicrosoftAzure();

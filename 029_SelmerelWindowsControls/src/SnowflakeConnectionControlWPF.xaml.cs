@@ -317,7 +317,7 @@ namespace Selmerel.WindowsControls
             ftpInfo.Authentication.ConsumerKey.Value = DbInfo.AzureAccountName;
             ftpInfo.Authentication.ConsumerSecret.Value = DbInfo.AzureAccessKey;
             ftpInfo.Authentication.AuthenticationMethod = AuthenticationMethod.Key;
-            ftpInfo.ProviderType = FSProviderType.MicrosoftAzureBlobStorage;
+            ftpInfo.ProviderType = FSProviderType.Azure;
         }
 
         /// <summary>

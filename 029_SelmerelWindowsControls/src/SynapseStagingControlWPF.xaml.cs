@@ -49,11 +49,11 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 		// An absent RootPath becomes a single empty entry so the combo always has a selection.
 		comboBoxContainer.SelectedItem = string.IsNullOrEmpty(FtpConnectInfo.RootPath) ? "" : FtpConnectInfo.RootPath;
 		// Undefined provider falls back to Gen1 so the provider combo is never left empty.
-		comboBoxProvider.SelectedItem = ((FtpConnectInfo.ProviderType == FSProviderType.Undefined) ? EnumProcessor.GetDescription(FSProviderType.AzureDataLakeStorageGen1) : EnumProcessor.GetDescription(FtpConnectInfo.ProviderType));
+		comboBoxProvider.SelectedItem = ((FtpConnectInfo.ProviderType == FSProviderType.None) ? EnumProcessor.GetDescription(FSProviderType.AzureDataLakeStorageGen1) : EnumProcessor.GetDescription(FtpConnectInfo.ProviderType));
 		FtpConnectInfo.RootPath = ((comboBoxContainer.SelectedItem == null) ? "" : comboBoxContainer.SelectedItem.ToString());
 		// Writes the normalized values back, so a null root path becomes empty and an undefined
 		// provider becomes Gen1.
-		FtpConnectInfo.ProviderType = (FSProviderType)FSProviderType.Undefined.GetValueForDescription(comboBoxProvider.SelectedItem.ToString());
+		FtpConnectInfo.ProviderType = (FSProviderType)FSProviderType.None.GetValueForDescription(comboBoxProvider.SelectedItem.ToString());
 		AuthChanged(this, EventArgs.Empty);
 		SetControl();
 	}
@@ -76,7 +76,7 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 	{
 		if (comboBoxProvider.SelectedItem != null && !string.IsNullOrEmpty(comboBoxProvider.SelectedItem.ToString()))
 		{
-			FSProviderType connectionType = (FSProviderType)FSProviderType.Undefined.GetValueForDescription(comboBoxProvider.SelectedItem.ToString());
+			FSProviderType connectionType = (FSProviderType)FSProviderType.None.GetValueForDescription(comboBoxProvider.SelectedItem.ToString());
 			FtpConnectInfo.ProviderType = connectionType;
 			SetControl();
 		}
@@ -170,7 +170,7 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 		return FtpConnectInfo.ProviderType switch
 		{
 			FSProviderType.AzureDataLakeStorageGen1 => new FSFileProviderMicrosoftAzure(), 
-			FSProviderType.AzureDataLakeStorageGen2 => new FSFileProviderMicrosoftAzureDataLake(), 
+			FSProviderType.AzureDataLake => new FSFileProviderMicrosoftAzureDataLake(), 
 			_ => null, 
 		};
 	}
@@ -179,7 +179,7 @@ public partial class SynapseStagingControlWPF : BaseUserControlWPF
 	{
 		comboBoxProvider.Items.Clear();
 		comboBoxProvider.Items.Add(EnumProcessor.GetDescription(FSProviderType.AzureDataLakeStorageGen1));
-		comboBoxProvider.Items.Add(EnumProcessor.GetDescription(FSProviderType.AzureDataLakeStorageGen2));
+		comboBoxProvider.Items.Add(EnumProcessor.GetDescription(FSProviderType.AzureDataLake));
 		comboBoxProvider.SelectedItem = EnumProcessor.GetDescription(FSProviderType.AzureDataLakeStorageGen1);
 	}
 }

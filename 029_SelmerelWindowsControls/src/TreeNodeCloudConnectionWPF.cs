@@ -37,7 +37,7 @@ namespace Selmerel.WindowsControls
                     return Localizable.Images.AzureDataLake;
                 case FSProviderType.Box:
                     return "BoxIcon";
-                case FSProviderType.FtpCloudFileSystem:
+                case FSProviderType.Ftp:
                     return Localizable.Images.FtpCloud;
                 case FSProviderType.SSHFtp:
                     return Localizable.Images.SftpIcon;
@@ -49,13 +49,13 @@ namespace Selmerel.WindowsControls
                     return Localizable.Images.GoogleCloudPlatform;
                 case FSProviderType.OneDrive:
                     return "OneDriveIcon";
-                case FSProviderType.DataCatalog:
+                case FSProviderType.ResourceCatalog:
                     return "Catalog";
                 case FSProviderType.Filesystem:
                     return Localizable.Images.CPServer;
-                case FSProviderType.MyPC:
+                case FSProviderType.Local:
                     return Localizable.Images.ThisPCIcon;
-                case FSProviderType.ServerDrive:
+                case FSProviderType.TransferServer:
                 case FSProviderType.LocalFileSystem:
                     return Localizable.Images.ServerDriveIcon;
                 default:

@@ -111,7 +111,7 @@ namespace Selmerel.Core
     {
         public string FilePath { get; set; }
         public string TemplateName { get => "DelimitedSource";}
-        public SourceType Type { get => SourceType.DelimitedFile; }
+        public SourceType Type { get => SourceType.Delimited; }
         public string Name { get; set; }
 
         public object GetAction()
@@ -148,7 +148,7 @@ namespace Selmerel.Core
     public class ExcelSource : IGenerateSharedAction
     {
         public string TemplateName => "ExcelSource";
-        public SourceType Type => SourceType.ExcelFile;
+        public SourceType Type => SourceType.Excel;
         public string Name { get; set; }
         public string FilePath { get; set; }
 
@@ -222,7 +222,7 @@ namespace Selmerel.Core
     public class ReportSource : IGenerateSharedAction
     {
         public string TemplateName => "ReportMining";
-        public SourceType Type => SourceType.ReportMining;
+        public SourceType Type => SourceType.ReportModel;
         public string Name { get; set; }
         public string FilePath { get; set; }
 

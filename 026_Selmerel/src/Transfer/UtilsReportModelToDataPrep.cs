@@ -134,7 +134,7 @@ public static class UtilsReportModelToDataPrep
         {
             FilePath = reportPath,
             Name = sharedActionName,
-            SourceType = SourceType.ReportMining
+            SourceType = SourceType.ReportModel
         };
 
         return SharedSourceGenerationHelper.Generate(sourceInformation);

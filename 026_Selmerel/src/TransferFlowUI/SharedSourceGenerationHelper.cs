@@ -48,7 +48,7 @@ namespace Selmerel.TransferFlowUI
             // Unlisted types, SourceType.Shared among them, throw TransferException.
             return sourceType switch
             {
-                SourceType.Report => new ReportSource(),
+                SourceType.ReportModel => new ReportSource(),
                 SourceType.Delimited => new DelimitedSource(),
                 SourceType.Excel => new ExcelSource(),
                 SourceType.Database => new DatabaseSource(),
@@ -56,7 +56,7 @@ namespace Selmerel.TransferFlowUI
                 SourceType.Dataprep => new DataprepSource(),
                 SourceType.XML => new XmlSource(),
                 SourceType.SharedWebConnection => new SharedWebConnection(),
-                SourceType.Looker => new LookupSource(),
+                SourceType.Lookup => new LookupSource(),
                 SourceType.SharedVMConnection => new SharedVMConnection(),
                 _ => throw new TransferException(Localizable.Messages.SourceNotSupported.Text)
             };
@@ -113,7 +113,7 @@ namespace Selmerel.TransferFlowUI
         {
             return fileTypes switch
             {
-                FileType.Report => SourceType.Report,
+                FileType.Report => SourceType.ReportModel,
                 FileType.Xlsx or FileType.Xls or FileType.ExcelR2 or FileType.ExcelRNoHeader => SourceType.Excel,
                 FileType.ChunkedJson or FileType.Delimited => SourceType.Delimited,
                 FileType.Dp => SourceType.Dataprep,

@@ -108,15 +108,15 @@ namespace Selmerel.Database
 
 				private static FSFileProviderMicrosoftAzure GetFSProvider(DatabaseInfo databaseInfo) => databaseInfo?.FtpConnectInfo.ProviderType switch
 				{
-					FSProviderType.MicrosoftAzureBlobStorage => new FSFileProviderMicrosoftAzure(),
+					FSProviderType.Azure => new FSFileProviderMicrosoftAzure(),
 					FSProviderType.AzureDataLake => new FSFileProviderMicrosoftAzureDataLake(),
 					_ => null
 				};
 
 				private static FSConnectionMicrosoftAzure GetConnection(DatabaseInfo databaseInfo) => (databaseInfo?.FtpConnectInfo.ProviderType, databaseInfo?.FtpConnectInfo.Authentication.AuthenticationMethod) switch
 				{
-					(FSProviderType.MicrosoftAzureBlobStorage, AuthenticationMethod.SharedAccessSignature) => new FSConnectionMicrosoftAzureBlobStorageSAS(databaseInfo.FtpConnectInfo),
-					(FSProviderType.MicrosoftAzureBlobStorage, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureBlobStorageAccessKey(databaseInfo.FtpConnectInfo),
+					(FSProviderType.Azure, AuthenticationMethod.SharedAccessSignature) => new FSConnectionMicrosoftAzureBlobStorageSAS(databaseInfo.FtpConnectInfo),
+					(FSProviderType.Azure, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureBlobStorageAccessKey(databaseInfo.FtpConnectInfo),
 					(FSProviderType.AzureDataLake, AuthenticationMethod.SharedAccessSignature) => new FSConnectionMicrosoftAzureDataLakeSAS(databaseInfo.FtpConnectInfo),
 					(FSProviderType.AzureDataLake, AuthenticationMethod.AccessToken) => new FSConnectionMicrosoftAzureDataLakeAccessKey(databaseInfo.FtpConnectInfo),
 					_ => throw new CPException("Invalid Azure Synapse connection.")

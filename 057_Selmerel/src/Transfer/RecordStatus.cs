@@ -13,13 +13,11 @@ namespace Selmerel.Transfer
         DestinationValidationFailed,
         DestinationFilterFailed,
         DbUpdateConditionFailed,
-        HasError,
         Skipped,
         SkippedByError,
         SkippedByFilter,
         SkippedByLookup,
         SkippedDueToError,
-        SkippedDueToUpdateCondition,
         DatabaseSaveFailed,
         DatabaseIdentityConditionFailed,
     }

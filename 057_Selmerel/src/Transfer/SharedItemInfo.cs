@@ -73,8 +73,8 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     /// <summary>
     /// Shared connections count as shared items even when their source type is Default.
     /// </summary>
-    public bool IsSharedItem => SourceType != SourceType.Default || ItemType == SharedItemType.SharedConnection;
-    public bool ShowInSourceBrowser => SourceType != SourceType.Default;
+    public bool IsSharedItem => SourceType != SourceType.None || ItemType == SharedItemType.SharedConnection;
+    public bool ShowInSourceBrowser => SourceType != SourceType.None;
 
     public string ItemName => Path.GetFileNameWithoutExtension(FilePath);
 
@@ -101,7 +101,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
         {
             // Only items whose source type is SharedConnection can hold database info; all others
             // yield null.
-            if (SourceType != SourceType.SharedConnection) return null;
+            if (SourceType != SourceType.Connection) return null;
 
             var action = GetDocumentAction();
             return (action?.ItemData as DataflowItemDataSharedConnection)?.DbInfo;
@@ -208,7 +208,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
 
     public SourceInfo GetSourceInfo(DependencyTracker tracker)
     {
-        if (SourceType == SourceType.Default)
+        if (SourceType == SourceType.None)
         {
             return null;
         }
@@ -275,7 +275,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
                 "ListLookup" or "SQLLookup"
                 => SharedItemType.SharedLookup,
 
-            _ when SourceType == SourceType.Default => SharedItemType.SharedTransformation,
+            _ when SourceType == SourceType.None => SharedItemType.SharedTransformation,
             _ => SharedItemType.SharedSource
         };
     }
@@ -287,25 +287,25 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     private SourceType GetSourceType() => FileType switch
     {
         FileType.Rmd => SourceType.ReportModel,
-        FileType.DataPrepFlowTemplate => SourceType.DataPrepFlow,
+        FileType.DataPrepFlowTemplate => SourceType.Dataprep,
         FileType.SharedTransformation => ActionTemplateName switch
         {
-            "DelimitedSource" => SourceType.DelimitedFile,
-            "ExcelSource" => SourceType.ExcelFile,
+            "DelimitedSource" => SourceType.Delimited,
+            "ExcelSource" => SourceType.Excel,
             "DatabaseSource" => SourceType.Database,
             "ReportMining" => SourceType.ReportModel,
-            "Dataprep" => SourceType.DataPrepFlow,
-            "SharedConnection" => SourceType.SharedConnection,
-            "DBLookup" => SourceType.SharedLookup,
-            "FileLookup" => SourceType.SharedLookup,
-            "SQLLookup" => SourceType.SharedLookup,
-            "SQLLookup2" => SourceType.SharedLookup,
-            "ListLookup" => SourceType.SharedLookup,
-            "SharedVMConnection" => SourceType.VirtualTable,
+            "Dataprep" => SourceType.Dataprep,
+            "SharedConnection" => SourceType.Connection,
+            "DBLookup" => SourceType.Lookup,
+            "FileLookup" => SourceType.Lookup,
+            "SQLLookup" => SourceType.Lookup,
+            "SQLLookup2" => SourceType.Lookup,
+            "ListLookup" => SourceType.Lookup,
+            "SharedVMConnection" => SourceType.SharedVMConnection,
             "OpenApiClient" => SourceType.OpenApiClient,
-            "JsonSource" => SourceType.JsonFile,
-            _ => SourceType.Default,
+            "JsonSource" => SourceType.Json,
+            _ => SourceType.None,
         },
-        _ => SourceType.Default,
+        _ => SourceType.None,
     };
 }

@@ -70,9 +70,7 @@ public enum FSProviderType
     [EnumDescription("Catalog")] ResourceCatalog = 21,
     [EnumDescription("Email")] Email = 22,
     [EnumDescription("Lorlavia Server")] CPServer = 23,
-    [EnumDescription("Microsoft Azure Blob Storage")]MicrosoftAzureBlobStorage = 24,
     [EnumDescription("File System Provider Unc")]FileSystemProviderUnc = 25,
-    [EnumDescription("Server")]Server = 26,
     [EnumDescription("Proxy")]Proxy = 27,
     [EnumDescription("Portable Execution")]PortableExecution = 28,
     [EnumDescription("Mailkit")]Mailkit = 29,
@@ -80,18 +78,10 @@ public enum FSProviderType
     [EnumDescription("Data Sources")]DataSources = 31,
     [EnumDescription("Data Models")]DataModels = 32,
     AzureDataLakeStorageGen1 = 33,
-    AzureDataLakeStorageGen2 = 34,
     Copied = 35,
-    DataCatalog = 36,
     File = 37,
     Filesystem = 38,
-    FtpCloudFileSystem = 39,
     LocalFileSystem = 40,
-    Microsoft = 41,
-    MyPC = 42,
-    SelmerelServer = 43,
-    ServerDrive = 44,
-    Undefined = 45,
     disk = 46
 }
 

@@ -73,7 +73,7 @@ public class TransferLogItem : LogItemBase
 
       foreach (LogItemRecord destinationRecord in DestinationRecords)
       {
-        if (destinationRecord.RecordStatus == RecordStatus.Error || destinationRecord.RecordStatus == RecordStatus.HasError
+        if (destinationRecord.RecordStatus == RecordStatus.Error
             || destinationRecord.RecordStatus == RecordStatus.SkippedDueToError)
         {
           result++;
@@ -82,7 +82,7 @@ public class TransferLogItem : LogItemBase
 
       foreach (LogItemRecord sourceRecord in SourceRecords)
       {
-        if (sourceRecord.RecordStatus == RecordStatus.Error || sourceRecord.RecordStatus == RecordStatus.HasError
+        if (sourceRecord.RecordStatus == RecordStatus.Error
             || sourceRecord.RecordStatus == RecordStatus.SkippedDueToError)
         {
           result++;
@@ -131,7 +131,7 @@ public class TransferLogItem : LogItemBase
             DestinationRecords[0].DatabaseAction == DatabaseAction.Skipped ||
             DestinationRecords[0].DatabaseAction == DatabaseAction.Updated)
         || (DestinationRecords[0].RecordStatus == RecordStatus.SkippedDueToError ||
-            DestinationRecords[0].RecordStatus == RecordStatus.SkippedDueToUpdateCondition);
+            DestinationRecords[0].RecordStatus == RecordStatus.DbUpdateConditionFailed);
     }
   }
  }

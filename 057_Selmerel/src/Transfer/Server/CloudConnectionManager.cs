@@ -25,7 +25,7 @@ namespace Selmerel.Transfer.Server
             switch (connection.ProviderType)
             {
                 case FSProviderType.Local:
-                case FSProviderType.Server:
+                case FSProviderType.TransferServer:
                     return;
             }
 

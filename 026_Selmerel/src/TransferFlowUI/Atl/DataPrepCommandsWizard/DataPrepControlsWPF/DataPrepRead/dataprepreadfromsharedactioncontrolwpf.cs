@@ -403,13 +403,13 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
                 case SourceTypeDataPrep.DatabaseTable:
                     return SourceType.Database;
                 case SourceTypeDataPrep.Excel:
-                    return SourceType.ExcelFile;
+                    return SourceType.Excel;
                 case SourceTypeDataPrep.XmlFile:
-                    return SourceType.XmlFile;
+                    return SourceType.XML;
                 case SourceTypeDataPrep.DeltaSource:
                     return SourceType.Delta;
                 case SourceTypeDataPrep.Json:
-                    return SourceType.JsonFile;
+                    return SourceType.Json;
                 default:
                     return SourceType.Unknown;
             }
@@ -569,7 +569,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             valueItem = allSharedSources?.AtlItems.FirstOrDefault(item => item.RelativeFilePath == path);
 
             return valueItem != null && 
-                (valueItem.SourceType == SourceType.JsonFile || valueItem.SourceType == SourceType.XmlFile);
+                (valueItem.SourceType == SourceType.Json || valueItem.SourceType == SourceType.XML);
         }
 
         private void RestoreControlsToWithoutReportModelSactConfigs()
