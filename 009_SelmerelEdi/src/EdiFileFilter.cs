@@ -8,10 +8,10 @@ namespace Selmerel.Edi;
 [PersistableTable(TableName = "EdiFile")]
 public class EdiFileFilter : PersistableFilterBase
 {
-	[PersistableFilterColumn(ColumnName = "Id", Operator = FilterOperator.GreaterThanOrEqual)]
+	[PersistableFilterColumn(ColumnName = "Id", Operator = FilterOperator.GreaterThanEqual)]
 	public long FromId { get; set; }
 
-	[PersistableFilterColumn(ColumnName = "Id", Operator = FilterOperator.LessThanOrEqual)]
+	[PersistableFilterColumn(ColumnName = "Id", Operator = FilterOperator.LessThanEqual)]
 	public long ToId { get; set; }
 
 	public long PartnerId { get; set; }

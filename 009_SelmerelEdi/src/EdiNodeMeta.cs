@@ -122,7 +122,7 @@ namespace Selmerel.Edi
 				return MemberType.Referenced;
 			}
 
-			return MemberType.None;
+			return MemberType.Invalid;
 		}
 
 		public IDataObject NullObject

@@ -104,7 +104,7 @@ namespace Selmerel.Scheduler
             updateDom.AddHints("ROWLOCK", "UPDLOCK");
             updateDom.AddSet("ServerName", Host.Name);
             updateDom.Where.AddBinaryExpression("ScheduleType", STR_FileDrop);
-            updateDom.Where.AddBinaryExpression("ServerName", new SqlNull(), SqlBinaryOperatorType.IsNull);
+            updateDom.Where.AddBinaryExpression("ServerName", new SqlNull(), SqlBinaryOperatorType.Is);
             var sqlCommand = Host.DbInfo.CreateSqlCodeGenerator(updateDom).GenerateSql();
 
             using (var con = Host.CreateAndOpenConnection())

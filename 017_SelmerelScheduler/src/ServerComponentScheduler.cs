@@ -63,7 +63,7 @@ namespace Selmerel.Scheduler
 
             var element = new SqlParantheses(
                             new SqlBinaryOperator(
-                                SqlBinaryOperator.Create(nameof(ScheduledTask.ServerName), null, SqlBinaryOperatorType.IsNull),
+                                SqlBinaryOperator.Create(nameof(ScheduledTask.ServerName), null, SqlBinaryOperatorType.Is),
                                 SqlBinaryOperator.Create(nameof(ScheduledTask.ServerName), Host.Name),
                                 SqlBinaryOperatorType.Or));
 
@@ -79,7 +79,7 @@ namespace Selmerel.Scheduler
 
             var element = new SqlParantheses(
                 new SqlBinaryOperator(
-                    SqlBinaryOperator.Create(STR_ScheduledTask_Alias, nameof(ScheduledTask.ServerName), null, SqlBinaryOperatorType.IsNull),
+                    SqlBinaryOperator.Create(STR_ScheduledTask_Alias, nameof(ScheduledTask.ServerName), null, SqlBinaryOperatorType.Is),
                     SqlBinaryOperator.Create(STR_ScheduledTask_Alias, nameof(ScheduledTask.ServerName), Host.Name),
                     SqlBinaryOperatorType.Or));
 

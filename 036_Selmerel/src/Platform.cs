@@ -11,7 +11,6 @@ public enum Platform
     Web,
 
     // Another name under which callers refer to the platform above.
-    TenantPortal = TenantManagementPortal,
 
     Host = Web + 1
 }

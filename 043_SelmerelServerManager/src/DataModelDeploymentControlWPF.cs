@@ -174,7 +174,7 @@ namespace Selmerel.ServerManager
 
                 // The status is compared to the description text of Deploying, because
                 // GetCurrentStatus returns server status strings.
-                if ( currentStatus == VirtualDbStatus.Deploying.GetDescription())
+                if ( currentStatus == VirtualDbStatus.InProgress.GetDescription())
                 {
                     throw new VirtualModelDeploymentException(Localizable.Messages.PleaseWaitTillTheDeplopymentCompletes.Text);
                 }

@@ -1009,19 +1009,19 @@ namespace Selmerel.Oql
                 case FilterOperator.GreaterThan:
                     binaryOperator = SqlBinaryOperatorType.GreaterThan;
                     break;
-                case FilterOperator.GreaterThanOrEqual:
+                case FilterOperator.GreaterThanEqual:
                     binaryOperator = SqlBinaryOperatorType.GreaterThanEqual;
                     break;
                 case FilterOperator.LessThan:
                     binaryOperator = SqlBinaryOperatorType.LessThan;
                     break;
-                case FilterOperator.LessThanOrEqual:
+                case FilterOperator.LessThanEqual:
                     binaryOperator = SqlBinaryOperatorType.LessThanOrEqual;
                     break;
-                case FilterOperator.During:
+                case FilterOperator.DateRange:
                     binaryOperator = SqlBinaryOperatorType.Between;
                     break;
-                case FilterOperator.In:
+                case FilterOperator.InList:
                     binaryOperator = SqlBinaryOperatorType.In;
                     break;
                 default:

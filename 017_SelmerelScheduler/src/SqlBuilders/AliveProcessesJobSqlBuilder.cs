@@ -15,7 +15,7 @@ namespace Selmerel.Scheduler.SqlBuilders
         public virtual SqlBinaryOperator GetWhereCondition(IReadOnlyList<string> aliveProcesses)
         {
             var sqlInList = new SqlInList(aliveProcesses, DataType.String);
-            var processIsNull = SqlBinaryOperator.Create("ClaimedProcessId", new SqlNull(), SqlBinaryOperatorType.IsNull);
+            var processIsNull = SqlBinaryOperator.Create("ClaimedProcessId", new SqlNull(), SqlBinaryOperatorType.Is);
             var processIsOwnedByAliveProcess = new SqlBinaryOperator(
                 processIsNull,
                 SqlBinaryOperator.Create("ClaimedProcessId", sqlInList, SqlBinaryOperatorType.In),

@@ -52,7 +52,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
     private SqlExpression BuildRunOnServerCondition()
     {
         var serverNameIsNull = new SqlBinaryOperator(new SqlColumn("ServerName", ScheduledTaskAlias), new SqlNull(),
-            SqlBinaryOperatorType.IsNull);
+            SqlBinaryOperatorType.Is);
 
         var serverNameMatches = new SqlBinaryOperator(new SqlColumn("ServerName", ScheduledTaskAlias),
             new SqlConstant(EndpointBaseUrl.ServerNameWithoutTenant, DataType.String), SqlBinaryOperatorType.Equal);
@@ -63,7 +63,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
     private SqlBinaryOperator BuildNonClaimedCondition()
     {
         return new SqlBinaryOperator(new SqlColumn("ClaimedProcessId", ScheduledTaskAlias), new SqlNull(),
-            SqlBinaryOperatorType.IsNull);
+            SqlBinaryOperatorType.Is);
     }
 
     private void SetScheduleTableAlias(SqlQuery select)
@@ -191,7 +191,7 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
         // A null Status comes from the left join when a task has never run, and such tasks must
         // count as idle.
         return new SqlBinaryOperator(new SqlBinaryOperator(new SqlColumn("Status"), new SqlNull(),
-                SqlBinaryOperatorType.IsNull), inActiveJobCondition,
+                SqlBinaryOperatorType.Is), inActiveJobCondition,
             SqlBinaryOperatorType.Or);
     }
 }

@@ -260,13 +260,13 @@ namespace Selmerel.TransferControls
 				if (link == null)
 					return false;
 
-				return link.RelationshipConnector.RelationshipType == Core.RelationshipType.Identifying;
+				return link.RelationshipConnector.RelationshipType == Core.RelationshipType.Parent;
 			}
 		}
 		
 		protected override void Perform()
 		{
-			DataModelView.EditRelationshipType(RelationshipType.Identifying);
+			DataModelView.EditRelationshipType(RelationshipType.Parent);
 		}
 	}
 
@@ -295,7 +295,7 @@ namespace Selmerel.TransferControls
 				// Shown in the popup only for a non-identifying relationship, so a mandatory flag
 				// is offered only for that type.
 				return Enabled
-				       && DataModelView.SelectedLink?.RelationshipConnector.RelationshipType == Core.RelationshipType.NonIdentifying
+				       && DataModelView.SelectedLink?.RelationshipConnector.RelationshipType == Core.RelationshipType.Referenced
 				       && !DataModelView.SelectedLink.RelationshipConnector.IsSelfRelationship;
 			}
 		}
@@ -389,13 +389,13 @@ namespace Selmerel.TransferControls
 				if (link == null)
 					return false;
 
-				return link.RelationshipConnector.RelationshipType == Core.RelationshipType.NonIdentifying;
+				return link.RelationshipConnector.RelationshipType == Core.RelationshipType.Referenced;
 			}
 		}
 
 		protected override void Perform()
 		{
-			DataModelView.EditRelationshipType(RelationshipType.NonIdentifying);
+			DataModelView.EditRelationshipType(RelationshipType.Referenced);
 		}
 	}
 

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
             // New schedules go in the project's schedules folder, so the model must belong to a
             // project.
             var templateBase = IdeManager.Instance.DocumentTemplates[FileType.CacheSchedule];
-            var cacheScheduleFolder = EnumProcessor.GetDescription(DwaFolders.Schedules);
+            var cacheScheduleFolder = EnumProcessor.GetDescription(DwaFolders.ProjectFolderSchedules);
             string name;
             string fullFilePath;
 

@@ -371,7 +371,7 @@ namespace Selmerel.TransferControls
 
                 // Containment links become identifying relationships; every other link mode
                 // produces a non-identifying one.
-                var relationshipType = LinkMode == LinkMode.Containment ? RelationshipType.IdentifyingRelationship : RelationshipType.NonIdentifyingRelationship;
+                var relationshipType = LinkMode == LinkMode.Containment ? RelationshipType.Parent : RelationshipType.Referenced;
 
                 // The link drawn by the tool is only a gesture and is removed here; the
                 // relationship is shown again only if the editor dialog is confirmed and the model

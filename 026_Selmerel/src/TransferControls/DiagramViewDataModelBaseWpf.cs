@@ -616,7 +616,7 @@ namespace Selmerel.TransferControls
 				dataModelItemDataEntityTable.PerformRelationshipCreationChecksWith(dataModelItemDataEntityTable2);
 				// Containment mode makes an identifying relationship. Every other link mode makes
 				// a non-identifying one.
-				RelationshipType relationshipType = ((LinkMode == LinkMode.Containment) ? RelationshipType.IdentifyingRelationship : RelationshipType.NonIdentifyingRelationship);
+				RelationshipType relationshipType = ((LinkMode == LinkMode.Containment) ? RelationshipType.Parent : RelationshipType.Referenced);
 				FlowDocumentItemRelationship relationship = new FlowDocumentItemRelationship
 				{
 					ParentActionName = flowNode.Item.Name,

@@ -16,7 +16,7 @@ public class FlowCommandPostEstimationTest : FlowCommandBase
 	/// </summary>
 	public override bool PopupEnabled => SelectedAction?.ItemData is DataflowItemDataTimeSeriesDiagnostics
 	{
-		DiagnosticsType: DiagnosticsType.PreEstimationTest
+		DiagnosticsType: DiagnosticsType.PreEstimation
 	};
 
 	public override bool Visible => SelectedAction?.ItemData is DataflowItemDataTimeSeriesDiagnostics;
@@ -34,7 +34,7 @@ public class FlowCommandPostEstimationTest : FlowCommandBase
 		{
 			var builder = SelectedAction;
 			// The change is made by action name on the current document.
-			Document.ChangeTestDiagnosticType(builder.Name, DiagnosticsType.PostEstimationTest);
+			Document.ChangeTestDiagnosticType(builder.Name, DiagnosticsType.PostEstimation);
 		}
 	}
 	

@@ -14,7 +14,7 @@ public class FlowCommandPreEstimationTest : FlowCommandBase
 	/// </summary>
 	public override bool PopupEnabled => SelectedAction?.ItemData is DataflowItemDataTimeSeriesDiagnostics
 	{
-		DiagnosticsType: DiagnosticsType.PostEstimationTest
+		DiagnosticsType: DiagnosticsType.PostEstimation
 	};
 
 	public override bool Visible => SelectedAction?.ItemData is DataflowItemDataTimeSeriesDiagnostics;
@@ -30,7 +30,7 @@ public class FlowCommandPreEstimationTest : FlowCommandBase
 		if (SelectedAction?.ItemData is DataflowItemDataTimeSeriesDiagnostics)
 		{
 			var builder = SelectedAction;
-			Document.ChangeTestDiagnosticType(builder.Name, DiagnosticsType.PreEstimationTest);
+			Document.ChangeTestDiagnosticType(builder.Name, DiagnosticsType.PreEstimation);
 		}
 	}
 }

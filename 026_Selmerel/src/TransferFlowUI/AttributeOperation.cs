@@ -524,7 +524,7 @@ namespace Selmerel.TransferFlowUI
                 }
 
                 // Check if already marked
-                if (field.FactFieldType == FactFieldType.TransactionDateKey)
+                if (field.FactFieldType == FactFieldType.TxnDate)
                 {
                     return BuildErrorResponse($"Field '{transactionDateFieldName}' is already marked as a Transaction Date Key");
                 }
@@ -538,7 +538,7 @@ namespace Selmerel.TransferFlowUI
                 var modifier = new DataModelModifier(currentDataModelDocument, transaction);
 
                 // Mark as transaction date key
-                field.FactFieldType = FactFieldType.TransactionDateKey;
+                field.FactFieldType = FactFieldType.TxnDate;
 
                 modifier.NotifyObservers();
                 currentDataModelDocument.Save(currentDataModelDocument.Name);

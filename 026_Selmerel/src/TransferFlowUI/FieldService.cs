@@ -295,7 +295,7 @@ namespace Selmerel.TransferFlowUI
             field.LineCount = tokenData.LineCount;
             // A position found from sample values is an absolute line and column. It is forced to
             // Fixed whatever the field's previous positioning mode was.
-            field.PositionType = FieldPositionType.Fixed;
+            field.PositionType = FieldPositionType.Specified;
 
             report.EditField(region, field, oldField);
 
@@ -328,7 +328,7 @@ namespace Selmerel.TransferFlowUI
             field.StartColumn = editOperation.StartColumn.Value;
             // Explicit coordinates only make sense for Fixed positioning, so the mode is forced
             // regardless of its previous value. Length and height are kept.
-            field.PositionType = FieldPositionType.Fixed;
+            field.PositionType = FieldPositionType.Specified;
 
             report.EditField(region, field, oldField);
 

@@ -212,7 +212,7 @@ public class RelationshipOperation : AiClientContext, IRelationshipOperations
             relationship.ParentEntity,
             relationship.ChildEntity,
             relationship.FieldMappings,
-            relationship.IsIdentifying ? RelationshipType.Identifying : RelationshipType.NonIdentifying);
+            relationship.IsIdentifying ? RelationshipType.Parent : RelationshipType.Referenced);
         DataModelOperationHelper.AddRelationshipSuppressException(document, dbRelationship);
         // Counted once the add call returns.
         addedCount++;
@@ -271,7 +271,7 @@ public class RelationshipOperation : AiClientContext, IRelationshipOperations
                 // document is saved once.
                 currentDataModel.RemoveRelationship(transaction, relToDelete, false);
                 deletedCount++;
-                var relType = relToDelete.RelationshipType == RelationshipType.Identifying ? "Identifying" : "Non-Identifying";
+                var relType = relToDelete.RelationshipType == RelationshipType.Parent ? "Identifying" : "Non-Identifying";
                 deletedRelationshipInfo.Add($"'{relToDelete.ParentActionName}' -> '{relToDelete.ChildActionName}' ({parentFieldName} -> {childFieldName}) - {relType}");
             }
 
@@ -501,13 +501,13 @@ public class RelationshipOperation : AiClientContext, IRelationshipOperations
             // relationship.
             foreach (var relToUpdate in fieldRelationships)
             {
-                var currentIdentifyingStatus = relToUpdate.RelationshipType == RelationshipType.Identifying;
+                var currentIdentifyingStatus = relToUpdate.RelationshipType == RelationshipType.Parent;
                 // Relationships already in the requested state are left untouched and not counted.
                 if (currentIdentifyingStatus != makeIdentifying)
                 {
                     currentDataModel.RemoveRelationship(transaction, relToUpdate, false);
 
-                    var relationshipType = makeIdentifying ? RelationshipType.Identifying : RelationshipType.NonIdentifying;
+                    var relationshipType = makeIdentifying ? RelationshipType.Parent : RelationshipType.Referenced;
                     var fieldMappings = relToUpdate.Elements.Select(element => new FieldMapping
                     {
                         ParentFieldName = element.ParentElement,

@@ -66,6 +66,5 @@ namespace Selmerel.Core{public enum DwFieldType
     [EnumDescription("Process Task Id")]ProcessTaskId,
     [EnumDescription("Last Updated Datetime")]LastUpdatedDatetime,
     [EnumDescription("Last Check Datetime")]LastCheckDatetime,
-    [EnumDescription("Current Record Designator")]CurrentRecordDesignator
 
 }}

@@ -13,10 +13,6 @@ namespace Selmerel.Core;
         [EnumDescription("Workflows")] ProjectFolderWorkflows,
         [EnumDescription("Schedules")] ProjectFolderSchedules,
         [EnumDescription("Staging Area")] ProjectFolderStagingArea,
-        [EnumDescription("Staging Area")]StagingArea,
-        DataModels,
-        Parameters,
-        Schedules,
         ServerSchedules,
         SqlQueryFolder
     }

@@ -492,11 +492,6 @@ public enum ServerComponentStatus
     Closed,
 
     // Other names under which callers refer to the states above.
-    Operational = Active,
-    Running = Active,
-    Error = TerminatedDueToError,
-    Faulted = TerminatedDueToError,
-    Stopped = NotStarted
 }
 
 public enum ServerConnectionStatus
@@ -939,8 +934,6 @@ public enum SqlBinaryOperatorType
     GreaterThanEqualTo,
     DotSimilarTo,
     AndString,
-    IsNull = Is,
-    GreaterThanOrEqualTo = GreaterThanEqual
 }
 
 /// <summary>

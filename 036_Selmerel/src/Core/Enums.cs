@@ -49,7 +49,6 @@ public enum MemberType : byte
     Element   = 5,
     ThisPointer = 6,
     Context  = 7,
-    None = Invalid,
     Report = 8,
     Property = 9,
     Object = 10,
@@ -280,7 +279,6 @@ public enum OAuth2AuthenticatorProtocol
 	ReadUsers,
 	[EnumDescription("Login")]
 	Login,
-	Azure = ReadUsers,
 	AzureAD = 2,
 	MSAL = 3,
 	OpenIDConnect = 4
@@ -976,7 +974,6 @@ public enum RelationshipType
 	[EnumDescription("Ghost")]
 	Ghost = 2,
 	[EnumDescription("One To One")]OneToOne = 3,
-	[EnumDescription("Identifying")]Identifying = 4,
 	[EnumDescription("One To Many")]OneToMany = 5,
 	[EnumDescription("Many To One")]ManyToOne = 6,
 	[EnumDescription("Poly Relation")]PolyRelation = 7,
@@ -988,7 +985,6 @@ public enum RelationshipType
 	[EnumDescription("Existing")]Existing = 13,
 	[EnumDescription("Data Flow")]DataFlow = 14,
 	[EnumDescription("Self Join")]SelfJoin = 15,
-	[EnumDescription("Non Identifying")]NonIdentifying = 16,
 	[EnumDescription("Many To Many")]ManyToMany = 17,
 	[EnumDescription("Sub Class")]SubClass = 18,
 	[EnumDescription("Ghost Referenced")]GhostReferenced = 19,
@@ -997,12 +993,10 @@ public enum RelationshipType
 	DimensionToFact = 22,
 	ForeignKey = 23,
 	HasOptional = 24,
-	IdentifyingRelationship = 25,
 	InferredFromAssociation = 26,
 	Inherit = 27,
 	Join = 28,
 	Lookup = 29,
-	NonIdentifyingRelationship = 30,
 	OneToOneRelationship = 31,
 	OneToSingle = 32,
 	Physical = 33,
@@ -1676,7 +1670,6 @@ public enum RestParameterLocationType
 	ReadOnly = 1 << 27,
 	ResponseBody = 1 << 28,
 	ResponseHeaders = 1 << 29,
-	URI = 1 << 30
 }
 
 #endregion RestParameterLocationType

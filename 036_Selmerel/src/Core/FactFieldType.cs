@@ -17,12 +17,10 @@ namespace Selmerel.Core{public enum FactFieldType
     [EnumDescription("SCD Type2")]SCDType2,
     [EnumDescription("Related Field")]RelatedField,
     [EnumDescription("Fact Natural Key")]FactNaturalKey,
-    [EnumDescription("Cdc Audit Field")]CdcAuditField,
     SurrogateKey,
     DateAdded,
     Key,
     Measure,
     Text,
-    TransactionDateKey
 
 }}

@@ -10,6 +10,5 @@ namespace Selmerel.Core;
         Download,
         Upload,
         ListDirectory,
-        Source = Download,
         FTPGetDir = ListDirectory + 1
     }

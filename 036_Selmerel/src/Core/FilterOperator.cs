@@ -4,14 +4,6 @@ using Selmerel.Core;
 namespace Selmerel.Core{[Flags]
 public enum FilterOperator
 {
-    // Other names under which callers refer to the operators below. They come first so that
-    // ToString gives the names below.
-    EqualTo=Equal,
-    GreaterThanOrEqual=GreaterThanEqual,
-    LessThanOrEqual=LessThanEqual,
-    In=InList,
-    During=DateRange,
-
     /// <summary>
     /// There is no zero member, so default(FilterOperator) matches no named operator.
     /// </summary>

@@ -8,11 +8,4 @@ namespace Selmerel.Core{public enum FoundType
     Found,
     NotFoundInSource,
     NotFoundInTarget,
-    NotFound = NotFoundInTarget,
-    NotMatched = NotFoundInTarget,
-    Unmatched = NotFoundInTarget,
-    IsFalse = NotFoundInTarget,
-    ByTarget = NotFoundInTarget,
-    BySource = NotFoundInSource,
-    NotMatchedBySource = NotFoundInSource,
 }}

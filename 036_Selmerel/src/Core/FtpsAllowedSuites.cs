@@ -11,5 +11,4 @@ namespace Selmerel.Core;
         AllCiphers,
         [EnumDescription("Secure Only")]
         SecureOnly,
-        All = AllCiphers,
     }

@@ -10,6 +10,4 @@ namespace Selmerel.Core;
         [EnumDescription("None")] None,
         [EnumDescription("Implicit Tls Or Ssl")] ImplicitTlsOrSsl,
         [EnumDescription("Explicit Tls Or Ssl")] ExplicitTlsOrSsl,
-        ImplicitSSL = ImplicitTlsOrSsl,
-        ExplicitSSL = ExplicitTlsOrSsl,
     }

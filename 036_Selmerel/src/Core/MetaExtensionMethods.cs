@@ -131,7 +131,7 @@ namespace Selmerel.Core
             int i = 1;
             // The loop stops at the first name that matches no member. For example, with "Id" and
             // "Id_1" already taken, the result for "Id" is "Id_2".
-            while (meta.GetMemberType(name) != MemberType.None)
+            while (meta.GetMemberType(name) != MemberType.Invalid)
             {
                 name = $"{memberName}_{i++}";
                 int elementIndex = meta.GetElementIndex(name);
@@ -238,7 +238,7 @@ namespace Selmerel.Core
             if (name == "Messages")
                 return (MemberType.Messages, -1);
 
-            return (MemberType.None, -1);
+            return (MemberType.Invalid, -1);
         }
 
         public static bool IsReferencedCardinalityDifferent(this IMetaObject meta)

@@ -66,7 +66,7 @@ namespace Selmerel.Core
         public void RenameMember(string currentName, string newName)
         {
             var currentNameMemberType = this.GetMemberType(currentName);
-            if (currentNameMemberType == MemberType.None)
+            if (currentNameMemberType == MemberType.Invalid)
             {
                 throw new Exception(string.Format(Localizable.Messages.MemberP0DoesNotExistInP1.Text, currentName, Name));
             }
@@ -74,7 +74,7 @@ namespace Selmerel.Core
             // returns without error because the clash check comes after.
             var newNameMemberType = this.GetMemberType(newName);
             if (currentName == newName) return;
-            if (newNameMemberType != MemberType.None)
+            if (newNameMemberType != MemberType.Invalid)
             {
                 throw new Exception(string.Format(Localizable.Messages.CannotRename_AMemberWithNameP0AlreadyExists.Text, newName));
             }

@@ -60,7 +60,7 @@ namespace Selmerel.Core
         /// </summary>
         public ServerComponentStatus Status
         {
-            get => ErrorInfo != null ? ServerComponentStatus.Error : _state;
+            get => ErrorInfo != null ? ServerComponentStatus.TerminatedDueToError : _state;
             set => _state = value;
         }
 
@@ -78,7 +78,7 @@ namespace Selmerel.Core
                 return;
             }
 
-            Status = ServerComponentStatus.Operational;
+            Status = ServerComponentStatus.Active;
         }
 
         public virtual ServerComponentStatusInfo GetStatusInfo()
@@ -100,7 +100,7 @@ namespace Selmerel.Core
             if (SafeShutdownWarning)
                 return;
 
-            if (Status != ServerComponentStatus.Operational || !ShouldPulse)
+            if (Status != ServerComponentStatus.Active || !ShouldPulse)
                 return;
 
             IsPulsing = true;
@@ -143,19 +143,19 @@ namespace Selmerel.Core
 
         public virtual void Stop()
         {
-            Status = ServerComponentStatus.Stopped;
+            Status = ServerComponentStatus.NotStarted;
         }
 
         public void Pause()
         {
-            if (Status != ServerComponentStatus.Error)
+            if (Status != ServerComponentStatus.TerminatedDueToError)
                 Status = ServerComponentStatus.Paused;
         }
 
         public void Resume()
         {
             if (Status == ServerComponentStatus.Paused)
-                Status = ServerComponentStatus.Operational;
+                Status = ServerComponentStatus.Active;
         }
 
         protected ErrorInfo GetNotStartedErrorInfo()

@@ -38,7 +38,7 @@ namespace Selmerel.Core
         [XmlIgnore]
         [JsonIgnore]
         [Newtonsoft.Json.JsonIgnore]
-        [PersistableFilterColumn(ColumnName = "Severity", Operator = FilterOperator.In)]
+        [PersistableFilterColumn(ColumnName = "Severity", Operator = FilterOperator.InList)]
         public List<ServerEventSeverity> Severities
         {
             get
@@ -55,7 +55,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Range of the creation date; FromDate and ToDate give the bounds of a custom range.
         /// </summary>
-        [PersistableFilterColumn(ColumnName = "CreateDtTm", Operator = FilterOperator.During)]
+        [PersistableFilterColumn(ColumnName = "CreateDtTm", Operator = FilterOperator.DateRange)]
         public DateRangeType DataRange { get; set; }
 
         public DateTime? FromDate { get; set; }
@@ -67,7 +67,7 @@ namespace Selmerel.Core
         /// <summary>
         /// Events of these servers only; an empty list adds no condition.
         /// </summary>
-        [PersistableFilterColumn(ColumnName = "ServerName", Operator = FilterOperator.In)]
+        [PersistableFilterColumn(ColumnName = "ServerName", Operator = FilterOperator.InList)]
         public List<string> ServerNames { get; set; } = new List<string>();
 
         public ServerEventFilter()

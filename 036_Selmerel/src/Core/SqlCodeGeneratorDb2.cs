@@ -17,8 +17,8 @@ namespace Selmerel.Core
             // Both NotFound and IsFalse map to NOT MATCHED; every other FoundType maps to MATCHED.
             return whenMatched.FoundType switch
             {
-                FoundType.NotFound or
-                FoundType.IsFalse => "NOT MATCHED",
+                FoundType.NotFoundInTarget or
+                FoundType.NotFoundInTarget => "NOT MATCHED",
                 _ => "MATCHED"
             };
         }

@@ -22,8 +22,8 @@ namespace Selmerel.Core
         {
             return whenMatched.FoundType switch
             {
-                FoundType.NotFound or
-                FoundType.IsFalse => "NOT MATCHED",
+                FoundType.NotFoundInTarget or
+                FoundType.NotFoundInTarget => "NOT MATCHED",
                 _ => "MATCHED"
             };
         }

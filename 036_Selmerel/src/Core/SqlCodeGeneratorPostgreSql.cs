@@ -954,7 +954,7 @@ namespace Selmerel.Core
             return
                 whenMatched.FoundType switch
                 {
-                    FoundType.NotMatched or FoundType.NotMatchedBySource => "NOT MATCHED",
+                    FoundType.NotFoundInTarget or FoundType.NotFoundInSource => "NOT MATCHED",
                     _ => "MATCHED"
                 };
         }

@@ -56,7 +56,7 @@ namespace Selmerel.Core
 		{
 			return whenMatched.FoundType switch
 			{
-				FoundType.BySource or FoundType.ByTarget => "NOT MATCHED",
+				FoundType.NotFoundInSource or FoundType.NotFoundInTarget => "NOT MATCHED",
 				_ => "MATCHED",
 			};
 		}

@@ -16,7 +16,7 @@ public class SqlCodeGeneratorVertica : SqlCodeGenerator
     {
         switch (whenMatched.FoundType)
         {
-            case FoundType.NotMatched:
+            case FoundType.NotFoundInTarget:
             // Found maps to NOT MATCHED, the same as NotMatched. Every other value maps to
             // MATCHED.
             case FoundType.Found:

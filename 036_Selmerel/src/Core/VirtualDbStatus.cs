@@ -26,7 +26,6 @@ namespace Selmerel.Core
         [EnumDescription("Stopped")]Stopped,
         [EnumDescription("Scheduled")]Scheduled,
         Active,
-        Deploying,
         New,
         NotDeployed
     }

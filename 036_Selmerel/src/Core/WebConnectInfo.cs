@@ -170,11 +170,11 @@ public class WebConnectInfo : IVerifiable
         WebRequest request = WebRequest.Create (CreateUrl (filePath));
         if (request is FtpWebRequest)
         {
-            request.Method = direction == FileDirection.Source ? WebRequestMethods.Ftp.DownloadFile: WebRequestMethods.Ftp.UploadFile;
+            request.Method = direction == FileDirection.Download ? WebRequestMethods.Ftp.DownloadFile: WebRequestMethods.Ftp.UploadFile;
         }
         else if (request is FileWebRequest)
         {
-            request.Method = direction == FileDirection.Source ? WebRequestMethods.File.DownloadFile: WebRequestMethods.File.UploadFile;
+            request.Method = direction == FileDirection.Download ? WebRequestMethods.File.DownloadFile: WebRequestMethods.File.UploadFile;
         }
         // WebRequest.Timeout takes milliseconds.
         request.Timeout = Timeout * 1000;

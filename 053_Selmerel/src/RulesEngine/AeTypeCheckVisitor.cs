@@ -716,7 +716,7 @@ public class AeTypeCheckVisitor : AeVisitorBase
     private bool IsMember(NetContextEntry entry, AeIdentifier member)
     {
         // A quick metadata lookup rejects unknown names before the full member check runs.
-        if (entry.Meta.GetMemberType(member.Token) == MemberType.None)
+        if (entry.Meta.GetMemberType(member.Token) == MemberType.Invalid)
         {
             return false;
         }

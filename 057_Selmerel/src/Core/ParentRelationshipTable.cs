@@ -148,7 +148,7 @@ namespace Selmerel.Core
                         htmltext.Append(string.Format("<td>{0}</td>\n", relationship.IsMandatory ? @"<img src=""..\..\Images\correct.png"" />" : ""));
 
                     if (IsIdentifyingIncluded)
-                        htmltext.Append(string.Format("<td>{0}</td>\n", relationship.RelationshipType == RelationshipType.Identifying ? @"<img src=""..\..\Images\correct.png"" />" : ""));
+                        htmltext.Append(string.Format("<td>{0}</td>\n", relationship.RelationshipType == RelationshipType.Parent ? @"<img src=""..\..\Images\correct.png"" />" : ""));
 
                     htmltext.Append("</tr>\n");
             }

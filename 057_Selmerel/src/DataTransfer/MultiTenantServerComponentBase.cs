@@ -59,7 +59,7 @@ namespace Selmerel.DataTransfer
         {
             // A stored ErrorInfo overrides the set state, so Pause leaves an errored component
             // alone and Pulse stops running until the error is cleared.
-            get => (ErrorInfo != null) ? ServerComponentStatus.Error : _state;
+            get => (ErrorInfo != null) ? ServerComponentStatus.TerminatedDueToError : _state;
             set => _state = value;
         }
 
@@ -91,14 +91,14 @@ namespace Selmerel.DataTransfer
 
         public void Pause()
         {
-            if (Status != ServerComponentStatus.Error)
+            if (Status != ServerComponentStatus.TerminatedDueToError)
                 Status = ServerComponentStatus.Paused;
         }
 
         public void Resume()
         {
             if (Status == ServerComponentStatus.Paused)
-                Status = ServerComponentStatus.Operational;
+                Status = ServerComponentStatus.Active;
         }
 
         private bool ShouldPoll()
@@ -123,7 +123,7 @@ namespace Selmerel.DataTransfer
         {
             if (SafeShutdownWarning) return;
 
-            if (Status != ServerComponentStatus.Operational)
+            if (Status != ServerComponentStatus.Active)
                 return;
 
             IsPulsing = true;

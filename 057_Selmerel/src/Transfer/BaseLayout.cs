@@ -380,14 +380,14 @@ public abstract class BaseLayout : PersistableBase, ILayout, ILayoutUiSupport, I
     {
         var memberType = this.GetMemberType(currentName);
 
-        if (memberType == MemberType.None)
+        if (memberType == MemberType.Invalid)
         {
             throw new TransferException(string.Format(Localizable.Messages.MemberP0DoesNotExistInP1.Text, currentName, Name));
         }
 
         var newMemberType = this.GetMemberType(newName);
 
-        if (newMemberType is not MemberType.None)
+        if (newMemberType is not MemberType.Invalid)
         {
             throw new TransferException(string.Format(Localizable.Messages.CannotRename_AMemberWithNameP0AlreadyExists.Text, newName));
         }

@@ -62,7 +62,7 @@ namespace Selmerel.Transfer
                 AddItem(result, DataType.Date, DwFieldType.SourceSavedDatetime,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
-                AddItem(result, DataType.String, DwFieldType.CurrentRecordDesignator,
+                AddItem(result, DataType.String, DwFieldType.WhetherActive,
                     defaultInclude: CommonDimensionFieldInclusion.TablesWithScd2Fields, restrictTo: CommonDimensionFieldInclusion.TablesWithScd2Fields);
 
                 AddItem(result, DataType.String, DwFieldType.ProcessTaskId,

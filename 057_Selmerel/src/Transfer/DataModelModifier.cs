@@ -632,7 +632,7 @@ public class DataModelModifier : DataModelOperation
 				var fk = (DbLayoutField)itemData.DbLayout.GetField(relKey.ChildElement, relKey.ChildElementId);
 				foreignKeyAdded = fk is null;
 				fk ??= itemData.DbLayout.AddForeignKeyField(pk);
-				fk.IsPrimaryKey = relationship.RelationshipType == RelationshipType.Identifying;
+				fk.IsPrimaryKey = relationship.RelationshipType == RelationshipType.Parent;
 				relKey.ParentElementId = pk.UniqueId;
 				relKey.ParentElement = pk.Name;
 				relKey.ChildElementId = fk.UniqueId;
@@ -643,7 +643,7 @@ public class DataModelModifier : DataModelOperation
 
 			relationship.Elements.RemoveAll(item => item.ParentElement is null || item.ChildElement is null);
 
-			if (foreignKeyAdded && relationship.RelationshipType == RelationshipType.Identifying)
+			if (foreignKeyAdded && relationship.RelationshipType == RelationshipType.Parent)
 			{
 				PrimaryKeyModified(action, before);
 			}
@@ -1004,22 +1004,22 @@ public class DataModelModifier : DataModelOperation
 
 				// An identifying link whose foreign key is already part of the primary key changes
 				// nothing, so the primary key flag is not touched again.
-				if (relationship.RelationshipType == RelationshipType.Identifying && fk.IsPrimaryKey)
+				if (relationship.RelationshipType == RelationshipType.Parent && fk.IsPrimaryKey)
 					return fk;
 
 				var pkModified = fk.IsPrimaryKey;
 
-				fk.IsPrimaryKey = relationship.RelationshipType == RelationshipType.Identifying;
+				fk.IsPrimaryKey = relationship.RelationshipType == RelationshipType.Parent;
 				// A foreign key may be null only for an optional, non-identifying link that is not
 				// part of the child's primary key. For example, IsMandatory = false with
 				// NonIdentifying gives AllowsNull = true, but IsMandatory = false with Identifying
 				// gives false.
-				fk.AllowsNull = (!relationship.IsMandatory && relationship.RelationshipType != RelationshipType.Identifying) && !fk.IsPrimaryKey;
+				fk.AllowsNull = (!relationship.IsMandatory && relationship.RelationshipType != RelationshipType.Parent) && !fk.IsPrimaryKey;
 
 				// A child key change counts whenever the foreign key's primary key flag flipped,
 				// or when an existing field was reused under an identifying link. Either case
 				// means the child's own children must migrate the key again.
-				primaryKeyModified = pkModified != fk.IsPrimaryKey || (found && relationship.RelationshipType == RelationshipType.Identifying);
+				primaryKeyModified = pkModified != fk.IsPrimaryKey || (found && relationship.RelationshipType == RelationshipType.Parent);
 
 				return fk;
 
@@ -1146,7 +1146,7 @@ public class DataModelModifier : DataModelOperation
 						fk.DecimalLength = pk.DecimalLength;
 						fk.DomainId = pk.DomainId;
 						fk.DomainName = pk.DomainName;
-						fk.AllowsNull = (!relationship.IsMandatory && relationship.RelationshipType != RelationshipType.Identifying) && !fk.IsPrimaryKey;
+						fk.AllowsNull = (!relationship.IsMandatory && relationship.RelationshipType != RelationshipType.Parent) && !fk.IsPrimaryKey;
 						fk.RelationshipId = relationship.UniqueId;
 						fk.PrimaryKeyFieldId = pk.UniqueId;
 					}
@@ -1953,7 +1953,7 @@ public class DataModelModifier : DataModelOperation
 		// for subclasses
 	}
 
-	protected void AddRelationship(string parentName, string childName, RelationshipType relationshipType = RelationshipType.NonIdentifying)
+	protected void AddRelationship(string parentName, string childName, RelationshipType relationshipType = RelationshipType.Referenced)
 	{
 		var relationship = new FlowDocumentItemRelationship
 		{

@@ -683,7 +683,7 @@ namespace Selmerel.Transfer
                     ParentId = action.UniqueId,
                     ChildId = childAction.UniqueId,
                     IsMandatory = !element.AllowsNull,
-                    RelationshipType = element.IsPrimaryKey ? RelationshipType.Identifying : RelationshipType.NonIdentifying,
+                    RelationshipType = element.IsPrimaryKey ? RelationshipType.Parent : RelationshipType.Referenced,
                 };
 
                 relationship.Elements.Add(new FlowDocumentRelationshipElement

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
         private string stagingAreaPath;
 
         private readonly Dictionary<string, string> srcToDestActionMapping = new();
-        private readonly string STAGING_AREA = DwaFolders.StagingArea.GetDescription();
+        private readonly string STAGING_AREA = DwaFolders.ProjectFolderStagingArea.GetDescription();
         private const string DATAFLOW = "Dataflows";
         private const string WORKFLOW = "Workflow";
         private const string SCHEDULE = "Schedule";

@@ -13,7 +13,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Matches rows whose UpdateDtTm is at or after FromDate.
         /// </summary>
-        [PersistableFilterColumn(ColumnName = "UpdateDtTm", Operator = FilterOperator.GreaterThanOrEqual)]
+        [PersistableFilterColumn(ColumnName = "UpdateDtTm", Operator = FilterOperator.GreaterThanEqual)]
         public DateTime? FromDate { get; init; }
         [PersistableFilterColumn(Operator = FilterOperator.Equal)]
         public long Id { get; init; }

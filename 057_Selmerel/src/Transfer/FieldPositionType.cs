@@ -14,7 +14,6 @@ public enum FieldPositionType
     StringInPreviousLine,
     Absolute,
     FirstLineBelowHeader,
-    Fixed,
     FollowString,
     FollowStringFromTop,
     InlineValue,

@@ -80,7 +80,7 @@ namespace Selmerel.Transfer
         {
             var component = (ServerComponentBase)sender;
 
-            if (component.Status == ServerComponentStatus.Error) return; // don't send duplicate errors
+            if (component.Status == ServerComponentStatus.TerminatedDueToError) return; // don't send duplicate errors
 
             var info = new ErrorInfo(e.ErrorInfo);
             // Prefixes the message with the component name so the error at processor level shows
@@ -89,7 +89,7 @@ namespace Selmerel.Transfer
             component.ErrorInfo = info;
             // Setting Error before raising makes any further errors from this component get
             // ignored by the check above.
-            component.Status = ServerComponentStatus.Error;
+            component.Status = ServerComponentStatus.TerminatedDueToError;
             RaiseUnhandledException(info);
         }
 

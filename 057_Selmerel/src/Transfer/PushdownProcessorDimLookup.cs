@@ -488,7 +488,7 @@ namespace Selmerel.Transfer
 				var undefinedCheck = new SqlBinaryOperator
 				{
 					Left = leftColumn,
-					Operator = SqlBinaryOperatorType.IsNull,
+					Operator = SqlBinaryOperatorType.Is,
 					Right = new SqlNull()
 				};
 

@@ -669,7 +669,7 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
         {
             var insertDml = new SqlWhenMatched
             {
-                FoundType = FoundType.NotFound
+                FoundType = FoundType.NotFoundInTarget
             };
 
             // Merge inserts skip system-generated fields, so identity or computed columns are left

@@ -156,7 +156,7 @@ namespace Selmerel.Transfer
             // Upsert adds a not-matched branch that inserts the same columns.
             if (BqAction == DatabaseAction.Upsert)
             {
-                var whenNotMatched = new SqlWhenMatched() { FoundType = FoundType.NotFound };
+                var whenNotMatched = new SqlWhenMatched() { FoundType = FoundType.NotFoundInTarget };
                 var insert = new SqlInsert();
                 insert.ColumnValues.AddRange(BuildColumnsForInsertUpdate());
                 whenNotMatched.ActionDml.Add(insert);

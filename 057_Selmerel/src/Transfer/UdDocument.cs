@@ -1754,7 +1754,7 @@ public class UdDocument : ObservedDocument, ILicensedObject, IHasFilePaths
         var dest = (ReportLayout)destination.Meta;
 
         // The destination may not already have a member with the moved region's name.
-        if (dest.GetMemberType(layout.Name) != MemberType.None)
+        if (dest.GetMemberType(layout.Name) != MemberType.Invalid)
         {
             throw new TransferException(
                 string.Format(Localizable.Messages.DestinationRegionAlreadyContainsAMemberNamedP0, layout.Name));

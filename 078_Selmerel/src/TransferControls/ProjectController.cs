@@ -3086,7 +3086,7 @@ namespace Selmerel.TransferControls
         {
             // Add <source/dest>.cfg
             //We need a standard name for parameters config, especially for azure api generation
-            var parameterFolderName = EnumProcessor.GetDescription(DwaFolders.Parameters);
+            var parameterFolderName = EnumProcessor.GetDescription(DwaFolders.ProjectFolderParameters);
             // Single throws unless exactly one top-level folder name contains the parameters
             // description.
             var folderName = Project.TopFolder.Members.Single(e => e.Name.Contains(parameterFolderName)).Name;

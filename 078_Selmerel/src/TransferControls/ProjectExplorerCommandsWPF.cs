@@ -239,7 +239,7 @@ namespace Selmerel.TransferControls
 
         protected override async System.Threading.Tasks.Task PerformAsync()
         {
-            await AddNewDocumentAsync(DwaFolders.DataModels);
+            await AddNewDocumentAsync(DwaFolders.ProjectFolderDataModel);
         }
     }
 
@@ -418,7 +418,7 @@ namespace Selmerel.TransferControls
 
         protected override async System.Threading.Tasks.Task PerformAsync()
         {
-            await AddNewDocumentAsync(DwaFolders.Schedules);
+            await AddNewDocumentAsync(DwaFolders.ProjectFolderSchedules);
         }
     }
 

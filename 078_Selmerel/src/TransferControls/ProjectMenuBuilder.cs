@@ -535,7 +535,7 @@ namespace Selmerel.TransferControls
 			var folderName = folder.ToLower();
 
 			var commands = new List<ISelmerelBarCommandLink>();
-            if (EnumProcessor.GetDescription(typeof(DwaFolders),DwaFolders.DataModels).ToLower() == folderName)
+            if (EnumProcessor.GetDescription(typeof(DwaFolders),DwaFolders.ProjectFolderDataModel).ToLower() == folderName)
             {
 	            commands.Add(CreateTreeCommand(typeof(ProjectExplorerAddNewDataModel)));
             }

@@ -134,7 +134,7 @@ namespace Selmerel.Transfer.Wizards
 						ParameterType = field.ParameterType,
 						Value = field.DefaultValue,
 						IsSharedConnectionParameter = field.IsSharedConnectionParameter,
-						IsRequired = field.ParameterType == RestParameterLocationType.URI ||field.IsRequired,
+						IsRequired = field.ParameterType == RestParameterLocationType.Url ||field.IsRequired,
 						PaginationFieldType = field.PaginationFieldType
 					});
 				}

@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls.TextReport
         /// Only fixed-position fields can be moved; the repeated calculated check has no further
         /// effect.
         /// </summary>
-        public override bool Enabled => base.Enabled && CurrentField.PositionType == FieldPositionType.Fixed &&
+        public override bool Enabled => base.Enabled && CurrentField.PositionType == FieldPositionType.Specified &&
                                         !CurrentField.IsCalculated;
 
         protected override void Perform()
@@ -47,7 +47,7 @@ namespace Selmerel.TransferControls.TextReport
             ToolbarImage = IconManager.GetImage(Localizable.Images.RmRight16);
         }
 
-        public override bool Enabled => base.Enabled && CurrentField.PositionType == FieldPositionType.Fixed &&
+        public override bool Enabled => base.Enabled && CurrentField.PositionType == FieldPositionType.Specified &&
                                         !CurrentField.IsCalculated;
 
         protected override void Perform()

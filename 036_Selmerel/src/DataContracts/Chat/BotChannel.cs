@@ -18,6 +18,5 @@ public enum BotChannel
     [EnumDescription("webchat")]
     WebChat,
     [EnumDescription("Web Client")]WebClient,
-    [EnumDescription("Ms Teams")]MsTeams,
     [EnumDescription("Local")]Local
 }

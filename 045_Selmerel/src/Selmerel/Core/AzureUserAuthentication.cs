@@ -79,7 +79,7 @@ public class AzureUserAuthentication : UserAuthenticationBase
         }
 
         var refreshTask = Task.Run(() => _azureAuthentication.RefreshAccessToken(
-            OAuth2AuthenticatorProtocol.Azure,
+            OAuth2AuthenticatorProtocol.ReadUsers,
             _azureAuthentication.OAuth2AuthenticatorInfo,
             _azureAuthentication.Authentication));
         // Wait blocks until the refresh finishes and rethrows its failure wrapped in an

@@ -79,7 +79,7 @@ namespace Selmerel.Core
                     {
                         AcceptIfCertificateNotAuthenticated = details.AcceptIfCertificateNotAuthenticated
                     },
-                    AllowedSuites = details.AllowedSuites == FtpsAllowedSuites.All
+                    AllowedSuites = details.AllowedSuites == FtpsAllowedSuites.AllCiphers
                         ? AllCipherSuites
                         : SecureCipherSuites,
                     CommonName = info.Url,
@@ -303,8 +303,8 @@ namespace Selmerel.Core
         {
             return securityType switch
             {
-                FtpsSecurityType.ImplicitSSL => SslMode.Implicit,
-                FtpsSecurityType.ExplicitSSL => SslMode.Explicit,
+                FtpsSecurityType.ImplicitTlsOrSsl => SslMode.Implicit,
+                FtpsSecurityType.ExplicitTlsOrSsl => SslMode.Explicit,
                 _ => SslMode.None
             };
         }

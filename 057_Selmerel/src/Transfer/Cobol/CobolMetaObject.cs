@@ -412,7 +412,7 @@ namespace Selmerel.Transfer.Cobol
 
 		private bool NameAlreadyTaken(string name)
 		{
-			return this.GetMemberType(name) != MemberType.None;
+			return this.GetMemberType(name) != MemberType.Invalid;
 		}
 
 		private void AssignUniqueName(CobolMetaBase element)

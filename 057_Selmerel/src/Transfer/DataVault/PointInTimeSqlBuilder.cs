@@ -75,7 +75,7 @@ namespace Selmerel.Transfer.DataVault
             whenMatchedAction.ActionDml.Add(updateEntity);
             mergeStatement.WhenMatchedActions.Add(whenMatchedAction);
 
-            var whenNotMatched = new SqlWhenMatched { FoundType = FoundType.Unmatched };
+            var whenNotMatched = new SqlWhenMatched { FoundType = FoundType.NotFoundInTarget };
             var insertEntity = BuildInsertForMerge();
             insertEntity.Query = null;
             insertEntity.Table = null;

@@ -12,7 +12,5 @@ namespace Selmerel.Transfer.Dataflow
         [EnumDescription("Post-estimation Test")]
         PostEstimation,
         Both,
-        PostEstimationTest,
-        PreEstimationTest
     }
 }

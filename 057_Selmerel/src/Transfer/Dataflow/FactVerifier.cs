@@ -96,7 +96,7 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifyCdcAuditRequiresTransactionDate()
         {
-            var auditFields = GetFieldsWithFactFieldType(FactFieldType.CdcAuditField);
+            var auditFields = GetFieldsWithFactFieldType(FactFieldType.CdcAudit);
 
             if (auditFields.Count() > 1)
             {

@@ -854,7 +854,7 @@ internal abstract class SyncEltHelperBase
 
         var match = new SqlWhenMatched
         {
-            FoundType = FoundType.NotFound
+            FoundType = FoundType.NotFoundInTarget
         };
 
         match.ActionDml.Add(dml);

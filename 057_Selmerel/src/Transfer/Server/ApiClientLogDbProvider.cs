@@ -316,12 +316,12 @@ namespace Selmerel.Transfer.Server
             return filterAttribute.Operator switch
             {
                 FilterOperator.And => SqlBinaryOperatorType.Unknown,
-                FilterOperator.In => SqlBinaryOperatorType.In,
+                FilterOperator.InList => SqlBinaryOperatorType.In,
                 FilterOperator.GreaterThan => SqlBinaryOperatorType.GreaterThan,
                 FilterOperator.LessThan => SqlBinaryOperatorType.LessThan,
-                FilterOperator.EqualTo => SqlBinaryOperatorType.Equal,
+                FilterOperator.Equal => SqlBinaryOperatorType.Equal,
                 FilterOperator.NotEqualTo => SqlBinaryOperatorType.NotEqual,
-                FilterOperator.During => SqlBinaryOperatorType.During,
+                FilterOperator.DateRange => SqlBinaryOperatorType.During,
                 _ => SqlBinaryOperatorType.Unknown,
             };
         }

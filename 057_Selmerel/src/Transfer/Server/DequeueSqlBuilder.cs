@@ -348,7 +348,7 @@ internal class DequeueSqlBuilder
         var columnServerName = new SqlBinaryOperator
         {
             Left = new SqlColumn { TableAlias = alias, Name = "ServerName" },
-            Operator = SqlBinaryOperatorType.IsNull,
+            Operator = SqlBinaryOperatorType.Is,
             Right = new SqlNull()
         };
         // Cloud deployments match on the host name, others on the name with port; this value must

@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Server
 			var runningOrQueuedInClause = JobInfoPersister.GetRunningOrQueuedInClause();
 			var greaterThan10MinutesClause = new SqlBinaryOperator(new SqlColumn("UpdateDtTm"),
 																   new SqlSnippetExpression(Host.Provider.GetUtcNowMinusIntervalScript(10)),
-																   SqlBinaryOperatorType.GreaterThanOrEqualTo);
+																   SqlBinaryOperatorType.GreaterThanEqual);
 
 			// Selects running or queued jobs updated in the last 10 minutes, or any child job
 			// (ParentId > 0).

@@ -39,7 +39,7 @@ namespace Selmerel.Transfer.Server
 			// are loaded on demand.
 			PulseCount = 5;
 
-			Status = ServerComponentStatus.Running;
+			Status = ServerComponentStatus.Active;
 			ErrorInfo = null;
 		}
 

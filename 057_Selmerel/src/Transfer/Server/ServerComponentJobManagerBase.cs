@@ -23,7 +23,7 @@ internal abstract class ServerComponentJobManagerBase : NullServerComponent, IJo
     protected ServerComponentJobManagerBase(IServerComponentHost host, ErrorInfo errorInfo = null) : base(host, errorInfo)
     {
         ErrorInfo = errorInfo;
-        Status    = ServerComponentStatus.Stopped;
+        Status    = ServerComponentStatus.NotStarted;
     }
 
     protected override ServerComponentTypes ComponentType => ServerComponentTypes.JobManager;

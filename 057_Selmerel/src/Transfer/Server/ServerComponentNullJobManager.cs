@@ -8,7 +8,7 @@ namespace Selmerel.Transfer.Server
             : base(host, errorInfo)
         {
             //don't pulse
-            Status = ServerComponentStatus.Running;
+            Status = ServerComponentStatus.Active;
         }
 
         public override void JobPulse()

@@ -1403,7 +1403,7 @@ namespace Selmerel.Transfer.Server
 
         private void CheckPreviewManagerStatus()
         {
-            if (PreviewJobManager == null || PreviewJobManager.Status != ServerComponentStatus.Running)
+            if (PreviewJobManager == null || PreviewJobManager.Status != ServerComponentStatus.Active)
                 throw new CPException("The Preview Manager is currently unavailable. Please wait a few minutes and try again.");
         }
 
@@ -2137,7 +2137,7 @@ namespace Selmerel.Transfer.Server
                 if (err != null)
                     return ServerMonitoringStatus.RepositoryConnectFailed;
 
-                if (Components.Any(kvp => kvp.Value.Status == ServerComponentStatus.Faulted))
+                if (Components.Any(kvp => kvp.Value.Status == ServerComponentStatus.TerminatedDueToError))
                     return ServerMonitoringStatus.ComponentFailure;
 
                 return ServerMonitoringStatus.Running;
@@ -2531,7 +2531,7 @@ namespace Selmerel.Transfer.Server
 
                 PulseCount++;
                 foreach (var component in Components.Values.Where(component =>
-                    component.Status == ServerComponentStatus.Running))
+                    component.Status == ServerComponentStatus.Active))
                 {
                     TenantContext.TenantName = Name;
                     component.Pulse(PulseCount);

@@ -21,7 +21,7 @@ namespace Selmerel.ApiFramework.Services
     public class TeamsBotChannelHandler : BotChannelHandler
     {
         private readonly HttpClient _httpClient;
-        public override BotChannel Channel => BotChannel.MsTeams;
+        public override BotChannel Channel => BotChannel.Teams;
 
         private readonly string _teamsBaseUrl = "https://smba.trafficmanager.net/amer";
 

@@ -226,7 +226,7 @@ namespace MultitenantLandlordService.Controllers
                 case Platform.SelfServicePortal:
                     return Ok(await AuthenticateSelfServicePortalUserAsync(email, username, existingUser));
 
-                case Platform.TenantPortal:
+                case Platform.TenantManagementPortal:
                     return Ok(await AuthenticateTenantPortalUserAsync(existingUser));
 
                 default:
@@ -282,7 +282,7 @@ namespace MultitenantLandlordService.Controllers
 
         private Task<User> AuthenticateTenantPortalUserAsync(User user)
         {
-            if (user != null && !user.IsLockedOut && user.Platform == Platform.TenantPortal &&
+            if (user != null && !user.IsLockedOut && user.Platform == Platform.TenantManagementPortal &&
                 (user.GetRoles()?.Contains("SUPERADMIN")) == true)
             {
                 return Task.FromResult(user);

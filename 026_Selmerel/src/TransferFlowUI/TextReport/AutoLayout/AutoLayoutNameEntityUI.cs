@@ -517,7 +517,7 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
     /// <param name="field">field currently selected.</param>
     private void ChangePositionToFixed(string lineText, ReportLayoutField field)
     {
-        field.PositionType = FieldPositionType.Fixed;
+        field.PositionType = FieldPositionType.Specified;
     }
 
     /// <summary>
