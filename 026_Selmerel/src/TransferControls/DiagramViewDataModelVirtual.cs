@@ -308,7 +308,7 @@ namespace Selmerel.TransferControls
             {
                 // Shared items open the shared editor, unless a cache edit is in progress, in
                 // which case the normal editor is used.
-                if (_CurrentlyEditingObject?.ActionTemplateName != FlowActionTemplateType.VirtualDataModelEntityCache.ToString())
+                if (_CurrentlyEditingObject?.ActionTemplateName != "VmdlEntityCache")
                 {
                     ShowSharedEditor(flowDocumentItem);
                     return;
@@ -376,7 +376,7 @@ namespace Selmerel.TransferControls
         internal void StoreOriginalTemplateNameAndAssignForCacheEditing()
         {
             _currentlyEditingTemplateName = _CurrentlyEditingObject.ActionTemplateName;
-            _CurrentlyEditingObject.ActionTemplateName = FlowActionTemplateType.VirtualDataModelEntityCache.ToString();
+            _CurrentlyEditingObject.ActionTemplateName = "VmdlEntityCache";
         }
 
         internal void SetCurrentlyEditingObject(FlowDocumentItemAction flowDocumentItemAction)
@@ -500,7 +500,7 @@ namespace Selmerel.TransferControls
 
             // The name is restored only if it still holds the cache template, so an editor not
             // opened for caching leaves the action unchanged.
-            if (_CurrentlyEditingObject?.ActionTemplateName == FlowActionTemplateType.VirtualDataModelEntityCache.ToString())
+            if (_CurrentlyEditingObject?.ActionTemplateName == "VmdlEntityCache")
             {
                 _CurrentlyEditingObject.ActionTemplateName = _currentlyEditingTemplateName;
             }

@@ -686,7 +686,7 @@ namespace Selmerel.Transfer
             {
                 var parquetField = CreateParquetField(field);
 
-                // Parquet does not have DbTimeStamp, so it is stored as DateTime. No other types
+                // Parquet does not have TimeStamp, so it is stored as Date. No other types
                 // are narrowed here.
                 if (parquetField.DataType == DataType.TimeStamp)
                     parquetField.DataType = DataType.Date;

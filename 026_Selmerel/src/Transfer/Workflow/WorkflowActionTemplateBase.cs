@@ -7,7 +7,7 @@ using Selmerel.Transfer;
 namespace Selmerel.Transfer.Workflow
 {
     /// <summary>
-    /// Defaults for every workflow task: the category, type WorkflowTask, and a FileStack32 icon.
+    /// Defaults for every workflow task: the category, type WorkflowAction, and a FileStack32 icon.
     /// Subclass constructors run later and may replace that icon.
     /// </summary>
     public abstract class WorkflowActionTemplateBase : FlowActionTemplateBaseBuiltIn

@@ -170,10 +170,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         private void CheckForMultipleNullValuesForEffectiveAndExpiryDates()
         {
-            // An EffectiveDate field takes precedence; EffectiveDateTime is used only when no
-            // EffectiveDate field exists.
-            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                            ?? GetFirstOrDefault(ScdFieldType.EffectiveDate);
+            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             void CheckMultipleNullValuesForEffectiveOrExpiryDate(DbLayoutField element)
@@ -263,8 +260,7 @@ namespace Selmerel.Transfer.DataModel
                 };
             }
 
-            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                                      ?? GetFirstOrDefault(ScdFieldType.EffectiveDate);
+            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             // Lists business keys whose effective date is later than their expiry date.

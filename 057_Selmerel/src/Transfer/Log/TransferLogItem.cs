@@ -61,7 +61,7 @@ public class TransferLogItem : LogItemBase
   }
 
   /// <summary>
-  /// Counts records whose status is Error, HasError or SkippedDueToError, from both the destination
+  /// Counts records whose status is Error or SkippedDueToError, from both the destination
   /// and source lists, so one record adds at most one.
   /// </summary>
   [XmlIgnore]
