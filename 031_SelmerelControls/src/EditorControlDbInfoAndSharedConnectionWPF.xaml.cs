@@ -128,7 +128,7 @@ namespace Selmerel.Controls
         private bool VerifyDbInfo(out DatabaseInfo dbInfo)
         {
             dbInfo = CurrentInstance.DbInfo;
-            if (dbInfo?.DataProvider is DataProviderType.None)
+            if (dbInfo?.DataProvider is DataProviderType.NullProvider)
             {
                 InfoBoxWPF.Show(Localizable.Messages.DatabaseInfoNotSet.Text);
                 return false;
@@ -153,7 +153,7 @@ namespace Selmerel.Controls
         {
             try
             {
-                using var _ = dbInfo.CreateAndOpenConnection(HostConnectionUsage.Defaults);
+                using var _ = dbInfo.CreateAndOpenConnection(HostConnectionUsage.None);
             }
             catch (Exception ex)
             {

@@ -346,7 +346,7 @@ namespace Selmerel.Lorlavia.WPF
 		{
 			var result = new DatabaseInfo();
 
-			result.DataProvider = DataProviderType.None;
+			result.DataProvider = DataProviderType.NullProvider;
 
 			result.CommandTimeOut = 0;
 

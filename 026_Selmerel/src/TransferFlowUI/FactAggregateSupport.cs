@@ -110,8 +110,8 @@ namespace Selmerel.TransferFlowUI
                 IsPrimaryKey     = true,
                 AllowsNull       = false,
                 IsSystemGenerated= true,
-                DataType         = DataType.Int64,
-                CoreDbType       = CoreDbType.BigInt,
+                DataType         = DataType.Integer,
+                CoreDbType       = CoreDbType.Int64,
                 DbDataTypeName   = "BIGINT",
             };
 

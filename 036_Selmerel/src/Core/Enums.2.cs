@@ -380,11 +380,6 @@ public enum ServerComponentStatus
     Closed,
 
     // Other names under which callers refer to the states above.
-    Operational = Active,
-    Running = Active,
-    Error = TerminatedDueToError,
-    Faulted = TerminatedDueToError,
-    Stopped = NotStarted
 }
 
 public enum ServerConnectionStatus
@@ -807,8 +802,6 @@ public enum SqlBinaryOperatorType
     GreaterThanEqualTo,
     DotSimilarTo,
     AndString,
-    IsNull = Is,
-    GreaterThanOrEqualTo = GreaterThanEqual
 }
 
 /// <summary>
@@ -1212,7 +1205,6 @@ public enum ScdFieldType
     [EnumDescription("Primary Key")]PrimaryKey,
     [EnumDescription("Primary Key Field")]Primary_Key_Field,
     [EnumDescription("Secondary Key Field")]Secondary_Key_Field,
-    [EnumDescription("Active Row")]ActiveRow,
     [EnumDescription("Business Key Hash")]BusinessKeyHash,
     [EnumDescription("Checksum")]Checksum,
     [EnumDescription("Constant")]Constant,
@@ -1221,7 +1213,6 @@ public enum ScdFieldType
     [EnumDescription("Ef Sat Driver Key")]EfSatDriverKey,
     [EnumDescription("Ef Sat Snapshot Timestamp")]EfSatSnapshotTimestamp,
     [EnumDescription("Eff Start Date")]Eff_Start_Date,
-    [EnumDescription("Effective Date Time")]EffectiveDateTime,
     [EnumDescription("Effectivity Period End")]EffectivityPeriodEnd,
     [EnumDescription("Effectivity Period Start")]EffectivityPeriodStart,
     [EnumDescription("Effectivity Satellite Active Flag Key")]EffectivitySatelliteActiveFlagKey,
@@ -1246,7 +1237,6 @@ public enum ScdFieldType
     [EnumDescription("Multi Active")]MultiActive,
     [EnumDescription("Multi Active Keys")]MultiActiveKeys,
     [EnumDescription("Origin")]Origin,
-    [EnumDescription("Placeholder")]Placeholder,
     [EnumDescription("Primary Key Fk")]PrimaryKeyFk,
     [EnumDescription("Primary Key Hash Binary")]PrimaryKeyHashBinary,
     [EnumDescription("Record Checksum")]RecordChecksum,
@@ -1315,12 +1305,10 @@ public enum ScdFieldType
     LoadDateKey,
     LoadSourceKey,
     NaturalKey,
-    None,
     ParentForeignKey,
     PrimaryHashKey,
     PriorRevisionStatus,
     PriorRevisionValue,
-    RecordCurrentDesignator,
     RelateEntitiesKey,
     RelatedEntitySk,
     RelatingEntitiesKey,

@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
         private string stagingAreaPath;
 
         private readonly Dictionary<string, string> srcToDestActionMapping = new();
-        private readonly string STAGING_AREA = DwaFolders.StagingArea.GetDescription();
+        private readonly string STAGING_AREA = DwaFolders.ProjectFolderStagingArea.GetDescription();
         private const string DATAFLOW = "Dataflows";
         private const string WORKFLOW = "Workflow";
         private const string SCHEDULE = "Schedule";
@@ -397,7 +397,7 @@ namespace Selmerel.Transfer
 
                 var dfd = BuildDataFlow(dbSource, dbDestination);
 
-                ProjectController.SaveFileToProject(dfd, dfPath, FileType.Dataflow);
+                ProjectController.SaveFileToProject(dfd, dfPath, FileType.Df);
             }
         }
 

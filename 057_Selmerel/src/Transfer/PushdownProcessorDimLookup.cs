@@ -48,7 +48,7 @@ namespace Selmerel.Transfer
 		/// none, so callers that dereference it assume the layout defines one.
 		/// </summary>
 		private DbLayoutField EffectiveDate =>
-			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectiveDate || item.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.EffectiveDate);
 
 		private DbLayoutField ExpirationDate =>
 			Lookup.Layout.Fields.Cast<DbLayoutField>().FirstOrDefault(item => item.ScdFieldType == ScdFieldType.ExpirationDate);
@@ -134,7 +134,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private void AddExpression(SqlExpression expression)
 		{
-			expression = Provider.PushdownInfo.Convert(expression, DataType.String, DataType.Int32);
+			expression = Provider.PushdownInfo.Convert(expression, DataType.String, DataType.Integer);
 
 			var key = $"{TableAlias}.{STR_Key}";
 			var lookup = (DataflowItemDataDimLookup) ChainItem.Action.ItemData;
@@ -270,7 +270,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		private SqlJoinKey[] GetEffectiveExpirationJoinKeys()
 		{
-			var effectiveDate = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate || field.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			var effectiveDate = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate);
 
 			if (effectiveDate == null)
 			{
@@ -324,7 +324,7 @@ namespace Selmerel.Transfer
 
 		private void AddEffectiveDateCondition(SqlQuery query)
 		{
-			var date = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate || field.ScdFieldType == ScdFieldType.EffectiveDateTime);
+			var date = DbLayout.DbFields.FirstOrDefault(field => field.ScdFieldType == ScdFieldType.EffectiveDate);
 
 			if (date == null)
 			{
@@ -488,7 +488,7 @@ namespace Selmerel.Transfer
 				var undefinedCheck = new SqlBinaryOperator
 				{
 					Left = leftColumn,
-					Operator = SqlBinaryOperatorType.IsNull,
+					Operator = SqlBinaryOperatorType.Is,
 					Right = new SqlNull()
 				};
 
@@ -520,7 +520,7 @@ namespace Selmerel.Transfer
 				surrogateKeySqlColumn = new SqlFunction(
 					"COALESCE", 
 					surrogateKeySqlColumn, 
-					new SqlConstant(notFoundValue, DataType.Int32)
+					new SqlConstant(notFoundValue, DataType.Integer)
 				);
 			}
 			

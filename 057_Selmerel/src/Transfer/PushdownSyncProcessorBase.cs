@@ -453,7 +453,7 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
         };
         notExists.ExistsQuery.Select.SelectItems.Add(new SqlSelectItemExpression(new SqlConstant()
         {
-            DataType = DataType.Int32,
+            DataType = DataType.Integer,
             Value = 1
         }));
 
@@ -669,7 +669,7 @@ internal abstract class PushdownSyncProcessorBase : PushdownProcessorDbDestBase
         {
             var insertDml = new SqlWhenMatched
             {
-                FoundType = FoundType.NotFound
+                FoundType = FoundType.NotFoundInTarget
             };
 
             // Merge inserts skip system-generated fields, so identity or computed columns are left

@@ -73,8 +73,8 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     /// <summary>
     /// Shared connections count as shared items even when their source type is Default.
     /// </summary>
-    public bool IsSharedItem => SourceType != SourceType.Default || ItemType == SharedItemType.Connection;
-    public bool ShowInSourceBrowser => SourceType != SourceType.Default;
+    public bool IsSharedItem => SourceType != SourceType.None || ItemType == SharedItemType.Connection;
+    public bool ShowInSourceBrowser => SourceType != SourceType.None;
 
     public string ItemName => Path.GetFileNameWithoutExtension(FilePath);
 
@@ -101,7 +101,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
         {
             // Only items whose source type is SharedConnection can hold database info; all others
             // yield null.
-            if (SourceType != SourceType.SharedConnection) return null;
+            if (SourceType != SourceType.Connection) return null;
 
             var action = GetDocumentAction();
             return (action?.ItemData as DataflowItemDataSharedConnection)?.DbInfo;
@@ -170,7 +170,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
         // Only data-prep templates, report models and shared transformations describe shared
         // items; any other type, or missing info, yields null.
         if (fileInfo?.FileType is not
-            (FileType.DataPrepFlowTemplate or FileType.ReportModel or FileType.SharedTransformation))
+            (FileType.DataPrepFlowTemplate or FileType.Rmd or FileType.SharedTransformation))
         {
             return null;
         }
@@ -208,7 +208,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
 
     public SourceInfo GetSourceInfo(DependencyTracker tracker)
     {
-        if (SourceType == SourceType.Default)
+        if (SourceType == SourceType.None)
         {
             return null;
         }
@@ -247,7 +247,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
                     ((ISupportsParameters2)action.ItemData).ParameterMeta);
                 break;
             }
-            case FileType.ReportModel:
+            case FileType.Rmd:
             {
                 _ReportModel ??= new UdDocumentPersister(ProjectContext).LoadXmlFromFile(FilePath);
                 _sourceInfo = new SourceInfo(_ReportModel.ReportLayout, this, new AtlMetaObject());
@@ -275,7 +275,7 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
                 "ListLookup" or "SQLLookup"
                 => SharedItemType.Lookup,
 
-            _ when SourceType == SourceType.Default => SharedItemType.SharedTransformation,
+            _ when SourceType == SourceType.None => SharedItemType.SharedTransformation,
             _ => SharedItemType.Source
         };
     }
@@ -286,26 +286,26 @@ public class SharedItemInfo : ISharedItemFlowInfo, ISharedItemInfo
     /// </summary>
     private SourceType GetSourceType() => FileType switch
     {
-        FileType.ReportModel => SourceType.ReportModel,
-        FileType.DataPrepFlowTemplate => SourceType.DataPrepFlow,
+        FileType.Rmd => SourceType.ReportModel,
+        FileType.DataPrepFlowTemplate => SourceType.Dataprep,
         FileType.SharedTransformation => ActionTemplateName switch
         {
-            "DelimitedSource" => SourceType.DelimitedFile,
-            "ExcelSource" => SourceType.ExcelFile,
+            "DelimitedSource" => SourceType.Delimited,
+            "ExcelSource" => SourceType.Excel,
             "DatabaseSource" => SourceType.Database,
             "ReportMining" => SourceType.ReportModel,
-            "Dataprep" => SourceType.DataPrepFlow,
-            "SharedConnection" => SourceType.SharedConnection,
-            "DBLookup" => SourceType.SharedLookup,
-            "FileLookup" => SourceType.SharedLookup,
-            "SQLLookup" => SourceType.SharedLookup,
-            "SQLLookup2" => SourceType.SharedLookup,
-            "ListLookup" => SourceType.SharedLookup,
-            "SharedVMConnection" => SourceType.VirtualTable,
+            "Dataprep" => SourceType.Dataprep,
+            "SharedConnection" => SourceType.Connection,
+            "DBLookup" => SourceType.Lookup,
+            "FileLookup" => SourceType.Lookup,
+            "SQLLookup" => SourceType.Lookup,
+            "SQLLookup2" => SourceType.Lookup,
+            "ListLookup" => SourceType.Lookup,
+            "SharedVMConnection" => SourceType.SharedVMConnection,
             "OpenApiClient" => SourceType.OpenApiClient,
-            "JsonSource" => SourceType.JsonFile,
-            _ => SourceType.Default,
+            "JsonSource" => SourceType.Json,
+            _ => SourceType.None,
         },
-        _ => SourceType.Default,
+        _ => SourceType.None,
     };
 }

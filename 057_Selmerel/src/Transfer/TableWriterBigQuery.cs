@@ -156,7 +156,7 @@ namespace Selmerel.Transfer
             // Upsert adds a not-matched branch that inserts the same columns.
             if (BqAction == DatabaseAction.Upsert)
             {
-                var whenNotMatched = new SqlWhenMatched() { FoundType = FoundType.NotFound };
+                var whenNotMatched = new SqlWhenMatched() { FoundType = FoundType.NotFoundInTarget };
                 var insert = new SqlInsert();
                 insert.ColumnValues.AddRange(BuildColumnsForInsertUpdate());
                 whenNotMatched.ActionDml.Add(insert);
@@ -339,7 +339,7 @@ namespace Selmerel.Transfer
             options.FirstRowContainsHeaders = false;
             // Dates use the sortable "s" format and datetimes use the universal "u" format.
             layout.SetFormat(DataType.Date, "s");
-            layout.SetFormat(DataType.DateTime, "u");
+            layout.SetFormat(DataType.Date, "u");
             options.QuoteChar = '"';
             options.QuoteEscape = '"';
             options.AlwaysWriteQuoteChar = false;

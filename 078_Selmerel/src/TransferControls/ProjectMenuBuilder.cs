@@ -185,7 +185,7 @@ namespace Selmerel.TransferControls
 			switch (fileType)
 			{
 				case FileType.VirtualModel:
-				case FileType.DataModel:
+				case FileType.Mdl:
 					menu.CommandLinks.Add(CreateTreeCommand(typeof(ProjectCommandBuildVirtualModelArchive)));
 					menu.CommandLinks.Add(CreateTreeCommand(typeof(ProjectExplorerCommandDeployModel)));
 					break;
@@ -535,7 +535,7 @@ namespace Selmerel.TransferControls
 			var folderName = folder.ToLower();
 
 			var commands = new List<ISelmerelBarCommandLink>();
-            if (EnumProcessor.GetDescription(typeof(DwaFolders),DwaFolders.DataModels).ToLower() == folderName)
+            if (EnumProcessor.GetDescription(typeof(DwaFolders),DwaFolders.ProjectFolderDataModel).ToLower() == folderName)
             {
 	            commands.Add(CreateTreeCommand(typeof(ProjectExplorerAddNewDataModel)));
             }

@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.DataModel
 
         private void CheckOnlyOneRecordWithPlaceholderFlag()
         {
-            var placeHolderElement = GetFirstOrDefault(ScdFieldType.Placeholder);
+            var placeHolderElement = GetFirstOrDefault(ScdFieldType.PlaceHolderDimension);
             // Dimensions without a placeholder column skip this check.
             if (placeHolderElement is null) return;
 
@@ -119,7 +119,7 @@ namespace Selmerel.Transfer.DataModel
 
             // Counts only rows with the placeholder flag equal to 1, so more than one placeholder
             // per business key is reported.
-            query.Where.AddBinaryExpression(placeHolderElement.ColumnName, new SqlConstant(1, DataType.Int32));
+            query.Where.AddBinaryExpression(placeHolderElement.ColumnName, new SqlConstant(1, DataType.Integer));
             var errorMessage = string.Format(Messages.DimensionEntityP0SomeBusinessKeysHaveMultiplePlaceholderRecords.Text, Dimension.Name);
 
             RunQueryAndWriteTrace(query,
@@ -150,7 +150,7 @@ namespace Selmerel.Transfer.DataModel
             // Only row existence matters, so a constant column is selected instead of real data.
             query.Select.AddConstantColumn("X");
 
-            query.Where.AddBinaryExpression(surrogacyElement.ColumnName, new SqlConstant(result, DataType.Int32));
+            query.Where.AddBinaryExpression(surrogacyElement.ColumnName, new SqlConstant(result, DataType.Integer));
             var warningMessage = string.Format(Messages.DimensionEntityP0DefaultValueP1IsProvidedForSurrogateKeyP2_HoweverTableDoesNotContainThatValue.Text,
                 Dimension.Name,
                 result,
@@ -170,10 +170,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         private void CheckForMultipleNullValuesForEffectiveAndExpiryDates()
         {
-            // An EffectiveDate field takes precedence; EffectiveDateTime is used only when no
-            // EffectiveDate field exists.
-            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                            ?? GetFirstOrDefault(ScdFieldType.EffectiveDateTime);
+            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             void CheckMultipleNullValuesForEffectiveOrExpiryDate(DbLayoutField element)
@@ -257,14 +254,13 @@ namespace Selmerel.Transfer.DataModel
                         new SqlConstant
                         {
                             Value = valueWhenNull,
-                            DataType = DataType.DateTime
+                            DataType = DataType.Date
                         }
                     }
                 };
             }
 
-            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate)
-                                      ?? GetFirstOrDefault(ScdFieldType.EffectiveDateTime);
+            var effective = GetFirstOrDefault(ScdFieldType.EffectiveDate);
             var expiry = GetFirstOrDefault(ScdFieldType.ExpirationDate);
 
             // Lists business keys whose effective date is later than their expiry date.
@@ -396,7 +392,7 @@ namespace Selmerel.Transfer.DataModel
                     Type = type,
                     OrderBy = orderBy,
                     PartitionBy = partitionBy,
-                    Offset = new SqlConstant(1, DataType.Int32)
+                    Offset = new SqlConstant(1, DataType.Integer)
                 };
             }
 
@@ -438,7 +434,7 @@ namespace Selmerel.Transfer.DataModel
         /// </summary>
         private void ValidateActiveRowFlag()
         {
-            var whetherActive = GetFirstOrDefault(ScdFieldType.ActiveRow);
+            var whetherActive = GetFirstOrDefault(ScdFieldType.WhetherActive);
             // Missing active-row field or active value means there is nothing to check.
             string activeValue = whetherActive?.ActiveValue;
 
@@ -458,7 +454,7 @@ namespace Selmerel.Transfer.DataModel
 
             var errorMessage = string.Format(
                 Messages.DimensionEntityP0SomeBusinessKeysHaveMoreThanOneRecordsWithActiveValueP1ForFieldP2_ThisWillResultInDataErrorsDuringFactLoad.Text,
-                Dimension.Name, GetFirst(ScdFieldType.ActiveRow).ActiveValue, whetherActive.Name);
+                Dimension.Name, GetFirst(ScdFieldType.WhetherActive).ActiveValue, whetherActive.Name);
 
             RunQueryAndWriteTrace(activeRowFlagQuery,
                 $"Dimension entity '{Dimension.Name}': Active row flag is unique per business key.",
@@ -485,7 +481,7 @@ namespace Selmerel.Transfer.DataModel
             query.Having = new SqlHaving
             {
                 Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction),
-                    new SqlConstant(1, DataType.Int32), SqlBinaryOperatorType.GreaterThan)
+                    new SqlConstant(1, DataType.Integer), SqlBinaryOperatorType.GreaterThan)
             };
 
             return query;
@@ -548,7 +544,7 @@ namespace Selmerel.Transfer.DataModel
             query.AddSelectColumn(new SqlSnippetExpression(CountFunction));
 
             query.GroupBy.AddColumn(surrogateKeyElement.ColumnName);
-            query.Having.Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction), new SqlConstant(1, DataType.Int32), SqlBinaryOperatorType.GreaterThan);
+            query.Having.Expression = new SqlBinaryOperator(new SqlSnippetExpression(CountFunction), new SqlConstant(1, DataType.Integer), SqlBinaryOperatorType.GreaterThan);
 
             return query;
         }

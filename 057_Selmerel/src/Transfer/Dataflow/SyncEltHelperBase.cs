@@ -216,7 +216,7 @@ internal abstract class SyncEltHelperBase
         };
 
         select.ExistsQuery.Select.SelectItems.Add(
-            new SqlSelectItemExpression(new SqlConstant() { Value = 1, DataType = DataType.Int64 }));
+            new SqlSelectItemExpression(new SqlConstant() { Value = 1, DataType = DataType.Integer }));
 
         select.ExistsQuery.From = new SqlFrom
         {
@@ -854,7 +854,7 @@ internal abstract class SyncEltHelperBase
 
         var match = new SqlWhenMatched
         {
-            FoundType = FoundType.NotFound
+            FoundType = FoundType.NotFoundInTarget
         };
 
         match.ActionDml.Add(dml);

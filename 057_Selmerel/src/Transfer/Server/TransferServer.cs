@@ -763,7 +763,7 @@ namespace Selmerel.Transfer.Server
         {
             try
             {
-                if (filePath.GetFileType() == FileType.LorlaviaArchive)
+                if (filePath.GetFileType() == FileType.Car)
                 {
                     ArchiveCache.RemoveArchive(filePath);
                 }
@@ -1406,7 +1406,7 @@ namespace Selmerel.Transfer.Server
 
         private void CheckPreviewManagerStatus()
         {
-            if (PreviewJobManager == null || PreviewJobManager.Status != ServerComponentStatus.Running)
+            if (PreviewJobManager == null || PreviewJobManager.Status != ServerComponentStatus.Active)
                 throw new CPException("The Preview Manager is currently unavailable. Please wait a few minutes and try again.");
         }
 
@@ -2040,7 +2040,7 @@ namespace Selmerel.Transfer.Server
 	            }
 	            
                 JaldaLinContext.DatabaseTypeExcelFilePath = _connectProperties.ConfigParameters.DatabaseTypeExcelFilePath;
-                JaldaLinContext.ApiTraceWriter = !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.None
+                JaldaLinContext.ApiTraceWriter = !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.NullProvider
                     ? new RtTraceWriter(this) //CPNext does not work with this option. Should be using REST endpoints.
                     : new RtTraceWriterBulkInsert(this);
                 Provider = DbInfo.IsNotSet ? null : DbInfo.GetProvider();
@@ -2067,7 +2067,7 @@ namespace Selmerel.Transfer.Server
         
         private IJobTraceWriter CreateBulkWriter()
         {
-            return !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.None 
+            return !DbInfo.IsNotSet && DbInfo.DataProvider != DataProviderType.NullProvider 
                 ? new JobTraceBulkWriter(this) 
                 : new JobTraceBulkWriter(this);
         }
@@ -2140,7 +2140,7 @@ namespace Selmerel.Transfer.Server
                 if (err != null)
                     return ServerMonitoringStatus.RepositoryUnavailable;
 
-                if (Components.Any(kvp => kvp.Value.Status == ServerComponentStatus.Faulted))
+                if (Components.Any(kvp => kvp.Value.Status == ServerComponentStatus.TerminatedDueToError))
                     return ServerMonitoringStatus.ComponentsWithErrors;
 
                 return ServerMonitoringStatus.Running;
@@ -2534,7 +2534,7 @@ namespace Selmerel.Transfer.Server
 
                 PulseCount++;
                 foreach (var component in Components.Values.Where(component =>
-                    component.Status == ServerComponentStatus.Running))
+                    component.Status == ServerComponentStatus.Active))
                 {
                     TenantContext.TenantName = Name;
                     component.Pulse(PulseCount);

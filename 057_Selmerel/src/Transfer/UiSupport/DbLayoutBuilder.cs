@@ -32,7 +32,7 @@ namespace Selmerel.Transfer.UiSupport;
 
         private bool IsDataTypeSupportedForOdbc(DataType dataType)
         {
-            return dataType is DataType.Integer or DataType.Real or DataType.Boolean or DataType.Date or DataType.DateTime or DataType.String;
+            return dataType is DataType.Integer or DataType.Real or DataType.Boolean or DataType.Date or DataType.String;
         }
 
         public ILayout BuildRecordLayout(IDbProvider currentProvider = null, Boolean useUpperCase = true, DbLayout oldLayout = null, bool IsSource = false)
@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.UiSupport;
                 String columnName = column.Name;
                 // Flat layouts reject names that would be read as a hierarchy rather than build
                 // fields that could not be mapped back.
-                if (columnName.ContainsAnyChar('[', '.') || provider.ProviderType == DataProviderType.Google && column.HasCollections)
+                if (columnName.ContainsAnyChar('[', '.') || provider.ProviderType == DataProviderType.GoogleBigQuery && column.HasCollections)
                 {
                     throw new LayoutBuilderException(Selmerel.Localization.Localizable.Messages.HierarchicalLayoutNotSupported.Text);
                 }
