@@ -92,7 +92,7 @@ namespace Selmerel.Qbe
 		{
 			// Numeric values are written into the clause as the user typed them; TypeCheck is what
 			// confirms that they convert.
-			if (this.DataType == DataType.String || this.DataType == DataType.Date || DataType == DataType.DateTime || DataType == DataType.Boolean)
+			if (this.DataType == DataType.String || this.DataType == DataType.Date || DataType == DataType.Boolean)
 			{
 				var data = CheckAndConvertDataForType(strLiteral, DataType);
 

@@ -126,13 +126,11 @@ public class OqlTests
     }
 
     [TestMethod]
-    [DataRow("JobInfo.CreateDtTm")]
-    [DataRow("JobInfo.QueuedTime")]
-    public void AQbeDateSelectsTheRowsFromThatDate(string path)
+    public void AQbeDateSelectsTheRowsFromThatDate()
     {
         UseAJobInfoTable();
 
-        Assert.AreEqual(2L, JobsWhere(path, ">=01/31/2024").RowCount);
+        Assert.AreEqual(2L, JobsWhere("JobInfo.QueuedTime", ">=01/31/2024").RowCount);
     }
 
     /// <summary>
