@@ -35,7 +35,7 @@ namespace Selmerel.TransferControls
 
             try
             {
-                var path = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Edi, FileUsage.Output, FilePath);
+                var path = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Edi, FileUsage.Write, FilePath);
                 if (string.IsNullOrEmpty(path))
                 {
                     return false;
@@ -110,7 +110,7 @@ namespace Selmerel.TransferControls
                 IdeManager.Instance.FileMonitor.DisableAll();
 
                 // Obtain a name for the repsitory
-                var newName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Edi, FileUsage.Output, GetValidText(Text));
+                var newName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Edi, FileUsage.Write, GetValidText(Text));
                 if (string.IsNullOrEmpty(newName))
                 {
                     // On cancel the finally block still runs, and FileName is reset to the

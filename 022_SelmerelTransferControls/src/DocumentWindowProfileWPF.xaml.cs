@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
 
             try
             {
-                var profilePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.ProfiledData, FileUsage.Output, FilePath,false, null);
+                var profilePath = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.ProfiledData, FileUsage.Write, FilePath,false, null);
                 if (string.IsNullOrEmpty(profilePath))
                     return false;
 

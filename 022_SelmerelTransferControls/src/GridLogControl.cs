@@ -761,7 +761,7 @@ namespace Selmerel.TransferControls
 
         private string[] OpenFileDialog()
         {
-            FileSelectionDialog fileSelectionDialog = new FileSelectionDialog(FileTypes.Txt, FileUsage.Source, string.Empty, false, null);
+            FileSelectionDialog fileSelectionDialog = new FileSelectionDialog(FileTypes.Txt, FileUsage.Read, string.Empty, false, null);
             fileSelectionDialog.InitialDirectory = DefaultManager.GetDefault("Project");
             fileSelectionDialog.MultiSelect = false;
             fileSelectionDialog.AddCombinedFilter = true;

@@ -216,7 +216,7 @@ public class GridLogTraceWriter
 
     private string[] OpenFileDialog()
     {
-        var fsd = new FileSelectionDialogWPF(FileType.Txt, FileUsage.Open, string.Empty)
+        var fsd = new FileSelectionDialogWPF(FileType.Txt, FileUsage.Read, string.Empty)
         {
             InitialDirectory    = DefaultManager.GetDefault("Project"),
             MultiSelect         = false,

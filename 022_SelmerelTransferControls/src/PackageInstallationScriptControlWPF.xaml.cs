@@ -90,8 +90,8 @@ namespace Selmerel.TransferControls
             fileTextBoxAndButtonRExe.IsDirectory = true;
             fileTextBoxAndButtonPyExe.IsDirectory = true;
 
-            fileTextBoxAndButtonRExe.FileUsage = FileUsage.Import;
-            fileTextBoxAndButtonPyExe.FileUsage = FileUsage.Import;
+            fileTextBoxAndButtonRExe.FileUsage = FileUsage.Read;
+            fileTextBoxAndButtonPyExe.FileUsage = FileUsage.Read;
 
             fileTextBoxAndButtonRExe.FileTypes = new [] { FileType.Directory };
             fileTextBoxAndButtonPyExe.FileTypes = new [] { FileType.Directory };

@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
         
         private string GetFilePath()
         {
-            var dialog = new FileSelectionDialog(FileTypes.Undefined, FileUsage.Export, string.Empty, false);
+            var dialog = new FileSelectionDialog(FileTypes.Undefined, FileUsage.Write, string.Empty, false);
             var lastPath = DefaultManager.GetDefault(_DefaultPathTag);
             
             // A stored path that is empty or fails validation is ignored and the dialog keeps its

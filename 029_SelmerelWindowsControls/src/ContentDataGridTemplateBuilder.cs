@@ -176,7 +176,7 @@ namespace Selmerel.WindowsControls
             var openFileDialog = new FileSelectionDialogWPF(new FileType[] { _FileType }, _IsMultiSelect)
             {
                 IsDirectory = _IsFolder,
-                Usage = FileUsage.Open
+                Usage = FileUsage.Read
             };
             openFileDialog.Show();
             return

@@ -464,7 +464,7 @@ namespace Selmerel.WindowsControls
 		public bool SaveAs(IFileContext context = null)
 		{
 			// return false if user cancels
-			string newPath = GetFilePathUI.GetFilePath(SyntaxEditor.FindForm(), FileTypes, FileUsage.Save, DefaultFilePath);
+			string newPath = GetFilePathUI.GetFilePath(SyntaxEditor.FindForm(), FileTypes, FileUsage.Write, DefaultFilePath);
 			// An empty path means the dialog was cancelled; false is returned and nothing is
 			// written.
 			return !string.IsNullOrEmpty(newPath) && SaveFile(newPath, context);

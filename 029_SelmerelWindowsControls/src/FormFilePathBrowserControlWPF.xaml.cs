@@ -348,8 +348,7 @@ namespace Selmerel.WindowsControls
                     OKButtonText = FilePathBrowserControl.IsDirectory ? Localizable.Strings.Select : Localizable.Strings.Open;
                     bitmapButtonOK.Visibility = Visibility.Visible;
                     break;
-                case FileUsage.WriteCreate:
-                case FileUsage.WriteElseCreate:
+                case FileUsage.Write:
                     OKButtonText = Localizable.Strings.Save;
                     bitmapButtonOK.Visibility = Visibility.Visible;
                     break;

@@ -100,7 +100,7 @@ namespace Selmerel.WindowsControls
 
         private string GetFilePath()
         {
-            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Output, string.Empty);
+            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Write, string.Empty);
 
             var lastUsedDirectory = DefaultManager.GetDefault(_DefaultPathTag);
 

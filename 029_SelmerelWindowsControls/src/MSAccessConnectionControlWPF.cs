@@ -40,7 +40,7 @@ namespace Selmerel.WindowsControls
             {
                 FileType.Access, FileType.AccessCompiled
             };
-            filePathTextBoxAndButtonWithCloudControl.FileUsage = FileUsage.Source;
+            filePathTextBoxAndButtonWithCloudControl.FileUsage = FileUsage.Read;
             filePathTextBoxAndButtonWithCloudControl.IsDirectory = false;
             buttonLoadXML.Click += buttonLoadXML_Click;
             buttonTestConnection.Click += buttonTestConnection_Click;

@@ -60,7 +60,7 @@ namespace Selmerel.WindowsControls
 
 		public void Open()
 		{
-			string filePath = GetFilePathUI.GetFilePath(_Editor.FindForm(), FileTypes.Executables, FileUsage.Open);
+			string filePath = GetFilePathUI.GetFilePath(_Editor.FindForm(), FileTypes.Executables, FileUsage.Read);
 			if (string.IsNullOrEmpty(filePath))
 			{
 				return;
@@ -149,7 +149,7 @@ namespace Selmerel.WindowsControls
 		{
 			// The given path is only a suggestion; the user's choice replaces it, and an empty
 			// choice means cancel.
-			filePath = GetFilePathUI.GetFilePath(_Editor.FindForm(), FileTypes.Executables, FileUsage.Save, filePath);
+			filePath = GetFilePathUI.GetFilePath(_Editor.FindForm(), FileTypes.Executables, FileUsage.Write, filePath);
 			if (string.IsNullOrEmpty(filePath))
 			{
 				return false;

@@ -41,7 +41,7 @@ namespace Selmerel.WindowsControls
 		/// <returns>The output file path.</returns>
 		private string GetFilePath()
 		{
-			var formFileSelection = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Output, string.Empty);
+			var formFileSelection = new FileSelectionDialogWPF(new[] { FileType.Excel }, FileUsage.Write, string.Empty);
 			string filePath = DefaultManager.GetDefault(_DefaultPathTag);
 			// The last path is used for the start folder only when it is still a valid file path.
 			if (!string.IsNullOrEmpty(filePath) && Core.Common.IsFilePathValid(filePath))

@@ -46,7 +46,7 @@ namespace Selmerel.WindowsControls
 		/// </summary>
 		private string GetFilePath()
 		{
-			FileSelectionDialogWPF dialog = new FileSelectionDialogWPF(new FileType[] { FileType.Excel }, FileUsage.Save, string.Empty);
+			FileSelectionDialogWPF dialog = new FileSelectionDialogWPF(new FileType[] { FileType.Excel }, FileUsage.Write, string.Empty);
 		    var lastPath = BaseControls.Common.DefaultManager.GetDefault(_DefaultPathTag);
 		    // A stored path that fails validation is ignored and the dialog keeps its own starting
 		    // folder.

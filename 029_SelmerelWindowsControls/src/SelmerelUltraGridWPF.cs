@@ -76,7 +76,7 @@ namespace Selmerel.WindowsControls
 		private string GetFilePath()
 		{
 			var registryKey = "_LastGridExportFilePath";
-			var fileSelectionDialog = new FileSelectionDialogWPF(FileType.Excel, FileUsage.Save, string.Empty);
+			var fileSelectionDialog = new FileSelectionDialogWPF(FileType.Excel, FileUsage.Write, string.Empty);
 			// The stored value is the full path of the last export; only its directory is used to
 			// seed the dialog.
 			var directory = Selmerel.BaseControls.Common.DefaultManager.GetDefault(registryKey);

@@ -230,7 +230,7 @@ namespace Selmerel.WindowsControls
             ((BaseUserControl)(this.windowsPathControl)).ApplyControlFormatting = false;
             this.windowsPathControl.DesignerContext = null;
             this.windowsPathControl.FileContext = null;
-            this.windowsPathControl.FileUsage = Selmerel.Core.FileUsage.Output;
+            this.windowsPathControl.FileUsage = Selmerel.Core.FileUsage.Write;
             this.windowsPathControl.SuspendFocusBasedNotification = false;
             // 
             // ServerPathMappingControl

@@ -34,7 +34,7 @@ namespace Selmerel.WindowsControls
             // source; any other context keeps the default usage.
             if (context is DesignerContext { Action.TemplateType: FlowActionTemplateType.Database })
             {
-                fileTextBoxAndButton.FileUsage = FileUsage.Source;
+                fileTextBoxAndButton.FileUsage = FileUsage.Read;
             }
             fileTextBoxAndButton.FilePathChanged += fileTextBoxAndButton_FilePathChanged;
             //filter out          

@@ -214,7 +214,7 @@ public partial class TemplateEditor : BaseUserControlWPF
     {
         FileBrowserOptions options = new()
         {
-            Usage = Core.FileUsage.Save,
+            Usage = Core.FileUsage.Write,
             FileTypes = [Core.FileType.Agnt],
             PriorityFileType = Core.FileType.Agnt,
             IsDirectory = false,
@@ -243,7 +243,7 @@ public partial class TemplateEditor : BaseUserControlWPF
     {
         FileBrowserOptions options = new()
         {
-            Usage = Core.FileUsage.Open,
+            Usage = Core.FileUsage.Read,
             FileTypes = [Core.FileType.Agnt],
             PriorityFileType = Core.FileType.Agnt,
             IsDirectory = false,

@@ -22,7 +22,7 @@ namespace Selmerel.Controls
             filePathIncrementalLoad.FileContext = null;
             filePathIncrementalLoad.FilePathLabelText = "File Path:";
             filePathIncrementalLoad.FileTypes = new[] { FileType.Delimited };
-            filePathIncrementalLoad.FileUsage = FileUsage.Source;
+            filePathIncrementalLoad.FileUsage = FileUsage.Read;
             filePathIncrementalLoad.IsDirectory = false;
             filePathIncrementalLoad.RemoveLeftMargin = false;
             radioButtonUnsorted.Checked += SortOptions_CheckedChanged;

@@ -61,7 +61,7 @@ namespace Selmerel.Controls
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.FileContext = null;
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.FilePathLabelText = "File Path:";
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.FileTypes = new FileType[] {FileType.AllSupported};
-            filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.FileUsage = FileUsage.Input;
+            filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.FileUsage = FileUsage.Read;
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.IsDirectory = true;
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.SuspendFocusBasedNotification = false;
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.TabIndex = 34;
@@ -76,7 +76,7 @@ namespace Selmerel.Controls
             fileTextBoxAndButtonBulkLoadServerFilePath.FileContext = null;
             fileTextBoxAndButtonBulkLoadServerFilePath.FilePathLabelText = "File Path:";
             fileTextBoxAndButtonBulkLoadServerFilePath.FileTypes = new FileType[] { FileType.AllSupported };
-            fileTextBoxAndButtonBulkLoadServerFilePath.FileUsage = FileUsage.Input;
+            fileTextBoxAndButtonBulkLoadServerFilePath.FileUsage = FileUsage.Read;
             fileTextBoxAndButtonBulkLoadServerFilePath.IsDirectory = true;
             fileTextBoxAndButtonBulkLoadServerFilePath.SuspendFocusBasedNotification = false;
             fileTextBoxAndButtonBulkLoadServerFilePath.Visibility = Visibility.Collapsed;
@@ -90,7 +90,7 @@ namespace Selmerel.Controls
             fileTextBoxAndButtonBulkLoadCleintFilePath.FileContext = null;
             fileTextBoxAndButtonBulkLoadCleintFilePath.FilePathLabelText = "File Path:";
             fileTextBoxAndButtonBulkLoadCleintFilePath.FileTypes = new FileType[] { FileType.AllSupported };
-            fileTextBoxAndButtonBulkLoadCleintFilePath.FileUsage = FileUsage.Input;
+            fileTextBoxAndButtonBulkLoadCleintFilePath.FileUsage = FileUsage.Read;
             fileTextBoxAndButtonBulkLoadCleintFilePath.IsDirectory = true;
             fileTextBoxAndButtonBulkLoadCleintFilePath.SuspendFocusBasedNotification = false;
             fileTextBoxAndButtonBulkLoadCleintFilePath.Visibility = Visibility.Collapsed;

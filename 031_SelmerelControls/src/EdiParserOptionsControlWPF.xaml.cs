@@ -54,7 +54,7 @@ namespace Selmerel.Controls
             partnerFilePathTextBoxControl.FileContext = null;
             partnerFilePathTextBoxControl.FilePathLabelText = "File Path:";
             partnerFilePathTextBoxControl.FileTypes = new[] { Core.FileType.Edi };
-            partnerFilePathTextBoxControl.FileUsage = Core.FileUsage.Input;
+            partnerFilePathTextBoxControl.FileUsage = Core.FileUsage.Read;
             partnerFilePathTextBoxControl.IsDirectory = false;
             partnerFilePathTextBoxControl.Name = "partnerFilePathTextBoxControl";
             partnerFilePathTextBoxControl.TabIndex = 16;

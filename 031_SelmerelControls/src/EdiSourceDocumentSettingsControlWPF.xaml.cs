@@ -68,7 +68,7 @@ namespace Selmerel.Controls
 		private void SetFilePathTextBoxProperties()
         {
             filePathTextBoxAndButtonControl2.FileTypes = new[] { FileType.Edi, FileType.Json };
-            filePathTextBoxAndButtonControl2.FileUsage = FileUsage.Input;
+            filePathTextBoxAndButtonControl2.FileUsage = FileUsage.Read;
         }
 
         private void SubscribeToEventHanlders()

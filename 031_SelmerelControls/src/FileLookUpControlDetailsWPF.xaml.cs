@@ -48,7 +48,7 @@ namespace Selmerel.Controls
             // One array entry holding all four flags combined, so a single filter accepts
             // delimited, fixed-width, Excel and JSON files together.
             fileTextBoxWithButtonControl.FileTypes = new[] { FileType.Delimited | FileType.FixedWidthFile | FileType.Excel | FileType.Json };
-            fileTextBoxWithButtonControl.FileUsage = FileUsage.ReadFile;
+            fileTextBoxWithButtonControl.FileUsage = FileUsage.Read;
             fileTextBoxWithButtonControl.FilePathChanged += fileTextBoxWithButtonControl_FilePathChanged;
             comboBoxFieldDelimiter.SelectionChanged += comboBoxFieldDelimiter_SelectedIndexChanged;
             comboBoxRecordDelimiter.SelectionChanged += comboBoxRecordDelimiter_SelectedIndexChanged;

@@ -24,7 +24,7 @@ public partial class PageDocumentMetadataWPF : BaseDataFlowItemEditorControlWPF
         fileTextBoxWithButton.DirectoryDefaultTag = "GeneralDirectory";
         fileTextBoxWithButton.FilePathLabelText = "File Path:";
         fileTextBoxWithButton.FileTypes = [FileType.Pdf];
-        fileTextBoxWithButton.FileUsage = FileUsage.Source;
+        fileTextBoxWithButton.FileUsage = FileUsage.Read;
         fileTextBoxWithButton.IsDirectory = false;
         fileTextBoxWithButton.TabIndex = 2;
         fileTextBoxWithButton.FilePathChanged += fileTextBoxWithButton_FilePathChanged;

@@ -27,7 +27,7 @@ namespace Selmerel.Controls;
             fileTextBoxWithButtonCopybook.FileContextProvider = null;
             fileTextBoxWithButtonCopybook.FileContext = null;
             fileTextBoxWithButtonCopybook.FileTypes = [FileType.Cobol];
-            fileTextBoxWithButtonCopybook.FileUsage = FileUsage.Source;
+            fileTextBoxWithButtonCopybook.FileUsage = FileUsage.Read;
             fileTextBoxWithButtonCopybook.FilePathChanged += fileTextBoxWithButtonCopybook_FilePathChanged;
 
             comboBoxEncoding.SelectionChanged += comboBoxEncoding_SelectedIndexChanged;

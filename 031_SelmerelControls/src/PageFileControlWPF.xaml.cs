@@ -64,7 +64,7 @@ namespace Selmerel.Controls
 		{
 			get
 			{
-                if (this.FileUsage != FileUsage.Source)
+                if (this.FileUsage != FileUsage.Read)
 					return "ExportDirectoryTag";
 
                 return "ImportDirectoryTag";
@@ -182,7 +182,7 @@ namespace Selmerel.Controls
 
             // Only source files hash reader options, because only sources read fields from the
             // file.
-            if (FileUsage == FileUsage.Source)
+            if (FileUsage == FileUsage.Read)
                 _StartHashCode = Common.ComputeHash(ItemData.Layout.ReaderOptions);
         }
 
@@ -213,7 +213,7 @@ namespace Selmerel.Controls
             // The prompt appears only for a source that already has fields and whose reader
             // options hash differs from the one taken in RefreshView; the && chain stops before
             // showing it otherwise.
-            var result = this.ItemData.Layout.Fields.Count > 0 && FileUsage == FileUsage.Source && !Common.AreEqualHash(_StartHashCode, Common.ComputeHash(ItemData.Layout.ReaderOptions)) && 
+            var result = this.ItemData.Layout.Fields.Count > 0 && FileUsage == FileUsage.Read && !Common.AreEqualHash(_StartHashCode, Common.ComputeHash(ItemData.Layout.ReaderOptions)) && 
                 MessageBoxWPF.Show(Localizable.Messages.RebuildSourceFieldsLayoutPromptMessage.Text, "Source Fields", MessageBoxButton.YesNo,
                                 MessageBoxImage.Question) == MessageBoxResult.Yes;
 		    return result;

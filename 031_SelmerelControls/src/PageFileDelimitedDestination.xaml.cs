@@ -30,7 +30,7 @@ namespace Selmerel.Controls
 
 			this.delimitedDestinationOptions.checkBoxForceQuote.Visibility = Visibility.Visible;
 			this.delimitedDestinationOptions.delimitedOptions2.Visibility = Visibility.Visible;
-			this.delimitedDestinationOptions.pageFileControl.FileUsage = FileUsage.Destination;
+			this.delimitedDestinationOptions.pageFileControl.FileUsage = FileUsage.Write;
 
 			this.delimitedDestinationOptions.comboBoxFieldDelimiter.SelectionChanged += comboBoxFieldDelimiter_SelectedIndexChanged;
 			this.delimitedDestinationOptions.comboBoxRecordDelimiter.SelectionChanged += comboBoxRecordDelimiter_SelectedIndexChanged;

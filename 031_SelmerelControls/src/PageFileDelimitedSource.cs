@@ -24,7 +24,7 @@ namespace Selmerel.Controls
             delimitedSourceOptions.checkBoxIsHierarchicalFile.Visibility = System.Windows.Visibility.Visible;
             delimitedSourceOptions.checkBoxMemoryMappedFile.Visibility = System.Windows.Visibility.Visible;
             delimitedSourceOptions.checkBoxMakeAllFieldsAsStringInBuildLayout.Visibility = System.Windows.Visibility.Visible;
-            delimitedSourceOptions.pageFileControl.FileUsage = Selmerel.Core.FileUsage.Source;
+            delimitedSourceOptions.pageFileControl.FileUsage = Selmerel.Core.FileUsage.Read;
             delimitedSourceOptions.comboBoxFieldDelimiter.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxFieldDelimiter_SelectedIndexChanged);
             delimitedSourceOptions.comboBoxRecordDelimiter.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxRecordDelimiter_SelectedIndexChanged);
             delimitedSourceOptions.comboBoxEncoding.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.comboBoxEncoding_SelectedIndexChanged);

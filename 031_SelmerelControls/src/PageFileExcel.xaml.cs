@@ -48,7 +48,7 @@ namespace Selmerel.Controls
                 pageFileControl.FileUsage = value;
                 // Only the control that matches the file usage stays visible, and WorksheetControl
                 // reads from that same control.
-                if (value == FileUsage.Source)
+                if (value == FileUsage.Read)
                 {
                     textBoxWorksheet.Visibility = System.Windows.Visibility.Visible;
                     comboBoxWorksheet.Visibility = System.Windows.Visibility.Collapsed;
@@ -66,11 +66,11 @@ namespace Selmerel.Controls
         {
             get
             {
-                return FileUsage == FileUsage.Source ? textBoxWorksheet.Text : comboBoxWorksheet.Text;
+                return FileUsage == FileUsage.Read ? textBoxWorksheet.Text : comboBoxWorksheet.Text;
             }
             set
             {
-                if (FileUsage == FileUsage.Source)
+                if (FileUsage == FileUsage.Read)
                 {
                     textBoxWorksheet.Text = value;
                     return;

@@ -103,7 +103,7 @@ namespace Selmerel.Controls
         }
         
         public override FileUsage FileUsage 
-            => FileUsage.Source;
+            => FileUsage.Read;
 
         private void PageFileExcelSource_Unloaded(object sender, RoutedEventArgs e)
         {

@@ -12,7 +12,7 @@ namespace Selmerel.Controls
     public class PageFileJsonDestinationControlWPF : PageFileControlWPF
     {
         private DataflowItemDataDestinationJson _CurrentItem => Action as DataflowItemDataDestinationJson;
-        public override FileUsage FileUsage => FileUsage.Destination;
+        public override FileUsage FileUsage => FileUsage.Write;
 
         private bool _ModifiedByRfresh { get; set; }
 
@@ -23,7 +23,7 @@ namespace Selmerel.Controls
             InitializeComponent();
             FileTypes = new[] { FileType.Json, FileType.Jsonl };
             PriorityFileType = FileType.Jsonl;
-            FileUsage = FileUsage.Destination;
+            FileUsage = FileUsage.Write;
         }
 
         protected override void RefreshView()

@@ -24,7 +24,7 @@ namespace Selmerel.Controls
             InitializeComponent();
             FileTypes = new[] { FileType.Json, FileType.Jsonl };
             PriorityFileType = FileType.Jsonl;
-            FileUsage = FileUsage.Source;
+            FileUsage = FileUsage.Read;
         }
 
         private bool _ModifiedByRfresh { get; set; }

@@ -20,7 +20,7 @@ public partial class DataprepSourceEditorWPF
         // rather than folders.
         FileTextBoxDataprepFile.FileTypes = new[] { FileType.Dp };
         FileTextBoxDataprepFile.PriorityFileType = FileType.Dp;
-        FileTextBoxDataprepFile.FileUsage = FileUsage.Source;
+        FileTextBoxDataprepFile.FileUsage = FileUsage.Read;
         FileTextBoxDataprepFile.IsDirectory = false;
         FileTextBoxDataprepFile.FilePathChanged += FilePathWithTextBoxReportDefinition_FilePathChanged;
     }

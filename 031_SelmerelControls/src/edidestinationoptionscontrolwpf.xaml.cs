@@ -91,14 +91,14 @@ namespace Selmerel.Controls
             filePathTextBoxAndButtonControl2.FileTypes = new FileType[2] { FileType.Edi, FileType.All };
             // Marked as a source because the partner file is read, while PageFileControl below is
             // the written destination.
-            filePathTextBoxAndButtonControl2.FileUsage = FileUsage.Source;
+            filePathTextBoxAndButtonControl2.FileUsage = FileUsage.Read;
         }
 
         private void SetPageFileControlProperties()
         {
             PageFileControl.FileTypes = new FileType[2] { FileType.EDI_OUT, FileType.All };
             PageFileControl.PriorityFileType = FileType.EDI_OUT;
-            PageFileControl.FileUsage = FileUsage.Destination;
+            PageFileControl.FileUsage = FileUsage.Write;
         }
 
         /// <summary>

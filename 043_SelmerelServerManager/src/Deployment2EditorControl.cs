@@ -141,7 +141,7 @@ namespace Selmerel.ServerManager
 			this.filePathTextBoxAndButtonWithCloudControl1.FileContext = null;
 			this.filePathTextBoxAndButtonWithCloudControl1.FilePathLabelText = "File Path:";
 			this.filePathTextBoxAndButtonWithCloudControl1.FileTypes = Selmerel.Core.FileTypes.AAR;
-			this.filePathTextBoxAndButtonWithCloudControl1.FileUsage = Selmerel.Core.FileUsage.Input;
+			this.filePathTextBoxAndButtonWithCloudControl1.FileUsage = Selmerel.Core.FileUsage.Read;
 			this.filePathTextBoxAndButtonWithCloudControl1.IsDirectory = false;
 			this.filePathTextBoxAndButtonWithCloudControl1.Location = new System.Drawing.Point(9, 45);
 			this.filePathTextBoxAndButtonWithCloudControl1.Name = "filePathTextBoxAndButtonWithCloudControl1";

@@ -33,7 +33,7 @@ namespace Selmerel.ServerManager
                 return;
 
             var repoScriptStreams = GetRepositoryScripts(dbInfo.DataProvider);
-            string directoryPath = GetDirectory(Localizable.Strings.SQLScriptFile1, FileUsage.Output);
+            string directoryPath = GetDirectory(Localizable.Strings.SQLScriptFile1, FileUsage.Write);
 
             // When no schema is set, the provider default schema replaces the placeholder.
             var schema = string.IsNullOrEmpty(dbInfo.Schema) ? dbInfo.GetProvider().GetDefaultSchema(dbInfo) : dbInfo.Schema;

@@ -210,7 +210,7 @@ namespace Selmerel.ServerManager{
             this.filePathTextBoxAndButtonControlFlowpath.DesignerContext = null;
             this.filePathTextBoxAndButtonControlFlowpath.FileContext = null;
             this.filePathTextBoxAndButtonControlFlowpath.FileTypes = new FileType[] { FileType.Flow };
-            this.filePathTextBoxAndButtonControlFlowpath.FileUsage = FileUsage.Open;
+            this.filePathTextBoxAndButtonControlFlowpath.FileUsage = FileUsage.Read;
             this.filePathTextBoxAndButtonControlFlowpath.ForeColor = Color.FromArgb(48, 48, 48);
             this.filePathTextBoxAndButtonControlFlowpath.IsDirectory = false;
             this.filePathTextBoxAndButtonControlFlowpath.Location = new Point(246, 94);
@@ -281,7 +281,7 @@ namespace Selmerel.ServerManager{
             this.filePathTextBoxAndButtonControlListenerPath.DesignerContext = null;
             this.filePathTextBoxAndButtonControlListenerPath.FileContext = null;
             this.filePathTextBoxAndButtonControlListenerPath.FileTypes = new FileType[] { FileType.Flow };
-            this.filePathTextBoxAndButtonControlListenerPath.FileUsage = FileUsage.Open;
+            this.filePathTextBoxAndButtonControlListenerPath.FileUsage = FileUsage.Read;
             this.filePathTextBoxAndButtonControlListenerPath.ForeColor = Color.FromArgb(48, 48, 48);
             this.filePathTextBoxAndButtonControlListenerPath.IsDirectory = false;
             this.filePathTextBoxAndButtonControlListenerPath.Location = new Point(246, 11);

@@ -44,7 +44,7 @@ namespace Selmerel.ServerManager
         /// </summary>
         private string GetFilePath()
         {
-            var saveFileDialog = new FileSelectionDialog(FileTypes.Xlsx | FileTypes.All, FileUsage.Save, string.Empty,false,null);
+            var saveFileDialog = new FileSelectionDialog(FileTypes.Xlsx | FileTypes.All, FileUsage.Write, string.Empty,false,null);
             string @default = DefaultManager.GetDefault(_DefaultPathTag);
 
             // The remembered path is used only for its directory, and only when it is non-empty

@@ -39,7 +39,7 @@ public class TransferTraceControlLogWriter : GridLogTraceWriter
         try
         {
             // An empty or null path means the user cancelled, and nothing is written.
-            filepath = GetFilePathUIWPF.GetFilePath(Window.GetWindow(TransferTraceControl), FileType.Txt, FileUsage.Save);
+            filepath = GetFilePathUIWPF.GetFilePath(Window.GetWindow(TransferTraceControl), FileType.Txt, FileUsage.Write);
             if (string.IsNullOrEmpty(filepath))
             {
                 return;

@@ -608,7 +608,7 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
         }
 
         // Only input files must already exist. Output paths may name a file that will be created.
-        if (FileUsage == FileUsage.Input && !await FilePath.FileExistsAsync(FilePathTextBox.Text))
+        if (FileUsage == FileUsage.Read && !await FilePath.FileExistsAsync(FilePathTextBox.Text))
         {
             InfoBoxWPF.Show(Localizable.Messages.FileDoesNotExist.Text);
             return false;

@@ -86,7 +86,7 @@ namespace Selmerel.BaseControls
         public FileSelectionDialogWPF(FileType[] fileTypes, bool multiSelect)
         {
             FileTypeList = fileTypes;
-            Usage = FileUsage.Open;
+            Usage = FileUsage.Read;
             MultiSelect = multiSelect;
         }
 
@@ -156,7 +156,7 @@ namespace Selmerel.BaseControls
                     initialDir = InitialDirectory;
                 }
 
-                if (Usage == FileUsage.Open)
+                if (Usage == FileUsage.Read)
                 {
                     dialog = new OpenFileDialog() { Multiselect = MultiSelect };
                 }
@@ -167,8 +167,8 @@ namespace Selmerel.BaseControls
                 // Open never insists the file exists, so callers can type a new name. Path and
                 // name checks and the automatic extension apply only when saving.
                 dialog.CheckFileExists = false;
-                dialog.CheckPathExists = Usage == FileUsage.Save;
-                dialog.AddExtension = Usage == FileUsage.Save;
+                dialog.CheckPathExists = Usage == FileUsage.Write;
+                dialog.AddExtension = Usage == FileUsage.Write;
                 dialog.InitialDirectory = initialDir;
                 if (!string.IsNullOrEmpty(Title))
                 {
@@ -176,7 +176,7 @@ namespace Selmerel.BaseControls
                 }
                 else
                 {
-                    if (Usage == FileUsage.Open)
+                    if (Usage == FileUsage.Read)
                     {
                         dialog.Title = Strings.Open;
                     }
@@ -187,7 +187,7 @@ namespace Selmerel.BaseControls
                 }
 
                 dialog.Filter = GetFilter();
-                dialog.ValidateNames = Usage == FileUsage.Save;
+                dialog.ValidateNames = Usage == FileUsage.Write;
                 // Preselects the current file name only when it passes the path check, so an
                 // invalid value never reaches the dialog.
                 if (!string.IsNullOrEmpty(FilePath) && Core.Common.IsFilePathValid(FilePath))

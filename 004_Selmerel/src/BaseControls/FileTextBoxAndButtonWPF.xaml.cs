@@ -23,7 +23,7 @@ namespace Selmerel.BaseControls
 
             // setup file types
             FilePathTextboxAndButton.FileTypes = new FileType[] { FileType.Txt };
-            FilePathTextboxAndButton.FileUsage = FileUsage.Open;
+            FilePathTextboxAndButton.FileUsage = FileUsage.Read;
 
             // re-route File Path events
             FilePathTextboxAndButton.FilePathChanged += filePathTextboxAndButton_FilePathChanged;

@@ -48,7 +48,7 @@ namespace Selmerel.BaseControls
 			FileTextBoxControl.FileContext = null;
 			FileTextBoxControl.FilePathLabelText = "File Path:";
 			FileTextBoxControl.FileTypes = new FileType[] { FileType.Txt };
-			FileTextBoxControl.FileUsage = FileUsage.Open;
+			FileTextBoxControl.FileUsage = FileUsage.Read;
 			FileTextBoxControl.IsDirectory = false;
 			FileTextBoxControl.Name = nameof(FileTextBoxControl);
 			FileTextBoxControl.RemoveLeftMargin = false;

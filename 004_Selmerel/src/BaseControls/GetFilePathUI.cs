@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
     /// </summary>
     public class GetFilePathUI
     {
-        public static string GetFilePath(IWin32Window owner, FileTypes fileTypes, FileUsage usage = FileUsage.Open, string filePath = null, bool isDirectory = false, string startDirectory = null)
+        public static string GetFilePath(IWin32Window owner, FileTypes fileTypes, FileUsage usage = FileUsage.Read, string filePath = null, bool isDirectory = false, string startDirectory = null)
         {
             var types = ToFileTypes(fileTypes);
             if (JaldaLinContext.IsCloudDeployment)
@@ -34,14 +34,14 @@ namespace Selmerel.WindowsControls
                     return folderDialog.ShowDialog(owner) == DialogResult.OK ? folderDialog.SelectedPath : null;
                 }
 
-                using FileDialog dialog = usage == FileUsage.Open ? new OpenFileDialog() : new SaveFileDialog();
+                using FileDialog dialog = usage == FileUsage.Read ? new OpenFileDialog() : new SaveFileDialog();
                 // As in the WPF dialog: open never insists the file exists; path and name checks and
                 // the automatic extension apply only when saving.
                 dialog.CheckFileExists = false;
-                dialog.CheckPathExists = usage == FileUsage.Save;
-                dialog.AddExtension = usage == FileUsage.Save;
-                dialog.ValidateNames = usage == FileUsage.Save;
-                dialog.Title = usage == FileUsage.Open ? Localizable.Strings.Open : Localizable.Strings.Save;
+                dialog.CheckPathExists = usage == FileUsage.Write;
+                dialog.AddExtension = usage == FileUsage.Write;
+                dialog.ValidateNames = usage == FileUsage.Write;
+                dialog.Title = usage == FileUsage.Read ? Localizable.Strings.Open : Localizable.Strings.Save;
                 dialog.Filter = GetFilter(fileTypes, types);
                 if (!string.IsNullOrEmpty(filePath) && Core.Common.IsFilePathValid(filePath))
                     dialog.FileName = filePath;

@@ -62,8 +62,8 @@ namespace Selmerel.WindowsControls
 
         public DialogResult Show()
         {
-            // The platform dialog saves only for FileUsage.Save; every other writing usage maps to it.
-            var usage = Usage is FileUsage.Save or FileUsage.Export or FileUsage.Write or FileUsage.Output or FileUsage.Destination ? FileUsage.Save : FileUsage.Open;
+            // The platform dialog saves only for FileUsage.Write; every other usage opens.
+            var usage = Usage == FileUsage.Write ? FileUsage.Write : FileUsage.Read;
             var dialog = new FileSelectionDialogWPF(GetFileTypeList(), usage, FilePath ?? string.Empty, IsDirectory, InitialDirectory)
             {
                 AdditionalFilters = AdditionalFilters,

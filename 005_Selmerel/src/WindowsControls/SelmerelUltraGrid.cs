@@ -267,7 +267,7 @@ namespace Selmerel.WindowsControls
         string GetFilePath()
         {
             FileSelectionDialog saveDialog = new FileSelectionDialog(
-                FileTypes.ExcelFiles, FileUsage.Save, string.Empty, false, null);
+                FileTypes.ExcelFiles, FileUsage.Write, string.Empty, false, null);
 
             string lastPath = DefaultManager.GetDefault(_DefaultPathTag);
 

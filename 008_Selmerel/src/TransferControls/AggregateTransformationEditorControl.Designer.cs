@@ -198,7 +198,7 @@ namespace Selmerel.TransferControls
             this.filePathIncrementalLoad.FileContext = null;
             this.filePathIncrementalLoad.FilePathLabelText = "File Path:";
             this.filePathIncrementalLoad.FileTypes = Selmerel.Core.FileTypes.TarGz;
-            this.filePathIncrementalLoad.FileUsage = Selmerel.Core.FileUsage.Source;
+            this.filePathIncrementalLoad.FileUsage = Selmerel.Core.FileUsage.Read;
             this.filePathIncrementalLoad.IsDirectory = false;
             this.filePathIncrementalLoad.Location = new System.Drawing.Point(9, 38);
             this.filePathIncrementalLoad.Margin = new System.Windows.Forms.Padding(4);

@@ -117,7 +117,7 @@ namespace Selmerel.TransferControls
 			fileTextBoxAndButton.DirectoryDefaultTag = "GeneralDirectory";
 			fileTextBoxAndButton.FilePathLabelText = "Profile File:";
 			fileTextBoxAndButton.FileTypes = Core.FileTypes.CompressedXML;
-			fileTextBoxAndButton.FileUsage = Core.FileUsage.Output;
+			fileTextBoxAndButton.FileUsage = Core.FileUsage.Write;
 			fileTextBoxAndButton.IsDirectory = false;
 			fileTextBoxAndButton.Location = new System.Drawing.Point(20, 36);
 			fileTextBoxAndButton.Name = "fileTextBoxAndButton";

@@ -105,7 +105,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonLocal.FileContext = null;
             this.fileTextBoxAndButtonLocal.FilePathLabelText = "Path";
             this.fileTextBoxAndButtonLocal.FileTypes = Selmerel.Core.FileTypes.All;
-            this.fileTextBoxAndButtonLocal.FileUsage = Selmerel.Core.FileUsage.Input;
+            this.fileTextBoxAndButtonLocal.FileUsage = Selmerel.Core.FileUsage.Read;
             this.fileTextBoxAndButtonLocal.IsDirectory = false;
             this.fileTextBoxAndButtonLocal.Location = new System.Drawing.Point(6, 20);
             this.fileTextBoxAndButtonLocal.Margin = new System.Windows.Forms.Padding(4);

@@ -99,12 +99,12 @@ namespace Selmerel.TransferControls
             if (Action.FileAction == FtpFileAction.Download)
             {
                 fileTextBoxAndButtonLocal.IsDirectory = true;
-                fileTextBoxAndButtonLocal.FileUsage = FileUsage.Output;
+                fileTextBoxAndButtonLocal.FileUsage = FileUsage.Write;
             }
             else
             {
                 fileTextBoxAndButtonLocal.IsDirectory = false;
-                fileTextBoxAndButtonLocal.FileUsage = FileUsage.Input;
+                fileTextBoxAndButtonLocal.FileUsage = FileUsage.Read;
             }
         }
 

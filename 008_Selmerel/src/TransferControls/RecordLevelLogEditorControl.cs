@@ -146,7 +146,7 @@ namespace Selmerel.TransferControls
             fileTextBoxAndButton.FileContext = null;
             fileTextBoxAndButton.FilePathLabelText = "Profile File:";
             fileTextBoxAndButton.FileTypes = Core.FileTypes.CompressedXML;
-            fileTextBoxAndButton.FileUsage = Core.FileUsage.Output;
+            fileTextBoxAndButton.FileUsage = Core.FileUsage.Write;
             fileTextBoxAndButton.IsDirectory = false;
             fileTextBoxAndButton.Location = new System.Drawing.Point(3, 16);
             fileTextBoxAndButton.Margin = new Padding(4);

@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonDelimitedSource.FileContext = null;
             this.fileTextBoxAndButtonDelimitedSource.FilePathLabelText = "File Path:";
             this.fileTextBoxAndButtonDelimitedSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.Csv | Core.FileTypes.Txt)));
-            this.fileTextBoxAndButtonDelimitedSource.FileUsage = Core.FileUsage.Export;
+            this.fileTextBoxAndButtonDelimitedSource.FileUsage = Core.FileUsage.Write;
             this.fileTextBoxAndButtonDelimitedSource.IsDirectory = false;
             this.fileTextBoxAndButtonDelimitedSource.Location = new System.Drawing.Point(45, 123);
             this.fileTextBoxAndButtonDelimitedSource.Margin = new System.Windows.Forms.Padding(4);
@@ -123,7 +123,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonExcelSource.FileContext = null;
             this.fileTextBoxAndButtonExcelSource.FilePathLabelText = "File Path:";
             this.fileTextBoxAndButtonExcelSource.FileTypes = ((Core.FileTypes)((Core.FileTypes.Xlsx | Core.FileTypes.Xls)));
-            this.fileTextBoxAndButtonExcelSource.FileUsage = Core.FileUsage.Export;
+            this.fileTextBoxAndButtonExcelSource.FileUsage = Core.FileUsage.Write;
             this.fileTextBoxAndButtonExcelSource.IsDirectory = false;
             this.fileTextBoxAndButtonExcelSource.Location = new System.Drawing.Point(45, 184);
             this.fileTextBoxAndButtonExcelSource.Margin = new System.Windows.Forms.Padding(4);
@@ -221,7 +221,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonDelimitedDest.FileContext = null;
             this.fileTextBoxAndButtonDelimitedDest.FilePathLabelText = "Directory:";
             this.fileTextBoxAndButtonDelimitedDest.FileTypes = Core.FileTypes.Txt;
-            this.fileTextBoxAndButtonDelimitedDest.FileUsage = Core.FileUsage.Export;
+            this.fileTextBoxAndButtonDelimitedDest.FileUsage = Core.FileUsage.Write;
             this.fileTextBoxAndButtonDelimitedDest.IsDirectory = true;
             this.fileTextBoxAndButtonDelimitedDest.Location = new System.Drawing.Point(45, 72);
             this.fileTextBoxAndButtonDelimitedDest.Margin = new System.Windows.Forms.Padding(4);
@@ -241,7 +241,7 @@ namespace Selmerel.TransferControls
             this.fileTextBoxAndButtonExcelDest.FileContext = null;
             this.fileTextBoxAndButtonExcelDest.FilePathLabelText = "Directory:";
             this.fileTextBoxAndButtonExcelDest.FileTypes = Core.FileTypes.Txt;
-            this.fileTextBoxAndButtonExcelDest.FileUsage = Core.FileUsage.Export;
+            this.fileTextBoxAndButtonExcelDest.FileUsage = Core.FileUsage.Write;
             this.fileTextBoxAndButtonExcelDest.IsDirectory = true;
             this.fileTextBoxAndButtonExcelDest.Location = new System.Drawing.Point(45, 134);
             this.fileTextBoxAndButtonExcelDest.Margin = new System.Windows.Forms.Padding(4);

@@ -149,7 +149,7 @@ namespace Selmerel.TransferControls
             xmlSchemaOptions.FileContext = null;
             xmlSchemaOptions.FilePathLabelText = "File Path:";
             xmlSchemaOptions.FileTypes = Core.FileTypes.Xsd;
-            xmlSchemaOptions.FileUsage = Core.FileUsage.Source;
+            xmlSchemaOptions.FileUsage = Core.FileUsage.Read;
             xmlSchemaOptions.IsDirectory = false;
             xmlSchemaOptions.IsJson = false;
             xmlSchemaOptions.Location = new Point(0, 0);

@@ -149,7 +149,7 @@ namespace Selmerel.WindowsControls
                 // The document is filled before the save dialog opens, from the item as it stands
                 // at this point.
                 SetLLMGenerationDocument(llmGenerationDocument);
-                var filepath = GetFilePathUIWPF.GetFilePath(null,fileTypes,FileUsage.Save, string.Empty, false);
+                var filepath = GetFilePathUIWPF.GetFilePath(null,fileTypes,FileUsage.Write, string.Empty, false);
                 // An empty path means the dialog was cancelled, so nothing is written.
                 if (string.IsNullOrEmpty(filepath)) return;
                 SaveTemplate(llmGenerationDocument, filepath);

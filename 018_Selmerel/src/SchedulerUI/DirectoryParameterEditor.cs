@@ -33,11 +33,11 @@ namespace Selmerel.SchedulerUI
 				// A null value is not a string, so it takes the local picker branch.
 				if (CloudPath.IsCloudPath(value as string))
 				{
-					path = GetCloudPath(new[] { FileType.Directory }, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
+					path = GetCloudPath(new[] { FileType.Directory }, FileUsage.Read, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
 				}
 				else
 				{
-					path = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(null, FileType.Directory, FileUsage.Source, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
+					path = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(null, FileType.Directory, FileUsage.Read, value == null ? string.Empty : value.ToString(), true, defaultDirectory);
 				}
 
 				// Paths containing "$" are kept out of the stored default, though they are still

@@ -156,7 +156,7 @@ namespace Selmerel.IDE
 
         protected string GetFileToRead(string description, FileType[] fileTypes, string tagForNextTimeDefault)
         {
-            return GetFile(description, fileTypes, FileUsage.Open, tagForNextTimeDefault);
+            return GetFile(description, fileTypes, FileUsage.Read, tagForNextTimeDefault);
         }
 
         protected string[] GetFilesToRead(string description, FileType fileType, string tagForNextTimeDefault)
@@ -166,7 +166,7 @@ namespace Selmerel.IDE
 
         protected string[] GetFilesToRead(string description, FileType[] fileTypes, string tagForNextTimeDefault)
         {
-            return GetFiles(description, fileTypes, FileUsage.Open, tagForNextTimeDefault, true);
+            return GetFiles(description, fileTypes, FileUsage.Read, tagForNextTimeDefault, true);
         }
 
         protected string GetFileToWrite(string description, FileType fileType, string tagForNextTimeDefault,
@@ -178,7 +178,7 @@ namespace Selmerel.IDE
         protected string GetFileToWrite(string description, FileType[] fileTypes, string tagForNextTimeDefault,
             string filePath = null)
         {
-            return GetFile(description, fileTypes, FileUsage.Save, tagForNextTimeDefault, filePath);
+            return GetFile(description, fileTypes, FileUsage.Write, tagForNextTimeDefault, filePath);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace Selmerel.IDE
         /// </summary>
         protected string GetDirectory(string description, string defaultPath = null)
         {
-            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Directory }, FileUsage.Open,
+            var fileDialog = new FileSelectionDialogWPF(new[] { FileType.Directory }, FileUsage.Read,
                 defaultPath ?? string.Empty, true)
             {
                 MultiSelect = false,

@@ -315,7 +315,7 @@ namespace Selmerel.IDE
 				// Monitoring is paused during the write so the window does not report its own save
 				// as an outside change; the finally block re-enables it on every path.
 				IdeManager.Instance.FileMonitor.DisableAll();
-				filePath = GetFilePathUI.GetFilePath(FindForm(), FileTypes, FileUsage.Save, filePath, false);
+				filePath = GetFilePathUI.GetFilePath(FindForm(), FileTypes, FileUsage.Write, filePath, false);
 
 				if (string.IsNullOrEmpty(filePath))
 				{

@@ -328,7 +328,7 @@ namespace Selmerel.TransferControls
             this.filePathUserCreateFlowPath.ApplyControlFormatting = false;
             this.filePathUserCreateFlowPath.BackColor = SystemColors.Window;
             this.filePathUserCreateFlowPath.FileTypes = FileTypes.Df;
-            this.filePathUserCreateFlowPath.FileUsage = FileUsage.Open;
+            this.filePathUserCreateFlowPath.FileUsage = FileUsage.Read;
             this.filePathUserCreateFlowPath.IsDirectory = false;
             this.filePathUserCreateFlowPath.Location = new Point(8, 52);
             this.filePathUserCreateFlowPath.Margin = new Padding(5, 5, 5, 5);

@@ -475,7 +475,7 @@ namespace Selmerel.TransferControls
             this.filePathUserCreateFlowPath.ApplyControlFormatting = false;
             this.filePathUserCreateFlowPath.BackColor = SystemColors.Window;
             this.filePathUserCreateFlowPath.FileTypes = FileTypes.Df;
-            this.filePathUserCreateFlowPath.FileUsage = FileUsage.Open;
+            this.filePathUserCreateFlowPath.FileUsage = FileUsage.Read;
             this.filePathUserCreateFlowPath.IsDirectory = false;
             this.filePathUserCreateFlowPath.Location = new Point(203, 225);
             this.filePathUserCreateFlowPath.Name = "filePathUserCreateFlowPath";

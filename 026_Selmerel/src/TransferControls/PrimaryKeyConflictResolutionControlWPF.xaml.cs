@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
             resultPathTextBoxControl.DirectoryDefaultTag = "GeneralDirectory";
             resultPathTextBoxControl.FilePathLabelText = "Path: ";
             resultPathTextBoxControl.FileTypes = [Core.FileType.Df];
-            resultPathTextBoxControl.FileUsage = FileUsage.Input;
+            resultPathTextBoxControl.FileUsage = FileUsage.Read;
             resultPathTextBoxControl.IsDirectory = false;
             resultPathTextBoxControl.OverrideLocalRestriction = false;
             resultPathTextBoxControl.PriorityFileType = Core.FileType.Json;

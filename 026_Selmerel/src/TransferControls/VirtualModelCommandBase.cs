@@ -88,7 +88,7 @@ namespace Selmerel.TransferControls
             }
             sqlStream.Close();
 
-            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.Sql, FileUsage.Saving, string.Empty)
+            FileSelectionDialogWPF selectionDialog = new FileSelectionDialogWPF(FileType.Sql, FileUsage.Write, string.Empty)
             {
                 IsDirectory = false,
                 MultiSelect = false

@@ -102,7 +102,7 @@ namespace Selmerel.TransferControls
 
         private string GetFilePath()
         {
-            var diag = new FileSelectionDialogWPF(Core.FileType.LineageFile, FileUsage.Open, string.Empty);
+            var diag = new FileSelectionDialogWPF(Core.FileType.LineageFile, FileUsage.Read, string.Empty);
             var dialogTitle = string.Empty;
 
             var result = diag.Show();

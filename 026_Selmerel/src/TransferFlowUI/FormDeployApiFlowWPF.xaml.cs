@@ -33,7 +33,7 @@ namespace Selmerel.TransferFlowUI
 
             Icon = certificateIcon;
 
-            configFilePathControl.FileUsage = FileUsage.Input;
+            configFilePathControl.FileUsage = FileUsage.Read;
 
             configFilePathControl.FileTypes = new FileType[1] { FileType.ConfigurationJson };
 

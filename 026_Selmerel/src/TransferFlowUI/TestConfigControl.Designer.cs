@@ -69,7 +69,7 @@ namespace Selmerel.TransferFlowUI
             this.filePathTextBoxRegressionDirectory.FileContext = null;
             this.filePathTextBoxRegressionDirectory.FilePathLabelText = "Directory:";
             this.filePathTextBoxRegressionDirectory.FileTypes = ((Selmerel.Core.FileTypes)(32L));
-            this.filePathTextBoxRegressionDirectory.FileUsage = Selmerel.Core.FileUsage.Open;
+            this.filePathTextBoxRegressionDirectory.FileUsage = Selmerel.Core.FileUsage.Read;
             this.filePathTextBoxRegressionDirectory.IsDirectory = true;
             this.filePathTextBoxRegressionDirectory.Location = new System.Drawing.Point(6, 19);
             this.filePathTextBoxRegressionDirectory.Name = "filePathTextBoxRegressionDirectory";

@@ -65,7 +65,7 @@ public partial class CloudConnectionFileControlWPF : FlowActionControlBaseWPF
 		{
 			FileType.TextDelimited
 		};
-        fileTextBoxAndButtonLocalFile.FileUsage = FileUsage.Input;
+        fileTextBoxAndButtonLocalFile.FileUsage = FileUsage.Read;
         fileTextBoxAndButtonLocalFile.IsDirectory = false;
         fileTextBoxAndButtonLocalFile.RemoveLeftMargin = false;
     }

@@ -41,7 +41,7 @@ namespace Selmerel.Controls.TransferControls
             fileTextBoxWithButtonXsd.FileContext = null;
             fileTextBoxWithButtonXsd.FilePathLabelText = "File Path:";
             fileTextBoxWithButtonXsd.FileTypes = new[]{FileType.Excel, FileType.Csv};
-            fileTextBoxWithButtonXsd.FileUsage = FileUsage.Input;
+            fileTextBoxWithButtonXsd.FileUsage = FileUsage.Read;
             fileTextBoxWithButtonXsd.IsDirectory = false;
             fileTextBoxWithButtonXsd.SuspendFocusBasedNotification = false;
             // The handlers attached in AddDelegates are detached here. Loaded and the type-map

@@ -42,8 +42,8 @@ namespace Selmerel.Transfer
                 Name = data.Name
             };
 
-            f.AddFilePath("SourceFile", data.SourcePath.UncPath, FileUsage.Source, false);
-            f.AddFilePath("DestinationFile", data.DestinationPath.UncPath, FileUsage.Destination, false);
+            f.AddFilePath("SourceFile", data.SourcePath.UncPath, FileUsage.Read, false);
+            f.AddFilePath("DestinationFile", data.DestinationPath.UncPath, FileUsage.Write, false);
 
             return f;
         }

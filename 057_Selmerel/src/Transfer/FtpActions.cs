@@ -94,8 +94,8 @@ namespace Selmerel.Transfer
             // For DownloadFile and Rename the local file is the destination and the flag is true;
             // otherwise it is the source.
             var p = data.FileAction is FtpFileAction.DownloadFile or FtpFileAction.Rename
-                ? FileUsage.Destination
-                : FileUsage.Source;
+                ? FileUsage.Write
+                : FileUsage.Read;
 
             api.AddFilePath("LocalFile", data.LocalPath.UncPath, p, data.FileAction is FtpFileAction.DownloadFile or FtpFileAction.Rename);
         }

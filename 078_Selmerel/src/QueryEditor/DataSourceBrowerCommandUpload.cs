@@ -20,7 +20,7 @@ namespace Selmerel.QueryEditor
 		protected override async void Perform()
 		{
 			// Reading the arguments as they stand, the picker allows several files.
-			var files = GetLocalFiles("Upload Files", new[] { FileType.Resource }, FileUsage.Input, string.Empty, true, null, "Select Files");
+			var files = GetLocalFiles("Upload Files", new[] { FileType.Resource }, FileUsage.Read, string.Empty, true, null, "Select Files");
 
 			// An empty selection is treated the same as a cancel.
 			if (files == null || files.Length == 0) 

@@ -165,7 +165,7 @@ internal abstract class DbBrowserCommandScriptBase : DbBrowserCommandBase
 		// The user picks the target path in a save dialog that offers text and SQL file types.
 		filePath = GetFilePathUIWPF.GetFilePath(null,
 			new FileType[] { FileType.Txt, FileType.Sql },
-			FileUsage.Save);
+			FileUsage.Write);
 
 		// A null or empty path means the dialog was cancelled, and nothing is written.
 		if (string.IsNullOrEmpty(filePath))

@@ -24,7 +24,7 @@ namespace Selmerel.QueryEditor
             try
             {
                 var initialFolder = Selmerel.BaseControls.Common.DefaultManager.GetDefault("ExportDatabase");
-                var directory = GetDirectory(Localizable.Strings.SchemaOutputFile, FileUsage.Output, initialFolder);
+                var directory = GetDirectory(Localizable.Strings.SchemaOutputFile, FileUsage.Write, initialFolder);
                 if (string.IsNullOrWhiteSpace(directory))
                     return;
                 // Only export table objects

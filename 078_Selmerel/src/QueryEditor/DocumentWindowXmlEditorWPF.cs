@@ -291,7 +291,7 @@ namespace Selmerel.QueryEditor
             var fileName = Selmerel.Core.FilePath.GetFileNameWithoutExtension(FilePath);
             fileName += ".xsd";
 
-            fileName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd, FileUsage.Export, fileName);
+            fileName = GetFilePathUIWPF.GetFilePath(null, Selmerel.Core.FileType.Xsd, FileUsage.Write, fileName);
 
             if (string.IsNullOrEmpty(fileName))
             {

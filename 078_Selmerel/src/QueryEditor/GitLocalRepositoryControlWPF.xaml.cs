@@ -18,7 +18,7 @@ namespace Selmerel.QueryEditor
 			// directory.
 			gitFilePathTextBoxAndButtonControl.IsDirectory = true;
 			gitFilePathTextBoxAndButtonControl.FileTypes = [FileType.Unspecified];
-			gitFilePathTextBoxAndButtonControl.FileUsage = FileUsage.Source;
+			gitFilePathTextBoxAndButtonControl.FileUsage = FileUsage.Read;
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
             var fileBrowserOptions = new FileBrowserOptions
             {
                 Context = JaldaLinContext.Client.ResourceCatalogContext,
-                Usage = FileUsage.SimpleRead,
+                Usage = FileUsage.Read,
                 IsDirectory = false,
                 PriorityFileType = FileType.Unknown,
                 FileTypes = new[]

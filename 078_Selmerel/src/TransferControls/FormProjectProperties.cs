@@ -184,7 +184,7 @@ namespace Selmerel.TransferControls
 			this.fileTextBoxWithButtonControlRegressionDataDir.DirectoryDefaultTag = "GeneralDirectory";
 			this.fileTextBoxWithButtonControlRegressionDataDir.FilePathLabelText = "Path:";
 			this.fileTextBoxWithButtonControlRegressionDataDir.FileTypes = ((Selmerel.Core.FileTypes)((Selmerel.Core.FileTypes.Directory | Selmerel.Core.FileTypes.Any)));
-			this.fileTextBoxWithButtonControlRegressionDataDir.FileUsage = Selmerel.Core.FileUsage.Input;
+			this.fileTextBoxWithButtonControlRegressionDataDir.FileUsage = Selmerel.Core.FileUsage.Read;
 			this.fileTextBoxWithButtonControlRegressionDataDir.IsDirectory = true;
 			this.fileTextBoxWithButtonControlRegressionDataDir.Location = new System.Drawing.Point(12, 54);
 			this.fileTextBoxWithButtonControlRegressionDataDir.Name = "fileTextBoxWithButtonControlRegressionDataDir";

@@ -66,7 +66,7 @@ namespace Selmerel.TransferControls
             var fileBrowserOptions = new FileBrowserOptions
             {
                 Context = context,
-                Usage = FileUsage.SimpleWrite,
+                Usage = FileUsage.Write,
                 IsDirectory = false,
                 PriorityFileType = fileType,
                 FileTypes = new[]

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
                     ShowVerifications();
                     return;
                 }
-				string dirPath = GetDirectory(Localizable.Strings.SQLScriptFile1, FileUsage.Output);
+				string dirPath = GetDirectory(Localizable.Strings.SQLScriptFile1, FileUsage.Write);
 				// A cancelled prompt or a folder that does not exist ends the command without a
 				// message.
 				if (string.IsNullOrEmpty(dirPath) || !await FilePath.DirectoryExistsAsync(dirPath, null))

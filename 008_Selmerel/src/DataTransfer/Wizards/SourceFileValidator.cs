@@ -18,7 +18,7 @@ public static class SourceFileValidator
             return (false, Messages.FilePathIsInvalid.Text);
         }
 
-        if (fileUsage == FileUsage.Source &&
+        if (fileUsage == FileUsage.Read &&
             !FilePath.FileExists(path, documentContext) && !path.Contains("$"))
         {
             return (false, Messages.FileDoesNotExistOrCaseMismatch.Text);

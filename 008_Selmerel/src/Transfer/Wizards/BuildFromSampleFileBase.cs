@@ -15,7 +15,7 @@ namespace Selmerel.Transfer.Wizards
 		/// </summary>
 		protected string GetFilePath(FileTypes fileTypes)
 		{
-            FileSelectionDialog dialog = new FileSelectionDialog(fileTypes, FileUsage.Source, string.Empty, false, null);
+            FileSelectionDialog dialog = new FileSelectionDialog(fileTypes, FileUsage.Read, string.Empty, false, null);
             dialog.InitialDirectory = DefaultManager.GetDefault("ImportDirectoryTag");
 
             if (dialog.Show() != System.Windows.Forms.DialogResult.OK)

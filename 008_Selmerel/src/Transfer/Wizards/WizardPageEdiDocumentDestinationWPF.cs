@@ -56,7 +56,7 @@ namespace Selmerel.Transfer.Wizards
 					return false;
 				}
 
-				if ((ItemData as DataflowItemDataEdiFileDestination).FileUsage == FileUsage.Source)
+				if ((ItemData as DataflowItemDataEdiFileDestination).FileUsage == FileUsage.Read)
 				{
 					// The file must exist only when the usage is Source; a path containing "$"
 					// skips the check, since it may be resolved later.

@@ -435,7 +435,7 @@ namespace Selmerel.WindowsControls.SchedulerUI
             fileTextBoxWithButtonControlTrace.FileContext = null;
             fileTextBoxWithButtonControlTrace.FilePathLabelText = "Trace File Path:";
             fileTextBoxWithButtonControlTrace.FileTypes = new FileType[] { FileType.Undetermined };
-            fileTextBoxWithButtonControlTrace.FileUsage = FileUsage.Input;
+            fileTextBoxWithButtonControlTrace.FileUsage = FileUsage.Read;
             fileTextBoxWithButtonControlTrace.IsDirectory = false;
             fileTextBoxWithButtonControlTrace.SuspendFocusBasedNotification = false;
 

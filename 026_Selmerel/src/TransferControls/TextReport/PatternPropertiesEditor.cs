@@ -367,7 +367,7 @@ namespace Selmerel.TransferControls.TextReport
                 return;
 
             prop.SetPatternLines(texAfter);
-            Report.ChangePattern(prop, UdActionType.PatternChanged);
+            Report.ChangePattern(prop, UdActionType.LinePatternTextChanged);
         }
 
         private void RaisePatternPropertiesChangedEvent(List<LinePattern> patterns)

@@ -417,7 +417,7 @@ namespace Selmerel.TransferControls.TextReport
                     return;
 
                 prop.SetPatternLines(texAfter);
-            Report.ChangePattern(prop, UdActionType.PatternLineChanged);
+            Report.ChangePattern(prop, UdActionType.LinePatternTextChanged);
         }
 
         private void RaisePatternPropertiesChangedEvent(List<LinePattern> patterns)

@@ -385,7 +385,7 @@ namespace Selmerel.TransferControls.TextReport
 				try
 				{
 					// Only region-property and layout-property edits change what this panel shows.
-					if (actionTransaction.ActionType == UdActionType.RegionProperties ||
+					if (actionTransaction.ActionType == UdActionType.RegionPropChange ||
 						actionTransaction.ActionType == UdActionType.ReportLayoutPropertiesEdit)
 					{
 						RefreshView();

@@ -551,7 +551,7 @@ public partial class RegionPropertiesEditorWPF : BaseUserControlWPF, IDocumentOb
 				// update the report timestamp.
 				switch (udTransaction.ActionType)
 				{
-					case UdActionType.PrimaryKeyChanged or UdActionType.ObjectRenamed:
+					case UdActionType.PrimaryKeyChanged or UdActionType.Rename:
 						RefreshView();
 						break;
 				}

@@ -862,7 +862,7 @@ namespace Selmerel.TransferControls.TextReport
             ReportLayoutField field = rdt.Current.Field;
             switch (rdt.ActionType)
             {
-                case UdActionType.AddLayout:
+                case UdActionType.AddRegion:
                     ReportViewer.RefreshSpans();
                     break;
                 case UdActionType.AddField:

@@ -341,7 +341,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
     {
         Report.ReportLayout = after;
         string path = ObjectPath.GetPathForObject(Report.ReportLayout, Report.ReportLayout)?.ToString();
-        var doc = new UdDocumentTransaction(Report, Strings.AGLRegionAdded, UdActionType.Insert,
+        var doc = new UdDocumentTransaction(Report, Strings.AGLRegionAdded, UdActionType.EditRegion,
             path, after, before);
         Report.NotifyObservers(doc);
         Report.SetCurrentLayoutAndBroadcast(after);
@@ -686,7 +686,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
             // ACT form it is already formatted, so this match has to use the same path that was
             // used to build it.
             Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(actionMessage, pathForCurrentLayout),
-                UdActionType.Insert, pathForParentLayout != null ? pathForParentLayout.ToString() : null,
+                UdActionType.EditRegion, pathForParentLayout != null ? pathForParentLayout.ToString() : null,
                 Report.CurrentLayout, before)
             {
                 IsReferenced = !Report.CurrentLayout.IsCollection()
@@ -695,7 +695,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         else if (pathForParentLayout != null) //adding entity
         {
             Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(actionMessage, pathForCurrentLayout),
-                UdActionType.Insert,
+                UdActionType.EditRegion,
                 pathForParentLayout.ToString(), Report.ReportLayout, before)
             {
                 IsReferenced = !Report.CurrentLayout.IsCollection()
@@ -704,7 +704,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         else if (Report.CurrentLayout != null)
         {
             Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(actionMessage, pathForCurrentLayout),
-                UdActionType.Insert, null, Report.ReportLayout, before)
+                UdActionType.EditRegion, null, Report.ReportLayout, before)
             {
                 IsReferenced = !Report.CurrentLayout.IsCollection()
             });
@@ -1115,7 +1115,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
         // The transaction stores a clone of the region taken before the adjustment, so undo
         // restores the field lengths as they were.
         Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(Strings.AutoAdjustField),
-            UdActionType.Insert, pathForCurrentLayout.GetParentPath().ToString(), Report.CurrentLayout,
+            UdActionType.EditRegion, pathForCurrentLayout.GetParentPath().ToString(), Report.CurrentLayout,
             beforeLayout)
         {
             IsReferenced = pathForCurrentLayout.IsReferenced
@@ -2340,7 +2340,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
             case UdActionType.View:
                 ReportViewer.RefreshSpans();
                 break;
-            case UdActionType.Edit:
+            case UdActionType.EditField:
                 // On a field edit in verification mode, all visit history is dropped and the
                 // edited field is checked again on its own. The old error marker for the field is
                 // removed first.
@@ -2356,13 +2356,13 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
                 }
 
                 break;
-            case UdActionType.Delete:
+            case UdActionType.DeleteField:
                 ReportViewer.RefreshSpans();
                 // A deleted field leaves the visited set so it is not skipped if it comes back
                 // through undo.
                 VisitedVerifiedFields.Remove(beforeField);
                 break;
-            case UdActionType.Insert:
+            case UdActionType.EditRegion:
                 ReportViewer.RefreshSpans();
                 VisitedVerifiedFields.Clear();
                 break;
@@ -2408,7 +2408,7 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
 
         // Every transaction except a field edit or the auto-adjust result leaves field
         // verification mode, because the error list was built for the previous layout.
-        if (rdt.ActionType != UdActionType.Edit &&
+        if (rdt.ActionType != UdActionType.EditField &&
             rdt.BuildText() != Strings.AutoAdjustField)
         {
             DisableFieldVerificationMode();

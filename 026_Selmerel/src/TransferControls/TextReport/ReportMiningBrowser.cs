@@ -408,9 +408,9 @@ namespace Selmerel.TransferControls.TextReport
 
 					break;
 
-				case UdActionType.AddExportTable:
-				case UdActionType.DeleteExportTable:
-				case UdActionType.EditExportTable:
+				case UdActionType.AddExportSetting:
+				case UdActionType.DeleteExportSetting:
+				case UdActionType.EditExportSetting:
 					reportExportSettingBrowser.Report = Report;
 					break;
 			}

@@ -593,7 +593,7 @@ namespace Selmerel.TransferControls.TextReport
 					}
 					break;
 
-				case UdActionType.EditLayout:
+				case UdActionType.EditRegion:
 					if (!rdt.SuppressTreeRefresh)
 					{
 						RefreshTree(Report.CurrentLayout, null);
@@ -610,10 +610,8 @@ namespace Selmerel.TransferControls.TextReport
 
 				case UdActionType.AddField:
 				case UdActionType.DeleteField:
-				case UdActionType.DeleteLayout:
-				case UdActionType.AddLayout:
-				case UdActionType.AddChildLayout:
-				case UdActionType.AddReferencedLayout:
+				case UdActionType.DeleteRegion:
+				case UdActionType.AddRegion:
 				case UdActionType.ChangeToAppend:
 				case UdActionType.ChangeToData:
 					RefreshTree(Report.CurrentLayout, null);
@@ -621,7 +619,7 @@ namespace Selmerel.TransferControls.TextReport
 
 				// Toggling IsCollection changes the node's shape, so it needs a full rebuild;
 				// other property changes only update the selected node.
-				case UdActionType.ChangeLayoutProperties:
+				case UdActionType.RegionPropChange:
 					if (rdt.Current.Properties.IsCollection != rdt.Before.Properties.IsCollection)
 					{
 						RefreshTree(Report.CurrentLayout, null);
@@ -661,9 +659,9 @@ namespace Selmerel.TransferControls.TextReport
 					}
 					RefreshTree(Report.CurrentLayout, Report.CurrentField);
 					break;
-				case UdActionType.AddExportTable:
-				case UdActionType.DeleteExportTable:
-				case UdActionType.EditExportTable:
+				case UdActionType.AddExportSetting:
+				case UdActionType.DeleteExportSetting:
+				case UdActionType.EditExportSetting:
 					this.reportExportSettingBrowser.Report = Report;
 					break;
 				case UdActionType.MoveField:

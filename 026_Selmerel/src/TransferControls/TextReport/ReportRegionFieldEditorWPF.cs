@@ -174,7 +174,7 @@ namespace Selmerel.TransferControls.TextReport
                 {
                     // Only these three action types reload the working copy from the document's
                     // current field; other transactions only update the timestamp above.
-                    if (trans.ActionType == UdActionType.FieldEdit ||
+                    if (trans.ActionType == UdActionType.EditField ||
                         trans.ActionType == UdActionType.ObjectRefresh ||
                         trans.ActionType == UdActionType.FieldPropertiesEdit)
                         if (Report.CurrentField != null)

@@ -1394,7 +1394,7 @@ public partial class ReportViewWPF : BaseUserControlWPF, IDisposable
 		{
 			// The path is asked for once per edit session. It stays empty if the user cancels the
 			// dialog.
-			EditedFilePath = GetFilePath(new FileType[1] { FileType.Txt }, FileUsage.Output);
+			EditedFilePath = GetFilePath(new FileType[1] { FileType.Txt }, FileUsage.Write);
 		}
 		if (!string.IsNullOrEmpty(EditedFilePath))
 		{

@@ -24,7 +24,7 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			var doc = (DocumentWindowReportMiningWPF)IdeManager.Instance.SelectedDocument;
 			// An empty result means the dialog was cancelled, and the report is left unchanged.
-			var path = GetFilePathUIWPF.GetFilePath(null, ReportFileTypes, FileUsage.Open, doc.ReportFilePath, false);
+			var path = GetFilePathUIWPF.GetFilePath(null, ReportFileTypes, FileUsage.Read, doc.ReportFilePath, false);
 			if (string.IsNullOrEmpty(path))
 			{
 				return;

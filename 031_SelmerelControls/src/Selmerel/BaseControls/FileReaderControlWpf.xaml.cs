@@ -39,7 +39,7 @@ namespace Selmerel.BaseControls
             set => fileTextBoxWithButtonControl.FilePath = value;
         }
 
-        public override FileUsage FileUsage => FileUsage.ReadOnly;
+        public override FileUsage FileUsage => FileUsage.Read;
 
         protected override void RefreshView()
         {

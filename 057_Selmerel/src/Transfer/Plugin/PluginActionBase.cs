@@ -74,7 +74,7 @@ namespace Selmerel.Transfer.Plugin
 					var filePath = new ParameterInfoFilePath
 					{
 						Name = propertyInfo.Name,
-						FileUsage = parameterType == ActionParameterType.FilePathInput ? FileUsage.Input : FileUsage.Output
+						FileUsage = parameterType == ActionParameterType.FilePathInput ? FileUsage.Read : FileUsage.Write
 					};
 					return filePath;
 

@@ -836,7 +836,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
 
             if (!CancelRequested)
             {
-                Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(Strings.AGLCancelBox), UdActionType.DeleteLayout, null, Report.ReportLayout, after)
+                Report.NotifyObservers(new UdDocumentTransaction(Report, string.Format(Strings.AGLCancelBox), UdActionType.EditRegion, null, Report.ReportLayout, after)
                 { IsReferenced = !Report.ReportLayout.IsCollection() });
             }
             Report.SetCurrentLayoutAndBroadcast(Report.ReportLayout);

@@ -189,7 +189,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             var fileTypes = filteredFileType.FileTypeList;
             DataPrepReadFromFileControl.FileTypes = fileTypes;
             DataPrepReadFromFileControl.PriorityFileType = FileType.Excel;
-            DataPrepReadFromFileControl.FileUsage = FileUsage.Source;
+            DataPrepReadFromFileControl.FileUsage = FileUsage.Read;
         }
         private void RemoveControls()
         {

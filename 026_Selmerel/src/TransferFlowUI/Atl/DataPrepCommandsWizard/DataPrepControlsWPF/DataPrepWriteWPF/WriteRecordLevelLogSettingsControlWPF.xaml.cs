@@ -214,7 +214,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         {
             DataPrepReadFromFileControl.FileTypes = FileTypeGroups.RecordLevelLogFile.FileTypeList;
             DataPrepReadFromFileControl.PriorityFileType = FileType.LOG;
-            DataPrepReadFromFileControl.FileUsage = FileUsage.Destination;
+            DataPrepReadFromFileControl.FileUsage = FileUsage.Write;
         }
 
         private void SetCloudControl()

@@ -29,7 +29,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead.ReadFr
             FilePathAndCloudConnector.AllowSkinning = true;
             FilePathAndCloudConnector.ApplyControlFormatting = false;
             FilePathAndCloudConnector.FileContext = null;
-            FilePathAndCloudConnector.FileUsage = FileUsage.Source;
+            FilePathAndCloudConnector.FileUsage = FileUsage.Read;
             FilePathAndCloudConnector.IsDirectory = false;
             FilePathAndCloudConnector.OverrideLocalRestriction = false;
             FilePathAndCloudConnector.SuspendFocusBasedNotification = false;
@@ -73,7 +73,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepRead.ReadFr
         private void SetFileTextBoxProperties()
         {
             FilePathAndCloudConnector.AllowFileEdit = false;
-            FilePathAndCloudConnector.FileUsage = FileUsage.Source;
+            FilePathAndCloudConnector.FileUsage = FileUsage.Read;
             FilePathAndCloudConnector.FileTypes = GetSupportedFileTypes();
         }
 

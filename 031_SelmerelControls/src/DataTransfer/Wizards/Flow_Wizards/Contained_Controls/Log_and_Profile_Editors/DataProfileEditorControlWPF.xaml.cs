@@ -30,7 +30,7 @@ public partial class DataProfileEditorControlWPF
         filePathTextBoxAndButtonWithCloudControl1.Description = "File Location";
         // Limits the picker to data profile files opened for output.
         filePathTextBoxAndButtonWithCloudControl1.FileTypes = [FileType.DataProfile];
-        filePathTextBoxAndButtonWithCloudControl1.FileUsage = FileUsage.Output;
+        filePathTextBoxAndButtonWithCloudControl1.FileUsage = FileUsage.Write;
     }
 
     public override DesignerContext DesignerContext

@@ -29,7 +29,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Sou
         public PageFileAvroDestinationControlWPF()
         {
             InitializeComponent();
-            pageFileAvro.pageFileControl.FileUsage = FileUsage.Destination;
+            pageFileAvro.pageFileControl.FileUsage = FileUsage.Write;
             // The handler is attached before InitComboBox fills the list, so adding items can
             // raise SelectionChanged while the model is not yet set.
             comboBoxCompressionMethod.SelectionChanged += new SelectionChangedEventHandler(this.ComboBoxCompressionMethod_SelectedIndexChanged);

@@ -26,7 +26,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.WizardControls.Sou
         public PageFileAvroSourceControlWPF()
         {
             InitializeComponent();
-            pageFileAvro.pageFileControl.FileUsage = FileUsage.Source;
+            pageFileAvro.pageFileControl.FileUsage = FileUsage.Read;
         }
 
         /// <summary>

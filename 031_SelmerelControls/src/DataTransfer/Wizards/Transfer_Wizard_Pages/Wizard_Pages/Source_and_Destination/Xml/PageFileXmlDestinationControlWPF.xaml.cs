@@ -65,7 +65,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             set => _Options.FilePathResolved = value;
         }
 
-        public override FileUsage FileUsage => FileUsage.Source;
+        public override FileUsage FileUsage => FileUsage.Read;
 
         #endregion
 
@@ -517,7 +517,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         private void buttonCopySchemaToFile_Click(object sender, EventArgs e)
         {
             // An empty result means the dialog was cancelled and nothing is saved.
-            var filePath = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(Window.GetWindow(this), new[] { FileType.Xml }, FileUsage.Source);
+            var filePath = Selmerel.BaseControls.GetFilePathUIWPF.GetFilePath(Window.GetWindow(this), new[] { FileType.Xml }, FileUsage.Read);
             if (string.IsNullOrEmpty(filePath))
                 return;
             SaveSchemaToFile(filePath);

@@ -24,9 +24,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             InitializeComponent();
             pageFileControl.FileTypes = new[] { FileType.Xml };
-            pageFileControl.FileUsage = FileUsage.Source;
+            pageFileControl.FileUsage = FileUsage.Read;
             schemaFileControl.FileTypes = new[] { FileType.Xsd };
-            schemaFileControl.FileUsage = FileUsage.Source;
+            schemaFileControl.FileUsage = FileUsage.Read;
             comboBoxSchemaSource.ItemsSource = Enum.GetValues(typeof(SchemaSource));
             pageFileControl.FilePathChanged += PageFileControl_FilePathChanged;
             schemaFileControl.FilePathChanged += SchemaFileControl_FilePathChanged;
@@ -54,7 +54,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             set => Options.FilePathResolved = value;
         }
 
-        public override FileUsage FileUsage => FileUsage.Source;
+        public override FileUsage FileUsage => FileUsage.Read;
 
         protected override void RefreshView()
         {
