@@ -31,7 +31,7 @@ namespace Selmerel.TransferControls
                     IdeManager.Instance.SelectedDocument.Text, 
                     isValidationMessage: true, 
                     isPushdownVerification: IsPushdown,
-                    verificationContext: ContextType.DataModelFE);
+                    verificationContext: ContextType.DataModelForFE);
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls
                     IdeManager.Instance.SelectedDocument.Text, 
                     isValidationMessage: true, 
                     isPushdownVerification: IsPushdown,
-                    verificationContext: ContextType.DataModelReadOnlyDeployment);
+                    verificationContext: ContextType.DataModelForReadOnlyDeployment);
             }
         }
     }

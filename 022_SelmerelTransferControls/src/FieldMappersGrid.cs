@@ -261,7 +261,7 @@ namespace Selmerel.TransferControls
 			// Create a new Verification Context and verify the mapper.
 			var srcObject = this.MapViewManager.Mapper;
 			var context = new MapperVerificationContext(srcObject);
-			FieldMapperBase.VerifyMapper(context, (FieldMapperBase)map, -1, ContextType.None);
+			FieldMapperBase.VerifyMapper(context, (FieldMapperBase)map, -1, ContextType.Unknown);
 
 			if (context.Errors.Count > 0)
 			{

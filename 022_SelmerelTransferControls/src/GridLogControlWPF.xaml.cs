@@ -467,8 +467,8 @@ namespace Selmerel.TransferControls
             // at runtime.
             EditorBaseWPF editorWPF = CurrentItem.AdditionalInfoType switch
             {
-                AdditionalInfoType.Python => new PyEditorWPF(),
-                AdditionalInfoType.Sql => new SqlEditorWPF(),
+                AdditionalInfoType.PythonCode => new PyEditorWPF(),
+                AdditionalInfoType.SqlStatement => new SqlEditorWPF(),
                 AdditionalInfoType.FileContent => new EditorBaseWPF(),
                 AdditionalInfoType.Response => new EditorBaseWPF(),
                 AdditionalInfoType.HtmlRequest => new EditorBaseWPF(),

@@ -99,7 +99,7 @@ namespace Selmerel.TransferControls
             else if (CurrentInstance.Source is DbLayout)
             {
                 LayoutVerificationContext context = new LayoutVerificationContext(CurrentInstance.Source);
-                CurrentInstance.Source.Verify(context, -1, ContextType.BaseLayout);
+                CurrentInstance.Source.Verify(context, -1, ContextType.SourceRecord);
 
                 if (context.Errors.Count > 0)
                 {

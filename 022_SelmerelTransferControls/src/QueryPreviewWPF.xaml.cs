@@ -86,7 +86,7 @@ namespace Selmerel.TransferControls
             if (GetCurrentInstance().Source is QueryLayout)
             {
                 var context = new SettingVerificationContext();
-                setting.Verify(context, -1, ContextType.Source);
+                setting.Verify(context, -1, ContextType.Setting);
 
                 if(context.Errors.Count > 0)
                 {
@@ -96,7 +96,7 @@ namespace Selmerel.TransferControls
             else if (GetCurrentInstance().Source is DbLayout)
             {
                 var context = new LayoutVerificationContext(GetCurrentInstance().Source);
-                GetCurrentInstance().Source.Verify(context, -1, ContextType.Record);
+                GetCurrentInstance().Source.Verify(context, -1, ContextType.SourceRecord);
 
                 if (context.Errors.Count > 0)
                 {

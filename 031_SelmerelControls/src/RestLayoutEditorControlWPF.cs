@@ -101,7 +101,7 @@ public class RestLayoutEditorControlWPF : LayoutEditorControlWPF
     private bool DonotContainApplicableField(FieldPropertyInfo columnInfo)
     {
         return (columnInfo.FieldPropertyType != FieldPropertyTypes.RestParameterInclude &&
-               columnInfo.FieldPropertyType != FieldPropertyTypes.RestParameterIsOverride &&
+               columnInfo.FieldPropertyType != FieldPropertyTypes.OverrideInheritedParameter &&
                columnInfo.FieldPropertyType != FieldPropertyTypes.RecordFieldSharedConnectionResponseStatus);
     }
 

@@ -447,7 +447,7 @@ namespace Selmerel.TransferControls
 				{
 					mapLink.NormalColor = map.MapLinkType switch
 					{
-						MapType.Assignment => flowNode.HeaderColor.GenerateDarkerColor(),
+						MapType.Data => flowNode.HeaderColor.GenerateDarkerColor(),
 						MapType.Variable => FlowColors.BlueHeader.GenerateDarkerColor(),
 						_ => flowNode.HeaderColor
 					};

@@ -2419,9 +2419,9 @@ namespace Selmerel.TransferControls
 				if (hasTreeItems) //map
 				{
 					DiagramDocument.Remove(goLink);
-					MapType mapType = MapType.Assignment;
+					MapType mapType = MapType.Data;
 					
-					var itemMap = new FlowDocumentItemMap(from.PathString, to.PathString, MapType.Assignment)
+					var itemMap = new FlowDocumentItemMap(from.PathString, to.PathString, MapType.Data)
 					{
 						MapLinkType = mapType
 					};

@@ -684,7 +684,7 @@ namespace Selmerel.Controls.TransferControls
         {
             VerificationContext context = new VerificationContext();
             // Only the first verification error is shown to the user.
-            LayoutSpecInfo.Verify(context, -1, Transfer.ContextType.Source);
+            LayoutSpecInfo.Verify(context, -1, Transfer.ContextType.Setting);
             if (context.Errors.Count > 0)
             {
                 InfoBoxWPF.ShowMessage(this, context.Errors[0].Message);

@@ -9,18 +9,9 @@ namespace Selmerel.Core
         AiPrompt,
         AiResult,
         AiFunctionCall,
-        LlmFunction,
-        ProcessData,
-        SqlLog,
-        Sql,
-        Query,
-        ProcessedData,
-        LlmResult,
-        LlmContext,
         FileContent,
         HtmlRequest,
         JsonRequest,
-        Python,
         Response
     }
 }

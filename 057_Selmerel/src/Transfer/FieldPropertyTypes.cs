@@ -269,7 +269,6 @@ namespace Selmerel.Transfer
         [EnumDescription("Rest Parameter Include")]
         RestParameterInclude = FieldPropertyTypes.ReportRole + 8,
         [EnumDescription("Rest Parameter Is Override")]
-        RestParameterIsOverride = FieldPropertyTypes.ReportRole + 9,
         [EnumDescription("Add Api Key To")]
         AddApiKeyTo = FieldPropertyTypes.ReportRole + 10,
         [EnumDescription("Values Setter")]

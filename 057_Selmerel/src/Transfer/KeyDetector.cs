@@ -188,7 +188,7 @@ namespace Selmerel.Transfer
 			var item = new TraceItem()
 			{
 				Message = $"Profiling {entity} for Primary Key",
-				AdditionalInfoType = AdditionalInfoType.SqlLog,
+				AdditionalInfoType = AdditionalInfoType.SqlStatement,
 				SqlStatement = sql
 			};
 			Context.AddTrace(item);

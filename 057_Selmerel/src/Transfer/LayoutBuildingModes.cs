@@ -21,18 +21,12 @@ public enum LayoutBuildingModes
     Default  = 1, // The default for the component, e.g. XML converted into a layout (all possible hierarchical layouts from the XSD)
     FromSpec = 2, // From a spec that the user has provided (XML with XSD, FlatFile with XSD, etc.).
     FromSampleFile = 4, // From reading a part of the file provided by the user to auto-detect things like delimiter, line length etc
-    AddNewFieldsOnly = 8,
-    AnalyzeFileSystemResource = 16,
     Auto = 32,
     Deserialization = 64,
     Dynamic = 128,
     ForceRebuild = 256,
-    FromData = 512,
-    RefreshEntireLayout = 1024,
     RetainOriginal = 2048,
     Server = 4096,
     Smart = 8192,
     Source = 16384,
-    Spec = 32768,
-    Unspecified = 65536
 }

@@ -9,8 +9,6 @@ namespace Selmerel.Transfer
         Scope,
         UserAnchor,
         Link,
-        OneToOne,
-        Assignment,
         Collection,
         CompositeReference,
         Continuous,

@@ -219,7 +219,7 @@ namespace Selmerel.Transfer
                 var traceItem = new TraceItem(TraceEvent.Message)
                 {
                     Message = $"{Name}: Rolling back transaction.",
-                    AdditionalInfoType = AdditionalInfoType.Sql,
+                    AdditionalInfoType = AdditionalInfoType.SqlStatement,
                     SqlStatement = Provider.ScriptRollbackTransaction(),
                     Severity = TraceSeverity.Error
                 };

@@ -64,8 +64,6 @@ public enum SelmerelCommandType
     LoginInfoButton,
     ImageAndTextButton,
     EmptySpace,
-    ImageButtonCommand,
-    ImageTextButtonCommand
 }
 
 public enum SelmerelCorner

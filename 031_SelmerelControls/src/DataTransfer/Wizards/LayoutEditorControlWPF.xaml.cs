@@ -352,7 +352,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                         BuildToolBar();
                     }
 
-                    BuildLayout(LayoutBuildingModes.RefreshEntireLayout);
+                    BuildLayout(LayoutBuildingModes.Default);
                     // Suppresses field-change handling while the columns are rebuilt, so setup is
                     // not treated as a user edit.
                     _ModifedByRefresh = true;
@@ -381,7 +381,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     BuildToolBar();
                 }
 
-                await BuildLayoutAsync(LayoutBuildingModes.RefreshEntireLayout);
+                await BuildLayoutAsync(LayoutBuildingModes.Default);
                 _ModifedByRefresh = true;
                 BuildGrid();
                 _ModifedByRefresh = false;
@@ -429,7 +429,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
         public bool CanBuildLayoutFromSpec
         {
-            get => ItemData is ISupportsBuildingLayouts layout && layout.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.AddNewFieldsOnly);
+            get => ItemData is ISupportsBuildingLayouts layout && layout.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.FromSpec);
         }
 
         public bool ShowContextMenu
@@ -531,7 +531,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
             try
             {
-                if (mode == LayoutBuildingModes.RefreshEntireLayout && layoutEnabled.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.RefreshEntireLayout))
+                if (mode == LayoutBuildingModes.Default && layoutEnabled.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.Default))
                 {
                     var layout = ItemData.Layout;
                     var lengthOrTreeFields = TreeVisible ? layout.Fields.Count + layout.Children.Count + layout.Referenced.Count : layout.Fields.Count;
@@ -541,7 +541,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
                     // layout is built.
                     if (layoutEnabled.RefreshEnabled && lengthOrTreeFields == 0)
                     {
-                        layoutEnabled.BuildLayout(DesignerContext, LayoutBuildingModes.RefreshEntireLayout);
+                        layoutEnabled.BuildLayout(DesignerContext, LayoutBuildingModes.Default);
                     }
                 }
                 else
@@ -568,14 +568,14 @@ namespace Selmerel.Controls.DataTransfer.Wizards
 
             try
             {
-                if (mode == LayoutBuildingModes.RefreshEntireLayout && layoutEnabled.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.RefreshEntireLayout))
+                if (mode == LayoutBuildingModes.Default && layoutEnabled.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.Default))
                 {
                     var layout = ItemData.Layout;
                     var lengthOrTreeFields = TreeVisible ? layout.Fields.Count + layout.Children.Count + layout.Referenced.Count : layout.Fields.Count;
 
                     if (layoutEnabled.RefreshEnabled && lengthOrTreeFields == 0)
                     {
-                        await layoutEnabled.BuildLayoutAsync(DesignerContext, LayoutBuildingModes.RefreshEntireLayout);
+                        await layoutEnabled.BuildLayoutAsync(DesignerContext, LayoutBuildingModes.Default);
                     }
                 }
                 else

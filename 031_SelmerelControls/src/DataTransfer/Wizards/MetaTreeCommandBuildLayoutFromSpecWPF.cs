@@ -50,7 +50,7 @@ public class MetaTreeCommandBuildLayoutFromSpecWPF : MetaTreeCommandBaseWPF
 		if (layoutWindow.ShowDialog() == true)
 		{
 			// The build is awaited so the refresh below sees the finished layout.
-			await MetaObjectBuilderControl.BuildLayoutAsync(LayoutBuildingModes.AnalyzeFileSystemResource);
+			await MetaObjectBuilderControl.BuildLayoutAsync(LayoutBuildingModes.FromSpec);
 		}
 		
 		// Runs even when the dialog is cancelled, so the view matches the spec info assigned

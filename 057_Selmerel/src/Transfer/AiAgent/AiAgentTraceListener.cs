@@ -175,13 +175,13 @@ namespace Selmerel.Transfer.AiAgent
 
         public async Task OnPythonScriptRunStart(AiAgentSessionBase session, string nodeName, string script)
         {
-            // The script body is attached as a Query so it is shown as code.
+            // The script body is attached as PythonCode so it is shown as code.
             var traceItem = new TraceItem
             {
                 TraceEvent = TraceEvent.AiAgentProcessingStarted,
                 ActionName = nodeName,
                 Message = "Python Script Execution Started: " + nodeName,
-                AdditionalInfoType = AdditionalInfoType.Query,
+                AdditionalInfoType = AdditionalInfoType.PythonCode,
                 SqlStatement = script,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
             };
@@ -249,14 +249,14 @@ namespace Selmerel.Transfer.AiAgent
 
         public async Task OnSendPromptToLlm(AiAgentSessionBase session, string nodeName, string prompt)
         {
-            // The prompt is attached as JSON under LlmContext so the viewer can format it.
+            // The prompt is attached as JSON under AiPrompt so the viewer can format it.
             var traceItem = new TraceItem
             {
                 TraceEvent = TraceEvent.AiAgent,
                 Severity = TraceSeverity.Verbose,
                 ActionName = nodeName,
                 Message = "Sending Prompt to LLM",
-                AdditionalInfoType = AdditionalInfoType.LlmContext,
+                AdditionalInfoType = AdditionalInfoType.AiPrompt,
                 ContentType = TraceContentType.Json,
                 SqlStatement = prompt,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
@@ -268,13 +268,13 @@ namespace Selmerel.Transfer.AiAgent
 
         public async Task OnReceiveResponseFromLlm(AiAgentSessionBase session, string nodeName, string response)
         {
-            // The response appears twice, in Message and as Markdown detail under LlmResult.
+            // The response appears twice, in Message and as Markdown detail under AiResult.
             // TraceEvent given to the constructor is set again in the initializer.
             var traceItem = new TraceItem(TraceEvent.AiAgent)
             {
                 Message = "Received Response from LLM: " + response,
                 ActionName = nodeName,
-                AdditionalInfoType = AdditionalInfoType.LlmResult,
+                AdditionalInfoType = AdditionalInfoType.AiResult,
                 SqlStatement = response,
                 Severity = TraceSeverity.Verbose,
                 TraceEvent = TraceEvent.AiAgent,
@@ -293,7 +293,7 @@ namespace Selmerel.Transfer.AiAgent
                 TraceEvent = TraceEvent.AiAgentProcessingStarted,
                 ActionName = nodeName,
                 Message = "Function Execution Started: " + functionName,
-                AdditionalInfoType = AdditionalInfoType.LlmFunction,
+                AdditionalInfoType = AdditionalInfoType.AiFunctionCall,
                 SqlStatement = detail,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
             };
@@ -308,7 +308,7 @@ namespace Selmerel.Transfer.AiAgent
                 TraceEvent = TraceEvent.AiAgentProcessingEnded,
                 ActionName = nodeName,
                 Message = "Function Execution Completed: " + functionName,
-                AdditionalInfoType = AdditionalInfoType.LlmFunction,
+                AdditionalInfoType = AdditionalInfoType.AiFunctionCall,
                 SqlStatement = result,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
             };
@@ -323,7 +323,7 @@ namespace Selmerel.Transfer.AiAgent
                 TraceEvent = TraceEvent.AiAgentStageDebugTrace,
                 ActionName = nodeName,
                 Message = "Function Execution Debug Trace: " + traceString,
-                AdditionalInfoType = AdditionalInfoType.LlmFunction,
+                AdditionalInfoType = AdditionalInfoType.AiFunctionCall,
                 SqlStatement = traceString,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
             };
@@ -340,7 +340,7 @@ namespace Selmerel.Transfer.AiAgent
             {
                 TraceEvent = TraceEvent.AiAgentError,
                 ActionName = nodeName,
-                AdditionalInfoType = AdditionalInfoType.LlmFunction,
+                AdditionalInfoType = AdditionalInfoType.AiFunctionCall,
                 SqlStatement = ex.ToString(),
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,
             };
@@ -417,7 +417,7 @@ namespace Selmerel.Transfer.AiAgent
                 Severity = TraceSeverity.Verbose,
                 ActionName = nodeName,
                 Message = "Sending tools to LLM",
-                AdditionalInfoType = AdditionalInfoType.LlmFunction,
+                AdditionalInfoType = AdditionalInfoType.AiFunctionCall,
                 ContentType = TraceContentType.Xml,
                 SqlStatement = tools,
                 TraceSessionId = session.AiSessionInfo.TraceSessionId,

@@ -43,7 +43,7 @@ internal abstract class SyncProcessorEltBase : SetProcessorWithTempTableBase
                 Message = string.Format(traceMessage, message),
                 Level = FileTraceLevel.Info,
                 Severity = TraceSeverity.Info,
-                AdditionalInfoType = AdditionalInfoType.Sql,
+                AdditionalInfoType = AdditionalInfoType.SqlStatement,
                 SqlStatement = commandText
             };
 

@@ -71,7 +71,7 @@ namespace Selmerel.BaseControls.IDE
                     EditorSupport = new LayoutGridSupport(value);
                     if (!IsReadOnlyMode)
                         BuildToolBar();
-                    BuildLayout(LayoutBuildingModes.FromData);
+                    BuildLayout(LayoutBuildingModes.Default);
                     // Raised so the cell writes made while the grid is built are not fed back into
                     // the layout through CellValueChanged and RowsRemoved.
                     _ModifedByRefresh = true;
@@ -97,12 +97,12 @@ namespace Selmerel.BaseControls.IDE
             try
             {
                 // also check whether this layout supports building from data
-                if (mode == LayoutBuildingModes.FromData && supported.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.FromData))
+                if (mode == LayoutBuildingModes.Default && supported.SupportedLayoutBuildingModes.HasFlag(LayoutBuildingModes.Default))
                 {
                     // Building from data runs only when the layout has no fields yet, so fields
                     // the user already defined are never replaced on reopening.
                     if (ItemData.Layout.Fields.Count == 0)
-                        supported.BuildLayout(DesignerContext, LayoutBuildingModes.FromData);
+                        supported.BuildLayout(DesignerContext, LayoutBuildingModes.Default);
                 }
                 else
                 {
@@ -133,7 +133,7 @@ namespace Selmerel.BaseControls.IDE
                 if (supported == null)
                     return false;
 
-                return supported.SupportedLayoutBuildingModes != LayoutBuildingModes.Unspecified;
+                return supported.SupportedLayoutBuildingModes != LayoutBuildingModes.None;
             }
         }
 
@@ -520,7 +520,7 @@ namespace Selmerel.BaseControls.IDE
             {
                 Commands = builder.BuildCommands(!srcItemData.UsesSourceFieldPaths, false, true);
             }
-            else if (ItemData is ISupportsFieldEditor fieldEditor && fieldEditor.SupportedLayoutBuildingModes == LayoutBuildingModes.Unspecified)
+            else if (ItemData is ISupportsFieldEditor fieldEditor && fieldEditor.SupportedLayoutBuildingModes == LayoutBuildingModes.None)
             {
                 Commands = builder.BuildCommands(false, false, true);
             }

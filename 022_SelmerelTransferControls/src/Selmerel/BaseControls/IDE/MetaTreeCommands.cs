@@ -249,7 +249,7 @@ namespace Selmerel.BaseControls.IDE
 				if (layoutSpecBuilderDialog.ShowDialog() == DialogResult.OK)
 				{
 					// The layout is built only when the dialog returns OK.
-					MetaObjectBuilderControl.BuildLayout(LayoutBuildingModes.Spec);
+					MetaObjectBuilderControl.BuildLayout(LayoutBuildingModes.FromSpec);
 				}
 
 				// Runs whether or not the dialog was accepted, so the displayed layout is

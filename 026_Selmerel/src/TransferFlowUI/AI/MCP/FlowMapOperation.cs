@@ -173,7 +173,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
 
                 // A one-to-one map carrying the requested value type; Value is the default
                 // when the caller passes none.
-                var newMap = new FlowDocumentItemMap(sourcePath, destinationPath, MapType.OneToOne)
+                var newMap = new FlowDocumentItemMap(sourcePath, destinationPath, MapType.Data)
                 {
                     MapValueType = mapValueType
                 };
@@ -231,7 +231,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                
                 // The selection is lazy; the maps are created when AddMaps enumerates them. Bulk
                 // maps always use the default map value type.
-                var newMaps = sourceDestinationPairs.Select(pair => new FlowDocumentItemMap(pair.SourceFieldName, pair.DestinationFieldName, MapType.OneToOne));
+                var newMaps = sourceDestinationPairs.Select(pair => new FlowDocumentItemMap(pair.SourceFieldName, pair.DestinationFieldName, MapType.Data));
                 
                 document.AddMaps(newMaps, transaction);
                 
@@ -293,7 +293,7 @@ namespace Selmerel.TransferFlowUI.AI.MCP
                 }
 
                 // Create a new map using the source and destination paths
-                var newMap = new FlowDocumentItemMap(sourcePath, destinationPath, MapType.OneToOne);
+                var newMap = new FlowDocumentItemMap(sourcePath, destinationPath, MapType.Data);
 
                 // Add the map to the document
                 document.AddMap(newMap).Wait();

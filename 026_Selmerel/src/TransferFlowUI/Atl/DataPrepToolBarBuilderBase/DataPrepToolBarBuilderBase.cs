@@ -56,7 +56,7 @@ public abstract class DataPrepToolBarBuilderBase : ToolBarBuilderBase
             command,
             beginAGroup,
             barManager,
-            SelmerelCommandType.ImageTextButtonCommand);
+            SelmerelCommandType.ImageAndTextButton);
     }
 
     protected void AddImageButtonCommand(ISelmerelBarCommandLinkCollection commandLinks,
@@ -68,6 +68,6 @@ public abstract class DataPrepToolBarBuilderBase : ToolBarBuilderBase
             command,
             beginAGroup,
             barManager,
-            SelmerelCommandType.ImageButtonCommand);
+            SelmerelCommandType.Button);
     }
 }

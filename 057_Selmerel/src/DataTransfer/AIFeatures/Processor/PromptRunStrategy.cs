@@ -113,7 +113,7 @@ internal abstract class PromptRunStrategy
                 ActionName = Context.Context?.Action?.Name,
                 SqlStatement = resolvedUser,
                 Level = FileTraceLevel.Verbose,
-                AdditionalInfoType = AdditionalInfoType.ProcessData
+                AdditionalInfoType = AdditionalInfoType.AiPrompt
             };
         Context.TraceWriter.Write(traceItem);
 
@@ -127,7 +127,7 @@ internal abstract class PromptRunStrategy
                     ActionName = Context.Context?.Action?.Name,
                     SqlStatement = resolvedSystem,
                     Level = FileTraceLevel.Verbose,
-                    AdditionalInfoType = AdditionalInfoType.ProcessData
+                    AdditionalInfoType = AdditionalInfoType.AiPrompt
                 };
             Context.TraceWriter.Write(systemPromptTraceItem);
         }
@@ -154,7 +154,7 @@ internal abstract class PromptRunStrategy
             {
                 SqlStatement = result.Result,
                 Level = FileTraceLevel.Verbose,
-                AdditionalInfoType = AdditionalInfoType.ProcessedData
+                AdditionalInfoType = AdditionalInfoType.AiResult
             };
 
         Context.TraceWriter.Write(traceItem);
