@@ -80,7 +80,7 @@ namespace Selmerel.WindowsControls
         {
             try
             {
-                if (tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.implicit_grant || tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.accessCode)
+                if (tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.Implicit || tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.authorization_code)
                 {
                     var redirectUri = GetRedirectUri(tokenParams);
                     var login = new OAuth2LoginForm(redirectUri, tokenParams.CallbackUrl, tokenParams.IgnoreCertificateErrors);

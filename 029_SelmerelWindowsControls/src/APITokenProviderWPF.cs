@@ -50,8 +50,8 @@ public static class APITokenProviderWPF
 
     private static bool CanUserBrowser(OAuthTokenParam tokenParams)
     {
-        return tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.implicitflow ||
-               tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.code ||
+        return tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.Implicit ||
+               tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.authorization_code ||
                tokenParams.oAuthFlowObjectType == OAuthFlowObjectType.None;
     }
 

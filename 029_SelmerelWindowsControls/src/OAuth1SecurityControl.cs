@@ -141,7 +141,7 @@ namespace Selmerel.WindowsControls
                 // TextChanged handler, which writes back into OAuthInfo, so the new object must
                 // already be in place.
                 OAuthInfo = oAuthInfo;
-                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Security;
+                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.client_credentials;
                 textBoxAccessTokenUrl.Text = OAuthInfo.AccesTokenUrl;
                 textBoxClientId.Text = OAuthInfo.ClientId;
                 // ClientSecret must be non-null here and in TextBoxClientSecret_TextChanged.

@@ -28,7 +28,7 @@ namespace Selmerel.WindowsControls
             textBoxAccessTokenUrl.Text = oAuthFlow.TokenUrl ?? string.Empty;
             SchemeType = restApiSecurity.Type;
             OAuthInfo.ApiSecuritySchemeType = SchemeType;
-            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.AuthCode;
+            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Selmerel.WindowsControls
                     State = state,
                     IgnoreCertificateErrors = ignoreCertifcation,
                     CallbackUrl = callbackUrl ?? "http://localhost:8050/",
-                    oAuthFlowObjectType = OAuthFlowObjectType.AuthCode,
+                    oAuthFlowObjectType = OAuthFlowObjectType.authorization_code,
                     ResponseType = "code"
 
                 };
@@ -181,10 +181,10 @@ namespace Selmerel.WindowsControls
                 return;
             }
 
-            if (oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.AuthCode && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2)
+            if (oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.authorization_code && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2)
             {
                 OAuthInfo = oAuth2Info;
-                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.AuthCode;
+                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.authorization_code;
 
                 textBoxAccessTokenUrl.Text = OAuthInfo.AccesTokenUrl;
                 textBoxClientId.Text = OAuthInfo.ClientId;

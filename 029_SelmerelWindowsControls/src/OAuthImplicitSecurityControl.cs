@@ -39,7 +39,7 @@ namespace Selmerel.WindowsControls
             SchemeType = restApiSecurity.Type;
 
             OAuthInfo.ApiSecuritySchemeType = SchemeType;
-            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Authorization;
+            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Implicit;
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Selmerel.WindowsControls
                 State = state,
                 IgnoreCertificateErrors = ignore,
                 CallbackUrl = callback ?? "http://localhost:8050/",
-                oAuthFlowObjectType = OAuthFlowObjectType.Authorization,
+                oAuthFlowObjectType = OAuthFlowObjectType.Implicit,
                 ResponseType = "token"
             };
 
@@ -149,11 +149,11 @@ namespace Selmerel.WindowsControls
         {
             // Null input, or a flow or scheme this control does not handle, is ignored, and the
             // current settings stay. Setting the text boxes fires their TextChanged handlers.
-            if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.Authorization
+            if (oAuth2Info != null && oAuth2Info.oAuthFlowObjectType == OAuthFlowObjectType.Implicit
                 && oAuth2Info.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth2)
             {
                 OAuthInfo = oAuth2Info;
-                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Authorization;
+                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.Implicit;
                 textBoxAuthUrl.Text = OAuthInfo.AuthUrl;
                 textBoxClientId.Text = OAuthInfo.ClientId;
                 SetTokenVisibility(OAuthInfo.Token);

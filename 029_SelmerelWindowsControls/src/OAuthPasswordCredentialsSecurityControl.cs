@@ -25,7 +25,7 @@ namespace Selmerel.WindowsControls
             // while book marking information set the fields which are
             // not set form control
             OAuthInfo.ApiSecuritySchemeType = SchemeType;
-            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.PasswordCredentials; 
+            OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.password; 
         }
         /// <summary>
         /// Initializes a new instance of the <see cref="OAuthPasswordCredentialsSecurityControl"/> class
@@ -144,7 +144,7 @@ namespace Selmerel.WindowsControls
                 State = state,
                 CallbackUrl = callBackUrl?? "http://localhost:8050/",
                 IgnoreCertificateErrors = ignoreCertificateError,
-                oAuthFlowObjectType = OAuthFlowObjectType.PasswordCredentials
+                oAuthFlowObjectType = OAuthFlowObjectType.password
             };
             OAuthInfo.ClientSecret.Value = textBoxClientSecret.Text;
             var token = APITokenProvider.GetOAuth2Token(this, OAuthInfo);
@@ -185,12 +185,12 @@ namespace Selmerel.WindowsControls
         {
             // Only password-credentials flows under the OAuth2 scheme are accepted. Anything else,
             // including null, leaves the control as it was.
-            if (oAuth2Info != null && oAuth2Info is OAuthTokenParam auth2 && auth2.oAuthFlowObjectType == OAuthFlowObjectType.PasswordCredentials && auth2.ApiSecuritySchemeType==ApiSecuritySchemeType.OAuth2)
+            if (oAuth2Info != null && oAuth2Info is OAuthTokenParam auth2 && auth2.oAuthFlowObjectType == OAuthFlowObjectType.password && auth2.ApiSecuritySchemeType==ApiSecuritySchemeType.OAuth2)
             {
                 // OAuthInfo is replaced before the text boxes are filled, so their TextChanged
                 // handlers write into this object.
                 OAuthInfo = oAuth2Info;
-                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.PasswordCredentials;
+                OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.password;
                 textBoxAccessTokenUrl.Text = OAuthInfo.AccesTokenUrl;
                 textBoxClientId.Text = OAuthInfo.ClientId;
                 textBoxClientSecret.Text = OAuthInfo.ClientSecret.Value;

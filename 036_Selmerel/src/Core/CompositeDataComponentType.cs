@@ -31,16 +31,7 @@ namespace Selmerel.Core
 		Hour,
 		Minute,
 		Second,
-		MiddleName,
-		LastName,
-		FirstName,
 		Millisecond,
-		PostalCode,
-		MiddleName2,
-		LastName2,
-		FirstName2,
-		AddressLine2,
-		AddressLine1
 
 	}
 }

@@ -315,17 +315,7 @@ public enum OAuthFlowObjectType
 	authorization_code,
 	[EnumDescription("Authorization Code (With PKCE)")]
 	authorization_code_PKCE,
-	[EnumDescription("Token")]Token,
-	[EnumDescription("Authorize")]Authorize,
-	AuthCode,
-	Authorization,
 	None,
-	PasswordCredentials,
-	Security,
-	accessCode,
-	code,
-	implicit_grant,
-	implicitflow
 }
 
 #endregion OAuthFlowObjectType Enum

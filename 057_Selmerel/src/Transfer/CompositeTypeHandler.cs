@@ -27,9 +27,9 @@ namespace Selmerel.Transfer
             {
                 CompositeDataType.PersonName, new List<CompositeDataComponentType>
                 {
-                    CompositeDataComponentType.FirstName,
-                    CompositeDataComponentType.LastName,
-                    CompositeDataComponentType.MiddleName,
+                    CompositeDataComponentType.First,
+                    CompositeDataComponentType.Last,
+                    CompositeDataComponentType.Middle,
                     CompositeDataComponentType.Prefix,
                     CompositeDataComponentType.Suffix
                 }
@@ -37,9 +37,9 @@ namespace Selmerel.Transfer
             {
                 CompositeDataType.CompanyName, new List<CompositeDataComponentType>
                 {
-                    CompositeDataComponentType.FirstName,
-                    CompositeDataComponentType.LastName,
-                    CompositeDataComponentType.MiddleName,
+                    CompositeDataComponentType.First,
+                    CompositeDataComponentType.Last,
+                    CompositeDataComponentType.Middle,
                     CompositeDataComponentType.Prefix,
                     CompositeDataComponentType.Suffix
                 }
@@ -47,11 +47,11 @@ namespace Selmerel.Transfer
             {
                 CompositeDataType.Address, new List<CompositeDataComponentType>
                 {
-                    CompositeDataComponentType.AddressLine1,
-                    CompositeDataComponentType.AddressLine2,
+                    CompositeDataComponentType.Street,
+                    CompositeDataComponentType.SuiteApt,
                     CompositeDataComponentType.City,
                     CompositeDataComponentType.State,
-                    CompositeDataComponentType.PostalCode,
+                    CompositeDataComponentType.Zip,
                     CompositeDataComponentType.Country
                 }
             },
@@ -276,9 +276,9 @@ namespace Selmerel.Transfer
 
             var name1 = names[0];
 
-            SetCompositeComponent(record, CompositeDataComponentType.FirstName, name1.FirstName);
-            SetCompositeComponent(record, CompositeDataComponentType.LastName, name1.LastName);
-            SetCompositeComponent(record, CompositeDataComponentType.MiddleName, name1.MiddleName);
+            SetCompositeComponent(record, CompositeDataComponentType.First, name1.FirstName);
+            SetCompositeComponent(record, CompositeDataComponentType.Last, name1.LastName);
+            SetCompositeComponent(record, CompositeDataComponentType.Middle, name1.MiddleName);
             SetCompositeComponent(record, CompositeDataComponentType.Prefix, name1.Prefix);
             SetCompositeComponent(record, CompositeDataComponentType.Suffix, name1.Suffix);
 
@@ -286,9 +286,9 @@ namespace Selmerel.Transfer
 
             var name2 = names[1];
 
-            SetCompositeComponent(record, CompositeDataComponentType.FirstName2, name2.FirstName);
-            SetCompositeComponent(record, CompositeDataComponentType.LastName2, name2.LastName);
-            SetCompositeComponent(record, CompositeDataComponentType.MiddleName2, name2.MiddleName);
+            SetCompositeComponent(record, CompositeDataComponentType.First2, name2.FirstName);
+            SetCompositeComponent(record, CompositeDataComponentType.Last2, name2.LastName);
+            SetCompositeComponent(record, CompositeDataComponentType.Middle2, name2.MiddleName);
             SetCompositeComponent(record, CompositeDataComponentType.Prefix2, name2.Prefix);
             SetCompositeComponent(record, CompositeDataComponentType.Suffix2, name2.Suffix);
         }

@@ -59,4 +59,26 @@ public class OpenApiReaderTests
         Assert.AreEqual(DataType.Integer, parameter.DataType);
         Assert.IsTrue(parameter.IsRequired);
     }
+
+    [TestMethod]
+    public void ImplicitFlowWithoutAccessToken_IsInvalidForTheSharedConnectionCheck()
+    {
+        const string secured = Document + "\n" + """
+            components:
+              securitySchemes:
+                petAuth:
+                  type: oauth2
+                  flows:
+                    implicit:
+                      authorizationUrl: http://127.0.0.1:5050/authorize
+                      scopes: {}
+            """;
+        using var stream = new MemoryStream(Encoding.UTF8.GetBytes(secured));
+        var apiSet = new OpenApiReader().BuildApiSet(stream, "http://127.0.0.1:5050/openapi.yaml");
+
+        var flow = apiSet.SecuritySchemes.Single().Flows.Single();
+        var authInfo = new Selmerel.Core.RestApi.OAuthTokenParam { oAuthFlowObjectType = flow.OAuthFlowObjectType };
+
+        Assert.IsTrue(Selmerel.Core.RestApi.RestApiSecurityExtensionMethods.IsInvalid(authInfo));
+    }
 }

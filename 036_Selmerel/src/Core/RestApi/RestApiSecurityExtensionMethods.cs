@@ -36,11 +36,11 @@ namespace Selmerel.Core.RestApi
 
         /// <summary>
         /// True when the scheme's flow has a step the user must click through to get a token (the
-        /// Authorize or Token step) and no access token has been stored yet.
+        /// implicit or authorization-code flow) and no access token has been stored yet.
         /// </summary>
         public static bool IsInvalid(this OAuthTokenParam authInfo)
         {
-            return authInfo.oAuthFlowObjectType is OAuthFlowObjectType.Authorize or OAuthFlowObjectType.Token
+            return authInfo.oAuthFlowObjectType is OAuthFlowObjectType.Implicit or OAuthFlowObjectType.authorization_code
                    && string.IsNullOrWhiteSpace(authInfo.Token?.AccessToken?.Value);
         }
     }

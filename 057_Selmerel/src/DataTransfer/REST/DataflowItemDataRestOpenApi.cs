@@ -684,9 +684,9 @@ namespace Selmerel.DataTransfer.REST
         public bool ExemptedByUserClick(Core.RestApi.OAuthTokenParam scheme)
         {
             var objectType = scheme.oAuthFlowObjectType;
-            // Only the Authorize and Token flow steps need a user click. Every other step is
+            // Only the implicit and authorization-code flows need a user click. Every other flow is
             // exempt.
-            return objectType is not (OAuthFlowObjectType.Authorize or OAuthFlowObjectType.Token);
+            return objectType is not (OAuthFlowObjectType.Implicit or OAuthFlowObjectType.authorization_code);
         }
 
         public override string BaseUrl { get; set; }
