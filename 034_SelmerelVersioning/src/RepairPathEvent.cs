@@ -13,13 +13,6 @@ namespace Selmerel.Versioning
 		RestApi,
 		RestApiClient,
 		Deployment,
-		DataIntegration,
-		DataWarehouse,
-		DeveloperWorkflowAdapter,
-		ETL,
 		FileSystem,
-		FixedWidth,
-		RestClient,
-		RestDeployment
 	}
 }

@@ -1499,14 +1499,6 @@ public enum RestApiProjectFolders
     TestFlow,
     [IgnoreInProject]
     CRUD,
-    API,
-    APIFlows,
-    ApiProvider,
-    Configurations,
-    DeployConfig,
-    RestApi,
-    SourceFlows,
-    Test
 }
 
 #endregion RestApiProjectFolders Enum

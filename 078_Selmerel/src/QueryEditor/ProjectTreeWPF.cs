@@ -102,7 +102,7 @@ namespace Selmerel.QueryEditor
             if (string.IsNullOrEmpty(text))
                 return false;
 
-            if (Project?.ProjectFile?.ProjectType == ProjectType.DeveloperWorkflowAdapter)
+            if (Project?.ProjectFile?.ProjectType == ProjectType.DataWareHousing)
             {
                 foreach (var folderName in EnumProcessor.GetDescriptions(typeof(DwaFolders)))
                 {
@@ -384,7 +384,7 @@ namespace Selmerel.QueryEditor
 
             // This repeats the DWA check above but compares case-sensitively, so it adds nothing
             // beyond the earlier check.
-            if (e.Node is FolderNodeWPF && Project.ProjectFile.ProjectType == ProjectType.DeveloperWorkflowAdapter)
+            if (e.Node is FolderNodeWPF && Project.ProjectFile.ProjectType == ProjectType.DataWareHousing)
             {
                 foreach (string folderName in EnumProcessor.GetDescriptions(typeof(DwaFolders)))
                 {

@@ -41,7 +41,7 @@ namespace Selmerel.TransferControls
                 return;
 
             // The false argument is passed as given; its meaning is defined by CreateNewProject.
-            Controller.CreateNewProject(filePath, ProjectType.ETL, false);
+            Controller.CreateNewProject(filePath, ProjectType.Integration, false);
         }
 
         #endregion

@@ -888,7 +888,7 @@ namespace Selmerel.TransferControls
             var document = flow as DataflowDocument;
 
             if (document == null) return string.Empty;
-            var folder = EnumProcessor.GetDescription(RestApiProjectFolders.Test);
+            var folder = EnumProcessor.GetDescription(RestApiProjectFolders.TestFlow);
 
             var testFlowPath = FilePath.Combine(Project.GetPath(Project.TopFolder), folder);
 
@@ -1057,7 +1057,7 @@ namespace Selmerel.TransferControls
         public List<string> GetRestDepConfigFolderNames()
         {
             var folders = Project.Current.GetFolderPaths();
-            var defaultName = EnumProcessor.GetDescription(typeof(RestApiProjectFolders), RestApiProjectFolders.DeployConfig);
+            var defaultName = EnumProcessor.GetDescription(typeof(RestApiProjectFolders), RestApiProjectFolders.DeploymentConfiigs);
             List<string> names = new List<string>();
             // Folder names are trimmed of any extension before the prefix match, e.g.
             // "DeployConfig2" matches a "DeployConfig" description.
@@ -1094,7 +1094,7 @@ namespace Selmerel.TransferControls
         {
             var flow = info.Document as RDataflowDocument;
 
-            var folder = EnumProcessor.GetDescription(RestApiProjectFolders.SourceFlows);
+            var folder = EnumProcessor.GetDescription(RestApiProjectFolders.CRUD);
             var crudPath = FilePath.Combine(Project.GetPath(Project.TopFolder), folder);
 
             if (!FilePath.IsDirectoryExists(crudPath, JaldaLinContext.Client.ResourceCatalogContext, false))
@@ -2948,7 +2948,7 @@ namespace Selmerel.TransferControls
         /// </param>
         public void CreateNewIntegrationProject(string filePath, bool throwExceptionOnError = false)
         {
-            CreateNewProject(filePath, ProjectType.DataIntegration, throwExceptionOnError);
+            CreateNewProject(filePath, ProjectType.Integration, throwExceptionOnError);
         }
         
         internal void CreateNewProject(string filePath, ProjectType projectType, bool throwExceptionOnError = false)
@@ -3011,7 +3011,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
-                CreateNewProject(filePath, ProjectType.FixedWidth);
+                CreateNewProject(filePath, ProjectType.DataWareHousing);
 
                 AddDWAFolders();
 
@@ -3050,7 +3050,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
-                CreateNewProject(filePath, ProjectType.RestDeployment);
+                CreateNewProject(filePath, ProjectType.RestApi);
 
                 AddRestApiFolders();
 
@@ -3068,7 +3068,7 @@ namespace Selmerel.TransferControls
         {
             try
             {
-                CreateNewProject(filePath, ProjectType.RestClient);
+                CreateNewProject(filePath, ProjectType.RestApiClient);
 
                 AddRestApiClientFolders();
 

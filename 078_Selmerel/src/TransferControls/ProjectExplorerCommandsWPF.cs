@@ -399,7 +399,7 @@ namespace Selmerel.TransferControls
 
         protected override async System.Threading.Tasks.Task PerformAsync()
         {
-            await AddNewDocumentTask(RestApiProjectFolders.RestApi);
+            await AddNewDocumentTask(RestApiProjectFolders.RestDeploymentApis);
         }
     }
 

@@ -251,11 +251,11 @@ namespace Selmerel.TransferControls
         {
             // Any description other than API provider or configurations falls back to the shared
             // action template.
-            if (RestApiProjectFolders.ApiProvider.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
+            if (RestApiProjectFolders.RestDeploymentApis.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
             {
                 return "API Flow";
             }
-            else if (RestApiProjectFolders.Configurations.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
+            else if (RestApiProjectFolders.DeploymentConfiigs.GetDescription().ToLower() == restApiProjectfoldername.ToLower().PascalCaseWithSpace())
             {
                 return "DeploymentConfig";
             }

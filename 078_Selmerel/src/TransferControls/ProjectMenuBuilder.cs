@@ -503,16 +503,13 @@ namespace Selmerel.TransferControls
 		}
 
 		/// <summary>
-		/// Folders whose caption starts with the REST API "API" or "API Flows" folder description,
+		/// Folders whose caption starts with the REST API "Deployment APIs" folder description,
 		/// formatted with PascalCaseWithSpace, count as REST deployment folders. The match is a
 		/// prefix test and is case-sensitive.
 		/// </summary>
 		private bool NotRestDepFolder(ProjectBaseNodeWPF item)
 		{
-			if (item.Text.StartsWith(EnumProcessor.GetDescription(typeof(RestApiProjectFolders), RestApiProjectFolders.API).PascalCaseWithSpace()))
-				return false;
-
-			if (item.Text.StartsWith(EnumProcessor.GetDescription(typeof(RestApiProjectFolders), RestApiProjectFolders.APIFlows).PascalCaseWithSpace()))
+			if (item.Text.StartsWith(EnumProcessor.GetDescription(typeof(RestApiProjectFolders), RestApiProjectFolders.RestDeploymentApis).PascalCaseWithSpace()))
 				return false;
 
 			return true;

@@ -73,7 +73,7 @@ namespace Selmerel.TransferControls
                 return;
             }
             
-            if (e.Node is FolderNode && Project.ProjectFile.ProjectType == ProjectType.DataWarehouse)
+            if (e.Node is FolderNode && Project.ProjectFile.ProjectType == ProjectType.DataWareHousing)
             {
                 foreach (var folder in EnumProcessor.GetDescriptions(typeof(DwaFolders)))
                 {
@@ -94,7 +94,7 @@ namespace Selmerel.TransferControls
         {
             if (string.IsNullOrEmpty(text)) return false;
 
-            if (Project?.ProjectFile?.ProjectType == ProjectType.DataWarehouse)
+            if (Project?.ProjectFile?.ProjectType == ProjectType.DataWareHousing)
             {
                 foreach (var folder in EnumProcessor.GetDescriptions(typeof(DwaFolders)))
                 {
