@@ -80,7 +80,7 @@ namespace Selmerel.TransferControls
             {
                 // Disabling CDC returns the source to reading all rows, and with every run already
                 // complete a separate full load is not requested.
-                dbLayoutItem.DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.ReadAll;
+                dbLayoutItem.DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.None;
                 dbLayoutItem.DbLayout.ReaderOptions.PerformFullLoad = false;
                 FlowDocument.NotifyObservers(documentTransaction);
             }
@@ -122,7 +122,7 @@ namespace Selmerel.TransferControls
             }
             else if (DisableTableCdc())
             {
-                dbLayoutItem.QueryLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.ReadAll;
+                dbLayoutItem.QueryLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.None;
                 dbLayoutItem.QueryLayout.ReaderOptions.PerformFullLoad = false;
                 FlowDocument.NotifyObservers(documentTransaction);
             }

@@ -278,7 +278,7 @@ namespace Selmerel.TransferControls
         }
 
         protected bool IsTriggerCdcSelected() =>
-            ((DataflowItemDataSourceDatabase)ItemData).DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCaptured;
+            ((DataflowItemDataSourceDatabase)ItemData).DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC;
 
 
         protected override DatabaseInfo GetLogicalDbInfo()
@@ -340,7 +340,7 @@ namespace Selmerel.TransferControls
         }
 
         protected bool IsTriggerCdcSelected() =>
-            ((DataflowItemDataSourceDataModel)ItemData).QueryLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCaptured;
+            ((DataflowItemDataSourceDataModel)ItemData).QueryLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC;
 
         protected override DatabaseInfo GetLogicalDbInfo()
         {

@@ -268,7 +268,6 @@ namespace Selmerel.Transfer
         SubstitutedNullValue = FieldPropertyTypes.ReportRole + 7,
         [EnumDescription("Rest Parameter Include")]
         RestParameterInclude = FieldPropertyTypes.ReportRole + 8,
-        [EnumDescription("Rest Parameter Is Override")]
         [EnumDescription("Add Api Key To")]
         AddApiKeyTo = FieldPropertyTypes.ReportRole + 10,
         [EnumDescription("Values Setter")]

@@ -19,12 +19,6 @@ namespace Selmerel.Transfer
         /// Audit fields without a file for last values; it has no label.
         /// </summary>
         AuditFieldWithoutFile,
-        CdcBased,
-        Hashing,
-        Incremental,
-        ProviderBasedCdc,
-        ReadAll,
-        TriggerCaptured,
         UseIncrementalReadFile
     }
 }

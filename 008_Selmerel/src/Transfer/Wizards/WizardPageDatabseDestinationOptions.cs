@@ -116,7 +116,7 @@ namespace Selmerel.Transfer.Wizards
             if ((Setting.Destination.WriterOptions as DbWriterOptions).CreateNewTable)
             {
                 //if the user selects to create new table, we wouldn't need to truncate, as the table doesn't exist yet.
-                if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.Incremental)
+                if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.ChangesSinceLastRead)
                 {
                     (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.Append;
                 }
@@ -125,7 +125,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 //if a user selects an existing table and selects incremental in advanced options
                 //select Upsert when incremental is chosen.
-                if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.Incremental)
+                if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.ChangesSinceLastRead)
                 {
                     (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.Upsert;
                 }

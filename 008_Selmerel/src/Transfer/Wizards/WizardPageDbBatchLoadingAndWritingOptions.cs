@@ -121,7 +121,7 @@ namespace Selmerel.Transfer.Wizards
                     FilterWriteStrategyForDestination(false);
                     break;
 
-                case IncrementalReadStrategy.CdcBased:
+                case IncrementalReadStrategy.ChangesSinceLastRead:
                     radioButtonCDC.Checked = true;
                     ShowCdcControl();
                     FilterWriteStrategyForDestination(true);
@@ -274,7 +274,7 @@ namespace Selmerel.Transfer.Wizards
             }
             else
             {
-                Batch.IncrementalReadStrategy = IncrementalReadStrategy.CdcBased;
+                Batch.IncrementalReadStrategy = IncrementalReadStrategy.ChangesSinceLastRead;
                 // The filter runs before AssignDefaults, so the default write button is enabled by
                 // the time it is checked.
                 FilterWriteStrategyForDestination(true);

@@ -95,7 +95,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
 
         if (radioButtonChangesSinceLastRead.IsChecked == true)
         {
-            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.Hashing;
+            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.ChangesSinceLastRead;
             RefreshView();
         }
 
@@ -113,7 +113,7 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
 
         if (radioButtonProviderBasedCDC.IsChecked == true)
         {
-            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.ProviderBasedCdc;
+            DbLayout.ReaderOptions.IncrementalReadStrategy = IncrementalReadStrategy.TriggerCDC;
             RefreshView();
         }
 
@@ -151,13 +151,13 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
             }
                 break;
             case IncrementalReadStrategy.AuditFields:
-            case IncrementalReadStrategy.ProviderBasedCdc:
+            case IncrementalReadStrategy.TriggerCDC:
             {
                 if (DbLayout.WriterOptions.WriteStrategy == DbWriteStrategyType.InsertNew)
                     (ItemData.Layout.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.UpdateExisting;
             }
                 break;
-            case IncrementalReadStrategy.Hashing:
+            case IncrementalReadStrategy.ChangesSinceLastRead:
                 (ItemData.Layout.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.InsertNew;
                 break;
         }
@@ -204,8 +204,8 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
 
         radioButtonReadAll.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.None;
         radioButtonAuditFields.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.AuditFields;
-        radioButtonChangesSinceLastRead.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.Hashing;
-        radioButtonProviderBasedCDC.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.ProviderBasedCdc;
+        radioButtonChangesSinceLastRead.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.ChangesSinceLastRead;
+        radioButtonProviderBasedCDC.IsChecked = DbLayout.ReaderOptions.IncrementalReadStrategy == IncrementalReadStrategy.TriggerCDC;
 
         radioButtonChangesSinceLastRead.Visibility = ItemData.Layout is DbLayout && !HideChangesSinceLastReadOption ? Visibility.Visible : Visibility.Collapsed;
         radioButtonProviderBasedCDC.IsEnabled = ItemData.Layout is DbLayout && DbLayout.DbInfo.GetProvider().SupportsDatabaseCdc && IsCdcEnabled;
@@ -230,10 +230,10 @@ public partial class CdcOptionsWPF : BaseUserControlWPF
             case IncrementalReadStrategy.AuditFields:
                 ctrl = new CdcAuditFieldsWPF { DesignerContext = DesignerContext };
                 break;
-            case IncrementalReadStrategy.Hashing:
+            case IncrementalReadStrategy.ChangesSinceLastRead:
                 ctrl = new CdcHashWPF();
                 break;
-            case IncrementalReadStrategy.ProviderBasedCdc:
+            case IncrementalReadStrategy.TriggerCDC:
                 ctrl = new CdcTriggerBasedWPF();
                 break;
         }
