@@ -24,11 +24,6 @@ public enum TagGroup
     Resources,
     DataWarehouse,
     AI,
-    DatabaseSource,
-    DatawarehouseDestination,
-    DBS_ODS_Loads,
-    Dimension,
-    Fact,
     HiddenFromPackagesOtherThanDataModel,
     VectorDb
 }

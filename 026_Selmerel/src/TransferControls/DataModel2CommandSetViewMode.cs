@@ -88,7 +88,7 @@ namespace Selmerel.TransferControls
             ShortcutKeys.Add(AKeys.Alt | AKeys.Shift | AKeys.F6);
         }
 
-        protected override DataModelViewMode ViewLevel => DataModelViewMode.Expanded;
+        protected override DataModelViewMode ViewLevel => DataModelViewMode.Elements;
     }
 
     public class DataModel2SetViewModeKeys : DataModel2SetViewMode
@@ -102,6 +102,6 @@ namespace Selmerel.TransferControls
             ShortcutKeys.Add(AKeys.Alt | AKeys.Shift | AKeys.F7);
         }
 
-        protected override DataModelViewMode ViewLevel => DataModelViewMode.Key;
+        protected override DataModelViewMode ViewLevel => DataModelViewMode.Keys;
     }
 }

@@ -33,14 +33,14 @@ namespace Selmerel.TransferControls
         {
             switch ((View as DiagramViewDataModelBaseWpf).ViewLevel)
             {
-                case DataModelViewMode.EntityIcon:
+                case DataModelViewMode.Entity:
 
                     shape.ShowTree = false;
                     shape.ShowCollapseButton = false;
                     shape.IsNodeExpanded = false;
                     shape.AllowExpand = false;
                     break;
-                case DataModelViewMode.KeyFieldsOnly:
+                case DataModelViewMode.Keys:
 
                     shape.ShowTree = true;
                     shape.ShowKeysOnly = true;

@@ -177,21 +177,21 @@ namespace Selmerel.TransferControls
 		protected override bool IsIncomingMapAllowed()
 		{
 			// Elements take incoming maps only when writeable; meta objects reject them when
-			// flagged outgoing.
+			// their inbound ports are hidden.
 			if (MetaElement != null)
 				return MetaElement.IsWriteable();
 
-			return Meta == null || !(Meta is IMetaObjectWithIndicators) || !((IMetaObjectWithIndicators)Meta).Indicator.HasFlag(MetaObjectIndicators.IsOutgoing);
+			return Meta == null || !(Meta is IMetaObjectWithIndicators) || !((IMetaObjectWithIndicators)Meta).Indicator.HasFlag(MetaObjectIndicators.HideInboundPorts);
 		}
 
 		protected override bool IsOutgoingMapAllowed()
 		{
 			// Elements give outgoing maps only when readable; meta objects refuse them when
-			// flagged incoming.
+			// their outbound ports are hidden.
 			if (MetaElement != null)
 				return MetaElement.IsReadable();
 
-			return Meta == null || !(Meta is IMetaObjectWithIndicators) || !((IMetaObjectWithIndicators)Meta).Indicator.HasFlag(MetaObjectIndicators.IsIncoming);
+			return Meta == null || !(Meta is IMetaObjectWithIndicators) || !((IMetaObjectWithIndicators)Meta).Indicator.HasFlag(MetaObjectIndicators.HideOutboundPorts);
 		}
 
 		public void Rename(DiagramViewFlowBase view)

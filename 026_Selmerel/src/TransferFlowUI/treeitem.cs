@@ -110,11 +110,11 @@ namespace Selmerel.TransferFlowUI
             }
 
             return Meta is not IMetaObjectWithIndicators o
-                || !o.Indicator.HasFlag(MetaObjectIndicators.DisableOutgoingPortMapping);
+                || !o.Indicator.HasFlag(MetaObjectIndicators.HideOutboundPorts);
         }
 
         /// <summary>
-        /// Mirror of the outgoing rule: element writability, or the DisableIncomingPortMapping
+        /// Mirror of the outgoing rule: element writability, or the HideInboundPorts
         /// indicator for object rows.
         /// </summary>
         protected bool IsIncomingMapAllowed()
@@ -125,7 +125,7 @@ namespace Selmerel.TransferFlowUI
             }
 
             return Meta is not IMetaObjectWithIndicators o
-                || !o.Indicator.HasFlag(MetaObjectIndicators.DisableIncomingPortMapping);
+                || !o.Indicator.HasFlag(MetaObjectIndicators.HideInboundPorts);
         }
 
         private void SetPortDirection(IMetaElement metaElement)

@@ -121,10 +121,6 @@ public enum MetaObjectIndicators
 	RouteMeta = 16,
 	MergeMeta = 32,
 	FragmentMeta = 64,
-	DisableIncomingPortMapping = 0x80,
-	DisableOutgoingPortMapping = 0x100,
-	IsIncoming = 0x200,
-	IsOutgoing = 0x400
 }//end: MetaObjectIndicators
 #endregion MetaObjectIndicators enum
 

@@ -11,10 +11,6 @@ public enum DataModelViewMode
     Entity,
     Keys,
     Elements,
-    EntityIcon,
-    Expanded,
     Instances,
-    Key,
-    KeyFieldsOnly,
     Schema
 }

@@ -45,9 +45,9 @@ namespace Selmerel.QueryEditor
                     return Localizable.Images.GitModifiedFile;
                 case GitFileStatus.RenamedAndModified:
                     return Localizable.Images.GitModifiedFile;
-                case GitFileStatus.Renamed:
+                case GitFileStatus.RenamedInIndex:
                     return Localizable.Images.GitRenamedFile;
-                case GitFileStatus.RenamedAndModifiedInWorkDir:
+                case GitFileStatus.RenamedInWorkDir:
                     return Localizable.Images.GitRenamedFile;
                 case GitFileStatus.Conflicted:
                     return Localizable.Images.GitConflictedFile;

@@ -81,8 +81,8 @@ namespace Selmerel.QueryEditor
             // once for the command and once for the enabled flag, because the sequence is lazy.
             popupMenu.CommandLinks.Add(
                 CreateTreeCommand(
-                    new GitCommandDeleteNewFiles(GetFilePathsByStatus(rootNodeUnstaged, GitFileStatus.New)),
-                    enabled: GetFilePathsByStatus(rootNodeUnstaged, GitFileStatus.New).Any())
+                    new GitCommandDeleteNewFiles(GetFilePathsByStatus(rootNodeUnstaged, GitFileStatus.Untracked)),
+                    enabled: GetFilePathsByStatus(rootNodeUnstaged, GitFileStatus.Untracked).Any())
             );
 
             return popupMenu;
@@ -136,7 +136,7 @@ namespace Selmerel.QueryEditor
             // If any selected file is not New, rollback is offered. Delete is offered only when
             // every file is New. For example, {New, Modified} gives rollback, and {New, New} gives
             // delete.
-            popupMenu.CommandLinks.Add((unstagedFileNodes.Any(file => file.FileStatus != GitFileStatus.New)) 
+            popupMenu.CommandLinks.Add((unstagedFileNodes.Any(file => file.FileStatus != GitFileStatus.Untracked)) 
                                            ? CreateTreeCommand(new GitCommandRollBack(GetFilePathsFromFileNodes(unstagedFileNodes)), true)
                                            : CreateTreeCommand(new GitCommandDeleteNewFiles(GetFilePathsFromFileNodes(unstagedFileNodes)), true));
             

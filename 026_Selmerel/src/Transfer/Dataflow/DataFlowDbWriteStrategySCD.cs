@@ -16,7 +16,7 @@ public class DataFlowDbWriteStrategySCD : DataFlowTemplateDataWriteStrategyBase
         Descriptor = Localizable.FlowTemplates.SCD;
         Image = IconManager.GetImage(Localizable.Images.DataModelDimension);
         // Groups it under the ODS-load tag, which the other write strategies do not set.
-        GroupCategory = TagGroup.DBS_ODS_Loads;
+        GroupCategory = TagGroup.DataWarehouse;
         Category = Localizable.TemplateCategories.DataWarehouse;
     }
     

@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.Dataflow
             Descriptor = Localizable.FlowTemplates.DatabaseSource;
             Image = IconManager.GetImage("DBTableSource");
             
-            GroupCategory = TagGroup.DatabaseSource;
+            GroupCategory = TagGroup.Database;
         }
 
         /// <summary>

@@ -387,7 +387,7 @@ namespace Selmerel.Transfer.Dataflow
             Descriptor = Selmerel.Localization.Localizable.FlowTemplates.DimLookup;
             // Replaces the Transformations category set by DataflowTemplateMap.
             Category = Selmerel.Localization.Localizable.TemplateCategories.DataWarehouse;
-            GroupCategory = Selmerel.Localization.TagGroup.Dimension;
+            GroupCategory = Selmerel.Localization.TagGroup.DataWarehouse;
             // Sets IsDefaultExpanded to false, which replaces the true set by DataflowTemplateMap.
             Image = Selmerel.WindowsControls.IconManager.GetImage("MultiColumnLookup16");
             IsDefaultExpanded = false;
@@ -489,7 +489,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "DvLoad";
             Descriptor = Selmerel.Localization.Localizable.FlowTemplates.DvTableLoad;
             Image = Selmerel.WindowsControls.IconManager.GetImage("DataBaseTableDestination");
-            GroupCategory = Selmerel.Localization.TagGroup.DatawarehouseDestination;
+            GroupCategory = Selmerel.Localization.TagGroup.DataWarehouse;
             Category = Selmerel.Localization.Localizable.TemplateCategories.DataWarehouse;
             IsStateless = true;
         }
@@ -666,7 +666,7 @@ namespace Selmerel.Transfer.Dataflow
             Name = "FactLoad";
             Descriptor = Selmerel.Localization.Localizable.FlowTemplates.FactTableLoad;
             Image = Selmerel.WindowsControls.IconManager.GetImage(Selmerel.Localization.Localizable.Images.DataModelFact);
-            GroupCategory = Selmerel.Localization.TagGroup.Fact;
+            GroupCategory = Selmerel.Localization.TagGroup.DataWarehouse;
             Category = Selmerel.Localization.Localizable.TemplateCategories.DataWarehouse;
             IsStateless = true;
         }

@@ -124,11 +124,8 @@ public enum GitFileStatus
     [EnumDescription("Conflicted")]
     Conflicted = 4132,
     AddedAndModified = 4133,
-    New = 4134,
     RemovedAndModified = 4135,
-    Renamed = 4136,
     RenamedAndModified = 4137,
-    RenamedAndModifiedInWorkDir = 4138
 }
 
 public enum GitMergeOption
