@@ -117,35 +117,35 @@ namespace Selmerel.ServerManager
         private void InitializeBotAssistants()
         {
             // Initialize Teams channel assistants
-            _botAssistantsByChannel[(BotType.Dev, BotChannelEnum.Teams)] = new[]
+            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.Teams)] = new[]
             {
-                new BotAssistant { BotType = BotType.Dev, BotChannel = BotChannelEnum.Teams }
+                new BotAssistant { BotType = BotType.DevBot, BotChannel = BotChannelEnum.Teams }
             };
             
-            _botAssistantsByChannel[(BotType.Service, BotChannelEnum.Teams)] = new[]
+            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.Teams)] = new[]
             {
-                new BotAssistant { BotType = BotType.Service, BotChannel = BotChannelEnum.Teams }
+                new BotAssistant { BotType = BotType.QaBot, BotChannel = BotChannelEnum.Teams }
             };
             
-            _botAssistantsByChannel[(BotType.Production, BotChannelEnum.Teams)] = new[]
+            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Teams)] = new[]
             {
-                new BotAssistant { BotType = BotType.Production, BotChannel = BotChannelEnum.Teams }
+                new BotAssistant { BotType = BotType.ProdBot, BotChannel = BotChannelEnum.Teams }
             };
 
             // Initialize Slack channel assistants (empty for now, will be populated from context)
-            _botAssistantsByChannel[(BotType.Dev, BotChannelEnum.Slack)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.Service, BotChannelEnum.Slack)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.Production, BotChannelEnum.Slack)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.Slack)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.Slack)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Slack)] = new BotAssistant[0];
 
             // Initialize Web channel assistants (empty for now, will be populated from context)
-            _botAssistantsByChannel[(BotType.Dev, BotChannelEnum.Web)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.Service, BotChannelEnum.Web)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.Production, BotChannelEnum.Web)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.Web)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.Web)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Web)] = new BotAssistant[0];
 
             // Initialize Custom bot assistant
-            _botAssistantsByChannel[(BotType.Custom, BotChannelEnum.Teams)] = new[]
+            _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)] = new[]
             {
-                new BotAssistant { BotType = BotType.Custom, BotChannel = BotChannelEnum.Teams }
+                new BotAssistant { BotType = BotType.CustomBot, BotChannel = BotChannelEnum.Teams }
             };
         }
 
@@ -307,7 +307,7 @@ namespace Selmerel.ServerManager
             // Writes into the existing element [0]. This relies on the Teams key always holding at
             // least one entry. Choosing the empty item stores an empty path, and
             // LinkBotAssistantAsync treats that as an unlink.
-            _botAssistantsByChannel[(BotType.Dev, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
+            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
 
             // Show/hide UI elements
             bool hasSelection = !string.IsNullOrWhiteSpace(selectedPath);
@@ -324,7 +324,7 @@ namespace Selmerel.ServerManager
             {
                 // The group box and loader panel passed in are the Dev row's own, so the link
                 // progress shows under that row.
-                await LinkBotAssistantAsync(BotType.Dev, DevBotChannelGroupBox, DevBotLoaderPanel);
+                await LinkBotAssistantAsync(BotType.DevBot, DevBotChannelGroupBox, DevBotLoaderPanel);
             }
         }
 
@@ -333,8 +333,8 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             string selectedPath = QaBotComboBox.SelectedItem?.ToString();
-            // In this control the QA row maps to BotType.Service throughout.
-            _botAssistantsByChannel[(BotType.Service, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
+            // In this control the QA row maps to BotType.QaBot throughout.
+            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
 
             // Show/hide UI elements
             bool hasSelection = !string.IsNullOrWhiteSpace(selectedPath);
@@ -347,7 +347,7 @@ namespace Selmerel.ServerManager
 
             if (_userInteractionInProgress)
             {
-                await LinkBotAssistantAsync(BotType.Service, QaBotChannelGroupBox, QaBotLoaderPanel);
+                await LinkBotAssistantAsync(BotType.QaBot, QaBotChannelGroupBox, QaBotLoaderPanel);
             }
         }
 
@@ -356,7 +356,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             string selectedPath = ProdBotComboBox.SelectedItem?.ToString();
-            _botAssistantsByChannel[(BotType.Production, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
+            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
 
             // Show/hide UI elements
             bool hasSelection = !string.IsNullOrWhiteSpace(selectedPath);
@@ -369,7 +369,7 @@ namespace Selmerel.ServerManager
 
             if (_userInteractionInProgress)
             {
-                await LinkBotAssistantAsync(BotType.Production, ProdBotChannelGroupBox, ProdBotLoaderPanel);
+                await LinkBotAssistantAsync(BotType.ProdBot, ProdBotChannelGroupBox, ProdBotLoaderPanel);
             }
         }
 
@@ -381,7 +381,7 @@ namespace Selmerel.ServerManager
             string selectedPath = CustomBotComboBox.SelectedItem?.ToString();
             // The custom bot is saved only through the Save button. Changing this selection never
             // calls the server.
-            _botAssistantsByChannel[(BotType.Custom, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
+            _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)][0].ArtifactPath = selectedPath ?? string.Empty;
         }
 
         private void AppIdTextBox_TextChanged(object sender, TextChangedEventArgs e)
@@ -390,7 +390,7 @@ namespace Selmerel.ServerManager
             // The App Id is stored on the Custom placeholder as the user types. RefreshView sets
             // this text box during a refresh, which is why the guard above is needed to avoid
             // writing it back.
-            _botAssistantsByChannel[(BotType.Custom, BotChannelEnum.Teams)][0].AppId = AppIdTextBox.Text;
+            _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)][0].AppId = AppIdTextBox.Text;
         }
 
         private void AppPasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
@@ -398,7 +398,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
             // The password is copied in plain text into the in-memory model because
             // UpdateBotAssistantsAsync sends the whole BotAssistant.
-            _botAssistantsByChannel[(BotType.Custom, BotChannelEnum.Teams)][0].AppPassword = AppPasswordBox.Password;
+            _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)][0].AppPassword = AppPasswordBox.Password;
         }
 
         // URL Event Handlers
@@ -453,7 +453,7 @@ namespace Selmerel.ServerManager
             DevBotCopyUrlButton.IsEnabled = true;
 
             // Only Web channel URLs are supported
-            GenerateUrlForBot(BotType.Dev, DevBotUrlTextBox);
+            GenerateUrlForBot(BotType.DevBot, DevBotUrlTextBox);
         }
 
         private void UpdateQaBotUrlControlsState()
@@ -463,7 +463,7 @@ namespace Selmerel.ServerManager
             QaBotCopyUrlButton.IsEnabled = true;
 
             // Only Web channel URLs are supported
-            GenerateUrlForBot(BotType.Service, QaBotUrlTextBox);
+            GenerateUrlForBot(BotType.QaBot, QaBotUrlTextBox);
         }
 
         private void UpdateProdBotUrlControlsState()
@@ -473,7 +473,7 @@ namespace Selmerel.ServerManager
             ProdBotCopyUrlButton.IsEnabled = true;
 
             // Only Web channel URLs are supported
-            GenerateUrlForBot(BotType.Production, ProdBotUrlTextBox);
+            GenerateUrlForBot(BotType.ProdBot, ProdBotUrlTextBox);
         }
 
         /// <summary>
@@ -524,9 +524,9 @@ namespace Selmerel.ServerManager
             // environment.
             return botType switch
             {
-                BotType.Dev => "https://bot-webchat.example",
-                BotType.Service => "https://bot-webchat.example",
-                BotType.Production => "https://bot-webchat.example",
+                BotType.DevBot => "https://bot-webchat.example",
+                BotType.QaBot => "https://bot-webchat.example",
+                BotType.ProdBot => "https://bot-webchat.example",
                 _ => "https://bot-webchat.example"
             };
         }
@@ -742,7 +742,7 @@ namespace Selmerel.ServerManager
                     return;
                 }
 
-                var botAssistant = _botAssistantsByChannel[(BotType.Custom, BotChannelEnum.Teams)][0];
+                var botAssistant = _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)][0];
                 
                 // Validate required fields
                 if (string.IsNullOrWhiteSpace(botAssistant.ArtifactPath))
@@ -793,28 +793,28 @@ namespace Selmerel.ServerManager
             try
             {
                 // Update Teams channel selections
-                SetComboBoxSelection(DevBotComboBox, GetArtifactPath(BotType.Dev, BotChannelEnum.Teams));
-                SetComboBoxSelection(QaBotComboBox, GetArtifactPath(BotType.Service, BotChannelEnum.Teams));
-                SetComboBoxSelection(ProdBotComboBox, GetArtifactPath(BotType.Production, BotChannelEnum.Teams));
-                SetComboBoxSelection(CustomBotComboBox, GetArtifactPath(BotType.Custom, BotChannelEnum.Teams));
+                SetComboBoxSelection(DevBotComboBox, GetArtifactPath(BotType.DevBot, BotChannelEnum.Teams));
+                SetComboBoxSelection(QaBotComboBox, GetArtifactPath(BotType.QaBot, BotChannelEnum.Teams));
+                SetComboBoxSelection(ProdBotComboBox, GetArtifactPath(BotType.ProdBot, BotChannelEnum.Teams));
+                SetComboBoxSelection(CustomBotComboBox, GetArtifactPath(BotType.CustomBot, BotChannelEnum.Teams));
 
                 // Update Slack channel MultiSelect selections
 
-                SetMultiSelectComboBoxSelection(DevBotComboBoxSlack, GetArtifactPaths(BotType.Dev, BotChannelEnum.Slack));
-                SetMultiSelectComboBoxSelection(QaBotComboBoxSlack, GetArtifactPaths(BotType.Service, BotChannelEnum.Slack));
-                SetMultiSelectComboBoxSelection(ProdBotComboBoxSlack, GetArtifactPaths(BotType.Production, BotChannelEnum.Slack));
+                SetMultiSelectComboBoxSelection(DevBotComboBoxSlack, GetArtifactPaths(BotType.DevBot, BotChannelEnum.Slack));
+                SetMultiSelectComboBoxSelection(QaBotComboBoxSlack, GetArtifactPaths(BotType.QaBot, BotChannelEnum.Slack));
+                SetMultiSelectComboBoxSelection(ProdBotComboBoxSlack, GetArtifactPaths(BotType.ProdBot, BotChannelEnum.Slack));
 
                 // Update Web channel MultiSelect selections
-                SetMultiSelectComboBoxSelection(DevBotComboBoxWeb, GetArtifactPaths(BotType.Dev, BotChannelEnum.Web));
-                SetMultiSelectComboBoxSelection(QaBotComboBoxWeb, GetArtifactPaths(BotType.Service, BotChannelEnum.Web));
-                SetMultiSelectComboBoxSelection(ProdBotComboBoxWeb, GetArtifactPaths(BotType.Production, BotChannelEnum.Web));
+                SetMultiSelectComboBoxSelection(DevBotComboBoxWeb, GetArtifactPaths(BotType.DevBot, BotChannelEnum.Web));
+                SetMultiSelectComboBoxSelection(QaBotComboBoxWeb, GetArtifactPaths(BotType.QaBot, BotChannelEnum.Web));
+                SetMultiSelectComboBoxSelection(ProdBotComboBoxWeb, GetArtifactPaths(BotType.ProdBot, BotChannelEnum.Web));
 
 
                 // Update Web channel UI visibility based on current selections
                 UpdateUrlControlsVisibility();
 
                 // Update Custom bot fields
-                var customKey = (BotType.Custom, BotChannelEnum.Teams);
+                var customKey = (BotType.CustomBot, BotChannelEnum.Teams);
                 if (_botAssistantsByChannel.ContainsKey(customKey) && _botAssistantsByChannel[customKey].Length > 0)
                 {
                     var customBot = _botAssistantsByChannel[customKey][0];
@@ -844,7 +844,7 @@ namespace Selmerel.ServerManager
             bool isWebChannel = _selectedChannel == "Web";
 
             // Dev Bot Web Channel
-            bool hasDevBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.Dev, BotChannelEnum.Web));
+            bool hasDevBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.DevBot, BotChannelEnum.Web));
             DevBotChannelGroupBox.Visibility = hasDevBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasDevBotSelection && isWebChannel)
             {
@@ -852,7 +852,7 @@ namespace Selmerel.ServerManager
             }
 
             // Service Bot Web Channel
-            bool hasQaBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.Service, BotChannelEnum.Web));
+            bool hasQaBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.QaBot, BotChannelEnum.Web));
             QaBotChannelGroupBox.Visibility = hasQaBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasQaBotSelection && isWebChannel)
             {
@@ -860,7 +860,7 @@ namespace Selmerel.ServerManager
             }
 
             // Production Bot Web Channel
-            bool hasProdBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.Production, BotChannelEnum.Web));
+            bool hasProdBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.ProdBot, BotChannelEnum.Web));
             ProdBotChannelGroupBox.Visibility = hasProdBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasProdBotSelection && isWebChannel)
             {
@@ -1110,7 +1110,7 @@ namespace Selmerel.ServerManager
             var selectedItems = DevBotComboBoxSlack.SelectedItems;
             // The Slack rows share the Dev group box and loader panel with the Teams and Web rows,
             // so their progress shows in the same place.
-            await UpdateBotAssistantsFromMultiSelect(BotType.Dev, BotChannelEnum.Slack, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.DevBot, BotChannelEnum.Slack, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
         }
 
         private void QaBotComboBoxSlack_DropDownOpened(object sender, EventArgs e)
@@ -1123,7 +1123,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = QaBotComboBoxSlack.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.Service, BotChannelEnum.Slack, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.QaBot, BotChannelEnum.Slack, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
         }
 
         private void ProdBotComboBoxSlack_DropDownOpened(object sender, EventArgs e)
@@ -1136,7 +1136,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = ProdBotComboBoxSlack.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.Production, BotChannelEnum.Slack, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.ProdBot, BotChannelEnum.Slack, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
         }
 
         // Web MultiSelect Event Handlers
@@ -1150,7 +1150,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = DevBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.Dev, BotChannelEnum.Web, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.DevBot, BotChannelEnum.Web, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
         }
 
         private void QaBotComboBoxWeb_DropDownOpened(object sender, EventArgs e)
@@ -1163,7 +1163,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = QaBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.Service, BotChannelEnum.Web, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.QaBot, BotChannelEnum.Web, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
         }
 
         private void ProdBotComboBoxWeb_DropDownOpened(object sender, EventArgs e)
@@ -1176,7 +1176,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = ProdBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.Production, BotChannelEnum.Web, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.ProdBot, BotChannelEnum.Web, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
         }
 
         /// <summary>

@@ -95,10 +95,6 @@ public enum BotType
     ProdBot,
     CustomBot,
     MicrosoftTeams,
-    Custom,
-    Dev,
-    Production,
-    Service
 }
 
 /// <summary>

@@ -331,17 +331,17 @@ namespace Selmerel.TransferServiceSkeleton.Services
 
                 var sourceData = dataSet.Tables[0];
 
-                if (itemMetadata.ReportRequestType == ReportRequestType.BarChart)
+                if (itemMetadata.ReportRequestType == ReportRequestType.Bar)
                 {
                     var req = (CreateBarChartRequest)itemMetadata.Request;
                     graphData = reportDataBuilder.BuildGraphData(dataSet, req.CategoryField, req.ValueField, req.SeriesField);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.LineChart)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.Line)
                 {
                     var req = (CreateLineChartRequest)itemMetadata.Request;
                     graphData = reportDataBuilder.BuildGraphData(dataSet, req.XAxisField, req.YAxisFields[0], req.SeriesField);
                 }
-                else if (itemMetadata.ReportRequestType == ReportRequestType.PieChart)
+                else if (itemMetadata.ReportRequestType == ReportRequestType.Pie)
                 {
                     var req = (CreatePieChartRequest)itemMetadata.Request;
                     graphData = reportDataBuilder.BuildGraphData(dataSet, req.CategoryField, req.ValueField, null);
@@ -480,9 +480,9 @@ namespace Selmerel.TransferServiceSkeleton.Services
                 ReportRequestType.Summary => ReportType.Summary,
                 ReportRequestType.CrossTab => ReportType.CrossTab,
                 ReportRequestType.TimeSeries => ReportType.TimeSeries,
-                ReportRequestType.PieChart => GraphType.Pie,
-                ReportRequestType.BarChart => GraphType.Bar,
-                ReportRequestType.LineChart => GraphType.Line,
+                ReportRequestType.Pie => GraphType.Pie,
+                ReportRequestType.Bar => GraphType.Bar,
+                ReportRequestType.Line => GraphType.Line,
                 ReportRequestType.TimeSeriesChart => GraphType.TimeSeriesChart,
                 ReportRequestType.Scorecard => GraphType.Score,
                 ReportRequestType.UnknownChart => GraphType.UnknownGraph,

@@ -254,7 +254,7 @@ public class McpVisualizationService : McpServiceServer, IReportGeneration, IMcp
 
             var metadata = new DashboardItemMetadata
             {
-                ReportRequestType = ReportRequestType.LineChart,
+                ReportRequestType = ReportRequestType.Line,
                 Request = request
             };
 
@@ -331,7 +331,7 @@ public class McpVisualizationService : McpServiceServer, IReportGeneration, IMcp
 
             var metadata = new DashboardItemMetadata
             {
-                ReportRequestType = ReportRequestType.BarChart,
+                ReportRequestType = ReportRequestType.Bar,
                 Request = request
             };
 
@@ -399,7 +399,7 @@ public class McpVisualizationService : McpServiceServer, IReportGeneration, IMcp
 
             var metadata = new DashboardItemMetadata
             {
-                ReportRequestType = ReportRequestType.PieChart,
+                ReportRequestType = ReportRequestType.Pie,
                 Request = request
             };
 

@@ -18,9 +18,6 @@ namespace Selmerel.DataContracts.Chat
         Composed,
         Scatter,
         Area,
-        PieChart,
-        LineChart,
-        BarChart,
         Scorecard,
         UnknownChart,
         NotAvailableChart
