@@ -103,7 +103,7 @@ public static class LoginHelper
 		}
 
 		UserContext userContext = JaldaLinContext.Client.UserContext;
-		userContext.LogonStatus = LogonStatus.Successful;
+		userContext.LogonStatus = LogonStatus.LoggedIn;
 		userContext.LoginTime = DateTime.UtcNow;
 		userContext.Name = result.UserName;
 		userContext.Email = result.Email;

@@ -38,15 +38,15 @@ public partial class EditorControlAiLoopWPF : BaseDataFlowItemEditorControlWPF
         DatasourceContainer.Visibility = type == AiLoopSourceType.DataSource ? Visibility.Visible : Visibility.Collapsed;
         // The script editor is shared by both script loop types and is pointed at whichever script
         // object matches the current type.
-        PythonCodeContainer.Visibility = type is AiLoopSourceType.ForEachPython or AiLoopSourceType.WhilePython ? Visibility.Visible : Visibility.Collapsed;
+        PythonCodeContainer.Visibility = type is AiLoopSourceType.ForEach or AiLoopSourceType.While ? Visibility.Visible : Visibility.Collapsed;
         if (currentInstance is not null)
         {
-            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEachPython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEach)
             {
                 pythonEditor.CurrentInstance = currentInstance.ForEachPythonCode;
             }
 
-            if (currentInstance.LoopSourceType == AiLoopSourceType.WhilePython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.While)
             {
                 pythonEditor.CurrentInstance = currentInstance.WhilePythonCode;
             }
@@ -69,12 +69,12 @@ public partial class EditorControlAiLoopWPF : BaseDataFlowItemEditorControlWPF
 
         if (currentInstance is not null)
         {
-            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEachPython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEach)
             {
                 currentInstance.ForEachPythonCode.PythonCode = pythonEditor.EditorText;
             }
 
-            if (currentInstance.LoopSourceType == AiLoopSourceType.WhilePython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.While)
             {
                 currentInstance.WhilePythonCode.PythonCode = pythonEditor.EditorText;
             }
@@ -98,12 +98,12 @@ public partial class EditorControlAiLoopWPF : BaseDataFlowItemEditorControlWPF
         pythonEditor.FileContextProvider = DesignerContext;
         if (currentInstance is not null)
         {
-            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEachPython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.ForEach)
             {
                 pythonEditor.CurrentInstance = currentInstance.ForEachPythonCode;
             }
 
-            if (currentInstance.LoopSourceType == AiLoopSourceType.WhilePython)
+            if (currentInstance.LoopSourceType == AiLoopSourceType.While)
             {
                 pythonEditor.CurrentInstance = currentInstance.WhilePythonCode;
             }

@@ -102,7 +102,7 @@ namespace  Selmerel.ServerManager
 			// Every identity field is blanked so that no later request reuses the old user's token
 			// or profile.
 			JaldaLinContext.UserAccess.AuthToken = "";
-			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.LoggedOut;
+			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.NotLoggedIn;
 			JaldaLinContext.Client.UserContext.Name = string.Empty;
 			JaldaLinContext.Client.UserContext.Email = string.Empty;
 			JaldaLinContext.Client.UserContext.UserLogin = string.Empty;

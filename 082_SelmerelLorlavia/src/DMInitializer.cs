@@ -23,7 +23,7 @@ namespace Selmerel.Lorlavia
 
 			JaldaLinContext.Client.UserContext = new UserContext();
 			JaldaLinContext.Client.UserContext.UserLogin = "Default";	// standalone default
-			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.Default;
+			JaldaLinContext.Client.UserContext.LogonStatus = LogonStatus.NotLoggedIn;
 			JaldaLinContext.Client.UserContext.Personalizer = DMInitFile.Preferences;
 
 			return true;

@@ -165,7 +165,7 @@ namespace Selmerel.TransferControls
                 case DataModelMapType.Constant:
                     _FieldMapControl = new MappingFieldMapConstantControl();
                     break;
-                case DataModelMapType.FieldToField:
+                case DataModelMapType.Direct:
                     _FieldMapControl = new MappingFieldMapDirectControl
                                            {
                                                SourceEntity = Entity.SourceEntity,

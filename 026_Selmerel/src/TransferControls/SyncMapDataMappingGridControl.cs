@@ -414,13 +414,13 @@ namespace Selmerel.TransferControls
                     // the type is shown as an icon plus the exception message in the tooltip.
                     switch (_UiController.GetMapType(map.Source))
                     {
-                        case DataModelMapType.ByName:
+                        case DataModelMapType.Direct:
                             image = IconManager.GetImage(Localizable.Images.fieldToField16);
                             break;
                         case DataModelMapType.Constant:
                             image = IconManager.GetImage(Localizable.Images.constant16);
                             break;
-                        case DataModelMapType.ByExpression:
+                        case DataModelMapType.Expression:
                             image = IconManager.GetImage(Localizable.Images.Function16);
                             break;
                     }

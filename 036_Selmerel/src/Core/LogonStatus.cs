@@ -10,8 +10,5 @@ namespace Selmerel.Core
         TimedOut,
         LockedOut,
         Bypassed,
-        Default,
-        LoggedOut,
-        Successful
     }
 }

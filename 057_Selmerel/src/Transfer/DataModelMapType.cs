@@ -12,9 +12,6 @@ public enum DataModelMapType
     Direct,
     Constant,
     Expression,
-    ByExpression,
-    ByName,
     Either,
-    FieldToField,
     Function
 }

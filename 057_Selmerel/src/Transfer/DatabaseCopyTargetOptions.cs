@@ -66,7 +66,7 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Sets <see cref="DbWriteStrategyType.Upsert"/> as write strategy when enabled
+        /// Sets <see cref="DbWriteStrategyType.Synchronize"/> as write strategy when enabled
         /// </summary>
         [Parameterize(
             Description = "This functionality allows you to update existing rows in the destination table if they already exist or insert rows if the rows do not exist by using the primary key to compare records. "

@@ -13,9 +13,6 @@ public enum DbWriteStrategyType
     ApplyIncrementalRead,
     [EnumDescription("Synchronize")]
     Synchronize,
-    Append,
-    ApplyIncrementalReadStrategy,
     InsertNew,
     UpdateExisting,
-    Upsert
 }

@@ -22,7 +22,7 @@ public class WizardPageAiLoop : WizardPageFlowBaseWPF
             // Throws if the item data is not a loop item.
             var item = (AiFlowItemDataLoop)ItemData;
             // A data source name is required only when the loop is fed by a dataflow.
-            if (item.LoopSourceType == AiLoopSourceType.Dataflow &&
+            if (item.LoopSourceType == AiLoopSourceType.DataSource &&
                 string.IsNullOrEmpty(item.DataSourceName))
             {
                 InfoBoxWPF.ShowError("Data source is required.");

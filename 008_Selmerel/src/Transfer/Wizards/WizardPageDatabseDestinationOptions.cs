@@ -118,7 +118,7 @@ namespace Selmerel.Transfer.Wizards
                 //if the user selects to create new table, we wouldn't need to truncate, as the table doesn't exist yet.
                 if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.ChangesSinceLastRead)
                 {
-                    (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.Append;
+                    (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.AlwaysInsert;
                 }
             }
             else 
@@ -127,7 +127,7 @@ namespace Selmerel.Transfer.Wizards
                 //select Upsert when incremental is chosen.
                 if ((Setting.Source.ReaderOptions as DbReaderOptions).IncrementalReadStrategy == IncrementalReadStrategy.ChangesSinceLastRead)
                 {
-                    (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.Upsert;
+                    (Setting.Destination.WriterOptions as DbWriterOptions).WriteStrategy = DbWriteStrategyType.Synchronize;
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace Selmerel.Transfer.Wizards
             // its full height. The box gets 20 more pixels than the control, for example
             // BaseHeight 100 gives Height 120. RestoreSizeForCollapse is updated too, so expanding
             // restores the matching height.
-            if (writerOptions.WriteStrategy == DbWriteStrategyType.Append)
+            if (writerOptions.WriteStrategy == DbWriteStrategyType.AlwaysInsert)
             {               
                 collapsibleGroupBoxDbWriteStrategy.Height = dbWriteStrategy.BaseHeight + 20;                
                 collapsibleGroupBoxDbWriteStrategy.RestoreSizeForCollapse = new System.Drawing.Size(collapsibleGroupBoxDbWriteStrategy.RestoreSizeForCollapse.Width, dbWriteStrategy.BaseHeight + 20);

@@ -52,7 +52,7 @@ namespace Selmerel.Transfer.Wizards
 			ShowMessage();
 
 			// Append needs no matching keys, so only the message is shown and no grid is built.
-			if (Batch.DbWriteStrategyType == DbWriteStrategyType.Append)
+			if (Batch.DbWriteStrategyType == DbWriteStrategyType.AlwaysInsert)
 			{
 				_Refreshing = false;
 				return;
@@ -68,7 +68,7 @@ namespace Selmerel.Transfer.Wizards
 
 		private void ShowMessage()
 		{
-			if (Batch.DbWriteStrategyType != DbWriteStrategyType.Append)
+			if (Batch.DbWriteStrategyType != DbWriteStrategyType.AlwaysInsert)
 			{
 				labelDescription.Text = Localizable.Strings.PleaseSelectKeysForEachOfTheTransfersForMatchingRecords;
 			}

@@ -136,7 +136,7 @@ namespace Selmerel.Transfer.Wizards
                     ShowInsertOptions(false);
                     break;
 
-                case DbWriteStrategyType.ApplyIncrementalReadStrategy:
+                case DbWriteStrategyType.ApplyIncrementalRead:
                     radioButtonApplyIncrementalRead.Checked = true;
                     ShowNoWriteStrategyOptions();
                     break;
@@ -343,7 +343,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonApplyIncrementalRead.Checked)
             {
-                Batch.DbWriteStrategyType = DbWriteStrategyType.ApplyIncrementalReadStrategy;
+                Batch.DbWriteStrategyType = DbWriteStrategyType.ApplyIncrementalRead;
                 Batch.CreateNewTable = false;
                 Batch.TruncateTable = false;
                 ShowNoWriteStrategyOptions();

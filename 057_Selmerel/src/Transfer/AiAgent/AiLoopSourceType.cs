@@ -11,8 +11,5 @@ namespace Selmerel.Transfer.AiAgent
         While,
         None,
         Children,
-        Dataflow,
-        ForEachPython,
-        WhilePython
     }
 }
