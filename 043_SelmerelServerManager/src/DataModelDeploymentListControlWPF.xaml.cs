@@ -381,10 +381,10 @@ namespace Selmerel.ServerManager
 				// below is then false, and the method falls through to NoInfoAvailable.
 				var cacheInfos = Server?.GetCacheInfos(deployment.Name);
 				var entityCount = cacheInfos?.Count();
-				var userEnabledCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Enabled).Count();
+				var userEnabledCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Active).Count();
 				var systemReadyCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Current).Count();
 				var systemErrorCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.Error).Count();
-				var systemInitializedCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Enabled && entity.SystemStatus == CacheSystemStatus.Disabled).Count();
+				var systemInitializedCount = cacheInfos?.Where(entity => entity.UserStatus == CacheUserStatus.Active && entity.SystemStatus == CacheSystemStatus.Disabled).Count();
 				var systemUpdatingCount = cacheInfos?.Where(entity => entity.SystemStatus == CacheSystemStatus.InProgress).Count();
 
 				//Not enabled 

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
                 DataModelOperationsContext = new DataModelOperationsContext
                 {
                     IsDataModelDocumentOpened = true,
-                    Action = DataModelAction.ConsolidateDataModel,  
+                    Action = DataModelAction.DataModelConsolidation,  
                     DataModelFilePath = new Core.FilePath(DataFlowView.DataModel.FlowDocument.ToString(), true),
                     DataModelViewName = DataModelDocument.CurrentView.ViewName,
                     DataModel = DataModelDocument,

@@ -1533,11 +1533,11 @@ namespace Selmerel.TransferControls
                 // No key adds a source, Shift a destination, Alt a lookup. Other key combinations
                 // drop nothing but still move the offset.
                 if (e.NoKey())
-					DropFile(point, file, ActionType.File_Source);
+					DropFile(point, file, ActionType.Source);
                 else if (e.ShiftKey())
-                    DropFile(point, file, ActionType.Dest);
+                    DropFile(point, file, ActionType.Destination);
                 else if (e.AltKey())
-                    DropFile(point, file, ActionType.File_Lookup);
+                    DropFile(point, file, ActionType.Lookup);
 
                 // Each further file is placed 20 pixels right and down from the one before, so
                 // drops of several files do not stack.
@@ -1552,11 +1552,11 @@ namespace Selmerel.TransferControls
         {
             string templateName;
             
-            if (fileDropType == ActionType.File_Source)
+            if (fileDropType == ActionType.Source)
             {
                 templateName = "DelimitedSource";
             }
-            else if (fileDropType == ActionType.File_Lookup)
+            else if (fileDropType == ActionType.Lookup)
             {
                 templateName = "FileLookup";
             }
@@ -1569,7 +1569,7 @@ namespace Selmerel.TransferControls
             var actionName = Common.MakeValidName(FilePath.GetFileNameWithoutExtension(file));
             var flowDocumentItemAction = CreateAction(pt, template, actionName);
 
-            if (fileDropType == ActionType.File_Lookup)
+            if (fileDropType == ActionType.Lookup)
             {
                 var lookup = (DataflowItemDataFileLookupMap)flowDocumentItemAction.ItemData;
                 lookup.LookupFileType = LookupFileType.Delimited;
@@ -1584,7 +1584,7 @@ namespace Selmerel.TransferControls
                 var layout = (DelimitedLayout) new DelimitedLayoutBuilder(file, readerOptions).Build();
 
                 layout.ReaderOptions.FilePathResolved.SetPath(file);
-                if (fileDropType == ActionType.File_Source)
+                if (fileDropType == ActionType.Source)
                 {
                     ((DataflowItemDataSourceDelimited)flowDocumentItemAction.ItemData).Layout = layout;
                 }
@@ -1602,11 +1602,11 @@ namespace Selmerel.TransferControls
         {
             string templateName;
 
-            if (fileDropType == ActionType.File_Source)
+            if (fileDropType == ActionType.Source)
             {
                 templateName = "ExcelSource";
             }
-            else if (fileDropType == ActionType.File_Lookup)
+            else if (fileDropType == ActionType.Lookup)
             {
                 templateName = "FileLookup";
             }
@@ -1618,7 +1618,7 @@ namespace Selmerel.TransferControls
             var oActionTemplate = FlowTemplateLoader.Instance.Get(templateName);
             var action = CreateAction(pt, oActionTemplate, Common.MakeValidName(FilePath.GetFileNameWithoutExtension(file)));
 
-            if (fileDropType == ActionType.File_Lookup)
+            if (fileDropType == ActionType.Lookup)
             {
                 var lookup = (DataflowItemDataFileLookupMap)action.ItemData;
                 lookup.LookupFileType = LookupFileType.Excel;
@@ -1629,7 +1629,7 @@ namespace Selmerel.TransferControls
                 var layout = (ExcelLayout) new ExcelLayoutBuilder(file, new ExcelReaderOptions(), context).Build();
 
                 layout.ReaderOptions.FilePathResolved.SetPath(file);
-                if (fileDropType == ActionType.File_Source)
+                if (fileDropType == ActionType.Source)
                 {
                     ((DataflowItemDataSourceExcel)action.ItemData).Layout = layout;
                     ((DataflowItemDataSourceExcel)action.ItemData).FilePath = file;

@@ -652,7 +652,7 @@ namespace Selmerel.TransferControls
 				}
 				else if (dragEventArgs.AltKey())
 				{
-					DropFile(point, filePath, ActionType.MapLookup);
+					DropFile(point, filePath, ActionType.Lookup);
 				}
 
 				point = new Point(point.X + 20, point.Y + 20);
@@ -668,7 +668,7 @@ namespace Selmerel.TransferControls
 			string actionName = fileDropType switch
 			{
 				ActionType.Source => "DelimitedSource",
-				ActionType.MapLookup => "FileLookup",
+				ActionType.Lookup => "FileLookup",
 				_ => "DelimitedDest"
 			};
 
@@ -678,7 +678,7 @@ namespace Selmerel.TransferControls
 			
 			// A lookup only stores the file type and path. Source and destination read the file
 			// now to build a layout, so an unreadable file fails here.
-			if (fileDropType == ActionType.MapLookup)
+			if (fileDropType == ActionType.Lookup)
 			{
 				var lookupItemData = (DataflowItemDataFileLookupMap)action.ItemData;
 				lookupItemData.LookupFileType = LookupFileType.Delimited;
@@ -728,7 +728,7 @@ namespace Selmerel.TransferControls
 			string actionName = fileDropType switch
 			{
 				ActionType.Source => "ExcelSource",
-				ActionType.MapLookup => "FileLookup",
+				ActionType.Lookup => "FileLookup",
 				_ => "ExcelDest"
 			};
 
@@ -736,7 +736,7 @@ namespace Selmerel.TransferControls
 
 			var action = CreateAction(pt, template, Common.MakeValidName(FilePath.GetFileNameWithoutExtension(file)));
 
-			if (fileDropType == ActionType.MapLookup)
+			if (fileDropType == ActionType.Lookup)
 			{
 				var lookupItemData = (DataflowItemDataFileLookupMap)action.ItemData;
 				lookupItemData.LookupFileType = LookupFileType.Excel;

@@ -208,11 +208,11 @@ namespace Selmerel.TransferControls
                 case RowIdentifier.EffectiveDate:
                     options.AddEffectiveDate = true;
                     break;
-                case RowIdentifier.ExpirationDate:
+                case RowIdentifier.ExpiryDate:
                     options.AddExpirationDate = true;
                     break;
                 // This choice sets both date flags, unlike the single-date choices above.
-                case RowIdentifier.EffectiveAndExpirationDate:
+                case RowIdentifier.EffectiveExpirationRange:
                     options.AddExpirationDate = true;
                     options.AddEffectiveDate = true;
                     break;

@@ -344,9 +344,8 @@ public class SetActiveRowIdentifierOperationStrategy : BulkOperationStrategy
     {
         return identifier switch
         {
-            RowIdentifier.ActiveFlag => ScdFieldType.ActiveFlag,
+            RowIdentifier.CurrentRecordDesignator => ScdFieldType.ActiveFlag,
             RowIdentifier.ActiveYear => ScdFieldType.RunYear,
-            RowIdentifier.RecordVersion => ScdFieldType.VersionNumber,
             RowIdentifier.VersionNumber => ScdFieldType.VersionNumber,
             _ => ScdFieldType.NotUsed
         };

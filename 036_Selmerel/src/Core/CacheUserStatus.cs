@@ -11,9 +11,6 @@ namespace Selmerel.Core
         Active,
         [EnumDescription("Caching is paused for this entity")]
         Paused,
-        [EnumDescription("Inactive")]Inactive,
-        [EnumDescription("Enabled")]Enabled,
-        On,
         OutOfDate
     }
 }

@@ -11,8 +11,4 @@ public enum ActionType
     Source,
     Destination,
     Lookup,
-    Dest,
-    File_Lookup,
-    File_Source,
-    MapLookup
 }

@@ -141,7 +141,7 @@ public class DataModelInfo
                 var virtualCacheInfo = (ModelDocument as DataModelDocumentVirtual)?.CacheInfo;
                 var entityCacheInfo = virtualCacheInfo?.Actions.GetValueOrDefault(item.Name);
                 // An entity with no cache entry in the virtual document counts as user-disabled.
-                var userStatus = entityCacheInfo is { IsActive: true } ? CacheUserStatus.Enabled : CacheUserStatus.Disabled;
+                var userStatus = entityCacheInfo is { IsActive: true } ? CacheUserStatus.Active : CacheUserStatus.Disabled;
 
                 if (!runtimeCacheInfo.TryGetValue(item.Name, out var runtimeCacheItem))
                 {

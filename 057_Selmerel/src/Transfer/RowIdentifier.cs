@@ -25,10 +25,6 @@ namespace Selmerel.Transfer
 
         [EnumDescription("None")]
         None,
-        ActiveFlag,
         ActiveYear,
-        EffectiveAndExpirationDate,
-        ExpirationDate,
-        RecordVersion
     }
 }

@@ -10,9 +10,6 @@ namespace Selmerel.Transfer
         Delimited,
         Database,
         Dataprep,
-        CommaSeparatedValues,
-        DbTable,
-        ExcelXlsx,
         File,
         Pdf
     }

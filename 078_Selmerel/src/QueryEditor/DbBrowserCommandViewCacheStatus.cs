@@ -23,7 +23,7 @@ namespace Selmerel.QueryEditor
         /// </summary>
         public override bool PopupEnabled =>
             DbInfo.GetProvider() is ISupportsCaching &&
-            SelectedCacheInfo?.UserStatus == CacheUserStatus.On;
+            SelectedCacheInfo?.UserStatus == CacheUserStatus.Active;
 
         /// <summary>
         /// Any exception is shown as an error instead of escaping the command.

@@ -721,7 +721,7 @@ namespace DataModelDesigner.Implementation
                     DataModel = UnionInToDataModelDocument,
                     UnionDataModel = UnionFromDataModelDocument,
                     DbInfo = UnionInToDataModelDocument.DbInfo,
-                    Action = DataModelAction.Union,
+                    Action = DataModelAction.UnionOfDataModels,
                     UnionFromDataModelFilePath = new FilePath(unionFromDataModelPath, true),
                     DataModelFilePath = new FilePath(UnionInToDataModelPath, true),
                     OutputDataModelFilePath = new FilePath(OutputDataModelPath, true)
@@ -762,7 +762,7 @@ namespace DataModelDesigner.Implementation
                 {
                     DataModel = dataModelDocument,
                     DbInfo = dataModelDocument.DbInfo,
-                    Action = Selmerel.Transfer.Workflow.DataModelAction.Consolidation
+                    Action = Selmerel.Transfer.Workflow.DataModelAction.DataModelConsolidation
                 };
 
                 // Create the transaction for the operation

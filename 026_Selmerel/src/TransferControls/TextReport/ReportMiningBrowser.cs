@@ -663,7 +663,7 @@ namespace Selmerel.TransferControls.TextReport
 				_CurrentDocumentWindow.AddContainerRegion(false);
 		}
 
-		internal void AddExportsetting(TreeNode node, bool run = false, UdExportOutputType exportType = UdExportOutputType.ExcelXlsx
+		internal void AddExportsetting(TreeNode node, bool run = false, UdExportOutputType exportType = UdExportOutputType.Excel
 )
 		{
 			var layout = GetLayout(node);

@@ -662,7 +662,7 @@ public class ReportTreeCommandAddExportSettingAndExportToCSV : ReportTreeCommand
                 InfoBoxWPF.ShowValidation(Localizable.Messages.PleaseSelectANodeFromTheLayoutToCreateExportSettings.Text);
                 return;
             }
-            ReportMiningBrowser.AddExportsetting(SelectedNode, true, UdExportOutputType.CommaSeparatedValues);
+            ReportMiningBrowser.AddExportsetting(SelectedNode, true, UdExportOutputType.Delimited);
         }
         catch (Exception ex)
         {
@@ -700,7 +700,7 @@ public class ReportTreeCommandAddExportSettingAndExportToDbTable : ReportTreeCom
                 InfoBoxWPF.ShowValidation(Localizable.Messages.PleaseSelectANodeFromTheLayoutToCreateExportSettings.Text);
                 return;
             }
-            ReportMiningBrowser.AddExportsetting(SelectedNode, true, UdExportOutputType.DbTable);
+            ReportMiningBrowser.AddExportsetting(SelectedNode, true, UdExportOutputType.Database);
         }
         catch (Exception ex)
         {

@@ -68,11 +68,11 @@ namespace Selmerel.Transfer.AdmServer
             });
             foreach (var tableInfo in tableInfos)
             {
-                // An entity missing from the model's cache configuration is reported as Inactive,
+                // An entity missing from the model's cache configuration is reported as Disabled,
                 // the same as one present but not active.
                 var virtualDataModelEntityInfo = cacheHost.Actions.GetValueOrDefault(tableInfo.Name);
                 var userStatus = virtualDataModelEntityInfo is null || !virtualDataModelEntityInfo.IsActive
-                    ? CacheUserStatus.Inactive
+                    ? CacheUserStatus.Disabled
                     : CacheUserStatus.Active;
                 // Entities with no cache entry still get a row; the system status, error, display
                 // info and last update columns stay null.
@@ -98,7 +98,7 @@ namespace Selmerel.Transfer.AdmServer
         /// </summary>
         public EntityCacheInfo GetCacheInfo(AdmServerConnectionInfo connection, string databaseName, string entityName)
         {
-            // An unknown entity yields a NotCached, Inactive placeholder rather than null, so
+            // An unknown entity yields a NotCached, Disabled placeholder rather than null, so
             // callers can read the status without a null check.
             var dataModelInfo = Models[databaseName ?? databaseName ?? connection.Database];
 
@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.AdmServer
                 {
                     Name = entityName,
                     SystemStatus = CacheSystemStatus.Disabled,
-                    UserStatus = CacheUserStatus.Inactive
+                    UserStatus = CacheUserStatus.Disabled
                 };
             }
 
@@ -203,9 +203,9 @@ namespace Selmerel.Transfer.AdmServer
                 var entityCacheInfo = GetCacheInfo(connection, databaseName, entityName);
                 var entityCacheInfoDetailed = new EntityCacheInfoDetailed(entityCacheInfo);
 
-                // Inactive entities return early with no scheduled task, jobs or record count
+                // Disabled entities return early with no scheduled task, jobs or record count
                 // filled in.
-                if (entityCacheInfoDetailed.UserStatus == Core.CacheUserStatus.Inactive)
+                if (entityCacheInfoDetailed.UserStatus == Core.CacheUserStatus.Disabled)
                 {
                     return entityCacheInfoDetailed;
                 }

@@ -28,9 +28,6 @@ namespace Selmerel.Transfer.Workflow
         ReverseEngineer,
         UnionOfDataModels,
         DataModelConsolidation,
-        ConsolidateDataModel,
-        Consolidation,
         SynchronizationDis,
-        Union
     }
 }
