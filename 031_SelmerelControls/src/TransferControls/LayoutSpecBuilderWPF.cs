@@ -41,7 +41,7 @@ namespace Selmerel.Controls.TransferControls
             fileTextBoxWithButtonXsd.FileContext = null;
             fileTextBoxWithButtonXsd.FilePathLabelText = "File Path:";
             fileTextBoxWithButtonXsd.FileTypes = new[]{FileType.Excel, FileType.Csv};
-            fileTextBoxWithButtonXsd.FileUsage = FileUsage.Input;
+            fileTextBoxWithButtonXsd.FileUsage = FileUsage.Read;
             fileTextBoxWithButtonXsd.IsDirectory = false;
             fileTextBoxWithButtonXsd.SuspendFocusBasedNotification = false;
             // The handlers attached in AddDelegates are detached here. Loaded and the type-map
@@ -684,7 +684,7 @@ namespace Selmerel.Controls.TransferControls
         {
             VerificationContext context = new VerificationContext();
             // Only the first verification error is shown to the user.
-            LayoutSpecInfo.Verify(context, -1, Transfer.ContextType.Source);
+            LayoutSpecInfo.Verify(context, -1, Transfer.ContextType.Setting);
             if (context.Errors.Count > 0)
             {
                 InfoBoxWPF.ShowMessage(this, context.Errors[0].Message);

@@ -121,10 +121,6 @@ public enum MetaObjectIndicators
 	RouteMeta = 16,
 	MergeMeta = 32,
 	FragmentMeta = 64,
-	DisableIncomingPortMapping = 0x80,
-	DisableOutgoingPortMapping = 0x100,
-	IsIncoming = 0x200,
-	IsOutgoing = 0x400
 }//end: MetaObjectIndicators
 #endregion MetaObjectIndicators enum
 
@@ -315,17 +311,7 @@ public enum OAuthFlowObjectType
 	authorization_code,
 	[EnumDescription("Authorization Code (With PKCE)")]
 	authorization_code_PKCE,
-	[EnumDescription("Token")]Token,
-	[EnumDescription("Authorize")]Authorize,
-	AuthCode,
-	Authorization,
 	None,
-	PasswordCredentials,
-	Security,
-	accessCode,
-	code,
-	implicit_grant,
-	implicitflow
 }
 
 #endregion OAuthFlowObjectType Enum
@@ -1509,14 +1495,6 @@ public enum RestApiProjectFolders
     TestFlow,
     [IgnoreInProject]
     CRUD,
-    API,
-    APIFlows,
-    ApiProvider,
-    Configurations,
-    DeployConfig,
-    RestApi,
-    SourceFlows,
-    Test
 }
 
 #endregion RestApiProjectFolders Enum

@@ -121,7 +121,7 @@ namespace Selmerel.Transfer.Wizards
                     FilterWriteStrategyForDestination(false);
                     break;
 
-                case IncrementalReadStrategy.CdcBased:
+                case IncrementalReadStrategy.ChangesSinceLastRead:
                     radioButtonCDC.Checked = true;
                     ShowCdcControl();
                     FilterWriteStrategyForDestination(true);
@@ -136,7 +136,7 @@ namespace Selmerel.Transfer.Wizards
                     ShowInsertOptions(false);
                     break;
 
-                case DbWriteStrategyType.ApplyIncrementalReadStrategy:
+                case DbWriteStrategyType.ApplyIncrementalRead:
                     radioButtonApplyIncrementalRead.Checked = true;
                     ShowNoWriteStrategyOptions();
                     break;
@@ -274,7 +274,7 @@ namespace Selmerel.Transfer.Wizards
             }
             else
             {
-                Batch.IncrementalReadStrategy = IncrementalReadStrategy.CdcBased;
+                Batch.IncrementalReadStrategy = IncrementalReadStrategy.ChangesSinceLastRead;
                 // The filter runs before AssignDefaults, so the default write button is enabled by
                 // the time it is checked.
                 FilterWriteStrategyForDestination(true);
@@ -343,7 +343,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonApplyIncrementalRead.Checked)
             {
-                Batch.DbWriteStrategyType = DbWriteStrategyType.ApplyIncrementalReadStrategy;
+                Batch.DbWriteStrategyType = DbWriteStrategyType.ApplyIncrementalRead;
                 Batch.CreateNewTable = false;
                 Batch.TruncateTable = false;
                 ShowNoWriteStrategyOptions();

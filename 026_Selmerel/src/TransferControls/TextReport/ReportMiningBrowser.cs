@@ -408,9 +408,9 @@ namespace Selmerel.TransferControls.TextReport
 
 					break;
 
-				case UdActionType.AddExportTable:
-				case UdActionType.DeleteExportTable:
-				case UdActionType.EditExportTable:
+				case UdActionType.AddExportSetting:
+				case UdActionType.DeleteExportSetting:
+				case UdActionType.EditExportSetting:
 					reportExportSettingBrowser.Report = Report;
 					break;
 			}
@@ -663,7 +663,7 @@ namespace Selmerel.TransferControls.TextReport
 				_CurrentDocumentWindow.AddContainerRegion(false);
 		}
 
-		internal void AddExportsetting(TreeNode node, bool run = false, UdExportOutputType exportType = UdExportOutputType.ExcelXlsx
+		internal void AddExportsetting(TreeNode node, bool run = false, UdExportOutputType exportType = UdExportOutputType.Excel
 )
 		{
 			var layout = GetLayout(node);
