@@ -13,7 +13,7 @@ namespace Selmerel.WindowsControls
             Name = "Delete";
             Description = "Delete";
             Descriptor = Localizable.Commands.MetaTreeCommandDeleteMeta;
-            var menuImage = IconManager.GetImage(Localizable.Images.RuleObject16, ImageMode.MonochromeDisabled);
+            var menuImage = IconManager.GetImage(Localizable.Images.RuleObject16, ImageMode.Disabled);
             var imageObject = (object)menuImage;
             ToolbarImage = menuImage;
             MenuImage = imageObject;

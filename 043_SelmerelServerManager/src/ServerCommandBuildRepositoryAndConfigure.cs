@@ -25,7 +25,7 @@ namespace Selmerel.ServerManager
         {
             Descriptor = Localizable.Commands.ServerCommandBuildAndConfigureRepository;
 
-            ImageSource image = IconManager.GetImage(Localizable.Images.BuildCluster16, ImageMode.None);
+            ImageSource image = IconManager.GetImage(Localizable.Images.BuildCluster16, ImageMode.Normal);
             ToolbarImage = image;
             MenuImage = image;
 

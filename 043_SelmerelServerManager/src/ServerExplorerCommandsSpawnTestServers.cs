@@ -12,7 +12,7 @@ namespace Selmerel.ServerManager
         public ServerExplorerCommandsSpawnTestServers()
         {
             Descriptor = Localizable.Commands.ServerExplorerCommandsSpawnTestServers;
-            ToolbarImage = IconManager.GetImage(Localizable.Images.ServerGroup16, ImageMode.WithAdd);
+            ToolbarImage = IconManager.GetImage(Localizable.Images.ServerGroup16, ImageMode.Add);
         }
 
         private string ProcPath

@@ -866,9 +866,9 @@ namespace Selmerel.TransferFlowUI
 
             // These are added through the ImageList property after assignment, so they end up in
             // the same list as the entries above.
-            ImageList.Images.Add(FieldVerificationError, IconManager.GetImage(Images.FieldVerificationError, ImageMode.None));
+            ImageList.Images.Add(FieldVerificationError, IconManager.GetImage(Images.FieldVerificationError, ImageMode.Normal));
             ImageList.Images.Add(APPEND_OBJECT_NAME, IconManager.GetImage(Images.RmAppendRegion));
-            ImageList.Images.Add(RecordNodeWithWarning, IconManager.GetImage(Images.RmRecordRegion, ImageMode.WarningOverlay));
+            ImageList.Images.Add(RecordNodeWithWarning, IconManager.GetImage(Images.RmRecordRegion, ImageMode.Warn));
             CreateDataTypeImageList(ImageList);
         }
 
@@ -885,15 +885,15 @@ namespace Selmerel.TransferFlowUI
         {
             imageList.Images.Add(fieldImages.FieldImageKey, IconManager.GetImage(fieldImages.FieldImage));
             imageList.Images.Add(fieldImages.FieldImageKey + EXPRESSION_KEY_APPEND, IconManager.GetImage(fieldImages.ExpressionFieldImage));
-            imageList.Images.Add(fieldImages.FieldImageKey + ERROR_KEY_APPEND, IconManager.GetImage(fieldImages.FieldImage, ImageMode.ErrorOverlay));
+            imageList.Images.Add(fieldImages.FieldImageKey + ERROR_KEY_APPEND, IconManager.GetImage(fieldImages.FieldImage, ImageMode.InError));
             // The literal "FxWithError" is EXPRESSION_KEY_APPEND + ERROR_KEY_APPEND, which is what
             // GetFieldDataTypeImage builds for a calculated field with an error, for example
             // "Integer" + "Fx" + "WithError" = "IntegerFxWithError". If either suffix constant
             // changes, this key must change with it or the lookup will find no image.
-            imageList.Images.Add(fieldImages.FieldImageKey + "FxWithError", IconManager.GetImage(fieldImages.ExpressionFieldImage, ImageMode.ErrorOverlay));
+            imageList.Images.Add(fieldImages.FieldImageKey + "FxWithError", IconManager.GetImage(fieldImages.ExpressionFieldImage, ImageMode.InError));
             // Only plain fields get a warning image; there is no "FxWithWarning" key. That matches
             // the callers, which ask for ErrorType.Warning only with isExpressionField false.
-            imageList.Images.Add(fieldImages.FieldImageKey + WARN_KEY_APPEND, IconManager.GetImage(fieldImages.FieldImage, ImageMode.WarningOverlay));
+            imageList.Images.Add(fieldImages.FieldImageKey + WARN_KEY_APPEND, IconManager.GetImage(fieldImages.FieldImage, ImageMode.Warn));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Selmerel.QueryEditor
         public XmlEditorCommandClearSchemas()
         {
             Name = "ClearSchemas";
-            ImageSource imageSource = IconManager.GetImage(Localizable.Images.Schema16, ImageMode.Delete);
+            ImageSource imageSource = IconManager.GetImage(Localizable.Images.Schema16, ImageMode.Remove);
             var image                          = imageSource;
             ToolbarImage = imageSource;
             MenuImage    = image;

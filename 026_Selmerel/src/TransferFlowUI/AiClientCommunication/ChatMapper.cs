@@ -92,7 +92,7 @@ public static class ChatMapper
 
             MessageType = Enum.TryParse<AiMessageType>(messageDTO.MessageType, out var messageType)
                 ? messageType
-                : AiMessageType.Text,
+                : AiMessageType.Normal,
             
             SessionId = sessionId
         };

@@ -283,7 +283,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
         var now = DateTime.Now;
         AddTimeBreakIfNeeded(now);
 
-        var userMsg = new CustomTextMessage(_userAuthor, messageText, now, AiMessageType.Regular, false);
+        var userMsg = new CustomTextMessage(_userAuthor, messageText, now, AiMessageType.Normal, false);
         ChatBot.AddMessage(userMsg);
     }
 
@@ -598,13 +598,13 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
                 HandleProgressMessage(author, aiContent, createdTime, messageType);
                 break;
 
-            case AiMessageType.End:
-            case AiMessageType.FatalError:
+            case AiMessageType.SessionEnded:
+            case AiMessageType.SessionTerminated:
                 HandleSessionEndedMessage(author, aiContent, createdTime, messageType);
                 break;
 
             // A clean end unlocks input for a further message instead of closing the session.
-            case AiMessageType.End_WithoutError:
+            case AiMessageType.WaitingForInput:
                 EnableChat();
                 break;
 
@@ -643,7 +643,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
         ChatBot.InputBoxWatermarkContent = "Chat Ended";
 
         // A fatal error locks the chat but adds no message text.
-        if (messageType == AiMessageType.FatalError)
+        if (messageType == AiMessageType.SessionTerminated)
             return;
 
         if (TryParseDateTime(createdTime, out var parsedTime))
@@ -843,7 +843,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
         {
             MessageId = Guid.NewGuid(),
             ClientId = JaldaLinContext.Client.UserContext.UsageId,
-            MessageType = AiMessageType.Regular,
+            MessageType = AiMessageType.Normal,
             Message = content,
             AiAgentJobId = CurrentChat.AiAgentJobId,
             Source = MessageSource.User,

@@ -1055,11 +1055,11 @@ namespace Selmerel.TransferFlowUI.Chat
                 case AiMessageType.Progress:
                     HandleProgressMessage(author!, content, createdTime, messageType);
                     break;
-                case AiMessageType.EndSessionResponse:
-                case AiMessageType.SystemError:
+                case AiMessageType.SessionEnded:
+                case AiMessageType.SessionTerminated:
                     HandleSessionEndedMessage(author!, content, createdTime, messageType);
                     break;
-                case AiMessageType.EnableChat:
+                case AiMessageType.WaitingForInput:
                     EnableChat();
                     break;
                 default:
@@ -1104,7 +1104,7 @@ namespace Selmerel.TransferFlowUI.Chat
             ChatBot.Focus();
 
             // A system error ends the session without adding a visible message.
-            if (messageType == AiMessageType.SystemError)
+            if (messageType == AiMessageType.SessionTerminated)
                 return;
 
             if (TryParseDateTime(createdTime, out var messageDateTime))

@@ -230,7 +230,7 @@ namespace Selmerel.TransferFlowUI.Chat
 
             var isAgentMessage = author == _agentAuthor;
             var customMessage = new CustomTextMessage(author, messageText, now,
-                Transfer.AiAgent.AiMessageType.Info, isAgentMessage);
+                Transfer.AiAgent.AiMessageType.Normal, isAgentMessage);
             ChatBot.AddMessage(customMessage);
         }
 

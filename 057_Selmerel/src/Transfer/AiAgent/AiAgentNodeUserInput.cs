@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.AiAgent
 					MessageSource.Agent,
 					Node.Name,
 					null,
-					AiMessageType.ProcessingAction);
+					AiMessageType.WaitingForInput);
 
 			if (session.AiFlowProcess != null)
 			{

@@ -47,7 +47,7 @@ public partial class AiAgentSession : AiAgentSessionBase
         _messageProcessor = new SessionMessageProcessor(this, context.CancellationTokenSource.Token, isAgentIdle: () => RunningNodes.IsEmpty, messageHandler: ProcessQueuedMessage, traceWriter: context.Job.TraceWriter);
     }
 
-    public override AiAgentMessage BuildOutputMessage(string message, MessageSource source, string nodeName, FunctionDefinition[] toolCalls = null, string toolCallId = null, AiMessageType aiMessageType = AiMessageType.Standard)
+    public override AiAgentMessage BuildOutputMessage(string message, MessageSource source, string nodeName, FunctionDefinition[] toolCalls = null, string toolCallId = null, AiMessageType aiMessageType = AiMessageType.Normal)
     {
         var outputMessage = new AiAgentMessage(message, source)
         {
@@ -208,7 +208,7 @@ public partial class AiAgentSession : AiAgentSessionBase
         return nextInputNode;
     }
 
-    public override async Task SendOutputMessage(string message, MessageSource source, string nodeName = null, FunctionDefinition[] toolCalls = null, AiMessageType aiMessageType = AiMessageType.Standard)
+    public override async Task SendOutputMessage(string message, MessageSource source, string nodeName = null, FunctionDefinition[] toolCalls = null, AiMessageType aiMessageType = AiMessageType.Normal)
     {
         // Without an explicit node name, the message is attributed to an arbitrary running node;
         // with none running the name stays null and the lookup in the overload below fails.

@@ -98,12 +98,12 @@ public abstract class AiAgentSessionBase : Processor, IFileContext, IHasServerCo
         return responseFormat;
     }
 
-    public abstract Task SendOutputMessage(string message, MessageSource source, string? nodeName = null, FunctionDefinition[]? toolCalls = null, AiMessageType aiMessageType = AiMessageType.Information);
+    public abstract Task SendOutputMessage(string message, MessageSource source, string? nodeName = null, FunctionDefinition[]? toolCalls = null, AiMessageType aiMessageType = AiMessageType.Normal);
     /// <summary>
     /// Every message gets a fresh MessageId and a UTC creation time, and is stamped with this
     /// session's job, session, client and user identifiers.
     /// </summary>
-    public virtual AiAgentMessage BuildOutputMessage(string message, MessageSource source, string? nodeName, FunctionDefinition[]? toolCalls = null, string? toolCallId = null, AiMessageType aiMessageType = AiMessageType.Information)
+    public virtual AiAgentMessage BuildOutputMessage(string message, MessageSource source, string? nodeName, FunctionDefinition[]? toolCalls = null, string? toolCallId = null, AiMessageType aiMessageType = AiMessageType.Normal)
     {
         return new AiAgentMessage(message, source)
         {

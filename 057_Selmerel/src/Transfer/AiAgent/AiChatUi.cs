@@ -76,7 +76,7 @@ namespace Selmerel.Transfer.AiAgent
                 Message = message,
                 Source = MessageSource.AiAgentRuntime,
                 Created = DateTime.UtcNow,
-                MessageType = AiMessageType.AgentProgress
+                MessageType = AiMessageType.Progress
             };
 
             await SendMessage(aiAgentMessage);

@@ -293,7 +293,7 @@ internal class AiFlowServerProcess : FlowProcessBase
         {
             SaveSerializedOutput();
             Status = JobStatus.Completed;
-            Session?.SendOutputMessage(Session.BuildOutputMessage("Session Ended", MessageSource.System, "", null, null, AiMessageType.Completed))?.GetAwaiter().GetResult();
+            Session?.SendOutputMessage(Session.BuildOutputMessage("Session Ended", MessageSource.System, "", null, null, AiMessageType.SessionEnded))?.GetAwaiter().GetResult();
         }
         MonitoringInfo.EndTime = DateTime.UtcNow;
         Session?.Close();
@@ -329,7 +329,7 @@ internal class AiFlowServerProcess : FlowProcessBase
                 if (!string.IsNullOrWhiteSpace(errorText))
                 {
                     SaveSerializedOutput();
-                    Session.SendOutputMessage(Session.BuildOutputMessage(errorText, MessageSource.System, "", null, null, AiMessageType.Terminated))?.GetAwaiter().GetResult();
+                    Session.SendOutputMessage(Session.BuildOutputMessage(errorText, MessageSource.System, "", null, null, AiMessageType.SessionTerminated))?.GetAwaiter().GetResult();
                 }
                 PersistSessionState();
                 Session.Terminate();

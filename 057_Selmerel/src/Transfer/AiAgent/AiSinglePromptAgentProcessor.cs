@@ -285,7 +285,7 @@ public class AiSinglePromptAgentProcessor : Processor
     {
         await _session.SendOutputMessage(response.Result ?? "", MessageSource.Assistant);
         await _session.SendOutputMessage("Waiting for input", MessageSource.System,
-            aiMessageType: AiMessageType.InternalEvent, nodeName: "Stateless");
+            aiMessageType: AiMessageType.WaitingForInput, nodeName: "Stateless");
     }
 
     private async Task ProcessFunctionCalls(LLMCompletionResponse response)

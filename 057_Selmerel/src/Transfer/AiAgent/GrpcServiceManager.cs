@@ -46,7 +46,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
 
     private void OnMessageReceived(GrpcMessage msg)
     {
-        if (msg.GrpcMessageType == AiMessageType.ChatMessage.ToString())
+        if (msg.GrpcMessageType == AiMessageType.Normal.ToString())
         {
             ChatMessageReceived(msg);
         }
@@ -135,7 +135,7 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
             var payload = JsonConverterHelper.Serialize(aiAgentMessage);
             var grpcMessage = new GrpcMessage
             {
-                GrpcMessageType = AiMessageType.ChatMessage.ToString(),
+                GrpcMessageType = AiMessageType.Normal.ToString(),
                 Payload = payload,
                 ClientId = aiAgentMessage.ClientId.ToString(),
             };

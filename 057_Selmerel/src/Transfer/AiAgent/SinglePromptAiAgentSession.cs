@@ -183,7 +183,7 @@ namespace Selmerel.Transfer.AiAgent
                                                      MessageSource source,
                                                      string? nodeName = null,
                                                      FunctionDefinition[]? toolCalls = null,
-                                                     AiMessageType aiMessageType = AiMessageType.Message)
+                                                     AiMessageType aiMessageType = AiMessageType.Normal)
         {
             // Messages without a node name are labeled "Stateless".
             var aiAgentMessage = BuildOutputMessage(message: message, source: source, nodeName: nodeName ?? "Stateless",

@@ -287,7 +287,7 @@ namespace Selmerel.Transfer.Server
 				Source = MessageSource.System,
 				SourceNode = null,
 				Target = MessageTarget.Human,
-				MessageType = AiMessageType.Failed,
+				MessageType = AiMessageType.Error,
 				MessagePriority = AiMessagePriority.Normal,
 				ContentType = AiMessageContentType.Text,
 				IsDeployedAgent = aiAgentMessage.IsDeployedAgent,

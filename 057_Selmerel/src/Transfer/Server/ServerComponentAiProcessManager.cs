@@ -110,7 +110,7 @@ internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager,
             Source = MessageSource.Server,
             SourceNode = null,
             Target = MessageTarget.Client,
-            MessageType = AiMessageType.Assistant,
+            MessageType = AiMessageType.Error,
             MessagePriority = AiMessagePriority.High,
             ContentType = AiMessageContentType.PlainText
         };

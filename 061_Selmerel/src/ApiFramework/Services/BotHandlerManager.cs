@@ -58,7 +58,7 @@ namespace Selmerel.ApiFramework.Services
 
         public bool MessageTypeSupported(AiAgentMessage message)
         {
-            return message.MessageType == AiMessageType.ChatMessage || message.MessageType == AiMessageType.ProcessingInformation;
+            return message.MessageType == AiMessageType.Normal || message.MessageType == AiMessageType.Progress;
         }
 
         private void TeamsBotHandler_OnMessageReceive(BotDTO botDTO)
@@ -114,7 +114,7 @@ namespace Selmerel.ApiFramework.Services
                 return;
             }
 
-            if(message.MessageType == AiMessageType.ProcessingInformation)
+            if(message.MessageType == AiMessageType.Progress)
             {
                 // Processing information is wrapped in underscores so it shows as italic progress
                 // text on channels that render markdown.

@@ -85,7 +85,7 @@ public class WebChatManager : IWebChatManager
                 : AiMessageContentType.Text,
             UserId = userId,
             Source = MessageSource.User,
-            MessageType = AiMessageType.ChatMessage
+            MessageType = AiMessageType.Normal
         };
 
         MessageReceived?.Invoke(message);

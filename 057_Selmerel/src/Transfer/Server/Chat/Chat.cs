@@ -77,7 +77,7 @@ public class AChatMessage : IEntity
     public string ContentType { get; set; } = AiMessageContentType.Text.ToString();
 
     [PersistableColumn(Length = 64)]
-    public string MessageType { get; set; } = AiMessageType.Chat.ToString();
+    public string MessageType { get; set; } = AiMessageType.Normal.ToString();
 
     public static AChatMessage FromSystem(string content)
     {

@@ -492,7 +492,7 @@ public class ChatService : IChatService, IDisposable
             ChatId = chatMessageDTO.ChatId,
             Role = chatMessageDTO.Role,
             Content = chatMessageDTO.Content,
-            MessageType = chatMessageDTO.MessageType ?? AiMessageType.None.ToString(),
+            MessageType = chatMessageDTO.MessageType ?? AiMessageType.Normal.ToString(),
             Timestamp = DateTime.UtcNow,
             UserId = chatMessageDTO.UserId,
             SessionId = chatMessageDTO.SessionId
