@@ -142,7 +142,7 @@ namespace Selmerel.Controls
             EntityTable.EntityType = (DataModelEntityType)EnumComboBoxType.CurrentEnumValue;
             // Switching to Dimension sets the Standard dimension type; any other type clears it to
             // None.
-            EntityTable.DimensionType = EntityTable.EntityType == DataModelEntityType.Dimension ? DimensionType.Standard : DimensionType.None;
+            EntityTable.DimensionType = EntityTable.EntityType == DataModelEntityType.Dimension ? DimensionType.General : DimensionType.None;
 
             if (EntityTable.EntityType == DataModelEntityType.DvHub)
                 SetHubRoleForFields();

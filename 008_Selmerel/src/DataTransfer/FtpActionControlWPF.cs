@@ -85,13 +85,13 @@ namespace Selmerel.DataTransfer
 		/// </summary>
 		private void SetControlState()
 		{
-			if(Action.FileAction == FtpFileAction.Upload || Action.FileAction == FtpFileAction.UploadMulti || Action.FileAction == FtpFileAction.Remove)
+			if(Action.FileAction == FtpFileAction.UploadFile || Action.FileAction == FtpFileAction.UploadMulti || Action.FileAction == FtpFileAction.Remove)
 			{
 				groupBoxLocal.Visibility = Visibility.Visible;
 				groupBoxRemote.Visibility = Visibility.Visible;
 				panelNewName.Visibility = Visibility.Collapsed;
 			}
-			else if(Action.FileAction == FtpFileAction.Download || Action.FileAction == FtpFileAction.DownloadMulti)
+			else if(Action.FileAction == FtpFileAction.DownloadFile || Action.FileAction == FtpFileAction.DownloadMulti)
 			{
 				groupBoxLocal.Visibility = Visibility.Collapsed;
 				groupBoxRemote.Visibility = Visibility.Visible;
@@ -191,7 +191,7 @@ namespace Selmerel.DataTransfer
 			// the other actions only need a remote directory.
 			switch (Action.FileAction)
 			{
-				case FtpFileAction.Download:
+				case FtpFileAction.DownloadFile:
 				case FtpFileAction.Rename:
 				case FtpFileAction.Remove:
 					form.ShowFiles = true;

@@ -74,14 +74,14 @@ namespace Selmerel.TransferControls
         /// </summary>
         private void SetControlState()
         {
-            if (Action.FileAction == FtpFileAction.Download ||
-                Action.FileAction == FtpFileAction.Upload || Action.FileAction == FtpFileAction.DownloadDeleteHttp)
+            if (Action.FileAction == FtpFileAction.DownloadFile ||
+                Action.FileAction == FtpFileAction.UploadFile || Action.FileAction == FtpFileAction.DownloadDeleteHttp)
             {
                 groupBoxLocal.Visible = true;
                 groupBoxRemote.Visible = true;
                 panelNewName.Visible = false;
             }
-            else if (Action.FileAction == FtpFileAction.Delete || Action.FileAction == FtpFileAction.Exists)
+            else if (Action.FileAction == FtpFileAction.DeleteFile || Action.FileAction == FtpFileAction.Exists)
             {
                 groupBoxLocal.Visible = false;
                 groupBoxRemote.Visible = true;
@@ -96,7 +96,7 @@ namespace Selmerel.TransferControls
 
             // Only Download picks a local directory to write into; every other action,
             // DownloadDeleteHttp included, picks an input file.
-            if (Action.FileAction == FtpFileAction.Download)
+            if (Action.FileAction == FtpFileAction.DownloadFile)
             {
                 fileTextBoxAndButtonLocal.IsDirectory = true;
                 fileTextBoxAndButtonLocal.FileUsage = FileUsage.Output;
@@ -191,7 +191,7 @@ namespace Selmerel.TransferControls
             dialog.RelativePath = textBoxRemoteFile.Text;
             // Download, Rename and Exists browse with files shown; the other actions browse with
             // ShowFiles off.
-            if (Action.FileAction == FtpFileAction.Download || Action.FileAction == FtpFileAction.Rename ||
+            if (Action.FileAction == FtpFileAction.DownloadFile || Action.FileAction == FtpFileAction.Rename ||
                 Action.FileAction == FtpFileAction.Exists)
             {
                 dialog.ShowFiles = true;

@@ -76,10 +76,10 @@ namespace Selmerel.TransferControls
 					{
 						switch (dimensionType)
 						{
-							case DimensionType.DateDimension:
+							case DimensionType.Date:
 								imageKey = Strings.DateDimension;
 								break;
-							case DimensionType.TimeDimension:
+							case DimensionType.Time:
 								imageKey = Strings.TimeDimension;
 								break;
 							default:

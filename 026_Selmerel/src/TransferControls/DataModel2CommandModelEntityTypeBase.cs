@@ -93,7 +93,7 @@ namespace Selmerel.TransferControls
             itemData.EntityType = EntityType;
             // Only dimensions keep a dimension type; switching to Fact, for example, resets it to
             // None.
-            itemData.DimensionType = EntityType == DataModelEntityType.Dimension ? DimensionType.Classic : DimensionType.None;
+            itemData.DimensionType = EntityType == DataModelEntityType.Dimension ? DimensionType.General : DimensionType.None;
 			return clone;
 		}
 

@@ -336,9 +336,9 @@ namespace Selmerel.TransferControls
 
                     // Dimensions use the header colour shared by all dimensions, but date and time
                     // dimensions get their own icons.
-                    if (entityTableItem.DimensionType == DimensionType.DateDimension)
+                    if (entityTableItem.DimensionType == DimensionType.Date)
                         Image = IconManager.GetImage(Localizable.Images.DataModelDateDimension);
-                    else if(entityTableItem.DimensionType == DimensionType.TimeDimension)
+                    else if(entityTableItem.DimensionType == DimensionType.Time)
                         Image = IconManager.GetImage(Localizable.Images.DataModelTimeDimension);
                     else
                         Image = IconManager.GetImage(Localizable.Images.DataModelDimension);

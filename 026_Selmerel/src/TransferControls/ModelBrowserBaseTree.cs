@@ -502,7 +502,7 @@ namespace Selmerel.TransferControls
         {
             if ((action.ItemData as DataModelItemDataEntityTable) is { } entity && SkipSystemDimensions)
             {
-                if (entity.DimensionType == DimensionType.DateDimension || entity.DimensionType == DimensionType.TimeDimension)
+                if (entity.DimensionType == DimensionType.Date || entity.DimensionType == DimensionType.Time)
                 {
                     return;
                 }
@@ -527,8 +527,8 @@ namespace Selmerel.TransferControls
         {
             if (SkipSystemDimensions)
             {
-                if (metaObject.DimensionType == DimensionType.DateDimension ||
-                    metaObject.DimensionType == DimensionType.TimeDimension)
+                if (metaObject.DimensionType == DimensionType.Date ||
+                    metaObject.DimensionType == DimensionType.Time)
                     return;
             }
 

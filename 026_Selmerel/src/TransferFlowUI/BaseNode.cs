@@ -62,8 +62,8 @@ namespace Selmerel.TransferFlowUI
                 DataModelEntityType.Fact => Strings.Fact,
                 DataModelEntityType.Dimension => dimensionType switch
                 {
-                    DimensionType.DateDimension => Strings.DateDimension,
-                    DimensionType.TimeDimension => Strings.TimeDimension,
+                    DimensionType.Date => Strings.DateDimension,
+                    DimensionType.Time => Strings.TimeDimension,
                     _ => Strings.Dimension,
                 },
                 DataModelEntityType.Aggregate => Strings.Aggregate,

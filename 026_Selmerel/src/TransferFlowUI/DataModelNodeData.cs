@@ -125,13 +125,13 @@ namespace Selmerel.TransferFlowUI
                     HeaderColorWin = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderBlueH" + isDark].BackgroundColor);
                     HeaderGradientColor = FlowColors.GetColor(FlowColors.DiagramSkin.Headers["HeaderBlueG" + isDark].BackgroundColor);
 
-                    if (itemData.DimensionType == DimensionType.DateDimension)
+                    if (itemData.DimensionType == DimensionType.Date)
                     {
                         Image = IconManager.GetImage(Localization.Localizable.Images.DataModelDateDimension);
                         return;
                     }
 
-                    if (itemData.DimensionType == DimensionType.TimeDimension)
+                    if (itemData.DimensionType == DimensionType.Time)
                     {
                         Image = IconManager.GetImage(Localization.Localizable.Images.DataModelTimeDimension);
                         return;

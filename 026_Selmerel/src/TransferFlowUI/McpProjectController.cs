@@ -1316,7 +1316,7 @@ namespace Selmerel.TransferFlowUI
             // gets index 6 and runs without a monitor.
             var jobContext = new JobStartContext
             {
-                PushdownOption = PushdownOption.Off, 
+                PushdownOption = PushdownOption.None, 
                 FilePath = path,
                 IsMonitor = index <= 5L,
                 ArchiveBytes = archive,

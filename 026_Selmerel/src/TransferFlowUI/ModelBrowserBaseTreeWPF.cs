@@ -676,7 +676,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
     public void AddNodeToParent(BaseNode parentNode, FlowDocumentItemAction action)
     {
         if (action.ItemData is DataModelItemDataEntityTable table && SkipSystemDimensions &&
-            table.DimensionType is DimensionType.Date or DimensionType.DateTime)
+            table.DimensionType is DimensionType.Date or DimensionType.Time)
         {
             return;
         }
@@ -698,7 +698,7 @@ public class ModelBrowserBaseTreeWPF : TreeViewWPF
 
     public void AddNodeToParent(BaseNode parentNode, IDbMetaObject metaObject)
     {
-        if (SkipSystemDimensions && metaObject.DimensionType is DimensionType.Date or DimensionType.DateTime)
+        if (SkipSystemDimensions && metaObject.DimensionType is DimensionType.Date or DimensionType.Time)
         {
             return;
         }

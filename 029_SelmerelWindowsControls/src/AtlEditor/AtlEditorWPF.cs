@@ -543,7 +543,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         {
             Before = this.CommandEditorController.Current,
             Current = this.CommandEditorController.Previous,
-            ActionType = DataPrepActionType.Select,
+            ActionType = DataPrepActionType.CommandSelected,
             Description = "Navigate Back"
         };
 
@@ -561,7 +561,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         {
             Before = this.CommandEditorController.Current,
             Current = this.CommandEditorController.Next,
-            ActionType = DataPrepActionType.Select,
+            ActionType = DataPrepActionType.CommandSelected,
             Description = "Navigate Forward"
         };
 
@@ -596,7 +596,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         var commandInfo = this.GetCurrentCommandInfo(commandWhereCaretIsPlaced);
         var description = String.Format("Populating DataPrep Properties with command, \"{0}\"", commandInfo.CommandName);
         var transaction = commandInfo.BuildDataPrepTransaction(DataPrepUICommandInfo.GetNullCommandInfo(),
-            DataPrepActionType.Select, description);
+            DataPrepActionType.CommandSelected, description);
         this.DepositTransaction(transaction);
     }
 
@@ -604,7 +604,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
     {
         var commandInfo = this.GetCurrentCommandInfo();
         var transaction = BuildDataPrepTransaction(String.Format("Removing command, \"{0}\"", commandInfo.CommandName),
-            DataPrepUICommandInfo.GetNullCommandInfo(), commandInfo, DataPrepActionType.Delete);
+            DataPrepUICommandInfo.GetNullCommandInfo(), commandInfo, DataPrepActionType.DeleteCommand);
         this.CommandEditorController?.DepositTransaction(transaction, -1);
     }
 
@@ -732,15 +732,15 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         var index = dataPrepTransaction.Current.CommandIndex;
         switch (actionType)
         {
-            case DataPrepActionType.Append:
+            case DataPrepActionType.AddCommand:
                 this.AppendCommand(newCommandToAppend);
                 break;
 
-            case DataPrepActionType.Delete:
+            case DataPrepActionType.DeleteCommand:
                 this.DeleteCommand(index);
                 break;
 
-            case DataPrepActionType.Modify:
+            case DataPrepActionType.ModifyCommand:
                 this.ModifyCommand(newCommandToAppend);
                 break;
         }
@@ -886,7 +886,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         }
 
         var transaction = BuildDataPrepTransaction(String.Format("Populating DataPrep Properties with command, \"{0}\"", dataPrepUiCommandInfo.CommandName),
-            this.CommandEditorController.Current, dataPrepUiCommandInfo, DataPrepActionType.Select);
+            this.CommandEditorController.Current, dataPrepUiCommandInfo, DataPrepActionType.CommandSelected);
         this.DepositTransaction(transaction);
 
     }
@@ -916,7 +916,7 @@ public class AtlEditorWPF : EditorBaseWPF, INeedEditorManager, IDocumentObserver
         }
 
         var transaction = BuildDataPrepTransaction(description,
-            this.CommandEditorController.Current, DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.Select);
+            this.CommandEditorController.Current, DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.CommandSelected);
         this.ClearIndicators();
         this.DepositTransaction(transaction);
     }

@@ -807,18 +807,9 @@ public enum PushdownOption
     Target = 2,
     SourceAndTarget = 3,
     LeaveSourceData = 4,
-    EnableSourcePushdown = 5,
-    Disabled = 6,
     Allow = 7,
-    Yes = 8,
     Sequential = 9,
-    No = 10,
-    Never = 11,
     KeepData = 12,
-    Enabled = 13,
-    All = 14,
-    Off = 15,
-    Supported = 16,
     LocalOnly = 17
 }
 

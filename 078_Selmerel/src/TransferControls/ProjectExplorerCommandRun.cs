@@ -66,7 +66,7 @@ namespace Selmerel.TransferControls
 
                 TransferStarter.Start(new JobStartContext
                 {
-                    PushdownOption = IsPushDown ? PushdownOption.Supported : PushdownOption.None,
+                    PushdownOption = IsPushDown ? PushdownOption.SourceAndTarget : PushdownOption.None,
                     FilePath = path,
                     IsMonitor = index <= 5,
                     ArchiveBytes = archiveBytes,

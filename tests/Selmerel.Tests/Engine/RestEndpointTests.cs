@@ -120,7 +120,7 @@ public class RestEndpointTests
         };
         job.SetObject(document);
         job.FilePathResolved = new FilePath(endpoint.FlowPath);
-        job.JobOptions = new JobOptions { PushdownOption = document.CanPushdown ? PushdownOption.Yes : PushdownOption.No };
+        job.JobOptions = new JobOptions { PushdownOption = document.CanPushdown ? PushdownOption.SourceAndTarget : PushdownOption.None };
         info.CurrentJob = job;
         endpoint.ResponseOptions = document.GetPaginatedResponseOptions();
         manager.ActiveEndpoints.Add(info);

@@ -20,7 +20,7 @@ public class WizardControlPreviewInputCommand : WizardControlPreviewBaseCommand
         ToolbarImage = icon;
     }
 
-    protected override DataPreviewType PreviewType => DataPreviewType.Inbound;
+    protected override DataPreviewType PreviewType => DataPreviewType.Input;
 
     public override bool Enabled => IsPreviewInputEnabled();
 

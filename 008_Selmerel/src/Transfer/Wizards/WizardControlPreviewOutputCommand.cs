@@ -20,7 +20,7 @@ public class WizardControlPreviewOutputCommand : WizardControlPreviewBaseCommand
         ToolbarImage = icon;
     }
 
-    protected override DataPreviewType PreviewType => DataPreviewType.Outbound;
+    protected override DataPreviewType PreviewType => DataPreviewType.Output;
 
     public override bool Enabled => IsPreviewOutputEnabled();
 

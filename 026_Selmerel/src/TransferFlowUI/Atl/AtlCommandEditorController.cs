@@ -603,7 +603,7 @@ namespace Selmerel.TransferFlowUI.Atl
 
             var txnDescription = $"Removing command, \"{uiCommandInfo.CommandName}\"";
             var dataPrepTransaction = uiCommandInfo.BuildDataPrepTransaction(
-                DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.CommandDeleted, txnDescription);
+                DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.DeleteCommand, txnDescription);
 
             DepositTransaction(dataPrepTransaction);
         }
@@ -715,14 +715,14 @@ namespace Selmerel.TransferFlowUI.Atl
         {
             switch (dataPrepTransaction.ActionType)
             {
-                case DataPrepActionType.CommandInserted:
+                case DataPrepActionType.AddCommand:
                     Current = CommandInserted(dataPrepTransaction.Current, index);
 
                     var updatedCommandInfo = GetUpdatedCommandInfoMeta(Current);
                     dataPrepTransaction.Current = updatedCommandInfo;
                     break;
 
-                case DataPrepActionType.CommandDeleted:
+                case DataPrepActionType.DeleteCommand:
                     // Order matters here. The list must shrink before the new current is chosen
                     // from it, and Before can only be set once Current is known.
                     CommandDeleted(dataPrepTransaction.Current);
@@ -733,7 +733,7 @@ namespace Selmerel.TransferFlowUI.Atl
                     dataPrepTransaction.Current = newUpdatedCommandInfo;
                     break;
 
-                case DataPrepActionType.CommandModified:
+                case DataPrepActionType.ModifyCommand:
                     CommandModified(dataPrepTransaction.Current);
                     Current = dataPrepTransaction.Current;
 
@@ -987,6 +987,6 @@ namespace Selmerel.TransferFlowUI.Atl
 
         private DataPrepUICommandInfo GetLastCommandInfo() => UICommandList.LastOrDefault() ?? DataPrepUICommandInfo.Null;
 
-        internal static DataPrepTransaction BuildDataPrepTransaction(DataPrepUICommandInfo beforeDataPrepUiCommandInfo, DataPrepUICommandInfo newDataPrepUiCommandInfo) => new DataPrepTransaction($"Dropped {newDataPrepUiCommandInfo.CommandName} from DataSourceBrowser", beforeDataPrepUiCommandInfo, newDataPrepUiCommandInfo, DataPrepActionType.CommandInserted);
+        internal static DataPrepTransaction BuildDataPrepTransaction(DataPrepUICommandInfo beforeDataPrepUiCommandInfo, DataPrepUICommandInfo newDataPrepUiCommandInfo) => new DataPrepTransaction($"Dropped {newDataPrepUiCommandInfo.CommandName} from DataSourceBrowser", beforeDataPrepUiCommandInfo, newDataPrepUiCommandInfo, DataPrepActionType.AddCommand);
     }
 }

@@ -139,7 +139,7 @@ public partial class DataPrepScriptsPanelWPF : BaseUserControlWPF, ICanSelectCom
         }
 
         var editCommandSummary = $"Modify '{uiCommandInfoFromEditCommand.CommandName}' command";
-        var dataPrepTransaction = uiCommandInfoFromEditCommand.BuildDataPrepTransaction(DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.EditCommand, editCommandSummary);
+        var dataPrepTransaction = uiCommandInfoFromEditCommand.BuildDataPrepTransaction(DataPrepUICommandInfo.GetNullCommandInfo(), DataPrepActionType.ModifyCommand, editCommandSummary);
 
         if (DocumentWindowDataprep == null)
         {
@@ -254,10 +254,10 @@ public partial class DataPrepScriptsPanelWPF : BaseUserControlWPF, ICanSelectCom
 
         switch (command)
         {
-            case DataPrepActionType.AddNewCommand:
+            case DataPrepActionType.AddCommand:
                 ActivatePropertiesPanel();
                 break;
-            case DataPrepActionType.DeleteDataPrepCommands:
+            case DataPrepActionType.DeleteCommand:
                 break;
             case DataPrepActionType.MoveUpOrDown:
                 break;
@@ -269,7 +269,7 @@ public partial class DataPrepScriptsPanelWPF : BaseUserControlWPF, ICanSelectCom
 
         // Edits and in-progress move up/down steps skip the preview. Every other action starts an
         // audit-level asynchronous preview.
-        if (command != DataPrepActionType.EditCommand && !IsMoveUpOrDownProcessing)
+        if (command != DataPrepActionType.ModifyCommand && !IsMoveUpOrDownProcessing)
         {
             DocumentWindowDataprep?.PerformAsyncScriptPreview(LogLevelType.Audit);
         }

@@ -86,7 +86,7 @@ namespace Selmerel.Transfer.Dataflow
 			// Fact loads from a data model need source pushdown; EnableSourcePushdown has already
 			// set it, and this repeats it after the loop.
 			if (atLeastOneSourceOrDestinationUsesDataModel && job != null)
-				job.JobOptions.PushdownOption = PushdownOption.EnableSourcePushdown;
+				job.JobOptions.PushdownOption = PushdownOption.Source;
 
 			if (JaldaLinContext.IsQaOrDebugOrInstrumentationOn)
 				FlowDocumentProcessors.WriteFlowForDebug (document, job, Strings.DataModelProcessed_df, Strings.DocumentAfterProcessingDataModelObjects);
@@ -95,7 +95,7 @@ namespace Selmerel.Transfer.Dataflow
 
 			static void EnableSourcePushdown (Job flowJob)
 			{
-				flowJob.JobOptions.PushdownOption = PushdownOption.EnableSourcePushdown;
+				flowJob.JobOptions.PushdownOption = PushdownOption.Source;
 			}
 
 			void ProcessFactLoad (string actionName, DatabaseInfo dbInfo)

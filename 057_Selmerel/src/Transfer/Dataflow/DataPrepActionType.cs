@@ -9,22 +9,8 @@ namespace Selmerel.Transfer.Dataflow
         DeleteCommand,
         ModifyCommand,
         CommandSelected,
-        Add,
-        AddNewCommand,
         AddRange,
-        Append,
-        CommandAdded,
-        CommandDeleted,
-        CommandInserted,
-        CommandModified,
-        CommandUpdated,
-        Delete,
-        DeleteDataPrepCommands,
-        DeleteUiCommandInfo,
-        EditCommand,
-        Modify,
         MoveUpOrDown,
         None,
-        Select
     }
 }

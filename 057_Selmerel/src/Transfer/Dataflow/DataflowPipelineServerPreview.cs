@@ -52,7 +52,7 @@ internal class DataflowPipelineServerPreview : DataflowPipelinePreview
         if (!action.IsSubflow) return action.Name;
         // A subflow resolves to its own name plus "$$" plus the first referenced inbound meta (for
         // outbound previews) or outbound meta.
-        return action.Name + "$$" + (document.PreviewType == DataPreviewType.Outbound
+        return action.Name + "$$" + (document.PreviewType == DataPreviewType.Output
             ? action.InboundMeta.GetReferencedAt(0).Name
             : action.OutboundMeta.GetReferencedAt(0).Name);
     }

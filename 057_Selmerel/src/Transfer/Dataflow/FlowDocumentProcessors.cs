@@ -166,9 +166,9 @@ namespace Selmerel.Transfer.Dataflow
 
         public bool IsApplicable(FlowDocument document, Job job)
         {
-            // Runs only when dataflow optimizations are on and pushdown is set to Never, and the
+            // Runs only when dataflow optimizations are on and pushdown is off (None), and the
             // document has in-place sorts that can be skipped.
-            if(job is {JobOptions.UseDataflowOptimizations: true} && job is {JobOptions: {PushdownOption: PushdownOption.Never}})
+            if(job is {JobOptions.UseDataflowOptimizations: true} && job is {JobOptions: {PushdownOption: PushdownOption.None}})
                 return (document as DataflowDocument)?.HasSkippableInplaceSorts ?? false;
             else
                 return false;

@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.Server
             {
                 return new JobOptions
                 {
-                    PushdownOption = PushdownOption.Enabled
+                    PushdownOption = PushdownOption.SourceAndTarget
                 };
             }
         }

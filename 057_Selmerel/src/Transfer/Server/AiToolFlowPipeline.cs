@@ -201,7 +201,7 @@ namespace Selmerel.Transfer.Server
             {
                 JobOptions = job.JobOptions,
                 Host = _host,
-                IsPushdown = job.JobOptions.PushdownOption != PushdownOption.Disabled,
+                IsPushdown = job.JobOptions.PushdownOption != PushdownOption.None,
                 Id = job.Id,
                 TraceWriter = job.TraceWriter
             };

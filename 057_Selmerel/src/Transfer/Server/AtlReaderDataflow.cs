@@ -23,7 +23,7 @@ namespace Selmerel.Transfer.Server
 
         protected override JobOptions JobOptions => new()
         {
-            PushdownOption = PushdownOption.Disabled
+            PushdownOption = PushdownOption.None
         };
 
         protected override DataflowDocument? BuildDataflow()

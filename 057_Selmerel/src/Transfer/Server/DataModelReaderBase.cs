@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.Server
                 IsPreview = true,
                 PreviewSettings = previewSettings,
                 CancellationTokenSource = JaldaLinContext.CreateTaskTokenSource(),
-                JobOptions = { PushdownOption = PushdownOption.All }
+                JobOptions = { PushdownOption = PushdownOption.SourceAndTarget }
             };
             job.PreviewSettings.ActionName = doc.PreviewAction.Name;
             job.PreviewSettings.PreviewType = DataPreviewType.RawData;

@@ -99,9 +99,9 @@ internal class EndpointRuntimeInfoBuilder : DisposableBase
     {
         if (!document.CanPushdown)
         {
-            return new JobOptions { PushdownOption = PushdownOption.No };
+            return new JobOptions { PushdownOption = PushdownOption.None };
         }
 
-        return new JobOptions { PushdownOption = PushdownOption.Yes };
+        return new JobOptions { PushdownOption = PushdownOption.SourceAndTarget };
     }
 }

@@ -139,8 +139,6 @@ namespace Selmerel.Transfer.Workflow
         UploadFileWithUniqueName,
         GetFileList,
         ChangeDirectory,
-        Delete,
-        Download,
         DownloadDeleteHttp,
         DownloadMulti,
         Exists,
@@ -149,7 +147,6 @@ namespace Selmerel.Transfer.Workflow
         MakeRemoteDir,
         RemoteDirList,
         Remove,
-        Upload,
         UploadMulti
     }
 

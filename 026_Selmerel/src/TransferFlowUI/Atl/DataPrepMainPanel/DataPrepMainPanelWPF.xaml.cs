@@ -367,13 +367,13 @@ public partial class DataPrepMainPanelWPF : IDocumentObserver
         // clean.
         return actionType switch
         {
-            DataPrepActionType.None or DataPrepActionType.CommandAdded 
+            DataPrepActionType.None or DataPrepActionType.AddCommand 
                 => true,
 
-            DataPrepActionType.DeleteUiCommandInfo 
+            DataPrepActionType.DeleteCommand 
                 => ScriptsPanel.IsSelectingCommand || ScriptsPanel.IsDeletingCommand,
 
-            DataPrepActionType.CommandUpdated 
+            DataPrepActionType.ModifyCommand 
                 => DoesNewCommandHaveNoSemanticErrors(new NoSemanticErrorsDto(Controller, current)),
 
             _ => false

@@ -259,13 +259,13 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl
 
             switch (actionType)
             {
-                case DataPrepActionType.Add:
+                case DataPrepActionType.AddCommand:
                 case DataPrepActionType.AddRange:
-                case DataPrepActionType.Modify:
+                case DataPrepActionType.ModifyCommand:
                     ShowCommandPropertyPanel(current);
                     break;
 
-                case DataPrepActionType.Delete:
+                case DataPrepActionType.DeleteCommand:
                     if (ShouldPanelBeClearedOnDeleteAction(before))
                     {
                         ClearControlPanelOnDeleteAction();
@@ -284,7 +284,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl
         }
         private void IfModifyCommandThenCheckForValidity(DataPrepActionType actionType)
         {
-            if (actionType != DataPrepActionType.Modify)
+            if (actionType != DataPrepActionType.ModifyCommand)
             {
                 return;
             }
@@ -397,7 +397,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepPropertyControl
 
             var description = $"Modify '{OriginalCommandInfo.CommandName}' command";
             var transaction = BuildDataPrepTransaction(OriginalCommandInfo, CurrentCommandInfo,
-                DataPrepActionType.Modify, description);
+                DataPrepActionType.ModifyCommand, description);
             // Observation is switched off while this panel deposits its own change, so the
             // DocumentModified call it triggers returns early instead of rebuilding the control
             // the user is editing.
