@@ -258,7 +258,7 @@ namespace Selmerel.TransferControls
             if (regionType != RegionType.Detail)
             {
                 AddPopupLink(popupMenu.CommandLinks, typeof(ReportTreeCommandAddCalculatedField));
-                if (regionType is RegionType.Header or RegionType.Footer)
+                if (regionType is RegionType.PageHeader or RegionType.PageFooter)
                 {
                     AddPopupLink(popupMenu.CommandLinks, typeof(ReportTreeCommandChangeToDataRegion), true);
                 }

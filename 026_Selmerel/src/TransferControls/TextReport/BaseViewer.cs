@@ -154,12 +154,12 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			// When the report already has a data layout, a data region cannot be added while a
 			// header or footer is selected.
-			if (Report.CurrentLayout.RegionType == RegionType.Header && Report.HasDataLayout)
+			if (Report.CurrentLayout.RegionType == RegionType.PageHeader && Report.HasDataLayout)
 			{
 				InfoBox.ShowValidation(string.Format(Messages.ADataRegionCannotBeAddedToTheHeaderRegion_PleaseChangeTheSelectionOfTheContainerNodeToADataRegionInTheBrowser.Text));
 				return; 
 			}
-			if (Report.CurrentLayout.RegionType == RegionType.Footer && Report.HasDataLayout)
+			if (Report.CurrentLayout.RegionType == RegionType.PageFooter && Report.HasDataLayout)
 			{
 				InfoBox.ShowValidation(string.Format(Messages.ADataRegionCannotBeAddedToTheFooterRegion_PleaseChangeTheSelectionOfTheContainerNodeToADataRegionInTheBrowser.Text));
 				return;
@@ -170,7 +170,7 @@ namespace Selmerel.TransferControls.TextReport
 				newRegion.IsContainer = isContainer;
 				// A header or footer cannot hold a data region, so the new region goes under the
 				// root layout and gets a name unique there.
-				if (Report.CurrentLayout.RegionType == RegionType.Header || Report.CurrentLayout.RegionType == RegionType.Footer)
+				if (Report.CurrentLayout.RegionType == RegionType.PageHeader || Report.CurrentLayout.RegionType == RegionType.PageFooter)
 				{
 					newRegion.Name = Report.ReportLayout.Meta.GetUniqueName(Strings.Data);
 					// The flag passed is the inverse of isCollection.
@@ -190,12 +190,12 @@ namespace Selmerel.TransferControls.TextReport
 
 		public void AddHeaderRegion()
 		{
-			AddNonDataRegion(RegionType.Header);
+			AddNonDataRegion(RegionType.PageHeader);
 		}
 
 		public void AddFooterRegion()
         {
-            AddNonDataRegion(RegionType.Footer);
+            AddNonDataRegion(RegionType.PageFooter);
         }
 		
         public void AddAppendRegion()

@@ -176,7 +176,7 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			// Header and footer cannot hold a new data region once the report has a data layout;
 			// without one, the new region goes under the root layout.
-			if (Report.CurrentLayout.RegionType == RegionType.Header &&
+			if (Report.CurrentLayout.RegionType == RegionType.PageHeader &&
 				Report.HasDataLayout)
 			{
 				InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages
@@ -184,7 +184,7 @@ namespace Selmerel.TransferControls.TextReport
 				return;
 			}
 
-			if (Report.CurrentLayout.RegionType == RegionType.Footer &&
+			if (Report.CurrentLayout.RegionType == RegionType.PageFooter &&
 				Report.HasDataLayout)
 			{
 				InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages
@@ -198,8 +198,8 @@ namespace Selmerel.TransferControls.TextReport
 				region.IsContainer = isContainer;
 				switch (Report.CurrentLayout.RegionType)
 				{
-					case RegionType.Header:
-					case RegionType.Footer:
+					case RegionType.PageHeader:
+					case RegionType.PageFooter:
 						region.Name = Report.ReportLayout.Meta.GetUniqueName(Strings.Data);
 						// The third argument is true for a single-record region and false for a
 						// collection.
@@ -231,7 +231,7 @@ namespace Selmerel.TransferControls.TextReport
 				return null;
 			}
 
-			if (Report.CurrentLayout.RegionType == RegionType.Header &&
+			if (Report.CurrentLayout.RegionType == RegionType.PageHeader &&
 				Report.HasDataLayout)
 			{
 				InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages
@@ -239,7 +239,7 @@ namespace Selmerel.TransferControls.TextReport
 				return null;
 			}
 
-			if (Report.CurrentLayout.RegionType == RegionType.Footer &&
+			if (Report.CurrentLayout.RegionType == RegionType.PageFooter &&
 				Report.HasDataLayout)
 			{
 				InfoBoxWPF.ShowValidation(string.Format(Localizable.Messages
@@ -283,12 +283,12 @@ namespace Selmerel.TransferControls.TextReport
 
 		public void AddHeaderRegion()
 		{
-			AddNonDataRegion(RegionType.Header);
+			AddNonDataRegion(RegionType.PageHeader);
 		}
 
 		public void AddFooterRegion()
 		{
-			AddNonDataRegion(RegionType.Footer);
+			AddNonDataRegion(RegionType.PageFooter);
 		}
 
 		public void AddAppendRegion()

@@ -215,7 +215,7 @@ namespace Selmerel.TransferControls.TextReport
 			if (Report.CurrentLayout != null)
 			{
 				HandleAppendVisibility();
-				checkBoxAppendPreceding.Checked = Report.CurrentLayout.RegionType == RegionType.HeaderSection;
+				checkBoxAppendPreceding.Checked = Report.CurrentLayout.RegionType == RegionType.AppendPreceding;
 
 				// The collection option is hidden for the header and footer layouts and for
 				// regions directly under the root layout. It is disabled for a region with no
@@ -233,8 +233,8 @@ namespace Selmerel.TransferControls.TextReport
 
 		private void HandleAppendVisibility()
 		{
-			checkBoxAppendPreceding.Visible = Report.CurrentLayout.RegionType == RegionType.Header ||
-			                                  Report.CurrentLayout.RegionType == RegionType.HeaderSection;
+			checkBoxAppendPreceding.Visible = Report.CurrentLayout.RegionType == RegionType.Append ||
+			                                  Report.CurrentLayout.RegionType == RegionType.AppendPreceding;
 		}
 		private void checkBoxCollection_CheckedChanged(object sender, EventArgs e)
 		{
@@ -258,13 +258,13 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			if (_ModifiedByRefresh)
 				return;
-			// Checked means HeaderSection and unchecked means Header. The box is shown only for
+			// Checked means AppendPreceding and unchecked means Append. The box is shown only for
 			// those two types.
 			if (checkBoxAppendPreceding.Checked)
-				Report.CurrentLayout.RegionType = RegionType.HeaderSection;
+				Report.CurrentLayout.RegionType = RegionType.AppendPreceding;
 			else
 			{
-				Report.CurrentLayout.RegionType = RegionType.Header;
+				Report.CurrentLayout.RegionType = RegionType.Append;
 			}
 		}
 

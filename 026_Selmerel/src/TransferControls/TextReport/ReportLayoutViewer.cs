@@ -529,9 +529,9 @@ namespace Selmerel.TransferControls.TextReport
 
             // Header and footer names are made unique within the top-level layout; data region
             // names within the current layout.
-            if (regionType == RegionType.Footer || regionType == RegionType.Header)
+            if (regionType == RegionType.PageFooter || regionType == RegionType.PageHeader)
             {
-                layout.Name = Report.ReportLayout.Meta.GetUniqueName(regionType == RegionType.Header ? "Header" : "Footer");
+                layout.Name = Report.ReportLayout.Meta.GetUniqueName(regionType == RegionType.PageHeader ? "Header" : "Footer");
             }
             else
             {

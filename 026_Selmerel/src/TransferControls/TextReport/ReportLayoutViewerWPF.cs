@@ -1730,9 +1730,9 @@ public partial class ReportLayoutViewerWPF : BaseViewerWPF, IDocumentObserver, I
 
     public override ReportLayout CreateRegion(RegionType regionType)
     {
-        bool shouldBeNested = regionType is RegionType.Header or RegionType.Footer;
+        bool shouldBeNested = regionType is RegionType.PageHeader or RegionType.PageFooter;
         var region = shouldBeNested ?
-            Report.ReportLayout.Meta.GetUniqueName(regionType == RegionType.Header ? "Header" : "Footer") : 
+            Report.ReportLayout.Meta.GetUniqueName(regionType == RegionType.PageHeader ? "Header" : "Footer") : 
             Report.CurrentLayout.Meta.GetUniqueName(Strings.Data);
         var layout = new ReportLayout()
         {

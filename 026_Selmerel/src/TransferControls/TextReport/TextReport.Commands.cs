@@ -561,7 +561,7 @@ public class ReportTreeCommandAddExportSetting : ReportTreeCommandBase
             // Plain export settings can only be attached to data or header regions.
             return ReportMiningBrowser?.Report != null &&
                    IsObjectSelected &&
-                   SelectedMeta is ReportLayout { RegionType: RegionType.Data or RegionType.Header };
+                   SelectedMeta is ReportLayout { RegionType: RegionType.Data or RegionType.PageHeader };
         }
     }
 

@@ -131,7 +131,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
             if (regionType != RegionType.Table)
             {
                 AddPopupLink(popupMenu.CommandLinks, typeof(ReportTreeCommandAddCalculatedField));
-                if (regionType == RegionType.Footer || regionType == RegionType.Append)
+                if (regionType == RegionType.PageFooter || regionType == RegionType.Append)
                 {
                     AddPopupLink(popupMenu.CommandLinks, typeof(ReportTreeCommandChangeToDataRegion), true);
                 }
