@@ -178,7 +178,7 @@ namespace Selmerel.WindowsControls
             {
                 try
                 {
-                    foreach (var entity in _dbInfo.GetProvider().GetTableObjects(_dbInfo, TableObjectTypes.Tables).OrderBy(s => s.Name))
+                    foreach (var entity in _dbInfo.GetProvider().GetTableObjects(_dbInfo, TableObjectTypes.Table).OrderBy(s => s.Name))
                     {
                         var row = _dtSource.NewRow();
                         // A table counts as already picked when both its schema and its name match

@@ -14,7 +14,7 @@ namespace Selmerel.Controls
 		{
 			InitializeComponent();
 			pickTableControl.tableInfoControl.TableControlUsage = TableControlUsage.ListTables;
-			pickTableControl.tableInfoControl.TableObjectTypes = Selmerel.Core.TableObjectTypes.AllTables;
+			pickTableControl.tableInfoControl.TableObjectTypes = Selmerel.Core.TableObjectTypes.All;
 		}
 		
 		public bool CanMoveNext

@@ -180,7 +180,7 @@ namespace Selmerel.TransferControls
 
                     // An invalid connection gives an empty list instead of a query. Rows are
                     // sorted by schema, then by name.
-                    foreach (var tableInfo in (_dbInfo.IsValid(true) ? provider.GetTableObjects(_dbInfo, TableObjectTypes.Tables) : new())
+                    foreach (var tableInfo in (_dbInfo.IsValid(true) ? provider.GetTableObjects(_dbInfo, TableObjectTypes.Table) : new())
                              .OrderBy(s => s.Schema).ThenBy(s => s.Name))
                     {
                         tableInfo.ExistsInModel = _selectedTables.Any(o =>

@@ -11,15 +11,5 @@ public enum CapiBuilderState
     CurlCommands,
     Parsing,
     Finished,
-    Started,
-    Endpoints,
-    Categories,
     AiCapiBuilding,
-    BuildCompleted,
-    Completed,
-    Identification,
-    ParsingCurlCommands,
-    RetrievingBaseUrl,
-    RetrievingCategories,
-    RetrievingCurlCommands
 }

@@ -49,12 +49,6 @@ namespace Selmerel.Core
 		All = Table | View | SystemTable | SystemView | StagingTable | HANATableType,
 		CommonTableExpression = 64,
 		TempTable = 128,
-		Staging = 256,
 		Query = 512,
-		Base = 1024,
-		AllTables = 2048,
-		TableAndSytemTable = 4096,
-		Tables = 8192,
-		UserTable = 16384
     }
 }

@@ -134,7 +134,7 @@ namespace Selmerel.Transfer
 
         private void CreateRelationshipsFromForeignKeys(List<Table> tables)
         {
-            foreach (var table in tables.Where(t => t.TableType == TableObjectTypes.Base ||
+            foreach (var table in tables.Where(t => t.TableType == TableObjectTypes.Table ||
                                                     t.TableType == TableObjectTypes.View))
             {
                 foreach (ForeignKey fk in table.ForeignKeys)

@@ -116,7 +116,7 @@ namespace Selmerel.Transfer
 				Database = destTableInfo.Database ?? DbInfo.Database,
 				Schema = destTableInfo.Schema,
 				Name = destTableInfo.Name,
-				IsStaging = destTableInfo.TableType == TableObjectTypes.Staging
+				IsStaging = destTableInfo.TableType == TableObjectTypes.StagingTable
 			};
 			return table;
 		}

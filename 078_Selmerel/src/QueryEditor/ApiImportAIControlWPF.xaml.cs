@@ -92,7 +92,7 @@ namespace Selmerel.QueryEditor
 		private void FinalizeProcess()
 		{
 			UnsubscribeApiSetHandler?.Invoke();
-			ProgressForm.Write(CapiBuilderState.Completed);
+			ProgressForm.Write(CapiBuilderState.Finished);
 		}
 
 		private async Task<List<RestApiSet>?> HandleCapiUsingAIAsync()
@@ -120,8 +120,8 @@ namespace Selmerel.QueryEditor
 		{
 			// The progress range runs from 0 to the numeric value of BuildCompleted, and each
 			// state is written as a step within that range.
-			ProgressForm.SetProgressParameters(0, 0, (int)CapiBuilderState.BuildCompleted);
-			ProgressForm.Write(CapiBuilderState.Identification);
+			ProgressForm.SetProgressParameters(0, 0, (int)CapiBuilderState.Finished);
+			ProgressForm.Write(CapiBuilderState.Initialization);
 		}
 
 		private void CapiHandler_EndpointSelectionRequested(CapiBuilderState state)

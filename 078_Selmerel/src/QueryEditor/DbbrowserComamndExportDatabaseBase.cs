@@ -28,7 +28,7 @@ namespace Selmerel.QueryEditor
                 if (string.IsNullOrWhiteSpace(directory))
                     return;
                 // Only export table objects
-                var tables = DbInfo.GetProvider().GetTableObjects(DbInfo, TableObjectTypes.Tables);
+                var tables = DbInfo.GetProvider().GetTableObjects(DbInfo, TableObjectTypes.Table);
                 
                 ExportData(tables, directory, FileTypes);
             }

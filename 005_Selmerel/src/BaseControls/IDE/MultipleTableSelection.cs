@@ -113,7 +113,7 @@ namespace Selmerel.BaseControls.IDE
                 try
                 {
                     IDbProvider provider = _DbInfo.GetProvider();
-                    TableObjectTypes objTypes = TableObjectTypes.UserTable;
+                    TableObjectTypes objTypes = TableObjectTypes.Table;
                     if ( ShowViews )
                         objTypes |= TableObjectTypes.View;
                     list = provider.GetTableObjects( _DbInfo, objTypes );

@@ -23,7 +23,7 @@ public class CapiBuilderStateMapping
 {
     /// <summary>
     /// Maps each builder state to a message and a step from 1 to 6. For example,
-    /// ParsingCurlCommands is step 5 of 6.
+    /// Parsing is step 5 of 6.
     /// </summary>
     public static Dictionary<CapiBuilderState, CapiBuilderProgress> stateMapping =
         new()
@@ -34,22 +34,22 @@ public class CapiBuilderStateMapping
                     1)
             },
             {
-                CapiBuilderState.RetrievingBaseUrl,
+                CapiBuilderState.BaseUrl,
                 new CapiBuilderProgress(Strings.CapiBuilderAIRetrievingBaseUrl
                     , 2)
             },
             {
-                CapiBuilderState.RetrievingCategories,
+                CapiBuilderState.ApiCategories,
                 new CapiBuilderProgress(Strings.CapiBuilderAIRetrievingCategories
                     , 3)
             },
             {
-                CapiBuilderState.RetrievingCurlCommands,
+                CapiBuilderState.CurlCommands,
                 new CapiBuilderProgress(
                     Strings.CapiBuilderAIRetrievingCurlCommands, 4)
             },
             {
-                CapiBuilderState.ParsingCurlCommands,
+                CapiBuilderState.Parsing,
                 new CapiBuilderProgress(
                     Strings.CapiBuilderAIParsingCurlCommands, 5)
             },

@@ -55,7 +55,7 @@ public class ApiBrowserAiCapiBuilder : OpenAiProcessor
 
 	public async Task<CapiBuilderResponse> BuildCapi(List<string> categories)
 	{
-		UpdateState(CapiBuilderState.Endpoints);
+		UpdateState(CapiBuilderState.CurlCommands);
 		await FillEndpoints(categories);
 		return new CapiBuilderResponse
 		{
@@ -66,11 +66,11 @@ public class ApiBrowserAiCapiBuilder : OpenAiProcessor
 
 	public async Task<CapiEndpointsResponse> RetrieveCapiEndpoints()
 	{
-		UpdateState(CapiBuilderState.Started);
+		UpdateState(CapiBuilderState.Initialization);
 		string baseUrl = await FillAndSetState("ApiBaseUrl", CapiBuilderState.BaseUrl, _capiRequest.ApiProvider);
 		// A null reply becomes an empty string, so DeserializeCategories returns an empty list
 		// instead of failing.
-		List<string> categories = DeserializeCategories((await FillAndSetState("ApiCategories", CapiBuilderState.Categories, _capiRequest.ApiProvider)) ?? string.Empty);
+		List<string> categories = DeserializeCategories((await FillAndSetState("ApiCategories", CapiBuilderState.ApiCategories, _capiRequest.ApiProvider)) ?? string.Empty);
 		return new CapiEndpointsResponse
 		{
 			BaseUrl = baseUrl,

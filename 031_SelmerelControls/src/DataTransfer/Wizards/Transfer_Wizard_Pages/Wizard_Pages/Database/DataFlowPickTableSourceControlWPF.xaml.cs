@@ -34,7 +34,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 			// Handlers are attached after InitializeComponent because the named controls exist
 			// only from that point.
 			pickTableControl.tableInfoControl.TableControlUsage = TableControlUsage.Source;
-			pickTableControl.tableInfoControl.TableObjectTypes = TableObjectTypes.TableAndSytemTable;
+			pickTableControl.tableInfoControl.TableObjectTypes = TableObjectTypes.Table | TableObjectTypes.SystemTable;
 			pickTableControl.tableInfoControl.TableInfoChanged += tableInfoControl_TableInfoChanged;
 			
 			cdcOptions.HideChangesSinceLastReadOption = true;
