@@ -100,9 +100,9 @@ namespace Selmerel.TransferControls
                 var list = new List<object>
                 {
                     DataModelEntitySyncDestType.AppendToTableEx,
-                    DataModelEntitySyncDestType.ApplyChanges,
+                    DataModelEntitySyncDestType.DiffProcessor,
                     DataModelEntitySyncDestType.UpdateExisting,
-                    DataModelEntitySyncDestType.AppendToExisting,
+                    DataModelEntitySyncDestType.Insert,
                     DataModelEntitySyncDestType.DropAndCreate,
                     DataModelEntitySyncDestType.BulkInsert,
                     DataModelEntitySyncDestType.Upsert
@@ -304,7 +304,7 @@ namespace Selmerel.TransferControls
             // Key fields are shown only when not in custom mode and the write strategy is
             // ApplyChanges or InsertUpdate.
             var auditKeyVisibility = !(radioCustom.Checked ||
-                                       (Entity.DestinationType != DataModelEntitySyncDestType.ApplyChanges &&
+                                       (Entity.DestinationType != DataModelEntitySyncDestType.DiffProcessor &&
                                         Entity.DestinationType != DataModelEntitySyncDestType.Upsert));
             labelKeyFields.Visible = auditKeyVisibility;
             checkedListBoxKeyFields.Visible = auditKeyVisibility;

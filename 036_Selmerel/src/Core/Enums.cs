@@ -453,11 +453,8 @@ public enum PathObjectType
     AnyObject = Child | Referenced | Instance, // Note: this mask does not include element which has been deemed legacy if this constant is passed to a function all elements will be returned.
     Path = 16,
     Object = 32,
-    Collection = 64,
     Scalar = 128,
-    Member = 256,
     Global = 512,
-    FieldName = 1024,
     EmbeddedObject = 2048,
     DataModel = 4096
 }

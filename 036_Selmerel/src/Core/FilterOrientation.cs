@@ -7,13 +7,5 @@ public enum FilterOrientation
     /// </summary>
     Begin,
     End,
-    Forward,
-    Backward,
-    Last,
-    FromMaxBackwards,
-    Descending,
-    Ascending,
-    Top,
-    Bottom
 
 }

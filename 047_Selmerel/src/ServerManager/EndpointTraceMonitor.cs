@@ -41,7 +41,7 @@ public class EndpointTraceMonitor : TransferMonitor
     {
         // Bottom on the first fetch takes the newest lines; Top afterwards takes the lines just
         // after MinTraceId.
-        return IsFirstFetch ? FilterOrientation.Bottom : FilterOrientation.Top;
+        return IsFirstFetch ? FilterOrientation.End : FilterOrientation.Begin;
     }
 
     protected override async Task<IJobMonitoringInfo> GetTraceInfoNextPage(long traceSessionId)
@@ -94,7 +94,7 @@ public class EndpointTraceMonitor : TransferMonitor
             var traceItemFilter = new TraceItemFilter
             {
                 MaxItems = 10,
-                Orientation = FilterOrientation.Bottom,
+                Orientation = FilterOrientation.End,
                 SearchText = _SearchText,
                 MaxTraceId = _ScrollLowerBoundTraceId,
                 Severity = _Severity,
@@ -206,7 +206,7 @@ public class EndpointTraceMonitor : TransferMonitor
             _Severity = severity;
             var traceItemFilter = new TraceItemFilter
             {
-                Orientation = FilterOrientation.Bottom,
+                Orientation = FilterOrientation.End,
                 MaxTraceId = 0,
                 MinTraceId = 0,
                 MaxItems = 50,

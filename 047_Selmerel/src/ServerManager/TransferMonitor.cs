@@ -536,7 +536,7 @@ public class TransferMonitor()
             {
                 JobId = processId,
                 SessionId = SessionId,
-                Orientation = FilterOrientation.Bottom,
+                Orientation = FilterOrientation.End,
                 MaxItems = _PageSize,
                 MaxTraceId = 0,
                 MinTraceId = 0,
@@ -786,7 +786,7 @@ public class TransferMonitor()
             var traceFilter = new TraceItemFilter()
             {
                 MaxItems = pageSize,
-                Orientation = down ? FilterOrientation.Top : FilterOrientation.Bottom
+                Orientation = down ? FilterOrientation.Begin : FilterOrientation.End
             };
 
             // Going down, the page starts after the newest Id held. Going up, it ends before the
@@ -961,7 +961,7 @@ public class TransferMonitor()
             {
                 TraceFilter = new TraceItemFilter
                 {
-                    Orientation = FilterOrientation.Bottom,
+                    Orientation = FilterOrientation.End,
                     MaxItems = _PageSize,
                     MaxTraceId = 0,
                     MinTraceId = 0,
@@ -1054,7 +1054,7 @@ public class TransferMonitor()
         }
 
         traceItemFilter.Severity = TraceSeverity.Ignore;
-        traceItemFilter.Orientation = FilterOrientation.Top;
+        traceItemFilter.Orientation = FilterOrientation.Begin;
 
         return traceItemFilter;
     }
@@ -1162,7 +1162,7 @@ public class TransferMonitor()
     private IDbCommand _CurrentCommand;
     private bool _IsQueryRunning;
     private int _isMonitorRunning;
-    private readonly TraceItemFilter _TraceItemFilter = new TraceItemFilter { Orientation = FilterOrientation.Top };
+    private readonly TraceItemFilter _TraceItemFilter = new TraceItemFilter { Orientation = FilterOrientation.Begin };
     private readonly int _MaxSize = 50;
 
     private readonly int _InitialPageSize = 50;

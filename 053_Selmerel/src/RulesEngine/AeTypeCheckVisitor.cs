@@ -469,16 +469,16 @@ public class AeTypeCheckVisitor : AeVisitorBase
         if (objectType == PathObjectType.None)
             return true;
 
-        if (objectType.HasFlag(PathObjectType.Member) && path.IsElement)
+        if (objectType.HasFlag(PathObjectType.Element) && path.IsElement)
             return true;
 
-        if (objectType.HasFlag(PathObjectType.Collection) && path.IsChild)
+        if (objectType.HasFlag(PathObjectType.Child) && path.IsChild)
             return true;
 
         if (objectType.HasFlag(PathObjectType.Scalar) && ! path.IsElement)
             return true;
 
-        if (objectType.HasFlag(PathObjectType.FieldName) && path.LastNode.MemberType == MemberType.Element)
+        if (objectType.HasFlag(PathObjectType.Element) && path.LastNode.MemberType == MemberType.Element)
             return true;
 
         return false;

@@ -249,7 +249,7 @@ namespace Selmerel.RulesEngine
 
             if (objectType.HasFlag(PathObjectType.Object) && expression.ObjectType == RuleObjectType.Object) return;
 
-            if (objectType.HasFlag(PathObjectType.Collection) && expression.ObjectType == RuleObjectType.Collection) return;
+            if (objectType.HasFlag(PathObjectType.Child) && expression.ObjectType == RuleObjectType.Collection) return;
 
             throw new LangException($"Invalid object type for path '{pathName}'");
         }

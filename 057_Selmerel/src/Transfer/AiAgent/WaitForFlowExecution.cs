@@ -33,7 +33,7 @@ public class WaitForFlowExecution
             TraceFilter = new TraceItemFilter()
             {
                 JobId = currentProcessId,
-                Orientation = FilterOrientation.Backward,
+                Orientation = FilterOrientation.End,
                 MaxTraceId = 0,
                 MinTraceId = 0,
                 MaxItems = 50,

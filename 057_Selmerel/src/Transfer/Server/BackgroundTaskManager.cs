@@ -171,7 +171,7 @@ public class BackgroundTaskManager : IBackgroundTaskManager
 				{
 					JobId = task.Id,
 					MaxItems = 1,
-					Orientation = FilterOrientation.Last,
+					Orientation = FilterOrientation.End,
 				}
 			};
 

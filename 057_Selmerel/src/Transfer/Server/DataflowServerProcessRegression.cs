@@ -109,7 +109,7 @@ internal class DataflowServerProcessRegression : DataflowServerProcess
                           {
                                 JobId = Id,
                                 SessionId	 = SessionId,
-                                Orientation	 = FilterOrientation.Descending,
+                                Orientation	 = FilterOrientation.End,
                                 MaxTraceId	  = 0,
                                 MinTraceId	  = 0,
                                 MaxItems	 = 50

@@ -274,7 +274,7 @@ internal abstract class ServerComponentInprocJobManager : ServerComponentJobMana
 
         var clone = (JobMonitoringInfoBase)jobMonitoringInfo.Clone();
         clone.TraceItems.Clear();
-        if (filter.Orientation == FilterOrientation.Ascending)
+        if (filter.Orientation == FilterOrientation.Begin)
         {
             // In ascending mode only MinTraceId is applied and MaxTraceId is ignored. Items with
             // an id above MinTraceId are returned, up to MaxItems; with MinTraceId 10 and MaxItems

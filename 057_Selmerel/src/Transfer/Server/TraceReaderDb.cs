@@ -148,7 +148,7 @@ public abstract class TraceReaderDb
         query.Where.AddBinaryExpression(
             "JobId", filter.JobId, Core.SqlBinaryOperatorType.Equal);
 
-        query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Forward);
+        query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Begin);
 
         return query;
     }
@@ -168,7 +168,7 @@ public abstract class TraceReaderDb
         query.Where.AddBinaryExpression(
             "TraceSessionId", filter.TraceSessionId, Core.SqlBinaryOperatorType.Equal);
 
-        query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Forward);
+        query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Begin);
 
         return query;
     }

@@ -13,7 +13,7 @@ namespace Selmerel.Transfer.Server
         {
             return string.Format(
                 Strings.callGetTraceP0P1P2P3P4, parentId,
-                filter.Orientation == Core.FilterOrientation.Forward ? 1 : -1, filter.StartAt,
+                filter.Orientation == Core.FilterOrientation.Begin ? 1 : -1, filter.StartAt,
                 filter.MinTraceId, filter.MaxItems);
         }
     }

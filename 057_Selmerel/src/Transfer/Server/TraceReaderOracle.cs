@@ -31,7 +31,7 @@ namespace Selmerel.Transfer.Server
 
             query.Where.AddBinaryExpression(new Core.SqlColumn("JobId"), new Core.SqlSubquery(subQuery), Core.SqlBinaryOperatorType.In);
 
-            query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Forward);
+            query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Begin);
 
             var expression = BuildWhere(filter: filter, alias: null).Expression;
 

@@ -88,7 +88,7 @@ namespace Selmerel.Transfer.Server
                 query.Where.AddSnippet(($"\"{nameof(Core.TraceItem.Message)}\" ILIKE '%{searchText}%'"));
             }
 
-            query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Forward);
+            query.OrderBy.AddColumn("Id", "JobTrace", filter.Orientation != Core.FilterOrientation.Begin);
 
             return query;
         }
@@ -103,7 +103,7 @@ namespace Selmerel.Transfer.Server
 
             query.Topn = new Core.SqlTopn() {Count = filter.MaxItems + 1};
 
-            query.OrderBy.Columns.Add(new Core.SqlOrderByColumn(new Core.SqlColumn("Id", STR_Trace), filter.Orientation != Core.FilterOrientation.Forward));
+            query.OrderBy.Columns.Add(new Core.SqlOrderByColumn(new Core.SqlColumn("Id", STR_Trace), filter.Orientation != Core.FilterOrientation.Begin));
 
             query.From.Table = new Core.SqlDerivedTable(BuildIdsSubquery(filter), STR_Trace);
 

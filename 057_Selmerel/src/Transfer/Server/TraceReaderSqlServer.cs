@@ -140,7 +140,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 
 		query.Where.AddBinaryExpression("SessionId", filter.SessionId, SqlBinaryOperatorType.Equal);
 
-		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Forward);
+		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Begin);
 
 
 		return query;
@@ -202,7 +202,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 
 		}
 
-		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Forward);
+		query.OrderBy.AddColumn("Id", tableAlias: "JobTrace", desc: filter.Orientation != FilterOrientation.Begin);
 		
 		return query;
 	}
@@ -228,7 +228,7 @@ public class TraceReaderSqlServer : TraceReaderDb
 		query.OrderBy.Columns.Add(new SqlOrderByColumn
 		(
 			column: new SqlColumn("Id", STR_Trace),
-			isDescending: filter.Orientation != FilterOrientation.Forward
+			isDescending: filter.Orientation != FilterOrientation.Begin
 		));
 
 		query.From.Table = new SqlDerivedTable(BuildIdsSubquery(filter), STR_Trace);

@@ -98,7 +98,7 @@ internal class WorkflowRegressionProcess : WorkflowServerProcess
             {
                 JobId = Id,
                 SessionId = SessionId,
-                Orientation = FilterOrientation.FromMaxBackwards,
+                Orientation = FilterOrientation.End,
                 MaxTraceId = 0,
                 MinTraceId = 0,
                 MaxItems = 50

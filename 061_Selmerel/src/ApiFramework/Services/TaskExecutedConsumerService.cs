@@ -49,7 +49,7 @@ namespace Selmerel.ApiFramework.Services
                 TraceFilter = new TraceItemFilter()
                 {
                     JobId = processId,
-                    Orientation = FilterOrientation.Backward,
+                    Orientation = FilterOrientation.End,
                     MaxItems = 50,
                     MaxTraceId = 0,
                     MinTraceId = 0
