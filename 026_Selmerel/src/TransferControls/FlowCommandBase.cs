@@ -143,8 +143,8 @@ public abstract class FlowCommandBase : DiagramCommandBase
     protected void SetSourceActionRole(FlowActionRole role)
     {
         FlowDocumentItemAction selectedAction = SelectedAction;
-        // Setting the role that is already set resets it to None.
-        FlowActionRole sourceActionRole = role == selectedAction.SourceActionRole ? FlowActionRole.None : role;
+        // Setting the role that is already set resets it to Normal.
+        FlowActionRole sourceActionRole = role == selectedAction.SourceActionRole ? FlowActionRole.Normal : role;
         Document.ChangeSourceRole(selectedAction.Name, sourceActionRole);
     }
 

@@ -581,13 +581,6 @@ public enum SourceFileAction
     /// Move source file from the staging directory to the backup directory and append date time.
     /// </summary>
     MoveAndRenameFileAppendDateTime,
-    RenameAppendJobId,
-    RenameAppendDateTime,
-    None,
-    MoveCopyRenameAppendJobId,
-    MoveCopyRenameAppendDateTime,
-    MoveCopy,
-    Delete
 }
 
 public enum SqlAnywhereActionEnums

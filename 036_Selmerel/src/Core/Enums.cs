@@ -885,12 +885,7 @@ public enum RegressionType
     None,
     Baseline,
     Current,
-    Regression,
-    Validation,
-    BaselineOnly,
     Assert,
-    Set,
-    Base,
     FlowBundle
 }
 #endregion RegressionType enum

@@ -105,7 +105,7 @@ public class CommandLineRequestProcessor
     /// </summary>
     private void RunRegression(CommandLineClientRequest request, CommandLineClientResponse response)
     {
-        var job = new Job(new FilePath(request.FilePath), request.UserInfo, false, false) { RegressionType = RegressionType.Regression };
+        var job = new Job(new FilePath(request.FilePath), request.UserInfo, false, false) { RegressionType = RegressionType.Current };
         var startResponse = _server.StartTestCaseJob(job, request.UserInfo);
         if (startResponse.ResponseType != CommandResponseType.Success)
         {

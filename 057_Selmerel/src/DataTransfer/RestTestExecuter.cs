@@ -32,7 +32,7 @@ namespace Selmerel.DataTransfer
             _FlowBuilder = RestTestFlowBuilderBase.CreateBuilder(_SourceDocument, job.RegressionType);
             // A regression that uses random input reuses the input text stored with the baseline,
             // so both runs call the API with the same input.
-            if (job.RegressionType == RegressionType.Regression && _SourceDocument.ItemData.UseRandomInputData)
+            if (job.RegressionType == RegressionType.Current && _SourceDocument.ItemData.UseRandomInputData)
             {
                 SetInputText();
             }
@@ -69,7 +69,7 @@ namespace Selmerel.DataTransfer
         public Response<long> StartJob(UserInfo userInfo)
         {
             Response<long> response = new Response<long>();
-            if (_SourceJob.RegressionType == RegressionType.Regression)
+            if (_SourceJob.RegressionType == RegressionType.Current)
             {
                 response = PerformRegression();
             }

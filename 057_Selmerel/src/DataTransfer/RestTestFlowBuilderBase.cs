@@ -51,7 +51,7 @@ public abstract partial class RestTestFlowBuilderBase
         return regressionType switch
         {
             RegressionType.Baseline => new RestTestFlowBuilderBaseline(sourceDocument),
-            RegressionType.Regression => new RestTestFlowBuilderRegression(sourceDocument),
+            RegressionType.Current => new RestTestFlowBuilderRegression(sourceDocument),
             _ => throw new Exception(Strings.RegrTypeMustBedefined)
         };
     }

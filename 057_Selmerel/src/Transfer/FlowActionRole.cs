@@ -18,7 +18,6 @@ namespace Selmerel.Transfer
 		Tool,
 		Input,
 		Lookup,
-		None,
 		SubflowInput
 	}
 }

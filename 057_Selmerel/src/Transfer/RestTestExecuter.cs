@@ -36,7 +36,7 @@ namespace Selmerel.Transfer
             _FlowBuilder = RestTestFlowBuilderBase.CreateBuilder(_SourceDocument, job.RegressionType);
             // With random input, a regression replays the input text stored with the baseline so
             // that both runs send the same body.
-            if (job.RegressionType == RegressionType.Regression && _SourceDocument.ItemData.UseRandomInputData)
+            if (job.RegressionType == RegressionType.Current && _SourceDocument.ItemData.UseRandomInputData)
             {
                 SetInputText();
             }
@@ -73,7 +73,7 @@ namespace Selmerel.Transfer
         {
             var result = new Response<long>();
 
-            if (_SourceJob.RegressionType == RegressionType.Regression)
+            if (_SourceJob.RegressionType == RegressionType.Current)
             {
                 result = PerformRegression();
             }

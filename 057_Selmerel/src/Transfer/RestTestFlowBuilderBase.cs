@@ -58,7 +58,7 @@ namespace Selmerel.Transfer
             return regressionType switch
             {
                 RegressionType.Baseline => new RestTestFlowBuilderBaseline(sourceDocument),
-                RegressionType.Regression => new RestTestFlowBuilderRegression(sourceDocument),
+                RegressionType.Current => new RestTestFlowBuilderRegression(sourceDocument),
                 _ => throw new Exception(Strings.RegrTypeMustBedefined),
             };
         }

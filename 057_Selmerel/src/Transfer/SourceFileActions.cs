@@ -13,26 +13,26 @@ namespace Selmerel.Transfer
 			{
 				switch (action)
 				{
-					case SourceFileAction.None:
+					case SourceFileAction.NoAction:
 						break;
-					case SourceFileAction.RenameAppendJobId:
+					case SourceFileAction.RenameFileAppendJobId:
 						RenameAppend(filePath, jobId.ToString());
 						break;
-					case SourceFileAction.RenameAppendDateTime:
+					case SourceFileAction.RenameFileAppendDateTime:
 						// The hh pattern is a 12-hour clock, so morning and afternoon runs at the
 						// same clock time give the same suffix.
 						RenameAppend(filePath, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
 						break;
-					case SourceFileAction.Delete:
+					case SourceFileAction.DeleteFile:
 						DeleteFile(filePath);
 						break;
-					case SourceFileAction.MoveCopy:
+					case SourceFileAction.MoveFile:
 						MoveFile(filePath, targetDirectory);
 						break;
-					case SourceFileAction.MoveCopyRenameAppendJobId:
+					case SourceFileAction.MoveAndRenameFileAppendJobId:
 						MoveFile(filePath, targetDirectory, jobId.ToString());
 						break;
-					case SourceFileAction.MoveCopyRenameAppendDateTime:
+					case SourceFileAction.MoveAndRenameFileAppendDateTime:
 						MoveFile(filePath, targetDirectory, System.DateTime.Now.ToString(@"yyyyMMddhhmmss"));
 						break;
 					default:

@@ -92,8 +92,8 @@ public class RestTestCaseCommandExecuteRegression : RestTestCaseCommandExecute
 
     protected override void StartJob(TestCaseDocumentRestApi document, string filePath, JobOptions jobOptions, IWin32Window owner)
     {
-        // Starts the job with RegressionType.Regression; this is the only difference from the
+        // Starts the job with RegressionType.Current; this is the only difference from the
         // baseline command.
-        TransferStarter.Start(document, filePath, RegressionType.Regression, jobOptions: jobOptions, owner: owner);
+        TransferStarter.Start(document, filePath, RegressionType.Current, jobOptions: jobOptions, owner: owner);
     }
 }

@@ -238,7 +238,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			// Only the checked one writes the action, but both refresh the control state.
 			if (radioButtonDeleteFile.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.Delete;
+				_Schedule.SourceFileAction = SourceFileAction.DeleteFile;
 			}
 			SetControlState();
 		}
@@ -248,7 +248,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			if (_Refreshing) return;
 			if (radioButtonRenameAppendJobId.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendJobId;
+				_Schedule.SourceFileAction = SourceFileAction.RenameFileAppendJobId;
 			}
 			SetControlState();
 		}
@@ -258,7 +258,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			if (_Refreshing) return;
 			if (radioButtonRenameApendDateTime.Checked)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendDateTime;
+				_Schedule.SourceFileAction = SourceFileAction.RenameFileAppendDateTime;
 			}
 			SetControlState();
 		}
@@ -394,9 +394,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
             textBoxDestinationDirectory.Text = _Schedule.DestinationFileDirectory;
             textBoxDestinationFileExtension.Text = _Schedule.DestinationFileExtension;
             radioButtonNoAction.Checked = _Schedule.SourceFileAction == SourceFileAction.NoAction;
-            radioButtonDeleteFile.Checked = _Schedule.SourceFileAction == SourceFileAction.Delete;
-            radioButtonRenameApendDateTime.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendDateTime;
-            radioButtonRenameAppendJobId.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobId;
+            radioButtonDeleteFile.Checked = _Schedule.SourceFileAction == SourceFileAction.DeleteFile;
+            radioButtonRenameApendDateTime.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameFileAppendDateTime;
+            radioButtonRenameAppendJobId.Checked = _Schedule.SourceFileAction == SourceFileAction.RenameFileAppendJobId;
             radioButtonMoveFile.Checked = _Schedule.SourceFileAction == SourceFileAction.MoveFile ||
                                           _Schedule.SourceFileAction ==
                                           SourceFileAction.MoveAndRenameFileAppendDateTime || _Schedule.SourceFileAction ==

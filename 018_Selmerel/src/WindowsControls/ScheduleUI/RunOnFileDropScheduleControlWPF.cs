@@ -158,9 +158,9 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			textBoxDestinationFileExtension.Text = _Schedule.DestinationFileExtension;
 
 			radioButtonNoAction.IsChecked = _Schedule.SourceFileAction == SourceFileAction.NoAction;
-			radioButtonDeleteFile.IsChecked = _Schedule.SourceFileAction == SourceFileAction.Delete;
-			radioButtonRenameApendDateTime.IsChecked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendDateTime;
-			radioButtonRenameAppendJobId.IsChecked = _Schedule.SourceFileAction == SourceFileAction.RenameAppendJobId;
+			radioButtonDeleteFile.IsChecked = _Schedule.SourceFileAction == SourceFileAction.DeleteFile;
+			radioButtonRenameApendDateTime.IsChecked = _Schedule.SourceFileAction == SourceFileAction.RenameFileAppendDateTime;
+			radioButtonRenameAppendJobId.IsChecked = _Schedule.SourceFileAction == SourceFileAction.RenameFileAppendJobId;
 			// A single Move radio button stands for three enum values. The two "rename" check
 			// boxes below tell the move variants apart.
 			radioButtonMoveFile.IsChecked = _Schedule.SourceFileAction == SourceFileAction.MoveFile || 
@@ -402,7 +402,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 			// both.
 			if (radioButtonDeleteFile.IsChecked ?? false)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.Delete;
+				_Schedule.SourceFileAction = SourceFileAction.DeleteFile;
 			}
 			SetControlState();
 		}
@@ -416,7 +416,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 			if (radioButtonRenameAppendJobId.IsChecked ?? false)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendJobId;
+				_Schedule.SourceFileAction = SourceFileAction.RenameFileAppendJobId;
 			}
 
             SetControlState();
@@ -431,7 +431,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
 
 			if (radioButtonRenameApendDateTime.IsChecked ?? false)
 			{
-				_Schedule.SourceFileAction = SourceFileAction.RenameAppendDateTime;
+				_Schedule.SourceFileAction = SourceFileAction.RenameFileAppendDateTime;
 			}
 
             SetControlState();

@@ -484,7 +484,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
                 }
                 break;
 
-            case MessageStreamingState.Complete:
+            case MessageStreamingState.End:
                 if (_currentStreamingMessage != null)
                 {
                     _currentStreamingMessage.Text += message.Message;

@@ -134,13 +134,6 @@ namespace Selmerel.Transfer.AiAgent
         Start,
         Streaming,
         End,
-        Stop,
-        Standard,
-        LastChunk,
-        Delta,
-        FirstChunk,
-        ContinueChunk,
-        Complete
     }
 
     /// <summary>

@@ -467,7 +467,7 @@ public partial class AiAgentSession : AiAgentSessionBase
                 AdditionalDataType = AiAdditionalDataType.None,
                 AdditionalData = null,
                 Status = AiAgentStatus.Started,
-                StreamingState = MessageStreamingState.Complete,
+                StreamingState = MessageStreamingState.End,
             });
         }
 

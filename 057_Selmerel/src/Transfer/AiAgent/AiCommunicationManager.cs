@@ -16,7 +16,7 @@ namespace Selmerel.Transfer.AiAgent;
 public class AiCommunicationManager : IAiCommunicationManager
 {
     /// <summary>
-    /// Keyed by MessageId; holds the message being assembled from Start through Delta until Stop,
+    /// Keyed by MessageId; holds the message being assembled from Start through Streaming until End,
     /// when it is saved and removed.
     /// </summary>
     private readonly ConcurrentDictionary<Guid, AiAgentMessage> _streamingMessages = new();
@@ -234,7 +234,7 @@ public class AiCommunicationManager : IAiCommunicationManager
     /// - STARTED: Creates a new entry in the `_streamingMessages` dictionary to begin assembling the full message.  
     /// - DELTA: Appends incoming message content to the stored message in `_streamingMessages`.  
     /// - DONE: Finalizes the message by saving the completed version to chat history and removes it from `_streamingMessages`.  
-    /// - Standard messages bypass `_streamingMessages` and are directly saved to chat history when the state is STANDARD.  
+    /// - None-state messages bypass `_streamingMessages` and are directly saved to chat history when the state is None.  
     /// </para>
     /// </summary>
     private async Task HandleMessageSave(AiAgentMessage aiAgentMessage)
@@ -246,7 +246,7 @@ public class AiCommunicationManager : IAiCommunicationManager
             return;
         }
 
-        if (aiAgentMessage.StreamingState == MessageStreamingState.Standard)
+        if (aiAgentMessage.StreamingState == MessageStreamingState.None)
         {
             await SaveMessage(aiAgentMessage);
         }
@@ -257,16 +257,16 @@ public class AiCommunicationManager : IAiCommunicationManager
             var copy = new AiAgentMessage(aiAgentMessage);
             _streamingMessages[aiAgentMessage.MessageId] = copy;
         }
-        else if (aiAgentMessage.StreamingState is MessageStreamingState.Delta or MessageStreamingState.Stop)
+        else if (aiAgentMessage.StreamingState is MessageStreamingState.Streaming or MessageStreamingState.End)
         {
-            // A Delta or Stop with no earlier Start is ignored for storage, and in that case
+            // A Streaming or End with no earlier Start is ignored for storage, and in that case
             // nothing is saved.
             if (_streamingMessages.TryGetValue(aiAgentMessage.MessageId, out var savedMessage))
             {
-                // The Stop message's own text is appended before saving. For example, Start "He",
-                // Delta "ll" and Stop "o" save "Hello".
+                // The End message's own text is appended before saving. For example, Start "He",
+                // Streaming "ll" and End "o" save "Hello".
                 savedMessage.Message += aiAgentMessage.Message;
-                if (aiAgentMessage.StreamingState == MessageStreamingState.Stop)
+                if (aiAgentMessage.StreamingState == MessageStreamingState.End)
                 {
                     await SaveMessage(savedMessage);
                     _streamingMessages.TryRemove(aiAgentMessage.MessageId, out _);

@@ -189,7 +189,7 @@ public class AiCommunicationManagerLocal : IAiCommunicationManager
     /// - STARTED: Creates a new entry in the `_streamingMessages` dictionary to begin assembling the full message.  
     /// - DELTA: Appends incoming message content to the stored message in `_streamingMessages`.  
     /// - DONE: Finalizes the message by saving the completed version to chat history and removes it from `_streamingMessages`.  
-    /// - Standard messages bypass `_streamingMessages` and are directly saved to chat history when the state is STANDARD.  
+    /// - None-state messages bypass `_streamingMessages` and are directly saved to chat history when the state is None.  
     /// </para>
     /// </summary>
     private async Task HandleMessageSave(AiAgentMessage aiAgentMessage)
@@ -200,23 +200,23 @@ public class AiCommunicationManagerLocal : IAiCommunicationManager
             return;
         }
 
-        if (aiAgentMessage.StreamingState == MessageStreamingState.Standard)
+        if (aiAgentMessage.StreamingState == MessageStreamingState.None)
         {
             await SaveMessage(aiAgentMessage);
         }
         else if (aiAgentMessage.StreamingState == MessageStreamingState.Start)
         {
             var copy = new AiAgentMessage(aiAgentMessage);
-            // Later Delta and Stop messages append to this copy, not to the caller's object.
+            // Later Streaming and End messages append to this copy, not to the caller's object.
             _streamingMessages[aiAgentMessage.MessageId] = copy; // Store the initial copy for delta saves.
         }
-        else if (aiAgentMessage.StreamingState is MessageStreamingState.Delta or MessageStreamingState.Stop)
+        else if (aiAgentMessage.StreamingState is MessageStreamingState.Streaming or MessageStreamingState.End)
         {
-            // A Delta or Stop with no earlier Start is ignored for storage.
+            // A Streaming or End with no earlier Start is ignored for storage.
             if (_streamingMessages.TryGetValue(aiAgentMessage.MessageId, out var savedMessage))
             {
                 savedMessage.Message += aiAgentMessage.Message;
-                if (aiAgentMessage.StreamingState == MessageStreamingState.Stop)
+                if (aiAgentMessage.StreamingState == MessageStreamingState.End)
                 {
                     await SaveMessage(savedMessage);
                     _streamingMessages.TryRemove(aiAgentMessage.MessageId, out _);

@@ -106,14 +106,14 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
                    if (isFirstMessage)
                    {
                        message.StreamingState =
-                           MessageStreamingState.FirstChunk;
+                           MessageStreamingState.Start;
 
                        isFirstMessage = false;
                    }
                    else
                    {
                        message.StreamingState =
-                           MessageStreamingState.ContinueChunk;
+                           MessageStreamingState.Streaming;
                    }
 
                    await session.SendOutputMessage(message);
@@ -123,22 +123,22 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
                }
            }
 
-           // A reply that fits in one chunk is sent with state None instead of FirstChunk plus
-           // LastChunk.
+           // A reply that fits in one chunk is sent with state None instead of Start plus
+           // End.
            if (currentChunk.Length > 0)
            {
                message.Message = currentChunk.ToString();
 
                message.StreamingState = isFirstMessage
                    ? MessageStreamingState.None
-                   : MessageStreamingState.LastChunk;
+                   : MessageStreamingState.End;
 
                await session.SendOutputMessage(message);
            }
            else if (!isFirstMessage)
            {
                message.Message = currentChunk.ToString();
-               message.StreamingState = MessageStreamingState.LastChunk;
+               message.StreamingState = MessageStreamingState.End;
 
                await session.SendOutputMessage(message);
            }

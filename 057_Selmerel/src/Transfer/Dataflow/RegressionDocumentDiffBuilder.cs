@@ -86,7 +86,7 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         protected void CompareErrors(DataflowRegressionResults results)
         {
-            results.BaselineError = Properties.GetErrorInfo(RegressionType.Base, FilePath);
+            results.BaselineError = Properties.GetErrorInfo(RegressionType.Baseline, FilePath);
             results.CurrentError = Properties.GetErrorInfo(RegressionType.Current, FilePath);
 
             if (results.BaselineError == null && results.CurrentError == null)

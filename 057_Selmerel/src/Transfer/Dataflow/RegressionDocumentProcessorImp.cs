@@ -148,16 +148,16 @@ namespace Selmerel.Transfer.Dataflow
             // data profiling enabled on the item.
             var addBasicStatisticsOnly = enabledMaps.Any() && IsDataProfilingEnabled(item);
 
-            // When that condition fails, a baseline-only run records no field statistics; other
+            // When that condition fails, a baseline run records no field statistics; other
             // run types still get basic statistics.
-            var noStatistics = !addBasicStatisticsOnly && RegressionType == RegressionType.BaselineOnly;
+            var noStatistics = !addBasicStatisticsOnly && RegressionType == RegressionType.Baseline;
 
             var profiler = AddProfilerToDocument(item,  noStatistics);
             var profilerMapsParams = new AddProfilerMapsModel
             {
                 Profiler = profiler,
                 AreMapsOutbound = mapsAreOutbound,
-                Maps = addBasicStatisticsOnly && RegressionType == RegressionType.BaselineOnly ? enabledMaps : mapsToProcess
+                Maps = addBasicStatisticsOnly && RegressionType == RegressionType.Baseline ? enabledMaps : mapsToProcess
             };
 
             AddMaps(item, profilerMapsParams);

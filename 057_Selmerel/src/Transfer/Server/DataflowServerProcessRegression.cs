@@ -62,7 +62,7 @@ internal class DataflowServerProcessRegression : DataflowServerProcess
         if(_DiffBuildCalled)
             return;
         _DiffBuildCalled = true;
-        if (Job.RegressionType != RegressionType.Validation)
+        if (Job.RegressionType != RegressionType.Current)
             return;
         try {
             MonitoringInfo.TraceHelper.Add(Localizable.Messages.StartingRegressionDiffProcessor.Text, TraceSeverity.Message, TraceEvent.Log);
@@ -158,11 +158,11 @@ internal class DataflowServerProcessRegression : DataflowServerProcess
     }
 
     /// <summary>
-    /// Validation runs only for Validation regressions. Errors are traced, not thrown.
+    /// Validation runs only for Current regression runs. Errors are traced, not thrown.
     /// </summary>
     private void RunDataValidation()
     {
-            if(Job.RegressionType != RegressionType.Validation) 
+            if(Job.RegressionType != RegressionType.Current) 
                 return;
         
             try{

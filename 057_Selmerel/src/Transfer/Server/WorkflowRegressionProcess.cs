@@ -61,7 +61,7 @@ internal class WorkflowRegressionProcess : WorkflowServerProcess
 
         _DiffBuildCalled = true;
 
-        if (Job.RegressionType != RegressionType.Set)
+        if (Job.RegressionType != RegressionType.Current)
         {
             return;
         }
