@@ -139,32 +139,32 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, Selmerel
 		{
 			switch ((AuthenticationType)currentEnumValue)
 			{
-			case AuthenticationType.AzureSQLServer:
+			case AuthenticationType.SqlServerAuth:
 				authenticationBaseControl = new AzureSqlServerAuthConnectionControlWPF
 				{
 					DbInfo = DbInfo,
-					AuthenticationType = AuthenticationType.AzureSQLServer
+					AuthenticationType = AuthenticationType.SqlServerAuth
 				};
 				break;
-			case AuthenticationType.Password:
+			case AuthenticationType.ActiveDirectoryPassword:
 				authenticationBaseControl = new AzureSqlActiveDirectoryPasswordConnectionControlWPF
 				{
 					DbInfo = DbInfo,
-					AuthenticationType = AuthenticationType.Password
+					AuthenticationType = AuthenticationType.ActiveDirectoryPassword
 				};
 				break;
-			case AuthenticationType.MFA:
+			case AuthenticationType.ActiveDirectoryMFA:
 				authenticationBaseControl = new AzureSqlActiveDirectoryMFAConnectionControlWPF
 				{
 					DbInfo = DbInfo,
-					AuthenticationType = AuthenticationType.MFA
+					AuthenticationType = AuthenticationType.ActiveDirectoryMFA
 				};
 				break;
-			case AuthenticationType.Integrated:
+			case AuthenticationType.ActiveDirectoryIntegrated:
 				authenticationBaseControl = new AzureSqlActiveDirectoryIntegratedConnectionControlWPF
 				{
 					DbInfo = DbInfo,
-					AuthenticationType = AuthenticationType.Integrated
+					AuthenticationType = AuthenticationType.ActiveDirectoryIntegrated
 				};
 				break;
 			}
@@ -264,7 +264,7 @@ public partial class AzureSqlConnectionControlWPF : BaseUserControlWPF, Selmerel
 	{
 		// Non-SQL modes need a token before databases can be listed; SQL auth only needs the
 		// server.
-		if (DbInfo.AuthenticationType != AuthenticationType.AzureSQLServer && DbInfo.AccessToken == null)
+		if (DbInfo.AuthenticationType != AuthenticationType.SqlServerAuth && DbInfo.AccessToken == null)
 		{
 			InfoBoxWPF.ShowError(Localizable.Messages.AzureSqlServer_RequestTokenNotGenerated.Text);
 		}

@@ -79,7 +79,7 @@ namespace Selmerel.TransferControls
 
             var list = new List<object>
             {
-                DataModelEntitySyncSourceType.Incremental, DataModelEntitySyncSourceType.ChangeDataCapture
+                DataModelEntitySyncSourceType.CdcAuditField, DataModelEntitySyncSourceType.TriggerTable
             };
 
             // Limits the sync-type combo to the two incremental modes; full load and the custom
@@ -95,7 +95,7 @@ namespace Selmerel.TransferControls
 
             // The destination filter is applied only for full load or when no entity is set yet;
             // for other sync types the combo keeps whichever filter it last had.
-            if (Entity == null || Entity.SyncType == DataModelEntitySyncSourceType.FullLoad)
+            if (Entity == null || Entity.SyncType == DataModelEntitySyncSourceType.FullCopy)
             {
                 var list = new List<object>
                 {
@@ -276,12 +276,12 @@ namespace Selmerel.TransferControls
 
             switch (Entity.SyncType)
             {
-                case DataModelEntitySyncSourceType.FullLoad:
+                case DataModelEntitySyncSourceType.FullCopy:
                     radioFullLoad.Checked = true;
                     break;
 
-                case DataModelEntitySyncSourceType.Incremental:
-                case DataModelEntitySyncSourceType.ChangeDataCapture:
+                case DataModelEntitySyncSourceType.CdcAuditField:
+                case DataModelEntitySyncSourceType.TriggerTable:
                     radioIncrementalLoad.Checked = true;
                     break;
             }
@@ -293,7 +293,7 @@ namespace Selmerel.TransferControls
             // (change data capture) shows trigger actions instead, so the two rows are never
             // visible together.
             var auditFieldVisibility = radioIncrementalLoad.Checked &&
-                                    Entity.SyncType == DataModelEntitySyncSourceType.Incremental;
+                                    Entity.SyncType == DataModelEntitySyncSourceType.CdcAuditField;
             var loadTypeVisibility = !auditFieldVisibility && radioIncrementalLoad.Checked;
 
             labelCdcAuditFieldName.Visible = auditFieldVisibility;
@@ -338,7 +338,7 @@ namespace Selmerel.TransferControls
             if (_Refresh || Entity == null || (sender is RadioButton radio && !radio.Checked))
                 return;
 
-            Entity.SyncType = DataModelEntitySyncSourceType.FullLoad;
+            Entity.SyncType = DataModelEntitySyncSourceType.FullCopy;
             Entity.RunUserCreatedFlow = false;
             FillDestinationCombo();
             RefreshAuditFieldVisible();
@@ -349,7 +349,7 @@ namespace Selmerel.TransferControls
             if (_Refresh || Entity == null || (sender is RadioButton radio && !radio.Checked))
                 return;
 
-            Entity.SyncType = DataModelEntitySyncSourceType.Incremental;
+            Entity.SyncType = DataModelEntitySyncSourceType.CdcAuditField;
             // The incremental sub-type combo is reset to Incremental so it matches the entity;
             // _Refresh is false here, so its change handler also writes the same value back.
             enumComboBoxSyncType.CurrentEnumValue = Entity.SyncType;
@@ -363,7 +363,7 @@ namespace Selmerel.TransferControls
             if (_Refresh || Entity == null || (sender is RadioButton radio && !radio.Checked))
                 return;
 
-            Entity.SyncType = DataModelEntitySyncSourceType.UserCreatedFlow;
+            Entity.SyncType = DataModelEntitySyncSourceType.Custom;
             Entity.RunUserCreatedFlow = true;
             FillDestinationCombo();
             RefreshAuditFieldVisible();

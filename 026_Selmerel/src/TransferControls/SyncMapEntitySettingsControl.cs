@@ -204,7 +204,7 @@ namespace Selmerel.TransferControls
 		{
 			// The audit field and trigger actions only apply to change capture, so they are shown
 			// for that sync type alone.
-			if (Entity.SyncType == DataModelEntitySyncSourceType.ChangeDataCapture)
+			if (Entity.SyncType == DataModelEntitySyncSourceType.TriggerTable)
 			{
 				labelCdcAuditFieldName.Visible = true;
 				comboBoxCdcAuditFieldName.Visible = true;

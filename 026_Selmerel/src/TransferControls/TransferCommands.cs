@@ -453,7 +453,7 @@ namespace Selmerel.TransferControls
                     TargetDbInfo = DataModelDocument.DbInfo,
                     DataModelFilePath = new FilePath(DataModelDocument.Name),
                     EntityNames = GetFilteredEntityNames(DataModelDocument, SelectedActionNames),
-                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Static,
+                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.NoComparison,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
                         Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.WriteToScriptFile,
@@ -521,7 +521,7 @@ namespace Selmerel.TransferControls
                     TargetDbInfo = DataModelDocument.DbInfo,
                     DataModelFilePath = new FilePath(DataModelDocument.Name),
                     EntityNames = GetFilteredEntityNames(DataModelDocument, SelectedActionNames),
-                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Static,
+                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.NoComparison,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
                         Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToDatabase,
@@ -663,7 +663,7 @@ namespace Selmerel.TransferControls
                     TargetDbInfo = DataModelDocument.DbInfo,
                     DataModelFilePath = new FilePath(DataModelDocument.Name),
                     EntityNames = DataModelDocument.Entities.Select(e => e.Name).ToDelimitedString(),
-                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Delta,
+                    ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.DataModelToDatabase,
                     ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                     {
                         Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.WriteToScriptFile,
@@ -759,7 +759,7 @@ namespace Selmerel.TransferControls
                 TargetDbInfo = DataModelDocument.DbInfo,
                 DataModelFilePath = new FilePath(DataModelDocument.Name),
                 EntityNames = DataModelDocument.Entities.Select(e => e.Name).ToDelimitedString(),
-                ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.Delta,
+                ComparisonType = Selmerel.Transfer.DataModel.Schema.ForwardEngineeringComparisonType.DataModelToDatabase,
                 ForwardEngineerTargetOptions = new Selmerel.Transfer.ForwardEngineerTargetOptions
                 {
                     Action = Selmerel.Transfer.DataModel.Schema.ForwardEngineerAction.ApplyToDatabase,

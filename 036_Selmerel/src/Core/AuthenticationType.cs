@@ -20,9 +20,4 @@ public enum AuthenticationType
 
     [EnumDescription("Azure Active Directory - Integrated")]
     ActiveDirectoryIntegrated = 3,
-    [EnumDescription("Sql Authentication")]SqlAuthentication = 4,
-    AzureSQLServer = 5,
-    Integrated = 6,
-    MFA = 7,
-    Password = 8
 }

@@ -15,10 +15,6 @@ namespace Selmerel.Core
         EventSubscriber,
         License,
         GeneralConfigurations,
-        ServerConnectProperties,
-        OtherSettings,
-        DatabaseSettings,
-        DatabaseInfo,
         ClusterRepoInfo
     }
 }

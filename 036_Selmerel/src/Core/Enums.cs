@@ -857,11 +857,6 @@ public enum RCARequestsStatus
     ERROR,
     EXPIRED,
     Removed,
-    Decline,
-    Cancelled,
-    CANCELED,
-    Rejected,
-    Approve
 }
 #endregion RCARequestsStatus enum
 

@@ -152,7 +152,7 @@ namespace Selmerel.TransferServiceSkeleton.Controllers
             cancelRequestBody.CurrentUserId = GetCurrentUserId();
             cancelRequestBody.CurrentUserName = GetCurrentUserName();
             return await Task.Run(() =>
-                _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.Cancelled)
+                _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.CANCELREQUEST)
             );
         }
 

@@ -30,7 +30,7 @@ namespace Selmerel.Database
 
             // User and password are written only for SQL authentication. Empty values are left out
             // rather than written as blanks.
-            if (dbInfo.AuthenticationType == AuthenticationType.SqlAuthentication)
+            if (dbInfo.AuthenticationType == AuthenticationType.SqlServerAuth)
             {
                 if (!string.IsNullOrEmpty(dbInfo.User))
                 {

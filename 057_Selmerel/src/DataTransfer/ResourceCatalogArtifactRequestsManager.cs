@@ -120,8 +120,8 @@ public class ResourceCatalogArtifactRequestsManager
         if (resultantArray.Count < 1)
             return false;
         
-        if (resultantArray[0].Status == RCARequestsStatus.Cancelled.ToString() 
-            || resultantArray[0].Status == RCARequestsStatus.Rejected.ToString() 
+        if (resultantArray[0].Status == RCARequestsStatus.CANCELREQUEST.ToString() 
+            || resultantArray[0].Status == RCARequestsStatus.DENIED.ToString() 
             || resultantArray[0].Status == RCARequestsStatus.EXPIRED.ToString())
         {
             _resourceCatalogArtifactRequestsPersister.DeleteAnExistingRequest(resultantArray.First());

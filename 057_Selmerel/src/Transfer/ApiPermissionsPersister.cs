@@ -88,11 +88,11 @@ namespace Selmerel.Transfer
             {
                 var per = new ApiPermissionsFilter { ResourceRequestId = idToBeUpdated };
                 var perm = Query(per, connection).FirstOrDefault();
-                // With no stored row, Decline and Removed have nothing to remove, so the method
+                // With no stored row, DENIED and Removed have nothing to remove, so the method
                 // returns early.
                 if (perm == null)
                 {
-                    if (status is RCARequestsStatus.Decline or RCARequestsStatus.Removed)
+                    if (status is RCARequestsStatus.DENIED or RCARequestsStatus.Removed)
                     {
                         return;
                     }
@@ -123,15 +123,15 @@ namespace Selmerel.Transfer
                 }
 
 
-                // Decline and Removed delete the row; Approve sets it to "Allow". Any other status
+                // DENIED and Removed delete the row; APPROVED sets it to "Allow". Any other status
                 // leaves the row unchanged.
                 switch (status)
                 {
-                    case RCARequestsStatus.Decline:
+                    case RCARequestsStatus.DENIED:
                     case RCARequestsStatus.Removed:
                         Delete(perm, connection);
                         break;
-                    case RCARequestsStatus.Approve:
+                    case RCARequestsStatus.APPROVED:
                         perm.PermissionLevel = "Allow";
                         Update(perm, connection);
                         break;

@@ -10,9 +10,5 @@ public enum DataModelEntitySyncSourceType
     TriggerTable,
     Custom,
     ChangeTable,
-    ChangeDataCapture,
     DifferentialSync,
-    FullLoad,
-    Incremental,
-    UserCreatedFlow
 }

@@ -163,10 +163,10 @@ namespace Selmerel.Transfer
 		public int CancelExistingRequest(DateTime requestFulfilledDate, long idToUpdate)
 		{
 			using var conn = CreateAndOpenConnection();
-			var dom = SetColumnValues(RCARequestsStatus.CANCELED, requestFulfilledDate, false);
+			var dom = SetColumnValues(RCARequestsStatus.CANCELREQUEST, requestFulfilledDate, false);
 			var whereClauseQuery = new ResourceCatalogArtifactRequestsQueryBuilder(dom);
 			var updateQuery = whereClauseQuery.BuildUpdateBulkQuery([idToUpdate]);
-			_apiPermissionsPersister.UpdateResourceCatalogArtifactRequestPermission(idToUpdate, RCARequestsStatus.CANCELED);
+			_apiPermissionsPersister.UpdateResourceCatalogArtifactRequestPermission(idToUpdate, RCARequestsStatus.CANCELREQUEST);
 			return RunSqlNonQuery(updateQuery, conn);
 		}
 

@@ -55,7 +55,7 @@ namespace Selmerel.TransferControls
                 DataModel = dataModel,
                 TargetDbInfo = dataModel.DbInfo,
                 DataModelFilePath = new FilePath(dataModel.Name, true),
-                ComparisonType = ForwardEngineeringComparisonType.LiveComparison,
+                ComparisonType = ForwardEngineeringComparisonType.DataModelToDatabase,
                 ForwardEngineerTargetOptions = new ForwardEngineerTargetOptions
                 {
                     Action = ForwardEngineerAction.ApplyToDatabase,

@@ -825,7 +825,7 @@ namespace DataModelDesigner.Implementation
                     DataModel = dataModelDocument,
                     TargetDbInfo = dataModelDocument.DbInfo,
                     DataModelFilePath = new FilePath(dataModelDocument.Name, true),
-                    ComparisonType = createOnly ? ForwardEngineeringComparisonType.BlankDatabase : ForwardEngineeringComparisonType.NonBlankDatabase,
+                    ComparisonType = createOnly ? ForwardEngineeringComparisonType.NoComparison : ForwardEngineeringComparisonType.DataModelToDatabase,
                     ForwardEngineerTargetOptions = new ForwardEngineerTargetOptions
                     {
                         Action = ForwardEngineerAction.ApplyToDatabase,

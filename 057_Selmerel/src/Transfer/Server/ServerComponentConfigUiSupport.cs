@@ -1592,7 +1592,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         var persister = new ServerConnectPropertiesPersister();
         persister.SaveToFile(properties, filePath);
         
-        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties, ConfigInfoAction.Modified);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectPropertiesGeneral, ConfigInfoAction.Modified);
     }
 
     private static ServerConnectProperties LoadServerPropertiesFromFile(string filePath)
@@ -1649,7 +1649,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
             return;
         tenant.ServerConnectProperties = properties;
         persister.Update(tenant, conn);
-        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectProperties, ConfigInfoAction.Modified);
+        Host.RaiseConfigInfoModified(ConfigInfoType.ServerConnectPropertiesGeneral, ConfigInfoAction.Modified);
     }
 
     private static void SetDirectories(ServerConnectPropertiesGeneral properties)

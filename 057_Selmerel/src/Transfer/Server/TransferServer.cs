@@ -199,7 +199,7 @@ namespace Selmerel.Transfer.Server
                     case ConfigInfoType.ClusterSettings:
                         ClusterSettings = Admin.LoadClusterSettings().Result;
                         break;
-                    case ConfigInfoType.DatabaseSettings:
+                    case ConfigInfoType.ServerDatabaseInfo:
                         UpdateServerDatabaseInfo();
                         if (JaldaLinContext.ProductType != ProductType.MonolithServer)
                         {
@@ -214,7 +214,7 @@ namespace Selmerel.Transfer.Server
 
                         InitializeLicense();
                         break;
-                    case ConfigInfoType.OtherSettings:
+                    case ConfigInfoType.ServerConnectPropertiesGeneral:
                         JaldaLinContext.ServerConnectPropertiesGeneral = Admin.LoadServerConnectPropertiesGeneral().Result;
                         JaldaLinContext.ConfigParameters = Admin.LoadServerConnectProperties().Result.ConfigParameters;
                         break;
@@ -3175,7 +3175,7 @@ namespace Selmerel.Transfer.Server
 
         public IActionResult CancelRequests(RCARequestsUpdateBody cancelRequestBody)
         {
-            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.Cancelled);
+            return _RCARequestsManager.UpdateRCARequestsBasedOnRequestStatus(cancelRequestBody, RCARequestsStatus.CANCELREQUEST);
         }
 
         public IActionResult ApproveRequests(RCARequestsUpdateBody approveRequestBody)

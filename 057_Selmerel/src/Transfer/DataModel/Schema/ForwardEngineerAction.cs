@@ -33,12 +33,7 @@ namespace Selmerel.Transfer.DataModel.Schema
     {
         NoComparison,
         DataModelToDatabase,
-        BlankDatabase,
-        Delta,
-        LiveComparison,
-        NonBlankDatabase,
         Rescpc,
-        Static
     }
     
     /// <summary>
