@@ -439,11 +439,8 @@ public enum PathObjectType
     AnyObject = Child | Referenced | Instance, // Note: this mask does not include element which has been deemed legacy if this constant is passed to a function all elements will be returned.
     Path = 16,
     Object = 32,
-    Collection = 64,
     Scalar = 128,
-    Member = 256,
     Global = 512,
-    FieldName = 1024,
     EmbeddedObject = 2048,
     DataModel = 4096
 }
@@ -793,18 +790,9 @@ public enum PushdownOption
     Target = 2,
     SourceAndTarget = 3,
     LeaveSourceData = 4,
-    EnableSourcePushdown = 5,
-    Disabled = 6,
     Allow = 7,
-    Yes = 8,
     Sequential = 9,
-    No = 10,
-    Never = 11,
     KeepData = 12,
-    Enabled = 13,
-    All = 14,
-    Off = 15,
-    Supported = 16,
     LocalOnly = 17
 }
 
@@ -855,11 +843,6 @@ public enum RCARequestsStatus
     ERROR,
     EXPIRED,
     Removed,
-    Decline,
-    Cancelled,
-    CANCELED,
-    Rejected,
-    Approve
 }
 #endregion RCARequestsStatus enum
 
@@ -883,12 +866,7 @@ public enum RegressionType
     None,
     Baseline,
     Current,
-    Regression,
-    Validation,
-    BaselineOnly,
     Assert,
-    Set,
-    Base,
     FlowBundle
 }
 #endregion RegressionType enum
