@@ -1,8 +1,9 @@
 // The designer IDE start: the shortest WPF application, of the same shape as the ReportMiner clients' App. Its Startup
-// sets the product type (the designer, which the in-process server and the licence screens check for), the icon and
-// resource managers (error boxes read them), the licence file paths and the settings, and awaits 082's TransferProgram,
-// which checks the licence, initializes the client and shows the IDE window over the designer's shell form
-// (StudioFormBase); the application shuts down when that window has closed.
+// sets the product type (the client that logs on to an integration server and takes its licence from it: the full
+// client's in-process server is there only where the licence allows an embedded server), the icon and resource managers
+// (error boxes read them), the licence file paths and the settings, and awaits 082's TransferProgram, which checks the
+// licence, initializes the client and shows the IDE window over the designer's shell form (StudioFormBase); the
+// application shuts down when that window has closed.
 using System;
 using System.IO;
 using System.Windows;
@@ -26,7 +27,7 @@ class App : Application
         {
             // Windows open and close before the IDE window (splash, licence screens): only Shutdown ends the process.
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
-            JaldaLinContext.ProductType = ProductType.ClientFull;
+            JaldaLinContext.ProductType = ProductType.ClientLite;
             TransferProgram.LicenseFilePath = LicenseFilePath;
             TransferProgram.LicenseActivationTrackerClientPath = LicenseActivationTrackerClientPath;
             JaldaLinContext.Client.IconManager = new IconManagerImp();
