@@ -319,7 +319,7 @@ namespace Selmerel.TransferControls
                     }
                     // The link creation goes into the same transaction as any port additions, so
                     // undo reverts both together.
-                    transaction.Items.Add(newItemLink, TransactionActionType.Create);
+                    transaction.Items.Add(newItemLink, TransactionActionType.Add);
                     DiagramDocument.FlowDocument.ApplyChanges(transaction);
                     DiagramDocument.Remove(goLink);
                 }

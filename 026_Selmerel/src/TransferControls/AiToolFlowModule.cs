@@ -78,8 +78,8 @@ namespace Selmerel.TransferControls
                 FileType = FileType.DtAiFlow;
                 DocumentWindowClass = typeof(DocumentWindowAiToolFlowWpf);
                 NewFileNamePrefix = Localizable.DocDesc.AiToolFlow.NewFilePrefix;
-                TemplateFlags = DocumentTemplateFlags.New | DocumentTemplateFlags.Verify |
-                                DocumentTemplateFlags.Open;
+                TemplateFlags = DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanVerify |
+                                DocumentTemplateFlags.CanOpen;
             }
 
             public override void CreateAndSaveEmptyDocument(string filePath)

@@ -128,12 +128,12 @@ namespace Selmerel.TransferControls
             ImageName = "Dataflow16";
             FileType = FileType.TestCaseDocumentRestApi;
             NewFileNamePrefix = Localizable.DocDesc.RestTest.NewFilePrefix;
-            TemplateFlags = DocumentTemplateFlags.New | DocumentTemplateFlags.Verify;
+            TemplateFlags = DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanVerify;
 
             // The Open flag is added only for QA or experimental license packages.
             if (JaldaLinContext.Client.LicenseManager.CurrentPackage.IsQaOrExperimental)
             {
-                TemplateFlags |= DocumentTemplateFlags.Open;
+                TemplateFlags |= DocumentTemplateFlags.CanOpen;
             }
         }
 
@@ -157,8 +157,8 @@ namespace Selmerel.TransferControls
             FileType = FileType.DataflowXml;
             DocumentWindowClass = typeof(DocumentWindowDataflowWpf);
             NewFileNamePrefix = Localizable.DocDesc.Dataflow.NewFilePrefix;
-            TemplateFlags = DocumentTemplateFlags.New | DocumentTemplateFlags.Verify |
-                            DocumentTemplateFlags.Open;
+            TemplateFlags = DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanVerify |
+                            DocumentTemplateFlags.CanOpen;
         }
 
         public override void CreateAndSaveEmptyDocument(string filePath)

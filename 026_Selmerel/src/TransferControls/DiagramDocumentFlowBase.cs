@@ -500,15 +500,15 @@ namespace Selmerel.TransferControls
 					{
 						default:
 							continue;
-						case TransactionActionType.Renaming:
+						case TransactionActionType.Rename:
 							OnRenameAction(item.Value as PropertyChange);
 							break;
-						case TransactionActionType.BoundsChanged:
+						case TransactionActionType.BoundsChange:
 							// Bounds stored for another view are not applied to this view.
 							if (AppliesToCurrentView(items.CurrentView))
 								OnBoundsChange(item.Value as PropertyChange);
 							break;
-						case TransactionActionType.AddAction:
+						case TransactionActionType.Add:
 							ProcessAddTransaction(item.Value);
 
 							// A newly added map collapses the boxes at both ends. They are
@@ -554,14 +554,14 @@ namespace Selmerel.TransferControls
 								}
 							}
 							break;
-						case TransactionActionType.RemoveAction:
+						case TransactionActionType.Remove:
 						case TransactionActionType.RemoveAllActions:
 							ProcessRemoveTransaction(item.Value);
 							break;
-						case TransactionActionType.UpdateAction:
+						case TransactionActionType.Update:
 							ProcessUpdateTransaction(item.ValueBefore, item.Value);
 							break;
-						case TransactionActionType.MetaChanged:
+						case TransactionActionType.RefreshMeta:
 							ProcessUpdateMetaTransaction(item.Value);
 							break;
 						case TransactionActionType.ElementRenamed:
@@ -1094,7 +1094,7 @@ namespace Selmerel.TransferControls
 			{
 				var propertyChange = new PropertyChange
 				{
-					ActionType = TransactionActionType.BoundsChanged,
+					ActionType = TransactionActionType.BoundsChange,
 					ActionName = iflowNode.Item.Name,
 					BoundsBefore = GetOldNodeBounds(iflowNode, FlowDocument)
 				};
@@ -1103,7 +1103,7 @@ namespace Selmerel.TransferControls
 				StoreNodeBounds(iflowNode, boundsInfo, FlowDocument);
 				propertyChange.Bounds = boundsInfo;
 
-				items.Items.Add(new TransactionItem(propertyChange, TransactionActionType.BoundsChanged, null));
+				items.Items.Add(new TransactionItem(propertyChange, TransactionActionType.BoundsChange, null));
 			}
 
 			items.Description = Localizable.Strings.MoveResize + items.BuildText();
@@ -1144,7 +1144,7 @@ namespace Selmerel.TransferControls
 
 				flowNode.Item.NodeBounds = propertyChange.Bounds;
 
-				items.Items.Add(new TransactionItem(propertyChange, TransactionActionType.BoundsChanged, null));
+				items.Items.Add(new TransactionItem(propertyChange, TransactionActionType.BoundsChange, null));
 			}
 
 			items.Description = String.Format(Localizable.Strings.AlignP0, side);
@@ -1153,7 +1153,7 @@ namespace Selmerel.TransferControls
 
 		PropertyChange ChangePosition(NodeSide side, float min, IFlowNode node)
 		{
-			var result = new PropertyChange { ActionType = TransactionActionType.BoundsChanged, ActionName = node.Item.Name, BoundsBefore = GetOldNodeBounds(node, FlowDocument) };
+			var result = new PropertyChange { ActionType = TransactionActionType.BoundsChange, ActionName = node.Item.Name, BoundsBefore = GetOldNodeBounds(node, FlowDocument) };
 
 			var bounds = new NodeBoundsInfo(result.BoundsBefore);
 			SetSide(bounds, side, min);

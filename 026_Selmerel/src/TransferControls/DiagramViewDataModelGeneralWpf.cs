@@ -422,7 +422,7 @@ namespace Selmerel.TransferControls
             // these transactions will either be deleted or added to the document. 
             // appropriate transactions will be added as needed.
             var txn = new FlowDocumentTransaction();
-            var selectedActions = GetSelectedItems(TransactionActionType.Delete, Selmerel.Localization.Localizable.Strings.DeleteWithCache);
+            var selectedActions = GetSelectedItems(TransactionActionType.Remove, Selmerel.Localization.Localizable.Strings.DeleteWithCache);
             // In a flow diagram view the delete removes actions from the view only, not from the
             // document, so the items are rewritten first.
             var isFlowDiagramView = ((DataModelDocument)FlowDocument).CurrentView is FlowDiagramView; // deleting item in flow diagram view so reflect this change in the action view info

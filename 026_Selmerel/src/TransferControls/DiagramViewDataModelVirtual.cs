@@ -284,7 +284,7 @@ namespace Selmerel.TransferControls
             }
 
             var transaction = new FlowDocumentTransaction { Description = "Edited " + relationship.ParentAlias }; ;
-            transaction.Items.Add(relationship, TransactionActionType.Edit);
+            transaction.Items.Add(relationship, TransactionActionType.Update);
 
             base.FlowDocument.NotifyObservers(transaction);
 
@@ -510,7 +510,7 @@ namespace Selmerel.TransferControls
         {
             // Deleting gathers all selected items into one delete transaction, which the delete
             // processing then uses.
-            FlowDocumentTransaction transaction = this.GetSelectedItems(action: TransactionActionType.Delete, description: "Delete with cache");
+            FlowDocumentTransaction transaction = this.GetSelectedItems(action: TransactionActionType.Remove, description: "Delete with cache");
 
             ProcessDelete(e, transaction);
         }

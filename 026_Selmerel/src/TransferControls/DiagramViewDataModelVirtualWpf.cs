@@ -140,7 +140,7 @@ namespace Selmerel.TransferControls
                 Description = $"Created {relationship.ParentAlias}",
             };
 
-            transaction.Items.Add(relationship, TransactionActionType.AddItem);
+            transaction.Items.Add(relationship, TransactionActionType.Add);
             FlowDocument.NotifyObservers(transaction);
 
             DiagramDocument.RefreshDiagram(false);
@@ -304,7 +304,7 @@ namespace Selmerel.TransferControls
 
 			// Observers are notified before the document's relationship list is updated.
 			var transaction = new FlowDocumentTransaction {Description = $"Edited {relationship.ParentAlias}"};
-			transaction.Items.Add(relationship, TransactionActionType.EditItem);
+			transaction.Items.Add(relationship, TransactionActionType.Update);
 			FlowDocument.NotifyObservers(transaction);
 
 			// The edited relationship is found by alias and replaced in place, so it keeps its
@@ -339,7 +339,7 @@ namespace Selmerel.TransferControls
             var transaction = new FlowDocumentTransaction();
             transaction.Description = $"Created {relationship.ParentAlias}";
 
-            transaction.Items.Add(relationship, TransactionActionType.AddItem);
+            transaction.Items.Add(relationship, TransactionActionType.Add);
             FlowDocument.NotifyObservers(transaction);
 
             DiagramDocument.RefreshDiagram(false);
@@ -517,7 +517,7 @@ namespace Selmerel.TransferControls
 
             // Deleting a selection also removes the cache tied to each item, recorded as
             // DeleteWithCache.
-            var transaction = GetSelectedItems(TransactionActionType.DeleteWithCache,
+            var transaction = GetSelectedItems(TransactionActionType.Remove,
                 Localizable.Strings.DeleteWithCache);
 
             ProcessDelete(ce, transaction);

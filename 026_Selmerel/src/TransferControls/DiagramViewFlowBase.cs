@@ -103,7 +103,7 @@ namespace Selmerel.TransferControls
 
 		protected virtual void FlowDiagramViewBase_SelectionDeleting(object sender, CancelEventArgs e)
 		{
-			var items = GetSelectedItems(TransactionActionType.Delete, "Delete");
+			var items = GetSelectedItems(TransactionActionType.Remove, "Delete");
 			ProcessDelete(e, items);
 		}
 
@@ -237,7 +237,7 @@ namespace Selmerel.TransferControls
 		{
 			try
 			{
-				FlowDocument.Clipboard.Cut(GetSelectedItems(TransactionActionType.Delete, Strings.Cut));
+				FlowDocument.Clipboard.Cut(GetSelectedItems(TransactionActionType.Remove, Strings.Cut));
 			}
 			catch (Exception e)
 			{

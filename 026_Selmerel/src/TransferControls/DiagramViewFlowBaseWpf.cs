@@ -1909,7 +1909,7 @@ namespace Selmerel.TransferControls
 		protected virtual void FlowDiagramViewBase_SelectionDeleting(object sender, EventArgs evt)
 		{
 			var e = (CancelEventArgs) evt;
-			var txn = GetSelectedItems(TransactionActionType.Delete, "Delete");
+			var txn = GetSelectedItems(TransactionActionType.Remove, "Delete");
 
 			try
 			{
@@ -2057,7 +2057,7 @@ namespace Selmerel.TransferControls
 		{
 			try
 			{
-				FlowDocument?.Cut(GetSelectedItems(TransactionActionType.Delete, Strings.Cut));
+				FlowDocument?.Cut(GetSelectedItems(TransactionActionType.Remove, Strings.Cut));
 			}
 			catch (Exception ex)
 			{

@@ -20,7 +20,7 @@ namespace Selmerel.TransferControls
             NewFileNamePrefix = Selmerel.Localization.Localizable.DocDesc.LoadSettings.NewFilePrefix;
             // AutoVerifyOnSave means Verify below runs on every save, so it must not change the
             // file.
-            TemplateFlags = DocumentTemplateFlags.Verifiable | DocumentTemplateFlags.ProduceVerboseMessages |
+            TemplateFlags = DocumentTemplateFlags.CanVerify | DocumentTemplateFlags.ProduceVerboseMessages |
                             DocumentTemplateFlags.ProducesMessagesWithDocumentReferences  | DocumentTemplateFlags.FlowDocument |
                             DocumentTemplateFlags.AutoVerifyOnSave ;
         }

@@ -231,7 +231,7 @@ namespace Selmerel.TransferControls
 				var itemAction = (FlowDocumentItemAction)item.Value;
 				Tree.RemoveFromTree(itemAction, GetEntityNode(itemAction.ItemData));
 			}
-			else if (item.ActionType == TransactionActionType.Change)
+			else if (item.ActionType == TransactionActionType.Update)
 			{
 				// A change carries both the old and the new action so the tree can find the node
 				// by its old state.

@@ -211,7 +211,7 @@ namespace Selmerel.TransferControls
             bool IsVisualChange(TransactionItem item)
             {
                 bool isMove = item.ActionType == TransactionActionType.Move;
-                bool isResize = item.ActionType == TransactionActionType.Resize;
+                bool isResize = item.ActionType == TransactionActionType.BoundsChange;
                 return isMove || isResize;
             }
 
@@ -250,17 +250,17 @@ namespace Selmerel.TransferControls
 
             switch (item.ActionType)
             {
-                case TransactionActionType.AddItem:
+                case TransactionActionType.Add:
                     Tree.AddToTree(value, node);
                     break;
 
                 // A modification needs the previous action to locate the existing node.
-                case TransactionActionType.ModifyItem:
+                case TransactionActionType.Update:
                     var oldValue = (FlowDocumentItemAction)item.ValueBefore;
                     Tree.UpdateOnTree(oldValue, value, node);
                     break;
 
-                case TransactionActionType.RemoveItem:
+                case TransactionActionType.Remove:
                     Tree.RemoveFromTree(value, node);
                     break;
             }
@@ -269,7 +269,7 @@ namespace Selmerel.TransferControls
         private void PerformPropertyChangeAction(TransactionItem item)
         {
             // Only rename property changes reach the tree. Other property changes are ignored.
-            if (item.ActionType == TransactionActionType.RenameItem)
+            if (item.ActionType == TransactionActionType.Rename)
             {
                 var value = (PropertyChange)item.Value;
                 Tree.RenameOnTree(value);

@@ -107,7 +107,7 @@ namespace Selmerel.TransferControls
 				case TransactionActionType.Add:
 					AddView(txnItem.Current.View);
 					break;
-				case TransactionActionType.Delete:
+				case TransactionActionType.Remove:
 					DeleteView((string) txnItem.Current.View.Name);
 					break;
 				case TransactionActionType.Rename:

@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
 				DocumentTemplateWorkflow documentTemplateWorkflow2 = documentTemplateWorkflow;
 				// Clears only the Creatable bit; CanOpen and History set in the template
 				// constructor are kept.
-				documentTemplateWorkflow2.TemplateFlags &= ~DocumentTemplateFlags.Creatable;
+				documentTemplateWorkflow2.TemplateFlags &= ~DocumentTemplateFlags.CanCreateNew;
 			}
 			((NamedObjectList<DocumentTemplateBase>)DocumentTemplates).Add(documentTemplateWorkflow);
 		}
@@ -80,7 +80,7 @@ namespace Selmerel.TransferControls
 			base.FileType = FileType.Wf;
 			base.DocumentWindowClass = typeof(DocumentWindowWorkflowWpf);
 			base.NewFileNamePrefix = global::Selmerel.Localization.Localizable.DocDesc.Workflow.NewFilePrefix;
-			base.TemplateFlags = (DocumentTemplateFlags.Creatable | DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.History);
+			base.TemplateFlags = (DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.History);
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Selmerel.TransferControls
 			base.FileType = FileType.Workflow2;
 			base.DocumentWindowClass = typeof(DocumentWindowWorkflow2Wpf);
 			base.NewFileNamePrefix = global::Selmerel.Localization.Localizable.DocDesc.Workflow2.NewFilePrefix;
-			base.TemplateFlags = (DocumentTemplateFlags.Creatable | DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.History);
+			base.TemplateFlags = (DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.History);
 		}
 
 		public override void CreateAndSaveEmptyDocument(string filePath)

@@ -299,7 +299,7 @@ namespace Selmerel.TransferFlowUI
                 var members = ((FlowDocumentTransaction)transaction).Items;
                 // After a delete, the selected entity, field or relationship may no longer exist,
                 // so the panel falls back to the model-level properties.
-                if (members.Any(item => item.ActionType == TransactionActionType.Delete)
+                if (members.Any(item => item.ActionType == TransactionActionType.Remove)
                     || transaction.Description == Localizable.Strings.RemoveElements)
                 {
                     ChangeDisplayedControl(_dataModelPropertiesSideControl);

@@ -96,11 +96,11 @@ namespace Selmerel.TransferFlowUI
             {
                 switch (transactionItem.ActionType)
                 {
-                    case TransactionActionType.RenameProperty:
+                    case TransactionActionType.Rename:
                         OnRenameAction(transactionItem.Value as PropertyChange);
                         break;
 
-                    case TransactionActionType.ChangeBounds:
+                    case TransactionActionType.BoundsChange:
                         // Change bounds can be applied to either the working or display view.
                         // So, may not want to apply it, it it is not meant for this view.
                         if (AppliesToCurrentView(transactionItem.ViewName) == false)
@@ -134,7 +134,7 @@ namespace Selmerel.TransferFlowUI
                         ProcessUpdateTransaction(transactionItem.ValueBefore, transactionItem.Value);
                         break;
 
-                    case TransactionActionType.UpdateMetaData:
+                    case TransactionActionType.RefreshMeta:
                         ProcessUpdateMetaTransaction(transactionItem.Value);
                         break;
 
@@ -148,7 +148,7 @@ namespace Selmerel.TransferFlowUI
                         ProcessAddTransaction(transactionItem.Value);
                         break;
 
-                    case TransactionActionType.ViewChanged:
+                    case TransactionActionType.ChangeSelectedView:
                         ProcessViewChangedTransaction(transactionItem.Value);
                         break;
 
@@ -1598,7 +1598,7 @@ namespace Selmerel.TransferFlowUI
                 {
                     var propChange = new PropertyChange
                     {
-                        ActionType = TransactionActionType.ChangeBounds,
+                        ActionType = TransactionActionType.BoundsChange,
                         Name = action.ItemData.Name,
                         BoundsBefore = GetOldNodeBounds(node, FlowDocument),
                         ViewName = name,
@@ -1612,7 +1612,7 @@ namespace Selmerel.TransferFlowUI
                     StoreNodeBounds(node, bounds, FlowDocument); // @Diagram
                     propChange.Bounds = bounds;
 
-                    transaction.Items.Add(new TransactionItem(propChange, TransactionActionType.ChangeBounds) { ViewName = name });
+                    transaction.Items.Add(new TransactionItem(propChange, TransactionActionType.BoundsChange) { ViewName = name });
                 }
             }
             transaction.Description = Strings.MoveResize + transaction.BuildText();
@@ -1735,7 +1735,7 @@ namespace Selmerel.TransferFlowUI
             {
                 var pc = ChangePosition(side, min, node);
                 node.Item.NodeBounds = pc.Bounds;
-                transaction.Items.Add(new TransactionItem(pc, TransactionActionType.ChangeBounds));
+                transaction.Items.Add(new TransactionItem(pc, TransactionActionType.BoundsChange));
 
                 // We need to move the node on the diagram as well as in the datamodel
                 if (node is BaseNodeControl nodeControl)
@@ -1753,7 +1753,7 @@ namespace Selmerel.TransferFlowUI
         {
             var pc = new PropertyChange
             {
-                ActionType = TransactionActionType.ChangeBounds,
+                ActionType = TransactionActionType.BoundsChange,
                 Name = node.Item.Name,
                 BoundsBefore = GetOldNodeBounds(node, FlowDocument),
                 ItemId = node.Item.UniqueId

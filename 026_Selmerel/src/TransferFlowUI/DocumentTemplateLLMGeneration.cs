@@ -18,7 +18,7 @@ namespace Selmerel.TransferFlowUI
             NewFileNamePrefix = DocDesc.LLMTemplateFile.NewFilePrefix;
             // The template is offered as a top-level document that can be created new or opened
             // from disk.
-            TemplateFlags = DocumentTemplateFlags.TopLevelDocument | DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanOpenExisting;
+            TemplateFlags = DocumentTemplateFlags.TopLevelDocument | DocumentTemplateFlags.CanCreateNew | DocumentTemplateFlags.CanOpen;
         }
 
         public override void CreateAndSaveEmptyDocument(string filePath)

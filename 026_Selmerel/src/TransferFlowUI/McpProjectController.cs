@@ -1190,7 +1190,7 @@ namespace Selmerel.TransferFlowUI
 
                         if (!canRun)
                         {
-                            var supportedTypes = mgr.Where(template => template.TemplateFlags.HasFlag(DocumentTemplateFlags.Runnable)).Select(template => template.FileType.ToString()).ToList();
+                            var supportedTypes = mgr.Where(template => template.TemplateFlags.HasFlag(DocumentTemplateFlags.CanRun)).Select(template => template.FileType.ToString()).ToList();
 
                             errors.Add(new
                             {

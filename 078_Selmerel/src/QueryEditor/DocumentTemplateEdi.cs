@@ -18,7 +18,7 @@ namespace Selmerel.QueryEditor
             FileType = FileType.EdiRepository;
             DocumentWindowClass = typeof(DocumentWindowEdiWpf);
             NewFileNamePrefix = Localizable.DocDesc.EdiRepository.NewFilePrefix;
-            TemplateFlags = DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.CanNew;
+            TemplateFlags = DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.CanCreateNew;
             ImageName = "EdiRepository";
         }
 

@@ -19,7 +19,7 @@ namespace Selmerel.QueryEditor
             FileType = FileType.EdiPartner;
             DocumentWindowClass = typeof(DocumentWindowPartnerWpf);
             NewFileNamePrefix = Localizable.DocDesc.EdiPartner.NewFilePrefix;
-            TemplateFlags = DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.CanNew;
+            TemplateFlags = DocumentTemplateFlags.CanOpen | DocumentTemplateFlags.CanCreateNew;
             ImageName = "EdiPartner";
         }
 

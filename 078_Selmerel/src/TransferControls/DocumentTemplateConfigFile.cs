@@ -16,7 +16,7 @@ namespace Selmerel.TransferControls
             FileType = Selmerel.Core.FileType.ConfigFile;
             DocumentWindowClass = typeof(DocumentTemplateConfigFile);
             NewFileNamePrefix = Localizable.DocDesc.ConfigFile.NewFilePrefix;
-            TemplateFlags = DocumentTemplateFlags.Empty | DocumentTemplateFlags.CompileNotSupported;
+            TemplateFlags = DocumentTemplateFlags.None | DocumentTemplateFlags.CompileNotSupported;
             ImageName = Localizable.Images.ConfigFile;
         }
 

@@ -44,7 +44,7 @@ internal class ProjectExplorerCommandVerify : ProjectExplorerFolderCommandBase
                 return false;
 
             return IdeManager.Instance.DocumentTemplates[t] is not null &&
-                   IdeManager.Instance.DocumentTemplates[t].TemplateFlags.HasFlag(DocumentTemplateFlags.Verifiable);
+                   IdeManager.Instance.DocumentTemplates[t].TemplateFlags.HasFlag(DocumentTemplateFlags.CanVerify);
         }
 
         try
