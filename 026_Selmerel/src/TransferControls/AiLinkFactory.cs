@@ -41,7 +41,7 @@ public class AiLinkFactory : IFlowLink
     internal BaseLinkData CreateLink(IDiagramPort from, IDiagramPort to)
     {
         // Ports are not inspected; the link always gets the None type.
-        return CreateLink(FlowDocumentLinkType.None);
+        return CreateLink(FlowDocumentLinkType.Normal);
     }
 
 

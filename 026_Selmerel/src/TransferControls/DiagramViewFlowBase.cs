@@ -498,7 +498,7 @@ namespace Selmerel.TransferControls
 					//handle alt key early because mouse down doesn't get called in this situation.
 					if (FirstInput.Modifiers == Keys.Alt)
 					{
-						flowLink.LinkType = FlowDocumentLinkType.Failure;
+						flowLink.LinkType = FlowDocumentLinkType.Error;
 					}
 
 					DiagramDocument.FlowDocument.AddLink(flowLink);

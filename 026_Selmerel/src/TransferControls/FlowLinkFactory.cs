@@ -33,13 +33,13 @@ public class FlowLinkFactory : IFlowLink
             case FlowDocumentLinkType.Loop:
                 return new LoopLinkData();
 
-            case FlowDocumentLinkType.IfElse:
-            // IfElse and ElseIf share one conditional link class; the branch is kept only in the
+            case FlowDocumentLinkType.ConditionalTrue:
+            // ConditionalTrue and ConditionalFalse share one conditional link class; the branch is kept only in the
             // type value.
-            case FlowDocumentLinkType.ElseIf:
+            case FlowDocumentLinkType.ConditionalFalse:
                 return new ConditionalLinkData();
 
-            // None and any type not listed above fall back to a normal flow link.
+            // Normal and any type not listed above fall back to a normal flow link.
             default:
                 return new NormalFlowLinkData();
         }
@@ -51,12 +51,12 @@ public class FlowLinkFactory : IFlowLink
     }
 
     /// <summary>
-    /// A link built from ports is always created as a normal link, since None hits the default
+    /// A link built from ports is always created as a normal link, since Normal hits the default
     /// case.
     /// </summary>
     internal BaseLinkData CreateLink(IDiagramPort from, IDiagramPort to)
     {
-        return CreateLink(FlowDocumentLinkType.None);
+        return CreateLink(FlowDocumentLinkType.Normal);
     }
 
 

@@ -9,7 +9,7 @@ public static class LinkExtensions
 {
     /// <summary>
     /// The link type is derived from the source port id suffix. For example, a port id ending in
-    /// "Yes" gives IfElse and one ending in "No" gives ElseIf.
+    /// "Yes" gives ConditionalTrue and one ending in "No" gives ConditionalFalse.
     /// </summary>
     public static FlowDocumentLinkType GetLinkType(this IDiagramLink link)
     {
@@ -18,16 +18,16 @@ public static class LinkExtensions
             // EndsWith is case-sensitive and culture-aware here; "Yes" is checked first.
             if (sourceLinkControl.FromPortId.EndsWith("Yes"))
             {
-                return FlowDocumentLinkType.IfElse;
+                return FlowDocumentLinkType.ConditionalTrue;
             }
 
             if (sourceLinkControl.FromPortId.EndsWith("No"))
             {
-                return FlowDocumentLinkType.ElseIf;
+                return FlowDocumentLinkType.ConditionalFalse;
             }
         }
 
-        // Links that are not BaseLinkControl, and unmatched ports, give None.
-        return FlowDocumentLinkType.None;
+        // Links that are not BaseLinkControl, and unmatched ports, give Normal.
+        return FlowDocumentLinkType.Normal;
     }
 }

@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
                     return _ErrorSinkColor;                    
                 }
 
-                if (Connector != null && Connector.LinkType == FlowDocumentLinkType.UnconditionalLink)
+                if (Connector != null && Connector.LinkType == FlowDocumentLinkType.Unconditional)
                 {
                     return _UnconditionalColor;
                 }
@@ -59,13 +59,12 @@ namespace Selmerel.TransferControls
         {
             List<ICommand> list = base.GetContextSpecificCommands();
 
-            // The change-type command offers these three fixed sub-commands, not every value of
+            // The change-type command offers these two fixed sub-commands, not every value of
             // the enum.
             FlowLinkCommandChangeLinkType cmdChangeLinkType = new FlowLinkCommandChangeLinkType();
             Array values = Enum.GetValues(typeof(FlowDocumentLinkType));
             cmdChangeLinkType.SubCommands.Add(new FlowLinkCommandChangeLinkTypeItem(FlowDocumentLinkType.Unconditional));
             cmdChangeLinkType.SubCommands.Add(new FlowLinkCommandChangeLinkTypeItem(FlowDocumentLinkType.ErrorSinkLink));
-            cmdChangeLinkType.SubCommands.Add(new FlowLinkCommandChangeLinkTypeItem(FlowDocumentLinkType.UnconditionalLink));
 
             list.Add(cmdChangeLinkType);
 

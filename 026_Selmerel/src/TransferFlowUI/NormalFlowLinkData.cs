@@ -21,9 +21,9 @@ public class NormalFlowLinkData : FlowLinkData
     public override void Refresh()
     {
         base.Refresh();
-        // Success and Failure links keep the colour base.Refresh gave them. Only the other link
+        // Success and error links keep the colour base.Refresh gave them. Only the other link
         // types are recoloured here.
-        if (Connector?.LinkType is not (FlowDocumentLinkType.OnSuccess or FlowDocumentLinkType.Failure))
+        if (Connector?.LinkType is not (FlowDocumentLinkType.Normal or FlowDocumentLinkType.Error))
         {
             if (Connector?.LinkType == FlowDocumentLinkType.ErrorSink)
             {

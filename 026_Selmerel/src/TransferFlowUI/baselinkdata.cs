@@ -352,11 +352,11 @@ namespace Selmerel.TransferFlowUI
 			if(connector is FlowDocumentItemLink link)
 			{
 				string outValue = string.Empty;
-				if(link.LinkType == FlowDocumentLinkType.OnSuccess)
+				if(link.LinkType == FlowDocumentLinkType.Normal)
 				{
 					outValue = "Yes";
 				}
-				else if(link.LinkType == FlowDocumentLinkType.Failure) 
+				else if(link.LinkType == FlowDocumentLinkType.Error) 
 				{ 
 					outValue = "No";
 				}

@@ -810,7 +810,7 @@ namespace Selmerel.Transfer
             AddMap(map, null, AutoMapperMatchType.FuzzyMatch).Wait();
         }
 
-        public void AddLink(string startName, string endName, FlowDocumentLinkType linkType = FlowDocumentLinkType.None)
+        public void AddLink(string startName, string endName, FlowDocumentLinkType linkType = FlowDocumentLinkType.Normal)
         {
             AddLink(new FlowDocumentItemLink(startName, endName, linkType));
         }

@@ -83,7 +83,7 @@ namespace Selmerel.Transfer
                 {
                     Start = prevItem.Name,
                     End = item.Name,
-                    LinkType = FlowDocumentLinkType.Default,
+                    LinkType = FlowDocumentLinkType.Normal,
                     Name = prevItem.Name + "." + item.Name
                 };
                 info.Links.Add(infoLink);

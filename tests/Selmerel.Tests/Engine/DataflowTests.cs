@@ -254,4 +254,25 @@ public class DataflowTests
         Assert.AreEqual("Source: " + string.Format(Localizable.Messages.InvalidPathOrFileDoesNotExistP0.Text, sourcePath), error?.Message);
         Assert.IsFalse(File.Exists(outputPath));
     }
+
+    /// <summary>
+    /// In the graph a workflow job runs, a task's error link ("Run on error", as the designer and the MCP tools
+    /// set it) leads to the task that follows on failure.
+    /// </summary>
+    [TestMethod]
+    public void AnErrorLinkMakesItsTaskFollowOnFailure()
+    {
+        var workflow = new WorkflowDocument();
+        foreach (var name in new[] { "CopyMissing", "CopyOnError" })
+        {
+            var copy = new FlowDocumentItemAction("FileSystemAction", name);
+            ((WorkflowItemDataFile)copy.ItemData).FileTaskType = FileTaskType.FileCopy;
+            workflow.Actions.Add(copy);
+        }
+        workflow.Links.Add(new FlowDocumentItemLink("CopyMissing", "CopyOnError", FlowDocumentLinkType.Error));
+
+        var graph = new WorkflowGraph(new FlowDocumentContext(workflow, Path.Combine(_dir, "Items.wf")), null, true);
+
+        Assert.IsTrue(graph.AllItems["CopyMissing"].FollowingErrorItems.Contains("CopyOnError"));
+    }
 }

@@ -251,10 +251,10 @@ namespace Selmerel.Transfer.AiAgent
         {
            // Link ends are node names, so these strings must match the names given in the Create
            // methods above.
-           Links.Add(new FlowDocumentItemLink("Start", "InputMessage", FlowDocumentLinkType.OnSuccess));
-           Links.Add(new FlowDocumentItemLink("InputMessage", "LlmCall", FlowDocumentLinkType.OnSuccess));
-           Links.Add(new FlowDocumentItemLink("LlmCall", "OutputMessage", FlowDocumentLinkType.OnSuccess));
-           Links.Add(new FlowDocumentItemLink("OutputMessage", "InputMessage", FlowDocumentLinkType.OnSuccess));
+           Links.Add(new FlowDocumentItemLink("Start", "InputMessage", FlowDocumentLinkType.Normal));
+           Links.Add(new FlowDocumentItemLink("InputMessage", "LlmCall", FlowDocumentLinkType.Normal));
+           Links.Add(new FlowDocumentItemLink("LlmCall", "OutputMessage", FlowDocumentLinkType.Normal));
+           Links.Add(new FlowDocumentItemLink("OutputMessage", "InputMessage", FlowDocumentLinkType.Normal));
         }
         
         internal override string ClipboardFormat => "AiAgentFlow";

@@ -142,7 +142,7 @@ namespace Selmerel.Transfer.Workflow
                          select link).ToArray();
 
             var trueLinks = from link in links
-                            where link.LinkType == FlowDocumentLinkType.TrueDecision
+                            where link.LinkType == FlowDocumentLinkType.ConditionalTrue
                             select link;
 
             TrueActions = trueLinks.Where(item => allItems.ContainsKey(GetMappedName(item.End)))
@@ -150,7 +150,7 @@ namespace Selmerel.Transfer.Workflow
 
 
             var falseLinks = from link in links
-                             where link.LinkType == FlowDocumentLinkType.FalseDecision
+                             where link.LinkType == FlowDocumentLinkType.ConditionalFalse
                              select link;
 
             FalseActions = falseLinks.Where(item => allItems.ContainsKey(GetMappedName(item.End)))

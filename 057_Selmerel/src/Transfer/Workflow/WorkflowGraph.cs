@@ -59,7 +59,7 @@ namespace Selmerel.Transfer.Workflow
         private ILookup<string, FlowDocumentItemLink> ErrorLinksByStart
         {
             get => Document.Links
-                .Where(link => link.LinkType == FlowDocumentLinkType.Failure)
+                .Where(link => link.LinkType == FlowDocumentLinkType.Error)
                 .ToLookup(link => link.Start);
         }
 
@@ -810,8 +810,8 @@ namespace Selmerel.Transfer.Workflow
                     item.LoopOptions = link.LoopOptions;
                 }
 
-                // Failure links are not deduplicated, unlike success links.
-                if (link.LinkType == FlowDocumentLinkType.Failure)
+                // Error links are not deduplicated, unlike success links.
+                if (link.LinkType == FlowDocumentLinkType.Error)
                 {
                     processor.FollowingErrorItems.Add(item);
                     continue;
@@ -822,8 +822,8 @@ namespace Selmerel.Transfer.Workflow
                     processor.FollowingSuccessItems.Add(item);
                 }
 
-                // A skip link makes the target follow on both success and failure.
-                if (link.LinkType == FlowDocumentLinkType.Skip &&
+                // An unconditional link makes the target follow on both success and failure.
+                if (link.LinkType == FlowDocumentLinkType.Unconditional &&
                     !processor.FollowingErrorItems.Contains(item.Name))
                 {
                     processor.FollowingErrorItems.Add(item);

@@ -2238,8 +2238,8 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                     hasIncomingLinkPorts = hasOutgoingLinkPorts = !action.IsContextParameterOrSingleton;
                 }
 
-                availableLinkTypes.Add(FlowDocumentLinkType.ConditionalYes.GetDescription());
-                availableLinkTypes.Add(FlowDocumentLinkType.ConditionalNo.GetDescription());
+                availableLinkTypes.Add(FlowDocumentLinkType.ConditionalTrue.GetDescription());
+                availableLinkTypes.Add(FlowDocumentLinkType.ConditionalFalse.GetDescription());
             }
             else if (template is WorkflowActionTemplateExplicitOr)
             {
@@ -2250,9 +2250,8 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
 
                 if (hasOutgoingLinkPorts)
                 {
-                    availableLinkTypes.Add(FlowDocumentLinkType.OnSuccess.GetDescription());
-                    availableLinkTypes.Add(FlowDocumentLinkType.Failover.GetDescription());
                     availableLinkTypes.Add(FlowDocumentLinkType.Normal.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.Error.GetDescription());
                 }
             }
             else if (template.TemplateType == FlowActionTemplateType.ForEachSummaryWriter)
@@ -2272,9 +2271,8 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
 
                 if (hasOutgoingLinkPorts)
                 {
-                    availableLinkTypes.Add(FlowDocumentLinkType.OnSuccess.GetDescription());
-                    availableLinkTypes.Add(FlowDocumentLinkType.Failover.GetDescription());
                     availableLinkTypes.Add(FlowDocumentLinkType.Normal.GetDescription());
+                    availableLinkTypes.Add(FlowDocumentLinkType.Error.GetDescription());
                 }
             }
 
