@@ -58,9 +58,7 @@ namespace Selmerel.Transfer
                 case AggregateMapFunctionType.Last: return new AggregateFunctionLast(dataType);
                 case AggregateMapFunctionType.StandardDeviation: return new AggregateFunctionStandardDeviation(dataType);
                 case AggregateMapFunctionType.Variance: return new AggregateFunctionVariance(dataType);
-                // Nothing and None both map to pass-through, which keeps the last value seen;
-                // group-by fields use this.
-                case AggregateMapFunctionType.Nothing: return new AggregateFunctionNone(dataType);
+                // None maps to pass-through, which keeps the last value seen; group-by fields use this.
                 case AggregateMapFunctionType.None: return new AggregateFunctionNone(dataType);
                 case AggregateMapFunctionType.Concatenate: return new AggregateFunctionConcatenate();
 

@@ -20,7 +20,7 @@ internal class AggregateMapProcessor : AggregateMapProcessorBase
         var indexes = new List<int>();
         foreach (FieldMapperBase fieldMapper in Mapper.MappingSets[0].FieldMappers)
         {
-            if (fieldMapper.AggregateFunction == AggregateMapFunctionType.Nothing)
+            if (fieldMapper.AggregateFunction == AggregateMapFunctionType.None)
                 indexes.Add(fieldMapper.DestinationFieldIndex);
         }
 

@@ -63,7 +63,7 @@ namespace Selmerel.Transfer
                 {
                     // None and Concat are skipped because they are not checked against the field's
                     // data type.
-                    var doNotValidate = field.AggregateFunction is AggregateMapFunctionType.None or AggregateMapFunctionType.Concat;
+                    var doNotValidate = field.AggregateFunction is AggregateMapFunctionType.None or AggregateMapFunctionType.Concatenate;
                     
                     if (!doNotValidate && !AggregateMapper.IsFunctionValidForDataType(field.AggregateFunction, field.DataType))
                         context.Errors.Add(new VerificationMessage(

@@ -24,7 +24,7 @@ internal class FlowAggregateMapProcessorImp : AggregateMapProcessorBase
         for (int i = 0; i < Layout.Fields.Count; i++)
         {
             var field = (AggregateMapperField)Layout.Fields[i];
-            if (field.AggregateFunction == AggregateMapFunctionType.Nothing)
+            if (field.AggregateFunction == AggregateMapFunctionType.None)
                 indexes.Add(i);
         }
         return indexes.ToArray();

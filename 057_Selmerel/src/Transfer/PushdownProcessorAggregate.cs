@@ -27,7 +27,7 @@ internal class PushdownProcessorAggregate : PushdownActionProcessorBase
         {
             foreach (AggregateMapperField @field in Aggregate.Layout.Fields)
             {
-                if (@field.AggregateFunction != AggregateMapFunctionType.NoFunction)
+                if (@field.AggregateFunction != AggregateMapFunctionType.None)
                 {
                     var function = Provider.GetAggregateFunction(@field.AggregateFunction);
                     if (function == null)
@@ -141,7 +141,7 @@ internal class PushdownProcessorAggregate : PushdownActionProcessorBase
 
             // A field without an aggregate function becomes a grouping column with its value
             // selected as is.
-            if (field.AggregateFunction != AggregateMapFunctionType.NoFunction)
+            if (field.AggregateFunction != AggregateMapFunctionType.None)
             {
                 AddFunction(field, pdElement, value);
             }

@@ -387,7 +387,7 @@ public class AtlCodeGenerator : AtlVisitor
 
 			// An unknown function writes a marker in place of the whole function call. The AS
 			// clause can still follow it.
-			if (aggregate.Function != AggregateMapFunctionType.Unknown)
+			if (aggregate.Function != AggregateMapFunctionType.None)
 				orderByString.Append($"{function}({aggregate.ArgumentExpression.Expression}) ");
 			else
 				orderByString.Append("$<AggregateFunction>$");

@@ -78,21 +78,21 @@ public static class AggregateHelper
         switch (type)
         {
             case AggregateTypes.Sum:
-                return AggregateMapFunctionType.AggregateSum;
+                return AggregateMapFunctionType.Sum;
             case AggregateTypes.AVG:
-                return AggregateMapFunctionType.AggregateAvg;
+                return AggregateMapFunctionType.Average;
             case AggregateTypes.Min:
-                return AggregateMapFunctionType.AggregateMin;
+                return AggregateMapFunctionType.Min;
             case AggregateTypes.Max:
-                return AggregateMapFunctionType.AggregateMax;
+                return AggregateMapFunctionType.Max;
             case AggregateTypes.First:
-                return AggregateMapFunctionType.AggregateFirst;
+                return AggregateMapFunctionType.First;
             case AggregateTypes.Last:
-                return AggregateMapFunctionType.AggregateLast;
+                return AggregateMapFunctionType.Last;
             case AggregateTypes.Count:
-                return AggregateMapFunctionType.AggregateCount;
+                return AggregateMapFunctionType.Count;
             default:
-                return AggregateMapFunctionType.AggregateSum;
+                return AggregateMapFunctionType.Sum;
         }
     }
     /// <summary>

@@ -153,7 +153,7 @@ public class ReportDataProcessor
         {
             AggregateFunction.None => AggregateMapFunctionType.None,
             AggregateFunction.Sum => AggregateMapFunctionType.Sum,
-            AggregateFunction.Average => AggregateMapFunctionType.Mean,
+            AggregateFunction.Average => AggregateMapFunctionType.Average,
             AggregateFunction.Max => AggregateMapFunctionType.Max,
             AggregateFunction.Min => AggregateMapFunctionType.Min,
             AggregateFunction.First => AggregateMapFunctionType.First,

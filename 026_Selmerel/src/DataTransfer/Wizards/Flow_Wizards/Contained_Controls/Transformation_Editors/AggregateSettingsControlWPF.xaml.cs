@@ -87,7 +87,7 @@ namespace Selmerel.DataTransfer.Wizards.Flow_Wizards.Contained_Controls.Transfor
             AggregateMapFunctionType.Average,
             AggregateMapFunctionType.Max,
             AggregateMapFunctionType.Min,
-            AggregateMapFunctionType.Concat,
+            AggregateMapFunctionType.Concatenate,
             AggregateMapFunctionType.Count,
             AggregateMapFunctionType.CountDistinct,
             AggregateMapFunctionType.Median
