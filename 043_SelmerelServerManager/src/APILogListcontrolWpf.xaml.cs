@@ -190,7 +190,7 @@ namespace Selmerel.ServerManager
         private bool FilterFieldsChanged()
         {
             var IsSortingApplied = ApiClientLogFilter.OrderByList.Count > 0 && ApiClientLogFilter.OrderByList[0].FieldName != IdColumnName;
-            var ResetFilters = ApiClientLogFilter.DataRange == DateRangeType.None && ApiClientLogFilter.LogType == ApiLogType.All;
+            var ResetFilters = ApiClientLogFilter.DataRange == DateRangeType.All && ApiClientLogFilter.LogType == ApiLogType.All;
             // Despite its name this is true when there is no search text, which is why the result
             // below negates it.
             var IsSearchApplied = string.IsNullOrEmpty(ApiClientLogFilter.SearchText);
@@ -505,7 +505,7 @@ namespace Selmerel.ServerManager
         {
             ApiClientLogFilter = new ApiClientLogFilter();
             AddOrderByList(ApiClientLogFilter, sortDescending);
-            ApiClientLogFilter.DataRange = DateRangeType.None;
+            ApiClientLogFilter.DataRange = DateRangeType.All;
             ApiClientLogFilter.LogType = ApiLogType.All;
             ApiClientLogFilter.StartAt = 0;
             ApiClientLogFilter.MaxItems = _LoadItemsOnScroll;

@@ -59,7 +59,7 @@ namespace Selmerel.ServerManager
                 this.proxy = proxy;
             }
 
-            public async Task FillDataSet(long subscriberId, DateTime? fromDate = null, DateTime? toDate = null, DateRangeType rangeType = DateRangeType.None)
+            public async Task FillDataSet(long subscriberId, DateTime? fromDate = null, DateTime? toDate = null, DateRangeType rangeType = DateRangeType.All)
             {
                 var filter = new RtEventInfoFilter();
                 filter.Subscriber = subscriberId;
@@ -104,7 +104,7 @@ namespace Selmerel.ServerManager
                 if (toDate.HasValue)
                     minDate = toDate.Value;
 
-                return minDate.Date == DateTime.Today.Date && rangeType == DateRangeType.CustomSelect ? DateTime.Now : toDate;
+                return minDate.Date == DateTime.Today.Date && rangeType == DateRangeType.CustomRange ? DateTime.Now : toDate;
             }
 
             private void ShowDateRange(RtEventInfoFilter filter, DateTime? fromDate, DateTime? toDate, DateRangeType rangeType)
@@ -112,7 +112,7 @@ namespace Selmerel.ServerManager
                 // Fixed ranges show the start as stored and the end turned into local time.
                 // After-publishing ranges turn both into local time, and custom ranges show both
                 // as given.
-                if (rangeType != DateRangeType.None && rangeType != DateRangeType.CustomSelect && rangeType != DateRangeType.AfterPublishing)
+                if (rangeType != DateRangeType.All && rangeType != DateRangeType.CustomRange && rangeType != DateRangeType.AfterPublishing)
                 {
                     filter.From = fromDate;
                     filter.To = toDate;
@@ -128,7 +128,7 @@ namespace Selmerel.ServerManager
                     return;
                 }
 
-                if (rangeType == DateRangeType.CustomSelect)
+                if (rangeType == DateRangeType.CustomRange)
                 {
                     filter.From = fromDate;
                     filter.To = toDate;
@@ -355,19 +355,19 @@ namespace Selmerel.ServerManager
                 // These flags choose the span used to turn the event count into a rate: from the
                 // start date until now for ranges that reach the present, or from start to end for
                 // closed ranges.
-                var boll1 = filter.RangeType == DateRangeType.CurrentDay ||
-                           filter.RangeType == DateRangeType.CurrentWeek ||
+                var boll1 = filter.RangeType == DateRangeType.Today ||
+                           filter.RangeType == DateRangeType.ThisWeek ||
                            filter.RangeType == DateRangeType.AfterPublishing ||
                            filter.RangeType == DateRangeType.Today ||
                            filter.RangeType == DateRangeType.Yesterday;
                 var boll2 = filter.RangeType == DateRangeType.Previous24hrs ||
-                            filter.RangeType == DateRangeType.PreviousWeek ||
+                            filter.RangeType == DateRangeType.LastWeek ||
                             filter.RangeType == DateRangeType.LastWeek;
-                var boll4 = filter.RangeType == DateRangeType.CustomSelect && date.Date != DateTime.Today.Date;
+                var boll4 = filter.RangeType == DateRangeType.CustomRange && date.Date != DateTime.Today.Date;
                 double numerator = 0;
                 // With no range type the span is the time since the first event, taken from the
                 // aggregates.
-                if (filter.RangeType == DateRangeType.None)
+                if (filter.RangeType == DateRangeType.All)
                 {
                     numerator = dashboard.Data[2].Value;
                 }

@@ -137,7 +137,7 @@ namespace Selmerel.ServerManager
 
                     // Both dates at MinValue means no range was resolved, so nothing is loaded
                     // unless the user picked Custom.
-                    if (DateRange != DateRangeType.Custom && FromDate == DateTime.MinValue && ToDate == DateTime.MinValue)
+                    if (DateRange != DateRangeType.CustomRange && FromDate == DateTime.MinValue && ToDate == DateTime.MinValue)
                     {
                         return;
                     }

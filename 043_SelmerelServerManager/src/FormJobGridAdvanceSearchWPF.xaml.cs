@@ -89,7 +89,7 @@ namespace Selmerel.ServerManager
                 checkBoxOnlyMyJobs.IsChecked = MyJobs;
                 checkBoxShowParentJobOnly.IsChecked= jobListFilter.IsParentChecked;
                 textBoxUser.Text = jobListFilter.FilterUser?.FullUserName;
-                if (jobListFilter.JobStartDateRange == DateRangeType.Custom)
+                if (jobListFilter.JobStartDateRange == DateRangeType.CustomRange)
                 {
                     _startDateForCustomDateRangeFilter = jobListFilter.FromDate;
                     _endDateForCustomDateRangeFilter = jobListFilter.ToDate;
@@ -232,7 +232,7 @@ namespace Selmerel.ServerManager
 
             // Custom dates are copied only for the Custom range. Other ranges keep the filter's
             // own default dates.
-            if (advancedSearchFilter.JobStartDateRange == DateRangeType.Custom)
+            if (advancedSearchFilter.JobStartDateRange == DateRangeType.CustomRange)
             {
                 advancedSearchFilter.FromDate = _startDateForCustomDateRangeFilter;
                 advancedSearchFilter.ToDate = _endDateForCustomDateRangeFilter;
@@ -306,7 +306,7 @@ namespace Selmerel.ServerManager
 
                 enumComboBoxDateRange.CurrentEnumValue = SearchFilterToLoad.JobStartDateRange;
 
-                if (SearchFilterToLoad.JobStartDateRange == DateRangeType.Custom)
+                if (SearchFilterToLoad.JobStartDateRange == DateRangeType.CustomRange)
                 {
                     _startDateForCustomDateRangeFilter = SearchFilterToLoad.FromDate;
                     _endDateForCustomDateRangeFilter = SearchFilterToLoad.ToDate;
@@ -532,7 +532,7 @@ namespace Selmerel.ServerManager
 
             // Custom opens the date dialog only on user choice, not while a recent search is
             // applied. The dialog starts with the last custom dates.
-            if ((DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), enumComboBoxDateRange.SelectedItem as string) == DateRangeType.Custom && !IsAdvanceSearchApplied)
+            if ((DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), enumComboBoxDateRange.SelectedItem as string) == DateRangeType.CustomRange && !IsAdvanceSearchApplied)
             {
                 var form = new FormCustomDateRangeFilterWPF
                 {

@@ -569,7 +569,7 @@ public partial class JobInfoListControlWPF : BaseUserControlWPF, ICleanable, ISy
         // filter heading.
         JobListFilter  = new JobListFilter();
         JobListFilter.GetRTJobs       = DisplayRealtime;
-        JobListFilter.JobStartDateRange = DateRangeType.AllDates;
+        JobListFilter.JobStartDateRange = DateRangeType.All;
         JobListFilter.StartAt          = 0;
         JobListFilter.Count            = 100;
         JobListFilter.OrderByColumn    = "Id";

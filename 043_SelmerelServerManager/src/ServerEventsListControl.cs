@@ -155,7 +155,7 @@ namespace Selmerel.ServerManager
 				{
 					// True when any setting differs from the defaults built in BuildDefaultFilter.
 					result = ServerEventFilter.OrderByList.Count > 0 && ServerEventFilter.OrderByList[0].FieldName != IdColumnName
-						|| ServerEventFilter.DataRange != DateRangeType.AllTime || !string.IsNullOrEmpty(ServerEventFilter.SearchText)
+						|| ServerEventFilter.DataRange != DateRangeType.All || !string.IsNullOrEmpty(ServerEventFilter.SearchText)
 						|| ServerEventFilter.ServerNames.Count > 0 || ServerEventFilter.Severity != ServerEventSeverity.All;
 				}
 
@@ -437,7 +437,7 @@ namespace Selmerel.ServerManager
 		{
 			ServerEventFilter = new ServerEventFilter();
 			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, (sortDescending ? SortOrder.Descending : SortOrder.Ascending)));
-			ServerEventFilter.DataRange = DateRangeType.AllTime;
+			ServerEventFilter.DataRange = DateRangeType.All;
 			ServerEventFilter.StartAt = 0;
 			ServerEventFilter.MaxItems = 50;
 			ServerEventFilter.Severity = ServerEventSeverity.All;

@@ -138,7 +138,7 @@ namespace Selmerel.ServerManager
 					// Ordering counts as a filter only when the first order is on a column other
 					// than Id.
 					bool orderByApplied = ServerEventFilter.OrderByList.Count > 0 && ServerEventFilter.OrderByList[0].FieldName != IdColumnName;
-					bool otherFilterApplied = ServerEventFilter.DataRange != DateRangeType.None ||
+					bool otherFilterApplied = ServerEventFilter.DataRange != DateRangeType.All ||
 						!string.IsNullOrEmpty(ServerEventFilter.SearchText) ||
 						ServerEventFilter.ServerNames.Count > 0 ||
 						ServerEventFilter.Severity != ServerEventSeverity.All;
@@ -515,7 +515,7 @@ namespace Selmerel.ServerManager
 		{
 			ServerEventFilter = new ServerEventFilter();
 			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, sortDescending ? SortOrder.Desc: SortOrder.Ascending));
-			ServerEventFilter.DataRange = DateRangeType.None;
+			ServerEventFilter.DataRange = DateRangeType.All;
 			ServerEventFilter.StartAt = 0;
 			ServerEventFilter.MaxItems = 50;
 			ServerEventFilter.Severity = ServerEventSeverity.All;

@@ -60,7 +60,7 @@ namespace Selmerel.ServerManager
                     JobListFilter advanceSearchFilter = formGridAdvanceSearch.GetAdvanceSearchFilter();
                     // Only custom date ranges show the from/to dates in the heading, e.g. "… June
                     // 01,2024 … June 30,2024".
-                    if(advanceSearchFilter.JobStartDateRange == DateRangeType.Custom)
+                    if(advanceSearchFilter.JobStartDateRange == DateRangeType.CustomRange)
                     {
                         JobInfoListControl.DocumentWindowJobList.jobInfoListControl.Heading.Text = Localizable.Controls.JobInfoListControl_navigationBarPanel1_Text + String.Format(Localizable.Messages.DateRangeFromP0ToP1.Text, advanceSearchFilter.FromDate.ToString("MMMM dd,yyyy"), advanceSearchFilter.ToDate.ToString("MMMM dd,yyyy"));
                     }

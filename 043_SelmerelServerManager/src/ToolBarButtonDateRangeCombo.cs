@@ -81,7 +81,7 @@ namespace Selmerel.ServerManager
         // item order matches the enum values.
         int previous = (int)ServerEventsListControl.ServerEventFilter.DataRange;
         ServerEventsListControl.ServerEventFilter.DataRange = (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), toolbarBarComboBox.SelectedItem.ToString());
-        if (ServerEventsListControl.ServerEventFilter.DataRange == DateRangeType.RangeCustom)
+        if (ServerEventsListControl.ServerEventFilter.DataRange == DateRangeType.CustomRange)
         {
           FormCustomDateRangeFilterWPF dlg = new FormCustomDateRangeFilterWPF();
           dlg.WindowStartupLocation = WindowStartupLocation.CenterScreen;

@@ -100,7 +100,7 @@ public class ToolBarButtonDateRangeComboForApiClientLog : UiBarComboBoxCommand, 
     {
         GetDateFromDateType(comboBox);
 
-        if (ApiLogListControl.ApiClientLogFilter.DataRange == DateRangeType.CustomDate)
+        if (ApiLogListControl.ApiClientLogFilter.DataRange == DateRangeType.CustomRange)
         {
             var customDateRange = SetDateFields();
             var result = customDateRange.ShowDialog();

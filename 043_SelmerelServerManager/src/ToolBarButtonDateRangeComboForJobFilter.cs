@@ -86,7 +86,7 @@ namespace Selmerel.ServerManager
         // Resets the heading before a custom range may append its text.
         JobInfoListControl.DocumentWindowJobList.jobInfoListControl.Heading.Text = Localization.Localizable.Controls.JobInfoListControl_navigationBarPanel1_Text;
 
-        if (JobInfoListControl.JobListFilter.JobStartDateRange == DateRangeType.RangeCustom)
+        if (JobInfoListControl.JobListFilter.JobStartDateRange == DateRangeType.CustomRange)
         {
           var dlg = new FormCustomDateRangeFilterWPF();
           dlg.WindowStartupLocation = WindowStartupLocation.CenterScreen;

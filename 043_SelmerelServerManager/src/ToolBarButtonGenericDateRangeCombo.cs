@@ -63,7 +63,7 @@ namespace Selmerel.ServerManager
 
                 HasDateRange.DateRange = (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), combo.Items[combo.SelectedIndex].ToString());
 
-                if (HasDateRange.DateRange == DateRangeType.Custom)
+                if (HasDateRange.DateRange == DateRangeType.CustomRange)
                 {
                     var dlg = new FormCustomDateRangeFilterWPF
                     {

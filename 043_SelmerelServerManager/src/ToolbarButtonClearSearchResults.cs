@@ -55,7 +55,7 @@ namespace Selmerel.ServerManager
                     jobListFilter.SearchText = string.Empty; // Reset search text.
                     jobListFilter.JobStatus = JobStatusGroups.All; // Reset job status filter (for AllJobs).
                     jobListFilter.JobType = BatchJobType.All; // Reset job type filter.
-                    jobListFilter.JobStartDateRange = DateRangeType.AllDates; // Reset job start date filter.
+                    jobListFilter.JobStartDateRange = DateRangeType.All; // Reset job start date filter.
                     jobListFilter.ServerName = string.Empty; // Reset server filter.
                     jobListFilter.FilterUser = null; // Reset user filter.
                     jobListFilter.IsParentChecked = false; // Reset parent filter.

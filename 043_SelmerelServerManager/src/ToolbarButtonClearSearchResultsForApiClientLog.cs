@@ -94,6 +94,6 @@ public class ToolbarButtonClearSearchResultsForApiClientLog : UiBarButtonCommand
     private bool NoFilterApplied()
     {
         return String.IsNullOrEmpty(ApiClientLogListControl.ApiClientLogFilter.SearchText) &&
-               ApiClientLogListControl.ApiClientLogFilter.DataRange == DateRangeType.FullDateRange;
+               ApiClientLogListControl.ApiClientLogFilter.DataRange == DateRangeType.All;
     }
 }

@@ -97,7 +97,7 @@ namespace Selmerel.ServerManager
                     // Nothing happens when every filter is already at its default, so the list is
                     // not reloaded for nothing.
                     if (!string.IsNullOrEmpty(ServerEventsListControl.ServerEventFilter.SearchText)
-                        || ServerEventsListControl.ServerEventFilter.DataRange != DateRangeType.AllDates
+                        || ServerEventsListControl.ServerEventFilter.DataRange != DateRangeType.All
                         || ServerEventsListControl.ServerEventFilter.ServerNames.Count > 0
                         || ServerEventsListControl.ServerEventFilter.Severity != ServerEventSeverity.AllEvents)
                     {

@@ -59,7 +59,7 @@ namespace Selmerel.ServerManager.Controls
         checkBoxShowParentJobOnly.Checked = jobListFilter.IsParentChecked;
         textBoxUser.Text = jobListFilter.FilterUser?.FullUserName;
 
-        if (jobListFilter.JobStartDateRange == DateRangeType.CustomDateRange)
+        if (jobListFilter.JobStartDateRange == DateRangeType.CustomRange)
         {
           _startDateForCustomDateRangeFilter = jobListFilter.FromDate;
           _endDateForCustomDateRangeFilter = jobListFilter.ToDate;
@@ -119,7 +119,7 @@ namespace Selmerel.ServerManager.Controls
       {
         filterDetails += string.Format(Strings.JobTypeP0, $" {JobListFilter.JobType},");
       }
-      if (JobListFilter.JobStartDateRange != DateRangeType.Any)
+      if (JobListFilter.JobStartDateRange != DateRangeType.All)
       {
         filterDetails += string.Format(Strings.DateRangeP0, $" {JobListFilter.JobStartDateRange},");
       }
@@ -190,7 +190,7 @@ namespace Selmerel.ServerManager.Controls
 
       advanceSearchFilter.JobStartDateRange = (DateRangeType)enumComboBoxDateRange.CurrentEnumValue;
 
-      if (advanceSearchFilter.JobStartDateRange == DateRangeType.CustomDateRange)
+      if (advanceSearchFilter.JobStartDateRange == DateRangeType.CustomRange)
       {
         advanceSearchFilter.FromDate = _startDateForCustomDateRangeFilter;
         advanceSearchFilter.ToDate = _endDateForCustomDateRangeFilter;
@@ -238,7 +238,7 @@ namespace Selmerel.ServerManager.Controls
       enumComboBoxJobType.CurrentEnumValue = BatchJobType.All;
 
       enumComboBoxDateRange.EnumType = typeof(DateRangeType);
-      enumComboBoxDateRange.CurrentEnumValue = DateRangeType.Any;
+      enumComboBoxDateRange.CurrentEnumValue = DateRangeType.All;
 
       if (SearchFilterToLoad != null)
       {
@@ -247,7 +247,7 @@ namespace Selmerel.ServerManager.Controls
         enumComboBoxJobType.CurrentEnumValue = SearchFilterToLoad.JobType;
         enumComboBoxDateRange.CurrentEnumValue = SearchFilterToLoad.JobStartDateRange;
 
-        if (SearchFilterToLoad.JobStartDateRange == DateRangeType.CustomDateRange)
+        if (SearchFilterToLoad.JobStartDateRange == DateRangeType.CustomRange)
         {
           _startDateForCustomDateRangeFilter = SearchFilterToLoad.FromDate;
           _endDateForCustomDateRangeFilter = SearchFilterToLoad.ToDate;
@@ -431,7 +431,7 @@ namespace Selmerel.ServerManager.Controls
       DateRangeType selectedItem =
         (DateRangeType)EnumProcessor.GetValueForDescription(typeof(DateRangeType), enumComboBoxDateRange.SelectedItem as string);
 
-      if (selectedItem == DateRangeType.CustomDateRange && IsAdvanceSearchApplied == false)
+      if (selectedItem == DateRangeType.CustomRange && IsAdvanceSearchApplied == false)
       {
         FormCustomDateRangeFilterWPF filterForm = new FormCustomDateRangeFilterWPF
         {
@@ -447,7 +447,7 @@ namespace Selmerel.ServerManager.Controls
         {
           // If the custom date dialog is cancelled, the range returns to Any so that
           // CustomDateRange is never left selected without dates.
-          enumComboBoxDateRange.SelectedItem = EnumProcessor.GetName(typeof(DateRangeType), DateRangeType.Any);
+          enumComboBoxDateRange.SelectedItem = EnumProcessor.GetName(typeof(DateRangeType), DateRangeType.All);
         }
       }
     }

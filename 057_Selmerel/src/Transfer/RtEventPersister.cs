@@ -139,7 +139,7 @@ namespace Selmerel.Transfer
                         JOIN EventData ED ON ETL.EventDataId = ED.Id
                         WHERE ETL.SubscriberId = @Id";
 
-			if (filter.RangeType != DateRangeType.AllRecords)
+			if (filter.RangeType != DateRangeType.All)
 			{
 				dequeueSql += " AND ETL.CreateDtTm >= @From AND ETL.CreateDtTm <= @To ";
 			}

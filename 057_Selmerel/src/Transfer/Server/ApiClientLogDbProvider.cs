@@ -266,7 +266,7 @@ namespace Selmerel.Transfer.Server
         /// </summary>
         void AddDuringFilter(SqlQuery query, PropertyInfo info, DateRangeType rangeType, ApiClientLogFilter filter)
         {
-            if (rangeType == DateRangeType.AllDates)
+            if (rangeType == DateRangeType.All)
                 return;
 
             var dateFromAndTo = GetDateFromAndTo(rangeType, filter);
@@ -356,7 +356,7 @@ namespace Selmerel.Transfer.Server
         DateFromTo GetDateFromAndTo(DateRangeType dateRangeType, ApiClientLogFilter apiClientLogFilter)
         {
             DateFromTo dateFromAndTo = dateRangeType.GetDateFromTo();
-            if (dateRangeType == DateRangeType.Custom)
+            if (dateRangeType == DateRangeType.CustomRange)
             {
                 return GetFromToDate(dateFromAndTo, apiClientLogFilter);
             }
