@@ -153,7 +153,7 @@ namespace Selmerel.WindowsControls
                     labelGrantType.Visible = false;
                     _restApiSecurityControl = new IntegratedAuthSecurityControl();
                     break;
-                case ApiSecuritySchemeType.None:
+                case ApiSecuritySchemeType.NoAuth:
                     comboBoxGrantType.Visible = false;
                     labelGrantType.Visible = false;
                     _restApiSecurityControl = new NoAuthSecurityControl();
@@ -203,10 +203,10 @@ namespace Selmerel.WindowsControls
                     _restApiSecurityControl = new BearerTokenSecurityControl(type);
                     ((BearerTokenSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
-                case ApiSecuritySchemeType.Basic:
+                case ApiSecuritySchemeType.Http:
                     comboBoxGrantType.Visible = false;
                     labelGrantType.Visible = false;
-                    type.Type = ApiSecuritySchemeType.Basic;
+                    type.Type = ApiSecuritySchemeType.Http;
                     _restApiSecurityControl = new BasicAuthSecurityControl(type);
                     ((BasicAuthSecurityControl)_restApiSecurityControl).SetSecurity(AuthList);
                     break;
@@ -266,10 +266,10 @@ namespace Selmerel.WindowsControls
             return new List<RestApiSecurity>
             {
                 new RestApiSecurity {Type = ApiSecuritySchemeType.IntegratedAuth, Scheme = "bearer"},
-                new RestApiSecurity {Type = ApiSecuritySchemeType.None},
+                new RestApiSecurity {Type = ApiSecuritySchemeType.NoAuth},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.OAuth2, Flows = GetCustomOAuthFlowObjects()},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.ApiKey},
-                new RestApiSecurity {Type = ApiSecuritySchemeType.Basic, Scheme = "basic"},
+                new RestApiSecurity {Type = ApiSecuritySchemeType.Http, Scheme = "basic"},
                 new RestApiSecurity {Type = ApiSecuritySchemeType.BearerToken, Scheme = "bearer"}
             };
         }
@@ -350,7 +350,7 @@ namespace Selmerel.WindowsControls
                 basicAuthObj.ApplyValidtion();
                 var info = basicAuthObj.BasicAuthParams;
                 oAuthTokenParam = info;
-                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.Basic;
+                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.Http;
                 oAuthTokenParam.Name = info.Name;
             }
             else if (baseControl is OAuth1SecurityControl oAuthObj)
@@ -370,7 +370,7 @@ namespace Selmerel.WindowsControls
             }
             else if (baseControl is NoAuthSecurityControl)
             {
-                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.None;
+                oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.NoAuth;
                 oAuthTokenParam.Name = string.Empty;
             }
             else if (baseControl is IntegratedAuthSecurityControl)

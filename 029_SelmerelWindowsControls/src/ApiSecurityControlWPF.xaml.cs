@@ -175,7 +175,7 @@ namespace Selmerel.WindowsControls
                 apiSecurityBaseControl = new IntegratedAuthSecurityControlWPF();
             }
 
-            if (type.Type == ApiSecuritySchemeType.None)
+            if (type.Type == ApiSecuritySchemeType.NoAuth)
             {
                 HideGrantTypeControl();
                 HideAwsSignatureAuthTypeControl();
@@ -406,7 +406,7 @@ namespace Selmerel.WindowsControls
             var result = new List<RestApiSecurity>
             {
                 new RestApiSecurity() { Type = ApiSecuritySchemeType.SelmerelMuleClientId, Scheme = "bearer" },
-                new RestApiSecurity() { Type = ApiSecuritySchemeType.None },
+                new RestApiSecurity() { Type = ApiSecuritySchemeType.NoAuth },
                 // DEV-27998 NEW AUTHORIZATION PROCESS Add OAuth2 as a new value in the Authorization combobox in the Create New Connector Flow with the following options
                 new RestApiSecurity
                 {
@@ -537,7 +537,7 @@ namespace Selmerel.WindowsControls
                 
                 case var _ when apiSecurityBaseControl is NoAuthSecurityControlWPF:
                 {
-                    oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.None;
+                    oAuthTokenParam.ApiSecuritySchemeType = ApiSecuritySchemeType.NoAuth;
                     oAuthTokenParam.Name = string.Empty;
                     break;
                 }

@@ -75,7 +75,7 @@ namespace Selmerel.WindowsControls
         {
             if (basicAuthParams != null &&
                 basicAuthParams != null &&
-                basicAuthParams.ApiSecuritySchemeType == ApiSecuritySchemeType.Basic)
+                basicAuthParams.ApiSecuritySchemeType == ApiSecuritySchemeType.Http)
             {
                 // This must be assigned before the text boxes are set. Setting Text raises
                 // TextChanged, which writes into BasicAuthParams and raises the change event.

@@ -62,7 +62,7 @@ public partial class BasicAuthSecurityControlWPF : ApiSecurityBaseControlWPF
     /// </summary>
     public void SetSecurity(OAuthTokenParam basicAuthParams)
     {
-        if (basicAuthParams is { ApiSecuritySchemeType: ApiSecuritySchemeType.Basic or ApiSecuritySchemeType.Login })
+        if (basicAuthParams is { ApiSecuritySchemeType: ApiSecuritySchemeType.Http })
         {
             BasicAuthParams = basicAuthParams;
             // Setting the boxes fires the TextChanged handlers, which write the same values back

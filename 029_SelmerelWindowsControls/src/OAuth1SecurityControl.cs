@@ -135,7 +135,7 @@ namespace Selmerel.WindowsControls
         public void SetSecurity(OAuthTokenParam oAuthInfo)
         {            
             // Null or any other scheme type is ignored and leaves the fields unchanged.
-            if (oAuthInfo != null && oAuthInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth1Token)
+            if (oAuthInfo != null && oAuthInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.OAuth1)
             {
                 // Assigned before the text boxes are filled. Setting each Text fires its
                 // TextChanged handler, which writes back into OAuthInfo, so the new object must

@@ -211,7 +211,7 @@ public partial class OAuthPasswordCredentialsSecurityControlWPF : ApiSecurityBas
     {
         // Any other flow or scheme is ignored and leaves the current OAuthInfo and fields as they
         // are.
-        if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.password, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth })
+        if (oAuth2Info is { oAuthFlowObjectType: OAuthFlowObjectType.password, ApiSecuritySchemeType: ApiSecuritySchemeType.OAuth2 })
         {
             this.OAuthInfo = oAuth2Info;
            this.OAuthInfo.oAuthFlowObjectType = OAuthFlowObjectType.password;

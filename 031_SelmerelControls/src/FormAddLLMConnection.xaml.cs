@@ -99,8 +99,8 @@ namespace Selmerel.Controls
             var enumFilter = new List<object>()
             {
                 ApiSecuritySchemeType.ApiKey,
-                ApiSecuritySchemeType.OAuth,
-                ApiSecuritySchemeType.None
+                ApiSecuritySchemeType.OAuth2,
+                ApiSecuritySchemeType.NoAuth
             };
             SecurityTypeComboBox.EnumFilter = enumFilter;
         }

@@ -302,7 +302,7 @@ namespace Selmerel.ServerManager
                 BaseUrl = "https://api.openai.com/v1",
                 AuthenticationInfo =
                 {
-                    ApiSecuritySchemeType = ApiSecuritySchemeType.Basic,
+                    ApiSecuritySchemeType = ApiSecuritySchemeType.Http,
                     ApiKeyValue = new EncryptedString {Value = apiKey }
                 }
             };

@@ -181,7 +181,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                 ["reconnectDelay"] = "5"
             };
 
-            if (authInfo is null || authInfo.ApiSecuritySchemeType == Core.ApiSecuritySchemeType.None)
+            if (authInfo is null || authInfo.ApiSecuritySchemeType == Core.ApiSecuritySchemeType.NoAuth)
                 return options;
 
             switch (authInfo.ApiSecuritySchemeType)
@@ -194,7 +194,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                         options["header.Authorization"] = $"Bearer {authInfo.Token.AccessToken.Value}";
                     }
                     break;
-                case Core.ApiSecuritySchemeType.Basic:
+                case Core.ApiSecuritySchemeType.Http:
                     // Example: user "a" with password "b" encodes "a:b" as "YTpi". A null password
                     // becomes an empty string.
                     var credentials = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes($"{authInfo.Username}:{authInfo.Password?.Value ?? string.Empty}"));
@@ -229,7 +229,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
             }
 
             if (_mcpConnectInfo.AuthenticationInfo is not null &&
-                _mcpConnectInfo.AuthenticationInfo.ApiSecuritySchemeType != Core.ApiSecuritySchemeType.None)
+                _mcpConnectInfo.AuthenticationInfo.ApiSecuritySchemeType != Core.ApiSecuritySchemeType.NoAuth)
             {
                 switch (_mcpConnectInfo.AuthenticationInfo.ApiSecuritySchemeType)
                 {
@@ -253,7 +253,7 @@ namespace Selmerel.WindowsControls.Ai_Prompt
                         }
                         break;
 
-                    case Core.ApiSecuritySchemeType.Basic:
+                    case Core.ApiSecuritySchemeType.Http:
                         // Only the username is required. An empty password is allowed.
                         if (string.IsNullOrEmpty(_mcpConnectInfo.AuthenticationInfo.Username))
                         {

@@ -31,15 +31,8 @@ namespace Selmerel.Core
         OAuthAuthorizationCode,
         OAuthImplicit,
         PasswordPasswordFlow,
-        [EnumDescription("Basic")]Basic,
-        [EnumDescription("Anonymous")]Anonymous,
-        [EnumDescription("Token")]Token,
         [EnumDescription("Selmerel Training Service")]SelmerelTrainingService,
-        [EnumDescription("O Auth")]OAuth,
-        [EnumDescription("None")]None,
         AccessToken,
-        Login,
-        OAuth1Token,
         SelmerelMuleClientId,
         Token_Renewal
     }

@@ -111,7 +111,7 @@ namespace Selmerel.DataTransfer
             };
 
             // Check if authentication info is available
-            if (authInfo == null || authInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.None)
+            if (authInfo == null || authInfo.ApiSecuritySchemeType == ApiSecuritySchemeType.NoAuth)
             {
                 return transportOptions;
             }
@@ -130,7 +130,7 @@ namespace Selmerel.DataTransfer
                     }
                     break;
 
-                case ApiSecuritySchemeType.Basic:
+                case ApiSecuritySchemeType.Http:
                     // Add Basic Authentication header
                     var credentials = $"{authInfo.Username}:{authInfo.Password?.Value ?? string.Empty}";
                     var encodedCredentials = Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials));
@@ -154,7 +154,7 @@ namespace Selmerel.DataTransfer
                     }
                     break;
 
-                case ApiSecuritySchemeType.Token:
+                case ApiSecuritySchemeType.BearerToken:
                     // Add generic token authentication header
                     if (authInfo.Token?.AccessToken != null)
                     {

@@ -56,7 +56,7 @@ namespace Selmerel.QueryEditor
                 var apiSecurityControl = new ApiSecurityControl();
 
                 ApiSet.SecuritySchemes = apiSecurityControl.GetCustomRestApiSecurities();
-                ApiSet.AuthInfo = new Core.RestApi.OAuthTokenParam() { ApiSecuritySchemeType = ApiSecuritySchemeType.None, Name = string.Empty };
+                ApiSet.AuthInfo = new Core.RestApi.OAuthTokenParam() { ApiSecuritySchemeType = ApiSecuritySchemeType.NoAuth, Name = string.Empty };
             }
         }
 

@@ -89,10 +89,10 @@ namespace Selmerel.QueryEditor
 
             switch (selectedItem.Type)
             {
-                case ApiSecuritySchemeType.None:
+                case ApiSecuritySchemeType.NoAuth:
                     return new OAuthTokenParam
                     {
-                        ApiSecuritySchemeType = ApiSecuritySchemeType.None
+                        ApiSecuritySchemeType = ApiSecuritySchemeType.NoAuth
                     };
                 case ApiSecuritySchemeType.AccessToken:
                     return gitAuthenticationAccessTokenControl.GetAuthInfo();
@@ -123,7 +123,7 @@ namespace Selmerel.QueryEditor
             var security = (securityTypeComboBox.SelectedItem as GitAuthenticationItem)?.Type;
             switch (security)
             {
-                case ApiSecuritySchemeType.None:
+                case ApiSecuritySchemeType.NoAuth:
                     return new ValidationResult(true, string.Empty);
                 case ApiSecuritySchemeType.AccessToken:
                     return gitAuthenticationAccessTokenControl.ValidateControl();
@@ -178,7 +178,7 @@ namespace Selmerel.QueryEditor
         {
             return new List<GitAuthenticationItem>
             {
-                new GitAuthenticationItem(ApiSecuritySchemeType.None),
+                new GitAuthenticationItem(ApiSecuritySchemeType.NoAuth),
                 new GitAuthenticationItem(ApiSecuritySchemeType.AccessToken),
                 new GitAuthenticationItem(ApiSecuritySchemeType.Http)
             };

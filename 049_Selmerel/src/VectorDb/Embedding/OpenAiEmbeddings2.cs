@@ -64,7 +64,7 @@ internal class OpenAiEmbeddings2 : AiEmbeddingsProcessor
             BaseUrl = "https://api.openai.com/v1",
             AuthenticationInfo = new Core.RestApi.OAuthTokenParam
             {
-                ApiSecuritySchemeType = ApiSecuritySchemeType.OAuth,
+                ApiSecuritySchemeType = ApiSecuritySchemeType.OAuth2,
                 ApiKeyValue = new EncryptedString { Value = AzureVaultContext.OpenAiKey },
             }
         };

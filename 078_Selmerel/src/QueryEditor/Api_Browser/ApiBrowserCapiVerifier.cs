@@ -222,7 +222,7 @@ internal class ApiBrowserCapiVerifier
         apiSet.SecuritySchemes = control.GetCustomRestApiSecurities();
         apiSet.AuthInfo = new OAuthTokenParam()
         {
-            ApiSecuritySchemeType = ApiSecuritySchemeType.None,
+            ApiSecuritySchemeType = ApiSecuritySchemeType.NoAuth,
             Name = string.Empty,
         };
     }

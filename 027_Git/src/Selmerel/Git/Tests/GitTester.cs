@@ -27,7 +27,7 @@ public static class GitTester
                 {
                     AccessToken = { Value = "<ACCESS_TOKEN>"}
                 },
-                ApiSecuritySchemeType = Selmerel.Core.ApiSecuritySchemeType.Token
+                ApiSecuritySchemeType = Selmerel.Core.ApiSecuritySchemeType.BearerToken
             },
             CommitterInfo =
             {
