@@ -94,7 +94,7 @@ namespace Selmerel.ServerManager
                     var v = jobInfoListControl.JobListFilter;
                     // JobStatusAdvanceSearch?.Count <= 0 is false for a null list, so a null
                     // advanced-status list alone marks the search as applied.
-                    if (string.IsNullOrEmpty(SearchText) && v.JobStatus == JobStatusGroups.None &&
+                    if (string.IsNullOrEmpty(SearchText) && v.JobStatus == JobStatusGroups.All &&
                            v.JobStartDateRange == DateRangeType.All &&
                            (v.ServerName?.Equals(EnumProcessor.GetDescription<ServerFilter>(ServerFilter.All)) != false &&
                            v.FilterUser == null)

@@ -147,7 +147,7 @@ namespace Selmerel.ServerManager
 			{
 				var serverNode = new ServerNode(connection)
 				{
-					IsServerListening = serverInfo.Status != ServerStatus.Stopped,
+					IsServerListening = serverInfo.Status != ServerStatus.NotRunning,
 					Status = serverInfo.Status
 				};
 

@@ -34,7 +34,7 @@ namespace Selmerel.ServerManager
                     return;
 
                 // Only the Pending status group is deleted; running and completed jobs remain.
-                JobListFilter jobListFilter = new JobListFilter { JobStatus = JobStatusGroups.Pending };
+                JobListFilter jobListFilter = new JobListFilter { JobStatus = JobStatusGroups.Queued };
 
                 await ServerProxyAsync.DeleteJobInfosAsync(jobListFilter);
                 // The refresh overwrites the heading, so it is saved here and restored afterwards.

@@ -37,7 +37,7 @@ namespace Selmerel.ServerManager
                     return;
 
                 // Only the Completed group is deleted, despite the command name.
-                JobListFilter jobListFilter = new JobListFilter { JobStatus = JobStatusGroups.CompletedJobs };
+                JobListFilter jobListFilter = new JobListFilter { JobStatus = JobStatusGroups.Done };
 
                 if (!JaldaLinContext.IsCloudDeployment)
                 {

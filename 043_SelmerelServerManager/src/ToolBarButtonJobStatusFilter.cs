@@ -180,13 +180,12 @@ namespace Selmerel.ServerManager
           return Localization.Localizable.Menu.RUNNINGJOBS;
         case JobStatusGroups.Error:
           return Localization.Localizable.Menu.ERRORJOBS;
-        case JobStatusGroups.CompletedJobs:
+        case JobStatusGroups.Done:
         case JobStatusGroups.Success:
           return Localization.Localizable.Menu.SUCCESSJOBS;
         case JobStatusGroups.Hibernated:
           return Localization.Localizable.Menu.HIBERNATEDJOBS;
         case JobStatusGroups.Terminated:
-        case JobStatusGroups.Aborted:
           return Localization.Localizable.Menu.TERMINATEDJOBS;
         case JobStatusGroups.Active:
           return Localization.Localizable.Menu.ACTIVEJOBS;

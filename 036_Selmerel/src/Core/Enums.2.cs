@@ -422,10 +422,6 @@ public enum ServerStatus
     /// Server has stopped running.
     /// </summary>
     NotRunning = 3,
-    Failed = 4,
-    Active = 5,
-    Online = 6,
-    Stopped = 7
 }
 
 /// <summary>

@@ -15,11 +15,5 @@ public enum JobStatusGroups
     TerminatedServerShutdown,
     Hibernated,
     Active,
-    InError,
-    InProgress,
     WithoutError,
-    CompletedJobs,
-    Aborted,
-    None,
-    Pending
 }

@@ -267,7 +267,7 @@ public partial class ScheduleControlWithFilePathWPF : BaseUserControlWPF
         // "Any Server" is always the first entry. Only servers whose status is Active follow it.
         comboBoxRunOn.Items.Add("Any Server");
         Server.GetServerHealthInfos()
-            .Where(server => server.Status == ServerStatus.Active)
+            .Where(server => server.Status == ServerStatus.Running)
             .ForEach(server => { comboBoxRunOn.Items.Add(server.ServerName); });
     }
 

@@ -1320,7 +1320,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                 {
                     var onlineServers =
                         (Server?.GetServerHealthInfos() ?? Array.Empty<ServerHealthInfo>()).Where(
-                            server => server.Status == ServerStatus.Online);
+                            server => server.Status == ServerStatus.Running);
 
                     // A job tied to a deployment is refused when it names a specific server that
                     // is not online; an empty name or "Any Server" is allowed.

@@ -347,7 +347,7 @@ namespace Selmerel.DataTransfer.Tests
 			var filterWithStatus = new JobListFilter 
 			{ 
 				MaxQueuedTime = cutoffDate,
-				JobStatus = Selmerel.Core.JobStatusGroups.None
+				JobStatus = Selmerel.Core.JobStatusGroups.All
 			};
 
 			// Act 2 - Test row-based deletion (force by including running job)
@@ -480,11 +480,11 @@ namespace Selmerel.DataTransfer.Tests
 			var filterWithStatus = new JobListFilter 
 			{ 
 				MaxQueuedTime = cutoffDate,
-				JobStatus = Selmerel.Core.JobStatusGroups.None
+				JobStatus = Selmerel.Core.JobStatusGroups.All
 			};
 			
 			Trace.WriteLine($"\n--- Testing Row-Based Deletion ---");
-			Trace.WriteLine($"Filter: MaxQueuedTime={cutoffDate:yyyy-MM-dd HH:mm:ss}, JobStatus={Selmerel.Core.JobStatusGroups.None}");
+			Trace.WriteLine($"Filter: MaxQueuedTime={cutoffDate:yyyy-MM-dd HH:mm:ss}, JobStatus={Selmerel.Core.JobStatusGroups.All}");
 
 			// Act 2 - Test row-based deletion (force by including running job)
 			var rowTracker = new PartitionPurgePerformanceTracker();

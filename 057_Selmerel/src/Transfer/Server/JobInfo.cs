@@ -50,12 +50,12 @@ public class JobInfoPurge
     ///<returns>Total number of job infos deleted.</returns>
     public int DeleteJobsOlderThanDays(int numberOfDays)
     {
-        // Purges are limited to the InError group. Rows queued before now minus numberOfDays
+        // Purges are limited to the Done group. Rows queued before now minus numberOfDays
         // match; a value of 30 at noon gives a cutoff 30 days earlier at noon.
         var jobListFilter = new JobListFilter 
         { 
             MaxQueuedTime = DateTime.UtcNow.AddDays(-numberOfDays),
-            JobStatus = JobStatusGroups.InError
+            JobStatus = JobStatusGroups.Done
         };
         
         const int maxRetries = 3;
@@ -135,10 +135,10 @@ public class JobInfoPurge
         // Check if we can use the partition purge approach
         // Partition purge is used when we're purging based on MaxQueuedTime and either:
         // - Purging all jobs (JobStatus = All)
-        // - Purging InError jobs (JobStatus = InError) 
+        // - Purging finished jobs (JobStatus = Done) 
         var canUsePartitionPurge = filter.MaxQueuedTime != DateTime.MinValue &&
                                    (filter.JobStatus == JobStatusGroups.All ||
-                                    filter.JobStatus == JobStatusGroups.InError ||
+                                    filter.JobStatus == JobStatusGroups.Done ||
                                     filter.JobStatus == JobStatusGroups.All);
 
         // Check for running jobs in the date range - fall back to row-based deletion to preserve them
@@ -339,7 +339,7 @@ public class JobInfoPurge
         sqlQuery.Select.AddColumn("JobSubmissionId");
 
         // Build a job info subquery selecting JobSubmissionId with the same where clause
-        var jobTableSubquery = BuildJobInfoSubquery(new JobListFilter { JobStatus = JobStatusGroups.InError });
+        var jobTableSubquery = BuildJobInfoSubquery(new JobListFilter { JobStatus = JobStatusGroups.Done });
         jobTableSubquery.Select.SelectItems.Clear();
         jobTableSubquery.Select.AddColumn("JobSubmissionId");
         // Shares the caller's WHERE object instead of copying it, so both queries select the same
@@ -440,10 +440,10 @@ public class JobInfoPurge
             throw new TransferException(Selmerel.Localization.Localizable.Messages.CannotDeleteJobInformationForJobsThatAreRunning.Text);
         }
 
-        // Default to InError for delete operations (excluding InProgress)
-        if (filter.JobStatus != JobStatusGroups.InProgress)
+        // Default to Done for delete operations (excluding Running)
+        if (filter.JobStatus != JobStatusGroups.Running)
         {
-            filter.JobStatus = JobStatusGroups.InError;
+            filter.JobStatus = JobStatusGroups.Done;
         }
 
         var sqlQuery = new SqlQuery("JobInfo");
@@ -451,9 +451,9 @@ public class JobInfoPurge
         filter.DbInfo = DbInfo;
         filter.GetWhereClause(sqlQuery);
 
-        if (filter.JobStatus == JobStatusGroups.InProgress)
+        if (filter.JobStatus == JobStatusGroups.Running)
         {
-            // For InProgress, only top-level jobs (ParentId IS NULL) are selected.
+            // For Running, only top-level jobs (ParentId IS NULL) are selected.
             sqlQuery.Where.AddBinaryExpression("ParentId", new SqlNull(), SqlBinaryOperatorType.Equal);
         }
 

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Server
 		private void BuildPresumedFailedSql()
 		{
 			var persister = new PersisterSqlCodeDomBuilder(typeof (ServerHealthInfo), Host.DbInfo);
-			var serverInfo = new ServerHealthInfo {Status = ServerStatus.Failed};
+			var serverInfo = new ServerHealthInfo {Status = ServerStatus.PresumedFailed};
 			var sqlUpdate = persister.BuildUpdateCodeDom(serverInfo, new[] { "READPAST", "ROWLOCK", "UPDLOCK" });
 
 			sqlUpdate.Where.AddBinaryExpression("Status", Host.Name, SqlBinaryOperatorType.Equal);

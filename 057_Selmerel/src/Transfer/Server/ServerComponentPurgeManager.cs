@@ -153,7 +153,7 @@ public class ServerComponentPurgeManager : ServerComponentBase
 			var jobFilter = new JobListFilter
 			{
 				MaxQueuedTime = DateTime.UtcNow.AddDays(-Host.ClusterSettings.PurgeJobInfoAfter),
-				JobStatus = JobStatusGroups.CompletedJobs
+				JobStatus = JobStatusGroups.Done
 			};
 
 			PurgeJobInfo(jobFilter);

@@ -13,7 +13,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
         : base(dbInfo)
     {
         // Shared filter: only rows with Status = Failed can be claimed for failover.
-        Where = SqlBinaryOperator.Create("Status", ServerStatus.Failed.ToString());
+        Where = SqlBinaryOperator.Create("Status", ServerStatus.PresumedFailed.ToString());
     }
 
     /// <summary>
@@ -25,7 +25,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
     {
         var model = new ServerHealthInfo
         {
-            Status = ServerStatus.Failed,
+            Status = ServerStatus.PresumedFailed,
             FailoverHandler = host.Name
         };
         return UpdateAndLoadFirst(model, Where, connection, transaction);
@@ -41,7 +41,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
         {
             var update = new SqlUpdate("ServerHealthInfo");
             update.AddSet(nameof(ServerHealthInfo.FailoverHandler), null);
-            update.AddSet(nameof(ServerHealthInfo.Status), ServerStatus.Failed.ToString());
+            update.AddSet(nameof(ServerHealthInfo.Status), ServerStatus.PresumedFailed.ToString());
 
             update.Where.AddBinaryExpression(
                 nameof(ServerHealthInfo.FailoverHandler),
@@ -97,7 +97,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
                 Right = new SqlConstant
                 {
                     DataType = DataType.String,
-                    Value = ServerStatus.Active.ToString()
+                    Value = ServerStatus.Running.ToString()
                 }
             }, SqlBinaryOperatorType.And);
 
@@ -159,7 +159,7 @@ public class ServerHealthInfoPersister : DbPersisterWithParams<ServerHealthInfo>
         query.Select.AddColumn("Id");
 
         query.Where.AddBinaryExpression("ServerName", serverName, SqlBinaryOperatorType.Equal);
-        query.Where.AddBinaryExpression("Status", ServerStatus.Active.ToString(), SqlBinaryOperatorType.Equal);
+        query.Where.AddBinaryExpression("Status", ServerStatus.Running.ToString(), SqlBinaryOperatorType.Equal);
 
         return dbInfo.CreateSqlCodeGenerator(query).GenerateSql();
     }

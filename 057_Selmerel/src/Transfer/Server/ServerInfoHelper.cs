@@ -25,7 +25,7 @@ public class ServerInfoHelper
             MaxJobsAllowed = server.MaxRunningProcesses,
             OperatingSystem = Environment.OSVersion.ToString(),
             DbConnectionsOpen = DbProviderBase.ActiveConnections.Count,
-            Status = ServerStatus.Active,
+            Status = ServerStatus.Running,
             FailoverHandler = null
         };
         info.Components.AddRange(server.GetComponentStatusInfos());
