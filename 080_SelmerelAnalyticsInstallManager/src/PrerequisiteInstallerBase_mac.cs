@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO.Compression;
 using SharpCompress.Readers;
 
 namespace Selmerel.AnalyticsInstallManager
@@ -127,6 +128,7 @@ namespace Selmerel.AnalyticsInstallManager
             LogManager.Log($"Extracting {Name()} from {DownloadedFilePath} to {StaticFilePaths.InstallationDirectory}");
 
             using Stream stream = File.OpenRead(DownloadedFilePath);
+            using var zip = ZipFile.OpenRead(DownloadedFilePath);
             var reader = ReaderFactory.Open(stream);
             while (reader.MoveToNextEntry())
             {
@@ -138,6 +140,12 @@ namespace Selmerel.AnalyticsInstallManager
                 if (!reader.Entry.IsDirectory)
                 {
                     reader.WriteEntryToDirectory(StaticFilePaths.InstallationDirectory, new SharpCompress.Common.ExtractionOptions { ExtractFullPath = true, Overwrite = true });
+                    // SharpCompress keeps no Unix mode: the zip's central directory holds it in the upper 16 bits of the external attributes.
+                    var mode = (UnixFileMode)((zip.GetEntry(reader.Entry.Key).ExternalAttributes >> 16) & 0x1FF);
+                    if (mode != 0)
+                    {
+                        File.SetUnixFileMode(Path.Combine(StaticFilePaths.InstallationDirectory, reader.Entry.Key), mode);
+                    }
                 }
             }
         }

@@ -12,11 +12,13 @@ public class InstallManagerTests
 {
     // Off Windows the manager installs under /Applications and downloads to <temp>/Selmerel (the test runs as root).
     private const string InstallRoot = "/Applications/Selmerel Software";
-    private const string PackagePath = "/Downloads/InstallManager/Installers/Python311.zip";
+    private const string Packages = "/Downloads/InstallManager/";
+    private const string PackagePath = Packages + "Installers/Python311.zip";
     private static readonly string Python = Path.Combine(InstallRoot, "Softwares/Python/bin/python3");
 
     private HttpListener _listener;
     private string _host;
+    private readonly Dictionary<string, (Action<Stream> Write, long Length)> _files = new();
 
     [TestInitialize]
     public void StartPackageServer()
@@ -29,22 +31,6 @@ public class InstallManagerTests
         _listener = new HttpListener();
         _listener.Prefixes.Add(_host + "/");
         _listener.Start();
-    }
-
-    [TestCleanup]
-    public void StopPackageServerAndDeleteInstall()
-    {
-        _listener.Close();
-        // <temp>/Selmerel is also the product's own temp folder, which other tests keep using: only the download goes.
-        File.Delete(Path.Combine(Path.GetTempPath(), "Selmerel", "Python311.zip"));
-        foreach (var dir in new[] { InstallRoot, Path.Combine(Path.GetTempPath(), "SelmerelInstallManager") })
-            if (Directory.Exists(dir))
-                Directory.Delete(dir, true);
-    }
-
-    // Serves the package folder: one path, answered by the given writer; anything else is 404.
-    private void Serve(Action<Stream> writeBody, long length)
-    {
         _ = Task.Run(async () =>
         {
             while (_listener.IsListening)
@@ -54,15 +40,15 @@ public class InstallManagerTests
                 catch (Exception) { return; }
                 try
                 {
-                    if (context.Request.Url.AbsolutePath != PackagePath)
+                    if (!_files.TryGetValue(context.Request.Url.AbsolutePath, out var file))
                     {
                         context.Response.StatusCode = 404;
                     }
                     else
                     {
-                        context.Response.ContentLength64 = length;
+                        context.Response.ContentLength64 = file.Length;
                         if (context.Request.HttpMethod != "HEAD")
-                            writeBody(context.Response.OutputStream);
+                            file.Write(context.Response.OutputStream);
                     }
                     context.Response.Close();
                 }
@@ -74,16 +60,38 @@ public class InstallManagerTests
         });
     }
 
-    private static byte[] PythonPackage()
+    [TestCleanup]
+    public void StopPackageServerAndDeleteInstall()
+    {
+        _listener.Close();
+        // <temp>/Selmerel is also the product's own temp folder, which other tests keep using: only the downloads go.
+        foreach (var path in _files.Keys)
+            File.Delete(Path.Combine(Path.GetTempPath(), "Selmerel", Path.GetFileName(path)));
+        foreach (var dir in new[] { InstallRoot, Path.Combine(Path.GetTempPath(), "SelmerelInstallManager") })
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+    }
+
+    // Serves a file of the package folder, answered by the given writer; a path not served is 404.
+    private void Serve(string path, Action<Stream> writeBody, long length) => _files[path] = (writeBody, length);
+
+    private void Serve(string path, byte[] file) => Serve(path, body => body.Write(file), file.Length);
+
+    // A zip of one program, stored as a Unix zip tool stores it: a regular file with mode 755.
+    private static byte[] Zip(string entryName, string text)
     {
         var zip = new MemoryStream();
         using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-        using (var writer = new StreamWriter(archive.CreateEntry("Python/bin/python3").Open()))
-            writer.Write("#!/bin/sh\necho Python 3.11.0\n");
+        {
+            var entry = archive.CreateEntry(entryName);
+            entry.ExternalAttributes = Convert.ToInt32("100755", 8) << 16;
+            using var writer = new StreamWriter(entry.Open());
+            writer.Write(text);
+        }
         return zip.ToArray();
     }
 
-    private Process StartInstallManager(string operation)
+    private Process StartInstallManager(string operation, string component = "--no-reportminer-ocr")
     {
         var start = new ProcessStartInfo("dotnet")
         {
@@ -93,14 +101,14 @@ public class InstallManagerTests
         };
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Selmerel.InstallManager.Cli.dll"));
         start.ArgumentList.Add(operation);
-        start.ArgumentList.Add("--no-reportminer-ocr");
+        start.ArgumentList.Add(component);
         start.Environment["SELMEREL_INSTALLER_HOST"] = _host;
         return Process.Start(start);
     }
 
-    private (int ExitCode, string Out, string Error) Run(string operation)
+    private (int ExitCode, string Out, string Error) Run(string operation, string component = "--no-reportminer-ocr")
     {
-        using var process = StartInstallManager(operation);
+        using var process = StartInstallManager(operation, component);
         var error = process.StandardError.ReadToEndAsync();
         var output = process.StandardOutput.ReadToEnd();
         Assert.IsTrue(process.WaitForExit(60_000), "the install manager did not end");
@@ -110,8 +118,7 @@ public class InstallManagerTests
     [TestMethod]
     public void APackageFromTheLocalPackageFolderIsInstalledAndUninstalled()
     {
-        var package = PythonPackage();
-        Serve(body => body.Write(package), package.Length);
+        Serve(PackagePath, Zip("Python/bin/python3", "#!/bin/sh\necho Python 3.11.0\n"));
 
         var (exitCode, output, error) = Run("--install");
 
@@ -126,6 +133,23 @@ public class InstallManagerTests
         Assert.IsFalse(File.Exists(Python));
     }
 
+    [TestMethod]
+    public void TheOcrComponentsFfmpegKeepsTheModeItsZipGivesIt()
+    {
+        // Tesseract is skipped: /usr/local/bin/tesseract is there. The libraries script and ImageMagick's installer are run.
+        var script = "#!/bin/sh\n"u8.ToArray();
+        Serve(Packages + "Installers/ffmpeg-7.0.2-macosx10.9.zip", Zip("ffmpeg-7.0.2-essentials_build/bin/ffmpeg", "#!/bin/sh\n"));
+        Serve(PackagePath, Zip("Python/bin/python3", "#!/bin/sh\n"));
+        Serve(Packages + "Python-Libraries/OCRPackages_Mac.py", script);
+        Serve(Packages + "Installers/ImageMagick-7.1.0-40-Q16-HDRI-x64-dll.dmg", script);
+
+        var (exitCode, output, error) = Run("--install", "--no-python-ai");
+
+        Assert.AreEqual(0, exitCode, output + error);
+        var ffmpeg = Path.Combine(InstallRoot, "Softwares/ffmpeg-7.0.2-essentials_build/bin/ffmpeg");
+        Assert.AreEqual((UnixFileMode)Convert.ToInt32("755", 8), File.GetUnixFileMode(ffmpeg));
+    }
+
     [DllImport("libc", SetLastError = true)]
     private static extern int kill(int pid, int signal);
 
@@ -136,7 +160,7 @@ public class InstallManagerTests
     {
         // A slow package: 64 pieces of 16 KB, one every 100 ms.
         var piece = new byte[16 * 1024];
-        Serve(body =>
+        Serve(PackagePath, body =>
         {
             for (var i = 0; i < 64; i++)
             {
