@@ -20,6 +20,8 @@ public static class MauiProgram
         services.AddSingleton<IBluetoothAdmin, BluetoothAdminDroid>();
         // One GATT link for each BleController (bridge or pass-control peer), so not shared.
         services.AddTransient<IBlePeripheral, BlePeripheralDroid>();
+        // Each pass-control taker (BlePeerServer, BleServerTransport) inits its own service.
+        services.AddTransient<IBleServer, BleServerDroid>();
         services.AddSingleton<IConnectionFactory, ConnectionFactory>();
 #if ANDROID
         services.AddSingleton<ISelmerelPermissionService, PermissionService>();

@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.Bluetooth and Android.Bluetooth.LE, written from the calls of JaldaLin's
 // Android-only files. There is no Bluetooth radio on this host: BluetoothAdapter.DefaultAdapter is null, as on a
-// phone without Bluetooth, and the app handles that as "no adapter".
+// phone without Bluetooth, and the app handles that as "no adapter"; an LE scan or advertisement fails through its
+// callback.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -47,6 +48,12 @@ namespace Android.Bluetooth
         public ICollection<BluetoothDevice> BondedDevices => new List<BluetoothDevice>();
 
         public LE.BluetoothLeScanner BluetoothLeScanner => null;
+
+        /// <summary>As Android's while the adapter is off: none.</summary>
+        public LE.BluetoothLeAdvertiser BluetoothLeAdvertiser => null;
+
+        /// <summary>Refused while the adapter is off.</summary>
+        public bool SetName(string name) => false;
 
         public bool Enable() => false;
 
@@ -137,6 +144,106 @@ namespace Android.Bluetooth.LE
 
         public void StopScan(ScanCallback callback)
         {
+        }
+    }
+
+    public enum AdvertiseFailure
+    {
+        FeatureUnsupported = 5,
+    }
+
+    public enum AdvertiseMode
+    {
+        LowLatency = 2,
+    }
+
+    public sealed class BluetoothLeAdvertiser : Java.Lang.Object
+    {
+        private BluetoothLeAdvertiser()
+        {
+        }
+
+        public void StartAdvertising(AdvertiseSettings settings, AdvertiseData advertiseData, AdvertiseCallback callback) =>
+            callback.OnStartFailure(AdvertiseFailure.FeatureUnsupported);
+
+        public void StopAdvertising(AdvertiseCallback callback)
+        {
+        }
+    }
+
+    public abstract class AdvertiseCallback : Java.Lang.Object
+    {
+        public virtual void OnStartSuccess(AdvertiseSettings settingsInEffect)
+        {
+        }
+
+        public virtual void OnStartFailure([Android.Runtime.GeneratedEnum] AdvertiseFailure errorCode)
+        {
+        }
+    }
+
+    public sealed class AdvertiseSettings : Java.Lang.Object
+    {
+        private AdvertiseSettings()
+        {
+        }
+
+        public AdvertiseMode Mode { get; private set; }
+        public bool IsConnectable { get; private set; }
+        public int Timeout { get; private set; }
+
+        public class Builder : Java.Lang.Object
+        {
+            private readonly AdvertiseSettings _settings = new AdvertiseSettings();
+
+            public Builder SetAdvertiseMode(AdvertiseMode advertiseMode)
+            {
+                _settings.Mode = advertiseMode;
+                return this;
+            }
+
+            public Builder SetConnectable(bool connectable)
+            {
+                _settings.IsConnectable = connectable;
+                return this;
+            }
+
+            public Builder SetTimeout(int timeoutMillis)
+            {
+                _settings.Timeout = timeoutMillis;
+                return this;
+            }
+
+            public AdvertiseSettings Build() => _settings;
+        }
+    }
+
+    public sealed class AdvertiseData : Java.Lang.Object
+    {
+        private AdvertiseData()
+        {
+        }
+
+        public bool IncludeDeviceName { get; private set; }
+        public IList<Android.OS.ParcelUuid> ServiceUuids { get; } = new List<Android.OS.ParcelUuid>();
+
+        public class Builder : Java.Lang.Object
+        {
+            private readonly AdvertiseData _data = new AdvertiseData();
+
+            public Builder SetIncludeDeviceName(bool includeDeviceName)
+            {
+                _data.IncludeDeviceName = includeDeviceName;
+                return this;
+            }
+
+            public Builder AddServiceUuid(Android.OS.ParcelUuid serviceUuid)
+            {
+                _data.ServiceUuids.Add(serviceUuid);
+                return this;
+            }
+
+            public AdvertiseData Build() => _data;
         }
     }
 
