@@ -123,11 +123,12 @@ namespace JaldaLin
 
         /// <summary>
         /// Returns the lock as a plain object so shared code can hold it; it must be given back to
-        /// MulticastRelease or multicast reception stays enabled.
+        /// MulticastRelease or multicast reception stays enabled. The Wi-Fi service is looked up on
+        /// the application context (on an activity it leaks the activity before Android 7).
         /// </summary>
         public object MulticastAcquire()
         {
-            var wifi = (WifiManager)CurrentActivity.GetSystemService(Context.WifiService)!;
+            var wifi = (WifiManager)Android.App.Application.Context.GetSystemService(Context.WifiService)!;
             var lck = wifi.CreateMulticastLock("SelmerelMulticastLock");
 
             lck!.Acquire();

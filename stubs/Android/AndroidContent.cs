@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android's Android.Content, Android.Content.PM and Android.App, written from the calls of JaldaLin's
-// Android-only files. There is no phone on this host: the application context offers no system service
-// (GetSystemService returns null), no activity is current, and no broadcast is ever sent.
+// Android-only files. There is no phone on this host: the application context offers one system service, Wi-Fi, on
+// which the phone is not connected (GetSystemService returns null for the others), no activity is current, and no
+// broadcast is ever sent.
 using System;
 using System.Collections.Generic;
 
@@ -20,14 +21,15 @@ namespace Android.Content
 
     public class Context : Java.Lang.Object
     {
+        public const string BluetoothService = "bluetooth";
         public const string ConnectivityService = "connectivity";
         public const string DownloadService = "download";
         public const string LocationService = "location";
         public const string PowerService = "power";
         public const string WifiService = "wifi";
 
-        /// <summary>No system service runs on this host.</summary>
-        public virtual Java.Lang.Object GetSystemService(string name) => null;
+        /// <summary>The Wi-Fi service, of a phone that is not on Wi-Fi; no other system service runs on this host.</summary>
+        public virtual Java.Lang.Object GetSystemService(string name) => name == WifiService ? new Android.Net.Wifi.WifiManager() : null;
 
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
@@ -189,7 +191,7 @@ namespace Android.App
 {
     public class Application : Android.Content.Context
     {
-        /// <summary>The application context; on this host it offers no system service.</summary>
+        /// <summary>The application context; on this host it offers only the Wi-Fi service.</summary>
         public static Android.Content.Context Context { get; } = new Application();
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Mono.Android's Android.Net and Android.Net.Wifi, written from the calls of JaldaLin's Android-only
-// files. There is no phone on this host: no ConnectivityManager or WifiManager instance exists (Context.GetSystemService
-// returns null); Uri is plain.
+// files. There is no phone on this host: no ConnectivityManager instance exists (Context.GetSystemService returns null),
+// and the WifiManager it answers is that of a phone that is not on Wi-Fi (its connection has no address); Uri is plain.
 using System;
 using System.Collections.Generic;
 
@@ -126,9 +126,10 @@ namespace Android.Net
 
 namespace Android.Net.Wifi
 {
+    /// <summary>The Wi-Fi connection: none, so its address is 0.</summary>
     public sealed class WifiInfo : Java.Lang.Object
     {
-        private WifiInfo()
+        internal WifiInfo()
         {
         }
 
@@ -182,17 +183,17 @@ namespace Android.Net.Wifi
         }
     }
 
-    /// <summary>The Wi-Fi service: no instance exists on this host; the members keep the binding's shape and report a
-    /// radio that is off.</summary>
+    /// <summary>The Wi-Fi service (Context.GetSystemService): a phone that is not on Wi-Fi; the members report a
+    /// radio that is off, and its multicast lock guards nothing (no multicast reaches this phone).</summary>
     public sealed class WifiManager : Java.Lang.Object
     {
         public const string ScanResultsAvailableAction = "android.net.wifi.SCAN_RESULTS";
 
-        private WifiManager()
+        internal WifiManager()
         {
         }
 
-        public WifiInfo ConnectionInfo => null;
+        public WifiInfo ConnectionInfo => new WifiInfo();
 
         public IList<ScanResult> ScanResults => new List<ScanResult>();
 
