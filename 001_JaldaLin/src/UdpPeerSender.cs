@@ -49,7 +49,7 @@ namespace JaldaLin
             Logger.Info(TAG, "");
             try
             {
-                var ep = IPAddress.Broadcast;
+                var ep = IPAddress.Parse(SelmerelPref.pass_control_broadcast_address);
                 var msg = JsonConvert.SerializeObject(broadcast);
                 var bMsg = Encoding.UTF8.GetBytes(msg);
                 using var client = new UdpClient();

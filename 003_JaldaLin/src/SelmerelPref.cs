@@ -158,6 +158,11 @@ namespace JaldaLin
         public static string web_app_key { get => Get(nameof(web_app_key), default(string)); set => Set(nameof(web_app_key), value); }
         public static string tiamat_host { get => Get(nameof(tiamat_host), "127.0.0.1:5000"); set => Set(nameof(tiamat_host), value); }
         /// <summary>
+        /// Where a pass-control taker sends its UDP advertisement: by default the local network's
+        /// broadcast.
+        /// </summary>
+        public static string pass_control_broadcast_address { get => Get(nameof(pass_control_broadcast_address), "255.255.255.255"); set => Set(nameof(pass_control_broadcast_address), value); }
+        /// <summary>
         /// The value is narrowed through byte in the same way as alarm_siren_state.
         /// </summary>
         public static fan_ctrl_mode_e fan_mode { get => (fan_ctrl_mode_e)(byte)Get(nameof(fan_mode), (int)fan_ctrl_mode_e.FAN_CTRL_AUTO); set => Set(nameof(fan_mode), (int)(byte)value); }

@@ -73,6 +73,9 @@ public static class JaldaLinHost
                 window.Handler = new ScreenHandler(_platform);
                 ScreenHandler.Attach(window.Page);
                 ((IWindow)window).Activated();
+                // The phone's local network is this machine: what the app broadcasts there (a
+                // pass-control taker's advertisement) goes to loopback.
+                SelmerelPref.pass_control_broadcast_address = "127.0.0.1";
                 return window;
             }).Result;
 
