@@ -1,5 +1,7 @@
 using global::JaldaLin;
 using global::JaldaLin.Host;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Selmerel.Tests.JaldaLinApp;
@@ -70,6 +72,32 @@ public class BackupTests
             var shown = JaldaLinHost.History.Skip(before).ToList();
             CollectionAssert.AreEqual(new[] { "page: PassControlGiverPage" }, shown, string.Join(" | ", shown));
             Assert.IsTrue(File.Exists(SelmerelFileTools.GetPassOnControlPath(true)));
+        }
+        finally
+        {
+            await JaldaLinHost.Back();
+        }
+    }
+
+    [TestMethod]
+    public async Task ThePassControlTakerPageOpensAndAdvertises()
+    {
+        JaldaLinHost.Start();
+        var before = JaldaLinHost.History.Count;
+
+        // As the sidebar's "Take Control" opens it: a UDP advertiser with the phone's Wi-Fi address
+        // (none: this phone is not on Wi-Fi) and a BLE peer server (the app's GATT server). A second
+        // after it shows, it advertises over BLE (this phone has no adapter: the start fails through
+        // the advertise callback) and, holding a multicast lock, over UDP; no peer connects.
+        var page = await JaldaLinHost.Open(() => new PassControlTakerPage());
+        try
+        {
+            await Task.Delay(2500);
+            Assert.AreSame(page, JaldaLinHost.CurrentPage);
+            var shown = JaldaLinHost.History.Skip(before).ToList();
+            CollectionAssert.AreEqual(new[] { "page: PassControlTakerPage" }, shown, string.Join(" | ", shown));
+            var texts = await JaldaLinHost.OnMainThread(() => page.GetVisualTreeDescendants().OfType<Label>().Select(l => l.Text).ToList());
+            CollectionAssert.Contains(texts, "Ready to take");
         }
         finally
         {
