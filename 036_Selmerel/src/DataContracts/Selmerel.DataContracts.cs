@@ -30,7 +30,6 @@ public enum AiAgentType
     HelperAgent,
     Flow,
     AiAgentCall,
-    AiAdocProcess,
     Stateless,
     StatelessAgentChat,
     AgenticChat

@@ -208,7 +208,7 @@ internal class AiAgentCallProcessor : AiAgentNodeProcessor, IAiAcceptsUserInput,
         // Without a parent id in the job options, a new one is generated for this session.
         Guid parentId = _processContext.Job.JobOptions?.AiFlowOptions?.ParentSessionId ?? Guid.NewGuid();
 
-        var info = AiAgentSession.AddSessionInfo(host, parentId, Context.JobId, DataContracts.AiAgentType.AiAgentCall, _processContext.Job.UserInfo);
+        var info = AiAgentSession.AddSessionInfo(host, parentId, Context.JobId, DataContracts.AiAgentType.AiAgentCall, _processContext.Job.UserInfo, _processContext.Job.ClientId);
         AiAgentSession subSession = new AiAgentSession(_processContext, host, info, parentId);
 
         return subSession;

@@ -682,7 +682,7 @@ public partial class AiAgentSession : AiAgentSessionBase
         return new AiAgentSession(processCtx, host, new AiSessionInfo());
     }
 
-    public static AiSessionInfo AddSessionInfo(IServerComponentHost host, Guid sessionId, long agentJobId, AiAgentType agentType, UserInfo userInfo)
+    public static AiSessionInfo AddSessionInfo(IServerComponentHost host, Guid sessionId, long agentJobId, AiAgentType agentType, UserInfo userInfo, Guid clientId)
     {
         var sessionInfoService = SessionInfoServiceFactory.Create(host.DbInfo);
         var sessionInfo = sessionInfoService.GetSessionInfo(sessionId)!;
@@ -699,7 +699,8 @@ public partial class AiAgentSession : AiAgentSessionBase
             Id = sessionId,
             AgentType = agentType,
             AiAgentJobId = agentJobId,
-            User = userInfo.UserName
+            User = userInfo.UserName,
+            ClientId = clientId
         };
 
         sessionInfoService.Save(sessionInfo);
