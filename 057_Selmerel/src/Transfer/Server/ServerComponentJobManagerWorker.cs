@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Threading.Tasks;
 using Selmerel.Core;
 using Selmerel.DataContracts;
 using Selmerel.DataTransfer.MessageQueue;
@@ -13,10 +14,11 @@ namespace Selmerel.Transfer.Server
 {
     [AllowedOnServiceType(new[] { Selmerel.Core.ProductType.SELMEREL_DATA_STACK_CLIENT })]
     internal class ServerComponentJobManagerWorker
-        : ServerComponentJobManagerMultitenant, IJobManagerWorker
+        : ServerComponentJobManagerMultitenant, IJobManagerWorker, IAiProcessManager
     {
         protected readonly IServerComponentHost _host;
         public JobTaskCompletionSourceList TaskCompletionSourceList { get; }
+        private readonly AiCommunicationService _aiCommunicationService;
 
         public ServerComponentJobManagerWorker(IServerComponentHost host) : base(host)
         {
@@ -25,6 +27,34 @@ namespace Selmerel.Transfer.Server
 
             // we will send enough pulse signals to make sure that, we pulse only at 100 millisecond intervals
             PulseCount = 100;
+
+            // Agent messages relayed to the worker reach the AI flow jobs it runs.
+            _aiCommunicationService = new(Host, this);
+            _aiCommunicationService.InitializeAiCommunicationManager();
+        }
+
+        IProcess IAiProcessManager.GetRunningProcess(long processId) => RunningProcesses.TryGetValue(processId, out var process) ? process : null;
+
+        void IAiProcessManager.RestoreSession(long processId, IProcess process) => RunningProcesses.TryAdd(processId, process);
+
+        IProcess IAiProcessManager.CreateProcess(IServerComponentHost host, Job job) => CreateProcess(host, job);
+
+        void IAiProcessManager.InitializeProcess(IProcess process) => InitializeProcess(process);
+
+        async Task<Response<JobInfo[]>> IAiProcessManager.GetJobInfos(JobListFilter filter, UserInfo userInfo) => GetJobInfos(filter, userInfo);
+
+        void IAiProcessManager.RaiseEvent(ServerEvent serverEvent) => RaiseEvent(serverEvent);
+
+        void IAiProcessManager.RaiseErrorEvent(Exception exception) => RaiseErrorEvent(exception);
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _aiCommunicationService?.DisposeAiCommunicationManager();
+            }
+
+            base.Dispose(disposing);
         }
 
         public override Response<long> StartJob(Job job, UserInfo userInfo)
