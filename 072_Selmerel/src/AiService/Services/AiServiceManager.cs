@@ -201,7 +201,7 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
         /// Flow:
         /// 1. Messages from a bot channel are published as a template response.
         /// 2. Load session info from the database by SessionId
-        /// 3. If AgentType is AiAdocProcess (the AI data agent's flow process), look for a hibernated session in the database.
+        /// 3. If AgentType is AiFlow (the session of a running AI flow job), look for a hibernated session in the database.
         ///    - Found: publish a template response relay message
         ///    - Not found: publish a response relay message.
         /// 4. If AgentType is Flow or AiAgentCall, publish a template response relay message
@@ -225,12 +225,13 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
             {
                 var msg = "Session info could not be loaded.";
                 RaiseServerEvent(msg, ServerEventSeverity.Warning);
-                throw new CPException(msg);
+                await SendErrorMessage(message, msg);
+                return;
             }
 
             switch (sessionInfo.AgentType)
             {
-                case AiAgentType.AiAdocProcess:
+                case AiAgentType.AiFlow:
                     await HandleAiFlowMessage(serverComponent, message, sessionInfo);
                     break;
                 case AiAgentType.Flow:
@@ -240,9 +241,26 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
                 default:
                     var msg2 = $"Unsupported agent type: {sessionInfo.AgentType}";
                     RaiseServerEvent(msg2, ServerEventSeverity.Warning);
-                    throw new CPException(msg2);
+                    await SendErrorMessage(message, msg2);
+                    break;
             }
         }
+
+        /// <summary>
+        /// Answers the sender's client with an error: ReceiveMessage is async void, so an exception
+        /// thrown there would reach no caller and end the service.
+        /// </summary>
+        private Task SendErrorMessage(AiAgentMessage message, string text) => SendMessage(new AiAgentMessage
+        {
+            ClientId = message.ClientId,
+            AiAgentJobId = message.AiAgentJobId,
+            SessionId = message.SessionId,
+            Message = text,
+            Source = MessageSource.Server,
+            Target = MessageTarget.Client,
+            MessageType = AiMessageType.Error,
+            ContentType = AiMessageContentType.PlainText
+        });
 
         /// <summary>
         /// Checks the DB for a hibernated session of the session's agent job.
