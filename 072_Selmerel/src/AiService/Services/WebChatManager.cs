@@ -85,7 +85,9 @@ public class WebChatManager : IWebChatManager
                 : AiMessageContentType.Text,
             UserId = userId,
             Source = MessageSource.User,
-            MessageType = AiMessageType.Normal
+            MessageType = AiMessageType.Normal,
+            // A web client is no bot channel: its message is routed by its session.
+            BotChannel = BotChannel.None
         };
 
         MessageReceived?.Invoke(message);
