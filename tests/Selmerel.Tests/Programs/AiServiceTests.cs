@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Configuration;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using ModelContextProtocol.Client;
@@ -9,6 +10,8 @@ using Selmerel.Core;
 using Selmerel.Core.AI.MCP;
 using Selmerel.Core.AI.MCP.Services;
 using Selmerel.Core.Multitenancy;
+using Selmerel.DataContracts;
+using Selmerel.DataContracts.Chat;
 using Selmerel.DataTransfer;
 using Selmerel.DataTransfer.Server.Components.MCP.Services;
 using Selmerel.Oql;
@@ -18,7 +21,7 @@ namespace Selmerel.Tests.Programs;
 
 /// <summary>
 /// The AI service (072) as its README starts it: the built Selmerel.AiService.dll under `dotnet`, reading the
-/// appsettings.production.json beside it (InMemory transport, Redis and PostgreSQL on this machine). An MCP client
+/// appsettings.production.json beside it (Redis and PostgreSQL on this machine), on RabbitMQ as the worker. An MCP client
 /// connects to its SSE endpoint GET /{tenant}/sse/{group} and lists the group's tools: the MCP-tool artifacts of the
 /// tenant's resource catalog that name the group, here the signatures of an MCP service's [McpTool] methods; it calls
 /// one, which the tenant server's MCP server runs.
@@ -67,6 +70,8 @@ public class AiServiceTests
         };
         start.ArgumentList.Add(dll);
         start.Environment["ASPNETCORE_ENVIRONMENT"] = "Production";
+        foreach (var (name, value) in WorkerServerTests.RabbitMq)
+            start.Environment[name] = value;
         _service = Process.Start(start)!;
         _service.OutputDataReceived += (_, e) => { lock (Output) Output.AppendLine(e.Data); };
         _service.ErrorDataReceived += (_, e) => { lock (Output) Output.AppendLine(e.Data); };
@@ -219,6 +224,47 @@ public class AiServiceTests
             Assert.AreNotEqual(true, response.IsError, text + "\n" + ServiceOutput());
             Assert.AreEqual(System.Text.Json.JsonSerializer.Serialize(nameof(JobStatus.Unknown)), text, ServiceOutput());
         });
+    }
+
+    /// <summary>
+    /// A web chat: a SignalR client of the hub gets its client id in the handshake and sends messages. A session that
+    /// does not exist is answered as an error and the service goes on; an agent's session (as an AI flow's agent
+    /// call saves it) is relayed to the worker, whose agent delivery answers back through the AI service.
+    /// </summary>
+    [TestMethod]
+    public void AWebChatMessageIsAnsweredThroughTheWorker()
+    {
+        WorkerServerTests.RunWorker(_ =>
+        {
+            var replies = new System.Collections.Concurrent.BlockingCollection<WebMessageDTO>();
+            var hub = new HubConnectionBuilder().WithUrl($"http://localhost:{Port}/default/chathub").Build();
+            hub.On<WebMessageDTO>("ReceiveMessage", replies.Add);
+            hub.StartAsync().Wait();
+            try
+            {
+                Assert.IsTrue(replies.TryTake(out var handshake, TimeSpan.FromSeconds(30)) && handshake.IsHandshake, ServiceOutput());
+                string Reply(Guid sessionId)
+                {
+                    hub.InvokeAsync("SendMessage", new WebMessageDTO { SessionId = sessionId, Payload = "Hello" }).Wait();
+                    Assert.IsTrue(replies.TryTake(out var reply, TimeSpan.FromSeconds(60)), "No reply\n" + ServiceOutput());
+                    return reply.Payload;
+                }
+
+                Assert.AreEqual("Session info could not be loaded.", Reply(Guid.NewGuid()), ServiceOutput());
+                var session = new AiSessionInfo
+                {
+                    Id = Guid.NewGuid(), AgentType = AiAgentType.AiAgentCall, AiAgentJobId = int.MaxValue, User = "chat",
+                    ClientId = handshake.ClientId, TraceSessionId = -1
+                };
+                SessionInfoServiceFactory.Create(_tenantDb).Save(session);
+                StringAssert.StartsWith(Reply(session.Id), "Error reaching the agent process", ServiceOutput());
+                Assert.IsFalse(_service.HasExited, ServiceOutput());
+            }
+            finally
+            {
+                hub.DisposeAsync().AsTask().Wait();
+            }
+        }, WorkerServerTests.RabbitMq);
     }
 
     [TestMethod]

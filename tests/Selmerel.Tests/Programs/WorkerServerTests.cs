@@ -26,7 +26,7 @@ public class WorkerServerTests
         .Build().GetSection("AppConfig").Get<AppConfig>();
 
     /// <summary>Starts the worker with the given environment settings and waits until its bus has started.</summary>
-    private static void RunWorker(Action<string> whileRunning, params (string Name, string Value)[] environment)
+    internal static void RunWorker(Action<string> whileRunning, params (string Name, string Value)[] environment)
     {
         var dll = WorkerDll();
         Assert.IsTrue(File.Exists(dll), "The worker server is not built: " + dll);
@@ -78,7 +78,7 @@ public class WorkerServerTests
         });
     }
 
-    private static readonly (string Name, string Value)[] RabbitMq =
+    internal static readonly (string Name, string Value)[] RabbitMq =
     {
         ("AppConfig__QueueTransport", "RabbitMq"), ("AppConfig__RabbitMqConfig__Host", "localhost"),
         ("AppConfig__RabbitMqConfig__UserName", "guest"), ("AppConfig__RabbitMqConfig__Password", "guest")
