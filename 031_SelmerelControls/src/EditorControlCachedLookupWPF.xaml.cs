@@ -149,8 +149,8 @@ namespace Selmerel.Controls
             comboBoxKeyColumn.SelectedItem = DynamicCachedLookup.DynamicCacheKeyColumnName;
             numericUpDownCacheCommitDynamic.Value = DynamicCachedLookup.CacheCommitCount;
 
-            radioButtonCacheAfterFirstUseDynamic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.CacheAfterFirstUse;
-            radioButtonFillCacheAtStartDynamic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.FillCacheAtStart;
+            radioButtonCacheAfterFirstUseDynamic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
+            radioButtonFillCacheAtStartDynamic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.LoadAtStart;
 
             // This value from CachedLookup is written last, so it is the one the dynamic box
             // shows.
@@ -160,16 +160,16 @@ namespace Selmerel.Controls
 
         private void RefreshStaticCachingOptions()
         {
-            radioButtonCacheAfterFirstUseStatic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.CacheAfterFirstUse;
-            radioButtonFillCacheAtStartStatic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.FillCacheAtStart;
+            radioButtonCacheAfterFirstUseStatic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
+            radioButtonFillCacheAtStartStatic.IsChecked = CachedLookup.LoadType == LookupCacheLoadType.LoadAtStart;
             // Fill-at-start is disabled when the lookup doesn't support it, though it still shows
             // the stored load type.
             radioButtonFillCacheAtStartStatic.IsEnabled = CachedLookup.SupportsLoadAtStart;
 
             numericUpDownCacheCommitStatic.Value = CachedLookup.CacheCommitCount;
-            // The commit count can be edited only for CacheAfterFirstUse, matching the load-type
+            // The commit count can be edited only for LoadOnFirstUse, matching the load-type
             // handlers.
-            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.CacheAfterFirstUse;
+            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
 
         }
 
@@ -248,12 +248,12 @@ namespace Selmerel.Controls
 
             var rb = (System.Windows.Controls.RadioButton)sender;
             // This handler is wired to Checked only, so the sender is normally checked and the
-            // load type becomes CacheAfterFirstUse. The false branch covers a call while the
+            // load type becomes LoadOnFirstUse. The false branch covers a call while the
             // button is unchecked.
-            CachedLookup.LoadType = rb.IsChecked.Value ? LookupCacheLoadType.CacheAfterFirstUse : LookupCacheLoadType.FillCacheAtStart;
+            CachedLookup.LoadType = rb.IsChecked.Value ? LookupCacheLoadType.LoadOnFirstUse : LookupCacheLoadType.LoadAtStart;
             // The static commit box is enabled only when caching after first use. This holds even
             // when a dynamic button raised the event.
-            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.CacheAfterFirstUse;
+            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
         }
 
         private void radioButtonLoadAllLookupValues_CheckedChanged(object sender, EventArgs e)
@@ -264,9 +264,9 @@ namespace Selmerel.Controls
             }
 
             var rb = (System.Windows.Controls.RadioButton)sender;
-            // This mirrors the handler above: a checked sender means FillCacheAtStart.
-            CachedLookup.LoadType = rb.IsChecked.Value ? LookupCacheLoadType.FillCacheAtStart : LookupCacheLoadType.CacheAfterFirstUse;
-            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.CacheAfterFirstUse;
+            // This mirrors the handler above: a checked sender means LoadAtStart.
+            CachedLookup.LoadType = rb.IsChecked.Value ? LookupCacheLoadType.LoadAtStart : LookupCacheLoadType.LoadOnFirstUse;
+            numericUpDownCacheCommitStatic.IsEnabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
         }
 
         /// <summary>

@@ -156,7 +156,7 @@ namespace Selmerel.TransferControls
             // interface. The second value is the one that stays, and either one can throw if it
             // falls outside the control's range.
             numericUpDownCacheCommitDynamic.Value = DynamicCachedLookup.CacheCommitCount;
-            radioButtonCacheAfterFirstUseDynamic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadAsNeeded;
+            radioButtonCacheAfterFirstUseDynamic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
             radioButtonFillCacheAtStartDynamic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadAtStart;
             numericUpDownCacheCommitDynamic.Value = CachedLookup.CacheCommitCount;
             numericUpDownCacheCommitDynamic.Enabled = true;
@@ -164,7 +164,7 @@ namespace Selmerel.TransferControls
 
         private void RefreshStaticCachingOptions()
         {
-            radioButtonCacheAfterFirstUseStatic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadAsNeeded;
+            radioButtonCacheAfterFirstUseStatic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
             radioButtonFillCacheAtStartStatic.Checked = CachedLookup.LoadType == LookupCacheLoadType.LoadAtStart;
             // The load-at-start button can be disabled while still checked if the stored LoadType
             // is LoadAtStart.
@@ -173,7 +173,7 @@ namespace Selmerel.TransferControls
             // NumericUpDown.Value throws ArgumentOutOfRangeException outside 0..1,000,000,000, so
             // a stored count beyond that range stops the refresh at this line.
             numericUpDownCacheCommitStatic.Value = CachedLookup.CacheCommitCount;
-            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadAsNeeded;
+            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
         }
 
         private void FillCacheKeyColumList()
@@ -254,10 +254,10 @@ namespace Selmerel.TransferControls
             // Only the sender's state is read. When its partner button is checked, this handler
             // also fires for the cleared button, and the complement it stores matches what the
             // partner's handler stores.
-            CachedLookup.LoadType = radioButton.Checked ? LookupCacheLoadType.LoadAsNeeded : LookupCacheLoadType.LoadAtStart;
+            CachedLookup.LoadType = radioButton.Checked ? LookupCacheLoadType.LoadOnFirstUse : LookupCacheLoadType.LoadAtStart;
             // The static commit count can be edited only when loading as needed. The dynamic
             // handlers also change this static box, and the dynamic box always stays enabled.
-            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadAsNeeded;
+            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
         }
 
         private void radioButtonLoadAllLookupValues_CheckedChanged(object sender, EventArgs e)
@@ -268,8 +268,8 @@ namespace Selmerel.TransferControls
             }
 
             var radioButton = (RadioButton)sender;
-            CachedLookup.LoadType = radioButton.Checked ? LookupCacheLoadType.LoadAtStart : LookupCacheLoadType.LoadAsNeeded;
-            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadAsNeeded;
+            CachedLookup.LoadType = radioButton.Checked ? LookupCacheLoadType.LoadAtStart : LookupCacheLoadType.LoadOnFirstUse;
+            numericUpDownCacheCommitStatic.Enabled = CachedLookup.LoadType == LookupCacheLoadType.LoadOnFirstUse;
         }
 
         private void radioButtonCachingTypeChanged_CheckedChanged(object sender, EventArgs e)

@@ -202,7 +202,7 @@ namespace Selmerel.Core
             if (TableInfo != null && DbInfo != null)
             {
                 item.CacheType = LookupCacheType.Db;
-                item.LoadType = LookupCacheLoadType.OnDemand;
+                item.LoadType = LookupCacheLoadType.LoadOnFirstUse;
 
                 item.DbInfo = DbInfo;
                 item.TableInfo = TableInfo;

@@ -9,12 +9,6 @@ namespace Selmerel.Transfer
         /// <summary>
         /// Loads before processing starts.
         /// </summary>
-        LoadAtStart,
-        None,
-        Once,
-        CacheAfterFirstUse,
-        FillCacheAtStart,
-        LoadAsNeeded,
-        OnDemand
+        LoadAtStart
     }
 }

@@ -1761,11 +1761,11 @@ public class DataflowActionOperations : FlowDocumentOperationsBase, IMcpDataflow
             itemData =>
             {
                 // One flag drives both cache settings. When on, the file is cached statically and
-                // loaded once. When off, both settings are None.
+                // loaded at start. When off, there is no cache.
                 itemData.FilePath.SetPath(config.LookupFilePath, true);
                 itemData.LookupFileType = config.LookupFileType;
                 itemData.CacheType = config.CacheLookupFile ? LookupCacheType.Static : LookupCacheType.None;
-                itemData.LoadType = config.CacheLookupFile ? LookupCacheLoadType.Once : LookupCacheLoadType.None;
+                itemData.LoadType = config.CacheLookupFile ? LookupCacheLoadType.LoadAtStart : LookupCacheLoadType.LoadOnFirstUse;
                 
                 var comparer = itemData.Comparer;
                 // Case sensitivity is applied only when the item data has a comparer. Otherwise
