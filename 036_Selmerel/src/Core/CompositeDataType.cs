@@ -12,15 +12,10 @@ namespace Selmerel.Core
         Date,
         DateTime,
         Time,
-        PersonName,
-        CompanyName,
         ArchCharacters,
         Day,
-        FullName,
-        LastFirst,
         LeftCharacters,
         Month,
-        Normal,
         RightCharacters
     }
 }

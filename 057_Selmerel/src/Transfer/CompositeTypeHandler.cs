@@ -25,7 +25,7 @@ namespace Selmerel.Transfer
         {
             { CompositeDataType.None, null },
             {
-                CompositeDataType.PersonName, new List<CompositeDataComponentType>
+                CompositeDataType.Name, new List<CompositeDataComponentType>
                 {
                     CompositeDataComponentType.First,
                     CompositeDataComponentType.Last,
@@ -35,7 +35,7 @@ namespace Selmerel.Transfer
                 }
             },
             {
-                CompositeDataType.CompanyName, new List<CompositeDataComponentType>
+                CompositeDataType.TwoNames, new List<CompositeDataComponentType>
                 {
                     CompositeDataComponentType.First,
                     CompositeDataComponentType.Last,
@@ -215,11 +215,11 @@ namespace Selmerel.Transfer
             {
                 switch (Field.CompositeType)
                 {
-                    case CompositeDataType.PersonName:
+                    case CompositeDataType.Name:
                         ParseName(record, str);
                         break;
 
-                    case CompositeDataType.CompanyName:
+                    case CompositeDataType.TwoNames:
                         ParseName(record, str);
                         break;
 

@@ -411,7 +411,7 @@ namespace Selmerel.TransferControls.TextReport
 			try
 			{
 				var field = CreateField();
-				field.CompositeType = CompositeDataType.LastFirst;
+				field.CompositeType = CompositeDataType.TwoNames;
 				CompositeTypeProcessor.CompositeModified(field, Report.CurrentLayout);
 				Report.AddField(field, Report.CurrentLayout);
 			}
@@ -443,7 +443,7 @@ namespace Selmerel.TransferControls.TextReport
 			{
 				var field = CreateField();
 				field.Name = "Name";
-				field.CompositeType = CompositeDataType.FullName;
+				field.CompositeType = CompositeDataType.Name;
 				CompositeTypeProcessor.CompositeModified(field, Report.CurrentLayout);
 				Report.AddField(field, Report.CurrentLayout);
 			}

@@ -771,12 +771,12 @@ namespace Selmerel.TransferControls.TextReport
 
         private readonly List<object> _commonFilter = new List<object>()
         {
-            CompositeDataType.Normal,
+            CompositeDataType.None,
         };
 
         private readonly List<object> _dateTimeFilter = new List<object>()
         {
-            CompositeDataType.Normal,
+            CompositeDataType.None,
             CompositeDataType.Day,
             CompositeDataType.Month,
             CompositeDataType.Time,
@@ -784,7 +784,7 @@ namespace Selmerel.TransferControls.TextReport
 
         private readonly List<object> _stringFilter = new List<object>()
         {
-            CompositeDataType.Normal,
+            CompositeDataType.None,
             CompositeDataType.ArchCharacters,
             CompositeDataType.LeftCharacters,
             CompositeDataType.RightCharacters,
