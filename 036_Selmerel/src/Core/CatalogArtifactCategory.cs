@@ -63,7 +63,6 @@ namespace Selmerel.Core
         [EnumDescription("Table")]Table,
         [EnumDescription("KPI")]KPI,
         [EnumDescription("Chart")]Chart,
-        [EnumDescription("Source Code")]SourceCode,
         [EnumDescription("Metrics Traffic")]MetricsTraffic,
         [EnumDescription("Metrics External")]MetricsExternal,
         [EnumDescription("Metrics")]Metrics

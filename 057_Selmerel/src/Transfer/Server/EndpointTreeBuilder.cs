@@ -105,9 +105,9 @@ internal class EndpointTreeBuilder : DisposableBase
     {
         foreach (var artifact in artifacts)
         {
-            // Source code artifacts are always expanded again; other artifacts are skipped when an
+            // CAPI endpoint artifacts are always expanded again; other artifacts are skipped when an
             // endpoint for them already exists, which avoids duplicates.
-            if (artifact.ArtifactCategory == CatalogArtifactCategory.SourceCode)
+            if (artifact.ArtifactCategory == CatalogArtifactCategory.CapiEndpoint)
             {
                 StartEndpointProcessorsCapi(artifact, deploymentInfo);
             }
