@@ -94,8 +94,8 @@ namespace Selmerel.ServerManager
 
         private void HandleSupportedFileType()
         {
-            // Only X509 takes a CRT; every other type is read as a PFX bundle.
-            if (ClientCertificate.CertificateType == ClientCertificateType.X509)
+            // Only a certificate (cer) file takes a CRT; every other type is read as a PFX bundle.
+            if (ClientCertificate.CertificateType == ClientCertificateType.cerFile)
             {
                 certificateFilePathControl.FileTypes = new[] { FileType.CRT };
             }
@@ -110,18 +110,18 @@ namespace Selmerel.ServerManager
             comboBoxType.EnumType = typeof(ClientCertificateType);
             // The FtpImplicit type is removed so it cannot be chosen here.
             comboBoxType.Items.Remove(EnumProcessor.GetDescription(ClientCertificateType.FtpImplicit));
-            comboBoxType.CurrentEnumValue = ClientCertificateType.X509;
+            comboBoxType.CurrentEnumValue = ClientCertificateType.cerFile;
             ShowHideControls((ClientCertificateType)comboBoxType.CurrentEnumValue);
         }
 
         private void ShowHideControls(ClientCertificateType type)
         {
-            // X509 needs a separate key file; Pfx needs a password instead. Each control pair
+            // A certificate file needs a separate key file; Pfx needs a password instead. Each control pair
             // shows only for its type.
-            keyFilePathControl.Visibility = type == ClientCertificateType.X509 ? Visibility.Visible : Visibility.Collapsed;
-            textBoxPassword.Visibility = type == ClientCertificateType.Pfx ? Visibility.Visible : Visibility.Collapsed;
-            labelPassword.Visibility = type == ClientCertificateType.Pfx ? Visibility.Visible : Visibility.Collapsed;
-            labelKeyFile.Visibility = type == ClientCertificateType.X509 ? Visibility.Visible : Visibility.Collapsed;
+            keyFilePathControl.Visibility = type == ClientCertificateType.cerFile ? Visibility.Visible : Visibility.Collapsed;
+            textBoxPassword.Visibility = type == ClientCertificateType.PfxFile ? Visibility.Visible : Visibility.Collapsed;
+            labelPassword.Visibility = type == ClientCertificateType.PfxFile ? Visibility.Visible : Visibility.Collapsed;
+            labelKeyFile.Visibility = type == ClientCertificateType.cerFile ? Visibility.Visible : Visibility.Collapsed;
         }
 
         protected override void LocalizeStrings()
@@ -187,8 +187,8 @@ namespace Selmerel.ServerManager
                 InfoBoxWPF.ShowValidation(Localizable.Strings.CrtFileCannotBeEmpty);
                 return false;
             }
-            // The key file is required only for X509; Pfx carries its key inside the bundle.
-            if(string.IsNullOrWhiteSpace(ClientCertificate.CertificateKeyFilePath) && ClientCertificate.CertificateType == ClientCertificateType.X509)
+            // The key file is required only for a certificate file; Pfx carries its key inside the bundle.
+            if(string.IsNullOrWhiteSpace(ClientCertificate.CertificateKeyFilePath) && ClientCertificate.CertificateType == ClientCertificateType.cerFile)
             {
                 DialogResult = false;
                 InfoBoxWPF.ShowValidation(Localizable.Strings.KeyFileCannotBeEmpty);

@@ -15,8 +15,6 @@ namespace Selmerel.Core
         cerFile,
         [EnumDescription("A Symmetric")]ASymmetric,
         Partner,
-        FtpImplicit,
-        Pfx,
-        X509
+        FtpImplicit
     }
 }
