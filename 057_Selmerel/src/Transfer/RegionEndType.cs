@@ -20,10 +20,6 @@ namespace Selmerel.Transfer
 
         [EnumDescription("Till Specific Text")]
         SpecificText,
-        BelowLastHeaderLine,
-        Count,
-        FixedLineCount,
-        PatternInclusive,
-        SpecificCharacters
+        BelowLastHeaderLine
     }
 }

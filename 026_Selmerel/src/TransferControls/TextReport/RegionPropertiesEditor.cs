@@ -270,9 +270,8 @@ namespace Selmerel.TransferControls.TextReport
 
 		private void HandleEndTypeChange()
 		{
-			// A line count is meaningful only when the region ends by Count or LineCount.
+			// A line count is meaningful only when the region ends by LineCount.
 			labelLineCount.Visible = numericUpDownLineCount.Visible =
-				                         ReportMiningProperties.EndType == RegionEndType.Count ||
 				                         ReportMiningProperties.EndType == RegionEndType.LineCount;
 		}
 

@@ -328,17 +328,17 @@ public partial class RegionPropertiesEditorWPF : BaseUserControlWPF, IDocumentOb
 
 	private void HandleEndTypeChange()
 	{
-		// End text is shown only for PatternInclusive and SpecificCharacters. BelowLastHeaderLine
+		// End text is shown only for RegularExpression and SpecificText. BelowLastHeaderLine
 		// and LineCount show a line count. Any other end type hides the count.
-		labelText.Visibility = textBoxInputText.Visibility = ((ReportMiningProperties.EndType == RegionEndType.PatternInclusive || ReportMiningProperties.EndType == RegionEndType.SpecificCharacters) ? Visibility.Visible : Visibility.Collapsed);
+		labelText.Visibility = textBoxInputText.Visibility = ((ReportMiningProperties.EndType == RegionEndType.RegularExpression || ReportMiningProperties.EndType == RegionEndType.SpecificText) ? Visibility.Visible : Visibility.Collapsed);
 		switch (ReportMiningProperties.EndType)
 		{
 			case RegionEndType.BelowLastHeaderLine:
 			case RegionEndType.LineCount:
 				SetLineCountLayout();
 				break;
-			case RegionEndType.PatternInclusive:
-			case RegionEndType.SpecificCharacters:
+			case RegionEndType.RegularExpression:
+			case RegionEndType.SpecificText:
 				SetRegularExpressionLayout();
 				break;
 			default:
@@ -513,7 +513,7 @@ public partial class RegionPropertiesEditorWPF : BaseUserControlWPF, IDocumentOb
 		InitializeArea();
 		labelLineCount.Visibility = numericUpDownLineCount.Visibility = Visibility.Visible;
 
-		if (ReportMiningProperties.EndType == RegionEndType.SpecificCharacters)
+		if (ReportMiningProperties.EndType == RegionEndType.SpecificText)
 		{
 			toolTipRegionEndTypeSpecificText.Visibility = Visibility.Visible;
 			toolTipRegionEndTypeSpecificText.SetToolTipText(Localizable.Controls.SpecifiedCharactersToolTip);

@@ -781,7 +781,7 @@ namespace Selmerel.TransferControls.TextReport
             try
             {
                 // Auto create is refused unless the layout has a fixed line count.
-                if (reportMiningLayout.EndType != RegionEndType.FixedLineCount)
+                if (reportMiningLayout.EndType != RegionEndType.LineCount)
                 {
                     InfoBox.ShowMessage(this, "Auto create is supported only for layouts with fixed line count.");
                     return;
