@@ -362,7 +362,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         try
         {
-            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.B2C);
+            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.AzureB2C);
 
             JaldaLinContext.Client.UserContext.IsB2CLocalAccount = true;
 
@@ -450,7 +450,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         try
         {
-            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.AzureAD);
+            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.Azure);
 
             JaldaLinContext.Client.UserContext.IsB2CLocalAccount = false;
             JaldaLinContext.Client.UserContext.B2CPolicyName = null;
@@ -476,7 +476,7 @@ public abstract partial class RestUserSimpleLoginControlWPF
     {
         try
         {
-            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.AzureAD);
+            var azureAuthentication = await AzureAuthenticator.PerformUserAuthentication(OAuth2Authenticators.Azure);
 
             JaldaLinContext.Client.UserContext.IsB2CLocalAccount = false;
             JaldaLinContext.Client.UserContext.B2CPolicyName = null;

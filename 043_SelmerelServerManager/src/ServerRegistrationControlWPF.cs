@@ -498,7 +498,7 @@ namespace Selmerel.ServerManager
 		{
 			if (JaldaLinContext.UseAzureAuthForTenant && JaldaLinContext.UserContext.WebAuthentication.IsAccessTokenExpiring(20))
 			{
-				var webAuth = await AzureAuthenticator.TryRefreshingAccessToken(JaldaLinContext.Client.UserContext.IsB2CLocalAccount == true ? OAuth2Authenticators.SelmerelAuthenticator : OAuth2Authenticators.Azure);
+				var webAuth = await AzureAuthenticator.TryRefreshingAccessToken(JaldaLinContext.Client.UserContext.IsB2CLocalAccount == true ? OAuth2Authenticators.AzureB2C : OAuth2Authenticators.Azure);
 
 				JaldaLinContext.UserContext.WebAuthentication = webAuth;
 				JaldaLinContext.UserAccess.AuthToken = webAuth.AccessToken;

@@ -8,8 +8,5 @@ public enum OAuth2Authenticators
     Azure,
     AzureB2C,
     None,
-    AzureAD,
-    B2C,
-    Exchange,
-    SelmerelAuthenticator
+    Exchange
 }
