@@ -78,7 +78,7 @@ namespace Selmerel.TransferControls
         /// Passes IgnoreIONodes on so that searches match the shortened paths GetObjectPath
         /// returns.
         /// </summary>
-        protected override ObjectPath CreateObjectSearchPath(string entityPath, TreeSearchType searchType = TreeSearchType.ANY)
+        protected override ObjectPath CreateObjectSearchPath(string entityPath, TreeSearchType searchType = TreeSearchType.NotSpecified)
         {
             return PathUtility.CreateSearchPath(entityPath, searchType, IgnoreIONodes);
         }

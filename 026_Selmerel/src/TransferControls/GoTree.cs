@@ -213,17 +213,17 @@ namespace Selmerel.TransferControls
             imageList.Images.SetKeyName(1, OBJECT_NAME);
         }
 
-        public GoTreeNode GetNode(IMetaElement metaElement, TreeSearchType searchType = TreeSearchType.Default)
+        public GoTreeNode GetNode(IMetaElement metaElement, TreeSearchType searchType = TreeSearchType.NotSpecified)
         {
             return GetNode(metaElement.Name, List, searchType);
         }
 
-        public GoTreeNode GetNode(string metaElementName, TreeSearchType searchType = TreeSearchType.Default)
+        public GoTreeNode GetNode(string metaElementName, TreeSearchType searchType = TreeSearchType.NotSpecified)
         {
             return GetNode(metaElementName, List, searchType);
         }
 
-        private GoTreeNode GetNode(string entityPath, GoTreeNodeCollection list, TreeSearchType searchType = TreeSearchType.Default)
+        private GoTreeNode GetNode(string entityPath, GoTreeNodeCollection list, TreeSearchType searchType = TreeSearchType.NotSpecified)
         {
             if (string.IsNullOrEmpty(entityPath))
                 return null;
@@ -236,7 +236,7 @@ namespace Selmerel.TransferControls
         /// <summary>
         /// We need to have an ObjectPath created every time we search a node; but this depends on the search type.
         /// </summary>
-        protected virtual ObjectPath CreateObjectSearchPath(string entityPath, TreeSearchType searchType = TreeSearchType.Default)
+        protected virtual ObjectPath CreateObjectSearchPath(string entityPath, TreeSearchType searchType = TreeSearchType.NotSpecified)
         {
             return new ObjectPath(entityPath);
         }

@@ -19,8 +19,6 @@ namespace Selmerel.Transfer
         /// Represents an output meta tree.
         /// </summary>
         Output,
-        ANY,
-        Default,
         DestinationTree,
         RootNodeOnly,
         SourceTree
