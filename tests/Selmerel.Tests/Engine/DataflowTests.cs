@@ -216,6 +216,46 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A database lookup with a static cache filled at start, as the designer's cached-lookup editor sets it, reads
+    /// its whole table when the job starts: the table is a view whose rows count their reads, and the row that no
+    /// record asks for is read too.
+    /// </summary>
+    [TestMethod]
+    public void ALookupSetToFillItsCacheAtStartReadsItsWholeTable()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var dbInfo = CreatePostgreSqlTable("DataflowLookupRows");
+        try
+        {
+            ExecuteSql(dbInfo, "INSERT INTO public.\"DataflowLookupRows\" VALUES ('bolt'), ('nut'); " +
+                "DROP SEQUENCE IF EXISTS public.dataflow_lookup_reads CASCADE; CREATE SEQUENCE public.dataflow_lookup_reads; " +
+                "CREATE VIEW public.\"DataflowLookup\" AS SELECT \"Line\" AS \"Name\", nextval('public.dataflow_lookup_reads') AS \"Reads\" FROM public.\"DataflowLookupRows\"");
+            var document = BuildFlow(sourcePath, Path.Combine(_dir, "out.csv"), flowPath);
+            var lookup = DynamicActionBuilder.CreateDbLookup(dbInfo, new TableInfo("DataflowLookup", "public"));
+            var lookupData = (DataflowItemDataDbLookupMap)lookup.ItemData;
+            lookupData.CacheType = LookupCacheType.Static;
+            lookupData.LoadType = LookupCacheLoadType.LoadAtStart;
+            ((DataflowItemDataExpressionList)document.Actions.Single(a => a.Name == "Transform").ItemData).Layout.AddField("Reads", DataType.Integer);
+            document.Actions.Add(lookup);
+            document.Maps.Add(new FlowDocumentItemMap { Start = "Source.Name", End = lookup.Name + ".Name" });
+            document.Maps.Add(new FlowDocumentItemMap { Start = lookup.Name + ".Reads", End = "Transform.Reads" });
+
+            var (status, error) = Run(document, flowPath);
+
+            Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
+            using var connection = dbInfo.CreateAndOpenConnection();
+            using var command = dbInfo.GetProvider().CreateCommand("SELECT last_value FROM public.dataflow_lookup_reads", connection);
+            Assert.AreEqual(2L, command.ExecuteScalar());
+        }
+        finally
+        {
+            ExecuteSql(dbInfo, "DROP SEQUENCE public.dataflow_lookup_reads CASCADE; DROP TABLE public.\"DataflowLookupRows\"");
+        }
+    }
+
+    /// <summary>
     /// The destination's table is dropped after the flow is built: the verifier (DbLayout's table check) ends
     /// the job before anything runs, with the error it writes.
     /// </summary>
