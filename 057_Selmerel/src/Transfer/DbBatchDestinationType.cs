@@ -10,7 +10,5 @@ public enum DbBatchDestinationType
     /// </summary>
     Database,
     Excel,
-    Delimited,
-    SingleTable,
-    Tables
+    Delimited
 }

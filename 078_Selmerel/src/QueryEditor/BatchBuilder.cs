@@ -17,7 +17,7 @@ namespace Selmerel.QueryEditor
                 SourceDbInfo = GetDefaultSourceDbInfo(sourceDataProvider)
             };
 
-            if (destinationType == DbBatchDestinationType.SingleTable)
+            if (destinationType == DbBatchDestinationType.Database)
             {
                 batch.DestinationDbInfo = GetDefaultDestinationDbInfo(destinationDataProvider);
             }

@@ -42,7 +42,7 @@ namespace Selmerel.Transfer.Wizards
 			// Destination types other than these three add no pages.
 			switch (_Batch.DbBatchDestinationType)
 			{
-				case DbBatchDestinationType.Tables:
+				case DbBatchDestinationType.Database:
 					CreateTablesDestinationWizard();
 					break;
 				case DbBatchDestinationType.Excel:
