@@ -11,7 +11,5 @@ public enum EmailProtocol
 
     [EnumDescription("POP3")] Pop3,
 
-    [EnumDescription("SMTP")] Smtp,
-    [EnumDescription("POP3v3")]POP3v3,
-    [EnumDescription("IMA Pv4")]IMAPv4
+    [EnumDescription("SMTP")] Smtp
 }

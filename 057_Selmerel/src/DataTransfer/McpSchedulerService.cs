@@ -1096,7 +1096,7 @@ public partial class McpSchedulerService : McpServiceServer
                 Port = port,
                 RequireSSL = useSsl,
                 ProviderType = Selmerel.Core.Files.FSProviderType.Mailkit,
-                EmailProtocol = useSsl ? EmailProtocol.IMAPv4 : EmailProtocol.POP3v3
+                EmailProtocol = useSsl ? EmailProtocol.Imap : EmailProtocol.Pop3
             };
 
             // Build email filters

@@ -47,7 +47,7 @@ namespace Selmerel.Transfer.Wizards
                     {
                         // IMAP4 uses an IMAP connection test; every other protocol is tested over
                         // POP3.
-                        if (((DataflowItemDataSourceEmailBase)ItemData).Protocol == EmailProtocol.IMAPv4)
+                        if (((DataflowItemDataSourceEmailBase)ItemData).Protocol == EmailProtocol.Imap)
                         {
                             iHasWebInfo.WebInfo = webConnectionControl.Connection;
                             JaldaLinContext.UserContext.Personalizer.MruManager.AddInstance(webConnectionControl.MruTagName, XmlConverter.ClassObjectToXml(webConnectionControl.Connection), string.Empty);
