@@ -56,13 +56,13 @@ public class DelimitedParserOptionsEditor : BaseDataFlowItemEditorControl
 		panelFieldDelimiter.Visible = panelMultipleRecords.Visible = panelArrayValues.Visible = false;
 		switch (ParserObject.DataPattern)
 		{
-			case ParserDataPattern.SimpleRow:
+			case ParserDataPattern.SingleRecord:
 				panelFieldDelimiter.Visible = true;
 				break;
-			case ParserDataPattern.MultipleRows:
+			case ParserDataPattern.MultipleRecords:
 				panelFieldDelimiter.Visible = panelMultipleRecords.Visible = true;
 				break;
-			case ParserDataPattern.Array:
+			case ParserDataPattern.FieldArrays:
 				panelArrayValues.Visible = true;
 				break;
 		}

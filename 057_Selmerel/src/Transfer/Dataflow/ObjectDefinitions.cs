@@ -14,11 +14,7 @@ namespace Selmerel.Transfer.Dataflow
         [EnumDescription("Multiple Record")]
         MultipleRecords,
         [EnumDescription("Field Arrays")]
-        FieldArrays,
-        Array,
-        MultipleRows,
-        SimpleRow,
-        SingleRecordArray
+        FieldArrays
     }
 
     /// <summary>

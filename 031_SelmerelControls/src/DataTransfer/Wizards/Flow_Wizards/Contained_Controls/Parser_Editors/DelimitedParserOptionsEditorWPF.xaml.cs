@@ -90,7 +90,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Contained_Controls
                 case ParserDataPattern.MultipleRecords:
                     panelFieldDelimiter.Visibility = panelMultipleRecords.Visibility = System.Windows.Visibility.Visible;
                     break;
-                case ParserDataPattern.SingleRecordArray:
+                case ParserDataPattern.FieldArrays:
                     panelArrayValues.Visibility = System.Windows.Visibility.Visible;
                     break;
                 default:
