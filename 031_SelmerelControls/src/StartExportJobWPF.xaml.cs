@@ -82,7 +82,7 @@ namespace Selmerel.Controls
 
             switch (JobAction.SourceType)
             {
-                case ExportFormatType.Database:
+                case ExportFormatType.DatabaseTable:
                     labelDetailsSource.Content = JobAction.DbInfo.ToString();
 
                     // The table picker gets a connection only when the stored database info passes
@@ -97,12 +97,12 @@ namespace Selmerel.Controls
 
                     break;
 
-                case ExportFormatType.Delimited:
+                case ExportFormatType.DelimitedFile:
                     fileTextBoxAndButtonDelimitedSource.FilePath =
                         JobAction.SourceFile;
                     break;
 
-                case ExportFormatType.Excel:
+                case ExportFormatType.ExcelFile:
                     fileTextBoxAndButtonExcelSource.FilePath
                         = JobAction.SourceFile;
                     break;
@@ -110,16 +110,16 @@ namespace Selmerel.Controls
 
             switch (JobAction.DestinationType)
             {
-                case ExportFormatType.Database:
+                case ExportFormatType.DatabaseTable:
                     labelDetailsDest.Content = JobAction.DestinationDbInfo.ToString();
                     break;
 
-                case ExportFormatType.Delimited:
+                case ExportFormatType.DelimitedFile:
                     fileTextBoxAndButtonDelimitedDest.FilePath
                         = JobAction.DestinationDirectory;
                     break;
 
-                case ExportFormatType.Excel:
+                case ExportFormatType.ExcelFile:
                     fileTextBoxAndButtonExcelDest.FilePath
                         = JobAction.DestinationDirectory;
                     break;
@@ -128,22 +128,22 @@ namespace Selmerel.Controls
             // Setting IsChecked from code does not raise Click, so these lines never reach the
             // radio handlers. This is why the handlers are wired to Click rather than Checked.
             radioButtonDatabaseSource.IsChecked = 
-                JobAction.SourceType == ExportFormatType.Database;
+                JobAction.SourceType == ExportFormatType.DatabaseTable;
 
             radioButtonDelimitedSource.IsChecked =
-                JobAction.SourceType == ExportFormatType.Delimited;
+                JobAction.SourceType == ExportFormatType.DelimitedFile;
 
             radioButtonExcelSource.IsChecked =
-                JobAction.SourceType == ExportFormatType.Excel;
+                JobAction.SourceType == ExportFormatType.ExcelFile;
 
             radioButtonDbDestination.IsChecked =
-                JobAction.DestinationType == ExportFormatType.Database;
+                JobAction.DestinationType == ExportFormatType.DatabaseTable;
 
             radioButtonDelimitedDest.IsChecked =
-                JobAction.DestinationType == ExportFormatType.Delimited;
+                JobAction.DestinationType == ExportFormatType.DelimitedFile;
 
             radioButtonExcelDest.IsChecked =
-                JobAction.DestinationType == ExportFormatType.Excel;
+                JobAction.DestinationType == ExportFormatType.ExcelFile;
             // Runs after the radio states are set, but it reads the job's types rather than the
             // radios, so the two agree only while the job is the source of truth.
             HandleEnableDisable();
@@ -162,26 +162,26 @@ namespace Selmerel.Controls
         {
             tableInfoControl.IsEnabled =
                 buttonDbInfoSource.IsEnabled =
-                JobAction.SourceType == ExportFormatType.Database;
+                JobAction.SourceType == ExportFormatType.DatabaseTable;
 
             // Uses DbInfo.ToString() unguarded, so a Database source assumes DbInfo is set.
-            labelDetailsSource.Content = JobAction.SourceType == ExportFormatType.Database ? JobAction.DbInfo.ToString() : "...";
+            labelDetailsSource.Content = JobAction.SourceType == ExportFormatType.DatabaseTable ? JobAction.DbInfo.ToString() : "...";
 
             fileTextBoxAndButtonDelimitedSource.IsEnabled =
-                JobAction.SourceType == ExportFormatType.Delimited;
+                JobAction.SourceType == ExportFormatType.DelimitedFile;
 
             fileTextBoxAndButtonDelimitedDest.IsEnabled =
-                JobAction.DestinationType == ExportFormatType.Delimited;
+                JobAction.DestinationType == ExportFormatType.DelimitedFile;
 
             fileTextBoxAndButtonExcelDest.IsEnabled =
-                JobAction.DestinationType == ExportFormatType.Excel;
+                JobAction.DestinationType == ExportFormatType.ExcelFile;
 
             fileTextBoxAndButtonExcelSource.IsEnabled =
-                JobAction.SourceType == ExportFormatType.Excel;
+                JobAction.SourceType == ExportFormatType.ExcelFile;
 
-            labelDetailsDest.Content = JobAction.DestinationType == ExportFormatType.Database ? JobAction.DestinationDbInfo.ToString() : "...";
+            labelDetailsDest.Content = JobAction.DestinationType == ExportFormatType.DatabaseTable ? JobAction.DestinationDbInfo.ToString() : "...";
             
-            buttonDbDest.IsEnabled = JobAction.DestinationType == ExportFormatType.Database;
+            buttonDbDest.IsEnabled = JobAction.DestinationType == ExportFormatType.DatabaseTable;
         }
 
         #endregion
@@ -265,7 +265,7 @@ namespace Selmerel.Controls
         {
             if (radioButtonDatabaseSource.IsChecked == true)
             {
-                JobAction.SourceType = ExportFormatType.Database;
+                JobAction.SourceType = ExportFormatType.DatabaseTable;
                 fileTextBoxAndButtonDelimitedSource.FilePath =
                 fileTextBoxAndButtonExcelSource.FilePath = null;
                 tableInfoControl.CurrentInstance = null;
@@ -274,7 +274,7 @@ namespace Selmerel.Controls
 
             if (radioButtonDelimitedSource.IsChecked == true)
             {
-                JobAction.SourceType = ExportFormatType.Delimited;
+                JobAction.SourceType = ExportFormatType.DelimitedFile;
                 fileTextBoxAndButtonExcelSource.FilePath = null;
                 tableInfoControl.CurrentInstance = null;
                 tableInfoControl.BorderThickness = new Thickness(0, 0, 0, 0);
@@ -282,7 +282,7 @@ namespace Selmerel.Controls
 
             if (radioButtonExcelSource.IsChecked == true)
             {
-                JobAction.SourceType = ExportFormatType.Excel;
+                JobAction.SourceType = ExportFormatType.ExcelFile;
                 fileTextBoxAndButtonDelimitedSource.FilePath = null;
                 tableInfoControl.CurrentInstance = null;
                 tableInfoControl.BorderThickness = new Thickness(0, 0, 0, 0);
@@ -296,20 +296,20 @@ namespace Selmerel.Controls
         {
             if (radioButtonDbDestination.IsChecked == true)
             {
-                JobAction.DestinationType = ExportFormatType.Database;
+                JobAction.DestinationType = ExportFormatType.DatabaseTable;
                 fileTextBoxAndButtonExcelDest.FilePath =
                 fileTextBoxAndButtonDelimitedDest.FilePath = null;
             }
 
             if (radioButtonDelimitedDest.IsChecked == true)
             {
-                JobAction.DestinationType = ExportFormatType.Delimited;
+                JobAction.DestinationType = ExportFormatType.DelimitedFile;
                 fileTextBoxAndButtonExcelDest.FilePath = null;
             }
 
             if (radioButtonExcelDest.IsChecked == true)
             {
-                JobAction.DestinationType = ExportFormatType.Excel;
+                JobAction.DestinationType = ExportFormatType.ExcelFile;
                 fileTextBoxAndButtonDelimitedDest.FilePath = null;
             }
         }

@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
 
             switch (JobAction.SourceType)
             {
-                case ExportFormatType.Database:
+                case ExportFormatType.DatabaseTable:
                     labelDetailsSource.Text = JobAction.DbInfo.ToString();
                     // The table picker is bound only when IsValid(false) passes; otherwise it
                     // keeps whatever instance it had.
@@ -52,39 +52,39 @@ namespace Selmerel.TransferControls
 
                     break;
 
-                case ExportFormatType.Delimited:
+                case ExportFormatType.DelimitedFile:
                     fileTextBoxAndButtonDelimitedSource.FilePath = JobAction.SourceFile;
                     break;
 
-                case ExportFormatType.Excel:
+                case ExportFormatType.ExcelFile:
                     fileTextBoxAndButtonExcelSource.FilePath = JobAction.SourceFile;
                     break;
             }
 
             switch (JobAction.DestinationType)
             {
-                case ExportFormatType.Database:
+                case ExportFormatType.DatabaseTable:
                     labelDetailsDest.Text = JobAction.DestinationDbInfo.ToString();
                     break;
 
-                case ExportFormatType.Delimited:
+                case ExportFormatType.DelimitedFile:
                     fileTextBoxAndButtonDelimitedDest.FilePath = JobAction.DestinationDirectory;
                     break;
 
-                case ExportFormatType.Excel:
+                case ExportFormatType.ExcelFile:
                     fileTextBoxAndButtonExcelDest.FilePath = JobAction.DestinationDirectory;
                     break;
             }
 
             // The radios are set after the paths and labels. With _Suspended on, their
             // CheckedChanged handlers do not clear the paths set above.
-            radioButtonDatabaseSource.Checked = JobAction.SourceType == ExportFormatType.Database;
-            radioButtonDelimitedSource.Checked = JobAction.SourceType == ExportFormatType.Delimited;
-            radioButtonExcelSource.Checked = JobAction.SourceType == ExportFormatType.Excel;
+            radioButtonDatabaseSource.Checked = JobAction.SourceType == ExportFormatType.DatabaseTable;
+            radioButtonDelimitedSource.Checked = JobAction.SourceType == ExportFormatType.DelimitedFile;
+            radioButtonExcelSource.Checked = JobAction.SourceType == ExportFormatType.ExcelFile;
 
-            radioButtonDbDestination.Checked = JobAction.DestinationType == ExportFormatType.Database;
-            radioButtonDelimitedDest.Checked = JobAction.DestinationType == ExportFormatType.Delimited;
-            radioButtonExcelDest.Checked = JobAction.DestinationType == ExportFormatType.Excel;
+            radioButtonDbDestination.Checked = JobAction.DestinationType == ExportFormatType.DatabaseTable;
+            radioButtonDelimitedDest.Checked = JobAction.DestinationType == ExportFormatType.DelimitedFile;
+            radioButtonExcelDest.Checked = JobAction.DestinationType == ExportFormatType.ExcelFile;
 
             // HandleEnableDisable runs last, so the enabled state and the label text follow the
             // loaded SourceType and DestinationType.
@@ -97,25 +97,25 @@ namespace Selmerel.TransferControls
         {
             // The source table picker and its connection button are usable only for a database
             // source; the other controls are enabled to match the chosen type.
-            tableInfoControl.Enabled = buttonDbInfoSource.Enabled = JobAction.SourceType == ExportFormatType.Database;
+            tableInfoControl.Enabled = buttonDbInfoSource.Enabled = JobAction.SourceType == ExportFormatType.DatabaseTable;
 
             // When the source is not a database the label is reset to "...", so a connection
             // string from an earlier choice is not left on screen.
             labelDetailsSource.Text =
-                JobAction.SourceType == ExportFormatType.Database
+                JobAction.SourceType == ExportFormatType.DatabaseTable
                     ? JobAction.DbInfo.ToString()
                     : @"...";
 
-            fileTextBoxAndButtonDelimitedSource.Enabled = JobAction.SourceType == ExportFormatType.Delimited;
-            fileTextBoxAndButtonDelimitedDest.Enabled = JobAction.DestinationType == ExportFormatType.Delimited;
-            fileTextBoxAndButtonExcelDest.Enabled = JobAction.DestinationType == ExportFormatType.Excel;
-            fileTextBoxAndButtonExcelSource.Enabled = JobAction.SourceType == ExportFormatType.Excel;
+            fileTextBoxAndButtonDelimitedSource.Enabled = JobAction.SourceType == ExportFormatType.DelimitedFile;
+            fileTextBoxAndButtonDelimitedDest.Enabled = JobAction.DestinationType == ExportFormatType.DelimitedFile;
+            fileTextBoxAndButtonExcelDest.Enabled = JobAction.DestinationType == ExportFormatType.ExcelFile;
+            fileTextBoxAndButtonExcelSource.Enabled = JobAction.SourceType == ExportFormatType.ExcelFile;
 
             labelDetailsDest.Text =
-                JobAction.DestinationType == ExportFormatType.Database
+                JobAction.DestinationType == ExportFormatType.DatabaseTable
                     ? JobAction.DestinationDbInfo.ToString()
                     : @"...";
-            buttonDbDest.Enabled = JobAction.DestinationType == ExportFormatType.Database;
+            buttonDbDest.Enabled = JobAction.DestinationType == ExportFormatType.DatabaseTable;
         }
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace Selmerel.TransferControls
         {
             if (radioButtonDatabaseSource.Checked)
             {
-                JobAction.SourceType = ExportFormatType.Database;
+                JobAction.SourceType = ExportFormatType.DatabaseTable;
                 // Both file boxes feed the same JobAction.SourceFile, so a database source empties
                 // both. The checked file type keeps its own box and clears only the other one.
                 fileTextBoxAndButtonDelimitedSource.FilePath = fileTextBoxAndButtonExcelSource.FilePath = null;
@@ -206,7 +206,7 @@ namespace Selmerel.TransferControls
 
             if (radioButtonDelimitedSource.Checked)
             {
-                JobAction.SourceType = ExportFormatType.Delimited;
+                JobAction.SourceType = ExportFormatType.DelimitedFile;
                 fileTextBoxAndButtonExcelSource.FilePath = null;
                 tableInfoControl.CurrentInstance = null;
                 tableInfoControl.BorderStyle = BorderStyle.None;
@@ -214,7 +214,7 @@ namespace Selmerel.TransferControls
 
             if (radioButtonExcelSource.Checked)
             {
-                JobAction.SourceType = ExportFormatType.Excel;
+                JobAction.SourceType = ExportFormatType.ExcelFile;
                 fileTextBoxAndButtonDelimitedSource.FilePath = null;
                 tableInfoControl.CurrentInstance = null;
                 tableInfoControl.BorderStyle = BorderStyle.None;
@@ -230,19 +230,19 @@ namespace Selmerel.TransferControls
         {
             if (radioButtonDbDestination.Checked)
             {
-                JobAction.DestinationType = ExportFormatType.Database;
+                JobAction.DestinationType = ExportFormatType.DatabaseTable;
                 fileTextBoxAndButtonExcelDest.FilePath = fileTextBoxAndButtonDelimitedDest.FilePath = null;
             }
 
             if (radioButtonDelimitedDest.Checked)
             {
-                JobAction.DestinationType = ExportFormatType.Delimited;
+                JobAction.DestinationType = ExportFormatType.DelimitedFile;
                 fileTextBoxAndButtonExcelDest.FilePath = null;
             }
 
             if (radioButtonExcelDest.Checked)
             {
-                JobAction.DestinationType = ExportFormatType.Excel;
+                JobAction.DestinationType = ExportFormatType.ExcelFile;
                 fileTextBoxAndButtonDelimitedDest.FilePath = null;
             }
         }

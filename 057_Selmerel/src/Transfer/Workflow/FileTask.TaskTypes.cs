@@ -12,9 +12,6 @@ namespace Selmerel.Transfer.Workflow
         DatabaseTable,
         DelimitedFile,
         ExcelFile,
-        FixedLengthFile,
-        Database,
-        Delimited,
-        Excel
+        FixedLengthFile
     }
 }
