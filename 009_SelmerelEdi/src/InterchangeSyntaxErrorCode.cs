@@ -8,9 +8,9 @@ namespace Selmerel.Edi
     {
         None = 0,
         InterchangeNotSupported = 1,
-        MissingRequiredInterchangeTrailerSegment = 3,
-        InterchangeTrailerControlNumberDoesNotMatchHeaderControlNumber = 4,
-        NumberOfIncludedFunctionalGroupsDoesNotEqualActualPresent = 5,
+        InterchangeTrailerMissing = 3,
+        InterchangeControlNumberInHeaderAndTrailerDoNotMatch = 4,
+        NumberOfIncludedFunctionalGroupsDoesNotMatchActualCount = 5,
         InterchangeNumberViolatesSyntax = 6,
     }
 }

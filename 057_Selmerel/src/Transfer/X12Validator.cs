@@ -149,7 +149,7 @@ public class X12Validator : EdiValidator
         // when no header was read.
         if (line == null && CurrentInterchange is { IsPlaceHolder: false })
         {
-            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.MissingRequiredInterchangeTrailerSegment);
+            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.InterchangeTrailerMissing);
             return;
         }
 
@@ -163,12 +163,12 @@ public class X12Validator : EdiValidator
 
         if (ic.NumberOfFunctionalGroups != numberOfFunctionalGroups)
         {
-            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.NumberOfIncludedFunctionalGroupsDoesNotEqualActualPresent);
+            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.NumberOfIncludedFunctionalGroupsDoesNotMatchActualCount);
         }
 
         if (ic.InterchangeControlNumber != interchangeControlNumber)
         {
-            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.InterchangeTrailerControlNumberDoesNotMatchHeaderControlNumber);
+            ic.ErrorCodes.Add(InterchangeSyntaxErrorCode.InterchangeControlNumberInHeaderAndTrailerDoNotMatch);
         }
     }
 
