@@ -64,7 +64,7 @@ namespace Selmerel.WindowsControls
 						SetToControlVisibility(true);
 						break;
 					} 
-					case InputType.Simple:
+					case InputType.SingleValue:
 					{
 						SetFromControlVisibility("Date:", true);
                         SetToControlVisibility(false);

@@ -300,7 +300,7 @@ namespace Selmerel.WindowsControls
 				{
 					// With nothing picked in the combo, strings default to Contain; dates, numbers
 					// and booleans to LargerThan below, and other types keep their operator.
-					FilterElement.Operator = QbeOperatorList.Instance[Query.Operator.Contain].Operator;
+					FilterElement.Operator = QbeOperatorList.Instance[Query.Operator.PartialMatch].Operator;
 				}
 				else if (comboBoxOtherOperator.SelectedIndex < 0)
 				{

@@ -79,8 +79,7 @@ namespace Selmerel.Query
         SingleValue = 0,
         Range = 1,
         List = 2,
-        None = 3,
-        Simple = 4
+        None = 3
     }
 
     /// <summary>
@@ -107,7 +106,6 @@ namespace Selmerel.Query
         IsNotNull = 15,
         IsEmptyString = 16,
         IsNotEmptyString = 17,
-        Contain = 18,
         FlagEqual = 19,
         Like = 20
     }
