@@ -91,7 +91,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
     /// </summary>
     public void InitializeMembersHistogram(DataType dataType)
     {
-        DistributionPlotsModel.PlotProperties.AggregateType = AggregateType.Count;
+        DistributionPlotsModel.PlotProperties.AggregateType = AggregateType.Frequency;
         DistributionPlotsModel.PlotProperties.DataPrep = true;
         if (dataType is DataType.Decimal or DataType.Real or DataType.Integer)
         {
@@ -120,7 +120,7 @@ public class DataPrepFieldVisualization : DataPrepVisualizationBase
     {
         DistributionPlotsModel.PlotProperties = new PieProperties()
         {
-            AggregateType = AggregateType.Count
+            AggregateType = AggregateType.Frequency
         };
 
         PlotHandler = new PlotHandlerPieDataPrep(DistributionPlotsModel.PlotProperties,HtmlWriter);

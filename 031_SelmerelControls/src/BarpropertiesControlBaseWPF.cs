@@ -67,7 +67,7 @@ public partial class BarPropertiesControlBaseWPF : PlotPropertiesControlWPF, ISu
         }
 
         // Count aggregation works on any field type, so no type check is needed.
-        if (BarProperties.AggregateType == AggregateType.Count)
+        if (BarProperties.AggregateType == AggregateType.Frequency)
         {
             return true;
         }

@@ -122,7 +122,7 @@ namespace Selmerel.Controls
             if (comboBoxDataField.SelectedIndex < 0)
                 return true;
 
-            if (PlotProperties.AggregateType == AggregateType.Count)
+            if (PlotProperties.AggregateType == AggregateType.Frequency)
                 return true;
 
             // The combo box index is used directly as an index into Layout.Fields. This relies on

@@ -21,6 +21,5 @@ public enum AggregateType
     None,
     Density,
     AggregatedData,
-    Count,
     Missing
 }
