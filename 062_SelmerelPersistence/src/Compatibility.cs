@@ -10,7 +10,5 @@ public enum Compatibility
     Compatible,
     Maybe,
     NeedsUpgrade,
-    Incompatiable,
-    CurrentOutdated,
-    FullyIncompatible
+    Incompatiable
 }

@@ -182,12 +182,12 @@ namespace Selmerel.IDE
             if (verPersister == null) return;
 
             var status = verPersister.GetCompatibility(filePath);
-            if (status == Compatibility.FullyIncompatible)
+            if (status == Compatibility.Incompatiable)
             {
                 throw new ApplicationException(Localizable.Messages.ThisDocumentIsIncompatibleWithThisVersionOfTheSoftware.Text);
             }
             
-            if (status == Compatibility.CurrentOutdated)
+            if (status == Compatibility.Maybe)
             {
                 var confirm = InfoBox.ShowYesNo(Localizable.Messages.ThisdocumentwascreatedwithamorerecentversionoftheproductItmaynotloadcorrectlyProceed.Text);
                 if (confirm != DialogResult.Yes)
