@@ -34,7 +34,7 @@ namespace Selmerel.QueryEditor
             {
                 if (IdeManager.Instance.SelectedDocument is DocumentWindowPromptAgent documentWindow &&
                     documentWindow.IsLoading == false &&
-                    documentWindow.AiTemplateDocument?.Template?.TemplateType == AiTemplateType.PromptAgent)
+                    documentWindow.AiTemplateDocument?.Template?.TemplateType == AiTemplateType.Agent)
                 {
                     return string.IsNullOrEmpty(JaldaLinContext.Client.Servers?.CurrentServerUri) == false ||
                            JaldaLinContext.Client.Servers?.Embedded != null;
@@ -58,7 +58,7 @@ namespace Selmerel.QueryEditor
 
                 var template = (window.AiTemplateDocument ?? throw new NullReferenceException(nameof(window.AiTemplateDocument))).Template;
 
-                if (template.TemplateType == AiTemplateType.PromptAgent)
+                if (template.TemplateType == AiTemplateType.Agent)
                 {
                     await ExecuteTemplateAgent(template);
                 }

@@ -36,7 +36,7 @@ public class PromptAgentCommandNew : AiTemplateCommandBase
 		var template = new PromptAgentDocument();
 		// Marked as a prompt template before the window opens, so the editor shows prompt
 		// settings.
-		template.Template.TemplateType = Selmerel.Transfer.AiAgent.AiTemplateType.Prompt;
+		template.Template.TemplateType = Selmerel.Transfer.AiAgent.AiTemplateType.Agent;
 		var view = IdeManager.Instance.CreateNewFileDocument(nameof(DocumentWindowPromptAgent), template) as DocumentWindowPromptAgent;
 	}
 }

@@ -22,7 +22,7 @@ public class ProjectHelperAgentProvider : IProvidesHelperAgents
             .Select(f => (XmlConverter.XmlFileToClassObject<AiTemplateDocument>(f.Path)))
             .Select(t => t.Template);
 
-        templates = templates.Where(t => t.TemplateType == AiTemplateType.PromptAgent);
+        templates = templates.Where(t => t.TemplateType == AiTemplateType.Agent);
 
         return templates.ToArray();
     }
@@ -45,7 +45,7 @@ public class ProjectHelperAgentProvider : IProvidesHelperAgents
             var template = XmlConverter.XmlFileToClassObject<AiTemplateDocument>(templatePath.Path);
 
             // Other template types are skipped before their catalog file is loaded.
-            if (template.Template.TemplateType != AiTemplateType.PromptAgent) continue;
+            if (template.Template.TemplateType != AiTemplateType.Agent) continue;
 
             var catalog = (CatalogDocument)ObservedDocument.Load(
                 ResourceCatalogPathHandler.GetCatalogFilePath(templatePath.Path),

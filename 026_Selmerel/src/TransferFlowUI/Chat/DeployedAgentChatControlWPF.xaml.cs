@@ -712,7 +712,7 @@ namespace Selmerel.TransferFlowUI.Chat
                 var currentServer = JaldaLinContext.Client.Servers.CurrentAsync;
                 // Stateless agents get a local chat window directly. Other agents are created on
                 // the server, and the chat arrives later through the client's events.
-                if (SelectedItem.TemplateType == AiTemplateType.StatelessAgent)
+                if (SelectedItem.TemplateType == AiTemplateType.DefaultAgent)
                 {
                     await CreateDefaultAgentChat(SelectedItem.ArtifactPath);
                     return;

@@ -42,7 +42,7 @@ namespace Selmerel.TransferFlowUI.Chat
                         {
                             DeploymentId = artifact.DeploymentId,
                             ArtifactPath = artifact.ArtifactPath,
-                            TemplateType = AiTemplateType.Prompt
+                            TemplateType = AiTemplateType.Agent
                         });
                     }
                 }

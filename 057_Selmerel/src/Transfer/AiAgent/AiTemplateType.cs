@@ -10,10 +10,6 @@ namespace Selmerel.Transfer.AiAgent
         HelperAgent,
         DefaultAgent,
         External,
-        Prompt,
-        PromptAgent,
-        StatelessAgent,
-        HelperAgentTemplate,
         Invoke
     }
 }

@@ -138,7 +138,7 @@ namespace Selmerel.QueryEditor.AI
                 var persister = new AiTemplateDocumentPersister();
                 var persistenceModel = persister.LoadXmlFromFile(path);
 
-                return persistenceModel.Template.TemplateType == AiTemplateType.HelperAgentTemplate;
+                return persistenceModel.Template.TemplateType == AiTemplateType.HelperAgent;
             }
             catch
             {
