@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
                 await ShowVerifications(ContextType.DataModels);
                 return;
             }
-            ExecuteScripts(ScriptType.ForeignKey);
+            ExecuteScripts(ScriptType.ForeignKeys);
         }
     }
 }

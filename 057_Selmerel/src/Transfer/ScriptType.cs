@@ -9,7 +9,6 @@ namespace Selmerel.Transfer
         ForeignKeys,
         Indexes,
         Constraints,
-        ForeignKey,
         AddDelta
     }
 }
