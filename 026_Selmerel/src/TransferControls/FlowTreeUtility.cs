@@ -55,10 +55,10 @@ namespace Selmerel.TransferControls
 					case MetaUsage.Both:
 						retval = PortDirection.Both;
 						break;
-                    case MetaUsage.Input:
+                    case MetaUsage.Inbound:
                         retval = PortDirection.InComing;
                         break;
-					case MetaUsage.Output:
+					case MetaUsage.Outbound:
 						retval = PortDirection.OutGoing;
 						break;
 					default:

@@ -13,8 +13,6 @@ namespace Selmerel.Transfer
         Inbound = 1,
         Outbound = 2,
         Both = 3,
-        Input = 4,
-        Output = 8,
         Query = 16,
         Request = 32,
         Response = 64
