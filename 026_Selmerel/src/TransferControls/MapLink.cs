@@ -61,7 +61,7 @@ namespace Selmerel.TransferControls
             Initializing = true;
             // The value type takes precedence over the dynamic map type; composite references show
             // the dynamic type or no text.
-            if (Map != null && Map.MapValueType != MapValueType.None
+            if (Map != null && Map.MapValueType != MapValueType.Value
                 && Map.MapLinkType != MapType.CompositeReference)
             {
                 FromLabel.Text = toolTipStr;

@@ -34,7 +34,7 @@ namespace Selmerel.TransferFlowUI
 			string description = EnumProcessor.GetDescription(typeof(MapValueType), Map.MapValueType);
 			// A value-type label takes precedence over a dynamic-map label, and object maps never
 			// show the value type.
-			if (Map != null && Map.MapValueType != MapValueType.None && Map.MapLinkType != MapType.Object)
+			if (Map != null && Map.MapValueType != MapValueType.Value && Map.MapLinkType != MapType.Object)
 			{
 				FromLabel = description;
 			}

@@ -30,7 +30,7 @@ namespace Selmerel.TransferFlowUI
 			lk.FromPort = GetOutGoingPortId(map, FlowDocumentLinkType.Common);
 			lk.ToPort = GetIncomingPortId(map);
 			// A map of the default value type gets no label; any other type shows its enum name.
-			lk.LinkLabel = map.MapValueType != MapValueType.Default ? map.MapValueType.ToString() : string.Empty;
+			lk.LinkLabel = map.MapValueType != MapValueType.Value ? map.MapValueType.ToString() : string.Empty;
 			return lk;
 		}
 

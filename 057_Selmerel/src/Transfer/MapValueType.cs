@@ -25,8 +25,6 @@ namespace Selmerel.Transfer
         /// </summary>
         FieldDataType,
 
-        Transformation,
-        Default,
-        None
+        Transformation
     }
 }
