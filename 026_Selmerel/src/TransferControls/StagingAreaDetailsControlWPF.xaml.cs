@@ -257,8 +257,8 @@ namespace Selmerel.TransferControls
             if (overwriteSchemaCheckBox.IsChecked == false) BuilderOptions.StagingAreaSchema = "";
 
             // Workflow scheduling choices apply only to the CreateProvision job type.
-            ToggleJobConfigurationOptions(BuilderOptions.SaJobType == SAJobType.CreateProvision);
-            label1.Visibility = BuilderOptions.SaJobType is SAJobType.CreateFlows or SAJobType.CreateProvision
+            ToggleJobConfigurationOptions(BuilderOptions.SaJobType == SAJobType.FEAndCreateFlows);
+            label1.Visibility = BuilderOptions.SaJobType is SAJobType.CreateFlows or SAJobType.FEAndCreateFlows
                 ? Visibility.Visible
                 : Visibility.Collapsed;
 

@@ -10,7 +10,6 @@ namespace Selmerel.Transfer
         FEAndCreateFlows,
         None,
         CreateFlows,
-        CreateProvision,
         NoDatabase
     }
 }
