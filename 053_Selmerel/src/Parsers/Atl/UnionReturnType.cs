@@ -18,6 +18,5 @@ public enum UnionReturnType
 	/// <summary>
 	///  Remaining rows.
 	/// </summary>
-	Remaining,
-	AllRows
+	Remaining
 }

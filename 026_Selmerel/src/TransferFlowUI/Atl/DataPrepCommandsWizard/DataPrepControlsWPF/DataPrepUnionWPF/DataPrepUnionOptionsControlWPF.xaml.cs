@@ -43,7 +43,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
         {
             ReturnEnumComboBox.EnumType = typeof(UnionReturnType);
             // AllRows is the default until a caller assigns CurrentEnumValue.
-            ReturnEnumComboBox.CurrentEnumValue = UnionReturnType.AllRows;
+            ReturnEnumComboBox.CurrentEnumValue = UnionReturnType.All;
             ReturnEnumComboBox.SelectionChanged += ReturnEnumComboBoxOnSelectionChangeCommitted;
         }
 
