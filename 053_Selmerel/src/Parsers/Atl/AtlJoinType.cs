@@ -28,6 +28,5 @@ public enum AtlJoinType
 	/// Identifies the Right Outer join type. 
 	/// </summary>
 	[EnumDescription("Right Outer")]
-	RightOuter,
-	InnerJoin
+	RightOuter
 }

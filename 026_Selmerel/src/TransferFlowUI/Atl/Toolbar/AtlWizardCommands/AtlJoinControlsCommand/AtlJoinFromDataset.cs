@@ -28,7 +28,7 @@ public class AtlJoinFromDataset : AtlCommandControlBase
 				IsEmbedded = true
 			};
 			// The keys start empty, so the user must add key pairs before the join can match rows.
-			return new AtlJoin(source, new AtlSelectedKeys(), AtlJoinType.InnerJoin);
+			return new AtlJoin(source, new AtlSelectedKeys(), AtlJoinType.Inner);
 		}
 	}
 }

@@ -27,6 +27,6 @@ public class AtlJoinFromFile : AtlCommandControlBase
 		return new AtlJoin(new AtlReadFromFile(new AtlExcelFileInfo(new AtlExpression(GetDefaultFilePathConstant())))
 		{
 			IsEmbedded = true
-		}, new AtlSelectedKeys(), AtlJoinType.InnerJoin);
+		}, new AtlSelectedKeys(), AtlJoinType.Inner);
 	}
 }

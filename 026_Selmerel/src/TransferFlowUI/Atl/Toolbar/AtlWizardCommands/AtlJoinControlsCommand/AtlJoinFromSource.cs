@@ -29,7 +29,7 @@ public class AtlJoinFromSource : AtlCommandControlBase
 				IsEmbedded = true
 			};
 			// The keys start empty, so the user must add pairs before the join is complete.
-			return new AtlJoin(source, new AtlSelectedKeys(), AtlJoinType.InnerJoin);
+			return new AtlJoin(source, new AtlSelectedKeys(), AtlJoinType.Inner);
 		}
 	}
 }
