@@ -232,7 +232,7 @@ namespace Selmerel.QueryEditor
 		private bool IsMergeInProgress()
 		{
 			var repositoryInfo = GitController.GetRepositoryInfo();
-			return repositoryInfo.CurrentOperation == GitCurrentOperation.Merging;
+			return repositoryInfo.CurrentOperation == GitCurrentOperation.Merge;
 		}
 
 		protected override void LocalizeStrings()

@@ -27,7 +27,7 @@ namespace Selmerel.QueryEditor
 		/// </summary>
 		public void RefreshView()
 		{ 
-			var hasUnMergedFiles = GitController.GetRepositoryInfo().CurrentOperation == Selmerel.Core.Versioning.Git.GitCurrentOperation.Merging;
+			var hasUnMergedFiles = GitController.GetRepositoryInfo().CurrentOperation == Selmerel.Core.Versioning.Git.GitCurrentOperation.Merge;
 			Visibility = hasUnMergedFiles ? Visibility.Visible : Visibility.Collapsed;
 			abortButton.IsEnabled = hasUnMergedFiles;
 		}

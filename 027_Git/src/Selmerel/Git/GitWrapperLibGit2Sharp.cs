@@ -1037,8 +1037,8 @@ public class GitWrapperLibGit2Sharp : GitWrapperBase
             throw new GitConflictedFileNotExistsException(conflictedFilePath);
         }
 
-        // Any option other than CurrentBranchVersion takes the incoming side, "theirs".
-        var indexEntry = option == GitMergeOption.CurrentBranchVersion ? conflict.Ours : conflict.Theirs;
+        // Any option other than Ours takes the incoming side, "theirs".
+        var indexEntry = option == GitMergeOption.Ours ? conflict.Ours : conflict.Theirs;
 
         // A side is null when the file does not exist on that side, for example when one branch
         // deleted it.

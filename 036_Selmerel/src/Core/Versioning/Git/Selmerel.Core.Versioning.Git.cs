@@ -81,8 +81,7 @@ public enum GitCurrentOperation
     RebaseInteractive = 8,
     RebaseMerge = 9,
     ApplyMailbox = 10,
-    ApplyMailboxOrRebase = 11,
-    Merging = 12
+    ApplyMailboxOrRebase = 11
 }
 
 /// <summary>
@@ -133,7 +132,6 @@ public enum GitMergeOption
     Ours = 1,
     Theirs = 2,
     Ancestor = 4,
-    CurrentBranchVersion = 8,
     ExcludeOurs = 9,
     Manual = 10,
     Nothing = 11
