@@ -332,7 +332,6 @@ namespace Selmerel.Core
 
         /// <summary>characterset codepage="UTF-16BE"</summary>
         [XmlEnum("UTF-16BE")]
-        UTF_16BE,
-        _65001
+        UTF_16BE
     }
 }

@@ -149,7 +149,7 @@ namespace DynamicsCrm.Ado.Net
         protected string CreateConfigFile(OqlUpdate update, int[] elementsUpdatedIndexes)
         {
             var configFilePath = TempFileManager.GetTempFileName("ConfigFile");
-            var config = new BulkInsertConfigTable { codepage = BulkInsertConfigCodePage._65001 };
+            var config = new BulkInsertConfigTable { codepage = BulkInsertConfigCodePage.UTF_8 };
             var meta = ((IDbMetaObject)((ObjectPath)update.Table.Path).Meta);
             foreach (var column in elementsUpdatedIndexes.Select(index => new BulkInsertConfigTableColumn { name = ((IDbMetaElement)meta.Elements[index]).Name }))
             {
