@@ -498,7 +498,7 @@ namespace Selmerel.WindowsControls
                     oAuthTokenParam.Name = oAuthTokenParam.Name;
                     //setting the OrganizationId of Api Key security if the additional options 
                     //dropdown has been selected (in case of OpenAI connector)
-                    oAuthTokenParam.OrganizationId = (AdditionalOption)comboBoxAdditionalOptions.SelectedItem == AdditionalOption.OrganizationId ? apiKeyControl.ApiKeyInfo.OrganizationId : null;
+                    oAuthTokenParam.OrganizationId = (AdditionalOption)comboBoxAdditionalOptions.SelectedItem == AdditionalOption.WithOrganizationKey ? apiKeyControl.ApiKeyInfo.OrganizationId : null;
                     break;
                 }
 
@@ -668,12 +668,12 @@ namespace Selmerel.WindowsControls
         {
             switch (selectedAdditionalOption)
             {
-                case AdditionalOption.NotSelected:
+                case AdditionalOption.None:
                 {
                     ((ApiKeySecurityControlWPF) apiSecurityBaseControl).HideOrganizationId();
                     break;
                 }
-                case AdditionalOption.OrganizationId:
+                case AdditionalOption.WithOrganizationKey:
                 {
                     ((ApiKeySecurityControlWPF) apiSecurityBaseControl).AddOrganizationId();
                     break;

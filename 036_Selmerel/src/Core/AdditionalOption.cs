@@ -3,8 +3,6 @@ namespace Selmerel.Core
     public enum AdditionalOption
     {
         None,
-        WithOrganizationKey,
-        NotSelected,
-        OrganizationId
+        WithOrganizationKey
     }
 }
