@@ -43,7 +43,7 @@ namespace Selmerel.WindowsControls
         {
             // Despite its name, ClearTaggersAndSetError does not clear, so earlier squiggles stay
             // until ClearError is called.
-            ClearTaggersAndSetError(info.TextRange, info.Message, info.ErrorType == CompileErrorType.SyntaxError);
+            ClearTaggersAndSetError(info.TextRange, info.Message, info.ErrorType == CompileErrorType.Syntax);
         }
 
         public void SetError(LangMessageInfo info)

@@ -10,7 +10,6 @@ namespace Selmerel.RulesEngine
         FailedPredicate = 2,
         InputMismatch = 3,
         LexorNoViableAltException = 4,
-        NoViableAltException = 5,
-        SyntaxError = 6
+        NoViableAltException = 5
     }
 }
