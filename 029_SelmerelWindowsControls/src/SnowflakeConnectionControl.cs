@@ -168,18 +168,18 @@ namespace Selmerel.WindowsControls
         {
 	        switch (DbInfo.StagingProvider)
 	        {
-		        case StagingProviders.AmazonS3:
+		        case StagingProviders.AmazonS3Bucket:
 			        SetAmazonS3Details();
 
-			        enumComboBoxStaging.CurrentEnumValue = StagingProviders.AmazonS3;
+			        enumComboBoxStaging.CurrentEnumValue = StagingProviders.AmazonS3Bucket;
                     buttonTestStagingConnection.Text = Localizable.Controls.TestS3Connection;
                     buttonTestStagingConnection.Visible = true;
 
                     break;
-		        case StagingProviders.Azure:
+		        case StagingProviders.MicrosoftAzureBlobStorage:
                     SetMicrosoftAzureDetails();
 
-			        enumComboBoxStaging.CurrentEnumValue = StagingProviders.Azure;
+			        enumComboBoxStaging.CurrentEnumValue = StagingProviders.MicrosoftAzureBlobStorage;
                     buttonTestStagingConnection.Text = Localizable.Controls.TestBlobConnection;
                     buttonTestStagingConnection.Visible = true;
 
@@ -232,11 +232,11 @@ namespace Selmerel.WindowsControls
             {
                 switch(DbInfo.StagingProvider)
                 {
-                    case StagingProviders.AmazonS3:
+                    case StagingProviders.AmazonS3Bucket:
                         PerformS3ConnectionTest();
                         InfoBox.Show(Localizable.Messages.ConnectionSuccessful.Text);
                         break;
-                    case StagingProviders.Azure:
+                    case StagingProviders.MicrosoftAzureBlobStorage:
                                 PerformAzureConnectionTest();
                                 InfoBox.Show(Localizable.Messages.ConnectionSuccessful.Text);
                         break;
@@ -386,7 +386,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         private FtpConnectInfo PrepareFtpInfo()
         {
-            if (enumComboBoxStaging.CurrentEnumValue.ToString() == StagingProviders.AmazonS3.ToString())
+            if (enumComboBoxStaging.CurrentEnumValue.ToString() == StagingProviders.AmazonS3Bucket.ToString())
             {
                 if (string.IsNullOrEmpty(textBoxAmazonS3Key.Text) || string.IsNullOrEmpty(textBoxAmazonS3Secret.Text))
                 {
@@ -430,7 +430,7 @@ namespace Selmerel.WindowsControls
                 // bucket builds it here, but only when S3 staging is selected.
                 if (ftpInfo == null)
                 {
-                    if (enumComboBoxStaging.CurrentEnumValue?.ToString() == StagingProviders.AmazonS3.ToString())
+                    if (enumComboBoxStaging.CurrentEnumValue?.ToString() == StagingProviders.AmazonS3Bucket.ToString())
                     {
                         ftpInfo = PrepareFtpInfo();
                     }
@@ -588,7 +588,7 @@ namespace Selmerel.WindowsControls
 	        }
 
             DbInfo.StagingProvider = (StagingProviders)enumComboBoxStaging.CurrentEnumValue;
-	        if (DbInfo.StagingProvider == StagingProviders.Azure)
+	        if (DbInfo.StagingProvider == StagingProviders.MicrosoftAzureBlobStorage)
 	        {
 		        // The cleared text boxes fire their TextChanged handlers, which write the same
 		        // empty values back into DbInfo and reset _BucketsPopulated.
@@ -596,7 +596,7 @@ namespace Selmerel.WindowsControls
 
                 DbInfo.UseS3ForStaging = true;
             }
-	        else if (DbInfo.StagingProvider == StagingProviders.AmazonS3)
+	        else if (DbInfo.StagingProvider == StagingProviders.AmazonS3Bucket)
 	        {
 		        DbInfo.AzureAccountName = DbInfo.AzureContainer = DbInfo.AzureSasToken = DbInfo.AzureAccessKey = textBoxAccountName.Text = textBoxAccessKey.Text = textBoxContainer.Text = textBoxSasToken.Text = string.Empty;
 

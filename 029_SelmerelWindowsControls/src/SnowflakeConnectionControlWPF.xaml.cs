@@ -176,15 +176,15 @@ namespace Selmerel.WindowsControls
         {
             switch (DbInfo.StagingProvider)
             {
-                case StagingProviders.AmazonS3:
+                case StagingProviders.AmazonS3Bucket:
                     SetAmazonS3Details();
-                    enumComboBoxStaging.CurrentEnumValue = StagingProviders.AmazonS3;
+                    enumComboBoxStaging.CurrentEnumValue = StagingProviders.AmazonS3Bucket;
                     buttonTestStagingConnection.Content = Localizable.Controls.TestS3Connection;
                     buttonTestStagingConnection.Visibility = Visibility.Visible;
                     break;
-                case StagingProviders.Azure:
+                case StagingProviders.MicrosoftAzureBlobStorage:
                     SetMicrosoftAzureDetails();
-                    enumComboBoxStaging.CurrentEnumValue = StagingProviders.Azure;
+                    enumComboBoxStaging.CurrentEnumValue = StagingProviders.MicrosoftAzureBlobStorage;
                     buttonTestStagingConnection.Content = Localizable.Controls.TestBlobConnection;
                     buttonTestStagingConnection.Visibility = Visibility.Visible;
                     break;
@@ -253,11 +253,11 @@ namespace Selmerel.WindowsControls
             {
                 switch (DbInfo.StagingProvider)
                 {
-                    case StagingProviders.AmazonS3:
+                    case StagingProviders.AmazonS3Bucket:
                         PerformS3ConnectionTest();
                         InfoBoxWPF.Show(Localizable.Messages.ConnectionSuccessful.Text);
                         break;
-                    case StagingProviders.Azure:
+                    case StagingProviders.MicrosoftAzureBlobStorage:
                         PerformAzureConnectionTest();
                         InfoBoxWPF.Show(Localizable.Messages.ConnectionSuccessful.Text);
                         break;
@@ -386,7 +386,7 @@ namespace Selmerel.WindowsControls
             ftpInfo.ProviderType = FSProviderType.AmazonS3;
             // The values are compared through ToString, so the test depends only on the enum names
             // matching.
-            if (enumComboBoxStaging.CurrentEnumValue.ToString() == StagingProviders.AmazonS3.ToString())
+            if (enumComboBoxStaging.CurrentEnumValue.ToString() == StagingProviders.AmazonS3Bucket.ToString())
             {
                 if (string.IsNullOrEmpty(textBoxAmazonS3Key.Text) || string.IsNullOrEmpty(textBoxAmazonS3Secret.Text))
                 {
@@ -425,7 +425,7 @@ namespace Selmerel.WindowsControls
                 if (ftpInfo == null)
                 {
                     if (enumComboBoxStaging.CurrentEnumValue?.ToString() ==
-                        StagingProviders.AmazonS3.ToString())
+                        StagingProviders.AmazonS3Bucket.ToString())
                     {
                         ftpInfo = PrepareFtpInfo();
                     }
@@ -585,14 +585,14 @@ namespace Selmerel.WindowsControls
 
             DbInfo.StagingProvider = (StagingProviders)enumComboBoxStaging.CurrentEnumValue;
 
-            if (DbInfo.StagingProvider == StagingProviders.Azure)
+            if (DbInfo.StagingProvider == StagingProviders.MicrosoftAzureBlobStorage)
             {
                 // These text boxes are not muted here, so their TextChanged handlers also run and
                 // write the same empty values into DbInfo again.
                 DbInfo.S3ConsumerKey = DbInfo.S3ConsumerSecret = DbInfo.S3Bucket = textBoxAmazonS3Key.Text = textBoxAmazonS3Secret.Text = s3BucketComboBox.Text = string.Empty;
                 DbInfo.UseS3ForStaging = true;
             }
-            else if (DbInfo.StagingProvider == StagingProviders.AmazonS3)
+            else if (DbInfo.StagingProvider == StagingProviders.AmazonS3Bucket)
             {
                 DbInfo.AzureAccountName = DbInfo.AzureAccessKey = DbInfo.AzureContainer = DbInfo.AzureSasToken = textBoxAccountName.Text = textBoxAccessKey.Text = textBoxContainer.Text = textBoxSasToken.Text = string.Empty;
                 DbInfo.UseS3ForStaging = true;

@@ -894,9 +894,7 @@ public enum StagingProviders
     AmazonS3Bucket,
 
     [EnumDescription("Microsoft Azure Blob Storage")]
-    MicrosoftAzureBlobStorage,
-    [EnumDescription("Amazon S3")]AmazonS3,
-    [EnumDescription("Azure")]Azure
+    MicrosoftAzureBlobStorage
 }
 
 public enum StatisticalTestMode

@@ -42,10 +42,10 @@ namespace Selmerel.Database2
         {
             switch (dbInfo.StagingProvider)
             {
-                case StagingProviders.AmazonS3:
+                case StagingProviders.AmazonS3Bucket:
                     LoadUsingAmazonS3(connection, dbInfo, transaction, storageProperties);
                     break;
-                case StagingProviders.Azure:
+                case StagingProviders.MicrosoftAzureBlobStorage:
                     LoadUsingAzure(dbInfo, storageProperties, connection, transaction);
                     break;
                 default:
@@ -97,7 +97,7 @@ namespace Selmerel.Database2
                 // staged file is removed whether or not the load succeeded.
                 try
                 {
-                    if (dbInfo.StagingProvider == StagingProviders.AmazonS3)
+                    if (dbInfo.StagingProvider == StagingProviders.AmazonS3Bucket)
                     {
                         // A fresh S3 connection is created for the delete rather than reusing the
                         // one from the upload.
