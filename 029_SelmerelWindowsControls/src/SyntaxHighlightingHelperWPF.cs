@@ -120,7 +120,7 @@ public class SyntaxHighlightingHelperWPF : EditorHelperWPF
     }
 
     /// <summary>
-    /// The Unexpected style has a classification type but no entry in either style table, so it
+    /// The InvalidOrUnexpected style has a classification type but no entry in either style table, so it
     /// gets no custom colour.
     /// </summary>
     private static class TokenStyles
@@ -129,13 +129,13 @@ public class SyntaxHighlightingHelperWPF : EditorHelperWPF
         {
             { TokenStyle.Identifier, ClassificationTypes.Identifier },
             { TokenStyle.Comment, ClassificationTypes.Comment },
-            { TokenStyle.String, ClassificationTypes.String },
+            { TokenStyle.StringLiteral, ClassificationTypes.String },
             { TokenStyle.Number, ClassificationTypes.Number },
-            { TokenStyle.Keyword, ClassificationTypes.Keyword },
+            { TokenStyle.ReservedWord, ClassificationTypes.Keyword },
             { TokenStyle.Enclosures, new ClassificationType(Enclosures) },
             { TokenStyle.Operator, new ClassificationType(Operators) },
             { TokenStyle.Function, new ClassificationType(Functions) },
-            { TokenStyle.Unexpected, new ClassificationType(InvalidOrUnexpected) }
+            { TokenStyle.InvalidOrUnexpected, new ClassificationType(InvalidOrUnexpected) }
         };
 
         public static IClassificationType? GetValue(TokenStyle tokenStyle)

@@ -73,8 +73,5 @@ public enum TokenStyle
     /// <summary>
     /// Interpolated parameters.
     /// </summary>
-    EnclosedParameter,
-    Keyword,
-    String,
-    Unexpected
+    EnclosedParameter
 }
