@@ -83,10 +83,10 @@ namespace Selmerel.Controls
             enumComboBoxMultipleMatchesFoundOption.CurrentEnumValue = LookupBase.MultipleMatchesFoundOption;
             enumComboBoxMultipleMatchesFoundOption.IsEnabled = LookupBase.SupportsMultipleMatches;
 
-            // Hash-cached lookups always get ReturnFirst forced into the model on every refresh,
+            // Static-cache lookups always get ReturnFirst forced into the model on every refresh,
             // whatever was stored; the guard keeps the combo's own handler from writing it a
             // second time.
-            if (Action is DataflowItemDataCachedLookupMap { CacheType: LookupCacheType.Hash } lookup)
+            if (Action is DataflowItemDataCachedLookupMap { CacheType: LookupCacheType.Static } lookup)
             {
                 enumComboBoxMultipleMatchesFoundOption.SelectedIndex = 0;
                 lookup.MultipleMatchesFoundOption = MultipleRecordsFoundOption.ReturnFirst;
@@ -315,7 +315,7 @@ namespace Selmerel.Controls
 
             // Runs after the Error branch so a hash cache locks all three groups even when that
             // branch has just enabled them.
-            if (LookupBase is DataflowItemDataCachedLookupMap { CacheType: LookupCacheType.Hash })
+            if (LookupBase is DataflowItemDataCachedLookupMap { CacheType: LookupCacheType.Static })
             {
                 groupBoxLookupProperties.IsEnabled = groupBoxAssign.IsEnabled = groupBoxUnmappedValues.IsEnabled = false;
 

@@ -14,7 +14,6 @@ namespace Selmerel.Transfer
         /// Cache saved to a file across runs.
         /// </summary>
         Persisted,
-        Db,
-        Hash
+        Db
     }
 }
