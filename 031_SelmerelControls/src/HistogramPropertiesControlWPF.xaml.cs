@@ -99,7 +99,7 @@ namespace Selmerel.Controls
             enumComboBoxBinningMethod.EnumType = typeof(BinningMethod);
             // The default is set before the stored method is applied on the next lines, so the
             // combo box has a value even if the description lookup matches nothing.
-            enumComboBoxBinningMethod.CurrentEnumValue = BinningMethod.SquareRootChoice;
+            enumComboBoxBinningMethod.CurrentEnumValue = BinningMethod.SquareRoot;
 
             checkBoxAutoBins.IsChecked = PlotProperties.isAutoBins;
             enumComboBoxBinningMethod.SelectedItem = EnumProcessor.GetDescription(typeof(BinningMethod), PlotProperties.binningMethod);

@@ -11,6 +11,5 @@ public enum BinningMethod
     SquareRoot,
     SturgesFormula,
     RiceRule,
-    None,
-    SquareRootChoice
+    None
 }
