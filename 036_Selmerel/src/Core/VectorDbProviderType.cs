@@ -35,7 +35,6 @@ namespace Selmerel.Core
 		/// <summary>
 		/// Represents the PostgreSql provider.
 		/// </summary>
-		PostgreSql = 2,
-		NotSet = 3
+		PostgreSql = 2
 	}
 }

@@ -209,7 +209,7 @@ namespace Selmerel.BaseControls
             var dbConn = (VectorDatabaseInfo)currentInstance.VectorDatabaseInfo;
 
             // Connections with no provider chosen are never added to the recent list.
-            if (dbConn.ProviderType == VectorDbProviderType.NotSet)
+            if (dbConn.ProviderType == VectorDbProviderType.NullProvider)
                 return;
 
             // Only this display text masks the key. The XML below holds the whole object.
@@ -227,7 +227,7 @@ namespace Selmerel.BaseControls
             this.comboBoxProvider.Items.Clear();
             foreach (VectorDbProviderType type in Enum.GetValues(typeof(VectorDbProviderType)))
             {
-                if (type is VectorDbProviderType.NotSet)
+                if (type is VectorDbProviderType.NullProvider)
                 {
                     continue;
                 }
