@@ -6,9 +6,6 @@ namespace Selmerel.Core
     public enum ConfigInfoAction
     {
         Modified,
-        Deleted,
-        Modify,
-        Deletion,
-        Delete
+        Deleted
     }
 }

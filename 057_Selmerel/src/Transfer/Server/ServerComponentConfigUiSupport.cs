@@ -1847,7 +1847,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
                 if (_profilePersister.IsModifiedSince(Host.ServerProfile.Id, Host.ServerProfile.UpdateDtTm, conn))
                     Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Modified);
                 else if (!_profilePersister.Exists(Host.ServerProfile.Id, conn))
-                    Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Deletion);
+                    Host.RaiseConfigInfoModified(ConfigInfoType.ServerProfile, ConfigInfoAction.Deleted);
             }
 
             if (Host.ClusterSettings.Id != 0)
@@ -1857,7 +1857,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
                 if (_clusterSettingsPersister.IsModifiedSince(Host.ClusterSettings.Id, Host.ClusterSettings.UpdateDtTm, conn))
                     Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Modified);
                 else if (!_clusterSettingsPersister.Exists(Host.ClusterSettings.Id, conn))
-                    Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Deletion);
+                    Host.RaiseConfigInfoModified(ConfigInfoType.ClusterSettings, ConfigInfoAction.Deleted);
             }
         }
         catch (Exception ex)

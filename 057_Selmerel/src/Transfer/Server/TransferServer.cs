@@ -192,7 +192,7 @@ namespace Selmerel.Transfer.Server
                 {
                     case ConfigInfoType.ServerProfile:
 
-                        ServerProfile = e.Action == ConfigInfoAction.Delete
+                        ServerProfile = e.Action == ConfigInfoAction.Deleted
                             ? ServerProfile = new ServerProfile()
                             : ServerComponentConfigUiSupport.LoadServerProfile(this);
                         break;

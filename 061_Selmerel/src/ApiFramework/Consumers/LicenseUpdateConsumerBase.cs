@@ -20,7 +20,7 @@ public abstract class LicenseUpdateConsumerBase: IConsumer<LicenseUpdateMessage>
     public Task Consume(ConsumeContext<LicenseUpdateMessage> context)
     {
         // Looks up the host by tenant name from the message.
-        _tenantServices.GetHost(context.Message.TenantName).RaiseConfigInfoModified(ConfigInfoType.License, ConfigInfoAction.Modify);
+        _tenantServices.GetHost(context.Message.TenantName).RaiseConfigInfoModified(ConfigInfoType.License, ConfigInfoAction.Modified);
         return Task.CompletedTask;
     }
 }

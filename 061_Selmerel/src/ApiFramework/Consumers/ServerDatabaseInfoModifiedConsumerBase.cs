@@ -31,7 +31,7 @@ public abstract class ServerDatabaseInfoModifiedConsumerBase: IConsumer<ServerDa
         // The cast assumes the host is a TransferServer so the config file path can be read;
         // settings are saved before the change is raised.
         host.Admin.SaveServerDatabaseInfo(((TransferServer)host).ServerDbInfoFilePath, context.Message.ServerDatabaseInfo);
-        host.RaiseConfigInfoModified(ConfigInfoType.ServerDatabaseInfo, ConfigInfoAction.Modify);
+        host.RaiseConfigInfoModified(ConfigInfoType.ServerDatabaseInfo, ConfigInfoAction.Modified);
         return Task.CompletedTask;
     }
 }
