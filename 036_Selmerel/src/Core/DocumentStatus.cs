@@ -9,6 +9,5 @@ public enum DocumentStatus
     [EnumDescription("processing")] Processing,
     [EnumDescription("completed")] Completed,
     [EnumDescription("failed")] Failed,
-    [EnumDescription("pendingReview")] PendingReview,
-    [EnumDescription("Queued")]Queued
+    [EnumDescription("pendingReview")] PendingReview
 }

@@ -144,7 +144,7 @@ public class DocspireManager
                 DocumentType = GetDocumentType(file.FileName),
                 FileSize = file.Length,
                 FileHash = fileHash,
-                Status = DocumentStatus.Queued,
+                Status = DocumentStatus.Pending,
                 Priority = DocumentPriority.Medium,
                 Source = DocumentSource.WebUpload,
                 UploadDate = DateTime.UtcNow,
@@ -166,7 +166,7 @@ public class DocspireManager
                     FileName = file.FileName,
                     FileSize = file.Length,
                     StagingPath = stagingFilePath,
-                    Status = DocumentStatus.Queued.ToString()
+                    Status = DocumentStatus.Pending.ToString()
                 }
             };
         }
