@@ -64,7 +64,7 @@ public class ResourceTreeNode : TreeViewNodeViewModel
 		{
 			var subTreeMatched = false;
 			var resourceTreeNode = new ResourceTreeNode(
-				Core.StringExtensionMethods.DecodeURL(node.Value.Text), ResourceNodeType.Node,
+				Core.StringExtensionMethods.DecodeURL(node.Value.Text), ResourceNodeType.PathNode,
 				CmdNode(node) ? node.Value.Description : string.Empty, TreeView);
 
 			// The subtree is always built, so the recursion runs before the node's own match test.
@@ -104,7 +104,7 @@ public class ResourceTreeNode : TreeViewNodeViewModel
 
 			template.Methods.ForEach(method =>
 			{
-				var treeNode = new ResourceTreeNode(method.Method, ResourceNodeType.Method, method.description, TreeView);
+				var treeNode = new ResourceTreeNode(method.Method, ResourceNodeType.MethodNode, method.description, TreeView);
 				TreeItems.Add(treeNode);
 				foundinany = true;
 			});

@@ -29,7 +29,7 @@ namespace Selmerel.ServerManager
                 separator = uri.EndsWith("//") ? "" : "/";
             }
 
-            if (node.NodeType == ResourceNodeType.Method)
+            if (node.NodeType == ResourceNodeType.MethodNode)
             {
                 uri = uri + "?METHOD=" + node.GetHeaderText();
             }

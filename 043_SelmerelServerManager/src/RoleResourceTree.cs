@@ -78,7 +78,7 @@ namespace Selmerel.ServerManager
             //build/fill in our tree view
             tree.TopNode.Nodes.ForEach(node =>
             {
-                var treeNode = new ResourceTreeNode(node.Value.Text, ResourceNodeType.Path, node.Value.Description);
+                var treeNode = new ResourceTreeNode(node.Value.Text, ResourceNodeType.PathNode, node.Value.Description);
                 Nodes.Add(treeNode);
                 treeNode.PopulateSubTree(node.Value, _Keyword);
             });

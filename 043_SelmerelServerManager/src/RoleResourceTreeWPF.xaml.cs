@@ -117,7 +117,7 @@ namespace Selmerel.ServerManager
             ApplyFilter(securableUrls);
             securableUrls.TopNode.Nodes.ForEach(node =>
             {
-                ResourceTreeNode resourceTreeNode = new ResourceTreeNode(node.Value.Text, ResourceNodeType.Resource, node.Value.Description, RoleResourcesTree);
+                ResourceTreeNode resourceTreeNode = new ResourceTreeNode(node.Value.Text, ResourceNodeType.PathNode, node.Value.Description, RoleResourcesTree);
 
                 resourceTreeNode.PopulateSubTree(node.Value, _Keyword);
                 AddCheckBoxResourceNode(resourceTreeNode, null);

@@ -824,11 +824,8 @@ public enum RCARequestsActions
     ERROR,
     CANCEL,
     OWNER,
-    Send,
     Unavailable,
-    NotApproved,
-    IsOwner,
-    Denied
+    NotApproved
 }
 #endregion RCARequestsActions enum
 
@@ -1432,11 +1429,7 @@ public enum ResourceNodeType
 {
     RootNode,
     PathNode,
-    MethodNode,
-    Method,
-    Node,
-    Path,
-    Resource
+    MethodNode
 }
 
 #endregion ResourceNodeType enum

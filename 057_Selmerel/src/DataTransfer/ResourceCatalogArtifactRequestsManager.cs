@@ -262,7 +262,7 @@ public class ResourceCatalogArtifactRequestsManager
     }
     
     /// <summary>
-    /// Reports the current user's state for an artifact: Send when there is no earlier request,
+    /// Reports the current user's state for an artifact: NEW when there is no earlier request,
     /// otherwise the newest request's status and purpose.
     /// </summary>
     private IActionResult IdentifyDataFromRequestsId(List<ResourceCatalogArtifactRequests> requestsFromId)
@@ -270,7 +270,7 @@ public class ResourceCatalogArtifactRequestsManager
         var status = new RCARequestsGetStatusFromIds();
         if (requestsFromId is null || requestsFromId.Count == 0)
         {
-            status.Status = RCARequestsActions.Send.ToString();
+            status.Status = RCARequestsActions.NEW.ToString();
             status.Purpose = string.Empty;
         }
         else
@@ -443,7 +443,7 @@ public class ResourceCatalogArtifactRequestsManager
 
     public IActionResult ManageRequestsForCurrentUser(long currentUserId, RCARequestsAddNewRequest newRequest)
     {
-        if (newRequest.Action == RCARequestsActions.Send)
+        if (newRequest.Action == RCARequestsActions.NEW)
         {
             return AddNewRequestForCurrentUser(currentUserId, newRequest);
         }
@@ -453,7 +453,7 @@ public class ResourceCatalogArtifactRequestsManager
             return CancelExistingRequest(currentUserId, newRequest);
         }
 
-        // Any action other than Send or Cancel is rejected.
+        // Any action other than NEW or CANCEL is rejected.
         return new RCARequestsMainResponse(Localizable.Messages.BadRequest.Text, System.Net.HttpStatusCode.BadRequest).GetResponse();
     }
 
@@ -487,7 +487,7 @@ public class ResourceCatalogArtifactRequestsManager
         {
             RCARequestsGetStatusFromIds isOwner = new RCARequestsGetStatusFromIds
             {
-                Status = RCARequestsActions.IsOwner.ToString(),
+                Status = RCARequestsActions.OWNER.ToString(),
                 Purpose = string.Empty
             };
 

@@ -89,7 +89,7 @@ public class RCARequestsMainResponse
             };
         }
 
-        if (_statusAndPurpose.Status is var deniedStatus && deniedStatus == RCARequestsActions.Denied.ToString())
+        if (_statusAndPurpose.Status is var deniedStatus && deniedStatus == RCARequestsStatus.DENIED.ToString())
         {
             return new ContentResult
             {
