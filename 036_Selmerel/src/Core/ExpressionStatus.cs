@@ -10,7 +10,6 @@ public enum ExpressionStatus
     CompileError,
     CompiledSuccessfully,
     BuildError,
-    Ready,
     Loading,
     Unknown
 

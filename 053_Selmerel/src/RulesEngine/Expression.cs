@@ -56,7 +56,7 @@ namespace Selmerel.RulesEngine
             // The cast assumes the interpreter also implements IRuntimeInterpreter; otherwise it
             // throws InvalidCastException.
             _ContextString = ((IRuntimeInterpreter)interpreter).ContextString;
-            _Status = ExpressionStatus.Ready;
+            _Status = ExpressionStatus.CompiledSuccessfully;
         }
 
         public string Text { get; }
@@ -106,7 +106,7 @@ namespace Selmerel.RulesEngine
             {
                 ContextString = interpreter.ContextString;
                 Runtime = interpreter.Generate2(Text, IsInterpolated);
-                Status = ExpressionStatus.Ready;
+                Status = ExpressionStatus.CompiledSuccessfully;
             }
             catch (Exception e)
             {
