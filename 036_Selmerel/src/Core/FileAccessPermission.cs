@@ -9,7 +9,5 @@ public enum FileAccessPermission
     /// </summary>
     Self, //Current User
     [EnumDescription("Everyone")]
-    Public,
-    [EnumDescription("Private")]Private,
-    [EnumDescription("Default")]Default
+    Public
 }

@@ -104,7 +104,7 @@ namespace Selmerel.Transfer
                                                           {  "IsSharedConnectionParameter", false },
                                                           {  "IsResourceParameter", false },
                                                           {  "OverrideInheritedParameter", false },
-                                                          {  "AccessPermission", FileAccessPermission.Default },
+                                                          {  "AccessPermission", FileAccessPermission.Self },
                                                           {  "TimeToLive", 1 },
                                                           {  "Content", null },
                                                           {  "DestinationFolder", null },

@@ -291,7 +291,7 @@ namespace Selmerel.Transfer
 		public bool ShouldSerializeIsSharedConnectionParameter() => IsSharedConnectionParameter;
 		public bool ShouldSerializeIsResourceParameter() => IsResourceParameter;
 		public bool ShouldSerializeOverrideInheritedParameter() => OverrideInheritedParameter;
-		public bool ShouldSerializeAccessPermission() => AccessPermission != FileAccessPermission.Private;
+		public bool ShouldSerializeAccessPermission() => AccessPermission != FileAccessPermission.Self;
 		public bool ShouldSerializeTimeToLive() => TimeToLive != 1;
 		public bool ShouldSerializeContent() => !string.IsNullOrEmpty(Content);
 		public bool ShouldSerializeDestinationFolder() => !string.IsNullOrEmpty(DestinationFolder);
