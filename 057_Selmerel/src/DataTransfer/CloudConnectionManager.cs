@@ -103,7 +103,7 @@ public class CloudConnectionManager(FileContext fileContext) : BaseConnectionMan
             {
                 var filter = new CloudResourceFilter
                 {
-                    ResourceType = CloudResourceType.CloudStorage
+                    ResourceType = CloudResourceType.CloudFileConnection
                 };
 
                 // Only the first matching storage resource is used; any others are ignored.

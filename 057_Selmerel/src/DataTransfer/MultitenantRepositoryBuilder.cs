@@ -305,7 +305,7 @@ namespace Selmerel.DataTransfer
             var cloudResource = new CloudResource
             {
                 Name = blobStorageConfig.StorageAccountName, // Name of the storage account, shouldn't be Guid.Empty.ToString()
-                ResourceType = CloudResourceType.AzureBlobStorage,
+                ResourceType = CloudResourceType.CloudFileConnection,
                 Data = dataXml,
                 OrganizationId = organizationId,
                 ResourceGroupName = blobStorageConfig.ResourceGroupName,

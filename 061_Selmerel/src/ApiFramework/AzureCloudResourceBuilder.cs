@@ -55,7 +55,7 @@ public class AzureCloudResourceBuilder : ICloudResourceBuilder
     {
         var cloudResource = new CloudResource();
         cloudResource.Name = containerName;
-        cloudResource.ResourceType = CloudResourceType.Azure;
+        cloudResource.ResourceType = CloudResourceType.CloudFileConnection;
         cloudResource.Data = serialized;
         cloudResource.OrganizationId = organizationId;
         cloudResource.ResourceGroupName = resourceGroupName;

@@ -57,7 +57,7 @@ namespace Selmerel.ApiFramework
             var persister = new CloudResourcePersister(tenantInfo.ServerDbInfo);
             using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection();
 
-            var filter = new CloudResourceFilter { ResourceType = CloudResourceType.Azure };
+            var filter = new CloudResourceFilter { ResourceType = CloudResourceType.CloudFileConnection };
             // Throws if the tenant database holds no Azure resource.
             return persister.Query(filter, connection).First();
         }

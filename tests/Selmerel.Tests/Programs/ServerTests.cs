@@ -239,7 +239,7 @@ public class ServerTests
         Assert.IsNotNull(tenant, Output());
         using (var connection = tenant.ServerDbInfo.CreateAndOpenConnection())
             Assert.AreEqual(0, new CloudResourcePersister(tenant.ServerDbInfo)
-                .Query(new CloudResourceFilter { ResourceType = CloudResourceType.AzureBlobStorage }, connection).Count());
+                .Query(new CloudResourceFilter { ResourceType = CloudResourceType.CloudFileConnection }, connection).Count());
 
         var info = Send(HttpMethod.Get, "api/ServerInfo", token: AdminToken());
 
@@ -501,7 +501,7 @@ public class ServerTests
         var info = new FtpConnectInfo { ProviderType = FSProviderType.FileSystemProviderUnc, sharedConnectionName = "CloudStorage", RootPath = TempFileManager.TempDirectory };
         MultitenantRepositoryBuilder.SaveCloudResourceToDatabase(dbInfo, new CloudResource
         {
-            Name = "CloudStorage", ResourceType = CloudResourceType.CloudStorage, Data = info.ClassObjectToXml(), FileConnectInfo = info
+            Name = "CloudStorage", ResourceType = CloudResourceType.CloudFileConnection, Data = info.ClassObjectToXml(), FileConnectInfo = info
         });
     }
 

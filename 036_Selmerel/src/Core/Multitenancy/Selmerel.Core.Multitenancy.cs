@@ -12,11 +12,7 @@ public enum CloudResourceType
     ResourceGroup,
     CloudFileConnection,
     GitRepository,
-    Database,
-    Azure,
-    S3,
-    CloudStorage,
-    AzureBlobStorage
+    Database
 }
 
 public interface ICloudResourceGroup

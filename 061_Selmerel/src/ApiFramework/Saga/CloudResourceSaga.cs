@@ -295,7 +295,7 @@ public class CloudResourceSaga : MassTransitStateMachine<CloudResourceSagaState>
         var cloudResource = new CloudResource
         {
             Name = contextSaga.ContainerName,
-            ResourceType = CloudResourceType.S3,
+            ResourceType = CloudResourceType.CloudFileConnection,
             Data = dataValue,
             OrganizationId = tenantInfo.OrganizationId
         };

@@ -169,7 +169,7 @@ namespace MultitenantLandlordService.Services
             var filter = new CloudResourceFilter()
             {
                 OrganizationId = organizationId,
-                ResourceType = CloudResourceType.Azure
+                ResourceType = CloudResourceType.CloudFileConnection
             };
 
             return cloudResourcePersister.Query(filter, connection).First();
