@@ -10,7 +10,6 @@ namespace Selmerel.Core
         [EnumDescription("Amazon Serverless")]
         AmazonServerless = 1,
         [EnumDescription("Sage Maker")]SageMaker = 2,
-        [EnumDescription("None")]None = 3,
         [EnumDescription("AWS Bedrock")]AWSBedrock = 4,
         [EnumDescription("AWS")]AWS = 5
     }

@@ -36,10 +36,10 @@ internal class LLMSourceProcessor : ProcessorBase, IRequireJobContext
     }
 
     /// <summary>
-    /// Serverless when no remote VM provider is configured; a missing helper or connection info
+    /// Serverless when the VM provider is Amazon Serverless; a missing helper or connection info
     /// yields false, so the remote path is taken.
     /// </summary>
-    public bool Serverless => _helper?.VMConnectInfo?.ProviderType == VMProviderType.None;
+    public bool Serverless => _helper?.VMConnectInfo?.ProviderType == VMProviderType.AmazonServerless;
     
     /// <summary>
     /// Only the first dataset is converted; its data_files is read as the source path and then

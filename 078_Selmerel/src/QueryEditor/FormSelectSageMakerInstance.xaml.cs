@@ -87,7 +87,7 @@ namespace Selmerel.QueryEditor
             // type.
             return GetSharedVMPaths((SharedItemsManager)archive.SharedItemsProvider)
                     .Select(path => new { path, connection = archive.GetVMConnectInfo(path) })
-                    .Where(x => x.connection != null && x.connection.ProviderType != VMProviderType.None)
+                    .Where(x => x.connection != null && x.connection.ProviderType != VMProviderType.AmazonServerless)
                     .Select(x => x.path);
         }
 
