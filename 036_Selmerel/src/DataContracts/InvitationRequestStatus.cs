@@ -9,7 +9,5 @@ public enum InvitationRequestStatus
     Expired,
     Active,
     Cancelled,
-    Rejected,
-    PendingApproval,
-    Deleted
+    Rejected
 }

@@ -182,7 +182,7 @@ public class InvitationService : IInvitationService
 
         // Only PendingApproval may be accepted; Accepted, Rejected, Deleted and Expired all fail
         // here.
-        if (invitation.Status != InvitationRequestStatus.PendingApproval)
+        if (invitation.Status != InvitationRequestStatus.Active)
         {
             throw new SelmerelApiBadRequestException(Localizable.Messages.TheInvitationIsNotValid.Text);
         }
@@ -399,7 +399,7 @@ public class InvitationService : IInvitationService
         existingInvitation.Token = Guid.NewGuid();
         existingInvitation.CreatedAt = DateTime.UtcNow;
         existingInvitation.ExpiresAt = DateTime.UtcNow.AddDays(3);
-        existingInvitation.Status = InvitationRequestStatus.PendingApproval;
+        existingInvitation.Status = InvitationRequestStatus.Active;
         existingInvitation.Roles = request.Roles;
         invitationPersister.UpdateInvitation(existingInvitation, connection);
         return existingInvitation.Token.ToString();
@@ -417,7 +417,7 @@ public class InvitationService : IInvitationService
             Token = Guid.NewGuid(),
             CreatedAt = DateTime.UtcNow,
             ExpiresAt = DateTime.UtcNow.AddDays(3),
-            Status = InvitationRequestStatus.PendingApproval,
+            Status = InvitationRequestStatus.Active,
             Roles = request.Roles,
             OrganizationId = request.OrganizationId
         };
@@ -457,7 +457,7 @@ public class InvitationService : IInvitationService
             throw new SelmerelApiBadRequestException(Localizable.Messages.TheInvitationHasAlreadyAccepted.Text);
         }
 
-        if (existingInvitation.Status == InvitationRequestStatus.Rejected || existingInvitation.Status == InvitationRequestStatus.Deleted)
+        if (existingInvitation.Status == InvitationRequestStatus.Rejected || existingInvitation.Status == InvitationRequestStatus.Cancelled)
         {
             return RecreateInvitation(existingInvitation, request, connection);
         }
