@@ -26,20 +26,20 @@ public static class TextConverterFactory
     /// </summary>
     private static readonly Dictionary<string, IConverterRequestBuilder> Builders = new()
     {
-        { TextConverterModels.AwsTextract.ToString(), new AwsTextractRequestBuilder() },
+        { TextConverterModels.TextractOCR.ToString(), new AwsTextractRequestBuilder() },
         { TextConverterModels.PaddleOCR.ToString(), new PaddleOCRRequestBuilder() },
-        { TextConverterModels.Tesseract.ToString(), new TesseractRequestBuilder() },
+        { TextConverterModels.TesseractOCR.ToString(), new TesseractRequestBuilder() },
         { TextConverterModels.GoogleOCR.ToString(), new GoogleOcrRequestBuilder() },
-        { TextConverterModels.CustomApiFlow.ToString(), new CustomOcrApiRequestBuilder() },
+        { TextConverterModels.CustomOCRApi.ToString(), new CustomOcrApiRequestBuilder() },
         { SpeechToTextModels.Whisper.ToString(), new WhisperRequestBuilder() },
         { SpeechToTextModels.Default.ToString(), new DefaultSpeechToTextRequestBuilder() },
         { SpeechToTextModels.GoogleSpeechModel.ToString(), new GoogleSpeechToTextRequestBuilder() },
         { SpeechToTextModels.AssemblyAi.ToString(), new AssemblyAiRequestBuilder() },
         { HTMLMDToTextModels.Default.ToString(), new DefaultHTMLToTextRequestBuilder() },
 #pragma warning disable
-        { RegularTextConverterModels.Exe.ToString(), new PDFToExeRequestBuilder() },
-        { RegularTextConverterModels.Default.ToString(), new DefaultFileToTextRequestBuilder() },
-        { RegularTextConverterModels.ExcelDelimited.ToString(), new ExcelDelimitedToTextRequestBuilder() },
+        { RegularTextConverterModels.PdfToText.ToString(), new PDFToExeRequestBuilder() },
+        { RegularTextConverterModels.DefaultFileConverter.ToString(), new DefaultFileToTextRequestBuilder() },
+        { RegularTextConverterModels.ExcelDelimitedFileToText.ToString(), new ExcelDelimitedToTextRequestBuilder() },
 #pragma warning restore
     };
 
@@ -61,7 +61,7 @@ public static class TextConverterFactory
 
         var converterType = ResolveConverterType(extension, parameters.ItemData);
         if (converterType == TextConverterModels.PaddleOCR.ToString())
-            converterType = TextConverterModels.Tesseract.ToString();
+            converterType = TextConverterModels.TesseractOCR.ToString();
 
         return BuildRequest(converterType, parameters);
     }
@@ -73,7 +73,7 @@ public static class TextConverterFactory
         var converterType = ResolveConverterType(extension, itemdata);
 
         if (converterType == TextConverterModels.PaddleOCR.ToString())
-            converterType = TextConverterModels.Tesseract.ToString();
+            converterType = TextConverterModels.TesseractOCR.ToString();
 
         return GetBuilder(converterType);
     }
@@ -95,7 +95,7 @@ public static class TextConverterFactory
                 itemdata.PDFConverterOptions.TextConverterModel.ToString(),
 
             var e when TextFileExtensions.Contains(e) =>
-                RegularTextConverterModels.Default.ToString(),
+                RegularTextConverterModels.DefaultFileConverter.ToString(),
 
             var e when AudioFileExtensions.Contains(e) =>
                 itemdata.SpeechConverterOptions.SpeechToTextModel.ToString(),
@@ -107,7 +107,7 @@ public static class TextConverterFactory
                 HTMLMDToTextModels.Default.ToString(),
 
             var e when ExcelFileExtensions.Contains(e) =>
-                RegularTextConverterModels.ExcelDelimited.ToString(),
+                RegularTextConverterModels.ExcelDelimitedFileToText.ToString(),
 
             _ => throw new NotSupportedException($"File type {extension} is not supported.")
         };
@@ -126,7 +126,7 @@ public static class TextConverterFactory
         var converterType = parameters.ItemData.PDFConverterOptions.ForceOCR
             ? parameters.ItemData.PDFConverterOptions.ConverterType
             : !CheckPdfTypeLocally(parameters.InputFilePath)
-                ? RegularTextConverterModels.Exe.ToString()
+                ? RegularTextConverterModels.PdfToText.ToString()
                 : parameters.ItemData.PDFConverterOptions.TextConverterModel.ToString();
 
         return BuildRequest(converterType, parameters);

@@ -245,9 +245,9 @@ namespace Selmerel.Transfer
 
 		public bool SharingConnection => IsAudioConnectionRequired || IsOCRConnectionRequired || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.GOOGLEMODEL;
 
-		public bool IsOCRConnectionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.OPENAIMODEL || PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION;
+		public bool IsOCRConnectionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.OPENAIMODEL || PDFConverterOptions.TextConverterModel == TextConverterModels.GoogleOCR;
 
-		public bool IsOCRResolutionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION || PDFConverterOptions.TextConverterModel == TextConverterModels.Tesseract;
+		public bool IsOCRResolutionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.GoogleOCR || PDFConverterOptions.TextConverterModel == TextConverterModels.TesseractOCR;
 
 		public bool IsCustomOcrApiSelected => PDFConverterOptions.TextConverterModel == TextConverterModels.CustomOCRApi;
 

@@ -10,12 +10,8 @@ public enum TextConverterModels
     GoogleOCR,
     TextractOCR,
     CustomOCRApi,
-    Tesseract,
-    GOOGLEVISION,
     OPENAIMODEL,
-    NONE,
-    CustomApiFlow,
-    AwsTextract
+    NONE
 }
 
 /// <summary>
@@ -25,10 +21,7 @@ public enum RegularTextConverterModels
 {
     DefaultFileConverter,
     PdfToText,
-    ExcelDelimitedFileToText,
-    Exe,
-    ExcelDelimited,
-    Default
+    ExcelDelimitedFileToText
 }
 
 public enum CrawlerType
