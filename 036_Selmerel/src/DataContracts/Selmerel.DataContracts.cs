@@ -47,18 +47,14 @@ public enum AiServiceType
     Llama,
     Together,
     GitBook,
-    DeepSeek,
-    Azure
+    DeepSeek
 }
 
 public enum AiSessionStatus
 {
     Running,
     Finished,
-    AgentChanged,
-    Active,
-    Completed,
-    Closed
+    AgentChanged
 }
 
 public enum AiSessionType

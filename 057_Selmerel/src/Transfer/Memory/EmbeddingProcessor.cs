@@ -140,7 +140,7 @@ public sealed class EmbeddingProcessor<TEntity> where TEntity : class
 
     private string GetOpenAiApiKey()
     {
-        var key = AiServiceVaultSecrets.GetVaultSecret(AiServiceType.Azure);
+        var key = AiServiceVaultSecrets.GetVaultSecret(AiServiceType.AzureOpenAi);
 
         var azureKey = key != null ? KeyVaultHelper.Decrypt(key?.Key) : AzureVaultContext.OpenAiKey;
         return azureKey;

@@ -42,7 +42,7 @@ namespace Selmerel.ApiFramework.Services
             // record that still matches otherwise.
             if (sessionInfo != null)
             {
-                if (sessionInfo.Status == AiSessionStatus.Completed)
+                if (sessionInfo.Status == AiSessionStatus.Finished)
                 {
                     // The completed session is deactivated before a new one is saved, so at most
                     // one active record is kept per conversation and channel.
@@ -66,7 +66,7 @@ namespace Selmerel.ApiFramework.Services
                 Channel = channel,
                 UserId = userId,
                 AppId = appId,
-                Status = AiSessionStatus.Active,
+                Status = AiSessionStatus.Running,
                 CreateDtTm = DateTime.UtcNow,
                 UpdateDtTm = DateTime.UtcNow,
                 CreatedBy = userId ?? "System",
@@ -94,7 +94,7 @@ namespace Selmerel.ApiFramework.Services
                 ConversationId = conversationId,
                 Channel = channel,
                 IsActive = true,
-                Status = AiSessionStatus.Active
+                Status = AiSessionStatus.Running
             };
 
             var query = Query(filter, connection, transaction);
@@ -138,7 +138,7 @@ namespace Selmerel.ApiFramework.Services
             {
                 Channel = channel,
                 IsActive = true,
-                Status = AiSessionStatus.Active
+                Status = AiSessionStatus.Running
             };
 
             return Query(filter, connection, transaction);

@@ -159,7 +159,7 @@ namespace Selmerel.ApiFramework.Services
                 var sessionInfo = botSessionPersister.GetSessionInfo(sessionId, connection);
                 // Only a session recorded as Closed is replaced. Missing and open sessions keep
                 // the given id.
-                if (sessionInfo != null && sessionInfo.Status == AiSessionStatus.Closed)
+                if (sessionInfo != null && sessionInfo.Status == AiSessionStatus.Finished)
                 {
                     return botSessionPersister.GetOrCreateSessionId(
                         conversationId,
