@@ -77,7 +77,7 @@ namespace Selmerel.QueryEditor
         {
             // A null IsChecked counts as unchecked, so anything other than a checked Direct button
             // gives File.
-            return directRadioButton.IsChecked.GetValueOrDefault() ? DestinationFormat.Database : DestinationFormat.File;
+            return directRadioButton.IsChecked.GetValueOrDefault() ? DestinationFormat.Direct : DestinationFormat.SeparateFolders;
         }
 
         private void InitializeRadioButtons()
@@ -85,7 +85,7 @@ namespace Selmerel.QueryEditor
             var destinationFormat = JaldaLinContext.UserContext.RetrieveAndDeserialize(ChangeAllDestinationsDestinationFormatKey, typeof(DestinationFormat));
 
             // With no stored value, Direct is the default.
-            directRadioButton.IsChecked = destinationFormat == null || (DestinationFormat)destinationFormat == DestinationFormat.Database;
+            directRadioButton.IsChecked = destinationFormat == null || (DestinationFormat)destinationFormat == DestinationFormat.Direct;
             // Exactly one of the two radio buttons is checked after this runs.
             separateFoldersRadioButton.IsChecked = !directRadioButton.IsChecked;
         }

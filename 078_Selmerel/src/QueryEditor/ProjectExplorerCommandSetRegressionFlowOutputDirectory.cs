@@ -57,7 +57,7 @@ namespace Selmerel.QueryEditor
 
             Controller.Project.RegressionProperties.FlowDestinationsDirectory = destinationDirectory;
             Controller.Project.RegressionProperties.SeparateDestinationDirectories =
-                format == DestinationFormat.CSV;
+                format == DestinationFormat.SeparateFolders;
             // Saves at once so the setting persists without a separate save.
             Controller.SaveProjectSilently();
         }

@@ -6,9 +6,6 @@ namespace Selmerel.Core
     public enum DestinationFormat
     {
         Direct,
-        SeparateFolders,
-        CSV,
-        Database,
-        File
+        SeparateFolders
     }
 }
