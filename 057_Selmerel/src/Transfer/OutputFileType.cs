@@ -8,8 +8,6 @@ namespace Selmerel.Transfer
         Csv,
         Xlsx,
         Parquet,
-        Avro,
-        Delimited,
-        Excel
+        Avro
     }
 }

@@ -49,7 +49,7 @@ namespace Selmerel.QueryEditor
             var fileTargetOptions = new ExportDataTargetOptions
             {
                 Directory = new FilePath(directory),
-                FileType = fileType == FileType.Delimited ? OutputFileType.Delimited : OutputFileType.Excel
+                FileType = fileType == FileType.Delimited ? OutputFileType.Csv : OutputFileType.Xlsx
             };
             var context = new ExportDataToFilesContext(DbInfo)
             {
