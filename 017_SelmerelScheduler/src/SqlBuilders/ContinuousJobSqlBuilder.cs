@@ -189,9 +189,10 @@ public sealed class ContinuousJobSqlBuilder : SchedulesSqlBuilder
         var inActiveJobCondition = new SqlBinaryOperator(new SqlColumn("Status", "JobInfo"), statusInList, SqlBinaryOperatorType.In);
 
         // A null Status comes from the left join when a task has never run, and such tasks must
-        // count as idle.
+        // count as idle. Parentheses keep the OR together against the conditions it is added to
+        // with AND.
         return new SqlBinaryOperator(new SqlBinaryOperator(new SqlColumn("Status", "JobInfo"), new SqlNull(),
                 SqlBinaryOperatorType.Is), inActiveJobCondition,
-            SqlBinaryOperatorType.Or);
+            SqlBinaryOperatorType.Or) { EncloseInParentheses = true };
     }
 }
