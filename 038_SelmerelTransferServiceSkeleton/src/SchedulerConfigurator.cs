@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Selmerel.ApiFramework;
 using Selmerel.ApiFramework.Consumers;
 using Selmerel.ApiFramework.Services;
+using Selmerel.IntegrationService;
 using Microsoft.Extensions.Configuration;
 
 namespace JobsOrchestrator;
@@ -21,5 +22,6 @@ public class SchedulerConfigurator : CloudServiceConfigurator
     {
         { typeof(ServerDatabaseInfoModifiedJobOrchestratorConsumer), new ConsumerConfiguration(typeof(ServerDatabaseInfoModifiedJobOrchestratorConsumer), false) },
         { typeof(LicenseUpdateJobOrchestratorConsumer), new ConsumerConfiguration(typeof(LicenseUpdateJobOrchestratorConsumer)) },
+        { typeof(ContinuousScheduledJobConsumer), new ConsumerConfiguration(typeof(ContinuousScheduledJobConsumer)) },
     };
 }

@@ -1055,6 +1055,7 @@ namespace Selmerel.Transfer.Server
             }
 
             SendTaskCompletedMessage(process, status);
+            SendScheduledJobCompletedMessage(flowProcess, status);
         }
 
         private void SendTaskCompletedMessage(IProcess process, JobStatus status)
@@ -1085,6 +1086,9 @@ namespace Selmerel.Transfer.Server
             switch (schedule)
             {
                 case RunContinuouslySchedule:
+                    // The continuous scheduler reads the schedule back only once JobInfo holds the job's final
+                    // status, so the buffered record is written before the scheduler hears of the end.
+                    (JobInfoBulkWriter as BulkEntityWriter<Core.JobInfo>)?.FlushAsync().Wait();
                     var message = new ContinuousScheduledJobMessage(status, scheduledJobId, Name);
                     JaldaLinContext.MassTransitBus.Publish(message);
                     break;
