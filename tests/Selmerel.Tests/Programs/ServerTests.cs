@@ -645,12 +645,21 @@ public class ServerTests
 
     /// <summary>
     /// A continuous schedule is polled by the monolith's continuous scheduler (ContinuousJobSqlBuilder), which reads
-    /// the latest job's records written from JobInfo: the polls leave no SQL error in the server's output, and its job runs.
+    /// the latest job's records written from JobInfo. Saved after a run-once schedule has fired, its job runs and
+    /// reruns, and the polls leave no SQL error in the server's output.
     /// </summary>
     [TestMethod]
-    public void AContinuousScheduleRunsItsJobWithoutSqlErrors()
+    public void AContinuousScheduleSavedAfterARunOnceOneFiredRunsAndRerunsItsJob()
     {
         var token = AdminToken();
+        var onceId = SaveDueSchedule(SaveFlow(), true, token);
+        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+        while (JobsOf(onceId).Count == 0)
+        {
+            Assert.IsTrue(DateTime.UtcNow < deadline, "The run-once schedule fired no job: " + Output());
+            Thread.Sleep(1000);
+        }
+
         var schedule = new ScheduledJobTransfer
         {
             FilePathResolved = new FilePath(SaveFlow()), IsActive = true, Schedule = new RunContinuouslySchedule()
@@ -659,13 +668,12 @@ public class ServerTests
         Assert.AreEqual(HttpStatusCode.OK, saved.StatusCode, Body(saved));
         var id = (long)JObject.Parse(Body(saved))["id"];
 
-        var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
-        while (JobsOf(id).Count == 0)
+        deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+        while (JobsOf(id).Count < 2)
         {
-            Assert.IsTrue(DateTime.UtcNow < deadline, "The continuous schedule fired no job: " + Output());
+            Assert.IsTrue(DateTime.UtcNow < deadline, $"The continuous schedule ran {JobsOf(id).Count} jobs: " + Output());
             Thread.Sleep(1000);
         }
-        Thread.Sleep(5000);
         Assert.AreEqual(HttpStatusCode.OK, Send(HttpMethod.Delete, $"api/Schedule/{id}", token: token).StatusCode);
         StringAssert.DoesNotMatch(Output(), new System.Text.RegularExpressions.Regex("42703|TotalRecordsWritten"));
     }
