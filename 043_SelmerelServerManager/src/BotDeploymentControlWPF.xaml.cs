@@ -138,9 +138,9 @@ namespace Selmerel.ServerManager
             _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Slack)] = new BotAssistant[0];
 
             // Initialize Web channel assistants (empty for now, will be populated from context)
-            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.Web)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.Web)] = new BotAssistant[0];
-            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.Web)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.DevBot, BotChannelEnum.WebChat)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.QaBot, BotChannelEnum.WebChat)] = new BotAssistant[0];
+            _botAssistantsByChannel[(BotType.ProdBot, BotChannelEnum.WebChat)] = new BotAssistant[0];
 
             // Initialize Custom bot assistant
             _botAssistantsByChannel[(BotType.CustomBot, BotChannelEnum.Teams)] = new[]
@@ -485,7 +485,7 @@ namespace Selmerel.ServerManager
         {
             try
             {
-                var botAssistant = _botAssistantsByChannel[(botType, BotChannelEnum.Web)][0];
+                var botAssistant = _botAssistantsByChannel[(botType, BotChannelEnum.WebChat)][0];
                 
                 if (string.IsNullOrWhiteSpace(botAssistant.ArtifactPath))
                 {
@@ -805,9 +805,9 @@ namespace Selmerel.ServerManager
                 SetMultiSelectComboBoxSelection(ProdBotComboBoxSlack, GetArtifactPaths(BotType.ProdBot, BotChannelEnum.Slack));
 
                 // Update Web channel MultiSelect selections
-                SetMultiSelectComboBoxSelection(DevBotComboBoxWeb, GetArtifactPaths(BotType.DevBot, BotChannelEnum.Web));
-                SetMultiSelectComboBoxSelection(QaBotComboBoxWeb, GetArtifactPaths(BotType.QaBot, BotChannelEnum.Web));
-                SetMultiSelectComboBoxSelection(ProdBotComboBoxWeb, GetArtifactPaths(BotType.ProdBot, BotChannelEnum.Web));
+                SetMultiSelectComboBoxSelection(DevBotComboBoxWeb, GetArtifactPaths(BotType.DevBot, BotChannelEnum.WebChat));
+                SetMultiSelectComboBoxSelection(QaBotComboBoxWeb, GetArtifactPaths(BotType.QaBot, BotChannelEnum.WebChat));
+                SetMultiSelectComboBoxSelection(ProdBotComboBoxWeb, GetArtifactPaths(BotType.ProdBot, BotChannelEnum.WebChat));
 
 
                 // Update Web channel UI visibility based on current selections
@@ -844,7 +844,7 @@ namespace Selmerel.ServerManager
             bool isWebChannel = _selectedChannel == "Web";
 
             // Dev Bot Web Channel
-            bool hasDevBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.DevBot, BotChannelEnum.Web));
+            bool hasDevBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.DevBot, BotChannelEnum.WebChat));
             DevBotChannelGroupBox.Visibility = hasDevBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasDevBotSelection && isWebChannel)
             {
@@ -852,7 +852,7 @@ namespace Selmerel.ServerManager
             }
 
             // Service Bot Web Channel
-            bool hasQaBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.QaBot, BotChannelEnum.Web));
+            bool hasQaBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.QaBot, BotChannelEnum.WebChat));
             QaBotChannelGroupBox.Visibility = hasQaBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasQaBotSelection && isWebChannel)
             {
@@ -860,7 +860,7 @@ namespace Selmerel.ServerManager
             }
 
             // Production Bot Web Channel
-            bool hasProdBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.ProdBot, BotChannelEnum.Web));
+            bool hasProdBotSelection = !string.IsNullOrWhiteSpace(GetArtifactPath(BotType.ProdBot, BotChannelEnum.WebChat));
             ProdBotChannelGroupBox.Visibility = hasProdBotSelection && isWebChannel ? Visibility.Visible : Visibility.Collapsed;
             if (hasProdBotSelection && isWebChannel)
             {
@@ -1150,7 +1150,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = DevBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.DevBot, BotChannelEnum.Web, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.DevBot, BotChannelEnum.WebChat, selectedItems, DevBotChannelGroupBox, DevBotLoaderPanel);
         }
 
         private void QaBotComboBoxWeb_DropDownOpened(object sender, EventArgs e)
@@ -1163,7 +1163,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = QaBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.QaBot, BotChannelEnum.Web, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.QaBot, BotChannelEnum.WebChat, selectedItems, QaBotChannelGroupBox, QaBotLoaderPanel);
         }
 
         private void ProdBotComboBoxWeb_DropDownOpened(object sender, EventArgs e)
@@ -1176,7 +1176,7 @@ namespace Selmerel.ServerManager
             if (_modifiedByRefresh) return;
 
             var selectedItems = ProdBotComboBoxWeb.SelectedItems;
-            await UpdateBotAssistantsFromMultiSelect(BotType.ProdBot, BotChannelEnum.Web, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
+            await UpdateBotAssistantsFromMultiSelect(BotType.ProdBot, BotChannelEnum.WebChat, selectedItems, ProdBotChannelGroupBox, ProdBotLoaderPanel);
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ public class FlowMonitoringHandler :MessageHandlerBase<AiFlowMonitoringUpdateReq
             aiDiagramDocument.ErrorNodes = monitoringUpdate.ErrorNodes;
             aiDiagramDocument.RunningNodes = monitoringUpdate.RunningNodes;
             // Any update type other than Completed keeps the document marked as running.
-            doc.IsRunning = monitoringUpdate.Type != UpdateType.Completed;
+            doc.IsRunning = monitoringUpdate.Type != UpdateType.End;
             
             return response;
         });

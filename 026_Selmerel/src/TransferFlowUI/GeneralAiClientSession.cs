@@ -23,7 +23,7 @@ public class GeneralAiClientSession :AiClientSession
     public override async Task ProcessMessage(AiAgentMessage message)
     {
         // Only messages addressed to the client session are forwarded to chat; others are ignored.
-        if (message.Target == MessageTarget.ClientSession)
+        if (message.Target == MessageTarget.Client)
         {
             await _client.ChatClient.ProcessMessageFromServer(message);
         }

@@ -27,10 +27,7 @@ public enum AiAgentType
     AiFlow,
     Helper,
     Unknown,
-    HelperAgent,
-    Flow,
     AiAgentCall,
-    AiAdocProcess,
     Stateless,
     StatelessAgentChat,
     AgenticChat
@@ -84,8 +81,6 @@ public enum BotChannelEnum
     Teams,
     Slack,
     WebChat,
-    MsWebChat,
-    Web
 }
 
 public enum BotType

@@ -26,7 +26,6 @@ namespace Selmerel.Transfer
     public enum HTMLMDToTextModels
     {
         HtmlMdToText = 0,
-        Default = 1
     }
 
     public enum WhisperModels

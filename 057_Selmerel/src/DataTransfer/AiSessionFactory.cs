@@ -106,11 +106,11 @@ public abstract class AiSessionFactory
     {
         var agentType = AiAgentType.Unknown;
         
-        // The agent type is Flow only when a helper flow file exists for the name; otherwise it
+        // The agent type is Helper only when a helper flow file exists for the name; otherwise it
         // stays Unknown.
         if (TryLoadingFromHelperAgents(agentName))
         {
-            agentType = AiAgentType.Flow;
+            agentType = AiAgentType.Helper;
         }
         
         var newSessionInfo = BuildNewSession(sessionId, userId, agentName, clientId, AiSessionType.Regular, agentType);

@@ -35,7 +35,7 @@ public static class TextConverterFactory
         { SpeechToTextModels.Default.ToString(), new DefaultSpeechToTextRequestBuilder() },
         { SpeechToTextModels.GoogleSpeechModel.ToString(), new GoogleSpeechToTextRequestBuilder() },
         { SpeechToTextModels.AssemblyAi.ToString(), new AssemblyAiRequestBuilder() },
-        { HTMLMDToTextModels.Default.ToString(), new DefaultHTMLToTextRequestBuilder() },
+        { HTMLMDToTextModels.HtmlMdToText.ToString(), new DefaultHTMLToTextRequestBuilder() },
 #pragma warning disable
         { RegularTextConverterModels.Exe.ToString(), new PDFToExeRequestBuilder() },
         { RegularTextConverterModels.Default.ToString(), new DefaultFileToTextRequestBuilder() },
@@ -101,10 +101,10 @@ public static class TextConverterFactory
                 itemdata.SpeechConverterOptions.SpeechToTextModel.ToString(),
 
             var e when HtmlFileExtensions.Contains(e) =>
-                HTMLMDToTextModels.Default.ToString(),
+                HTMLMDToTextModels.HtmlMdToText.ToString(),
 
             var e when MarkdownFileExtensions.Contains(e) =>
-                HTMLMDToTextModels.Default.ToString(),
+                HTMLMDToTextModels.HtmlMdToText.ToString(),
 
             var e when ExcelFileExtensions.Contains(e) =>
                 RegularTextConverterModels.ExcelDelimited.ToString(),

@@ -8,7 +8,5 @@ namespace Selmerel.Transfer
         Schema,
         Properties,
         None,
-        InvalidFilePath,
-        StateNotValid
     }
 }

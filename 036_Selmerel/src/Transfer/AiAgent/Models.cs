@@ -74,7 +74,6 @@ namespace Selmerel.Transfer.AiAgent
         Audio, 
         Graph,  
         Report,  
-        PlainText
     }
     /// <summary>
     /// Descriptions hold the lowercase role names used in chat messages.
@@ -118,9 +117,7 @@ namespace Selmerel.Transfer.AiAgent
         Client,
         ClientAgent,
         System,
-        Human,
         ExternalService,
-        ClientSession
     }
 
     /// <summary>
@@ -156,6 +153,5 @@ namespace Selmerel.Transfer.AiAgent
         Progress,
         Start,
         End,
-        Completed
     }
 }

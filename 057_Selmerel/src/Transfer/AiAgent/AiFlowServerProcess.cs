@@ -72,7 +72,7 @@ internal class AiFlowServerProcess : FlowProcessBase
         var context = new AiProcessContext(Job, MonitoringInfo, null);
         // A restored session keeps its previous ID; otherwise a new one is created.
         var sessionId = RestoredSessionId ?? Guid.NewGuid();
-        var aiSessionInfo = AiAgentSession.AddSessionInfo(Host, sessionId, Job.Id, AiAgentType.AiAdocProcess, Job.UserInfo);
+        var aiSessionInfo = AiAgentSession.AddSessionInfo(Host, sessionId, Job.Id, AiAgentType.AiFlow, Job.UserInfo);
         var session = new AiAgentSession(context, Host, aiSessionInfo, sessionId);
 
         TenantContext.User = ((TransferServer)Host).Auth?.GetUser(Job?.UserInfo?.UserName);

@@ -114,7 +114,7 @@ namespace Selmerel.Transfer.AiAgent
             JaldaLinContext.EventManager.RaiseEvent(new DebugLogEvent("[BOT] Loading template for agent: " + AiSessionInfo.AgentName));
             // Helper agents are read from the flow directory instead of the deployed resource
             // catalog.
-            if (AiSessionInfo.AgentType == AiAgentType.HelperAgent)
+            if (AiSessionInfo.AgentType == AiAgentType.Helper)
             {
                 return LoadHelperAgent();
             }

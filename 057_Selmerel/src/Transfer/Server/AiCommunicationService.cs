@@ -286,7 +286,7 @@ namespace Selmerel.Transfer.Server
 				ArtifactPath = aiAgentMessage.ArtifactPath,
 				Source = MessageSource.System,
 				SourceNode = null,
-				Target = MessageTarget.Human,
+				Target = MessageTarget.Client,
 				MessageType = AiMessageType.Error,
 				MessagePriority = AiMessagePriority.Normal,
 				ContentType = AiMessageContentType.Text,

@@ -112,7 +112,7 @@ internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager,
             Target = MessageTarget.Client,
             MessageType = AiMessageType.Error,
             MessagePriority = AiMessagePriority.High,
-            ContentType = AiMessageContentType.PlainText
+            ContentType = AiMessageContentType.Text
         };
 
         await Host.AiCommunicationManager.SendMessage(response);

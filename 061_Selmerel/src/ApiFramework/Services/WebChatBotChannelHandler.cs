@@ -45,7 +45,7 @@ namespace Selmerel.ApiFramework.Services
                 {
                     AppId = appId,
                     ArtifactPath = artifactPath,
-                    BotChannel = BotChannelEnum.MsWebChat,
+                    BotChannel = BotChannelEnum.WebChat,
                     BotType = botType
                 })?.FirstOrDefault();
            

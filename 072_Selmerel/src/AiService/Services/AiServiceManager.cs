@@ -230,10 +230,10 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
 
             switch (sessionInfo.AgentType)
             {
-                case AiAgentType.AiAdocProcess:
+                case AiAgentType.AiFlow:
                     await HandleAiFlowMessage(serverComponent, message, sessionInfo);
                     break;
-                case AiAgentType.Flow:
+                case AiAgentType.Helper:
                 case AiAgentType.AiAgentCall:
                     await PublishTemplateResponse(message);
                     break;

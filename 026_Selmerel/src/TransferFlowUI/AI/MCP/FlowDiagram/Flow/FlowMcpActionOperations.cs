@@ -220,7 +220,7 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                     }
 
                     // Handle different error types based on McpSetStateResponse
-                    if (setStateResult.ErrorType == McpStateErrorType.InvalidFilePath)
+                    if (setStateResult.ErrorType == McpStateErrorType.Schema)
                     {
                         var mcpActionTemplatesService = new McpActionTemplatesService();
 
@@ -236,7 +236,7 @@ public class FlowMcpActionOperations : AiClientContext, IFlowMcpActionOperations
                             ExampleAction = templateResult.Result
                         });
                     }
-                    else if (setStateResult.ErrorType == McpStateErrorType.StateNotValid)
+                    else if (setStateResult.ErrorType == McpStateErrorType.Properties)
                     {
                         results.Add(new
                         {
