@@ -190,11 +190,11 @@ namespace Selmerel.Scheduler
             obj.TraceFilePath.UncPath = (string)cpo.GetValue("TraceUncFilePath");
 
             var traceLevel = cpo.GetValue("TraceLevel");
-            // A missing trace level becomes Normal, and Off is also raised to Normal, so a loaded
+            // A missing trace level becomes Job, and None is also raised to Job, so a loaded
             // job never has tracing off.
-            obj.TraceLevel = traceLevel != null ? (FileTraceLevel)Enum.Parse(typeof(FileTraceLevel), traceLevel.ToString()) : FileTraceLevel.Normal;
-            obj.TraceLevel = obj.TraceLevel == FileTraceLevel.Off
-                ? obj.TraceLevel = FileTraceLevel.Normal
+            obj.TraceLevel = traceLevel != null ? (FileTraceLevel)Enum.Parse(typeof(FileTraceLevel), traceLevel.ToString()) : FileTraceLevel.Job;
+            obj.TraceLevel = obj.TraceLevel == FileTraceLevel.None
+                ? obj.TraceLevel = FileTraceLevel.Job
                 : obj.TraceLevel;
 
             // The traceLevel variable is reused to hold the IsFile and DeploymentId values; NULL
@@ -542,8 +542,8 @@ namespace Selmerel.Scheduler
             task.TraceFilePath.UncPath = Convert.ToString(reader["TraceUncFilePath"]);
             obj = reader["TraceLevel"];
             // Parsing ignores case here, unlike FillObjectElements.
-            task.TraceLevel = (obj is DBNull) ? FileTraceLevel.Normal : (FileTraceLevel)Enum.Parse(typeof(FileTraceLevel), obj.ToString(), true);
-            task.TraceLevel = task.TraceLevel == FileTraceLevel.Off ? FileTraceLevel.Normal : task.TraceLevel;
+            task.TraceLevel = (obj is DBNull) ? FileTraceLevel.Job : (FileTraceLevel)Enum.Parse(typeof(FileTraceLevel), obj.ToString(), true);
+            task.TraceLevel = task.TraceLevel == FileTraceLevel.None ? FileTraceLevel.Job : task.TraceLevel;
 
             obj = reader["IsFile"];
             task.IsFile = !(obj is DBNull) && Convert.ToBoolean(obj);

@@ -324,7 +324,7 @@ namespace Selmerel.Controls
             RefreshOptimizationOptions();
             RefreshNullOptions();
             // ShowHideOptions runs after RefreshOptimizationOptions and can overwrite the
-            // client/server path visibility it set. For non-RegularDelimited formats, or
+            // client/server path visibility it set. For non-Delimited formats, or
             // single-record inserts, the path pickers end up collapsed even when the provider
             // requires them.
             ShowHideOptions();
@@ -377,18 +377,18 @@ namespace Selmerel.Controls
 
             // Visibility of the SQL loader controls is settled again by SetSQLLoaderLogState
             // below. That call collapses the direct-load checkbox and warning unless the insert
-            // option is SQLLoaderUtility.
+            // option is SQLLoader.
             radioButtonSqlLoader.Visibility = numericUpDownSqlLoaderBatchSize.Visibility = checkBoxOracleDirectLoad.Visibility = labelOracleConventionalLoadWarning.Visibility = 
                 Options.DbInfo.GetProvider().SupportsSQlLoader ? Visibility.Visible : Visibility.Collapsed;
             checkBoxOracleDirectLoad.Visibility = labelOracleConventionalLoadWarning.Visibility = Options.DbInfo.GetProvider().SupportsSQlLoader ? Visibility.Visible : Visibility.Collapsed;
 
             // This writes into Options during a refresh. A saved bulk or array choice falls back
-            // to single-record inserts when the provider supports neither, but SQLLoaderUtility is
+            // to single-record inserts when the provider supports neither, but SQLLoader is
             // also replaced in that case.
             if (!supportsBulkInsert && !supportsArrayInsert)
             {
                 // reset the insert option if neither is supported
-                Options.InsertOptions = InsertOptions.InsertEachRecordIndividually;
+                Options.InsertOptions = InsertOptions.SingleInsert;
             }
 
             numericUpDownBulkInsertBatchSize.IsEnabled = numericUpDownArrayInsertBatchSize.IsEnabled  = false;
@@ -397,7 +397,7 @@ namespace Selmerel.Controls
 
             switch (Options.InsertOptions)
             {
-                case InsertOptions.InsertEachRecordIndividually:
+                case InsertOptions.SingleInsert:
                     radioButtonSingelInsert.IsChecked = true;
                     break;
                 // One BulkInsert option backs two radio buttons. A batch size of int.MaxValue
@@ -418,7 +418,7 @@ namespace Selmerel.Controls
                     numericUpDownArrayInsertBatchSize.IsEnabled = true;
                     radioButtonArrayInsert.IsChecked = true;
                     break;
-                case InsertOptions.SQLLoaderUtility:
+                case InsertOptions.SQLLoader:
                     radioButtonSqlLoader.IsChecked = true;
                     SetSQLLoaderLogState();
                     checkBoxSqlLoaderLog.IsChecked = Options.LogSQLLoaderErrors;
@@ -576,7 +576,7 @@ namespace Selmerel.Controls
             // SetTransactionOptionsState enables them from UseTransactions. With transactions off,
             // both read as unchecked.
             radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
-            radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.OnConditionalBasis;
+            radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
         }
 
         /// <summary>
@@ -593,10 +593,10 @@ namespace Selmerel.Controls
         /// </summary>
         void ShowHideOptions()
         {
-            // Temp file locations apply only to RegularDelimited data written by a
+            // Temp file locations apply only to Delimited data written by a
             // non-single-record strategy. The descriptions are set again here with localized text,
             // replacing the constructor's fixed strings.
-            if (Options.BulkLoadDataFormat == BulkLoadDataFormat.RegularDelimited && Options.InsertOptions != InsertOptions.InsertEachRecordIndividually)
+            if (Options.BulkLoadDataFormat == BulkLoadDataFormat.Delimited && Options.InsertOptions != InsertOptions.SingleInsert)
             {
                 fileTextBoxAndButtonBulkLoadCleintFilePath.Visibility = Visibility.Visible;
                 fileTextBoxAndButtonBulkLoadServerFilePath.Visibility = Visibility.Visible;
@@ -750,7 +750,7 @@ namespace Selmerel.Controls
 
             // Both commit radio handlers compute the value from the conditional radio alone.
             // Whichever of the pair fires, the result reflects the final state of the group.
-            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.CommitAtEnd;
+            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.CommitAtEndIfNoRecordErrors : TransactionCommitAction.CommitAtEnd;
         }
 
         void radioButtonCommitAtTheEnd_CheckedChanged(object sender, EventArgs e)
@@ -758,7 +758,7 @@ namespace Selmerel.Controls
             if (_Refreshing)
                 return;
 
-            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.OnConditionalBasis : TransactionCommitAction.CommitAtEnd;
+            Options.TransactionCommitAction = radioButtonConditionalCOmmit.IsChecked.Value ? TransactionCommitAction.CommitAtEndIfNoRecordErrors : TransactionCommitAction.CommitAtEnd;
         }
 
         void checkBoxUseTransaction_CheckedChanged(object sender, EventArgs e)
@@ -776,7 +776,7 @@ namespace Selmerel.Controls
             // disables and unchecks both, but TransactionCommitAction keeps its last value and is
             // restored when transactions are turned on again.
             radioButtonCommitAtTheEnd.IsChecked = radioButtonCommitAtTheEnd.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
-            radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.OnConditionalBasis;
+            radioButtonConditionalCOmmit.IsChecked = radioButtonConditionalCOmmit.IsEnabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
         }
 
         private void CheckBoxSqlLoaderLog_CheckedChanged(object sender, EventArgs e)
@@ -791,14 +791,14 @@ namespace Selmerel.Controls
         }
 
         /// <summary>
-        /// Shows the loader log and direct-load controls only for SQLLoaderUtility. The log path is
+        /// Shows the loader log and direct-load controls only for SQLLoader. The log path is
         /// shown when the provider supports a log path, whatever the insert option, or when logging
         /// is on and the log checkbox is visible.
         /// </summary>
         private void SetSQLLoaderLogState()
         {
             checkBoxOracleDirectLoad.Visibility = checkBoxSqlLoaderLog.Visibility = labelOracleConventionalLoadWarning.Visibility = 
-                    Options.InsertOptions == InsertOptions.SQLLoaderUtility
+                    Options.InsertOptions == InsertOptions.SQLLoader
                     ? Visibility.Visible
                     : Visibility.Collapsed;
             filePathTextBoxAndButtonWithCloudControlSqlLoaderLogFlePath.Visibility = Options.DbInfo.GetProvider().SupportsLogFilePath || (Options.LogSQLLoaderErrors && UIHelper.VisibilityToBoolConversion(checkBoxSqlLoaderLog.Visibility))
@@ -922,12 +922,12 @@ namespace Selmerel.Controls
             }
             else if(radioButtonSqlLoader.IsChecked.Value)
             {
-                Options.InsertOptions = InsertOptions.SQLLoaderUtility;
+                Options.InsertOptions = InsertOptions.SQLLoader;
                 SetSQLLoaderLogState();
             }
             else if (radioButtonSingelInsert.IsChecked.Value)
             {
-                Options.InsertOptions = InsertOptions.InsertEachRecordIndividually;
+                Options.InsertOptions = InsertOptions.SingleInsert;
             }
 
             // This must follow the InsertOptions assignment, since visibility and batch-box values

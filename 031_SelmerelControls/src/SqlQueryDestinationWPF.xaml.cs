@@ -135,8 +135,8 @@ namespace Selmerel.Controls
 			checkBoxUseTransaction.IsChecked = this.QueryLayout.WriterOptions.UseTransactions;
 			// Each radio button is checked only for its own commit action; any other action value
 			// leaves both unchecked.
-			radioButtonCommitAtTheEnd.IsChecked = QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.Commit;
-			radioButtonConditionalCOmmit.IsChecked = QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.KeepOpen;
+			radioButtonCommitAtTheEnd.IsChecked = QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
+			radioButtonConditionalCOmmit.IsChecked = QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
 			SetControlVisibility();
 			this._ChangedProgrammatically = false;
 		}
@@ -167,7 +167,7 @@ namespace Selmerel.Controls
 			// Only the button being checked writes the action; the other button's click is left to
 			// its own handler.
 			if (radioButtonCommitAtTheEnd.IsChecked.Value)
-				QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.Commit;
+				QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.CommitAtEnd;
 		}
 
 		private void radioButtonConditionalCOmmit_CheckedChanged(object sender, EventArgs e)
@@ -176,7 +176,7 @@ namespace Selmerel.Controls
 				return;
 
 			if(radioButtonConditionalCOmmit.IsChecked.Value)
-				QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.KeepOpen;
+				QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.CommitAtEndIfNoRecordErrors;
 		}
 
 		#endregion

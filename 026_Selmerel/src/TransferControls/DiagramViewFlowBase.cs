@@ -390,7 +390,7 @@ namespace Selmerel.TransferControls
 			DiagramDocument.RaiseBoundsChanged(DiagramDocument.Tasks.ToList());
 		}
 
-		internal bool CanInsertAction(FlowDocumentItemAction action, string objectPath, DropAction dropAction = DropAction.AddInbound)
+		internal bool CanInsertAction(FlowDocumentItemAction action, string objectPath, DropAction dropAction = DropAction.InsertAfter)
 		{
 			return false;
 		}
@@ -1945,7 +1945,7 @@ namespace Selmerel.TransferControls
 			// otherwise it is added as a new action.
 			if (node != null && FlowDocument.CanJoin(action, path))
 			{
-				FlowDocument.InsertAction(action, path.ToString(), DropAction.JoinWithSource);
+				FlowDocument.InsertAction(action, path.ToString(), DropAction.InsertAfter);
 			}
 			else
 			{

@@ -28,7 +28,7 @@ internal abstract class FlowCommandAddActionBase : FlowCommandTreeNodeBase
         FlowDocumentItemAction action = CreateNewAction();
         // Wait blocks the UI thread until the insert finishes, so Refresh sees the new action.
         Document
-            .InsertAction(action, FlowTreeNode.ObjectPath, DropAction.Replace, FlowView.Name)
+            .InsertAction(action, FlowTreeNode.ObjectPath, DropAction.InsertAfter, FlowView.Name)
             .Wait();
         FlowView.Refresh();
     }

@@ -27,7 +27,7 @@ internal class FlowCommandAddSortOnAction : FlowCommandAddActionElementNode
         // example "Orders.Date" attaches at "Orders". Unlike the base class, this does not refresh
         // the view.
         Document
-            .InsertAction(action, ElementPath.RemoveNode(ElementPath.GetNodeCount('.') - 1, '.'), DropAction.Replace)
+            .InsertAction(action, ElementPath.RemoveNode(ElementPath.GetNodeCount('.') - 1, '.'), DropAction.InsertAfter)
             .Wait();
     }
 

@@ -936,7 +936,7 @@ namespace Selmerel.TransferControls
             var dropAction = GetDropAction(view);
             if (dropAction == DropAction.None) return null;
 
-            return dropAction == DropAction.LeftPort ? LeftPort : RightPort;
+            return dropAction == DropAction.InsertBefore ? LeftPort : RightPort;
         }
 
         /// <summary>
@@ -1077,11 +1077,11 @@ namespace Selmerel.TransferControls
 
             if (LeftPort != null && RightPort == null)
             {
-                dropAction = DropAction.LeftPort;
+                dropAction = DropAction.InsertBefore;
             }
             else if (LeftPort == null && RightPort != null)
             {
-                dropAction = DropAction.RightPort;
+                dropAction = DropAction.InsertAfter;
             }
             else if (LeftPort != null && RightPort != null)
             {
@@ -1089,15 +1089,15 @@ namespace Selmerel.TransferControls
                 {
                     if (PickNearstPort(view.LastInput.DocPoint) == (IGoPort)LeftPort)
                     {
-                        dropAction = DropAction.LeftPort;
+                        dropAction = DropAction.InsertBefore;
                     }
                     else
                     {
-                        dropAction = DropAction.RightPort;
+                        dropAction = DropAction.InsertAfter;
                     }
                 }
                 else
-                    dropAction = DropAction.LeftPort;
+                    dropAction = DropAction.InsertBefore;
             }
 
             return dropAction;

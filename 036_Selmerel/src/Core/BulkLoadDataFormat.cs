@@ -13,10 +13,6 @@ namespace Selmerel.Core
         Json,
         Csv,
         Parquet,
-        Unknown,
         CsvFixedWidth,
-        DelimitedFile,
-        None,
-        RegularDelimited
     }
 }

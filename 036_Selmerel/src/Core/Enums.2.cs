@@ -828,7 +828,6 @@ public enum SqlCommentStyle
     /// Slash star (/* */) style.
     /// </summary>
     SlashStar,
-    SingleLine
 }
 
 /// <summary>
@@ -910,9 +909,7 @@ public enum StatisticalTestMode
     ModelTesting,
 
     None,
-    Profile,
     NonStatisticalTest,
-    Disabled
 }
 
 /// <summary>

@@ -8,9 +8,6 @@ public enum MatchFinderDataTypeOption
     NoCheck,
     DataTypesMustBeSame,
     DataTypeMustBeCompatible,
-    IncludeSimilarTypes,
-    Ignore,
-    Compatible
 }
 #endregion MatchFinderDataTypeOption enum
 
@@ -1419,10 +1416,6 @@ public enum ResponseBodyLayout
     BodyText = 0,
     [EnumDescription("JSON Layout")]
     JsonLayout = 1,
-    [EnumDescription("Free Form Text")]FreeFormText = 2,
-    [EnumDescription("Dynamic Types")]DynamicTypes = 3,
-    [EnumDescription("As String")]AsString = 4,
-    [EnumDescription("As Record")]AsRecord = 5
 }
 #endregion ResponseBodyLayout enum
 

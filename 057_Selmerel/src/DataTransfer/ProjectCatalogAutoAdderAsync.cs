@@ -178,7 +178,7 @@ public class ProjectCatalogAutoAdderAsync : ResourceCatalogAutoAdderAsync
                     {
                         Id = artifact.Id,
                         TenantName = _Host.Name,
-                        ChangeType = PersistableItemChangeType.Deletion,
+                        ChangeType = PersistableItemChangeType.Delete,
                         TableName = typeof(ResourceCatalogArtifact).GetTableName(),
                         SerializedItem = artifact.ClassObjectToXml()
                     });

@@ -428,9 +428,9 @@ namespace Selmerel.Transfer
                 .Select(item => new MetaElement(item.Name, item.DataType) { Tag = item })
                 .ToArray();
 
-            // Compatible keeps only pairs whose data types can convert, unlike RunMatchFinder,
+            // DataTypeMustBeCompatible keeps only pairs whose data types can convert, unlike RunMatchFinder,
             // which ignores types.
-            var finder = new MatchFinder(dictionary, MatchFinderDataTypeOption.Compatible);
+            var finder = new MatchFinder(dictionary, MatchFinderDataTypeOption.DataTypeMustBeCompatible);
             var request = new MatchRequest
             {
                 Sources = sources,
@@ -560,7 +560,7 @@ namespace Selmerel.Transfer
             SynonymDictionary dictionary = GetSynonymDictionary();
             IMetaElement[] sources = { new MetaElement(sourceName, DataType.String) };
             IMetaElement[] targets = { new MetaElement(destinationName, DataType.String) };
-            var finder = new MatchFinder(dictionary, MatchFinderDataTypeOption.Ignore);
+            var finder = new MatchFinder(dictionary, MatchFinderDataTypeOption.NoCheck);
             var request = new MatchRequest
             {
                 Sources = sources,

@@ -9,5 +9,4 @@ public enum ColumnMatching
     UseFieldHeaders,
     UseFieldSequence,
     UseSmartMapWithSynonymDictionary,
-    ByNameExactCaseLess
 }

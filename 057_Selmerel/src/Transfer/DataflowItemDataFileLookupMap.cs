@@ -147,7 +147,7 @@ namespace Selmerel.Transfer
 		/// <summary>
 		/// Any option other than throwing on multiple matches allows a single processor.
 		/// </summary>
-		public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ThrowException;
+		public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAll;
 
         /// <inheritdoc/>
         public void BuildLayout(IFlowContext context, LayoutBuildingModes mode = LayoutBuildingModes.Default)

@@ -132,7 +132,7 @@ namespace Selmerel.Transfer
         /// Concatenating multiple matches needs more than a single processor, so that option alone
         /// turns this off.
         /// </summary>
-        public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.Concatenate;
+        public bool IsSingleProcessor => MultipleMatchesFoundOption != MultipleRecordsFoundOption.ReturnAll;
         
         public string ScopeInboundPath => Name + ".Input";
         public ScopedTransformationOutputCount OutputCount => ScopedTransformationOutputCount.ZeroOrMorePerSource;

@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
 
         public FilePath TempFileForBulkInsertServerPath = null;
 
-        public BulkLoadDataFormat BulkLoadDataFormat = BulkLoadDataFormat.Unknown;
+        public BulkLoadDataFormat BulkLoadDataFormat = BulkLoadDataFormat.Default;
 
         [XmlAttribute]
         public TransactionCommitAction TransactionCommitAction;

@@ -9,5 +9,4 @@ public enum DocumentAction
     Add,
     Remove,
     Replace,
-    Delete
 }

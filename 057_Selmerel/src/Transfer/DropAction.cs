@@ -11,10 +11,4 @@ public enum DropAction
     None = 0,
     InsertBefore = 1,
     InsertAfter = 2,
-    AddInbound = 3,
-    JoinWithSource = 4,
-    LeftPort = 5,
-    LinkToDestinationAction = 6,
-    Replace = 7,
-    RightPort = 8
 }

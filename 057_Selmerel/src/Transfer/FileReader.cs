@@ -559,7 +559,7 @@ namespace Selmerel.Transfer
             var targetMetaElements = Layout.Fields.Cast<FileField>().Select(item => new MetaElement(item.Header, item.DataType)
             { Tag = item }).ToArray();
 
-            var matchFinder = new MatchFinder(dictionary, MatchFinderDataTypeOption.IncludeSimilarTypes);
+            var matchFinder = new MatchFinder(dictionary, MatchFinderDataTypeOption.DataTypeMustBeCompatible);
 
             var request = new MatchRequest
             {

@@ -18,10 +18,5 @@ namespace Selmerel.Transfer
 
         [EnumDescription("SQL Loader")]
         SQLLoader = 3,
-        BulkApi = 4,
-        InsertEachRecordIndividually = 5,
-        SQLLoaderUtility = 6,
-        Single = 7,
-        SingleRecordInsert = 8
     }
 }

@@ -145,10 +145,6 @@ namespace Selmerel.Transfer
         VectorDb,
 
         Json,
-        Empty,
-        EnhancedQueryBuilder,
         Exception,
-        Sql,
-        XmlLayout
     }
 }

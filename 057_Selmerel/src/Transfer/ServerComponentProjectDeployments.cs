@@ -53,11 +53,11 @@ public class ServerComponentProjectDeployment : ServerComponentBase
             return;
         }
 
-        if (message.ChangeType == PersistableItemChangeType.Added)
+        if (message.ChangeType == PersistableItemChangeType.Add)
         {
             NewDeploymentAdded(message.Id);
         }
-        else if (message.ChangeType == PersistableItemChangeType.Deleted)
+        else if (message.ChangeType == PersistableItemChangeType.Delete)
         {
             DeploymentDeleted(message.Id);
         }

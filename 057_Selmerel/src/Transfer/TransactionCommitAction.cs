@@ -9,10 +9,5 @@ namespace Selmerel.Transfer
         CommitAtEnd,
         CommitAtEndIfNoRecordErrors,
         CommitAtEndIfErrorLessThanSpecified,
-        Commit,
-        Conditional,
-        ConditionalCommit,
-        KeepOpen,
-        OnConditionalBasis
     }
 }

@@ -138,7 +138,7 @@ public abstract class DbBrowserCommandBase : QueryEditorCommandBase
             DynamicActionBuilder.CreateEmptyCsvDestination(filePath) : DynamicActionBuilder.CreateEmptyExcelDestination(filePath);
 
         // Blocks on the async insert so the link is in place before the dataflow is returned.
-        dataflow.InsertAction(destAction, sourceAction.Name, DropAction.LinkToDestinationAction).Wait();
+        dataflow.InsertAction(destAction, sourceAction.Name, DropAction.InsertAfter).Wait();
 
         return dataflow;
     }

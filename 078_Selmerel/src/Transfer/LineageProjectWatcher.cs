@@ -26,7 +26,7 @@ namespace Selmerel.Transfer
             foreach (var item in items)
             {
                 var path = Project.GetPath(item);
-                AddAction(path, DocumentAction.Delete);
+                AddAction(path, DocumentAction.Remove);
             }
 
             return true;
@@ -43,7 +43,7 @@ namespace Selmerel.Transfer
 
             // Delete is queued before Add, so the old path's removal comes before the new path's
             // addition.
-            AddAction(prevItemServerPath, DocumentAction.Delete);
+            AddAction(prevItemServerPath, DocumentAction.Remove);
             AddAction(newItemLocalPath, DocumentAction.Add);
             return true;
         }
@@ -53,7 +53,7 @@ namespace Selmerel.Transfer
             foreach (var item in items)
             {
                 var path = Project.GetPath(item);
-                AddAction(path, DocumentAction.Delete);
+                AddAction(path, DocumentAction.Remove);
             }
 
             return true;
@@ -67,7 +67,7 @@ namespace Selmerel.Transfer
 
             var newItemLocalPath = Project.GetPath(item);
 
-            AddAction(prevItemLocalPath, DocumentAction.Delete);
+            AddAction(prevItemLocalPath, DocumentAction.Remove);
             AddAction(newItemLocalPath, DocumentAction.Add);
             return true;
         }

@@ -143,7 +143,7 @@ namespace Selmerel.Transfer.Wizards
         {
             // Defaults are saved only when both types are chosen, so a refused or cancelled dialog
             // leaves the remembered choices unchanged.
-            if (SourceRecordType != RecordType.Empty && DestinationRecordType != RecordType.Empty)
+            if (SourceRecordType != RecordType.Unknown && DestinationRecordType != RecordType.Unknown)
             {
                 SaveDefaults();
                 base.bitmapButtonOK_Click(sender, e);
@@ -152,14 +152,14 @@ namespace Selmerel.Transfer.Wizards
 
             // Only one message is shown per click. Source is checked first, so when both types are
             // Empty only the source error appears.
-            if (SourceRecordType == RecordType.Empty)
+            if (SourceRecordType == RecordType.Unknown)
             {
                 MessageBox.Show(Messages.PleasePickAValidSourceType.Text,
                                 Messages.SourceTypeError.Text,
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
             }
-            else if (DestinationRecordType == RecordType.Empty)
+            else if (DestinationRecordType == RecordType.Unknown)
             {
                 MessageBox.Show(Messages.PleasePickAValidDestinationType.Text,
                                 Messages.DestinationTypeError.Text,
@@ -227,13 +227,13 @@ namespace Selmerel.Transfer.Wizards
             _LayoutPicker.AllowSkinning = true;
             _LayoutPicker.BackColor = SystemColors.Window;
             _LayoutPicker.DestinationProviderType = DataProviderType.SqlServer;
-            _LayoutPicker.DestinationType = RecordType.Empty;
+            _LayoutPicker.DestinationType = RecordType.Unknown;
             _LayoutPicker.Dock = DockStyle.Fill;
             _LayoutPicker.Location = new Point(0, 0);
             _LayoutPicker.Name = "_LayoutPicker";
             _LayoutPicker.Size = new Size(642, 285);
             _LayoutPicker.SourceProviderType = DataProviderType.SqlServer;
-            _LayoutPicker.SourceType = RecordType.Empty;
+            _LayoutPicker.SourceType = RecordType.Unknown;
             _LayoutPicker.TabIndex = 0;
             // 
             // CreateTransferForm

@@ -119,7 +119,7 @@ namespace Selmerel.Transfer.Wizards
             RefreshNullOptions();
             // Must run after RefreshOptimizationOptions, because it replaces the visibility that
             // method set on the two bulk-load path boxes from the provider interface. They are
-            // shown only for DelimitedFile with an insert mode other than single record.
+            // shown only for Delimited with an insert mode other than single record.
             ShowHideOptions();
 
             checkBoxConstraintBasedWrite.Checked = Options.UseConstraintBasedWrite;
@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Wizards
             // This writes to Options, not just the view. Any stored mode falls back to
             // single-record insert when the provider supports neither bulk nor array insert.
             if (!bulkCopySupported && !arrayInsertSupported)
-                Options.InsertOptions = InsertOptions.SingleRecordInsert;
+                Options.InsertOptions = InsertOptions.SingleInsert;
 
             // Both batch spinners start disabled, and the switch below re-enables only the one for
             // the stored mode.
@@ -171,7 +171,7 @@ namespace Selmerel.Transfer.Wizards
             checkBoxGenerateStats.Checked = this.Options.RunGenerateStatistics;
             switch (Options.InsertOptions)
             {
-                case InsertOptions.SingleRecordInsert:
+                case InsertOptions.SingleInsert:
                     radioButtonSingelInsert.Checked = true;
                     break;
                 case InsertOptions.BulkInsert:
@@ -250,11 +250,11 @@ namespace Selmerel.Transfer.Wizards
                 this.enumComboBoxBulkLoadDataFormat.EnumType = typeof(BulkLoadDataFormat);
 
                 var _options = Options.DbInfo.GetProvider() as ISupportsMultipleBulkLoadFormats;
-                // None is filtered out so it cannot be picked from the list. ConvertAll boxes each
+                // Default is filtered out so it cannot be picked from the list. ConvertAll boxes each
                 // remaining value to object for the filter.
                 this.enumComboBoxBulkLoadDataFormat.EnumFilter =
                     _options.SupportedFormats
-                    .Where(s => s != BulkLoadDataFormat.None)
+                    .Where(s => s != BulkLoadDataFormat.Default)
                     .ToList()
                     .ConvertAll(ConvertBulkLoadFormatTypeToObject);
 
@@ -300,7 +300,7 @@ namespace Selmerel.Transfer.Wizards
 
             switch (Options.InsertOptions)
             {
-                case InsertOptions.SingleRecordInsert:
+                case InsertOptions.SingleInsert:
                     break;
                 case InsertOptions.BulkInsert:
 
@@ -375,7 +375,7 @@ namespace Selmerel.Transfer.Wizards
                 // A radio is checked only when it is enabled. With transactions off, neither
                 // commit choice appears selected, while the stored action stays as it is.
                 radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
-                radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.Conditional;
+                radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
             }
         }
 
@@ -387,7 +387,7 @@ namespace Selmerel.Transfer.Wizards
 
         void ShowHideOptions()
         {
-            if (Options.BulkLoadDataFormat == BulkLoadDataFormat.DelimitedFile && Options.InsertOptions != InsertOptions.SingleRecordInsert)
+            if (Options.BulkLoadDataFormat == BulkLoadDataFormat.Delimited && Options.InsertOptions != InsertOptions.SingleInsert)
             {
                 this.fileTextBoxAndButtonBulkLoadCleintFilePath.Visible = true;
                 this.fileTextBoxAndButtonBulkLoadServerFilePath.Visible = true;
@@ -474,7 +474,7 @@ namespace Selmerel.Transfer.Wizards
             }
 
             // When constraint-based write is turned off, checking the single-record radio runs its
-            // handler, which stores SingleRecordInsert. When it is turned on, that radio is
+            // handler, which stores SingleInsert. When it is turned on, that radio is
             // unchecked and disabled so it cannot be picked again.
             radioButtonSingelInsert.Enabled = radioButtonSingelInsert.Checked = !Options.UseConstraintBasedWrite;
         }
@@ -502,7 +502,7 @@ namespace Selmerel.Transfer.Wizards
             if (_Refreshing) return;
             if (radioButtonConditionalCOmmit.Checked)
             {
-                Options.TransactionCommitAction = TransactionCommitAction.Conditional;
+                Options.TransactionCommitAction = TransactionCommitAction.CommitAtEndIfNoRecordErrors;
             }
             else
             {
@@ -517,7 +517,7 @@ namespace Selmerel.Transfer.Wizards
             // the pair fires, the stored value matches the radio that ends up checked.
             if (radioButtonConditionalCOmmit.Checked)
             {
-                Options.TransactionCommitAction = TransactionCommitAction.Conditional;
+                Options.TransactionCommitAction = TransactionCommitAction.CommitAtEndIfNoRecordErrors;
             }
             else
             {
@@ -534,7 +534,7 @@ namespace Selmerel.Transfer.Wizards
             // false. Turning transactions off clears the conditional radio, and its handler then
             // stores AtTheEnd, so a Conditional choice does not survive an off/on toggle.
             radioButtonCommitAtTheEnd.Checked = radioButtonCommitAtTheEnd.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
-            radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.Conditional;
+            radioButtonConditionalCOmmit.Checked = radioButtonConditionalCOmmit.Enabled && Options.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
         }
 
         private void CheckBoxSqlLoaderLog_CheckedChanged(object sender, EventArgs e)
@@ -644,7 +644,7 @@ namespace Selmerel.Transfer.Wizards
             }
             else if (radioButtonSingelInsert.Checked)
             {
-                Options.InsertOptions = InsertOptions.SingleRecordInsert;
+                Options.InsertOptions = InsertOptions.SingleInsert;
             }
 
             this.HandleOptionsAvailabilityOnUserChangedInsertOptions();

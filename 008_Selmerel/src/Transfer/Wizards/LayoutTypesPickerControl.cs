@@ -141,7 +141,7 @@ namespace Selmerel.Transfer.Wizards
             radioButtonSqlQuerySource.ImageKey = SQLImage;
             radioButtonSQLQueryBuilderSource.ImageList = images;
             // The Data Model source button uses the same image as the Data Model destination
-            // button. The source button sets RecordType.EnhancedQueryBuilder, while the
+            // button. The source button sets RecordType.Query, while the
             // destination button sets RecordType.DataModel.
             radioButtonSQLQueryBuilderSource.ImageKey = DataModelImage;
             radioButtonDataModelDestination.ImageList = images;
@@ -280,7 +280,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonXmlSource.Checked)
             {
-                _SourceType = RecordType.XmlLayout;
+                _SourceType = RecordType.Xml;
                 sourceDatabasecomboBox.Visible = false;
                 sqlQueryComboBox.Visible = false;
             }
@@ -300,7 +300,7 @@ namespace Selmerel.Transfer.Wizards
         }
 
         /// <summary>
-        /// This button is labelled Data Model but records EnhancedQueryBuilder as the source type.
+        /// This button is labelled Data Model but records Query as the source type.
         /// </summary>
         private void radioButtonSQLQueryBuilderSource_CheckedChanged(object sender, EventArgs e)
         {
@@ -309,7 +309,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonSQLQueryBuilderSource.Checked)
             {
-                _SourceType = RecordType.EnhancedQueryBuilder;
+                _SourceType = RecordType.Query;
                 sourceDatabasecomboBox.Visible = false;
                 sqlQueryComboBox.Visible = false;
             }
@@ -326,7 +326,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonSqlQuerySource.Checked)
             {
-                _SourceType = RecordType.Sql;
+                _SourceType = RecordType.SQLQuery;
                 sourceDatabasecomboBox.Visible = false;
                 sqlQueryComboBox.Visible = true;
             }
@@ -444,7 +444,7 @@ namespace Selmerel.Transfer.Wizards
 
             if (radioButtonXmlDestination.Checked)
             {
-                _DestinationType = RecordType.XmlLayout;
+                _DestinationType = RecordType.Xml;
                 HideDestinationDatabase();
             }
         }
@@ -523,16 +523,16 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.ExcelSheet:
                     radioButtonExcelWorksheetSource.Checked = true;
                     break;
-                case RecordType.Sql:
+                case RecordType.SQLQuery:
                     radioButtonSqlQuerySource.Checked = true;
                     break;
-                case RecordType.EnhancedQueryBuilder:
+                case RecordType.Query:
                     radioButtonSQLQueryBuilderSource.Checked = true;
                     break;
                 case RecordType.Database:
                     radioButtonDbTableSource.Checked = true;
                     break;
-                case RecordType.XmlLayout:
+                case RecordType.Xml:
                     radioButtonXmlSource.Checked = true;
                     break;
                 case RecordType.QuickBooks:
@@ -548,7 +548,7 @@ namespace Selmerel.Transfer.Wizards
 
         /// <summary>
         /// Checks the destination button that matches DestinationType, with the handlers muted.
-        /// Sql, EnhancedQueryBuilder, Cobol and Webservice have no destination button. For those,
+        /// SQLQuery, Query, Cobol and Webservice have no destination button. For those,
         /// the current check stays.
         /// </summary>
         private void SetDestinationLayoutTypeButton()
@@ -569,7 +569,7 @@ namespace Selmerel.Transfer.Wizards
                 case RecordType.Database:
                     radioButtonDbTableDestination.Checked = true;
                     break;
-                case RecordType.XmlLayout:
+                case RecordType.Xml:
                     radioButtonXmlDestination.Checked = true;
                     break;
                 case RecordType.DataModel:

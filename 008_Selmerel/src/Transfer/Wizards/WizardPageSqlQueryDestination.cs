@@ -111,7 +111,7 @@ namespace Selmerel.Transfer.Wizards
 			this.sqlEditor.Text = this.QueryLayout.SqlStatement;
 			this.checkBoxUseTransaction.Checked = this.QueryLayout.WriterOptions.UseTransactions;
 			this.radioButtonCommitAtTheEnd.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtEnd;
-			this.radioButtonConditionalCOmmit.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.ConditionalCommit;
+			this.radioButtonConditionalCOmmit.Checked = this.QueryLayout.WriterOptions.TransactionCommitAction == TransactionCommitAction.CommitAtEndIfNoRecordErrors;
 			this.SetControlVisibility();
 			this._ChangedProgrammatically = false;
 		}
@@ -160,7 +160,7 @@ namespace Selmerel.Transfer.Wizards
 			}
 			if (this.radioButtonConditionalCOmmit.Checked)
 			{
-				this.QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.ConditionalCommit;
+				this.QueryLayout.WriterOptions.TransactionCommitAction = TransactionCommitAction.CommitAtEndIfNoRecordErrors;
 			}
 		}
 

@@ -24,9 +24,9 @@ namespace Selmerel.Transfer
 
 			var excelBuilder = new ExcelSingleSheetLayoutBuilder(FilePath, readerOptions, Context);
 			var excelLayout = (ExcelLayout)excelBuilder.Build();
-			// Set after building, so columns are matched by exact name ignoring case when rows are
+			// Set after building, so columns are matched by their header names when rows are
 			// read, not during type scanning.
-			excelLayout.ReaderOptions.ColumnMatching = ColumnMatching.ByNameExactCaseLess;
+			excelLayout.ReaderOptions.ColumnMatching = ColumnMatching.UseFieldHeaders;
 			return excelLayout;
 		}
 

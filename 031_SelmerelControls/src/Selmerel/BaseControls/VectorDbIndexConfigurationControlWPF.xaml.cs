@@ -117,7 +117,7 @@ namespace Selmerel.BaseControls
             // The mode buttons share a group, yet they are cleared by hand as well. Two of them
             // sit in a different StackPanel.
             radioButtonBulkInsert.IsChecked = radioButtonBulkInsertSingle.IsChecked = false;
-            WriterOptions.InsertOptions = InsertOptions.Single;
+            WriterOptions.InsertOptions = InsertOptions.SingleInsert;
             SetVisibilityBatchSize();
         }
 
@@ -134,7 +134,7 @@ namespace Selmerel.BaseControls
             }
 
             radioButtonBulkInsert.IsChecked = radioButtonSingleInsert.IsChecked = false;
-            WriterOptions.InsertOptions = InsertOptions.BulkApi;
+            WriterOptions.InsertOptions = InsertOptions.BulkInsert;
             // int.MaxValue marks "bulk API, one batch". RefreshView uses exactly this value to
             // tell this mode apart from batched bulk insert.
             WriterOptions.BulkInsertBatchSize = int.MaxValue;
@@ -154,7 +154,7 @@ namespace Selmerel.BaseControls
             }
 
             radioButtonBulkInsertSingle.IsChecked = radioButtonSingleInsert.IsChecked = false;
-            WriterOptions.InsertOptions = InsertOptions.BulkApi;
+            WriterOptions.InsertOptions = InsertOptions.BulkInsert;
             // The default batch size when batched bulk insert is chosen. Any earlier size,
             // including the int.MaxValue marker, is overwritten.
             WriterOptions.BulkInsertBatchSize = 100;
@@ -385,9 +385,9 @@ namespace Selmerel.BaseControls
             checkBoxUpdate.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.Update;
             checkBoxDelete.IsChecked = WriterOptions.WriteStrategyAction == WriteStrategyAction.Delete;
             numericUpDownBatchSize.Value = WriterOptions.BulkInsertBatchSize;
-            radioButtonBulkInsert.IsChecked = WriterOptions.InsertOptions == InsertOptions.BulkApi && WriterOptions.BulkInsertBatchSize != int.MaxValue;
-            radioButtonBulkInsertSingle.IsChecked = WriterOptions.InsertOptions == InsertOptions.BulkApi && WriterOptions.BulkInsertBatchSize == int.MaxValue;
-            radioButtonSingleInsert.IsChecked = WriterOptions.InsertOptions == InsertOptions.Single;
+            radioButtonBulkInsert.IsChecked = WriterOptions.InsertOptions == InsertOptions.BulkInsert && WriterOptions.BulkInsertBatchSize != int.MaxValue;
+            radioButtonBulkInsertSingle.IsChecked = WriterOptions.InsertOptions == InsertOptions.BulkInsert && WriterOptions.BulkInsertBatchSize == int.MaxValue;
+            radioButtonSingleInsert.IsChecked = WriterOptions.InsertOptions == InsertOptions.SingleInsert;
             radioButtonCreateIndex.IsChecked = WriterOptions.CreateOrReplaceIndex;
             radioButtonPickIndex.IsChecked = !WriterOptions.CreateOrReplaceIndex;
             PreviousIndex = WriterOptions.VectorDbInfo.IndexName;

@@ -8,8 +8,4 @@ public enum PersistableItemChangeType
     Add,
     Delete,
     Update,
-    Deleted,
-    Added,
-    Modify,
-    Deletion
 }

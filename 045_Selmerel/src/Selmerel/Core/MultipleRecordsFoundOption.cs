@@ -8,9 +8,7 @@ namespace Selmerel.Core
         ReturnFirst,
         ReturnLast,
         ReturnAll,
-        ThrowException,
         ReportError,
-        Concatenate,
         Error,
         ReturnError
     }

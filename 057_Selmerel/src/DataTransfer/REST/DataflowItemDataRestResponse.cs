@@ -72,7 +72,7 @@ namespace Selmerel.DataTransfer.REST
 
         public bool UseBodyText { get; set; }
 
-        public ResponseBodyLayout ResponseBodyLayout => UseBodyText ? ResponseBodyLayout.FreeFormText : ResponseBodyLayout.DynamicTypes;
+        public ResponseBodyLayout ResponseBodyLayout => UseBodyText ? ResponseBodyLayout.BodyText : ResponseBodyLayout.JsonLayout;
 
         [XmlIgnore]
         public string ActionName => Name;

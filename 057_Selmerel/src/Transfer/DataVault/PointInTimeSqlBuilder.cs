@@ -87,7 +87,7 @@ namespace Selmerel.Transfer.DataVault
             mergeStatement.TargetTable.AddHints("HOLDLOCK", "UPDLOCK");
             mergeStatement.Comment = new SqlComment(
                 string.Format(Localizable.Strings.MergePointInTimeTableP0, Pit.TableName),
-                SqlCommentStyle.SingleLine);
+                SqlCommentStyle.TwoDashes);
             return mergeStatement;
         }
 

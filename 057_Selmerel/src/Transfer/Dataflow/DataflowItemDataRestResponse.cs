@@ -100,7 +100,7 @@ public class DataflowItemDataRestResponse : DataflowItemDataApiPublishingBase
 	/// <summary>
 	/// A text body replaces the record body layout.
 	/// </summary>
-	public ResponseBodyLayout ResponseBodyLayout => UseBodyText ? ResponseBodyLayout.AsString : ResponseBodyLayout.AsRecord;
+	public ResponseBodyLayout ResponseBodyLayout => UseBodyText ? ResponseBodyLayout.BodyText : ResponseBodyLayout.JsonLayout;
 
 	[XmlIgnore]
 	public string ActionName => Name;

@@ -100,7 +100,7 @@ public class RegressionDataflowDocumentDiffBuilder : RegressionDocumentDiffBuild
         var result = new DataflowActionRegressionResults(Host);
         result.ResultType = DataflowActionRegressionResultType.Identical;
         var tracefileName = Properties.GetActionTraceFilePath(FilePath, actionName, RegressionType.Current);
-        result.Trace.TraceWriter = new TraceWriterFile(actionName, tracefileName, FileTraceLevel.Verbose);
+        result.Trace.TraceWriter = new TraceWriterFile(actionName, tracefileName, FileTraceLevel.Detailed);
         result.Trace.TraceWriter.Initialize();
         result.TraceFilePath = tracefileName;
         result.Name = actionName;

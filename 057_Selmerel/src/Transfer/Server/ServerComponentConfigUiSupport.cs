@@ -345,9 +345,9 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         // deletions.
         if (tableName == PersistableTableBaseExtensionMethods.GetTableName<Deployment>())
         {
-            if(changeType == PersistableItemChangeType.Added)
+            if(changeType == PersistableItemChangeType.Add)
                 Server.ProjectCatalogAutoAdderAsync.DeploymentAdded(id);
-            if(changeType == PersistableItemChangeType.Deleted)
+            if(changeType == PersistableItemChangeType.Delete)
                 Server.ProjectCatalogAutoAdderAsync.DeploymentDeleted(id);
         }
         // Every change is published on the bus and tagged with this host name as the tenant.
@@ -750,7 +750,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
         }
         // This is reached after both the success and the failure path, and it always reports the
         // change as Added with the current Id.
-        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), operativeDeployment.Id, PersistableItemChangeType.Added);
+        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), operativeDeployment.Id, PersistableItemChangeType.Add);
         return response;
     }
 
@@ -820,7 +820,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
     {
         // The Deleted change is published before the row is removed, and it is published whether
         // or not the deletion below succeeds.
-        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), deployment.Id, PersistableItemChangeType.Deleted);
+        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), deployment.Id, PersistableItemChangeType.Delete);
         var response = new Response();
         try
         {
@@ -952,7 +952,7 @@ class ServerComponentConfigUiSupport : ServerComponentBase, IServerComponentConf
     
     private void PublishMessage(long depId)
     {
-        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), depId, PersistableItemChangeType.Deleted);
+        RaiseItemChanged(PersistableTableBaseExtensionMethods.GetTableName<Deployment>(), depId, PersistableItemChangeType.Delete);
     }
 
     private Deployment LoadDeployment(long deploymentId)

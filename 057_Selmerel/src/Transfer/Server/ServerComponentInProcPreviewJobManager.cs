@@ -103,9 +103,9 @@ internal class ServerComponentInProcPreviewJobManager : ServerComponentInprocJob
         // Each job gets its own cancellation source so it can be cancelled separately.
         job.CancellationTokenSource= JaldaLinContext.CreateTaskTokenSource();
 
-        // Profile mode runs a profile when IsProfile is set and a plain preview when it is not.
+        // None runs a profile when IsProfile is set and a plain preview when it is not.
         // Every other StatisticalTest value runs pre-analytics.
-        if (job.PreviewSettings.StatisticalTest == StatisticalTestMode.Profile)
+        if (job.PreviewSettings.StatisticalTest == StatisticalTestMode.None)
         {
             return job.PreviewSettings.IsProfile
                 ? new DataflowProfileServerProcess(host, job)

@@ -305,7 +305,7 @@ namespace Selmerel.Transfer.Server
 		{
 			job.CancellationTokenSource = JaldaLinContext.CreateTaskTokenSource();
 			
-			return job.PreviewSettings.StatisticalTest == StatisticalTestMode.Disabled
+			return job.PreviewSettings.StatisticalTest == StatisticalTestMode.None
 				? job.PreviewSettings.IsProfile ? new DataflowProfileServerProcess(host, job) : new DataflowPreviewServerProcess(host, job)
 				: new DataflowPreAnalyticsServerProcess(host, job);
 		}

@@ -40,12 +40,12 @@ namespace MultitenantLandlordService.Services
                     if (action == UserAction.Save)
                     {
                         await SaveUserAsync(user, tenantInfo, landlordConnection, hostConnection, landlordTransaction, hostTransaction);
-                        changeType = PersistableItemChangeType.Added;
+                        changeType = PersistableItemChangeType.Add;
                     }
                     else if (action == UserAction.Update)
                     {
                         await UpdateUserAsync(user, tenantInfo, landlordConnection, hostConnection, landlordTransaction, hostTransaction);
-                        changeType = PersistableItemChangeType.Modify;
+                        changeType = PersistableItemChangeType.Update;
                     }
 
                     hostTransaction.Commit();
@@ -82,13 +82,13 @@ namespace MultitenantLandlordService.Services
         {
             using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             UpdateTenantUserAsync(user, tenantInfo, connection);
-            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modify);
+            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Update);
         }
         public void UpdateTenantUserByUsername(User user, TenantInfo tenantInfo)
         {
             using var connection = tenantInfo.ServerDbInfo.CreateAndOpenConnection(HostConnectionUsage.WriteWait);
             UpdateTenantUserByUsernameAsync(user, tenantInfo, connection);
-            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Modify);
+            ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Update);
         }
         public void DeleteTenantUser(string emailAddress, TenantInfo tenantInfo)
         {
@@ -99,7 +99,7 @@ namespace MultitenantLandlordService.Services
             if (user is not null)
             {
                 tenantUserPersister.DeleteUserByEmail(user, connection);
-                ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Deleted);
+                ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Delete);
             }
         }
         public List<string> GetUserRolesInServer(TenantInfo tenantInfo)
@@ -158,7 +158,7 @@ namespace MultitenantLandlordService.Services
 
                 hostTransaction.Commit();
                 landlordTransaction.Commit();
-                ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Deleted);
+                ClearCache(user.Id, tenantInfo.Name, PersistableItemChangeType.Delete);
             }
             catch
             {
@@ -390,7 +390,7 @@ namespace MultitenantLandlordService.Services
             var msg = new PersistableItemChangeMessage
             {
                 Id = user.Id,
-                ChangeType = PersistableItemChangeType.Deleted,
+                ChangeType = PersistableItemChangeType.Delete,
                 TableName = PersistableTableBaseExtensionMethods.GetTableName<User>()
             };
             ClearLandlordCache(msg);

@@ -112,7 +112,7 @@ internal abstract class PromptRunStrategy
             {
                 ActionName = Context.Context?.Action?.Name,
                 SqlStatement = resolvedUser,
-                Level = FileTraceLevel.Verbose,
+                Level = FileTraceLevel.Detailed,
                 AdditionalInfoType = AdditionalInfoType.AiPrompt
             };
         Context.TraceWriter.Write(traceItem);
@@ -126,7 +126,7 @@ internal abstract class PromptRunStrategy
                 {
                     ActionName = Context.Context?.Action?.Name,
                     SqlStatement = resolvedSystem,
-                    Level = FileTraceLevel.Verbose,
+                    Level = FileTraceLevel.Detailed,
                     AdditionalInfoType = AdditionalInfoType.AiPrompt
                 };
             Context.TraceWriter.Write(systemPromptTraceItem);
@@ -153,7 +153,7 @@ internal abstract class PromptRunStrategy
                 TraceSeverity.Debug)
             {
                 SqlStatement = result.Result,
-                Level = FileTraceLevel.Verbose,
+                Level = FileTraceLevel.Detailed,
                 AdditionalInfoType = AdditionalInfoType.AiResult
             };
 
@@ -170,7 +170,7 @@ internal abstract class PromptRunStrategy
         Context.TraceWriter.Write(new TraceItem(
             $"{Context.Context?.Action?.Name}: LLM call start (thread {threadId}, {startTimestamp:O})",
             TraceSeverity.Debug)
-        { Level = FileTraceLevel.Verbose });
+        { Level = FileTraceLevel.Detailed });
 
         // Allows up to three follow-up requests after the first call.
         int maxTries = 3;
@@ -203,7 +203,7 @@ internal abstract class PromptRunStrategy
         Context.TraceWriter.Write(new TraceItem(
             $"{Context.Context?.Action?.Name}: LLM call end (thread {threadId}, {endTimestamp:O}, duration {(endTimestamp - startTimestamp).TotalSeconds:F2}s)",
             TraceSeverity.Debug)
-        { Level = FileTraceLevel.Verbose });
+        { Level = FileTraceLevel.Detailed });
 
         return new LLMCompletionResponse()
         {

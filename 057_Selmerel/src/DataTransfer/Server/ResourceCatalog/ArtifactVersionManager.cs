@@ -100,7 +100,7 @@ public class ArtifactVersionManager
         {
             Id = artifact.Id,
             TenantName = Host.Name,
-            ChangeType = PersistableItemChangeType.Modify,
+            ChangeType = PersistableItemChangeType.Update,
             TableName = PersistableTableBaseExtensionMethods.GetTableName<ResourceCatalogArtifact>(),
             SerializedItem = XmlConverter.ClassObjectToXml(artifact)
         });
