@@ -67,7 +67,7 @@ public static class AzureAuthenticator
         var printIntentConfig = GetAppConfig(authType);
 
         var info = OAuth2AuthenticatorInfoFactory.GetOAuth2AuthenticatorInfoType(printIntentConfig,
-            OAuth2AuthenticatorInfoType.OAuth2);
+            OAuth2AuthenticatorInfoType.Users);
 
         var auth =
             await OAuth2Authorization.GetUsersOAuth2Authorization(OAuth2AuthenticatorProtocol.OpenIDConnect, info, false);

@@ -49,7 +49,7 @@ namespace Selmerel.WindowsControls
         public void SetError(LangMessageInfo info)
         {
             // A message without a range gets a default range rather than failing.
-            ClearTaggersAndSetError(info.TextRange ?? new Selmerel.RulesEngine.EditorTextRange(), info.Message, info.Step == LangProcessingStep.Syntax);
+            ClearTaggersAndSetError(info.TextRange ?? new Selmerel.RulesEngine.EditorTextRange(), info.Message, info.Step == LangProcessingStep.Parsing);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Selmerel.WindowsControls
             foreach (LangMessageInfo errorInfo in langErrorInfos)
             {
                 SetError(errorInfo.TextRange ?? new Selmerel.RulesEngine.EditorTextRange(), errorInfo.Message, 
-                    errorInfo.Step == LangProcessingStep.Syntax);
+                    errorInfo.Step == LangProcessingStep.Parsing);
             }
         }
 

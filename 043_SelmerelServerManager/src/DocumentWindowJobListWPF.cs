@@ -96,7 +96,7 @@ namespace Selmerel.ServerManager
                     // advanced-status list alone marks the search as applied.
                     if (string.IsNullOrEmpty(SearchText) && v.JobStatus == JobStatusGroups.All &&
                            v.JobStartDateRange == DateRangeType.All &&
-                           (v.ServerName?.Equals(EnumProcessor.GetDescription<ServerFilter>(ServerFilter.All)) != false &&
+                           (v.ServerName?.Equals(EnumProcessor.GetDescription<ServerFilter>(ServerFilter.AllServers)) != false &&
                            v.FilterUser == null)
                            && v.IsParentChecked == false
                            && v.IsChildChecked == false

@@ -132,7 +132,7 @@ namespace Selmerel.ServerManager
         {
             string filterDetail = string.Empty;
 
-            if (JobListFilter.ServerName != ServerFilter.All.GetDescription())
+            if (JobListFilter.ServerName != ServerFilter.AllServers.GetDescription())
             {               
                 filterDetail += string.Format(Localizable.Strings.ServerNameP0, " " + JobListFilter.ServerName + ",");
             }
@@ -193,7 +193,7 @@ namespace Selmerel.ServerManager
 
                     // A saved filter with no server is shown under the "All" label, so
                     // FilterDetails leaves the server part out.
-                    JobListFilter.ServerName = JobListFilter.ServerName ?? ServerFilter.All.GetDescription();
+                    JobListFilter.ServerName = JobListFilter.ServerName ?? ServerFilter.AllServers.GetDescription();
 
                     RecentSearchItems.Add(new RecentSearchItem
                     {
@@ -212,7 +212,7 @@ namespace Selmerel.ServerManager
             JobListFilter advancedSearchFilter = new JobListFilter();
 
             // Picking "All", or having no selection, leaves ServerName unset on the new filter.
-            if (comboBoxServers.SelectedItem?.ToString().Equals(ServerFilter.All.GetDescription()) == false)
+            if (comboBoxServers.SelectedItem?.ToString().Equals(ServerFilter.AllServers.GetDescription()) == false)
             {
                 advancedSearchFilter.ServerName = comboBoxServers.SelectedItem as string;
             }
@@ -411,7 +411,7 @@ namespace Selmerel.ServerManager
         {
             try
             {
-                serverComboBox.Items.Add(ServerFilter.All.GetDescription());
+                serverComboBox.Items.Add(ServerFilter.AllServers.GetDescription());
 
                 if (ServerHealthInfos != null)
                 {

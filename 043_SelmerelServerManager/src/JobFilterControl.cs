@@ -80,7 +80,7 @@ namespace Selmerel.ServerManager
 
             checkBoxRecordErrors.Checked = CurrentInstance.HasRecordsWithErrors;
             checkBoxRecordWarnings.Checked = CurrentInstance.HasRecordsWithWarnings;
-            checkBoxOnlyMyJobs.Checked = CurrentInstance.UserFilter == JobUserFilter.OnlyMine;
+            checkBoxOnlyMyJobs.Checked = CurrentInstance.UserFilter == JobUserFilter.Mine;
 
             // Cleared only after every control holds the filter's values; from here on a change in
             // any control comes from the user.
@@ -116,7 +116,7 @@ namespace Selmerel.ServerManager
 
             // The check box maps to OnlyMine when checked and to AllUsers otherwise, the reverse
             // of the mapping in RefreshView.
-            CurrentInstance.UserFilter = checkBoxOnlyMyJobs.Checked ? JobUserFilter.OnlyMine : JobUserFilter.AllUsers;
+            CurrentInstance.UserFilter = checkBoxOnlyMyJobs.Checked ? JobUserFilter.Mine : JobUserFilter.AllUsers;
 
             CurrentInstance.IsDirty = true;
         }

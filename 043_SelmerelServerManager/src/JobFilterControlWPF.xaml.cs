@@ -91,7 +91,7 @@ namespace Selmerel.ServerManager
             checkBoxRecordErrors.IsChecked = CurrentInstance.HasRecordsWithErrors;
             checkBoxRecordWarnings.IsChecked = CurrentInstance.HasRecordsWithWarnings;
             // Any user filter other than OnlyMe shows as unchecked.
-            checkBoxOnlyMyJobs.IsChecked = CurrentInstance.UserFilter == JobUserFilter.OnlyMe;
+            checkBoxOnlyMyJobs.IsChecked = CurrentInstance.UserFilter == JobUserFilter.Mine;
             _ModifiedByRefresh = false;
         }
 
@@ -120,7 +120,7 @@ namespace Selmerel.ServerManager
             if (_ModifiedByRefresh) return;
 
             // Unchecking sets AllUsers, so any other user filter that was loaded is replaced.
-            CurrentInstance.UserFilter = checkBoxOnlyMyJobs.IsChecked.Value ? JobUserFilter.OnlyMe : JobUserFilter.AllUsers;
+            CurrentInstance.UserFilter = checkBoxOnlyMyJobs.IsChecked.Value ? JobUserFilter.Mine : JobUserFilter.AllUsers;
             CurrentInstance.IsDirty = true;
         }
 

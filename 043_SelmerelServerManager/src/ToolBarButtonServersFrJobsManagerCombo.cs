@@ -151,7 +151,7 @@ namespace Selmerel.ServerManager
                 JobInfoListControl.JobListFilter.ServerName = "";
                 JobInfoListControl.JobListFilter.WorkerName = "";
 
-                if (combo.SelectedItem?.ToString() != ServerFilter.All.GetDescription())
+                if (combo.SelectedItem?.ToString() != ServerFilter.AllServers.GetDescription())
                 {
 	                if (useWorkerFilter)
 	                {

@@ -60,7 +60,7 @@ public class TestCaseDocumentGenerator
         var projectPath = JaldaLinContext.Client.ProjectController.CurrentProjectPath;
         
         var rootPath = FilePath.GetDirectoryName(projectPath, true);
-        rootPath = FilePath.Combine(rootPath, Folders.RestApiTesting.GetDescription());
+        rootPath = FilePath.Combine(rootPath, Folders.TestCases.GetDescription());
         
         // Chosen before the folder is created, and made unique within rootPath so existing tests
         // are not overwritten.
@@ -70,14 +70,14 @@ public class TestCaseDocumentGenerator
         // under it.
         if (JaldaLinContext.Client.ProjectController.FolderExists(rootPath) == false)
         {
-            JaldaLinContext.Client.ProjectController.AddFolder(Folders.RestApiTesting.GetDescription());    
+            JaldaLinContext.Client.ProjectController.AddFolder(Folders.TestCases.GetDescription());    
         }
 
         document.Name = FilePath.Combine(rootPath, docPath);
         
         document.Save(document.Name);
 
-        JaldaLinContext.Client.ProjectController.AddFile(document.Name, Folders.RestApiTesting.GetDescription());
+        JaldaLinContext.Client.ProjectController.AddFile(document.Name, Folders.TestCases.GetDescription());
     }
 
     private DataflowItemDataRestOpenApi BuildItemData(RestOperation operation)

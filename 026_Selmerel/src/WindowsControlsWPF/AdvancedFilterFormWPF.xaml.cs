@@ -216,7 +216,7 @@ namespace Selmerel.WindowsControlsWPF
         {
             // "All" is added before the null check, so the list still offers it when the exception
             // is thrown.
-            this.comboBoxServerName.Items.Add(EnumProcessor.GetDescription(ServerFilter.All));
+            this.comboBoxServerName.Items.Add(EnumProcessor.GetDescription(ServerFilter.AllServers));
 
             if (this.ServerHealthInfos == null)
             {

@@ -4,7 +4,5 @@ namespace Selmerel.Core
     {
         ManualEntry,
         CurlCommand,
-        Request,
-        Rest
     }
 }

@@ -19,10 +19,7 @@ namespace Selmerel.Core
         WSDLFile,
         [EnumDescription("WSDL Url")]
         WSDLUrl,
-        Custom,
-        File,
         LiveApi,
         Odata,
-        Url
     }
 }

@@ -16,6 +16,4 @@ namespace Selmerel.Core{public enum EnumKeySize
 
     [EnumDescription("4096")]
     _4096 = 4096,
-    KeySize1024 = 4097,
-    KeySize512 = 4098
 }}

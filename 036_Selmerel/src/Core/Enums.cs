@@ -284,8 +284,6 @@ public enum OAuth2AuthenticatorInfoType
 {
 	[EnumDescription("Users")]
 	Users,
-	AzureUsers,
-	OAuth2
 }
 
 #endregion OAuth2AuthenticatorInfoType Enum
@@ -1442,7 +1440,6 @@ public enum RestApiClientProjectFolders
 	RestApis,
 	[EnumDescription("Shared Connections")]
 	SharedConnections,
-	ApiSpecifications
 }
 
 #endregion RestApiClientProjectFolders Enum

@@ -12,6 +12,5 @@ namespace Selmerel.Core;
         RealTimeDataflow,
         RealTimeWorkflow,
         RestWebService,
-        RestApiEndPoint,
         File
     }

@@ -7,6 +7,4 @@ public enum JobUserFilter
 {
     AllUsers,
     Mine,
-    OnlyMe,
-    OnlyMine
 }

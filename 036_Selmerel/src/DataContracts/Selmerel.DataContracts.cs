@@ -112,7 +112,6 @@ public enum Folders
 {
     [Core.EnumDescription("TestCases")]
     TestCases,
-    RestApiTesting,
     Unknown
 }
 

@@ -73,7 +73,7 @@ public partial class FormGenerateNewClientCertificateWPF : BaseWindowWpf
         enumComboBoxSig.EnumType = typeof(EnumEncryptionAlgorithm);
         enumComboBoxSig.CurrentEnumValue = EnumEncryptionAlgorithm.RSA;
         enumComboBoxKey.EnumType = typeof(EnumKeySize);
-        enumComboBoxKey.CurrentEnumValue = EnumKeySize.KeySize1024;
+        enumComboBoxKey.CurrentEnumValue = EnumKeySize._1024;
     }
 
 
@@ -159,7 +159,7 @@ public partial class FormGenerateNewClientCertificateWPF : BaseWindowWpf
             return;
         }
 
-        if (!enumComboBoxKey.Items.Contains(EnumKeySize.KeySize512.GetDescription()))
+        if (!enumComboBoxKey.Items.Contains(EnumKeySize._512.GetDescription()))
         {
             AddKeyToComboBoxKey();
         }
@@ -170,14 +170,14 @@ public partial class FormGenerateNewClientCertificateWPF : BaseWindowWpf
     /// </summary>
     private void RemoveKeyFromComboBoxKey()
     {
-        enumComboBoxKey.CurrentEnumValue = EnumKeySize.KeySize1024;
-        enumComboBoxKey.Items.Remove(EnumKeySize.KeySize512.GetDescription());
+        enumComboBoxKey.CurrentEnumValue = EnumKeySize._1024;
+        enumComboBoxKey.Items.Remove(EnumKeySize._512.GetDescription());
     }
 
     private void AddKeyToComboBoxKey()
     {
-        enumComboBoxKey.Items.Insert(0, EnumKeySize.KeySize512.GetDescription());
-        enumComboBoxKey.CurrentEnumValue = EnumKeySize.KeySize1024;
+        enumComboBoxKey.Items.Insert(0, EnumKeySize._512.GetDescription());
+        enumComboBoxKey.CurrentEnumValue = EnumKeySize._1024;
     }
 
     /// <summary>

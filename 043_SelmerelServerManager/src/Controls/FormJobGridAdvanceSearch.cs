@@ -107,7 +107,7 @@ namespace Selmerel.ServerManager.Controls
     {
       string filterDetails = string.Empty;
       if (JobListFilter.ServerName !=
-          ServerFilter.All.GetDescription())
+          ServerFilter.AllServers.GetDescription())
       {
         filterDetails += string.Format(Strings.ServerNameP0, $" {JobListFilter.ServerName}" + ",");
       }
@@ -156,7 +156,7 @@ namespace Selmerel.ServerManager.Controls
           JobListFilter = (JobListFilter)XmlConverter.XmlToClassObject(lastUsedItem.Name, typeof(JobListFilter));
           // Saved filters that had no server mean all servers, so the All description is put in to
           // keep FilterDetails from listing a server.
-          JobListFilter.ServerName = JobListFilter.ServerName ?? ServerFilter.All.GetDescription();
+          JobListFilter.ServerName = JobListFilter.ServerName ?? ServerFilter.AllServers.GetDescription();
           comboBoxRecentSearch.Items.Add(new { Value = JobListFilter, Text = FilterDetails() });
         }
         catch { }
@@ -173,7 +173,7 @@ namespace Selmerel.ServerManager.Controls
 
       // When nothing is selected the null check makes the condition false, so ServerName stays
       // unset, as it does for the All entry.
-      if (!comboBoxServers.SelectedItem?.ToString().Equals(ServerFilter.All.GetDescription()) ?? false)
+      if (!comboBoxServers.SelectedItem?.ToString().Equals(ServerFilter.AllServers.GetDescription()) ?? false)
       {
         advanceSearchFilter.ServerName = comboBoxServers.SelectedItem as string;
       }
@@ -352,7 +352,7 @@ namespace Selmerel.ServerManager.Controls
     {
       try
       {
-        serverComboBox.Items.Add(ServerFilter.All.GetDescription());
+        serverComboBox.Items.Add(ServerFilter.AllServers.GetDescription());
         if (ServerHealthInfos == null)
         {
           // The exception is caught just below and shown to the user; the All entry has already

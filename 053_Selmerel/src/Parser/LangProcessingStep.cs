@@ -34,5 +34,4 @@ public enum LangProcessingStep
 	/// Code execution processing step.
 	/// </summary>
 	CodeExecution,
-	Syntax
 }

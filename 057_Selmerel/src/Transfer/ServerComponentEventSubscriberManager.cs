@@ -64,10 +64,10 @@ namespace Selmerel.Transfer
 		{
 			var subscriber = new EventSubscriberInfo(Host);
 			subscriber.FlowName = eventListenerInfo.Subscriber.FlowFilePath;
-			subscriber.SubscriberType = EventSubscriberType.RestApiEndPoint;
+			subscriber.SubscriberType = EventSubscriberType.RestWebService;
 			subscriber.DeploymentId = eventListenerInfo.DeploymentId;
 			subscriber.ErrorHandlerAction = eventListenerInfo.Subscriber.ErrorHandlerAction;
-			subscriber.SubscriberType = EventSubscriberType.RestApiEndPoint;
+			subscriber.SubscriberType = EventSubscriberType.RestWebService;
 			subscriber.Processor = eventListenerInfo.Subscriber;
 			return subscriber;
 		}

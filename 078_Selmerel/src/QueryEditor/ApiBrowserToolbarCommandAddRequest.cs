@@ -53,7 +53,7 @@ namespace Selmerel.QueryEditor
 			try
 			{
 				// The plain request type; the curl entry differs only in this argument.
-				apiBrowserControl.AddNewOperation(ApiBrowserRequestType.Request);
+				apiBrowserControl.AddNewOperation(ApiBrowserRequestType.ManualEntry);
 			}
 			catch (System.Exception ex)
 			{

@@ -26,18 +26,18 @@ namespace Selmerel.QueryEditor
             InitializeComponent();
 
             enumComboBoxApiImportSource.EnumType = typeof(ApiImportSource);
-            var filter = new List<object> { ApiImportSource.File, ApiImportSource.Url };
+            var filter = new List<object> { ApiImportSource.JsonYmlFile, ApiImportSource.JsonYmlUrl };
             // The Custom source is offered only when the current package is marked as QA or
             // experimental. A missing license manager or package hides it.
             if (JaldaLinContext.LicenseManager?.CurrentPackage?.IsQaOrExperimental == true)
             {
-                filter.Add(ApiImportSource.Custom);
+                filter.Add(ApiImportSource.CustomApiSet);
             }
             enumComboBoxApiImportSource.EnumFilter = filter;
             enumComboBoxApiImportSource.SelectedIndexChanged += EnumComboBoxApiImportSource_SelectedIndexChanged;
             // Setting the value after the handler is attached runs the File branch once, which
             // sets up the initial layout and hint.
-            enumComboBoxApiImportSource.CurrentEnumValue = ApiImportSource.File;
+            enumComboBoxApiImportSource.CurrentEnumValue = ApiImportSource.JsonYmlFile;
             // Layout and project lookups are skipped in the designer, where the application
             // context is not set up.
             if (!DesignMode)
@@ -66,7 +66,7 @@ namespace Selmerel.QueryEditor
 
             switch (selected)
             {
-                case ApiImportSource.File:
+                case ApiImportSource.JsonYmlFile:
                     DisplayControlsForImport(isImportFromFile: true);
                     filePathTextBoxAndButtonWithCloudControl1.FileTypes = FileTypes.Json
                                                   | FileTypes.Yaml;
@@ -76,7 +76,7 @@ namespace Selmerel.QueryEditor
                     Shift(true);
                     break;
 
-                case ApiImportSource.Url:
+                case ApiImportSource.JsonYmlUrl:
                     DisplayControlsForImport(isImportFromFile: false);
 
                     labelHint.Text = Localizable.Controls.ApiImportControl_HintLabel_Url;
@@ -84,12 +84,12 @@ namespace Selmerel.QueryEditor
                     Shift(false);
                     break;
 
-                // Odata and LiveApi leave the layout as it was. Only File, Url and Custom are
+                // Odata and LiveApi leave the layout as it was. Only JsonYmlFile, JsonYmlUrl and CustomApiSet are
                 // offered in the source list.
                 case ApiImportSource.Odata:
                 case ApiImportSource.LiveApi:
                     break;
-                case ApiImportSource.Custom:
+                case ApiImportSource.CustomApiSet:
                     labelUrl.Visible = false;
                     textBoxUrl.Visible = false;
                     filePathTextBoxAndButtonWithCloudControl1.Visible = false;
@@ -156,7 +156,7 @@ namespace Selmerel.QueryEditor
                 // A stored base URL is copied into the form only for the Custom source. Matching
                 // is done on the file name without its extension, the same key that
                 // FillConnections puts into the list.
-                if (SelectedImport == ApiImportSource.Custom.ToString())
+                if (SelectedImport == ApiImportSource.CustomApiSet.ToString())
                 {
                     var projectSharedConnections = JaldaLinContext.ProjectController?.GetAllSharedApiConnections();
                     foreach (var connection in projectSharedConnections)
@@ -192,7 +192,7 @@ namespace Selmerel.QueryEditor
 
             var fileType = (ApiImportSource)enumComboBoxApiImportSource.CurrentEnumValue;
 
-            if (fileType == ApiImportSource.Custom)
+            if (fileType == ApiImportSource.CustomApiSet)
             {
                 // A custom set is built directly from the typed name and base URL, with no reader
                 // involved. It starts with an empty security scheme list.
@@ -214,7 +214,7 @@ namespace Selmerel.QueryEditor
                 // The second argument is true for File and Odata, so those sources are read as
                 // local documents while Url is fetched. Any failure inside the reader is shown to
                 // the user and the method returns null.
-                apiSource = new OpenApiReader().BuildApiSet(ApiPath, fileType == ApiImportSource.File || fileType == ApiImportSource.Odata, checkBoxIgnoreCertificates.Checked);
+                apiSource = new OpenApiReader().BuildApiSet(ApiPath, fileType == ApiImportSource.JsonYmlFile || fileType == ApiImportSource.Odata, checkBoxIgnoreCertificates.Checked);
 
                 // The base URL from the reader goes through the same http/https filter as a typed
                 // one, so an unsupported scheme ends up stored as an empty string.
@@ -260,7 +260,7 @@ namespace Selmerel.QueryEditor
 
             var flag = true;
             var selected = (ApiImportSource)enumComboBoxApiImportSource.CurrentEnumValue;
-            if (selected == ApiImportSource.File || selected == ApiImportSource.Odata)
+            if (selected == ApiImportSource.JsonYmlFile || selected == ApiImportSource.Odata)
             {
                 // File and Odata sources are checked in two steps. An empty path gives its own
                 // message, and only a non-empty path is then checked for existence, so the user
@@ -272,7 +272,7 @@ namespace Selmerel.QueryEditor
                 }
             }
 
-            if (flag && (selected == ApiImportSource.File || selected == ApiImportSource.Odata))
+            if (flag && (selected == ApiImportSource.JsonYmlFile || selected == ApiImportSource.Odata))
             {
                 if (!filePathTextBoxAndButtonWithCloudControl1.FilePath.DoesFileExist)
                 {
@@ -281,7 +281,7 @@ namespace Selmerel.QueryEditor
                 }
             }
 
-            if (selected == ApiImportSource.Url || selected == ApiImportSource.LiveApi)
+            if (selected == ApiImportSource.JsonYmlUrl || selected == ApiImportSource.LiveApi)
             {
                 var error = string.Empty;
 
@@ -302,7 +302,7 @@ namespace Selmerel.QueryEditor
 
             }
 
-            if (selected == ApiImportSource.Custom)
+            if (selected == ApiImportSource.CustomApiSet)
             {
                 var error = string.Empty;
                 // When an existing connection is used, the base URL box is not checked, because
@@ -389,7 +389,7 @@ namespace Selmerel.QueryEditor
         /// </summary>
         public void SetVisibility()
         {
-            enumComboBoxApiImportSource.CurrentEnumValue = ApiImportSource.Custom;
+            enumComboBoxApiImportSource.CurrentEnumValue = ApiImportSource.CustomApiSet;
             enumComboBoxApiImportSource.Visible = false;
             labelSource.Visible = false;
             groupBoxCustomApiSet.Location = new Point(7, 15);

@@ -28,10 +28,6 @@ namespace Selmerel.QueryEditor
         {
             switch (FileStatus)
             {
-                // New and Added share one icon, and Renamed and RenamedAndModified share the
-                // modified icon.
-                case GitChangeKind.New:
-                    return Localizable.Images.GitAddedFile;
                 case GitChangeKind.Added:
                     return Localizable.Images.GitAddedFile;
                 case GitChangeKind.Deleted:
@@ -39,8 +35,6 @@ namespace Selmerel.QueryEditor
                 case GitChangeKind.Modified:
                     return Localizable.Images.GitModifiedFile;
                 case GitChangeKind.Renamed:
-                    return Localizable.Images.GitModifiedFile;
-                case GitChangeKind.RenamedAndModified:
                     return Localizable.Images.GitModifiedFile;
                 case GitChangeKind.Conflicted:
                     return Localizable.Images.GitConflictedFile;

@@ -542,7 +542,7 @@ namespace Selmerel.TransferControls
 	            commands.Add(CreateTreeCommand(typeof(ProjectExplorerAddNewSchedule)));
             }
 
-            if (folderName.StartsWith(EnumProcessor.GetDescription(typeof(RestApiClientProjectFolders), RestApiClientProjectFolders.ApiSpecifications).ToLower()))
+            if (folderName.StartsWith(EnumProcessor.GetDescription(typeof(RestApiClientProjectFolders), RestApiClientProjectFolders.RestApis).ToLower()))
 			{
                 commands.Add(CreateTreeCommand(typeof(ProjectExplorerImportNewRestApi)));
 			}

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 			get {
 				
 				// Local conflicts and a missing selection exit here, before CanAutoMerge is asked.
-				if (!base.PopupEnabled || CurrentConflict.ConflictType != ConflictType.Remote) 
+				if (!base.PopupEnabled || CurrentConflict.ConflictType != ConflictType.Version) 
 				{
 					return false;
 				}

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				// Offered only for Remote conflicts, the same rule used by take server item.
-				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.Remote;
+				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.Version;
 			}
 		}
 		
@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			
-			Controller.ResolveConflict(conflict, ConflictAction.KeepLocalItem);
+			Controller.ResolveConflict(conflict, ConflictAction.KeepLocalVersion);
 			// The grid is refreshed so the resolved conflict no longer appears.
 			ConflictControl.RefreshGrid();
 		}

@@ -20,7 +20,7 @@ namespace Selmerel.TransferControls
 		{
 			get {
 				
-				if (!base.PopupEnabled || CurrentConflict.ConflictType != ConflictType.Remote) 
+				if (!base.PopupEnabled || CurrentConflict.ConflictType != ConflictType.Version) 
 				{
 					return false;
 				}
@@ -38,7 +38,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			
-			Controller.ResolveConflict(conflict, ConflictAction.MergeConflictingChanges);
+			Controller.ResolveConflict(conflict, ConflictAction.Merge);
 			ConflictControl.RefreshGrid();
 		}
 	}

@@ -22,7 +22,7 @@ namespace Selmerel.TransferControls
 			{
 				// Offered only for Local conflicts; the other resolution commands cover Remote
 				// ones.
-				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.Local;
+				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.WritableFile;
 			}
 		}
 		
@@ -36,7 +36,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			
-			Controller.ResolveConflict(conflict, ConflictAction.OverwriteLocalItem);
+			Controller.ResolveConflict(conflict, ConflictAction.OverwriteWritableFile);
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				// Offered only for Remote conflicts.
-				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.Remote;
+				return base.PopupEnabled && CurrentConflict.ConflictType == ConflictType.Version;
 			}
 		}
 		
@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
 				return;
 			}
 			
-			Controller.ResolveConflict(conflict, ConflictAction.TakeServerItem);
+			Controller.ResolveConflict(conflict, ConflictAction.TakeServerVersion);
 			// The grid is refreshed so the resolved conflict no longer appears in it.
 			ConflictControl.RefreshGrid();
 		}

@@ -155,7 +155,7 @@ public partial class AzureAuthenticationSetupControlWpf : IAuthControlAdditionHa
         
         AzureAuthentication!.OAuth2AuthenticatorInfo = OAuth2AuthenticatorInfoFactory.GetOAuth2AuthenticatorInfoType(
             AzureAuthentication?.OAuth2AuthenticatorInfo,
-            OAuth2AuthenticatorInfoType.AzureUsers
+            OAuth2AuthenticatorInfoType.Users
         );
     }
 

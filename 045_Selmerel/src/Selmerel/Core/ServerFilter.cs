@@ -11,6 +11,5 @@ namespace Selmerel.Core
         /// </summary>
         [EnumDescription("All Servers")]
         AllServers,
-        All
     }
 }

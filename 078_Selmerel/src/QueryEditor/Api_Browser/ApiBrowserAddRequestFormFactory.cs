@@ -3,7 +3,7 @@ using Selmerel.Core;
 namespace Selmerel.QueryEditor.Api_Browser
 {
     /// <summary>
-    /// Rest requests get the curl-based form; every other request type falls back to the generic
+    /// CurlCommand requests get the curl-based form; every other request type falls back to the generic
     /// form.
     /// </summary>
     internal class ApiBrowserAddRequestFormFactory
@@ -13,7 +13,7 @@ namespace Selmerel.QueryEditor.Api_Browser
 
             IFormApiBrowserBase addRequestForm;
 
-            if (type == ApiBrowserRequestType.Rest)
+            if (type == ApiBrowserRequestType.CurlCommand)
             {
                 addRequestForm = new FormApiBrowserAddRequestCurlWPF();
             }

@@ -49,8 +49,6 @@ public enum GitChangeKind
 
     [EnumDescription("Modified")]
     TypeChanged = 4132,
-    New = 4133,
-    RenamedAndModified = 4134
 }
 
 /// <summary>

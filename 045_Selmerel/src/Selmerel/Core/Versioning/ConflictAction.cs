@@ -14,9 +14,5 @@ namespace Selmerel.Core.Versioning
         Merge,
         KeepLocalVersion,
         TakeServerVersion,
-        KeepLocalItem,
-        MergeConflictingChanges,
-        OverwriteLocalItem,
-        TakeServerItem
     }
 }

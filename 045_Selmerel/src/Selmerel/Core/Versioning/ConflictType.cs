@@ -7,7 +7,5 @@ namespace Selmerel.Core.Versioning
         /// </summary>
         WritableFile = 0,
         Version = 1,
-        Local = 2,
-        Remote = 3
     }
 }
