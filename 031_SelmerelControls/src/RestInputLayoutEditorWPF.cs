@@ -69,11 +69,11 @@ namespace Selmerel.Controls
             groupBoxLayout.Visibility = groupBoxSampleText.Visibility = xmlSchemaOptions.Visibility = panelBottom.Visibility = buttonBuildLayout.Visibility = panelRequestFormat.Visibility = Visibility = Visibility.Visible;
             switch (CurrentInstance.InputLayoutBuildingMethod)
             {
-                case RestInputLayoutBuildingMethod.PlainText:
+                case RestInputLayoutBuildingMethod.UseSampleText:
                     groupBoxSampleText.Visibility = Visibility.Visible;
                     xmlSchemaOptions.Visibility = Visibility.Collapsed;
                     break;
-                case RestInputLayoutBuildingMethod.XsdSchema:
+                case RestInputLayoutBuildingMethod.FromXsd:
                     groupBoxSampleText.Visibility = Visibility.Collapsed;
                     xmlSchemaOptions.Visibility = Visibility.Visible;
                     break;
@@ -81,7 +81,7 @@ namespace Selmerel.Controls
                 // JsonCSharp hides the schema picker, bottom panel and build button, but keeps the
                 // sample text. The format panel is Hidden rather than Collapsed, so it keeps its
                 // space in the layout.
-                case RestInputLayoutBuildingMethod.JsonCSharp:
+                case RestInputLayoutBuildingMethod.NoLayout:
                     xmlSchemaOptions.Visibility = panelBottom.Visibility = buttonBuildLayout.Visibility = Visibility.Collapsed;
                     panelRequestFormat.Visibility = Visibility.Hidden;
                     break;
@@ -102,9 +102,9 @@ namespace Selmerel.Controls
             // After every format change, the building-method list is filtered to the same three
             // methods.
             enumComboBoxOptions.EnumFilter = new System.Collections.Generic.List<object> {
-                RestInputLayoutBuildingMethod.PlainText,
-                RestInputLayoutBuildingMethod.XsdSchema,
-                RestInputLayoutBuildingMethod.JsonCSharp
+                RestInputLayoutBuildingMethod.UseSampleText,
+                RestInputLayoutBuildingMethod.FromXsd,
+                RestInputLayoutBuildingMethod.NoLayout
             };
         }
 

@@ -92,8 +92,6 @@ namespace Selmerel.TransferControls
                     return new FileSystemActionDirectoryDeleteControl();
                 case FileTaskType.DirectoryMove:
                     return new FileSystemActionDirectoryMoveControl();
-                case FileTaskType.DirectoryDeleteRecursive:
-                    return new FileSystemActionDirectoryDeleteControl();
                 default:
                     return null;
 

@@ -70,15 +70,15 @@ namespace Selmerel.TransferControls {
             groupBoxLayout.Visible = panelSampleText.Visible = xmlSchemaOptions.Visible = groupBoxSampleText.Visible = panelBottom.Visible = button1.Visible = panelRequestFormat.Visible = true;
             
             switch (CurrentInstance.InputLayoutBuildingMethod) {
-                case RestInputLayoutBuildingMethod.SampleText:
+                case RestInputLayoutBuildingMethod.UseSampleText:
                     panelSampleText.Visible = true;
                     xmlSchemaOptions.Visible = false;
                     break;
-                case RestInputLayoutBuildingMethod.XmlSchema:
+                case RestInputLayoutBuildingMethod.FromXsd:
                     panelSampleText.Visible = false;
                     xmlSchemaOptions.Visible = true;
                     break;
-                case RestInputLayoutBuildingMethod.ManualLayoutDesign:
+                case RestInputLayoutBuildingMethod.NoLayout:
                     // Manual design hides the schema picker, the bottom panel, button1 and the
                     // request format choice, but leaves the sample text panel as the reset above
                     // set it.
@@ -101,7 +101,7 @@ namespace Selmerel.TransferControls {
             CurrentInstance.InputFormat = (RestFormatType)enumComboBoxRestFormatType.CurrentEnumValue;
             // After every format change the building method choices are reset to the same three
             // values, whatever the format picked.
-            enumComboBoxOptions.EnumFilter = new List<object>() {RestInputLayoutBuildingMethod.SampleText, RestInputLayoutBuildingMethod.XmlSchema, RestInputLayoutBuildingMethod.ManualLayoutDesign };
+            enumComboBoxOptions.EnumFilter = new List<object>() {RestInputLayoutBuildingMethod.UseSampleText, RestInputLayoutBuildingMethod.FromXsd, RestInputLayoutBuildingMethod.NoLayout };
         }
 
         protected override void xmlSchemaOptions_FilePathChanged(object sender, EventArgs e) {

@@ -81,15 +81,15 @@ namespace Selmerel.TransferControls
 
             switch (CurrentInstance.OutputLayoutBuildingMethod)
             {
-                case RestOutputLayoutBuildingMethod.Manual:
+                case RestOutputLayoutBuildingMethod.UseSampleText:
                     panelSampleText.Visible = true;
                     xmlSchemaOptions.Visible = false;
                     break;
-                case RestOutputLayoutBuildingMethod.XsdSchema:
+                case RestOutputLayoutBuildingMethod.FromXsd:
                     panelSampleText.Visible = false;
                     xmlSchemaOptions.Visible = true;
                     break;
-                case RestOutputLayoutBuildingMethod.Sample:
+                case RestOutputLayoutBuildingMethod.RunRequest:
                     // Sample mode hides both the sample-text panel and the schema options, leaving
                     // the layout group and the rest visible.
                     var xsdOptsVisible = panelSampleText.Visible = isVisible = false;
@@ -151,9 +151,9 @@ namespace Selmerel.TransferControls
             // the format never narrows the options list.
             enumComboBoxOptions.EnumFilter = new System.Collections.Generic.List<object>
             {
-                RestOutputLayoutBuildingMethod.Manual,
-                RestOutputLayoutBuildingMethod.XsdSchema,
-                RestOutputLayoutBuildingMethod.Sample
+                RestOutputLayoutBuildingMethod.UseSampleText,
+                RestOutputLayoutBuildingMethod.FromXsd,
+                RestOutputLayoutBuildingMethod.RunRequest
             };
         }
 

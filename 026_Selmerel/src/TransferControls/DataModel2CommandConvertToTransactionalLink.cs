@@ -148,7 +148,7 @@ namespace Selmerel.TransferControls
 			{
 				// A null relationship field gives a null new name.
 				f.NewName = f.RelationshipField?.ParentElement;
-				f.ResolutionType = ForeignKeyCollisionResolutionType.Rename;	
+				f.ResolutionType = ForeignKeyCollisionResolutionType.RenameChildField;	
 			});
 
 			return true;		//True means: Dont't show user interface for FK Handling. It can be tweaked after the conversion.

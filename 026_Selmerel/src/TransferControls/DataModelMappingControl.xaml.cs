@@ -451,7 +451,7 @@ public partial class DataModelMappingControl : BaseUserControlWPF
         {
             BaseObjectName = action.Name,
             DataModel = _sourceMdl,
-            DataModelSource = DataModelSource.Dataflow
+            DataModelSource = DataModelSource.UseSpecified
         };
 
         interpreter.Declare(action.OutboundMeta.Name, layout.SourceMeta, true);

@@ -79,8 +79,8 @@ public partial class DynamicMapPropertiesControlWpf : BaseUserControlWPF
     /// </summary>
     private void EnableDisableControls()
     {
-        expressionBoxConditionExpression.IsEnabled = DynamicMapProperties.DynamicMapType == DynamicMapType.Dynamic;
-        expressionBoxTargetFieldNameExpression.IsEnabled = DynamicMapProperties.DynamicMapType == DynamicMapType.Dynamic;
+        expressionBoxConditionExpression.IsEnabled = DynamicMapProperties.DynamicMapType == DynamicMapType.Conditional;
+        expressionBoxTargetFieldNameExpression.IsEnabled = DynamicMapProperties.DynamicMapType == DynamicMapType.Conditional;
     }
 
     protected override void RefreshView()

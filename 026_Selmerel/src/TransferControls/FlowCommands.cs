@@ -555,7 +555,7 @@ namespace Selmerel.TransferControls
                 var queryLayout = sourceItemData.QueryLayout;
                 // Only models loaded from a file can be opened for editing, and the resolved UNC
                 // path must not be blank.
-                var isModelFile = queryLayout.DataModelSource == DataModelSource.DataModelFile;
+                var isModelFile = queryLayout.DataModelSource == DataModelSource.UseSpecified;
                 return Enabled
                     && ItemData is DataflowItemDataSourceDataModel
                     && isModelFile

@@ -305,7 +305,7 @@ namespace Selmerel.TransferControls
             return primaryKeyConflictType switch
             {
                 PrimaryKeyConflictType.PrimaryKeyConflict => Localizable.Messages.MultipleCandidateKeysIdentified.Text,
-                PrimaryKeyConflictType.Missing => Localizable.Messages.NoCandidateKeysHaveBeenIdentified.Text,
+                PrimaryKeyConflictType.PrimaryKeyNotIdentified => Localizable.Messages.NoCandidateKeysHaveBeenIdentified.Text,
                 _ => string.Empty,
             };
         }

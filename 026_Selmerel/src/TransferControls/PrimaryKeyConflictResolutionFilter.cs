@@ -40,9 +40,9 @@ namespace Selmerel.TransferControls
 				? IconManager.GetImage(Localizable.Images.KeyConflicts)
 				: _conflictType == PrimaryKeyConflictType.PrimaryKeyIdentified
 				? IconManager.GetImage(Localizable.Images.KeyIdentified)
-				: _conflictType == PrimaryKeyConflictType.NoKeyOrNotMappedField
+				: _conflictType == PrimaryKeyConflictType.PrimaryKeyNotIdentified
 				? IconManager.GetImage(Localizable.Images.KeyNotIdentified)
-				: _conflictType == PrimaryKeyConflictType.DuplicateBulkMatchKeys
+				: _conflictType == PrimaryKeyConflictType.All
 				? IconManager.GetImage(Localizable.Images.All)
 				: IconManager.GetImage(Localizable.Images.FilterIcon);
 			MenuImage = ToolbarImage = image;

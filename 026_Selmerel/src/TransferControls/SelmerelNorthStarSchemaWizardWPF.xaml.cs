@@ -158,7 +158,7 @@ namespace Selmerel.TransferControls
             {
                 DataflowSourceMetaname = null,
                 DbInfo = null,
-                LayoutBuildingDefaultMode = LayoutBuildingDefaultMode.Default,
+                LayoutBuildingDefaultMode = LayoutBuildingDefaultMode.SourceDefault,
                 LayoutBuildingProcess = LayoutBuildingProcess.LoadPersistedFile,
                 Setting = null,
                 SourceDataFlowpath = null,

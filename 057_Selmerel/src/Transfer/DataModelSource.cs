@@ -11,7 +11,4 @@ public enum DataModelSource
     AutoBuild,
     UseSpecified,
     UseConnectionBasedModel,
-    DataModelFile,
-    Dataflow,
-    File
 }

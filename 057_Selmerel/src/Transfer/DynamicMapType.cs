@@ -13,5 +13,4 @@ public enum DynamicMapType
     Guide,
     [EnumDescription("Conditional Map")]
     Conditional,
-    Dynamic
 }

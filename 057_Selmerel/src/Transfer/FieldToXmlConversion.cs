@@ -7,8 +7,6 @@ namespace Selmerel.Transfer
 	{
 		ConvertFieldsToElements, 
 		ConvertFieldToAttributes,  
-		AsAttribute,
-		AsElement,
 		AttributesAndElements
 	}
 }

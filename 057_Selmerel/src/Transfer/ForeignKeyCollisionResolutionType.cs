@@ -20,6 +20,5 @@ namespace Selmerel.Transfer
         [Display(Name = "Add Child Field With New Name")]
         [EnumDescription("Add Child Field With New Name")]
         RenameMigratingField,
-		Rename
 	}
 }

@@ -12,8 +12,5 @@ namespace Selmerel.Transfer
         PrimaryKeyConflict,
 
         PrimaryKeyNotIdentified,
-        DuplicateBulkMatchKeys,
-        Missing,
-        NoKeyOrNotMappedField
     }
 }

@@ -136,8 +136,8 @@ namespace Selmerel.DataTransfer.Wizards
             // Set the default for layout building option
             if (page is IDestinationLayoutPage destPage)
             {
-                //Setting default value for LayoutBuildingDefaultMode to QuickBuildLayout
-                destPage.LayoutBuildingDefaultMode = LayoutBuildingDefaultMode.QuickBuildLayout;
+                //Setting default value for LayoutBuildingDefaultMode to DestinationDefaultDataFlow
+                destPage.LayoutBuildingDefaultMode = LayoutBuildingDefaultMode.DestinationDefaultDataFlow;
             }
         }
 

@@ -112,7 +112,7 @@ namespace Selmerel.Transfer.Wizards
 
                 // A file-based model needs a resolved path unless the provider can supply its
                 // model internally.
-                if ( DataModelLayout.DataModelSource == DataModelSource.File && string.IsNullOrEmpty( DataModelLayout.DataModelPathResolved.UncPath ) && !( DataModelLayout.DbInfo.GetProvider( ) is ISupportsInternalDataModel ) )
+                if ( DataModelLayout.DataModelSource == DataModelSource.UseSpecified && string.IsNullOrEmpty( DataModelLayout.DataModelPathResolved.UncPath ) && !( DataModelLayout.DbInfo.GetProvider( ) is ISupportsInternalDataModel ) )
                 {
                     InfoBox.Show( Localizable.Messages.PleaseProvideDataModelFilePath.Text );
 
@@ -154,7 +154,7 @@ namespace Selmerel.Transfer.Wizards
 			// With a file model whose reader options override the model connection, only the
 			// current connection's provider is offered; otherwise every provider of type DataModel
 			// is offered. Here ItemData must be IHasLayout with QueryReaderOptions.
-			if ( DataModelLayout.DataModelSource == DataModelSource.File && ( ( QueryReaderOptions )( ( IHasLayout )ItemData ).Layout.ReaderOptions ).OverrideDataModelDbInfo )
+			if ( DataModelLayout.DataModelSource == DataModelSource.UseSpecified && ( ( QueryReaderOptions )( ( IHasLayout )ItemData ).Layout.ReaderOptions ).OverrideDataModelDbInfo )
 				return new List<DataProviderType> { DataModelLayout.DbInfo.GetProvider().ProviderType};
 
 			return dbProviders.GetProviderInfos().Where(item => item.ProviderType == DataProviderType.Adm).Select(item => item.ProviderType).ToList();

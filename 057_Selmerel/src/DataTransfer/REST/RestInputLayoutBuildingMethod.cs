@@ -14,7 +14,4 @@ public enum RestInputLayoutBuildingMethod
     UseSampleText,
     FromXsd,
     NoLayout,
-    JsonCSharp,
-    PlainText,
-    XsdSchema
 }

@@ -14,8 +14,5 @@ namespace Selmerel.Transfer.Dataflow
         FromXsd,
         [Description("No Input Schema")]
         NoLayout,
-        ManualLayoutDesign,
-        SampleText,
-        XmlSchema
     }
 }

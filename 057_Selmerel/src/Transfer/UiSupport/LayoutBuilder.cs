@@ -185,7 +185,7 @@ public partial class LayoutBuilder
 			return new LayoutConverter().CreateLayout(Options.Setting.Source, Options.RecordType, (Options.Setting.Destination as DbLayout)?.DbInfo);
 		}
 
-		if (Options.LayoutBuildingDefaultMode == LayoutBuildingDefaultMode.SourceDefaultTransfer)
+		if (Options.LayoutBuildingDefaultMode == LayoutBuildingDefaultMode.SourceDefault)
 		{
 			if (Options.RecordType == RecordType.Database)
 			{

@@ -25,8 +25,5 @@ namespace Selmerel.Transfer.UiSupport
         SourceDefault,
         DestinationDefaultTransfer,
         DestinationDefaultDataFlow,
-        SourceDefaultTransfer,
-        Default,
-        QuickBuildLayout
     }
 }

@@ -53,6 +53,5 @@ namespace Selmerel.Transfer.Workflow
         [EnumDescription("Directory Content Delete")]
         DirectoryContentDelete,
         CopyDirectory,
-        DirectoryDeleteRecursive
     }
 }

@@ -327,7 +327,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             radioButtonReadFromSchemaFile.IsChecked = _Options.SchemaOption == SchemaOption.FromFile;
             textBoxRootElement.Text = _Options.RootElement;
             textBoxObjectName.Text = _Options.ObjectElement;
-            checkBoxFieldAsAttribute.IsChecked = _Options.FieldToXmlConversion == FieldToXmlConversion.AsAttribute;
+            checkBoxFieldAsAttribute.IsChecked = _Options.FieldToXmlConversion == FieldToXmlConversion.ConvertFieldToAttributes;
             checkBoxPrettyPrint.IsChecked = _Options.PrettyPrint;
             checkBoxOmitDeclaration.IsChecked = _Options.OmitXMLDeclaration;
             checkBoxOmitRoot.IsChecked = _Options.OmitRoot;
@@ -454,7 +454,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 return;
             // Any state other than checked, including indeterminate, maps to AsElement.
             _Options.FieldToXmlConversion = checkBoxFieldAsAttribute.IsChecked.GetValueOrDefault()
-                ? FieldToXmlConversion.AsAttribute : _Options.FieldToXmlConversion = FieldToXmlConversion.AsElement;
+                ? FieldToXmlConversion.ConvertFieldToAttributes : _Options.FieldToXmlConversion = FieldToXmlConversion.ConvertFieldsToElements;
         }
 
         private void checkBoxPrettyPrint_CheckedChanged(object sender, EventArgs e)
