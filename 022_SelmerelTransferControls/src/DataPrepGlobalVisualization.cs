@@ -309,7 +309,7 @@ namespace Selmerel.TransferControls
         /// Only the BrightGold theme counts as light; every other theme renders the dark chart
         /// style.
         /// </summary>
-        protected bool IsLightMode => IdeForm.VisualColorSchemaType == VisualThemes.BrightGold;
+        protected bool IsLightMode => IdeForm.VisualColorSchemaType == VisualThemes.LightMode;
 
         public virtual void VisualizeData(object[] c1) { }
 

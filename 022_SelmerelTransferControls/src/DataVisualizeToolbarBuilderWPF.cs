@@ -280,7 +280,7 @@ public class DataVisualizeToolbarBuilderWPF : ToolBarBuilderBase
     private void AddImageZoomCommands(ISelmerelToolBar toolBar, ISelmerelBarManager barManager)
     {
         // Image zoom is chosen by plot type rather than by a Supports* flag like the other groups.
-        if (PlotProperties.plotType == Selmerel.Visualization.PlotType.Image)
+        if (PlotProperties.plotType == Selmerel.Visualization.PlotType.ImageFile)
         {
             AddLink(toolBar.CommandLinks, new VisualizeCommandToggleZoomInWPF(VisualizationControl), true, barManager);
             

@@ -83,7 +83,7 @@ namespace Selmerel.Controls
         {
             var plots = new Dictionary<Type, List<object>>()
             {
-                {typeof(DataflowItemDataBarCharts),new (){PlotType.Bar,PlotType.CustomStackBar}},
+                {typeof(DataflowItemDataBarCharts),new (){PlotType.Bar,PlotType.StackBar}},
                 {typeof(DataflowItemDataPieCharts),new (){PlotType.Pie,PlotType.NestedPie}}
             };
 
@@ -170,7 +170,7 @@ namespace Selmerel.Controls
                 PlotType.Symmetry => new SymmetryProperties(),
                 PlotType.Spike => new SpikeProperties(),
                 PlotType.Radar => new RadarProperties(),
-                PlotType.CustomStackBar => new CustomStackBarProperties(),
+                PlotType.StackBar => new CustomStackBarProperties(),
                 _ => throw new NotImplementedException()
             };
             CreatePlotPropertiesControl();

@@ -65,17 +65,17 @@ namespace Selmerel.Transfer
                 return;
 
             CurrentInstance.DenormalizeType = radioButtonSequenceBased.IsChecked.GetValueOrDefault()
-                ? DenormalizeType.SequenceRecords
-                : DenormalizeType.ValueElements;
+                ? DenormalizeType.SequenceBased
+                : DenormalizeType.PivotValueBased;
             HandleEnableDisable();
         }
 
         private void HandleEnableDisable()
         {
-            var sequence = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
+            var sequence = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
             numericUpDownGroups.IsEnabled = sequence;
             checkBoxSort.IsEnabled = sequence;
-            textBoxDriverValues.Visibility = CurrentInstance.DenormalizeType == DenormalizeType.ValueElements
+            textBoxDriverValues.Visibility = CurrentInstance.DenormalizeType == DenormalizeType.PivotValueBased
                 ? Visibility.Visible
                 : Visibility.Collapsed;
         }
@@ -102,8 +102,8 @@ namespace Selmerel.Transfer
                 GetFieldNames(MetaObjectBuilder.Build(CurrentInstance.Layout.Meta, null));
             multiSelectDropDownButtonForKeys.SelectedItems = null;
             multiSelectDropDownButtonForKeys.SelectedItems = CurrentInstance.KeyFieldNames;
-            radioButtonSequenceBased.IsChecked = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
-            radioButtonValueBased.IsChecked = CurrentInstance.DenormalizeType == DenormalizeType.ValueElements;
+            radioButtonSequenceBased.IsChecked = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
+            radioButtonValueBased.IsChecked = CurrentInstance.DenormalizeType == DenormalizeType.PivotValueBased;
             numericUpDownGroups.Text = CurrentInstance.NumberOfGroups.ToString();
             checkBoxSort.IsChecked = CurrentInstance.SortInput;
             HandleEnableDisable();

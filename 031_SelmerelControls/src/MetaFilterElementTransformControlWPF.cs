@@ -249,7 +249,7 @@ namespace Selmerel.Controls
 				return false;
 			}
 
-			if (transform.TransformationType != MetaObjectTransformType.Default)
+			if (transform.TransformationType != MetaObjectTransformType.None)
 			{
 				return false;
 			}

@@ -137,7 +137,7 @@ namespace Selmerel.Controls
             if (!radioButtonMerge.IsChecked.GetValueOrDefault()) return;
 
             AddTransform(_transformPath);
-            _transforms[_transformPath].TransformationType = MetaObjectTransformType.MergeWithItemCount;
+            _transforms[_transformPath].TransformationType = MetaObjectTransformType.Merge;
             // Merge also starts at one item and uses the same ItemCount field as Flatten.
             _transforms[_transformPath].ItemCount = 1;
 
@@ -298,7 +298,7 @@ namespace Selmerel.Controls
 
             if (transform.TransformationType == MetaObjectTransformType.Flatten)
                 numericUpDownCount.Value = + transform.ItemCount;
-            else  if (transform.TransformationType == MetaObjectTransformType.MergeWithItemCount)
+            else  if (transform.TransformationType == MetaObjectTransformType.Merge)
                 numericUpDownCountMerge.Value = +transform.ItemCount;
         }
 
@@ -409,7 +409,7 @@ namespace Selmerel.Controls
             radioButtonRouteMultiple.IsEnabled =
                 !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.RouteMultiple);
             radioButtonMerge.IsEnabled =
-                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.MergeWithItemCount);
+                !_isReference && IsTransformTypeAllowed(MetaObjectTransformType.Merge);
             radioButtonHide.IsEnabled = IsTransformTypeAllowed(MetaObjectTransformType.Hide);
             radioButtonShow.IsEnabled = IsTransformTypeAllowed(MetaObjectTransformType.None);
 
@@ -438,7 +438,7 @@ namespace Selmerel.Controls
                         radioButtonRouteMultiple.IsChecked = true;
                         DisplayRouteMultiple();
                         break;
-                    case MetaObjectTransformType.MergeWithItemCount:
+                    case MetaObjectTransformType.Merge:
                         radioButtonMerge.IsChecked = true;
                         DisplayMerge();
                         break;

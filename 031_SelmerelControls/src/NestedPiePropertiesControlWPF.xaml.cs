@@ -63,7 +63,7 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         enumComboBoxOuterChartType.EnumFilter = FilterPieType();
         // CurrentEnumValue is preset to Standard before SelectedItem is set from the stored
         // OuterChartType, whose description is then matched in the combo box.
-        enumComboBoxOuterChartType.CurrentEnumValue = PieType.Standard;
+        enumComboBoxOuterChartType.CurrentEnumValue = PieType.Pie;
         enumComboBoxOuterChartType.SelectedItem = EnumProcessor.GetDescription(typeof(PieType), PlotProperties.OuterChartType);
 
         ToggleNestedControls(true);
@@ -81,7 +81,7 @@ public partial class NestedPiePropertiesControlWPF : PlotPropertiesControlWPF
         var pieTypes = new System.Collections.Generic.List<object>();
         foreach (var item in EnumProcessor.GetAllValues(typeof(PieType)))
         {
-            if (item is PieType pieType && pieType == PieType.Standard) { continue; }
+            if (item is PieType pieType && pieType == PieType.Pie) { continue; }
             pieTypes.Add(item);
         }
 

@@ -87,7 +87,7 @@ namespace Selmerel.Controls
             enumComboBoxPieChartType.EnumFilter = FilterPieType();
             // CurrentEnumValue is set to Standard first, and only then is the stored type selected
             // by its description.
-            enumComboBoxPieChartType.CurrentEnumValue = PieType.Standard;
+            enumComboBoxPieChartType.CurrentEnumValue = PieType.Pie;
             enumComboBoxPieChartType.SelectedItem = EnumProcessor.GetDescription(typeof(PieType), (object)PlotProperties.PieType);
 
             checkBoxShowLabels.IsChecked = PlotProperties.ShowLabels;

@@ -12,5 +12,4 @@ public enum PieType
     Doughnut,
     Nightingale,
     Nested,
-    Standard
 }

@@ -60,9 +60,6 @@ public enum PlotType
     PolarBar,
     Probability,
     Step,
-    CustomStackBar,
-    Custom_Stack_Bar,
     GanttChartBar,
-    Image,
     Violin
 }

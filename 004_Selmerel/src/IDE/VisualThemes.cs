@@ -8,8 +8,5 @@ namespace Selmerel.IDE
 		LightMode,
 		ReportMinorMode,
 		DarkMode,
-		Dark_Blue,
-		Light_Blue,
-		BrightGold
 	}
 }

@@ -95,7 +95,7 @@ namespace Selmerel.TransferControls
             }
             else if (radioButtonInplaceSort.Checked)
             {
-                CurrentInstance.SortType = AggregateSortType.RuntimeSort;
+                CurrentInstance.SortType = AggregateSortType.InplaceSort;
             }
         }
 
@@ -136,7 +136,7 @@ namespace Selmerel.TransferControls
 
             radioButtonUnsorted.Checked = CurrentInstance.SortType == AggregateSortType.Unsorted;
             radioButtonPresorted.Checked = CurrentInstance.SortType == AggregateSortType.Presorted;
-            radioButtonInplaceSort.Checked = CurrentInstance.SortType == AggregateSortType.RuntimeSort;
+            radioButtonInplaceSort.Checked = CurrentInstance.SortType == AggregateSortType.InplaceSort;
 
             checkBoxUseIncrementalAggregate.Checked = CurrentInstance.UseIncrementalAggregate;
             // Visibility is updated right after the checkbox so the group matches the loaded

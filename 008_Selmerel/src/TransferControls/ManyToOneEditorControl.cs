@@ -109,19 +109,19 @@ namespace Selmerel.TransferControls
         /// </summary>
         private void HandleDenormalizeTypeChanged()
         {
-            checkBoxSort.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
+            checkBoxSort.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
 
             HandleEnableDisable();
 
             CurrentInstance.DenormalizeType = radioButtonSequenceBased.Checked
-                ? DenormalizeType.SequenceRecords
-                : DenormalizeType.ValueElements;
+                ? DenormalizeType.SequenceBased
+                : DenormalizeType.PivotValueBased;
         }
 
         private void HandleEnableDisable()
         {
-            numericUpDownGroups.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
-            dataGridView.Visible = CurrentInstance.DenormalizeType == DenormalizeType.ValueElements;
+            numericUpDownGroups.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
+            dataGridView.Visible = CurrentInstance.DenormalizeType == DenormalizeType.PivotValueBased;
         }
 
         private void radioButtonValueBased_CheckedChanged(object sender, EventArgs e)
@@ -200,8 +200,8 @@ namespace Selmerel.TransferControls
             PopulateKeysList();
             MarkCheckedItemsInKeysList();
 
-            radioButtonSequenceBased.Checked = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
-            radioButtonValueBased.Checked = CurrentInstance.DenormalizeType == DenormalizeType.ValueElements;
+            radioButtonSequenceBased.Checked = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
+            radioButtonValueBased.Checked = CurrentInstance.DenormalizeType == DenormalizeType.PivotValueBased;
 
             // numericUpDownGroups has a minimum of 1. A stored NumberOfGroups below 1 makes this
             // assignment throw.
@@ -209,7 +209,7 @@ namespace Selmerel.TransferControls
 
             HandleEnableDisable();
             checkBoxSort.Checked = CurrentInstance.SortInput;
-            checkBoxSort.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceRecords;
+            checkBoxSort.Enabled = CurrentInstance.DenormalizeType == DenormalizeType.SequenceBased;
 
             _ModifiedByRefresh = false;
         }

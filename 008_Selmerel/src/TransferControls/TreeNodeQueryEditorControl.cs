@@ -241,7 +241,7 @@ namespace Selmerel.TransferControls
             expressionBoxDistinct.Interpreter = interpreterDistinct;
             expressionBoxDistinct.Text = CurrentInstance.DistinctValueExpressionText;
 
-            radioButtonReturnAll.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Any;
+            radioButtonReturnAll.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnAll;
             radioButtonReturnFirstN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnFirstN;
             radioButtonReturnLastN.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnLastN;
 
@@ -257,7 +257,7 @@ namespace Selmerel.TransferControls
 
             numericUpDownLastNItems.Enabled = radioButtonReturnLastN.Checked;
 
-            radioButtonReturnItemAtPosition.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Position;
+            radioButtonReturnItemAtPosition.Checked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnNthRecord;
             // The position is loaded whatever the mode, so it survives switching modes.
             numericUpDownItemPosition.Value = CurrentInstance.ItemPosition;
             numericUpDownItemPosition.Enabled = radioButtonReturnItemAtPosition.Checked;
@@ -282,9 +282,9 @@ namespace Selmerel.TransferControls
             // At most one of these radios is checked at a time. If none is checked, ItemReturnType
             // is left as it was.
             if (radioButtonReturnAll.Checked)
-                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.Any;
+                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnAll;
             else if (radioButtonReturnItemAtPosition.Checked)
-                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.Position;
+                CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnNthRecord;
             else if (radioButtonReturnFirstN.Checked)
                 CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnFirstN;
             else if (radioButtonReturnLastN.Checked)

@@ -32,7 +32,7 @@ namespace Selmerel.TransferControls
                 PlotType.Bar => new WorkbenchBarPropertiesControl(),
                 PlotType.Pie => new WorkbenchPiePropertiesControl(),
                 PlotType.NestedPie => new WorkbenchNestedPiePropertiesControl(),
-                PlotType.Custom_Stack_Bar => new WorkbenchCustomStackBarPropertiesControl(),
+                PlotType.StackBar => new WorkbenchCustomStackBarPropertiesControl(),
                 _ => throw new ArgumentOutOfRangeException(nameof(plotType))
             };
         }

@@ -231,12 +231,12 @@ namespace Selmerel.Controls.DataTransfer
 			switch (RadioButtonName)
             {
                 case "First":
-                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.First;
+                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnFirstN;
                     SetNumericUpDownEnableDisable(First: true, Last: false, ItemAtPosition: false, All: false);
                     break;
 
                 case "Last":
-                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.Last;
+                    CurrentInstance.ItemReturnType = TreeNodeQueryReturnType.ReturnLastN;
                     SetNumericUpDownEnableDisable(First: false, Last: true, ItemAtPosition: false, All: false);
                     break;
 
@@ -309,10 +309,10 @@ namespace Selmerel.Controls.DataTransfer
 
             //Numeric
             radioButtonReturnAll.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnAll;
-            radioButtonReturnFirstN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.First;
-            radioButtonReturnLastN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Last;
+            radioButtonReturnFirstN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnFirstN;
+            radioButtonReturnLastN.IsChecked = CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnLastN;
 
-            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.First)
+            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnFirstN)
             {
                 // The shared count is loaded only into the box of the active return type. The
                 // other box keeps whatever value it already had.
@@ -324,7 +324,7 @@ namespace Selmerel.Controls.DataTransfer
             numericUpDownFirstNItems.IsEnabled = radioButtonReturnFirstN.IsChecked.Value;
 
             //Last
-            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.Last)
+            if (CurrentInstance.ItemReturnType == TreeNodeQueryReturnType.ReturnLastN)
             {
                 numericUpDownLastNItems.Value = CurrentInstance.MaxItemsToReturn;               
             }

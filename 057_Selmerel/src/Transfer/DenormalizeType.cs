@@ -10,6 +10,4 @@ public enum DenormalizeType
     /// </summary>
     SequenceBased,
     PivotValueBased,
-    SequenceRecords,
-    ValueElements
 }

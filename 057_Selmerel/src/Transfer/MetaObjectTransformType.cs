@@ -16,18 +16,12 @@ namespace Selmerel.Transfer
         LastItem,
         ItemAtIndex,
         IncomingConditional,
-        Delete,
         InsertInBeginning,
         InsertInEnd,
         MaskField,
-        CreateAsFlattened,
         CreateAsFlattenedAndSplit,
-        Default,
         MergeAsSplit,
         MergeChar,
-        MergeInto,
         MergeNumeric,
-        MergeWithItemCount,
-        Show
     }
 }

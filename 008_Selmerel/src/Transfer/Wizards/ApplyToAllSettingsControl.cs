@@ -97,7 +97,7 @@ namespace Selmerel.Transfer.Wizards
 			{
 				radioButtonSearchExtended.Checked = true;
 			}
-			else if(_ItemData.FindAndReplaceSearchMode == SearchMode.RegularExpressions)
+			else if(_ItemData.FindAndReplaceSearchMode == SearchMode.Regex)
 			{
 				radioButtonSearchRegex.Checked = true;
 			}
@@ -351,7 +351,7 @@ namespace Selmerel.Transfer.Wizards
 				return;
 			}
 
-			_ItemData.FindAndReplaceSearchMode = SearchMode.RegularExpressions;
+			_ItemData.FindAndReplaceSearchMode = SearchMode.Regex;
 		}
 
 		/// <summary>

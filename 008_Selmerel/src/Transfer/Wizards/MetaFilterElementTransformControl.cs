@@ -82,7 +82,7 @@ namespace Selmerel.Transfer.Wizards
             if (_Transforms.Contains(transformpath))
             {
                 MetaObjectNodeTransform transform = _Transforms[transformpath];
-                if (transform.TransformationType == MetaObjectTransformType.CreateAsFlattened || transform.TransformationType == MetaObjectTransformType.CreateAsFlattenedAndSplit || transform.TransformationType == MetaObjectTransformType.MergeInto || transform.TransformationType == MetaObjectTransformType.MergeAsSplit)
+                if (transform.TransformationType == MetaObjectTransformType.Flatten || transform.TransformationType == MetaObjectTransformType.CreateAsFlattenedAndSplit || transform.TransformationType == MetaObjectTransformType.Merge || transform.TransformationType == MetaObjectTransformType.MergeAsSplit)
                 {
                     return true;
                 }

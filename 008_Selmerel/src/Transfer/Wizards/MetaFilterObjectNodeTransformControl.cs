@@ -132,7 +132,7 @@ namespace Selmerel.Transfer.Wizards
 			{
 				if(this._Transforms.Contains(this._TransformPath))
 				{
-					this._Transforms[this._TransformPath].TransformationType = MetaObjectTransformType.Show;
+					this._Transforms[this._TransformPath].TransformationType = MetaObjectTransformType.None;
 				}
 
 				// The type is set to Show first so that IsTransformDefault can succeed. The entry
@@ -275,7 +275,7 @@ namespace Selmerel.Transfer.Wizards
 		{
 			if(transform.Elements.Count != 0) { return false; }
 			if(!string.IsNullOrEmpty(transform.FilterExpression)) { return false; }
-			if(transform.TransformationType != MetaObjectTransformType.Show) { return false; }
+			if(transform.TransformationType != MetaObjectTransformType.None) { return false; }
 			if(transform.SortKeys.Count != 0) { return false; }
 
 			return true;
@@ -478,7 +478,7 @@ namespace Selmerel.Transfer.Wizards
 			this.radioButtonRoute.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.Route);
 			this.radioButtonMerge.Enabled = !this._IsReference && IsTransformTypeAllowed(MetaObjectTransformType.Merge);
 			this.radioButtonHide.Enabled = IsTransformTypeAllowed(MetaObjectTransformType.Hide);
-			this.radioButtonShow.Enabled = IsTransformTypeAllowed(MetaObjectTransformType.Show);
+			this.radioButtonShow.Enabled = IsTransformTypeAllowed(MetaObjectTransformType.None);
 
 			if(this._Transforms.Contains(this._TransformPath))
 			{
@@ -507,7 +507,7 @@ namespace Selmerel.Transfer.Wizards
 						this.radioButtonMerge.Checked = true;
 						DisplayMerge();
 						break;
-					case MetaObjectTransformType.Show:
+					case MetaObjectTransformType.None:
 						this.radioButtonShow.Checked = true;
 						DisplayShow();
 						break;

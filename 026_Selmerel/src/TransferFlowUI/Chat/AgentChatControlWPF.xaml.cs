@@ -113,7 +113,7 @@ public partial class AgentChatControlWPF : BaseUserControlWPF, IDisposable
 
     private void SetupChatTheme()
     {
-        if (IdeForm.VisualColorSchemaType == VisualThemes.Dark_Blue)
+        if (IdeForm.VisualColorSchemaType == VisualThemes.DarkMode)
         {
             StyleManager.SetTheme(ChatBot, new Expression_DarkTheme());
         }

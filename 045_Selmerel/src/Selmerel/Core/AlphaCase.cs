@@ -16,8 +16,5 @@ namespace Selmerel.Core
         Lower,
         [XmlEnum("TITLE")]
         Title,
-        LowerCase,
-        TitleCase,
-        UpperCase
     }
 }

@@ -21,7 +21,5 @@ namespace Selmerel.Core
         /// LIKE [%$_[]-^SEARCH_PATTERN] in SQL, but optionaly can search in files for patter occurrence
         /// </summary>
         Regex = 2,
-        None = 3,
-        RegularExpressions = 4
     }
 }

@@ -21,6 +21,5 @@ namespace Selmerel.Transfer.Dataflow
         /// </summary>
         InplaceSort,
         Ascending,
-        RuntimeSort
     }
 }

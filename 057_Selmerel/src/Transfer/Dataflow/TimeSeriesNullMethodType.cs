@@ -4,7 +4,5 @@ namespace Selmerel.Transfer.Dataflow
     {
         NonTimeSeries = 0,
         TimeSeries = 1,
-        Conservative = 2,
-        Local = 3
     }
 }

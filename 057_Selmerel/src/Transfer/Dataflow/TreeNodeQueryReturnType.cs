@@ -8,9 +8,5 @@ namespace Selmerel.Transfer.Dataflow
         ReturnFirstN,
         ReturnNthRecord,
         ReturnLastN,
-        Any,
-        First,
-        Last,
-        Position
     }
 }

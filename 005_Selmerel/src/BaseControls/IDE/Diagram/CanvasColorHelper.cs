@@ -41,14 +41,14 @@ public class CanvasColorHelper
         switch (CurrentTheme)
         {
             // Dark theme offers a single colour, so the picker has only the default there.
-            case VisualThemes.Dark_Blue:
+            case VisualThemes.DarkMode:
 
                 // The first entry added counts as the default, since SetColorsToDocument falls
                 // back to the first value when the chosen colour is unknown.
                 dataflowColors.Add("Eerie Black (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#1a1a1c"));
                 dataflowColorImages.Add("Eerie Black (Default)", IconManager.GetImage(Images.LinkWater));
                 break;
-            case VisualThemes.Light_Blue:
+            case VisualThemes.LightMode:
                 dataflowColors.Add("Link Water (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#d3e3f3"));
                 dataflowColors.Add("Linen", (SolidColorBrush) brushConverter.ConvertFrom("#fbebe3"));
                 dataflowColors.Add("Moon Mist", (SolidColorBrush) brushConverter.ConvertFrom("#e5e5d8"));
@@ -68,12 +68,12 @@ public class CanvasColorHelper
 
         switch (CurrentTheme)
         {
-            case VisualThemes.Dark_Blue:
+            case VisualThemes.DarkMode:
 
                 workflowColors.Add("Eigengrau (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#131c28"));
                 workflowImages.Add("Eigengrau (Default)", IconManager.GetImage(Images.Nepal));
                 break;
-            case VisualThemes.Light_Blue:
+            case VisualThemes.LightMode:
                 workflowColors.Add("Nepal (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#92b9c8"));
                 workflowColors.Add("Green Mist", (SolidColorBrush) brushConverter.ConvertFrom("#d0d9b3"));
                 workflowColors.Add("Jungle Mist", (SolidColorBrush) brushConverter.ConvertFrom("#b3d9d4"));
@@ -93,12 +93,12 @@ public class CanvasColorHelper
 
         switch (CurrentTheme)
         {
-            case VisualThemes.Dark_Blue:
+            case VisualThemes.DarkMode:
 
                 dataModelColors.Add("Raisin Black (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#282832"));
                 dataModelImages.Add("Raisin Black (Default)", IconManager.GetImage(Images.SatinLenin));
                 break;
-            case VisualThemes.Light_Blue:
+            case VisualThemes.LightMode:
                 dataModelColors.Add("Satin Linen (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#e9eadc"));
                 dataModelColors.Add("Gin", (SolidColorBrush) brushConverter.ConvertFrom("#dceae3"));
                 dataModelColors.Add("Periwinkle Gray", (SolidColorBrush) brushConverter.ConvertFrom("#dae5f1"));
@@ -118,12 +118,12 @@ public class CanvasColorHelper
 
         switch (CurrentTheme)
         {
-            case VisualThemes.Dark_Blue:
+            case VisualThemes.DarkMode:
 
                 apiFlowColors.Add("Black Purple (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#26222e"));
                 apiFlowImages.Add("Black Purple (Default)", IconManager.GetImage(Images.WhiteRock));
                 break;
-            case VisualThemes.Light_Blue:
+            case VisualThemes.LightMode:
                 apiFlowColors.Add("White-Rock (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#efebdf"));
                 apiFlowColors.Add("Botticelli", (SolidColorBrush) brushConverter.ConvertFrom("#dbe7f1"));
                 apiFlowColors.Add("Harp", (SolidColorBrush) brushConverter.ConvertFrom("#dff0e2"));
@@ -145,11 +145,11 @@ public class CanvasColorHelper
         {
             // The dark case adds no preview image, so the image dictionary stays empty for this
             // theme.
-            case VisualThemes.Dark_Blue:
+            case VisualThemes.DarkMode:
 
                 aiFlowColors.Add("Dark Purple (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#1f1b26"));
                 break;
-            case VisualThemes.Light_Blue:
+            case VisualThemes.LightMode:
                 aiFlowColors.Add("Light-Blue (Default)", (SolidColorBrush) brushConverter.ConvertFrom("#eef0fa"));
                 aiFlowColors.Add("Botticelli", (SolidColorBrush) brushConverter.ConvertFrom("#dbe7f1"));
                 aiFlowColors.Add("Harp", (SolidColorBrush) brushConverter.ConvertFrom("#dff0e2"));

@@ -19,7 +19,7 @@ public class AtlCommandControlChangeCaseLowerControl : AtlCommandChangeCaseContr
         /// </summary>
         protected override AtlCommand Command => new AtlChangeCase
         {
-            AlphaCase = AlphaCase.LowerCase,
+            AlphaCase = AlphaCase.Lower,
             Columns = AtlSelectedColumns
         };
     }

@@ -19,7 +19,7 @@ public class AtlCommandControlChangeCaseTitleControl : AtlCommandChangeCaseContr
         /// </summary>
         protected override AtlCommand Command => new AtlChangeCase
         {
-            AlphaCase = AlphaCase.TitleCase,
+            AlphaCase = AlphaCase.Title,
             Columns = AtlSelectedColumns
         };
     }

@@ -19,7 +19,7 @@ public class AtlCommandControlChangeCaseUpperControl : AtlCommandChangeCaseContr
     /// </summary>
     protected override AtlCommand Command => new AtlChangeCase
     {
-        AlphaCase = AlphaCase.UpperCase,
+        AlphaCase = AlphaCase.Upper,
         Columns = AtlSelectedColumns,
     };
 }

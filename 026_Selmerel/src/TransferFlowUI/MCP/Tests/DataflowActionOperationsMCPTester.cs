@@ -332,7 +332,7 @@ public class DataflowActionOperationsMCPTester : FlowDocumentOperationsBase, IMc
             [
                 new()
                 {
-                    TransformationType = MetaObjectTransformType.Delete,
+                    TransformationType = MetaObjectTransformType.Hide,
                     NodePath = "Workout",
                     IsInbound = true
                 },

@@ -73,7 +73,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepCleanseComm
                 RemovePunctuationCharacters = removeCharactersCommand.RemovePunctuationCharacters,
                 RemoveSpecifiedCharacters = removeCharactersCommand.RemoveSpecifiedCharacters,
                 CharactersToRemove = CoalesceStringCharactersToRemove(removeCharactersCommand),
-                FindAndReplaceSearchMode = SearchMode.None,
+                FindAndReplaceSearchMode = SearchMode.Normal,
                 RemoveTabsAndLineBreaks = removeCharactersCommand.RemoveTabsAndLineBreaks,
                 RemoveLeadingAndTrailingWhitespaces = removeCharactersCommand.RemoveLeadingAndTrailingWhitespaces
             };

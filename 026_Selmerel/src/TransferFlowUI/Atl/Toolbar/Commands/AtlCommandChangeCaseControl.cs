@@ -26,7 +26,7 @@ public class AtlCommandChangeCaseControl : AtlCommandControlBase
         {
             // Always starts as upper case over the currently selected columns; the command is
             // rebuilt on every read of Command.
-            AtlChangeCase cleanseDataAndChangeCaseCommand = new AtlChangeCase { AlphaCase = AlphaCase.UpperCase };
+            AtlChangeCase cleanseDataAndChangeCaseCommand = new AtlChangeCase { AlphaCase = AlphaCase.Upper };
 
             cleanseDataAndChangeCaseCommand.Columns = AtlSelectedColumns;
             return cleanseDataAndChangeCaseCommand;

@@ -268,13 +268,13 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
             {
                 switch (tsnmt)
                 {
-                    case TimeSeriesNullMethodType.Conservative:
+                    case TimeSeriesNullMethodType.NonTimeSeries:
                         fList.Add(TimeSeriesNullType.LinearInterpolation);
                         fList.Add(TimeSeriesNullType.Constant);
                         fList.Add(TimeSeriesNullType.Zero);
                         fList.Add(TimeSeriesNullType.Copy);
                         break;
-                    case TimeSeriesNullMethodType.Local:
+                    case TimeSeriesNullMethodType.TimeSeries:
                         fList.Add(TimeSeriesNullType.Time);
                         fList.Add(TimeSeriesNullType.Index);
                         fList.Add(TimeSeriesNullType.Values);
