@@ -828,7 +828,6 @@ public enum SqlCommentStyle
     /// Slash star (/* */) style.
     /// </summary>
     SlashStar,
-    SingleLine
 }
 
 /// <summary>
@@ -908,9 +907,7 @@ public enum StatisticalTestMode
     ModelTesting,
 
     None,
-    Profile,
     NonStatisticalTest,
-    Disabled
 }
 
 /// <summary>

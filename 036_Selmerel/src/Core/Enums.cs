@@ -8,9 +8,6 @@ public enum MatchFinderDataTypeOption
     NoCheck,
     DataTypesMustBeSame,
     DataTypeMustBeCompatible,
-    IncludeSimilarTypes,
-    Ignore,
-    Compatible
 }
 #endregion MatchFinderDataTypeOption enum
 
@@ -287,8 +284,6 @@ public enum OAuth2AuthenticatorInfoType
 {
 	[EnumDescription("Users")]
 	Users,
-	AzureUsers,
-	OAuth2
 }
 
 #endregion OAuth2AuthenticatorInfoType Enum
@@ -1416,10 +1411,6 @@ public enum ResponseBodyLayout
     BodyText = 0,
     [EnumDescription("JSON Layout")]
     JsonLayout = 1,
-    [EnumDescription("Free Form Text")]FreeFormText = 2,
-    [EnumDescription("Dynamic Types")]DynamicTypes = 3,
-    [EnumDescription("As String")]AsString = 4,
-    [EnumDescription("As Record")]AsRecord = 5
 }
 #endregion ResponseBodyLayout enum
 
@@ -1442,7 +1433,6 @@ public enum RestApiClientProjectFolders
 	RestApis,
 	[EnumDescription("Shared Connections")]
 	SharedConnections,
-	ApiSpecifications
 }
 
 #endregion RestApiClientProjectFolders Enum

@@ -27,8 +27,6 @@ public enum AiAgentType
     AiFlow,
     Helper,
     Unknown,
-    HelperAgent,
-    Flow,
     AiAgentCall,
     Stateless,
     StatelessAgentChat,
@@ -79,8 +77,6 @@ public enum BotChannelEnum
     Teams,
     Slack,
     WebChat,
-    MsWebChat,
-    Web
 }
 
 public enum BotType
@@ -112,7 +108,6 @@ public enum Folders
 {
     [Core.EnumDescription("TestCases")]
     TestCases,
-    RestApiTesting,
     Unknown
 }
 

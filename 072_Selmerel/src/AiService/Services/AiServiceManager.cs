@@ -234,7 +234,7 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
                 case AiAgentType.AiFlow:
                     await HandleAiFlowMessage(serverComponent, message, sessionInfo);
                     break;
-                case AiAgentType.Flow:
+                case AiAgentType.Helper:
                 case AiAgentType.AiAgentCall:
                     await PublishTemplateResponse(message);
                     break;
