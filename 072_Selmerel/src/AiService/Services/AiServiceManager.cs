@@ -259,7 +259,7 @@ public class AiServiceManager : IAiServiceManager, IAiCommunicationManager, IDis
             Source = MessageSource.Server,
             Target = MessageTarget.Client,
             MessageType = AiMessageType.Error,
-            ContentType = AiMessageContentType.PlainText
+            ContentType = AiMessageContentType.Text
         });
 
         /// <summary>
