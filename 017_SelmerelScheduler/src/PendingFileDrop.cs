@@ -21,7 +21,7 @@ namespace Selmerel.Scheduler
         /// <summary>
         /// The create time is read back from the table and is never written from here.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.ReadOnly)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.CreateDtTm)]
         public DateTime CreateDtTm { get; set; }
 
         public DroppedFileStatus Status { get; set; }
@@ -47,7 +47,7 @@ namespace Selmerel.Scheduler
         [System.Text.Json.Serialization.JsonIgnore]
         public IFileContext FileContext { get; set; }
 
-        [PersistableColumn(ColumnFlags =PersistableColumnFlags.Serializable)]
+        [PersistableColumn(ColumnFlags =PersistableColumnFlags.Xml)]
         public ErrorInfo ErrorInfo { get; set; }
 
         /// <summary>

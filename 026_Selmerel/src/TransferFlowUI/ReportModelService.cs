@@ -240,7 +240,7 @@ namespace Selmerel.TransferFlowUI
                 // throws, which is reported as DATA_CAPTURE_FAILED.
                 var previewEngine = new DataflowPreviewEngine(dataflowDocument, dataflowDocument.Actions[0].Name, DataPreviewType.InMemoryPreview, false);
 
-                var dataSet = previewEngine.GetViewData()?.ToDataSet(PreviewColumnOptions.Default);
+                var dataSet = previewEngine.GetViewData()?.ToDataSet(PreviewColumnOptions.None);
 
                 var tableDictionary = new Dictionary<string, object>();
                 // If GetViewData returns null, dataSet is null and this throws into the catch.

@@ -98,7 +98,6 @@ public enum MessageType
     Warning = 1,
     Information = 2,
     HighlightedInfo = 3,
-    Info = 4,
     Success = 5,
     Verification = 6
 }
@@ -521,13 +520,10 @@ public enum PersistableColumnFlags
 	Title = 2097152,
 	Text = 4194304,
 	StoreAsUtc = 8388608,
-	Serializable = 16777216,
-	ReadOnly = 33554432,
 	Nullable = 67108864,
 	NonInsertable = 134217728,
 	Filterable = 268435456,
-	Blob = 536870912,
-	AutoUpdate = 1073741824
+	Blob = 536870912
 }
 #endregion PersistableColumnFlags enum
 
@@ -541,11 +537,7 @@ public enum PreviewColumnOptions
 {
     None = 0,
     ShowWriteStrategyAction = 1,
-    ShowDbAction = 2,
-    Actions = 4,
-    ActionPerformed = 8,
-    Status = 16,
-    Default = 32
+    ShowDbAction = 2
 }
 
 #endregion PreviewColumnOptions enum
@@ -1504,10 +1496,8 @@ public enum RestFormatType
 	/// GraphQL has no EnumDescription, so no MIME type is attached to it here.
 	/// </summary>
 	GraphQL,
-	[EnumDescription("Undefined")]Undefined,
 	[EnumDescription("Get Enum Description")]GetEnumDescription,
-	[EnumDescription("Binary")]Binary,
-	Unspecified
+	[EnumDescription("Binary")]Binary
 }
 #endregion RestFormatType
 

@@ -23,7 +23,7 @@ namespace Selmerel.Transfer
             base.AddMoreColumns(table, meta);
             // Only a meta with no references gets the action column, so nested levels do not show
             // it.
-            if (meta.Referenced.Count == 0 && PreviewColumnOptions.HasFlag(PreviewColumnOptions.Actions))
+            if (meta.Referenced.Count == 0 && PreviewColumnOptions.HasFlag(PreviewColumnOptions.ShowWriteStrategyAction))
                 table.Columns.Add(STR_WriteStrategyAction);
         }
 
@@ -40,7 +40,7 @@ namespace Selmerel.Transfer
 
             if (obj is RecordObject dataRow)
             {
-                if (PreviewColumnOptions.HasFlag(PreviewColumnOptions.Actions) && dataRow.Meta.Referenced.Count == 0)
+                if (PreviewColumnOptions.HasFlag(PreviewColumnOptions.ShowWriteStrategyAction) && dataRow.Meta.Referenced.Count == 0)
                     row[STR_WriteStrategyAction] = dataRow.WriteStrategyAction.ToString();
 
                 if (obj is IDataObjectWithMessages objWithError)

@@ -89,12 +89,12 @@ namespace Selmerel.Transfer.Wizards
 
 			enumComboBoxFormatType.EnumType = typeof(RestFormatType);
 
-			// Collects every RestFormatType value except Unspecified, and that list becomes the
+			// Collects every RestFormatType value except None, and that list becomes the
 			// combo box's filter.
 			List<object> itemsToRemove = new List<object>();
 			foreach (var item in Selmerel.Core.EnumProcessor.GetAllValues(typeof(RestFormatType)))
 			{
-				if ((RestFormatType)item == RestFormatType.Unspecified) 
+				if ((RestFormatType)item == RestFormatType.None) 
 					continue;
 				itemsToRemove.Add(item);
 			}

@@ -36,7 +36,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
     public string SecurityToken { get; set; }
 
     internal override bool NeedsInputLayout =>
-        RestMethod != RestMethod.Undefined && InputFormat != RestFormatType.Undefined
+        RestMethod != RestMethod.Undefined && InputFormat != RestFormatType.None
         && InputLayout.Meta != null;
 
     /// <summary>
@@ -268,7 +268,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
         outputMetaObject.Referenced.Add(ResponseInfoMeta);
             
 
-        if (OutputFormat != RestFormatType.Undefined && OutputLayout.Meta != null)
+        if (OutputFormat != RestFormatType.None && OutputLayout.Meta != null)
         {
             outputMetaObject.AddMeta(OutputLayout.Meta, OutputLayout.Meta.Name);
         }

@@ -25,19 +25,19 @@ internal class DataflowPreviewServerProcess : DataflowViewServerProcess
         base.CreatePipeline(info, job, jobId);
         SetPreviewTempFilePath();
 
-        // Write strategies other than Sync add the ActionPerformed column; database destinations
-        // also add Status.
+        // Write strategies other than Sync show the write strategy action; database destinations
+        // also show the database action.
         switch (Action.ItemData)
         {
             case DataflowItemDataWriteStrategyBase writeStrategy:
                 if (writeStrategy is not DataflowItemDataSync)
                 {
-                    PreviewColumnOptions |= PreviewColumnOptions.ActionPerformed;
+                    PreviewColumnOptions |= PreviewColumnOptions.ShowWriteStrategyAction;
                 }
 
                 break;
             case DataflowItemDataDestinationDatabase:
-                PreviewColumnOptions |= PreviewColumnOptions.Status | PreviewColumnOptions.ActionPerformed;
+                PreviewColumnOptions |= PreviewColumnOptions.ShowDbAction | PreviewColumnOptions.ShowWriteStrategyAction;
                 break;
         }
     }

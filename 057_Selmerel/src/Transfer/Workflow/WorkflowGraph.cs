@@ -394,7 +394,7 @@ namespace Selmerel.Transfer.Workflow
             if (actions.Count == 0)
             {
                 verifier.AddMessage(string.Empty, Localizable.Messages.ThereAreNoWorkflowActionsInThisDocument.Text,
-                    MessageType.Info);
+                    MessageType.Information);
             }
 
             var loops = AllItems.Values.Where(item => item.Action.IsWorkflowLoop);
@@ -448,7 +448,7 @@ namespace Selmerel.Transfer.Workflow
                     item.Name,
                     string.Format(Localizable.Messages
                         .LoopSourceP0HasMoreThanOneFollowingActions_OnlyOneActionIsAllowed.Text, item.Name),
-                    MessageType.Info);
+                    MessageType.Information);
                 return;
             }
 
@@ -457,7 +457,7 @@ namespace Selmerel.Transfer.Workflow
                 verifier.AddMessage(
                     item.Name,
                     string.Format(Localizable.Messages.LoopSourceP0MustHaveAFollowingAction.Text, item.Name),
-                    MessageType.Info);
+                    MessageType.Information);
                 return;
             }
 
@@ -472,7 +472,7 @@ namespace Selmerel.Transfer.Workflow
                     string.Format(Localizable.Messages
                         .LoopSourceItemP0CanOnlyBeFollowedByAWorkflowAction_DecisionORSourceAndEventAreNotAllowed
                         .Text, item.Name),
-                    MessageType.Info);
+                    MessageType.Information);
             }
         }
 
@@ -553,7 +553,7 @@ namespace Selmerel.Transfer.Workflow
             var targetName = path[1];
             verifier.AddMessage(string.Empty,
                 string.Format(Localizable.Messages.WorkflowGraphHasACircularDependencyBeginningAtP0P1.Text,
-                    start.Name, targetName.Name), MessageType.Info);
+                    start.Name, targetName.Name), MessageType.Information);
         }
 
         /// <summary>

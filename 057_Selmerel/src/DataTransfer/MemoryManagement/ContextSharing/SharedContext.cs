@@ -45,7 +45,7 @@ public class SharedContext
     [PersistableColumn(ColumnFlags = PersistableColumnFlags.NotNull | PersistableColumnFlags.Indexed)]
     public DateTime CreatedAt { get; set; } = DateTime.UtcNow;
 
-    [PersistableColumn(ColumnFlags = PersistableColumnFlags.AutoUpdate)]
+    [PersistableColumn(ColumnFlags = PersistableColumnFlags.UpdateDtTm)]
     public DateTime? LastUpdated { get; set; }
 
     [PersistableColumn]

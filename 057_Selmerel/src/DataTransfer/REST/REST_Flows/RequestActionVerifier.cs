@@ -89,7 +89,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows
 
 			if (map.Length == 0)
 			{
-				Verifier.AddMessage(Request.Name, Messages.RequestActionUnMapped.Text, MessageType.Info);
+				Verifier.AddMessage(Request.Name, Messages.RequestActionUnMapped.Text, MessageType.Information);
 			}
 		}
 

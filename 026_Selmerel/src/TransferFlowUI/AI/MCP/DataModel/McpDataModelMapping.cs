@@ -278,7 +278,7 @@ public class McpDataModelMapping : AiClientContext, IMcpDataModelMapping, IMcpCl
             // apart from warnings and info.
             return verificationMessages == null || !verificationMessages.Any()
                 ? BuildSuccessResponse("Verification completed - no issues found")
-                : BuildSuccessResponse($"Verification completed. Found {verificationMessages.Count(m => m.MessageType == Core.MessageType.Error)} errors, {verificationMessages.Count(m => m.MessageType == Core.MessageType.Warning)} warnings, {verificationMessages.Count(m => m.MessageType == Core.MessageType.Info)} info messages.");
+                : BuildSuccessResponse($"Verification completed. Found {verificationMessages.Count(m => m.MessageType == Core.MessageType.Error)} errors, {verificationMessages.Count(m => m.MessageType == Core.MessageType.Warning)} warnings, {verificationMessages.Count(m => m.MessageType == Core.MessageType.Information)} info messages.");
         }
         catch (Exception ex)
         {
