@@ -186,7 +186,7 @@ namespace JaldaLin
 
             soloSet.Name = light.Name;
 
-            DataService.Instance.UpdateTarget(soloSet, DataService.TargetUpdateType.FullUpdate);
+            DataService.Instance.UpdateTarget(soloSet, DataService.TargetUpdateType.Full);
         }
     }
 }

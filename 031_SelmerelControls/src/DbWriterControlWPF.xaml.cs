@@ -43,7 +43,7 @@ namespace Selmerel.Controls
             // Unchecked. The flag set above keeps TopOptionChanged from overwriting PortType
             // halfway through.
             radioButtonUpdateStrategy.IsChecked = DataflowItemDataDestinationDatabase.PortType == WritePortType.Single;
-            radioButtonAction.IsChecked = DataflowItemDataDestinationDatabase.PortType == WritePortType.Multi;
+            radioButtonAction.IsChecked = DataflowItemDataDestinationDatabase.PortType == WritePortType.OneForEachAction;
             HandleActionOptions();
             
             // Hidden, not Collapsed, so the layout keeps its place. Visibility is all that changes
@@ -224,7 +224,7 @@ namespace Selmerel.Controls
             }
             else
             {
-                DataflowItemDataDestinationDatabase.PortType = WritePortType.Multi;
+                DataflowItemDataDestinationDatabase.PortType = WritePortType.OneForEachAction;
             }
 
             _ModifiedByRefresh = true;

@@ -61,7 +61,7 @@ namespace Selmerel.Controls
             checkBoxCaseSensitieve.IsChecked = CurrentInstance.IsCaseSensitive;
             checkBoxSort.IsChecked = CurrentInstance.SortInput;
             radioButtonSingle.IsChecked = CurrentInstance.OutputPortType == WritePortType.Single;
-            radioButton2.IsChecked = CurrentInstance.OutputPortType == WritePortType.Multi;
+            radioButton2.IsChecked = CurrentInstance.OutputPortType == WritePortType.OneForEachAction;
             RefreshKeys();
 
             _ModifiedByRefresh = false;
@@ -107,7 +107,7 @@ namespace Selmerel.Controls
 
             CurrentInstance.OutputPortType = radioButtonSingle.IsChecked.Value
                 ? WritePortType.Single
-                : WritePortType.Multi;
+                : WritePortType.OneForEachAction;
         }
 
         private void checkBoxSort_CheckedChanged(object sender, EventArgs e)

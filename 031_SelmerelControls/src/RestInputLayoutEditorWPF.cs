@@ -69,11 +69,11 @@ namespace Selmerel.Controls
             groupBoxLayout.Visibility = groupBoxSampleText.Visibility = xmlSchemaOptions.Visibility = panelBottom.Visibility = buttonBuildLayout.Visibility = panelRequestFormat.Visibility = Visibility = Visibility.Visible;
             switch (CurrentInstance.InputLayoutBuildingMethod)
             {
-                case RestInputLayoutBuildingMethod.PlainText:
+                case RestInputLayoutBuildingMethod.UseSampleText:
                     groupBoxSampleText.Visibility = Visibility.Visible;
                     xmlSchemaOptions.Visibility = Visibility.Collapsed;
                     break;
-                case RestInputLayoutBuildingMethod.XsdSchema:
+                case RestInputLayoutBuildingMethod.FromXsd:
                     groupBoxSampleText.Visibility = Visibility.Collapsed;
                     xmlSchemaOptions.Visibility = Visibility.Visible;
                     break;
@@ -102,8 +102,8 @@ namespace Selmerel.Controls
             // After every format change, the building-method list is filtered to the same three
             // methods.
             enumComboBoxOptions.EnumFilter = new System.Collections.Generic.List<object> {
-                RestInputLayoutBuildingMethod.PlainText,
-                RestInputLayoutBuildingMethod.XsdSchema,
+                RestInputLayoutBuildingMethod.UseSampleText,
+                RestInputLayoutBuildingMethod.FromXsd,
                 RestInputLayoutBuildingMethod.JsonCSharp
             };
         }

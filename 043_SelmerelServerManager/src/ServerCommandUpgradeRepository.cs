@@ -171,12 +171,12 @@ internal class ServerCommandUpgradeRepository : ServerCommandRepositoryBase
 
 	internal static List<ServerComponentTypes> GetServerComponentTypes(LegacyServerComponentTypes componentTypes)
 	{
-		// AllComponents maps to the whole current component group; any other flag combination goes
+		// All maps to the whole current component group; any other flag combination goes
 		// through the converter.
 		if (componentTypes == LegacyServerComponentTypes.All)
 		{
 			return ServerComponentGroups.GetServerComponentTypeList(
-				ServerComponentGroupType.AllComponents).ToList();
+				ServerComponentGroupType.All).ToList();
 		}
 
 		var types = new Selmerel.DataContracts.LegacyServerComponentConvertor(componentTypes).GetUpdatedComponents();

@@ -70,11 +70,11 @@ namespace Selmerel.TransferControls {
             groupBoxLayout.Visible = panelSampleText.Visible = xmlSchemaOptions.Visible = groupBoxSampleText.Visible = panelBottom.Visible = button1.Visible = panelRequestFormat.Visible = true;
             
             switch (CurrentInstance.InputLayoutBuildingMethod) {
-                case RestInputLayoutBuildingMethod.SampleText:
+                case RestInputLayoutBuildingMethod.UseSampleText:
                     panelSampleText.Visible = true;
                     xmlSchemaOptions.Visible = false;
                     break;
-                case RestInputLayoutBuildingMethod.XmlSchema:
+                case RestInputLayoutBuildingMethod.FromXsd:
                     panelSampleText.Visible = false;
                     xmlSchemaOptions.Visible = true;
                     break;
@@ -101,7 +101,7 @@ namespace Selmerel.TransferControls {
             CurrentInstance.InputFormat = (RestFormatType)enumComboBoxRestFormatType.CurrentEnumValue;
             // After every format change the building method choices are reset to the same three
             // values, whatever the format picked.
-            enumComboBoxOptions.EnumFilter = new List<object>() {RestInputLayoutBuildingMethod.SampleText, RestInputLayoutBuildingMethod.XmlSchema, RestInputLayoutBuildingMethod.ManualLayoutDesign };
+            enumComboBoxOptions.EnumFilter = new List<object>() {RestInputLayoutBuildingMethod.UseSampleText, RestInputLayoutBuildingMethod.FromXsd, RestInputLayoutBuildingMethod.ManualLayoutDesign };
         }
 
         protected override void xmlSchemaOptions_FilePathChanged(object sender, EventArgs e) {

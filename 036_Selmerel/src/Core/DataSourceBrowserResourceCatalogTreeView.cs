@@ -10,8 +10,6 @@ public enum DataSourceBrowserResourceCatalogTreeView
     [EnumDescription("Artifact Type")] ArtifactType=0,
     [EnumDescription("Namespace")] ArtifactNamespace=1,
     [EnumDescription("Project Catalog")] ProjectCatalog=2,
-    DataArtifactResourceCatalogTreeView = 3,
-    NamespaceKind = 4,
-    Standard = 5
+    DataArtifactResourceCatalogTreeView = 3
 
 }

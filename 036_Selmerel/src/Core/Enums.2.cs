@@ -361,7 +361,6 @@ public enum ServerComponentGroupType
     /// </summary>
     All = 9,
     Agent = 10,
-    AllComponents = 11,
     Publishing = 12
 }
 

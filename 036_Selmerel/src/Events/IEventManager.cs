@@ -16,9 +16,7 @@ namespace Selmerel.Events
     {
         Client,
         Server,
-        Debug,
-        Worker,
-        Desktop
+        Debug
     }
     public enum EventType
     {

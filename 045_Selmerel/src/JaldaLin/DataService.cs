@@ -1856,7 +1856,6 @@ namespace JaldaLin
 			Identify,
 			Deleted,
 			Full,
-			FullUpdate,
 			DontCalculateBrightnessForWtcBoxes
 		}
 

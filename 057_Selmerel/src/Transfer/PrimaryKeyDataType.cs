@@ -9,9 +9,6 @@ namespace Selmerel.Transfer
         String,
         Boolean,
         Date,
-        Guid,
-        DbGeneratedKey,
-        GuidKey,
-        UniqueInt64Key
+        Guid
     }
 }

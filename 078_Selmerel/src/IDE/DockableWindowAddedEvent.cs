@@ -28,7 +28,7 @@ namespace Selmerel.IDE
             // name is the fallback.
             ControlType = controlType.FullName ?? controlType.Name;
 
-            EventSource = Selmerel.Events.EventSource.Desktop;
+            EventSource = Selmerel.Events.EventSource.Client;
         }
 
         public DockableWindowAddedEvent(DockableWindowProperties properties, string loadedFrom)
@@ -38,7 +38,7 @@ namespace Selmerel.IDE
             MenuItemText = properties.MenuItemText;
             ControlType = properties.ControlType.FullName ?? properties.ControlType.Name;
 
-            EventSource = Selmerel.Events.EventSource.Desktop;
+            EventSource = Selmerel.Events.EventSource.Client;
         }
 
         public string Key { get; init; }

@@ -26,7 +26,7 @@ namespace Selmerel.QueryEditor
         public void BuildTree(IEnumerable<Selmerel.Core.ResourceCatalogArtifact> artifacts, Selmerel.Core.DataSourceBrowserResourceCatalogTreeView view)
         {
             Selmerel.ServerManager.TreeNodeResourceCatalogView url;
-            if (view == Selmerel.Core.DataSourceBrowserResourceCatalogTreeView.NamespaceKind)
+            if (view == Selmerel.Core.DataSourceBrowserResourceCatalogTreeView.ArtifactNamespace)
             {
                 url = this.AddResourceCatalogNamespaceViewRootNode();
             }

@@ -32,7 +32,7 @@ public class ResourceCatalogTreeWPF : TreeViewWPF, IDataSourceTree
     /// text.
     /// </summary>
     private const string DataSourceResourceCatalogView = "DataSourceResourceCatalogView";
-    private DataSourceBrowserResourceCatalogTreeView _currentView = DataSourceBrowserResourceCatalogTreeView.Standard;
+    private DataSourceBrowserResourceCatalogTreeView _currentView = DataSourceBrowserResourceCatalogTreeView.ArtifactType;
 
     public ResourceCatalogTreeWPF()
     {
@@ -118,14 +118,14 @@ public class ResourceCatalogTreeWPF : TreeViewWPF, IDataSourceTree
     } 
 
     /// <summary>
-    /// Falls back to Standard when nothing is stored or the stored text is empty.
+    /// Falls back to ArtifactType when nothing is stored or the stored text is empty.
     /// </summary>
     private void SetDefaultCatalogView()
     {
         var stringView = JaldaLinContext.UserContext.Retrieve(DataSourceResourceCatalogView);
 
         _currentView = string.IsNullOrEmpty(stringView)
-            ? DataSourceBrowserResourceCatalogTreeView.Standard
+            ? DataSourceBrowserResourceCatalogTreeView.ArtifactType
             : (DataSourceBrowserResourceCatalogTreeView)EnumProcessor.GetValueForDescription(
                 typeof(DataSourceBrowserResourceCatalogTreeView), stringView);
     }

@@ -332,7 +332,7 @@ namespace Selmerel.DataTransfer.Wizards
                 return;
             }
 
-            // Key types already saved in the options are restored as they are. The three defaults
+            // Key types already saved in the options are restored as they are. The two defaults
             // below are used only when none are saved.
             if (CurrentInstance.PrimaryKeyOptions.KeyTypes.Count > 0)
             {
@@ -341,7 +341,7 @@ namespace Selmerel.DataTransfer.Wizards
                 return;
             }
 
-            var defaultKeyTypes = new List<string> { PrimaryKeyDataType.DbGeneratedKey.ToString(), PrimaryKeyDataType.GuidKey.ToString(), PrimaryKeyDataType.UniqueInt64Key.ToString() };
+            var defaultKeyTypes = new List<string> { PrimaryKeyDataType.Integer.ToString(), PrimaryKeyDataType.Guid.ToString() };
             dataTypeSelectComboBox.SelectedItems = defaultKeyTypes;
         }
 

@@ -30,10 +30,10 @@ namespace Selmerel.Transfer.Wizards
             // Replaces any earlier sample path with a new FilePath before setting the chosen one.
             this.LayoutPage.Setting.Destination.LayoutBuildingOptions.SourceSampleFilePathpath = new FilePath();
             this.LayoutPage.Setting.Destination.LayoutBuildingOptions.SourceSampleFilePathpath.SetPath(filePath, true);
-            // The build mode must be set to SampleClassFile before RebuildLayout, which reads
+            // The build mode must be set to BuildFromSampleFile before RebuildLayout, which reads
             // these options.
             this.LayoutPage.Setting.Destination.LayoutBuildingOptions.LayoutBuildingProcess =
-              LayoutBuildingProcess.SampleClassFile;
+              LayoutBuildingProcess.BuildFromSampleFile;
 
 			this.LayoutPage.RebuildLayout();
 		}

@@ -30,9 +30,9 @@ namespace Selmerel.Transfer.Wizards
 			// A new FilePath is created each time, so an earlier sample path is not reused.
 			this.LayoutPage.Setting.Destination.LayoutBuildingOptions.SourceSampleFilePathpath = new FilePath();
 			this.LayoutPage.Setting.Destination.LayoutBuildingOptions.SourceSampleFilePathpath.SetPath(filePath, true);
-			// Sets the build mode to SampleClassFile so the rebuild below reads the sample file.
+			// Sets the build mode to BuildFromSampleFile so the rebuild below reads the sample file.
 			this.LayoutPage.Setting.Destination.LayoutBuildingOptions.LayoutBuildingProcess =
-			  LayoutBuildingProcess.SampleClassFile;
+			  LayoutBuildingProcess.BuildFromSampleFile;
 
 			this.LayoutPage.RebuildLayout();
 		}

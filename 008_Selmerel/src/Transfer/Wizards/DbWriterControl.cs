@@ -39,7 +39,7 @@ namespace Selmerel.Transfer.Wizards
 			// Both radio buttons are set under the guard, so TopOptionChanged does not write
 			// PortType back.
 			radioButtonUpdateStrategy.Checked = DataflowItemDataDestinationDatabase.PortType == WritePortType.Single;
-			radioButtonAction.Checked = DataflowItemDataDestinationDatabase.PortType == WritePortType.Individual;
+			radioButtonAction.Checked = DataflowItemDataDestinationDatabase.PortType == WritePortType.OneForEachAction;
 			HandleActionOptions();
 			checkBoxUpsert.Visible = DataflowItemDataDestinationDatabase.DbInfo.GetProvider().SupportsUpsert;
 
@@ -172,7 +172,7 @@ namespace Selmerel.Transfer.Wizards
 			}
 			else
 			{
-				DataflowItemDataDestinationDatabase.PortType = WritePortType.Individual;
+				DataflowItemDataDestinationDatabase.PortType = WritePortType.OneForEachAction;
 			}
 
 			// Guarded so the checkbox handlers do not rebuild WritePorts while HandleActionOptions

@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Wizards
                 destination.WriterOptions.TableInfo = tableInfoControl.TableInfo;
                 destination.WriterOptions.CreateNewTable = tableInfoControl.CurrentInstance.DatabaseInfo.CreateNewTable;
                 destination.LayoutBuildingOptions.DbInfo = tableInfoControl.CurrentInstance.DatabaseInfo;
-                destination.LayoutBuildingOptions.LayoutBuildingProcess = LayoutBuildingProcess.DbSchema;
+                destination.LayoutBuildingOptions.LayoutBuildingProcess = LayoutBuildingProcess.BuildFromDbInfo;
                 SaveDefaults();
 
                 return true;

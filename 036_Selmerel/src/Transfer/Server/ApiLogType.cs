@@ -8,9 +8,6 @@ namespace Selmerel.Transfer.Server
         All,
         Incoming,
         Outgoing,
-        Authentication,
-        Publishing,
-        Client,
-        Auth
+        Authentication
     }
 }

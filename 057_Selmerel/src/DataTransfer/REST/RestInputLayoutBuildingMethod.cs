@@ -14,7 +14,5 @@ public enum RestInputLayoutBuildingMethod
     UseSampleText,
     FromXsd,
     NoLayout,
-    JsonCSharp,
-    PlainText,
-    XsdSchema
+    JsonCSharp
 }

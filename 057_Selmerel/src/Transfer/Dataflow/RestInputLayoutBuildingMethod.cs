@@ -14,8 +14,6 @@ namespace Selmerel.Transfer.Dataflow
         FromXsd,
         [Description("No Input Schema")]
         NoLayout,
-        ManualLayoutDesign,
-        SampleText,
-        XmlSchema
+        ManualLayoutDesign
     }
 }

@@ -7,8 +7,6 @@ namespace Selmerel.Transfer.Dataflow
         Single,
         OneForEachAction,
         NoOutput,
-        Individual,
-        Multi,
         None
     }
 }

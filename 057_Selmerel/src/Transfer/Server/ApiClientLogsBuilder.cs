@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.Server
                 ResponseReceivedAt = ResponseTime,
                 ResponseHeadersSerialized = SerializeHeaders(responseContent.Headers.ToList()),
                 ResponseContent = responseContent.Content.Trim(),
-                LogType = ApiLogType.Client,
+                LogType = ApiLogType.Outgoing,
             };
 
             return item;

@@ -118,7 +118,7 @@ namespace Selmerel.Transfer.Server
                 ResponseReceivedAt = ResponseTime,
                 ResponseHeadersSerialized = SerializeHttpHeaders(ResponseHeaders),
                 ResponseContent = ResponseLog.Content?.Trim(),
-                LogType = ApiLogType.Publishing,
+                LogType = ApiLogType.Incoming,
             };
 
             return item;

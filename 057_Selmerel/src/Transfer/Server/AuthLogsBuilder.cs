@@ -80,7 +80,7 @@ namespace Selmerel.Transfer.Server
                 ResponseReceivedAt = ResponseTime,
                 ResponseHeadersSerialized = SerializeHttpHeaders(response.Headers,response.Content?.Headers),
                 ResponseContent = GetResponse(response).Trim(),
-                LogType = ApiLogType.Auth
+                LogType = ApiLogType.Authentication
             };
 
             return item;

@@ -12,9 +12,7 @@ namespace Selmerel.Transfer.UiSupport
         BuildFromSampleFile,
         BuildFromDbInfo,
         BuildFromSpecFile,
-        DbSchema,
-        LoadPersistedFile,
-        SampleClassFile
+        LoadPersistedFile
     }
 
     /// <summary>

@@ -17,9 +17,9 @@ public class KubernetesRequestEvent : IntegrationEvent
     /// </summary>
     public KubernetesRequestEvent()
     {
-        // Every instance is tagged as coming from a worker, including ones built by the other
+        // Every instance is tagged as coming from the server, including ones built by the other
         // constructor.
-        EventSource = Selmerel.Events.EventSource.Worker;
+        EventSource = Selmerel.Events.EventSource.Server;
     }
 
     /// <summary>
