@@ -257,7 +257,7 @@ public class DimensionalModelEntitySelectControlWpf : GridViewWithFilterWpf<Enti
         }
 
         // A checked row that is already a Dimension or Fact, or is marked only AutoDetect, falls
-        // through to GeneralTable.
+        // through to Default.
         if (updatedGridEntity.Dimension && originalGridEntityType != DataModelEntityType.Dimension)
         {
             options.EntityOptionType = DimensionModelBuilderEntityOptionType.SetToDimension;
@@ -268,7 +268,7 @@ public class DimensionalModelEntitySelectControlWpf : GridViewWithFilterWpf<Enti
         }
         else
         {
-            options.EntityOptionType = DimensionModelBuilderEntityOptionType.GeneralTable;
+            options.EntityOptionType = DimensionModelBuilderEntityOptionType.Default;
         }
         
         return options;

@@ -189,10 +189,10 @@ namespace Selmerel.TransferControls
 
             switch (optionConfigControl.SelectedFactOperations)
             {
-                case FactOperations.SelectedFactMerging:
+                case FactOperations.MergeIntoParentFact:
                     options.MergeAdjacentFact = true;
                     break;
-                case FactOperations.NumericFactMerging:
+                case FactOperations.TreatThemAsSeparateFact:
                     options.SeparateAdjacentFact = true;
                     break;
             }

@@ -12,6 +12,4 @@ public enum AuthorizationType
 
     [EnumDescription("All Jobs")]
     AllJobs = 2,
-    [EnumDescription("Limited")]Limited = 3,
-    [EnumDescription("Creator")]Creator = 4
 }

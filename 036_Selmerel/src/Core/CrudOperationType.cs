@@ -10,7 +10,6 @@ namespace Selmerel.Core
         Post,
         PutById,
         DeleteById,
-        Select,
         Upsert
     }
 }

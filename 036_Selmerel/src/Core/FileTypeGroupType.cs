@@ -16,6 +16,4 @@ public enum FileTypeGroupType
     All,
     RecordLevelLogFile,
     CatalogFile,
-    Delimited,
-    ExcelAndWord
 }

@@ -12,6 +12,5 @@ public enum DimensionModelBuilderEntityOptionType
     DoNotProcess, 
     SetToFact, 
     SetToDimension,
-    GeneralTable,
     NoChange
 }

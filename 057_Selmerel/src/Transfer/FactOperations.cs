@@ -12,7 +12,5 @@ public enum FactOperations
     [EnumDescription("Treat as Separate Fact")]
     TreatThemAsSeparateFact,
     [EnumDescription("None")]
-    None,
-    NumericFactMerging,
-    SelectedFactMerging
+    None
 }

@@ -105,7 +105,7 @@ namespace Selmerel.TransferControls
         protected void ForwardEngineerModel(
             string filePath,
             string outputPath = null,
-            ForwardEngineerAction action = ForwardEngineerAction.Execute)
+            ForwardEngineerAction action = ForwardEngineerAction.ApplyToDatabase)
         {
             var dataModel = (DataModelDocument)FlowDocument.Load(filePath);
             // A blank output path leaves the script path null, so no script file is written.

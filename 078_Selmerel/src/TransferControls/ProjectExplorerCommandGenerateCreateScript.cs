@@ -43,7 +43,7 @@ namespace Selmerel.TransferControls
 				// into the same output folder.
 				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.DatamodelDefinition).ForEach(delegate(string filePath)
 				{
-					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.AnalysisAndLoad);
+					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.WriteToScriptFile);
 				});
 
 				InfoBoxWPF.ShowMessage(Messages.JobCompletedSuccessfully.Text);

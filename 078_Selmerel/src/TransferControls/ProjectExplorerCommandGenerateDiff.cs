@@ -42,7 +42,7 @@ namespace Selmerel.TransferControls
 				// Only data model definitions are processed, each written to the chosen folder.
 				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.DatamodelDefinition).ForEach(delegate(string filePath)
 				{
-					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.AnalysisAndLoad);
+					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.WriteToScriptFile);
 				});
 				InfoBoxWPF.ShowMessage(Messages.JobCompletedSuccessfully.Text);
 			}

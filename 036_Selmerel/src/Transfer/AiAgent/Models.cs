@@ -19,8 +19,7 @@ namespace Selmerel.Transfer.AiAgent
         Busy,
         Error,
         Ended,
-        Started,
-        None
+        Started
     }
 
     /// <summary>

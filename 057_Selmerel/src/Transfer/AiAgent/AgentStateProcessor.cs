@@ -34,7 +34,7 @@ internal class AgentStateProcessor : AiAgentProcessorWithTextTemplate
             ContentType = AiMessageContentType.Text,
             AdditionalDataType = AiAdditionalDataType.None,
             AdditionalData = null,
-            Status = AiAgentStatus.None,
+            Status = AiAgentStatus.Idle,
             StreamingState = MessageStreamingState.None
         };
 

@@ -163,7 +163,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
         {
             var permission = Host.ClusterSettings.GetPermission(userInfo);
             ThrowSecurityExceptionIf(!permission.CanDeleteServerLog, permission);
-            if (permission.ViewJobAuthorization == AuthorizationType.Limited && !permission.IsServerAdmin)
+            if (permission.ViewJobAuthorization == AuthorizationType.SelfOnly && !permission.IsServerAdmin)
                 filter.FilterUser = userInfo;
             PurgeJobInfo(filter);
             RaiseEventWithMessage($"Job history deleted by user {userInfo?.UserName}", null);
@@ -680,7 +680,7 @@ internal class ServerComponentJobManager : ServerComponentQueuedJobManager
             UserInfo = userInfo
         });
         var info = response.Result;
-        ThrowSecurityExceptionIf(permission.CancelJobAuthorization == AuthorizationType.Limited && !Equals(info.UserInfo, userInfo), permission);
+        ThrowSecurityExceptionIf(permission.CancelJobAuthorization == AuthorizationType.SelfOnly && !Equals(info.UserInfo, userInfo), permission);
     }
 
     private void TerminateProcess2(long processId, UserInfo userInfo)

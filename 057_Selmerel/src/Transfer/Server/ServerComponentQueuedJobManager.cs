@@ -479,10 +479,10 @@ namespace Selmerel.Transfer.Server
                 });
 
             var jobMonitoringInfo = response.Result;
-            // In Creator mode only the user who submitted the job may cancel it. If no monitoring
+            // In SelfOnly mode only the user who submitted the job may cancel it. If no monitoring
             // info is found, its user is null, so the comparison fails and access is refused.
             ServerComponentJobManager.ThrowSecurityExceptionIf(
-                securitySettings.CancelJobAuthorization == AuthorizationType.Creator &&
+                securitySettings.CancelJobAuthorization == AuthorizationType.SelfOnly &&
                 !Equals(jobMonitoringInfo?.UserInfo, userInfo),
                 securitySettings);
         }

@@ -41,7 +41,7 @@ public class DatabaseSharedActionToApiFlowBuilder : SharedActionToApiFlowBuilder
             TableInfo = itemData.TableInfo,
             Table = table,
             DbInfo = itemData.DbInfo,
-            Crudtype = CrudOperationType.Select,
+            Crudtype = CrudOperationType.GetAll,
             Method = RestMethod.Post,
             Resource = BuildApiPath(),
             EnablePagination = true

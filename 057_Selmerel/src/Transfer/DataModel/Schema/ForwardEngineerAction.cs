@@ -9,9 +9,7 @@ namespace Selmerel.Transfer.DataModel.Schema
     public enum ForwardEngineerAction
     {
         WriteToScriptFile,
-        ApplyToDatabase,
-        Execute,
-        AnalysisAndLoad
+        ApplyToDatabase
     }
     
     public enum ForwardEngineerOutputType

@@ -185,7 +185,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
         private void SetFileTextBoxProperties()
         {
-            var filteredFileType = FileTypeGroups.GetGroup(FileTypeGroupType.Delimited);
+            var filteredFileType = FileTypeGroups.GetGroup(FileTypeGroupType.DelimitedFiles);
             var fileTypes = filteredFileType.FileTypeList;
             DataPrepReadFromFileControl.FileTypes = fileTypes;
             DataPrepReadFromFileControl.PriorityFileType = FileType.Delimited;

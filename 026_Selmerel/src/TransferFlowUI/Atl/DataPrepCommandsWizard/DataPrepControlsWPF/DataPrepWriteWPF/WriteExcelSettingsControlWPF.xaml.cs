@@ -185,7 +185,7 @@ namespace Selmerel.TransferFlowUI.Atl.DataPrepCommandsWizard.DataPrepControlsWPF
 
         private void SetFileTextBoxProperties()
         {
-            var filteredFileType = FileTypeGroups.GetGroup(FileTypeGroupType.ExcelAndWord);
+            var filteredFileType = FileTypeGroups.GetGroup(FileTypeGroupType.ExcelFiles);
             var fileTypes = filteredFileType.FileTypeList;
             DataPrepReadFromFileControl.FileTypes = fileTypes;
             DataPrepReadFromFileControl.PriorityFileType = FileType.Excel;
