@@ -86,7 +86,7 @@ namespace Selmerel.WindowsControls
             var index = toolbar.CommandLinks.IndexOf(command, false, null);
             if (index < 0) return;
             toolbar.CommandLinks[index].CommandCore.Image = GetCommandImage();
-            toolbar.Invalidate(SelmerelInvalidationLevels.Recursive, SelmerelInvalidationTypes.All);
+            toolbar.Invalidate(SelmerelInvalidationLevels.ElementAndChildren, SelmerelInvalidationTypes.All);
             toolbar.UpdateLayout();
         }
 

@@ -108,7 +108,7 @@ namespace Selmerel.Controls
             // A value outside the three cases leaves the message radio buttons as they were.
             switch (CurrentInstance.UnmappedValueErrorWarning)
             {
-                case UnmappedValueErrorWarning.AddError:
+                case UnmappedValueErrorWarning.Error:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonAddError,
@@ -116,7 +116,7 @@ namespace Selmerel.Controls
 
                         break;
                     }
-                case UnmappedValueErrorWarning.AddWarning:
+                case UnmappedValueErrorWarning.Warning:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonAddWarning,
@@ -124,7 +124,7 @@ namespace Selmerel.Controls
 
                         break;
                     }
-                case UnmappedValueErrorWarning.DoNotAddMessage:
+                case UnmappedValueErrorWarning.None:
                     {
                         ChangeRadioButtonCheck(
                             radioButton: SelmerelRadioButtonNoMessage,
@@ -171,15 +171,15 @@ namespace Selmerel.Controls
             // these branches assigns a value.
             if (SelmerelRadioButtonNoMessage.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.DoNotAddMessage;
+                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.None;
             }
             if (SelmerelRadioButtonAddError.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.AddError;
+                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.Error;
             }
             if (SelmerelRadioButtonAddWarning.IsChecked == true)
             {
-                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.AddWarning;
+                CurrentInstance.UnmappedValueErrorWarning = UnmappedValueErrorWarning.Warning;
             }
         }
 

@@ -15,10 +15,7 @@ public enum StatsPreviewType
     ViewModelInfo,
     None,
     Attribution,
-    WithChart,
     Card,
-    Preview,
     Before,
-    DisplayPlot,
     Full
 }

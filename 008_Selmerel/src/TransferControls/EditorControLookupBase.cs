@@ -73,9 +73,9 @@ namespace Selmerel.TransferControls
                 cachedLookup.MultipleMatchesFoundOption = MultipleRecordsFoundOption.ReturnError;
             }
 
-			radioButtonError.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.AddError;
-			radioButtonWarning.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.AddWarning;
-			radioButtonNoMessage.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.DoNothing;
+			radioButtonError.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.Error;
+			radioButtonWarning.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.Warning;
+			radioButtonNoMessage.Checked = LookupBase.UnmappedValueErrorWarning == UnmappedValueErrorWarning.None;
 
 					// Runs while the refresh flag is still set, so the radios it checks for
 					// ReturnAll or a static cache are not written back through their handlers.
@@ -211,15 +211,15 @@ namespace Selmerel.TransferControls
 		{
 			if (radioButtonNoMessage.Checked) 
 			{
-				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.DoNothing;
+				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.None;
 			}
 			if (radioButtonError.Checked) 
 			{
-				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.AddError;
+				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.Error;
 			}
 			if (radioButtonWarning.Checked) 
 			{
-				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.AddWarning;
+				LookupBase.UnmappedValueErrorWarning = UnmappedValueErrorWarning.Warning;
 			}
 		}
 

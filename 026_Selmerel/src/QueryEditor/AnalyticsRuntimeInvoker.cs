@@ -47,7 +47,7 @@ public class AnalyticsRuntimeInvoker
 	}
 
 	public AnalyticsRuntimeInvoker(AnalyticsCardDetails cardDetails, GraphIterator iterator,
-		StatsPreviewType previewType = StatsPreviewType.Preview)
+		StatsPreviewType previewType = StatsPreviewType.Visualize)
 	{
 		CardDetails = cardDetails;
 		Iterator = iterator;

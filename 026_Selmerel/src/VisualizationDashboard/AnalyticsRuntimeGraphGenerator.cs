@@ -61,7 +61,7 @@ namespace Selmerel.VisualizationDashboard
             // Reset must precede creating the invoker, which is handed the same iterator to fill.
             _graphIterator.Reset(_analyticsCard.CardDetails.CurrentGraph);
 
-            _graphInvoker = new AnalyticsRuntimeInvoker(_analyticsCard.CardDetails, _graphIterator, StatsPreviewType.DisplayPlot);
+            _graphInvoker = new AnalyticsRuntimeInvoker(_analyticsCard.CardDetails, _graphIterator, StatsPreviewType.Visualize);
 
             StartTimer();
 

@@ -9,9 +9,7 @@ namespace Selmerel.Core
         Sum,
         Average,
         Groupby,
-        NoFunction,
         Last,
-        First,
-        AVG
+        First
     }
 }

@@ -9,9 +9,5 @@ public enum LLMPrompter
     alpaca,
     contextual,
     instruction,
-    Summarization,
-    Standard,
-    QuestionAnswering,
-    ClosedQA,
     chat
 }

@@ -58,7 +58,7 @@ namespace Selmerel.QueryEditor
         /// Builds a comparison flow over the given items from the same query context. It is saved
         /// under a separate name so it does not overwrite the single-action test flow.
         /// </summary>
-        public DataflowDocument GetModelComparisonFlow(List<FlowItemDataBase> list, ComparisonMetric comparisonMetric, StatsPreviewType previewType = StatsPreviewType.WithChart)
+        public DataflowDocument GetModelComparisonFlow(List<FlowItemDataBase> list, ComparisonMetric comparisonMetric, StatsPreviewType previewType = StatsPreviewType.Visualize)
         {
             var context = GetQueryContext();
             var sharedItemProvider = JaldaLinContext.ProjectController.GetArchive();

@@ -178,7 +178,7 @@ namespace Selmerel.Transfer
 		}
 
 		public IEnumerable<DbLayoutField> AggregateFunctions => FinalLayout.Fields.Cast<DbLayoutField>()
-			.Where(dbLayoutField => dbLayoutField.AggregateType is not AggregateTypes.NoFunction and not 0);
+			.Where(dbLayoutField => dbLayoutField.AggregateType is not AggregateTypes.None);
 
 		public IEnumerable<DbLayoutField> GroupByFunctions => FinalLayout.Fields.Cast<DbLayoutField>()
 			.Where(dbLayoutField => dbLayoutField.AggregateFunction == AggregateMapFunctionType.GroupBy);

@@ -161,22 +161,22 @@ namespace Selmerel.Transfer
             // fields, and any other type leaves the input schema empty.
             switch (LLMProperties.Datasets[0].type)
             {
-                case Selmerel.DataContracts.LLMPrompter.QuestionAnswering:
+                case Selmerel.DataContracts.LLMPrompter.jeopardy:
                     meta.AddElement(new MetaElement("Question".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Answer".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Category".ToLower(), DataType.String), null);
                     break;
-                case Selmerel.DataContracts.LLMPrompter.Standard:
+                case Selmerel.DataContracts.LLMPrompter.alpaca:
                     meta.AddElement(new MetaElement("Input".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Output".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Instruction".ToLower(), DataType.String), null);
                     break;
-                case Selmerel.DataContracts.LLMPrompter.ClosedQA:
+                case Selmerel.DataContracts.LLMPrompter.contextual:
                     meta.AddElement(new MetaElement("Question".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Answer".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Context".ToLower(), DataType.String), null);
                     break;
-                case Selmerel.DataContracts.LLMPrompter.Summarization:
+                case Selmerel.DataContracts.LLMPrompter.instruction:
                     meta.AddElement(new MetaElement("Instruction".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Response".ToLower(), DataType.String), null);
                     meta.AddElement(new MetaElement("Context".ToLower(), DataType.String), null);

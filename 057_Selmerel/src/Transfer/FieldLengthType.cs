@@ -12,9 +12,5 @@ public enum FieldLengthType
     [EnumDescription("Ends At Two Consecutive Blanks")]
     TwoConsecutiveBlanks,
     TillEndOfLine,
-    TillSpecifiedString,
-    AbsoluteNumberOfCharacters,
-    Char,
-    Let,
-    SuccedingString
+    TillSpecifiedString
 }

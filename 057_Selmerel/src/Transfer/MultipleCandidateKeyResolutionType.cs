@@ -12,10 +12,6 @@ namespace Selmerel.Transfer
         AttributeMeetsCondition,
         HasSpecifiedDataType,
         AskAI,
-        ContainsEntityName,
-        CustomExpression,
-        DataTypePriority,
-        IsNullable,
-        Uniqueness
+        ContainsEntityName
     }
 }

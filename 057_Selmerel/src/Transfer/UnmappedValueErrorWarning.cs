@@ -7,10 +7,6 @@ namespace Selmerel.Transfer
     {
         None,
         Error,
-        Warning,
-        AddError,
-        AddWarning,
-        DoNotAddMessage,
-        DoNothing
+        Warning
     }
 }

@@ -108,7 +108,6 @@ public enum SelmerelInvalidationLevels
     Level1 = 0x00000040,
     UserInterface = 0x00000080,
     Menu = 0x00000100,
-    Recursive = 0x00000200,
     Content = 0x00000400,
     Visual = 0x00000800
 }

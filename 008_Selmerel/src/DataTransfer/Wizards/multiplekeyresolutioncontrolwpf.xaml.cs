@@ -170,21 +170,21 @@ namespace Selmerel.DataTransfer.Wizards
         {
             new MultipleCandidateKeyResolution
             {
-                ResolutionType = MultipleCandidateKeyResolutionType.Uniqueness,
+                ResolutionType = MultipleCandidateKeyResolutionType.HighestUniqueness,
                 RuleName = "Highest Uniqueness",
                 Description = "This rule will select candidates with the highest number of unique occurrences",
                 isActive = true
             },
             new MultipleCandidateKeyResolution
             {
-                ResolutionType = MultipleCandidateKeyResolutionType.IsNullable,
+                ResolutionType = MultipleCandidateKeyResolutionType.NonNullable,
                 RuleName = "Field is Not Nullable",
                 Description = "This rule will select candidates which are marked as non-nullable",
                 isActive = true
             },
             new MultipleCandidateKeyResolution
             {
-                ResolutionType = MultipleCandidateKeyResolutionType.DataTypePriority,
+                ResolutionType = MultipleCandidateKeyResolutionType.HasSpecifiedDataType,
                 RuleName = "Data Type Priority",
                 Description = "This rule will select candidates according to the priority defined",
                 isActive = true
@@ -251,7 +251,7 @@ namespace Selmerel.DataTransfer.Wizards
             expressionBox.Text = CurrentRule.ResolutionCondition;
             // Only custom expression rules may be removed or have their description edited;
             // built-in rules are fixed.
-            canRemoveRule = descriptionTextBox.IsEnabled = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.CustomExpression;
+            canRemoveRule = descriptionTextBox.IsEnabled = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.AttributeMeetsCondition;
             RightPanelVisibility();
         }
 
@@ -265,9 +265,9 @@ namespace Selmerel.DataTransfer.Wizards
         {
             // Each resolution type shows only its own settings: threshold for Uniqueness, type
             // order for DataTypePriority, expression for CustomExpression.
-            primaryKeyUniquenessThreshouldNumericUpDown.Visibility = primaryKeyUniquenessThreshouldLabel.Visibility = primaryKeyUniquenessThresholdPercentageLabel.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.Uniqueness ? Visibility.Visible : Visibility.Collapsed;
-            priorityPanel.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.DataTypePriority ? Visibility.Visible : Visibility.Collapsed;
-            groupBoxExpression.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.CustomExpression ? Visibility.Visible : Visibility.Collapsed;
+            primaryKeyUniquenessThreshouldNumericUpDown.Visibility = primaryKeyUniquenessThreshouldLabel.Visibility = primaryKeyUniquenessThresholdPercentageLabel.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.HighestUniqueness ? Visibility.Visible : Visibility.Collapsed;
+            priorityPanel.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.HasSpecifiedDataType ? Visibility.Visible : Visibility.Collapsed;
+            groupBoxExpression.Visibility = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.AttributeMeetsCondition ? Visibility.Visible : Visibility.Collapsed;
         }
         public void AddRule()
         {
@@ -275,7 +275,7 @@ namespace Selmerel.DataTransfer.Wizards
                 return;
             var rule = new MultipleCandidateKeyResolution
             {
-                ResolutionType = MultipleCandidateKeyResolutionType.CustomExpression,
+                ResolutionType = MultipleCandidateKeyResolutionType.AttributeMeetsCondition,
                 RuleName = GetNewRuleName(),
                 isActive = true
             };
@@ -317,7 +317,7 @@ namespace Selmerel.DataTransfer.Wizards
             // if the list becomes empty.
             SetRuleAsCurrent(ruleIndex < 1 ? 0 : ruleIndex - 1);
 
-            canRemoveRule = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.CustomExpression;
+            canRemoveRule = CurrentRule.ResolutionType == MultipleCandidateKeyResolutionType.AttributeMeetsCondition;
             ruleGrid.Items.Refresh();
         }
         public void EditRuleName()

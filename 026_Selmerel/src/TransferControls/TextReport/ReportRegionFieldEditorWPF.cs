@@ -473,8 +473,8 @@ namespace Selmerel.TransferControls.TextReport
                 var absolutePosition = TextReportLayoutFieldProperties.PositionType == FieldPositionType.Absolute;
                 numericUpDownStartLine.IsEnabled = numericUpDownStartColumn.IsEnabled = absolutePosition;
                 numericUpDownLineCount.IsEnabled = TextReportLayoutFieldProperties.VerticalSizeType == FieldVerticalSizeType.AbsoluteNumberOfLines;
-                numericUpDownFieldLength.IsEnabled = TextReportLayoutFieldProperties.LengthType == FieldLengthType.AbsoluteNumberOfCharacters;
-                panel3.Visibility = TextReportLayoutFieldProperties.LengthType == FieldLengthType.SuccedingString
+                numericUpDownFieldLength.IsEnabled = TextReportLayoutFieldProperties.LengthType == FieldLengthType.Specified;
+                panel3.Visibility = TextReportLayoutFieldProperties.LengthType == FieldLengthType.TillSpecifiedString
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 

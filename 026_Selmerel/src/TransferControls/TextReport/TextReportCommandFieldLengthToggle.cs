@@ -65,9 +65,9 @@ namespace Selmerel.TransferControls.TextReport
         }
 
         /// <summary>
-        /// Length changes apply only to fields of length type Let.
+        /// Length changes apply only to fields of length type Specified.
         /// </summary>
-        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Let);
+        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Specified);
 
         protected override void Perform()
         {
@@ -84,7 +84,7 @@ namespace Selmerel.TransferControls.TextReport
             MenuImage = ToolbarImage = IconManager.GetImage(Localizable.Images.Dec_FieldLength);
         }
 
-        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Let);
+        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Specified);
 
         protected override void Perform()
         {
@@ -103,9 +103,9 @@ namespace Selmerel.TransferControls.TextReport
 
 
         /// <summary>
-        /// Automatic sizing applies only to fields of length type Let.
+        /// Automatic sizing applies only to fields of length type Specified.
         /// </summary>
-        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Let);
+        public override bool Enabled => base.Enabled && CurrentField.LengthType.Equals(FieldLengthType.Specified);
 
         protected override void Perform()
         {

@@ -1214,7 +1214,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards
             this.SetDbTypeForDblayoutField(field as DbLayoutField);
             if (SetFieldLengthType && field.GetType() == typeof(ReportLayoutField))
             {
-                ((ReportLayoutField)field).LengthType = FieldLengthType.Char;
+                ((ReportLayoutField)field).LengthType = FieldLengthType.Specified;
             }
             AddFieldInLayoutSource();
         }

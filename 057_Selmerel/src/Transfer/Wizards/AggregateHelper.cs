@@ -79,7 +79,7 @@ public static class AggregateHelper
         {
             case AggregateTypes.Sum:
                 return AggregateMapFunctionType.Sum;
-            case AggregateTypes.AVG:
+            case AggregateTypes.Average:
                 return AggregateMapFunctionType.Average;
             case AggregateTypes.Min:
                 return AggregateMapFunctionType.Min;
