@@ -27,13 +27,13 @@ namespace Selmerel.Controls
         {
             switch (layoutGenerateOption)
             {
-                case LayoutGenerateOption.GenerateWithSampleFileOnly:
+                case LayoutGenerateOption.InputSampleText:
                     // Cast assumes the destination always holds a JsonLayout; any other layout
                     // type throws InvalidCastException here.
                     var layout = (JsonLayout)_JsonDestItemData.Layout;
                     GenerateUsingSample(layout);
                     break;
-                case LayoutGenerateOption.GenerateWithFileEntireContents:
+                case LayoutGenerateOption.FilePath:
                     GenerateDefaultLayout();
                     break;
                 default:

@@ -21,7 +21,7 @@ namespace Selmerel.Controls
             {
                 ((JsonReaderOptions)JsonParserItemData.Layout.ReaderOptions).LayoutGenerateOption = layoutGenerateOption;
 
-                if (layoutGenerateOption == LayoutGenerateOption.GenerateWithSampleFileOnly)
+                if (layoutGenerateOption == LayoutGenerateOption.InputSampleText)
                 {
                     var layout = (JsonLayout)JsonParserItemData.Layout;
                     GenerateUsingSample(layout);

@@ -44,7 +44,7 @@ namespace Selmerel.Controls
                 ((JsonReaderOptions)JsonSourceItemData.Layout.ReaderOptions).LayoutGenerateOption = layoutGenerateOption;
                 switch (layoutGenerateOption)
                 {
-                    case LayoutGenerateOption.GenerateWithSampleFileOnly:
+                    case LayoutGenerateOption.InputSampleText:
                     {
                             // The flag is set before building, because GenerateLayoutFromText
                             // returns early when it is false.
@@ -53,7 +53,7 @@ namespace Selmerel.Controls
                         GenerateUsingSample(layout);
                         break;
                     }
-                    case LayoutGenerateOption.GenerateWithFileEntireContents:
+                    case LayoutGenerateOption.FilePath:
                         {
                             // Set first for the same reason: GenerateLayoutFromFile returns early
                             // when the flag is false.

@@ -73,9 +73,9 @@ public class RestApiInputLayoutEditorWPF : RestOpenApiLayoutBaseEditorWPF
 
     private Task layoutBuilderControl_OnLayoutGenerateOptionSelected(LayoutGenerateOption layoutGenerateOption)
     {
-        // Only GenerateUsingSample is handled here; every other option completes without doing
+        // Only InputSampleText is handled here; every other option completes without doing
         // anything.
-        if (layoutGenerateOption == LayoutGenerateOption.GenerateUsingSample)
+        if (layoutGenerateOption == LayoutGenerateOption.InputSampleText)
         {
             GenerateUsingSample();
         }

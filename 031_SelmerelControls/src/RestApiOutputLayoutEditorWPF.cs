@@ -257,11 +257,11 @@ namespace Selmerel.Controls
             {
                 switch (layoutGenerateOption)
                 {
-                    case LayoutGenerateOption.CopyFromSample:
+                    case LayoutGenerateOption.InputSampleText:
                         GenerateUsingSample();
                         break;
 
-                    case LayoutGenerateOption.ConnectToEndpoints:
+                    case LayoutGenerateOption.RunRequest:
                         await RunRequestToGenerateLayout();
                         break;
                 }

@@ -85,7 +85,7 @@ namespace Selmerel.Controls
             groupBoxLayout.Visibility = groupBoxSampleText.Visibility = xmlSchemaOptions.Visibility = panelBottom.Visibility = buttonBuildLayout.Visibility = panelRequestFormat.Visibility = Visibility.Visible;
             switch (CurrentInstance.OutputLayoutBuildingMethod)
             {
-                case RestOutputLayoutBuildingMethod.FromXmlSample:
+                case RestOutputLayoutBuildingMethod.UseSampleText:
                     groupBoxSampleText.Visibility = Visibility.Visible;
                     xmlSchemaOptions.Visibility = Visibility.Collapsed;
                     break;
@@ -93,7 +93,7 @@ namespace Selmerel.Controls
                     groupBoxSampleText.Visibility = Visibility.Collapsed;
                     xmlSchemaOptions.Visibility = Visibility.Visible;
                     break;
-                case RestOutputLayoutBuildingMethod.FromHttpResponse:
+                case RestOutputLayoutBuildingMethod.RunRequest:
                     // Building from the live response needs neither sample text nor a schema file.
                     xmlSchemaOptions.Visibility = groupBoxSampleText.Visibility = Visibility.Collapsed;
                     break;
@@ -134,9 +134,9 @@ namespace Selmerel.Controls
             // stays selectable.
             enumComboBoxOptions.EnumFilter = new List<object>
             {
-                RestOutputLayoutBuildingMethod.FromXmlSample,
+                RestOutputLayoutBuildingMethod.UseSampleText,
                 RestOutputLayoutBuildingMethod.FromXsd,
-                RestOutputLayoutBuildingMethod.FromHttpResponse
+                RestOutputLayoutBuildingMethod.RunRequest
             };
         }
 

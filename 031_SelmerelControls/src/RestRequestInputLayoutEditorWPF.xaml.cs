@@ -38,13 +38,13 @@ namespace Selmerel.Controls
 
         /// <summary>
         /// Runs synchronously and returns a completed task only to match the event's delegate type;
-        /// options other than SampleFile and LayoutSettings show an error.
+        /// options other than InputSampleText and LayoutSettings show an error.
         /// </summary>
         private Task CommandsHandler(LayoutGenerateOption layoutGenerateOption)
         {
             switch(layoutGenerateOption)
             {
-                case LayoutGenerateOption.SampleFile:
+                case LayoutGenerateOption.InputSampleText:
 
                     GenerateUsingSample();
                     break;

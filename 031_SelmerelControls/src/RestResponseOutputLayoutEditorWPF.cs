@@ -251,7 +251,7 @@ namespace Selmerel.Controls
         {
             switch (layoutGenerateOption)
             {
-                case LayoutGenerateOption.GenerateUsingSample:
+                case LayoutGenerateOption.InputSampleText:
                     GenerateUsingSample();
                     break;
                 case LayoutGenerateOption.DefaultLayout:

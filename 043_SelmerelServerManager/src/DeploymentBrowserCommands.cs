@@ -177,7 +177,7 @@ public class DeploymentBrowserCommandToggleView : DeploymentBrowserCommandBase
         {
             // Despite its name, this command always switches to the Dashboard view instead of
             // alternating between views.
-            _CurrentDeploymentBrowser.View = DeploymentBrowserView.Dashboard;
+            _CurrentDeploymentBrowser.View = DeploymentBrowserView.PlotView;
             _CurrentDeploymentBrowser.RefreshView();
         }
         catch (Exception ex)

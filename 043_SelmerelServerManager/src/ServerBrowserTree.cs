@@ -100,7 +100,7 @@ namespace Selmerel.ServerManager
                 case DeploymentBrowserView.DeploymentStatus:
                     _DefaultBuilder.BuildTree(CurrentView);
                     break;
-                case DeploymentBrowserView.Dashboard:
+                case DeploymentBrowserView.PlotView:
                     // The dashboard view lists plots first and then the dashboards below them.
                     var plotsTreeBuilder = new PlotsTreeBuilder(this);
                     plotsTreeBuilder.BuildPlotView(TreeDataSource.GetPlots());

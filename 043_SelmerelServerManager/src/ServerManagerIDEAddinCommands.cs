@@ -25,14 +25,14 @@ namespace Selmerel.ServerManager
         /// Checked is derived from the browser's current view rather than stored, so it stays
         /// correct when another command changes the view.
         /// </summary>
-        public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.PackageListViewFilter;
+        public override bool Checked => _CurrentDeploymentBrowser.View == DeploymentBrowserView.ProjectCatalog;
 
         protected override void Perform()
         {
             try
             {
                 // The view is set first because RefreshView redraws whichever view is active.
-                _CurrentDeploymentBrowser.View = DeploymentBrowserView.PackageListViewFilter;
+                _CurrentDeploymentBrowser.View = DeploymentBrowserView.ProjectCatalog;
                 _CurrentDeploymentBrowser.RefreshView();
             }
             catch (Exception e)

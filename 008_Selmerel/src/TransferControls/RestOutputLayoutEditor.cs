@@ -81,16 +81,16 @@ namespace Selmerel.TransferControls
 
             switch (CurrentInstance.OutputLayoutBuildingMethod)
             {
-                case RestOutputLayoutBuildingMethod.Manual:
+                case RestOutputLayoutBuildingMethod.UseSampleText:
                     panelSampleText.Visible = true;
                     xmlSchemaOptions.Visible = false;
                     break;
-                case RestOutputLayoutBuildingMethod.XsdSchema:
+                case RestOutputLayoutBuildingMethod.FromXsd:
                     panelSampleText.Visible = false;
                     xmlSchemaOptions.Visible = true;
                     break;
-                case RestOutputLayoutBuildingMethod.Sample:
-                    // Sample mode hides both the sample-text panel and the schema options, leaving
+                case RestOutputLayoutBuildingMethod.RunRequest:
+                    // RunRequest mode hides both the sample-text panel and the schema options, leaving
                     // the layout group and the rest visible.
                     var xsdOptsVisible = panelSampleText.Visible = isVisible = false;
                     xmlSchemaOptions.Visible = xsdOptsVisible;
@@ -151,9 +151,9 @@ namespace Selmerel.TransferControls
             // the format never narrows the options list.
             enumComboBoxOptions.EnumFilter = new System.Collections.Generic.List<object>
             {
-                RestOutputLayoutBuildingMethod.Manual,
-                RestOutputLayoutBuildingMethod.XsdSchema,
-                RestOutputLayoutBuildingMethod.Sample
+                RestOutputLayoutBuildingMethod.UseSampleText,
+                RestOutputLayoutBuildingMethod.FromXsd,
+                RestOutputLayoutBuildingMethod.RunRequest
             };
         }
 

@@ -45,7 +45,7 @@ namespace Selmerel.TransferControls
             try
             {
                 // Metadata is generated before saving so the written file contains it.
-                new ScopedTransformationDocumentProcessor().Process(lastDoc, DocumentEvents.GenerateMetadata, null, null);
+                new ScopedTransformationDocumentProcessor().Process(lastDoc, DocumentEvents.MetaBuilding, null, null);
 
                 var dataflowPersister = new DataflowPersister(null);
                 dataflowPersister.SaveXmlToFile(lastDoc, destPath);

@@ -220,13 +220,13 @@ namespace Selmerel.TransferControls
 
             switch (optionConfigControl.SelectedDateTimeRelationships)
             {
-                case DateTimeRelationships.BuildAllRelationships:
+                case DateTimeRelationships.DateTimeRelationships:
                     options.BuildDateTimeDimensionRelationships = true;
                     break;
-                case DateTimeRelationships.BuildDateRelationships:
+                case DateTimeRelationships.DateRelationships:
                     options.BuildDateDimensionRelationships = true;
                     break;
-                case DateTimeRelationships.BuildTimeRelationships:
+                case DateTimeRelationships.TimeRelationships:
                     options.BuildTimeDimensionRelationships = true;
                     break;
             }

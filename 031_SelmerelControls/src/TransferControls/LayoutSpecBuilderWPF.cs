@@ -214,12 +214,12 @@ namespace Selmerel.Controls.TransferControls
 
             groupBox1.Visibility = ShowStartPositionIndexField ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
 
-            radioButtonFieldLength.IsChecked = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.FieldLengthColumn);
-            radioButtonUseStartPositionToDetermineLength.IsChecked = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UsePositionToDetermineLengthOfRows);
+            radioButtonFieldLength.IsChecked = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UseFieldLength);
+            radioButtonUseStartPositionToDetermineLength.IsChecked = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.DetermineLengthUsingStartPosition);
 
             numericUpDownFieldLength.Value = LayoutSpecInfo.FieldLengthColumnIndex;
 
-            label2.Visibility = textBoxLastFieldLength.Visibility = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.UsePositionToDetermineLengthOfRows) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            label2.Visibility = textBoxLastFieldLength.Visibility = (LayoutSpecInfo.FieldLengthDeterminationMode == FieldLengthDeterminationMode.DetermineLengthUsingStartPosition) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             textBoxLastFieldLength.Text = LayoutSpecInfo.LastFieldLength.ToString();
 
             // Rebinds the type-map grid to a fresh copy of LayoutSpecInfo.DataTypeMaps. Grid edits
@@ -798,7 +798,7 @@ namespace Selmerel.Controls.TransferControls
             // If neither radio button is checked, both indexes stay 0 and the mode is unchanged.
             if (radioButtonUseStartPositionToDetermineLength.IsChecked.Value)
             {
-                LayoutSpecInfo.FieldLengthDeterminationMode = FieldLengthDeterminationMode.UsePositionToDetermineLengthOfRows;
+                LayoutSpecInfo.FieldLengthDeterminationMode = FieldLengthDeterminationMode.DetermineLengthUsingStartPosition;
                 LayoutSpecInfo.StartPositionColumnIndex = (int)numericUpDownStartPositionIndex.Value;
                 numericUpDownStartPositionIndex.IsEnabled = true;
                 numericUpDownFieldLength.IsEnabled = false;
@@ -806,7 +806,7 @@ namespace Selmerel.Controls.TransferControls
             }
             else if (radioButtonFieldLength.IsChecked.Value)
             {
-                LayoutSpecInfo.FieldLengthDeterminationMode = FieldLengthDeterminationMode.FieldLengthColumn;
+                LayoutSpecInfo.FieldLengthDeterminationMode = FieldLengthDeterminationMode.UseFieldLength;
                 LayoutSpecInfo.FieldLengthColumnIndex = (int)numericUpDownFieldLength.Value;
                 numericUpDownStartPositionIndex.IsEnabled = false;
                 numericUpDownFieldLength.IsEnabled = true;

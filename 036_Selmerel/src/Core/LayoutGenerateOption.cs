@@ -11,14 +11,4 @@ public enum LayoutGenerateOption
     DefaultLayout,
     LayoutSettings,
     FilePath,
-    ConnectToEndpoints,
-    CopyFromSample,
-    GenerateUsingSample,
-    GenerateWithFileEntireContents,
-    GenerateWithSampleFileOnly,
-    Run,
-    Sample,
-    SampleFile,
-    Text,
-    WebRequest
 }

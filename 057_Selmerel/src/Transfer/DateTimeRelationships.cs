@@ -18,7 +18,4 @@ public enum DateTimeRelationships
     DateTimeRelationships,
     [EnumDescription("None")]
     None,
-    BuildAllRelationships,
-    BuildDateRelationships,
-    BuildTimeRelationships
 };

@@ -139,23 +139,22 @@ namespace Selmerel.QueryEditor
                 return DataflowRegressionResultTypes.DifferentErrorInfo;
 
             if (selectedItem == Localizable.Menu.ActionsAddedToCurrentRegressionResults)
-                return DataflowRegressionResultTypes.NewActionAddedToCurrent;
+                return DataflowRegressionResultTypes.ActionsAddedToCurrent;
 
             if (selectedItem == Localizable.Menu.BaselineResultNotGeneratedRegressionResults)
-                return DataflowRegressionResultTypes.BaselineNotFound;
+                return DataflowRegressionResultTypes.BaselineResultNotGenerated;
 
-            // The current-result-not-generated label maps to NewActionAddedToBaseline.
             if (selectedItem == Localizable.Menu.CurrentResultNotGeneratedRegressionResults)
-                return DataflowRegressionResultTypes.NewActionAddedToBaseline;
+                return DataflowRegressionResultTypes.CurrentResultNotGenerated;
 
             if (selectedItem == Localizable.Menu.ActionStructureDifferentRegressionResults)
-                return DataflowRegressionResultTypes.ActionStructureModified;
+                return DataflowRegressionResultTypes.ActionStructureDifferent;
 
             if (selectedItem == Localizable.Menu.ActionRemovedFromCurrent)
                 return DataflowRegressionResultTypes.ActionRemovedFromCurrent;
 
             if (selectedItem == Localizable.Menu.DataDifferentRegressionResults)
-                return DataflowRegressionResultTypes.DifferentData;
+                return DataflowRegressionResultTypes.DataDifferent;
 
             // Unknown text falls back to Identical, so a new item without a mapping filters as
             // Identical.

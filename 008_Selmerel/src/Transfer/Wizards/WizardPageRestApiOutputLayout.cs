@@ -158,7 +158,7 @@ namespace Selmerel.Transfer.Wizards
             {
                 switch (layoutGenerateOption)
                 {
-                    case LayoutGenerateOption.Text:
+                    case LayoutGenerateOption.InputSampleText:
 
                         // A new form is created each time. While the modal dialog is open, every
                         // text change rebuilds the layout from the sample.
@@ -171,7 +171,7 @@ namespace Selmerel.Transfer.Wizards
 
                         break;
 
-                    case LayoutGenerateOption.WebRequest:
+                    case LayoutGenerateOption.RunRequest:
 
                         await RunRequestToGenerateLayout();
 

@@ -481,7 +481,7 @@ namespace Selmerel.WindowsControls.ScheduleUI
                         // parameters defined inside subflows are included.
                         if (docProcessor.IsApplicable(CurrentObject as FlowDocument, null))
                         {
-                            docProcessor.Process(CurrentObject as FlowDocument, DocumentEvents.PreLoad, null, null);
+                            docProcessor.Process(CurrentObject as FlowDocument, DocumentEvents.Loading, null, null);
                         }
 
                         ShowReplacementInfoEditor((FlowDocument)CurrentObject);

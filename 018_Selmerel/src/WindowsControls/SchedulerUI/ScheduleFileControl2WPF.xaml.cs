@@ -286,7 +286,7 @@ namespace Selmerel.WindowsControls.SchedulerUI
 
                         if (expandDocumentWorker.IsApplicable(CurrentObject as FlowDocument))
                             expandDocumentWorker.Process(CurrentObject as FlowDocument,
-                                                         DocumentEvents.OnLoad);
+                                                         DocumentEvents.Loaded);
 
                         ShowReplacementInfoEditor((FlowDocument)CurrentObject);
                     }

@@ -14,6 +14,4 @@ public enum RestOutputLayoutBuildingMethod
     UseSampleText,
     FromXsd,
     RunRequest,
-    FromHttpResponse,
-    FromXmlSample
 }

@@ -40,10 +40,5 @@ namespace Selmerel.Transfer.Dataflow
         ActionRemovedFromCurrent = 64,
         [System.ComponentModel.Description("Data Different")]
         DataDifferent = 128,
-        ActionStructureModified = 256,
-        BaselineNotFound = 512,
-        DifferentData = 1024,
-        NewActionAddedToBaseline = 2048,
-        NewActionAddedToCurrent = 4096
     }
 }

@@ -17,9 +17,6 @@ namespace Selmerel.Transfer.Dataflow
         Preview = 512,
         MetaBuilding = 1024, ParameterResolving = 2048,
         PreRunning = Loading, 
-        GenerateMetadata = 4096,
-        OnLoad = 8192,
-        PreLoad = 16384,
         ProcessingComleted = 32768
     }
 }

@@ -15,8 +15,5 @@ namespace Selmerel.Transfer.Dataflow
         FromXsd,
         [Description("Build Layout From Sample Json")]
         RunRequest,
-        Manual,
-        Sample,
-        XsdSchema
     }
 }

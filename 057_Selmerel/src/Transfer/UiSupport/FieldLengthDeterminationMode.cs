@@ -8,7 +8,5 @@ namespace Selmerel.Transfer.UiSupport
         UseFieldLength,
         UseFieldEndPosition,
         DetermineLengthUsingStartPosition,
-        FieldLengthColumn,
-        UsePositionToDetermineLengthOfRows
     }
 }

@@ -254,7 +254,7 @@ namespace Selmerel.BaseControls.IDE
 
         public void GenerateLayoutViaSampleTextOptionSelected()
         {
-            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.Sample);
+            OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.InputSampleText);
         }
 
         public void DisableColumns()
@@ -271,7 +271,7 @@ namespace Selmerel.BaseControls.IDE
 
         public async Task GenerateLayoutViaRunRequestSelected()
         {
-            var generateTask = OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.Run);
+            var generateTask = OnLayoutGenerateOptionSelected?.Invoke(LayoutGenerateOption.RunRequest);
             if (generateTask != null)
                 await generateTask;
             ShowHidePanelTree();
