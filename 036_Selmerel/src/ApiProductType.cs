@@ -3,5 +3,4 @@ public enum APIProductType
     All,
     Mine,
     NonActivatedOnly,
-    ActivatedOnly
 }

@@ -100,7 +100,7 @@ namespace Selmerel.ServerManager
         {
             // The web-service group is only ever switched on here; choosing another type later
             // leaves it enabled.
-            if (groupBoxWebServiceOptions.Enabled == false && Listener.EventType == EventListenerType.Webservice)
+            if (groupBoxWebServiceOptions.Enabled == false && Listener.EventType == EventListenerType.RestInput)
             {
                 groupBoxWebServiceOptions.Enabled = true;
             }

@@ -20,7 +20,7 @@ namespace Selmerel.ServerManager
 			{
 				// Only remote servers that are not connected can be edited; the in-process server
 				// and live connections are excluded.
-				return SelectedServer != null && SelectedServer.Connection.Host != ServerConstants.InprocServerName && SelectedServer.Connection.Status == Core.ServerConnectionStatus.NotConnected;
+				return SelectedServer != null && SelectedServer.Connection.Host != ServerConstants.InprocServerName && SelectedServer.Connection.Status == Core.ServerConnectionStatus.Disconnected;
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace Selmerel.ServerManager
                     if (!string.IsNullOrEmpty(ServerEventsListControl.ServerEventFilter.SearchText)
                         || ServerEventsListControl.ServerEventFilter.DataRange != DateRangeType.All
                         || ServerEventsListControl.ServerEventFilter.ServerNames.Count > 0
-                        || ServerEventsListControl.ServerEventFilter.Severity != ServerEventSeverity.AllEvents)
+                        || ServerEventsListControl.ServerEventFilter.Severity != ServerEventSeverity.All)
                     {
                         ServerEventsListControl.ServerEventFilter.SearchText = string.Empty;
 

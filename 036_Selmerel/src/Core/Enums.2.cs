@@ -196,10 +196,6 @@ public enum ServerEventSeverity
     Error = 0x04,
     All = 0x08,
     Debug = 16,
-    Notice = 32,
-    Critical = 64,
-    Normal = 128,
-    AllEvents = 0x100,
     Fatal = 0x200,
     System = 0x400
 }
@@ -393,8 +389,6 @@ public enum ServerConnectionStatus
     /// Server and client are disconnected
     /// </summary>
     Disconnected,
-    IsConnected,
-    NotConnected,
     NotTested
 }
 

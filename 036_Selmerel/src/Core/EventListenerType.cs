@@ -14,6 +14,4 @@ namespace Selmerel.Core;
         DbTableChange,
         RestInput,
         SoapInput,
-        HttpRequest,
-        Webservice
     }

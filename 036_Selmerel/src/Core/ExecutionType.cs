@@ -8,7 +8,4 @@ namespace Selmerel.Core{public enum ExecutionType
     InProgress,
     Completed,
     Terminated,
-    Other,
-    Failed,
-    Script
 }}

@@ -158,7 +158,7 @@ namespace Selmerel.Transfer
 			{
 				RunRResponse m = new RunRResponse()
 				{
-					executionType = ExecutionType.Failed,
+					executionType = ExecutionType.Terminated,
 					ErrorString = e.Message
 				};
 				return m;
@@ -175,7 +175,7 @@ namespace Selmerel.Transfer
 			{
 				return new RunRResponse()
 				{
-					executionType = ExecutionType.Failed
+					executionType = ExecutionType.Terminated
 				};
 			}
 
@@ -196,7 +196,7 @@ namespace Selmerel.Transfer
 				}
 				returnData = new RunRResponse
 				{
-					executionType = ExecutionType.Failed,
+					executionType = ExecutionType.Terminated,
 					OutputString = "100",
 					ErrorString = error
 				};
@@ -252,7 +252,7 @@ namespace Selmerel.Transfer
 			{
 				return new RunPyResponse
 				{
-					executionType = ExecutionType.Failed
+					executionType = ExecutionType.Terminated
 				};
 			}
 
@@ -270,7 +270,7 @@ namespace Selmerel.Transfer
 				}
 				returnData = new RunPyResponse
 				{
-					executionType = ExecutionType.Failed,
+					executionType = ExecutionType.Terminated,
 					OutputString = "100",
 					ErrorString = error
 				};
@@ -358,7 +358,7 @@ namespace Selmerel.Transfer
 			{
 				RunPyResponse m = new RunPyResponse()
 				{
-					executionType = ExecutionType.Failed,
+					executionType = ExecutionType.Terminated,
 					ErrorString = e.Message
 				};
 				return m;

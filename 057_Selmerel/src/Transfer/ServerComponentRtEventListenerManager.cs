@@ -131,7 +131,7 @@ namespace Selmerel.Transfer
 			var rtEventListener = new EventListener( Host )
 			{
 				Id = id,
-				EventType = EventListenerType.HttpRequest,
+				EventType = EventListenerType.RestInput,
 				Method = endpointDetail.RestMethod,
 				Resource = RestApiHelper.JoinPath( false, Host.ClusterSettings.EndPointBaseUrl, endpointDetail.GetEndPointPath() ),
 				IsActive = true,
@@ -148,7 +148,7 @@ namespace Selmerel.Transfer
 		protected override void ItemAdded( EventListenerInfo item )
 		{
 			var listener = item.Processor;
-			if( listener.EventType == EventListenerType.HttpRequest )
+			if( listener.EventType == EventListenerType.RestInput )
 			{
 				// Only HTTP request listeners are routed, keyed by the full resource URL together
 				// with the method name.
@@ -166,7 +166,7 @@ namespace Selmerel.Transfer
 				persister.DeleteWithKey( item.Id, connection );
 			}
 
-			if( item.Processor.EventType == EventListenerType.HttpRequest )
+			if( item.Processor.EventType == EventListenerType.RestInput )
 			{
 				RestListeners.Remove( item.Processor.Resource, item.Processor.Method.ToString() );
 			}

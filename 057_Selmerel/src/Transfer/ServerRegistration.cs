@@ -111,7 +111,7 @@ namespace Selmerel.Transfer
 			}
 		}
 		public ServerConnectionStatus Status { get; set; }
-		public bool IsConnected => Status == ServerConnectionStatus.IsConnected;
+		public bool IsConnected => Status == ServerConnectionStatus.Connected;
 		public int Timeout
 		{
 			get => _Timeout;

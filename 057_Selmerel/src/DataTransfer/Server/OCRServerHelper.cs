@@ -54,7 +54,7 @@ namespace Selmerel.DataTransfer.Server
                 var runScriptResponse = new RunPythonResponse
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Other,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = ex.Message
                 };
 

@@ -93,7 +93,7 @@ namespace Selmerel.Transfer.AutoLayout
                 var result = new RunPythonResponse
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Other,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = e.Message
                 };
 

@@ -39,7 +39,7 @@ public static class PyScriptServerHelper
             string errorString = DictionaryExtensionMethods.GetValueOrDefaultDictionary<Process, string>(RunningPyScriptError, process);
             string outputString = DictionaryExtensionMethods.GetValueOrDefaultDictionary<Process, string>(RunningPyScriptOutput, process);
             string finalErrorString = errorString;
-            ExecutionType executionType = ExecutionType.Failed;
+            ExecutionType executionType = ExecutionType.Terminated;
             // Success is decided only by this marker text in stdout; when it is found, the
             // collected stderr is replaced by the localized message.
             if (outputString.Contains("Successfully installed packages."))
@@ -118,7 +118,7 @@ public static class PyScriptServerHelper
         }
         catch (Exception ex)
         {
-            RunPyResponse runPyResponse = new RunPyResponse(){ executionType = ExecutionType.Failed, ErrorString = ex.Message };
+            RunPyResponse runPyResponse = new RunPyResponse(){ executionType = ExecutionType.Terminated, ErrorString = ex.Message };
             return new Response<RunPyResponse>(){ Result = runPyResponse };
         }
     }

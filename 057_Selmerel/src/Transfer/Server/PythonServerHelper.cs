@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = exception.Message
                 };
                 return new Response<RunPythonResponse> { Result = response };
@@ -114,7 +114,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = outputFilePath,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     OutputString = successMessage,
                     ErrorString = errorMessages
                 };
@@ -132,7 +132,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = exception.Message
                 };
                 return response;

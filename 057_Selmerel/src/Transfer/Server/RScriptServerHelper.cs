@@ -39,7 +39,7 @@ public static class RScriptServerHelper
             string errorString = DictionaryExtensionMethods.GetValueOrDefaultDictionary<Process, string>(RunningRScriptError, process);
             string outputString = DictionaryExtensionMethods.GetValueOrDefaultDictionary<Process, string>(RunningRScriptOutput, process);
             string finalErrorString = errorString;
-            ExecutionType executionType = ExecutionType.Failed;
+            ExecutionType executionType = ExecutionType.Terminated;
             // Success is decided only by this marker text in stdout; when it is found, the
             // collected stderr is replaced by the localized message.
             if (outputString.Contains("Successfully installed packages."))
@@ -118,7 +118,7 @@ public static class RScriptServerHelper
         }
         catch (Exception ex)
         {
-            RunRResponse runRResponse = new RunRResponse(){ executionType = ExecutionType.Failed, ErrorString = ex.Message };
+            RunRResponse runRResponse = new RunRResponse(){ executionType = ExecutionType.Terminated, ErrorString = ex.Message };
             return new Response<RunRResponse>(){ Result = runRResponse };
         }
     }

@@ -136,7 +136,7 @@ namespace Selmerel.Transfer.Server
 
                 // The activated list follows the order of the user's API products, not the order
                 // of the roles. User product names with no matching role are dropped.
-                if (apiProductType == APIProductType.ActivatedOnly)
+                if (apiProductType == APIProductType.Mine)
                 {
                     var roles = FilterRoles(userRolesNames, allRoles);
                     return MakeRoleResources(roles, userRoles);

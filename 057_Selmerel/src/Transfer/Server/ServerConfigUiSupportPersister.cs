@@ -55,7 +55,7 @@ internal class ServerConfigUISupportPersister<TItem, TPersister>
                 Host.RaiseServerEvent(
                     @event = new ServerEvent
                     {
-                        Severity = ServerEventSeverity.Notice,
+                        Severity = ServerEventSeverity.Info,
                         Message = string.Format(Localizable.Messages.P0P1WasSavedByUserP2.Text,
                             typeof(TItem).Name, item.Name, userInfo.FullUserName)
                     });
@@ -95,7 +95,7 @@ internal class ServerConfigUISupportPersister<TItem, TPersister>
                 Host.RaiseServerEvent(
                     @event = new ServerEvent
                     {
-                        Severity = ServerEventSeverity.Notice,
+                        Severity = ServerEventSeverity.Info,
                         Message = string.Format(
                             Localizable.Messages.P0P1WasDeletedByUserP2.Text,
                             typeof(TItem).Name, name, userInfo.FullUserName)
@@ -134,7 +134,7 @@ internal class ServerConfigUISupportPersister<TItem, TPersister>
                 Host.RaiseServerEvent(
                     @event = new ServerEvent
                     {
-                        Severity = ServerEventSeverity.Notice,
+                        Severity = ServerEventSeverity.Info,
                         Message = string.Format(
                             Localizable.Messages.P0P1WasDeletedByUserP2.Text,
                             typeof(TItem).Name, id, userInfo.FullUserName)

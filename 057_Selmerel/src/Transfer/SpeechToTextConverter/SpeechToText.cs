@@ -133,7 +133,7 @@ namespace Selmerel.Transfer.SpeechToTextConverter
                 var response = new RunPythonResponse
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = e.Message
                 };
 

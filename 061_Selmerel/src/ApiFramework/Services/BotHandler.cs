@@ -140,9 +140,9 @@ namespace Selmerel.ApiFramework.Services
                     "I'm sorry, but no chatbot tenant is configured for your organization. Please contact your administrator.",
                 TenantResolutionErrorType.UserNotAuthorized =>
                     "I'm sorry, but you don't have permission to use this chatbot. Please contact your administrator.",
-                TenantResolutionErrorType.InvalidUserIdentifier =>
+                TenantResolutionErrorType.InvalidRequest =>
                     "I'm sorry, but I couldn't identify you from your message. Please try again.",
-                TenantResolutionErrorType.ServiceError =>
+                TenantResolutionErrorType.SystemError =>
                     "I'm sorry, but there was a technical error. Please try again later or contact support.",
                 _ =>
                     "I'm sorry, but I couldn't process your request. Please try again later or contact support."

@@ -31,7 +31,7 @@ namespace Selmerel.ApiFramework.Services
                 var userIdentifier = await ExtractUserIdentifierAsync(turnContext, channel, cancellationToken);
                 if (string.IsNullOrEmpty(userIdentifier))
                 {
-                    return CreateErrorResult(TenantResolutionErrorType.InvalidUserIdentifier, 
+                    return CreateErrorResult(TenantResolutionErrorType.InvalidRequest, 
                         "Could not extract user identifier from message");
                 }
 
@@ -44,7 +44,7 @@ namespace Selmerel.ApiFramework.Services
             }
             catch (Exception ex)
             {
-                return CreateErrorResult(TenantResolutionErrorType.ServiceError, 
+                return CreateErrorResult(TenantResolutionErrorType.SystemError, 
                     $"Error resolving tenant: {ex.Message}");
             }
         }
@@ -56,7 +56,7 @@ namespace Selmerel.ApiFramework.Services
         {
             if (!(turnContext.Activity.ChannelData is JObject channelData))
             {
-                return CreateErrorResult(TenantResolutionErrorType.InvalidUserIdentifier, "ChannelData is missing");
+                return CreateErrorResult(TenantResolutionErrorType.InvalidRequest, "ChannelData is missing");
             }
             string? organizationId = channelData.Value<string>("organizationId");
             if (organizationId == null)

@@ -42,7 +42,7 @@ namespace Selmerel.ApiFramework.Services
             }
             catch (Exception ex)
             {
-                RaiseServerEvent($"Error during OnConnectedAsync : " + ex.Message, ServerEventSeverity.Critical);
+                RaiseServerEvent($"Error during OnConnectedAsync : " + ex.Message, ServerEventSeverity.Error);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Selmerel.ApiFramework.Services
             }
             catch (Exception ex)
             {
-                RaiseServerEvent($"Error sending message  : " + ex.Message, ServerEventSeverity.Critical);
+                RaiseServerEvent($"Error sending message  : " + ex.Message, ServerEventSeverity.Error);
             }
         }
         private void RaiseServerEvent(string message, ServerEventSeverity severity = ServerEventSeverity.Debug)

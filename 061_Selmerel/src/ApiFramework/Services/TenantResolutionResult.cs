@@ -16,8 +16,6 @@ namespace Selmerel.ApiFramework.Services
         UserNotFound,
         InvalidRequest,
         SystemError,
-        InvalidUserIdentifier,
-        ServiceError,
         UserNotAuthorized
     }
     /// <summary>

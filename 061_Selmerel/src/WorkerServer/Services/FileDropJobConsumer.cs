@@ -105,7 +105,7 @@ public class FileDropJobConsumer(
                 new ServerEvent
                 {
                     Message = $"Starting file drop job {job.Name} for scheduled item {job.Id}",
-                    Severity = ServerEventSeverity.Normal
+                    Severity = ServerEventSeverity.Info
                 }
             );
 
