@@ -25,7 +25,7 @@ namespace Selmerel.TransferControls
 					return;
 
 			// Combines sequential and exact name matching, both ignoring case.
-			var automapper = new AutoMapper(AutoMapperMatchType.SequentialIgnoreCase | AutoMapperMatchType.CaseInsensitiveMatch);
+			var automapper = new AutoMapper(AutoMapperMatchType.Sequential | AutoMapperMatchType.CaseInsensitiveMatch);
 			automapper.Build(mapper, new ObjectPath(mapper.SourceLayout.Meta), new ObjectPath(mapper.DestinationLayout.Meta), this.MapViewManager.CurrentMappingSet);
 			// Views are told the record mapper was replaced so they rebuild from the new maps.
 			MapViewManager.RaiseRecordMapperReplaced();

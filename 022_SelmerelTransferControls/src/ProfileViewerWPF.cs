@@ -302,19 +302,19 @@ namespace Selmerel.TransferControls
                     Info = reader.DocumentInfo;
                     Profile = reader.Profile;
 
-                    // Setting ViewType or ViewData here calls ShowData at once; DataFlowProfile
+                    // Setting ViewType or ViewData here calls ShowData at once; FieldStatistics
                     // switches to FieldProfile before ViewData is changed, so the view is built
                     // twice.
                     switch (Info.PofileType)
                     {
-                        case ProfileType.Transfer:
+                        case ProfileType.Complete:
                             ProfileMode = ProfileMode.Transfer;
                             break;
-                        case ProfileType.DataFlowRecordLevelLog:
+                        case ProfileType.RecordLog:
                             ProfileMode = ProfileMode.DataFlowRecordLevelLog;
                             ViewType = ViewType.RecordDetail;
                             break;
-                        case ProfileType.DataFlowProfile:
+                        case ProfileType.FieldStatistics:
                             ProfileMode = ProfileMode.DataFlowProfile;
                             ViewType = ViewType.FieldProfile;
                             ViewData = ViewData.Destination;

@@ -114,7 +114,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         public void AddSageMakerControls()
         {
-            OAuthInfo.AwsSignature.AuthType = AwsSignatureAuthType.Role;
+            OAuthInfo.AwsSignature.AuthType = AwsSignatureAuthType.SageMaker;
             panelExecutionRole.Visibility = System.Windows.Visibility.Visible;
             panelHFToken.Visibility = System.Windows.Visibility.Visible;
         }
@@ -133,7 +133,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         internal void HideAuthTypeControls()
         {
-            OAuthInfo.AwsSignature.AuthType = AwsSignatureAuthType.IAMCredentials;
+            OAuthInfo.AwsSignature.AuthType = AwsSignatureAuthType.Default;
             panelExecutionRole.Visibility = System.Windows.Visibility.Hidden;
             panelHFToken.Visibility = System.Windows.Visibility.Hidden;
         }

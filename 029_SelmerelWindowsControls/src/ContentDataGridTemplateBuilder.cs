@@ -196,7 +196,7 @@ namespace Selmerel.WindowsControls
         /// </summary>
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
         {
-            if (item is RecordField field && field.MultipartFieldType == MultipartFieldType.FilePath)
+            if (item is RecordField field && field.MultipartFieldType == MultipartFieldType.File)
             {
                 return FileTemplate;
             }

@@ -202,12 +202,12 @@ namespace Selmerel.WindowsControls
 
 		private string GetAccessTypeDisplayString(UserAccessType accessType)
 		{
-			if (accessType == UserAccessType.None)
+			if (accessType == UserAccessType.NoAccess)
 			{
 				return "None";
 			}
 
-			if (accessType == UserAccessType.Optional)
+			if (accessType == UserAccessType.CanProvideValue)
 			{
 				return "Optional";
 			}

@@ -100,9 +100,9 @@ namespace Selmerel.WindowsControls
                 // Connection-string-only mode overwrites the stored mode on the DbInfo object
                 // itself, not just the view.
                 if (ShowOnlyConnectionString)
-                    _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.WithConnectionString;
+                    _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.ConnectionString;
 
-                if (_DbInfo.OdbcConnectionInfoType == OdbcConnectionInfoType.WithDsn)
+                if (_DbInfo.OdbcConnectionInfoType == OdbcConnectionInfoType.DSN)
                 {
                     LoadDataSourcesCombo();
 
@@ -216,7 +216,7 @@ namespace Selmerel.WindowsControls
 
         public void ClearAndMakeConnectionStringPanel()
         {
-            _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.WithConnectionString;
+            _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.ConnectionString;
             _DbInfo.OdbcDataSource = string.Empty;
             _DbInfo.User = _DbInfo.Password = string.Empty;
 
@@ -239,7 +239,7 @@ namespace Selmerel.WindowsControls
 
         public void ClearAndMakeDsnPanelVisible()
         {
-            _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.WithDsn;
+            _DbInfo.OdbcConnectionInfoType = OdbcConnectionInfoType.DSN;
             _DbInfo.ConnectionString = string.Empty;
 
             _ChangingProgrammatically = true;

@@ -122,7 +122,7 @@ namespace Selmerel.Controls
             var unmappedValue = LookupBase.UnmappedValueOption;
             switch (unmappedValue)
             {
-                case UnmappedValueOption.AssignValue:
+                case UnmappedValueOption.SetToDefault:
                     radioButtonAssignValue.IsChecked = true;
                     textBoxAssignValue.Text = LookupBase.UnmappedValueDefault;
                     EnableAssignValue(true);
@@ -153,7 +153,7 @@ namespace Selmerel.Controls
 
             if (radioButtonAssignValue.IsChecked ?? false)
             {
-                LookupBase.UnmappedValueOption = UnmappedValueOption.AssignValue;
+                LookupBase.UnmappedValueOption = UnmappedValueOption.SetToDefault;
                 EnableAssignValue(true);
             }
             else

@@ -16,14 +16,14 @@ namespace Selmerel.BaseControls
                 return result;
             }
 
-            // Null, non-string or unknown text all fall back to RestMethod.Auto, as does every
+            // Null, non-string or unknown text all fall back to RestMethod.None, as does every
             // ConvertBack.
-            return RestMethod.Auto;
+            return RestMethod.None;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return RestMethod.Auto;
+            return RestMethod.None;
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Selmerel.TransferControls
 		{
 			switch (LookupBase.UnmappedValueOption)
 			{
-				case UnmappedValueOption.Constant:
+				case UnmappedValueOption.SetToDefault:
 					radioButtonAssignValue.Checked = true;
 					textBoxAssignValue.Text = LookupBase.UnmappedValueDefault;
 					EnableAssignValue(true);
@@ -111,7 +111,7 @@ namespace Selmerel.TransferControls
 				case UnmappedValueOption.SetToOriginal:
 					radioButtonAssignSource.Checked = true;
 					break;
-				case UnmappedValueOption.NoAssignment:
+				case UnmappedValueOption.None:
 					radioButtonNoAssignment.Checked = true;
 					break;
 			}
@@ -135,7 +135,7 @@ namespace Selmerel.TransferControls
 
 			if (radioButtonAssignValue.Checked)
 			{
-				LookupBase.UnmappedValueOption = UnmappedValueOption.Constant;
+				LookupBase.UnmappedValueOption = UnmappedValueOption.SetToDefault;
 				EnableAssignValue(true);
 			}
 			else
@@ -167,7 +167,7 @@ namespace Selmerel.TransferControls
 			if (_ModifiedByRefresh) return;
 			if (radioButtonNoAssignment.Checked)
 			{
-				LookupBase.UnmappedValueOption = UnmappedValueOption.NoAssignment;
+				LookupBase.UnmappedValueOption = UnmappedValueOption.None;
 			}
 		}
 

@@ -10,8 +10,6 @@ namespace Selmerel.Query
         CanProvideValue = 1,
         MustProvideValue = 2,
         NoRestriction = 3,
-        None = 4,
         Operational = 5,
-        Optional = 6
     }
 }

@@ -148,7 +148,7 @@ namespace Selmerel.TransferControls
 
 						var itemMap = new FlowDocumentItemMap(from.PathString, to.PathString, MapType.ObjectToObject) { MapLinkType = mapType };
 
-						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.NameSimilarity;
+						var automapType = IsAiMappingAllowed(from, to) ? AutoMapperMatchType.AiMatch : AutoMapperMatchType.FuzzyMatch;
 						var flowDocument = ((IContainsFlowDocument)DiagramDocument).FlowDocument;
 					// The map is added on a worker thread so that the modal progress dialog below
 					// does not block it. Errors other than AI mapping errors are ignored.

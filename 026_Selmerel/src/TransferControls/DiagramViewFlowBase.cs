@@ -479,7 +479,7 @@ namespace Selmerel.TransferControls
 
 						// Holding Shift while linking two tree nodes switches auto-mapping from
 						// exact matching to looser multi-word matching.
-						AutoMapperMatchType matchType = FirstInput.Modifiers == Keys.Shift ? AutoMapperMatchType.MultiWordAnyOrderNoDot : AutoMapperMatchType.ExactName;
+						AutoMapperMatchType matchType = FirstInput.Modifiers == Keys.Shift ? AutoMapperMatchType.FuzzyMatch : AutoMapperMatchType.ExactName;
 						DiagramDocument.FlowDocument.AddMap(map, matchType);
 					}
 					else

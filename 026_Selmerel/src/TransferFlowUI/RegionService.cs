@@ -363,9 +363,9 @@ public class RegionService
       return editOperation.OperationType switch
       {
         RegionEditOperationType.Rename => RenameRegion(report, region, editOperation.NewName, regionPath),
-        RegionEditOperationType.UpdateLineCount => UpdateRegionLineCount(report, region, editOperation.LineCount.Value, regionPath),
-        RegionEditOperationType.UpdateEndType => UpdateRegionEndType(report, region, editOperation.EndType.Value, regionPath),
-        RegionEditOperationType.UpdateCollectionType => UpdateRegionCollectionType(report, region, editOperation.IsCollection.Value, regionPath),
+        RegionEditOperationType.ChangeLineCount => UpdateRegionLineCount(report, region, editOperation.LineCount.Value, regionPath),
+        RegionEditOperationType.ChangeEndType => UpdateRegionEndType(report, region, editOperation.EndType.Value, regionPath),
+        RegionEditOperationType.ChangeCollectionType => UpdateRegionCollectionType(report, region, editOperation.IsCollection.Value, regionPath),
         _ => RmAgentServiceResponse.Error("UNSUPPORTED_OPERATION",
             $"Unsupported operation type: {editOperation.OperationType}",
             new { AvailableOperations = Enum.GetNames(typeof(RegionEditOperationType)) })

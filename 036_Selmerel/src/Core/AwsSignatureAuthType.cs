@@ -17,6 +17,4 @@ public enum AwsSignatureAuthType
     /// whose parent shared connection uses service name "sagemaker".
     /// </summary>
     SageMaker,
-    IAMCredentials,
-    Role
 }

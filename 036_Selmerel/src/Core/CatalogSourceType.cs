@@ -11,8 +11,5 @@ namespace Selmerel.Core
         Dataset,
         Sql,
         Aql,
-        SqlQuery,
-        AqlQuery,
-        Database
     }
 }

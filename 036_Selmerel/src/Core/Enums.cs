@@ -322,10 +322,7 @@ public enum OdbcConnectionInfoType
 {
     DSN,
     ConnectionString,
-    DataSource,
     UdlString,
-    WithConnectionString,
-    WithDsn
 }
 
 #endregion OdbcConnectionInfoType Enum
@@ -804,11 +801,6 @@ public enum PythonScriptType
 {
     TableExtraction,
     NameEntity,
-    Table,
-    PdfTable,
-    Entity,
-    AutoLayoutPDF,
-    PdfToIntermediateJsonUsingPdfPlumber
 }
 
 #endregion PythonScriptType enum
@@ -1528,10 +1520,7 @@ public enum RestMethod
 	Post,
 	Delete,
 	Patch,
-	Undefined,
 	TRACE,
-	Auto,
-	Any
 }
 
 #endregion RestMethod
@@ -1659,11 +1648,5 @@ public enum SampleSizeType
 	NoSampling = 0,
 	Percent = 1,
 	Count = 2,
-	None = 3,
-	AllRows = 4,
-	EntireDataset = 5,
-	PercentRows = 6,
-	RandomRows = 7,
-	RowCount = 8
 }
 #endregion SampleSizeType enum

@@ -14,8 +14,6 @@ namespace Selmerel.Core
         Text,
         File,
         Image,
-        BinaryFile,
         None,
-        FilePath
     }
 }

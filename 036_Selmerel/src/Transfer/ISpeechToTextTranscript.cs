@@ -16,10 +16,6 @@ namespace Selmerel.Transfer
         Whisper = 1,
         GoogleSpeechToText = 2,
         AssemblyAi = 3,
-        GOOGLEMODEL = 4,
-        OPENAIMODEL = 5,
-        GoogleSpeechModel = 6,
-        Default = 7,
         AZUREMODEL = 8
     }
 

@@ -57,7 +57,7 @@ namespace Selmerel.Database
         /// </summary>
         protected override void Verify(DatabaseInfo info)
         {
-            if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DataSource &&
+            if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DSN &&
                (String.IsNullOrEmpty(info.OdbcDataSource)))
             {
                 throw new DbProviderException(Messages.ConnectionInformationMustHaveADSN.Text);
@@ -142,7 +142,7 @@ namespace Selmerel.Database
             try
             {
                 var builder = new OdbcConnectionStringBuilder();
-                if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DataSource)
+                if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DSN)
                 {
                     ((DbConnectionStringBuilder)builder).ConnectionString = info.ConnectionString;
                     // Parsing through the builder rejects a malformed connection string. That
@@ -177,10 +177,10 @@ namespace Selmerel.Database
         /// </summary>
         protected override void Verify(DatabaseInfo info)
         {
-            if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DataSource)
+            if (info.OdbcConnectionInfoType != OdbcConnectionInfoType.DSN)
                 if (String.IsNullOrEmpty(info.ConnectionString))
                     throw new DbProviderException(Messages.ConnectionInformationMustHaveAConnectionString.Text);
-            if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DataSource)
+            if (info.OdbcConnectionInfoType == OdbcConnectionInfoType.DSN)
                 if (String.IsNullOrEmpty(info.OdbcDataSource))
                     throw new DbProviderException(Messages.ConnectionInformationMustHaveADSN.Text);
         }

@@ -10,7 +10,4 @@ public enum RegionEditOperationType
     ChangeLineCount,
     ChangeEndType,
     ChangeCollectionType,
-    UpdateCollectionType,
-    UpdateEndType,
-    UpdateLineCount
 }

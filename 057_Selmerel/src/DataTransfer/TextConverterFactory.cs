@@ -32,8 +32,8 @@ public static class TextConverterFactory
         { TextConverterModels.GoogleOCR.ToString(), new GoogleOcrRequestBuilder() },
         { TextConverterModels.CustomApiFlow.ToString(), new CustomOcrApiRequestBuilder() },
         { SpeechToTextModels.Whisper.ToString(), new WhisperRequestBuilder() },
-        { SpeechToTextModels.Default.ToString(), new DefaultSpeechToTextRequestBuilder() },
-        { SpeechToTextModels.GoogleSpeechModel.ToString(), new GoogleSpeechToTextRequestBuilder() },
+        { SpeechToTextModels.DefaultSpeechToText.ToString(), new DefaultSpeechToTextRequestBuilder() },
+        { SpeechToTextModels.GoogleSpeechToText.ToString(), new GoogleSpeechToTextRequestBuilder() },
         { SpeechToTextModels.AssemblyAi.ToString(), new AssemblyAiRequestBuilder() },
         { HTMLMDToTextModels.Default.ToString(), new DefaultHTMLToTextRequestBuilder() },
 #pragma warning disable

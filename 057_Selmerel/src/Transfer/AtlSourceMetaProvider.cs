@@ -144,9 +144,9 @@ public class AtlSourceMetaProvider : SourceMetaProvider, IAtlSourceLayoutProvide
         return source.SourceType switch
         {
             CatalogSourceType.File => GetFileMeta(new FileReadInfo(source.File)),
-            CatalogSourceType.Database => GetDbTableMetaByRelativePath(source.Connection, source.TableInfo),
-            CatalogSourceType.SqlQuery => GetSqlQueryMetaByRelativePath(source.Connection, source.QueryText),
-            CatalogSourceType.AqlQuery => GetAqlQueryMetaByRelativePath(source.Connection, source.QueryText),
+            CatalogSourceType.Table => GetDbTableMetaByRelativePath(source.Connection, source.TableInfo),
+            CatalogSourceType.Sql => GetSqlQueryMetaByRelativePath(source.Connection, source.QueryText),
+            CatalogSourceType.Aql => GetAqlQueryMetaByRelativePath(source.Connection, source.QueryText),
             _ => throw new TransferException(string.Format(Localizable.Messages.UnsupportedSourceTypeP0.Text, source.SourceType))
         };
     }

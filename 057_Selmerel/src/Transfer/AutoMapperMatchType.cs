@@ -12,7 +12,4 @@ public enum AutoMapperMatchType
     SynonymMatch,
     AiMatch,
     ByAlias,
-    MultiWordAnyOrderNoDot,
-    NameSimilarity,
-    SequentialIgnoreCase
 }

@@ -82,9 +82,9 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 
 		if (raiseErrorForUnmappedValue)
 		{
-			if (UnmappedValueOption != UnmappedValueOption.Error)
+			if (UnmappedValueOption != UnmappedValueOption.None)
 			{
-				if (UnmappedValueOption == UnmappedValueOption.SetToNull || UnmappedValueOption == UnmappedValueOption.LeaveEmpty)
+				if (UnmappedValueOption == UnmappedValueOption.SetToNull)
 					UnmappedValueErrorWarning = UnmappedValueErrorWarning.None;
 			}
 		}

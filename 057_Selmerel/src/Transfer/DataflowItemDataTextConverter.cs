@@ -181,7 +181,7 @@ namespace Selmerel.Transfer
 				return false;
 			}
 
-			if (SpeechConverterOptions.ConverterType == SpeechToTextModels.GOOGLEMODEL.ToString() && string.IsNullOrWhiteSpace(SpeechConverterOptions.GoogleCredentialsFile.Path))
+			if (SpeechConverterOptions.ConverterType == SpeechToTextModels.GoogleSpeechToText.ToString() && string.IsNullOrWhiteSpace(SpeechConverterOptions.GoogleCredentialsFile.Path))
 			{
 				PropertyEditor.RaiseValidationEvent(SpeechConverterOptions.ConverterType, Localizable.Messages.ProvideCredentialsFile.Text);
 				return false;
@@ -241,9 +241,9 @@ namespace Selmerel.Transfer
 			editor.SetVisibility(() => SpeechConverterOptions.SharedConnectionAudio, IsAudioConnectionRequired);
 		}
 
-		public bool IsGoogleConnectionRequired => SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.GOOGLEMODEL;
+		public bool IsGoogleConnectionRequired => SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.GoogleSpeechToText;
 
-		public bool SharingConnection => IsAudioConnectionRequired || IsOCRConnectionRequired || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.GOOGLEMODEL;
+		public bool SharingConnection => IsAudioConnectionRequired || IsOCRConnectionRequired || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.GoogleSpeechToText;
 
 		public bool IsOCRConnectionRequired => PDFConverterOptions.TextConverterModel == TextConverterModels.OPENAIMODEL || PDFConverterOptions.TextConverterModel == TextConverterModels.GOOGLEVISION;
 
@@ -251,7 +251,7 @@ namespace Selmerel.Transfer
 
 		public bool IsCustomOcrApiSelected => PDFConverterOptions.TextConverterModel == TextConverterModels.CustomOCRApi;
 
-		public bool IsAudioConnectionRequired => SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.OPENAIMODEL || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.AZUREMODEL;
+		public bool IsAudioConnectionRequired => SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.Whisper || SpeechConverterOptions.SpeechToTextModel == SpeechToTextModels.AZUREMODEL;
 
 		public string SharedConnectionName
 		{

@@ -257,7 +257,7 @@ namespace Selmerel.Transfer
 		protected static void AddSampling(SqlQuery query, KeyOptions options)
 		{
 			// With no sampling the query scans the whole table.
-			if (options.SampleSizeType == SampleSizeType.None) return;
+			if (options.SampleSizeType == SampleSizeType.NoSampling) return;
 
 			query.From.Sample = new SqlSample
 			{

@@ -496,7 +496,7 @@ namespace Selmerel.Transfer
             // Counts are rerun at most three more times; the loop ends as soon as the first
             // attribute's total is not below the low-count limit, or once sampling is switched off
             // for the entity, and with sampling off the next rerun counts the whole table.
-            while (PrimaryKeyOptions.SampleSizeType != SampleSizeType.None && !entity.SamplingDisabledDueToLowSize &&
+            while (PrimaryKeyOptions.SampleSizeType != SampleSizeType.NoSampling && !entity.SamplingDisabledDueToLowSize &&
                    attempts < 3)
             {
                 var first = attributeList.First();
@@ -522,7 +522,7 @@ namespace Selmerel.Transfer
 
     private bool CheckForLowCount(ProfileEntity entity, KeyCounts counts)
     {
-        var lowRowCount = PrimaryKeyOptions.SampleSizeType != SampleSizeType.None &&
+        var lowRowCount = PrimaryKeyOptions.SampleSizeType != SampleSizeType.NoSampling &&
                           counts.TotalCount < PrimaryKeyOptions.DisablingSamplingForEntityIfCountLessThan;
 
         if (!lowRowCount)

@@ -235,10 +235,10 @@ namespace Selmerel.Transfer
                 case CatalogSourceType.Table:
                     layout = GetDbTableMeta(source.Connection, source.TableInfo);
                     break;
-                case CatalogSourceType.SqlQuery:
+                case CatalogSourceType.Sql:
                     layout = GetSqlQueryMeta(source.Connection, source.QueryText);
                     break;
-                case CatalogSourceType.AqlQuery:
+                case CatalogSourceType.Aql:
                     layout = GetAqlQueryMeta(source.Connection, source.QueryText);
                     break;
                 default:

@@ -9,10 +9,5 @@ namespace Selmerel.Transfer
         SetToNull,
         SetToOriginal,
         SetToDefault,
-        Error,
-        LeaveEmpty,
-        AssignValue,
-        Constant,
-        NoAssignment
     }
 }

@@ -85,7 +85,7 @@ namespace Selmerel.QueryEditor
         }
 
         /// <summary>
-        /// Any is left out of the list, so each request gets a concrete HTTP method.
+        /// None is left out of the list, so each request gets a concrete HTTP method.
         /// </summary>
         public void FillCombo()
         {
@@ -93,7 +93,7 @@ namespace Selmerel.QueryEditor
             var items = new List<object>();
             foreach (var value in EnumProcessor.GetAllValues(typeof(RestMethod)))
             {
-                if ((RestMethod)value != RestMethod.Any)
+                if ((RestMethod)value != RestMethod.None)
                 {
                     items.Add(value);
                 }

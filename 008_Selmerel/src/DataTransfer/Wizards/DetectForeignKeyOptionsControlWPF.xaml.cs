@@ -104,7 +104,7 @@ public partial class DetectForeignKeyOptionsControlWPF : BaseDataFlowItemEditorC
     {
         // A sample size applies to row count and percent sampling; the full scan threshold only to
         // percent.
-        sampleSizeValueLabel.IsEnabled = sampleSizeValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.RowCount 
+        sampleSizeValueLabel.IsEnabled = sampleSizeValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Count 
                                                                                         || (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent;
         useFullScanIfRowsLessThanLabel.IsEnabled = useFullScanIfRowsLessThanValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent;
         // Hidden rather than Collapsed so the grid column keeps its width when the percent sign
@@ -121,7 +121,7 @@ public partial class DetectForeignKeyOptionsControlWPF : BaseDataFlowItemEditorC
             disableSamplingVal = 0;
             sampleSizeValueNumericUpDown.Minimum = sampleSizeValueNumericUpDown.Maximum = 0;
         }
-        if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.RowCount)
+        if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Count)
         {
             // Row count sampling takes at least 10 rows, default 1000, with no practical upper
             // bound.

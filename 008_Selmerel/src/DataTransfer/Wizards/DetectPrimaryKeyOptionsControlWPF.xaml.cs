@@ -237,35 +237,35 @@ namespace Selmerel.DataTransfer.Wizards
         private void SamplingOptionVisibility()
         {
             sampleSizeValueLabel.IsEnabled =
-            sampleSizeValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.RandomRows
-                || (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.PercentRows;
+            sampleSizeValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Count
+                || (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent;
 
             useFullScanIfRowsLessThanLabel.IsEnabled =
-            useFullScanIfRowsLessThanValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.PercentRows;
+            useFullScanIfRowsLessThanValueNumericUpDown.IsEnabled = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent;
 
             // The percent sign is hidden rather than collapsed, so the row keeps its width when
             // the type changes.
-            sampleSizeValuePercentageLabel.Visibility = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.PercentRows
+            sampleSizeValuePercentageLabel.Visibility = (SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent
                 ? System.Windows.Visibility.Visible : System.Windows.Visibility.Hidden;
             }
 
         /// <summary>
-        /// Each sample type sets its range before the value. For example, RandomRows allows at
-        /// least 10 rows and defaults to 1000 rows with no full-scan threshold. PercentRows allows
+        /// Each sample type sets its range before the value. For example, Count allows at
+        /// least 10 rows and defaults to 1000 rows with no full-scan threshold. Percent allows
         /// 1 to 100, defaults to 100 percent, and falls back to a full scan for entities with fewer
         /// than 1000 rows.
         /// </summary>
         private void SetSamplingOptionDefaultValue()
         {
-            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.AllRows)
+            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.NoSampling)
             {
-                // AllRows pins the sample box to exactly 0 and clears the full-scan threshold,
+                // NoSampling pins the sample box to exactly 0 and clears the full-scan threshold,
                 // because neither value applies when every row is read.
                 sampleSizeValue = disableSamplingVal = 0;
                 sampleSizeValueNumericUpDown.Minimum = sampleSizeValueNumericUpDown.Maximum = 0;
             }
 
-            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.RandomRows)
+            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Count)
             {
                 sampleSizeValueNumericUpDown.Minimum = 10;
                 sampleSizeValueNumericUpDown.Maximum = double.MaxValue;
@@ -273,7 +273,7 @@ namespace Selmerel.DataTransfer.Wizards
                 disableSamplingVal = 0;
             }
 
-            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.PercentRows)
+            if ((SampleSizeType)sampleSizeTypeComboBox.CurrentEnumValue == SampleSizeType.Percent)
             {
                 sampleSizeValueNumericUpDown.Minimum = 1;
                 sampleSizeValueNumericUpDown.Maximum = 100;

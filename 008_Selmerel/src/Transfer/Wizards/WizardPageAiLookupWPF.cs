@@ -79,7 +79,7 @@ namespace Selmerel.Transfer.Wizards
                 return false;
             }
 
-            if (itemData.LookupFileType == LookupFileType.Database &&
+            if (itemData.LookupFileType == LookupFileType.Delimited &&
                 FilePath.GetFileType(itemData.LookupFile.UncPath).IsExcelFile())
             {
                 return false;

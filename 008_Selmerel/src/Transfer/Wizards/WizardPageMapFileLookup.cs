@@ -25,7 +25,7 @@ namespace Selmerel.Transfer.Wizards
 			{
 				// NotSelected blocks moving on; any other type lets the user continue without the
 				// base checks.
-				if(((Dataflow.DataflowItemDataFileLookupMap) ItemData).LookupFileType == Dataflow.LookupFileType.NotSelected)
+				if(((Dataflow.DataflowItemDataFileLookupMap) ItemData).LookupFileType == Dataflow.LookupFileType.Unknown)
 				{
 					InfoBox.ShowValidation(Localizable.Messages.PleaseSelectAFileType.Text);
 					return false;

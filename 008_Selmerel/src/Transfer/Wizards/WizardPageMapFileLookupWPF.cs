@@ -26,9 +26,9 @@ namespace Selmerel.Transfer.Wizards
         {
             get
             {
-                // LookupFileType.None means no type is chosen yet, so the user is held on this
+                // LookupFileType.Unknown means no type is chosen yet, so the user is held on this
                 // page with an error.
-                if (((IHasLookUpFileType)ItemData).LookupFileType == LookupFileType.None)
+                if (((IHasLookUpFileType)ItemData).LookupFileType == LookupFileType.Unknown)
                 {
                     InfoBoxWPF.ShowError(Localizable.Messages.PleaseSelectAFileType.Text);
                     return false;

@@ -969,7 +969,7 @@ namespace DataModelDesigner.Implementation
                     MaxNumberOfCompositeKeyFields = 4,
                     PrimaryKeyUniquenessThreshold = 100,
                     AllowNullableFields = false,
-                    SampleSizeType = SampleSizeType.EntireDataset
+                    SampleSizeType = SampleSizeType.NoSampling
                 };
                 
                 // Get the diagram view
@@ -1066,7 +1066,7 @@ namespace DataModelDesigner.Implementation
                     }).ToList(),
                     MatchByPrimaryKeyFieldName = false,
                     MatchByPrimaryKeyLengthAndDataType = true,
-                    SampleSizeType = SampleSizeType.EntireDataset
+                    SampleSizeType = SampleSizeType.NoSampling
                 };
 
                 // This uses the same callback-to-await bridge and five-minute cap as primary key

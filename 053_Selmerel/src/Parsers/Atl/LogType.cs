@@ -31,7 +31,6 @@ public enum LogType
 	/// </summary>
 	[EnumDescription("Errors And Warnings")]
 	ErrorAndWarning,
-	Complete,
 	Information,
 	None
 }

@@ -36,7 +36,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
     public string SecurityToken { get; set; }
 
     internal override bool NeedsInputLayout =>
-        RestMethod != RestMethod.Undefined && InputFormat != RestFormatType.Undefined
+        RestMethod != RestMethod.None && InputFormat != RestFormatType.Undefined
         && InputLayout.Meta != null;
 
     /// <summary>
@@ -341,7 +341,7 @@ public class DataflowItemDataRest : DataflowItemDataRestBase, IDeterminesProcess
 
     private void VerifyPagingOptions(string name, FlowDocumentVerifier verifier)
     {
-        if (RestMethod != RestMethod.Undefined || PagingPattern is RestPagingPattern.NoPaging or RestPagingPattern.NextPageUrl)
+        if (RestMethod != RestMethod.None || PagingPattern is RestPagingPattern.NoPaging or RestPagingPattern.NextPageUrl)
         {
             return;
         }

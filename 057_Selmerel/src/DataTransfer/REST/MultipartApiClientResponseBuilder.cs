@@ -49,7 +49,7 @@ public class MultipartApiClientResponseBuilder
     private bool IsAnyFieldMissingInLayout()
     {
         return RecordFields.Any(p =>
-            p.MultipartFieldType == MultipartFieldType.BinaryFile && string.IsNullOrEmpty(p.DestinationFolder));
+            p.MultipartFieldType == MultipartFieldType.File && string.IsNullOrEmpty(p.DestinationFolder));
     }
 
     private string ProcessFileNames(string[] filenames)

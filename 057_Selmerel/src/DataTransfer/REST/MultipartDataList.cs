@@ -32,7 +32,7 @@ public class MultipartDataList : List<MultipartData>
 
     private bool AreAllFiles()
     {
-        return this.All(data => data.FieldType == MultipartFieldType.BinaryFile);
+        return this.All(data => data.FieldType == MultipartFieldType.File);
     }
 
     private bool AreMixedStreams()

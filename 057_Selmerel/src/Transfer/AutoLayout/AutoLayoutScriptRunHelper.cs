@@ -110,7 +110,7 @@ namespace Selmerel.Transfer.AutoLayout
 
         private ProcessStartInfo GetProcessInfo(string destinationFilePath)
         {
-            string scriptName = ScriptType == PythonScriptType.PdfTable ? "PdfTableExtraction.py" : "PdfEntityPairExtraction.py";
+            string scriptName = ScriptType == PythonScriptType.TableExtraction ? "PdfTableExtraction.py" : "PdfEntityPairExtraction.py";
 
             // The script always receives four arguments, so a missing password is passed as an
             // empty string.

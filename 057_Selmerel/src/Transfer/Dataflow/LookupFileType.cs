@@ -8,10 +8,7 @@ namespace Selmerel.Transfer.Dataflow
         Unknown,
         Excel,
         Delimited,
-        Database,
         LookupFile,
-        None,
-        NotSelected,
         ScriptFile
     }
 }

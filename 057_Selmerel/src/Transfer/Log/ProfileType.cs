@@ -7,9 +7,6 @@ namespace Selmerel.Transfer.Log
         Complete,
         RecordLog,
         FieldStatistics,        
-        DataFlowProfile,
-        DataFlowRecordLevelLog,
         Dataflow,
-        Transfer
     }
 }

@@ -45,11 +45,11 @@ namespace Selmerel.Transfer.Server
             // Any other script type leaves the name empty, so the script path becomes the entry
             // assembly directory itself.
             var scriptName = "";
-            if (scriptType == PythonScriptType.Table)
+            if (scriptType == PythonScriptType.TableExtraction)
             {
                 scriptName = "PdfTableExtraction.py";
             }
-            else if (scriptType == PythonScriptType.Entity)
+            else if (scriptType == PythonScriptType.NameEntity)
             {
                 scriptName = "PdfEntityPairExtraction.py";
             }

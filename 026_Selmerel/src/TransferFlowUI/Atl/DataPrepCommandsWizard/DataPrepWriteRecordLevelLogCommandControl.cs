@@ -72,7 +72,7 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 		var filePath = fileInfo?.FilePath ?? new AtlExpression(string.Empty);
 		var generateNewFile = fileInfo?.GenerateNewFile ?? false;
 		var limit = fileInfo?.Limit ?? new AeConstant(1000);
-		var recordLogType = fileInfo?.RecordLogType ?? LogType.Complete;
+		var recordLogType = fileInfo?.RecordLogType ?? LogType.All;
 		return new AtlRecordLevelLogFileInfo(filePath)
 		{
 			FilePath = filePath,
@@ -127,7 +127,7 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 		return recordLogType switch
 		{
 			LogType.Error => LogLevelType.Error,
-			LogType.Complete => LogLevelType.Complete,
+			LogType.All => LogLevelType.Complete,
 			LogType.Warning => LogLevelType.Warning,
 			LogType.Information => LogLevelType.Information,
 			_ => LogLevelType.Complete
@@ -139,10 +139,10 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 		return recordLogType switch
 		{
 			LogLevelType.Error => LogType.Error,
-			LogLevelType.Complete => LogType.Complete,
+			LogLevelType.Complete => LogType.All,
 			LogLevelType.Warning => LogType.Warning,
 			LogLevelType.Information => LogType.Information,
-			_ => LogType.Complete
+			_ => LogType.All
 		};
 	}
 

@@ -103,7 +103,7 @@ public class AutoLayoutNameEntityUI : AsyncTaskProgressReporter, IAutoLayoutCrea
         if (!File.Exists(destination))
         {
             var scriptHelper = new AutoLayoutScriptRunHelper(sourceFile, destination,
-                                                                      PythonScriptType.PdfToIntermediateJsonUsingPdfPlumber, token);
+                                                                      PythonScriptType.NameEntity, token);
 
             scriptHelper.ConvertFile();
         }

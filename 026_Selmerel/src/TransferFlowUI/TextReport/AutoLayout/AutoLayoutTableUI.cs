@@ -424,7 +424,7 @@ namespace Selmerel.TransferFlowUI.TextReport.AutoLayout
                 filePath = GetLocalCopyPath(filePath);
                 var pdfExtractionPassword = Report.Options.PdfOptions.OwnerPassword.Value;
 
-                new AutoLayoutScriptRunHelper(filePath, jsonFilePath, PythonScriptType.AutoLayoutPDF, token, pdfExtractionPassword).ConvertFile();
+                new AutoLayoutScriptRunHelper(filePath, jsonFilePath, PythonScriptType.TableExtraction, token, pdfExtractionPassword).ConvertFile();
             }
             return jsonFilePath;
         }
