@@ -39,13 +39,13 @@ namespace Selmerel.WindowsControls
 
         /// <summary>
         /// Picks the header icon from the cell behavior, the active filter and the active sort.
-        /// With SortingStandartGlyph or None the icon always stays AddFilter.
+        /// With SortingStandartGlyph or DisabledHidden the icon always stays AddFilter.
         /// </summary>
         private void SetFilterIcon()
         {
             SelmerelDynamicImage img = Properties.Resources.AddFilter.ToWpfImage();
             if (CellBehavior != AdgvColumnHeaderCellBehavior.SortingStandartGlyph
-                && CellBehavior != AdgvColumnHeaderCellBehavior.None)
+                && CellBehavior != AdgvColumnHeaderCellBehavior.DisabledHidden)
             {
                 // In Sorting mode, or when no filter is active, only the sort direction shows:
                 // ASC, DESC or AddFilter. Otherwise the filter icons are used, still split by sort

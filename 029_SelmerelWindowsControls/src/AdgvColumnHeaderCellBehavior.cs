@@ -4,5 +4,5 @@ namespace Selmerel.WindowsControls
     /// Explicit byte values. Later members enable more header features.
     /// </summary>
     public enum AdgvColumnHeaderCellBehavior : byte { DisabledHidden = 0, Disabled = 1, SortingStandartGlyph = 2,
-        Sorting = 3, SortingFiltering = 4, None = 5 }
+        Sorting = 3, SortingFiltering = 4 }
 }

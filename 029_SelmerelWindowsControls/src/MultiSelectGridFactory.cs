@@ -75,11 +75,5 @@ public enum MultiSelectGridTypes
     /// <summary>
     /// This type is currently not being used
     /// </summary>
-    Flow,
-    /// <summary>
-    /// The names the data model entity page uses: entities of a data model, or tables of the
-    /// connection being validated.
-    /// </summary>
-    DataModel = Entity,
-    DbValidation = Table
+    Flow
 }

@@ -298,8 +298,8 @@ namespace Selmerel.Controls
             // Only these five actions are offered; the list is built once, before the change
             // handler is attached.
             comboBox1.ItemsSource = EnumProcessor.GetNamesWithFilter(
-                typeof(WriteStrategyAction), WriteStrategyAction.DoNotPerformAction
-                    | WriteStrategyAction.Insert | WriteStrategyAction.Update | WriteStrategyAction.Upsert | WriteStrategyAction.AttachErrorMessage);
+                typeof(WriteStrategyAction), WriteStrategyAction.Skip
+                    | WriteStrategyAction.Insert | WriteStrategyAction.Update | WriteStrategyAction.Upsert | WriteStrategyAction.Error);
             _ModifiedByRefresh = false;
         }
 
@@ -681,7 +681,7 @@ namespace Selmerel.Controls
 
         private void SetControlState()
         {
-            panelErrorMessage.Visibility = CurrentRule != null && CurrentRule.ActionType == WriteStrategyAction.AttachErrorMessage ? Visibility.Visible: Visibility.Collapsed;
+            panelErrorMessage.Visibility = CurrentRule != null && CurrentRule.ActionType == WriteStrategyAction.Error ? Visibility.Visible: Visibility.Collapsed;
         }
 
 

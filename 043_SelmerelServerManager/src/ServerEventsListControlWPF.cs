@@ -165,9 +165,9 @@ namespace Selmerel.ServerManager
 		private SortOrder GetSortOrder()
 		{
 			// A column with no sort direction counts as descending. The result is inverted: the
-			// grid showing ascending maps to SortOrder.Desc, and anything else maps to
+			// grid showing ascending maps to SortOrder.Descending, and anything else maps to
 			// SortOrder.Asc.
-			return SelmerelDataGridView.Columns[0].SortDirection.GetValueOrDefault(ListSortDirection.Descending) != ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Desc;
+			return SelmerelDataGridView.Columns[0].SortDirection.GetValueOrDefault(ListSortDirection.Descending) != ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
 		}
 
 		private SortOrder GridSortOrder => GetSortOrder();
@@ -193,7 +193,7 @@ namespace Selmerel.ServerManager
 				{
 					filter.FromId = startAt;
 				}
-				if (GridSortOrder == SortOrder.Desc)
+				if (GridSortOrder == SortOrder.Descending)
 				{
 					filter.FromIdDescending = startAt;
 				}
@@ -230,7 +230,7 @@ namespace Selmerel.ServerManager
 			{
 				filter.FromIdDescending = FromId;
 			}
-			if (GridSortOrder == SortOrder.Desc)
+			if (GridSortOrder == SortOrder.Descending)
 			{
 				filter.FromId = FromId;
 			}
@@ -239,7 +239,7 @@ namespace Selmerel.ServerManager
 				// Rows are only fetched at the end of the list that grows in the current
 				// direction. Ascending while the view started from the bottom, or descending while
 				// it started from the top, returns null and adds no rows.
-				if ((GridSortOrder == SortOrder.Ascending && !isScrollToTop) || (GridSortOrder == SortOrder.Desc && isScrollToTop))
+				if ((GridSortOrder == SortOrder.Ascending && !isScrollToTop) || (GridSortOrder == SortOrder.Descending && isScrollToTop))
 				{
 					return null;
 				}
@@ -503,7 +503,7 @@ namespace Selmerel.ServerManager
 			{
 				if (orderBy.FieldName == IdColumnName)
 				{
-					orderBy.SortOrder = SortOrder.Desc;
+					orderBy.SortOrder = SortOrder.Descending;
 				}
 			}
 		}
@@ -514,7 +514,7 @@ namespace Selmerel.ServerManager
 		private void BuildDefaultFilter(bool sortDescending = true)
 		{
 			ServerEventFilter = new ServerEventFilter();
-			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, sortDescending ? SortOrder.Desc: SortOrder.Ascending));
+			ServerEventFilter.OrderByList.Add(new OrderBy(IdColumnName, sortDescending ? SortOrder.Descending: SortOrder.Ascending));
 			ServerEventFilter.DataRange = DateRangeType.All;
 			ServerEventFilter.StartAt = 0;
 			ServerEventFilter.MaxItems = 50;
@@ -657,7 +657,7 @@ namespace Selmerel.ServerManager
 				{
 					if (orderBy.FieldName == IdColumnName)
 					{
-						SortDataGrid(SelmerelDataGridView, IdColumnName, (orderBy.SortOrder == SortOrder.Desc) ? ListSortDirection.Descending : ListSortDirection.Ascending);
+						SortDataGrid(SelmerelDataGridView, IdColumnName, (orderBy.SortOrder == SortOrder.Descending) ? ListSortDirection.Descending : ListSortDirection.Ascending);
 					}
 				}
 			}
@@ -681,7 +681,7 @@ namespace Selmerel.ServerManager
 			if (ServerEventFilter.OrderByList.Count > 0 && ServerEventFilter.OrderByList[0].FieldName != IdColumnName)
 			{
 				var orderByColumn = ServerEventFilter.OrderByList[0].FieldName;
-				if (ServerEventFilter.OrderByList[0].SortOrder == SortOrder.Desc)
+				if (ServerEventFilter.OrderByList[0].SortOrder == SortOrder.Descending)
 				{
 					// GetProperty returns null for a name that is not a ServerEvent property, and
 					// then GetValue throws.

@@ -42,10 +42,10 @@ namespace Selmerel.WindowsControlsWPF
         private void FillEnumComboBoxes()
         {
             this.enumComboBoxRequestContentType.EnumType = typeof(RequestContentType);
-            this.enumComboBoxRequestContentType.CurrentEnumValue = RequestContentType.NA;
+            this.enumComboBoxRequestContentType.CurrentEnumValue = RequestContentType.All;
 
             this.enumComboBoxReponseContentType.EnumType = typeof(RequestContentType);
-            this.enumComboBoxReponseContentType.CurrentEnumValue = RequestContentType.NA;
+            this.enumComboBoxReponseContentType.CurrentEnumValue = RequestContentType.All;
         }
 
         /// <summary>

@@ -5,5 +5,4 @@ namespace Selmerel.Core{public enum EnumStorage
     /// </summary>
     Name,
     Value,
-    Int
 }}

@@ -527,8 +527,6 @@ public enum SortOrder
     Ascending,
     Descending,
     None,
-    Unspecified,
-    Desc
 }
 
 /// <summary>

@@ -1384,7 +1384,6 @@ public enum RequestContentType
     XmlContentType,
     [EnumDescription("application/x-www-form-urlencoded")]
     ApplicationFormContentType,
-    NA
 }
 
 #endregion RequestContentType enum
@@ -1611,7 +1610,6 @@ public enum RowStatus
     Failed,
     SchemaViolation,
     NoRowsInserted,
-    RowError
 }
 
 #endregion RowStatus enum

@@ -17,5 +17,4 @@ namespace Selmerel.Core;
             MethodNotAllowed = 405,
             GeneralServerError = 500,
             BadGateway = 502,
-            Error = 503
     }

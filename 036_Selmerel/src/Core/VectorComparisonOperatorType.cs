@@ -32,6 +32,5 @@ namespace Selmerel.Core
 		/// of the differences between corresponding elements of the two vectors.
 		/// </summary>
 		L2Distance = 30,
-		Cosine = 31
 	}
 }

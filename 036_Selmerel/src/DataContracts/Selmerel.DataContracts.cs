@@ -65,7 +65,6 @@ public enum AiSessionType
 {
     Deployed,
     Test,
-    Regular
 }
 
 public enum AnthropicLLM

@@ -34,7 +34,7 @@ public class OracleDbProviderDriverOdpManaged : DbProviderDriverBase
 			{
 				for (int i = 0; i < ex.Errors.Count; i++)
 				{
-					rowStatus[ex.Errors[i].ArrayBindIndex] = RowStatus.RowError;
+					rowStatus[ex.Errors[i].ArrayBindIndex] = RowStatus.Failed;
 				}
 			}
 		}

@@ -92,7 +92,7 @@ public abstract class AiSessionFactory
     /// </summary>
     public AiSessionInfo CreateAndSaveNewDeployedSession(Guid sessionId, string agentName, string userId, AiTemplate template, Guid clientId)
     {
-        var newSessionInfo = BuildNewSession(sessionId, userId, agentName, clientId, AiSessionType.Regular);
+        var newSessionInfo = BuildNewSession(sessionId, userId, agentName, clientId, AiSessionType.Deployed);
         newSessionInfo.AdditionalData = XmlConverter.ClassObjectToXml(template);
         SaveSession(newSessionInfo);
         
@@ -113,7 +113,7 @@ public abstract class AiSessionFactory
             agentType = AiAgentType.Flow;
         }
         
-        var newSessionInfo = BuildNewSession(sessionId, userId, agentName, clientId, AiSessionType.Regular, agentType);
+        var newSessionInfo = BuildNewSession(sessionId, userId, agentName, clientId, AiSessionType.Deployed, agentType);
         SaveSession(newSessionInfo);
         
         return newSessionInfo;
@@ -131,7 +131,7 @@ public abstract class AiSessionFactory
     /// <summary>
     /// Helper to build a new session info object.
     /// </summary>
-    private AiSessionInfo BuildNewSession(Guid sessionId, string userId, string agentName, Guid? clientId, AiSessionType sessionType = AiSessionType.Regular, AiAgentType agentType = AiAgentType.Unknown) =>
+    private AiSessionInfo BuildNewSession(Guid sessionId, string userId, string agentName, Guid? clientId, AiSessionType sessionType = AiSessionType.Deployed, AiAgentType agentType = AiAgentType.Unknown) =>
         new AiSessionInfo
         {
             Id = sessionId,

@@ -16,6 +16,5 @@ namespace Selmerel.Transfer
 		[EnumDescription("Ends At Row With Blank Last Character")]
 		BlankLastCharacter,
 		TillRegionEnds,
-		AbsoluteNumberOfLines
 	}
 }

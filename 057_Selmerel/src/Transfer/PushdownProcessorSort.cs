@@ -100,7 +100,7 @@ namespace Selmerel.Transfer
 			var sortKeyColumn = new SqlOrderByColumn
 			{
 				Column = expr,
-				IsDescending = sortKey.SortOrder == SortOrder.Desc
+				IsDescending = sortKey.SortOrder == SortOrder.Descending
 			};
 			orderBy.Columns.Add(sortKeyColumn);
 		}

@@ -148,7 +148,7 @@ namespace Selmerel.Transfer
 			{
 				dequeueSql += " Order By ETL.CreateDtTm ";
 
-				if (filter.SortOrder == SortOrder.Desc)
+				if (filter.SortOrder == SortOrder.Descending)
 				{
 					dequeueSql += "DESC";
 				}

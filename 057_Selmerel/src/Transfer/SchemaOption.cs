@@ -14,7 +14,5 @@ namespace Selmerel.Transfer
         /// This option is used to generate a record definition from source.
         /// </summary>
         GenerateFromSource = 1,
-        FromFile = 2,
-        FromSource = 3
     }
 }

@@ -18,7 +18,5 @@ namespace Selmerel.Transfer
         Error = 32,
         SkipIdentical = 64,
         SkipConditionFailed = 128,
-        AttachErrorMessage = 256,
-        DoNotPerformAction = 512
     }
 }

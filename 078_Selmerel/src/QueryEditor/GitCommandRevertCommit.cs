@@ -25,7 +25,7 @@ namespace Selmerel.QueryEditor
             MenuImage = ToolbarImage = image;
             _Commit = commit;
             // Enabled only for commits whose type is Merge; computed once at construction.
-            _IsEnabled = _Commit.CommitType == GitCommitType.Merge;
+            _IsEnabled = _Commit.CommitType == GitCommitType.MergeCommit;
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Selmerel.QueryEditor
             popup.CommandLinks.Add(CreateCommitHistoryCommand(new GitCommandCopyCommitIdToClipboard(commit)));
             // Revert starts a new group and is enabled only for merge commits, matching
             // GitCommandRevertCommit.
-            popup.CommandLinks.Add(CreateCommitHistoryCommand(new GitCommandRevertCommit(commit), true, commit.CommitType == GitCommitType.Merge));
+            popup.CommandLinks.Add(CreateCommitHistoryCommand(new GitCommandRevertCommit(commit), true, commit.CommitType == GitCommitType.MergeCommit));
           
             return popup;
         }

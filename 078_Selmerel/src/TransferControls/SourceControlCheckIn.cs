@@ -27,7 +27,7 @@ namespace Selmerel.TransferControls
 
                 // For folders, or when the base check fails, the entry shows whenever the item has
                 // a local path.
-                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.Item)
+                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemLocalPath); 
 				
 				return CurrentItem.IsCheckedOut();

@@ -26,7 +26,7 @@ namespace Selmerel.TransferControls
                     return false;
                 }
                 // A file is offered only while it is not checked out.
-                if (CurrentItem.ItemType == ProjectItemType.Item)
+                if (CurrentItem.ItemType == ProjectItemType.File)
                 {
                     return !CurrentItem.IsCheckedOut();
                 }

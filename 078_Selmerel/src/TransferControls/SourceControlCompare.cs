@@ -21,7 +21,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				// Only files with a local path qualify, because the compare needs both sides.
-				return base.PopupEnabled && CurrentItem.ItemType == ProjectItemType.Item 
+				return base.PopupEnabled && CurrentItem.ItemType == ProjectItemType.File 
 					&& !string.IsNullOrEmpty(CurrentItem.ItemLocalPath);
 			}
 		}

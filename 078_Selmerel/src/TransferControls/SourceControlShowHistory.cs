@@ -22,7 +22,7 @@ namespace Selmerel.TransferControls
 			get
 			{
 				// History is offered only for mapped files, not for folders.
-				return base.PopupEnabled && CurrentItem.ItemType == ProjectItemType.Item
+				return base.PopupEnabled && CurrentItem.ItemType == ProjectItemType.File
 					&& !string.IsNullOrEmpty(CurrentItem.ItemLocalPath);
 			}
 		}

@@ -29,7 +29,7 @@ namespace Selmerel.TransferControls
 
                 // For folders, or when the base check fails, the entry shows whenever the item has
                 // a server path.
-                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.Item)
+                if (!base.PopupEnabled || CurrentItem.ItemType != ProjectItemType.File)
 					return !string.IsNullOrEmpty(CurrentItem.ItemServerPath); 
 				
 				// A file is offered only when it is checked out.

@@ -124,11 +124,11 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
 
         if (Action is WorkflowItemDataDataModelOperations)
         {
-            gridType = MultiSelectGridTypes.DbValidation;
+            gridType = MultiSelectGridTypes.Table;
         }
         else
         {
-            gridType = MultiSelectGridTypes.DataModel;
+            gridType = MultiSelectGridTypes.Entity;
         }
 
         return gridType;
@@ -196,7 +196,7 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
 
     private void PopulateEntities()
     {
-        if (MultiSelectGridType == MultiSelectGridTypes.DataModel)
+        if (MultiSelectGridType == MultiSelectGridTypes.Entity)
         {
             if (_dataModel == null)
             {
@@ -207,7 +207,7 @@ public partial class DataModelEntitySelectionControlWPF : BaseDataFlowItemEditor
             controlTableSelection.IsEnabled = _dataModel != null;
             controlTableSelection.AllItems = _dataModel.GetEntitiesForView(CurrentInstance.DataModelViewName).Cast<object>().ToList();
         }
-        else if (MultiSelectGridType == MultiSelectGridTypes.DbValidation)
+        else if (MultiSelectGridType == MultiSelectGridTypes.Table)
         {
             // Database validation lists tables from a connection, so the view picker is hidden for
             // that grid type.

@@ -472,7 +472,7 @@ namespace Selmerel.TransferControls.TextReport
                                                   TextReportLayoutFieldProperties.PositionType == FieldPositionType.RelativeToLastMatch;
                 var absolutePosition = TextReportLayoutFieldProperties.PositionType == FieldPositionType.Absolute;
                 numericUpDownStartLine.IsEnabled = numericUpDownStartColumn.IsEnabled = absolutePosition;
-                numericUpDownLineCount.IsEnabled = TextReportLayoutFieldProperties.VerticalSizeType == FieldVerticalSizeType.AbsoluteNumberOfLines;
+                numericUpDownLineCount.IsEnabled = TextReportLayoutFieldProperties.VerticalSizeType == FieldVerticalSizeType.SpecifiedRows;
                 numericUpDownFieldLength.IsEnabled = TextReportLayoutFieldProperties.LengthType == FieldLengthType.AbsoluteNumberOfCharacters;
                 panel3.Visibility = TextReportLayoutFieldProperties.LengthType == FieldLengthType.SuccedingString
                     ? Visibility.Visible

@@ -242,5 +242,4 @@ public enum PathType
     File,
     Folder,
     Any,
-    UNIXPath
 }

@@ -16,7 +16,6 @@ public enum CommunicationChannelType
     WebChat,
     Bot,
     Local,
-    Bridge
 }
 
 /// <summary>

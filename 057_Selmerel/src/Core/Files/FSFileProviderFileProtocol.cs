@@ -412,7 +412,7 @@ public abstract class FSFileProviderFileProtocol : FSFileProviderCloudBase
             var rootedPath = AddPrefix(path, connection);
 
             var options = new ListOptions(rootedPath, "*");
-            options.FolderPath = CloudHelper.RectifyPath(options.FolderPath, PathType.UNIXPath);
+            options.FolderPath = CloudHelper.RectifyPath(options.FolderPath, PathType.Any);
             var result = OnGetList(connection, options);
             result.GetCount();
             return true;

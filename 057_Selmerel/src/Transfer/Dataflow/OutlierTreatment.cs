@@ -10,7 +10,5 @@ namespace Selmerel.Transfer.Dataflow
         NoOutlierTreatment,
         ReplacementValues,
         Custom,
-        CustomFactor,
-        NStandardDeviations
     }
 }

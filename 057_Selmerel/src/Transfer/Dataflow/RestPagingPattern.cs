@@ -21,6 +21,5 @@ namespace Selmerel.Transfer.Dataflow
         ItemNumRange,
         [Description("Next Page Url")]
         NextPageUrl,
-        UrlPaging
     }
 }

@@ -230,7 +230,7 @@ namespace Selmerel.Transfer.Dataflow
 
 				// Unspecified order is passed, which VerifyKeyMatch accepts because it only
 				// rejects fields that differ and are explicitly Ascending.
-				var elements = sourceElements.Select (item => new SortKey (item, SortOrder.Unspecified)).ToArray ();
+				var elements = sourceElements.Select (item => new SortKey (item, SortOrder.None)).ToArray ();
 
 				var keyString = sourceElements.ToDelimitedString (",");
 
@@ -363,14 +363,14 @@ namespace Selmerel.Transfer.Dataflow
 			{
 				// Stops at the first key with an explicit direction or without a map, keeping just
 				// the leading prefix, since a gap would break the ordering after it.
-				if (key.SortOrder != SortOrder.Unspecified || !MapsBySource.TryGetValue (source.Name + "." + key.FieldName, out var sourceMaps))
+				if (key.SortOrder != SortOrder.None || !MapsBySource.TryGetValue (source.Name + "." + key.FieldName, out var sourceMaps))
 					break;
 
 				// One source field can map to several fields on the preserver, each of which is
 				// added as a key.
 				sourceItemOrder.AddRange (sourceMaps
 					.Where (item => item.TopEndNode == preserver.Name)
-					.Select (map => new SortKey (map.End.GetLastNode ('.'), SortOrder.Unspecified)));
+					.Select (map => new SortKey (map.End.GetLastNode ('.'), SortOrder.None)));
 			}
 
 			return sourceItemOrder.ToArray ();

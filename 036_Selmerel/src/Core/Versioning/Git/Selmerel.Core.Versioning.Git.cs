@@ -62,7 +62,6 @@ public enum GitCommitType
     MergeCommit = 2,
     InitialCommit = 4,
     NormalCommit = 8,
-    Merge = 9
 }
 
 /// <summary>

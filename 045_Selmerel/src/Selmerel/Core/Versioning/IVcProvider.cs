@@ -10,7 +10,6 @@ namespace Selmerel.Core.Versioning
         Any,
         File,
         Folder,
-        Item
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public class EmbeddingRetrieveOptions : IVerifiable
     /// </summary>
     [Parameterize(12)]
     public VectorComparisonOperatorType VectorComparisonOperatorType { get; set; } =
-        VectorComparisonOperatorType.Cosine;
+        VectorComparisonOperatorType.CosineSimilar;
 
     /// <summary>
     /// Verifies that the MaxRetrieveCount is between 1 and 100.

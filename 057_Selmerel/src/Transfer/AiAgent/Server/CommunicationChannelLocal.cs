@@ -24,7 +24,7 @@ namespace Selmerel.Transfer.AiAgent.Server
         /// <summary>
         /// Indicates the type of the Communication Channel.
         /// </summary>
-        public CommunicationChannelType ChannelType => CommunicationChannelType.Bridge;
+        public CommunicationChannelType ChannelType => CommunicationChannelType.Local;
 
         public CommunicationChannelLocal()
         {

@@ -107,7 +107,7 @@ public class LlmInteractionService
         {
             return new Response<LlmInteraction>
             {
-                HttpCode = HttpResponseCode.Error,
+                HttpCode = HttpResponseCode.GeneralServerError,
                 ErrorInfo = new ErrorInfo($"Error saving new interaction: {ex.Message}")
             };
         }
@@ -164,7 +164,7 @@ public class LlmInteractionService
         {
             return new Response<IEnumerable<LlmInteraction>>
             {
-                HttpCode = HttpResponseCode.Error,
+                HttpCode = HttpResponseCode.GeneralServerError,
                 ErrorInfo = new ErrorInfo($"Error retrieving recent interactions: {ex.Message}")
             };
         }
@@ -181,7 +181,7 @@ public class LlmInteractionService
             {
                 return new Response<IEnumerable<LlmInteraction>>
                 {
-                    HttpCode = HttpResponseCode.Error,
+                    HttpCode = HttpResponseCode.GeneralServerError,
                     ErrorInfo = new ErrorInfo(
                         $"Tool call count ({toolCallCount}) cannot exceed total messages ({totalMessages})")
                 };
@@ -254,7 +254,7 @@ public class LlmInteractionService
         {
             return new Response<IEnumerable<LlmInteraction>>
             {
-                HttpCode = HttpResponseCode.Error,
+                HttpCode = HttpResponseCode.GeneralServerError,
                 ErrorInfo = new ErrorInfo($"Error retrieving interactions with tool call count: {ex.Message}")
             };
         }

@@ -132,14 +132,14 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Flow_Wizards.Wizard_Pages.Analy
             {
                 CurrentInstance.outlierTreatment = (OutlierTreatment)enumComboBoxOutlierTreatment.CurrentEnumValue;
 
-                // CustomFactor shows the factor box; NStandardDeviations shows the replacement
+                // Custom shows the factor box; ReplacementValues shows the replacement
                 // choice; any other value hides both.
-                if (CurrentInstance.outlierTreatment == OutlierTreatment.CustomFactor)
+                if (CurrentInstance.outlierTreatment == OutlierTreatment.Custom)
                 {
                     numericOutlier.Visibility = Visibility.Visible;
                     enumComboBoxOutlierReplacement.Visibility = Visibility.Collapsed;
                 }
-                else if (CurrentInstance.outlierTreatment == OutlierTreatment.NStandardDeviations)
+                else if (CurrentInstance.outlierTreatment == OutlierTreatment.ReplacementValues)
                 {
                     numericOutlier.Visibility = Visibility.Collapsed;
                     enumComboBoxOutlierReplacement.Visibility = Visibility.Visible;

@@ -97,9 +97,9 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             switch (_Options.SchemaOption)
             {
-                case SchemaOption.FromFile:
+                case SchemaOption.ReadFromSchemaFile:
                     return ReadFromXsd(_Options.XmlSchemaFilePath.UncPath);
-                case SchemaOption.FromSource:
+                case SchemaOption.GenerateFromSource:
                     return BuildFromSource();
                 default:
                     return false;
@@ -120,7 +120,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 
             // Only a schema read from a file offers a choice of root element. In FromSource mode
             // the list stays empty.
-            if (_XmlLayout == null || _Options.SchemaOption != SchemaOption.FromFile)
+            if (_XmlLayout == null || _Options.SchemaOption != SchemaOption.ReadFromSchemaFile)
                 return;
 
             var objs = _XmlLayout.RetrieveAllObjects();
@@ -217,7 +217,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
                 // After saving, the page switches to reading from that file. RefreshView then
                 // shows the new path and the FromFile controls.
                 _Options.XmlSchemaFilePath.SetPath(filePath, true);
-                _Options.SchemaOption = SchemaOption.FromFile;
+                _Options.SchemaOption = SchemaOption.ReadFromSchemaFile;
                 RefreshView();
             }
             catch (Exception xcp)
@@ -283,13 +283,13 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
 
         private void SetControlState()
         {
-            filePathXmlSchema.IsEnabled = _Options.SchemaOption == SchemaOption.FromFile;
+            filePathXmlSchema.IsEnabled = _Options.SchemaOption == SchemaOption.ReadFromSchemaFile;
             // Field and root/object element naming only apply when the schema is generated here. A
             // schema from a file, or from an upstream XmlLayout, defines these names itself.
-            checkBoxFieldAsAttribute.IsEnabled = !(ItemData.Layout is XmlLayout) && _Options.SchemaOption == SchemaOption.FromSource;
-            textBoxRootElement.IsEnabled = !(ItemData.Layout is XmlLayout) && _Options.SchemaOption == SchemaOption.FromSource;
+            checkBoxFieldAsAttribute.IsEnabled = !(ItemData.Layout is XmlLayout) && _Options.SchemaOption == SchemaOption.GenerateFromSource;
+            textBoxRootElement.IsEnabled = !(ItemData.Layout is XmlLayout) && _Options.SchemaOption == SchemaOption.GenerateFromSource;
             textBoxObjectName.IsEnabled = textBoxRootElement.IsEnabled;
-            buttonCopySchemaToFile.IsEnabled = _Options.SchemaOption == SchemaOption.FromSource;
+            buttonCopySchemaToFile.IsEnabled = _Options.SchemaOption == SchemaOption.GenerateFromSource;
             // Follows the radio button state rather than the options, so it matches what the user
             // sees.
             comboBoxRootElement.IsEnabled = radioButtonReadFromSchemaFile.IsChecked.GetValueOrDefault();
@@ -323,8 +323,8 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
             pageFileControl.SetControlFilePath(_Options.FilePathResolved);
             filePathXmlSchema.FilePath = _Options.XmlSchemaFilePath;
             filePathXmlSchema.Options = _Options;
-            radioButtonGenerateFromSource.IsChecked = _Options.SchemaOption == SchemaOption.FromSource;
-            radioButtonReadFromSchemaFile.IsChecked = _Options.SchemaOption == SchemaOption.FromFile;
+            radioButtonGenerateFromSource.IsChecked = _Options.SchemaOption == SchemaOption.GenerateFromSource;
+            radioButtonReadFromSchemaFile.IsChecked = _Options.SchemaOption == SchemaOption.ReadFromSchemaFile;
             textBoxRootElement.Text = _Options.RootElement;
             textBoxObjectName.Text = _Options.ObjectElement;
             checkBoxFieldAsAttribute.IsChecked = _Options.FieldToXmlConversion == FieldToXmlConversion.AsAttribute;
@@ -430,7 +430,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             if (_Refreshing)
                 return;
-            if (radioButtonReadFromSchemaFile.IsChecked.GetValueOrDefault()) _Options.SchemaOption = SchemaOption.FromFile;
+            if (radioButtonReadFromSchemaFile.IsChecked.GetValueOrDefault()) _Options.SchemaOption = SchemaOption.ReadFromSchemaFile;
             // A different schema source makes the old root name meaningless, so it is dropped.
             // Switching back to generation (below) keeps it, because BuildFromSource sets the root
             // again.
@@ -443,7 +443,7 @@ namespace Selmerel.Controls.DataTransfer.Wizards.Transfer_Wizard_Pages.Wizard_Pa
         {
             if (_Refreshing)
                 return;
-            if (radioButtonGenerateFromSource.IsChecked.GetValueOrDefault()) _Options.SchemaOption = SchemaOption.FromSource;
+            if (radioButtonGenerateFromSource.IsChecked.GetValueOrDefault()) _Options.SchemaOption = SchemaOption.GenerateFromSource;
             _SchemaDirty = true;
             SetControlState();
         }
