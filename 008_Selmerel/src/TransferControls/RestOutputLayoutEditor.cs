@@ -90,7 +90,7 @@ namespace Selmerel.TransferControls
                     xmlSchemaOptions.Visible = true;
                     break;
                 case RestOutputLayoutBuildingMethod.RunRequest:
-                    // Sample mode hides both the sample-text panel and the schema options, leaving
+                    // RunRequest mode hides both the sample-text panel and the schema options, leaving
                     // the layout group and the rest visible.
                     var xsdOptsVisible = panelSampleText.Visible = isVisible = false;
                     xmlSchemaOptions.Visible = xsdOptsVisible;

@@ -316,10 +316,7 @@ public enum OdbcConnectionInfoType
 {
     DSN,
     ConnectionString,
-    DataSource,
     UdlString,
-    WithConnectionString,
-    WithDsn
 }
 
 #endregion OdbcConnectionInfoType Enum
@@ -791,11 +788,6 @@ public enum PythonScriptType
 {
     TableExtraction,
     NameEntity,
-    Table,
-    PdfTable,
-    Entity,
-    AutoLayoutPDF,
-    PdfToIntermediateJsonUsingPdfPlumber
 }
 
 #endregion PythonScriptType enum
@@ -1376,7 +1368,6 @@ public enum RequestContentType
     XmlContentType,
     [EnumDescription("application/x-www-form-urlencoded")]
     ApplicationFormContentType,
-    NA
 }
 
 #endregion RequestContentType enum
@@ -1501,10 +1492,7 @@ public enum RestMethod
 	Post,
 	Delete,
 	Patch,
-	Undefined,
 	TRACE,
-	Auto,
-	Any
 }
 
 #endregion RestMethod
@@ -1595,7 +1583,6 @@ public enum RowStatus
     Failed,
     SchemaViolation,
     NoRowsInserted,
-    RowError
 }
 
 #endregion RowStatus enum
@@ -1632,11 +1619,5 @@ public enum SampleSizeType
 	NoSampling = 0,
 	Percent = 1,
 	Count = 2,
-	None = 3,
-	AllRows = 4,
-	EntireDataset = 5,
-	PercentRows = 6,
-	RandomRows = 7,
-	RowCount = 8
 }
 #endregion SampleSizeType enum

@@ -58,7 +58,6 @@ public enum AiSessionType
 {
     Deployed,
     Test,
-    Regular
 }
 
 public enum AnthropicLLM

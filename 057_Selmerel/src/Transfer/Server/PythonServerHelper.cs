@@ -34,7 +34,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = exception.Message
                 };
                 return new Response<RunPythonResponse> { Result = response };
@@ -45,11 +45,11 @@ namespace Selmerel.Transfer.Server
             // Any other script type leaves the name empty, so the script path becomes the entry
             // assembly directory itself.
             var scriptName = "";
-            if (scriptType == PythonScriptType.Table)
+            if (scriptType == PythonScriptType.TableExtraction)
             {
                 scriptName = "PdfTableExtraction.py";
             }
-            else if (scriptType == PythonScriptType.Entity)
+            else if (scriptType == PythonScriptType.NameEntity)
             {
                 scriptName = "PdfEntityPairExtraction.py";
             }
@@ -114,7 +114,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = outputFilePath,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     OutputString = successMessage,
                     ErrorString = errorMessages
                 };
@@ -132,7 +132,7 @@ namespace Selmerel.Transfer.Server
                 RunPythonResponse response = new()
                 {
                     outputFilePath = null,
-                    executionType = ExecutionType.Script,
+                    executionType = ExecutionType.Terminated,
                     ErrorString = exception.Message
                 };
                 return response;

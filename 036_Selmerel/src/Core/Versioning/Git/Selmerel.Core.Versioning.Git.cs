@@ -60,7 +60,6 @@ public enum GitCommitType
     MergeCommit = 2,
     InitialCommit = 4,
     NormalCommit = 8,
-    Merge = 9
 }
 
 /// <summary>
