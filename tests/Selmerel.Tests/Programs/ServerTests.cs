@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Sockets;
 using System.Text;
+using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Configuration;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Newtonsoft.Json;
@@ -12,6 +13,7 @@ using Selmerel.Core;
 using Selmerel.Core.Files;
 using Selmerel.Core.Multitenancy;
 using Selmerel.DataContracts;
+using Selmerel.DataContracts.Chat;
 using Selmerel.Database;
 using Selmerel.DataTransfer;
 using Selmerel.Oql;
@@ -357,6 +359,63 @@ public class ServerTests
         var rerunId = long.Parse(Body(rerun));
         Assert.AreNotEqual(jobId, rerunId);
         Assert.AreEqual(JobStatus.Completed, WaitForJob(rerunId, token), $"job {rerunId}: " + Output());
+    }
+
+    /// <summary>
+    /// An AI flow chat as the chat page starts it: a SignalR client of the server's own hub (the integration server
+    /// carries the AI service's chat hub) starts a default agent's chat with its client id; the AI flow job runs in
+    /// the server, greets the client and waits; the client's message reaches the job over the server's bus, and the
+    /// job's LLM call fails to reach the model (no OpenAI service here; the key is a placeholder), which the agent
+    /// reports back. The agent is the designer's new AI flow, its nodes' Python code emptied (they then use their
+    /// template text); it is stored where the server reads its default agents.
+    /// </summary>
+    [TestMethod]
+    public void AnAiFlowChatStartedOnTheServerAnswersOnItsHub()
+    {
+        var token = AdminToken();
+        var configurations = JObject.Parse(Body(Send(HttpMethod.Get, "api/GeneralConfigurations", token: token)));
+        configurations["apiConfig"]!["openAIApiKey"] = "placeholder-key";
+        Assert.AreEqual(HttpStatusCode.OK, Send(HttpMethod.Post, "api/GeneralConfigurations", configurations, token).StatusCode);
+        // The engine set-up with which this process builds the flow, as the command-line client sets its servers.
+        JaldaLinContext.Functions ??= new FunctionManager();
+        JaldaLinContext.Client.Servers ??= new lorlaviacl.CLClientApis();
+        ItemDataManager.LoadItemDatasForTests();
+        var flow = new Selmerel.Transfer.AiAgent.AiFlowDocument { Name = "ChatAgent" };
+        flow.AddDefaultActions();
+        flow.ItemDatas.ToList().ForEach(item => item.PythonCode = "");
+        var agents = Path.Combine(Path.GetDirectoryName(ProgramDll("Selmerel.Server"))!, "Resources", "AiDefaultAgents", "DefaultAgents.db");
+        Directory.CreateDirectory(Path.GetDirectoryName(agents)!);
+        new AiDefaultAgentsPersister(agents, true).AddOrUpdateFlow(new DefaultAgentInfo
+        {
+            AgentName = flow.Name, AgentResourcePath = flow.Name, AgentType = DefaultAgentType.AiFlow, XmlFileData = XmlConverter.ClassObjectToXml(flow)
+        });
+
+        var replies = new System.Collections.Concurrent.BlockingCollection<WebMessageDTO>();
+        var hub = new HubConnectionBuilder().WithUrl(_baseUri + "chathub").Build();
+        hub.On<WebMessageDTO>("ReceiveMessage", replies.Add);
+        hub.StartAsync().Wait();
+        try
+        {
+            WebMessageDTO Next() => replies.TryTake(out var message, TimeSpan.FromSeconds(60)) ? message : throw new AssertFailedException("No reply\n" + Output());
+            var clientId = Next().ClientId;
+            var chat = Send(HttpMethod.Post, $"api/Chat/CreateDefaultAgentChat/{flow.Name}/{clientId}", token: token);
+            Assert.AreEqual("Success", (string)JObject.Parse(Body(chat))["responseType"], Body(chat));
+            // The start node's greeting, then the input node's prompt, in the session the job saved.
+            Next();
+            var waiting = Next();
+            Assert.AreEqual("Waiting for input", waiting.Payload);
+
+            hub.InvokeAsync("SendMessage", new WebMessageDTO { SessionId = waiting.SessionId, Payload = "Hello" }).Wait();
+
+            var answer = Next().Payload;
+            StringAssert.StartsWith(answer, "Session terminated due to error : ", Output());
+            StringAssert.Contains(answer, "api.openai.com", Output());
+        }
+        finally
+        {
+            hub.DisposeAsync().AsTask().Wait();
+            File.Delete(agents);
+        }
     }
 
     /// <summary>
