@@ -6,6 +6,5 @@ namespace Selmerel.Core;
 public enum BinaryDataFormat
 {
     Base64,
-    Hex,
-    HexString
+    Hex
 }

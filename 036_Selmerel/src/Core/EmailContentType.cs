@@ -8,6 +8,5 @@ public enum EmailContentType
     /// Summary is 0 and so is the default.
     /// </summary>
     Summary,
-    Detail,
-    SummaryOnly
+    Detail
 }

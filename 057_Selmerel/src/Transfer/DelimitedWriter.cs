@@ -305,7 +305,7 @@ namespace Selmerel.Transfer
                     case byte[] bytes:
                         // Binary is written as hex or Base64; for example, bytes 0x0A 0xFF give
                         // "0AFF" as hex and "Cv8=" as Base64.
-                        fieldText = options.BinaryDataFormat == BinaryDataFormat.HexString
+                        fieldText = options.BinaryDataFormat == BinaryDataFormat.Hex
                             ? Convert.ToHexString(bytes)
                             : Convert.ToBase64String(bytes);
                         break;

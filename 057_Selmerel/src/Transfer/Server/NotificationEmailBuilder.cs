@@ -308,8 +308,8 @@ namespace Selmerel.Transfer.Server
             var bodyBuilder = new StringBuilder();
 
             bodyBuilder.Append(BuildBatchSummary(settings, infos));
-            // SummaryOnly stops after the counts and leaves out the per-transfer lines.
-            if (Notification.EmailContentType == EmailContentType.SummaryOnly)
+            // Summary stops after the counts and leaves out the per-transfer lines.
+            if (Notification.EmailContentType == EmailContentType.Summary)
             {
                 return bodyBuilder.ToString();
             }
