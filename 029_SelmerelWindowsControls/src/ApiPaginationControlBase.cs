@@ -60,9 +60,9 @@ namespace Selmerel.WindowsControls
                 case RestPaginationPattern.PageNumber:
                     return new ApiPaginationPageNumberControl();
 
-                // Unspecified and any unlisted value give null, and the caller then leaves the
+                // None and any unlisted value give null, and the caller then leaves the
                 // sub-panel area empty.
-                case RestPaginationPattern.UnspecifiedPagination:
+                case RestPaginationPattern.None:
                 default:
                     return null;
             }

@@ -727,9 +727,7 @@ public enum ProfileAndQualityJobType
 {
 	Scheduled,
 	NonScheduled,
-	Unknown,
-	Immediate,
-	ExecuteQualityRule
+	Unknown
 }
 #endregion ProfileAndQualityJobType
 
@@ -1553,8 +1551,7 @@ public enum RestPaginationPattern
     PageNumber,
     [EnumDescription("None")]
     None,
-    [EnumDescription("HttpLink")]HttpLink,
-    UnspecifiedPagination
+    [EnumDescription("HttpLink")]HttpLink
 }
 
 #endregion RestPaginationPattern enum

@@ -383,10 +383,8 @@ public class CatalogDataQualityRuleManager
         var catalog = DoRequestedArtifactExist(idOfCatalog)
                       ?? throw new ResourceCatalogArtifactNotFoundException(idOfCatalog);
 
-        // This pairing of JobType with ids is the reverse of the one in
-        // GetArtifactDataQualityStatus.
-        if ((catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Immediate && catalog.ProfileQualityInfo.ScheduledJobId.IsEmpty()) ||
-            (catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Scheduled && catalog.ProfileQualityInfo.JobInfoId == -1))
+        if ((catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Scheduled && catalog.ProfileQualityInfo.ScheduledJobId.IsEmpty()) ||
+            (catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.NonScheduled && catalog.ProfileQualityInfo.JobInfoId == -1))
         {
             return;
         }
@@ -502,8 +500,8 @@ public class CatalogDataQualityRuleManager
 
         // The results are read before this check, so the file is opened even when the job state
         // alone would return -1.
-        if ((catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Immediate && catalog.ProfileQualityInfo.ScheduledJobId.IsEmpty()) ||
-            (catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Scheduled && catalog.ProfileQualityInfo.JobInfoId == -1) ||
+        if ((catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.Scheduled && catalog.ProfileQualityInfo.ScheduledJobId.IsEmpty()) ||
+            (catalog.ProfileQualityInfo.JobType == ProfileAndQualityJobType.NonScheduled && catalog.ProfileQualityInfo.JobInfoId == -1) ||
              results.Count == 0 )
         {
             return (-1, ruleCount);

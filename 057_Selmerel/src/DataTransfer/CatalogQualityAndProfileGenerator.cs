@@ -67,8 +67,8 @@ public abstract class CatalogQualityAndProfileGenerator
         var dataflowToExecute = SaveDataFlow(combinedFlow, dataFlowPath);
         
         // A job argument alone decides the job type: given a job it is Scheduled, with null it is
-        // ExecuteQualityRule.
-        var jobType = job != null ? ProfileAndQualityJobType.Scheduled : ProfileAndQualityJobType.ExecuteQualityRule;
+        // NonScheduled.
+        var jobType = job != null ? ProfileAndQualityJobType.Scheduled : ProfileAndQualityJobType.NonScheduled;
         var (nonSchJobInfoId,scheduledJobId) = ExecuteProfileAndQualityFlow(combinedFlow,dataflowToExecute,job,jobType);
         
         PostActionsOnExecutingFlow(artifact, dataFlowPath, profilePath, qualityPath, nonSchJobInfoId, scheduledJobId,jobType);
