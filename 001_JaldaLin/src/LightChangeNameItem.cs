@@ -9,7 +9,7 @@ namespace JaldaLin
         /// This is the minimum firmware that accepts fixture-number changes. Older fixtures get a
         /// disabled item.
         /// </summary>
-        private static readonly FirmwareVersion _supportedVersion = new FirmwareVersion(5, 10, 2, VersionType.Beta);
+        private static readonly FirmwareVersion _supportedVersion = new FirmwareVersion(5, 10, 2, VersionType.Universal);
 
         public static bool FixtureNumberSupported(ILight light)
         {

@@ -209,8 +209,7 @@ namespace JaldaLin
         US        = 1,
         EU        = 2,
         None      = 3,
-        RU        = 4,
-        Beta = 5 
+        RU        = 4
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Selmerel.Sdk
     public class RestClientSelmerelServerBase : RestClientBase
     {
         public RestClientSelmerelServerBase(string serverUri, string serviceUri, int timeout, bool compressed)
-            : base(serverUri, serviceUri, timeout, HttpHeaderTypes.JsonHeader)
+            : base(serverUri, serviceUri, timeout, HttpHeaderTypes.JsonFormat)
         {
         }
 

@@ -8,6 +8,5 @@ public enum DocumentPriority
     [EnumDescription("low")] Low,
     [EnumDescription("normal")] Normal,
     [EnumDescription("high")] High,
-    [EnumDescription("urgent")] Urgent,
-    [EnumDescription("Medium")]Medium
+    [EnumDescription("urgent")] Urgent
 }

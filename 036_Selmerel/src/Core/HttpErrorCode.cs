@@ -12,7 +12,5 @@ public enum HttpErrorCode
     Forbidden = 403,
     GeneralServerError = 500,
     BadRequest = 400,
-    MethodNotAllowed = 405,
-    InternalServerError = 501,
-    Ok = 502
+    MethodNotAllowed = 405
 }

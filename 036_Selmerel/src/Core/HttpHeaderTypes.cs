@@ -10,6 +10,5 @@ public enum HttpHeaderTypes
     None = 0,
     XmlFormat = 1,
     JsonFormat = 2,  
-    Compressed = 4,
-    JsonHeader = 8
+    Compressed = 4
 }}

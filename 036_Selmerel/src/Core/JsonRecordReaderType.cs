@@ -6,7 +6,5 @@ namespace Selmerel.Core;
 public enum JsonRecordReaderType
 {
     RestReader,
-    FileReader,
-    File,
-    Rest
+    FileReader
 }

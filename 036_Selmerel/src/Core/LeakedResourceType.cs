@@ -8,7 +8,6 @@ namespace Selmerel.Core
         Unknown,
         TempFile,
         Processor,
-        Stream,
-        FileStream
+        Stream
     }
 }

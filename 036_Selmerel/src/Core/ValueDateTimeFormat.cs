@@ -7,8 +7,7 @@ namespace Selmerel.Core
 	{
 	    DateAndTime = 0,
 
-        DateOnly = 1,
-        DateAndTimeLocal = 2
+        DateOnly = 1
     }
 
 }

@@ -48,9 +48,9 @@ namespace Selmerel.Core
 		public Guid CallbackID { get; set; }
 
 		/// <summary>
-		/// Defaults to Ok, so a response that never sets ErrorCode reports success.
+		/// Defaults to AOk, so a response that never sets ErrorCode reports success.
 		/// </summary>
-		private HttpErrorCode _errorCode = HttpErrorCode.Ok;
+		private HttpErrorCode _errorCode = HttpErrorCode.AOk;
 
 		#endregion
 	}

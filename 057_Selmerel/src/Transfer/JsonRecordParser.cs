@@ -444,11 +444,11 @@ namespace Selmerel.Transfer
 			{
 				switch ((JsonRecordReaderType)type)
 				{
-					case JsonRecordReaderType.Rest:
+					case JsonRecordReaderType.RestReader:
 						instance = new JsonRestReader(topMetaObject, doNotOverrideDefaults);
 						break;
 
-					case JsonRecordReaderType.File:
+					case JsonRecordReaderType.FileReader:
 						instance = new JsonFileRecordParser(topMetaObject, doNotOverrideDefaults);
 						break;
 

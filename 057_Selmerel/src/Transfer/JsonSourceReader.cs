@@ -39,7 +39,7 @@ namespace Selmerel.Transfer
 
 			// Parsing always uses the file-mode parser, which expects records as elements of a
 			// root array.
-			_jsonParser = JsonRecordParserFactory.CreateInstance(JsonRecordReaderType.File, _TopMetaObject);
+			_jsonParser = JsonRecordParserFactory.CreateInstance(JsonRecordReaderType.FileReader, _TopMetaObject);
 		}
 
 		public void Close()

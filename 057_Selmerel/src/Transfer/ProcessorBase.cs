@@ -168,7 +168,7 @@ namespace Selmerel.Transfer
                 cpFileStream.StreamClosed += ProcessorBase_StreamClosed;
             }
 
-            LeakTracker?.AddResource(path, LeakedResourceType.FileStream);
+            LeakTracker?.AddResource(path, LeakedResourceType.Stream);
         }
 
         private void ProcessorBase_StreamClosed(object sender, EventArgs e)

@@ -256,13 +256,13 @@ namespace Selmerel.Transfer
 			if( listenerInfo.Processor?.ErrorInfo != null )
 			{
 				throw new FlowServiceException( Localizable.Messages.EventListenerIsNotConfiguredProperly_ErrorDuringListenerInitialization.Text,
-					HttpErrorCode.InternalServerError ) { ErrorInfo = listenerInfo.Processor.ErrorInfo };
+					HttpErrorCode.GeneralServerError ) { ErrorInfo = listenerInfo.Processor.ErrorInfo };
 			}
 
 			if( listenerInfo.Processor == null )
 			{
 				throw new FlowServiceException( string.Format( Localizable.Messages.EventListenerForP0P1IsNotConfiguredProperly_SharedActionWasNotLoadedProperly.Text,
-							context.Resource, context.Method ), HttpErrorCode.InternalServerError );
+							context.Resource, context.Method ), HttpErrorCode.GeneralServerError );
 			}
 		}
 

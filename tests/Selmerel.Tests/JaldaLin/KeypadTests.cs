@@ -21,7 +21,7 @@ public class KeypadTests
     public async Task AKeypadLineSelectsFixturesOneToFour()
     {
         JaldaLinHost.Start();
-        var firmware = new FirmwareVersion(5, 10, 2, VersionType.Beta).VersionNumber;
+        var firmware = new FirmwareVersion(5, 10, 2, VersionType.Universal).VersionNumber;
         DataService.Instance.AddLights(Enumerable.Range(1, 5).Select(n => new LightEntity
         {
             Uuid = 0x7100 + n, Name = n.ToString(), ProdId = 1, HwRev = 1, NameReceived = true,

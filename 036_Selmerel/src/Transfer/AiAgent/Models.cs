@@ -57,8 +57,7 @@ namespace Selmerel.Transfer.AiAgent
     {
         Normal,
         High,
-        Critical,
-        Low
+        Critical
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ internal class AgentStateProcessor : AiAgentProcessorWithTextTemplate
             SourceNode = Node.Name,
             Target = MessageTarget.System,
             MessageType = AiMessageType.Data,
-            MessagePriority = AiMessagePriority.Low,
+            MessagePriority = AiMessagePriority.Normal,
             ContentType = AiMessageContentType.Text,
             AdditionalDataType = AiAdditionalDataType.None,
             AdditionalData = null,

@@ -282,7 +282,7 @@ namespace DynamicsCrm.Ado.Net
 							// Any format other than DateOnly is treated as local date and time.
 							column.DateTimeFormat = dateTimeMetadata.Format.Value == DateTimeFormat.DateOnly
 								? ValueDateTimeFormat.DateOnly
-								: ValueDateTimeFormat.DateAndTimeLocal;
+								: ValueDateTimeFormat.DateAndTime;
 						}
 					}
 				}

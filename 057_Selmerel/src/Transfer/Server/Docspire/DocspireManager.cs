@@ -124,7 +124,7 @@ public class DocspireManager
             {
                 FileName = file.FileName,
                 DocumentType = GetDocumentType(file.FileName),
-                Priority = DocumentPriority.Medium,
+                Priority = DocumentPriority.Normal,
                 IsScanned = false,
                 NumberOfPages = 1, // Default for now
                 FilePath = new FilePath(stagingFilePath),
@@ -145,7 +145,7 @@ public class DocspireManager
                 FileSize = file.Length,
                 FileHash = fileHash,
                 Status = DocumentStatus.Queued,
-                Priority = DocumentPriority.Medium,
+                Priority = DocumentPriority.Normal,
                 Source = DocumentSource.WebUpload,
                 UploadDate = DateTime.UtcNow,
                 LastUpdated = DateTime.UtcNow,
