@@ -40,7 +40,7 @@ namespace Selmerel.WindowsControls
             // Only these two patterns are offered. The handler is attached before the default is
             // set so that the panels get their visibility from NoPaging when the control is built.
             enumComboBoxPagingPattern.EnumType   = typeof(RestPagingPattern);
-            enumComboBoxPagingPattern.EnumFilter = new List<object> {RestPagingPattern.NoPaging, RestPagingPattern.UrlPaging};
+            enumComboBoxPagingPattern.EnumFilter = new List<object> {RestPagingPattern.NoPaging, RestPagingPattern.NextPageUrl};
             enumComboBoxPagingPattern.SelectedIndexChanged         += enumComboBoxPagingPattern_SelectedIndexChanged;
             enumComboBoxPagingPattern.CurrentEnumValue              = RestPagingPattern.NoPaging;
 
@@ -68,7 +68,7 @@ namespace Selmerel.WindowsControls
 
         public void SetPagingInfo(ApiPagingInfo pagingInfo)
         {
-            // The field lists must be stored before the pattern is set. Selecting UrlPaging raises
+            // The field lists must be stored before the pattern is set. Selecting NextPageUrl raises
             // the pattern handler, which refills the field combo from these lists.
             _headerFields = pagingInfo.HeaderFields;
             _bodyFields = pagingInfo.BodyFields;
@@ -77,7 +77,7 @@ namespace Selmerel.WindowsControls
             // name. Any name must therefore be restored after this line.
             enumComboBoxPagingPattern.CurrentEnumValue = pagingInfo.PagingPattern;
 
-            if (pagingInfo.PagingPattern == RestPagingPattern.UrlPaging && pagingInfo.PagingFieldInfo != null)
+            if (pagingInfo.PagingPattern == RestPagingPattern.NextPageUrl && pagingInfo.PagingFieldInfo != null)
             {
                 // Changing the location clears and refills the field combo, so the saved name is
                 // written after it.
@@ -101,9 +101,9 @@ namespace Selmerel.WindowsControls
         {
             var pagingInfo = new ApiPagingInfo();
             pagingInfo.PagingPattern = (RestPagingPattern)enumComboBoxPagingPattern.CurrentEnumValue;
-            // UrlPaging saves only the link field. The page range and repeating item are saved for
+            // NextPageUrl saves only the link field. The page range and repeating item are saved for
             // every other pattern, NoPaging included.
-            if (pagingInfo.PagingPattern == RestPagingPattern.UrlPaging)
+            if (pagingInfo.PagingPattern == RestPagingPattern.NextPageUrl)
             {
                 pagingInfo.PagingFieldInfo = new PagingParameter();
                 pagingInfo.PagingFieldInfo.ParameterLocation = (RestParameterLocationType)enumComboBoxPageFieldLocation.CurrentEnumValue;
@@ -127,7 +127,7 @@ namespace Selmerel.WindowsControls
         {
             switch ((RestPagingPattern)enumComboBoxPagingPattern.CurrentEnumValue)
             {
-                case RestPagingPattern.UrlPaging:
+                case RestPagingPattern.NextPageUrl:
                     panelNumberPaging.Visible = false;
                     panelUrlPaging.Visible = true;
                     // Called directly so that the list matches the current location, because the

@@ -21,7 +21,7 @@ public static class AzureAuthenticator
             ClientId = AzureConstants.ClientId,
             TenantId = AzureConstants.TenantId,
             RedirectUrl = AzureConstants.RedirectUri,
-            AccountType = AccountType.WebAuthentication,
+            AccountType = AccountType.OwnOrganization,
             OAuth2Authenticator = authType
         };
     }

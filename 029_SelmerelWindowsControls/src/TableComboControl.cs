@@ -40,7 +40,7 @@ namespace Selmerel.WindowsControls
         public void FillTableTypes(TableInfo tableInfo)
         {
             Items.Clear();
-            foreach (var desc in EnumProcessor.GetNamesWithFilter(typeof(ColumnarTableTypes), ColumnarTableTypes.Both))
+            foreach (var desc in EnumProcessor.GetNamesWithFilter(typeof(ColumnarTableTypes), ColumnarTableTypes.ColumnStoredTable | ColumnarTableTypes.RowStoredTable))
             {
                 Items.Add(desc);
             }

@@ -63,7 +63,7 @@ namespace Selmerel.WindowsControls
 
         public void FillTableTypes(TableInfo tableInfo)
         {
-            ColumnarTableTypes tableFormats = ColumnarTableTypes.Both;
+            ColumnarTableTypes tableFormats = ColumnarTableTypes.ColumnStoredTable | ColumnarTableTypes.RowStoredTable;
 
             Items.Clear();
             foreach (var desc in EnumProcessor.GetNamesWithFilter(typeof(ColumnarTableTypes), tableFormats))

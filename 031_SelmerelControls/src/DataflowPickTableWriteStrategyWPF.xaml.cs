@@ -53,7 +53,7 @@ public partial class DataflowPickTableWriteStrategyWPF : BaseDataFlowItemEditorC
 
         groupBoxMatchingOptions.Visibility = CurrentInstance.SupportsSync ? Visibility.Visible : Visibility.Collapsed;
         checkBoxCaseSensitive.IsChecked = CurrentInstance.IsCaseSensitive;
-        radioButtonArray.IsChecked = CurrentInstance.TableWriteType == TableWriteType.ArrayBind;
+        radioButtonArray.IsChecked = CurrentInstance.TableWriteType == TableWriteType.Array;
         radioButtonBulk.IsChecked = CurrentInstance.TableWriteType == TableWriteType.Bulk;
         // The spinner shows thousands of rows; a batch size of 2500 shows as 2, because integer
         // division drops the remainder.
@@ -134,7 +134,7 @@ public partial class DataflowPickTableWriteStrategyWPF : BaseDataFlowItemEditorC
             return;
         }
 
-        CurrentInstance.TableWriteType = TableWriteType.ArrayBind;
+        CurrentInstance.TableWriteType = TableWriteType.Array;
     }
 
     private void NumericUpDownBulkInsertBatchSize_ValueChanged(object? sender, EventArgs e)

@@ -102,13 +102,13 @@ namespace Selmerel.Controls
 				return;
 			}
 
-			// Choosing Show with nothing stored needs no entry, because Show is the default; only
+			// Choosing Show (None) with nothing stored needs no entry, because None is the default; only
 			// an existing entry is updated and possibly pruned.
 			if (_transforms.Contains(_transformPath) &&
 			    _transforms[_transformPath].Elements.Contains(_elementPath))
 			{
 				var element = _transforms[_transformPath].Elements[_elementPath];
-				element.TransformType = MetaElementTransformType.Show;
+				element.TransformType = MetaElementTransformType.None;
 				// DisplayShow sets the checkbox and expression text, which would re-enter the
 				// handlers and store values mid-update without this flag.
 				_refresh = true;
@@ -286,7 +286,7 @@ namespace Selmerel.Controls
 		/// </summary>
 		private void RemoveElementIfDefault(MetaObjectNodeTransform transform, MetaElementTransform element)
 		{
-			if (element.TransformType != MetaElementTransformType.Show)
+			if (element.TransformType != MetaElementTransformType.None)
 			{
 				return;
 			}
@@ -330,13 +330,13 @@ namespace Selmerel.Controls
 					{
 						DisplayHide(element);
 					}
-					else if (element.TransformType == MetaElementTransformType.Show)
+					else if (element.TransformType == MetaElementTransformType.None)
 					{
 						DisplayShow(element);
 					}
 
 					// An element with a stored entry is displayed from that entry even if its type
-					// is neither Hide nor Show; only a missing entry falls back to defaults.
+					// is neither Hide nor None; only a missing entry falls back to defaults.
 					show = false;
 				}
 			}
@@ -380,7 +380,7 @@ namespace Selmerel.Controls
 			{
 				DisplayHide(element);
 			}
-			else if (element.TransformType == MetaElementTransformType.Show)
+			else if (element.TransformType == MetaElementTransformType.None)
 			{
 				DisplayShow(element);
 			}

@@ -48,8 +48,8 @@ namespace Selmerel.Controls
             if (_Suspended)
                 return;
             panelSequenceControlPlaceholder.Children.Clear();
-            // When neither of the first two buttons is checked, the type is SequenceObject.
-            Action.SequenceType = radioButtonInMemory.IsChecked.Value ? SequenceType.InMemory : radioButtonPersisted.IsChecked.Value ? SequenceType.Persisted :SequenceType.SequenceObject ;
+            // When neither of the first two buttons is checked, the type is DbSequenceObject.
+            Action.SequenceType = radioButtonInMemory.IsChecked.Value ? SequenceType.Process : radioButtonPersisted.IsChecked.Value ? SequenceType.Persisted :SequenceType.DbSequenceObject ;
 
             RefreshView();
         }
@@ -67,13 +67,13 @@ namespace Selmerel.Controls
             {
                 _Suspended = true;
 
-                radioButtonInMemory.IsChecked = Action.SequenceType == SequenceType.InMemory;
+                radioButtonInMemory.IsChecked = Action.SequenceType == SequenceType.Process;
                 radioButtonPersisted.IsChecked = Action.SequenceType == SequenceType.Persisted;
-                radioButtonSequenceObject.IsChecked = Action.SequenceType == SequenceType.SequenceObject;
+                radioButtonSequenceObject.IsChecked = Action.SequenceType == SequenceType.DbSequenceObject;
 
                 panelSequenceControlPlaceholder.Children.Clear();
 
-                if (Action.SequenceType == SequenceType.InMemory)
+                if (Action.SequenceType == SequenceType.Process)
                 {
                     sequenceControl = new InMemorySequenceControlWPF();
                 }

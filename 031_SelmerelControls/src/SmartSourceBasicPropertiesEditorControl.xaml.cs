@@ -172,12 +172,12 @@ namespace Selmerel.Controls
             if (_ModifiedByRefresh)
                 return;
 
-            // An unchecked or indeterminate box maps to Ignore; only a checked box maps to
-            // MarkAsError.
+            // An unchecked or indeterminate box maps to WarnAndIgnore; only a checked box maps to
+            // ThrowError.
             if (MarkAsErrorCheckBox.IsChecked ?? false)
-                ItemData.UnmappedOutputFieldAction = UnmappedOutputFieldAction.MarkAsError;
+                ItemData.UnmappedOutputFieldAction = UnmappedOutputFieldAction.ThrowError;
             else
-                ItemData.UnmappedOutputFieldAction = UnmappedOutputFieldAction.Ignore;
+                ItemData.UnmappedOutputFieldAction = UnmappedOutputFieldAction.WarnAndIgnore;
         }
 
         protected override void RefreshView()
@@ -253,7 +253,7 @@ namespace Selmerel.Controls
 
         private void SetMarkAsErrorCheckBox()
         {
-            if (ItemData.UnmappedOutputFieldAction == UnmappedOutputFieldAction.MarkAsError)
+            if (ItemData.UnmappedOutputFieldAction == UnmappedOutputFieldAction.ThrowError)
             {
                 MarkAsErrorCheckBox.IsChecked = true;
             }

@@ -39,7 +39,7 @@ namespace Selmerel.BaseControls
 		private void SetAuthControl()
 		{
 			// The previous auth control is removed first. For types other than PrivateKey and
-			// Cert, the panel stays empty.
+			// X509Cert, the panel stays empty.
 			panelAuthControl.Controls.Clear();
 			Control control=GetAuthControl();
 			if(control!=null) 
@@ -59,7 +59,7 @@ namespace Selmerel.BaseControls
 					ctl=new FTPAuthControlPrivateKey();
 					ctl.Details = Details;
 					break;
-                case SftpAuthType.Cert:
+                case SftpAuthType.X509Cert:
 					ctl=new FTPAuthControlCert();
 					ctl.Details = Details;
 					break;

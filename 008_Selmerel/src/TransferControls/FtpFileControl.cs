@@ -261,7 +261,7 @@ namespace Selmerel.TransferControls{
                 
                 }
 
-                if (_ftp == null || _ftp.State != RemoteFileState.Connected)
+                if (_ftp == null || _ftp.State != RemoteFileState.Ready)
                 {
                     // A failed connect has already put its message in labelDirectory, so the
                     // listing just stops.

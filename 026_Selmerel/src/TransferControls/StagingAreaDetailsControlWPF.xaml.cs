@@ -243,7 +243,7 @@ namespace Selmerel.TransferControls
 
             stagingModelOptionsComboBox1.SelectedIndex = (int)BuilderOptions.SaJobType;
 
-            createWorkFlowRadioButton.IsChecked = BuilderOptions.SaJobConfig == SAJobConfig.CreateFlowOnly;
+            createWorkFlowRadioButton.IsChecked = BuilderOptions.SaJobConfig == SAJobConfig.CreateWfs;
 
             stagingDatabaseTextBox1.Text = BuilderOptions.DbInfo?.ToString();
 
@@ -425,7 +425,7 @@ namespace Selmerel.TransferControls
         void CreateWorkFlowRadioButton_CheckedChanged(object? sender, EventArgs e)
         {
             if (_ModifiedByRefresh) return;
-            BuilderOptions.SaJobConfig = createWorkFlowRadioButton.IsChecked == true ? SAJobConfig.CreateFlowOnly : SAJobConfig.CreateFlowAndProvision;
+            BuilderOptions.SaJobConfig = createWorkFlowRadioButton.IsChecked == true ? SAJobConfig.CreateWfs : SAJobConfig.CreateWfsAndSchd;
 
             RefreshView();
         }

@@ -11,7 +11,6 @@ namespace Selmerel.Core
         ColumnStoredTable = 1,
 
         [EnumDescription("Row Stored Table")]
-        RowStoredTable = 2,
-        Both = 4
+        RowStoredTable = 2
     }
 }

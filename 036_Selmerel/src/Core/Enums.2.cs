@@ -474,8 +474,7 @@ public enum SftpAuthType
     PrivateKey = 1,
 
     [EnumDescription("X509 Certificate")]
-    X509Cert = 2,
-    Cert = 3
+    X509Cert = 2
 }
 
 public enum SignType

@@ -18,7 +18,6 @@ public enum AccountType
 
     [Core.EnumDescription("Personal and Organizations")]
     PersonalAndOrganizations,
-    WebAuthentication,
 }
 
 public enum AiAgentType

@@ -6,6 +6,5 @@ namespace Selmerel.Transfer;
 public enum DataVaultSurrogateKeyType
 {
     Sequential,
-    MD5Hash,
-    BigInt
+    MD5Hash
 }

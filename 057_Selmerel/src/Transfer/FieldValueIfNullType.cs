@@ -8,7 +8,6 @@ namespace Selmerel.Transfer
 	{
 		None,
 		ApplySpecifiedDefault,
-		UseFromPreviousRecord,
-		DefaultValue
+		UseFromPreviousRecord
 	}
 }

@@ -6,8 +6,6 @@ namespace Selmerel.Transfer
     public enum MetaElementTransformType
     {
         None,
-        Hide,
-        Remove,
-        Show
+        Hide
     }
 }

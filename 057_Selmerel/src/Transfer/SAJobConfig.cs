@@ -6,8 +6,6 @@ namespace Selmerel.Transfer
     public enum SAJobConfig
     {
         CreateWfs,
-        CreateWfsAndSchd,
-        CreateFlowAndProvision,
-        CreateFlowOnly
+        CreateWfsAndSchd
     }
 }

@@ -9,7 +9,6 @@ namespace Selmerel.Transfer
         Bulk,
         Array,
         Single,
-        SQLLoader,
-        ArrayBind
+        SQLLoader
     }
 }

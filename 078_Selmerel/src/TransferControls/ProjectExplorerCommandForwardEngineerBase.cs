@@ -118,7 +118,7 @@ namespace Selmerel.TransferControls
                 DataModel = dataModel,
                 TargetDbInfo = dataModel.DbInfo,
                 DataModelFilePath = new FilePath(dataModel.Name, true),
-                ComparisonType = ForwardEngineeringComparisonType.Rescpc,
+                ComparisonType = ForwardEngineeringComparisonType.DataModelToDatabase,
                 ForwardEngineerTargetOptions = new ForwardEngineerTargetOptions
                 {
                     Action = action,

@@ -294,7 +294,7 @@ namespace Selmerel.DataTransfer.Wizards
 			{
 				// A failed Connect ends the load here; its error message is already shown in
 				// labelDirectory.
-				if(_ftp == null || _ftp.State != RemoteFileState.Connected)
+				if(_ftp == null || _ftp.State != RemoteFileState.Ready)
 				{
 					if(!connected)
 						return;

@@ -142,7 +142,7 @@ namespace Selmerel.Transfer.Wizards
                 MetaObjectNodeTransform transform = _Transforms[_TransformPath];
                 AddElementIfNeeded(transform, _ElementPath);
                 MetaElementTransform element = transform.Elements[_ElementPath];
-                element.TransformType = MetaElementTransformType.Remove;
+                element.TransformType = MetaElementTransformType.Hide;
                 _Refresh = true;
                 DisplayHide(element);
                 _Refresh = false;
@@ -277,7 +277,7 @@ namespace Selmerel.Transfer.Wizards
         }
 
         /// <summary>
-        /// An element is kept only while it holds a non-default setting: Remove, disallowed inbound
+        /// An element is kept only while it holds a non-default setting: Hide, disallowed inbound
         /// mapping, or a formula. Once all three are back at their defaults it is deleted, and its
         /// node transform is deleted too if nothing else is stored on it.
         /// </summary>
@@ -317,7 +317,7 @@ namespace Selmerel.Transfer.Wizards
                 if (transform.Elements.Contains(_ElementPath))
                 {
                     MetaElementTransform element = transform.Elements[_ElementPath];
-                    if (element.TransformType == MetaElementTransformType.Remove)
+                    if (element.TransformType == MetaElementTransformType.Hide)
                     {
                         DisplayHide(element);
                     }
@@ -360,7 +360,7 @@ namespace Selmerel.Transfer.Wizards
         private void DisplayShow()
         {
             MetaElementTransform element = new MetaElementTransform();
-            if (element.TransformType == MetaElementTransformType.Remove)
+            if (element.TransformType == MetaElementTransformType.Hide)
             {
                 DisplayHide(element);
             }

@@ -29,7 +29,7 @@ namespace Selmerel.Transfer.Wizards
         {
             get
             {
-                if ((editorControl as SequenceGeneratorControl).Action.SequenceType == SequenceType.InMemory)
+                if ((editorControl as SequenceGeneratorControl).Action.SequenceType == SequenceType.Process)
                 {
                     long value = 0;
                     // TryParse accepts only whole numbers within the long range, so empty text,

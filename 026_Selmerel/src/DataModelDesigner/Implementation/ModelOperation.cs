@@ -307,11 +307,11 @@ namespace DataModelDesigner.Implementation
                     var transaction = new FlowDocumentTransaction("Create Data Vault Model");
 
                     // Hubs and links get a "Hub"/"Link" prefix and satellites a "Sat" prefix. Keys
-                    // are BigInt with a "Key" suffix. Load date, first-loaded date, record hash
+                    // are sequential integers with a "Key" suffix. Load date, first-loaded date, record hash
                     // and load source fields are added. No entity is excluded.
                     var options = new DataVaultModelBuilderOptions
                     {
-                        SurrogateKeyType = DataVaultSurrogateKeyType.BigInt,
+                        SurrogateKeyType = DataVaultSurrogateKeyType.Sequential,
                         AddRecordHashToSatellites = true,
                         AddFirstLoadedDateToHubs = true,
                         AddFirstLoadedDateToLinks = true,

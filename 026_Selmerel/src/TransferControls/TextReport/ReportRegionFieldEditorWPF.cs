@@ -478,7 +478,7 @@ namespace Selmerel.TransferControls.TextReport
                     ? Visibility.Visible
                     : Visibility.Collapsed;
 
-                var defaultValueIsEnabled = TextReportLayoutFieldProperties.ValueIfNull == FieldValueIfNullType.DefaultValue ? Visibility.Visible : Visibility.Collapsed;
+                var defaultValueIsEnabled = TextReportLayoutFieldProperties.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault ? Visibility.Visible : Visibility.Collapsed;
                 textBoxDefaultValue.Visibility = labelDefaultValue.Visibility = defaultValueIsEnabled;
 
                 var formatIsEnabled = TextReportLayoutFieldProperties.DataType == DataType.Date ? Visibility.Visible : Visibility.Collapsed;
@@ -639,7 +639,7 @@ namespace Selmerel.TransferControls.TextReport
         }
         private void HandleDefaultValueTypeChange()
         {
-            textBoxDefaultValue.Visibility = labelDefaultValue.Visibility = TextReportLayoutFieldProperties.ValueIfNull == FieldValueIfNullType.DefaultValue ? Visibility.Visible : Visibility.Collapsed;
+            textBoxDefaultValue.Visibility = labelDefaultValue.Visibility = TextReportLayoutFieldProperties.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault ? Visibility.Visible : Visibility.Collapsed;
         }
         private void CheckBoxRemoveTextQualifier_CheckedChanged(object sender, EventArgs e)
         {

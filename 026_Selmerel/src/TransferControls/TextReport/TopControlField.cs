@@ -164,7 +164,7 @@ namespace Selmerel.TransferControls.TextReport
 		{
 			// The default value and its label are shown only when the null handling is set to use
 			// a default value.
-			textBoxDefaultValue.Visible = (labelDefaultValue.Visible = Field.ValueIfNull == FieldValueIfNullType.DefaultValue);
+			textBoxDefaultValue.Visible = (labelDefaultValue.Visible = Field.ValueIfNull == FieldValueIfNullType.ApplySpecifiedDefault);
 		}
 
 		/// <summary>

@@ -20,7 +20,6 @@ namespace Selmerel.Transfer.Dataflow
         [Description("Item Number Range")]
         ItemNumRange,
         [Description("Next Page Url")]
-        NextPageUrl,
-        UrlPaging
+        NextPageUrl
     }
 }

@@ -10,8 +10,6 @@ namespace Selmerel.Transfer.Dataflow
         Process = 0,
         Persisted = 1,
         IdentityColumn = 2,
-        DbSequenceObject = 3,
-        InMemory = 4,
-        SequenceObject = 5
+        DbSequenceObject = 3
     }
 }

@@ -5,8 +5,6 @@ namespace Selmerel.Transfer.Dataflow
     public enum UnmappedOutputFieldAction
     {
         WarnAndIgnore,
-        ThrowError,
-        Ignore,
-        MarkAsError
+        ThrowError
     }
 }

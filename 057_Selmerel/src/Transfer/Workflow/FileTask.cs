@@ -36,7 +36,6 @@ namespace Selmerel.Transfer.Workflow
         Sending,
         Reading,
         Processing,
-        Disposed,
-        Connected
+        Disposed
     }
 }

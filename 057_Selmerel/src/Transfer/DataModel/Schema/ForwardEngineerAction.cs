@@ -33,7 +33,6 @@ namespace Selmerel.Transfer.DataModel.Schema
     {
         NoComparison,
         DataModelToDatabase,
-        Rescpc,
     }
     
     /// <summary>
