@@ -12,7 +12,5 @@ public enum Orchestrator
     /// <summary>
     /// Represents the orchestrator specifically for deploying mechanisms.
     /// </summary>
-    Deployment,
-    Options,
-    ProgressManager
+    Deployment
 }
