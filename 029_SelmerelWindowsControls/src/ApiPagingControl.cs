@@ -68,7 +68,7 @@ namespace Selmerel.WindowsControls
 
         public void SetPagingInfo(ApiPagingInfo pagingInfo)
         {
-            // The field lists must be stored before the pattern is set. Selecting UrlPaging raises
+            // The field lists must be stored before the pattern is set. Selecting NextPageUrl raises
             // the pattern handler, which refills the field combo from these lists.
             _headerFields = pagingInfo.HeaderFields;
             _bodyFields = pagingInfo.BodyFields;
@@ -101,7 +101,7 @@ namespace Selmerel.WindowsControls
         {
             var pagingInfo = new ApiPagingInfo();
             pagingInfo.PagingPattern = (RestPagingPattern)enumComboBoxPagingPattern.CurrentEnumValue;
-            // UrlPaging saves only the link field. The page range and repeating item are saved for
+            // NextPageUrl saves only the link field. The page range and repeating item are saved for
             // every other pattern, NoPaging included.
             if (pagingInfo.PagingPattern == RestPagingPattern.NextPageUrl)
             {

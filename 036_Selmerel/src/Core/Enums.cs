@@ -711,9 +711,7 @@ public enum ProfileAndQualityJobType
 {
 	Scheduled,
 	NonScheduled,
-	Unknown,
-	Immediate,
-	ExecuteQualityRule
+	Unknown
 }
 #endregion ProfileAndQualityJobType
 
@@ -1514,8 +1512,7 @@ public enum RestPaginationPattern
     PageNumber,
     [EnumDescription("None")]
     None,
-    [EnumDescription("HttpLink")]HttpLink,
-    UnspecifiedPagination
+    [EnumDescription("HttpLink")]HttpLink
 }
 
 #endregion RestPaginationPattern enum

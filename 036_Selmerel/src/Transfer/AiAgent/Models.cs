@@ -56,8 +56,7 @@ namespace Selmerel.Transfer.AiAgent
     {
         Normal,
         High,
-        Critical,
-        Low
+        Critical
     }
 
     /// <summary>

@@ -31,7 +31,6 @@ namespace Selmerel.Transfer.DataModel.Schema
     {
         NoComparison,
         DataModelToDatabase,
-        Rescpc,
     }
     
     /// <summary>
