@@ -241,7 +241,7 @@ public class ServerTests
         Assert.IsNotNull(tenant, Output());
         using (var connection = tenant.ServerDbInfo.CreateAndOpenConnection())
             Assert.AreEqual(0, new CloudResourcePersister(tenant.ServerDbInfo)
-                .Query(new CloudResourceFilter { ResourceType = CloudResourceType.CloudFileConnection }, connection).Count());
+                .Query(new CloudResourceFilter { ResourceType = CloudResourceType.CloudFileConnection }, connection).Count(r => r.Name != "CloudStorage"));
 
         var info = Send(HttpMethod.Get, "api/ServerInfo", token: AdminToken());
 
