@@ -1,6 +1,8 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
 using Selmerel.Parser;
 using Selmerel.Parsers.Atl;
+using Selmerel.RulesEngine;
 using Selmerel.RulesEngine.Atl;
 
 namespace Selmerel.Tests.Languages;
@@ -51,5 +53,24 @@ public class AtlTests
         Assert.AreEqual(LangErrorType.SyntaxError, script.Messages[0].ErrorType);
         Assert.IsInstanceOfType<AtlRead>(script.Commands[0]);
         Assert.IsInstanceOfType<AtlInvalidCommand>(script.Commands[1]);
+    }
+
+    [TestMethod]
+    public void RecordLevelLogTypesWriteAtlThatReadsBack()
+    {
+        // The designer's toolbar "Write to Log" sets Error, the data-prep log panel's Information
+        // level sets All; every log type a command holds is written as a TYPE the parser reads back.
+        foreach (var logType in Enum.GetValues<LogType>())
+        {
+            var command = new AtlWriteToRecordLevelLog
+            {
+                FileInfo = new AtlRecordLevelLogFileInfo(new AtlExpression(new AeConstant("@\"log.txt\"", DataType.String))) { RecordLogType = logType }
+            };
+            var text = command.GenerateCode();
+            var script = new AtlScriptParser(text).ParseScript();
+
+            Assert.AreEqual(0, script.Messages.Count, text);
+            Assert.AreEqual(logType, ((AtlRecordLevelLogFileInfo)((AtlWriteToFile)script.Commands[0]).FileInfo).RecordLogType, text);
+        }
     }
 }

@@ -30,7 +30,5 @@ public enum LogType
 	/// Indicates that Error and Warning should be shown after validating records.
 	/// </summary>
 	[EnumDescription("Errors And Warnings")]
-	ErrorAndWarning,
-	Information,
-	None
+	ErrorAndWarning
 }

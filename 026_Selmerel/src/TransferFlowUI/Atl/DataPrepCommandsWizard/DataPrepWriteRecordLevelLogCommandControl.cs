@@ -127,9 +127,8 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 		return recordLogType switch
 		{
 			LogType.Error => LogLevelType.Error,
-			LogType.All => LogLevelType.Complete,
+			LogType.All => LogLevelType.Information,
 			LogType.Warning => LogLevelType.Warning,
-			LogType.Information => LogLevelType.Information,
 			_ => LogLevelType.Complete
 		};
 	}
@@ -141,7 +140,7 @@ public class DataPrepWriteRecordLevelLogCommandControl : DataPrepBaseControlWPF
 			LogLevelType.Error => LogType.Error,
 			LogLevelType.Complete => LogType.All,
 			LogLevelType.Warning => LogType.Warning,
-			LogLevelType.Information => LogType.Information,
+			LogLevelType.Information => LogType.All,
 			_ => LogType.All
 		};
 	}

@@ -24,13 +24,13 @@ public class CommandWriteAtlCommandRecordLevelLogControl : AtlCommandControlBase
     {
         var filePath = new AtlExpression(GetDefaultFilePathConstant());
 
-        // Writes into the existing file rather than a new one, with no log type chosen, so the
-        // user must pick what gets logged.
+        // Writes into the existing file rather than a new one, logging errors (the type a script
+        // without TYPE reads) until the user picks what gets logged.
         var fileInfo = new AtlRecordLevelLogFileInfo(filePath)
         {
             FilePath = filePath,
             GenerateNewFile = false,
-            RecordLogType = LogType.None
+            RecordLogType = LogType.Error
         };
 
         var cmd = new AtlWriteToRecordLevelLog { FileInfo = fileInfo };
