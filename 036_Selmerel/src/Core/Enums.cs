@@ -1468,8 +1468,7 @@ public enum RestFormatType
 	/// GraphQL has no EnumDescription, so no MIME type is attached to it here.
 	/// </summary>
 	GraphQL,
-	[EnumDescription("Get Enum Description")]GetEnumDescription,
-	[EnumDescription("Binary")]Binary
+	[EnumDescription("Binary")]Binary = 10
 }
 #endregion RestFormatType
 
