@@ -283,7 +283,7 @@ namespace Selmerel.Transfer
             switch(fileType)
             {
                 case FileType.WorkflowDocument:
-                case FileType.DataModelDocument:
+                case FileType.Mdl:
                 case FileType.ReportModelDocument:
                 case FileType.HierarchyFlatDocument:
                 case FileType.EdiFlatDocument:

@@ -33,7 +33,7 @@ namespace Selmerel.TransferControls
                 // Models are applied one by one; an exception stops the rest and shows the error,
                 // so earlier models stay applied.
                 Controller.Project.GetFilePaths(SelectedFolder)
-                    .Where(file => file.GetFileType() == FileType.DataModelDocument)
+                    .Where(file => file.GetFileType() == FileType.Mdl)
                     .ForEach(ForwardEngineerModel);
 
                 InfoBoxWPF.ShowMessage(Localizable.Messages.JobCompletedSuccessfully.Text);

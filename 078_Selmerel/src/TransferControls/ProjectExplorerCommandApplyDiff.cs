@@ -28,7 +28,7 @@ namespace Selmerel.TransferControls
                     return;
                 }
                 Controller.Project.GetFilePaths(SelectedFolder)
-                    .Where(file => file.GetFileType() == FileType.DataModelDocument)
+                    .Where(file => file.GetFileType() == FileType.Mdl)
                     .ForEach(filePath =>
                     {
                         // A null second argument is passed; the base class decides what that means

@@ -104,7 +104,7 @@ namespace Selmerel.TransferControls
             var files = projectController.GetFilePaths(this.CurrentFolder);
 
             var dataModelFilesOnly = files
-                .Where(file => file.GetFileType() == FileType.Mdl || file.GetFileType() == FileType.DbModel)
+                .Where(file => file.GetFileType() == FileType.Mdl)
                 .ToList();
 
             // Lazy sequence: each file is loaded again every time it is enumerated, so the build

@@ -39,7 +39,7 @@ namespace Selmerel.TransferControls
                 // files also passes because All is true on empty.
                 return this.Controller.Project.GetPathItems(this.SelectedFolder, false)
                     .Where(item => item.Value is ProjectItemFile)
-                    .All(item => item.Key.GetFileType() == FileType.DbModel);
+                    .All(item => item.Key.GetFileType() == FileType.Mdl);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Selmerel.TransferControls
         protected async Task<bool> VerifyModel()
         {
             var fileNames = this.Controller.Project.GetFilePaths(this.SelectedFolder)
-                .Where(file => file.GetFileType() == FileType.DbModel);
+                .Where(file => file.GetFileType() == FileType.Mdl);
 
             DataModelDocumentBase dataModel;
             foreach (var file in fileNames)
@@ -108,10 +108,11 @@ namespace Selmerel.TransferControls
             ForwardEngineerAction action = ForwardEngineerAction.ApplyToDatabase)
         {
             var dataModel = (DataModelDocument)FlowDocument.Load(filePath);
-            // A blank output path leaves the script path null, so no script file is written.
+            // A blank output path leaves the script path null, so no script file is written; else
+            // the script goes into the output folder, named after the model.
             var scriptPath = string.IsNullOrWhiteSpace(outputPath)
                 ? null
-                : new FilePath(outputPath, true);
+                : new FilePath(FilePath.Combine(outputPath, FilePath.GetFileNameWithoutExtension(filePath) + ".sql"), true);
 
             var context = new ForwardEngineerContext
             {
@@ -132,6 +133,7 @@ namespace Selmerel.TransferControls
 
         protected void PerformForwardEngineering(ForwardEngineerContext context)
         {
+            new ForwardEngineeringBackgroundTask(context).StartTask();
         }
     }
 }

@@ -41,9 +41,9 @@ namespace Selmerel.TransferControls
 
 				// Only data model definition files are processed, one after another, and all go
 				// into the same output folder.
-				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.DatamodelDefinition).ForEach(delegate(string filePath)
+				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.Mdl).ForEach(delegate(string filePath)
 				{
-					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.WriteToScriptFile);
+					ForwardEngineerModel(filePath, dirPath, ForwardEngineerAction.WriteToScriptFile);
 				});
 
 				InfoBoxWPF.ShowMessage(Messages.JobCompletedSuccessfully.Text);

@@ -40,9 +40,9 @@ namespace Selmerel.TransferControls
 				}
 
 				// Only data model definitions are processed, each written to the chosen folder.
-				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.DatamodelDefinition).ForEach(delegate(string filePath)
+				Controller.Project.GetFilePaths(SelectedFolder).Where((@file) => @file.GetFileType() == FileType.Mdl).ForEach(delegate(string filePath)
 				{
-					ForwardEngineerModel(dirPath, filePath, ForwardEngineerAction.WriteToScriptFile);
+					ForwardEngineerModel(filePath, dirPath, ForwardEngineerAction.WriteToScriptFile);
 				});
 				InfoBoxWPF.ShowMessage(Messages.JobCompletedSuccessfully.Text);
 			}
