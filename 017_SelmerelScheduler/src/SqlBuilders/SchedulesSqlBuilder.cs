@@ -41,10 +41,11 @@ public abstract class SchedulesSqlBuilder
             SqlBinaryOperatorType.Equal
         );
 
-        var whereIsNullOrMine = new SqlBinaryOperator(orIsNull, equalToCurrentProcess, SqlBinaryOperatorType.Or);
+        // Parentheses keep each OR together against the filter it is added to with AND.
+        var whereIsNullOrMine = new SqlBinaryOperator(orIsNull, equalToCurrentProcess, SqlBinaryOperatorType.Or) { EncloseInParentheses = true };
         var whereIsNullOrMineOrNotAlive = new SqlBinaryOperator(whereIsNullOrMine,
             SqlBinaryOperator.Create("ClaimedProcessId", aliveIds, SqlBinaryOperatorType.NotIn),
-            SqlBinaryOperatorType.Or);
+            SqlBinaryOperatorType.Or) { EncloseInParentheses = true };
 
         // An empty NOT IN list would leave no valid SQL, so with no live processes only unclaimed
         // rows and rows claimed by this service qualify.
@@ -268,9 +269,9 @@ public abstract class SchedulesSqlBuilder
         );
 
         // Resulting filter: RunAllJobsOnSameServer is false, or ServerName is null, or ServerName
-        // equals this server's name.
+        // equals this server's name. Parentheses keep the OR together against the AND below.
         var runFilter = new SqlBinaryOperator(serverNameEqualsTenantOrServerNameIsNull, serverNameEqualsTenant,
-            SqlBinaryOperatorType.Or);
+            SqlBinaryOperatorType.Or) { EncloseInParentheses = true };
 
         return new SqlBinaryOperator(
             isScheduleTypeAndIsActive,
