@@ -7,9 +7,9 @@ namespace Selmerel.Scheduler
     public class PendingFileDrop
 	{
         /// <summary>
-        /// The Id is produced by the database and is left out of inserts and updates.
+        /// The Id is produced by the database (left out of inserts and read back) and keys updates.
         /// </summary>
-        [PersistableColumn(ColumnFlags = PersistableColumnFlags.NonPersistable | PersistableColumnFlags.InsertOnly | PersistableColumnFlags.NonInsertable)]
+        [PersistableColumn(ColumnFlags = PersistableColumnFlags.PrimaryKey | PersistableColumnFlags.SystemGenerated)]
         public long Id { get; set; }
 
         public long JobId { get; set; }
