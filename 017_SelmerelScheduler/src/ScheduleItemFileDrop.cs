@@ -66,9 +66,9 @@ namespace Selmerel.Scheduler
         public ErrorInfo ErrorInfo { get; set; }
 
         /// <summary>
-        /// The pending drop this job was built from; handed back when the job completes.
+        /// The pending drop this job was built from; kept in the queued job's XML and handed back
+        /// when the job completes.
         /// </summary>
-        [XmlIgnore]
         public PendingFileDrop PendingFileDrop { get; set; }
 
         // Fields of the mail that triggered an email drop job; passed to the dataflow as parameters.

@@ -1093,8 +1093,11 @@ namespace Selmerel.Transfer.Server
                     JaldaLinContext.MassTransitBus.Publish(message);
                     break;
                 case RunOnFileDropSchedule:
-                    if (job.ScheduleItem is ScheduleItemFileDrop scheduleItem)
+                    if (job.ScheduleItem is ScheduleItemFileDrop { PendingFileDrop: not null } scheduleItem)
                     {
+                        // The drop went into the queued job's XML before the job had its id; the consumer's
+                        // update of the drop's row keeps it.
+                        scheduleItem.PendingFileDrop.JobId = process.Id;
                         var message2 = new FileDropJobCompletedMessage(status, scheduleItem.PendingFileDrop, Name);
                         JaldaLinContext.MassTransitBus.Publish(message2);
                     }
