@@ -797,11 +797,13 @@ public class ServerTests
 
     /// <summary>
     /// A file-drop schedule saved through the API. The monolith's Scheduler group runs ServerComponentFileDropMonitor,
-    /// which watches the schedule's folder; a file dropped there is queued (FileDropJobQueueMessage) once its copy
-    /// completed, and the file-drop job consumer starts the schedule's job, recorded in JobInfo under the schedule's id.
+    /// which watches the schedule's folder; a file dropped there gets its PendingFileDrop row (its id generated) and is
+    /// queued (FileDropJobQueueMessage) once its copy completed, and the file-drop job consumer starts the schedule's
+    /// job, recorded in JobInfo under the schedule's id. When the job ends, FileDropJobCompletionConsumer renames the
+    /// file $PROC_&lt;row id&gt;_&lt;name&gt;. A second file dropped after the first was processed starts a second job.
     /// </summary>
     [TestMethod]
-    public void AFileDroppedInAWatchedFolderStartsTheSchedulesJob()
+    public void TwoFilesDroppedOneAfterTheOtherInAWatchedFolderStartTwoJobsAndAreRenamed()
     {
         var token = AdminToken();
         var flowPath = SaveFlow();
@@ -815,18 +817,25 @@ public class ServerTests
         Assert.AreEqual(HttpStatusCode.OK, saved.StatusCode, Body(saved));
         var id = (long)JObject.Parse(Body(saved))["id"];
 
-        File.WriteAllText(Path.Combine(dropDir, "dropped.csv"), "Name,Qty\r\nbolt,1\r\n");
-
         try
         {
-            List<(long Id, string Name)> fired;
-            var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
-            while ((fired = JobsOf(id)).Count == 0)
+            foreach (var (name, count) in new[] { ("first", 1), ("second", 2) })
             {
-                Assert.IsTrue(DateTime.UtcNow < deadline, "The dropped file started no job: " + Output());
-                Thread.Sleep(1000);
+                File.WriteAllText(Path.Combine(dropDir, name + ".csv"), "Name,Qty\r\nbolt,1\r\n");
+                var deadline = DateTime.UtcNow + TimeSpan.FromSeconds(90);
+                while (JobsOf(id).Count < count || Directory.GetFiles(dropDir, "$PROC_*").Length < count)
+                {
+                    Assert.IsTrue(DateTime.UtcNow < deadline, $"{JobsOf(id).Count} jobs, renamed: {string.Join(", ", Directory.GetFiles(dropDir))}: " + Output());
+                    Thread.Sleep(1000);
+                }
             }
-            Assert.AreEqual("Items.df", fired.Single().Name, Output());
+            Assert.IsTrue(JobsOf(id).All(job => job.Name == "Items.df"), Output());
+            // Each file renamed with its own row's id: $PROC_<id>_first.csv and $PROC_<id>_second.csv, the ids distinct.
+            var renamed = Directory.GetFiles(dropDir).Select(Path.GetFileName).Order().ToList();
+            Assert.AreEqual(2, renamed.Count, string.Join(", ", renamed));
+            StringAssert.Matches(renamed[0], new System.Text.RegularExpressions.Regex(@"^\$PROC_\d+_first\.csv$"));
+            StringAssert.Matches(renamed[1], new System.Text.RegularExpressions.Regex(@"^\$PROC_\d+_second\.csv$"));
+            Assert.AreNotEqual(renamed[0].Split('_')[1], renamed[1].Split('_')[1], string.Join(", ", renamed));
         }
         finally
         {
