@@ -91,7 +91,6 @@ namespace Selmerel.Transfer.AiAgent
         User,
         [EnumDescription("assistant")]
         Assistant,
-        [EnumDescription("Node")]Node,
         [EnumDescription("Agent")]Agent,
         [EnumDescription("Flow")]Flow,
         [EnumDescription("Crash")]Crash,

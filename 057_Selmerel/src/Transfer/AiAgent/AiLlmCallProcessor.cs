@@ -81,7 +81,7 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
 
        var isFirstMessage = true;
 
-       var message = session.BuildOutputMessage(string.Empty, MessageSource.Node, _node.Name);;
+       var message = session.BuildOutputMessage(string.Empty, MessageSource.Assistant, _node.Name);;
 
        try
        {
@@ -234,7 +234,7 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
 
        var inputFunction = InputFunctionCalls.Dequeue();
 
-       await AddToRepository(session, inputFunction.ParameterValuesRaw, MessageSource.Node, null,
+       await AddToRepository(session, inputFunction.ParameterValuesRaw, MessageSource.Assistant, null,
            null);
 
        // Runs GetUserInput through the tool server of this assembly; Mode then becomes
@@ -263,7 +263,7 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
        }
        else
        {
-           await AddToRepository(session, response.Result ?? string.Empty, MessageSource.Node, null, null, response.ParentInteractionId);
+           await AddToRepository(session, response.Result ?? string.Empty, MessageSource.Assistant, null, null, response.ParentInteractionId);
        }
        
        await UpdateSessionState(session, response.Result, resolved);
@@ -329,9 +329,9 @@ internal class AiLlmCallProcessor : AiLlmCallProcessorBase, IAiAcceptsUserInput,
 
    private async Task<Guid> SendFunctionCallToChatAndSave(AiAgentSession session, string reason, FunctionDefinition[] functionDefinitions, Guid? parentid = null)
    {
-       await session.SendOutputMessage(reason, MessageSource.Node, Node.Name, functionDefinitions, AiMessageType.AiTool);
+       await session.SendOutputMessage(reason, MessageSource.Assistant, Node.Name, functionDefinitions, AiMessageType.AiTool);
 
-       var id = await AddToRepository(session, reason, MessageSource.Node, functionDefinitions, parentId: parentid);
+       var id = await AddToRepository(session, reason, MessageSource.Assistant, functionDefinitions, parentId: parentid);
 
        return id;
    }

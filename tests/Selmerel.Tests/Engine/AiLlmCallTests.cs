@@ -1,0 +1,88 @@
+using System.Reflection;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Selmerel.Core;
+using Selmerel.Core.AI.Tools;
+using Selmerel.Database;
+using Selmerel.DataContracts;
+using Selmerel.DataTransfer.Server;
+using Selmerel.Licensing;
+using Selmerel.Transfer;
+using Selmerel.Transfer.AiAgent;
+using Selmerel.Transfer.Server;
+using Selmerel.Transfer.Server.Interaction;
+using Selmerel.Transfer.UiSupport;
+
+namespace Selmerel.Tests.Engine;
+
+/// <summary>
+/// The LLM call node of the designer's new AI flow (AiFlowDocument.AddDefaultActions) in a session of the in-process
+/// server, its interactions stored in a SQLite file as the server's vector repository.
+/// </summary>
+[TestClass]
+public class AiLlmCallTests
+{
+    /// <summary>
+    /// After a tool call the node stores the model's reply with its calls and the tool's answer (AiLlmCallProcessor's
+    /// SendFunctionCallToChatAndSave and SaveFunctionResponse); the thread of its next model call (LlmThread, checked
+    /// by LlmThreadVerifier) holds that reply in the model's assistant role.
+    /// </summary>
+    [TestMethod]
+    public async Task TheNodesNextModelCallAfterAToolCallHoldsItsReplyAsTheAssistants()
+    {
+        JaldaLinContext.Functions ??= new RulesEngine.FunctionManager();
+        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
+        DbProviderInfoSupplier.ProviderInfos ??= new DbProviderManagerLoaderServer().LoadProviderInfos();
+        ItemDataManager.LoadItemDatasForTests();
+        var dir = Directory.CreateTempSubdirectory("selmerel-ai-").FullName;
+        // The trial licence, as DataflowTests gives the in-process server one.
+        var lm = new LicenseManagerNetCore();
+        JaldaLinContext.Client.LicenseManager = lm;
+        lm.Initialize("Selmerel", "10.0", Path.Combine(dir, "Lorlavia.lic"), Path.Combine(dir, "LicenseActivationTracker"));
+        // The LlmInteraction table of the repository scripts, in a SQLite file.
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = Path.Combine(dir, "chat.db") };
+        using (var connection = dbInfo.CreateAndOpenConnection())
+        using (var command = connection.CreateCommand())
+        {
+            command.CommandText = "CREATE TABLE \"LlmInteraction\" (\"UserId\" TEXT, \"AgentId\" TEXT, \"Id\" TEXT, \"SequenceNumber\" INTEGER, " +
+                "\"Timestamp\" TEXT, \"Content\" TEXT, \"Role\" TEXT, \"ContentType\" TEXT, \"MessageType\" TEXT, \"MessageEmbedding\" TEXT, " +
+                "\"TokenCount\" INTEGER, \"ToolCallId\" TEXT, \"ToolCalls\" TEXT, \"ParentInteractionId\" TEXT, \"SessionId\" TEXT, \"NodeName\" TEXT)";
+            command.ExecuteNonQuery();
+        }
+        var server = TransferServerBuilder.BuildInProcTransferServer();
+        server.VectorRepo = new VectorRepo(dbInfo);
+        // The designer's embedded server, whose configurations give the flow's model client its key.
+        var productType = JaldaLinContext.ProductType;
+        JaldaLinContext.ProductType = ProductType.ClientFull;
+        JaldaLinContext.Client.EmbeddedHost = server;
+        TenantContext.TenantName = "default";
+        server.GeneralConfigurations.ApiConfig.OpenAIApiKey = "placeholder-key";
+        try
+        {
+            var flow = new AiFlowDocument { Name = "Agent" };
+            flow.AddDefaultActions();
+            var job = new Job(flow, Path.Combine(dir, "Agent.aiflow")) { Host = server };
+            var session = new AiAgentSession(new AiProcessContext(job, null, flow), server, new AiSessionInfo());
+            var node = session.Chain.Nodes.Values.Single(n => n.ItemData is AiFlowItemDataLlmCall);
+            node.Initialize();
+            object Run(string method, params object[] args)
+            {
+                var task = (Task)typeof(AiLlmCallProcessor).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(node.Processor, args)!;
+                task.Wait();
+                return task.GetType().GetProperty("Result")?.GetValue(task);
+            }
+
+            var call = new FunctionDefinition { Name = "GetTables", ParameterValuesRaw = "{}" };
+            var id = (Guid)Run("SendFunctionCallToChatAndSave", session, "Reading the tables", new[] { call }, null);
+            Run("SaveFunctionResponse", session, new FunctionCallResult(null, LlmInteraction.FromToolCallResponse(call.ToolCallId.ToString(), "[]"), call), id);
+
+            var thread = await new LlmThread(session, node.Name, ((AiFlowItemDataLlmCall)node.ItemData).Template, null).GetMessages();
+            CollectionAssert.AreEqual(new[] { "assistant", "tool" }, thread.Select(m => m.Role).ToList());
+        }
+        finally
+        {
+            JaldaLinContext.ProductType = productType;
+            JaldaLinContext.Client.EmbeddedHost = null;
+            Directory.Delete(dir, true);
+        }
+    }
+}
