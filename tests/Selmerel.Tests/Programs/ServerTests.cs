@@ -703,6 +703,52 @@ public class ServerTests
     }
 
     /// <summary>
+    /// A data preview as the designer asks for one (DataflowViewEngineBase.GetData): the job that LorlaviaArchive.CreateJob
+    /// builds for a step is started (PUT Preview/Start), watched until it has run (PUT Preview/{id}) and its rows read
+    /// (GET Preview/{id}): the 3-column CSV source's rows, then the expression step's. An id no preview has is not found.
+    /// </summary>
+    [TestMethod]
+    public void ADataPreviewReturnsTheRowsOfTheSourceAndOfTheExpressionStep()
+    {
+        var token = AdminToken();
+        var flowPath = SaveFlow();
+        var csv = Path.Combine(Path.GetDirectoryName(flowPath)!, "items.csv");
+        File.WriteAllText(csv, "Name,Qty,Bin\r\nbolt,21,A\r\nnut,4,B\r\nwasher,7,C\r\npin,3,D\r\nscrew,10,E\r\n");
+        // The designer's document is named by its file.
+        var document = Engine.DataflowTests.BuildFlow(csv, csv + ".out", flowPath);
+        document.Name = flowPath;
+        JaldaLinContext.Client.Servers ??= new lorlaviacl.CLClientApis();
+
+        List<string> Preview(string action)
+        {
+            var job = LorlaviaArchive.CreateJob(new JobSettings
+            {
+                Document = document, FilePath = document.Name, IsPreview = true,
+                PreviewSettings = new DataPreviewSettings { ActionName = action, PreviewType = DataPreviewType.Output, MaxRecordsToProcess = 100 }
+            });
+            var start = Send(HttpMethod.Put, "api/Preview/Start", job, token);
+            Assert.AreEqual(HttpStatusCode.OK, start.StatusCode, Body(start) + Output());
+            var id = long.Parse(Body(start));
+            var deadline = DateTime.UtcNow.AddSeconds(60);
+            JObject info;
+            while (!(info = JObject.Parse(Body(Send(HttpMethod.Put, $"api/Preview/{id}", new MonitoringRequestInfo { ProcessId = id }, token))))["status"]!.ToObject<JobStatus>().HasRun())
+            {
+                Assert.IsTrue(DateTime.UtcNow < deadline, info + Output());
+                Thread.Sleep(500);
+            }
+            Assert.AreEqual(JobStatus.Completed, info["status"]!.ToObject<JobStatus>(), info + Output());
+            var data = Send(HttpMethod.Get, $"api/Preview/{id}?startIndex=0&maxCount=100", token: token);
+            Assert.AreEqual(HttpStatusCode.OK, data.StatusCode, Body(data) + Output());
+            return JsonConvert.DeserializeObject<PreviewResponse>(Body(data))!.Data.rows.Select(row => string.Join("/", row.values.Select(v => v.value))).ToList();
+        }
+
+        CollectionAssert.AreEqual(new[] { "bolt/21/A", "nut/4/B", "washer/7/C", "pin/3/D", "screw/10/E" }, Preview("Source"), Output());
+        CollectionAssert.AreEqual(new[] { "bolt/21/BOLT:42", "nut/4/NUT:8", "washer/7/WASHER:14", "pin/3/PIN:6", "screw/10/SCREW:20" }, Preview("Transform"), Output());
+        var unknown = Send(HttpMethod.Get, $"api/Preview/{long.MaxValue}?startIndex=0&maxCount=100", token: token);
+        StringAssert.Contains(Body(unknown), $"Data preview process {long.MaxValue} not found.");
+    }
+
+    /// <summary>
     /// A continuous schedule is polled by the monolith's continuous scheduler (ContinuousJobSqlBuilder), which reads
     /// the latest job's records written from JobInfo. Saved after a run-once schedule has fired, its job runs and
     /// reruns, and the polls leave no SQL error in the server's output.

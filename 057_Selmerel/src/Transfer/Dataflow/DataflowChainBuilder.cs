@@ -125,6 +125,8 @@ namespace Selmerel.Transfer
                 chain.StartingItems.Add(item);
             }
 
+            chain.DbDestinationsWithConstraint = new ProcessorChainItemList(chain.AllItems.Where(item => item.Action.IsDbDestinationWithConstraint));
+
             return chain;
         }
 

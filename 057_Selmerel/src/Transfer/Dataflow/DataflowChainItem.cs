@@ -132,7 +132,8 @@ namespace Selmerel.Transfer
         private long _timeTaken;
 
         /// <summary>
-        /// A record from the feeder: counted, then the following single steps run on it.
+        /// A record from the feeder: counted, then the following single steps run on it, and it completes as other
+        /// steps' records do (a preview of the reader step takes its records from TaskCompleted).
         /// </summary>
         private void ProcessRead(IFlowPipelineTask task)
         {
@@ -140,6 +141,7 @@ namespace Selmerel.Transfer
 
             CountOutput(task.Processed);
             RunFollowingSingleTasks(task);
+            TaskCompleted?.Invoke(this, new FlowPipelineEventArgs(task));
         }
 
         private void RunProcessor(IFlowPipelineTask task)

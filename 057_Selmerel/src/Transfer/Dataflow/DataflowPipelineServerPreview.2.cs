@@ -485,6 +485,7 @@ namespace Selmerel.Transfer.Dataflow
 					{
 						Record = Convert.ToBase64String(bytes),
 						PreviewJobId = Id,
+						Name = Id.ToString(),
 						Meta = metaString,
 						HasError = record.HasErrors
 					});

@@ -22,6 +22,7 @@ namespace Selmerel.Transfer.Server
 
 		protected override void OnStart()
 		{
+			Status = ServerComponentStatus.Active;
 		}
 
 		protected override void Pulse()

@@ -1396,12 +1396,14 @@ namespace Selmerel.Transfer.Server
             if (ComponentTypes.HasFlag(ServerComponentTypes.PreviewJobManager) && JaldaLinContext.ProductType == ProductType.MonolithServer)
             {
                 PreviewJobManager = new ServerComponentInProcPreviewJobManager(this);
+                PreviewJobManager.Start();
                 return;
             }
 
             if (ComponentTypes.HasFlag(ServerComponentTypes.PreviewJobManager))
             {
                 PreviewJobManager = new ServerComponentPreviewJobManager(this);
+                PreviewJobManager.Start();
                 return;
             }
 
