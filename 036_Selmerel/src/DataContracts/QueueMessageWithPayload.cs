@@ -10,6 +10,8 @@ namespace Selmerel.DataContracts;
 /// </summary>
 public abstract class QueueMessageWithPayload<T> : IQueueMessage, IHasHostname where T : class
 {
+    // The payload travels in the payload table (SetObject/GetObject): only its ObjectId goes on the bus.
+    [System.Text.Json.Serialization.JsonIgnore]
     public T Object { get; set; }
     public string TenantName { get; set; }
     public long ObjectId { get; set; }

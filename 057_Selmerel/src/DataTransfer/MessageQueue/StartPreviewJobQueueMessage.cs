@@ -12,8 +12,10 @@ public class StartPreviewJobQueueMessage : QueueMessageWithPayload<Job>, IHasAut
     public User User { get; set; }
 
     /// <summary>
-    /// Protected parameterless constructor leaves AuthToken and User null until they are set.
+    /// Protected parameterless constructor, the one the bus's deserializer uses; it leaves AuthToken and User null
+    /// until they are set.
     /// </summary>
+    [System.Text.Json.Serialization.JsonConstructor]
     protected StartPreviewJobQueueMessage() : base()
     {
     }

@@ -26,7 +26,7 @@ namespace Selmerel.Transfer.Server
 			{
 				Status = monitoringInfo.Status.GetDescription(),
 				Id = process.Id,
-				Name = monitoringInfo.Name,
+				Name = monitoringInfo.Name ?? process.Name,
 				ServerName = process.ServerName,
 				ErrorInfo = monitoringInfo.ErrorInfo,
 				StartTime = monitoringInfo.StartTime,
