@@ -100,7 +100,7 @@ namespace Selmerel.ServerManager
         {
             RepositoryGenerationDetails GetRepoDetails(string script)
             {
-                return new RepositoryGenerationDetails(Assembly.Load("Selmerel.DataContracts").GetManifestResourceStream(script), GetFileName(script));
+                return new RepositoryGenerationDetails(Assembly.Load("Selmerel").GetManifestResourceStream(script), GetFileName(script));
             }
 
             string GetFileName(string script)

@@ -42,8 +42,7 @@ public class PythonRunSettings
     private static readonly string[] aiAgentDependencies = new[]
     {
         "import clr",
-        "clr.AddReference(\"Selmerel.DataTransfer\")",
-        "clr.AddReference(\"Selmerel.DataContracts\")",
+        "clr.AddReference(\"Selmerel\")",
         "from Selmerel.Transfer.AiAgent import *",
         "from Selmerel.DataTransfer.AIFeatures import *",
         "from Selmerel.DataContracts.PythonServer import *",

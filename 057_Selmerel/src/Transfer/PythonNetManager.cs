@@ -152,8 +152,7 @@ public class PythonNetManager
 
 	public static string PythonDependencies = $"""
 	                                           import clr
-	                                           clr.AddReference("Selmerel.DataTransfer")
-	                                           clr.AddReference("Selmerel.DataContracts")
+	                                           clr.AddReference("Selmerel")
 	                                           from Selmerel.Transfer.AiAgent import *
 	                                           from Selmerel.DataTransfer.AIFeatures import *
 	                                           from Selmerel.DataContracts.PythonServer import *

@@ -87,7 +87,7 @@ namespace Selmerel.DataContracts.Repository
         /// </summary>
         private string GetCreateTemplatesScript()
         {
-            var asm = Assembly.Load("Selmerel.DataContracts");
+            var asm = Assembly.Load("Selmerel");
             using var stream = asm
                 .GetManifestResourceStream("Selmerel.DataContracts.Resources.CreateTemplateSchemaPostgreSql.sql");
 
@@ -206,7 +206,7 @@ namespace Selmerel.DataContracts.Repository
         /// </summary>
         private string GetSqlScript(string resourceName)
         {
-            var asm = Assembly.Load("Selmerel.DataContracts");
+            var asm = Assembly.Load("Selmerel");
             using var stream = asm.GetManifestResourceStream(resourceName);
 
             if (stream == null)

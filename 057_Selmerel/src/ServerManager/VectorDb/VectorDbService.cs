@@ -100,7 +100,7 @@ namespace Selmerel.ServerManager.VectorDb
         }
 
         /// <summary>
-        /// Reads the embedded JSON list from the Selmerel.DataContracts assembly. JSON that
+        /// Reads the embedded JSON list from the Selmerel assembly. JSON that
         /// deserializes to null, such as the literal null, gives an empty list and so an update
         /// that does nothing.
         /// </summary>
@@ -108,7 +108,7 @@ namespace Selmerel.ServerManager.VectorDb
         {
             try
             {
-                var assembly = Assembly.Load("Selmerel.DataContracts");
+                var assembly = Assembly.Load("Selmerel");
                 using (var stream = assembly.GetManifestResourceStream(EmbeddingsResourcePath))
                 {
                     if (stream == null)

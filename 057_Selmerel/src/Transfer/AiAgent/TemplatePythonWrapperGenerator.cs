@@ -70,7 +70,7 @@ public class TemplatePythonWrapperGenerator
             sb.AppendLine("import clr");
             sb.AppendLine();
             sb.AppendLine("# Load Selmerel assemblies");
-            sb.AppendLine("clr.AddReference('Selmerel.DataTransfer')");
+            sb.AppendLine("clr.AddReference('Selmerel')");
             sb.AppendLine(
                 "from Selmerel.DataTransfer.AIFeatures.AiAgent.Template import AiTemplateContext");
         }

@@ -202,8 +202,8 @@ internal static class AiFlowDbInitializer
     {
         try
         {
-            // Load embedded SQL resource from Selmerel.DataContracts assembly
-            var assembly = System.Reflection.Assembly.Load("Selmerel.DataContracts");
+            // Load embedded SQL resource from the Selmerel assembly
+            var assembly = System.Reflection.Assembly.Load("Selmerel");
             string resourceName = "Selmerel.DataContracts.Resources.CreateChatSchemaSqlite.sql";
 
             using var stream = assembly.GetManifestResourceStream(resourceName);
