@@ -57,7 +57,8 @@ public class PythonNetEnvironmentOptions : NamedBase
         }
         else
         {
-            libraryFile = "/usr/lib/python3.11/config-3.11-x86_64-linux-gnu/libpython3.11.so";
+            // Debian's libpython3.11 names its library under the machine's multiarch triplet.
+            libraryFile = $"/usr/lib/python3.11/config-3.11-{(RuntimeInformation.ProcessArchitecture == Architecture.Arm64 ? "aarch64" : "x86_64")}-linux-gnu/libpython3.11.so";
             executableFile = pythonPath;
         }
 

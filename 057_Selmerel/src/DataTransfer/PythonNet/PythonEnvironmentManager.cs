@@ -112,8 +112,9 @@ public class PythonEnvironmentManager : PythonEnvironmentManagerBase
         _quaneniaCacheDir = pythonEnvironmentOptions.QuaneniaCacheDirectory.UncPath;
 
         // The deployments and functions packages live inside site-packages, so the venv
-        // interpreter can import them.
-        _sitePackagesDir = Path.Combine(_venvPath, "lib", "site-packages");
+        // interpreter can import them: lib/site-packages on Windows, lib/python3.11/site-packages
+        // elsewhere (the 3.11 of the interpreter library the options name).
+        _sitePackagesDir = OperatingSystem.IsWindows() ? Path.Combine(_venvPath, "lib", "site-packages") : Path.Combine(_venvPath, "lib", "python3.11", "site-packages");
         _appDevDir = Path.Combine(_sitePackagesDir, "deployments");
         _functionsDevDir = Path.Combine(_sitePackagesDir, "functions");
         _scriptDir = pythonEnvironmentOptions.PythonInterpreterScriptsPath.UncPath;

@@ -61,8 +61,8 @@ public sealed class PythonTenantEnvironmentManager : PythonEnvironmentManagerBas
     {
         var o   = JaldaLinContext.PythonEnvironmentOptions;
 
-        // All tenant paths come from the shared options. The site-packages path assumes the
-        // Windows venv layout (lib/site-packages).
+        // All tenant paths come from the shared options. The site-packages path is the venv
+        // layout of the platform (lib/site-packages on Windows, lib/python3.11/site-packages elsewhere).
         _baseDir     = o.BasePythonFilesPath.UncPath;
         _tenantDir   = Path.Combine(_baseDir, _tenantName);
         _venvPath    = Path.Combine(_tenantDir, "venv");
@@ -74,7 +74,7 @@ public sealed class PythonTenantEnvironmentManager : PythonEnvironmentManagerBas
         _newScriptDir= Path.Combine(_tenantDir, "PythonInterpreterScripts");
         _pythonPath  = o.PythonExecutablePath.UncPath;
 
-        _sitePackagesDir = Path.Combine(_venvPath, "lib", "site-packages");
+        _sitePackagesDir = OperatingSystem.IsWindows() ? Path.Combine(_venvPath, "lib", "site-packages") : Path.Combine(_venvPath, "lib", "python3.11", "site-packages");
         _appDevDir       = Path.Combine(_sitePackagesDir, "deployments");
         _functionsDevDir = Path.Combine(_sitePackagesDir, "functions");
 
