@@ -16,7 +16,7 @@ using Python.Runtime;
 
 namespace Selmerel.Transfer.Server;
 
-internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager, IAiProcessManager
+internal class ServerComponentAiProcessManager : ServerComponentAiNonJobManager, IAiProcessManager, IAiJobManager
 {
     private readonly int _orphanProcessRecoveryCutOffInMinutes = 30;
     private readonly ConcurrentDictionary<long, AiFlowServerProcess> _activeProcesses;
