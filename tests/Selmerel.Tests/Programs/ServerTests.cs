@@ -366,8 +366,10 @@ public class ServerTests
     /// carries the AI service's chat hub) starts a default agent's chat with its client id; the AI flow job runs in
     /// the server, greets the client and waits; the client's message reaches the job over the server's bus, and the
     /// job's LLM call fails to reach the model (no OpenAI service here; the key is a placeholder), which the agent
-    /// reports back. The agent is the designer's new AI flow, its nodes' Python code emptied (they then use their
-    /// template text); it is stored where the server reads its default agents.
+    /// reports back. The agent is the designer's new AI flow as AddDefaultActions writes it, stored where the server
+    /// reads its default agents: its nodes' Python code runs in the server (the Start node's code names the agent in
+    /// the greeting, the LlmCall node's code puts the client's message into its template, the prompt the job's trace
+    /// shows). The same flow with LlmCall code that fails on that message ends the session with the Python error.
     /// </summary>
     [TestMethod]
     public void AnAiFlowChatStartedOnTheServerAnswersOnItsHub()
@@ -380,15 +382,23 @@ public class ServerTests
         JaldaLinContext.Functions ??= new FunctionManager();
         JaldaLinContext.Client.Servers ??= new lorlaviacl.CLClientApis();
         ItemDataManager.LoadItemDatasForTests();
-        var flow = new Selmerel.Transfer.AiAgent.AiFlowDocument { Name = "ChatAgent" };
-        flow.AddDefaultActions();
-        flow.ItemDatas.ToList().ForEach(item => item.PythonCode = "");
         var agents = Path.Combine(Path.GetDirectoryName(ProgramDll("Selmerel.Server"))!, "Resources", "AiDefaultAgents", "DefaultAgents.db");
         Directory.CreateDirectory(Path.GetDirectoryName(agents)!);
-        new AiDefaultAgentsPersister(agents, true).AddOrUpdateFlow(new DefaultAgentInfo
+        Selmerel.Transfer.AiAgent.AiFlowDocument Store(string name, string llmCallCode = null)
         {
-            AgentName = flow.Name, AgentResourcePath = flow.Name, AgentType = DefaultAgentType.AiFlow, XmlFileData = XmlConverter.ClassObjectToXml(flow)
-        });
+            var flow = new Selmerel.Transfer.AiAgent.AiFlowDocument { Name = name };
+            flow.AddDefaultActions();
+            if (llmCallCode != null)
+                ((Selmerel.Transfer.AiAgent.AiFlowItemDataLlmCall)flow.Actions["LlmCall"].ItemData).PythonCode = llmCallCode;
+            new AiDefaultAgentsPersister(agents, true).AddOrUpdateFlow(new DefaultAgentInfo
+            {
+                AgentName = name, AgentResourcePath = name, AgentType = DefaultAgentType.AiFlow, XmlFileData = XmlConverter.ClassObjectToXml(flow)
+            });
+            return flow;
+        }
+        var chatAgent = Store("ChatAgent");
+        Store("FailingAgent", "def build_prompt(agent_context : AiAgentContext, data_context : AiDataContext) -> TemplateParams :\n"
+            + "    userQuery = agent_context.State.InputMessage.Message\n    if userQuery == 'Hello':\n        raise ValueError('no answer for ' + userQuery)\n    return TemplateParams(userQuery)");
 
         var replies = new System.Collections.Concurrent.BlockingCollection<WebMessageDTO>();
         var hub = new HubConnectionBuilder().WithUrl(_baseUri + "chathub").Build();
@@ -398,18 +408,27 @@ public class ServerTests
         {
             WebMessageDTO Next() => replies.TryTake(out var message, TimeSpan.FromSeconds(60)) ? message : throw new AssertFailedException("No reply\n" + Output());
             var clientId = Next().ClientId;
-            var chat = Send(HttpMethod.Post, $"api/Chat/CreateDefaultAgentChat/{flow.Name}/{clientId}", token: token);
-            Assert.AreEqual("Success", (string)JObject.Parse(Body(chat))["responseType"], Body(chat));
-            // The start node's greeting, then the input node's prompt, in the session the job saved.
-            Next();
-            var waiting = Next();
-            Assert.AreEqual("Waiting for input", waiting.Payload);
+            (string Answer, long JobId) Chat(string agent)
+            {
+                var chat = Send(HttpMethod.Post, $"api/Chat/CreateDefaultAgentChat/{agent}/{clientId}", token: token);
+                Assert.AreEqual("Success", (string)JObject.Parse(Body(chat))["responseType"], Body(chat));
+                // The start node's greeting (its code names the agent), then the input node's prompt.
+                Assert.AreEqual("Chat Agent has started.", Next().Payload, Output());
+                var waiting = Next();
+                Assert.AreEqual("Waiting for input", waiting.Payload);
+                hub.InvokeAsync("SendMessage", new WebMessageDTO { SessionId = waiting.SessionId, Payload = "Hello" }).Wait();
+                return (Next().Payload, waiting.AiAgentJobId);
+            }
 
-            hub.InvokeAsync("SendMessage", new WebMessageDTO { SessionId = waiting.SessionId, Payload = "Hello" }).Wait();
-
-            var answer = Next().Payload;
+            var (answer, jobId) = Chat("ChatAgent");
             StringAssert.StartsWith(answer, "Session terminated due to error : ", Output());
             StringAssert.Contains(answer, "api.openai.com", Output());
+            WaitForJob(jobId, token);
+            var trace = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Job/{jobId}?maxItems=100&severity=Verbose", token: token)));
+            var prompt = trace["traceItems"]!.Single(item => (string)item["message"] == "Sending Prompt to LLM");
+            Assert.AreEqual(((Selmerel.Transfer.AiAgent.AiFlowItemDataLlmCall)chatAgent.Actions["LlmCall"].ItemData).Template.Text.Replace("{UserQuery}", "Hello"), (string)prompt["sqlStatement"]);
+
+            Assert.AreEqual("Session terminated due to error : Error running Python code in node 'LlmCall': no answer for Hello", Chat("FailingAgent").Answer, Output());
         }
         finally
         {
