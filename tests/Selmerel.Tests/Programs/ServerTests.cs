@@ -424,8 +424,12 @@ public class ServerTests
             StringAssert.StartsWith(answer, "Session terminated due to error : ", Output());
             StringAssert.Contains(answer, "api.openai.com", Output());
             WaitForJob(jobId, token);
-            var trace = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Job/{jobId}?maxItems=100&severity=Verbose", token: token)));
-            var prompt = trace["traceItems"]!.Single(item => (string)item["message"] == "Sending Prompt to LLM");
+            // The job's trace is written behind its end: read until the prompt's line is in.
+            JToken prompt = null;
+            for (var tries = 0; prompt == null && tries < 40; tries++, Thread.Sleep(tries > 1 ? 500 : 0))
+                prompt = JObject.Parse(Body(Send(HttpMethod.Get, $"api/Job/{jobId}?maxItems=100&severity=Verbose", token: token)))["traceItems"]!
+                    .SingleOrDefault(item => (string)item["message"] == "Sending Prompt to LLM");
+            Assert.IsNotNull(prompt, Output());
             Assert.AreEqual(((Selmerel.Transfer.AiAgent.AiFlowItemDataLlmCall)chatAgent.Actions["LlmCall"].ItemData).Template.Text.Replace("{UserQuery}", "Hello"), (string)prompt["sqlStatement"]);
 
             Assert.AreEqual("Session terminated due to error : Error running Python code in node 'LlmCall': no answer for Hello", Chat("FailingAgent").Answer, Output());
