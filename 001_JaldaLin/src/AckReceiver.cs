@@ -89,23 +89,26 @@ public class AckReceiver : IAckReceiver
     {
         Logger.Info(TAG, "");
 
+        CancellationTokenSource cts = null;
+        ILightsObserver lightsObserver = null;
+
         try
         {
-            _cts = new();
+            _cts = cts = new();
             _observers = new();
             _compressedFailed = false;
             _fastQueryCounter = 0;
-            _lightsObserver = CreateLightsObserver();
-            _lightsObserver.Start();
+            _lightsObserver = lightsObserver = CreateLightsObserver();
+            lightsObserver.Start();
 
             // Gives the lights observer a second to start before the first query.
-            await Task.Delay(1000, _cts.Token);
+            await Task.Delay(1000, cts.Token);
 
             while (true)
             {
                 Logger.Info(TAG, ">>>>>>>>>>>>AckReceiver loop >>>>>>>>>>>>");
 
-                if (_cts.IsCancellationRequested)
+                if (cts.IsCancellationRequested)
                 {
                     // Cancellation ends up in finally, which clears the state and stops the lights
                     // observer.
@@ -121,19 +124,19 @@ public class AckReceiver : IAckReceiver
                 }
                 else
                 {
-                    var bridgeObserver = _lightsObserver as IBridgeLightObserver;
+                    var bridgeObserver = lightsObserver as IBridgeLightObserver;
 
                     // needs TalkbackData
                     AckDataList acks = null;
 
                     if (bridgeObserver == null || _compressedFailed)
                     {
-                        acks = await GetAcks(_cts);
+                        acks = await GetAcks(cts);
                     }
                     else
                     {
                         DataService.Instance.LightObserver_ProcessLights();
-                        acks = await GetAcksCompressed(_cts);
+                        acks = await GetAcksCompressed(cts);
 
                         if (acks != null)
                         {
@@ -150,7 +153,7 @@ public class AckReceiver : IAckReceiver
                     if (acks == null)
                     {
                         // A failed read waits 5 seconds and skips the fast-mode countdown.
-                        await Task.Delay(5000, _cts.Token);
+                        await Task.Delay(5000, cts.Token);
                         continue;
                     }
 
@@ -179,7 +182,7 @@ public class AckReceiver : IAckReceiver
                 }
 
                 Logger.Info(TAG, $"_fastQueryCounter:{_fastQueryCounter}, delay:{delay}");
-                await Task.Delay(delay, _cts.Token);
+                await Task.Delay(delay, cts.Token);
             }
         }
         catch (TaskCanceledException ex)
@@ -192,9 +195,12 @@ public class AckReceiver : IAckReceiver
         }
         finally
         {
-            _cts = null;
-            _observers = null;
-            _lightsObserver?.Stop();
+            if (_cts == cts)
+            {
+                _cts = null;
+                _observers = null;
+            }
+            lightsObserver?.Stop();
 
             Logger.Info(TAG, "------ AckReceiver finally ------");
         }
@@ -317,6 +323,7 @@ public class AckReceiver : IAckReceiver
         }
         catch (Exception ex)
         {
+            _compressedFailed = true;
             Logger.Info(TAG, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             Logger.Info(TAG, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
             Logger.Info(TAG, ">>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>>");
