@@ -17,6 +17,7 @@ public class AppInstanceBle
 public class AppInstanceBleFinder
 {
     private Timer _timer;
+    private readonly object _lock = new object();
 
     public List<AppInstanceBle> Items { get; private set; }
 
@@ -52,7 +53,8 @@ public class AppInstanceBleFinder
     {
         try
         {
-            OnReceiveAppInstance(payload);
+            lock (_lock)
+                OnReceiveAppInstance(payload);
         }
         catch (Exception)
         {
@@ -64,7 +66,8 @@ public class AppInstanceBleFinder
 
     public void OnRefresh(object state = null)
     {
-        CleanItems();
+        lock (_lock)
+            CleanItems();
     }
 
     private void OnReceiveAppInstance(BridgeScan payload)
@@ -72,6 +75,8 @@ public class AppInstanceBleFinder
         var app = Items.FirstOrDefault(a => a.Id.Equals(payload.Id));
         if (app != null)
         {
+            app.Name = payload.Name;
+            app.TimeStamp = Environment.TickCount;
             CleanItems();
             return;
         } 
