@@ -121,6 +121,11 @@ namespace JaldaLin
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
+                if (!ReferenceEquals(BindingContext, vm))
+                {
+                    return;
+                }
+
                 _name.Text = vm.Name;
                 // The date format is fixed, day first, whatever the culture. The culture only
                 // affects how the digits are written.
