@@ -180,6 +180,8 @@ public abstract class BaseSlider : Grid
 
         TouchBegan?.Invoke();
 
+        _lastX = x;
+
         // Boost is armed only when the press lands between 10 units and a third of the track width
         // from the picker.
         if (Math.Abs(x - PickerX()) < _boostDistance && Math.Abs(x - PickerX()) > _minBoostDistance)
