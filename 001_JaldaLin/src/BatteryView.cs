@@ -179,6 +179,7 @@ namespace JaldaLin
             var isRunning = _normal.IsAnimationRunning();
             if (_isCharging)
             {
+                _normal.IsCharging = true;
                 if (!isRunning)
                 {
                     _normal.RunAnimation();
