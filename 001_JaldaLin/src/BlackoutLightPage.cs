@@ -96,8 +96,12 @@ namespace JaldaLin
                 if (light == null)
                 {
                     var index = configs.IndexOf(config);
-                    light = _lights.ElementAt(index);
+                    light = _lights.ElementAtOrDefault(index);
+                    if (light == null || temp.Contains(light))
+                        light = _lights.FirstOrDefault(l => !temp.Contains(l));
                 }
+                if (light == null)
+                    break;
                 temp.Add(light);
             }
             _lights = temp;
@@ -213,12 +217,12 @@ namespace JaldaLin
             // CurrentConfigurationChanged). The combo is built only when names exist and the
             // current configuration is stored. Otherwise _nameControl stays null, which turns off
             // the name and next-light handling.
-            var names = Blackout.Configurations.Select(x => x.Name).Where(x => !string.IsNullOrEmpty(x)).ToList();
+            var names = Blackout.Configurations.Select(x => x.Name ?? string.Empty).ToList();
 
-            if (names.Any() && currentConfigurationContains)
+            if (names.Any(x => !string.IsNullOrEmpty(x)) && currentConfigurationContains)
             {
                 names.Insert(0, string.Empty);
-                var namesDict = names.ToDictionary(x => names.IndexOf(x), x => x);
+                var namesDict = names.Select((x, i) => new { x, i }).ToDictionary(p => p.i, p => p.x);
                 _nameLabel = new SelmerelLabel { Text = Localization.Current.general_name };
                 _nameControl = new TextComboBox<int> { Data = namesDict };
                 _nameControl.ValueChanged += CurrentConfigurationChanged;
@@ -298,6 +302,8 @@ namespace JaldaLin
         {
             // Minus one undoes the blank entry 0. Data is reselected before the controls are
             // refreshed, and the check runs last because it reads controller state.
+            if (_nameControl.Value < 1 || _nameControl.Value > _lights.Count())
+                return;
             SelectConfiguration(_nameControl.Value - 1);
             UpdateControls();
             CheckConfiguration();
@@ -362,6 +368,7 @@ namespace JaldaLin
             var strobe = _data.Strobe.Get();
             
             _controller.UpdateDmxData(address, pixels, strobe, (DmxFan)(-2), table, -2, failure, dimmerCurve, acFailure);
+            _runtimeControl.Value = _data.Runtime.Get();
 
             if (_nameControl == null)
                 return;
