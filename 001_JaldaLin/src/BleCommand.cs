@@ -52,7 +52,7 @@ public class BleCommand
         {
             if (!raw.EndsWith("\n")) throw new Exception("command string must end in '\\n'");
 
-            var dict = raw.Split('&').Select(x => x.Split('=')).ToDictionary(x => x.First(), x => x.ElementAtOrDefault(1));
+            var dict = raw.Substring(0, raw.Length - 1).Split('&').Select(x => x.Split(new[] { '=' }, 2)).ToDictionary(x => x.First(), x => x.ElementAtOrDefault(1));
             var command = new BleCommand();
             foreach (var kvp in dict)
             {
