@@ -22,10 +22,11 @@ public class BlePeerSender: IPeerConfigSender, IControllerClient
     {
         Logger.Info(TAG);
         
-        // A second send is only logged; it goes on and replaces the running token source.
+        // A second send is logged and skipped while the running one holds the token source.
         if (_cts != null)
         {
             Logger.Error(TAG, "Send data to " + address + " already in process");
+            return;
         }
         
         try
@@ -46,6 +47,7 @@ public class BlePeerSender: IPeerConfigSender, IControllerClient
             if (!result.Success)
             {
                 Logger.Error(TAG, "Can't establish connection to " + address);
+                _controller.Close();
                 return;
             }
             
@@ -65,6 +67,7 @@ public class BlePeerSender: IPeerConfigSender, IControllerClient
         catch (Exception e)
         {
             Logger.Error(TAG, e);
+            _controller.Close();
         }
         finally
         {
