@@ -140,9 +140,9 @@ public class BluetoothWorkerDroid : Thread
 
                 int av = _inStream.ReadByte();
 
-                // ReadByte returns -1 at end of stream; the loop keeps reading instead of ending.
+                // ReadByte returns -1 at end of stream; the link is then treated as disconnected.
                 if (av == -1)
-                    continue;
+                    throw new System.Exception("End of stream");
 
                 string s = BinModeHelper.DecodeTelegram((byte) av);
                 sb.Append(s);
