@@ -10,10 +10,10 @@ public class BoolInvertConverter : IValueConverter
         => !(bool) value;
 
     /// <summary>
-    /// Returns the value as it is, without inverting it back.
+    /// Inverts the value back. Throws if the value is not a bool.
     /// </summary>
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        => value;
+        => !(bool) value;
 
     public object ProvideValue(IServiceProvider serviceProvider)
         => this;
