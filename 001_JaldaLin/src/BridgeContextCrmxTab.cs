@@ -55,7 +55,8 @@ public class BridgeContextCrmxTab : BridgeContextTab, ICrmxStatusListener
             var rx = await CrmxNavigation.GetMode();
             _mode.IsToggled = !rx;
             // The handler is attached only after the initial value is set, so loading the mode
-            // does not send a switch command; each appearance adds it again.
+            // does not send a switch command; it is detached first so it is attached only once.
+            _mode.Toggling -= ModeTogglingHandler;
             _mode.Toggling += ModeTogglingHandler;
 
             UpdateContent();
