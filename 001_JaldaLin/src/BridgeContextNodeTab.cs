@@ -201,6 +201,7 @@ public class BridgeContextNodeTab : BridgeContextTab {
     }
 
     private async void UniverseClickedHandler(object sender, EventArgs e) {
+        if (_cache == null) return;
         var universe = _cache.Universe.Value;
         // The allowed range is 1 to 65535, which keeps 0 out, since 0 is the query value used in
         // Refresh.
