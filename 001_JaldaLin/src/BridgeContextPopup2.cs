@@ -26,6 +26,7 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
     private readonly BridgeContextPopupTabContainer _tabs;
 
     private bool _working;
+    private bool _loopRunning;
 
     public BridgeContextPopup2(Bridge bridge) {
         Logger.Info(TAG, "", ".ctor");
@@ -148,8 +149,10 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
         base.OnAppearing();
         _working = true;
         _bridge.Changed += BridgeRuntimeChangedHandler;
-        // Not awaited; the loop runs until OnDisappearing clears _working.
-        Worker();
+        // Not awaited; the loop runs until OnDisappearing clears _working. A loop still finishing
+        // its last pass keeps running instead of a second one being started.
+        if (!_loopRunning)
+            Worker();
     }
 
     protected override void OnDisappearing() {
@@ -173,8 +176,13 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
     /// and re-checks which tabs are visible.
     /// </summary>
     private async Task Worker() {
-        while (_working) 
-            await WorkerImpl();
+        _loopRunning = true;
+        try {
+            while (_working) 
+                await WorkerImpl();
+        } finally {
+            _loopRunning = false;
+        }
     }
 
     private async Task WorkerImpl() {
@@ -232,8 +240,15 @@ public class BridgeContextPopup2 : BasePopup, INavigationBridgeElement, IScrollP
             } while (!_cts.IsCancellationRequested);
 
             throw new OperationCanceledException();
-        } catch {
+        } catch (OperationCanceledException) {
             // ignored
+        } catch (Exception ex) {
+            Logger.Info(TAG, $"error:{ex.Message}", "WorkerImpl");
+            try {
+                await Task.Delay(_tabRadioGroup.Value == 0 ? 500 : 3000, _cts?.Token ?? CancellationToken.None);
+            } catch (OperationCanceledException) {
+                // ignored
+            }
         } finally {
             Logger.Info(TAG, "", "WorkerImpl");
             _cts = null;
