@@ -54,6 +54,7 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
 
     async void Worker()
     {
+        var cts = _cts;
         try
         {
             while (true)
@@ -65,7 +66,7 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
                 _cts2 = new();
 
                 var delay = GetDelay();
-                var delayTask = Task.Delay(delay, _cts.Token);
+                var delayTask = Task.Delay(delay, cts.Token);
                 // The second timer runs twice as long, so normally only the first one completes.
                 var delay2Task = Task.Delay(delay * 2, _cts2.Token);
 
@@ -75,9 +76,9 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
                 }
                 catch { }
 
-                // Stop sets _cts to null, so this line may throw instead; both paths leave through
-                // the outer catch.
-                if (_cts.IsCancellationRequested)
+                // Stop cancels this worker's own token source, so the loop leaves through the
+                // outer catch.
+                if (cts.IsCancellationRequested)
                 {
                     throw new TaskCanceledException();
                 }
@@ -100,8 +101,11 @@ public class BridgeLightObserver : ILightsObserver, IAckObserver, IAckObserver2,
         }
         finally
         {
-            _cts = null;
-            _cts2 = null;
+            if (_cts == null || _cts == cts)
+            {
+                _cts = null;
+                _cts2 = null;
+            }
         }
     }
 
