@@ -18,6 +18,7 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
     private CancellationTokenSource? _disconnectCts;
     private CancellationTokenSource? _unpairCts;
     private Bridge? _bridgeToConnect;
+    private Task? _connectTask;
     private TaskCompletionSource<bool>? _enableBluetoothTcs;
 
     public static void Init()
@@ -279,28 +280,36 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
                 // Polls the version with command 1002 up to 10 times, 500 ms timeout each plus a
                 // 100 ms pause on a null reply: about 6 seconds at most. The loop continues even
                 // when no reply comes.
-                for (var index = 0; index < 10; index++)
+                InitResult? initResult = null;
+                try
                 {
-                    Logger.Info(TAG, $"Check Version {index}...");
-                    BoxCommand versionCheck = new BoxCommand() { IsNoTargetCommand = true, SendToFront = true };
-                    versionCheck.AddParam(1002, null);
-                    var vcres = (CoreServiceResponse)await CoreService.Current.Async_SendCommand(
-                        1002, versionCheck, _connectCts, 500);
-                    if (vcres != null)
+                    for (var index = 0; index < 10; index++)
                     {
-                        Logger.Info(TAG, $"vcres:{vcres}");
-                        break;
+                        Logger.Info(TAG, $"Check Version {index}...");
+                        BoxCommand versionCheck = new BoxCommand() { IsNoTargetCommand = true, SendToFront = true };
+                        versionCheck.AddParam(1002, null);
+                        var vcres = (CoreServiceResponse)await CoreService.Current.Async_SendCommand(
+                            1002, versionCheck, _connectCts, 500);
+                        if (vcres != null)
+                        {
+                            Logger.Info(TAG, $"vcres:{vcres}");
+                            break;
+                        }
+                        else
+                            await Task.Delay(100, _connectCts.Token);
                     }
-                    else
-                        await Task.Delay(100, _connectCts.Token);
-                }
 
-                var isBinModeDisabled = AppFeatures.Dev.BinModeDisable;
-                Logger.Info(TAG, "call SendInitCommandsAsync...");
-                // A null init result means the bridge is unusable; it falls through with
-                // disconecting set and is torn down.
-                var initResult = await CoreService.Current.SendInitCommandsAsync(isBinModeDisabled, _connectCts);
-                Logger.Info(TAG, "called SendInitCommandsAsync");
+                    var isBinModeDisabled = AppFeatures.Dev.BinModeDisable;
+                    Logger.Info(TAG, "call SendInitCommandsAsync...");
+                    // A null init result means the bridge is unusable; it falls through with
+                    // disconecting set and is torn down.
+                    initResult = await CoreService.Current.SendInitCommandsAsync(isBinModeDisabled, _connectCts);
+                    Logger.Info(TAG, "called SendInitCommandsAsync");
+                }
+                catch (OperationCanceledException e)
+                {
+                    Logger.Warn(TAG, e);
+                }
 
                 if (initResult != null)
                 {
@@ -980,7 +989,8 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
         {
             var b = _bridgeToConnect;
             _bridgeToConnect = null;
-            await Connect2(b);
+            _connectTask = Connect2(b);
+            await _connectTask;
         }
     }
 
@@ -1064,6 +1074,12 @@ public class BridgeService : IBridgeService, IBluetoothAdminClient, IControllerC
         if (bridge.Runtime.State.HasFlag(BridgeState.Connected) || bridge.Runtime.State.HasFlag(BridgeState.Connecting))
         {
             await Disconnect2(true);
+
+            var connectTask = _connectTask;
+            if (_connectCts != null && connectTask != null)
+            {
+                await connectTask;
+            }
         }
 
         await UnpairImpl(bridge);
