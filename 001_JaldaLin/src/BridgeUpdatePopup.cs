@@ -31,6 +31,7 @@ public class BridgeUpdatePopup : SelmerelPopup, IBridgeUpdateListener
                 new RowDefinition { Height = GridLength.Auto },
                 new RowDefinition { Height = GridLength.Auto },
                 new RowDefinition { Height = GridLength.Auto },
+                new RowDefinition { Height = GridLength.Auto },
             }
         };
         {
