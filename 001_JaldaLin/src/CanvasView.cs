@@ -83,8 +83,8 @@ public class CanvasView : SKCanvasView
         float z = (float)scale - 1.0f;
         float xz = z * _scaling.StartX;
         float yz = z * _scaling.StartY;
-        float displayPostX = (float)(CanvasWidth * scaleOrigin.X);
-        float displayPostY = (float)(CanvasHeight * scaleOrigin.Y);
+        float displayPostX = (float)(DisplayWidth * scaleOrigin.X);
+        float displayPostY = (float)(DisplayHeight * scaleOrigin.Y);
 
         // The canvas point under the origin is taken before the scale changes, so it can be mapped
         // back afterwards.
