@@ -151,9 +151,8 @@ public abstract class CarouselTileGrid<TItem, TView, TPage> : BaseCarouselGrid<I
     void ReloadData(bool resetNewItems)
     {
         var data = GetItems();
-        // SkipWhile stops at the first unknown item, so everything after it counts as new,
-        // including items that were already known.
-        var newItems = Items is null ? data : data.SkipWhile(x => Items.Contains(x));
+        // Every item that is not in the current list counts as new, wherever it sits in the data.
+        var newItems = Items is null ? data : data.Where(x => !Items.Contains(x));
         var needSaveNewItems =
             data.Count() >= 1 &&
             newItems.Count() >= 1 &&
