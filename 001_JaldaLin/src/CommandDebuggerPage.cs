@@ -62,9 +62,10 @@ public class CommandDebuggerPage : SelmerelBasePage
         // the page is shown.
         CoreService.Current.CommandDebuggerActive = true;
         CoreService.Current.DebugResponse += CoreServiceResponseHandler;
-        // This toggles the timer, so each appearance alternates between starting and stopping it.
-        // It is not stopped when the page disappears and keeps sending s127.
-        StartStopTimerHandler();
+        // The timer is started on each appearance if it is not already running.
+        // It is stopped when the page disappears.
+        if (!IsTimerStarted())
+            StartStopTimerHandler();
     }
 
     protected override void OnDisappearing()
@@ -72,6 +73,8 @@ public class CommandDebuggerPage : SelmerelBasePage
         base.OnDisappearing();
         CoreService.Current.CommandDebuggerActive = false;
         CoreService.Current.DebugResponse -= CoreServiceResponseHandler;
+        if (IsTimerStarted())
+            StartStopTimerHandler();
     }
 
     private bool IsTimerStarted()
