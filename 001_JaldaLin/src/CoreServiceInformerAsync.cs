@@ -42,6 +42,7 @@ namespace JaldaLin
         private async void Worker()
         {
             _cts = new CancellationTokenSource();
+            var cts = _cts;
 
             try
             {
@@ -126,8 +127,11 @@ namespace JaldaLin
             }
             finally
             {
-                // Cleared on every exit so that Start can run again.
-                _cts = null;
+                // Cleared on exit, unless a newer worker has replaced it, so that Start can run again.
+                if (_cts == cts)
+                {
+                    _cts = null;
+                }
             }
         }
     }
