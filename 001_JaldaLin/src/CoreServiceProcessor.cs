@@ -242,8 +242,8 @@ namespace JaldaLin
         }
 
         /// <summary>
-        /// Holds the master value left by the last param in ProcessTarget, so the value it returns
-        /// comes from the final parameter only.
+        /// Holds the master value from the last param in ProcessTarget that gave one, so the value
+        /// it returns is not cleared by later parameters.
         /// </summary>
         private string _masterValue;
 
@@ -283,14 +283,20 @@ namespace JaldaLin
                 TapSyncHelper.SetManualBeat(requestCommand.Params[7006].Equals("0"));
             }
 
+            _masterValue = "";
             foreach (var param in requestCommand.Params)
             {
-                _masterValue = PostProcessParam(updatedTargets, target, command, param.Key, param.Value, writeNormal,
+                string paramMasterValue = PostProcessParam(updatedTargets, target, command, param.Key, param.Value, writeNormal,
                     writeMaster);
 
-                if (writeMaster && writeNormal && _masterValue.Length > 0)
+                if (paramMasterValue.Length > 0)
                 {
-                    command.AddParam(7, _masterValue);
+                    _masterValue = paramMasterValue;
+                }
+
+                if (writeMaster && writeNormal && paramMasterValue.Length > 0)
+                {
+                    command.AddParam(7, paramMasterValue);
                 }
             }
 
