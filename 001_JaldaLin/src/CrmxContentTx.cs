@@ -24,7 +24,7 @@ public class CrmxContentTx : CrmxContent
         _universeNameEntry.Unfocused += (_, _) =>
         {
             // Sends a rename only when the text differs from the last name read or set.
-            if (!_universeNameEntry.Text.Equals(_universeName))
+            if (!string.Equals(_universeNameEntry.Text, _universeName))
             {
                 _ = UniverseName(_universeNameEntry.Text);
             }
