@@ -28,7 +28,7 @@ public static class CrmxDmxTester
         int currentValue = -1;
         foreach (var kv in data)
         {
-            if (kv.Value != currentValue)
+            if (kv.Value != currentValue || kv.Key != right + 1)
             {
                 if (left >= 0)
                 {
