@@ -73,7 +73,15 @@ public static class CrmxNavigation
                 progress.Message = "CRMX_OVERRIDE_POWER_1500(on)...";
                 await CrmxCore.OverridePower_1500(true, cts);
                 progress.Message = "CRMX_RXTX_MODE_1503...";
-                return await CrmxCore.RxTxMode_1503(null, cts);
+                try
+                {
+                    return await CrmxCore.RxTxMode_1503(null, cts);
+                }
+                catch
+                {
+                    CrmxCore.OverridePower_1500_Sync(false);
+                    throw;
+                }
             }
         }
         catch (TaskCanceledException)
