@@ -21,7 +21,7 @@ public class CustomScrollView : ScrollView
 
     void OnScrolled(object sender, ScrolledEventArgs e)
     {
-        long diff = Environment.TickCount - _timestamp;
+        long diff = Environment.TickCount64 - _timestamp;
 
         // When scrollable, only ignore scrolls once a second has passed since the last lock, so a
         // scroll already in flight at lock time is still snapped back.
@@ -47,7 +47,7 @@ public class CustomScrollView : ScrollView
                 // Capture the offset to hold while locked.
                 _scrollX = ScrollX;
                 _scrollY = ScrollY;
-                _timestamp = Environment.TickCount;
+                _timestamp = Environment.TickCount64;
             }
         }
     }
