@@ -32,8 +32,8 @@ public class DmxFanControl : Grid
         {
             // Buttons are locked while a send is in progress; this does not change the selection
             // shown.
-            _offButton.IsEnabled = !value;
-            _onButton.IsEnabled = !value;
+            _offButton.IsEnabled = !value && _active;
+            _onButton.IsEnabled = !value && _active;
             _isSending = value;
         }
     }
