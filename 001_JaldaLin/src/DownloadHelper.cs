@@ -125,14 +125,14 @@ public static class DownloadHelper
     {
         var directoryInfo = new DirectoryInfo(GetDirectory(source.Type));
         var prefix = source.Prefix;
-        var prefix2 = "(" + source.Prefix; // possible "(XXX)YYY.FR2" for a CUSTOM code XXX
+        var prefix2 = ")" + source.Prefix; // possible "(XXX)YYY.FR2" for a CUSTOM code XXX
         foreach (var file in directoryInfo.GetFiles())
         {
             var name = file.Name;
             if (name.EndsWith(DOWNLOADED))
                 continue;
             bool a = !name.StartsWith(prefix);
-            bool b = !name.StartsWith(prefix2);
+            bool b = !(name.StartsWith("(") && name.IndexOf(')') >= 0 && name.Substring(name.IndexOf(')')).StartsWith(prefix2));
             // A file is deleted when it starts with either prefix.
             if (!(a && b))
             {
