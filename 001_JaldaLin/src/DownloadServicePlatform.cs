@@ -97,6 +97,8 @@ public class DownloadServicePlatform : DownloadService<DownloadFileDroid>
             return;
         }
         Logger.Info(TAG, $"file:{file}");
+        // A delayed file that has not begun yet is dropped from the pending list.
+        _pendingFiles?.Remove(file);
         // Removing by id also cancels the system download if it is still running.
         _downloadManager.Remove(file.Id);
     }
