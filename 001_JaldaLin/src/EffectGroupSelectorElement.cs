@@ -108,7 +108,7 @@ namespace JaldaLin
 				return;
 			}
 			var group = EffectsRepository.GetGroup(_editor.Program.EffectId);
-			int id = group.EffectId;
+			int id = group?.EffectId ?? -1;
 			_selector.GroupEffectId = id;
 
 			UpdateColors();
