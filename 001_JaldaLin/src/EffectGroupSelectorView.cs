@@ -144,7 +144,10 @@ namespace JaldaLin
                             await ScrollToAsync(icon, ScrollToPosition.Center, animated);
                             // Goes through the tap path so Changed is raised exactly as for a user
                             // tap.
-                            IconClickedHandler(icon);
+                            if (icon != _selectedIcon)
+                            {
+                                IconClickedHandler(icon);
+                            }
                         },
                         CancellationToken.None,
                         TaskContinuationOptions.OnlyOnRanToCompletion,
@@ -184,13 +187,16 @@ namespace JaldaLin
                 _selectedIcon.IsSelected = false;
             }
 
+            _selectedIcon = icon;
             const int delay = 200;
             var animated = SystemInfo.Current.IsIOS;
             // The short delay gives the layout time to place the icons before scrolling to one.
             await Task.Delay(delay);
             await ScrollToAsync(icon, ScrollToPosition.Center, animated);
-            _selectedIcon = icon;
-            _selectedIcon.IsSelected = true;
+            if (_selectedIcon == icon)
+            {
+                _selectedIcon.IsSelected = true;
+            }
             // Scroll handling is enabled only from here, after the first programmatic scroll has
             // been issued.
             _initiated = true;
