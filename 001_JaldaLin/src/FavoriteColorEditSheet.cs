@@ -273,6 +273,16 @@ public class FavoriteColorEditSheet : CustomScrollView2, IColorEditorSheet
             {
                 entry.Unfocus();
             }
+            else if (control is Pair pair)
+            {
+                foreach (var child in pair.Children)
+                {
+                    if (child is SelmerelEntry pairEntry)
+                    {
+                        pairEntry.Unfocus();
+                    }
+                }
+            }
         }
 
         DataService.Instance.UpdateFavoriteColor(_colorSelector.SelectedColor, _name.Text,
