@@ -50,7 +50,7 @@ namespace JaldaLin
         public string GetVideo(string name)
         {
             name = Path.HasExtension(name) ? name : name + ".mp4";
-            return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + name + "$"));
+            return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + Regex.Escape(name) + "$"));
         }
         public IEnumerable<string> GetVideoFiles() => _names.Where(n => RegexIsMatch(n, @"\.mp4$"));
         public string GetThumbnail(string video, string name)
@@ -58,11 +58,11 @@ namespace JaldaLin
             if (string.IsNullOrEmpty(name))
                 name = Path.GetFileNameWithoutExtension(video);
             if (Path.HasExtension(name))
-                return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + name + "$"));
+                return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + Regex.Escape(name) + "$"));
             
-            var thmbnailFile = _names.FirstOrDefault(n => RegexIsMatch(n, "^" + name + "\\.jpg$"));
+            var thmbnailFile = _names.FirstOrDefault(n => RegexIsMatch(n, "^" + Regex.Escape(name) + "\\.jpg$"));
             if (thmbnailFile != null) return thmbnailFile;
-            return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + name + "\\.png$"));
+            return _names.FirstOrDefault(n => RegexIsMatch(n, "^" + Regex.Escape(name) + "\\.png$"));
         }
         private bool RegexIsMatch(string input, string pattern)
         {
