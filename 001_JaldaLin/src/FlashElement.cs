@@ -104,9 +104,10 @@ namespace JaldaLin
             {
                 // If the slider already exists, only resync its value and keep the same control
                 // instead of adding it again.
-                if (_flashSlider != null && (int)_flashSlider.Value != _flashValue)
+                if (_flashSlider != null)
                 {
-                    _flashSlider.Value = _flashValue;
+                    if ((int)_flashSlider.Value != _flashValue)
+                        _flashSlider.Value = _flashValue;
                     return;
                 }
 
