@@ -197,9 +197,9 @@ public static class ForegroundDownloader
             using (var stream = await client.OpenReadTaskAsync(url))
             {
                 byte[] buffer = new byte[4096];
-                // Throws when the server sends no Content-Length; that lands in the general catch
-                // and the download returns null.
-                int totalBytes = int.Parse(client.ResponseHeaders[HttpResponseHeader.ContentLength]);
+                // Without a Content-Length header the total stays 0; it only feeds the progress
+                // display.
+                int.TryParse(client.ResponseHeaders[HttpResponseHeader.ContentLength], out int totalBytes);
 
                 while (true)
                 {
@@ -211,9 +211,8 @@ public static class ForegroundDownloader
                     }
 
                     // The file is reopened for every 4096-byte chunk, appending after the first
-                    // one, so an existing file at the destination is appended to rather than
-                    // replaced.
-                    var fileMode = File.Exists(destination) ? FileMode.Append : FileMode.Create;
+                    // one, so an existing file at the destination is replaced by the first chunk.
+                    var fileMode = receivedBytes > 0 ? FileMode.Append : FileMode.Create;
                     using (var fs = new FileStream(destination, fileMode, FileAccess.Write))
                     {
                         await fs.WriteAsync(buffer, 0, bytesRead, token);
