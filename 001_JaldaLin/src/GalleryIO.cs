@@ -57,8 +57,9 @@ namespace JaldaLin
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.AppendLine($"EXCEPTION:{ex.Message}");
                 System.Diagnostics.Debugger.Break();
             }
             try
