@@ -41,6 +41,7 @@ public abstract class BaseRadioGroupLayout<TKey, TValue, TView> : Grid where TVi
 	/// </summary>
 	private void BuildLayout() {
 		ColumnDefinitions.Clear();
+		Children.Clear();
 		int column = 0;
 		Dictionary<TKey, TView> buttons = new();
 		foreach (KeyValuePair<TKey, TValue> item in _data) {
