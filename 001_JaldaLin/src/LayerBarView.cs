@@ -140,7 +140,10 @@ public class LayerBarView : BaseLayerBarView, ISizeAllocatedMixinClient
     protected virtual void PaintSurfaceHandler(object sender, SKPaintSurfaceEventArgs e)
     {
         e.Surface.Canvas.Clear();
-        SkiaLayerBarHelper.DrawLayerBar(e.Info.Rect, e.Surface.Canvas, Layer, Layer.Brightness, Layer.Fx, false, false);
+        var layer = Layer;
+        if (layer == null)
+            return;
+        SkiaLayerBarHelper.DrawLayerBar(e.Info.Rect, e.Surface.Canvas, layer, layer.Brightness, layer.Fx, false, false);
     }
 
     protected override void OnSizeAllocated(double width, double height)
