@@ -39,7 +39,7 @@ public class LayerDirectionView : Grid {
 		ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 		ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 		if (withKnightRider) {
-			_knightriderButton = new SelmerelImageButton("ic_action_ knightrider.png") { };
+			_knightriderButton = new SelmerelImageButton("ic_action_knightrider.png") { };
 			_knightriderButton.Clicked += KnightRiderButtonClickedHandler;
 			this.Children_Add(_knightriderButton, 0, 0);
 		}
