@@ -290,10 +290,10 @@ namespace JaldaLin
                     phase.IsEnabled = false;
                     LayerElement.Layer.FxParam2 = 0;
                 }
-                // FxParam1 is set after FxParam2 so a single change notification covers both, but
-                // only FxParam1 is reported.
+                // FxParam1 is set after FxParam2, and both are reported.
                 LayerElement.Layer.FxParam1 = (byte)patternSelector.Value;
                 OnLayerChanged(LayerParam.FxParam1);
+                OnLayerChanged(LayerParam.FxParam2);
             };
         }
 
