@@ -23,7 +23,7 @@ namespace JaldaLin
         private readonly SelmerelButton _leftButton;
         private readonly SelmerelButton _rightButton;
         private bool _sliderTouched;
-        private int _sliderTickCount;
+        private int _sliderTickCount = unchecked(Environment.TickCount - 3001);
 
         public LegacyUpdateMainPage(ProductFirmware firmware)
 		{
