@@ -14,7 +14,7 @@ namespace JaldaLin
         public static Task<bool> Run(ILight light, string name)
         {
             var locked = light.NameIsLocked;
-            var item = new LightChangeNameItem(light, name, locked, false, 0);
+            var item = new LightChangeNameItem(light, name, false, locked, 0);
             return Run([item]);
         }
 
