@@ -261,7 +261,14 @@ namespace JaldaLin
         void LockButtonClickedHandler()
         {
             _lockButton.IsSelected = !_lockButton.IsSelected;
+            var typedFixtureNumber = _fixtureNumberEntry.Text;
+            var typedName = _nameEntry.Text;
             this.Refresh();
+            _fixtureNumberEntry.Text = typedFixtureNumber;
+            if (!_light.NameIsLocked)
+            {
+                _nameEntry.Text = typedName;
+            }
         }
 
         async void UnlockButtonClickedHandler()
