@@ -52,9 +52,9 @@ namespace JaldaLin
             Logger.Info(TAG);
             StopTimer();
 
-            // SetCanceled throws if the task has already finished; OnFinished clears _tcs to avoid
-            // that.
-            _tcs?.SetCanceled();
+            // TrySetCanceled does nothing if the task has already finished; OnFinished also clears
+            // _tcs.
+            _tcs?.TrySetCanceled();
         }
 
         void StartTimer()
