@@ -35,9 +35,9 @@ public class ListViewSortableEffectPlatform : Platform.PlatformEffect
     {
         if (args.PropertyName == Sorting.IsSortableProperty.PropertyName)
         {
-            // Sets true on any change of the sortable property, whatever its new value, and
-            // assumes OnAttached already created the adapter.
-            _dragListAdapter.DragDropEnabled = true;
+            // Applies the new value of the sortable property when OnAttached created the adapter.
+            if (_dragListAdapter != null)
+                _dragListAdapter.DragDropEnabled = (bool)Element.GetValue(Sorting.IsSortableProperty);
         }
     }
     #endregion
