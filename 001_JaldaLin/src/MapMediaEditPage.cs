@@ -23,6 +23,7 @@ public class MapMediaEditPage : ContentPage {
     private readonly string _path;
     private Grid _grid;
     private readonly Slider _slider;
+    private bool _saving;
 
     public MapMediaEditPage(string path) {
         BackgroundColor = Colors.Black;
@@ -65,6 +66,17 @@ public class MapMediaEditPage : ContentPage {
         LoadBitmap();
     }
 
+    protected override void OnDisappearing() {
+        base.OnDisappearing();
+        if (!_saving && !Navigation.NavigationStack.Contains(this)) {
+            _tcs.TrySetResult(null);
+            _bitmap?.Dispose();
+            _bitmap = null;
+            _image?.Dispose();
+            _image = null;
+        }
+    }
+
     private void OpacityChangedHandler(object sender, ValueChangedEventArgs e) {
         _canvas.InvalidateSurface();
     }
@@ -93,6 +105,10 @@ public class MapMediaEditPage : ContentPage {
     }
 
     private async void DoneHandler() {
+        if (_saving || _image == null) {
+            return;
+        }
+        _saving = true;
         var destination = Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, $"{Guid.NewGuid()}.png");
         // Saves the last painted snapshot rather than _bitmap, so the dimming and display scaling
         // are part of the output.
