@@ -124,7 +124,7 @@ public class MapView : Grid
         _backgroundToolbar.IsVisible = editBackground;
         _canvasGrid.EditBackground   = editBackground;
         _hideButton.IsVisible        = !editBackground;
-        _sideBar.IsVisible           = !editBackground;
+        _sideBar.IsVisible           = !editBackground && _hideButton.Text == "<<";
 
         var isUnlocked = mode == MapViewMode.Unlocked;
         _canvas.Unlocked = isUnlocked;
