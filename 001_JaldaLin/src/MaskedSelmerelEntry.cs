@@ -141,6 +141,11 @@ public class MaskedSelmerelEntry : SelmerelEntry
     {
         text = text.Replace(InputPlaceholder.ToString(), "");
 
+        if (_positions == null)
+        {
+            return text;
+        }
+
         // Removes every literal character anywhere in the text, including typed ones that match a
         // literal.
         var charsToRemove = _positions.Select(c => c.Value).Distinct().ToArray();
