@@ -492,6 +492,7 @@ namespace JaldaLin
             catch (Exception ex)
             {
                 Logger.Error(TAG, ex);
+                message = Localization.Current.lights_updating_lights_failed;
             }
             finally
             {
