@@ -149,7 +149,7 @@ namespace JaldaLin
 
         protected override void OnDisappearing()
         {
-            _refreshTimer.Stop();
+            _refreshTimer.Dispose();
             _refreshTimer = null;
             base.OnDisappearing();
         }
@@ -157,10 +157,13 @@ namespace JaldaLin
         void Refresh(object state)
         {
             RequestLightInfo();
-            UpdateData();
-            // UpdateData runs on the timer thread, while UpdateControls is queued to the UI thread
-            // and may read _data while the next tick is clearing it.
-            MainThread.BeginInvokeOnMainThread(UpdateControls);
+            // UpdateData and UpdateControls both run on the UI thread, so _data is not rebuilt
+            // while the controls read it.
+            MainThread.BeginInvokeOnMainThread(() =>
+            {
+                UpdateData();
+                UpdateControls();
+            });
         }
 
         void RequestLightInfo()
