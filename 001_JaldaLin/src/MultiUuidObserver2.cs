@@ -77,6 +77,10 @@ public class MultiUuidObserver2 : IMultiUuidObserver, IAckObserver, IAckObserver
                 
             _cts = new CancellationTokenSource();
             _queue = CreateQueue(commands);
+            if (_queue == null)
+            {
+                return;
+            }
                 
             while (true)
             {
@@ -120,8 +124,8 @@ public class MultiUuidObserver2 : IMultiUuidObserver, IAckObserver, IAckObserver
         {
             AckReceiver.Current.RemoveObserver(this);
             _cts = null;
-            // A cancel reports -1 so the caller does not treat it as failed lights to retry.
-            var failed = cancelled ? -1 : _queue.GetFailed(); 
+            // A cancel or a refused queue reports -1 so the caller does not treat it as failed lights to retry.
+            var failed = cancelled || _queue == null ? -1 : _queue.GetFailed(); 
             _sender.OnFinished(failed);
         }
     }
