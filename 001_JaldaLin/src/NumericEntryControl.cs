@@ -195,7 +195,7 @@ namespace JaldaLin
                 // Moving up wraps to MinimumValue unless at least Step values remain up to the
                 // maximum. With maximum 100 and step 10, 90 goes to 100 (remaining 11), but 95
                 // would reach 105 (remaining 6) and wraps to the minimum.
-                var remaining = MaximumValue - (increasedVal - 1);
+                var remaining = MaximumValue - (Value - 1);
                 Value = (remaining >= Step) ? increasedVal : MinimumValue;
             }
             else
