@@ -145,6 +145,8 @@ public class OnBoardLightsPage : SelmerelPage
     {
         base.OnAppearing();
         UpdateView();
+        if (_isSending)
+            Send();
     }
 
     protected override void OnDisappearing()
@@ -326,8 +328,9 @@ public class OnBoardLightsPage : SelmerelPage
             }
                 
             _name.Text = current;
-            // The cleaned barcode is kept so the next scan or switch flip can find and remove it.
-            _lastBarcode = barcode;
+            // The part of the cleaned barcode left in the name is kept so the next scan or switch
+            // flip can find and remove it.
+            _lastBarcode = KeptBarcode(current, barcode, _scanPrefix.IsToggled);
 
             Resend();
         }
@@ -336,6 +339,17 @@ public class OnBoardLightsPage : SelmerelPage
             // Exceptions are swallowed here, and no message reaches the user.
             Debugger.Break();
         }
+    }
+
+    private static string KeptBarcode(string current, string barcode, bool atEnd)
+    {
+        for (var k = barcode.Length; k > 0; k--)
+        {
+            var part = atEnd ? barcode.Substring(0, k) : barcode.Substring(barcode.Length - k);
+            if (atEnd ? current.EndsWith(part) : current.StartsWith(part))
+                return part;
+        }
+        return "";
     }
 
     void Resend()
