@@ -18,6 +18,8 @@ public class PassControlGiverPage : SelmerelPage
     private bool _isSending;
     private readonly INativeService _nativeService;
     private object _multicastLock;
+    private int _appearVersion;
+    private bool _bleScanning;
     private readonly SelmerelLabel _status;
     private ObservableCollection<Peer> Peers { get; }
     
@@ -114,10 +116,27 @@ public class PassControlGiverPage : SelmerelPage
     protected override async void OnAppearing()
     {
         base.OnAppearing();
+        var version = ++_appearVersion;
 
         // The backup is written before any scanning, so a send always has a fresh file to read.
         await CreateBackup();
         await Task.Delay(1000);
+
+        if (version != _appearVersion)
+        {
+            return;
+        }
+
+        try
+        {
+            _bleScanner.Start();
+            _bleScanning = true;
+        }
+        catch (Exception e)
+        {
+            // No Bluetooth adapter, or it is off: no BLE peer can be found.
+            Logger.Error(TAG, e);
+        }
 
         // UDP discovery runs only on Android over Wi-Fi, and only there is a multicast lock held.
         if (!SystemInfo.Current.IsAndroid)
@@ -140,6 +159,13 @@ public class PassControlGiverPage : SelmerelPage
         
         Logger.Info(TAG);
         
+        _appearVersion++;
+        if (_bleScanning)
+        {
+            _bleScanning = false;
+            _bleScanner.Stop();
+        }
+
         // Only Android acquired a lock, so release is skipped on other platforms to stay
         // symmetric.
         if (!SystemInfo.Current.IsAndroid)
