@@ -21,6 +21,7 @@ namespace JaldaLin
         private object _multicastLock;
         private readonly INativeService _nativeService;
         private int _length;
+        private int _appearGeneration;
 
         public PassControlTakerPage()
         {
@@ -62,7 +63,9 @@ namespace JaldaLin
         {
             base.OnAppearing();
             Logger.Info(TAG, "");
+            var generation = ++_appearGeneration;
             await Task.Delay(1000);
+            if (generation != _appearGeneration) return;
             _bleAdvertiser.Start();
             if (!SystemInfo.Current.IsAndroid) return;
             _multicastLock = _nativeService.MulticastAcquire();
@@ -73,6 +76,7 @@ namespace JaldaLin
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            _appearGeneration++;
             Logger.Info(TAG, "");
             _bleAdvertiser.Stop();
             if (!SystemInfo.Current.IsAndroid) return;
