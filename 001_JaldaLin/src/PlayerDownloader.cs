@@ -50,6 +50,8 @@ namespace JaldaLin
                 var cachePath = Path.Combine(Microsoft.Maui.Storage.FileSystem.CacheDirectory, Guid.NewGuid().ToString());
                 await DownloadAsync(source, cachePath, progress: null);
                 var zipItem = await ParseCustom(cachePath, code);
+                if (zipItem == null)
+                    return null;
                 return Path.Combine(DownloadsUrl, zipItem + ".zip");
             }
             catch (Exception)
