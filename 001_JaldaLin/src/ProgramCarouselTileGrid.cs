@@ -91,7 +91,7 @@ namespace JaldaLin
                 var tilesCount          = SelmerelPref.programs_page_count + delta;
 
                 SelmerelPref.programs_page_count  = tilesCount;
-                base.PageCount                  = tilesCount;
+                base.PageCount                  = value;
             }
         }
 
