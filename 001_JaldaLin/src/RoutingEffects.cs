@@ -182,7 +182,7 @@ namespace JaldaLin
             {
                 // The prior state is remembered so that release restores it, instead of forcing
                 // scrolling back on.
-                _scrollEnabled = parentScroll.Scrollable;
+                _scrollEnabled ??= parentScroll.Scrollable;
                 parentScroll.Scrollable = false;
             }
 
