@@ -83,7 +83,8 @@ public class SelmerelEntry : Entry
         // MaxLength characters and not forwarded.
         if (MaxLength > 0 && MaxLength < Int32.MaxValue && e.NewTextValue.Length > MaxLength)
         {
-            Text = e.OldTextValue.Substring(0, MaxLength);
+            var oldText = e.OldTextValue ?? string.Empty;
+            Text = oldText.Length > MaxLength ? oldText.Substring(0, MaxLength) : oldText;
             return;
         }
 
