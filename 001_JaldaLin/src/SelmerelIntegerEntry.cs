@@ -128,7 +128,7 @@ public class SelmerelIntegerEntry : SelmerelEntry
 
         // Longer than Max's digit count is rejected before parsing; with Max 99999999, nine digits
         // are refused.
-        if (text.Length > Max.ToString().Length)
+        if (text.Length > Math.Max(Max.ToString().Length, Min.ToString().Length))
         { // To avoid big value in entry which goes out of int bounds
             return false;
         }
