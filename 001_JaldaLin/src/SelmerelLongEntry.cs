@@ -91,7 +91,7 @@ public class SelmerelLongEntry : SelmerelEntry
 
         // Longer than Max's digit count is rejected, which also keeps long.TryParse from
         // overflowing.
-        if (text.Length > _max.ToString().Length)
+        if (text.Length > Math.Max(_max.ToString().Length, _min.ToString().Length))
         { // To avoid big value in entry which goes out of long bounds
             return false;
         }
