@@ -105,7 +105,7 @@ public class SelmerelNavigationMessageBroker
         {
             // For a non-popup element, every popup is closed, any alert is dismissed with -3, and
             // the app returns to the root page.
-            foreach (var item in SelmerelNavigation.Current.Find<IPopup>())
+            foreach (var item in SelmerelNavigation.Current.Find<IPopup>().ToList())
             {
                 ClosePopup(item);
             }
