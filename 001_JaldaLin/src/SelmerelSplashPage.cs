@@ -143,14 +143,14 @@ public class SelmerelSplashPage : ContentPage
     private BackupInfo RestoreBackup()
     {
         Stream stream = null;
-        // _config may be null here on a cold start after a reset, so this access needs a non-null
-        // config.
-        if (_config.Path == null)
+        // _config may be null here on a cold start after a reset, so default options are used then.
+        BackupConfig config = _config ?? new BackupConfig();
+        if (config.Path == null)
             stream = ResourceHelper.GetResourceStream("settings.jaldalin");
         else
-            stream = File.OpenRead(_config.Path);
+            stream = File.OpenRead(config.Path);
         using (stream)
-            return BackupManager.ReadXml(stream, _config.LoadMode, _config.OverwriteMode, _config.ProgramPages);
+            return BackupManager.ReadXml(stream, config.LoadMode, config.OverwriteMode, config.ProgramPages);
     }
 
     private async Task TakeControlOnBridge(string name)
