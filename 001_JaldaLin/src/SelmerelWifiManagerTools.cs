@@ -311,7 +311,10 @@ namespace JaldaLin
 				// Passing null undoes the process binding made by Connect.
 				disconnected = ManagerConnectivity.BindProcessToNetwork(null);
 				if (_wifiCallback is not null)
+				{
 					ManagerConnectivity.UnregisterNetworkCallback(_wifiCallback);
+					_wifiCallback = null;
+				}
 			}
 			else
 			{
