@@ -449,7 +449,7 @@ public class SkiaEffectIcon : SkiaIconBase
             DrawScene(_canvas, _program, new SKRect(0, 0, (float)Width, (float)Height), TitleBoxSize, IsIconStretched);
             UpdatePadding();
             SetSize(Width, Height);
-            EffectId = -1;
+            _effectId = -1;
             _source = null;
         }
 
