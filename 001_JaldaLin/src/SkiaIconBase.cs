@@ -283,9 +283,9 @@ public class SkiaIconBase : SKCanvasView
         OnPaintSurface();
         if (AddMode)
         {
-            // The overlay gets the pixel-sized rect, but it is drawn after the scale, so it may
-            // extend past the view.
-            DrawAddOverlay(info.Rect);
+            // The overlay is drawn after the scale, so it gets the view's rect in device-independent
+            // units.
+            DrawAddOverlay(new SKRect(0, 0, (float)Width, (float)Height));
         }
     }
 
