@@ -279,7 +279,7 @@ public class TargetsCanvasView : CanvasView
                 var w = bounds.Width;
                 // The hit x is split into equal cells; for 3 modules over 288 units, x offset 100
                 // gives cell 1.
-                int idx = (int)((point.X - bounds.Left) * cnt / w);
+                int idx = Math.Min((int)((point.X - bounds.Left) * cnt / w), cnt - 1);
                 TargetMapModuleType target = modules[idx];
                 return (item, target);
             }
