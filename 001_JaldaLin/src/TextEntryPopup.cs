@@ -19,10 +19,11 @@ public class TextEntryPopup : BaseEntryPopup
     {
         _entry = AddEntry<SelmerelEntry>(new SelmerelEntry{ SelectAllOnFocus = selectTextOnFocus });
         
-        // When required, OK follows whether the text is blank; it is only updated on a text
-        // change, so it starts enabled.
+        // When required, OK follows whether the text is blank; it is set from the initial
+        // text and then updated on each text change.
         if (required)
         {
+            _confirm.IsEnabled = !string.IsNullOrWhiteSpace(_entry.Text);
             _entry.TextChanged += EntryTextChangedHandler;
         }
     }
