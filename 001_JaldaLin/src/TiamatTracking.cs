@@ -82,17 +82,25 @@ public class TiamatTracking
 		Logger.Info(TAG, "<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<");
 #endif
 		
-		var client = new HttpClient();
-		var data = new StringContent(content, Encoding.UTF8, "application/json");
+		try
+		{
+			var client = new HttpClient();
+			var data = new StringContent(content, Encoding.UTF8, "application/json");
 
-		var result = await client.PostAsync(url, data);
-		Logger.Info(TAG, $"result:{result}");
-		
-		var success = result.IsSuccessStatusCode;
+			var result = await client.PostAsync(url, data);
+			Logger.Info(TAG, $"result:{result}");
+			
+			var success = result.IsSuccessStatusCode;
 
-		await SelmerelNavigation.Current.DisplayAlert($"request:{request}, success:{success}");
-		
-		return success;
+			await SelmerelNavigation.Current.DisplayAlert($"request:{request}, success:{success}");
+			
+			return success;
+		}
+		catch (Exception ex)
+		{
+			Logger.Info(TAG, $"error:{ex}");
+			return false;
+		}
 	}
 
 	private string SerializeObject(object obj) 
