@@ -131,6 +131,7 @@ public class TileGridPage<TItem, TView> : BaseCarouselPage<IEnumerable<TItem>>, 
 	public int GetArrangePosition(Microsoft.Maui.Graphics.Point point, bool end)
 	{
 		point.X -= PaddingColumnWidth;
+		point.Y -= HeaderHeight;
 
 		// At the end of a drag, Y is clamped to the middle of the first and last rows so a drop
 		// above or below the grid still lands on a valid row.
