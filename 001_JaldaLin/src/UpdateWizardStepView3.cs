@@ -18,6 +18,12 @@ public class UpdateWizardStepView3 : UpdateWizardStepView
             new RowDefinition { Height = GridLength.Auto },
         ];
 
+        ColumnDefinitions =
+        [
+            new ColumnDefinition { Width = GridLength.Star },
+            new ColumnDefinition { Width = GridLength.Star },
+        ];
+
         var productsInfos = new CollectionView
         {
             ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 1 },
