@@ -35,9 +35,8 @@ public class UpdateWizardStepView7 : UpdateWizardStepView
 
         stopButton.Clicked += (_, _) =>
         {
-            // Cancelling the animation on the view's progress bar; the animation itself runs on
-            // this view.
-            progress.CancelAnimations();
+            // Cancelling the progress animation, which is registered on this view.
+            this.AbortAnimation(PROGRESS_ANIMATION_KEY);
         };
 
         Grid.SetRow(stopButton, 1);
@@ -48,7 +47,7 @@ public class UpdateWizardStepView7 : UpdateWizardStepView
         // Animates progress 0 to 1 over 6000 ms once, at construction, and the finished callback
         // advances to step 8.
         this.Animate(PROGRESS_ANIMATION_KEY, t => progress.Progress = t, length: 6000U,
-            finished: (a, b) => ProgressFinished());
+            finished: (a, b) => { if (!b) ProgressFinished(); });
     }
 
     private void ProgressFinished()
