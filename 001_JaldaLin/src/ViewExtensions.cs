@@ -12,9 +12,8 @@ public static class ViewExtensions
     {
         if (grid.ColumnDefinitions.Count <= left)
         {
-            // Adds left more columns, not up to left+1 total, so an existing grid can end up with
-            // extra columns.
-            for (var i = 0; i < left; i++)
+            // Adds columns until column left exists.
+            while (grid.ColumnDefinitions.Count <= left)
             {
                 grid.ColumnDefinitions.Add(new ColumnDefinition());
             }
