@@ -44,7 +44,7 @@ namespace JaldaLin
             
             var layout = view as Layout;
             if (layout == null) layout = (view as ContentPage)?.Content as Layout;
-            if (layout == null) layout = (view as ScrollView)?.Content as Layout;
+            if (layout == null) layout = ((view as ScrollView)?.Content ?? ((view as ContentPage)?.Content as ScrollView)?.Content) as Layout;
             var childrenList = layout?.Children ?? new List<IView>();
                     
             foreach (var child in childrenList)
