@@ -191,9 +191,8 @@ namespace JaldaLin
 				var views = _networks.Children.Cast<WifiNetworkView>().ToList();
 				foreach (var view in views)
 				{
-					// A network with a null SSID would throw here, and that exception escapes the
-					// async void Refresh.
-					var exists = networks.Any((n) => { return n.Ssid!.Equals(view.Network.Ssid); });
+					// A null SSID matches only another null SSID.
+					var exists = networks.Any((n) => { return string.Equals(n.Ssid, view.Network.Ssid); });
 
 					if (!exists)
 						remove.Add(view);
@@ -204,7 +203,7 @@ namespace JaldaLin
 
 				foreach (var network in networks)
 				{
-					var exists = views.Any((v) => { return v.Network.Ssid!.Equals(network.Ssid); });
+					var exists = views.Any((v) => { return string.Equals(v.Network.Ssid, network.Ssid); });
 
 					if (!exists)
 					{
