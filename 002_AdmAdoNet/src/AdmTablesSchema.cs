@@ -24,7 +24,7 @@ namespace Adm.Ado.Net
             // object's Name, in the model's order.
             foreach (IMetaObject metaObject in connection.DataModelContext.Model.MetaObjects)
             {
-                dataTable.Rows.Add(new object[] {metaObject.Name, string.Empty, string.Empty, string.Empty });
+                dataTable.Rows.Add(new object[] {metaObject.Name, string.Empty });
             }
         }
 
