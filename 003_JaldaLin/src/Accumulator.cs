@@ -30,8 +30,9 @@ namespace JaldaLin
     {
       if (value.HasValue)
       {
-        if (value.Value.Equals(Value))
+        if (Same && value.Value.Equals(Value))
         {
+          _dirtyValue = null;
           return;
         }
       }
