@@ -102,12 +102,13 @@ public static class BinDecoder
                     byte high = (byte)((crc >> 8) & 0xFF);
                     byte low = (byte)(crc & 0xFF);
 
-                    // The CRC is stored high byte first. A mismatch drops every reply already
-                    // decoded in this call and leaves the frame buffer in place.
+                    // The CRC is stored high byte first. A mismatch discards the frame.
                     if (high != _bytes[_bytes.Count - 2] || low != _bytes[_bytes.Count - 1])
                     {
                         //INVALID CRC
-                        return "";
+                        _bytes.Clear();
+                        message_length = 0;
+                        continue;
                     }
 
                     //REMOVE BYTES FOR MESSAGE SIZE
