@@ -41,8 +41,8 @@ public static class BinSendStringConverter
             {
                 command_value = "0";
             }
-            // Throws when 7007 has no value; a value starting with "1" is scaled by 100 as text.
-            if (command_number == 7007 && command_value.StartsWith("1"))
+            // A 7007 value starting with "1" is scaled by 100 as text.
+            if (command_number == 7007 && command_value != null && command_value.StartsWith("1"))
             {
                 command_value += "00";
             }
@@ -69,6 +69,7 @@ public static class BinSendStringConverter
                 continue;
 
 
+            int command_start = bytes.Count;
             foreach (byte item in CompressedNumberFormat.Compress(command_number))
                 bytes.Add(item);
 
@@ -85,7 +86,7 @@ public static class BinSendStringConverter
 
                     UInt16 number_of_bytes = 0;
                     if (command_value != null)
-                        number_of_bytes = (UInt16)(param.command_as_hex ? command_value.Length / 2 : command_value.Length);
+                        number_of_bytes = (UInt16)(param.command_as_hex ? CountHexBytes(command_value) : command_value.Length);
 
                     foreach (byte item in CompressedNumberFormat.Compress(number_of_bytes))
                         bytes.Add(item);
@@ -94,12 +95,12 @@ public static class BinSendStringConverter
                     {
                         if (param.command_as_hex)
                         {
-                            for (int i = 0; i < command_value.Length; i += 2)
+                            for (int i = 0; i + 1 < command_value.Length; i += 2)
                             {
                                 byte tempByte;
                                 var didParse = byte.TryParse(command_value.Substring(i, 2), styleIdentifier, null, out tempByte);
-                                // Pairs that are not hex are dropped, so fewer bytes can follow
-                                // than the count already written.
+                                // Pairs that are not hex are dropped and are not counted
+                                // in the count already written.
                                 if (didParse)
                                 {
                                     bytes.Add(tempByte);
@@ -133,6 +134,8 @@ public static class BinSendStringConverter
                         if (command_value != null || command_number == 1503 || command_number == 1502)
                         {
                             //DO NOTHING
+                            if (command_value != null)
+                                bytes.RemoveRange(command_start, bytes.Count - command_start);
                             continue;
                         }
                         val.int64 = 0;
@@ -202,14 +205,14 @@ public static class BinSendStringConverter
         if (command_number == 2011)
         {
             UInt16 index;
-            UInt16.TryParse(terms[1], out index);
+            UInt16.TryParse(terms.Length > 1 ? terms[1] : null, out index);
 
             command_number = (index == 1) ? (UInt16)125 : (index == 2) ? (UInt16)124 : command_number;
         }
         else if (command_number == 2012)
         {
             UInt16 enabled;
-            UInt16.TryParse(terms[1], out enabled);
+            UInt16.TryParse(terms.Length > 1 ? terms[1] : null, out enabled);
 
             // 2012 becomes 126 when the value is 0, otherwise 65535; 65535 is not in the table and
             // gets skipped.
@@ -223,6 +226,16 @@ public static class BinSendStringConverter
         commandValue = terms.Length > 1 ? terms[1] : null;
 
         return ret;
+    }
+
+    private static UInt16 CountHexBytes(string value)
+    {
+        UInt16 count = 0;
+        byte tempByte;
+        for (int i = 0; i + 1 < value.Length; i += 2)
+            if (byte.TryParse(value.Substring(i, 2), System.Globalization.NumberStyles.HexNumber, null, out tempByte))
+                count++;
+        return count;
     }
 }
 }
