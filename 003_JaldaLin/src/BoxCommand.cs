@@ -28,9 +28,9 @@ namespace JaldaLin
             if (command.TargetList != null)
             {
                 TargetList = new List<ITarget>();
-                // This assigns the source's list instance, so targets added later through either
-                // command show up in both.
-                TargetList = command.TargetList;
+                // The targets are copied into the new list, so targets added later through either
+                // command stay with that command.
+                TargetList.AddRange(command.TargetList);
             }
             IsSetBrightnessCommand = command.IsSetBrightnessCommand;
             IsNoTargetCommand = command.IsNoTargetCommand;
@@ -237,7 +237,7 @@ namespace JaldaLin
             var parseRepeatMacro = false;
             // A value of "65535" in key 60 means no repeat section, so 60, 36 and 64 are then left
             // out of the string.
-            var resolutionValue = Params[60];
+            var resolutionValue = Params.ContainsKey(60) ? Params[60] : null;
             if ((resolutionValue != null) && !resolutionValue.Equals("65535"))
             {
                 parseRepeatMacro = true;
