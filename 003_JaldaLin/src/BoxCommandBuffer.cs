@@ -12,6 +12,8 @@ namespace JaldaLin
 
         private int _lastSetCurrentSlotValue;
 
+        private bool _hasSetCurrentSlot;
+
         public int Count => _buffer.Count;
 
         /// <summary>
@@ -45,18 +47,18 @@ namespace JaldaLin
         }
 
         /// <summary>
-        /// A repeated slot is skipped unless forced. The last value starts at 0, so slot 0 is
-        /// skipped on the first call.
+        /// A repeated slot is skipped unless forced. The first call always emits the slot.
         /// </summary>
         public void AddSetCurrentSlot(int value, bool forced = false)
         {
-            if (!forced && _lastSetCurrentSlotValue == value)
+            if (!forced && _hasSetCurrentSlot && _lastSetCurrentSlotValue == value)
             {
                 return;
             }
 
             Add(2011, value);
             _lastSetCurrentSlotValue = value;
+            _hasSetCurrentSlot = true;
         }
 
         public string GetRawString()
