@@ -60,7 +60,7 @@ namespace JaldaLin
         public int GetStrobeOverride()
         {
             // The top two bits, with _bin[0] as the high one. For example, 0b11000000 gives 3.
-            return BinaryToDecimal(new int[] { _bin[1], _bin[0] });
+            return BinaryToDecimal(new int[] { _bin[0], _bin[1] });
         }
 
         private int[] DecimalToBinary(int value)
