@@ -30,7 +30,16 @@ namespace JaldaLin
                 Task.Factory.StartNew(() =>
                 {
                     foreach (var line in _queue.GetConsumingEnumerable())
-                        AppendLineImpl(line);
+                    {
+                        try
+                        {
+                            AppendLineImpl(line);
+                        }
+                        catch (IOException)
+                        {
+                            // A failed write drops only this line; the consumer keeps running.
+                        }
+                    }
                 }, TaskCreationOptions.LongRunning);
             }
         }
