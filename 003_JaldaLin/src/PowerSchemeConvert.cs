@@ -9,6 +9,8 @@ namespace JaldaLin {
 					return 8;
 				case PowerSchemes.Quick_5_Hr:
 					return 5;
+				case PowerSchemes.Wideflood_11_hr:
+					return 11;
                 default:
                     return 12;
 			}
