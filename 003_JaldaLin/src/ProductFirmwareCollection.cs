@@ -22,8 +22,7 @@ namespace JaldaLin
 
         /// <summary>
         /// Maps each file-backed version to the first file entry with that version. Two files with
-        /// the same version but different types would make Dictionary.Add throw on the duplicate
-        /// key.
+        /// the same version but different types yield a single entry for that version.
         /// </summary>
         public System.Collections.Generic.Dictionary<FirmwareVersion, ProductFirmware> FileVersions
         {
@@ -37,7 +36,7 @@ namespace JaldaLin
                 {
                     var firmware = files.FirstOrDefault(x => x.Version.Equals(version));
 
-                    if ( firmware != null )
+                    if ( firmware != null && !result.ContainsKey(version) )
                     {
                         result.Add(version, firmware);
                     }
@@ -64,7 +63,10 @@ namespace JaldaLin
                                                         && f.Type.Equals(firmware.Type));
             if ( product != null )
             {
-                System.Diagnostics.Debugger.Break();
+                if ( System.Diagnostics.Debugger.IsAttached )
+                {
+                    System.Diagnostics.Debugger.Break();
+                }
                 return;
             }
 
