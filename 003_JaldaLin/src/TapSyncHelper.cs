@@ -59,7 +59,7 @@ namespace JaldaLin
         {
             // The third token is the interval: "a b 500" gives 500. Fewer tokens or a non-number
             // leave the interval as it was.
-            var splitted = value.Split(new[] { '\\', 's', '+', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var splitted = value.Split(new[] { '\\', '+', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 
             if (splitted.Length < 3)
             {
