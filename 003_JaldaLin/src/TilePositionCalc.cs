@@ -134,7 +134,7 @@ namespace JaldaLin
           pageFullHandler();
         int page = prevPage + 1;
         result = GetTilePosition(page, cellsCount - 1, cellsCount);
-        var itemsForOneNextPage =  items.Where(x => x.Page > page);
+        var itemsForOneNextPage =  items.Where(x => x.Page >= page);
         if (wrappedPrevPage == 0)
         {
           result = GetTilePosition(0, cellsCount - 1, cellsCount);
