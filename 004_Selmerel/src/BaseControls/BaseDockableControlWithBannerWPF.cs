@@ -16,7 +16,12 @@ namespace Selmerel.BaseControls
             // Init waits for Loaded because it needs Content to be a Panel, and the banner is
             // added as its last child, collapsed.
             this.Loaded += (_, _) => Init();
-            ThemeManager.CurrentThemeChanged += ThemeManager_CurrentThemeChanged;
+            this.Loaded += (_, _) =>
+            {
+                ThemeManager.CurrentThemeChanged -= ThemeManager_CurrentThemeChanged;
+                ThemeManager.CurrentThemeChanged += ThemeManager_CurrentThemeChanged;
+            };
+            this.Unloaded += (_, _) => ThemeManager.CurrentThemeChanged -= ThemeManager_CurrentThemeChanged;
         }
 
         private void ThemeManager_CurrentThemeChanged(object sender, EventArgs e)
