@@ -104,13 +104,13 @@ namespace Selmerel.BaseControls
         {
             if (Keyboard.PrimaryDevice != null && (Keyboard.PrimaryDevice).ActiveSource != null)
             {
-                KeyEventArgs e = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, Key.Down) { RoutedEvent = Keyboard.KeyDownEvent };
+                KeyEventArgs e = new KeyEventArgs(Keyboard.PrimaryDevice, Keyboard.PrimaryDevice.ActiveSource, 0, key) { RoutedEvent = Keyboard.KeyDownEvent };
                 InputManager.Current.ProcessInput(e);
             }
         }
         private void BaseUserControl_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            if (sender is ComboBox combobox && combobox.IsFocused)
+            if (Keyboard.FocusedElement is ComboBox combobox && combobox.IsFocused && combobox.IsMouseOver)
             {
                 // Tab moves focus off the combo box so further wheel turns do not cycle its items.
                 Send(Key.Tab);
