@@ -151,9 +151,9 @@ public class CheckableItem : INotifyPropertyChanged
 		var items = new List<CheckableItem>();
 		foreach (var item in Items)
 		{
-			// Reads the stored field, so a parent appears when its own stored value is true,
-			// whatever its children hold.
-			if (item.isSelected == true)
+			// Reads the derived value, so a parent appears only when all its children are
+			// checked.
+			if (item.IsSelected == true)
 				items.Add(item);
 			items.AddRange(item.GetSelectedItems());
 		}
