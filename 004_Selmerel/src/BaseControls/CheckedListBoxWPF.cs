@@ -83,9 +83,8 @@ public class CheckedListBoxWPF : TreeListBox
 
 	public void RemoveItem(string value, CheckableItem parent = null)
 	{
-		// Looks only among top-level items, even when a parent is given, so a child is found only
-		// if it shares its text with a top-level item.
-		var item = Items.FirstOrDefault(item => item.Text == value);
+		// Looks among the direct children of the given parent, or of the root when none is given.
+		var item = (parent ?? RootCheckableItem).Items.FirstOrDefault(item => item.Text == value);
 		if (item == null) return;
 		(parent ?? RootCheckableItem).Items.Remove(item);
 	}
