@@ -349,8 +349,8 @@ public class CloudFileManager
         // Created before listing so an empty cloud folder still appears locally.
         FilePath.CreateDirectory(localPath);
         var cloudItems = await GetCloudFilesAndDirectories(cloudPath);
-        // The listing is recursive, so nested entries come back in one flat list and are each
-        // downloaded into this same local folder.
+        // The listing holds only direct children; subfolders are walked by DownloadDirectoryAsync
+        // calling back into DownloadAsync.
         await DownloadAsync(localPath, cloudItems, token);
     }
 
@@ -360,7 +360,7 @@ public class CloudFileManager
     /// <param name="directoryPath">The cloud path to search in.</param>
     /// <returns>An enumerable collection of cloud file or directory info that match the specified pattern.</returns>
     private async Task<IEnumerable<FSItem>> GetCloudFilesAndDirectories(string directoryPath) =>
-        await CloudPath.GetListAsync(new ListOptions(directoryPath,"*.*") { Recursive = true, IncludeDirectories = true}, _context);
+        await CloudPath.GetListAsync(new ListOptions(directoryPath,"*.*") { Recursive = false, IncludeDirectories = true}, _context);
 
     /// <summary>
     /// Retrieves all local files for a given local directory
@@ -501,8 +501,8 @@ public class CloudFileManager
     public async Task PasteDirectory(FSItem fsItem, string destinationPath, CancellationToken token)
     {
         token.ThrowIfCancellationRequested();
-        // The recursive listing already yields every descendant, and each one is then pasted into
-        // destinationPath by name.
+        // The listing yields only direct children; each one is pasted into destinationPath by
+        // name and subfolders recurse.
         var itemsToPaste = await GetCloudFilesAndDirectories(fsItem.FullName);
 
         foreach (var item in itemsToPaste)
