@@ -9,12 +9,12 @@ namespace Selmerel.BaseControls
         private static Action EmptyDelegate = delegate () { };
 
         /// <summary>
-        /// Synchronously runs an empty action at Send priority on the element's dispatcher,
-        /// blocking until queued higher-priority work runs.
+        /// Synchronously runs an empty action at Render priority on the element's dispatcher,
+        /// blocking until queued render and higher-priority work runs.
         /// </summary>
         public static void Refresh(this UIElement uiElement)
         {
-            uiElement.Dispatcher.Invoke(DispatcherPriority.Send, EmptyDelegate);
+            uiElement.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
         }
     }
 }
