@@ -336,10 +336,7 @@ public partial class FilePathTextBoxAndButtonControlWPF : BaseUserControlWPF
     public void RemoveFileActionDropDownItem(IFileAction fileActionDropDownItem)
     {
         DropDownActionItems.RemoveAll(i => i.GetType() == fileActionDropDownItem.GetType());
-        PopupButton.PopupContent = null;
-        if (DropDownActionItems.Count > 0)
-            PopupButton.PopupContent = WPFUIHelper.GetMenuFromListString(DropDownActionItems, splitButton_SplitButtonItemClick);
-        ChangeSplitButtonVisibility(DropDownActionItems.Count > 0);
+        ProcessDropdownItems();
     }
 
     /// <summary>Performs the file action that belongs to the selected dropdown item.</summary>
