@@ -216,19 +216,20 @@ namespace Selmerel.BaseControls
         }
 
         /// <summary>
-        /// For Sftp and Ftp every load replaces the stored port with 22 or 21. Other protocols
+        /// For Sftp and Ftp an unset stored port is replaced with 22 or 21; for Sftp the FTP
+        /// default 21 that a new connection carries counts as unset. Other protocols
         /// leave both Connection.Port and the port box unchanged.
         /// </summary>
         private void SetConnectionPort()
         {
             if(Connection.Protocol.ToString() == FtpProtocol.Sftp.ToString())
             {
-                Connection.Port = 22;
+                if(Connection.Port <= 0 || Connection.Port == 21) Connection.Port = 22;
                 textBoxPort.Text = Connection.Port.ToString();
             }
             else if(Connection.Protocol.ToString() == FtpProtocol.Ftp.ToString())
             {
-                Connection.Port = 21;
+                if(Connection.Port <= 0) Connection.Port = 21;
                 textBoxPort.Text = Connection.Port.ToString();
             }
         }
