@@ -208,6 +208,8 @@ namespace Selmerel.BaseControls
 			groupBox1.Controls.Add(checkBoxSSL);
 			groupBox1.Controls.Add(checkBoxTls);
 			groupBox1.Controls.Add(comboBoxSecurity);
+			groupBox1.Controls.Add(label7);
+			groupBox1.Controls.Add(label1);
 			groupBox1.Location = new Point(0, 330);
 			groupBox1.Margin = new Padding(4);
 			groupBox1.Name = "groupBox1";
