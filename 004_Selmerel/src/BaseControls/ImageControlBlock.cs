@@ -80,7 +80,9 @@ namespace Selmerel.BaseControls
                 // The control is cloned for the same single-parent reason; only CheckBox clones,
                 // and any other type yields null.
                 var clonedControl = CloneControl(_control);
-                subPanel.Children.Add(clonedControl);
+                if (clonedControl != null) {
+                    subPanel.Children.Add(clonedControl);
+                }
             }
 
             return new StackPanel { Children = { subPanel } };
