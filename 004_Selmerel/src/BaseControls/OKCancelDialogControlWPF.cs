@@ -22,7 +22,7 @@ namespace Selmerel.BaseControls
         {
             // Layout is built on Loaded, so the button and panel fields, and every property that
             // uses them, are null until the control has loaded.
-            Loaded += (_, _) => InitializeComponents();
+            Loaded += (_, _) => { if (PanelBody == null) InitializeComponents(); };
         }
 
         /// <summary>
