@@ -113,11 +113,16 @@ namespace Selmerel.BaseControls
             panelBotom.Children.Add(btnButtonCustom);
 
             // Move the form's child into panelBody if any
-            if (Content is UIElement child)
+            var originalContent = Content;
+            Content = grid;
+            if (originalContent is UIElement child)
             {
-                // The window's original content moves into panelBody only when it is a UIElement.
-                Content = grid;
+                // A UIElement moves into panelBody directly; other content is hosted in a presenter.
                 panelBody.Children.Add(child);
+            }
+            else if (originalContent != null)
+            {
+                panelBody.Children.Add(new ContentPresenter { Content = originalContent });
             }
 
             LocalizeStringsAfterLoading();
