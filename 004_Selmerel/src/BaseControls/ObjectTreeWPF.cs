@@ -360,7 +360,7 @@ namespace Selmerel.BaseControls
                     // back unchanged instead of a data type.
                     if (innerNodeIndex >= 0)
                     {
-                        var element = container is ISupportsNodeSequence ? (IMetaElement)((ISupportsNodeSequence)container).Nodes[innerNodeIndex] : (IMetaElement)((IList)container.Elements)[innerNodeIndex];
+                        var element = container is ISupportsNodeSequence && node is ElementNode ? (IMetaElement)((ISupportsNodeSequence)container).Nodes[innerNodeIndex] : (IMetaElement)((IList)container.Elements)[innerNodeIndex];
                         // The returned text holds only the data type in parentheses, for example
                         // "(Int32)", and no longer holds the element name.
                         elementName = $"({element.DataType})";
