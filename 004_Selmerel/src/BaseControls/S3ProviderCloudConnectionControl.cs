@@ -44,7 +44,7 @@ namespace Selmerel.BaseControls
 			// must raise the event with its connection as sender or the cast throws.
 			Connection.Authentication.ConsumerKey = ((FtpConnectInfo) sender).Authentication.ConsumerKey;
 			Connection.Authentication.ConsuerSecret = ((FtpConnectInfo)sender).Authentication.ConsuerSecret;
-			OnAuthenticated(this, e);
+			if (OnAuthenticated != null) OnAuthenticated(this, e);
 		}
 
 		#endregion
