@@ -163,6 +163,7 @@ namespace Selmerel.BaseControls
             groupBox1.BackColor = System.Drawing.SystemColors.Window;
             groupBox1.Controls.Add(panelAuthControl);
             groupBox1.Controls.Add(comboBoxAuthType);
+            groupBox1.Controls.Add(label1);
             groupBox1.Location = new System.Drawing.Point(0, 330);
             groupBox1.Margin = new System.Windows.Forms.Padding(4);
             groupBox1.Name = "groupBox1";
