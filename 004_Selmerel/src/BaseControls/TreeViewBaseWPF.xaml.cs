@@ -251,7 +251,8 @@ namespace Selmerel.BaseControls
 
             treeView.MouseLeftButtonUp += (_,_) =>
             {
-                var selectedItem = treeView?.SelectedItem as System.Windows.Controls.TreeViewItem;
+                var selectedItem = treeView?.SelectedItem as System.Windows.Controls.TreeViewItem
+                    ?? (treeView?.SelectedItem is { } selectedData ? treeView.FindTreeViewItem(treeView, selectedData) : null);
                 if (selectedItem == null)
                 {
                     return;
