@@ -287,7 +287,7 @@ namespace Selmerel.BaseControls
 
                 if (value != null)
                 {
-                    var newSelectedContainer = ItemContainerGenerator.ContainerFromItem(value) as TreeViewItem;
+                    var newSelectedContainer = FindTreeViewItem(this, value);
                     // A node inside a collapsed branch has no container yet. Forcing a layout pass
                     // and expanding its ancestors creates one, and then the lookup is tried again.
                     if (newSelectedContainer == null)
@@ -295,7 +295,7 @@ namespace Selmerel.BaseControls
                         UpdateLayout();
                         ScrollIntoView(value);
 
-                        newSelectedContainer = ItemContainerGenerator.ContainerFromItem(value) as TreeViewItem;
+                        newSelectedContainer = FindTreeViewItem(this, value);
                     }
 
                     if (newSelectedContainer != null) newSelectedContainer.IsSelected = true;
