@@ -180,7 +180,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void ComboBoxLogLevel_SelectedIndexChanged(object? sender, EventArgs e)
     {
-        if (_Suspended)
+        if (_Suspended || Connection == null)
         {
             return;
         }
@@ -223,7 +223,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void checkBoxForceSsl_CheckedChanged(object? sender, EventArgs e)
     {
-        if (_Suspended) return;
+        if (_Suspended || Connection == null) return;
 
         // An indeterminate check state counts as false.
         Connection.RequireSSL = checkBoxForceSsl.IsChecked.GetValueOrDefault();
@@ -412,7 +412,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void textBoxRetries_TextChanged(object? sender, EventArgs e)
     {
-        if (_Suspended)
+        if (_Suspended || Connection == null)
         {
             return;
         }
@@ -422,7 +422,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void textBoxPassword_TextChanged(object sender, EventArgs e)
     {
-        if (_Suspended)
+        if (_Suspended || Connection == null)
         {
             return;
         }
@@ -432,21 +432,21 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void textBoxPort_TextChanged(object? sender, EventArgs e)
     {
-        if (_Suspended) return;
+        if (_Suspended || Connection == null) return;
 
         Connection.Port = GetInteger(textBoxPort.Text);
     }
 
     private void textBoxLogin_TextChanged(object? sender, EventArgs e)
     {
-        if (_Suspended) return;
+        if (_Suspended || Connection == null) return;
 
         Connection.UserName.Value = textBoxLogin.Text;
     }
 
     private void textBoxTimeout_TextChanged(object? sender, EventArgs e)
     {
-        if (_Suspended)
+        if (_Suspended || Connection == null)
         {
             return;
         }
@@ -456,7 +456,7 @@ public partial class WebConnectionControlWPF : BaseUserControlWPF
 
     private void textBoxFtpURl_TextChanged(object? sender, EventArgs e)
     {
-        if (_Suspended) return;
+        if (_Suspended || Connection == null) return;
 
         Connection.Url = textBoxFtpURl.Text;
     }
