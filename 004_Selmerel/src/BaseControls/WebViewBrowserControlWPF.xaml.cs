@@ -97,6 +97,7 @@ public partial class WebViewBrowserControlWPF : WebBrowserControlBaseWPF
     {
         if (webView == null || _isDisposed) return;
         
+        UnassignEvents();
         webView.NavigationStarted += WebView_NavigationStarting;
         webView.NavigationCompleted += WebView_NavigationCompleted;
     }
