@@ -98,6 +98,12 @@ namespace Selmerel.IDE
             // title is kept as is.
             Title = title ?? owner?.Title ?? String.Empty;
 
+            if (owner != null)
+            {
+                Owner = owner;
+                WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
+
             labelMessage.Text = message;
             MessageBoxButton = messageBoxButton;
             // Buttons are set before the default result because SetMessageBoxResult reads the
@@ -334,15 +340,20 @@ namespace Selmerel.IDE
             MessageBoxImage icon, MessageBoxResult defaultResult)
         {
             var messageBoxWPF = new MessageBoxWPF(owner, messageBoxText, caption, button, icon, defaultResult);
-            // Only this overload moves focus and IsDefault; anything but Yes puts them on No,
-            // including OK and Cancel defaults, where No may be collapsed.
+            // Only this overload moves focus and IsDefault; Yes and OK put them on the Yes button,
+            // Cancel on Cancel, and anything else on No.
             switch (defaultResult)
             {
                 case MessageBoxResult.Yes:
+                case MessageBoxResult.OK:
                     messageBoxWPF.buttonYes.Focus();
                     // IsDefault lets Enter click this button as well as the KeyDown handler
                     // clicking Yes.
                     messageBoxWPF.buttonYes.IsDefault = true;
+                    break;
+                case MessageBoxResult.Cancel:
+                    messageBoxWPF.buttonCancel.Focus();
+                    messageBoxWPF.buttonCancel.IsDefault = true;
                     break;
                 default:
                     messageBoxWPF.buttonNo.Focus();
