@@ -39,10 +39,10 @@ namespace Selmerel.Win32
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
     public struct BITMAP
     {
-        public long bmType;
-        public long bmWidth;
-        public long bmHeight;
-        public long bmWidthBytes;
+        public int bmType;
+        public int bmWidth;
+        public int bmHeight;
+        public int bmWidthBytes;
         public short bmPlanes;
         public short bmBitsPixel;
         public IntPtr bmBits;
