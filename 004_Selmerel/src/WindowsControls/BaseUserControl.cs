@@ -19,7 +19,7 @@ namespace Selmerel.WindowsControls
     public class BaseUserControl : UserControl, ISkinnable
     {
         /// <summary>
-        /// This class only adds to this list and never removes an entry.
+        /// This class adds each instance to this list and removes it when the instance is disposed.
         /// </summary>
         public static List<BaseUserControl> ListUserControls=new List<BaseUserControl>();
         private System.ComponentModel.IContainer components;
@@ -167,9 +167,9 @@ namespace Selmerel.WindowsControls
         {
             if (box != null)
             {
-                Brush textBrush = new SolidBrush(textColor);
-                Brush borderBrush = new SolidBrush(borderColor);
-                Pen borderPen = new Pen(borderBrush);
+                using Brush textBrush = new SolidBrush(textColor);
+                using Brush borderBrush = new SolidBrush(borderColor);
+                using Pen borderPen = new Pen(borderBrush);
                 SizeF strSize = g.MeasureString(box.Text, box.Font);
                 string displayString = box.Text;
                 while ((int)strSize.Width > box.ClientRectangle.Width)
@@ -185,13 +185,14 @@ namespace Selmerel.WindowsControls
                                                box.ClientRectangle.Height - (int)(strSize.Height / 2) - 1);
 
                 g.Clear(backColor);
-                StringFormat sf = new StringFormat();
+                using StringFormat sf = new StringFormat();
                 sf.Trimming = StringTrimming.EllipsisWord;
                 string stringToWrite = box.Text;
                 if (!string.IsNullOrWhiteSpace(box.Text))
                 {
                     
-                    g.DrawString(stringToWrite, new Font(this.Font, FontStyle.Regular), textBrush, new RectangleF(box.Padding.Left , 0, box.Width, 500), sf);
+                    using Font captionFont = new Font(this.Font, FontStyle.Regular);
+                    g.DrawString(stringToWrite, captionFont, textBrush, new RectangleF(box.Padding.Left , 0, box.Width, 500), sf);
                     g.DrawLine(borderPen, rect.Location, new Point(rect.X, rect.Y + rect.Height));
                     g.DrawLine(borderPen, new Point(rect.X + rect.Width, rect.Y), new Point(rect.X + rect.Width, rect.Y + rect.Height));
                     g.DrawLine(borderPen, new Point(rect.X, rect.Y + rect.Height), new Point(rect.X + rect.Width, rect.Y + rect.Height));
@@ -346,6 +347,7 @@ namespace Selmerel.WindowsControls
             if (disposing)
             {
                 CleanAll(this);
+                ListUserControls.Remove(this);
             }
 
             base.Dispose(disposing);
