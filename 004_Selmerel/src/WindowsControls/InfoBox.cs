@@ -274,14 +274,14 @@ namespace Selmerel.WindowsControls
 			prompt.Width = 650;
 			prompt.Height = 160;
 			prompt.Text = caption;
-			var result = DialogResult.Yes;
+			var result = DialogResult.Cancel;
 			var panel = new System.Windows.Forms.FlowLayoutPanel() { Width = 500, Dock = System.Windows.Forms.DockStyle.Fill };
 			var textLabel = new Label() { Text = text, Width = 500 };
 			var checkbox = new CheckBox();
 			checkbox.Width = 300;
 			checkbox.Text = checkBoxText;
 			var yesButton = new Button() { Text = Strings.Yes };
-			yesButton.Click += (sender, e) => { result = DialogResult.OK; prompt.Close();};
+			yesButton.Click += (sender, e) => { result = DialogResult.Yes; prompt.Close();};
 			var noButton = new Button() { Text = "No" };
 			noButton.Click += (sender, e) => { result = DialogResult.No; prompt.Close();};
 			var cancelButton = new Button() { Text = Strings.Cancel };
