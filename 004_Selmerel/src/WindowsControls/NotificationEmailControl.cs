@@ -64,6 +64,10 @@ public class NotificationEmailControl : BaseUserControl
         /// </summary>
         private void checkedListBoxAttachments_ItemCheck1(object sender, EventArgs e)
         {
+            if (AttachmentListBox.SelectedIndex < 0)
+            {
+                return;
+            }
             if (AttachmentListBox.GetItemChecked(AttachmentListBox.SelectedIndex) == true)
             {
                 AttachmentListBox.SetItemChecked(AttachmentListBox.SelectedIndex, false);
@@ -256,8 +260,12 @@ public class NotificationEmailControl : BaseUserControl
 
             textBoxEmailAddresses.Text = NotificationEmail.EmailAddresses;
 
-            // Rows are only ever checked here, never unchecked, so checks from a previously loaded
-            // object stay in place. Tokens that match no row are ignored.
+            // All rows are unchecked first, so checks from a previously loaded object are cleared.
+            // Tokens that match no row are ignored.
+            for (int r = 0; r < AttachmentListBox.Items.Count; r++)
+            {
+                AttachmentListBox.SetItemChecked(r, false);
+            }
             foreach (var i in NotificationEmail.AttachmentTokens)
             {
                 int index = AttachmentListBox.Items.IndexOf(i);
