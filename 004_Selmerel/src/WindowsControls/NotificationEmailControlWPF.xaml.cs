@@ -71,12 +71,14 @@ namespace Selmerel.WindowsControls
             var selectedItem = AttachmentListBox.SelectedItem as CheckableItem;
 
             // The toggle runs even during a refresh, so a selection change fired then still flips
-            // the item without touching the model.
-            if (AttachmentListBox.GetItemChecked(selectedItem))
+            // the item without touching the model. A check change raises this event with empty
+            // lists and is not toggled back.
+            var checkChanged = e is System.Windows.Controls.SelectionChangedEventArgs { AddedItems.Count: 0, RemovedItems.Count: 0 };
+            if (!checkChanged && AttachmentListBox.GetItemChecked(selectedItem))
             {
                 AttachmentListBox.SetItemChecked(selectedItem, false);
             }
-            else
+            else if (!checkChanged)
             {
                 AttachmentListBox.SetItemChecked(selectedItem, true);
             }
@@ -260,9 +262,9 @@ namespace Selmerel.WindowsControls
 
 	    public void AddAttachmentTokens(string[] attachmentTokens)
 	    {
-            // The list and its label are hidden whenever tokens are supplied, including an empty
+            // The list and its label are shown when tokens are supplied and hidden for an empty
             // array.
-            label1.Visibility = AttachmentListBox.Visibility = Visibility.Collapsed;
+            label1.Visibility = AttachmentListBox.Visibility = attachmentTokens.Any() ? Visibility.Visible : Visibility.Collapsed;
 
             // Clearing removes earlier check marks; assign the model after this call so its tokens
             // are checked again.
