@@ -317,6 +317,8 @@ namespace Selmerel.WindowsControls
             // Resets size after the image change so the icon area stays 23x20.
             this.searchImage.Size = new Size(23, 20);
             SetIconTooltip();
+            this.SetTextActive(this.searchText.Focused);
+            this.SetActive(this.searchText.Focused);
             base.OnTextChanged(e);
         }
 
