@@ -58,8 +58,10 @@ namespace Selmerel.BaseControls.IDE
 
                 xAxis.Label = "Name";
 
-                ultraDataChart1.Axes.Add(xAxis);
-                ultraDataChart1.Axes.Add(yAxis);
+                if (!ultraDataChart1.Axes.Contains(xAxis))
+                    ultraDataChart1.Axes.Add(xAxis);
+                if (!ultraDataChart1.Axes.Contains(yAxis))
+                    ultraDataChart1.Axes.Add(yAxis);
 
                 // The maximum starts at 0, so negative values never raise it. An empty array
                 // leaves it at 0, which gives an axis maximum of 10.
