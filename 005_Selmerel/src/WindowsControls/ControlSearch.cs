@@ -71,6 +71,8 @@ namespace Selmerel.WindowsControls
 			}
 
 			FindInControl = GetControlFind();
+
+			base.OnLoad(e);
 		}
 
 		/// <summary>
