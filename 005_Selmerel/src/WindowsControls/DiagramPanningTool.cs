@@ -29,6 +29,7 @@ namespace Selmerel.WindowsControls
 		{
 			// Shows the grabbing cursor while panning; Stop restores the default before the base
 			// stop.
+			base.Start();
 			View.Cursor = GrabbingCursor;
 		}
 
