@@ -269,8 +269,8 @@ var printDialog = new PrintDialog();
 if (PrintPageSettings != null)
 {
 printDialog.PrintTicket.PageMediaSize = new PageMediaSize(
-PrintPageSettings.PaperSize.Width,
-PrintPageSettings.PaperSize.Height);
+PrintPageSettings.PaperSize.Width * 96.0 / 100.0,
+PrintPageSettings.PaperSize.Height * 96.0 / 100.0);
 printDialog.PrintTicket.PageOrientation = PrintPageSettings.Landscape ? PageOrientation.Landscape : PageOrientation.Portrait;
 }
 
@@ -282,8 +282,8 @@ PrintPageSettings = new PageSettings
 {
 PaperSize = new PaperSize
 {
-Width = (int)printDialog.PrintTicket.PageMediaSize.Width.GetValueOrDefault(),
-Height = (int)printDialog.PrintTicket.PageMediaSize.Height.GetValueOrDefault()
+Width = (int)Math.Round(printDialog.PrintTicket.PageMediaSize.Width.GetValueOrDefault() * 100.0 / 96.0),
+Height = (int)Math.Round(printDialog.PrintTicket.PageMediaSize.Height.GetValueOrDefault() * 100.0 / 96.0)
 },
 Landscape = printDialog.PrintTicket.PageOrientation == PageOrientation.Landscape
 };
