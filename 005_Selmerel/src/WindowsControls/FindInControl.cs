@@ -86,10 +86,15 @@ namespace Selmerel.WindowsControls
 
 				//Whole word should be checked
 
-				var wholeWord = IsWholeWord(valueStr, index, Options.FindText.Length);
-				if (wholeWord)
+				while (index >= 0)
 				{
-					return true;
+					var wholeWord = IsWholeWord(valueStr, index, Options.FindText.Length);
+					if (wholeWord)
+					{
+						return true;
+					}
+
+					index = valueStr.IndexOf(Options.FindText, index + 1, Options.MatchCase ? JaldaLinContext.CaseSensitiveStringComparison : JaldaLinContext.CaseInsensitiveStringComparison);
 				}
 
 				return false;
