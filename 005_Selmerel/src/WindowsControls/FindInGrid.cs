@@ -36,22 +36,25 @@ namespace Selmerel.WindowsControls
 
         protected override SearchPosition GetSearchPosition()
         {
-            int rowIndex = -1;
-            int startColumn = 1;
+            int rowIndex = 0;
+            int startColumn = 0;
 
             if (Grid.CurrentCell != null)
             {
                 rowIndex = Grid.CurrentCell.RowIndex;
 
-                // From the last column the search wraps to column 0; when searching down it also
-                // moves to the next row.
-                if (Grid.CurrentCell.ColumnIndex == Grid.Columns.Count - 1)
+                // Searching up, the position is one row below the current cell because upward
+                // search starts one row above the position. Searching down from the last column
+                // wraps to column 0 of the next row.
+                if (Options.SearchUp)
+                {
+                    rowIndex++;
+                    startColumn = Grid.CurrentCell.ColumnIndex - 1;
+                }
+                else if (Grid.CurrentCell.ColumnIndex == Grid.Columns.Count - 1)
                 {
                     startColumn = 0;
-                    if (!Options.SearchUp)
-                    {
-                        rowIndex++;
-                    }
+                    rowIndex++;
                 }
                 else
                 {
