@@ -208,7 +208,7 @@ namespace Selmerel.WindowsControls
             {
                 // Any failure on a row stops the loop and shows one error; rows deleted before it
                 // stay deleted.
-                foreach (UltraGridRow gridRow in Grid.Selected.Rows)
+                foreach (UltraGridRow gridRow in Grid.Selected.Rows.Cast<UltraGridRow>().ToList())
                 {
                     gridRow.Delete();
                 }
