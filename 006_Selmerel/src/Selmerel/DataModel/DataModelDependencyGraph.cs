@@ -142,13 +142,14 @@ namespace Selmerel.DataModel
         private IEnumerable<string> BuildOrderedList()
         {
             var list = new List<string>();
-            // With a cycle between two tables, no key qualifies, nothing is removed and this loop
-            // never ends.
+            // With a cycle between tables, no key qualifies, so the first remaining table is
+            // taken to break the cycle.
             while (Entities.Count > 0)
             {
                 // Takes the first remaining table whose parents are all already placed; e.g. with
                 // Order -> Customer, Customer is taken first.
-                var item = Entities.Keys.Where(HasNoDependencyToAnyInTheList).FirstOrDefault();
+                var item = Entities.Keys.Where(HasNoDependencyToAnyInTheList).FirstOrDefault()
+                    ?? Entities.Keys.First();
                 if (item != null)
                 {
                     list.Add(item);
