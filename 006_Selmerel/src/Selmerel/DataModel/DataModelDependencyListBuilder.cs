@@ -59,6 +59,7 @@ namespace Selmerel.DataModel
 			var list = new List<string>();
 			while (Dependencies.Count > 0)
 			{
+				bool placed = false;
 				// Each pass takes the first remaining object whose parents are all placed. The
 				// break restarts enumeration, because removing from a Dictionary invalidates a
 				// running foreach.
@@ -68,8 +69,18 @@ namespace Selmerel.DataModel
 					{
 						list.Add(objectName);
 						Dependencies.Remove(objectName);
+						placed = true;
 						break;
 					}
+				}
+
+				// When the remaining objects form a cycle, none can be placed first, so the
+				// first remaining one is taken to break the cycle.
+				if (!placed)
+				{
+					string first = Dependencies.Keys.First();
+					list.Add(first);
+					Dependencies.Remove(first);
 				}
 			}
 
