@@ -233,7 +233,7 @@ namespace Selmerel.DataModel
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Name?.GetHashCode() ?? 0;
         }
 
         /// <summary>
