@@ -188,7 +188,26 @@ namespace Selmerel.DataModel
             for (int index = 0; index < Count; index++)
             {
                 DbMetaObject element = this[index];
-                _NameHash[element.Name] = index;
+                if (!_NameHash.ContainsKey(element.Name))
+                {
+                    _NameHash[element.Name] = index;
+                }
+            }
+        }
+
+        void ShiftHashIndexes(int removedIndex)
+        {
+            foreach (object key in new ArrayList(_NameHash.Keys))
+            {
+                int value = Convert.ToInt32(_NameHash[key]);
+                if (value == removedIndex)
+                {
+                    _NameHash.Remove(key);
+                }
+                else if (value > removedIndex)
+                {
+                    _NameHash[key] = value - 1;
+                }
             }
         }
 
@@ -197,6 +216,7 @@ namespace Selmerel.DataModel
         {
             DbMetaObject element = (DbMetaObject)value;
             _NameHash.Remove(element.Name);
+            ShiftHashIndexes(index);
             ReassignHashIndexes();
             ObjectsRemoved?.Invoke(new EventArgs());
         }
