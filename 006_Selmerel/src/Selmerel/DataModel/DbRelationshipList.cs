@@ -199,6 +199,22 @@ namespace Selmerel.DataModel
         }
 
         /// <summary>
+        /// Removes from child and parent hash tables.
+        /// </summary>
+        /// <param name="relationship">The relationship.</param>
+        private void RemoveFromChildAndParentHashTables(DbRelationship relationship)
+        {
+            if (_ChildHash.TryGetValue(relationship.ChildObjectName, out var childList))
+            {
+                childList.RemoveAll(item => ReferenceEquals(item, relationship));
+            }
+            if (_ParentHash.TryGetValue(relationship.ParentObjectName, out var parentList))
+            {
+                parentList.RemoveAll(item => ReferenceEquals(item, relationship));
+            }
+        }
+
+        /// <summary>
         /// Load relationship
         /// </summary>
         public void PerformPostLoad()
@@ -274,10 +290,19 @@ namespace Selmerel.DataModel
             }
         }
 
+        protected override void OnSetComplete(int index, object oldValue, object newValue)
+        {
+            base.OnSetComplete(index, oldValue, newValue);
+            RemoveFromChildAndParentHashTables((DbRelationship)oldValue);
+            AddToChildAndParentHashTables((DbRelationship)newValue);
+            ReassignHashIndexes();
+        }
+
         protected override void OnRemoveComplete(int index, object value)
         {
             var relation = (DbRelationship)value;
             _NameHash.Remove(GetUniqueIdentifier(relation));
+            RemoveFromChildAndParentHashTables(relation);
             // Removal shifts later items down by one, so every stored index is rebuilt rather than
             // patched.
             ReassignHashIndexes();
@@ -303,8 +328,10 @@ namespace Selmerel.DataModel
         protected override void OnClearComplete()
         {
             base.OnClearComplete();
-            // Only the name map is cleared here; the parent and child lookups keep their entries.
+            // The name map and the parent and child lookups are all cleared here.
             _NameHash.Clear();
+            _ChildHash.Clear();
+            _ParentHash.Clear();
         }
 
         private void ReassignHashIndexes()
