@@ -225,7 +225,7 @@ namespace Selmerel.DataModel
             IDbMetaElement effective, IDbMetaElement expiry)
         {
             var query = GetQueryWithFrom();
-            query.Select.AddColumn(GetFirst(ScdFieldType.BusinessKey).Name);
+            query.Select.AddColumn(GetFirst(ScdFieldType.BusinessKey).ColumnName);
             // Effective > expiry is the reversed range. Example: effective 2020-05-01 with expiry
             // 2020-04-01 is reported; equal dates are not.
             query.Where.AddBinaryExpression(
