@@ -492,10 +492,10 @@ namespace Selmerel.DataModel
                 relationship.Fields.Add(field);
             }
 
-            // This reassignment uses the key's alias, or a generated one when it is empty, and so
-            // replaces the "_1" alias set above.
+            // This reassignment keeps the alias set so far, including the "_1" alias set above,
+            // or uses a generated one when the key has none.
             relationship.ParentAlias = !string.IsNullOrEmpty(fk.ParentAlias)
-                ? fk.ParentAlias
+                ? relationship.ParentAlias
                 : DataModelHelper.GetParentAlias(model, relationship.ParentObjectName, relationship.Fields.Cast<IDbRelationshipField>().ToList());
 
             relationship.ChildAlias = !string.IsNullOrEmpty(fk.ChildAlias)
