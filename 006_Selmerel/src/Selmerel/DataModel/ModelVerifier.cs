@@ -361,16 +361,21 @@ namespace Selmerel.DataModel
         /// </summary>
         private void VerifyCircular(IDataModel model, string objectName, Stack<string> objectsPassed)
         {            
-            // Children already on the stack are skipped, so each path ends before it would revisit
-            // an object.
+            // A child already on the stack closes a loop and is reported by throwing, so each path
+            // ends before it would revisit an object.
             var objectsWithSameName =
                 from IRelationship relationship in model.Relationships
-                where relationship.ParentObjectName != relationship.ChildObjectName && relationship.ParentObjectName == objectName && !objectsPassed.Contains(relationship.ChildObjectName)
+                where relationship.ParentObjectName != relationship.ChildObjectName && relationship.ParentObjectName == objectName
                 select relationship;
 
             // Depth-first walk: for example A->B, B->C, C->A pushes A, then B, then C.
             foreach (IRelationship r in objectsWithSameName)
             {                
+                if (objectsPassed.Contains(r.ChildObjectName))
+                {
+                    throw new DbModelVerificationException(string.Format(Localizable.Messages.CircularDependencyFoundInRelationshipBeginningWithObjectP0_RelationshipAliasP1.Text, r.ParentObjectName, r.ParentAlias));
+                }
+
                 // The push and pop keep the stack equal to the current path, so sibling branches
                 // do not see each other's objects.
                 objectsPassed.Push(r.ParentObjectName);                
