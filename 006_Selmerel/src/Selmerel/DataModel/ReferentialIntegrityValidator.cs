@@ -86,6 +86,13 @@ namespace Selmerel.DataModel
 			{
 				query.Select.AddColumn(field.ChildColumnName);
 
+				// A column compared with itself is not true for NULL, so child rows with a NULL key
+				// part are left out, as the database does not enforce such keys.
+				query.Where.AddBinaryExpression(
+						new SqlColumn(field.ChildColumnName, CHILD), 
+						new SqlColumn(field.ChildColumnName, CHILD),
+						SqlBinaryOperatorType.Equal);
+
 				beef.Where.AddBinaryExpression(
 						new SqlColumn(field.ParentColumnName, PARENT), 
 						new SqlColumn(field.ChildColumnName, CHILD),
