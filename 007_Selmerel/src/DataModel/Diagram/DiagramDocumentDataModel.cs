@@ -64,7 +64,10 @@ namespace Selmerel.DataModel.Diagram
         protected override void OnChanged(GoChangedEventArgs e)
         {
             if (this.IsLoading)
+            {
+                base.OnChanged(e);
                 return;
+            }
 
             // 903 is a removal, 902 an insertion and 901 with subhint 1052 a child removal inside
             // a node, going by what each branch handles.
@@ -145,6 +148,7 @@ namespace Selmerel.DataModel.Diagram
             this.IsLoading = true;
             // A new undo manager is created so that the rebuild cannot be undone.
             this.UndoManager = new GoUndoManager();
+            this.SkipsUndoManager = true;
 
             this.RestoreSizesAndPositions(view);
 
@@ -153,6 +157,7 @@ namespace Selmerel.DataModel.Diagram
 
             this.RestoreSizesAndPositions(view);
 
+            this.SkipsUndoManager = false;
             this.IsLoading = false;
         }
 
@@ -217,7 +222,7 @@ namespace Selmerel.DataModel.Diagram
 
         private void RemoveObjectsNotInModel()
         {
-            foreach (var obj in this)
+            foreach (var obj in this.OfType<GoObject>().ToList())
             {
                 // Nodes whose name is no longer in the model are removed.
                 if (obj is DataModelObjectNode)
@@ -256,7 +261,8 @@ namespace Selmerel.DataModel.Diagram
                 if (obj is DataModelRelationshipLink)
                 {
                     var iRelationship = ((DataModelRelationshipLink)obj).Relationship;
-                    if (relationship.ParentAlias == iRelationship.ParentAlias
+                    if (iRelationship != null
+                        && relationship.ParentAlias == iRelationship.ParentAlias
                         && relationship.ParentObjectName == iRelationship.ParentObjectName
                         && relationship.ChildObjectName == iRelationship.ChildObjectName)
                         return obj as DataModelRelationshipLink;
@@ -267,10 +273,10 @@ namespace Selmerel.DataModel.Diagram
 
         private void RemoveRelationshipsNotInModel()
         {
-            foreach (DataModelRelationshipLink link in this.DataModelRelationships)
+            foreach (DataModelRelationshipLink link in this.DataModelRelationships.ToList())
             {
                 var relationship = link.Relationship;
-                if (!this.RelationshipExistsInModel(relationship))
+                if (relationship != null && !this.RelationshipExistsInModel(relationship))
                     this.Remove(link);
             }
         }
