@@ -168,6 +168,8 @@ namespace Selmerel.DataModel.Diagram
         {
             // Add appends, so with only the header left the section returns to index 1. Clearing
             // the field afterwards makes AttributesSection read from Body again.
+            if (mySavedAttributesSection == null)
+                return;
             MyBody.Add(mySavedAttributesSection);
             mySavedAttributesSection = null;
         }
