@@ -64,17 +64,17 @@ namespace Selmerel.DataModel.Diagram
 		/// <summary>
 		/// Gets the position of the selected node in the document
 		/// </summary>
-		/// <returns>The position of the selected node or 0 if no node is
-		/// seleted</returns>
+		/// <returns>The position of the selected node or 0 (the last one searching up) if no
+		/// node is seleted</returns>
 		protected override SearchPosition GetSearchPosition()
 		{
 			// Only top-level selected objects in the map count, and the first one found wins. With
-			// none selected, the search starts at position 0.
+			// none selected, the search starts at position 0, or at the last position searching up.
 			foreach (GoObject Object in View.Selection)
 				if (Object.IsTopLevel && IndexKeeper.ContainsKey(Object))
 					return new SearchPosition((int) IndexKeeper[Object]);
 
-			return new SearchPosition(0);
+			return new SearchPosition(Options.SearchUp ? IndexKeeper.Count - 1 : 0);
 		}
 
 		/// <summary>
@@ -105,9 +105,9 @@ namespace Selmerel.DataModel.Diagram
 		/// <returns>Enumeration of the objects above the given position</returns>
 		protected override IEnumerable<object> GetObjectsUp(SearchPosition position)
 		{
-			// Starts at Count, one past the last position, and walks down to 0. Every node is
-			// yielded from last to first, whatever the given position.
-			int StartObject = IndexKeeper.Count;
+			// Starts at the given position and walks down to 0, yielding the node at that
+			// position first and then the nodes above it.
+			int StartObject = position.Index;
 
 			while (StartObject >= 0)
 			{
