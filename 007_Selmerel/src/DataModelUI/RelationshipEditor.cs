@@ -163,6 +163,10 @@ namespace Selmerel.DataModelUI
 				if (modelVerifier.CausesCircularDependency(DataModel, relationship))
 				{
 					InfoBox.ShowValidation(Localizable.Messages.AddingThisRelationshipWillResultInCircularDependency.Text);
+					if (ParentForm != null)
+					{
+						ParentForm.DialogResult = DialogResult.None;
+					}
 					return false;
 				}
 				else
@@ -481,6 +485,7 @@ namespace Selmerel.DataModelUI
             {
                 cbCell.DataSource = _DataModel.MetaObjects[WorkingObject.ChildObjectName].Elements;
                 cbCell.DisplayMember = "Name";
+                cbCell.ValueMember = "Name";
             }
             _IsLoadTime = false;
 		}
@@ -496,6 +501,7 @@ namespace Selmerel.DataModelUI
             {
                 cbCell.DataSource = _DataModel.MetaObjects[WorkingObject.ParentObjectName].Elements;
                 cbCell.DisplayMember = "Name";
+                cbCell.ValueMember = "Name";
             }
 			_IsLoadTime = false;
 		}
@@ -705,9 +711,12 @@ namespace Selmerel.DataModelUI
 			if (ParentForm != null)
 			{
 				ParentForm.DialogResult = DialogResult.OK;
-				ParentForm.Close();
 			}
 			PostProcessOK();
+			if (ParentForm != null && ParentForm.DialogResult == DialogResult.OK)
+			{
+				ParentForm.Close();
+			}
 		}
 		#endregion
 
