@@ -63,7 +63,7 @@ namespace Selmerel.DataModelUI
 				if(value == null)
 					return;
 				_DbInfo = value;
-				((DbDataModel)(WorkingObject)).DbInfo = value;
+				((DbDataModel)(_WorkingObject)).DbInfo = value;
 
 				richTextBoxDetail.Text = value.GetDetail(true);
 
@@ -138,7 +138,7 @@ namespace Selmerel.DataModelUI
 					}
 
 					// This must run after the working copy exists, because the DbInfo setter casts
-					// WorkingObject to DbDataModel and stores the connection on it.
+					// the working copy to DbDataModel and stores the connection on it.
 					this.DbInfo = value.DbInfo;
 				}
 			}
@@ -161,6 +161,7 @@ namespace Selmerel.DataModelUI
 				// engineering call blocks the UI thread.
 				Application.DoEvents();
 
+				((DbDataModel)_DataModel).DbInfo = this.DbInfo;
 				var reverser = new ModelReverseEngineer(this.DbInfo);
 				reverser.ReverseEngineer((DbDataModel)_DataModel, this.ctrlTableSelect.SelectedTables);
 			}
