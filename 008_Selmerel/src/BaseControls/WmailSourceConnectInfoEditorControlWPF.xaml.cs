@@ -49,6 +49,12 @@ namespace Selmerel.BaseControls
             {
                 WebConnectionControlWpf.SignInRequested += ConnectOAuth2Provider;
                 WebConnectionControlWpf.SignOutRequested += SignOutOAuth2Account;
+
+                // Removing first keeps the handlers from being attached twice after the constructor.
+                _enumComboBoxProtocol.SelectionChanged -= EnumComboBoxProtocol_SelectionChanged;
+                _enumComboBoxProtocol.SelectionChanged += EnumComboBoxProtocol_SelectionChanged;
+                _enumComboBoxAuthType.SelectionChanged -= EnumComboBoxAuthType_SelectedIndexChanged;
+                _enumComboBoxAuthType.SelectionChanged += EnumComboBoxAuthType_SelectedIndexChanged;
             };
 
             Unloaded += (_, _) =>
@@ -56,9 +62,7 @@ namespace Selmerel.BaseControls
                 WebConnectionControlWpf.SignInRequested -= ConnectOAuth2Provider;
                 WebConnectionControlWpf.SignOutRequested -= SignOutOAuth2Account;
 
-                // The combo box handlers are attached once, in the constructor, but removed on
-                // every Unload, so after the control is reloaded the combos no longer update the
-                // item.
+                // The combo box handlers are removed on every Unload and attached again on Load.
                 _enumComboBoxProtocol.SelectionChanged -= EnumComboBoxProtocol_SelectionChanged;
                 _enumComboBoxAuthType.SelectionChanged -= EnumComboBoxAuthType_SelectedIndexChanged;
             };
