@@ -112,8 +112,10 @@ public class WizardPageLLMTemplateLayout : WizardPageFlowBaseWPF
 
         MetaObjectBuilderControl.TreeVisible = itemData.SupportsTreeLayout;
         MetaObjectBuilderControl.ItemData = itemData;
-        // The handler is added on every action change without being removed, so after two changes
-        // one right-click builds and shows two menus.
+        // The handler is removed before it is added, so each action change leaves a single
+        // subscription and one right-click shows one menu.
+        MetaObjectBuilderControl.PopupMenuRequested -=
+            MetaObjectBuilderControl_PopupMenuRequested;
         MetaObjectBuilderControl.PopupMenuRequested +=
             MetaObjectBuilderControl_PopupMenuRequested;
     }
