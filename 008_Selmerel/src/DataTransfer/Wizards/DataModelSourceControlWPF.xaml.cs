@@ -57,6 +57,15 @@ namespace Selmerel.DataTransfer.Wizards
             dataModelPathTextBoxControl.FilePathChanged += DataModelPathTextBoxControlOnFilePathChanged;
             connectionNameComboBox.SelectionChanged += ComboBoxSharedConnectionsOnSelectedIndexChanged;
             Unloaded += DataModelSourceControlWPF_Unloaded;
+            Loaded += DataModelSourceControlWPF_Loaded;
+        }
+
+        private void DataModelSourceControlWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            dataModelPathTextBoxControl.FilePathChanged -= DataModelPathTextBoxControlOnFilePathChanged;
+            connectionNameComboBox.SelectionChanged -= ComboBoxSharedConnectionsOnSelectedIndexChanged;
+            dataModelPathTextBoxControl.FilePathChanged += DataModelPathTextBoxControlOnFilePathChanged;
+            connectionNameComboBox.SelectionChanged += ComboBoxSharedConnectionsOnSelectedIndexChanged;
         }
 
         private void DataModelSourceControlWPF_Unloaded(object sender, RoutedEventArgs e)
