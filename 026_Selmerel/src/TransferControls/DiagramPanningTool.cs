@@ -30,6 +30,7 @@ namespace Selmerel.TransferControls
 
 		public override void Start()
 		{
+			base.Start();
 			View.Cursor = IconManager.GetCursor( Localizable.Images.Grabbing24 );
 		}
 
