@@ -98,10 +98,15 @@ namespace Selmerel.BaseControls
             scrollViewer.Content = grid;
 
             // Move the control's child into panelBody if any
-            if (Content is UIElement child)
+            var originalContent = Content;
+            Content = scrollViewer;
+            if (originalContent is UIElement child)
             {
-                Content = scrollViewer;
                 PanelBody.Children.Add(child);
+            }
+            else if (originalContent != null)
+            {
+                PanelBody.Children.Add(new ContentPresenter { Content = originalContent });
             }
 
             // Runs after the buttons exist, because it overwrites the OK and Cancel captions with
