@@ -498,7 +498,7 @@ namespace Selmerel.WindowsControls
                     {
                         IMetaElement el = null;
                         var hasSeq = parent as ISupportsNodeSequence;
-                        if (hasSeq != null)
+                        if (hasSeq != null && elNode != null)
                         {
                             el = (IMetaElement) hasSeq.Nodes[index];
                         }
