@@ -99,7 +99,7 @@ namespace Selmerel.BaseControls
 						  Connection.Authentication.AccessToken = ifs.GetAccessToken(cc.Connection);
 				  }
 
-				  OnAuthenticated(this,new EventArgs());
+				  OnAuthenticated?.Invoke(this,new EventArgs());
 			  }
 	  }
 
