@@ -18,8 +18,7 @@ namespace Selmerel.WindowsControls
     public class BaseForm : Form, ISkinnable
     {
         /// <summary>
-        /// This class only adds to this list. It never removes an entry, so closed forms stay
-        /// referenced here.
+        /// This class adds each instance to this list and removes it when the instance is disposed.
         /// </summary>
         public static List<BaseForm> ListForm=new List<BaseForm>();
         public bool HasfileMenu;
@@ -203,9 +202,9 @@ namespace Selmerel.WindowsControls
         {
             if (box != null)
             {
-                Brush textBrush = new SolidBrush(textColor);
-                Brush borderBrush = new SolidBrush(borderColor);
-                Pen borderPen = new Pen(borderBrush);
+                using Brush textBrush = new SolidBrush(textColor);
+                using Brush borderBrush = new SolidBrush(borderColor);
+                using Pen borderPen = new Pen(borderBrush);
                 SizeF strSize = g.MeasureString(box.Text, box.Font);
                 string displayString = box.Text;
                 // Drops the last word until the caption fits the client width. With no space left,
@@ -227,14 +226,15 @@ namespace Selmerel.WindowsControls
                                                box.ClientRectangle.Height - (int)(strSize.Height / 2) - 1);
 
                 g.Clear(backColor);
-                StringFormat sf = new StringFormat();
+                using StringFormat sf = new StringFormat();
                 sf.Trimming = StringTrimming.EllipsisWord;
                 string stringToWrite = box.Text;
                 // A blank or whitespace caption gets an unbroken top edge instead.
                 if (!string.IsNullOrWhiteSpace(box.Text))
                 {
                     
-                    g.DrawString(stringToWrite, new Font(this.Font, FontStyle.Regular), textBrush, new RectangleF(box.Padding.Left , 0, box.Width, 500), sf);
+                    using Font captionFont = new Font(this.Font, FontStyle.Regular);
+                    g.DrawString(stringToWrite, captionFont, textBrush, new RectangleF(box.Padding.Left , 0, box.Width, 500), sf);
                     g.DrawLine(borderPen, rect.Location, new Point(rect.X, rect.Y + rect.Height));
                     g.DrawLine(borderPen, new Point(rect.X + rect.Width, rect.Y), new Point(rect.X + rect.Width, rect.Y + rect.Height));
                     g.DrawLine(borderPen, new Point(rect.X, rect.Y + rect.Height), new Point(rect.X + rect.Width, rect.Y + rect.Height));
@@ -370,6 +370,10 @@ namespace Selmerel.WindowsControls
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                ListForm.Remove(this);
             }
             base.Dispose(disposing);
         }
