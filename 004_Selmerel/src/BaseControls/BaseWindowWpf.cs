@@ -47,7 +47,7 @@ namespace Selmerel.BaseControls
             Icon = IconManager.GetProductIcon();
 			Loaded += BaseForm_Load;
 			Unloaded += BaseWindowWpf_Unloaded;
-			// Windows are added to the static list and never removed by this class.
+			// Windows are added to the static list and removed when they close.
 			if (!ListForm.Contains(this))
 				ListForm.Add(this);
 
@@ -285,6 +285,7 @@ namespace Selmerel.BaseControls
 		{
 			base.OnClosed(e);
 			WindowStateManager.Pop(this);
+			ListForm.Remove(this);
 		}
 
 		protected virtual void LocalizeStrings()
