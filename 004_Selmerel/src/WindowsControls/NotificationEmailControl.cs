@@ -305,11 +305,11 @@ public class NotificationEmailControl : BaseUserControl
         /// <summary>
         /// This replaces the whole list of rows but checks none of them. Call it before setting
         /// NotificationEmail so RefreshView can match the object's tokens to rows. The label and
-        /// the list are hidden here.
+        /// the list are shown when tokens are supplied and hidden for an empty array.
         /// </summary>
         public void AddAttachmentTokens(string[] attachmentTokens)
         {
-            label1.Visible = AttachmentListBox.Visible = false;
+            label1.Visible = AttachmentListBox.Visible = attachmentTokens.Length > 0;
 
             AttachmentListBox.Items.Clear();
 
