@@ -226,8 +226,9 @@ namespace Selmerel.WindowsControls
 		    radioButtonSummary.IsChecked = NotificationEmail.EmailContentType == EmailContentType.Summary;
             textBoxEmailAddresses.Text = NotificationEmail.EmailAddresses;
 
-            // Tokens only add checks; items already checked are not cleared, and tokens with no
-            // matching item text are dropped silently.
+            // All items are unchecked first, so checks from a previously loaded object are cleared.
+            // Tokens with no matching item text are dropped silently.
+            AttachmentListBox.UncheckAllItems();
             foreach (var token in NotificationEmail.AttachmentTokens)
             {
                 var item = AttachmentListBox.Items.FirstOrDefault(c => c.Text == token);
