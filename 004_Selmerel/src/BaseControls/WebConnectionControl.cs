@@ -98,9 +98,8 @@ namespace Selmerel.BaseControls
 			set
 			{
 				_Connection = value;
-				// A null connection only blanks the text boxes; the change handlers below still
-				// dereference Connection, so edits made afterwards need a connection assigned
-				// first.
+				// A null connection only blanks the text boxes; the change handlers below skip
+				// writing while no connection is assigned.
 				if (value != null)
 				{
 					RefreshView();
@@ -151,7 +150,7 @@ namespace Selmerel.BaseControls
 
 		private void ComboBoxLogLevel_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (_Suspended)
+			if (_Suspended || Connection == null)
 			{
 				return;
 			}
@@ -189,7 +188,7 @@ namespace Selmerel.BaseControls
 
 		private void checkBoxForceSsl_CheckedChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.RequireSSL = checkBoxForceSsl.Checked;
 			}
@@ -299,7 +298,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxRetries_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.RetryCount = GetInteger(textBoxRetries.Text);
 			}
@@ -307,7 +306,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxPassword_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				// Writes into the existing Password and UserName objects rather than replacing
 				// them, so both must be non-null while the control is not suspended.
@@ -317,7 +316,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxPort_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.Port = GetInteger(textBoxPort.Text);
 			}
@@ -325,7 +324,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxLogin_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.UserName.Value = textBoxLogin.Text;
 			}
@@ -333,7 +332,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxTimeout_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.Timeout = GetInteger(textBoxTimeout.Text);
 			}
@@ -341,7 +340,7 @@ namespace Selmerel.BaseControls
 
 		private void textBoxFtpURl_TextChanged(object sender, EventArgs e)
 		{
-			if (!_Suspended)
+			if (!_Suspended && Connection != null)
 			{
 				Connection.Url = textBoxFtpURl.Text;
 			}
