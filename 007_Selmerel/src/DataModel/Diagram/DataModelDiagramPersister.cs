@@ -91,7 +91,7 @@ namespace Selmerel.DataModel.Diagram
             {
                 // Links are keyed by ParentAlias, so links that share an alias get the same saved
                 // entry.
-                if (modelInfo.RelationshpInfoList.Contains(link.Relationship.ParentAlias))
+                if (link.Relationship != null && modelInfo.RelationshpInfoList.Contains(link.Relationship.ParentAlias))
                 {
                     link.VisualInfo = modelInfo.RelationshpInfoList[link.Relationship.ParentAlias];
                 }
