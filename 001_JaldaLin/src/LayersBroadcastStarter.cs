@@ -11,7 +11,7 @@ namespace JaldaLin
     public static class LayersBroadcastStarter
     {
         private static CancellationTokenSource _cts;
-        private static int _lastStartTimeStamp;
+        private static int _lastStartTimeStamp = unchecked(Environment.TickCount - 10_000);
 
         public static void SetWarning(bool enabled)
         {
