@@ -297,6 +297,16 @@ public class FavoriteColorEditSheet : CustomScrollView2, IColorEditorSheet
             {
                 entry.EndEditing();
             }
+            else if (control is Pair pair)
+            {
+                foreach (var child in pair.Children)
+                {
+                    if (child is SelmerelEntry pairEntry)
+                    {
+                        pairEntry.EndEditing();
+                    }
+                }
+            }
         }
     }
 
