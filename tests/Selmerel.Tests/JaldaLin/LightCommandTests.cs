@@ -111,4 +111,26 @@ public class LightCommandTests
         CoreService.Current.SetTalkback(enabled);
         return true;
     });
+
+    [TestMethod]
+    public async Task ALockedLightIsRenamedAndStaysLocked()
+    {
+        await SimulatedBridge.ConnectAsync();
+        var light = new LightEntity
+        {
+            Uuid = 0x7201, Name = "Spot", ProdId = 1, HwRev = 1, NameReceived = true, NameIsLocked = true,
+            UpdatedAt = Environment.TickCount, FirmwareVersionBuildNumber = new FirmwareVersion(5, 10, 2, VersionType.Universal).VersionNumber,
+        };
+        DataService.Instance.AddLights(new[] { light });
+
+        // As SetEditTalkbackPage renames the light of its one-light set.
+        Task<bool> renamed = null;
+        var sent = await SimulatedBridge.SendAndCaptureAsync(() => renamed = JaldaLinHost.OnMainThread(() => LightChangeNameHelper.Run(light, "Stage")).Unwrap(), 0x258);
+
+        // The uuid, master PIN 0, then the flags: locked (bit 0), no temporary fixture number (bit 1).
+        Assert.AreEqual(0x7201.ToString("x8") + "00000000" + "01", sent[0x258].Substring(0, 18));
+        // The light reports its new name, which confirms the rename.
+        light.Name = "Stage";
+        Assert.IsTrue(await renamed);
+    }
 }
