@@ -62,6 +62,7 @@ namespace Selmerel.DataTransfer.Wizards
             resultPathTextBoxControl.SuspendFocusBasedNotification = false;
             resultPathTextBoxControl.FilePathChanged += ResultPathTextBoxControlOnFilePathChanged;
             Unloaded += DetectPrimaryKeyOptionsControlWPF_Unloaded;
+            Loaded += DetectPrimaryKeyOptionsControlWPF_Loaded;
 
             sampleSizeTypeComboBox.SelectionChanged += SampleSizeTypeComboBoxOnSelectedIndexChanged;
             checkBoxLookForCompositeKeys.Click += CheckBoxLookForCompositeKeysOnCheckedChanged;
@@ -140,6 +141,12 @@ namespace Selmerel.DataTransfer.Wizards
             CurrentInstance.PrimaryKeyOptions.KeyTypes = dataTypeSelectComboBox.SelectedItems
                     .Select(x => Enum.TryParse(x, out DataType keyType) ? keyType : 0)
                     .Where(result => result != 0).ToList();
+        }
+
+        private void DetectPrimaryKeyOptionsControlWPF_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            resultPathTextBoxControl.FilePathChanged -= ResultPathTextBoxControlOnFilePathChanged;
+            resultPathTextBoxControl.FilePathChanged += ResultPathTextBoxControlOnFilePathChanged;
         }
 
         private void DetectPrimaryKeyOptionsControlWPF_Unloaded(object sender, System.Windows.RoutedEventArgs e)
