@@ -36,6 +36,7 @@ namespace Selmerel.DataTransfer.Wizards
             // Handler is removed on unload so the path control does not keep calling into this
             // page after it leaves the tree.
             Unloaded += DataModelKeyDetectionSourceWPF_Unloaded;
+            Loaded += DataModelKeyDetectionSourceWPF_Loaded;
         }
 
         public override IFlowItemData Action
@@ -86,6 +87,12 @@ namespace Selmerel.DataTransfer.Wizards
 
                 return true;
             }
+        }
+
+        private void DataModelKeyDetectionSourceWPF_Loaded(object sender, RoutedEventArgs e)
+        {
+            outputModelPathTextBoxControl.FilePathChanged -= OutputModelPathTextBoxControlOnFilePathChanged;
+            outputModelPathTextBoxControl.FilePathChanged += OutputModelPathTextBoxControlOnFilePathChanged;
         }
 
         private void DataModelKeyDetectionSourceWPF_Unloaded(object sender, RoutedEventArgs e)
