@@ -93,7 +93,7 @@ namespace Selmerel.Transfer.Wizards
 			MetaObjectBuilderControl.ShowTreeVisibilityCommand = itemData.SupportsTreeLayout;
 			MetaObjectBuilderControl.TreeVisible = itemData.SupportsTreeLayout;
 			MetaObjectBuilderControl.ItemData = itemData;
-			// The handler is added again on every item change.
+			MetaObjectBuilderControl.PopupMenuRequested -= MetaObjectBuilderControl_PopupMenuRequested;
 			MetaObjectBuilderControl.PopupMenuRequested += MetaObjectBuilderControl_PopupMenuRequested;
 		}
 	}
