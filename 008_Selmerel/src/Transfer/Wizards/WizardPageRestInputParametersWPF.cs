@@ -119,8 +119,7 @@ namespace Selmerel.Transfer.Wizards
 			MetaObjectBuilderControl.ShowTreeVisibilityCommand = itemData.SupportsTreeLayout;
 			MetaObjectBuilderControl.TreeVisible = itemData.SupportsTreeLayout;
 			MetaObjectBuilderControl.ItemData = itemData;
-			// The handler is added on every call without removing the previous one, so repeated
-			// item changes attach it again.
+			MetaObjectBuilderControl.PopupMenuRequested -= MetaObjectBuilderControl_PopupMenuRequested;
 			MetaObjectBuilderControl.PopupMenuRequested += MetaObjectBuilderControl_PopupMenuRequested;
 		}
 	}
