@@ -43,8 +43,7 @@ namespace Selmerel.Transfer.Wizards
 			MetaObjectBuilderControl.IsReadOnlyMode = false;
 			MetaObjectBuilderControl.ShowTreeVisibilityCommand = modObj.SupportsTreeLayout;
 			MetaObjectBuilderControl.TreeVisible = modObj.SupportsTreeLayout;
-			// Each call adds the handler again, so repeated action changes attach it more than
-			// once.
+			MetaObjectBuilderControl.PopupMenuRequested -= MetaObjectBuilderControl_PopupMenuRequested;
 			MetaObjectBuilderControl.PopupMenuRequested += MetaObjectBuilderControl_PopupMenuRequested;
 
 			var restInput = (DataflowItemDataRestInput)(object)ItemData;
