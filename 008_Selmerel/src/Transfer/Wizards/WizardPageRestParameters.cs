@@ -81,6 +81,7 @@ namespace Selmerel.Transfer.Wizards
             else if (itemData is DataflowItemDataRest)
                 MetaObjectBuilderControl.GroupboxHeading = Localization.Localizable.Messages.GroupboxHeadingLegacyRest.Text;
 
+            MetaObjectBuilderControl.PopupMenuRequested -= MetaObjectBuilderControl_PopupMenuRequested;
             MetaObjectBuilderControl.PopupMenuRequested += MetaObjectBuilderControl_PopupMenuRequested;
             MetaObjectBuilderControl.IsReadOnlyMode = false;
             MetaObjectBuilderControl.ShowTreeVisibilityCommand = itemData.SupportsTreeLayout;
