@@ -72,6 +72,9 @@ namespace Selmerel.Transfer.Wizards
 
                 dataflowItemDataRestOpenApi.BuildOutputLayout();
 
+                LayoutBuilderControl.PopupMenuRequested -= NoActionPopupMenuForGrid;
+                LayoutBuilderControl.PopupMenuRequested -= LayoutBuilderControl_PopupMenuRequested;
+                LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
                 // In read-only mode only the popup handler is attached. MetaModified is left off,
                 // so grid edits never write back to the responses.
                 if (dataflowItemDataRestOpenApi.IsReadOnlyMode)
@@ -199,6 +202,9 @@ namespace Selmerel.Transfer.Wizards
                 openApi.BuildOutputLayout();
             }
 
+            LayoutBuilderControl.PopupMenuRequested -= NoActionPopupMenuForGrid;
+            LayoutBuilderControl.PopupMenuRequested -= LayoutBuilderControl_PopupMenuRequested;
+            LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
             if (openApi.IsReadOnlyMode)
             {
                 LayoutBuilderControl.PopupMenuRequested += NoActionPopupMenuForGrid;
