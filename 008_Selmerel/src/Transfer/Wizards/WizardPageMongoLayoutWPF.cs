@@ -46,6 +46,7 @@ namespace Selmerel.Transfer.Wizards
                     LayoutBuilderControl.IsReadOnlyMode = false;
                     LayoutBuilderControl.SetFieldLengthType = true;
                     LayoutBuilderControl.SkipSort = true;
+                    LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
                     LayoutBuilderControl.MetaModified += LayoutBuilderControl_MetaModified;
                     LayoutBuilderControl.IsOutputLayout = true;
                 }
