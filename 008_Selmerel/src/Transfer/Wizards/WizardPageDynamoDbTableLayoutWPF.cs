@@ -28,10 +28,6 @@ namespace Selmerel.Transfer.Wizards
 
         private DataflowItemDataSourceDynamoDb _dynamoDbSource => (DataflowItemDataSourceDynamoDb)ItemData;
 
-        /// <summary>
-        /// The handler is added each time the action changes, so repeated changes attach
-        /// MetaModified more than once.
-        /// </summary>
         protected override void OnActionChanged()
         {
             var action = (IHasLayout)ItemData;
@@ -39,6 +35,7 @@ namespace Selmerel.Transfer.Wizards
             // against null.
             if ((DataflowItemDataSourceDynamoDb)ItemData != null)
             {
+                LayoutBuilderControl.MetaModified -= LayoutBuilderControl_MetaModified;
                 LayoutBuilderControl.MetaModified += LayoutBuilderControl_MetaModified;
                 LayoutBuilderControl.IsReadOnlyMode = true;
                 LayoutBuilderControl.SetFieldLengthType = true;
