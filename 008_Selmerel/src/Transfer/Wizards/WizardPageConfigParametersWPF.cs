@@ -37,6 +37,7 @@ namespace Selmerel.Transfer.Wizards
 		protected override void OnActionChanged()
 		{
 			var editor = editorControl as ConfigParametersGridControlWPF;
+			editor.PreviewMouseWheel -= OnPreviewMouseWheel;
 			editor.PreviewMouseWheel += OnPreviewMouseWheel;
 
 			if (ItemData is not ISupportsParameters2 config)
