@@ -32,6 +32,7 @@ namespace Selmerel.Transfer.Wizards
             inboundEditorControl.IsInbound = true;
             inboundEditorControl.Action = action;
             // The editor height follows the page height so the filter control fills the page.
+            this.SizeChanged -= WizardPageMetaFilterInboundWPF_SizeChanged;
             this.SizeChanged += WizardPageMetaFilterInboundWPF_SizeChanged;
         }
 
