@@ -36,6 +36,7 @@ namespace Selmerel.Transfer.Wizards
             OutboundContentEditorControl.Action = action;
             // The handler keeps the inbound name, but here it sizes the outbound editor to match
             // the page height.
+            this.SizeChanged -= WizardPageMetaFilterInboundWPF_SizeChanged;
             this.SizeChanged += WizardPageMetaFilterInboundWPF_SizeChanged;
         }
         private void WizardPageMetaFilterInboundWPF_SizeChanged(object sender, SizeChangedEventArgs e)
