@@ -44,13 +44,13 @@ namespace Selmerel.TransferControls
             {
                 checkBoxClearErrors.Enabled = true;
                 checkBoxClearErrors.Checked = (Action as ISupportRecordErrorOptions).ClearIncomingRecordErrors;
-                // Subscribed on every refresh without unsubscribing, so repeated refreshes add the
-                // handler more than once; each extra call writes the same value again.
+                checkBoxClearErrors.CheckedChanged -= checkBoxClearErrors_CheckedChanged;
                 checkBoxClearErrors.CheckedChanged += checkBoxClearErrors_CheckedChanged;
 
                 flowLayoutPanel1.Visible = true;
                 // Subscribed before Checked is set, unlike the other boxes; the _ModifiedByRefresh
                 // guard is what keeps this assignment from reaching the action.
+                checkBoxDoNotOverwriteDefaultValuesWithNulls.CheckedChanged -= checkBoxDoNotOverwriteDefaultValuesWithNulls_CheckedChanged;
                 checkBoxDoNotOverwriteDefaultValuesWithNulls.CheckedChanged += checkBoxDoNotOverwriteDefaultValuesWithNulls_CheckedChanged;
                 checkBoxDoNotOverwriteDefaultValuesWithNulls.Checked = (Action as ISupportRecordErrorOptions).DoNotOverwriteDefaultsWithNullValues;
             }
@@ -62,6 +62,7 @@ namespace Selmerel.TransferControls
             {
                 checkBoxDoNotProcess.Enabled = true;
                 checkBoxDoNotProcess.Checked = (Action as ISupportDoNotProcessRecordsWithErrors).DoNotProcessRecordsWithErrors;
+                checkBoxDoNotProcess.CheckedChanged -= checkBoxDoNotProcess_CheckedChanged;
                 checkBoxDoNotProcess.CheckedChanged += checkBoxDoNotProcess_CheckedChanged;
             }
             else
@@ -84,6 +85,7 @@ namespace Selmerel.TransferControls
             {
                 checkBoxEnableSortOptimization.Enabled = true;
                 checkBoxEnableSortOptimization.Checked = (Action as ICanControlSortOptimization).EnableSortOptimization;
+                checkBoxEnableSortOptimization.CheckedChanged -= CheckBoxEnableSortOptimization_CheckedChanged;
                 checkBoxEnableSortOptimization.CheckedChanged += CheckBoxEnableSortOptimization_CheckedChanged;
             }
             else
