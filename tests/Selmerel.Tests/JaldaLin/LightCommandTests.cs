@@ -133,4 +133,23 @@ public class LightCommandTests
         light.Name = "Stage";
         Assert.IsTrue(await renamed);
     }
+
+    [TestMethod]
+    public async Task TheBlackoutPageOpensForTwoLightsOfThreeSetups()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // As a blackout link with three setups comes in and the user configures two selected lights.
+        Blackout.Configurations = BlackoutConfiguration.Parse("addr=1,2,3&name=name1,name2,name3");
+        try
+        {
+            var lights = DataService.Instance.GetLights().Where(l => l.Uuid == 10001 || l.Uuid == 10002).ToList();
+            var page = await JaldaLinHost.Open(() => new BlackoutLightPage(lights));
+            Assert.AreSame(page, JaldaLinHost.CurrentPage);
+            await JaldaLinHost.Back();
+        }
+        finally
+        {
+            Blackout.Configurations = null;
+        }
+    }
 }
