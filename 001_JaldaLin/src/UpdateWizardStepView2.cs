@@ -20,6 +20,12 @@ public class UpdateWizardStepView2 : UpdateWizardStepView
 			new RowDefinition { Height = GridLength.Auto }
         ];
 
+		ColumnDefinitions =
+		[
+			new ColumnDefinition { Width = GridLength.Star },
+			new ColumnDefinition { Width = GridLength.Star }
+		];
+
         // Bound to the shared DataService list, so it tracks that collection rather than a copy.
         var productsInfos = new CollectionView
         {
