@@ -20,6 +20,12 @@ public class UpdateWizardStepView5 : UpdateWizardStepView
             new RowDefinition { Height = GridLength.Auto },
         ];
 
+		ColumnDefinitions =
+        [
+            new ColumnDefinition { Width = GridLength.Star },
+            new ColumnDefinition { Width = GridLength.Star },
+        ];
+
         _list = new CollectionView
         {
             ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 1 },
