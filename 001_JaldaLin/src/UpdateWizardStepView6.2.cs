@@ -27,6 +27,12 @@ public class UpdateWizardStepView6 : UpdateWizardStepView
             new() { Height = GridLength.Star }
         };
 
+        ColumnDefinitions = new ColumnDefinitionCollection
+        {
+            new() { Width = GridLength.Star },
+            new() { Width = GridLength.Star }
+        };
+
         _latest = new SelmerelButton(false)
         {
             VerticalOptions = LayoutOptions.Center,
