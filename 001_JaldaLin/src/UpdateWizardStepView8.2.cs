@@ -18,6 +18,12 @@ public class UpdateWizardStepView8 : UpdateWizardStepView
             new() { Height = GridLength.Auto },
         };
 
+        ColumnDefinitions = new ColumnDefinitionCollection
+        {
+            new() { Width = GridLength.Star },
+            new() { Width = GridLength.Star },
+        };
+
         _list = new CollectionView
         {
             ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical)
