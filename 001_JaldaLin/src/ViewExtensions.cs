@@ -21,7 +21,7 @@ public static class ViewExtensions
 
         if (grid.RowDefinitions.Count <= top)
         {
-            for (var i = 0; i < top; i++)
+            while (grid.RowDefinitions.Count <= top)
             {
                 grid.RowDefinitions.Add(new RowDefinition());
             }
