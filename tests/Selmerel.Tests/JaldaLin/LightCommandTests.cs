@@ -152,4 +152,37 @@ public class LightCommandTests
             Blackout.Configurations = null;
         }
     }
+
+    [TestMethod]
+    public async Task ALightNamePastedPastItsLimitIsRefused()
+    {
+        JaldaLinHost.Start();
+        // As the keyboard pastes a 50-character name into an empty light name field (44 at most):
+        // the field keeps its text.
+        var text = await JaldaLinHost.OnMainThread(() =>
+        {
+            var entry = new LightNameEntry();
+            entry.SetText(new string('a', 50), false);
+            return entry.Text;
+        });
+
+        Assert.AreEqual("", text);
+    }
+
+    [TestMethod]
+    public async Task AGreenShiftOfMinusHundredIsTakenAsTyped()
+    {
+        JaldaLinHost.Start();
+        // As the HSI sheet's green popup (-100 to 100, IntegerValueEntryPopup) takes "-100" typed
+        // over 0, then confirmed.
+        var value = await JaldaLinHost.OnMainThread(() =>
+        {
+            var entry = new SelmerelIntegerEntry(-100, 100, -100, 0);
+            entry.SetText("-100", false);
+            entry.OnCompleted();
+            return entry.Value;
+        });
+
+        Assert.AreEqual(-100, value);
+    }
 }
