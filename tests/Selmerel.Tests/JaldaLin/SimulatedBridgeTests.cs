@@ -38,4 +38,31 @@ public class SimulatedBridgeTests
             await JaldaLinHost.Back();
         }
     }
+
+    [TestMethod]
+    public async Task ATiamatSessionStartWithNoServerShowsNoError()
+    {
+        JaldaLinHost.Start();
+        var host = SelmerelPref.tiamat_host;
+        SelmerelPref.tiamat_host = "127.0.0.1:1";
+        var before = JaldaLinHost.History.Count;
+        try
+        {
+            // As a developer's "Start1" on the remote control page starts a Tiamat session while
+            // no Tiamat server runs.
+            await JaldaLinHost.OnMainThread(() =>
+            {
+                SelmerelContainer.Current.Resolve<ITiamatService>().SessionStart();
+                return true;
+            });
+            await Task.Delay(2000);
+
+            var shown = JaldaLinHost.History.Skip(before).ToList();
+            Assert.IsFalse(shown.Any(s => s.StartsWith("error: ")), string.Join(" | ", shown));
+        }
+        finally
+        {
+            SelmerelPref.tiamat_host = host;
+        }
+    }
 }
