@@ -185,4 +185,18 @@ public class LightCommandTests
 
         Assert.AreEqual(-100, value);
     }
+
+    [TestMethod]
+    public void TheStoredBlackoutAddressShowsForLightsWithDifferentAddresses()
+    {
+        // As BlackoutLightPage gathers the DMX addresses of two selected lights (they differ), then
+        // applies the stored blackout configuration, whose address is the first light's: that
+        // address shows, not the default (-1) of mixed values.
+        var data = new BlackoutData();
+        data.Address.Add(5);
+        data.Address.Add(7);
+        data.Address.SetValue(5);
+
+        Assert.AreEqual(5, data.Address.Get());
+    }
 }
