@@ -65,4 +65,21 @@ public class SimulatedBridgeTests
             SelmerelPref.tiamat_host = host;
         }
     }
+
+    [TestMethod]
+    public void ABinaryReplyWithABadChecksumLosesOnlyItself()
+    {
+        // As the Bluetooth link in binary mode reads one chunk: a reply, a reply damaged on the
+        // way (its value byte changed, so its checksum no longer fits) and another reply.
+        var damaged = BinEncoder.StringToBin("s1=7");
+        damaged[4] = 8;
+        var chunk = BinEncoder.StringToBin("s1=300").Concat(damaged).Concat(BinEncoder.StringToBin("s1=5")).ToArray();
+        BinDecoder._bytes.Clear();
+
+        var replies = BinDecoder.BinToString(chunk);
+
+        StringAssert.Contains(replies, "<s1>300</s1>");
+        StringAssert.Contains(replies, "<s1>5</s1>");
+        Assert.IsFalse(replies.Contains("<s1>8</s1>"));
+    }
 }
