@@ -19,7 +19,7 @@ namespace JaldaLin
             using (var stream = await client.OpenReadTaskAsync(url))
             {
                 byte[] buffer = new byte[BufferSize];
-                totalBytes = int.Parse(client.ResponseHeaders[HttpResponseHeader.ContentLength]);
+                int.TryParse(client.ResponseHeaders[HttpResponseHeader.ContentLength], out totalBytes);
                 if (File.Exists(path))
                     File.Delete(path);
                 while (true)
