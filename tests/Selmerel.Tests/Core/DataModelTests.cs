@@ -39,4 +39,64 @@ public class DataModelTests
             driver.Provider.ExecuteNonQuery(script[0], connection);
         Assert.IsTrue(driver.Provider.DoesTableExist(dbInfo, new TableInfo { Name = "Customer" }));
     }
+
+    private static DbDataModel ModelOf(params (string Parent, string Child)[] links)
+    {
+        var model = new DbDataModel();
+        foreach (var name in links.SelectMany(link => new[] { link.Parent, link.Child }).Distinct())
+        {
+            var table = new Table { Name = name };
+            table.AddColumn("Id", DataType.Integer).IsPrimaryKey = true;
+            var meta = new DbMetaObject();
+            DbMetaObject.FillObjectFromTable(meta, table);
+            model.MetaObjects.Add(meta);
+        }
+        foreach (var (parent, child) in links)
+        {
+            var relationship = new DbRelationship { ParentObjectName = parent, ChildObjectName = child, ChildAlias = child };
+            relationship.Fields.Add(new DbRelationshipField { ParentColumnName = "Id", ChildColumnName = parent + "Id" });
+            model.Relationships.Add(relationship);
+        }
+        return model;
+    }
+
+    [TestMethod, Timeout(10000)]
+    public void TablesThatReferenceEachOtherAreOrderedByTheModel()
+    {
+        var model = ModelOf(("Customer", "Order"), ("Order", "Customer"));
+
+        var order = model.OrderByDependency(new[] { "Customer", "Order" });
+
+        CollectionAssert.AreEquivalent(new[] { "Customer", "Order" }, order);
+    }
+
+    [TestMethod, Timeout(10000)]
+    public void TablesThatReferenceEachOtherAreOrderedByTheDependencyGraph()
+    {
+        var model = ModelOf(("Customer", "Order"), ("Order", "Customer"));
+
+        var order = new DataModelDependencyGraph<string>(model).OrderByDependency().ToArray();
+
+        CollectionAssert.AreEquivalent(new[] { "Customer", "Order" }, order);
+    }
+
+    [TestMethod]
+    public void ARelationshipBackToTheParentIsCircular()
+    {
+        var model = ModelOf(("Customer", "Order"), ("Order", "OrderLine"));
+
+        Assert.IsTrue(new ModelVerifier().CreatesCircurlarRelationship(model, "OrderLine", "Customer"));
+    }
+
+    [TestMethod]
+    public void ARemovedRelationshipIsNoLongerAParentsChild()
+    {
+        var model = ModelOf(("Customer", "Order"), ("Customer", "Invoice"));
+
+        model.Relationships.RemoveAt(1);
+
+        var children = model.Relationships.GetChildren("Customer");
+        Assert.AreEqual(1, children.Length);
+        Assert.AreEqual("Order", children[0].ChildObjectName);
+    }
 }
