@@ -222,7 +222,7 @@ namespace Selmerel.DataModel
                 string checkSql = @"
                   SELECT 'x' 
                   FROM " + provider.BuildTableName(ChildSchema, ChildTableName) + @" CHILD
-                  WHERE NOT EXISTS 
+                  WHERE " + BuildChildKeyNotNull() + @"NOT EXISTS 
                   (
                      SELECT 'x' FROM " + provider.BuildTableName(ParentSchema, ParentTableName) + @" PARENT
                      WHERE " + BuildKeyWhere() + ")";
@@ -265,7 +265,7 @@ namespace Selmerel.DataModel
             builder.Append("\nFROM ");
             builder.Append(provider.BuildTableName(childMeta.TableSchema, childMeta.TableName));
             builder.Append(" CHILD\n");
-            builder.Append("WHERE NOT EXISTS (SELECT 'x' FROM " + provider.BuildTableName(ParentSchema, ParentTableName) + " PARENT WHERE " + BuildKeyWhere() + ")");
+            builder.Append("WHERE " + BuildChildKeyNotNull() + "NOT EXISTS (SELECT 'x' FROM " + provider.BuildTableName(ParentSchema, ParentTableName) + " PARENT WHERE " + BuildKeyWhere() + ")");
 
             return builder.ToString();
         }
@@ -288,6 +288,15 @@ namespace Selmerel.DataModel
 
                 builder.Append(provider.BuildColumnName(child.Elements[i].ColumnName));
             }
+        }
+
+        /// <summary>
+        /// Child rows with a NULL key part are left out, as the database does not enforce such
+        /// keys. For example, two fields give "CHILD.A IS NOT NULL AND CHILD.B IS NOT NULL AND ".
+        /// </summary>
+        private string BuildChildKeyNotNull()
+        {
+            return string.Concat(Fields.Select(field => "CHILD." + field.ChildColumnName + " IS NOT NULL AND "));
         }
 
         /// <summary>
