@@ -99,4 +99,20 @@ public class DataModelTests
         Assert.AreEqual(1, children.Length);
         Assert.AreEqual("Order", children[0].ChildObjectName);
     }
+
+    [TestMethod]
+    public void ChildRowsWithoutAForeignKeyAreNoOrphans()
+    {
+        var driver = new SqliteDbProviderDriver();
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = Path.Combine(_dir, "orders.sqlite") };
+        dbInfo.SetDbProvider(driver.Provider);
+        using (var connection = dbInfo.CreateAndOpenConnection())
+            foreach (var sql in new[] { "CREATE TABLE Customer (Id INTEGER PRIMARY KEY)", "CREATE TABLE Orders (Id INTEGER PRIMARY KEY, CustomerId INTEGER NULL)",
+                         "INSERT INTO Customer VALUES (1)", "INSERT INTO Orders VALUES (1, 1)", "INSERT INTO Orders VALUES (2, NULL)" })
+                driver.Provider.ExecuteNonQuery(sql, connection);
+        var relationship = new DbRelationship { ParentObjectName = "Customer", ParentTableName = "Customer", ChildObjectName = "Orders", ChildTableName = "Orders" };
+        relationship.Fields.Add(new DbRelationshipField { ParentColumnName = "Id", ChildColumnName = "CustomerId" });
+
+        Assert.IsTrue(relationship.IsReferentialIntegrityOK(dbInfo));
+    }
 }
