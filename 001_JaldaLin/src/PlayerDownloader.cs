@@ -19,7 +19,7 @@ namespace JaldaLin
             using (var stream = await client.OpenReadTaskAsync(url))
             {
                 byte[] buffer = new byte[BufferSize];
-                totalBytes = int.Parse(client.ResponseHeaders[HttpResponseHeader.ContentLength]);
+                int.TryParse(client.ResponseHeaders[HttpResponseHeader.ContentLength], out totalBytes);
                 if (File.Exists(path))
                     File.Delete(path);
                 while (true)
@@ -50,6 +50,8 @@ namespace JaldaLin
                 var cachePath = Path.Combine(Microsoft.Maui.Storage.FileSystem.CacheDirectory, Guid.NewGuid().ToString());
                 await DownloadAsync(source, cachePath, progress: null);
                 var zipItem = await ParseCustom(cachePath, code);
+                if (zipItem == null)
+                    return null;
                 return Path.Combine(DownloadsUrl, zipItem + ".zip");
             }
             catch (Exception)

@@ -22,7 +22,7 @@ namespace Selmerel.BaseControls
         {
             // Layout is built on Loaded, so the button and panel fields, and every property that
             // uses them, are null until the control has loaded.
-            Loaded += (_, _) => InitializeComponents();
+            Loaded += (_, _) => { if (PanelBody == null) InitializeComponents(); };
         }
 
         /// <summary>
@@ -98,10 +98,15 @@ namespace Selmerel.BaseControls
             scrollViewer.Content = grid;
 
             // Move the control's child into panelBody if any
-            if (Content is UIElement child)
+            var originalContent = Content;
+            Content = scrollViewer;
+            if (originalContent is UIElement child)
             {
-                Content = scrollViewer;
                 PanelBody.Children.Add(child);
+            }
+            else if (originalContent != null)
+            {
+                PanelBody.Children.Add(new ContentPresenter { Content = originalContent });
             }
 
             // Runs after the buttons exist, because it overwrites the OK and Cancel captions with

@@ -111,4 +111,92 @@ public class LightCommandTests
         CoreService.Current.SetTalkback(enabled);
         return true;
     });
+
+    [TestMethod]
+    public async Task ALockedLightIsRenamedAndStaysLocked()
+    {
+        await SimulatedBridge.ConnectAsync();
+        var light = new LightEntity
+        {
+            Uuid = 0x7201, Name = "Spot", ProdId = 1, HwRev = 1, NameReceived = true, NameIsLocked = true,
+            UpdatedAt = Environment.TickCount, FirmwareVersionBuildNumber = new FirmwareVersion(5, 10, 2, VersionType.Universal).VersionNumber,
+        };
+        DataService.Instance.AddLights(new[] { light });
+
+        // As SetEditTalkbackPage renames the light of its one-light set.
+        Task<bool> renamed = null;
+        var sent = await SimulatedBridge.SendAndCaptureAsync(() => renamed = JaldaLinHost.OnMainThread(() => LightChangeNameHelper.Run(light, "Stage")).Unwrap(), 0x258);
+
+        // The uuid, master PIN 0, then the flags: locked (bit 0), no temporary fixture number (bit 1).
+        Assert.AreEqual(0x7201.ToString("x8") + "00000000" + "01", sent[0x258].Substring(0, 18));
+        // The light reports its new name, which confirms the rename.
+        light.Name = "Stage";
+        Assert.IsTrue(await renamed);
+    }
+
+    [TestMethod]
+    public async Task TheBlackoutPageOpensForTwoLightsOfThreeSetups()
+    {
+        await SimulatedBridge.ConnectAsync();
+        // As a blackout link with three setups comes in and the user configures two selected lights.
+        Blackout.Configurations = BlackoutConfiguration.Parse("addr=1,2,3&name=name1,name2,name3");
+        try
+        {
+            var lights = DataService.Instance.GetLights().Where(l => l.Uuid == 10001 || l.Uuid == 10002).ToList();
+            var page = await JaldaLinHost.Open(() => new BlackoutLightPage(lights));
+            Assert.AreSame(page, JaldaLinHost.CurrentPage);
+            await JaldaLinHost.Back();
+        }
+        finally
+        {
+            Blackout.Configurations = null;
+        }
+    }
+
+    [TestMethod]
+    public async Task ALightNamePastedPastItsLimitIsRefused()
+    {
+        JaldaLinHost.Start();
+        // As the keyboard pastes a 50-character name into an empty light name field (44 at most):
+        // the field keeps its text.
+        var text = await JaldaLinHost.OnMainThread(() =>
+        {
+            var entry = new LightNameEntry();
+            entry.SetText(new string('a', 50), false);
+            return entry.Text;
+        });
+
+        Assert.AreEqual("", text);
+    }
+
+    [TestMethod]
+    public async Task AGreenShiftOfMinusHundredIsTakenAsTyped()
+    {
+        JaldaLinHost.Start();
+        // As the HSI sheet's green popup (-100 to 100, IntegerValueEntryPopup) takes "-100" typed
+        // over 0, then confirmed.
+        var value = await JaldaLinHost.OnMainThread(() =>
+        {
+            var entry = new SelmerelIntegerEntry(-100, 100, -100, 0);
+            entry.SetText("-100", false);
+            entry.OnCompleted();
+            return entry.Value;
+        });
+
+        Assert.AreEqual(-100, value);
+    }
+
+    [TestMethod]
+    public void TheStoredBlackoutAddressShowsForLightsWithDifferentAddresses()
+    {
+        // As BlackoutLightPage gathers the DMX addresses of two selected lights (they differ), then
+        // applies the stored blackout configuration, whose address is the first light's: that
+        // address shows, not the default (-1) of mixed values.
+        var data = new BlackoutData();
+        data.Address.Add(5);
+        data.Address.Add(7);
+        data.Address.SetValue(5);
+
+        Assert.AreEqual(5, data.Address.Get());
+    }
 }

@@ -38,4 +38,48 @@ public class SimulatedBridgeTests
             await JaldaLinHost.Back();
         }
     }
+
+    [TestMethod]
+    public async Task ATiamatSessionStartWithNoServerShowsNoError()
+    {
+        JaldaLinHost.Start();
+        var host = SelmerelPref.tiamat_host;
+        SelmerelPref.tiamat_host = "127.0.0.1:1";
+        var before = JaldaLinHost.History.Count;
+        try
+        {
+            // As a developer's "Start1" on the remote control page starts a Tiamat session while
+            // no Tiamat server runs.
+            await JaldaLinHost.OnMainThread(() =>
+            {
+                SelmerelContainer.Current.Resolve<ITiamatService>().SessionStart();
+                return true;
+            });
+            await Task.Delay(2000);
+
+            var shown = JaldaLinHost.History.Skip(before).ToList();
+            Assert.IsFalse(shown.Any(s => s.StartsWith("error: ")), string.Join(" | ", shown));
+        }
+        finally
+        {
+            SelmerelPref.tiamat_host = host;
+        }
+    }
+
+    [TestMethod]
+    public void ABinaryReplyWithABadChecksumLosesOnlyItself()
+    {
+        // As the Bluetooth link in binary mode reads one chunk: a reply, a reply damaged on the
+        // way (its value byte changed, so its checksum no longer fits) and another reply.
+        var damaged = BinEncoder.StringToBin("s1=7");
+        damaged[4] = 8;
+        var chunk = BinEncoder.StringToBin("s1=300").Concat(damaged).Concat(BinEncoder.StringToBin("s1=5")).ToArray();
+        BinDecoder._bytes.Clear();
+
+        var replies = BinDecoder.BinToString(chunk);
+
+        StringAssert.Contains(replies, "<s1>300</s1>");
+        StringAssert.Contains(replies, "<s1>5</s1>");
+        Assert.IsFalse(replies.Contains("<s1>8</s1>"));
+    }
 }
