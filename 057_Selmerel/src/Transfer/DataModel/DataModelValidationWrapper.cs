@@ -349,14 +349,11 @@ namespace Selmerel.Transfer.DataModel
 
 			foreach (var field in relship.Fields.Cast<IDbRelationshipField>())
 			{
-				query.Select.AddColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName));
+				var childColumn = Model.GetColumnName(relship.ChildObjectName, field.ChildElementName);
+				query.Select.AddColumn(childColumn);
 				// A column compared with itself is not true for NULL, so child rows with a NULL key
 				// part are left out, as the database does not enforce such keys.
-				query.Where.AddBinaryExpression(
-					new SqlColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName), CHILD),
-					new SqlColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName), CHILD),
-					SqlBinaryOperatorType.Equal
-				);
+				query.Where.AddBinaryExpression(new SqlColumn(childColumn, CHILD), new SqlColumn(childColumn, CHILD), SqlBinaryOperatorType.Equal);
 				parentQuery.Where.AddBinaryExpression(
 					new SqlColumn(Model.GetColumnName(relship.ParentObjectName, field.ParentElementName), PARENT),
 					new SqlColumn(Model.GetColumnName(relship.ChildObjectName, field.ChildElementName), CHILD),
