@@ -219,7 +219,7 @@ namespace Selmerel.DataTransfer.REST
 
             if (Context?.CancellationToken.IsCancellationRequested == true)
             {
-                return;
+                throw new TransferException(Localizable.Messages.RequestCancelled.Text);
             }
 
             requestContext.MakeCall(TraceHandler);
