@@ -131,6 +131,8 @@ public class RestApiRequestProcessor : ProcessorBase
     {
         RecordObject input = null;
         RecordObject urlParameters = null;
+        IsFirstPage = true;
+        PreviousUrl = null;
 
         if (mapped is null)
         {
@@ -196,6 +198,8 @@ public class RestApiRequestProcessor : ProcessorBase
     internal RecordObject ProcessSingleRequest(RecordObject mapped)
     {
         var input = mapped == null ? null : GetInput(mapped);
+        IsFirstPage = true;
+        PreviousUrl = null;
 
         RecordObject bodyLayout;
 
@@ -367,7 +371,9 @@ public class RestApiRequestProcessor : ProcessorBase
 
         IsFirstPage = false;
 
-        return BuildUrl(urlParameters);
+        PreviousUrl = BuildUrl(urlParameters);
+
+        return PreviousUrl;
     }
 
     private void CheckPaginationLoop(IDataObject urlParameters)
