@@ -80,6 +80,11 @@ namespace Selmerel.DataTransfer.REST
 
         private void ExtractInput()
         {
+            if (Input is null)
+            {
+                return;
+            }
+
             var layout = Input.GetReferencedOrNull("Body") ?? Input.GetReferenced("JSON_Body");
 
             Input = layout.GetReferenced("root") as RecordObject;
