@@ -86,9 +86,9 @@ namespace Selmerel.DataTransfer.REST
                         return true;
                     case DataType.Decimal:
                         decimal asDecimal = Convert.ToDecimal(currentValue);
-                        // Without a culture argument the current culture is used, so the decimal
-                        // separator depends on the locale.
-                        result = asDecimal.ToString(format);
+                        // The invariant culture keeps the decimal separator the same whatever the
+                        // machine's locale is.
+                        result = asDecimal.ToString(format, NumberFormatInfo.InvariantInfo);
 
                         return true;
                     case DataType.DateTimeWithOffset:
@@ -101,7 +101,7 @@ namespace Selmerel.DataTransfer.REST
                         // NaN and both positive and negative zero become 0, so the output is never
                         // "NaN" or "-0".
                         asDouble = double.IsNaN(asDouble) || Math.Sign(asDouble) == 0 ? 0 : asDouble;
-                        result = asDouble.ToString(format);
+                        result = asDouble.ToString(format, NumberFormatInfo.InvariantInfo);
 
                         return true;
 
