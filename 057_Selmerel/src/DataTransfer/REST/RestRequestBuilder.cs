@@ -133,9 +133,9 @@ namespace Selmerel.DataTransfer.REST
         private void ValidateHeaders(IEndpointRequest context, IEnumerable<RecordField> listofParams) =>
             listofParams.ForEach(field =>
             {
-                // Header names are compared with exact, case-sensitive equality.
+                // Header names are compared without regard to letter case.
                 if (field.RestParameterRequired
-                 && !context.RequestHeaders.Any(x => x.Name == field.Name))
+                 && !context.RequestHeaders.Any(x => string.Equals(x.Name, field.Name, StringComparison.OrdinalIgnoreCase)))
                     throw new SelmerelApiBadRequestException(new ApiExceptionErrorInfo(
                         string.Format(Localizable.Strings.RequiredheaderParamIsMissing, field.Name)
                     ));
@@ -217,8 +217,8 @@ namespace Selmerel.DataTransfer.REST
                 // cannot fill a URL parameter.
                 if (paramField.ParameterType == parameterType)
                 {
-                    // URL decoding turns "a%20b" into "a b".
-                    var value = HttpUtility.UrlDecode(p.Value);
+                    // URL decoding turns "a%20b" into "a b"; header values are stored as sent.
+                    var value = parameterType == RestParameterLocationType.Header ? p.Value : HttpUtility.UrlDecode(p.Value);
                     ro.SetValue(p.Name, value);
                 }
             });
