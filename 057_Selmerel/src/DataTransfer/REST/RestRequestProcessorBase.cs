@@ -190,7 +190,9 @@ namespace Selmerel.DataTransfer.REST
 
         private void SetContextRequestInfo(RecordObject requestInfo, IDataObject userInfo)
         {
-            // Unlike the other sections, this index is not checked for -1 before use.
+            // As with the other sections, an index of -1 means the section is absent and is skipped.
+            if (_IndexofRequestInfoInContext < 0) return;
+
             var context = Context.GetFromCacheOrCreate(_RestRequest.ContextData.Meta.GetReferencedAt(_IndexofRequestInfoInContext));
             _RestRequest.ContextData.SetReferenced(context, _IndexofRequestInfoInContext);
             Fill(context, requestInfo);
