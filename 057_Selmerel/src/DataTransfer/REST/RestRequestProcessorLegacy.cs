@@ -65,6 +65,9 @@ internal class RestRequestProcessorLegacy : ProcessorBase
     {
         var input = GetInput(mapped);
         var urlParameters = GetParameters(input);
+        _Eof = false;
+        _NextPageOrItem = Rest.StartPageOrItemNumber;
+        _PreviousUrl = null;
         RecordObject? toReturn;
         do
         {
