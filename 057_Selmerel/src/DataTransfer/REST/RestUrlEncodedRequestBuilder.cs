@@ -30,11 +30,10 @@ public class RestUrlEncodedRequestBuilder : RestRequestBuilder
 
     private void ParseFormValues(IEndpointRequest context, IDataObject body)
     {
-        // Both enumerators advance together, so the loop stops at the shorter of the form keys and
-        // the input records, and the pairing depends on their order.
+        // Every input record is visited; its value is looked up in the form by the record's name.
         bool CanMoveNext(IEnumerator<string> keys, IEnumerator<RecordField> records)
         {
-            return keys.MoveNext() && records.MoveNext();
+            return records.MoveNext();
         }
 
         void SetRootNode()
@@ -72,9 +71,13 @@ public class RestUrlEncodedRequestBuilder : RestRequestBuilder
         IDataObject body)
     {
         string value;
-        var isFormDataValueFound = formData.TryGetValue(keys.Current, out Microsoft.Extensions.Primitives.StringValues valueFromDic);
-        // When a key has no value, the key text itself is stored as the field value.
-        value = isFormDataValueFound ? (string) valueFromDic : keys.Current;
+        var isFormDataValueFound = formData.TryGetValue(records.Current.Name, out Microsoft.Extensions.Primitives.StringValues valueFromDic);
+        // A field that was not posted is left untouched.
+        if (!isFormDataValueFound)
+        {
+            return;
+        }
+        value = (string) valueFromDic;
         ((CDataObject) body.GetReferenced(0)).SetValue(records.Current.Name, value);
     }
 
