@@ -69,9 +69,9 @@ namespace Selmerel.DataTransfer.REST
 		private void WriteMetaElement(IDataObject currentObject, int index)
 		{
 			string currentTagName = currentObject.Meta.GetElementAt(index).Name;
-			// Fields listed as attributes of a node with the same name are skipped here because
+			// Fields listed as attributes of the object's node are skipped here because
 			// they are written as attributes instead.
-			bool isAnAttribute = GetNode(currentTagName)?.Attributes.Contains(currentTagName) ?? false;
+			bool isAnAttribute = GetNode(currentObject.Meta.Name)?.Attributes.Contains(currentTagName) ?? false;
 
 			if (isAnAttribute)
 			{
@@ -192,7 +192,7 @@ namespace Selmerel.DataTransfer.REST
 			IMetaElement rootElement = currentObject.Meta.GetElementAt(0);
 			_xmlWriter.WriteStartElement(rootElement.Name);
 
-			if (DoAttributeExist(rootElement.Name))
+			if (DoAttributeExist(rootElement.Name) && NodeExists(currentObject.Meta.Name))
 			{
 				WriteAttributes(currentObject);
 			}
