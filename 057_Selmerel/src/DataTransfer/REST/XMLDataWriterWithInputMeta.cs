@@ -123,8 +123,8 @@ namespace Selmerel.DataTransfer.REST
 
 		public override void StartWriter()
 		{
-			//check if the start of the xml is "Body"
-			if (_inputMeta.Name == "Body")
+			//check if the start of the xml is a "Body" element, with or without a prefix
+			if (_inputMeta.Name != null && _inputMeta.Name.EndsWith("Body", System.StringComparison.Ordinal))
 			{
 				StartWriter(_inputMeta.GetReferencedAt(0));
 			}
