@@ -122,11 +122,7 @@ namespace Selmerel.DataTransfer.REST
 			string currentNodeName = _reader.LocalName;
 			_nodesStack.Push(currentNodeName);
 
-			if (_reader.IsEmptyElement)
-			{
-				_depth--;
-				_nodesStack.Pop();
-			}
+			bool isEmptyElement = _reader.IsEmptyElement;
 
 
             XmlNodeInformation newNode;
@@ -155,6 +151,12 @@ namespace Selmerel.DataTransfer.REST
 			}
 
             ReadAttributes(newNode);
+
+			if (isEmptyElement)
+			{
+				_depth--;
+				_nodesStack.Pop();
+			}
 		}
 
 		private void ProcessEndElement()
