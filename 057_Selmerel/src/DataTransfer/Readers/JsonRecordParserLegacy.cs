@@ -46,6 +46,7 @@ namespace Selmerel.DataTransfer.Readers
                 meta.Referenced.Count > 0 ?
                     (MemberType.Referenced, 0) :
                     (MemberType.Property, 0);
+            var inArray = false;
 
             void SetProperty(object value)
             {
@@ -83,6 +84,7 @@ namespace Selmerel.DataTransfer.Readers
 
                         // Arrays are only walked for properties; any other array is skipped whole,
                         // so its items never reach a member.
+                        inArray = mti.Item1 == MemberType.Property;
                         if (mti.Item1 != MemberType.Property)
                         {
                             reader.Skip();
@@ -131,8 +133,8 @@ namespace Selmerel.DataTransfer.Readers
                             }
                             else
                             {
-                                // Loops until EndArray and assumes it is already inside an array;
-                                // each scalar becomes its own child record holding the value in
+                                // Inside an array, loops until EndArray or end of input; each
+                                // scalar becomes its own child record holding the value in
                                 // slot 0.
                                 do
                                 {
@@ -140,8 +142,8 @@ namespace Selmerel.DataTransfer.Readers
                                     var doChild = new CDataObject(moChild);
                                     doChild.SetConvertedValue(0, reader.Value);
                                     obj.Children[mti.Item2].Add(doChild);
-                                    reader.Read();
-                                } while (!reader.TokenType.Equals(JsonToken.EndArray));
+                                } while (inArray && reader.Read() && !reader.TokenType.Equals(JsonToken.EndArray));
+                                inArray = false;
                             }
                         }
                         break;
@@ -165,6 +167,7 @@ namespace Selmerel.DataTransfer.Readers
                         // The current member resets after an array, so later scalars without a new
                         // property name match no member and are dropped.
                         mti = default;
+                        inArray = false;
                         break;
                 }
             }
