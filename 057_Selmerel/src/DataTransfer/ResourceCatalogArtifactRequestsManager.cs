@@ -51,6 +51,9 @@ public class ResourceCatalogArtifactRequestsManager
 
     private bool AddToUpdatedToExpired(ResourceCatalogArtifactRequests currentRequest, DateTime currentDate)
     {
+        if (currentRequest.Status != RCARequestsStatus.APPROVED.ToString())
+            return false;
+
         // Expiration dates before 2023 are treated as unset and never expire.
         if (currentRequest.ExpirationDate.Year < 2023)
             return false;
