@@ -59,27 +59,35 @@ public abstract class ResourceCatalogAutoAdderAsync : ResourceCatalogAutoAdderBa
         if (!_Host.LicenseManager.CurrentPackage.IsItemLicensed(LicConstants.Catalog))
             return;
 
-        DeleteItemsFromCatalog(deploymentId);
-
-        // Runs after the catalog rows are deleted, so the later query sees only artifacts from
-        // other deployments.
+        // Reads the deployment's MCP groups before its catalog rows are deleted, then checks the
+        // remaining artifacts from other deployments once those rows are gone.
         DeleteMcpGroups(deploymentId);
     }
 
     private void DeleteMcpGroups(long deploymentId)
     {
+        var mcpGroupIds = new List<Guid>();
         try
         {
             var artifactPersister = new Selmerel.Transfer.ResourceCatalogArtifactPersister(_Host.DbInfo);
             
             var artifactsWithMcpGroups = GetArtifactsWithMcpGroupsByDeployment(deploymentId, artifactPersister);
             
-            if (!artifactsWithMcpGroups.Any())
-                return;
+            mcpGroupIds = GetUniqueMcpGroupIds(artifactsWithMcpGroups);
+        }
+        catch (Exception ex)
+        {
+            _Host.RaiseErrorEvent(new ErrorInfo(ex), ServerComponentTypes.ResourceCatalogAutoAdder.ToString());
+        }
 
-            
-            var mcpGroupIds = GetUniqueMcpGroupIds(artifactsWithMcpGroups);
-            
+        DeleteItemsFromCatalog(deploymentId);
+
+        if (!mcpGroupIds.Any())
+            return;
+
+        try
+        {
+            var artifactPersister = new Selmerel.Transfer.ResourceCatalogArtifactPersister(_Host.DbInfo);
            
             var mcpGroupsToDelete = GetMcpGroupsWithNoOtherArtifacts(mcpGroupIds, artifactPersister);
             
