@@ -30,7 +30,7 @@ public class ResourceCatalogGlossaryManager
         {
             var glossaryExists =  _glossaryManager.GetGlossaryItemByTermAndDomain(glossary.GlossaryTerm, glossary.Domain);
             // An existing term in the same domain is reused. Otherwise a new item is saved, and
-            // the new item's Domain is not copied from the input.
+            // the new item's Domain is copied from the input.
             var glossaryId = glossaryExists?.Id ?? CreateNewGlossaryItem(glossary, username).Id;
             // Duplicate check includes fieldId, so the same term may be linked once to the
             // artifact itself and once to each of its fields.
@@ -100,6 +100,7 @@ public class ResourceCatalogGlossaryManager
         {
             GlossaryTerm = glossary.GlossaryTerm,
             GlossaryDescription =  glossary.GlossaryDescription,
+            Domain = glossary.Domain,
             Name = glossary.GlossaryTerm
             
         };
