@@ -191,7 +191,7 @@ public abstract partial class RestTestFlowBuilderBase
         ((XmlReaderOptions)inputParserItem.Layout.ReaderOptions!).SchemaSource = SchemaSource.FromFile;
         var maps = CreateRecursiveMap(
             inputParserItem.OutboundMeta!, inputParserItem.Name ?? "",
-            smartConnector.Name + ".Input");
+            smartConnector.Name + ".Input", skipArrayItem: true);
 
         // Only maps whose target is a writable element of the REST input are kept.
         foreach (var map in maps)
@@ -247,7 +247,7 @@ public abstract partial class RestTestFlowBuilderBase
         return dataAction;
     }
 
-    protected List<FlowDocumentItemMap> CreateRecursiveMap(IMetaObject sourceMeta, string sourcePath, string destPath, bool removeDollarSign =false)
+    protected List<FlowDocumentItemMap> CreateRecursiveMap(IMetaObject sourceMeta, string sourcePath, string destPath, bool removeDollarSign =false, bool skipArrayItem = false)
     {
         var itemMaps = new List<FlowDocumentItemMap>();
         
@@ -265,15 +265,15 @@ public abstract partial class RestTestFlowBuilderBase
 
         foreach (IMetaObject obj in sourceMeta.Referenced)
         {
-            itemMaps =  itemMaps.Concat(CreateRecursiveMap(obj, sourcePath + "." + obj.Name, destPath + "." + obj.Name, removeDollarSign)).ToList();
+            itemMaps =  itemMaps.Concat(CreateRecursiveMap(obj, sourcePath + "." + obj.Name, destPath + "." + obj.Name, removeDollarSign, skipArrayItem)).ToList();
         }
 
         foreach (IMetaObject obj in sourceMeta.Children)
         {
             // Children are mapped under their own name on the destination, just as referenced
-            // objects are.
-            var destObjPath = $".{obj.Name}" ;
-            itemMaps =  itemMaps.Concat(CreateRecursiveMap(obj, sourcePath + "." + obj.Name, destPath + destObjPath, removeDollarSign)).ToList();
+            // objects are, except the "item" wrapper that ModifyArrays adds, which the destination lacks.
+            var destObjPath = skipArrayItem && obj.Name == "item" ? "" : $".{obj.Name}" ;
+            itemMaps =  itemMaps.Concat(CreateRecursiveMap(obj, sourcePath + "." + obj.Name, destPath + destObjPath, removeDollarSign, skipArrayItem)).ToList();
         }
 
 
