@@ -82,14 +82,22 @@ namespace Selmerel.DataTransfer
             var xmlAction = document.Actions[STR_XmlSource];
             var xmlSource = xmlAction.ItemData as DataflowItemDataSourceXml;
             var reconciliationAction = document.Actions[STR_ReconcileName];
-            var reconciliation = reconciliationAction.ItemData;
+            var reconciliation = (DataflowItemDataReconcile)reconciliationAction.ItemData;
+            var constId = (DataflowItemDataConstantValueMap)document.Actions[STR_ConstId].ItemData;
+            var pathOfBaselineId = reconciliationAction.Name + "." + STR_Input1;
+            var baselineId = reconciliation.AddElement(pathOfBaselineId, constId.OutboundMeta.Elements[0], null);
+            ((IMetaElementWithSettableKey)baselineId).IsPrimaryKey = true;
 
-            // These literal action names must equal the names given to the XML source action and
-            // the reconcile action.
+            foreach (IMetaObject obj in xmlSource.OutboundMeta.Referenced[STR_Output].Referenced)
+            {
+                reconciliation.AddObject(reconciliationAction.Name + "." + STR_Input1, obj, new AddObjectOptions { IsCollection = false, IsRecursive = true });
+            }
+
+            // The map paths use the names given to the XML source action and the reconcile action.
             var maps = CreateRecursiveMap(
                 xmlSource.OutboundMeta.Referenced[STR_Output],
-                "BaseLineXmlSource.Output",
-                "ReconcileWithBaseline.Input_1");
+                xmlAction.Name + ".Output",
+                reconciliationAction.Name + "." + STR_Input1);
             foreach (var map in maps)
             {
                 document.AddMap(map);
