@@ -341,7 +341,7 @@ public class SageMakerFinetuner : ProcessorBase, IFineTuner
             return null;
         }
         // The first status check is delayed five minutes, after which the job is polled every ten
-        // seconds until it completes, fails or the step is cancelled.
+        // seconds until it completes, fails, stops or the step is cancelled.
         await Task.Delay(TimeSpan.FromSeconds(300));
         SageMakerFinetuningJob statusResponse;
         do
@@ -360,7 +360,7 @@ public class SageMakerFinetuner : ProcessorBase, IFineTuner
 
             await Task.Delay(TimeSpan.FromSeconds(10));
 
-        } while (!Context.CancellationToken.IsCancellationRequested && statusResponse.TrainingJobStatus.Value != "Completed");
+        } while (!Context.CancellationToken.IsCancellationRequested && statusResponse.TrainingJobStatus.Value != "Completed" && statusResponse.TrainingJobStatus.Value != "Stopped");
 
         return statusResponse;
     }
