@@ -22,7 +22,7 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
         public void GetTimer_FirstRun_WeekdayBeforeStartTime_SchedulesForToday()
         {
             // The start is set two hours earlier than now, and the expected run is at that time on
-            // the following calendar day.
+            // the following weekday.
             var startTime = _currentTime.AddHours(-2);
             if (startTime.Date != _currentTime.Date)
                 Assert.Inconclusive("Within two hours after midnight no start earlier today exists.");
@@ -32,7 +32,10 @@ namespace Selmerel.DataTransfer.Schedule.Tests.CalculateScheduleNextRuntimeTests
             var lastRun = DateTimeOffset.MinValue;
             var nextTimer = _schedule.CalculateNextTimerUtc(lastRun);
 
-            var expectedTimer = new DateTime(_currentTime.AddDays(1).Year, _currentTime.AddDays(1).Month, _currentTime.AddDays(1).Day,
+            var nextDay = _currentTime.AddDays(1);
+            while (nextDay.DayOfWeek == DayOfWeek.Saturday || nextDay.DayOfWeek == DayOfWeek.Sunday)
+                nextDay = nextDay.AddDays(1);
+            var expectedTimer = new DateTime(nextDay.Year, nextDay.Month, nextDay.Day,
                 startTime.Hour, startTime.Minute, 0).ToUniversalTime();
 
             Assert.AreEqual(expectedTimer, nextTimer);
