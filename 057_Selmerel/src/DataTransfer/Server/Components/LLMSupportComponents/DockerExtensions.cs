@@ -20,7 +20,7 @@ public static class DockerExtensions
 
     public static string GetCommandResult(this SshCommand command)
     {
-        if (command.Error == "[sudo] password for ubuntu: ")
+        if (command.Error.StartsWith("[sudo] password for ") && command.Error.EndsWith(": ") && !command.Error.Contains('\n'))
         {
             return command.Result;
         }
