@@ -45,9 +45,9 @@ public class SshManager
     {
         lock (_lock)
         {
-            Disconnect();
+            _instance.Disconnect();
             _instance = new SshManager(newVmInfo);
-            Connect();
+            _instance.Connect();
         }
     }
 
