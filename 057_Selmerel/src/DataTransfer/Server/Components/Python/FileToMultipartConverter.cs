@@ -25,9 +25,9 @@ namespace Selmerel.DataTransfer.Server.Components.Python
         {
             _fileName = System.IO.Path.GetFileName(filePath);
             _stream = CPFileStream.Create(CPStreamOptions.CreateReadOptions(filePath));
-            // Example: a 2.5 MiB file gives 2 + 1 = 3 chunks; an exact 2 MiB file also gives 3,
-            // though only 2 are read.
-            _maxChunks = (int)(_stream.Length / _bufferSize) + 1;
+            // Example: a 2.5 MiB file gives 3 chunks; an exact 2 MiB file gives 2,
+            // matching the number read.
+            _maxChunks = (int)((_stream.Length + _bufferSize - 1) / _bufferSize);
             _buffer = new byte[_bufferSize];
         }
 
