@@ -67,8 +67,9 @@ namespace Selmerel.DataTransfer.Server
             if (_dbItems.ContainsKey(typeName))
                 return false;
 
-            // Insert or spin until inserted
-            while (!_dbItems.TryAdd(typeName.ToString(), dbItemsCache)) { }
+            // Insert, or refuse if another registration for the same type name got there first
+            if (!_dbItems.TryAdd(typeName.ToString(), dbItemsCache))
+                return false;
 
             // Create and store the handler so we can unsubscribe in Dispose
             DbItemsCacheBase.ItemsReloaded handler =
@@ -181,16 +182,10 @@ namespace Selmerel.DataTransfer.Server
         private void CheckAndReloadDeployments()
         {
             var loadTime = DateTime.Now.ToUniversalTime();
-            try
-            {
-                DeploymentCache.CheckAndReload(_lastDeploymentLoadTime);
-            }
-            finally
-            {
-                // The time moves forward even when the reload throws, so changes made before a
-                // failed reload may never be seen.
-                _lastDeploymentLoadTime = loadTime;
-            }
+            DeploymentCache.CheckAndReload(_lastDeploymentLoadTime);
+            // The time moves forward only when the reload succeeds, so changes made before a
+            // failed reload are found again on the next pass.
+            _lastDeploymentLoadTime = loadTime;
         }
 
         public void InvokeOnItemsReloaded(string name, object[] newItemArray, object[] deletedItemsArray)
