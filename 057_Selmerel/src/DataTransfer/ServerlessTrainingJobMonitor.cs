@@ -45,8 +45,7 @@ namespace Selmerel.DataTransfer
         }
         public async Task StartMonitoringAsync()
         {
-            // No timeout: the loop exits only on Completed or Failed, so a Stopped job keeps it
-            // polling.
+            // No timeout: the loop exits only on Completed, Failed or Stopped.
             while (true)
             {
                 var response = await _sagemakerClient.DescribeTrainingJobAsync(new Amazon.SageMaker.Model.DescribeTrainingJobRequest { TrainingJobName = JobName });
@@ -54,6 +53,7 @@ namespace Selmerel.DataTransfer
 
                 if (jobStatus == Amazon.SageMaker.TrainingJobStatus.Completed) { TrainingCompleted?.Invoke(); break; }
                 if (jobStatus == Amazon.SageMaker.TrainingJobStatus.Failed) { TrainingFailed?.Invoke(response.FailureReason); break; }
+                if (jobStatus.Value == "Stopped") { TrainingFailed?.Invoke(response.FailureReason ?? jobStatus.Value); break; }
 
                 await CheckLogStreamAsync();
                 // Status is polled every 10 s; when no log stream exists yet, 5 s more are added.
