@@ -49,13 +49,18 @@ namespace Selmerel.DataTransfer
 				Session.AiSessionInfo.AgentName = request.AgentName;
 				Session.SaveSessionInfo();
 
-				var result = await processor.ProcessAgentMessage();
-
-				// Restoring is skipped if processing throws, so a failed invocation leaves the
-				// invoked agent's name saved in the session info.
-				Session.AiSessionInfo.AgentName = currentAgent;
-				Session.SaveSessionInfo();
-				return BuildSuccessResponse(result);
+				try
+				{
+					var result = await processor.ProcessAgentMessage();
+					return BuildSuccessResponse(result);
+				}
+				finally
+				{
+					// Restored even if processing throws, so the caller's agent name is saved
+					// back in the session info.
+					Session.AiSessionInfo.AgentName = currentAgent;
+					Session.SaveSessionInfo();
+				}
 			}
 			catch (Exception ex)
 			{
