@@ -33,7 +33,8 @@ namespace Selmerel.DataTransfer
 
             services.Configure<OpenAIOptions>(options =>
             {
-                options.ApiKey = apiKey;
+                if (string.IsNullOrEmpty(options.ApiKey))
+                    options.ApiKey = apiKey;
             });
 
             return services.AddHttpClient<IOpenAIService, OpenAIService>();
