@@ -2,6 +2,7 @@ using Selmerel.DataContracts.Python.LLM;
 using Selmerel.Localization;
 using Selmerel.Transfer.Dataflow;
 using System;
+using System.Linq;
 
 namespace Selmerel.DataTransfer
 {
@@ -36,14 +37,15 @@ namespace Selmerel.DataTransfer
                     context.TraceWriter.Write(new Core.TraceItem(Localizable.Messages.FinetuningCompleted, _trainingInfo.LlmModelName));
                     return;
                 }
-                else if(monitoringInfo != null && monitoringInfo.Status != DataContracts.TrainingStatus.InQueue && monitoringInfo.Status != DataContracts.TrainingStatus.Stopped)
+                else if(monitoringInfo != null && monitoringInfo.Status != DataContracts.TrainingStatus.InQueue && monitoringInfo.Status != DataContracts.TrainingStatus.Stopped
+                    && monitoringInfo.TrainingLogs?.Any() == true)
                 {
-                    // Only the first training log entry is reported; an empty list would throw
+                    // Only the first training log entry is reported; an empty list is skipped
                     // here.
                     context.TraceWriter.Write(new Core.TraceItem($"{Localizable.Messages.LoadingBaseModel}: {monitoringInfo?.TrainingLogs[0].Epoch} - {Localizable.Messages.Steps}: {monitoringInfo?.TrainingLogs[0].Step}", _trainingInfo.LlmModelName));
                 }
-            } while ((monitoringInfo = Core.JaldaLinContext.Client.Servers.Current.MonitorLLM(id)).Status != DataContracts.TrainingStatus.Completed
-                && monitoringInfo.Status != DataContracts.TrainingStatus.Stopped
+            } while ((monitoringInfo = Core.JaldaLinContext.Client.Servers.Current.MonitorLLM(id))?.Status != DataContracts.TrainingStatus.Completed
+                && monitoringInfo?.Status != DataContracts.TrainingStatus.Stopped
                 );
         }
     }
