@@ -69,7 +69,7 @@ namespace Selmerel.DataTransfer
         }
 
         /// <summary>
-        /// One extra tick one frequency step past the last one is appended, so the final bin has an
+        /// One extra tick Width frequency steps past the last one is appended, so the final bin has an
         /// upper edge and the last dates fall inside it.
         /// </summary>
         private List<DateTime> CreateAxisTicks(TimeInterval intervalInfo)
@@ -84,7 +84,13 @@ namespace Selmerel.DataTransfer
                 intervals.Add(interval);
             }
 
-            intervals.Add(GetLastInterval().GetNextDate(_TimeFrequency));
+            DateTime closing = GetLastInterval();
+            for (int s = 0; s < intervalInfo.Width; s++)
+            {
+                closing = closing.GetNextDate(_TimeFrequency);
+            }
+
+            intervals.Add(closing);
 
             return intervals;
         }
