@@ -30,7 +30,7 @@ namespace Selmerel.Edi
 			if (props == null)
 				return null;
 			var options = GetEDIOptions(props);
-			DelimitedLineReader reader = new DelimitedLineReader(filePath, options);
+			using DelimitedLineReader reader = new DelimitedLineReader(filePath, options);
 
 			FillProps(reader, props);
 			
