@@ -100,7 +100,7 @@ namespace Selmerel.QueryEditor
         return;
       }
 
-      var type = typeElement.GetString();
+      var type = typeElement.ValueKind == JsonValueKind.String ? typeElement.GetString() : null;
       
       // Handle object types with properties (direct object parameters)
       if (type == "object" && propertySchema.TryGetProperty("properties", out var objectProperties))
@@ -232,7 +232,7 @@ namespace Selmerel.QueryEditor
               // This runs after GenerateClasses, so the lookup in GeneratedClasses reflects
               // exactly which classes were emitted.
               var pythonType = GetPythonTypeFromSchema(property.Value, property.Name);
-              var paramLine = $"{property.Name}: {pythonType}";
+              var paramLine = $"{ToPythonIdentifier(property.Name)}: {pythonType}";
               parameters.Add(paramLine);
 
               string description = "";
@@ -246,9 +246,10 @@ namespace Selmerel.QueryEditor
               }
               
               docParams.Add($"\t\t\t{property.Name}: {description}");
-              // The JSON key and the Python variable share the property name, so each argument is
+              // The JSON key is the property name and the Python variable is that name, with a
+              // trailing underscore when it is a Python keyword, so each argument is
               // sent under its schema name. Example: a parameter "city" becomes "city": city.
-              jsonProperties.Add($"\t\t\t\"{property.Name}\": {property.Name}");
+              jsonProperties.Add($"\t\t\t\"{property.Name}\": {ToPythonIdentifier(property.Name)}");
             }
           }
         }
@@ -324,12 +325,12 @@ namespace Selmerel.QueryEditor
           continue;
         }
         var pythonType = GetPythonType(param);
-        var paramLine = $"{param.Name}: {pythonType}";
+        var paramLine = $"{ToPythonIdentifier(param.Name)}: {pythonType}";
         parameters.Add(paramLine);
         
         var description = string.IsNullOrEmpty(param.Description) ? param.Name : param.Description;
         docParams.Add($"\t\t\t{param.Name}: {description}");
-        jsonProperties.Add($"\t\t\t\"{param.Name}\": {param.Name}");
+        jsonProperties.Add($"\t\t\t\"{param.Name}\": {ToPythonIdentifier(param.Name)}");
       }
     }
     
@@ -340,9 +341,9 @@ namespace Selmerel.QueryEditor
         return "object";
       }
 
-      // A type that is present but not a string-valued element would throw in GetString; a JSON
-      // null type maps to "string".
-      var type = typeElement.GetString()?.ToLower() ?? "string";
+      // A type that is present but not a string, such as an array of types, maps to "object"; a
+      // JSON null type maps to "string".
+      var type = typeElement.ValueKind == JsonValueKind.Null ? "string" : typeElement.ValueKind == JsonValueKind.String ? typeElement.GetString().ToLower() : "object";
       
       return type switch
       {
@@ -371,7 +372,7 @@ namespace Selmerel.QueryEditor
         return "object";
       }
 
-      var type = typeElement.GetString()?.ToLower() ?? "string";
+      var type = typeElement.ValueKind == JsonValueKind.Null ? "string" : typeElement.ValueKind == JsonValueKind.String ? typeElement.GetString().ToLower() : "object";
       
       return type switch
       {
@@ -464,5 +465,16 @@ namespace Selmerel.QueryEditor
       };
 
     private static HashSet<string> GeneratedClasses = new();
+
+    private static readonly HashSet<string> PythonKeywords = new()
+    {
+      "False", "None", "True", "and", "as", "assert", "async", "await", "break", "class",
+      "continue", "def", "del", "elif", "else", "except", "finally", "for", "from", "global",
+      "if", "import", "in", "is", "lambda", "nonlocal", "not", "or", "pass", "raise",
+      "return", "try", "while", "with", "yield"
+    };
+
+    private static string ToPythonIdentifier(string name)
+      => PythonKeywords.Contains(name) ? name + "_" : name;
   }
 }
