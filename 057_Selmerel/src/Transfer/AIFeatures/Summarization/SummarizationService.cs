@@ -324,9 +324,8 @@ public class SummarizationService : DisposableBase, ISummarizationService
         var level = 0;
 
         // Each pass summarizes pairs, so n pieces become ceil(n/2): 5 pieces take 3, then 2, then
-        // 1 call, 6 in all. A text that yields a single piece makes no model call at all and
-        // returns that piece's raw content as the summary.
-        while (currentLevel.Length > 1)
+        // 1 call, 6 in all. A text that yields a single piece still gets one summarizing call.
+        while (currentLevel.Length > 1 || level == 0)
         {
             level++;
             options.Progress?.Report(new SummarizationProgress(
@@ -505,11 +504,11 @@ public class SummarizationService : DisposableBase, ISummarizationService
     private static (int Calls, int Tokens) EstimateRecursive(ChunkResult[] chunks)
     {
         // Log2(chunks) levels, each reducing by half
-        var levels = (int)Math.Ceiling(Math.Log2(chunks.Length));
-        var calls = chunks.Length; // All original chunks
-        // Starting at 1 and stopping below the level count skips the last level: for 8 chunks it
-        // adds 4 and 2, giving 14 calls, while the recursive path makes 4 + 2 + 1 = 7.
-        for (int i = 1; i < levels; i++)
+        var levels = Math.Max(1, (int)Math.Ceiling(Math.Log2(chunks.Length)));
+        var calls = 0; // Original chunks are only summarized in pairs, not on their own
+        // Each level counts its pair calls: for 8 chunks it adds 4, 2 and 1, giving 7 calls, as
+        // the recursive path makes.
+        for (int i = 1; i <= levels; i++)
         {
             calls += (int)Math.Ceiling(chunks.Length / Math.Pow(2, i));
         }
