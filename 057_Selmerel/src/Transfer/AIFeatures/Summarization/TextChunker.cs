@@ -177,9 +177,9 @@ public sealed class TextChunker : DisposableBase
         
         while (currentLevel > 1)
         {
-            // A batchSize of zero divides to infinity and the loop never ends; batchSize must be
-            // positive.
-            var batches = (int)Math.Ceiling((double)currentLevel / batchSize);
+            // A batchSize below two is counted as two, since a call must merge at least two
+            // results for the level count to shrink.
+            var batches = (int)Math.Ceiling((double)currentLevel / Math.Max(batchSize, 2));
             totalApiCalls += batches;
             currentLevel = batches;
         }
