@@ -180,14 +180,13 @@ Here is the document: {1}
         );
 
         /// <summary>
-        /// The XML string begins with a space before the declaration, and the Name attribute
-        /// differs from the lookup name. The placeholders are filled in reverse order relative to
+        /// The Name attribute differs from the lookup name. The placeholders are filled in reverse order relative to
         /// their appearance in the text: {2} functions, then {1} variables, then {0} the natural
         /// language input.
         /// </summary>
         public AIPromptInfo ExpressionBuilderPrompt = new AIPromptInfo(
             "ExpressionBuilder",
-            @" <?xml version=""1.0"" encoding=""utf-8""?>
+            @"<?xml version=""1.0"" encoding=""utf-8""?>
 <AiPrompt Name = ""FixedLengthFieldMarker"">
     <Description>Converts natural language input into Selmerel Expression</Description>
     <Parameters>
@@ -303,7 +302,7 @@ Fixed length data follows:
         );
 
         /// <summary>
-        /// In this text the JSON braces are single, not doubled, unlike the other templates that
+        /// In this text the JSON braces are doubled, like the other templates that
         /// use format placeholders.
         /// </summary>
         public AIPromptInfo GlossaryDomainDefinitionGeneratorPrompt = new AIPromptInfo(
@@ -322,11 +321,11 @@ Fixed length data follows:
 
         The output should be in this format
         [
-        {
+        {{
             ""GlossaryTerm"" :  """",
             ""GlossaryDescription"": """",
             ""Domain"" : """"
-        }
+        }}
         ]
     </Text>
 </AiPrompt>
