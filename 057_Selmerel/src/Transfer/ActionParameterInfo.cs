@@ -110,7 +110,7 @@ namespace Selmerel.Transfer
 
         /// <summary>
         /// Writes each modified parameter back onto obj through its PropertyInfo. Parameters
-        /// without a PropertyInfo, or whose current value is null, are skipped, so a null can never
+        /// without a PropertyInfo, or whose new value is null, are skipped, so a null can never
         /// overwrite a property here.
         /// </summary>
         public void UpdateParameters(object obj)
@@ -118,7 +118,7 @@ namespace Selmerel.Transfer
             ModifiedParameters.ForEach(item =>
             {
 
-                var x = item.GetCurrentValue();
+                var x = item.NewValue;
                 if (x == null)
                     return;
                 item.PropertyInfo?.SetValue(obj, x);
