@@ -305,11 +305,11 @@ namespace Selmerel.Transfer.AdmServer
 
             Host.DbInfo.GetProvider().ExecuteNonQuery(query, Host.DbInfo);
 
-            if (setDataModel)
+            if (setDataModel && dataModel.ErrorInfo == null)
             {
-                // With setDataModel left at true, the model is reloaded from its archive and
-                // re-registered after the status row is written. The callers below therefore load
-                // each processed deployment twice.
+                // With setDataModel left at true and no error recorded, the model is reloaded from
+                // its archive and re-registered after the status row is written. The callers below
+                // therefore load each successfully processed deployment twice.
                 SetDataModel(dataModel);
             }
         }
