@@ -410,7 +410,7 @@ namespace Selmerel.Transfer.AdmServer
 				jsonWriter.WriteStartArray();
 				var currCount = 0;
 
-				foreach (var dataObject in FetchNext(readerInfo))
+				foreach (var dataObject in count != 0 ? FetchNext(readerInfo).Take(count) : FetchNext(readerInfo))
 				{
 					if (currCount++ >= count && count != 0) continue;
 
