@@ -121,7 +121,10 @@ namespace Selmerel.Transfer.AdmServer
 				var cmd = new Adm.Ado.Net.AdmCommand(sql, conn);
 
 				var reader = cmd.ExecuteReader();
-				reader.Read();
+				if (!reader.Read())
+				{
+					return new EntityCacheInfoDetailed();
+				}
 
 				return new EntityCacheInfoDetailed
 				{
