@@ -141,13 +141,12 @@ namespace Selmerel.Transfer.AdmServer
 
             _LastPurge = DateTime.Now;
 
-            // Each entry's own IdleTimeout is used. Removing an entry does not dispose its reader
-            // here.
+            // Each entry's own IdleTimeout is used. Removing an entry also disposes its reader.
             var list = _Resources.Values.Where(item => (DateTime.Now - item.LastUsed).TotalMilliseconds > item.IdleTimeout.TotalMilliseconds);
 
             foreach (var info in list)
             {
-                _Resources.TryRemove(info.ServerResource.Id, out _);
+                Dispose(info.ServerResource.Id);
             }
         }
 
