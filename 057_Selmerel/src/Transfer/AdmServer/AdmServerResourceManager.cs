@@ -36,15 +36,18 @@ namespace Selmerel.Transfer.AdmServer
 
 		public AdmServerReaderInfo CreateReader(AdmServerConnectionInfo connInfo, string query, EventHandler<UnhandledErrorEventArgs> unhandledErrorEvent)
 		{
+			VirtualDataReaderAdapter readerAdapter = null;
+			IDisposable openedReader = null;
 			try
 			{
-				var readerAdapter = new VirtualDataReaderAdapter(_Host, connInfo.DataModelInfo.DataModel, (DataModelDocumentVirtual)connInfo.DataModelInfo.ModelDocument,
+				readerAdapter = new VirtualDataReaderAdapter(_Host, connInfo.DataModelInfo.DataModel, (DataModelDocumentVirtual)connInfo.DataModelInfo.ModelDocument,
 					connInfo.DataModelInfo.DeployedInfo, "VirtualDB");
 
 				if (unhandledErrorEvent != null)
 						readerAdapter.UnhandledError += unhandledErrorEvent;
 
 				var reader = readerAdapter.ExecuteReader(query, out var meta);
+				openedReader = (object)reader as IDisposable;
 				var metaSnippet = meta.GetSnippet(false);
 				var readerInfo = new AdmServerReaderInfo
 				{
@@ -64,6 +67,14 @@ namespace Selmerel.Transfer.AdmServer
 			}
 			catch (Exception ex)
 			{
+				openedReader?.Dispose();
+				if (readerAdapter != null)
+				{
+					if (unhandledErrorEvent != null)
+						readerAdapter.UnhandledError -= unhandledErrorEvent;
+					((object)readerAdapter as IDisposable)?.Dispose();
+				}
+
 				return new AdmServerReaderInfo
 				{
 					ErrorInfo = new ErrorInfo(ex)
