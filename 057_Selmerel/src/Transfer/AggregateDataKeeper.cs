@@ -138,12 +138,12 @@ internal class AggregateDataKeeper
 		/// Created lazily, so that leaf-level nodes never allocate a children map.
 		/// </summary>
 		private ConcurrentDictionary<object, AggregateNode> Children =>
-			_children ??= new ConcurrentDictionary<object, AggregateNode>(new AggValueComparer(Info.Comparer));
+			LazyInitializer.EnsureInitialized(ref _children, () => new ConcurrentDictionary<object, AggregateNode>(new AggValueComparer(Info.Comparer)));
 
 		private ConcurrentDictionary<object, AggregateFunctionBase[]>? _Values;
 
 		private ConcurrentDictionary<object, AggregateFunctionBase[]> Values =>
-			_Values ??= new ConcurrentDictionary<object, AggregateFunctionBase[]>(new AggValueComparer(Info.Comparer));
+			LazyInitializer.EnsureInitialized(ref _Values, () => new ConcurrentDictionary<object, AggregateFunctionBase[]>(new AggValueComparer(Info.Comparer)));
 
 		public AggregateNode(AggregateProcessor2Info info)
 		{
