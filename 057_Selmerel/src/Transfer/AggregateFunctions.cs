@@ -368,7 +368,7 @@ internal abstract class AggregateFunctionDeviationBase : AggregateFunctionBase
 
     protected override void DoWrite(BinaryWriter writer)
     {
-        ArraySerializer.Serialize(new object[] { Count, SquaredSum, Sum });
+        ArraySerializer.Serialize(new object[] { Count, Sum, SquaredSum }, writer);
     }
 
     public override void Add(object value)
