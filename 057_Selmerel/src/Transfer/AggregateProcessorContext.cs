@@ -15,6 +15,8 @@ namespace Selmerel.Transfer
 		private readonly FlowAggregateMapProcessorImp
 			_Processor;
 
+		private volatile ErrorInfo _UnhandledError;
+
 		public AggregateProcessorContext(DataflowItemDataAggregate aggregate,
 			IFlowRuntimeContext context)
 		{
@@ -24,6 +26,7 @@ namespace Selmerel.Transfer
 					aggregate.IsCaseSensitive, context);
 				_Processor.UnhandledException += (sender, args) =>
 				{
+					_UnhandledError = args.ErrorInfo;
 
 				};
 			_Processor.Initialize();
@@ -41,6 +44,8 @@ namespace Selmerel.Transfer
 			// processor is gone.
 			var results = _Processor.CachedRecords.Select(record => record.GetRecord()).ToArray();
 			_Processor.Dispose();
+			if (_UnhandledError != null)
+				throw _UnhandledError.BuildException();
 
 			return results;
 		}
