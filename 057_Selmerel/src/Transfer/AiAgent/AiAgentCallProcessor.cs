@@ -24,6 +24,7 @@ internal class AiAgentCallProcessor : AiAgentNodeProcessor, IAiAcceptsUserInput,
     protected AiAgentSession? _subsession;
 
     private AiProcessContext? _processContext;
+    protected AiAgentSession? _parentSession;
     protected TaskCompletionSource? _tcs;
     public AiAgentCallProcessor(AiProcessContext context, AiAgentNode node) : base(context, node)
     {
@@ -57,6 +58,7 @@ internal class AiAgentCallProcessor : AiAgentNodeProcessor, IAiAcceptsUserInput,
             _subsession.Scope = session.Scope.NewScope();
         }
 
+        _parentSession = session;
         session.ChildSessions.TryAdd(_subsession.Name, _subsession);
 
         // ReturnValue wraps this node's current state; SessionClosed fills its first two
@@ -95,6 +97,7 @@ internal class AiAgentCallProcessor : AiAgentNodeProcessor, IAiAcceptsUserInput,
             InitializeSession(Context.Job.Host);
 
             _subsession.AiFlowProcess = session.AiFlowProcess;
+            _parentSession = session;
             session.ChildSessions.TryAdd(_subsession.Name, _subsession);
 
             ReturnValue = new RecordObject(session.GetState(Node.Name));
@@ -188,7 +191,7 @@ internal class AiAgentCallProcessor : AiAgentNodeProcessor, IAiAcceptsUserInput,
         // the agent document has a state item.
         ReturnValue.Referenced[0] = ((DynamicDataObject)session.Context.State[stateAction.Name]).UnderlyingObject.Referenced[0];
         ReturnValue.Referenced[1] = ((DynamicDataObject)((DynamicDataObject)session.Context.State[stateAction.Name])["Output"]).UnderlyingObject;
-        session.ChildSessions.TryRemove(session.Name, out _);
+        _parentSession?.ChildSessions.TryRemove(session.Name, out _);
 
         CallCompleted();
 
