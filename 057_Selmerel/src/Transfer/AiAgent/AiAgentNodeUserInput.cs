@@ -72,7 +72,7 @@ namespace Selmerel.Transfer.AiAgent
 			await base.ProcessNode(session, previousNode, additionalData);
 			
 			// This runs only after base.ProcessNode has received user input.
-			session.Context.State[Node.Name] = await _inputCollector.ProcessIteration(session);
+			session.SetNodeState(await _inputCollector.ProcessIteration(session), Node.Name);
 
 			
 		}
