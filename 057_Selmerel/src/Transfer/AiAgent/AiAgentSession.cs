@@ -141,11 +141,24 @@ public partial class AiAgentSession : AiAgentSessionBase
         }
     }
 
+    private int _sendingCrashNotice;
+
     public override void RaiseUnhandledException(Exception ex)
     {
         // Blocks synchronously so the crash notice is sent before the base handling runs; a
-        // failure inside SendOutputMessage reenters this method.
-        SendOutputMessage(BuildOutputMessage("AiAgent has crashed, please see trace for errors.", MessageSource.System, "")).GetAwaiter().GetResult();
+        // failure inside SendOutputMessage reenters this method, which then returns, so the error
+        // reported is the one that crashed the agent.
+        if (Interlocked.Exchange(ref _sendingCrashNotice, 1) != 0)
+            return;
+
+        try
+        {
+            SendOutputMessage(BuildOutputMessage("AiAgent has crashed, please see trace for errors.", MessageSource.System, "")).GetAwaiter().GetResult();
+        }
+        finally
+        {
+            Interlocked.Exchange(ref _sendingCrashNotice, 0);
+        }
 
         base.RaiseUnhandledException(ex);
     }
@@ -427,9 +440,14 @@ public partial class AiAgentSession : AiAgentSessionBase
     {
         var nodeList = nodes.ToList();
         // Parallel.ForEach does not await the async lambdas, so each node's processing is
-        // fire-and-forget; this method returns before any successor finishes, and exceptions from
-        // them are not observed here.
-        Parallel.ForEach(nodeList, nextNode => RunNode(nextNode, previousNode));
+        // fire-and-forget; this method returns before any successor finishes, and a failed
+        // successor is removed from RunningNodes and reported through RaiseUnhandledException.
+        Parallel.ForEach(nodeList, nextNode => RunNode(nextNode, previousNode).ContinueWith(t =>
+        {
+            RunningNodes.TryRemove(nextNode.Name, out _);
+            _messageProcessor.SignalStateChange();
+            RaiseUnhandledException(t.Exception!.GetBaseException());
+        }, TaskContinuationOptions.OnlyOnFaulted));
         // The input-node notification fires only when exactly one successor is started and it is
         // an input node; a fan-out that includes an input node raises nothing.
         if (nodeList.Count() == 1 && nodeList.First().IsInputNode)
