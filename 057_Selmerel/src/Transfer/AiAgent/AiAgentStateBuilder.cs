@@ -70,6 +70,8 @@ public class AiAgentStateBuilder
             // Uses the first matching position, so with duplicate layouts each item object goes
             // into the slot of that first occurrence.
             var index = state.Referenced.IndexOf(item.StateLayout);
+            if (index < 0)
+                continue;
 
             stateObject.SetReferenced(itemStateObject, index);
         }
