@@ -100,8 +100,8 @@ public class AiFlowItemDataCondition : AiFlowItemDataMultipleLinks, IHasPythonCo
         sb.AppendLine(sig.GetSignature());
 
         var isFirst = true;
-        // The else condition also takes part in the if/elif chain, since it is not filtered out.
-        foreach (var condition in Conditions.OfType<AiConditionExpression>())
+        // The else condition is left out of the if/elif chain and handled after it.
+        foreach (var condition in Conditions.OfType<AiConditionExpression>().Where(condition => !condition.IsElse))
         {
             var ifClause = isFirst ? "if" : "elif";
             sb.AppendLine($"\t{ifClause} {condition.PythonMethodName}(agent_context, data_context) : ");
@@ -112,7 +112,7 @@ public class AiFlowItemDataCondition : AiFlowItemDataMultipleLinks, IHasPythonCo
         var elseCondition = Conditions.OfType<AiConditionExpression>().FirstOrDefault(condition => condition.IsElse);
         if (elseCondition is not null)
         {
-            sb.AppendLine("\telse : ");
+            sb.AppendLine(isFirst ? "\tif True : " : "\telse : ");
             sb.AppendLine($"\t\treturn '{elseCondition.Name}'");
         }
 
