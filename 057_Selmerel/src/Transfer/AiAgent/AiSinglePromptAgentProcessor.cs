@@ -102,9 +102,9 @@ public class AiSinglePromptAgentProcessor : Processor
 
                 await ProcessLlmResponse(response);
 
-                // Tool calls mean the results must go back to the model; a plain reply ends the
-                // turn.
-                shouldContinue = response.FunctionCalls is { Length: > 0 };
+                // Executed tool calls mean the results must go back to the model; a plain reply, or
+                // one asking only for user input, ends the turn.
+                shouldContinue = response.FunctionCalls?.Any(fc => fc.Name != "GetUserInput") == true;
             } while (shouldContinue);
         }
         catch (Exception e)
@@ -298,8 +298,7 @@ public class AiSinglePromptAgentProcessor : Processor
 
         var functionDefinitions = otherFunctionCalls as FunctionDefinition[] ?? otherFunctionCalls.ToArray();
 
-        // If every call was GetUserInput nothing is stored, and the caller still loops because the
-        // response had calls.
+        // If every call was GetUserInput nothing is stored, and the caller ends the turn.
         if (functionDefinitions.Length != 0)
         {
             await NotifyToolCalls(functionDefinitions);
