@@ -193,8 +193,7 @@ namespace Selmerel.Transfer.AiAgent
         private static Dictionary<string, string> ConvertToStringDictionary(object pythonDict)
         {
             var dictionary = new Dictionary<string, string>();
-            // A null input, which is what the preview path passes when no method name is set,
-            // gives an empty dictionary rather than an error.
+            // A null input gives an empty dictionary rather than an error.
             if (pythonDict == null) return dictionary;
             
             dynamic source = pythonDict;
@@ -369,9 +368,10 @@ namespace Selmerel.Transfer.AiAgent
                             );
                         }
                         
-                        // When no method name is given, result stays null and the template is
-                        // resolved with an empty dictionary; the data_context read from the scope
-                        // is not converted.
+                        // When no method name is given, or the method returns None after updating
+                        // the dictionary in place, the data_context read from the scope is converted.
+                        if (result == null || ((Python.Runtime.PyObject)result).IsNone())
+                            result = resultPythonDict;
                         resultDictionary = ConvertToStringDictionary(result);
                     }
                     finally
