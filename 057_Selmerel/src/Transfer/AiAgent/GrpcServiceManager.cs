@@ -176,6 +176,8 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
             await grpcCommunicationtServiceImpl.SendMessage(grpcMessage, cancellationToken);
 
             var response = await tcs.Task;
+            // The client's $type names are bound only to response packet types and the data they carry.
+            settings.SerializationBinder = new ResponsePacketBinder();
             return Newtonsoft.Json.JsonConvert.DeserializeObject<TResponse>(response, settings);
         }
         catch (Exception ex)
@@ -231,4 +233,34 @@ public class GrpcServiceManager : IGrpcServiceManager, ICommunicationChannel
     }
 
     public bool ClientExists(Guid clientId) => _grpcConnectionManager.IsClientExist(clientId);
+
+    private sealed class ResponsePacketBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = base.BindToType(assemblyName, typeName);
+            if (!IsResponseType(type))
+            {
+                throw new Newtonsoft.Json.JsonSerializationException("Type not allowed in a response packet: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsResponseType(Type type)
+        {
+            if (type.IsPrimitive || type == typeof(string) || type == typeof(Guid))
+            {
+                return true;
+            }
+            if (type.IsArray)
+            {
+                return IsResponseType(type.GetElementType());
+            }
+            if (type.IsGenericType && type.Assembly == typeof(object).Assembly)
+            {
+                return type.GetGenericArguments().All(IsResponseType);
+            }
+            return typeof(IAiResponsePacket).IsAssignableFrom(type) || type.Assembly == typeof(IAiResponsePacket).Assembly;
+        }
+    }
 }
