@@ -53,7 +53,7 @@ namespace Selmerel.Transfer.AiAgent
             }
             
             MemoryService memoryService = new MemoryService(_host);
-            memoryService.AddToWorkingMemoryAsync(content, _sessionId);
+            memoryService.AddToWorkingMemoryAsync(content, _sessionId).GetAwaiter().GetResult();
         }
 
         public string GetEntities()
