@@ -1934,9 +1934,9 @@ public static class LlmMetaFormatter
         {
             foreach (var refObj in meta.Referenced.Cast<IMetaObject>())
             {
-                // The property and the nested class get the same identifier.
+                // The "Type" suffix gives the nested class a different name from the property.
                 string propName = GetValidCSharpName(refObj.Name);
-                string className = GetValidCSharpName(refObj.Name);
+                string className = GetValidCSharpName(refObj.Name) + "Type";
                 
                 sb.AppendLine($"{bodyIndent}[JsonPropertyName(\"{refObj.Name}\")]");
                 sb.AppendLine($"{bodyIndent}public {className}? {propName} {{ get; set; }}");
@@ -2616,15 +2616,6 @@ public static class LlmMetaFormatter
                 sb.AppendLine($"{bodyIndent}{fieldName}: Optional['{className}'] = None");
             }
             
-            sb.AppendLine();
-            // Add nested classes for referenced objects
-            foreach (var refObj in meta.Referenced.Cast<IMetaObject>())
-            {
-                sb.AppendLine();
-                // The nested class is written at the same indent level as the parent, after it, so
-                // it becomes a module-level class and not an inner one.
-                BuildPythonClass(sb, refObj, indentLevel, includeNestedMeta);
-            }
         }
         
         // Add child collections as Lists
@@ -2640,7 +2631,23 @@ public static class LlmMetaFormatter
                 // by dataclasses as a shared mutable default.
                 sb.AppendLine($"{bodyIndent}{fieldName}: List['{itemClassName}'] = field(default_factory=list)");
             }
-            
+        }
+        
+        if (includeNestedMeta && meta.Referenced.Count > 0)
+        {
+            sb.AppendLine();
+            // Add nested classes for referenced objects
+            foreach (var refObj in meta.Referenced.Cast<IMetaObject>())
+            {
+                sb.AppendLine();
+                // The nested class is written at the same indent level as the parent, after it, so
+                // it becomes a module-level class and not an inner one.
+                BuildPythonClass(sb, refObj, indentLevel, includeNestedMeta);
+            }
+        }
+        
+        if (includeNestedMeta && meta.Children.Count > 0)
+        {
             sb.AppendLine();
             // Add nested classes for child collections
             foreach (var childObj in meta.Children.Cast<IMetaObject>())
