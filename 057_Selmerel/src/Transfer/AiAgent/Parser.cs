@@ -84,9 +84,10 @@ public class Parser
         }
         catch (Exception ex)
         {
-            // Any failure, including a parse error raised through the handler, is swallowed after
-            // terminating the parser, so the caller sees a normal completion.
+            // Any failure, including a parse error raised through the handler, is passed on to the
+            // caller after terminating the parser.
             parser?.Terminate();
+            throw;
         }
 
 
@@ -143,6 +144,7 @@ public class Parser
         catch (Exception ex)
         {
             parser?.Terminate();
+            throw;
         }
 
 
@@ -204,6 +206,7 @@ public class Parser
         catch (Exception ex)
         {
             parser?.Terminate();
+            throw;
         }
     }        
 
