@@ -1,4 +1,5 @@
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Selmerel.Core;
 using Python.Runtime;
 
@@ -252,7 +253,7 @@ public sealed class PythonCodeValidator : DisposableBase
           using var reporter = new StringWriter();
           dynamic jsonReporter = reporters.JSONReporter(reporter);
 
-          lint.Run(args, reporter: jsonReporter);
+          lint.Run(args, reporter: jsonReporter, exit: false);
 
           var output = reporter.ToString();
           var messages = JsonSerializer.Deserialize<List<PylintMessage>>(output);
@@ -288,10 +289,19 @@ public sealed class PythonCodeValidator : DisposableBase
     {
       try
       {
+        dynamic builtins = Py.Import("builtins");
         foreach (dynamic node in ast.walk(ast.parse(pythonCode)))
         {
-          if (ast.isinstance(node, ast.Import) || ast.isinstance(node, ast.ImportFrom))
+          if ((bool)builtins.isinstance(node, ast.Import) || (bool)builtins.isinstance(node, ast.ImportFrom))
           {
+            if ((bool)builtins.isinstance(node, ast.ImportFrom) && !node.module.IsNone())
+            {
+              string fromModule = node.module.ToString();
+              if (securityOptions!.ForbiddenModules.Any(m => fromModule.StartsWith(m)))
+              {
+                _errors.Add("Forbidden import: " + fromModule);
+              }
+            }
             foreach (dynamic name in node.names)
             {
               string moduleName = name.name.ToString();
@@ -337,9 +347,10 @@ public sealed class PythonCodeValidator : DisposableBase
               : (PyObject)scope.Eval(param.MockValue));
           }
 
-          dynamic? result = method(args);
+          dynamic? result = ((PyObject)method).Invoke(PyTuple.AsTuple(args));
 
-          if (!scope.isinstance(result, scope.Eval(options.ReturnType)))
+          dynamic builtins = Py.Import("builtins");
+          if (!(bool)builtins.isinstance(result, scope.Eval(options.ReturnType)))
           {
             _errors.Add("Runtime error: " +
                         "Function returned value of incorrect type. Expected " + options.ReturnType);
@@ -360,9 +371,9 @@ public sealed class PythonCodeValidator : DisposableBase
 
   private record PylintMessage
   (
-    string Type,
-    string MessageId,
-    int Line,
-    string Message
+    [property: JsonPropertyName("type")] string Type,
+    [property: JsonPropertyName("message-id")] string MessageId,
+    [property: JsonPropertyName("line")] int Line,
+    [property: JsonPropertyName("message")] string Message
   );
 }
