@@ -84,7 +84,17 @@ namespace Selmerel.Transfer.AiAgent
                 // Each message is paired with the next node that is waiting for input. Without a
                 // waiting node, the message sits until one appears.
                 if(_shouldWaitForNodes)
-                    nodeEnvelope = await _session.AiFlowProcess.WaitingForInputChannel.Reader.ReadAsync(_processorCts.Token);
+                {
+                    try
+                    {
+                        nodeEnvelope = await _session.AiFlowProcess.WaitingForInputChannel.Reader.ReadAsync(_processorCts.Token);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        envelope.Completion.TrySetCanceled();
+                        throw;
+                    }
+                }
 
                 try
                 {
@@ -111,6 +121,11 @@ namespace Selmerel.Transfer.AiAgent
                 _processorCts.Cancel();
                 _processorCts.Dispose();
                 _messageChannel.Writer.Complete();
+                // Messages still queued will never be handled, so their senders are released.
+                while (_messageChannel.Reader.TryRead(out var pending))
+                {
+                    pending.Completion.TrySetCanceled();
+                }
             }
 
             base.Dispose(disposing);
