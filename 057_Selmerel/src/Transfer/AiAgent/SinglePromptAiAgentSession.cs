@@ -200,13 +200,13 @@ namespace Selmerel.Transfer.AiAgent
             try
             {
 
-                // A failed send is turned into an unhandled exception, which in turn sends a crash
-                // message.
+                // A failed send is turned into an unhandled exception; no crash message is sent,
+                // since it would go through the same failing path.
                 await Context.ChatUi.SendMessage(message);
             }
             catch (Exception ex)
             {
-                RaiseUnhandledException(ex);
+                base.RaiseUnhandledException(ex);
             }
         }
         private void SendCrashMessage(string errorText)
