@@ -162,13 +162,13 @@ public class TemplatePythonWrapperGenerator
         sb.AppendLine("\t\t\traise TemplateError(f'Failed to initialize template context: {e}')");
         sb.AppendLine();
 
-        // "Template" becomes "template", so the generated method is always named template.
-        var methodName = templateName.ToSnakeCase();
+        // The method name is the template's name in snake case, e.g. "MyTemplate" becomes my_template.
+        var methodName = template.Name.ToSnakeCase();
         sb.AppendLine($"\tdef {methodName}(self, params: {paramsClassName}) -> str:");
         sb.AppendLine($"\t\t\"\"\"Generate {templateName} template with the provided parameters.\"\"\"");
         sb.AppendLine("\t\ttry:");
         sb.AppendLine("\t\t\treturn self._context.ResolveTemplate(");
-        sb.AppendLine($"\t\t\t\t'{templateName}',");
+        sb.AppendLine($"\t\t\t\t'{template.Name}',");
         sb.AppendLine("\t\t\t\tparams.to_dict()");
         sb.AppendLine("\t\t\t)");
         sb.AppendLine("\t\texcept Exception as e:");
@@ -207,8 +207,8 @@ public class TemplatePythonWrapperGenerator
         sb.AppendLine("try:");
         sb.AppendLine("\t# Generate template");
         sb.AppendLine($"\tctx = {templateName}Context()");
-        // This method name is derived from template.Name, while the wrapper always names its
-        // method "template". The two agree only when the snake-cased name is "template".
+        // This method name is derived from template.Name, the same way the wrapper names its
+        // method, so the two agree.
         sb.AppendLine($"\tresult = ctx.{template.Name.ToSnakeCase()}(params)");
         sb.AppendLine("\tprint(result)");
         sb.AppendLine("except TemplateError as e:");
