@@ -47,7 +47,7 @@ public class AiFlowDocumentProcessor : IDocumentProcessor
     }
 
     /// <summary>
-    /// Maps function names to catalog file paths, ignoring case, so tool names in templates can be
+    /// Maps artifact paths to catalog file paths, ignoring case, so tool names in templates can be
     /// resolved.
     /// </summary>
     private Dictionary<string, string> BuildCatalogPathMap(IProjectContext project)
@@ -69,8 +69,8 @@ public class AiFlowDocumentProcessor : IDocumentProcessor
                 var artifactPath = GetArtifactPath(filePath, provider, archiveProject);
                 var functionName = CatalogArtifactAiFunctionCallPathBuilder.BuildFunctionName(artifactPath);
 
-                // If two files give the same function name, the last file enumerated wins.
-                map[functionName] = filePath;
+                // If two files give the same artifact path, the last file enumerated wins.
+                map[artifactPath] = filePath;
             }
             catch
             {
