@@ -62,9 +62,6 @@ public class AiToolFlowPreprocessor : IDocumentProcessor
         // Once upstream sources are gone, the input must act as a normal action rather than keep a
         // source role.
         inputAction.SourceActionRole = FlowActionRole.Normal;
-
-        // Save after processing
-        document.Save("C:\\Temp\\AfterRemovingExtraActions.aitool");
     }
 
     private void PopulateInputFromMappings(FlowDocument document, FlowDocumentItemAction inputAction)
