@@ -407,9 +407,16 @@ namespace Selmerel.Transfer
         /// <returns></returns>
         public override object Clone()
         {
-            // Copies only the two paths: filter, distinct and order-by settings, ReadOnlyFirstItem
-            // and IsAutoDetermined fall back to defaults, so the clone counts as auto-determined.
-            return new Anchor(DestinationFieldPath, SourceFieldPath);
+            // Copies the paths, the filter, distinct and order-by settings, ReadOnlyFirstItem
+            // and IsAutoDetermined.
+            var clone = new Anchor(SourceFieldPath, DestinationFieldPath, IsAutoDetermined)
+            {
+                FilterExpressionText = FilterExpressionText,
+                DistinctValueExpressionText = DistinctValueExpressionText,
+                ReadOnlyFirstItem = ReadOnlyFirstItem
+            };
+            clone.OrderByPaths.AddRange(OrderByPaths);
+            return clone;
         }
 
         public override Type SourceType { get => throw new NotImplementedException(); }     
