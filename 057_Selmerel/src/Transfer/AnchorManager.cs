@@ -57,7 +57,7 @@ namespace Selmerel.Transfer
             }
 
             // this will cover the case for all expression, scripts and direct mappings, since they return at most one element
-            UpdateAnchor(modifiedMapper.DestinationPath.GetPathWithoutElement());
+            UpdateAnchor(modifiedMapper.DestinationPath);
         }
 
         // this will involve some redundant work, like sort, but is only used during layout changes,
