@@ -151,8 +151,8 @@ namespace Selmerel.Transfer
 			// so that Save and archiving can find it.
 			var projectName = TempFileManager.GetTempFileName(string.Empty, FileType.CProject.ToString());
 			var project = new Project();
-			// project.Name is read here before it is assigned its value on the next line.
-			project.ProjectFile = new ProjectItemFile(FilePath.GetFileName(project.Name))
+			// The project file item is named from the temp file name.
+			project.ProjectFile = new ProjectItemFile(FilePath.GetFileName(projectName))
 			{
 				ProjectType = ProjectType.Deployment
 			};
