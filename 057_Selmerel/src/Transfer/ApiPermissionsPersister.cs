@@ -102,7 +102,7 @@ namespace Selmerel.Transfer
                     var requestPersister = Host != null ? new RCARequestsPersister(Host) : new RCARequestsPersister(DbInfo);
                     var request = requestPersister.GetRequestByID(idToBeUpdated);
 
-                    if (request != null)
+                    if (request != null && status == RCARequestsStatus.APPROVED)
                     {
                         var permission = new ApiPermissions
                         {
@@ -118,6 +118,7 @@ namespace Selmerel.Transfer
                             Name = request.RequestedArtifactName + "_" + request.RequestInitiatorId.ToString(),
                             IsActive = true
                         };
+                        RunSqlNonQuery(GenerateInsertSql(permission), connection);
                     }
                     return;
                 }
@@ -190,15 +191,14 @@ namespace Selmerel.Transfer
                 permission.CreateDtTm = DateTime.Now;
                 permission.CreatedBy = request.RequestedArtifactOwnerName;
                 permission.UpdateDtTm = DateTime.Now;
-                // GroupId -1 marks "no group"; the text replace below turns it into NULL in the
+                // GroupId -1 marks "no group"; GenerateInsertSql turns it into NULL in the
                 // SQL.
                 permission.GroupId = -1;
                 permission.UpdatedBy = request.RequestedArtifactOwnerName;
                 permission.Name = request.RequestedArtifactName + "_" + request.RequestInitiatorId.ToString();
                 permission.IsActive = true;
-                // The replace works on the whole statement text, so any other "-1" in the SQL,
-                // such as a user id of -1 or a value like "-15", is also changed.
-                string query = DbInfo.GenerateSql(BuildInsert(permission)).Replace("-1", "NULL");
+                // Only a whole -1 value is changed; a "-1" inside another value is kept.
+                string query = GenerateInsertSql(permission);
                 RunSqlNonQuery(query, connection);
             }
         }
@@ -259,8 +259,19 @@ namespace Selmerel.Transfer
         {
             foreach (ApiPermissions resource in resourcePerms)
             {
-                RunSqlNonQuery(DbInfo.GenerateSql(BuildInsert(resource)).Replace("-1", "NULL"), conn);
+                RunSqlNonQuery(GenerateInsertSql(resource), conn);
             }
+        }
+
+        private string GenerateInsertSql(ApiPermissions permission)
+        {
+            SqlInsert insert = BuildInsert(permission);
+            // A whole value of -1, GroupId "no group" or RoleUserId "no user", is stored as NULL.
+            foreach (var columnValue in insert.ColumnValues.Where(item => item.Value is SqlConstant { Value: -1L }))
+            {
+                columnValue.Value = new SqlNull();
+            }
+            return DbInfo.GenerateSql(insert);
         }
         public string DeletePermissions(List<ApiPermissions> resourcePerm)
         {
