@@ -315,7 +315,7 @@ namespace Selmerel.Transfer
                 if (!layout.Fields.Contains(resultElement))
                 {
                     sourceField.Name = resultElement;
-                    var sourceFieldName = ResultAction.Name + "." + exprPath.MetaElement.Name;
+                    var sourceFieldName = ResultAction.Name + "." + (IsSource ? exprPath.MetaElement.Name : resultElement);
                     var targetFieldName = outputActionName + "." + sourceField.Name;
 
                     layout.Fields.Add(sourceField);
