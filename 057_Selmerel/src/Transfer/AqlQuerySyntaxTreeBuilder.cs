@@ -53,6 +53,12 @@ internal class AqlQuerySyntaxTreeBuilder : AqlVisitorBase
 		// Alias falls back to the last path node, then to "Value_n" by select position, e.g.
 		// "Value_2" for the third item.
 		element.Alias = selectItem.Alias ?? element?.Path?.GetLastNode('.') ?? $"Value_{index}";
+		if (element.Expresion != null)
+			element.MetaElement = new MetaElement
+			{
+				Name = element.Alias,
+				DataType = element.MetaElement.DataType
+			};
 		QueryContext.SelectElements.Add(element);
 	}
 
