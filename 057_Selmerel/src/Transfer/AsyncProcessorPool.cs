@@ -60,8 +60,7 @@ namespace Selmerel.Transfer
                 await item.Process();
                 await OnAfterProcessItem(item);
 
-                // Only the success path starts the next pending item; after a failure the queue
-                // moves on when a later AddItem or completion runs.
+                // Completion starts the next pending item; the failure path does the same.
                 CompleteItem(item);
             }
             catch (Exception ex)
@@ -71,6 +70,8 @@ namespace Selmerel.Transfer
                 _activeItems.TryRemove(item, out _);
                 _poolSemaphore.Release();
                 tcs.TrySetException(ex);
+
+                _ = Task.Run(TryProcessNext);
 
                 RaiseUnhandledException(ex);
             }
@@ -93,7 +94,7 @@ namespace Selmerel.Transfer
         /// <summary>
         /// True while anything is running or queued.
         /// </summary>
-        public bool IsProcessing => _activeItems.Count > 0 || !_pendingItems.IsEmpty;
+        public bool IsProcessing => _activeItems.Count > 0 || !_pendingItems.IsEmpty || _poolSemaphore.CurrentCount < _maxConcurrent;
         public int ActiveCount => _activeItems.Count;
         public int PendingCount => _pendingItems.Count;
 
