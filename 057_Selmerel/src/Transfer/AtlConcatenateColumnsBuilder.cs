@@ -30,9 +30,10 @@ internal class AtlConcatenateColumnsBuilder : AtlCommandFlowBuilder
 
         var list = concatenateCommand.Columns.Nodes.Select(item => item.Name.Token).ToList();
 
-        // Length is the sum of the source lengths; the delimiters are not counted. Columns of
-        // lengths 10 and 5 give 15.
-        field.Length = list.Select(fieldName => layout.Fields[fieldName, true].Length).Sum();
+        // Length is the sum of the source lengths plus one delimiter between each pair. Columns of
+        // lengths 10 and 5 give 15 plus the delimiter length.
+        field.Length = list.Select(fieldName => layout.Fields[fieldName, true].Length).Sum()
+            + System.Math.Max(list.Count - 1, 0) * (concatenateCommand.Delimiter.Value?.ToString()?.Length ?? 0);
 
         // The delimiter token sits between every pair of columns: A, B, C with delimiter D give
         // A,D,B,D,C.
