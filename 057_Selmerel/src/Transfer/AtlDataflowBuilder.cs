@@ -1929,9 +1929,9 @@ namespace Selmerel.Transfer
 
         private static IEnumerable<string> GetSharedLookUpNames() => AtlProjectRepository.Instance.SharedActionsWithLookUp?.Select(item => item.Name) ?? Enumerable.Empty<string>();
         /// <summary>
-        /// SharedSourcesName is dereferenced before the null fallback.
+        /// An empty list is returned when SharedSourcesName is null.
         /// </summary>
-        private static IEnumerable<string> GetAllSharedSources() => AtlProjectRepository.Instance.SharedSourcesName.Select(meta => meta.Name) ?? Enumerable.Empty<string>();
+        private static IEnumerable<string> GetAllSharedSources() => AtlProjectRepository.Instance.SharedSourcesName?.Select(meta => meta.Name) ?? Enumerable.Empty<string>();
 
         private Dictionary<string, IEnumerable<IMetaElement>> GetDatasetFields()
         {
