@@ -123,10 +123,10 @@ namespace Selmerel.Transfer
 		{
 			void RaiseInvalidTableInfoException(AeExpression expr, string field)
 			{
-				throw new AtlException(expr.TextRange, string.Format(
+				throw new AtlException(expr?.TextRange ?? CurrentCommandTextRange, string.Format(
 					Messages.InvalidTable.Text,
 					field,
-					expr.Expression
+					expr?.Expression
 				));
 			}
 
