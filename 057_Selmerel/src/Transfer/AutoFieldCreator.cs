@@ -141,7 +141,7 @@ namespace Selmerel.Transfer
 
 						var range = new FieldRange(
 							lineIndex, startColumn,
-							lineIndex, endIndex
+							lineIndex, endIndex < 0 ? endIndex : endIndex - 1
 						);
 						list.Add(new FieldInfo { Range = range, Label = fieldWasFound.Item1 });
 
