@@ -81,8 +81,8 @@ internal class AglMultiLineTable : AglTable
 		}
 
 		AglMultiLineRecord[] multiLineRecords = GetMultiLineRecords(Lines, Options).ToArray();
-		// Two or fewer records leave _multilineRecords null, and the later steps that read Records
-		// do not check for that.
+		// Two or fewer records leave _multilineRecords null; the steps that read Records check for
+		// that.
 		if (multiLineRecords.Length <= 2)
 		{
 			return;
@@ -95,6 +95,11 @@ internal class AglMultiLineTable : AglTable
 	{
 		// Data types come from the first line of the first data record, tokenized against the
 		// shared column map.
+		if (_multilineRecords?.Records == null)
+		{
+			return Array.Empty<DataType>();
+		}
+
 		ReportLineInfo item = _multilineRecords.Records.Skip(1).First().Lines.First();
 		item.Tokens = ReportLineInfo.Tokenize(_characterMap).ToList();
 		return BuildDataTypeList(item);
@@ -109,7 +114,7 @@ internal class AglMultiLineTable : AglTable
 
         int[] nonNullValueCounts = new int[HeaderTokens.Count];
 
-        foreach (AglMultiLineRecord record in _multilineRecords.Records.Skip(1))
+        foreach (AglMultiLineRecord record in _multilineRecords?.Records?.Skip(1) ?? Enumerable.Empty<AglMultiLineRecord>())
         {
             foreach (ReportLineInfo item in record.Lines.Skip(1))
             {
