@@ -55,7 +55,23 @@ internal class AglRegionIdentifier
 
 	private bool IsFirstNonEmptyLineOfPage(ReportLineInfo item)
 	{
-		return item.Previous == null || (item.Previous.IsPageBreak && !item.IsBlankLine);
+		if (item.Previous == null)
+		{
+			return true;
+		}
+
+		if (item.IsBlankLine)
+		{
+			return false;
+		}
+
+		ReportLineInfo previous = item.Previous;
+		while (previous != null && !previous.IsPageBreak && previous.IsBlankLine)
+		{
+			previous = previous.Previous;
+		}
+
+		return previous != null && previous.IsPageBreak;
 	}
 
 	private void IdentifyPageHeaders(ReportLineInfo[] pageFirstRows, int index)
@@ -119,8 +135,8 @@ internal class AglRegionIdentifier
 
 		// Counts positions used on the first page that are not used on every page.
 		BitArray bitArray3 = bitArray2.Xor(bitArray);
-		// Example: with a width of 100, more than 5 such positions are needed.
-		return bitArray3.GetSetBitCount() > (double)_report.MaxLineWidth * 0.05;
+		// Example: with a width of 100, at most 5 such positions are allowed.
+		return bitArray3.GetSetBitCount() <= (double)_report.MaxLineWidth * 0.05;
 	}
 
 	private IEnumerable<AglRegion> IdentifyTables()
@@ -164,11 +180,10 @@ internal class AglRegionIdentifier
 	private List<ReportLineInfo> GetTableLines(ReportLineInfo lastProcessedLine)
 	{
 		List<ReportLineInfo> list = new List<ReportLineInfo>();
-		// Skip counts unused lines, not report positions, so once earlier lines are used the
-		// offset no longer lines up with Index.
+		// Only unused lines that come after the last processed line by report position are searched.
 		IEnumerable<ReportLineInfo> enumerable = ((lastProcessedLine == null)
 			? UnusedLines
-			: UnusedLines.Skip(lastProcessedLine.Index + 1));
+			: UnusedLines.Where((ReportLineInfo item) => item.Index > lastProcessedLine.Index));
 		// Page header lines are left out of tables, but they stay unused.
 		enumerable = enumerable.Where((ReportLineInfo item) => !item.IsPageHeader);
 		foreach (ReportLineInfo item in enumerable)
