@@ -289,7 +289,7 @@ namespace Selmerel.Transfer.AutoLayout
                 {
                     matchingCount++;
                 }
-                else if (string.IsNullOrWhiteSpace(tokenInfo.Value) || tokenInfo.Value.Trim() == "-")
+                else if (!(string.IsNullOrWhiteSpace(tokenInfo.Value) || tokenInfo.Value.Trim() == "-"))
                 {
                     nonMatchingCount++;
                 }
