@@ -125,9 +125,9 @@ public class AglTableDetector
         {
             if ((end.LineInfo.Index - startLine.LineInfo.Index) < 3)
             {
-                // Assigns the captured startAt of the outer loop, moving the next search back to
-                // the end line itself.
-                startAt = end.LineInfo.Index;
+                // Assigns the captured startAt of the outer loop, moving the next search past
+                // the end line.
+                startAt = end.LineInfo.Index + 1;
                 return;
             }
             
@@ -231,11 +231,10 @@ public class AglTableDetector
             var curRow = Report.Rows[rInd];
             var rowDiff = curRow.DifferenceFromPreviousNonemptyLine;
             // Relies on the exact format of LineDifference.ToString: values[0] Score, [1] NBP, [2]
-            // NBC, [3] LD=(...), [4] LDB=(...). The groups inside the parentheses contain no
-            // spaces because they are comma separated, e.g. "LD=(TC=03," then "DT=00," then
-            // "Bound=00),"; splitting on spaces breaks them across entries, so values[3] and [4]
-            // do not hold whole groups.
-            string[] values = rowDiff.ToString().Split(' ');
+            // NBC, [3] LD=(...), [4] LDB=(...). The groups inside the parentheses have a space
+            // after each comma, e.g. "LD=(TC=03," then "DT=00," then "Bound=00),"; those spaces
+            // are removed before splitting, so values[3] and [4] hold whole groups.
+            string[] values = rowDiff.ToString().Replace(", DT=", ",DT=").Replace(", Bound=", ",Bound=").Split(' ');
             string rowType;
             if (fileGeneration == "Train")
             {
