@@ -68,9 +68,9 @@ namespace Selmerel.Transfer.AutoLayout
                     string.Format(Strings.AutoLayoutWarningInfoMessage, ScriptType, SourceFile, responseMsg);
             }
 
-            // TargetFile is checked as given, while the script writes to TargetFile combined with
-            // the temp directory.
-            if (!File.Exists(TargetFile))
+            // The script writes to TargetFile combined with the temp directory, so that path is
+            // checked.
+            if (!File.Exists(Path.Combine(TempFileManager.TempDirectory, TargetFile)))
             {
                 AutoLayoutCreateErrors.PythonScriptErrorMessage =
                     string.Format(Strings.AutoLayoutPyhtonScriptErrorMessage, ScriptType, responseMsg);
