@@ -405,7 +405,7 @@ namespace Selmerel.Transfer.AutoLayout
             // larger right margin.
             RightMargin = MaxLineLength - (chars.LastIndexOf<char>(item => !char.IsWhiteSpace(item)) + 1);
 
-            ConsecutiveSpaceCount = chars.Skip(LeftMargin).Take(len - LeftMargin - RightMargin).Count(char.IsWhiteSpace);
+            ConsecutiveSpaceCount = chars.Skip(LeftMargin).Take(MaxLineLength - LeftMargin - RightMargin).Count(char.IsWhiteSpace);
 
             // One repeated symbol covering at least half the line, such as a row of dashes, marks
             // a separator.
