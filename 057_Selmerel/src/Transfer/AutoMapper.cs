@@ -76,12 +76,12 @@ namespace Selmerel.Transfer
         /// </summary>
         public async Task<RecordMapperBase> Build(RecordMapperBase recordMapper, ObjectPath source, ObjectPath destination, RecordMappingSet set)
         {
-            // When a new set is created here it is not assigned to set, so a null set argument
-            // still reaches the clear call below.
+            // When a new set is created here it is used in place of a null set argument.
             if (recordMapper.MappingSets.Count == 0)
             {
                 var mappingSet = new RecordMappingSet();
                 recordMapper.MappingSets.Add(mappingSet);
+                set = set ?? mappingSet;
             }
             else if (set == null)
             {
@@ -136,7 +136,7 @@ namespace Selmerel.Transfer
             var mappers =
                 set.FieldMappers.Where(mapper =>
                     mapper.DestinationPath != null &&
-                    mapper.DestinationPath == destination);
+                    mapper.DestinationPath == destination).ToList();
 
             foreach (var mapper in mappers)
             {
@@ -161,9 +161,9 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Order matters: the recursion check marks the source visited before AddReferencedElements
-        /// runs its own check on the same source. With CheckRecursion on, that inner check
-        /// therefore returns at once and no referenced elements are collected here.
+        /// The recursion check marks the source visited; AddReferencedElements keeps its own
+        /// visited set, so it still collects the referenced elements and leaves the referenced
+        /// objects to be mapped later.
         /// </summary>
         private async Task MapObject(ObjectPath source, ObjectPath destination, MapperList mappers, CancellationTokenSource cancellationToken = null)
         {
@@ -173,7 +173,7 @@ namespace Selmerel.Transfer
             }
 
             _ReferencedElements = new List<ReferencedElements>();
-            AddReferencedElements(source);
+            AddReferencedElements(source, new HashSet<IMetaObject>());
 
             await BuidRecordMappingSet(mappers, source, destination, cancellationToken);
 
@@ -596,9 +596,9 @@ namespace Selmerel.Transfer
             return IsCaseInsensitiveMatch(source, destination);
         }
 
-        private void AddReferencedElements(ObjectPath source)
+        private void AddReferencedElements(ObjectPath source, HashSet<IMetaObject> visited)
         {
-            if (AddAndCheckRecursionSkipList(source))
+            if (CheckRecursion && !visited.Add(source.Meta))
             {
                 return;
             }
@@ -623,7 +623,7 @@ namespace Selmerel.Transfer
 
                     if (referenced.Referenced.Count > 0)
                     {
-                        AddReferencedElements(refPath);
+                        AddReferencedElements(refPath, visited);
                     }
                 }
                 catch (CPException)
