@@ -260,6 +260,11 @@ internal class AvroWriter : FileWriter
             value = AvroDecimal.ToDouble(@decimal);
         }
 
+        if (value is DateTimeOffset dateTimeOffset)
+        {
+            value = dateTimeOffset.DateTime;
+        }
+
         return value;
     }
 
@@ -291,6 +296,10 @@ internal class AvroWriter : FileWriter
             var value = record[i];
             var field = (record.Meta.Elements as IList)[i];
             var fieldName = field is not BaseField baseField ? null : baseField.Name;
+            if (_schema?[fieldName] == null)
+            {
+                continue;
+            }
             // Values are matched to schema fields by name, not by position, because the schema
             // holds writable fields only.
             var avroSchema = _schema?[fieldName].Schema;
@@ -350,10 +359,11 @@ internal class AvroWriter : FileWriter
                 if (avroRecordSchema is RecordSchema schema)
                 {
                     GenericRecord newAvroRecord = new(schema);
+                    AddFieldsToAvroRecord(childRecord, newAvroRecord);
 
-                    // With more than one referenced record, each one is written into its own
-                    // nested record named under the child path.
-                    if (childRecord.Meta.Referenced.Count > 1)
+                    // When the item is the child's own record, each referenced record is written
+                    // into its own nested record named under the child path.
+                    if (schema.Fullname == fieldName && childRecord.Meta.Referenced.Count > 0)
                     {
                         foreach (IDataObject nestedReferenceRecord in childRecord.Referenced)
                         {
@@ -386,9 +396,9 @@ internal class AvroWriter : FileWriter
                             }
                         }
                     }
-                    else
+                    else if (schema.Fullname != fieldName)
                     {
-                        AddFieldsToAvroRecord(childRecord, newAvroRecord);
+                        GetReferencedRecords(childRecord, newAvroRecord, fieldName, true);
                     }
 
 
@@ -510,7 +520,12 @@ internal class AvroWriter : FileWriter
             var field = (record.Meta.Elements as IList)[index];
             // The position is looked up by the element name, so the nested schema must contain
             // every element of the record.
-            avroRecord?.Add(avroRecord.Schema[(field as IMetaElement)?.Name].Pos, ConvertValueToAvroType(record[index]));
+            var schemaField = avroRecord?.Schema[(field as IMetaElement)?.Name];
+            if (schemaField == null)
+            {
+                continue;
+            }
+            avroRecord.Add(schemaField.Pos, ConvertValueToAvroType(record[index]));
         }
     }
     protected override void RaiseCompleted()
