@@ -3,6 +3,7 @@ using Selmerel.Localization;
 using Selmerel.Visualization;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Encodings.Web;
 
@@ -46,7 +47,7 @@ public class MultiTreeDataSetBuilderBase
         {
             // A zero sum is written as null, so a real total of zero and an absent value look the
             // same in the output.
-            HtmlWriter.Write($"\"Data{i}\": " + (dataSet.Data[i] == 0 ? "null" : (object)dataSet.Data[i]) + ",");
+            HtmlWriter.Write($"\"Data{i}\": " + (dataSet.Data[i] == 0 ? "null" : dataSet.Data[i].ToString(CultureInfo.InvariantCulture)) + ",");
         }
     }
 
@@ -103,7 +104,7 @@ public class MultiTreeDataSetBuilderBase
         };
 
         // This keeps the first depth-1 bracket segments, so for depth 2
-        // "dataSet[0].Subcategory[1]" gives "dataSet[0].Subcategory".
+        // "dataSet[0].Subcategory[1]" gives "dataSet".
         dataSet.Parent = depth == 1 ? null : string.Join("[", dataSet.Current.Split('[').Take(depth - 1));
 
         ExtractData(valuePair, depth, key, dataSet);
