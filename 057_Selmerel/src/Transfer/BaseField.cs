@@ -803,6 +803,7 @@ namespace Selmerel.Transfer
 
 			if (verifyExpression)
 			{
+				VerifyExpression(lvc, contextIndex);
 				VerifyRelationships(lvc, contextIndex, contextType);
 			}
 		}
