@@ -38,7 +38,7 @@ namespace Selmerel.Transfer
             // it wins if MaxPartitions is below 2.
             PartitionCount = Math.Max(PartitionCount, 2);
             Context = context;
-            Cancellation = Context.CancellationTokenSource;
+            Cancellation = CancellationTokenSource.CreateLinkedTokenSource(Context.CancellationToken);
             Name = layout.Name;
         }
 
@@ -114,6 +114,7 @@ namespace Selmerel.Transfer
         protected override void OnClose()
         {
             _Closing = true;
+            Cancellation.Cancel();
             // When the readers were never created, base.OnClose is not called.
             if (Readers == null) return;
             foreach (var reader in Readers) reader?.Close();
