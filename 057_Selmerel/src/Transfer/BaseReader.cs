@@ -196,6 +196,11 @@ namespace Selmerel.Transfer
                     return null;
                 }
 
+                if (_NextRecord != null)
+                {
+                    return ReadRecord();
+                }
+
                 if (Layout?.ReaderOptions != null)
                 {
                     // The count limit is EndRecord - StartRecord. For example, Start 10 and End 20
