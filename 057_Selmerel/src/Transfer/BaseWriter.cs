@@ -196,18 +196,18 @@ namespace Selmerel.Transfer
 
         protected virtual void WriteRecordErrorTrace(RecordObject record, string message = null, Exception ex = null)
         {
-            if (!record.HasErrors) return;
+            if (!record.HasErrors && ex == null) return;
 
             // Errors and warnings share one counter, so the cap of 5 covers both kinds together.
             // The summary is written exactly once, when the count reaches 6.
             if (++errorTracesWritten <= maxErrorTracesToWrite)
             {
                 var firstError = record.Messages.Errors.FirstOrDefault() ?? record.Messages.FirstOrDefault();
-                if (firstError == null) return;
+                if (firstError == null && ex == null) return;
 
-                message = Name + " - " + (message ?? firstError.Message);
+                message = Name + " - " + (message ?? firstError?.Message ?? ex.Message);
 
-                var info = firstError.ErrorInfo ?? (ErrorInfo = ex == null ? null : new ErrorInfo(ex));
+                var info = firstError?.ErrorInfo ?? (ErrorInfo = ex == null ? null : new ErrorInfo(ex));
 
                 var traceItem = new TraceItem
                 {
