@@ -262,10 +262,10 @@ namespace Selmerel.Transfer
 
 				if (ItemData.IsComplexDataType(mapInfo.ValueTypeCode))
 				{
-					// The counters are passed in swapped order. Because every counter starts at
-					// zero, the key and value indexes both begin at slot 0 of itemDataObject.
-					ReadComplexTypes(mapInfo.ValueTypeCode, e.Value, mapInfo.ValueTypeInfo, itemDataObject, ref rIndex_temp2,
-						ref cIndex_temp2);
+					// The value continues from the key's counters, so its slot in itemDataObject
+					// follows any slot the key already took.
+					ReadComplexTypes(mapInfo.ValueTypeCode, e.Value, mapInfo.ValueTypeInfo, itemDataObject, ref cIndex_temp,
+						ref rIndex_temp);
 				}
 				else
 				{
@@ -326,13 +326,13 @@ namespace Selmerel.Transfer
 			{
 				case LocalDate date:
 					// Cassandra's driver-specific date, time, tinyint, varint and inet values are
-					// converted to plain CLR types. For example, sbyte -1 becomes byte 255, and a
+					// converted to plain CLR types. For example, sbyte -1 becomes short -1, and a
 					// varint beyond long range throws OverflowException.
 					return date.ToDateTimeOffset().Date;
 				case LocalTime time:
 					return time.ToString();
 				case sbyte sbyteValue:
-					return (byte)sbyteValue;
+					return (short)sbyteValue;
 				case BigInteger integerValue:
 					return (long)integerValue;
 				case IPAddress ipAddressValue:
