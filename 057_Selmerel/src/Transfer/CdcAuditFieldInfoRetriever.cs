@@ -209,9 +209,9 @@ internal static class CdcAuditFieldInfoRetriever
             var column = reader.GetStringSafe(2);
             var value = reader.GetValue(3);
 
-            // Add throws on a duplicate key. An entity with both a Date and an Int32 audit column
-            // appears in both queries and causes that throw.
-            lastChangeValues.Add(entityName, new(tableName, entityName, column, value));
+            // An entity with both a Date and an Int32 audit column appears in both queries; the
+            // first value read for an entity is kept.
+            lastChangeValues.TryAdd(entityName, new(tableName, entityName, column, value));
         }
     }
 }
