@@ -157,14 +157,14 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Blocks, polling every 10 ms, until some other call to Load finishes; Load itself returns
-        /// at once afterwards.
+        /// Loads the types first if they are not loaded yet; Load itself returns at once
+        /// afterwards.
         /// </summary>
         public Type GetType(string itemName)
         {
             while (!_Loaded)
             {
-                Thread.Sleep(10);
+                Load();
             }
             Load();
 
