@@ -118,13 +118,25 @@ namespace Selmerel.Transfer
 			{
 				var charCode = match.Groups[1].Value;
 				// Hex digits are matched as four characters, so the parsed code point is at most
-				// 0xFFFF; a surrogate value in that range makes ConvertFromUtf32 throw.
-				return char.ConvertFromUtf32(int.Parse(charCode, NumberStyles.HexNumber));
+				// 0xFFFF; surrogate values, which ConvertFromUtf32 rejects, stay escaped, as do
+				// quotes, backslashes and control characters that must remain escaped in JSON.
+				var code = int.Parse(charCode, NumberStyles.HexNumber);
+				if (code < 0x20 || code == '"' || code == '\\' || (code >= 0xD800 && code <= 0xDFFF))
+				{
+					return "\\u" + charCode;
+				}
+				return char.ConvertFromUtf32(code);
 			});
 
 			// Fix common quote escaping issues
-			json = json.Replace("\\\"", "\"")
-					   .Replace("\"\"", "\"");
+			if (!Regex.IsMatch(json, @"(?<!\\)"""))
+			{
+				json = json.Replace("\\\"", "\"");
+			}
+			if (Regex.Matches(json, "\"+").All(m => m.Length % 2 == 0))
+			{
+				json = json.Replace("\"\"", "\"");
+			}
 
 			// Fix HTML-encoded characters
 			json = HttpUtility.HtmlDecode(json);
@@ -194,7 +206,7 @@ namespace Selmerel.Transfer
 			json = Regex.Replace(json, @"([{,]\s*)([a-zA-Z_][a-zA-Z0-9_]*)\s*:", "$1\"$2\":");
 
 			// Fix single quotes to double quotes
-			json = Regex.Replace(json, @"'([^']*)'", "\"$1\"");
+			json = Regex.Replace(json, @"""(?:[^""\\]|\\.)*""|'([^']*)'", m => m.Groups[1].Success ? "\"" + m.Groups[1].Value + "\"" : m.Value);
 
 			// Fix missing commas between objects/arrays
 			json = Regex.Replace(json, @"}\s*{", "},{");
