@@ -222,6 +222,7 @@ namespace Selmerel.Transfer
 
             NamedObjectList<FlowDocumentItemAction> actions = new NamedObjectList<FlowDocumentItemAction>();
             NamedObjectList<FlowDocumentItemAction> actionsToPaste = new NamedObjectList<FlowDocumentItemAction>();
+            var renamedActions = new System.Collections.Generic.Dictionary<string, string>();
 
             actions.AddRange(Document.Actions);
             int addToX = 0;
@@ -247,7 +248,9 @@ namespace Selmerel.Transfer
                 {
                     FlowDocumentMapList.ObjectRenamed(transaction.Items.Maps, d.Name, newName);
                     d.ItemData.Rename(d.Name, newName);
+                    renamedActions[d.Name] = newName;
                     d.Name = newName;
+                    d.ActionId = Guid.Empty;
                     d.IsPastingNode = true;
                 }
 
@@ -304,19 +307,19 @@ namespace Selmerel.Transfer
                 }
                 else if (item.Current.Relationship != null)
                 {
-                    // The relationship is cloned before names are remapped to pasted actions. A
-                    // pasted name that contains the old name replaces it, and the last match wins.
+                    // The relationship is cloned before names are remapped to pasted actions. An
+                    // endpoint whose action was renamed on paste takes the new name.
                     FlowDocumentItemRelationship itemRelationshipWithLatestNames = XmlConverter.CloneWithXmlSerialization(item.Current.Relationship);
-                    foreach (FlowDocumentItemAction action in actionsToPaste)
+                    string mappedName;
+                    if (itemRelationshipWithLatestNames.ParentActionName != null &&
+                        renamedActions.TryGetValue(itemRelationshipWithLatestNames.ParentActionName, out mappedName))
                     {
-                        if (action.Name.Contains(itemRelationshipWithLatestNames.ParentActionName))
-                        {
-                            itemRelationshipWithLatestNames.ParentActionName = action.Name;
-                        }
-                        if (action.Name.Contains(itemRelationshipWithLatestNames.ChildActionName))
-                        {
-                            itemRelationshipWithLatestNames.ChildActionName = action.Name;
-                        }
+                        itemRelationshipWithLatestNames.ParentActionName = mappedName;
+                    }
+                    if (itemRelationshipWithLatestNames.ChildActionName != null &&
+                        renamedActions.TryGetValue(itemRelationshipWithLatestNames.ChildActionName, out mappedName))
+                    {
+                        itemRelationshipWithLatestNames.ChildActionName = mappedName;
                     }
                     if (!Document.Relationships.Contains(itemRelationshipWithLatestNames))
                     {
