@@ -51,6 +51,7 @@ namespace Selmerel.Transfer.Cobol
             // byte Length when positions are worked out.
             ParsePictures(this);
             BuildMemberList();
+            SetStartPos(0);
         }
 
 		public bool IsCollection => Occurs > 0 || MinOccurs > 0 || MaxOccurs > 0;
