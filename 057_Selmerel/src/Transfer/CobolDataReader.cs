@@ -23,10 +23,10 @@ namespace Selmerel.Transfer
         private readonly string RecordDelimiter;
         public int ErrorCount;
         /// <summary>
-        /// 0xF means no half-byte is pending. A byte only holds values 0 to 15 after shifting or
-        /// masking, and the real value 0xF collides with this marker.
+        /// 0xFF means no half-byte is pending. A byte only holds values 0 to 15 after shifting or
+        /// masking, so no real value collides with this marker.
         /// </summary>
-        private byte LeftoverNibble = 0xF;
+        private byte LeftoverNibble = 0xFF;
 
         public CobolDataReader(string filePath, CobolMetaObject meta, CobolReaderOptions options,
             IFlowRuntimeContext context)
@@ -44,8 +44,6 @@ namespace Selmerel.Transfer
             }
 
             RecordDelimiter = options.RecordDelimiter;
-
-            CompIsNibbles = true;
 
             Context = context;
         }
@@ -301,10 +299,10 @@ namespace Selmerel.Transfer
             int numNibbleRead = 0;
             var buff = new byte[length];
 
-            if (LeftoverNibble != 0xF)
+            if (LeftoverNibble != 0xFF)
             {
                 buff[numNibbleRead++] = LeftoverNibble;
-                LeftoverNibble = 0xF;
+                LeftoverNibble = 0xFF;
             }
 
             while (numNibbleRead < length)
@@ -330,9 +328,15 @@ namespace Selmerel.Transfer
         {
             // Any whole-byte read drops a pending half-byte, so half-byte alignment only carries
             // across consecutive COMP fields.
-            LeftoverNibble = 0xF;
+            LeftoverNibble = 0xFF;
             var buff = new byte[length];
-            _Stream.Read(buff, 0, length);
+            var totalRead = 0;
+            while (totalRead < length)
+            {
+                var read = _Stream.Read(buff, totalRead, length - totalRead);
+                if (read <= 0) break;
+                totalRead += read;
+            }
             return buff;
         }
 
