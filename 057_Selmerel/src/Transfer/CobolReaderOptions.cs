@@ -21,7 +21,7 @@ namespace Selmerel.Transfer
         {
         }
 
-        public CobolReaderOptions(CobolReaderOptions options)
+        public CobolReaderOptions(CobolReaderOptions options) : base(options)
         {
             // The paths get new FilePath objects. The attribute list is assigned by reference, so
             // the copy and the source share it.
@@ -29,6 +29,11 @@ namespace Selmerel.Transfer
             SourceFilePathResolved = new FilePath(options.SourceFilePathResolved);
             UserAttributes = options.UserAttributes;
             SourceObject = options.SourceObject;
+            Encoding = options.Encoding;
+            RecordDelimiter = options.RecordDelimiter;
+            IgnoreLineNumbersAtStart = options.IgnoreLineNumbersAtStart;
+            CompIsNibbles = options.CompIsNibbles;
+            IsZoneDecimalSignExplicit = options.IsZoneDecimalSignExplicit;
         }
 
         /// <summary>
