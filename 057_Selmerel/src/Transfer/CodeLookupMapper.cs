@@ -88,9 +88,10 @@ namespace Selmerel.Transfer
                 var item = new Lookup(value.ToString(),string.Empty);
                 // Contains and the string indexer read the hash, so existing result values are
                 // carried over only if BuildHash has run since the list was last filled.
-                if (LookupList.Contains(value.ToString()))
+                var key = IsCaseSensitive ? value.ToString() : value.ToString().ToUpper();
+                if (LookupList.Contains(key))
                 {
-                    item.OurValue = LookupList[value.ToString()].OurValue;
+                    item.OurValue = LookupList[key].OurValue;
                 }
                 buildAppLookupList.Add(item);
             }
@@ -142,13 +143,13 @@ namespace Selmerel.Transfer
 
                 VerifyLookupEntry(svc as MapperVerificationContext, index, contextType, lookup);
 
-                // A duplicate is reported at most once for each row, and the comparison is
-                // exact-case on IncomingValue.
+                // A duplicate is reported at most once for each row, and the comparison on
+                // IncomingValue ignores case when matching is case-insensitive.
                 foreach (Lookup otherLookup in LookupList)
                 {
                     // Do not check for repetition if
                     // - it finds the same lookup value
-                    if (otherLookup != lookup && otherLookup.IncomingValue == lookup.IncomingValue)
+                    if (otherLookup != lookup && string.Compare(otherLookup.IncomingValue, lookup.IncomingValue, !IsCaseSensitive) == 0)
                     {
                         var vm = string.Format(Localizable.Messages.SourceValueP0IsRepeatedInTheLookupForTheDestinationFieldP1.Text, otherLookup.IncomingValue, DestinationFieldPath);
 
