@@ -20,7 +20,7 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Detached call: looks up args[0] without case conversion and returns the mapped value, or
+        /// Detached call: looks up args[0], uppercased when case is ignored, and returns the mapped value, or
         /// null when args[0] is null. The record built here is filled but not used further.
         /// </summary>
         public object Process(string name, object[] args)
@@ -30,7 +30,8 @@ namespace Selmerel.Transfer
             var record = Context.GetFromCacheOrCreate(Transformation.InboundMeta) ?? new RecordObject(Transformation.InboundMeta, Context);
             record.SetValue(0, args[0]);
             bool notFound;
-            var result = Transformation.LookupList.GetOurValue(args[0], out notFound);
+            var key = Transformation.IsCaseSensitive ? args[0] : args[0].ToString().ToUpper();
+            var result = Transformation.LookupList.GetOurValue(key, out notFound);
 
             return result;
         }
