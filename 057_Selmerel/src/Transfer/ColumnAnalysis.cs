@@ -51,13 +51,12 @@ namespace Selmerel.Transfer
         {
             get
             {
-                // Integer division: DistinctCount / TotalCount is 0 unless every row is distinct,
-                // so a non-key column scores only 0 or 100, for example 99/100 gives 0. The getter
-                // overwrites any value stored through the setter.
+                // A non-key column scores the percentage of distinct values, for example 99/100
+                // gives 99. The getter overwrites any value stored through the setter.
                 return _PkScore =
                     Column.IsPrimaryKey ? 100
                     : TotalCount == 0 || Status != ColumnAnalysisPrimaryKeyStatus.Active ? 0
-                    : DistinctCount / TotalCount * 100;
+                    : (int)(DistinctCount * 100L / TotalCount);
             }
             set => _PkScore = value;
         }
