@@ -385,7 +385,7 @@ namespace Selmerel.Transfer
                 return NullCommand;
             }
 
-            return new DbWriterCommandDelete(this);
+            return new DbWriterCommandDeleteWithTempTable(this, false);
         }
 
         protected virtual void CreateDropAndCreateCommands()
