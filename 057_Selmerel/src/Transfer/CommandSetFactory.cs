@@ -64,8 +64,8 @@ namespace Selmerel.Transfer
                 case DataProviderType.Json:
                 case DataProviderType.Snowflake:
                 case DataProviderType.Xml:
-                    // These providers use the strategy's layout, not the layout argument.
-                    return new CommandSetBase(writer, writeStrategy);
+                    // These providers use the layout argument.
+                    return new CommandSetBase(writer, writeStrategy, layout);
 
                 default:
                     throw new TransferException(string.Format(
