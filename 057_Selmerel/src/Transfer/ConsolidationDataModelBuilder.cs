@@ -132,7 +132,7 @@ public class ConsolidationDataModelBuilder : DataModelModifier
         }
 
         var sourceForeignKeys = originalEntityLayout.DbFields.Where(item => item.IsForeignKey).ToArray();
-        sourceForeignKeys.ForEach(item => item.IsForeignKey = false);
+        sourceForeignKeys.Where(item => layout.Fields.Contains(item.Name)).ForEach(item => ((DbLayoutField)layout.Fields[item.Name, isCaseSensitive: false]).IsForeignKey = false);
 
         void AddSourceSystemFields()
         {
