@@ -30,7 +30,7 @@ public class CrudRequestMapper : CrudMapperBase
 
     private void AddParameterMap(RDataflowDocument doc)
     {
-        var idName = CrudEndpointInfo.KeyColumn.Name;
+        var idName = CrudEndpointInfo.KeyColumn?.Name ?? CrudEndpointInfo.Table.Columns.First().Name;
 
         var outboundPrefix = Localizable.FlowTemplates.RestInput.Prefix;
         var outboundMap = $"{outboundPrefix}.Parameters.{idName}";
