@@ -131,9 +131,9 @@ namespace Selmerel.Transfer
             _MajorVersion = Convert.ToInt32(versions[0]);
             _MinorVersion = Convert.ToInt32(versions[1]);
 
-            // The major and minor numbers are checked on their own, not as a pair: "3.5" and "6.0"
-            // pass, while "2.9" and "4.6" are rejected.
-            if (_MajorVersion < 3 || _MinorVersion > 5)
+            // The major and minor numbers are checked as a pair: the minor limit applies only to
+            // major version 3, so "3.5", "4.6" and "6.0" pass, while "2.9" and "3.6" are rejected.
+            if (_MajorVersion < 3 || (_MajorVersion == 3 && _MinorVersion > 5))
                 throw new CPPersistenceException(string.Format(Messages.TheVersionP0OfTheTransferSettingIsNotSupportedWithThisVersionOfTheApplication.Text, setting.SettingVersion));
         }
 
