@@ -68,7 +68,7 @@ public class EntityMappingArray
             SourceColumn = mapping.SourceColumn,
             TargetColumn = mapping.TargetColumn,
             MappingType = mapping.MappingType,
-            Lookup = mapping.Lookup is { } ? mapping.Lookup : null
+            Lookup = mapping.Lookup is { } ? (MapLookupArray)mapping.Lookup : null
         };
 
         return array;
@@ -82,7 +82,7 @@ public class EntityMappingArray
             SourceColumn = array.SourceColumn,
             TargetColumn = array.TargetColumn,
             MappingType = array.MappingType,
-            Lookup = array.Lookup is { } ? array.Lookup : null
+            Lookup = array.Lookup is { } ? (MapLookup)array.Lookup : null
         };
 
         return mapping;
