@@ -28,7 +28,7 @@ namespace Selmerel.Transfer.DataModel.Schema
             // lookup; LINQ runs both filters per item before moving on.
             Target.Tables
             .Where(item => !Operation.CancelRequested && !Source.TryGetTableInfo(item.Key, out sourceFound))
-            .Where(_ => sourceFound != null)
+            .Where(_ => sourceFound == null)
             .ForEach(item => TableDeleted(TableInfo.CreateFromFullName(item.Key)));
         }
 
