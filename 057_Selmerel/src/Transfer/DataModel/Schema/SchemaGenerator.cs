@@ -103,12 +103,12 @@ namespace Selmerel.Transfer.DataModel.Schema
 
             var foreignKeysAdded = dbSchemaDiff.Tables
                 .SelectMany(table => table.ForeignKeys.Where(fk => fk != null)
-                    .Where(fk => fk.DiffType == CompareDiffType.Added)
+                    .Where(fk => fk.DiffType is CompareDiffType.Added or CompareDiffType.Modified)
                     .Select(fk => fk.Source));
 
             // A rebuilt or added table loses every foreign key that points at it. Each one is
             // recreated here if the updated target still validates it, and is combined with the
-            // newly added keys. Keys are deduplicated by constraint name.
+            // newly added or changed keys. Keys are deduplicated by constraint name.
             var createForeignKeys = Options.GenerateForeignKeys
                 ? dbSchemaDiff.Tables
                     .Where(table => table.DiffType != CompareDiffType.Deleted
