@@ -62,11 +62,11 @@ public class SchemaInfo
                 .DistinctBy(item => item.SchemaTableName)
                 .ForEach(item => Tables.Add(item.SchemaTableName, item));
 
-            // This assumes every action's table was added above. A table dropped by the null
-            // filter makes this indexer throw.
+            // An action whose table was dropped by the null filter above gets no entry here.
             GetModelActions().ForEach(item =>
             {
-                _actionToTable[item.Name] = Tables[_model.GetTableInfo(item.Name).SchemaTableName];
+                if (Tables.TryGetValue(_model.GetTableInfo(item.Name).SchemaTableName, out var actionTable))
+                    _actionToTable[item.Name] = actionTable;
             });
 
             // Dimension types are set in a separate pass after all tables exist. When two actions
