@@ -133,10 +133,10 @@ public class SchemaModelToModelDiffBuilder : SchemaDiffBuilder
         var sourceLayout = Source.GetLayout(sourceAction.Name);
         var targetLayout = Target.GetLayout(targetAction.Name);
 
-        // Pairs are produced only for fields present in both layouts, so unmatched source fields
-        // contribute nothing to the copy.
+        // Pairs are produced for fields present in both layouts, and for unmatched source fields
+        // that carry a default value.
         return sourceLayout.DbFields
-            .Where(item => targetLayout.Fields.TryGet(item.Name, item.UniqueId, out BaseField _))
+            .Where(item => targetLayout.Fields.TryGet(item.Name, item.UniqueId, out BaseField _) || !string.IsNullOrWhiteSpace(item.DefaultValue))
             .Select(sourceField =>
             {
                 if (targetLayout.Fields.TryGet(sourceField.Name, sourceField.UniqueId, out BaseField targetBaseField))
