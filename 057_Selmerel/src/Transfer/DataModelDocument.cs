@@ -213,7 +213,7 @@ namespace Selmerel.Transfer
                     return;
 
                 if (recursive)
-                    GetParentEntities(name, true);
+                    entities.UnionWith(GetParentEntities(name, true).Select(parent => parent.Name));
             });
 
             return entities.Select(entity => Actions[entity].ItemData).OfType<DataModelItemDataEntityTable>();
@@ -540,7 +540,7 @@ namespace Selmerel.Transfer
 
                 // Conversion is judged against the entity's old DbInfo, before the next line
                 // overwrites it.
-                if (changeProvider && IsConversionRequired(itemData.DbInfo, DbInfo))
+                if (changeProvider && IsConversionRequired(itemData.DbInfo ?? new DatabaseInfo(), DbInfo))
                     itemData.ChangeDbProvider(DbInfo.DataProvider);
 
                 // Each entity gets its own copy, so changing one entity's DbInfo does not change
@@ -827,8 +827,7 @@ namespace Selmerel.Transfer
 
         private FlowDocumentItemAction GetAction(string name, Guid id)
         {
-            if (!Actions.TryGet(name, out FlowDocumentItemAction action))
-                return action;
+            Actions.TryGet(name, out FlowDocumentItemAction action);
 
             if (action is null || action.UniqueId != id)
                 action = Actions.FirstOrDefault(item => item.UniqueId == id) ?? action;
@@ -1137,8 +1136,10 @@ namespace Selmerel.Transfer
                     return;
 
                 // Pasted tables are converted to this document's provider, and foreign key flags
-                // that no relationship backs are cleared. Reads DbInfo.DataProvider directly.
-                table.ChangeDbProvider(DbInfo.DataProvider);
+                // that no relationship backs are cleared. Conversion is skipped when the document
+                // has no DbInfo.
+                if (DbInfo != null)
+                    table.ChangeDbProvider(DbInfo.DataProvider);
                 UnsetForeignKeyFlagsForElementsNotInAnyRelationship(table);
             }
 
