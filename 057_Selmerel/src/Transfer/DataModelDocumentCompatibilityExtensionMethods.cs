@@ -135,6 +135,7 @@ namespace Selmerel.Transfer
                 {
                     Layout = new LayoutConverter().CreateDbLayout(dbMetaObject, dbDataModel.DbInfo),
                     EntityType = dbMetaObject.EntityType,
+                    DimensionType = dbMetaObject.DimensionType,
                     TableInfo = table
                 };
                 return itemData;
