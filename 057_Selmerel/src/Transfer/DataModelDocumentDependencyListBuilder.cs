@@ -69,10 +69,10 @@ namespace Selmerel.Transfer
             var result = new List<string>();
             // Each pass takes the first object whose parents are all already placed, then restarts
             // the scan. With A depending on B, B is emitted first, then A. A cycle among the
-            // remaining objects leaves no candidate and the loop never ends.
+            // remaining objects leaves no candidate, so the first remaining object is taken instead.
             while (Dependencies.Count > 0)
             {
-                foreach (string t in Dependencies.Keys.Where(HasNoDependencyToAnyInTheList))
+                foreach (string t in Dependencies.Keys.Where(HasNoDependencyToAnyInTheList).DefaultIfEmpty(Dependencies.Keys.First()))
                 {
                     result.Add(t);
                     Dependencies.Remove(t);
