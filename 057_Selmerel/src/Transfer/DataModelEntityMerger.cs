@@ -137,6 +137,7 @@ public class DataModelEntityMerger : DataModelModifier
         UpdateAction(targetAction, targetActionClone);
         ToBeRemoved[mergeRelationship.UniqueId] = mergeRelationship;
         incomingRelships.ForEach(item => ToBeRemoved[item.UniqueId] = item);
+        outgoingRelationships.ForEach(item => ToBeRemoved[item.UniqueId] = item);
 
         return;
 
@@ -276,6 +277,7 @@ public class DataModelEntityMerger : DataModelModifier
         UpdateAction(targetAction, targetActionClone);
         ToBeRemoved[mergeRelationship.UniqueId] = mergeRelationship;
         incomingRelships.ForEach(item => ToBeRemoved[item.UniqueId] = item);
+        outgoingRelationships.ForEach(item => ToBeRemoved[item.UniqueId] = item);
 
         return;
 
