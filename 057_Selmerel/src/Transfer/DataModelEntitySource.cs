@@ -141,10 +141,12 @@ public class DataModelEntitySource : NamedBase
 
 			if (sourceDataModel is DataModelDocument dataModelDocument)
 			{
-				// Assumes SourceEntity exists in the source model and is a table; the cast and
-				// indexer are not guarded.
-				var entity = (DataModelItemDataEntityTable)dataModelDocument.Actions[SourceEntity].ItemData;
-				if (!entity.DbLayout.Fields.Contains(CdcAuditFieldName))
+				// A SourceEntity that is missing from the source model or is not a table is reported
+				// as a missing audit field.
+				var entity = dataModelDocument.Actions.Contains(SourceEntity)
+					? dataModelDocument.Actions[SourceEntity].ItemData as DataModelItemDataEntityTable
+					: null;
+				if (entity == null || !entity.DbLayout.Fields.Contains(CdcAuditFieldName))
 				{
 					verifier.AddError(Name, Localization.Localizable.Messages.AuditCDCAuditFieldP0DoesNotExist.Text, CdcAuditFieldName);
 				}
