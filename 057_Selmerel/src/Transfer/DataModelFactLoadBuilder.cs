@@ -379,10 +379,10 @@ public class DataModelFactLoadBuilder : DimensionalModelFlowBuilderBase
             var inputDestination = $"{InputAction.Name}.{dateField.Name}";
             var existingDateMap =
                 Document.Maps.FirstOrDefault(item =>
-                    item.Start == inputDestination);
+                    item.End == $"{DestAction.Name}.{INPUTINSERT}.{dateField.Name}");
 
-            // If the transaction date is not yet fed by any map, no effective-date map is added at
-            // all.
+            // If the transaction date is not mapped into the destination, no effective-date map is
+            // added at all.
             if (existingDateMap is null)
                 return;
 
