@@ -439,7 +439,7 @@ namespace Selmerel.Transfer
         {
             var sourceLayout = _copyContext.DataModel.GetDbLayout(SourceEntity);
             var caseVariantField = sourceLayout.DbFields.FirstOrDefault(f =>
-                f.Name.Equals(missingField.Name, StringComparison.OrdinalIgnoreCase) && f.Name == missingField.Name);
+                f.Name.Equals(missingField.Name, StringComparison.OrdinalIgnoreCase));
 
             if (caseVariantField != null)
             {
