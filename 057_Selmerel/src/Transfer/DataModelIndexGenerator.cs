@@ -355,14 +355,14 @@ public class DataModelIndexGenerator
             //Add any missing columns to the primary key index
             foreach (var pField in dbFields)
             {
-                // Columns are compared by ColumnName but added by Name; when the two differ, a
-                // column may be added again on every call.
+                // Index columns hold column names, so columns are compared and added by
+                // ColumnName.
                 var columnExists = index.Columns.Any(o => o.Name == pField.ColumnName);
 
                 if (!columnExists)
                 {
                     //The destination table is missing this pk column, add it
-                    index.AddColumn(pField.Name, false);
+                    index.AddColumn(pField.ColumnName, false);
                 }
             }
 
