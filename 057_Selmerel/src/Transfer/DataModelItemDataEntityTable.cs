@@ -204,8 +204,8 @@ namespace Selmerel.Transfer
                 dbLayout = new DbLayout {DbInfo = DbInfo};
             }
 
-            dbLayout.ReaderOptions = dbLayout.ReaderOptions;
-            dbLayout.WriterOptions = dbLayout.WriterOptions;
+            dbLayout.ReaderOptions = DbLayout.ReaderOptions;
+            dbLayout.WriterOptions = DbLayout.WriterOptions;
             
             // Indexes are replaced, not merged, with those read into the layout, so hand-made
             // indexes are lost on rebuild.
