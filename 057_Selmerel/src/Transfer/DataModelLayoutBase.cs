@@ -165,6 +165,8 @@ namespace Selmerel.Transfer
             }
 
             var info = (DataModelInfo)LoadDataModelInfo(DbInfo);
+            if (info == null)
+                return;
             var aliases = info.GetCurrentViewEntityAliases();
 
             var cloned = info.GetMetaObjectTree(BaseObjectName, aliases.ToList());
@@ -281,7 +283,9 @@ namespace Selmerel.Transfer
 
             // Reloads the model from the database so the checks run against its current state, not
             // the cached one.
+            var baseObjectName = BaseObjectName;
             DbDataModel = LoadDataModel();
+            BaseObjectName = baseObjectName;
 
             if (DataModel == null)
             {
