@@ -38,6 +38,8 @@ namespace Selmerel.Transfer
                 var sourceAction = String.Empty;
                 if (!sourceEntities.Contains(entity.Name.ToLower()))
                     sourceAction = FindSourceActionWithFuzzyMatch(entity.Name);
+                else
+                    sourceAction = SourceDataModel.TableInfos.First(t => t.ActionName.ToLower() == entity.Name.ToLower()).ActionName;
 
                 if (!string.IsNullOrWhiteSpace(sourceAction))
                     await AutoMapDestinationEntity(entity.Name, sourceAction);
@@ -90,6 +92,7 @@ namespace Selmerel.Transfer
                 // Clearing the flag hands the map back to automatic mapping, so the next
                 // AutoMapDataModel removes and rebuilds it.
                 entityMap.RunUserCreatedFlow = false;
+                entityMap.SourceEntity = sourceEntity;
             }
 
             var tsrcMeta = SourceDataModel.MetaObjects[sourceEntity];
