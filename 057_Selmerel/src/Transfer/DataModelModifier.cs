@@ -33,6 +33,7 @@ public class DataModelModifier : DataModelOperation
 	{
 		Document = document;
 		Txn = new FlowDocumentTransaction(description);
+		DbInfo = document.DbInfo;
 	}
 
 	protected FlowDocumentRelationshipList Relationships => Document.Relationships;
@@ -803,9 +804,9 @@ public class DataModelModifier : DataModelOperation
 		AddToCheckedOut(relationship, TransactionActionType.Add);
 		var parent = GetWorkingAction(relationship.ParentActionName, relationship.ParentId);
 		var child = GetWorkingAction(relationship.ChildActionName, relationship.ChildId);
-		// The clone is taken before the null check, so a missing child throws here rather than
-		// returning.
-		var before = child.CloneWithXmlSerialization();
+		// The clone is taken before the null check, so a missing child gives a null clone and
+		// the method returns below.
+		var before = child?.CloneWithXmlSerialization();
 
 		if (parent is null || child is null)
 		{
