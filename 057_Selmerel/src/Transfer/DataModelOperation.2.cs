@@ -204,7 +204,10 @@ namespace Selmerel.Transfer
             var action = Core.XmlConverter.CloneWithXmlSerialization(srcModel.Actions[srcAction], false);
             var itemData = (DataModelItemDataEntityTable)action.ItemData;
 
-            itemData.ChangeDbProvider(Options.DbInfo.DataProvider);
+            if (Options.DbInfo is not null)
+            {
+                itemData.ChangeDbProvider(Options.DbInfo.DataProvider);
+            }
 
             // The prefix is applied first because it looks the action up in the source model by
             // its original name; after renaming that lookup would fail.
