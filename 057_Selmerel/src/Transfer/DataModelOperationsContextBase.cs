@@ -72,10 +72,12 @@ namespace Selmerel.Transfer
                     .Select(v => v.ViewName)
                     .ToHashSet(StringComparer.OrdinalIgnoreCase);
 
-                // The view lookup ignores case, so "sales" keeps a model view named "Sales".
-                if (!string.IsNullOrWhiteSpace(viewName) && availableViews.Contains(viewName))
+                // The view lookup ignores case, so "sales" selects a model view named "Sales" and
+                // takes the model's spelling.
+                if (!string.IsNullOrWhiteSpace(viewName) && availableViews.TryGetValue(viewName, out var modelViewName))
                 {
                     // keep user's selected view
+                    DataModelViewName = modelViewName;
                     return;
                 }
 
@@ -90,10 +92,12 @@ namespace Selmerel.Transfer
 
         protected void SetDataModelPath(FilePath value)
         {
+            var previousPath = _dataModelFilePath?.Path;
             _dataModelFilePath = value;
-            // The model is only cleared when the path is null or empty. Changing to another
-            // non-empty path keeps the old DataModel until something loads again.
-            if (value is null || string.IsNullOrEmpty(value.Path))
+            // The model is cleared when the path is null or empty, or when it replaces another
+            // file's path, so the next load reads the new file. A first path keeps a model that
+            // the caller set.
+            if (value is null || string.IsNullOrEmpty(value.Path) || (!string.IsNullOrEmpty(previousPath) && value.Path != previousPath))
             {
                 DataModel = null;
             };
@@ -253,10 +257,10 @@ namespace Selmerel.Transfer
 
             if (RequiresDatabaseConnectionName)
             {
-                if (SourceDbInfoProvided)
+                if (SourceDbInfoProvided && !string.IsNullOrWhiteSpace(DatabaseConnectionName))
                 {
-                    // This branch can be reached with DbInfo set but no name, which is still an
-                    // error because verification needs a named shared connection.
+                    // This branch is only reached with a name set; an existing DbInfo without a
+                    // name is kept as resolved.
                     if (string.IsNullOrWhiteSpace(DatabaseConnectionName))
                     {
                         verifier.AddError(name, "Source Database is not specified.");
