@@ -156,7 +156,7 @@ namespace Selmerel.Transfer
 
                 // Substring match: "Order" counts as found if some ActionName is "OrderLine", for
                 // example.
-                if (DestinationDataModel.TableInfos?.Any(t => t.ActionName.Contains(entity.Name)) == false)
+                if (DestinationDataModel?.TableInfos?.Any(t => t.ActionName.Contains(entity.Name)) == false)
                 {
                     verifier.AddError(string.Empty, string.Format(Localizable.Messages.EntityP0NotFoundIntheDestinationModel.Text, entity.Name));
                 }
@@ -164,7 +164,7 @@ namespace Selmerel.Transfer
 
             // Only entities found in the destination get per-entity checks, so a missing entity
             // reports one error rather than cascading ones.
-            foreach (var entity in Entities.Where(o => DestinationDataModel.TableInfos?.Any(t => t.ActionName.Contains(o.Name)) == true))
+            foreach (var entity in Entities.Where(o => DestinationDataModel?.TableInfos?.Any(t => t.ActionName.Contains(o.Name)) == true))
             {
                 if (entity.Name == "DimDate" || entity.Name == "DimTime" || entity.Name == "Date" || entity.Name == "Time")
                 {
@@ -265,9 +265,11 @@ namespace Selmerel.Transfer
             {
                 verifier.AddError(Name, Localizable.Messages.DataModelMapP0DoesNotExist.Text, DataModelMap);
             }
-
-            var dataModelMap = verifier.DataModel.DataModelMaps[DataModelMap];
-            dataModelMap.Verify(verifier);
+            else
+            {
+                var dataModelMap = verifier.DataModel.DataModelMaps[DataModelMap];
+                dataModelMap.Verify(verifier);
+            }
         }
 
         /// <summary>
