@@ -147,7 +147,7 @@ namespace Selmerel.Transfer
                 var dependencyName = depFullName.Replace('.', '_');
                 // Plain text replace, so a dependency name that is also a substring of another
                 // path in the expression is replaced there too.
-                var expression = fieldMap.Source.Replace(depFullName, dependencyName);
+                var expression = dependencies.Aggregate(fieldMap.Source, (text, dep) => text.Replace(dep.ToString(), dep.ToString().Replace('.', '_')));
                 
                 if (!((IHasLayout)outputAction.ItemData).Layout.Fields.Contains(dependencyName))
                 {
@@ -344,7 +344,7 @@ namespace Selmerel.Transfer
             var itemData = (DataflowItemDataDestinationDatabase) destination.ItemData;
             // Layout and writer options share one DbInfo instance, and the TableInfo assignment
             // below sets it for both.
-            itemData.DbLayout.DbInfo = itemData.DbWriterOptions.DbInfo = Settings.DestinationDataModel.DbInfo;
+            itemData.DbLayout.DbInfo = itemData.DbWriterOptions.DbInfo = new DatabaseInfo(Settings.DestinationDataModel.DbInfo);
 
             itemData.DbWriterOptions.TableInfo = itemData.DbLayout.DbInfo.TableInfo =
                 new TableInfo(TableInfo);
