@@ -147,11 +147,11 @@ namespace Selmerel.Transfer
             // sync can match them.
             RelationshipsByDetails = Relationships.GetGhostFilteredRelationships().ToDictionary(item => item.ToString(), item => item);
             // Foreign keys are gathered from both sides, so one constraint can appear twice.
-            // DistinctBy keeps one copy. Only relationships whose parent entity was created in
-            // this run are kept.
+            // DistinctBy keeps one copy. Only relationships whose parent or child entity was
+            // created in this run are kept.
             var relationships = Tables.Values.SelectMany(item => item.ForeignKeys.Concat(item.ReferencingForeignKeys))
                 .Select(CreateRelationship)
-                .Where(item => item != null && NewActions.Contains(item.ParentActionName))
+                .Where(item => item != null && (NewActions.Contains(item.ParentActionName) || NewActions.Contains(item.ChildActionName)))
                 .DistinctBy(item => item.ToString())
                 .ToArray();
             
