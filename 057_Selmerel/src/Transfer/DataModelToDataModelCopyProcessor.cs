@@ -523,6 +523,7 @@ namespace Selmerel.Transfer
             else
             {
                 resultingExpFieldName = sourceFieldName;
+                RemoveMappings(dataflow, cdcMapping);
             }
             
             // This map is added on both branches, so the CDC column is always fed from the
