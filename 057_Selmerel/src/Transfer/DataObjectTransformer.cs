@@ -235,12 +235,12 @@ namespace Selmerel.Transfer
             // SetValuesOutbound handles null by copying all values.
             Transforms.TryGet(path, out var transform);
 
-            // Flatten, Route and Merge may attach the same child both to a collection and to a
+            // Flatten, Route and RouteMultiple may attach the same child both to a collection and to a
             // referenced slot, so they get deep copies to avoid sharing one instance in two
             // places.
             bool NeedsCopying()
             {
-                return transform.TransformationType is MetaObjectTransformType.Flatten or MetaObjectTransformType.Route or MetaObjectTransformType.Merge;
+                return transform.TransformationType is MetaObjectTransformType.Flatten or MetaObjectTransformType.Route or MetaObjectTransformType.RouteMultiple;
             }
 
             SetValuesOutbound(obj, displayObj, transform);
@@ -357,9 +357,9 @@ namespace Selmerel.Transfer
             for (int i = 0; i < transform.ItemCount; i++)
             {
                 string itemName = transform.GetFlattenedName(i);
-                // An item is skipped when it is null or when every value of the input object is
+                // An item is skipped when it is null or when every value of the item is
                 // null.
-                if (input.IsReferencedNull(itemName) || input.AreAllValuesNull())
+                if (input.IsReferencedNull(itemName) || input.GetReferenced(itemName).AreAllValuesNull())
                 {
                     continue;
                 }
