@@ -66,6 +66,7 @@ namespace Selmerel.Transfer
 		/// </summary>
 		public override void Initialize(NetInterpreter interpreter, string name="Record")
 		{
+			var allowChildrenInPaths = interpreter.Options.AllowChildrenInPaths;
 			try
 			{
 				interpreter.Options.AllowChildrenInPaths = false;
@@ -94,6 +95,10 @@ namespace Selmerel.Transfer
 			{
 				throw new TransferException(e.Message, e);
 			}
+			finally
+			{
+				interpreter.Options.AllowChildrenInPaths = allowChildrenInPaths;
+			}
 		}
 
 		/// <summary>
@@ -108,7 +113,7 @@ namespace Selmerel.Transfer
 			for (int i = 0; i < Count; i++)
 			{
 				// Skips rules anchored to a different record type.
-				if (this[i].AnchorObject != null && this[i].AnchorObject != new ObjectPath(record.Meta))
+				if (this[i].AnchorObject != null && this[i].AnchorObject.Meta != record.Meta)
 					continue;
 				
 				if (!this[i].CanRun)
