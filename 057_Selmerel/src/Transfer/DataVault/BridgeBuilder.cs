@@ -316,7 +316,10 @@ public class BridgeBuilder : BusinessVaultEntityBuilder
                 // links; a hub outside the selection is popped straight back off, so the trace
                 // never passes through it.
                 if (hubs.Contains(connectedEntity))
-                    connectedEntities.Add(connectedEntity);
+                {
+                    if (!connectedEntities.Contains(connectedEntity))
+                        connectedEntities.Add(connectedEntity);
+                }
                 else
                     stack.Pop();
             }
