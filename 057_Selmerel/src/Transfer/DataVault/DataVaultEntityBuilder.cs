@@ -215,9 +215,14 @@ public class DataVaultEntityBuilder : DataModelOperation
         var addedField = AddField(dateTimeField, entity, new FieldOptions(isPrimary, ScdFieldType.EntityLoadDateTime));
 
         // A non-primary load date gets an ordinary index, while a primary one goes through the
-        // non-primary index call; the null check in the pattern also skips a null result from
-        // AddField, which then reaches the second call.
-        if(addedField is { IsPrimaryKey: false })
+        // non-primary index call, so its index is no second primary key constraint; a null
+        // result from AddField adds no index.
+        if(addedField == null)
+        {
+            return;
+        }
+
+        if(!addedField.IsPrimaryKey)
         {
             entity.AddIndex(addedField, createClusteredIndex);
             return;
