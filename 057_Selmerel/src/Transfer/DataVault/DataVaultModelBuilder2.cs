@@ -565,11 +565,19 @@ namespace Selmerel.Transfer.DataVault
         private Stack<FlowDocumentItemAction> GetForeignKeySourcePath(FlowDocumentItemAction dependent, DbLayoutField foreignKey)
         {
             var path = new Stack<FlowDocumentItemAction>();
+            var start = dependent;
             // Follows the foreign key from child to parent as long as each parent also carries a
             // relationship element with that field name; the last pushed entity is the farthest
             // source.
             for (var source = GetForeignKeySource(dependent, foreignKey); source != null; source = GetForeignKeySource(dependent, foreignKey))
             {
+                // An entity already on the path, or the start reached again, means the key runs
+                // in a cycle, so the walk ends.
+                if (path.Contains(source) || (path.Count > 0 && (object)source == start))
+                {
+                    break;
+                }
+
                 path.Push(source);
                 // Stops when an entity resolves to itself, otherwise a self-relationship on the
                 // same key would loop forever.
