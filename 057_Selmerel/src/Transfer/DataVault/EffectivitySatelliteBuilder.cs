@@ -165,10 +165,10 @@ public class EffectivitySatelliteBuilder : BusinessVaultEntityBuilder
                 throw new InvalidOperationException(string.Format(Strings.MultipleLinkHashKeysFoundInP0, Link.Name));
         }
 
-        // The link hash key is both a key and unique in the satellite, one row set per link
-        // instance.
+        // The link hash key is part of the satellite key, so each link instance can hold several
+        // effectivity periods.
         AddField(keyField.Single(), Entity,
-            new FieldOptions { IsKey = true, ScdFieldType = ScdFieldType.LinkHashKey, IsUnique = true });
+            new FieldOptions { IsKey = true, ScdFieldType = ScdFieldType.LinkHashKey });
     }
 
     private void AddRelationship()
@@ -238,12 +238,13 @@ public class EffectivitySatelliteBuilder : BusinessVaultEntityBuilder
 
     protected override DataModelItemDataEntityTable GetEntity()
     {
-        // Picks the first entity connected to the link whose driver-key fields all appear by name
-        // in DriverKeys. An entity with no driver-key fields also matches, since All is true on an
-        // empty set.
+        // Picks the first entity connected to the link that either carries this satellite's name or
+        // has at least one driver-key field, all of which appear by name in DriverKeys.
         var entities = Traverser.GetConnectedEntities(Link, DataModelEntityType.Entity);
-        return entities.FirstOrDefault(entity => entity.DbFields.Where(field => field.ScdFieldType ==
-            ScdFieldType.EffectivitySatelliteDriverKey).All(field => DriverKeys.Any(driverKey => driverKey.Name == field.Name)));
+        return entities.FirstOrDefault(entity => entity.Name == EntityName ||
+            entity.DbFields.Where(field => field.ScdFieldType ==
+                ScdFieldType.EffectivitySatelliteDriverKey).ToList() is { Count: > 0 } driverKeyFields &&
+            driverKeyFields.All(field => DriverKeys.Any(driverKey => driverKey.Name == field.Name)));
     }
 
     private DbLayoutField GetHubField(string keyNameFromLink)
