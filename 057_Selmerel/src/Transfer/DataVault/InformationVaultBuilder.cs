@@ -51,13 +51,14 @@ namespace Selmerel.Transfer.DataVault
                     .Distinct()
                     .Count() >= 2);
 
+            var mergedFacts = new HashSet<string>();
             foreach (var group in factsWithCommonHubs)
             {
                 // The first fact name in the group is the merge target and the rest are merged
                 // into it. With facts A, B and C sharing a hub, B and C merge into A. The names
-                // are not made distinct, so a repeated fact can show up in the skipped part too.
-                var factNames = group.Select(x => x.Fact.Name).ToList();
-                Merge(factNames.First(), factNames.Skip(1));
+                // are made distinct, and a fact merged by an earlier group is not merged again.
+                var factNames = group.Select(x => x.Fact.Name).Distinct().ToList();
+                Merge(factNames.First(), factNames.Skip(1).Where(name => mergedFacts.Add(name)).ToList());
             }
         }
 
@@ -93,7 +94,7 @@ namespace Selmerel.Transfer.DataVault
 
         private void ConvertToFact(IEnumerable<DbMetaObject> entities)
         {
-            // When this option is off, the filter below lets every field through.
+            // When this option is off, the filter below lets no field through.
             var onlyNumericFields = Options.ExtractNumericFieldsOnly;
             var actions = entities.Select(fact => Actions[fact.Name]);
             foreach (var action in actions)
@@ -102,7 +103,7 @@ namespace Selmerel.Transfer.DataVault
                 tableItem.EntityType = DataModelEntityType.Fact;
 
                 // Fields are removed from the fact's layout through the modifier.
-                var fields = tableItem.DbFields.Where(field => !onlyNumericFields || field.DataType.IsNumeric());
+                var fields = tableItem.DbFields.Where(field => onlyNumericFields && !field.DataType.IsNumeric());
                 foreach (var field in fields)
                 {
                     Modifier.RemoveField(action.Name, field);
@@ -138,9 +139,10 @@ namespace Selmerel.Transfer.DataVault
 
         private IEnumerable<DataModelItemDataEntityTable> GetObjectsToDenormalize(DataModelItemDataEntityTable linkOrBridge)
         {
-            // Hubs are gathered from every selection, not only from the one for this fact, so each
-            // fact gets all the hubs chosen for denormalizing.
+            // Hubs are gathered only from the selection for this fact, so each fact gets the hubs
+            // chosen for it.
             IEnumerable<DbMetaObject> hubs = ItemData!.HubsToDenormalize
+                .Where(selection => selection.Fact.Name == linkOrBridge.Name)
                 .SelectMany(selection => selection.Hubs);
 
             IEnumerable<DataModelItemDataEntityTable> itemDataes = hubs.Select(hub => Actions[hub.Name].ItemData as DataModelItemDataEntityTable);
