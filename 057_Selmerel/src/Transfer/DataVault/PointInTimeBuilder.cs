@@ -199,8 +199,8 @@ namespace Selmerel.Transfer.DataVault
                 {
                     ParentElement = parentKey.Name,
                     ParentElementId = parentKey.UniqueId,
-                    ChildElement = field.Name,
-                    ChildElementId = field.UniqueId,
+                    ChildElement = GetCorrespondingEntityField(Entity, field).Name,
+                    ChildElementId = GetCorrespondingEntityField(Entity, field).UniqueId,
                 }));
         }
     }
