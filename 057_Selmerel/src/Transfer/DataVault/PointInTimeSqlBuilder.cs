@@ -302,7 +302,8 @@ namespace Selmerel.Transfer.DataVault
         {
             return column.ScdFieldType switch
             {
-                ScdFieldType.SatLoadDts => new SqlColumnValue(column.Name, GetPrimaryHashColumn(Hub, alias)),
+                _ when column.Name == GetPrimaryHashKey(Pit.Elements).Name =>
+                    new SqlColumnValue(column.Name, GetPrimaryHashColumn(Hub, alias)),
                 ScdFieldType.Snapshot =>
                     new SqlColumnValue(column.Name, GetSnapshotColumn(alias)),
                 ScdFieldType.MultiActiveKeys =>
