@@ -155,7 +155,9 @@ namespace Selmerel.Transfer
             // Copied to an array because the loop removes entries from CompatiblePk while
             // enumerating.
             var keyList = ca.CompatiblePk.ToArray();
-            foreach (var item in keyList.Select(GetColumn).Where(filter))
+            var matches = keyList.Select(GetColumn).Where(filter).ToArray();
+            if (matches.Length == keyList.Length) return;
+            foreach (var item in matches)
             {
                 ca.CompatiblePk.Remove(item.Name);
                 item.PotentialForeignKeys.Remove(ca.Name);
@@ -183,7 +185,8 @@ namespace Selmerel.Transfer
             var pkCandidates = item.BestPkCandidates.ToArray();
             if (pkCandidates.Length <= 1) return;
 
-            var foreignKeys = pkCandidates.Where(filter);
+            var foreignKeys = pkCandidates.Where(filter).ToArray();
+            if (foreignKeys.Length == pkCandidates.Length) return;
             foreach (var candidate in foreignKeys)
             {
                 candidate.Status = status;
@@ -235,7 +238,7 @@ namespace Selmerel.Transfer
             // Cheap checks on the collected statistics run first so the counting query is issued
             // only for plausible pairs.
             return pk.Column.DataType == childColumn.Column.DataType
-                   && pk.MaxLength <= childColumn.MaxLength
+                   && childColumn.MaxLength <= pk.MaxLength
                    && pk.Column.Length <= Options.MaxFieldLength
                    && Math.Abs(pk.Column.Length - childColumn.Column.Length) <= Options.MaxFkFieldLengthDiscrepancy
                    && ChildValuesAreInPakValueRange(pk, childColumn);
@@ -309,8 +312,8 @@ namespace Selmerel.Transfer
 
         /// <summary>
         /// Builds, with NOLOCK, a count of child rows that have no row in the parent table with an
-        /// equal key value. Rows where the child column is null compare as unknown and so also
-        /// count as non-matching.
+        /// equal key value. Rows where the child column is null are left out, as they reference no
+        /// parent row.
         /// </summary>
         private SqlQuery BuildNonMatchingSql(ColumnAnalysis pk, ColumnAnalysis fk)
         {
@@ -320,6 +323,7 @@ namespace Selmerel.Transfer
             var existsQuery = new SqlQuery(Analysis.Tables[pk.TableName].Table, PkAlias);
             existsQuery.Select.AddColumn(new SqlConstant("x"));
             existsQuery.Where.AddBinaryExpression(PkAlias, pk.Column.Name, FkAlias, fk.Column.Name);
+            sql.Where.AddBinaryExpression(fk.Column.Name, new SqlNull(), SqlBinaryOperatorType.IsNot, FkAlias);
             sql.Where.AddExpression(new SqlExists
             {
                 ExistsQuery = existsQuery,
