@@ -498,8 +498,8 @@ public class DatabaseCopyContext : DataModelOperationsContextBase
             verifier.AddError(name, "Process key mapping cannot be enabled if create tables is enabled.");
         }
 
-        // Without a source model there are no entities to check. The errors above still stand.
-        if (DataModel == null)
+        // Without both models there are no entities to check. The errors above still stand.
+        if (DataModel == null || TargetDataModel == null)
         {
             return;
         }
