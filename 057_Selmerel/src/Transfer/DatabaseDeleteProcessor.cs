@@ -66,11 +66,12 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 				|| _deleteContext.DatabaseDeleteConfigurationOptions.DropForeignKeyConstraints
 				|| _deleteContext.DatabaseDeleteConfigurationOptions.TruncateTables)
 			{
-				// Foreign keys on other tables that point at these tables are dropped first.
+				// Foreign keys on unselected tables that point at these tables are dropped first.
 				// Otherwise they would block the drop or the truncate.
 				foreach (var table in fullTables)
 				{
-					foreach (ForeignKey foreignKey in table.ReferencingForeignKeys.OfType<ForeignKey>())
+					foreach (ForeignKey foreignKey in table.ReferencingForeignKeys.OfType<ForeignKey>()
+						.Where(item => !fullTables.Any(selected => selected.FullName == item.Table.FullName)))
 					{
 						var dropScript = provider.GetDropForeignKeyScript(foreignKey);
 						ddlCommands.Add(new SqlCommandWithDescription(new SqlSnippet(dropScript),
@@ -96,6 +97,11 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 			            .SelectMany(table =>
 				            table.ForeignKeys.Select(item =>
 					            item.Create(DbInfo.GetProvider()))).Reverse().ToList());
+	            truncateCommands.AddRange(
+		            fullTables
+			            .SelectMany(table => table.ReferencingForeignKeys.OfType<ForeignKey>())
+			            .Where(item => !fullTables.Any(selected => selected.FullName == item.Table.FullName))
+			            .Select(item => item.Create(DbInfo.GetProvider())).ToList());
             }
 
             // Truncates go after all drops and before the foreign key re-creation.
@@ -159,7 +165,7 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 			item.Database = DbInfo.Database;
 		}
 
-		commands.AddRange(tables.Select(TruncateTable));
+		commands.AddRange(tables.Where(item => DbInfo.GetProvider().DoesTableExist(DbInfo, item)).Select(TruncateTable));
 
         if (_deleteContext.DatabaseDeleteConfigurationOptions.UseTransaction && !DbInfo.GetProvider().SupportsDDLTransactions)
         {
@@ -172,9 +178,9 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 		// Stays null unless UseTransaction is set and the provider supports DDL transactions. In
 		// that case each command runs on its own.
 		IDbTransaction transaction = null;
+		using var connection = DbInfo.CreateAndOpenConnection();
 		try
 		{
-			using var connection = DbInfo.CreateAndOpenConnection();
 
 			if (_deleteContext.DatabaseDeleteConfigurationOptions.UseTransaction 
 				&& DbInfo.GetProvider().SupportsDDLTransactions)
