@@ -40,7 +40,7 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
         dataflow.AddAction(source);
 
         // Can be null if the target has no field with the SourceSystem role; the staging layout
-        // and the constant map both use it without a check.
+        // and the constant map both skip it then.
         var sourceSystemIdField = TargetDataModel.GetDbLayout(targetTableName).DbFields.FirstOrDefault(item => item.DataModelRole == DataModelFieldRole.SourceSystem);
 
         // Key mapping is only worth adding when the target keeps the source system's primary key
@@ -77,7 +77,10 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
             }
 
             // This column has no source value; it is filled later from the constant action.
-            newStagingData.Layout.Fields.Add(sourceSystemIdField);
+            if (sourceSystemIdField != null)
+            {
+                newStagingData.Layout.Fields.Add(sourceSystemIdField);
+            }
 
             AddExpressionFieldsToStaging(newStagingData, targetTableName);
             //Change the type of records columns in staging to same as target
@@ -127,6 +130,10 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
             // postfix is not used here; the map ends on the staging field, not on the target's
             // Input_ port.
             var postfix = CopyContext.DatabaseCopyTargetOptions.Upsert ? "Input_Upsert" : "Input_Insert";
+            if (sourceSystemIdField == null)
+            {
+                return;
+            }
             var constantValueMap = new FlowDocumentItemMap
             {
                 Start = $"{constantActionName}.Value",
@@ -335,16 +342,23 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
                 if (sourceSystemField != null)
                 {
                     var tableMapping = _mapper?._entityService.GetTableMapping(mappingInfo.Lookup.LookupEntity);
-                    // sourceSystemId is worked out here but the map below takes the staging
-                    // column, so this value does not reach the lookup.
+                    // sourceSystemId is the lookup entity's own id, or the global one when it has
+                    // none; it reaches the lookup through its own constant action.
                     var sourceSystemId = !string.IsNullOrEmpty(tableMapping?.SourceSystemId)
                         ? tableMapping.SourceSystemId
                         : CopyContext.DatabaseCopyMigrationSettingsOptions.SourceSystemId;
                     
-                    // Map the SourceSystemId from staging to the lookup
+                    var lookupConstantName = "ConstantValues_" + lookupAction.Name;
+                    var lookupConstantAction = new FlowDocumentItemAction("ConstantValue", lookupConstantName)
+                    {
+                        ItemData = new DataflowItemDataConstantValueMap { Name = lookupConstantName, Value = sourceSystemId }
+                    };
+                    dataflow.AddAction(lookupConstantAction);
+
+                    // Map the SourceSystemId constant to the lookup
                     var sourceSystemMap = new FlowDocumentItemMap
                     {
-                        Start = $"{stagingAction.Name}.{sourceSystemField.Name}",
+                        Start = $"{lookupConstantName}.Value",
                         End = $"{lookupAction.Name}.{sourceSystemField.Name}"
                     };
                     dataflow.Maps.Add(sourceSystemMap);
@@ -512,9 +526,9 @@ internal class DatabaseMigrationWithKeyMappingProcessor : DataModelToDataModelCo
     private FlowDocumentItemAction BuildLookupAction(FlowDocumentItemRelationship relationship, DbLayout targetParent, DataflowDocument dataflow)
 
     {
-        // The action name comes only from the parent table, so two relationships to the same
-        // parent give lookups with the same name.
-        var lookup =  new FlowDocumentItemAction("DBLookup", "DbLookup_" + relationship.ParentActionName);
+        // The action name includes the child key fields, so each relationship to the same parent
+        // gets its own lookup name.
+        var lookup =  new FlowDocumentItemAction("DBLookup", "DbLookup_" + relationship.ParentActionName + "_" + string.Join("_", relationship.Elements.Select(e => e.ChildElement)));
         var lookupItemData = (DataflowItemDataDbLookupMap)lookup.ItemData;
         // Database info
         lookupItemData.DbInfo = CopyContext.TargetDbInfo;
