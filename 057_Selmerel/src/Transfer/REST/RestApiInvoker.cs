@@ -241,7 +241,7 @@ namespace Selmerel.Transfer.Rest
 
             if (Context?.CancellationToken.IsCancellationRequested == true)
             {
-                return;
+                throw new TransferException(Messages.RequestCancelled.Text);
             }
 
             requestContext.MakeCall(TraceHandler);
