@@ -144,6 +144,8 @@ namespace  Selmerel.Transfer.Dataflow
         {
             RecordObject input = null;
             RecordObject urlParameters = null;
+            IsFirstPage = true;
+            PreviousUrl = null;
 
             // With no mapped input the step acts as a source and builds its input and parameters
             // from defaults.
@@ -208,6 +210,8 @@ namespace  Selmerel.Transfer.Dataflow
         internal RecordObject ProcessSingleRequest(RecordObject mapped)
         {
             var input = mapped == null ? null : GetInput(mapped);
+            IsFirstPage = true;
+            PreviousUrl = null;
 
             RecordObject body;
             var hasHeaders = Rest.HeaderNames?.Length > 0;
@@ -391,7 +395,9 @@ namespace  Selmerel.Transfer.Dataflow
 
             IsFirstPage = false;
 
-            return BuildUrl(urlParameters);
+            PreviousUrl = BuildUrl(urlParameters);
+
+            return PreviousUrl;
         }
 
         /// <summary>
