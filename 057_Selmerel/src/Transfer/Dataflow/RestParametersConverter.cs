@@ -99,7 +99,7 @@ namespace Selmerel.Transfer.Dataflow
                             // NaN and negative zero both become 0, so e.g. -0.0 with format "0.0"
                             // gives "0.0", not "-0.0".
                             value = double.IsNaN(value) || Math.Sign(value) == 0 ? 0 : value;
-                            result = value.ToString(format);
+                            result = value.ToString(format, NumberFormatInfo.InvariantInfo);
 
                             return true;
                         }
