@@ -153,7 +153,7 @@ public class RestRequestBuilder
         {
             if (
                 field.RestParameterRequired
-                && !context.RequestHeaders.Any(x => x.Name == field.Name)
+                && !context.RequestHeaders.Any(x => string.Equals(x.Name, field.Name, StringComparison.OrdinalIgnoreCase))
             )
             {
                 throw new SelmerelApiBadRequestException(new ApiExceptionErrorInfo(
@@ -250,8 +250,9 @@ public class RestRequestBuilder
             // This if statement prevents misplacing parameter values at some edge cases.
             if (((RecordField)RestInput.Parameters.Fields[p.Name, true]).ParameterType == parameterType)
             {
-                // Values are URL-decoded before storing, so "%20" becomes a space.
-                var value = System.Web.HttpUtility.UrlDecode(p.Value);
+                // Values are URL-decoded before storing, so "%20" becomes a space; header values
+                // are stored as sent.
+                var value = parameterType == RestParameterLocationType.Header ? p.Value : System.Web.HttpUtility.UrlDecode(p.Value);
                 ro.SetValue(p.Name, value);
             }
         });
