@@ -187,6 +187,8 @@ public class RestRequestProcessorBase : AsyncSetProcessorBase
 
     private void SetContextRequestInfo(RecordObject requestInfo, IDataObject userInfo)
     {
+        if (_IndexofRequestInfoInContext < 0) return;
+
         var contextInfo =
             Context.GetFromCacheOrCreate(
                 _RestRequest.ContextData.Meta.GetReferencedAt(_IndexofRequestInfoInContext));
