@@ -103,6 +103,9 @@ namespace Selmerel.Transfer.Dataflow
         {
             var input = GetInput(mapped);
             var urlParameters = GetParameters(input);
+            _Eof = false;
+            _NextPageOrItem = Rest.StartPageOrItemNumber;
+            _PreviousUrl = null;
 
             RecordObject toReturn;
             // Only GET requests page: any other method makes exactly one call per input record.
