@@ -202,7 +202,7 @@ namespace Selmerel.Transfer
             readerOptions.SchemaSource = SchemaSource.FromFile;
             // Only maps whose target resolves to a writable element are kept; other targets are
             // skipped.
-            var map = CreateRecursiveMap(inputJsonParserDestAsItem.OutboundMeta, inputJsonParserDestAsItem.Name ?? "", restModule.Name + ".Input", false);
+            var map = CreateRecursiveMap(inputJsonParserDestAsItem.OutboundMeta, inputJsonParserDestAsItem.Name ?? "", restModule.Name + ".Input", false, skipArrayItem: true);
             foreach (var m in map)
             {
                 var destPath = restItemData.InboundMeta.GetMetaFromPath(m.End) as MetaElement;
@@ -263,7 +263,7 @@ namespace Selmerel.Transfer
         /// removeDollarSign is set, a leading "$" is stripped from element names on the destination
         /// side only.
         /// </summary>
-        protected List<FlowDocumentItemMap> CreateRecursiveMap(IMetaObject sourceMeta, string sourcePath, string destPath, bool removeDollarSign = false)
+        protected List<FlowDocumentItemMap> CreateRecursiveMap(IMetaObject sourceMeta, string sourcePath, string destPath, bool removeDollarSign = false, bool skipArrayItem = false)
         {
             var maps = new List<FlowDocumentItemMap>();
             foreach (IMetaElement element in sourceMeta.Elements)
@@ -274,13 +274,14 @@ namespace Selmerel.Transfer
             }
             foreach (IMetaObject child in sourceMeta.Referenced)
             {
-                maps = maps.Concat(CreateRecursiveMap(child, sourcePath + "." + child.Name, destPath + "." + child.Name, removeDollarSign)).ToList();
+                maps = maps.Concat(CreateRecursiveMap(child, sourcePath + "." + child.Name, destPath + "." + child.Name, removeDollarSign, skipArrayItem)).ToList();
             }
 
             foreach (IMetaObject child in sourceMeta.Children)
             {
-                var childName = "." + child.Name;
-                maps = maps.Concat(CreateRecursiveMap(child, sourcePath + "." + child.Name, destPath + childName, removeDollarSign)).ToList();
+                // The "item" wrapper that ModifyArrays adds is not in the destination.
+                var childName = skipArrayItem && child.Name == "item" ? "" : "." + child.Name;
+                maps = maps.Concat(CreateRecursiveMap(child, sourcePath + "." + child.Name, destPath + childName, removeDollarSign, skipArrayItem)).ToList();
             }
             return maps;
         }
