@@ -95,8 +95,22 @@ public class RestTestFlowBuilderRegression : RestTestFlowBuilderBaseline
         var reconcileAction = document.Actions[STR_ReconcileName];
         var reconcileItemData = reconcileAction.ItemData as DataflowItemDataReconcile;
 
-        // This mirrors MapRestToReconcile for the baseline side, but it gives Input_1 no primary
-        // key field of its own; MapConstantKey feeds the same constant into it.
+        // This mirrors MapRestToReconcile for the baseline side: Input_1 gets the constant as its
+        // primary key and the baseline objects, and MapConstantKey feeds the same constant into it.
+        var constantIdMap = (DataflowItemDataConstantValueMap)document.Actions[STR_ConstId].ItemData;
+        var field = (ReconcileField)reconcileItemData.AddElement($"{reconcileAction.Name}.{STR_Input1}",
+            ((IMetaObject)constantIdMap.OutboundMeta).Elements[0]);
+        field.IsPrimaryKey = true;
+
+        foreach (IMetaObject element in xmlSourceItemData.OutboundMeta.Referenced[STR_Output].Referenced)
+        {
+            reconcileItemData.AddObject($"{reconcileAction.Name}.{STR_Input1}", element, new AddObjectOptions()
+            {
+                IsCollection = false,
+                IsRecursive = true
+            });
+        }
+
         var xmlReconcileMap = CreateRecursiveMap(xmlSourceItemData.OutboundMeta.Referenced[STR_Output], 
             $"{STR_XmlSource}.{STR_Output}", 
             $"{STR_ReconcileName}.{STR_Input1}");
