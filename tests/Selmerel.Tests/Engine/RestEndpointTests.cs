@@ -246,4 +246,43 @@ public class RestEndpointTests
             server.Dispose();
         }
     }
+
+    /// <summary>
+    /// A required header parameter, sent with its name in lower case as HTTP/2 always sends it: RestRequestBuilder's
+    /// header check finds it and the flow answers.
+    /// </summary>
+    [TestMethod]
+    public void ARequiredHeaderSentInLowerCaseIsFoundAndTheFlowAnswers()
+    {
+        var (server, manager) = BuildServer();
+        try
+        {
+            var document = BuildFlow();
+            var restRequest = (DataflowItemDataRestRequest)document.Actions["Request"].ItemData;
+            restRequest.Parameters.Fields.Add(new RecordField(new MetaElement("Token", DataType.String))
+            {
+                ParameterType = RestParameterLocationType.Header, RestParameterRequired = true
+            });
+            restRequest.BuildLayout();
+            Publish(manager, document);
+            var request = Receive(server, "/api/publishing/greet", "?name=Ada").EndpointRequest;
+            request.RequestHeaders.Add(new NameValue("token", "abc"));
+            request.Host = server;
+            var completion = new TaskCompletionSource<EndpointResponse>();
+            request.Completed += (_, e) => completion.TrySetResult(e.Response);
+
+            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
+            new RequestExecutionProcessor(server, manager).Process(request);
+
+            Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
+            var result = new ActionResultBuilder().Build(request, completion.Task.Result);
+            Assert.AreEqual(200, result.StatusCode, result.Content);
+            Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
+        }
+        finally
+        {
+            manager.Dispose();
+            server.Dispose();
+        }
+    }
 }
