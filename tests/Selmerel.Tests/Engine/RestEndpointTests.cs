@@ -285,4 +285,64 @@ public class RestEndpointTests
             server.Dispose();
         }
     }
+
+    /// <summary>
+    /// A form POST to a flow whose request body takes form fields: the client sends the fields in another order than
+    /// the body layout's, and each value still lands in the field of its own name.
+    /// </summary>
+    [TestMethod]
+    public void FormFieldsPostedInAnotherOrderLandInTheFieldsOfTheirNames()
+    {
+        var (server, manager) = BuildServer();
+        try
+        {
+            var document = BuildFlow("person");
+            var restRequest = (DataflowItemDataRestRequest)document.Actions["Request"].ItemData;
+            restRequest.RestMethod = RestMethod.Post;
+            restRequest.ContentType = "application/x-www-form-urlencoded";
+            var body = RestApiLayoutHelper.CreateRestMetaPlaceHolder("Body");
+            body.Referenced[0].Parent = body;
+            body.Referenced[0].Elements.Add(new MetaElement("First", DataType.String));
+            body.Referenced[0].Elements.Add(new MetaElement("Last", DataType.String));
+            restRequest.InputLayout = new RecordLayout(body);
+            restRequest.BuildLayout();
+            document.Maps.Clear();
+            document.Maps.Add("Request.Body.root.First", "Transform.Name");
+            document.Maps.Add("Transform.Greeting", "Response.Body.root.Greeting");
+            Publish(manager, document);
+
+            var http = new DefaultHttpContext();
+            http.Request.Method = "POST";
+            http.Request.Scheme = "http";
+            http.Request.Host = new HostString("localhost");
+            http.Request.Path = "/api/publishing/person";
+            http.Request.QueryString = new QueryString("?name=x");
+            http.Request.ContentType = "application/x-www-form-urlencoded";
+            http.Request.Form = new FormCollection(new Dictionary<string, Microsoft.Extensions.Primitives.StringValues>
+            {
+                ["Last"] = "Lovelace", ["First"] = "Ada"
+            });
+            http.Connection.RemoteIpAddress = IPAddress.Loopback;
+            http.Connection.LocalIpAddress = IPAddress.Loopback;
+            var info = new PreprocessorContext(server, "/api/publishing");
+            info.SetEndpointRequest(new EndpointRequest(info, new SerializableHttpContext(http), null));
+            var request = info.EndpointRequest;
+            request.Host = server;
+            var completion = new TaskCompletionSource<EndpointResponse>();
+            request.Completed += (_, e) => completion.TrySetResult(e.Response);
+
+            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
+            new RequestExecutionProcessor(server, manager).Process(request);
+
+            Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
+            var result = new ActionResultBuilder().Build(request, completion.Task.Result);
+            Assert.AreEqual(200, result.StatusCode, result.Content);
+            Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
+        }
+        finally
+        {
+            manager.Dispose();
+            server.Dispose();
+        }
+    }
 }
