@@ -29,11 +29,11 @@ namespace Selmerel.Transfer.AIFeatures
             // The key is read once, at registration, not each time options are resolved.
             var key = GetApiKeys();
 
-            // Registered after the block above, so this ApiKey replaces any set by setupAction,
-            // even when it is null.
+            // Registered after the block above, so it sets ApiKey only where setupAction left none.
             services.Configure<OpenAIOptions>(options =>
             {
-                options.ApiKey = key;
+                if (string.IsNullOrEmpty(options.ApiKey))
+                    options.ApiKey = key;
             });
 
             return services.AddHttpClient<IOpenAIService, OpenAIService>();
