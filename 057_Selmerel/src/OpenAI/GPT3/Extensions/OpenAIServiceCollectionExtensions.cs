@@ -27,10 +27,12 @@ public static class OpenAIServiceCollectionExtensions
             services.AddOptions<OpenAIOptions>().Configure(setupAction);
         var keys = GetApiKeys();
 
-        // This registration is added after the caller's setup action, so the key and organisation
-        // it sets replace any the caller set; when no keys are found both become null.
+        // This registration is added after the caller's setup action, so it sets the key and
+        // organisation only when the caller set no key.
         services.Configure<OpenAIOptions>(options =>
         {
+            if (!string.IsNullOrEmpty(options.ApiKey))
+                return;
             options.ApiKey = keys?.openAIKey;
             options.Organization = keys?.openAiOrg;
         });
