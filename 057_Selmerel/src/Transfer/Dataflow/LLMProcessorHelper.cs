@@ -163,8 +163,8 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                // Progress is only traced for Running, and it reads the first training log entry.
-                if (monitorInfo is { Status: TrainingStatus.Running })
+                // Progress is only traced for Running once a first training log entry exists.
+                if (monitorInfo is { Status: TrainingStatus.Running, TrainingLogs.Count: > 0 })
                     context.TraceWriter.Write(
                         new TraceItem(
                             $"Epochs: {monitorInfo?.TrainingLogs[0].Epoch} - Steps: {monitorInfo?.TrainingLogs[0].Step}",
