@@ -20,4 +20,30 @@ public class LlmFinetuneTests
 
         CollectionAssert.AreEqual(new[] { "input", "output", "instruction" }, fields);
     }
+
+    [TestMethod]
+    public void ASourceFileOfExactlyOneMebibyteIsUploadedAsOneChunkOfOne()
+    {
+        // The training source goes up in 1 MiB chunks (LLMManager.UploadSourceToCloud), each naming the total count.
+        var path = Path.Combine(Path.GetTempPath(), $"selmerel-upload-{Guid.NewGuid():N}.jsonl");
+        File.WriteAllBytes(path, new byte[1024 * 1024]);
+        try
+        {
+            var totals = new List<string>();
+            using (var source = new Selmerel.DataTransfer.Server.Components.Python.FileToMultipartConverter(path))
+            {
+                while (source.Read())
+                {
+                    var part = source.GetContent().First(c => c.Headers.ContentDisposition?.Name?.Trim('"') == "total_chunks");
+                    totals.Add(part.ReadAsStringAsync().Result);
+                }
+            }
+
+            CollectionAssert.AreEqual(new[] { "1" }, totals);
+        }
+        finally
+        {
+            File.Delete(path);
+        }
+    }
 }
