@@ -208,7 +208,7 @@ internal class AggregateFunctionAverage : AggregateFunctionBase
     {
         // Saves both total and count because the average alone cannot be resumed, e.g. 10 over 4
         // then adding 6 gives 16 over 5 = 3.2.
-        ArraySerializer.Serialize(new object[] { _Total, _Count });
+        ArraySerializer.Serialize(new object[] { _Total, _Count }, writer);
     }
 
     protected override void DoRead(BinaryReader reader)
@@ -291,8 +291,7 @@ internal class AggregateFunctionLast : AggregateFunctionBase
 
     protected override void DoRead(BinaryReader reader)
     {
-        var result = ArraySerializer.Deserialize(reader);
-        _Value = result[0];
+        _Value = ArraySerializer.ReadValue(reader);
     }
 
     public override void Add(object value)
