@@ -54,6 +54,7 @@ internal class AiAgentCallProcessorParallel : AiAgentCallProcessor
             _subsession.Scope = session.Scope.NewScope();
         }
 
+        _parentSession = session;
         session.ChildSessions.TryAdd(_subsession.Name, _subsession);
 
         ReturnValue = new RecordObject(session.GetState(Node.Name));
