@@ -11,6 +11,7 @@ using Selmerel.Transfer.AiAgent;
 using Selmerel.Transfer.Server;
 using Selmerel.Transfer.Server.Interaction;
 using Selmerel.Transfer.UiSupport;
+using Selmerel.Transfer.Workflow;
 
 namespace Selmerel.Tests.Engine;
 
@@ -77,6 +78,59 @@ public class AiLlmCallTests
 
             var thread = await new LlmThread(session, node.Name, ((AiFlowItemDataLlmCall)node.ItemData).Template, null).GetMessages();
             CollectionAssert.AreEqual(new[] { "assistant", "tool" }, thread.Select(m => m.Role).ToList());
+        }
+        finally
+        {
+            JaldaLinContext.ProductType = productType;
+            JaldaLinContext.Client.EmbeddedHost = null;
+            Directory.Delete(dir, true);
+        }
+    }
+
+    /// <summary>
+    /// A parameter handed to the flow that the state's Input does not declare (a dataflow's AI agent step maps every
+    /// field of its record by name, AiAgentProcessor) fails the start of the node that follows the state node
+    /// (AiAgentSession.RunNode); the session reports that failure through its UnhandledException, so whoever waits
+    /// for the session learns of it, and the node is not left among the running ones.
+    /// </summary>
+    [TestMethod]
+    public void AFailedStartOfTheNodeAfterTheStateIsReportedByTheSession()
+    {
+        JaldaLinContext.Functions ??= new RulesEngine.FunctionManager();
+        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
+        DbProviderInfoSupplier.ProviderInfos ??= new DbProviderManagerLoaderServer().LoadProviderInfos();
+        ItemDataManager.LoadItemDatasForTests();
+        var dir = Directory.CreateTempSubdirectory("selmerel-ai-").FullName;
+        var lm = new LicenseManagerNetCore();
+        JaldaLinContext.Client.LicenseManager = lm;
+        lm.Initialize("Selmerel", "10.0", Path.Combine(dir, "Lorlavia.lic"), Path.Combine(dir, "LicenseActivationTracker"));
+        var server = TransferServerBuilder.BuildInProcTransferServer();
+        var productType = JaldaLinContext.ProductType;
+        JaldaLinContext.ProductType = ProductType.ClientFull;
+        JaldaLinContext.Client.EmbeddedHost = server;
+        TenantContext.TenantName = "default";
+        server.GeneralConfigurations.ApiConfig.OpenAIApiKey = "placeholder-key";
+        try
+        {
+            var flow = new AiFlowDocument { Name = "Agent" };
+            flow.AddDefaultActions();
+            var job = new Job(flow, Path.Combine(dir, "Agent.aiflow")) { Host = server };
+            var session = new AiAgentSession(new AiProcessContext(job, null, flow), server, new AiSessionInfo())
+            {
+                MappedParametersXml = XmlConverter.ClassObjectToXml(new List<MappedParameter>
+                {
+                    new MappedParameterInfo { ObjectName = "Input", ParameterName = "Region", Value = "North" }
+                })
+            };
+            var reported = new TaskCompletionSource<ErrorInfo>(TaskCreationOptions.RunContinuationsAsynchronously);
+            session.UnhandledException += (_, args) => reported.TrySetResult(args.ErrorInfo);
+            var node = session.Chain.Nodes.Values.Single(n => n.ItemData is AiFlowItemDataLlmCall);
+
+            session.RunNodes(new[] { node }, session.Chain.StateNode);
+
+            Assert.IsTrue(reported.Task.Wait(TimeSpan.FromSeconds(30)), "The failed start was not reported.");
+            StringAssert.Contains(reported.Task.Result.Message, "Region");
+            Assert.IsFalse(session.RunningNodes.ContainsKey(node.Name));
         }
         finally
         {
