@@ -155,7 +155,7 @@ namespace Selmerel.Transfer
             string finalFilePath = TempFileManager.GetTempFileName(string.Empty, FileType.Project.ToString(), null);
 
             var project = new Project();
-            project.ProjectFile = new ProjectItemFile(FilePath.GetFileName(project.Name))
+            project.ProjectFile = new ProjectItemFile(FilePath.GetFileName(finalFilePath))
             {
                 ProjectType = ProjectType.Deployment
             };
