@@ -221,11 +221,10 @@ namespace Selmerel.Transfer
         [XmlIgnore]
         public override bool IsDirty
         {
-            // The document counts as dirty only while the undo stack top is still the transaction
-            // recorded at the last reset; any new or undone transaction changes Top and flips the
-            // result. The setter is ignored, so dirtiness can only be changed through the undo
-            // stack.
-            get => _UndoManager != null && _TopUndoAtLastResetDirty == UndoManager.Top;
+            // The document counts as dirty once the undo stack top has moved from the transaction
+            // recorded at the last reset, as in CheckIfDirty. The setter is ignored, so dirtiness
+            // can only be changed through the undo stack.
+            get => _UndoManager != null && _TopUndoAtLastResetDirty != UndoManager.Top;
             set { }
         }
 
