@@ -98,4 +98,34 @@ public class PersistenceTests
         Assert.ThrowsException<CPObjectPersistenceException>(() =>
             persister.Save(new DataSource(new DatabaseInfo { DataProvider = DataProviderType.PostgreSql }) { Name = "Sales" }));
     }
+
+    /// <summary>
+    /// The server manager's default group permissions (ServerCommandRepositoryBase.InsertAPIPermissions) go in with
+    /// RoleUserId -1, stored as NULL (the group rows ResourceCatalogPersister reads); a "-1" inside the name stays.
+    /// </summary>
+    [TestMethod]
+    public void AGroupPermissionKeepsItsNameAndStoresNoUserAsNull()
+    {
+        var dbInfo = SqliteRepository.Create(_dir);
+        using var connection = dbInfo.CreateAndOpenConnection();
+        using (var command = connection.CreateCommand())
+        {
+            command.CommandText = "CREATE TABLE \"ApiPermissions\" (\"ResourcePermissionsID\" INTEGER PRIMARY KEY AUTOINCREMENT, " +
+                "\"RoleUserId\" INTEGER, \"GroupId\" INTEGER, \"ResourceId\" INTEGER NOT NULL, \"ResourceRequestId\" INTEGER, " +
+                "\"PermissionLevel\" TEXT, \"CreatedBy\" TEXT, \"UpdatedBy\" TEXT, \"CreateDtTm\" TEXT, \"UpdateDtTm\" TEXT, \"Status\" TEXT, " +
+                "\"ErrorInfo\" TEXT, \"IsActive\" INTEGER, \"Name\" TEXT NOT NULL)";
+            command.ExecuteNonQuery();
+        }
+
+        new Selmerel.Transfer.ApiPermissionsPersister(dbInfo).InsertBulkPermissions(
+            [new Selmerel.DataContracts.ApiPermissions { RoleUserId = -1, ResourceId = 15, GroupId = 3, PermissionLevel = "Allow", Name = "Sales-15" }], connection);
+
+        using var read = connection.CreateCommand();
+        read.CommandText = "SELECT \"Name\", \"RoleUserId\" IS NULL, \"GroupId\" FROM \"ApiPermissions\"";
+        using var reader = read.ExecuteReader();
+        Assert.IsTrue(reader.Read());
+        Assert.AreEqual("Sales-15", reader.GetString(0));
+        Assert.AreEqual(1L, reader.GetInt64(1));
+        Assert.AreEqual(3L, reader.GetInt64(2));
+    }
 }
