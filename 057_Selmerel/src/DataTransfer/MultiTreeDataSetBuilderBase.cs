@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text.Encodings.Web;
 using Selmerel.Core;
@@ -40,7 +41,7 @@ public class MultiTreeDataSetBuilderBase
     {
         for (int i = 0; i < FieldCount; i++)
         {
-            HtmlWriter.Write($"\"Data{i}\": " + (dataSet.Data[i] == 0 ? "null" : (object)dataSet.Data[i]) + ",");
+            HtmlWriter.Write($"\"Data{i}\": " + (dataSet.Data[i] == 0 ? "null" : dataSet.Data[i].ToString(CultureInfo.InvariantCulture)) + ",");
         }
     }
 
