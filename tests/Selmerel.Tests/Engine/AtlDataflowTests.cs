@@ -135,4 +135,24 @@ public class AtlDataflowTests
 
         StringAssert.Contains(exception.Message, $"File '{missingPath}' does not exist.");
     }
+
+    /// <summary>
+    /// CONCATENATE adds one string column holding the columns joined by the delimiter; its declared length holds
+    /// the columns' lengths and the delimiter's text (not its quotes) between each pair.
+    /// </summary>
+    [TestMethod]
+    public void AConcatenatedColumnIsLongEnoughForTheDelimitersBetweenItsColumns()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        File.WriteAllText(sourcePath, "Item,Qty\r\nbolt,21\r\nnut,4\r\n");
+
+        var info = Compile($"READ FILE '{sourcePath}';\nCONCATENATE COLUMNS [Item], [Qty] DELIMITER '-' AS [Both];");
+        Assert.AreEqual(0, info.Messages.Count, string.Join("; ", info.Messages.Select(m => m.Message)));
+        var flow = info.BuildDataflow();
+
+        var layout = flow.Actions.Select(a => (a.ItemData as DataflowItemDataWithLayout)?.Layout)
+            .Last(l => l?.Fields.Cast<BaseField>().Any(f => f.Name == "Both") == true);
+        var fields = layout.Fields.Cast<BaseField>().ToDictionary(f => f.Name);
+        Assert.AreEqual(fields["Item"].Length + fields["Qty"].Length + 1, fields["Both"].Length);
+    }
 }
