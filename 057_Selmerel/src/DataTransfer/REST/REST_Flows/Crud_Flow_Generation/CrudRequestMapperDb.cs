@@ -34,7 +34,7 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 
 		private void AddParameterMap(RDataflowDocument doc)
 		{
-			var parameter = CrudEndpointInfo.KeyColumn.Name;
+			var parameter = CrudEndpointInfo.KeyColumn?.Name ?? CrudEndpointInfo.Table.Columns.First().Name;
 			var source = $"{Localizable.FlowTemplates.RestInput.Prefix}." +
 						 $"{"Parameters"}.{parameter}";
 			var destination = $"{Localizable.FlowTemplates.DatabaseDest.Prefix}." +
