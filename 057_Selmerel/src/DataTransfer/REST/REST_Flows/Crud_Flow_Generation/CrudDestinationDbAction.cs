@@ -42,8 +42,9 @@ namespace Selmerel.DataTransfer.REST.REST_Flows.Crud_Flow_Generation
 				return;
 			}
 
-			dbDestination.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
-			dbDestination.DbWriterOptions.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
+			var keyName = CrudEndpointInfo.KeyColumn?.Name ?? CrudEndpointInfo.Table.Columns.First().Name;
+			dbDestination.KeyFields.Add(keyName);
+			dbDestination.DbWriterOptions.KeyFields.Add(keyName);
 
 			if (Assets.IsDelete(CrudEndpointInfo))
 			{
