@@ -84,14 +84,16 @@ internal class CrudDestinationDbAction : CrudActionBase
 	}
 
 	/// <summary>
-	/// Insert needs no key; Update and Delete match rows on KeyColumn, which must be set for them.
+	/// Insert needs no key; Update and Delete match rows on KeyColumn, or on the first column
+	/// when none is set, like the request parameter.
 	/// </summary>
 	private void AddKeyFields(DataflowItemDataDestinationDatabase dbDestination)
 	{
 		if (!CrudEndpointInfo.IsPost())
 		{
-			dbDestination.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
-			dbDestination.DbWriterOptions.KeyFields.Add(CrudEndpointInfo.KeyColumn.Name);
+			var keyName = CrudEndpointInfo.KeyColumn?.Name ?? CrudEndpointInfo.Table.Columns.First().Name;
+			dbDestination.KeyFields.Add(keyName);
+			dbDestination.DbWriterOptions.KeyFields.Add(keyName);
 			if (CrudEndpointInfo.IsDelete())
 			{
 				dbDestination.WritePorts = WritePorts.Delete;
