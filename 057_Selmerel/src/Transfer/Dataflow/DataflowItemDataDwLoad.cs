@@ -186,8 +186,8 @@ namespace Selmerel.Transfer.Dataflow
             DbLayoutBuilder loadLayoutBuilder = new DbLayoutBuilder(DbInfo, TableInfo);
             var layout = (DbLayout)loadLayoutBuilder.BuildRecordLayout();
 
-            layout.ReaderOptions = layout.ReaderOptions;
-            layout.WriterOptions = layout.WriterOptions;
+            layout.ReaderOptions = DbLayout.ReaderOptions;
+            layout.WriterOptions = DbLayout.WriterOptions;
 
             Layout = layout;
         }
