@@ -2,6 +2,8 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Database;
 using Selmerel.DataModel;
+using Selmerel.RulesEngine;
+using Selmerel.Transfer;
 
 namespace Selmerel.Tests.Core;
 
@@ -114,5 +116,43 @@ public class DataModelTests
         relationship.Fields.Add(new DbRelationshipField { ParentColumnName = "Id", ChildColumnName = "CustomerId" });
 
         Assert.IsTrue(relationship.IsReferentialIntegrityOK(dbInfo));
+    }
+
+    [TestMethod, Timeout(10000)]
+    public void TablesThatReferenceEachOtherAreOrderedForTheSync()
+    {
+        var model = ModelOf(("Customer", "Order"), ("Order", "Customer"));
+
+        var order = new DataModelDocumentDependencyListBuilder(model).OrderByDependency(new[] { "Customer", "Order" });
+
+        CollectionAssert.AreEquivalent(new[] { "Customer", "Order" }, order);
+    }
+
+    [TestMethod]
+    public void AMergedEntityLeavesNoRelationshipToItsOtherChildren()
+    {
+        // Item data is created by template, as the engine's tests set it up.
+        JaldaLinContext.Functions = new FunctionManager();
+        ItemDataManager.LoadItemDatasForTests();
+        var document = new DataModelDocument();
+        foreach (var name in new[] { "Customer", "Order", "Invoice" })
+        {
+            var entity = new DataModelItemDataEntityTable { Name = name, TableInfo = new TableInfo { Name = name } };
+            entity.DbLayout.Fields.Add(new DbLayoutField { Name = name + "Id", ColumnName = name + "Id", DataType = DataType.Integer, IsPrimaryKey = true });
+            document.Actions.Add(new FlowDocumentItemAction { Name = name, ItemData = entity, ActionTemplateName = "DmTable" });
+        }
+        foreach (var child in new[] { "Order", "Invoice" })
+        {
+            ((DataModelItemDataEntityTable)document.Actions[child].ItemData).DbLayout.Fields.Add(new DbLayoutField { Name = "CustomerId", ColumnName = "CustomerId", DataType = DataType.Integer, IsForeignKey = true });
+            var relationship = new FlowDocumentItemRelationship { ParentActionName = "Customer", ChildActionName = child };
+            relationship.Elements.Add(new FlowDocumentRelationshipElement { ParentElement = "CustomerId", ChildElement = "CustomerId" });
+            document.Relationships.Add(relationship);
+        }
+
+        document.Merge("Customer", "Order");
+
+        Assert.IsFalse(document.Actions.Contains("Customer"));
+        Assert.IsFalse(document.Relationships.Any(relationship => relationship.ParentActionName == "Customer"));
+        Assert.IsTrue(document.Relationships.Any(relationship => relationship.ParentActionName == "Order" && relationship.ChildActionName == "Invoice"));
     }
 }
