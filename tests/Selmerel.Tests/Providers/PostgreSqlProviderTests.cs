@@ -2,6 +2,7 @@ using System.Reflection;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Selmerel.Core;
 using Selmerel.Database;
+using Selmerel.DataModel;
 using Selmerel.Oql;
 using Selmerel.Packaging;
 
@@ -123,5 +124,45 @@ public class PostgreSqlProviderTests
 
         var error = Assert.ThrowsException<DbProviderException>(() => dbInfo.CreateAndOpenConnection());
         Assert.IsInstanceOfType(error.InnerException, typeof(Npgsql.PostgresException));
+    }
+
+    [TestMethod]
+    public void TheAnalyzerFindsANullableForeignKeyWhoseValuesAllExistInTheParent()
+    {
+        var dbInfo = Connect();
+        var provider = dbInfo.GetProvider();
+        string[] names = ["AnalyzerCustomer", "AnalyzerOrders"];
+        try
+        {
+            using (var connection = dbInfo.CreateAndOpenConnection())
+                foreach (var sql in new[] { "CREATE TABLE public.\"AnalyzerCustomer\" (\"Id\" integer PRIMARY KEY)",
+                             "CREATE TABLE public.\"AnalyzerOrders\" (\"Id\" integer PRIMARY KEY, \"CustomerId\" integer NULL)",
+                             "INSERT INTO public.\"AnalyzerCustomer\" VALUES (1), (2)",
+                             "INSERT INTO public.\"AnalyzerOrders\" VALUES (1, 1), (2, 1), (3, NULL)" })
+                    provider.ExecuteNonQuery(sql, connection);
+            var document = new Selmerel.Transfer.DataModelDocument { DbInfo = dbInfo };
+            foreach (var name in names)
+            {
+                var meta = new DbMetaObject();
+                DbMetaObject.FillObjectFromTable(meta, new TableInfo { Name = name, Schema = "public" }.LoadTableSchema(dbInfo));
+                var entity = new Selmerel.Transfer.DataModelItemDataEntityTable(meta) { DbInfo = dbInfo };
+                entity.DbLayout.DbInfo = dbInfo;
+                document.Actions.Add(new Selmerel.Transfer.FlowDocumentItemAction("DmTable", name) { ItemData = entity });
+            }
+
+            var analyzer = new Selmerel.Transfer.DatabaseAnalyzer(document, dbInfo, new Selmerel.Transfer.DbAnalyzerOptions());
+            analyzer.AnalyzePrimaryKeys();
+
+            CollectionAssert.Contains(analyzer.Analysis.Tables["AnalyzerOrders"].Columns["AnalyzerOrders.CustomerId"].CompatiblePk.ToList(), "AnalyzerCustomer.Id");
+        }
+        finally
+        {
+            using var connection = dbInfo.CreateAndOpenConnection();
+            foreach (var name in names)
+            {
+                using var drop = provider.CreateCommand($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
+                drop.ExecuteNonQuery();
+            }
+        }
     }
 }
