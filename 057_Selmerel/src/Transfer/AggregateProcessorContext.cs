@@ -15,8 +15,6 @@ namespace Selmerel.Transfer
 		private readonly FlowAggregateMapProcessorImp
 			_Processor;
 
-		private volatile ErrorInfo _UnhandledError;
-
 		public AggregateProcessorContext(DataflowItemDataAggregate aggregate,
 			IFlowRuntimeContext context)
 		{
@@ -26,7 +24,6 @@ namespace Selmerel.Transfer
 					aggregate.IsCaseSensitive, context);
 				_Processor.UnhandledException += (sender, args) =>
 				{
-					_UnhandledError = args.ErrorInfo;
 
 				};
 			_Processor.Initialize();
@@ -44,8 +41,8 @@ namespace Selmerel.Transfer
 			// processor is gone.
 			var results = _Processor.CachedRecords.Select(record => record.GetRecord()).ToArray();
 			_Processor.Dispose();
-			if (_UnhandledError != null)
-				throw _UnhandledError.BuildException();
+			if (_Processor.ErrorInfo != null)
+				throw _Processor.ErrorInfo.BuildException();
 
 			return results;
 		}

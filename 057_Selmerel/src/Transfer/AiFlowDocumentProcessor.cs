@@ -67,7 +67,6 @@ public class AiFlowDocumentProcessor : IDocumentProcessor
             try
             {
                 var artifactPath = GetArtifactPath(filePath, provider, archiveProject);
-                var functionName = CatalogArtifactAiFunctionCallPathBuilder.BuildFunctionName(artifactPath);
 
                 // If two files give the same artifact path, the last file enumerated wins.
                 map[artifactPath] = filePath;

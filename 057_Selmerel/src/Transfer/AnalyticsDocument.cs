@@ -207,7 +207,7 @@ public class AnalyticsDocument : ObservedDocument,  ISupportsToolbox, ISupportsD
     [XmlIgnore]
     public override bool IsDirty
     {
-        get => _UndoManager != null && _TopUndoAtLastResetDirty != UndoManager.Top;
+        get => CheckIfDirty();
         // Assigned values are discarded; the value comes only from the undo stack comparison.
         set => _ = value;
     }

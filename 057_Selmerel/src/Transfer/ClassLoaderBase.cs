@@ -157,15 +157,10 @@ namespace Selmerel.Transfer
         }
 
         /// <summary>
-        /// Loads the types first if they are not loaded yet; Load itself returns at once
-        /// afterwards.
+        /// Loads the types first if they are not loaded yet; Load returns at once once they are.
         /// </summary>
         public Type GetType(string itemName)
         {
-            while (!_Loaded)
-            {
-                Load();
-            }
             Load();
 
             if (LoadedTypes.TryGetValue(itemName, out var type))

@@ -330,13 +330,7 @@ namespace Selmerel.Transfer
             // across consecutive COMP fields.
             LeftoverNibble = 0xFF;
             var buff = new byte[length];
-            var totalRead = 0;
-            while (totalRead < length)
-            {
-                var read = _Stream.Read(buff, totalRead, length - totalRead);
-                if (read <= 0) break;
-                totalRead += read;
-            }
+            _Stream.ReadAtLeast(buff, length, throwOnEndOfStream: false);
             return buff;
         }
 

@@ -52,7 +52,11 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
                 .Select(item => item.LoadTableSchema(DbInfo))
                 .OfType<Table>()
                 .ToArray();
-
+            // Foreign keys on unselected tables that point at these tables.
+            var outsideForeignKeys = fullTables
+                .SelectMany(table => table.ReferencingForeignKeys.OfType<ForeignKey>())
+                .Where(item => !fullTables.Any(selected => selected.FullName == item.Table.FullName))
+                .ToArray();
             
             // The begin statement is part of the list only when the action is not ExecuteScript.
             // The same condition guards the commit below.
@@ -68,15 +72,11 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 			{
 				// Foreign keys on unselected tables that point at these tables are dropped first.
 				// Otherwise they would block the drop or the truncate.
-				foreach (var table in fullTables)
+				foreach (ForeignKey foreignKey in outsideForeignKeys)
 				{
-					foreach (ForeignKey foreignKey in table.ReferencingForeignKeys.OfType<ForeignKey>()
-						.Where(item => !fullTables.Any(selected => selected.FullName == item.Table.FullName)))
-					{
-						var dropScript = provider.GetDropForeignKeyScript(foreignKey);
-						ddlCommands.Add(new SqlCommandWithDescription(new SqlSnippet(dropScript),
-							"Dropping foreign key '{0}' from table '{1}'.", foreignKey.Name, foreignKey.Table.FullName));
-					}
+					var dropScript = provider.GetDropForeignKeyScript(foreignKey);
+					ddlCommands.Add(new SqlCommandWithDescription(new SqlSnippet(dropScript),
+						"Dropping foreign key '{0}' from table '{1}'.", foreignKey.Name, foreignKey.Table.FullName));
 				}
 			}
 			
@@ -85,7 +85,7 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 				.ToArray());
 
             // In truncate-only mode, the foreign keys dropped in BuildDropScripts are recreated
-            // after the truncates, in reverse order.
+            // after the truncates, in reverse order, then those of unselected tables dropped above.
             if (_deleteContext.DatabaseDeleteConfigurationOptions.TruncateTables
                 && !_deleteContext.DatabaseDeleteConfigurationOptions.DropTables
                 && !_deleteContext.DatabaseDeleteConfigurationOptions.DropForeignKeyConstraints)
@@ -97,11 +97,7 @@ internal class DatabaseDeleteProcessor : BackgroundTaskImpBase
 			            .SelectMany(table =>
 				            table.ForeignKeys.Select(item =>
 					            item.Create(DbInfo.GetProvider()))).Reverse().ToList());
-	            truncateCommands.AddRange(
-		            fullTables
-			            .SelectMany(table => table.ReferencingForeignKeys.OfType<ForeignKey>())
-			            .Where(item => !fullTables.Any(selected => selected.FullName == item.Table.FullName))
-			            .Select(item => item.Create(DbInfo.GetProvider())).ToList());
+	            truncateCommands.AddRange(outsideForeignKeys.Select(item => item.Create(DbInfo.GetProvider())));
             }
 
             // Truncates go after all drops and before the foreign key re-creation.

@@ -222,9 +222,9 @@ namespace Selmerel.Transfer
         public override bool IsDirty
         {
             // The document counts as dirty once the undo stack top has moved from the transaction
-            // recorded at the last reset, as in CheckIfDirty. The setter is ignored, so dirtiness
-            // can only be changed through the undo stack.
-            get => _UndoManager != null && _TopUndoAtLastResetDirty != UndoManager.Top;
+            // recorded at the last reset. The setter is ignored, so dirtiness can only be changed
+            // through the undo stack.
+            get => CheckIfDirty();
             set { }
         }
 

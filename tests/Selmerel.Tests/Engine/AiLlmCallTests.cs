@@ -23,6 +23,27 @@ namespace Selmerel.Tests.Engine;
 public class AiLlmCallTests
 {
     /// <summary>
+    /// The designer's embedded in-process server, with the trial licence (its files in dir) as DataflowTests gives the
+    /// in-process server one, and configurations that give the flow's model client its key.
+    /// </summary>
+    private static TransferServer StartEmbeddedServer(string dir)
+    {
+        JaldaLinContext.Functions ??= new RulesEngine.FunctionManager();
+        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
+        DbProviderInfoSupplier.ProviderInfos ??= new DbProviderManagerLoaderServer().LoadProviderInfos();
+        ItemDataManager.LoadItemDatasForTests();
+        var lm = new LicenseManagerNetCore();
+        JaldaLinContext.Client.LicenseManager = lm;
+        lm.Initialize("Selmerel", "10.0", Path.Combine(dir, "Lorlavia.lic"), Path.Combine(dir, "LicenseActivationTracker"));
+        var server = TransferServerBuilder.BuildInProcTransferServer();
+        JaldaLinContext.ProductType = ProductType.ClientFull;
+        JaldaLinContext.Client.EmbeddedHost = server;
+        TenantContext.TenantName = "default";
+        server.GeneralConfigurations.ApiConfig.OpenAIApiKey = "placeholder-key";
+        return server;
+    }
+
+    /// <summary>
     /// After a tool call the node stores the model's reply with its calls and the tool's answer (AiLlmCallProcessor's
     /// SendFunctionCallToChatAndSave and SaveFunctionResponse); the thread of its next model call (LlmThread, checked
     /// by LlmThreadVerifier) holds that reply in the model's assistant role.
@@ -30,15 +51,9 @@ public class AiLlmCallTests
     [TestMethod]
     public async Task TheNodesNextModelCallAfterAToolCallHoldsItsReplyAsTheAssistants()
     {
-        JaldaLinContext.Functions ??= new RulesEngine.FunctionManager();
-        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
-        DbProviderInfoSupplier.ProviderInfos ??= new DbProviderManagerLoaderServer().LoadProviderInfos();
-        ItemDataManager.LoadItemDatasForTests();
         var dir = Directory.CreateTempSubdirectory("selmerel-ai-").FullName;
-        // The trial licence, as DataflowTests gives the in-process server one.
-        var lm = new LicenseManagerNetCore();
-        JaldaLinContext.Client.LicenseManager = lm;
-        lm.Initialize("Selmerel", "10.0", Path.Combine(dir, "Lorlavia.lic"), Path.Combine(dir, "LicenseActivationTracker"));
+        var productType = JaldaLinContext.ProductType;
+        var server = StartEmbeddedServer(dir);
         // The LlmInteraction table of the repository scripts, in a SQLite file.
         var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.Sqlite, Database = Path.Combine(dir, "chat.db") };
         using (var connection = dbInfo.CreateAndOpenConnection())
@@ -49,14 +64,7 @@ public class AiLlmCallTests
                 "\"TokenCount\" INTEGER, \"ToolCallId\" TEXT, \"ToolCalls\" TEXT, \"ParentInteractionId\" TEXT, \"SessionId\" TEXT, \"NodeName\" TEXT)";
             command.ExecuteNonQuery();
         }
-        var server = TransferServerBuilder.BuildInProcTransferServer();
         server.VectorRepo = new VectorRepo(dbInfo);
-        // The designer's embedded server, whose configurations give the flow's model client its key.
-        var productType = JaldaLinContext.ProductType;
-        JaldaLinContext.ProductType = ProductType.ClientFull;
-        JaldaLinContext.Client.EmbeddedHost = server;
-        TenantContext.TenantName = "default";
-        server.GeneralConfigurations.ApiConfig.OpenAIApiKey = "placeholder-key";
         try
         {
             var flow = new AiFlowDocument { Name = "Agent" };
@@ -96,20 +104,9 @@ public class AiLlmCallTests
     [TestMethod]
     public void AFailedStartOfTheNodeAfterTheStateIsReportedByTheSession()
     {
-        JaldaLinContext.Functions ??= new RulesEngine.FunctionManager();
-        JaldaLinContext.DbProvidersFreeToUse ??= new DbProviderManagerFreeToUse();
-        DbProviderInfoSupplier.ProviderInfos ??= new DbProviderManagerLoaderServer().LoadProviderInfos();
-        ItemDataManager.LoadItemDatasForTests();
         var dir = Directory.CreateTempSubdirectory("selmerel-ai-").FullName;
-        var lm = new LicenseManagerNetCore();
-        JaldaLinContext.Client.LicenseManager = lm;
-        lm.Initialize("Selmerel", "10.0", Path.Combine(dir, "Lorlavia.lic"), Path.Combine(dir, "LicenseActivationTracker"));
-        var server = TransferServerBuilder.BuildInProcTransferServer();
         var productType = JaldaLinContext.ProductType;
-        JaldaLinContext.ProductType = ProductType.ClientFull;
-        JaldaLinContext.Client.EmbeddedHost = server;
-        TenantContext.TenantName = "default";
-        server.GeneralConfigurations.ApiConfig.OpenAIApiKey = "placeholder-key";
+        var server = StartEmbeddedServer(dir);
         try
         {
             var flow = new AiFlowDocument { Name = "Agent" };

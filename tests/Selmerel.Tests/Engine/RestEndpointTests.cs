@@ -142,22 +142,43 @@ public class RestEndpointTests
     }
 
     /// <summary>
-    /// A GET as the publishing controller receives it (/api/publishing/…), turned into the engine's EndpointRequest as
-    /// the publishing API's EndpointRequestBuilder turns it.
+    /// A GET (or, with a form, a form POST) as the publishing controller receives it (/api/publishing/…), turned into
+    /// the engine's EndpointRequest as the publishing API's EndpointRequestBuilder turns it.
     /// </summary>
-    private static PreprocessorContext Receive(TransferServer server, string path, string query)
+    private static PreprocessorContext Receive(TransferServer server, string path, string query, IFormCollection form = null)
     {
         var http = new DefaultHttpContext();
-        http.Request.Method = "GET";
+        http.Request.Method = form == null ? "GET" : "POST";
         http.Request.Scheme = "http";
         http.Request.Host = new HostString("localhost");
         http.Request.Path = path;
         http.Request.QueryString = new QueryString(query);
+        if (form != null)
+        {
+            http.Request.ContentType = "application/x-www-form-urlencoded";
+            http.Request.Form = form;
+        }
         http.Connection.RemoteIpAddress = IPAddress.Loopback;
         http.Connection.LocalIpAddress = IPAddress.Loopback;
         var info = new PreprocessorContext(server, "/api/publishing");
         info.SetEndpointRequest(new EndpointRequest(info, new SerializableHttpContext(http), null));
         return info;
+    }
+
+    /// <summary>
+    /// Runs a received request through its endpoint's pipeline and builds the HTTP answer of its response.
+    /// </summary>
+    private static Microsoft.AspNetCore.Mvc.ContentResult Answer(TransferServer server, ServerComponentApiEndpointManager manager, EndpointRequest request)
+    {
+        request.Host = server;
+        var completion = new TaskCompletionSource<EndpointResponse>();
+        request.Completed += (_, e) => completion.TrySetResult(e.Response);
+
+        request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
+        new RequestExecutionProcessor(server, manager).Process(request);
+
+        Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
+        return new ActionResultBuilder().Build(request, completion.Task.Result);
     }
 
     /// <summary>
@@ -173,15 +194,7 @@ public class RestEndpointTests
         {
             Publish(manager, BuildFlow());
             var request = Receive(server, "/api/publishing/greet", "?name=Ada").EndpointRequest;
-            request.Host = server;
-            var completion = new TaskCompletionSource<EndpointResponse>();
-            request.Completed += (_, e) => completion.TrySetResult(e.Response);
-
-            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
-            new RequestExecutionProcessor(server, manager).Process(request);
-
-            Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
-            var result = new ActionResultBuilder().Build(request, completion.Task.Result);
+            var result = Answer(server, manager, request);
             Assert.AreEqual(200, result.StatusCode, result.Content);
             Assert.AreEqual("application/json", result.ContentType);
             Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
@@ -267,15 +280,7 @@ public class RestEndpointTests
             Publish(manager, document);
             var request = Receive(server, "/api/publishing/greet", "?name=Ada").EndpointRequest;
             request.RequestHeaders.Add(new NameValue("token", "abc"));
-            request.Host = server;
-            var completion = new TaskCompletionSource<EndpointResponse>();
-            request.Completed += (_, e) => completion.TrySetResult(e.Response);
-
-            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
-            new RequestExecutionProcessor(server, manager).Process(request);
-
-            Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
-            var result = new ActionResultBuilder().Build(request, completion.Task.Result);
+            var result = Answer(server, manager, request);
             Assert.AreEqual(200, result.StatusCode, result.Content);
             Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
         }
@@ -311,31 +316,9 @@ public class RestEndpointTests
             document.Maps.Add("Transform.Greeting", "Response.Body.root.Greeting");
             Publish(manager, document);
 
-            var http = new DefaultHttpContext();
-            http.Request.Method = "POST";
-            http.Request.Scheme = "http";
-            http.Request.Host = new HostString("localhost");
-            http.Request.Path = "/api/publishing/person";
-            http.Request.QueryString = new QueryString("?name=x");
-            http.Request.ContentType = "application/x-www-form-urlencoded";
-            http.Request.Form = new FormCollection(new Dictionary<string, Microsoft.Extensions.Primitives.StringValues>
-            {
-                ["Last"] = "Lovelace", ["First"] = "Ada"
-            });
-            http.Connection.RemoteIpAddress = IPAddress.Loopback;
-            http.Connection.LocalIpAddress = IPAddress.Loopback;
-            var info = new PreprocessorContext(server, "/api/publishing");
-            info.SetEndpointRequest(new EndpointRequest(info, new SerializableHttpContext(http), null));
-            var request = info.EndpointRequest;
-            request.Host = server;
-            var completion = new TaskCompletionSource<EndpointResponse>();
-            request.Completed += (_, e) => completion.TrySetResult(e.Response);
-
-            request.SetEndpointInfo(manager.ActiveEndpoints.Find(request));
-            new RequestExecutionProcessor(server, manager).Process(request);
-
-            Assert.IsTrue(completion.Task.Wait(TimeSpan.FromSeconds(60)), "no response");
-            var result = new ActionResultBuilder().Build(request, completion.Task.Result);
+            var request = Receive(server, "/api/publishing/person", "?name=x", new FormCollection(
+                new Dictionary<string, Microsoft.Extensions.Primitives.StringValues> { ["Last"] = "Lovelace", ["First"] = "Ada" })).EndpointRequest;
+            var result = Answer(server, manager, request);
             Assert.AreEqual(200, result.StatusCode, result.Content);
             Assert.AreEqual("{\"Greeting\":\"Hello, Ada\"}", result.Content);
         }

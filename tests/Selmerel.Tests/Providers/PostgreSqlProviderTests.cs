@@ -159,10 +159,7 @@ public class PostgreSqlProviderTests
         {
             using var connection = dbInfo.CreateAndOpenConnection();
             foreach (var name in names)
-            {
-                using var drop = provider.CreateCommand($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
-                drop.ExecuteNonQuery();
-            }
+                provider.ExecuteNonQuery($"DROP TABLE IF EXISTS public.\"{name}\"", connection);
         }
     }
 }

@@ -66,21 +66,9 @@ namespace Selmerel.DataTransfer.Utils
 
             return assemblies
                 .Where(a => !a.IsDynamic)
-                .SelectMany(a => GetLoadableTypes(a))
+                .SelectMany(a => a.GetLoadableTypes())
                 .Where(t => t.IsClass && !t.IsAbstract && !t.IsInterface && mcpToolInterface.IsAssignableFrom(t))
                 .OrderBy(t => t.Name);
-        }
-
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                return ex.Types.Where(t => t != null);
-            }
         }
 
         private static string GenerateMarkdownForClass(Type mcpToolClass)

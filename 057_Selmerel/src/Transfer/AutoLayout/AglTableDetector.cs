@@ -123,11 +123,9 @@ public class AglTableDetector
 
         void MarkAsTableData(LineDifference startLine, LineDifference end)
         {
+            // The outer loop has already moved startAt past the end line.
             if ((end.LineInfo.Index - startLine.LineInfo.Index) < 3)
             {
-                // Assigns the captured startAt of the outer loop, moving the next search past
-                // the end line.
-                startAt = end.LineInfo.Index + 1;
                 return;
             }
             

@@ -14,7 +14,7 @@ public class SecurityResourceBuilderServer : SecurityResourceBuilder
     public static SecurableResourceList BuildFromUriTemplates()
     {
         var builder = new SecurityResourceBuilderServer();
-        var templateClasses = AppDomain.CurrentDomain.GetAssemblies().SelectMany(GetLoadableTypes)
+        var templateClasses = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetLoadableTypes())
             .Where(t => t.IsDefined(typeof(UriTemplateClassAttribute), false));
 
         foreach (var type in templateClasses)
@@ -27,17 +27,5 @@ public class SecurityResourceBuilderServer : SecurityResourceBuilder
         }
 
         return builder.Resources;
-    }
-
-    private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
-    {
-        try
-        {
-            return assembly.GetTypes();
-        }
-        catch (ReflectionTypeLoadException ex)
-        {
-            return ex.Types.Where(t => t != null);
-        }
     }
 }
