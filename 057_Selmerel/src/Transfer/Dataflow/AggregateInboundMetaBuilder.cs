@@ -37,7 +37,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // Throws if the aggregate's entity name is not found among the model's meta objects.
             var _TableMeta = DimModel.MetaObjects[EntityName];
-            var layout = new DbLayout();
+            var layout = _DbLayout;
 
             var ghostRels = GetAggregateGhostRelations();
 
