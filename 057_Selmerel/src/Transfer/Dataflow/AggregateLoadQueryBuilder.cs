@@ -133,7 +133,7 @@ namespace Selmerel.Transfer.Dataflow
 
                     // Skips targets already mapped by the granularity or lookup builders, so each
                     // aggregate field has a single incoming map.
-                    if (_AggregateDocument.Maps[destMapPath] == null)
+                    if (_AggregateDocument.Maps[destMapPath] == null && !maps.Any(m => m.End == destMapPath))
                     {
                         maps.Add(new FlowDocumentItemMap
                         {
