@@ -77,21 +77,27 @@ namespace Selmerel.Transfer.Dataflow
 
         private void VerifyFields()
         {
-            // Not guarded, so a missing fact throws here even though VerifyRelatedFact already
-            // reported it.
-            var selectedFact = _AggregateItemData.GetSelectedFact(_DataModelDocument);
-            var fields = _AggregateItemData.GroupByFunctions.ToArray();
-            fields.ForEach(field =>
+            // A missing fact was already reported by VerifyRelatedFact, so fields are not checked
+            // then.
+            try
             {
-                // The first dot-separated node of a field description names the fact it came from
-                // and must equal the selected fact.
-                var factName = field.Description.GetFirstNode('.');
-
-                if (factName != selectedFact.Name)
+                var selectedFact = _AggregateItemData.GetSelectedFact(_DataModelDocument);
+                var fields = _AggregateItemData.GroupByFunctions.ToArray();
+                fields.ForEach(field =>
                 {
-                    Verifier.AddError(_AggregateItemData.Name, Localizable.Messages.FieldP0FromP1IsNotPresentInTheDocument.Text, factName, field.Description);
-                } 
-            });
+                    // The first dot-separated node of a field description names the fact it came from
+                    // and must equal the selected fact.
+                    var factName = field.Description.GetFirstNode('.');
+
+                    if (factName != selectedFact.Name)
+                    {
+                        Verifier.AddError(_AggregateItemData.Name, Localizable.Messages.FieldP0FromP1IsNotPresentInTheDocument.Text, factName, field.Description);
+                    } 
+                });
+            }
+            catch (FactNotFoundForAggregate)
+            {
+            }
         }
 
         private void VerifyFields2()
