@@ -23,7 +23,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             AiRoute = aiRoute;
             Context = context;
-            // The handler removes itself after its first call, so only the first query on this
+            // The handler stays subscribed, so every query on this
             // instance updates Prompt and raises output.
             QueryCompleted += OnQueryCompleted;
         }
@@ -46,31 +46,24 @@ namespace Selmerel.Transfer.Dataflow
         private void OnQueryCompleted(object sender, QueryCompletedEventArgs e)
         {
             AiRoute.Prompt = e.Output;
-            QueryCompleted -= OnQueryCompleted;
             ConstructOutput(e.Output);
         }
         
         /// <summary>
         /// Value 0 is the query and value 1 the outlets; a record with fewer than two values fails
-        /// before the try block.
+        /// before the query runs.
         /// </summary>
         public override object Process(RecordObject mapped)
         {
             var query = mapped.Values.GetAt(0).ToString();
             var outlets = mapped.Values.GetAt(1).ToString();
-            try
+            // Waits for the async query on a thread-pool task, so Process stays synchronous.
+            Task.Run(async () =>
             {
-                // Waits for the async query on a thread-pool task, so Process stays synchronous.
-                Task.Run(async () =>
-                {
-                    var result = await ExecuteQuery(query, outlets);
-                    QueryCompleted?.Invoke(this, new QueryCompletedEventArgs(query,result.Query));
-                }).Wait();
-            }
-            catch (Exception e)
-            {
-            }
-            // On failure or after the first record, this returns whatever Prompt already holds.
+                var result = await ExecuteQuery(query, outlets);
+                QueryCompleted?.Invoke(this, new QueryCompletedEventArgs(query,result.Query));
+            }).Wait();
+            // Returns the answer that the completion handler stored in Prompt.
             return AiRoute.Prompt;
         }
     }
