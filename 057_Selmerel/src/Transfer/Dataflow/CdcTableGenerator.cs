@@ -71,11 +71,11 @@ namespace Selmerel.Transfer.Dataflow
 				// "Orders" that gives "Cdc_Orders".
 				layout.ReaderOptions.DbInfo.TableInfo = new TableInfo(("Cdc_" + TableInfo.Name), TableInfo.Schema);
 
-				// Only the source primary key columns are copied, followed by a one-character
-				// action and a creation time.
-				foreach(var column in table.PrimaryKeyColumns)
+				// Only the given key columns (or the source primary key columns when none are given)
+				// are copied, followed by a one-character action and a creation time.
+				foreach(var columnName in KeyColumnNames ?? table.PrimaryKeyColumns.Select(c => c.Name))
 				{
-					AddField(layout, table, column.Name);
+					AddField(layout, table, columnName);
 				}
 
 				var fieldAction = new DbLayoutField { Name = STR_CdcAction__, DataType = DataType.String, Length = 1 };
