@@ -123,10 +123,10 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
         var horizontalField = (ExcelLayoutField)outputLayout.Fields[horizontalFieldIndex];
 
         // Columns are ordered by the column field's sort order, so keys must be mutually
-        // comparable; the null placeholder string mixed with non-string keys would not compare.
+        // comparable; the null placeholder sorts as a null, which compares with keys of any type.
         var keys = horizontalField.SortOrder == SortOrder.Ascending
-            ? ColumnIndexMap.OrderBy(item => item.Key).Select(item => item.Key).ToArray()
-            : ColumnIndexMap.OrderByDescending(item => item.Key).Select(item => item.Key).ToArray();
+            ? ColumnIndexMap.OrderBy(item => Equals(item.Key, NullString) ? null : item.Key).Select(item => item.Key).ToArray()
+            : ColumnIndexMap.OrderByDescending(item => Equals(item.Key, NullString) ? null : item.Key).Select(item => item.Key).ToArray();
 
         outputLayout.Fields.Clear();
         outputLayout.Fields.AddRange(existingFields.Where(item => item.AggregateFunction == AggregateMapFunctionType.GroupBy));
@@ -213,9 +213,10 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
 
     int GetValueIndex(string fieldName)
     {
-        // All keys are taken to share the first key's type; names that fail to convert return -1
-        // and leave that map entry at 0.
-        var keyType = ColumnIndexMap.Keys.FirstOrDefault()?.GetType();
+        // All keys but the null placeholder are taken to share the first such key's type; names
+        // that fail to convert return -1 and leave that map entry at 0.
+        if (fieldName == NullString) return ColumnIndexMap[NullString];
+        var keyType = ColumnIndexMap.Keys.FirstOrDefault(key => !Equals(key, NullString))?.GetType();
         try
         {
             // TimeSpan is parsed separately because Convert.ChangeType cannot convert a string to
@@ -332,8 +333,8 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
 
     object GetFirstValue(RecordObject record)
     {
-        // Starts at 1 and stops above 0, so position 0 is never examined.
-        for (int i = 1; i < record.Values.Length; i++)
+        // Starts after the group-by positions, so they are never examined.
+        for (int i = GroupByIndexes.Length; i < record.Values.Length; i++)
         {
             if (record[i] != null) return record[i];
         }
@@ -343,7 +344,7 @@ internal class CrosstabReportProcessor : ExcelReportProcessor
 
     object GetLastValue(RecordObject record)
     {
-        for (int i = record.Values.Length - 1; i > 0; i--)
+        for (int i = record.Values.Length - 1; i >= GroupByIndexes.Length; i--)
         {
             if (record[i] != null) return record[i];
         }
