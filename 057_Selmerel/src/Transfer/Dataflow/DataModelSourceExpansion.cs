@@ -376,7 +376,7 @@ internal class DataModelSourcePreprocessor
             HandleCDCInSqlSource(dbInfo, itemData, sqlDom);
 
             itemData.SqlStatement = dbInfo.GenerateSql(sqlDom);
-            itemData.SqlDom = sqlBuilder.Build();
+            itemData.SqlDom = sqlDom;
             itemData.DbInfo = dbInfo;
             itemData.DbLayout.ReaderOptions.DbInfo = itemData.DbLayout.DbInfo = dbInfo;
 
