@@ -81,15 +81,20 @@ namespace Selmerel.Transfer.Dataflow
             var aql = GetAql(outMaps);
             var context = new AdmRuntimeContext(ModelInfo, aql, AllowsCollections);
 
+            // Each node gets its own unique action name, distinct from the names given to the
+            // other nodes as well as from the existing actions.
+            var takenNames = new HashSet<string>();
+            var actionNames = context.NodeProperties.Values.ToDictionary(
+                x => x, x => GetUniqueActionName(GetTableName(x), takenNames));
+
             // Keys are the unique action names each table source will take; the sources are
             // renamed to them below.
-            var fieldToJoinAction = context.NodeProperties.Values.ToDictionary(
-                x => Document.Actions.GetUniqueName(GetTableName(x)), x => x.Source);
+            var fieldToJoinAction = actionNames.ToDictionary(x => x.Value, x => x.Key.Source);
 
-            // Maps a table name to the same unique name as above; this relies on GetUniqueName
-            // giving the same answer both times, since nothing has been added yet.
-            var sourceActionMap = context.NodeProperties.Values.ToDictionary(
-                GetTableName, x => Document.Actions.GetUniqueName(GetTableName(x)));
+            // Maps a table name to the same unique name as above; a table used by several nodes
+            // maps to the name of the first of them.
+            var sourceActionMap = actionNames.Keys.GroupBy(GetTableName).ToDictionary(
+                g => g.Key, g => actionNames[g.First()]);
 
             var rootEntity = context.AqlNodeInfo.Meta;
 
@@ -171,6 +176,17 @@ namespace Selmerel.Transfer.Dataflow
         private string GetTableName(AqlNodeProperties y)
         {
             return y.Alias.GetLastNode('_');
+        }
+
+        private string GetUniqueActionName(string baseName, HashSet<string> takenNames)
+        {
+            var name = Document.Actions.GetUniqueName(baseName);
+            for (var i = 1; !takenNames.Add(name); i++)
+            {
+                name = Document.Actions.GetUniqueName(baseName + i);
+            }
+
+            return name;
         }
 
         private void ReplaceADMSourceWithTableSource(FlowDocumentItemAction action, List<FlowDocumentItemMap> outMaps)
