@@ -155,6 +155,11 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
 
     private void AddItem(DataflowActionDependency item, LinkedList<string> list)
     {
+        if (list.Contains(item.Name))
+        {
+            return;
+        }
+
         foreach (DataflowActionDependency dependent in item.Dependents.Values)
         {
             AddItem(dependent, list);
@@ -162,7 +167,7 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
 
         // Dependents are added before the item itself is pushed to the front, so every item ends
         // up ahead of all its dependents, giving a dependency-ordered list. An item reachable
-        // along several paths is added once per path, and a cycle would recurse without end.
+        // along several paths is added once, and a cycle would recurse without end.
         list.AddFirst(item.Name);
     }
 
@@ -519,15 +524,14 @@ internal class DataflowChain : IFlowChain, IFlowVerifiable
             {
                 case FlowActionTemplateType.Source:
                     targetInfo.NormalProgress = chainItem.ProcessedRecordCount.ToString();
-                    // Each source item overwrites RecordsRead rather than adding to it, so with
-                    // several sources the figure reflects the last source in AllItems order. The
-                    // reset above ensures a run with no sources reports zero rather than a stale
-                    // value.
-                    targetInfo.RecordsRead = chainItem.ProcessedRecordCount;
+                    // Each source item adds to RecordsRead, so with several sources the figure
+                    // is their total. The reset above ensures a run with no sources reports zero
+                    // rather than a stale value.
+                    targetInfo.RecordsRead += chainItem.ProcessedRecordCount;
                     break;
 
                 case FlowActionTemplateType.Destination:
-                    // Destination figures are also overwritten per item, so the last destination
+                    // Destination figures are overwritten per item, so the last destination
                     // in AllItems order wins for errors, warnings and records written.
                     targetInfo.RecordsWithErrors = chainItem.ErrorRecordCount;
                     targetInfo.RecordsWithWarnings = chainItem.WarningRecordCount;
