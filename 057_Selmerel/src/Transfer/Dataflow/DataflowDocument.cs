@@ -158,12 +158,16 @@ public class DataflowDocument : FlowDocument
         preview.Host = Host;
         preview.IsPreviewDocument = true;
         preview.PreviewType = previewType;
-        // The indexer would fail if previewAction were not copied into the preview. GetActionNames
-        // always includes it.
-        preview.PreviewAction = preview.Actions[previewAction];
         preview.DataPreviewSettings = dataPreviewSettings;
         preview.Archive = Archive;
         preview.ArchivePath = ArchivePath;
+
+        // Resolved on the copy once it carries the archive and user, so this document keeps its
+        // parameters.
+        preview.ResolveOpenApiActionParams(actionNames.Keys);
+        // The indexer would fail if previewAction were not copied into the preview. GetActionNames
+        // always includes it.
+        preview.PreviewAction = preview.Actions[previewAction];
         return preview;
     }
 
@@ -248,10 +252,6 @@ public class DataflowDocument : FlowDocument
     //include shared connection actions
     private void AddSharedResourceActions(Dictionary<string, string> actionNames)
     {
-        // OpenAPI parameters are resolved on this document before the copy is made. The comment
-        // below relies on preview always working on a copy.
-        ResolveOpenApiActionParams(actionNames.Keys);
-
         List<string> sharedActionIds = [];
 
         //RestCommand and MLModelBuilder shared connection
@@ -286,12 +286,14 @@ public class DataflowDocument : FlowDocument
             return;
         }
 
-        //Current implementation always creates a copy of the document for previewing results
-        //So we can just resolve this action's params on the fly
-        var restActions = Actions.Where(x => x.ItemData is DataflowItemDataRestOpenApi && keys.Contains(x.Name));
+        // A preview shares its action objects with the document it was made from, so each action
+        // is replaced by a copy before its params are resolved on the fly.
+        var restActions = Actions.Where(x => x.ItemData is DataflowItemDataRestOpenApi && keys.Contains(x.Name))
+            .Select(x => x.Clone()).ToArray();
 
         var fileContext = new FlowDocumentContext(this);
         
+        restActions.ForEach(Actions.Replace);
         restActions.ForEach(fileContext.ResolveAction);
     }
 
