@@ -690,11 +690,12 @@ namespace Selmerel.Transfer.Dataflow
                         return str.Replace(StringToFind!, ApplyToAll.ReplaceString!);
                     }
 
-                    return Regex.Replace(str, StringToFind!, ApplyToAll.ReplaceString!, RegexOptions.IgnoreCase);
+                    return Regex.Replace(str, Regex.Escape(StringToFind!), ApplyToAll.ReplaceString!, RegexOptions.IgnoreCase);
                 case SearchMode.Extended:
                     // In extended mode StringToFind already holds real control characters, so a
-                    // typed "\t" matches an actual tab, ignoring case.
-                    return Regex.Replace(str, StringToFind!, ApplyToAll.ReplaceString!, RegexOptions.IgnoreCase);
+                    // typed "\t" matches an actual tab.
+                    return Regex.Replace(str, Regex.Escape(StringToFind!), ApplyToAll.ReplaceString!,
+                        ApplyToAll.IsFindCaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase);
                 case SearchMode.Regex:
                     return Regex!.Replace(str, ApplyToAll.ReplaceString!);
             }
@@ -734,6 +735,16 @@ namespace Selmerel.Transfer.Dataflow
                 str = str.Trim();
             }
 
+            if (app.RemoveLeadingWhitespaces)
+            {
+                str = str.TrimStart();
+            }
+
+            if (app.RemoveTrailingWhitespaces)
+            {
+                str = str.TrimEnd();
+            }
+
             return new string(
                 str.Where(c => !Condition(c)).ToArray());
             
@@ -745,6 +756,16 @@ namespace Selmerel.Transfer.Dataflow
                 }
 
                 if (app.RemoveTabsAndLineBreaks && (c == '\t' || c == '\n' || c == '\r'))
+                {
+                    return true;
+                }
+
+                if (app.RemoveTabs && c == '\t')
+                {
+                    return true;
+                }
+
+                if (app.RemoveLineBreaks && (c == '\n' || c == '\r'))
                 {
                     return true;
                 }
