@@ -28,10 +28,11 @@ namespace Selmerel.Transfer.Dataflow
 				Writer.IncrementErrorCount();
 				if(Dest.DoNotProcessRecordsWithErrors)
 				{
-					// Rejected records skip the writer but still raise completion, so downstream
-					// steps see every record.
+					// Rejected records skip the writer but still raise completion, as written records
+					// do; a null output is dropped, as below.
 					mapped = Dest.PortType == WritePortType.Single ? task.Mapped : BuildOutput(task.Mapped, Dest, ReferencedNodeIndex);
-					ProcessCompletion(mapped);
+					if(mapped != null)
+						ProcessCompletion(mapped);
 					return;
 				}
 			}
