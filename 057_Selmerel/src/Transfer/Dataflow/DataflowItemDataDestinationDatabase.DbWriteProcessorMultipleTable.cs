@@ -40,11 +40,11 @@ namespace Selmerel.Transfer.Dataflow
 			Dest.DbLayout.WriterOptions.TableInfo = tableInfo;
 			if(!string.IsNullOrWhiteSpace(tableInfo.Database))
 			{
-				Dest.DbWriterOptions.DbInfo.Database = tableInfo.Database;
+				Dest.DbLayout.WriterOptions.DbInfo.Database = tableInfo.Database;
 			}
 			if(!string.IsNullOrWhiteSpace(tableInfo.Schema))
 			{
-				Dest.DbWriterOptions.DbInfo.TableSchema = Dest.DbWriterOptions.DbInfo.Schema = tableInfo.Schema;
+				Dest.DbLayout.WriterOptions.DbInfo.TableSchema = Dest.DbLayout.WriterOptions.DbInfo.Schema = tableInfo.Schema;
 			}
 
 			// The old writer is closed before the new one replaces it, so pending rows go to the
