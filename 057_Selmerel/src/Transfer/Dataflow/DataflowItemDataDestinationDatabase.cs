@@ -658,7 +658,7 @@ namespace Selmerel.Transfer.Dataflow
 
             if (WritePorts.HasFlag(WritePorts.Upsert))
             {
-                meta.Referenced.AddAndReturnIndex(BuildMeta("Input_Upsert", WritePorts.Upsert));
+                UpsertIndex = meta.Referenced.AddAndReturnIndex(BuildMeta("Input_Upsert", WritePorts.Upsert));
             }
 
             if (WritePorts.HasFlag(WritePorts.Delete))
