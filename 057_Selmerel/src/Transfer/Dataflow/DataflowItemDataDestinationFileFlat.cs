@@ -102,8 +102,10 @@ public abstract class DataflowItemDataDestinationFileFlat : DataflowItemDataDest
 	protected override void OnRenamed(string oldName, string newName)
 	{
 		base.OnRenamed(oldName, newName);
-		// The cached tree is named after the step, so a rename must force a rebuild.
+		// The cached trees are named after the step, so a rename must force a rebuild.
 		_InboundMeta = null;
+		_DisplayMeta = null;
+		_OutboundMeta = null;
 	}
 
 	/// <summary>
