@@ -11,6 +11,8 @@ namespace Selmerel.Transfer.Dataflow
     public class DataflowItemDataDestinationFixed : DataflowItemDataDestinationFileFlat,
         IHasVirtualModelEntityType
     {
+        private bool _skippingFileWrapper;
+
         public DataflowItemDataDestinationFixed()
         {
             Layout = new FixedLayout();
@@ -119,22 +121,35 @@ namespace Selmerel.Transfer.Dataflow
 
             // When output is split, the second node may be the per-file wrapper object. The search
             // tries skipping it before descending normally.
-            if (WriteToMultipleFiles)
+            if (WriteToMultipleFiles && !_skippingFileWrapper)
             {
+                var skippedNode = objectPath.Nodes[1];
                 objectPath.Nodes.RemoveAt(1);
 
-                var resultingLayout = GetCorrectLevelLayout(objectPath, layout);
+                BaseLayout resultingLayout;
+                _skippingFileWrapper = true;
+                try
+                {
+                    resultingLayout = GetCorrectLevelLayout(objectPath, layout);
+                }
+                finally
+                {
+                    _skippingFileWrapper = false;
+                }
 
                 if (resultingLayout != null)
                 {
                     return resultingLayout;
                 }
+
+                objectPath.Nodes.Insert(1, skippedNode);
             }
             
+            var removedNode = objectPath.Nodes[0];
             objectPath.Nodes.RemoveAt(0);
 
-            // This is the same instance as the path, not a copy, so a failed child search may
-            // already have removed nodes before the next child is tried.
+            // This is the same instance as the path, not a copy; a failed child search puts
+            // back the nodes it removed before the next child is tried.
             var copyObjPath = objectPath;
             foreach (BaseLayout childLayout in layout.Children)
             {
@@ -156,6 +171,7 @@ namespace Selmerel.Transfer.Dataflow
                 }
             }
 
+            objectPath.Nodes.Insert(0, removedNode);
             return null;
         }
 
@@ -185,9 +201,9 @@ namespace Selmerel.Transfer.Dataflow
             var layout = (FixedLayout)Layout;
             var writerOptions = layout.WriterOptions;
 
-            // Gated on the reader path, while the existence check and the builder's options use
-            // the writer path.
-            if (string.IsNullOrEmpty(layout.ReaderOptions.FilePathResolved.UncPath))
+            // Gated on the writer path, which the existence check and the builder's options also
+            // use.
+            if (string.IsNullOrEmpty(writerOptions.FilePathResolved.UncPath))
             {
                 return;
             }
@@ -206,7 +222,7 @@ namespace Selmerel.Transfer.Dataflow
                 RecordLength = writerOptions.RecordLength,
                 RecordDelimiter = writerOptions.RecordDelimiter
             };
-            var fixedWidthLayoutBuilder = new FixedLayoutBuilder(layout.ReaderOptions.FilePathResolved.UncPath, readerOptions);
+            var fixedWidthLayoutBuilder = new FixedLayoutBuilder(writerOptions.FilePathResolved.UncPath, readerOptions);
             writerOptions.NumberOfRecordsToReadForLayoutBuilding = NumberOfRecordsToScanForDataTypes;
             layout = (FixedLayout)fixedWidthLayoutBuilder.Build(context);
             layout.IsHierarchicalFile = Layout.IsHierarchicalFile;
