@@ -584,7 +584,7 @@ namespace Selmerel.Transfer.Dataflow
                     var metaRestricted = new MetaElement(field);
                     // Key fields are matched by dotted path from the collection root; the top
                     // level and nodes directly under the collection name use the bare field name.
-                    var keyField = DbWriterOptions.KeyFields.Contains(string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName) ? field.Name : prefix + '.' + field.Name);
+                    var keyField = DbWriterOptions.KeyFields.Contains(string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? field.Name : prefix + '.' + field.Name);
 
                     // The output port (None) never writes; delete may write only key fields, while
                     // other actions also allow writeable fields.
@@ -601,11 +601,11 @@ namespace Selmerel.Transfer.Dataflow
 
                 foreach (NoSqlLayout referencedLayout in layout.Referenced)
                 {
-                    meta.Referenced.Add(BuildMeta(port, referencedLayout, referencedLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName) ? referencedLayout.Name : prefix + '.' + referencedLayout.Name));
+                    meta.Referenced.Add(BuildMeta(port, referencedLayout, referencedLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? referencedLayout.Name : prefix + '.' + referencedLayout.Name));
                 }
                 foreach (NoSqlLayout childLayout in layout.Children)
                 {
-                    meta.Children.Add(BuildMeta(port, childLayout, childLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName) ? childLayout.Name : prefix + '.' + childLayout.Name));
+                    meta.Children.Add(BuildMeta(port, childLayout, childLayout.Name, isOutboundVisible, string.IsNullOrEmpty(prefix) || prefix.Equals(_mongoCollectionName?.Replace(".", "_")) ? childLayout.Name : prefix + '.' + childLayout.Name));
                 }
             }
 
@@ -645,6 +645,7 @@ namespace Selmerel.Transfer.Dataflow
                 throw new TransferException(Localizable.Messages.MongoCollectionNotSpecified.Text, (string)null);
             }
 
+            MappedFields = new List<string>();
             foreach (var path in DestinationPaths)
             {
                 // Only the first three nodes of each destination path are recorded as mapped.
