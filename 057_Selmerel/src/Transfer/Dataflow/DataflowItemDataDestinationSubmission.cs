@@ -13,9 +13,9 @@ public class DataflowItemDataDestinationSubmission : DataflowItemDataWithLayout
 
 	public string ConstructPost()
 	{
-		// Username gets ".com" appended, and neither value is encoded before it goes into the form
+		// Username gets ".com" appended, and both values are escaped before they go into the form
 		// body.
-		string result = "POST /token?Content-Type=application/x-www-form-urlencoded HTTP/1.1\r\nHost: localhost:62946\r\nCache-Control: no-cache\r\nContent-Type: application/x-www-form-urlencoded\r\ngrant_type=password&username=" + Username + ".com&password=" + Password;
+		string result = "POST /token?Content-Type=application/x-www-form-urlencoded HTTP/1.1\r\nHost: localhost:62946\r\nCache-Control: no-cache\r\nContent-Type: application/x-www-form-urlencoded\r\n\r\ngrant_type=password&username=" + Uri.EscapeDataString(Username ?? "") + ".com&password=" + Uri.EscapeDataString(Password ?? "");
 		return result;
 	}
 }
