@@ -70,8 +70,8 @@ namespace Selmerel.Transfer.Dataflow
 		}
 
 		/// <summary>
-		/// BuildDisplayMeta reads both InboundMeta and OutboundMeta, so it needs layout meta that
-		/// is not null.
+		/// BuildDisplayMeta reads both InboundMeta and OutboundMeta; InboundMeta is skipped while
+		/// the layout has no meta.
 		/// </summary>
 		public override IMetaObject DisplayMeta => WriteToUniqueFiles ? BuildDisplayMeta() : Outbound;
 
@@ -116,7 +116,7 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			IMetaObject dispMeta = new MetaObject(Name);
 
-			InboundMeta.Referenced.OfType<IMetaObject>()
+			InboundMeta?.Referenced.OfType<IMetaObject>()
 				.ForEach(obj => dispMeta.Referenced.Add(obj));
 
 			OutboundMeta.Referenced.OfType<IMetaObject>()
