@@ -11,6 +11,8 @@ namespace Selmerel.Transfer.Dataflow
 	public class DataflowItemDataEventWsInput : DataflowItemDataEventBase, IWebServiceCall
 	{
 		private IMetaObject _OutboundMeta;
+		private string _MetaName;
+		private string _MetaWsdlPath;
 		
 		public WebServiceInfo ServiceInfo { get; set; } = new ();
 
@@ -48,8 +50,9 @@ namespace Selmerel.Transfer.Dataflow
 
 		void BUildMetasIfNecessary()
 		{
-			if (_OutboundMeta != null)
+			if (_OutboundMeta != null && _MetaName == Name && _MetaWsdlPath == ServiceInfo?.WSDLPath)
 				return;
+			_OutboundMeta = null;
 
 			// Without a WSDL path, OutboundMeta stays null and DisplayMeta does too.
 			if (string.IsNullOrEmpty(ServiceInfo?.WSDLPath))
@@ -57,6 +60,8 @@ namespace Selmerel.Transfer.Dataflow
 				
 			var meta = MetaObjectBuilder.Build(ServiceInfo.GetInboundMeta(Name), "Input");
 			meta.Name = Name;
+			_MetaName = Name;
+			_MetaWsdlPath = ServiceInfo.WSDLPath;
 			_OutboundMeta = meta;
 		}
 
