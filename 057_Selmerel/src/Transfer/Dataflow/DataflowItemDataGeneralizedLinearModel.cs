@@ -114,7 +114,7 @@ public class DataflowItemDataGeneralizedLinearModel : DataflowItemDataPredictive
                 if (field.IsDependent)
                 {
                     // The dependent field is checked by the family validator; if FamilyParam was
-                    // never set, that validator is unset.
+                    // never set, the validator for the current family is picked here.
                     ValidateDependentDataTypeWithFamilyParams(name, verifier, field);
                 }
                 else
@@ -144,6 +144,7 @@ public class DataflowItemDataGeneralizedLinearModel : DataflowItemDataPredictive
 
     private void ValidateDependentDataTypeWithFamilyParams(string name, FlowDocumentVerifier verifier, RecordField item)
     {
+        _familyParamDatatypeValidator ??= FamilyParameterDatatypeValidatorBase.GetValidator(this);
         _familyParamDatatypeValidator.Validate(name, verifier, item);
     }
 
