@@ -89,7 +89,7 @@ namespace Selmerel.Transfer.Dataflow
             var layout = GetTreeLayout(path);
             if (layout == null) return;
 
-            RemoveTreeElement(Layout, elementPath.RemoveNode(0));
+            RemoveTreeElement(layout, elementPath.RemoveNode(0));
             OnRenamed(null, InputLayout.Name);
         }
 
