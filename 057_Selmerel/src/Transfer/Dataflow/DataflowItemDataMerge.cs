@@ -272,6 +272,7 @@ namespace Selmerel.Transfer.Dataflow
             // The node at position 1 is removed so the path matches the base layout; GetLayout
             // uses the same mapping.
             base.RemoveObject(objectPath.RemoveNode(1));
+            ClearMetas();
         }
     }
 }
