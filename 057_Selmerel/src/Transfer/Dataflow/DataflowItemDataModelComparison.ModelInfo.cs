@@ -19,7 +19,7 @@ internal class ModelComparisonModelInfoTransformationProcessor : Selmerel.DataTr
                             ISupportsMultiGraphs parentProcessor = default) 
                             : base(context, modelComparisonItemData)
     {
-        ParentProcessor = this;
+        ParentProcessor = parentProcessor ?? this;
         ModelComparisonItemData = modelComparisonItemData;
         Context = context;
     }
@@ -176,7 +176,9 @@ internal class ModelComparisonModelInfoTransformationProcessor : Selmerel.DataTr
             Graphs = new List<string>();
             nestedParent.OutboundMeta = ModelComparisonItemData.OutboundMeta;
             nestedParent.Graphs?.Add(HTMLText.ToString());
-            AssignGraphs();
+            // A real parent writes the graphs it collected; this processor writes only its own.
+            if (ReferenceEquals(nestedParent, this))
+                AssignGraphs();
         }
     }
     public void AssignGraphs()
