@@ -189,13 +189,15 @@ namespace Selmerel.Transfer.Dataflow
         { }
 
         /// <summary>
-        /// Layout for error responses: status code, status description and content type, without a
-        /// URL or headers.
+        /// Layout for error responses: status code, status description, content, content type and
+        /// content length, without a URL or headers.
         /// </summary>
         public static MetaObject BuildErrorHandlerMetaObject()
         {
             return BuildMetaObject(new RestResponseLayoutOptions
             {
+                IncludeContentAsString = true,
+                IncludeContentLength = true,
                 IncludeContentType = true,
                 IncludeStatusCode = true,
                 IncludeHttpStatusDescription = true
