@@ -39,7 +39,7 @@ namespace Selmerel.Transfer.Dataflow
         /// <summary>
         /// Given this is an error item, give it a default return status code
         /// </summary>
-        public override HttpStatusCode HttpStatusCode { get; set; } = HttpStatusCode.OK;
+        public override HttpStatusCode HttpStatusCode { get; set; } = HttpStatusCode.InternalServerError;
     }
 
     public static class RestItemDataHelper
