@@ -347,11 +347,11 @@ public class DataflowItemDataRoute : DataflowItemDataRecordTransformation, ISupp
                 }, McpStateErrorType.Properties);
             }
 
-            // The current state is captured before the list is cleared.
-            var currentState = GetState();
+            // The current conditions are captured before the list is cleared.
+            var previousConditions = Conditions.ToList();
 
-            // The existing conditions are cleared before the incoming ones are checked, so a
-            // rejected entry leaves only the valid ones in place.
+            // The existing conditions are cleared before the incoming ones are checked, and are put
+            // back if any entry is rejected.
             Conditions.Clear();
 
             List<string> errors = new List<string>();
@@ -382,17 +382,23 @@ public class DataflowItemDataRoute : DataflowItemDataRecordTransformation, ISupp
                 Conditions.Add(newCondition);
             }
 
-            // The match mode is applied even when some conditions were rejected.
-            ReturnOnlyFirstMatchedCondition = IncomingState.ReturnOnlyFirstMatchedCondition;
-
             if (errors.Any())
             {
+                Conditions.Clear();
+                foreach (var previousCondition in previousConditions)
+                {
+                    Conditions.Add(previousCondition);
+                }
+
                 var message = "SetState failed: Validation error.";
 
                 return McpSetStateResponse.CreateFailure(
                     new { ErrorType = "SetStateError", Message = message, Details = errors },
                     McpStateErrorType.Properties);
             }
+
+            // The match mode is applied only when every condition was accepted.
+            ReturnOnlyFirstMatchedCondition = IncomingState.ReturnOnlyFirstMatchedCondition;
 
             return McpSetStateResponse.CreateSuccess(new { Message = "State updated successfully" });
         }
