@@ -195,7 +195,7 @@ namespace Selmerel.Transfer.Dataflow
                 }
 
                 // Reconstruct the DataflowQualityRuleList from the incoming state.
-                RulesList.Clear();
+                var newRules = new List<ValidationRule>();
 
                 // A null or empty rule list is accepted and leaves this action with no rules.
                 if (incomingState.Rules != null && incomingState.Rules.Count > 0)
@@ -225,10 +225,16 @@ namespace Selmerel.Transfer.Dataflow
                         FieldName = ruleState.FieldName ?? string.Empty
                         };
 
-                        RulesList.Add(newRule);
+                        newRules.Add(newRule);
                     }
                 }
                 
+                RulesList.Clear();
+                foreach (var rule in newRules)
+                {
+                    RulesList.Add(rule);
+                }
+
                 return McpSetStateResponse.CreateSuccess(new
                 {
                     Message = "State updated successfully",
