@@ -132,8 +132,8 @@ namespace Selmerel.Transfer.Dataflow
             var layout =
                 (DbLayout)layoutBuilder.BuildRecordLayout(null, true, DisableEditCommands ? null : oldLayout);
  
-            layout.ReaderOptions = ((DbLayout)layout).ReaderOptions;
-            layout.WriterOptions = ((DbLayout)layout).WriterOptions;
+            layout.ReaderOptions = oldLayout.ReaderOptions;
+            layout.WriterOptions = oldLayout.WriterOptions;
             Layout = layout;
         }
     }
