@@ -92,7 +92,7 @@ namespace Selmerel.Transfer.Dataflow
 
             // The table name is checked before the existence query, so a blank name never reaches
             // the database.
-            if (string.IsNullOrWhiteSpace(TableOrSequenceInfo.Name))
+            if (string.IsNullOrWhiteSpace(TableOrSequenceInfo?.Name))
             {
                 verifier.AddError(name, Localizable.Messages.TableNameMustBeProvided.Text);
                 return;
