@@ -53,7 +53,7 @@ namespace Selmerel.Transfer.Dataflow
 		}
 
 		/// <summary>
-		/// Ignores its argument and filters on CollectionName instead; column 0 is the collection
+		/// Filters on the given collection; column 0 is the collection
 		/// name, column 1 the restriction name, compared case-insensitively.
 		/// </summary>
 		public string[] GetRestrictionNames(string collection)
@@ -65,7 +65,7 @@ namespace Selmerel.Transfer.Dataflow
 				foreach (DataRow row in schema.Rows)
 				{
 					var collectionName = Convert.ToString(row[0]);
-					if (CollectionName.Equals(collectionName, JaldaLinContext.Comparers.CaseInsensitiveStringComparison))
+					if (string.Equals(collection, collectionName, JaldaLinContext.Comparers.CaseInsensitiveStringComparison))
 					{
 						names.Add((string)row[1]);
 					}
