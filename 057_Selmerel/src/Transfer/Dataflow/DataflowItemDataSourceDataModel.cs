@@ -73,14 +73,21 @@ public class DataflowItemDataSourceDataModel : DataflowItemDataSourceDataModelBa
 
     private static void DisableWrite(MetaBase<MetaElement> meta)
     {
+        DisableWrite(meta, new HashSet<MetaBase<MetaElement>>());
+    }
+
+    private static void DisableWrite(MetaBase<MetaElement> meta, HashSet<MetaBase<MetaElement>> visited)
+    {
+        if (!visited.Add(meta))
+            return;
+
         meta.Elements.ForEach(item =>
         {
             item.CanWrite = false;
         });
 
-        // Skips self-references, which would otherwise recurse forever. Longer cycles are not
-        // guarded against.
-        meta.Referenced.Where(r => r != meta).ForEach(DisableWrite);
+        // The visited set stops the walk in cyclic graphs, including self-references.
+        meta.Referenced.Where(r => r != meta).ForEach(r => DisableWrite(r, visited));
     }
     
     private void ClearAllChildrenInAllReferenced(IMetaObject meta, ICollection<IMetaObject> visited = null)
