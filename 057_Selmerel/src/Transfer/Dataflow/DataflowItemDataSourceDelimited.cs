@@ -317,18 +317,29 @@ namespace Selmerel.Transfer.Dataflow
                         McpStateErrorType.Properties);
                 }
 
-                var previousState = GetState();
+                var previousState = (DelimitedSourceActionState)GetState();
 
-                // Apply new state
-                FilePath = newState.FilePath;
-                // The delimiters are overwritten even when they are absent from the JSON, which
-                // can set them to null.
-                FieldDelimiter = newState.FieldDelimiter;
-                RecordDelimiter = newState.RecordDelimiter;
-                FirstRowIsHeader = newState.FirstRowIsHeader;
+                try
+                {
+                    // Apply new state
+                    FilePath = newState.FilePath;
+                    // The delimiters are overwritten even when they are absent from the JSON, which
+                    // can set them to null.
+                    FieldDelimiter = newState.FieldDelimiter;
+                    RecordDelimiter = newState.RecordDelimiter;
+                    FirstRowIsHeader = newState.FirstRowIsHeader;
 
-                // The rebuild goes through the Default mode, which reads the file at the new path.
-                BuildLayout(null);
+                    // The rebuild goes through the Default mode, which reads the file at the new path.
+                    BuildLayout(null);
+                }
+                catch
+                {
+                    FilePath = previousState.FilePath;
+                    FieldDelimiter = previousState.FieldDelimiter;
+                    RecordDelimiter = previousState.RecordDelimiter;
+                    FirstRowIsHeader = previousState.FirstRowIsHeader;
+                    throw;
+                }
 
                 return McpSetStateResponse.CreateSuccess(("State updated successfully"));
             }
