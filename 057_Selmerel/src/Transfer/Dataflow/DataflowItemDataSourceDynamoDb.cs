@@ -120,9 +120,16 @@ namespace Selmerel.Transfer.Dataflow
         }
         private DynamoDbLayout TraverseAllColumns(List<Dictionary<string, AttributeValue>> items, DynamoDbLayout layout, string name)
         {
+            var seen = new HashSet<string>();
             foreach (var item in items)
             {
-                EachColumnType(item,layout,name);
+                var unseen = new Dictionary<string, AttributeValue>();
+                foreach (var attribute in item)
+                {
+                    if (seen.Add(attribute.Key))
+                        unseen.Add(attribute.Key, attribute.Value);
+                }
+                EachColumnType(unseen,layout,name);
             }
             return layout;
         }
@@ -184,8 +191,8 @@ namespace Selmerel.Transfer.Dataflow
         }
         private DynamoDbLayout InternalNestedSchema(AttributeValue item, DynamoDbLayout layout,string name)
         {
-            // NULL != false matches both true and an unset nullable value.
-            if (item.B != null || item.IsBOOLSet || item.N != null || item.S != null || item.NULL != false)
+            // NULL == true matches only an explicit null value, not an unset nullable value.
+            if (item.B != null || item.IsBOOLSet || item.N != null || item.S != null || item.NULL == true)
             {
                 layout = CheckScalarSchema(item, layout,name);
             }
