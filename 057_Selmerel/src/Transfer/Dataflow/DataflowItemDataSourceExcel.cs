@@ -226,6 +226,7 @@ namespace Selmerel.Transfer.Dataflow
 		/// </summary>
 		public override McpSetStateResponse SetState(string state)
 		{
+			ExcelSourceActionState previousState = null;
 			try
 			{
 				var serializerSettings = new Newtonsoft.Json.JsonSerializerSettings
@@ -248,10 +249,10 @@ namespace Selmerel.Transfer.Dataflow
 						McpStateErrorType.Properties);
 				}
 
-				var previousState = GetState();
+				previousState = (ExcelSourceActionState)GetState();
 
 				// Settings are assigned one by one; a later failure, such as a bad
-				// ColumnMatchType, returns with the earlier ones already applied.
+				// ColumnMatchType, restores the earlier values before returning.
 				FilePath = parsedState.FilePath;
 				ReaderOptions.FirstRowContainsHeaders = parsedState.FirstRowContainsHeaders;
 				ReaderOptions.ConsecutiveBlankRowsToMarkEOF = parsedState.ConsecutiveBlankRowsToIndicateEndOfFile;
@@ -277,6 +278,7 @@ namespace Selmerel.Transfer.Dataflow
 					}
 					else
 					{
+						RestoreState(previousState);
 						var validValues = string.Join(", ", Enum.GetNames(typeof(ColumnMatching)));
 						return McpSetStateResponse.CreateFailure(
 							("ValidationError", "SetState failed: Invalid ColumnMatchType '" + parsedState.ColumnMatchType + "'. Possible values are: " + validValues, "Invalid ColumnMatchType value: " + parsedState.ColumnMatchType + ". Valid options: " + validValues),
@@ -295,10 +297,30 @@ namespace Selmerel.Transfer.Dataflow
 			}
 			catch (Exception ex)
 			{
+				if (previousState != null)
+				{
+					RestoreState(previousState);
+				}
 				return McpSetStateResponse.CreateFailure(
 					("DeserializationError", "SetState failed: The provided state does not follow the required schema. " + ex.Message, ex.ToString()),
 					McpStateErrorType.Schema);
 			}
+		}
+		private void RestoreState(ExcelSourceActionState previous)
+		{
+			FilePath = previous.FilePath;
+			ReaderOptions.FirstRowContainsHeaders = previous.FirstRowContainsHeaders;
+			ReaderOptions.ConsecutiveBlankRowsToMarkEOF = previous.ConsecutiveBlankRowsToIndicateEndOfFile;
+			Worksheet = previous.Worksheet;
+			ReaderOptions.StartAddress = previous.StartAddress;
+			ReaderOptions.MakeAllFieldsAsStringInBuildLayout = previous.MakeAllFieldsAsStringInBuildLayout;
+			IsDynamicLayout = previous.IsDynamicLayout;
+			DynamicLayoutOptions.AddFieldsInSubsequentObjects = previous.DynamicLayoutOptions.AddFieldsInSubsequentObjects;
+			DynamicLayoutOptions.DeleteFieldsInSubsequentObjects = previous.DynamicLayoutOptions.DeleteFieldsInSubsequentObjects;
+			ReaderOptions.HeaderRowCount = previous.HeaderSpansOverRows;
+			ReaderOptions.ColumnMatching = (ColumnMatching)Enum.Parse(typeof(ColumnMatching), previous.ColumnMatchType);
+			ReaderOptions.TreatEmptyStringAsNull = previous.TreatEmptyStringAsNull;
+			ReaderOptions.TrimStrings = previous.TrimStrings;
 		}
 		#endregion
 	}
