@@ -336,7 +336,7 @@ public class DataflowItemDataSourceMongoDb : DataflowItemDataSource, IContainsRe
   {
     if (Refreshing)
     {
-      GenerateMeta(JsonSchema, MongoCollectionName);
+      GenerateMeta(null, MongoCollectionName);
 
       if (OutputLayout is not null)
       {
