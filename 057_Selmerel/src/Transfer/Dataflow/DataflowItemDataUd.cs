@@ -106,7 +106,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
         try
         {
             var udDocumentPersister = new UdDocumentPersister();
-            // A CPException from loading is swallowed, so Report keeps its earlier value and
+            // A CPException from loading is swallowed, so Report is cleared and
             // Layout stays empty.
             Report = string.IsNullOrEmpty(SerializedReport) ?
                 udDocumentPersister.LoadXmlFromFile(ReportMiningDefinitionFilePath.UncPath, context) :
@@ -115,7 +115,7 @@ public class DataflowItemDataUd : DataflowItemDataSourceFile, IUsesReferencedFor
         }
         catch (CPException)
         {
-            // ignored
+            Report = null;
         }
     }
 
