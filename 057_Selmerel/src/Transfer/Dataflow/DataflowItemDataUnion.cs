@@ -351,9 +351,8 @@ namespace Selmerel.Transfer.Dataflow
                     );
                 }
 
-                // Taken before the list is cleared but never used afterward. Once the list is
-                // cleared, any failing item is dropped, and the step keeps only the names that
-                // passed checks even when a failure is returned.
+                // Taken before the list is cleared so the previous names can be put back when
+                // any check fails.
                 var originalState = GetState();
                 InputItems.Clear();
 
@@ -388,12 +387,15 @@ namespace Selmerel.Transfer.Dataflow
 
                 if (validationErrors.Any())
                 {
+                    InputItems.Clear();
+                    InputItems.AddRange(((UnionActionState)originalState).InputItems);
                     return McpSetStateResponse.CreateFailure(
                         new { ErrorType = "ValidationError", Message = $"SetState completed with {validationErrors.Count} validation errors", Details = validationErrors.ToArray() },
                         McpStateErrorType.Properties
                     );
                 }
 
+                ClearMeta();
                 return McpSetStateResponse.CreateSuccess();
             }
             catch (Exception e)
