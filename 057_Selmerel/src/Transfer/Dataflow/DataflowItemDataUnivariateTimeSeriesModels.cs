@@ -349,6 +349,7 @@ namespace Selmerel.Transfer.Dataflow
         public override DelimitedLayout GetModifiedLayout(BaseLayout layout)
         {
             var newLayout = new DelimitedLayout();
+            XRegList.Clear();
             // The three counters always advance together, so they always hold the same value.
             int i = 0;
             int tcount = 0;
@@ -371,8 +372,8 @@ namespace Selmerel.Transfer.Dataflow
                 }
                 if (field.TimeSeriesXReg)
                 {
-                    // Positions are appended to the existing list. This method does not clear it
-                    // first.
+                    // Positions are appended to the list, which this method clears before the
+                    // loop.
                     XRegList.Add(xcount);
                 }
                 i++;
