@@ -64,13 +64,19 @@ public class DataflowItemDataVectorDbLookup : DataflowItemDataLookupMapBase, IHa
         var previousTopK     = ReaderOptions.TopKDocuments;  
         ReaderOptions.TopKDocuments = 1000;
 
-        // A fixed probe text is used only to get some embedding to query with; the field list
-        // depends on which records it matches.
-        var embedding = GetEmbeddingProvider().GetEmbeddingsFromApi("Hello World");
-        // An unknown database provider gives null chunks, which yields an empty field list.
-        var chunks    = GetDbProvider()?.Read(embedding, new Dictionary<string, string>());
-
-        ReaderOptions.TopKDocuments = previousTopK;
+        IEnumerator<MatchedItem> chunks;
+        try
+        {
+            // A fixed probe text is used only to get some embedding to query with; the field list
+            // depends on which records it matches.
+            var embedding = GetEmbeddingProvider().GetEmbeddingsFromApi("Hello World");
+            // An unknown database provider gives null chunks, which yields an empty field list.
+            chunks    = GetDbProvider()?.Read(embedding, new Dictionary<string, string>());
+        }
+        finally
+        {
+            ReaderOptions.TopKDocuments = previousTopK;
+        }
 
         var fields    = GetFieldsFromChunks(chunks);
 
