@@ -92,12 +92,14 @@ namespace Selmerel.Transfer.Dataflow
 
 			// Outbound meta is read from the service info again, which reuses the meta already
 			// built for the inbound call.
-			var outmeta =
-				MetaObjectBuilder.Build(ServiceInfo.GetOutboundMeta(Name), "Output");
+			var rawOutmeta = ServiceInfo.GetOutboundMeta(Name);
+			var outmeta = rawOutmeta == null ? null :
+				MetaObjectBuilder.Build(rawOutmeta, "Output");
 
-			obj.Referenced.Add(outmeta);
+			if (outmeta != null)
+				obj.Referenced.Add(outmeta);
 
-			var netMo = (NetMetaObject)ServiceInfo.GetOutboundMeta(Name);
+			var netMo = (NetMetaObject)rawOutmeta;
 
 			_InboundMeta = new MetaObject(Name);
 			_InboundMeta.Referenced.Add(inmeta);
@@ -106,9 +108,9 @@ namespace Selmerel.Transfer.Dataflow
 
 			// Array wrappers are attached as a child through the public property, and other types
 			// as a reference.
-			if (netMo.IsArrayWrapper)
-				OutboundMeta.Children.Add(netMo);
-			else
+			if (netMo != null && netMo.IsArrayWrapper && outmeta != null)
+				OutboundMeta.Children.Add(outmeta);
+			else if (outmeta != null)
 				_OutboundMeta.Referenced.Add(outmeta);
 
 			// The display meta groups input and output under the item name.
