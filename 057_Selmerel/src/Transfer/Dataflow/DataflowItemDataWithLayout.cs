@@ -23,8 +23,8 @@ namespace Selmerel.Transfer.Dataflow
         IRefreshesLayout, ISupportsBuildingLayouts
     {
         /// <summary>
-        /// Source objects already expanded by a recursive AddObject. It is never cleared, so an
-        /// object expanded once is not expanded again for the life of this instance.
+        /// Source objects currently being expanded by a recursive AddObject. Each is removed once
+        /// its own expansion is finished, so only ancestors on the current branch are held.
         /// </summary>
         private readonly Dictionary<IMetaObject, IMetaObject> _VisitedBefore
             = new Dictionary<IMetaObject, IMetaObject>();
@@ -451,8 +451,8 @@ namespace Selmerel.Transfer.Dataflow
             else
                 layout.Referenced.Add(newLayout);
 
-            // A source object already expanded is added as a shell without members. This stops
-            // self-referencing metadata from recursing forever.
+            // A source object already being expanded by an ancestor is added as a shell without
+            // members. This stops self-referencing metadata from recursing forever.
             if (!options.IsRecursive || this.HasAncestorOfSameType(sourceMeta))
                 return newLayout;
 
@@ -460,13 +460,20 @@ namespace Selmerel.Transfer.Dataflow
             // check above prevents that.
             this.RememberType(sourceMeta);
             
-            // Nested children are always added as collections. Referenced objects are added as
-            // single instances with no prefix.
-            foreach (IMetaObject child in sourceMeta.Children)
-                this.AddObject(child, newLayout, new AddObjectOptions { IsRecursive = true, IsCollection = true });
+            try
+            {
+                // Nested children are always added as collections. Referenced objects are added as
+                // single instances with no prefix.
+                foreach (IMetaObject child in sourceMeta.Children)
+                    this.AddObject(child, newLayout, new AddObjectOptions { IsRecursive = true, IsCollection = true });
 
-            foreach (IMetaObject child in sourceMeta.Referenced)
-                this.AddObject(child, newLayout, new AddObjectOptions { IsCollection = false, IsRecursive = true, NamePrefix = null });
+                foreach (IMetaObject child in sourceMeta.Referenced)
+                    this.AddObject(child, newLayout, new AddObjectOptions { IsCollection = false, IsRecursive = true, NamePrefix = null });
+            }
+            finally
+            {
+                this._VisitedBefore.Remove(sourceMeta);
+            }
 
             return newLayout;
         }
