@@ -66,10 +66,11 @@ namespace Selmerel.Transfer.Dataflow
                         };
 
                         // The inbound child is added before the outbound children, so "Input" sits
-                        // at referenced index 0 and the port indexes assigned in
-                        // AddOutboundMetaObjects count from 1.
+                        // at referenced index 0. The outbound children come from a separately built
+                        // outbound meta, so the port indexes keep counting from 0 as in OutboundMeta.
                         AddInboundMeta(meta);
-                        AddOutboundMetaObjects(meta);
+                        foreach (var outputMeta in BuildOutboundMeta().Referenced)
+                            meta.Referenced.Add(outputMeta);
 
                         _DisplayMeta = meta;
                     }
