@@ -139,11 +139,14 @@ namespace Selmerel.Transfer.Dataflow
                     CloseAllItems();
                     RaiseCompleted();
                 }
-                IsPipelineClosed = true;
             }
             catch (Exception ex)
             {
                 // ignored
+            }
+            finally
+            {
+                IsPipelineClosed = true;
             }
         }
 
@@ -290,7 +293,11 @@ namespace Selmerel.Transfer.Dataflow
             // step is pending.
             Interlocked.Increment(ref TasksInProgress);
 
-            Task.Factory.StartNew(() => RunStep(task), Cancel);
+            Task.Factory.StartNew(() =>
+            {
+                if (Cancel.IsCancellationRequested) Interlocked.Decrement(ref TasksInProgress);
+                else RunStep(task);
+            });
         }
 
         private void RunStep(IFlowPipelineTask task)
@@ -389,7 +396,7 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            ParallelForEach(Chain.StartingItems.Where(item => !IsFeeder(item))
+            ParallelForEach(Chain.StartingItems.Where(item => !IsFeeder(item) && !FlowFeeders.Any(feeder => feeder != null && ReferenceEquals(feeder.ChainItem, item)))
                 .Select(item => CreateNextTask(item, null)), parallelOptions, RunNonReaderStarters);
 
             
