@@ -33,6 +33,7 @@ namespace Selmerel.Transfer.Dataflow
         public DataflowPipelineRtEvent(RDataflowDocument document)
         {
             Document = document;
+            InputAction = GetInputAction(Document);
         }
 
         private static FlowDocumentItemAction GetInputAction(DataflowDocument document)
@@ -180,7 +181,17 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                var record = Reader.Process();
+                RecordObject record;
+                try
+                {
+                    record = Reader.Process();
+                }
+                catch
+                {
+                    // Returns the token taken for this call, since no record was read.
+                    ProcessTokens.Add(0);
+                    throw;
+                }
 
                 ProcessNextTransaction(record);
             }
@@ -271,9 +282,15 @@ namespace Selmerel.Transfer.Dataflow
                 task.TransactionContext
                     = TransactionContext = new RtTransactionContext(task.Instance, Chain) { InputObject = record };
 
-                TransactionContext[ChainItem.Name].Process(record, 0, null);
-                RunTask(task);
-                task.TransactionContext.CloseAllConnections();
+                try
+                {
+                    TransactionContext[ChainItem.Name].Process(record, 0, null);
+                    RunTask(task);
+                }
+                finally
+                {
+                    task.TransactionContext.CloseAllConnections();
+                }
 
             }
             finally
