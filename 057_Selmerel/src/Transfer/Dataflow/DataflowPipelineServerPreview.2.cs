@@ -154,7 +154,7 @@ namespace Selmerel.Transfer.Dataflow
 			base.OnInitialize();
 
 			CancelToken = JaldaLinContext.CreateTaskTokenSource();
-			StreamWriter = new StreamWriter(new FileStream(FilePath, FileMode.OpenOrCreate, FileAccess.Write), System.Text.Encoding.UTF8);
+			StreamWriter = new StreamWriter(new FileStream(FilePath, FileMode.Create, FileAccess.Write), System.Text.Encoding.UTF8);
 			JsonWriter = new JsonTextWriter(StreamWriter);
 			Serializer = new JsonSerializer();
 		}
@@ -330,7 +330,7 @@ namespace Selmerel.Transfer.Dataflow
 			var filter = new PersistedPreviewRecordFilter
 			{
 				WhereClause = whereClauseString,
-				StartAt = 0,
+				StartAt = startIndex,
 				MaxItems = maxCount,
 				PreviewJobId = _jobId
 			};
@@ -338,12 +338,12 @@ namespace Selmerel.Transfer.Dataflow
 			using var connection = DbInfo.CreateAndOpenConnection();
 			var records = persister.Query(filter, connection);
 			
-			return records.Select(pr =>
+			return records.Select((pr, i) =>
 			{
 				var previewMeta = XmlConverter.XmlToClassObject(pr.Meta, typeof(MetaObject)) as MetaObject;
 				return new PreviewRecord
 				{
-					Index = 0,
+					Index = startIndex + i + 1,
 					Data = ProcessRecord(Convert.FromBase64String(pr.Record), previewMeta),
 					HasError = pr.HasError,
 					Meta = previewMeta
