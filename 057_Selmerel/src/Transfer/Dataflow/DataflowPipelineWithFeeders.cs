@@ -172,7 +172,7 @@ namespace Selmerel.Transfer.Dataflow
                 try
                 {
                     // Checks run cheapest first; any one of them means it is too early to close.
-                    if (AllFeedersStillRunning) return;
+                    if (!AllFeedersCompleted) return;
                     if (JobCancellationTokenSource.IsCancellationRequested) return;
                     if (IsTerminating || IsTerminated) return;
                     if (_Initializing || TasksInProgress > 0 || !IsStartCompleted) return;
@@ -217,9 +217,12 @@ namespace Selmerel.Transfer.Dataflow
                     RaiseCompleted();
                 }
             }
-            catch (Exception)
+            catch (Exception x)
             {
-                // ignored
+                // The error is reported and the run still completes so callers are not left waiting.
+                RaiseUnhandledException(x);
+                if (CanClose())
+                    RaiseCompleted();
             }
         }
 
