@@ -197,8 +197,8 @@ namespace Selmerel.Transfer.Dataflow
                 // per-call state.
                 Parallel.ForEach(remoteFiles, tasks, item =>
                 {
-                    // Every item gets the same localPath, and item.Name is joined onto remotePath.
-                    DownloadFile(FilePath.Combine(remotePath, item.Name), localPath);
+                    // item.Name is the full listed path; each file is saved under localPath by its own name.
+                    DownloadFile(item.Name, FilePath.Combine(localPath, FilePath.GetFileName(item.Name)));
                 });
             }
             catch (AggregateException aex)
