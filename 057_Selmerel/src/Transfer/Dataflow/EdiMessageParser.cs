@@ -11,6 +11,7 @@ internal class EdiMessageParser : RecordParserBase
     private readonly NetMetaObject ErrorMeta;
     private readonly DataflowItemDataEdiParserBuilderBase ItemData;
     private readonly EdiReaderWriterOptions Options;
+    private readonly string ConfiguredSeparators;
 
     public bool ShowErrorCollection => Parser.ShowErrorCollection;
 
@@ -19,6 +20,7 @@ internal class EdiMessageParser : RecordParserBase
     public EdiMessageParser(DataflowItemDataEdiParserBuilderBase parser, IFlowRuntimeContext context) : base(parser, context)
     {
         Options = ((EdiDocumentOptions)parser.Options).CreateRWOptions();
+        ConfiguredSeparators = Options.Separators;
         ItemData = parser;
         TransactionId = parser.Options.Message;
         ErrorMeta = NetMetaCache.GetMeta(typeof(EdiTransactionSetError), "Errors");
@@ -37,6 +39,10 @@ internal class EdiMessageParser : RecordParserBase
         if (!string.IsNullOrEmpty(segmentSeparators))
         {
             Options.Separators = segmentSeparators;
+        }
+        else if (Options.Separators != ConfiguredSeparators)
+        {
+            Options.Separators = ConfiguredSeparators;
         }
 
         //if there is no data to parse, we exit.
