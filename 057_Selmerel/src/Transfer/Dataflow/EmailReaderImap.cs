@@ -339,8 +339,8 @@ internal class EmailReaderImap : EmailReaderBase
             Cc = messageInfo.CC?.ToString(),
             Subject = messageInfo.Subject,
             SentOn = messageInfo.Date?.LocalTime ?? DateTime.MinValue,
-            BodyType = mailMessage.HasBodyHtml ? Html
-                : mailMessage.HasBodyText ? Text
+            BodyType = mailMessage.HasBodyText ? Text
+                : mailMessage.HasBodyHtml ? Html
                 : string.Empty,
             Body = body,
             MessageId = messageInfo.MessageId?.Id,
@@ -369,10 +369,10 @@ internal class EmailReaderImap : EmailReaderBase
                 To = mailMessage.To.ToString(),
                 Cc = mailMessage.CC.ToString(),
                 Subject = mailMessage.Subject,
-                SentOn = mailMessage.Date.LocalTime,
+                SentOn = mailMessage.Date?.LocalTime ?? DateTime.MinValue,
                 BodyType =
-                    mailMessage.HasBodyHtml ? Html
-                    : mailMessage.HasBodyText ? Text
+                    mailMessage.HasBodyText ? Text
+                    : mailMessage.HasBodyHtml ? Html
                     : string.Empty,
                 Body = body,
                 MessageId = mailMessage.MessageId?.Id
