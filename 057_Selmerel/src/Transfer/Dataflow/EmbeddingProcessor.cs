@@ -174,7 +174,7 @@ public class EmbeddingProcessor : AsyncSetProcessorBase, INotifiesCompletion
 
             var value = pageDataType switch
             {
-                DataType.Vector => string.Join(",", obj.Embedding.Select(v => (float)v).ToArray()),
+                DataType.Vector => string.Join(",", obj.Embedding.Select(v => ((float)v).ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray()),
                 DataType.Binary => string.Join(",", GetBinaryEmbeddings(obj.Embedding)),
                 DataType.SVector => string.Join(",", ConvertToSparseVector(obj.Embedding.Select(v => (float)v).ToArray())),
                 DataType.ByteArray => SerializeEmbeddingForSQLite(obj.Embedding),
