@@ -59,6 +59,7 @@ internal class FactInboundMetaBulilder
         LoadLookups.Clear();
 
         var meta       = DimModel.MetaObjects[EntityName];
+        var childMeta  = meta;
         var dbLayout   = new DbLayout();
 
         var fieldsProcessed = new Dictionary<string, IDbMetaElement>();
@@ -107,7 +108,7 @@ internal class FactInboundMetaBulilder
             var parent = DimModel.MetaObjects[rs.ParentObjectName];
             // Only the first field of the relationship is used, so a composite relationship is
             // resolved by its first child element alone.
-            var field = meta.Elements[rs.Fields.Cast<IRelationshipField>().First().ChildElementName];
+            var field = childMeta.Elements[rs.Fields.Cast<IRelationshipField>().First().ChildElementName];
 
             var lookupInfo = parent.DimensionType switch
             {
@@ -133,9 +134,12 @@ internal class FactInboundMetaBulilder
 
                 //Link to Hubs Lookup Mapping ("partial lookups")
                 LoadLookups.Add(lookupInfo);
+                var outerChildMeta = childMeta;
+                childMeta = parent;
                 DimModel.Relationships.GetAllForChildAction(parent.Name)
                         .Select(CreateLookup)
                         .ForEach(lookupInfo.LinkToHubLookups.Add);
+                childMeta = outerChildMeta;
 
                 return lookupInfo;
             }
