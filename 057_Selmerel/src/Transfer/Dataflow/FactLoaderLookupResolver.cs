@@ -32,6 +32,7 @@ namespace Selmerel.Transfer.Dataflow
             Document.Actions
                 .Where(item => item.ItemData is DataflowItemDataFactLoad)
                 .Select(item => item.Name)
+                .ToList()
                 .ForEach(Process);
         }
         
@@ -58,6 +59,7 @@ namespace Selmerel.Transfer.Dataflow
 
             var txnDateField = FactTableItemData.DbFields.FirstOrDefault(item=>item.DataModelRole == DataModelFieldRole.TxnDate);
 
+            FactDateMap = null;
             if (txnDateField   != null)
             {
                 // The maps collection is keyed by "end", for example "Sales.OrderDate" for action
@@ -121,7 +123,7 @@ namespace Selmerel.Transfer.Dataflow
             Document.Maps.Add(new FlowDocumentItemMap
             {
                 Start = info.BusinessKeyMaps[0].Start,
-                End = lookupEntity.Name + "." + parameter.Name
+                End = newItem.Name + ".Input." + parameter.Name
             });
 
             Document.Maps.Add(mapValue);
@@ -161,9 +163,9 @@ namespace Selmerel.Transfer.Dataflow
                     return;
                 }
 
-                // Skipped when the lookup already exposes "$FactDate", so the same end is never
-                // mapped twice.
-                if (dimLookup.InboundMeta.Elements.Contains("$FactDate"))
+                // Skipped when the lookup does not expose "$FactDate", as the map would have no
+                // valid end.
+                if (!dimLookup.InboundMeta.Elements.Contains("$FactDate"))
                 {
                     return;
                 }
@@ -177,7 +179,7 @@ namespace Selmerel.Transfer.Dataflow
                 Document.Maps.Add(new FlowDocumentItemMap
                 {
                     Start = item.Start,
-                    End = lookupEntity.Name + "." + item.End.GetLastNode('.').GetLastNode(separator: '_')
+                    End = dimLookup.Name + "." + item.End.GetLastNode('.').GetLastNode(separator: '_')
                 });
             }
 
@@ -186,7 +188,7 @@ namespace Selmerel.Transfer.Dataflow
 
             Document.Maps.Add(new FlowDocumentItemMap
             {
-                Start = lookupEntity.Name + "." + dimKeyField.Name,
+                Start = dimLookup.Name + "." + dimKeyField.Name,
                 End = info.SurrogateKeyInFactTable ?? ""
             });
 
