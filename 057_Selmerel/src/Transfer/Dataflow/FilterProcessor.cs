@@ -70,6 +70,10 @@ namespace Selmerel.Transfer.Dataflow
 
         private bool MeetsFilter(RuntimeInterpreter interpreter)
         {
+            if (Expression is null)
+            {
+                return true;
+            }
             bool? value = (bool?)Expression.Run(interpreter);
             // A null result counts as not matching, so only an explicit true passes the record.
             return value == true;
