@@ -113,6 +113,13 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
 
         var rootObject = GetOrCreateDefaultDataObject(defaultNetContextEntry);
 
+        if (defaultNetContextEntry.DataObject == null)
+        {
+            var entryIndex = toReturn.Context.IndexOf(defaultNetContextEntry);
+            UpdateInterpreterContext(toReturn, defaultNetContextEntry, rootObject);
+            defaultNetContextEntry = toReturn.Context[entryIndex];
+        }
+
         MergeMetaElements(variablesDataObject, rootObject);
 
         MergeElementValues(variablesDataObject, rootObject);
@@ -201,7 +208,9 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
             {
                 var newDataObject = CreateUpdatedDataObject(target, referencedMeta);
                 UpdateReferencedObject(source, newDataObject, referencedMeta);
+                var entryIndex = interpreter.Context.IndexOf(defaultEntry);
                 UpdateInterpreterContext(interpreter, defaultEntry, newDataObject);
+                defaultEntry = interpreter.Context[entryIndex];
 
                 target = newDataObject;
             }
@@ -214,8 +223,14 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     /// </summary>
     private static CDataObject CreateUpdatedDataObject(CDataObject original, IMetaObject newReference)
     {
+        var referencedCount = original.Meta.Referenced.Count;
         original.Meta.Referenced.Add(newReference);
         var dataObject = new CDataObject(original.Meta);
+
+        for (int i = 0; i < referencedCount; i++)
+        {
+            dataObject.SetReferenced(original.GetReferenced(i), i);
+        }
 
         for (int i = 0; i < original.Meta.Elements.Count; i++)
         {
@@ -239,8 +254,8 @@ public class FlowDocumentContext : FileContext, IMapContext, IHasEmailConnection
     }
 
     /// <summary>
-    /// Replaces the default entry in place so rules see the rebuilt object; the old entry is still
-    /// passed as defaultEntry, which works only while its position stays unchanged.
+    /// Replaces the default entry in place so rules see the rebuilt object; callers take the new
+    /// entry from the same position before replacing it again.
     /// </summary>
     private static void UpdateInterpreterContext(NetInterpreter interpreter, NetContextEntry defaultEntry, CDataObject newDataObject)
     {
