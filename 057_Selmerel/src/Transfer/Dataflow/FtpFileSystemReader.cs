@@ -22,11 +22,14 @@ internal class FtpFileSystemSetProcessor : ReaderSetProcessorBase
 
   protected override IReader CreateReader(IDataflowTask task)
   {
-    // This writes into the shared item data, so the path chosen for one task stays set for every
-    // later reader built from it.
+    // The path chosen for this task is set on the shared item data only while the reader is built;
+    // the reader keeps it and the configured path is then put back.
+    var configuredRemotePath = Data.RemotePath;
     Data.RemotePath = RemotePathMapped(task.Mapped);
 
     IReader reader = new FtpFileSystemReader(Context, Data);
+
+    Data.RemotePath = configuredRemotePath;
 
     return reader;
   }
@@ -73,10 +76,12 @@ internal class FtpFileSystemReader : BaseReader
   private IRemoteFileWrapper _Ftp;
   private FtpFileStruct[] _FtpFileInfos;
   private int _NextRecord;
+  private FilePath _RemotePath;
   public FtpFileSystemReader(IFlowRuntimeContext context, DataflowItemDataSourceFtpFileSystem fileSystem)
   {
     Context = context;
     Data = fileSystem;
+    _RemotePath = fileSystem.RemotePath;
   }
 
   private DataflowItemDataSourceFtpFileSystem Data { get; }
@@ -108,9 +113,9 @@ internal class FtpFileSystemReader : BaseReader
       }
 
       // We explicitly want to fix the remote path as user might have just added it in the UI in Windows format.
-      Data.RemotePath.Path = FixRemotePath(Data.RemotePath.Path) ?? Data.RemotePath.Path;
+      _RemotePath.Path = FixRemotePath(_RemotePath.Path) ?? _RemotePath.Path;
 
-      var fileStructs = _Ftp.GetList(Data.RemotePath.Path, null, Data.SearchInSubdirectories);
+      var fileStructs = _Ftp.GetList(_RemotePath.Path, null, Data.SearchInSubdirectories);
       foreach (var fileStruct in fileStructs)
       {
         // An empty or missing filter keeps every entry; otherwise the entry name must match the
@@ -135,7 +140,7 @@ internal class FtpFileSystemReader : BaseReader
     }
     catch (Exception ex)
     {
-      throw new TransferException(string.Format(Messages.CannotAccessP0_P1.Text, Data.RemotePath.Path, ex.Message), ex, Name);
+      throw new TransferException(string.Format(Messages.CannotAccessP0_P1.Text, _RemotePath.Path, ex.Message), ex, Name);
     }
     finally
     {
