@@ -125,9 +125,9 @@ namespace Selmerel.Transfer.Dataflow
 			// more, the ones in between are skipped.
 			for (int i = 0; i < 9; i++)
 			{
-				HTMLWriter.Write(data[i].ToString() + ",");
+				HTMLWriter.Write(data[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
 			}
-			HTMLWriter.Write(data[data.Count - 1].ToString() + "]\n");
+			HTMLWriter.Write(data[data.Count - 1].ToString(System.Globalization.CultureInfo.InvariantCulture) + "]\n");
 		}
 
 		protected override void AssignOutput()
