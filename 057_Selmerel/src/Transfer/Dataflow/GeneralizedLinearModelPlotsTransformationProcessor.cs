@@ -60,8 +60,8 @@ namespace Selmerel.Transfer.Dataflow
 
 			obj = processed.GetValues().ToArray();
 
-			// The raw task values are embedded, while the handler gets the preprocessed values.
-			HTMLWriter.Write(plotProvider.GetSingleDataRecord((object[])task.Values));
+			// The preprocessed values are embedded, matching the values the handler gets.
+			HTMLWriter.Write(plotProvider.GetSingleDataRecord(obj));
 
 			plotHandler.AssignProperties(obj, GeneralizedLinearModelView, HTMLWriter);
 
