@@ -116,9 +116,8 @@ namespace Selmerel.Transfer.Dataflow
         }
 
         /// <summary>
-        /// Writes a script array of eleven thresholds: the first nine distinct values, then the
-        /// last distinct value. With fewer than ten distinct values the loop indexes past the end
-        /// and throws.
+        /// Writes a script array of thresholds: the first nine distinct values, then the
+        /// last distinct value. With ten or fewer distinct values each is written once.
         /// </summary>
         private void AddSliderData()
         {
@@ -126,7 +125,7 @@ namespace Selmerel.Transfer.Dataflow
             // than sorted order.
             _data = _data.Distinct().ToList();
             HTMLWriter.Write("datas = [");
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < 9 && i < _data.Count - 1; i++)
             {
                 HTMLWriter.Write(_data[i].ToString() + ",");
             }
