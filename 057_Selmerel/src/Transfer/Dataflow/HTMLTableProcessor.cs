@@ -188,11 +188,14 @@ internal class HTMLGenerator
 
         for (int j = 0; j < inputs.Meta.Elements.Count; j++)
         {
-            // Null values produce no cell at all, so later cells shift left and the row can have
-            // fewer cells than the header.
+            // Null values produce an empty cell, so later cells stay under their headers.
             if (inputs[j] != null)
             {
                 result += DATA_CELL + WebUtility.HtmlEncode(inputs[j].ToString()) + Close(DATA_CELL);
+            }
+            else
+            {
+                result += DATA_CELL + Close(DATA_CELL);
             }
             
         }
