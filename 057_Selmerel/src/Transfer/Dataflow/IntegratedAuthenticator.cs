@@ -8,9 +8,9 @@ public class IntegratedAuthenticator : IAuthenticator
 {
     public ValueTask Authenticate(RestClient client, RestRequest request)
     {
-        // The token is added as a parameter named "Bearer" on every request that uses this
+        // The token is added as a bearer Authorization header on every request that uses this
         // authenticator.
-        request.AddParameter("Bearer", JaldaLinContext.AuthToken);
+        request.AddHeader("Authorization", "Bearer " + JaldaLinContext.AuthToken);
         return ValueTask.CompletedTask;
     }
 }
