@@ -40,7 +40,7 @@ namespace Selmerel.Transfer.Dataflow
                 {
                     // In single-record mode the first child record is used when there is one,
                     // otherwise the document itself.
-                    RecordObject obj = document.Children[0].Count > 0 ? (RecordObject)document.Children[0][0] : document;
+                    RecordObject obj = document.Children.Count() > 0 && document.Children[0].Count > 0 ? (RecordObject)document.Children[0][0] : document;
                     output.SetReferenced(obj, 0);
                 }
                 else
