@@ -52,9 +52,9 @@ namespace Selmerel.Transfer.Dataflow
 
             rowValues = processedTask.GetValues().ToArray();
 
-            // The raw task values are written, not the processed record, while the handler
-            // receives the processed values.
-            HTMLWriter.Write(plotProvider.GetSingleDataRecord(task.Values));
+            // The processed record values are written, matching the values the handler
+            // receives.
+            HTMLWriter.Write(plotProvider.GetSingleDataRecord(processedTask.Values));
             plotHandler.AssignProperties(rowValues, LinearRegressionView, HTMLWriter);
             plotProvider.plotPropertiesBase.DataSetCount++;
         }
