@@ -44,7 +44,7 @@ internal abstract class ParameterProcessorBase : ProcessorBase, ISingleProcessor
 	public object Process(string name, object[] args)
 	{
 		// args[0] is the variable name, possibly qualified; only the part after the first dot is
-		// used for error text and for the final write.
+		// used for lookup, read, error text and the final write.
 		string text = args[0] as string;
 		if (string.IsNullOrEmpty(text))
 		{
@@ -52,10 +52,10 @@ internal abstract class ParameterProcessorBase : ProcessorBase, ISingleProcessor
 		}
 		int num = text.IndexOf('.');
 		text = ((num >= 0) ? text.Substring(num + 1) : text);
-		// Lookup and read use the full, unqualified argument, while the write uses the stripped
-		// name; "Vars.Count" reads "Vars.Count" and writes "Count".
-		IMetaElement metaElement = Data.Meta.Elements[(string)args[0]];
-		object value = Data.GetValue((string)args[0]);
+		// Lookup, read and write all use the stripped name; "Vars.Count" reads and writes
+		// "Count".
+		IMetaElement metaElement = Data.Meta.Elements[text];
+		object value = Data.GetValue(text);
 		object obj;
 		switch (name)
 		{
