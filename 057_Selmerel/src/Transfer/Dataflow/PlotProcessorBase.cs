@@ -106,7 +106,7 @@ namespace Selmerel.Transfer.Dataflow
 
         protected override void OnReset()
         {
-            HTMLText = new StringBuilder();
+            HTMLText.Clear();
         }
 
         private void AssignHtmlText(CDataObject output)
@@ -181,12 +181,13 @@ namespace Selmerel.Transfer.Dataflow
             var htmlRendering = (ISupportsHTMLRendering)VisualizationModel;
             if (htmlRendering.SavePlotCheckBox)
             {
-                // A null SavePlotPath skips validation and is passed straight on. Any other path
+                // A null SavePlotPath skips validation and saving. Any other path
                 // must validate as an html target, or the step fails, with its name prefixed to
                 // the message.
                 if (htmlRendering.SavePlotPath != null && !htmlRendering.SavePlotPath.UncPath.ValidatePath(out var errorMessage, "html"))
                     throw new CPException(VisualizationModel.Name + ": " + errorMessage);
-                SaveGraph(htmlRendering.SavePlotPath.Path);
+                if (htmlRendering.SavePlotPath != null)
+                    SaveGraph(htmlRendering.SavePlotPath.Path);
             }
         }
 
