@@ -305,19 +305,25 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			var reader = new DelimitedReader(delimitedLayout, file, Context);
 			reader.Open();
-			while (true)
+			try
 			{
-				// A null record marks the end of the file.
-				var sourceRecord = reader.Process();
-
-				if (sourceRecord == null)
+				while (true)
 				{
-					break;
-				}
+					// A null record marks the end of the file.
+					var sourceRecord = reader.Process();
 
-				PreAnalyticsTestingPlots?.Process(sourceRecord);
+					if (sourceRecord == null)
+					{
+						break;
+					}
+
+					PreAnalyticsTestingPlots?.Process(sourceRecord);
+				}
 			}
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 		}
 
 		/// <summary>
