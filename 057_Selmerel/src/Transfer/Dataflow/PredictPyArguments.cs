@@ -29,13 +29,13 @@ namespace Selmerel.Transfer.Dataflow
 
         public override string ToString()
         {
-            // Values are not quoted, so a path containing spaces splits into several command-line
-            // tokens.
+            // Path values are quoted, so a path containing spaces stays a single command-line
+            // token.
             return
-                $"{PyScriptPath} " +
-                $"-SourceFilePath {SourceFilePath} " +
-                $"-DestinationFilePath {DestinationFilePath} " +
-                $"-SaveModelFilePath {SaveModelFilePath} " +
+                $"\"{PyScriptPath}\" " +
+                $"-SourceFilePath \"{SourceFilePath}\" " +
+                $"-DestinationFilePath \"{DestinationFilePath}\" " +
+                $"-SaveModelFilePath \"{SaveModelFilePath}\" " +
                 $"-ModelType {ModelType}";
         }
     }
