@@ -18,7 +18,7 @@ public class PyScriptPyArguments : PyArgumentsBase
         "filepath= []\nOutputType= []\n\nd = {'filepath':filepath,'OutputType':OutputType}\noutputDataframe = pd.DataFrame( data = d )\n";
 
     public const string OutputDir = "OutputDir =\"{0}\"";
-    public const string PlotOutputDir = "PlotOutputDir <-\"{0}\"";
+    public const string PlotOutputDir = "PlotOutputDir =\"{0}\"";
 
     public const string UserOutputCode =
         "DataframeList = []\nPlotList = []\n\ndef LorlaviaOutput(x, name):\n      DataframeList.append(OutputDir + name + \".csv\")\n      x.to_csv(OutputDir + name + \".csv\", index=False)\n\n\ndef LorlaviaPlot(plt,name):\n      PlotList.append(OutputDir + name + \".png\")\n      plt.savefig(OutputDir + name + \".png\")\n\n\n";
