@@ -138,10 +138,11 @@ namespace Selmerel.Transfer.Dataflow
                 };
 
                 p.Start();
-                // Stdout is read fully before stderr. If the script fills the stderr pipe buffer
-                // while stdout is still open, both processes can block.
+                // Stderr is read in the background while stdout is read, so neither pipe buffer
+                // can fill up and block the script.
+                var errorTask = p.StandardError.ReadToEndAsync();
                 var output = p.StandardOutput.ReadToEnd();
-                error = p.StandardError.ReadToEnd();
+                error = errorTask.Result;
                 p.WaitForExit();
 
                 return error;
