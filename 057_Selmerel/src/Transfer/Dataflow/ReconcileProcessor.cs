@@ -412,6 +412,11 @@ namespace Selmerel.Transfer.Dataflow
                     }
                 } 
                 while (comparisonResult > 0);
+
+                if (comparisonResult < 0)
+                {
+                    list.Add(BuildOutputRecord(leftRecord, null, outputMeta));
+                }
             }
             
             while ((leftRecord = leftReader.Process()) != null)
