@@ -145,10 +145,15 @@ internal class RegressionActionDiffBuilder
 
     private void CompareElements(RecordObject baseline, RecordObject current)
     {
-        // Iterates over the baseline's element count, so the current record must have at least as
-        // many elements.
+        // Iterates over the baseline's element count; a baseline element that the current record
+        // lacks is reported as a value mismatch.
         for (int elementIndex = 0; elementIndex < baseline.Meta.Elements.Count; elementIndex++)
         {
+            if (elementIndex >= current.Meta.Elements.Count)
+            {
+                current.Messages.Add(string.Format(Localizable.Messages.BaselineValuesP0AndCurrentValueP1DoNotMatch.Text, baseline[elementIndex], null), LogMessageType.Error);
+                continue;
+            }
             CompareElementValues(baseline, current, elementIndex);
         }
     }
