@@ -120,12 +120,12 @@ public class RegressionDataflowDocumentDiffBuilder : RegressionDocumentDiffBuild
 
         // These assignments overwrite the overall result, so the last action compared decides
         // between the data and structure flags.
-        if (action.ResultType == DataflowActionRegressionResultType.DataDifferent)
+        if (action.ResultType.HasFlag(DataflowActionRegressionResultType.DataDifferent))
         {
             results.ResultType = DataflowRegressionResultTypes.DataDifferent;
         }
 
-        if (action.ResultType == DataflowActionRegressionResultType.StructureDifferent)
+        if (action.ResultType.HasFlag(DataflowActionRegressionResultType.StructureDifferent))
         {
             results.ResultType = DataflowRegressionResultTypes.ActionStructureDifferent;
         }
