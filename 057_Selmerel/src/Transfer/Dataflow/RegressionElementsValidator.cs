@@ -21,7 +21,7 @@ namespace Selmerel.Transfer.Dataflow
             if (ColumnName == null || regressionEnabledHeaders == null)
                 return null;
 
-            if (regressionEnabledHeaders.ContainsKey(ColumnName) && IsDifferent(BaselineElement, CurrentElement))
+            if (regressionEnabledHeaders.TryGetValue(ColumnName, out bool enabled) && enabled && IsDifferent(BaselineElement, CurrentElement))
             {
                 return CreateErrorRecord();
             }
