@@ -54,8 +54,8 @@ namespace Selmerel.Transfer.Dataflow
                 // are still reached.
                 LoopingRecord = GetRecordWithGreaterElements(CurrentRecord, BaselineRecord);
 
-                // When the two records differ in length, indexing the shorter record past its end
-                // is not guarded here and will throw.
+                // When the two records differ in length, positions past the end of the shorter
+                // record compare as empty.
                 Parallel.For(0, LoopingRecord.Meta.Elements.Count,
                     recordValueIndex =>
                     {
@@ -104,9 +104,9 @@ namespace Selmerel.Transfer.Dataflow
         {
             try
             {
-                // A missing record compares as an empty string, so any non-empty value on the
-                // other side counts as a difference.
-                if (record == null)
+                // A missing record or element compares as an empty string, so any non-empty value
+                // on the other side counts as a difference.
+                if (record == null || index >= record.Meta.Elements.Count)
                     return string.Empty;
 
                 return record.Values[index];
