@@ -120,7 +120,7 @@ namespace Selmerel.Transfer.Dataflow
                               ?? (rightSourceData as DataflowItemDataTreeJoin)?.DbInfo;
 
             // Both inputs have to share a connection; the comparison ignores case.
-            if (!string.Equals( leftDbInfo.GetDetail(true),  ((IHasDbInfo) rightSourceData).DbInfo.GetDetail(true), StringComparison.CurrentCultureIgnoreCase))
+            if (!string.Equals( leftDbInfo.GetDetail(true),  rightDbInfo?.GetDetail(true), StringComparison.CurrentCultureIgnoreCase))
             {
                 throw new TransferException($"{join.Name} : Database connection information is different between join inputs. Database join works only on data within the same database.", join.Name);
             }
