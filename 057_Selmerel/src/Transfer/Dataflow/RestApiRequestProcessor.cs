@@ -159,6 +159,8 @@ namespace  Selmerel.Transfer.Dataflow
                 urlParameters = GetParameters(input);
             }
 
+            _Eof = false;
+
             RecordObject returnVal;
             do
             {
