@@ -39,9 +39,9 @@ namespace Selmerel.Transfer.Dataflow
             ResponseMetaHandler.SetHttpStatusCode(info, (int)Output.HttpStatusCode);
 
             // Set the content if users only want a simple text body.
-            if (!Output.UseBodyText)
+            if (Output.UseBodyText)
             {
-                // In full-response mode the content is read from the parameters record in slot 1
+                // In simple-text mode the content is read from the parameters record in slot 1
                 // and written as the response string.
                 var requestParameters = data.Referenced[1] as RecordObject;
                 string content = ResponseMetaHandler.GetContent(requestParameters);
