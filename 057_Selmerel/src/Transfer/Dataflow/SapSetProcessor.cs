@@ -60,8 +60,8 @@ namespace Selmerel.Transfer.Dataflow
 
         private CDataObject BuildObject()
         {
-            // Function stays null when the first invocation failed before the lookup completed,
-            // and then no record is raised beyond null.
+            // Function is null when the invocation for this task failed, and then no record is
+            // raised beyond null.
             if (Function is null)
             {
                 return null;
@@ -183,12 +183,8 @@ namespace Selmerel.Transfer.Dataflow
 
         private void AddDescendents(CDataObject result, SapBapiFuncParam param)
         {
-            // The outer parameter is passed through but the loop again selects by the record's
-            // table name, so the nested call repeats the same set.
-            foreach (SapBapiFuncParam desParam in Function.Parameters.Where(item => item.ParentTableParameterName == result.Meta.Name))
-            {
-                AddDescendentObjects(result, param, desParam);
-            }
+            // Links only the rows of the given child table to this record.
+            AddDescendentObjects(result, param, param);
         }
 
         private void AddDescendentObjects(CDataObject result, SapBapiFuncParam param, SapBapiFuncParam desParam)
@@ -210,7 +206,7 @@ namespace Selmerel.Transfer.Dataflow
             foreach (CDataObject obj in descendents.FindAll(key))
             {
                 // Recursion descends first so each row is fully linked before being attached.
-                AddDescendents(obj, desParam);
+                AddDescendents(obj);
                 if (desParam.Cardinality == RelationshipCardinality.OneToMany)
                 {
                     // One-to-many rows are appended; otherwise each match overwrites the same
@@ -310,6 +306,7 @@ namespace Selmerel.Transfer.Dataflow
                 // Failures are reported rather than thrown, and Process still raises a completion
                 // for whatever BuildObject returns.
                 RaiseUnhandledException(ex);
+                Function = null;
             }
         }
     }
