@@ -106,9 +106,10 @@ internal class ScatterPlotProcessor : BasicPlotsProcessor
 		if (ScatterProperties.IncludeCategories)
 		{
 			// Index 2 is the category in the three-column layout but the size in the four-column
-			// layouts, so with size the value recorded here is the size.
-			ReplaceNullsAndBlanksByIndex(array, 2);
-			string text = $"{array[2]}";
+			// layouts, where the category sits at index 3.
+			int categoryColumn = ScatterProperties.IncludeSize ? 3 : 2;
+			ReplaceNullsAndBlanksByIndex(array, categoryColumn);
+			string text = $"{array[categoryColumn]}";
 			if (!((CategoricalPlotProperties)ScatterProperties).CategoriesData.Contains(text))
 			{
 				((CategoricalPlotProperties)ScatterProperties).CategoriesData.Add(text);
