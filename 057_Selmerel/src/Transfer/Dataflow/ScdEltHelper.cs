@@ -1101,7 +1101,7 @@ namespace Selmerel.Transfer.Dataflow
                             }
                         }
                     })
-                    .Where(cv => cv != null);
+                    .Where(cv => cv?.Value != null);
             }
         }
 
