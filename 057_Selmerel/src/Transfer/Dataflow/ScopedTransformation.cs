@@ -94,8 +94,8 @@ namespace Selmerel.Transfer.Dataflow
 
 			var groups = ChainItem.GetMapGroupIndexes(referenced).ToArray(); //this will process main group and any mapGroups
 
-			// A length is never negative, so only the mapped branch is reached.
-			if (groups.Length >= 0)
+			// Mapped data goes to its groups; unmapped data passes through to referenced and child objects.
+			if (groups.Length > 0)
 			{ //if anything is mapped process  first then children groups
 				foreach (var i in groups)
 				{
@@ -162,7 +162,7 @@ namespace Selmerel.Transfer.Dataflow
 				}
 				else
 				{
-					this.Scope = anchor.ToStringWithoutDefault(); //default to entire tree
+					this.Scope = Anchor; //default to entire tree
 				}
 			}
 
