@@ -324,10 +324,10 @@ public class ScopedTransformationDocumentProcessorImp
     }
 
     /// <summary>
-    /// This is async void, so its maps are added only after the automap completes and may miss the
-    /// current ApplyDocumentChanges. Exceptions from it are not returned to Process.
+    /// The automap is waited for here, so its maps are queued before the current
+    /// ApplyDocumentChanges. Exceptions from it are returned to Process.
     /// </summary>
-    private async void AddPreviewPassthru(DataflowItemDataScopedContainer pt, FlowDocumentItemAction action)
+    private void AddPreviewPassthru(DataflowItemDataScopedContainer pt, FlowDocumentItemAction action)
     {
         var passthru = new FlowDocumentItemAction("Passthru", "$$Preview");
 
@@ -349,7 +349,7 @@ public class ScopedTransformationDocumentProcessorImp
         };
 
         //generate maps between action and passthru and add paths leaving from scoped container instead
-        var autoMaps = await Document.CancellableAutoMap(properties);
+        var autoMaps = Document.CancellableAutoMap(properties).GetAwaiter().GetResult();
         // Maps are generated from the action, and their sources are then moved to the container.
         foreach (var map in autoMaps.Select(map => new FlowDocumentItemMap(map) { Start = GetScopedContainerPath(pt, map.Start) }))
         {
