@@ -228,8 +228,8 @@ namespace Selmerel.Transfer.Dataflow
 			{
 				var orderable = (ICanDoOrderBy) sourceItem.Action.ItemData;
 
-				// Unspecified order is passed, which VerifyKeyMatch accepts because it only
-				// rejects fields that differ and are explicitly Ascending.
+				// Unspecified order is passed, which VerifyKeyMatch accepts because it treats
+				// Unspecified like Ascending.
 				var elements = sourceElements.Select (item => new SortKey (item, SortOrder.None)).ToArray ();
 
 				var keyString = sourceElements.ToDelimitedString (",");
@@ -261,13 +261,13 @@ namespace Selmerel.Transfer.Dataflow
 		// This method should also consider the fact that the source data may be ordered by a superset of this
 		// item's key fields. For eg:
 		// sourceItem is ordered in key foreach clusteredData, fuzzyGroupId. This item is ordered on clusteredData, which is
-		// a prefix of the sourceItem key. Similarly, the sourceOrder can have more keys than the comparer and
-		// the sourceOrder would still be valid since the remaining sourceOrder items will still be ordered on our comparer keys.
-		// foreach eg sourceItem is ordered on clusteredData,dwid,mdmkey and the this item
-		// comparison key is clusteredData,mdmkey, then the sourceOrder is still perfectly valid to satisfy
-		// the comparer keys.
+		// a prefix of the sourceItem key.
 		private bool VerifyKeyMatch (string[] sourceElements, KeyComparerFlat comparer, SortKey[] keys)
 		{
+			// Comparer key fields without an incoming map cannot be traced to the source order.
+			if (sourceElements.Length < comparer.KeyFieldIndexes.Length)
+				return false;
+
 			// A source order with fewer keys than the comparer can never cover all of the
 			// comparer's key fields.
 			if (keys.Length < comparer.KeyFieldIndexes.Length) // Source order can't satisfy comparer, even if they match since field count doesn't match
@@ -280,7 +280,7 @@ namespace Selmerel.Transfer.Dataflow
 				if (i >= sourceElements.Length)
 					break;
 
-				if (keys[i].FieldName != sourceElements[i] && keys[i].SortOrder != SortOrder.Ascending)
+				if (keys[i].FieldName != sourceElements[i] || (keys[i].SortOrder != SortOrder.Ascending && keys[i].SortOrder != SortOrder.None))
 					return false;
 			}
 
