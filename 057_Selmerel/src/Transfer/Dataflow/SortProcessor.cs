@@ -135,6 +135,11 @@ internal class SortProcessor : ExpressionListSetProcessor, INotifiesCompletion
 
         lock (_Locker)
         {
+            if (IsEndOfInput)
+            {
+                return;
+            }
+
             MarkIsEndOfInput();
 
             if (releaseRecords)
