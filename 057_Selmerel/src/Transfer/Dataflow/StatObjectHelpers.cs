@@ -114,9 +114,8 @@ internal class AggregateTimeSeriesDaily : AggregateTimeSeries
     protected override bool Release(DateTime current)
     {
             var nextDate = current.GetNextDate(DatasetFrequency).Day;
-            var day = DateTime.IsLeapYear(current.Year) ? 366 : 365;
 
-            return nextDate == (current.Day % day) + 1;
+            return nextDate != current.Day;
     }
 }
 internal class AggregateTimeSeriesQuarterly : AggregateTimeSeries
@@ -419,17 +418,18 @@ internal class AggregateOperationMedian : AggregateOperation
     {
         // With an even count, the two middle positions are averaged. For example, a count of 4
         // uses positions 2 and 1.
+        var values = RecordObjects.Select(x => x[index].TryGetDouble() ?? 0).OrderBy(d => d).ToList();
         if (IsEven(RecordCount))
         {
-            var lower = RecordObjects.GetAt(RecordCount / 2)[index];
-            var higher = RecordObjects.GetAt((RecordCount - 1) / 2)[index];
+            var lower = values[RecordCount / 2];
+            var higher = values[(RecordCount - 1) / 2];
 
-            return ((lower.TryGetDouble() ?? 0) + (higher.TryGetDouble() ?? 0)) / 2;
+            return (lower + higher) / 2;
         }
         else
         {
-            var value = RecordObjects.GetAt((RecordCount - 1) / 2)[index];
-            return value.TryGetDouble() ?? 0;
+            var value = values[(RecordCount - 1) / 2];
+            return value;
         }
     }
 
