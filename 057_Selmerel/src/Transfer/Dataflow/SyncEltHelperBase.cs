@@ -726,10 +726,9 @@ internal abstract class SyncEltHelperBase
                 case DataProviderType.Oracle:
                 case DataProviderType.CompositeOracleNet:
                     updateQuery.From = null;
-                    // The class TempTableName is passed here rather than the tempTableName
-                    // argument, so for these providers the join always reads the sync op's own
-                    // temp table when no derived source is set.
-                    updateQuery.Joins.Joins.Add(CreateJoinToTempTable(joinKeys, TempTableName));
+                    // The tempTableName argument is passed here, so for these providers the join
+                    // reads the given source table when no derived source is set.
+                    updateQuery.Joins.Joins.Add(CreateJoinToTempTable(joinKeys, tempTableName));
                     break;
                 default:
                     updateQuery.Joins.Joins.Add(CreateJoinFromTempTable(joinKeys));
