@@ -71,10 +71,10 @@ namespace Selmerel.Transfer.Dataflow
             foreach (var field in DbLayout.Fields.Cast<DbLayoutField>().Where(filter))
             {
                 var next = GetNotEqualDecode(field);
-                // Each field's term is joined with AND, and the whole chain is wrapped in
+                // Each field's term is joined with OR, and the whole chain is wrapped in
                 // parentheses so it can be combined with other conditions without precedence
                 // surprises.
-                expression = expression == null ? next : SqlBinaryOperator.And(expression, next);
+                expression = expression == null ? next : new SqlBinaryOperator(expression, next, SqlBinaryOperatorType.Or);
             }
 
             return expression != null ? SqlExpression.Parantheses(expression) : null;
@@ -122,7 +122,7 @@ namespace Selmerel.Transfer.Dataflow
             foreach (var field in DbLayout.Fields.Cast<DbLayoutField>().Where(filter))
             {
                 var next = GetNotEqualSimilarBinaryOperator(field);
-                expression = expression == null ? next : SqlBinaryOperator.And(expression, next);
+                expression = expression == null ? next : new SqlBinaryOperator(expression, next, SqlBinaryOperatorType.Or);
             }
 
             return expression != null ? SqlExpression.Parantheses(expression) : null;
