@@ -21,7 +21,8 @@ internal abstract class SyncProcessorEltBase : SetProcessorWithTempTableBase
         base.EndOfInput(completedPrecedingActions, endOfInputComplete);
         // Runs after the base call so the temp table has received every record before the SQL
         // reads it.
-        BuildAndRunSqlScripts();
+        if (endOfInputComplete)
+            BuildAndRunSqlScripts();
     }
 
     protected abstract void BuildAndRunSqlScripts();
