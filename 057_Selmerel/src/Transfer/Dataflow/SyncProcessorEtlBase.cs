@@ -17,7 +17,10 @@ internal abstract class SyncProcessorEtlBase : SetProcessorWithTempTableBase
     {
         base.EndOfInput(completedPrecedingActions, endOfInputComplete);
         // The base call completes the temp table first, so PerformSync sees all records.
-        PerformSync();
+        if (endOfInputComplete)
+        {
+            PerformSync();
+        }
     }
 
     protected abstract void PerformSync();
