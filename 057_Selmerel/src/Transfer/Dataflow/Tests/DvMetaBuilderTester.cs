@@ -260,7 +260,7 @@ public class DvMetaBuilderTester : DataModelItemTester
     [Description("Tests link loaded with effectivity satellite")]
     public void TestLinkWithEffectivitySatelliteBuild()
     {
-        // Building "ProductsLink" from this model is expected to add effectivity columns to the
+        // Building "CustomersCitiesLink" from this model is expected to add effectivity columns to the
         // link layout.
         var dvModel = LoadDataModel("NW_Product_DV.Mdl");
 
@@ -280,7 +280,7 @@ public class DvMetaBuilderTester : DataModelItemTester
         // The metadata is again placed ahead of the link key.
         GetNonKeyFields().ForEach(f => expectedDbLayout.Fields.Insert(0, f));
 
-        var builder = new DataVaultInboundMetaBuilder2(dvModel, "ProductsLink");
+        var builder = new DataVaultInboundMetaBuilder2(dvModel, "CustomersCitiesLink");
         var layout = builder.Build();
         DbLayoutAssert.AreEqual(expectedDbLayout, layout);
     }
