@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
@@ -234,7 +235,7 @@ internal class TimeSeriesDiagnosticsRArguments : RArgumentsBase
             $"'MaximumLagsPortest'= {MaximumLags_Portest}," +
             $"'LagrangeMultiplierTestFilePath'= {LagrangeMultiplierTestFilePath}," +
             $"'PerformLagrangeMultiplierTest'= {PerformLagrangeMultiplierTest}," +
-            $"'SignificanceLevelLMtest'= {SignificanceLevel_LMtest}," +
+            $"'SignificanceLevelLMtest'= {SignificanceLevel_LMtest.ToString(CultureInfo.InvariantCulture)}," +
             $"'MaximumLagsLMtest'= {MaximumLags_LMtest}," +
             $"'DurbinWatsonTestFilePath'= {DurbinWatsonTestFilePath}," +
             $"'PerformDurbinWatsonTest'= {PerformDurbinWatsonTest}," +
