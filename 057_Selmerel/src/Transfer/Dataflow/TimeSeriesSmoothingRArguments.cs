@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Selmerel.Core;
 using Selmerel.Transfer;
 
@@ -107,26 +109,27 @@ namespace Selmerel.Transfer.Dataflow
         }
 
         /// <summary>
-        /// The JSON is built by hand. Paths and field names are inserted without escaping, so a
-        /// quote or backslash in them reaches the file as is. Booleans are written as the strings
+        /// The JSON is built by hand. Quotes and backslashes in paths and field names are escaped
+        /// before they reach the file. Booleans are written as the strings
         /// "True"/"False".
         /// </summary>
         private void CreateArgumentsJSON()
         {
-            var argumentsJSON = "{\n" + $"\"Tindex\": {Tindex},\n" + $"\"SourceFilePath\": \"{SourceFilePath}\",\n" +
-                                $"\"DiagnosticsFilePath\": \"{DiagnosticsFilePath}\",\n" + $"\"ReportFittedAndResiduals\": \"{ReportFittedAndResidualValues}\",\n" +
-                                $"\"ReportFittedAndForecast\": \"{ReportFittedAndForecastValues}\",\n" + $"\"FittedAndForecastFilePath\": \"{FittedAndForecastFilePath}\",\n" +
-                                $"\"ReportAdvanceDiagnostics\": \"{ReportAdvanceDiagnostics}\",\n" + $"\"AdvanceDiagnosticsFilePath\": \"{AdvanceDiagnosticsFilePath}\",\n" +
-                                $"\"ReportParameterValues\": \"{ReportParameterValues}\",\n" + $"\"GraphFilePath\": \"{GraphFilePath}\",\n" +
-                                $"\"ParametersFilePath\": \"{ParametersFilePath}\",\n" + $"\"TimeFrequency\": {TimeFrequency},\n" +
-                                $"\"OutofSamplePeriodCount\": {OutofSamplePeriodCount},\n" + $"\"ConfidenceLevelLower\": {ConfidenceLevelLower},\n" +
-                                $"\"ConfidenceLevelUpper\": {ConfidenceLevelUpper},\n" + $"\"VisualizationType\": \"{VisualizationType}\",\n" +
+            var argumentsJSON = "{\n" + $"\"Tindex\": {Tindex},\n" + $"\"SourceFilePath\": \"{EscapeJson(SourceFilePath)}\",\n" +
+                                $"\"DiagnosticsFilePath\": \"{EscapeJson(DiagnosticsFilePath)}\",\n" + $"\"ReportFittedAndResiduals\": \"{ReportFittedAndResidualValues}\",\n" +
+                                $"\"ReportFittedAndForecast\": \"{ReportFittedAndForecastValues}\",\n" + $"\"FittedAndForecastFilePath\": \"{EscapeJson(FittedAndForecastFilePath)}\",\n" +
+                                $"\"ReportAdvanceDiagnostics\": \"{ReportAdvanceDiagnostics}\",\n" + $"\"AdvanceDiagnosticsFilePath\": \"{EscapeJson(AdvanceDiagnosticsFilePath)}\",\n" +
+                                $"\"ReportParameterValues\": \"{ReportParameterValues}\",\n" + $"\"GraphFilePath\": \"{EscapeJson(GraphFilePath)}\",\n" +
+                                $"\"ParametersFilePath\": \"{EscapeJson(ParametersFilePath)}\",\n" + $"\"TimeFrequency\": {TimeFrequency},\n" +
+                                $"\"OutofSamplePeriodCount\": {OutofSamplePeriodCount},\n" + $"\"ConfidenceLevelLower\": {ConfidenceLevelLower.ToString(CultureInfo.InvariantCulture)},\n" +
+                                $"\"ConfidenceLevelUpper\": {ConfidenceLevelUpper.ToString(CultureInfo.InvariantCulture)},\n" + $"\"VisualizationType\": \"{VisualizationType}\",\n" +
                                 $"\"HasSimpleMovingAverageOnly\": \"{HasSimpleMovingAverageOnly}\",\n" + $"\"FieldProperties\": [\n";
 
             using var fileStream = CPFileStream.CreateWrite(ArgumentFilePath);
             using var stream = new StreamWriter(fileStream);
             stream.Write(argumentsJSON);
             int count = 0;
+            int total = ItemData.FieldSmoothingProperties.Count(p => OutputFilePaths.ContainsKey(p.Key));
             // Only fields that have an output path get an entry. FittedAndResidualsFilePaths must
             // hold every key that OutputFilePaths holds, or the indexer throws
             // KeyNotFoundException.
@@ -138,14 +141,13 @@ namespace Selmerel.Transfer.Dataflow
                     stream.Write("{\n");
                     var outputFilePath =  OutputFilePaths[pair.Key];
                     var fittedAndResidualsFilePath = FittedAndResidualsFilePaths[pair.Key];
-                    argumentsJSON = $"\"FieldName\": \"{pair.Key}\",\n" + $"{pair.Value},\n" + $"\"OutputFilePath\": \"{outputFilePath}\",\n" + $"\"FittedAndResidualsFilePath\": \"{fittedAndResidualsFilePath}\"\n";
+                    argumentsJSON = $"\"FieldName\": \"{EscapeJson(pair.Key)}\",\n" + $"{pair.Value},\n" + $"\"OutputFilePath\": \"{EscapeJson(outputFilePath)}\",\n" + $"\"FittedAndResidualsFilePath\": \"{EscapeJson(fittedAndResidualsFilePath)}\"\n";
                     stream.Write(argumentsJSON);
                     stream.Write("}\n");
-                    // The comma is placed by comparing the running count with the total field
-                    // count minus one, not with the number of fields actually written. For
-                    // example, with 3 fields all written, commas follow the first and second
-                    // entries only.
-                    if (count < ItemData.FieldSmoothingProperties.Count - 1)
+                    // The comma is placed by comparing the running count with the number of
+                    // fields actually written. For example, with 3 fields all written, commas
+                    // follow the first and second entries only.
+                    if (count < total)
                     {
                         stream.Write(",\n");
                     }
@@ -153,6 +155,11 @@ namespace Selmerel.Transfer.Dataflow
             }
 
             stream.Write("]\n}\n");
+        }
+
+        private static string EscapeJson(string value)
+        {
+            return value?.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }
