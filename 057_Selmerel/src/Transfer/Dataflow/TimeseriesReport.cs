@@ -201,9 +201,9 @@ public class TimeseriesReport : ExcelReport
         var columns = BuildTimeseriesColumns(measure);
 
         clone.Fields.Clear();
-        // Keeps only the DISCOUNT fields as leading row fields; the measure field is replaced by
+        // Keeps only the GroupBy fields as leading row fields; the measure field is replaced by
         // the generated date columns.
-        clone.Fields.AddRange(fields.Where(item => item.AggregateFunction == AggregateMapFunctionType.DISCOUNT));
+        clone.Fields.AddRange(fields.Where(item => item.AggregateFunction == AggregateMapFunctionType.GroupBy));
         clone.Fields.AddRange(columns.Select(item => item.BuildField()));
         
         if (Style.AddRowTotal)
