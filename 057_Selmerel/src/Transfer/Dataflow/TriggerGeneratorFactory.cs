@@ -90,7 +90,7 @@ namespace Selmerel.Transfer.Dataflow
 
 		protected override string GenerateCreateTrigger(Table cdcTable, ChangeTypes changeType, string name)
 		{
-			var query = $"CREATE OR REPLACE TRIGGER {name} ON {DataTableName} AFTER {GetChangeTypeStr(changeType)}\\n{GetChangeTypeStr(changeType)}";
+			var query = $"CREATE OR REPLACE TRIGGER {name} ON {DataTableName} AFTER {GetChangeTypeStr(changeType)}\\n{GetInsert(cdcTable, changeType)}";
 			return query;
 		}
 
@@ -117,8 +117,8 @@ namespace Selmerel.Transfer.Dataflow
 		/// </summary>
 		protected override string GenerateCreateTrigger(Table cdcTable, ChangeTypes changeType, string name)
 		{
-			var query = string.Format( "CREATE TRIGGER {0} AFTER {2} OF {1} REFERENCING NEW AS {3}\\n{2}",
-				name, DataTableName, GetChangeTypeStr(changeType), GetInsert(cdcTable, changeType));
+			var query = string.Format( "CREATE TRIGGER {0} AFTER {2} OF {1} REFERENCING NEW AS {4}\\n{3}",
+				name, DataTableName, GetChangeTypeStr(changeType), GetInsert(cdcTable, changeType), GetPrefix(changeType));
 			return query;
 		}
 
