@@ -1,6 +1,7 @@
 using Selmerel.Core;
 using Selmerel.Transfer;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 namespace Selmerel.Transfer.Dataflow
 {
@@ -138,8 +139,8 @@ namespace Selmerel.Transfer.Dataflow
             $"'TimeFrequency'= {_TimeFrequency}," +
             $"'EnableConfidenceInterval'= {EnableConfidenceInterval}," +
             $"'OutofSamplePeriodCount'= {OutofSamplePeriodCount}," +
-            $"'ConfidenceLevelLower'= {ConfidenceLevelLower}," +
-            $"'ConfidenceLevelUpper'= {ConfidenceLevelUpper}," +
+            $"'ConfidenceLevelLower'= {ConfidenceLevelLower.ToString(CultureInfo.InvariantCulture)}," +
+            $"'ConfidenceLevelUpper'= {ConfidenceLevelUpper.ToString(CultureInfo.InvariantCulture)}," +
             $"'arimaAROrder'= {arimaAROrder}," +
             $"'arimaDegOfDiffOrder'= {arimaDegOfDiffOrder}," +
             $"'arimaMAOrder'= {arimaMAOrder}," +
