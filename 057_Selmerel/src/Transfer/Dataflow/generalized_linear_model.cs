@@ -127,11 +127,11 @@ namespace Selmerel.Transfer.Dataflow
 		{
 			if (FilePath.FileExists(filePath))
 			{
-				// The list always starts with four empty tables; each found file drops the entry
-				// at index 2 and is put in front, so the list stays at four and files added later
+				// The list always starts with four empty tables; each found file drops the last
+				// entry and is put in front, so the list stays at four and files added later
 				// end up earlier. With all four files present the order is TQO1, TQO2,
-				// TestTrainAnalysis, TQO; a missing file leaves its empty table in place.
-				dataTables.RemoveAt(2);
+				// TestTrainAnalysis, TQO; each missing file leaves one empty table at the end.
+				dataTables.RemoveAt(dataTables.Count - 1);
 				dataTables.Insert(0, filePath.ConvertCSVtoDataTable());
 			}
 		}
