@@ -199,7 +199,7 @@ public class DataflowItemDataAiMatch : DataflowItemDataCodeLookupMap, INeedsSour
     {
         var returnList = new List<string?>();
 
-        var reader = new DelimitedReader(delimitedLayout);
+        using var reader = new DelimitedReader(delimitedLayout);
 
         reader.Options.UseParallelReader = false; // reading single file here, parallel reading not advisable
 
