@@ -40,17 +40,19 @@ public abstract class DataflowItemDataCachedLookupMapDb : DataflowItemDataCached
 
     public override void Verify(string name, FlowDocumentVerifier verifier)
     {
-        // With a shared connection the connection is checked where it is defined, so all checks
-        // below, detached and ReturnAll included, are skipped.
-        if (!verifier.VerifyDbItems || SharingConnection) return;
-        try
+        // With a shared connection the connection is checked where it is defined, so the database
+        // check below is skipped; the detached and ReturnAll checks still run.
+        if (verifier.VerifyDbItems && !SharingConnection)
         {
-            // A provider failure becomes a verifier message rather than stopping verification.
-            DbInfo?.GetProvider().VerifyDatabaseInfo(DbInfo, true);
-        }
-        catch (DbProviderException ex)
-        {
-            verifier.AddMessage(name, ex.Message);
+            try
+            {
+                // A provider failure becomes a verifier message rather than stopping verification.
+                DbInfo?.GetProvider().VerifyDatabaseInfo(DbInfo, true);
+            }
+            catch (DbProviderException ex)
+            {
+                verifier.AddMessage(name, ex.Message);
+            }
         }
 
         if (IsDetached && MultipleMatchesFoundOption == MultipleRecordsFoundOption.ReturnAll)
