@@ -302,8 +302,8 @@ namespace Selmerel.Transfer
 
 			foreach (var fieldValue in PivotFieldValues)
 			{
-				// Counts only values made of whitespace; null or empty values are not counted.
-				if (!string.IsNullOrEmpty(fieldValue) && string.IsNullOrEmpty(fieldValue.Trim()))
+				// Counts values that are null, empty or made only of whitespace.
+				if (string.IsNullOrWhiteSpace(fieldValue))
 				{
 					numberOfEmptyValues++;
 				}
