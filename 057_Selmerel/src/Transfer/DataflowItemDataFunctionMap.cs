@@ -77,9 +77,9 @@ namespace Selmerel.Transfer
         {
             get
             {
-                // While the function has a properties type the stored string is hidden and reads
+                // While the function has no properties type the stored string is hidden and reads
                 // as null.
-                if (PropertiesType != null) return null;
+                if (PropertiesType == null) return null;
                 return _PropertiesValueStr;
             }
             set
