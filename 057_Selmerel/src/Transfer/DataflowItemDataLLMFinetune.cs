@@ -138,9 +138,8 @@ namespace Selmerel.Transfer
             _InboundMeta.Referenced.Add(BuildLLMInputs());
 
             _DisplayMeta.Referenced.Add(BuildLLMInputs());
-            // After this, OutboundMeta finds a null field on every access and runs the whole
-            // rebuild again.
-            _OutboundMeta = null;
+            // The outbound schema publishes the model name field.
+            _OutboundMeta = BuildOutboundMeta();
         }
 
         private MetaObject BuildOutboundMeta()
