@@ -9,8 +9,9 @@ public partial class DataflowItemDataLLMSettings : DataflowItemDataExpressionLis
 {
     public DataflowItemDataLLMSettings()
     {
-        // BuildLayout runs before any property is set, so the layout always follows the default
-        // LLMPropertyKind; a kind outside Inference and Finetune throws here.
+        // BuildLayout runs before any property is set, so the layout starts from the default
+        // LLMPropertyKind and is rebuilt when the kind is changed in the editor; a kind outside
+        // Inference and Finetune throws.
         Layout = BuildLayout();
     }
 
@@ -23,6 +24,12 @@ public partial class DataflowItemDataLLMSettings : DataflowItemDataExpressionLis
 
     [Parameterize(28)]
     public LLMPropertyKind LLMPropertyKind { get; set; }
+
+    protected override void OnParameterValueChanged(IPropertyEditorHelper sender, ParameterPropertyInfo parameter, object newValue, object oldValue)
+    {
+        if (parameter.Name == nameof(LLMPropertyKind))
+            Layout = BuildLayout();
+    }
 
     [Parameterize(31)]
     public string LLMModelName { get; set; }
