@@ -250,6 +250,7 @@ public class DataflowItemDataLlmGeneration
              // invalidates the connection, but it does not reset model selections.
              HandleAiProviderValueChange();
              HandleEvaulationMetrics();
+             SyncModelWithProvider();
           }
 
           // This runs for every parameter change. It only acts when the changed parameter matches
@@ -386,7 +387,7 @@ public class DataflowItemDataLlmGeneration
     {
        // The model id sent to the SDK follows whichever selector changed last. It only changes
        // when the edited field belongs to the active provider and workflow. Switching the provider
-       // alone leaves AiSdkOptions.Model on the previous provider's model.
+       // sets AiSdkOptions.Model from that provider's current selection.
        if (parameter.Name == nameof(SageMakerEndpoint) && WorkflowType == SageMakerModelsEnum.WorkflowType.UseDeployedModels && AiProvider == "SageMaker")
        {
           AiSdkOptions.Model = newValue?.ToString();
@@ -420,6 +421,38 @@ public class DataflowItemDataLlmGeneration
        else if (parameter.Name == nameof(SelectTogetherAiModel) && AiProvider == "TogetherAi")
        {
           AiSdkOptions.Model = TogetherAIModelsEnum.EnumToString(newValue?.ToString());
+       }
+    }
+
+    private void SyncModelWithProvider()
+    {
+       if (AiProvider == "SageMaker" && WorkflowType == SageMakerModelsEnum.WorkflowType.UseDeployedModels)
+       {
+          AiSdkOptions.Model = SageMakerEndpoint;
+          AiSdkOptions.IsEndpoint = true;
+       }
+       else if (AiProvider == "SageMaker" && WorkflowType == SageMakerModelsEnum.WorkflowType.UseJumpStartModels)
+       {
+          AiSdkOptions.Model = Model.ToString();
+          AiSdkOptions.IsEndpoint = false;
+       }
+       else if (AiProvider == "OpenAi")
+       {
+          AiSdkOptions.Model = ModelType == global::ModelType.UseFinetunedModels
+             ? SelectFinetunedModel
+             : OpenAiModelsEnum.EnumToString(BaseModel.ToString());
+       }
+       else if (AiProvider == "Anthropic")
+       {
+          AiSdkOptions.Model = AnthropicModels.ToString();
+       }
+       else if (AiProvider == "LlamaApi")
+       {
+          AiSdkOptions.Model = LlamaApiModelsEnum.EnumToString(LlamaModels.ToString());
+       }
+       else if (AiProvider == "TogetherAi")
+       {
+          AiSdkOptions.Model = TogetherAIModelsEnum.EnumToString(SelectTogetherAiModel.ToString());
        }
     }
 
@@ -480,8 +513,8 @@ public class DataflowItemDataLlmGeneration
         Prompts = template.Prompts;
         CardinalityType = template.CardinalityType;
 
-        // The built metas are not cached here. The cached outbound meta is only rebuilt after
-        // ResetMetas, a rename, or the first access.
+        // The cached metas are cleared so the next access rebuilds them from the new template.
+        ResetMetas();
         BuildOutboundMeta();
     }
 
