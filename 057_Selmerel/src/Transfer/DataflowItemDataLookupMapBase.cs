@@ -10,7 +10,8 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 {
 	/// <summary>
 	/// Bit 1 is set once RaiseErrorForUnmappedValue is assigned and bit 2 once UnmappedValueOption
-	/// is assigned. At 3 both have been set, for example after deserialisation.
+	/// is assigned. At 3 both have been set, for example after deserialisation; 4 once that pair
+	/// has been converted.
 	/// </summary>
 	private int UmPropSet;
 	
@@ -71,9 +72,11 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 
 	private void SetErrorWarningOptions()
 	{
-		// Runs only after both setters have run, so the first setter never sees a half-set pair.
+		// Runs once, after both setters have run, so the first setter never sees a half-set pair
+		// and later edits keep the user's choice.
 		if (UmPropSet != 3)
 			return;
+		UmPropSet = 4;
 
 		if (UnmappedValueErrorWarning != UnmappedValueErrorWarning.None)
 			return;
@@ -85,8 +88,10 @@ public abstract class DataflowItemDataLookupMapBase : DataflowItemDataMapBase, I
 			if (UnmappedValueOption != UnmappedValueOption.None)
 			{
 				if (UnmappedValueOption == UnmappedValueOption.SetToNull)
-					UnmappedValueErrorWarning = UnmappedValueErrorWarning.None;
+					UnmappedValueErrorWarning = UnmappedValueErrorWarning.Warning;
 			}
+			else
+				UnmappedValueErrorWarning = UnmappedValueErrorWarning.Error;
 		}
 	}
 
