@@ -22,9 +22,8 @@ public abstract class DataflowItemDataMultiGroupTransformation : DataflowItemDat
 	{
 		get
 		{
-			// This branch runs only when the cache is already set, and the getter always returns
-			// Layout.Meta.
-			if (_OutboundMeta != null)
+			// Builds the outbound structure on first use and caches it until the design changes.
+			if (_OutboundMeta == null)
 			{
 				var result = new MetaObject(Name);
 
@@ -32,7 +31,7 @@ public abstract class DataflowItemDataMultiGroupTransformation : DataflowItemDat
 				_OutboundMeta = result;
 			}
 
-			return Layout.Meta;
+			return _OutboundMeta;
 		}
 	}
     /// <summary>
