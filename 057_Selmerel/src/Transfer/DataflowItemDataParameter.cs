@@ -185,6 +185,7 @@ namespace Selmerel.Transfer
                     }
                 }
 
+                ResetDataObject();
                 return McpSetStateResponse.CreateSuccess();
             }
             catch (Exception ex)
