@@ -226,7 +226,10 @@ namespace Selmerel.Transfer
             msg.To   = inbound.GetString(nameof(DataflowItemDataSendEmail.To));
 
             msg.Subject  = inbound.GetString(nameof(DataflowItemDataSendEmail.Subject));
-            msg.BodyText = inbound.GetString(nameof(DataflowItemDataSendEmail.Body));
+            if (ItemData.IsBodyHtml)
+                msg.BodyHtml = inbound.GetString(nameof(DataflowItemDataSendEmail.Body));
+            else
+                msg.BodyText = inbound.GetString(nameof(DataflowItemDataSendEmail.Body));
 
             if (!string.IsNullOrWhiteSpace(inbound.GetString(nameof(DataflowItemDataSendEmail.CC))))
                 msg.CC.Add(inbound.GetString(nameof(DataflowItemDataSendEmail.CC)));
