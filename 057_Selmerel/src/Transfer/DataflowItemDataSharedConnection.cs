@@ -68,8 +68,7 @@ namespace Selmerel.Transfer
 		/// <returns></returns>
 		public ServerSharedConnectionInfo CreateSharedConnectionInfo(bool isAuthorizationApplied)
 		{
-			// This clone only carries the shared name; the returned info gets a separate clone
-			// that is taken after the name is set.
+			// This clone carries the shared name and is returned as the info's connection.
 			var dbInfo = DbInfo.CloneWithXmlSerialization();
 			// Sets both the clone's shared name and this item's display name to Name.
 			DisplayName = dbInfo.SharedConnectionName = Name;
@@ -77,7 +76,7 @@ namespace Selmerel.Transfer
 			return new ServerSharedDbConnectionInfo
 			{
 				Name = Name,
-				Connection = DbInfo.CloneWithXmlSerialization(),
+				Connection = dbInfo,
 				IsAuthorizationApplied = isAuthorizationApplied
 			};
 		}
