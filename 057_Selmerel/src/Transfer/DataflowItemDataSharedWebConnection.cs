@@ -33,8 +33,8 @@ namespace Selmerel.Transfer
 		/// <returns></returns>
 		public ServerSharedConnectionInfo CreateSharedConnectionInfo(bool isAuthorizationApplied)
 		{
-			// As with the email connection, the name is set on a clone while the returned info
-			// holds WebInfo itself.
+			// As with the email connection, the name is set on a clone, and the returned info
+			// holds that clone.
 			var ftpConnectInfo = WebInfo.CloneWithXmlSerialization();
 
 			DisplayName = ftpConnectInfo.sharedConnectionName = Name;
@@ -42,7 +42,7 @@ namespace Selmerel.Transfer
 			return new ServerSharedCloudConnectionInfo
 			{
 				Name = Name,
-				Connection = WebInfo,
+				Connection = ftpConnectInfo,
 				IsAuthorizationApplied = isAuthorizationApplied
 			};
 		}
