@@ -346,9 +346,9 @@ public abstract class DataflowItemDataSqlMapWithConditions : DataflowItemDataCac
 	{
 		foreach (var field in Layout.Fields)
 		{
-			if (!layout.Fields.Contains(field.Name))
+			if (!layout.Fields.Contains(field.Name) || field.FieldRoles.HasFlag(FieldRoles.Return))
 			{
-				if (field.FieldRoles.HasFlag(FieldRoles.Input) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
+				if (!layout.Fields.Contains(field.Name) && field.FieldRoles.HasFlag(FieldRoles.Input) && !field.FieldRoles.HasFlag(FieldRoles.Lookup))
 				{
 					layout.Fields.Add(field);
 				}
