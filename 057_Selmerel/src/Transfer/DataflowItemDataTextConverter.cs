@@ -340,7 +340,7 @@ namespace Selmerel.Transfer
 				{
 					verifier.AddError(name, string.Format(Localizable.Messages.FileDoesntExistP0.Text, SourceFilePath.UncPath));
 				}
-				else if (!FilePath.FileExists(SourceFilePath.UncPath))
+				else if (!CloudPath.IsCloudPath(SourceFilePath.UncPath) && !FilePath.FileExists(SourceFilePath.UncPath))
 				{
 					verifier.AddError(name, string.Format(Localizable.Messages.FileDoesntExistP0.Text, SourceFilePath.UncPath));
 				}
