@@ -26,7 +26,7 @@ public abstract class DataflowItemDataWithDualMetaCustom : DataflowItemDataWithD
     /// The first read of any one property builds and caches all three, since BuildMeta assigns
     /// every field before returning.
     /// </summary>
-    public override IMetaObject  InboundMeta  => _inboundMeta ??  (_inboundMeta  = BuildMeta());
+    public override IMetaObject  InboundMeta  { get { if (_inboundMeta == null) BuildMeta(); return _inboundMeta; } }
     public override IMetaObject  OutboundMeta => _outboundMeta ?? (_outboundMeta = BuildMeta());
     public override IMetaObject  DisplayMeta  => _displayMeta ??  (_displayMeta  = BuildMeta());
 
