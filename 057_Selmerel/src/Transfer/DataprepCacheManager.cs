@@ -76,15 +76,18 @@ public class DataprepCacheManager
     {
         // Expired sessions are swept on every lookup, so a lookup for a session idle longer than
         // CacheInstanceExpiration disposes the old cache and returns a fresh one for the same ID.
-        CleanupExpiredCacheInstances();
-        
-        if (!_caches.TryGetValue(cacheId, out var cache))
+        lock (_caches)
         {
-            cache = new AtlScriptCache(cacheId, _options);
-            _caches[cacheId] = cache;
+            CleanupExpiredCacheInstances();
+            
+            if (!_caches.TryGetValue(cacheId, out var cache))
+            {
+                cache = new AtlScriptCache(cacheId, _options);
+                _caches[cacheId] = cache;
+            }
+            
+            return cache;
         }
-        
-        return cache;
     }
     
     /// <summary>
@@ -97,22 +100,25 @@ public class DataprepCacheManager
         var cutoffTime = DateTime.UtcNow.Subtract(_options.CacheInstanceExpiration);
         var expiredCaches = new List<Guid>();
         
-        foreach (var kvp in _caches)
+        lock (_caches)
         {
-            if (kvp.Value.LastUsed < cutoffTime)
+            foreach (var kvp in _caches)
             {
-                expiredCaches.Add(kvp.Key);
+                if (kvp.Value.LastUsed < cutoffTime)
+                {
+                    expiredCaches.Add(kvp.Key);
+                }
             }
-        }
-        
-        // Keys are gathered first and removed in a second loop because removing from a Dictionary
-        // while enumerating it throws.
-        foreach (var cacheId in expiredCaches)
-        {
-            if (_caches.TryGetValue(cacheId, out var cache))
+            
+            // Keys are gathered first and removed in a second loop because removing from a Dictionary
+            // while enumerating it throws.
+            foreach (var cacheId in expiredCaches)
             {
-                cache.Dispose();
-                _caches.Remove(cacheId);
+                if (_caches.TryGetValue(cacheId, out var cache))
+                {
+                    cache.Dispose();
+                    _caches.Remove(cacheId);
+                }
             }
         }
     }
@@ -159,10 +165,13 @@ public class DataprepCacheManager
     public void RemoveCache(Guid cacheId)
     {
         // An unknown ID is ignored, so removing the same ID twice is harmless.
-        if (_caches.TryGetValue(cacheId, out var cache))
+        lock (_caches)
         {
-            cache.Dispose();
-            _caches.Remove(cacheId);
+            if (_caches.TryGetValue(cacheId, out var cache))
+            {
+                cache.Dispose();
+                _caches.Remove(cacheId);
+            }
         }
     }
 
@@ -173,11 +182,14 @@ public class DataprepCacheManager
     {
         // Every cache is disposed before the dictionary is cleared so none is dropped while still
         // holding resources.
-        foreach (var cache in _caches.Values)
+        lock (_caches)
         {
-            cache.Dispose();
+            foreach (var cache in _caches.Values)
+            {
+                cache.Dispose();
+            }
+            _caches.Clear();
         }
-        _caches.Clear();
     }
 
     /// <summary>
@@ -200,7 +212,10 @@ public class DataprepCacheManager
     {
         // This returns a snapshot copy; later changes to the caches do not show up in the returned
         // dictionary.
-        return _caches.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.LastUsed);
+        lock (_caches)
+        {
+            return _caches.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.LastUsed);
+        }
     }
 
     /// <summary>
