@@ -89,11 +89,12 @@ namespace Selmerel.Transfer
         public IEnumerable<ILicensedConnector> DestinationConnectors => new ILicensedConnector[0];
 
         /// <summary>
-        /// Clears only ScriptInfo; a stored ErrorInfo stays until it is overwritten.
+        /// Clears ScriptInfo and any stored ErrorInfo.
         /// </summary>
         private void Reset()
         {
             ScriptInfo = null;
+            ErrorInfo = null;
         }
 
         protected override Type DocumentTransactionType => typeof(DataPrepTransaction);
