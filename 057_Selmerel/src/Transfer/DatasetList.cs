@@ -36,9 +36,9 @@ public class DatasetList : NamedObjectList<DatasetInfo>
         }
         else if (_currentDataset == null)
         {
-            // Before any dataset exists, the first action goes into a new anonymous dataset, not
-            // the shared AnonymousDataset field.
-            _currentDataset = new DatasetInfo(action, Anonymous);
+            // Before any dataset exists, the first action goes into the shared AnonymousDataset
+            // field.
+            _currentDataset = AnonymousDataset;
         }
 
         // The same action is not added twice.
