@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
 {
     /// <summary>
     /// Builder for a date dimension at quarter grain; create, drop and layout use
-    /// DimensionDateQuarter, while the SQL inserts are built from DimensionDate rows.
+    /// DimensionDateQuarter, as do the SQL inserts.
     /// </summary>
     public class DateDimensionQuarterTableBuilder : DateDimensionDateTableBuilder
     {
@@ -115,8 +115,8 @@ namespace Selmerel.Transfer
                 yield return BuildDropTable();
             yield return BuildCreateTable();
 
-            // One insert per day from fromDate through toDate inclusive, so a year gives 365 or
-            // 366 rows, not four.
+            // One insert per three-month step from fromDate through toDate inclusive, so a year
+            // gives four rows.
             foreach (var sqlInsert in AddDates(dim.FromDate, dim.ToDate, dim.FiscalYearStartMonth))
             {
                 yield return sqlInsert;
@@ -149,16 +149,16 @@ namespace Selmerel.Transfer
 
         IEnumerable<SqlInsert> AddDates(DateTime fromDate, DateTime toDate, int fiscalYearStartMonth)
         {
-            var persister = new DbPersister2<DimensionDate>(DbInfo);
+            var persister = new DbPersister2<DimensionDateQuarter>(DbInfo);
             var date = fromDate;
             while (date <= toDate)
             {
-                var model = new DimensionDate(date, fiscalYearStartMonth);
+                var model = new DimensionDateQuarter(date, fiscalYearStartMonth);
                 var insert = persister.BuildInsert(model);
                 insert.Table = new SqlTable(TableInfo);
                 yield return insert;
 
-                date = date.AddDays(1);
+                date = date.AddMonths(3);
             }
         }
     }
