@@ -10,7 +10,7 @@ namespace Selmerel.Transfer
 {
     /// <summary>
     /// Builder for a date dimension at week grain; create, drop and layout use DimensionDateWeek,
-    /// while inserts are built from DimensionDate rows.
+    /// and inserts are built from DimensionDateWeek rows.
     /// </summary>
     public class DateDimensionWeekTableBuilder : DateDimensionDateTableBuilder
     {
@@ -110,7 +110,7 @@ namespace Selmerel.Transfer
                 yield return BuildDropTable();
             yield return BuildCreateTable();
 
-            // One insert per day from fromDate through toDate inclusive, not one per week.
+            // One insert per week from fromDate through toDate inclusive, at its first day in the range.
             foreach (var sqlInsert in AddDates(dim.FromDate, dim.ToDate, dim.FiscalYearStartMonth))
             {
                 yield return sqlInsert;
@@ -155,14 +155,20 @@ namespace Selmerel.Transfer
 
         IEnumerable<SqlInsert> AddDates(DateTime fromDate, DateTime toDate, int fiscalYearStartMonth)
         {
-            var persister = new DbPersister2<DimensionDate>(DbInfo);
+            var persister = new DbPersister2<DimensionDateWeek>(DbInfo);
             var date = fromDate;
+            string lastpk = "";
             while (date <= toDate)
             {
-                var model = new DimensionDate(date, fiscalYearStartMonth);
-                var insert = persister.BuildInsert(model);
-                insert.Table = new SqlTable(TableInfo);
-                yield return insert;
+                var pk = date.Year.ToString() + date.GetWeekOfMonth();
+                if (pk != lastpk)
+                {
+                    lastpk = pk;
+                    var model = new DimensionDateWeek(date, fiscalYearStartMonth);
+                    var insert = persister.BuildInsert(model);
+                    insert.Table = new SqlTable(TableInfo);
+                    yield return insert;
+                }
 
                 date = date.AddDays(1);
             }
