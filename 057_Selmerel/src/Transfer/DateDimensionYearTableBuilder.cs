@@ -9,8 +9,8 @@ using Selmerel.Transfer.UiSupport;
 namespace Selmerel.Transfer
 {
     /// <summary>
-    /// Builder for a date dimension at year grain; create, drop and layout use DimensionDateYear,
-    /// while inserts are built from DimensionDate rows.
+    /// Builder for a date dimension at year grain; create, drop, layout and inserts use
+    /// DimensionDateYear.
     /// </summary>
     public class DateDimensionYearTableBuilder : DateDimensionDateTableBuilder
     {
@@ -109,7 +109,7 @@ namespace Selmerel.Transfer
                 yield return BuildDropTable();
             yield return BuildCreateTable();
 
-            // One insert per day from fromDate through toDate inclusive, not one per year.
+            // One insert per year from fromDate through toDate inclusive.
             foreach (var sqlInsert in AddDates(dim.FromDate, dim.ToDate, dim.FiscalYearStartMonth))
             {
                 yield return sqlInsert;
@@ -142,16 +142,16 @@ namespace Selmerel.Transfer
 
         IEnumerable<SqlInsert> AddDates(DateTime fromDate, DateTime toDate, int fiscalYearStartMonth)
         {
-            var persister = new DbPersister2<DimensionDate>(DbInfo);
+            var persister = new DbPersister2<DimensionDateYear>(DbInfo);
             var date = fromDate;
             while (date <= toDate)
             {
-                var model = new DimensionDate(date, fiscalYearStartMonth);
+                var model = new DimensionDateYear(date, fiscalYearStartMonth);
                 var insert = persister.BuildInsert(model);
                 insert.Table = new SqlTable(TableInfo);
                 yield return insert;
 
-                date = date.AddDays(1);
+                date = date.AddYears(1);
             }
         }
     }
