@@ -472,7 +472,7 @@ namespace Selmerel.Transfer
                 {
                     builder.Append(whereClause);
                 }
-                else if (!ReaderOptions.WhereClause.RemoveChars(' ').ToLower().StartsWith("with("))
+                else if (!whereClause.RemoveChars(' ').ToLower().StartsWith("with("))
                 {
                     var trimmedWhereClause = whereClause.Trim();
 
@@ -483,6 +483,16 @@ namespace Selmerel.Transfer
                         {
                             builder.Append("\nAND  ");
                             builder.Append(trimmedWhereClause[6..]);
+                        }
+                        else if (trimmedWhereClause.ToUpper().StartsWith("ORDER BY "))
+                        {
+                            builder.Append("\n");
+                            builder.Append(trimmedWhereClause);
+                        }
+                        else
+                        {
+                            builder.Append("\nAND  ");
+                            builder.Append(trimmedWhereClause);
                         }
                     }
                     else
