@@ -13,7 +13,7 @@ namespace Selmerel.Transfer;
 public abstract class DbLookupMapperBase : CachedLookupMapperBase
 {
     private readonly object _Locker = new();
-    private bool _RetrievedAll;
+    private volatile bool _RetrievedAll;
 
     public DbLookupMapperBase()
     {
@@ -124,16 +124,14 @@ public abstract class DbLookupMapperBase : CachedLookupMapperBase
         {
             if (_RetrievedAll) return;
 
-            // Set before loading, so a failed load is not retried and later lookups rely on the
-            // cache.
-            _RetrievedAll = true;
-
-            string sql = BuildRetrieveAllSql(provider);
-            if (string.IsNullOrEmpty(sql))
-                throw new TransferException(Localizable.Messages.NoSQLProvidedForLookupRetrieveAll.Text);
-
+            // Set once loading ends, even on failure, so a failed load is not retried and later
+            // lookups rely on the cache.
             try
             {
+                string sql = BuildRetrieveAllSql(provider);
+                if (string.IsNullOrEmpty(sql))
+                    throw new TransferException(Localizable.Messages.NoSQLProvidedForLookupRetrieveAll.Text);
+
                 using (IDbConnection conn = DbInfo.CreateAndOpenConnection())
                 {
                     using (IDbCommand cmd = GetProvider().CreateCommand(sql, conn, DbInfo))
@@ -169,6 +167,10 @@ public abstract class DbLookupMapperBase : CachedLookupMapperBase
             catch (DbProviderException ex)
             {
                 throw new MapperException(ex.Message, ex);
+            }
+            finally
+            {
+                _RetrievedAll = true;
             }
         }
     }
