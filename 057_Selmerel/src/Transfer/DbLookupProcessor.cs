@@ -103,7 +103,7 @@ namespace Selmerel.Transfer
             {
                 var value = parameterValues[i++];
                 // Null parameters become IS comparisons, since "= NULL" never matches in SQL.
-                query.Where.AddBinaryExpression(column.Name, value, value == null ? SqlBinaryOperatorType.Is : SqlBinaryOperatorType.Equal);
+                query.Where.AddBinaryExpression(Transformation.LookupMeta.GetColumnName(column.Name), value, value == null ? SqlBinaryOperatorType.Is : SqlBinaryOperatorType.Equal);
             }
 
             string sql = DbInfo.GenerateSql(query);
