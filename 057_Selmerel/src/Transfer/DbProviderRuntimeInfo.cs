@@ -136,7 +136,7 @@ namespace Selmerel.Transfer
 			// These names are stored on the shared info so that clients can later load the same
 			// provider type by reflection.
 			info.DbProviderClassName = provider?.GetType().FullName;
-			info.DbProviderAssemblyName = provider?.GetType().AssemblyQualifiedName;
+			info.DbProviderAssemblyName = provider?.GetType().Assembly.FullName;
 			info.DataTypes = new DbDataTypeList(Driver.DataTypePrcessor.GetProviderDataTypes());
 			Factory = Driver.Factory;
 			info.IsInstalled = true;
