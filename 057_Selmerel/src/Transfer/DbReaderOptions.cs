@@ -172,7 +172,9 @@ namespace Selmerel.Transfer
                     return;
                 }
 
-                if (!Layout.Fields.ContainsInDbColumn(PartitionKeyField))
+                if (isRelationalDatabase
+                        ? !Layout.Fields.ContainsInDbColumn(PartitionKeyField)
+                        : !Layout.Fields.ContainsInColumn(PartitionKeyField, out _))
                 {
                     context.AddMessage(
                         string.Format(Messages.PartitionKeyFieldP0DoesNotExistInTheLayout.Text, PartitionKeyField));
