@@ -525,9 +525,6 @@ namespace Selmerel.Transfer
         /// </summary>
         protected override void OnCompleteWriting()
         {
-            // The leftover partial batch is written on the calling thread, which may run while the
-            // writer thread is still draining the queue.
-            CallWriteRecords(GetListToWrite());
             // CompleteAdding ends the consumer loop once the queue is empty.
             if (!ArraysToWrite.IsAddingCompleted) ArraysToWrite.CompleteAdding();
 
@@ -537,12 +534,13 @@ namespace Selmerel.Transfer
                 Thread.Sleep(100);
             }
 
-            // Any records added after the first drain are written under the write lock.
+            // The leftover partial batch is written on the calling thread under the write lock,
+            // once the writer thread has finished.
             _ReaderWriterLock.EnterWriteLock();
             try
             {
                 var recordsToWrite = this.GetListToWrite();
-                if (recordsToWrite != null && RecordsToBeWritten.Count > 0)
+                if (recordsToWrite != null && recordsToWrite.Count > 0)
                     WriteRecords(new RecordCollection(recordsToWrite));
 
                 if (RecordsToBeWritten.Count > 0)
