@@ -83,7 +83,8 @@ namespace Selmerel.Transfer
             }
             catch (OperationCanceledException)
             {
-                //connection is close, do not add to pool
+                //do not add to pool, close the connection
+                Provider.CloseConnection(connection);
             }
         }
 
