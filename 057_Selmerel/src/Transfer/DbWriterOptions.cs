@@ -115,8 +115,7 @@ namespace Selmerel.Transfer
         {
             CheckRecordExists = sourceDb.CheckRecordExists;
             RecordExistsAction = sourceDb.RecordExistsAction;
-            // This copy is replaced a few lines later by assigning the source's list directly, so
-            // both options end up sharing one rule list.
+            // Each options instance keeps its own copy of the rule list.
             UpdateConditionRules = new WriteConditionRuleList(sourceDb.UpdateConditionRules);
             RecordDoesNotExistAction = sourceDb.RecordDoesNotExistAction;
             TransactionCommitAction = sourceDb.TransactionCommitAction;
@@ -124,9 +123,6 @@ namespace Selmerel.Transfer
             UsingDataSource = sourceDb.UsingDataSource;
             WriteStrategy = sourceDb.WriteStrategy;
             UpdateBatchSize = sourceDb.UpdateBatchSize;
-            UpdateConditionRules = sourceDb.UpdateConditionRules;
-            // Copying this bool can change InsertOptions; see the UseBulkInsert setter.
-            UseBulkInsert = sourceDb.UseBulkInsert;
         }
 
         internal override void Clear()
