@@ -73,6 +73,7 @@ namespace Selmerel.Transfer
             Layout = sourceDb.Layout;
             CheckForNulls = sourceDb.CheckForNulls;
             UseTransactions = sourceDb.UseTransactions;
+            IsolationLevel = sourceDb.IsolationLevel;
             TransactionCommitAction = sourceDb.TransactionCommitAction;
             UseParallelWrites = sourceDb.UseParallelWrites;
             ParallelWriterCount = sourceDb.ParallelWriterCount;
