@@ -154,9 +154,9 @@ namespace Selmerel.Transfer
 
         private void VerifyTable(VerificationContext context, int contextIndex = -1, object contextType = null)
         {
-            // TableInfo is dereferenced without a null check. The parameterless constructor sets
-            // it, and the copy constructor sets it from a source of the same type.
-            if (string.IsNullOrEmpty(TableInfo.Name))
+            // TableInfo may be null when the copy constructor was given a source of another type;
+            // a null TableInfo is treated as a missing table name.
+            if (string.IsNullOrEmpty(TableInfo?.Name))
             {
                 string message = Localizable.Messages.PleaseSpecifyDestinationTableName.Text;
 
@@ -165,7 +165,7 @@ namespace Selmerel.Transfer
 
             if (CreateNewTable)
             {
-                if (string.IsNullOrEmpty(TableInfo.Name))
+                if (string.IsNullOrEmpty(TableInfo?.Name))
                 {
                     string message = Localizable.Messages.WhenCreateReplaceTableIsSelectedTableNameMustBeProvided.Text;
                     context.Errors.Add(new VerificationMessage(message, "", contextIndex, contextType));
