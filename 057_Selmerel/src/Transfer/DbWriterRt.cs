@@ -18,13 +18,13 @@ namespace Selmerel.Transfer
 			WriterPool = new WriterPool(layout.Name, context, this, context.ProcessorCount);
 		}
 		/// <summary>
-		/// This constructor leaves WriterPool null, so Open would throw on WriterPool.Initialize.
-		/// Close and Terminate tolerate the null.
+		/// This constructor also creates WriterPool, so Open can call WriterPool.Initialize.
 		/// </summary>
 		public DbWriterRt(DbLayout layout, WritePorts[] mappedElements, IFlowRuntimeContext context) : base(layout)
 		{
 			this.Context = context;
 			MappedElements = mappedElements;
+			WriterPool = new WriterPool(layout.Name, context, this, context.ProcessorCount);
 		}
 
 		private WritePorts[] MappedElements { get; set; }
