@@ -115,11 +115,11 @@ public static class ODataUrlAndAqlBuilderTest
         reverseEngineer.ReverseEngineer(tables, 0, 0);
 
 
-        // Each table's layout is built in parallel on the same newModel.
-        Parallel.ForEach(tables, table =>
+        // Each table's layout is built in turn on the same newModel.
+        foreach (var table in tables)
         {
             newModel.BuildADMLayout(newModel.CacheInfo, newModel.Actions[table.Name].Name);
-        });
+        }
         
         return newModel;
     }
