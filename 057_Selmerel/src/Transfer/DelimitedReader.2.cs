@@ -644,7 +644,7 @@ namespace Selmerel.Transfer
 			}
 
 			// RecordText is kept only when parsing fails, so the error can show the raw line.
-			record.RecordText = string.Empty;
+			record.RecordText = null;
 		}
 
 		protected override void ProcessingExpressions(Record record)
