@@ -54,7 +54,7 @@ internal class DelimitedLineReader : ProcessorBase, IEnumerable<DelimitedLine>
 
     /// <summary>
     /// This overload opens the file itself, so it owns the reader and closes it on dispose. The
-    /// other constructors leave the caller's reader open. It never sets IsUtf7.
+    /// other constructors leave the caller's reader open. It sets IsUtf7 like the other constructors.
     /// </summary>
     public DelimitedLineReader(string filePath, EdiReaderWriterOptions options)
     {
@@ -62,6 +62,8 @@ internal class DelimitedLineReader : ProcessorBase, IEnumerable<DelimitedLine>
             CreateReadStream(filePath,null), System.Text.Encoding.GetEncoding(options.EncodingName));
 
         Options = options.BuildDelimitedOptions();
+        EdiOptions = options;
+        IsUtf7 = Options.Encoding == STR_Utf7;
         OwnsReader = true;
     }
 
