@@ -23,7 +23,11 @@ internal class DelimitedTreeReader2 : TreeFileReader
     protected override void SetValues(RecordObject obj, string text)
     {
         var values = new ArrayList();
-        DelimitedReader.BreakAtDelimiters(values, text);
+        var error = DelimitedReader.BreakAtDelimiters(values, text);
+        if (!string.IsNullOrEmpty(error))
+        {
+            throw new ReaderException(error);
+        }
         obj.SetValues(values);
         Reader.ConvertObject(obj);
     }
