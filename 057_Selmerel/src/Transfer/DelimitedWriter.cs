@@ -103,7 +103,7 @@ namespace Selmerel.Transfer
             {
                 // Only the first character of each delimiter is checked, so a multi-character
                 // delimiter is escaped on its first character only.
-                if (c == escapeChar || c == options.FieldDelimiter[0] || c == options.RecordDelimiter[0])
+                if (c == escapeChar || c == (options.FieldDelimiter == "#9" ? '\t' : options.FieldDelimiter[0]) || c == options.RecordDelimiter[0])
                 {
                     outputData.Append(escapeChar);
                 }
