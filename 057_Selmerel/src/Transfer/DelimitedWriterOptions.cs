@@ -41,11 +41,14 @@ namespace Selmerel.Transfer
                 return;
             }
 
-            // Only the delimiters and the quote character are copied. Quote escaping,
-            // AlwaysWriteQuoteChar and BinaryDataFormat keep their defaults in the copy.
+            // The delimiters, quoting, escaping and binary data settings are copied.
             FieldDelimiter = ((DelimitedWriterOptions)source).FieldDelimiter;
             RecordDelimiter = ((DelimitedWriterOptions)source).RecordDelimiter;
             QuoteChar = ((DelimitedWriterOptions)source).QuoteChar;
+            QuoteEscape = ((DelimitedWriterOptions)source).QuoteEscape;
+            FieldEscapeType = ((DelimitedWriterOptions)source).FieldEscapeType;
+            AlwaysWriteQuoteChar = ((DelimitedWriterOptions)source).AlwaysWriteQuoteChar;
+            BinaryDataFormat = ((DelimitedWriterOptions)source).BinaryDataFormat;
         }
 
         [XmlAttribute]
