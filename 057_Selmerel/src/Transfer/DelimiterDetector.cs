@@ -27,7 +27,8 @@ public class DelimiterDetector
     private string[] Lines { get; set; }
 
     /// <summary>
-    /// Returns null when no single-character separator occurs on every sampled line.
+    /// Returns null when no single-character separator occurs on every sampled line with a steady
+    /// column count.
     /// </summary>
     public Delimiters GetDelimiters(string filePath, IFlowContext context = null)
     {
@@ -174,17 +175,8 @@ public class DelimiterDetector
             
             var lines = ReadDelimitedLines(options).ToArray();
 
-            // A consistent candidate is yielded twice here, once from this branch and once below.
-            if (AreLineColumnsCountConstant(lines))
-            {
-                yield return new Delimiters
-                {
-                    Field = options.FieldDelimiter,
-                    Record = options.RecordDelimiter,
-                    QuoteChar = options.QuoteChar,
-                    DelimitedLines = lines
-                };
-            }
+            if (!AreLineColumnsCountConstant(lines))
+                continue;
 
             yield return new Delimiters
             {
@@ -203,11 +195,13 @@ public class DelimiterDetector
     /// </summary>
     private bool AreLineColumnsCountConstant(IEnumerable<DelimitedLine> lines)
     {
-        // Max throws on an empty sequence, so this needs at least one parsed line.
+        // An empty sample gives a count of zero and so counts as inconsistent.
         var maxGroup = lines
             .Select(item => item.Values.Count)
             .GroupBy(item => item)
-            .Max(item => item.Count());
+            .Select(item => item.Count())
+            .DefaultIfEmpty(0)
+            .Max();
 
         return maxGroup > Lines.Length * 0.9;
     }
