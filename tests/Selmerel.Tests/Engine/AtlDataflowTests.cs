@@ -107,6 +107,29 @@ public class AtlDataflowTests
     }
 
     /// <summary>
+    /// FIND ... REPLACE WITH (an apply-to-all action in normal search mode) replaces the find text as it is typed: a
+    /// dot is a dot, not any character.
+    /// </summary>
+    [TestMethod]
+    public void FindAndReplaceReplacesTheTextAsTyped()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var outputPath = Path.Combine(_dir, "out.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Item,Qty\r\nm4.bolt,21\r\n");
+
+        var info = Compile($"READ FILE '{sourcePath}';\nFIND '.' REPLACE WITH '-' FOR Item;\nWRITE DELIMITED '{outputPath}';");
+        Assert.AreEqual(0, info.Messages.Count, string.Join("; ", info.Messages.Select(m => m.Message)));
+        var flow = new DataprepFlowDocument(info.BuildDataflow(), info);
+        flow.Save(flowPath);
+
+        var (status, error) = Run(flow, flowPath);
+
+        Assert.AreEqual(JobStatus.Completed, status, error?.ToString());
+        CollectionAssert.AreEqual(new[] { "Item,Qty", "m4-bolt,21" }, File.ReadAllLines(outputPath));
+    }
+
+    /// <summary>
     /// AtlReadFromFile.BuildInfo reads the file's meta while the script compiles; a file that is not there becomes
     /// the script's error at the path, and the step keeps the dataset before it.
     /// </summary>
