@@ -41,6 +41,8 @@ namespace Selmerel.Transfer.Dataflow
 			}
 
 			var output = BuildOutput(task.Mapped);
+			if(output is null)
+				return;//skip a null output
 			RaiseTaskCompleted(output);
 		}
 	}
