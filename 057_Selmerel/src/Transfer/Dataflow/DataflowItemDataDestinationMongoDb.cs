@@ -550,8 +550,7 @@ namespace Selmerel.Transfer.Dataflow
             }
             if (WritePorts.HasFlag(WritePorts.Upsert))
             {
-                // Upsert, skip and error ports record no index, unlike insert, update and delete.
-                meta.Referenced.Add(BuildMeta("Input_Upsert", WritePorts.Upsert, false));
+                UpsertIndex = meta.Referenced.AddAndReturnIndex(BuildMeta("Input_Upsert", WritePorts.Upsert, false));
             }
             if (WritePorts.HasFlag(WritePorts.Delete))
             {
