@@ -278,6 +278,20 @@ public class DataflowTests
         StringAssert.StartsWith(error?.Message, expected);
     }
 
+    /// <summary>
+    /// A MongoDB destination learns from the chain's destination paths (DataflowChainBuilder) which fields are
+    /// mapped: each path after its step, port and collection nodes, as MongoDbWriterUpdate reads them.
+    /// </summary>
+    [TestMethod]
+    public void AMongoDbDestinationTakesItsMappedFieldsFromTheDestinationPaths()
+    {
+        var dest = new DataflowItemDataDestinationMongoDb { MongoCollectionName = "items" };
+
+        dest.ProcessDestinationPaths(new[] { new ObjectPath("Dest.Input_Update.items.Name"), new ObjectPath("Dest.Input_Update.items.Qty") });
+
+        CollectionAssert.AreEqual(new[] { "Name", "Qty" }, dest.MappedFields);
+    }
+
     [TestMethod]
     public void AMissingSourceFileEndsTheJobWithTheVerifiersError()
     {
