@@ -18,6 +18,8 @@ namespace Selmerel.DataTransfer.REST
         {
             return BuildMetaObject(new RestResponseLayoutOptions()
             {
+                IncludeContentAsString = true,
+                IncludeContentLength = true,
                 IncludeContentType = true,
                 IncludeStatusCode = true,
                 IncludeHttpStatusDescription = true
@@ -25,8 +27,7 @@ namespace Selmerel.DataTransfer.REST
         }
 
         /// <summary>
-        /// The layout built here has no ContentLength element, yet ContentLength is still set
-        /// below; body must not be null because its Length is read.
+        /// Body must not be null because its Length is read.
         /// </summary>
         public static RecordObject BuildErrorDataObject(HttpStatusCode statusCode, string body, string contentType)
         {
