@@ -252,6 +252,7 @@ public class DataflowItemDataRoute : DataflowItemDataRecordTransformation, ISupp
     public override void RemoveObject(string objectPath)
     {
         base.RemoveObject(objectPath.RemoveNode());
+        RebuildMeta();
     }
 
     /// <inheritdoc/>
