@@ -304,6 +304,7 @@ namespace Selmerel.Transfer.Dataflow
         {
             objectPath = objectPath.RemoveNode();
             base.RemoveObject(objectPath);
+            ClearMeta();
         }
 
         public virtual string GetSchemaForAction()
