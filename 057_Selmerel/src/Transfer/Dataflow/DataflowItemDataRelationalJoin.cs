@@ -182,9 +182,7 @@ namespace Selmerel.Transfer.Dataflow
                 SortLeftInput = joinModel.SortLeftInput;
                 SortRightInput = joinModel.SortRightInput;
 
-                // Existing keys are dropped first; the result holds only the valid keys from this
-                // call, so a call where every key is invalid leaves JoinKeys empty.
-                JoinKeys.Clear();
+                // Existing keys are replaced only when every key of this call is valid.
                 var errors = new List<string>();
                 var validJoinKeysToAdd = new List<JoinMergeKey>();
                 if (joinModel.JoinKeys != null)
@@ -217,11 +215,7 @@ namespace Selmerel.Transfer.Dataflow
                     }
                 }
 
-                JoinKeys.AddRange(validJoinKeysToAdd);
-
-
-                // Partial success is still reported as a failure, although the valid keys have
-                // already been stored.
+                // Any rejected key fails the call and leaves the existing keys in place.
                 if (errors.Any())
                 {
                     var payload = new
@@ -233,6 +227,9 @@ namespace Selmerel.Transfer.Dataflow
                     return McpSetStateResponse.CreateFailure(payload, McpStateErrorType.Properties);
 
                 }
+
+                JoinKeys.Clear();
+                JoinKeys.AddRange(validJoinKeysToAdd);
                 return McpSetStateResponse.CreateSuccess(null);
             }
             catch (Exception ex)
