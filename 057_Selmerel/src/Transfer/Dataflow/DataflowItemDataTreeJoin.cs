@@ -197,8 +197,8 @@ namespace Selmerel.Transfer.Dataflow
                         new { ErrorType = "ValidationError", Message = "SetState failed: The provided state does not follow the required schema.", Details = "State object is null or could not be deserialized" },
                         McpStateErrorType.Schema);
                 }
-                // Unlike the relational join, keys are checked before the existing keys are
-                // cleared, but the result is the same: only valid keys remain.
+                // Keys are checked before the existing keys are replaced; any rejected key fails
+                // the call and leaves the existing keys in place.
                 var errors = new List<string>();
                 JoinInDatabase = joinModel.JoinInDatabase;
                 IsCaseSensitive = joinModel.IsCaseSensitive;
@@ -241,9 +241,6 @@ namespace Selmerel.Transfer.Dataflow
                     }
                 }
 
-                JoinKeys.Clear();
-                JoinKeys.AddRange(validJoinKeys);
-
                 var successMessage = BuildSuccessMessage(errors.Count);
 
                 if (errors.Any())
@@ -257,6 +254,9 @@ namespace Selmerel.Transfer.Dataflow
                     return McpSetStateResponse.CreateFailure(payload, McpStateErrorType.Properties);
 
                 }
+
+                JoinKeys.Clear();
+                JoinKeys.AddRange(validJoinKeys);
                 return McpSetStateResponse.CreateSuccess(new
                 {
                     Message = successMessage
