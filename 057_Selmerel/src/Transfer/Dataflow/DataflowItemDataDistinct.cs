@@ -319,7 +319,9 @@ namespace Selmerel.Transfer.Dataflow
                 SortInput = distinctState.SortInput;
                 EnableSortOptimization = distinctState.EnableSortOptimization;
 
-                // Update KeyFieldNames with validation
+                // Update KeyFieldNames with validation; the previous names are put back if any
+                // name is rejected.
+                var previousKeyFieldNames = KeyFieldNames.ToList();
                 KeyFieldNames.Clear();
                 if (distinctState.KeyFieldNames != null)
                 {
@@ -351,6 +353,8 @@ namespace Selmerel.Transfer.Dataflow
 
                 if (validationErrors.Any())
                 {
+                    KeyFieldNames.Clear();
+                    KeyFieldNames.AddRange(previousKeyFieldNames);
                     return McpSetStateResponse.CreateFailure(
                             new
                             {
