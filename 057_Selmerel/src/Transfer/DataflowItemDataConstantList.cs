@@ -86,9 +86,9 @@ namespace Selmerel.Transfer
                         },
                         McpStateErrorType.Properties);
 
-                // The old parameters are cleared before validation, so a state that fails
-                // validation still leaves only the valid entries in place, even though a failure
-                // is returned.
+                // The old parameters are cleared before validation and put back if any entry is
+                // rejected.
+                var previousParameters = Parameters.ToList();
                 Parameters.Clear();
 
                 var validationErrors = new List<string>();
@@ -129,6 +129,12 @@ namespace Selmerel.Transfer
 
                 if (validationErrors.Any())
                 {
+                    Parameters.Clear();
+                    foreach (var previousParameter in previousParameters)
+                    {
+                        Parameters.Add(previousParameter);
+                    }
+
                     return McpSetStateResponse.CreateFailure(
                         new
                         {
