@@ -214,15 +214,25 @@ namespace Selmerel.Transfer.Dataflow
                     return result;
                 }
 
-                var originalState = GetState();
+                var originalState = (DelimitedDestinationActionState)GetState();
 
-                // FilePath must be set before BuildLayout, since the rebuild reads the resolved
-                // path to find the file to inspect.
-                FilePath = actionState.FilePath;
-                FieldDelimiter = actionState.FieldDelimiter;
-                RecordDelimiter = actionState.RecordDelimiter;
-                // A null context makes the file-existence check run without a document context.
-                BuildLayout(null);
+                try
+                {
+                    // FilePath must be set before BuildLayout, since the rebuild reads the resolved
+                    // path to find the file to inspect.
+                    FilePath = actionState.FilePath;
+                    FieldDelimiter = actionState.FieldDelimiter;
+                    RecordDelimiter = actionState.RecordDelimiter;
+                    // A null context makes the file-existence check run without a document context.
+                    BuildLayout(null);
+                }
+                catch
+                {
+                    FilePath = originalState.FilePath;
+                    FieldDelimiter = originalState.FieldDelimiter;
+                    RecordDelimiter = originalState.RecordDelimiter;
+                    throw;
+                }
 
                 return McpSetStateResponse.CreateSuccess();
             }
