@@ -197,7 +197,7 @@ namespace Selmerel.Transfer.Dataflow
 
         /// <summary>
         /// Unlike the delimited stage, unknown JSON members are ignored here because no strict
-        /// settings are used. The current state is also not captured before it is overwritten.
+        /// settings are used. The current state is put back if the layout rebuild throws.
         /// </summary>
         public virtual McpSetStateResponse SetState(string state)
         {
@@ -220,15 +220,30 @@ namespace Selmerel.Transfer.Dataflow
                     return validationResult;
                 }
 
-                // All properties are assigned before BuildLayout so the rebuild sees the new path
-                // and sheet.
-                FilePath = actionState.FilePath;
-                FirstRowContainsHeaders = actionState.FirstRowContainsHeaders;
-                Worksheet = actionState.Worksheet;
-                WriterOptions.StartAddress = actionState.StartAddress;
-                WriterOptions.Append = actionState.Append;
-                WriteToMultipleFiles = actionState.WriteToMultipleFiles;
-                BuildLayout(null);
+                var originalState = (ExcelDestinationActionState)GetState();
+
+                try
+                {
+                    // All properties are assigned before BuildLayout so the rebuild sees the new path
+                    // and sheet.
+                    FilePath = actionState.FilePath;
+                    FirstRowContainsHeaders = actionState.FirstRowContainsHeaders;
+                    Worksheet = actionState.Worksheet;
+                    WriterOptions.StartAddress = actionState.StartAddress;
+                    WriterOptions.Append = actionState.Append;
+                    WriteToMultipleFiles = actionState.WriteToMultipleFiles;
+                    BuildLayout(null);
+                }
+                catch
+                {
+                    FilePath = originalState.FilePath;
+                    FirstRowContainsHeaders = originalState.FirstRowContainsHeaders;
+                    Worksheet = originalState.Worksheet;
+                    WriterOptions.StartAddress = originalState.StartAddress;
+                    WriterOptions.Append = originalState.Append;
+                    WriteToMultipleFiles = originalState.WriteToMultipleFiles;
+                    throw;
+                }
 
                 return McpSetStateResponse.CreateSuccess();
             }
