@@ -310,6 +310,24 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// The assistant's SetState on the delimited source names a file that is missing: the layout rebuild fails, the
+    /// failure is returned, and the source keeps the path it had.
+    /// </summary>
+    [TestMethod]
+    public void ASourceStateWhoseFileCannotBeReadLeavesTheSourcesPathAsItWas()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var document = BuildFlow(sourcePath, Path.Combine(_dir, "out.csv"), Path.Combine(_dir, "Items.df"));
+        var source = (DataflowItemDataSourceDelimited)document.Actions["Source"].ItemData;
+
+        var response = source.SetState(System.Text.Json.JsonSerializer.Serialize(new { FilePath = Path.Combine(_dir, "missing.csv") }));
+
+        Assert.IsFalse(response.IsSuccess);
+        Assert.AreEqual(sourcePath, source.FilePath);
+    }
+
+    /// <summary>
     /// In the graph a workflow job runs, a task's error link ("Run on error", as the designer and the MCP tools
     /// set it) leads to the task that follows on failure.
     /// </summary>
