@@ -292,6 +292,30 @@ public class DataflowTests
         CollectionAssert.AreEqual(new[] { "Name", "Qty" }, dest.MappedFields);
     }
 
+    /// <summary>
+    /// A sequence step set to take its numbers from a table's identity column, with no table chosen yet: the
+    /// verifier ends the job with its "table name must be provided" error.
+    /// </summary>
+    [TestMethod]
+    public void AnIdentitySequenceWithoutATableEndsTheJobWithTheVerifiersError()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var document = BuildFlow(sourcePath, Path.Combine(_dir, "out.csv"), flowPath);
+        var sequence = new FlowDocumentItemAction("SeqGenerator", "Sequence");
+        var sequenceData = (DataflowItemDataSequenceGenerator)sequence.ItemData;
+        sequenceData.DbInfo = CreatePostgreSqlTable("DataflowSequence");
+        ExecuteSql(sequenceData.DbInfo, "DROP TABLE public.\"DataflowSequence\"");
+        sequenceData.SequenceType = SequenceType.IdentityColumn;
+        document.Actions.Add(sequence);
+
+        var (status, error) = Run(document, flowPath);
+
+        Assert.AreEqual(JobStatus.AbortedByUser, status);
+        Assert.AreEqual("Sequence: " + Localizable.Messages.TableNameMustBeProvided.Text, error?.Message);
+    }
+
     [TestMethod]
     public void AMissingSourceFileEndsTheJobWithTheVerifiersError()
     {
