@@ -168,8 +168,8 @@ internal class EmailReaderPop3 : EmailReaderBase
             Subject = messageInfo.Subject,
             MessageId = messageInfo.MessageId?.Id,
             UniqueId = messageInfo.UniqueId,
-            BodyType = mailMessage.HasBodyHtml ? Html
-                : mailMessage.HasBodyText ? Text
+            BodyType = mailMessage.HasBodyText ? Text
+                : mailMessage.HasBodyHtml ? Html
                 : string.Empty,
             Body = body
         };
