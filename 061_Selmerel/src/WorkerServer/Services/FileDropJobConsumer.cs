@@ -193,7 +193,7 @@ public class FileDropJobConsumer(
             // Plain text is preferred over HTML for the body; with neither, the body is an empty
             // string.
             job.EmailBody = !string.IsNullOrEmpty(mailMessage.BodyText) ? mailMessage.BodyText : mailMessage.BodyHtml ?? string.Empty;
-            job.EmailBodyType = mailMessage.HasBodyHtml ? "Html" : mailMessage.HasBodyText ? "Text" : string.Empty;
+            job.EmailBodyType = mailMessage.HasBodyText ? "Text" : mailMessage.HasBodyHtml ? "Html" : string.Empty;
             // A missing date becomes DateTime.MinValue.
             job.EmailSentOn = mailMessage.Date?.LocalTime ?? DateTime.MinValue;
             job.EmailMessageId = mailMessage.MessageId?.Id;
