@@ -126,15 +126,15 @@ internal class PostgreSqlVectorExpressionBuilder : IVectorExpressionBuilder
     private SqlExpression BuildVectorExpression(string columnName, IEnumerable<double> vector,
         SqlBinaryOperatorType oper)
     {
-        // Uses the current culture's number format when joining the vector values.
-        var vectorString = "[" + string.Join(",", vector) + "]";
+        // Joins the vector values in the invariant number format.
+        var vectorString = "[" + string.Join(",", vector.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]";
         return new SqlBinaryOperator(new SqlColumn(columnName), new SqlConstant(vectorString), oper);
     }
 
     private SqlExpression BuildBVectorExpression(string columnName, IEnumerable<double> vector,
         SqlBinaryOperatorType oper)
     {
-        var vectorString = "[" + string.Join(",", vector) + "]";
+        var vectorString = "[" + string.Join(",", vector.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))) + "]";
         var binarizeFunction = new SqlBinarizeFunction(new SqlConstant(vectorString));
         return new SqlBinaryOperator(new SqlColumn(columnName), binarizeFunction, oper);
     }
