@@ -164,8 +164,8 @@ public class AiToolFlowItemDataOutput : DataflowItemDataWithLayout, ISupportsAct
 			// cannot clear all fields.
 			if (parsedState.Fields is { Count: > 0 })
 			{
-				// Fields are cleared before validation, so invalid entries are dropped and valid
-				// ones are still applied even when the call reports errors.
+				// Fields are cleared before validation and put back when any entry is invalid.
+				var originalFields = Layout.Fields.ToArray();
 				Layout.Fields.Clear();
 
 				foreach (var field in parsedState.Fields)
@@ -190,6 +190,12 @@ public class AiToolFlowItemDataOutput : DataflowItemDataWithLayout, ISupportsAct
 					};
 
 					Layout.Fields.Add(newField);
+				}
+
+				if (errors.Any())
+				{
+					Layout.Fields.Clear();
+					Layout.Fields.AddRange(originalFields);
 				}
 			}
 
