@@ -371,4 +371,19 @@ public class DataflowTests
 
         Assert.IsTrue(graph.AllItems["CopyMissing"].FollowingErrorItems.Contains("CopyOnError"));
     }
+
+    /// <summary>
+    /// A Union step asked over SetState to take a list with a blank input name refuses it and keeps the inputs it had.
+    /// </summary>
+    [TestMethod]
+    public void AUnionKeepsItsInputsWhenANewInputListIsRefused()
+    {
+        var union = new DataflowItemDataUnion();
+        union.InputItems.AddRange(new[] { "Orders", "Returns" });
+
+        var response = union.SetState("{\"InputItems\":[\"Sales\",\"\"]}");
+
+        Assert.IsFalse(response.IsSuccess);
+        CollectionAssert.AreEqual(new[] { "Orders", "Returns" }, union.InputItems);
+    }
 }
