@@ -386,4 +386,21 @@ public class DataflowTests
         Assert.IsFalse(response.IsSuccess);
         CollectionAssert.AreEqual(new[] { "Orders", "Returns" }, union.InputItems);
     }
+
+    /// <summary>
+    /// A multi-port write strategy routes by its port indexes in OutboundMeta; reading the display meta for the mapping
+    /// preview leaves them pointing at the same ports.
+    /// </summary>
+    [TestMethod]
+    public void AWriteStrategyKeepsItsPortIndexesAfterTheDisplayMetaIsRead()
+    {
+        var cdc = new DataflowItemDataCdcHash { Name = "Cdc", OutputPortType = WritePortType.OneForEachAction };
+        cdc.Layout.AddField("Id", DataType.Integer);
+        var outbound = cdc.OutboundMeta;
+
+        _ = cdc.DisplayMeta;
+
+        Assert.AreEqual("Output_Insert", outbound.GetReferencedAt(cdc.InsertIndex).Name);
+        Assert.AreEqual("Output_Error", outbound.GetReferencedAt(cdc.ErrorIndex).Name);
+    }
 }
