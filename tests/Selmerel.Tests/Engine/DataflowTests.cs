@@ -403,4 +403,23 @@ public class DataflowTests
         Assert.AreEqual("Output_Insert", outbound.GetReferencedAt(cdc.InsertIndex).Name);
         Assert.AreEqual("Output_Error", outbound.GetReferencedAt(cdc.ErrorIndex).Name);
     }
+
+    /// <summary>
+    /// The regressor positions passed to the time-series model are those of the fields marked as regressors, however
+    /// often the layout is rebuilt.
+    /// </summary>
+    [TestMethod]
+    public void ATimeSeriesModelListsEachRegressorOnceAfterTheLayoutIsRebuilt()
+    {
+        var model = new DataflowItemDataUnivariateTimeSeriesModels();
+        var layout = new RecordLayout();
+        layout.AddField("Date", DataType.Date).IsTimeVariable = true;
+        layout.AddField("Sales", DataType.Decimal).IsResponseVariable = true;
+        layout.AddField("Price", DataType.Decimal).TimeSeriesXReg = true;
+
+        model.GetModifiedLayout(layout);
+        model.GetModifiedLayout(layout);
+
+        CollectionAssert.AreEqual(new[] { 2 }, model.XRegList);
+    }
 }
