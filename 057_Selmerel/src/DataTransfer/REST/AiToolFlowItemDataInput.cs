@@ -665,7 +665,8 @@ namespace Selmerel.DataTransfer.REST
 				// Validate and update action state - validate fields if present
 				if (actionState.Fields != null && actionState.Fields.Count > 0)
 				{
-					// Clear existing fields and add new ones
+					// Clear existing fields and add new ones; the old fields are put back when any entry is invalid
+					var originalFields = Layout.Fields.ToArray();
 					Layout.Fields.Clear();
 
 					foreach (var fieldState in actionState.Fields)
@@ -699,6 +700,12 @@ namespace Selmerel.DataTransfer.REST
 						};
 
 						Layout.Fields.Add(newField);
+					}
+
+					if (validationErrors.Any())
+					{
+						Layout.Fields.Clear();
+						Layout.Fields.AddRange(originalFields);
 					}
 
 					// Sync the parameters after updating fields
