@@ -427,9 +427,8 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            // Starting items that have inbound metadata are not fed by readers, so they run once
-            // here as single tasks.
-            var nonFeederSingletons = Chain.StartingItems.Where(item => !IsFeeder(item));
+            // Starting items that are not fed by readers run once here as single tasks.
+            var nonFeederSingletons = Chain.StartingItems.Where(item => !IsFeeder(item) && !FlowFeeders.Any(feeder => feeder != null && ReferenceEquals(feeder.ChainItem, item)));
 
             var tasks = nonFeederSingletons
                 .Select(item => TaskRunner!.CreateNextTask(item, null));
