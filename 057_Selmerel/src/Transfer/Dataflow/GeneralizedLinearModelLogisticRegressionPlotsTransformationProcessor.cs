@@ -120,10 +120,10 @@ namespace Selmerel.Transfer.Dataflow
 			// Duplicate thresholds are dropped in first-seen order.
 			data = data.Distinct().ToList();
 			HTMLWriter.Write("datas = [");
-			// Writes the first nine distinct values and then the last one, so at least ten
-			// distinct values are needed. With ten values the output is datas = [d0,…,d8,d9]; with
-			// more, the ones in between are skipped.
-			for (int i = 0; i < 9; i++)
+			// Writes the first nine distinct values and then the last one. With ten values the
+			// output is datas = [d0,…,d8,d9]; with more, the ones in between are skipped; with
+			// fewer, each is written once.
+			for (int i = 0; i < 9 && i < data.Count - 1; i++)
 			{
 				HTMLWriter.Write(data[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
 			}
