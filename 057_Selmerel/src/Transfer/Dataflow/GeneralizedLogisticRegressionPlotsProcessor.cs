@@ -127,10 +127,10 @@ namespace Selmerel.Transfer.Dataflow
             HTMLWriter.Write("datas = [");
             for (int i = 0; i < 9 && i < _data.Count - 1; i++)
             {
-                HTMLWriter.Write(_data[i].ToString() + ",");
+                HTMLWriter.Write(_data[i].ToString(System.Globalization.CultureInfo.InvariantCulture) + ",");
             }
 
-            HTMLWriter.Write(_data[^1].ToString() + "]\n");
+            HTMLWriter.Write(_data[^1].ToString(System.Globalization.CultureInfo.InvariantCulture) + "]\n");
         }
 
         protected override void AssignOutput()
