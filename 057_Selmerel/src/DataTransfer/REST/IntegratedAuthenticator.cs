@@ -14,9 +14,8 @@ public class IntegratedAuthenticator : IAuthenticator
 	/// </summary>
 	public ValueTask Authenticate(RestClient client, RestRequest request)
 	{
-		// Adds the app's auth token as a parameter named Bearer, using RestSharp's default
-		// parameter type.
-		request.AddParameter("Bearer", JaldaLinContext.AuthToken);
+		// Adds the app's auth token as a bearer Authorization header.
+		request.AddHeader("Authorization", "Bearer " + JaldaLinContext.AuthToken);
 		return ValueTask.CompletedTask;
 	}
 }
