@@ -109,9 +109,9 @@ namespace Selmerel.DataTransfer.Dataflow
 
         protected override void OnReset()
         {
-            // Only the StringBuilder is replaced here. HTMLWriter was built around the previous
-            // instance, and the temp file is not truncated.
-            HTMLText = new StringBuilder();
+            // Only the StringBuilder is cleared here, so HTMLWriter keeps writing into it; the temp
+            // file is not truncated.
+            HTMLText.Clear();
         }
 
         private void AssignHtmlText(CDataObject output)
@@ -210,14 +210,16 @@ namespace Selmerel.DataTransfer.Dataflow
             var htmlRendering = (ISupportsHTMLRendering)VisualizationModel;
             if (htmlRendering.SavePlotCheckBox)
             {
-                // A null SavePlotPath skips validation, but the Path access in SaveGraph(path)
-                // then still reads it.
+                // A null SavePlotPath skips validation and saving.
                 if (htmlRendering.SavePlotPath != null && !htmlRendering.SavePlotPath.UncPath.ValidatePath(out var message, "html"))
                 {
                     throw new CPException(VisualizationModel.Name + ": " + message);
                 }
 
-                SaveGraph(htmlRendering.SavePlotPath.Path);
+                if (htmlRendering.SavePlotPath != null)
+                {
+                    SaveGraph(htmlRendering.SavePlotPath.Path);
+                }
             }
         }
 
