@@ -230,16 +230,21 @@ namespace Selmerel.Transfer.Dataflow
             var source = new DelimitedReader(delimitedLayout, OutputFiles["ConfusionMatrix"], Context);
             source.Open();
 
-            while (true)
+            try
             {
-                var obj = source.Process();
+                while (true)
+                {
+                    var obj = source.Process();
 
-                if (obj == null) break;
+                    if (obj == null) break;
 
-                DecisionTreePlotsProcessor?.Process(obj);
+                    DecisionTreePlotsProcessor?.Process(obj);
+                }
             }
-
-            source.Close();
+            finally
+            {
+                source.Close();
+            }
 
             DecisionTreePlotsProcessor?.EndOfInput();
         }
