@@ -197,17 +197,22 @@ namespace Selmerel.Transfer.Dataflow
 
             reader.Open();
 
-            while (true)
+            try
             {
-                var record = reader.Process();
+                while (true)
+                {
+                    var record = reader.Process();
 
-                if (record == null)
-                    break;
+                    if (record == null)
+                        break;
                 
-                ContingencyTablePlotsProcessor.Process(record);
+                    ContingencyTablePlotsProcessor.Process(record);
+                }
             }
-
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         private void AssignValuesToOutput()
