@@ -263,17 +263,22 @@ namespace Selmerel.Transfer.Dataflow
 
             reader.Open();
 
-            while (true)
+            try
             {
-                var record = reader.Process();
+                while (true)
+                {
+                    var record = reader.Process();
 
-                if (record == null)
-                    break;
+                    if (record == null)
+                        break;
 
-                AutoMLPlots.Process(record, index);
+                    AutoMLPlots.Process(record, index);
+                }
             }
-
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         /// <summary>
