@@ -164,17 +164,22 @@ namespace Selmerel.Transfer.Dataflow
             var source = new DelimitedReader(delimitedLayout, OutputFiles["OCA"], Context);
             source.Open();
 
-            while (true)
+            try
             {
-                var obj = source.Process();
+                while (true)
+                {
+                    var obj = source.Process();
 
-                // The reader returns null at end of file.
-                if (obj == null) break;
+                    // The reader returns null at end of file.
+                    if (obj == null) break;
 
-                CorrelationAnalysisPlotsProcessor?.Process(obj);
+                    CorrelationAnalysisPlotsProcessor?.Process(obj);
+                }
             }
-
-            source.Close();
+            finally
+            {
+                source.Close();
+            }
 
             CorrelationAnalysisPlotsProcessor?.EndOfInput();
         }
