@@ -174,16 +174,21 @@ namespace Selmerel.Transfer.Dataflow
 
                 // The row counter starts at 1 for each file and is passed along with every record.
                 int rowCounter = 1;
-                while (true)
+                try
                 {
-                    var rec = delimitedReader.Process();
-                    if (rec == null) break;
+                    while (true)
+                    {
+                        var rec = delimitedReader.Process();
+                        if (rec == null) break;
 
-                    _logisticRegressionPlotsProcessor.Process(rec, rowCounter);
-                    rowCounter++;
+                        _logisticRegressionPlotsProcessor.Process(rec, rowCounter);
+                        rowCounter++;
+                    }
                 }
-
-                delimitedReader.Close();
+                finally
+                {
+                    delimitedReader.Close();
+                }
             }
         }
     }
