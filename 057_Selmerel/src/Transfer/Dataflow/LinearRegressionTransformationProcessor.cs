@@ -268,17 +268,22 @@ namespace Selmerel.Transfer.Dataflow
                     LinearRegressionPlotsProcessor?.HTMLWriter.Write(LinearRegressionPlotsProcessor.plotProvider.StartEmbedData());
                 }
 
-                while (true)
+                try
                 {
-                    var rec = delimitedReader.Process();
-                    if (rec == null) break;
+                    while (true)
+                    {
+                        var rec = delimitedReader.Process();
+                        if (rec == null) break;
 
-                    LinearRegressionPlotsProcessor?.Process(rec);
+                        LinearRegressionPlotsProcessor?.Process(rec);
+                    }
+
+                    LinearRegressionPlotsProcessor?.HTMLWriter.Write(LinearRegressionPlotsProcessor.plotProvider.StopEmbedData());
                 }
-
-                LinearRegressionPlotsProcessor?.HTMLWriter.Write(LinearRegressionPlotsProcessor.plotProvider.StopEmbedData());
-
-                delimitedReader.Close();
+                finally
+                {
+                    delimitedReader.Close();
+                }
             }
         }
 
