@@ -227,28 +227,34 @@ namespace Selmerel.Transfer.Dataflow
                     reader.Open();
                     if (dataIndex > 0)
                         _timeSeriesSmoothingSmoothingView.HTMLWriter.Write(_timeSeriesSmoothingSmoothingView.plotProvider.StartEmbedData());
-                    while (HasDateTime)
+                    try
                     {
-                        var record = reader.Process();
-                        if (record == null)
-                            break;
-                        // Rows the script writes beyond the input, such as forecasts, carry "NA"
-                        // as time. Their date is derived one step of the time frequency after the
-                        // previous row.
-                        if ((string)record.Values[0] == "NA")
-                            record.Values[0] = GetNextDate(record.Values, lastdate, TimeSeriesSmoothingModel.TimeFrequencyType);
-                        if (dataIndex > 0)
+                        while (HasDateTime)
                         {
-                            _timeSeriesSmoothingSmoothingView.HTMLWriter.Write(_timeSeriesSmoothingSmoothingView.plotProvider.GetSingleDataRecord(new object[] { "\"" + record.Values[index].ToString().UnEscapeString() + "\"" }));
+                            var record = reader.Process();
+                            if (record == null)
+                                break;
+                            // Rows the script writes beyond the input, such as forecasts, carry "NA"
+                            // as time. Their date is derived one step of the time frequency after the
+                            // previous row.
+                            if ((string)record.Values[0] == "NA")
+                                record.Values[0] = GetNextDate(record.Values, lastdate, TimeSeriesSmoothingModel.TimeFrequencyType);
+                            if (dataIndex > 0)
+                            {
+                                _timeSeriesSmoothingSmoothingView.HTMLWriter.Write(_timeSeriesSmoothingSmoothingView.plotProvider.GetSingleDataRecord(new object[] { "\"" + record.Values[index].ToString().UnEscapeString() + "\"" }));
+                            }
+                            else
+                            {
+                                _timeSeriesSmoothingSmoothingView.Process(record);
+                            }
+                            lastdate = record.Values[0].ToString();
                         }
-                        else
-                        {
-                            _timeSeriesSmoothingSmoothingView.Process(record);
-                        }
-                        lastdate = record.Values[0].ToString();
+                        _timeSeriesSmoothingSmoothingView.HTMLWriter.Write(_timeSeriesSmoothingSmoothingView.plotProvider.StopEmbedData());
                     }
-                    _timeSeriesSmoothingSmoothingView.HTMLWriter.Write(_timeSeriesSmoothingSmoothingView.plotProvider.StopEmbedData());
-                    reader.Close();
+                    finally
+                    {
+                        reader.Close();
+                    }
                     index++;
                 }
                 _timeSeriesSmoothingSmoothingView?.EndOfInput(completedPrecedingActions, endOfInputComplete);
