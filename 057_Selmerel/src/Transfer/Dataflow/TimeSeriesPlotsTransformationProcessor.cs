@@ -128,22 +128,27 @@ namespace Selmerel.Transfer.Dataflow
                 if (count != 0 && TimeSeriesPlotProcessor.plotHandler.ProcessMultipleFiles)
                     TimeSeriesPlotProcessor.StartConsuming();
 
-                while (true)
+                try
                 {
-                    var record = reader.Process();
-                    // A null record marks the end of the current file.
-                    if (record is null)
-                        break;
+                    while (true)
+                    {
+                        var record = reader.Process();
+                        // A null record marks the end of the current file.
+                        if (record is null)
+                            break;
 
-                    TimeSeriesPlotProcessor.Process(record);
+                        TimeSeriesPlotProcessor.Process(record);
+                    }
+
+                    count++;
+
+                    if (TimeSeriesPlotProcessor.plotHandler.ProcessMultipleFiles)
+                        TimeSeriesPlotProcessor.StopConsuming();
                 }
-
-                count++;
-
-                if (TimeSeriesPlotProcessor.plotHandler.ProcessMultipleFiles)
-                    TimeSeriesPlotProcessor.StopConsuming();
-
-                reader.Close();
+                finally
+                {
+                    reader.Close();
+                }
             }
 
             DeleteFiles();
