@@ -135,28 +135,33 @@ namespace Selmerel.Transfer.Dataflow
 					TimeSeriesPlotProcessor.StartConsuming();
 				}
 
-				while (true)
+				try
 				{
-					var processedRecord = reader.Process();
-
-					if (processedRecord is null)
+					while (true)
 					{
-						break;
+						var processedRecord = reader.Process();
+
+						if (processedRecord is null)
+						{
+							break;
+						}
+
+						TimeSeriesPlotProcessor.Process(processedRecord);
 					}
 
-					TimeSeriesPlotProcessor.Process(processedRecord);
+					counter++;
+
+					// Each file's block is closed, including the last one. The plot processor's
+					// EndOfInput writes StopEmbedData once more.
+					if (TimeSeriesPlotProcessor.plotHandler.ProcessMultipleFiles)
+					{
+						TimeSeriesPlotProcessor.StopConsuming();
+					}
 				}
-
-				counter++;
-
-				// Each file's block is closed, including the last one. The plot processor's
-				// EndOfInput writes StopEmbedData once more.
-				if (TimeSeriesPlotProcessor.plotHandler.ProcessMultipleFiles)
+				finally
 				{
-					TimeSeriesPlotProcessor.StopConsuming();
+					reader.Close();
 				}
-
-				reader.Close();
 			}
 
 			// The temporary output files are removed only after all of them are read. An exception
