@@ -197,11 +197,14 @@ public static class RScriptServerHelper
             Process myproc = new Process();
             myproc.StartInfo = process;
             myproc.Start();
+            // Both pipes are read while the script runs, so neither buffer can fill up and block it.
+            var outputTask = myproc.StandardOutput.ReadToEndAsync();
+            var errorTask = myproc.StandardError.ReadToEndAsync();
             myproc.WaitForExit();
             RArguments.DeleteTempFile();
             // Callers get the whole of stdout in OutputString and the whole of stderr in
             // ErrorString.
-            RunRResponse runRResponse = new RunRResponse() { executionType = ExecutionType.InProgress, OutputString = myproc.StandardOutput.ReadToEnd(), ErrorString = myproc.StandardError.ReadToEnd() };
+            RunRResponse runRResponse = new RunRResponse() { executionType = ExecutionType.InProgress, OutputString = outputTask.Result, ErrorString = errorTask.Result };
             return new Response<RunRResponse>() { Result = runRResponse };
         }
         catch (Exception ex)
