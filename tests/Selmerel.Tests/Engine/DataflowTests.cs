@@ -316,6 +316,21 @@ public class DataflowTests
         Assert.AreEqual("Sequence: " + Localizable.Messages.TableNameMustBeProvided.Text, error?.Message);
     }
 
+    /// <summary>
+    /// The HTML table step writes one cell for each field, an empty one for a null value, so every value stays
+    /// under its own header.
+    /// </summary>
+    [TestMethod]
+    public void AnHtmlTableRowKeepsAnEmptyCellForANullValue()
+    {
+        var meta = new MetaObject("Row");
+        foreach (var name in new[] { "Name", "Size", "Qty" })
+            meta.AddElement(name);
+        var row = new RecordObject(meta, new object[] { "bolt", null, "21" });
+
+        Assert.AreEqual("<tr><td>bolt</td><td></td><td>21</td></tr>", new HTMLGenerator().GetRow(row));
+    }
+
     [TestMethod]
     public void AMissingSourceFileEndsTheJobWithTheVerifiersError()
     {
