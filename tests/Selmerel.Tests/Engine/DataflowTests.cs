@@ -437,4 +437,46 @@ public class DataflowTests
 
         CollectionAssert.AreEqual(new[] { 2 }, model.XRegList);
     }
+
+    /// <summary>
+    /// A time-series step aggregating by day (StatObjectHelpers): a record is (Time, Value), the time column first.
+    /// </summary>
+    private static RecordObject TimeSeriesRecord(DateTime time, double value)
+    {
+        var layout = new DelimitedLayout();
+        layout.AddField(new DelimitedLayoutField { Name = "Time", IsInput = true, IsOutput = true, DataType = DataType.Date });
+        layout.AddField(new DelimitedLayoutField { Name = "Value", IsInput = true, IsOutput = true, DataType = DataType.Decimal });
+        return new RecordObject(layout, [time, value]);
+    }
+
+    private class DailyTimeSeries : INeedsTimeSeriesVariable
+    {
+        public bool HasTimeVariable { get; set; } = true;
+        public int Tindex { get; set; }
+        public TimeFrequency TimeFrequencyType { get; set; } = TimeFrequency.Hourly;
+        public TimeFrequency AggregateFrequencyType { get; set; } = TimeFrequency.Daily;
+        public TimeSeriesAggregateType AggregateType { get; set; } = TimeSeriesAggregateType.Sum;
+    }
+
+    [TestMethod]
+    public void HourlyDataAggregatedDailyClosesTheDayAtAMonthsEnd()
+    {
+        var daily = new AggregateTimeSeriesDaily(TimeSeriesAggregateType.Sum, TimeSeriesRecord(new DateTime(2024, 1, 31, 22, 0, 0), 1));
+        daily.SetFrequency(TimeFrequency.Hourly);
+
+        Assert.IsTrue(daily.Execute(new DailyTimeSeries(), TimeSeriesRecord(new DateTime(2024, 1, 31, 23, 0, 0), 2)));
+    }
+
+    [TestMethod]
+    public void TheMedianOfAPeriodIsTheMiddleValueWhateverTheOrderOfArrival()
+    {
+        var seed = TimeSeriesRecord(new DateTime(2024, 1, 1), 5);
+        var median = new AggregateOperationMedian(seed);
+        median.Execute(TimeSeriesRecord(new DateTime(2024, 1, 2), 1), 0);
+        median.Execute(TimeSeriesRecord(new DateTime(2024, 1, 3), 3), 0);
+
+        median.Release(0);
+
+        Assert.AreEqual(3d, seed.GetValue(1));
+    }
 }
