@@ -479,4 +479,46 @@ public class DataflowTests
 
         Assert.AreEqual(3d, seed.GetValue(1));
     }
+
+    /// <summary>
+    /// The job optimizer (SortOptimizationDocumentProcessorImp, run on every dataflow job with optimizations on)
+    /// drops a distinct's in-place sort only where its input already comes ordered on the distinct's key; the flow is
+    /// read back from its saved file, as a job reads it.
+    /// </summary>
+    [TestMethod]
+    public void TheJobOptimizerKeepsADistinctsSortWhenItsInputIsSortedOnAnotherField()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Code\r\nbolt,2\r\nnut,1\r\nbolt,3\r\n");
+        var document = new DataflowDocument();
+        var source = new FlowDocumentItemAction("DelimitedSource", "Source");
+        var sourceData = (DataflowItemDataSourceDelimited)source.ItemData;
+        sourceData.FilePath = sourcePath;
+        sourceData.BuildLayout(new DesignerContext { DocumentContext = new FlowDocumentContext(document, flowPath) });
+        var sort = new FlowDocumentItemAction("Sort", "Sort");
+        var sortData = (DataflowItemDataSort)sort.ItemData;
+        sortData.Layout.AddField("Name", DataType.String);
+        sortData.Layout.AddField("Code", DataType.String);
+        sortData.SortKeys.Add(new SortKey("Code"));
+        var distinct = new FlowDocumentItemAction("Distinct", "Distinct");
+        var distinctData = (DataflowItemDataDistinct)distinct.ItemData;
+        distinctData.Layout.AddField("Name", DataType.String);
+        distinctData.Layout.AddField("Code", DataType.String);
+        distinctData.KeyFieldNames.Add("Name");
+        distinctData.SortInput = true;
+        distinctData.EnableSortOptimization = true;
+        document.Actions.Add(source);
+        document.Actions.Add(sort);
+        document.Actions.Add(distinct);
+        foreach (var (start, end) in new[] { ("Source.Name", "Sort.Name"), ("Source.Code", "Sort.Code"), ("Sort.Name", "Distinct.Name"), ("Sort.Code", "Distinct.Code") })
+            document.Maps.Add(new FlowDocumentItemMap { Start = start, End = end });
+
+        document.Save(flowPath);
+        var loaded = (DataflowDocument)FlowDocument.Load(flowPath);
+
+        new SortOptimizationDocumentProcessorImp(loaded, new Job(loaded, flowPath)).Process();
+
+        Assert.IsTrue(((DataflowItemDataDistinct)loaded.Actions["Distinct"].ItemData).SortInput);
+    }
 }
