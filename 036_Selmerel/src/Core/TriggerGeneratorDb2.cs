@@ -8,16 +8,15 @@ class TriggerGeneratorDb2 : CdcTriggerGenerator
 
     protected override string GenerateCreateTrigger(Table cdcTable, ChangeTypes2 changeType, string name)
     {
-        // The {3} placeholder has no matching argument, so string.Format throws a FormatException
-        // here.
         var trigger = "CREATE TRIGGER {0} " +
-                      "AFTER {2} OF {1} REFERENCING NEW AS {3}\\n" +
-                      "{2}";
+                      "AFTER {2} OF {1} REFERENCING NEW AS {4}\\n" +
+                      "{3}";
         return string.Format(trigger, 
             name, 
             DataTableName, 
             GetChangeTypeStr(changeType),
-            GetInsert(cdcTable, changeType));
+            GetInsert(cdcTable, changeType),
+            GetPrefix(changeType));
     }
 
     /// <summary>
