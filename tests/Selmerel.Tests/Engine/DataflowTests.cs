@@ -521,4 +521,29 @@ public class DataflowTests
 
         Assert.IsTrue(((DataflowItemDataDistinct)loaded.Actions["Distinct"].ItemData).SortInput);
     }
+
+    /// <summary>
+    /// A pushdown sync updates a stored row when any compared field changed: the condition that
+    /// SyncEltNotEqualBuilder puts in the UPDATE's WHERE (here as the MySQL generator writes it) joins the
+    /// fields' terms with OR.
+    /// </summary>
+    [TestMethod]
+    public void ASyncUpdateConditionHoldsWhenAnyOneComparedFieldDiffers()
+    {
+        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
+            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
+            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.MySql);
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.MySql };
+        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
+        var layout = new DbLayout();
+        layout.Fields.Add(new DbLayoutField { Name = "A", ColumnName = "A", DataType = DataType.String });
+        layout.Fields.Add(new DbLayoutField { Name = "B", ColumnName = "B", DataType = DataType.String });
+        var query = new SqlQuery("Rows", "m");
+        query.Select.AddColumn("A", "m", null);
+        query.Where.AddExpression(new SyncEltNotEqualBuilder(layout, dbInfo.GetProvider(), "t", "m").Build(_ => true));
+
+        var sql = dbInfo.CreateSqlCodeGenerator(query).GenerateSql();
+
+        StringAssert.Contains(sql, "(DECODE(`t`.`A`, `m`.`A`, 0, 1) = 1 OR DECODE(`t`.`B`, `m`.`B`, 0, 1) = 1)");
+    }
 }
