@@ -546,4 +546,27 @@ public class DataflowTests
 
         StringAssert.Contains(sql, "(DECODE(`t`.`A`, `m`.`A`, 0, 1) = 1 OR DECODE(`t`.`B`, `m`.`B`, 0, 1) = 1)");
     }
+
+    /// <summary>
+    /// A time-series report keeps the layout's group-by fields as its leading row fields and replaces the summed
+    /// measure with one column per period.
+    /// </summary>
+    [TestMethod]
+    public void ATimeseriesReportKeepsItsGroupByFieldsAsRowFields()
+    {
+        var layout = new ExcelLayout();
+        layout.Fields.Add(new ExcelLayoutField { Name = "Region", DataType = DataType.String, AggregateFunction = AggregateMapFunctionType.GroupBy });
+        layout.Fields.Add(new ExcelLayoutField { Name = "OrderDate", DataType = DataType.Date });
+        layout.Fields.Add(new ExcelLayoutField { Name = "Amount", DataType = DataType.Real, AggregateFunction = AggregateMapFunctionType.Sum });
+        var report = new TimeseriesReport
+        {
+            TimeUnit = TimeUnit.Month, StartDate = new DateTime(1997, 1, 1), EndDate = new DateTime(1997, 3, 31), DateField = "OrderDate"
+        };
+        report.Style.AddRowTotal = false;
+
+        var built = report.BuildLayout(layout);
+
+        CollectionAssert.AreEqual(new[] { "Region", "Jan_1997", "Feb_1997", "Mar_1997" },
+            built.Fields.Cast<BaseField>().Select(f => f.Name).ToArray());
+    }
 }
