@@ -569,4 +569,28 @@ public class DataflowTests
         CollectionAssert.AreEqual(new[] { "Region", "Jan_1997", "Feb_1997", "Mar_1997" },
             built.Fields.Cast<BaseField>().Select(f => f.Name).ToArray());
     }
+
+    /// <summary>
+    /// The time-series smoothing step writes the R script's argument file as JSON that parses, with one entry for
+    /// each smoothed field.
+    /// </summary>
+    [TestMethod]
+    public void TheSmoothingArgumentFileForTwoFieldsIsValidJson()
+    {
+        var item = new DataflowItemDataTimeSeriesSmoothing();
+        foreach (var field in new[] { "Sales", "Units" })
+            item.FieldSmoothingProperties.Add(new CustomKeyValuePair<string, TimeSeriesSmoothingProperties> { Key = field, Value = new SimpleMovingAverageProperties() });
+        var arguments = new TimeSeriesSmoothingRArguments
+        {
+            ItemData = item,
+            ArgumentFilePath = Path.Combine(_dir, "args.json"),
+            OutputFilePaths = new() { ["Sales"] = Path.Combine(_dir, "sales.csv"), ["Units"] = Path.Combine(_dir, "units.csv") },
+            FittedAndResidualsFilePaths = new() { ["Sales"] = Path.Combine(_dir, "sales_fr.csv"), ["Units"] = Path.Combine(_dir, "units_fr.csv") }
+        };
+
+        _ = arguments.ToString();
+
+        using var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(arguments.ArgumentFilePath));
+        Assert.AreEqual(2, json.RootElement.GetProperty("FieldProperties").GetArrayLength());
+    }
 }
