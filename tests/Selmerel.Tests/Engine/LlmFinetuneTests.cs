@@ -22,6 +22,17 @@ public class LlmFinetuneTests
     }
 
     [TestMethod]
+    public void TheStepPublishesTheModelNameAsItsOutput()
+    {
+        var step = new DataflowItemDataLLMFinetune { ActionRole = FlowActionRole.Transformation };
+
+        var output = step.OutboundMeta;
+
+        Assert.IsNotNull(output);
+        CollectionAssert.AreEqual(new[] { "ModelName" }, output.Elements.Cast<Selmerel.Core.IMetaElement>().Select(e => e.Name).ToArray());
+    }
+
+    [TestMethod]
     public void ASourceFileOfExactlyOneMebibyteIsUploadedAsOneChunkOfOne()
     {
         // The training source goes up in 1 MiB chunks (LLMManager.UploadSourceToCloud), each naming the total count.
