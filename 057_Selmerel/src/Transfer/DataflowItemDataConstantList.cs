@@ -145,6 +145,7 @@ namespace Selmerel.Transfer
                         McpStateErrorType.Properties);
                 }
 
+                ResetDataObject();
                 return McpSetStateResponse.CreateSuccess();
             }
             catch (Exception ex)
