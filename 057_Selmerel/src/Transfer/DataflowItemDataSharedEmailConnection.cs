@@ -30,8 +30,7 @@ namespace Selmerel.Transfer
 		/// <returns></returns>
 		public ServerSharedConnectionInfo CreateSharedConnectionInfo(bool isAuthorizationApplied)
 		{
-			// The clone gets the shared name, but the returned info holds the original
-			// EmailConnectInfo, so that name does not reach the returned connection.
+			// The clone gets the shared name, and the returned info holds that clone.
 			var emailConnectInfo = EmailConnectInfo.CloneWithXmlSerialization();
 
 			// Also sets this item's display name to Name.
@@ -40,7 +39,7 @@ namespace Selmerel.Transfer
 			return new ServerSharedEmailConnectionInfo
 			{
 				Name = Name,
-				Connection = EmailConnectInfo,
+				Connection = emailConnectInfo,
 				IsAuthorizationApplied = isAuthorizationApplied
 			};
 		}
