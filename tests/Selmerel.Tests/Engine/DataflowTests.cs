@@ -256,6 +256,39 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A database source that reads by audit field keeps the user's where clause written as a bare condition: the
+    /// query reads only the rows past the last value that the clause also keeps.
+    /// </summary>
+    [TestMethod]
+    public void AnAuditFieldReadKeepsTheUsersBareWhereCondition()
+    {
+        var dbInfo = CreatePostgreSqlTable("DataflowAuditRows");
+        try
+        {
+            ExecuteSql(dbInfo, "INSERT INTO public.\"DataflowAuditRows\" VALUES ('bolt'), ('nut'), ('washer')");
+            var source = (DataflowItemDataSourceDatabase)DynamicActionBuilder.CreateDbSource(dbInfo, new TableInfo("DataflowAuditRows", "public")).ItemData;
+            source.IncrementalReadStrategy = IncrementalReadStrategy.AuditFields;
+            source.DbLayout.ReaderOptions.IncrementalTransferFieldName = "Line";
+            source.WhereClause = "\"Line\" <> 'washer'";
+
+            var rows = new List<string>();
+            using (var connection = dbInfo.CreateAndOpenConnection())
+            using (var command = dbInfo.GetProvider().CreateCommand(source.DbLayout.GetSql("bolt"), connection))
+            using (var reader = dbInfo.GetProvider().ExecuteReader(command))
+            {
+                while (reader.Read())
+                    rows.Add(reader.GetString(0));
+            }
+
+            CollectionAssert.AreEqual(new[] { "nut" }, rows);
+        }
+        finally
+        {
+            ExecuteSql(dbInfo, "DROP TABLE public.\"DataflowAuditRows\"");
+        }
+    }
+
+    /// <summary>
     /// The destination's table is dropped after the flow is built: the verifier (DbLayout's table check) ends
     /// the job before anything runs, with the error it writes.
     /// </summary>
