@@ -120,10 +120,10 @@ public static class ODataUrlAndAqlBuilder
         var reverseEngineer = new Model2ReverseEngineer(sourceModel.DbInfo, newModel);
         reverseEngineer.ReverseEngineer(tables);
 
-        Parallel.ForEach(tables, table =>
+        foreach (var table in tables)
         {
             newModel.BuildADMLayout(newModel.CacheInfo, newModel.Actions[table.Name].Name);
-        });
+        }
 
         return newModel;
     }
