@@ -24,4 +24,17 @@ public class DelimitedWriterTests
 
         Assert.AreEqual("0AFF\n", text.ToString());
     }
+
+    [TestMethod]
+    public void ATabInsideAFieldIsEscapedWhenTheFileIsTabDelimited()
+    {
+        var layout = new DelimitedLayout();
+        layout.AddField(new DelimitedLayoutField { Name = "Note", IsInput = true, IsOutput = true, IsWritable = true, DataType = DataType.String });
+        var options = new DelimitedWriterOptions { FieldDelimiter = "#9", RecordDelimiter = "\n", FieldEscapeType = DelimitedFieldEscapeType.UseEscapeCharacter, QuoteEscape = '\\' };
+        var text = new StringBuilder();
+
+        DelimitedWriter.AddRecordText(new RecordObject(layout, ["a\tb"]), text, options);
+
+        Assert.AreEqual("a\\\tb\n", text.ToString());
+    }
 }
