@@ -256,6 +256,39 @@ public class DataflowTests
     }
 
     /// <summary>
+    /// A database source that reads by audit field keeps the user's where clause written as a bare condition: the
+    /// query reads only the rows past the last value that the clause also keeps.
+    /// </summary>
+    [TestMethod]
+    public void AnAuditFieldReadKeepsTheUsersBareWhereCondition()
+    {
+        var dbInfo = CreatePostgreSqlTable("DataflowAuditRows");
+        try
+        {
+            ExecuteSql(dbInfo, "INSERT INTO public.\"DataflowAuditRows\" VALUES ('bolt'), ('nut'), ('washer')");
+            var source = (DataflowItemDataSourceDatabase)DynamicActionBuilder.CreateDbSource(dbInfo, new TableInfo("DataflowAuditRows", "public")).ItemData;
+            source.IncrementalReadStrategy = IncrementalReadStrategy.AuditFields;
+            source.DbLayout.ReaderOptions.IncrementalTransferFieldName = "Line";
+            source.WhereClause = "\"Line\" <> 'washer'";
+
+            var rows = new List<string>();
+            using (var connection = dbInfo.CreateAndOpenConnection())
+            using (var command = dbInfo.GetProvider().CreateCommand(source.DbLayout.GetSql("bolt"), connection))
+            using (var reader = dbInfo.GetProvider().ExecuteReader(command))
+            {
+                while (reader.Read())
+                    rows.Add(reader.GetString(0));
+            }
+
+            CollectionAssert.AreEqual(new[] { "nut" }, rows);
+        }
+        finally
+        {
+            ExecuteSql(dbInfo, "DROP TABLE public.\"DataflowAuditRows\"");
+        }
+    }
+
+    /// <summary>
     /// The destination's table is dropped after the flow is built: the verifier (DbLayout's table check) ends
     /// the job before anything runs, with the error it writes.
     /// </summary>
@@ -278,6 +311,59 @@ public class DataflowTests
         StringAssert.StartsWith(error?.Message, expected);
     }
 
+    /// <summary>
+    /// A MongoDB destination learns from the chain's destination paths (DataflowChainBuilder) which fields are
+    /// mapped: each path after its step, port and collection nodes, as MongoDbWriterUpdate reads them.
+    /// </summary>
+    [TestMethod]
+    public void AMongoDbDestinationTakesItsMappedFieldsFromTheDestinationPaths()
+    {
+        var dest = new DataflowItemDataDestinationMongoDb { MongoCollectionName = "items" };
+
+        dest.ProcessDestinationPaths(new[] { new ObjectPath("Dest.Input_Update.items.Name"), new ObjectPath("Dest.Input_Update.items.Qty") });
+
+        CollectionAssert.AreEqual(new[] { "Name", "Qty" }, dest.MappedFields);
+    }
+
+    /// <summary>
+    /// A sequence step set to take its numbers from a table's identity column, with no table chosen yet: the
+    /// verifier ends the job with its "table name must be provided" error.
+    /// </summary>
+    [TestMethod]
+    public void AnIdentitySequenceWithoutATableEndsTheJobWithTheVerifiersError()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var document = BuildFlow(sourcePath, Path.Combine(_dir, "out.csv"), flowPath);
+        var sequence = new FlowDocumentItemAction("SeqGenerator", "Sequence");
+        var sequenceData = (DataflowItemDataSequenceGenerator)sequence.ItemData;
+        sequenceData.DbInfo = CreatePostgreSqlTable("DataflowSequence");
+        ExecuteSql(sequenceData.DbInfo, "DROP TABLE public.\"DataflowSequence\"");
+        sequenceData.SequenceType = SequenceType.IdentityColumn;
+        document.Actions.Add(sequence);
+
+        var (status, error) = Run(document, flowPath);
+
+        Assert.AreEqual(JobStatus.AbortedByUser, status);
+        Assert.AreEqual("Sequence: " + Localizable.Messages.TableNameMustBeProvided.Text, error?.Message);
+    }
+
+    /// <summary>
+    /// The HTML table step writes one cell for each field, an empty one for a null value, so every value stays
+    /// under its own header.
+    /// </summary>
+    [TestMethod]
+    public void AnHtmlTableRowKeepsAnEmptyCellForANullValue()
+    {
+        var meta = new MetaObject("Row");
+        foreach (var name in new[] { "Name", "Size", "Qty" })
+            meta.AddElement(name);
+        var row = new RecordObject(meta, new object[] { "bolt", null, "21" });
+
+        Assert.AreEqual("<tr><td>bolt</td><td></td><td>21</td></tr>", new HTMLGenerator().GetRow(row));
+    }
+
     [TestMethod]
     public void AMissingSourceFileEndsTheJobWithTheVerifiersError()
     {
@@ -293,6 +379,24 @@ public class DataflowTests
         Assert.AreEqual(JobStatus.AbortedByUser, status);
         Assert.AreEqual("Source: " + string.Format(Localizable.Messages.InvalidPathOrFileDoesNotExistP0.Text, sourcePath), error?.Message);
         Assert.IsFalse(File.Exists(outputPath));
+    }
+
+    /// <summary>
+    /// The assistant's SetState on the delimited source names a file that is missing: the layout rebuild fails, the
+    /// failure is returned, and the source keeps the path it had.
+    /// </summary>
+    [TestMethod]
+    public void ASourceStateWhoseFileCannotBeReadLeavesTheSourcesPathAsItWas()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        File.WriteAllText(sourcePath, "Name,Qty\r\nbolt,21\r\n");
+        var document = BuildFlow(sourcePath, Path.Combine(_dir, "out.csv"), Path.Combine(_dir, "Items.df"));
+        var source = (DataflowItemDataSourceDelimited)document.Actions["Source"].ItemData;
+
+        var response = source.SetState(System.Text.Json.JsonSerializer.Serialize(new { FilePath = Path.Combine(_dir, "missing.csv") }));
+
+        Assert.IsFalse(response.IsSuccess);
+        Assert.AreEqual(sourcePath, source.FilePath);
     }
 
     /// <summary>
@@ -314,5 +418,212 @@ public class DataflowTests
         var graph = new WorkflowGraph(new FlowDocumentContext(workflow, Path.Combine(_dir, "Items.wf")), null, true);
 
         Assert.IsTrue(graph.AllItems["CopyMissing"].FollowingErrorItems.Contains("CopyOnError"));
+    }
+
+    /// <summary>
+    /// A Union step asked over SetState to take a list with a blank input name refuses it and keeps the inputs it had.
+    /// </summary>
+    [TestMethod]
+    public void AUnionKeepsItsInputsWhenANewInputListIsRefused()
+    {
+        var union = new DataflowItemDataUnion();
+        union.InputItems.AddRange(new[] { "Orders", "Returns" });
+
+        var response = union.SetState("{\"InputItems\":[\"Sales\",\"\"]}");
+
+        Assert.IsFalse(response.IsSuccess);
+        CollectionAssert.AreEqual(new[] { "Orders", "Returns" }, union.InputItems);
+    }
+
+    /// <summary>
+    /// A multi-port write strategy routes by its port indexes in OutboundMeta; reading the display meta for the mapping
+    /// preview leaves them pointing at the same ports.
+    /// </summary>
+    [TestMethod]
+    public void AWriteStrategyKeepsItsPortIndexesAfterTheDisplayMetaIsRead()
+    {
+        var cdc = new DataflowItemDataCdcHash { Name = "Cdc", OutputPortType = WritePortType.OneForEachAction };
+        cdc.Layout.AddField("Id", DataType.Integer);
+        var outbound = cdc.OutboundMeta;
+
+        _ = cdc.DisplayMeta;
+
+        Assert.AreEqual("Output_Insert", outbound.GetReferencedAt(cdc.InsertIndex).Name);
+        Assert.AreEqual("Output_Error", outbound.GetReferencedAt(cdc.ErrorIndex).Name);
+    }
+
+    /// <summary>
+    /// The regressor positions passed to the time-series model are those of the fields marked as regressors, however
+    /// often the layout is rebuilt.
+    /// </summary>
+    [TestMethod]
+    public void ATimeSeriesModelListsEachRegressorOnceAfterTheLayoutIsRebuilt()
+    {
+        var model = new DataflowItemDataUnivariateTimeSeriesModels();
+        var layout = new RecordLayout();
+        layout.AddField("Date", DataType.Date).IsTimeVariable = true;
+        layout.AddField("Sales", DataType.Decimal).IsResponseVariable = true;
+        layout.AddField("Price", DataType.Decimal).TimeSeriesXReg = true;
+
+        model.GetModifiedLayout(layout);
+        model.GetModifiedLayout(layout);
+
+        CollectionAssert.AreEqual(new[] { 2 }, model.XRegList);
+    }
+
+    /// <summary>
+    /// A time-series step aggregating by day (StatObjectHelpers): a record is (Time, Value), the time column first.
+    /// </summary>
+    private static RecordObject TimeSeriesRecord(DateTime time, double value)
+    {
+        var layout = new DelimitedLayout();
+        layout.AddField(new DelimitedLayoutField { Name = "Time", IsInput = true, IsOutput = true, DataType = DataType.Date });
+        layout.AddField(new DelimitedLayoutField { Name = "Value", IsInput = true, IsOutput = true, DataType = DataType.Decimal });
+        return new RecordObject(layout, [time, value]);
+    }
+
+    private class DailyTimeSeries : INeedsTimeSeriesVariable
+    {
+        public bool HasTimeVariable { get; set; } = true;
+        public int Tindex { get; set; }
+        public TimeFrequency TimeFrequencyType { get; set; } = TimeFrequency.Hourly;
+        public TimeFrequency AggregateFrequencyType { get; set; } = TimeFrequency.Daily;
+        public TimeSeriesAggregateType AggregateType { get; set; } = TimeSeriesAggregateType.Sum;
+    }
+
+    [TestMethod]
+    public void HourlyDataAggregatedDailyClosesTheDayAtAMonthsEnd()
+    {
+        var daily = new AggregateTimeSeriesDaily(TimeSeriesAggregateType.Sum, TimeSeriesRecord(new DateTime(2024, 1, 31, 22, 0, 0), 1));
+        daily.SetFrequency(TimeFrequency.Hourly);
+
+        Assert.IsTrue(daily.Execute(new DailyTimeSeries(), TimeSeriesRecord(new DateTime(2024, 1, 31, 23, 0, 0), 2)));
+    }
+
+    [TestMethod]
+    public void TheMedianOfAPeriodIsTheMiddleValueWhateverTheOrderOfArrival()
+    {
+        var seed = TimeSeriesRecord(new DateTime(2024, 1, 1), 5);
+        var median = new AggregateOperationMedian(seed);
+        median.Execute(TimeSeriesRecord(new DateTime(2024, 1, 2), 1), 0);
+        median.Execute(TimeSeriesRecord(new DateTime(2024, 1, 3), 3), 0);
+
+        median.Release(0);
+
+        Assert.AreEqual(3d, seed.GetValue(1));
+    }
+
+    /// <summary>
+    /// The job optimizer (SortOptimizationDocumentProcessorImp, run on every dataflow job with optimizations on)
+    /// drops a distinct's in-place sort only where its input already comes ordered on the distinct's key; the flow is
+    /// read back from its saved file, as a job reads it.
+    /// </summary>
+    [TestMethod]
+    public void TheJobOptimizerKeepsADistinctsSortWhenItsInputIsSortedOnAnotherField()
+    {
+        var sourcePath = Path.Combine(_dir, "items.csv");
+        var flowPath = Path.Combine(_dir, "Items.df");
+        File.WriteAllText(sourcePath, "Name,Code\r\nbolt,2\r\nnut,1\r\nbolt,3\r\n");
+        var document = new DataflowDocument();
+        var source = new FlowDocumentItemAction("DelimitedSource", "Source");
+        var sourceData = (DataflowItemDataSourceDelimited)source.ItemData;
+        sourceData.FilePath = sourcePath;
+        sourceData.BuildLayout(new DesignerContext { DocumentContext = new FlowDocumentContext(document, flowPath) });
+        var sort = new FlowDocumentItemAction("Sort", "Sort");
+        var sortData = (DataflowItemDataSort)sort.ItemData;
+        sortData.Layout.AddField("Name", DataType.String);
+        sortData.Layout.AddField("Code", DataType.String);
+        sortData.SortKeys.Add(new SortKey("Code"));
+        var distinct = new FlowDocumentItemAction("Distinct", "Distinct");
+        var distinctData = (DataflowItemDataDistinct)distinct.ItemData;
+        distinctData.Layout.AddField("Name", DataType.String);
+        distinctData.Layout.AddField("Code", DataType.String);
+        distinctData.KeyFieldNames.Add("Name");
+        distinctData.SortInput = true;
+        distinctData.EnableSortOptimization = true;
+        document.Actions.Add(source);
+        document.Actions.Add(sort);
+        document.Actions.Add(distinct);
+        foreach (var (start, end) in new[] { ("Source.Name", "Sort.Name"), ("Source.Code", "Sort.Code"), ("Sort.Name", "Distinct.Name"), ("Sort.Code", "Distinct.Code") })
+            document.Maps.Add(new FlowDocumentItemMap { Start = start, End = end });
+
+        document.Save(flowPath);
+        var loaded = (DataflowDocument)FlowDocument.Load(flowPath);
+
+        new SortOptimizationDocumentProcessorImp(loaded, new Job(loaded, flowPath)).Process();
+
+        Assert.IsTrue(((DataflowItemDataDistinct)loaded.Actions["Distinct"].ItemData).SortInput);
+    }
+
+    /// <summary>
+    /// A pushdown sync updates a stored row when any compared field changed: the condition that
+    /// SyncEltNotEqualBuilder puts in the UPDATE's WHERE (here as the MySQL generator writes it) joins the
+    /// fields' terms with OR.
+    /// </summary>
+    [TestMethod]
+    public void ASyncUpdateConditionHoldsWhenAnyOneComparedFieldDiffers()
+    {
+        var driverType = typeof(SqliteDbProviderDriver).Assembly.GetTypes().Single(t =>
+            typeof(IDbProviderDriver).IsAssignableFrom(t) && !t.IsAbstract &&
+            t.GetCustomAttribute<DbProviderAttribute>(false)?.ProviderType == DataProviderType.MySql);
+        var dbInfo = new DatabaseInfo { DataProvider = DataProviderType.MySql };
+        dbInfo.SetDbProvider(((IDbProviderDriver)Activator.CreateInstance(driverType)).Provider);
+        var layout = new DbLayout();
+        layout.Fields.Add(new DbLayoutField { Name = "A", ColumnName = "A", DataType = DataType.String });
+        layout.Fields.Add(new DbLayoutField { Name = "B", ColumnName = "B", DataType = DataType.String });
+        var query = new SqlQuery("Rows", "m");
+        query.Select.AddColumn("A", "m", null);
+        query.Where.AddExpression(new SyncEltNotEqualBuilder(layout, dbInfo.GetProvider(), "t", "m").Build(_ => true));
+
+        var sql = dbInfo.CreateSqlCodeGenerator(query).GenerateSql();
+
+        StringAssert.Contains(sql, "(DECODE(`t`.`A`, `m`.`A`, 0, 1) = 1 OR DECODE(`t`.`B`, `m`.`B`, 0, 1) = 1)");
+    }
+
+    /// <summary>
+    /// A time-series report keeps the layout's group-by fields as its leading row fields and replaces the summed
+    /// measure with one column per period.
+    /// </summary>
+    [TestMethod]
+    public void ATimeseriesReportKeepsItsGroupByFieldsAsRowFields()
+    {
+        var layout = new ExcelLayout();
+        layout.Fields.Add(new ExcelLayoutField { Name = "Region", DataType = DataType.String, AggregateFunction = AggregateMapFunctionType.GroupBy });
+        layout.Fields.Add(new ExcelLayoutField { Name = "OrderDate", DataType = DataType.Date });
+        layout.Fields.Add(new ExcelLayoutField { Name = "Amount", DataType = DataType.Real, AggregateFunction = AggregateMapFunctionType.Sum });
+        var report = new TimeseriesReport
+        {
+            TimeUnit = TimeUnit.Month, StartDate = new DateTime(1997, 1, 1), EndDate = new DateTime(1997, 3, 31), DateField = "OrderDate"
+        };
+        report.Style.AddRowTotal = false;
+
+        var built = report.BuildLayout(layout);
+
+        CollectionAssert.AreEqual(new[] { "Region", "Jan_1997", "Feb_1997", "Mar_1997" },
+            built.Fields.Cast<BaseField>().Select(f => f.Name).ToArray());
+    }
+
+    /// <summary>
+    /// The time-series smoothing step writes the R script's argument file as JSON that parses, with one entry for
+    /// each smoothed field.
+    /// </summary>
+    [TestMethod]
+    public void TheSmoothingArgumentFileForTwoFieldsIsValidJson()
+    {
+        var item = new DataflowItemDataTimeSeriesSmoothing();
+        foreach (var field in new[] { "Sales", "Units" })
+            item.FieldSmoothingProperties.Add(new CustomKeyValuePair<string, TimeSeriesSmoothingProperties> { Key = field, Value = new SimpleMovingAverageProperties() });
+        var arguments = new TimeSeriesSmoothingRArguments
+        {
+            ItemData = item,
+            ArgumentFilePath = Path.Combine(_dir, "args.json"),
+            OutputFilePaths = new() { ["Sales"] = Path.Combine(_dir, "sales.csv"), ["Units"] = Path.Combine(_dir, "units.csv") },
+            FittedAndResidualsFilePaths = new() { ["Sales"] = Path.Combine(_dir, "sales_fr.csv"), ["Units"] = Path.Combine(_dir, "units_fr.csv") }
+        };
+
+        _ = arguments.ToString();
+
+        using var json = System.Text.Json.JsonDocument.Parse(File.ReadAllText(arguments.ArgumentFilePath));
+        Assert.AreEqual(2, json.RootElement.GetProperty("FieldProperties").GetArrayLength());
     }
 }

@@ -172,7 +172,7 @@ namespace Selmerel.Transfer.Dataflow
                 try
                 {
                     // Checks run cheapest first; any one of them means it is too early to close.
-                    if (AllFeedersStillRunning) return;
+                    if (!AllFeedersCompleted) return;
                     if (JobCancellationTokenSource.IsCancellationRequested) return;
                     if (IsTerminating || IsTerminated) return;
                     if (_Initializing || TasksInProgress > 0 || !IsStartCompleted) return;
@@ -217,9 +217,12 @@ namespace Selmerel.Transfer.Dataflow
                     RaiseCompleted();
                 }
             }
-            catch (Exception)
+            catch (Exception x)
             {
-                // ignored
+                // The error is reported and the run still completes so callers are not left waiting.
+                RaiseUnhandledException(x);
+                if (CanClose())
+                    RaiseCompleted();
             }
         }
 
@@ -424,9 +427,8 @@ namespace Selmerel.Transfer.Dataflow
                 return;
             }
 
-            // Starting items that have inbound metadata are not fed by readers, so they run once
-            // here as single tasks.
-            var nonFeederSingletons = Chain.StartingItems.Where(item => !IsFeeder(item));
+            // Starting items that are not fed by readers run once here as single tasks.
+            var nonFeederSingletons = Chain.StartingItems.Where(item => !IsFeeder(item) && !FlowFeeders.Any(feeder => feeder != null && ReferenceEquals(feeder.ChainItem, item)));
 
             var tasks = nonFeederSingletons
                 .Select(item => TaskRunner!.CreateNextTask(item, null));
